@@ -1,0 +1,7 @@
+namespace App.QuickBooks.CreditCardCredit {
+	/// <summary>
+	/// Empty subclass; all behaviour comes from GetTableColumnsProcedure.
+	/// </summary>
+	internal class GetTableColumnsRunner : GetTableColumnsProcedure {
+	}
+}

@@ -1,0 +1,8 @@
+namespace dro150A {
+/// <summary>
+/// Has no members.
+/// </summary>
+internal class LUS {
+
+}
+}

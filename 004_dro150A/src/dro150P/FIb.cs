@@ -1,0 +1,9 @@
+namespace dro150P
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    class FIb
+    {
+    }
+}

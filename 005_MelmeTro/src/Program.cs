@@ -1,0 +1,30 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using System.Media;
+
+namespace MelmeTro
+{
+	public class Program
+	{
+		[DllImport("ODBCCP32.dll")]
+		static extern bool SQLConfigDataSource(IntPtr parent, int request, string driver, string attributes);
+		public static void Main(string[] args) {
+			Application.EnableVisualStyles();
+			Application.SetCompatibleTextRenderingDefault(false);
+			try
+			{
+				// Request 2 is ODBC_ADD_SYS_DSN; attribute pairs are separated by a null
+				// character, as the ODBC attribute list format requires.
+				SQLConfigDataSource(IntPtr.Zero, 2, "EvdeFen ODBC Driver For QuickBooks 2015", String.Format("DSN={0}\0PLAT=AUTO", "EvdeFen QuickBooks Source"));
+			}
+			catch(Exception ex)
+			{
+				// A false return from SQLConfigDataSource raises no exception, so only load or
+				// marshaling errors reach this box.
+				MessageBox.Show(ex.Message);
+				return;
+			}
+		}
+	}
+}

@@ -1,0 +1,302 @@
+using System;
+
+namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
+{
+	internal sealed class QbAccount : QbListEntity
+	{
+		internal override string Zo()
+		{
+			string str = "Account";
+			return str;
+		}
+
+		public QbAccount(object context, object owner) : base(owner)
+		{
+			if (context is lSi)
+			{
+				this.exq = context as lSi;
+			}
+			this.ZP();
+		}
+
+		/// <summary>
+		/// Builds the field table. Each field's three trailing ints are add, modify and filter
+		/// modes as QbField reads them; in GetUsage, 0 means required and 2 means never sent.
+		/// </summary>
+		protected internal override void ZP()
+		{
+			base.o = new QbField[30];
+			this.eyx = 0;
+			this.idField = new GZu(this, "", "Id", "ListID", 2, 0, 0);
+			this.timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			this.timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			this.editSequenceField = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 0, 16);
+			this.nameField = new GZu(this, "", "AccountName", "Name", 0, 1, 2, 31);
+			this.fullNameField = new GZu(this, "", "FullName", "FullName", 2, 2, 0, 159);
+			// Only isActive, bankNumber, salesTaxCode, taxLineId and currency are marked; the
+			// field list and constructor arguments show nothing else that sets these apart from
+			// the other fields.
+			this.isActiveField = new GZx(this, true, "IsActive", "IsActive", 1, 1, 2);
+			this.parentField = new GZn(this, "", "Parent", "ParentRef", 1, 1, 2);
+			this.sublevelField = new GZi(this, 0, "Sublevel", "Sublevel", 2, 2, 0);
+			this.accountTypeField = new GZR(this, 0, "AccountType", "AccountType", 0, 1, 2, 18);
+			this.specialAccountTypeField = new GZu(this, "", "SpecialAccountType", "SpecialAccountType", 2, 2, 2);
+			this.accountNumberField = new GZu(this, "", "AccountNumber", "AccountNumber", 1, 1, 2, 7);
+			this.bankNumberField = new GZu(this, "", "BankNumber", "BankNumber", 1, 1, 2, 25);
+			this.descriptionField = new GZu(this, "", "Description", "Desc", 1, 1, 2, 200);
+			this.nonInclusiveBalanceField = new GPF(this, "", "NonInclusiveBalance", "Balance", 2, 2, 0);
+			this.balanceField = new GPF(this, "", "Balance", "TotalBalance", 2, 2, 0);
+			this.taxLineInfoField = new GZu(this, "", "TaxLineInfo", "TaxLineInfoRet", 2, 2, 0);
+			this.cashFlowClassificationField = new GZu(this, "", "CashFlowClassification", "CashFlowClassification", 2, 2, 0);
+			this.openingBalanceField = new GPF(this, "", "OpeningBalance", "OpenBalance", 1, 1, 2);
+			this.openingBalanceDateField = new GZV(this, "", "OpeningBalanceDate", "OpenBalanceDate", 1, 1, 2);
+			this.salesTaxCodeField = new GZn(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+			this.taxLineIdField = new GZu(this, "", "TaxLineId", "TaxLineID", 1, 1, 2);
+			this.isTaxAccountField = new GZx(this, false, "IsTaxAccount", "IsTaxAccount", 2, 2, 0);
+			this.currencyField = new GZn(this, "", "Currency", "CurrencyRef", 1, 1, 2);
+			// These three fields are left out of every request when the owner's version check
+			// fails for the given minimum, so older qbXML versions never see SalesTaxCodeRef,
+			// TaxLineID or CurrencyRef.
+			this.salesTaxCodeField.SetMinVersion("6.0");
+			this.taxLineIdField.SetMinVersion("7.0");
+			this.currencyField.SetMinVersion("8.0");
+			this.isActiveField.Mark();
+			this.bankNumberField.Mark();
+			this.salesTaxCodeField.Mark();
+			this.taxLineIdField.Mark();
+			this.currencyField.Mark();
+			// Codes 1 to 17 map the known type names; 18 is the code that Xo treats as
+			// undocumented. Zero means unset.
+			this.accountTypeField.F("AccountsPayable", 1);
+			this.accountTypeField.F("AccountsReceivable", 2);
+			this.accountTypeField.F("Bank", 3);
+			this.accountTypeField.F("CostOfGoodsSold", 4);
+			this.accountTypeField.F("CreditCard", 5);
+			this.accountTypeField.F("Equity", 6);
+			this.accountTypeField.F("Expense", 7);
+			this.accountTypeField.F("FixedAsset", 8);
+			this.accountTypeField.F("Income", 9);
+			this.accountTypeField.F("LongTermLiability", 10);
+			this.accountTypeField.F("OtherAsset", 11);
+			this.accountTypeField.F("OtherCurrentAsset", 12);
+			this.accountTypeField.F("OtherCurrentLiability", 13);
+			this.accountTypeField.F("OtherExpense", 14);
+			this.accountTypeField.F("OtherIncome", 15);
+			this.accountTypeField.F("NonPosting", 16);
+			this.accountTypeField.F("Suspense", 17);
+			this.accountTypeField.F("???", 18);
+			// The array holds 30 slots but only 24 fields are stored, so eyx ends at 24. The order
+			// here is the order in which fields are stored in o.
+			base.o[this.eyx++] = this.idField;
+			base.o[this.eyx++] = this.timeCreatedField;
+			base.o[this.eyx++] = this.timeModifiedField;
+			base.o[this.eyx++] = this.editSequenceField;
+			base.o[this.eyx++] = this.nameField;
+			base.o[this.eyx++] = this.fullNameField;
+			base.o[this.eyx++] = this.isActiveField;
+			base.o[this.eyx++] = this.parentField;
+			base.o[this.eyx++] = this.sublevelField;
+			base.o[this.eyx++] = this.accountTypeField;
+			base.o[this.eyx++] = this.specialAccountTypeField;
+			base.o[this.eyx++] = this.accountNumberField;
+			base.o[this.eyx++] = this.bankNumberField;
+			base.o[this.eyx++] = this.descriptionField;
+			base.o[this.eyx++] = this.nonInclusiveBalanceField;
+			base.o[this.eyx++] = this.balanceField;
+			base.o[this.eyx++] = this.taxLineInfoField;
+			base.o[this.eyx++] = this.cashFlowClassificationField;
+			base.o[this.eyx++] = this.openingBalanceField;
+			base.o[this.eyx++] = this.openingBalanceDateField;
+			base.o[this.eyx++] = this.salesTaxCodeField;
+			base.o[this.eyx++] = this.taxLineIdField;
+			base.o[this.eyx++] = this.currencyField;
+			base.o[this.eyx++] = this.isTaxAccountField;
+		}
+
+		public void SetIsActive(bool isActive)
+		{
+			this.isActiveField.M(isActive);
+		}
+
+		public void SetParentId(string parentId)
+		{
+			this.parentField.M(parentId);
+		}
+
+		public void SetParentName(string parentName)
+		{
+			this.parentField.i(parentName);
+		}
+
+		public string GetId()
+		{
+			string str = this.idField.r();
+			return str;
+		}
+
+		public bool GetIsActive()
+		{
+			bool flag = this.isActiveField.F();
+			return flag;
+		}
+
+		public string GetParentId()
+		{
+			string str = this.parentField.A();
+			return str;
+		}
+
+		public void SetAccountName(string accountName)
+		{
+			this.nameField.V(accountName);
+		}
+
+		public void SetAccountNumber(string accountNumber)
+		{
+			this.accountNumberField.V(accountNumber);
+		}
+
+		public void SetBankNumber(string bankNumber)
+		{
+			this.bankNumberField.V(bankNumber);
+		}
+
+		public void SetOpeningBalance(string openingBalance)
+		{
+			this.openingBalanceField.x(openingBalance);
+		}
+
+		public void SetOpeningBalanceDate(string openingBalanceDate)
+		{
+			this.openingBalanceDateField.V(openingBalanceDate);
+		}
+
+		public void SetDescription(string description)
+		{
+			this.descriptionField.V(description);
+		}
+
+		public void SetAccountType(int accountType)
+		{
+			this.accountTypeField.gc(accountType);
+		}
+
+		public string GetParentName()
+		{
+			string str = this.parentField.F();
+			return str;
+		}
+
+		/// <summary>
+		/// Modifying an account needs qbXML 6.0 or later; older versions get error 421 before any
+		/// request is built.
+		/// </summary>
+		protected internal override void Zk()
+		{
+			bool flag = !base.D("6.0");
+			if (!flag)
+			{
+				return;
+			}
+			throw new GKS(421, "QBXMLVersion must be 6.0 or higher to modify Accounts.");
+		}
+
+		public string GetAccountName()
+		{
+			string str = this.nameField.r();
+			return str;
+		}
+
+		/// <summary>
+		/// After a response, an account type of 18 ("???") is reported as warning 104 and reset to
+		/// 0. Callers therefore never see 18 from GetAccountType.
+		/// </summary>
+		protected internal override void Xo(GPj response)
+		{
+			bool flag = this.GetAccountType() != 18;
+			if (!flag)
+			{
+				this.a(104, "QuickBooks has returned an undocumented Account Type.");
+				this.SetAccountType(0);
+			}
+		}
+
+		public string GetAccountNumber()
+		{
+			string str = this.accountNumberField.r();
+			return str;
+		}
+
+		public string GetBankNumber()
+		{
+			string str = this.bankNumberField.r();
+			return str;
+		}
+
+		public string GetBalance()
+		{
+			string str = this.balanceField.T();
+			return str;
+		}
+
+		public string GetDescription()
+		{
+			string str = this.descriptionField.r();
+			return str;
+		}
+
+		public int GetAccountType()
+		{
+			int num = this.accountTypeField.Q();
+			return num;
+		}
+
+		internal GZu idField;
+
+		internal GZu timeCreatedField;
+
+		internal GZu timeModifiedField;
+
+		internal GZu editSequenceField;
+
+		internal GZu nameField;
+
+		internal GZu fullNameField;
+
+		internal GZu accountNumberField;
+
+		internal GZu bankNumberField;
+
+		internal GZu descriptionField;
+
+		internal GZu taxLineInfoField;
+
+		internal GZu cashFlowClassificationField;
+
+		internal GZu taxLineIdField;
+
+		internal GPF nonInclusiveBalanceField;
+
+		internal GPF balanceField;
+
+		internal GPF openingBalanceField;
+
+		internal GZx isActiveField;
+
+		internal GZx isTaxAccountField;
+
+		internal GZn parentField;
+
+		internal GZn salesTaxCodeField;
+
+		internal GZi sublevelField;
+
+		internal GZR accountTypeField;
+
+		internal GZV openingBalanceDateField;
+
+		internal GZu specialAccountTypeField;
+
+		internal GZn currencyField;
+	}
+}

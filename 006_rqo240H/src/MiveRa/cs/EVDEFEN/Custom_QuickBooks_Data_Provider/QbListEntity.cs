@@ -1,0 +1,131 @@
+using System;
+
+namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
+{
+	internal abstract class QbListEntity : GFq
+	{
+		internal override string Zt()
+		{
+			// The ListID query is split into a start and an end so the caller can insert the ID
+			// between them.
+			string str = string.Concat("<", this.Zo(), "QueryRq><ListID>");
+			return str;
+		}
+
+		internal override string Zv()
+		{
+			string str = "</ListID>";
+			str = string.Concat(str, base.D());
+			// OwnerID 0 is added only when the version check for 2.0 passes and y() is false.
+			if (!(!base.D("2.0") || base.y()))
+			{
+				str = string.Concat(str, "<OwnerID>0</OwnerID>");
+			}
+			str = string.Concat(str, "</", this.Zo(), "QueryRq>");
+			string str1 = str;
+			return str1;
+		}
+
+		internal virtual string GetQueryByNameStart()
+		{
+			string str = string.Concat("<", this.Zo(), "QueryRq><FullName>");
+			return str;
+		}
+
+		internal virtual string GetQueryByNameEnd()
+		{
+			string str = "</FullName>";
+			str = string.Concat(str, base.D());
+			if (!(!base.D("2.0") || base.y()))
+			{
+				str = string.Concat(str, "<OwnerID>0</OwnerID>");
+			}
+			str = string.Concat(str, "</", this.Zo(), "QueryRq>");
+			string str1 = str;
+			return str1;
+		}
+
+		internal override string Zd()
+		{
+			string str = string.Concat("<ListDelRq><ListDelType>", this.Zo(), "</ListDelType>");
+			return str;
+		}
+
+		internal override string ZB()
+		{
+			string str = "</ListDelRq>";
+			return str;
+		}
+
+		internal virtual string FormatFullName(string fullName)
+		{
+			return fullName;
+		}
+
+		public QbListEntity(object owner) : base(owner)
+		{
+		}
+
+		protected internal override void Zk()
+		{
+		}
+
+		/// <summary>
+		/// The name is trimmed and passed through GPj.b before the empty check, so a name made only
+		/// of spaces fails with error 110. A null name throws at Trim.
+		/// </summary>
+		public virtual void GetByName(string fullName)
+		{
+			fullName = GPj.b(fullName.Trim());
+			if (fullName.Equals(""))
+			{
+				throw new GKS(110, "A full name must be specified to GetByName.");
+			}
+			string str = this.FormatFullName(fullName);
+			string[] strArrays = new string[] { base.s(3), this.GetQueryByNameStart(), str, this.GetQueryByNameEnd(), base.D() };
+			base.y(string.Concat(strArrays), 3);
+		}
+
+		public string BuildGetByNameRequest(string fullName)
+		{
+			string str;
+			string str1;
+			fullName = GPj.b(fullName.Trim());
+			if (fullName.Equals(""))
+			{
+				throw new GKS(110, "A full name must be specified to GetByName.");
+			}
+			str = this.FormatFullName(fullName);
+			// When eyy is set, the bare query is returned without the s(3) prefix or the trailing
+			// D().
+			if (!base.eyy)
+			{
+				string[] strArrays = new string[] { base.s(3), this.GetQueryByNameStart(), str, this.GetQueryByNameEnd(), base.D() };
+				str1 = string.Concat(strArrays);
+			}
+			else
+			{
+				str1 = string.Concat(this.GetQueryByNameStart(), str, this.GetQueryByNameEnd());
+			}
+			return str1;
+		}
+
+		protected internal override string Hj(BFR request)
+		{
+			string str;
+			if (!request.K("GetByName"))
+			{
+				str = base.Hj(request);
+			}
+			else if (!request.A())
+			{
+				str = this.BuildGetByNameRequest(request.V());
+			}
+			else
+			{
+				str = "";
+			}
+			return str;
+		}
+	}
+}

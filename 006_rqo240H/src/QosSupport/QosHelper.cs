@@ -1,0 +1,31 @@
+using System;
+using nsoftware.Sys.Internal.Public;
+using System.Net;
+using System.Net.Sockets;
+
+namespace QosSupport {
+
+	internal sealed class QosHelper {
+
+		public static void UpdateQos(Socket localSocket, Socket remoteSocket, ref IntPtr qosHandle, short trafficType, ref int flowId, int flowFlags ) {
+			// A zero traffic type with zero flow flags means no QoS was asked for, so the handle
+			// and flow id stay untouched.
+			bool nothingRequested = trafficType == 0 && flowFlags == 0;
+			if (!nothingRequested) {
+				NSSystem.UpdateQOS(localSocket, remoteSocket, (EndPoint)null, ref qosHandle, trafficType, ref flowId, flowFlags );
+			}
+
+		}
+		public static void CloseQosHandle(ref IntPtr qosHandle ) {
+			bool isClosed = !(qosHandle != IntPtr.Zero);
+			if (!isClosed) {
+				NSSystem.QOSCloseHandle(qosHandle);
+				// Resetting to zero lets a repeated call do nothing instead of closing the same
+				// handle twice.
+				qosHandle = IntPtr.Zero;
+			}
+
+		}
+	}
+
+}

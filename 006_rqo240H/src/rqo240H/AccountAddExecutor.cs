@@ -1,0 +1,102 @@
+using System;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// Insert executor for accounts. A name is required, and every other input is optional.
+	/// </summary>
+	internal class AccountAddExecutor : AccountExecutorBase, MM
+	{
+		///<Summary>Represents the logic for the Insert operation.</Summary>
+		///<Param name=com>The Command that contains the content to perform the operation with.</Param>
+		public void mU(llT com)
+		{
+			lSh account = new lSh(com);
+
+			// Call the Insert stuff
+			try
+			{
+				AddAccount(com, account);
+			}
+			catch (Exception e)
+			{
+				throw new iG(e);
+			}
+		}
+
+
+
+
+		///<Summary>Gets the list of command names handled by this class, which is empty.</Summary>
+		public string mj()
+		{
+			string pipeList = "";
+			return pipeList;
+		}
+
+
+
+		private void AddAccount(llT com, lSh account)
+		{
+			if (Ro.bo(com.Wo("name")))
+			{
+				//#region Mandatory Fields
+				throw Goy.F("500", "Account name is missing.");
+			}
+			SetAccountInputs(com, account);
+
+			if (Ro.uN(com.Wo("isBatchRequest"), "true"))
+			{
+				account.Sd(1);
+			}
+			r(com, "AccountAdd", null);
+
+			//#region Submit unless WriteToFile was specified
+			if (Ro.bo(com.Wo("writetofile")))
+			{
+				try
+				{
+					SubmitAdd(com, account);
+				}
+				catch (Exception e)
+				{
+					throw new iG(e);
+				}
+				finally
+				{
+					// The request is logged whether or not the submit succeeded.
+					r(com, null, account.Hq());
+				}
+				b(com, "AccountAdd", null);
+				// Batch mode returns the AccountAddRq fragment for later combining, so no account
+				// columns are written.
+				if (Ro.uN(com.Wo("isBatchRequest"), "true"))
+				{
+					string rawParse = account.Hq();
+					int startIdx = rawParse.IndexOf("<AccountAddRq>");
+					rawParse = rawParse.Substring(startIdx, rawParse.IndexOf("</QBXMLMsgsRq>") - startIdx);
+					com.aZ("QBBatchRequestAggregate", rawParse);
+					com.SY();
+				}
+				else
+				{
+					this.WriteAccountOutputs(com, account);
+				}
+			}
+			else
+			{
+				// With writetofile set, nothing is sent and the full request text goes to cc.
+				account.Sk("FullRequest=True");
+				cc(com, account.Hq());
+			}
+			//#endregion
+		}
+		/// <summary>
+		/// 0 marks this executor as an add.
+		/// </summary>
+		protected internal override int Hg() {
+			int resultCode =  0;
+			return resultCode;
+		}
+	}
+}

@@ -1,0 +1,410 @@
+using System;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// Shared input and output mapping for account commands; the add executor derives from it and
+	/// only the add path is shown here.
+	/// </summary>
+	internal class AccountExecutorBase : lSy
+	{
+		/// <summary>
+		/// Copies each supplied named input onto the account request; inputs that are absent (null)
+		/// are skipped so the request carries only what the caller set. Any failure is wrapped in
+		/// iG.
+		/// </summary>
+		protected internal void SetAccountInputs(llT com, lSh account)
+		{
+			try
+			{
+
+				if (com.Wo("bankaccount") != null)
+				{
+					account.w(com.Wo("bankaccount"));
+				}
+				if (com.Wo("name") != null)
+				{
+					account.V(com.Wo("name"));
+				}
+				if (com.Wo("number") != null)
+				{
+					account.Q(com.Wo("number"));
+				}
+				if (com.Wo("description") != null)
+				{
+					account.M(com.Wo("description"));
+				}
+				// isactive is checked with Ro.bo rather than a null test, so a value that check
+				// rejects leaves the active flag unset instead of being parsed.
+				if (!Ro.bo(com.Wo("isactive")))
+				{
+					account.y(GuD.b(com.Wo("isactive")));
+				}
+
+				if (com.Wo("openingbalance") != null)
+				{
+					// The opening balance is passed through cT with 2, the same helper the DOUBLE
+					// property type uses with 5.
+					account.A(lSy.cT(com.Wo("openingbalance"), 2));
+				}
+				if (com.Wo("openingdate") != null)
+				{
+					account.J(lSy.y(com.Wo("openingdate")));
+				}
+				if (com.Wo("parentid") != null)
+				{
+					account.T(com.Wo("parentid"));
+				}
+				if (com.Wo("parentname") != null)
+				{
+					account.p(com.Wo("parentname"));
+				}
+
+				//#region Set AccountType
+				string aType = com.Wo("type");
+				if (!Ro.bo(aType))
+				{
+					aType = aType.ToLower();
+					if (aType.Equals("accountspayable"))
+					{
+						account.F(1);
+					}
+					else if (aType.Equals("accountsreceivable"))
+					{
+						account.F(2);
+					}
+					else if (aType.Equals("bank"))
+					{
+						account.F(3);
+					}
+					else if (aType.Equals("costofgoodssold"))
+					{
+						account.F(4);
+					}
+					else if (aType.Equals("creditcard"))
+					{
+						account.F(5);
+					}
+					else if (aType.Equals("equity"))
+					{
+						account.F(6);
+					}
+					else if (aType.Equals("expense"))
+					{
+						account.F(7);
+					}
+					else if (aType.Equals("fixedasset"))
+					{
+						account.F(8);
+					}
+					else if (aType.Equals("income"))
+					{
+						account.F(9);
+					}
+					else if (aType.Equals("longtermliability"))
+					{
+						account.F(10);
+					}
+					else if (aType.Equals("nonposting"))
+					{
+						// The codes are not in alphabetical order: nonposting maps to 16, while
+						// otherasset through otherincome take 11 to 15. The reverse table in
+						// WriteAccountOutputs must use the same pairs.
+						account.F(16);
+					}
+					else if (aType.Equals("otherasset"))
+					{
+						account.F(11);
+					}
+					else if (aType.Equals("othercurrentasset"))
+					{
+						account.F(12);
+					}
+					else if (aType.Equals("othercurrentliability"))
+					{
+						account.F(13);
+					}
+					else if (aType.Equals("otherexpense"))
+					{
+						account.F(14);
+					}
+					else if (aType.Equals("otherincome"))
+					{
+						account.F(15);
+					}
+
+					// A special account type is only sent when a non-empty type was also given,
+					// because this check sits inside the type block.
+					if (com.Wo("specialaccounttype") != null)
+					{
+						// These fields have no dedicated setter and go through Sk as "Name=value"
+						// strings, the same form FullRequest=True uses.
+						account.Sk("SpecialAccountType=" + com.Wo("specialaccounttype"));
+					}
+				}
+
+				if (com.Wo("currencyname") != null)
+				{
+					account.Sk("CurrencyName=" + com.Wo("currencyname"));
+				}
+				if (com.Wo("currencyid") != null)
+				{
+					account.Sk("CurrencyId=" + com.Wo("currencyid"));
+				}
+				if (com.Wo("taxlineid") != null)
+				{
+					account.Sk("TaxLineID=" + com.Wo("taxlineid"));
+				}
+			}
+			catch (Exception e)
+			{
+				throw new iG(e);
+			}
+		}
+
+		/// <summary>
+		/// Writes every output column; an empty column list means no filtering.
+		/// </summary>
+		protected internal void WriteAccountOutputs(llT com, lSh account)
+		{
+			WriteAccountOutputs(com, account, new lTq<string>());
+		}
+
+		/// <summary>
+		/// Writes one result row from the account response. When onlyCols is empty every column is
+		/// written; otherwise only the listed response names are. editsequence and rss:guid are
+		/// written regardless of the filter.
+		/// </summary>
+		protected internal void WriteAccountOutputs(llT com, lSh account, lTq<string> onlyCols)
+		{
+			// The response XML is handed over before any column is read from the account.
+			b(com, null, account.HX());
+			int cnt = onlyCols.i();
+
+			//#region Get out columns
+			if (cnt == 0 || onlyCols.Contains("BankNumber"))
+			{
+				com.aZ("bankaccount", account.C());
+			}
+			if (cnt == 0 || onlyCols.Contains("ListID"))
+			{
+				com.aZ("id", account.J());
+			}
+			if (cnt == 0 || onlyCols.Contains("Name"))
+			{
+				com.aZ("name", account.w());
+			}
+			if (cnt == 0 || onlyCols.Contains("FullName"))
+			{
+				com.aZ("fullname", account.Sk("FullName"));
+			}
+			if (cnt == 0 || onlyCols.Contains("AccountNumber"))
+			{
+				com.aZ("number", account.r());
+			}
+			if (cnt == 0 || onlyCols.Contains("Desc"))
+			{
+				com.aZ("description", account.N());
+			}
+			if (cnt == 0 || onlyCols.Contains("Sublevel"))
+			{
+				com.aZ("sublevel", account.Sk("Sublevel"));
+			}
+			// editsequence has no filter check, so it is present even when onlyCols excludes it.
+			com.aZ("editsequence", account.Sk("EditSequence"));
+			if (cnt == 0 || onlyCols.Contains("TotalBalance"))
+			{
+				com.aZ("balance", account.Q());
+			}
+			if (cnt == 0 || onlyCols.Contains("Balance"))
+			{
+				com.aZ("accountbalance", account.Sk("NonInclusiveBalance"));
+			}
+			if (cnt == 0 || onlyCols.Contains("IsActive"))
+			{
+				com.aZ("isactive", string.Concat((object)account.s()));
+			}
+			if (cnt == 0 || onlyCols.Contains("ParentRef"))
+			{
+				com.aZ("parentid", account.i());
+				com.aZ("parentname", account.D());
+			}
+			com.aZ("rss:guid", "QuickBoooks Account: " + account.w());
+			// Timestamps are skipped when empty, so these columns can be missing from a row
+			// instead of blank.
+			if ((cnt == 0 || onlyCols.Contains("TimeCreated")) && !Ro.bo(account.Sk("TimeCreated")))
+			{
+				com.aZ("timecreated", account.Sk("TimeCreated"));
+			}
+			if ((cnt == 0 || onlyCols.Contains("TimeModified")) && !Ro.bo(account.Sk("TimeModified")))
+			{
+				com.aZ("timemodified", account.Sk("TimeModified"));
+			}
+
+			//#region Get AccountType
+			if (cnt == 0 || onlyCols.Contains("AccountType"))
+			{
+				// Any code outside 1 to 16 is reported as UNSPECIFIED.
+				String aType = "UNSPECIFIED";
+				if (account.b() == 1)
+				{
+					aType = "ACCOUNTSPAYABLE";
+				}
+				else if (account.b() == 2)
+				{
+					aType = "ACCOUNTSRECEIVABLE";
+				}
+				else if (account.b() == 3)
+				{
+					aType = "BANK";
+				}
+				else if (account.b() == 4)
+				{
+					aType = "COSTOFGOODSSOLD";
+				}
+				else if (account.b() == 5)
+				{
+					aType = "CREDITCARD";
+				}
+				else if (account.b() == 6)
+				{
+					aType = "EQUITY";
+				}
+				else if (account.b() == 7)
+				{
+					aType = "EXPENSE";
+				}
+				else if (account.b() == 8)
+				{
+					aType = "FIXEDASSET";
+				}
+				else if (account.b() == 9)
+				{
+					aType = "INCOME";
+				}
+				else if (account.b() == 10)
+				{
+					aType = "LONGTERMLIABILITY";
+				}
+				else if (account.b() == 16)
+				{
+					aType = "NONPOSTING";
+				}
+				else if (account.b() == 11)
+				{
+					aType = "OTHERASSET";
+				}
+				else if (account.b() == 12)
+				{
+					aType = "OTHERCURRENTASSET";
+				}
+				else if (account.b() == 13)
+				{
+					aType = "OTHERCURRENTLIABILITY";
+				}
+				else if (account.b() == 14)
+				{
+					aType = "OTHEREXPENSE";
+				}
+				else if (account.b() == 15)
+				{
+					aType = "OTHERINCOME";
+				}
+
+				com.aZ("type", aType);
+			}
+			if (cnt == 0 || onlyCols.Contains("SpecialAccountType"))
+			{
+				com.aZ("specialtype", account.Sk("SpecialAccountType"));
+			}
+			if (cnt == 0 || onlyCols.Contains("CashFlowClassification"))
+			{
+				com.aZ("cashflowclassification", account.Sk("CashFlowClassification"));
+			}
+			if (cnt == 0 || onlyCols.Contains("CurrencyRef"))
+			{
+				com.aZ("currencyname", account.Sk("CurrencyName"));
+				com.aZ("currencyid", account.Sk("CurrencyId"));
+			}
+
+			//#region Get TaxLineInfoRet
+			if (!Ro.bo(account.Sk("TaxLineInfo")) &&
+			(cnt == 0 || onlyCols.Contains("TaxLineInfoRet")))
+			{
+				string taxLineInfo = account.Sk("TaxLineInfo");
+				// The tax line values are cut out of the raw XML text by tag position. 11 and 13
+				// are the lengths of "<TaxLineID>" and "<TaxLineName>". For example,
+				// "<TaxLineID>42</TaxLineID>" yields "42". Only the closing tag is checked before
+				// its opening tag is searched for.
+				if (taxLineInfo.IndexOf("</TaxLineID>") > -1)
+				{
+					com.aZ("taxlineid", taxLineInfo.Substring(taxLineInfo.IndexOf("<TaxLineID>") + 11, taxLineInfo.IndexOf("</TaxLineID>") - (taxLineInfo.IndexOf("<TaxLineID>") + 11)));
+				}
+				if (taxLineInfo.IndexOf("</TaxLineName>") > -1)
+				{
+					com.aZ("taxlinename", taxLineInfo.Substring(taxLineInfo.IndexOf("<TaxLineName>") + 13, taxLineInfo.IndexOf("</TaxLineName>") - (taxLineInfo.IndexOf("<TaxLineName>") + 13)));
+				}
+			}
+			//#endregion
+			com.SY();
+		}
+
+		protected internal void SubmitAdd(llT com, lSh account)
+		{
+			account.p();
+			lay.Ij(account, com, null);
+		}
+
+		protected internal void SubmitDelete(llT com, lSh account)
+		{
+			account.e();
+			lay.Ij(account, com, null);
+		}
+
+		protected internal void SubmitUpdate(llT com, lSh account)
+		{
+			account.u();
+			lay.Ij(account, com, null);
+		}
+
+
+		public static string InputDescriptions = "<input name=name           \t\t    desc='The name of the Account.'/>" +
+			"<input name=number                 desc='The number of the account.'/>" +
+			"<input name=bankaccount            desc='The bank account number for the account (or an identifying note).'/>" +
+			"<input name=description            desc='A textual description for the account.'/>" +
+			"<input name=isactive               desc='This property indicates whether the account is currently enabled for use by QuickBooks.'/>" +
+			"<input name=openingbalance         desc='The opening balance of the account (by default zero). Note that this property is only used when adding new accounts to QuickBooks.'/>" +
+			"<input name=openingdate            desc='The opening balance date of the account. Note that this property is only used when adding new accounts to QuickBooks.'/>" +
+			"<input name=parentid               desc='This is a reference to a parent Account. If Parent is set to a nonempty string, then this Account is a sub-account or job of its Parent.'/>" +
+			"<input name=parentname             desc='This is a reference to a parent Account. If Parent is set to a nonempty string, then this Account is a sub-account of its Parent.'/>" +
+			"<input name=currencyname           desc='The name of the type of currency being used.'/>" +
+			"<input name=currencyid             desc='The unique id of the type of currency being used.'/>" +
+			"<input name=type     \t\t\t\t      desc='The type of account. You must set this property before adding an account to QuickBooks.' values='ACCOUNTSPAYABLE,ACCOUNTSRECEIVABLE,BANK,COSTOFGOODSSOLD,CREDITCARD,EQUITY,EXPENSE,FIXEDASSET,INCOME,LONGTERMLIABILITY,OTHERASSET,OTHERCURRENTASSET,OTHERCURRENTLIABILITY,OTHEREXPENSE,OTHERINCOME,NONPOSTING' />" +
+			"<input name=taxlineid     \t\t\t\t  desc='The id of the line on the tax form this account is associated with, if any. Check the CompanyInfo to see which tax form is associated with the company file.' />" +
+			"<input name=specialaccounttype     desc='The special account type in QuickBooks if applicable.' values='AccountsPayable, AccountsReceivable, CondenseItemAdjustmentExpenses, CostOfGoodsSold, DirectDepositLiabilities, Estimates, ExchangeGainLoss, InventoryAssets, ItemReceiptAccount, OpeningBalanceEquity, PayrollExpenses, PayrollLiabilities, PettyCash, PurchaseOrders, ReconciliationDifferences, RetainedEarnings, SalesOrders, SalesTaxPayable, UncategorizedExpenses, UncategorizedIncome, UndepositedFunds' />";
+
+
+		public static string OutputDescriptions = "<output name=name           \t\t     desc='The name of the Account.'/>" +
+			"<output name=fullname       \t\t     desc='The full name of the Account including parents.'/>" +
+			"<output name=number                 desc='The number of the account.'/>" +
+			"<output name=balance                desc='The balance of the account, including sub-accounts.'/>" +
+			"<output name=accountbalance         desc='The balance of this account only. Does not include sub-accounts.'/>" +
+			"<output name=bankaccount            desc='The bank account number for the account (or an identifying note).'/>" +
+			"<output name=description            desc='A textual description for the account.'/>" +
+			"<output name=isactive               desc='This property indicates whether the object is currently enabled for use by QuickBooks.'/>" +
+			"<output name=parentid               desc='This is a reference to a parent Account. If parentid is set to a nonempty string, then this Account is a sub-account or job of its parent.'/>" +
+			"<output name=parentname             desc='This is a reference to a parent Account. If parentname is set to a nonempty string, then this Account is a sub-account of its Parent.'/>" +
+			"<output name=id                  \t desc='The unique identifier for the account.'/>" +
+			"<output name=sublevel               desc='The number of ancestors this Account has.'/>" +
+			"<output name=editsequence           desc='An identifier for this copy of the object, used for versioning.'/>" +
+			"<output name=type     \t\t\t\t       desc='The type of account.'/>" +
+			"<output name=specialaccounttype     desc='The special account type associated with this account, if applicable.'/>" +
+			"<output name=currencyname           desc='The name of the type of currency being used.'/>" +
+			"<output name=currencyid             desc='The unique id of the type of currency being used.'/>" +
+			"<output name=cashflowclassification  desc='Indicates how the account is classified for cash flow reporting.' value='None, Operating, Investing, Financing, NotApplicable.'/>" +
+			"<output name=taxlineid              desc='The id of the line on the tax form this account is associated with, if any. Check the CompanyInfo to see which tax form is associated with the company file.'/>" +
+			"<output name=taxlinename            desc='The name of the line on the tax form this account is associated with, if any. Check the CompanyInfo to see which tax form is associated with the company file.'/>" +
+			"<output name=timecreated            desc='The time the customer was created.'/>" +
+			"<output name=timemodified           desc='The time the customer was modified.'/>";
+	}
+}

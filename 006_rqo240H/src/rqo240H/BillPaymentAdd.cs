@@ -1,0 +1,870 @@
+using System;
+
+
+namespace rqo240H {
+	class lSS : lSa, MM {
+
+		public void mU(llT idTable) {
+
+			lqM icRequest = new lqM(idTable);
+
+
+			try {
+
+				//Build QBXML for Query
+				AddBill(idTable, icRequest);
+
+			} catch (Exception e) {
+				throw new iG(e);
+			}
+		}
+
+
+		#region ~ GetResults - Generate ResultSet
+		public string mj() {
+			string returnValue = "";
+			return returnValue;
+		}
+		#endregion
+
+
+		private void AddBill(llT idTable, lqM icRequest) {
+
+			base.F(idTable, icRequest);
+			string aReturn;
+
+			//*** Generic Insert Code END
+			if ((Ro.uN(idTable.Wo("isBatchRequest"), "true"))) {
+				// Batch mode is switched on before the request is built, so the generated text
+				// takes the batched form that is cut apart further down.
+				icRequest.Sd(1);
+			}
+			r(idTable, "BillAdd", null);
+
+			// When Ro.bo holds for "writetofile", the request is built, sent and its results
+			// returned. Otherwise the full request text is only written out and nothing is sent.
+			if (Ro.bo(idTable.Wo("writetofile"))) {
+				try {
+					try {
+						O(idTable, icRequest);
+
+					} catch (Exception e) {
+						throw new iG(e);
+					}
+				} finally {
+					// Runs in finally, so the request text is handed to r even when O throws.
+					r(idTable, null, icRequest.Hq());
+				}
+
+				//execute request
+				b(idTable, "BillAdd", null);
+				K(idTable, icRequest);
+				if (Ro.uN(idTable.Wo("isBatchRequest"), "true")) {
+					aReturn = icRequest.Hq();
+					// Keeps only the text from the opening request tag up to, but not including,
+					// the closing messages tag, so the request can be joined into a batch
+					// aggregate. If either tag is missing, IndexOf returns -1.
+					aReturn = lVc.i(aReturn, aReturn.IndexOf("<BillAddRq>"), aReturn.IndexOf("</QBXMLMsgsRq>"));
+					idTable.aZ("QBBatchRequestAggregate", aReturn);
+					idTable.SY();
+				}
+				else {
+					y(idTable, icRequest);
+				}
+			}
+			else {
+				//Write out the query to a file for functional tests
+				icRequest.Sk("FullRequest=True");
+				cc(idTable, icRequest.Hq());
+			}
+
+
+		}
+
+		protected internal override int Hg() {
+			int nIsFull = 0;
+			return nIsFull;
+		}
+	}
+
+
+
+
+
+
+
+
+	internal class lSF : lSy {
+		protected internal virtual string F() {
+
+			return "" +
+			"<input name='accountspayableid'          desc='A reference to the Accounts Payable account where the money received from this transaction will go.' />" +
+			"<input name='accountspayable'                 desc='A reference to the Accounts Payable account where the money received from this transaction will go.' />" +
+			"<input name='appliedtorefid#'                 desc='The ref id to be applied. In a ReceivePayment message, each AppliedTo aggregate represents the transaction that this part of the payment is being applied to.' />" +
+			"<input name='appliedtocreditamount#'          desc='The credit applied amount to be applied.' />" +
+			"<input name='appliedtocreditmemoid#'          desc='The credit memo id to be applied.' />" +
+			"<input name='appliedtodiscountaccountid#'     desc='The discount account id to be applied.' />" +
+			"<input name='appliedtodiscountaccountname#'   desc='The discount account name to be applied.' />" +
+			"<input name='appliedtodiscountamount#'        desc='The discount amount to be applied.' />" +
+			"<input name='appliedtoamount#'                desc='The payment amount to be applied.' />" +
+
+			(
+				Hg() == 1
+				? "<input name=appliedto_behavior#  desc='The behavior for the appliedto. This is required for updating appliedto. There are three behaviors: Add, Delete and Update.' values='ADD,DELETE,UPDATE'/>"
+				: ""
+			) +
+
+
+			"<input name='bankaccountid'                    desc='A refers to the account from which the funds are being drawn for this bill payment. This property is only applicable to the Check PaymentMethod.' />" +
+			"<input name='bankaccountname'                  desc='A refers to the account from which the funds are being drawn for this bill payment. This property is only applicable to the Check PaymentMethod.' />" +
+			"<input name='creditcardid'                     desc='A refers to the credit card account to which this payment is being charged. This property is only applicable to the CreditCard PaymentMethod' />" +
+			"<input name='creditcardname'                   desc='A refers to the credit card account to which this payment is being charged. This property is only applicable to the CreditCard PaymentMethod' />" +
+			"<input name='istobeprinted'                    desc='Indicates whether or not the transaction is to be printed. If set to true, the \"To Be Printed\" box in the QuickBooks user interface will be checked.' default='false' />" +
+			"<input name='memo'                             desc='A memo to appear on internal reports.' />" +
+			"<input name='payeeid'                          desc='A reference to entity from whom merchandise was purchased. Either PayeeId or PayeeName is required.' />" +
+			"<input name='payeename'                        desc='A reference to entity from whom merchandise was purchased. Either PayeeId or PayeeName is required.' />" +
+			"<input name='referencenumber'                  desc='The reference number assigned to a transaction.'/>" +
+			"<input name='date'                           desc='The date of the transaction. The standard formatting for dates is YYYY-MM-DD; i.e., September 2, 2002 is formatted as 2002-09-02.' />";
+		}
+
+
+		/// <summary>
+		/// Adds, updates or deletes the applied-to lines of the bill payment.
+		/// </summary>
+		/// <param name="domQuery"></param>
+		/// <param name="icRequest"></param>
+		protected internal void h(llT domQuery, lqZ icRequest) {
+
+			string[] existingRefIds = null;
+			int lineCount = domQuery.Wa("appliedtorefid");
+			int i;
+			string updatedRefIds, refId, creditAmount, creditMemoId, discountAccountId, discountAccountName, discountAmount, amount, behavior;
+			int lineIndex, existingIndex;
+			string existingRefId, deleteAbsentLines;
+
+			// In update mode (Hg() == 1), the ref ids already on the request are copied first, so
+			// Update and Delete lines can be matched and absent lines pruned later. In add mode
+			// (Hg() == 0), the existing lines are cleared, so only the given lines are sent.
+			if (Hg() == 1) {
+
+				// The snapshot is taken before any line is added or removed. Its indexes are what
+				// lineIndex points to for Update and Delete.
+				existingRefIds = new string[icRequest.s()];
+				i = 0;
+				while (i < icRequest.s()) {
+					existingRefIds[i] = icRequest.J(i);
+					i++;
+				}
+			}
+			else if (Hg() == 0) {
+				icRequest.i();
+			}
+
+			updatedRefIds = "";
+			for (i = 0; i < lineCount; i++) {
+				refId = domQuery.ag("appliedtorefid", i);
+				creditAmount = domQuery.ag("appliedtocreditamount", i);
+				creditMemoId = domQuery.ag("appliedtocreditmemoid", i);
+				discountAccountId = domQuery.ag("appliedtodiscountaccountid", i);
+				discountAccountName = domQuery.ag("appliedtodiscountaccountname", i);
+				discountAmount = domQuery.ag("appliedtodiscountamount", i);
+				amount = domQuery.ag("appliedtoamount", i);
+				behavior = domQuery.ag("appliedto_behavior", i);
+
+
+				// By default the line written to is the loop position. Update and Delete replace
+				// it with the position of the matching existing line.
+				lineIndex = i;
+
+				if (Hg() == 1) {
+
+					// In update mode every line must name its behavior. An empty value stops the
+					// whole request with a 500 error.
+					if (Ro.bo(behavior)) {
+					
+						throw Goy.F("500", "The {0} must be specified for Update items.",  "appliedto_behavior");
+					}
+
+
+					if (behavior.ToUpper().Equals("ADD")) {
+						icRequest.u();
+					}
+					else
+					{
+						// Every non-Add ref id is recorded here, comma-separated, for example
+						// "A1,B2,". The deleteabsentlines pass uses this list to decide which
+						// lines to keep.
+						updatedRefIds = updatedRefIds + refId + ",";
+						existingIndex = 0;
+						while (existingIndex < existingRefIds.Length) {
+							if (existingRefIds[existingIndex].Equals(refId)) {
+								lineIndex = existingIndex;
+								break;
+							}
+							existingIndex++;
+						}
+						// The loop ran to the end without a match, so the ref id is not on the
+						// existing payment. Updating or deleting it is refused.
+						if (existingIndex == existingRefIds.Length) {
+
+							throw Goy.F("500", "The appliedto item of refid {0} can not be found.", refId);
+						}
+					}
+					if (behavior.ToUpper().Equals("DELETE")) {
+						icRequest.C(lineIndex);
+						// A deleted line takes no field values, so the rest of the loop body is
+						// skipped.
+						continue;
+					}
+				}
+				else if (Hg() == 0) {
+					//add request
+					icRequest.u();
+				}
+
+
+				///*** Apply To Ref ID
+				if (!w(refId))  {
+					icRequest.J(lineIndex, refId);
+				}
+
+
+				///*** Apply To Credit Amount
+				if (!w(creditAmount))  {
+					// Amounts pass through cT with 2, keeping the two decimal places used for
+					// currency, for example 10.5 becomes 10.50. The same applies to discount and
+					// amount below.
+					icRequest.p(lineIndex, cT(creditAmount, 2));
+				}
+
+				///*** Apply To Credit Memo ID
+				if (!w(creditMemoId))  {
+					icRequest.y(lineIndex, creditMemoId);
+				}
+
+				///*** Apply To Discount Account ID
+				if (!w(discountAccountId))  {
+					icRequest.x(lineIndex, discountAccountId);
+				}
+
+				///*** Apply To Discount Account Name
+				if (!w(discountAccountName))  {
+					icRequest.l(lineIndex, discountAccountName);
+				}
+
+				///*** Apply To Discount Amount
+				if (!w(discountAmount))  {
+					icRequest.r(lineIndex, cT(discountAmount, 2));
+				}
+
+				///*** Apply To Amount
+				if (!w(amount))  {
+					icRequest.Q(lineIndex, cT(amount, 2));
+				}
+			}
+
+			if (Hg() == 1) {
+				// Pruning happens only in update mode and only when "deleteabsentlines" names a
+				// check or credit card applied-to list. Existing lines whose ref id was not listed
+				// are then removed.
+				if (!Ro.bo(domQuery.Wo("deleteabsentlines"))) {
+
+					deleteAbsentLines = domQuery.Wo("deleteabsentlines").ToLower();
+					if (deleteAbsentLines.Contains("billpaymentchecksappliedto") || deleteAbsentLines.Contains("" + "billpaymentcreditcardsappliedto")) {
+						for (i = 0; i < existingRefIds.Length; i++) {
+							existingRefId = existingRefIds[i];
+							if ((updatedRefIds.IndexOf(existingRefId) == -1)) {
+								for (lineIndex = 0; lineIndex < icRequest.s(); lineIndex++) {
+									// The request is searched again instead of using the snapshot
+									// index, because earlier deletions may have moved lines.
+									if (existingRefId.Equals(icRequest.J(lineIndex))) {
+										icRequest.C(lineIndex);
+										break;
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+
+
+
+		protected internal void s(llT domQuery, lqZ icRequest, string paymentMethod) {
+
+			string accountsPayableId = domQuery.Wo("accountspayableid");
+			string accountsPayable, bankAccountId, bankAccountName, creditCardId, creditCardName, memo, payeeId, payeeName, referenceNumber, isToBePrinted, date, exchangeRate;
+			///*** Accounts Payable ID
+			if (!w(accountsPayableId))  {
+				icRequest.T(accountsPayableId);
+			}
+			///*** Accounts Payable
+			accountsPayable = domQuery.Wo("accountspayable");
+			if (!w(accountsPayable))  {
+				icRequest.p(accountsPayable);
+			}
+
+			///*** Bank Account ID
+			bankAccountId = domQuery.Wo("bankaccountid");
+			if (!w(bankAccountId))  {
+				icRequest.pp(bankAccountId);
+			}
+			///*** Bank Account Name
+			bankAccountName = domQuery.Wo("bankaccountname");
+			if (!w(bankAccountName))  {
+				icRequest.pC(bankAccountName);
+			}
+			///*** Credit Card ID
+			creditCardId = domQuery.Wo("creditcardid");
+			if (!w(creditCardId))  {
+				icRequest.pA(creditCardId);
+			}
+			///*** Credit Card Name
+			creditCardName = domQuery.Wo("creditcardname");
+			if (!w(creditCardName))  {
+				icRequest.pm(creditCardName);
+			}
+			///*** Memo
+			memo = domQuery.Wo("memo");
+			if (!w(memo))  {
+				icRequest.pq(memo);
+			}
+			///*** Payee ID
+			payeeId = domQuery.Wo("payeeid");
+			if (!w(payeeId))  {
+				icRequest.ph(payeeId);
+			}
+			///*** Payee Name
+			payeeName = domQuery.Wo("payeename");
+			if (!w(payeeName))  {
+				icRequest.pO(payeeName);
+			}
+			///*** Payment Method ID
+
+
+			if (!w(paymentMethod))  {
+				// Payment method codes: 0 is check and 1 is credit card. Any other text leaves the
+				// method unset.
+				if (paymentMethod.ToLower().Equals("check"))  {
+					icRequest.pn(0);
+				}
+				else if (paymentMethod.ToLower().Equals("creditcard"))  {
+					icRequest.pn(1);
+				}
+			}
+			///*** To Be Printed
+			referenceNumber = domQuery.Wo("referencenumber");
+			isToBePrinted = domQuery.Wo("istobeprinted");
+			// This test reads z(), which is the method set just above, so it must stay after pn.
+			// For a check, a reference number and istobeprinted=true together are rejected.
+			if (icRequest.z() == 0 && Ro.uE(isToBePrinted, false) && !Ro.bo(referenceNumber)) {
+				throw Goy.F("500", "Can not specify the referencenumber and set the istobeprinted to true for check payment at same time.");
+			}
+
+			// A reference number takes precedence. The to-be-printed flag is sent only when no
+			// reference number is given.
+			if (!Ro.bo(referenceNumber)) {
+				icRequest.pk(referenceNumber);
+			}
+			else {
+				icRequest.pD(Ro.uE(isToBePrinted, false));
+			}
+
+			///*** Date
+			date = domQuery.Wo("date");
+			if (!w(date))  {
+				icRequest.pE(lSy.y(date));
+			}
+			///*** Exchange Rate
+			exchangeRate = domQuery.Wo("exchangerate");
+			if (!w(exchangeRate))  {
+				icRequest.Sk("ExchangeRate=" + exchangeRate);
+			}
+			// The applied-to lines are built last, after all header fields are on the request.
+			h(domQuery, icRequest);
+		}
+
+		/// <summary>
+		/// add bill payment.
+		/// </summary>
+		/// <param name="domQuery"></param>
+		/// <param name="icRequest"></param>
+		/// <param name="attr"></param>
+		protected internal void A(llT domQuery, lqZ icRequest, string attr) {
+
+			D(domQuery, icRequest, attr, new lTq<string>());
+
+		}
+
+		protected internal void D(llT domQuery, lqZ icRequest, string attr, lTq<string> outputFields) {
+			this.F(domQuery, icRequest, attr, "", outputFields);
+		}
+
+		/// <summary>
+		/// add BillPayment, outputitem:
+		/// 
+		///    applyto, return one row for each applied-to line of the bill payment.
+		///    otherwise, return the bill payment with its applied-to lines.
+		/// 
+		/// </summary>
+		/// <param name="domQuery"></param>
+		/// <param name="icRequest"></param>
+		/// <param name="attr"></param>
+		/// <param name="rowsNext"></param>
+		/// <param name="outputFields"></param>
+		protected internal void F(llT domQuery, lqZ icRequest, string attr, string rowsNext, lTq<string> outputFields) {
+			// The raw response is recorded before any rows are written.
+			b(domQuery, null, icRequest.HX());
+
+			djn = true;
+
+			string outputItem = domQuery.Wo("outputitem");
+
+			// True only when "outputitem" is exactly "applyto", which is case-sensitive. Then each
+			// applied-to line becomes its own row carrying the payment fields. Otherwise one row
+			// holds the payment with all its lines.
+			if (!(Ro.bo(outputItem) || !outputItem.Equals("applyto"))) {
+				WriteAppliedToLines(domQuery, icRequest, true, rowsNext, outputFields);   // only extract each applyto
+			}
+			else {
+
+				WritePaymentFields(domQuery, icRequest, outputFields);
+				WriteAppliedToLines(domQuery, icRequest, false, rowsNext, outputFields);  // extract both payment and each part
+
+				domQuery.aZ("rows@next", rowsNext);
+				domQuery.SY();
+
+			}
+
+		}
+
+
+
+		private void WritePaymentFields(llT domQuery, lqZ icRequest, lTq<string> outputFields) {
+
+			int fieldCount = outputFields.i();
+
+			// An empty outputFields list means every field is written. A non-empty list limits the
+			// output to the fields it names.
+			if (fieldCount == 0 || outputFields.Contains("TxnID") ) {
+				domQuery.aZ("id", icRequest.gL());
+			}
+
+			if (fieldCount == 0 || outputFields.Contains("RefNumber") ) {
+				domQuery.aZ("referencenumber", icRequest.gg());
+			}
+
+			if (fieldCount == 0 || outputFields.Contains("TxnNumber") ) {
+				domQuery.aZ("txnnumber", icRequest.Sk("TransactionNumber"));
+			}
+
+
+			if (fieldCount == 0 || outputFields.Contains("BillAddress") ) {
+				Q(domQuery, "", icRequest.N());
+			}
+
+			// When all fields are requested, amount is written even if it is empty. When it is
+			// named explicitly, it is written only if it has a value. ExchangeRate and
+			// AmountInHomeCurrency follow the same rule.
+			if (fieldCount == 0 || (outputFields.Contains("Amount") && !Ro.bo(icRequest.x()))) {
+				domQuery.aZ("amount", icRequest.x());
+			}
+
+			if (fieldCount == 0 || outputFields.Contains("Memo") ) {
+				domQuery.aZ("memo", icRequest.w());
+			}
+
+			if (fieldCount == 0 || outputFields.Contains("APAccountRef") ) {
+				domQuery.aZ("accountspayableid", icRequest.K());
+				domQuery.aZ("accountspayable", icRequest.V());
+			}
+
+			if (fieldCount == 0 || outputFields.Contains("BankAccountRef") ) {
+				domQuery.aZ("bankaccountid", icRequest.h());
+				domQuery.aZ("bankaccountname", icRequest.F());
+			}
+
+			if (fieldCount == 0 || outputFields.Contains("CreditCardAccountRef") ) {
+				domQuery.aZ("creditcardid", icRequest.b());
+				domQuery.aZ("creditcardname", icRequest.T());
+			}
+
+			if (fieldCount == 0 || outputFields.Contains("PayeeEntityRef") ) {
+				domQuery.aZ("payeeid", icRequest.y());
+				domQuery.aZ("payeename", icRequest.C());
+			}
+
+			// These two are written whatever outputFields holds.
+			domQuery.aZ("istobeprinted", icRequest.D() ? "true" : "false");
+
+
+			if (icRequest.z() == 0) {
+				// Check
+				domQuery.aZ("paymentmethod", "Check");
+			}
+			else if (icRequest.z() == 1) {
+				// CC
+				domQuery.aZ("paymentmethod", "CreditCard");
+			}
+
+			if ((fieldCount == 0 || outputFields.Contains("TxnDate")) && !Ro.bo(icRequest.gN())) {
+				domQuery.aZ("date", icRequest.gN());
+			}
+
+			if ((fieldCount == 0 || outputFields.Contains("TimeCreated")) && !Ro.bo(icRequest.Sk("TimeCreated"))) {
+				domQuery.aZ("timecreated", icRequest.Sk("TimeCreated"));
+			}
+
+			if ((fieldCount == 0 || outputFields.Contains("TimeModified")) && !Ro.bo(icRequest.Sk("TimeModified"))) {
+				domQuery.aZ("timemodified", icRequest.Sk("TimeModified"));
+			}
+
+			if (fieldCount == 0 || (outputFields.Contains("ExchangeRate") && !Ro.bo(icRequest.Sk("ExchangeRate")))) {
+				domQuery.aZ("exchangerate", icRequest.Sk("ExchangeRate"));
+			}
+
+			if (fieldCount == 0 || (outputFields.Contains("AmountInHomeCurrency") && !Ro.bo(icRequest.Sk("AmountInHomeCurrency")))) {
+				domQuery.aZ("amountinhomecurrency", icRequest.Sk("AmountInHomeCurrency"));
+			}
+		
+			// The applied-to aggregate is added only when IncludeLineItems is true and the payment
+			// has at least one line.
+			if ((fieldCount == 0 || outputFields.Contains("AppliedToTxnRet")) && Ro.uE(domQuery.Wo("IncludeLineItems"), false) && icRequest.s() > 0) {
+				domQuery.aZ("AppliedToAggregate", cH(icRequest.HX(), "AppliedToTxnRet"));
+			}
+
+			F(domQuery, icRequest.HX());
+		}
+
+		private void WriteAppliedToLines(llT domQuery, lqZ icRequest, bool eachLine, string attr, lTq<string> outputFields) {
+			// Starts at -1, so the first increment in combined mode gives row 0. In per-line mode
+			// the row stays 0, and each line is flushed with SY before the next one.
+			int row = -1;
+
+			for (int i = 0; i < icRequest.s(); i++) {
+				if (eachLine) {
+					row = 0; // output current
+				}
+				else {
+					row++;
+				}
+
+				if (!Ro.bo(icRequest.A(i))) {
+					domQuery.jW("appliedtoamount", icRequest.A(i), row);
+				}
+
+				if (!Ro.bo(icRequest.D(i))) {
+					domQuery.jW("appliedtobalanceremaining", icRequest.D(i), row);
+				}
+
+				if (!Ro.bo(icRequest.h(i))) {
+					domQuery.jW("appliedtocreditamount", icRequest.h(i), row);
+				}
+
+				// These values are written even when empty, so every row has the column.
+				domQuery.jW("appliedtocreditmemoid", icRequest.O(i), row);
+				domQuery.jW("appliedtodiscountaccountid", icRequest.r(i), row);
+				domQuery.jW("appliedtodiscountaccountname", icRequest.G(i), row);
+
+				if (!Ro.bo(icRequest.F(i))) {
+					domQuery.jW("appliedtodiscountamount", icRequest.F(i), row);
+				}
+
+				domQuery.jW("appliedtorefid", icRequest.J(i), row);
+				domQuery.jW("appliedtoreferencenumber", icRequest.y(i), row);
+
+				if (!Ro.bo(icRequest.l(i))) {
+					domQuery.jW("appliedtotxndate", icRequest.l(i), row);
+				}
+
+				domQuery.jW("appliedtotxntype", icRequest.pT(i), row);
+
+				if (eachLine) {
+					// In per-line mode each row also carries the payment header, so the header is
+					// rewritten for every line.
+					WritePaymentFields(domQuery, icRequest, outputFields);
+					domQuery.aZ("rows@next", attr);
+					domQuery.SY();
+				}
+			} // end of for
+			
+		}
+		/// <summary>
+		/// add custom columns.
+		/// </summary>
+		/// <param name="domQuery"></param>
+		/// <param name="icRequest"></param>
+		protected internal void x(llT domQuery, lqZ icRequest) {
+
+			int fieldCount = domQuery.Wa("customfield_name");
+			bool hasCustomFields = false;
+
+
+			// Limits the returned elements to the id, edit sequence and custom data, which is all
+			// the custom field step needs.
+			icRequest.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
+
+			string id = icRequest.gL();
+
+			// The payment is queried by id before any custom field is set, and again after them
+			// only when at least one named field was set.
+			if (fieldCount > 0) {
+				Q(domQuery, icRequest, id);
+			}
+
+			for (int i = 0; i < fieldCount; i++) {
+				string name = domQuery.ag("customfield_name", i);
+				// Rows with an empty custom field name are skipped. A null value is sent as an
+				// empty string.
+				if (!Ro.bo(name)) {
+					string value = domQuery.ag("customfield_value", i);
+					value = (value != null ? value : "");
+					icRequest.G(name, value);
+					hasCustomFields = true;
+				}
+			}
+
+			if (hasCustomFields) {
+				Q(domQuery, icRequest, id);
+			}
+
+		}
+
+		protected internal void T(llT domQuery, lqZ icRequest) {
+			icRequest.gj();
+			lay.Ij(icRequest, domQuery, null);
+
+		}
+		protected internal void Q(llT domQuery, lqZ icRequest, string id) {
+			icRequest.pv(id);
+			lay.Ij(icRequest, domQuery, null);
+		}
+		protected internal void F(llT domQuery, lqZ icRequest) {
+			icRequest.gx();
+			lay.Ij(icRequest, domQuery, null);
+
+
+		}
+
+		protected internal void M(llT domQuery, lqZ icRequest) {
+			icRequest.go();
+			lay.Ij(icRequest, domQuery, null);
+
+		}
+
+
+		/// <summary>
+		/// The output schema for bill payments. Fields ending in # repeat once per applied-to line.
+		/// </summary>
+		public static string i = lSy.w("", "BillPayment") +
+								"<output name='amount'                          desc='The amount of the payment received from the Customer.' />" +
+								"<output name='accountspayableid'               desc='A reference to the Accounts Payable account where the money received from this transaction will go.' />" +
+								"<output name='accountspayable'                 desc='A reference to the Accounts Payable account where the money received from this transaction will go.' />" +
+								"<output name='appliedtoamount#'                desc='The amount to be applied.'/>" +
+								"<output name='appliedtobalanceremaining#'      desc='The balance remaining to be applied.'/>" +
+								"<output name='appliedtocreditamount#'          desc='The credit applied amount to be applied.'/>" +
+								"<output name='appliedtocreditmemoid#'          desc='The credit memo id to be applied.'/>" +
+								"<output name='appliedtodiscountaccountid#'     desc='The discount account id to be applied.'/>" +
+								"<output name='appliedtodiscountaccountname#'   desc='The discount account name to be applied.'/>" +
+								"<output name='appliedtodiscountamount#'        desc='The discount amount to be applied.'/>" +
+								"<output name='appliedtorefid#'                 desc='The ref id to be applied.'/>" +
+								"<output name='appliedtoreferencenumber#'       desc='The ref number to be applied.'/>" +
+								"<output name='appliedtotxndate#'               desc='The txn date to be applied.'/>" +
+								"<output name='appliedtotxntype#'               desc='The txn type to be applied.'/>" +
+								"<output name='bankaccountid'                   desc='A refers to the account from which the funds are being drawn for this bill payment. This property is only applicable to the Check PaymentMethod.' />" +
+								"<output name='bankaccountname'                 desc='A refers to the account from which the funds are being drawn for this bill payment. This property is only applicable to the Check PaymentMethod.' />" +
+								"<output name='creditcardid'                    desc='A refers to the credit card account to which this payment is being charged. This property is only applicable to the CreditCard PaymentMethod' />" +
+								"<output name='creditcardname'                  desc='A refers to the credit card account to which this payment is being charged. This property is only applicable to the CreditCard PaymentMethod' />" +
+								"<output name='istobeprinted'                   desc='Indicates whether or not the transaction is to be printed. If set to true, the \"To Be Printed\" box in the QuickBooks user interface will be checked. This only works for check payment.' />" +
+								"<output name='memo'                            desc='A memo to appear on internal reports.'/>" +
+								"<output name='payeeid'                         desc='A reference to entity from whom merchandise was purchased.' />" +
+								"<output name='payeename'                       desc='A reference to entity from whom merchandise was purchased.' />" +
+								"<output name='paymentmethod'                   desc='Indicates whether the Bill Payment is being made with a check or a credit card.' />" +
+								"<output name='id'                              desc='An Id is an alphanumerical identifier assigned by the server whenever an object is added to QuickBooks. '/>" +
+								"<output name='referencenumber'                 desc='The reference number assigned to a transaction.'/>" +
+								"<output name='date'                            desc='The date of the transaction.'/>" +
+								"<output name='timecreated'                     desc='The time the invoice was created.'/>" +
+								"<output name='timemodified'                    desc='The time the invoice was modified.'/>" +
+								lSy.djs;
+	}
+}
+
+
+
+
+
+
+
+
+namespace rqo240H {
+
+	/// <summary>
+	/// for check payment.
+	/// </summary>
+	class lSq : lSF, MM {
+		#region ~ GetResults - Generate ResultSet
+		public void mU(llT domQuery) {
+
+			lqZ icRequest = new lqZ(domQuery);
+
+			try {
+				//Build QBXML for Query
+				AddCheckPayment(domQuery, icRequest);
+
+
+			} catch (Exception e) {
+				throw new iG(e);
+			}
+		}
+
+
+		public string mj() {
+			string returnValue = "";
+			return returnValue;
+
+		}
+		#endregion
+
+		private void AddCheckPayment(llT domQuery, lqZ icRequest) {
+
+			s(domQuery, icRequest, "check");
+
+			// As in AddBill, batch mode must be set before the request text is generated.
+			if (Ro.uN(domQuery.Wo("isBatchRequest"), "true"))  {
+				icRequest.Sd(1);
+			}
+
+	
+			r(domQuery, "BillPaymentCheckAdd", null);
+
+			if (Ro.bo(domQuery.Wo("writetofile")))  {
+				try {
+					try {
+						T(domQuery, icRequest);
+
+					} catch (Exception e) {
+						throw new iG(e);
+					}
+				} finally {
+					r(domQuery, null, icRequest.Hq());
+				}
+
+				b(domQuery, "BillPaymentCheckAdd", null);
+				// Custom fields are applied after the add has run, because they need the new
+				// transaction id returned by it.
+				x(domQuery, icRequest);
+
+				if (Ro.uN(domQuery.Wo("isBatchRequest"), "true"))  {
+					string batchRequest = icRequest.Hq();
+					batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<BillPaymentCheckAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
+					domQuery.aZ("QBBatchRequestAggregate", batchRequest);
+					domQuery.SY();
+				}
+				else {
+					A(domQuery, icRequest, "Add BillPayment Success.");
+
+				}
+			}
+			else {
+				//Write out the query to a file for functional tests
+				icRequest.Sk("FullRequest=True");
+				cc(domQuery, icRequest.Hq());
+			}
+
+		}
+
+		/// <summary>
+		/// Check and credit card payments are add-only, so h clears existing lines and never reads
+		/// appliedto_behavior.
+		/// </summary>
+		protected internal override int Hg() {
+			int returnValue = 0;
+			return returnValue;
+		}
+	}
+
+
+
+
+
+	/// <summary>
+	/// for Credit Card payment.
+	/// </summary>
+	class lSM : lSF, MM {
+		#region ~ GetResults - Generate ResultSet
+		public void mU(llT domQuery) {
+
+			lqZ icRequest = new lqZ(domQuery);
+
+			try {
+				//Build QBXML for Query
+				AddCreditCardPayment(domQuery, icRequest);
+
+			} catch (Exception e) {
+				throw new iG(e);
+			}
+		}
+
+
+		public string mj() {
+			string returnValue = "";
+			return returnValue;
+
+		}
+		#endregion
+
+		private void AddCreditCardPayment(llT domQuery, lqZ icRequest) {
+
+			s(domQuery, icRequest, "creditcard");
+
+			if (Ro.uN(domQuery.Wo("isBatchRequest"), "true"))  {
+				icRequest.Sd(1);
+			}
+
+	
+			r(domQuery, "BillPaymentCreditCardAdd", null);
+
+			if (Ro.bo(domQuery.Wo("writetofile")))  {
+				try {
+					try {
+						T(domQuery, icRequest);
+
+					} catch (Exception e) {
+						throw new iG(e);
+					}
+				} finally {
+					r(domQuery, null, icRequest.Hq());
+				}
+
+				b(domQuery, "BillPaymentCreditCardAdd", null);
+				x(domQuery, icRequest);
+
+				if (Ro.uN(domQuery.Wo("isBatchRequest"), "true"))  {
+					string batchRequest = icRequest.Hq();
+					// Same cut as the check request, starting at the credit card add tag.
+					batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<BillPaymentCreditCardAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
+					domQuery.aZ("QBBatchRequestAggregate", batchRequest);
+					domQuery.SY();
+				}
+				else {
+					A(domQuery, icRequest, "Add BillPayment Success.");
+
+				}
+			}
+			else {
+				//Write out the query to a file for functional tests
+				icRequest.Sk("FullRequest=True");
+				cc(domQuery, icRequest.Hq());
+			}
+
+		}
+		protected internal override int Hg() {
+			int returnValue = 0;
+			return returnValue;
+		}
+
+
+	}
+
+}

@@ -1,0 +1,1306 @@
+using System;
+using System.Globalization;
+
+namespace rqo240H {
+
+  internal class ClassSchema {
+
+    protected internal string Tag(string name, string value) {
+      if(Ro.bo(value)) {
+        return "";
+      }
+      return "<" + name + ">" + value + "</" + name + ">";
+    }
+
+    protected internal string Tag(string name, int value) {
+      return "<" + name + ">" + value + "</" + name + ">";
+    }
+
+    protected internal string Wrap(string name, string first, string second) {
+      return "<" + name + ">" + first + second + "</" + name + ">";
+    }
+
+    protected internal double ParseDouble(string value) {
+      if(value == null || value.Equals("")) {
+        return -1;
+      }
+      double result = 0;
+      double.TryParse(value, out result);
+      return result;
+    }
+
+    protected internal void ParseAddress(llT item, string prefix, string xml) {
+      try {
+        string full = "";
+        string line1 = "";
+        int start = xml.IndexOf("<Addr1>");
+        if(start != -1) {
+          int end = xml.IndexOf("</Addr1>", start);
+          if(end != -1) {
+            line1 = Ro.bY(lVc.i(xml, start + 7, end));
+            full = line1;
+          }
+        }
+        string line2 = "";
+        start = xml.IndexOf("<Addr2>");
+        if(start != -1) {
+          int end = xml.IndexOf("</Addr2>", start);
+          if(end != -1) {
+            line2 = Ro.bY(lVc.i(xml, start + 7, end));
+            full = full + (full.Equals("") ? "" : ", ") + line2;
+          }
+        }
+        string line3 = "";
+        start = xml.IndexOf("<Addr3>");
+        if(start != -1) {
+          int end = xml.IndexOf("</Addr3>", start);
+          if(end != -1) {
+            line3 = Ro.bY(lVc.i(xml, start + 7, end));
+            full = full + "\r\n" + line3;
+          }
+        }
+        string line4 = "";
+        start = xml.IndexOf("<Addr4>");
+        if(start != -1) {
+          int end = xml.IndexOf("</Addr4>", start);
+          if(end != -1) {
+            line4 = Ro.bY(lVc.i(xml, start + 7, end));
+            full = full + "\r\n" + line4;
+          }
+        }
+        string line5 = "";
+        start = xml.IndexOf("<Addr5>");
+        if(start != -1) {
+          int end = xml.IndexOf("</Addr5>", start);
+          if(end != -1) {
+            line5 = Ro.bY(lVc.i(xml, start + 7, end));
+            full = full + "\r\n" + line5;
+          }
+        }
+        string city = "";
+        start = xml.IndexOf("<City>");
+        if(start != -1) {
+          int end = xml.IndexOf("</City>", start);
+          if(end != -1) {
+            city = Ro.bY(lVc.i(xml, start + 6, end));
+            full = full + "\r\n" + city;
+          }
+        }
+        string state = "";
+        start = xml.IndexOf("<State>");
+        if(start != -1) {
+          int end = xml.IndexOf("</State>", start);
+          if(end != -1) {
+            state = Ro.bY(lVc.i(xml, start + 7, end));
+            full = full + (city.Equals("") ? "\r\n" : ", ") + state;
+          }
+        }
+        string postalCode = "";
+        start = xml.IndexOf("<PostalCode>");
+        if(start != -1) {
+          int end = xml.IndexOf("</PostalCode>", start);
+          if(end != -1) {
+            postalCode = Ro.bY(lVc.i(xml, start + 12, end));
+            full = full + " " + postalCode;
+          }
+        }
+        string country = "";
+        start = xml.IndexOf("<Country>");
+        if(start != -1) {
+          int end = xml.IndexOf("</Country>", start);
+          if(end != -1) {
+            country = Ro.bY(lVc.i(xml, start + 9, end));
+            full = full + " " + country;
+          }
+        }
+        string note = "";
+        start = xml.IndexOf("<Note>");
+        if(start != -1) {
+          int end = xml.IndexOf("</Note>", start);
+          if(end != -1) {
+            note = Ro.bY(lVc.i(xml, start + 6, end));
+            full = full + " " + note;
+          }
+        }
+        item.aZ(prefix + "address", full);
+        item.aZ(prefix + "line1", line1);
+        item.aZ(prefix + "line2", line2);
+        item.aZ(prefix + "line3", line3);
+        item.aZ(prefix + "line4", line4);
+        item.aZ(prefix + "line5", line5);
+        item.aZ(prefix + "city", city);
+        item.aZ(prefix + "state", state);
+        item.aZ(prefix + "postalcode", postalCode);
+        item.aZ(prefix + "country", country);
+        item.aZ(prefix + "note", note);
+      } catch(System.Exception ex) {
+        throw new iG(ex);
+      }
+    }
+
+    protected internal string BuildAddress(llT item, string prefix, string defaultAddress) {
+      bool useDefault = Ro.uE(item.Wo("useDefaultAddress"), true);
+      bool hasFields = false;
+      if(item.SR().Wg(prefix + "*").Length > 0) {
+        hasFields = true;
+      }
+      try {
+        BqK address = new BqK();
+        if(!Ro.bo(defaultAddress) && useDefault && !hasFields) {
+          address.l(defaultAddress);
+        } else {
+          if(item.Wo(prefix + "line1") != null) {
+            address.T(item.Wo(prefix + "line1"));
+          }
+          if(item.Wo(prefix + "line2") != null) {
+            address.V(item.Wo(prefix + "line2"));
+          }
+          if(item.Wo(prefix + "line3") != null) {
+            address.i(item.Wo(prefix + "line3"));
+          }
+          if(item.Wo(prefix + "line4") != null) {
+            address.h(item.Wo(prefix + "line4"));
+          }
+          if(item.Wo(prefix + "line5") != null) {
+            address.y(item.Wo(prefix + "line5"));
+          }
+          if(item.Wo(prefix + "city") != null) {
+            address.G(item.Wo(prefix + "city"));
+          }
+          if(item.Wo(prefix + "state") != null) {
+            address.D(item.Wo(prefix + "state"));
+          }
+          if(item.Wo(prefix + "postalcode") != null) {
+            address.e(item.Wo(prefix + "postalcode"));
+          }
+          if(item.Wo(prefix + "country") != null) {
+            address.u(item.Wo(prefix + "country"));
+          }
+          if(item.Wo(prefix + "note") != null) {
+            address.x(item.Wo(prefix + "note"));
+          }
+        }
+        return address.l();
+      } catch(System.Exception ex) {
+        throw new iG(ex);
+      }
+    }
+
+    protected internal static string AddressOutputs(string prefix, string entity) {
+      return AddressOutputs(prefix, entity, "");
+    }
+
+    protected internal static string AddressOutputs(string prefix, string entity, string kind) {
+      return "<output name=" + prefix + "address       desc='The full " + kind + "address of the " + entity
+        + ".'/><output name=" + prefix + "line1         desc='First line of the " + kind + "address for the " + entity
+        + ".'/><output name=" + prefix + "line2         desc='Second line of the " + kind + "address for the " + entity
+        + ".'/><output name=" + prefix + "line3         desc='Third line of the " + kind + "address for the " + entity
+        + ".'/><output name=" + prefix + "line4         desc='Fourth line of the " + kind + "address for the " + entity
+        + ".'/><output name=" + prefix + "line5         desc='Fifth line of the " + kind + "address for the " + entity
+        + ".'/><output name=" + prefix + "city          desc='City name for the " + kind + "address of the " + entity
+        + ".'/><output name=" + prefix + "state         desc='State name for the " + kind + "address of the " + entity
+        + ".'/><output name=" + prefix + "postalcode    desc='Postal code for the " + kind + "address of the " + entity
+        + ".'/><output name=" + prefix + "country       desc='Country for the " + kind + "address of the " + entity
+        + ".'/><output name=" + prefix + "note          desc='Note for the " + kind + "address of the " + entity
+        + ".'/>";
+    }
+
+    protected internal static string AddressInputs(string prefix, string entity) {
+      return AddressInputs(prefix, entity, "");
+    }
+
+    protected internal static string AddressInputs(string prefix, string entity, string kind) {
+      return "<input name=" + prefix + "line1         desc='First line of the " + kind + "address for the " + entity
+        + ".'/><input name=" + prefix + "line2         desc='Second line of the " + kind + "address for the " + entity
+        + ".'/><input name=" + prefix + "line3         desc='Third line of the " + kind + "address for the " + entity
+        + ".'/><input name=" + prefix + "line4         desc='Fourth line of the " + kind + "address for the " + entity
+        + ".'/><input name=" + prefix + "line5         desc='Fifth line of the " + kind + "address for the " + entity
+        + ".'/><input name=" + prefix + "city          desc='City name for the " + kind + "address of the " + entity
+        + ".'/><input name=" + prefix + "state         desc='State name for the " + kind + "address of the " + entity
+        + ".'/><input name=" + prefix + "postalcode    desc='Postal code for the " + kind + "address of the " + entity
+        + ".'/><input name=" + prefix + "country       desc='Country for the " + kind + "address of the " + entity
+        + ".'/><input name=" + prefix + "note          desc='Note for the " + kind + "address of the " + entity
+        + ".'/>";
+    }
+
+    protected internal string BuildDataExt(llT item, string name, int index) {
+      lTq<string[]> fields = ParseNameValuePairs(item.ag(name, index), name, "CustomField");
+      lVn result = new lVn();
+      foreach(string[] field in fields) {
+        result.cP(string.Format("<DataExt><OwnerID>0</OwnerID><DataExtName>{0}</DataExtName><DataExtValue>{1}</DataExtValue></DataExt>", field[0], field[1]));
+      }
+      return result.ToString();
+    }
+
+    protected internal string GetCustomFields(llT item, string xml) {
+      return GetCustomFields(item, xml, false, item.Wo("customFieldMode"));
+    }
+
+    protected internal string GetCustomFields(llT item, string xml, bool lineOnly, string mode) {
+      int from = 0;
+      if(lineOnly && xml.IndexOf("LineRet>") > -1) {
+        from = xml.LastIndexOf("LineRet>");
+      }
+      int start = xml.IndexOf("<DataExtRet>", from);
+      int end = xml.LastIndexOf("</DataExtRet>");
+      if(start != -1 && end != -1) {
+        return FormatCustomFields(lVc.i(xml, start, end + 13), mode);
+      }
+      return "";
+    }
+
+    protected internal string FormatCustomFields(string xml, string mode) {
+      if(mode == null) {
+        mode = "";
+      }
+      lVn result = new lVn();
+      xml = "<Item>" + xml + "</Item>";
+      Tul reader = new Tul();
+      reader.WT(xml);
+      reader.K("/Item");
+      if(reader.s() > 0) {
+        int count = reader.s();
+        for(int n = 1; n <= count; n++) {
+          reader.K("/Item/DataExtRet[" + n + "]/DataExtName");
+          string name = reader.x();
+          reader.K("/Item/DataExtRet[" + n + "]/DataExtValue");
+          string value = reader.x();
+          if(lVc.s(mode, "JSON")) {
+            if(n > 1) {
+              result.cP(", ");
+            }
+            result.cP(string.Format("{0}:{1}", Ro.bv(name), Ro.bv(value)));
+          } else {
+            result.cP("<CustomField><Name>").cP(name).cP("</Name><Value>").cP(Ro.bm(value)).cP("</Value></CustomField>");
+          }
+        }
+      }
+      if(lVc.s(mode, "JSON")) {
+        return "{" + result.ToString() + "}";
+      }
+      return result.ToString();
+    }
+
+    protected internal void ParseCustomFields(llT item, string xml) {
+      int index = 0;
+      int from = 0;
+      int lineRet = xml.LastIndexOf("LineRet>");
+      int groupRet = xml.LastIndexOf("LineGroupRet>");
+      if(groupRet > -1 || lineRet > -1) {
+        from = groupRet > lineRet ? groupRet : lineRet;
+      }
+      int start = xml.IndexOf("<DataExtRet>", from);
+      int end = xml.IndexOf("</DataExtRet>", from);
+      while(start != -1 && end != -1) {
+        string block = lVc.i(xml, start, end + 13);
+        int nameStart = block.IndexOf("<DataExtName>");
+        int nameEnd = -1;
+        if(nameStart != -1) {
+          nameEnd = block.IndexOf("</DataExtName>", nameStart);
+        }
+        int valueStart = block.IndexOf("<DataExtValue>");
+        int valueEnd = -1;
+        if(valueStart != -1) {
+          valueEnd = block.IndexOf("</DataExtValue>", valueStart);
+        }
+        if(nameEnd != -1 && valueEnd != -1) {
+          string name = Ro.bY(lVc.i(block, nameStart + 13, nameEnd));
+          string value = Ro.bY(lVc.i(block, valueStart + 14, valueEnd));
+          item.jW("customfield_name", name, index);
+          item.jW("customfield_value", value, index);
+          index++;
+        }
+        start = xml.IndexOf("<DataExtRet>", start + 12);
+        end = xml.IndexOf("</DataExtRet>", end + 13);
+      }
+    }
+
+    protected internal lTq<string[]> ParseNameValuePairs(string xml, string inputName, string element) {
+      lTq<string[]> pairs = new lTq<string[]>();
+      if(!Ro.bo(xml)) {
+        Tul reader = new Tul();
+        reader.WT("<Item>" + xml + "</Item>");
+        reader.K("/");
+        int count = reader.s();
+        try {
+          for(int n = 1; n < count + 1; n++) {
+            string[] pair = new string[2];
+            reader.K("/Item/" + element + "[" + n + "]/Name");
+            pair[0] = reader.x();
+            if(Ro.bo(pair[0])) {
+              continue;
+            }
+            pair[0] = Ro.bY(pair[0]);
+            reader.K("/Item/" + element + "[" + n + "]/Value");
+            pair[1] = reader.x();
+            if(!Ro.bo(pair[1])) {
+              pair[1] = Ro.bY(pair[1]);
+            }
+            pairs.Add(pair);
+          }
+        } catch(System.Exception) {
+          throw Goy.F("500", "The {0} input has an invalid format.", new object[] { inputName });
+        }
+      }
+      return pairs;
+    }
+
+    protected internal void UpdateInvoiceLineFields(llT item, lZx invoice) {
+      int count = item.Wa("ItemCustomFields");
+      for(int n = 0; n < count && n < invoice.bH(); n++) {
+        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
+        string lineId = invoice.Wx(n);
+        if(GetOperationMode() == 1) {
+          lineId = item.ag("itemlineid", n);
+        }
+        SendDataExt(item, invoice.bX(), invoice.bl(), "Invoice", true, fields, invoice.bM(), lineId);
+      }
+    }
+
+    protected internal void UpdateCreditCardChargeLineFields(llT item, lMj charge) {
+      int count = item.Wa("ItemCustomFields");
+      for(int n = 0; n < count && n < charge.x(); n++) {
+        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
+        string lineId = charge.qR(n);
+        if(GetOperationMode() == 1) {
+          lineId = item.ag("itemlineid", n);
+        }
+        SendDataExt(item, charge.Mw(), charge.MM(), "CreditCardCharge", true, fields, charge.Ma(), lineId);
+      }
+    }
+
+    protected internal void UpdateCreditCardCreditLineFields(llT item, lMy credit) {
+      int count = item.Wa("ItemCustomFields");
+      for(int n = 0; n < count && n < credit.b(); n++) {
+        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
+        string lineId = credit.VF(n);
+        if(GetOperationMode() == 1) {
+          lineId = item.ag("itemlineid", n);
+        }
+        SendDataExt(item, credit.Rs(), credit.RG(), "CreditCardCredit", true, fields, credit.RD(), lineId);
+      }
+    }
+
+    protected internal void UpdateBillLineFields(llT item, lqM bill) {
+      int count = item.Wa("ItemCustomFields");
+      for(int n = 0; n < count && n < bill.G(); n++) {
+        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
+        string lineId = bill.Mk(n);
+        if(GetOperationMode() == 1) {
+          lineId = item.ag("itemlineid", n);
+        }
+        SendDataExt(item, bill.DD(), bill.Dj(), "Bill", true, fields, bill.Dy(), lineId);
+      }
+    }
+
+    protected internal void UpdateCheckLineFields(llT item, lMu check) {
+      int count = item.Wa("ItemCustomFields");
+      for(int n = 0; n < count && n < check.D(); n++) {
+        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
+        string lineId = check.pL(n);
+        if(GetOperationMode() == 1) {
+          lineId = item.ag("itemlineid", n);
+        }
+        SendDataExt(item, check.aC(), check.ae(), "Check", true, fields, check.ai(), lineId);
+      }
+    }
+
+    protected internal void UpdateCreditMemoLineFields(llT item, lMe memo) {
+      int count = item.Wa("ItemCustomFields");
+      for(int n = 0; n < count && n < memo.ww(); n++) {
+        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
+        string lineId = memo.PO(n);
+        if(GetOperationMode() == 1) {
+          lineId = item.ag("itemlineid", n);
+        }
+        SendDataExt(item, memo.wc(), memo.wt(), "CreditMemo", true, fields, memo.wP(), lineId);
+      }
+    }
+
+    protected internal void UpdateEstimateLineFields(llT item, lPl estimate) {
+      int count = item.Wa("ItemCustomFields");
+      for(int n = 0; n < count && n < estimate.Q(); n++) {
+        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
+        string lineId = estimate.WT(n);
+        if(GetOperationMode() == 1) {
+          lineId = item.ag("itemlineid", n);
+        }
+        SendDataExt(item, estimate.r(), estimate.w(), "Estimate", true, fields, estimate.N(), lineId);
+      }
+    }
+
+    protected internal void UpdateItemReceiptLineFields(llT item, lZF receipt) {
+      int count = item.Wa("ItemCustomFields");
+      for(int n = 0; n < count && n < receipt.i(); n++) {
+        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
+        string lineId = receipt.iJ(n);
+        if(GetOperationMode() == 1) {
+          lineId = item.ag("itemlineid", n);
+        }
+        SendDataExt(item, receipt.x(), receipt.p(), "ItemReceipt", true, fields, receipt.kD(), lineId);
+      }
+    }
+
+    protected internal void UpdatePurchaseOrderLineFields(llT item, GoT order) {
+      int count = item.Wa("ItemCustomFields");
+      for(int n = 0; n < count && n < order.N(); n++) {
+        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
+        string lineId = order.ec(n);
+        if(GetOperationMode() == 1) {
+          lineId = item.ag("itemlineid", n);
+        }
+        SendDataExt(item, order.wm(), order.ww(), "PurchaseOrder", true, fields, order.wd(), lineId);
+      }
+    }
+
+    protected internal void UpdateSalesOrderLineFields(llT item, GjD order) {
+      int count = item.Wa("ItemCustomFields");
+      for(int n = 0; n < count && n < order.e(); n++) {
+        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
+        string lineId = order.rt(n);
+        if(GetOperationMode() == 1) {
+          lineId = item.ag("itemlineid", n);
+        }
+        SendDataExt(item, order.DA(), order.DH(), "SalesOrder", true, fields, order.DB(), lineId);
+      }
+    }
+
+    protected internal void UpdateSalesReceiptLineFields(llT item, GjF receipt) {
+      int count = item.Wa("ItemCustomFields");
+      for(int n = 0; n < count && n < receipt.z(); n++) {
+        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
+        string lineId = receipt.Cp(n);
+        if(GetOperationMode() == 1) {
+          lineId = item.ag("itemlineid", n);
+        }
+        SendDataExt(item, receipt.Ak(), receipt.AS(), "SalesReceipt", true, fields, receipt.Aq(), lineId);
+      }
+    }
+
+    protected internal void UpdateVendorCreditLineFields(llT item, Guh credit) {
+      int count = item.Wa("ItemCustomFields");
+      for(int n = 0; n < count && n < credit.h(); n++) {
+        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
+        string lineId = credit.AB(n);
+        if(GetOperationMode() == 1) {
+          lineId = item.ag("itemlineid", n);
+        }
+        SendDataExt(item, credit.xs(), credit.xx(), "VendorCredit", true, fields, credit.xG(), lineId);
+      }
+    }
+
+    private void SendDataExt(llT item, string version, string connection, string type, bool isTxn, lTq<string[]> fields, string ownerId, string lineId) {
+      for(int n = 0; n < fields.i(); n++) {
+        string[] field = fields.K(n);
+        if(GetOperationMode() == 0) {
+          string request = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", version, BuildDataExtRequest("Add", isTxn, type, ownerId, lineId, field[0], field[1]));
+          LogRequest(item, "DataExtAdd", request);
+          string response = SendRaw(item, request, connection);
+          LogResponse(item, "DataExtAdd", response);
+        } else if(GetOperationMode() == 1) {
+          if(Ro.bo(field[1])) {
+            string request = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", version, BuildDataExtRequest("Del", isTxn, type, ownerId, lineId, field[0], field[1]));
+            LogRequest(item, "DataExtDel", request);
+            string response = SendRaw(item, request, connection);
+            LogResponse(item, "DataExtDel", response);
+          } else {
+            string request = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", version, BuildDataExtRequest("Mod", isTxn, type, ownerId, lineId, field[0], field[1]));
+            LogRequest(item, "DataExtMod", request);
+            string response = SendRaw(item, request, connection);
+            LogResponse(item, "DataExtMod", response);
+          }
+        }
+      }
+    }
+
+    protected internal static string BuildDataExtRequest(string action, bool isTxn, string type, string ownerId, string lineId, string name, string value) {
+      string request = string.Format("<QBXML><QBXMLMsgsRq onError=\"stopOnError\"><DataExt{0}Rq><DataExt{1}><OwnerID>0</OwnerID><DataExtName>{2}</DataExtName>", action, action, name);
+      if(!isTxn) {
+        request += string.Format("<ListDataExtType>{0}</ListDataExtType><ListObjRef><ListID>{1}</ListID></ListObjRef>", type, ownerId);
+      } else {
+        request += string.Format("<TxnDataExtType>{0}</TxnDataExtType><TxnID>{1}</TxnID>{2}", type, ownerId, Ro.bo(lineId) ? "" : "<TxnLineID>" + lineId + "</TxnLineID>", action);
+      }
+      if(!action.Equals("Del")) {
+        request = request + "<DataExtValue>" + value + "</DataExtValue>";
+      }
+      request += string.Format("</DataExt{0}></DataExt{0}Rq></QBXMLMsgsRq></QBXML>", action, action);
+      return request;
+    }
+
+    protected internal string SendRaw(llT item, string request, string connection) {
+      Goh client = new Goh(item);
+      client.Sv(connection);
+      return SendRequest(item, request, client);
+    }
+
+    protected internal string SendRequest(llT item, string request, Goh client) {
+      string response = null;
+      if(client.T() == 0) {
+        response = client.p(request);
+      }
+      lay.Ij(client, item, request);
+      if(client.T() == 1) {
+        response = client.HX();
+      }
+      return response;
+    }
+
+    protected internal void ApplyListFilter(llT item, Goo query, string fromModified, string toModified, string maxResults) {
+      try {
+        query.h(true);
+        if(!Ro.bo(fromModified)) {
+          query.xF(fromModified);
+        }
+        if(!Ro.bo(toModified)) {
+          query.xT(toModified);
+        }
+        string name = item.Wo("name");
+        if(!Ro.bo(item.Wo("name"))) {
+          string matchType;
+          if(!Ro.bo(item.Wo("namematchtype"))) {
+            matchType = item.Wo("namematchtype").ToUpper();
+          } else {
+            matchType = "CONTAINS";
+          }
+          if(matchType.EndsWith("STARTSWITH")) {
+            query.xP(name);
+          } else if(matchType.Equals("ENDSWITH")) {
+            query.xM(name);
+          } else if(matchType.Equals("CONTAINS")) {
+            query.xU(name);
+          } else {
+            throw Goy.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
+          }
+        }
+        string activeStatus = item.Wo("activestatus");
+        if(Ro.bo(activeStatus)) {
+          query.N(0);
+        } else if(activeStatus.Equals("ALL")) {
+          query.N(3);
+        } else if(activeStatus.Equals("ACTIVE")) {
+          query.N(1);
+        } else if(activeStatus.Equals("INACTIVE")) {
+          query.N(2);
+        }
+        if(!Ro.bo(item.Wo("isactive"))) {
+          string isActive = item.Wo("isactive").ToLower();
+          if(isActive.Equals("true") || isActive.Equals("t") || isActive.Equals("1")) {
+            query.N(1);
+          } else if(isActive.Equals("false") || isActive.Equals("f") || isActive.Equals("0")) {
+            query.N(2);
+          }
+        }
+        if(!Ro.bo(maxResults)) {
+          try {
+            query.F((int) GuD.r(maxResults));
+          } catch(System.Exception) {
+            throw Goy.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
+          }
+        }
+      } catch(System.Exception ex) {
+        throw new iG(ex);
+      }
+    }
+
+    protected internal void ApplyTransactionFilter(llT item, Goo query, string refNumber, string filter1, string filter2, string filter3, string filter4, string filter5, string filter6, string fromModified, string toModified, string maxResults) {
+      try {
+        string connection = item.Wo("");
+        query.SP(connection);
+        query.x(true);
+        query.h(true);
+        if(!Ro.bo(item.Wo(""))) {
+          if(item.Wo("").ToLower().Equals("false")) {
+            query.x(false);
+          }
+        }
+        if(!Ro.bo(item.Wo("includelineitems"))) {
+          if(item.Wo("includelineitems").ToLower().Equals("false")) {
+            query.h(false);
+          }
+        }
+        if(!Ro.bo(refNumber)) {
+          string matchType;
+          if(!Ro.bo(item.Wo("referencenumbermatchtype"))) {
+            matchType = item.Wo("referencenumbermatchtype").ToUpper();
+          } else {
+            matchType = "CONTAINS";
+          }
+          if(matchType.EndsWith("STARTSWITH")) {
+            query.xO(refNumber);
+          } else if(matchType.Equals("ENDSWITH")) {
+            query.xj(refNumber);
+          } else if(matchType.Equals("CONTAINS")) {
+            query.xS(refNumber);
+          } else if(matchType.Equals("EXACT")) {
+            query.xg(refNumber);
+          } else {
+            throw Goy.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
+          }
+        }
+        if(!Ro.bo(filter1)) {
+          query.r(filter1);
+        }
+        if(!Ro.bo(filter2)) {
+          query.O(filter2);
+        }
+        if(!Ro.bo(filter3)) {
+          query.y(filter3);
+        }
+        if(!Ro.bo(filter4)) {
+          query.C(filter4);
+        }
+        if(!Ro.bo(filter5)) {
+          query.xW(filter5);
+        }
+        if(!Ro.bo(filter6)) {
+          query.xa(filter6);
+        }
+        if(!Ro.bo(fromModified)) {
+          query.xF(fromModified);
+        }
+        if(!Ro.bo(toModified)) {
+          query.xT(toModified);
+        }
+        if(!Ro.bo(maxResults)) {
+          try {
+            query.F((int) GuD.r(maxResults));
+          } catch(System.Exception) {
+            throw Goy.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
+          }
+        }
+      } catch(System.Exception ex) {
+        throw new iG(ex);
+      }
+    }
+
+    protected internal string BuildTransactionFilter(llT item, int maxReturned) {
+      lVn filter = new lVn();
+      try {
+        filter.cP(Tag("MaxReturned", maxReturned));
+        string refNumber = item.Wo("referencenumber");
+        if(!Ro.bo(refNumber)) {
+          string matchType = item.Wo("referencenumbermatchtype");
+          if(!Ro.bo(matchType)) {
+            matchType = matchType.ToUpper();
+            if(matchType.Equals("EXACT")) {
+              filter.cP(Tag("RefNumberCaseSensitive", refNumber));
+            } else if(matchType.Equals("STARTSWITH")) {
+              filter.cP(Wrap("RefNumberFilter", Tag("MatchCriterion", "StartsWith"), Tag("RefNumber", refNumber)));
+            } else if(matchType.Equals("ENDSWITH")) {
+              filter.cP(Wrap("RefNumberFilter", Tag("MatchCriterion", "EndsWith"), Tag("RefNumber", refNumber)));
+            } else if(matchType.Equals("CONTAINS")) {
+              filter.cP(Wrap("RefNumberFilter", Tag("MatchCriterion", "Contains"), Tag("RefNumber", refNumber)));
+            } else {
+              throw Goy.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
+            }
+          }
+        }
+        string fromModified = FormatModifiedDate(item, item.Wo("startmodifieddate"));
+        string toModified = FormatModifiedDate(item, item.Wo("endmodifieddate"));
+        if(!Ro.bo(fromModified) && !Ro.bo(toModified)) {
+          filter.cP(Wrap("TransactionModifiedDateRangeFilter", Tag("FromModifiedDate", fromModified), Tag("ToModifiedDate", toModified)));
+        } else if(!Ro.bo(fromModified)) {
+          filter.cP(Tag("TransactionModifiedDateRangeFilter", Tag("FromModifiedDate", fromModified)));
+        } else if(!Ro.bo(toModified)) {
+          filter.cP(Tag("TransactionModifiedDateRangeFilter", Tag("ToModifiedDate", toModified)));
+        }
+        string date = FormatDate(item.Wo("date"));
+        string fromDate = Ro.bo(date) ? FormatDate(item.Wo("")) : date;
+        string toDate = Ro.bo(date) ? FormatDate(item.Wo("")) : date;
+        if(!Ro.bo(fromDate) && !Ro.bo(toDate)) {
+          filter.cP(Wrap("TransactionDateRangeFilter", Tag("FromTxnDate", fromDate), Tag("ToTxnDate", toDate)));
+        } else if(!Ro.bo(fromDate)) {
+          filter.cP(Tag("TransactionDateRangeFilter", Tag("FromTxnDate", fromDate)));
+        } else if(!Ro.bo(toDate)) {
+          filter.cP(Tag("TransactionDateRangeFilter", Tag("ToTxnDate", toDate)));
+        }
+        filter.cP(BuildRefFilter(item, "TransactionEntityFilter", "Entity", "EntityId"));
+        filter.cP(BuildRefFilter(item, "TransactionAccountFilter", "AccountName", "AccountId"));
+        filter.cP(BuildRefFilter(item, "TransactionItemFilter", "ItemName", "ItemId"));
+        filter.cP(BuildRefFilter(item, "TransactionClassFilter", "ClassName", "ClassId"));
+        if(!Ro.bo(item.Wo("txntype"))) {
+          string[] types = Ro.ta(item.Wo("txntype"), ",");
+          lVn typeFilter = new lVn();
+          for(int n = 0; n < types.Length; n++) {
+            typeFilter.cP(Tag("TxnTypeFilter", types[n]));
+          }
+          filter.cP(Tag("TransactionTypeFilter", typeFilter.ToString()));
+        }
+        string detailLevel = item.Wo("detaillevel");
+        if(!Ro.bo(detailLevel)) {
+          filter.cP(Tag("TransactionDetailLevelFilter", detailLevel));
+        }
+        string postingStatus = item.Wo("postingstatus");
+        if(!Ro.bo(postingStatus)) {
+          filter.cP(Tag("TransactionPostingStatusFilter", postingStatus));
+        }
+        string paidStatus = item.Wo("paidstatus");
+        if(!Ro.bo(paidStatus)) {
+          if(paidStatus.ToUpper().Equals("ALL")) {
+            filter.cP(Tag("TransactionPaidStatusFilter", "Either"));
+          } else if(paidStatus.ToUpper().Equals("PAID")) {
+            filter.cP(Tag("TransactionPaidStatusFilter", "Closed"));
+          } else if(paidStatus.ToUpper().Equals("UNPAID")) {
+            filter.cP(Tag("TransactionPaidStatusFilter", "Open"));
+          }
+        }
+      } catch(System.Exception ex) {
+        throw new iG(ex);
+      }
+      return filter.ToString();
+    }
+
+    protected internal string BuildRefFilter(llT item, string filterName, string nameKey, string idKey) {
+      string name = item.Wo(nameKey.ToLower());
+      string id = item.Wo(idKey.ToLower());
+      if(!Ro.bo(id)) {
+        return Tag(filterName, Tag("ListID", id));
+      }
+      if(!Ro.bo(name)) {
+        return Tag(filterName, Tag("FullName", name));
+      }
+      return "";
+    }
+
+    protected internal bool ApplyLineItem(lTF groups, int index, llT item, int row) {
+      string lineId = item.ag("itemlineid", row);
+      string itemName = item.ag("itemname", row);
+      string itemId = item.ag("itemid", row);
+      string description = item.ag("itemdescription", row);
+      string quantity = item.ag("itemquantity", row);
+      string unit = item.ag("itemunitofmeasure", row);
+      string cost = item.ag("itemcost", row);
+      string amount = item.ag("itemamount", row);
+      string customer = item.ag("itemcustomer", row);
+      string customerId = item.ag("itemcustomerid", row);
+      string className = item.ag("itemclass", row);
+      string classId = item.ag("itemclassid", row);
+      string taxCode = item.ag("itemtaxcode", row);
+      string taxCodeId = item.ag("itemtaxcodeid", row);
+      string billableStatus = item.ag("itembillablestatus", row);
+      string overrideAccount = item.ag("itemoverrideaccount", row);
+      string overrideAccountId = item.ag("itemoverrideaccountid", row);
+      string groupName = item.ag("itemgroup", row);
+      string groupId = item.ag("itemgroupid", row);
+      string other1 = item.ag("itemother1", row);
+      string other2 = item.ag("itemother2", row);
+      string priceLevel = item.ag("itempricelevel", row);
+      string priceLevelId = item.ag("itempricelevelid", row);
+      string rate = item.ag("itemrate", row);
+      string ratePercent = item.ag("itemratepercent", row);
+      string serviceDate = item.ag("itemservicedate", row);
+      string manuallyClosed = item.ag("itemmanuallyclosed", row);
+      string behavior = item.ag("item_behavior", row);
+      string connection = item.Wo("");
+      int line = -1;
+      BKi group = null;
+      for(int n = 0; n < groups.h(); n++) {
+        BKi candidate = (BKi) groups.p(n);
+        bool groupMatch = (!Ro.bo(groupId) && candidate.M().Equals(groupId)) || (!Ro.bo(groupName) && candidate.w().Equals(groupName));
+        if(groupMatch && behavior.ToUpper().Equals("ADD")
+            || !Ro.bo(lineId) && candidate.i().Equals(lineId) && (behavior.ToUpper().Equals("UPDATE") || behavior.ToUpper().Equals("DELETE"))) {
+          group = candidate;
+          break;
+        }
+      }
+      if(behavior.ToUpper().Equals("ADD")) {
+        lineId = "-1";
+        if(group == null) {
+          if(Ro.bo(groupName) && Ro.bo(groupId)) {
+            return false;
+          }
+          group = new BKi();
+          group.i(index);
+          group.l(lineId);
+          group.YC(connection);
+          if(!Ro.bo(groupId)) {
+            group.e(groupId);
+          }
+          if(!Ro.bo(groupName)) {
+            group.C(groupName);
+          }
+          groups.Add(group);
+        }
+        if(!Ro.bo(itemName) || !Ro.bo(itemId)) {
+          group.s();
+          line = group.p() - 1;
+        } else {
+          if(!Ro.bo(quantity)) {
+            group.Yi(quantity);
+          }
+          if(!Ro.bo(unit)) {
+            group.Yl(unit);
+          }
+          return true;
+        }
+      } else if(behavior.ToUpper().Equals("UPDATE")) {
+        if(group == null) {
+          for(int n = 0; n < groups.h() && group == null; n++) {
+            BKi candidate = (BKi) groups.p(n);
+            for(int entry = 0; entry < candidate.p(); entry++) {
+              if(candidate.ai(entry).Equals(lineId)) {
+                group = candidate;
+                line = entry;
+                break;
+              }
+            }
+          }
+        } else {
+          if(!Ro.bo(quantity)) {
+            group.Yi(quantity);
+          }
+          if(IsSet(unit)) {
+            group.Yl(unit);
+          }
+          return true;
+        }
+      } else if(behavior.ToUpper().Equals("DELETE")) {
+        if(group != null) {
+          groups.Remove(group);
+          return false;
+        }
+        for(int n = 0; n < groups.h() && group == null; n++) {
+          BKi candidate = (BKi) groups.p(n);
+          for(int entry = 0; entry < candidate.p(); entry++) {
+            if(candidate.ai(entry).Equals(lineId)) {
+              group = candidate;
+              line = entry;
+              break;
+            }
+          }
+        }
+        if(group != null && line != -1) {
+          group.w(line);
+          return true;
+        }
+        return false;
+      }
+      if(group == null || line == -1) {
+        return false;
+      }
+      group.l(line, lineId);
+      if(!Ro.bo(quantity)) {
+        group.HF(line, quantity);
+      }
+      if(IsSet(unit)) {
+        group.HK(line, unit);
+      }
+      if(!Ro.bo(itemName)) {
+        group.b(line, itemName);
+      }
+      if(!Ro.bo(itemId)) {
+        group.K(line, itemId);
+      }
+      if(IsSet(description)) {
+        group.y(line, description);
+      }
+      if(!Ro.bo(cost)) {
+        group.p(line, cost);
+      }
+      if(!Ro.bo(amount)) {
+        group.T(line, amount);
+      }
+      if(IsSet(customer)) {
+        group.u(line, customer);
+      }
+      if(IsSet(customerId)) {
+        group.e(line, customerId);
+      }
+      if(IsSet(className)) {
+        group.r(line, className);
+      }
+      if(IsSet(classId)) {
+        group.F(line, classId);
+      }
+      if(IsSet(taxCode)) {
+        group.Hy(line, taxCode);
+      }
+      if(IsSet(taxCodeId)) {
+        group.Hu(line, taxCodeId);
+      }
+      if(IsSet(other1)) {
+        group.A(line, other1);
+      }
+      if(IsSet(other2)) {
+        group.z(line, other2);
+      }
+      if(IsSet(serviceDate)) {
+        group.He(line, FormatDate(serviceDate));
+      }
+      if(!Ro.bo(billableStatus)) {
+        group.x(line, GoV.Sn(billableStatus));
+      }
+      if(IsSet(overrideAccount)) {
+        group.Hq(line, overrideAccount);
+      }
+      if(IsSet(overrideAccountId)) {
+        group.HT(line, overrideAccountId);
+      }
+      if(IsSet(manuallyClosed)) {
+        if(GuD.b(manuallyClosed)) {
+          group.M(line, 1);
+        } else {
+          group.M(line, 2);
+        }
+      }
+      if(!Ro.bo(rate)) {
+        group.Hr(line, rate);
+      } else if(!Ro.bo(ratePercent)) {
+        group.Hp(line, ratePercent);
+      } else if(!Ro.bo(priceLevel)) {
+        group.Hx(line, priceLevel);
+      } else if(!Ro.bo(priceLevelId)) {
+        group.Hg(line, priceLevelId);
+      }
+      if(behavior.ToUpper().Equals("UPDATE") && Ro.bo(amount)) {
+        double quantityValue = ParseDouble(group.D(line));
+        double extra = ParseDouble(group.@as(line));
+        double rateValue = ParseDouble(group.ab(line));
+        if(quantityValue >= 0 && rateValue >= 0) {
+          group.T(line, FormatAmount((quantityValue + extra) * rateValue, 2));
+        }
+      }
+      return true;
+    }
+
+    protected internal void FlattenXml(llT item, Tul reader, string path) {
+      reader.K(path);
+      for(int n = 0; n < reader.s(); n++) {
+        string element = reader.e(n);
+        if(element.Equals("LinkedTxn") || element.EndsWith("LineRet") || element.Equals("JournalDebitLine") || element.Equals("JournalCreditLine")
+            || element.Equals("RelatedUnit") || element.Equals("DefaultUnit") || element.Equals("PriceLevelPerItemRet") || element.Equals("RateHistory")) {
+          reader.K(path + "/[" + (n + 1) + "]");
+          if(element.Equals("LineRet")) {
+            item.aZ("LineAggregateAgg#", reader.b());
+          } else {
+            item.aZ(element + "Agg#", reader.b());
+          }
+          FlattenXml(item, reader, path + "/[" + (n + 1) + "]/");
+          reader.K(path);
+        } else if(!Ro.bo(reader.M(n))) {
+          if(lVc.p(path, 1).IndexOf("/") > -1) {
+            string prefix = Ro.Mk(reader.l().Substring(reader.l().Substring(1).IndexOf("/") + 2), "/", "_");
+            item.aZ(prefix + "_" + reader.e(n) + "#", reader.M(n));
+          } else {
+            item.aZ(reader.e(n) + "#", reader.M(n));
+          }
+        } else {
+          FlattenXml(item, reader, path + "/" + reader.e(n));
+        }
+      }
+      if(path.IndexOf("/" + reader.D()) > 0) {
+        reader.K("..");
+      }
+    }
+
+    protected internal virtual int GetOperationMode() {
+      return -1;
+    }
+
+    internal bool IsSet(string value) {
+      return GetOperationMode() == 1 ? value != null : value != null && !value.Equals("");
+    }
+
+    protected internal void RequireVersion(string version, double minimum) {
+      if(ParseDouble(version) < minimum) {
+        throw Goy.F("500", "The lowest QBXML version required by the operation is {0}.", new object[] { minimum });
+      }
+    }
+
+    protected internal static string FormatDate(string value) {
+      return Ro.bo(value) ? "" : Ty.h(value, false, true).RB("yyyy-MM-dd");
+    }
+
+    protected internal string FormatDateTime(string value) {
+      return Ro.bo(value) ? "" : Ty.h(value, false, true).RB("");
+    }
+
+    protected internal string FormatModifiedDate(llT item, string value) {
+      return FormatDateTime(value);
+    }
+
+    protected internal static string TruncateDecimals(string value, int digits) {
+      if(!Ro.bo(value)) {
+        int point = value.IndexOf('.');
+        if(point > -1 && value.Length > point + digits + 1) {
+          value = lVc.i(value, 0, point + digits + 1);
+        } else if(point == -1) {
+          value += ".00";
+        }
+      }
+      return value;
+    }
+
+    protected internal static string FormatAmount(double amount, int digits) {
+      return string.Format("{0:0.00}", amount);
+    }
+
+    protected internal void WriteToFile(llT item, string xml) {
+      string file = item.Wo("writetofile");
+      if(!Ro.bo(file)) {
+        Woi.T(item, file, xml, 2, true);
+        ((FD) item.Wk("connection")).IL().t(3, Vc.Sm, xml, new object[0]);
+        item.of("writetofile", "The request XML aggregate is saved to " + file);
+      }
+    }
+
+    protected internal void LogQuery(llT item, Goo query) {
+      LogRequest(item, item.Wo("entityname") + "Query", query.Sk("SearchAggregate"));
+    }
+
+    protected internal void LogRequest(llT item, string name, string xml) {
+      TV log = ((FD) item.Wk("connection")).IL();
+      if(log != null) {
+        string connectionId = Ro.uo(item.Wo("connectionId"), "");
+        if(!Ro.bo(name)) {
+          log.t(2, Vc.k.RW(connectionId), " {0}Rq", new object[] { name });
+        }
+        if(!Ro.bo(xml)) {
+          log.t(3, Vc.k.RW(connectionId), xml, new object[0]);
+        }
+      }
+    }
+
+    protected internal void LogResponse(llT item, string name, string xml) {
+      TV log = ((FD) item.Wk("connection")).IL();
+      if(log != null) {
+        string connectionId = Ro.uo(item.Wo("connectionId"), "");
+        if(!Ro.bo(name)) {
+          log.t(2, Vc.f.RW(connectionId), "{0}Rs", new object[] { name });
+        }
+        if(!Ro.bo(xml)) {
+          log.t(3, Vc.f.RW(connectionId), xml, new object[0]);
+        }
+      }
+    }
+
+    protected internal void LogMessage(llT item, string message) {
+      TV log = ((FD) item.Wk("connection")).IL();
+      if(log != null) {
+        string connectionId = Ro.uo(item.Wo("connectionId"), "");
+        log.t(3, Vc.g.RW(connectionId), message, new object[0]);
+      }
+    }
+
+    protected internal void EnsureConnected(llT item, Goo query) {
+      if(Ro.bo(item.Wo("writetofile")) && query.T() == 0) {
+        query.V();
+      }
+    }
+
+    public static void cU(llT item, lSc client) {
+      client.Sk("EnforceMaxLength=False");
+      client.Sk("IgnoreQBOEWarnings=True");
+      client.Sk("AuthFlags=15");
+      client.Sk("UserAgent=EvdeFen Data Provider Engine - www.evdefen.example - Accepts: gzip");
+      if(!Ro.bo(item.Wo("delayafteropen"))) {
+        client.Sk("DelayAfterOpen=" + item.Wo("delayafteropen"));
+      }
+      string recordFile = item.Wo("recordtofile");
+      if(!Ro.bo(recordFile)) {
+        client.Sk("RecordToFile=\"" + recordFile + "\"");
+      }
+      client.SP(item.Wo(""));
+      string conn = item.Wo("conn");
+      if(!Ro.bo(conn)) {
+        client.Sv(conn);
+      }
+      int mode;
+      if(Ro.uN(item.Wo("provideroperation"), "reckonaccountshostedadoops")) {
+        mode = 1;
+      } else {
+        mode = Ro.bo(item.Wo("")) ? 0 : 1;
+      }
+      client.Sd(mode);
+      try {
+        string serverCert = item.Wo("SSLServerCert");
+        if(!Ro.bo(serverCert)) {
+          client.Sk("SSLAcceptServerCert=" + serverCert);
+        }
+      } catch(System.Exception ex) {
+        throw new iG(ex);
+      }
+    }
+
+    protected internal void CloseConnection(llT item, Goo query) {
+      CloseConnection(item, query, "");
+    }
+
+    protected internal void CloseConnection(llT item, Goo query, string id) {
+      bool writingToFile = !Ro.bo(item.Wo("writetofile"));
+      try {
+        if(!writingToFile) {
+          if(query.M() > 0) {
+            LogMessage(item, "Closed query " + id);
+            query.Sk("StopIterator=True");
+            StopQuery(query, item);
+          }
+          LogMessage(item, "Closed connection " + id);
+          if(openQueries.ContainsKey(id)) {
+            openQueries.Remove(id);
+          }
+          if(openQueries.A() == 0 && query.T() == 0) {
+            query.C();
+          }
+        }
+      } catch(System.Exception) {
+      }
+    }
+
+    protected internal static void SplitList(string list, lTq<string> values) {
+      if(!Ro.bo(list)) {
+        foreach(string value in Ro.tj(list, ',')) {
+          values.Add(value);
+        }
+      }
+    }
+
+    public static CultureInfo e(string name) {
+      CultureInfo invariant = CultureInfo.InvariantCulture;
+      if(Ro.bo(name)) {
+        return invariant;
+      }
+      if(name.ToLowerInvariant().Equals("invariant")) {
+        return invariant;
+      }
+      return CultureInfo.GetCultureInfo(name);
+    }
+
+    protected internal string ExtractElements(string xml, string element) {
+      lVn result = new lVn();
+      while(Ro.z(xml, "<" + element + ">", true)) {
+        int start = xml.IndexOf("<" + element + ">");
+        int end = xml.IndexOf("</" + element + ">") + element.Length + 3;
+        result.jZ(xml, start, end);
+        if(end < xml.Length) {
+          xml = lVc.i(xml, end, xml.Length - 1);
+        } else {
+          xml = "";
+        }
+      }
+      return result.l() > 0 ? result.ToString() : "";
+    }
+
+    public static void cy(lSc client, llT item) {
+      oo(client, null, item);
+    }
+
+    public static void oo(lSc client, string ticket, llT item) {
+      GoW session = new GoW(item);
+      if(session.F()) {
+        session.e(Ro.uo(ticket, client.Hq()), client.HX());
+      } else if(session.O()) {
+        session.V(Ro.uo(ticket, client.Hq()));
+        client.SB(session.K());
+      }
+    }
+
+    protected internal void StopQuery(Goo query, llT item) {
+      query.y();
+      lay.Ij(query, item, null);
+    }
+
+    protected internal void ContinueQuery(llT item, Goo query) {
+      query.N();
+      lay.Ij(query, item, null);
+    }
+
+    protected internal void ExecutePrimary(llT item, lMS request, string id) {
+      request.lD(id);
+      lay.Ij(request, item, null);
+    }
+
+    protected internal void ExecuteSecondary(llT item, lMS request, string id) {
+      request.lb(id);
+      lay.Ij(request, item, null);
+    }
+
+    protected internal void ExecutePrimary(llT item, lSh request, string id) {
+      request.b(id);
+      lay.Ij(request, item, null);
+    }
+
+    protected internal void ExecuteSecondary(llT item, lSh request, string id) {
+      request.r(id);
+      lay.Ij(request, item, null);
+    }
+
+    protected internal void ExecutePrimary(llT item, Gui request, string id) {
+      request.gX(id);
+      lay.Ij(request, item, null);
+    }
+
+    protected internal void ExecuteSecondary(llT item, Gui request, string id) {
+      request.ge(id);
+      lay.Ij(request, item, null);
+    }
+
+    protected internal void Submit(llT item, lMR request) {
+      if(!Ro.uN(item.Wo("provideroperation"), "reckonaccountshostedadoops")) {
+        if(request.l() == 0) {
+          request.Ar();
+        }
+        lay.Ij(request, item, null);
+      }
+    }
+
+    public void oM(lSc client, llT item, string key) {
+      if(!Ro.bo(key)) {
+        lookupResponses = (lVj) qB.eO(qB.xn(item), "lookupresponse");
+        if(lookupResponses.ContainsKey(key)) {
+          client.Sd(1);
+          client.SB((string) lookupResponses.D(key));
+        }
+      }
+    }
+
+    public bool djn = false;
+    protected internal lVj lookupResponses = new lVj();
+    public ClassSchema() {
+    }
+    protected internal static lVj openQueries = new lVj();
+
+    public static string djo = " <input name=conn              desc='Connection String consisting of various QuickBooks connection properties for connecting to a QuickBooks instance. If QuickBooks is not running locally, a URL must be specified (i.e. URL=\"http://myserver\"). If opening a QuickBooks file locally and QuickBooks is not already open, a company file must be specified. Example:  CompanyFile=\"C:\\mycompanyfile.qbw\". Other possible values to provide are ApplicationName, User, Password, DelayAfterClose. If using QuickBooks Online Edition: QBOEConnectionTicket, QBOESessionTicket, QBOELogin. ' source='qb_conn'/>";
+    public static string djp = " <input name=qbxmlversion      desc='The version of QBXML used. It is recommended that you set the QBXMLVersion property to correspond to the version of QuickBooks you are interacting with. The default value is 6.0.'  def='6.0' />";
+    public static string H = "<input name=logfile desc='Specifies a file where the request and response XML is logged.'/><input name=verbosity    desc='An integer describing the level of logging detail to use.'/>";
+    public static string djq = "<input name=writetofile desc='Specifies a file where the send raw XML aggregate saved.' />";
+    public static string j = "<input name=uselastsession desc='Set to True to use last QuickBooks online session ticket. Once you get an \"Invalid ticket\" exception, please set this to False to update new session ticket, then you can set this back to True to use the new session. This only works for QuickBooks Online.' values='True,False' default='False' />";
+    public static string f = djo + djp + H +j;
+    protected internal static lVj sharedLookups = new lVj();
+    public static string s = "<input name=job_status              desc='The current status of the job.'/><input name=job_startdate           desc='The start date of the job.'/><input name=job_projectedenddate    desc='The expected end date for the job.'/><input name=job_enddate             desc='The actual end date for the job.'/><input name=job_description         desc='A description of the job.'/>";
+    public static string l = "<input name=creditcard_address        desc='The address associated with the "
+        + "CreditCard.'/><input name=creditcard_expmonth       desc='The expiration month associated with the "
+        + "CreditCard.'/><input name=creditcard_expyear        desc='The expiration year associated with the "
+        + "CreditCard.'/><input name=creditcard_nameoncard     desc='The name as it appears on the customer's "
+        + "CreditCard.'/><input name=creditcard_number         desc='The credit card number on file for this "
+        + "customer.'/><input name=creditcard_postalcode     desc='The postal code associated with the Address "
+        + "and Number on file for this customer.'/>";
+    public static string X = "<input name=customfield_name#         desc='The name of a custom field, which has "
+        + "been defined by the user from within the QuickBooks UI.'/><input name=customfield_value#        "
+        + "desc='The value of a custom field.'/>";
+    public static string djs = "<output name=customfield_name#        desc='The name of a custom field.'/><output "
+        + "name=customfield_value#       desc='The value of a custom field.'/>";
+    public static string g = "<output name=itemcustomfields#       desc='The qb aggregate of a item custom field.'/>";
+    public static string k = "<output name=expensecustomfield#       desc='The qb aggregate of an expense custom field.'/>";
+    public static string a = "<output name=creditcard_address        desc='The address associated with the "
+        + "CreditCard.'/><output name=creditcard_expmonth       desc='The expiration month associated with the "
+        + "CreditCard.'/><output name=creditcard_expyear        desc='The expiration year associated with the "
+        + "CreditCard.'/><output name=creditcard_nameoncard     desc='The name as it appears on the customer's "
+        + "CreditCard.'/><output name=creditcard_number         desc='The credit card number on file for this "
+        + "customer.'/><output name=creditcard_postalcode     desc='The postal code associated with the Address "
+        + "and Number on file for this customer.'/>";
+    public static string W = "<output name=job_status             desc='The current status of the job.'/>"
+        + "<output name=job_startdate          desc='The start date of the job.'/><output name=job_projectedenddate   "
+        + "desc='The expected end date for the job.'/><output name=job_enddate            desc='The actual end "
+        + "date for the job.'/><output name=job_description        desc='A description of the job.'/><output "
+        + "name=job_typeid             desc='A job type reference Id.'/><output name=job_typename           "
+        + "desc='The name of the job type.'/>";
+    public static string i = "<output name=transactionid#                   desc='ID of a linked "
+        + "transaction.'/><output name=transactiontype#                 desc='Type of a linked transaction.'/>"
+        + "<output name=transactionreferencenumber#            desc='Reference number of a linked transaction.'/>"
+        + "<output name=transactionlinktype#             desc='Indicates the nature of a link between the "
+        + "transactions (based on amount value or quantity).'/><output name=transactionamount#               "
+        + "desc='Amount of a linked transaction.'/><output name=transactiondate#                 desc='Date "
+        + "of a linked transaction.'/>";
+  }
+}

@@ -1,0 +1,1582 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.Versioning;
+using System.Xml.XPath;
+namespace rqo240H
+{		internal class ConnectionComponent : lMD, lSV, WM, System.IDisposable {
+		
+		/// <summary>
+		/// Both shorter constructors chain to the three-argument one, so the defaults are always
+		/// applied.
+		/// </summary>
+		public ConnectionComponent() : this((BMD)null) {}
+		
+		public ConnectionComponent(BMD sink) : this(sink, (object)null) {}
+		
+		private GMV component = null;
+		private BMD eventSink = null;
+		
+		/// <summary>
+		/// sink may be null, and then every Fire method drops its event.
+		/// </summary>
+		public ConnectionComponent(BMD sink, object owner) {
+			eventSink = sink;
+			// Each call here matches a setter below, for example cz is SetAccessToken and u is
+			// SetBaseUri. A GKa from any call is swallowed, so construction never fails with it.
+			// The defaults after the failing call are then not applied.
+			try {
+				
+				// With no owner the wrapper passes itself, so the component always receives a
+				// non-null owner.
+				this.component = new GMV(this, ((owner == null)) ? this : owner);
+				this.component.cz("");
+				this.component.u("");
+				this.component.cy("");
+				this.component.cG("");
+				// J with one argument is the ExpiresIn setter. The two-argument J used by Set
+				// writes a setting by name instead.
+				this.component.J("");
+				this.component.D("");
+				// The refresh token starts as "0" rather than empty, unlike the other string
+				// defaults. GetRefreshToken returns "0" until a value is set.
+				this.component.cT("0");
+				this.component.G("");
+				this.component.Gc("");
+				this.component.GP("");
+				this.component.cV("");
+				this.component.cJ("");
+				// Keep-alive is the only setting that starts switched on.
+				this.component.O(true);
+				this.component.Ga("");
+				this.component.y("");
+				this.component.Q("");
+				this.component.cQ("");
+				this.component.hl("");
+				// y is overloaded. This int call sets the value SetHttpUseProxyAuth writes, while
+				// y("") above sets the value behind SetInitiateOAuthFirstAccessToken. Changing the
+				// literal's type moves this default to the other setting.
+				this.component.y(0);
+				this.component.cN("");
+				this.component.GR("");
+				this.component.GQ("");
+				this.component.cO("");
+				this.component.cu("");
+				this.component.cD("");
+				this.component.cF("");
+				this.component.cx("");
+				this.component.GO("");
+				this.component.GG("");
+			}
+			catch(rqo240H.GKa){}
+		}
+		
+		/// <summary>
+		/// Calling Dispose again does nothing, since the field is already null. After disposal
+		/// every accessor throws NullReferenceException, because none of them checks the field.
+		/// </summary>
+		public void Dispose() {
+			bool isDisposed = (this.component == null);
+			if (!(isDisposed)) {
+				this.component.Dispose();
+				this.component = null;
+			}
+		}
+		
+		/// <summary>
+		/// Getters call the component directly and let its exceptions pass unchanged. Only setters
+		/// and actions turn GKa into Bqa.
+		/// </summary>
+		public string GetAccessToken() {
+			string value = this.component.WF();
+			return value;
+		}
+		
+		/// <summary>
+		/// A GKa from the component is rethrown as Bqa, with the original exception handed to the
+		/// Bqa constructor.
+		/// </summary>
+		public void SetAccessToken(string value) {
+			try {
+				
+				this.component.cz(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetBaseUri() {
+			string value = this.component.D();
+			return value;
+		}
+		
+		public void SetBaseUri(string value) {
+			try {
+				
+				this.component.u(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetClientId() {
+			string value = this.component.Wl();
+			return value;
+		}
+		
+		public void SetClientId(string value) {
+			try {
+				
+				this.component.cy(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetRedirectUri() {
+			string value = this.component.We();
+			return value;
+		}
+		
+		public string GetSecret() {
+			string value = this.component.F();
+			return value;
+		}
+		
+		public void SetSecret(string value) {
+			try {
+				
+				this.component.cG(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetExpiresIn() {
+			string value = this.component.h();
+			return value;
+		}
+		
+		public void SetExpiresIn(string value) {
+			try {
+				
+				this.component.J(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetInitiateOAuth() {
+			string value = this.component.e();
+			return value;
+		}
+		
+		public void SetInitiateOAuth(string value) {
+			try {
+				
+				this.component.D(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		/// <summary>
+		/// Proxy settings live on the object returned by l(). It is fetched again on every call
+		/// rather than held in a field.
+		/// </summary>
+		public string GetProxyAuthType() {
+			string value = this.component.l().l();
+			return value;
+		}
+		
+		public void SetProxyAuthType(string value) {
+			try {
+				
+				this.component.l().D(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public int GetProxyPort() {
+			int value = this.component.l().G();
+			return value;
+		}
+		
+		public void SetProxyPort(int value) {
+			try {
+				
+				this.component.l().y(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public int GetProxySslType() {
+			int value = this.component.l().u();
+			return value;
+		}
+		
+		public void SetProxySslType(int value) {
+			try {
+				
+				this.component.l().A(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetProxyUser() {
+			string value = this.component.l().T();
+			return value;
+		}
+		
+		public void SetProxyUser(string value) {
+			try {
+				
+				this.component.l().s(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetProxyPassword() {
+			string value = this.component.l().V();
+			return value;
+		}
+		
+		public void SetProxyPassword(string value) {
+			try {
+				
+				this.component.l().Q(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetProxyAutoDetect() {
+			string value = this.component.l().i();
+			return value;
+		}
+		
+		public void SetProxyAutoDetect(string value) {
+			try {
+				
+				this.component.l().l(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetRefreshToken() {
+			string value = this.component.WD();
+			return value;
+		}
+		
+		public void SetRefreshToken(string value) {
+			try {
+				
+				this.component.cT(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetState() {
+			string value = this.component.u();
+			return value;
+		}
+		
+		public void SetState(string value) {
+			try {
+				
+				this.component.G(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetVerifier() {
+			string value = this.component.WK();
+			return value;
+		}
+		
+		public void SetVerifier(string value) {
+			try {
+				
+				this.component.Gc(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetProfile() {
+			string value = this.component.WM();
+			return value;
+		}
+		
+		public void SetProfile(string value) {
+			try {
+				
+				this.component.GP(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetAuthServer() {
+			string value = this.component.Wu();
+			return value;
+		}
+		
+		public void SetAuthServer(string value) {
+			try {
+				
+				this.component.cV(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetAuthorizationScope() {
+			string value = this.component.WG();
+			return value;
+		}
+		
+		public void SetAuthorizationScope(string value) {
+			try {
+				
+				this.component.cJ(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public bool GetKeepAlive() {
+			bool value = this.component.T();
+			return value;
+		}
+		
+		public void SetKeepAlive(bool value) {
+			try {
+				
+				this.component.O(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetInitiateOAuthRequestToken() {
+			string value = this.component.jV();
+			return value;
+		}
+		
+		public void SetInitiateOAuthRequestToken(string value) {
+			try {
+				
+				this.component.Ga(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetInitiateOAuthFirstAccessToken() {
+			string value = this.component.i();
+			return value;
+		}
+		
+		public void SetInitiateOAuthFirstAccessToken(string value) {
+			try {
+				
+				this.component.y(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetInitiateOAuthRefreshToken() {
+			string value = this.component.V();
+			return value;
+		}
+		
+		public void SetInitiateOAuthRefreshToken(string value) {
+			try {
+				
+				this.component.Q(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetOther() {
+			string value = this.component.K();
+			return value;
+		}
+		
+		public void SetOther(string value) {
+			try {
+				
+				this.component.cQ(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public void SetVerifyPeer(string value) {
+			try {
+				
+				this.component.hl(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetLastRequest() {
+			// GetLastRequest, GetLastResponse and ResetHeaders reach their members through the GFq
+			// view of the component. M() and K() here are not the component's own M() and K(),
+			// which serve GetQueryPassthrough and GetOther.
+			string value = ((rqo240H.GFq) this.component).M();
+			return value;
+		}
+		
+		public void SetHttpUseProxyAuth(int value) {
+			try {
+				
+				this.component.y(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetLastResponse() {
+			string value = ((rqo240H.GFq) this.component).K();
+			return value;
+		}
+		
+		public void SetHttpUserAgent(string value) {
+			try {
+				
+				this.component.Xd(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetMaxRows() {
+			string value = this.component.mO();
+			return value;
+		}
+		
+		public void SetMaxRows(string value) {
+			try {
+				
+				this.component.XI(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetTimeout() {
+			string value = this.component.G();
+			return value;
+		}
+		
+		public string GetNoSql() {
+			string value = this.component.Wx();
+			return value;
+		}
+		
+		public void SetNoSql(string value) {
+			try {
+				
+				this.component.cN(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetIdsMaxCount() {
+			string value = this.component.jT();
+			return value;
+		}
+		
+		public void SetIdsMaxCount(string value) {
+			try {
+				
+				this.component.GR(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetOffline() {
+			string value = this.component.ju();
+			return value;
+		}
+		
+		public void SetOffline(string value) {
+			try {
+				
+				this.component.GQ(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetQueryPassthrough() {
+			string value = this.component.M();
+			return value;
+		}
+		
+		public void SetQueryPassthrough(string value) {
+			try {
+				
+				this.component.cO(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetOAuthClientId() {
+			string value = this.component.Wi();
+			return value;
+		}
+		
+		public void SetOAuthClientId(string value) {
+			try {
+				
+				this.component.cu(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetOtherProfileParameters() {
+			string value = this.component.WV();
+			return value;
+		}
+		
+		public void SetOtherProfileParameters(string value) {
+			try {
+				
+				this.component.cD(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetPageSize() {
+			string value = this.component.Wy();
+			return value;
+		}
+		
+		public void SetPageSize(string value) {
+			try {
+				
+				this.component.cF(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetOAuthAccessTokenExpiry() {
+			string value = this.component.Wh();
+			return value;
+		}
+		
+		public void SetOAuthAccessTokenExpiry(string value) {
+			try {
+				
+				this.component.cx(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetSchema() {
+			string value = this.component.jG();
+			return value;
+		}
+		
+		public void SetSchema(string value) {
+			try {
+				
+				this.component.GO(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public string GetTables() {
+			string value = this.component.jl();
+			return value;
+		}
+		
+		public void SetTables(string value) {
+			try {
+				
+				this.component.GG(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public void ResetAccessToken() {
+			try {
+				this.component.Zn();
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		/// <summary>
+		/// Unlike the other getters, this one takes an argument and maps GKa to Bqa.
+		/// </summary>
+		public string GetOAuthAccessToken(string value) {
+			try {
+				return this.component.Hj(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public void ResetHeaders() {
+			try {
+				((rqo240H.GFq) this.component).WG();
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public void SetOAuthAccessToken(string value) {
+			try {
+				this.component.XB(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public void SetOAuthPKCEVerifier(string value) {
+			try {
+				this.component.Xk(value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public void Set(string name, string value) {
+			try {
+				this.component.J(name, value);
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public void ReleaseConnection() {
+			try {
+				this.component.ZW();
+			}
+			catch(rqo240H.GKa ex) {
+				throw new rqo240H.Bqa(ex);
+			}
+		}
+		
+		public virtual void FireError(int code, string description) {
+			bool noSink = eventSink == null;
+			if (!noSink) {
+				eventSink.Hj(code, description);
+			}
+		}
+		
+		/// <summary>
+		/// accept is an array so the sink can write into it. Whatever the sink stores is visible to
+		/// the caller after the call returns.
+		/// </summary>
+		public virtual void FireServerAuthentication(byte[] certificate, string fingerprint, string issuer, string status, bool[] accept) {
+			bool noSink = eventSink == null;
+			if (!noSink) {
+				eventSink.LS(certificate, fingerprint, issuer, status, accept);
+			}
+		}
+		
+		public virtual void FireMessage(string message) {
+			bool noSink = eventSink == null;
+			if (!noSink) {
+				eventSink.UtZ(message);
+			}
+		}
+		
+		public virtual void FireTrace(string message) {
+			bool noSink = eventSink == null;
+			if (!noSink) {
+				eventSink.Uvf(message);
+			}
+		}
+		
+		public virtual void FireStatus(int code, string message) {
+			bool noSink = eventSink == null;
+			if (!noSink) {
+				eventSink.HI(code, message);
+			}
+		}
+	}	}
+namespace rqo240H
+{	internal class CustomerComponent : ConnectionComponent, lSc {
+		
+		public CustomerComponent() {}
+		
+		/// <summary>
+		/// The base constructor runs first, so every default is in place before lSy.cU receives
+		/// this component with the context. The parameterless constructor skips that call.
+		/// </summary>
+		public CustomerComponent(llT context) {
+			lSy.cU(context, this);
+		}
+	}}
+namespace rqo240H
+{	internal class DeleteEntity : lSn, MM {
+		
+		/// <summary>
+		/// p runs before the request object is built. When F(request) returns true, the non-batch
+		/// path is skipped entirely. Any exception is wrapped in a new iG, including an iG already
+		/// thrown by InvokeNonBatch.
+		/// </summary>
+		public void Execute(llT context) {
+			p(context);
+			Goh request = new Goh(context);
+			try {
+				if(!F(request)) {
+					InvokeNonBatch(context, request);
+				}
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		/// <summary>
+		/// Every command returns an empty display name.
+		/// </summary>
+		public string GetCommandDisplayName() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, Goh request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "The id must be specified.", new object[0]);
+			}
+			// Step names come from the request. If M() returns "Invoice", this step is
+			// "InvoiceQuery", and the delete step joins O() with "Del" the same way.
+			r(context, request.M() + "Query", null);
+			// The lookup must return before the delete call is reached, and if it throws, the
+			// delete call never runs. The finally records request.Hq() even on failure. G after
+			// the block runs only on success.
+			try {
+				V(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			G(context, request, false, "Query");
+			r(context, request.O() + "Del", null);
+			try {
+				u(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			G(context, request, false, "Del");
+		}
+		
+		public DeleteEntity() {}
+	}	}
+namespace rqo240H
+{		internal class DeleteAccount : lSx, MM {
+		
+		public void Execute(llT context) {
+			lSh request = new lSh(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string GetCommandDisplayName() {
+			string name = "";
+			return name;
+		}
+		
+		/// <summary>
+		/// There are two exchanges in fixed order, a lookup by id and then the delete. Each is
+		/// bracketed by r with the step name before, r with request.Hq() in finally, and b with
+		/// request.HX() only when the call returned.
+		/// </summary>
+		private void InvokeNonBatch(llT context, lSh request) {
+			string id = context.Wo("id");
+			// The id check comes before any exchange, so a missing id leaves no recorded traffic.
+			// The error carries code "500", and {0} is filled with the entity name.
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Account"});
+			}
+			r(context, "AccountQuery", null);
+			try {
+				oF(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "AccountQuery", request.HX());
+			// Account, Customer, Employee and Item use the "ListDel" step name. The transaction
+			// commands use "TxnDel".
+			r(context, "ListDel", null);
+			try {
+				T(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "ListDel", request.HX());
+			// id and success are written only after both steps returned. A caller therefore never
+			// sees success "true" after a failed lookup or delete.
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteAccount() {}
+	}	}
+namespace rqo240H
+{		internal class DeleteBill : lSa, MM {
+		
+		public void Execute(llT context) {
+			lqM request = new lqM(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string GetCommandDisplayName() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lqM request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Bill"});
+			}
+			r(context, "BillQuery", null);
+			try {
+				G(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "BillQuery", request.HX());
+			r(context, "TxnDel", null);
+			try {
+				w(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "TxnDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteBill() {}
+	}	}
+namespace rqo240H
+{		internal class DeleteBillPayment : lSF, MM {
+		
+		public void Execute(llT context) {
+			lqZ request = new lqZ(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string GetCommandDisplayName() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lqZ request) {
+			// pn(0) is set before the id check and applies to both steps below.
+			// DeleteBillPaymentCreditCard uses the same request type and calls, but with pn(1) and
+			// a different lookup step name.
+			request.pn(0);
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});
+			}
+			r(context, "BillPaymentCheckQuery", null);
+			try {
+				Q(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "BillPaymentCheckQuery", request.HX());
+			r(context, "TxnDel", null);
+			try {
+				F(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "TxnDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteBillPayment() {}
+	}	}
+namespace rqo240H
+{		internal class DeleteBillPaymentCreditCard : lSF, MM {
+		
+		public void Execute(llT context) {
+			lqZ request = new lqZ(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string GetCommandDisplayName() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lqZ request) {
+			// The flow matches DeleteBillPayment except for pn(1) and the lookup step name. The
+			// error message still names "BillPayment".
+			request.pn(1);
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});
+			}
+			r(context, "BillPaymentCreditCardQuery", null);
+			try {
+				Q(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "BillPaymentCreditCardQuery", request.HX());
+			r(context, "TxnDel", null);
+			try {
+				F(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "TxnDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteBillPaymentCreditCard() {}
+	}	}
+namespace rqo240H
+{		internal class DeleteCheck : lSK, MM {
+		
+		public void Execute(llT context) {
+			lMu request = new lMu(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string GetCommandDisplayName() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lMu request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Check"});
+			}
+			r(context, "CheckQuery", null);
+			try {
+				D(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "CheckQuery", request.HX());
+			r(context, "TxnDel", null);
+			try {
+				i(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, "Check Delete Request:", request.Hq()); }
+			b(context, "TxnDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteCheck() {}
+	}	}
+namespace rqo240H
+{		internal class DeleteCreditCardCharge : lSZ, MM {
+		
+		public void Execute(llT context) {
+			lMj request = new lMj(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string GetCommandDisplayName() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lMj request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditCardCharge"});
+			}
+			r(context, "CreditCardChargeQuery", null);
+			try {
+				M(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "CreditCardChargeQuery", request.HX());
+			r(context, "TxnDel", null);
+			try {
+				M(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "TxnDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteCreditCardCharge() {}
+	}	}
+namespace rqo240H
+{		internal class DeleteCreditCardCredit : lFW, MM {
+		
+		public void Execute(llT context) {
+			lMy request = new lMy(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string GetCommandDisplayName() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lMy request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditCardCredit"});
+			}
+			r(context, "CreditCardCreditQuery", null);
+			try {
+				w(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "CreditCardCreditQuery", request.HX());
+			r(context, "TxnDel", null);
+			try {
+				// base.F binds to the F inherited from lFW, even if this class later declares its
+				// own F.
+				base.F(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "TxnDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteCreditCardCredit() {}
+	}	}
+namespace rqo240H
+{		internal class DeleteCreditMemo : lFl, MM {
+		
+		public void Execute(llT context) {
+			lMe request = new lMe(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string GetCommandDisplayName() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lMe request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditMemo"});
+			}
+			r(context, "CreditMemoQuery", null);
+			try {
+				u(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "CreditMemoQuery", request.HX());
+			r(context, "TxnDel", null);
+			try {
+				i(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "TxnDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteCreditMemo() {}
+	}	}
+namespace rqo240H
+{		internal class DeleteCustomer : lFu, MM {
+		
+		public void Execute(llT context) {
+			// Customer deletion uses CustomerComponent, so its records read GetLastRequest and
+			// GetLastResponse instead of Hq() and HX().
+			CustomerComponent request = new CustomerComponent(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string GetCommandDisplayName() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, CustomerComponent request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Customer"});
+			}
+			r(context, "CustomerQuery", null);
+			try {
+				oQ(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.GetLastRequest()); }
+			b(context, "CustomerQuery", request.GetLastResponse());
+			r(context, "ListDel", null);
+			try {
+				// This two-argument r is the delete call. The three-argument r around it records
+				// the exchange, and overload resolution keeps the two apart.
+				r(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.GetLastRequest()); }
+			b(context, "ListDel", request.GetLastResponse());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteCustomer() {}
+	}	}
+namespace rqo240H
+{		internal class DeleteDeposit : lFT, MM {
+		
+		public void Execute(llT context) {
+			lKK request = new lKK(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string GetCommandDisplayName() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lKK request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Deposit"});
+			}
+			r(context, "DepositQuery", null);
+			try {
+				u(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "DepositQuery", request.HX());
+			r(context, "TxnDel", null);
+			try {
+				K(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "TxnDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteDeposit() {}
+	}	}
+namespace rqo240H
+{		internal class DeleteEmployee : lFi, MM {
+		
+		public void Execute(llT context) {
+			lPo request = new lPo(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string GetCommandDisplayName() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lPo request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Employee"});
+			}
+			r(context, "EmployeeQuery", null);
+			try {
+				IY(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "EmployeeQuery", request.HX());
+			r(context, "ListDel", null);
+			try {
+				Q(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "ListDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteEmployee() {}
+	}	}
+namespace rqo240H
+{		internal class DeleteEstimate : lFc, MM {
+		
+		public void Execute(llT context) {
+			lPl request = new lPl(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string GetCommandDisplayName() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lPl request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Estimate"});
+			}
+			r(context, "EstimateQuery", null);
+			try {
+				N(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "EstimateQuery", request.HX());
+			r(context, "TxnDel", null);
+			try {
+				M(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "TxnDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteEstimate() {}
+	}	}
+namespace rqo240H
+{		internal class DeleteInventoryAdjustment : lFy, MM {
+		
+		public void Execute(llT context) {
+			lqD request = new lqD(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string GetCommandDisplayName() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lqD request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"InventoryAdjustment"});
+			}
+			r(context, "InventoryAdjustmentQuery", null);
+			try {
+				N(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "InventoryAdjustmentQuery", request.HX());
+			r(context, "TxnDel", null);
+			try {
+				b(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "TxnDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteInventoryAdjustment() {}
+	}	}
+namespace rqo240H
+{		internal class DeleteInvoice : lFn, MM {
+		
+		public void Execute(llT context) {
+			lZx request = new lZx(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string GetCommandDisplayName() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lZx request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Invoice"});
+			}
+			r(context, "InvoiceQuery", null);
+			try {
+				G(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "InvoiceQuery", request.HX());
+			r(context, "TxnDel", null);
+			try {
+				V(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "TxnDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteInvoice() {}
+	}	}
+namespace rqo240H
+{		internal class DeleteItem : lFD, MM {
+		
+		public void Execute(llT context) {
+			lZD request = new lZD(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string GetCommandDisplayName() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lZD request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Item"});
+			}
+			r(context, "ItemQuery", null);
+			try {
+				II(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "ItemQuery", request.HX());
+			r(context, "ListDel", null);
+			try {
+				e(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "ListDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteItem() {}
+	}	}

@@ -1,0 +1,2296 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace rqo240H
+{
+	internal class GFF : GTa
+	{
+		private const int ModeSingleUser = 1;
+		private const int ModeMultiUser = 2;
+		private const int ModeDontCare = 3;
+
+		private const int OmitMsgSetId = 3;
+
+		public lSV exq;
+		private string applicationName;
+		private string applicationId;
+		private string companyFile;
+		private int connectionMode;
+		protected internal string o;
+
+		public string exw;
+		private string remoteUser;
+		private string remotePassword;
+
+		public uoj eyb;
+
+		public string k = "3.0";
+		protected internal bool exr = true;
+		public bool exs = true;
+		protected internal bool exv = false;
+		private bool connectionStringParsed = false;
+		private bool busy = false;
+		private bool useLocalConnection = false;
+		internal int exz = 0;
+		private string connectionString = "";
+		protected internal byte[] eyc = null;
+		protected internal int E = 0;
+		protected internal string eyd = "";
+		protected internal string eye = "";
+		protected internal string m = "";
+		protected internal string Y = "https://apps.quickbooks.com/j/AppGateway";
+		protected internal string eyf = "https://login.quickbooks.com/j/qbn/sdkapp/connauth";
+		protected internal string eyg = "";
+		protected internal string eyh = "";
+		protected internal string U = "";
+		private string qboeLogin = "";
+		private string qboeConnectionTicket = "";
+		private string warningCodes = "";
+		protected internal bool eyj = false;
+		private bool useHkcu = false;
+		private bool debugTrace = false;
+		private bool enforceMaxLength = true;
+		public string P = "";
+		public string L = "";
+		public int eyn = 0;
+		public int B = 0;
+		public string j = "";
+		public string eyo = "";
+		public string eyp = "";
+		public int eyq = 0;
+		public int eyr = 0;
+		public string Z = "";
+		public string gk = "";
+		public string gg = "";
+		public int eys = 0;
+
+		/// <summary>
+		/// Defaults: an unnamed application, local processor mode, and a new message set ID so that
+		/// IDs are on from the start.
+		/// </summary>
+		public GFF(object connEx)
+			: base(connEx)
+		{
+			applicationName = "Unnamed Application";
+			applicationId = "";
+			companyFile = "";
+			exw = "";
+			remoteUser = "";
+			remotePassword = "";
+
+			o = GenNewMsgSetID();
+
+			connectionMode = ModeDontCare;
+			exv = false;
+
+			eyb = new uoj(connEx, this);
+		}
+
+		public void M(int code, string message)
+		{
+			if (exq != null)
+			{
+				exq.tt(code, message);
+			}
+		}
+
+		public override void a(int level, string message)
+		{
+			if (exq != null)
+			{
+				exq.a(level, message);
+			}
+		}
+
+		public void ho(string xml)
+		{
+			if (exq != null)
+			{
+				exq.St(xml);
+			}
+		}
+
+		public void hE(string xml)
+		{
+			if (exq != null)
+			{
+				exq.m(xml);
+			}
+		}
+
+		public void K(byte[] certificate, string fingerprint, string details, string status, bool[] accept)
+		{
+			if (exq != null)
+			{
+				exq.f(certificate, fingerprint, details, status, accept);
+			}
+		}
+
+		private static UIntPtr hkeyLocalMachine = new UIntPtr(0x80000002u);
+		private static UIntPtr hkeyCurrentUser = new UIntPtr(0x80000001u);
+		private static int registryAccess = 0x101;
+		private static int errorSuccess = 0x0;
+		
+		[DllImport("advapi32.dll", EntryPoint = "RegOpenKeyEx", CharSet = CharSet.Auto, SetLastError = true)]
+		public static extern int N(UIntPtr root, string subKey, int options, int access, out UIntPtr result);
+		
+		[DllImport("advapi32.dll", EntryPoint = "RegCloseKey", CharSet = CharSet.Auto, SetLastError = true)]
+		public static extern int F(UIntPtr key);
+		
+		[DllImport("advapi32.dll", EntryPoint = "RegQueryValueEx", CharSet = CharSet.Auto, SetLastError = true)]
+		private static extern uint RegQueryValueEx(UIntPtr key, string valueName, int reserved, ref Microsoft.Win32.RegistryValueKind valueKind, IntPtr data, ref int dataSize);
+
+		[DllImport("kernel32.dll", EntryPoint = "IsWow64Process")]
+		private static extern bool IsWow64Process(IntPtr process, out bool isWow64);
+
+		/// <summary>
+		/// Only Windows 5.1 and later are checked. On older systems, or when the call fails, this
+		/// returns false.
+		/// </summary>
+		static bool IsWow64()
+		{
+			var version = Environment.OSVersion.Version;
+			var supported = (version.Major == 5 && version.Minor >= 1) || (version.Major >= 6);
+			var isWow64 = false;
+
+			if (supported)
+			{
+				using (var process = System.Diagnostics.Process.GetCurrentProcess())
+				{
+					supported = IsWow64Process(process.Handle, out isWow64);
+					return supported ? isWow64 : false;
+				}
+			}
+
+			return false;
+		}
+
+		/// <summary>
+		/// output must have at least 3 slots: stdout, stderr and the exception message. Stdout is
+		/// read to the end before stderr. Kill in the finally block covers a process that is still
+		/// running if reading throws, and errors from it are ignored.
+		/// </summary>
+		static bool RunProcess(string fileName, string arguments, string[] output)
+		{
+			var process = new System.Diagnostics.Process();
+													
+			try
+			{
+				process.StartInfo.FileName = fileName;
+				process.StartInfo.Arguments = arguments;
+				process.StartInfo.CreateNoWindow = true;
+				process.StartInfo.UseShellExecute = false;
+				process.StartInfo.RedirectStandardOutput = true;
+				process.StartInfo.RedirectStandardError = true;
+
+				process.Start();
+
+				output[0] = process.StandardOutput.ReadToEnd();
+				output[1] = process.StandardError.ReadToEnd();
+
+				process.WaitForExit();
+
+				return process.ExitCode == 0;
+			}
+			catch (Exception e)
+			{
+				output[2] = e.Message;
+
+				return false;
+			}
+			finally
+			{
+				try { process.Kill(); }
+				catch (Exception) { /* ignore */ }
+
+				process.Close();
+			}
+		}
+
+		/// <summary>
+		/// The Path value must name an existing file, which is the connector executable run for
+		/// service commands.
+		/// </summary>
+		static string GetRemoteConnectorPath(bool currentUser)
+		{
+			var path = "";
+
+			try { path = (string)ReadRegistryValue(currentUser, "Path"); }
+			catch (Exception ex) { throw new GKa(0, "Failed to get the path of Remote Connector Service from the registry: " + ex.Message); }
+
+			if (string.IsNullOrEmpty(path))
+			{
+				throw new GKa(0, "Failed to get the path of Remote Connector Service from the registry.");
+			}
+
+			if (!(System.IO.File.Exists(path)))
+			{
+				throw new GKa(0, "Remote Connector service cannot be found at \"" + path + "\".");
+			}
+
+			return path;
+		}
+		
+		/// <summary>
+		/// Returns the text between the last ':' and the last '.', trimmed and lowercased. For
+		/// example, "Service state: Started." gives "started". Output without both characters is
+		/// returned unchanged.
+		/// </summary>
+		static string GetServiceState(bool currentUser, string path)
+		{
+			if (path == null)
+				path = GetRemoteConnectorPath(currentUser);
+
+			var output = new string[3];
+
+			if (!(RunProcess(path, "/service state", output)))
+			{
+				var error = output[2];
+				if (string.IsNullOrEmpty(error))
+					error = output[1];
+				if (string.IsNullOrEmpty(error))
+					error = output[0];
+				
+				throw new GKa(0, "Failed to check state of Remote Connector: " + error);
+			}
+
+			var state = output[0];
+			
+			if (!(string.IsNullOrEmpty(state))
+				&& state.LastIndexOf(":", StringComparison.Ordinal) > 0
+				&& state.LastIndexOf(".", StringComparison.Ordinal) > 0
+			)
+			{
+				var colon = state.LastIndexOf(":", StringComparison.Ordinal);
+				var dot = state.LastIndexOf(".", StringComparison.Ordinal);
+				
+				state = state.Substring(colon + 1, dot - colon - 1);
+				state = state.Trim().ToLower();
+			}
+
+			return state;
+		}
+
+		/// <summary>
+		/// Reads a value under SOFTWARE\RemoteConnector. Inside a WOW64 process it goes through the
+		/// raw API with the access mask above. There, any failure returns null, and only string and
+		/// DWORD values are returned, through a 128-byte pinned buffer. The pinned handle and the
+		/// key are always released. Otherwise it uses the managed registry and returns null when
+		/// the key is missing.
+		/// </summary>
+		static object ReadRegistryValue(bool currentUser, string valueName)
+		{
+			try
+			{
+				if (IsWow64())
+				{
+					int access = registryAccess;
+
+					var key = UIntPtr.Zero;
+					var kind = Microsoft.Win32.RegistryValueKind.Unknown;
+
+					var size = 128;
+					var buffer = new byte[128];
+					var handle = GCHandle.Alloc(buffer, GCHandleType.Pinned);
+					var data = handle.AddrOfPinnedObject();
+
+					try
+					{
+						if (N(currentUser ? hkeyCurrentUser : hkeyLocalMachine, "SOFTWARE\\RemoteConnector", 0, access, out key) != errorSuccess)
+							throw new Exception("Failed to invoke 'RegOpenKeyEx'.");
+
+						if (RegQueryValueEx(key, valueName, 0, ref kind, data, ref size) != errorSuccess)
+							throw new Exception("Failed to invoke 'RegQueryValueEx'.");
+						
+						if (kind == Microsoft.Win32.RegistryValueKind.String)
+							return Marshal.PtrToStringAuto(data);
+
+						if (kind == Microsoft.Win32.RegistryValueKind.DWord)
+							return Marshal.PtrToStructure(data, typeof(int));
+					}
+					catch (Exception)
+					{
+					}
+					finally
+					{
+						if (key != UIntPtr.Zero)
+							F(key);
+						if (handle.IsAllocated)
+							handle.Free();
+					}
+				}
+				else
+				{
+					var root = currentUser ? Microsoft.Win32.Registry.CurrentUser : Microsoft.Win32.Registry.LocalMachine;
+					var registryKey = root.OpenSubKey("SOFTWARE\\RemoteConnector", false);
+					if (registryKey != null)
+						return registryKey.GetValue(valueName);
+				}
+			}
+			catch (Exception ex)
+			{
+				throw new GKa(0, "Failed to read 'SOFTWARE\\RemoteConnector\\" + valueName + "' value from the registry (error: " + ex.Message + ").");
+			}
+
+			return null;
+		}
+
+		/// <summary>
+		/// The LocalAuth value is used as the password for local connections. An empty or missing
+		/// value throws.
+		/// </summary>
+		public static string l(bool currentUser)
+		{
+			var localAuth = (string)ReadRegistryValue(currentUser, "LocalAuth");
+			if (string.IsNullOrEmpty(localAuth))
+				throw new GKa(0, "Failed to read 'SOFTWARE\\RemoteConnector\\LocalAuth' value from the registry.");
+			return localAuth;
+		}
+
+		/// <summary>
+		/// The Port value must be a DWORD, and a negative value is rejected.
+		/// </summary>
+		public static int M(bool currentUser)
+		{
+			var port = (int)ReadRegistryValue(currentUser, "Port");
+			if (port < 0)
+				throw new GKa(0, "Failed to read 'SOFTWARE\\RemoteConnector\\Port' value from the registry.");
+			return port;
+		}
+
+		/// <summary>
+		/// The SSLEnabled value must be a DWORD, and any nonzero value enables SSL.
+		/// </summary>
+		public static bool Q(bool currentUser)
+		{
+			var sslEnabled = (int)ReadRegistryValue(currentUser, "SSLEnabled");
+			return sslEnabled != 0;
+		}
+
+		/// <summary>
+		/// Makes sure the Remote Connector service is running. "started" returns at once. Any state
+		/// other than "stopped" throws. A stopped service is started and then checked up to 5
+		/// times, 1 second apart, which gives about 5 seconds before it fails.
+		/// </summary>
+		public static void x(bool currentUser)
+		{
+			var path = GetRemoteConnectorPath(currentUser);
+			var state = GetServiceState(currentUser, path);
+
+			if (state.Equals("started"))
+			{
+				return;
+			}
+			else if (!state.Equals("stopped"))
+			{
+				throw new GKa(0, "Remote Connector Windows service is not started (State: " + state + ").");
+			}
+			else
+			{
+				var output = new string[3];
+
+				if (!(RunProcess(path, "/service start", output)))
+				{
+					var error = output[2];
+					if (string.IsNullOrEmpty(error))
+						error = output[1];
+					if (string.IsNullOrEmpty(error))
+						error = output[0];
+
+					throw new GKa(0, "Failed to start Remote Connector Windows service: " + error);
+				}
+
+				for (int attempt = 0; attempt < 5; attempt++)
+				{
+					state = GetServiceState(currentUser, path);
+					if (state.Equals("started"))
+					{
+						return;
+					}
+
+					System.Threading.Thread.Sleep(1000); //Wait 1sec.
+				}
+				
+				throw new GKa(0, "Remote Connector Windows service is not started (State: " + state + ").");
+			}
+		}
+
+		public string N()
+		{
+			return i() ? "QBPOSXML" : "QBXML";
+		}
+
+		/// <summary>
+		/// Online requests need at least 2.0, so a lower version is raised to 2.0 and kept in k.
+		/// Exact legacy versions are matched first. After that, versions at or below 3.1 keep any
+		/// regional prefix, and higher ones lose it. For example, CA3.0 stays CA3.0 and CA5.0
+		/// becomes 5.0.
+		/// </summary>
+		private string GetXmlHeader()
+		{
+			if (y())
+			{
+				if (!D("2.0"))
+					k = "2.0";
+			}
+			
+			if (!i())
+			{
+				if (k.Equals("1.0"))
+					return "<?xml version=\"1.0\" ?>\n<!DOCTYPE QBXML PUBLIC \"-//INTUIT//DTD QBXML QBD 1.0//EN\" >\n<QBXML>";
+				else if (k.Equals("1.1"))
+					return "<?xml version=\"1.0\" ?>\n<!DOCTYPE QBXML PUBLIC \"-//INTUIT//DTD QBXML QBD 1.1//EN\" >\n<QBXML>";
+				else if (k.Equals("2.0"))
+					return "<?xml version=\"1.0\" ?>\n<?qbxml version=\"2.0\"?>\n<QBXML>";
+				else if (k.Equals("CA2.0"))
+					return "<?xml version=\"1.0\" ?>\n<?qbxml version=\"CA2.0\"?>\n<QBXML>";
+				else if (G("3.1"))
+					return "<?xml version=\"1.0\" ?>\n<?qbxml version=\"" + k + "\"?>\n<QBXML>";
+				else if (k.StartsWith("CA", StringComparison.Ordinal) || k.StartsWith("OZ", StringComparison.Ordinal)
+					|| k.StartsWith("AU", StringComparison.Ordinal) || k.StartsWith("UK", StringComparison.Ordinal))
+					return "<?xml version=\"1.0\" ?>\n<?qbxml version=\"" + k.Substring(2) + "\"?>\n<QBXML>";
+				else
+					return "<?xml version=\"1.0\" ?>\n<?qbxml version=\"" + k + "\"?>\n<QBXML>";
+			}
+			else
+			{
+				return "<?xml version=\"1.0\" ?>\n<?qbposxml version=\"" + k + "\"?>\n<QBPOSXML>";
+			}
+		}
+
+		public bool D(string version)
+		{
+			return l(k, version);
+		}
+
+		/// <summary>
+		/// Online mode is on when any QBOE ticket is set. If the connection string cannot be
+		/// parsed, this reports desktop mode and does not throw.
+		/// </summary>
+		public bool y()
+		{
+			if (!connectionStringParsed)
+			{
+				try
+				{
+					hF(false);
+				}
+				catch (Exception)
+				{
+					return false;
+				}
+			}
+
+			return !eyh.Equals("") || !qboeConnectionTicket.Equals("") || !U.Equals("");
+		}
+
+		/// <summary>
+		/// True when the current version k is at or below the given version. A regional prefix on
+		/// either side is ignored. An empty argument, or any version that fails to parse, also
+		/// counts as true. For example, with k = "CA3.0", G("3.1") compares 3.0 with 3.1 and
+		/// returns true.
+		/// </summary>
+		public bool G(string version)
+		{
+			if (version.Length == 0)
+				return true;
+
+			var current = k;
+
+			if (current.StartsWith("CA", StringComparison.Ordinal) || current.StartsWith("OZ", StringComparison.Ordinal)
+				|| current.StartsWith("AU", StringComparison.Ordinal) || current.StartsWith("UK", StringComparison.Ordinal))
+				current = current.Substring(2);
+
+			if (version.StartsWith("CA", StringComparison.Ordinal) || version.StartsWith("OZ", StringComparison.Ordinal)
+				|| version.StartsWith("AU", StringComparison.Ordinal) || version.StartsWith("UK", StringComparison.Ordinal))
+				version = version.Substring(2);
+
+			int currentMajor, currentMinor, major, minor;
+
+			try
+			{
+				var dot = current.IndexOf(".", StringComparison.Ordinal);
+				currentMajor = int.Parse(current.Substring(0, dot));
+				currentMinor = int.Parse(current.Substring(dot + 1));
+
+				dot = version.IndexOf(".", StringComparison.Ordinal);
+				major = int.Parse(version.Substring(0, dot));
+				minor = int.Parse(version.Substring(dot + 1));
+			}
+			catch (Exception)
+			{
+				return true;
+			}
+
+			if (currentMajor > major)
+				return false;
+			if (currentMajor != major)
+				return true;
+
+			if (currentMinor > minor)
+				return false;
+			return true;
+		}
+
+		/// <summary>
+		/// True when version is at or above required. When required has a regional prefix, version
+		/// must have one as well, otherwise the result is false. Only the two-letter prefix is
+		/// removed, and the prefix codes themselves are not compared. For example, l("CA2.0",
+		/// "CA3.0") compares 2.0 with 3.0 and returns false. A value without a dot returns false. A
+		/// part that is not a number throws.
+		/// </summary>
+		public static bool l(string version, string required)
+		{
+			if (required.Equals(""))
+				return true;
+
+			if (required.StartsWith("CA", StringComparison.Ordinal) || required.StartsWith("OZ", StringComparison.Ordinal)
+				|| required.StartsWith("AU", StringComparison.Ordinal) || required.StartsWith("UK", StringComparison.Ordinal))
+			{
+				if (version.StartsWith("CA", StringComparison.Ordinal) || version.StartsWith("OZ", StringComparison.Ordinal)
+					|| version.StartsWith("AU", StringComparison.Ordinal) || version.StartsWith("UK", StringComparison.Ordinal))
+				{
+					version = version.Substring(2);
+					required = required.Substring(2);
+				}
+				else
+				{
+					return false;
+				}
+			}
+
+			if (version.StartsWith("CA", StringComparison.Ordinal) || version.StartsWith("OZ", StringComparison.Ordinal) 
+				|| version.StartsWith("AU", StringComparison.Ordinal) || version.StartsWith("UK", StringComparison.Ordinal))
+				version = version.Substring(2);
+
+			if (version.IndexOf(".", StringComparison.Ordinal) == -1
+				|| required.IndexOf(".", StringComparison.Ordinal) == -1)
+			{
+				return false;
+			}
+
+			int dot = version.IndexOf(".", StringComparison.Ordinal);
+
+			if (dot == -1)
+				return false;
+
+			int major = int.Parse(version.Substring(0, dot));
+			int minor = int.Parse(version.Substring(dot + 1));
+
+			dot = required.IndexOf(".", StringComparison.Ordinal);
+
+			if (dot == -1)
+				return false;
+
+			int requiredMajor = int.Parse(required.Substring(0, dot));
+			int requiredMinor = int.Parse(required.Substring(dot + 1));
+
+			if (major > requiredMajor)
+				return true;
+			if (major != requiredMajor)
+				return false;
+
+			if (minor >= requiredMinor)
+				return true;
+			return false;
+		}
+
+		protected internal string p()
+		{
+			return s(-1);
+		}
+
+		/// <summary>
+		/// Builds the request prefix: the XML header, an optional sign-on and the MsgsRq open tag.
+		/// Mode 3 clears the ID for this one header so the newMessageSetID attribute is left out.
+		/// The finally block then sets a placeholder and renews the ID, so IDs stay on for later
+		/// requests. If the ID was empty before the call, it is left empty.
+		/// </summary>
+		protected internal string s(int mode)
+		{
+			var msgSetIdWasEmpty = my().Equals("");
+
+			if (mode == OmitMsgSetId)
+				hU("");
+
+			try
+			{
+				var request = GetXmlHeader();
+
+				if (!connectionStringParsed)
+					hF(false);
+
+				if (!U.Equals(""))
+					request += BuildSignonTicketRequest();
+				
+				request += BuildMsgsRqOpenTag();
+
+				return request;
+			}
+			finally
+			{
+				if (mode == OmitMsgSetId && !msgSetIdWasEmpty)
+				{
+					hU("*");
+					LO();
+				}
+			}
+		}
+		
+		protected internal string D()
+		{
+			return i() ? "</QBPOSXMLMsgsRq></QBPOSXML>" : "</QBXMLMsgsRq></QBXML>";
+		}
+
+		public void p(bool value)
+		{
+			debugTrace = value;
+		}
+
+		public void C(bool value)
+		{
+			enforceMaxLength = value;
+		}
+
+		public bool b()
+		{
+			return debugTrace;
+		}
+
+		public bool e()
+		{
+			return enforceMaxLength;
+		}
+
+		public void w(bool value)
+		{
+			eyb.M(value);
+		}
+
+		public bool i()
+		{
+			return eyb.K();
+		}
+
+		public void T(string value)
+		{
+		}
+
+		/// <summary>
+		/// Reads the whole file into the accepted certificate. On an I/O error, the certificate is
+		/// cleared before error 181 is thrown.
+		/// </summary>
+		protected internal void A(string fileName)
+		{
+			try
+			{
+				var file = new Bqe(fileName);
+				eyc = new byte[file.UUv()];
+				file.YI(eyc, 0, eyc.Length);
+				file.UUB();
+			}
+			catch (System.IO.IOException)
+			{
+				eyc = null;
+				throw new GKS(181, "Could not open certificate file.");
+			}
+		}
+		
+		/// <summary>
+		/// Splits the stored connection string into lowercase keys and raw values. Outside quotes,
+		/// '=' ends a key. Inside quotes, '=' is kept as text. A value is captured only when its
+		/// closing quote is reached. For example, name="a=b" user="x" gives the keys name and user
+		/// with the values a=b and x. Text between a closing quote and the next '=' becomes part of
+		/// the next key and is then trimmed. Any imbalance between keys and values is reported as
+		/// error 110.
+		/// </summary>
+		public void r()
+		{
+			var keys = new BFS();
+			var values = new BFS();
+
+			try
+			{
+				var bytes = BFc.AZ(connectionString);
+
+				var start = 0;
+				var pos = 0;
+				var inQuotes = false;
+
+				while (pos < bytes.Length)
+				{
+					switch ((char)bytes[pos])
+					{
+						case '=':
+							if (inQuotes)
+								break;
+							keys.r(BFc.ow(bytes, start, pos - start).Trim().ToLower(System.Globalization.CultureInfo.InvariantCulture));
+							start = pos + 1;
+							inQuotes = false;
+							break;
+						case '"':
+							if (inQuotes)
+								values.r(BFc.ow(bytes, start, pos - start));
+							start = pos + 1;
+							inQuotes = !inQuotes;
+							break;
+						default:
+							break;
+					}
+
+					pos++;
+				}
+
+				// A key without a quoted value, or a stray quote, leaves the two lists with
+				// different lengths.
+				if (keys.l() != values.l())
+				{
+					throw new GKS(110, "Invalid value for QBConnectionString.");
+				}
+
+				applicationName = GetValue(keys, values, "applicationname");
+				if (applicationName.Equals(""))
+				{
+					applicationName = "Unnamed Application";
+				}
+
+				applicationId = GetValue(keys, values, "applicationid");
+				companyFile = GetValue(keys, values, "companyfile");
+
+				exw = GetValue(keys, values, "url");
+				remoteUser = GetValue(keys, values, "user");
+				remotePassword = GetValue(keys, values, "password");
+
+				base.L = GetIntValue(keys, values, "timeout");
+				exz = GetIntValue(keys, values, "delayafterclose");
+				exv = y(GetValue(keys, values, "userds"), "true") == 0;
+
+				eyh = GetValue(keys, values, "qboesessionticket");
+				U = GetValue(keys, values, "qboefinalsessionticket");
+				qboeConnectionTicket = GetValue(keys, values, "qboeconnectionticket");
+				qboeLogin = GetValue(keys, values, "qboelogin");
+
+				P = GetValue(keys, values, "firewallhost");
+				L = GetValue(keys, values, "firewallpassword");
+				eyn = GetIntValue(keys, values, "firewallport");
+				B = GetIntValue(keys, values, "firewalltype");
+				j = GetValue(keys, values, "firewalluser");
+
+				eyo = GetValue(keys, values, "proxyauthorization");
+				eyp = GetValue(keys, values, "proxypassword");
+				eyq = GetIntValue(keys, values, "proxyport");
+				eyr = GetIntValue(keys, values, "proxyssl");
+				Z = GetValue(keys, values, "proxyserver");
+				gk = GetValue(keys, values, "proxyuser");
+
+				gg = GetValue(keys, values, "localhost");
+				eys = GetIntValue(keys, values, "localport");
+
+				var version = GetValue(keys, values, "qbxmlversion");
+				var mode = GetValue(keys, values, "qbconnectionmode").ToLower(System.Globalization.CultureInfo.InvariantCulture);
+
+				if (!(version.Equals("")))
+				{
+					XI(version);
+				}
+				if (mode.Equals("dontcare"))
+				{
+					hv(ModeDontCare);
+				}
+				else if (mode.Equals("singleusermode"))
+				{
+					hv(ModeSingleUser);
+				}
+				else if (mode.Equals("multiusermode"))
+				{
+					hv(ModeMultiUser);
+				}
+
+				if (y(GetValue(keys, values, "uselocalconnection"), "true") == 0)
+				{
+					remoteUser = "\\localuser\\";
+					remotePassword = l(useHkcu);
+					exw = (Q(useHkcu) ? "https://localhost:" : "http://localhost:") + M(useHkcu);
+
+					x(useHkcu);
+					useLocalConnection = true;
+				}
+				else
+				{
+					useLocalConnection = false;
+				}
+
+				connectionStringParsed = true;
+			}
+			catch (Exception ex)
+			{
+				if (ex is GKa)
+				{
+					throw (GKa)ex;
+				}
+
+				applicationName = "Unnamed Application";
+				applicationId = "";
+				companyFile = "";
+				exw = "";
+				exz = 0;
+				exv = false;
+				throw new GKS(110, "Invalid value for QBConnectionString.");
+			}
+		}
+
+		/// <summary>
+		/// A missing key gives "". If a key appears twice, the lookup returns the index of one
+		/// entry, and the value comes from the values list at that index.
+		/// </summary>
+		string GetValue(BFS keys, BFS values, string name)
+		{
+			int index = keys.x(name);
+
+			if (index == -1)
+				return "";
+			else
+				return values.F(index);
+		}
+
+		/// <summary>
+		/// A missing or non-numeric value gives 0.
+		/// </summary>
+		int GetIntValue(BFS keys, BFS values, string name)
+		{
+			try
+			{
+				String value = GetValue(keys, values, name);
+				return value.Length == 0 ? 0 : int.Parse(value);
+			}
+			catch (Exception)
+			{
+				return 0;
+			}
+		}
+
+		public void hF(bool Initialize)
+		{
+			r();    //Rebuild from connection string.
+		}
+
+		void RemoveConnectionTicket()
+		{
+			RemoveConnectionStringValue("QBConnectionTicket");
+		}
+		
+		/// <summary>
+		/// Removes the key first so that a repeated set leaves one entry. The new entry is always
+		/// appended in double quotes.
+		/// </summary>
+		void SetConnectionStringValue(string name, string value)
+		{
+			RemoveConnectionStringValue(name);
+			connectionString = connectionString + " " + name + "=\"" + value + "\"";
+		}
+
+		/// <summary>
+		/// Removes the first case-sensitive occurrence of name together with its quoted value. It
+		/// cuts from the key up to the matching closing quote. A single quote anywhere after the
+		/// key is checked before a double quote. Any error is ignored, and the string is left
+		/// unchanged.
+		/// </summary>
+		void RemoveConnectionStringValue(string name)
+		{
+			// Cleared first so that the next request parses the string again, even if nothing is
+			// removed.
+			connectionStringParsed = false;
+
+			var keyIndex = connectionString.IndexOf(name, StringComparison.Ordinal);
+			
+			if (keyIndex != -1)
+			{
+				try
+				{
+					var singleQuote = connectionString.IndexOf("'", keyIndex, StringComparison.Ordinal);
+					var doubleQuote = connectionString.IndexOf("\"", keyIndex, StringComparison.Ordinal);
+
+					if (singleQuote != -1)
+					{
+						var closing = connectionString.IndexOf("'", singleQuote + 1, StringComparison.Ordinal);
+						var result = BFc.oQ(connectionString, 0, keyIndex);
+
+						if (closing < connectionString.Length)
+							result += BFc.uF(connectionString, closing + 1);
+
+						connectionString = result;
+					}
+					else if (doubleQuote != -1)
+					{
+						var closing = connectionString.IndexOf("\"", doubleQuote + 1, StringComparison.Ordinal);
+						var result = BFc.oQ(connectionString, 0, keyIndex);
+
+						if (closing < connectionString.Length)
+							result += BFc.uF(connectionString, closing + 1);
+
+						connectionString = result;
+					}
+				}
+				catch (Exception)
+				{
+				}
+			}
+		}
+		
+		/// <summary>
+		/// Stores a new connection string after changing it to double quotes. Single-quoted values
+		/// become double-quoted. A quote of the other kind inside a value is kept as a literal
+		/// character. A closing quote must be the last character or be followed by a space. For
+		/// example, Url='a"b' becomes Url="a"b".
+		/// </summary>
+		public void hl(string value)
+		{
+			connectionStringParsed = false;
+
+			// QBConnectionTicket cannot be set by the caller. If the current string already holds
+			// a ticket and the value differs, the connection is closed and the new value is
+			// dropped, not stored.
+			if (!value.Equals(connectionString))
+			{
+				if (value.IndexOf("QBConnectionTicket", StringComparison.Ordinal) != -1)
+				{
+					throw new GKS(871, "You may not set QBConnectionTicket. This value is readonly.");
+				}
+				if (connectionString.IndexOf("QBConnectionTicket", StringComparison.Ordinal) != -1)
+				{
+					NK();
+					return;
+				}
+			}
+
+			// The literal value "interrupt" is a command, not a connection string: it aborts the
+			// transport and renews the message set ID.
+			if (value.Equals("interrupt"))
+			{
+				eyb.Mp();
+				LO();
+				return;
+			}
+
+			var builder = new Bqh();
+			var quoteState = 0;
+
+			for (int index = 0; index < value.Length; index++)
+			{
+				switch (value[index])
+				{
+					case '\'':
+						switch (quoteState)
+						{
+							case 0:
+								builder.UtI('\"');
+								quoteState = 1;
+								break;
+							case 1:
+								if (index == value.Length - 1 || value[index + 1] == ' ')
+								{
+									builder.UtI('\"');
+									quoteState = 0;
+								}
+								else
+								{
+									throw new GKS(110, "Invalid value for QBConnectionString (single quotes are not allowed inside single-quoted values - use double quotes instead).");
+								}
+								break;
+							default:
+								builder.UtI(value[index]);
+								break;
+						}
+						break;
+					case '\"':
+						switch (quoteState)
+						{
+							case 0:
+								builder.UtI('\"');
+								quoteState = 2;
+								break;
+							case 2:
+								if (index == value.Length - 1 || value[index + 1] == ' ')
+								{
+									builder.UtI('\"');
+									quoteState = 0;
+								}
+								else
+								{
+									throw new GKS(110, "Invalid value for QBConnectionString (double quotes are not allowed inside double-quoted values - use single quotes instead).");
+								}
+								break;
+							default:
+								builder.UtI(value[index]);
+								break;
+						}
+						break;
+					default:
+						builder.UtI(value[index]);
+						break;
+				}
+			}
+
+			connectionString = builder.u();
+		}
+
+		public string mN()
+		{
+			return connectionString;
+		}
+		
+		public string mO()
+		{
+			return k;
+		}
+
+		public virtual void XI(string version)
+		{
+			k = version;
+		}
+
+		public void hU(string msgSetId)
+		{
+			o = msgSetId;
+		}
+
+		public string my()
+		{
+			return o;
+		}
+
+		public int mp()
+		{
+			return connectionMode;
+		}
+
+		public void hv(int mode)
+		{
+			connectionMode = mode;
+		}
+
+		private string GetClientDate()
+		{
+			try
+			{
+				var now = System.DateTime.Now;
+				return now.ToString("yyyy-MM-dd");
+			}
+			catch (Exception)
+			{
+				throw new GKS(999, "Unable to create date string.");
+			}
+		}
+
+		/// <summary>
+		/// Requires the final session ticket and an application ID. ClientDateTime holds the local
+		/// date only.
+		/// </summary>
+		string BuildSignonTicketRequest()
+		{
+			if (U.Equals(""))
+			{
+				throw new GKS(201, "You have not connected to QuickBooks Online.");
+			}
+
+			if (applicationId.Equals(""))
+			{
+				throw new GKS(201, "Application ID not specified.");
+			}
+
+			var request = "";
+			request += "<SignonMsgsRq><SignonTicketRq>";
+			request += "<ClientDateTime>" + GetClientDate() + "</ClientDateTime>";
+			request += "<SessionTicket>" + U + "</SessionTicket>";
+			request += "<Language>English</Language>";
+			request += "<AppID>" + applicationId + "</AppID>";
+			request += "<AppVer>1.0</AppVer>";
+			request += "</SignonTicketRq></SignonMsgsRq>";
+
+			return request;
+		}
+
+		/// <summary>
+		/// Requires an application ID and a QBOE login. The connection ticket may be empty.
+		/// </summary>
+		string BuildSignonDesktopRequest()
+		{
+			if (applicationId.Equals(""))
+			{
+				throw new GKS(201, "Application ID not specified.");
+			}
+
+			if (qboeLogin.Equals(""))
+			{
+				throw new GKS(201, "QBOE login not specified.");
+			}
+			var request = "";
+			request += "<SignonMsgsRq><SignonDesktopRq>";
+			request += "<ClientDateTime>" + GetClientDate() + "</ClientDateTime>";
+			request += "<ApplicationLogin>" + qboeLogin + "</ApplicationLogin>";
+			request += "<ConnectionTicket>" + qboeConnectionTicket + "</ConnectionTicket>";
+			request += "<Language>English</Language>";
+			request += "<AppID>" + applicationId + "</AppID>";
+			request += "<AppVer>1.0</AppVer>";
+			request += "</SignonDesktopRq></SignonMsgsRq>";
+
+			return request;
+		}
+
+		/// <summary>
+		/// Desktop sign-on for the online edition. The final ticket is cleared first so that the
+		/// request header carries no ticket sign-on. On success, the ticket from the response is
+		/// saved to the field and to the connection string. Any parser failure is reported as 901,
+		/// and a reported sign-on error is thrown after parsing.
+		/// </summary>
+		void SignonDesktop()
+		{
+			U = "";
+			var request = GetXmlHeader() + BuildSignonDesktopRequest() + "</" + this.N() + ">";
+			var response = hI(request);
+
+			GKa error = null;
+			GPj parser = new GPj();
+
+			try
+			{
+				parser.UfW();
+				parser.Sp(true);
+
+				parser.gt(response);
+
+				error = p(parser, 0, "/" + this.N() + "/SignonMsgsRs/SignonDesktopRs");
+
+				if (error == null)
+				{
+					parser.Sy("/" + this.N() + "/SignonMsgsRs/SignonDesktopRs/SessionTicket");
+					U = parser.AE();
+					SetConnectionStringValue("QBOEFinalSessionTicket", U);
+				}
+			}
+			catch (Exception)
+			{
+				throw new GKS(901, "Internal error in XML Parser (ParseForReturnedObject)");
+			}
+
+			if (error != null)
+			{
+				throw error;
+			}
+		}
+
+		/// <summary>
+		/// Trades the preliminary session ticket and the connection ticket for the final ticket
+		/// over HTTP. All three values are required. An absolute login URL, when set, replaces the
+		/// whole URL, including the query.
+		/// </summary>
+		void ObtainFinalSessionTicket()
+		{
+			if (eyh.Equals(""))
+			{
+				throw new GKS(651, "You do not have a preliminary QBOE session ticket.");
+			}
+			if (qboeConnectionTicket.Equals(""))
+			{
+				throw new GKS(651, "You do not have a QBOE connection ticket.");
+			}
+			if (applicationId.Equals(""))
+			{
+				throw new GKS(651, "You have not specified your ApplicationID.");
+			}
+
+			var client = new GTq(new GPV(), new object());
+
+			var url = eyf;
+			url = url + "?serviceid=2004&appid=" + applicationId + "&conntkt=" + qboeConnectionTicket + "&sessiontkt=" + eyh;
+
+			if (!(eyg.Equals("")))
+			{
+				url = eyg;
+			}
+
+			client.Cv(0);
+			client.D(url);
+
+			var bytes = client.NO();
+			var reply = BFc.Ao(bytes);
+
+			// A reply starts with a 3-digit status, and "000" means success. The rest of the reply
+			// is the ticket, so a reply shorter than 4 characters cannot hold one.
+			if (reply.Length < 4)
+			{
+				throw new GKS(651, "Unable to connect to QuickBooks Online. (Could not obtain final session ticket.)");
+			}
+
+			var status = reply.Substring(0, 3);
+			if (!(status.Equals("000")))
+			{
+				throw new GKS(651, "Unable to connect to QuickBooks Online. (Could not obtain final session ticket.)");
+			}
+
+			// The ticket is also written into the connection string, so the next parse, which runs
+			// on every request, keeps it.
+			U = BFc.uF(reply, 3);
+			SetConnectionStringValue("QBOEFinalSessionTicket", U);
+		}
+
+		/// <summary>
+		/// Reloads the accepted server certificate after any store setting changes. If loading
+		/// fails with a GKa error, the earlier certificate is kept.
+		/// </summary>
+		void LoadServerCertFromStore()
+		{
+			try
+			{
+				uGP store = new uGP(E, eyd, eye, m);
+				eyc = store.l();
+			}
+			catch (GKa)
+			{
+
+			}
+		}
+		
+		/// <summary>
+		/// "*" treats every code as a warning. Otherwise WarningCodes is a comma list matched
+		/// against the exact decimal text, for example "520,530".
+		/// </summary>
+		public bool hM(int code)
+		{
+			if (warningCodes.Equals("*"))
+			{
+				return true;
+			}
+			else
+			{
+				var codes = BFc.p(warningCodes, ",", true);
+
+				for (int index = 0; index < codes.Length; index++)
+				{
+					if (codes[index].Equals(code + ""))
+					{
+						return true;
+					}
+				}
+			}
+
+			return false;
+		}
+
+		/// <summary>
+		/// Reads the status code from attribute 0 and the message from attribute 1 at path. It
+		/// returns null on success, and also when the code is listed in WarningCodes. Listed codes
+		/// are reported as warnings instead. Any exception, including a missing path, becomes 901.
+		/// </summary>
+		protected internal GKS p(GPj parser, int requestType, string path)
+		{
+			int code;
+
+			try
+			{
+				parser.Sy(path);
+
+				code = int.Parse(parser.gJ(0));
+				
+				var error = y(code, "QuickBooks Online login failed: " + GPj.V(parser.gJ(1)), requestType);
+
+				if (error.i() == 0)
+				{
+					return null;
+				}
+				else if (this.hM(code))
+				{
+					M(error.i(), error.J());
+					return null;
+				}
+
+				return error;
+			}
+			catch (Exception)
+			{
+				throw new GKS(901, "Internal error in XML Parser (ParseForReturnedObject)");
+			}
+		}
+
+		string BuildMsgsRqOpenTag()
+		{
+			var onError = exr ? "stopOnError" : "continueOnError";
+
+			string tag;
+
+			// Online requests never carry newMessageSetID.
+			if (o.Equals("") || y())
+			{
+				tag = "<" + this.N() + "MsgsRq onError=\"" + onError + "\">";
+			}
+			else
+			{
+				tag = "<" + this.N() + "MsgsRq newMessageSetID = \"" + o + "\" onError=\"" + onError + "\">";
+			}
+
+			return tag;
+		}
+
+		/// <summary>
+		/// An empty ID means message set IDs are turned off, so it stays empty. Otherwise each sent
+		/// request gets a new ID, so a resend is not taken as the same set.
+		/// </summary>
+		protected internal void LO()
+		{
+			if (!(o.Equals("")))
+			{
+				o = GenNewMsgSetID();
+			}
+		}
+
+		/// <summary>
+		/// Builds a message set ID of the form hash-ticks-counter, for example 4512345-12345678-7.
+		/// The counter is shared by all instances and restarts at 1 after 9999. The ticks part is
+		/// taken modulo 10^8, which keeps at most 8 digits.
+		/// </summary>
+		private string GenNewMsgSetID()
+		{
+			if (X > 9998)
+			{
+				X = 0;
+			}
+
+			// Entry point for every request. Only one request may run at a time: the busy flag
+			// rejects a second call with 732 instead of queuing it. The finally block clears the
+			// flag even when the request or the response check throws, so a failed call never
+			// leaves the connection locked.
+			return GetHashCode() + "-" + (DateTime.Now.Ticks % 100000000L) + "-" + (++X);
+		}
+
+		/// <summary>
+		/// Maps a status code to a driver error, where code 0 means no error. For point of sale,
+		/// every nonzero code becomes 660. For the desktop, 2020 and codes of 1000 or more are
+		/// mapped through GKS. 520 is only a warning. 530 is a warning only when online with the
+		/// ignore flag set, otherwise it is 211. Other codes of 500 or more are unrecognized
+		/// warnings, and codes below 500 are success.
+		/// </summary>
+		protected internal GKS y(int code, string message, int requestType)
+		{
+			int mapped;
+
+			if (i())
+			{
+				if (code != 0)
+				{
+					return new GKS(660, message);
+				}
+			}
+			else
+			{
+				if (code == 2020)
+				{
+					mapped = GKS.i(code);
+					return new GKS(mapped, "Session authentication required for this connection: you must specify QBOESessionTicket before connecting.");
+				}
+
+				if (code >= 1000)
+				{
+					mapped = GKS.i(code);
+					return new GKS(mapped, message);
+				}
+
+				switch (code)
+				{
+					case 500:
+						return new GKS(702, message);
+					case 510:
+						return new GKS(510, message);
+					case 520:
+						M(520, message);
+						break;
+					case 530:
+						if (y() && eyj)
+						{
+							M(530, message);
+						}
+						else
+						{
+							return new GKS(211, message);
+						}
+						break;
+					default:
+						if (code >= 500)
+						{
+							return new GKS(999, "Unrecognized QuickBooks warning: " + code + ": " + message);
+						}
+						break;
+				}
+			}
+
+			return new GKS(0);
+		}
+
+		/// <summary>
+		/// Turns native request processor codes into driver error codes. An empty message lets GKS
+		/// supply its default text for that code.
+		/// </summary>
+		GKS MapConnectionError(int code, string response)
+		{
+			int errorCode = 0;
+			string message = "";
+
+			switch (code)
+			{
+				case 12345:
+					errorCode = 880;
+					message = "Communication was manually interrupted.";
+					break;
+				case -2147220480:
+					errorCode = 901;
+					message = "XML Generation Error. The request that was issued could not be understood by the Quickbooks request processor. Please check the QBXML Version to make sure your request is supported.";
+					break;
+				case -2147220479:
+					errorCode = 601;
+					break;
+				case -2147220477:
+					errorCode = 602;
+					break;
+				case -2147220476:
+					errorCode = 603;
+					break;
+				case -2147220475:
+					errorCode = 604;
+					message = "The software to support QuickBooks interaction has not been installed on your system.";
+					break;
+				case -2147220474:
+					errorCode = 605;
+					message = "Company file does not exist, or is of an incorrect version.";
+					break;
+				case -2147220473:
+					errorCode = 604;
+					message = "The installation of QuickBooks is incomplete.";
+					break;
+				case -2147220472:
+					errorCode = 606;
+					break;
+				case -2147220471:
+					errorCode = 605;
+					message = "The version of QuickBooks currently running cannot work with the specified file.";
+					break;
+				case -2147220470:
+					errorCode = 602;
+					message = "There is a different file open.";
+					break;
+				case -2147220464:
+					errorCode = 607;
+					break;
+				case -2147220460:
+					errorCode = 608;
+					break;
+				case -2147220459:
+					errorCode = 609;
+					break;
+				case -2147220458:
+					errorCode = 610;
+					message = "If QuickBooks is not running, a file must be specified.";
+					break;
+				case -2147220457:
+					errorCode = 610;
+					message = "If no file is open in QuickBooks, a file must be specified.";
+					break;
+				case -2147220456:
+					errorCode = 611;
+					message = "This application has not accessed this QuickBooks company data file before. The QuickBooks administrator must grant permission to access this file for the first time.";
+					break;
+				case -2147220455:
+					errorCode = 611;
+					message = "The application's certificate is invalid.";
+					break;
+				case -2147220454:
+					errorCode = 611;
+					message = "Access denied. This application does not have permission to access this QuickBooks company data file. The QuickBooks administrator may grant permission through the Integrated Application preferences.";
+					break;
+				case -2147220451:
+					errorCode = 611;
+					message = "Automatic login access denied. If automatic login is required, the QuickBooks administrator may grant permission through the Integrated Application preferences.";
+					break;
+				case -2147220450:
+					errorCode = 611;
+					message = "The application's certificate is expired. If you want to allow automatic access, log on to QuickBooks, try again, and click \"Allow Always\" when you are notified that the certificate has expired.";
+					break;
+				case -2147220445:
+					errorCode = 751;
+					message = "This instance of QuickBooks does not support the requested QBXMLVersion. Please ensure that the QBXMLVersion property is set for the correct version of Quickbooks.";
+					break;
+				case -2147220449:
+					errorCode = 603;
+					message = "QuickBooks Basic does not support integrated applications.";
+					break;
+				case -2147220448:
+					errorCode = 611;
+					message = "Access denied by the user.";
+					break;
+				case -2147220446:
+					errorCode = 612;
+					message = "QuickBooks cannot be accessed at this time. Another application is interacting with QuickBooks and both cannot run simultaneously.";
+					break;
+				case -2147220452:
+					errorCode = 820;
+					message = "A QuickBooks internal error has occurred. (Suggested workaround: Try setting DelayAfterClose in QBConnectionString.)";
+					break;
+				case -2147220468:
+					errorCode = 821;
+					message = "An attempt was made to use a session that was not properly initiated.";
+					break;
+				case -2147220467:
+					errorCode = 822;
+					message = "An attempt was made to use a connection that is invalid or was previously closed.";
+					break;
+				case -2147220465:
+					errorCode = 821;
+					message = "An attempt was made to use a connection that was not properly initiated.";
+					break;
+				case -2147220466:
+					errorCode = 823;
+					message = "Not enough memory.";
+					break;
+				case -2147220453:
+					errorCode = 824;
+					message = "Unable to lock the necessary information to allow this application access to the company file. Try again later.";
+					break;
+				case -2147220442:
+					errorCode = 699;
+					message = "Scripts are not allowed to call QBXMLRP.";
+					break;
+				case -2147220441:
+					errorCode = 699;
+					message = "Unregistered QuickBooks.";
+					break;
+				case -2147220440:
+					errorCode = 699;
+					message = "The current request processor does not support the request.";
+					break;
+				case -2147220439:
+					errorCode = 699;
+					message = "The current messageset is not supported.";
+					break;
+				case -2147220438:
+					errorCode = 699;
+					message = "Remote access is not allowed.";
+					break;
+				case -2147220437:
+					errorCode = 699;
+					message = "Unsupported interface.";
+					break;
+				case -2147220436:
+					errorCode = 699;
+					message = "Certificate has been revoked.";
+					break;
+				case -2147220478:
+					errorCode = 699;
+					message = "Unexpected error. Check the qbsdklog.txt file for possible, additional information.";
+					break;
+				case -2147220469:
+					errorCode = 699;
+					message = "Could not get the name of the current QuickBooks company data file. ";
+					break;
+				case -2147220463:
+					errorCode = 699;
+					message = "Before calling the BeginSession method, you must call the EndSession method to terminate the current session.";
+					break;
+				case -2147220462:
+					errorCode = 699;
+					message = "You cannot make multiple successive calls to the OpenConnection method. Call CloseConnection before calling OpenConnection again. ";
+					break;
+				case -2147220461:
+					errorCode = 699;
+					message = "QuickBooks does not support the rollbackOnError value of the onError attribute. ";
+					break;
+				case -2147220444:
+					errorCode = 699;
+					message = "QuickBooks did not finish its initialization. Please try again later. ";
+					break;
+				case -2147220443:
+					errorCode = 699;
+					message = "Invalid parameter.";
+					break;
+				case -2147220447:
+					errorCode = -2147220447;
+					message = "The response from the Quickbooks request processor was not a valid QBXML response. Please check the qbsdklog.txt file on your machine for more details concerning this error.";
+					break;
+
+				// Unlisted codes in the processor range become 699. The small negative codes come
+				// from the transport. Every case here appends the formatted code and any extra
+				// transport detail.
+				default:
+					if (code >= -2147220480 && code <= -2147220443)
+					{
+						errorCode = 699;
+						message = "The connection to QuickBooks failed, due to an error of type " + code + ".";
+					}
+					else if (code == -2)
+					{
+						errorCode = 850;
+						message = "A required update to QuickBooks must be installed. Please download and run the latest QuickBooks update from Intuit, and try again.";
+					}
+					else if (code == -1)
+					{
+						errorCode = 699;
+						message = "The connection to QuickBooks failed for an unknown reason.";
+					}
+					else if (code == -4)
+					{
+						errorCode = 881;
+						message = "HTTP protocol error. 517 Server Error.";
+					}
+					else if (code == -3)
+					{
+						errorCode = 851;
+						message = "The Remote Connector was unable to communicate with QuickBooks on the remote machine. Please ensure that QuickBooks 2002 Pro or higher is installed on the remote machine, with all available updates.";
+					}
+					else
+					{
+						errorCode = 851;
+						message = "Unable to find the QuickBooks Request Processor on your system. Please make sure your application is running a 32-bit process and that QuickBooks 2002 Pro or higher is installed on your system, or use the Remote Connector.";
+					}
+					
+					message += " (Error: " + BFc.QQ(code);
+					if (eyb.o.Length > 0)
+						message += " - " + eyb.o;
+					message += ").";
+					break;
+			}
+
+			if (message.Equals(""))
+				return new GKS(errorCode);
+			else
+				return new GKS(errorCode, message);
+		}
+
+		/// <summary>
+		/// A single handler for each property: property.A() true means a read, and false means a
+		/// write. Branches that fall through return "". Names not listed are passed to the base
+		/// class.
+		/// </summary>
+		protected internal override string Hj(BFR property)
+		{
+			if (property.K("IgnoreQBOEWarnings") || property.K("QBOEIgnoreUnsupportedFields"))
+			{
+				if (!property.A())
+				{
+					eyj = property.b();
+				}
+				else
+				{
+					return "" + eyj;
+				}
+			}
+			else if (property.K("sslacceptservercert"))
+			{
+				if (!property.A())
+				{
+					eyc = BFc.AZ(property.C());
+				}
+				else
+				{
+					return BFc.Ao(eyc);
+				}
+			}
+			else if (property.K("QBOpenCompanyFile"))
+			{
+				return Lp();
+			}
+			else if (property.K("sslacceptservercertfile"))
+			{
+				if (!property.A())
+				{
+					A(property.C());
+				}
+				else
+				{
+					return "";
+				}
+			}
+			else if (property.K("SSLAcceptServerCertStoreType"))
+			{
+				if (property.A())
+				{
+					return "" + E;
+				}
+				E = property.T();
+				LoadServerCertFromStore();
+
+				return "";
+			}
+			else if (property.K("SSLAcceptServerCertStore"))
+			{
+				if (property.A())
+				{
+					return eyd;
+				}
+				eyd = property.V();
+				LoadServerCertFromStore();
+
+				return "";
+			}
+			else if (property.K("SSLAcceptServerCertStorePassword"))
+			{
+				if (property.A())
+				{
+					return eye;
+				}
+				eye = property.V();
+				LoadServerCertFromStore();
+
+				return "";
+			}
+			else if (property.K("SSLAcceptServerCertSubject"))
+			{
+				if (property.A())
+				{
+					return m;
+				}
+				m = property.V();
+				LoadServerCertFromStore();
+
+				return "";
+			}
+			else if (property.K("DebugTrace"))
+			{
+				if (!property.A())
+				{
+					p(property.b());
+				}
+				else
+				{
+					return (b() ? "True" : "False");
+				}
+			}
+			else if (property.K("EnforceMaxLength"))
+			{
+				if (!property.A())
+				{
+					C(property.b());
+				}
+				else
+				{
+					return (e() ? "True" : "False");
+				}
+			}
+			else if (property.K("qboeposturl"))
+			{
+				if (!property.A())
+				{
+					Y = property.V();
+				}
+				else
+				{
+					return Y;
+				}
+			}
+			else if (property.K("qboeloginurl"))
+			{
+				if (!property.A())
+				{
+					eyf = property.V();
+				}
+				else
+				{
+					return eyf;
+				}
+			}
+			else if (property.K("qboeabsoluteloginurl"))
+			{
+				if (!property.A())
+				{
+					eyg = property.V();
+				}
+				else
+				{
+					return eyg;
+				}
+			}
+			else if (property.K("qbconnectionmode"))
+			{
+				if (!property.A())
+				{
+					hv(property.T());
+				}
+				else
+				{
+					return "" + mp();
+				}
+			}
+			else if (property.K("UseNewRateUpdatePriority"))
+			{
+				if (!property.A())
+				{
+					exs = property.b();
+				}
+				else
+				{
+					return exs ? "True" : "False";
+				}
+			}
+			else if (property.K("GetHighestVersion"))
+			{
+				// The version list has one version per line, so the last line is returned as the
+				// highest.
+				var versions = Li();
+				versions = versions.Trim();
+				var lastLine = versions.LastIndexOf("\n", StringComparison.Ordinal);
+				return BFc.uF(versions, lastLine + 1);
+			}
+			else if (property.K("GetRequestProcessorDLLVersion"))
+			{
+				return Le();
+			}
+			else if (property.K("GetSupportedVersions"))
+			{
+				return Li();
+			}
+			else if (property.K("AuthFlags"))
+			{
+				if (property.A())
+				{
+					return "" + eyb.M();
+				}
+				eyb.V(property.T());
+				return "";
+			}
+			else if (property.K("IsReadOnly"))
+			{
+				if (property.A())
+				{
+					return eyb.w() ? "True" : "False";
+				}
+				eyb.b(property.b());
+				return "";
+			}
+			else if (property.K("UnattendedModePref"))
+			{
+				if (property.A())
+				{
+					return eyb.s();
+				}
+				eyb.s(property.V());
+				return "";
+			}
+			else if (property.K("PersonalDataPref"))
+			{
+				if (property.A())
+				{
+					return eyb.p();
+				}
+				eyb.l(property.V());
+				return "";
+			}
+			else if (property.K("StopOnError"))
+			{
+				if (property.A())
+				{
+					return exr ? "True" : "False";
+				}
+				exr = property.b();
+				return "";
+			}
+			else if (property.K("RecordToFile"))
+			{
+				if (property.A())
+				{
+					return eyb.J();
+				}
+				eyb.u(property.V());
+			}
+			else if (property.K("QBOEFinalSessionTicket"))
+			{
+				if (property.A())
+				{
+					return U;
+				}
+				// The ticket is saved to the connection string as well as the field, because each
+				// request parses the string again.
+				U = property.V();
+				SetConnectionStringValue("QBOEFinalSessionTicket", U);
+			}
+			else if (property.K("QBPOS"))
+			{
+				if (property.A())
+				{
+					return "" + i();
+				}
+				w(property.b());
+			}
+			else if (property.K("QBPOSVersion"))
+			{
+				if (property.A())
+				{
+					var version = eyb.G();
+					if (version == null)
+						return "";
+					return version;
+				}
+				eyb.i(property.V());
+			}
+			else if (property.K("QBPOSPractice"))
+			{
+				if (property.A())
+				{
+					return "" + eyb.x();
+				}
+				eyb.e(property.b());
+			}
+			else if (property.K("DelayAfterOpen"))
+			{
+				if (property.A())
+				{
+					return "" + eyb.T();
+				}
+				eyb.D(property.T());
+			}
+			else if (property.K("AllowForceClose"))
+			{
+				if (property.A())
+				{
+					return "" + eyb.ML();
+				}
+				eyb.r(property.b());
+			}
+			else if (property.K("UserAgent"))
+			{
+				if (property.A())
+				{
+					return eyb.i();
+				}
+				eyb.p(property.V());
+			}
+			else if (property.K("UseHKCU"))
+			{
+				if (property.A())
+				{
+					return useHkcu ? "True" : "False";
+				}
+				else
+				{
+					useHkcu = property.b();
+				}
+			}
+			else if (property.K("WarningCodes"))
+			{
+				if (property.A())
+				{
+					return warningCodes;
+				}
+				warningCodes = property.V();
+			}
+			else
+			{
+				return base.Hj(property);
+			}
+
+			return "";
+		}
+
+		/// <summary>
+		/// Only these names may be set here. Any other name throws 401.
+		/// </summary>
+		public virtual void vR(string name, string value)
+		{
+			if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qboeposturl"))
+			{
+				Y = value;
+			}
+			else if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qboeloginurl"))
+			{
+				eyf = value;
+			}
+			else if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qboeabsoluteloginurl"))
+			{
+				eyg = value;
+			}
+			else if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qbconnectionmode"))
+			{
+				hv(BFc.x(value));
+			}
+			else
+			{
+				throw new GKS(401, name + " may not be accessed by SetSpecialField");
+			}
+		}
+
+		public virtual string XY(string name)
+		{
+			if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qboeposturl"))
+			{
+				return Y;
+			}
+			else if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qboeloginurl"))
+			{
+				return eyf;
+			}
+			else if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qboeabsoluteloginurl"))
+			{
+				return eyg;
+			}
+			else
+			{
+				throw new GKS(401, name + " may not be accessed by GetSpecialField");
+			}
+		}
+
+		public string Lp()
+		{
+			string companyFileName = "";
+
+			try
+			{
+				companyFileName = qb("x", 1);
+			}
+			catch (GKa)
+			{
+				companyFileName = "";
+			}
+
+			return companyFileName;
+		}
+
+		public string LD()
+		{
+			return companyFile;
+		}
+
+		/// <summary>
+		/// Returns 1 when the open company file differs from the requested one, and 0 when they
+		/// match. Slashes are made the same before the comparison, and the comparison is
+		/// case-sensitive. A failed query counts as no file open.
+		/// </summary>
+		public int Lb()
+		{
+			if (!connectionStringParsed)
+			{
+				hF(false);
+			}
+
+			var openFile = Lp();
+			var requestedFile = companyFile.Replace('/', '\\');
+			openFile = openFile.Replace('/', '\\');
+
+			if (!(openFile.Equals(requestedFile)))
+			{
+				return 1;
+			}
+			else
+			{
+				return 0;
+			}
+		}
+		
+		internal string Le()
+		{
+			var version = qb("GET DLL VERSION", 103);
+			return version;
+		}
+		
+		internal string Li()
+		{
+			var versions = qb("GET QBXML VERSION LIST", 104).Trim();
+			return versions;
+		}
+
+		/// <summary>
+		/// Sends a request and then renews the message set ID for the next one.
+		/// </summary>
+		protected internal string hI(string request)
+		{
+			string response = qb(request, 0);
+			LO();
+			return response;
+		}
+		
+		/// <summary>
+		/// Only a response starting with "Error:" is treated as a failure, with the code from index
+		/// 7. For example, "Error: -2147220472" maps to 606. A response shorter than 6 characters
+		/// passes through unchecked.
+		/// </summary>
+		void CheckQbxmlResponse(string response, int requestType)
+		{
+			if (response == null)
+				return;
+			if (response.Equals(""))
+				return;
+			if (response.Length < 6)
+				return;
+
+			/* Only check responses for confirmed errors. */
+			var prefix = BFc.oQ(response, 0, 6);
+			if (prefix.Equals("Error:"))
+			{
+				int code;
+				try
+				{
+					code = int.Parse(BFc.uF(response, 7));
+				}
+				catch (Exception)
+				{
+					throw new GKS(777, "parsing error");
+				}
+				throw MapConnectionError(code, response);
+			}
+		}
+		
+		/// <summary>
+		/// Point-of-sale error form: "Error: code message". If there is no space after the code,
+		/// the message is "Unknown error." Code -4 becomes 660 with the transport detail.
+		/// </summary>
+		void CheckQbposResponse(string response, int requestType)
+		{
+			if (response == null)
+				return;
+			if (response.Equals(""))
+				return;
+			if (response.Length < 6)
+				return;
+
+			var prefix = BFc.oQ(response, 0, 6);
+
+			if (prefix.Equals("Error:"))
+			{
+				var message = "";
+				int code;
+
+				try
+				{
+					var space = response.IndexOf(" ", 7, StringComparison.Ordinal);
+
+					if (space == -1)
+					{
+						code = int.Parse(BFc.uF(response, 7));
+						message = "Unknown error.";
+					}
+					else
+					{
+						code = int.Parse(BFc.oQ(response, 7, space));
+						message = BFc.uF(response, space + 1);
+					}
+
+					if (code == -4)
+					{
+						code = 660;
+						message = "QBPOS Error: " + code + " (" + eyb.o + ").";
+					}
+				}
+				catch (Exception)
+				{
+					throw new GKS(777, "parsing error");
+				}
+				throw new GKS(code, message);
+			}
+		}
+
+		/// <summary>
+		/// Opens a session. For the desktop, this sends the open command. Online, it signs on, or
+		/// trades the preliminary ticket for the final one when a preliminary ticket exists.
+		/// </summary>
+		public void Lr()
+		{
+			if (!y())
+			{
+				qb(".", 101);
+			}
+			else
+			{
+				if (eyh.Equals(""))
+				{
+					SignonDesktop();
+				}
+				else
+				{
+					ObtainFinalSessionTicket();
+				}
+
+				if (!(mO().IndexOf("CA", StringComparison.Ordinal) == -1))
+				{
+					if (!(mO().IndexOf("UK", StringComparison.Ordinal) == -1))
+					{
+						if (!(mO().IndexOf("OZ", StringComparison.Ordinal) == -1))
+						{
+							if (!D("3.0"))
+							{
+								XI("3.0");
+							}
+						}
+					}
+				}
+			}
+		}
+
+		/// <summary>
+		/// Closing does nothing online. For the desktop, the ticket is removed after the close only
+		/// when no remote URL is set.
+		/// </summary>
+		public void NK()
+		{
+			if (y())
+			{
+				return;
+			}
+
+			qb(".", 102);
+
+			if (exw.Equals(""))
+			{
+				RemoveConnectionTicket();
+			}
+		}
+
+		protected internal string qb(string request, int requestType)
+		{
+			if (busy)
+			{
+				throw new GKS(732, "Busy interacting with QuickBooks.");
+			}
+			
+			var response = "";
+
+			try
+			{
+				busy = true;
+				// The connection string is parsed again on every request, so edits made through hl
+				// or SetConnectionStringValue take effect on the next call. A parse error throws
+				// here, before any transport is used.
+				hF(false);
+
+				// Routing is decided in this order: online edition when any online ticket is set,
+				// then the local request processor when no URL is given, then the remote connector
+				// at URL.
+				if (y())
+				{
+					response = eyb.V(request, Y);
+				}
+				else
+				{
+					if (exw.Equals(""))
+					{
+						response = eyb.t(request, requestType, applicationId, applicationName, companyFile, connectionMode, exv, exz, k);
+					}
+					else
+					{
+						response = eyb.T(request, requestType, exw, remoteUser, remotePassword, base.L, applicationId, applicationName, companyFile, connectionMode, exz, k, eyc, useLocalConnection);
+					}
+				}
+
+				if (i())
+				{
+					CheckQbposResponse(response, requestType);
+				}
+				else
+				{
+					CheckQbxmlResponse(response, requestType);
+				}
+			}
+			finally
+			{
+				busy = false;
+			}
+
+			return response;
+		}
+		
+		protected internal static int X = 0;
+	}
+}

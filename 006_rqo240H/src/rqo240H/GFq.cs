@@ -1,0 +1,1722 @@
+using System;
+
+using rqo392H;
+
+namespace rqo240H {
+/// <summary> Base component for the QuickBooks driver - will never be instantiated</summary>
+
+
+internal abstract class GFq:GFF {
+
+
+   
+    
+   /// <summary>The last generated request</summary> 
+    public System.String B;
+    
+    public System.String eyu;
+    
+
+    public bool V()
+    {
+        // This holds for every prefix that makes i() true, and also for "CA".
+        bool result = k.StartsWith("CA", System.StringComparison.Ordinal) || k.StartsWith("OZ", System.StringComparison.Ordinal) || k.StartsWith("AU", System.StringComparison.Ordinal) || k.StartsWith("UK", System.StringComparison.Ordinal);
+        return  result?true:false;
+    }
+    public bool i()
+    {
+        bool result = k.StartsWith("OZ", System.StringComparison.Ordinal) || k.StartsWith("AU", System.StringComparison.Ordinal) || k.StartsWith("UK", System.StringComparison.Ordinal);
+        return  result?true:false;
+    }
+    public bool h()
+    {
+        bool exporting = isExporting;
+        return exporting;
+    }
+    
+    
+    
+    /// <summary>Attribute names and values read from the imported document</summary>
+    private uGy         importNames;
+    private uGy         importValues;
+    
+    
+   /// <summary> Names and values of response elements not matched to a field</summary>
+    protected internal uGy L;
+    protected internal uGy N;
+    
+    public uGy O;
+    public uGy eyw;
+    
+    private uGy appendAfterFields;
+    
+    private uGy appendAfterValues;
+
+    /// <summary>Database fields of the component</summary>
+    protected internal GFZ[] o;
+    protected internal int eyx;
+    
+    /// <summary>Global request mode - 0 => Synchronous , 1 => Async </summary>
+    protected internal int H;
+    
+    
+    
+    /// <summary>Comma separated list of elements to include in query responses</summary>
+    protected internal System.String eyz;
+    
+    
+    /// <summary>QBXML Request/Response object</summary>
+    public GPj eyt = new GPj();
+    
+    /// <summary>Connection options; use passed XMLProlog?</summary>
+    protected internal bool eyy = true;
+
+    /// <summary>Connection options; auto-decode HTML characters?</summary>
+    protected internal bool g = false;
+    
+    
+    private bool isExporting = false;
+    private bool isImporting = false;
+    
+    /// <summary>The sender name written to and read from exported documents.</summary>
+    private System.String senderName = "";
+    
+    /// <summary>The sender address written to and read from exported documents.</summary>
+    private System.String senderAddress = "";
+    
+    /// <summary> Global debug flag</summary>
+    public static bool ezb = false;
+    
+    /// <summary>Whether line items are forced to update.</summary>
+    private bool forceLineItemUpdate = true;
+
+    /// <summary>Initializes the new GFq object</summary>
+    /// <param name="parent">The parent component</param>
+	internal GFq(System.Object parent):base(parent)
+	{
+	    B = "";
+	    eyu = "";
+	    eyz = "";
+	    importNames = new uGy();
+	    importValues = new uGy();
+	    L = new uGy();
+	    N = new uGy();
+	    appendAfterFields = new uGy();
+	    appendAfterValues = new uGy();
+        eyt.UfW();
+	    H = 0;
+	}
+    
+    
+    /// <summary>
+    /// Gives the element name that l(), G(), u(), T(), Xa() and x() wrap around the request body
+    /// and the export content.
+    /// </summary>
+    internal abstract System.String Zo();
+
+    internal abstract System.String Zt();
+
+   
+    internal abstract System.String Zv();
+
+    internal abstract System.String Zd();
+
+   
+    internal abstract System.String ZB();
+
+    protected internal abstract void ZP();
+
+	
+    /// <summary>
+    /// Opening tags for an add request. If Zo() returns "X", the result is
+    /// "&lt;XAddRq&gt;&lt;XAdd&gt;", and G() returns the matching "&lt;/XAdd&gt;&lt;/XAddRq&gt;".
+    /// </summary>
+    internal System.String l()
+    {
+        System.String tag;
+        System.String[] parts = new String[5];
+        parts[0] = "<";
+        parts[1] = Zo();
+        parts[2] = "AddRq><";
+        parts[3] = Zo();
+        parts[4] = "Add>";
+        tag = System.String.Concat(parts);
+        return tag;
+    }
+    
+    internal System.String G()
+    {
+        System.String tag;
+        System.String[] parts = new String[5];
+        parts[0] = "</";
+        parts[1] = Zo();
+        parts[2] = "Add></";
+        parts[3] = Zo();
+        parts[4] = "AddRq>";
+        tag = System.String.Concat(parts);
+        return tag;
+    }
+
+	/// <summary>
+	/// Opening tags for a modify request. If Zo() returns "X", the result is
+	/// "&lt;XModRq&gt;&lt;XMod&gt;", and T() gives the matching close.
+	/// </summary>
+	internal System.String u()
+    {
+        System.String tag;
+
+        System.String[] parts = new String[5];
+        parts[0] = "<";
+        parts[1] = Zo();
+        parts[2] = "ModRq><";
+        parts[3] = Zo();
+        parts[4] = "Mod>";
+        tag = System.String.Concat(parts);
+        return tag;
+    }
+    
+    internal System.String T()
+    {
+        System.String tag;
+        System.String[] parts = new String[5];
+        parts[0] = "</";
+        parts[1] = Zo();
+        parts[2] = "Mod></";
+        parts[3] = Zo();
+        parts[4] = "ModRq>";
+        tag = System.String.Concat(parts);
+        return tag;
+    }
+	
+	/// <summary>
+	/// Resolves a config name to a field index and a kind. An exact field name wins. Otherwise a
+	/// "Name" or "Id" suffix is stripped and the base field is looked up, so "CustomerName" gives
+	/// the field "Customer" with kind NameField. A negative index means no field was found.
+	/// </summary>
+	private GPl FindField(System.String name)
+	{
+		int index = G(name);
+        int kind;
+        GPl result;
+		if (index >= 0)
+		{
+			result = new GPl(index, PlainField);
+		}
+		else
+		{
+			kind = PlainField;
+            if (name.EndsWith("Name", System.StringComparison.Ordinal))
+			{
+				kind = NameField;
+                index = G(BFc.oQ(name, 0, name.Length - 4));
+			}
+            else if (name.EndsWith("Id", System.StringComparison.Ordinal))
+			{
+				kind = IdField;
+                index = G(BFc.oQ(name, 0, name.Length - 2));
+			}
+			result = new GPl(index, kind);
+		}
+		return result;
+	}
+	
+	protected internal int G(System.String name)
+	{
+		int i = 0;
+        while (i < eyx)
+		{
+			System.String fieldName = o[i].oM();
+            if (BFc.uj(fieldName, name))
+			{
+			    int found = i;
+                return found;
+			}
+			i++;
+		}
+        // Callers test for index >= 0 and never for -1 exactly, so any negative value means "not
+        // found".
+        int notFound = -100;
+        return notFound;
+	}
+	
+	protected internal int IS(System.String[] names, System.String name, int count)
+	{
+		int found = - 1;
+        int i = 0;
+		while (i < count)
+		{
+			if (names[i].Equals(name))
+			{
+				found = i;
+				// Setting i to count stops the loop, so the first matching name wins when names
+				// repeat.
+				i = count;
+			}
+			i++;
+		}
+	    int result = found;
+        return result;
+	}
+	
+	/// <summary>
+	/// Copies the response value whose name matches the field's ZZ() name into the field. When
+	/// markSet is true, as during import, the field is also flagged as user-set. Returns the
+	/// matched position, or -1.
+	/// </summary>
+	protected internal int M(GFZ field, System.String[] names, System.String[] values, int count, bool markSet)
+	{
+        int index = IS(names, field.ZZ(), count);
+        if (index != - 1)
+		{
+			field.XW(values[index]);
+            if (markSet && !field.ZX())
+			{
+				field.u(true);
+			}
+		}
+		int result = index;
+        return result;
+	}
+	
+	/// <summary>
+	/// Builds the request body for an operation from the fields in index order. The field order
+	/// here becomes the element order in the XML.
+	/// </summary>
+	protected internal virtual System.String Xm(int operation)
+	{
+		System.String request = "";
+		int status;
+		bool special = false;
+		Xv(operation);
+		int i = 0;
+		while (i < eyx)
+		{
+			// Which fields take part depends on the connection mode, p() when base.y() holds and
+			// b() otherwise. On an update (operation 1) in that mode, fields with oF() set are
+			// left out.
+			if (o[i] != null && ((base.y() && o[i].p()) || (!base.y() && o[i].b()))
+			    && !(operation == 1 && base.y() && o[i].oF()))
+			{
+			    status = o[i].Xn(operation);
+				// Status 3 hands the decision to the subclass through vj(). Status 2 means the
+				// field is not emitted, and status 0 means the field is required.
+				special = status == 3;
+				if (special)
+				{
+					status = vj(i, operation);
+				}
+				if (status == 2 && o[i].ZE() && operation == 1)
+				{
+					M(801, "User-set value of " + o[i].oM() + ": " + o[i].Zq() + " cannot be set for this operation. Ignoring.");
+				}
+				// Fields delegated through vj() get their own message, so the two required-field
+				// errors can be told apart.
+				if (status == 0 && !o[i].ZX() && special)
+				{
+					throw new GKS(201, "Field " + o[i].oM() + " is required in this context.");
+				}
+				if (status == 0 && !o[i].ZX())
+				{
+					throw new GKS(201, "Required field " + o[i].oM() + " not specified.");
+				}
+				if (status != 2 && o[i].Xc(operation))
+				{
+					request += o[i].e(operation);
+				}
+                // Raw text registered through "appendafter:<field>" goes straight after that
+                // field's element, whether or not the field itself was written. It is matched by
+                // the field's ZZ() name.
+                int appendIndex = appendAfterFields.IndexOf(o[i].ZZ());
+				if (appendIndex != - 1)
+				{
+					request = System.String.Concat(request, appendAfterValues[appendIndex]);
+				}
+			}
+            i++;
+		}
+		// Operations 7 and 8 are the export forms. Response elements that matched no field are
+		// written back, so they survive an export and import round trip.
+		if (operation == 7 || operation == 8)
+		{
+			i = 0;
+			while (i < L.Count)
+			{
+				System.Object obj = request;
+                request = System.String.Concat(obj, "<", L[i], ">");
+				request = System.String.Concat(request, N[i]);
+                obj = request;
+                request = System.String.Concat(obj, "</", L[i], ">");
+				i++;
+			}
+		}
+		System.String result = request;
+        return result;
+	}
+	
+	/// <summary>
+	/// Full request layout: prolog from p(), opening tags, body, closing tags, then the trailer
+	/// from base.D(). h() later strips the message set wrapper by looking for that same trailer.
+	/// </summary>
+	protected internal virtual System.String IW(int operation, System.String start, System.String end)
+	{
+		System.String request;
+        System.String[] parts = new String[5];
+        parts[0] = p();
+        parts[1] = start;
+        parts[2] = Xm(operation);
+        parts[3] = end;
+        parts[4] = base.D();
+        request = System.String.Concat(parts);
+        return request;
+	}
+	
+	/// <summary>Checks whether this is an identifier field with a value or not.</summary>
+	/// <returns> true if this is an identifier field with value set</returns>
+	private bool HasIdValue()
+	{
+	    int i = 0;
+		while (i < eyx)
+		{
+			if (o[i] != null)
+			{
+                if (o[i].oM().Equals("Id"))
+				{
+					if (o[i].ZX())
+					{
+					    bool found = true;
+                        return found;
+					}
+				}
+			}
+            i++;
+		}
+        bool notFound = false;
+        return notFound;
+	}
+	
+	/// <summary>Creates the xml export document based on the set field values. If the primary key/id is 
+    /// specified then the fields of an edit request are used.</summary>
+	/// <returns> xml document</returns>
+	public virtual System.String x()
+	{
+		// h() reports this flag, so fields can see during Xm() that the body is being built for
+		// export.
+		isExporting = true;
+		// With an Id set, the export carries the edit fields (7). Without one it carries the add
+		// fields (8).
+		System.String body = Xm(HasIdValue() ? 7 : 8);
+		isExporting = false;
+		
+		System.String openTag = "<" + Zo() + ">";
+		System.String closeTag = "</" + Zo() + ">";
+		System.String content = "";
+		
+        if (!senderName.Equals(""))
+		{
+			content = content + "<SenderName>" + senderName + "</SenderName>";
+		}
+        
+        if (!senderAddress.Equals(""))
+		{
+			content = content + "<SenderAddress>" + senderAddress + "</SenderAddress>";
+		}
+		
+		content = content + openTag + body + closeTag;
+        
+        // The MIC covers only the content, meaning the sender elements and the object element, and
+        // not the prolog or the root tag. T() recomputes it over exactly this span, so the content
+        // must not be changed after it is computed.
+        int mic = GMK.x(content);
+        System.String document;
+
+        document = "<?xml version=\"1.0\" ?>";
+        document += "<AcctSync-Export Version=\"1.0.2" + "\" MIC=\"" + mic + "\">";
+        document += content;
+        document += "</AcctSync-Export>";
+        
+        System.String result = document;
+        return result;
+	}
+	
+	/// <summary>Launches a browser based client used for exporting.</summary>
+	public void e()
+	{
+		System.String export = x();
+        throw new GKS(862, "There is no HTTP context.");
+	}
+
+	protected internal virtual bool Xa(System.String name)
+	{
+		bool matches = name.Equals(Zo());
+        return  matches?true:false;
+	}
+	
+	/// <summary>Parses a response into the component.</summary>
+	/// <param name="response">plain xml string or HTML encoded string
+	/// </param>
+	public virtual void u(System.String response)
+	{
+	    Xd(response);
+	}
+	
+	/// <summary>Imports an exported xml document into the component.</summary>
+	/// <param name="document"></param>
+	public virtual void T(System.String document)
+	{
+        uGy elements;
+		try
+		{
+			// The previous import's attributes are dropped, even if this import fails.
+			importNames = new uGy();
+			importValues = new uGy();
+			GPj parser = new GPj();
+            parser.UfW();
+			parser.Sp(true);
+			parser.gt(document);
+			parser.Sy("/AcctSync-Export");
+			
+            // The import parser uses the same HTML-decoding option as responses do.
+            parser.o = g;
+			
+			System.String version = "";
+			System.String mic = "";
+			
+            int i = 0;
+            while (i < parser.Ab())
+			{
+				importNames.Add(parser.gc(i));
+				importValues.Add(parser.gJ(i));
+                if (parser.gc(i).Equals("Version"))
+				{
+					version = parser.gJ(i);
+				}
+                if (parser.gc(i).Equals("MIC"))
+				{
+					mic = parser.gJ(i);
+				}
+                i++;
+			}
+			
+			int exportStart = document.IndexOf("<AcctSync-Export", System.StringComparison.Ordinal);
+			// Searching from exportStart + 1 skips the root tag's own '<', so this finds the first
+			// child element. The span from here to the closing root tag is what x() hashed.
+			int contentStart = document.IndexOf("<", exportStart + 1, System.StringComparison.Ordinal);
+			int exportEnd = document.IndexOf("</AcctSync-Export>", System.StringComparison.Ordinal);
+			
+			// A missing root, a missing child or a closing tag ahead of the content all count as
+			// malformed, before any hashing is done.
+			if (exportStart == - 1 || contentStart == - 1 || exportEnd == - 1 || exportEnd < contentStart)
+			{
+				throw new GKS(500, "Invalid data for import.");
+			}
+			System.String expectedMic = GMK.x(BFc.oQ(document, contentStart, exportEnd)).ToString();
+			// The comparison is on strings, so a missing MIC attribute (an empty string) never
+			// matches a computed value.
+			if (!mic.Equals(expectedMic))
+			{
+				throw new GKS(500, "Import: MIC does not match the document content.");
+			}
+			
+			elements = parser.Ag();
+			int objectCount = 0;
+			i = 0;
+			while (i < elements.Count)
+			{
+				uni element = (uni) elements[i];
+				System.String elementName = element.u();
+                if (elementName.Equals("SenderName"))
+				{
+					
+					senderName = parser.M(element);
+				}
+				else if (elementName.Equals("SenderAddress"))
+				{
+					senderAddress = parser.l(element);
+				}
+				else if (Xa(elementName))
+				{
+					objectCount++;
+                    // A second object element ends the import with an error. By then the first
+                    // object has already been loaded into the fields.
+                    if (objectCount > 1)
+					{
+						throw new GKS(500, "Can't import multiple objects at once.");
+					}
+					System.String objectXml = parser.s(element);
+					isImporting = true;
+					// Passing true marks every imported value as user-set, so a following add or
+					// update sends it.
+					vL(objectXml, true);
+					isImporting = false;
+				}
+				else
+				{
+					throw new GKS(500, "Import: Unrecognized element " + elementName + ".");
+				}
+				i++;
+			}
+		}
+        catch (GKa ex)
+		{
+			isImporting = false;
+			if (ex is GKS)
+			{
+				throw ex;
+			}
+			throw new GKS(500, "Invalid data for import.");
+		}
+	}
+	
+    /// <summary>
+    /// Line items, line groups and custom field entries are handled elsewhere, so they are not kept
+    /// as unmatched elements.
+    /// </summary>
+    private bool IsLineElement(System.String name)
+	{
+        bool result;
+        if (name.IndexOf("LineRet", System.StringComparison.Ordinal) != - 1)
+	               {
+		               result = true;
+	               }
+	               else if (name.IndexOf("LineGroupRet", System.StringComparison.Ordinal) != - 1)
+	               {
+		               result = true;
+	               }
+	               else if (name.Equals("DataExtRet"))
+	               {
+		               result = true;
+	               }
+	               else
+	               {
+		               result = false;
+	               }
+		return result;
+	}
+    
+	/// <summary>
+	/// Adds one DataExtRet entry to the custom field lists O and eyw. It needs both a DataExtName
+	/// and a DataExtValue element, and otherwise error 901 is raised.
+	/// </summary>
+	public void i(System.String dataExt)
+	{
+        int nameStart = dataExt.IndexOf("<DataExtName>", System.StringComparison.Ordinal);
+        int nameEnd = - 1;
+		if (nameStart != - 1)
+		{
+            nameEnd = dataExt.IndexOf("</DataExtName>", nameStart, System.StringComparison.Ordinal);
+		}
+        int valueStart = dataExt.IndexOf("<DataExtValue>", System.StringComparison.Ordinal);
+        int valueEnd = - 1;
+		if (valueStart != - 1)
+		{
+			valueEnd = dataExt.IndexOf("</DataExtValue>", valueStart, System.StringComparison.Ordinal);
+		}
+		if (nameEnd != - 1 && valueEnd != - 1)
+		{
+		    // 13 and 14 are the lengths of "<DataExtName>" and "<DataExtValue>", so only the inner
+		    // text is taken before it is decoded.
+		    System.String name = GPj.V(BFc.oQ(dataExt, nameStart + 13, nameEnd));
+            System.String value = GPj.V(BFc.oQ(dataExt, valueStart + 14, valueEnd));
+			O.Add(name);
+			eyw.Add(value);
+		}
+		else
+		{
+			throw new GKS(901, "Error in XML Parser: No elements available.");
+		}
+	}
+	
+	/// <summary>
+	/// Spreads the children of the first response element over the fields. Anything that matches no
+	/// field and is not a line element goes into L and N, and every DataExtRet is added to O and
+	/// eyw.
+	/// </summary>
+	protected internal void x(GPj parser, bool importing)
+	{
+		parser.Sy("/[1]");
+        uGy elements = parser.Ag();
+        int count = elements.Count;
+        System.String[] names = new System.String[count];
+        System.String[] values = new System.String[count];
+        int i = 0;
+        while (i < count)
+		{
+			uni element = (uni) elements[i];
+			names[i] = element.u();
+			if (element.M() == 0)
+			{
+				values[i] = parser.M(element);
+			}
+			else
+			{
+				values[i] = parser.l(element);
+			}
+            i = i + 1;
+		}
+        bool[] matched = new bool[count];
+		// The unmatched-element and custom-field lists are rebuilt on every parse, so they
+		// describe only the latest response.
+		L = new uGy();
+		N = new uGy();
+		O = new uGy();
+		eyw = new uGy();
+		
+        i = 0;
+        while (i < count)
+		{
+			matched[i] = false;
+            i = i + 1;
+		}
+        i = 0;
+        while (i < eyx)
+		{
+			if (o[i] != null)
+			{
+                int index = this.M(o[i], names, values, count, importing);
+                if (index != - 1)
+				{
+					// If two fields share a ZZ() name, both mark the same element. An element is
+					// counted as matched if any field took it.
+					matched[index] = true;
+				}
+			}
+            i = i + 1;
+		}
+        i = 0;
+        while (i < count)
+		{
+			bool known = matched[i] ? true : IsLineElement(names[i]);
+			if (!known)
+			{
+				L.Add(names[i]);
+				N.Add(values[i]);
+			}
+            if (names[i].Equals("DataExtRet"))
+			{
+				this.i(values[i]);
+			}
+            i = i + 1;
+		}
+	}
+	
+	/// <summary>Parses other type elements encountered during a parse process</summary>
+	/// <param name="parser"> element set returned so far by parser</param>
+	protected internal virtual void Xo(GPj parser)
+	{
+	}
+	
+	/// <summary>Parses through the xml response object, setting all component fields accordingly. Nested
+	/// elements are handled via the Xo override.</summary>
+	/// <param name="response">String of xml to be parsed.</param>
+	/// <param name="importing">True if the parsing is during an import operation.</param>
+	protected internal virtual void vL(System.String response, bool importing)
+	{
+		GPj parser = new GPj();
+        parser.Sp(true);
+        parser.gt(response);
+        parser.o = g;
+		this.x(parser, importing);
+		Xo(parser);
+	}
+	
+	protected internal System.String s(System.String response, int operation)
+	{
+        GKS error = null;
+		try
+		{
+            eyt.UfW();
+            eyt.Sp(true);
+            eyt.gt(response);
+
+            // The sign-on response is checked only when U is not empty.
+            if (!U.Equals(""))
+			{
+				error = p(eyt, operation, "/" + N() + "/SignonMsgsRs/SignonTicketRs");
+			}
+			if (error == null)
+			{
+                eyt.Sy("/" + N() + "/" + N() + "MsgsRs");
+                int count = eyt.Ab();
+                int i = 0;
+				while (i < count)
+				{
+                    // A messageSetStatusCode attribute on the message set is treated as a reused
+                    // request Id.
+                    if (eyt.gc(i).Equals("messageSetStatusCode"))
+					{
+						error = new GKS(511, "The QBRequestId has been used previously for another request. Please use a different Id.");
+					}
+					i++;
+				}
+			}
+			if (error == null)
+			{
+                eyt.Sy("/" + N() + "/" + N() + "MsgsRs/[1]");
+                // A non-numeric statusCode raises FormatException, which is reported as error 901
+                // below.
+                int statusCode = System.Int32.Parse(eyt.gu("statusCode"));
+				error = y(statusCode, GPj.V(eyt.gu("statusMessage")), operation);
+				if (error.i() == 0)
+				{
+					System.String result = eyt.AY();
+                    return result;
+				}
+				// For codes that hM() accepts, the error becomes a warning through M() and "" is
+				// returned, so y() skips parsing the response.
+				if (this.hM(statusCode))
+				{
+					M(statusCode, error.J());
+                    // continuable error
+                    return "";
+				}
+			}
+		}
+		catch (System.FormatException )
+		{
+			throw new GKS(901, "Failure to parse error code", response);
+		}
+		catch (GKa )
+		{
+			throw new GKS(901, "Internal error in XML Parser (ParseForReturnedObject)", response);
+		}
+		if (error.i() != 0)
+		{
+			throw error;
+		}
+		return "";
+	}
+	
+	/// <summary>Sends the request to QuickBooks and parses the response.</summary>
+	/// <param name="request">The request.</param>
+	/// <param name="operation">The request type.</param>
+	protected internal void y(System.String request, int operation)
+	{
+        if (ezb)
+		{
+			base.T("\n\n*** DEBUGGING INFO --- Outgoing To QB: \n" + request);
+		}
+
+        // When the prolog option is off, B records the request with its message set wrapper
+        // stripped.
+        B = request;
+
+        if (!eyy)
+		{
+			B = h(B);
+		}
+		// In async mode nothing is sent and nothing is parsed. Only B is left set.
+		if (H == 1)
+		{
+			// Async
+			return;
+		}
+		System.String response = hI(request);
+		if (ezb)
+		{
+			base.T("\n\n*** DEBUGGING INFO --- Incoming From QB: \n" + response);
+		}
+		System.String result = s(response, operation);
+		// Fields are cleared after the status check and before the parse, so an error response
+		// leaves the previous values untouched.
+		Zc();
+		eyu = result;
+        // Only add (0), modify (1) and get (3) responses are parsed into fields. A delete response
+        // is not.
+        if ((operation == 3 || operation == 1 || operation == 0) && eyu.Length > 0)
+		{
+			vL(result, false);
+		}
+	}
+
+	/// <summary>Sets up the <IncludeRetElement> section for conditional Query responses.</summary>
+	protected internal System.String D()
+	{
+        System.String elements;
+        System.String[] list;
+        int i;
+        System.String result;
+        // IncludeRetElement is used only from version 4.0 and only when the comma list eyz is not
+        // empty. Otherwise "" is returned.
+        if (!base.D("4.0") || ((GTD)this).K(eyz) == 0)
+		{
+			result = "";
+		}
+		else
+		{
+			elements = "";
+            list = BFc.ua(eyz, ",");
+			if (list != null)
+			{
+                i = 0;
+				while (i < list.Length)
+				{
+					elements = elements + "<IncludeRetElement>" + list[i] + "</IncludeRetElement>";
+                    i++;
+				}
+			}
+			result = elements;
+		}
+		return result;
+	}
+	
+	/// <summary>Strips the message set wrapper from the outgoing request.</summary>
+	/// <returns> String</returns>
+	/// <param name="request">String</param>
+    protected internal System.String h(System.String request)
+	{
+        // Drops everything up to and including the ">" of the MsgsRq start tag, then cuts at the
+        // base.D() trailer. Either step is skipped if its marker is missing.
+        int index = request.IndexOf("<" + N() + "MsgsRq", System.StringComparison.Ordinal);
+		if (index != - 1)
+		{
+			index = request.IndexOf(">", index, System.StringComparison.Ordinal);
+			if (index != - 1)
+			{
+				request = BFc.uF(request, index + 1);
+			}
+		}
+        index = request.IndexOf(base.D(), System.StringComparison.Ordinal);
+		if (index != - 1)
+		{
+			request = BFc.oQ(request, 0, index);
+		}
+        System.String result = request;
+        return result;
+	}
+	
+	protected internal virtual System.String Xt(int index)
+	{
+		throw new GKS(303, "Invalid field index " + index);
+	}
+	
+	protected internal virtual void Xv(int operation)
+	{
+		
+	}
+
+	protected internal virtual int vj(int index, int operation)
+	{
+		throw new GKS(903, "Internal Error: Special usage for field " + index + " under operation " + operation + " should not exist");
+	}
+
+	protected internal virtual void vI(int index, int operation)
+	{
+		throw new GKS(303, "Invalid field index " + index);
+	}
+	
+	protected internal virtual void Zk()
+	{
+		throw new GKS(421, "Update is not supported for this component.");
+	}
+
+	/// <summary>Gets the request mode.</summary>
+	public int F()
+	{
+		int mode = H;
+        return mode;
+	}
+	
+	/// <summary>Sets the request mode.</summary>
+	public void y(int mode)
+	{
+        // Only 0 (sync) and 1 (async) are accepted. H is left unchanged on any other value.
+        bool valid = mode == 1 || mode == 0;
+		if (!valid)
+		{
+			throw new GKS(832, "Invalid request mode.");
+		}
+		H = mode;
+	}
+	
+	/// <summary>Any component, on every request, generates a QB xml request. This is stored in
+	/// this read only property.</summary>
+	public System.String M()
+	{
+		System.String request = this.B;
+		return request;
+	}
+	
+	/// <summary>Any component, on every request, gets a response from before a parse
+	/// of that response takes place. This is stored in this readonly property.</summary>
+	public System.String K()
+	{
+		System.String response = eyu;
+		return response;
+	}
+
+	/// <summary>
+	/// Parses a response handed in from outside. A full envelope containing "&lt;" + N() + "&gt;"
+	/// is first checked and unwrapped by s(). An empty result leaves the fields cleared.
+	/// </summary>
+	public virtual void Xd(System.String response)
+	{
+		Zc();
+		if (response.IndexOf("<" + N() + ">", System.StringComparison.Ordinal) != - 1)
+		{
+			response = s(response, 0);
+		}
+		eyu = response;
+        bool empty = response.Equals("");
+		if (!empty)
+		{
+			vL(response, false);
+		}
+	}
+	
+	/// <summary>Ensures QBXMLOnline has been opened explicitly</summary>
+	private void EnsureConnectionOpened()
+	{
+        // The check is skipped in async mode, and when base.y() is false. Otherwise U must be
+        // non-empty.
+        bool ready = H == 1;
+        if (ready)
+        {
+            return;
+        }
+
+        ready = !(base.y()) || U.Length != 0;
+        if (ready)
+        {
+            return;
+        }
+
+        throw new GKS(821, "You must first explicitly open the connection to use QuickBooks Online.");
+	}
+	
+	/// <summary>Sends an add request built from the set field values and
+	/// parses the response into the fields.</summary>
+	public virtual void Zn()
+	{
+        EnsureConnectionOpened();
+        System.String request = IW(0, l(), G());
+		y(request, 0);
+	}
+	
+	/// <summary>Sends an update request built from the set field values.</summary>
+	public virtual void ZW()
+	{
+        EnsureConnectionOpened();
+	    // Zk() raises error 421 unless a subclass overrides it, so components without update
+	    // support stop here before a request is built.
+	    hF(false);
+        Zk();
+        System.String request = IW(1, u(), T());
+		y(request, 1);
+	}
+	
+	/// <summary>Sends a delete request.</summary>
+	public void WG()
+	{
+        EnsureConnectionOpened();
+        System.String request = IW(5, Zd(), ZB());
+		y(request, 5);
+	}
+
+	/// <summary>Gets the object with the given Id.</summary>
+	/// <param name="id">The Id of the object</param>
+	public virtual void XB(System.String id)
+	{
+        EnsureConnectionOpened();
+		// Ids are trimmed, and an Id that is blank after trimming is rejected.
+		id = id.Trim();
+		if (id.Equals(""))
+		{
+			throw new GKS(110, "An Id must be specified to Get.");
+		}
+        System.String[] parts = new System.String[5];
+        parts[0] = s(3);
+        parts[1] = Zt();
+        parts[2] = id;
+        parts[3] = Zv();
+        parts[4] = base.D();
+        System.String request = System.String.Concat(parts);
+		y(request, 3);
+	}
+	
+	/// <summary>
+	/// By default no "Object.Field[index]" special field exists. Subclasses override this and Ld().
+	/// </summary>
+	internal virtual System.String Ic(System.String objectName, System.String fieldName, int index)
+	{
+		int code = 401;
+        System.Object[] parts = new Object[7];
+        parts[0] = "The field does not exist: ";
+        parts[1] = objectName;
+        parts[2] = ".";
+        parts[3] = fieldName;
+        parts[4] = "[";
+        parts[5] = index;
+        parts[6] = "]";
+        throw new GKS(code, System.String.Concat(parts));
+	}
+
+	internal virtual void Ld(System.String objectName, System.String fieldName, System.String value, int index)
+	{
+		int code = 401;
+        System.Object[] parts = new Object[7];
+        parts[0] = "The field does not exist: ";
+        parts[1] = objectName;
+        parts[2] = ".";
+        parts[3] = fieldName;
+        parts[4] = "[";
+        parts[5] = index;
+        parts[6] = "]";
+        throw new GKS(code, System.String.Concat(parts));
+	}
+	
+	private void SetSpecialField(BFR setting)
+	{
+        System.String objectName, fieldName, name, value;
+        int index = - 1;
+		name = setting.G();
+        value = setting.V();
+
+		try
+		{
+		    // The name has the form "Object.Field". Any failure while splitting it becomes error
+		    // 112.
+		    int dot = name.IndexOf(".", System.StringComparison.Ordinal);
+            index = setting.N();
+			if (dot == - 1)
+			{
+				throw new GKS(112, "Incorrect special field syntax.");
+			}
+            objectName = BFc.oQ(name, 0, dot);
+            fieldName = BFc.uF(name, dot + 1);
+            // A "Name" suffix sends the value wrapped in FullName, and an "Id" suffix wraps it in
+            // ListID. In both cases the suffix is stripped from the field name.
+            if (fieldName.EndsWith("Name", System.StringComparison.Ordinal))
+			{
+				fieldName = BFc.oQ(fieldName, 0, fieldName.Length - 4);
+				value = "<FullName>" + value + "</FullName>";
+			}
+            else if (fieldName.EndsWith("Id", System.StringComparison.Ordinal))
+			{
+				fieldName = BFc.oQ(fieldName, 0, fieldName.Length - 2);
+				value = "<ListID>" + value + "</ListID>";
+			}
+		}
+        catch (System.Exception )
+		{
+			throw new GKS(112, "Incorrect special field syntax.");
+		}
+
+		Ld(objectName, fieldName, value, index);
+	}
+
+	private System.String GetSpecialField(BFR setting)
+	{
+		System.String objectName, fieldName, name;
+        int index = - 1;
+		name = setting.G();
+
+		int dot;
+		System.String suffix, value;
+        GZn reference;
+        System.String result;
+		try
+		{
+            dot = name.IndexOf(".", System.StringComparison.Ordinal);
+            index = setting.N();
+            if (dot == - 1)
+			{
+				throw new GKS(112, "Incorrect special field syntax.");
+			}
+            objectName = BFc.oQ(name, 0, dot);
+            fieldName = BFc.uF(name, dot + 1);
+			suffix = "";
+            if (fieldName.EndsWith("Name", System.StringComparison.Ordinal))
+			{
+				fieldName = BFc.oQ(fieldName, 0, fieldName.Length - 4);
+				suffix = "Name";
+			}
+            else if (fieldName.EndsWith("Id", System.StringComparison.Ordinal) && !fieldName.Equals("TransactionId") && !fieldName.Equals("LineId"))
+			{
+				fieldName = BFc.oQ(fieldName, 0, fieldName.Length - 2);
+				suffix = "Id";
+			}
+			value = Ic(objectName, fieldName, index);
+			if (suffix.Equals(""))
+			{
+				result = value;
+                return result;
+			}
+			// The raw reference XML is loaded into a temporary GZn, and A() or F() then picks out
+			// the requested part.
+			reference = new GZn(null, "", "", "", 0, 0, 2);
+			reference.XW(value);
+            if (suffix.Equals("Name"))
+			{
+				result = reference.A();
+                return result;
+			}
+			result = reference.F();
+		}
+		catch (System.Exception ex)
+		{
+			// Errors already raised as GKa (including GKS) are passed on. Anything else becomes
+			// error 112.
+			if (ex is GKa)
+			{
+				throw;
+			}
+			throw new GKS(112, "Incorrect special field syntax.");
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Writes one custom field through a separate GMi request. A custom field not yet cached is
+	/// added, and a cached one is modified. The object's Id must already be set.
+	/// </summary>
+	public void J(System.String name, System.String value)
+	{
+	    System.String existing;
+        GMi customField;
+        BFR idSetting;
+        System.String id;
+        int position;
+        if (!base.D("3.0"))
+		{
+			throw new GKS(752, "Setting custom fields requires that QBXMLVersion be at least 3.0.");
+		}
+		existing = D(name);
+		
+        customField = new GMi(((GTD)this).o);
+        customField.p(b());
+		customField.exq = exq;
+		customField.i(name);
+		customField.J(value);
+		if (this is GFM)
+		{
+		    customField.T(1);
+		}
+		else if (this is GqV)
+		{
+		    customField.T(2);
+		}
+        customField.p(Zo());
+		customField.eyc = eyc;
+		idSetting = new BFR("Id"); // no validation
+		id = Hj(idSetting);
+        if (id == null || id.Equals(""))
+		{
+			throw new GKS(- 1, "You must retreive this object from QuickBooks before setting custom fields.");
+		}
+		customField.u(id);
+		customField.hl(mN());
+		customField.XI(mO());
+		// A custom field that does not exist yet, set to an empty value, sends no request and
+		// leaves the cache as it is.
+		if (existing.Equals(""))
+		{
+		    if (value.Equals(""))
+			{
+				return;
+			}
+			customField.Zn();
+		}
+		else
+		{
+			customField.ZW();
+		}
+		position = O.IndexOf(name);
+		if (position == - 1)
+		{
+			O.Add(name);
+			eyw.Add(value);
+		}
+		else
+		{
+		    // An empty value removes the cached entry, so D() then returns "" for it.
+		    if (!value.Equals(""))
+			{
+				eyw.G(value, position);
+			}
+			else
+			{
+				O.RemoveAt(position);
+				eyw.RemoveAt(position);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Custom field names are compared case-insensitively with the invariant culture. Both an
+	/// unknown name and a null list give "".
+	/// </summary>
+	public System.String D(System.String name)
+	{
+	    System.String result;
+        if (O == null)
+		{
+			result = "";
+		}
+		else
+		{
+		    int i;
+            System.String customName;
+            i = 0;
+            while (i < O.Count)
+			{
+                customName = (System.String) O[i];
+                if (customName.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals(name.ToLower(System.Globalization.CultureInfo.InvariantCulture)))
+				{
+                    result = (System.String) eyw[i];
+				    return result;
+				}
+				i++;
+			}
+			result = "";
+		}
+        return result;
+	}
+
+	public override void vR(System.String name, System.String value)
+	{
+		
+	}
+
+	public override System.String XY(System.String name)
+	{
+	    System.String result = "";
+        return  result;
+	}
+	
+	public virtual void Zc()
+	{
+		this.ZP();
+		L = new uGy();
+        N = new uGy();
+        appendAfterFields = new uGy();
+        appendAfterValues = new uGy();
+		X = 0;
+        LO();
+        return;
+	}
+
+    /// <summary>
+    /// Config dispatcher. A dotted name is a special field, named settings come next, and any other
+    /// name is a field, optionally with the "ro-" prefix. setting.A() means a read.
+    /// </summary>
+    protected internal override System.String Hj(BFR setting)
+    {
+        bool writable = true;
+        System.String importName;
+        
+        int i;
+        System.String appendField, fieldName;
+        GPl field;
+        GZn specialField;
+        System.Exception error;
+        System.String customValue;
+        int position;
+        System.String message, result;
+        if (setting.G().IndexOf('.') != - 1)
+        {
+            if (!setting.A())
+            {
+                SetSpecialField(setting);
+            }
+            else
+            {
+                result = GetSpecialField(setting);
+                return result;
+            }
+            return "";
+        }
+        if (setting.K("FullRequest") || setting.K("IncludeXMLProlog"))
+        {
+            if (!setting.A())
+            {
+                eyy = setting.b();
+            }
+            else
+            {
+                // Concatenating a bool gives "True" or "False".
+                result = System.String.Concat(new System.Object[] { eyy });
+                return result;
+            }
+            return "";
+        }
+        if (setting.K("xpath"))
+        {
+            if (!setting.A())
+            {
+                M(setting.V());
+            }
+            else
+            {
+                result = Wu();
+                return result;
+            }
+            return "";
+        }
+        if (setting.K("HasXPath"))
+        {
+            result = K(setting.V()) ? "True" : "False";
+            return result;
+        }
+        if (setting.K("XChildren"))
+        {
+            if (setting.A())
+            {
+                result = System.String.Concat(new System.Object[] { WT() });
+                return result;
+            }
+        }
+        else if (setting.K("XElement"))
+        {
+            if (setting.A())
+            {
+                result = WV();
+                return result;
+            }
+        }
+        else if (setting.K("XText"))
+        {
+            if (setting.A())
+            {
+                result = Wi();
+                return result;
+            }
+        }
+        else if (setting.K("Get"))
+        {
+            if (setting.A())
+            {
+                result = "";
+                return result;
+            }
+            result = F(setting.V());
+            return result;
+        }
+        else if (setting.K("sendername"))
+        {
+            if (!setting.A())
+            {
+                senderName = setting.V();
+            }
+            else
+            {
+                result = senderName;
+                return result;
+            }
+            return "";
+        }
+        else if (setting.K("senderaddress"))
+        {
+            if (!setting.A())
+            {
+                senderAddress = setting.V();
+            }
+            else
+            {
+                result = senderAddress;
+                return result;
+            }
+            return "";
+        }
+        else if (setting.K("sendrawxml"))
+        {
+            if (setting.A())
+            {
+                throw new GKa(401, "SendRawXML is a write-only configuration setting.");
+            }
+            result = qb(setting.V().Trim(), 0);
+            return result;
+        }
+        else if (setting.K("sendauthorize") && setting.A())
+        {
+            result = qb(".", 105);
+            return result;
+        }
+        else if (setting.K("QBFileStatus") && setting.A())
+        {
+            result = qb(".", 106);
+            return result;
+        }
+        else if (setting.K("AutoDecode"))
+        {
+            if (setting.A())
+            {
+                result = System.String.Concat(new System.Object[] { g });
+                return result;
+            }
+            g = setting.b();
+            return "";
+        }
+        else if (setting.G().StartsWith("import-", System.StringComparison.Ordinal) && setting.A())
+        {
+            // 7 is the length of "import-". The rest is matched exactly against the root attribute
+            // names from the last import.
+            importName = BFc.uF(setting.G(), 7);
+            i = 0;
+            while (i < importNames.Count)
+            {
+                if (importName.Equals(importNames[i]))
+                {
+                    break;
+                }
+                i++;
+            }
+            if (i >= importNames.Count)
+            {
+                throw new GKS(401, setting.G() + " may not be accessed by a Config query");
+            }
+            result = (System.String)importValues[i];
+            return result;
+        }
+        else if (setting.K("acctsync-import") && !setting.A())
+        {
+            T(setting.V());
+            return "";
+        }
+        else if (setting.K("AXMImport") && !setting.A())
+        {
+            T(setting.V());
+            return "";
+        }
+        else if (setting.K("AXMExport"))
+        {
+            result = x();
+            return result;
+        }
+        else if (setting.K("WebExport"))
+        {
+            e();
+            return "";
+        }
+        else if (setting.K("forcelineitemupdate"))
+        {
+            if (!setting.A())
+            {
+                forceLineItemUpdate = setting.b();
+            }
+            else
+            {
+                result = forceLineItemUpdate ? "True" : "False";
+                return result;
+            }
+            return "";
+        }
+        else if (setting.G().ToLower(System.Globalization.CultureInfo.InvariantCulture).StartsWith("appendafter:", System.StringComparison.Ordinal))
+        {
+            if (!setting.A())
+            {
+                // 12 is the length of "appendafter:". The prefix is matched case-insensitively and
+                // the field name is trimmed. Zc() clears these entries after every response.
+                appendField = BFc.uF(setting.G(), 12).Trim();
+                appendAfterFields.Add(appendField);
+                appendAfterValues.Add(setting.V());
+                return "";
+            }
+        }
+        else if (setting.K("IncludeRetElements"))
+        {
+            if (setting.A())
+            {
+                result = eyz;
+                return result;
+            }
+            eyz = setting.V();
+            return "";
+        }
+        else
+        {
+            // The "ro-" prefix lets a read-only field be written. 3 is the length of the prefix.
+            if (setting.G().StartsWith("ro-", System.StringComparison.Ordinal))
+            {
+                fieldName = BFc.uF(setting.G(), 3);
+                writable = false;
+            }
+            else
+            {
+                fieldName = setting.G();
+            }
+            fieldName.Trim();
+            field = FindField(fieldName);
+            if (setting.A())
+            {
+                if (field.q >= 0)
+                {
+                    // J() == 1 marks a write-only field, and J() == 0 marks a read-only field.
+                    if (o[field.q].J() == 1)
+                    {
+                        throw new GKS(403, "Read access attempted of write only field " + fieldName);
+                    }
+                    if (field.i == PlainField)
+                    {
+                        result = o[field.q].Zq();
+                        return result;
+                    }
+                    try
+                    {
+                        specialField = (GZn)o[field.q];
+                    }
+                    catch (System.Exception ex)
+                    {
+                        error = ex;
+                        throw new GKS(999, "Error parsing config name.");
+                    }
+                    if (field.i == IdField)
+                    {
+                        result = specialField.F();
+                        return result;
+                    }
+                    result = specialField.A();
+                    return result;
+                }
+                // Unknown names are read from custom fields, then from unmatched response
+                // elements, then from the base class. A custom value of "" falls through to the
+                // next source.
+                customValue = D(setting.G());
+                if (!customValue.Equals(""))
+                {
+                    result = customValue;
+                    return result;
+                }
+                position = L.IndexOf(setting.G());
+                if (position != - 1)
+                {
+                    result = (System.String)N[position];
+                    return result;
+                }
+                result = base.Hj(setting);
+                return result;
+            }
+            if (field.q >= 0)
+            {
+                if (o[field.q].J() == 0 && writable)
+                {
+                    message = "Write access attempted of read only field " + fieldName;
+                    throw new GKS(402, message);
+                }
+                // The field is flagged as user-set before the value is stored, so Xm() treats it
+                // as specified.
+                o[field.q].u(true);
+                if (field.i == PlainField)
+                {
+                    o[field.q].XW(setting.V());
+                }
+                else 
+                {
+                    try
+                    {
+                        specialField = (GZn)o[field.q];
+                    }
+                    catch (System.Exception ex)
+                    {
+                        error = ex;
+                        throw new GKS(999, "Error parsing special field name.");
+                    }
+                    if (field.i == IdField)
+                    {
+                        specialField.i(setting.V());
+                    }
+                    else if (field.i == NameField)
+                    {
+                        specialField.M(setting.V());
+                    }
+                }
+                result = "";
+                return result;
+            }
+            result = base.Hj(setting);
+            return result;
+        }
+        return "";
+    }
+
+    /// <summary>
+    /// Builds the get request string for an Id without sending it. The prolog and trailer are added
+    /// only when eyy is true.
+    /// </summary>
+    public System.String F(System.String id)
+    {
+        id = id.Trim();
+        if (id.Equals(""))
+        {
+            throw new GKS(110, "An Id must be specified to Get.");
+        }
+
+        System.String request;
+        if (eyy)
+        {
+            System.String[] parts = new System.String[5];
+            parts[0] = s(3);
+            parts[1] = Zt();
+            parts[2] = id;
+            parts[3] = Zv();
+            parts[4] = base.D();
+            request = System.String.Concat(parts);
+        }
+        else
+        {
+            request = Zt() + id + Zv();
+        }
+        return request;
+    }
+
+    public void M(System.String xpath)
+    {
+        eyt.Sy(xpath);
+        return;
+    }
+
+    public System.String Wu()
+    {
+        System.String xpath = eyt.AZ();
+        return xpath;
+    }
+
+    public int WT()
+    {
+        int children = eyt.Ao();
+        return children;
+    }
+
+    public System.String WV()
+    {
+        System.String element = eyt.AR();
+        return element;
+    }
+
+    public System.String Wi()
+    {
+        System.String text = eyt.AE();
+        return text;
+    }
+
+    public bool K(System.String xpath)
+    {
+        bool exists = eyt.Sr(xpath);
+        return exists;
+    }
+
+    public void Wl(System.String name)
+    {
+        bool valid = BFc.Qg(name);
+        if (!valid)
+        {
+            throw new GKa(702, "Not yet implemented.");
+        }
+        return;
+    }
+
+    public void WG(System.String name)
+    {
+        bool valid = BFc.Qg(name);
+        if (!valid)
+        {
+            throw new GKa(702, "Not yet implemented.");
+        }
+        return;
+    }
+    /// <summary>
+    /// Field reference kinds from FindField(): the field itself, its Id part, or its Name part.
+    /// </summary>
+    private static int PlainField = 0, IdField = 1, NameField = 2;
+	// class GFq
+}
+}

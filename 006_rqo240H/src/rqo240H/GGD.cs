@@ -1,0 +1,54 @@
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Management;
+
+namespace rqo240H {
+internal class GGD : lFi,MM {
+public void mU(llT input) {
+lPo item=new lPo(input);
+try {
+this.UpdateEmployee(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+}
+}
+public string mj() {
+string result="";
+return result;
+}
+private void UpdateEmployee(llT input,lPo item) {
+string id=input.Wo("id");
+bool flag=!Ro.bo(id);
+if(!flag) {
+string code="500";
+string message="Please enter the ID of the {0} you want to update.";
+object[] args=new object[1] { "Employee"};
+throw Goy.F(code,message,args);
+}
+flag=Ro.bo(input.Wo("includeretelements"));
+if(!flag) {
+item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+}
+this.r(input,"EmployeeQuery",(string)null);
+try {
+this.IY(input,item,id);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"EmployeeQuery",item.HX());
+this.N(input,item);
+this.r(input,"EmployeeMod",(string)null);
+try {
+this.C(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"EmployeeMod",null);
+this.y(input,item);
+this.O(input,item);
+}
+protected internal override int Hg() {
+int result=1;
+return result;
+}
+}
+}

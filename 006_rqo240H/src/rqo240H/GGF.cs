@@ -1,0 +1,96 @@
+using System;
+using System.Globalization;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Management;
+
+namespace rqo240H {
+internal class GGF : lFn,MM {
+public void mU(llT input) {
+lZx item=new lZx(input);
+try {
+this.UpdateInvoice(input,item);
+} catch(System.Exception ex) {
+bool unsupportedField=ex.Message.Contains("The field \"IsTaxIncluded\" is not supported by this implementation.");
+if(!unsupportedField) {
+throw new iG(ex);
+}
+}
+}
+public string mj() {
+string result="";
+return result;
+}
+private void UpdateInvoice(llT input,lZx item) {
+lMS customer=new lMS(input);
+string id=input.Wo("id");
+string billingAddress;
+string shippingAddress;
+bool flag=Ro.bo(input.Wo("includeretelements"));
+if(!flag) {
+item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+}
+flag=!Ro.bo(id);
+if(!flag) {
+string code="500";
+string message="Please enter the ID of the {0} you want to update.";
+object[] args=new object[1] { "Invoice"};
+throw Goy.F(code,message,args);
+}
+this.r(input,"InvoiceQuery",(string)null);
+try {
+this.G(input,item,id);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"InvoiceQuery",item.HX());
+string customerName=input.Wo("customername");
+string customerId=input.Wo("customerid");
+flag=Ro.bo(customerName)&&Ro.bo(customerId);
+if(!flag) {
+this.r(input,"CustomerQuery",(string)null);
+try {
+flag=Ro.bo(customerName);
+if(!flag) {
+this.oV(input,customer,customerName);
+item.h(customerName);
+} else {
+this.oQ(input,customer,customerId);
+item.T(customerId);
+}
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,customer.Hq());}this.b(input,"CustomerQuery",customer.HX());
+billingAddress=customer.b();
+shippingAddress=customer.PJ();
+} else {
+billingAddress=item.l();
+shippingAddress=item.be();
+}
+flag=Ro.bo(input.Wo("template"));
+if(!flag) {
+item.lc(input.Wo("template"));
+}
+System.Globalization.CultureInfo culture=CultureInfo.CurrentCulture;
+flag=Ro.bo(input.Wo("rcculture"));
+if(!flag) {
+culture=lSy.e(input.Wo("rcculture"));
+}
+item.u(this.F(input,"billing",billingAddress));
+item.lT(this.F(input,"shipping",shippingAddress));
+this.l(input,item);
+this.G(input,item);
+this.r(input,"InvoiceMod",(string)null);
+try {
+this.i(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"InvoiceMod",null);
+this.u(input,item);
+this.l(input,item,culture);
+}
+protected internal override int Hg() {
+int result=1;
+return result;
+}
+}
+}

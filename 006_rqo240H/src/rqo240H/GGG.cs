@@ -1,0 +1,265 @@
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Management;
+
+namespace rqo240H {
+internal class GGG : GGl,lSV,WM,System.IDisposable {
+public GGG():this(null){}
+public GGG(BPB handler):this(handler,null){}
+private GPM component=null;
+private BPB handler=null;
+public GGG(BPB handler,object sender) {this.handler=handler;try {this.component=new GPM(this,sender==null?(object)this:sender);this.component.aD(0);this.component.O("");this.component.i("");this.component.K("");this.component.x("");this.component.M("");this.component.z("");this.component.F("");this.component.Q("");this.component.hl("");this.component.y(0);this.component.G("");this.component.T("");this.component.D("");} catch (GKa) { }}
+public void Dispose() {
+bool disposed=this.component==null;
+if(!disposed) {
+this.component.Dispose();
+this.component=null;
+}
+}
+public int i() {
+int result=this.component.T();
+return result;
+}
+public void l(int value) {
+try {
+this.component.aD(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public string J() {
+string result=this.component.x();
+return result;
+}
+public void G(string value) {
+try {
+this.component.O(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public string T() {
+string result=this.component.J();
+return result;
+}
+public void u(string value) {
+try {
+this.component.i(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public string p() {
+string result=this.component.F();
+return result;
+}
+public void T(string value) {
+try {
+this.component.K(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public string u() {
+string result=this.component.y();
+return result;
+}
+public void V(string value) {
+try {
+this.component.x(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public string e() {
+string result=this.component.Q();
+return result;
+}
+public void i(string value) {
+try {
+this.component.M(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public string r() {
+string result=this.component.N();
+return result;
+}
+public void h(string value) {
+try {
+this.component.z(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public string N() {
+string result=this.component.u();
+return result;
+}
+public void y(string value) {
+try {
+this.component.F(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public string y() {
+string result=this.component.D();
+return result;
+}
+public void x(string value) {
+try {
+this.component.Q(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public void Sv(string value) {
+try {
+this.component.hl(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public string Hq() {
+string result=this.component.M();
+return result;
+}
+public void Sd(int value) {
+try {
+this.component.y(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public string HX() {
+string result=this.component.K();
+return result;
+}
+public void SB(string value) {
+try {
+this.component.Xd(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public void SP(string value) {
+try {
+this.component.XI(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public string V() {
+string result=this.component.G();
+return result;
+}
+public string D() {
+string result=this.component.i();
+return result;
+}
+public void e(string value) {
+try {
+this.component.G(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public string z() {
+string result=this.component.V();
+return result;
+}
+public void D(string value) {
+try {
+this.component.T(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public string gi() {
+string result=this.component.O();
+return result;
+}
+public void F(string value) {
+try {
+this.component.D(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public void gg() {
+try {
+this.component.Zn();
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public string Sk(string value) {
+try {
+return this.component.Hj(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public void gS() {
+try {
+this.component.WG();
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public void M(string value) {
+try {
+this.component.XB(value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public void V(string name,string value) {
+try {
+this.component.J(name,value);
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public void gc() {
+try {
+this.component.ZW();
+} catch(GKa ex) {
+throw new Bqa(ex);
+}
+}
+public virtual void a(int code,string text) {
+bool noHandler=this.handler==null;
+if(!noHandler) {
+this.handler.Ek(code,text);
+}
+}
+public virtual void f(byte[] data,string first,string second,string third,bool[] flags) {
+bool noHandler=this.handler==null;
+if(!noHandler) {
+this.handler.jv(data,first,second,third,flags);
+}
+}
+public virtual void m(string text) {
+bool noHandler=this.handler==null;
+if(!noHandler) {
+this.handler.Udm(text);
+}
+}
+public virtual void St(string text) {
+bool noHandler=this.handler==null;
+if(!noHandler) {
+this.handler.Uda(text);
+}
+}
+public virtual void tt(int code,string text) {
+bool noHandler=this.handler==null;
+if(!noHandler) {
+this.handler.En(code,text);
+}
+}
+}
+}

@@ -1,0 +1,93 @@
+using System;
+namespace rqo240H
+{
+    class GGK : lFq, MM
+    {
+        #region MM Members
+
+        public void mU(llT request)
+        {
+            lZK record = new lZK(request);
+            try
+            {
+                UpdateJournalEntry(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+        }
+
+        #endregion
+        #region MM Members
+
+
+        public string mj()
+        {
+            string s = "";
+            return s;
+        }
+
+        #endregion
+
+        protected internal override int Hg()
+        {
+            int pagenum = 1;
+            return pagenum;
+        }
+        private void UpdateJournalEntry(llT request, lZK record)
+        {
+            string id;
+            bool isGreater;
+            isGreater = Ro.bo(request.Wo("includeretelements"));
+            if (!isGreater)
+            {
+                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+            }
+            id = request.Wo("id");
+            // check for id
+            isGreater = !Ro.bo(id);
+            if (!isGreater)
+            {
+                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "JournalEntry" });
+            }
+            // process the query response to get the list id and edit sequence.
+            r(request, "JournalEntryQuery", (string)null);
+            try
+            {
+                this.T(request, record, id);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "JournalEntryQuery", record.HX());
+
+            this.F(request, record);
+            A(request, record);
+            r(request, "JournalEntryMod", (string)null);
+            try
+            {
+                V(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "JournalEntryMod", null);
+
+            p(request, record);
+            D(request, record);
+        }
+    }
+}

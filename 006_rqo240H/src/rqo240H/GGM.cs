@@ -1,0 +1,91 @@
+using System;
+namespace rqo240H
+{
+    class GGM : lFS, MM
+    {
+        // this call is used to modify an existing ItemReceipt in the company file.
+        private void UpdateItemReceipt(llT request, lZF record)
+        {
+            string id;
+            bool isGreater;
+            isGreater = Ro.bo(request.Wo("includeretelements"));
+            if (!isGreater)
+            {
+                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+            }
+            id = request.Wo("id");
+            // check for id
+            isGreater = !Ro.bo(id);
+            if (!isGreater)
+            {
+                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "ItemReceipt" });
+            }
+            // process the query response to get the list id and edit sequence.
+            r(request, "ItemReceiptQuery", (string)null);
+            try
+            {
+                b(request, record, id);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "ItemReceiptQuery", record.HX());
+
+            this.M(request, record);
+            r(request, "ItemReceiptMod", (string)null);
+            try
+            {
+                b(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "ItemReceiptMod", null);
+
+            s(request, record);
+            p(request, record);
+        }
+
+    public void mU(llT request) 
+    { 
+        lZF record = new lZF(request);
+        try 
+        { 
+            UpdateItemReceipt(request, record); 
+        }
+        catch (Exception e)
+        {
+            throw new iG(e);
+        }
+    }
+
+    #region MM Members
+
+
+    public string mj()
+    {
+        string s = "";
+        return s;
+    }
+
+    #endregion
+
+    protected internal override int Hg() 
+    { 
+        int pagenum = 1; 
+        return pagenum; 
+    }
+}
+}

@@ -1,0 +1,95 @@
+using System;
+namespace rqo240H
+{
+    class GGP : lFK, MM
+    {
+
+        #region MM Members
+
+        public void mU(llT request)
+        {
+            GoG record = new GoG(request);
+            try
+            {
+                string value = request.Wo("");
+                mV(value, 4d);
+                UpdatePriceLevel(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+        }
+
+        #endregion
+        #region MM Members
+
+
+        public string mj()
+        {
+            string s = "";
+            return s;
+        }
+
+        #endregion
+
+        protected internal override int Hg()
+        {
+            int pagenum = 1;
+            return pagenum;
+        }
+
+        private void UpdatePriceLevel(llT request, GoG record)
+        {
+            string id;
+            bool isGreater;
+            isGreater = Ro.bo(request.Wo("includeretelements"));
+            if (!isGreater)
+            {
+                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+            }
+            id = request.Wo("id");
+            // check for id
+            isGreater = !Ro.bo(id);
+            if (!isGreater)
+            {
+                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "PriceLevel" });
+            }
+            // process the query response to get the list id and edit sequence.
+            r(request, "PriceLevelQuery", (string)null);
+            try
+            {
+                y(request, record, id);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "PriceLevelQuery", record.HX());
+            b(request, record);
+            this.i(request, record);
+            r(request, "PriceLevelMod", (string)null);
+            try
+            {
+                C(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "PriceLevelMod", null);
+
+            this.M(request, record, "");
+        }
+    }
+}

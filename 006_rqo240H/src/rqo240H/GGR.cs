@@ -1,0 +1,57 @@
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Management;
+
+namespace rqo240H {
+internal class GGR : lSF,MM {
+public string mj() {
+string result="";
+return result;
+}
+public void mU(llT input) {
+lqZ item=new lqZ(input);
+try {
+string setting=input.Wo("");
+this.mV(setting,6.0);
+item.pn(1);
+this.UpdateCreditCardPayment(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+}
+}
+protected internal override int Hg() {
+int result=1;
+return result;
+}
+private void UpdateCreditCardPayment(llT input,lqZ item) {
+string id=input.Wo("id");
+bool flag=!Ro.bo(id);
+if(!flag) {
+string code="500";
+string message="Please enter the ID of the {0} you want to update.";
+object[] args=new object[1] { "BillPayment"};
+throw Goy.F(code,message,args);
+}
+flag=Ro.bo(input.Wo("includeretelements"));
+if(!flag) {
+item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+}
+this.r(input,"BillPaymentCreditCardQuery",(string)null);
+try {
+this.Q(input,item,id);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"BillPaymentCreditCardQuery",item.HX());
+this.s(input,item,"credit");
+this.r(input,"BillPaymentCreditCardMod",(string)null);
+try {
+this.M(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"BillPaymentCreditCardMod",null);
+this.x(input,item);
+this.A(input,item,"Update BillPayment Success.");
+}
+}
+}

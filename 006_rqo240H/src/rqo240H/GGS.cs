@@ -1,0 +1,54 @@
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Management;
+
+namespace rqo240H {
+internal class GGS : lFy,MM {
+public void mU(llT input) {
+lqD item=new lqD(input);
+try {
+this.UpdateInventoryAdjustment(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+}
+}
+public string mj() {
+string result="";
+return result;
+}
+private void UpdateInventoryAdjustment(llT input,lqD item) {
+string id=input.Wo("id");
+bool flag=Ro.bo(input.Wo("includeretelements"));
+if(!flag) {
+item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+}
+flag=!Ro.bo(id);
+if(!flag) {
+string code="500";
+string message="Please enter the ID of the {0} you want to update.";
+object[] args=new object[1] { "InventoryAdjustment"};
+throw Goy.F(code,message,args);
+}
+this.r(input,"InventoryAdjustmentQuery",(string)null);
+try {
+this.N(input,item,id);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"InventoryAdjustmentQuery",item.HX());
+this.F(input,item);
+this.A(input,item);
+this.r(input,"InventoryAdjustmentMod",(string)null);
+try {
+this.e(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.r(input,"InventoryAdjustmentMod",(string)null);
+this.r(input,item);
+}
+protected internal override int Hg() {
+int result=1;
+return result;
+}
+}
+}

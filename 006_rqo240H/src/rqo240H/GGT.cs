@@ -1,0 +1,55 @@
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Management;
+
+namespace rqo240H {
+internal class GGT : lSx,MM {
+public void mU(llT input) {
+lSh item=new lSh(input);
+try {
+string setting=input.Wo("");
+this.mV(setting,6.0);
+this.UpdateAccount(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+}
+}
+public string mj() {
+string result="";
+return result;
+}
+protected internal override int Hg() {
+int result=1;
+return result;
+}
+private void UpdateAccount(llT input,lSh item) {
+bool flag=Ro.bo(input.Wo("includeretelements"));
+if(!flag) {
+item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+}
+string id=input.Wo("id");
+flag=!Ro.bo(id);
+if(!flag) {
+string code="500";
+string message="Please enter the ID of the {0} you want to update.";
+object[] args=new object[1] { "Account"};
+throw Goy.F(code,message,args);
+}
+this.r(input,"AccountQuery",(string)null);
+try {
+this.oF(input,item,id);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"AccountQuery",item.HX());
+this.l(input,item);
+this.r(input,"AccountMod",(string)null);
+try {
+this.V(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"AccountMod",null);
+this.G(input,item);
+}
+}
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Management;
+
+namespace rqo240H {
+internal class GGV : lSa,MM {
+public void mU(llT input) {
+lqM item=new lqM(input);
+try {
+this.UpdateBill(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+}
+}
+public string mj() {
+string result="";
+return result;
+}
+protected internal override int Hg() {
+int result=1;
+return result;
+}
+private void UpdateBill(llT input,lqM item) {
+string id=input.Wo("id");
+bool flag=!Ro.bo(id);
+if(!flag) {
+string code="500";
+string message="Please enter the ID of the {0} you want to update.";
+object[] args=new object[1] { "Bill"};
+throw Goy.F(code,message,args);
+}
+flag=Ro.bo(input.Wo("includeretelements"));
+if(!flag) {
+item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+}
+this.r(input,"BillQuery",(string)null);
+try {
+this.G(input,item,id);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"BillQuery",item.HX());
+this.F(input,item);
+this.r(input,"BillMod",(string)null);
+try {
+this.A(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"BillMod",null);
+this.K(input,item);
+this.y(input,item);
+}
+}
+}

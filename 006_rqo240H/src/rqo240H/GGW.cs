@@ -1,0 +1,11 @@
+namespace rqo240H {
+  internal class GGW:GGo, lSc {
+    public GGW() {
+    }
+
+    public GGW(llT rows) {
+      /// Subscribe to events
+      lSy.cU(rows,this) ;
+    }
+  }
+}

@@ -1,0 +1,153 @@
+using System;
+
+namespace rqo240H
+{
+    class GGZ : lFZ, MM 
+    {
+        #region MM Members
+
+                public void mU(llT request)
+                {
+                    GoT record = new GoT(request);
+                    try
+                    {
+                        UpdatePurchaseOrder(request, record);
+                    }
+                    catch (Exception e)
+                    {
+                        throw new iG(e);
+                    }
+                }
+
+                #endregion
+                #region MM Members
+
+
+        public string mj()
+        {
+            string s = "";
+            return s;
+        }
+
+        #endregion
+
+        private void UpdatePurchaseOrder(llT request, GoT record)
+        {
+            #region Begin
+            Gui vendor = new Gui(request);
+            int k;
+            string id, vendorId, vendorName;
+            bool isGreater = Ro.bo(request.Wo("includeretelements"));
+            if (!isGreater)
+            {
+                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+            }
+            id = request.Wo("id");
+            // check for id
+            isGreater = !Ro.bo(id);
+            if (!isGreater)
+            {
+                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "PurchaseOrder" });
+            }
+            // process the query response to get the list id and edit sequence.
+            r(request, "PurchaseOrderQuery", (string)null);
+            try
+            {
+                b(request, record, id);
+            }
+            catch (Exception t)
+            {
+                throw new iG(t);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "PurchaseOrderQuery", record.HX());
+
+            for (k = 0; k < record.N(); k++)
+            {
+                isGreater = !record.eA(k).Contains("%");
+                if (!isGreater)
+                {
+                    record.y(k);
+                    k--;
+                }
+            }
+            vendorId = request.Wo("vendorid");
+            vendorName = request.Wo("vendorname");
+            isGreater = Ro.bo(vendorName) && Ro.bo(vendorId);
+           
+            if (!isGreater)
+            {
+                r(request, "VendorQuery", (string)null);
+                try
+                {
+                    isGreater = Ro.bo(vendorName);
+                    if (!isGreater)
+                    {
+                        oS(request, vendor, vendorName);
+                        record.bA(vendorName);
+                    }
+                    else
+                    {
+                        ow(request, vendor, vendorId);
+                        record.bw(vendorId);
+                    }
+                }
+                catch (Exception e)
+                {
+                    throw new iG(e);
+                }
+                finally
+                {
+                    r(request, (string)null, vendor.Hq());
+                }
+                b(request, "VendorQuery", vendor.HX());
+
+            }
+            record.bO(this.F(request, "vendor", ""));
+            this.x(request, record, "update");
+            b(request, record);
+            h(request, record);
+            r(request, "PurchaseOrderMod", (string)null);
+            try
+            {
+                isGreater = record.N() > 1;
+                if (isGreater)
+                {
+                    for (k = 0; k < record.N(); k++)
+                    {
+                        isGreater = !Ro.bo(request.Wo("ismanuallyclosed"));
+                        if (!isGreater)
+                            record.RG(k, 0);
+                    }
+                }
+                C(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "PurchaseOrderMod", null);
+
+            this.x(request, record);
+            e(request, record);
+
+            #endregion
+        }
+
+
+        protected internal override int Hg()
+        {
+            int pagenum = 1;
+            return pagenum;
+        }
+    }
+}

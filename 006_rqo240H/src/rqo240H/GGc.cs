@@ -1,0 +1,56 @@
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Management;
+
+namespace rqo240H {
+internal class GGc : lSK,MM {
+public void mU(llT input) {
+lMu item=new lMu(input);
+try {
+string setting=input.Wo("");
+this.mV(setting,6.0);
+this.UpdateCheck(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+}
+}
+public string mj() {
+string result="";
+return result;
+}
+protected internal override int Hg() {
+int result=1;
+return result;
+}
+private void UpdateCheck(llT input,lMu item) {
+string id=input.Wo("id");
+bool flag=!Ro.bo(id);
+if(!flag) {
+string code="500";
+string message="Please enter the ID of the {0} you want to update.";
+object[] args=new object[1] { "Check"};
+throw Goy.F(code,message,args);
+}
+flag=Ro.bo(input.Wo("includeretelements"));
+if(!flag) {
+item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+}
+this.r(input,"CheckQuery",(string)null);
+try {
+this.D(input,item,id);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CheckQuery",item.HX());
+this.N(input,item);
+this.r(input,"CheckMod",(string)null);
+try {
+this.u(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CheckMod",null);
+this.x(input,item);
+this.K(input,item);
+}
+}
+}

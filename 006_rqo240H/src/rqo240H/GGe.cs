@@ -1,0 +1,56 @@
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Management;
+
+namespace rqo240H {
+internal class GGe : lFT,MM {
+public void mU(llT input) {
+try {
+lKK item=new lKK(input);
+string setting=input.Wo("");
+this.mV(setting,7.0);
+this.UpdateDeposit(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+}
+}
+public string mj() {
+string result="";
+return result;
+}
+private void UpdateDeposit(llT input,lKK item) {
+string id=input.Wo("id");
+bool flag=!Ro.bo(id);
+if(!flag) {
+string code="500";
+string message="Please enter the ID of the {0} you want to update.";
+object[] args=new object[1] { "Deposit"};
+throw Goy.F(code,message,args);
+}
+flag=Ro.bo(input.Wo("includeretelements"));
+if(!flag) {
+item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+}
+this.r(input,"DepositQuery",(string)null);
+try {
+this.u(input,item,id);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"DepositQuery",item.HX());
+this.h(input,item);
+this.r(input,"DepositMod",(string)null);
+try {
+this.C(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"DepositMod",null);
+this.F(input,item);
+this.T(input,item);
+}
+protected internal override int Hg() {
+int result=1;
+return result;
+}
+}
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Management;
+
+namespace rqo240H {
+internal class GGh : lSZ,MM {
+public void mU(llT input) {
+lMj item=new lMj(input);
+try {
+this.UpdateCreditCardCharge(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+}
+}
+public string mj() {
+string result="";
+return result;
+}
+protected internal override int Hg() {
+int result=1;
+return result;
+}
+private void UpdateCreditCardCharge(llT input,lMj item) {
+string id=input.Wo("id");
+bool flag=!Ro.bo(id);
+if(!flag) {
+string code="500";
+string message="Please enter the ID of the {0} you want to update.";
+object[] args=new object[1] { "CreditCardCharge"};
+throw Goy.F(code,message,args);
+}
+flag=Ro.bo(input.Wo("includeretelements"));
+if(!flag) {
+item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+}
+this.r(input,"CreditCardChargeQuery",(string)null);
+try {
+this.M(input,item,id);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditCardChargeQuery",item.HX());
+this.V(input,item);
+this.r(input,"CreditCardChargeMod",(string)null);
+try {
+this.p(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditCardChargeMod",null);
+this.G(input,item);
+this.b(input,item);
+}
+}
+}

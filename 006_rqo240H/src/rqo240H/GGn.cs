@@ -1,0 +1,59 @@
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Management;
+
+namespace rqo240H {
+internal class GGn : lFu,MM {
+public void mU(llT input) {
+lMS item=new lMS(input);
+try {
+this.UpdateCustomer(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+}
+}
+public string mj() {
+string result="";
+return result;
+}
+private void UpdateCustomer(llT input,lMS item) {
+string id=input.Wo("id");
+bool flag=!Ro.bo(id);
+if(!flag) {
+string code="500";
+string message="Please enter the ID of the {0} you want to update.";
+object[] args=new object[1] { "Customer"};
+throw Goy.F(code,message,args);
+}
+flag=Ro.bo(input.Wo("includeretelements"));
+if(!flag) {
+item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+}
+this.r(input,"CustomerQuery",(string)null);
+try {
+this.oQ(input,item,id);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CustomerQuery",item.HX());
+this.V(input,item);
+this.s(input,item);
+this.b(input,item);
+this.p(input,item);
+item.b(this.F(input,"billing",item.b()));
+item.ll(this.F(input,"shipping",item.PJ()));
+this.r(input,"CustomerMod",(string)null);
+try {
+this.O(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CustomerMod",null);
+this.i(input,item);
+this.e(input,item);
+}
+protected internal override int Hg() {
+int result=1;
+return result;
+}
+}
+}

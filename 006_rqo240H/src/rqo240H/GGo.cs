@@ -1,0 +1,403 @@
+using System;
+using System.Data.Common;
+using System.Data.SqlTypes;
+using System.Windows.Forms;
+
+namespace rqo240H {
+  internal class GGo:GlZ, lSV, WM, System.IDisposable {
+  public virtual void a(int code,string text) {
+    bool hasListener=listener != null ;
+    if (hasListener) {
+      listener.EB(code,text) ;
+    }
+  }
+
+  public virtual void f(byte[] data,string name,string value,string extra,bool[] result) {
+    bool hasListener=listener != null ;
+    if (hasListener) {
+      listener.jt(data,name,value,extra,result) ;
+    }
+  }
+
+  public virtual void m(string text) {
+    bool hasListener=listener != null ;
+    if (hasListener) {
+      listener.UdI(text) ;
+    }
+  }
+
+  public virtual void St(string text) {
+    bool hasListener=listener != null ;
+    if (hasListener) {
+      listener.UdY(text) ;
+    }
+  }
+
+  public virtual void tt(int code,string text) {
+    bool hasListener=listener != null ;
+    if (hasListener) {
+      listener.EP(code,text) ;
+    }
+  }
+
+  public GGo():this((BPG)null) {
+  }
+
+  private GPS component=null ;
+  private BPG listener=null ;
+  public GGo(BPG eventListener):this(eventListener,(object)null) {
+  }
+
+  public GGo(BPG eventListener,object owner) {
+    listener=eventListener ;
+    try {
+      component=new GPS(this,owner == null ? this : owner) ;
+      component.e("") ;
+      component.D("") ;
+      component.r("") ;
+      component.Q("") ;
+      component.F("") ;
+      component.O("") ;
+      component.s("") ;
+      component.p("") ;
+      component.K("") ;
+      component.G("") ;
+      component.T("") ;
+      component.z("") ;
+      component.hl("") ;
+      component.y(0) ;
+      component.pn("") ;
+      component.pp("") ;
+      component.ps("") ;
+      component.pH("") ;
+    } catch (GKa ) {
+    }
+  }
+
+  public void Dispose() {
+    bool disposed=component == null ;
+    if (!disposed) {
+      component.Dispose() ;
+      component=null ;
+    }
+  }
+
+  public string l() {
+    string result=component.y() ;
+    return result ;
+  }
+
+  public void K(string value) {
+    try {
+      component.e(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string G() {
+    string result=component.p() ;
+    return result ;
+  }
+
+  public void G(string value) {
+    try {
+      component.D(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string u() {
+    string result=component.w() ;
+    return result ;
+  }
+
+  public void s(string value) {
+    try {
+      component.r(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string T() {
+    string result=component.N() ;
+    return result ;
+  }
+
+  public string V() {
+    string result=component.F() ;
+    return result ;
+  }
+
+  public void D(string value) {
+    try {
+      component.Q(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string i() {
+    string result=component.J() ;
+    return result ;
+  }
+
+  public void V(string value) {
+    try {
+      component.F(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string h() {
+    string result=component.Q() ;
+    return result ;
+  }
+
+  public void p(string value) {
+    try {
+      component.O(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string y() {
+    string result=component.e() ;
+    return result ;
+  }
+
+  public void l(string value) {
+    try {
+      component.s(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string x() {
+    string result=component.T() ;
+    return result ;
+  }
+
+  public void u(string value) {
+    try {
+      component.p(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string e() {
+    string result=component.V() ;
+    return result ;
+  }
+
+  public void b(string value) {
+    try {
+      component.K(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string D() {
+    string result=component.r() ;
+    return result ;
+  }
+
+  public void x(string value) {
+    try {
+      component.G(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public bool F() {
+    bool result=component.mT() ;
+    return result ;
+  }
+
+  public string M() {
+    string result=component.me() ;
+    return result ;
+  }
+
+  public void y(string value) {
+    try {
+      component.T(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string K() {
+    string result=component.mw() ;
+    return result ;
+  }
+
+  public void RK(string value) {
+    try {
+      component.z(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public int Wl() {
+    int result=component.mp().Count ;
+    return result ;
+  }
+
+  public void Sv(string value) {
+    try {
+      component.hl(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string Hq() {
+    string result=component.M() ;
+    return result ;
+  }
+
+  public void Sd(int value) {
+    try {
+      component.y(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string HX() {
+    string result=component.K() ;
+    return result ;
+  }
+
+  public void SB(string value) {
+    try {
+      component.Xd(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public void SP(string value) {
+    try {
+      component.XI(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string WG() {
+    string result=component.my() ;
+    return result ;
+  }
+
+  public void RG(string value) {
+    try {
+      component.pn(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string Wu() {
+    string result=component.mN() ;
+    return result ;
+  }
+
+  public void Rs(string value) {
+    try {
+      component.pp(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string WT() {
+    string result=component.mJ() ;
+    return result ;
+  }
+
+  public string WV() {
+    string result=component.mF() ;
+    return result ;
+  }
+
+  public void RD(string value) {
+    try {
+      component.ps(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string Wi() {
+    string result=component.mQ() ;
+    return result ;
+  }
+
+  public void RV(string value) {
+    try {
+      component.pH(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public void Wh() {
+    try {
+      component.Zn() ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public string Sk(string value) {
+    try {
+      return component.Hj(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public void Wy() {
+    try {
+      component.WG() ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public void Rp(string value) {
+    try {
+      component.XB(value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public void l(string name,string value) {
+    try {
+      component.J(name,value) ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+
+  public void Wx() {
+    try {
+      component.ZW() ;
+    } catch (GKa ex) {
+      throw new Bqa(ex) ;
+    }
+  }
+  }
+}

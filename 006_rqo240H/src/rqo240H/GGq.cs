@@ -1,0 +1,98 @@
+using System;
+namespace rqo240H
+{
+    class GGq : lFD, MM
+    {
+        #region MM Members
+
+        public void mU(llT request)
+        {
+            lZD record = new lZD(request);
+            try
+            {
+                UpdateItem(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+        }
+
+        #endregion
+        #region MM Members
+
+
+        public string mj()
+        {
+            string s = "";
+            return s;
+        }
+
+        #endregion
+        protected internal override int Hg()
+        {
+            int pagenum = 1;
+            return pagenum;
+        }
+
+        // this call is used to modify an existing item in the company file.
+        private void UpdateItem(llT request, lZD record)
+        {
+            string id;
+            bool isGreater;
+            isGreater = Ro.bo(request.Wo("includeretelements"));
+            if (!isGreater)
+            {
+                record.Sk("IncludeRetElements=" + request.Wo("includeretelements") + ",IncomeAccountRef,ExpenseAccount,SalesOrPurchase,SalesAndPurchase");
+            }
+            id = request.Wo("id");
+            // check for id
+            isGreater = !Ro.bo(id);
+            if (!isGreater)
+            {
+                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "Item" });
+            }
+            // process the query response to get the list id and edit sequence.
+            r(request, "ItemQuery", (string)null);
+            try
+            {
+                II(request, record, id);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "ItemQuery", record.HX());
+            isGreater = request.Wo("newname") == null;
+            if (!isGreater)
+            {
+                record.y(request.Wo("newname"));
+            }
+            this.T(request, record);
+            // do the modification
+            r(request, "ItemMod", (string)null);
+            try
+            {
+                u(request, record);
+            }
+            catch (Exception t)
+            {
+                throw new iG(t);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "ItemMod", null);
+
+            this.x(request, record);
+            this.F(request, record);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Management;
+
+namespace rqo240H {
+internal class GGu : GGG,lSc {
+public GGu() {}
+public GGu(llT input) {
+lSy.cU(input,this);
+}
+}
+}

@@ -1,0 +1,55 @@
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Management;
+
+namespace rqo240H {
+internal class GGx : lFl,MM {
+public void mU(llT input) {
+lMe item=new lMe(input);
+try {
+this.UpdateCreditMemo(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+}
+}
+public string mj() {
+string result="";
+return result;
+}
+private void UpdateCreditMemo(llT input,lMe item) {
+string id=input.Wo("id");
+bool flag=!Ro.bo(id);
+if(!flag) {
+string code="500";
+string message="Please enter the ID of the {0} you want to update.";
+object[] args=new object[1] { "CreditMemo"};
+throw Goy.F(code,message,args);
+}
+flag=Ro.bo(input.Wo("includeretelements"));
+if(!flag) {
+item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+}
+this.r(input,"CreditMemoQuery",id);
+try {
+this.u(input,item,id);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditMemoQuery",item.HX());
+this.l(input,item);
+this.G(input,item);
+this.r(input,"CreditMemoMod",(string)null);
+try {
+this.h(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditMemoQuery",null);
+this.u(input,item);
+this.T(input,item);
+}
+protected internal override int Hg() {
+int result=1;
+return result;
+}
+}
+}

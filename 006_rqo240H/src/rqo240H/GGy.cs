@@ -1,0 +1,54 @@
+using System;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Management;
+
+namespace rqo240H {
+internal class GGy : lFW,MM {
+public void mU(llT input) {
+lMy item=new lMy(input);
+try {
+this.UpdateCreditCardCredit(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+}
+}
+public string mj() {
+string result="";
+return result;
+}
+protected internal override int Hg() {
+int result=1;
+return result;
+}
+private void UpdateCreditCardCredit(llT input,lMy item) {
+string id=input.Wo("id");
+bool flag=!Ro.bo(id);
+if(!flag) {
+string code="500";
+string message="Please enter the ID of the {0} you want to update.";
+object[] args=new object[1] { "CreditCardCredit"};
+throw Goy.F(code,message,args);
+}
+flag=Ro.bo(input.Wo("includeretelements"));
+if(!flag) {
+item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+}
+this.r(input,"CreditCardCreditQuery",(string)null);
+try {
+this.w(input,item,id);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditCardCreditQuery",item.HX());
+this.u(input,item);
+this.r(input,"CreditCardCreditMod",(string)null);
+try {
+this.N(input,item);
+} catch(System.Exception ex) {
+throw new iG(ex);
+} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditCardCreditMod",null);
+this.G(input,item);
+this.V(input,item);
+}
+}
+}

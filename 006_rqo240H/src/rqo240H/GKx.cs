@@ -1,0 +1,123 @@
+using System;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// Class for field LinkedTxn
+	/// </summary>
+	internal sealed class GKx : Gqj, ICloneable
+	{
+		// LinkedTxn.TxnId(TxnID)
+		internal GZu fiv;
+		// LinkedTxn.TxnType(TxnType)
+		internal GZu c;
+		// LinkedTxn.TxnDate(TxnDate)
+		internal GZV b;
+		// LinkedTxn.RefNumber(RefNumber)
+		internal GZu l;
+		// LinkedTxn.LinkType(LinkType)
+		internal GZu A;
+		// LinkedTxn.Amount(Amount)
+		internal GPF k;
+
+		//--------------- Constructors
+
+		public GKx()
+		{
+			V( "LinkedTxn",
+				1, 1, 2 );
+		}	//LinkedTxn
+
+		/// <summary>
+		/// The fields are initialised by the V call before XW parses the given XML into them.
+		/// </summary>
+		public GKx( String xml )
+		{
+			V( "LinkedTxn",
+				1, 1, 2 );
+			XW( xml );
+		}	//LinkedTxn
+
+
+		//--------------- ICloneable
+
+		public object Clone()
+		{
+			// MemberwiseClone is shallow, so the copy shares the six field objects with the
+			// original.
+			Object copy = MemberwiseClone();
+			return copy;
+		}	//ICloneable.Clone
+
+		/// <summary>
+		/// Creates the six LinkedTxn fields and records them in o in the same order they are
+		/// declared. fad ends at 6, matching the array length, so adding a field means enlarging
+		/// the array too.
+		/// </summary>
+		protected internal override void UfI()
+		{
+			base.UfI();
+
+			fiv = new GZu( null, "", "TxnId", "TxnID",
+				2, 2, 0 );
+			c = new GZu( null, "", "TxnType", "TxnType",
+				2, 2, 0 );
+			b = new GZV( null, "", "TxnDate", "TxnDate",
+				2, 2, 0 );
+			l = new GZu( null, "", "RefNumber", "RefNumber",
+				2, 2, 0 );
+			A = new GZu( null, "", "LinkType", "LinkType",
+				2, 2, 0 );
+			k = new GPF( null, "", "Amount", "Amount",
+				2, 2, 0 );
+
+			// add nodes into array
+			this.fad = 0;
+			( ( Gqo )this ).o = new GFZ[ 6 ];
+
+			( ( Gqo )this ).o[ this.fad++ ] = fiv;
+			( ( Gqo )this ).o[ this.fad++ ] = c;
+			( ( Gqo )this ).o[ this.fad++ ] = b;
+			( ( Gqo )this ).o[ this.fad++ ] = l;
+			( ( Gqo )this ).o[ this.fad++ ] = A;
+			( ( Gqo )this ).o[ this.fad++ ] = k;
+		}	//UfI
+
+
+		//--------------- Functions
+
+		public string T()
+		{
+			string value = fiv.r();
+			return value;
+		}	//T
+		public string x()
+		{
+			string value = c.r();
+			return value;
+		}	//x
+		public string F()
+		{
+			string value = b.r();
+			return value;
+		}	//F
+		public string r()
+		{
+			string value = l.r();
+			return value;
+		}	//r
+		public string p()
+		{
+			string value = A.r();
+			return value;
+		}	//p
+		/// <summary>
+		/// The amount is read through GPF's T() rather than r(), which the other accessors use.
+		/// </summary>
+		public string e()
+		{
+			string value = k.T();
+			return value;
+		}	//e
+	}//GKx
+}

@@ -1,0 +1,61 @@
+using System;
+namespace rqo240H {
+  internal sealed class GMB : Gqj, System.ICloneable {
+    public GMB() : this((object)null, "AdditionalNotes", "AdditionalNotes", 1, 1, 2) {
+    }
+
+    public GMB(object parent, string name, string retName, int access1, int access2, int access3) : base(parent, name, retName, access1, access2, access3) {
+      V("AdditionalNotes", 1, 1, 2);
+      i("AdditionalNotes");
+    }
+    public object Clone() {
+      object o;
+      o = MemberwiseClone();
+      return o;
+    }
+    protected override internal void UfI() {
+      // NoteID defaults to -1, meaning unset; it and Date are not written in requests unless set.
+      noteId = new GZi(null, -1, "NoteID", "NoteID", 2, 0, 2);
+      date = new GZV(null, "", "Date", "Date", 2, 2, 0);
+      note = new GZu(null, "", "Note", "Note", 0, 0, 2);
+      fad = 0;
+      ((Gqo)this).o = new GFZ[3];
+      ((Gqo)this).o[fad++] = noteId;
+      ((Gqo)this).o[fad++] = date;
+      ((Gqo)this).o[fad++] = note;
+    }
+    public override string UfU() {
+      string s;
+      s = "<AdditionalNotes>";
+      return s;
+    }
+
+    public override string UfR() {
+      string s;
+      s = "</AdditionalNotes>";
+      return s;
+    }
+    private GZi noteId;
+    private GZV date;
+    private GZu note;
+    /// <summary>
+    /// Only parts with a value are emitted, so an empty note produces an empty body.
+    /// </summary>
+    public override string UfY() {
+      string s = "";
+      if (noteId.Q() != -1) s += noteId.Zg();
+      if (date.Zq().Length != 0) s += date.Zg();
+      if (note.Zq().Length != 0) s += note.Zg();
+      string s1;
+      s1 = s;
+      return s1;
+    }
+
+    public string T() {
+      string s;
+      if (noteId.Q() != -1) s = noteId.Zg();
+      else s = "";
+      return s;
+    }
+  }
+}

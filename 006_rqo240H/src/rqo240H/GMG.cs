@@ -1,0 +1,26 @@
+using System.Xml.XPath;
+
+namespace rqo240H {
+  internal sealed class GMG : GqG {
+    public GMG() {
+      V("CreditMemoLine", 1, 1, 2);
+    }
+
+    /// <summary>
+    /// The raw source is also kept in W after parsing.
+    /// </summary>
+    public GMG(string source) {
+      V("CreditMemoLine", 1, 1, 2);
+      XW(source);
+      ((GqW)this).W = source;
+    }
+
+    protected override internal void UfI() {
+      base.UfI();
+      ((Gqj)this).i("CreditMemoLine");
+      ((Gqj)this).p("CreditMemoLineGroup");
+      u("CreditMemoLineRet");
+      K("CreditMemoLineGroupRet");
+    }
+  }
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Transactions;
+using System.Xml.XPath;
+using rqo240H;
+
+namespace rqo240H {
+  internal sealed class GMT : GqB {
+    public GMT(object parent, string name, string groupName, string retName, string groupRetName, int access1, int access2, int access3) : base(parent, name, groupName, retName, groupRetName, access1, access2, access3) {
+    }
+    public override void gR(string source) {
+      if (T == null) T = new uGy();
+      GMB note;
+      note = new GMB();
+      note.h("12.0");
+      note.y("12.0");
+      note.XW(source);
+      T.Add(note);
+    }
+    internal override string Zg() {
+      string s;
+      int i;
+      GMB note;
+      string s1;
+      if (T == null) s1 = "";
+      else {
+        s = "";
+        for (i = 0; i < T.Count; i++) {
+          note = (GMB)T[i];
+          if (!note.ezx) continue;
+          string s2 = note.Zg();
+          // In modify mode (ezw == 1) the NoteID is put first when the body lacks it.
+          if (ezw == 1 && s2.IndexOf("<NoteID>", System.StringComparison.Ordinal) < 0) s2 = note.T() + s2;
+          // Wrapping is skipped if the body already starts with either the add or the modify tag,
+          // so no double wrapping.
+          if (!s2.StartsWith(note.UfU(), System.StringComparison.Ordinal) &&
+             !s2.StartsWith(note.Ufj(), System.StringComparison.Ordinal)) s2 = (ezw == 0 ? note.UfU() : note.UfL()) + s2
+                                                                                                        + (ezw == 0 ? note.UfR() : note.Ufj());
+          s += s2;
+        }// end For
+        s1 = s;
+      }
+      return s1;
+    }
+    public int l() {
+      int i = T.Count;
+      return i;
+    }
+    /// <summary>
+    /// Same resize rule as the address list: truncate or pad with blank 12.0 notes.
+    /// </summary>
+    public void w(int count) {
+      int i = count - l();
+      if (i < 0) {
+        T.y(count);
+        return;
+      }// else
+      GMB note;
+      while (i > 0) {
+        note = new GMB();
+        note.h("12.0");
+        note.y("12.0");
+        T.Add(note);
+        i--;
+      }// end while
+    }
+  }// GMT
+}

@@ -1,0 +1,271 @@
+using System.Xml.XPath;
+
+namespace rqo240H {
+  /// <summary>
+  /// Shared header and total fields for sales transactions; subclasses must assign L (the customer)
+  /// because this ZP never does.
+  /// </summary>
+  internal abstract class GMW : Gqh {
+    internal GZu H;
+    internal GZi fcv;
+    internal GZu fcw;
+    internal GZu R;
+    internal GZu E;
+    internal GZn L;
+    internal GZu W;
+    internal GZV fcx;
+    internal GZV g;
+    internal GZV N;
+    internal Gqu b;
+    internal Gqu m;
+    internal GZn f;
+    internal GPF fcy;
+    internal GZn fcz;
+    internal GPF j;
+    internal GZu o;
+    internal GZn fda;
+    internal GZx a;
+    internal GZn fdb;
+    internal GZn fdc;
+    internal GZy fdd;
+    internal GZu fde;
+    internal GZn fdf;
+    internal Gqu fdg;
+    internal Gqu fdh;
+    internal GZx q;
+    internal GZx fdi;
+    internal GZu C;
+    internal GZn n;
+
+    public GMW(object parent): base(parent) {
+    }
+
+    protected override internal void ZP() {
+      H = new GZu(this, "", "Id", "TxnID", 2, 0, 2);
+      fcw = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+      R = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+      // EditSequence is capped at 16 characters, RefNumber at 20, Memo at 4095 and FOB at 13, per
+      // the trailing argument.
+      E = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2,16);
+      fcv = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+      W = new GZu(this, "", "RefNumber", "RefNumber", 1, 1, 2,20);
+      fcx = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+      g = new GZV(this, "", "ShipDate", "ShipDate", 1, 1, 2);
+      N = new GZV(this, "", "DueDate", "DueDate", 1, 1, 2);
+      b = new Gqu(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
+      m = new Gqu(this, "", "BillingAddress", "BillAddress", 1, 1, 2);
+      f = new GZn(this, "", "ShipMethod", "ShipMethodRef", 1, 1, 2);
+      fcy = new GPF(this, "", "Subtotal", "Subtotal", 2, 2, 0);
+      j = new GPF(this, "", "SalesTaxTotal", "SalesTaxTotal", 2, 2, 0);
+      fcz = new GZn(this, "", "TaxItem", "ItemSalesTaxRef", 1, 1, 2);
+      o = new GZu(this, "", "Memo", "Memo", 1, 1, 2,4095);
+      fda = new GZn(this, "", "CustomerMessage", "CustomerMsgRef", 1, 1, 2);
+      a = new GZx(this,false, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
+      q = new GZx(this,false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
+      fdi = new GZx(this,false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+      fdb = new GZn(this, "", "SalesRep", "SalesRepRef", 1, 1, 2);
+      fdc = new GZn(this, "", "CustomerSalesTax", "CustomerSalesTaxCodeRef", 1, 1, 2);
+      fdd = new GZy(this, "", "SalesTaxPercentage", "SalesTaxPercentage", 2, 2,2);
+      fde = new GZu(this, "", "FOB", "FOB", 1, 1, 2,13);
+      fdf = new GZn(this, "", "Class", "ClassRef", 1, 1, 2);
+      // Tax1Total, Tax2Total and ExchangeRate exist in two places: base fields and this class's V,
+      // so both must be kept in step.
+      base.q = new GPF(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
+      w = new GPF(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
+      fbb = new GZu(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      ((GqV)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      n = new GZn(this, "", "Currency", "CurrencyRef", 2, 2, 0);
+      fdh = new Gqu(this, "", "ShippingAddressBlock", "ShipAddressBlock", 2, 2, 2);
+      fdg = new Gqu(this, "", "BillingAddressBlock", "BillAddressBlock", 2, 2, 2);
+      C = new GZu(this, "", "Other", "Other", 2, 2, 0);
+      ((GFZ)((GqV)this).V).h("8.0");
+      fdh.h("6.0");
+      fdg.h("6.0");
+      // this.q here is IsToBeEmailed, distinct from base.q (Tax1Total) set just above; keep the
+      // qualifiers when editing.
+      this.q.h("6.0");
+      fdi.h("6.0");
+      C.h("6.0");
+      base.q.h("CA2.0");
+      w.h("CA2.0");
+      fbb.h("CA2.0");
+      n.h("8.0");
+      ((GFZ)base.q).x("CA3.0");
+      ((GFZ)w).x("CA3.0");
+      fbb.x("CA3.0");
+      q.T();
+      fdi.T();
+      n.T();
+      // The customer tax code is written under CustomerTaxCodeRef rather than its read name.
+      fdc.T("CustomerTaxCodeRef");
+      // TaxItem, SalesTaxTotal and SalesTaxPercentage are marked EXCLUDE.
+      fcz.T("EXCLUDE");
+      j.T("EXCLUDE");
+      fdd.T("EXCLUDE");
+    }
+    public string l() {
+      string s = H.r();
+      return s;
+    }
+    public string G() {
+      string s = L.A();
+      return s;
+    }
+    public string u() {
+      string s = L.F();
+      return s;
+    }
+    public string T() {
+      string s = W.r();
+      return s;
+    }
+    public string V() {
+      string s = fcx.r();
+      return s;
+    }
+    public string i() {
+      string s = g.r();
+      return s;
+    }
+    public string h() {
+      string s = f.A();
+      return s;
+    }
+    public string y() {
+      string s = f.F();
+      return s;
+    }
+    public string x() {
+      string s = N.r();
+      return s;
+    }
+    public string e() {
+      string s = b.z();
+      return s;
+    }
+    public string D() {
+      string s = m.z();
+      return s;
+    }
+    public string F() {
+      string s = fcy.T();
+      return s;
+    }
+    public string M() {
+      string s = fcz.A();
+      return s;
+    }
+    public string K() {
+      string s = fcz.F();
+      return s;
+    }
+    public string Wl() {
+      string s = j.T();
+      return s;
+    }
+    public string WG() {
+      string s = o.r();
+      return s;
+    }
+    public string Wu() {
+      string s = fda.A();
+      return s;
+    }
+    public string WT() {
+      string s = fda.F();
+      return s;
+    }
+    public bool WV() {
+      bool b;
+      b = a.F();
+      return b;
+    }
+    public bool Wi() {
+      bool b;
+      b = q.F();
+      return b;
+    }
+    public string Wh() {
+      string s = fdb.A();
+      return s;
+    }
+    public string Wy() {
+      string s = fdb.F();
+      return s;
+    }
+    public void p(string value) {
+      L.M(value);
+    }
+    public void s(string value) {
+      L.i(value);
+    }
+    public void r(string value) {
+      W.V(value);
+    }
+    public void D(string value) {
+      fcx.V(value);
+    }
+    public void e(string value) {
+      g.V(value);
+    }
+    public void Q(string value) {
+      f.M(value);
+    }
+    public void O(string value) {
+      f.i(value);
+    }
+    public void F(string value) {
+      N.V(value);
+    }
+    public void K(string value) {
+      b.iH(value);
+    }
+    public void G(string value) {
+      m.iH(value);
+    }
+    public void T(string value) {
+      fcz.M(value);
+    }
+    public void z(string value) {
+      fcz.i(value);
+    }
+    public void pn(string value) {
+      o.V(value);
+    }
+    public void pp(string value) {
+      fda.M(value);
+    }
+    public void ps(bool value) {
+      a.M(value);
+    }
+    public void pH(bool value) {
+      q.M(value);
+    }
+    public void pX(string value) {
+      fda.i(value);
+    }
+    public void pr(string value) {
+      fdb.M(value);
+    }
+    public void pD(string value) {
+      fdb.i(value);
+    }
+    /// <summary>
+    /// A field with A() true is a read and returns "True"/"False"; otherwise the value is written
+    /// and an empty string returns.
+    /// </summary>
+    protected override internal string Hj(BFR field) {
+      string s = "";
+      if (field.K("IsToBeEmailed")) {
+        if (field.A()) s = Wi() ? "True" : "False";
+        else pH(field.b());
+      }
+      else if (field.K("TaxItem.AlteredByUser")) {
+        if (field.A()) s = fcz.ZE() ? "True" : "False";
+        else fcz.u(field.b());
+      }
+      else s = base.Hj(field);
+      return s;
+    }
+  }
+} 

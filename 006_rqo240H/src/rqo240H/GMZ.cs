@@ -1,0 +1,417 @@
+using rqo240H;
+
+namespace rqo240H
+{
+    ///<summary>
+    /// A record wrapper for the Invoice object.
+    ///</summary>
+	internal sealed class GMZ : GMj 
+	{
+
+		#region Fields
+
+		internal GPF L; // AppliedAmount
+		internal GPF fha; // BalanceRemaining
+		internal GPF w; // SuggestedDiscountAmount
+		internal GZV fhb; // SuggestedDiscountDate
+		internal GZx j; // IsPaid
+		internal GMP t; // InvoiceLine
+		internal GZZ T; // LinkToTxn
+		private GZh financeCharge; // FinanceCharge
+		private GPF balanceInHomeCurrency; // BalanceInHomeCurrency
+		private GZB setCreditAggregate; // SetCreditAggregate
+		#endregion
+		internal override string Zo() { string name; name = "Invoice"; return name; }
+		/// <summary>
+		/// Fifty columns are reserved; each field below is placed at a fixed index in the column
+		/// table, and index 40 holds the line list.
+		/// </summary>
+		internal override int UfB() { int value; value = 40; return value; }
+		internal override int Ufd() { int value; value = -1; return value; }
+		/// <summary>
+		/// The base fields must exist before this runs, because many of the column slots below take
+		/// fields set up by the base class.
+		/// </summary>
+		protected internal override void ZP()
+		{
+			base.ZP();
+			((GFq)this).o = new GFZ[50];
+			// This count must match the size of the column array; a larger count would read empty
+			// slots.
+			eyx = 50;
+			// Output-only fields (SIDE_OUT) are read from responses and never sent in add or
+			// modify requests.
+			L = new GPF ( this, "", "AppliedAmount", "AppliedAmount", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			fha = new GPF ( this, "", "BalanceRemaining", "BalanceRemaining", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			w = new GPF ( this, "", "SuggestedDiscountAmount", "SuggestedDiscountAmount", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			fhb = new GZV ( this, "", "SuggestedDiscountDate", "SuggestedDiscountDate", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			fba = new GZq ( this, "LinkedTxn", "", "LinkedTxn", "", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			j = new GZx ( this, false, "IsPaid", "IsPaid", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			// The template reference takes both sides but needs request version 3.0, as set
+			// further down.
+			base.t = new GZn ( this, "", "Template", "TemplateRef", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			T = new GZZ ( this, "LinkToTxnID", "", "", "", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.BOTH_SIDES );
+			C = new GZu ( this, "", "Other", "Other", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			q = new GZx ( this, false, "IsToBeEmailed", "IsToBeEmailed", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			fdi = new GZx ( this, false, "IsTaxIncluded", "IsTaxIncluded", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			// Invoice lines use separate element names for plain lines, groups and their response
+			// forms, so lines and line groups can be told apart when parsed.
+			t = new GMP ( this, "InvoiceLine", "InvoiceLineGroup", "InvoiceLineRet", "InvoiceLineGroupRet", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			financeCharge = new GZh ( this, 0, "FinanceCharge", "IsFinanceCharge", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.BOTH_SIDES );
+			((GqV)this).V = new GZy ( this, "", "ExchangeRate", "ExchangeRate", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			balanceInHomeCurrency = new GPF ( this, "", "BalanceInHomeCurrency", "BalanceRemainingInHomeCurrency", 
+										(int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			// Set-credit data is input only, so it is written to requests but never read back.
+			setCreditAggregate = new GZB ( this, "", "", "", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.SIDE_IN );
+			// These calls set the lowest request version each field needs; for example the finance
+			// charge is skipped for requests below 8.0.
+			base.t.h ( "3.0" );
+			T.h ( "6.0" );
+			C.h ( "6.0" );
+			q.h ( "6.0" );
+			fdi.h ( "6.0" );
+			financeCharge.h ( "8.0" );
+			((GFZ)((GqV)this).V).h ( "8.0" );
+			balanceInHomeCurrency.h ( "8.0" );
+			setCreditAggregate.h ( "10.0" );
+
+			((GFq)this).o[0] = H;
+			((GFq)this).o[1] = fcw;
+			((GFq)this).o[2] = R;
+			((GFq)this).o[3] = E;
+			((GFq)this).o[4] = fcv;
+			((GFq)this).o[5] = base.L;
+			((GFq)this).o[7] = base.M;
+			((GFq)this).o[10] = ((GMW)this).W;
+			((GFq)this).o[9] = fcx;
+			((GFq)this).o[20] = g;
+			((GFq)this).o[17] = N;
+			((GFq)this).o[40] = t;
+			((GFq)this).o[12] = b;
+			((GFq)this).o[11] = m;
+			((GFq)this).o[21] = f;
+			((GFq)this).o[22] = fcy;
+			((GFq)this).o[23] = fcz;
+			((GFq)this).o[25] = ((GMW)this).j;
+			((GFq)this).o[26] = L;
+			((GFq)this).o[27] = fha;
+			((GFq)this).o[28] = o;
+			((GFq)this).o[29] = fda;
+			((GFq)this).o[30] = base.a;
+			((GFq)this).o[18] = fdb;
+			((GFq)this).o[13] = k;
+			((GFq)this).o[14] = financeCharge;
+			((GFq)this).o[15] = W;
+			((GFq)this).o[16] = base.j;
+			((GFq)this).o[34] = w;
+			((GFq)this).o[35] = fhb;
+			((GFq)this).o[33] = fdc;
+			((GFq)this).o[24] = fdd;
+			((GFq)this).o[19] = fde;
+			((GFq)this).o[6] = fdf;
+			((GFq)this).o[41] = fba;
+			((GFq)this).o[42] = j;
+			((GFq)this).o[43] = ((GqV)this).q;
+			((GFq)this).o[44] = base.w;
+			((GFq)this).o[45] = fbb;
+			((GFq)this).o[8] = base.t;
+			((GFq)this).o[31] = q;
+			((GFq)this).o[32] = fdi;
+			((GFq)this).o[36] = C;
+			((GFq)this).o[38] = T;
+			((GFq)this).o[46] = fdg;
+			((GFq)this).o[47] = fdh;
+			((GFq)this).o[37] = ((GqV)this).V;
+			((GFq)this).o[48] = n;
+			((GFq)this).o[49] = balanceInHomeCurrency;
+			((GFq)this).o[39] = setCreditAggregate;
+		}
+
+		public GMZ ( object owner, object source )
+			: base ( source )
+		{
+			// The owner is kept only when it is an lZh; any other owner leaves the field unset.
+			if ( owner is lZh ) { exq = ( lZh ) owner; }
+			ZP (); 
+		} //GMZ
+
+		/// <summary>
+		/// Modifying invoices is refused below request version 2.1 and fails with error 752.
+		/// </summary>
+		protected internal override void Zk()
+		{
+			if ( !((GFF)this).D("2.1"))
+			{ 
+				throw new GKS(752, "QBXMLVersion must be 2.1 or higher to modify invoices.");
+			}
+		} //Zk
+
+		public string F()
+		{
+			string result;
+			result = L.T();
+			return result;
+		} //F
+	
+		public string h()
+		{
+			string result;
+			result = fha.T();
+			return result;
+		} //h
+	
+		public int l()
+		{
+			int result;
+			result = financeCharge.h();
+			return result;
+		} //l
+	
+		public bool M()
+		{
+			bool result;
+			result = j.F();
+			return result;
+		} //M
+	
+		public string Q()
+		{
+			string result;
+			result = base.t.F();
+			return result;
+		} //Q
+	
+		public string x()
+		{
+			string result;
+			result = base.t.A();
+			return result;
+		} //x
+	
+		public string D()
+		{
+			string result;
+			result = T.V();
+			return result;
+		} //D
+	
+		public uGy G()
+		{
+			uGy result;
+			result = fba.A();
+			return result;
+		} //G
+	
+		public override uGy UfP()
+		{
+			uGy result;
+			result = t.A();
+			return result;
+		} //UfP
+	
+		public void gL ( int value )
+		{
+			financeCharge.i ( value );
+		} //gL
+	
+		public void gj ( string value )
+		{
+			base.t.i ( value );
+		} //gj
+	
+		public void gI ( string value )
+		{
+			base.t.M ( value );
+		} //gI
+	
+		public void gY ( string value )
+		{
+			T.y ( value );
+		} //gY
+	
+		/// <summary>
+		/// Column names are matched in order; a name that matches none of them falls through to the
+		/// base class.
+		/// </summary>
+		protected internal override string Hj ( BFR column )
+		{
+			int index;
+			string result = "";
+
+			if ( column.K ( "LineItems.InventorySiteId" ) )
+			{
+				// The column index picks the invoice line; an index outside the line list throws
+				// rather than being skipped.
+				index = column.N ();
+				// A read returns the line's value, while a write stores the column's value and
+				// returns an empty string.
+				if ( column.A () )
+				{
+					result = (( GKo) t.A () [index]).Ufo ();
+				}
+				else
+				{
+					(( GKo) t.A () [index]).XE ( column.V () );
+				}
+			}
+			else if ( column.K ( "LineItems.InventorySiteName" ) )
+			{
+				index = column.N ();
+				if ( column.A () )
+				{
+					result = (( GKo) t.A () [index]).Ufa ();
+				}
+				else
+				{
+					(( GKo) t.A () [index]).XH ( column.V () );
+				}
+			}
+			else if ( column.K ( "LineItems.InventorySiteLocationId" ) )
+			{
+				index = column.N ();
+				if ( column.A () )
+				{
+					result = (( GKo) t.A () [index]).u ();
+				}
+				else
+				{
+					(( Gql) ( GKo) t.A () [index]).D ( column.V () );
+				}
+			}
+			else if ( column.K ( "LineItems.InventorySiteLocationName" ) )
+			{
+				index = column.N ();
+				if ( column.A () )
+				{
+					result = (( GKo) t.A () [index]).C ();
+				}
+				else
+				{
+					(( GKo) t.A () [index]).p ( column.V () );
+				}
+			}
+			else if ( column.K ( "LineItems.SerialNumber" ) )
+			{
+				index = column.N ();
+				if ( column.A () )
+				{
+					result = (( GKo) t.A () [index]).iE ();
+				}
+				else
+				{
+					(( GKo) t.A () [index]).An ( column.V () );
+				}
+			}
+			else if ( column.K ( "LineItems.LotNumber" ) )
+			{
+				index = column.N ();
+				if ( column.A () )
+				{
+					result = (( GKo) t.A () [index]).iW ();
+				}
+				else
+				{
+					(( GKo) t.A () [index]).Ap ( column.V () );
+				}
+			}
+			else if ( column.K ( "LineItems.OverrideUOMSetName" ) )
+			{
+				index = column.N ();
+				if ( column.A () )
+				{
+					result = (( GKo) t.A () [index]).K ();
+				}
+				else
+				{
+					(( GKo) t.A () [index]).s ( column.V () );
+				}
+			}
+			else if ( column.K ( "LineItems.OverrideUOMSetId" ) )
+			{
+				index = column.N ();
+				if ( column.A () )
+				{
+					result = (( GKo) t.A () [index]).J ();
+				}
+				else
+				{
+					(( GKo) t.A () [index]).Q ( column.V () );
+				}
+			}
+			else if ( column.K ( "LineItems.ResetRate" ) && column.A () )
+			{
+				(( GKo) t.A () [column.N ()]).F ();
+			}
+			else if ( column.K ( "LineItems.ResetRatePercent" ) && column.A () )
+			{
+				(( GKo) t.A () [column.N ()]).G ();
+			}
+			else if ( column.K ( "LineItems.Rate" ) )
+			{
+				index = column.N ();
+				if ( column.A () )
+				{
+					result = (( GKo) t.A () [index]).i ();
+				}
+				else
+				{
+					(( GKo) t.A () [index]).Xg ( column.V () );
+				}
+			}
+			else if ( column.K ( "LineItems.RatePercent" ) )
+			{
+				index = column.N ();
+				if ( column.A () )
+				{
+					result = (( GKo) t.A () [index]).b ();
+				}
+				else
+				{
+					(( GKo) t.A () [index]).XZ ( column.V () );
+				}
+			}
+			else if ( column.K ( "Other" ) )
+			{
+				if ( column.A () )
+				{
+					result = C.r ();
+				}
+				else
+				{
+					C.gW ( column.V () );
+				}
+			}
+			else if ( column.K ( "LinkToTxnIdCount" ) )
+			{
+				if ( column.A () )
+				{
+					result = "" + T.F ();
+				}
+				else
+				{
+					T.x ( column.T () );
+				}
+			}
+			else if ( column.K ( "LinkToTxnIdIndex" ) )
+			{
+				if ( column.A () )
+				{
+					result = "" + T.Q ();
+				}
+				else
+				{
+					T.l ( column.T () );
+				}
+			}
+			else if ( column.K ( "SetCreditAggregate" ) && !column.A () )
+			{
+				setCreditAggregate.gW ( column.V () );
+			}
+			else
+			{
+				result = base.Hj ( column );
+			}
+			return result;
+		} //Hj
+	} //GMZ
+}

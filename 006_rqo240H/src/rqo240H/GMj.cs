@@ -1,0 +1,71 @@
+using System.Xml.XPath;
+
+namespace rqo240H {
+  internal abstract class GMj : GMW {
+    internal GZn M;
+    internal GZu W;
+    internal GZn j;
+    internal GZx k;
+
+    public GMj(object parent) : base(parent) {
+    }
+
+    protected override internal void ZP() {
+      base.ZP();
+      // Customer is the one required field (first access value 0) and fills the L slot the base
+      // expects.
+      L = new GZn(this, "", "Customer", "CustomerRef", 0, 1, 2);
+      M = new GZn(this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
+      // PONumber is capped at 25 characters and hides the base W (RefNumber) within this class.
+      W = new GZu(this, "", "PONumber", "PONumber", 1, 1, 2,25);
+      j = new GZn(this, "", "Terms", "TermsRef", 1, 1, 2);
+      k = new GZx(this,false, "IsPending", "IsPending", 1, 1, 2);
+    }
+    public string l() {
+      string s = M.A();
+      return s;
+    }
+    public string G() {
+      string s = M.F();
+      return s;
+    }
+    public string u() {
+      string s = W.r();
+      return s;
+    }
+    /// <summary>
+    /// T and V both read Terms, in the opposite order (F then A) to the ARAccount getters.
+    /// </summary>
+    public string T() {
+      string s = j.F();
+      return s;
+    }
+    public string V() {
+      string s = j.A();
+      return s;
+    }
+    public bool i() {
+      bool b;
+      b = k.F();
+      return b;
+    }
+    public void l(string value) {
+      M.M(value);
+    }
+    public void G(string value) {
+      M.i(value);
+    }
+    public void u(string value) {
+      W.V(value);
+    }
+    public void T(string value) {
+      j.i(value);
+    }
+    public void V(string value) {
+      j.M(value);
+    }
+    public void i(bool value) {
+      k.M(value);
+    }
+  }
+} 

@@ -1,0 +1,175 @@
+using System.Xml.XPath;
+
+namespace rqo240H {
+  internal sealed class GMl : GMj {
+    internal GMo s;
+    internal GPF q;
+    internal GPF G;
+    public GMl(object parent, object context) : base(context) {
+      if (parent is lMx) {
+        exq = (lMx)parent;
+      }
+      ZP();
+    }
+
+    internal override string Zo() {
+      string s;
+      s = "CreditMemo";
+      return s;
+    }
+
+    internal override int UfB() {
+      int i;
+      i = 34;
+      return i;
+    }
+
+    internal override int Ufd() {
+      int i;
+      i = -1;
+      return i;
+    }
+
+    /// <summary>
+    /// Slots are filled by index, not in order, so every index 0 to 42 must be assigned exactly
+    /// once; 43 must match eyx.
+    /// </summary>
+    protected override internal void ZP() {
+      base.ZP();
+      ((GFq)this).o = new GFZ[43];
+      eyx = 43;
+      q = new GPF(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
+      G = new GPF(this, "", "CreditRemaining", "CreditRemaining", 2, 2, 0);
+      t = new GZn(this, "", "Template", "TemplateRef", 1, 1, 2);
+      fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+      // Credit memo lines are held in a GMo so each parsed line becomes a GMG.
+      s = new GMo(this, "CreditMemoLine", "CreditMemoLineGroup", "CreditMemoLineRet","CreditMemoLineGroupRet", 1, 1, 2);
+      t.h("3.0");
+      ((GFq)this).o[0] = H;
+      ((GFq)this).o[1] = fcw;
+      ((GFq)this).o[2] = R;
+      ((GFq)this).o[3] = E;
+      ((GFq)this).o[4] = fcv;
+      ((GFq)this).o[5] = L;
+      ((GFq)this).o[7] = M;
+      ((GFq)this).o[10] = ((GMW)this).W;
+      ((GFq)this).o[9] = fcx;
+      ((GFq)this).o[19] = g;
+      ((GFq)this).o[16] = N;
+      ((GFq)this).o[34] = s;
+      ((GFq)this).o[12] = base.b;
+      ((GFq)this).o[11] = m;
+      ((GFq)this).o[20] = f;
+      ((GFq)this).o[21] = fcy;
+      ((GFq)this).o[22] = fcz;
+      ((GFq)this).o[24] = ((GMW)this).j;
+      ((GFq)this).o[25] = q;
+      ((GFq)this).o[26] = o;
+      ((GFq)this).o[27] = fda;
+      ((GFq)this).o[28] = a;
+      ((GFq)this).o[29] = base.q;
+      ((GFq)this).o[30] = fdi;
+      ((GFq)this).o[17] = fdb;
+      ((GFq)this).o[13] = k;
+      ((GFq)this).o[14] = W;
+      ((GFq)this).o[15] = j;
+      ((GFq)this).o[31] = fdc;
+      ((GFq)this).o[32] = C;
+      ((GFq)this).o[23] = fdd;
+      ((GFq)this).o[18] = fde;
+      ((GFq)this).o[6] = fdf;
+      ((GFq)this).o[35] = fba;
+      ((GFq)this).o[36] = ((GqV)this).q;
+      ((GFq)this).o[37] = w;
+      ((GFq)this).o[38] = fbb;
+      ((GFq)this).o[8] = t;
+      ((GFq)this).o[39] = G;
+      ((GFq)this).o[40] = n;
+      ((GFq)this).o[41] = fdg;
+      ((GFq)this).o[42] = fdh;
+      ((GFq)this).o[33] = ((GqV)this).V;
+    }
+    public string Q() {
+      string s = q.T();
+      return s;
+    }
+    public override uGy UfP() {
+      uGy u = s.A();
+      return u;
+    }
+    public uGy b() {
+      uGy u = fba.A();
+      return u;
+    }
+    /// <summary>
+    /// Modifying a credit memo is rejected with code 752 unless the qbXML version is at least 3.0.
+    /// </summary>
+    protected override internal void Zk() {
+      if (!((GFF)this).D("3.0"))
+        throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify Credit Memos.");
+    }
+    /// <summary>
+    /// Line fields are addressed by the index from field.N(); an index past the line count throws
+    /// from the collection.
+    /// </summary>
+    protected override internal string Hj(BFR field) {
+      string sValue = "";
+      int count;
+      if (field.K("LineItems.InventorySiteId")) {
+        count = field.N();
+        if (!field.A()) ((GMG)s.A()[count]).XE(field.V());
+        else sValue = ((GMG)s.A()[count]).Ufo(); 
+      }
+      else if (field.K("LineItems.InventorySiteName")) {
+        count = field.N();
+        if (!field.A()) ((GMG)s.A()[count]).XH(field.V());
+        else sValue = ((GMG)s.A()[count]).Ufa(); 
+      }
+      else if (field.K("LineItems.InventorySiteLocationId")) {
+        count = field.N();
+        if (!field.A()) ((Gql)(GMG)s.A()[count]).D(field.V());
+        else sValue = ((GMG)s.A()[count]).u(); 
+      }
+      else if (field.K("LineItems.InventorySiteLocationName")) {
+        count = field.N();
+        if (!field.A()) ((GMG)s.A()[count]).p(field.V());
+        else sValue = ((GMG)s.A()[count]).C(); 
+      }
+      else if (field.K("LineItems.SerialNumber")) {
+        count = field.N();
+        if (!field.A()) ((GMG)s.A()[count]).An(field.V());
+        else sValue = ((GMG)s.A()[count]).iE(); 
+      }
+      else if (field.K("LineItems.LotNumber")) {
+        count = field.N();
+        if (!field.A()) ((GMG)s.A()[count]).Ap(field.V());
+        else sValue = ((GMG)s.A()[count]).iW(); 
+      }
+      else if (field.K("LineItems.OverrideUOMSetName")) {
+        count = field.N();
+        if (!field.A()) ((GMG)s.A()[count]).s(field.V());
+        else sValue = ((GMG)s.A()[count]).K(); 
+      }
+      else if (field.K("LineItems.OverrideUOMSetId")) {
+        count = field.N();
+        if (!field.A()) ((GMG)s.A()[count]).Q(field.V());
+        else sValue = ((GMG)s.A()[count]).J(); 
+      }
+      else if (field.K("LineItems.ResetRate") && field.A()) ((GMG)s.A()[field.N()]).F(); 
+      else if (field.K("LineItems.ResetRatePercent") && field.A()) ((GMG)s.A()[field.N()]).G(); 
+      else if (field.K("LineItems.Rate")) {
+        count = field.N();
+        if (!field.A()) ((GMG)s.A()[count]).Xg(field.V());
+        else sValue = ((GMG)s.A()[count]).i(); 
+      }
+      else if (field.K("LineItems.RatePercent")) {
+        count = field.N();
+        if (!field.A()) ((GMG)s.A()[count]).XZ(field.V());
+        else sValue = ((GMG)s.A()[count]).b(); 
+      }
+
+      else sValue = base.Hj(field);
+      return sValue;
+    }
+  }
+} 

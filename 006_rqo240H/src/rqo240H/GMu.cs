@@ -1,0 +1,71 @@
+using System.Transactions;
+using System.Xml.XPath;
+using rqo240H;
+
+namespace rqo240H {
+  internal sealed class GMu : GqB {
+    private bool enabled = false;
+    public void C(bool value) {
+      enabled = value;
+    }
+
+    internal GMu(object parent, string name, string groupName, string retName, string groupRetName, int access1, int access2, int access3) : base(parent, name, groupName, retName, groupRetName, access1, access2, access3) {
+      enabled = false;
+    }
+    /// <summary>
+    /// Each parsed address gets the current enabled flag and is limited to version 12.0.
+    /// </summary>
+    public override void gR(string source) {
+      if (T == null) T = new uGy();
+      Gqu address;
+      address = new Gqu(V(), "", "ShipToAddress", "ShipToAddress", 1, 1, 2);
+      address.p(enabled);
+      address.h("12.0");
+      ((GFZ)address).y("12.0");
+      address.i(source, false);
+      T.Add(address);
+    }
+    internal override string Zg() {
+      string s;
+      int i;
+      Gqu address;
+      string s1;
+      if (T == null) s1 = "";
+      else {
+        s = "";
+        for (i = 0; i < T.Count; i++) {
+          address = (Gqu)T[i];
+          // The flag is reapplied on output so addresses added earlier follow later calls to C.
+          address.p(enabled);
+          if (!address.ZX()) continue;
+          s += address.Zg();
+        }// end For
+        s1 = s;
+      }
+      return s1;
+    }
+    public int l() {
+      int i = T.Count;
+      return i;
+    }
+    /// <summary>
+    /// Shrinking truncates to count; growing adds blank addresses, which do not get the enabled
+    /// flag until Zg runs.
+    /// </summary>
+    public void x(int count) {
+      int i = count - l();
+      if (i < 0) {
+        T.y(count);
+        return;
+      }// else
+      Gqu address;
+      while (i > 0) {
+        address = new Gqu(V(), "", "ShipToAddress", "ShipToAddress", 1, 1, 2);
+        address.h("12.0");
+        ((GFZ)address).y("12.0");
+        T.Add(address);
+        i--;
+      }// end while
+    }
+  }
+}

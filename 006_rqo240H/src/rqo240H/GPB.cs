@@ -1,0 +1,376 @@
+using System;
+
+namespace rqo240H
+{
+/// <summary>
+/// Generic list and transaction query, delete and raw XML object; field names and values are kept
+/// as parallel lists, so the same index in both always refers to one field.
+/// </summary>
+internal sealed class GPB : GFq
+{
+private uGy fieldNames;
+private uGy fieldValues;
+/// <summary>
+/// Each child of the root becomes a name/value pair: a leaf child keeps its text, a child with
+/// sub-elements keeps its inner XML.
+/// </summary>
+protected internal override void vL(string xml, bool append) {
+try {
+// Results are cleared before parsing so a failed parse leaves no stale entries behind.
+this.results = new uGy ();
+eyt.UfW();
+eyt.Sp (true);
+eyt.gt (xml);
+eyt.Sy ("/[1]");
+uGy children = eyt.Ag ();
+int index = 0;
+while (index < children.Count) {
+uni node = (uni)children [index];
+string name = node.u ();
+string value = "";
+if (node.M () == 0) {
+value = node.WG ();
+} else {
+value = this.eyt.l (node);
+}
+this.fieldNames.Add ((object)name);
+this.fieldValues.Add ((object)value);
+index++;
+}
+ParseResults ();
+} catch (GKa ex) {
+// Parser failures are rethrown as error 901 carrying the raw XML, so the caller can see which
+// input failed.
+throw new GKS (901, "Error in XML Parser:" +ex.J (), xml);
+}
+}
+protected internal override string IW(int mode, string prefix, string suffix) {
+string request = s(mode) +prefix +Xm(mode) + suffix +((GFF)this).D();
+return request;
+}
+protected internal override string Xm(int mode) {
+Bqh builder = new Bqh ();
+int index = 0;
+// Fields are written in insertion order; a name added twice produces two elements.
+while (index < fieldNames.Count) {
+builder.UtI ("<" +(string) fieldNames [index] +">");
+builder.UtI ((string) fieldValues [index]);
+builder.UtI ("</" +(string) fieldNames [index] +">");
+// Mode 5 writes only the first field, because setting the index to the count ends the loop after
+// one pass.
+if (mode == 5) {
+index = fieldNames.Count;
+}
+index++;
+}
+string body = builder.u ();
+return body;
+}
+private string objectType = "";
+private string category = "List";
+private uGy results = new uGy ();
+private bool parseResponse = true;
+private bool includeLineItems = false;
+private bool includeLinkedTxns = false;
+internal Bqh fmk = new Bqh ();
+public GPB (object parent, object owner): base(owner) {
+if (parent is GoR) {
+exq = (GoR)parent;
+}
+this.ZP ();
+}
+public uGy l() {
+uGy list = results;
+return list;
+}
+public string G() {
+string value = this.objectType;
+return value;
+}
+public void F(string value) {
+this.objectType =value;
+}
+public string u() {
+string value = category;
+return value;
+}
+public void e(string value) {
+category =value;
+}
+protected internal override void ZP() {
+this.fieldNames = new uGy ();
+this.fieldValues = new uGy ();
+results = new uGy ();
+}
+public void M(string name, string value) {
+fieldNames.Add ((object)name);
+fieldValues.Add ((object)value);
+}
+/// <summary>
+/// Looks up the first field with this name; an unknown name gives an empty string, never an
+/// exception.
+/// </summary>
+public string b(string name) {
+int index = fieldNames.IndexOf ((object)name);
+string value;
+if (0 > index){
+ value = "";
+ }
+else {
+ value = (string)fieldValues [index];
+ }
+return value;
+}
+protected internal override string Hj(BFR property) {
+if (property.K ("QueueAggregate")) {
+if (property.A ()) {
+// QueueAggregate can only be read; a write falls through and returns an empty string.
+return this.T();
+}
+}
+else if (property.K ("ParseResponse")) {
+if (property.A ()) {
+return string.Concat (this.parseResponse);
+}
+parseResponse = property.b ();
+return "";
+}
+else if (property.K ("IncludeLineItems")) {
+if (property.A ()) {
+return string.Concat (this.includeLineItems);
+}
+includeLineItems = property.b ();
+return "";
+}
+else if (property.K ("IncludeLinkedTxns")) {
+if (property.A ()) {
+return string.Concat (this.includeLinkedTxns);
+}
+includeLinkedTxns = property.b ();
+return "";
+}
+return base.Hj (property);
+}
+internal string T() {
+string aggregate = this.p () +this.fmk.u () + ((GFF)this).D();
+return aggregate;
+}
+internal override string Zo() {
+string value = this.objectType;
+return value;
+}
+internal override string Zt() {
+// For objectType "Customer" and category "List" the prefix is "<CustomerQueryRq><ListID>", and the
+// ID value goes between this and the suffix.
+string prefix = "<" + this.objectType +"QueryRq><" +category +"ID>";
+return prefix;
+}
+internal override string Zv() {
+string suffix = "</" + this .category +"ID>";
+// The line item and linked transaction flags are only emitted for transaction queries, never for
+// list queries.
+if (this.category.Equals ("Txn")){
+ if (this.includeLineItems) {
+suffix +="<IncludeLineItems>true</IncludeLineItems>";
+}
+if (this.includeLinkedTxns) {
+suffix +="<IncludeLinkedTxns>true</IncludeLinkedTxns>";
+}
+}
+string result = suffix +"</" +this.objectType +"QueryRq>";
+return result;
+}
+internal override string Zd() {
+// Delete requests name the object type inside a ListDelType or TxnDelType element taken from the
+// category.
+string prefix = "<" + category +"DelRq><" +category +"DelType>" +this.objectType +"</" +category +"DelType>";
+return prefix;
+}
+internal override string ZB() {
+string suffix = "</" +category +"DelRq>";
+return suffix;
+}
+public string K(string request) {
+// An empty request is refused before anything is sent.
+if (request.Length == 0) {
+throw new GKS (201, "You cannot send an empty request with the SendRawXML method.");
+}
+// The previous response is cleared first so that a send which fails does not leave the old reply
+// in place.
+eyu ="";
+eyu = qb (request, 0);
+// With ParseResponse turned off, the raw reply is returned and Results keeps what the previous
+// parse left.
+if (this.parseResponse) {
+eyt.UfW();
+eyt.Sp (true);
+eyt.gt (eyu);
+ParseResults ();
+}
+string response = eyu;
+return response;
+}
+public override void Zc() {
+this.results =new uGy ();
+this.fmk =new Bqh ();
+eyt.UfW();
+base.Zc ();
+}
+private void ParseForReturnedObject(string xml) {
+GKa error;
+try {
+eyt.UfW();
+eyt.Sp (true);
+eyt.gt (xml);
+} catch (GKa ex) {
+error = ex;
+throw new GKS (901, "Internal error in XML Parser (ParseForReturnedObject)");
+}
+// The sign-on reply is only checked when U is non-empty.
+if (!U.Equals ("")) {
+error = p (eyt, -1, "/" +this.N() +"/SignonMsgsRs/SignonTicketRs");
+if (error != null) {
+throw error;
+}
+}
+try {
+this.eyt.Sy ("/" +this.N() + "/" +this.N() +"MsgsRs");
+} catch (GKa ex) {
+error = ex;
+throw new GKS (901, "Internal error in XML Parser (ParseForReturnedObject)");
+}
+int attributeCount = eyt.Ab ();
+int index = 0;
+// Any attribute named messageSetStatusCode on the message set is taken to mean the request ID has
+// been used before.
+while (index < attributeCount) {
+if (eyt.gc (index).Equals ("messageSetStatusCode")) {
+throw new GKS (511, "The QBRequestId has been used previously for another request. Please use a different Id.");
+}
+index++;
+}
+// Errors inside individual responses are not raised here; each one is stored as its own result
+// instead.
+this.ParseResults (false);
+}
+private string GetObjectType(string name) {
+// The order matters: the "Item" prefix is tested before the suffix rules, so ItemQueryRs maps to
+// "Item" rather than "ItemQuery".
+if (name.StartsWith ("Item", System.StringComparison.Ordinal)) {
+name = "Item";
+}
+else if (name.StartsWith ("CreditCardCharge", System.StringComparison.Ordinal)) {
+name = "CCCharge";
+}
+else if (name.StartsWith ("CreditCardCredit", System.StringComparison.Ordinal)) {
+name = "CCCredit";
+}
+else if (name.StartsWith ("Class", System.StringComparison.Ordinal) ||
+name.StartsWith ("CustomerType", System.StringComparison.Ordinal) ||
+name.StartsWith ("JobType", System.StringComparison.Ordinal) ||
+name.StartsWith ("PaymentMethod", System.StringComparison.Ordinal) ||
+name.StartsWith ("PayrollItemWage", System.StringComparison.Ordinal) ||
+name.StartsWith ("SalesTaxCode", System.StringComparison.Ordinal) ||
+name.StartsWith ("ShipMethod", System.StringComparison.Ordinal) ||
+name.StartsWith ("SalesRep", System.StringComparison.Ordinal) ||
+name.StartsWith ("VendorType", System.StringComparison.Ordinal)) {
+return "QBLists";
+}
+else if (name.StartsWith ("BillToPay", System.StringComparison.Ordinal) ||
+name.StartsWith ("ItemAssembliesCanBuild", System.StringComparison.Ordinal) ||
+name.StartsWith ("ListDeleted", System.StringComparison.Ordinal) ||
+name.StartsWith ("ReceivePaymentToDeposit", System.StringComparison.Ordinal) ||
+name.StartsWith ("Preferences", System.StringComparison.Ordinal) ||
+name.StartsWith ("SalesTaxPaymentCheck", System.StringComparison.Ordinal) ||
+name.StartsWith ("TxnDeleted", System.StringComparison.Ordinal)) {
+return "QBObject";
+}
+else if (name.EndsWith ("QueryRs", System.StringComparison.Ordinal)) {
+return BFc.oQ(name, 0, name.Length - "QueryRs".Length);
+}
+else if (name.EndsWith ("AddRs", System.StringComparison.Ordinal) || name.EndsWith ("ModRs", System.StringComparison.Ordinal)) {
+// "AddRs" and "ModRs" are both 5 characters long, so for example "CustomerAddRs" becomes
+// "Customer".
+return BFc.oQ(name, 0, name.Length - 5);
+}
+else if (name.EndsWith ("Ret", System.StringComparison.Ordinal)) {
+return BFc.oQ(name, 0, name.Length - 3);
+}
+return name;
+}
+private void ParseResults() {
+this.ParseResults (true);
+}
+private void ParseResults(bool raiseErrors) {
+results = new uGy ();
+string messagesPath = "/" + N() + "/" +this.N() +"MsgsRs/";
+bool hasMessages = this.eyt.SV (messagesPath);
+// Without a message set the root itself may be a single returned object; any other root yields an
+// empty result list.
+if (!hasMessages) {
+this.eyt.Sy ("/");
+if (this.eyt.AR ().EndsWith ("Ret", System.StringComparison.Ordinal)) {
+results.Add ((object)new GPT (GetObjectType(this.eyt.AR()), this.eyt.AW()));
+}
+return;
+}
+uGy responses = this.eyt.Ag ();
+int index = 0;
+while (index < responses.Count) {
+uni response = (uni)responses [index];
+string objectName = GetObjectType(response.u ());
+string statusCode = this.eyt.V (response, "statusCode");
+if (statusCode.Length == 0) {
+throw new GKS (901, "Failure to parse error code");
+}
+int position = 0;
+// Only digits are accepted, so a status code with a sign or with spaces is rejected before
+// int.Parse is called.
+while (position < statusCode.Length) {
+if (statusCode [position] < '0' || statusCode [position] > '9') {
+throw new GKS (901, "Failure to parse error code");
+}
+position++;
+}
+int code = int.Parse (statusCode);
+string message = this.eyt.V (response, "statusMessage");
+GKa error = this.y(code, message, -1);
+string content = this.eyt.l (response);
+if ((error != null) && (error.i () != 0)) {
+if (raiseErrors) {
+// Codes that hM accepts are recorded as warnings through M; every other error code stops parsing.
+if (this.hM (code)) {
+this.M (code, error.J ());
+}
+else {
+throw error;
+}
+}
+// A failed response is wrapped back into a full document, so its result holds the error reply
+// rather than data.
+content = "<" + N() +"><" +this.N() +"MsgsRs>" +this.eyt.s (response) +"</" +N() +"MsgsRs></" +this.N() +">";
+}
+try {
+this.results.Add ((object)new GPT (objectName, content));
+} catch (GKa) {
+throw new GKS (901, "Internal error in XML Parser (ParseResults).");
+}
+index++;
+}
+}
+public override void Xd(string response) {
+this.Zc ();
+eyu =response;
+// A reply that contains the root element is parsed as a full message set; any other non-empty text
+// is parsed as field pairs.
+if (response.IndexOf ("<" + this.N() +">", System.StringComparison.Ordinal) != -1) {
+ParseForReturnedObject(response);
+}
+else if (!"".Equals (response)) {
+vL(response, false);
+}
+}
+protected internal override void Zk() {
+}
+}
+}

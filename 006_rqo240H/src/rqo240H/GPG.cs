@@ -1,0 +1,107 @@
+namespace rqo240H {
+	using System;
+	
+	
+	sealed class GPG : GqW, System.ICloneable {
+		private GZu cardNumberField;
+		
+		private GZi expirationMonthField;
+		
+		private GZi expirationYearField;
+		
+		private GZu nameOnCardField;
+		
+		private GZu cardAddressField;
+		
+		private GZu postalCodeField;
+		
+		// Constructor
+		public GPG() {
+			// The name becomes the element name printed in XML
+			V("CreditCardInfo", 1, 1, 2);
+		}
+		
+		public object Clone() {
+			object copy = this.MemberwiseClone();
+			return copy;
+		}
+		
+		protected internal override void UfI() {
+			cardNumberField = new GZu((object)null, "", "CreditCardNumber", "CreditCardNumber", 1, 1, 2);
+			expirationMonthField = new GZi((object)null, 0, "ExpirationMonth", "ExpirationMonth", 1, 1, 2);
+			expirationYearField = new GZi((object)null, 0, "ExpirationYear", "ExpirationYear", 1, 1, 2);
+			nameOnCardField = new GZu((object)null, "", "NameOnCard", "NameOnCard", 1, 1, 2);
+			cardAddressField = new GZu((object)null, "", "CreditCardAddress", "CreditCardAddress", 1, 1, 2);
+			postalCodeField = new GZu((object)null, "", "CreditCardPostalCode", "CreditCardPostalCode", 1, 1, 2);
+			// The slot order sets the order of child elements in the XML, so it must follow the
+			// CreditCardInfo schema sequence. The count in fad must match the array length.
+			this.o = new GFZ[6];
+			this.fad = 6;
+			this.o[0] = this.cardNumberField;
+			this.o[1] = this.expirationMonthField;
+			this.o[2] = this.expirationYearField;
+			this.o[3] = this.nameOnCardField;
+			this.o[4] = this.cardAddressField;
+			this.o[5] = this.postalCodeField;
+			// The block is tied to qbXML 3.0 and is only valid in requests of that version or
+			// later.
+			h("3.0");
+			base.T();
+		}
+		
+		// properties
+		public string l() {
+			string value = cardAddressField.r();
+			return value;
+		}
+		
+		public int G() {
+			int value = expirationMonthField.Q();
+			return value;
+		}
+		
+		public int u() {
+			int value = expirationYearField.Q();
+			return value;
+		}
+		
+		public string T() {
+			string value = nameOnCardField.r();
+			return value;
+		}
+		
+		public string V() {
+			string value = cardNumberField.r();
+			return value;
+		}
+		
+		public string i() {
+			string value = postalCodeField.r();
+			return value;
+		}
+		
+		public void D(string value) {
+			cardAddressField.V(value);
+		}
+		
+		public void y(int value) {
+			expirationMonthField.gc(value);
+		}
+		
+		public void A(int value) {
+			expirationYearField.gc(value);
+		}
+		
+		public void s(string value) {
+			nameOnCardField.V(value);
+		}
+		
+		public void Q(string value) {
+			cardNumberField.V(value);
+		}
+		
+		public void l(string value) {
+			postalCodeField.V(value);
+		}
+	}
+}

@@ -1,0 +1,69 @@
+namespace rqo240H
+{
+/// <summary>
+/// Pseudo-field that writes the IsAutoApply element; it takes part only in Add (mode 0), and has no
+/// value of its own to read or parse.
+/// </summary>
+internal sealed class GPR : GFZ
+{
+public GPR(GPi owner) {
+this.payment = owner;
+this.ezx = true;
+this.ezu = 1;
+this.ezs = 0;
+this.ezt = 2;
+this.ezr = "bar";
+}
+internal override int Xn(int mode) {
+int result;
+if (0 == mode) {
+result = 0;
+}
+else {
+result = 2;
+}
+return result;
+}
+internal override void XW(string value) {
+}
+internal override string Zq() {
+string value = "";
+return value;
+}
+internal override bool ZX() {
+bool value = true;
+return value;
+}
+internal override bool Xc(int mode) {
+bool result = mode == 0;
+return result;
+}
+/// <summary>
+/// Value 1 writes 0 and value 2 writes 1; value 3 writes nothing and relies on the AppliedTo
+/// entries being set.
+/// </summary>
+internal override string Zg() {
+string xml;
+switch (this.payment.W) {
+case 0:
+throw new GKS (201, "You must set the AutoApply property before attempting an Add.");
+case 1:
+xml = "<IsAutoApply>0</IsAutoApply>";
+break;
+case 2:
+xml = "<IsAutoApply>1</IsAutoApply>";
+break;
+case 3:
+if (!this.payment.a.ZX()) {
+throw new GKS (141, "You must set the AppliedTo collection to do a custom ReceivePayment.");
+}
+xml = "";
+break;
+default:
+throw new GKS (999, "Bad value for AutoApply.");
+}
+return xml;
+}
+private GPi payment;
+}
+}

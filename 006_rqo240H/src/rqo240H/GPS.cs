@@ -1,0 +1,451 @@
+using System.ComponentModel;
+
+namespace rqo240H
+{
+    // ****************************************************
+    // class GPS
+    // Description: Indicates an Charge object.
+    // ****************************************************
+    internal sealed class GPS : GqV
+    {
+        internal GZn fnk;
+        internal GZV b;
+        internal GZu i;
+        internal GZn A;
+        internal GZy k;
+        internal GZu u;
+        internal GZn o;
+        internal GZn S;
+        internal GZV m;
+        internal GZV fnl;
+        internal GZn fnm;
+        internal GZu t;
+        internal GPF q;
+        internal GPF fnn;
+        internal GPF M;
+        internal GZu fno;
+        internal GZu W;
+        internal GZu a;
+        internal GZu j;
+        internal GZu E;
+        internal GZn fnp;
+        internal GZx v;
+
+        /// <summary>
+        /// Neither override gives this record a real value, unlike the sales receipt, which returns
+        /// 36.
+        /// </summary>
+        internal override int Ufd()
+        {
+            return -1;
+        }
+
+        internal override int UfB()
+        {
+            return -1;
+        }
+
+        internal override string Zo()
+        {
+            return "Charge";
+        }
+
+        // CONSTRUCTORS
+
+        public GPS(object parent, object owner) : base(owner)
+        {
+            if (parent is GlZ)
+            {
+                exq = (GlZ)parent;
+            }
+            ZP();
+            // J(false) is called only after ZP has built every field.
+            J(false);
+        }
+
+        /// <summary>
+        /// Each field is created before it is placed in the table. The table holds 23 entries, and
+        /// eyx counts them, so adding a field means growing the array as well.
+        /// </summary>
+        protected internal override void ZP()
+        {
+            W = new GZu((object)this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+            a = new GZu((object)this, "", "TimeModified", "TimeModified", 2, 2, 0);
+            // j is assigned here and again lower down; the second assignment, which has no length
+            // argument, is the one that stays.
+            j = new GZu((object)this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+            fnk = new GZn(this, "", "Customer", "CustomerRef", 0, 1, 2);
+            b = new GZV((object)this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+            i = new GZu((object)this, "", "RefNumber", "RefNumber", 1, 1, 2);
+            A = new GZn(this, "", "Item", "ItemRef", 0, 1, 2);
+            k = new GZy((object)this, "", "Quantity", "Quantity", 1, 1, 2);
+            M = new GPF((object)this, "", "Rate", "Rate", 1, 1, 2);
+            u = new GZu((object)this, "", "Desc", "Desc", 1, 1, 2);
+            o = new GZn(this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
+            S = new GZn(this, "", "Class", "ClassRef", 1, 1, 2);
+            m = new GZV((object)this, "", "BilledDate", "BilledDate", 1, 1, 2);
+            fnl = new GZV((object)this, "", "DueDate", "DueDate", 1, 1, 2);
+            fnm = new GZn(this, "", "OverrideItemAccount", "OverrideItemAccountRef", 1, 1, 2);
+            t = new GZu((object)this, "", "UnitOfMeasure", "UnitOfMeasure", 1, 1, 2);
+            fno = new GZu((object)this, "", "Id", "TxnID", 2, 0, 2);
+            j = new GZu((object)this, "", "EditSequence", "EditSequence", 2, 0, 2);
+            fnp = new GZn(this, "", "OverrideUOMSet", "OverrideUOMSetRef", 2, 1, 2);
+            fnn = new GPF((object)this, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
+            E = new GZu((object)this, "", "TransactionNumber", "TxnNumber", 2, 2, 0);
+            v = new GZx(this, false, "IsPaid", "IsPaid", 2, 2, 0);
+            this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+            q = new GPF((object)this, "", "Amount", "Amount", 1, 1, 2);
+            // Version tags are set after creation. Unit of measure and the override unit set get
+            // 7.0, and the override item account gets 3.0.
+            t.h("7.0");
+            fnp.h("7.0");
+            fnm.h("3.0");
+            base.o = new GFZ[23];
+            eyx = 0;
+            GFZ[] array = base.o;
+            int num;
+            eyx = (num = eyx) + 1;
+            array[num] = fno;
+            GFZ[] array2 = base.o;
+            eyx = (num = eyx) + 1;
+            array2[num] = W;
+            GFZ[] array3 = base.o;
+            eyx = (num = eyx) + 1;
+            array3[num] = this.a;
+            GFZ[] array4 = base.o;
+            eyx = (num = eyx) + 1;
+            array4[num] = j;
+            GFZ[] array5 = base.o;
+            eyx = (num = eyx) + 1;
+            array5[num] = E;
+            GFZ[] array6 = base.o;
+            eyx = (num = eyx) + 1;
+            array6[num] = fnk;
+            GFZ[] array7 = base.o;
+            eyx = (num = eyx) + 1;
+            array7[num] = b;
+            GFZ[] array8 = base.o;
+            eyx = (num = eyx) + 1;
+            array8[num] = i;
+            GFZ[] array9 = base.o;
+            eyx = (num = eyx) + 1;
+            array9[num] = A;
+            GFZ[] array10 = base.o;
+            eyx = (num = eyx) + 1;
+            array10[num] = k;
+            GFZ[] array11 = base.o;
+            eyx = (num = eyx) + 1;
+            array11[num] = t;
+            GFZ[] array12 = base.o;
+            eyx = (num = eyx) + 1;
+            array12[num] = fnp;
+            GFZ[] array13 = base.o;
+            eyx = (num = eyx) + 1;
+            array13[num] = M;
+            GFZ[] array14 = base.o;
+            eyx = (num = eyx) + 1;
+            array14[num] = q;
+            GFZ[] array15 = base.o;
+            eyx = (num = eyx) + 1;
+            array15[num] = fnn;
+            GFZ[] array16 = base.o;
+            eyx = (num = eyx) + 1;
+            array16[num] = u;
+            GFZ[] array17 = base.o;
+            eyx = (num = eyx) + 1;
+            array17[num] = o;
+            GFZ[] array18 = base.o;
+            eyx = (num = eyx) + 1;
+            array18[num] = S;
+            GFZ[] array19 = base.o;
+            eyx = (num = eyx) + 1;
+            array19[num] = m;
+            GFZ[] array20 = base.o;
+            eyx = (num = eyx) + 1;
+            array20[num] = fnl;
+            GFZ[] array21 = base.o;
+            eyx = (num = eyx) + 1;
+            array21[num] = fnm;
+            GFZ[] arrayg = base.o;
+            eyx = (num = eyx) + 1;
+            arrayg[num] = v;
+            GFZ[] array22 = base.o;
+            eyx = (num = eyx) + 1;
+            array22[num] = fba;
+        }
+
+        /// <summary>
+        /// Changes are refused unless the request version is 3.0 or higher.
+        /// </summary>
+        protected internal override void Zk()
+        {
+            if (!((GFF)this).D("3.0"))
+            {
+                throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify Statement Charges.");
+            }
+        }
+
+        /// <summary>
+        /// A version below 2.0 is rejected before the base ever sees it.
+        /// </summary>
+        public override void XI(string version)
+        {
+            if (!GFF.l(version, "2.0"))
+            {
+                throw new GKS(752, "The StatementCharge component requires that QBXMLVersion be 2.0 or higher.");
+            }
+            base.XI(version);
+        }
+
+        /// <summary>
+        /// This function retrieves the name of the CustomerRef.
+        /// </summary>
+        /// <returns>Full name of the CustomerRef.</returns>
+        public string T()
+        {
+            string result = fnk.A();
+            return result;
+        }
+
+        /// <summary>
+        /// This function retrieves the ListID of the CustomerRef.
+        /// </summary>
+        /// <returns>ListID of the CustomerRef.</returns>
+        public string e()
+        {
+            string result = fnk.F();
+            return result;
+        }
+
+        /// <summary>
+        /// This function retrieves the Full Path of the ARAccountRef.
+        /// </summary>
+        /// <returns>Name of the ARAccountRef.</returns>
+        public string w()
+        {
+            string result = o.A();
+            return result;
+        }
+
+        /// <summary>
+        /// This function retrieves the ListID of the ARAccountRef.
+        /// </summary>
+        /// <returns>ListID of the ARAccountRef.</returns>
+        public string p()
+        {
+            string result = o.F();
+            return result;
+        }
+
+        /// <summary>
+        /// This method retrieves the Amount of the Charge.
+        /// </summary>
+        /// <returns>Amount amount.</returns>
+        public string y()
+        {
+            string result = q.T();
+            return result;
+        }
+
+        /// <summary>
+        /// This method retrieves the BalanceRemaining of the Charge.
+        /// </summary>
+        /// <returns>BalanceRemaining amount.</returns>
+        public string N()
+        {
+            string result = fnn.T();
+            return result;
+        }
+
+        public string F()
+        {
+            string result = m.r();
+            return result;
+        }
+
+        /// <summary>
+        /// This function retrieves the name of the ClassRef.
+        /// </summary>
+        /// <returns>Full name of the ClassRef.</returns>
+        public string Q()
+        {
+            string result = S.A();
+            return result;
+        }
+
+        /// <summary>
+        /// This function retrieves the ListID of the ClassRef.
+        /// </summary>
+        /// <returns>ListID of the ClassRef.</returns>
+        public string J()
+        {
+            string result = S.F();
+            return result;
+        }
+
+        public string V()
+        {
+            string result = u.r();
+            return result;
+        }
+
+        public string r()
+        {
+            string result = fnl.r();
+            return result;
+        }
+
+        public bool mT()
+        {
+            bool result = v.F();
+            return result;
+        }
+
+        /// <summary>
+        /// 
+        /// </summary>
+        /// <returns>a string that is ItemRef.ListID</returns>
+        public string me()
+        {
+            string result = A.F();
+            return result;
+        }
+
+        /// <summary>
+        /// 
+        /// </summary>
+        /// <returns>a string that is ItemRef.FullName</returns>
+        public string mw()
+        {
+            string result = A.A();
+            return result;
+        }
+
+        /// <summary>
+        /// Returns the linked transactions. fba is created in ZP, so this can be called once
+        /// construction is done.
+        /// </summary>
+        public uGy mp()
+        {
+            uGy result = fba.A();
+            return result;
+        }
+
+        public string my()
+        {
+            string result = k.C();
+            return result;
+        }
+
+        public string mN()
+        {
+            string result = M.T();
+            return result;
+        }
+
+        public string mF()
+        {
+            string result = i.r();
+            return result;
+        }
+
+        public string mQ()
+        {
+            string result = b.r();
+            return result;
+        }
+
+        public string mJ()
+        {
+            string result = fno.r();
+            return result;
+        }
+
+        public void p(string value)
+        {
+            fnk.M(value);
+        }
+
+        public void s(string value)
+        {
+            fnk.i(value);
+        }
+
+        public void r(string value)
+        {
+            o.M(value);
+        }
+
+        public void D(string value)
+        {
+            o.i(value);
+        }
+
+        /// <summary>
+        /// Amount is set through GPF.A, whereas the query filter class normalises its amounts
+        /// through GPF.x.
+        /// </summary>
+        public void e(string value)
+        {
+            q.A(value);
+        }
+
+        public void Q(string value)
+        {
+            m.gW(value);
+        }
+
+        public void O(string value)
+        {
+            S.M(value);
+        }
+
+        public void F(string value)
+        {
+            S.i(value);
+        }
+
+        public void K(string value)
+        {
+            u.gW(value);
+        }
+
+        public void G(string value)
+        {
+            fnl.gW(value);
+        }
+
+        /// <summary>
+        /// T sets the item ListID through A.i, and z sets its full name through A.M.
+        /// </summary>
+        public void T(string value)
+        {
+            A.i(value);
+        }
+
+        public void z(string value)
+        {
+            A.M(value);
+        }
+
+        public void pn(string value)
+        {
+            k.h(value);
+        }
+
+        public void pp(string value)
+        {
+            M.A(value);
+        }
+
+        public void ps(string value)
+        {
+            i.gW(value);
+        }
+
+        public void pH(string value)
+        {
+            b.gW(value);
+        }
+    }
+}

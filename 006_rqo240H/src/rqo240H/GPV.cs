@@ -1,0 +1,15 @@
+namespace rqo240H
+{
+/// <summary>
+/// Both methods have empty bodies, so calls to them have no effect.
+/// </summary>
+internal sealed class GPV : WM
+{
+public void m(string text) {
+}
+public void f(byte[] data, string first, string second, string third, bool[] flags) {
+}
+public GPV() {
+}
+}
+}

@@ -1,0 +1,245 @@
+namespace rqo240H
+{
+/// <summary>
+/// SalesOrder transaction; it widens the base field array to 41 slots and maps each slot
+/// explicitly.
+/// </summary>
+internal sealed class GPh : GMW
+{
+protected internal override void ZP() {
+base.ZP ();
+((GFq)this).o = new GFZ[41];
+this.eyx = 41;
+base.L = new GZn (this, "", "Customer", "CustomerRef", 0, 1, 2);
+this.V = new GZh ((object)this, 0, "IsManuallyClosed", "IsManuallyClosed", 1, 1, 2);
+this.L = new GZx (this, false, "IsFullyInvoiced", "IsFullyInvoiced", 2, 2, 0);
+this.fmu = new GZu ((object)this, "", "PONumber", "PONumber", 1, 1, 2);
+this.t = new GZn (this, "", "Terms", "TermsRef", 1, 1, 2);
+this.j = new GPF ((object)this, "", "Amount", "TotalAmount", 2, 2, 0);
+this.fba = new GZq (this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+// Add and modify mode 0 together with query mode 2; UfB returns 35, which is this collection's
+// slot.
+this.fmv = new GPc (this, "SalesOrderLine", "SalesOrderLineGroup", "SalesOrderLineRet", "SalesOrderLineGroupRet", 0, 0, 2);
+base.t = new GZn (this, "", "Template", "TemplateRef", 1, 1, 2);
+this.q = new GZx (this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
+this.fdi = new GZx (this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+this.C = new GZu ((object)this, "", "Other", "Other", 1, 1, 2);
+((GqV)this).V = new GZy ((object)this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+this.D = new GPF ((object)this, "", "TotalAmountInHomeCurrency", "TotalAmountInHomeCurrency", 2, 2, 0);
+this.q.h ("6.0");
+this.fdi.h ("6.0");
+this.C.h ("6.0");
+((GFZ)((GqV)this).V).h ("8.0");
+base.t.h ("3.0");
+this.D.h ("8.0");
+this.fbb.x ("CA3.0");
+((GFq)this).o [25] = this.V;
+((GFq)this).o [26] = this.L;
+((GFq)this).o [23] = this.j;
+((GFq)this).o [0] = this.H;
+((GFq)this).o [1] = this.fcw;
+((GFq)this).o [2] = this.R;
+((GFq)this).o [3] = this.E;
+((GFq)this).o [4] = this.fcv;
+((GFq)this).o [5] = base.L;
+((GFq)this).o [9] = this.W;
+((GFq)this).o [8] = this.fcx;
+((GFq)this).o [17] = this.g;
+((GFq)this).o [14] = this.N;
+((GFq)this).o [35] = this.fmv;
+((GFq)this).o [11] = base.b;
+((GFq)this).o [10] = this.m;
+((GFq)this).o [18] = this.f;
+((GFq)this).o [19] = this.fcy;
+((GFq)this).o [20] = this.fcz;
+((GFq)this).o [22] = base.j;
+((GFq)this).o [27] = this.o;
+((GFq)this).o [28] = this.fda;
+((GFq)this).o [29] = this.a;
+((GFq)this).o [15] = this.fdb;
+((GFq)this).o [12] = this.fmu;
+((GFq)this).o [13] = this.t;
+((GFq)this).o [32] = this.fdc;
+((GFq)this).o [21] = this.fdd;
+((GFq)this).o [16] = this.fde;
+((GFq)this).o [6] = this.fdf;
+((GFq)this).o [36] = this.fba;
+((GFq)this).o [37] = ((GqV)this).q;
+((GFq)this).o [38] = this.w;
+((GFq)this).o [39] = this.fbb;
+((GFq)this).o [7] = base.t;
+((GFq)this).o [30] = this.q;
+((GFq)this).o [31] = this.fdi;
+((GFq)this).o [33] = this.C;
+((GFq)this).o [34] = ((GqV)this).V;
+((GFq)this).o [40] = this.D;
+((GFq)this).o [24] = this.n;
+}
+public GPh(object parent, object owner): base(owner) {
+if (parent is Gjn) {
+this.exq = (Gjn)parent;
+}
+this.ZP ();
+// A version below 2.1 makes XI throw; that error is swallowed here, so construction still
+// succeeds.
+try {
+this.XI ("3.0");
+}
+catch (GKa) {
+}
+}
+protected internal override void Zk() {
+if (!((GFF)this).D ("3.0")) {
+throw new GKS (752, "QBXMLVersion must be 3.0 or higher to modify Sales Orders.");
+}
+}
+public void M(string value) {
+this.fmu.V (value);
+}
+public void O(string value) {
+this.t.i (value);
+}
+public void T(string value) {
+this.t.M (value);
+}
+public void y(int value) {
+this.V.i (value);
+}
+public void b(string value) {
+this.C.V (value);
+}
+public string T() {
+string value = this.fmu.r ();
+return value;
+}
+public string x() {
+string value = this.t.F ();
+return value;
+}
+public string F() {
+string value = this.t.A ();
+return value;
+}
+public string r() {
+string value = this.j.T ();
+return value;
+}
+public bool p() {
+bool value = this.L.F ();
+return value;
+}
+public int e() {
+int value = this.V.h ();
+return value;
+}
+public override uGy UfP() {
+uGy list = this.fmv.A ();
+return list;
+}
+public uGy u() {
+uGy list = this.fba.A ();
+return list;
+}
+public string y() {
+string value = this.C.r ();
+return value;
+}
+public override void XI(string version) {
+// Sales orders need qbXML 2.1 or later, while modifying one needs 3.0 (see Zk).
+if (!GFF.l (version, "2.1")) {
+throw new GKS (752, "The SalesOrder component requires that QBXMLVersion be 2.1 or higher.");
+}
+base.XI (version);
+}
+protected internal override string Hj(BFR property) {
+int index;
+// Line item indexes are not range-checked here, so an index outside the line list throws from the
+// list itself.
+if (property.K ("LineItems.InventorySiteId")) {
+index = property.N ();
+if (property.A ()) {
+return ((GPy)this.fmv.A () [index]).Ufo ();
+}
+((GPy)this.fmv.A () [index]).XE (property.V ());
+}
+else if (property.K ("LineItems.InventorySiteName")) {
+index = property.N ();
+if (property.A ()) {
+return ((GPy)this.fmv.A () [index]).Ufa ();
+}
+((GPy)this.fmv.A () [index]).XH (property.V ());
+}
+else if (property.K ("LineItems.SerialNumber")) {
+index = property.N ();
+if (property.A ()) {
+return ((GPy)this.fmv.A () [index]).iE ();
+}
+((GPy)this.fmv.A () [index]).An (property.V ());
+}
+else if (property.K ("LineItems.LotNumber")) {
+index = property.N ();
+if (property.A ()) {
+return ((GPy)this.fmv.A () [index]).iW ();
+}
+((GPy)this.fmv.A () [index]).Ap (property.V ());
+}
+else if (property.K ("LineItems.OverrideUOMSetName")) {
+index = property.N ();
+if (property.A ()) {
+return ((GPy)this.fmv.A () [index]).K ();
+}
+((GPy)this.fmv.A () [index]).s (property.V ());
+}
+else if (property.K ("LineItems.OverrideUOMSetId")) {
+index = property.N ();
+if (property.A ()) {
+return ((GPy)this.fmv.A () [index]).J ();
+}
+((GPy)this.fmv.A () [index]).Q (property.V ());
+}
+else if (property.K ("LineItems.ResetRate") && property.A ()) {
+((GPy)this.fmv.A () [property.N ()]).F ();
+}
+else if (property.K ("LineItems.ResetRatePercent") && property.A ()) {
+((GPy)this.fmv.A () [property.N ()]).G ();
+}
+else if (property.K ("LineItems.Rate")) {
+index = property.N ();
+if (property.A ()) {
+return ((GPy)this.fmv.A () [index]).i ();
+}
+((GPy)this.fmv.A () [index]).Xg (property.V ());
+}
+else if (property.K ("LineItems.RatePercent")) {
+index = property.N ();
+if (property.A ()) {
+return ((GPy)this.fmv.A () [index]).b ();
+}
+((GPy)this.fmv.A () [index]).XZ (property.V ());
+}
+else {
+return base.Hj (property);
+}
+return "";
+}
+internal GZh V;
+internal GZx L;
+internal GZu fmu;
+internal GZn t;
+internal GPF j;
+internal GPc fmv;
+internal GPF D;
+internal override string Zo() {
+string name = "SalesOrder";
+return name;
+}
+internal override int Ufd() {
+int value = -1;
+return value;
+}
+internal override int UfB() {
+int value = 35;
+return value;
+}
+}
+}

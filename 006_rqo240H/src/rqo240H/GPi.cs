@@ -1,0 +1,294 @@
+using System;
+
+namespace rqo240H
+{
+/// <summary>
+/// ReceivePayment transaction; base.o holds 20 field slots, and ZP fills every index from 0 to 19.
+/// </summary>
+internal sealed class GPi : GqV
+{
+internal GZu fml;
+internal GZi j;
+internal GZu fmm;
+internal GZu fmn;
+internal GZu fmo;
+internal GZn H;
+internal GZn R;
+internal GZV P;
+internal GZu fmp;
+internal GPF fmq;
+internal GZn fmr;
+internal GZu c;
+internal GZn E;
+internal GPF fms;
+internal GPF fmt;
+internal GPR L;
+internal GZP a;
+internal GZe k;
+internal GZn o;
+internal int W;
+internal override string Zo() {
+string name = "ReceivePayment";
+return name;
+}
+internal override int Ufd() {
+int value = -1;
+return value;
+}
+internal override int UfB() {
+int value = -1;
+return value;
+}
+protected internal override string Hj(BFR property) {
+if (property.K ("CreditCardTxnInfo") || property.K ("CCAggregate")) {
+if (!property.A ()) {
+this.F(property.V ());
+}
+else {
+return ib ();
+}
+}
+else if (property.G ().StartsWith ("CreditCardTxnInfo/CreditCardTxnInputInfo/", System.StringComparison.Ordinal)) {
+if (!property.A ()) {
+// 41 is the length of the prefix "CreditCardTxnInfo/CreditCardTxnInputInfo/", so only the
+// sub-field name after it reaches k.
+k.T(BFc.uF(property.G (), 41), property.V());
+}
+else {
+return k.x (BFc.uF (property.G (), 41));
+}
+}
+else if (property.G ().StartsWith ("CreditCardTxnInfo/CreditCardTxnResultInfo/", System.StringComparison.Ordinal)) {
+if (!property.A ()) {
+// 42 is the length of the "CreditCardTxnInfo/CreditCardTxnResultInfo/" prefix.
+k.T(BFc.uF(property.G (), 42), property.V());
+}
+else {
+return k.x (BFc.uF (property.G (), 42));
+}
+}
+else if (property.K ("TotalAmountInHomeCurrency") && property.A ()) {
+uGy names = base.L;
+int index = names.IndexOf ((object)property.G ());
+if (index != -1) {
+return (string)base.N [index];
+}
+return "";
+}
+else if (property.K ("AppliedToAggregate")) {
+int index = property.N ();
+// An index outside the applied transaction list reads as an empty string, and writes to it are
+// ignored.
+if (index < 0 || index >= this.a.A ().Count) {
+return "";
+}
+Gqc appliedTo = (Gqc)this.a.A () [index];
+if (property.A ()) {
+return appliedTo.Zq ();
+}
+appliedTo.N (property.V ());
+}
+else {
+return base.Hj (property);
+}
+return "";
+}
+protected internal override void Xo(GPj parser) {
+this.a.G (parser);
+base.Xo (parser);
+}
+protected internal override void ZP() {
+base.o = new GFZ[20];
+this.eyx = 20;
+this.fml = new GZu ((object)this, "", "Id", "TxnID", 2, 0, 0);
+this.j = new GZi ((object)this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+this.fmp = new GZu ((object)this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+this.P = new GZV ((object)this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+this.fmm = new GZu ((object)this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+this.fmn = new GZu ((object)this, "", "TimeModified", "TimeModified", 2, 2, 0);
+this.fmo = new GZu ((object)this, "", "EditSequence", "EditSequence", 2, 0, 0, 16);
+this.H = new GZn (this, "", "Customer", "CustomerRef", 0, 1, 2);
+this.R = new GZn (this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
+this.fmr = new GZn (this, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
+this.c = new GZu ((object)this, "", "Memo", "Memo", 1, 1, 2, 4095);
+this.E = new GZn (this, "", "DepositToAccount", "DepositToAccountRef", 1, 1, 2);
+this.fmq = new GPF ((object)this, "", "Amount", "TotalAmount", 1, 1, 2);
+this.fms = new GPF ((object)this, "", "UnusedPayment", "UnusedPayment", 2, 2, 0);
+this.fmt = new GPF ((object)this, "", "UnusedCredits", "UnusedCredits", 2, 2, 0);
+this.k = new GZe (this, "CreditCardTxnInfo", "CreditCardTxnInfo", 1, 2, 2);
+this.a = new GZP (this, "AppliedToTxn", "", "AppliedToTxnRet", "", 1, 1, 2);
+this.o = new GZn (this, "", "Currency", "CurrencyRef", 2, 2, 0);
+this.V = new GZy ((object)this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+// Credit card details need version 4.1, and currency needs 8.0.
+this.k.h ("4.1");
+this.k.T ();
+this.k.T ("EXCLUDE");
+this.L = new GPR (this);
+this.o.h ("8.0");
+this.o.T ();
+((GFZ)this.V).h ("8.0");
+// AutoApply starts at 2, so a new payment sends IsAutoApply 1 unless this is changed.
+this.W = 2;
+base.o [0] = this.fml;
+base.o [1] = this.fmm;
+base.o [2] = this.fmn;
+base.o [3] = this.fmo;
+base.o [4] = this.j;
+base.o [8] = this.fmp;
+base.o [7] = this.P;
+base.o [9] = this.fmq;
+base.o [10] = this.o;
+base.o [15] = this.fms;
+base.o [16] = this.fmt;
+base.o [14] = this.E;
+base.o [6] = this.R;
+base.o [12] = this.fmr;
+base.o [5] = this.H;
+base.o [11] = this.V;
+base.o [13] = this.c;
+base.o [18] = this.L;
+base.o [19] = this.a;
+base.o [17] = this.k;
+}
+public GPi(object parent, object owner): base(owner) {
+if (parent is Gox) {
+this.exq = (Gox)parent;
+}
+this.ZP ();
+}
+public int i() {
+int value = this.W;
+return value;
+}
+public void w(int value) {
+// Only values from 0 to 3 are accepted; GPR maps each one when writing an Add.
+switch (value) {
+case 0:
+case 1:
+case 2:
+case 3:
+this.W = value;
+break;
+default:
+throw new GKS (104, "Bad value for enumerated field AutoApply.");
+}
+}
+public string b() {
+string value = this.fml.r ();
+return value;
+}
+public string M() {
+string value = this.fmp.r ();
+return value;
+}
+public string h() {
+string value = this.P.r ();
+return value;
+}
+public string y() {
+string value = this.H.A ();
+return value;
+}
+public string K() {
+string value = this.H.F ();
+return value;
+}
+public string J() {
+string value = this.R.A ();
+return value;
+}
+public string F() {
+string value = this.R.F ();
+return value;
+}
+public string G() {
+string value = this.c.r ();
+return value;
+}
+public string N() {
+string value = this.fmq.T ();
+return value;
+}
+public string T() {
+string value = this.E.A ();
+return value;
+}
+public string O() {
+string value = this.E.F ();
+return value;
+}
+public string z() {
+string value = this.fmr.A ();
+return value;
+}
+public string iq() {
+string value = this.fmr.F ();
+return value;
+}
+public string ii() {
+string value = this.fms.T ();
+return value;
+}
+public string ib() {
+string value = this.k.Zq ();
+return value;
+}
+public uGy iW() {
+uGy list = this.a.A ();
+return list;
+}
+public void r(string value) {
+this.fmp.gW (value);
+}
+public void b(string value) {
+this.P.gW (value);
+}
+public void Q(string value) {
+this.H.M (value);
+}
+public void C(string value) {
+this.H.i (value);
+}
+public void N(string value) {
+this.R.M (value);
+}
+public void s(string value) {
+this.R.i (value);
+}
+public void i(string value) {
+this.c.V (value);
+}
+public void D(string value) {
+this.fmq.x (value);
+}
+public void J(string value) {
+this.E.M (value);
+}
+public void p(string value) {
+this.E.i (value);
+}
+public void e(string value) {
+this.fmr.M (value);
+}
+public void u(string value) {
+this.fmr.i (value);
+}
+public void F(string value) {
+this.k.K (value);
+}
+protected internal override void Zk() {
+if (!((GFF)this).D ("6.0")) {
+throw new GKS (752, "QBXMLVersion must be 6.0 or higher to modify Received Payments.");
+}
+}
+protected internal override string Xm(int mode) {
+// An Add in mode 0 needs AutoApply set to something other than 0, or at least one applied
+// transaction.
+if (mode == 0 && 0 ==this.i() &&this.iW ().Count == 0) {
+throw new GKS (201, "You must specify either the AutoApply property, or individual transactions in the ApplyTo array properties.");
+}
+string body = base.Xm (mode);
+return body;
+}
+}
+}

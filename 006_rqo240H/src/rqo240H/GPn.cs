@@ -1,0 +1,392 @@
+using System;
+using System.ComponentModel;
+namespace rqo240H
+{
+    // ****************************************************
+    // class GPn
+    // Description: Describes a SalesReceipt.
+    // ****************************************************
+    internal sealed class GPn : GMW
+    {
+        internal GPF L;
+        internal GZn t;
+
+        internal GZu j;
+
+        internal GZn x;
+
+        internal GZx fmw;
+
+        internal GZe F;
+        internal GPx M;
+
+        /// <summary>
+        /// Record type name used for this receipt.
+        /// </summary>
+        internal override string Zo()
+        {
+            return "SalesReceipt";
+        }
+
+        internal override int UfB()
+        {
+            return 36;
+        }
+
+        internal override int Ufd()
+        {
+            return -1;
+        }
+
+        /// <summary>
+        /// Fills a table of 40 fixed slots. Each field has its own index, so the stores need not
+        /// run in order, but a slot reused by two fields keeps only the last one stored.
+        /// </summary>
+        protected internal override void ZP()
+        {
+            // The base call must come first: it creates the inherited fields that are read below.
+            base.ZP();
+
+            ((GFq)this).o = new GFZ[40];
+            eyx = 40;
+
+            //  Initialize these first....
+            base.L = new GZn(this, "", "Customer", "CustomerRef", 1, 1, 2);
+            // The fields are created before any property is set on them, because F and base.t are
+            // configured just below.
+            L = new GPF((object)this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
+            t = new GZn(this, "", "DepositToAccount", "DepositToAccountRef", 1, 1, 2);
+            j = new GZu((object)this, "", "CheckNumber", "CheckNumber", 1, 1, 2, 25);
+            x = new GZn(this, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
+            fmw = new GZx(this, false, "IsPending", "IsPending", 1, 1, 2);
+            M = new GPx(this, "SalesReceiptLine", "SalesReceiptLineGroup", "SalesReceiptLineRet", "SalesReceiptLineGroupRet", 1, 1, 2);
+            F = new GZe(this, "CreditCardTxnInfo", "CreditCardTxnInfo", 1, 2, 2);
+            base.t = new GZn(this, "", "Template", "TemplateRef", 1, 1, 2);
+
+            //  ...Then set the properties
+            F.h("4.1");
+            F.T();
+            F.T("EXCLUDE");
+
+            base.t.h("3.0");
+
+            ((GFq)this).o[0] = H;
+            ((GFq)this).o[1] = fcw;
+            ((GFq)this).o[2] = R;
+            ((GFq)this).o[3] = E;
+            ((GFq)this).o[4] = fcv;
+            ((GFq)this).o[5] = base.L;
+            ((GFq)this).o[32] = t;
+            ((GFq)this).o[9] = W;
+            ((GFq)this).o[8] = fcx;
+            ((GFq)this).o[17] = g;
+            ((GFq)this).o[15] = N;
+            ((GFq)this).o[36] = M;
+            ((GFq)this).o[11] = b;
+            ((GFq)this).o[10] = m;
+            ((GFq)this).o[18] = f;
+            ((GFq)this).o[20] = fcy;
+            ((GFq)this).o[21] = fcz;
+            ((GFq)this).o[23] = base.j;
+            ((GFq)this).o[24] = L;
+            ((GFq)this).o[25] = n;
+            ((GFq)this).o[26] = o;
+            ((GFq)this).o[27] = fda;
+            ((GFq)this).o[28] = a;
+            ((GFq)this).o[16] = fdb;
+            ((GFq)this).o[12] = fmw;
+            ((GFq)this).o[13] = j;
+            ((GFq)this).o[14] = x;
+            ((GFq)this).o[31] = fdc;
+            ((GFq)this).o[22] = fdd;
+            ((GFq)this).o[19] = fde;
+            ((GFq)this).o[6] = fdf;
+            ((GFq)this).o[33] = F;
+            ((GFq)this).o[37] = ((GqV)this).q;
+            ((GFq)this).o[38] = w;
+            ((GFq)this).o[39] = fbb;
+            ((GFq)this).o[7] = base.t;
+            ((GFq)this).o[35] = ((GqV)this).V;
+            ((GFq)this).o[34] = C;
+            ((GFq)this).o[29] = this.q;
+            ((GFq)this).o[30] = fdi;
+        }
+
+        public GPn(object parent, object owner) : base(owner)
+        {
+            if (parent is Gja)
+            {
+                exq = (Gja)parent;
+            }
+            ZP();
+        }
+
+        public string Ufc()
+        {
+            string result = L.T();
+            return result;
+        }
+
+        public string UfS()
+        {
+            string result = t.A();
+            return result;
+        }
+
+        public string UfH()
+        {
+            string result = t.F();
+            return result;
+        }
+
+        public string UfE()
+        {
+            string result = j.r();
+            return result;
+        }
+
+        public string Ufq()
+        {
+            string result = x.A();
+            return result;
+        }
+
+        public string UfX()
+        {
+            string result = x.F();
+            return result;
+        }
+
+        public bool Ufg()
+        {
+            bool result = fmw.F();
+            return result;
+        }
+
+        public string UfZ()
+        {
+            string result = F.Zq();
+            return result;
+        }
+
+        public override uGy UfP()
+        {
+            uGy result = M.A();
+            return result;
+        }
+
+        public void i(string value)
+        {
+            t.M(value);
+        }
+
+        public void J(string value)
+        {
+            t.i(value);
+        }
+
+        public void T(string value)
+        {
+            j.V(value);
+        }
+
+        public void p(string value)
+        {
+            x.M(value);
+        }
+
+        public void u(string value)
+        {
+            x.i(value);
+        }
+
+        public void e(bool value)
+        {
+            fmw.M(value);
+        }
+
+        public void r(string value)
+        {
+            F.K(value);
+        }
+
+        /// <summary>
+        /// Routes one field request by name. When request.A() is true the value is read and
+        /// returned; when false, request.V() is written and "" is returned. Names not matched here
+        /// go to the base class.
+        /// </summary>
+        protected internal override string Hj(BFR request)
+        {
+            //  If the XMLForType is specified to be CCAggregate or CreditCardTxnInfo then always return the CreditCardTxnInfo parameters
+            if (request.K("CreditCardTxnInfo") || request.K("CCAggregate"))
+            {
+                if (!request.A())
+                {
+                    r(request.V());
+                }
+                else
+                {
+                    return UfZ();
+                }
+            }
+            else if (request.G().StartsWith("CreditCardTxnInfo/CreditCardTxnInputInfo/", StringComparison.Ordinal))
+            {
+                if (!request.A())
+                {
+                    // 41 is the length of "CreditCardTxnInfo/CreditCardTxnInputInfo/", so the name
+                    // passed on is the part after that prefix.
+                    F.T(BFc.uF(request.G(), 41), request.V());
+                }
+                else
+                {
+                    return F.x(BFc.uF(request.G(), 41));
+                }
+            }
+            else if (request.G().StartsWith("CreditCardTxnInfo/CreditCardTxnResultInfo/", StringComparison.Ordinal))
+            {
+                if (!request.A())
+                {
+                    // 42 is the length of "CreditCardTxnInfo/CreditCardTxnResultInfo/", so the
+                    // same cut is made for result fields.
+                    F.T(BFc.uF(request.G(), 42), request.V());
+                }
+                else
+                {
+                    return F.x(BFc.uF(request.G(), 42));
+                }
+            }
+            else if (request.K("LineItems.InventorySiteId"))
+            {
+                // request.N() picks the line. The index is not checked against the line count, so
+                // an index out of range throws from the collection.
+                int index = request.N();
+                if (!request.A())
+                {
+                    ((GPe)M.A()[index]).XE(request.V());
+                }
+                else
+                {
+                    return ((GPe)M.A()[index]).Ufo();
+                }
+            }
+            else if (request.K("LineItems.InventorySiteName"))
+            {
+                int index2 = request.N();
+                if (!request.A())
+                {
+                    ((GPe)M.A()[index2]).XH(request.V());
+                }
+                else
+                {
+                    return ((GPe)M.A()[index2]).Ufa();
+                }
+            }
+            else if (request.K("LineItems.SerialNumber"))
+            {
+                int index3 = request.N();
+                if (!request.A())
+                {
+                    ((GPe)M.A()[index3]).An(request.V());
+                }
+                else
+                {
+                    return ((GPe)M.A()[index3]).iE();
+                }
+            }
+            else if (request.K("LineItems.LotNumber"))
+            {
+                int index4 = request.N();
+                if (!request.A())
+                {
+                    ((GPe)M.A()[index4]).Ap(request.V());
+                }
+                else
+                {
+                    return ((GPe)M.A()[index4]).iW();
+                }
+            }
+            else if (request.K("LineItems.OverrideUOMSetName"))
+            {
+                int index5 = request.N();
+                if (!request.A())
+                {
+                    ((GPe)M.A()[index5]).s(request.V());
+                }
+                else
+                {
+                    return ((GPe)M.A()[index5]).K();
+                }
+            }
+            else if (request.K("LineItems.OverrideUOMSetId"))
+            {
+                int index6 = request.N();
+                if (!request.A())
+                {
+                    ((GPe)M.A()[index6]).Q(request.V());
+                }
+                else
+                {
+                    return ((GPe)M.A()[index6]).J();
+                }
+            }
+            else if (request.K("LineItems.RateAlteredByUser") && !request.A())
+            {
+                int index7 = request.N();
+                ((GPe)M.A()[index7]).l(request.b());
+                ((GPe)M.A()[index7]).F(request.b());
+            }
+            else if (request.K("LineItems.ResetRate") && request.A())
+            {
+                int index8 = request.N();
+                ((GPe)M.A()[index8]).F();
+            }
+            else if (request.K("LineItems.ResetRatePercent") && request.A())
+            {
+                int index9 = request.N();
+                ((GPe)M.A()[index9]).G();
+            }
+            else if (request.K("LineItems.Rate"))
+            {
+                int index10 = request.N();
+                if (!request.A())
+                {
+                    ((GPe)M.A()[index10]).Xg(request.V());
+                }
+                else
+                {
+                    return ((GPe)M.A()[index10]).i();
+                }
+            }
+            else if (request.K("LineItems.RatePercent"))
+            {
+                int index11 = request.N();
+                if (!request.A())
+                {
+                    ((GPe)M.A()[index11]).XZ(request.V());
+                }
+                else
+                {
+                    return ((GPe)M.A()[index11]).b();
+                }
+            }
+            else
+            {
+                return base.Hj(request);
+            }
+            // Every write branch, and every read that ends in a branch with no return, ends up
+            // here.
+            return "";
+        }
+
+        /// <summary>
+        /// Changes are refused unless the request version is 5.0 or higher.
+        /// </summary>
+        protected internal override void Zk()
+        {
+            if (!((GFF)this).D("5.0"))
+            {
+                throw new GKS(752, "QBXMLVersion must be 5.0 or higher to modify Sales Receipts.");
+            }
+        }
+    }
+}

@@ -1,0 +1,509 @@
+namespace rqo240H {
+	using rqo170A;
+	using rqo180B;
+	using rqo200C;
+	using rqo210D;
+	using rqo220E;
+	using rqo230F;
+	using System;
+	
+	
+	sealed class GPu : GFM {
+		private int listType = 0;
+		
+		private GZu listIdField;
+		
+		private GZu timeCreatedField;
+		
+		private GZu timeModifiedField;
+		
+		private GZu editSequenceField;
+		
+		private GZu nameField;
+		
+		private GZu fullNameField;
+		
+		private GZx isActiveField;
+		
+		private GZi sublevelField;
+		
+		private GZn parentField;
+		
+		private GZx isTaxableField;
+		
+		private GZu descriptionField;
+		
+		private GZn salesRepEntityField;
+		
+		private GZu initialField;
+		
+		private GZu wageTypeField;
+		
+		private GZn expenseAccountField;
+		
+		private GZi dueDayField;
+		
+		private GZi dueNextMonthDaysField;
+		
+		private GZi discountDayField;
+		
+		private GZy discountPercentField;
+		
+		// Constructor
+		public GPu(object owner, object context)  : 
+				base(context) {
+			bool isOwner = (owner is GZW);
+			if (isOwner) {
+				this.exq = ((GZW)(owner));
+			}
+			this.ZP();
+		}
+		
+		protected internal override void ZP() {
+			// The array holds exactly 19 slots, one per field below. Adding a field without
+			// growing the array throws IndexOutOfRangeException.
+			this.o = new GFZ[19];
+			this.listIdField = new GZu((object)this, "", "Id", "ListID", 2, 0, 2);
+			this.timeCreatedField = new GZu((object)this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			this.timeModifiedField = new GZu((object)this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			this.editSequenceField = new GZu((object)this, "", "EditSequence", "EditSequence", 2, 0, 2);
+			this.nameField = new GZu((object)this, "", "Name", "Name", 0, 2, 2);
+			this.fullNameField = new GZu((object)this, "", "FullName", "FullName", 2, 2, 0);
+			this.isActiveField = new GZx(this, true, "IsActive", "IsActive", 1, 1, 2);
+			this.parentField = new GZn(this, "", "Parent", "ParentRef", 2, 2, 2);
+			this.sublevelField = new GZi((object)this, 0, "Sublevel", "Sublevel", 2, 2, 0);
+			this.isTaxableField = new GZx(this, false, "IsTaxable", "IsTaxable", 2, 2, 2);
+			this.descriptionField = new GZu((object)this, "", "Description", "Desc", 2, 2, 2);
+			this.salesRepEntityField = new GZn(this, "", "SalesRepEntity", "SalesRepEntityRef", 2, 1, 2);
+			this.initialField = new GZu((object)this, "", "Initial", "Initial", 2, 1, 2);
+			this.wageTypeField = new GZu((object)this, "", "WageType", "WageType", 2, 2, 2);
+			this.expenseAccountField = new GZn(this, "", "ExpenseAccount", "ExpenseAccountRef", 2, 2, 2);
+			this.dueNextMonthDaysField = new GZi((object)this, 0, "DueNextMonthDays", "DueNextMonthDays", 2, 2, 2);
+			this.discountPercentField = new GZy((object)this, "", "DiscountPercent", "DiscountPct", 2, 2, 2);
+			// The XML names of DueDay and DiscountDay are placeholders. w renames them per terms
+			// type before any request is built.
+			this.dueDayField = new GZi((object)this, -1, "DueDay ", "not set yet", 2, 2, 2);
+			this.discountDayField = new GZi((object)this, 0, "DiscountDay", "not set yet", 2, 2, 2);
+			this.eyx = 0;
+			// Registration order sets the emitted element order, so it must follow the qbXML
+			// schema sequence for these records.
+			this.o[this.eyx++] = this.listIdField;
+			this.o[this.eyx++] = this.timeCreatedField;
+			this.o[this.eyx++] = this.timeModifiedField;
+			this.o[this.eyx++] = this.editSequenceField;
+			this.o[this.eyx++] = this.nameField;
+			this.o[this.eyx++] = this.fullNameField;
+			this.o[this.eyx++] = this.initialField;
+			this.o[this.eyx++] = this.isActiveField;
+			this.o[this.eyx++] = this.parentField;
+			this.o[this.eyx++] = this.wageTypeField;
+			this.o[this.eyx++] = this.expenseAccountField;
+			this.o[this.eyx++] = this.isTaxableField;
+			this.o[this.eyx++] = this.descriptionField;
+			this.o[this.eyx++] = this.salesRepEntityField;
+			this.o[this.eyx++] = this.sublevelField;
+			this.o[this.eyx++] = this.dueDayField;
+			this.o[this.eyx++] = this.dueNextMonthDaysField;
+			this.o[this.eyx++] = this.discountDayField;
+			this.o[this.eyx++] = this.discountPercentField;
+		}
+		
+		// **********************************
+		// *  function: arrange
+		// *
+		// * Sets up the fields in the right
+		// * order based on what kind of
+		// * TermsType it is.  The XML stream
+		// * requires a specific order based
+		// * on the kind of terms.
+		// **********************************
+		internal void w() {
+			// Initially require the name and omit everything else
+			nameField.ezs = 0;
+			// Name
+			initialField.ezs = 2;
+			// Initial
+			parentField.ezs = 2;
+			// Parent
+			isTaxableField.ezs = 2;
+			// IsTaxable
+			descriptionField.ezs = 2;
+			// Desc
+			salesRepEntityField.ezs = 2;
+			// SalesRepEntity
+			wageTypeField.ezs = 2;
+			// WageType
+			expenseAccountField.ezs = 2;
+			// ExpenseAccountRef
+			dueDayField.ezs = 2;
+			// DueDay
+			dueNextMonthDaysField.ezs = 2;
+			// DueNextMonthDays
+			discountDayField.ezs = 2;
+			// DiscountDayOfMonth
+			discountPercentField.ezs = 2;
+			// Discount %
+			// Set one ordering
+			nameField.ezt = 1;
+			// Name
+			initialField.ezt = 2;
+			// Initial
+			parentField.ezt = 2;
+			// Parent
+			isTaxableField.ezt = 2;
+			// IsTaxable
+			descriptionField.ezt = 2;
+			// Desc
+			salesRepEntityField.ezt = 2;
+			// SalesRepEntity
+			wageTypeField.ezt = 2;
+			// WageType
+			expenseAccountField.ezt = 2;
+			// ExpenseAccountRef
+			// Set the ordering based on the list type
+			switch (this.G()) {
+				// No use, ignore
+				case 0:
+				break;
+				// Payment method, Shipment method
+				case 4:  
+				case 7:  
+				break;
+				// Class, CustomerType, JobType, VendorType
+				case 1:  
+				case 2:  
+				case 3:  
+				case 9:  
+				parentField.ezs = 1;
+				// Parent is optional
+				break;
+				// Payroll Item (wage only)
+				case 5:
+				this.wageTypeField.ezs = 0;
+				// WageType
+				this.expenseAccountField.ezs = 0;
+				// ExpenseAccountRef
+				break;
+				// SalesTaxCode
+				case 6:
+				this.isTaxableField.ezs = 0;
+				// IsTaxable
+				this.descriptionField.ezs = 1;
+				// Desc
+				break;
+				// SalesRep
+				case 8:
+				// SalesRep records have no Name element; the Initial field together with
+				// SalesRepEntityRef identifies them.
+				this.nameField.ezs = 2;
+				// No name
+				this.initialField.ezs = 0;
+				// Initial required
+				this.salesRepEntityField.ezs = 0;
+				// SalesRepEntity required
+				this.nameField.ezt = 2;
+				this.initialField.ezt = 1;
+				this.salesRepEntityField.ezt = 1;
+				break;
+				// Vehicle
+				case 10:
+				this.descriptionField.ezs = 1;
+				// Desc
+				this.descriptionField.ezt = 1;
+				break;
+				// Date Driven Terms
+				case 12:
+				this.dueDayField.ezs = 0;
+				this.dueNextMonthDaysField.ezs = 1;
+				this.discountDayField.ezs = 1;
+				this.discountPercentField.ezs = 1;
+				// Date-driven terms and standard terms share these two fields but need different
+				// qbXML element names, so the names are set here every time.
+				this.dueDayField.F("DayOfMonthDue");
+				this.discountDayField.F("DiscountDayOfMonth");
+				break;
+				// Standard Terms
+				case 11:
+				this.dueDayField.ezs = 0;
+				this.discountDayField.ezs = 1;
+				this.discountPercentField.ezs = 1;
+				this.dueDayField.F("StdDueDays");
+				this.discountDayField.F("StdDiscountDays");
+				break;
+			}
+		}
+		
+		// properties
+		public int G() {
+			int value = this.listType;
+			return value;
+		}
+		
+		public void w(bool value) {
+			isActiveField.F(value);
+		}
+		
+		public void G(string value) {
+			parentField.i(value);
+		}
+		
+		public void A(string value) {
+			parentField.M(value);
+		}
+		
+		/// <summary>
+		/// Setting Initial and Name together lets one value serve both SalesRep, which uses
+		/// Initial, and the other list types, which use Name.
+		/// </summary>
+		public void e(string value) {
+			this.initialField.gW(value);
+			this.nameField.gW(value);
+		}
+		
+		public void i(string value) {
+			this.salesRepEntityField.M(value);
+		}
+		
+		public void l(string value) {
+			this.salesRepEntityField.i(value);
+		}
+		
+		public void J(bool value) {
+			isTaxableField.F(value);
+		}
+		
+		public void N(string value) {
+			this.descriptionField.gW(value);
+		}
+		
+		public void O(string value) {
+			this.wageTypeField.gW(value);
+		}
+		
+		public void V(string value) {
+			this.expenseAccountField.i(value);
+		}
+		
+		public void y(string value) {
+			this.expenseAccountField.M(value);
+		}
+		
+		public void z(int value) {
+			// The valid range is 0 to 12, which matches the cases in wd. A value of 0 means the
+			// type is not set yet.
+			bool invalid = ((value < 0) 
+						|| (value >= 13));
+			if (invalid) {
+				throw new GKS(104, "Illegal value for ListType.");
+			}
+			this.listType = value;
+		}
+		
+		public void wq(int value) {
+			dueDayField.gc(value);
+		}
+		
+		public void ww(int value) {
+			discountDayField.gc(value);
+		}
+		
+		public void wm(string value) {
+			this.discountPercentField.b(value);
+		}
+		
+		internal override string Zo() {
+			string name = wd(this.G());
+			return name;
+		}
+		
+		internal string wd(int type) {
+			string name;
+			int selected = type;
+			switch (selected) {
+				case 0:
+				name = "ERROR: Not Set";
+				break;
+				case 1:
+				name = "Class";
+				break;
+				case 2:
+				name = "CustomerType";
+				break;
+				case 3:
+				name = "JobType";
+				break;
+				case 4:
+				name = "PaymentMethod";
+				break;
+				case 5:
+				name = "PayrollItemWage";
+				break;
+				case 6:
+				name = "SalesTaxCode";
+				break;
+				case 7:
+				name = "ShipMethod";
+				break;
+				case 8:
+				name = "SalesRep";
+				break;
+				case 9:
+				name = "VendorType";
+				break;
+				case 10:
+				name = "Vehicle";
+				break;
+				case 11:
+				name = "StandardTerms";
+				break;
+				case 12:
+				name = "DateDrivenTerms";
+				break;
+				default:
+				name = "ERROR: Not Set";
+				break;
+			}
+			return name;
+		}
+		
+		protected internal override bool Xa(string name) {
+			int type = 1;
+			// The loop reaches 13, which wd maps to the not-set text. It never matches a real
+			// name, so 13 is never passed to z.
+			while ((type <= 13)) {
+				bool matches = name.Equals(wd(type));
+				if (matches) {
+					z(type);
+					return true;
+				}
+				type = (type + 1);
+			}
+			return false;
+		}
+		
+		protected internal override string Xm(int action) {
+			// w runs before validation so that field requirements match the current type when the
+			// base class builds the request.
+			this.w();
+			bool notSet = (this.G() == 0);
+			if (notSet) {
+				throw new GKS(999, "You must set the ListType before attempting this transaction.");
+			}
+			bool supported = ((this.G() != 5) 
+						|| this.D("2.0"));
+			if (!(supported)) {
+				throw new GKS(752, "QBXMLVersion must be 2.0 or greater to add a PayrollItemWage.");
+			}
+			string request = base.Xm(action);
+			return request;
+		}
+		
+		public override void XB(string value) {
+			bool notSet = (this.G() == 0);
+			if (notSet) {
+				throw new GKS(999, "You must set the ListType before attempting this transaction.");
+			}
+			bool supported = ((this.G() != 5) 
+						|| this.D("2.0"));
+			if (!(supported)) {
+				throw new GKS(752, "QBXMLVersion must be 2.0 or greater for PayrollItemWage.");
+			}
+			base.XB(value);
+		}
+		
+		public override void Xk(string value) {
+			bool notSet = (this.G() == 0);
+			if (notSet) {
+				throw new GKS(999, "You must set the ListType before attempting this transaction.");
+			}
+			bool supported = ((this.G() != 5) 
+						|| this.D("2.0"));
+			if (!(supported)) {
+				throw new GKS(752, "QBXMLVersion must be 2.0 or greater for PayrollItemWage.");
+			}
+			base.Xk(value);
+		}
+		
+		protected internal override void Zk() {
+			this.w();
+			bool supported = ((this.G() == 8) 
+						|| (this.G() == 10));
+			if (!(supported)) {
+				throw new GKS(999, "Updates only supported for the SalesRep and Vehicle ListTypes.");
+			}
+			// Modifying records requires qbXML 3.0 or later for both supported types, even though
+			// the message names only SalesReps.
+			supported = this.D("3.0");
+			if (!(supported)) {
+				throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify SalesReps.");
+			}
+		}
+		
+		public override void Xd(string response) {
+			base.Zc();
+			GPj parser = new GPj();
+			// Check if the response string has an outer framing element
+			bool framed = (response.IndexOf("<" + this.N() + ">", StringComparison.Ordinal) != -1);
+			if (framed) {
+				response = this.s(response, 0);
+			}
+			// Find the name of the returned element; if the response
+			// cannot be parsed, let the base class handle it
+			string retName = "";
+			try {
+				parser.Sp(true);
+				parser.go(response);
+				parser.Sy("/");
+				retName = parser.AR();
+			}
+			catch (GKa) {
+				base.Xd(response);
+				return;
+			}
+			// Remove the 'Ret' portion from our response type to derive
+			// the list type
+			int retIndex = retName.LastIndexOf("Ret", StringComparison.Ordinal);
+			if (retIndex != -1) {
+				retName = retName.Substring(0, retIndex);
+			}
+			// Now turn it into our list type
+			this.z(0);
+			int type = 0;
+			while ((type < 13)) {
+				bool matches = retName.Equals(this.wd(type));
+				if (matches) {
+					this.z(type);
+				}
+				type = (type + 1);
+			}
+			// Now put us into our normal ordering
+			this.w();
+			// Record the original response
+			eyu = response;
+			// And parse it if we need to
+			bool hasContent = !(response.Equals(""));
+			if (hasContent) {
+				this.vL(response, false);
+			}
+		}
+		
+		internal override string Zv() {
+			string closing = ("</ListID></" + this.Zo() 
+						+ "QueryRq>");
+			return closing;
+		}
+		
+		internal override string ZH() {
+			string closing = ("</FullName></" + this.Zo() 
+						+ "QueryRq>");
+			return closing;
+		}
+		
+		public override void Zc() {
+			// The type is reset before the base clear, so a reused object must have its list type
+			// set again before the next transaction.
+			this.z(0);
+			base.Zc();
+		}
+	}
+}

@@ -1,0 +1,27 @@
+namespace rqo240H
+{
+    // ****************************************************
+    // class GPx
+    // ****************************************************
+    internal sealed class GPx : GqZ
+    {
+        internal GPx(object owner, string lineName, string lineGroupName, string lineRetName, string lineGroupRetName, int option1, int option2, int option3) : base(owner, lineName, lineGroupName, lineRetName, lineGroupRetName, option1, option2, option3)
+        {
+        }
+
+        /// <summary>
+        /// The line collection is created lazily on the first added line, so T stays null for a
+        /// record with no lines.
+        /// </summary>
+        public override void gR(string item)
+        {
+            if (T == null)
+            {
+                T = new uGy();
+            }
+            // Each item string becomes a new sales receipt line, so the collection holds only GPe
+            // objects; Hj casts its entries to GPe.
+            T.Add((object)new GPe(item));
+        }
+    }
+}

@@ -1,0 +1,126 @@
+using System;
+
+namespace rqo240H
+{
+	internal sealed class GZF : GqB
+	{
+		internal GZF(Object owner, String prefix, String columnName, String xmlName,
+					   String parentName, int type, int mode, int flags)
+					: base(owner, prefix, columnName, xmlName, parentName, type, mode, flags)
+		{
+		}
+
+		/// <summary>
+		/// Each ContactsRet node becomes its own contact carrying version "13.0".
+		/// </summary>
+		public override void gR(String nodeXML)
+		{
+			if (T == null)
+			{
+				T = new uGy();
+			}
+			GZS contact = new GZS();
+			contact.h("13.0");
+			contact.y("13.0");
+			contact.O(nodeXML);
+			T.Add(contact);
+		}
+
+		internal override String Zg()
+		{
+			String result;
+			if (T == null)
+			{
+				result = "";
+			}
+			else
+			{
+				String xml = "";
+				for (int index = 0; index < T.Count; index++)
+				{
+					GZS contact = (GZS)T[index];
+					// Unlike the other lists, contacts are not filtered by ZX; each decides for
+					// itself in its own Zg.
+					xml = xml + contact.Zg();
+				}
+				result = xml;
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Always false, so a parent that checks ZX treats this list as having no value.
+		/// </summary>
+		internal override bool ZX()
+		{
+			bool hasValue = false;
+			return hasValue;
+		}
+
+		public int u()
+		{
+			int count = T.Count;
+			return count;
+		}
+
+		public void Q(int newCount)
+		{
+			// Negative shrinks the list; positive appends empty contacts stamped "13.0".
+			int missing = newCount - u();
+			if (missing < 0)
+			{
+				T.y(newCount);
+			}
+			else
+			{
+				for (; missing > 0; missing--)
+				{
+					GZS contact = new GZS();
+					contact.h("13.0");
+					contact.y("13.0");
+					T.Add(contact);
+				}
+			}
+		}
+
+		public GZS r(int index)
+		{
+			GZS contact;
+			if (index < 0 || index >= u())
+			{
+				contact = null;
+			}
+			else
+			{
+				contact = (GZS)T[index];
+			}
+			return contact;
+		}
+
+		public String V(int index)
+		{
+			GZS contact = r(index);
+			String value;
+			if (contact == null)
+			{
+				value = "";
+			}
+			else
+			{
+				value = ((GqW)contact).o;
+			}
+			return value;
+		}
+
+		public void b(int index, String value)
+		{
+			GZS contact = r(index);
+			// Index out of range is ignored rather than growing the list.
+			if (contact != null)
+			{
+				((GqW)contact).o = value;
+			}
+		}
+
+	}
+}

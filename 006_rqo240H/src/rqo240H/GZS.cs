@@ -1,0 +1,42 @@
+using System;
+
+namespace rqo240H
+{
+	internal sealed class GZS : Gqj, System.ICloneable
+	{
+		public GZS()
+		{
+			// Each contact is rebuilt from its stored raw XML text rather than from individual
+			// fields.
+			V("ContactsRet", 1, 1, 2);
+		}
+
+		public object Clone()
+		{
+			object copy = MemberwiseClone();
+			return copy;
+		}
+
+		public override String Ufm()
+		{
+			String name = "ContactsRet";
+			return name;
+		}
+
+		internal override String Zg()
+		{
+			String result;
+			// Emits the raw text only when it is non-empty and ZE() is false; otherwise the
+			// contact is left out.
+			if (((GqW)this).o.Length > 0 && ZE() == false)
+			{
+				result = ((GqW)this).o;
+			}
+			else
+			{
+				result = "";
+			}
+			return result;
+		}
+	}
+}

@@ -1,0 +1,134 @@
+using System;
+
+namespace rqo240H
+{
+	internal sealed class GZZ : GqB
+	{
+		/// <summary>
+		/// Cursor used by the parameterless V and y; it is never range-checked.
+		/// </summary>
+		private int currentIndex = 0;
+		public GZZ(Object owner, String prefix, String columnName, String xmlName,
+							String parentName, int type, int mode, int flags)
+			 : base(owner, prefix, columnName, xmlName, parentName, type, mode, flags)
+		{
+			currentIndex = 0;
+			T = new uGy();
+		}
+
+		internal override String Zg()
+		{
+			String result;
+			if (T == null)
+			{
+				result = "";
+			}
+			else
+			{
+				String xml = "";
+				for (int index = 0; index < T.Count; index++)
+				{
+					GZu field = (GZu)T[index];
+					if (field.ZX() == false)
+					{
+						continue;
+					}
+					// Each field takes the list's current ezw just before rendering, so changes to
+					// ezw carry through.
+					field.ezw = ezw;
+					xml = xml + field.Zg();
+				}
+				result = xml;
+			}
+			return result;
+		}
+
+		public override void gR(String nodeXML)
+		{
+			// Replaces the whole list, so only the latest node's ID is kept.
+			T = new uGy();
+			GZu field = new GZu(base.V(), "", "LinkToTxnID", "LinkToTxnID", y(), ((GFZ)this).A(), J());
+			String openTag = "<" + field.ZZ() + ">";
+			String closeTag = "</" + field.ZZ() + ">";
+			// If the open tag is missing, IndexOf gives -1 and start becomes the tag length minus
+			// one; no check guards this.
+			int start = nodeXML.IndexOf(openTag, System.StringComparison.Ordinal) + openTag.Length;
+			int end = nodeXML.IndexOf(closeTag, System.StringComparison.Ordinal);
+			field.XW(BFc.oQ(nodeXML, start, end));
+			T.Add(field);
+		}
+
+		public String V()
+		{
+			String value = p(currentIndex);
+			return value;
+		}
+
+		public String p(int index)
+		{
+			String value;
+			// Negative indexes are not caught here and would fail on T.
+			if (index < T.Count)
+			{
+				value = ((GZu)T[index]).r();
+			}
+			else
+			{
+				value = "";
+			}
+			return value;
+		}
+
+		public void y(String value)
+		{
+			l(currentIndex, value);
+		}
+
+		public void l(int index, String value)
+		{
+			// Writing past the end grows the list first, so setting index 3 on an empty list
+			// creates four fields.
+			if (index >= T.Count)
+			{
+				x(index + 1);
+			}
+			((GZu)T[index]).V(value);
+		}
+
+		public void x(int newCount)
+		{
+			if (newCount < T.Count)
+			{
+				T.y(newCount);
+			}
+			else
+			{
+				// Shrinks when smaller, otherwise pads with blank LinkToTxnID fields until the
+				// count matches.
+				for (; T.Count < newCount;)
+				{
+					GZu field = new GZu(base.V(), "", "LinkToTxnID", "LinkToTxnID", y(), ((GFZ)this).A(), J());
+					T.Add(field);
+				}
+			}
+		}
+
+		public int Q()
+		{
+			int index = currentIndex;
+			return index;
+		}
+
+		public void l(int index)
+		{
+			currentIndex = index;
+		}
+
+		public int F()
+		{
+			int count = T.Count;
+			return count;
+		}
+
+	}
+}

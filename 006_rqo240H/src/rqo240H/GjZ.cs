@@ -1,0 +1,198 @@
+using System;
+using System.Data.Common;
+using System.Security;
+using System.Xml.XPath;
+
+namespace rqo240H {
+    internal class GjZ : lSK, MM {
+        public void mU(llT c) {
+            int rowCount = 0;
+            string nextRows = c.Wo("rows@next");
+            string connectionGuid = c.Wo("connectionguid");
+            string outputItem = Ro.uo(c.Wo("outputitem"), "transaction");
+            Exception error = null;
+            Goo query = new Goo(c);
+            query.Sk("WarningCodes=500");
+            string includeRetElements = c.Wo("includeretelements");
+            lTq<string> retElements = new lTq<string>();
+            lSy.cp(includeRetElements, retElements);
+            try {
+                int maxResults = 0;
+                int pageSize = 0;
+                string versionText = c.Wo("");
+                string maxResultsText = c.Wo("maxresults");
+                string pageSizeText = c.Wo("pagesize");
+                bool flag = Ro.bo(pageSizeText);
+                if (!flag) {
+                    try {
+                        pageSize = (int)GuD.r(pageSizeText);
+                    } catch (Exception) {
+                        throw Goy.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
+                    }
+                }
+                double min;
+                min = Q(versionText);
+                flag = !(min < 5);
+                if (!flag) {
+                    pageSize = 0;
+                }
+                flag = pageSize <= 0;
+                if (!flag) {
+                    flag = Ro.bo(maxResultsText);
+                    if (!flag) {
+                        maxResults = (int)GuD.r(maxResultsText);
+                    }
+                    flag = maxResults > 0 && !(maxResults > pageSize);
+                    if (!flag) {
+                        query.F(pageSize);
+                    }
+                }
+                bool newQuery = true;
+                flag = Ro.bo(nextRows) || Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid);
+                if (!flag) {
+                    newQuery = false;
+                } else {
+                    flag = Ro.bo(nextRows);
+                    if (!flag) {
+                        throw Goy.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+                    }
+                    flag = Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid);
+                    if (!flag) {
+                        throw Goy.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+                    }
+                }
+                flag = !newQuery;
+                if (!flag) {
+                    lSy.q.y(connectionGuid, query);
+                    ce(c, query);
+                    query.M(9);
+                    string referenceNumber = c.Wo("referencenumber");
+                    string payee = c.Wo("payee");
+                    string payeeId = c.Wo("payeeid");
+                    string account = c.Wo("account");
+                    string accountId = c.Wo("accountid");
+                    string startDate = lSy.y(c.Wo("startdate"));
+                    string endDate = lSy.y(c.Wo("enddate"));
+                    flag = Ro.bo(c.Wo(""));
+                    if (!flag) {
+                        startDate = lSy.y(c.Wo(""));
+                    }
+                    flag = Ro.bo(c.Wo(""));
+                    if (!flag) {
+                        endDate = lSy.y(c.Wo(""));
+                    }
+                    flag = Ro.bo(c.Wo("date")) || !Ro.bo(startDate) || !Ro.bo(endDate);
+                    if (!flag) {
+                        startDate = lSy.y(c.Wo("date"));
+                        endDate = lSy.y(c.Wo("date"));
+                    }
+                    string startModifiedDate = mr(c, c.Wo("startmodifieddate"));
+                    string endModifiedDate = mr(c, c.Wo("endmodifieddate"));
+                    flag = Ro.bo(includeRetElements);
+                    if (!flag) {
+                        query.Sk("IncludeRetElements=" + includeRetElements);
+                    }
+                    this.o(c, query, referenceNumber, payee, payeeId, account, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
+                    query.x(false);
+                    flag = pageSize <= 0;
+                    if (!flag) {
+                        flag = maxResults > 0 && !(maxResults > pageSize);
+                        if (!flag) {
+                            query.F(pageSize);
+                        }
+                    }
+                    this.ca(c, query);
+                    this.cB(c, query);
+                    b(c, "CheckQuery", null);
+                    for (int i = 0; i < query.K(); i++) {
+                        flag = maxResults <= 0 || rowCount < maxResults;
+                        if (!flag) {
+                            break;
+                        }
+                        lMu check = new lMu(c);
+                        check.Sk("EnforceMaxLength=False");
+                        check.SB(query.K(i));
+                        c.Wt(null);
+                        flag = !outputItem.Equals("transaction") && (!outputItem.Equals("lineitem") || !(check.D() > 0)) && (!outputItem.Equals("expenseitem") || !(check.V() > 0));
+                        if (!flag) {
+                            rowCount++;
+                            flag = maxResults == rowCount || query.M() == 0;
+                            if (!flag) {
+                                this.b(c, check, rowCount.ToString(), retElements);
+                            } else {
+                                this.b(c, check, "", retElements);
+                            }
+                        } else {
+                            flag = query.M() <= 0;
+                            if (!flag) {
+                                c.aZ("rows@next", rowCount.ToString());
+                                c.SY();
+                            }
+                        }
+                    }
+                    flag = (maxResults != rowCount || maxResults == 0) && query.M() != 0;
+                    if (!flag) {
+                        on(c, query, connectionGuid);
+                    }
+                } else {
+                    query = (Goo)lSy.q.D(connectionGuid);
+                    flag = pageSize <= 0 || !(query.M() > 0);
+                    if (!flag) {
+                        flag = maxResults <= 0 || rowCount < maxResults;
+                        if (!flag) {
+                            on(c, query, connectionGuid);
+                        } else {
+                            string nextRowsText = c.Wo("rows@next");
+                            rowCount = int.Parse(nextRowsText);
+                            cN(query, c);
+                            for (int i = 0; i < query.K(); i++) {
+                                flag = maxResults <= 0 || rowCount < maxResults;
+                                if (!flag) {
+                                    break;
+                                }
+                                lMu check = new lMu(c);
+                                check.Sk("EnforceMaxLength=False");
+                                check.SB(query.K(i));
+                                c.Wt(null);
+                                flag = !outputItem.Equals("transaction") && (!outputItem.Equals("lineitem") || !(check.D() > 0)) && (!outputItem.Equals("expenseitem") || !(check.V() > 0));
+                                if (!flag) {
+                                    rowCount++;
+                                    flag = maxResults == rowCount || query.M() == 0;
+                                    if (!flag) {
+                                        this.b(c, check, rowCount.ToString(), retElements);
+                                    } else {
+                                        this.b(c, check, "", retElements);
+                                    }
+                                } else {
+                                    flag = query.M() <= 0;
+                                    if (!flag) {
+                                        c.aZ("rows@next", rowCount.ToString());
+                                        c.SY();
+                                    }
+                                }
+                            }
+                            flag = (maxResults != rowCount || maxResults == 0) && query.M() != 0;
+                            if (!flag) {
+                                on(c, query, connectionGuid);
+                            }
+                        }
+                    } else {
+                        on(c, query, connectionGuid);
+                    }
+                }
+            } catch (Exception e) {
+                error = e;
+            } finally {
+                bool succeeded = error == null;
+                if (!succeeded) {
+                    on(c, query, connectionGuid);
+                    throw new iG(Ro.qj(error));
+                }
+            }
+        }
+        public string mj() {
+            string result = "";
+            return result;
+        }
+    }
+}

@@ -1,0 +1,144 @@
+using System;
+using System.Data.Odbc;
+using EvdeFen.ODBCm;
+
+namespace rqo240H
+{
+	internal class GlG: lPc,MM
+	{
+        private string [] itemDeletionTypes = new string[]{"ItemDiscount", "ItemFixedAsset", "ItemGroup", "ItemInventory", "ItemInventoryAssembly", "ItemNonInventory", "ItemOtherCharge", "ItemPayment", "ItemSalesTax", "ItemSalesTaxGroup", "ItemService", "ItemSubtotal"};
+		internal int maxResultsLimit;
+		public string mj()
+		{
+			string rs="";
+			return rs ;
+		}
+		public void mU(llT rsMetaData)
+		{
+			Goo rrMD4=new Goo(rsMetaData);
+			try 
+			{
+				rrMD4.Sk("WarningCodes=500");
+				rrMD4.h(true);
+				string maxResults=rsMetaData.Wo("maxresults");
+				if (Ro.bo(maxResults))
+				{
+					maxResultsLimit=0;
+				}
+				else
+				{
+					try
+					{
+						maxResultsLimit=(int)GuD.r(maxResults);
+					}
+					catch(System.Exception e)
+					{
+						throw new iG("A non-integral value was specified for MaxResults, which must be an integer.");
+					}
+				}
+				rrMD4.F(maxResultsLimit);
+				// Set the Modified Qualifiers
+				rrMD4.M(34);
+				string sStartModifiedDate=A(rsMetaData.Wo("startmodifieddate"));
+				string sEndModifiedDate=A(rsMetaData.Wo("endmodifieddate"));
+				if (!Ro.bo(sStartModifiedDate))
+				{
+					rrMD4.Sk("TransactionDateStart="+sStartModifiedDate);
+				}
+				if (!Ro.bo(sEndModifiedDate))
+				{
+					rrMD4.Sk("TransactionDateEnd="+sEndModifiedDate);
+				}
+				int iPageSize=0;
+				string pageSize=rsMetaData.Wo("pagesize");
+				if (!Ro.bo(pageSize))
+				{
+					try
+					{
+						iPageSize=(int)GuD.r(pageSize);
+					}
+					catch (System.Exception e)
+					{
+						
+						throw Goy.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+					}
+				}
+				double dfmdver=Q(rrMD4.F());
+				if (dfmdver<5)
+				{
+					iPageSize=0;
+				}
+				if (iPageSize > 0 && rrMD4.h())
+				{
+					if (maxResultsLimit <= 0 || maxResultsLimit > iPageSize) 
+					{
+						rrMD4.F(iPageSize);
+					}
+				}
+				this.ce(rsMetaData,rrMD4);
+                string delType = rsMetaData.Wo("deltype");
+                if (Ro.bo(delType))
+                {
+                    throw new iG("The ListDelType must be specified to query DeletedEntities.  Valid values are Account, BillingRate, Class, Currency, Customer, CustomerMsg, CustomerType, DateDrivenTerms, Employee, InventorySite, ItemDiscount, ItemFixedAsset, ItemGroup, ItemInventory, ItemInventoryAssembly, ItemNonInventory, ItemOtherCharge, ItemPayment, ItemSalesTax, ItemSalesTaxGroup, ItemService, ItemSubtotal, JobType, OtherName, PaymentMethod, PayrollItemNonWage, PayrollItemWage, PriceLevel, SalesRep, SalesTaxCode, ShipMethod, StandardTerms, ToDo, UnitOfMeasureSet, Vehicle, Vendor, VendorType, WorkersCompCode");
+                }
+                if (delType.ToLower().Equals("item"))
+                {
+                    for (int indexP = 0; indexP < itemDeletionTypes.Length; indexP++)
+                    {
+                        String type = itemDeletionTypes[indexP];
+                        processQuery(rsMetaData, rrMD4, type, iPageSize);
+                    }
+                }
+                else
+                {
+                    processQuery(rsMetaData, rrMD4, delType, iPageSize);
+                }
+			}
+			finally
+			{
+				this.cw(rsMetaData,rrMD4);
+			}
+      		
+		}
+        private void processQuery(llT rsMetaData, Goo rrMD4, String delType, int iPageSize)
+        {
+            int iEnteredRows = 0;
+            rrMD4.Sk("DeletionType=" + delType);
+            this.ca(rsMetaData, rrMD4);
+            this.cB(rsMetaData, rrMD4);
+            b(rsMetaData, rsMetaData.Wo("entityname") + "Query", null);
+            int i = 0;
+            while (i < rrMD4.K())
+            {
+                if (maxResultsLimit > 0 && iEnteredRows >= maxResultsLimit)
+                {
+                    break;
+                }
+                tv(rsMetaData, rrMD4.K(i));
+                iEnteredRows++;
+                i++;
+            }
+            while (iPageSize > 0 && rrMD4.M() > 0)
+            {
+                if (maxResultsLimit > 0 && iEnteredRows >= maxResultsLimit)
+                {
+                    break;
+                }
+                cN(rrMD4, rsMetaData);
+                i = 0;
+                while (i < rrMD4.K())
+                {
+                    if (maxResultsLimit > 0 && iEnteredRows >= maxResultsLimit)
+                    {
+                        break;
+                    }
+                    tv(rsMetaData, rrMD4.K(i));
+                    iEnteredRows++;
+                    i++;
+                }
+            
+            }
+        }
+
+	}
+}

@@ -1,0 +1,267 @@
+using System;
+using System.Data.Common;
+using System.Data.SqlTypes;
+
+namespace rqo240H {
+  internal class GlK:lqc, MM {
+  public void mU(llT rows) {
+    int rowCount=0 ;
+    string nextRow=rows.Wo("rows@next") ;
+    string connectionGuid=rows.Wo("connectionguid") ;
+    System.Exception failure=null ;
+    Goo query=new Goo(rows) ;
+    query.Sk("WarningCodes=500") ;
+    string retElements=rows.Wo("includeretelements") ;
+    lTq<string> retElementList=new lTq<string>() ;
+    lSy.cp(retElements,retElementList) ;
+    int maxResults, pageSize ;
+    Gui handler ;
+
+    try {
+      /// Get the max results set by the user
+      maxResults=0 ;
+      pageSize=0 ;
+      string version=rows.Wo("") ;
+      string maxResultsText=rows.Wo("maxresults") ;
+      string pageSizeText=rows.Wo("pagesize") ;
+      bool skip=Ro.bo(pageSizeText) ;
+      if (!skip) {
+        /// The page size is compared with the max results once those are known below.
+        try {
+          pageSize=(int)GuD.r(pageSizeText) ;
+        } catch (System.Exception) {
+          throw Goy.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize") ;
+        }
+      }
+
+      double versionNumber=Q(version) ;
+      skip=!(versionNumber < 5) ;
+      if (!skip) {
+        /// Do not attempt paging as query will fail
+        pageSize=0 ;
+      }
+
+      skip=pageSize <= 0 ;
+      if (!skip) {
+        skip=Ro.bo(maxResultsText) ;
+        if (!skip) {
+          maxResults=(int)GuD.r(maxResultsText) ;
+        }
+        /// Page only if max rows is unlimited or larger than the page size
+        skip=maxResults > 0 && !(maxResults > pageSize) ;
+        if (!skip) {
+          query.F(pageSize) ;
+        }
+      }
+
+      bool newQuery=true ;
+      skip=Ro.bo(nextRow) || Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+      if (!skip) {
+        /// Next Page clicked - continue the stored query
+        newQuery=false ;
+      } else {
+        skip=Ro.bo(nextRow) ;
+        if (!skip) {
+          throw Goy.F("500","Unable to retrieve next page of results from a closed connection.") ;
+        }
+        skip=Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+        if (!skip) {
+          throw Goy.F("500","Attempted to retrieve next page of results without a starting point.") ;
+        }
+      }
+      skip=!newQuery ;
+      if (!skip) {
+        handler=new Gui(rows) ;
+        string nameMatchType=Ro.uo(rows.Wo("namematchtype"),"") ;
+        handler.Sk("WarningCodes=500") ;
+        /// An exact name match looks the vendor up by its full name
+        skip=!nameMatchType.Equals("EXACT") ;
+        if (!skip) {
+          string name=rows.Wo("name") ;
+          skip=!Ro.bo(name) ;
+          if (!skip) {
+            throw Goy.F("500","Please enter the {0} fullname to search for in QuickBooks.","Vendor") ;
+          }
+          /// Call an API to get vendor by its fullname
+          try {
+            oS(rows,handler,name) ;
+          } finally {
+            r(rows,"Vendor Get Request:",handler.Hq()) ;
+          }
+          this.i(rows,handler,retElementList) ;
+          return ;
+        }
+
+        /// Register the query with the connection manager
+        lSy.q.y(connectionGuid,query) ;
+
+        /// Grab custom fields
+        ce(rows,query) ;
+
+        /// Type to execute
+        query.M(1) ;
+
+        /// Use Query methods to set the relevant search arguments.
+        string startDate=A(rows.Wo("startdate")) ;
+        string endDate=A(rows.Wo("enddate")) ;
+        skip=Ro.bo(rows.Wo("startmodifieddate")) ;
+        if (!skip) {
+          startDate=A(rows.Wo("startmodifieddate")) ;
+        }
+        skip=Ro.bo(rows.Wo("endmodifieddate")) ;
+        if (!skip) {
+          endDate=A(rows.Wo("endmodifieddate")) ;
+        }
+
+        /// Table specific...
+        string minBalance=rows.Wo("minbalance") ;
+        string maxBalance=rows.Wo("maxbalance") ;
+        string totalBalance=rows.Wo("totalbalance") ;
+        skip=Ro.bo(totalBalance) ;
+        if (!skip) {
+          query.Sk("TotalBalance=" + totalBalance) ;
+        }
+        skip=Ro.bo(maxBalance) ;
+        if (!skip) {
+          query.xE(maxBalance) ;
+        }
+        skip=Ro.bo(minBalance) ;
+        if (!skip) {
+          query.xB(minBalance) ;
+        }
+        skip=Ro.bo(retElements) ;
+        if (!skip) {
+          query.Sk("IncludeRetElements=" + retElements) ;
+        }
+
+        // Set the rest of the search critera
+        V(rows,query,startDate,endDate,maxResultsText) ;
+
+        skip=pageSize <= 0 ;
+        if (!skip) {
+          /// Page only if max rows is unlimited or larger than the page size
+          skip=maxResults > 0 && !(maxResults > pageSize) ;
+          if (!skip) {
+            query.F(pageSize) ;
+          }
+        }
+
+        this.ca(rows,query) ;
+
+        /// Perform the query to retrieve the first page of results...
+        this.cB(rows,query) ;
+
+        /// Loop for each row in the results collection and place it into the buffer.
+        b(rows,rows.Wo("entityname") + "Query",null) ;
+        /// Start the counter at '0' to start with the first element in the list.
+        for (int index=0 ; index < query.K() ; index++) {
+          skip=maxResults <= 0 || rowCount < maxResults ;
+          if (!skip) {
+            /// Max rows for the table have been met - break out...
+            break ;
+          }
+
+          /// Create a QBFCHandler instance.
+          handler=new Gui() ;
+          handler.Sk("EnforceMaxLength=False") ;
+
+          // Set the xml...
+          handler.SB(query.K(index)) ;
+          /// Clear the current buffer.
+          rows.Wt(null) ;
+
+          /// Add the row to the memory structure.
+          rowCount++ ;
+          skip=maxResults == rowCount || query.M() == 0 ;
+          if (!skip) {
+            /// Only provide a next link if there are more results to retrieve and the max rows for the table have not been hit.
+            rows.aZ("rows@next",rowCount + "") ;
+          }
+
+          /// Add the row to the buffer.
+          this.i(rows,handler,retElementList) ;
+        }
+
+        skip=(maxResults != rowCount || maxResults == 0) && query.M() != 0 ;
+        if (!skip) {
+          /// No more pages - release the query
+          on(rows,query,connectionGuid) ;
+        }
+      } else {
+        /// Recall the paging query...
+        /// No new query - get the stored data handle from the list of queries...
+        query=(Goo)lSy.q.D(connectionGuid) ;
+        skip=pageSize <= 0 || !(query.M() > 0) ;
+        if (!skip) {
+          skip=maxResults <= 0 || rowCount < maxResults ;
+          if (!skip) {
+            /// Max rows for the table have been met - kill data properly to release memory
+            on(rows,query,connectionGuid) ;
+          } else {
+            /// Move the cursor to the next row of the obect to retrieve...
+            string nextRowText=rows.Wo("rows@next") ;
+            rowCount=int.Parse(nextRowText) ;
+            cN(query,rows) ;
+
+            /// Loop from the start point...
+            /// Start the counter at '0' to start with the first element in the list.
+            for (int index=0 ; index < query.K() ; index++) {
+              skip=maxResults <= 0 || rowCount < maxResults ;
+              if (!skip) {
+                /// Max rows for the table have been met - break out...
+                break ;
+              }
+
+              /// Create a handler instance.
+              handler=new Gui() ;
+              handler.Sk("EnforceMaxLength=False") ;
+
+              // Set the xml...
+              handler.SB(query.K(index)) ;
+              /// Clear the current buffer.
+              rows.Wt(null) ;
+
+              /// Add the row to the memory structure.
+              rowCount++ ;
+              skip=maxResults == rowCount || query.M() == 0 ;
+              if (!skip) {
+                /// Only provide a next link if there are more results to retrieve and the max rows for the table have not been hit.
+                rows.aZ("rows@next",rowCount + "") ;
+              }
+
+              /// Add the row to the buffer.
+              this.i(rows,handler,retElementList) ;
+            }
+
+            skip=(maxResults != rowCount || maxResults == 0) && query.M() != 0 ;
+            if (!skip) {
+              /// No more pages - release the query
+              on(rows,query,connectionGuid) ;
+            }
+          }
+        } else {
+          /// No paging or recordset zero record count => kill recordset...
+          on(rows,query,connectionGuid) ;
+        }
+      }
+    } catch (System.Exception ex) {
+      /// Assign for finally
+      failure=ex ;
+    }
+    finally {
+      if (failure != null) {
+        /// Do bahaviour to shut down master recordset properly, sometimes there was rows left open if excptions happened
+        /// Fixed this to prevent error the next time the query is executed
+        on(rows,query,connectionGuid) ;
+        /// Rethrow
+        throw new iG(Ro.qj(failure)) ;
+      }
+    }
+  }
+
+  public string mj() {
+    string result="" ;
+    return result ;
+  }
+  }
+}

@@ -1,0 +1,114 @@
+using System;
+using System.Data.Common;
+
+namespace rqo240H {
+  internal class GlM:lSy, MM {
+  public void mU(llT rows) {
+    Goh client=new Goh(rows) ;
+    client.Sk("WarningCodes=500") ;
+    string version=rows.Wo("") ;
+    mV(version,4.0) ;
+
+    /// Build qbXML query
+    /// QBXML-Version Prolog
+    string request="<?xml version=\"1.0\" ?><?qbxml version=\"" + version + "\"?>" ;
+    /// Start of QBXML element
+    request+="<QBXML>" ;
+    /// Message Set Request
+    request+="<QBXMLMsgsRq onError=\"stopOnError\">" ;
+    /// Select End Point
+    request+="<TransactionQueryRq>" ;
+    try {
+      /// Get Txn ID
+      string id=rows.Wo("id") ;
+      bool isEmpty=Ro.bo(id) ;
+      /// If Txn ID is not null add it to filter
+      if (!isEmpty) {
+        request+=this.T("TxnID",id) ;
+      } else {
+        /// Otherwise return all transactions filtered by max results
+        int maxResults=0 ;
+        isEmpty=Ro.bo(rows.Wo("maxresults")) ;
+        if (!isEmpty) {
+          maxResults=(int)GuD.r(rows.Wo("maxresults")) ;
+        }
+        request+=mJ(rows,maxResults) ;
+      }
+      /// Close End Point
+      request+="</TransactionQueryRq>" ;
+      /// Close Message Set Request
+      request+="</QBXMLMsgsRq>" ;
+      /// Close QBXML element
+      request+="</QBXML>" ;
+    } catch (System.Exception ex) {
+      throw new iG(ex) ;
+    }
+    /// Call API
+    string response=this.T(rows,client,request) ;
+    /// Parse returned qbXML as Xml Document and load appropriate portion into RowSetInfo
+    u(rows,response) ;
+  }
+
+  protected internal string T(llT rows,Goh client,string request) {
+    string response=null ;
+    bool skip=!(client.T() == 0) ;
+    if (!skip) {
+      response=client.p(request) ;
+    }
+    lay.Ij(client,rows,request) ;
+    skip=!(client.T() == 1) ;
+    if (!skip) {
+      response=client.HX() ;
+    }
+    string result=response ;
+    return result ;
+  }
+
+  public string mj() {
+    string result="" ;
+    return result ;
+  }
+
+  internal void u(llT rows,string response) {
+    Goh reader=new Goh() ;
+    reader.Sk("EnforceMaxLength=False") ;
+    reader.SB(response) ;
+    string path="/QBXML/QBXMLMsgsRs/TransactionQueryRs/" ;
+    reader.Q(path) ;
+    int count=reader.N() ;
+    /// Start the counter at '1' to start with the first element in the list.
+    for (int index=1 ; index <= count ; index++) {
+      string item=path + "[" + index + "]" ;
+      rows.aZ("id",s(reader,item + "/TxnID")) ;
+      rows.aZ("timecreated",s(reader,item + "/TimeCreated")) ;
+      rows.aZ("timemodified",s(reader,item + "/TimeModified")) ;
+      string type=s(reader,item + "/TxnType") ;
+      rows.aZ("type",type) ;
+      rows.aZ("entity",s(reader,item + "/EntityRef/FullName")) ;
+      rows.aZ("entityid",s(reader,item + "/EntityRef/ListID")) ;
+      rows.aZ("accountname",s(reader,item + "/AccountRef/FullName")) ;
+      rows.aZ("accountid",s(reader,item + "/AccountRef/ListID")) ;
+      rows.aZ("date",s(reader,item + "/TxnDate")) ;
+      string referenceNumber=s(reader,item + "/RefNumber") ;
+      rows.aZ("referencenumber",referenceNumber) ;
+      rows.aZ("amount",s(reader,item + "/Amount")) ;
+      rows.aZ("currencyname",s(reader,item + "/CurrencyRef/FullName")) ;
+      rows.aZ("currencyid",s(reader,item + "/CurrencyRef/ListID")) ;
+      rows.aZ("exchangerate",s(reader,item + "/ExchangeRate")) ;
+      rows.aZ("memo",s(reader,item + "/Memo")) ;
+      /// Add the row.
+      rows.SY() ;
+    }
+  }
+
+  internal string s(Goh reader,string path) {
+    try {
+      reader.Q(path) ;
+      return reader.D() ;
+    } catch (System.Exception) {
+      return "" ;
+    }
+  }
+  private static string Q="searchtransactions" ;
+  }
+}

@@ -1,0 +1,293 @@
+using System;
+using System.Data.Common;
+using System.Data.SqlTypes;
+
+namespace rqo240H {
+  internal class GlP:lqy, MM {
+  public void mU(llT rows) {
+    int rowCount=0 ;
+    string nextRow=rows.Wo("rows@next") ;
+    string connectionGuid=rows.Wo("connectionguid") ;
+    string outputItem=Ro.uo(rows.Wo("outputitem"),"transaction") ;
+    System.Exception failure=null ;
+    Goo query=new Goo(rows) ;
+    query.Sk("WarningCodes=500") ;
+    string retElements=rows.Wo("includeretelements") ;
+    lTq<string> retElementList=new lTq<string>() ;
+    lSy.cp(retElements,retElementList) ;
+    int maxResults, pageSize ;
+    Guh bill ;
+
+    try {
+      /// Get the max results set by the user
+      maxResults=0 ;
+      pageSize=0 ;
+      string version=rows.Wo("") ;
+      string maxResultsText=rows.Wo("maxresults") ;
+      string pageSizeText=rows.Wo("pagesize") ;
+      bool skip=Ro.bo(pageSizeText) ;
+      if (!skip) {
+        /// The page size is compared with the max results once those are known below.
+        try {
+          pageSize=(int)GuD.r(pageSizeText) ;
+        } catch (System.Exception) {
+          throw Goy.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize") ;
+        }
+      }
+
+      double versionNumber=Q(version) ;
+      skip=!(versionNumber < 5) ;
+      if (!skip) {
+        /// Do not attempt paging as query will fail
+        pageSize=0 ;
+      }
+
+      skip=pageSize <= 0 ;
+      if (!skip) {
+        skip=Ro.bo(maxResultsText) ;
+        if (!skip) {
+          maxResults=(int)GuD.r(maxResultsText) ;
+        }
+        /// Page only if max rows is unlimited or larger than the page size
+        skip=maxResults > 0 && !(maxResults > pageSize) ;
+        if (!skip) {
+          query.F(pageSize) ;
+        }
+      }
+
+      bool newQuery=true ;
+      skip=Ro.bo(nextRow) || Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+      if (!skip) {
+        /// Next Page clicked - continue the stored query
+        newQuery=false ;
+      } else {
+        skip=Ro.bo(nextRow) ;
+        if (!skip) {
+          throw Goy.F("500","Unable to retrieve next page of results from a closed connection.") ;
+        }
+        skip=Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+        if (!skip) {
+          throw Goy.F("500","Attempted to retrieve next page of results without a starting point.") ;
+        }
+      }
+      skip=!newQuery ;
+      if (!skip) {
+        /// Register the query with the connection manager
+        lSy.q.y(connectionGuid,query) ;
+
+        /// Grab custom fields
+        ce(rows,query) ;
+
+        /// Type to execute
+        query.M(6) ;
+
+        /// Read the search arguments
+        string referenceNumber=rows.Wo("referencenumber") ;
+        string vendorName=rows.Wo("vendorname") ;
+        string vendorId=rows.Wo("vendorid") ;
+        string accountsPayable=rows.Wo("accountspayable") ;
+        string accountsPayableId=rows.Wo("accountspayableid") ;
+        string startDate=lSy.y(rows.Wo("startdate")) ;
+        string endDate=lSy.y(rows.Wo("enddate")) ;
+        skip=Ro.bo(rows.Wo("")) ;
+        if (!skip) {
+          startDate=lSy.y(rows.Wo("")) ;
+        }
+        skip=Ro.bo(rows.Wo("")) ;
+        if (!skip) {
+          endDate=lSy.y(rows.Wo("")) ;
+        }
+        skip=Ro.bo(rows.Wo("date")) || !Ro.bo(startDate) || !Ro.bo(endDate) ;
+        if (!skip) {
+          startDate=lSy.y(rows.Wo("date")) ;
+          endDate=lSy.y(rows.Wo("date")) ;
+        }
+
+        string startModifiedDate=mr(rows,rows.Wo("startmodifieddate")) ;
+        string endModifiedDate=mr(rows,rows.Wo("endmodifieddate")) ;
+
+        /// Table specific arguments
+        skip=Ro.bo(retElements) ;
+        if (!skip) {
+          query.Sk("IncludeRetElements=" + retElements) ;
+        }
+
+        this.o(rows,query,referenceNumber,vendorName,vendorId,accountsPayable,accountsPayableId,startDate,endDate,startModifiedDate,endModifiedDate,maxResultsText) ;
+        string paidStatus=rows.Wo("paidstatus").ToLower() ;
+        skip=!paidStatus.Equals("all") ;
+        if (!skip) {
+          query.xy(1) ;
+        } else {
+          skip=!paidStatus.Equals("paid") ;
+          if (!skip) {
+            query.xy(2) ;
+          } else {
+            skip=!paidStatus.Equals("unpaid") ;
+            if (!skip) {
+              query.xy(3) ;
+            } else {
+              query.xy(0) ;
+            }
+          }
+        }
+
+        skip=pageSize <= 0 ;
+        if (!skip) {
+          /// Page only if max rows is unlimited or larger than the page size
+          skip=maxResults > 0 && !(maxResults > pageSize) ;
+          if (!skip) {
+            query.F(pageSize) ;
+          }
+        }
+
+        this.ca(rows,query) ;
+
+        /// Perform the query to retrieve the first page of results...
+        this.cB(rows,query) ;
+
+        /// Loop for each row in the results collection and place it into the buffer.
+        b(rows,rows.Wo("entityname") + "Query",null) ;
+        /// Start the counter at '0' to start with the first element in the list.
+        for (int index=0 ; index < query.K() ; index++) {
+          skip=maxResults <= 0 || rowCount < maxResults ;
+          if (!skip) {
+            /// Max rows for the table have been met - break out...
+            break ;
+          }
+
+          /// Create a QBFCHandler instance.
+          bill=new Guh() ;
+          bill.Sk("EnforceMaxLength=False") ;
+
+          // Set the xml...
+          bill.SB(query.K(index)) ;
+          /// Clear the current buffer.
+          rows.Wt(null) ;
+
+          /// Add the row to the memory structure, but only according to outputitem
+          /// For lines, check for presence of at least one item line, for expanses check for presence of at least one expense line
+          bool include=outputItem.Equals("transaction")
+            || (outputItem.Equals("lineitem") && bill.h() > 0)
+            || (outputItem.Equals("expenseitem") && bill.y() > 0)
+            || (outputItem.Equals("linkedtxn") && bill.z() > 0) ;
+
+          skip=!include ;
+          if (!skip) {
+            rowCount++ ;
+            skip=maxResults == rowCount || query.M() == 0 ;
+            if (!skip) {
+              /// Provide next link if there are more results to retrieve and the max rows for the table have not been hit.
+              this.i(rows,bill,rowCount + "",retElementList) ;
+            } else {
+              this.i(rows,bill,"",retElementList) ;
+            }
+          } else {
+            skip=query.M() > 0 ;
+            if (!skip) {
+              continue ;
+            }
+            /// This rowset has no next, but we still have to check of appended child tables in the RowInfoSet have a next link. We add a blank row to make sure this is detected.
+            rows.aZ("rows@next",rowCount + "") ;
+            rows.SY() ;
+          }
+        }
+
+        skip=(maxResults != rowCount || maxResults == 0) && query.M() != 0 ;
+        if (!skip) {
+          /// No more pages - release the query
+          on(rows,query,connectionGuid) ;
+        }
+      } else {
+        /// Recall the paging query...
+        /// No new query - get the stored data handle from the list of queries...
+        query=(Goo)lSy.q.D(connectionGuid) ;
+        skip=pageSize <= 0 || !(query.M() > 0) ;
+        if (!skip) {
+          skip=maxResults <= 0 || rowCount < maxResults ;
+          if (!skip) {
+            /// Max rows for the table have been met - kill data properly to release memory
+            on(rows,query,connectionGuid) ;
+          } else {
+            /// Move the cursor to the next row of the obect to retrieve...
+            string nextRowText=rows.Wo("rows@next") ;
+            rowCount=int.Parse(nextRowText) ;
+            cN(query,rows) ;
+
+            /// Loop from the start point...
+            /// Start the counter at '0' to start with the first element in the list.
+            for (int index=0 ; index < query.K() ; index++) {
+              skip=maxResults <= 0 || rowCount < maxResults ;
+              if (!skip) {
+                /// Max rows for the table have been met - break out...
+                break ;
+              }
+
+              /// Create a handler instance.
+              bill=new Guh() ;
+              bill.Sk("EnforceMaxLength=False") ;
+
+              // Set the xml...
+              bill.SB(query.K(index)) ;
+              /// Clear the current buffer.
+              rows.Wt(null) ;
+
+              /// Add the row to the memory structure, but only according to outputitem
+              /// For lines, check for presence of at least one item line, for expanses check for presence of at least one expense line
+              bool include=outputItem.Equals("transaction")
+                || (outputItem.Equals("lineitem") && bill.h() > 0)
+                || (outputItem.Equals("expenseitem") && bill.y() > 0)
+                || (outputItem.Equals("linkedtxn") && bill.z() > 0) ;
+
+              skip=!include ;
+              if (!skip) {
+                rowCount++ ;
+                skip=maxResults == rowCount || query.M() == 0 ;
+                if (!skip) {
+                  /// Provide next link if there are more results to retrieve and the max rows for the table have not been hit.
+                  this.i(rows,bill,rowCount + "",retElementList) ;
+                } else {
+                  this.i(rows,bill,"",retElementList) ;
+                }
+              } else {
+                skip=query.M() > 0 ;
+                if (!skip) {
+                  continue ;
+                }
+                /// This rowset has no next, but we still have to check of appended child tables in the RowInfoSet have a next link. We add a blank row to make sure this is detected.
+                rows.aZ("rows@next",rowCount + "") ;
+                rows.SY() ;
+              }
+            }
+
+            skip=(maxResults != rowCount || maxResults == 0) && query.M() != 0 ;
+            if (!skip) {
+              /// No more pages - release the query
+              on(rows,query,connectionGuid) ;
+            }
+          }
+        } else {
+          /// No paging or recordset zero record count => kill recordset...
+          on(rows,query,connectionGuid) ;
+        }
+      }
+    } catch (System.Exception ex) {
+      /// Assign for finally
+      failure=ex ;
+    }
+    finally {
+      if (failure != null) {
+        /// Do bahaviour to shut down master recordset properly, sometimes there was rows left open if excptions happened
+        /// Fixed this to prevent error the next time the query is executed
+        on(rows,query,connectionGuid) ;
+        /// Rethrow
+        throw new iG(Ro.qj(failure)) ;
+      }
+    }
+  }
+
+  public string mj() {
+    string result="" ;
+    return result ;
+  }
+  }
+}

@@ -1,0 +1,180 @@
+using System;
+using System.Security;
+using System.Security.Cryptography.X509Certificates;
+using System.Security.Authentication;
+using System.Windows.Forms;
+
+namespace rqo240H {
+internal class GlR : lFy, MM {
+public void mU(llT context){
+int rowCount=0;
+string nextRow=context.Wo("rows@next");
+string connectionId=context.Wo("connectionguid");
+string outputItem=Ro.uo(context.Wo("outputitem"), "transaction");
+System.Exception error=null;
+Goo request = new Goo (context); request.Sk("WarningCodes=500");
+string includeRetElements=context.Wo("includeretelements");
+lTq<string> retElements=new lTq<string>();
+lSy.cp(includeRetElements,retElements);
+try{
+int maxResults=0;
+int pageSize = 0;
+string versionText=context.Wo("");
+string maxResultsText=context.Wo("maxresults");
+string pageSizeText=context.Wo("pagesize");
+if(!Ro.bo(pageSizeText)){
+try{
+pageSize=(int)GuD.r(pageSizeText);
+}catch(System.Exception){
+throw Goy.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
+}
+}
+double version=Q(versionText);
+if(version<5){
+pageSize=0;
+}
+if(pageSize>0){
+if(!Ro.bo(maxResultsText)){
+maxResults=(int)GuD.r(maxResultsText);
+}
+if(maxResults<=0||maxResults>pageSize){
+request.F(pageSize);
+}
+}
+bool isFirstPage=true;
+if(!Ro.bo(nextRow)&&!Ro.bo(connectionId)&&lSy.q.ContainsKey(connectionId)){
+isFirstPage=false;
+}else{
+if(!Ro.bo(nextRow)){
+throw Goy.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+}
+if(!Ro.bo(connectionId)&&lSy.q.ContainsKey(connectionId)){
+throw Goy.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+}
+}
+if(isFirstPage){
+lSy.q.y(connectionId,request);
+ce(context,request);request.M(21);
+string referenceNumber=context.Wo("referencenumber");
+string customerName=context.Wo("customername");
+string customerId=context.Wo("customerid");
+string account=context.Wo("account");
+string accountId=context.Wo("accountid");
+string startDate=lSy.y(context.Wo("startdate"));
+string endDate=lSy.y(context.Wo("enddate"));
+if(!Ro.bo(context.Wo(""))){
+startDate=lSy.y(context.Wo(""));
+}
+if(!Ro.bo(context.Wo(""))){
+endDate=lSy.y(context.Wo(""));
+}
+if(!Ro.bo(context.Wo("date"))&&Ro.bo(startDate)&&Ro.bo(endDate)){
+startDate=lSy.y(context.Wo("date"));
+endDate=lSy.y(context.Wo("date"));
+}
+string startModifiedDate=mr(context,context.Wo("startmodifieddate"));
+string endModifiedDate=mr(context,context.Wo("endmodifieddate"));
+if(!Ro.bo(includeRetElements)){
+request.Sk("IncludeRetElements="+includeRetElements);
+}
+this.o(context, request, referenceNumber, customerName, customerId, account, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
+string paidStatus=context.Wo("paidstatus").ToLower();
+if(paidStatus.Equals("all")){
+request.xy(1);
+}else if(paidStatus.Equals("paid")){
+request.xy(2);
+}else if(paidStatus.Equals("unpaid")){
+request.xy(3);
+}else{
+request.xy(0);
+}
+if(!Ro.bo(context.Wo("ispaid"))){
+string isPaid=context.Wo("ispaid");
+if(isPaid.Equals("true")||isPaid.Equals("t")||isPaid.Equals("1")){
+request.xy(2);
+}else if(isPaid.Equals("false")||isPaid.Equals("f")||isPaid.Equals("0")){
+request.xy(3);
+}
+}
+if(pageSize>0){
+if(maxResults>0&&maxResults<=pageSize){
+request.F(pageSize);
+}
+}
+this.ca(context,request);
+this.cB(context,request);
+b(context,context.Wo("entityname")+"Query",null);
+
+for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
+if(!(index<request.K())){
+break;
+}
+lqD row=new lqD();
+row.Sk("EnforceMaxLength=False");
+row.SB(request.K(index));
+context.Wt(null);
+if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.O()>0)){
+rowCount++;
+if(maxResults!=rowCount&&request.M()!=0){
+h(context,row,rowCount+"", retElements);
+}else{
+h(context,row,"", retElements);
+}
+}else if (request.M()>0){
+context.aZ("rows@next",Convert.ToString(rowCount));
+context.SY();
+}
+}
+if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
+on(context,request,connectionId);
+}
+}else{
+request=(Goo)lSy.q.D(connectionId);
+if(pageSize>0&&request.M()>0){
+if(maxResults>0&&rowCount>=maxResults){
+on(context,request,connectionId);
+}else{
+string nextRowText=context.Wo("rows@next");
+rowCount=int.Parse(nextRowText);
+cN(request,context);
+for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
+if(!(index<request.K())){
+break;
+}
+lqD row=new lqD();
+row.Sk("EnforceMaxLength=False");
+row.SB(request.K(index));
+context.Wt(null);
+if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.O()>0)){
+rowCount++;
+if(maxResults!=rowCount&&request.M()!=0){
+h(context,row,rowCount+"", retElements);
+}else{
+h(context,row,"", retElements);
+}
+}else if (request.M()>0){
+context.aZ("rows@next",Convert.ToString(rowCount));
+context.SY();
+}
+}
+if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
+on(context,request,connectionId);
+}
+}
+}else{
+on(context,request,connectionId);
+}
+}
+}catch(Tc exception){
+error=exception;
+}finally{
+if(error!=null){
+on(context,request,connectionId);
+throw new iG(Ro.qj(error));
+}
+}
+}
+public string mj(){ string result = "";  return result; }
+public GlR (){}
+}
+}

@@ -1,0 +1,269 @@
+using System;
+using System.Data.Odbc;
+using EvdeFen.ODBCm;
+
+namespace rqo240H
+{
+	internal class GlW: lFW,EvdeFen.ODBCm.MM
+	{
+		public void mU(llT rsMetaData)
+		{
+			int iEnteredRows = 0;
+			string rowsNext=rsMetaData.Wo("rows@next");
+			string connectionGuid=rsMetaData.Wo("connectionguid");
+			string outputItem=Ro.uo(rsMetaData.Wo("outputitem"),"transaction");
+			System.Exception caughtError=null;
+			Goo rrMD4=new Goo(rsMetaData);
+			rrMD4.Sk("WarningCodes=500");
+			string includeRetElements = rsMetaData.Wo("includeretelements");
+			lTq<string> listIncludeRetElements = new lTq<string>();
+			lSy.cp(includeRetElements,listIncludeRetElements);			
+			try
+			{
+				int iMaxResults=0;
+				int iPageSize=0;
+				string sFromModifiedDate=rsMetaData.Wo("");				
+				string maxResults=rsMetaData.Wo("maxresults");
+				string pageSize=rsMetaData.Wo("pagesize");
+				if (!Ro.bo(pageSize))
+				{
+					try
+					{
+						iPageSize=(int)GuD.r(pageSize);
+					}
+					catch (System.Exception e)
+					{	
+						throw Goy.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+					}
+				}
+				double dfmdver=Q(sFromModifiedDate);
+				if (dfmdver<5)
+				{
+					iPageSize=0;
+				}
+				if (iPageSize>0)
+				{
+					if (!Ro.bo(maxResults))
+					{
+						iMaxResults=(int)GuD.r(maxResults);
+					}
+					if (iMaxResults<=0 || iMaxResults>iPageSize)
+					{
+						rrMD4.F(iPageSize);
+					}
+				}
+				bool bExecute=true;
+				if (!Ro.bo(rowsNext) && !Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+				{
+					bExecute=false;
+				}
+				else
+				{
+					if (!Ro.bo(rowsNext))
+					{
+						throw Goy.F("500","Unable to retrieve next page of results from a closed connection.");
+					}
+					if (!Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+					{
+						throw Goy.F("500","Attempted to retrieve next page of results without a starting point.");
+					}
+				}		
+				if (bExecute)
+				{	
+					lSy.q.y(connectionGuid,rrMD4);
+					ce(rsMetaData,rrMD4);							
+					// Set the Modified Qualifiers
+					rrMD4.M(10);
+						string referencenumber=rsMetaData.Wo("referencenumber");
+						string payeename=rsMetaData.Wo("payeename");
+						string payeeid=rsMetaData.Wo("payeeid");
+						string accountname=rsMetaData.Wo("accountname");
+						string accountid=rsMetaData.Wo("accountid");
+						string dStartDate=lSy.y(rsMetaData.Wo("startdate"));
+						string dEndDate=lSy.y(rsMetaData.Wo("enddate"));
+						if (!Ro.bo(rsMetaData.Wo("")))
+						{
+							dStartDate=lSy.y(rsMetaData.Wo(""));
+						}
+						if (!Ro.bo(rsMetaData.Wo("")))
+						{
+							dEndDate=lSy.y(rsMetaData.Wo(""));
+						}
+					    if (!Ro.bo(rsMetaData.Wo("date")) && Ro.bo(dStartDate) && Ro.bo(dEndDate))
+					    {
+						    dStartDate = lSy.y(rsMetaData.Wo("date"));
+						    dEndDate   = lSy.y(rsMetaData.Wo("date"));
+					    }
+						string startModifiedDate=mr(rsMetaData,rsMetaData.Wo("startmodifieddate"));
+						string endModifiedDate=mr(rsMetaData,rsMetaData.Wo("endmodifieddate"));
+					    // Set include RetElements
+					    if (!Ro.bo(includeRetElements))
+					    {
+						    rrMD4.Sk("IncludeRetElements="+includeRetElements);
+					    }
+					    this . o(rsMetaData,rrMD4,referencenumber,payeename,payeeid,accountname,accountid,dStartDate,dEndDate,startModifiedDate,
+						endModifiedDate,maxResults);
+						rrMD4.x(false);			
+						// Take a look at IsPaid/PaidStatus - PaidStatus normal, IsPaid is backwards compatible
+						string tpilpaid=rsMetaData.Wo("paidstatus").ToLower();	
+						rrMD4.xy(0);
+						if (tpilpaid.Equals("all"))
+						{
+							rrMD4.xy(1);
+						}
+						else if (tpilpaid.Equals("paid"))
+						{
+						    rrMD4.xy(2);
+						}
+						else if (tpilpaid.Equals("unpaid"))
+						{
+						    rrMD4.xy(3);
+					    }
+					    else
+					    {
+							rrMD4.xy(0);
+						}
+						if (!Ro.bo(rsMetaData.Wo("ispaid")))
+						{
+							string tpilpaid2=rsMetaData.Wo("ispaid");
+							if (tpilpaid2.Equals("true") || tpilpaid2.Equals("t") || tpilpaid2.Equals("1") )
+							{
+							   rrMD4.xy(2);
+							}
+							else if (tpilpaid2.Equals("false") || tpilpaid2.Equals("f") || tpilpaid2.Equals("0"))
+							{
+							    rrMD4.xy(3);
+						    }					    
+						}					
+						
+						// Although we're paging, we might not have reached our MaxResults yet
+						if (iPageSize>0)
+						{
+							if (iMaxResults<=0 || iMaxResults>iPageSize)
+							{
+							   rrMD4.F(iPageSize);
+							}
+						}
+						this.ca(rsMetaData,rrMD4);
+						this.cB(rsMetaData,rrMD4);
+						b(rsMetaData,"CreditCardCreditQuery",null);
+						int i=0;
+						while (i< rrMD4.K())
+						{
+							if (iMaxResults>0 && iEnteredRows>=iMaxResults)
+							{
+								break;
+							}
+							lMy rrRow=new lMy();
+							rrRow.Sk("EnforceMaxLength=False");
+							rrRow.SB(rrMD4.K(i));
+							rsMetaData.Wt(null);							
+							if ((outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && rrRow.b()>0) || (outputItem.Equals("expenseitem") && rrRow.p()>0)))
+							{
+								iEnteredRows++;						
+								if (iMaxResults==iEnteredRows || rrMD4.M()==0)
+								{
+									A(rsMetaData,rrRow,"",listIncludeRetElements);
+								}
+								else
+								{
+									A(rsMetaData,rrRow,""+iEnteredRows,listIncludeRetElements);
+								}
+							}
+							else
+							{
+							    if (rrMD4.M()>0)
+							    {
+								    rsMetaData.aZ("rows@next",""+iEnteredRows);											
+								    rsMetaData.SY();
+							    }
+							}
+							i++;
+						}
+						if ((iMaxResults==iEnteredRows && iMaxResults!=0)  || rrMD4.M()==0)
+						{
+							on(rsMetaData,rrMD4,connectionGuid);						
+						}
+				}
+				else
+				{
+						rrMD4=(Goo)lSy.q.D(connectionGuid);							
+						if (iPageSize>0 && rrMD4.M()>0)
+						{
+							if (iMaxResults>0 && iEnteredRows>=iMaxResults)
+							{	
+								// If we've entered all max results, close this query
+								on(rsMetaData,rrMD4,connectionGuid);
+							}
+							else
+							{
+								string srwn=rsMetaData.Wo("rows@next");
+								// Pick up where the start of our last querystring ended
+								iEnteredRows=int.Parse(srwn);
+								cN(rrMD4,rsMetaData);
+								int i=0;
+								while (i< rrMD4.K())
+								{
+									if (iMaxResults>0 && iEnteredRows>=iMaxResults)
+									{
+										break;
+									}
+									lMy rrRow=new lMy();
+									rrRow.Sk("EnforceMaxLength=False");
+									rrRow.SB(rrMD4.K(i));
+									rsMetaData.Wt(null);							
+									if ((outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && rrRow.b()>0) || (outputItem.Equals("expenseitem") && rrRow.p()>0)))
+									{
+										iEnteredRows++;				
+										if (iMaxResults==iEnteredRows || rrMD4.M()==0)
+										{
+											A(rsMetaData,rrRow,"",listIncludeRetElements);
+										}
+										else
+										{
+											A(rsMetaData,rrRow,""+iEnteredRows,listIncludeRetElements);
+										}
+									}
+									else
+									{
+										if (rrMD4.M()>0)
+										{
+											rsMetaData.aZ("rows@next",""+iEnteredRows);											
+											rsMetaData.SY();
+										}
+									}
+									i++;
+								}
+								if ((iMaxResults==iEnteredRows && iMaxResults!=0)  || rrMD4.M()==0)
+								{
+									on(rsMetaData,rrMD4,connectionGuid);						
+								}								
+							}
+						}
+						else
+						{
+							on(rsMetaData,rrMD4,connectionGuid);
+						}
+				}			
+			}
+			catch (System.Exception e)
+			{
+				caughtError = e;
+			}
+			finally
+			{
+				if (caughtError!=null)
+				{
+					on(rsMetaData,rrMD4,connectionGuid);
+					throw new iG(Ro.qj(caughtError));
+				}
+			}   		
+		}
+
+		public string mj()
+		{
+			string rs="";
+			return rs;
+		}
+	}
+}

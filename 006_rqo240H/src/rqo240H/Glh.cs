@@ -1,0 +1,189 @@
+using System;
+using System.Security;
+using System.Security.Cryptography.X509Certificates;
+using System.Security.Authentication;
+using System.Windows.Forms;
+
+namespace rqo240H {
+internal class Glh : lFD, MM {
+public void mU(llT context){
+int rowCount=0;
+string nextRow=context.Wo("rows@next");
+string connectionId=context.Wo("connectionguid");
+string outputItem=Ro.uo(context.Wo("outputitem"), "entity");
+System.Exception error=null;
+Goo request = new Goo (context); request.Sk("WarningCodes=500");
+try{
+int maxResults=0;
+int pageSize = 0;
+string versionText=context.Wo("");
+string maxResultsText=context.Wo("maxresults");
+string pageSizeText=context.Wo("pagesize");
+if(!Ro.bo(pageSizeText)){
+try{
+pageSize=(int)GuD.r(pageSizeText);
+}catch(System.Exception){
+throw Goy.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
+}
+}
+double version=Q(versionText);
+if(version<5){
+pageSize=0;
+}
+if(pageSize>0){
+if(!Ro.bo(maxResultsText)){
+maxResults=(int)GuD.r(maxResultsText);
+}
+if(maxResults<=0||maxResults>pageSize){
+request.F(pageSize);
+}
+}
+bool isFirstPage=true;
+if(!Ro.bo(nextRow)&&!Ro.bo(connectionId)&&lSy.q.ContainsKey(connectionId)){
+isFirstPage=false;
+}else{
+if(!Ro.bo(nextRow)){
+throw Goy.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+}
+if(!Ro.bo(connectionId)&&lSy.q.ContainsKey(connectionId)){
+throw Goy.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+}
+}
+if(isFirstPage){
+string nameMatchType=Ro.uo(context.Wo("namematchtype"), "");
+if(nameMatchType.Equals("EXACT")){
+lZD getRequest = new lZD(context);
+getRequest.Sk("WarningCodes=500");
+string name=context.Wo("name");
+if (Ro.bo(name)){
+throw Goy.F("500", "Please enter the {0} fullname to search for in QuickBooks.", new object[] { "Item" });
+}
+try{
+IY(context,getRequest,name);
+}finally{
+r(context,"Item Get Request:", getRequest.Hq());
+}
+this.F(context, getRequest);
+return;
+}
+lSy.q.y(connectionId,request);
+ce(context,request);request.M(18);
+string startModifiedDate=mr(context,context.Wo("startdate"));
+string endModifiedDate=mr(context,context.Wo("enddate"));
+if(!Ro.bo(context.Wo("startmodifieddate"))){
+startModifiedDate=mr(context,context.Wo("startmodifieddate"));
+}
+if(!Ro.bo(context.Wo("endmodifieddate"))){
+endModifiedDate=mr(context,context.Wo("endmodifieddate"));
+}
+string includeRetElements=context.Wo("includeretelements");
+if(!Ro.bo(includeRetElements)){
+request.Sk("IncludeRetElements="+includeRetElements);
+}
+V(context, request, startModifiedDate, endModifiedDate, maxResultsText);
+string itemType=Ro.uo(context.Wo("type"), "all").ToLower();
+if(itemType.Equals("all")){
+request.xh(0);
+}else if(itemType.Equals("discount")){
+request.xh(5);
+}else if(itemType.Equals("group")){
+request.xh(10);
+}else if(itemType.Equals("inventory")){
+request.xh(2);
+}else if(itemType.Equals("inventoryassembly")){
+request.xh(9);
+}else if(itemType.Equals("noninventory")){
+request.xh(3);
+}else if(itemType.Equals("othercharge")){
+request.xh(8);
+}else if(itemType.Equals("payment")){
+request.xh(4);
+}else if(itemType.Equals("salestax")){
+request.xh(6);
+}else if(itemType.Equals("salestaxgroup")){
+request.xh(11);
+}else if(itemType.Equals("service")){
+request.xh(1);
+}else if(itemType.Equals("subtotal")){
+request.xh(7);
+}
+if(pageSize>0){
+if(maxResults>0&&maxResults<=pageSize){
+request.F(pageSize);
+}
+}
+this.ca(context,request);
+this.cB(context,request);
+b(context,context.Wo("entityname")+"Query",null);
+
+for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
+if(!(index<request.K())){
+break;
+}
+lZD row=new lZD();
+row.Sk("EnforceMaxLength=False");
+row.SB(request.K(index));
+context.Wt(null);
+if(outputItem.Equals("entity")||(outputItem.Equals("lineitem")&&row.u()>0)){
+rowCount++;
+if(maxResults!=rowCount&&request.M()!=0){
+Ij(context,row,rowCount+"");
+}else{
+Ij(context,row,"");
+}
+}else if (request.M()>0 && outputItem.Equals("lineitem")){
+context.aZ("rows@next",Convert.ToString(rowCount));
+context.SY();
+}
+}
+if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
+on(context,request,connectionId);
+}
+}else{
+request=(Goo)lSy.q.D(connectionId);
+if(pageSize>0&&request.M()>0){
+if(maxResults>0&&rowCount>=maxResults){
+on(context,request,connectionId);
+}else{
+string nextRowText=context.Wo("rows@next");
+rowCount=int.Parse(nextRowText);
+cN(request,context);
+for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
+if(!(index<request.K())){
+break;
+}
+lZD row=new lZD(context);
+row.Sk("EnforceMaxLength=False");
+row.SB(request.K(index));
+context.Wt(null);
+if(outputItem.Equals("entity")||(outputItem.Equals("lineitem")&&row.u()>0)){
+rowCount++;
+if(maxResults!=rowCount&&request.M()!=0){
+Ij(context,row,rowCount+"");
+}else{
+Ij(context,row,"");
+}
+}else if (request.M()>0 && outputItem.Equals("lineitem")){
+context.aZ("rows@next",Convert.ToString(rowCount));
+context.SY();
+}
+}
+if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
+on(context,request,connectionId);
+}
+}
+}else{
+on(context,request,connectionId);
+}
+}
+}catch(System.Exception exception){ error = exception; }finally{
+if(error!=null){
+on(context,request,connectionId);
+throw new iG(Ro.qj(error));
+}
+}
+}
+public string mj(){ string result = "";  return result; }
+public Glh (){}
+}
+}

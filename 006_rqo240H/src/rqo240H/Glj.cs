@@ -1,0 +1,239 @@
+using System;
+using System.Data.Odbc;
+using EvdeFen.ODBCm;
+
+namespace rqo240H
+{
+	internal class Glj: lFl,MM
+	{
+		private static string searchName="searchcreditmemos";
+		public void mU(llT rsMetaData)
+		{
+			int iEnteredRows = 0;
+			string rowsNext=rsMetaData.Wo("rows@next");
+			string connectionGuid=rsMetaData.Wo("connectionguid");
+			string outputItem=Ro.uo(rsMetaData.Wo("outputitem"),"transaction");
+			System.Exception caughtError=null;
+			Goo rrMD4=new Goo(rsMetaData);
+			rrMD4.Sk("WarningCodes=500");
+			string includeRetElements = rsMetaData.Wo("includeretelements");
+			lTq<string> listIncludeRetElements = new lTq<string>();
+			lSy.cp(includeRetElements,listIncludeRetElements);			
+			try
+			{
+				int iMaxResults=0;
+				int iPageSize=0;
+				string sFromModifiedDate=rsMetaData.Wo("");				
+				string maxResults=rsMetaData.Wo("maxresults");
+				string pageSize=rsMetaData.Wo("pagesize");
+				if (!Ro.bo(pageSize))
+				{
+					try
+					{
+						iPageSize=(int)GuD.r(pageSize);
+					}
+					catch (System.Exception e)
+					{	
+						throw Goy.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+					}
+				}
+				double dfmdver=Q(sFromModifiedDate);
+				if (dfmdver<5)
+				{
+					iPageSize=0;
+				}
+				if (iPageSize>0)
+				{
+					if (!Ro.bo(maxResults))
+					{
+						iMaxResults=(int)GuD.r(maxResults);
+					}
+					if (iMaxResults<=0 || iMaxResults>iPageSize)
+					{
+						rrMD4.F(iPageSize);
+					}
+				}
+				bool bExecute=true;
+				if (!Ro.bo(rowsNext) && !Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+				{
+					bExecute=false;
+				}
+				else
+				{
+					if (!Ro.bo(rowsNext))
+					{
+						throw Goy.F("500","Unable to retrieve next page of results from a closed connection.");
+					}
+					if (!Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+					{
+						throw Goy.F("500","Attempted to retrieve next page of results without a starting point.");
+					}
+				}		
+				if (bExecute)
+				{	
+					lSy.q.y(connectionGuid,rrMD4);
+					ce(rsMetaData,rrMD4);							
+					// Set the Modified Qualifiers
+					rrMD4.M(5);
+						string referencenumber=rsMetaData.Wo("referencenumber");
+						string customername=rsMetaData.Wo("customername");
+						string customerid=rsMetaData.Wo("customerid");
+						string accountsreceivable=rsMetaData.Wo("accountsreceivable");
+						string accountsreceivableid=rsMetaData.Wo("accountsreceivableid");
+						string dStartDate=lSy.y(rsMetaData.Wo("startdate"));
+						string dEndDate=lSy.y(rsMetaData.Wo("enddate"));
+						if (!Ro.bo(rsMetaData.Wo("")))
+						{
+							dStartDate=lSy.y(rsMetaData.Wo(""));
+						}
+						if (!Ro.bo(rsMetaData.Wo("")))
+						{
+							dEndDate=lSy.y(rsMetaData.Wo(""));
+						}
+					    if (!Ro.bo(rsMetaData.Wo("date")) && Ro.bo(dStartDate) && Ro.bo(dEndDate))
+					    {
+						    dStartDate = lSy.y(rsMetaData.Wo("date"));
+						    dEndDate   = lSy.y(rsMetaData.Wo("date"));
+					    }
+						string startModifiedDate=mr(rsMetaData,rsMetaData.Wo("startmodifieddate"));
+						string endModifiedDate=mr(rsMetaData,rsMetaData.Wo("endmodifieddate"));
+					    // Set include RetElements
+					    if (!Ro.bo(includeRetElements))
+					    {
+						    rrMD4.Sk("IncludeRetElements="+includeRetElements);
+					    }
+					    this . o(rsMetaData,rrMD4,referencenumber,customername,customerid,accountsreceivable,accountsreceivableid,dStartDate,dEndDate,startModifiedDate,
+						endModifiedDate,maxResults);
+						// Although we're paging, we might not have reached our MaxResults yet
+						if (iPageSize>0)
+						{
+							if (iMaxResults<=0 || iMaxResults>iPageSize)
+							{
+							   rrMD4.F(iPageSize);
+							}
+						}
+						this.ca(rsMetaData,rrMD4);
+						this.cB(rsMetaData,rrMD4);
+						b(rsMetaData,"CreditMemoQuery",null);
+						int i=0;
+						while (i< rrMD4.K())
+						{
+							if (iMaxResults>0 && iEnteredRows>=iMaxResults)
+							{
+								break;
+							}
+							lMe rrRow=new lMe();
+							rrRow.Sk("EnforceMaxLength=False");
+							rrRow.SB(rrMD4.K(i));
+							rsMetaData.Wt(null);							
+							if ((outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && rrRow.ww()>0) || (outputItem.Equals("linkedtxn") && rrRow.wm()>0)))
+							{
+								iEnteredRows++;						
+								if (iMaxResults==iEnteredRows || rrMD4.M()==0)
+								{
+									l(rsMetaData,rrRow,"",listIncludeRetElements);
+								}
+								else
+								{
+									l(rsMetaData,rrRow,""+iEnteredRows,listIncludeRetElements);
+								}
+							}
+							else
+							{
+							    if (rrMD4.M()>0)
+							    {
+								    rsMetaData.aZ("rows@next",""+iEnteredRows);											
+								    rsMetaData.SY();
+							    }
+							}
+							i++;
+						}
+						if ((iMaxResults==iEnteredRows && iMaxResults!=0)  || rrMD4.M()==0)
+						{
+							on(rsMetaData,rrMD4,connectionGuid);						
+						}
+				}
+				else
+				{
+						rrMD4=(Goo)lSy.q.D(connectionGuid);							
+						if (iPageSize>0 && rrMD4.M()>0)
+						{
+							if (iMaxResults>0 && iEnteredRows>=iMaxResults)
+							{	
+								// If we've entered all max results, close this query
+								on(rsMetaData,rrMD4,connectionGuid);
+							}
+							else
+							{
+								string srwn=rsMetaData.Wo("rows@next");
+								// Pick up where the start of our last querystring ended
+								iEnteredRows=int.Parse(srwn);
+								cN(rrMD4,rsMetaData);
+								int i=0;
+								while (i< rrMD4.K())
+								{
+									if (iMaxResults>0 && iEnteredRows>=iMaxResults)
+									{
+										break;
+									}
+									lMe rrRow=new lMe();
+									rrRow.Sk("EnforceMaxLength=False");
+									rrRow.SB(rrMD4.K(i));
+									rsMetaData.Wt(null);							
+									if ((outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && rrRow.ww()>0) || (outputItem.Equals("linkedtxn") && rrRow.wm()>0)))
+									{
+										iEnteredRows++;				
+										if (iMaxResults==iEnteredRows || rrMD4.M()==0)
+										{
+											l(rsMetaData,rrRow,"",listIncludeRetElements);
+										}
+										else
+										{
+											l(rsMetaData,rrRow,""+iEnteredRows,listIncludeRetElements);
+										}
+									}
+									else
+									{
+										if (rrMD4.M()>0)
+										{
+											rsMetaData.aZ("rows@next",""+iEnteredRows);											
+											rsMetaData.SY();
+										}
+									}
+									i++;
+								}
+								if ((iMaxResults==iEnteredRows && iMaxResults!=0)  || rrMD4.M()==0)
+								{
+									on(rsMetaData,rrMD4,connectionGuid);						
+								}								
+							}
+						}
+						else
+						{
+							on(rsMetaData,rrMD4,connectionGuid);
+						}
+				}			
+			}
+			catch (System.Exception e)
+			{
+				caughtError = e;
+			}
+			finally
+			{
+				if (caughtError!=null)
+				{
+					on(rsMetaData,rrMD4,connectionGuid);
+					throw new iG(Ro.qj(caughtError));
+				}
+			}   		
+		}
+
+		public string mj()
+		{
+			string rs="";
+			return rs;
+		}
+	}
+
+
+}

@@ -1,0 +1,276 @@
+using System;
+using System.Data.Odbc;
+using EvdeFen.ODBCm;
+
+namespace rqo240H
+{
+	internal class Gll: lFu,EvdeFen.ODBCm.MM
+	{
+		private static string searchName="searchcustomers";
+		public void mU(llT rsMetaData)
+		{
+			int iEnteredRows = 0;
+			string rowsNext=rsMetaData.Wo("rows@next");
+			string connectionGuid=rsMetaData.Wo("connectionguid");
+			System.Exception caughtError=null;
+			Goo rrMD4=new Goo(rsMetaData);
+			rrMD4.Sk("WarningCodes=500");
+			string includeRetElements = rsMetaData.Wo("includeretelements");
+			lTq<string> listIncludeRetElements = new lTq<string>();
+			lSy.cp(includeRetElements,listIncludeRetElements);			
+			try
+			{
+				int iMaxResults=0;
+				int iPageSize=0;
+				string sFromModifiedDate=rsMetaData.Wo("");				
+				string maxResults=rsMetaData.Wo("maxresults");
+				string pageSize=rsMetaData.Wo("pagesize");
+				if (!Ro.bo(pageSize))
+				{
+					try
+					{
+						iPageSize=(int)GuD.r(pageSize);
+					}
+					catch (System.Exception ex)
+					{	
+						throw Goy.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+					}
+				}
+				double dfmdver=Q(sFromModifiedDate);
+				if (dfmdver<5)
+				{
+					iPageSize=0;
+				}
+				if (iPageSize>0)
+				{
+					if (!Ro.bo(maxResults))
+					{
+						iMaxResults=(int)GuD.r(maxResults);
+					}
+					if (iMaxResults<=0 || iMaxResults>iPageSize)
+					{
+						rrMD4.F(iPageSize);
+					}
+				}
+				bool bExecute=true;
+				if (!Ro.bo(rowsNext) && !Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+				{
+					bExecute=false;
+				}
+				else
+				{
+					if (!Ro.bo(rowsNext))
+					{
+						throw Goy.F("500","Unable to retrieve next page of results from a closed connection.");
+					}
+					if (!Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+					{
+						throw Goy.F("500","Attempted to retrieve next page of results without a starting point.");
+					}
+				}		
+				bool includeJobs=GuD.b(rsMetaData.Wo("includeJobs"));
+				if (bExecute)
+				{
+					string tpmt=Ro.uo(rsMetaData.Wo("namematchtype"),"");
+					lMS rrMD5=new lMS(rsMetaData);
+					// Set warning codes
+					rrMD5.Sk("WarningCodes=500");
+					rrMD5.SP(rsMetaData.Wo(""));
+					if (tpmt.Equals("EXACT"))
+					{
+						string entityFullName=rsMetaData.Wo("name");
+						if (Ro.bo(entityFullName))
+						{
+							throw Goy.F("500","Please enter the {0} fullname to search for in QuickBooks.","Customer");
+						}
+						try
+						{
+							oV(rsMetaData,rrMD5,entityFullName);
+						}
+						finally
+						{
+							r(rsMetaData,"Customer Get Request:",rrMD5.Hq());
+						}	
+						e(rsMetaData,rrMD5);
+						return;
+					}
+					lSy.q.y(connectionGuid,rrMD4);
+					ce(rsMetaData,rrMD4);							
+					// Set the Modified Qualifiers
+					rrMD4.M(12);
+					// Set include RetElements
+					if (!Ro.bo(includeRetElements))
+					{
+						rrMD4.Sk("IncludeRetElements="+includeRetElements);
+					}
+					string dStartDate=A(rsMetaData.Wo("startdate"));
+					string dEndDate=A(rsMetaData.Wo("enddate"));
+					if (!Ro.bo(rsMetaData.Wo("startmodifieddate")))
+					{
+						dStartDate=A(rsMetaData.Wo("startmodifieddate"));
+					}
+					if (!Ro.bo(rsMetaData.Wo("endmodifieddate")))
+					{
+						dEndDate=A(rsMetaData.Wo("endmodifieddate"));
+					}
+					string smint=rsMetaData.Wo("minbalance");
+					string smaxt=rsMetaData.Wo("maxbalance");
+					string stbt=rsMetaData.Wo("totalbalance");
+					if (!Ro.bo(stbt))
+					{
+						rrMD4.Sk("TotalBalance="+stbt);
+					}
+					if (!Ro.bo(smaxt))
+					{
+						rrMD4.xE(smaxt);
+					}
+					if (!Ro.bo(smint))
+					{
+						rrMD4.xB(smint);
+					}
+					V(rsMetaData,rrMD4,dStartDate,dEndDate,maxResults);
+					// Although we're paging, we might not have reached our MaxResults yet
+					if (iPageSize>0)
+					{
+						if (iMaxResults<=0 || iMaxResults>iPageSize)
+						{
+						   rrMD4.F(iPageSize);
+						}
+					}
+					this.ca(rsMetaData,rrMD4);
+					this.cB(rsMetaData,rrMD4);
+					b(rsMetaData,"CustomerQuery",null);
+					string outputItem=Ro.uo(rsMetaData.Wo("outputitem"),"entity");
+					int i=0;
+					while (i< rrMD4.K())
+					{
+						if (iMaxResults>0 && iEnteredRows>=iMaxResults)
+						{
+							break;
+						}
+						lMS rrRow=new lMS();
+						rrRow.SP(rsMetaData.Wo(""));
+						rrRow.Sk("EnforceMaxLength=False");
+						rrRow.SB(rrMD4.K(i));
+						rsMetaData.Wt(null);					
+						if (!rrRow.PO().Equals("") && includeJobs==false)
+						{
+							i++;
+							continue;
+						}
+						if (outputItem.Equals("entity") || (outputItem.Equals("shipto") && Ro.gf(rrRow.Sk("ShipToAddressCount"))>0) || (outputItem.Equals("note") && Ro.gf(rrRow.Sk("AdditionalNotesCount"))>0) || (outputItem.Equals("contact") && Ro.gf(rrRow.Sk("ContactsRetCount"))>0))
+						{
+							iEnteredRows++;						
+							if (iMaxResults==iEnteredRows || rrMD4.M()==0)
+							{
+								w(rsMetaData,rrRow,"",listIncludeRetElements);
+							}
+							else
+							{
+								w(rsMetaData,rrRow,""+iEnteredRows,listIncludeRetElements);
+							}
+						}
+						else
+						{
+							if (rrMD4.M()>0)
+							{
+								rsMetaData.aZ("rows@next",""+iEnteredRows);											
+								rsMetaData.SY();
+							}
+						}
+						i++;
+					}
+					if ((iMaxResults==iEnteredRows && iMaxResults!=0)  || rrMD4.M()==0)
+					{
+						on(rsMetaData,rrMD4,connectionGuid);						
+					}
+				}
+				else
+				{
+						rrMD4=(Goo)lSy.q.D(connectionGuid);							
+						if (iPageSize>0 && rrMD4.M()>0)
+						{
+							if (iMaxResults>0 && iEnteredRows>=iMaxResults)
+							{	
+								// If we've entered all max results, close this query
+								on(rsMetaData,rrMD4,connectionGuid);
+							}
+							else
+							{
+								string srwn=rsMetaData.Wo("rows@next");
+								// Pick up where the start of our last querystring ended
+								iEnteredRows=int.Parse(srwn);
+								cN(rrMD4,rsMetaData);
+								int i=0;
+								while (i< rrMD4.K())
+								{
+									if (iMaxResults>0 && iEnteredRows>=iMaxResults)
+									{
+										break;
+									}
+									lMS rrRow=new lMS();
+									rrRow.SP(rsMetaData.Wo(""));
+									rrRow.Sk("EnforceMaxLength=False");
+									rrRow.SB(rrMD4.K(i));
+									rsMetaData.Wt(null);				
+							        string outputItem=Ro.uo(rsMetaData.Wo("outputitem"),"entity");
+							        if (!rrRow.PO().Equals("") && includeJobs==false)
+							        {
+								        i++;
+								        continue;
+							        }				
+									if (outputItem.Equals("entity") || (outputItem.Equals("shipto") && Ro.gf(rrRow.Sk("ShipToAddressCount"))>0) || (outputItem.Equals("note") && Ro.gf(rrRow.Sk("AdditionalNotesCount"))>0) || (outputItem.Equals("contact") && Ro.gf(rrRow.Sk("ContactsRetCount"))>0))
+									{
+										iEnteredRows++;				
+										if (iMaxResults==iEnteredRows || rrMD4.M()==0)
+										{
+											w(rsMetaData,rrRow,"",listIncludeRetElements);
+										}
+										else
+										{
+											w(rsMetaData,rrRow,""+iEnteredRows,listIncludeRetElements);
+										}
+									}
+									else
+									{
+										if (rrMD4.M()>0)
+										{
+											rsMetaData.aZ("rows@next",""+iEnteredRows);											
+											rsMetaData.SY();
+										}
+									}
+									i++;
+								}
+								if ((iMaxResults==iEnteredRows && iMaxResults!=0)  || rrMD4.M()==0)
+								{
+									on(rsMetaData,rrMD4,connectionGuid);						
+								}								
+							}
+						}
+						else
+						{
+							on(rsMetaData,rrMD4,connectionGuid);
+						}
+				}			
+			}
+			catch (System.Exception ex)
+			{
+				caughtError = ex;
+			}
+			finally
+			{
+				if (caughtError!=null)
+				{
+					on(rsMetaData,rrMD4,connectionGuid);
+					throw new iG(Ro.qj(caughtError));
+				}
+			}   		
+		}
+
+		public string mj()
+		{
+			string rs="";
+			return rs;
+		}
+	}
+}

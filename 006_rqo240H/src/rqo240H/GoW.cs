@@ -1,0 +1,402 @@
+using System;
+using System.Xml.Schema;
+using System.Xml.XPath;
+
+namespace rqo240H {
+    /**
+     * Traffic Stubbing Object
+     */
+    internal class GoW {
+        private static int workingLine = 0;
+        private static string currentFile = "";
+        private string filePath;
+        private readonly string lineOptions;
+        private readonly bool hasFile;
+        private bool record;
+        private string[] fileLines;
+        private readonly llT config;
+        private string responseData = "";
+        private readonly string newLine = "\n";
+        private int requestStart = -1;
+        private int requestEnd = -1;
+        private int responseStart = -1;
+        private int responseEnd = -1;
+
+        public GoW(llT settings) {
+            config = settings;
+
+            filePath = settings.Wo("");
+            lineOptions = settings.Wo("");
+
+            hasFile = !Ro.bo(filePath);
+
+            if (hasFile == false) {
+                filePath = settings.Wo("");
+
+                if (!(Ro.bo(filePath) && Ro.bo(lineOptions))) {
+                    record = true;
+                }
+            }
+
+            if (Ro.uN(currentFile, filePath) == false) {
+                currentFile = filePath;
+                workingLine = 0;
+            }
+        }
+
+        /*
+         * Writes the request and response data to the stubbing file
+         * together with the line ranges they occupy.
+         */
+        public void e(string request, string response) {
+            lVn header = new lVn();
+            lVn body = new lVn();
+
+            int lineCount;
+            int lastLine = 1;
+            int firstLine = GetNextLineNumber();
+
+            bool wantRequest = false;
+            bool wantResponse = false;
+
+            string[] options = Ro.ta(lineOptions, ",");
+
+            foreach (var option in options) {
+                if (Ro.uN(option, "requestlines")) {
+                    wantRequest = true;
+                } else if (Ro.uN(option, "responselines")) {
+                    wantResponse = true;
+                }
+            }
+
+            if (header.l() > 0) {
+                header.cP(" | ");
+            }
+
+            if (wantRequest && Ro.bo(request) == false) {
+                firstLine += 2;
+                lineCount = Ro.ta(request, newLine).Length;
+                lastLine = firstLine + lineCount - 1;
+                header.cP("RequestLines=").cP(firstLine).cP(",").cP(lastLine);
+                body.cP(Ro.bn(request)).cP(newLine).cP(newLine);
+            } else {
+                header.cP("RequestLines=-1,-1");
+            }
+
+            if (wantResponse && Ro.bo(response) == false) {
+                firstLine = lastLine + 2;
+                lineCount = Ro.ta(response, newLine).Length;
+                lastLine = firstLine + lineCount - 1;
+                header.cP(" | ").cP("ResponseLines=").cP(firstLine).cP(",").cP(lastLine);
+                body.cP(Ro.bn(response)).cP(newLine).cP(newLine);
+            } else {
+                header.cP(" | ").cP("ResponseLines=-1,-1");
+            }
+            header.cP(" | ").cP("NextData=").cP(lastLine + 3).cP(newLine);
+
+            Woi.T(config, header.ToString(), filePath, 2, true);
+            Woi.T(config, body.ToString(), filePath, 2, true);
+        }
+
+        /**
+         * 
+        * Reads the file and if it exists, uers it; then verifies the
+        * requestdata passed is valid against the contents of the file.
+        * 
+        * Throws an exception when HTTP Comparison Failed
+        */
+
+        public void V(string request) {
+            string data = ReadStubFile();
+
+            fileLines = Ro.G(data, false, newLine, false);
+
+            string expected = null;
+
+            try {
+                ParseLineRanges(ReadLineInfo(fileLines));
+            } catch (Exception ex) {
+
+                throw new Tc("Validate HTTP Request", ex.Message);
+            }
+
+            if (e()) {
+                expected = CollectRequestLines();
+            }
+
+            if (Q()) {
+                responseData = CollectResponseLines();
+            }
+
+            if (Ro.bo(expected) == false && Ro.bo(request) == false) {
+                CompareXml(expected, request);
+            }
+        }
+
+        /**
+         * 
+        * Compares two xml strings to determine difference
+        * Throws an exception if they are not the same
+        */
+
+        private void CompareXml(string expected, string actual) {
+            if (actual == null) {
+                throw new iG("Component failed to submit postdata when postdata was expected.");
+            }
+            var actualXml = new Tul();
+            var expectedXml = new Tul();
+
+            actualXml.WG("ResolveXPathOnSet=false");
+            expectedXml.WG("ResolveXPathOnSet=false");
+
+            actualXml.WT(actual);
+            expectedXml.WT(expected);
+
+            actualXml.K("/[1]");
+            expectedXml.K("/[1]");
+            try {
+                CompareElements(actualXml, expectedXml, false, false);
+            } catch (Tc ex) {
+                throw new Tc("400", Ro.qj(ex) + " Lines: " + requestStart + "-" + responseStart + ".");
+            }
+        }
+
+        private string[] ReadLineInfo(string[] lines) {
+            if (workingLine >= lines.Length) {
+                throw new iG("The working line: " + workingLine + " is greater than file lines.");
+            }
+
+            string[] fields = Ro.be(Ro.ta(lines[workingLine], "|"));
+
+            foreach (var field in fields) {
+                if (Ro.D(field, "nextdata=", true)) {
+                    workingLine = Ro.um(Ro.ta(field, "=")[1], 0);
+                    if (workingLine > 0)
+                        --workingLine;
+
+                    break;
+                }
+            }
+
+            if (Ro.bo(lines[workingLine])) {
+                workingLine = 0;
+            }
+
+            return fields;
+        }
+
+        /*
+         * Determines which lines are request/response lines and stores
+         * the line information so that they can be used later
+         */
+        private void ParseLineRanges(string[] fields) {
+            foreach (var field in fields) {
+                string text = field.Trim();
+
+                string lower = text.ToLower();
+
+                if (lower.StartsWith("requestlines=")) {
+                    text = lVc.p(text, 13);
+                    if (text.IndexOf(",") > 0) {
+                        requestStart = Ro.gf(lVc.i(text, 0, text.IndexOf(",")).Trim());
+                        requestEnd = Ro.gf(lVc.p(text, text.IndexOf(",") + 1).Trim());
+                    }
+                } else if (lower.StartsWith("responselines=")) {
+                    text = lVc.p(text, 14);
+                    if (text.IndexOf(",") > 0) {
+                        responseStart = Ro.gf(lVc.i(text, 0, text.IndexOf(",")).Trim());
+                        responseEnd = Ro.gf(lVc.p(text, text.IndexOf(",") + 1).Trim());
+                    }
+                }
+            }
+        }
+
+        /*
+         * Collects the file's requestdata
+         */
+        private string CollectRequestLines() {
+            lVn builder = new lVn();
+
+            if (requestEnd > requestStart - 1 && requestStart - 1 > -1 && requestEnd <= fileLines.Length) {
+                for (int i = requestStart - 1; i < requestEnd; i++) {
+                    builder.cP(fileLines[i]);
+                    builder.cP("\r\n");
+                }
+            }
+            else {
+                throw new iG("There is a problem with the test. Please make sure the RequestLines are set properly.");
+            }
+
+            string result = builder.ToString();
+
+            return result;
+        }
+
+        /*
+        * Collects the file's responsedata
+        */
+        private string CollectResponseLines() {
+            lVn builder = new lVn();
+
+            if (responseEnd > responseStart - 1 && responseStart - 1 > -1 && responseEnd <= fileLines.Length) {
+                for (int i = responseStart - 1; i < responseEnd; i++) {
+                    builder.cP(fileLines[i]);
+                    builder.cP("\r\n");
+                }
+            }
+            else {
+                throw new iG("There is a problem with the test. Please make sure the ResponseLines are set properly.");
+            }
+
+            string result = builder.ToString();
+
+            return result;
+        }
+
+        /*
+         * Returns the data for the stubbing file
+         */
+        private string ReadStubFile() {
+            string data = null;
+
+            if (new lTS(filePath).T()) {
+                data = Woi.y(config, filePath, 2, "utf-8");
+            } else if (hasFile) {
+                throw new iG(filePath + " (The system cannot find the file specified)");
+            }
+
+            return data;
+        }
+
+        private int GetNextLineNumber() {
+            string data = ReadStubFile();
+
+            return Ro.bo(data)
+                ? 1
+                : Ro.ta(data, newLine).Length + 3;
+        }
+
+        /**
+         * returns true if there are request lines from the file to return
+         */
+        protected internal bool e() {
+            return requestStart > -1 || requestEnd > -1;
+        }
+
+        /**
+         * returns true if there are response lines from the file to return
+         */
+        protected internal bool Q() {
+            return responseStart > -1 || responseEnd > -1;
+        }
+
+        private void CompareElements(Tul actual, Tul expected, bool strict, bool unordered) {
+            if ((strict == false && !expected.D().ToLower().Equals(actual.D().ToLower())) ||
+                (strict && !expected.D().Equals(actual.D()))) {
+                throw new iG("Element names do not match. Expected " + expected.D() + " but found " + actual.D());
+            }
+
+            if ((strict == false && !expected.u().ToLower().Equals(actual.u().ToLower())) ||
+                (strict && !expected.u().Equals(actual.u()))) {
+               throw new iG("Prefixes do not match. For element " + expected.D() + " expected prefix " + expected.u() + " but found " + actual.u());
+            }
+
+            if (expected.s() != actual.s()) {
+                throw new iG("Children count does not match for element " + expected.D() + ".");
+            }
+
+            if (expected.G() != actual.G()) {
+                throw new iG("Attribute count does not match for element " + expected.D() + ".");
+            }
+
+            for (var i = 0; i < expected.G(); i++) {
+                string name = expected.i(i);
+                string prefix = expected.y(i);
+                string value = expected.x(i);
+
+                string foundName = null;
+                string foundPrefix = null;
+                string foundValue = null;
+
+                for (int k = 0; k < actual.G(); k++) {
+                    if (Ro.uN(name, actual.i(k)) && Ro.uN(prefix, actual.y(k))) {
+                        foundName = actual.i(k);
+                        foundPrefix = actual.y(k);
+                        foundValue = Ro.uN(name, "newMessageSetID") ? value : actual.x(k);
+
+                        break;
+                    }
+                }
+
+                if (foundName == null) {
+                    throw new iG("Provider missing attribute [" + name + "] for element [" + expected.D() + "]");
+                }
+
+                if (strict && !name.Equals(foundName)) {
+
+                    throw new iG("Attributes do not match for element " + expected.D() + ". Expected attribute named " + expected.i(i) + " but instead found " + actual.i(i) + ".");
+                }
+
+                if ((strict && !prefix.Equals(foundPrefix)) ||
+                    (strict == false && !Ro.uN(prefix, foundPrefix))) {
+
+                    throw new iG("Attribute prefixes do not match for element " + expected.D() + " attribute " + expected.i(i) + ". Expected prefix " + expected.y(i) + " but instead found " + actual.y(i) + ".");
+                }
+
+
+                if (!value.Equals(foundValue)) {
+
+                    throw new iG("Attribute values do not match for element " + expected.D() + " attribute " + expected.i(i) + ". Expected value " + expected.x(i) + " but instead found " + actual.x(i) + ".");
+                }
+            }
+
+            if (!expected.x().Equals("*") && !expected.x().Equals(actual.x())) {
+
+                throw new iG("Element values do not match. Expected element " + expected.D() + " to have value " + expected.x() + ", but instead found " + actual.x() + ".");
+            }
+
+            for (var i = 0; i < expected.s(); i++) {
+                string expectedPath = expected.l();
+                string actualPath = actual.l();
+                expected.K(expectedPath + "/[" + (i + 1) + "]");
+                int actualCount = actual.s();
+                actual.K(actualPath + "/[" + (i + 1) + "]");
+                if (unordered && !Ro.uN(actual.D(), expected.D())) {
+                    bool found = false;
+                    for (var k = 0; k < actualCount; k++) {
+                        actual.K(actualPath + "/[" + (k + 1) + "]");
+                        if (Ro.uN(actual.D(), expected.D())) {
+                            found = true;
+                            break;
+                        }
+
+                    }
+
+                    if (!found) {
+                        throw new iG("Element name not found in submitted xml. Expected " + expected.D() + " but could not find it.");
+                    }
+
+                }
+
+                CompareElements(actual, expected, strict, unordered);
+                expected.K(expectedPath);
+                actual.K(actualPath);
+
+
+            }
+
+        }
+
+        public bool O() {
+            return hasFile;
+        }
+
+        public bool F() {
+            return record;
+        }
+
+        public string K() {
+            return responseData;
+        }
+    }
+}

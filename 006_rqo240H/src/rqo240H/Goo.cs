@@ -1,0 +1,16 @@
+namespace rqo240H
+{
+    /// <summary>
+    /// There is no parameterless constructor, so an llT argument is always supplied.
+    /// </summary>
+    internal class Goo : lZZ, lSc
+    {
+        /// <summary>
+        /// The base runs with no listener, then lSy.cU receives this.
+        /// </summary>
+        public Goo(llT accessRestrictedProperties)
+        {
+            lSy.cU(accessRestrictedProperties, this);
+        }
+    }
+}

@@ -1,0 +1,132 @@
+using System;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// The .NET ADO.NET MSQBooks data component: line item collection component.
+	/// </summary>
+	internal class GqB : GFZ
+	{
+		protected internal uGy T;
+		internal string i;
+		internal string g;
+		internal string S;
+		internal string c;
+		
+		//constructors
+		public GqB(object parent, string name, string secondName, string itemName, string altItemName, int usage, int access, int kind) 
+			: base(parent, name, name, usage, access, kind) 
+        {        
+            // The base class is given name for both of its name slots; secondName and the two item
+            // names are kept only here.
+            this.i = name;	
+			this.g = secondName;			
+			this.S = itemName;
+			this.c = altItemName;
+			this.T = new uGy();			
+		}
+		
+
+		//our utils
+		internal override string Zg()            //for qbxml generation
+		{
+			string retS;
+			int index;
+
+			bool check = this.T == null;
+			if(check)
+				retS = "";
+			else 
+            {
+				retS = "";
+
+				for(index = 0; index < this.T.Count; index++) 
+                {
+					Gqj item = (Gqj) this.T[index];					
+					
+					// An item that holds raw text is written as it is. Otherwise an empty item is
+					// skipped, and a filled one gets this collection's names and ezw before it is
+					// serialized.
+					check = ((GqW)item).o.Length > 0;
+					if(check)
+						retS += ((GqW)item).o;
+					else 
+                    {						
+						check = item.ZX() == false;
+						if(check)
+							continue;
+
+						item.i(this.i);
+						item.p(this.g);
+						item.u(this.S);
+						item.K(this.c);
+
+						item.ezw = this.ezw;
+						retS += item.XS(this.V());
+					}
+				}
+			}
+			return retS;
+		}
+		internal override bool ZX()              //returns true if the collection has items
+		{
+			bool retB;
+
+			bool check = this.T == null;
+			if(check)
+				retB = false;
+			else 
+            {
+				check = this.T.Count == 0;
+				if(check)
+					retB = false;
+				else
+					retB = true;
+			}
+			return retB;
+		}
+		internal override string Zq()
+		{
+			string retS = this.Zg();
+			return retS;
+		}
+		internal override void XW(string value)    //adds an item from a string
+		{
+			gR(value);		
+		}        
+		public virtual void gR(string value) {
+
+        }
+		public uGy A()					        //gets the items
+		{
+			uGy retU = this.T;
+			return retU;
+		}
+		/// <summary>
+		/// Replaces the whole list. Only children named S or c are added, and each one goes through
+		/// XW.
+		/// </summary>
+		internal void G(GPj parser)	            //set from xml
+		{
+			this.T = new uGy();
+			parser.Sy("/[1]");
+			uGy nodes = parser.Ag();
+			int index;
+			for(index = 0; index < nodes.Count; index++) 
+            {
+				uni node = (uni)nodes[index];
+				bool check = node.u().Equals(this.S) || node.u().Equals(this.c);
+				if(check)
+					XW(parser.s(node));
+			}
+		}
+		public void b(string value)
+		{
+			this.S = value;
+		}
+		public void N(string value)
+		{
+			this.i = value;
+		}
+	}
+}

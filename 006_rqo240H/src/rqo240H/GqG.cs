@@ -1,0 +1,259 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// The .NET ADO.NET MSQBooks data component: StandardItem component.
+	/// </summary>
+	internal class GqG: Gql
+	{
+		//user-accessible variables		
+        protected internal GZn      o;          //ref     0 PriceLevelRef
+        /// <summary>
+        /// W hides Gql.W, and j hides Gql.j. In this class j is the OverrideUOMSet reference, while
+        /// base.j is still the site location reference used in the array.
+        /// </summary>
+        protected internal GZn      W;          //ref     0 InventorySiteRef
+        protected internal GZn      j;          //ref     0 OverrideUOMSetRef
+        protected internal GZh		q;          //bool    0 IsTaxable
+		protected internal GPF	    P;          //double  0 Rate
+        protected internal GZy      T;          //double  0 RatePercent        
+		protected internal GZV	    far;        //time    0 ServiceDate
+		protected internal GZu      fas;        //string  0 OtherField1
+		protected internal GZu      H;          //string  0 OtherField2
+		
+		public GqG() 
+		    : base() 
+		{ 
+			V("Items Undefined", 1, 1, 2); 
+		}		
+
+		public GqG(string text): base()
+		{
+			V("Items Undefined", 1, 1, 2); 
+			XW(text);
+			((GqW)this).W = text;
+		}
+
+		//Internal functions
+
+		protected internal override void UfI()
+		{
+			// The base fields are built first, and then the array is replaced with this class's
+			// 22-entry layout.
+			base.UfI();			
+    	
+			j  = new GZn(null, "", "OverrideUOMSet", "OverrideUOMSetRef", 1, 1, 2);			
+			o  = new GZn(null, "", "PriceLevel"		, "PriceLevelRef"  , 1, 1, 2);
+			W  = new GZn(null, "", "InventorySite", "InventorySiteRef"  , 1, 1, 2);
+			q = new GZh((object)null, 0, "IsTaxable", "IsTaxable", 1, 1, 2);
+			P = new GPF((object)null, "", "Rate"					, "Rate"         , 1, 1, 2);
+            T = new GZy((object)null, "", "RatePercent"				, "RatePercent"  , 1, 1, 2);
+			far = new GZV((object)null, "", "ServiceDate"			, "ServiceDate"  , 1, 1, 2);
+			fas = new GZu((object)null, "", "Other1"				, "Other1"       , 1, 1, 2);
+			H = new GZu((object)null, "", "Other2"					, "Other2"       , 1, 1, 2);
+			// fal and fam are created again, so they replace the base instances.
+			fal = new GZu((object)null, "", "SerialNumber"			, "SerialNumber" , 1, 1, 2);
+			fam = new GZu((object)null, "", "LotNumber"				, "LotNumber"    , 1, 1, 2);
+
+            j.h("7.0");
+            o.h("4.0");
+            W.h("10.0");
+            q.h("4.0");
+            fas.h("6.0");
+            H.h("6.0");
+            // The sales tax code field drops to version 1.0 and is renamed to TaxCodeRef in both
+            // name slots.
+            faj.h("1.0");
+            fal.h("11.0");
+            fam.h("11.0");
+			
+			faj.T("TaxCodeRef");
+            faj.V("TaxCodeRef");
+			// fad ends at 22, the array length.
+			fad = 0;
+			((Gqo)this).o = new GFZ[22];
+			((Gqo)this).o[fad++] = fae;
+			((Gqo)this).o[fad++] = base.o;
+			((Gqo)this).o[fad++] = ((Gqj)this).o;
+			((Gqo)this).o[fad++] = fak;
+			((Gqo)this).o[fad++] = faf;
+			((Gqo)this).o[fad++] = ((Gqj)this).W;
+			((Gqo)this).o[fad++] = j;
+			((Gqo)this).o[fad++] = P;
+			((Gqo)this).o[fad++] = T;			
+			((Gqo)this).o[fad++] = o;
+			((Gqo)this).o[fad++] = fai;
+			((Gqo)this).o[fad++] = fan;
+			((Gqo)this).o[fad++] = W;
+			((Gqo)this).o[fad++] = base.j;
+            ((Gqo)this).o[fad++] = fal;
+            ((Gqo)this).o[fad++] = fam;
+			((Gqo)this).o[fad++] = far;
+			((Gqo)this).o[fad++] = faj;
+			((Gqo)this).o[fad++] = q;
+			((Gqo)this).o[fad++] = B;
+			((Gqo)this).o[fad++] = fas;
+			((Gqo)this).o[fad++] = H;
+		}
+
+        public string i()						//get item rate
+        {
+            string retS = this.P.T();
+            return retS;
+        }
+        public string b()						//get item rate percent
+        {
+            string retS = this.T.C();
+            return retS;
+        }
+		public string M()						//get date of service
+		{
+			string retS = this.far.r();
+			return retS;
+		}
+		public string h()						//get other1 string
+		{
+			string retS = this.fas.r();
+			return retS;
+		}
+		public string y()						//get other2 string
+		{
+			string retS = this.H.r();
+			return retS;
+		}
+        /// <summary>
+        /// These read GqG.W; the base methods read the hidden Gql.W.
+        /// </summary>
+        public override string Ufa()
+        {
+            string retS = this.W.A();
+            return retS;
+        }
+        public override string Ufo()
+        {
+            string retS = this.W.F();
+            return retS;
+        }
+		public string K()
+		{
+			string retS = this.j.A();
+			return retS;
+		}
+		public string J()
+		{
+			string retS = this.j.F();
+			return retS;
+		}
+
+		public void D(string value)				//set date of service
+		{
+			io();
+			this.far.V(value);
+		}
+		public void y(string value)				//set other1 string
+		{
+			io();
+			this.fas.V(value);
+		}
+		public void A(string value)				//set other2 string
+		{
+			io();
+			this.H.V(value);
+		}
+        public override void XH(string value)
+        {
+            io();     
+            this.W.M(value);
+            
+        }
+        public override void XE(string value)
+        {
+            io();
+            this.W.i(value);
+        }
+		public void s(string value)
+		{
+			io();     
+			this.j.M(value);			
+		}
+		public void Q(string value)
+		{
+			io();
+			this.j.i(value);
+		}
+		public void l(bool value)
+		{		
+		    this.P.u(value);
+		}
+		public void F(bool value)
+		{		
+		    this.T.u(value);
+        }	
+        /// <summary>
+        /// Rate, rate percent and price level exclude each other, so setting any one of them clears
+        /// and disables the other two.
+        /// </summary>
+        public virtual void Xg(string value)                    //set item rate
+        {
+            io();
+            P.x(value);
+            T.u(false);        
+            this.T.h("");
+            o.u(false);        
+            o.XW("");
+        }            
+        public virtual void XZ(string value)                    //set item rate percent
+        {
+            io();
+            this.T.b(value);       
+            P.u(false);
+            P.A("");
+            o.u(false);        
+            o.XW("");
+        } 
+        public virtual void gf(string value) {//set item price level
+
+			io();
+			this.o.M(value);
+            P.u(false);
+            P.A("");
+			this.T.u(false);
+			this.T.h("");
+		}
+        public virtual void gU(string value) {//set item price level
+
+			io();
+			this.o.i(value);
+            P.u(false);
+            P.A("");
+			this.T.u(false);
+			this.T.h("");
+		}        
+        public void F()
+        {
+            io();
+            P.u(false);
+            P.A("");        
+        }
+
+        public void G()
+        {
+            io();
+            T.u(false);        
+            this.T.h("");        
+        }		
+		//  utility functions
+		protected internal override string Uff()
+		{
+			string retS;
+			// When ezw is 1 and the item reference matches "subtotal", only the line ID and the
+			// item group fields are written; every other case uses the full base output.
+			bool useBase = ezw != 1 || !BFc.uj(base.i(), "subtotal");
+			if(!useBase)
+				retS = fae.e(ezw) + base.o.e(ezw);
+			else
+				retS = base.Uff();
+			return retS; 
+		}
+		 		
+	}
+}

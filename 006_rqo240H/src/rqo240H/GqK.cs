@@ -1,0 +1,216 @@
+using System.Runtime.Versioning;
+
+namespace rqo240H {
+internal sealed class GqK : GFq {
+  internal override string Zo() {
+    string s;
+    s = "Company";
+    return s;
+  }
+
+  internal override string Zt() {
+    string s;
+    s = "";
+    return s;
+  }
+
+  internal override string Zv() {
+    string s;
+    s = "";
+    return s;
+  }
+
+  internal override string Zd() {
+    string s;
+    s = "";
+    return s;
+  }
+
+  internal override string ZB() {
+    string s;
+    s = "";
+    return s;
+  }
+
+  internal GZu fcl = null;
+  internal GZu P = null;
+  internal Gqu fcm = null;
+  internal Gqu fcn = null;
+  internal Gqu D = null;
+  internal GZu N = null;
+  internal GZu fco = null;
+  internal GZu O = null;
+  internal GZu fcp = null;
+  internal GZu fcq = null;
+  internal GZu C = null;
+  internal GZu i = null;
+  internal GZu e = null;
+  internal GZu fcr = null;
+  internal GZu fcs = null;
+  internal Gqu c;
+  internal Gqu fct;
+  internal GqM H;
+  internal GZx f = null;
+  internal string fcu = "";
+  internal string k = "";
+  internal static char[] ce;
+  protected override internal void ZP() {
+    // The slot array holds exactly 19 fields; adding a field without growing this size overflows
+    // the fill below.
+    o = new GFZ[19];
+    f = new GZx(this, false, "IsSampleCompany", "IsSampleCompany", 2, 2, 0);
+    fcl = new GZu(this, "", "CompanyName", "CompanyName", 2, 2, 0);
+    P = new GZu(this, "", "LegalName", "LegalCompanyName", 2, 2, 0);
+    fcm = new Gqu(this, "", "Address", "Address", 2, 2, 0);
+    fcn = new Gqu(this, "", "LegalAddress", "LegalAddress", 2, 2, 0);
+    D = new Gqu(this, "", "ShipToAddress", "CompanyAddressForCustomer", 2, 2, 0);
+    N = new GZu(this, "", "Phone", "Phone", 2, 2, 0);
+    fco = new GZu(this, "", "Fax", "Fax", 2, 2, 0);
+    O = new GZu(this, "", "Email", "Email", 2, 2, 0);
+    fcp = new GZu(this, "", "Website", "CompanyWebSite", 2, 2, 0);
+    fcq = new GZu(this, "", "FirstMonthFiscal", "FirstMonthFiscalYear", 2, 2, 0);
+    C = new GZu(this, "", "FirstMonthTax", "FirstMonthIncomeTaxYear", 2, 2, 0);
+    i = new GZu(this, "", "CompanyType", "CompanyType", 2, 2, 0);
+    fcr = new GZu(this, "", "SSN", "SSN", 2, 2, 0);
+    e = new GZu(this, "", "EIN", "EIN", 2, 2, 0);
+    fcs = new GZu(this, "", "TaxForm", "TaxForm", 2, 2, 0);
+    c = new Gqu(this, "", "AddressBlock", "AddressBlock", 2, 2, 0);
+    fct = new Gqu(this, "", "ShipToAddressBlock", "CompanyAddressBlockForCustomer", 2, 2,0);
+    H = new GqM(this, "SubscribedServices", "SubscribedServices", 2, 2, 0);
+    // Both address block fields are switched on with V(true); the plain address fields are left at
+    // their default.
+    fct.V(true);
+    c.V(true);
+    // The order of slots here is the order fields are exposed; EIN is placed before SSN even
+    // though SSN was created first.
+    eyx = 0;
+    o[eyx++] = f;
+    o[eyx++] = fcl;
+    o[eyx++] = P;
+    o[eyx++] = fcm;
+    o[eyx++] = fcn;
+    o[eyx++] = D;
+    o[eyx++] = N;
+    o[eyx++] = fco;
+    o[eyx++] = O;
+    o[eyx++] = fcp;
+    o[eyx++] = fcq;
+    o[eyx++] = C;
+    o[eyx++] = i;
+    o[eyx++] = e;
+    o[eyx++] = fcr;
+    o[eyx++] = fcs;
+    o[eyx++] = c;
+    o[eyx++] = fct;
+    o[eyx++] = H;
+  }
+  public GqK(object parent, object context) : base(context) {
+    if (parent is lMV) {
+      exq = (lMV)parent;
+    }
+    // ZP runs after the parent is captured so the fields are built against a fully wired owner.
+    ZP();
+  }
+  public void V() {
+    Lr();
+    // The request is framed as s(3) + query + D() and sent with the same code 3, so the prefix and
+    // send call must agree.
+    string request = s(3) + QueryRequest() + D();
+    y(request, 3);
+    NK();
+  }
+  public string Q() {
+    string s = fcl.r();
+    return s;
+  }
+  public string F() {
+    string s = P.r();
+    return s;
+  }
+  public string w() {
+    string s = fcm.z();
+    return s;
+  }
+  public string M() {
+    string s = fcn.z();
+    return s;
+  }
+  public string y() {
+    string s = D.z();
+    return s;
+  }
+  public string A() {
+    string s = N.r();
+    return s;
+  }
+  public string J() {
+    string s = fco.r();
+    return s;
+  }
+  public string T() {
+    string s = O.r();
+    return s;
+  }
+  public string p() {
+    string s = fcp.r();
+    return s;
+  }
+  public string r() {
+    string s = fcq.r();
+    return s;
+  }
+  public string b() {
+    string s = C.r();
+    return s;
+  }
+  public string oV() {
+    string s = i.r();
+    return s;
+  }
+  public string oQ() {
+    string s = e.r();
+    return s;
+  }
+  public string oF() {
+    string s = fcr.r();
+    return s;
+  }
+  public string ow() {
+    string s = fcs.r();
+    return s;
+  }
+  public uGy oM() {
+    uGy u = H.N();
+    return u;
+  }
+  public void T(string ownerId) {
+    fcu = ownerId;
+  }
+  /// <summary>
+  /// With no owner ID the element is self-closed unless the filter has content; with an owner ID
+  /// the OwnerID element always follows the filter.
+  /// </summary>
+  string QueryRequest() {
+    string s;
+    string filter = D();
+    if (fcu == null || fcu.Length == 0) {
+      s = ((GTD)this).K(filter) > 0 ? "<CompanyQueryRq>" + filter + "</CompanyQueryRq>" : "<CompanyQueryRq />";
+    }
+    else {
+      s = "<CompanyQueryRq>" + filter + "<OwnerID>" + fcu + "</OwnerID></CompanyQueryRq>";}
+    return s;
+  }
+  protected override internal void Xo(GPj response) {
+    // Both IDs are cleared first so a response without OwnerID leaves them empty instead of
+    // keeping stale values.
+    fcu = "";
+    k = "";
+    if (response.Sr("/[1]/DataExtRet/OwnerID")) {
+      response.Sy("/[1]/DataExtRet/OwnerID");
+      fcu = response.AE();
+    }
+    // FileID is only read when an owner ID came back.
+    if (fcu != null && fcu.Length > 0) k = D("FileID");
+  }
+}
+}

@@ -1,0 +1,88 @@
+using System;
+namespace rqo240H
+{
+    class GuB : lqy, MM
+    {
+        #region MM Members
+
+        public void mU(llT request)
+        {
+            Guh record = new Guh(request);
+            try
+            {
+                this.UpdateVendorCredit(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+        }
+
+        public string mj()
+        {
+            string s = "";
+            return s;
+        }
+
+        #endregion
+
+
+        protected internal override int Hg()
+        {
+            int pagenum = 1;
+            return pagenum;
+        }
+
+        private void UpdateVendorCredit(llT request, Guh record)
+        {
+            string id = request.Wo("id");
+            bool isGreater;
+            isGreater = Ro.bo(request.Wo("includeretelements"));
+            if (!isGreater)
+            {
+                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+            }
+            isGreater = !Ro.bo(id);
+            if (!isGreater)
+            {
+                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "VendorCredit" });
+            }
+            // process the query response to get the list id and edit sequence.
+            r(request, "VendorCreditQuery", (string)null);
+            try
+            {
+                this.x(request, record, id);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "VendorCreditQuery", record.HX());
+
+            this.G(request, record);
+            r(request, "VendorCreditMod", (string)null);
+            try
+            {
+                h(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "VendorCreditMod", null);
+
+            A(request, record);
+            C(request, record);
+        }
+    }
+}

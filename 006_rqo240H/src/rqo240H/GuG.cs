@@ -1,0 +1,86 @@
+using System;
+namespace rqo240H
+{
+    class GuG : lqi, MM
+    {
+        #region MM Members
+
+        public void mU(llT request)
+        {
+            GGu record = new GGu(request);
+            try
+            {
+                UpdateTimeTracking(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+        }
+
+        public string mj()
+        {
+            string s = "";
+            return s;
+        }
+
+        #endregion
+        protected internal override int Hg()
+        {
+            int pagenum = 1;
+            return pagenum;
+        }
+        private void UpdateTimeTracking(llT request, GGu record)
+        {
+            string id = request.Wo("id");
+            bool isGreater;
+            isGreater = Ro.bo(request.Wo("includeretelements"));
+            if (!isGreater)
+            {
+                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+            }
+            isGreater = !Ro.bo(id);
+            if (!isGreater)
+            {
+                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "TimeTracking" });
+            }
+            // process the query response to get the list id and edit sequence.
+            r(request, "TimeTrackingQuery", (string)null);
+            try
+            {
+                A(request, record, id);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "TimeTrackingQuery", record.HX());
+
+            this.T(request, record);
+            r(request, "TimeTrackingMod", (string)null);
+            try
+            {
+                h(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "TimeTrackingMod", null);
+
+            p(request, record);
+            C(request, record);
+        }
+
+    }
+}

@@ -1,0 +1,665 @@
+using System;
+namespace rqo240H
+{
+    class GuV : GuT, lSV, WM, IDisposable
+    {
+
+        #region Function Constructors
+
+        public GuV()
+            : this(null)
+        {
+        }
+
+        public GuV(BPV outFunc)
+            : this(outFunc, null) 
+        {
+        }
+
+        private GPK inner = null;
+        private BPV owner = null;
+
+        public GuV(BPV outFunc, object outerObject)
+        {
+            owner = outFunc;
+            try
+            {
+                this.inner = new GPK(this, (outerObject == null) ? this : outerObject);
+                this.inner.vs("");
+                this.inner.vK("");
+                this.inner.y("");
+                this.inner.vQ("");
+                this.inner.T("");
+                this.inner.C("");
+                this.inner.HK("0");
+                this.inner.vy(false);
+                this.inner.vT("");
+                this.inner.vD("");
+                this.inner.D(true);
+                this.inner.s("");
+                this.inner.HT("");
+                this.inner.vA("");
+                this.inner.hl("");
+                this.inner.y(0);
+                this.inner.vC("");
+                this.inner.HD("");
+                this.inner.HQ("");
+                this.inner.Q("");
+                this.inner.HA("");
+                this.inner.Hw("");
+            }
+            catch (GKa)
+            {
+            }
+        }
+        #endregion
+
+        public void Dispose()
+        {
+            // make sure not already cleaned up
+            if (this.inner != null)
+            {
+                this.inner.Dispose();
+            this.inner = null;
+            }
+        }
+
+        public string T()
+        {
+            string temp = this.inner.gu();
+            return temp;
+        }
+
+        public void i(string val)
+        {
+            try
+            {
+                this.inner.vs(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string x()
+        {
+            string temp = this.inner.N();
+            return temp;
+        }
+
+        public void J(string val)
+        {
+            try
+            {
+                this.inner.vK(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string F()
+        {
+            string temp = this.inner.e();
+            return temp;
+        }
+
+        public void T(string val)
+        {
+            try
+            {
+                this.inner.y(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string r()
+        {
+            string temp = this.inner.D();
+            return temp;
+        }
+
+        public void p(string val)
+        {
+            try
+            {
+                this.inner.vQ(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string p()
+        {
+            string temp = this.inner.gJ();
+            return temp;
+        }
+
+        public string e()
+        {
+            string temp = this.inner.p();
+            return temp;
+        }
+
+        public void u(string val)
+        {
+            try
+            {
+                this.inner.T(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string u()
+        {
+            string temp = this.inner.u();
+            return temp;
+        }
+
+        public void e(string val)
+        {
+            try
+            {
+                this.inner.C(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string y()
+        {
+            string temp = this.inner.ge();
+            return temp;
+        }
+
+        public void r(string val)
+        {
+            try
+            {
+                this.inner.HK(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public bool K()
+        {
+            bool temp = this.inner.gp();
+            return temp;
+        }
+
+        public void N(bool val)
+        {
+            try
+            {
+                this.inner.vy(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string b()
+        {
+            string temp = this.inner.gi();
+            return temp;
+        }
+
+        public void y(string val)
+        {
+            try
+            {
+                this.inner.vT(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string l()
+        {
+            string temp = this.inner.z();
+            return temp;
+        }
+
+        public void V(string val)
+        {
+            try
+            {
+                this.inner.vD(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public bool M()
+        {
+            bool temp = this.inner.T();
+            return temp;
+        }
+
+        public void D(bool val)
+        {
+            try
+            {
+                this.inner.D(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string A()
+        {
+            string temp = this.inner.r();
+            return temp;
+        }
+
+        public void z(string val)
+        {
+            try
+            {
+                this.inner.s(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string z()
+        {
+            string temp = this.inner.gD();
+            return temp;
+        }
+
+        public void gi(string val)
+        {
+            try
+            {
+                this.inner.HT(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string HT()
+        {
+            string temp = this.inner.V();
+            return temp;
+        }
+
+        public void gg(string val)
+        {
+            try
+            {
+                this.inner.vA(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public void Sv(string val)
+        {
+            try
+            {
+                this.inner.hl(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string Hq()
+        {
+            string temp = this.inner.M();
+            return temp;
+        }
+
+        public void Sd(int val)
+        {
+            try
+            {
+                this.inner.y(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string HX()
+        {
+            string temp = this.inner.K();
+            return temp;
+        }
+
+        public void SB(string val)
+        {
+            try
+            {
+                this.inner.Xd(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public void SP(string val)
+        {
+            try
+            {
+                this.inner.XI(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string Hx()
+        {
+            string temp = this.inner.i();
+            return temp;
+        }
+
+        public string HF()
+        {
+            string temp = this.inner.gT();
+            return temp;
+        }
+
+        public void gS(string val)
+        {
+            try
+            {
+                this.inner.vC(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string Hr()
+        {
+            string temp = this.inner.gV();
+            return temp;
+        }
+
+        public void gc(string val)
+        {
+            try
+            {
+                this.inner.HD(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string Hp()
+        {
+            string temp = this.inner.gy();
+            return temp;
+        }
+
+        public void gJ(string val)
+        {
+            try
+            {
+                this.inner.HQ(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string He()
+        {
+            string temp = this.inner.J();
+            return temp;
+        }
+
+        public void gT(string val)
+        {
+            try
+            {
+                this.inner.Q(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string Hu()
+        {
+            string temp = this.inner.gN();
+            return temp;
+        }
+
+        public void gp(string val)
+        {
+            try
+            {
+                this.inner.HA(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string Hy()
+        {
+            string temp = this.inner.gr();
+            return temp;
+        }
+
+        public void gu(string val)
+        {
+            try
+            {
+                this.inner.Hw(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public void HK()
+        {
+            try
+            {
+                this.inner.Zn();
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public string Sk(string path)
+        {
+            try
+            {
+                return this.inner.Hj(path);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public void Hb()
+        {
+            try
+            {
+                this.inner.WG();
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public void ge(string val)
+        {
+            try
+            {
+                this.inner.XB(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public void gX(string val)
+        {
+            try
+            {
+                this.inner.Xk(val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public void Hl()
+        {
+            try
+            {
+                this.inner.Zc();
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+        public void T(string path, string val)
+        {
+            try
+            {
+                this.inner.J(path, val);
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+
+        public void HM()
+        {
+            try
+            {
+                this.inner.ZW();
+            }
+            catch (GKa iaex)
+            {
+                throw new Bqa(iaex);
+            }
+
+        }
+        public virtual void a(int severityText, string descriptionText)
+        {
+            if (owner != null)
+            {
+                owner.EW(severityText, descriptionText);
+            }
+        }
+
+        public virtual void f(byte[] fileData, string filePath, string schemaExpansion, string schemaVersion, bool[] retObjectsToReturn)
+        {
+            if (owner != null)
+            {
+                owner.jd(fileData, filePath, schemaExpansion, schemaVersion, retObjectsToReturn);
+            }
+        }
+
+        public virtual void m(string result)
+        {
+            if (owner != null)
+            {
+                owner.Udo(result);
+            }
+        }
+
+        public virtual void St(string result)
+        {
+            if (owner != null)
+            {
+                owner.Udt(result);
+            }
+        }
+
+        public virtual void tt(int severityText, string descriptionText)
+        {
+            if (owner != null)
+            {
+                owner.Ec(severityText, descriptionText);
+            }
+        }
+    }
+}

@@ -1,0 +1,130 @@
+using System;
+namespace rqo240H
+{
+    class GuW : lql, MM
+    {
+        #region MM Members
+public void mU(llT request)
+{
+    GjD record = new GjD(request);
+    try
+    {
+        UpdateSalesOrder(request, record);
+    }
+    catch (Exception e)
+    {
+        throw new iG(e);
+    }
+}
+
+public string mj()
+{
+    string s = "";
+    return s;
+}
+
+        #endregion
+
+private void UpdateSalesOrder(llT request, GjD record)
+{
+    lMS customer = new lMS(request);
+    string billing, shipping, id;
+    string customerName, customerId;
+    bool isGreater;
+    isGreater = Ro.bo(request.Wo("includeretelements"));
+    if (!isGreater)
+    {
+        record.Sk("IncludeRetElements=" + request.Wo("includeretelements") + ",SalesOrderLineRet,SalesOrderLineGroupRet");
+    }
+    id = request.Wo("id");
+    // check for id
+    isGreater = !Ro.bo(id);
+    if (!isGreater)
+    {
+        throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesOrder" });
+    }
+    // process the query response to get the list id and edit sequence.
+    r(request, "SalesOrderQuery", (string)null);
+    try
+    {
+        u(request, record, id);
+    }
+    catch (Exception t)
+    {
+        throw new iG(t);
+    }
+    finally
+    {
+        r(request, (string)null, record.Hq());
+    }
+
+    b(request, "SalesOrderQuery", record.HX());
+    customerName = request.Wo("customername");
+    customerId = request.Wo("customerid");
+    isGreater = Ro.bo(customerName) && Ro.bo(customerId);
+    if (!isGreater)
+    {
+        r(request, "CustomerQuery", (string)null);
+        try
+        {
+            isGreater = Ro.bo(customerName);
+            if (!isGreater)
+            {
+                oV(request, customer, customerName);
+                record.h(customerName);
+            }
+            else
+            {
+                oQ(request, customer, customerId);
+                record.e(customerId);
+            }
+        }
+        catch (Exception e)
+        {
+            throw new iG(e);
+        }
+        finally
+        {
+            r(request, (string)null, customer.Hq());
+        }
+
+        b(request, "CustomerQuery", customer.HX());
+        billing = customer.b();
+        shipping = customer.PJ();
+    }
+    else
+    {
+        billing = record.y();
+        shipping = record.Dl();
+    }
+    record.r(this.F(request, "billing", billing));
+    record.et(this.F(request, "shipping", shipping));
+    u(request, record);
+    this.T(request, record);
+    r(request, "SalesOrderMod", (string)null);
+    try
+    {
+        h(request, record);
+    }
+    catch (Exception e)
+    {
+        throw new iG(e);
+    }
+    finally
+    {
+        r(request, (string)null, record.Hq());
+    }
+
+    b(request, "SalesOrderMod", null);
+
+    l(request, record);
+    this.G(request, record);
+}
+
+        protected internal override int Hg()
+        {
+            int pagenum = 1;
+            return pagenum;
+        }
+}
+}

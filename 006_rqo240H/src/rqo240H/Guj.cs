@@ -1,0 +1,144 @@
+using System;
+namespace rqo240H
+{
+    class Guj : lqu, MM
+    {
+        #region MM Members
+
+        public void mU(llT request)
+        {
+            GjF record = new GjF(request);
+            try
+            {
+                string id = request.Wo("id");
+                if (!Ro.bo(id))
+                    UpdateSalesReceipt(request, record);
+                else
+                {
+                    throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
+                }
+              
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+        }
+
+        public string mj()
+        {
+            string s = "";
+            return s;
+        }
+
+        #endregion
+        protected internal override int Hg()
+        {
+            int pagenum = 1;
+            return pagenum;
+        }
+
+        private void UpdateSalesReceipt(llT request, GjF record)
+        {
+            #region Begin
+            lMS customer = new lMS(request);
+            string billing, shipping, id;
+            string customerName, customerId;
+            bool isGreater;
+            isGreater = Ro.bo(request.Wo("includeretelements"));
+            if (!isGreater)
+            {
+                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+            }
+            id = request.Wo("id");
+            // check for id
+            isGreater = !Ro.bo(id);
+            if (!isGreater)
+            {
+                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
+            }
+            // process the query response to get the list id and edit sequence.
+            r(request, "SalesReceiptQuery", (string)null);
+            try
+            {
+                this.F(request, record, id);
+            }
+            catch (Exception t)
+            {
+                throw new iG(t);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "SalesReceiptQuery", record.HX());
+            customerName = request.Wo("customername");
+            customerId = request.Wo("customerid");
+            isGreater = Ro.bo(customerName) && Ro.bo(customerId);
+            if (!isGreater)
+            {
+                r(request, "CustomerQuery", (string)null);
+                try
+                {
+                    isGreater = Ro.bo(customerName);
+                    if (!isGreater)
+                    {
+                        oV(request, customer, customerName);
+                        record.s(customerName);
+                    }
+                    else
+                    {
+                        isGreater = Ro.bo(customerId);
+                        if (!isGreater)
+                        {
+                            oQ(request, customer, customerId);
+                            record.h(customerId);
+                        }
+                    }
+                }
+                catch (Exception e)
+                {
+                    throw new iG(e);
+                }
+                finally
+                {
+                    r(request, (string)null, customer.Hq());
+                }
+                b(request, "CustomerQuery", customer.HX());
+                billing = customer.b();
+                shipping = customer.PJ();
+            }
+            else
+            {
+                billing = record.F();
+                shipping = record.AW();
+            }
+            record.C(this.F(request, "billing", billing));
+            record.Cd(this.F(request, "shipping", shipping));
+            this.F(request, record);
+            r(request, record);
+            r(request, "SalesReceiptMod", (string)null);
+            try
+            {
+                u(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "SalesReceiptMod", null);
+
+            this.T(request, record);
+            this.x(request, record);
+            #endregion
+        }
+    }
+
+
+}

@@ -1,0 +1,90 @@
+using System;
+namespace rqo240H
+{
+    class Gul : lqT, MM
+    {
+        #region MM Members
+
+        public void mU(llT request)
+        {
+            GGW record = new GGW(request);
+            try
+            {
+                UpdateStatementCharge(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+        }
+
+        #endregion
+        #region MM Members
+
+
+        public string mj()
+        {
+            string s = "";
+            return s;
+        }
+
+        #endregion
+
+        private void UpdateStatementCharge(llT request, GGW record)
+        {
+            string id = request.Wo("id");
+            bool isGreater;
+            isGreater = Ro.bo(request.Wo("includeretelements"));
+            if (!isGreater)
+            {
+                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+            }
+            isGreater = !Ro.bo(id);
+            if (!isGreater)
+            {
+                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "StatementCharge" });
+            }
+            // process the query response to get the list id and edit sequence.
+            r(request, "ChargeQuery", (string)null);
+            try
+            {
+                this.i(request, record, id);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "ChargeQuery", record.HX());
+
+            V(request, record);
+            r(request, "ChargeMod", (string)null);
+            try
+            {
+                this.M(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "ChargeMod", null);
+
+            b(request, record);
+            p(request, record);
+        }
+        protected internal override int Hg()
+        {
+            int pagenum = 1;
+            return pagenum;
+        }
+    }
+}

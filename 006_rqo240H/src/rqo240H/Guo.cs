@@ -1,0 +1,91 @@
+using System;
+
+namespace rqo240H
+{
+    class Guo : lqW, MM
+    {
+        #region MM Members
+
+        public string mj()
+        {
+            string s = "";
+            return s;
+        }
+
+        public void mU(llT request)
+        {
+            Goe record = new Goe(request);
+            try
+            {
+                string value = request.Wo("");
+                mV(value, 6d);
+                UpdateReceivePayment(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+        }
+
+        
+        #endregion
+        protected internal override int Hg()
+        {
+            int pagenum = 1;
+            return pagenum;
+        }
+
+        private void UpdateReceivePayment(llT request, Goe record)
+        {
+            string id;
+            bool isGreater;
+            isGreater = Ro.bo(request.Wo("includeretelements"));
+            if (!isGreater)
+            {
+                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+            }
+            id = request.Wo("id");
+            // check for id
+            isGreater = !Ro.bo(id);
+            if (!isGreater)
+            {
+                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "ReceivePayment" });
+            }
+            // process the query response to get the list id and edit sequence.
+            r(request, "ReceivePaymentQuery", lSy.djo);
+            try
+            {
+                r(request, record, id);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                base.r(request, (string)null, record.Hq());
+            }
+            b(request, "ReceivePaymentQuery", record.HX());
+
+            this.K(request, record);
+            r(request, "ReceivePaymentMod", (string)null);
+            try
+            {
+                w(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                base.r(request, (string)null, record.Hq());
+            }
+
+            b(request, "ReceivePaymentMod", null);
+
+            C(request, record);
+            this.F(request, record, "");
+        }
+    }
+}

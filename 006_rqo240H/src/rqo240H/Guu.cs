@@ -1,0 +1,85 @@
+using System;
+namespace rqo240H
+{
+    class Guu : lqc, MM
+    {
+        #region MM Members
+
+        public void mU(llT request)
+        {
+            Gui record = new Gui(request);
+            try
+            {
+                UpdateVendor(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+        }
+
+        public string mj()
+        {
+            string s = "";
+            return s;
+        }
+
+        #endregion
+        protected internal override int Hg()
+        {
+            int pagenum = 1;
+            return pagenum;
+        }
+        private void UpdateVendor(llT request, Gui record)
+        {
+            string id = request.Wo("id");
+            bool isGreater;
+            isGreater = Ro.bo(request.Wo("includeretelements"));
+            if (!isGreater)
+            {
+                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+            }
+            isGreater = !Ro.bo(id);
+            if (!isGreater)
+            {
+                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "Vendor" });
+            }
+            // process the query response to get the list id and edit sequence.
+            r(request, "VendorQuery", (string)null);
+            try
+            {
+                ow(request, record, id);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "VendorQuery", record.HX());
+
+            Q(request, record);
+            r(request, "VendorMod", (string)null);
+            try
+            {
+                O(request, record);
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                r(request, (string)null, record.Hq());
+            }
+
+            b(request, "VendorMod", null);
+
+            w(request, record);
+            y(request, record);
+        }
+    }
+}

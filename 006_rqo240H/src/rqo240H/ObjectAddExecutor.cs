@@ -1,0 +1,97 @@
+using System;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// Insert executor for generic objects. It tries a raw or file request first and builds one
+	/// from properties only when none was given.
+	/// </summary>
+	internal class ObjectAddExecutor : ObjectExecutorBase, MM
+	{
+		///<Summary>Represents the logic for the Insert operation.</Summary>
+		///<Param name=com>The Command that contains the content to perform the operation with.</Param>
+		public void mU(llT com)
+		{
+			SetCommand(com);
+			Goh qbResult = new Goh(com);
+
+			// Call the Insert stuff
+			try
+			{
+				bool success = ExecuteRawRequest(qbResult);
+
+				if (!success)
+				{
+					AddObject(currentCommand, qbResult);
+				}
+			}
+			catch (Exception e)
+			{
+				throw new iG(e);
+			}
+		}
+
+		///<Summary>Gets the list of command names handled by this class, which is empty.</Summary>
+		public string mj()
+		{
+			string pipeList = "";
+			return pipeList;
+		}
+
+		private void AddObject(llT com, Goh qbResult) {
+			BuildRequest(qbResult);
+
+			// The batch flag must be set before the add is logged and submitted.
+			if (Ro.uN(com.Wo("isBatchRequest"), "true"))
+			{
+				qbResult.Sd(1);
+			}
+			r(com, qbResult.M() + "Add", null);
+
+			//#region Submit unless WriteToFile was specified
+			if (Ro.bo(com.Wo("writetofile")))
+			{
+				try
+				{
+					SubmitAdd(com, qbResult);
+				}
+				catch (Exception e)
+				{
+					throw new iG(e);
+				}
+				finally
+				{
+					// The request text is logged even when the submit throws.
+					r(com, null, qbResult.Hq());
+				}
+				WriteResponse(com, qbResult, false, "Add");
+				if (Ro.uN(com.Wo("isBatchRequest"), "true"))
+				{
+					// Reports the part of the request from the AddRq element up to the end of the
+					// message block. The substring assumes both tags are present.
+					string rawParse = qbResult.Hq();
+					int startIdx = rawParse.IndexOf("<" + qbResult.M() + "AddRq>");
+					rawParse = rawParse.Substring(startIdx, rawParse.IndexOf("</QBXMLMsgsRq>") - startIdx);
+					com.aZ("QBBatchRequestAggregate", rawParse);
+					com.SY();
+				}
+			}
+			else
+			{
+				// With writetofile set, nothing is submitted and the full request text is handed
+				// to cc instead.
+				qbResult.Sk("FullRequest=True");
+				cc(com, qbResult.Hq());
+			}
+			//#endregion
+		}
+
+		/// <summary>
+		/// 0 selects add naming in BuildRequest and FormatPropertyValue.
+		/// </summary>
+		protected internal override int Hg() {
+			int resultCode =  0;
+			return resultCode;
+		}
+	}
+}

@@ -1,0 +1,79 @@
+namespace rqo240H {
+    /// <summary>
+    /// Command that adds a customer. Errors from the add are wrapped in iG so callers see one
+    /// exception type.
+    /// </summary>
+    internal class QBAddCustomerCmd : lFu, MM {
+        public void mU(llT request) {
+            lMS customer = new lMS(request);
+            customer.ce(null);
+            try {
+                this.AddCustomer(request, customer);
+            } catch (System.Exception ex) {
+                throw new iG(ex);
+            }
+        }
+        public string mj() {
+            string description = "";
+            return description;
+        }
+        private void AddCustomer(llT request, lMS customer) {
+            string batchRequest;
+            // A customer name is required; an empty or missing name fails before any field is
+            // mapped.
+            bool check = !Ro.bo(request.Wo("name"));
+            if (!check) {
+                throw Goy.F("500", "Customer name is missing.", new object[0]);
+            }
+            V(request, customer);
+            s(request, customer);
+            b(request, customer);
+            p(request, customer);
+            customer.b(this.F(request, "billing", ""));
+            customer.ll(this.F(request, "shipping", ""));
+            // For a batch request the message is marked with Sd(1) before it is built, so the
+            // request text can be cut out later.
+            check = !Ro.uN(request.Wo("isBatchRequest"), "true");
+            if (!check) {
+                customer.Sd(1);
+            }
+            r(request, "CustomerAdd", (string)null);
+            // If writetofile is empty the request is sent; otherwise it is only serialized with
+            // FullRequest=True and handed to cc.
+            check = !Ro.bo(request.Wo("writetofile"));
+            if (!check) {
+                try {
+                    try {
+                        u(request, customer);
+                    } catch (System.Exception ex) {
+                        throw new iG(ex);
+                    }
+                } finally {
+                    // In finally, so the request text is recorded even when the add throws.
+                    r(request, (string)null, customer.Hq());
+                }
+                b(request, "CustomerAdd", null);
+                this.i(request, customer);
+                check = !Ro.uN(request.Wo("isBatchRequest"), "true");
+                if (!check) {
+                    batchRequest = customer.Hq();
+                    // Keeps only the text from <CustomerAddRq> up to </QBXMLMsgsRq>, so several
+                    // adds can be joined into one batch aggregate.
+                    batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<CustomerAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
+                    request.aZ("QBBatchRequestAggregate", batchRequest);
+                    request.SY();
+                } else {
+                    e(request, customer);
+                }
+            } else {
+                customer.Sk("FullRequest=True");
+                cc(request, customer.Hq());
+            }
+        }
+        protected internal override int Hg() {
+            int mode = 0;
+            return mode;
+        }
+        private static string commandName = "addcustomer";
+    }
+}

@@ -1,0 +1,60 @@
+namespace rqo240H {
+    /// <summary>
+    /// Command that adds a deposit. Mode 0 means the line items are always built fresh.
+    /// </summary>
+    internal class QBAddDepositCmd : QBDeposit, MM {
+        public void mU(llT request) {
+            lKK deposit = new lKK(request);
+            try {
+                this.AddDeposit(request, deposit);
+            } catch (System.Exception ex) {
+                throw new iG(ex);
+            }
+        }
+        public string mj() {
+            string description = "";
+            return description;
+        }
+        private void AddDeposit(llT request, lKK deposit) {
+            SetDepositFields(request, deposit);
+            if (Ro.uN(request.Wo("isBatchRequest"), "true")) {
+                deposit.Sd(1);
+            }
+            r(request, "DepositAdd", (string)null);
+            // This branch order is the reverse of the customer command: a non-empty writetofile
+            // writes the request to a file, and an empty one sends it.
+            if (!Ro.bo(request.Wo("writetofile"))) {
+                deposit.Sk("FullRequest=True");
+                cc(request, deposit.Hq());
+            } else {
+                try {
+                    try {
+                        this.ExecuteAdd(request, deposit);
+                    } catch (System.Exception ex) {
+                        throw new iG(ex);
+                    }
+                } finally {
+                    r(request, (string)null, deposit.Hq());
+                }
+                b(request, "DepositAdd", null);
+                // Custom fields need the new transaction id, so they are set only after the add
+                // succeeds.
+                this.SetCustomFields(request, deposit);
+                if (Ro.uN(request.Wo("isBatchRequest"), "true")) {
+                    string batchRequest = deposit.Hq();
+                    // Cuts from <DepositAddRq> up to </QBXMLMsgsRq> so the request can be merged
+                    // into a batch.
+                    batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<DepositAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
+                    request.aZ("QBBatchRequestAggregate", batchRequest);
+                    request.SY();
+                } else {
+                    this.OutputDeposit(request, deposit);
+                }
+            }
+        }
+        protected internal override int Hg() {
+            int mode = 0;
+            return mode;
+        }
+    }
+}

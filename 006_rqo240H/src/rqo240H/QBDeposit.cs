@@ -1,0 +1,439 @@
+namespace rqo240H {
+    /// <summary>
+    /// Shared base for deposit commands. Hg() picks the mode: 0 builds all line items fresh, 1
+    /// edits the existing lines by line id.
+    /// </summary>
+    internal class QBDeposit : lSy {
+        protected internal virtual string GetInputDescription() {
+            string inputs = "<input name=cashbackaccount           \t  desc='Account reference to the bank or credit card company.'/>";
+            inputs += "<input name=cashbackaccountid           \t   desc='Account reference to the bank or credit card company.'/>";
+            inputs += "<input name=cashbackamount           \t     desc='Cash Back Amount.'/>";
+            inputs += "<input name=cashbackmemo           \t       desc='Additional info for the cash back transaction'/>";
+            inputs += "<input name=deposittoaccount           \t   desc='Account to deposit funds to'/>";
+            inputs += "<input name=deposittoaccountid          \t   desc='Account to deposit funds to'/>";
+            inputs += "<input name=memo           \t               desc='Memo to appear on internal reports only.'/>";
+            inputs += "<input name=date                  \t         desc='Date of transaction.'/>";
+            inputs += "<input name=currencyname                    desc='The name of the type of currency being used.'/>";
+            inputs += "<input name=currencyid                      desc='The unique id of the type of currency being used.'/>";
+            inputs += "<input name=exchangerate                    desc='Indicates the exchange rate for the transaction.' />";
+            return inputs;
+        }
+        /// <summary>
+        /// The item_behavior and itemlineid inputs are listed only in mode 1, because only that
+        /// mode reads them.
+        /// </summary>
+        protected internal virtual string GetLineItemInputDescription() {
+            string inputs = "<input name=itemaccount#     \t\t\t desc='A reference to the account funds are being deposited to.' />";
+            inputs += "<input name=itemaccountid#     \t\t\t\t  desc='A reference to the account funds are being deposited to.' />";
+            inputs += "<input name=itemamount#     \t\t\t\t      desc='The total amount of this deposit line item. This should be a positive number.' />";
+            inputs += "<input name=itemchecknumber#     \t\t\t\tdesc='The check number for this deposit line item.' />";
+            inputs += "<input name=itemclass#     \t\t\t\t      desc='Specifies the class of the deposit line item.' />";
+            inputs += "<input name=itemclassid#     \t\t\t\t    desc='Specifies the class of the deposit line item.' />";
+            inputs += "<input name=itementityname#     \t\t\t  \tdesc='An entity name for this deposit line item.' />";
+            inputs += "<input name=itementityid#     \t\t\t\t    desc='An entity name for this deposit line item.' />";
+            inputs += "<input name=itemmemo#     \t\t\t\t        desc='A memo for this deposit line.' />";
+            inputs += "<input name=itempaymentid#     \t\t\t\t  desc='The PaymentTxnId for this deposit line item.' />";
+            inputs += "<input name=itempaymentlineid#     \t\t\tdesc='The PaymentTxnLineId for this deposit line item.' />";
+            inputs += "<input name=itempaymentmethod#         \tdesc='The payment method (funding source) for this deposit line item. For example: \"cash\", \"check\", or \"Master Card\".' />";
+            inputs += "<input name=itempaymentmethodid#     \t\tdesc='The payment method (funding source) for this deposit line item.' />";
+            if (Hg() == 1) {
+                inputs += "<input name=item_behavior#    desc='The behavior for the item. This is required for updating items. There are three behaviors: Add, Delete and Update.' values='ADD,DELETE,UPDATE'/>";
+            }
+            if (Hg() == 1) {
+                inputs = inputs + "<input name=itemlineid#      desc='The line id of the item. This lineId used to update this item.' />";
+            }
+            return inputs;
+        }
+        /// <summary>
+        /// Each header input is copied only when w accepts it, so an absent input leaves the
+        /// deposit field unset rather than cleared.
+        /// </summary>
+        protected internal void SetDepositFields(llT request, lKK deposit) {
+            string cashBackAccount = request.Wo("cashbackaccount");
+            if (this.w(cashBackAccount)) {
+                deposit.e(cashBackAccount);
+            }
+            string cashBackAccountId = request.Wo("cashbackaccountid");
+            if (this.w(cashBackAccountId)) {
+                deposit.F(cashBackAccountId);
+            }
+            string cashBackAmount = request.Wo("cashbackamount");
+            if (this.w(cashBackAmount)) {
+                // Amounts pass through cT with 2, so they are sent with two decimal places.
+                deposit.b(lSy.cT(cashBackAmount, 2));
+            }
+            string cashBackMemo = request.Wo("cashbackmemo");
+            if (this.w(cashBackMemo)) {
+                deposit.K(cashBackMemo);
+            }
+            string depositToAccount = request.Wo("deposittoaccount");
+            if (this.w(depositToAccount)) {
+                deposit.eL(depositToAccount);
+            }
+            string depositToAccountId = request.Wo("deposittoaccountid");
+            if (this.w(depositToAccountId)) {
+                deposit.ew(depositToAccountId);
+            }
+            string memo = request.Wo("memo");
+            if (this.w(memo)) {
+                deposit.eA(memo);
+            }
+            string date = request.Wo("date");
+            if (this.w(date)) {
+                deposit.ed(lSy.y(date));
+            }
+            string currencyName = request.Wo("currencyname");
+            if (this.w(currencyName)) {
+                // Currency and exchange rate are passed as Name=value strings through Sk rather
+                // than through dedicated setters.
+                deposit.Sk("CurrencyName=" + currencyName);
+            }
+            string currencyId = request.Wo("currencyid");
+            if (this.w(currencyId)) {
+                deposit.Sk("CurrencyId=" + currencyId);
+            }
+            string exchangeRate = request.Wo("exchangerate");
+            if (this.w(exchangeRate)) {
+                deposit.Sk("ExchangeRate=" + exchangeRate);
+            }
+            // Line items are set after the header fields.
+            this.SetLineItems(request, deposit);
+        }
+        /// <summary>
+        /// Builds or edits the deposit's line items from the numbered item inputs.
+        /// </summary>
+        private void SetLineItems(llT request, lKK deposit) {
+            string[] existingLineIds = null;
+            int itemCount = 0;
+            // Line count before any change, used at the end to tell an emptied transaction from
+            // one that never had lines.
+            int originalCount = deposit.y();
+            if (Hg() == 1) {
+                // Snapshot of the current line ids. Later adds and deletes shift positions, so
+                // lookups must use this copy and not live indexes.
+                existingLineIds = new string[deposit.y()];
+                for (int i = 0; i < deposit.y(); i++) {
+                    existingLineIds[i] = deposit.eb(i);
+                }
+                // In mode 1, one line is processed per item_behavior value, so every line to touch
+                // needs a behavior.
+                itemCount = request.Wa("item_behavior");
+            } else if (Hg() == 0) {
+                lua inputs = request.SR();
+                // In mode 0 the line count is the largest count among all item* inputs, so a line
+                // given only one field still gets a line.
+                string[] itemInputs = inputs.Wg("item*");
+                itemCount = 0;
+                for (int i = 0; i < itemInputs.Length; i++) {
+                    if (inputs.WX(itemInputs[i]) > itemCount) {
+                        itemCount = inputs.WX(itemInputs[i]);
+                    }
+                }
+                // Existing lines are cleared so mode 0 always starts from an empty list.
+                deposit.i();
+            }
+            string updatedLineIds = "";
+            for (int i = 0; i < itemCount; i++) {
+                string account = request.ag("itemaccount", i);
+                string accountId = request.ag("itemaccountid", i);
+                string amount = request.ag("itemamount", i);
+                string checkNumber = request.ag("itemchecknumber", i);
+                string itemClass = request.ag("itemclass", i);
+                string itemClassId = request.ag("itemclassid", i);
+                string entityName = request.ag("itementityname", i);
+                string entityId = request.ag("itementityid", i);
+                string memo = request.ag("itemmemo", i);
+                string paymentId = request.ag("itempaymentid", i);
+                string paymentLineId = request.ag("itempaymentlineid", i);
+                string paymentMethod = request.ag("itempaymentmethod", i);
+                string paymentMethodId = request.ag("itempaymentmethodid", i);
+                string lineId = request.ag("itemlineid", i);
+                string behavior = request.ag("item_behavior", i);
+                // By default, input i writes to line i. Mode 1 moves this to the matching or new
+                // line.
+                int index = i;
+                if (Hg() == 1) {
+                    if (Ro.bo(behavior)) {
+                        throw Goy.F("500", "The {0} must be specified for Update items.", new object[] {
+                            "item_behavior"
+                        });
+                    }
+                    if (behavior.ToUpper().Equals("ADD")) {
+                        // New lines get line id -1 and go at the end of the list.
+                        lineId = "-1";
+                        index = deposit.y();
+                        deposit.h();
+                    } else {
+                        if (!Ro.bo(lineId)) {
+                            // Every id named by an update or delete is remembered, so
+                            // deleteabsentlines skips it.
+                            updatedLineIds = updatedLineIds + lineId + ",";
+                            int j;
+                            for (j = 0; j < existingLineIds.Length; j++) {
+                                if (existingLineIds[j].Equals(lineId)) {
+                                    index = j;
+                                    break;
+                                }
+                            }
+                            // The loop ran to the end, so the id is not one of the lines that
+                            // existed before this call.
+                            if (j == existingLineIds.Length) {
+                                throw Goy.F("500", "The line item of lineid {0} can not be found.", new object[] {
+                                    lineId
+                                });
+                            }
+                        } else {
+                            throw Goy.F("500", "The {0} must be specified for update or delete line items.", new object[] {
+                                "itemlineid"
+                            });
+                        }
+                    }
+                    if (behavior.ToUpper().Equals("DELETE")) {
+                        // Removing a line shifts later positions. index comes from the snapshot,
+                        // so a delete followed by later edits in one request can point at the
+                        // wrong line.
+                        deposit.y(index);
+                        continue;
+                    } else {
+                        deposit.b(index, lineId);
+                    }
+                } else if (Hg() == 0) {
+                    deposit.h();
+                }
+                // Empty per-line inputs are skipped, so an update keeps the line's current values
+                // for those fields.
+                if (!Ro.bo(account)) {
+                    deposit.G(index, account);
+                }
+                if (!Ro.bo(accountId)) {
+                    deposit.K(index, accountId);
+                }
+                if (!Ro.bo(amount)) {
+                    deposit.s(index, lSy.cT(amount, 2));
+                }
+                if (!Ro.bo(entityName)) {
+                    deposit.u(index, entityName);
+                }
+                if (!Ro.bo(entityId)) {
+                    deposit.l(index, entityId);
+                }
+                if (this.w(checkNumber)) {
+                    deposit.D(index, checkNumber);
+                }
+                if (this.w(itemClass)) {
+                    deposit.p(index, itemClass);
+                }
+                if (this.w(itemClassId)) {
+                    deposit.V(index, itemClassId);
+                }
+                if (this.w(memo)) {
+                    deposit.x(index, memo);
+                }
+                if (this.w(paymentId)) {
+                    deposit.y(index, paymentId);
+                }
+                if (this.w(paymentLineId)) {
+                    deposit.RK(index, paymentLineId);
+                }
+                if (this.w(paymentMethod)) {
+                    deposit.Rs(index, paymentMethod);
+                }
+                if (this.w(paymentMethodId)) {
+                    deposit.RG(index, paymentMethodId);
+                }
+            }
+            // With deleteabsentlines containing depositlineitems, every earlier line not named in
+            // this request is removed.
+            if (Hg() == 1 && !Ro.bo(request.Wo("deleteabsentlines"))) {
+                string deleteAbsentLines = request.Wo("deleteabsentlines").ToLower();
+                if (deleteAbsentLines.Contains("depositlineitems")) {
+                    for (int i = 0; i < existingLineIds.Length; i++) {
+                        string existingLineId = existingLineIds[i];
+                        // This is a substring test on the comma list. Id 12 counts as present when
+                        // 123 was updated.
+                        if (updatedLineIds.IndexOf(existingLineId) == -1) {
+                            int j;
+                            // Searches the live list by id, because the snapshot positions no
+                            // longer hold after removals.
+                            for (j = 0; j < deposit.y(); j++) {
+                                if (existingLineId.Equals(deposit.eb(j))) {
+                                    deposit.y(j);
+                                    break;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            // An update may not leave zero lines. A deposit that had no lines to begin with is
+            // exempt.
+            if (Hg() == 1 && deposit.y() == 0 && originalCount != 0) {
+                throw Goy.F("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.", new object[0]);
+            }
+        }
+        protected internal void OutputDeposit(llT request, lKK deposit) {
+            OutputDeposit(request, deposit, new lTq<string>());
+        }
+        protected internal void OutputDeposit(llT request, lKK deposit, lTq<string> elements) {
+            OutputDeposit(request, deposit, "", elements);
+        }
+        /// <summary>
+        /// With outputitem=lineitem, one row is written per line item, each repeating the header
+        /// fields. Otherwise one row holds the header and all lines numbered.
+        /// </summary>
+        protected internal void OutputDeposit(llT request, lKK deposit, string rowsNext, lTq<string> elements) {
+            b(request, null, deposit.HX());
+            string outputItem = request.Wo("outputitem");
+            if (Ro.bo(outputItem) || !outputItem.Equals("lineitem")) {
+                WriteDepositFields(request, deposit, elements);
+                this.WriteLineItems(request, deposit, false, rowsNext, elements);
+                request.aZ("rows@next", rowsNext);
+                request.SY();
+            } else {
+                this.WriteLineItems(request, deposit, true, rowsNext, elements);
+            }
+        }
+        private void WriteDepositFields(llT request, lKK deposit, lTq<string> elements) {
+            // An empty elements list means all fields. Otherwise only the fields whose return
+            // element was requested are written.
+            if (elements.i() == 0 || elements.Contains((object)"CashBackInfoRet")) {
+                request.aZ("cashbackaccount", deposit.G());
+                request.aZ("cashbackaccountid", deposit.l());
+                if (!Ro.bo(deposit.u())) {
+                    request.aZ("cashbackamount", deposit.u());
+                }
+                request.aZ("cashbackid", deposit.T());
+                request.aZ("cashbackmemo", deposit.V());
+            }
+            if (elements.i() == 0 || elements.Contains((object)"DepositToAccountRef")) {
+                request.aZ("deposittoaccountid", deposit.x());
+                request.aZ("deposittoaccount", deposit.e());
+            }
+            if (elements.i() == 0 || elements.Contains((object)"CurrencyRef")) {
+                request.aZ("currencyid", deposit.Sk("CurrencyId"));
+                request.aZ("currencyname", deposit.Sk("CurrencyName"));
+            }
+            if (elements.i() == 0 || elements.Contains((object)"TxnID")) {
+                request.aZ("id", deposit.F());
+            }
+            if (elements.i() == 0 || elements.Contains((object)"Memo")) {
+                request.aZ("memo", deposit.D());
+            }
+            // The && binds before the ||, so with no element filter totaldeposit is written even
+            // when empty. Only the filtered case checks for a value.
+            if (elements.i() == 0 || elements.Contains((object)"DepositTotal") && !Ro.bo(deposit.M())) {
+                request.aZ("totaldeposit", deposit.M());
+            }
+            if (elements.i() == 0 || elements.Contains((object)"TxnNumber")) {
+                request.aZ("txnnumber", deposit.Sk("TransactionNumber"));
+            }
+            if (elements.i() == 0 || elements.Contains((object)"ExchangeRate") && !Ro.bo(deposit.Sk("ExchangeRate"))) {
+                request.aZ("exchangerate", deposit.Sk("ExchangeRate") ?? "");
+            }
+            if (elements.i() == 0 || elements.Contains((object)"DepositLineRet")) {
+                request.aZ("itemcount", string.Concat((object)deposit.y()));
+            }
+            if ((elements.i() == 0 || elements.Contains((object)"TxnDate")) && !Ro.bo(deposit.K())) {
+                request.aZ("date", deposit.K());
+            }
+            if ((elements.i() == 0 || elements.Contains((object)"TimeCreated")) && !Ro.bo(deposit.Sk("TimeCreated"))) {
+                request.aZ("timecreated", deposit.Sk("TimeCreated"));
+            }
+            if ((elements.i() == 0 || elements.Contains((object)"TimeModified")) && !Ro.bo(deposit.Sk("TimeModified"))) {
+                request.aZ("timemodified", deposit.Sk("TimeModified"));
+            }
+            // The raw line XML is attached only when IncludeLineItems is true and lines exist.
+            if ((elements.i() == 0 || elements.Contains((object)"DepositLineRet")) && Ro.uE(request.Wo("IncludeLineItems"), false) && deposit.y() > 0) {
+                request.aZ("ItemAggregate", cH(deposit.HX(), "DepositLineRet"));
+            }
+            this.F(request, deposit.HX());
+        }
+        /// <summary>
+        /// In single-row mode outputIndex counts 1, 2, 3 across lines. In row-per-line mode it
+        /// stays 0, so every row uses unnumbered columns.
+        /// </summary>
+        private void WriteLineItems(llT request, lKK deposit, bool rowPerLineItem, string rowsNext, lTq<string> elements) {
+            int outputIndex = 0;
+            for (int i = 0; i < deposit.y(); i++) {
+                if (rowPerLineItem) {
+                    outputIndex = 0;
+                } else {
+                    outputIndex++;
+                }
+                request.jW("itemaccount", deposit.w(i), outputIndex);
+                request.jW("itemaccountid", deposit.O(i), outputIndex);
+                request.jW("itemlineid", deposit.eb(i), outputIndex);
+                if (!Ro.bo(deposit.A(i))) {
+                    request.jW("itemamount", deposit.A(i), outputIndex);
+                }
+                request.jW("itemchecknumber", deposit.h(i), outputIndex);
+                request.jW("itemclass", deposit.s(i), outputIndex);
+                request.jW("itemclassid", deposit.G(i), outputIndex);
+                request.jW("itementityname", deposit.ee(i), outputIndex);
+                request.jW("itementityid", deposit.eF(i), outputIndex);
+                request.jW("itemmemo", deposit.eK(i), outputIndex);
+                request.jW("itempaymentid", deposit.ey(i), outputIndex);
+                request.jW("itempaymentlineid", deposit.ec(i), outputIndex);
+                request.jW("itempaymentmethod", deposit.et(i), outputIndex);
+                request.jW("itempaymentmethodid", deposit.eq(i), outputIndex);
+                request.jW("itemrefid", deposit.eO(i), outputIndex);
+                request.jW("itemtxntype", deposit.Sk(string.Concat((object)"TxnType[", (object)i, (object)"]")), outputIndex);
+                if (rowPerLineItem) {
+                    WriteDepositFields(request, deposit, elements);
+                    request.aZ("rows@next", rowsNext);
+                    request.SY();
+                }
+            }
+        }
+        /// <summary>
+        /// Writes custom fields after the deposit exists. It reads the record first, then reads it
+        /// again after setting values, so the output reflects what was stored.
+        /// </summary>
+        protected internal void SetCustomFields(llT request, lKK deposit) {
+            int count = request.Wa("customfield_name");
+            bool changed = false;
+            // Limits the read reply to the ID, edit sequence and custom data needed for the
+            // update.
+            deposit.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
+            string txnId = deposit.F();
+            if (count > 0) {
+                ExecuteGet(request, deposit, txnId);
+            }
+            for (int i = 0; i < count; i++) {
+                string name = request.ag("customfield_name", i);
+                if (!Ro.bo(name)) {
+                    string value = request.ag("customfield_value", i);
+                    // A missing value is sent as an empty string so the field is still set.
+                    value = value != null ? value : "";
+                    deposit.RD(name, value);
+                    changed = true;
+                }
+            }
+            if (changed) {
+                ExecuteGet(request, deposit, txnId);
+            }
+        }
+        /// <summary>
+        /// Each Execute method sets the request type on the deposit before the shared call sends
+        /// it.
+        /// </summary>
+        protected internal void ExecuteAdd(llT request, lKK deposit) {
+            deposit.Wl();
+            lay.Ij(deposit, request, null);
+        }
+        protected internal void ExecuteGet(llT request, lKK deposit, string id) {
+            deposit.eU(id);
+            lay.Ij(deposit, request, null);
+        }
+        protected internal void ExecuteUpdate(llT request, lKK deposit) {
+            deposit.WG();
+            lay.Ij(deposit, request, null);
+        }
+        protected internal void ExecuteDelete(llT request, lKK deposit) {
+            deposit.Wu();
+            lay.Ij(deposit, request, null);
+        }
+        public static readonly string OutputDescription = "<output name=id           \t                 desc='ID of the Deposit.'/>" + "<output name=cashbackaccount           \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackaccountid          \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackamount           \t     desc='Cash Back Amount.'/>" + "<output name=cashbackid           \t         desc='Id of the cash back transaction.'/>" + "<output name=cashbackmemo           \t       desc='Additional info for the cash back transaction'/>" + "<output name=deposittoaccount           \t   desc='Account to deposit funds to'/>" + "<output name=deposittoaccountid          \t desc='Account to deposit funds to'/>" + "<output name=memo           \t               desc='Memo to appear on internal reports only.'/>" + "<output name=totaldeposit           \t       desc='The total of the deposit.'/>" + "<output name=date           \t               desc='Date of transaction.'/>" + "<output name=txnnumber                      desc='The transaction number.'/>" + "<output name=currencyname                   desc='The name of the type of currency being used.'/>" + "<output name=currencyid                     desc='The unique id of the type of currency being used.'/>" + "<output name=exchangerate                   desc='Indicates the exchange rate for the transaction.' />" + "<output name=timecreated                    desc='The time the vendor was created.'/>" + "<output name=timemodified                   desc='The time the vendor was modified.'/>" + lSy.djs;
+        public static readonly string LineItemOutputDescription = "<output name=itemcount                     desc='The count of line items.'/>" + "<output name=itemaccount#                  desc='A reference to the account funds are being deposited to.'/>" + "<output name=itemaccountid#                desc='A reference to the account funds are being deposited to.'/>" + "<output name=itemamount#                   desc='The total amount of this deposit line item. This should be a positive number.'/>" + "<output name=itemchecknumber#              desc='The check number for this deposit line item.'/>" + "<output name=itemclass#                    desc='Specifies the class of the deposit line item.'/>" + "<output name=itemclassid#                  desc='Specifies the class of the deposit line item.'/>" + "<output name=itementityname#               desc='An entity name for this deposit line item.'/>" + "<output name=itementityid#                 desc='An entity name for this deposit line item.'/>" + "<output name=itemmemo#                     desc='A memo for this deposit line.'/>" + "<output name=itempaymentid#                desc='The PaymentTxnId for this deposit line item.'/>" + "<output name=itempaymentlineid#            desc='The PaymentTxnLineId for this deposit line item.'/>" + "<output name=itempaymentmethod#            desc='The payment method (funding source) for this deposit line item. For example: \"cash\", \"check\", or \"Master Card\".'/>" + "<output name=itempaymentmethodid#          desc='The payment method (funding source) for this deposit line item.'/>" + "<output name=itemlineid#                   desc='The line id of the item. This lineId can be used to update this item.'/>" + "<output name=itemrefid#                    desc='Identification number of the transaction associated with this deposit line.'/>" + "<output name=itemtxntype#                  desc='Type of a linked transaction.'/>";
+    }
+}

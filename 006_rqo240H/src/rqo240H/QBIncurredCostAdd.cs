@@ -1,0 +1,1033 @@
+using System;
+using evdefen.ado;
+using System.Data.Common;
+using evdefen.util;
+using evdefen.client.api;
+using evdefen.plugins.shared;
+using evdefen.plugins.qbxml240;
+
+using System.Runtime.CompilerServices;
+
+namespace rqo240H
+{
+using Ro=QN;
+using lVc=grj;
+using Guh=rq;
+using Bo=tV;
+using Bj=Pd;
+using Gqn=rqV;
+using Bqa=rqL;
+using Goh=rSF;
+using lVn=Bgn;
+using lVj=Bgj;
+using Wlc=gJh;
+using qB=hl;
+using Wii=dDQ;
+
+
+
+	
+
+        /// <summary>
+        /// This type wraps the incurred-cost request. It exposes two row lists, the one from Gqh's
+        /// l() and the one from UfP(), plus a read-only collection from x(). Each setter rethrows
+        /// GKa as Bqa.
+        /// </summary>
+        internal class lqq : lqF, lSV, WM, IDisposable
+        {
+            public lqq() : this(null) {}
+
+            public lqq(BMo pluginif) : this(pluginif, null) {}
+
+            private Gqn byzvobj = null;
+            private BMo plugin = null; 
+
+            public lqq(BMo pluginif, Object parent)
+			{
+				plugin = pluginif;
+				try {
+               	 	// As with the vendor-credit wrapper, the parent defaults to this instance when
+               	 	// none is given.
+               	 	byzvobj = new Gqn(this, parent == null ? this : parent);
+                	// Every field is cleared, the flag reached through the GqV view is set to
+                	// false, and the numeric setting is set to 0. Some fields are reached through
+                	// the GqV, Gqy and Gqx views of the same object. A GKa raised here is
+                	// swallowed.
+                	byzvobj.b("");
+                	byzvobj.V("");
+                	byzvobj.s("");
+                	((GqV)byzvobj).i(false);
+                	byzvobj.Q("");
+                	byzvobj.M("");
+                	byzvobj.hl("");
+                	byzvobj.y(0);
+                	byzvobj.O("");
+                	byzvobj.A("");
+                	byzvobj.u("");
+                	((Gqy)byzvobj).A("");
+                	((Gqx)byzvobj).s("");
+                	byzvobj.p("");
+                }catch (GKa) {}
+            }
+
+			public void Dispose()
+			{
+				// Dispose can be called more than once, because the field is set to null after the
+				// first call.
+				if (byzvobj != null)
+				{
+					byzvobj.Dispose();
+					byzvobj = null;
+				}			
+			} 
+
+            public String D()
+			{
+			    String retobj = byzvobj.V();
+			    return retobj;            	
+			}
+
+             public String y()
+			{
+			    String retobj = byzvobj.G();
+			    return retobj;            	
+			}
+
+             public void i(String param) 
+            {
+                try {
+                    byzvobj.b(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }        
+            }
+
+            public String A()
+			{
+			    String retobj = ((Gqx)byzvobj).l();
+			    return retobj;            	
+			}
+
+             public void M(String param) 
+            {
+                try {
+                    byzvobj.V(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }        
+            }
+
+            public String s()
+			{
+			    String retobj = byzvobj.A();
+			    return retobj;            	
+			}
+
+             public void e(String param) 
+            {
+                try {
+                    byzvobj.s(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }        
+            }
+
+            /// <summary>
+            /// Row methods index the list from Gqh's l() directly, so an index outside 0 to F() - 1
+            /// throws from the indexer.
+            /// </summary>
+            public void y(int row)
+            {
+                ((Gqh) byzvobj).l().RemoveAt(row);
+            }
+
+            public void Q()
+            {
+                 ((Gqh) byzvobj).l().Clear();
+            }
+
+            /// <summary>
+            /// Appends an empty GMM row, which then has its fields set by index.
+            /// </summary>
+            public void l()
+            { 
+                ((Gqh) byzvobj).l().Add(new GMM());
+            }             
+
+            public int F() {
+				int size = ((Gqh) byzvobj).l().Count;
+				return size;
+			}
+
+            public String h(int row)
+            {
+                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).x();
+                return retobj;
+            }
+
+            public void i(int row, String param)
+            {
+                try {
+                    ((GMM) ((Gqh) byzvobj).l()[row]).V(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String b(int row)
+            {
+                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).s();
+                return retobj;
+            }
+
+            public void J(int row, String param)
+            {
+                try {
+                    ((GMM) ((Gqh) byzvobj).l()[row]).b(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String J(int row)
+            {
+                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).G();
+                return retobj;
+            }
+
+            public void T(int row, String param)
+            {
+                try {
+                    ((GMM) ((Gqh) byzvobj).l()[row]).p(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public int Q(int row)
+            {
+                int retobj = ((GMM) ((Gqh) byzvobj).l()[row]).F();
+                return retobj;
+            }
+
+            public void p(int row, int param)
+            {
+                try {
+                    ((GMM) ((Gqh) byzvobj).l()[row]).u(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String p(int row)
+            {
+                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).b();
+                return retobj;
+            }
+
+            public void u(int row, String param)
+            {
+                try {
+                    ((GMM) ((Gqh) byzvobj).l()[row]).i(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String O(int row)
+            {
+                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).O();
+                return retobj;
+            }
+
+            public void e(int row, String param)
+            {
+                try {
+                    ((GMM) ((Gqh) byzvobj).l()[row]).N(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String x(int row)
+            {
+                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).J();
+                return retobj;
+            }
+
+            public void r(int row, String param)
+            {
+                try {
+                    ((GMM) ((Gqh) byzvobj).l()[row]).l(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String l(int row)
+            {
+                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).y();
+                return retobj;
+            }
+
+            public void N(int row, String param)
+            {
+                try {
+                    ((GMM) ((Gqh) byzvobj).l()[row]).M(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String G(int row)
+            {
+                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).D();
+                return retobj;
+            }
+
+            public void y(int row, String param)
+            {
+                try {
+                    ((Gqj) (GMM) ((Gqh) byzvobj).l()[row]).N(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String D(int row)
+            {
+                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).V();
+                return retobj;
+            }
+
+            public void V(int row, String param)
+            {
+                try {
+                    ((GMM) ((Gqh) byzvobj).l()[row]).s(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String C(int row)
+            {
+                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).h();
+                return retobj;
+            }
+
+            public void D(int row, String param)
+            {
+                try {
+                    ((GMM) ((Gqh) byzvobj).l()[row]).e(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String z(int row)
+            {
+                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).z();
+                return retobj;
+            }
+
+            public void z(int row, String param)
+            {
+                try {
+                    ((GMM) ((Gqh) byzvobj).l()[row]).D(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            /// <summary>
+            /// This reads the same flag that the constructor clears through the GqV view. Mi writes
+            /// that flag.
+            /// </summary>
+            public bool V()
+			{
+			    bool retobj = ((GqV)byzvobj).l();
+			    return retobj;            	
+			}
+
+             public void Mi(bool param) 
+            {
+                try {
+                    ((GqV)byzvobj).i(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }        
+            }
+
+            public bool w()
+			{
+			    bool retobj = byzvobj.p();
+			    return retobj;            	
+			}
+
+            /// <summary>
+            /// These methods work on the second row list, from UfP(), whose count is G(). Indexes
+            /// are checked only by the list itself.
+            /// </summary>
+            public void MM(int row)
+            {
+                byzvobj.UfP().RemoveAt(row);
+            }
+
+            public void x()
+            {
+                 byzvobj.UfP().Clear();
+            }
+
+            /// <summary>
+            /// Appends an empty Gql row, which then has its fields set by index.
+            /// </summary>
+            public void u()
+            { 
+                byzvobj.UfP().Add(new Gql());
+            }             
+
+            public int G() {
+				int size = byzvobj.UfP().Count;
+				return size;
+			}
+
+            public String Ma(int row)
+            {
+                String retobj = ((Gql) byzvobj.UfP()[row]).UfY();
+                return retobj;
+            }
+
+            public void gi(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).O(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String Mv(int row)
+            {
+                String retobj = ((Gql) byzvobj.UfP()[row]).Q();
+                return retobj;
+            }
+
+            public void gg(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).y(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public int MW(int row)
+            {
+                int retobj = ((Gql) byzvobj.UfP()[row]).z();
+                return retobj;
+            }
+
+            public void gS(int row, int param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).Ao(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String Mn(int row)
+            {
+                String retobj = ((Gql) byzvobj.UfP()[row]).J();
+                return retobj;
+            }
+
+            public void gc(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).G(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String Me(int row)
+            {
+                String retobj = ((Gql) byzvobj.UfP()[row]).K();
+                return retobj;
+            }
+
+            public void gJ(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).i(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String My(int row)
+            {
+                String retobj = ((Gql) byzvobj.UfP()[row]).iH();
+                return retobj;
+            }
+
+            public void gT(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).AS(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String Mh(int row)
+            {
+                String retobj = ((Gql) byzvobj.UfP()[row]).ii();
+                return retobj;
+            }
+
+            public void gp(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).Ak(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String Mb(int row)
+            {
+                String retobj = ((Gql) byzvobj.UfP()[row]).iR();
+                return retobj;
+            }
+
+            public void gu(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).Aq(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String MJ(int row)
+            {
+                String retobj = ((Gql) byzvobj.UfP()[row]).A();
+                return retobj;
+            }
+
+            public void ge(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).h(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String MU(int row)
+            {
+                String retobj = ((Gql) byzvobj.UfP()[row]).p();
+                return retobj;
+            }
+
+            public void gX(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).AA(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String MQ(int row)
+            {
+                String retobj = ((Gql) byzvobj.UfP()[row]).G();
+                return retobj;
+            }
+
+            public void gm(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).AF(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String Mf(int row)
+            {
+                String retobj = ((Gql) byzvobj.UfP()[row]).N();
+                return retobj;
+            }
+
+            public void gr(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).A(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String Mp(int row)
+            {
+                String retobj = ((Gql) byzvobj.UfP()[row]).i();
+                return retobj;
+            }
+
+            public void go(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).F(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String Mk(int row)
+            {
+                String retobj = ((Gqj) (Gql) byzvobj.UfP()[row]).D();
+                return retobj;
+            }
+
+            public void gf(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).N(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public void gk(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).z(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public void gW(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).T(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String Mt(int row)
+            {
+                String retobj = ((Gql) byzvobj.UfP()[row]).y();
+                return retobj;
+            }
+
+            public void gN(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).b(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String MO(int row)
+            {
+                String retobj = ((Gql) byzvobj.UfP()[row]).s();
+                return retobj;
+            }
+
+            public void gq(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).r(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String Mx(int row)
+            {
+                String retobj = ((Gql) byzvobj.UfP()[row]).D();
+                return retobj;
+            }
+
+            public void gy(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).e(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String Ml(int row)
+            {
+                String retobj = ((Gql) byzvobj.UfP()[row]).b();
+                return retobj;
+            }
+
+            public void gL(int row, String param)
+            {
+                try {
+                    ((Gql) byzvobj.UfP()[row]).V(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            /// <summary>
+            /// This reports the count of the x() collection. The MG through Mz readers take an
+            /// index below this count.
+            /// </summary>
+            public int e()
+			{
+			    return byzvobj.x().Count;            	
+			}
+
+             public String MG(int index)
+			{
+			    String retobj = ((GKx) byzvobj.x()[index]).e();
+			    return retobj;            	
+			}
+
+             public String MR(int index)
+			{
+			    String retobj = ((GKx) byzvobj.x()[index]).F();
+			    return retobj;            	
+			}
+
+             public String MD(int index)
+			{
+			    String retobj = ((GKx) byzvobj.x()[index]).p();
+			    return retobj;            	
+			}
+
+             public String MS(int index)
+			{
+			    String retobj = ((GKx) byzvobj.x()[index]).r();
+			    return retobj;            	
+			}
+
+             public String MC(int index)
+			{
+			    String retobj = ((GKx) byzvobj.x()[index]).T();
+			    return retobj;            	
+			}
+
+             public String Mz(int index)
+			{
+			    String retobj = ((GKx) byzvobj.x()[index]).x();
+			    return retobj;            	
+			}
+
+             /// <summary>
+             /// K reads the field through the main object, but z and Dy read through the Gqy view.
+             /// Setter and getter pairs do not always use the same view.
+             /// </summary>
+             public String K()
+			{
+			    String retobj = byzvobj.l();
+			    return retobj;            	
+			}
+
+             public void ai(String param) 
+            {
+                try {
+                    byzvobj.Q(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }        
+            }
+
+            public String z()
+			{
+			    String retobj = ((Gqy)byzvobj).u();
+			    return retobj;            	
+			}
+
+             public void aM(String param) 
+            {
+                try {
+                    byzvobj.M(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }        
+            }
+
+            public String Dj()
+			{
+			    String retobj = byzvobj.mN();
+			    return retobj;            	
+			}
+
+             public void Sv(String param) 
+            {
+                try {
+                    byzvobj.hl(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }        
+            }
+
+			/// <summary>
+			/// Hq returns the request text held by the underlying object. The work-request flow
+			/// reads it after the final add.
+			/// </summary>
+			public String Hq() {
+				String retobj = byzvobj.M();
+				return retobj;
+			}
+
+			/// <summary>
+			/// The numeric setting here is the same one the constructor sets to 0.
+			/// </summary>
+			public void Sd(int param) {
+				try {
+					byzvobj.y(param);
+				} catch (GKa e) {
+					throw new Bqa(e);
+				}
+			}
+
+			public String HX() {
+				String retobj = byzvobj.K();
+				return retobj;
+			}
+
+			public void SB(String xmlfragment) {
+				try {
+					byzvobj.Xd(xmlfragment);
+				} catch (GKa e) {
+					throw new Bqa(e);
+				}
+			}
+
+			public String DD() {
+				String retobj = byzvobj.mO();
+				return retobj;
+			}
+
+			public void SP(String xmlfragment) {
+				try {
+					byzvobj.XI(xmlfragment);
+				} catch (GKa e) {
+					throw new Bqa(e);
+				}
+			}
+
+			public String Dy() {
+				String retobj = ((Gqy)byzvobj).l();
+				return retobj;
+			}
+
+			public String DH() {
+				String retobj = ((Gqy)byzvobj).T();
+				return retobj;
+			}
+
+			public void ae(String param) {
+				try {
+					byzvobj.O(param);
+				} catch (GKa e) {
+					throw new Bqa(e);
+				}
+			}
+
+			public String DA() {
+				String retobj = byzvobj.Q();
+				return retobj;
+			}
+
+			public void ay(String param) {
+				try {
+					byzvobj.A(param);
+				} catch (GKa e) {
+					throw new Bqa(e);
+				}
+			}
+
+			public String DB() {
+				String retobj = byzvobj.b();
+				return retobj;
+			}
+
+			public void ah(String param) {
+				try {
+					byzvobj.u(param);
+				} catch (GKa e) {
+					throw new Bqa(e);
+				}
+			}
+
+			public String Ds() {
+				String retobj = ((Gqy)byzvobj).G();
+				return retobj;
+			}
+
+			public void ab(String param) {
+				try {
+					((Gqy)byzvobj).A(param);
+				} catch (GKa e) {
+					throw new Bqa(e);
+				}
+			}
+
+			public String Do() {
+				String retobj = byzvobj.T();
+				return retobj;
+			}
+
+			public void aJ(String param) {
+				try {
+					((Gqx)byzvobj).s(param);
+				} catch (GKa e) {
+					throw new Bqa(e);
+				}
+			}
+
+			public String Dt() {
+				String retobj = byzvobj.u();
+				return retobj;
+			}
+
+			public void aQ(String param) {
+				try {
+					byzvobj.p(param);
+				} catch (GKa e) {
+					throw new Bqa(e);
+				}
+			}
+
+			public void Dc()
+			{
+				try
+				{ 
+					byzvobj.Zn();
+				}
+				catch (GKa e)
+				{
+					throw new Bqa(e);
+				}
+			}
+	
+			public String Sk(String inParam)
+			{
+				try
+				{
+					return byzvobj.Hj(inParam);
+				}
+				catch (GKa e)
+				{
+					throw new Bqa(e);
+				}
+			} 
+	
+			public void DQ()
+			{
+				try
+				{
+					byzvobj.WG();
+				}
+				catch (GKa e)
+				{
+					throw new Bqa(e);
+				}
+			} 
+
+			public void ap(string field)
+			{
+				try
+				{
+					byzvobj.XB(field);
+				}
+				catch (GKa e)
+				{
+					throw new Bqa(e);
+				}
+			} 
+
+			/// <summary>
+			/// This sets a named field, given as biName, on the request. Failures surface as Bqa
+			/// like the other setters.
+			/// </summary>
+			public void ga(string biName, String param) {
+				try {
+					byzvobj.J(biName, param);
+				} catch (GKa e) {
+					throw new Bqa(e);
+				}
+			}
+
+			public void Dn() {
+				try {
+					byzvobj.ZW();
+				} catch (GKa e) {
+					throw new Bqa(e);
+				}
+			}
+
+			/// <summary>
+			/// The callbacks in this block forward to the plugin only when one was supplied.
+			/// Otherwise they do nothing.
+			/// </summary>
+			public virtual void a(Int32 handle, String omnivalidationxmlfaultdetail)
+			{
+				if (plugin!=null)
+				{
+					plugin.Sk(handle, omnivalidationxmlfaultdetail);
+				}
+			} 
+
+			public virtual void f(byte[] handle, String filecallbackurladdress, String ftppath, String fileNameInArchive, bool[] isReplace)
+			{
+				if (plugin!=null)
+				{
+					plugin.Lv(handle, filecallbackurladdress, ftppath, fileNameInArchive, isReplace);
+				}
+			} 
+
+			public virtual void m(String url)
+			{
+				if (plugin!=null)
+				{
+					plugin.Utt(url);
+				}
+			} 
+			
+			public virtual void St(String url)
+			{
+				if (plugin!=null)
+				{
+					plugin.Utv(url);
+				}
+			} 
+
+			public virtual void tt(Int32 handle, String securitytoken)
+			{
+				if (plugin!=null)
+				{
+					plugin.Sn(handle, securitytoken);
+				}
+			} 
+			
+        }      
+
+        internal class lqM : lqq, lSc
+        {
+            public lqM() : base() {}
+
+            /// <summary>
+            /// This constructor passes the new instance to lSy.cU together with the handle map, in
+            /// the same way as the vendor-credit subclass.
+            /// </summary>
+            public lqM(llT handlemap) : base()
+            {
+                lSy.cU(handlemap,this);
+            }
+        }
+
+	}

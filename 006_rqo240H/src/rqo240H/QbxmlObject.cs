@@ -1,0 +1,1428 @@
+using System;
+
+namespace rqo240H
+{
+  internal abstract class Gqy : Gqh
+  {
+    internal GZu L;
+    internal GZi F;
+    internal GZu fbn;
+    internal GZu w;
+    internal GZu a;
+    internal GZV fbo;
+    internal GZu E;
+    internal GPF t;
+    internal GZu fbp;
+    internal GZx fbq;
+    internal GZn fbr;
+    internal GZK j;
+    internal GZx fbs;
+    internal GZx fbt;
+    internal GZn fbu;
+
+    #region constructor
+
+    public Gqy(object parent) : base(parent)
+    {
+
+    }
+    #endregion
+
+    #region methods
+
+    protected internal override void ZP()
+    {
+      L = new GZu((object) this, "", "Id", "TxnID", 2, 0, 2);
+      fbn = new GZu((object) this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+      w = new GZu((object) this, "", "TimeModified", "TimeModified", 2, 2, 0);
+      this.a = new GZu((object) this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+      this.F = new GZi((object) this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+      fbp = new GZu((object) this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+      j = new GZK(this, "ItemLine", "ItemGroupLine", "ItemLineRet", "ItemGroupLineRet", 1, 1, 2);
+      base.V = new GKF(this, "ExpenseLine", "", "ExpenseLineRet", "", 1, 1, 2);
+      E = new GZu((object) this, "", "Memo", "Memo", 1, 1, 2, 4095);
+      this.q = new GPF((object) this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
+      base.w = new GPF((object) this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
+      fbb = new GZu((object) this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      ((GqV) this).V = new GZy((object) this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      fbu = new GZn(this, "", "Currency", "CurrencyRef", 2, 2, 0);
+      this.q.h("CA2.0");
+      base.w.h("CA2.0");
+      fbb.h("CA2.0");
+      ((GFZ) this.q).x("6.0");
+      ((GFZ) base.w).x("CA3.0");
+      fbb.x("CA3.0");
+      ((GFZ) ((GqV) this).V).h("8.0");
+      fbu.h("8.0");
+      fbq = new GZx(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+      fbr = new GZn(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+      fbq.h("6.0");
+      fbr.h("6.0");
+      fbq.T();
+      fbr.T();
+      fbu.T();
+      fbs = new GZx(this, false, "ClearItemLines", "ClearItemLines", 2, 1, 2);
+      fbt = new GZx(this, false, "ClearExpenseLines", "ClearExpenseLines", 2, 1, 2);
+    }
+
+    public string l()
+    {
+      string result = L.r();
+      return result;
+    }
+
+    public string G()
+    {
+      string result = fbo.r();
+      return result;
+    }
+
+    public string u()
+    {
+      string result = E.r();
+      return result;
+    }
+
+    public string T()
+    {
+      string result = fbp.r();
+      return result;
+    }
+
+    public string V()
+    {
+      string result = t.T();
+      return result;
+    }
+
+    public override uGy UfP()
+    {
+      uGy result = j.A();
+      return result;
+    }
+
+    public bool i()
+    {
+      bool result = fbs.F();
+      return result;
+    }
+
+    public bool h()
+    {
+      bool result = fbt.F();
+      return result;
+    }
+
+    public void A(string value)
+    {
+      fbo.V(value);
+    }
+
+    public void M(string value)
+    {
+      E.V(value);
+    }
+
+    public void O(string value)
+    {
+      fbp.V(value);
+    }
+
+    public void x(bool value)
+    {
+      fbs.F(value);
+    }
+
+    public void r(bool value)
+    {
+      fbt.F(value);
+    }
+
+    public bool y()
+    {
+      bool result;
+      if (this.UfP() == null)
+      {
+        result = false;
+      }
+      else
+      {
+        result = this.i();
+      }
+      return result;
+    }
+
+    public void K(bool value)
+    {
+      if (value && this.UfP() != null)
+      {
+        this.x(true);
+        this.UfP().Clear();
+      }
+    }
+
+    public bool x()
+    {
+      bool result;
+      if (base.l() == null)
+      {
+        result = false;
+      }
+      else
+      {
+        result = this.h();
+      }
+      return result;
+    }
+
+    public void i(bool value)
+    {
+      if (value && base.l() != null)
+      {
+        this.r(true);
+        base.l().Clear();
+      }
+    }
+
+    protected internal override string Hj(BFR request)
+    {
+      if (request.K("ClearExpenseLinesFlag"))
+      {
+        if (request.A())
+        {
+          return this.x() ? "True" : "False";
+        }
+        this.i(request.b());
+        return "";
+      }
+      if (request.K("ClearItemLinesFlag"))
+      {
+        if (request.A())
+        {
+          return this.y() ? "True" : "False";
+        }
+        this.K(request.b());
+        return "";
+      }
+      if (request.K("ItemLineLinkToTxnId"))
+      {
+        Gql line = this.ItemLineAt(request);
+        if (line == null)
+        {
+          return "";
+        }
+        if (request.A())
+        {
+          return line.Uft();
+        }
+        line.Xq(request.V());
+        return "";
+      }
+      if (request.K("ItemLineLinkToTxnLineId"))
+      {
+        Gql line = this.ItemLineAt(request);
+        if (line == null)
+        {
+          return "";
+        }
+        if (request.A())
+        {
+          return line.Ufv();
+        }
+        line.XX(request.V());
+        return "";
+      }
+      if (request.K("ItemLineInventorySiteName") || request.K("LineItems.InventorySiteName"))
+      {
+        Gql line = this.ItemLineAt(request);
+        if (line == null)
+        {
+          return "";
+        }
+        if (request.A())
+        {
+          return line.Ufa();
+        }
+        line.XH(request.V());
+        return "";
+      }
+      if (request.K("ItemLineInventorySiteId") || request.K("LineItems.InventorySiteId"))
+      {
+        Gql line = this.ItemLineAt(request);
+        if (line == null)
+        {
+          return "";
+        }
+        if (request.A())
+        {
+          return line.Ufo();
+        }
+        line.XE(request.V());
+        return "";
+      }
+      if (request.K("ItemLineInventorySiteLocationName") || request.K("LineItems.InventorySiteLocationName"))
+      {
+        Gql line = this.ItemLineAt(request);
+        if (line == null)
+        {
+          return "";
+        }
+        if (request.A())
+        {
+          return line.C();
+        }
+        line.p(request.V());
+        return "";
+      }
+      if (request.K("ItemLineInventorySiteLocationId") || request.K("LineItems.InventorySiteLocationId"))
+      {
+        Gql line = this.ItemLineAt(request);
+        if (line == null)
+        {
+          return "";
+        }
+        if (request.A())
+        {
+          return line.u();
+        }
+        line.D(request.V());
+        return "";
+      }
+      if (request.K("ItemLineSerialNumber") || request.K("LineItems.SerialNumber"))
+      {
+        Gql line = this.ItemLineAt(request);
+        if (line == null)
+        {
+          return "";
+        }
+        if (request.A())
+        {
+          return line.iE();
+        }
+        line.An(request.V());
+        return "";
+      }
+      if (request.K("ItemLineLotNumber") || request.K("LineItems.LotNumber"))
+      {
+        Gql line = this.ItemLineAt(request);
+        if (line == null)
+        {
+          return "";
+        }
+        if (request.A())
+        {
+          return line.iW();
+        }
+        line.Ap(request.V());
+        return "";
+      }
+      return base.Hj(request);
+    }
+
+    private Gql ItemLineAt(BFR request)
+    {
+      int index = request.N();
+      if (index < 0 || index >= this.j.A().Count)
+      {
+        return null;
+      }
+      return (Gql) this.j.A()[index];
+    }
+    #endregion
+  }
+
+  internal abstract class Gqx : Gqy
+  {
+    internal GZn fbv;
+    internal GZn fbw;
+
+    #region constructor
+
+    public Gqx(object parent) : base(parent)
+    {
+
+    }
+    #endregion
+
+    #region methods
+
+    protected internal override void ZP()
+    {
+      base.ZP();
+      this.fbv = new GZn(this, "", "Vendor", "VendorRef", 0, 1, 2);
+      this.fbw = new GZn(this, "", "APAccount", "APAccountRef", 1, 1, 2);
+      this.fbo = new GZV((object) this, "", "TransactionDate", "TxnDate", 0, 1, 2);
+      this.fbw.h("2.0");
+    }
+
+    public string l()
+    {
+      string result = fbw.A();
+      return result;
+    }
+
+    public string G()
+    {
+      string result = fbw.F();
+      return result;
+    }
+
+    public string u()
+    {
+      string result = this.fbv.A();
+      return result;
+    }
+
+    public string T()
+    {
+      string result = this.fbv.F();
+      return result;
+    }
+
+    public void V(string value)
+    {
+      this.fbw.M(value);
+    }
+
+    public void b(string value)
+    {
+      this.fbw.i(value);
+    }
+
+    public void p(string value)
+    {
+      this.fbv.M(value);
+    }
+
+    public void s(string value)
+    {
+      this.fbv.i(value);
+    }
+    #endregion
+  }
+
+  internal sealed class Gqn : Gqx
+  {
+    internal GZV t;
+    internal GZn F;
+    internal GZu j;
+    internal GZx h;
+
+    #region constructor
+
+    public Gqn(object component, object parent) : base(parent)
+    {
+      if (component is lqF)
+      {
+        this.exq = (lqF) component;
+      }
+      this.ZP();
+    }
+    #endregion
+
+    #region methods
+
+    internal override string Zo()
+    {
+      string result = "Bill";
+      return result;
+    }
+
+    internal override int Ufd()
+    {
+      int result = 20;
+      return result;
+    }
+
+    internal override int UfB()
+    {
+      int result = 22;
+      return result;
+    }
+
+    protected internal override void ZP()
+    {
+      base.ZP();
+      this.o = new GFZ[27];
+      this.eyx = 27;
+      this.t = new GZV((object) this, "", "DueDate", "DueDate", 1, 1, 2);
+      base.t = new GPF((object) this, "", "Amount", "AmountDue", 2, 2, 0);
+      this.j = new GZu((object) this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
+      this.F = new GZn(this, "", "Terms", "TermsRef", 1, 1, 2);
+      this.h = new GZx(this, false, "IsPaid", "IsPaid", 2, 2, 0);
+      this.fbq = new GZx(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+      this.fbr = new GZn(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+      this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+      this.j.h("4.0");
+      this.j.T();
+      this.o[0] = this.L;
+      this.o[1] = fbn;
+      this.o[2] = w;
+      this.o[3] = a;
+      this.o[4] = base.F;
+      this.o[5] = fbv;
+      this.o[7] = fbo;
+      this.o[6] = fbw;
+      this.o[8] = t;
+      this.o[9] = base.t;
+      this.o[10] = fbu;
+      this.o[18] = j;
+      this.o[11] = fbp;
+      this.o[12] = this.F;
+      this.o[13] = E;
+      this.o[14] = fbq;
+      this.o[15] = fbr;
+      this.o[19] = this.fbt;
+      this.o[20] = ((Gqh) this).V;
+      this.o[21] = fbs;
+      this.o[22] = base.j;
+      this.o[23] = fba;
+      this.o[17] = h;
+      this.o[24] = this.q;
+      this.o[25] = ((GqV) this).w;
+      this.o[26] = fbb;
+      this.o[16] = ((GqV) this).V;
+    }
+
+    protected internal override void Zk()
+    {
+      if (!((GFF) this).D("3.0"))
+      {
+        throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify bills.");
+      }
+    }
+
+    public string A()
+    {
+      string result = t.r();
+      return result;
+    }
+
+    public string Q()
+    {
+      string result = F.F();
+      return result;
+    }
+
+    public string b()
+    {
+      string result = F.A();
+      return result;
+    }
+
+    public bool p()
+    {
+      bool result = h.F();
+      return result;
+    }
+
+    public string l()
+    {
+      string result = j.r();
+      return result;
+    }
+
+    public uGy x()
+    {
+      uGy result = fba.A();
+      return result;
+    }
+
+    public void s(string value)
+    {
+      t.V(value);
+    }
+
+    public void A(string value)
+    {
+      F.i(value);
+    }
+
+    public void u(string value)
+    {
+      F.M(value);
+    }
+
+    public void Q(string value)
+    {
+      j.V(value);
+    }
+    #endregion
+  }
+
+  internal sealed class Gqe : GqV
+  {
+    private GZu txnId;
+    private GZu timeCreated;
+    private GZu timeModified;
+    private GZu editSequence;
+    private GZi txnNumber;
+    private GZn payeeEntity;
+    private GZn apAccount;
+    private GZV txnDate;
+    private GZn bankAccount;
+    private GZn creditCardAccount;
+    private GPF amount;
+    private GZn currency;
+    private GPF amountInHomeCurrency;
+    private GZx isToBePrinted;
+    private GZu refNumber;
+    private GZu memo;
+    private GZP appliedToTxn;
+    private Gqu address;
+    private Gqu addressBlock;
+
+    private int paymentMethod;
+    private int toBePrintedIndex = -1;
+    
+    #region constructor
+
+    public Gqe(object component, object parent) : base(parent)
+    {
+      if (component is lqK)
+      {
+        this.exq = (lqK) component;
+      }
+      this.ZP();
+    }
+    #endregion
+
+    #region methods
+
+    internal override string Zo()
+    {
+      string result = "BillPayment" + (this.l() == 0 ? "Check" : "CreditCard");
+      return result;
+    }
+
+    internal override int Ufd()
+    {
+      int result = -1;
+      return result;
+    }
+
+    internal override int UfB()
+    {
+      int result = -1;
+      return result;
+    }
+
+    protected internal override void ZP()
+    {
+      this.o = new GFZ[20];
+      this.eyx = 20;
+      this.txnId = new GZu((object) this, "", "Id", "TxnID", 2, 0, 0);
+      this.timeCreated = new GZu((object) this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+      this.timeModified = new GZu((object) this, "", "TimeModified", "TimeModified", 2, 2, 0);
+      this.editSequence = new GZu((object) this, "", "EditSequence", "EditSequence", 2, 0, 0);
+      this.txnNumber = new GZi((object) this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+      this.payeeEntity = new GZn(this, "", "PayeeEntity", "PayeeEntityRef", 0, 2, 2);
+      this.apAccount = new GZn(this, "", "APAccount", "APAccountRef", 1, 2, 2);
+      this.txnDate = new GZV((object) this, "", "TxnDate", "TxnDate", 1, 1, 2);
+      this.bankAccount = new GZn(this, "", "BankAccount", "BankAccountRef", 0, 1, 0);
+      this.creditCardAccount = new GZn(this, "", "CreditCardAccount", "CreditCardAccountRef", 0, 2, 2);
+      this.amount = new GPF((object) this, "", "Amount", "Amount", 2, 1, 2);
+      this.currency = new GZn(this, "", "Currency", "CurrencyRef", 2, 2, 0);
+      this.amountInHomeCurrency = new GPF((object) this, "", "AmountInHomeCurrency", "AmountInHomeCurrency", 2, 2, 0);
+      base.V = new GZy((object) this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      this.isToBePrinted = new GZx(this, false, "IsToBePrinted", "IsToBePrinted", 1, 3, 2);
+      this.refNumber = new GZu((object) this, "", "RefNumber", "RefNumber", 1, 1, 2);
+      this.memo = new GZu((object) this, "", "Memo", "Memo", 1, 1, 2);
+      this.address = new Gqu((object) this, "", "Address", "Address", 2, 2, 0);
+      this.addressBlock = new Gqu((object) this, "", "AddressBlock", "AddressBlock", 2, 2, 0);
+      this.appliedToTxn = new GZP(this, "AppliedToTxn", "", "AppliedToTxnRet", "", 0, 1, 2);
+      this.addressBlock.V(true);
+      ((GFZ) base.V).h("8.0");
+      this.currency.h("8.0");
+      this.currency.T();
+      this.amountInHomeCurrency.h("8.0");
+      this.eyx = 0;
+      this.o[this.eyx++] = this.txnId;
+      this.o[this.eyx++] = this.timeCreated;
+      this.o[this.eyx++] = this.timeModified;
+      this.o[this.eyx++] = this.editSequence;
+      this.o[this.eyx++] = this.txnNumber;
+      this.o[this.eyx++] = this.payeeEntity;
+      this.o[this.eyx++] = this.apAccount;
+      this.o[this.eyx++] = this.txnDate;
+      this.o[this.eyx++] = this.bankAccount;
+      this.o[this.eyx++] = this.creditCardAccount;
+      this.o[this.eyx++] = this.amount;
+      this.o[this.eyx++] = this.currency;
+      this.o[this.eyx++] = this.amountInHomeCurrency;
+      this.o[this.eyx++] = base.V;
+      this.o[this.eyx++] = this.isToBePrinted;
+      this.toBePrintedIndex = this.eyx - 1;
+      this.o[this.eyx++] = this.refNumber;
+      this.o[this.eyx++] = this.memo;
+      this.o[this.eyx++] = this.appliedToTxn;
+      this.o[this.eyx++] = this.address;
+      this.o[this.eyx++] = this.addressBlock;
+      this.gi(0);
+    }
+
+    protected internal override void Zk()
+    {
+      if (!((GFF) this).D("6.0"))
+      {
+        throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify BillPayments.");
+      }
+      if (this.l() != 0)
+      {
+        throw new GKS(421, "Updates are only allowed for the 'Check' PaymentMethod.");
+      }
+    }
+
+    public override void XI(string version)
+    {
+      if (!GFF.l(version, "2.0"))
+      {
+        throw new GKS(752, "The BillPayment component requires that QBXMLVersion be 2.0 or higher.");
+      }
+      base.XI(version);
+    }
+
+    public override void Zn()
+    {
+      if (this.l() == 0)
+      {
+        if (!(this.isToBePrinted.ZX() || this.refNumber.ZX()))
+        {
+          throw new GKS(201, "You must set IsToBePrinted or RefNumber when adding Bill Payment Check transactions.");
+        }
+      }
+      base.Zn();
+    }
+
+    protected internal override int vj(int index, int mode)
+    {
+      int result;
+      if (index == this.toBePrintedIndex)
+      {
+        if (mode == 1 && this.refNumber.ZX())
+        {
+          result = 2;
+        }
+        else
+        {
+          result = 1;
+        }
+      }
+      else
+      {
+        result = base.vj(index, mode);
+      }
+      return result;
+    }
+
+    public int l()
+    {
+      int result = this.paymentMethod;
+      return result;
+    }
+
+    public string G()
+    {
+      string result = this.txnId.r();
+      return result;
+    }
+
+    public string u()
+    {
+      string result = this.apAccount.F();
+      return result;
+    }
+
+    public string T()
+    {
+      string result = this.apAccount.A();
+      return result;
+    }
+
+    public string V()
+    {
+      string result = this.bankAccount.F();
+      return result;
+    }
+
+    public string i()
+    {
+      string result = this.bankAccount.A();
+      return result;
+    }
+
+    public string h()
+    {
+      string result = this.creditCardAccount.F();
+      return result;
+    }
+
+    public string y()
+    {
+      string result = this.creditCardAccount.A();
+      return result;
+    }
+
+    public bool x()
+    {
+      bool result = this.isToBePrinted.F();
+      return result;
+    }
+
+    public string e()
+    {
+      string result = this.memo.r();
+      return result;
+    }
+
+    public string D()
+    {
+      string result = this.payeeEntity.F();
+      return result;
+    }
+
+    public string F()
+    {
+      string result = this.payeeEntity.A();
+      return result;
+    }
+
+    public string M()
+    {
+      string result = this.refNumber.r();
+      return result;
+    }
+
+    public string K()
+    {
+      string result = this.txnDate.r();
+      return result;
+    }
+
+    public string Wl()
+    {
+      string result = this.amount.T();
+      return result;
+    }
+
+    public string WG()
+    {
+      string result = this.address.z();
+      return result;
+    }
+
+    public string Wu()
+    {
+      string result = this.amountInHomeCurrency.T();
+      return result;
+    }
+
+    public void i(string value)
+    {
+      this.apAccount.i(value);
+    }
+
+    public void J(string value)
+    {
+      this.apAccount.M(value);
+    }
+
+    public void T(string value)
+    {
+      this.bankAccount.i(value);
+    }
+
+    public void p(string value)
+    {
+      this.bankAccount.M(value);
+    }
+
+    public void u(string value)
+    {
+      this.creditCardAccount.i(value);
+    }
+
+    public void e(string value)
+    {
+      this.creditCardAccount.M(value);
+    }
+
+    public void r(bool value)
+    {
+      this.isToBePrinted.F(value);
+      if (this.paymentMethod == 0)
+      {
+        this.refNumber.XW(this.refNumber.e());
+      }
+    }
+
+    public void N(string value)
+    {
+      this.memo.gW(value);
+    }
+
+    public void y(string value)
+    {
+      this.payeeEntity.i(value);
+    }
+
+    public void V(string value)
+    {
+      this.payeeEntity.M(value);
+    }
+
+    public void D(string value)
+    {
+      this.refNumber.gW(value);
+      if (this.paymentMethod == 0)
+      {
+        this.isToBePrinted.h();
+      }
+    }
+
+    public void z(string value)
+    {
+      this.txnDate.gW(value);
+    }
+
+    public void gi(int method)
+    {
+      switch (method)
+      {
+      case 0:
+        this.bankAccount.G(0);
+        this.creditCardAccount.G(2);
+        this.refNumber.G(1);
+        this.isToBePrinted.G(1);
+        break;
+      case 1:
+        this.bankAccount.G(2);
+        this.creditCardAccount.G(0);
+        this.refNumber.G(0);
+        this.isToBePrinted.G(2);
+        break;
+      default:
+        throw new GKS(104, "Invalid value for PaymentMethod.");
+      }
+      this.paymentMethod = method;
+    }
+
+    public uGy WT()
+    {
+      uGy result = this.appliedToTxn.A();
+      return result;
+    }
+
+    protected internal override void Xo(GPj parser)
+    {
+      this.appliedToTxn.G(parser);
+      base.Xo(parser);
+    }
+
+    protected internal override string Hj(BFR request)
+    {
+      if (request.K("AppliedToAggregate"))
+      {
+        int index = request.N();
+        if (index < 0 || index >= this.appliedToTxn.A().Count)
+        {
+          return "";
+        }
+        Gqc applied = (Gqc) this.appliedToTxn.A()[index];
+        if (request.A())
+        {
+          return applied.Zq();
+        }
+        applied.N(request.V());
+        return "";
+      }
+      if (request.K("AmountInHomeCurrency") && request.A())
+      {
+        return this.Wu();
+      }
+      return base.Hj(request);
+    }
+    #endregion
+  }
+
+  internal abstract class GqD : Gqy
+  {
+    internal GZn P;
+    internal GZn fci;
+
+    #region constructor
+
+    public GqD(object parent) : base(parent)
+    {
+      this.ZP();
+    }
+    #endregion
+
+    #region methods
+
+    internal override int Ufd()
+    {
+      int result = 16;
+      return result;
+    }
+
+    internal override int UfB()
+    {
+      int result = 18;
+      return result;
+    }
+
+    protected internal override void ZP()
+    {
+      this.o = new GFZ[22];
+      this.eyx = 22;
+      base.ZP();
+      this.P = new GZn(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
+      this.fci = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
+      this.fbo = new GZV((object) this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+      this.t = new GPF((object) this, "", "Amount", "Amount", 2, 2, 0);
+      this.o[0] = this.L;
+      this.o[4] = F;
+      this.o[6] = P;
+      this.o[5] = this.fci;
+      this.o[10] = this.fbp;
+      this.o[7] = this.fbo;
+      this.o[15] = this.fbt;
+      this.o[16] = ((Gqh) this).V;
+      this.o[17] = this.fbs;
+      this.o[18] = this.j;
+      this.o[8] = t;
+      this.o[9] = fbu;
+      this.o[11] = E;
+      this.o[12] = this.fbq;
+      this.o[13] = this.fbr;
+      this.o[1] = this.fbn;
+      this.o[2] = this.w;
+      this.o[3] = this.a;
+      this.o[19] = this.q;
+      this.o[20] = ((GqV) this).w;
+      this.o[21] = this.fbb;
+      this.o[14] = ((GqV) this).V;
+    }
+
+    protected internal override void Zk()
+    {
+      if (!((GFF) this).D("6.0"))
+      {
+        throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify Credit Card transactions.");
+      }
+    }
+
+    public string l()
+    {
+      string result = this.P.A();
+      return result;
+    }
+
+    public string G()
+    {
+      string result = this.P.F();
+      return result;
+    }
+
+    public string u()
+    {
+      string result = this.fci.A();
+      return result;
+    }
+
+    public string T()
+    {
+      string result = this.fci.F();
+      return result;
+    }
+
+    public void i(string value)
+    {
+      this.P.M(value);
+    }
+
+    public void M(string value)
+    {
+      this.P.i(value);
+    }
+
+    public void e(string value)
+    {
+      this.fci.M(value);
+    }
+
+    public void y(string value)
+    {
+      this.fci.i(value);
+    }
+    #endregion
+  }
+
+  internal sealed class Gqa : GqD
+  {
+    #region constructor
+
+    public Gqa(object component, object parent) : base(parent)
+    {
+    }
+    #endregion
+
+    #region methods
+
+    internal override string Zo()
+    {
+      string result = "CreditCardCharge";
+      return result;
+    }
+    #endregion
+  }
+
+  internal sealed class GqS : GqD
+  {
+    #region constructor
+
+    public GqS(object component, object parent) : base(parent)
+    {
+    }
+    #endregion
+
+    #region methods
+
+    internal override string Zo()
+    {
+      string result = "CreditCardCredit";
+      return result;
+    }
+    #endregion
+  }
+
+  internal sealed class GqF : Gqo
+  {
+    internal GPF M;
+    internal GZu h;
+
+    #region constructor
+
+    public GqF(object owner, string name, string xmlName, int access, int addUsage, int modUsage) : base(owner, name, xmlName, access, addUsage, modUsage)
+    {
+      this.h = new GZu((object) this, "", "TxnID", "TxnID", 0, 0, 2);
+      this.M = new GPF((object) this, "", "Amount", "Amount", 1, 1, 2);
+      this.o = new GFZ[2];
+      this.o[this.fad++] = h;
+      this.o[this.fad++] = this.M;
+      this.h("7.0");
+      this.T();
+    }
+    #endregion
+
+    #region methods
+
+    public override string UfU()
+    {
+      string result = "<ApplyCheckToTxnAdd>";
+      return result;
+    }
+
+    public override string UfR()
+    {
+      string result = "</ApplyCheckToTxnAdd>";
+      return result;
+    }
+
+    public override string UfL()
+    {
+      string result = "<ApplyCheckToTxnMod>";
+      return result;
+    }
+
+    public override string Ufj()
+    {
+      string result = "</ApplyCheckToTxnMod>";
+      return result;
+    }
+    #endregion
+  }
+
+  internal sealed class Gqq : Gqy
+  {
+    internal GZn fcj;
+    internal GZn fck;
+    internal Gqu Q;
+    internal GZx H;
+    internal GZx R;
+    internal GZn C;
+    internal GqF Y;
+
+    #region constructor
+
+    public Gqq(object component, object parent) : base(parent)
+    {
+      if (component is lMl)
+      {
+        this.exq = (lMl) component;
+      }
+      this.ZP();
+    }
+    #endregion
+
+    #region methods
+
+    internal override string Zo()
+    {
+      string result = "Check";
+      return result;
+    }
+
+    internal override int Ufd()
+    {
+      int result = 19;
+      return result;
+    }
+
+    internal override int UfB()
+    {
+      int result = 21;
+      return result;
+    }
+
+    protected internal override void ZP()
+    {
+      base.ZP();
+      this.o = new GFZ[25];
+      this.eyx = 25;
+      this.fcj = new GZn(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
+      this.fck = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
+      t = new GPF((object) this, "", "Amount", "Amount", 2, 2, 0);
+      this.Q = new Gqu((object) this, "", "Address", "Address", 1, 1, 2);
+      this.H = new GZx(this, false, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
+      this.fbo = new GZV((object) this, "", "TransactionDate", "TxnDate", 0, 1, 2);
+      this.C = new GZn(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+      this.R = new GZx(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+      this.Y = new GqF(this, "ApplyCheckToTxn", "ApplyCheckToTxn", 1, 1, 2);
+      this.R.h("6.0");
+      this.C.h("6.0");
+      this.Y.h("7.0");
+      this.Q.T();
+      this.C.T();
+      this.R.T();
+      this.Y.T();
+      this.o[0] = this.L;
+      this.o[1] = fbn;
+      this.o[2] = base.w;
+      this.o[3] = a;
+      this.o[4] = base.F;
+      this.o[6] = fcj;
+      this.o[8] = this.fbo;
+      this.o[5] = fck;
+      this.o[9] = t;
+      this.o[10] = fbu;
+      this.o[18] = this.fbt;
+      this.o[19] = ((Gqh) this).V;
+      this.o[20] = this.fbs;
+      this.o[21] = j;
+      this.o[12] = Q;
+      this.o[11] = E;
+      this.o[7] = this.fbp;
+      this.o[14] = this.R;
+      this.o[15] = this.C;
+      this.o[13] = H;
+      this.o[22] = this.q;
+      this.o[23] = ((GqV) this).w;
+      this.o[24] = fbb;
+      this.o[16] = ((GqV) this).V;
+      this.o[17] = this.Y;
+    }
+
+    protected internal override void Zk()
+    {
+      if (!((GFF) this).D("6.0"))
+      {
+        throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify Checks.");
+      }
+    }
+
+    public string T()
+    {
+      string result = this.fcj.A();
+      return result;
+    }
+
+    public string x()
+    {
+      string result = this.fcj.F();
+      return result;
+    }
+
+    public string F()
+    {
+      string result = this.fck.A();
+      return result;
+    }
+
+    public string r()
+    {
+      string result = this.fck.F();
+      return result;
+    }
+
+    public string p()
+    {
+      string result = this.Q.z();
+      return result;
+    }
+
+    public bool e()
+    {
+      bool result = this.H.F();
+      return result;
+    }
+
+    public void w(string value)
+    {
+      this.fcj.M(value);
+    }
+
+    public void G(string value)
+    {
+      this.fcj.i(value);
+    }
+
+    public void A(string value)
+    {
+      this.fck.M(value);
+    }
+
+    public void e(string value)
+    {
+      this.fck.i(value);
+    }
+
+    public void i(string value)
+    {
+      this.Q.ii(value);
+    }
+
+    public void l(bool value)
+    {
+      this.H.F(value);
+    }
+
+    protected internal override string Hj(BFR request)
+    {
+      string result;
+      if (request.K("ApplyCheckToTxnId"))
+      {
+        if (request.A())
+        {
+          result = this.Y.x("");
+        }
+        else
+        {
+          this.Y.T("TxnID", request.V());
+          result = "";
+        }
+      }
+      else
+      {
+        if (request.K("ApplyCheckToTxnAmount"))
+        {
+          if (request.A())
+          {
+            result = this.Y.x("Amount");
+          }
+          else
+          {
+            this.Y.T("Amount", request.V());
+            result = "";
+          }
+        }
+        else
+        {
+          result = base.Hj(request);
+        }
+      }
+      return result;
+    }
+    #endregion
+  }
+  internal sealed class GqM : GFZ
+  {
+    private uGy subscribedServices = new uGy();
+
+    #region constructor
+
+    internal GqM(object owner, string name, string xmlName, int access, int addUsage, int modUsage) : base(owner, name, xmlName, access, addUsage, modUsage)
+    {
+
+    }
+    #endregion
+
+    #region methods
+
+    internal override string Zg()
+    {
+      string result = "";
+      return result;
+    }
+
+    internal override bool ZX()
+    {
+      bool result = false;
+      return result;
+    }
+
+    internal override string Zq()
+    {
+      string result = "";
+      return result;
+    }
+
+    internal override void XW(string value)
+    {
+      this.subscribedServices = new uGy();
+      try
+      {
+        GPj parser = new GPj();
+        parser.Sp(true);
+        parser.gt("<SubscribedServices>" + value + "</SubscribedServices>");
+        parser.Sy("/SubscribedServices");
+        uGy services = parser.Ag();
+        for (int serviceIndex = 0; serviceIndex < services.Count; serviceIndex++)
+        {
+          uGy elements = ((uni) services[serviceIndex]).K();
+          string serviceName = "";
+          string domain = "";
+          string status = "";
+          for (int elementIndex = 0; elementIndex < elements.Count; elementIndex++)
+          {
+            uni element = (uni) elements[elementIndex];
+            if (element.u().Equals("Name"))
+            {
+              serviceName = element.WG();
+            }
+            else if (element.u().Equals("Domain"))
+            {
+              domain = element.WG();
+            }
+            else if (element.u().Equals("ServiceStatus"))
+            {
+              status = element.WG();
+            }
+          }
+          this.subscribedServices.Add(new GqP(serviceName, domain, status));
+        }
+      }
+      catch (GKa)
+      {
+      }
+    }
+
+    public uGy N()
+    {
+      uGy result = subscribedServices;
+      return result;
+    }
+    #endregion
+  }
+}

@@ -1,0 +1,954 @@
+using System;
+namespace rqo240H {
+		/// Stored procedure that adds sales receipts.
+		internal class SalesReceiptAdd : lqu, MM {
+			/// Adds a Sales Receipt to the QuickBooks Application
+			/// <param name="Arguments"> Parameters for the stored procedure.</param>
+			public void mU(llT Arguments) {
+
+				// The request object is built from the arguments before the try block. A failure
+				// here is not wrapped in iG, unlike failures inside InternalExecute.
+				GjF rq = new GjF(Arguments);
+				try {
+					this.InternalExecute(Arguments, rq);
+				}
+				catch(Exception ex) {
+					throw new iG(ex);
+				}
+			}
+
+			/// Returns a string of metadata that can be optionally appended to the configuration string and used to create data source based resource defaults.
+			/// <returns>A string of metadata.</returns>
+            public string mj() {
+				// No metadata is offered, so no defaults are appended to the configuration string.
+				string metadata = "";return metadata;
+			}
+
+
+			/// <param name="Arguments"> Parameters for the stored procedure.</param>
+			/// <param name="rq"> The sales receipt request.</param>
+			private void InternalExecute(llT Arguments, GjF rq) {
+
+				lMS customerRq = new lMS(Arguments);
+				string customerName = Arguments.Wo("customername");
+				string customerId = Arguments.Wo("customerid");
+
+				// The batch flag is compared as text with "true" through Ro.uN. The same flag
+				// picks both the extra customer step and the aggregate output further on.
+				bool isBatchRequest = Ro.uN(Arguments.Wo("isBatchRequest"), "true");
+
+				if(isBatchRequest) {
+					// This customer step runs only for batch requests, before the customer query
+					// below. It receives the id and the name through Ro.uo.
+					oM(customerRq, Arguments, Ro.uo(customerId, customerName));
+				}
+
+				r(Arguments, "CustomerQuery", (string)null);
+				try {
+					// A customer name takes precedence: the id is used only when the name check
+					// fails. Only one of the two ends up on the receipt.
+					if(!Ro.bo(customerName)) {
+						oV(Arguments, customerRq, customerName);
+						rq.s(customerName);
+					}
+					else if(!Ro.bo(customerId)) {
+						oQ(Arguments, customerRq, customerId);
+						rq.h(customerId);
+					}
+				}
+				catch(Exception ex) {
+					throw new iG(ex);
+				}
+				finally
+				{
+					// The customer query text is recorded in the finally block, so it is kept
+					// whether the lookup succeeded or threw.
+					r(Arguments, (string)null, customerRq.Hq());
+				}
+				b(Arguments, "CustomerQuery", customerRq.HX());
+
+				// Billing and shipping addresses come from the customer query result, so the
+				// lookup above must run first.
+				rq.C(this.F(Arguments, "billing", customerRq.b()));
+				rq.Cd(this.F(Arguments, "shipping", customerRq.PJ()));
+				
+				this.F(Arguments, rq);
+				r(Arguments, rq);
+
+				if(isBatchRequest)
+				{
+					// Batch mode is flagged before the request is built and sent, so the later
+					// slicing finds the message wrapper.
+					rq.Sd(1);
+				}
+				
+				r(Arguments, "SalesReceiptAdd", (string)null);
+
+				// When this check on writetofile holds, the request is sent and its response is
+				// read back. Otherwise the request is only marked FullRequest=True and its text is
+				// handed to cc, so nothing reaches the accounting program.
+				if(Ro.bo(Arguments.Wo("writetofile"))) {
+					try {
+						p(Arguments, rq);
+					}
+					catch(Exception ex) {
+						throw new iG(ex);
+					}
+					finally
+					{
+						// The sent request text is recorded even when sending fails.
+						r(Arguments, (string)null, rq.Hq());
+					}
+					b(Arguments, "SalesReceiptAdd", null);
+					this.T(Arguments, rq);
+					if(isBatchRequest)
+					{
+						string xml = rq.Hq();
+						// The batch aggregate is the slice from the first SalesReceiptAddRq
+						// element up to the closing QBXMLMsgsRq tag. IndexOf returns -1 for a
+						// marker that is absent, so both markers must stay in step with the
+						// element names the request writes.
+						int startIndex = xml.IndexOf("<SalesReceiptAddRq>");
+						int endIndex = xml.IndexOf("</QBXMLMsgsRq>");
+						string parsedAggXml = lVc.i(xml, startIndex, endIndex);
+						// In batch mode the caller gets this aggregate text instead of the result
+						// fields that x writes in the non-batch branch.
+						Arguments.aZ("QBBatchRequestAggregate", parsedAggXml);
+						Arguments.SY();
+					}
+					else
+					{
+						this.x(Arguments, rq);
+					}
+				}
+				else {
+					rq.Sk("FullRequest=True");
+					cc(Arguments, rq.Hq());
+				}
+			}
+
+			/// Used to retrieve the number of additional requests that have been added to the request.
+			/// <returns> An integer representing the number of additional requests.</returns>
+			protected internal override int Hg() {
+				// This procedure never adds follow-up requests, so the count is always zero.
+				int Addi = 0;return Addi;
+			}
+		}
+
+	/// The base class for stored procedures accessing statement charge data.
+	internal class StatementChargeProcedure : lSy {
+		#region Request building functions
+
+		/// <returns>A string of metadata.</returns>
+		protected internal virtual string GetInputParams() 
+		{
+			// Each input named here is read by name in SetFields. A renamed entry must be renamed
+			// in both places.
+			string metadata = @"<input name=referencenumber             desc='The transaction reference number.'/><input name=customername                desc='The name of the customer on the statement charge.'/><input name=customerid                  desc='The id of the customer on the statement charge.'/><input name=date                        desc='The date of the transaction.'/><input name=itemname                    desc='The item name.'/><input name=itemid                      desc='The item identifier.'/><input name=quantity                    desc='Quantity in stock for this inventory item.'/><input name=unitofmeasure               desc='Unit of measure describing the Quantity.'/><input name=rate                        desc='The unit rate charged for this item.'/><input name=amount                      desc='Total amount for this item.'/><input name=description                 desc='A textual description for the statement charge.'/><input name=accountsreceivable          desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><input name=accountsreceivableid        desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><input name=class                       desc='A reference to the class of transaction.'/><input name=classid                     desc='A reference to the class of transaction.'/><input name=billeddate                  desc='Date when the customer was billed.'/><input name=duedate                     desc='Date when the payment is due.'/>";
+			return metadata;
+		}
+			/// Sets the request fields from the stored procedure parameters.
+			/// <param name="Arguments"> Parameters for the stored procedure.</param>
+			/// <param name="rq"> Used for building the request.</param>
+		protected internal void SetFields(llT Arguments, GGW rq) {
+
+			// An argument that is absent (null) leaves its request field untouched. An empty
+			// string is still passed on.
+			try {
+				if(Arguments.Wo("referencenumber") != null) {
+					rq.RD(Arguments.Wo("referencenumber"));
+				}
+
+				if(Arguments.Wo("customername") != null) {
+					rq.u(Arguments.Wo("customername"));
+				}
+
+				if(Arguments.Wo("customerid") != null) {
+					rq.l(Arguments.Wo("customerid"));
+				}
+
+				if(Arguments.Wo("date") != null) {
+					rq.RV(lSy.y(Arguments.Wo("date")));
+				}
+
+				if(Arguments.Wo("itemname") != null) {
+					rq.RK(Arguments.Wo("itemname"));
+				}
+
+				if(Arguments.Wo("itemid") != null) {
+					rq.y(Arguments.Wo("itemid"));
+				}
+
+				if(Arguments.Wo("quantity") != null) {
+					// Quantity and rate are converted with 5 as the second argument of cT, and
+					// amount with 2.
+					rq.RG(lSy.cT(Arguments.Wo("quantity"), 5));
+				}
+
+				if(Arguments.Wo("customerid") != null) {
+					rq.l(Arguments.Wo("customerid"));
+				}
+
+				if(Arguments.Wo("unitofmeasure") != null) {
+					// Unit of measure is set through the generic Sk setter as a "name=value" pair.
+					rq.Sk("UnitOfMeasure=" + Arguments.Wo("unitofmeasure"));
+				}
+
+				if(Arguments.Wo("rate") != null) {
+					rq.Rs(lSy.cT(Arguments.Wo("rate"), 5));
+				}
+
+				if(Arguments.Wo("amount") != null) {
+					rq.K(lSy.cT(Arguments.Wo("amount"), 2));
+				}
+
+				if(Arguments.Wo("description") != null) {
+					rq.b(Arguments.Wo("description"));
+				}
+
+				if(Arguments.Wo("accountsreceivable") != null) {
+					rq.s(Arguments.Wo("accountsreceivable"));
+				}
+
+				if(Arguments.Wo("accountsreceivableid") != null) {
+					rq.G(Arguments.Wo("accountsreceivableid"));
+				}
+
+				if(Arguments.Wo("class") != null) {
+					rq.p(Arguments.Wo("class"));
+				}
+
+				if(Arguments.Wo("classid") != null) {
+					rq.V(Arguments.Wo("classid"));
+				}
+
+				if(Arguments.Wo("billeddate") != null) {
+					rq.D(Arguments.Wo("billeddate"));
+				}
+
+				if(Arguments.Wo("duedate") != null) {
+					rq.x(Arguments.Wo("duedate"));
+				}
+			}
+			catch(Exception ex) {
+				// Any failure while copying fields is rethrown wrapped in iG, so callers see one
+				// exception type.
+				throw new iG(ex);
+			}
+		}
+
+		
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> Used for building the request.</param>
+		protected internal void SetCommonFields(llT Arguments, GGW rq) {
+			int count = Arguments.Wa("customfield_name");
+			
+			bool AddOrUp = false;
+			
+			// Only TxnID, EditSequence and DataExtRet are asked back. The transaction id taken
+			// next feeds the custom-field requests.
+			rq.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
+			string TxnID = rq.WT();
+			// When custom field names are supplied, one request keyed by the transaction id is
+			// sent before the fields are staged. A second request is sent after the loop only if
+			// at least one non-empty name was staged.
+			if(count > 0) {
+				HandleCustomFieldResponse(Arguments, rq, TxnID);
+			}
+			
+			for(int i = 0;i < count;i++) {
+				string DataExtName = Arguments.ag("customfield_name", i);
+
+				// Entries with an empty name are skipped. Their values are ignored even if
+				// present.
+				if(!Ro.bo(DataExtName)) {
+					string DataExtValue = Arguments.ag("customfield_value", i);
+					// A missing value becomes an empty string, so the named field is still
+					// written.
+					DataExtValue = DataExtValue == null ? "" : DataExtValue;
+					rq.l(DataExtName, DataExtValue);
+					AddOrUp = true;
+				}
+			}
+			
+			if(AddOrUp) {
+				HandleCustomFieldResponse(Arguments, rq, TxnID);
+			}
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq">The request holding the response.</param>
+		protected internal void GetFields(llT Arguments, GGW rq) {
+			// An empty selection list means every field is written.
+			this.GetFields(Arguments, rq, new lTq<string>());
+		}
+
+		/// Retrieves a set of user specified fields from the response.
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq">The request holding the response.</param>
+		/// <param name="fieldsToRetrieve">A list of desired fields.</param>
+		protected internal void GetFields(llT Arguments, GGW rq, lTq<string> fieldsToRetrieve) {
+			this.GetFields(Arguments, rq, "", fieldsToRetrieve);
+		}
+		
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq">The request holding the response.</param>
+		/// <param name="nextRequest">The value returned as the next rows request.</param>
+		/// <param name="fieldsToRetrieve">A list of desired fields.</param>
+		protected internal void GetFields(llT Arguments, GGW rq, string nextRequest, lTq<string> fieldsToRetrieve) {
+			try {
+				WriteFields(Arguments, rq, fieldsToRetrieve);
+
+				// If there are more outputs to be returned from another request, send AdditionalRequests
+				Arguments.aZ("rows@next", nextRequest);
+				Arguments.SY();
+
+			}
+			catch(Exception ex) {
+				throw new iG(ex);
+			}
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rs"> The request holding the response.</param>
+		/// <param name="fieldsToRetrieve">A list of selected fields to retrieve.</param>
+		protected internal void WriteFields(llT Arguments, GGW rs, lTq<string> fieldsToRetrieve) {
+			int fieldCount = fieldsToRetrieve.i();
+
+			b(Arguments, null, rs.HX());
+					bool fieldOption;
+						// With an empty list every output is written. With a non-empty list only
+						// the fields the list names are written. The same rule repeats for each
+						// field below.
+						fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnID");
+						if(!fieldOption) {
+				Arguments.aZ("id", rs.WT());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnNumber");
+						if(!fieldOption) {
+				Arguments.aZ("txnnumber", rs.Sk("TransactionNumber"));
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("RefNumber");
+						if(!fieldOption) {
+				Arguments.aZ("referencenumber", rs.WV());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("CustomerRef");
+						if(!fieldOption) {
+				Arguments.aZ("customerid", rs.y());
+				Arguments.aZ("customername", rs.x());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnDate");
+						if(!fieldOption) {
+				Arguments.aZ("date", rs.Wi());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ItemRef");
+						if(!fieldOption) {
+				Arguments.aZ("itemid", rs.M());
+				Arguments.aZ("itemname", rs.K());
+				}
+
+			// With a selection list present, quantity is also left out when its response value
+			// fails the Ro.bo check. Rate, amount and balance follow the same rule.
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Quantity") || Ro.bo(rs.WG()));
+						if(!fieldOption) {
+				Arguments.aZ("quantity", rs.WG());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("UnitOfMeasure");
+						if(!fieldOption) {
+				Arguments.aZ("unitofmeasure", rs.Sk("UnitOfMeasure"));
+				}
+
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Rate") || Ro.bo(rs.Wu()));
+						if(!fieldOption) {
+				Arguments.aZ("rate", rs.Wu());
+				}
+
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Amount") || Ro.bo(rs.l()));
+						if(!fieldOption) {
+				Arguments.aZ("amount", rs.l());
+				}
+
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("BalanceRemaining") || Ro.bo(rs.T()));
+						if(!fieldOption) {
+				Arguments.aZ("balance", rs.T());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("Desc");
+						if(!fieldOption) {
+				Arguments.aZ("description", rs.e());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ARAccountRef");
+						if(!fieldOption) {
+				Arguments.aZ("accountsreceivableid", rs.G());
+				Arguments.aZ("accountsreceivable", rs.u());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ClassRef");
+						if(!fieldOption) {
+				Arguments.aZ("classid", rs.i());
+				Arguments.aZ("class", rs.h());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("BilledDate");
+						if(!fieldOption) {
+				Arguments.aZ("billeddate", rs.V());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("DueDate");
+						if(!fieldOption) {
+				Arguments.aZ("duedate", rs.D());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("IsPaid");
+						if(!fieldOption) {
+				// Concatenating the bool with "" turns it into its text form, "True" or "False".
+				Arguments.aZ("ispaid", rs.F() + "");
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("EditSequence");
+						if(!fieldOption) {
+				Arguments.aZ("editsequence", rs.Sk("EditSequence"));
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeCreated");
+						if(!fieldOption) {
+				Arguments.aZ("timecreated", rs.Sk("TimeCreated"));
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeModified");
+						if(!fieldOption) {
+				Arguments.aZ("timemodified", rs.Sk("TimeModified"));
+				}
+
+			
+			// Custom field values from the response are written after the fixed fields.
+			this.F(Arguments, rs.HX());
+		}
+
+		#endregion
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> The request to send.</param>
+		protected internal void SendRequest(llT Arguments, GGW rq) {
+			// Each send helper first prepares the request for its own kind of call and then hands
+			// it to lay.Ij: Wh for the main send, Rp with the transaction id for custom fields,
+			// and Wy and Wx for the secondary and tertiary requests.
+			rq.Wh();
+			lay.Ij(rq, Arguments, null);
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> The request to send.</param>
+		/// <param name="txnId"> The transaction identifier.</param>
+		protected internal void HandleCustomFieldResponse(llT Arguments, GGW rq, string txnId) {
+			rq.Rp(txnId);
+			lay.Ij(rq, Arguments, null);
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> The request to send.</param>
+		protected internal void SendSecondaryRequest(llT Arguments, GGW rq) {
+			rq.Wy();
+			lay.Ij(rq, Arguments, null);
+		}
+				 
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> The request to send.</param>
+		protected internal void SendTertiaryRequest(llT Arguments, GGW rq) {
+			rq.Wx();
+			lay.Ij(rq, Arguments, null);
+		}
+
+		/// <summary>
+		/// Output names here must match the keys written in WriteFields. The list ends with the
+		/// shared outputs from lSy.djs.
+		/// </summary>
+		public static string OutputParams = "<output name=id                          desc='The unique identifier for this statement charge.'/><output name=txnnumber                   desc='The transaction number.'/><output name=referencenumber             desc='The transaction reference number.'/><output name=customername                desc='The name of the customer on the statement charge.'/><output name=customerid                  desc='The id of the customer on the statement charge.'/><output name=date                        desc='The date of the transaction.'/><output name=itemname                    desc='The item name.'/><output name=itemid                      desc='The item identifier.'/><output name=quantity                    desc='Quantity in stock for this inventory item.'/><output name=unitofmeasure               desc='Unit of measure describing the Quantity.'/><output name=rate                        desc='The unit rate charged for this item.'/><output name=amount                      desc='Total amount for this item.'/><output name=balance                     desc='The unpaid amount for this statement charge.'/><output name=description                 desc='A textual description for the statement charge.'/><output name=accountsreceivable          desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><output name=accountsreceivableid        desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><output name=class                       desc='A reference to the class of transaction.'/><output name=classid                     desc='A reference to the class of transaction.'/><output name=billeddate                  desc='Date when the customer was billed.'/><output name=duedate                     desc='Date when the payment is due.'/><output name=ispaid                      desc='Indicates whether this statement charge has been paid.'/><output name=timecreated                 desc='The time the statement charge was created.'/><output name=timemodified                desc='The time the statement charge was modified.'/>" + lSy.djs;
+	}
+
+
+	/// <summary>Stored procedure that adds statement charges.</summary>
+	internal class StatementChargeAdd : StatementChargeProcedure, MM {
+		/// Adds a Statement Charge (Charge) to the QuickBooks Application
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		public void mU(llT Arguments) {
+			// The request is built outside the try block, so a failure while building it is not
+			// wrapped in iG.
+			GGW rq = new GGW(Arguments);
+				try {
+					this.InternalExecute(Arguments, rq);
+				}
+				catch(Exception ex) {
+					throw new iG(ex);
+				}
+			}
+
+				/// Returns a string of metadata that can be optionally appended to the configuration string and used to create data source based resource defaults.
+				/// <returns>A string of metadata.</returns>
+            public string mj() {
+				string metadata = "";return metadata;
+			}
+
+			/// <param name="Arguments"> Parameters for the stored procedure.</param>
+			/// <param name="requestProcessor"> The statement charge request.</param>
+			private void InternalExecute(llT Arguments, GGW requestProcessor) {
+
+				string customerName = Arguments.Wo("customername");
+				string customerId   = Arguments.Wo("customerid");
+				string itemName     = Arguments.Wo("itemname");
+				string itemId       = Arguments.Wo("itemid");
+
+				// Each charge needs either a customer name or id, and either an item name or id.
+				// The check runs before any request field is set.
+				if(!w(customerName) && !w(customerId) ) {
+					throw Goy.F("500", "Customer name or id is missing.", new object[0]);
+				}
+				if( !w(itemName) && !w(itemId)) {
+					throw Goy.F("500", "Item name or id is missing.", new object[0]);
+				}
+				base.SetFields(Arguments, requestProcessor);
+				
+				// Batch mode is flagged before sending, so the aggregate slice below can find its
+				// markers.
+				if(Ro.uN(Arguments.Wo("isBatchRequest"), "true"))
+				{
+					requestProcessor.Sd(1);
+				}					
+				
+				r(Arguments, "ChargeAdd", (string)null);
+				
+				if(Ro.bo(Arguments.Wo("writetofile"))) {
+					try {
+						SendRequest(Arguments, requestProcessor);
+					}
+					catch(Exception ex) {
+						throw new iG(ex);
+					}
+					finally
+					{
+						// The request text is recorded whether the send succeeded or not.
+						r(Arguments, (string)null, requestProcessor.Hq());
+					}
+					b(Arguments, "ChargeAdd", null);
+					// Custom fields are handled after the charge is added, because their requests
+					// need the new transaction id.
+					SetCommonFields(Arguments, requestProcessor);
+					if(Ro.uN(Arguments.Wo("isBatchRequest"), "true"))
+					{
+						// Update Aggregate return value
+						string xml = requestProcessor.Hq();
+						// The slice runs from the first ChargeAddRq element to the closing
+						// QBXMLMsgsRq tag. A missing marker gives -1 from IndexOf.
+						int startIndex = xml.IndexOf("<ChargeAddRq>");
+						int endIndex = xml.IndexOf("</QBXMLMsgsRq>");
+						string parsedAggXml = lVc.i(xml, startIndex, endIndex);
+						Arguments.aZ("QBBatchRequestAggregate", parsedAggXml);
+						Arguments.SY();
+					}
+					else
+					{
+						GetFields(Arguments, requestProcessor);
+					}
+				}
+							else {
+								// When the writetofile check fails, the charge is not sent. Its
+								// full request text is passed to cc instead.
+								requestProcessor.Sk("FullRequest=True");
+								cc(Arguments, requestProcessor.Hq());
+							}
+							
+			}
+
+			/// Used to retrieve the number of additional requests that have been added to the request.
+			/// <returns> An integer representing the number of additional requests.</returns>
+			protected internal override int Hg() {
+				// No follow-up requests are ever added.
+				int addrequest = 0;
+				return addrequest; 
+			}
+		}
+
+	/// The base class for stored procedures accessing time tracking data.
+	internal class TimeTrackingProcedure : lSy {
+		#region Request building functions
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> Used for building the request.</param>
+		protected internal void SetFields(llT Arguments, GGu rq) {
+			// The status is matched after ToLower, so case does not matter. Each bs-prefixed
+			// spelling maps to the same code as its plain form: empty 0, billable 1, notbillable
+			// 2, hasbeenbilled 3. An empty value sets no status at all.
+			if(!Ro.bo(Arguments.Wo("billablestatus"))) {
+				string stat = Arguments.Wo("billablestatus").ToLower();
+
+				if(stat.Equals("empty")) {
+					rq.l(0);
+				}
+				else if(stat.Equals("billable")) {
+					rq.l(1);
+				}
+				else if(stat.Equals("notbillable")) {
+					rq.l(2);
+				}
+				else if(stat.Equals("hasbeenbilled")) {
+					rq.l(3);
+				}
+				else if(stat.Equals("bsempty")) {
+					rq.l(0);
+				}
+				else if(stat.Equals("bsbillable")) {
+					rq.l(1);
+				}
+				else if(stat.Equals("bsnotbillable")) {
+					rq.l(2);
+				}
+				else if(stat.Equals("bshasbeenbilled")) {
+					rq.l(3);
+				}
+				else {
+					// Any other status text stops the procedure before further fields are set.
+					throw Goy.F("500", "Unknown {0}. Please set one of the following: {1}.", new object[] { "BillableStatus", "Empty, Billable, NotBillable, HasBeenBilled" });
+				}
+			}
+
+			if(this.w(Arguments.Wo("customername"))) {
+				rq.u(Arguments.Wo("customername"));
+			}
+
+			// The key is spelled customerId here, in InputParams and in WriteFields. Changing one
+			// spelling means changing all of them.
+			if(this.w(Arguments.Wo("customerId"))) {
+				rq.G(Arguments.Wo("customerId"));
+			}
+
+			if(this.w(Arguments.Wo("duration"))) {
+				rq.T(Arguments.Wo("duration"));
+			}
+
+			if(this.w(Arguments.Wo("employeeid"))) {
+				rq.V(Arguments.Wo("employeeid"));
+			}
+
+			if(this.w(Arguments.Wo("employeename"))) {
+				rq.i(Arguments.Wo("employeename"));
+			}
+
+			if(this.w(Arguments.Wo("notes"))) {
+				rq.h(Arguments.Wo("notes"));
+			}
+
+			if(this.w(Arguments.Wo("class"))) {
+				// Class name and class id go through the generic Sk setter as "name=value" pairs.
+				// WriteFields reads them back under the same names.
+				rq.Sk("ClassName=" + Arguments.Wo("class"));
+			}
+
+			if(this.w(Arguments.Wo("classid"))) {
+				rq.Sk("ClassId=" + Arguments.Wo("classid"));
+			}
+
+			if(this.w(Arguments.Wo("payrollwageitemid"))) {
+				rq.y(Arguments.Wo("payrollwageitemid"));
+			}
+
+			if(this.w(Arguments.Wo("payrollwageitemname"))) {
+				rq.x(Arguments.Wo("payrollwageitemname"));
+			}
+
+			if(this.w(Arguments.Wo("serviceitemid"))) {
+				rq.e(Arguments.Wo("serviceitemid"));
+			}
+
+			if(this.w(Arguments.Wo("serviceitemname"))) {
+				rq.D(Arguments.Wo("serviceitemname"));
+			}
+
+			if(this.w(Arguments.Wo("date"))) {
+				// The date is converted by lSy.y before being set.
+				rq.F(lSy.y(Arguments.Wo("date")));
+			}
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> Used for building the request.</param>
+		protected internal void SetCommonFields(llT Arguments, GGu rq) {
+			int count = Arguments.Wa("customfield_name");
+			bool AddOrUp = false;
+			
+          	// Only TxnID, EditSequence and DataExtRet are asked back. The id read next keys the
+          	// custom-field requests.
+          	rq.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
+			string TxnID = rq.V();
+			// One request is sent before staging when any custom field names exist, and another
+			// after the loop only when a non-empty name was staged.
+			if(count > 0) {
+  				HandleCustomFieldResponse(Arguments, rq, TxnID);
+			}
+			
+          	for(int i = 0; i<count; i++) {
+    			string DataExtName = Arguments.ag("customfield_name", i);
+    			
+				if(!Ro.bo(DataExtName)) {
+      				string DataExtValue = Arguments.ag("customfield_value", i);
+      				// A null value becomes an empty string, so the named field is still written.
+      				DataExtValue = (DataExtValue == null) ? "" : DataExtValue;
+      				rq.V(DataExtName, DataExtValue);
+      				AddOrUp = true;
+    			}
+  			}
+
+  			if(AddOrUp) {
+          		HandleCustomFieldResponse(Arguments, rq, TxnID);
+			}
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq">The request holding the response.</param>
+		protected internal void GetFields(llT Arguments, GGu rq) {
+			// An empty selection list means every field is written.
+			this.WriteFields(Arguments, rq, new lTq<string>());
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rs"> The request holding the response.</param>
+		/// <param name="fieldsToRetrieve">A list of selected fields to retrieve.</param>
+		protected internal void WriteFields(llT Arguments, GGu rs, lTq<string> fieldsToRetrieve) {
+			int fieldCount = fieldsToRetrieve.i();
+			b(Arguments, null, rs.HX());
+
+						bool fieldOption;
+						fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("BillableStatus");
+						if(!fieldOption) {
+				// Only codes 0 to 3 are mapped back to names. Any other code leaves billablestatus
+				// unset.
+				switch(rs.i()) {
+					case 0:
+						Arguments.aZ("billablestatus", "Empty");
+					break;
+					case 1:
+						Arguments.aZ("billablestatus", "Billable");
+					break;
+					case 2:
+						Arguments.aZ("billablestatus", "NotBillable");
+					break;
+					case 3:
+						Arguments.aZ("billablestatus", "HasBeenBilled");
+					break;
+				}
+					}
+
+							fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("CustomerRef");
+						if(!fieldOption) {
+				// The customer id is written under customerId, matching the key SetFields reads.
+				Arguments.aZ("customerId", rs.J());
+				Arguments.aZ("customername", rs.T());
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("EntityRef");
+						if(!fieldOption) {
+				Arguments.aZ("employeename", rs.e());
+				Arguments.aZ("employeeid", rs.u());
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ClassRef");
+						if(!fieldOption) {
+				Arguments.aZ("classid", rs.Sk("ClassId"));
+				Arguments.aZ("class", rs.Sk("ClassName"));
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("PayrollItemWageRef");
+						if(!fieldOption) {
+				Arguments.aZ("payrollwageitemname", rs.y());
+				Arguments.aZ("payrollwageitemid", rs.N());
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ItemServiceRef");
+						if(!fieldOption) {
+				Arguments.aZ("serviceitemname", rs.z());
+				Arguments.aZ("serviceitemid", rs.D());
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("Duration");
+						if(!fieldOption) {
+				Arguments.aZ("duration", rs.p());
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("Notes");
+						if(!fieldOption) {
+				Arguments.aZ("notes", rs.r());
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnID");
+						if(!fieldOption) {
+				Arguments.aZ("id", rs.V());
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnDate") || Ro.bo(rs.gi());
+						if(!fieldOption) {
+				Arguments.aZ("date", rs.gi());
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeCreated") || Ro.bo(rs.Sk("TimeCreated"));
+						if(!fieldOption) {
+				Arguments.aZ("timecreated", rs.Sk("TimeCreated"));
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeModified") || Ro.bo(rs.Sk("TimeModified"));
+						if(!fieldOption) {
+				Arguments.aZ("timemodified", rs.Sk("TimeModified"));
+					}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("EditSequence");
+						if(!fieldOption) {
+				// The edit sequence is read under the lower-case name "editsequence".
+				Arguments.aZ("editsequence", rs.Sk("editsequence"));
+					}
+					
+			// Custom field values are written last, and then the row is finished with SY.
+			this.F(Arguments, rs.HX());
+			Arguments.SY();
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> The request to send.</param>
+		protected internal void SendRequest(llT Arguments, GGu rq) {
+			// The send helpers each prepare the request for their own kind of call before lay.Ij:
+			// gg for the main send, M with the transaction id for custom fields, and gS and gc for
+			// the secondary and tertiary requests.
+			rq.gg();
+			lay.Ij(rq, Arguments, null);
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> The request to send.</param>
+		/// <param name="txnId"> The transaction identifier.</param>
+		protected internal void HandleCustomFieldResponse(llT Arguments, GGu rq, string txnId) {
+			rq.M(txnId);
+			lay.Ij(rq, Arguments, null);
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> The request to send.</param>
+		protected internal void SendSecondaryRequest(llT Arguments, GGu rq) {
+			rq.gS();
+			lay.Ij(rq, Arguments, null);
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> The request to send.</param>
+		protected internal void SendTertiaryRequest(llT Arguments, GGu rq) {
+			rq.gc();
+			lay.Ij(rq, Arguments, null);
+		}
+
+		#endregion
+
+		public static string InputParams = "<input name='billablestatus'           desc='The billing status of this line item. If the billing status is empty (that is, if no billing status appears in QuickBooks), then no BillableStatus value will be returned.' value='Empty,Billable,NotBillable,HasBeenBilled' /><input name='customername'             desc='The Customer property indicates the Customer who has purchased goods or services from the company. Either CustomerId or CustomerName is required if BillableStatus is not bsNotBillable.' /><input name='customerId'               desc='The Customer property indicates the Customer who has purchased goods or services from the company. Either CustomerId or CustomerName is required if BillableStatus is not bsNotBillable.' /><input name='employeeid'               desc='A reference to the employee or subcontractor whose time is being tracked. The person is typically an Employee but may be a Vendor or an \"Other Name\" as well. Name/Id Reference Properties. Either EmployeeId or EmployeeName is required.' /><input name='employeename'             desc='A reference to the employee or subcontractor whose time is being tracked. The person is typically an Employee but may be a Vendor or an \"Other Name\" as well. Name/Id Reference Properties. Either EmployeeId or EmployeeName is required.' /><input name='notes'                    desc='Notes about this transaction.' /><input name='class'                    desc='A reference to the class of transaction.'/><input name='classid'                  desc='A reference to the class of transaction.'/><input name='payrollwageitemid'        desc='A payment scheme, such as \"Regular Pay\", \"Overtime Pay\", etc. This property may only be specified if (1) Employee in fact refers to an employee, and not a vendor or subcontractor, and (2) the \"Use time data to create paychecks\" option is selected for this employee (from within the QuickBooks UI.)' /><input name='payrollwageitemname'      desc='A payment scheme, such as \"Regular Pay\", \"Overtime Pay\", etc. This property may only be specified if (1) Employee in fact refers to an employee, and not a vendor or subcontractor, and (2) the \"Use time data to create paychecks\" option is selected for this employee (from within the QuickBooks UI.)' /><input name='serviceitemid'            desc='The type of work being performed. If a Customer is not specified, ServiceItem is not needed. If BillableStatus is set to bsBillable, then both ServiceItem and Customer are required.' /><input name='serviceitemname'          desc='The type of work being performed. If a Customer is not specified, ServiceItem is not needed. If BillableStatus is set to bsBillable, then both ServiceItem and Customer are required.' />";
+
+		/// <summary>
+		/// Output names must match the keys written in WriteFields. The list ends with the shared
+		/// outputs from lSy.djs.
+		/// </summary>
+		public static string OutputParams = "<output name='billablestatus'          desc='The billing status of this line item. If the billing status is empty (that is, if no billing status appears in QuickBooks), then no BillableStatus value will be returned.' /><output name='customername'            desc='The name of the customer who has purchased goods or services from the company.' /><output name='customerId'              desc='The ID of the customer who has purchased goods or services from the company.' /><output name='duration'                desc='The duration of time being tracked.Time is represented in hours followed by minutes, with the character \":\" (colon) separating them. For instance, two hours and thirty minutes is represented as \"2:30\".' /><output name='employeeid'              desc='A reference to the employee or subcontractor whose time is being tracked. The person is typically an Employee but may be a Vendor or an \"Other Name\" as well. Name/Id Reference Properties.' /><output name='employeename'            desc='A reference to the employee or subcontractor whose time is being tracked. The person is typically an Employee but may be a Vendor or an \"Other Name\" as well. Name/Id Reference Properties.' /><output name='notes'                   desc='Notes about this transaction.' /><output name='class'                   desc='A reference to the class of transaction.'/><output name='classid'                 desc='A reference to the class of transaction.'/><output name='payrollwageitemid'       desc='A payment scheme, such as \"Regular Pay\", \"Overtime Pay\", etc. This property may only be specified if (1) Employee in fact refers to an employee, and not a vendor or subcontractor, and (2) the \"Use time data to create paychecks\" option is selected for this employee (from within the QuickBooks UI.)' /><output name='payrollwageitemname'     desc='A payment scheme, such as \"Regular Pay\", \"Overtime Pay\", etc. This property may only be specified if (1) Employee in fact refers to an employee, and not a vendor or subcontractor, and (2) the \"Use time data to create paychecks\" option is selected for this employee (from within the QuickBooks UI.)' /><output name='id'                      desc='An Id is an alphanumerical identifier assigned by the server whenever an object is added to QuickBooks. It is guaranteed to be unique across all objects of the same type.' /><output name='serviceitemid'           desc='The type of work being performed. If a Customer is not specified, ServiceItem is not needed. If BillableStatus is set to bsBillable, then both ServiceItem and Customer are required.' /><output name='serviceitemname'         desc='The type of work being performed. If a Customer is not specified, ServiceItem is not needed. If BillableStatus is set to bsBillable, then both ServiceItem and Customer are required.' /><output name='timecreated'             desc='The time the entry was created.' /><output name='timemodified'            desc='The time the entry was modified.' /><output name='date'                    desc='The date of the transaction. The standard formatting for dates is YYYY-MM-DD; i.e., September 2, 2002 is formatted as 2002-09-02. When getting the value of a date property, the date will always be in this format.' />" + lSy.djs;
+	}
+
+	/// Stored procedure that adds time tracking entries.
+	internal class TimeTrackingAdd : TimeTrackingProcedure, MM {
+		#region Public member functions
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		public void mU(llT Arguments) {
+
+			GGu rq = new GGu(Arguments);
+
+			try {
+				this.InternalExecute(Arguments, rq);
+			}
+
+			catch(Exception ex) {
+				throw new iG(ex);
+			}
+
+		}
+
+		/// Returns a string of metadata that can be optionally appended to the configuration string and used to create data source based resource defaults.
+		/// <returns>A string of metadata</returns>
+        public string mj() {
+			string metadata = "";
+			return metadata;
+		}
+		#endregion 
+
+		#region private member functions
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="requestProcessor"> The time tracking request.</param>
+		private void InternalExecute(llT Arguments, GGu requestProcessor) {
+			// All fields, including the billable status check that may throw, are set before batch
+			// mode is flagged and before anything is sent.
+			this.SetFields(Arguments, requestProcessor);
+			
+			if(Ro.uN(Arguments.Wo("isBatchRequest"), "true"))
+			{
+				requestProcessor.Sd(1);
+			}					
+			
+			r(Arguments, "TimeTrackingAdd", (string)null);
+			
+			if(Ro.bo(Arguments.Wo("writetofile"))) {
+				try {
+					SendRequest(Arguments, requestProcessor);
+				}
+				catch(Exception ex) {
+					throw new iG(ex);
+				}
+				finally
+				{
+					// The request text is recorded even if sending throws.
+					r(Arguments, (string)null, requestProcessor.Hq());
+				}
+				b(Arguments, "TimeTrackingAdd", null);
+				// Custom fields follow the add, since their requests use the returned transaction
+				// id.
+				SetCommonFields(Arguments, requestProcessor);
+				if(Ro.uN(Arguments.Wo("isBatchRequest"), "true"))
+				{
+					// Update Aggregate return value
+					string xml = requestProcessor.Hq();
+					// The aggregate slice runs from the first TimeTrackingAddRq element to the
+					// closing QBXMLMsgsRq tag. A missing marker gives -1 from IndexOf.
+					int startIndex = xml.IndexOf("<TimeTrackingAddRq>");
+					int endIndex = xml.IndexOf("</QBXMLMsgsRq>");
+					string parsedAggXml = lVc.i(xml, startIndex, endIndex);
+					Arguments.aZ("QBBatchRequestAggregate", parsedAggXml);					
+					Arguments.SY();
+				}
+				else
+				{
+					GetFields(Arguments, requestProcessor);
+				}				
+			}
+			else {
+				// When the writetofile check fails, the entry is not sent. Its full request text
+				// is passed to cc instead.
+				requestProcessor.Sk("FullRequest=True");
+				cc(Arguments, requestProcessor.Hq());
+			}
+		}
+
+		/// Used to retrieve the number of additional requests that have been added to the request.
+		/// <returns> An integer representing the number of additional requests.</returns>
+		protected internal override int Hg() {
+			// No follow-up requests are ever added.
+			int Addi = 0;
+			return Addi;
+		}
+		#endregion
+	}
+}

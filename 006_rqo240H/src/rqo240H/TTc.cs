@@ -1,0 +1,665 @@
+using System;
+using System.Collections;
+using ZenraRa;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// Holds one ODBC descriptor: header fields live here, per-record fields live in the TTZ
+	/// collection, and every public entry point starts with base.V() and returns its result through
+	/// F.
+	/// </summary>
+	internal sealed class TTc : TTW
+	{
+		private TTj connection;
+		private TTZ records;
+		private TVj listener;
+		private short allocType;
+		private int arraySize;
+		private int bindType;
+		private int usage;
+		private IntPtr arrayStatusPtr;
+		private IntPtr bindOffsetPtr;
+		private IntPtr rowsProcessedPtr;
+
+		public short AllocType
+		{
+			get
+			{
+				short result = allocType;
+				return result;
+			}
+			set
+			{
+				allocType = value;
+			}
+		}
+
+		public int ArraySize
+		{
+			get
+			{
+				int result = arraySize;
+				return result;
+			}
+			set
+			{
+				arraySize = value;
+			}
+		}
+
+		public int BindType
+		{
+			get
+			{
+				int result = bindType;
+				return result;
+			}
+			set
+			{
+				bindType = value;
+			}
+		}
+
+		public int Usage
+		{
+			get
+			{
+				int result = usage;
+				return result;
+			}
+			set
+			{
+				usage = value;
+			}
+		}
+
+		public int Count
+		{
+			get
+			{
+				int result = records.T;
+				return result;
+			}
+		}
+
+		public IntPtr ArrayStatusPtr
+		{
+			get
+			{
+				IntPtr result = arrayStatusPtr;
+				return result;
+			}
+			set
+			{
+				arrayStatusPtr = value;
+			}
+		}
+
+		public IntPtr BindOffsetPtr
+		{
+			get
+			{
+				IntPtr result = bindOffsetPtr;
+				return result;
+			}
+			set
+			{
+				bindOffsetPtr = value;
+			}
+		}
+
+		public IntPtr RowsProcessedPtr
+		{
+			get
+			{
+				IntPtr result = rowsProcessedPtr;
+				return result;
+			}
+			set
+			{
+				rowsProcessedPtr = value;
+			}
+		}
+
+		public IEnumerable Records
+		{
+			get
+			{
+				IEnumerable result;
+				if (records == null)
+				{
+					records = new TTZ(this);
+				}
+				result = records;
+				return result;
+			}
+		}
+
+		internal TTj Connection => connection;
+
+		override internal TTD Utm
+		{
+			get
+			{
+				TTD result;
+				if (connection != null)
+				{
+					result = connection.Utm;
+				}
+				else
+				{
+					result = null;
+				}
+				return result;
+			}
+		}
+
+		public TTc(TTj owner)
+		{
+			connection = owner;
+			Initialize();
+		}
+
+		public int CopyDesc(TTc target)
+		{
+			int result;
+			if (Utm != null)
+			{
+				Utm.w(TTD.f, "SQLCopyDesc", "targetDescHandle: {0}", target);
+			}
+			base.V();
+			Copy(this, target);
+			result = base.F(null);
+			return result;
+		}
+
+		/// <summary>
+		/// The descriptor is detached from its connection before base.UtY releases it; a descriptor
+		/// with no connection is only released.
+		/// </summary>
+		public int FreeHandle()
+		{
+			int result;
+			if (Utm != null)
+			{
+				Utm.i(TTD.f, "SQLFreeHandle", "handleType: SQL_HANDLE_DESC(4)");
+			}
+			base.V();
+			if (connection != null)
+			{
+				connection.UdS(this);
+			}
+			result = base.UtY();
+			return result;
+		}
+
+		public int GetDescField(short recNumber, short fieldIdentifier, IntPtr value, long bufferLength, IntPtr stringLength, int encoding)
+		{
+			if (Utm != null)
+			{
+				Utm.V(TTD.f, "SQLGetDescField", "recNumber: {0}, fieldIdentifier: {1}, value: {2}, bufferLength: {3}, stringLength: {4}", recNumber, fieldIdentifier, value, bufferLength, stringLength);
+			}
+			base.V();
+			TTy diagnostic = null;
+			TBZ field = null;
+			// Passing create = true means reading a field of a record that does not exist yet
+			// creates that record.
+			TTP record = GetRecord((int)recNumber, true);
+			switch (fieldIdentifier)
+			{
+				// An unknown field identifier returns the diagnostic TTx.u and writes nothing to
+				// value or stringLength.
+				default:
+					{
+						diagnostic = TTx.u;
+						break;
+					}
+				case 1099:
+					field = new TBZ(fieldIdentifier, TBP.X, allocType);
+					break;
+				case 20:
+					field = new TBZ(fieldIdentifier, TBP.tiz, arraySize);
+					break;
+				case 21:
+					field = new TBZ(fieldIdentifier, TBP.Kw, arrayStatusPtr);
+					break;
+				case 24:
+					field = new TBZ(fieldIdentifier, TBP.Kw, bindOffsetPtr);
+					break;
+				case 25:
+					field = new TBZ(fieldIdentifier, TBP.tiz, bindType);
+					break;
+				case 1001:
+					field = new TBZ(fieldIdentifier, TBP.X, records.T);
+					break;
+				case 34:
+					field = new TBZ(fieldIdentifier, TBP.Kw, rowsProcessedPtr);
+					break;
+				case 11:
+					field = new TBZ(fieldIdentifier, TBP.tiz, record.G);
+					break;
+				case 22:
+					field = new TBZ(fieldIdentifier, TBP.biY, record.mae);
+					break;
+				case 23:
+					field = new TBZ(fieldIdentifier, TBP.biY, record.maf);
+					break;
+				case 12:
+					field = new TBZ(fieldIdentifier, TBP.tiz, record.f);
+					break;
+				case 17:
+					field = new TBZ(fieldIdentifier, TBP.biY, record.mag);
+					break;
+				case 2:
+					field = new TBZ(fieldIdentifier, TBP.X, record.k);
+					break;
+				case 1010:
+					field = new TBZ(fieldIdentifier, TBP.Kw, record.o);
+					break;
+				case 1007:
+					field = new TBZ(fieldIdentifier, TBP.X, record.u);
+					break;
+				case 26:
+					field = new TBZ(fieldIdentifier, TBP.X, record.K());
+					break;
+				case 6:
+					field = new TBZ(fieldIdentifier, TBP.tiz, record.maj);
+					break;
+				case 9:
+					field = new TBZ(fieldIdentifier, TBP.X, record.s);
+					break;
+				case 1009:
+					field = new TBZ(fieldIdentifier, TBP.Kw, record.y());
+					break;
+				case 18:
+					field = new TBZ(fieldIdentifier, TBP.biY, record.c);
+					break;
+				case 1003:
+					field = new TBZ(fieldIdentifier, TBP.tiz, record.mal);
+					break;
+				case 27:
+					field = new TBZ(fieldIdentifier, TBP.biY, record.mam);
+					break;
+				case 28:
+					field = new TBZ(fieldIdentifier, TBP.biY, record.x);
+					break;
+				case 29:
+					field = new TBZ(fieldIdentifier, TBP.biY, record.man);
+					break;
+				case 1011:
+					field = new TBZ(fieldIdentifier, TBP.biY, record.r);
+					break;
+				case 1008:
+					field = new TBZ(fieldIdentifier, TBP.X, record.w);
+					break;
+				case 32:
+					field = new TBZ(fieldIdentifier, TBP.tiz, record.O());
+					break;
+				case 1013:
+					field = new TBZ(fieldIdentifier, TBP.tiz, record.j);
+					break;
+				case 1004:
+					field = new TBZ(fieldIdentifier, TBP.Kw, record.mao);
+					break;
+				case 33:
+					field = new TBZ(fieldIdentifier, TBP.X, record.a);
+					break;
+				case 1005:
+					field = new TBZ(fieldIdentifier, TBP.X, record.N());
+					break;
+				case 35:
+					field = new TBZ(fieldIdentifier, TBP.X, record.t);
+					break;
+				case 1006:
+					field = new TBZ(fieldIdentifier, TBP.X, record.P);
+					break;
+				case 16:
+					field = new TBZ(fieldIdentifier, TBP.biY, record.maq);
+					break;
+				case 13:
+					field = new TBZ(fieldIdentifier, TBP.X, record.H);
+					break;
+				case 15:
+					field = new TBZ(fieldIdentifier, TBP.biY, record.mar);
+					break;
+				case 1002:
+					field = new TBZ(fieldIdentifier, TBP.X, record.mas);
+					break;
+				case 14:
+					field = new TBZ(fieldIdentifier, TBP.biY, record.mat);
+					break;
+				case 1012:
+					field = new TBZ(fieldIdentifier, TBP.X, record.mau);
+					break;
+				case 8:
+					field = new TBZ(fieldIdentifier, TBP.X, record.K(record.mav, 0));
+					break;
+				case 10:
+					field = new TBZ(fieldIdentifier, TBP.X, record.l);
+					break;
+			}
+			int result;
+			if (diagnostic != null)
+			{
+				result = F(diagnostic);
+			}
+			else
+			{
+				if (field != null)
+				{
+					// bufferLength is cut to short before the call, so values above 32767 wrap
+					// around and become negative.
+					diagnostic = TTF.s(field, value, (int)(short)bufferLength, stringLength, typeof(int), encoding);
+				}
+				result = F(diagnostic);
+			}
+			return result;
+		}
+
+		public int GetDescRec(short recNumber, IntPtr name, short bufferLength, IntPtr stringLength, IntPtr type, IntPtr subType, IntPtr length, IntPtr precision, IntPtr scale, IntPtr nullable, int encoding)
+		{
+			if (Utm != null)
+			{
+				Utm.q(TTD.f, "SQLGetDescRec", "recNumber: {0}, name: {1}, bufferLength: {2}, stringLength: {3}, type: {4}, subType: {5}, length: {6}, precision: {7}, scale: {8}, nullable: {9}", recNumber, name, bufferLength, stringLength, type, subType, length, precision, scale, nullable);
+			}
+			base.V();
+			TTy diagnostic = null;
+			TTP record = GetRecord((int)recNumber, true);
+			int result;
+			// Fields are written in a fixed order (name, type, subtype, length, precision, scale,
+			// nullable), and the first one that fails stops the rest, so later output pointers are
+			// left as they were.
+			if ((diagnostic = TTF.F(record.r, name, (int)bufferLength, stringLength, typeof(int), true, encoding)) != null)
+			{
+				result = F(diagnostic);
+			}
+			else
+			{
+				if ((diagnostic = TTF.p(record.mas, type)) != null)
+				{
+					result = F(diagnostic);
+				}
+				else
+				{
+					if ((diagnostic = TTF.p(record.u, subType)) != null)
+					{
+						result = F(diagnostic);
+					}
+					else
+					{
+						if ((diagnostic = TTF.T((int)record.j, length)) != null)
+						{
+							result = F(diagnostic);
+						}
+						else
+						{
+							if ((diagnostic = TTF.p(record.N(), precision)) != null)
+							{
+								result = F(diagnostic);
+							}
+							else
+							{
+								if ((diagnostic = TTF.p(record.P, scale)) != null)
+								{
+									result = F(diagnostic);
+								}
+								else
+								{
+									if ((diagnostic = TTF.p(record.w, nullable)) != null)
+									{
+										result = F(diagnostic);
+									}
+									else
+									{
+										result = base.F(null);
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+			return result;
+		}
+
+		public int SetDescField(short recNumber, short fieldIdentifier, IntPtr value, long bufferLength, int encoding)
+		{
+			if (Utm != null)
+			{
+				Utm.w(TTD.f, "SQLSetDescField", "recNumber: {0}, fieldIdentifier: {1}, value: {2}, bufferLength: {3}", recNumber, fieldIdentifier, value, bufferLength);
+			}
+			base.V();
+			TTy diagnostic = null;
+			TTP record = GetRecord((int)recNumber, true);
+			switch (fieldIdentifier)
+			{
+				// Fields listed here with only a break are accepted and left unchanged, so setting
+				// them returns success without any diagnostic.
+				case 1099:
+					break;
+				case 20:
+					arraySize = TTF.G(value);
+					break;
+				case 21:
+					arrayStatusPtr = value;
+					break;
+				case 24:
+					bindOffsetPtr = value;
+					break;
+				case 25:
+					bindType = TTF.G(value);
+					break;
+				case 1001:
+					// Writing 1001 changes the record count through records.G; records is touched
+					// directly here, while GetRecord above has already created it.
+					records.G = TTF.V(value);
+					break;
+				case 34:
+					rowsProcessedPtr = value;
+					break;
+				case 11:
+				case 12:
+				case 17:
+				case 22:
+				case 23:
+					break;
+				case 2:
+					record.A(TTF.V(value));
+					break;
+				case 1010:
+					record.o = value;
+					break;
+				case 1007:
+					record.u = TTF.V(value);
+					break;
+				case 26:
+					record.N(TTF.V(value));
+					break;
+				case 6:
+				case 9:
+					break;
+				case 1009:
+					record.C(value);
+					break;
+				case 18:
+				case 27:
+				case 28:
+				case 29:
+				case 1003:
+					break;
+				case 1011:
+					// Storing a new name also zeroes mau, the value GetDescField reports for field
+					// 1012.
+					diagnostic = TTF.s(value, (int)bufferLength, out record.r, encoding);
+					record.mau = 0;
+					break;
+				case 1008:
+					break;
+				case 32:
+					record.e(TTF.G(value));
+					break;
+				case 1013:
+					record.j = TTF.G(value);
+					break;
+				case 1004:
+					record.mao = value;
+					break;
+				case 33:
+					record.a = TTF.V(value);
+					break;
+				case 1005:
+					record.y(TTF.V(value));
+					break;
+				case 35:
+					record.t = TTF.V(value);
+					break;
+				case 1006:
+					record.P = TTF.V(value);
+					break;
+				case 13:
+				case 15:
+				case 16:
+					break;
+				case 1002:
+					record.b(TTF.V(value));
+					break;
+				case 14:
+					break;
+				case 3:
+				case 4:
+				case 5:
+				case 7:
+				case 8:
+				case 10:
+				case 19:
+				case 30:
+				case 31:
+				case 1012:
+					break;
+			}
+			// Any field other than 1004, 1009 or 1010 resets the record's data pointer (o) to
+			// zero, so setting a record field after binding data unbinds it; this runs even for
+			// fields the first switch ignores.
+			switch (fieldIdentifier)
+			{
+				default:
+					record.o = IntPtr.Zero;
+					break;
+				case 1004:
+				case 1009:
+				case 1010:
+					break;
+			}
+			// The listener hears about every successful field write for the record number,
+			// including fields that were ignored.
+			if (listener != null)
+			{
+				listener.n(recNumber);
+			}
+			int result = F(diagnostic);
+			return result;
+		}
+
+		public int SetDescRec(short recNumber, short type, short subType, long length, short precision, short scale, IntPtr data, IntPtr stringLength, IntPtr indicator, int encoding)
+		{
+			if (Utm != null)
+			{
+				Utm.T(TTD.f, "SQLSetDescRec", "recNumber: {0}, type: {1}, subType: {2}, length: {3}, precision: {4}, scale: {5}, data: {6}, stringLength: {7}, indicator: {8}", recNumber, type, subType, length, precision, scale, data, stringLength, indicator);
+			}
+			base.V();
+			// Every record field is overwritten here, including the data, string-length and
+			// indicator pointers, which SetDescField never does in a single call.
+			TTP record = GetRecord((int)recNumber, true);
+			record.mas = type;
+			record.u = subType;
+			record.j = (int)length;
+			record.y(precision);
+			record.P = scale;
+			record.o = data;
+			record.mao = stringLength;
+			record.C(indicator);
+			if (listener != null)
+			{
+				listener.n(recNumber);
+			}
+			int result = base.F(null);
+			return result;
+		}
+
+		public void ClearRecords()
+		{
+			if (records != null)
+			{
+				records.p();
+			}
+		}
+
+		public static void Copy(TTc source, TTc target)
+		{
+			if (target != null)
+			{
+				target.CopyFrom(source);
+			}
+		}
+
+		public void CopyFrom(TTc source)
+		{
+			// The target takes the source's connection as well, so after a copy its Utm tracing
+			// follows the source's connection.
+			connection = source.connection;
+			// Records are cloned so later edits to the target do not change the source; the
+			// pointer fields below are copied as plain addresses, so both descriptors then point
+			// at the same application buffers.
+			records = source.records != null ? source.records.Clone() as TTZ : null;
+			allocType = source.allocType;
+			arraySize = source.arraySize;
+			bindType = source.bindType;
+			arrayStatusPtr = source.arrayStatusPtr;
+			bindOffsetPtr = source.bindOffsetPtr;
+			rowsProcessedPtr = source.rowsProcessedPtr;
+		}
+
+		internal void RemoveRecord(int recNumber)
+		{
+			if (records != null)
+			{
+				records.l(recNumber);
+			}
+		}
+
+		/// <summary>
+		/// Builds the record collection on first use, so callers never have to check for null
+		/// records.
+		/// </summary>
+		internal TTP GetRecord(int recNumber, bool create)
+		{
+			if (records == null)
+			{
+				records = new TTZ(this);
+			}
+			TTP result = records.l(recNumber, create);
+			return result;
+		}
+
+		internal void SetListener(TVj value)
+		{
+			listener = value;
+		}
+
+		/// <summary>
+		/// Defaults: allocType 1, arraySize 1, bindType 0, usage 1, and all three status and offset
+		/// pointers zero.
+		/// </summary>
+		private void Initialize()
+		{
+			allocType = 1;
+			arraySize = 1;
+			bindType = 0;
+			arrayStatusPtr = IntPtr.Zero;
+			bindOffsetPtr = IntPtr.Zero;
+			rowsProcessedPtr = IntPtr.Zero;
+			usage = 1;
+		}
+	}
+}

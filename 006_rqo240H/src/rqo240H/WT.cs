@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+
+namespace rqo240H {
+internal partial class WT {
+  private static jDh<string, jDh<string, string>> keywordMaps;
+
+  private static jDh<string, List<string[]>> statementLists;
+
+  private jDh<string, string> keywordMap;
+  private List<string[]> statements;
+
+  /// <summary>
+  /// Returns null for a null or empty key or an unlisted keyword; U relies on this.
+  /// </summary>
+  public string f(string messageKey) {
+    string statement = null;
+    if (string.IsNullOrEmpty(messageKey)) {
+    } else {
+      String upKey = messageKey.ToUpper();
+      if (keywordMap.ContainsKey(upKey)) {
+        statement = keywordMap.l(upKey);
+      }
+    }
+    return statement;
+  }
+
+  public List<string[]> i() {
+    return statements;
+  }
+
+
+  public bool U(string messageKey) {
+    return f(messageKey) != null;
+  }
+
+  public string[] g() {
+    lTP e = keywordMap.T();
+    String[] names = new String[keywordMap.h()];
+    int i = 0;
+    while (e.Hf()) {
+      names[i++] = (String) e.SZ();
+    }
+    return names;
+  }
+
+  public static WT S() {
+    return L("QuickBooks");
+  }
+
+  public static bool R(string maprec) {
+    return keywordMaps.ContainsKey(maprec.ToUpper());
+  }
+
+  /// <summary>
+  /// An unknown source still yields a WT, but its tables stay null, so callers should check R
+  /// first.
+  /// </summary>
+  public static WT L(string maprec) {
+    string key = maprec.ToUpper();
+    WT mRecord = new WT();
+    if (keywordMaps.ContainsKey(key)) {
+      mRecord.keywordMap = keywordMaps.l(key);
+      mRecord.statements = statementLists.l(key);
+    } 
+    return mRecord;
+  }
+
+
+  private static void initQuickBooks() {
+    List<string[]> ct = new Wii<string[]>();
+    // The key is upper-cased to match the lookups in L and R.
+    statementLists.l("QuickBooks".ToUpper(), ct);
+    j(ct);
+  }
+
+  }
+}

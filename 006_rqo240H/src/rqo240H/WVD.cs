@@ -1,0 +1,1374 @@
+using System;
+
+namespace rqo240H {
+	class WVD : Pq, FF, WjB, Fq {
+
+		private static string[] infoKeys;
+
+		private bool useCatalog;
+		private bool useSchema;
+
+		public WVD (ec connection, Rq inner) :
+		base (connection, inner) {
+			useCatalog = connection.LL (jjS.SupportsCatalogs, false);
+			useSchema = connection.LL (jjS.SupportsSchemas, false);
+		}
+	
+		public override bool Rt () {
+			return f == null ? true : f.Rt ();
+		}
+		
+		public override void LL (bool flag) {
+			if (f != null)
+				f.LL (flag);
+		}
+
+		public override void Rn () {
+			if (f != null)
+				f.Rn ();
+		}
+
+		public override void RW () {
+			if (f != null)
+				f.RW ();
+		}
+
+		public override void Rc () {
+			if (f != null)
+				f.Rc ();
+		}
+
+		public override int Ro () {
+			if (f != null)
+				f.Rc ();
+			return -1;
+		}
+
+		public override void Lj (int i) {
+			if (f != null)
+				f.Lj (i);
+		}
+
+		public override void Rk () {
+		}
+
+		public override jjB[] Rv () {
+			if (f != null)
+				return f.Rv ();
+			else
+				throw Pn.M ("ConnectionException", "Invalid object name '{0}'.", new object[] { "Catalog" });
+		}
+
+		public override jle[] Lf (string name) {
+			if (f != null)
+				return f.Lf (name);
+			else
+				throw Pn.M ("ConnectionException", "Invalid object name '{0}'.", new object[] { "Schema" });
+		}
+
+		public override jlM[] v (string catalog, 
+				string schema, string tableName, string[] types) {
+			return blz.eb ().i () ? 
+				(f == null) ? GetScriptTables (catalog, schema, tableName, types) : f.v (catalog, schema, tableName, types) :
+				GetScriptTables (catalog, schema, tableName, types);
+		}
+
+		public override jjT[] d (string catalog, 
+				string schema, string tableName, string columnName) {
+			// Driver columns come first only when blz.eb().i() is set and a driver exists.
+			// Otherwise columns come from the .rsd scripts, and the driver's columns are merged in
+			// afterwards.
+			if (blz.eb ().i () && f != null)
+				return f.d (catalog, schema, tableName, columnName);
+				
+			string mode = blz.Ij ("GenerateSchemaFiles");
+			bool ignoreGenerate = blz.RZ ("_ignore_generateschemafiles", false);
+			// An empty GenerateSchemaFiles setting, or the _ignore_generateschemafiles flag, is
+			// treated as "Never", so no generation step runs.
+			if (rqo240H.Ro.bo (mode) || ignoreGenerate)
+				mode = "Never";
+
+			bool generated = false;
+			// When generation is turned on, b().T() runs before the scripts are read. The finally
+			// block calls b().e() after it, even when a lookup throws or returns early.
+			if (!rqo240H.Ro.uH ("Never", mode) && b ().y () != null) {
+				b ().T ();
+				generated = true;
+			}
+			string catalog2 = null, schema2 = null;
+			Wii<jjT> schemaCols = null;
+			jDh<string, jjT> inDataModelCols = null;
+			try {
+				int flag = GetScriptFlags ();
+				if (tableName == null) {
+					// With no table name, columns are gathered from every .rsd script. This only
+					// happens when "Columns" appears in the GeneratedSchemaTypes setting.
+					if (rqo240H.Ro.uq ((string[]) blz.IY (jjS.GeneratedSchemaTypes), "Columns") > -1) {
+						Pu series = F ();
+						schemaCols = new Wii<jjT> ();
+						Wii <lua> infos = series.e ();
+						foreach (lua info in infos.J ()) {
+							string name = info.Wq ("rsb:filename");
+							// Only .rsd files describe tables. Other files in the listing are
+							// skipped here.
+							if (!rqo240H.Ro.C (name, ".rsd", true))
+								continue;
+							PB fs = series.x (name, flag);
+							// A script is skipped when its source text or its first info entry
+							// marks it as internal.
+							if (fs == null || IsInternal (fs))
+								continue;
+							Wii <lua> infos2 = series.s (fs);
+							if (infos2 == null || infos2.tY () <= 0)
+								continue;
+							lua info2 = infos2.ov (0);
+							if (rqo240H.Ro.uE (info2.Wq ("other:isinternal"), false))
+								continue;
+							catalog2 = info2.Wq ("other:catalog");
+							schema2 = info2.Wq ("other:schema");
+							string scriptTable = info2.Wq ("info:name");
+							// A script is kept only when both catalogs match, or when either side
+							// is empty, and the same rule holds for the schema. An empty requested
+							// value therefore matches any script.
+							if ((!rqo240H.Ro.bo (catalog) && !rqo240H.Ro.bo (catalog2) && !rqo240H.Ro.uN (catalog, catalog2)) ||
+							    (!rqo240H.Ro.bo (schema) && !rqo240H.Ro.bo (schema2) && !rqo240H.Ro.uN (schema, schema2)))
+								continue;
+							AddColumns (catalog2, schema2, scriptTable, infos2, schemaCols);
+						}
+						// The lower-cased catalog.schema.table.column keys are indexed here, so
+						// the driver columns merged below do not duplicate columns defined by a
+						// script.
+						if (schemaCols.tY () > 0) {
+							inDataModelCols = new jDh<string, jjT> ();
+							lVG<jjT> ide = schemaCols.J ();
+							foreach (jjT col in ide)
+								inDataModelCols.l (ColumnKey (col), col);
+						}
+					}
+				} else {
+					lVn scriptName = new lVn ();
+					scriptName.cP (tableName).cP (".").cP ("rsd");
+					Pu series = F ();
+					PB fs = series.x (scriptName.ToString (), flag);
+					if (fs != null && (!IsInternal (fs))) {
+						Wii <lua> infos = series.s (fs);
+						if (infos != null && infos.tY () > 0) {
+							lua info = infos.ov (0);
+							if (!rqo240H.Ro.uE (info.Wq ("other:isinternal"), false)) {
+								catalog2 = info.Wq ("other:catalog");
+								schema2 = info.Wq ("other:schema");
+								// A script with no schema of its own takes the requested schema.
+								// It then always passes the schema check below.
+								if (rqo240H.Ro.bo (schema2))
+									schema2 = schema;
+								if (!((!rqo240H.Ro.bo (catalog) && !rqo240H.Ro.bo (catalog2) && !rqo240H.Ro.uN (catalog, catalog2)) ||
+								    (!rqo240H.Ro.bo (schema) && !rqo240H.Ro.bo (schema2) && !rqo240H.Ro.uN (schema, schema2)))) {
+									Wii <jjT> cols = new Wii <jjT> ();
+									AddColumns (catalog2, schema2, tableName, infos, cols);
+									// A single table that a script defines is answered from the
+									// script alone, without asking the driver.
+									return cols.p ();
+								}
+							}
+						}
+					}
+				}
+			} finally {
+				if (generated)
+					b ().e ();
+			}
+			jjT[] result = null;
+			if (f != null)
+				result = f.d (catalog, schema, tableName, columnName);
+			// When script columns exist, driver columns are appended to them unless their key is
+			// already present. Otherwise only the driver result is returned, or an empty array.
+			if (schemaCols != null && schemaCols.tY () > 0) {
+				if (result != null && result.Length > 0) {	
+					foreach (jjT col1 in result) {
+						if (inDataModelCols != null) {
+							if (!inDataModelCols.ContainsKey (ColumnKey (col1)))				
+								schemaCols.Add (col1);
+						} else {
+							schemaCols.Add (col1);
+						}
+					}
+				}
+				return schemaCols.p ();
+			}
+			return result == null ? new jjT[0] : result;
+		}
+		
+		public override jlh[] UR (string catalog,
+				string schema, string table) {
+			if (f != null)
+				return f.UR (catalog, schema, table);
+			return null;
+		}
+
+		public override jjP[] B (string catalog,
+				string schema, string table, int type) {
+			if (f != null)
+				return f.B (catalog, schema, table, type);
+			return null;
+		}
+
+		public override jlj[] UL (string catalog,
+				string schema, string table) {
+			if (f != null)
+				return f.UL (catalog, schema, table);
+			return new jlj [0];
+		}
+
+		public override jla[] Uj (string catalog,
+				string schema, string procName) {
+			Wii <jla> procs;
+			WiW procsSet = new WiW ();
+			jle [] cats = null;
+			// Procedures from the .rsb scripts are skipped entirely when bly.IH().y() is true. In
+			// that case only the driver's procedures are listed.
+			if (!bly.IH ().y ()) {
+				// Get a list of all procedures in the schema.
+				Pu series = this.F();
+				Wii <lua> infos = series.e ();
+				int flag = GetScriptFlags ();
+				bool useRequested = blz.LL (jjS.ProceduresInRequestedSchema, false);
+				foreach (lua info in infos.J ()) {
+					string name = info.Wq ("rsb:filename");
+					if (!rqo240H.Ro.C (name, ".rsb", true))
+						continue;
+					PB fs = series.x (name, flag);
+					if (fs == null)
+						continue;
+					lGq csb = series.D (fs);
+					luR csd = csb.V.G ();
+					if (csd == null)
+						continue;
+					string proName;
+					// Built-in scripts are named by their title with spaces removed. File and
+					// customized scripts are named by their file name without the extension.
+					if (Pu.U == fs.h)
+						proName = csd.t.Replace (" ", "");
+					else
+						proName = GetName (name);
+					bool isHidden = IsHidden (csd);
+					Wii<string> properties = new Wii<string> ();
+					// This property marks every procedure in this list as coming from a script,
+					// not from the driver.
+					Pq.T (properties, "IsEvdeFenProvided", "true");
+					string storedProcType = GetProperty (csd, "StoredProcedureType");
+					if (!rqo240H.Ro.bo (storedProcType))
+						Pq.T (properties, "StoredProcedureType", storedProcType);
+					Wii <lua> infos2 = series.s (fs);
+					foreach (lua info2 in infos2.J ()) {
+						string type2 = info2.Wq ("info:type");
+						if (type2 != null && lVc.s (type2, "summary")) 
+							continue;
+						// Any "*" output column, outside the summary entry, marks the procedure as
+						// having wildcard output. Scanning stops at the first one found.
+						if ("*".Equals (info2.Wq ("info:name"))) {
+							Pq.T (properties, "WildcardOutput", "true");
+							break;
+						}
+					}
+
+					// The procName filter is applied only in the per-schema branch. With
+					// ProceduresInRequestedSchema set and both catalog and schema given, every
+					// script procedure is added under that catalog and schema, whatever its name.
+					bool match = true;
+					if (procName != null && !rqo240H.Ro.uN (procName, proName))
+						match = false;
+					string other = rqo240H.Ro.bo (csd.E) ? null : csd.E;
+					if (useRequested && !rqo240H.Ro.bo (catalog) && !rqo240H.Ro.bo (schema)) {
+						procsSet.T (new jla (catalog, schema, proName, "PROCEDURE", isHidden, other, properties));
+					} else {
+						// The schema list is built on first use and then shared by all later
+						// scripts in this call.
+						if (cats == null)
+							cats = GetSchemas (catalog, schema);
+						foreach (jle ses in cats) {
+							string catalog2 = ses.r ();
+							string schema2 = ses.e ();
+							if (match) {
+								procsSet.T (new jla (catalog2, schema2, proName, "PROCEDURE", isHidden, other, properties));
+							}
+						}
+					}
+				}
+				// procsSet.mI() runs before the set is turned into a list. The driver's procedures
+				// are appended after that step, so they come last in the result.
+				procsSet.mI ();
+			}
+			procs = procsSet.ma ();
+			if (f != null) {
+				jla[] result = f.Uj (catalog, schema, procName);
+				if (result != null) {
+					foreach (jla p in result) {
+						procs.Add (p);
+					}
+				}
+			}
+			jla[] pList = procs.A (typeof(jla));
+			return pList;
+		}
+
+		public override jlS[] UI (string catalog,
+				string schema, string procName) {
+			Wii <lua> spList = null;
+			Wii <jlS> params_ = new Wii <jlS> ();
+			Pu series = this.F ();
+			// Names that WuM.D accepts are looked up among the built-in scripts first. A match
+			// returns at once, without the driver's parameters.
+			if (WuM.D (procName)) {
+				lVn scriptName = new lVn ();
+				scriptName.cP (procName).cP (".").cP ("rsb");
+				PB fs = series.x (scriptName.ToString (), Pu.U);
+				if (fs != null) {
+					spList = series.s (fs);
+					if (spList != null) {
+						AddParameters (catalog, schema, procName, spList, params_);
+						return params_.A (typeof(jlS));
+					}
+				}
+			}
+			int flag = GetScriptFlags ();
+			// A null procName collects the parameters of every visible .rsb script, repeated once
+			// for each catalog/schema pair that GetSchemas returns.
+			if (procName == null) {
+				Wii <lua> infos = series.e ();
+				foreach (lua info in infos.J ()) {
+					string name = info.Wq ("rsb:filename");
+					if (!rqo240H.Ro.C (name, ".rsb", true))
+						continue;
+					PB fs = series.x (name, flag);
+					if (fs == null)
+						continue;
+					lGq csb = series.D (fs);
+					luR csd = csb.V.G ();
+					// A script with no descriptor falls back to an empty title, so the Replace
+					// below never runs on null.
+					string proName = csd != null ? csd.t : "";
+					if (Pu.U == fs.h)
+						proName = proName.Replace (" ", "");
+					else
+						proName = GetName (name);		
+					if (csd != null && IsHidden (csd))
+						continue;
+					spList = series.s (fs);
+					jle[] schemas = GetSchemas (catalog, schema);
+					if (spList != null) {
+						foreach (jle ses in schemas) {
+							string catalog2 = ses.r ();
+							string schema2 = ses.e ();
+							AddParameters (catalog2, schema2, proName, spList, params_);
+						}
+					}
+				}
+			} else {
+				lVn scriptName = new lVn ();
+				scriptName.cP (procName).cP (".").cP ("rsb");
+				PB fs = series.x (scriptName.ToString (), flag);
+				if (fs != null) {
+					spList = series.s (fs);
+					if (spList != null) {
+						AddParameters (catalog, schema, procName, spList, params_);
+						// A named script with parameters is answered from the script alone.
+						// Otherwise the driver's parameters are used, appended after any collected
+						// script parameters.
+						return params_.p ();
+					}
+				}
+			}
+			jlS[] parentParams = null;
+			if (f != null) {
+				parentParams = f.UI (catalog, schema, procName);
+			}
+			if (params_ != null && params_.tY () > 0) {
+				if (parentParams != null && parentParams.Length > 0) {
+					foreach (jlS ss in parentParams) {
+						params_.Add (ss);
+					}
+				}
+				return params_.A (typeof(jlS));
+			}
+			return parentParams == null ? new jlS[0] : parentParams;
+		}
+
+		public override jla [] UY (string catalog,
+				string schema, string procName) {
+			
+			if (f != null)
+				return f.UY (catalog, schema, procName);
+			return new jla [0];
+		}
+
+		public override jlS [] Um (string catalog,
+				string schema, string procName) {
+			if (f != null)
+				return f.Um (catalog, schema, procName);
+			return new jlS [0];
+		}
+
+	 	public override yj Ua (eP command,
+	 			jlx args, int options) {
+			jlF fy = command.YY ();
+			WZD cs = fy.w ();
+			// User variables are passed through qB.A only when MV.F(options) is false and
+			// AllowUserVariables is off.
+			if (!MV.F (options) && !blz.RZ ("AllowUserVariables", false))
+				qB.A (cs, args, blz.Io ());
+			lua sb = GetScriptInfo (fy);
+	 		if (sb != null) {
+				int type = mo (sb);
+				p (cs, type);
+				string mtype = sb.Wq ("info:scripttype");
+				bool getDS = true;
+				// An .rsd script with no methods is not executed. Its "set:" entries are copied
+				// into the command's values, and the driver, if present, then runs the command.
+				if (rqo240H.Ro.uN ("rsd", mtype)) {
+					if (rqo240H.Ro.bo (sb.Wq ("rsb:methods"))) {
+						try {
+							jDh<string, object> invokeVals = fy.A ();
+							foreach (string prop in sb.Wg ("set:*")) {
+								string propName = prop;
+								int idx = prop.IndexOf (":");
+								if (idx != -1)
+									propName = lVc.p (prop, idx + 1);
+								object objPropVal = null;
+								int mulcnt = sb.WX (prop);
+								// A repeated set attribute is passed as a string array with every
+								// value. A single one is passed as a plain string.
+								if (mulcnt > 1) {
+									string[] values = new string [mulcnt];
+									for (int k = 0; k < mulcnt; k++)
+										values [k] = sb.oE (prop, k);
+									objPropVal = values;
+								} else {
+									objPropVal = sb.Wq (prop);
+								}
+								invokeVals.l (propName, objPropVal);
+							}
+						} catch (Exception) {
+						}
+						getDS = false;
+					}
+				}
+				if (getDS) {
+					lVj result;
+					// When qB.eb holds and qB.ee does not, the script runs with an empty input set
+					// instead of the command's arguments.
+					if (qB.eb (blz, fy) && !qB.ee (fy, blz)) {
+						result = new lVj ();
+					} else if (fy.G () == 4 || cs.y ()) {
+						Wil parameters = null;
+						if (command is eZ) {
+							WaK source = ((eZ) command).G ();
+							if (source != null && source is Wqh) {
+								parameters = ((Wqh) source).w ();
+							}
+						}
+						result = l (fy, args, parameters);
+					} else {
+						WjF gm;
+						// The PlainExecution setting decides whether gm.aP(true) is applied. The
+						// executor is created the same way in both cases.
+						if (blz.LL (jjS.PlainExecution, false)) {
+							gm = new WjF (blz);
+						} else {
+							gm = new WjF (blz);
+							gm.aP (true);
+						}
+						result = gm.T (fy, args);
+					}
+					return base.Y (command, fy, args, options, sb.Wq ("info:scriptname"), result);
+				}
+			}
+			if (f != null)
+				return f.Ua (command, args, options);
+			// With no driver, a procedure call is rejected when ValidateStoredProcedureParameters
+			// is on. The connection setting's default comes from the property of the same name.
+			if (qB.ee (fy, blz) && blz.LL (jjS.ValidateStoredProcedureParameters, blz.RZ ("ValidateStoredProcedureParameters", false))) {
+				int procType = fy.G ();
+				string spName = Pq.N (fy, procType);
+				throw new Tc ("CoreException",
+						rqo240H.Ro.tg ("<{0}> is not a valid stored procedure.", spName));
+			}
+			// When no script matches and there is no driver, the name is reported as an invalid
+			// table. An empty name gets the generic message instead.
+			if (sb == null) {
+				string spName = Pq.N (fy, fy.G ());
+				if (rqo240H.Ro.bo (spName)) {
+					throw new Tc ("CoreException", "The table is invalid.");
+				}
+				throw new Tc ("CoreException",
+						rqo240H.Ro.tg ("<{0}> is not a valid table.", spName));
+			}
+			return null;
+		}
+		
+		public override void Rd () {
+			if (f != null)
+				f.Rd ();
+		}
+
+		public override void RB () {
+			if (f != null)
+				f.RB ();
+		}
+
+		public override void RP () {
+			if (f != null)
+				f.RP ();
+		}
+		
+		public WjV aI (eP command) {
+			lua sb = GetScriptInfo (command.YY ());
+			// Scripts marked as pseudo tables get the default table type without asking blz.IB().
+			if (sb != null && rqo240H.Ro.uE (sb.Wq ("other:ispseudotable"), false))
+				return new Wji (jln.Default);
+			WjB myIC = blz.IB ();
+			WjV table_type = myIC.aI (command);
+			return table_type;
+		}
+		
+		public WjV aY (jlF fy) {
+			WjB myIC = blz.IB ();
+			WjV table_type = myIC != null ? myIC.aY (fy) : new Wji (jln.Default);
+			return table_type;
+		}
+		
+		public yj Ym (string name) {
+			return (f is FF) ? ((FF) f).Ym (name) : null;
+		}
+
+		public yj Ya (string name) {
+			return (f is FF) ? ((FF) f).Ya (name) : null;
+		}
+
+		public void Yo (string name) {
+			if (f is FF)
+				((FF) f).Yo (name);
+		}
+
+		public void Yt (jlM table) {
+		}
+
+		public void Lt (jou parm, jjT [] cols) {
+		}
+
+		public void YW () {
+			Pu series = this.F ();
+			// Only the built-in ClearCache.rsb script is used to clear the cache. Nothing happens
+			// when it is absent.
+			PB fs = series.x ("ClearCache.rsb", Pu.U);
+			if (fs != null) {
+				lVj h = new lVj ();
+				WoG vM = new WoG ();
+				llT acA = series.h (PT.y ("ClearCache", h), vM);
+				series.T (acA, fs);
+			}
+		}
+
+		public void Yc () {
+		}
+
+		public void Yv (jou table) {
+		}
+
+		protected internal virtual string l (jou table) {
+			string schema_ = null;
+			return schema_;
+		}
+	
+		private bool IsInternal (PB pd) { 
+			// This check is a plain text search of the script source for the exact attribute
+			// spelling other:isinternal="true".
+			return rqo240H.Ro.bo (pd.d) ? false : pd.d.Contains ("other:isinternal=\"true\"");
+		}
+
+		private lua GetScriptInfo (jlF cs) {
+			lua result = null;
+			jDh<string, object> csf = cs.A ();
+			if (csf != null && csf.ContainsKey ("@scriptinfo")) {
+				result = (lua) csf.l ("@scriptinfo");
+			}
+			else{
+				WZD fyf = cs.w ();
+				int type = cs.G ();
+				string scriptBase = null;
+				if (fyf.e () != null) {
+					scriptBase = l (fyf.e ().dm ());
+				}
+				string scriptName = (scriptBase == null) ? Pq.N (cs, type) : scriptBase;
+				// Only type 1 statements for which fyf.y() is false resolve to an .rsd script.
+				// Everything else resolves to an .rsb script.
+				bool rsd = (type == 1 && !fyf.y ());
+
+				string scriptFile = scriptName + "." +
+						(rsd ? "rsd" : "rsb");
+				Pu series = this.F ();
+				PB fs = series.x (scriptFile, GetScriptFlags ());
+				if (fs != null) {
+					if (rsd) {
+						lGq csb = series.D (fs);
+						if (csb != null)
+							result = ReadScriptInfo (csb);
+					} else {
+						// An .rsb script gets an empty info object. Only its name and type are
+						// filled in below.
+						result = WVM.T ();
+					}
+				}
+				// A null result is not cached, so a missing script is looked up again on the next
+				// call.
+				if (result != null) {
+					result.oq ("info:scriptname", scriptFile);
+					result.oq ("info:scripttype", rsd ? "rsd" : "rsb");
+					if (csf == null) {
+						csf = new jDh<string, object> ();
+						cs.G (csf);
+					}
+					csf.l ("@scriptinfo", result);
+				}
+			}
+			return result;
+		}
+
+	
+		private void AddColumns (string catalog, string schema, string table, Wii<lua> infos, Wii <jjT> cols) {
+			int colocno = 0;
+			int version = -1;
+			bool normalize = blz.RZ ("Normalizeschema", false);
+			Sa dtg = blz.Yn ();
+			for (int i = 0; i < infos.tY (); i++) {
+				string isArray = "false";
+				lua info = infos.ov (i);
+				bool pseudoCol = false;
+				string type = info.Wq ("info:type").ToUpper ();
+				if (type.Equals ("SUMMARY")) {
+					// The summary entry sets the version that picks the type descriptor call.
+					// Versions 20 and above use dtg.P, and older or missing versions (-1) use
+					// dtg.n.
+					version = rqo240H.Ro.um (infos.ov (0).Wq ("other:version"), -1);
+					continue;
+				}
+				// Only OUTPUT, DATA and INPUT entries become columns. INPUT entries are listed as
+				// pseudo columns.
+				if (!type.Equals ("OUTPUT") && !type.Equals ("DATA")) {
+					if (type.Equals ("INPUT"))
+						pseudoCol = true;
+					else
+						continue;
+				}
+				string colName = info.Wq ("info:name");
+				if (lVc.s (colName, "rows@next"))
+					continue;
+				// A trailing '#' marks an array column and is removed from the name. For example,
+				// "tags#" becomes column "tags" with IsArray true.
+				if (colName.EndsWith ("#")) {
+					colName = lVc.i (colName, 0, colName.Length - 1);
+					isArray = "true";
+				}
+				string dataType = info.Wq ("info:datatype");
+				if (rqo240H.Ro.bo (dataType)) {
+					dataType = "string";
+				}
+				string references = info.Wq ("info:references");
+				bool hasReferences = !rqo240H.Ro.bo (references);
+				bool isKey = rqo240H.Ro.uE (info.Wq ("info:iskey"), false);
+				bool isReadOnly = rqo240H.Ro.uE (info.Wq ("info:isreadonly"), false);
+				// A column is nullable by default unless it is a key.
+				bool isNullable = rqo240H.Ro.uE (info.Wq ("info:isnullable"), !isKey);
+				bool isGenerated = rqo240H.Ro.uE (info.Wq ("info:isdbgenerated"), false);
+				string description = info.Wq ("info:description");
+				if (description == null || description.Length <= 0)
+					description = colName;
+				string mappedType = ma (dataType);
+				string columnSize = info.Wq ("info:columnsize");
+				// A longvarchar column always uses bma as its size. Otherwise a missing or
+				// unparsable size becomes -1.
+				int colSize = rqo240H.Ro.uN ("longvarchar", dataType) ? bma : (columnSize == null ? -1 : rqo240H.Ro.um (columnSize, -1));
+				int sqlType;
+				int size;
+				int precision;
+				int scale;
+				WMM typeDesc;
+				// Data types that ma() cannot map are reported as string columns with SQL type 16.
+				// Their size still comes from the original type, and precision and scale are 0.
+				if (mappedType == null) {
+					sqlType = WuM.p (dataType);
+					try {
+						if (version >= 20) {
+							typeDesc = dtg.P (sqlType, colSize, info.Wq ("info:precision"),
+									info.Wq ("info:scale"), isKey || hasReferences);
+						} else {
+							typeDesc = dtg.n (sqlType, colSize, info.Wq ("info:precision"),
+									info.Wq ("info:scale"), isKey || hasReferences);
+						}
+					} catch (Exception ex) {
+						throw new Tc ("DataTypeDescriptor", rqo240H.Ro.qj (ex), ex);
+					}
+					size = dtg.Rv (sqlType, typeDesc.H, isKey || hasReferences);
+					precision = 0;
+					scale = 0;
+					mappedType = "string";
+					sqlType = 16;
+				} else {
+					sqlType = WuM.p (mappedType);
+					try {
+						if (version >= 20) {
+							typeDesc = dtg.P (sqlType, colSize, info.Wq ("info:precision"),
+									info.Wq ("info:scale"), isKey || hasReferences);
+						} else {
+							typeDesc = dtg.n (sqlType, colSize, info.Wq ("info:precision"),
+									info.Wq ("info:scale"), isKey || hasReferences);
+						}
+					} catch (Exception ex) {
+						throw new Tc ("DataTypeDescriptor", rqo240H.Ro.qj (ex), ex);
+					}
+					size = typeDesc.H;
+					precision = typeDesc.q;
+					scale = typeDesc.S;
+				}
+				if (normalize) {
+					string normalized = info.Wq ("info:normalized");
+					// With Normalizeschema on, a column is dropped only when its normalized value
+					// is present and not true.
+					if (!rqo240H.Ro.bo (normalized) && !rqo240H.Ro.uE (normalized, true)) {
+						continue;
+					}
+				}
+				if (blz.bK ())
+					colName = colName.ToUpper ();
+				Wii<string> otherProps = new Wii<string> ();
+				Pq.T (otherProps, "IsArray", isArray);
+				Pq.T (otherProps, "info:type", type);
+				if (pseudoCol)
+					Pq.T (otherProps, "IsPseudoColumn", "true");
+				string other = info.Wq ("info:other");
+				if (other != null) {
+					Pq.T (otherProps, "other", other);
+				}
+				string alias = info.Wq ("info:alias");
+				if (alias != null) {
+					Pq.T (otherProps, "alias", alias);
+				}
+				string required = info.Wq ("info:required");
+				if (required != null) {
+					Pq.T (otherProps, "required", required);
+				}
+				// Info keys that are already turned into column fields are left out. Every other
+				// "info:" key is copied into the extra properties, with repeated values joined by
+				// commas.
+				InitInfoKeys ();
+				string[] colKeys = info.Wg ("info:*");
+				for (int k = 0; k < colKeys.Length; k++) {
+					if (IsInfoKey (colKeys [k]))
+						continue;
+					int mulcnt = info.WX (colKeys [k]);
+					string val;
+					if (mulcnt > 1) {
+						lVn joined = new lVn ();
+						for (int csi = 0; csi < mulcnt; csi++) {
+							if (joined.l () > 0)
+								joined.cP (",");
+							joined.cP (info.oE (colKeys [k], csi));
+						}
+						val = joined.ToString ();
+					} else {
+						val = info.Wq (colKeys [k]);
+					}
+					Pq.T (otherProps, colKeys [k], val);
+				}
+				string[] otherKeys = info.Wg ("other:*");
+				for (int k = 0; k < otherKeys.Length; k++) {
+					Pq.T (otherProps, otherKeys [k], info.Wq (otherKeys [k]));
+				}
+				// An empty catalog or schema is replaced by the connection default on the first
+				// column. The value then stays the same for the rest of the loop.
+				if (rqo240H.Ro.bo (catalog))
+					catalog = blz.jZ (); 
+				if (rqo240H.Ro.bo (schema))
+					schema = blz.If ();
+				int metaType = WuM.b (mappedType);
+				// A key column is reported as a primary key only when it is also marked read-only.
+				bool pk = isKey ? isReadOnly : false;
+				cols.Add (new jjT (colocno++, catalog, schema, table, colName,
+					sqlType, metaType, size, precision, scale, isGenerated,
+					pk, false, isNullable, isReadOnly, isKey, false, description, references, otherProps));
+			}
+		}
+
+		private string GetName (string file) {
+			string schema = System.IO.Path.GetFileNameWithoutExtension (file);
+			return schema;
+		}
+	
+		private bool IsHidden (luR csd) {
+			bool isHidden = false;
+			if (csd.M != null && csd.M.A () > 0) {
+				lTP it = csd.M.M ();
+				for (; it.Hf ();) {
+					string k = (string) it.SZ ();
+					string val = (string) csd.M.D (k);
+
+					if (rqo240H.Ro.uN ("IsHidden", k)) {
+						// When IsHidden appears more than once, the last value wins.
+						isHidden = rqo240H.Ro.uE (val, false);
+					}
+				}
+			}
+			return isHidden;
+		}
+		
+		/**
+		 * get a props value by its key name.
+		 */
+		private string GetProperty (luR csd, string propName) {
+			string storeProcType = null;
+			if (csd.M != null && csd.M.A () > 0) {
+				lTP it = csd.M.M ();
+				for (; it.Hf ();) {
+					string k = (string) it.SZ ();
+					if (rqo240H.Ro.uN (propName, k)) {
+						string val = (string) csd.M.D (k);
+						storeProcType = val;
+						break;
+					}		
+				}
+			}
+			
+			return storeProcType;
+		}		
+
+		private void AddParameters (string catalog, string schema, string procName,
+				Wii<lua> infos, Wii <jlS> parms) {
+			string tableName = procName;
+			int colocno = 0;
+			foreach (lua info in infos.J ()) {
+				string colType = info.Wq ("info:type");
+				if (colType != null && lVc.s (colType, "summary")) {
+					// The summary title, with spaces removed, becomes the procedure name for the
+					// parameters that follow it. Entries before the summary use procName.
+					tableName = rqo240H.Ro.Mk (info.Wq ("info:title"), " ", "");
+					continue;
+				}
+
+				string name = info.Wq ("info:name");
+				string dataType = info.Wq ("info:datatype");
+				string descr = info.Wq ("info:description");
+				string isArray = "false";
+				bool isNullable = rqo240H.Ro.uE (info.Wq ("info:isnullable"), true);
+				bool required = rqo240H.Ro.uE (info.Wq ("info:required"), false);
+				if (name.Equals ("*")) {
+					continue;
+				}
+				if (name.EndsWith ("#")) {
+					name = lVc.i (name, 0, name.Length - 1);
+					isArray = "true";
+				}
+				string colsize = info.Wq ("info:columnsize");
+				if (colsize == null || colsize.Length <= 0)
+					colsize = "2000";
+				string paramT = colType == null ? null : colType.ToUpper ();
+				// Input entries become IN parameters. The rest use other:paramType, or
+				// RESULT_COLUMN when that is missing.
+				if (lVc.s (paramT, "input")) {
+					paramT = "IN";
+				} else {
+					string paramType = info.Wq ("other:paramType");
+					paramT = rqo240H.Ro.bo (paramType) ? "RESULT_COLUMN" : paramType;
+				}
+				Wii<string> otherProps = new Wii<string> ();
+				Pq.T (otherProps, "IsArray", isArray);
+				Pq.T (otherProps, "IsEvdeFenProvided", "true");
+				string stream = info.Wq ("info:streaminput");
+				if (!rqo240H.Ro.bo (stream)) {
+					Pq.T (otherProps, "StreamInput", stream);
+				}
+				string soutput = info.Wq ("info:streamoutput");
+				if (!rqo240H.Ro.bo (soutput)) {
+					Pq.T (otherProps, "StreamOutput", soutput);
+				}
+				if (rqo240H.Ro.uN ("output", colType)) {
+					Pq.T (otherProps, "IsResultOutput", "true");
+				}
+
+				int valuesCnt = info.WX ("info:value");
+				if (valuesCnt > 0) {
+					lVn valStr = new lVn ();
+					valStr.T (0);
+					// Values are read one by one, from "info:value#1" up to the count, and joined
+					// with commas.
+					for (int n = 1; n <= valuesCnt; n++) {
+						if (n > 1)
+							valStr.cP (",");
+						valStr.cP (info.Wq ("info:value#" + n));
+					}
+					Pq.T (otherProps, "values", valStr.ToString ());
+				}
+				string defVal = info.Wq ("info:default");
+				if (defVal != null)
+					Pq.T (otherProps, "default", defVal);
+				string[] props = info.Wg ("other:*");
+				for (int k = 0; k < props.Length; k++) {
+					Pq.T (otherProps, props [k], info.Wq (props [k]));
+				}
+				// When the driver lacks catalog or schema support, the connection defaults replace
+				// whatever was requested.
+				if (rqo240H.Ro.bo (catalog) || !blz.LL (jjS.SupportsCatalogs, false))
+					catalog = blz.jZ (); 
+				if (rqo240H.Ro.bo (schema) || !blz.LL (jjS.SupportsSchemas, false))
+					schema = blz.If ();
+				parms.Add (WuM.i (catalog, schema, tableName, name,
+					paramT, isNullable, required, dataType, colsize, null, descr, colocno++,
+					otherProps));
+			}
+		}
+	
+		private jlM[] GetScriptTables (string catalog,
+				string schema, string tableName, string [] types) {
+			Pu series = this.F ();
+			int flag = GetScriptFlags ();
+			// Built-in scripts are left out of the file scan here. They are added afterwards by
+			// GetBuiltInTables, only when enabled, and only for names a script has not already
+			// claimed.
+			int flag_ = flag & ~Pu.U; // except buildin
+			Wii<lua> infos = series.G (flag_);
+			jDh<string, jlM> inDataModels = new jDh<string, jlM> ();
+			Wii <jlM> outDataModels;
+			Win css = new Win ();
+			foreach (lua info in infos.J ()) {
+				string fname = info.Wq ("rsb:filename");
+				if (!rqo240H.Ro.C (fname, ".rsd", true))
+					continue;
+				PB fs = series.x (fname, flag_);
+				if (fs == null || IsInternal (fs))
+					continue;
+				lGq script = series.D (fs);
+				luR scriptDesc = script.V.G ();
+				if (scriptDesc == null)
+					continue;
+				string dmTableName;
+				if (Pu.U == fs.h)
+					dmTableName = scriptDesc.t.Replace (" ", "");
+				else
+					dmTableName = GetName (fname);
+				bool isHidden = false;
+				// user defined properties
+				Wii <string> propsr = new Wii <string> ();
+				string inDMCatalog = null, inDMSchema = null, inDMTableType = null;
+				if (scriptDesc.M != null && scriptDesc.M.A () > 0) {
+					// Any "isinternal" metadata key hides the table, whatever its value.
+					if (scriptDesc.M.ContainsKey ("isinternal")) {
+						continue;
+					}
+					lTP it = scriptDesc.M.M ();
+					for (; it.Hf ();) {
+						string k = (string) it.SZ ();
+						string val = (string) scriptDesc.M.D (k);
+						if (rqo240H.Ro.uN ("IsHidden", k)) {
+							isHidden = rqo240H.Ro.uE (val, false);
+						} else if (rqo240H.Ro.uN ("catalog", k)) {
+							inDMCatalog = val;
+						} else if (rqo240H.Ro.uN ("schema", k)) {
+							inDMSchema = val;
+						} else if (rqo240H.Ro.uN ("tabletype", k)) {
+							inDMTableType = val;
+						} else {
+							Pq.T (propsr, "other:" + k, val);
+						}
+					}
+				}
+				// Tables from script files carry the file location as a Location property.
+				if (fs.h == Pu.f) {
+					Pq.T (propsr, "Location", fs.m);
+				}
+				if (rqo240H.Ro.bo (inDMTableType)) {
+					inDMTableType = GetTableType (scriptDesc.czi);
+				}
+				if (types != null) {
+					if (!rqo240H.Ro.uK (types, inDMTableType))
+						continue;
+				}
+				if (tableName != null && !rqo240H.Ro.uN (tableName, dmTableName)) {
+					continue;
+				}
+				string iProps = rqo240H.Ro.bo (scriptDesc.K) ? null : scriptDesc.K;
+				string desc = rqo240H.Ro.bo (scriptDesc.E) ? "" : scriptDesc.E;
+				string cat = null;
+				string sch = null;
+				string defCatalog = blz.jZ ();
+				string defSchema = blz.If ();
+				// The catalog comes from the script's own value first. Next comes the requested
+				// catalog when catalogs are supported. Otherwise the connection default is used.
+				// The schema follows the same order.
+				if (!rqo240H.Ro.bo (inDMCatalog)) {
+					cat = inDMCatalog;
+				} else if (this.useCatalog && !rqo240H.Ro.bo (catalog)) {
+					cat = catalog;
+				} else {
+					cat = defCatalog;
+				}
+				if (!rqo240H.Ro.bo (inDMSchema)) {
+					sch = inDMSchema;
+				} else if (this.useSchema && !rqo240H.Ro.bo (schema)) {
+					sch = schema;
+				} else {
+					sch = defSchema;
+				}
+				// A table whose resolved catalog or schema differs from a non-empty requested
+				// value is dropped.
+				if (!rqo240H.Ro.bo (catalog) && !rqo240H.Ro.uN (cat, catalog))
+					continue;
+				if (!rqo240H.Ro.bo (schema) && !rqo240H.Ro.uN (sch, schema))
+					continue;
+				jlM fs_ = new jlM (cat, sch,
+						dmTableName, inDMTableType, iProps,
+						desc, isHidden, propsr);
+				inDataModels.l (TableKey (fs_), fs_);
+				css.T (fs_);
+			}
+			if ((flag & Pu.U) != 0) {
+				jlM[] builtIn = GetBuiltInTables (catalog, schema, tableName, types);
+				if (builtIn != null) {
+					foreach (jlM dm3 in builtIn) {
+						if (!inDataModels.ContainsKey (TableKey (dm3))) {
+							css.T (dm3);
+							inDataModels.l (TableKey (dm3), dm3);
+						}
+					}
+				}
+			}
+
+			css.mI ();
+			outDataModels = css.ma ();
+			// Driver tables are appended last, and only when no script or built-in table has the
+			// same key.
+			if (f != null) {
+				jlM[] parent = f.v (catalog, schema, tableName, types);
+				if (parent != null) {
+					foreach (jlM dm3 in parent) {
+						if (!inDataModels.ContainsKey (TableKey (dm3))) {
+							outDataModels.Add (dm3);
+							inDataModels.l (TableKey (dm3), dm3);
+						}
+					}
+				}
+			}
+			jlM[] tables = outDataModels.A (typeof(jlM));
+			return tables;
+		}
+		
+		private jlM[] GetBuiltInTables (string catalog, string schema, string tableName, string [] types) {
+			Win dataModels = new Win ();
+			string defCatalog = blz.jZ ();
+			string defSchema = blz.If ();
+			using (var enumObj = i().i().GetEnumerator()) {
+				while (enumObj.MoveNext()) {
+					string[] props = enumObj.Current;
+					string tableType = props [0];
+					string title = null;
+					string prop = "";
+					string desc = "";
+				
+					string inDMCatalog = null;
+					string inDMSchema = null;
+					bool isHidden = false;
+					bool isInternal = false;
+					Wii <string> otherProps = new Wii <string> ();
+					// After the table type, the entries come in attribute/value pairs. An odd
+					// count would read past the end of the array.
+					for (int i = 1; i < props.Length; i += 2) {
+						string attr = props [i];
+						string val = props [i + 1];
+						if (rqo240H.Ro.uN (attr, "title")) {
+							title = val;
+						} else if (rqo240H.Ro.uN (attr, "prop")) {
+							prop = val;				
+						} else if (rqo240H.Ro.uN (attr, "desc")) {
+							desc = val;
+						} else if (rqo240H.Ro.uN (attr, "description")) {
+							desc = val;
+						} else if (rqo240H.Ro.uN (attr, "other:catalog")) {
+							inDMCatalog = val;
+						} else if (rqo240H.Ro.uN (attr, "other:schema")) {
+							inDMSchema = val;
+						} else if (rqo240H.Ro.uN (attr, "other:ishidden")) {
+							isHidden = rqo240H.Ro.uj (val, false);
+						} else if (rqo240H.Ro.uN (attr, "other:isinternal")) {
+							// Reading stops at the internal flag, and the table is then skipped.
+							isInternal = rqo240H.Ro.uj (val, false);
+							break;
+						}
+						if (rqo240H.Ro.D (attr, "other:", true)) {
+							otherProps.Add (attr);
+							otherProps.Add (val);
+						}
+					}
+					if (isInternal)
+						continue;
+					if (rqo240H.Ro.bo (inDMCatalog)) {
+						if (this.useCatalog && !rqo240H.Ro.bo (catalog)) {
+							inDMCatalog = catalog;
+						} else {
+							inDMCatalog = defCatalog;
+						}
+					}
+					if (rqo240H.Ro.bo (inDMSchema)) {
+						if (this.useSchema && !rqo240H.Ro.bo (schema)) {
+							inDMSchema = schema;
+						} else {
+							inDMSchema = defSchema;
+						}
+					}
+					if (!rqo240H.Ro.bo (catalog) && !rqo240H.Ro.uN (inDMCatalog, catalog))
+						continue;
+					if (!rqo240H.Ro.bo (schema) && !rqo240H.Ro.uN (inDMSchema, schema))
+						continue;
+					if (tableName != null && !rqo240H.Ro.uN (title, tableName))
+						continue;
+					if (types != null && !rqo240H.Ro.uK (types, tableType))
+						continue;
+					dataModels.T (new jlM (inDMCatalog, inDMSchema, title,
+						tableType, prop, desc, isHidden, otherProps));
+				}
+			}
+			jlM[] ds = dataModels.h ();
+			return ds;
+		}
+		
+		// The format is: catalog.schema.table.column
+		
+		private static string ColumnKey (jjT p) {
+			lVn key = new lVn ();
+			if (!rqo240H.Ro.bo (p.V ()))
+				key.cP (p.V () + ".");
+			if (!rqo240H.Ro.bo (p.N ()))
+				key.cP (p.N () + ".");
+			if (!rqo240H.Ro.bo (p.y ()))
+				key.cP (p.y () + ".");
+			if (!rqo240H.Ro.bo (p.e ()))
+				key.cP (p.e ());
+			string key_ = key.ToString ().ToLower ();
+			return key_;
+		}
+		// The format is: catalog.schema.table
+	
+		private static string TableKey (jlM dm) {
+			lVn key = new lVn ();
+			if (!rqo240H.Ro.bo (dm.F()))
+				key.cP (dm.F () + ".");
+			if (!rqo240H.Ro.bo (dm.e()))
+				key.cP (dm.e () + ".");
+			// The key uses InternalTableName when it is set, so a renamed table still collides
+			// with the entry it overrides.
+			string table = dm.vY ("InternalTableName");
+			if (table == null)
+				table = dm.b ();
+			key.cP (table);
+			string name = key.ToString ().ToLower ();
+			return name;
+		}
+
+		/// <summary>
+		/// A comma list needs GET. It becomes TABLE when POST, MERGE or DELETE is also present, and
+		/// VIEW otherwise. A single method must be GET and gives VIEW. An empty list gives TABLE.
+		/// </summary>
+		private static string GetTableType (string till) {
+			string performs = null;
+			if (rqo240H.Ro.bo (till)) {
+				performs = "TABLE";
+			} else {
+				if (till.Contains (",")) {
+					bool getSet = false;
+					bool getDeleted = false;
+					bool postSet = false;
+					bool merge = false;
+					bool delete = false;
+					string [] tills = rqo240H.Ro.Mh (till, true, ", ");
+					for (int i = 0; i < tills.Length; i++) {
+						string perf = tills [i];
+						if (lVc.s (perf, "GET"))
+							getSet = true;
+						else if (lVc.s (perf, "GETDELETED"))
+							getDeleted = true;
+						else if (lVc.s (perf, "POST"))
+							postSet = true;
+						else if (lVc.s (perf, "MERGE"))
+							merge = true;
+						else if (lVc.s (perf, "DELETE"))
+							delete = true;
+					}
+					if (!getSet)
+						throw Pn.M ("ConnectionException", "Invalid method {0} found in the script.", 
+							new object[] { till });
+					bool sp = postSet || merge || delete;
+					performs = sp ? "TABLE" : "VIEW";
+				} else {
+					if (lVc.s (till, "GET"))
+						performs = "VIEW";
+					else
+						throw Pn.M ("ConnectionException", "Invalid method {0} found in the script.", 
+							new object[] { till });
+				}
+			}
+			return performs;
+		}
+		
+		private int GetScriptFlags () {
+			// No EnabledScriptTypes setting enables file, built-in and customized scripts.
+			// MetadataSources set to "User" overrides this with file and customized scripts only.
+			string f_ = blz.Ij ("EnabledScriptTypes");
+			int flag;
+			if (rqo240H.Ro.bo (f_)) {
+				flag = Pu.f | Pu.U | Pu.R;
+			} else {
+				string [] scriptTypes = rqo240H.Ro.ta (f_, ",");
+				flag = 0;
+				if (rqo240H.Ro.uV (scriptTypes, "FILE") > -1)
+					flag |= Pu.f;
+				if (rqo240H.Ro.uV (scriptTypes, "BUILDIN") > -1)
+					flag |= Pu.U;
+				if (rqo240H.Ro.uV (scriptTypes, "CUSTOMIZED") > -1)
+					flag |= Pu.R;
+			}
+			String sm = blz.Ij ("MetadataSources");
+			if (rqo240H.Ro.uN (sm, "User"))
+				flag=Pu.R | Pu.f;
+			int result_ = flag;
+			return result_;
+		}
+		
+		private static bool IsInfoKey (string key) {
+			for (int i = 0; i < infoKeys.Length; i++) {
+				if (rqo240H.Ro.uN (infoKeys [i], key))
+					return true;
+			}
+			return false;
+		}
+		
+		private static void InitInfoKeys () {
+			if (infoKeys == null) {
+				// The set is built lazily and only once per process. It lists the keys that are
+				// already mapped to column fields.
+				infoKeys = new string[]{"info:type", "info:name", "info:datatype", "info:iskey", "info:isreadonly",
+						"info:isnullable", "info:description", "info:columnsize", "info:scale", "info:references"};
+			}
+		}
+
+		private static lua ReadScriptInfo (lGq script) {
+			lua result_ = WVM.T ();
+			luR scriptDesc = script.V.G ();
+			if (scriptDesc != null) {
+				result_.oq ("rsb:opname", scriptDesc.W);
+				result_.oq ("rsb:methods", scriptDesc.czi);
+				result_.oq ("rsb:properties", scriptDesc.K);
+				result_.oq ("rsb:description", scriptDesc.E);
+				if (scriptDesc.M != null && scriptDesc.M.A () > 0) {
+					lTP meta = scriptDesc.M.M ();
+					for (; meta.Hf ();) {
+						string k = (string) meta.SZ ();
+						result_.oq ("other:" + k, (string) scriptDesc.M.D (k));
+					}
+				}
+			}
+			if (script.cyp != null) {
+				for (int i = 0; i < script.cyp.r (); i++) {
+					llM item = script.cyp.O (i);
+					if (item != null && item.F is lBP) {
+						for (int j = 0; j < item.r (); j++) {
+							llM elem = item.O (j);
+							if (elem != null && elem.F is lTW) {
+								string setName = null;
+								string setVal = null;
+								foreach (object attr in elem.cxh) {
+									if (attr is llS) {
+										llS setAttr = (llS) attr;
+										if (rqo240H.Ro.uN ("attr", setAttr.T ()))
+											setName = setAttr.A ();
+										else if (rqo240H.Ro.uN ("value", setAttr.T ()))
+											setVal = setAttr.A ();
+									}
+								}
+								// A set element needs a non-empty attr and a value to be recorded.
+								// An empty value string is still kept.
+								if (!rqo240H.Ro.bo (setName) && setVal != null) {
+									result_.oq ("set:" + setName, setVal);
+								}
+							}
+						}
+					}
+				}
+			}
+			return result_;
+		}
+
+		private jle[] GetSchemas (string catalog, string schema) {
+			Wii <jle> dss_ = new Wii<jle>();
+			string defCatalog = blz.jZ ();
+			string defSchema = blz.If ();
+			if (blz.bs (jjS.SupportsCatalogs) && blz.bs (jjS.SupportsSchemas)) {
+				jjB[] cats = blz.IR ();
+				// A driver that returns no catalogs still gets one pass, with a null catalog name.
+				int size = cats == null ? 1 : cats.Length;
+				for(int n = 0; n < size; n++) {
+					string name = null;
+					if (cats != null) {
+						name = cats [n].Bj ();
+						if (catalog != null && !rqo240H.Ro.uN (catalog, name)) {
+							continue;
+						}
+					}
+					jle[] goals = blz.II (name);
+					for(int j = 0; goals != null && j < goals.Length; j ++) {
+						jle purp = goals [j];
+						if (schema != null && !rqo240H.Ro.uN (schema, purp.e ())) {
+							continue;
+						}
+						if (purp.r () == null) {
+							// Schemas with no catalog are given the catalog they were listed
+							// under.
+							purp = jle.u (purp, name, purp.e ());
+						}
+						dss_.Add (purp);
+					}
+				}
+			} else if (blz.bs (jjS.SupportsCatalogs)) {
+				jjB[] cats = blz.IR ();
+				if (cats != null && cats.Length > 0) {
+					foreach(jjB cat in cats) {
+						if (catalog == null || rqo240H.Ro.uN (catalog, cat.Bj ())) {
+							if (schema != null && (!rqo240H.Ro.uN (schema, defSchema))) {
+								continue;
+							}
+							dss_.Add (new jle (cat.Bj (), defSchema, null));
+						}
+					}
+				}
+			} else if (blz.bs (jjS.SupportsSchemas)) {
+				jle[] schs = blz.II (defCatalog);
+				for(int j = 0; schs != null && j < schs.Length; j ++) {
+					jle sch = schs [j];
+					if (catalog == null || rqo240H.Ro.uN (catalog, defCatalog)) {
+						if (sch.r () == null) {
+							sch = jle.u (sch, defCatalog, sch.e ());
+						}
+						if (schema != null && (!rqo240H.Ro.uN (schema, sch.e ()))) {
+							continue;
+						}
+						dss_.Add (sch);
+					}
+				}
+			} else {
+				// When neither catalogs nor schemas are supported, only the default pair is
+				// returned, and only when the request matches it or leaves it null.
+				if ((catalog == null || rqo240H.Ro.uN (catalog, defCatalog)) 
+						&& (schema == null || rqo240H.Ro.uN (schema, defSchema))) {
+					dss_.Add (new jle (defCatalog, defSchema, null));
+				}
+			}
+			jle[] dss = dss_.p ();
+			return dss;
+		}
+	}
+}

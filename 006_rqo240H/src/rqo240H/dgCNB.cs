@@ -1,0 +1,278 @@
+using System;
+
+namespace rqo240H {
+	internal class Gol : Goj, lSV, WM, IDisposable {
+	
+		public Gol() : this(null) {
+		}
+		public Gol(BKh listener) : this(listener, null) {
+		}
+
+		private GKM client = null;
+		private BKh events = null;
+		public Gol(BKh listener, Object owner) {
+			events = listener;
+
+			try {
+				client = new GKM(this, (owner == null ? this : owner));
+	
+				client.A("");
+				client.F(true);
+				client.p("");
+				client.M(0);
+				client.hl("");
+				client.y(0);
+			} catch (GKa) {
+			}
+
+        }
+
+		public void Dispose() {
+			if (client != null) {
+				client.Dispose();
+				client = null;
+			}
+		}
+
+		public String s() {
+			return client.Ufc();
+		}
+
+		public void N(String value) {
+			try {
+				client.A(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public bool A() {
+			return client.Ufn();
+		}
+
+		public void K(bool value) {
+			try {
+				client.F(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void u() {
+			client.UfH().Add(new GKK());
+		}
+
+		public Int32 Q() {
+			return client.UfH().Count;
+		}
+
+		public String A(Int32 index) {
+			return ((GKK)(client.UfH()[index])).w();
+		}
+
+		public void M(Int32 index, String value) {
+			try {
+				((GKK)(client.UfH()[index])).p(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String G(Int32 index) {
+			return ((GKK)(client.UfH()[index])).Q();
+		}
+
+		public void w(Int32 index, String value) {
+			try {
+				((GKK)(client.UfH()[index])).s(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String V(Int32 index) {
+			return ((GKK)(client.UfH()[index])).x();
+		}
+
+		public void i(Int32 index, String value) {
+			try {
+				((GKK)(client.UfH()[index])).V(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String C(Int32 index) {
+			return ((GKK)(client.UfH()[index])).i();
+		}
+
+		public void s(Int32 index, String value) {
+			try {
+				((GKK)(client.UfH()[index])).b(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String b() {
+			return client.UfS();
+		}
+
+		public void b(String value) {
+			try {
+				client.p(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public Int32 V() {
+			return client.UfW();
+		}
+
+		public void T(Int32 value) {
+			try {
+				client.M(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sv(String value) {
+			try {
+				client.hl(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Hq() {
+			return client.M();
+		}
+
+		public void Sd(Int32 value) {
+			try {
+				client.y(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String HX() {
+			return client.K();
+		}
+
+		public void SB(String value) {
+			try {
+				client.Xd(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void SP(String value) {
+			try {
+				client.XI(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String p() {
+			return client.Ufk();
+		}
+
+		public void M() {
+			try {
+				client.Zn();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Sk(String value) {
+			try {
+				return client.Hj(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void w() {
+			try {
+				client.WG();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void y(String value) {
+			try {
+				client.XB(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void z(String value) {
+			try {
+				client.Xk(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void z() {
+			try {
+				client.ZW();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public virtual void a(Int32 code, String message) {
+			if (events != null) {
+				events.HX(code, message);
+			}
+		}
+
+		public virtual void f(Byte[] data, String first, String second, String third, bool[] flags) {
+			if (events != null) {
+				events.jR(data, first, second, third, flags);
+			}
+		}
+
+		public virtual void m(String value) {
+			if (events != null) {
+				events.UvW(value);
+			}
+		}
+
+		public virtual void St(String value) {
+			if (events != null) {
+				events.Uvc(value);
+			}
+		}
+
+		public virtual void tt(Int32 code, String message) {
+			if (events != null) {
+				events.Hg(code, message);
+			}
+		}
+	}
+
+	/// <summary>
+	///   Connection Class
+	/// </summary>
+	internal class GoG : Gol, lSc {
+
+		public GoG() {
+		}
+
+		public GoG(llT settings) {
+			lSy.cU(settings, this);
+		}
+
+	}
+
+}

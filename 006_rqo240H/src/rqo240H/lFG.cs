@@ -1,0 +1,89 @@
+using System;
+
+namespace rqo240H {
+    internal class lFG : lFl, MM {
+        public void mU(llT context) {
+            lMe creditMemo = new lMe(context);
+            try {
+                AddCreditMemo(context, creditMemo);
+            } catch (Exception E) {
+                throw new iG(E);
+            }
+        }
+        public string mj() {
+            string result = "";
+            return result;
+        }
+        /// <summary>
+        /// Customer lookup runs first so its billing and shipping addresses can be copied onto the
+        /// credit memo before it is built.
+        /// </summary>
+        private void AddCreditMemo(llT context, lMe creditMemo) {
+            lMS customerQuery = new lMS(context);
+            string customerName = context.Wo("customername");
+            string customerId = context.Wo("customerid");
+            // At least one of name or id must be given; if both are present, the name wins below.
+            if (Ro.bo(customerName) && Ro.bo(customerId)) {
+                throw Goy.F("500", "Customer name or id is missing.");
+            }
+            if (Ro.uN(context.Wo("isBatchRequest"), "true")) {
+                oM(customerQuery, context, Ro.uo(customerId, customerName));
+            }
+            // The lookup request and its XML are logged through r even when the lookup throws,
+            // because the finally block records customerQuery.Hq().
+            r(context, "CustomerQuery", null);
+            try {
+                if (!Ro.bo(customerName)) {
+                    oV(context, customerQuery, customerName);
+                    creditMemo.C(customerName);
+                } else {
+                    oQ(context, customerQuery, customerId);
+                    creditMemo.O(customerId);
+                }
+            } catch (Exception E) {
+                throw new iG(E);
+            } finally {
+                r(context, null, customerQuery.Hq());
+            }
+            b(context, "CustomerQuery", customerQuery.HX());
+            creditMemo.y(F(context, "billing", customerQuery.b()));
+            creditMemo.Ne(F(context, "shipping", customerQuery.PJ()));
+            l(context, creditMemo);
+            G(context, creditMemo);
+            if (Ro.uN(context.Wo("isBatchRequest"), "true")) {
+                creditMemo.Sd(1);
+            }
+            r(context, "CreditMemoAdd", null);
+            // Only an empty writetofile value sends or batches the request; any other value
+            // returns the full request text without sending.
+            if (Ro.bo(context.Wo("writetofile"))) {
+                try {
+                    V(context, creditMemo);
+                } catch (Exception E) {
+                    throw new iG(E);
+                } finally {
+                    r(context, null, creditMemo.Hq());
+                }
+                b(context, "CreditMemoAdd", null);
+                u(context, creditMemo);
+                if (Ro.uN(context.Wo("isBatchRequest"), "true")) {
+                    string requestXml = creditMemo.Hq();
+                    // In batch mode only the span from <CreditMemoAddRq> up to </QBXMLMsgsRq> is
+                    // kept, so several requests can be joined under one envelope.
+                    requestXml = lVc.i(requestXml, requestXml.IndexOf("<CreditMemoAddRq>"), requestXml.IndexOf("</QBXMLMsgsRq>"));
+                    context.aZ("QBBatchRequestAggregate", requestXml);
+                    context.SY();
+                } else {
+                    base.T(context, creditMemo);
+                }
+            } else {
+                creditMemo.Sk("FullRequest=True");
+                cc(context, creditMemo.Hq());
+            }
+        }
+        protected internal override int Hg() {
+            int result = 0;
+            return result;
+        }
+    }
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Windows.Forms;
+using EvdeFen.ODBCm;
+using qbXML;
+using System.Data.Odbc;
+using System.Transactions;
+using System.Web.SessionState;
+using System.Security.Principal;
+using System.Management;
+using System.Security.Permissions;
+
+namespace rqo240H
+{
+  /// <summary>
+  /// Add operation for price levels.
+  /// </summary>
+  internal class lFP : lFK, MM
+  {
+
+    // Methods
+
+    public void mU(llT row)
+    {
+      GoG priceLevel = new GoG(row);
+      try
+      {
+        this.e(row, priceLevel);
+      }
+      catch (Exception ex)
+      {
+        throw new iG(ex);
+      }
+    }
+
+    public string mj()
+    {
+      string text = "";
+      return text;
+    }
+
+    /// <summary>
+    /// A name is required. Header fields are filled before items, and the batch flag is set before
+    /// any request is built.
+    /// </summary>
+    private void e(llT row, GoG priceLevel)
+    {
+      string text;
+      if (Ro.bo(row.Wo("name")))
+      {
+        throw Goy.F("500", "PriceLevel name is missing.", new object[0]);
+      }
+      this.b(row, priceLevel);
+      this.i(row, priceLevel);
+      if (Ro.uN(row.Wo("isBatchRequest"), "true"))
+      {
+        priceLevel.Sd(1);
+      }
+      // When writetofile is empty, FullRequest is set and the whole request goes to cc without
+      // being sent.
+      this.r(row, "PriceLevelAdd", (string)null);
+      if (!Ro.bo(row.Wo("writetofile")))
+      {
+        try
+        {
+          this.F(row, priceLevel);
+        }
+        catch (Exception ex)
+        {
+          throw new iG(ex);
+        }
+        finally
+        {
+          // Runs even when F fails, so the request text is still recorded.
+          this.r(row, (string)null, priceLevel.Hq());
+        }
+        this.b(row, "PriceLevelAdd", null);
+        if (Ro.uN(row.Wo("isBatchRequest"), "true"))
+        {
+          text = priceLevel.Hq();
+          // In batch mode only the part from <PriceLevelAddRq> up to </QBXMLMsgsRq> is kept, so
+          // several adds can be joined into one message.
+          text = lVc.i(text, text.IndexOf("<PriceLevelAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
+          row.aZ("QBBatchRequestAggregate", text);
+          row.SY();
+        }
+        else
+        {
+          this.M(row, priceLevel, "");
+        }
+      }
+      else
+      {
+        priceLevel.Sk("FullRequest=True");
+        this.cc(row, priceLevel.Hq());
+      }
+    }
+
+    /// <summary>
+    /// Mode 0 makes i take the item count from the indexed columns and append every item.
+    /// </summary>
+    protected internal override int Hg()
+    {
+      int num = 0;
+      return num;
+    }
+  }
+}

@@ -1,0 +1,122 @@
+using System;
+using System.Data;
+using rqo240H;
+using Kf;
+namespace rqo240H
+{
+    class lFR : lFi, MM
+    {
+        #region MM Members
+        /// <summary>
+        /// Validate and generate the request depending on the StatementType : INSERT.
+        /// </summary>
+        /// <param name="c">The request needs to be sent to quickbook server and response needs to be captured.</param>
+        public void mU(llT c)
+        {
+            lPo requestinfo = new lPo(c);
+            try
+            {
+                GenerateAddRequest(c, requestinfo);
+            }
+            catch (Exception ex)
+            {
+
+                // Any failure while building is rethrown wrapped in iG.
+                throw new iG(ex);
+            }
+        }
+
+        /// <summary>
+        /// Not implemented.
+        /// </summary>
+        public string mj()
+        {
+            string actual = "";
+
+            return actual;
+
+        }
+
+
+        #endregion
+
+        private void GenerateAddRequest(llT request, lPo requestinfo)
+        {
+            bool hasErrors;
+            string innerStr;
+            // A request without a name is rejected before any request text is built.
+            hasErrors = !Ro.bo(request.Wo("name"));
+            if (hasErrors == false)
+            {
+                throw Goy.F("500", "Employee name is missing.", new object[] { });
+            }
+
+            base.N(request, requestinfo);
+            // Batch requests are marked on requestinfo before the "EmployeeAdd" body is started,
+            // so the marking is in place for everything built after it.
+            hasErrors = !Ro.uN(request.Wo("isBatchRequest"), "true");
+            if (hasErrors == false)
+            {
+                requestinfo.Sd(1);
+            }
+
+            r(request, "EmployeeAdd", null);
+            // Without "writetofile" the whole request is built in one step and marked as a full
+            // request.
+            hasErrors = !Ro.bo(request.Wo("writetofile"));
+            if (hasErrors == false)
+            {
+                try
+                {
+                    b(request, requestinfo);
+                }
+                catch (Exception ex)
+                {
+                    throw new iG(ex);
+                }
+                finally
+                {
+                    // Runs even when the write fails, so the request always gets the text built so
+                    // far from requestinfo.
+                    r(request, null, requestinfo.Hq());
+                }
+                b(request, "EmployeeAdd", null);
+                y(request, requestinfo);
+                hasErrors = !Ro.uN(request.Wo("isBatchRequest"), "true");
+                if (hasErrors == false)
+                {
+                    innerStr = requestinfo.Hq();
+                    // On a batch request, only the text from the first "<EmployeeAddRq>" up to
+                    // "</QBXMLMsgsRq>" is kept and added to the shared batch aggregate, so the
+                    // envelope is not repeated per item.
+                    innerStr = lVc.i(innerStr, innerStr.IndexOf("<EmployeeAddRq>"), innerStr.IndexOf("</QBXMLMsgsRq>"));
+                    request.aZ("QBBatchRequestAggregate", innerStr);
+                    // The batch item is finished here; O is not called for batch items.
+                    request.SY();
+                }
+                else
+                {
+                    O(request, requestinfo);
+                }
+            }
+            else
+            {
+                requestinfo.Sk("FullRequest=True");
+                this.cc(request, requestinfo.Hq());
+            }
+
+        }
+
+        /// <summary>
+        /// get no of record could be inserted for Employee
+        /// </summary>
+        protected internal override int Hg()
+        {
+            int NoOfObjects = 0;
+
+            return NoOfObjects;
+
+        }
+
+    }
+}

@@ -1,0 +1,136 @@
+using System;
+using System.Globalization;
+using System.Xml.XPath;
+using rqo240H;
+
+namespace rqo240H
+{
+	internal class lFe : lFn, MM
+	{
+		
+		public void mU(llT request)
+		{
+			lZx invoice = new lZx(request);
+
+			try
+			{
+				AddInvoice(request, invoice);
+
+			} catch (Exception ex)
+			{
+				throw new iG(ex);
+			}
+		}
+
+		public string mj()
+		{
+			string result = "";
+			return result;
+		}
+		
+		/// <summary>
+		/// Requires a customer name or id; when both are given, the name is used for the lookup and
+		/// the id is ignored.
+		/// </summary>
+		private void AddInvoice(llT request, lZx invoice)
+		{
+			lMS customerQuery = new lMS(request);
+			string customerName = request.Wo("customername");
+			string customerId = request.Wo("customerid");
+
+			if (!this.w(customerName) && !this.w(customerId)) {
+				
+				throw Goy.F("500", "Customer name or id is missing.");
+			}
+
+			if(Ro.uN(request.Wo("isBatchRequest"), "true")){
+				oM(customerQuery, request, Ro.uo(customerId, customerName));
+			}
+
+			this.r(request, "CustomerQuery", null);
+			try {
+				if(! this.w(customerName)){
+					oV(request, customerQuery, customerName);
+					invoice.h(customerName);
+				} else {
+					oQ(request, customerQuery, customerId);
+					invoice.T(customerId);
+				}
+				
+
+			} catch (Exception ex) {
+
+				throw new iG(ex);
+			} finally {
+				// Runs even when the lookup fails, so the customer query's XML is still recorded.
+				r(request, null, customerQuery.Hq());
+			}
+
+			this.b(request, "CustomerQuery", customerQuery.HX());
+
+			invoice.u(this.F(request, "billing", customerQuery.b()));
+			invoice.lT(this.F(request, "shipping", customerQuery.PJ()));
+
+			if(!Ro.bo(request.Wo("template"))){
+				invoice.lc(request.Wo("template"));
+			}
+			
+			base.l(request, invoice);
+			
+			this.G(request, invoice);
+
+			// Falls back to the current culture unless rcculture is given.
+			CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture; 
+			if (!Ro.bo(request.Wo("rcculture"))) {
+				culture = lSy.e(request.Wo("rcculture"));
+			}
+			
+			if(Ro.uN(request.Wo("isBatchRequest"), "true")){
+				invoice.Sd(1);
+			}
+			
+			r(request, "InvoiceAdd", null);
+			// Only when writetofile is empty is the request actually sent; otherwise the full
+			// request is written out instead.
+			if (Ro.bo(request.Wo("writetofile")))
+			{
+				try
+				{
+					this.T(request, invoice);
+				} catch (Exception ex)
+				{
+					throw new iG(ex);
+					
+				} finally {
+					this.r(request, null, invoice.Hq());
+				}
+				
+				this.b(request, "InvoiceAdd", null);
+				
+				u(request, invoice);
+				if(Ro.uN(request.Wo("isBatchRequest"), "true")){
+					string batchXml = invoice.Hq();
+					// Keeps only the text from the opening InvoiceAdd request up to the closing
+					// message-set tag, so just the invoice request itself is added to the batch
+					// aggregate.
+					batchXml = lVc.i(batchXml, batchXml.IndexOf("<InvoiceAddRq>"),batchXml.IndexOf("</QBXMLMsgsRq>"));
+					request.aZ("QBBatchRequestAggregate", batchXml);
+					request.SY();
+				} else {
+					this.l(request, invoice, culture);
+				}
+			} else {
+				invoice.Sk("FullRequest=True");
+				cc(request, invoice.Hq());
+			}
+			
+		}
+		
+		protected internal override int Hg()
+		{
+			int result = 0;
+			return result;
+		}
+		
+	}	
+}

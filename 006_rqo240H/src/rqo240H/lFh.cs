@@ -1,0 +1,156 @@
+namespace rqo240H {
+  using System;
+  using System.Globalization;
+  using System.Data.Odbc;
+  using System.Resources;
+  using System.Web;
+  internal class lFh : lFc, MM
+  {
+    /// <summary>
+    /// Handles the data event of the addestimate command.
+    /// </summary>
+    /// <param name="pi">a reference to the row pipeline instance. </param>
+    public void mU(llT pi)
+    {
+        lPl oRows = new lPl(pi);
+        try
+        {
+            this.V(pi, oRows);
+        }
+        catch (Exception e)
+        {
+            throw new iG(e);
+        }
+    }
+
+    public string mj()
+    {
+        string protocol = "";
+        return protocol;
+    }
+
+    /// <summary>
+    /// Set the Customer Information.
+    /// </summary>
+    /// <param name="pi">a pointer to row pipeline instance</param>
+    /// <param name="oRows">Request instance where the values needs to
+    /// bet set</param>
+    private void V(llT pi, lPl oRows)
+    {
+      lMS customerQuery = new lMS(pi);
+      string name = pi.Wo("customername");
+      string id = pi.Wo("customerid");
+
+      // Either the customer name or the id is enough; only when both are empty does the command
+      // fail.
+      if (Ro.bo(name) && Ro.bo(id))
+      {
+        throw Goy.F("500",
+                          "Customer name or id is missing."
+                          );
+      }
+      // In a batch the customer lookup is passed to oM with the id preferred over the name as the
+      // key, before the query itself runs.
+      if (Ro.uN(pi.Wo("isBatchRequest"), "true"))
+      {
+        oM(customerQuery, pi, Ro.uo(id, name));
+      }
+
+      this.r(pi, "CustomerQuery", null);
+
+      try
+      {
+        // The name wins when both are given, so the id is ignored whenever a name is present.
+        if (!Ro.bo(name))
+        {
+          this.oV(pi, customerQuery, name);
+          oRows.V(name);
+        }
+        else
+        {
+          this.oQ(pi, customerQuery, id);
+          oRows.G(id);
+        }
+      }
+      catch (Exception e)
+      {
+        throw new iG(e);
+      }
+      finally
+      {
+        // The finally block logs the raw query text even when the lookup throws, so a failed
+        // request can still be inspected.
+        this.r(pi, null, customerQuery.Hq());
+      }
+
+      this.b(pi, "CustomerQuery", customerQuery.HX());
+
+      oRows.l(this.F(pi, "billing", customerQuery.b()));
+      // Shipping address is copied only when the version reported by the customer query is none of
+      // the listed regional versions and parses to 7 or more; for example "CA3.0" or "6.0" skips
+      // it, "13.0" keeps it.
+      if (!((customerQuery.PC().Equals("CA2.0")) || (customerQuery.PC().Equals("CA3.0")) || (customerQuery.PC().Equals("UK2.0")) || (customerQuery.PC().Equals("UK3.0"))
+        || (customerQuery.PC().Equals("OZ2.0")) || (customerQuery.PC().Equals("AU3.0")) || (Ro.b(customerQuery.PC(), 8, CultureInfo.InvariantCulture) < 7)))
+      {
+        oRows.Sk("ShippingAddress=" + this.F(pi, "shipping", customerQuery.PJ()));
+      }
+
+      this.A(pi, oRows);
+      this.x(pi, oRows);
+      if (Ro.uN(pi.Wo("isBatchRequest"), "true"))
+      {
+        oRows.Sd(1);
+      }
+      this.r(pi, "EstimateAdd", null);
+
+      // With writetofile empty the request is sent now; otherwise the full request text goes to cc
+      // instead.
+      if (Ro.bo(pi.Wo("writetofile")))
+      {
+        try
+        {
+          b(pi, oRows);
+        }
+        catch (Exception e)
+        {
+          throw new iG(e);
+        }
+        finally
+        {
+          this.r(pi, null, oRows.Hq());
+        }
+
+        this.b(pi, "EstimateAdd", null);
+
+        this.y(pi, oRows);
+        if (Ro.uN(pi.Wo("isBatchRequest"), "true"))
+        {
+          string res = oRows.Hq();
+          // For a batch only the slice from the EstimateAddRq element up to the closing messages
+          // tag is kept, so the caller can merge it with other requests.
+          res = lVc.i(res, res.IndexOf("<EstimateAddRq>"), res.IndexOf("</QBXMLMsgsRq>"));
+          pi.aZ("QBBatchRequestAggregate", res);
+          pi.SY();
+        }
+        else
+        {
+          this.G(pi, oRows);
+        }
+      }
+      else
+      {
+        oRows.Sk("FullRequest=True");
+        cc(pi, oRows.Hq());
+      }
+
+    }
+
+    protected internal override int Hg()
+    {
+      int inventoryadjustmentaggregatesearch = 0;
+      return inventoryadjustmentaggregatesearch;
+    }
+
+  }
+
+}

@@ -1,0 +1,65 @@
+using System;
+
+namespace rqo240H {
+	internal class lFj : lFW, MM {
+		public void mU(llT context) {
+			lMy request = new lMy(context);
+			try {
+				this.ProcessRequest(context, request);
+			} catch (Exception ex) {
+				throw new iG(ex);
+			}
+		}
+
+		public string mj() {
+			string result = "";
+			return result;
+		}
+
+		private void ProcessRequest(llT context, lMy request) {
+			this.u(context, request);
+			string requestXml;
+			bool condition = !Ro.uN(context.Wo("isBatchRequest"), "true");
+			if (!condition) {
+				request.Sd(1);
+			}
+			this.r(context, "CreditCardCreditAdd", null);
+			condition = !Ro.bo(context.Wo("writetofile"));
+			if (!condition) {
+				try {
+					try {
+						base.l(context, request);
+					} catch (Exception ex) {
+						throw new iG(ex);
+					}
+				} finally {
+					// This runs even when base.l throws, so r always receives the request text.
+					this.r(context, null, request.Hq());
+				}
+				this.b(context, "CreditCardCreditAdd", null);
+				this.G(context, request);
+				condition = !Ro.uN(context.Wo("isBatchRequest"), "true");
+				if (!condition) {
+					requestXml = request.Hq();
+					// The offsets run from the opening CreditCardCreditAddRq tag to the closing
+					// QBXMLMsgsRq tag, so only the request element goes into the batch aggregate.
+					// IndexOf returns -1 if a tag is absent.
+					requestXml = lVc.i(requestXml, requestXml.IndexOf("<CreditCardCreditAddRq>"), requestXml.IndexOf("</QBXMLMsgsRq>"));
+					context.aZ("QBBatchRequestAggregate", requestXml);
+					context.SY();
+				} else {
+					this.V(context, request);
+				}
+			} else {
+				// In write-to-file mode nothing is sent; the full request text goes to cc instead.
+				request.Sk("FullRequest=True");
+				this.cc(context, request.Hq());
+			}
+		}
+
+		protected internal override int Hg() {
+			int result = 0;
+			return result;
+		}
+	}
+}

@@ -1,0 +1,60 @@
+using System;
+namespace rqo240H {
+	internal class lFo : lSZ, MM {
+		public void mU(llT context) {
+			lMj request = new lMj(context);
+			try {
+				ExecuteAdd(context, request);
+			} catch (Exception ex) {
+				throw new iG(ex);
+			}
+		}
+		
+		public string mj() {
+			string result = "";
+			return result;
+		}
+		
+		private void ExecuteAdd(llT context, lMj request) {
+			V(context, request);
+			string text;
+			if (Ro.uN(context.Wo("isBatchRequest"), "true")) {
+				request.Sd(1);
+			}
+			r(context, "CreditCardChargeAdd", null);
+			// Unless writetofile is true, the full request text is handed back and nothing is
+			// sent.
+			if (!Ro.bo(context.Wo("writetofile"))) {
+				request.Sk("FullRequest=True");
+				cc(context, request.Hq());
+				return;
+			}
+			try {
+				C(context, request);
+			} catch (Exception ex) {
+				throw new iG(ex);
+			} finally {
+				// Runs even when sending fails, so the request text is always passed on.
+				r(context, null, request.Hq());
+			}
+			b(context, "CreditCardChargeAdd", null);
+			G(context, request);
+			if (Ro.uN(context.Wo("isBatchRequest"), "true")) {
+				text = request.Hq();
+				// For batches, only the span from the opening CreditCardChargeAddRq tag up to the
+				// closing QBXMLMsgsRq tag is added to the aggregate, so the message wrapper is
+				// left out.
+				text = lVc.i(text, text.IndexOf("<CreditCardChargeAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
+				context.aZ("QBBatchRequestAggregate", text);
+				context.SY();
+				return;
+			}
+			b(context, request);
+		}
+		
+		protected internal override int Hg() {
+			int result = 0;
+			return result;
+		}
+	}
+}

@@ -1,0 +1,150 @@
+namespace rqo240H
+{
+  using System;
+  using System.Data.Odbc;
+  using System.Resources;
+  using System.Web;
+
+  /// <summary>
+  /// Handler for addinventoryadjustment. Hg() returns 0, so inherited line handling builds new
+  /// lines.
+  /// </summary>
+  internal class lFx: lFy ,MM
+    {
+
+        /// <summary>
+        /// Handles the data event of the addinventoryadjustment command.
+        /// </summary>
+        /// <param name="pi">a reference to the row pipeline instance. </param>
+        public void mU(llT pi)
+        {
+          lqD oRows = new lqD(pi);
+          try
+          {
+              this.u(pi, oRows);
+          }
+          catch (Exception e)
+          {
+              throw new iG(e);
+          }
+        }
+
+        public string mj()
+        {
+          string protocol = "";
+          return protocol;
+        }
+
+        /// <summary>
+        /// Set the Account Information.
+        /// </summary>
+        /// <param name="pi">a pointer to row pipeline instance</param>
+        /// <param name="oRows">Request instance where the values needs to
+        /// bet set</param>
+        private void u(llT pi, lqD oRows)
+        {
+          lSh accountQuery = new lSh(pi);
+          string name = pi.Wo("account");
+          string id = pi.Wo("accountid");
+
+          // The account is required; either a non-empty name or an id is enough, and the name is
+          // used when both are given.
+          if (!this.w(name) && !this.w(id))
+          {
+            throw Goy.F("500",
+                              "Account name or id is missing."
+                              );
+          }
+          // In a batch the account lookup is passed to oM, keyed by the id first and then the
+          // name.
+          if (Ro.uN(pi.Wo("isBatchRequest"), "true"))
+          {
+            oM(accountQuery, pi, Ro.uo(id, name));
+          }
+
+            this.r(pi, "AccountQuery", null);
+
+            try
+            {
+                if (this.w(name))
+                {
+                    this.oL(pi, accountQuery, name);
+                    oRows.G(name);
+                }
+                else
+                {
+                    this.oF(pi, accountQuery, id);
+                    oRows.l(id);
+                }
+            }
+            catch (Exception e)
+            {
+                throw new iG(e);
+            }
+            finally
+            {
+                // The account query text is logged in the finally block even if the lookup fails.
+                this.r(pi, null, accountQuery.Hq());
+            }
+
+            this.b(pi, "AccountQuery", accountQuery.HX());
+
+            // Header fields must be set before the lines are built, and both before the batch flag
+            // is set.
+            this.F(pi, oRows);
+            this.A(pi, oRows);
+          if (Ro.uN(pi.Wo("isBatchRequest"), "true"))
+          {
+            oRows.Sd(1);
+          }
+            this.r(pi, "InventoryAdjustmentAdd", null);
+
+          if (Ro.bo(pi.Wo("writetofile")))
+          {
+                try
+                {
+                    this.C(pi, oRows);
+                }
+                catch (Exception e)
+                {
+                    throw new iG(e);
+                }
+                finally
+                {
+                    this.r(pi, null, oRows.Hq());
+                }
+
+                this.b(pi,"InventoryAdjustmentAdd",null);
+
+            if (Ro.uN(pi.Wo("isBatchRequest"), "true"))
+            {
+              string res = oRows.Hq();
+              // For a batch, the text from the InventoryAdjustmentAddRq element up to the closing
+              // messages tag is kept for the caller to combine with other requests.
+              res = lVc.i(res, res.IndexOf("<InventoryAdjustmentAddRq>"), res.IndexOf("</QBXMLMsgsRq>"));
+              pi.aZ("QBBatchRequestAggregate", res);
+              pi.SY();
+            }
+            else
+            {
+              // If this is not a batch, the saved record's fields are returned as output rows.
+              this.r(pi, oRows);
+            }
+          }
+          else
+          {
+            // With writetofile set, the whole request is written out rather than sent.
+            oRows.Sk("FullRequest=True");
+            cc(pi, oRows.Hq());
+          }
+        }
+
+        protected internal override int Hg()
+        {
+          int inventoryadjustmentaggregatesearch = 0;
+          return inventoryadjustmentaggregatesearch;
+        }
+
+    }
+
+}

@@ -1,0 +1,17 @@
+using System.Data.Common;
+namespace rqo240H {
+    /// <summary>
+    /// A wrapper bound to a request.
+    /// </summary>
+    internal class lKK : lKM, lSc {
+        public lKK() {
+        }
+        /// <summary>
+        /// Passes the request and this wrapper to lSy.cU once the base constructor has set up the
+        /// component with no listener.
+        /// </summary>
+        public lKK(llT request) {
+            lSy.cU(request, this);
+        }
+    }
+}

@@ -1,0 +1,466 @@
+using System;
+using System.Data.Common;
+namespace rqo240H {
+    /// <summary>
+    /// Wraps one GMh component. Its setters and actions turn GKa into Bqa, and its events go to an
+    /// optional listener.
+    /// </summary>
+    internal class lKM : lKq, lSV, WM, IDisposable {
+        /// <summary>
+        /// Creates a wrapper with no listener, so every event is dropped.
+        /// </summary>
+        public lKM() : this((BMS)null) {
+        }
+        public lKM(BMS listener) : this(listener, null) {
+        }
+        private GMh component = null;
+        private rqo240H.BMS listener = null;
+        /// <summary>
+        /// When owner is null, the wrapper itself is passed to GMh as owner, so the component
+        /// always gets a non-null owner.
+        /// </summary>
+        public lKM(BMS listener, object owner) {
+            this.listener = listener;
+            try {
+                component = new GMh(this, (owner == null) ? this : owner);
+                // Each setting starts as an empty string, and y starts at 0, before the caller can
+                // change any of them.
+                component.p("");
+                component.V("");
+                component.u("");
+                component.l("");
+                component.D("");
+                component.s("");
+                component.G("");
+                component.hl("");
+                component.y(0);
+                component.K("");
+            } catch (GKa) {}
+        }
+        /// <summary>
+        /// Safe to call more than once: component is set to null after the first call, and later
+        /// calls skip it.
+        /// </summary>
+        public void Dispose() {
+            bool hasComponent = component != null;
+            if (hasComponent) {
+                component.Dispose();
+                component = null;
+            }
+        }
+        /// <summary>
+        /// Getters call the component directly, so unlike the setters they do not turn GKa into
+        /// Bqa.
+        /// </summary>
+        public string l() {
+            string result = component.T();
+            return result;
+        }
+        /// <summary>
+        /// Setters rethrow GKa as Bqa, so callers handle one exception type for invalid values.
+        /// </summary>
+        public void F(string value) {
+            try {
+                component.p(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string G() {
+            string result = component.J();
+            return result;
+        }
+        public void e(string value) {
+            try {
+                component.V(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string u() {
+            string result = component.r();
+            return result;
+        }
+        public void b(string value) {
+            try {
+                component.u(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string T() {
+            string result = component.A();
+            return result;
+        }
+        public string V() {
+            string result = component.p();
+            return result;
+        }
+        public void K(string value) {
+            try {
+                component.l(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        /// <summary>
+        /// The list calls below take an index straight from the caller with no range check. A bad
+        /// index throws from the list itself.
+        /// </summary>
+        public void y(int index) {
+            component.b().RemoveAt(index);
+        }
+        public void i() {
+            component.b().Clear();
+        }
+        /// <summary>
+        /// Adds a new, empty GMy entry at the end of the list. Fill it in afterwards through the
+        /// indexed setters with index y() - 1.
+        /// </summary>
+        public void h() {
+            component.b().Add(new GMy());
+        }
+        public int y() {
+            int count = component.b().Count;
+            return count;
+        }
+        /// <summary>
+        /// The indexed accessors cast each entry to GMy. An entry of another type throws
+        /// InvalidCastException.
+        /// </summary>
+        public string O(int index) {
+            string result = ((GMy)component.b()[index]).O();
+            return result;
+        }
+        public void K(int index, string value) {
+            try {
+                ((GMy)component.b()[index]).x(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string w(int index) {
+            string result = ((GMy)component.b()[index]).T();
+            return result;
+        }
+        public void G(int index, string value) {
+            try {
+                ((GMy)component.b()[index]).l(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string A(int index) {
+            string result = ((GMy)component.b()[index]).aM();
+            return result;
+        }
+        public void s(int index, string value) {
+            try {
+                ((GMy)component.b()[index]).b(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string h(int index) {
+            string result = ((GMy)component.b()[index]).Q();
+            return result;
+        }
+        public void D(int index, string value) {
+            try {
+                ((GMy)component.b()[index]).Q(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string G(int index) {
+            string result = ((GMy)component.b()[index]).z();
+            return result;
+        }
+        public void V(int index, string value) {
+            try {
+                ((GMy)component.b()[index]).N(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string s(int index) {
+            string result = ((GMy)component.b()[index]).aD();
+            return result;
+        }
+        public void p(int index, string value) {
+            try {
+                ((GMy)component.b()[index]).s(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string eF(int index) {
+            string result = ((GMy)component.b()[index]).x();
+            return result;
+        }
+        public void l(int index, string value) {
+            try {
+                ((GMy)component.b()[index]).p(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string ee(int index) {
+            string result = ((GMy)component.b()[index]).i();
+            return result;
+        }
+        public void u(int index, string value) {
+            try {
+                ((GMy)component.b()[index]).y(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        /// <summary>
+        /// This pair casts the entry to Gqj instead of GMy, so an entry must be a Gqj for these two
+        /// calls to work.
+        /// </summary>
+        public string eb(int index) {
+            string result = ((Gqj)component.b()[index]).D();
+            return result;
+        }
+        public void b(int index, string value) {
+            try {
+                ((Gqj)component.b()[index]).N(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string eK(int index) {
+            string result = ((GMy)component.b()[index]).G();
+            return result;
+        }
+        public void x(int index, string value) {
+            try {
+                ((GMy)component.b()[index]).r(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string ey(int index) {
+            string result = ((GMy)component.b()[index]).ax();
+            return result;
+        }
+        public void y(int index, string value) {
+            try {
+                ((GMy)component.b()[index]).w(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string ec(int index) {
+            string result = ((GMy)component.b()[index]).ai();
+            return result;
+        }
+        public void RK(int index, string value) {
+            try {
+                ((GMy)component.b()[index]).z(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string eq(int index) {
+            string result = ((GMy)component.b()[index]).F();
+            return result;
+        }
+        public void RG(int index, string value) {
+            try {
+                ((GMy)component.b()[index]).J(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string et(int index) {
+            string result = ((GMy)component.b()[index]).K();
+            return result;
+        }
+        public void Rs(int index, string value) {
+            try {
+                ((GMy)component.b()[index]).G(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string eO(int index) {
+            string result = ((GMy)component.b()[index]).M();
+            return result;
+        }
+        public string x() {
+            string result = component.y();
+            return result;
+        }
+        public void ew(string value) {
+            try {
+                component.D(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string e() {
+            string result = component.M();
+            return result;
+        }
+        public void eL(string value) {
+            try {
+                component.s(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string D() {
+            string result = component.Q();
+            return result;
+        }
+        public void eA(string value) {
+            try {
+                component.G(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public void Sv(string value) {
+            try {
+                component.hl(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        /// <summary>
+        /// Reads M through the GFq view of the component, not through GMh's own M.
+        /// </summary>
+        public string Hq() {
+            string result = ((GFq)component).M();
+            return result;
+        }
+        public void Sd(int value) {
+            try {
+                component.y(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string HX() {
+            string result = component.K();
+            return result;
+        }
+        public void SB(string value) {
+            try {
+                component.Xd(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public void SP(string value) {
+            try {
+                component.XI(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public string F() {
+            string result = component.V();
+            return result;
+        }
+        public string M() {
+            string result = component.w();
+            return result;
+        }
+        public string K() {
+            string result = component.F();
+            return result;
+        }
+        public void ed(string value) {
+            try {
+                component.K(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public void Wl() {
+            try {
+                component.Zn();
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        /// <summary>
+        /// The only action here that returns a value. A GKa is still turned into Bqa rather than
+        /// giving a result.
+        /// </summary>
+        public string Sk(string value) {
+            try {
+                string result = component.Hj(value);
+                return result;
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public void WG() {
+            try {
+                component.WG();
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public void eU(string value) {
+            try {
+                component.XB(value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public void RD(string name, string value) {
+            try {
+                component.J(name, value);
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        public void Wu() {
+            try {
+                component.ZW();
+            } catch (GKa ex) {
+                throw new Bqa(ex);
+            }
+        }
+        /// <summary>
+        /// The event forwarders below do nothing when no listener was given, so events raised
+        /// without one are dropped silently.
+        /// </summary>
+        virtual public void a(int code, string message) {
+            bool hasListener = listener != null;
+            if (hasListener) {
+                listener.HY(code, message);
+            }
+        }
+        virtual public void f(byte[] data, string first, string second, string third, bool[] flags) {
+            bool hasListener = listener != null;
+            if (hasListener) {
+                listener.LH(data, first, second, third, flags);
+            }
+        }
+        virtual public void m(string message) {
+            bool hasListener = listener != null;
+            if (hasListener) {
+                listener.UvU(message);
+            }
+        }
+        virtual public void St(string message) {
+            bool hasListener = listener != null;
+            if (hasListener) {
+                listener.UvR(message);
+            }
+        }
+        virtual public void tt(int code, string message) {
+            bool hasListener = listener != null;
+            if (hasListener) {
+                listener.Hm(code, message);
+            }
+        }
+    }
+}

@@ -1,0 +1,60 @@
+using System;
+using System.Data.Common;
+namespace rqo240H {
+    internal class lKe : lqu, MM {
+        /// <summary>
+        /// Entry point. Any exception escaping the delete is wrapped in iG, so callers only ever
+        /// see that one type.
+        /// </summary>
+        public void mU(llT request) {
+            GjF operation = new GjF(request);
+            try {
+                this.DeleteRecord(request, operation);
+            } catch (Exception ex) {
+                throw new iG(ex);
+            }
+        }
+        public string mj() {
+            string result = "";
+            return result;
+        }
+        /// <summary>
+        /// The steps run in a fixed order: ID check, lookup, delete, then the result fields. A
+        /// failure at any step throws before "success" is written.
+        /// </summary>
+        private void DeleteRecord(llT request, GjF operation) {
+            string id = request.Wo("id");
+            // A missing or empty id stops here with code 500, before any lookup runs.
+            bool hasId = !Ro.bo(id);
+            if (!hasId) {
+                string code = "500";
+                string message = "Please enter the ID of the {0} you want to delete.";
+                object[] args = new object[1];
+                args[0] = "SalesReceipt";
+                throw Goy.F(code, message, args);
+            }
+            r(request, "SalesReceiptQuery", (string)null);
+            try {
+                this.F(request, operation, id);
+            } catch (Exception ex) {
+                throw new iG(ex);
+            } finally {
+                r(request, (string)null, operation.Hq());
+            }
+            b(request, "SalesReceiptQuery", operation.HX());
+            r(request, "TxnDel", (string)null);
+            try {
+                this.e(request, operation);
+            } catch (Exception ex) {
+                throw new iG(ex);
+            } finally {
+                r(request, (string)null, operation.Hq());
+            }
+            b(request, "TxnDel", operation.HX());
+            // Reached only if both the lookup and the delete returned normally.
+            request.aZ("id", id);
+            request.aZ("success", "true");
+            request.SY();
+        }
+    }
+}

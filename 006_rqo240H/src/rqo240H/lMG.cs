@@ -1,0 +1,1098 @@
+using System;
+using System.Data.Common;
+using System.Resources;
+using System.Runtime;
+
+
+namespace rqo240H
+{
+  /// <summary>
+  /// Wraps one Gqq engine component. Settings and two entry lists are read and written through it.
+  /// Engine GKa errors from writes and actions are rethrown as Bqa, and engine callbacks are
+  /// forwarded to an optional BMc listener.
+  /// </summary>
+  internal class lMG:lMl,lSV,WM,System.IDisposable 
+  {
+
+		/// <summary>
+		/// With no listener, every callback below becomes a no-op.
+		/// </summary>
+		public lMG():this((BMc)null)
+		{
+		}
+
+		public lMG(BMc listener):
+			this(listener, null)
+		{
+		}
+
+		private Gqq component = null;
+
+    private BMc eventListener = null;
+		/// <summary>
+		/// A null owner is replaced by this instance, so the engine always receives a non-null
+		/// owner.
+		/// </summary>
+		public lMG(BMc listener, object owner)
+		{
+			eventListener = listener;
+			// A GKa raised while building or resetting the component is caught and not rethrown,
+			// unlike in the setters, so construction still completes.
+			try
+			{
+				component = new Gqq(this, (owner == null) ? this : owner);
+				// Every setting is written once here in a fixed sequence: strings to empty, the
+				// flag to false and the number to 0. Getters return these values until a caller
+				// sets them.
+				component.e("");
+				component.A("");
+				component.i("");
+				component.l(false);
+				component.M("");
+				component.G("");
+				component.w("");
+				component.hl("");
+				component.y(0);
+				component.O("");
+				((Gqy)component).A("");
+			}
+			catch (GKa )
+			{
+			}
+		}
+
+		/// <summary>
+		/// Repeat calls do nothing because component is cleared after the first call. Any other
+		/// member called afterwards dereferences a null component.
+		/// </summary>
+		public void Dispose()
+		{
+			bool disposed = component == null;
+			if (!disposed)
+			{
+				component.Dispose();
+				component = null;
+			}
+		}
+
+		/// <summary>
+		/// Getters call the engine directly and let its exceptions pass unchanged. Only setters and
+		/// actions translate GKa into Bqa.
+		/// </summary>
+		public string e()
+		{
+			string result = component.r();
+			return result;
+		}
+
+		/// <summary>
+		/// Setter pattern used throughout: the engine's GKa is wrapped in a Bqa built from the
+		/// original, so callers only need to catch Bqa.
+		/// </summary>
+		public void p(string value)
+		{
+			try
+			{
+				component.e(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string C()
+		{
+			string result = component.F();
+			return result;
+		}
+
+		public void s(string value)
+		{
+			try
+			{
+				component.A(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string i()
+		{
+			string result = component.p();
+			return result;
+		}
+
+		public void r(string value)
+		{
+			try
+			{
+				component.i(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string l()
+		{
+			string result = component.V();
+			return result;
+		}
+
+		/// <summary>
+		/// Entries in this first list are addressed by position. Removing one shifts every later
+		/// index down by one; e.g. after removing index 1 of 3, old index 2 becomes 1. Removal and
+		/// Clear are not wrapped, so list exceptions pass through unchanged.
+		/// </summary>
+		public void D(int index)
+		{
+			((Gqh)component).l().RemoveAt(index);
+		}
+
+		public void w()
+		{
+			((Gqh)component).l().Clear();
+		}
+
+		/// <summary>
+		/// Appends a fresh GMM with the engine's defaults. The indexed accessors below cast every
+		/// element to GMM, and this is the only kind of element this class adds.
+		/// </summary>
+		public void Q()
+		{
+			((Gqh)component).l().Add(new GMM());
+		}
+
+		public int V()
+		{
+			int count = ((Gqh)component).l().Count;
+			return count;
+		}
+
+		public string e(int index)
+		{
+			// index must lie within 0..V()-1. The indexed pairs below follow the same rule, each
+			// getter reading and each setter writing one field of the same entry.
+			string result = ((GMM)((Gqh)component).l()[index]).x();
+			return result;
+		}
+
+		public void F(int index, string value)
+		{
+			try
+			{
+				((GMM)((Gqh)component).l()[index]).V(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string Q(int index)
+		{
+			string result = ((GMM)((Gqh)component).l()[index]).s();
+			return result;
+		}
+
+		public void e(int index, string value)
+		{
+			try
+			{
+				((GMM)((Gqh)component).l()[index]).b(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string O(int index)
+		{
+			string result = ((GMM)((Gqh)component).l()[index]).G();
+			return result;
+		}
+
+		public void b(int index, string value)
+		{
+			try
+			{
+				((GMM)((Gqh)component).l()[index]).p(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public int F(int index)
+		{
+			int result = ((GMM)((Gqh)component).l()[index]).F();
+			return result;
+		}
+
+		public void K(int index, int value)
+		{
+			try
+			{
+				((GMM)((Gqh)component).l()[index]).u(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+		public string K(int index)
+		{
+			string result = ((GMM)((Gqh)component).l()[index]).b();
+			return result;
+		}
+
+		public void y(int index, string value)
+		{
+			try
+			{
+				((GMM)((Gqh)component).l()[index]).i(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string G(int index)
+		{
+			string result = ((GMM)((Gqh)component).l()[index]).O();
+			return result;
+		}
+
+		public void O(int index, string value)
+		{
+			try
+			{
+				((GMM)((Gqh)component).l()[index]).N(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string T(int index)
+		{
+			string result = ((GMM)((Gqh)component).l()[index]).J();
+			return result;
+		}
+
+		public void w(int index, string value)
+		{
+			try
+			{
+				((GMM)((Gqh)component).l()[index]).l(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string z(int index)
+		{
+			string result = ((GMM)((Gqh)component).l()[index]).y();
+			return result;
+		}
+
+		public void A(int index, string value)
+		{
+			try
+			{
+				((GMM)((Gqh)component).l()[index]).M(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pn(int index)
+		{
+			string result = ((GMM)((Gqh)component).l()[index]).D();
+			return result;
+		}
+
+		/// <summary>
+		/// This setter goes through the Gqj view of the entry, while the paired getter pn reads D
+		/// from GMM directly.
+		/// </summary>
+		public void h(int index, string value)
+		{
+			try
+			{
+				((Gqj)((GMM)((Gqh)component).l()[index])).N(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pp(int index)
+		{
+			string result = ((GMM)((Gqh)component).l()[index]).V();
+			return result;
+		}
+
+		public void G(int index, string value)
+		{
+			try
+			{
+				((GMM)((Gqh)component).l()[index]).s(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string ps(int index)
+		{
+			string result = ((GMM)((Gqh)component).l()[index]).h();
+			return result;
+		}
+
+		public void s(int index, string value)
+		{
+			try
+			{
+				((GMM)((Gqh)component).l()[index]).e(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pH(int index)
+		{
+			string result = ((GMM)((Gqh)component).l()[index]).z();
+			return result;
+		}
+
+		public void eF(int index, string value)
+		{
+			try
+			{
+				((GMM)((Gqh)component).l()[index]).D(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+		public bool p()
+		{
+			bool result = component.e();
+			return result;
+		}
+
+		public void pX(bool value)
+		{
+			try
+			{
+				component.l(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		/// <summary>
+		/// Second list, kept on component.UfP(). It follows the same positional rules as the first
+		/// and holds Gql elements appended by s().
+		/// </summary>
+		public void pr(int index)
+		{
+			component.UfP().RemoveAt(index);
+		}
+
+		public void b()
+		{
+			component.UfP().Clear();
+		}
+
+		public void s()
+		{
+			component.UfP().Add(new Gql());
+		}
+
+		public int D()
+		{
+			int count = component.UfP().Count;
+			return count;
+		}
+
+		public string pD(int index)
+		{
+			// index must lie within 0..D()-1 for this and every indexed accessor on the second
+			// list.
+			string result = ((Gql)component.UfP()[index]).UfY();
+			return result;
+		}
+
+		public void ee(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).O(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pe(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).Q();
+			return result;
+		}
+
+		public void eb(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).y(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public int pc(int index)
+		{
+			int result = ((Gql)component.UfP()[index]).z();
+			return result;
+		}
+
+		public void eK(int index, int value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).Ao(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pW(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).J();
+			return result;
+		}
+
+		public void ey(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).G(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pB(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).K();
+			return result;
+		}
+
+		public void ec(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).i(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pj(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).iH();
+			return result;
+		}
+
+		public void eq(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).AS(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pI(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).ii();
+			return result;
+		}
+
+		public void et(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).Ak(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pQ(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).iR();
+			return result;
+		}
+
+		public void eO(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).Aq(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pY(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).A();
+			return result;
+		}
+
+		public void ew(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).h(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pa(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).p();
+			return result;
+		}
+
+		public void eL(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).AA(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pv(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).G();
+			return result;
+		}
+
+		public void eA(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).AF(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pU(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).N();
+			return result;
+		}
+
+		public void ed(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).A(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pO(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).i();
+			return result;
+		}
+
+		public void eU(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).F(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		/// <summary>
+		/// The getter reads through the Gqj view, while its setter en calls N on Gql directly.
+		/// </summary>
+		public string pL(int index)
+		{
+			string result = ((Gqj)((Gql)component.UfP()[index])).D();
+			return result;
+		}
+
+		public void en(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).N(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pF(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).M();
+			return result;
+		}
+
+		public void eR(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).z(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pm(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).V();
+			return result;
+		}
+
+		public void em(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).T(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pK(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).y();
+			return result;
+		}
+
+		public void eP(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).b(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pG(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).s();
+			return result;
+		}
+
+		public void eI(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).r(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pT(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).D();
+			return result;
+		}
+
+		public void eh(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).e(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string pz(int index)
+		{
+			string result = ((Gql)component.UfP()[index]).b();
+			return result;
+		}
+
+		public void eX(int index, string value)
+		{
+			try
+			{
+				((Gql)component.UfP()[index]).V(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+		public string N()
+		{
+			string result = component.u();
+			return result;
+		}
+
+		public void sn(string value)
+		{
+			try
+			{
+				component.M(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string J()
+		{
+			string result = component.x();
+			return result;
+		}
+
+		public void sp(string value)
+		{
+			try
+			{
+				component.G(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string u()
+		{
+			string result = component.T();
+			return result;
+		}
+
+		public void ss(string value)
+		{
+			try
+			{
+				component.w(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string ae()
+		{
+			string result = component.mN();
+			return result;
+		}
+
+		public void Sv(string value)
+		{
+			try
+			{
+				component.hl(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string Hq()
+		{
+			string result = component.M();
+			return result;
+		}
+
+		public void Sd(int value)
+		{
+			try
+			{
+				component.y(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string HX()
+		{
+			string result = component.K();
+			return result;
+		}
+
+		public void SB(string value)
+		{
+			try
+			{
+				component.Xd(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string aC()
+		{
+			string result = component.mO();
+			return result;
+		}
+
+		public void SP(string value)
+		{
+			try
+			{
+				component.XI(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string ai()
+		{
+			string result = component.l();
+			return result;
+		}
+
+		public string al()
+		{
+			string result = ((Gqy)component).T();
+			return result;
+		}
+
+		public void sH(string value)
+		{
+			try
+			{
+				component.O(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string aw()
+		{
+			string result = component.G();
+			return result;
+		}
+
+		public void sX(string value)
+		{
+			try
+			{
+				((Gqy)component).A(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+		/// <summary>
+		/// Actions and the named lookup below translate GKa to Bqa like the setters; Sk returns the
+		/// engine's value unchanged.
+		/// </summary>
+		public void aQ()
+		{
+			try
+			{
+				component.Zn();
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string Sk(string name)
+		{
+			try
+			{
+				return component.Hj(name);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public void aV()
+		{
+			try
+			{
+				component.WG();
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public void sr(string value)
+		{
+			try
+			{
+				component.XB(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public void eG(string name, string value)
+		{
+			try
+			{
+				component.J(name, value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+		public void ap()
+		{
+			try
+			{
+				component.ZW();
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}	
+		/// <summary>
+		/// Engine callbacks: each forwards its arguments unchanged to the matching listener method
+		/// and does nothing when no listener was given. Being virtual, they may be overridden by a
+		/// subclass.
+		/// </summary>
+		public virtual void a(int code, string message)
+		{
+			bool noListener = eventListener == null;
+			if (!noListener)
+			{
+				eventListener.Sg(code, message);
+			}
+		}
+
+		/// <summary>
+		/// The arrays are passed by reference, so the listener sees and can modify the same data
+		/// and flags the engine supplied.
+		/// </summary>
+		public virtual void f(byte[] data, string first, string second, string third, bool[] flags)
+		{
+			bool noListener = eventListener == null;
+			if (!noListener)
+			{
+				eventListener.Ln(data, first, second, third, flags);
+			}
+		}
+
+		public virtual void m(string text)
+		{
+			bool noListener = eventListener == null;
+			if (!noListener)
+			{
+				eventListener.UtS(text);
+			}
+		}
+
+		public virtual void St(string text)
+		{
+			bool noListener = eventListener == null;
+			if (!noListener)
+			{
+				eventListener.UtH(text);
+			}
+		}
+
+		public virtual void tt(int code, string message)
+		{
+			bool noListener = eventListener == null;
+			if (!noListener)
+			{
+				eventListener.SZ(code, message);
+			}
+		}
+	}
+}

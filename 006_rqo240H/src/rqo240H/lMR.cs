@@ -1,0 +1,19 @@
+using System.Data.Common;
+using System.Resources;
+using System.Dynamic;
+using System.Runtime;
+
+namespace rqo240H
+{
+  internal class lMR:lMi,lSc
+  {
+		public lMR(llT settings)
+		{
+			// The base lMi() constructor runs first, so the component exists when lSy.cU applies
+			// the settings.
+			lSy.cU(settings, this);
+		}
+
+        internal static char[] cj;
+	}
+}

@@ -1,0 +1,29 @@
+using System.Data.Common;
+using System.Resources;
+using System.Dynamic;
+using System.Runtime;
+
+namespace rqo240H
+{
+  internal class lMT:lSy,MM
+  {
+		public void mU(llT request)
+		{
+			string guid = request.Wo("connectionguid");
+			// The lookup runs only after ContainsKey succeeds; a guid rejected by Ro.bo is skipped
+			// silently.
+			bool skip = Ro.bo(guid) || !lSy.q.ContainsKey(guid);
+			if (!skip)
+			{
+				Goo connection = (Goo)lSy.q.D(guid);
+				on(request, connection, guid);
+			}
+		}
+
+		public string mj()
+		{
+			string result = "";
+			return result;
+		}
+	}
+}

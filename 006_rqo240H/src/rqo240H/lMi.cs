@@ -1,0 +1,315 @@
+using System;
+using System.Data.Common;
+using System.Resources;
+using System.Dynamic;
+using System.Runtime;
+
+namespace rqo240H
+{
+  /// <summary>
+  /// Counterpart of lMG over a GqK component and a BMy listener. Most values are read-only here;
+  /// only a few settings can be written, and GKa from writes and actions becomes Bqa.
+  /// </summary>
+  internal class lMi : lMV, lSV, WM, System.IDisposable 
+  {
+		public lMi():this((BMy)null)
+		{
+		}
+
+		public lMi(BMy listener):
+			this(listener, null)
+		{
+		}
+
+		private GqK component = null;
+
+        private BMy eventListener = null;
+		public lMi(BMy listener, object owner)
+		{
+			eventListener = listener;
+			try
+			{
+				// A null owner is replaced by this instance. Only three settings are reset, to
+				// empty, empty and 0, and a GKa here is caught and not rethrown.
+				component = new GqK(this, (owner == null) ? this : owner);
+				component.T("");
+				component.hl("");
+				component.y(0);
+			}
+			catch (GKa )
+			{
+			}
+		}
+
+		/// <summary>
+		/// Repeat calls do nothing; members called after disposal dereference a null component.
+		/// </summary>
+		public void Dispose()
+		{
+			bool disposed = component == null;
+			if (!disposed)
+			{
+				component.Dispose();
+				component = null;
+			}
+		}
+
+		public string F()
+		{
+			string result = component.w();
+			return result;
+		}
+
+		public string A()
+		{
+			string result = component.Q();
+			return result;
+		}
+
+		public string r()
+		{
+			string result = component.oV();
+			return result;
+		}
+
+		public string C()
+		{
+			string result = component.oQ();
+			return result;
+		}
+
+		public string b()
+		{
+			string result = component.T();
+			return result;
+		}
+
+		public string e()
+		{
+			string result = component.J();
+			return result;
+		}
+
+		public string x()
+		{
+			string result = component.r();
+			return result;
+		}
+
+		public string p()
+		{
+			string result = component.b();
+			return result;
+		}
+
+		public string s()
+		{
+			string result = component.M();
+			return result;
+		}
+
+		public string G()
+		{
+			string result = component.F();
+			return result;
+		}
+
+		public string D()
+		{
+			string result = component.A();
+			return result;
+		}
+
+		public void Sv(string value)
+		{
+			try
+			{
+				component.hl(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		/// <summary>
+		/// These two read through the GFq view of the component rather than through GqK directly.
+		/// </summary>
+		public string Hq()
+		{
+			string result = ((GFq)component).M();
+			return result;
+		}
+
+		public int l()
+		{
+			int result = ((GFq)component).F();
+			return result;
+		}
+
+		public void Sd(int value)
+		{
+			try
+			{
+				component.y(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public string HX()
+		{
+			string result = component.K();
+			return result;
+		}
+
+		public void SB(string value)
+		{
+			try
+			{
+				component.Xd(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public void SP(string value)
+		{
+			try
+			{
+				component.XI(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		/// <summary>
+		/// This class never adds, removes or clears entries in the GqK list. index must lie within
+		/// 0..i()-1 for the three accessors below.
+		/// </summary>
+		public int i()
+		{
+			int count = component.oM().Count;
+			return count;
+		}
+
+		public string l(int index)
+		{
+			string result = ((GqP)component.oM()[index]).h();
+			return result;
+		}
+
+		public string G(int index)
+		{
+			string result = ((GqP)component.oM()[index]).T();
+			return result;
+		}
+
+		public string u(int index)
+		{
+			string result = ((GqP)component.oM()[index]).x();
+			return result;
+		}
+
+		public string u()
+		{
+			string result = component.y();
+			return result;
+		}
+
+		public string M()
+		{
+			string result = component.oF();
+			return result;
+		}
+
+		public string AF()
+		{
+			string result = component.ow();
+			return result;
+		}
+
+		public string AA()
+		{
+			string result = component.p();
+			return result;
+		}
+		public string Sk(string name)
+		{
+			try
+			{
+				return component.Hj(name);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Ar()
+		{
+			try
+			{
+				component.V();
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		/// <summary>
+		/// Callbacks forward to the listener unchanged and are no-ops without one.
+		/// </summary>
+		public virtual void a(int code, string message)
+		{
+			bool noListener = eventListener == null;
+			if (!noListener)
+			{
+				eventListener.Hf(code, message);
+			}
+		}
+
+		public virtual void f(byte[] data, string first, string second, string third, bool[] flags)
+		{
+			bool noListener = eventListener == null;
+			if (!noListener)
+			{
+				eventListener.LW(data, first, second, third, flags);
+			}
+		}
+
+		public virtual void m(string text)
+		{
+			bool noListener = eventListener == null;
+			if (!noListener)
+			{
+				eventListener.UtE(text);
+			}
+		}
+
+		public virtual void St(string text)
+		{
+			bool noListener = eventListener == null;
+			if (!noListener)
+			{
+				eventListener.Utq(text);
+			}
+		}
+
+		public virtual void tt(int code, string message)
+		{
+			bool noListener = eventListener == null;
+			if (!noListener)
+			{
+				eventListener.HU(code, message);
+			}
+		}
+	}
+}

@@ -1,0 +1,19 @@
+using System.Data.Common;
+using System.Resources;
+using System.Dynamic;
+using System.Runtime;
+
+namespace rqo240H
+{
+  internal class lMu:lMG,lSc
+  {
+		/// <summary>
+		/// The base lMG() constructor runs first, so the component exists before lSy.cU applies the
+		/// settings.
+		/// </summary>
+		public lMu(llT settings)
+		{
+			lSy.cU(settings, this);
+		}
+	}
+}

@@ -1,0 +1,53 @@
+namespace rqo240H
+{
+	using rqo240Q;
+	using System;
+	using System.Xml.XPath;
+
+	internal class lPD : lFT, MM
+	{
+		public void mU(llT context)
+		{
+			lKK component = new lKK(context);
+			component.Sk("WarningCodes=500");
+			this.RunQuery(context, component);
+		}
+
+		public string mj()
+		{
+			string result = "";
+			return result;
+		}
+
+		private void RunQuery(llT context, lKK component)
+		{
+			string value = context.Wo("id");
+			bool flag = !Ro.bo(value);
+			if (!flag)
+			{
+				throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
+				{
+					"Deposit"
+				});
+			}
+			r(context, "DepositQuery", (string)null);
+			try
+			{
+				try
+				{
+					u(context, component, value);
+				}
+				catch (Exception ex)
+				{
+					throw new iG(ex);
+				}
+			}
+			finally
+			{
+				r(context, (string)null, component.Hq());
+			}
+			b(context, "DepositQuery", null);
+			this.T(context, component);
+		}
+	}
+}

@@ -1,0 +1,86 @@
+using System;
+
+namespace rqo240H
+{
+internal class lPM: lFD, MM
+{
+   #region " mU() "
+   /// <summary>
+/// Executes Query
+/// </summary>
+/// <param name="query">QueryImpl data</param>
+   public void mU(llT query)
+   {
+      // The warning code is set on the request before the read, so it applies to the whole item
+      // query.
+      lZD request = new lZD(query);
+      request.Sk("WarningCodes=500");
+      ExecuteRead(query, request);
+   }
+   #endregion " mU() "
+
+   #region " mj() "
+   /// <summary>
+/// Gets the Where Clause SQL
+/// </summary>
+/// <returns></returns>
+   public string mj()
+   {
+      string whereClause = "";
+      return whereClause;
+   }
+   #endregion " mj() "
+
+   #region " ExecuteRead() "
+   /// <summary>
+/// Executes a query for Item records
+/// </summary>
+/// <param name="query"></param>
+/// <param name="request"></param>
+   private void ExecuteRead(llT query, lZD request)
+   {
+      string id = query.Wo("id");
+      string name = query.Wo("name");
+
+      // The query fails only when both id and name are missing. If either one is given, the read
+      // goes ahead.
+      bool missing = (Ro.bo(id) && Ro.bo(name));
+      if (missing)
+      {
+         throw Goy.F("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
+      }
+      // This opening call comes before the try. The finally block below then always pairs it with
+      // the request's Hq() value, even when the read throws.
+      this.r(query, "ItemQuery", (string)null);
+      try
+      {
+         //Execute Read Request
+         //
+         missing = !Ro.bo(id);
+         // The id wins when both are given, so the name is used only when the id is missing.
+         if (missing)
+         {
+            II(query, request, id);
+         }
+         else
+         {
+            IY(query, request, name);
+         }
+      }
+      catch (System.Exception e)
+      {
+         throw new iG(e);
+      }
+      finally
+      {
+         this.r(query, (string)null, request.Hq());
+      }
+      // This runs only after a successful read. Responses are handled after it.
+      this.b(query, "ItemQuery", null);
+      //Handle Responses returned from the PVAPI
+      this.F(query, request);
+   }
+   #endregion " ExecuteRead() "
+}
+
+}

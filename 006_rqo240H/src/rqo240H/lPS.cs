@@ -1,0 +1,54 @@
+namespace rqo240H
+{
+	using rqo240Q;
+	using System;
+	using System.Xml.XPath;
+
+	internal class lPS : lFc, MM
+	{
+		public void mU(llT context)
+		{
+			lPl component = new lPl(context);
+			component.Sk("WarningCodes=500");
+			component.Sk("IncludeLinkedTxns=True");
+			this.RunQuery(context, component);
+		}
+
+		public string mj()
+		{
+			string result = "";
+			return result;
+		}
+
+		private void RunQuery(llT context, lPl component)
+		{
+			string value = context.Wo("id");
+			bool flag = !Ro.bo(value);
+			if (!flag)
+			{
+				throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
+				{
+					"Estimate"
+				});
+			}
+			r(context, "EstimateQuery", (string)null);
+			try
+			{
+				try
+				{
+					N(context, component, value);
+				}
+				catch (Exception ex)
+				{
+					throw new iG(ex);
+				}
+			}
+			finally
+			{
+				r(context, (string)null, component.Hq());
+			}
+			b(context, "EstimateQuery", null);
+			this.G(context, component);
+		}
+	}
+}

@@ -1,0 +1,59 @@
+namespace rqo240H
+{
+	using rqo240Q;
+	using System;
+	using System.Xml.XPath;
+
+	internal class lPa : lFi, MM
+	{
+		public void mU(llT context)
+		{
+			lPo component = new lPo(context);
+			component.Sk("WarningCodes=500");
+			RunQuery(context, component);
+		}
+
+		public string mj()
+		{
+			string result = "";
+			return result;
+		}
+
+		private void RunQuery(llT context, lPo component)
+		{
+			string value = context.Wo("id");
+			string value2 = context.Wo("name");
+			bool flag = !Ro.bo(value) || !Ro.bo(value2);
+			if (!flag)
+			{
+				throw Goy.F("500", "Either id or name must be provided.", new object[0]);
+			}
+			r(context, "EmployeeQuery", (string)null);
+			try
+			{
+				try
+				{
+					flag = Ro.bo(value);
+					if (!flag)
+					{
+						this.IY(context, component, value);
+					}
+					else
+					{
+						this.Im(context, component, value2);
+					}
+				}
+				catch (Exception ex)
+				{
+					throw new iG(ex);
+				}
+			}
+			finally
+			{
+				r(context, (string)null, component.Hq());
+			}
+			b(context, "EmployeeQuery", null);
+			O(context, component);
+		}
+	}
+}

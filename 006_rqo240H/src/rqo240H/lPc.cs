@@ -1,0 +1,609 @@
+namespace rqo240H
+{
+	using rqo240Q;
+	using System;
+
+	internal class lPc : lSy
+	{
+		public void tv(llT context, string xml)
+		{
+			this.i(context, xml, "", true);
+		}
+
+		public void i(llT context, string xml, string next, bool parse)
+		{
+			b(context, null, xml);
+			context.aZ("xmlentry", xml);
+			Tul parser;
+			bool flag = !parse;
+			if (!flag)
+			{
+				parser = new Tul();
+				parser.G(true);
+				parser.WT(xml);
+				parser.K("/");
+				this.p(context, parser, "/" + parser.D());
+			}
+			flag = !Ro.uE(context.Wo("IncludeLineItems"), false) || !(xml.Length > 0);
+			if (!flag)
+			{
+				context.aZ("BuildAssemblyLineAggregate", cH(xml, "ComponentItemLineRet"));
+			}
+			context.aZ("rows@next", next);
+			context.SY();
+		}
+
+		public static void td(llT context, lZZ component)
+		{
+			string value = context.Wo("name");
+			string value2 = context.Wo("namematch");
+			if (!Ro.bo(value))
+			{
+				if (!Ro.bo(value2) && value2.Equals("ENDSWITH"))
+				{
+					component.xM(value);
+					return;
+				}
+				if (!Ro.bo(value2) && value2.Equals("RANGEEND"))
+				{
+					component.xK(value);
+					return;
+				}
+				if (!Ro.bo(value2) && value2.Equals("STARTSWITH"))
+				{
+					component.xP(value);
+					return;
+				}
+				if (!Ro.bo(value2) && value2.Equals("RANGESTART"))
+				{
+					component.xC(value);
+					return;
+				}
+				component.xU(value);
+			}
+		}
+
+		public static int h(string queryType)
+		{
+			string value = queryType;
+			if (value.Equals("Vendor"))
+			{
+				return 1;
+			}
+			if (value.Equals("Employee"))
+			{
+				return 2;
+			}
+			if (value.Equals("Bill"))
+			{
+				return 3;
+			}
+			if (value.Equals("Invoice"))
+			{
+				return 4;
+			}
+			if (value.Equals("CreditMemo"))
+			{
+				return 5;
+			}
+			if (value.Equals("VendorCredit"))
+			{
+				return 6;
+			}
+			if (value.Equals("SalesReceipt"))
+			{
+				return 7;
+			}
+			if (value.Equals("PurchaseOrder"))
+			{
+				return 8;
+			}
+			if (value.Equals("CCCredit"))
+			{
+				return 10;
+			}
+			if (value.Equals("CCCharge"))
+			{
+				return 11;
+			}
+			if (value.Equals("Customer"))
+			{
+				return 12;
+			}
+			if (value.Equals("Estimate"))
+			{
+				return 13;
+			}
+			if (value.Equals("SalesOrder"))
+			{
+				return 14;
+			}
+			if (value.Equals("TimeTracking"))
+			{
+				return 15;
+			}
+			if (value.Equals("ReceivePayment"))
+			{
+				return 16;
+			}
+			if (value.Equals("JournalEntry"))
+			{
+				return 17;
+			}
+			if (value.Equals("Item"))
+			{
+				return 18;
+			}
+			if (value.Equals("Account"))
+			{
+				return 19;
+			}
+			if (value.Equals("Deposit"))
+			{
+				return 20;
+			}
+			if (value.Equals("InventoryAdjustment"))
+			{
+				return 21;
+			}
+			if (value.Equals("PriceLevel"))
+			{
+				return 22;
+			}
+			if (value.Equals("Class"))
+			{
+				return 23;
+			}
+			if (value.Equals("CustomerType"))
+			{
+				return 24;
+			}
+			if (value.Equals("JobType"))
+			{
+				return 25;
+			}
+			if (value.Equals("PaymentMethod"))
+			{
+				return 26;
+			}
+			if (value.Equals("PayrollItemWage"))
+			{
+				return 27;
+			}
+			if (value.Equals("SalesTaxCode"))
+			{
+				return 28;
+			}
+			if (value.Equals("ShipMethod"))
+			{
+				return 29;
+			}
+			if (value.Equals("SalesRep"))
+			{
+				return 30;
+			}
+			if (value.Equals("VendorType"))
+			{
+				return 31;
+			}
+			if (value.Equals("BillToPay"))
+			{
+				return 32;
+			}
+			if (value.Equals("ItemAssembliesCanBuild"))
+			{
+				return 33;
+			}
+			if (value.Equals("ListDeleted"))
+			{
+				return 34;
+			}
+			if (value.Equals("Preferences"))
+			{
+				return 35;
+			}
+			if (value.Equals("ReceivePaymentToDeposit"))
+			{
+				return 36;
+			}
+			if (value.Equals("SalesTaxPaymentCheck"))
+			{
+				return 37;
+			}
+			if (value.Equals("TxnDeleted"))
+			{
+				return 38;
+			}
+			if (value.Equals("ItemReceipt"))
+			{
+				return 39;
+			}
+			if (value.Equals("BillPaymentCheck"))
+			{
+				return 40;
+			}
+			if (value.Equals("BillPaymentCharge"))
+			{
+				return 41;
+			}
+			if (value.Equals("StatementCharge"))
+			{
+				return 42;
+			}
+			if (value.Equals("VehicleMileage"))
+			{
+				return 43;
+			}
+			if (value.Equals("OtherTransaction"))
+			{
+				return 100;
+			}
+			if (value.Equals("OtherList"))
+			{
+				return 101;
+			}
+			return -1;
+		}
+
+		public static void tB(llT context, lZZ component)
+		{
+			bool flag = Ro.bo(context.Wo("includelineitems"));
+			if (!flag)
+			{
+				flag = !context.Wo("includelineitems").ToLower().Equals("false");
+				if (!flag)
+				{
+					component.h(false);
+				}
+				else
+				{
+					component.h(true);
+				}
+			}
+			string value = context.Wo("activestatus");
+			flag = !Ro.bo(value);
+			if (!flag)
+			{
+				component.N(0);
+			}
+			else
+			{
+				flag = !value.Equals("ALL");
+				if (!flag)
+				{
+					component.N(3);
+				}
+				else
+				{
+					flag = !value.Equals("ACTIVE");
+					if (!flag)
+					{
+						component.N(1);
+					}
+					else
+					{
+						flag = !value.Equals("INACTIVE");
+						if (!flag)
+						{
+							component.N(2);
+						}
+					}
+				}
+			}
+			flag = Ro.bo(context.Wo("isactive"));
+			if (!flag)
+			{
+				string text = context.Wo("isactive").ToLower();
+				flag = !text.Equals("true") && !text.Equals("t") && !text.Equals("1");
+				if (!flag)
+				{
+					component.N(1);
+				}
+				else
+				{
+					flag = !text.Equals("false") && !text.Equals("f") && !text.Equals("0");
+					if (!flag)
+					{
+						component.N(2);
+					}
+				}
+			}
+			string value2 = context.Wo("referencenumber");
+			flag = Ro.bo(value2);
+			if (!flag)
+			{
+				string text2 = context.Wo("referencenumbermatchtype");
+				flag = Ro.bo(text2);
+				if (!flag)
+				{
+					text2 = text2.ToUpper();
+					flag = !text2.Equals("EXACT");
+					if (!flag)
+					{
+						component.xg(value2);
+					}
+					else
+					{
+						flag = !text2.Equals("STARTSWITH");
+						if (!flag)
+						{
+							component.xO(value2);
+						}
+						else
+						{
+							flag = !text2.Equals("ENDSWITH");
+							if (!flag)
+							{
+								component.xj(value2);
+							}
+							else
+							{
+								flag = !text2.Equals("CONTAINS");
+								if (!flag)
+								{
+									component.xS(value2);
+								}
+								else
+								{
+									flag = !text2.Equals("RANGE");
+									if (!flag)
+									{
+										try
+										{
+											string[] array = value2.Split(':');
+											flag = (array.Length == 2);
+											if (flag)
+											{
+												component.xN(array[0]);
+												component.xV(array[1]);
+											}
+										}
+										catch (Exception)
+										{
+											throw Goy.F("500", "A matchtype of RANGE was specified, but an invalid range was specified in referencenumber: {0}", new object[]
+											{
+												value2
+											});
+										}
+									}
+									else
+									{
+										throw Goy.F("500", "An unknown matchtype was specified: {0}.", new object[]
+										{
+											text2
+										});
+									}
+								}
+							}
+						}
+					}
+				}
+			}
+			string value3 = context.Wo("querytype");
+			flag = Ro.bo(value3);
+			if (!flag)
+			{
+				int num = h(value3);
+				component.M(num);
+				flag = (num != 100 || context.Wo("objectname").Equals("BuildAssembly") || context.Wo("objectname").Equals("Transfer"));
+				if (!flag)
+				{
+					component.Sk("ModifiedDateRangeFilterName=TransactionModifiedDateRangeFilter");
+					component.Sk("TxnDateRangeFilterName=TransactionDateRangeFilter");
+					component.Sk("AccountFilter=TransactionAccountFilter");
+				}
+			}
+			string value4 = lSy.y(context.Wo("endmodifieddate"));
+			string value5 = lSy.y(context.Wo("startmodifieddate"));
+			string value6 = lSy.y(context.Wo(""));
+			string value7 = lSy.y(context.Wo(""));
+			string value8 = context.Wo("maxtotalbalance");
+			string value9 = context.Wo("mintotalbalance");
+			string value10 = context.Wo("specialquerytype");
+			string value11 = lSy.y(context.Wo("date"));
+			string value12 = context.Wo("accountid");
+			string value13 = context.Wo("accountname");
+			flag = Ro.uN(value10, "ItemSites");
+			if (!flag)
+			{
+				flag = (Ro.bo(value11) || !Ro.bo(value6) || !Ro.bo(value7));
+				if (!flag)
+				{
+					component.xW(value11);
+					component.xa(value11);
+				}
+				flag = Ro.bo(value5);
+				if (!flag)
+				{
+					component.xF(value5);
+				}
+				flag = Ro.bo(value4);
+				if (!flag)
+				{
+					component.xT(value4);
+				}
+				flag = Ro.bo(value6);
+				if (!flag)
+				{
+					component.xW(value6);
+				}
+				flag = Ro.bo(value7);
+				if (!flag)
+				{
+					component.xa(value7);
+				}
+				flag = Ro.bo(value8);
+				if (!flag)
+				{
+					component.xE(value8);
+				}
+				flag = Ro.bo(value9);
+				if (!flag)
+				{
+					component.xB(value9);
+				}
+				flag = Ro.bo(value12);
+				if (!flag)
+				{
+					component.C(value12);
+				}
+				flag = Ro.bo(value13);
+				if (!flag)
+				{
+					component.y(value13);
+				}
+			}
+			td(context, component);
+			flag = Ro.bo(value10);
+			if (!flag)
+			{
+				component.xr(value10);
+			}
+			string text3 = context.Wo("specialquerytype");
+			flag = Ro.bo(text3);
+			if (!flag)
+			{
+				text3 = text3.ToLower();
+				flag = (!text3.Equals("account") && !text3.Equals("accounttaxlineinfo") && !text3.Equals("arrefundcreditcard") && !text3.Equals("billtopay") && !text3.Equals("billingrate") && !text3.Equals("class") && !text3.Equals("companyactivity") && !text3.Equals("company") && !text3.Equals("currency") && !text3.Equals("customermsg") && !text3.Equals("customertype") && !text3.Equals("dataeventrecoveryinfo") && !text3.Equals("dataextdef") && !text3.Equals("datedriventerms") && !text3.Equals("employee") && !text3.Equals("form1099categoryaccountmapping") && !text3.Equals("host") && !text3.Equals("inventorysite") && !text3.Equals("itemassembliescanbuild") && !text3.Equals("listdeleted") && !text3.Equals("jobtype") && !text3.Equals("othername") && !text3.Equals("paymentmethod") && !text3.Equals("payrollitemnonwage") && !text3.Equals("payrollitemwage") && !text3.Equals("preferences") && !text3.Equals("pricelevel") && !text3.Equals("receivepaymenttodeposit") && !text3.Equals("salesrep") && !text3.Equals("salestaxcode") && !text3.Equals("salestaxpayable") && !text3.Equals("shipmethod") && !text3.Equals("standardterms") && !text3.Equals("template") && !text3.Equals("terms") && !text3.Equals("todo") && !text3.Equals("txndeleted") && !text3.Equals("unitofmeasureset") && !text3.Equals("vehicle") && !text3.Equals("vendortype") && !text3.Equals("workerscompcode"));
+				if (!flag)
+				{
+					component.T(false);
+					component.F(0);
+				}
+				string value14 = context.Wo("includeretelements");
+				flag = Ro.bo(value14);
+				if (!flag)
+				{
+					component.Sk("IncludeRetElements=" + value14);
+				}
+				flag = !text3.Equals("buildassembly");
+				if (!flag)
+				{
+					component.h(false);
+					flag = Ro.bo(context.Wo("includelineitems"));
+					if (!flag)
+					{
+						flag = !context.Wo("includelineitems").ToLower().Equals("false");
+						if (!flag)
+						{
+							component.Sk("IncludeComponentLineItems=False");
+						}
+						else
+						{
+							flag = !context.Wo("includelineitems").ToLower().Equals("true");
+							if (!flag)
+							{
+								component.Sk("IncludeComponentLineItems=True");
+							}
+						}
+					}
+				}
+				flag = !text3.Equals("transfer");
+				if (!flag)
+				{
+					component.h(false);
+				}
+				flag = (!text3.Equals("template") && !text3.Equals("preferences") && !text3.Equals("host"));
+				if (!flag)
+				{
+					component.N(0);
+				}
+				flag = !text3.Equals("listdeleted");
+				if (!flag)
+				{
+					component.Sk("DeletionType=" + context.Wo("ListDelType"));
+				}
+				flag = !text3.Equals("txndeleted");
+				if (!flag)
+				{
+					component.Sk("DeletionType=" + context.Wo("TxnDelType"));
+				}
+				flag = (!text3.Equals("transaction") || Ro.bo(context.Wo("DetailLevel")));
+				if (!flag)
+				{
+					component.Sk("TransactionDetailLevelFilter=" + context.Wo("DetailLevel"));
+				}
+			}
+		}
+
+		public static string x(llT context)
+		{
+			string result = "";
+			string text = "";
+			bool flag = Ro.bo(context.Wo("ItemType"));
+			string result2;
+			if (!flag)
+			{
+				result = result + "<ItemTypeFilter>" + context.Wo("ItemType") + "</ItemTypeFilter>";
+			}
+			else
+			{
+				flag = Ro.bo(context.Wo("ItemInventoryRef_ListID"));
+				if (!flag)
+				{
+					text = text + "<ItemFilter><ListID>" + context.Wo("ItemInventoryRef_ListID") + "</ListID></ItemFilter>";
+				}
+				else
+				{
+					flag = Ro.bo(context.Wo("ItemInventoryRef_FullName"));
+					if (!flag)
+					{
+						text = text + "<ItemFilter><FullName>" + context.Wo("ItemInventoryRef_FullName") + "</FullName></ItemFilter>";
+					}
+				}
+				flag = Ro.bo(context.Wo("InventorySiteRef_ListID"));
+				if (!flag)
+				{
+					text = text + "<SiteFilter><ListID>" + context.Wo("InventorySiteRef_ListID") + "</ListID></SiteFilter>";
+				}
+				else
+				{
+					flag = Ro.bo(context.Wo("InventorySiteRef_FullName"));
+					if (!flag)
+					{
+						text = text + "<SiteFilter><FullName>" + context.Wo("InventorySiteRef_FullName") + "</FullName></SiteFilter>";
+					}
+				}
+				flag = Ro.bo(text);
+				if (!flag)
+				{
+					result = result + "<ItemSiteFilter>" + text + "</ItemSiteFilter>";
+				}
+			}
+			result2 = result;
+			return result2;
+		}
+
+		public static string T(llT context)
+		{
+			string[] array = Ro.Mh(context.Wo("includeretelements"), true, ",");
+			string text = "";
+			bool flag = array != null && array.Length > 0;
+			string result;
+			if (!flag)
+			{
+				result = text;
+			}
+			else
+			{
+				bool flag2 = false;
+				for (int i = 0; i < array.Length; i++)
+				{
+					flag = (flag2 || !array[i].Equals("ListID"));
+					if (!flag)
+					{
+						flag2 = true;
+					}
+					text = text + "<IncludeRetElement>" + array[i] + "</IncludeRetElement>";
+				}
+				flag = flag2;
+				if (!flag)
+				{
+					text += "<IncludeRetElement>ListID</IncludeRetElement>";
+				}
+				result = text;
+			}
+			return result;
+		}
+	}
+}

@@ -1,0 +1,59 @@
+namespace rqo240H
+{
+	using rqo240Q;
+	using System;
+	using System.Xml.XPath;
+
+	internal class lPe : lFu, MM
+	{
+		public void mU(llT context)
+		{
+			lMS component = new lMS(context);
+			component.Sk("WarningCodes=500");
+			RunQuery(context, component);
+		}
+
+		public string mj()
+		{
+			string result = "";
+			return result;
+		}
+
+		private void RunQuery(llT context, lMS component)
+		{
+			string value = context.Wo("id");
+			string value2 = context.Wo("name");
+			bool flag = !Ro.bo(value) || !Ro.bo(value2);
+			if (!flag)
+			{
+				throw Goy.F("500", "Either id or name must be provided.", new object[0]);
+			}
+			r(context, "CustomerQuery", (string)null);
+			try
+			{
+				try
+				{
+					flag = Ro.bo(value);
+					if (!flag)
+					{
+						this.oQ(context, component, value);
+					}
+					else
+					{
+						this.oV(context, component, value2);
+					}
+				}
+				catch (Exception ex)
+				{
+					throw new iG(ex);
+				}
+			}
+			finally
+			{
+				r(context, (string)null, component.Hq());
+			}
+			b(context, "CustomerQuery", null);
+			e(context, component);
+		}
+	}
+}

@@ -1,0 +1,93 @@
+namespace rqo240H
+{
+	using rqo240Q;
+	using Sql;
+	using System;
+	using System.Xml.XPath;
+
+	internal class lPh : lPc, MM
+	{
+		public void mU(llT context)
+		{
+			Exception ex = null;
+			Goo component = new Goo(context);
+			component.Sk("WarningCodes=500");
+			try
+			{
+				bool flag = context.Wo("") != null;
+				if (flag)
+				{
+					component.SP(context.Wo(""));
+				}
+				lPc.tB(context, component);
+				flag = Ro.Mi(SupportedEntities, context.Wo("entityname"), true);
+				if (!flag)
+				{
+					component.F(1);
+				}
+				ce(context, component);
+				this.ca(context, component);
+				this.cB(context, component);
+				b(context, context.Wo("entityname") + "Query", component.HX());
+				context.aZ("count", string.Concat((object)(component.K() + component.M())));
+				context.SY();
+				cw(context, component);
+			}
+			catch (Exception ex2)
+			{
+				ex = ex2;
+			}
+			finally
+			{
+				bool flag = ex != null;
+				if (flag)
+				{
+					cw(context, component);
+					throw new iG(Ro.qj(ex));
+				}
+			}
+		}
+
+		public string mj()
+		{
+			string result = "";
+			return result;
+		}
+
+		private string[] SupportedEntities = new string[]
+		{
+			"account",
+			"class",
+			"CompanyInfo",
+			"CustomerMsg",
+			"CustomerType",
+			"DateDrivenTerms",
+			"Employee",
+			"Host",
+			"JobType",
+			"PaymentMethod",
+			"PayrollItemWage",
+			"Preferences",
+			"PriceLevel",
+			"SalesOrder",
+			"SalesRep",
+			"SalesTaxCode",
+			"ShipMethod",
+			"StandardTerms",
+			"Template",
+			"TimeTracking",
+			"ToDo",
+			"ARRefundCreditCard",
+			"BuildAssembly",
+			"Company",
+			"DataExtDef",
+			"VendorType",
+			"ProfitAndLossDetail",
+			"PayrollItemNonWage",
+			"OtherName",
+			"JournalEntry",
+			"InventorySite",
+			"check"
+		};
+	}
+}

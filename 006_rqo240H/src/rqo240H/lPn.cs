@@ -1,0 +1,54 @@
+namespace rqo240H
+{
+	using rqo240Q;
+	using System;
+	using System.Xml.XPath;
+
+	internal class lPn : lFl, MM
+	{
+		public void mU(llT context)
+		{
+			lMe component = new lMe(context);
+			component.Sk("WarningCodes=500");
+			component.e(true);
+			this.RunQuery(context, component);
+		}
+
+		public string mj()
+		{
+			string result = "";
+			return result;
+		}
+
+		private void RunQuery(llT context, lMe component)
+		{
+			string value = context.Wo("id");
+			bool flag = !Ro.bo(value);
+			if (!flag)
+			{
+				throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
+				{
+					"CreditMemo"
+				});
+			}
+			r(context, "CreditMemoQuery", (string)null);
+			try
+			{
+				try
+				{
+					u(context, component, value);
+				}
+				catch (Exception ex)
+				{
+					throw new iG(ex);
+				}
+			}
+			finally
+			{
+				r(context, (string)null, component.Hq());
+			}
+			b(context, "CreditMemoQuery", null);
+			this.T(context, component);
+		}
+	}
+}

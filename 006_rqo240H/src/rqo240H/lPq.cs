@@ -1,0 +1,61 @@
+namespace rqo240H
+{
+	using rqo240Q;
+	using System;
+	using System.Globalization;
+	using System.Xml.XPath;
+
+	internal class lPq : lFn, MM
+	{
+		public void mU(llT context)
+		{
+			lZx component = new lZx(context);
+			component.Sk("WarningCodes=500");
+			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+			bool flag = Ro.bo(context.Wo("rcculture"));
+			if (!flag)
+			{
+				culture = lSy.e(context.Wo("rcculture"));
+			}
+			component.e(true);
+			RunQuery(context, component, culture);
+		}
+
+		public string mj()
+		{
+			string result = "";
+			return result;
+		}
+
+		private void RunQuery(llT context, lZx component, System.Globalization.CultureInfo culture)
+		{
+			string value = context.Wo("id");
+			bool flag = !Ro.bo(value);
+			if (!flag)
+			{
+				throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
+				{
+					"Invoice"
+				});
+			}
+			r(context, "InvoiceQuery", (string)null);
+			try
+			{
+				try
+				{
+					this.G(context, component, value);
+				}
+				catch (Exception ex)
+				{
+					throw new iG(ex);
+				}
+			}
+			finally
+			{
+				r(context, (string)null, component.Hq());
+			}
+			b(context, "InvoiceQuery", null);
+			l(context, component, culture);
+		}
+	}
+}

@@ -1,0 +1,53 @@
+namespace rqo240H
+{
+	using rqo240Q;
+	using System;
+	using System.Xml.XPath;
+
+	internal class lPx : lFW, MM
+	{
+		public void mU(llT context)
+		{
+			lMy component = new lMy(context);
+			component.Sk("WarningCodes=500");
+			this.RunQuery(context, component);
+		}
+
+		public string mj()
+		{
+			string result = "";
+			return result;
+		}
+
+		private void RunQuery(llT context, lMy component)
+		{
+			string value = context.Wo("id");
+			bool flag = !Ro.bo(value);
+			if (!flag)
+			{
+				throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
+				{
+					"CreditCardCredit"
+				});
+			}
+			r(context, "CreditCardCreditQuery", (string)null);
+			try
+			{
+				try
+				{
+					w(context, component, value);
+				}
+				catch (Exception ex)
+				{
+					throw new iG(ex);
+				}
+			}
+			finally
+			{
+				r(context, (string)null, component.Hq());
+			}
+			b(context, "CreditCardCreditQuery", null);
+			V(context, component);
+		}
+	}
+}

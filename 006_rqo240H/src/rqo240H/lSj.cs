@@ -1,0 +1,1035 @@
+using System;
+
+namespace rqo240H {
+	internal partial class lSj : qh {
+		protected internal FD djd;
+		private Kh table = null;
+		private string selectColumns = "";
+		private string selectMode = "";
+		private string tableName = "";
+		private double version = 8.0;
+		private Hj countMode;
+		private bool propertyMode = false;
+		private string customFieldFormat = "";
+		private string aggregateColumns = "";
+		private string childTables = "";
+		private string childKeys = "";
+		private bool preserveWhitespace = false;
+		private lTF childTableList = new lTF();
+		private string indexedPrefixes = "";
+		private string recordId = "";
+		private bool isTableId = false;
+		private string modifiedFrom = "";
+		private string modifiedTo = "";
+		private string dateFrom = "";
+		private string dateTo = "";
+		private string nameMatch = "";
+		private string nameValue;
+		private string refNumberMatch = "";
+		private string refNumberValue;
+		private string balanceExact = "";
+		private string balanceFrom = "";
+		private string balanceTo = "";
+		private string entityValue;
+		private string entityFilterType;
+		private string itemValue;
+		private string itemFilterType;
+		private string accountValue;
+		private string accountFilterType;
+		private string classValue;
+		private string classFilterType;
+		private string paidStatus = "ALL";
+		private string activeStatus = "ALL";
+		private string detailLevel = "";
+		private lVn deletedTypes = new lVn();
+		private lVn types = new lVn();
+		private string postingStatus = "Either";
+
+		public void V(WMZ query, lua request) {
+			selectColumns = BuildSelectColumns(query);
+			ApplyCriteria(query, false, request);
+			DetectCountMode(query);
+			AddChildTables(query, request);
+		}
+
+		public void b(WPe query, lua request) {
+			selectColumns = BuildSelectColumns(query);
+			AppendKeyColumns(aggregateColumns);
+			AddPropertyValues(query, request);
+			AddNameValuePairs(request, query, "customfields", "CustomField", "customfield_name", "customfield_value", customFieldFormat);
+			AddNameValuePairs(request, query, "additionalcontactinfo", "ContactInfo", "contactinfo_name", "contactinfo_value", "XML");
+			AddChildTables(query, request);
+		}
+
+		public void p(joR query, lua request) {
+			selectColumns = BuildSelectColumns(query);
+			AppendKeyColumns(aggregateColumns);
+			AddPropertyValues(query, request);
+			AddNameValuePairs(request, query, "customfields", "CustomField", "customfield_name", "customfield_value", customFieldFormat);
+			AddNameValuePairs(request, query, "additionalcontactinfo", "ContactInfo", "contactinfo_name", "contactinfo_value", "XML");
+			AddChildTables(query, request);
+			ApplyCriteria(query, false, request);
+		}
+
+		public void T(WPx query) {
+			ApplyCriteria(query, false, null);
+		}
+
+		public void x(WPT query) {
+			ApplyCriteria(query, false, null);
+		}
+
+		public void s(WMZ query, lua request) {
+			ApplyCriteria(query, true, request);
+		}
+
+		public string V() {
+			string result = selectColumns;
+			return result;
+		}
+
+		public string b() {
+			string result = recordId;
+			return result;
+		}
+
+		public string p() {
+			string result = modifiedFrom;
+			return result;
+		}
+
+		public string s() {
+			string result = modifiedTo;
+			return result;
+		}
+
+		public string l() {
+			string result = dateFrom;
+			return result;
+		}
+
+		public string M() {
+			string result = dateTo;
+			return result;
+		}
+
+		public string i() {
+			string result = nameMatch;
+			return result;
+		}
+
+		public string N() {
+			string result = refNumberMatch;
+			return result;
+		}
+
+		public string e() {
+			string result = balanceExact;
+			return result;
+		}
+
+		public string D() {
+			string result = balanceFrom;
+			return result;
+		}
+
+		public string u() {
+			string result = balanceTo;
+			return result;
+		}
+
+		public string r() {
+			string result = nameValue;
+			return result;
+		}
+
+		public string O() {
+			string result = refNumberValue;
+			return result;
+		}
+
+		public string y() {
+			string result = entityValue;
+			return result;
+		}
+
+		public string z() {
+			string result = itemValue;
+			return result;
+		}
+
+		public string bV() {
+			string result = accountValue;
+			return result;
+		}
+
+		public string bb() {
+			string result = classValue;
+			return result;
+		}
+
+		public string bH() {
+			string result = entityFilterType;
+			return result;
+		}
+
+		public string bp() {
+			string result = accountFilterType;
+			return result;
+		}
+
+		public string bj() {
+			string result = itemFilterType;
+			return result;
+		}
+
+		public string bf() {
+			string result = classFilterType;
+			return result;
+		}
+
+		public string bs() {
+			string result = deletedTypes.ToString();
+			return result;
+		}
+
+		public string bl() {
+			string result = types.ToString();
+			return result;
+		}
+
+		public string bX() {
+			string result = paidStatus;
+			return result;
+		}
+
+		public string bM() {
+			string result = activeStatus;
+			return result;
+		}
+
+		public string bg() {
+			string result = detailLevel;
+			return result;
+		}
+
+		public string bk() {
+			string result = postingStatus;
+			return result;
+		}
+
+		public bool ba() {
+			bool result = isTableId;
+			return result;
+		}
+
+		public string bW() {
+			string result;
+			if (countMode == Hj.Page) {
+				result = "InlineCount";
+			} else if (countMode == Hj.InlinePage) {
+				result = "CountOnly";
+			} else {
+				result = "None";
+			}
+			return result;
+		}
+
+		public lTF bi() {
+			lTF result = childTableList;
+			return result;
+		}
+
+		public void F(string name) {
+			tableName = name;
+		}
+
+		public void r(Kh tableDefinition) {
+			table = tableDefinition;
+		}
+
+		public void p(string mode) {
+			if (mode != null) {
+				selectMode = mode;
+				return;
+			}
+		}
+
+		public void e(double value) {
+			version = value;
+		}
+
+		public void u(bool value) {
+			propertyMode = value;
+		}
+
+		public void y(string format) {
+			customFieldFormat = (Ro.bo(format) ? "XML" : format);
+		}
+
+		public void K(string columns) {
+			aggregateColumns = columns;
+		}
+
+		public void b(string tables) {
+			childTables = tables;
+		}
+
+		public void l(string keys) {
+			childKeys = keys;
+		}
+
+		public void M(bool value) {
+			preserveWhitespace = value;
+		}
+
+		public void A(string prefixes) {
+			indexedPrefixes = prefixes;
+		}
+
+		private void AppendKeyColumns(string columns) {
+			selectColumns += ",ListID,TxnID,EditSequence,";
+
+			if (!Ro.bo(columns)) {
+				string[] names = Ro.tE(columns, true);
+
+				foreach (string name in names) {
+					selectColumns += "," + table.G(name).vY("other:selectcolumnname");
+				}
+			}
+		}
+
+		private void DetectCountMode(WMZ query) {
+			bool hasCount = false;
+			bool hasOther = false;
+
+			foreach (WKl column in query.da().G()) {
+				if (column is WKG && Ro.uN(column.r(), "count")) {
+					hasCount = true;
+				} else {
+					hasOther = true;
+				}
+			}
+
+			if (hasCount && !hasOther) {
+				countMode = Hj.InlinePage;
+			} else if (hasCount) {
+				countMode = Hj.Page;
+			}
+		}
+
+		private void AddPropertyValues(WMZ query, lua request) {
+			string[] aggregates = new string[1] {
+				""
+			}
+			;
+
+			if (!Ro.bo(aggregateColumns)) {
+				aggregates = Ro.ta(aggregateColumns, ",");
+			}
+
+			string[] prefixes = new string[1] {
+				""
+			}
+			;
+
+			if (!Ro.bo(indexedPrefixes)) {
+				prefixes = Ro.ta(indexedPrefixes, ",");
+			}
+
+			WKh<WKl> ordered = new WKh<WKl>();
+			lVn positions = new lVn();
+
+			for (int i = 0; i < query.da().u(); i++) {
+				WKl column = query.da().s(i);
+				string name = column.r();
+				name = ((name.IndexOf('#') > 0) ? lVc.i(name, 0, name.IndexOf('#')) : name);
+				positions.cP(table.G(name).M()).cP(':').cP(i)
+					.cP(',');
+			}
+
+			positions.T(positions.l() - 1);
+			string[] entries = Ro.tj(positions.ToString(), ',');
+
+			for (int i = 0; i < entries.Length; i++) {
+				for (int j = i + 1; j < entries.Length; j++) {
+					if (Ro.gf(entries[i].Substring(0, entries[i].IndexOf(':'))) > Ro.gf(entries[j].Substring(0, entries[j].IndexOf(':')))) {
+						string swap = entries[i];
+						entries[i] = entries[j];
+						entries[j] = swap;
+					}
+				}
+			}
+
+			string[] sorted = entries;
+
+			foreach (string entry in sorted) {
+				ordered.Add(query.da().s(Ro.gf(Ro.ta(entry, ":")[1])));
+			}
+
+			foreach (WKl item in ordered.G()) {
+				string columnName = item.r();
+				int index = 0;
+
+				if (columnName.IndexOf('#') > 0 && columnName.IndexOf('#') < columnName.Length - 1) {
+					string suffix = lVc.p(columnName, columnName.IndexOf('#') + 1);
+
+					if (Ro.qZ(suffix)) {
+						index = Ro.gf(suffix) - 1;
+						columnName = lVc.i(columnName, 0, columnName.IndexOf('#'));
+					}
+				}
+
+				if (!table.i(columnName)) {
+					continue;
+				}
+
+				string value = "";
+				try {
+					joD literal = item.h();
+
+					if (literal.u() != joS.NULL) {
+						value = literal.V("", System.Globalization.CultureInfo.InvariantCulture);
+					}
+				} catch (Exception) {
+				}
+
+				if (!propertyMode) {
+					request.jX(Ro.bh(columnName), value, index);
+
+					continue;
+				}
+
+				string property = table.y(columnName);
+				string propertyType = GetPropertyType(table.D(columnName));
+
+				for (int i = 0; i < aggregates.Length; i++) {
+					if (aggregates[i].Equals(columnName)) {
+						propertyType = "aggregate";
+
+						if (columnName.EndsWith("Aggregate")) {
+							property = lax.A(property, "Aggregate", "Ret");
+						}
+					}
+				}
+
+				for (int i = 0; i < prefixes.Length; i++) {
+					string prefix = prefixes[i];
+
+					if (columnName.StartsWith(prefix)) {
+						property = lax.A(property, prefix, prefix + "#" + (index + 1).ToString());
+
+						break;
+					}
+				}
+
+				request.oq("property#", property);
+				request.oq("propertytype#", propertyType);
+
+				if (propertyType.Equals("date")) {
+					request.oq("propertyvalue#", lax.u(value));
+				} else if (propertyType.Equals("datetime")) {
+					request.oq("propertyvalue#", lax.G(value));
+				} else {
+					request.oq("propertyvalue#", value);
+				}
+			}
+		}
+
+		private string BuildSelectColumns(WMZ query) {
+			Wii<string> names = new Wii<string>();
+			bool selectAll = false;
+			string result = "";
+
+			if (table != null) {
+				foreach (WKl item in query.da().G()) {
+					if (item is joF) {
+						names.Clear();
+						selectAll = true;
+
+						break;
+					}
+
+					CollectColumnNames(names, item);
+				}
+
+				result = ResolveSelectColumns(query, names, selectAll);
+			}
+
+			return result;
+		}
+
+		private void CollectColumnNames(Wii<string> names, WKj expression) {
+			if (!(expression is joF)) {
+				if (expression is WPy) {
+					WPy column = (WPy)expression;
+
+					if (!names.Contains(column.r().ToLower())) {
+						names.Add(column.r().ToLower());
+					}
+				} else if (expression is WKG) {
+					WKG function = (WKG)expression;
+
+					foreach (WKj item in function.i().G()) {
+						CollectColumnNames(names, item);
+					}
+				} else if (expression is WZc || expression is WZh) {
+					WZh operation = null;
+
+					if (expression is WZh) {
+						operation = (WZh)expression;
+					} else if (expression is WZc) {
+						operation = (WZh)((WZc)expression).dc();
+					}
+
+					CollectColumnNames(names, operation.u());
+					CollectColumnNames(names, operation.T());
+				}
+			}
+		}
+
+		private string ResolveSelectColumns(WMZ query, Wii<string> names, bool selectAll) {
+			Wii<string> selected = new Wii<string>();
+
+			if (selectMode.Equals("")) {
+				string queryTable = query.b();
+
+				if (queryTable.EndsWith("shippingaddresses")) {
+					selectMode = "selectindividualcolumns";
+				}
+			}
+
+			if (!selectAll) {
+				foreach (string item in names.J()) {
+					jjT column = FindColumn(item);
+
+					if (!column.qH()) {
+						AddSelectColumn(column, version, selected);
+					}
+				}
+			} else if (selectAll && lVc.s(selectMode, "selectindividualcolumns")) {
+				for (int i = 0; i < table.mj(); i++) {
+					jjT column = table.l(i);
+
+					if (!column.qH()) {
+						AddSelectColumn(column, version, selected);
+					}
+				}
+			}
+
+			lVn builder = new lVn();
+
+			foreach (string item in selected.J()) {
+				builder.cP(builder.l() > 0 ? ("," + item) : item);
+			}
+
+			string result = builder.ToString();
+
+			return result;
+		}
+
+		private void AddSelectColumn(jjT column, double currentVersion, Wii<string> selected) {
+			string text = column.vY("other:selectcolumnname");
+			double requiredVersion = 1.0;
+
+			if (!Ro.bo(column.vY(""))) {
+				requiredVersion = Ro.b(column.vY(""), 1.0, System.Globalization.CultureInfo.InvariantCulture);
+			}
+
+			if (!(currentVersion >= requiredVersion)) {
+				return;
+			}
+
+			if (!Ro.bo(text)) {
+				if (text.IndexOf(',') > 0) {
+					string[] parts = Ro.tE(text, true);
+
+					foreach (string part in parts) {
+						if (!selected.Contains(part)) {
+							selected.Add(part);
+						}
+					}
+				} else if (!selected.Contains(text)) {
+					selected.Add(text);
+				}
+			}
+		}
+
+		private void ApplyCriteria(WMZ query, bool passThrough, lua request) {
+			if (query.@do() != null) {
+				ApplyCriterion(query.@do(), passThrough, request);
+			}
+		}
+
+		private void ApplyCriterion(WKj expression, bool passThrough, lua request) {
+			if (expression is WKM) {
+				WKM logical = (WKM)expression;
+				WPZ logicalOp = logical.N();
+
+				if (logicalOp != WPZ.NOT) {
+					ApplyCriterion(logical.M(), passThrough, request);
+					ApplyCriterion(logical.V(), passThrough, request);
+
+					return;
+				}
+			} else if (expression is WKP) {
+				WKP comparison = (WKP)expression;
+
+				if ((comparison.l() is WPy && (comparison.G() is joa || (comparison.h() == WMj.IN && comparison.G() is WPc))) || ((comparison.l() is joa || (comparison.h() == WMj.IN && comparison.l() is WPc)) && comparison.G() is WPy)) {
+					string column = "";
+					string value = "";
+					WMj op = comparison.h();
+
+					if (comparison.l() is WPy) {
+						column = ((WPy)comparison.l()).r();
+						value = ((comparison.G() is WPc) ? JoinValues(((WPc)comparison.G()).T()) : ((joa)comparison.G()).dB().e(""));
+					} else {
+						column = ((WPy)comparison.G()).r();
+						value = ((comparison.l() is WPc) ? JoinValues(((WPc)comparison.l()).T()) : ((joa)comparison.l()).dB().e(""));
+
+						if (op == WMj.LESS_THAN) {
+							op = WMj.GREATER_THAN;
+						} else if (op == WMj.GREATER_THAN) {
+							op = WMj.LESS_THAN;
+						} else if (op == WMj.LESS_THAN_OR_EQUAL_TO) {
+							op = WMj.GREATER_THAN_OR_EQUAL_TO;
+						} else if (op == WMj.GREATER_THAN_OR_EQUAL_TO) {
+							op = WMj.LESS_THAN_OR_EQUAL_TO;
+						}
+					}
+
+					if (passThrough || ((Ro.uN(column, "classname") || Ro.uN(column, "classid")) && op == WMj.EQUAL_TO)) {
+						request.oq(column, value);
+					} else if ((lVc.s(column, "id") || lVc.s(column, tableName + "id")) && op == WMj.EQUAL_TO) {
+						if (!Ro.uN(tableName, "ReceivePaymentToDeposit")) {
+							recordId = value;
+							isTableId = lVc.s(column, tableName + "id");
+						}
+					} else if (lVc.s(column, "timemodified")) {
+						if (op == WMj.GREATER_THAN_OR_EQUAL_TO || op == WMj.GREATER_THAN) {
+							if (op == WMj.GREATER_THAN) {
+								Ty time = Ty.Q(value);
+								time.rQ(1);
+								value = time.RB("");
+							}
+
+							modifiedFrom = value;
+						} else if (op == WMj.LESS_THAN_OR_EQUAL_TO || op == WMj.LESS_THAN) {
+							if (op == WMj.LESS_THAN) {
+								Ty time = Ty.Q(value);
+								time.rQ(-1);
+								value = time.RB("");
+							}
+
+							modifiedTo = value;
+						}
+					} else if (lVc.s(column, "date") || lVc.s(column, "txndate")) {
+						if (op == WMj.GREATER_THAN_OR_EQUAL_TO) {
+							dateFrom = value;
+						} else if (op == WMj.GREATER_THAN) {
+							Ty date = Ty.Q(value);
+							date.F(1);
+							dateFrom = date.RB("yyyy-MM-dd");
+						} else if (op == WMj.LESS_THAN_OR_EQUAL_TO) {
+							dateTo = value;
+						} else if (op == WMj.LESS_THAN) {
+							Ty date = Ty.Q(value);
+							date.F(-1);
+							dateTo = date.RB("yyyy-MM-dd");
+						} else {
+							dateFrom = value;
+							dateTo = value;
+						}
+					} else if ((lVc.s(column, "name") || lVc.s(column, "fullname") || lVc.s(column, "parentname") || lVc.s(column, "Initial")) && (op == WMj.EQUAL_TO || op == WMj.LIKE)) {
+						if (lVc.s(column, "parentname")) {
+							if (op == WMj.EQUAL_TO) {
+								nameMatch = "STARTSWITH";
+
+								if (!value.EndsWith(":")) {
+									value += ":";
+								}
+							}
+						} else if (op == WMj.EQUAL_TO) {
+							nameMatch = "EXACT";
+						} else if (op == WMj.LIKE) {
+							nameMatch = GetMatchCriterion(value);
+							value = StripWildcards(value);
+						}
+
+						nameValue = value;
+					} else if ((lVc.s(column, "referencenumber") || lVc.s(column, "refnumber")) && (op == WMj.EQUAL_TO || op == WMj.LIKE)) {
+						if (op == WMj.EQUAL_TO) {
+							refNumberMatch = "EXACT";
+						} else if (op == WMj.LIKE) {
+							refNumberMatch = GetMatchCriterion(value);
+							value = StripWildcards(value);
+						}
+
+						refNumberValue = value;
+					} else if (lVc.s(column, "balance")) {
+						if (op == WMj.EQUAL_TO) {
+							balanceExact = value;
+						} else if (op == WMj.GREATER_THAN || op == WMj.GREATER_THAN_OR_EQUAL_TO) {
+							balanceFrom = value;
+						} else if (op == WMj.LESS_THAN || op == WMj.LESS_THAN_OR_EQUAL_TO) {
+							balanceTo = value;
+						}
+					} else if ((lVc.s(column, "entity") || lVc.s(column, "entityid")) && (op == WMj.EQUAL_TO || op == WMj.LIKE)) {
+						entityValue = GetFilterValue(column, value, "entity", "entityid", op);
+						entityFilterType = GetFilterType(column, value, "entity", "entityid", op);
+					} else if ((lVc.s(column, "item") || lVc.s(column, "itemid")) && (op == WMj.EQUAL_TO || op == WMj.LIKE)) {
+						itemValue = GetFilterValue(column, value, "item", "itemid", op);
+						itemFilterType = GetFilterType(column, value, "item", "itemid", op);
+					} else if ((lVc.s(column, "account") || lVc.s(column, "accountid")) && (op == WMj.EQUAL_TO || op == WMj.LIKE)) {
+						accountValue = GetFilterValue(column, value, "account", "accountid", op);
+						accountFilterType = GetFilterType(column, value, "account", "accountid", op);
+					} else if ((lVc.s(column, "class") || lVc.s(column, "classid")) && (op == WMj.EQUAL_TO || op == WMj.LIKE)) {
+						classValue = GetFilterValue(column, value, "class", "classid", op);
+						classFilterType = GetFilterType(column, value, "class", "classid", op);
+					} else if (lVc.s(column, "PaidStatus") && op == WMj.EQUAL_TO) {
+						if (value.Equals("1") || Ro.uN(value, "true") || Ro.uN(value, "t")) {
+							paidStatus = "PAID";
+						} else if (value.Equals("0") || Ro.uN(value, "false") || Ro.uN(value, "f")) {
+							paidStatus = "UNPAID";
+						}
+					} else if (lVc.s(column, "ActiveStatus") && op == WMj.EQUAL_TO) {
+						if (value.Equals("1") || Ro.uN(value, "true") || Ro.uN(value, "t")) {
+							activeStatus = "ACTIVE";
+						} else if (value.Equals("0") || Ro.uN(value, "false") || Ro.uN(value, "f")) {
+							activeStatus = "INACTIVE";
+						}
+					} else if ((lVc.s(column, "TxnDelType") || lVc.s(column, "ListDelType")) && op == WMj.EQUAL_TO) {
+						deletedTypes.cP((deletedTypes.l() > 0) ? ("," + value) : value);
+					} else if (lVc.s(column, "Type") && op == WMj.EQUAL_TO) {
+						types.cP((types.l() > 0) ? ("," + value) : value);
+					} else if (lVc.s(column, "DetailLevel") && op == WMj.EQUAL_TO) {
+						detailLevel = value;
+					} else if (Ro.uN(request.Wq("objecttype"), "transaction") && lVc.s(column, "PostingStatus") && op == WMj.EQUAL_TO) {
+						postingStatus = value;
+					}
+				}
+			}
+		}
+
+		private string GetMatchCriterion(string pattern) {
+			string result = "EXACT";
+
+			if (pattern.StartsWith("%") && pattern.EndsWith("%")) {
+				result = "CONTAINS";
+			} else if (pattern.StartsWith("%")) {
+				result = "ENDSWITH";
+			} else if (pattern.EndsWith("%")) {
+				result = "STARTSWITH";
+			} else {
+				result = "EXACT";
+			}
+
+			return result;
+		}
+
+		private string StripWildcards(string pattern) {
+			string result;
+
+			if (pattern.StartsWith("%") && pattern.EndsWith("%")) {
+				pattern = lVc.i(pattern, 1, pattern.Length - 1);
+			} else if (pattern.StartsWith("%")) {
+				pattern = lVc.p(pattern, 1);
+			} else if (pattern.EndsWith("%")) {
+				pattern = lVc.i(pattern, 0, pattern.Length - 1);
+			}
+
+			result = pattern;
+
+			return result;
+		}
+
+		private string GetFilterValue(string column, string value, string nameColumn, string idColumn, WMj op) {
+			string result = "";
+
+			if (lVc.s(column, nameColumn) && op == WMj.EQUAL_TO) {
+				result = value;
+			} else if (lVc.s(column, nameColumn) && op == WMj.LIKE && value.EndsWith(":%")) {
+				result = lVc.i(value, 0, value.Length - 2);
+			} else if (lVc.s(column, idColumn) && op == WMj.EQUAL_TO) {
+				result = value;
+			}
+
+			return result;
+		}
+
+		private string GetFilterType(string column, string value, string nameColumn, string idColumn, WMj op) {
+			string result = "";
+
+			if (lVc.s(column, nameColumn) && op == WMj.EQUAL_TO) {
+				result = "Name";
+			} else if (lVc.s(column, nameColumn) && op == WMj.LIKE && value.EndsWith(":%")) {
+				result = "NameWithChildren";
+			} else if (lVc.s(column, idColumn) && op == WMj.EQUAL_TO) {
+				result = "ID";
+			}
+
+			return result;
+		}
+
+		private jjT FindColumn(string name) {
+			jjT result;
+
+			if (name.IndexOf('#') > 0) {
+				name = lVc.i(name, 0, name.IndexOf('#'));
+			}
+
+			result = qB.s(name, table);
+
+			return result;
+		}
+
+		private void AddNameValuePairs(lua request, WMZ query, string columnName, string elementName, string nameKey, string valueKey, string format) {
+			string content = qB.eF(query.da(), columnName);
+
+			if (!Ro.bo(content)) {
+				int count;
+				int index;
+
+				if (lVc.s(format, "JSON")) {
+					jR json = new jR();
+					json.x(content);
+					json.G("/json/");
+					count = json.h();
+
+					for (index = 1; index < count + 1; index++) {
+						json.G("/json/[" + index + "]");
+						string name = json.x();
+
+						if (!Ro.bo(name)) {
+							request.oq(nameKey + "#", Unquote(Ro.bD(name)));
+						}
+
+						string value = json.M();
+
+						if (Ro.bo(value)) {
+							request.oq(valueKey + "#", "");
+						} else {
+							request.oq(valueKey + "#", Unquote(Ro.bD(value)));
+						}
+					}
+
+					return;
+				}
+
+				Tul xml = new Tul();
+				xml.WT("<Item>" + content + "</Item>");
+				xml.K("/");
+				count = xml.s();
+
+				try {
+					for (index = 1; index < count + 1; index++) {
+						xml.K("/Item/" + elementName + "[" + index + "]/Name");
+						string name = xml.x();
+
+						if (!Ro.bo(name)) {
+							request.oq(nameKey + "#", Ro.bY(name));
+						} else {
+							continue;
+						}
+
+						xml.K("/Item/" + elementName + "[" + index + "]/Value");
+						string value = xml.x();
+
+						if (Ro.bo(value)) {
+							request.oq(valueKey + "#", "");
+						} else {
+							request.oq(valueKey + "#", Ro.bY(value));
+						}
+					}
+				} catch (Exception) {
+					throw Goy.F("500", "The custom fields have an invalid format.");
+				}
+			}
+		}
+
+		private string Unquote(string text) {
+			string result;
+
+			if (Ro.bo(text) || text.IndexOf('"') != 0 || text.LastIndexOf('"') != text.Length - 1) {
+				result = text;
+			} else {
+				text = lVc.i(text, 1, text.Length - 1);
+				result = text;
+			}
+
+			return result;
+		}
+
+		private void AddChildTables(WMZ query, lua request) {
+			if (Ro.bo(aggregateColumns) || Ro.bo(childTables)) {
+				return;
+			}
+
+			string deleteAbsentLines = "";
+			string[] columns = Ro.ta(aggregateColumns, ",");
+			string[] tables = Ro.ta(childTables, ",");
+			string[] keys = Ro.ta(childKeys, ",");
+
+			if (columns.Length >= 1 && columns.Length == tables.Length) {
+				for (int i = 0; i < tables.Length; i++) {
+					lae child = new lae();
+					child.o = tables[i];
+					child.W = columns[i];
+					child.j = keys[i];
+
+					for (int j = 0; j < table.mj(); j++) {
+						jjT column = table.l(j);
+						string name = column.e();
+
+						if (Ro.uE(column.vY("IsArray"), false)) {
+							child.dii.y(name.ToLower(), name);
+						}
+					}
+
+					string content = qB.eF(query.da(), child.W);
+
+					if (!Ro.bo(content)) {
+						deleteAbsentLines = deleteAbsentLines + child.o + ",";
+						AddChildRows(request, child.o, child.W, content, child.j);
+						request.WZ(child.W);
+					}
+
+					childTableList.Add(child);
+				}
+			}
+
+			request.oq("deleteabsentlines", deleteAbsentLines);
+		}
+
+		private void AddChildRows(lua request, string childTable, string columnName, string content, string keyColumn) {
+			string referenceNumber = "";
+			bool isParentBulk = Ro.uE(request.Wq("isParentBulk"), false);
+
+			if (isParentBulk) {
+				referenceNumber = Ro.uo(request.Wq("referencenumber"), "");
+			}
+
+			Tul xml = new Tul();
+
+			if (preserveWhitespace) {
+				xml.WG("PreserveWhitespace=true");
+			}
+
+			if (Ro.C(content, "#TEMP", true)) {
+				content = LoadTempTable(childTable, content);
+			}
+
+			xml.WT(content);
+			keyColumn = keyColumn.ToLower();
+			string actionColumn = lax.l(keyColumn);
+
+			try {
+				string root = "/" + childTable;
+				xml.K(root);
+				int rowCount = xml.s() + 1;
+
+				for (int i = 1; i < rowCount; i++) {
+					xml.K(root + "/Row[" + i + "]");
+					int fieldCount = xml.s() + 1;
+					bool hasKey = false;
+					string rowReference = "";
+
+					if (xml.Wu(root + "/Row[" + i + "]/referencenumber")) {
+						xml.K(root + "/Row[" + i + "]/referencenumber");
+						rowReference = Ro.bY(xml.x());
+					}
+
+					if (!Ro.bo(referenceNumber) && !Ro.bo(rowReference) && !Ro.uN(rowReference, referenceNumber)) {
+						continue;
+					}
+
+					for (int j = 1; j < fieldCount; j++) {
+						xml.K(root + "/Row[" + i + "]/[" + j + "]");
+
+						if (!isParentBulk || (isParentBulk && !Ro.uN("referencenumber", xml.D()))) {
+							request.jX(xml.D(), Ro.bY(xml.x()), i - 1);
+						}
+
+						if (xml.D().ToLower().Equals(keyColumn)) {
+							hasKey = true;
+						}
+					}
+
+					if (!actionColumn.Equals("")) {
+						if (hasKey) {
+							request.jX(actionColumn, "UPDATE", i - 1);
+						} else {
+							request.jX(actionColumn, "ADD", i - 1);
+						}
+					}
+				}
+			} catch (Exception) {
+				throw Goy.F("500", "The input for {0} could not be parsed.", columnName);
+			}
+		}
+
+		private string LoadTempTable(string childTable, string tempTable) {
+			Bj builder = new Bj();
+			builder.Q(false);
+			lua[] rows;
+
+			try {
+				rows = WGy.F(djd.Ig(), tempTable, tempTable, "", true, true);
+
+				for (int i = 0; i < rows.Length; i++) {
+					lua row = rows[i];
+
+					foreach (string name in row.Sv()) {
+						builder.b("/" + childTable + "/Row[" + i + "]/" + name, row.Wq(name));
+					}
+				}
+			} catch (Exception ex) {
+				throw new iG(ex);
+			}
+
+			string result = builder.ToString();
+
+			return result;
+		}
+
+		private static string GetPropertyType(int dataType) {
+			string result = "string";
+
+			if (dataType == 8) {
+				result = "double";
+			} else if (dataType == 7) {
+				result = "decimal";
+			} else if (dataType == 3) {
+				result = "boolean";
+			} else if (dataType == 17) {
+				result = "time";
+			} else if (dataType == 5) {
+				result = "date";
+			} else if (dataType == 6) {
+				result = "datetime";
+			} else if (dataType == 11) {
+				result = "integer";
+			} else if (dataType == 12) {
+				result = "long";
+			} else {
+				result = "string";
+			}
+
+			return result;
+		}
+
+		private string JoinValues(WKj[] values) {
+			lVn builder = new lVn();
+
+			for (int i = 0; i < values.Length; i++) {
+				builder.cP(values[i].dB().e("")).cP(",");
+			}
+
+			if (builder.l() > 0) {
+				builder.T(builder.l() - 1);
+			}
+
+			return builder.ToString();
+		}
+	}
+}

@@ -1,0 +1,81 @@
+using System;
+
+namespace rqo240H
+{
+/// <summary>
+/// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
+/// EXPECTED BY THE CONSUMER OF THE CONNECTOR
+/// </summary>
+internal class lZB: lql, MM
+{
+   #region " mU() "
+   /// <summary>
+/// Executes Query
+/// </summary>
+/// <param name="query">QueryImpl data</param>
+   public void mU(llT query)
+   {
+      GjD request = new GjD(query);
+      request.Sk("WarningCodes=500");
+      // This flag is set before the read so that the read uses it.
+      request.V(true);
+      ExecuteRead(query, request);
+   }
+   #endregion " mU() "
+
+   #region " mj() "
+   /// <summary>
+/// Gets the Where Clause SQL
+/// </summary>
+/// <returns></returns>
+   public string mj()
+   {
+      string whereClause = "";
+      return whereClause;
+   }
+   #endregion " mj() "
+
+   #region " ExecuteRead() "
+   /// <summary>
+/// Executes a query for SalesOrder records
+/// </summary>
+/// <param name="query">QueryImpl data</param>
+/// <param name="request">RecordSetWriter class</param>
+   private void ExecuteRead(llT query, GjD request)
+   {
+      //Get the query parameters from the connector specification
+      string id = query.Wo("id");
+
+      // Only an id is accepted. A missing id throws before any request is made.
+      bool missing = Ro.bo(id);
+      if (missing)
+      {
+         throw Goy.F("500",
+                     "Please enter the ID of the {0} you want to retrieve.",
+                     new object[] { "SalesOrder" });   //CR# 10386
+      }
+      // This opening call comes before the try, so the finally block always records the request's
+      // Hq() value, including on failure.
+      this.r(query, "SalesOrderQuery", (string)null);
+      try
+      {
+         //Execute Read Request
+         //
+         u(query, request, id);
+      }
+      catch (System.Exception e)
+      {
+         throw new iG(e);
+      }
+      finally
+      {
+         this.r(query, (string)null, request.Hq());
+      }
+      // This is reached only when the read succeeds, and response handling follows it.
+      this.b(query, "SalesOrderQuery", null);
+      //Handle Responses returned from the PVAPI
+      this.G(query, request);
+   }
+   #endregion " ExecuteRead() "
+}
+}

@@ -1,0 +1,17 @@
+namespace rqo240H
+{
+    internal class lZF : lZS, lSc
+    {
+        public lZF()
+        {
+        }
+
+        /// <summary>
+        /// Base setup runs first without a listener, then lSy.cU receives this.
+        /// </summary>
+        public lZF(llT accessRestrictedProperties)
+        {
+            lSy.cU(accessRestrictedProperties, this);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+namespace rqo240H
+{
+    internal class lZK : lZM, lSc
+    {
+        public lZK()
+        {
+        }
+
+        /// <summary>
+        /// Base setup runs first without a listener, then lSy.cU receives this.
+        /// </summary>
+        public lZK(llT accessRestrictedProperties)
+        {
+            lSy.cU(accessRestrictedProperties, this);
+        }
+    }
+}

@@ -1,0 +1,583 @@
+namespace rqo240H
+{
+    using System;
+
+    /// <summary>
+    /// Same pattern around GKi: GKa from setters and operations becomes Bqa, and callbacks go to
+    /// the optional BKu listener.
+    /// </summary>
+    internal class lZM : lZq, lSV, WM, IDisposable
+    {
+        private GKi component;
+        private BKu events;
+        public lZM() : this(null)
+        {
+        }
+
+        public lZM(BKu events) : this(events, null)
+        {
+        }
+
+        /// <summary>
+        /// The listener may be null. A GKa during setup is swallowed. If GKi's constructor threw,
+        /// component stays null and every member except Dispose throws NullReferenceException.
+        /// </summary>
+        public lZM(BKu events, object owner)
+        {
+            this.component = null;
+            this.events = null;
+            this.events = events;
+            try
+            {
+                this.component = new GKi(this, (owner == null) ? this : owner);
+                // Defaults, applied in this order: V and y set to 0, text settings empty. A
+                // failure skips the calls after it.
+                this.component.V(0);
+                this.component.hl("");
+                this.component.y(0);
+                this.component.p("");
+                this.component.b("");
+            }
+            catch (GKa)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Repeat calls do nothing once component has been cleared.
+        /// </summary>
+        public void Dispose()
+        {
+            if (this.component != null)
+            {
+                this.component.Dispose();
+                this.component = null;
+            }
+        }
+
+        /// <summary>
+        /// Getter outside any try, so a GKa from r() is not translated.
+        /// </summary>
+        public int T()
+        {
+            int num = this.component.r();
+            return num;
+        }
+
+        /// <summary>
+        /// Virtual forwarders that do nothing without a listener.
+        /// </summary>
+        public virtual void a(int status, string message)
+        {
+            bool flag = this.events != null;
+            if (flag)
+            {
+                this.events.Hc(status, message);
+            }
+        }
+
+        /// <summary>
+        /// The status array reference is handed through, so the listener's writes are visible to
+        /// the caller.
+        /// </summary>
+        public virtual void f(byte[] data, string type, string method, string variable, bool[] status)
+        {
+            bool flag = this.events != null;
+            if (flag)
+            {
+                this.events.jf(data, type, method, variable, status);
+            }
+        }
+
+        public void p(int newValue)
+        {
+            try
+            {
+                this.component.V(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public virtual void m(string url)
+        {
+            bool flag = this.events != null;
+            if (flag)
+            {
+                this.events.UvB(url);
+            }
+        }
+
+        public virtual void St(string str)
+        {
+            bool flag = this.events != null;
+            if (flag)
+            {
+                this.events.UvP(str);
+            }
+        }
+
+        public virtual void tt(int number, string name)
+        {
+            bool flag = this.events != null;
+            if (flag)
+            {
+                this.events.HS(number, name);
+            }
+        }
+
+        /// <summary>
+        /// List operations on p() skip the try, so index errors reach the caller in the list's own
+        /// form.
+        /// </summary>
+        public void y(int index)
+        {
+            this.component.p().RemoveAt(index);
+        }
+
+        public void D()
+        {
+            this.component.p().Clear();
+        }
+
+        /// <summary>
+        /// The new GKR entry lands at the index e() returned before the call.
+        /// </summary>
+        public void A()
+        {
+            this.component.p().Add(new GKR());
+        }
+
+        public int e()
+        {
+            int num = this.component.p().Count;
+            return num;
+        }
+
+        public string x(int index)
+        {
+            // The element is fetched again and cast to GKR on every access. Valid indexes run from
+            // 0 to e() - 1.
+            string str = ((GKR) this.component.p()[index]).e();
+            return str;
+        }
+
+        /// <summary>
+        /// Only GKa is translated to Bqa; other exceptions pass through.
+        /// </summary>
+        public void V(int index, string newValue)
+        {
+            try
+            {
+                ((GKR) this.component.p()[index]).y(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string l(int index)
+        {
+            string str = ((GKR) this.component.p()[index]).F();
+            return str;
+        }
+
+        public void b(int index, string newValue)
+        {
+            try
+            {
+                ((GKR) this.component.p()[index]).D(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string r(int index)
+        {
+            string str = ((GKR) this.component.p()[index]).b();
+            return str;
+        }
+
+        public void p(int index, string newValue)
+        {
+            try
+            {
+                ((GKR) this.component.p()[index]).A(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public int Q(int index)
+        {
+            int num = ((GKR) this.component.p()[index]).h();
+            return num;
+        }
+
+        public void s(int index, int newValue)
+        {
+            try
+            {
+                ((GKR) this.component.p()[index]).w(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string J(int index)
+        {
+            string str = ((GKR) this.component.p()[index]).A();
+            return str;
+        }
+
+        public void l(int index, string newValue)
+        {
+            try
+            {
+                ((GKR) this.component.p()[index]).V(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string G(int index)
+        {
+            string str = ((GKR) this.component.p()[index]).w();
+            return str;
+        }
+
+        public void M(int index, string newValue)
+        {
+            try
+            {
+                ((GKR) this.component.p()[index]).F(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string N(int index)
+        {
+            string str = ((GKR) this.component.p()[index]).O();
+            return str;
+        }
+
+        public void i(int index, string newValue)
+        {
+            try
+            {
+                ((GKR) this.component.p()[index]).l(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string s(int index)
+        {
+            string str = ((GKR) this.component.p()[index]).y();
+            return str;
+        }
+
+        public void N(int index, string newValue)
+        {
+            try
+            {
+                ((GKR) this.component.p()[index]).Q(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string b(int index)
+        {
+            string str = ((GKR) this.component.p()[index]).D();
+            return str;
+        }
+
+        public void e(int index, string newValue)
+        {
+            try
+            {
+                ((GKR) this.component.p()[index]).N(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public int w(int index)
+        {
+            int num = ((GKR) this.component.p()[index]).eF();
+            return num;
+        }
+
+        public void D(int index, int newValue)
+        {
+            try
+            {
+                ((GKR) this.component.p()[index]).G(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string z(int index)
+        {
+            string str = ((GKR) this.component.p()[index]).K();
+            return str;
+        }
+
+        public void u(int index, string newValue)
+        {
+            try
+            {
+                ((GKR) this.component.p()[index]).s(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string vp(int index)
+        {
+            string str = ((GKR) this.component.p()[index]).G();
+            return str;
+        }
+
+        public void r(int index, string newValue)
+        {
+            try
+            {
+                ((GKR) this.component.p()[index]).x(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string vy(int index)
+        {
+            string str = ((GKR) this.component.p()[index]).s();
+            return str;
+        }
+
+        public void O(int index, string newValue)
+        {
+            try
+            {
+                ((GKR) this.component.p()[index]).u(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void Sv(string newValue)
+        {
+            try
+            {
+                this.component.hl(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string Hq()
+        {
+            string str = this.component.M();
+            return str;
+        }
+
+        public void Sd(int newValue)
+        {
+            try
+            {
+                this.component.y(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string HX()
+        {
+            string str = this.component.K();
+            return str;
+        }
+
+        public void SB(string newValue)
+        {
+            try
+            {
+                this.component.Xd(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void SP(string newValue)
+        {
+            try
+            {
+                this.component.XI(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string i()
+        {
+            string str = this.component.T();
+            return str;
+        }
+
+        public string J()
+        {
+            string str = this.component.x();
+            return str;
+        }
+
+        public void vx(string newValue)
+        {
+            try
+            {
+                this.component.p(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string V()
+        {
+            string str = this.component.F();
+            return str;
+        }
+
+        public void vl(string newValue)
+        {
+            try
+            {
+                this.component.b(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// Calls Zn, with GKa turned into Bqa.
+        /// </summary>
+        public void h()
+        {
+            try
+            {
+                this.component.Zn();
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// Returns Hj's result for sql unchanged.
+        /// </summary>
+        public string Sk(string sql)
+        {
+            string str;
+            try
+            {
+                str = this.component.Hj(sql);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+            return str;
+        }
+
+        public void y()
+        {
+            try
+            {
+                this.component.WG();
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// tableNames is passed on as one string to XB.
+        /// </summary>
+        public void vr(string tableNames)
+        {
+            try
+            {
+                this.component.XB(tableNames);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void y(string tableName, string columnName)
+        {
+            try
+            {
+                this.component.J(tableName, columnName);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void K()
+        {
+            try
+            {
+                this.component.ZW();
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+    }
+}

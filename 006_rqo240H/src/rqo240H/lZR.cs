@@ -1,0 +1,88 @@
+using System;
+
+namespace rqo240H
+{
+/// <summary>
+/// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
+/// EXPECTED BY THE CONSUMER OF THE CONNECTOR
+/// </summary>
+internal class lZR: lqc, MM
+{
+   #region " mU() "
+   /// <summary>
+/// Executes Query
+/// </summary>
+/// <param name="query">QueryImpl data</param>
+   public void mU(llT query)
+   {
+      Gui request = new Gui(query);
+      request.Sk("WarningCodes=500");
+      ExecuteRead(query, request);
+   }
+   #endregion " mU() "
+
+   #region " mj() "
+   /// <summary>
+/// Gets the Where Clause SQL
+/// </summary>
+/// <returns></returns>
+   public string mj()
+   {
+      string whereClause = "";
+      return whereClause;
+   }
+   #endregion " mj() "
+
+   #region " ExecuteRead() "
+   /// <summary>
+/// Executes a query for Vendor records
+/// </summary>
+/// <param name="query"></param>
+/// <param name="request"></param>
+   private void ExecuteRead(llT query, Gui request)
+   {
+      //Get the query parameters from the connector specification
+
+      string id = query.Wo("id");
+      string name = query.Wo("name");
+
+      // The query fails only when both id and name are missing. Either one alone is enough.
+      bool missing = (Ro.bo(id) && Ro.bo(name));
+      if (missing)
+      {
+         throw Goy.F("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
+      }
+      // This opening call comes before the try, so the finally block always records the request's
+      // Hq() value, including on failure.
+      this.r(query, "VendorQuery", (string)null);
+      try
+      {
+         //Execute Read Request
+         //
+         missing = !Ro.bo(id);
+         // The id takes precedence, so the name is used only when no id was given.
+         if (missing)
+         {
+            ow(query, request, id);
+         }
+         else
+         {
+            oS(query, request, name);
+         }
+      }
+      catch (System.Exception e)
+      {
+         throw new iG(e);
+      }
+      finally
+      {
+         this.r(query, (string)null, request.Hq());
+      }
+      // This runs only after a successful read. Response handling follows it.
+      this.b(query, "VendorQuery", null);
+      //Handle Responses returned from the PVAPI
+      this.y(query, request);
+   }
+   #endregion " ExecuteRead() "
+}
+}

@@ -1,0 +1,1144 @@
+namespace rqo240H
+{
+    using System;
+
+    /// <summary>
+    /// Wraps one GKT component. It forwards settings and list entries to the component, turns GKa
+    /// raised by setters and operations into Bqa, and relays callbacks to the optional BKl
+    /// listener. Every member except Dispose dereferences component, so each one needs a live
+    /// component.
+    /// </summary>
+    internal class lZS : lZa, lSV, WM, IDisposable
+    {
+        private GKT component;
+        private BKl events;
+        /// <summary>
+        /// Chains to the full constructor with no listener and no owner, so this wrapper becomes
+        /// the component's owner.
+        /// </summary>
+        public lZS() : this(null)
+        {
+        }
+
+        public lZS(BKl events) : this(events, null)
+        {
+        }
+
+        /// <summary>
+        /// events may be null, and then every callback method below does nothing. A null owner
+        /// makes this wrapper the owner passed to GKT.
+        /// </summary>
+        public lZS(BKl events, object owner)
+        {
+            this.component = null;
+            this.events = null;
+            this.events = events;
+            // A GKa from creating or setting up the component is swallowed, so construction always
+            // returns. If GKT's constructor threw, component stays null and later members throw
+            // NullReferenceException. If a later setter threw, the defaults after it are not
+            // applied.
+            try
+            {
+                this.component = new GKT(this, (owner == null) ? this : owner);
+                // Defaults: every text setting empty, the GqV flag false and the y setting 0. They
+                // are applied in this order, and a failure stops at the failing call.
+                this.component.b("");
+                this.component.V("");
+                ((GqV) this.component).i(false);
+                this.component.gL("");
+                this.component.M("");
+                this.component.hl("");
+                this.component.y(0);
+                this.component.O("");
+                this.component.A("");
+                this.component.s("");
+                this.component.p("");
+            }
+            catch (GKa)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Calling this twice is harmless, because component is cleared after the first call and
+        /// later calls do nothing. Any other member called after Dispose throws
+        /// NullReferenceException.
+        /// </summary>
+        public void Dispose()
+        {
+            if (this.component != null)
+            {
+                this.component.Dispose();
+                this.component = null;
+            }
+        }
+
+        /// <summary>
+        /// Getters call the component outside any try, so a GKa they raise reaches the caller as
+        /// GKa, not Bqa.
+        /// </summary>
+        public string D()
+        {
+            string str = this.component.V();
+            return str;
+        }
+
+        public string M()
+        {
+            string str = this.component.G();
+            return str;
+        }
+
+        /// <summary>
+        /// The callback forwarders are virtual, so a subclass can override them. With no listener
+        /// the event is dropped.
+        /// </summary>
+        public virtual void a(int status, string message)
+        {
+            bool flag = this.events != null;
+            if (flag)
+            {
+                this.events.Hn(status, message);
+            }
+        }
+
+        /// <summary>
+        /// data and status are passed on as the same array references, so changes the listener
+        /// makes to status are visible to whoever supplied it.
+        /// </summary>
+        public virtual void f(byte[] data, string type, string method, string variable, bool[] status)
+        {
+            bool flag = this.events != null;
+            if (flag)
+            {
+                this.events.LZ(data, type, method, variable, status);
+            }
+        }
+
+        /// <summary>
+        /// Setter pattern used throughout: only GKa is translated to Bqa, with the original passed
+        /// in. Other exception types pass through unchanged.
+        /// </summary>
+        public void i(string newName)
+        {
+            try
+            {
+                this.component.b(newName);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public virtual void m(string url)
+        {
+            bool flag = this.events != null;
+            if (flag)
+            {
+                this.events.Uvv(url);
+            }
+        }
+
+        public string r()
+        {
+            string str = this.component.l();
+            return str;
+        }
+
+        public virtual void St(string str)
+        {
+            bool flag = this.events != null;
+            if (flag)
+            {
+                this.events.Uvd(str);
+            }
+        }
+
+        public virtual void tt(int number, string name)
+        {
+            bool flag = this.events != null;
+            if (flag)
+            {
+                this.events.HW(number, name);
+            }
+        }
+
+        public void N(string newValue)
+        {
+            try
+            {
+                this.component.V(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// List operations on the Gqh list run outside any try, so whatever the list throws for a
+        /// bad index reaches the caller unchanged.
+        /// </summary>
+        public void C(int index)
+        {
+            ((Gqh) this.component).l().RemoveAt(index);
+        }
+
+        public void y()
+        {
+            ((Gqh) this.component).l().Clear();
+        }
+
+        /// <summary>
+        /// Appends an entry with GMM defaults. Its index is the count before the call; for example,
+        /// it lands at 2 when C() returned 2.
+        /// </summary>
+        public void T()
+        {
+            ((Gqh) this.component).l().Add(new GMM());
+        }
+
+        /// <summary>
+        /// Valid indexes for the per-entry accessors below run from 0 to C() - 1.
+        /// </summary>
+        public int C()
+        {
+            int num = ((Gqh) this.component).l().Count;
+            return num;
+        }
+
+        public string u(int index)
+        {
+            // Each accessor fetches the element again by index and casts it to GMM, so an element
+            // of any other type throws InvalidCastException.
+            string str = ((GMM) ((Gqh) this.component).l()[index]).x();
+            return str;
+        }
+
+        public void h(int index, string newValue)
+        {
+            try
+            {
+                ((GMM) ((Gqh) this.component).l()[index]).V(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string A(int index)
+        {
+            string str = ((GMM) ((Gqh) this.component).l()[index]).s();
+            return str;
+        }
+
+        public void e(int index, string newValue)
+        {
+            try
+            {
+                ((GMM) ((Gqh) this.component).l()[index]).b(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string y(int index)
+        {
+            string str = ((GMM) ((Gqh) this.component).l()[index]).G();
+            return str;
+        }
+
+        public void x(int index, string newValue)
+        {
+            try
+            {
+                ((GMM) ((Gqh) this.component).l()[index]).p(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public int b(int index)
+        {
+            int num = ((GMM) ((Gqh) this.component).l()[index]).F();
+            return num;
+        }
+
+        public void N(int index, int newValue)
+        {
+            try
+            {
+                ((GMM) ((Gqh) this.component).l()[index]).u(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string K(int index)
+        {
+            string str = ((GMM) ((Gqh) this.component).l()[index]).b();
+            return str;
+        }
+
+        public void p(int index, string newValue)
+        {
+            try
+            {
+                ((GMM) ((Gqh) this.component).l()[index]).i(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string J(int index)
+        {
+            string str = ((GMM) ((Gqh) this.component).l()[index]).O();
+            return str;
+        }
+
+        public void D(int index, string newValue)
+        {
+            try
+            {
+                ((GMM) ((Gqh) this.component).l()[index]).N(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string Q(int index)
+        {
+            string str = ((GMM) ((Gqh) this.component).l()[index]).J();
+            return str;
+        }
+
+        public void G(int index, string newValue)
+        {
+            try
+            {
+                ((GMM) ((Gqh) this.component).l()[index]).l(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string D(int index)
+        {
+            string str = ((GMM) ((Gqh) this.component).l()[index]).y();
+            return str;
+        }
+
+        public void T(int index, string newValue)
+        {
+            try
+            {
+                ((GMM) ((Gqh) this.component).l()[index]).M(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string s(int index)
+        {
+            string str = ((GMM) ((Gqh) this.component).l()[index]).D();
+            return str;
+        }
+
+        /// <summary>
+        /// Same element, but N is called through the Gqj view, so the call binds to Gqj's N.
+        /// </summary>
+        public void Q(int index, string newValue)
+        {
+            try
+            {
+                ((Gqj) (GMM) ((Gqh) this.component).l()[index]).N(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string V(int index)
+        {
+            string str = ((GMM) ((Gqh) this.component).l()[index]).V();
+            return str;
+        }
+
+        public void A(int index, string newValue)
+        {
+            try
+            {
+                ((GMM) ((Gqh) this.component).l()[index]).s(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string M(int index)
+        {
+            string str = ((GMM) ((Gqh) this.component).l()[index]).h();
+            return str;
+        }
+
+        public void K(int index, string newValue)
+        {
+            try
+            {
+                ((GMM) ((Gqh) this.component).l()[index]).e(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string G(int index)
+        {
+            string str = ((GMM) ((Gqh) this.component).l()[index]).z();
+            return str;
+        }
+
+        public void C(int index, string newValue)
+        {
+            try
+            {
+                ((GMM) ((Gqh) this.component).l()[index]).D(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// Reads the GqV flag that the constructor sets to false and that p(bool) writes.
+        /// </summary>
+        public bool F()
+        {
+            bool flag = ((GqV) this.component).l();
+            return flag;
+        }
+
+        public void p(bool newValue)
+        {
+            try
+            {
+                ((GqV) this.component).i(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// Second list, from UfP, holding Gql entries. It follows the same index rules as the GMM
+        /// list, and RemoveAt, Clear and Add likewise get no Bqa translation.
+        /// </summary>
+        public void z(int index)
+        {
+            this.component.UfP().RemoveAt(index);
+        }
+
+        public void b()
+        {
+            this.component.UfP().Clear();
+        }
+
+        /// <summary>
+        /// The new entry's index equals i() before the call.
+        /// </summary>
+        public void N()
+        {
+            this.component.UfP().Add(new Gql());
+        }
+
+        public int i()
+        {
+            int num = this.component.UfP().Count;
+            return num;
+        }
+
+        public string iH(int index)
+        {
+            string str = ((Gql) this.component.UfP()[index]).UfY();
+            return str;
+        }
+
+        public void w(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).O(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string ii(int index)
+        {
+            string str = ((Gql) this.component.UfP()[index]).Q();
+            return str;
+        }
+
+        public void F(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).y(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public int iR(int index)
+        {
+            int num = ((Gql) this.component.UfP()[index]).z();
+            return num;
+        }
+
+        public void Rh(int index, int newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).Ao(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string iE(int index)
+        {
+            string str = ((Gql) this.component.UfP()[index]).J();
+            return str;
+        }
+
+        public void Re(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).G(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string iW(int index)
+        {
+            string str = ((Gql) this.component.UfP()[index]).K();
+            return str;
+        }
+
+        public void Rx(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).i(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string io(int index)
+        {
+            string str = ((Gql) this.component.UfP()[index]).iH();
+            return str;
+        }
+
+        public void RN(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).AS(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string iN(int index)
+        {
+            string str = ((Gql) this.component.UfP()[index]).ii();
+            return str;
+        }
+
+        public void Rp(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).Ak(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string iC(int index)
+        {
+            string str = ((Gql) this.component.UfP()[index]).iR();
+            return str;
+        }
+
+        public void RD(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).Aq(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string iu(int index)
+        {
+            string str = ((Gql) this.component.UfP()[index]).A();
+            return str;
+        }
+
+        public void RG(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).h(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string iA(int index)
+        {
+            string str = ((Gql) this.component.UfP()[index]).p();
+            return str;
+        }
+
+        public void RT(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).AA(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string iy(int index)
+        {
+            string str = ((Gql) this.component.UfP()[index]).G();
+            return str;
+        }
+
+        public void RQ(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).AF(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string ib(int index)
+        {
+            string str = ((Gql) this.component.UfP()[index]).N();
+            return str;
+        }
+
+        public void RA(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).A(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string iK(int index)
+        {
+            string str = ((Gql) this.component.UfP()[index]).i();
+            return str;
+        }
+
+        public void RK(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).F(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// Reads through the Gqj view, while RC(int, string) writes through Gql itself.
+        /// </summary>
+        public string iJ(int index)
+        {
+            string str = ((Gqj) (Gql) this.component.UfP()[index]).D();
+            return str;
+        }
+
+        public void RC(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).N(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void Rw(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).z(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void RF(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).T(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string iQ(int index)
+        {
+            string str = ((Gql) this.component.UfP()[index]).y();
+            return str;
+        }
+
+        public void Bo(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).b(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string iD(int index)
+        {
+            string str = ((Gql) this.component.UfP()[index]).s();
+            return str;
+        }
+
+        public void BR(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).r(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string @is(int index)
+        {
+            string str = ((Gql) this.component.UfP()[index]).D();
+            return str;
+        }
+
+        public void BB(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).e(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string iX(int index)
+        {
+            string str = ((Gql) this.component.UfP()[index]).b();
+            return str;
+        }
+
+        public void Bh(int index, string newValue)
+        {
+            try
+            {
+                ((Gql) this.component.UfP()[index]).V(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// Third list, from i(), holding GKx entries. This wrapper only reads it, with indexes 0 to
+        /// e() - 1.
+        /// </summary>
+        public int e()
+        {
+            int num = this.component.i().Count;
+            return num;
+        }
+
+        public string iV(int index)
+        {
+            string str = ((GKx) this.component.i()[index]).e();
+            return str;
+        }
+
+        public string iM(int index)
+        {
+            string str = ((GKx) this.component.i()[index]).F();
+            return str;
+        }
+
+        public string @if(int index)
+        {
+            string str = ((GKx) this.component.i()[index]).p();
+            return str;
+        }
+
+        public string iG(int index)
+        {
+            string str = ((GKx) this.component.i()[index]).r();
+            return str;
+        }
+
+        public string it(int index)
+        {
+            string str = ((GKx) this.component.i()[index]).T();
+            return str;
+        }
+
+        public string ip(int index)
+        {
+            string str = ((GKx) this.component.i()[index]).x();
+            return str;
+        }
+
+        public void iL(string newValue)
+        {
+            try
+            {
+                this.component.gL(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// Reads through the Gqy view of the component.
+        /// </summary>
+        public string w()
+        {
+            string str = ((Gqy) this.component).u();
+            return str;
+        }
+
+        public void iz(string newValue)
+        {
+            try
+            {
+                this.component.M(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string p()
+        {
+            string str = this.component.mN();
+            return str;
+        }
+
+        public void Sv(string newValue)
+        {
+            try
+            {
+                this.component.hl(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string Hq()
+        {
+            string str = this.component.M();
+            return str;
+        }
+
+        public void Sd(int newValue)
+        {
+            try
+            {
+                this.component.y(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string HX()
+        {
+            string str = this.component.K();
+            return str;
+        }
+
+        public void SB(string newValue)
+        {
+            try
+            {
+                this.component.Xd(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string x()
+        {
+            string str = this.component.mO();
+            return str;
+        }
+
+        public void SP(string newValue)
+        {
+            try
+            {
+                this.component.XI(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string kD()
+        {
+            string str = ((Gqy) this.component).l();
+            return str;
+        }
+
+        public string kM()
+        {
+            string str = ((Gqy) this.component).T();
+            return str;
+        }
+
+        public void Ri(string newValue)
+        {
+            try
+            {
+                this.component.O(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string kr()
+        {
+            string str = ((Gqy) this.component).G();
+            return str;
+        }
+
+        public void RN(string newValue)
+        {
+            try
+            {
+                this.component.A(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string ky()
+        {
+            string str = this.component.T();
+            return str;
+        }
+
+        public void RC(string newValue)
+        {
+            try
+            {
+                this.component.s(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string kT()
+        {
+            string str = this.component.u();
+            return str;
+        }
+
+        public void Ru(string newValue)
+        {
+            try
+            {
+                this.component.p(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// Operations forward to the component and translate GKa to Bqa.
+        /// </summary>
+        public void kC()
+        {
+            try
+            {
+                this.component.Zn();
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// Returns whatever Hj returns for the given SQL text, which is passed on unchanged.
+        /// </summary>
+        public string Sk(string sql)
+        {
+            string str;
+            try
+            {
+                str = this.component.Hj(sql);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+            return str;
+        }
+
+        public void kF()
+        {
+            try
+            {
+                this.component.WG();
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// tableNames is passed on as one string, and any splitting is left to XB.
+        /// </summary>
+        public void RA(string tableNames)
+        {
+            try
+            {
+                this.component.XB(tableNames);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void Be(string tableName, string columnName)
+        {
+            try
+            {
+                this.component.J(tableName, columnName);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void kb()
+        {
+            try
+            {
+                this.component.ZW();
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+
+namespace rqo240H
+{
+/// <summary>
+/// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
+/// EXPECTED BY THE CONSUMER OF THE CONNECTOR
+/// </summary>
+internal class lZV: lqT, MM
+{
+   #region " mU() "
+   /// <summary>
+/// Executes Query
+/// </summary>
+/// <param name="query">QueryImpl data</param>
+   public void mU(llT query)
+   {
+      GGW request = new GGW(query);
+      request.Sk("WarningCodes=500");
+      ExecuteRead(query, request);
+   }
+   #endregion " mU() "
+
+   #region " mj() "
+   /// <summary>
+/// Gets the Where Clause SQL
+/// </summary>
+/// <returns></returns>
+   public string mj()
+   {
+      string whereClause = "";
+      return whereClause;
+   }
+   #endregion " mj() "
+
+   #region " ExecuteRead() "
+   /// <summary>
+/// Executes a query for StatementCharge records
+/// </summary>
+/// <param name="query"></param>
+/// <param name="request"></param>
+   private void ExecuteRead(llT query, GGW request)
+   {
+      //Get the query parameters from the connector specification
+      string id = query.Wo("id");
+
+      // Only an id is accepted. A missing id throws before any request is made.
+      bool missing = Ro.bo(id);
+      if (missing)
+      {
+         throw Goy.F("500",
+                     "Please enter the ID of the {0} you want to retrieve.",
+                     new object[] { "StatementCharge" });
+      }
+      // The query label used here is "ChargeQuery", and the closing call below repeats it. The
+      // finally block always records the request's Hq() value.
+      this.r(query, "ChargeQuery", (string)null);
+      try
+      {
+         //Execute Read Request
+         //
+         this.i(query, request, id);
+      }
+      catch (System.Exception e)
+      {
+         throw new iG(e);
+      }
+      finally
+      {
+         this.r(query, (string)null, request.Hq());
+      }
+      // This runs only after a successful read, and response handling follows it.
+      this.b(query, "ChargeQuery", null);
+      //Handle Responses returned from the PVAPI
+      base.p(query, request);
+   }
+   #endregion " ExecuteRead() "
+}
+}

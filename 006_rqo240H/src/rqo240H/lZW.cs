@@ -1,0 +1,79 @@
+using System;
+
+namespace rqo240H
+{
+/// <summary>
+/// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
+/// EXPECTED BY THE CONSUMER OF THE CONNECTOR
+/// </summary>
+internal class lZW: lFq, MM
+{
+   #region " mU() "
+   /// <summary>
+/// Executes Query
+/// </summary>
+/// <param name="query">QueryImpl data</param>
+   public void mU(llT query)
+   {
+      lZK request = new lZK(query);
+      request.Sk("WarningCodes=500");
+      ExecuteRead(query, request);
+   }
+   #endregion " mU() "
+
+   #region " mj() "
+   /// <summary>
+/// Gets the Where Clause SQL
+/// </summary>
+/// <returns></returns>
+   public string mj()
+   {
+      string whereClause = "";
+      return whereClause;
+   }
+   #endregion " mj() "
+
+   #region " ExecuteRead() "
+   /// <summary>
+/// Executes a query for JournalEntry records
+/// </summary>
+/// <param name="query"></param>
+/// <param name="request"></param>
+   private void ExecuteRead(llT query, lZK request)
+   {
+      //Get the query parameters from the connector specification
+      string id = query.Wo("id");
+
+      // Only an id is accepted here. A missing id throws before any request is made.
+      bool missing = Ro.bo(id);
+      if (missing)
+      {
+         throw Goy.F("500",
+                     "Please enter the ID of the {0} you want to retrieve.",
+                     new object[] { "JournalEntry" });   //CR# 10386
+      }
+      // This opening call comes before the try, so the finally block can always pair it with the
+      // request's Hq() value.
+      this.r(query, "JournalEntryQuery", (string)null);
+      try
+      {
+         //Execute Read Request
+         //
+         this.T(query, request, id);
+      }
+      catch (System.Exception e)
+      {
+         throw new iG(e);
+      }
+      finally
+      {
+         this.r(query, (string)null, request.Hq());
+      }
+      // This is reached only when the read did not throw. Response handling follows it.
+      this.b(query, "JournalEntryQuery", null);
+      //Handle Responses returned from the PVAPI
+      this.D(query, request);
+   }
+   #endregion " ExecuteRead() "
+}
+}

@@ -1,0 +1,741 @@
+namespace rqo240H
+{
+    using System;
+
+    /// <summary>
+    /// Wraps a GKn component and the sub-object returned by its e(), which most x-prefixed setters
+    /// write to. It uses the same GKa-to-Bqa translation and optional BKR listener as the sibling
+    /// wrappers.
+    /// </summary>
+    internal class lZZ : lZP, lSV, WM, IDisposable
+    {
+        private GKn component;
+        private BKR events;
+        public lZZ() : this(null)
+        {
+        }
+
+        public lZZ(BKR events) : this(events, null)
+        {
+        }
+
+        /// <summary>
+        /// The listener may be null. A GKa during setup is swallowed. If GKn's constructor threw,
+        /// component stays null and every member except Dispose throws NullReferenceException.
+        /// </summary>
+        public lZZ(BKR events, object owner)
+        {
+            this.component = null;
+            this.events = null;
+            this.events = events;
+            try
+            {
+                this.component = new GKn(this, (owner == null) ? this : owner);
+                // Defaults, applied in order: r and u true, F and K false, numeric settings 0,
+                // text settings empty. A failure skips the rest.
+                this.component.r(true);
+                this.component.F(false);
+                this.component.u(true);
+                this.component.e(0);
+                this.component.hl("");
+                this.component.l(0);
+                this.component.p(0);
+                this.component.K(false);
+                this.component.y("");
+            }
+            catch (GKa)
+            {
+            }
+        }
+
+        public void Dispose()
+        {
+            if (this.component != null)
+            {
+                this.component.Dispose();
+                this.component = null;
+            }
+        }
+
+        /// <summary>
+        /// Virtual forwarders that do nothing without a listener.
+        /// </summary>
+        public virtual void a(int status, string message)
+        {
+            bool flag = this.events != null;
+            if (flag)
+            {
+                this.events.HE(status, message);
+            }
+        }
+
+        public virtual void f(byte[] data, string type, string method, string variable, bool[] status)
+        {
+            bool flag = this.events != null;
+            if (flag)
+            {
+                this.events.jU(data, type, method, variable, status);
+            }
+        }
+
+        public void h(bool newValue)
+        {
+            try
+            {
+                this.component.r(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public virtual void m(string url)
+        {
+            bool flag = this.events != null;
+            if (flag)
+            {
+                this.events.Uvk(url);
+            }
+        }
+
+        public void x(bool newValue)
+        {
+            try
+            {
+                this.component.F(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public bool h()
+        {
+            bool flag = this.component.b();
+            return flag;
+        }
+
+        public virtual void St(string str)
+        {
+            bool flag = this.events != null;
+            if (flag)
+            {
+                this.events.Uvn(str);
+            }
+        }
+
+        public virtual void tt(int number, string name)
+        {
+            bool flag = this.events != null;
+            if (flag)
+            {
+                this.events.Hq(number, name);
+            }
+        }
+
+        public void T(bool newValue)
+        {
+            try
+            {
+                this.component.u(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public int x()
+        {
+            int num = this.component.p();
+            return num;
+        }
+
+        public void F(int newValue)
+        {
+            try
+            {
+                this.component.e(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void Sv(string newValue)
+        {
+            try
+            {
+                this.component.hl(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string Hq()
+        {
+            string str = this.component.mK();
+            return str;
+        }
+
+        public int T()
+        {
+            int num = this.component.mN();
+            return num;
+        }
+
+        public void Sd(int newValue)
+        {
+            try
+            {
+                this.component.l(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string HX()
+        {
+            string str = this.component.mO();
+            return str;
+        }
+
+        public void SB(string newValue)
+        {
+            try
+            {
+                this.component.b(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// The cast binds to GFF's mO, which need not be the member HX() reaches through GKn.
+        /// </summary>
+        public string F()
+        {
+            string str = ((GFF) this.component).mO();
+            return str;
+        }
+
+        public void SP(string newValue)
+        {
+            try
+            {
+                this.component.XI(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void M(int newValue)
+        {
+            try
+            {
+                this.component.p(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public int M()
+        {
+            int num = this.component.O();
+            return num;
+        }
+
+        /// <summary>
+        /// List from D() holding GKD entries. It is read-only here, with indexes 0 to K() - 1.
+        /// </summary>
+        public int K()
+        {
+            int num = this.component.D().Count;
+            return num;
+        }
+
+        public string K(int index)
+        {
+            string str = ((GKD) this.component.D()[index]).M();
+            return str;
+        }
+
+        /// <summary>
+        /// Writes into the object returned by e(). Because e() is called anew each time, these
+        /// setters only add up if it returns the same object.
+        /// </summary>
+        public void C(string newValue)
+        {
+            try
+            {
+                this.component.e().Ue(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void y(string newValue)
+        {
+            try
+            {
+                this.component.e().UF(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void V(int newValue)
+        {
+            try
+            {
+                this.component.e().vF(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void N(int newValue)
+        {
+            try
+            {
+                this.component.e().h(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void O(string newValue)
+        {
+            try
+            {
+                this.component.e().Ui(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void r(string newValue)
+        {
+            try
+            {
+                this.component.e().Ub(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// Raw numeric form of the setting that xx fills from a name.
+        /// </summary>
+        public void xh(int newValue)
+        {
+            try
+            {
+                this.component.e().Uz(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// Takes a name, matched regardless of case through ToUpper under the current culture, and
+        /// passes its code, 0 to 13, to xh. For example, "sales_tax" becomes 6.
+        /// </summary>
+        public void xx(string resourceString)
+        {
+            try
+            {
+                // Null and unknown names raise GKa inside the try, so the catch below turns them
+                // into Bqa like any component error.
+                bool flag = !(resourceString == null);
+                if (!flag)
+                {
+                    throw new GKa("The Enum string value can't be null.");
+                }
+                // The numbers here are what xh receives, so changing a case value changes the
+                // stored setting.
+                switch (resourceString.ToUpper())
+                {
+                    case "ALL":
+                        this.xh(0);
+                        break;
+                    case "SERVICE":
+                        this.xh(1);
+                        break;
+                    case "INVENTORY":
+                        this.xh(2);
+                        break;
+                    case "NON_INVENTORY":
+                        this.xh(3);
+                        break;
+                    case "PAYMENT":
+                        this.xh(4);
+                        break;
+                    case "DISCOUNT":
+                        this.xh(5);
+                        break;
+                    case "SALES_TAX":
+                        this.xh(6);
+                        break;
+                    case "SUBTOTAL":
+                        this.xh(7);
+                        break;
+                    case "OTHER_CHARGE":
+                        this.xh(8);
+                        break;
+                    case "INVENTORY_ASSEMBLY":
+                        this.xh(9);
+                        break;
+                    case "GROUP":
+                        this.xh(10);
+                        break;
+                    case "SALES_TAX_GROUP":
+                        this.xh(11);
+                        break;
+                    case "FIXED_ASSET":
+                        this.xh(12);
+                        break;
+                    case "SITES":
+                        this.xh(13);
+                        break;
+                    default:
+                        throw new GKa("The Enum string value '" + resourceString + "' is invalid.");
+                }
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xT(string newValue)
+        {
+            try
+            {
+                this.component.e().e(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xF(string newValue)
+        {
+            try
+            {
+                this.component.e().F(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xU(string newValue)
+        {
+            try
+            {
+                this.component.e().db(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xM(string newValue)
+        {
+            try
+            {
+                this.component.e().dF(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xK(string newValue)
+        {
+            try
+            {
+                this.component.e().z(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xC(string newValue)
+        {
+            try
+            {
+                this.component.e().O(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xP(string newValue)
+        {
+            try
+            {
+                this.component.e().di(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xy(int newValue)
+        {
+            try
+            {
+                this.component.e().Uh(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xg(string newValue)
+        {
+            try
+            {
+                this.component.e().UO(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xS(string newValue)
+        {
+            try
+            {
+                this.component.e().dh(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xj(string newValue)
+        {
+            try
+            {
+                this.component.e().dz(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xV(string newValue)
+        {
+            try
+            {
+                this.component.e().dM(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xN(string newValue)
+        {
+            try
+            {
+                this.component.e().dl(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xO(string newValue)
+        {
+            try
+            {
+                this.component.e().dO(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xE(string newValue)
+        {
+            try
+            {
+                this.component.e().dC(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xB(string newValue)
+        {
+            try
+            {
+                this.component.e().de(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xa(string newValue)
+        {
+            try
+            {
+                this.component.e().C(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void xW(string newValue)
+        {
+            try
+            {
+                this.component.e().Q(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// Writes to GKn itself rather than to the e() object.
+        /// </summary>
+        public void xr(string newValue)
+        {
+            try
+            {
+                this.component.y(newValue);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// The call binds through the GFF view.
+        /// </summary>
+        public void C()
+        {
+            try
+            {
+                ((GFF) this.component).NK();
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string Sk(string sql)
+        {
+            string str;
+            try
+            {
+                str = this.component.Hj(sql);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+            return str;
+        }
+
+        /// <summary>
+        /// y() and V() both call Lr, but V() binds through GFF, so the two need not reach the same
+        /// member.
+        /// </summary>
+        public void y()
+        {
+            try
+            {
+                this.component.Lr();
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void V()
+        {
+            try
+            {
+                ((GFF) this.component).Lr();
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        /// <summary>
+        /// Calls me, with GKa turned into Bqa.
+        /// </summary>
+        public void N()
+        {
+            try
+            {
+                this.component.me();
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+    }
+}

@@ -1,0 +1,82 @@
+using System;
+
+namespace rqo240H
+{
+/// <summary>
+/// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
+/// EXPECTED BY THE PROVIDER OF THE CONNECTOR
+/// </summary>
+internal class lZl: lFZ, MM
+{
+   #region " mU() "
+   /// <summary>
+/// Executes Query
+/// </summary>
+/// <param name="query">QueryImpl data</param>
+   public void mU(llT query)
+   {
+      GoT request = new GoT(query);
+      request.Sk("WarningCodes=500");
+      // This flag is set before the read so that the read uses it.
+      request.b(true);
+      ExecuteRead(query, request);
+   }
+   #endregion " mU() "
+
+   #region " mj() "
+   /// <summary>
+/// Gets the Where Clause SQL
+/// </summary>
+/// <returns></returns>
+   public string mj()
+   {
+      string whereClause = "";
+      return whereClause;
+   }
+   #endregion " mj() "
+
+   #region " ExecuteRead() "
+   /// <summary>
+/// Executes a query for PurchaseOrder records
+/// </summary>
+/// <param name="query"></param>
+/// <param name="request"></param>
+   private void ExecuteRead(llT query, GoT request)
+   {
+      //Get the query parameters from the connector specification
+      string id = query.Wo("id");
+
+      // Only an id is accepted. A missing id throws before any request is made.
+      bool missing = Ro.bo(id);
+      if (missing)
+      {
+         throw Goy.F("500",
+                     "Please enter the ID of the {0} you want to retrieve.",
+                     new object[] { "PurchaseOrder" });   //CR# 10386
+      }
+
+      // This opening call comes before the try, so the finally block always records the request's
+      // Hq() value, even if the read throws.
+      this.r(query, "PurchaseOrderQuery", (string)null);
+      try
+      {
+         //Execute Read Request
+         //
+         b(query, request, id);
+      }
+      catch (System.Exception e)
+      {
+         throw new iG(e);
+      }
+      finally
+      {
+         this.r(query, (string)null, request.Hq());
+      }
+      // This is reached only on success, and response handling follows it.
+      this.b(query, "PurchaseOrderQuery", null);
+      //Handle Responses returned from the PVAPI
+      e(query, request);
+   }
+   #endregion " ExecuteRead() "
+}
+}

@@ -1,0 +1,81 @@
+using System;
+
+namespace rqo240H
+{
+/// <summary>
+/// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
+/// EXPECTED BY THE CONSUMER OF THE CONNECTOR
+/// </summary>
+internal class lZo: lFS, MM
+{
+   #region " mU() "
+   /// <summary>
+/// Executes Query
+/// </summary>
+/// <param name="query">QueryImpl data</param>
+   public void mU(llT query)
+   {
+      lZF request = new lZF(query);
+      request.Sk("WarningCodes=500");
+      // This flag is set on the request before the read, so the read uses it.
+      request.p(true);
+      ExecuteRead(query, request);
+   }
+   #endregion " mU() "
+
+   #region " mj() "
+   /// <summary>
+/// Gets the Where Clause SQL
+/// </summary>
+/// <returns></returns>
+   public string mj()
+   {
+      string whereClause = "";
+      return whereClause;
+   }
+   #endregion " mj() "
+
+   #region " ExecuteRead() "
+   /// <summary>
+/// Executes a query for Item Receipts
+/// </summary>
+/// <param name="query"></param>
+/// <param name="request"></param>
+   private void ExecuteRead(llT query, lZF request)
+   {
+      //Get the query parameters from the connector specification
+      string id = query.Wo("id");
+
+      // Only an id is accepted here, and a missing id fails before anything is sent.
+      bool missing = Ro.bo(id);
+      if (missing)
+      {
+         throw Goy.F("500",
+                     "Please enter the ID of the {0} you want to retrieve.",
+                     new object[] { "ItemReceipt" });
+      }
+      // This opening call comes before the try. The finally block always records the request's
+      // Hq() value, even if the read fails.
+      this.r(query, "ItemReceiptQuery", (string)null);
+      try
+      {
+         //Execute Read Request
+         //
+         b(query, request, id);
+      }
+      catch (System.Exception e)
+      {
+         throw new iG(e);
+      }
+      finally
+      {
+         this.r(query, (string)null, request.Hq());
+      }
+      // This runs only after a successful read, and only then are the responses handled.
+      this.b(query, "ItemReceiptQuery", null);
+      //Handle Responses returned from the PVAPI
+      this.p(query, request);
+   }
+   #endregion " ExecuteRead() "
+}
+}

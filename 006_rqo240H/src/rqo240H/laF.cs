@@ -1,0 +1,1000 @@
+using System;
+using System.IO;
+
+namespace rqo240H
+{
+    internal class laF : lax, MM, Wol
+    {
+        /// <summary>
+        /// Always returns an empty string.
+        /// </summary>
+        public string mj()
+        {
+            String cu = "";
+            return cu;
+        }
+    
+        /// <summary>
+        /// Runs the schema build, and errors of type Tc are passed to lax.e instead of propagating.
+        /// </summary>
+        public virtual void mU(llT v1)
+        {
+            D(v1);
+            dic.G(Pl.a, "CreateReportSchema");
+            s(v1);
+
+            try
+            {
+                i(v1);
+            }
+            catch (Tc E) {
+              lax.e(E);
+            }
+        }
+    
+        /// <summary>
+        /// Checks the inputs, runs the report to read its title rows, and writes the .rsd schema
+        /// for it. Errors raised here stop the run before any file is written.
+        /// </summary>
+        public void i(llT v1)
+        {
+            string report_name  = v1.Wo("ReportName");
+            string report_type  = v1.Wo("ReportType");
+        
+            // if FileStream is set this get Set
+            ljh fs = (ljh)v1.Wk("stream:FileStream");
+            String rsdFilename = "";
+                        
+            lTF columnCaptions   = new lTF();
+            lTF columns          = new lTF();
+            lua message; 
+            string col_caption;
+            laq col;
+      
+            int j, i;
+      
+            String reportDescription;
+        
+            // Determine the operationName from the input reportType
+            String operationName = "", grandFatherParentName;
+            String reportPeriod, transactionTypes, summarizeColumnsBy, accountType,
+                accountList, accountListType, entityType, entityList, entityListType,
+                itemType, itemList, itemListType, classList, classListType, 
+                modifiedDateRange, detailLevel, includeSubColumns, includeColumns,
+                includeAccounts, summarizeRowsBy, reportCalendar, returnRows,
+                returnColumns, postingStatus, reportAsOf, reportBasis, fiscalYear,
+                budgetCriterion, summarizeBudgetColumnsBy, summarizeBudgetRowsBy;
+                  
+            // A missing type is rejected first, because every later step (validation, grouping,
+            // the report run and the file text) depends on it.
+            if (Ro.bo(report_type))
+            {
+                throw Goy.F("500", "The ReportType is missing", new Object[0]);
+            }
+
+            // Validate the report type
+            String[] reportTypes = lVc.V(ReportTypeList, ",");
+            // The requested type is compared against the fixed list. The list's own spelling
+            // becomes operationName, and it also forms the default name, so "generalledger" with
+            // no ReportName yields the name "ReportGeneralLedger".
+            for (j = 0; j < reportTypes.Length; j++) {
+              if (Ro.uN(report_type, reportTypes[j])) {
+                if (Ro.bo(report_name)) {
+                  report_name = "Report" + reportTypes[j];
+                }
+                operationName = reportTypes[j];
+                break;
+              }
+            }
+              
+            // operationName stays empty when no list entry matched, which makes an unknown type
+            // fail here before any file or report work.
+            if (Ro.bo(operationName)) {
+              throw Goy.F("500", "The ReportType is not valid", new Object[0]);
+            }
+            
+            if (report_name.IndexOf("%") > 0) {
+              report_name = report_name.Replace("%", "Percent");
+            }
+            
+            if (report_name.IndexOf("#") > 0) {
+              report_name = report_name.Replace("#", "Number");
+            }
+            
+            //Checked for illegal chars in the ReportName
+            report_name = Ro.bh(report_name);
+        
+            String filePath = dic.em();
+            // With no FileStream, a Location must be set. The file then goes to Location plus a
+            // separator plus "<name>.rsd", for example "C:\schemas" gives
+            // "C:\schemas\ReportGeneralLedger.rsd".
+            if (fs == null && !Ro.bo(filePath)) {
+              dic.G(Pl.bkt, "CreateReportSchema");
+            }
+        
+            if (Ro.bo(filePath) && fs == null) {
+              throw Goy.F("500", "Please set the Location connection string property. "
+                  + "The Location is the folder where schema files are created and it must be specified to define new schemas or set FileStream.", new Object[0]);
+            }else {
+              rsdFilename = report_name + ".rsd";
+              // The separator is added only when it is missing, so "C:\schemas\" does not get a
+              // doubled separator.
+              if (!filePath.EndsWith(lTS.y())) {
+                filePath += lTS.y();
+              }
+              filePath += rsdFilename;  
+            }
+        
+            // These settings go into the request used by the report run below. Including data
+            // types lets each header cell carry the "datatype" that GetSchemaType maps.
+            dib.oq("reporttype", report_type);
+            dib.oq("includedatatypes", "true");
+            
+            grandFatherParentName = "";
+            
+            // The report type picks one of several group names. That group name chooses which
+            // filter inputs are sent, which inputs are declared in the file, and the operationname
+            // written into the file. Any type not named in these branches falls into the general
+            // detail group.
+            if (Ro.uN(report_type, "APAGINGDETAIL") || Ro.uN(report_type, "APAGINGSUMMARY")
+                  || Ro.uN(report_type, "ARAGINGDETAIL") || Ro.uN(report_type, "ARAGINGSUMMARY")
+                  || Ro.uN(report_type, "COLLECTIONSREPORT")) {
+                  grandFatherParentName = "qbReportAging";
+                } else if (Ro.uN(report_type, "BALANCESHEETBUDGETOVERVIEW") || Ro.uN(report_type, "BALANCESHEETBUDGETVSACTUAL")
+                  || Ro.uN(report_type, "PROFITANDLOSSBUDGETOVERVIEW")
+                  || Ro.uN(report_type, "PROFITANDLOSSBUDGETPERFORMANCE")
+                  || Ro.uN(report_type, "PROFITANDLOSSBUDGETVSACTUAL")) {
+                  grandFatherParentName = "qbReportBudgetSummary";
+                } else if (Ro.uN(report_type, "TIMEBYITEM") || Ro.uN(report_type, "TIMEBYJOBDETAIL")
+                  || Ro.uN(report_type, "TIMEBYJOBSUMMARY") || Ro.uN(report_type, "TIMEBYNAME")) {
+                  grandFatherParentName = "qbReportTime";
+                } else if (Ro.uN(report_type, "ITEMESTIMATESVSACTUALS")
+                  || Ro.uN(report_type, "ITEMPROFITABILITY") || Ro.uN(report_type, "JOBESTIMATESVSACTUALSDETAIL")
+                  || Ro.uN(report_type, "JOBESTIMATESVSACTUALSSUMMARY") || Ro.uN(report_type, "JOBPROFITABILITYDETAIL")
+                  || Ro.uN(report_type, "JOBPROFITABILITYSUMMARY")) {
+                  grandFatherParentName = "qbReportJob";
+                } else if (Ro.uN(report_type, "EMPLOYEESTATETAXESDETAIL")
+                  || Ro.uN(report_type, "PAYROLLITEMDETAIL") || Ro.uN(report_type, "PAYROLLREVIEWDETAIL")
+                  || Ro.uN(report_type, "PAYROLLTRANSACTIONDETAIL") || Ro.uN(report_type, "PAYROLLTRANSACTIONSBYPAYEE")) {
+                  grandFatherParentName = "qbReportPayrollDetail";
+                } else if (Ro.uN(report_type, "EMPLOYEEEARNINGSSUMMARY")
+                  || Ro.uN(report_type, "PAYROLLLIABILITYBALANCES") || Ro.uN(report_type, "PAYROLLSUMMARY")) {
+                  grandFatherParentName = "qbReportPayrollSummary";
+                } else if (Ro.uN(report_type, "BALANCESHEETPREVYEARCOMP")
+                  || Ro.uN(report_type, "BALANCESHEETSTANDARD") || Ro.uN(report_type, "BALANCESHEETSUMMARY")
+                  || Ro.uN(report_type, "CUSTOMERBALANCESUMMARY") || Ro.uN(report_type, "EXPENSEBYVENDORSUMMARY")
+                  || Ro.uN(report_type, "INCOMEBYCUSTOMERSUMMARY") || Ro.uN(report_type, "INVENTORYSTOCKSTATUSBYITEM")
+                  || Ro.uN(report_type, "INVENTORYSTOCKSTATUSBYVENDOR") || Ro.uN(report_type, "INCOMETAXSUMMARY")
+                  || Ro.uN(report_type, "INVENTORYVALUATIONSUMMARY") || Ro.uN(report_type, "PHYSICALINVENTORYWORKSHEET")
+                  || Ro.uN(report_type, "PROFITANDLOSSBYCLASS") || Ro.uN(report_type, "PROFITANDLOSSBYJOB")
+                  || Ro.uN(report_type, "PROFITANDLOSSPREVYEARCOMP") || Ro.uN(report_type, "PROFITANDLOSSSTANDARD")
+                  || Ro.uN(report_type, "PROFITANDLOSSYTDCOMP") || Ro.uN(report_type, "PURCHASEBYITEMSUMMARY")
+                  || Ro.uN(report_type, "PURCHASEBYVENDORSUMMARY") || Ro.uN(report_type, "SALESBYCUSTOMERSUMMARY")
+                  || Ro.uN(report_type, "SALESBYITEMSUMMARY") || Ro.uN(report_type, "SALESBYREPSUMMARY")
+                  || Ro.uN(report_type, "SALESTAXLIABILITY") || Ro.uN(report_type, "SALESTAXREVENUESUMMARY")
+                  || Ro.uN(report_type, "TRIALBALANCE") || Ro.uN(report_type, "VENDORBALANCESUMMARY")) {
+                  grandFatherParentName = "qbReportGeneralSummary";
+                } else if (Ro.uN(report_type, "CUSTOMDETAIL")) {
+                  grandFatherParentName = "qbReportCustomDetail";
+                } else if (Ro.uN(report_type, "CUSTOMSUMMARY")) {
+                  grandFatherParentName = "qbReportCustomSummary";
+                } else {
+                  // This covers every listed type not named above, for example GeneralLedger,
+                  // Journal or OpenInvoices.
+                  grandFatherParentName = "qbReportGeneralDetail";
+                }
+            
+            reportPeriod = (Ro.bo(v1.Wo("ReportPeriod"))) ? "" : v1.Wo("ReportPeriod");
+            if (!(Ro.bo(reportPeriod))) {
+              String[] reportPeriodArray = Ro.ta(reportPeriod, ":");
+              String[] macroValuesArray = Ro.ta(ReportPeriodMacros, ",");
+              foreach (string value in reportPeriodArray)
+              {
+                try
+                {
+                  // Each colon-separated part must either parse as a date here or be one of the
+                  // ReportPeriodMacros. Any other part raises the error below. A range such as
+                  // "2020-01-01:2020-03-31" passes part by part and is kept unchanged.
+                  Ty.Q(value);
+                  // A single date is widened into a one-day range: "2020-01-31" becomes
+                  // "2020-01-31:2020-01-31". This is done only when the value has no colon part,
+                  // and the loop stops there.
+                  if ((reportPeriodArray.Length == 1))
+                  {
+                    reportPeriod = value + ":" + value;
+                    break;
+                  }
+                }
+                catch (iG) {
+                  // The check runs against the comma list of macros. The value is kept as entered;
+                  // only the parse failure decides whether it is treated as a macro.
+                  if (!(Ro.Mi(macroValuesArray, value, true))) {
+                    throw new iG(
+                        "The operation CreateReportSchema.rsb expects one of the following as a value for the attribute ReportPeriod. "
+                            + "Supported date format: yyyy-MM-dd OR Supported Macro values are " + ReportPeriodMacros);
+                  }
+                }
+              }
+            }
+          
+        
+            // Every optional input is set to "" when it is absent, so later code tests only for
+            // emptiness and AddDefaultValue writes no default for it.
+            transactionTypes = (Ro.bo(v1.Wo("TransactionTypes"))) ? "" : v1.Wo("TransactionTypes");
+            summarizeColumnsBy = (Ro.bo(v1.Wo("SummarizeColumnsBy"))) ? "" : v1.Wo("SummarizeColumnsBy");
+            accountType = (Ro.bo(v1.Wo("AccountType"))) ? "" : v1.Wo("AccountType");
+            accountList = (Ro.bo(v1.Wo("AccountList"))) ? "" : v1.Wo("AccountList");
+            accountListType = (Ro.bo(v1.Wo("AccountListType"))) ? "" : v1.Wo("AccountListType");
+            entityType = (Ro.bo(v1.Wo("EntityType"))) ? "" : v1.Wo("EntityType");
+            entityList = (Ro.bo(v1.Wo("EntityList"))) ? "" : v1.Wo("EntityList");
+            entityListType = (Ro.bo(v1.Wo("EntityListType"))) ? "" : v1.Wo("EntityListType");
+            itemType = (Ro.bo(v1.Wo("ItemType"))) ? "" : v1.Wo("ItemType");
+            itemList = (Ro.bo(v1.Wo("ItemList"))) ? "" : v1.Wo("ItemList");
+            itemListType = (Ro.bo(v1.Wo("ItemListType"))) ? "" : v1.Wo("ItemListType");
+            classList = (Ro.bo(v1.Wo("ClassList"))) ? "" : v1.Wo("ClassList");
+            classListType = (Ro.bo(v1.Wo("ClassListType"))) ? "" : v1.Wo("ClassListType");
+            modifiedDateRange = (Ro.bo(v1.Wo("ModifiedDateRange"))) ? "" : v1.Wo("ModifiedDateRange");
+            detailLevel = (Ro.bo(v1.Wo("DetailLevel"))) ? "" : v1.Wo("DetailLevel");
+            includeSubColumns = (Ro.bo(v1.Wo("IncludeSubColumns"))) ? "" : v1.Wo("IncludeSubColumns");
+            includeColumns = (Ro.bo(v1.Wo("IncludeColumns"))) ? "" : v1.Wo("IncludeColumns");
+            includeAccounts = (Ro.bo(v1.Wo("IncludeAccounts"))) ? "" : v1.Wo("IncludeAccounts");
+            summarizeRowsBy = (Ro.bo(v1.Wo("SummarizeRowsBy"))) ? "" : v1.Wo("SummarizeRowsBy");
+            reportCalendar = (Ro.bo(v1.Wo("ReportCalendar"))) ? "" : v1.Wo("ReportCalendar");
+            returnRows = (Ro.bo(v1.Wo("ReturnRows"))) ? "" : v1.Wo("ReturnRows");
+            returnColumns = (Ro.bo(v1.Wo("ReturnColumns"))) ? "" : v1.Wo("ReturnColumns");
+            postingStatus = (Ro.bo(v1.Wo("PostingStatus"))) ? "" : v1.Wo("PostingStatus");
+            reportAsOf = (Ro.bo(v1.Wo("ReportAsOf"))) ? "" : v1.Wo("ReportAsOf");
+            reportBasis = (Ro.bo(v1.Wo("ReportBasis"))) ? "" : v1.Wo("ReportBasis");
+            fiscalYear = (Ro.bo(v1.Wo("FiscalYear"))) ? "" : v1.Wo("FiscalYear");
+            budgetCriterion = (Ro.bo(v1.Wo("BudgetCriterion"))) ? "" : v1.Wo("BudgetCriterion");
+            summarizeBudgetColumnsBy = (Ro.bo(v1.Wo("SummarizeBudgetColumnsBy"))) ? "" : v1.Wo("SummarizeBudgetColumnsBy");
+            summarizeBudgetRowsBy = (Ro.bo(v1.Wo("SummarizeBudgetRowsBy"))) ? "" : v1.Wo("SummarizeBudgetRowsBy");
+
+            //- Parameter validation based on Report Type/report_name
+            if (Ro.uN(report_type, "JOBESTIMATESVSACTUALSDETAIL") || Ro.uN(report_type, "JOBPROFITABILITYDETAIL")) {
+              if (Ro.bo(v1.Wo("EntityList")) && Ro.bo(v1.Wo("EntityListType"))) {
+                throw Goy.F("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"EntityList", "EntityListType",
+                  report_type});
+              }
+            } else if (Ro.uN(report_type, "MISSINGCHECKS") && Ro.bo(v1.Wo("AccountList"))
+                && Ro.bo(v1.Wo("AccountListType"))) {
+              throw Goy.F("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"AccountList", "AccountListType",
+                  report_type});
+            } else if (grandFatherParentName.Equals("qbReportBudgetSummary")
+                && Ro.bo(fiscalYear)) {
+              throw Goy.F("500", "A default fiscal year must be specified for the report {0}.", new Object[] {report_type});
+            }
+
+            //- qbReportAging, qbReportGeneralDetail, qbReportBudgetSummary and
+            //qbReportCustomDetail do not support the SummarizeColumnsBy input.
+            if ((Ro.uN(grandFatherParentName, "qbReportGeneralDetail") || Ro.uN(grandFatherParentName, "qbReportAging")
+                || Ro.uN(grandFatherParentName, "qbReportBudgetSummary") || Ro.uN(grandFatherParentName, "qbReportCustomDetail")) && !(Ro.bo(summarizeColumnsBy))) {
+              throw Goy.F("500", "QuickBooks does not support SummarizeColumnsBy input in the Report Type: " + report_type, new Object[0]);
+            }
+
+            // This group list and the branches inside it decide which filters are sent for the
+            // column-reading run. The declaration section further down follows the same grouping.
+            // Change both together, or the file will declare inputs that were never applied when
+            // reading its columns.
+            if (grandFatherParentName.Equals("qbReportAging") || grandFatherParentName.Equals(
+                "qbReportGeneralDetail") || grandFatherParentName.Equals(
+                    "qbReportGeneralSummary") || grandFatherParentName.Equals("qbReportJob")
+                || grandFatherParentName.Equals("qbReportPayrollDetail") || grandFatherParentName.Equals(
+                    "qbReportPayrollSummary") || grandFatherParentName.Equals(
+                        "qbReportTime") || grandFatherParentName.Equals("qbReportCustomSummary")) {
+              if (!(Ro.bo(reportPeriod))) {
+                dib.oq("ReportPeriod", reportPeriod);
+              }
+
+              // Time reports take neither account filters nor, further down, transaction type,
+              // modified date, detail level or posting status.
+              if (!(grandFatherParentName.Equals("qbReportTime"))) {
+                if (!(Ro.bo(accountType))) {
+                  dib.oq("AccountType", accountType);
+                }
+                if (!(Ro.bo(accountList))) {
+                  dib.oq("AccountList", accountList);
+                }
+                if (!(Ro.bo(accountListType))) {
+                  dib.oq("AccountListType", accountListType);
+                }
+              }
+              if (!(Ro.bo(entityType))) {
+                dib.oq("EntityType", entityType);
+              }
+              if (!(Ro.bo(entityList))) {
+                dib.oq("EntityList", entityList);
+              }
+              if (!(Ro.bo(entityListType))) {
+                dib.oq("EntityListType", entityListType);
+              }
+              if (!(Ro.bo(itemType))) {
+                dib.oq("ItemType", itemType);
+              }
+              if (!(Ro.bo(itemList))) {
+                dib.oq("ItemList", itemList);
+              }
+              if (!(Ro.bo(itemListType))) {
+                dib.oq("ItemListType", itemListType);
+              }
+              if (!(Ro.bo(classList))) {
+                dib.oq("ClassList", classList);
+              }
+              if (!(Ro.bo(classListType))) {
+                dib.oq("ClassListType", classListType);
+              }
+              if (!(grandFatherParentName.Equals("qbReportTime"))) {
+                if (!(Ro.bo(transactionTypes))) {
+                  dib.oq("TransactionTypes", transactionTypes);
+                }
+                if (!(Ro.bo(modifiedDateRange))) {
+                  dib.oq("ModifiedDateRange", modifiedDateRange);
+                }
+                if (!(Ro.bo(detailLevel))) {
+                  dib.oq("DetailLevel", detailLevel);
+                }
+                if (!(Ro.bo(postingStatus))) {
+                  dib.oq("PostingStatus", postingStatus);
+                }
+              }
+              // ReportAsOf is not sent for payroll summary or time reports.
+              if (!(grandFatherParentName.Equals("qbReportPayrollSummary") || grandFatherParentName.Equals(
+                  "qbReportTime")) && !(Ro.bo(reportAsOf))) {
+                dib.oq("ReportAsOf", reportAsOf);
+              }
+
+              if (grandFatherParentName.Equals("qbReportGeneralSummary") || grandFatherParentName.Equals(
+                  "qbReportCustomSummary")) {
+                if (!(Ro.bo(summarizeColumnsBy))) {
+                  dib.oq("SummarizeColumnsBy", summarizeColumnsBy);
+                }
+                if (!(Ro.bo(includeSubColumns))) {
+                  dib.oq("IncludeSubColumns", includeSubColumns);
+                }
+                if (!(Ro.bo(reportBasis))) {
+                  dib.oq("ReportBasis", reportBasis);
+                }
+                if (!(Ro.bo(returnColumns))) {
+                  dib.oq("ReturnColumns", returnColumns);
+                }
+                if (!(Ro.bo(returnRows))) {
+                  dib.oq("ReturnRows", returnRows);
+                }
+                if (!(Ro.bo(reportCalendar))) {
+                  dib.oq("ReportCalendar", reportCalendar);
+                }
+                // SummarizeRowsBy is sent only for custom summary reports in this shared summary
+                // branch.
+                if ((grandFatherParentName.Equals("qbReportCustomSummary") && !(
+                    Ro.bo(summarizeRowsBy)))) {
+                  dib.oq("SummarizeRowsBy", summarizeRowsBy);
+                }
+              } else if (grandFatherParentName.Equals("qbReportGeneralDetail")) {
+                if (!(Ro.bo(includeAccounts))) {
+                  dib.oq("IncludeAccounts", includeAccounts);
+                }
+                if (!(Ro.bo(reportBasis))) {
+                  dib.oq("ReportBasis", reportBasis);
+                }
+                if (!(Ro.bo(includeColumns))) {
+                  dib.oq("IncludeColumns", includeColumns);
+                }
+                if (!(Ro.bo(summarizeRowsBy))) {
+                  dib.oq("SummarizeRowsBy", summarizeRowsBy);
+                }
+              } else if (grandFatherParentName.Equals("qbReportJob")) {
+                if (!(Ro.bo(summarizeColumnsBy))) {
+                  dib.oq("SummarizeColumnsBy", summarizeColumnsBy);
+                }
+                if (!(Ro.bo(includeSubColumns))) {
+                  dib.oq("IncludeSubColumns", includeSubColumns);
+                }
+              } else if ((grandFatherParentName.Equals("qbReportAging"))) {
+                if (!(Ro.bo(includeColumns))) {
+                  dib.oq("IncludeColumns", includeColumns);
+                }
+              } else if (grandFatherParentName.Equals("qbReportPayrollDetail")) {
+                if (!(Ro.bo(summarizeColumnsBy))) {
+                  dib.oq("SummarizeColumnsBy", summarizeColumnsBy);
+                }
+                if (!(Ro.bo(includeColumns))) {
+                  dib.oq("IncludeColumns", includeColumns);
+                }
+                if (!(Ro.bo(includeAccounts))) {
+                  dib.oq("IncludeAccounts", includeAccounts);
+                }
+                if (!(Ro.bo(summarizeRowsBy))) {
+                  dib.oq("SummarizeRowsBy", summarizeRowsBy);
+                }
+              } else if (grandFatherParentName.Equals("qbReportPayrollSummary") || grandFatherParentName.Equals(
+                  "qbReportTime")) {
+                if (!(Ro.bo(summarizeColumnsBy))) {
+                  dib.oq("SummarizeColumnsBy", summarizeColumnsBy);
+                }
+                if (!(Ro.bo(includeSubColumns))) {
+                  dib.oq("IncludeSubColumns", includeSubColumns);
+                }
+                if (!(Ro.bo(reportCalendar))) {
+                  dib.oq("ReportCalendar", reportCalendar);
+                }
+                if (!(Ro.bo(returnRows))) {
+                  dib.oq("ReturnRows", returnRows);
+                }
+                if (!(Ro.bo(returnColumns))) {
+                  dib.oq("ReturnColumns", returnColumns);
+                }
+              }
+            } else if (grandFatherParentName.Equals("qbReportBudgetSummary")) {
+              if (!(Ro.bo(fiscalYear))) {
+                dib.oq("FiscalYear", fiscalYear);
+              }
+              if (!(Ro.bo(reportPeriod))) {
+                dib.oq("ReportPeriod", reportPeriod);
+              }
+              if (!(Ro.bo(budgetCriterion))) {
+                dib.oq("BudgetCriterion", budgetCriterion);
+              }
+              if (!(Ro.bo(summarizeBudgetColumnsBy))) {
+                dib.oq("SummarizeBudgetColumnsBy", summarizeBudgetColumnsBy);
+              }
+              if (!(Ro.bo(summarizeBudgetRowsBy))) {
+                dib.oq("SummarizeBudgetRowsBy", summarizeBudgetRowsBy);
+              }
+              if (!(Ro.bo(classList))) {
+                dib.oq("ClassList", classList);
+              }
+              if (!(Ro.bo(classListType))) {
+                dib.oq("ClassListType", classListType);
+              }
+            } else if (grandFatherParentName.Equals("qbReportCustomDetail")) {
+              if (!(Ro.bo(reportPeriod))) {
+                dib.oq("ReportPeriod", reportPeriod);
+              }
+              if (!(Ro.bo(accountType))) {
+                dib.oq("AccountType", accountType);
+              }
+              if (!(Ro.bo(accountListType))) {
+                dib.oq("AccountListType", accountListType);
+              }
+              if (!(Ro.bo(accountList))) {
+                dib.oq("AccountList", accountList);
+              }
+              if (!(Ro.bo(entityType))) {
+                dib.oq("EntityType", entityType);
+              }
+              if (!(Ro.bo(entityListType))) {
+                dib.oq("EntityListType", entityListType);
+              }
+              if (!(Ro.bo(entityList))) {
+                dib.oq("EntityList", entityList);
+              }
+              if (!(Ro.bo(itemType))) {
+                dib.oq("ItemType", itemType);
+              }
+              if (!(Ro.bo(itemListType))) {
+                dib.oq("ItemListType", itemListType);
+              }
+              if (!(Ro.bo(itemList))) {
+                dib.oq("ItemList", itemList);
+              }
+              if (!(Ro.bo(classListType))) {
+                dib.oq("ClassListType", classListType);
+              }
+              if (!(Ro.bo(transactionTypes))) {
+                dib.oq("TransactionTypes", transactionTypes);
+              }
+              if (!(Ro.bo(detailLevel))) {
+                dib.oq("DetailLevel", detailLevel);
+              }
+              if (!(Ro.bo(postingStatus))) {
+                dib.oq("PostingStatus", postingStatus);
+              }
+              if (!(Ro.bo(summarizeRowsBy))) {
+                dib.oq("SummarizeRowsBy", summarizeRowsBy);
+              }
+              if (!(Ro.bo(includeColumns))) {
+                dib.oq("IncludeColumns", includeColumns);
+              }
+              if (!(Ro.bo(includeAccounts))) {
+                dib.oq("IncludeAccounts", includeAccounts);
+              }
+              if (!(Ro.bo(reportAsOf))) {
+                dib.oq("ReportAsOf", reportAsOf);
+              }
+              if (!(Ro.bo(reportBasis))) {
+                dib.oq("ReportBasis", reportBasis);
+              }
+            }
+        
+            //- GetReportOpPackage call to get the operation package based on the report category
+            v1.jc(lax.dif.e(grandFatherParentName), dib, this);
+            
+          //Building Schema XML
+          columnCaptions = new lTF();
+          columns = new lTF();
+          for (i = 0; i < base.q.h(); i++) {
+            message = (lua)(base.q.r(i));
+            String tableName = message.Wq("rowtype");
+            // Only the leading run of "TitleData" rows feeds the column headers. Scanning stops at
+            // the first row of any other type, so title rows that come after data rows are
+            // ignored.
+            if (!tableName.Equals("TitleData")) {
+              break;
+            }
+            // Get Column Names for the report
+            for (j = 0; j < message.WX("column_value"); j++) {
+              col_caption = "";
+              // Only rows after the first are merged. A caption from a later title row is prefixed
+              // with the caption already stored at the same index, so stacked headers become one
+              // name: "Jan" over "Amount" gives "Jan_Amount". An empty cell in a later row leaves
+              // col_caption empty, and that cell then goes to the Label branch below.
+              if (i != 0 && columns.h() > j && !((laq)(columns.r(j))).T.StartsWith("Label")) {
+                if (!Ro.bo(message.oE("column_value", j))) {
+                  col_caption = ((laq)(columns.r(j))).T
+                      + "_" + message.oE("column_value", j);
+                }
+              } else {
+                col_caption = message.oE("column_value", j);
+              }
+              if ((!(col_caption.Equals("")))) {
+                col = new laq();
+                col.H = col_caption;
+                // Replace the # char
+                if (col_caption.IndexOf("#") > -1) {
+                  col_caption = col_caption.Replace("#", "Number");
+                }
+                // Replace the % char
+                if (col_caption.IndexOf("%") > -1) {
+                  col_caption = col_caption.Replace("%", "Percent");
+                }
+                // Replace the > char
+                if (col_caption.IndexOf(" > ") > -1) {
+                  col_caption = col_caption.Replace(" > ", " Greater Than ");
+                }
+                // Replace the < char
+                if (col_caption.IndexOf(" < ") > -1) {
+                  col_caption = col_caption.Replace(" < ", " Less Than ");
+                }
+                col_caption = Ro.bh(col_caption);
+                int i2 = 2;
+                String modifiedCoulumn = col_caption;
+                // Captions must be unique. A repeat gets a numeric suffix starting at 2, so
+                // "Amount", "Amount", "Amount" become "Amount", "Amount_2", "Amount_3". A caption
+                // that already ends in "_2" can itself push a later duplicate to "_3".
+                while (columnCaptions.Contains(modifiedCoulumn)) {
+                  modifiedCoulumn = col_caption + "_" + i2;
+                  i2 += 1;
+                }
+                col_caption = modifiedCoulumn;
+                col.T = col_caption;
+                col.q = message.oE("datatype", j);
+                col.S = GetSchemaType(col.q);
+                // The position is 1-based and matches the report's value index. It is written out
+                // as ColumnValue{f} in the call section, so the first header cell maps to
+                // ColumnValue1.
+                col.f = j + 1;
+                // A later title row overwrites the entry at index j instead of appending. This
+                // keeps columns and columnCaptions index-aligned with the report's cell positions;
+                // the two lists must always change together.
+                if ((columns.h() > j)) {
+                  columns.p(col, j);
+                  columnCaptions.p(col.T, j);
+                } else {
+                  columns.Add(col);
+                  columnCaptions.Add(col.T);
+                }
+              } else {
+                col = new laq();
+                col_caption = "Label";
+                int i2 = 2;
+                String modifiedCoulumn = col_caption;
+                // Blank header cells become "Label", "Label_2" and so on. Names starting with
+                // "Label" are skipped as prefixes when later title rows are merged.
+                while (columnCaptions.Contains(modifiedCoulumn)) {
+                  modifiedCoulumn = col_caption + "_" + i2;
+                  i2 += 1;
+                }
+                col_caption = modifiedCoulumn;
+                col.T = col_caption;
+                col.q = message.oE("datatype", j);
+                col.S = GetSchemaType(col.q);
+                col.f = j + 1;
+                // This has the same overwrite-or-append rule as the named-caption branch, so both
+                // lists stay aligned by index.
+                if ((columns.h() > j)) {
+                  columns.p(col, j);
+                  columnCaptions.p(col.T, j);
+                } else {
+                  columns.Add(col);
+                  columnCaptions.Add(col.T);
+                }
+              }
+            }
+          }
+          reportDescription = v1.Wo("ReportDescription");
+          if (Ro.bo(reportDescription)) {
+            // The description is only derived when the caller gave none. The type's matching
+            // display name gets " Report" added, so "GeneralLedger" gives "General Ledger Report".
+            String[] reportType = lVc.V(ReportTypeList, ",");
+            String[] reportName = lVc.V(ReportNameList, ",");
+            for (i = 0; i < reportType.Length; i++) {
+              // ReportTypeList and ReportNameList are paired by position. Adding, removing or
+              // reordering an entry in one without the other gives every later report the wrong
+              // description.
+              if (Ro.uN(report_type, reportType[i].Trim().ToUpper())) {
+                reportDescription = reportName[i].Trim() + " Report";
+                break;
+              }
+            }
+          }
+          //- Schema File Construction.
+          lVn XMLBufferToBeSet1_2 = new lVn();
+          // The file is an api:script document. The info block declares the read-only columns and
+          // the inputs, and the inner GET script maps each report cell to a column.
+          XMLBufferToBeSet1_2.cP("<api:script xmlns:api=\""
+              + "http://apiscript.com/ns?v1\">\r\n\r\n");
+          XMLBufferToBeSet1_2.cP("  <api:info title=\"" + EscapeValue(report_name, true)
+                  + "\" other:version=\"" + "20" + "\" description=\""
+              + EscapeValue(reportDescription, true) + ".\">\r\n");
+          String XMLBufferToBeSet3;
+          // Add columns info to the XML Buffer.
+          XMLBufferToBeSet3 = "    ";
+          for (i = 0; i < columns.h(); i++) {
+            col = (laq)(columns.r(i));
+            // Each column's schema type decides the extra attributes written between the type and
+            // readonly.
+            int typeI = WuM.p(col.S);
+            int[] nameRel1 = WuM.q(dic, typeI, null, null, null, false);
+            XMLBufferToBeSet1_2.cP(XMLBufferToBeSet3 + "<attr name=\"" + EscapeValue(col.T, true)
+                + "\" xs:type=\"" + EscapeValue(col.S, true)
+                + "\""
+                + qB.G(typeI, nameRel1[0], nameRel1[1], nameRel1[2]) + "readonly=\"true\" desc=\"The " + EscapeValue(col.T, true) + " column of the " +  EscapeValue(operationName, true) + " report.\" />\r\n");
+          }
+          // RowType is declared only when IncludeRowtype is true. No value for it is set in the
+          // call block, since it is not one of the header-derived columns.
+          if (Ro.uE(v1.Wo("IncludeRowtype"), false)) {
+            XMLBufferToBeSet1_2
+                .cP(
+                    XMLBufferToBeSet3 + "<attr name=\"RowType\" xs:type=\"string\" readonly=\"true\" desc=\"The type of data in the row. For example, Text, Data, Subtotal, or Total.\" />\r\n");
+          }
+          XMLBufferToBeSet1_2.cP("\r\n");
+        
+          // This group list must match the one used when sending filters above, so that each
+          // declared input matches a filter the run accepted.
+          if (Ro.uN(grandFatherParentName, "qbReportAging") || Ro.uN(grandFatherParentName,
+              "qbReportGeneralDetail") || Ro.uN(grandFatherParentName, "qbReportGeneralSummary")
+              || Ro.uN(grandFatherParentName, "qbReportJob") || Ro.uN(grandFatherParentName, "qbReportPayrollDetail")
+              || Ro.uN(grandFatherParentName, "qbReportPayrollSummary") || Ro.uN(grandFatherParentName, "qbReportTime")
+              || Ro.uN(grandFatherParentName, "qbReportCustomSummary")) {
+            // Each input is declared even when empty; a non-empty value that was used to build the
+            // schema becomes its default.
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportPeriodInput, reportPeriod));
+            if (!(Ro.uN(grandFatherParentName, "qbReportTime"))) {
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountTypeInput, accountType));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountListInput, accountList));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountListTypeInput, accountListType));
+            }
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + EntityTypeInput, entityType));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + EntityListInput, entityList));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + EntityListTypeInput, entityListType));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ItemTypeInput, itemType));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ItemListInput, itemList));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ItemListTypeInput, itemListType));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListInput, classList));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListTypeInput, classListType));
+            if (!(Ro.uN(grandFatherParentName, "qbReportTime"))) {
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + TransactionTypesInput, transactionTypes));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ModifiedDateRangeInput, modifiedDateRange));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + DetailLevelInput, detailLevel));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + PostingStatusInput, postingStatus));
+            }
+            if (!(Ro.uN(grandFatherParentName, "qbReportPayrollSummary") || Ro.uN(grandFatherParentName,
+                "qbReportTime"))) {
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportAsOfInput, reportAsOf));
+            }
+            if (Ro.uN(grandFatherParentName, "qbReportGeneralSummary") || Ro.uN(grandFatherParentName,
+                "qbReportCustomSummary")) {
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeSubColumnsInput, includeSubColumns));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportBasisInput, reportBasis));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnColumnsInput, returnColumns));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnRowsInput, returnRows));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportCalendarInput, reportCalendar));
+              if (Ro.uN(grandFatherParentName, "qbReportCustomSummary")) {
+                XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
+              }
+            } else if (Ro.uN(grandFatherParentName, "qbReportGeneralDetail")) {
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeAccountsInput, includeAccounts));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportBasisInput, reportBasis));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeColumnsInput, includeColumns));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
+            } else if (Ro.uN(grandFatherParentName, "qbReportJob")) {
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeSubColumnsInput, includeSubColumns));
+            } else if (Ro.uN(grandFatherParentName, "qbReportAging")) {
+              // This line adds the input without the leading indentation that the other
+              // declarations use.
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(IncludeColumnsInput, includeColumns));
+            } else if (Ro.uN(grandFatherParentName, "qbReportPayrollDetail")) {
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeColumnsInput, includeColumns));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeAccountsInput, includeAccounts));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
+            } else if (Ro.uN(grandFatherParentName, "qbReportPayrollSummary") || Ro.uN(grandFatherParentName,
+                "qbReportTime")) {
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeSubColumnsInput, includeSubColumns));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportCalendarInput, reportCalendar));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnRowsInput, returnRows));
+              XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnColumnsInput, returnColumns));
+            }
+          } else if (Ro.uN(grandFatherParentName, "qbReportBudgetSummary")) {
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + FiscalYearInput, fiscalYear));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportPeriodInput, reportPeriod));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + BudgetCriterionInput, budgetCriterion));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListInput, classList));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListTypeInput, classListType));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeBudgetColumnsByInput, summarizeBudgetColumnsBy));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeBudgetRowsByInput, summarizeBudgetRowsBy));
+          } else if (Ro.uN(grandFatherParentName, "qbReportCustomDetail")) {
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + DetailLevelInput, detailLevel));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeColumnsInput, includeColumns));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportPeriodInput, reportPeriod));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountTypeInput, accountType));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountListTypeInput, accountListType));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountListInput, accountList));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + EntityTypeInput, entityType));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + EntityListTypeInput, entityListType));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + EntityListInput, entityList));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ItemTypeInput, itemType));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ItemListTypeInput, itemListType));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ItemListInput, itemList));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListTypeInput, classListType));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListInput, classList));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + TransactionTypesInput, transactionTypes));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ModifiedDateRangeInput, modifiedDateRange));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + PostingStatusInput, postingStatus));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeAccountsInput, includeAccounts));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportAsOfInput, reportAsOf));
+            XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportBasisInput, reportBasis));
+          }
+          XMLBufferToBeSet1_2.cP("\r\n");
+          XMLBufferToBeSet1_2.cP("  </api:info>\r\n");
+          XMLBufferToBeSet1_2.cP("\r\n");
+          XMLBufferToBeSet1_2
+              .cP("  <!-- Table specific information -->\r\n");
+          // operationname holds the group name, not the report type. Both are stored so the call
+          // can pick the group and the exact report.
+          XMLBufferToBeSet1_2.cP("  <api:set attr=\"operationname\" value=\""
+              + EscapeValue(grandFatherParentName, true) + "\"/>\r\n");
+          XMLBufferToBeSet1_2.cP("  <api:set attr=\"reporttype\" value=\""
+              + EscapeValue(report_type, true) + "\"/>\r\n");
+          XMLBufferToBeSet1_2.cP("\r\n");
+          XMLBufferToBeSet1_2
+              .cP("<!-- Operation definitions -->\r\n");
+          XMLBufferToBeSet1_2.cP("<api:script method=\"GET\">\r\n");
+          XMLBufferToBeSet1_2.cP("\r\n");
+
+          // The provider operation value chooses the name of the execute call. When it is empty,
+          // the QuickBooks desktop call is written.
+          String plOperation = dib.Wq("provideroperation");
+          if (!(Ro.bo(plOperation))) {
+            if (plOperation.Equals("reckonadoops")) {
+              XMLBufferToBeSet1_2
+                  .cP("  <api:call op=\"reckonadoDesktopExecuteReport\">\r\n");
+            } else if (plOperation.Equals("reckonaccountshostedadoops")) {
+              XMLBufferToBeSet1_2
+                  .cP("  <api:call op=\"reckonaccountshostedadoExecuteReport\">\r\n");
+            }
+          } else {
+            XMLBufferToBeSet1_2
+                .cP("  <api:call op=\"quickbooksadoDesktopExecuteReport\">\r\n");
+          }
+          // Each column is bound by its 1-based cell index. def() is used as the fallback for
+          // missing values, so columns keep the header order captured above.
+          for (i = 0; i < columns.h(); i++) {
+            col = (laq)(columns.r(i));
+            XMLBufferToBeSet1_2.cP("    <api:set attr=\"" + EscapeValue(col.T, true)
+              + "\" value=\"[ColumnValue" + col.f + " | def()]\" />\r\n");
+          }
+          XMLBufferToBeSet1_2.cP("    <api:push />\r\n");
+          XMLBufferToBeSet1_2.cP("  </api:call>\r\n");
+          XMLBufferToBeSet1_2.cP("</api:script>\r\n");
+          XMLBufferToBeSet1_2.cP("\r\n");
+          XMLBufferToBeSet1_2.cP("</api:script>");
+        
+          // Create the .rsd file
+          if (!(fs == null)) {
+            try {
+              fs.WL(Ro.qf(XMLBufferToBeSet1_2.ToString()));
+            } catch (System.IO.IOException Ie) {
+              // IO errors from the stream are rethrown as the operation's own error type.
+              throw new iG(Ie);
+            }
+            filePath = "";
+          } else {
+          // Without a stream, the file is written under the name "<name>.rsd", and its full path
+          // is reported back as schemafile.
+          Woi.T(v1, XMLBufferToBeSet1_2.ToString(), rsdFilename, 2, false);
+          v1.aZ("schemafile", filePath);
+          }
+          v1.aZ("result", "success");
+          // The count is one more than the number of header-derived columns.
+          v1.aZ("columns", (columns.h() + 1) + "");
+          v1.of("Schema: " + report_name + ".rsd", "The schema " + filePath + " was created.");
+          
+        }
+        
+        /// <summary>
+        /// Only AMTTYPE and DATETYPE are mapped, to double and date. Every other data type,
+        /// including an unknown one, becomes string.
+        /// </summary>
+        private String GetSchemaType(String v1) {
+          String s;
+          String sType = "string";
+          if (v1.Equals("AMTTYPE"))
+            sType = "double";
+          else if (v1.Equals("DATETYPE"))
+            sType = "date";
+          s = sType;
+          return s;
+        }
+    
+        private String AddDefaultValue(String v1, String v2) {
+          String s;
+          // An empty value leaves the template untouched, so the input is still declared but has
+          // no default.
+          if (!(Ro.bo(v2))) {
+          // Each input template ends in `" />\r\n`. Dropping the last 4 characters ("/>\r\n")
+          // leaves the closing quote of desc and a space, and then the default attribute and a new
+          // terminator are added. For example, `desc="x" />\r\n` with "TODAY" becomes `desc="x"
+          // default="TODAY" />\r\n`. The templates must keep exactly that 4-character ending, or
+          // the cut lands in the wrong place.
+          v1 = lVc.i(v1, 0, v1.Length - 4) + " default=\"" + Ro.bm(v2) + "\" />\r\n";
+          }
+          s = v1;
+          return s;
+        }
+    
+        /// <summary>
+        /// Collects each message returned by the report run. The header scan reads them in arrival
+        /// order, so title rows must arrive first.
+        /// </summary>
+        public void aU(lua v1)
+        {
+          base.q.Add(v1);
+        }
+    
+        /// <summary>
+        /// Empty input is returned unchanged.
+        /// </summary>
+        private String EscapeValue(String v1, Boolean v2)
+        {
+          String s;
+          if (Ro.bo(v1))
+          {
+            s = v1;
+          }
+          else
+          {
+            // When v2 is true, backslashes are escaped before the brackets. Escaping them in the
+            // other order would double the backslashes that bracket escaping adds, so "[a]" must
+            // come out as "\[a\]".
+            v1 = Ro.bm(Ro.bm(v1));
+            if (v2)
+            {
+              v1 = v1
+                  .Replace("\\", "\\\\").Replace("[", "\\[").Replace("]", "\\]");
+            }
+            s = v1;
+          }
+          return s;
+        }
+    
+        private lTF listSchemaMessages = new lTF();
+    
+        private int sequenceI = 0;
+    
+        private Boolean isSDGlobalMetadataHandled = false;
+    
+        private static int DISCOVER_COLLECTIONS_MAX_ROWS_I = 10;
+
+        /// <summary>
+        /// This list and ReportNameList below must stay the same length and order.
+        /// </summary>
+        private static string ReportTypeList = "1099Detail,APAgingDetail,APAgingSummary,ARAgingDetail,ARAgingSummary,AuditTrail,BalanceSheetBudgetOverview,BalanceSheetBudgetVsActual,BalanceSheetDetail,BalanceSheetPrevYearComp,"
+            + "BalanceSheetStandard,BalanceSheetSummary,CheckDetail,CollectionsReport,CustomDetail,CustomerBalanceDetail,CustomerBalanceSummary,CustomSummary,DepositDetail,"
+            + "EmployeeEarningsSummary,EmployeeStateTaxesDetail,EstimatesByJob,ExpenseByVendorDetail,ExpenseByVendorSummary,GeneralLedger,IncomeByCustomerDetail,IncomeByCustomerSummary,"
+            + "IncomeTaxDetail,IncomeTaxSummary,InventoryStockStatusByItem,InventoryStockStatusByVendor,InventoryValuationDetail,InventoryValuationSummary,ItemEstimatesVsActuals,"
+            + "ItemProfitability,JobEstimatesVsActualsDetail,JobEstimatesVsActualsSummary,JobProfitabilityDetail,JobProfitabilitySummary,JobProgressInvoicesVsEstimates,Journal,MissingChecks,"
+            + "OpenInvoices,OpenPOs,OpenPOsByJob,OpenSalesOrderByCustomer,OpenSalesOrderByItem,PayrollItemDetail,PayrollLiabilityBalances,PayrollReviewDetail,PayrollSummary,"
+            + "PayrollTransactionDetail,PayrollTransactionsByPayee,PendingSales,PhysicalInventoryWorksheet,ProfitAndLossBudgetOverview,ProfitAndLossBudgetPerformance,ProfitAndLossBudgetVsActual,"
+            + "ProfitAndLossByClass,ProfitAndLossByJob,ProfitAndLossDetail,ProfitAndLossPrevYearComp,ProfitAndLossStandard,ProfitAndLossYTDComp,PurchaseByItemDetail,PurchaseByItemSummary,"
+            + "PurchaseByVendorDetail,PurchaseByVendorSummary,SalesByCustomerDetail,SalesByCustomerSummary,SalesByItemDetail,SalesByItemSummary,SalesByRepDetail,SalesByRepSummary,"
+            + "SalesTaxLiability,SalesTaxRevenueSummary,TimeByItem,TimeByJobDetail,TimeByJobSummary,TimeByName,TrialBalance,TxnDetailByAccount,TxnListByCustomer,TxnListByDate,TxnListByVendor,"
+            + "UnbilledCostsByJob,UnpaidBillsDetail,VendorBalanceDetail,VendorBalanceSummary";
+
+        private static string ReportNameList = "Detail 1099,A/P Aging Detail,A/P Aging Summary,A/R Aging Detail,A/R Aging Summary,Audit Trail,Balance Sheet Budget Overview,Budget vs. Actual,Balance Sheet Detail,"
+            + "Balance Sheet Prev Year Comparison,Balance Sheet Standard,Balance Sheet Summary,Check Detail,Collections Report,Custom Detail,Customer Balance Detail,Customer Balance Summary,Custom Summary,"
+            + "Deposit Detail,Employee Earnings Summary,Employee State Taxes Detail,Estimates By Job,Expense By Vendor Detail,Expense By Vendor Summary,General Ledger,Income By Customer Detail,"
+            + "Income By Customer Summary,Income Tax Detail,Income Tax Summary,Inventory Stock Status By Item,Inventory Stock Status By Vendor,Inventory Valuation Detail,Inventory Valuation Summary,"
+            + "Item Estimates Vs Actuals,Item Profitability,Job Estimates Vs Actuals Detail,Job Estimates Vs Actuals Summary,Job Profitability Detail,Job Profitability Summary,Job Progress Invoices Vs Estimates,"
+            + "Journal,Missing Checks,Open Invoices,Open Purchase Orders,Open Purchase Orders By Job,Open Sales Orders By Customer,Open Sales Orders By Item,Payroll Item Detail,Payroll Liability Balances,"
+            + "Payroll Review Detail,Payroll Summary,Payroll Transaction Detail,Payroll Transactions By Payee,Pending Sales,Physical Inventory Worksheet,Budget Overview (Profit & Loss),Profit & Loss Budget Performance,"
+            + "Budget vs Actual (Profit & Loss),Profit & Loss By Class,Profit & Loss By Job,Profit & Loss Detail,Profit & Loss Prev Year Comparison,Profit & Loss Standard,Profit & Loss YTD Comparison,"
+            + "Purchase By Item Detail,Purchase By Item Summary,Purchase By Vendor Detail,Purchase By Vendor Summary,Sales By Customer Detail,Sales By Customer Summary,Sales By Item Detail,Sales By Item Summary,"
+            + "Sales By Rep Detail,Sales By Rep Summary,Sales Tax Liability,Sales Tax Revenue Summary,Time By Item,Time By Job Detail,Time By Job Summary,Time By Name,Trial Balance,Txn Detail By Account,"
+            + "Txn List By Customer,Txn List By Date,Txn List By Vendor,Unbilled Costs By Job,Unpaid Bills Detail,Vendor Balance Detail,Vendor Balance Summary";
+
+        /// <summary>
+        /// Macros accepted for each part of ReportPeriod when it is not a date.
+        /// </summary>
+        private static string ReportPeriodMacros = "ALL,TODAY,THISWEEK,THISWEEKTODATE,THISMONTH,THISMONTHTODATE,THISQUARTER,THISQUARTERTODATE,THISYEAR,THISYEARTODATE,YESTERDAY,LASTWEEK,"
+            + "LASTWEEKTODATE,LASTMONTH,LASTMONTHTODATE,LASTQUARTER,LASTQUARTERTODATE,LASTYEAR,LASTYEARTODATE,NEXTWEEK,NEXTFOURWEEKS,NEXTMONTH,NEXTQUARTER,NEXTYEAR";
+
+        /// <summary>
+        /// Every input template must end in `" /&gt;\r\n`, which AddDefaultValue cuts at a fixed
+        /// length of 4.
+        /// </summary>
+        private static string ReportPeriodInput = "<input name=\"ReportPeriod\"               desc=\"Report date range in the format fromdate:todate where either value may be omitted for an open-ended range (e.g., 2009-12-25:) or a macro. Supported date format: yyyy-MM-dd. Support Macro values: ALL,TODAY,THISWEEK,THISWEEKTODATE,THISMONTH,THISMONTHTODATE,THISQUARTER,THISQUARTERTODATE,THISYEAR,THISYEARTODATE,YESTERDAY,LASTWEEK,LASTWEEKTODATE,LASTMONTH,LASTMONTHTODATE,LASTQUARTER,LASTQUARTERTODATE,LASTYEAR,LASTYEARTODATE,NEXTWEEK,NEXTFOURWEEKS,NEXTMONTH,NEXTQUARTER,NEXTYEAR\" />\r\n";
+      
+      private static string AccountTypeInput = "<input name=\"AccountType\"                desc=\"The specific type of account to request in the report. values: NONE,ACCOUNTSPAYABLE,ACCOUNTSRECEIVABLE,ALLOWEDFOR1099,APANDSALESTAX,APORCREDITCARD,ARANDAP,ASSET,BALANCESHEET,BANK,BANKANDARANDAPANDUF,BANKANDUF,COSTOFSALES,CREDITCARD,CURRENTASSET,CURRENTASSETANDEXPENSE,CURRENTLIABILITY,EQUITY,EQUITYANDINCOMEANDEXPENSE,EXPENSEANDOTHEREXPENSE,FIXEDASSET,INCOMEANDEXPENSE,INCOMEANDOTHERINCOME,LIABILITY,LIABILITYANDEQUITY,LONGTERMLIABILITY,NONPOSTING,ORDINARYEXPENSE,ORDINARYINCOME,ORDINARYINCOMEANDCOGS,ORDINARYINCOMEANDEXPENSE,OTHERASSET,OTHERCURRENTASSET,OTHERCURRENTLIABILITY,OTHEREXPENSE,OTHERINCOME,OTHERINCOMEOREXPENSE\" />\r\n";
+      
+      private static string AccountListInput = "<input name=\"AccountList\"                desc=\"A comma separated list of account names or IDs. Also specify a value for AccountListType if specifying a value for this input.\" />\r\n";
+      
+      private static string AccountListTypeInput = "<input name=\"AccountListType\"            desc=\"Allows the user to query for specific list accounts. values: LISTID,FULLNAME,LISTIDWITHCHILDREN,FULLNAMEWITHCHILDREN\" />\r\n";
+      
+      private static string EntityTypeInput = "<input name=\"EntityType\"                 desc=\"The specific type of entity to request in the report. values: NONE,CUSTOMER,EMPLOYEE,OTHERNAME,VENDOR\" />\r\n";
+      
+      private static string EntityListInput = "<input name=\"EntityList\"                 desc=\"A comma separated list of entity names or IDs. Also specify a value for EntityListType if specifying a value for this input.\" />\r\n";
+      
+      private static string EntityListTypeInput = "<input name=\"EntityListType\"             desc=\"Allows the user to query for specific list of entities. values: LISTID,FULLNAME,LISTIDWITHCHILDREN,FULLNAMEWITHCHILDREN\" />\r\n";
+      
+      private static string ItemTypeInput = "<input name=\"ItemType\"                   desc=\"The specific type of item to request in the report. values: NONE,ALLEXCEPTFIXEDASSET,ASSEMBLY,DISCOUNT,FIXEDASSET,INVENTORY,INVENTORYANDASSEMBLY,NONINVENTORY,OTHERCHARGE,PAYMENT,SALES,SALESTAX,SERVICE\" />\r\n";
+      
+      private static string ItemListInput = "<input name=\"ItemList\"                   desc=\"A comma separated list of item names or IDs. Also specify a value for ItemListType if specifying a value for this input.\" />\r\n";
+      
+      private static string ItemListTypeInput = "<input name=\"ItemListType\"               desc=\"Allows the user to query for specific list of items. values: LISTID,FULLNAME,LISTIDWITHCHILDREN,FULLNAMEWITHCHILDREN\" />\r\n";
+      
+      private static string ClassListInput = "<input name=\"ClassList\"                  desc=\"A comma separated list of class names or IDs. Also specify a value for ClassListType if specifying a value for this input.\" />\r\n";
+      
+      private static string ClassListTypeInput = "<input name=\"ClassListType\"              desc=\"Allows the user to query for specific list of classes. values: LISTID,FULLNAME,LISTIDWITHCHILDREN,FULLNAMEWITHCHILDREN\" />\r\n";
+      
+      private static string ModifiedDateRangeInput = "<input name=\"ModifiedDateRange\"          desc=\"Date modified range in the format fromdate:todate where either value may be omitted for an open-ended range (e.g., 2009-12-25:) or a macro. Supported date format: yyyy-MM-dd. Support Macro values: ALL,TODAY,THISWEEK,THISWEEKTODATE,THISMONTH,THISMONTHTODATE,THISQUARTER,THISQUARTERTODATE,THISYEAR,THISYEARTODATE,YESTERDAY,LASTWEEK,LASTWEEKTODATE,LASTMONTH,LASTMONTHTODATE,LASTQUARTER,LASTQUARTERTODATE,LASTYEAR,LASTYEARTODATE,NEXTWEEK,NEXTFOURWEEKS,NEXTMONTH,NEXTQUARTER,NEXTYEAR\" />\r\n";
+      
+      private static string DetailLevelInput = "<input name=\"DetailLevel\"                desc=\"The level of detail to include in the report. values: ALL, ALLEXCEPTSUMMARY, SUMMARYONLY\" />\r\n";
+      
+      private static string SummarizeColumnsByInput = "<input name=\"SummarizeColumnsBy\"         desc=\"Determines which data the report calculates and how the columns will be labeled across the top of the report. values: NONE,ACCOUNT,BALANCESHEET,CLASS,CUSTOMER,CUSTOMERTYPE,DAY,EMPLOYEE,FOURWEEK,HALFMONTH,INCOMESTATEMENT,ITEMDETAIL,ITEMTYPE,MONTH,PAYEE,PAYMENTMETHOD,PAYROLLITEMDETAIL,QUARTER,SALESREP,SALESTAXCODE,SHIPMETHOD,TERMS,TOTALONLY,TWOWEEK,VENDOR,VENDORTYPE,WEEK,YEAR\" />\r\n";
+      
+      private static string IncludeSubColumnsInput = "<input name=\"IncludeSubColumns\"          desc=\"A boolean indicating if subcolumns should be included.\" />\r\n";
+      
+      private static string IncludeColumnsInput = "<input name=\"IncludeColumns\"             desc=\"A comma separated list of columns to include. Supported values include ACCOUNT,AGING,AMOUNT,AMOUNTDIFFERENCE,AVERAGECOST,BILLEDDATE,BILLINGSTATUS,CALCULATEDAMOUNT,CLASS,CLEAREDSTATUS,COSTPRICE,CREDIT,CURRENCY,DATE,DEBIT,DELIVERYDATE,DUEDATE,ESTIMATEACTIVE,EXCHANGERATE,FOB,INCOMESUBJECTTOTAX,INVOICED,ITEM,ITEMDESC,LASTMODIFIEDBY,LATESTORPRIORSTATE,MEMO,MODIFIEDTIME,NAME,NAMEACCOUNTNUMBER,NAMEADDRESS,NAMECITY,NAMECONTACT,NAMEEMAIL,NAMEFAX,NAMEPHONE,NAMESTATE,NAMEZIP,OPENBALANCE,ORIGINALAMOUNT,PAIDAMOUNT,PAIDSTATUS,PAIDTHROUGHDATE,PAYMENTMETHOD,PAYROLLITEM,PONUMBER,PRINTSTATUS,PROGRESSAMOUNT,PROGRESSPERCENT,QUANTITY,QUANTITYAVAILABLE,QUANTITYONHAND,QUANTITYONSALESORDER,RECEIVEDQUANTITY,REFNUMBER,RUNNINGBALANCE,SALESREP,SALESTAXCODE,SHIPDATE,SHIPMETHOD,SOURCENAME,SPLITACCOUNT,SSNORTAXID,TAXLINE,TAXTABLEVERSION,TERMS,TXNID,TXNNUMBER,TXNTYPE,UNITPRICE,USEREDIT,VALUEONHAND,WAGEBASE,WAGEBASETIPS\" />\r\n";
+      
+      private static string IncludeAccountsInput = "<input name=\"IncludeAccounts\"            desc=\"Indicates whether this report should include all accounts or just those that are currently in use. values: ALL,INUSE\" />\r\n";
+      
+      private static string SummarizeRowsByInput = "<input name=\"SummarizeRowsBy\"            desc=\"Determines along with includecolumnlist, in most cases, what data is calculated for this report and controls how the rows are organized and labeled. For example, if you set the value to Account, the reports row labels might be Checking, Savings, and so on. values: NONE,ACCOUNT,BALANCESHEET,CLASS,CUSTOMER,CUSTOMERTYPE,DAY,EMPLOYEE,FOURWEEK,HALFMONTH,INCOMESTATEMENT,ITEMDETAIL,ITEMTYPE,MONTH,PAYEE,PAYMENTMETHOD,PAYROLLITEMDETAIL,QUARTER,SALESREP,SALESTAXCODE,SHIPMETHOD,TAXLINE,TERMS,TOTALONLY,TWOWEEK,VENDOR,VENDORTYPE,WEEK,YEAR\" />\r\n";
+      
+      private static string ReportCalendarInput = "<input name=\"ReportCalendar\"             desc=\"Specifies the type of year that will be used for this report. values: NONE,CALENDARYEAR,FISCALYEAR,TAXYEAR\" />\r\n";
+      
+      private static string ReturnRowsInput = "<input name=\"ReturnRows\"                 desc=\"Specifies whether you want the report to include only rows with active information, only rows with nonzero values, or all rows regardless of their content or active status. values: NONE,ACTIVEONLY,NONZERO,All\" />\r\n";
+      
+      private static string ReturnColumnsInput = "<input name=\"ReturnColumns\"              desc=\"Specifies whether you want the report to include only columns with active information, only columns with nonzero values, or all columns regardless of their content or active status. values: NONE,ACTIVEONLY,NONZERO,All\" />\r\n";
+      
+      private static string PostingStatusInput = "<input name=\"PostingStatus\"              desc=\"Allows you to query for posting reports, nonposting reports, or reports that are either one. values: EITHER,NONPOSTING,POSTING\" />\r\n";
+      
+      private static string ReportAsOfInput = "<input name=\"ReportAsOf\"                 desc=\"The report will return open balance information up to the reportopenbalanceasof date. values: REPORTENDDATE,TODAY\" />\r\n";
+      
+      private static string TransactionTypesInput = "<input name=\"TransactionTypes\"           desc=\"A comma separated list of the transaction types you want the report to cover. Values include ALL,ARREFUNDCREDITCARD,BILL,BILLPAYMENTCHECK,BILLPAYMENTCREDITCARD,BUILDASSEMBLY,CHARGE,CHECK,CREDITCARDCHARGE,CREDITCARDCREDIT,CREDITMEMO,DEPOSIT,ESTIMATE,INVENTORYADJUSTMENT,INVOICE,ITEMRECEIPT,JOURNALENTRY,LIABILITYADJUSTMENT,PAYCHECK,PAYROLLLIABILITYCHECK,PURCHASEORDER,RECEIVEPAYMENT,SALESORDER,SALESRECEIPT,SALESTAXPAYMENTCHECK,TRANSFER,VENDORCREDIT,YTDADJUSTMENT.\" />\r\n";
+      
+      private static string ReportBasisInput = "<input name=\"ReportBasis\"                desc=\"If reportbasis is Cash, the report bases income and expenses on the dates when money changed hands. If Accrual, the report bases income on the dates when customers were invoiced and bases expenses on the dates when bills were entered. If None, the report uses the default report basis, which is either the QuickBooks preference setting or the QuickBooks default for a given type of report. In a report response, the SDK returns None for reports that do not support a report basis. (The 1099 report, for example, has its own basis for generation.)\" />\r\n";
+      
+      private static string FiscalYearInput = "<input name=\"FiscalYear\"                 desc=\"The fiscal year of the budget to be queried. For example, 2014.\" />\r\n";
+      
+      private static string BudgetCriterionInput = "<input name=\"BudgetCriterion\"            desc=\"Specifies what this budget covers. values: NONE,ACCOUNTS,ACCOUNTSANDCLASSES,ACCOUNTSANDCUSTOMERS\" />\r\n";
+      
+      private static string SummarizeBudgetColumnsByInput = "<input name=\"SummarizeBudgetColumnsBy\"   desc=\"The data the report calculates and how the columns will be labeled across the top of the report. values: NONE,CLASS,CUSTOMER,DATE\" />\r\n";
+      
+      private static string SummarizeBudgetRowsByInput = "<input name=\"SummarizeBudgetRowsBy\"      desc=\"How rows are to be labeled in the report. For example, if you set the value to Account, the row labels of the report might be Checking, Savings, and so on. values: NONE,CLASS,CUSTOMER,ACCOUNT\" />\r\n";
+    }
+}

@@ -1,0 +1,257 @@
+using Oexd;
+using System;
+using System.Globalization;
+
+namespace rqo240H
+{
+	internal class laS
+	{
+		// Methods
+		public static void M(llT b, lua d)
+		{
+			laS.Q(b, d, 0);
+		}
+
+		public static void Q(llT b, lua d, int e)
+		{
+			FD connection = (FD)b.Wk("connection");
+			if (!Ro.bo(connection.Ij("url")) && !Ro.bo(connection.Ij(laS.W)))
+			{
+				throw Goy.F("500", "You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.", new object[0]);
+			}
+			bool noUrl = Ro.bo(connection.Ij("url"));
+			bool connectDirectly = connection.RZ(laS.j, false);
+			if (connectDirectly && Ro.uN(connection.Ij(laS.dil), "QBDEFAULT"))
+			{
+				throw Goy.F("500", "QBXMLVersion Property needs to be set to a value other than the default value (QBDEFAULT) when ConnectDirectly property is set to True.", new object[0]);
+			}
+			if (noUrl && !Ro.uN(d.Wq("provideroperation"), "reckonaccountshostedadoops"))
+			{
+				FD currentConnection = (FD)b.Wk("connection");
+				currentConnection.G(Pl.bkt, "Connection");
+			}
+			lVn options = new lVn();
+			if (noUrl && !connectDirectly && e == 0)
+			{
+				options.cP("UseLocalConnection=\"true\" ");
+			}
+			else
+			{
+				laS.AppendOption(options, connection, "url");
+				laS.AppendOption(options, connection, "user");
+				laS.AppendOption(options, connection, "password");
+			}
+			laS.AppendOption(options, connection, laS.o);
+			laS.AppendOption(options, connection, laS.W);
+			laS.AppendOption(options, connection, laS.h);
+			laS.AppendOptionOrDefault(options, connection, "Timeout", "0", "99999");
+			laS.AppendOption(options, connection, laS.G);
+			laS.AppendOption(options, connection, "FirewallServer");
+			laS.AppendOption(options, connection, "FirewallPassword");
+			laS.AppendOption(options, connection, "FirewallUser");
+			laS.AppendOption(options, connection, "FirewallPort");
+			if (!Ro.bo(connection.Ij("FirewallType")))
+			{
+				string firewallType = connection.Ij("FirewallType").ToUpper();
+				if (firewallType.Equals("TUNNEL"))
+				{
+					options.cP("FirewallType=\"" + 1 + "\" ");
+				}
+				else
+				{
+					if (firewallType.Equals("SOCKS4"))
+					{
+						options.cP("FirewallType=\"" + 2 + "\" ");
+					}
+					else
+					{
+						if (firewallType.Equals("SOCKS5"))
+						{
+							options.cP("FirewallType=\"" + 3 + "\" ");
+						}
+					}
+				}
+			}
+			if (!Ro.bo(connection.Ij("ProxyAuthScheme")))
+			{
+				string authScheme = connection.Ij("ProxyAuthScheme").ToUpper();
+				if (authScheme.Equals("BASIC"))
+				{
+					options.cP("ProxyAuthorization=\"" + 0 + "\" ");
+				}
+				else
+				{
+					if (authScheme.Equals("DIGEST"))
+					{
+						options.cP("ProxyAuthorization=\"" + 1 + "\" ");
+					}
+					else
+					{
+						if (authScheme.Equals("PROPRIETARY"))
+						{
+							options.cP("ProxyAuthorization=\"" + 2 + "\" ");
+						}
+						else
+						{
+							if (authScheme.Equals("NONE"))
+							{
+								options.cP("ProxyAuthorization=\"" + 3 + "\" ");
+							}
+							else
+							{
+								if (authScheme.Equals("NTLM"))
+								{
+									options.cP("ProxyAuthorization=\"" + 4 + "\" ");
+								}
+							}
+						}
+					}
+				}
+			}
+			if (!Ro.bo(connection.Ij("ProxySSLType")))
+			{
+				string sslType = connection.Ij("ProxySSLType").ToUpper();
+				if (sslType.Equals("AUTO"))
+				{
+					options.cP("ProxySSL=\"" + 0 + "\" ");
+				}
+				else
+				{
+					if (sslType.Equals("ALWAYS"))
+					{
+						options.cP("ProxySSL=\"" + 1 + "\" ");
+					}
+					else
+					{
+						if (sslType.Equals("NEVER"))
+						{
+							options.cP("ProxySSL=\"" + 2 + "\" ");
+						}
+						else
+						{
+							if (sslType.Equals("TUNNEL"))
+							{
+								options.cP("ProxySSL=\"" + 3 + "\" ");
+							}
+						}
+					}
+				}
+			}
+			laS.AppendOption(options, connection, "ProxyServer");
+			laS.AppendOption(options, connection, "ProxyPort");
+			laS.AppendOption(options, connection, "ProxyUser");
+			laS.AppendOption(options, connection, "ProxyPassword");
+			d.oq("conn", options.ToString());
+			qB.e(d, connection);
+			if (!Ro.bo(connection.Ij("SSLServerCert")))
+			{
+				d.oq("SSLServerCert", connection.Ij("SSLServerCert"));
+			}
+			string pageSize = "500";
+			if (!Ro.bo(connection.Ij("PageSize")))
+			{
+				pageSize = connection.Ij("PageSize");
+			}
+			d.oq("pagesize", pageSize);
+			if (!Ro.bo(connection.Ij(laS.B)) && Ro.bo(d.Wq(laS.B)) && Ro.bo(d.Wq("id")))
+			{
+				d.oq("includelineitems", connection.Ij(laS.B).ToLower());
+			}
+			if (!Ro.bo(connection.Ij(laS.T)) && Ro.bo(d.Wq(laS.T)) && Ro.bo(d.Wq("id")))
+			{
+				d.oq("includelinkedtxns", connection.Ij(laS.T).ToLower());
+			}
+			if (!Ro.bo(connection.Ij(laS.y)))
+			{
+				d.oq("writetofile", connection.Ij(laS.y));
+			}
+			if (!Ro.bo(connection.Ij(laS.u)))
+			{
+				d.oq("delayafteropen", connection.Ij(laS.u));
+			}
+			if (!Ro.bo(connection.Ij(laS.c)))
+			{
+				d.oq("UseDefaultAddress", connection.Ij("UseDefaultAddress"));
+			}
+			if (!Ro.bo(connection.Ij(laS.R)))
+			{
+				d.oq("SimplifyAggregates", connection.Ij(laS.R));
+			}
+			if (!Ro.bo(connection.Ij("culture")))
+			{
+				d.oq("rcculture", connection.Ij("culture"));
+			}
+			else
+			{
+				connection.Iv().eL(CultureInfo.CurrentCulture);
+			}
+			if (!Ro.bo(connection.Ij("Location")))
+			{
+				d.oq("location", connection.em());
+			}
+			if (!Ro.bo(connection.Ij(laS.V)))
+			{
+				d.oq("PreserveAggregateWhitespace", connection.Ij(laS.V));
+			}
+			if (!Ro.bo(connection.Ij("_userconnection")))
+			{
+				d.oq("connectionId", connection.Ij("_userconnection"));
+			}
+			if (!Ro.bo(connection.Ij("")))
+			{
+				d.oq("__httptestfile", connection.Ij(""));
+			}
+		}
+
+		// Method
+		private static void AppendOption(lVn options, FD connection, string name)
+		{
+			if (!Ro.bo(connection.Ij(name)))
+			{
+				options.cP(name).cP("=\"").cP(connection.Ij(name)).cP("\" ");
+			}
+		}
+
+		// Method
+		private static void AppendOptionOrDefault(lVn options, FD connection, string name, string match, string replacement)
+		{
+			if (Ro.uN(connection.Ij(name), match))
+			{
+				options.cP(name).cP("=\"").cP(replacement).cP("\" ");
+				return;
+			}
+			options.cP(name).cP("=\"").cP(connection.Ij(name)).cP("\" ");
+		}
+
+		// Fields
+		public static string o = "ApplicationName";
+
+		public static string W = "CompanyFile";
+
+		public static string j = "ConnectDirectly";
+
+		public static string l = "CustomFieldMode";
+
+		public static string G = "DelayAfterClose";
+
+		public static string u = "DelayAfterOpen";
+
+		public static string B = "IncludeLineItems";
+
+		public static string T = "IncludeLinkedTxns";
+
+		public static string V = "PreserveAggregateWhitespace";
+
+		public static string dil = "QBXMLVersion";
+
+		public static string R = "SimplifyAggregates";
+
+		public static string c = "UseDefaultAddress";
+
+		public static string h = "UseRDS";
+
+		public static string y = "WriteToFile";
+
+		public static string x = "XML";
+	}
+}

@@ -1,0 +1,490 @@
+using Oexd;
+using System;
+using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Linq;
+
+namespace rqo240H
+{
+  internal class lan : lax, MM, Wol
+  {
+    public virtual void mU(llT c)
+    {
+      base.o = c;
+      this.D(c);
+      this.s(c);
+      this.y(c);
+      try
+      {
+        this.h(c);
+        return;
+      } catch (Tc ex) {
+        lax.e(ex);
+        return;
+      }
+    }
+    public void h(llT c)
+    {
+        string requestName = "";
+        bool isBulk = false;
+        int lineNumber = 1;
+        qK session = null;
+        lSj builder = this.A(c);
+        builder.p("selectindividualcolumns");
+        if (this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
+        {
+            requestName = "qbAdd" + this.did;
+        }
+        else if (!this.W.Equals("List") && !this.W.Equals("Transaction") && !this.W.Equals("OtherCollection"))
+        {
+            if (this.W.Equals("LineItem"))
+            {
+                requestName = "qbAdd" + this.did;
+                string objectPrefix = lax.x(this.did);
+                string existingId = qB.eF(this.P.e().da(), objectPrefix + "id");
+                if (!Ro.bo(existingId))
+                {
+                    requestName = "qbUpdate" + this.did;
+                    this.dib.oq("id", existingId);
+                }
+            }
+        }
+        else
+        {
+            requestName = "qbAdd";
+            builder.u(true);
+            if (!Ro.bo(this.dib.Wq("listtype")))
+            {
+                this.dib.oq("objecttype", this.dib.Wq("listtype"));
+            }
+            else if (!this.W.Equals("List"))
+            {
+                this.dib.oq("objecttype", "Txn");
+            }
+            else
+            {
+                this.dib.oq("objecttype", "List");
+            }
+            this.dib.oq("objectname", this.did);
+        }
+        if (Ro.bo(requestName))
+        {
+            string statusCode = "500";
+            string arg = "Unknown {0}. Please set one of the following: {1}.";
+            object[] array = new object[2];
+            array[0] = "ObjectType";
+            array[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction.";
+            throw Goy.F(statusCode, arg, array);
+        }
+        base.q.Clear();
+        if (this.P.my() != null && this.P.my().p() != null)
+        {
+            isBulk = true;
+            bool loadsLookups = Ro.Mi(new string[]
+            {
+                    "CreditMemos",
+                    "Estimates",
+                    "Invoices",
+                    "SalesOrders",
+                    "SalesReceipts",
+                    "InventoryAdjustments",
+                    "PurchaseOrders"
+            }, this.P.my().b(), true);
+            int batchSize = Ro.um(this.dic.Ij("batchsize"), 0);
+            if (batchSize == 0 || batchSize > 500)
+            {
+                batchSize = 500;
+            }
+            this.dib.oq("batchsize", string.Concat(batchSize));
+            session = this.dic.Ig();
+            string sourceQuery = this.P.my().p().dm().M();
+            qF rows = null;
+            try
+            {
+                if (loadsLookups)
+                {
+                    this.AddLookupColumns(session.mR(jou.p(sourceQuery).y()), this.P.my().b());
+                }
+                rows = session.mR(jou.p(sourceQuery).y());
+            }
+            catch (Exception ex)
+            {
+                throw new iG(liR.F(ex));
+            }
+            if (rows != null && rows.mR() > 0)
+            {
+                lVj singleValues = new lVj();
+                qS schema = new qS(rows, this.P.my().p().da(), this.P.my().da(), this.P.my().dm(), this.dic);
+                while (rows.YZ())
+                {
+                    lua row = base.o.SI();
+                    Ro.ai(this.dib, row, false);
+                    if (Ro.uN(this.W, "LineItem"))
+                    {
+                        string lineItemName = lax.l(this.die);
+                        for (int i = 0; i < schema.bja.Length; i++)
+                        {
+                            jjT column = schema.biz[i];
+                            string columnName = column.e();
+                            string value = rows.Yq(i);
+                            bool isArray = Ro.uE(column.vY("other:isArray"), false);
+                            if (!isArray)
+                            {
+                                if (singleValues.ContainsKey(columnName))
+                                {
+                                    if (!singleValues.D(columnName).Equals(value))
+                                    {
+                                        string statusCode = "500";
+                                        string arg2 = "Multiple values found for the {0} column. Please specify only a single value.";
+                                        object[] array = new object[1];
+                                        array[0] = columnName;
+                                        throw Goy.F(statusCode, arg2, array);
+                                    }
+                                }
+                                else
+                                {
+                                    row.oq(columnName, value);
+                                    singleValues.y(columnName, value);
+                                }
+                            }
+                            else
+                            {
+                                row.oq(string.Concat(new object[]
+                                {
+                                        columnName,
+                                        "#",
+                                        lineNumber
+                                }), value);
+                            }
+                        }
+                        row.oq(string.Concat(new object[]
+                        {
+                                lineItemName,
+                                "#",
+                                lineNumber++
+                        }), "ADD");
+                        Ro.ai(row, this.dib, false);
+                    }
+                    else
+                    {
+                        if (this.batchRequests.tY() == batchSize)
+                        {
+                            this.SendBatch();
+                        }
+                        lVn columns = new lVn();
+                        lVn values = new lVn();
+                        for (int j = 0; j < schema.bja.Length; j++)
+                        {
+                            jjT column = schema.biz[j];
+                            columns.cP(column.e()).cP(", ");
+                            values.cP("'").cP(Ro.Mk(rows.Yq(j), "'", "''")).cP("'").cP(", ");
+                        }
+                        if (columns.l() > 1)
+                        {
+                            columns.T(columns.l() - 2);
+                        }
+                        if (values.l() > 1)
+                        {
+                            values.T(values.l() - 2);
+                        }
+                        string sql = "INSERT INTO " + this.P.my().dm().M() + " (" + columns.ToString() + ") VALUES (" + values.ToString() + ")";
+                        WZD statement = WZD.b(sql);
+                        row.oq("isParentBulk", "true");
+                        try
+                        {
+                            this.ExecuteRequest(isBulk, builder, statement.my(), requestName, session, row);
+                        }
+                        catch (Tc ex)
+                        {
+                            lua errorRow = WVM.T();
+                            errorRow.oq("Success", "false");
+                            errorRow.oq("ErrorStatusCode", "500");
+                            errorRow.oq("ErrorMessage", Ro.qj(ex));
+                            errorRow.oq("ErrorDescription", "Insert Values: " + values.ToString());
+                            this.batchResults.Add(errorRow);
+                        }
+                    }
+                }
+                if (this.batchRequests.tY() > 0)
+                {
+                    this.SendBatch();
+                }
+                if (this.batchResults.i() > 0)
+                {
+                    qB.V(null, session, this.batchResults);
+                }
+                if (Ro.uN(this.W, "LineItem"))
+                {
+                    if (singleValues.ContainsKey(this.did.ToLower() + "id"))
+                    {
+                        requestName = "qbUpdate" + this.did;
+                        this.dib.oq("id", (string)singleValues.D(this.did.ToLower() + "id"));
+                    }
+                    this.RunRequest(isBulk, requestName, lineNumber, session, this.dib);
+                }
+            }
+        }
+        else
+        {
+            this.ExecuteRequest(isBulk, builder, this.P.my(), requestName, session, this.dib);
+        }
+    }
+    private void ExecuteRequest(bool isBulk, lSj builder, WPe statement, string requestName, qK session, lua input)
+    {
+        builder.djd = this.dic;
+        if (isBulk)
+        {
+            input.WZ("property");
+            input.WZ("propertyvalue");
+            input.WZ("propertytype");
+        }
+        builder.b(statement, input);
+        if (Ro.D(requestName, "qbUpdate", false))
+        {
+            this.V(input, "ADD");
+            input.oq("includeretelements", builder.V());
+        }
+        this.i = builder.bi();
+        if (isBulk && Ro.uE(input.Wq("SupportsBatch"), false))
+        {
+            isBulk = false;
+            input.oq("isBatchRequest", "true");
+        }
+        this.RunRequest(isBulk, requestName, 2, session, input);
+    }
+    private void RunRequest(bool isBulk, string requestName, int rowCount, qK session, lua input)
+    {
+        if (isBulk)
+        {
+            bool succeeded = true;
+            string errorMessage = "";
+            string errorCode = "";
+            try
+            {
+                base.o.jc(lax.dif.e(requestName), input, this);
+            }
+            catch (Exception ex)
+            {
+                errorMessage = liR.F(ex);
+                errorCode = string.Concat(liR.A(ex));
+                succeeded = false;
+            }
+            lVj resultColumns = new lVj();
+            int index = 0;
+            resultColumns.y("Id", index++);
+            resultColumns.y("Success", index++);
+            resultColumns.y("ErrorStatusCode", index++);
+            resultColumns.y("ErrorMessage", index++);
+            resultColumns.y("ErrorDescription", index++);
+            resultColumns.y("AffectedRows", index++);
+            int rowIndex = 1;
+            while (rowIndex < rowCount)
+            {
+                string id = "";
+                if (base.q.h() < rowCount && rowIndex <= base.q.h())
+                {
+                    id = ((lGG)base.q.p(rowIndex - 1)).y("id");
+                }
+                lua result = base.o.SI();
+                result.cU(true);
+                lTF resultValues = new lTF();
+                resultValues.Add(Ro.uo(id, ""));
+                resultValues.Add(succeeded ? "true" : "false");
+                resultValues.Add(errorCode);
+                resultValues.Add(errorMessage);
+                resultValues.Add("");
+                resultValues.Add(succeeded ? "1" : "0");
+                result.cR(resultColumns);
+                result.cL(resultValues);
+                try
+                {
+                    session.LE("LastResultInfo", result);
+                }
+                catch (Exception ex)
+                {
+                    throw new Tc("", liR.F(ex));
+                }
+                rowIndex++;
+            }
+            return;
+        }
+        base.o.jc(lax.dif.e(requestName), input, this);
+        if (!Ro.bo(this.die))
+        {
+            this.die = this.die.ToLower();
+        }
+        this.V(1);
+        if (this.W.Equals("List") || this.W.Equals("Transaction") || this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
+        {
+            if (this.i.h() >= 1)
+            {
+                this.w();
+                return;
+            }
+            this.K();
+            return;
+        }
+        else if (this.W.Equals("LineItem"))
+        {
+            this.b(this.die, true);
+            return;
+        }
+        else
+        {
+            if (this.W.Equals("OtherCollection"))
+            {
+                this.w(this.die);
+            }
+            return;
+        }
+    }
+    public string mj()
+    {
+        string arg_21_0 = "";
+        return arg_21_0;
+    }
+    public void aU(lua c)
+    {
+        if (this.collectingRawResponse)
+        {
+            this.rawResponse.cP(c.Wq("RawXMLResponse"));
+            return;
+        }
+        if (!Ro.bo(c.Wq("QBBatchRequestAggregate")))
+        {
+            this.batchRequests.Add(c.Wq("QBBatchRequestAggregate"));
+            return;
+        }
+        lGG result = ((luS)c).V();
+        base.q.Add(result);
+    }
+    private void SendBatch()
+    {
+        this.collectingRawResponse = true;
+        lua request = WVM.T();
+        Ro.ai(base.o.SR(), request, false);
+        lay.x(base.o, request);
+        request.oq("qbxmlversion", this.dib.Wq(""));
+        request.oq("OutputRawResponse", "true");
+        request.oq("isBatchRequest", "true");
+        lVn xml = new lVn(Ro.tg("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n<QBXML><QBXMLMsgsRq onError=\"continueOnError\">", Ro.C(this.dib.Wq(""), ".0", false) ? this.dib.Wq("") : (this.dib.Wq("") + ".0")));
+        lVG<string> requests = this.batchRequests.J();
+        try
+        {
+            while (requests.MoveNext())
+            {
+                xml.cP(requests.Current);
+            }
+        }
+        finally
+        {
+            if (requests != null)
+            {
+                ((IDisposable)requests).Dispose();
+            }
+        }
+        xml.cP("</QBXMLMsgsRq></QBXML>");
+        request.oq("RawXML", xml.ToString());
+        base.o.jc(new lPG(), request, this);
+        Bo parser = new Bo(base.o);
+        parser.y(false);
+        parser.T(this.rawResponse.ToString(), "/QBXML/QBXMLMsgsRs/*");
+        if (parser.V() > 0)
+        {
+            lVG<lua> responses = parser.C().J();
+            try
+            {
+                while (responses.MoveNext())
+                {
+                    lua response = responses.Current;
+                    lua result = WVM.T();
+                    if (Ro.uN(response.Wq("_@statusseverity"), "error"))
+                    {
+                        result.oq("Success", "false");
+                        result.oq("ErrorStatusCode", response.Wq("_@statuscode"));
+                        result.oq("ErrorMessage", response.Wq("_@statusmessage"));
+                    }
+                    else
+                    {
+                        result.oq("Id", response.Wq(this.dib.Wq("batchIdcolumn")));
+                        result.oq("Success", "true");
+                    }
+                    this.batchResults.Add(result);
+                }
+            }
+            finally
+            {
+                if (responses != null)
+                {
+                    ((IDisposable)responses).Dispose();
+                }
+            }
+        }
+        this.batchRequests = new Wii<string>();
+        this.rawResponse = new lVn();
+        this.collectingRawResponse = false;
+    }
+    private void AddLookupColumns(qF rows, string tableName)
+    {
+        if (rows != null && rows.mR() > 0)
+        {
+            string lookupName = "";
+            if (Ro.Mi(new string[]
+            {
+                    "CreditMemos",
+                    "Estimates",
+                    "Invoices",
+                    "SalesOrders",
+                    "SalesReceipts"
+            }, tableName, true))
+            {
+                lookupName = "Customer";
+            }
+            else if (Ro.uN("InventoryAdjustments", tableName))
+            {
+                lookupName = "Account";
+            }
+            else if (Ro.uN("PurchaseOrders", tableName))
+            {
+                lookupName = "Vendor";
+            }
+            while (rows.YZ())
+            {
+                if (!Ro.bo(lookupName))
+                {
+                    if (Ro.uN(lookupName, "Account"))
+                    {
+                        this.lookupColumns.y(rows.Yq(Ro.uF(rows.mf(), "account")), lookupName + ";name");
+                    }
+                    else
+                    {
+                        int idIndex = Ro.uF(rows.mf(), lookupName + "id");
+                        int nameIndex = Ro.uF(rows.mf(), lookupName + "name");
+                        if (idIndex > -1)
+                        {
+                            this.lookupColumns.y(rows.Yq(idIndex), lookupName + ";id");
+                        }
+                        else if (nameIndex > -1)
+                        {
+                            this.lookupColumns.y(rows.Yq(nameIndex), lookupName + ";name");
+                        }
+                    }
+                }
+            }
+            qB.x(qB.xn(base.o), "lookupcolumns", this.lookupColumns);
+            base.o.oU(new lqa(), this.dib);
+        }
+    }
+    // Fields
+
+	    private Wii<string> batchRequests = new Wii<string>();
+
+	    private bool collectingRawResponse = false;
+
+	    private lTq<lua> batchResults = new lTq<lua>();
+
+	    private lVn rawResponse = new lVn();
+
+	    private lVj lookupColumns = new lVj();
+  }
+}

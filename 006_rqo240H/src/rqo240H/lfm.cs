@@ -1,0 +1,102 @@
+using System;
+using System.Data.Common;
+
+namespace rqo240H
+{
+	 /// <summary>
+	 ///  Helper class for JournalEntryAdd. 
+	 /// </summary>
+	internal class lFM : lFq, MM
+	{
+		#region QBObjectSchemaHelpers impl
+		public void mU(llT c) 
+		{
+			lZK requestObject = new lZK(c);
+			try
+			{
+				request(c,requestObject);
+			}
+			catch (Exception exception)
+			{
+				throw new iG (exception);
+			}				
+		}	
+		public string mj()
+		{
+		    string returnValue = "";
+            return returnValue;
+        }
+		#endregion 
+	
+		#region request helper
+		//
+		//	@ param	QBSchemaExecuteInfo			current request info such as name, connction etc.
+		//	@param	QBJournalEntryAddObject	class contains request data.
+		private void request(llT paramExecuteInfo,lZK paramObject)
+		{
+			// the order of following call is very important.
+			F(paramExecuteInfo, paramObject);
+			A(paramExecuteInfo, paramObject);
+			bool isLogMode;
+
+			isLogMode = (!Ro.uN(paramExecuteInfo.Wo("isBatchRequest"),"true"));
+			if (!isLogMode)
+			{
+			    paramObject.Sd(1);
+			}
+			
+			r(paramExecuteInfo, "JournalEntryAdd", (string)null);
+	
+			// check writeToFile before routing the request.
+			isLogMode = Ro.bo(paramExecuteInfo.Wo("writetofile"));
+			if (isLogMode)
+			{
+				// file only mode
+				try
+				{
+					// build request
+					h(paramExecuteInfo,paramObject);	
+				}
+				catch(Exception exception)
+				{
+					throw new iG(exception);
+				}
+				finally
+				{
+					r(paramExecuteInfo,(string)null,paramObject.Hq());
+				}			
+				b(paramExecuteInfo,"JournalEntryAdd",null);
+				
+				// set result
+				p(paramExecuteInfo,paramObject);
+				
+				//add aggregate for QBXML in case of batch request
+				isLogMode = (!Ro.uN(paramExecuteInfo.Wo("isBatchRequest"),"true"));
+				if (!isLogMode) 
+				{ 
+				    string strQBXML = paramObject.Hq();
+				    strQBXML = lVc.i(strQBXML,strQBXML.IndexOf("<JournalEntryAddRq>"),strQBXML.IndexOf("</QBXMLMsgsRq>"));
+					paramExecuteInfo.aZ("QBBatchRequestAggregate",strQBXML);
+                    paramExecuteInfo.SY();
+				}				
+				else 
+				{ 
+					// add output params for resultTable.
+					D(paramExecuteInfo,paramObject);	
+				}
+			}
+			else
+			{
+				// with request mode
+				paramObject.Sk("FullRequest=True");
+				cc(paramExecuteInfo, paramObject.Hq());
+			}	
+		}
+		protected internal override int Hg() 
+		{
+		    int returnValue = 0;
+			return returnValue;
+		}
+		#endregion request helper
+	}
+}

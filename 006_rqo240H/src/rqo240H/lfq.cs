@@ -1,0 +1,693 @@
+using System;
+using System.Data.Common;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// JournalEntry related.
+	/// </summary>
+	internal class lFq : lSy
+	{
+		#region GJX Schema related
+		public static String t = "<output name=id                         desc='The journal entry ID.'/><output name=referencenumber          desc='The reference number of the journal entry.'/><output name=date                     desc='The transaction date.'/><output name=adjustment               desc='Indicates whether this Journal Entry is an adjustment or not.'/><output name=debitlinecount           desc='Number of debit lines.'/><output name=creditlinecount          desc='Number of credit lines.'/><output name=lineid#                  desc='Line Id of a credit line or debit line.'/><output name=linetype#                desc='Type of line. Credit or Debit.'/><output name=lineaccount#             desc='Account name of a credit line or debit line.'/><output name=lineaccountid#           desc='Account id of a credit line or debit line.'/><output name=lineamount#              desc='Amount of a credit line or debit line.'/><output name=lineentityname#          desc='Entity name of a credit line or debit line.'/><output name=lineentityid#            desc='Entity id of a credit line or debit line.'/><output name=linememo#                desc='Memo for a credit line or debit line.'/><output name=lineclass#               desc='Class name of a credit line or debit line.'/><output name=lineclassid#             desc='Class id of a credit line or debit line.'/><output name=linetaxitem#             desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><output name=linetaxitemid#           desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><output name=linestatus#              desc='Billing status of a credit line or debit line.'/><output name=firstcreditaccount       desc='The first credit account in the JournalEntry lines.'/><output name=firstcreditamount        desc='The first credit amount in the JournalEntry lines.'/><output name=firstcreditmemo          desc='The first credit memo in the JournalEntry lines.'/><output name=firstcreditentityname    desc='The first credit entity name in the JournalEntry lines.'/><output name=firstcreditentityid      desc='The first credit entity Id in the JournalEntry lines.'/><output name=firstdebitaccount        desc='The first debit account in the JournalEntry lines.'/><output name=firstdebitamount         desc='The first debit account in the JournalEntry lines.'/><output name=firstdebitmemo           desc='The first debit memo in the JournalEntry lines.'/><output name=firstdebitentityname     desc='The first debit entity name in the JournalEntry lines.'/><output name=firstdebitentityid       desc='The first debit entity id in the JournalEntry lines.'/><output name=timecreated              desc='The time the JournalEntry was created.'/><output name=timemodified             desc='The time the JournalEntry was modified.'/><output name=currencyname             desc='The name of the type of currency being used.'/><output name=currencyid               desc='The unique id of the type of currency being used.'/><output name=exchangerate             desc='Indicates the exchange rate for the transaction.' /><output name=ishomecurrencyadjustment desc='Whether this Journal Entry is a home currency adjustment.' /><output name=txnnumber                desc='The transaction number.'/><output name=editsequence             desc='An identifier for this copy of the object, used for versioning.'/>" + lSy.djs;
+
+		 // Schema for journalentry.
+		 protected internal virtual String i() 
+		 {
+		     string s;
+		     string[] strArray = new string[5];
+		     strArray[0] = "<input name=date                desc='The transaction date.'/><input name=adjustment               desc='Indicates whether this Journal Entry is an adjustment or not.' values='NotSet,IsAdjustment,IsNotAdjustment'/><input name=referencenumber          desc='Reference number.'/><input name=currencyname             desc='The name of the type of currency being used.'/><input name=currencyid               desc='The unique id of the type of currency being used.'/><input name=exchangerate             desc='Indicates the exchange rate for the transaction.' /><input name=ishomecurrencyadjustment desc='Whether this Journal Entry is a home currency adjustment.' />";
+		     strArray[1] = (Hg() == 1) ? "<input name=lineid#            desc='Line Id of a credit line. This lineId can be used to update this item.'/>" : "";
+		     strArray[2] = "<input name=linetype#                desc='Type of line. Credit or Debit.' values='Credit,Debit' /><input name=lineaccount#             desc='Account name of a credit line or debit line. This must exist in QuickBooks (in Chart of Accounts).'/><input name=lineaccountid#           desc='Account id of a credit line or debit line. This must exist in QuickBooks (in Chart of Accounts).'/><input name=lineamount#              desc='Amount of a credit line or debit line. Total amount of the Debit lines should be equal to the total amount of the Credit lines. Enter in the form of dollars and cents (i.e. 1.00).' /><input name=lineentityname#          desc='Entity name of a credit line or debit line. This must exist in QuickBooks.'/><input name=lineentityid#            desc='Entity id of a credit line or debit line. This must exist in QuickBooks.'/><input name=linememo#                desc='Memo for a credit line or debit line.'/><input name=lineclass#               desc='Class name of a credit line or debit line.'/><input name=lineclassid#             desc='Class id of a credit line or debit line.'/><input name=linetaxitem#             desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/><input name=linetaxitemid#           desc='A sales-tax item is used to calculate a single sales tax that is collected at a specified rate and paid to a single agency.'/>";
+		     strArray[3] = (Hg() == 1) ? "<input name=linebehavior#          desc='The behavior for the item. This is required for updating items. There are three behaviors: Add, Delete and Update.' values='ADD,DELETE,UPDATE'/>" : "";
+		     strArray[4] = "<input name=linestatus#              desc='Billing status of a credit line or debit line.' values='EMPTY,BILLABLE,NOTBILLABLE,HASBEENBILLED' /><input name=firstcreditaccount       desc='The first credit account in the JournalEntry lines.'/><input name=firstcreditamount        desc='The first credit amount in the JournalEntry lines.'/><input name=firstcreditmemo          desc='The first credit memo in the JournalEntry lines.'/><input name=firstcreditentityname    desc='The first credit entity name in the JournalEntry lines.'/><input name=firstcreditentityid      desc='The first credit entity Id in the JournalEntry lines.'/><input name=firstdebitaccount        desc='The first debit account in the JournalEntry lines.'/><input name=firstdebitamount         desc='The first debit account in the JournalEntry lines.'/><input name=firstdebitmemo           desc='The first debit memo in the JournalEntry lines.'/><input name=firstdebitentityname     desc='The first debit entity name in the JournalEntry lines.'/><input name=firstdebitentityid       desc='The first debit entity id in the JournalEntry lines.'/>";
+		     s = String.Concat(strArray);
+		    return s;
+		}
+		
+		//
+		//	fill Non-Line items in the REQUEST from the values in SQL statement.
+		//
+		protected internal void F(llT paramExecuteInfo, lZK paramObject)
+		{
+			try
+			{
+				if (paramExecuteInfo.Wo("referencenumber") != null)
+				{
+					paramObject.vx(paramExecuteInfo.Wo("referencenumber"));
+				}
+				if (paramExecuteInfo.Wo("date") != null)
+				{
+					paramObject.vl(y(paramExecuteInfo.Wo("date")));
+				}
+				if (paramExecuteInfo.Wo("adjustment") != null)
+				{
+					if (paramExecuteInfo.Wo("adjustment").Equals("NotSet"))
+					{
+						paramObject.p(0);
+					}
+					else if (paramExecuteInfo.Wo("adjustment").Equals("IsAdjustment"))
+					{
+						paramObject.p(1);
+					}
+					else if (paramExecuteInfo.Wo("adjustment").Equals("IsNotAdjustment"))
+					{
+						paramObject.p(2);
+					}
+				}
+				if (paramExecuteInfo.Wo("ishomecurrencyadjustment") != null)
+				{
+					paramObject.Sk("IsHomeCurrencyAdjustment="+paramExecuteInfo.Wo("ishomecurrencyadjustment"));
+				}
+				else
+				{
+					if (paramExecuteInfo.Wo("currencyid") != null)
+					{
+						paramObject.Sk("CurrencyId="+paramExecuteInfo.Wo("currencyid"));								
+					}
+					if (paramExecuteInfo.Wo("currencyname") != null)
+					{
+						paramObject.Sk("CurrencyName="+paramExecuteInfo.Wo("currencyname"));						
+					}
+					if (paramExecuteInfo.Wo("exchangerate") != null)
+					{
+						paramObject.Sk("ExchangeRate="+paramExecuteInfo.Wo("exchangerate"));	
+					}
+				}			
+			}
+			catch (Exception exception)
+			{
+				throw new iG (exception);
+			}
+		}
+		
+		//
+		//	check and fill Line items in the REQUEST from the values in SQL statement.
+		//
+		protected internal void A(llT paramExecuteInfo, lZK paramObject)
+		{
+			String[] oringinalLineIDs = null;
+			int itemLineCounter = 0;
+			int rowSize = 0;
+			int[] rowIndexArray = null;
+			int originalLineCount = paramObject.e();
+		
+			// Check the amount of the firstdebitXXX and firstcreditXXX.
+			bool behave;
+			bool noLine = Ro.bo(paramExecuteInfo.Wo("firstcreditaccount")) &&
+						 Ro.bo(paramExecuteInfo.Wo("firstcreditamount")) &&
+						 Ro.bo(paramExecuteInfo.Wo("firstcreditmemo")) &&
+						 Ro.bo(paramExecuteInfo.Wo("firstcreditentityname")) &&
+						 Ro.bo(paramExecuteInfo.Wo("firstcreditentityid")) &&
+						 Ro.bo(paramExecuteInfo.Wo("firstdebitentityid")) &&
+						 Ro.bo(paramExecuteInfo.Wo("firstdebitaccount")) &&
+						 Ro.bo(paramExecuteInfo.Wo("firstdebitamount")) &&
+						 Ro.bo(paramExecuteInfo.Wo("firstdebitmemo")) &&
+						 Ro.bo(paramExecuteInfo.Wo("firstdebitentityname"));
+			behave = paramExecuteInfo.Wa("linebehavior") <= 0 || noLine;
+			if (!behave) 
+			{
+						throw Goy.F("500","Unable to process the request. Please specify either the LineAggregate or the FirstCredit and FirstDebit inputs, but not both.");
+			}
+
+			if (Hg() == 1) 
+			{ 
+			    // Update or Add mode
+			    rowSize = paramExecuteInfo.Wa("linebehavior");
+			    behave = (rowSize == 0);
+			    if (behave) 
+			    { 
+					int addedRowIdx = -1;
+					int deletedRowIdx = -1;
+			        for (int i = 0; i < paramObject.e(); i++) 
+			        { 
+			            if (deletedRowIdx > -1 && addedRowIdx > -1) 
+			            { 
+			                break; 
+			            }
+			            behave = (paramObject.w(i) == 0 && deletedRowIdx == -1);
+			            if (behave) 
+			            { 
+			                deletedRowIdx = i;
+			            }
+			            else if (paramObject.w(i) == 1 && addedRowIdx == -1) 
+			            { 
+			                addedRowIdx = i;
+			            }
+			        }
+			        // the first added
+					behave = !Ro.bo(paramExecuteInfo.Wo("lineaccount")) && (addedRowIdx > -1);
+					if (behave) 
+					{
+						paramObject.b(addedRowIdx,paramExecuteInfo.Wo("lineaccount"));
+					}
+					behave = !Ro.bo(paramExecuteInfo.Wo("lineamount")) && (addedRowIdx > -1);
+					if (behave) 
+					{
+						paramObject.p(addedRowIdx,cT(paramExecuteInfo.Wo("lineamount"),2));
+					}
+					behave = !Ro.bo(paramExecuteInfo.Wo("linememo")) && (addedRowIdx > -1);
+					if (behave) 
+					{				
+						paramObject.u(addedRowIdx,paramExecuteInfo.Wo("linememo"));
+					}
+
+			        // the first deleted
+					behave = !Ro.bo(paramExecuteInfo.Wo("firstdebitaccount")) && (deletedRowIdx > -1);
+					if (behave) 
+					{
+						paramObject.b(deletedRowIdx,paramExecuteInfo.Wo("firstdebitaccount"));
+					}
+					behave = !Ro.bo(paramExecuteInfo.Wo("firstdebitamount")) && (deletedRowIdx > -1);
+					if (behave) 
+					{
+						paramObject.p(deletedRowIdx,cT(paramExecuteInfo.Wo("firstdebitamount"),2));
+					}
+					behave = !Ro.bo(paramExecuteInfo.Wo("firstdebitmemo")) && (deletedRowIdx > -1);
+					if (behave) 
+					{				
+						paramObject.u(deletedRowIdx,paramExecuteInfo.Wo("firstdebitmemo"));
+					}
+			    }
+			    else 
+			    { 
+			        
+					// here is the code when this table has lineitems.
+					rowIndexArray = new int[rowSize];
+					oringinalLineIDs = new String[paramObject.e()];
+					for (int i = 0; i < paramObject.e(); i++) 
+					{ 
+						oringinalLineIDs[i] = paramObject.b(i);
+					}
+					for (int i = 0; i < rowSize; i++) 
+					{ 
+						String linebehavior = paramExecuteInfo.ag("linebehavior",i);
+						if (linebehavior.ToUpper().Equals("ADD")) 
+						{ 
+					    	String linetype = paramExecuteInfo.ag("linetype",i);
+							behave = Ro.bo(linetype);
+							if (behave)
+							{ 
+								throw Goy.F("500","The linetype must be specified to add line items.");
+							} 
+							rowIndexArray[itemLineCounter++] = i;
+						}
+						else 
+						{ 
+							String lineid = paramExecuteInfo.ag("lineid",i);
+							behave = Ro.bo(lineid);
+							if (behave) 
+							{ 
+								throw Goy.F("500","The {0} must be specified for update or delete line items.","lineid");
+							}
+							for(int searchIndex = 0; searchIndex < oringinalLineIDs.Length; searchIndex++) 
+							{ 
+								if (oringinalLineIDs[searchIndex].Equals(lineid)) 
+								{ 
+									rowIndexArray[itemLineCounter++] = i;
+									lineid = "";
+									break;
+								}
+							}
+							behave = !(lineid.Equals(""));
+							if (behave) 
+							{
+							    throw Goy.F("500","The line item of lineid {0} can not be found.",lineid);
+							}
+						}
+					}
+			    }
+			}
+			else 
+			{ 
+			    // only insert mode
+			    behave = (Hg() == 0); 
+			    if (behave) 
+			    { 
+			        rowSize = paramExecuteInfo.Wa("linetype");
+			        // focus only First* without ItemAggregate.
+			        behave = (rowSize == 0 && !noLine);
+			        if (behave) 
+			        { 
+						paramObject.A();
+						paramObject.A();
+						paramObject.D(0,1); // linetype
+						paramObject.D(1,0); // linetype
+						behave = Ro.bo(paramExecuteInfo.Wo("firstcreditaccount"));
+						if (!behave) 
+						{
+							paramObject.b(0,paramExecuteInfo.Wo("firstcreditaccount"));
+						}
+						behave = Ro.bo(paramExecuteInfo.Wo("firstcreditmemo"));
+						if (!behave) 
+						{				
+							paramObject.u(0,paramExecuteInfo.Wo("firstcreditmemo"));
+						}
+						behave = Ro.bo(paramExecuteInfo.Wo("firstcreditentityid"));				
+						if (!behave) 
+						{								
+							paramObject.i(0,paramExecuteInfo.Wo("firstcreditentityid"));
+						}
+						behave = Ro.bo(paramExecuteInfo.Wo("firstcreditentityname"));
+						if (!behave) 
+						{				
+							paramObject.N(0,paramExecuteInfo.Wo("firstcreditentityname"));
+						}
+						behave = Ro.bo(paramExecuteInfo.Wo("firstcreditamount"));
+						if (!behave) 
+						{
+							paramObject.p(0,cT(paramExecuteInfo.Wo("firstcreditamount"),2));
+						}
+						behave = Ro.bo(paramExecuteInfo.Wo("firstdebitaccount"));
+						if (!behave) 
+						{
+							paramObject.b(1,paramExecuteInfo.Wo("firstdebitaccount"));
+						}
+						behave = Ro.bo(paramExecuteInfo.Wo("firstdebitmemo"));
+						if (!behave) 
+						{				
+							paramObject.u(1,paramExecuteInfo.Wo("firstdebitmemo"));
+						}
+						behave = Ro.bo(paramExecuteInfo.Wo("firstdebitentityid"));
+						if (!behave) 
+						{
+							paramObject.i(1,paramExecuteInfo.Wo("firstdebitentityid"));
+						}
+						behave = Ro.bo(paramExecuteInfo.Wo("firstdebitentityname"));
+						if (!behave) 
+						{			
+							paramObject.N(1,paramExecuteInfo.Wo("firstdebitentityname"));
+						}
+						behave = Ro.bo(paramExecuteInfo.Wo("firstdebitamount"));
+						if (!behave) 
+						{
+							paramObject.p(1,cT(paramExecuteInfo.Wo("firstdebitamount"),2));
+						}
+			        } 
+			        else 
+			        {
+			            // check the indesection of First column and Line items.
+        			    behave = noLine;
+			            if (!behave) 
+			            { 
+							throw Goy.F("500","Unable to support the insert. Please specify either the ItemAggregate column or the First* columns, but not both.");
+			            }
+						behave = !(rowSize == 0);
+						if (!behave) 
+						{ 
+							throw Goy.F("500","The line items must be specified.");
+						}
+						rowIndexArray = new int[rowSize];
+						for (int i = 0; i < rowSize; i++) 
+						{
+							String linetype = paramExecuteInfo.ag("linetype",i);
+							behave = Ro.bo(linetype);
+							if (behave) 
+							{ 
+								throw Goy.F("500","The linetype must be specified to add line items.");
+							}
+							rowIndexArray[itemLineCounter++] = i;
+							behave = !Ro.bo(paramExecuteInfo.ag("lineaccount",i)) || !Ro.bo(paramExecuteInfo.ag("lineaccountid",i));
+							if (!behave) 
+							{
+								throw Goy.F("500","Either the lineaccount or the lineaccountid must be provided.");
+							}
+						}
+					paramObject.D();
+			        }
+			    }
+			}
+			for(int i = 0; i < itemLineCounter; i++) 
+			{
+			
+				String lineaccount = paramExecuteInfo.ag("lineaccount",rowIndexArray[i]);
+				int optype = 0;
+				if (!Ro.bo(paramExecuteInfo.ag("linetype",rowIndexArray[i]))) 
+				{
+					String rowLinetype = paramExecuteInfo.ag("linetype",rowIndexArray[i]);
+					if (rowLinetype.ToLower().Equals("debit")) 
+					{
+						optype = 0;
+					}
+					else if (rowLinetype.ToLower().Equals("credit")) 
+					{
+						optype = 1;
+					}
+				}
+				else
+				{
+					if (Hg() == 1)
+					{
+						optype = -1;
+					}
+				}	
+				String lineaccountid = paramExecuteInfo.ag("lineaccountid",rowIndexArray[i]);
+				String lineamount = paramExecuteInfo.ag("lineamount",rowIndexArray[i]);
+				String linememo = paramExecuteInfo.ag("linememo",rowIndexArray[i]);
+				String lineclass = paramExecuteInfo.ag("lineclass",rowIndexArray[i]);
+				String lineclassid = paramExecuteInfo.ag("lineclassid",rowIndexArray[i]);					
+				String lineentityname = paramExecuteInfo.ag("lineentityname",rowIndexArray[i]);
+				String lineentityid = paramExecuteInfo.ag("lineentityid",rowIndexArray[i]);
+				String linetaxitem = paramExecuteInfo.ag("linetaxitem",rowIndexArray[i]);
+				String linetaxitemid = paramExecuteInfo.ag("linetaxitemid",rowIndexArray[i]);
+				String lineid = paramExecuteInfo.ag("lineid",rowIndexArray[i]);
+				String linestatus = paramExecuteInfo.ag("linestatus",rowIndexArray[i]);
+				String linebehavior = paramExecuteInfo.ag("linebehavior",rowIndexArray[i]);
+				
+				int lineItemIdx = i;
+				if (Hg() == 1) 
+				{ 
+					behave = (linebehavior.ToUpper().Equals("ADD"));
+					if (behave) 
+					{ 
+						lineid = "-1";
+						lineItemIdx = paramObject.e();
+						paramObject.A();
+					}
+					else 
+					{ 
+						behave = Ro.bo(lineid);
+						if (!behave) 
+						{ 
+							for(int searchIndex = 0; searchIndex < oringinalLineIDs.Length; searchIndex++) 
+							{ 
+								if (oringinalLineIDs[searchIndex].Equals(lineid)) 
+								{ 
+									lineItemIdx = searchIndex;
+									break; 
+								}
+							}
+						}
+					}
+
+					behave = (linebehavior.ToUpper().Equals("DELETE"));
+					if (behave) 
+					{
+						paramObject.y(lineItemIdx);
+						continue;
+					}
+					else 
+					{
+					    paramObject.e(lineItemIdx,lineid);
+					}
+				}
+				else
+				{
+					behave = (Hg() == 0);
+					if (behave) 
+					{
+						paramObject.A();
+					}
+				}
+				behave = Ro.bo(lineaccount);
+				if (!behave)		{ paramObject.b(lineItemIdx,lineaccount); }
+				behave = Ro.bo(lineaccountid);
+				if (!behave)		{ paramObject.V(lineItemIdx,lineaccountid); }
+				behave = !w(linememo);
+				if (!behave)		{ paramObject.u(lineItemIdx,linememo); }
+				behave = Ro.bo(lineamount);
+				if (!behave)		{ paramObject.p(lineItemIdx,cT(lineamount,2)); }
+				behave = Ro.bo(linestatus);
+				if (!behave)		{ paramObject.s(lineItemIdx,GoV.Sn(linestatus)); }
+				behave = !w(lineentityname);
+				if (!behave)		{ paramObject.N(lineItemIdx,lineentityname); }
+				behave = !w(lineentityid);
+				if (!behave)		{ paramObject.i(lineItemIdx,lineentityid); }
+				behave = !w(lineclass);
+				if (!behave)		{ paramObject.M(lineItemIdx,lineclass); }
+				behave = !w(lineclassid);
+				if (!behave)		{ paramObject.l(lineItemIdx,lineclassid); }
+				behave = !w(linetaxitem);
+				if (!behave)		{ paramObject.O(lineItemIdx,linetaxitem); }
+				behave = !w(linetaxitemid);
+				if (!behave)		{ paramObject.r(lineItemIdx,linetaxitemid); }
+				behave = (optype == -1);
+				if (!behave)		{ paramObject.D(lineItemIdx,optype); }
+			}
+			behave = (Hg() == 1 && paramObject.e() == 0 && originalLineCount != 0);
+			if (behave)
+			{
+				throw Goy.F("500","You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.");
+			}
+		}
+		
+		protected internal void p (llT paramExecuteInfo, lZK paramObject)
+		{
+			// Constructs the "Name" elements in the request
+			//
+			int rowSize = paramExecuteInfo.Wa("customfield_name");
+			bool hadValue = false;
+
+			
+			paramObject.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
+			String path = paramObject.i();
+			if ( rowSize > 0 )
+			{		
+				// kill all existing 
+				T(paramExecuteInfo,paramObject,path);
+			}
+			for (int i = 0; i < rowSize; i++)
+			{
+				String customFieldName	= paramExecuteInfo.ag("customfield_name",i);
+				if (!(Ro.bo(customFieldName))) 
+				{ 
+					String customFieldValue = paramExecuteInfo.ag("customfield_value",i);
+					customFieldValue = (customFieldValue == null) ? "" : customFieldValue;
+					paramObject.y(customFieldName,customFieldValue);
+					hadValue = true;
+				}
+			}
+			if (hadValue) 
+			{
+				T(paramExecuteInfo,paramObject,path);
+			}
+		}
+		#endregion GJX
+
+    #region fill
+    protected internal void D(llT paramExecuteInfo, lZK paramResponse) 
+    { 
+        h(paramExecuteInfo, paramResponse, new lTq<String>());
+    }
+
+    protected internal void h (llT paramExecuteInfo, lZK paramResponse, lTq<String> paramSelectCols) 
+    { 
+        D(paramExecuteInfo, paramResponse, "", paramSelectCols);
+    }
+
+    protected internal void D (llT paramExecuteInfo, lZK paramResponse, String nextPath, lTq<String> paramSelectCols) 
+	{
+		try
+		{
+            // add a pseudo row for header info.
+			b(paramExecuteInfo,null,paramResponse.HX());			
+			String outputItem = paramExecuteInfo.Wo("outputitem");
+			if (Ro.bo(outputItem) || (!outputItem.Equals("lineitem")))
+			{			
+				// fill a session.
+				fillHeaderAttribute(paramExecuteInfo, paramResponse, paramSelectCols);				
+				fill(paramExecuteInfo, paramResponse, false, nextPath, paramSelectCols);				
+    			paramExecuteInfo.aZ("rows@next", nextPath);
+       	        paramExecuteInfo.SY();
+			}
+			else
+			{
+				fill(paramExecuteInfo ,paramResponse, true, nextPath, paramSelectCols);
+			}
+		}
+		catch(Exception exception)
+		{
+			throw new iG (exception);
+		}
+	}
+	
+	    private void fillHeaderAttribute(llT paramExecuteInfo, lZK paramResponse, lTq<String> paramSelectCols)
+		{
+		    // fill non-line items
+		    bool isSelectAll = paramSelectCols.i() == 0;
+		    // 1. TxnID,
+		    if (isSelectAll || paramSelectCols.Contains("TxnID"))
+		    {
+		       paramExecuteInfo.aZ("id",paramResponse.i());
+		    }
+		    // 2. RefNumber,
+		    if (isSelectAll || paramSelectCols.Contains("RefNumber"))
+		    {
+		       paramExecuteInfo.aZ("referencenumber",paramResponse.J());
+		    }
+		    if (isSelectAll || paramSelectCols.Contains("CurrencyRef"))
+		    { 
+		        paramExecuteInfo.aZ("currencyid", paramResponse.Sk("CurrencyId"));
+		        paramExecuteInfo.aZ("currencyname", paramResponse.Sk("CurrencyName"));
+		    }
+		    if (isSelectAll || paramSelectCols.Contains("ExchangeRate"))
+		    { 
+		        paramExecuteInfo.aZ("exchangerate", paramResponse.Sk("ExchangeRate"));
+		    }
+		    if (isSelectAll || paramSelectCols.Contains("IsHomeCurrencyAdjustment"))
+		    { 
+		        paramExecuteInfo.aZ("ishomecurrencyadjustment", paramResponse.Sk("IsHomeCurrencyAdjustment"));
+		    }
+		    if (isSelectAll || paramSelectCols.Contains("TxnNumber"))
+		    {
+		       paramExecuteInfo.aZ("txnnumber",paramResponse.Sk("TransactionNumber"));
+		    }
+		    if (isSelectAll || paramSelectCols.Contains("EditSequence"))
+		    {
+		       paramExecuteInfo.aZ("editsequence",paramResponse.Sk("EditSequence"));
+		    }				
+		    if (paramResponse.T() == 0)
+		    {
+		       paramExecuteInfo.aZ("adjustment","NotSet");
+		    }
+		    else if (paramResponse.T() == 1)
+		    {
+		       paramExecuteInfo.aZ("adjustment","IsAdjustment");
+		    }
+		    else if (paramResponse.T() == 2)
+		    {
+		       paramExecuteInfo.aZ("adjustment","IsNotAdjustment");
+		    }
+		    
+		    // line type information.
+		    if (isSelectAll || (paramSelectCols.Contains("JournalCreditLine") || paramSelectCols.Contains("JournalDebitLine")))
+		    { 
+		        // optional element
+		        int creditLineCount = 0;
+		        int debitLineCount = 0;
+		        for (int i = 0; i < paramResponse.e(); i++) 
+		        {
+			        if (paramResponse.w(i) == 0) 
+			        {
+				        debitLineCount++;
+			        } 
+			        else 
+			        {
+				        creditLineCount++;
+			        }
+			    }
+		    	paramExecuteInfo.aZ("creditlinecount",creditLineCount+"");
+		    	paramExecuteInfo.aZ("debitlinecount",debitLineCount+"");
+		    }
+		    if ((isSelectAll || paramSelectCols.Contains("TxnDate")) && !Ro.bo(paramResponse.V()))
+		    {
+		       paramExecuteInfo.aZ("date",paramResponse.V());
+		    }
+		    if ((isSelectAll || paramSelectCols.Contains("TimeCreated")) && !Ro.bo(paramResponse.Sk("TimeCreated")))
+		    {
+		       paramExecuteInfo.aZ("timecreated",paramResponse.Sk("TimeCreated"));
+		    }
+		    if ((isSelectAll || paramSelectCols.Contains("TimeModified")) && !Ro.bo(paramResponse.Sk("TimeModified")))
+		    {
+		       paramExecuteInfo.aZ("timemodified",paramResponse.Sk("TimeModified"));
+		    }
+		    F(paramExecuteInfo, paramResponse.HX());
+		}
+		
+	    private void fill(llT paramExecuteInfo, lZK paramResponse, bool notUpdateRsFramework, String nextPath, lTq<String> paramSelectCols)
+		{ 
+			bool isFirstRowValid = true;
+			bool isSecondRowValid = true;
+			int lineItemIndex = -1;
+		
+			for (int i = 0; i < paramResponse.e(); i++) 
+			{
+				// set row index.
+				if (notUpdateRsFramework) 
+				{ 
+					lineItemIndex = 0;
+				}
+				else
+				{
+					lineItemIndex++; 
+				}
+				if (paramResponse.w(i) == 0 && isFirstRowValid) 
+				{
+				    paramExecuteInfo.aZ("firstdebitaccount",paramResponse.l(i));
+				    if (!Ro.bo(paramResponse.r(i))) 
+				    { 
+				        paramExecuteInfo.aZ("firstdebitamount",paramResponse.r(i));
+				    }
+				    paramExecuteInfo.aZ("firstdebitmemo",paramResponse.z(i));
+				    paramExecuteInfo.aZ("firstdebitentityname",paramResponse.s(i));
+				    paramExecuteInfo.aZ("firstdebitentityid",paramResponse.N(i));
+					isFirstRowValid = false;
+				} 
+				else if (paramResponse.w(i) == 1 && isSecondRowValid) 
+				{
+				    paramExecuteInfo.aZ("firstcreditaccount",paramResponse.l(i));
+				    if (!Ro.bo(paramResponse.r(i))) 
+				    { 
+				        paramExecuteInfo.aZ("firstcreditamount",paramResponse.r(i));
+				    }
+				    paramExecuteInfo.aZ("firstcreditmemo",paramResponse.z(i));
+				    paramExecuteInfo.aZ("firstcreditentityname",paramResponse.s(i));
+				    paramExecuteInfo.aZ("firstcreditentityid",paramResponse.N(i));
+					isSecondRowValid = false;
+				}
+				paramExecuteInfo.jW("linetype",V(paramResponse.w(i)),lineItemIndex);
+				paramExecuteInfo.jW("lineid",paramResponse.b(i),lineItemIndex);
+				paramExecuteInfo.jW("lineentityname",paramResponse.s(i),lineItemIndex);
+				paramExecuteInfo.jW("lineentityid",paramResponse.N(i),lineItemIndex);
+				paramExecuteInfo.jW("linememo",paramResponse.z(i),lineItemIndex);
+				if (!Ro.bo(paramResponse.r(i))) 
+				{ 
+    				paramExecuteInfo.jW("lineamount",paramResponse.r(i),lineItemIndex);
+    			}
+				paramExecuteInfo.jW("lineaccount",paramResponse.l(i),lineItemIndex);
+				paramExecuteInfo.jW("lineaccountid",paramResponse.x(i),lineItemIndex);
+				paramExecuteInfo.jW("lineclass",paramResponse.G(i),lineItemIndex);
+				paramExecuteInfo.jW("lineclassid",paramResponse.J(i),lineItemIndex);
+				paramExecuteInfo.jW("linetaxitem",paramResponse.vy(i),lineItemIndex);
+				paramExecuteInfo.jW("linetaxitemid",paramResponse.vp(i),lineItemIndex);
+				paramExecuteInfo.jW("linestatus",GoV.SW(paramResponse.Q(i)),lineItemIndex);
+				if (notUpdateRsFramework)
+				{
+					fillHeaderAttribute(paramExecuteInfo, paramResponse, paramSelectCols);
+	    			paramExecuteInfo.aZ("rows@next", nextPath);
+	       	        paramExecuteInfo.SY();
+				}
+			}
+		}
+	
+		protected internal String V (int v) 
+		{
+			String returnValue;
+			if (v == 0) 
+			{ 
+				returnValue = "Debit";
+			} 
+			else 
+			{
+				returnValue = "Credit";
+			}
+			return returnValue;
+		}
+    #endregion
+
+    #region call QBObjectSchemaHelpers methods
+    protected internal void h (llT paramExecuteInfo, lZK paramEditObject)
+    {
+        paramEditObject.h();
+        lay.Ij(paramEditObject,paramExecuteInfo,null);
+    }
+    
+    protected internal void T (llT paramExecuteInfo, lZK paramDeleteObject, String p2)
+    {
+        paramDeleteObject.vr(p2);
+		lay.Ij(paramDeleteObject,paramExecuteInfo,null);
+    }
+    
+    protected internal void b (llT paramExecuteInfo, lZK paramQueryObject)
+    {
+        paramQueryObject.y();
+		lay.Ij(paramQueryObject,paramExecuteInfo,null);
+    }
+    protected internal void V (llT paramExecuteInfo, lZK paramVoidObject)
+    {
+        paramVoidObject.K();
+		lay.Ij(paramVoidObject,paramExecuteInfo,null);
+    }	
+    #endregion
+	}
+}

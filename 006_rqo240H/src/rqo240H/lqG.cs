@@ -1,0 +1,118 @@
+using rqo240H;
+using System;
+namespace rqo240H
+{
+	internal class lqG : lql, MM
+	{
+		public void mU(llT request)
+		{
+			GjD salesOrder = new GjD(request);
+			try
+			{
+				this.AddSalesOrder(request, salesOrder);
+			}
+			catch (Exception ex)
+			{
+				throw new iG(ex);
+			}
+		}
+		public string mj()
+		{
+			string str = "";
+			return str;
+		}
+		private void AddSalesOrder(llT request, GjD salesOrder)
+		{
+			lMS customerQuery = new lMS(request);
+			string customerName = request.Wo("customername");
+			string customerId = request.Wo("customerid");
+			// Fails only when both the customer name and id are empty; if both are given, the name
+			// is used for the lookup below.
+			if (Ro.bo(customerName) && Ro.bo(customerId))
+			{
+				throw Goy.F("500", "Customer name or id is missing.", new object[]
+				{
+
+				});
+			}
+			if (Ro.uN(request.Wo("isBatchRequest"), "true"))
+			{
+				this.oM(customerQuery, request, Ro.uo(customerId, customerName));
+			}
+			this.r(request, "CustomerQuery", null);
+			try
+			{
+				// An empty name means the id is used for the customer lookup and as the order's
+				// customer reference.
+				if (Ro.bo(customerName))
+				{
+					this.oQ(request, customerQuery, customerId);
+					salesOrder.e(customerId);
+				}
+				else
+				{
+					this.oV(request, customerQuery, customerName);
+					salesOrder.h(customerName);
+				}
+			}
+			catch (Exception ex)
+			{
+				throw new iG(ex);
+			}
+			finally
+			{
+				// Runs in finally, so the customer query request is passed on even when the lookup
+				// throws.
+				this.r(request, null, customerQuery.Hq());
+			}
+			this.b(request, "CustomerQuery", customerQuery.HX());
+			salesOrder.r(base.F(request, "billing", customerQuery.b()));
+			salesOrder.et(base.F(request, "shipping", customerQuery.PJ()));
+			this.u(request, salesOrder);
+			this.T(request, salesOrder);
+			if (Ro.uN(request.Wo("isBatchRequest"), "true"))
+			{
+				salesOrder.Sd(1);
+			}
+			this.r(request, "SalesOrderAdd", null);
+			// When writetofile is set, the full request is handed to cc and the order is never
+			// sent.
+			if (!Ro.bo(request.Wo("writetofile")))
+			{
+				salesOrder.Sk("FullRequest=True");
+				this.cc(request, salesOrder.Hq());
+				return;
+			}
+			try
+			{
+				this.V(request, salesOrder);
+			}
+			catch (Exception ex2)
+			{
+				throw new iG(ex2);
+			}
+			finally
+			{
+				this.r(request, null, salesOrder.Hq());
+			}
+			this.b(request, "SalesOrderAdd", null);
+			this.l(request, salesOrder);
+			if (Ro.uN(request.Wo("isBatchRequest"), "true"))
+			{
+				string text = salesOrder.Hq();
+				// Keeps the text from the SalesOrderAddRq start tag up to the closing QBXMLMsgsRq
+				// tag, so that fragment can be added to the batch aggregate.
+				text = lVc.i(text, text.IndexOf("<SalesOrderAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
+				request.aZ("QBBatchRequestAggregate", text);
+				request.SY();
+				return;
+			}
+			this.G(request, salesOrder);
+		}
+		protected internal override int Hg()
+		{
+			int result = 0;
+			return result;
+		}
+	}
+}

@@ -1,0 +1,69 @@
+using rqo240H;
+using tH9;
+using System;
+
+namespace rqo240H {
+	/// <summary>
+	/// Handler for adding a received payment. It builds the payment, sends it, then applies custom
+	/// fields and returns the results.
+	/// </summary>
+	internal class lqj : lqW, MM {
+		// Add
+        public void mU(llT c) {
+            // Create a new ReceivePayment request.
+            Goe jobj = new Goe(c);
+            try {
+                this.F(c, jobj);
+            } catch (System.Exception e) {
+                throw new iG(e);
+            }
+        }
+        public string mj() {
+            string s = "";
+            return s;
+        }
+        private void F(llT c, Goe jobj) {
+            this.K(c, jobj);
+            if (((
+            Ro.uN(c.Wo("isBatchRequest"), "true")))) {
+                // The batch flag must be set before the request text is produced.
+                jobj.Sd(1);
+            }
+            r(c, "ReceivePaymentAdd", (string)null);
+            if (((
+            !Ro.bo(c.Wo("writetofile"))))) {
+                try {
+                    this.O(c, jobj);
+                } catch (System.Exception e) {
+                    throw new iG(e);
+                } finally {
+                    r(c, (string)null, jobj.Hq());
+                }
+
+                b(c, "ReceivePaymentAdd", null);
+                // Custom fields are written only after the add succeeds, because C needs the
+                // returned transaction id.
+                this.C(c, jobj);
+
+                if (((Ro.uN(c.Wo("isBatchRequest"), "true")))) {
+                    System.String s_ = jobj.Hq();
+                    // Keeps only the ReceivePaymentAddRq section up to the closing QBXMLMsgsRq
+                    // tag, for merging into the batch.
+                    s_ = lVc.i(s_, s_.IndexOf("<ReceivePaymentAddRq>"), s_.IndexOf("</QBXMLMsgsRq>"));
+                    c.aZ("QBBatchRequestAggregate", s_);
+                    c.SY();
+                } else {
+                    this.F(c, jobj, "Add ReceivePayment Success.");
+                }
+            } else {
+                // With writetofile set, the full request is handed to cc and nothing is sent.
+                jobj.Sk("FullRequest=True");
+                this.cc(c, jobj.Hq());
+            }
+        }
+        protected internal override int Hg() {
+            int ret = 0;
+            return ret;
+        }
+	}
+}

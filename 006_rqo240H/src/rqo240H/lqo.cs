@@ -1,0 +1,109 @@
+using rqo240H;
+using tH9;
+using System;
+
+namespace rqo240H {
+	/// <summary>
+	/// Handler for adding a purchase order. The vendor is looked up first so the order can carry
+	/// the vendor reference returned by that query.
+	/// </summary>
+	internal class lqo : lFZ, MM {
+		// Add
+        public void mU(llT c) {
+            // Create a new PurchaseOrder request
+            GoT t = new GoT(c);
+            try {
+                Q(c, t);
+            } catch (System.Exception e) {
+                // Any failure during the build or the send reaches the caller wrapped in iG.
+                throw new iG(e);
+            }
+        }
+        public string mj() {
+            string s = "";
+            return s;
+        }
+
+        private void Q(llT c, GoT t) {
+            // Setup the base message.
+            Gui p = new Gui(c);
+            string name = c.Wo("vendorname");
+            System.String id = c.Wo("vendorid");
+            // At least one of vendor name or vendor id must be supplied. When both are given, the
+            // name wins below.
+            if (((
+            Ro.bo(name) && Ro.bo(id)))) {
+                throw Goy.F("500", "Vendor name or id is missing.", new object[0]);
+            }
+            if (((
+            Ro.uN(c.Wo("isBatchRequest"), "true")))) {
+                // Runs only for batch requests, before the vendor query is sent.
+                this.oM(p, c, Ro.uo(id, name));
+            }
+            r(c, "VendorQuery", (string)null);
+            try {
+                if (((!Ro.bo(name)))) {
+                    this.oS(c, p, name);
+                    t.bA(name);
+                } else {
+                    // Lookup the vendor
+                    this.ow(c, p, id);
+                    t.bw(id);
+                }
+            } catch (System.Exception ex) {
+                throw new iG(ex);
+            } finally {
+                // Runs in the finally block so the raw vendor request text is recorded even when
+                // the query throws.
+                r(c, (string)null, p.Hq());
+            }
+            //Check the response
+            b(c, "VendorQuery", p.HX());
+            // The vendor reference from the lookup response is copied onto the order before the
+            // order fields are filled in.
+            t.bO(F(c, "vendor", p.x()));
+            this.x(c, t, "add");
+            b(c, t);
+            h(c, t);
+            if (((Ro.uN(c.Wo("isBatchRequest"), "true")))) {
+                // Marks the order as one item in a batch. It has to be set before the request text
+                // is produced below.
+                t.Sd(1);
+            }
+            r(c, "PurchaseOrderAdd", (string)null);
+            if (((
+            !Ro.bo(c.Wo("writetofile"))))) {
+                try {
+                    this.D(c, t);
+                } catch (System.Exception ex) {
+                    throw new iG(ex);
+                } finally {
+                    r(c, (string)null, t.Hq());
+                }
+                b(c, "PurchaseOrderAdd", null);
+                this.x(c, t);
+                if (((
+                Ro.uN(c.Wo("isBatchRequest"), "true")))) {
+                    System.String e_ = t.Hq();
+                    // In batch mode only the section from the opening PurchaseOrderAddRq tag up to
+                    // the closing QBXMLMsgsRq tag is kept, so it can be merged with the other
+                    // batched requests.
+                    e_ = lVc.i(e_, e_.IndexOf("<PurchaseOrderAddRq>"), e_.IndexOf("</QBXMLMsgsRq>"));
+                    c.aZ("QBBatchRequestAggregate", e_);
+                    c.SY();
+                } else {
+                    this.e(c, t);
+                }
+            } else {
+                // When writetofile is set, nothing is sent. The full request text is handed to cc
+                // instead.
+                t.Sk("FullRequest=True");
+                this.cc(c, t.Hq());
+            }
+        }
+        protected internal override int Hg() {
+            int ret = 0;
+            return ret;
+        }
+	}
+}

@@ -1,0 +1,1134 @@
+using System;
+
+namespace rqo240H
+{
+  internal abstract class GqV: GFq
+  {
+    protected internal GZq fba=null;
+    public GPF q;
+    public GPF w;
+    public GZu fbb;
+    public GZy V;
+    public bool f=false;
+    public bool U=true;
+    internal abstract int Ufd();
+    internal abstract int UfB();
+    public GqV(object owner): base(owner)
+    {
+    }
+    public void i(bool value)
+    {
+      f=value;
+    }
+    public bool l()
+    {
+      bool result=f;
+      return result;
+    }
+    public void J(bool value)
+    {
+      U=value;
+    }
+    public bool G()
+    {
+      bool result=U;
+      return result;
+    }
+    protected internal override void Xo(GPj target)
+    {
+      // A slot index of -1 means the subclass has no such collection, so that slot is skipped.
+      if(Ufd()!=-1)
+      {
+        ((GqB)o[Ufd()]).G(target);
+      }
+      if(UfB()!=-1)
+      {
+        ((GqB)o[UfB()]).G(target);
+      }
+      if(fba!=null)
+      {
+        fba.G(target);
+      }
+    }
+    internal override string Zd()
+    {
+      string result="<TxnDelRq><TxnDelType>"+Zo()+"</TxnDelType>";
+      return result;
+    }
+    internal override string ZB()
+    {
+      string result="</TxnDelRq>";
+      return result;
+    }
+    internal override string Zt()
+    {
+      string result="<"+Zo()+"QueryRq><TxnID>";
+      return result;
+    }
+    internal override string Zv()
+    {
+      string request="</TxnID>";
+      // Line items are requested only when the include flag is set and y() is false.
+      if(!y()&&G())
+      {
+        request+="<IncludeLineItems>true</IncludeLineItems>";
+      }
+      if(l())
+      {
+        request+="<IncludeLinkedTxns>true</IncludeLinkedTxns>";
+      }
+      request+=D();
+      // OwnerID 0 is added from qbXML 2.0 on, and only when y() is false.
+      if(D("2.0")&&!y())
+      {
+        request+="<OwnerID>0</OwnerID>";
+      }
+      request=request+"</"+Zo()+"QueryRq>";
+      string result=(request);
+      return result;
+    }
+    protected internal override string Hj(BFR field)
+    {
+      // TransactionId and ro-TransactionId are aliases that are rewritten to Id and ro-Id before
+      // the base handler resolves them.
+      if(field.K("TransactionId"))
+      {
+        if(field.A())
+        {
+          BFR idField=new BFR("Id");
+          string result=(base.Hj(idField));
+          return result;
+        }
+        else
+        {
+          BFR idAssignment=new BFR("Id="+field.V());
+          string result=(base.Hj(idAssignment));
+          return result;
+        }
+      }
+      else
+      {
+        if(field.K("ro-TransactionId"))
+        {
+          if(field.A())
+          {
+            BFR readOnlyIdField=new BFR("ro-Id");
+            string result=(base.Hj(readOnlyIdField));
+            return result;
+          }
+          else
+          {
+            BFR readOnlyIdAssignment=new BFR("ro-Id="+field.V());
+            string result=(base.Hj(readOnlyIdAssignment));
+            return result;
+          }
+        }
+        else
+        {
+          // Setting ExchangeRate also copies the value into fbb when present, keeping both fields
+          // in step; reading comes only from V.
+          if(field.K("ExchangeRate"))
+          {
+            if(field.A())
+            {
+              string result=(V.C());
+              return result;
+            }
+            else
+            {
+              V.b(field.V());
+              if(fbb!=null)
+              {
+                fbb.V(field.V());
+              }
+              string result=("");
+              return result;
+            }
+          }
+        }
+      }
+      string baseResult=(base.Hj(field));
+      return baseResult;
+    }
+  }
+  internal sealed class Gqi: GqV
+  {
+    private GZu txnId;
+    private GZu timeCreated;
+    private GZu timeModified;
+    private GZu editSequence;
+    private GZi txnNumber;
+    private GZn account;
+    private GZn inventorySite;
+    private GZV txnDate;
+    private GZu refNumber;
+    private GZn customer;
+    private GZn classRef;
+    private GZu memo;
+    private GqT adjustmentLines;
+    private int adjustmentLinesIndex;
+    internal override string Zo()
+    {
+      string result="InventoryAdjustment";
+      return result;
+    }
+    public Gqi(object context, object owner): base(owner)
+    {
+      if(context is lqn)
+      {
+        exq=(lqn)context;
+      }
+      ZP();
+    }
+    protected internal override void ZP()
+    {
+      // Thirteen slots match the thirteen assignments below; adding a field means enlarging this
+      // array and keeping UfB pointing at the adjustment line collection.
+      o=new GFZ[13];
+      txnId = new GZu((object)this, "", "Id", "TxnID", 2, 0, 0);
+      timeCreated = new GZu((object)this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+      timeModified = new GZu((object)this, "", "TimeModified", "TimeModified", 2, 2, 0);
+      editSequence = new GZu((object)this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+      txnNumber = new GZi((object)this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+      account = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
+      inventorySite = new GZn(this, "", "InventorySite", "InventorySiteRef", 1, 1, 2);
+      txnDate = new GZV((object)this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+      refNumber = new GZu((object)this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+      customer = new GZn(this, "", "Customer", "CustomerRef", 1, 1, 2);
+      classRef = new GZn(this, "", "Class", "ClassRef", 1, 1, 2);
+      memo = new GZu((object)this, "", "Memo", "Memo", 1, 1, 2, 4095);
+      adjustmentLines = new GqT(this, "InventoryAdjustmentLine", "", "InventoryAdjustmentLineRet", "", 0, 1, 2);
+      eyx=0;
+      o[eyx++]=txnId;
+      o[eyx++]=timeCreated;
+      o[eyx++]=timeModified;
+      o[eyx++]=editSequence;
+      o[eyx++]=txnNumber;
+      o[eyx++]=account;
+      o[eyx++]=txnDate;
+      o[eyx++]=refNumber;
+      // inventorySite sits after refNumber here for add requests; ZW temporarily moves it ahead of
+      // txnDate, so changing this order also means changing the indices used there.
+      o[eyx++]=inventorySite;
+      o[eyx++]=customer;
+      o[eyx++]=classRef;
+      o[eyx++]=memo;
+      o[eyx++]=adjustmentLines;
+      // Recorded after the last assignment, so with thirteen fields this is 12; UfB returns it so
+      // Xo and the line-collection lookups can find the adjustment lines.
+      adjustmentLinesIndex=eyx-1;
+    }
+    /// <summary>
+    /// Adjustment requests cannot be built below qbXML 2.0, so the version is checked before the
+    /// base class accepts it.
+    /// </summary>
+    public override void XI(string version)
+    {
+      if(!GFF.l(version, "2.0"))
+      {
+        throw new GKS(752, "The AdjustInventory component requires that QBXMLVersion be 2.0 or higher.");
+      }
+      base.XI(version);
+    }
+    protected internal override void Zk()
+    {
+      // Modification requests need qbXML 9.0 or higher; the message text names Checks even though
+      // this class builds InventoryAdjustment requests.
+      if(!((GFF)this).D("9.0"))
+      {
+        throw new GKS(752, "QBXMLVersion must be 9.0 or higher to modify Checks.");
+      }
+    }
+    public string i()
+    {
+      string result=txnId.r();
+      return result;
+    }
+    public string b()
+    {
+      string result=account.A();
+      return result;
+    }
+    public string M()
+    {
+      string result=account.F();
+      return result;
+    }
+    public string h()
+    {
+      string result=classRef.F();
+      return result;
+    }
+    public string y()
+    {
+      string result=classRef.A();
+      return result;
+    }
+    public string K()
+    {
+      string result=customer.A();
+      return result;
+    }
+    public string J()
+    {
+      string result=customer.F();
+      return result;
+    }
+    public string F()
+    {
+      string result=memo.r();
+      return result;
+    }
+    public string G()
+    {
+      string result=refNumber.r();
+      return result;
+    }
+    public string N()
+    {
+      string result=txnDate.r();
+      return result;
+    }
+    public void D(string value)
+    {
+      account.M(value);
+    }
+    public void y(string value)
+    {
+      account.i(value);
+    }
+    public void A(string value)
+    {
+      classRef.i(value);
+    }
+    public void s(string value)
+    {
+      classRef.M(value);
+    }
+    public void Q(string value)
+    {
+      customer.M(value);
+    }
+    public void l(string value)
+    {
+      customer.i(value);
+    }
+    public void F(string value)
+    {
+      refNumber.V(value);
+    }
+    public void V(string value)
+    {
+      txnDate.V(value);
+    }
+    public void w(string value)
+    {
+      memo.V(value);
+    }
+    internal override int Ufd()
+    {
+      int result=(-1);
+      return result;
+    }
+    internal override int UfB()
+    {
+      int result=(adjustmentLinesIndex);
+      return result;
+    }
+    public uGy T()
+    {
+      uGy result=(adjustmentLines.A());
+      return result;
+    }
+    protected internal override string Hj(BFR field)
+    {
+      // Line-level properties are addressed as "Adjustments.<name>" with an index; field.N()
+      // selects the line and an out-of-range index fails in the collection lookup.
+      if(field.K("Adjustments.LotNumber"))
+      {
+        int index=field.N();
+        if(field.A())
+        {
+          string result=(((GqR)adjustmentLines.A()[index]).i());
+          return result;
+        }
+        else
+        {
+          ((GqR)adjustmentLines.A()[index]).gm(field.V());
+          string result=("");
+          return result;
+        }
+      }
+      else
+      {
+        if(field.K("Adjustments.InventorySiteLocationId"))
+        {
+          int index=field.N();
+          if(field.A())
+          {
+            string result=(((GqR)adjustmentLines.A()[index]).y());
+            return result;
+          }
+          else
+          {
+            ((GqR)adjustmentLines.A()[index]).gI(field.V());
+            string result=("");
+            return result;
+          }
+        }
+        else
+        {
+          if(field.K("Adjustments.InventorySiteLocationName"))
+          {
+            int index=field.N();
+            if(field.A())
+            {
+              string result=(((GqR)adjustmentLines.A()[index]).G());
+              return result;
+            }
+            else
+            {
+              ((GqR)adjustmentLines.A()[index]).gY(field.V());
+              string result=("");
+              return result;
+            }
+          }
+          else
+          {
+            // AddSerialNumber and RemoveSerialNumber are write-only here; a read falls through to
+            // the later branches and finally to the base class.
+            if(field.K("Adjustments.AddSerialNumber")&&!field.A())
+            {
+              ((GqR)adjustmentLines.A()[field.N()]).ga(field.V());
+              string result=("");
+              return result;
+            }
+            else
+            {
+              if(field.K("Adjustments.RemoveSerialNumber")&&!field.A())
+              {
+                ((GqR)adjustmentLines.A()[field.N()]).go(field.V());
+                string result=("");
+                return result;
+              }
+              else
+              {
+                if(field.K("Adjustments.SerialNumber"))
+                {
+                  if(field.A())
+                  {
+                    string result=(((GqR)adjustmentLines.A()[field.N()]).LA());
+                    return result;
+                  }
+                  else
+                  {
+                    ((GqR)adjustmentLines.A()[field.N()]).gt(field.V());
+                    string result=("");
+                    return result;
+                  }
+                }
+                else
+                {
+                  // SerialNumberAddedOrRemoved is read-only; a write falls through to the base
+                  // handler.
+                  if(field.K("Adjustments.SerialNumberAddedOrRemoved")&&field.A())
+                  {
+                    string result=(((GqR)adjustmentLines.A()[field.N()]).Lx());
+                    return result;
+                  }
+                  else
+                  {
+                    if(field.K("InventorySiteName"))
+                    {
+                      if(field.A())
+                      {
+                        string result=(inventorySite.A());
+                        return result;
+                      }
+                      else
+                      {
+                        inventorySite.M(field.V());
+                        string result=("");
+                        return result;
+                      }
+                    }
+                    else
+                    {
+                      if(field.K("InventorySiteId"))
+                      {
+                        if(field.A())
+                        {
+                          string result=(inventorySite.F());
+                          return result;
+                        }
+                        else
+                        {
+                          inventorySite.i(field.V());
+                          string result=("");
+                          return result;
+                        }
+                      }
+                      else
+                      {
+                        // Reading the UpdateAdjustInventory pseudo-field triggers the update
+                        // request rather than returning a value.
+                        if(field.K("UpdateAdjustInventory")&&field.A())
+                        {
+                          ZW();
+                          string result=("");
+                          return result;
+                        }
+                        else
+                        {
+                          string result=(base.Hj(field));
+                          return result;
+                        }
+                      }
+                    }
+                  }
+                }
+              }
+            }
+          }
+        }
+      }
+    }
+    public override void ZW()
+    {
+        try
+        {
+            // The slot array is built in write order (txnDate at 6, refNumber 7, inventorySite 8);
+            // an update request needs inventorySite first, so the three slots are rotated here and
+            // restored in the finally block even if base.ZW throws.
+            o[7] = this.txnDate;
+            o[8] = this.refNumber;
+            o[6] = this.inventorySite;
+            base.ZW();
+        }
+        finally
+        {
+            // Restores the write-order layout so later add requests and index-based lookups see
+            // the original positions.
+            o[6] = this.txnDate;
+            o[7] = this.refNumber;
+            o[8] = this.inventorySite;
+        }
+    }
+  }
+internal sealed class GqR :Gqj, System.ICloneable
+{
+    private GZu lotNumber;
+    private GZu serialNumber;
+    private GZu addSerialNumber;
+    private GZu removeSerialNumber;
+    private GZu serialNumberAddedOrRemoved;
+    private GZn item;
+    private GZn inventorySiteLocation;
+    private GZy newQuantity;
+    private GZy quantityDifference;
+    private GPF newValue;
+    private GPF valueDifference;
+    public GqR() { V("AdjustmentLine",1,1,2); }
+    public GqR(string xml){ V("AdjustmentLine",1,1,2); XW(xml);}
+    public object Clone()
+    {
+        object copy=MemberwiseClone();
+        return copy;
+    }
+    public override string Ufm()
+    {
+        string result="AdjustmentLineRet";
+        return result;
+    }
+    protected internal override void UfI()
+    {
+      fae = new GZu((object)null, "", "LineId", "TxnLineID", 2, 0, 0);
+      item = new GZn(null, "", "Item", "ItemRef", 0, 1, 2);
+      inventorySiteLocation = new GZn(null, "", "InventorySiteLocation", "InventorySiteLocationRef", 1, 1, 2);
+      newQuantity = new GZy((object)null, "", "NewQuantity", "NewQuantity", 1, 2, 1);
+      newValue = new GPF((object)null, "", "NewValue", "NewValue", 1, 2, 1);
+      lotNumber = new GZu((object)null, "", "LotNumber", "LotNumber", 1, 1, 2);
+      quantityDifference = new GZy((object)null, "", "QuantityDifference", "QuantityDifference", 1, 1, 2);
+      valueDifference = new GPF((object)null, "", "ValueDifference", "ValueDifference", 1, 1, 2);
+      serialNumber = new GZu((object)null, "", "SerialNumber", "SerialNumber", 1, 1, 2);
+      addSerialNumber = new GZu((object)null, "", "AddSerialNumber", "AddSerialNumber", 1, 2, 1);
+      removeSerialNumber = new GZu((object)null, "", "RemoveSerialNumber", "RemoveSerialNumber", 1, 2, 1);
+      serialNumberAddedOrRemoved = new GZu((object)null, "", "SerialNumberAddedOrRemoved", "SerialNumberAddedOrRemoved", 1, 1, 0);
+      ((Gqo)this).o=new GFZ[12];
+      fad=0;
+      ((Gqo)this).o[fad++]=fae;
+      ((Gqo)this).o[fad++]=item;
+      ((Gqo)this).o[fad++]=inventorySiteLocation;
+      ((Gqo)this).o[fad++]=newQuantity;
+      ((Gqo)this).o[fad++]=newValue;
+      ((Gqo)this).o[fad++]=lotNumber;
+      ((Gqo)this).o[fad++]=quantityDifference;
+      ((Gqo)this).o[fad++]=valueDifference;
+      ((Gqo)this).o[fad++]=serialNumber;
+      ((Gqo)this).o[fad++]=addSerialNumber;
+      ((Gqo)this).o[fad++]=removeSerialNumber;
+      ((Gqo)this).o[fad++]=serialNumberAddedOrRemoved;
+      ((GFZ)quantityDifference).h("10.0");
+      valueDifference.h("10.0");
+      inventorySiteLocation.h("12.0");
+      lotNumber.h("11.0");
+      serialNumber.h("11.0");
+      addSerialNumber.h("11.0");
+      removeSerialNumber.h("11.0");
+      serialNumberAddedOrRemoved.h("11.0");
+    }
+    public string A()
+    {
+        string result=item.F();
+        return result;
+    }
+    public string x()
+    {
+        string result=item.A();
+        return result;
+    }
+    public string y()
+    {
+        string result=inventorySiteLocation.F();
+        return result;
+    }
+    public string G()
+    {
+        string result=inventorySiteLocation.A();
+        return result;
+    }
+    public string b()
+    {
+        string result=quantityDifference.C();
+        return result;
+    }
+    public string M()
+    {
+        string result=valueDifference.T();
+        return result;
+    }
+    public string s()
+    {
+        string result=newValue.T();
+        return result;
+    }
+    public string r()
+    {
+        string result=newQuantity.C();
+        return result;
+    }
+    public string i()
+    {
+        string result=lotNumber.r();
+        return result;
+    }
+    public string LA()
+    {
+        string result=serialNumber.r();
+        return result;
+    }
+    public string Lx()
+    {
+        string result=serialNumberAddedOrRemoved.r();
+        return result;
+    }
+    public void gL(string value)
+    {
+        item.i(value);
+    }
+    public void gj(string value)
+    {
+        item.M(value);
+    }
+    public void gI(string value)
+    {
+        inventorySiteLocation.i(value);
+    }
+    public void gY(string value)
+    {
+        inventorySiteLocation.M(value);
+    }
+    public void gm(string value)
+    {
+        lotNumber.gW(value);
+    }
+    public void ga(string value)
+    {
+        addSerialNumber.gW(value);
+    }
+    public void go(string value)
+    {
+        removeSerialNumber.gW(value);
+    }
+    public void gt(string value)
+    {
+        serialNumber.gW(value);
+    }
+    public void gv(string value)
+    {
+        valueDifference.A(value);
+    }
+    /// <summary>
+    /// Quantity can be given as a new total or as a difference, not both: setting one clears the
+    /// other.
+    /// </summary>
+    public void gd(string value)
+    {
+      newQuantity.h("");
+      quantityDifference.h(value);
+    }
+    /// <summary>
+    /// Likewise the new value and the value difference exclude each other.
+    /// </summary>
+    public void gB(string value)
+    {
+      valueDifference.A("");
+      newValue.A(value);
+    }
+    public void gP(string value)
+    {
+      quantityDifference.h("");
+      newQuantity.h(value);
+    }
+    internal override string Zg()
+    {
+      Bqh builder=new Bqh();
+      // ezw 1 builds the modify form: only the line id, serial or lot, site location and
+      // differences are sent, and the line id is required.
+      if(ezw==1)
+      {
+        builder.UtI(UfL());
+        if(!fae.ZX())
+        {
+          throw new GKS(201, "Required field Adjustment LineId not specified.");
+        }
+        builder.UtI(fae.Zg());
+        // A serial number takes precedence; the lot number is sent only when no serial number
+        // applies.
+        if(serialNumber.Xc(ezw))
+        {
+          builder.UtI(serialNumber.Zg());
+        }
+        else if(lotNumber.ZX())
+        {
+          builder.UtI(lotNumber.Zg());
+        }
+        if(inventorySiteLocation.Xc(ezw))
+        {
+          builder.UtI(inventorySiteLocation.Zg());
+        }
+        if(quantityDifference.ZX())
+        {
+          builder.UtI(quantityDifference.Zg());
+        }
+        if(valueDifference.ZX())
+        {
+          builder.UtI(valueDifference.Zg());
+        }
+        builder.UtI(Ufj());
+      }
+      else
+      {
+        builder.UtI(UfU());
+        if(!item.ZX())
+        {
+          throw new GKS(201, "Required field Adjustment ItemRef not specified.");
+        }
+        builder.UtI(item.Zg());
+        // On add, the first matching kind wins: value adjustment, then serial number adjustment,
+        // then quantity adjustment, then lot number adjustment. A line with none of these emits
+        // only the item reference.
+        if(valueDifference.Xc(ezw) || newValue.ZX())
+        {
+          builder.UtI("<ValueAdjustment>");
+          // A value adjustment may carry a quantity too; the new quantity is preferred over the
+          // difference.
+          if(newQuantity.ZX())
+          {
+            builder.UtI(newQuantity.Zg());
+          }
+          else if(quantityDifference.Xc(ezw))
+          {
+            builder.UtI(quantityDifference.Zg());
+          }
+          if(valueDifference.Xc(ezw))
+          {
+            builder.UtI(valueDifference.Zg());
+          }
+          else
+          {
+            // Reached only when newValue is set, because the enclosing condition required either
+            // it or an applicable valueDifference.
+            builder.UtI(newValue.Zg());
+          }
+          builder.UtI("</ValueAdjustment>");
+        }
+        else if(addSerialNumber.Xc(ezw) || removeSerialNumber.Xc(ezw))
+        {
+          builder.UtI("<SerialNumberAdjustment>");
+          // Only one serial number is sent; an add takes precedence over a remove.
+          if(addSerialNumber.ZX())
+          {
+            builder.UtI(addSerialNumber.Zg());
+          }
+          else
+          {
+            builder.UtI(removeSerialNumber.Zg());
+          }
+          if(inventorySiteLocation.Xc(ezw))
+          {
+            builder.UtI(inventorySiteLocation.Zg());
+          }
+          builder.UtI("</SerialNumberAdjustment>");
+        }
+        else if(newQuantity.ZX() || quantityDifference.ZX())
+        {
+          builder.UtI("<QuantityAdjustment>");
+          // Never true here, since the branch is entered only when one of the quantities is set.
+          if(!newQuantity.ZX() && !quantityDifference.ZX())
+          {
+            throw new GKS(201, "You must set a NewValue, ValueDifference, NewQuantity, or QuantityDifference for each adjustment line.");
+          }
+          if(newQuantity.ZX())
+          {
+            builder.UtI(newQuantity.Zg());
+          }
+          else if(quantityDifference.ZX())
+          {
+            builder.UtI(quantityDifference.Zg());
+          }
+          if(serialNumber.Xc(ezw))
+          {
+            builder.UtI(serialNumber.Zg());
+          }
+          else if(lotNumber.Xc(ezw))
+          {
+            builder.UtI(lotNumber.Zg());
+          }
+          if(inventorySiteLocation.Xc(ezw))
+          {
+            builder.UtI(inventorySiteLocation.Zg());
+          }
+          builder.UtI("</QuantityAdjustment>");
+        }
+        else if(lotNumber.ZX())
+        {
+          builder.UtI("<LotNumberAdjustment>");
+          builder.UtI(lotNumber.Zg());
+          if(inventorySiteLocation.Xc(ezw))
+          {
+            builder.UtI(inventorySiteLocation.Zg());
+          }
+          builder.UtI("</LotNumberAdjustment>");
+        }
+        builder.UtI(UfR());
+      }
+      string result=(builder.u());
+      return result;
+    }
+}
+internal sealed class Gqc: Gqj, System.ICloneable
+{
+    private GZu txnId;
+    private GZu txnType;
+    private GZu refNumber;
+    private GZu creditMemoId;
+    private GPF paymentAmount;
+    private GPF creditMemoAppliedAmount;
+    private GPF discountAmount;
+    private GZn discountAccount;
+    private GZV txnDate;
+    private GPF balanceRemaining;
+    private GPF amount;
+    private string rawXml;
+    public Gqc() { V("AppliedToTxn",0,1,2);}
+    public Gqc(string xml){ V("AppliedToTxn",0,1,2); XW(xml);}
+    public object Clone()
+    {
+        object copy=MemberwiseClone();
+        return copy;
+    }
+    public override string Ufm()
+    {
+        string result="AppliedToTxnRet";
+        return result;
+    }
+    protected internal override void UfI()
+    {
+      txnId = new GZu((object)null, "", "Id", "TxnID", 0, 0, 2);
+      paymentAmount = new GPF((object)null, "", "PaymentAmount", "PaymentAmount", 1, 1, 2);
+      creditMemoId = new GZu((object)null, "", "CreditMemoId", "CreditTxnID", 1, 1, 2);
+      creditMemoAppliedAmount = new GPF((object)null, "", "CreditMemoAppliedAmount", "AppliedAmount", 1, 1, 2);
+      discountAmount = new GPF((object)null, "", "DiscountAmount", "DiscountAmount", 1, 1, 0);
+      discountAccount = new GZn(null, "", "DiscountAccount", "DiscountAccountRef", 1, 1, 0);
+      txnType = new GZu((object)null, "", "TransactionType", "TxnType", 2, 2, 0);
+      txnDate = new GZV((object)null, "", "TransactionDate", "TxnDate", 2, 2, 0);
+      refNumber = new GZu((object)null, "", "RefNumber", "RefNumber", 2, 2, 0);
+      balanceRemaining = new GPF((object)null, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
+      amount = new GPF((object)null, "", "Amount", "Amount", 2, 2, 0);
+      fad=0;
+      ((Gqo)this).o=new GFZ[11];
+      ((Gqo)this).o[fad++]=txnId;
+      ((Gqo)this).o[fad++]=paymentAmount;
+      ((Gqo)this).o[fad++]=creditMemoId;
+      ((Gqo)this).o[fad++]=creditMemoAppliedAmount;
+      ((Gqo)this).o[fad++]=discountAmount;
+      ((Gqo)this).o[fad++]=discountAccount;
+      ((Gqo)this).o[fad++]=txnType;
+      ((Gqo)this).o[fad++]=txnDate;
+      ((Gqo)this).o[fad++]=refNumber;
+      ((Gqo)this).o[fad++]=balanceRemaining;
+      ((Gqo)this).o[fad++]=amount;
+      rawXml="";
+    }
+    /// <summary>
+    /// A line given raw XML counts as present even if none of its fields are set.
+    /// </summary>
+    internal override bool ZX()
+    {
+      if(rawXml.Length>0){return true;}
+      return base.ZX();
+    }
+    internal override string Zg()
+    {
+      Bqh builder=new Bqh();
+      // Raw XML is emitted verbatim and bypasses all validation and field ordering below.
+      if(rawXml.Length>0)
+      {
+        builder.UtI(rawXml);
+      }
+      else
+      {
+        if(ezw==1)
+        {
+          builder.UtI(UfL());
+        }
+        else
+        {
+          builder.UtI(UfU());
+        }
+        if(!txnId.ZX())
+        {
+          throw new GKS(201, "You must set a RefId for each AppliedTo line.");
+        }
+        builder.UtI(txnId.Zg());
+        // On modify, when no payment amount was set, the returned Amount is sent in its place so
+        // the applied amount is kept.
+        if(ezw==1 && !paymentAmount.ZX())
+        {
+          if(amount.ZX())
+          {
+            builder.UtI("<PaymentAmount>"+amount.Zq()+"</PaymentAmount>");
+          }
+        }
+        else
+        {
+          builder.UtI(paymentAmount.D(ezw));
+        }
+        // A credit is applied only as a pair; one of the two set without the other is rejected.
+        if(creditMemoId.ZX() || creditMemoAppliedAmount.ZX())
+        {
+          if(!creditMemoId.ZX() || !creditMemoAppliedAmount.ZX())
+          {
+            throw new GKS(201, "CreditMemoId and CreditMemoAppliedAmount must either both be present, or neither be present in an AppliedTo line.");
+          }
+          builder.UtI("<SetCredit>");
+          builder.UtI(creditMemoId.Zg());
+          builder.UtI(creditMemoAppliedAmount.Zg());
+          builder.UtI("</SetCredit>");
+        }
+        builder.UtI(discountAmount.D(ezw));
+        builder.UtI(discountAccount.D(ezw));
+        if(ezw==1)
+        {
+          builder.UtI(Ufj());
+        }
+        else
+        {
+          builder.UtI(UfR());
+        }
+      }
+      string result=(builder.u());
+      return result;
+    }
+    public string Q()
+    {
+        string result=amount.T();
+        return result;
+    }
+    public string r()
+    {
+        string result=balanceRemaining.T();
+        return result;
+    }
+    public string V()
+    {
+        string result=creditMemoAppliedAmount.T();
+        return result;
+    }
+    public string F()
+    {
+        string result=creditMemoId.r();
+        return result;
+    }
+    public string s()
+    {
+        string result=discountAccount.F();
+        return result;
+    }
+    public string l()
+    {
+        string result=discountAccount.A();
+        return result;
+    }
+    public string T()
+    {
+        string result=discountAmount.T();
+        return result;
+    }
+    public string D()
+    {
+        string result=paymentAmount.T();
+        return result;
+    }
+    public string p()
+    {
+        string result=txnId.r();
+        return result;
+    }
+    public string rQ()
+    {
+        string result=refNumber.r();
+        return result;
+    }
+    public string rr()
+    {
+        string result=txnType.r();
+        return result;
+    }
+    public string rW()
+    {
+        string result=txnDate.r();
+        return result;
+    }
+    public void V(string value)
+    {
+        creditMemoAppliedAmount.x(value);
+    }
+    public void b(string value)
+    {
+        creditMemoId.gW(value);
+    }
+    public void p(string value)
+    {
+        discountAccount.i(value);
+    }
+    public void s(string value)
+    {
+        discountAccount.M(value);
+    }
+    public void l(string value)
+    {
+        discountAmount.x(value);
+    }
+    public void M(string value)
+    {
+        paymentAmount.x(value);
+    }
+    public void i(string value)
+    {
+        txnId.gW(value);
+    }
+    public void N(string value)
+    {
+        rawXml=value;
+    }
+}
+  internal abstract class Gqh: GqV
+  {
+    protected internal GKF V;
+    public GZn t;
+    public uGy l()
+    {
+        uGy result=(V.A());
+        return result;
+    }
+    public virtual uGy UfP()
+    {
+      uGy result=(null);
+      return result;
+    }
+    public Gqh(object owner): base(owner)
+    {
+    }
+    protected internal override void Xo(GPj target)
+    {
+      base.Xo(target);
+    }
+    internal override string Ic(string collection, string field, int index)
+    {
+      // The line collection may be addressed by the generic names or by its own element name; with
+      // no collection the name is empty.
+      string lineCollectionName=((UfB()==-1)?"":o[UfB()].oM());
+      if(!BFc.uj(collection, "LineItem") && !BFc.uj(collection, "LineItems") && !BFc.uj(collection, "Items") && !BFc.uj(collection, "Item") && !BFc.uj(collection, lineCollectionName))
+      {
+        throw new GKS(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
+      }
+      // UfP returns null unless a subclass overrides it, so callers get error 303 instead of a
+      // null dereference.
+      if(UfP()==null)
+      {
+        throw new GKS(303, "No LineItems collection present.");
+      }
+      string result=(((Gqo)UfP()[index]).x(field));
+      return result;
+    }
+    internal override void Ld(string collection, string field, string value, int index)
+    {
+      string lineCollectionName=((UfB()==-1)?"":o[UfB()].oM());
+      if(!BFc.uj(collection, "LineItem") && !BFc.uj(collection, "LineItems") && !BFc.uj(collection, "Items") && !BFc.uj(collection, "Item") && !BFc.uj(collection, lineCollectionName))
+      {
+        throw new GKS(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
+      }
+      if(UfP()==null)
+      {
+        throw new GKS(303, "No LineItems collection present.");
+      }
+      ((Gqo)UfP()[index]).T(field, value);
+    }
+    protected internal override string Hj(BFR field)
+    {
+      if(field.K("ExpenseLineAggregate"))
+      {
+        int index=field.N();
+        GMM aggregate=V.F(index);
+        // An index with no expense line aggregate yields an empty string for both read and write,
+        // so writes to it are silently dropped.
+        if(aggregate==null)
+        {
+          string result=("");
+          return result;
+        }
+        else
+        {
+          if(field.A())
+          {
+            string result=(((GqW)aggregate).M(this));
+            return result;
+          }
+          else
+          {
+            aggregate.O(field.V());
+            string result=("");
+            return result;
+          }
+        }
+      }
+      else
+      {
+        string result=(base.Hj(field));
+        return result;
+      }
+    }
+  }
+}

@@ -1,0 +1,1613 @@
+using System;
+
+namespace rqo240H {
+	
+	internal sealed class GKD : ICloneable
+	{
+		
+		public GKD() : 
+				this("", "", "") {
+		}
+		
+		private string third = "";
+
+		private string first = "";
+
+		private string second = "";
+		
+		public GKD(string firstPart, string secondPart, string thirdPart)
+		{
+			third = thirdPart;
+			first = firstPart;
+			second = secondPart;
+		}
+		
+		public object Clone()
+		{
+			object clone = MemberwiseClone();
+			return clone;
+		}
+		
+		public string M()
+		{
+			string result = third;
+			return result;
+		}
+	}
+
+	internal class GKa : Exception
+	{
+		
+		public static string go(Exception exception)
+		{
+			string result;
+			if (exception is System.TypeInitializationException)
+			{
+				// A TypeInitializationException carries the real cause in its inner exception, so
+				// both messages are joined with CRLF. This line assumes InnerException is set.
+				result = exception.Message + "\r\n" + exception.InnerException.Message;
+			}
+			else
+			{
+				result = exception.Message;
+			}
+			return result;
+		}
+		
+		/// <summary>
+		/// Returns the message, with leading and trailing spaces, tabs, CR and LF removed only when
+		/// trim is true. Other whitespace characters are left in place.
+		/// </summary>
+		public static string i(Exception exception, bool trim)
+		{
+			string text = GKa.go(exception);
+			if (text != null && trim)
+			{
+				int num;
+				for (num = 0; num <= text.Length - 1; num++)
+				{
+					if (text[num] != ' ' && text[num] != '\t' && text[num] != '\r' && text[num] != '\n')
+					{
+						break;
+					}
+				}
+				int num2;
+				// The backward scan stops at num, so a text that is all whitespace leaves num2
+				// equal to num - 1. The check below then turns it into an empty string.
+				for (num2 = text.Length - 1; num2 >= num; num2--)
+				{
+					if (text[num2] != ' ' && text[num2] != '\t' && text[num2] != '\r' && text[num2] != '\n')
+					{
+						break;
+					}
+				}
+				if (num > num2)
+				{
+					text = "";
+				}
+				else
+				{
+					// The end index passed here is exclusive. For example, "  ab " gives num 2 and
+					// num2 3, so characters 2 up to 4 are kept, which is "ab".
+					text = BFc.oQ(text, num, num2 + 1);
+				}
+			}
+			string result = text;
+			return result;
+		}
+		
+		public static int gt(Exception exception)
+		{
+			int result = GKa.gv(exception);
+			return result;
+		}
+		
+		/// <summary>
+		/// Picks a code for an exception: the stored code for GKa, the socket error code for
+		/// SocketException, and 700 for anything else.
+		/// </summary>
+		private static int gv(Exception exception)
+		{
+			int result;
+			if (exception is GKa)
+			{
+				result = ((GKa)exception).i();
+			}
+			else if (exception is System.Net.Sockets.SocketException)
+			{
+				result = ((System.Net.Sockets.SocketException)exception).ErrorCode;
+			}
+			else
+			{
+				result = 700;
+			}
+			return result;
+		}
+		
+		/// <summary>
+		/// Picks the message used when wrapping an exception. Messages from exceptions that are not
+		/// GKa get a "System error: " prefix.
+		/// </summary>
+		private static string gd(Exception exception)
+		{
+			string result;
+			if (exception is GKa)
+			{
+				result = ((GKa)exception).J();
+			}
+			else
+			{
+				result = "System error: " + GKa.go(exception);
+			}
+			return result;
+		}
+		
+		private int errorCode = 0;
+		
+		public GKa(Exception inner, int code, string message) : 
+				base(message, inner) {
+			errorCode = code;
+		}
+		
+		public GKa(int code, string message) : 
+				this(null, code, message) {
+		}
+		
+		/// <summary>
+		/// A message without a code gets code 0, which J treats as "No error."
+		/// </summary>
+		public GKa(string message) : 
+				this(0, message) {
+		}
+		
+		/// <summary>
+		/// Copies the code from the wrapped exception, so a non-GKa inner exception gets code 700.
+		/// This calls gv on inner directly, so inner must be non-null.
+		/// </summary>
+		public GKa(Exception inner, string message) : 
+				this(inner, GKa.gv(inner), message) {
+		}
+		
+		public GKa(Exception inner) : 
+				this(inner, GKa.gd(inner)) {
+		}
+		
+		public virtual int i()
+		{
+			int result = errorCode;
+			return result;
+		}
+		
+		public virtual string J()
+		{
+			string result = Message;
+			return result;
+		}
+	}
+
+	internal sealed class GKS : GKa
+	{
+		
+		internal static int i(int code)
+		{
+			int result;
+			// Codes above 3130 are matched in the outer else branch, so adding a case means
+			// putting it in the range whose bounds cover it. Any code not listed here maps to 899.
+			int num = code;
+			if (num <= 3130)
+			{
+				if (num <= 2030)
+				{
+					switch (num)
+					{
+					case 1000:
+						result = 801;
+						return result;
+					case 1010:
+						result = 802;
+						return result;
+					case 2000:
+						result = 651;
+						return result;
+					case 2010:
+						result = 652;
+						return result;
+					case 2020:
+						result = 653;
+						return result;
+					case 2030:
+						result = 654;
+						return result;
+					}
+				}
+				else if (num <= 3090)
+				{
+					switch (num)
+					{
+					case 2040:
+						result = 655;
+						return result;
+					case 3000:
+						result = 803;
+						return result;
+					case 3090:
+						result = 804;
+						return result;
+					}
+				}
+				else
+				{
+					switch (num)
+					{
+					case 3100:
+						result = 805;
+						return result;
+					case 3101:
+						// This code maps into the 100 range rather than the 800 range used by its
+						// neighbours. For example, 3101 gives 106, whose text in J is "Invalid
+						// dollar amount."
+						result = 106;
+						return result;
+					case 3120:
+						result = 807;
+						return result;
+					case 3130:
+						result = 808;
+						return result;
+					}
+				}
+			}
+			else
+			{
+				switch (num)
+				{
+				// Both 3130 and 3140 map to 808, so 808 alone does not show which source code was
+				// seen.
+				case 3140:
+					result = 808;
+					return result;
+				case 3170:
+					result = 819;
+					return result;
+				case 3175:
+					result = 809;
+					return result;
+				case 3180:
+					result = 810;
+					return result;
+				case 3200:
+					result = 811;
+					return result;
+				case 3205:
+					result = 812;
+					return result;
+				case 3220:
+					result = 813;
+					return result;
+				case 3231:
+					result = 814;
+					return result;
+				case 3240:
+					result = 815;
+					return result;
+				case 3250:
+					result = 816;
+					return result;
+				case 3260:
+					result = 817;
+					return result;
+				case 3280:
+					result = 818;
+					return result;
+				}
+			}
+			result = 899;
+			return result;
+		}
+		
+		/// <summary>
+		/// Maps a numeric error code to readable text. Codes 651 to 655 are the targets of i for
+		/// 2000 to 2040, so those two tables must change together.
+		/// </summary>
+		internal static string J(int code)
+		{
+			string result;
+			int num = code;
+			switch (num)
+			{
+			case 0:
+				result = "No error.";
+				break;
+			case 101:
+				result = "String too long.";
+				break;
+			case 102:
+				result = "Tax identity must be in format ##-#######. (If working with the Canadian edition please set QBXMLVersion first.)";
+				break;
+			case 103:
+				result = "Invalid date format.";
+				break;
+			case 104:
+				result = "Invalid value for enumerated field.";
+				break;
+			case 105:
+				result = "Invalid integer.";
+				break;
+			case 106:
+				result = "Invalid dollar amount.";
+				break;
+			case 107:
+				result = "Invalid boolean value (must be 'true' or 'false').";
+				break;
+			case 108:
+				result = "Invalid number.";
+				break;
+			case 109:
+				result = "Valid US address with City, State, Zip must be specified for 1099 Vendors.";
+				break;
+			case 110:
+				result = "Bad string format.";
+				break;
+			default:
+				switch (num)
+				{
+				case 201:
+					result = "Required field unspecified.";
+					break;
+				default:
+					switch (num)
+					{
+					case 301:
+						result = "Array line count must be nonnegative.";
+						break;
+					case 302:
+						result = "Array index out of bounds.";
+						break;
+					case 303:
+						result = "Invalid field index.";
+						break;
+					case 304:
+						result = "Unknown query field.";
+						break;
+					default:
+						switch (num)
+						{
+						case 401:
+							result = "Field not accessible as a special field.";
+							break;
+						case 402:
+							result = "Write access attempted of readonly field.";
+							break;
+						case 403:
+							result = "Read access attempted of writeonly field.";
+							break;
+						default:
+							switch (num)
+							{
+							case 501:
+								result = "Only one of BalanceMinimum and BalanceMaximum may be specified.";
+								break;
+							default:
+								switch (num)
+								{
+								case 601:
+									result = "Could not access QuickBooks.";
+									break;
+								case 602:
+									result = "Could not open specified file.";
+									break;
+								case 603:
+									result = "The version of QuickBooks currently being used is not supported.";
+									break;
+								case 604:
+									result = "QuickBooks has not been installed properly.";
+									break;
+								case 605:
+									result = "The specified file was of an incorrect version.";
+									break;
+								case 606:
+									result = "Could not start QuickBooks. (Possible solution: If QuickBooks is not running you must specify a CompanyFile.)";
+									break;
+								case 607:
+									result = "QuickBooks is open in a mode different than the one requested.";
+									break;
+								case 608:
+									result = "QuickBooks cannot currently be accessed.";
+									break;
+								case 609:
+									result = "An application name must be specified.";
+									break;
+								case 610:
+									result = "A file name must be specified if one is not currently open in QuickBooks.";
+									break;
+								case 611:
+									result = "Access denied.";
+									break;
+								case 612:
+									result = "QuickBooks is busy and cannot open your application in the mode requested.";
+									break;
+								case 613:
+									result = "A company file must be open for this operation.";
+									break;
+								case 699:
+									result = "The connection to QuickBooks has failed for an unknown reason.";
+									break;
+								default:
+									switch (num)
+									{
+									case 701:
+										result = "QuickBooks does not have a record of the specified message.";
+										break;
+									default:
+										if (num == 702)
+										{
+											result = "The object requested does not exist in QuickBooks.";
+										}
+										else
+										{
+											switch (num)
+											{
+											case 651:
+												result = "Authentication failed.";
+												break;
+											case 652:
+												result = "Access not authorized.";
+												break;
+											case 653:
+												result = "Session authentication is required before connecting.";
+												break;
+											case 654:
+												result = "Unsupported signon version.";
+												break;
+											case 655:
+												result = "An internal QuickBooks Online error has occurred.";
+												break;
+											default:
+												// This branch is reached only for codes that no case
+												// above matches. Code 0 is already handled by the
+												// first switch, so in practice this nearly always
+												// yields "Unknown."
+												if (code == 0)
+												{
+													result = "No error.";
+												}
+												else
+												{
+													result = "Unknown.";
+												}
+												break;
+											}
+										}
+										break;
+									}
+									break;
+								}
+								break;
+							}
+							break;
+						}
+						break;
+					}
+					break;
+				}
+				break;
+			}
+			return result;
+		}
+		
+		internal string V = "";
+		
+		/// <summary>
+		/// The default constructor uses code 999 with a generic message, not code 0.
+		/// </summary>
+		public GKS() : 
+				base(999, "Unknown.") {
+		}
+		
+		public GKS(int code, string message) : 
+				base(code, message) {
+		}
+		
+		public GKS(int code, string message, string detail) : 
+				base(code, message) {
+			V = detail;
+		}
+		
+		/// <summary>
+		/// Looks up the message from the code, so an unlisted code produces "Unknown."
+		/// </summary>
+		public GKS(int code) : 
+				base(code, GKS.J(code)) {
+		}
+	}
+
+	internal sealed class GKF : GqB
+	{
+		
+		internal GKF(object owner, string name, string groupName, string xmlName, string groupXmlName, int kind, int addUsage, int modUsage) : 
+				base(owner, name, groupName, xmlName, groupXmlName, kind, addUsage, modUsage)
+		{
+		}
+		
+		/// <summary>
+		/// Creates the list on first use, so the first value parsed needs no list set up
+		/// beforehand.
+		/// </summary>
+		public override void gR(string data)
+		{
+			if (this.T == null)
+			{
+				this.T = new uGy();
+			}
+			this.T.Add(new GMM(data));
+		}
+		
+		/// <summary>
+		/// Returns null rather than throwing when there is no list yet or the index is out of
+		/// range.
+		/// </summary>
+		public GMM F(int index)
+		{
+			GMM result;
+			if (this.T == null)
+			{
+				result = null;
+			}
+			else if (index < 0 || index >= this.T.Count)
+			{
+				result = null;
+			}
+			else
+			{
+				result = (GMM) this.T[index];
+			}
+			return result;
+		}
+	}
+
+	internal sealed class GKq : GqB
+	{
+		
+		internal GKq(object owner, string name, string groupName, string xmlName, string groupXmlName, int kind, int addUsage, int modUsage) : 
+				base(owner, name, groupName, xmlName, groupXmlName, kind, addUsage, modUsage)
+		{
+		}
+		
+		public override void gR(string data)
+		{
+			// Unlike GKF, this assumes T already exists and does not create it.
+			T.Add(new GKK(data));
+		}
+	}
+	
+	internal sealed class GKM : GFM
+	{
+		
+		private GZu idField;
+
+		private GZu timeCreatedField;
+
+		private GZu timeModifiedField;
+
+		private GZu editSequenceField;
+
+		private GZu nameField;
+
+		private GZx isActiveField;
+
+		private GZR priceLevelTypeField;
+
+		private GZu fixedPercentageField;
+
+		private GKq perItemList;
+
+		private GZn currencyField;
+
+		private int lastIndex;
+		
+		internal override string Zo()
+		{
+			string result = "PriceLevel";
+			return result;
+		}
+		
+		public GKM(object owner, object parent) : base(parent)
+		{
+			if (owner is Goj)
+			{
+				exq = (Goj) owner;
+			}
+			ZP();
+		}
+		
+		/// <summary>
+		/// The order in which fields are added to o sets their index positions, and lastIndex
+		/// records the last filled slot, which is 9. Inserting a field means growing the array of
+		/// 10 and keeping that order.
+		/// </summary>
+		protected internal override void ZP()
+		{
+			base.o = new GFZ[10];
+			idField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
+			timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			editSequenceField = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2);
+			nameField = new GZu(this, "", "Name", "Name", 0, 1, 2);
+			isActiveField = new GZx(this, true, "IsActive", "IsActive", 1, 1, 2);
+			priceLevelTypeField = new GZR(this, 0, "PriceLevelType", "PriceLevelType", 2, 2, 0, 2);
+			fixedPercentageField = new GZu(this, "", "FixedPercentage", "PriceLevelFixedPercentage", 1, 1, 2);
+			perItemList = new GKq(this, "PriceLevelPerItem", "", "PriceLevelPerItemRet", "", 1, 1, 2);
+			currencyField = new GZn(this, "", "Currency", "CurrencyRef", 1, 1, 2);
+			// Entry 0 is the empty name, so a value of 0 here means no price level type is set.
+			priceLevelTypeField.F("", 0);
+			priceLevelTypeField.F("FixedPercentage", 1);
+			priceLevelTypeField.F("PerItem", 2);
+			// Currency is limited to QBXMLVersion 8.0 and above.
+			currencyField.h("8.0");
+			currencyField.T();
+			eyx = 0;
+			GFZ[] array = base.o;
+			int num;
+			eyx = (num = eyx) + 1;
+			array[num] = idField;
+			GFZ[] array2 = base.o;
+			eyx = (num = eyx) + 1;
+			array2[num] = timeCreatedField;
+			GFZ[] array3 = base.o;
+			eyx = (num = eyx) + 1;
+			array3[num] = timeModifiedField;
+			GFZ[] array4 = base.o;
+			eyx = (num = eyx) + 1;
+			array4[num] = editSequenceField;
+			GFZ[] array5 = base.o;
+			eyx = (num = eyx) + 1;
+			array5[num] = nameField;
+			GFZ[] array6 = base.o;
+			eyx = (num = eyx) + 1;
+			array6[num] = isActiveField;
+			GFZ[] array7 = base.o;
+			eyx = (num = eyx) + 1;
+			array7[num] = priceLevelTypeField;
+			GFZ[] array8 = base.o;
+			eyx = (num = eyx) + 1;
+			array8[num] = fixedPercentageField;
+			GFZ[] array9 = base.o;
+			eyx = (num = eyx) + 1;
+			array9[num] = perItemList;
+			GFZ[] array10 = base.o;
+			eyx = (num = eyx) + 1;
+			array10[num] = currencyField;
+			lastIndex = eyx - 1;
+			// Starts at 4.0, the lowest version allowed. Going through XI means lower versions are
+			// rejected before the base class sees them.
+			XI("4.0");
+		}
+		
+		public override void XI(string version)
+		{
+			// Throws GKS 752 for any version below 4.0. The component's version can therefore
+			// never drop under 4.0.
+			if (!GFF.l(version, "4.0"))
+			{
+				throw new GKS(752, "The PriceLevel component requires that QBXMLVersion be 4.0 or higher.");
+			}
+			base.XI(version);
+		}
+		
+		public string Ufk()
+		{
+			string result = idField.r();
+			return result;
+		}
+		
+		public bool Ufn()
+		{
+			bool result = isActiveField.F();
+			return result;
+		}
+		
+		public int UfW()
+		{
+			int result = priceLevelTypeField.Q();
+			return result;
+		}
+		
+		public string Ufc()
+		{
+			string result = fixedPercentageField.r();
+			return result;
+		}
+		
+		public string UfS()
+		{
+			string result = nameField.r();
+			return result;
+		}
+		
+		public void F(bool isActive)
+		{
+			isActiveField.F(isActive);
+		}
+		
+		public void M(int priceLevelType)
+		{
+			priceLevelTypeField.p(priceLevelType);
+		}
+		
+		/// <summary>
+		/// Setting a fixed percentage empties the per-item list first, because a price level uses
+		/// one pricing mode or the other.
+		/// </summary>
+		public void A(string percentage)
+		{
+			perItemList.A().Clear();
+			fixedPercentageField.gW(percentage);
+		}
+		
+		public void p(string name)
+		{
+			nameField.gW(name);
+		}
+		
+		public uGy UfH()
+		{
+			uGy result = perItemList.A();
+			return result;
+		}
+		
+		internal override string Zv()
+		{
+			// These closing tags match a query request keyed by ListID and by FullName, each built
+			// from the name Zo returns.
+			string result = "</ListID></" + Zo() + "QueryRq>";
+			return result;
+		}
+		
+		internal override string ZH()
+		{
+			string result = "</FullName></" + Zo() + "QueryRq>";
+			return result;
+		}
+		
+		protected internal override void Xo(GPj item)
+		{
+			perItemList.G(item);
+		}
+	}
+
+	internal sealed class GKK : Gqj, ICloneable
+	{
+		
+		internal GZn f;
+
+		internal GPF F;
+
+		internal GZy D;
+
+		internal GZy k;
+
+		internal GZR j;
+		
+		public GKK()
+		{
+			V("PriceLevelPerItem", 1, 1, 2);
+		}
+		
+		public GKK(string data)
+		{
+			V("PriceLevelPerItem", 1, 1, 2);
+			XW(data);
+		}
+		
+		public object Clone()
+		{
+			object clone = MemberwiseClone();
+			return clone;
+		}
+		
+		public override string UfU()
+		{
+			string result = "<" + T() + ">";
+			return result;
+		}
+		
+		public override string UfR()
+		{
+			string result = "</" + T() + ">";
+			return result;
+		}
+		
+		public override string UfL()
+		{
+			string result = UfU();
+			return result;
+		}
+		
+		public override string Ufj()
+		{
+			string result = UfR();
+			return result;
+		}
+		
+		protected internal override void UfI()
+		{
+			f = new GZn(null, "", "Item", "ItemRef", 1, 0, 2);
+			F = new GPF(null, "", "CustomPrice", "CustomPrice", 1, 1, 2);
+			D = new GZy(null, "", "CustomPricePercent", "CustomPricePercent", 1, 1, 2);
+			k = new GZy(null, "", "AdjustPercentage", "AdjustPercentage", 2, 1, 1);
+			j = new GZR(null, 0, "AdjustRelativeTo", "AdjustRelativeTo", 2, 1, 1, 3);
+			j.F("", 0);
+			j.F("StandardPrice", 1);
+			j.F("Cost", 2);
+			j.F("CurrentCustomPrice", 3);
+			fad = 0;
+			((Gqo)this).o = new GFZ[5];
+			GFZ[] array = ((Gqo)this).o;
+			int num;
+			fad = (num = fad) + 1;
+			array[num] = f;
+			GFZ[] array2 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array2[num] = F;
+			GFZ[] array3 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array3[num] = D;
+			GFZ[] array4 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array4[num] = k;
+			GFZ[] array5 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array5[num] = j;
+		}
+		
+		public override string XS(object context)
+		{
+			// Each per-item line must have either CustomPrice or CustomPricePercent set before it
+			// is written out. Otherwise it throws GKS 201.
+			if (!F.ZX() && !D.ZX())
+			{
+				throw new GKS(201, "You must set either the CustomPrice or CustomPricePercent for each PriceLevel item.");
+			}
+			string result = base.XS(context);
+			return result;
+		}
+		
+		public string i()
+		{
+			string result = f.A();
+			return result;
+		}
+		
+		public string x()
+		{
+			string result = f.F();
+			return result;
+		}
+		
+		public string w()
+		{
+			string result = F.T();
+			return result;
+		}
+		
+		public string Q()
+		{
+			string result = D.C();
+			return result;
+		}
+		
+		public void V(string value)
+		{
+			f.i(value);
+		}
+		
+		public void b(string value)
+		{
+			f.M(value);
+		}
+		
+		/// <summary>
+		/// A non-empty price clears the percent and the adjust fields, so only one pricing form is
+		/// sent. An empty price clears nothing.
+		/// </summary>
+		public void p(string price)
+		{
+			F.A(price);
+			if (price.Length != 0)
+			{
+				k.h("");
+				j.p(0);
+				D.h("");
+			}
+		}
+		
+		/// <summary>
+		/// Setting a percent always clears the price and the adjust fields, even when the percent
+		/// is empty.
+		/// </summary>
+		public void s(string percent)
+		{
+			D.h(percent);
+			k.h("");
+			j.p(0);
+			F.A("");
+		}
+	}
+	
+	internal sealed class GKP : GqZ
+	{
+		
+		internal GKP(object owner, string name, string groupName, string xmlName, string groupXmlName, int kind, int addUsage, int modUsage) : 
+				base(owner, name, groupName, xmlName, groupXmlName, kind, addUsage, modUsage)
+		{
+		}
+		
+		public override void gR(string data)
+		{
+			T.Add(new GPo(data));
+		}
+	}
+
+	internal sealed class GKZ : Gqh
+	{
+		
+		internal GZu n;
+
+		internal GZi o;
+
+		internal GZu fjs;
+
+		internal GZu fjt;
+
+		internal GZu fju;
+
+		internal GZn fjv;
+
+		internal GZn W;
+
+		internal GZu L;
+
+		internal GZV fjw;
+
+		internal GZV fjx;
+
+		internal GZV j;
+
+		internal Gqu fjy;
+
+		internal Gqu fjz;
+
+		internal GZn fka;
+
+		internal GPF fkb;
+
+		internal GZu fkc;
+
+		internal GZu S;
+
+		internal GZx q;
+
+		internal GZn fkd;
+
+		internal GZu fke;
+
+		internal GZn fkf;
+
+		internal GKP T;
+
+		internal GZh fkg;
+
+		internal GZx i;
+
+		internal GZx fkh;
+
+		internal GZx fki;
+
+		internal GZu fkj;
+
+		internal GZu fkk;
+
+		internal GZn fkl;
+
+		internal GZn B;
+		
+		internal override string Zo()
+		{
+			string result = "PurchaseOrder";
+			return result;
+		}
+		
+		internal override int Ufd()
+		{
+			int result = -1;
+			return result;
+		}
+		
+		internal override int UfB()
+		{
+			int result = 30;
+			return result;
+		}
+		
+		protected internal override void ZP()
+		{
+			base.o = new GFZ[36];
+			// The array is filled by explicit index below rather than in sequence, so eyx is set
+			// to 36 up front. Every slot from 0 to 35 is assigned exactly once.
+			eyx = 36;
+			n = new GZu(this, "", "Id", "TxnID", 2, 0, 2);
+			o = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+			fjv = new GZn(this, "", "Vendor", "VendorRef", 1, 1, 2);
+			W = new GZn(this, "", "ShipTo", "ShipToEntityRef", 1, 1, 2);
+			L = new GZu(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+			fjw = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+			fjx = new GZV(this, "", "ExpectedDate", "ExpectedDate", 1, 1, 2);
+			j = new GZV(this, "", "DueDate", "DueDate", 1, 1, 2);
+			T = new GKP(this, "PurchaseOrderLine", "PurchaseOrderLineGroup", "PurchaseOrderLineRet", "PurchaseOrderLineGroupRet", 0, 1, 2);
+			fjy = new Gqu(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
+			fjz = new Gqu(this, "", "VendorAddress", "VendorAddress", 1, 1, 2);
+			fka = new GZn(this, "", "ShipMethod", "ShipMethodRef", 1, 1, 2);
+			fkb = new GPF(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
+			fkc = new GZu(this, "", "Memo", "Memo", 1, 1, 2, 4095);
+			S = new GZu(this, "", "VendorMessage", "VendorMsg", 1, 1, 2, 99);
+			q = new GZx(this, true, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
+			fkd = new GZn(this, "", "Terms", "TermsRef", 1, 1, 2);
+			fjs = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			fjt = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			fju = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+			fke = new GZu(this, "", "FOB", "FOB", 1, 1, 2, 13);
+			fkf = new GZn(this, "", "Class", "ClassRef", 1, 1, 2);
+			fba = new GZq(this, "LinkedTxnList", "", "LinkedTxn", "", 2, 2, 0);
+			base.q = new GPF(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
+			base.w = new GPF(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
+			fbb = new GZu(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+			t = new GZn(this, "", "Template", "TemplateRef", 1, 1, 2);
+			fkg = new GZh(this, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
+			i = new GZx(this, false, "IsFullyReceived", "IsFullyReceived", 2, 2, 0);
+			fkh = new GZx(this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
+			fki = new GZx(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+			fkl = new GZn(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+			((GqV)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+			fkj = new GZu(this, "", "Other1", "Other1", 1, 1, 2);
+			fkk = new GZu(this, "", "Other2", "Other2", 1, 1, 2);
+			B = new GZn(this, "", "Currency", "CurrencyRef", 2, 2, 0);
+			// Tax totals and the first exchange rate start at CA2.0. The x calls further down
+			// attach CA3.0 to the same three fields.
+			base.q.h("CA2.0");
+			base.w.h("CA2.0");
+			fbb.h("CA2.0");
+			t.h("3.0");
+			((GqV)this).V.h("8.0");
+			fkj.h("6.0");
+			fkk.h("6.0");
+			fkh.h("6.0");
+			fki.h("6.0");
+			fkl.h("6.0");
+			base.q.x("CA3.0");
+			base.w.x("CA3.0");
+			fbb.x("CA3.0");
+			B.h("8.0");
+			// Currency is read-only here: its add and modify usage are 2 and 0, unlike the
+			// writable currency on PriceLevel.
+			B.T();
+			base.o[0] = n;
+			base.o[4] = o;
+			base.o[5] = fjv;
+			base.o[7] = W;
+			base.o[10] = L;
+			base.o[9] = fjw;
+			base.o[15] = fjx;
+			base.o[14] = j;
+			// Slot 30 holds the line list, matching the value 30 returned by UfB.
+			base.o[30] = T;
+			base.o[12] = fjy;
+			base.o[11] = fjz;
+			base.o[16] = fka;
+			base.o[19] = fkb;
+			base.o[20] = B;
+			base.o[21] = fkc;
+			base.o[22] = S;
+			base.o[23] = q;
+			base.o[13] = fkd;
+			base.o[1] = fjs;
+			base.o[2] = fjt;
+			base.o[3] = fju;
+			base.o[17] = fke;
+			base.o[6] = fkf;
+			base.o[31] = fba;
+			base.o[32] = base.q;
+			base.o[33] = base.w;
+			base.o[34] = fbb;
+			base.o[8] = t;
+			base.o[18] = fkg;
+			base.o[24] = fkh;
+			base.o[25] = fki;
+			base.o[26] = fkl;
+			base.o[27] = fkj;
+			base.o[28] = fkk;
+			base.o[29] = ((GqV)this).V;
+			base.o[35] = i;
+		}
+		
+		public GKZ(object owner, object parent) : base(parent)
+		{
+			if (owner is Gou)
+			{
+				exq = (Gou) owner;
+			}
+			ZP();
+		}
+		
+		public string u()
+		{
+			string result = n.r();
+			return result;
+		}
+		
+		public string s()
+		{
+			string result = fjv.A();
+			return result;
+		}
+		
+		public string w()
+		{
+			string result = fjv.F();
+			return result;
+		}
+		
+		public string G()
+		{
+			string result = W.A();
+			return result;
+		}
+		
+		public string V()
+		{
+			string result = W.F();
+			return result;
+		}
+		
+		public string l()
+		{
+			string result = L.r();
+			return result;
+		}
+		
+		public string F()
+		{
+			string result = fjw.r();
+			return result;
+		}
+		
+		public string N()
+		{
+			string result = fjx.r();
+			return result;
+		}
+		
+		public string M()
+		{
+			string result = j.r();
+			return result;
+		}
+		
+		public string b()
+		{
+			string result = fjy.z();
+			return result;
+		}
+		
+		public string Q()
+		{
+			string result = fjz.z();
+			return result;
+		}
+		
+		public string C()
+		{
+			string result = fka.A();
+			return result;
+		}
+		
+		public string e()
+		{
+			string result = fka.F();
+			return result;
+		}
+		
+		public string y()
+		{
+			string result = fkb.T();
+			return result;
+		}
+		
+		public string uk()
+		{
+			string result = fkc.r();
+			return result;
+		}
+		
+		public string uu()
+		{
+			string result = S.r();
+			return result;
+		}
+		
+		public bool us()
+		{
+			bool result = q.F();
+			return result;
+		}
+		
+		public string uw()
+		{
+			string result = fkd.A();
+			return result;
+		}
+		
+		public string ua()
+		{
+			string result = fkd.F();
+			return result;
+		}
+		
+		public int ut()
+		{
+			int result = fkg.h();
+			return result;
+		}
+		
+		public override uGy UfP()
+		{
+			uGy result = T.A();
+			return result;
+		}
+		
+		public uGy uP()
+		{
+			uGy result = fba.A();
+			return result;
+		}
+		
+		public bool uH()
+		{
+			bool result = i.F();
+			return result;
+		}
+		
+		public string uG()
+		{
+			string result = fkj.r();
+			return result;
+		}
+		
+		public string uV()
+		{
+			string result = fkk.r();
+			return result;
+		}
+		
+		public void M(string value)
+		{
+			fjv.M(value);
+		}
+		
+		public void V(string value)
+		{
+			fjv.i(value);
+		}
+		
+		public void N(string value)
+		{
+			W.M(value);
+		}
+		
+		public void y(string value)
+		{
+			W.i(value);
+		}
+		
+		public void e(string value)
+		{
+			L.gW(value);
+		}
+		
+		public void C(string value)
+		{
+			fjw.gW(value);
+		}
+		
+		public void A(string value)
+		{
+			fjx.gW(value);
+		}
+		
+		public void b(string value)
+		{
+			j.gW(value);
+		}
+		
+		public void qM(string value)
+		{
+			fjy.ii(value);
+		}
+		
+		public void qV(string value)
+		{
+			fjz.ii(value);
+		}
+		
+		public void qN(string value)
+		{
+			fka.M(value);
+		}
+		
+		public void qy(string value)
+		{
+			fka.i(value);
+		}
+		
+		public void qe(string value)
+		{
+			fkc.gW(value);
+		}
+		
+		public void qC(string value)
+		{
+			S.gW(value);
+		}
+		
+		public void qA(bool value)
+		{
+			q.F(value);
+		}
+		
+		public void qb(string value)
+		{
+			fkd.M(value);
+		}
+		
+		public void SM(string value)
+		{
+			fkd.i(value);
+		}
+		
+		public void SV(int value)
+		{
+			fkg.i(value);
+		}
+		
+		public void SN(string value)
+		{
+			fkj.V(value);
+		}
+		
+		public void Sy(string value)
+		{
+			fkk.V(value);
+		}
+		
+		/// <summary>
+		/// Modifying a purchase order requires QBXMLVersion 2.1 or higher and throws GKS 752
+		/// otherwise.
+		/// </summary>
+		protected internal override void Zk()
+		{
+			if (!((GFF)this).D("2.1"))
+			{
+				throw new GKS(752, "QBXMLVersion must be 2.1 or higher to modify Purchase Orders.");
+			}
+		}
+		
+		/// <summary>
+		/// Handles the per-line special fields by the index carried in the request and passes every
+		/// other field to the base class. The index is not range-checked, so a bad index raises the
+		/// list's own exception.
+		/// </summary>
+		protected internal override string Hj(BFR request)
+		{
+			string result;
+			if (request.K("LineItems.InventorySiteLocationId"))
+			{
+				int index = request.N();
+				if (request.A())
+				{
+					result = ((GPo) T.A()[index]).u();
+				}
+				else
+				{
+					((Gql) T.A()[index]).D(request.V());
+					result = "";
+				}
+			}
+			else if (request.K("LineItems.InventorySiteLocationName"))
+			{
+				int index2 = request.N();
+				if (request.A())
+				{
+					result = ((GPo) T.A()[index2]).C();
+				}
+				else
+				{
+					((GPo) T.A()[index2]).p(request.V());
+					result = "";
+				}
+			}
+			else if (request.A() && request.K("LineItems.IsPrintItemsInGroup"))
+			{
+				// IsPrintItemsInGroup and TotalAmount are only handled here on reads. Writes to
+				// them fall through to the base class.
+				result = string.Concat(((GPo) T.A()[request.N()]).s());
+			}
+			else if (request.A() && request.K("LineItems.TotalAmount"))
+			{
+				result = ((GPo) T.A()[request.N()]).l();
+			}
+			else
+			{
+				result = base.Hj(request);
+			}
+			return result;
+		}
+	}
+
+	internal sealed class GPo : GqG
+	{
+		
+		private GZh isManuallyClosedField;
+
+		private GZu partNumberField;
+
+		private GZy receivedQuantityField;
+
+		private GZx isPrintItemsInGroupField;
+
+		private GPF totalAmountField;
+		
+		public GPo()
+		{
+			V("PurchaseOrderLine", 1, 1, 2);
+		}
+		
+		/// <summary>
+		/// Keeps the raw data after parsing, in W.
+		/// </summary>
+		public GPo(string data)
+		{
+			V("PurchaseOrderLine", 1, 1, 2);
+			XW(data);
+			((GqW)this).W = data;
+		}
+		
+		/// <summary>
+		/// The base fields are created first, and this list then orders all 22 fields. That order
+		/// sets their index positions, and fad ends at 22.
+		/// </summary>
+		protected internal override void UfI()
+		{
+			base.UfI();
+			isManuallyClosedField = new GZh(null, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
+			partNumberField = new GZu(null, "", "PartNumber", "ManufacturerPartNumber", 1, 1, 2);
+			receivedQuantityField = new GZy(null, "", "ReceivedQuantity", "ReceivedQuantity", 2, 2, 0);
+			totalAmountField = new GPF(null, "", "TotalAmount", "TotalAmount", 1, 1, 0);
+			isPrintItemsInGroupField = new GZx(null, false, "IsPrintItemsInGroup", "IsPrintItemsInGroup", 1, 1, 0);
+			// ManufacturerPartNumber requires QBXMLVersion 7.0.
+			partNumberField.h("7.0");
+			fad = 0;
+			((Gqo)this).o = new GFZ[22];
+			GFZ[] array = ((Gqo)this).o;
+			int num;
+			fad = (num = fad) + 1;
+			array[num] = fae;
+			GFZ[] array2 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array2[num] = ((Gql)this).o;
+			GFZ[] array3 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array3[num] = ((Gqj)this).o;
+			GFZ[] array4 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array4[num] = partNumberField;
+			GFZ[] array5 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array5[num] = fak;
+			GFZ[] array6 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array6[num] = faf;
+			GFZ[] array7 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array7[num] = ((Gqj)this).W;
+			GFZ[] array8 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array8[num] = j;
+			GFZ[] array9 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array9[num] = isPrintItemsInGroupField;
+			GFZ[] array10 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array10[num] = totalAmountField;
+			GFZ[] array11 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array11[num] = P;
+			GFZ[] array12 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array12[num] = fai;
+			GFZ[] array13 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array13[num] = fan;
+			GFZ[] array14 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array14[num] = ((Gql)this).j;
+			GFZ[] array15 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array15[num] = ((Gql)this).l;
+			GFZ[] array16 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array16[num] = far;
+			GFZ[] array17 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array17[num] = faj;
+			GFZ[] array18 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array18[num] = receivedQuantityField;
+			GFZ[] array19 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array19[num] = isManuallyClosedField;
+			GFZ[] array20 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array20[num] = B;
+			GFZ[] array21 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array21[num] = fas;
+			GFZ[] array22 = ((Gqo)this).o;
+			fad = (num = fad) + 1;
+			array22[num] = H;
+		}
+		
+		public string V()
+		{
+			string result = partNumberField.r();
+			return result;
+		}
+		
+		public int b()
+		{
+			int result = isManuallyClosedField.h();
+			return result;
+		}
+		
+		public string p()
+		{
+			string result = receivedQuantityField.C();
+			return result;
+		}
+		
+		public bool s()
+		{
+			bool result = isPrintItemsInGroupField.F();
+			return result;
+		}
+		
+		public string l()
+		{
+			string result = totalAmountField.T();
+			return result;
+		}
+		
+		/// <summary>
+		/// io runs before each change to a field.
+		/// </summary>
+		public void A(string partNumber)
+		{
+			io();
+			partNumberField.V(partNumber);
+		}
+		
+		public void M(int isManuallyClosed)
+		{
+			io();
+			isManuallyClosedField.i(isManuallyClosed);
+		}
+	}
+}

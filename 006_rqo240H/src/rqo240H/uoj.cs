@@ -1,0 +1,900 @@
+using System;
+using System.Threading;
+namespace rqo240H
+{
+	internal sealed class uoj: WM
+	{
+		private string requestXml;
+		private string applicationId;
+		private string applicationName;
+		private string companyFile;
+		private string result;
+		internal string o = "";
+		private string qbxmlVersion = "";
+		private string recordToFile = "";
+		private string postUrl = "";
+		private string connectorUrl;
+		private string user;
+		private string password;
+		private bool cancelled;
+		private int timeout;
+		private int interactionType;
+		private int connectionMode;
+		private int closeDelay;
+		private GTa component;
+		private byte[] trustedCertificate;
+		public void V(int flags)
+		{
+			authFlags = flags;
+		}
+		public int M()
+		{
+			return authFlags;
+		}
+		public void b(bool value)
+		{
+			openFlag = value;
+		}
+		public bool w()
+		{
+			return openFlag;
+		}
+		public void p(string value)
+		{
+			userAgent = value;
+		}
+		public string i()
+		{
+			return userAgent;
+		}
+		private object syncRoot;
+		private System.Threading.Thread worker;
+		private string userAgent = "Sample Vendor QuickBooks Integrator - www.vendor.example";
+		private int pendingAction = 0;
+		private int authFlags = 0;
+		private bool openFlag = false;
+		private int unattendedModePref = 2;
+		public void s(string value)
+		{
+			value = value == null ? "" : value.ToLower(System.Globalization.CultureInfo.InvariantCulture);
+			if (value.Equals("umpoptional"))
+			{
+				unattendedModePref = 2;
+			}
+			else if (value.Equals("umprequired"))
+			{
+				unattendedModePref = 1;
+			}
+		}
+		public string s()
+		{
+			switch (unattendedModePref)
+			{
+				case 2:
+					return "umpOptional";
+				case 1:
+					return "umpRequired";
+				default:
+					return "umpOptional";
+			}
+		}
+		private int personalDataPref = 2;
+		public void l(string value)
+		{
+			value = value == null ? "" : value.ToLower(System.Globalization.CultureInfo.InvariantCulture);
+			if (value.Equals("pdpnotneeded"))
+			{
+				personalDataPref = 3;
+			}
+			else if (value.Equals("pdpoptional"))
+			{
+				personalDataPref = 2;
+			}
+			else if (value.Equals("pdprequired"))
+			{
+				personalDataPref = 1;
+			}
+		}
+		public string p()
+		{
+			switch (personalDataPref)
+			{
+				case 3:
+					return "pdpNotNeeded";
+				case 2:
+					return "pdpOptional";
+				case 1:
+					return "pdpRequired";
+				default:
+					return "pdpOptional";
+			}
+		}
+		private bool pointOfSale = false;
+		public void M(bool value)
+		{
+			pointOfSale = value;
+		}
+		public bool K()
+		{
+			return pointOfSale;
+		}
+		private string posVersion = "11";
+		public void i(string value)
+		{
+			posVersion = value;
+		}
+		public string G()
+		{
+			return posVersion;
+		}
+		private string posComputerName = "";
+		public void N(string value)
+		{
+			posComputerName = value;
+		}
+		public string b()
+		{
+			return posComputerName;
+		}
+		private bool posPractice = false;
+		public void e(bool value)
+		{
+			posPractice = value;
+		}
+		public bool x()
+		{
+			return posPractice;
+		}
+		private bool connectFlag = false;
+		private bool acceptAnyCertificate = false;
+		private int delayAfterOpen = 0;
+		public int T()
+		{
+			return delayAfterOpen;
+		}
+		public void D(int value)
+		{
+			delayAfterOpen = value;
+		}
+		public void u(string value)
+		{
+			recordToFile = value;
+		}
+		public string J()
+		{
+			return recordToFile;
+		}
+		private bool allowForceClose = false;
+		public void r(bool value)
+		{
+			allowForceClose = value;
+		}
+		public bool ML()
+		{
+			return allowForceClose;
+		}
+		public uoj()
+		{
+		}
+		public uoj(object lockObject, object owner)
+		{
+			syncRoot = lockObject;
+			SetComponent(owner);
+		}
+		public int MM()
+		{
+			return persistentTimeout / 1000;
+		}
+		public void O(int seconds)
+		{
+			persistentTimeout = seconds * 1000;
+		}
+		public int Mw()
+		{
+			return connectionTimeout / 1000;
+		}
+		public void y(int seconds)
+		{
+			connectionTimeout = seconds * 1000;
+		}
+		private bool running = false;
+		private uoh processor = null;
+		private string ticket = "";
+		public string Ma()
+		{
+			return ticket;
+		}
+		private string lastError = "";
+		private void StartWorker()
+		{
+			pendingAction = 0;
+			running = true;
+			worker = new System.Threading.Thread(new System.Threading.ThreadStart(this.MK));
+			worker.ApartmentState = System.Threading.ApartmentState.STA;
+			worker.Start();
+		}
+		private string WaitForResult()
+		{
+			lock (syncRoot)
+			{
+				BFy.i(syncRoot);
+				while (pendingAction != 0)
+				{
+					component.Ho(100);
+				}
+			}
+			if (cancelled)
+			{
+				return "Error: " + 12345;
+			}
+			return result;
+		}
+		private int persistentTimeout = 0;
+		private int persistentDeadline = 0;
+		private int connectionTimeout = 0;
+		private int connectionDeadline = 0;
+		private void SetComponent(object owner)
+		{
+			if (owner is GTa)
+			{
+				component = (GTa) owner;
+			}
+			else
+			{
+				component = null;
+			}
+		}
+		private void Log(string message)
+		{
+			if (component != null && component is GFF)
+			{
+				((GFF) component).ho(message);
+			}
+		}
+		private bool IsVerbose()
+		{
+			if (component != null && component is GFF)
+			{
+				return ((GFF) component).b();
+			}
+			return false;
+		}
+		public string V(string request, string url)
+		{
+			cancelled = false;
+			requestXml = request;
+			postUrl = url;
+			StartWorker();
+			pendingAction = 5;
+			WaitForResult();
+			running = false;
+			return result;
+		}
+		public string T(string request, int interaction, string url, string userName, string userPassword, int timeoutSeconds, string appId, string appName, string file, int mode, int delay, string version, byte[] certificate, bool acceptAny)
+		{
+			cancelled = false;
+			requestXml = request;
+			interactionType = interaction;
+			connectorUrl = url;
+			user = userName;
+			password = userPassword;
+			timeout = timeoutSeconds;
+			applicationId = appId;
+			applicationName = appName;
+			companyFile = file;
+			connectionMode = mode;
+			closeDelay = delay;
+			qbxmlVersion = version;
+			trustedCertificate = certificate;
+			acceptAnyCertificate = acceptAny;
+			StartWorker();
+			pendingAction = 2;
+			WaitForResult();
+			running = false;
+			return result;
+		}
+		public string t(string request, int interaction, string appId, string appName, string file, int mode, bool flag, int delay, string version)
+		{
+			cancelled = false;
+			if (NeedsReconnect(interaction, appId, appName, file, mode, version))
+			{
+				Log("Need to close old persistent connection.");
+				this.Mx();
+			}
+			requestXml = request;
+			interactionType = interaction;
+			applicationId = appId;
+			applicationName = appName;
+			companyFile = file;
+			connectionMode = mode;
+			closeDelay = delay;
+			qbxmlVersion = version;
+			connectFlag = flag;
+			if (ticket.Equals(""))
+			{
+				StartWorker();
+			}
+			if (interaction == 101)
+			{
+				pendingAction = 3;
+			}
+			else if (interaction == 102)
+			{
+				pendingAction = 4;
+			}
+			else
+			{
+				pendingAction = 1;
+			}
+			WaitForResult();
+			if (ticket.Equals(""))
+			{
+				running = false;
+			}
+			return result;
+		}
+		public void Mp()
+		{
+			cancelled = true;
+			worker.Interrupt();
+		}
+		public void MK()
+		{
+			lock (syncRoot)
+			{
+				while (running)
+				{
+					if (pendingAction != 0)
+					{
+						switch (pendingAction)
+						{
+							case 1:
+								result = ProcessRequest();
+								break;
+							case 2:
+								result = PostToRemoteConnector();
+								break;
+							case 3:
+								result = Mf();
+								break;
+							case 4:
+								this.Mx();
+								break;
+							case 5:
+								result = PostHttp();
+								break;
+						}
+						pendingAction = 0;
+					}
+					BFy.i(syncRoot);
+					BFy.T(syncRoot, 100);
+				}
+			}
+		}
+		private void EnsureProcessor()
+		{
+			if (!pointOfSale)
+			{
+				int current = 0;
+				if (processor != null)
+				{
+					if (processor is uoD)
+					{
+						current = 1;
+					}
+					else if (processor is uWW)
+					{
+						current = 2;
+					}
+				}
+				int required = 1;
+				if (GFF.l(qbxmlVersion, "3.0"))
+				{
+					required = 2;
+				}
+				if (qbxmlVersion.Length == 0)
+				{
+					required = 2;
+				}
+				if (current >= required)
+				{
+					return;
+				}
+				if (processor != null)
+				{
+					this.Mx();
+				}
+				if (required == 1)
+				{
+					processor = new uoD();
+				}
+				else if (required == 2)
+				{
+					processor = new uWW();
+				}
+			}
+			else
+			{
+				if (processor != null && !(processor is uoy))
+				{
+					this.Mx();
+					processor = null;
+				}
+				if (processor == null)
+				{
+					processor = new uoy();
+				}
+			}
+		}
+		public void Mb()
+		{
+			if (persistentTimeout != 0 && persistentDeadline != 0 && ticket.Length != 0 && System.Environment.TickCount > persistentDeadline)
+			{
+				Log("QuickBooks persistent connection timeout. Closing the connection/session.");
+				this.Mx();
+			}
+		}
+		public void Mq()
+		{
+			if (connectionTimeout != 0 && connectionDeadline != 0 && ticket.Length != 0 && System.Environment.TickCount > connectionDeadline)
+			{
+				Log("QuickBooks connection timeout. Closing the connection/session.");
+				this.Mx();
+			}
+		}
+		private bool NeedsReconnect(int interaction, string appId, string appName, string file, int mode, string version)
+		{
+			if (ticket.Length == 0)
+			{
+				return false;
+			}
+			if (interaction == 102)
+			{
+				return false;
+			}
+			if (!appId.Equals(applicationId))
+			{
+				return true;
+			}
+			if (!appName.Equals(applicationName))
+			{
+				return true;
+			}
+			if (!file.Equals(companyFile))
+			{
+				return true;
+			}
+			if (mode != connectionMode)
+			{
+				return true;
+			}
+			if (!pointOfSale)
+			{
+				int current = 0;
+				if (processor != null)
+				{
+					if (processor is uoD)
+					{
+						current = 1;
+					}
+					else if (processor is uWW)
+					{
+						current = 2;
+					}
+				}
+				int required = 1;
+				if (GFF.l(qbxmlVersion, "3.0"))
+				{
+					required = 2;
+				}
+				if (qbxmlVersion.Length == 0)
+				{
+					required = 2;
+				}
+				if (current < required)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+		private void ResetTimeouts()
+		{
+			if (persistentTimeout > 0)
+			{
+				persistentDeadline = System.Environment.TickCount + persistentTimeout;
+			}
+			else
+			{
+				persistentDeadline = 0;
+			}
+			if (connectionTimeout > 0)
+			{
+				connectionDeadline = System.Environment.TickCount + connectionTimeout;
+			}
+			else
+			{
+				connectionDeadline = 0;
+			}
+		}
+		public string Mf()
+		{
+			EnsureProcessor();
+			lastError = "";
+			processor.ZU(authFlags);
+			processor.ZR(openFlag);
+			processor.ZL(unattendedModePref);
+			processor.Zj(personalDataPref);
+			processor.Za(connectFlag);
+			if (pointOfSale)
+			{
+				processor.ZY(posVersion);
+				processor.Zm(posPractice);
+				if (posComputerName.Length > 0)
+				{
+					processor.ZI(posComputerName);
+				}
+			}
+			string appId = applicationId;
+			if (pointOfSale && appId.Length == 0)
+			{
+				appId = "POSAppID";
+			}
+			processor.vW(appId, applicationName);
+			if (processor.UfX() != 0)
+			{
+				if (!this.K())
+				{
+					lastError = "Error: " + processor.UfX();
+				}
+				else
+				{
+					lastError = "Error: " + processor.UfX() + " " + processor.Ufq();
+				}
+				processor = null;
+				return lastError;
+			}
+			Log("Connection to QuickBooks opened.");
+			ticket = processor.vc(companyFile, connectionMode);
+			if (processor.UfX() != 0)
+			{
+				if (!this.K())
+				{
+					lastError = "Error: " + processor.UfX();
+				}
+				else
+				{
+					lastError = "Error: " + processor.UfX() + " " + processor.Ufq();
+				}
+				processor.UfE();
+				processor = null;
+				return lastError;
+			}
+			if (delayAfterOpen > 0)
+			{
+				System.Threading.Thread.Sleep(delayAfterOpen);
+			}
+			Log("Session with company file opened.");
+			return "";
+		}
+		public void Mx()
+		{
+			if (!ticket.Equals(""))
+			{
+				lastError = "";
+				processor.gg(ticket);
+				Log("Session with company file closed.");
+				processor.UfE();
+				Log("Connection to QuickBooks closed.");
+				ticket = "";
+				persistentDeadline = 0;
+				connectionDeadline = 0;
+				if (closeDelay > 0)
+				{
+					System.Threading.Thread.Sleep(closeDelay);
+				}
+				processor.UfH();
+			}
+		}
+		private string ProcessRequest()
+		{
+			string response = "";
+			bool closeAfter = ticket.Equals("");
+			if (interactionType == 106)
+			{
+				if (companyFile.Length > 0)
+				{
+					string savedFile = companyFile;
+					companyFile = "";
+					interactionType = 1;
+					string currentFile = ProcessRequest();
+					interactionType = 106;
+					companyFile = savedFile;
+					if (!currentFile.Contains("Error:"))
+					{
+						savedFile = savedFile.Replace('/', '\\');
+						if (!currentFile.Equals(savedFile))
+						{
+							return "1";
+						}
+					}
+				}
+				return "0";
+			}
+			if (interactionType == 1)
+			{
+				companyFile = "";
+			}
+			EnsureProcessor();
+			if (ticket.Equals("") && interactionType != 102)
+			{
+				if (!Mf().Equals(""))
+				{
+					return lastError;
+				}
+			}
+			Log("Posting data to QuickBooks request processor.");
+			switch (interactionType)
+			{
+				case 0:
+					if (IsVerbose())
+					{
+						Log(requestXml);
+					}
+					response = processor.vS(ticket, requestXml);
+					ResetTimeouts();
+					if (closeAfter && persistentTimeout > 0)
+					{
+						closeAfter = false;
+					}
+					break;
+				case 1:
+					response = processor.gZ(ticket);
+					ResetTimeouts();
+					if (closeAfter && persistentTimeout > 0)
+					{
+						closeAfter = false;
+					}
+					break;
+				case 103:
+					int major = processor.Ufg();
+					int minor = processor.UfZ();
+					if (minor != -1 && major != -1)
+					{
+						response = major + "." + minor;
+					}
+					else
+					{
+						response = "Unable to determine Request Processor DLL version.";
+					}
+					ResetTimeouts();
+					if (closeAfter && persistentTimeout > 0)
+					{
+						closeAfter = false;
+					}
+					break;
+				case 104:
+					response = processor.Zf(ticket);
+					ResetTimeouts();
+					if (closeAfter && persistentTimeout > 0)
+					{
+						closeAfter = false;
+					}
+					break;
+				default:
+					response = "";
+					break;
+			}
+			Log("Response received from QuickBooks request processor.");
+			if (processor.UfX() != 0)
+			{
+				response = "Error: " + processor.UfX();
+			}
+			if (closeAfter)
+			{
+				this.Mx();
+			}
+			if (IsVerbose())
+			{
+				Log(response);
+			}
+			return response;
+		}
+		private string PostToRemoteConnector()
+		{
+			string response;
+			try
+			{
+				GTq http = new GTq(this, new object());
+				try
+				{
+					http.Xv("*");
+				}
+				catch (GKa)
+				{
+				}
+				http.En(user);
+				http.EW(password);
+				http.Hm(timeout != 0 ? timeout : 30);
+				if (userAgent != null && userAgent.Length > 0)
+				{
+					http.Cm(userAgent);
+				}
+				string headers = "";
+				headers += "X-AcctSyncVersion: 1.0.2\r\n";
+				headers = headers + "X-AcctSyncInteractionType: " + interactionType + "\r\n";
+				if (applicationId != null && !applicationId.Equals(""))
+				{
+					headers = headers + "X-AcctSyncApplicationId: " + applicationId + "\r\n";
+				}
+				headers = headers + "X-AcctSyncApplicationName: " + applicationName + "\r\n";
+				if (companyFile != null && !companyFile.Equals(""))
+				{
+					headers = headers + "X-AcctSyncCompanyFile: " + companyFile + "\r\n";
+				}
+				headers = headers + "X-AcctSyncConnectionMode: " + connectionMode + "\r\n";
+				headers = headers + "X-QBXMLVersion: " + qbxmlVersion + "\r\n";
+				headers = headers + "X-QBPOS: " + (this.K() ? "True" : "False") + "\r\n";
+				if (this.K())
+				{
+					headers = headers + "X-QBPOSPractice: " + (this.x() ? "True" : "False") + "\r\n";
+					headers = headers + "X-QBPOSVersion: " + this.G() + "\r\n";
+				}
+				if (T() > 0)
+				{
+					headers = headers + "X-DelayAfterOpen: " + T() + "\r\n";
+				}
+				headers = headers + "X-AcctSyncMIC: " + GMK.x(requestXml);
+				if (authFlags != 0)
+				{
+					headers = headers + "\r\nX-AcctSyncAuthFlags: " + authFlags;
+				}
+				headers = headers + "\r\nX-AllowForceClose: " + (ML() ? "True" : "False");
+				http.ES(headers);
+				if (recordToFile != null && !recordToFile.Equals(""))
+				{
+					http.Hj("RecordToFile=\"" + recordToFile + "\"");
+				}
+				if (component != null && component is GFF)
+				{
+					http.sk().G(((GFF) component).P);
+					http.sk().u(((GFF) component).L);
+					http.sk().T(((GFF) component).eyn);
+					http.sk().V(((GFF) component).B);
+					http.sk().i(((GFF) component).j);
+					http.PN().w(((GFF) component).eyo);
+					http.PN().Q(((GFF) component).eyp);
+					http.PN().C(((GFF) component).eyq);
+					http.PN().r(((GFF) component).eyr);
+					http.PN().M(((GFF) component).Z);
+					http.PN().u(((GFF) component).gk);
+					http.HW(((GFF) component).gg);
+					http.Hc(((GFF) component).eys);
+				}
+				http.pJ(BFc.AZ(requestXml));
+				http.Cv(0L);
+				Log("Posting data to Remote Connector.");
+				if (IsVerbose())
+				{
+					Log(requestXml);
+				}
+				http.O(connectorUrl);
+				Log("Response received from Remote Connector.");
+				byte[] data = http.NO();
+				if (IsVerbose())
+				{
+					Log(this.K() ? BFc.AM(data) : BFc.Ao(data));
+				}
+				if (data.Length > 1 && data[data.Length - 1] == 10 && data[data.Length - 2] == 13)
+				{
+					if (!this.K())
+					{
+						response = BFc.oF(data, 0, data.Length - 2);
+					}
+					else
+					{
+						response = BFc.ow(data, 0, data.Length - 2);
+					}
+				}
+				else if (!this.K())
+				{
+					response = BFc.Ao(data);
+				}
+				else
+				{
+					response = BFc.AM(data);
+				}
+			}
+			catch (System.Exception ex)
+			{
+				string message = GKa.go(ex);
+				string prefix = "517 Server Error: ";
+				int index = message.IndexOf(prefix, System.StringComparison.Ordinal);
+				if (index != -1)
+				{
+					message = BFc.oQ(message, 0, index) + BFc.uF(message, index + prefix.Length);
+				}
+				o = message;
+				response = "Error: -4";
+			}
+			return response;
+		}
+		private string PostHttp()
+		{
+			GTq http = null;
+			string response;
+			try
+			{
+				if (IsVerbose())
+				{
+					Log("Posting Data.");
+					Log(requestXml);
+				}
+				http = new GTq(this, new object());
+				http.pJ(BFc.AZ(requestXml));
+				http.Cv(0L);
+				int httpTimeout = ((GTa)(GFF) component).L;
+				http.Hm(httpTimeout != 0 ? httpTimeout : 30);
+				http.Ek("");
+				if (recordToFile != null && !recordToFile.Equals(""))
+				{
+					http.Hj("RecordToFile=\"" + recordToFile + "\"");
+				}
+				if (component != null && component is GFF)
+				{
+					http.sk().G(((GFF) component).P);
+					http.sk().u(((GFF) component).L);
+					http.sk().T(((GFF) component).eyn);
+					http.sk().V(((GFF) component).B);
+					http.sk().i(((GFF) component).j);
+					http.PN().w(((GFF) component).eyo);
+					http.PN().Q(((GFF) component).eyp);
+					http.PN().C(((GFF) component).eyq);
+					http.PN().r(((GFF) component).eyr);
+					http.PN().M(((GFF) component).Z);
+					http.PN().u(((GFF) component).gk);
+				}
+				http.O(postUrl);
+				if (IsVerbose())
+				{
+					Log("Received Response.");
+					Log(BFc.Ao(http.NO()));
+				}
+				response = BFc.Ao(http.NO());
+			}
+			catch (GKa ex)
+			{
+				string text = BFc.Ao(http.NO());
+				if (text.Length > 500)
+				{
+					text = BFc.oQ(text, 0, 500);
+				}
+				o = ex.J() + ": " + text;
+				response = "Error: -4";
+			}
+			return response;
+		}
+		public void m(string text)
+		{
+			if (component != null && component is GFF)
+			{
+				((GFF) component).hE(text);
+			}
+		}
+		public void f(byte[] certificate, string subject, string issuer, string status, bool[] accept)
+		{
+			if (trustedCertificate != null && BFc.y(certificate, trustedCertificate))
+			{
+				accept[0] = true;
+			}
+			if (acceptAnyCertificate)
+			{
+				accept[0] = true;
+			}
+			if (component != null && component is GFF)
+			{
+				((GFF) component).K(certificate, subject, issuer, status, accept);
+			}
+		}
+	}
+}

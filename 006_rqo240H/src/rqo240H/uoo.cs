@@ -1,0 +1,127 @@
+using System;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// Line collection named by objectName; rendering copies ezw onto each line and skips lines
+	/// without a value.
+	/// </summary>
+	internal sealed class uoo : GqB
+	{
+		public uoo(Object owner, String objectName, String prefix, String columnName, String xmlName,
+							String parentName, int type, int mode, int flags)
+			 : base(owner, prefix, columnName, xmlName, parentName, type, mode, flags)
+		{
+			ezr = objectName;
+			base.T = new uGy();
+		}
+
+		internal override String Zg()
+		{
+			String result;
+			if (base.T == null)
+			{
+				result = "";
+			}
+			else
+			{
+				String xml = "";
+				for (int index = 0; index < base.T.Count; index++)
+				{
+					GZn line = (GZn)base.T[index];
+					if (line.ZX() == false)
+					{
+						continue;
+					}
+					line.ezw = ezw;
+					xml = xml + line.Zg();
+				}
+				result = xml;
+			}
+			return result;
+		}
+
+		public override void gR(String nodeXML)
+		{
+			// Parsed lines are named after S, while padding lines in T are named after i.
+			GZn line = new GZn(V(), "", this.S, this.S, y(), ((GFZ)this).A(), J());
+			line.XW(nodeXML);
+			base.T.Add(line);
+		}
+
+		public String M(int index)
+		{
+			String value;
+			// Reads beyond the end return "" instead of throwing; negative indexes are not
+			// handled.
+			if (index >= base.T.Count)
+			{
+				value = "";
+			}
+			else
+			{
+				value = ((GZn)base.T[index]).F();
+			}
+			return value;
+		}
+
+		public String O(int index)
+		{
+			String value;
+			if (index >= base.T.Count)
+			{
+				value = "";
+			}
+			else
+			{
+				value = ((GZn)base.T[index]).A();
+			}
+			return value;
+		}
+
+		public void vP(int index, String value)
+		{
+			// Setters grow the list to index+1 first, so any non-negative index can be written.
+			if (index >= base.T.Count)
+			{
+				this.T(index + 1);
+			}
+			((GZn)base.T[index]).i(value);
+		}
+
+		public void vk(int index, String value)
+		{
+			if (index >= base.T.Count)
+			{
+				this.T(index + 1);
+			}
+			((GZn)base.T[index]).M(value);
+		}
+
+		/// <summary>
+		/// Same resize rule as in GZZ: truncate when smaller, pad with new lines when larger.
+		/// </summary>
+		public void T(int newCount)
+		{
+			if (newCount < base.T.Count)
+			{
+				base.T.y(newCount);
+			}
+			else
+			{
+				for (; base.T.Count < newCount;)
+				{
+					GZn line = new GZn(V(), "", this.i, this.i, y(), ((GFZ)this).A(), J());
+					base.T.Add(line);
+				}
+			}
+		}
+
+		public int l()
+		{
+			int count = base.T.Count;
+			return count;
+		}
+
+	}
+}

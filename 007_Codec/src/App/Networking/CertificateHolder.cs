@@ -1,0 +1,33 @@
+namespace App.Networking
+{
+    /// <summary>
+    /// Both constructors load Key through KeyUtils.l from the certificate's h.v.aht.
+    /// </summary>
+    sealed class CertificateHolder
+    {
+        internal static byte[] EmptyBuffer;
+        public CertificateData Data = null;
+        public KeyStore Key = null;
+
+        public CertificateHolder(CertificateData a)
+        {
+            Data = a;
+            Key = new KeyStore();
+            KeyUtils.l(Key, Data.h.v.aht);
+        }
+
+        public CertificateHolder(byte[] a)
+        {
+            Data = new CertificateData();
+            Key = new KeyStore();
+            Data.DecodeComplete(a);
+            KeyUtils.l(Key, Data.h.v.aht);
+        }
+
+        public byte[] GetRawData()
+        {
+            // Null Data yields an empty array instead of an exception.
+            return (Data == null) ? (SecurityProvider.EmptyBytes) : Data.F();
+        }
+    }
+}

@@ -1,0 +1,1194 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Runtime;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using Microsoft.Win32;
+using App.Networking;
+namespace App.Networking {
+	internal sealed class CertificateManager : SecurityProvider
+	{
+		private static Hashtable storeCache = new Hashtable();
+
+		private nsoftware.Sys.Internal.Public.WinSSL.StoreEnumCallbackDelegate storeEnumCallback;
+
+		private Certificate certificate;
+
+		private int importCertAction;
+
+		private string certComment;
+
+		private string publicKeyAlgorithm;
+
+		private bool replaceKey;
+
+		private bool encodeExportedCert;
+
+		private string caCertFilePaths;
+
+		private EventSink eventSink;
+
+		public bool IsDetached;
+
+		private bool exportFormatSet;
+
+		private PendingCallback.DispatchBuffer state;
+
+		internal bool CanEnumerateStores()
+		{
+			return SecurityProvider.UsePlatformSecurityApi && !IsDetached;
+		}
+
+		private void InitializeStoreCallback()
+		{
+			storeEnumCallback = OnStoreEnumerated;
+		}
+
+		internal CertificateManager(object events, object owner)
+			: this(events, owner, false)
+		{
+		}
+
+		internal CertificateManager(object events, object owner, bool detached)
+			: base(owner)
+		{
+			state = new PendingCallback.DispatchBuffer();
+			certificate = new Certificate();
+			InputBuffer = new DataBuffer();
+			base.OutputBuffer = new DataBuffer();
+			state.offset = 2048;
+			importCertAction = 3;
+			state.length = 99;
+			keyType = 0;
+			ChunkSize = 0;
+			state.depth = 0;
+			state.mark = 365;
+			state.count = 0;
+			certComment = "";
+			base.EncodingName = "";
+			state.text = "";
+			state.prefix = "SHA256";
+			publicKeyAlgorithm = "";
+			state.suffix = "";
+			state.separator = "Microsoft Base Cryptographic Provider v1.0";
+			replaceKey = false;
+			base.WriteBuffer = ByteUtil.JP("MY");
+			base.TempBuffer = SecurityProvider.EmptyBytes;
+			encodeExportedCert = false;
+			caCertFilePaths = "/etc/ssl/ca-bundle.pem;/etc/pki/tls/certs/ca-bundle.crt;/etc/ssl/certs/ca-certificates.crt;/etc/pki/tls/cacert.pem";
+			state.writer = null;
+			eventSink = null;
+			ContentType = "";
+			IsDetached = false;
+			ProviderName = "PFX";
+			certificateOutputFormat = "PEM";
+			exportFormatSet = true;
+			state.sink = new Pkcs11Session();
+			KeyLength = 1;
+			if (events is EventSink)
+			{
+				eventSink = (EventSink)events;
+			}
+			// The store enumeration callback is created only for attached instances, and
+			// CanEnumerateStores is false while detached, so that path never uses a missing
+			// callback.
+			IsDetached = detached;
+			if (!detached)
+			{
+				InitializeStoreCallback();
+			}
+			// ResetDefaults runs last and overrides earlier assignments above, such as keyType,
+			// which ends as 1.
+			ResetDefaults();
+		}
+
+		internal void SetCertificate(Certificate value)
+		{
+			certificate = value;
+			if (value != null)
+			{
+				InputBuffer = value.LoadExtensions();
+			}
+		}
+
+		internal void SetStoreType(int value)
+		{
+			state.depth = value;
+		}
+
+		internal int GetMultibyteFlag()
+		{
+			return state.depth;
+		}
+
+		internal void SetCertData(byte[] value)
+		{
+			// A null value throws here, since its length is read before the copy.
+			SetRawBytes(value, 0, value.Length);
+		}
+
+		internal void SetRawBytes(byte[] value, int offset, int count)
+		{
+			base.WriteBuffer = ByteUtil.O(value, offset, count);
+		}
+
+		internal byte[] GetRawBytes()
+		{
+			return (byte[])base.WriteBuffer;
+		}
+
+		internal void SetPassword(string value)
+		{
+			state.suffix = value;
+		}
+
+		internal string GetPassword()
+		{
+			return state.suffix;
+		}
+
+		internal int GetValidityDays()
+		{
+			return state.mark;
+		}
+
+		internal void SetValidityDays(int value)
+		{
+			state.mark = value;
+		}
+
+		internal int GetKeyLength()
+		{
+			return state.offset;
+		}
+
+		internal void SetKeyLength(int value)
+		{
+			state.offset = value;
+		}
+
+		internal int UsesManagedSecurity()
+		{
+			return keyType;
+		}
+
+		internal void SetKeyType(int value)
+		{
+			// Only 1 and 2 are accepted; any other value throws error 202 and leaves the current
+			// key type unchanged.
+			if (value != 2 && value != 1)
+			{
+				throw new CryptoException(202, "KeyType must be either 1 or 2.");
+			}
+			keyType = value;
+		}
+
+		internal string HasFlags()
+		{
+			return state.separator;
+		}
+
+		internal void SetCsp(string value)
+		{
+			state.separator = value;
+		}
+
+		internal void SetEncryptionPassword(string value)
+		{
+			// A null password is stored as an empty string, so the conversion below never receives
+			// null.
+			if (value == null)
+			{
+				value = "";
+			}
+			state.text = ByteUtil.A(8, value);
+		}
+
+		internal void SetCertSignatureAlgorithm(string value)
+		{
+			state.prefix = value ?? "";
+		}
+
+		internal string GetCertSignatureAlgorithm()
+		{
+			return state.prefix;
+		}
+
+		internal void SetPublicKeyAlgorithm(string value)
+		{
+			publicKeyAlgorithm = value ?? "";
+		}
+
+		internal string GetLastError()
+		{
+			return publicKeyAlgorithm;
+		}
+
+		internal void SetCaCertFilePaths(string value)
+		{
+			caCertFilePaths = value;
+		}
+
+		protected internal override string ReadProperty(ConfigProperty property)
+		{
+			if (property.w("CertValidityTime"))
+			{
+				if (property.F())
+				{
+					return "" + GetValidityDays();
+				}
+				SetValidityDays(property.Q());
+			}
+			else if (property.w("CertValidityOffset"))
+			{
+				if (property.F())
+				{
+					return "" + state.count;
+				}
+				state.count = property.Q();
+			}
+			else if (property.w("CertKeyLength"))
+			{
+				if (property.F())
+				{
+					return "" + GetKeyLength();
+				}
+				SetKeyLength(property.Q());
+			}
+			else if (property.w("CSP"))
+			{
+				if (property.F())
+				{
+					return HasFlags();
+				}
+				SetCsp(property.r());
+			}
+			else if (property.w("CertKeyType"))
+			{
+				if (property.F())
+				{
+					return "" + UsesManagedSecurity();
+				}
+				SetKeyType(property.Q());
+			}
+			else if (property.w("CertFriendlyName"))
+			{
+				if (property.F() && certificate != null)
+				{
+					return certificate.GetSubjectName();
+				}
+			}
+			else if (property.w("CertificateOutputFormat"))
+			{
+				if (property.F())
+				{
+					return certificateOutputFormat;
+				}
+				certificateOutputFormat = property.S();
+			}
+			else if (property.w("ExportFormat"))
+			{
+				if (property.F())
+				{
+					return ProviderName;
+				}
+				ProviderName = property.S();
+				exportFormatSet = true;
+			}
+			else if (property.w("CertComment"))
+			{
+				if (property.F())
+				{
+					return certComment;
+				}
+				certComment = property.r();
+			}
+			else if (property.w("ImportCertAction"))
+			{
+				if (property.F())
+				{
+					return "" + importCertAction;
+				}
+				importCertAction = property.Q();
+			}
+			else if (property.w("CertSignatureAlgorithm"))
+			{
+				if (property.F())
+				{
+					return GetCertSignatureAlgorithm();
+				}
+				SetCertSignatureAlgorithm(property.r());
+			}
+			else if (property.w("CertPublicKeyAlgorithm"))
+			{
+				if (property.F())
+				{
+					return GetLastError();
+				}
+				SetPublicKeyAlgorithm(property.r());
+			}
+			else if (property.w("ReplaceKey"))
+			{
+				if (property.F())
+				{
+					return "" + replaceKey;
+				}
+				replaceKey = property.D();
+			}
+			else if (property.w("KeyFormat"))
+			{
+				if (property.F())
+				{
+					return "" + KeyUtils.abd;
+				}
+				KeyUtils.abd = property.Q();
+			}
+			else if (property.w("RequestSubjectAltNames"))
+			{
+				if (property.F())
+				{
+					return ContentType;
+				}
+				ContentType = property.S();
+			}
+			else if (property.w("CertUsageFlags"))
+			{
+				if (property.F())
+				{
+					// With a certificate set, the usage is read from it; otherwise it comes from
+					// the pending custom extension list.
+					byte[] usage = ((certificate != null) ? certificate.GetExtension("2.5.29.15") : FindExtension("2.5.29.15")) as byte[];
+					return "" + KeyUtils.wT(usage);
+				}
+				if (certificate != null)
+				{
+					// The certificate's lock state is saved and restored in finally, so the
+					// temporary lock is undone even if the update throws.
+					bool locked = certificate.GetLabel();
+					try
+					{
+						certificate.SetLocked(true);
+						certificate.SetKeyUsage(property.Q());
+					}
+					finally
+					{
+						certificate.SetLocked(locked);
+					}
+				}
+				else
+				{
+					object usageValue = null;
+					if (property.Q() != 0)
+					{
+						BitStringValue bitString = new BitStringValue();
+						bitString.content = ByteUtil.r(property.Q(), 2);
+						usageValue = bitString.GetValueBytes();
+					}
+					SetExtension("2.5.29.15", (byte[])usageValue);
+				}
+			}
+			else if (property.w("CertUsage"))
+			{
+				if (property.F())
+				{
+					byte[] usage = ((certificate != null) ? certificate.GetExtension("2.5.29.15") : FindExtension("2.5.29.15")) as byte[];
+					return KeyUtils.ww(KeyUtils.wT(usage));
+				}
+				if (certificate != null)
+				{
+					bool locked = certificate.GetLabel();
+					try
+					{
+						certificate.SetLocked(true);
+						certificate.SetKeyUsageText(property.r());
+					}
+					finally
+					{
+						certificate.SetLocked(locked);
+					}
+				}
+				else
+				{
+					object usageValue = null;
+					if (property.Q() != 0)
+					{
+						BitStringValue bitString = new BitStringValue();
+						bitString.content = ByteUtil.r(property.Q(), 2);
+						usageValue = bitString.GetValueBytes();
+					}
+					SetExtension("2.5.29.15", (byte[])usageValue);
+				}
+			}
+			else if (property.w("SubjectAltNames") || property.w("CertSubjectAltNames"))
+			{
+				if (property.F())
+				{
+					object altNames = (certificate != null) ? certificate.GetExtension("2.5.29.17") : FindExtension("2.5.29.17");
+					return (!(altNames is byte[])) ? "" : KeyUtils.HQ((byte[])altNames);
+				}
+				if (certificate != null)
+				{
+					bool locked = certificate.GetLabel();
+					try
+					{
+						certificate.SetLocked(true);
+						certificate.SetSubjectAlternativeNames(property.r());
+					}
+					finally
+					{
+						certificate.SetLocked(locked);
+					}
+				}
+				else
+				{
+					object altNameValue = (!ByteUtil.JQ(property.r())) ? KeyUtils.HX(property.r()).GetValueBytes() : null;
+					SetExtension("2.5.29.17", (byte[])altNameValue);
+				}
+			}
+			else if (property.w("CertExtendedKeyUsage"))
+			{
+				if (property.F())
+				{
+					byte[] usage = ((certificate != null) ? certificate.GetExtension("2.5.29.37") : FindExtension("2.5.29.37")) as byte[];
+					return KeyUtils.Hl(usage);
+				}
+				if (certificate != null)
+				{
+					bool locked = certificate.GetLabel();
+					try
+					{
+						certificate.SetLocked(true);
+						certificate.SetExtendedKeyUsage(property.r());
+					}
+					finally
+					{
+						certificate.SetLocked(locked);
+					}
+				}
+				else
+				{
+					object usageValue = (!ByteUtil.JQ(property.r())) ? KeyUtils.Hz(property.r()) : null;
+					SetExtension("2.5.29.37", (byte[])usageValue);
+				}
+			}
+			else if (property.w("CertIsGenerated") && property.F())
+			{
+				return "" + (certificate != null && certificate.HasCertificate());
+			}
+			else if (property.w("ExportedCert"))
+			{
+				return ByteUtil.Je((!ByteUtil.JW(base.TempBuffer)) ? base.TempBuffer : ByteUtil.n(8, base.TempBuffer));
+			}
+			else if (property.w("SavedCert") && property.F())
+			{
+				return ByteUtil.Je((!ByteUtil.JW(base.TempBuffer)) ? base.TempBuffer : ByteUtil.n(8, base.TempBuffer));
+			}
+			else if (property.w("JWKAlgorithm"))
+			{
+				if (property.F())
+				{
+					return (certificate != null) ? ((string)NetworkHelpers.GetDictionaryValue(certificate.GetProperties(), "JWK_2_alg")) : "";
+				}
+				if (certificate == null)
+				{
+					throw new CryptoException(202, "Cert must be set before attempting to set this configuration setting.");
+				}
+				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_2_alg", property.S());
+			}
+			else if (property.w("JWKKeyId"))
+			{
+				if (property.F())
+				{
+					return (certificate != null) ? ((string)NetworkHelpers.GetDictionaryValue(certificate.GetProperties(), "JWK_2_kid")) : "";
+				}
+				if (certificate == null)
+				{
+					throw new CryptoException(202, "Cert must be set before attempting to set this configuration setting.");
+				}
+				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_2_kid", property.S());
+			}
+			else if (property.w("JWKKeyOps"))
+			{
+				if (property.F())
+				{
+					return (certificate != null) ? ((string)NetworkHelpers.GetDictionaryValue(certificate.GetProperties(), "JWK_1_key_ops")) : "";
+				}
+				if (certificate == null)
+				{
+					throw new CryptoException(202, "Cert must be set before attempting to set this configuration setting.");
+				}
+				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_1_key_ops", property.S());
+			}
+			else if (property.w("JWKUse"))
+			{
+				if (property.F())
+				{
+					return (certificate != null) ? ((string)NetworkHelpers.GetDictionaryValue(certificate.GetProperties(), "JWK_2_use")) : "";
+				}
+				if (certificate == null)
+				{
+					throw new CryptoException(202, "Cert must be set before attempting to set this configuration setting.");
+				}
+				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_2_use", property.S());
+			}
+			else if (property.w("CACertFilePaths"))
+			{
+				if (property.F())
+				{
+					return caCertFilePaths;
+				}
+				caCertFilePaths = property.S();
+			}
+			else if (property.w("ImportCertFormat") && property.F())
+			{
+				return "";
+			}
+			else if (property.w("CSRKey"))
+			{
+				if (property.F())
+				{
+					object csrKey = state.sink.v("CSRKey");
+					return (!(csrKey is KeyStore)) ? "" : KeyUtils.we((KeyStore)csrKey);
+				}
+				KeyStore key = new KeyStore();
+				try
+				{
+					KeyUtils.HN(key, property.S());
+				}
+				catch (Exception ex)
+				{
+					throw new CryptoException(202, "Invalid key: " + CryptoException.DescribeException(ex));
+				}
+				// A key without its private part is rejected, since it cannot be used for the
+				// request.
+				if (!key.IsComplete())
+				{
+					throw new CryptoException(202, "Invalid key. Private key is required.");
+				}
+				// Any earlier key with this name is removed before the new key is stored, so only
+				// one CSR key is kept.
+				state.sink.S("CSRKey");
+				key.SetKeyName("CSRKey");
+				state.sink.U(key);
+			}
+			else if (property.w("CreatedKey") && property.F())
+			{
+				if (!state.sink.b())
+				{
+					return "";
+				}
+				return KeyUtils.HT(state.sink.S(), "") + "\r\n" + KeyUtils.wS(state.sink.S());
+			}
+			else if (property.w("LogLevel"))
+			{
+				if (property.F())
+				{
+					return "" + KeyLength;
+				}
+				KeyLength = property.Q();
+			}
+			else if (property.w("EncodeExportedCert"))
+			{
+				if (property.F())
+				{
+					return "" + encodeExportedCert;
+				}
+				encodeExportedCert = property.D();
+			}
+			else if (property.w("ImportCertStoreType"))
+			{
+				if (property.F())
+				{
+					return "" + state.length;
+				}
+				state.length = property.Q();
+			}
+			else if (property.w("CertCustomExtensionCount"))
+			{
+				if (property.F())
+				{
+					return "" + base.OutputBuffer.Q();
+				}
+				// Setting the count discards every existing custom extension and adds that many
+				// empty entries.
+				base.OutputBuffer.Clear();
+				for (int i = 0; i < property.Q(); i++)
+				{
+					base.OutputBuffer.Add(new CertificateEntry());
+				}
+			}
+			else if (property.w("CertCustomExtensionCritical"))
+			{
+				// The index is rejected only when it is greater than the count; an index equal to
+				// the count is passed through to the list.
+				if (property.w() > base.OutputBuffer.Q())
+				{
+					throw new CryptoException(202, "Index out of Extensions boundary");
+				}
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(property.w());
+				if (property.F())
+				{
+					return "" + extension.IsProtected();
+				}
+				extension.SetProtected(property.D());
+			}
+			else if (property.w("CertCustomExtensionOID"))
+			{
+				if (property.w() > base.OutputBuffer.Q())
+				{
+					throw new CryptoException(202, "Index out of Extensions boundary");
+				}
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(property.w());
+				if (property.F())
+				{
+					return extension.GetDotNetName();
+				}
+				extension.SetAlias(property.S());
+			}
+			else if (property.w("CertCustomExtensionValue"))
+			{
+				if (property.w() > base.OutputBuffer.Q())
+				{
+					throw new CryptoException(202, "Index out of Extensions boundary");
+				}
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(property.w());
+				if (property.F())
+				{
+					return ByteUtil.JA(extension.GetData());
+				}
+				extension.SetData(ByteUtil.JT(property.S()));
+			}
+			else
+			{
+				return base.ReadProperty(property);
+			}
+			return "";
+		}
+
+		internal void IsMono()
+		{
+			ResetDefaults();
+		}
+
+		private void ResetDefaults()
+		{
+			ChunkSize = 65537;
+			keyType = 1;
+			SetCertificate(null);
+			state.depth = 0;
+			base.WriteBuffer = ByteUtil.JP("MY");
+			state.suffix = "";
+			base.EncodingName = "";
+			DateTime now = DateTime.Now;
+			// The encryption password is set from the current clock ticks, so each reset gives a
+			// different value.
+			SetEncryptionPassword("" + now.Ticks);
+		}
+
+		internal string ListCurrentUserStores()
+		{
+			if (SecurityProvider.UsesManagedSecurity())
+			{
+				throw new CryptoException(702, "Functionality not available on MONO Unix platform.");
+			}
+			state.writer = new StringWriter();
+			if (CanEnumerateStores())
+			{
+				// The flag value selects the current user's system stores; the local machine
+				// listing below uses 131072.
+				if (!nsoftware.Sys.Internal.Public.WinSSL.CertEnumSystemStore(65536u, IntPtr.Zero, IntPtr.Zero, storeEnumCallback))
+				{
+					// A pending error raised inside the enumeration callback is rethrown first, so
+					// it is not replaced by the generic enumeration error below.
+					RethrowPendingError();
+					string text = string.Format("Error enumerating certificate stores: {0}", nsoftware.Sys.Internal.Public.NSSystem.FormatLastError());
+					throw new CryptoException(279, text);
+				}
+			}
+			else
+			{
+				ListRegistryStores(Registry.CurrentUser);
+			}
+			return state.writer.ToString();
+		}
+
+		internal string ListLocalMachineStores()
+		{
+			if (SecurityProvider.UsesManagedSecurity())
+			{
+				throw new CryptoException(702, "Functionality not available on MONO Unix platform.");
+			}
+			state.writer = new StringWriter();
+			if (CanEnumerateStores())
+			{
+				if (!nsoftware.Sys.Internal.Public.WinSSL.CertEnumSystemStore(131072u, IntPtr.Zero, IntPtr.Zero, storeEnumCallback))
+				{
+					RethrowPendingError();
+					string text = string.Format("Error enumerating certificate stores: {0}", nsoftware.Sys.Internal.Public.NSSystem.FormatLastError());
+					throw new CryptoException(279, text);
+				}
+			}
+			else
+			{
+				ListRegistryStores(Registry.LocalMachine);
+			}
+			return state.writer.ToString();
+		}
+
+		private void ListRegistryStores(RegistryKey root)
+		{
+			RegistryKey registryKey = root.OpenSubKey("Software\\Microsoft\\SystemCertificates");
+			if (registryKey == null)
+			{
+				return;
+			}
+			string[] subKeyNames = registryKey.GetSubKeyNames();
+			for (int i = 0; i < subKeyNames.Length; i++)
+			{
+				string storeName = ByteUtil.Js(subKeyNames[i]);
+				WriteOutputLine(storeName);
+			}
+		}
+
+		internal string GetStoreContents()
+		{
+			state.writer = new StringWriter();
+			// Store type 20 is read in place through a signature context rather than through the
+			// store readers chosen in OpenStore.
+			if (state.depth == 20)
+			{
+				SignatureContext signatureContext = new SignatureContext(null, new object());
+				try
+				{
+					signatureContext.x(ByteUtil.Jy(base.WriteBuffer), state.suffix);
+					DataBuffer entries = (DataBuffer)signatureContext.U();
+					for (int i = 0; i < entries.Q(); i++)
+					{
+						Certificate entry = (Certificate)entries.m(i);
+						LogCertFlags(entry.GetPayload(), entry.GetFriendlyName(), entry.GetIdentifier(), entry.GetPublicKeyAlgorithm(), entry.IsPrivateKeyAvailable());
+					}
+				}
+				finally
+				{
+					// The signature context is released even when loading or listing the entries
+					// throws.
+					signatureContext.P();
+				}
+				return state.writer.ToString();
+			}
+			ICertificateReader reader = OpenStore();
+			try
+			{
+				reader.du(this);
+			}
+			finally
+			{
+				// The reader is closed even when listing its contents fails.
+				reader.yK();
+			}
+			return state.writer.ToString();
+		}
+
+		private ICertificateReader OpenStore()
+		{
+			// The password is masked in the log; only whether it is set can be seen.
+			LogInfo("Opening certificate store: \nStore Type: " + KeyUtils.wO(state.depth) + "\nPassword: " + (string.IsNullOrEmpty(state.suffix) ? "" : "********"));
+			LogStoreOpen(base.WriteBuffer, "Store content");
+			ICertificateReader reader;
+			// Branch order matters: types 11 and 12 always use the PKCS#7 loader, even when the
+			// native store API is available, and the remaining type checks apply only when it is
+			// not.
+			if (state.depth == 11 || state.depth == 12)
+			{
+				reader = new Pkcs7CertificateLoader();
+			}
+			else if (CanEnumerateStores())
+			{
+				reader = new NativeCertificateStore();
+			}
+			else if (state.depth == 0 || state.depth == 1)
+			{
+				reader = new CertificateStore();
+			}
+			else if (state.depth >= 6)
+			{
+				reader = new CertificateStore2();
+			}
+			else if (state.depth == 3 || state.depth == 2)
+			{
+				reader = new PfxStoreReader();
+			}
+			else
+			{
+				throw new CryptoException(271, "Store type not supported.");
+			}
+			reader.l(state.depth, base.WriteBuffer, state.suffix);
+			LogInfo("Successfully opened certificate store.");
+			return reader;
+		}
+
+		internal void GetChainTrustStatus(ref int errorStatus, ref int infoStatus)
+		{
+			IntPtr chainContext = IntPtr.Zero;
+			IntPtr handle = certificate.GetNativeHandle();
+			if (handle == IntPtr.Zero)
+			{
+				// With no native handle, both status values are left as the caller passed them.
+				return;
+			}
+			try
+			{
+				try
+				{
+					chainContext = nsoftware.Sys.Internal.Public.CertMgrLib.GetChainContext(handle);
+					nsoftware.Sys.Internal.Public.CERT_TRUST_STATUS trustStatus = nsoftware.Sys.Internal.Public.CertMgrLib.GetTrustStatus(chainContext);
+					errorStatus = trustStatus.dwErrorStatus;
+					infoStatus = trustStatus.dwInfoStatus;
+				}
+				catch (nsoftware.Sys.Internal.Public.NSSystemException ex)
+				{
+					throw new CryptoException(ex, 274, ex.Message);
+				}
+			}
+			finally
+			{
+				// The native chain context is freed even when reading its trust status throws.
+				if (chainContext != IntPtr.Zero)
+				{
+					nsoftware.Sys.Internal.Public.WinSSL.CertFreeCertificateChain(chainContext);
+				}
+			}
+		}
+
+		internal int EvaluateClientTrust(byte[][] chain)
+		{
+			return nsoftware.Sys.Internal.Public.CFLib.ClientTrustEvaluate(chain);
+		}
+
+		internal bool IsCoreFoundationAvailable()
+		{
+			return nsoftware.Sys.Internal.Public.CFLib.IsCFAvailable();
+		}
+
+		internal string ValidateChain()
+		{
+			if (certificate == null)
+			{
+				string text = "A certificate must be specified prior to this operation.";
+				throw new CryptoException(272, text);
+			}
+			state.writer = new StringWriter();
+			int errorStatus = 0;
+			int infoStatus = 0;
+			Certificate[] chain = (Certificate[])certificate.GetChainFromStore();
+			if (CanEnumerateStores())
+			{
+				GetChainTrustStatus(ref errorStatus, ref infoStatus);
+			}
+			else
+			{
+				// Without the platform chain engine, the status starts as 0x20 and is cleared only
+				// when a matching root is found; every path below works from this starting value.
+				errorStatus = 32;
+				if (SecurityProvider.MonoDetected && (IsCoreFoundationAvailable() || Environment.OSVersion.Platform == PlatformID.Unix))
+				{
+					if (IsCoreFoundationAvailable())
+					{
+						byte[][] encodedChain = new byte[chain.Length][];
+						for (int i = 0; i < chain.Length; i++)
+						{
+							encodedChain[i] = chain[i].GetCertificateBytes();
+						}
+						int result = EvaluateClientTrust(encodedChain);
+						// Results 1 and 4 from the client trust evaluation are mapped to no error;
+						// any other value is reported as the error status unchanged.
+						errorStatus = ((result != 1 && result != 4) ? result : 0);
+					}
+					else if (Environment.OSVersion.Platform == PlatformID.Unix)
+					{
+						if (caCertFilePaths != null)
+						{
+							string[] paths = caCertFilePaths.Split(';');
+							foreach (string path in paths)
+							{
+								FileTarget file = new FileTarget(path);
+								if (!file.P())
+								{
+									continue;
+								}
+								CertificateStore2 store = null;
+								// The cache is static and shared by every instance, so lookups and
+								// updates are serialized under this lock.
+								lock (storeCache)
+								{
+									if (storeCache.ContainsKey(path))
+									{
+										StoreCacheEntry cached = (StoreCacheEntry)storeCache[path];
+										if (cached.Fingerprint == file.I())
+										{
+											store = cached.Store;
+										}
+									}
+									if (store == null)
+									{
+										store = new CertificateStore2();
+										store.Load(6, ByteUtil.Ji(path), null);
+										StoreCacheEntry entry = new StoreCacheEntry();
+										entry.Store = store;
+										entry.Fingerprint = file.I();
+										if (storeCache.ContainsKey(path))
+										{
+											storeCache[path] = entry;
+										}
+										else
+										{
+											storeCache.Add(path, entry);
+										}
+									}
+								}
+								// The chain is walked from its last element back to the first, and
+								// the first certificate found in the bundle with matching bytes
+								// clears the error status for the whole chain.
+								for (int i = chain.Length - 1; i >= 0; i--)
+								{
+									Certificate cert = chain[i];
+									object match = null;
+									try
+									{
+										// A failed lookup is treated as no match, so one
+										// unreadable entry does not abort the search of the
+										// remaining certificates or files.
+										match = store.FindByKeyId(cert.GetFriendlyName(), SecurityProvider.EmptyBytes);
+									}
+									catch
+									{
+									}
+									if (match is CertificateInfo2 && !string.IsNullOrEmpty(((CertificateInfo2)match).Y()) && ByteBuffer2.ContentEquals(cert.GetCertificateBytes(), ((CertificateInfo2)match).F()))
+									{
+										errorStatus = 0;
+										break;
+									}
+									object identifierMatch = null;
+									try
+									{
+										identifierMatch = store.FindByKeyId(cert.GetIdentifier(), SecurityProvider.EmptyBytes);
+									}
+									catch
+									{
+									}
+									if (identifierMatch is CertificateInfo2 && !string.IsNullOrEmpty(((CertificateInfo2)identifierMatch).Y()) && KeyUtils.Q(cert.GetCertificateBytes(), ((CertificateInfo2)identifierMatch).F()))
+									{
+										errorStatus = 0;
+										break;
+									}
+								}
+								// Once any bundle file yields a match, the remaining paths are not
+								// opened.
+								if (errorStatus == 0)
+								{
+									break;
+								}
+							}
+						}
+					}
+				}
+				else
+				{
+					// Only the last certificate in the chain is looked up in the Root and CA
+					// stores.
+					Certificate root = chain[chain.Length - 1];
+					CertificateStore store = new CertificateStore();
+					string[] storeNames = new string[2] { "Root", "CA" };
+					foreach (Certificate cert in chain)
+					{
+						// Any certificate whose CompareValidity result is nonzero sets bit 1 once;
+						// the loop stops at the first one, so the status does not record how many
+						// failed.
+						if (cert.CompareValidity() != 0)
+						{
+							errorStatus |= 1;
+							break;
+						}
+					}
+					foreach (string name in storeNames)
+					{
+						store.OpenStore(0, ByteUtil.Ji(name), string.Empty);
+						try
+						{
+							CertificateInfo2 match = (CertificateInfo2)store.FindBySubject(root.GetFriendlyName(), SecurityProvider.EmptyBytes);
+							if (match != null && !string.IsNullOrEmpty(match.Y()) && ByteBuffer2.ContentEquals(root.GetCertificateBytes(), match.F()))
+							{
+								// Only the 0x20 bit is cleared, so a validity error set above
+								// survives a successful root match.
+								errorStatus &= ~0x20;
+								break;
+							}
+							CertificateInfo2 identifierMatch = (CertificateInfo2)store.FindBySubject(root.GetIdentifier(), SecurityProvider.EmptyBytes);
+							if (identifierMatch != null && !string.IsNullOrEmpty(identifierMatch.Y()) && KeyUtils.Q(root.GetCertificateBytes(), identifierMatch.F()))
+							{
+								errorStatus &= ~0x20;
+								break;
+							}
+						}
+						catch
+						{
+						}
+						finally
+						{
+							store.CloseStore();
+						}
+					}
+				}
+			}
+			foreach (Certificate cert in chain)
+			{
+				LogCertDetails(cert.GetDataBytes(), cert.GetFriendlyName(), cert.GetIdentifier(), cert.GetPublicKeyAlgorithm(), errorStatus, infoStatus);
+			}
+			return state.writer.ToString();
+		}
+
+		private bool OnStoreEnumerated(IntPtr storeName, uint flags, IntPtr storeInfo, IntPtr reserved, IntPtr argument)
+		{
+			WriteOutputLine(Marshal.PtrToStringUni(storeName));
+			// Returning false stops the native enumeration, so a pending error from a listener
+			// ends the listing early.
+			return LastError == null;
+		}
+
+		internal void LogCertDetails(byte[] encoded, string subject, string issuer, string algorithm, int errorStatus, int infoStatus)
+		{
+			if (eventSink != null)
+			{
+				eventSink.t(encoded, subject, issuer, algorithm, errorStatus, infoStatus);
+			}
+			state.writer.WriteLine("{0}\t{1}\t{2}\t{3:x}\t{4:x}", subject, issuer, algorithm, errorStatus, infoStatus);
+		}
+
+		internal void LogCertFlags(byte[] encoded, string subject, string issuer, string algorithm, bool hasPrivateKey)
+		{
+			if (eventSink != null)
+			{
+				eventSink.J(encoded, subject, issuer, algorithm, hasPrivateKey);
+			}
+			state.writer.WriteLine("{0}\t{1}\t{2}\t{3}", subject, issuer, algorithm, hasPrivateKey);
+		}
+
+		internal void LogEntry(string name, int type, string value, int flags)
+		{
+			if (eventSink != null)
+			{
+				eventSink.y(name, type, value, flags);
+			}
+			state.writer.WriteLine("{0}\t{1}\t{2}\t{3}", name, type, value, flags);
+		}
+
+		public override void FireError(int code, string description)
+		{
+			if (eventSink != null)
+			{
+				eventSink.y(code, description);
+			}
+		}
+
+		internal void WriteOutputLine(string line)
+		{
+			if (eventSink != null)
+			{
+				eventSink.C(line);
+			}
+			state.writer.WriteLine(line);
+		}
+
+		internal void LogMessage(int level, string message, string source)
+		{
+			if (eventSink != null)
+			{
+				eventSink.M(level, message, source);
+			}
+		}
+
+		public void LogStoreOpen(byte[] store, string caption)
+		{
+			// The raw store contents are logged only at level 3 or above; if the store value names
+			// an existing file, the file's contents are logged instead of the path.
+			if (KeyLength >= 3)
+			{
+				if (File.Exists(ByteUtil.Jy(store)))
+				{
+					store = KeyUtils.wN(ByteUtil.Jy(store));
+				}
+				if (ByteUtil.JW(store))
+				{
+					store = ByteUtil.n(1, store);
+				}
+				Log(3, caption + ": \n" + ByteUtil.Je(store), "Certificate Store");
+			}
+		}
+
+		public void LogInfo(string message)
+		{
+			Log(1, message, "Info");
+		}
+
+		public void Log(int level, string message, string source)
+		{
+			// Messages above the configured level are dropped, and a trailing CRLF is removed
+			// before the message is passed to listeners.
+			if (level <= KeyLength)
+			{
+				if (message.EndsWith("\r\n"))
+				{
+					message = message.Substring(0, message.Length - 2);
+				}
+				LogMessage(level, message, source);
+			}
+		}
+
+		private void SetExtension(string oid, byte[] value)
+		{
+			for (int i = 0; i < base.OutputBuffer.Q(); i++)
+			{
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.b(i);
+				if (oid.Equals(extension.GetDotNetName()))
+				{
+					// An empty or null value removes the extension, so setting a usage of 0 or an
+					// empty name list deletes it instead of storing an empty entry.
+					if (value != null && value.Length != 0)
+					{
+						((CertificateEntry)base.OutputBuffer.m(i)).SetData(value);
+					}
+					else
+					{
+						base.OutputBuffer.k(i);
+					}
+					return;
+				}
+			}
+			// An OID not yet present is appended as a non-critical extension.
+			base.OutputBuffer.Add(new CertificateEntry(oid, value, false));
+		}
+
+		private byte[] FindExtension(string oid)
+		{
+			for (int i = 0; i < base.OutputBuffer.Q(); i++)
+			{
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(i);
+				if (oid.Equals(extension.GetDotNetName()))
+				{
+					return extension.GetData();
+				}
+			}
+			return null;
+		}
+
+		private sealed class StoreCacheEntry
+		{
+			public CertificateStore2 Store;
+
+			public long Fingerprint;
+		}
+	}
+}

@@ -1,0 +1,52 @@
+namespace App.Networking
+{
+    /// <summary>
+    /// Private EC scalar together with its public point. PublicX and PublicY may be null when only
+    /// a scalar was supplied.
+    /// </summary>
+    internal sealed class EcdhKey : EcdhKeyBase, IPrivateKey, IKeyEncoder, IEcKeyPair
+    {
+        public EcdhKey(BigNumber privateValue, BigNumber publicX, BigNumber publicY, EcDomainParameters curve, string curveOid)
+        {
+            PrivateValue = privateValue;
+            PublicX = publicX;
+            PublicY = publicY;
+            this.curve = curve;
+            this.curveOid = curveOid;
+        }
+
+        public BigNumber GetPrivateValue()
+        {
+            return PrivateValue;
+        }
+
+        public byte[] ExportEncoded()
+        {
+            var encoder = new EcPrivateEncoder();
+            encoder.B = new CurveKeyPair();
+            encoder.B.SetCurveByOid(this.curveOid);
+            // All three values are fitted to the curve byte length. A null public coordinate makes
+            // this method throw.
+            encoder.B.PrivateScalar = CurveKeyPair.FitToLength(PrivateValue.W(), encoder.B.GetByteLength());
+            encoder.B.PointX = CurveKeyPair.FitToLength(PublicX.W(), encoder.B.GetByteLength());
+            encoder.B.PointY = CurveKeyPair.FitToLength(PublicY.W(), encoder.B.GetByteLength());
+            byte[] encoded = ((EcPrivateEncoder)encoder).L();
+            return (byte[])encoded;
+        }
+
+        public EcDomainParameters GetCurve()
+        {
+            return curve;
+        }
+
+        protected internal BigNumber PrivateValue = null;
+
+        protected internal BigNumber PublicX = null;
+
+        protected internal BigNumber PublicY = null;
+
+        private EcDomainParameters curve;
+
+        private string curveOid;
+    }
+}

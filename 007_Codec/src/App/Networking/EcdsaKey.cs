@@ -1,0 +1,66 @@
+namespace App.Networking
+{
+    /// <summary>
+    /// Public EC point, compared by coordinates and curve OID.
+    /// </summary>
+    internal sealed class EcdsaKey : EcdsaKeyBase, IPublicKey, IKeyEncoder, IEcKeyPair
+    {
+        public EcdsaKey(BigNumber x, BigNumber y, EcDomainParameters parameters, string curveOid)
+        {
+            this.state.T = new AffinePoint(x, y);
+            this.state.H = parameters as EcDomainParameters;
+            this.curveOid = curveOid;
+        }
+
+        public AffinePoint GetPublicPoint()
+        {
+            return (AffinePoint)this.state.T;
+        }
+
+        public byte[] ExportEncoded()
+        {
+            var keyPair = new CurveKeyPair();
+            keyPair.SetCurveByOid(this.curveOid);
+            // Coordinates are padded or trimmed to the curve byte length, so the point encoding
+            // has a fixed width.
+            keyPair.PointX = CurveKeyPair.FitToLength(this.state.T.GetX().W(), keyPair.GetByteLength());
+            keyPair.PointY = CurveKeyPair.FitToLength(this.state.T.GetY().W(), keyPair.GetByteLength());
+            // The argument false is passed to GetSignatureBytes when building the point bytes.
+            System.Array point = ((CurveKeyPair)keyPair).GetSignatureBytes(false);
+            var encoder = new EcEncoder();
+            ((EcEncoder)encoder).m = this.curveOid;
+            ((EcEncoder)encoder).Y = (byte[])point;
+            System.Array encoded = ((EcEncoder)encoder).GetValueBytes();
+            byte[] result = (byte[])encoded;
+            return (byte[])result;
+        }
+
+        public EcDomainParameters GetCurve()
+        {
+            return this.state.H as EcDomainParameters;
+        }
+
+        /// <summary>
+        /// Equals compares values, but GetHashCode stays identity-based. Equal keys can therefore
+        /// hash differently in hash-based collections.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            if (!(obj is EcdsaKey))
+            {
+                return false;
+            }
+
+            var other = (EcdsaKey)(EcdsaKeyBase)obj;
+            return this.state.T.GetX().Equals(((EcdsaKey)other).state.T.GetX()) && this.state.T.GetY().Equals(((EcdsaKey)other).state.T.GetY()) && this.curveOid.Equals(((EcdsaKey)other).curveOid);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        private string curveOid;
+        private ManagedShake256.EcKeyState state = new ManagedShake256.EcKeyState();
+    }
+}

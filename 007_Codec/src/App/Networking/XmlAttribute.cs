@@ -1,0 +1,59 @@
+using System;
+
+namespace App.Networking {
+    sealed class XmlAttribute : CertificateBase {
+        private string value;
+        private string prefix;
+
+        public XmlAttribute () : this ("", "") {
+        }
+
+        public XmlAttribute (string ns, string p) {
+            this.value = ns;
+            this.prefix = p;
+        }
+
+        public string GetValue () {
+            object U = this.value;
+            return (U as string);
+        }
+
+        public string GetPrefix () {
+            object U = this.prefix;
+            return (U as string);
+        }
+
+        public override bool Equals (object obj) {
+            if (!(obj is string)) {
+                return base.Equals (obj);
+            }
+            string str = (string) obj;
+            if (((str as string).IndexOf (":", 0) > 0)) {
+                return (this.prefix + ":" + (str as string)).Equals (this.prefix + ":" + this.value);
+            }
+            return (str as string).Equals (this.value);
+        }
+
+        public override int GetHashCode () {
+            return base.GetHashCode ();
+        }
+
+        public override string ToString () {
+            object buf = new TextBuilder ();
+            (buf as TextBuilder).yf ("");
+            if (!prefix.Equals ("xmlns")) {
+                (buf as TextBuilder).yf (":" + prefix);
+            }
+            (buf as TextBuilder).yf ("=\"" + this.value + "\"");
+            return (buf as TextBuilder).r ();
+        }
+
+        public override object Clone () {
+            return base.MemberwiseClone ();
+        }
+
+        internal sealed class ValueHolder {
+            internal AesCipher2 Owner;
+        }
+    }
+}

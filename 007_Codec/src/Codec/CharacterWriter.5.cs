@@ -1,0 +1,6 @@
+namespace Codec
+{
+    sealed partial class CharacterWriter : TextBufferBase
+    {
+    }
+}

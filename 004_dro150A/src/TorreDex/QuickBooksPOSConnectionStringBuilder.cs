@@ -8,6 +8,8 @@ using System.Collections;
 using System.Collections.ObjectModel;
 using System.Text.RegularExpressions;
 using System.Drawing;
+using App.QuickBooks.CreditCardCredit;
+using rqo240H;
 
 namespace TorreDex {
     /// <summary>
@@ -17,7 +19,7 @@ namespace TorreDex {
     /// name.
     /// </summary>
     [DefaultProperty("CompanyFile")]
-    [TypeConverter(typeof(QuickBooksPOSConnectionStringBuilderPropertySorter))]
+    [TypeConverter(typeof(SortedPropertyConverter))]
     public class QuickBooksPOSConnectionStringBuilder : DbConnectionStringBuilder {
         private string _ApplicationName;
         private bool _AutoCache;
@@ -247,7 +249,7 @@ namespace TorreDex {
             }
         }
         /// <summary>
-        /// The type converter and CandidateValue together offer the listed values as choices in the
+        /// The type converter and StandardValues together offer the listed values as choices in the
         /// grid. The setter itself accepts any string.
         /// </summary>
         [DisplayName("Firewall Type")]
@@ -255,8 +257,8 @@ namespace TorreDex {
         [Description("The type of firewall to connect through.")]
         [Category("Firewall")]
         [RefreshProperties(RefreshProperties.All)]
-        [CandidateValue("NONE,TUNNEL,SOCKS4,SOCKS5")]
-        [TypeConverter(typeof(QuickBooksPOSConnectionStringBuilderConverter))]
+        [StandardValues("NONE,TUNNEL,SOCKS4,SOCKS5")]
+        [TypeConverter(typeof(DelimitedValuesConverter))]
         public string FirewallType {
             get { return _FirewallType; }
             set {
@@ -305,7 +307,7 @@ namespace TorreDex {
         [Category("Schema")]
         [DefaultValue("")]
         [RefreshProperties(RefreshProperties.All)]
-        [Editor(typeof(FolderSelector), typeof(UITypeEditor))]
+        [Editor(typeof(FolderPathEditor), typeof(UITypeEditor))]
         public string Location {
             get { return _Location; }
             set {
@@ -313,7 +315,7 @@ namespace TorreDex {
                 SetValue("Location", value);
             }
         }
-        [Editor(typeof(FileSelector), typeof(UITypeEditor))]
+        [Editor(typeof(FileNameEditor), typeof(UITypeEditor))]
         [RefreshProperties(RefreshProperties.All)]
         [Category("Logging")]
         [Description("A path to the log file.")]
@@ -428,7 +430,7 @@ namespace TorreDex {
         /// </summary>
         [RefreshProperties(RefreshProperties.All)]
         [DefaultValue("")]
-		[MyBrowsable]
+		[Flag]
         [DisplayName("Password")]
         [Category("Remote Connector")]
         [Description("A password for the Remote Connector connection.")]
@@ -441,12 +443,12 @@ namespace TorreDex {
             }
         }
         [DefaultValue("")]
-        [TypeConverter(typeof(QuickBooksPOSConnectionStringBuilderConverter))]
+        [TypeConverter(typeof(DelimitedValuesConverter))]
         [Description("The proxy server authorization scheme (default: BASIC).")]
         [Category("Proxy")]
         [DisplayName("Proxy Auth Scheme")]
         [RefreshProperties(RefreshProperties.All)]
-        [CandidateValue("BASIC,DIGEST,NONE,NEGOTIATE,NTLM,PROPRIETARY")]
+        [StandardValues("BASIC,DIGEST,NONE,NEGOTIATE,NTLM,PROPRIETARY")]
         public string ProxyAuthScheme {
             get { return _ProxyAuthScheme; }
             set {
@@ -504,12 +506,12 @@ namespace TorreDex {
             }
         }
         [DisplayName("Proxy SSL Type")]
-        [TypeConverter(typeof(QuickBooksPOSConnectionStringBuilderConverter))]
+        [TypeConverter(typeof(DelimitedValuesConverter))]
         [Description("The SSL type to use when connecting to the proxy server (default: AUTO).")]
         [Category("Proxy")]
         [DefaultValue("")]
         [RefreshProperties(RefreshProperties.All)]
-        [CandidateValue("AUTO,ALWAYS,NEVER,TUNNEL")]
+        [StandardValues("AUTO,ALWAYS,NEVER,TUNNEL")]
         public string ProxySSLType {
             get { return _ProxySSLType; }
             set {
@@ -566,8 +568,8 @@ namespace TorreDex {
             }
         }
         [DisplayName("QBPOSXML Version")]
-        [TypeConverter(typeof(QuickBooksPOSConnectionStringBuilderConverter))]
-        [CandidateValue("1.0,1.1,1.2,2.0,2.5,3.0")]
+        [TypeConverter(typeof(DelimitedValuesConverter))]
+        [StandardValues("1.0,1.1,1.2,2.0,2.5,3.0")]
 		[DefaultValue("3.0")]
         [Description("The version of QBPOSXML used in the outgoing message.")]
         [Category("")]
@@ -604,7 +606,7 @@ namespace TorreDex {
             }
         }
         [RefreshProperties(RefreshProperties.All)]
-        [Editor(typeof(FileSelector), typeof(UITypeEditor))]
+        [Editor(typeof(FileNameEditor), typeof(UITypeEditor))]
         [DisplayName("Remote Connector Location")]
         [DefaultValue("")]
         [Description("The path to the QuickBooks Remote Connector.")]
@@ -683,7 +685,7 @@ namespace TorreDex {
         [RefreshProperties(RefreshProperties.All)]
         [DisplayName("URL")]
         [DefaultValue("")]
-        [MyBrowsable]
+        [Flag]
         [Category("Remote Connector")]
         [Description("The URL for the Remote Connector. For example, http://localhost:2080.")]
         public string URL {
@@ -694,7 +696,7 @@ namespace TorreDex {
             }
         }
         [DefaultValue("")]
-        [MyBrowsable]
+        [Flag]
         [Category("Remote Connector")]
         [Description("A username for the Remote Connector connection (if required by the Remote Connector).")]
         [DisplayName("User")]
@@ -1312,9 +1314,9 @@ namespace TorreDex {
                 if (_providerUndocumentedPropertyList == null) {
                     _providerUndocumentedPropertyList = GetDefaultUndocumentedPropertyList();
                     // An empty or missing value leaves only the built-in default names.
-                    var undocList = SolutionLogic.Instance.ReadKey("UndocumentedProperties");
+                    var undocList = ProviderSettings.Current.GetValue("UndocumentedProperties");
                     if (!string.IsNullOrEmpty(undocList)) {
-                        foreach (var item in ListParser.Parse(undocList, true,",")) {
+                        foreach (var item in Ro.Mh(undocList, true,",")) {
                             // An item is lowercased and its spaces are removed, so "Max Precision"
                             // is stored as "maxprecision".
                             _providerUndocumentedPropertyList.Add(Regex.Replace(item.ToLower(), "\\s+", string.Empty));

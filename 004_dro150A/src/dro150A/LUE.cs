@@ -1,82 +1,83 @@
 using System;
+using rqo240H;
 
 namespace dro150A {
 /// <summary>
 /// Inserts, updates or deletes a QBPOS record, then writes each custom field as a separate DataExt
 /// request.
 /// </summary>
-internal class LUE : LUK, oP, Bo {
+internal class LUE : QBPOSOperationLogger, MM, Bo {
 	/// <summary>
 	/// Field names containing "_" after the first character are grouped by the text before the
 	/// first "_" into one XML value, e.g. Addr_City and Addr_Zip become an Addr value with /City
 	/// and /Zip.
 	/// </summary>
-	public static LfR<string, string> u(LEN rb) {
+	public static jDh<string, string> u(lua rb) {
 
-		LfR<string, string> results = new LfR<string, string>();
-		LfR<string, string> flatResults = new LfR<string, string>();
+		jDh<string, string> results = new jDh<string, string>();
+		jDh<string, string> flatResults = new jDh<string, string>();
 
 		// Parse out the fields contained in each of the RequestField pairs
-		for (int i = 0; i < rb.GetAttrCount("RequestFieldName"); i++) {
+		for (int i = 0; i < rb.WX("RequestFieldName"); i++) {
 
-			string currName = rb.GetAttr("RequestFieldName", i);
+			string currName = rb.oE("RequestFieldName", i);
 
 			// An index of 0 (a leading "_") keeps the name as a top-level field.
 			if (currName.IndexOf('_') > 0) {
 
 				// This is a "flat" object/list/etc., be careful not to overwrite "real" top level fields.
 				// Use "_" to represent the "/".
-				flatResults.O(currName, rb.GetAttr("RequestFieldValue", i));
+				flatResults.l(currName, rb.oE("RequestFieldValue", i));
 
 			} else {
 
 				// Use the top-level add
-				results.O(currName, rb.GetAttr("RequestFieldValue", i));
+				results.l(currName, rb.oE("RequestFieldValue", i));
 
 			}
 
 		}
 
 		// Handle any "flat" fields
-		if (flatResults.J() > 0) {
+		if (flatResults.h() > 0) {
 
-			while (flatResults.J() > 0) {
+			while (flatResults.h() > 0) {
 
 				// Get the prefix from the first entry, which is what we use to group other matching "flat" 
 				// results into a proper XML structure for processing it.
 				LBY sb = new LBY();
 				sb.LW(false);
 
-				Lff enumer = flatResults.H();
-				string tempVal = (string)enumer.ME();
-				string tempPrefix = LVh.f(tempVal, 0, tempVal.IndexOf('_'));
+				lTP enumer = flatResults.T();
+				string tempVal = (string)enumer.SZ();
+				string tempPrefix = BFc.oQ(tempVal, 0, tempVal.IndexOf('_'));
 
 				// The part after the first _ becomes the XML path of the value.
-				string xmlPath = "/" + LVh.e(tempVal, tempVal.IndexOf('_') + 1);
+				string xmlPath = "/" + BFc.uF(tempVal, tempVal.IndexOf('_') + 1);
 
-				sb.Kq(xmlPath, flatResults.D(tempVal));
+				sb.Kq(xmlPath, flatResults.l(tempVal));
 
 				// We need to make sure we remove the val, or we'll end up in an infinite loop
-				flatResults.O(tempVal);
+				flatResults.Remove(tempVal);
 
 				// Find all fields that have the same prefix and add them to the same XML group
-				while (enumer.Mi()) {
+				while (enumer.Hf()) {
 
-					tempVal = (string)enumer.ME();
-					string prefix = LVh.f(tempVal, 0, tempVal.IndexOf('_'));
+					tempVal = (string)enumer.SZ();
+					string prefix = BFc.oQ(tempVal, 0, tempVal.IndexOf('_'));
 					if (prefix == tempPrefix) {
 
-						xmlPath = "/" + LVh.e(tempVal, tempVal.IndexOf('_') + 1);
+						xmlPath = "/" + BFc.uF(tempVal, tempVal.IndexOf('_') + 1);
 						
-						sb.Kq(xmlPath, flatResults.D(tempVal));
+						sb.Kq(xmlPath, flatResults.l(tempVal));
 
-						flatResults.O(tempVal);
+						flatResults.Remove(tempVal);
 
 					}
 
 				}
 
-				results.O(tempPrefix, sb.ToString());
+				results.l(tempPrefix, sb.ToString());
 			
 			}
 
@@ -86,180 +87,180 @@ internal class LUE : LUK, oP, Bo {
 
 	}
 
-	public string Kp() {
+	public string mj() {
 
-		LVK sb = new LVK();
-		sb.vr("<rsb:info" + 
+		lVn sb = new lVn();
+		sb.cP("<rsb:info" + 
                             "                            " + 
                             "desc='Performs an INSERT (put) on the desired QBPOS object.' >");
-		sb.vr(LUK.a);
-		sb.vr("<input name='ObjectName'             " + 
+		sb.cP(QBPOSOperationLogger.NamespaceDeclaration);
+		sb.cP("<input name='ObjectName'             " + 
                             "desc='The API name of QBPOS object, used in the URL.' required=true />");
-		sb.vr("<input name='ObjectType'             " + 
+		sb.cP("<input name='ObjectType'             " + 
                             "desc='The API type of QBPOS object, used in the URL.' required=true />");
-		sb.vr("<input name='RequestFieldName#'      " + 
+		sb.cP("<input name='RequestFieldName#'      " + 
                             "desc='Collection of request field names to be renamed, each name must have a RequestFieldValue matching it.' />");
-		sb.vr("<input name='RequestFieldValue#'     " + 
+		sb.cP("<input name='RequestFieldValue#'     " + 
                             "desc='Collection of request field values, each value must have an RequestFieldName matching it.' />");
-		sb.vr("<input name='Operation'              " + 
+		sb.cP("<input name='Operation'              " + 
                             "desc='The type of operation you wish to perform when submitting the QBPOS data.' values='INSERT,UPDATE,DELETE' required=true />");
-		sb.vr("<input name='QBPOSXMLVersion'        " + 
+		sb.cP("<input name='QBPOSXMLVersion'        " + 
                             "desc='The version of QBPOSXML used in the outgoing message.' />");
-		sb.vr("<input name='QBPOSVersion'           " + 
+		sb.cP("<input name='QBPOSVersion'           " + 
                             "desc='The QB POS software version used in the outgoing message to perform a connection. />");
-		sb.vr("<input name='QBPOSPractice'          " + 
+		sb.cP("<input name='QBPOSPractice'          " + 
                             "desc='Specifies whether to use the practice portion of QB POS. />");
-		sb.vr("<input name='Conn'                   " + 
+		sb.cP("<input name='Conn'                   " + 
                             "desc='The connection property.' />");
-		sb.vr("<output name='*'                     " + 
+		sb.cP("<output name='*'                     " + 
                             "desc='Entities may be returned with many values.' />");
-		sb.vr("</rsb:info>");
+		sb.cP("</rsb:info>");
 		return sb.ToString();
 
 	}
 
-	public void So(LAt rb) {
+	public void mU(llT rb) {
 
-		e = rb;
-		this.v = LRN.AA(rb.MF("ObjectName"), "");
-		if (LRN.AK(this.v)) {
-			throw new LAN("QBPOSOpsSendData", "ObjectName must be set.");
+		CurrentOperation = rb;
+		this.EntityName = Ro.uo(rb.Wo("ObjectName"), "");
+		if (Ro.bo(this.EntityName)) {
+			throw new Tc("QBPOSOpsSendData", "ObjectName must be set.");
 		}
 
-		base.P = LRN.AA(rb.MF("ObjectType"), "");
-		if (LRN.AK(base.P)) {
-			throw new LAN("QBPOSOpsSendData", "ObjectType must be set.");
+		base.TableName = Ro.uo(rb.Wo("ObjectType"), "");
+		if (Ro.bo(base.TableName)) {
+			throw new Tc("QBPOSOpsSendData", "ObjectType must be set.");
 		}
 
-		if (rb.MS("RequestFieldName") != rb.MS("RequestFieldValue")) {
-			throw new LAN("QBPOSOpsSendData", "You must specify a RequestFieldName for each RequestFieldValue, and vice versa.");
+		if (rb.Wa("RequestFieldName") != rb.Wa("RequestFieldValue")) {
+			throw new Tc("QBPOSOpsSendData", "You must specify a RequestFieldName for each RequestFieldValue, and vice versa.");
 		}
 
 		string responseMsg = "";
 
-		string op = rb.MF("Operation");
+		string op = rb.Wo("Operation");
 
-		LfR<string, string> coll = u(rb.Fd());
+		jDh<string, string> coll = u(rb.SR());
 
 		// DataExts
 		string ownerID = "0";
 		string customFieldName = "";
 		// OwnerID is taken out of the record fields and used only for the DataExt requests; for
 		// DataExtDef it stays as an ordinary field.
-		if (coll.ContainsKey("OwnerID") && !(this.v.Equals("DataExtDef"))) {
-			ownerID = coll.D("OwnerID");
-			coll.O("OwnerID");
+		if (coll.ContainsKey("OwnerID") && !(this.EntityName.Equals("DataExtDef"))) {
+			ownerID = coll.l("OwnerID");
+			coll.Remove("OwnerID");
 		}
 
 		// The CustomFields XML is taken out so it is not sent as part of the main record.
 		if (coll.ContainsKey("CustomFields")) {
-			customFieldName = coll.D("CustomFields");
-			coll.O("CustomFields");
+			customFieldName = coll.l("CustomFields");
+			coll.Remove("CustomFields");
 		}
 
 		// Default table
-		LEN tableMapping = rb.Mr();
+		lua tableMapping = rb.SI();
 
 		// We split this off into a separate table, and execute a query and an additional insert using it
-		if (!(LRN.AK(customFieldName))) {
+		if (!(Ro.bo(customFieldName))) {
 
 			try {
-				oV xmlG = new oV();
+				GPj xmlG = new GPj();
 			// The value is wrapped in an Item element so that several CustomField elements parse
 			// as one document.
-			xmlG.O("<Item>" + customFieldName + "</Item>");
-			xmlG.B("/");
+			xmlG.gt("<Item>" + customFieldName + "</Item>");
+			xmlG.Sy("/");
 
-			int xCount = xmlG.B();
+			int xCount = xmlG.Ao();
 			for (int i = 1; i <= xCount; i++) {
 
-				xmlG.B("/Item/CustomField[" + i + "]/Name");
-				string xmlName = xmlG.R();
+				xmlG.Sy("/Item/CustomField[" + i + "]/Name");
+				string xmlName = xmlG.AE();
 
 				// A custom field with no name is skipped; one with no value is written as an empty
 				// value.
-				if (!(LRN.AK(xmlName))) {
-					tableMapping.SetAttr("customfield_name#", LRN.AY(xmlName));
+				if (!(Ro.bo(xmlName))) {
+					tableMapping.oq("customfield_name#", Ro.bY(xmlName));
 				} else {
 					continue;
 				}
 
-				xmlG.B("/Item/CustomField[" + i + "]/Value");
-				string xmlValue = xmlG.R();
+				xmlG.Sy("/Item/CustomField[" + i + "]/Value");
+				string xmlValue = xmlG.AE();
 
-				if (LRN.AK(xmlValue)) {
-					tableMapping.SetAttr("customfield_value#", "");
+				if (Ro.bo(xmlValue)) {
+					tableMapping.oq("customfield_value#", "");
 				} else {
-					tableMapping.SetAttr("customfield_value#", LRN.AY(xmlValue));
+					tableMapping.oq("customfield_value#", Ro.bY(xmlValue));
 				}
 
 			}
 
 			} catch (Exception ex) {
-				throw new LAN("QBPOSOpsSendData", "CustomFields contains an invalid XML format.");
+				throw new Tc("QBPOSOpsSendData", "CustomFields contains an invalid XML format.");
 			}
 
 		}
 
 
-		oh xmlI = new oh();
+		GPB xmlI = new GPB(null, null);
 
-		xmlI.T("QBPOS=True");
-		xmlI.T("QBPOSVersion=" + LRN.AA(rb.MF("QBPOSVersion"), "11"));
-		xmlI.T("QBPOSPractice=" + (LRN.X(rb.MF("QBPOSPractice"), false) ? "True" : "False"));
-		xmlI.B(LRN.AA(rb.MF("QBPOSXMLVersion"), "1.0"));
-		xmlI.l(LRN.AA(rb.MF("Conn"), ""));
-		xmlI.s(this.v);
-		xmlI.N(base.P);
+		xmlI.Hj("QBPOS=True");
+		xmlI.Hj("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "11"));
+		xmlI.Hj("QBPOSPractice=" + (Ro.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
+		xmlI.XI(Ro.uo(rb.Wo("QBPOSXMLVersion"), "1.0"));
+		xmlI.hl(Ro.uo(rb.Wo("Conn"), ""));
+		xmlI.F(this.EntityName);
+		xmlI.e(base.TableName);
 
-		Lff enumer = coll.H();
+		lTP enumer = coll.T();
 
-		while (enumer.Mi()) {
+		while (enumer.Hf()) {
 
-			string tempKey = (string)enumer.ME();
+			string tempKey = (string)enumer.SZ();
 
 			string finalKey = tempKey;
 			// A "#" suffix lets the same field name be given more than once; only the text before
 			// it is sent.
 			if (finalKey.IndexOf('#') > 0) {
-				finalKey = LVh.f(finalKey, 0, finalKey.IndexOf('#'));
+				finalKey = BFc.oQ(finalKey, 0, finalKey.IndexOf('#'));
 			}
 
-			xmlI.X(finalKey, coll.D(tempKey));
+			xmlI.M(finalKey, coll.l(tempKey));
 
 		}
 
 		responseMsg = performOperation(xmlI, op);
 
 		// Inserts, as we cannot write multiple DataExts
-		if (tableMapping.GetAttrCount("customfield_name") > 0) {
+		if (tableMapping.WX("customfield_name") > 0) {
 
 			string listIDStr = "";
-			oV xmlG = new oV();
-			xmlG.O(responseMsg);
+			GPj xmlG = new GPj();
+			xmlG.gt(responseMsg);
 			// If the response has no ListID, the DataExt requests are sent with an empty ListID.
-			if (xmlG.G("/[1]/ListID")) {
-				xmlG.B("/[1]/ListID");
-				listIDStr = xmlG.R();
+			if (xmlG.Sr("/[1]/ListID")) {
+				xmlG.Sy("/[1]/ListID");
+				listIDStr = xmlG.AE();
 			}
 
-			for (int i = 0; i < tableMapping.GetAttrCount("customfield_name"); i++) {
+			for (int i = 0; i < tableMapping.WX("customfield_name"); i++) {
 
 				// The same request object is reset and rebuilt for each custom field.
-				xmlI.B();
+				xmlI.Zc();
 
-				xmlI.T("QBPOS=True");
-				xmlI.T("QBPOSVersion=" + LRN.AA(rb.MF("QBPOSVersion"), "11"));
-				xmlI.T("QBPOSPractice=" + (LRN.X(rb.MF("QBPOSPractice"), false) ? "True" : "False"));
-				xmlI.B(LRN.AA(rb.MF("QBPOSXMLVersion"), "1.0"));
-				xmlI.l(LRN.AA(rb.MF("Conn"), ""));
-				xmlI.s("DataExt");
-				xmlI.N("List");
-				xmlI.X("OwnerID", ownerID);
-				xmlI.X("DataExtName", tableMapping.GetAttr("customfield_name", i));
-				xmlI.X("ListDataExtType", this.v);
-				xmlI.X("ListObjRef", "<ListID>" + listIDStr + "</ListID>");
-				xmlI.X("DataExtValue", tableMapping.GetAttr("customfield_value", i));
+				xmlI.Hj("QBPOS=True");
+				xmlI.Hj("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "11"));
+				xmlI.Hj("QBPOSPractice=" + (Ro.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
+				xmlI.XI(Ro.uo(rb.Wo("QBPOSXMLVersion"), "1.0"));
+				xmlI.hl(Ro.uo(rb.Wo("Conn"), ""));
+				xmlI.F("DataExt");
+				xmlI.e("List");
+				xmlI.M("OwnerID", ownerID);
+				xmlI.M("DataExtName", tableMapping.oE("customfield_name", i));
+				xmlI.M("ListDataExtType", this.EntityName);
+				xmlI.M("ListObjRef", "<ListID>" + listIDStr + "</ListID>");
+				xmlI.M("DataExtValue", tableMapping.oE("customfield_value", i));
 
 				// Each DataExt request uses the caller's Operation, so an UPDATE also updates each
 				// custom field.
@@ -270,75 +271,73 @@ internal class LUE : LUK, oP, Bo {
 		}
 
 		// Finally set it all here.
-		rb.nU("success", "true");
-		rb.nU("responseXml", responseMsg);
-		rb.My();
+		rb.aZ("success", "true");
+		rb.aZ("responseXml", responseMsg);
+		rb.SY();
 
 	}
 
 	/// <summary>
 	/// Runs INSERT, UPDATE or DELETE, matched by LVh.V, logs the request and response, and turns
-	/// failures into LAN errors with the provider's error number when one was captured.
+	/// failures into Tc errors with the provider's error number when one was captured.
 	/// </summary>
-	private string performOperation(oh n, string o) {
-
-		string listID = LRN.Ai(LRN.P(), (LRN.ccs));
+	private string performOperation(GPB n, string o) {
 
 		try {
 
-			if (LVh.V(o, "INSERT")) {
+			if (Ro.uN(o, "INSERT")) {
 
-				n.Y();
-				l(LUK.R, e.MF("logfile"), n.k(), o);
-				l(LUK.p, e.MF("logfile"), n.l(), o);
-				return n.l();
+				n.Zn();
+				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.M(), o);
+				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.K(), o);
+				return n.K();
 
-			} else if (LVh.V(o, "UPDATE")) {
+			} else if (Ro.uN(o, "UPDATE")) {
 
-				n.R();
-				l(LUK.R, e.MF("logfile"), n.k(), o);
-				l(LUK.p, e.MF("logfile"), n.l(), o);
-				return n.l();
+				n.ZW();
+				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.M(), o);
+				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.K(), o);
+				return n.K();
 
-			} else if (LVh.V(o, "DELETE")) {
+			} else if (Ro.uN(o, "DELETE")) {
 
-				n.I();
-				l(LUK.R, e.MF("logfile"), n.k(), o);
-				l(LUK.p, e.MF("logfile"), n.l(), o);
-				return n.l();
+				n.WG();
+				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.M(), o);
+				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.K(), o);
+				return n.K();
 
 			} else {
 
-				throw new LAN("QBPOSOpsSendData", "Invalid operation type specified.");
+				throw new Tc("QBPOSOpsSendData", "Invalid operation type specified.");
 
 			}
 
-		} catch (LAN ex) {
+		} catch (Tc ex) {
 
 			this.hasError = true;
-			l(LUK.R, e.MF("logfile"), n.k(), o);
+			LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.M(), o);
 
-			l(LUK.p, e.MF("logfile"), n.l(), o);
+			LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.K(), o);
 
 			if (errorResponse == null) {
-				throw new LAN("QBPOSOpsSendData", ex.c());
+				throw new Tc("QBPOSOpsSendData", ex.Message);
 			}
 
-			if (LRN.AK(errorResponse.GetAttr("Elements_DataContractBase_ValidationErrors_ValidationError_Message"))) {
-				throw new LAN("QBPOSOpsSendData", errorResponse.GetAttr("ErrorNumber") + ":" + errorResponse.GetAttr("Message"));
+			if (Ro.bo(errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message"))) {
+				throw new Tc("QBPOSOpsSendData", errorResponse.Wq("ErrorNumber") + ":" + errorResponse.Wq("Message"));
 			}
 
-			if (!(LRN.AK(errorResponse.GetAttr("Elements_DataContractBase_ValidationErrors_ValidationError_Message")))) {
-				throw new LAN("QBPOSOpsSendData", errorResponse.GetAttr("ErrorNumber") + ":" + errorResponse.GetAttr("Elements_DataContractBase_ValidationErrors_ValidationError_Message"));
+			if (!(Ro.bo(errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message")))) {
+				throw new Tc("QBPOSOpsSendData", errorResponse.Wq("ErrorNumber") + ":" + errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message"));
 			}
 
-			throw new LAN("QBPOSOpsSendData", ex.c());
+			throw new Tc("QBPOSOpsSendData", ex.Message);
 
 		} catch (Exception ex) {
 
 			this.hasError = true;
-			l(LUK.R, e.MF("logfile"), n.k(), o);
-			throw new LAN("QBPOSOpsSendData", ex.Message);
+			LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.M(), o);
+			throw new Tc("QBPOSOpsSendData", ex.Message);
 
 		}
 
@@ -348,17 +347,17 @@ internal class LUE : LUK, oP, Bo {
 	/// Rows that arrive after a failure are kept as the error response used by the next error
 	/// message.
 	/// </summary>
-	public void Sg(LAt rb) {
+	public void Sg(llT rb) {
 
 		if (hasError) {
-			errorResponse = rb.FZ();
+			errorResponse = rb.SL();
 		}
 
 	}
 
 	protected internal bool hasError = false;
 
-	protected internal LEN errorResponse = null;
+	protected internal lua errorResponse = null;
 
 }
 }

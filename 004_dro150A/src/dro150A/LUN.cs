@@ -1,57 +1,58 @@
 using System;
+using rqo240H;
 
 namespace dro150A {
 /// <summary>
 /// Reads QBPOS records either by ID or by query, one page at a time, and pushes each parsed record
 /// as an output row.
 /// </summary>
-internal class LUN : LUA, oP, Bo {
+internal class LUN : QBPOSConnectionManager, MM, Bo {
 
 
-	public string Kp() {
+	public string mj() {
 
-		LVK sb = new LVK();
-		sb.vr("<rsb:info" + 
+		lVn sb = new lVn();
+		sb.cP("<rsb:info" + 
                             "                                " + 
                             "desc='Performs an SELECT (get) on the desired QBPOS object.' >");
-		sb.vr(LUK.a);
-		sb.vr("<input name='ObjectName'                 " + 
+		sb.cP(QBPOSOperationLogger.NamespaceDeclaration);
+		sb.cP("<input name='ObjectName'                 " + 
                             "desc='The name of the entity being searched for.' />");
-		sb.vr("<input name='ObjectType'                 " + 
+		sb.cP("<input name='ObjectType'                 " + 
                             "desc='The type of object. For instance, List, Transaction.' value='List, Txn' />");
-		sb.vr("<input name='QBPOSXMLVersion'            " + 
+		sb.cP("<input name='QBPOSXMLVersion'            " + 
                             "desc='The version of QBPOSXML used in the outgoing message. />");
-		sb.vr("<input name='QBPOSVersion'               " + 
+		sb.cP("<input name='QBPOSVersion'               " + 
                             "desc='The QB POS software version used in the outgoing message to perform a connection. />");
-		sb.vr("<input name='QBPOSPractice'              " + 
+		sb.cP("<input name='QBPOSPractice'              " + 
                             "desc='Specifies whether to use the practice portion of QB POS. />");
-		sb.vr("<input name='ID'                         " + 
+		sb.cP("<input name='ID'                         " + 
                             "desc='The ID of the specific object you wish to retrieve.' />");
-		sb.vr("<input name='QueryXML'                   " + 
+		sb.cP("<input name='QueryXML'                   " + 
                             "desc='The QueryXML used to filter the search results. Not applicable when ID is specified.' />");
-		sb.vr("<input name='Conn'                       " + 
+		sb.cP("<input name='Conn'                       " + 
                             "desc='The connection property.' />");
-		sb.vr("<input name='MaxResults'                 " + 
+		sb.cP("<input name='MaxResults'                 " + 
                             "desc='Maximum number of results to be returned from this search.'/>");
-		sb.vr("<input name='PageSize'                   " + 
+		sb.cP("<input name='PageSize'                   " + 
                             "desc='Page size used for retrieving results in multiple pages. Defaults to 0, which means results will be retrieved in one query.' default='0'/>");
-		sb.vr("<input name='XMLResponsePath#'           " + 
+		sb.cP("<input name='XMLResponsePath#'           " + 
                             "desc='Collection of XML Paths to be renamed, each path must have an XMLResponseAttrName matching it.' />");
-		sb.vr("<input name='XMLResponseAttrName#'       " + 
+		sb.cP("<input name='XMLResponseAttrName#'       " + 
                             "desc='Collection of XML Path attribute names (the attribute name the XMLResponsePath will be output as), each path must have an XMLResponsePath matching it.' />");
-		sb.vr("<input name='XMLArrayResponsePath#'      " + 
+		sb.cP("<input name='XMLArrayResponsePath#'      " + 
                             "desc='Collection of XML Paths to be renamed and put in an array, each path must have an XMLArrayResponseAttrName matching it.' />");
-		sb.vr("<input name='XMLArrayResponseAttrName#'  " + 
+		sb.cP("<input name='XMLArrayResponseAttrName#'  " + 
                             "desc='Collection of XML Path attribute names (the attribute name the XMLArrayResponsePath will be output as), each path must have an XMLArrayResponsePath matching it.' />");
-		sb.vr("<input name='ResponseXML'                " + 
+		sb.cP("<input name='ResponseXML'                " + 
                             "desc='The response XML from a previous request, skips the request, and parses this as the response.' />");
-		sb.vr("<input name='ItemsPushed'                " + 
+		sb.cP("<input name='ItemsPushed'                " + 
                             "desc='The number of items pushed from previous calls.'/>");
-		sb.vr("<input name='ConnectionGUID'             " + 
+		sb.cP("<input name='ConnectionGUID'             " + 
                             "desc='A unique guid used to identify an individual connection to QuickBooks POS.'/>");
-		sb.vr("<output name='*'                         " + 
+		sb.cP("<output name='*'                         " + 
                             "desc='Entities may be returned with many values.' />");
-		sb.vr("</rsb:info>");
+		sb.cP("</rsb:info>");
 		return sb.ToString();
 
 	}
@@ -60,60 +61,60 @@ internal class LUN : LUA, oP, Bo {
 	/// Supplying ResponseXML skips every request and only the code below it that needs a live
 	/// connection is bypassed; ObjectName and ObjectType are required only when a request is sent.
 	/// </summary>
-	public void So(LAt rb) {
+	public void mU(llT rb) {
 
-		e = rb;
-		string itemsPushedStr = rb.MF("ItemsPushed");
-		string connGUID = rb.MF("ConnectionGUID");
+		CurrentOperation = rb;
+		string itemsPushedStr = rb.Wo("ItemsPushed");
+		string connGUID = rb.Wo("ConnectionGUID");
 
 		// Determine the type of request being made
-		string openOp = LRN.AA(rb.MF("QueryXML"), "");
-		string responseXML = LRN.AA(rb.MF("ResponseXML"), "");
+		string openOp = Ro.uo(rb.Wo("QueryXML"), "");
+		string responseXML = Ro.uo(rb.Wo("ResponseXML"), "");
 
 		// A request is only sent when no ResponseXML has been provided.
-		if (LRN.AK(responseXML)) {
+		if (Ro.bo(responseXML)) {
 
 			// Setup for a new request (acts like an "Open")
-			this.n = LRN.AA(rb.MF("ID"), "");
-			this.v = LRN.AA(rb.MF("ObjectName"), "");
-			if (LRN.AK(this.v)) {
-				throw new LAN("QBPOSOpsReceiveData", "ObjectName must be set.");
+			this.ActionName = Ro.uo(rb.Wo("ID"), "");
+			this.EntityName = Ro.uo(rb.Wo("ObjectName"), "");
+			if (Ro.bo(this.EntityName)) {
+				throw new Tc("QBPOSOpsReceiveData", "ObjectName must be set.");
 			}
-			base.P = LRN.AA(rb.MF("ObjectType"), "");
-			if (LRN.AK(base.P)) {
-				throw new LAN("QBPOSOpsReceiveData", "ObjectType must be set.");
+			base.TableName = Ro.uo(rb.Wo("ObjectType"), "");
+			if (Ro.bo(base.TableName)) {
+				throw new Tc("QBPOSOpsReceiveData", "ObjectType must be set.");
 			}
 
 			// A non-empty ID always wins over QueryXML, so QueryXML is ignored whenever ID is set.
-			if (!LRN.AK(this.n)) {
+			if (!Ro.bo(this.ActionName)) {
 
 				// Perform a Get request here, as we were given an ID.
-				oh xmlG = new oh();
+				GPB xmlG = new GPB(null, null);
 
-				xmlG.T("QBPOS=True");
+				xmlG.Hj("QBPOS=True");
 				// QBPOSVersion defaults to "12" here, while the send operation defaults it to
 				// "11".
-				xmlG.T("QBPOSVersion=" + LRN.AA(rb.MF("QBPOSVersion"), "12"));
-				xmlG.T("QBPOSPractice=" + (LRN.X(rb.MF("QBPOSPractice"), false) ? "True" : "False"));
-				xmlG.B(LRN.AA(rb.MF("QBPOSXMLVersion"), "1.0"));
-				xmlG.l(LRN.AA(rb.MF("Conn"), ""));
-				xmlG.s(this.v);
-				xmlG.N(base.P);
+				xmlG.Hj("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "12"));
+				xmlG.Hj("QBPOSPractice=" + (Ro.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
+				xmlG.XI(Ro.uo(rb.Wo("QBPOSXMLVersion"), "1.0"));
+				xmlG.hl(Ro.uo(rb.Wo("Conn"), ""));
+				xmlG.F(this.EntityName);
+				xmlG.e(base.TableName);
 
 				try {
 
-					xmlG.D(this.n);
+					xmlG.XB(this.ActionName);
 					// Both the request and the response are logged before the response is used,
 					// and again on failure, so a failed call still leaves a trace in the log file.
-					l(LUK.R, rb.MF("logfile"), xmlG.k(), "GET");
-					l(LUK.p, rb.MF("logfile"), xmlG.l(), "GET");
-					responseXML = xmlG.l();
+					LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlG.M(), "GET");
+					LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlG.K(), "GET");
+					responseXML = xmlG.K();
 
 				} catch (Exception ex) {
 
 					this.hasError = true;
-					l(LUK.R, rb.MF("logfile"), xmlG.k(), "GET");
-					l(LUK.p, rb.MF("logfile"), xmlG.l(), "GET");
+					LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlG.M(), "GET");
+					LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlG.K(), "GET");
 					throwResponseError(ex.Message);
 
 				}
@@ -125,53 +126,53 @@ internal class LUN : LUA, oP, Bo {
 			} else {
 
 				// Perform a Query here, as we were not given an ID.
-				Pd xmlH = new Pd();
+				GKn xmlH = new GKn(null, null);
 				bool perfNewReq = true;
 
-				// A new query is sent only when ItemsPushed and ConnectionGUID are both present
-				// and the GUID is still held in the open-connection table; otherwise the stored
-				// query is resumed.
-				if (LRN.AK(itemsPushedStr) || LRN.AK(connGUID) || !LUK.Y.ContainsKey(connGUID)) {
+				// The stored query is resumed only when ItemsPushed and ConnectionGUID are both
+				// present and the GUID is still held in the open-connection table; otherwise a new
+				// query is sent.
+				if (!(Ro.bo(itemsPushedStr) || Ro.bo(connGUID) || !QBPOSOperationLogger.Connections.ContainsKey(connGUID))) {
 
 					perfNewReq = false;
 
 				} else {
 
-					if (!LRN.AK(itemsPushedStr)) {
+					if (!Ro.bo(itemsPushedStr)) {
 
-						throw new LAN("QBPOSOpsReceiveData", "Unable to retrieve next page of results from a closed connection.");
+						throw new Tc("QBPOSOpsReceiveData", "Unable to retrieve next page of results from a closed connection.");
 
 					}
 
-					if (!(LRN.AK(connGUID) || !LUK.Y.ContainsKey(connGUID))) {
+					if (!(Ro.bo(connGUID) || !QBPOSOperationLogger.Connections.ContainsKey(connGUID))) {
 
-						throw new LAN("QBPOSOpsReceiveData", "Attempted to retrieve next page of results without a starting point.");
+						throw new Tc("QBPOSOpsReceiveData", "Attempted to retrieve next page of results without a starting point.");
 
 					}
 
 				}
 
 				// MaxResults of 0 or less means no overall limit.
-				this.maxResults = LRN.H(rb.MF("maxresults"), 0);
+				this.maxResults = Ro.um(rb.Wo("maxresults"), 0);
 
 				int tmpPageSize = 0;
 				// Only a non-integral PageSize is turned into this message; a missing value
 				// becomes 0, meaning a single query.
 				try {
-					tmpPageSize = LRN.H(rb.MF("pagesize"), 0);
+					tmpPageSize = Ro.um(rb.Wo("pagesize"), 0);
 				} catch (Exception ex) {
-					throw new LAN("QBPOSOpsReceiveData", "A non-integral value was specified for PageSize, which must be an integer.");
+					throw new Tc("QBPOSOpsReceiveData", "A non-integral value was specified for PageSize, which must be an integer.");
 				}
 
 				if (perfNewReq) {
 
-					this.D(rb, xmlH, connGUID);
-					xmlH.l(true);
+					this.OpenQuery(rb, xmlH, connGUID);
+					xmlH.u(true);
 
 					// The same value is passed on every new query.
-					xmlH.P(101);
+					xmlH.p(101);
 
-					xmlH.u(this.v);
+					xmlH.y(this.EntityName);
 					string maxResultsStr = "";
 					if (this.maxResults > 0) {
 
@@ -179,12 +180,12 @@ internal class LUN : LUA, oP, Bo {
 						// PageSize 50 and MaxResults 120 asks for 50 rows.
 						if (tmpPageSize > 0 && tmpPageSize < this.maxResults) {
 
-							xmlH.V(tmpPageSize);
+							xmlH.e(tmpPageSize);
 							maxResultsStr = "<MaxReturned>" + tmpPageSize + "</MaxReturned>";
 
 						} else {
 
-							xmlH.V(this.maxResults);
+							xmlH.e(this.maxResults);
 							maxResultsStr = "<MaxReturned>" + this.maxResults + "</MaxReturned>";
 
 						}
@@ -194,13 +195,13 @@ internal class LUN : LUA, oP, Bo {
 						// Apply pageSize here
 						if (tmpPageSize > 0) {
 
-							xmlH.V(tmpPageSize);
+							xmlH.e(tmpPageSize);
 							maxResultsStr = "<MaxReturned>" + tmpPageSize + "</MaxReturned>";
 
 						} else {
 
 							// Neither set
-							xmlH.l(false);
+							xmlH.u(false);
 
 						}
 
@@ -208,20 +209,20 @@ internal class LUN : LUA, oP, Bo {
 
 					// The MaxReturned element is placed ahead of the caller's QueryXML, so
 					// QueryXML must not carry its own MaxReturned.
-					xmlH.Q("RawSearchCriteriaXML=" + maxResultsStr + openOp);
+					xmlH.Hj("RawSearchCriteriaXML=" + maxResultsStr + openOp);
 
 					try {
 
-						xmlH.V();
-						l(LUK.R, rb.MF("logfile"), xmlH.H(), "GET");
-						l(LUK.p, rb.MF("logfile"), xmlH.u(), "GET");
-						responseXML = xmlH.u();
+						xmlH.me();
+						LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlH.mK(), "GET");
+						LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlH.mO(), "GET");
+						responseXML = xmlH.mO();
 
 					} catch (Exception ex) {
 
 						this.hasError = true;
-						l(LUK.R, rb.MF("logfile"), xmlH.H(), "GET");
-						l(LUK.p, rb.MF("logfile"), xmlH.u(), "GET");
+						LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlH.mK(), "GET");
+						LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlH.mO(), "GET");
 						throwResponseError(ex.Message);
 
 					}
@@ -231,22 +232,22 @@ internal class LUN : LUA, oP, Bo {
 				} else {
 
 					// We've already performed a request (an outstanding query).
-					xmlH = (Pd)LUK.Y.k(connGUID);
+					xmlH = (GKn)QBPOSOperationLogger.Connections.D(connGUID);
 
 					// ItemsPushed counts rows already returned, so the remaining allowance is
 					// MaxResults minus this value.
-					this.itemsPushed = LRN.H(itemsPushedStr, 0);
+					this.itemsPushed = Ro.um(itemsPushedStr, 0);
 
 					// Paging continues only while PageSize is set and the stored query still
 					// reports a positive count; otherwise the connection is closed.
-					if (tmpPageSize > 0 && xmlH.Q() > 0) {
+					if (tmpPageSize > 0 && xmlH.O() > 0) {
 
 						int totalResults;
 						// Once the limit has been reached the connection is closed and no further
 						// page is fetched.
 						if (this.maxResults > 0 && this.itemsPushed >= this.maxResults) {
 
-							O(rb, xmlH, connGUID);
+							CloseQuery(rb, xmlH, connGUID);
 
 						} else {
 
@@ -254,9 +255,9 @@ internal class LUN : LUA, oP, Bo {
 
 								// Without a limit, a remainder smaller than a page shrinks the
 								// last request to that remainder.
-								if (this.maxResults <= 0 && xmlH.Q() < tmpPageSize) {
+								if (this.maxResults <= 0 && xmlH.O() < tmpPageSize) {
 
-									xmlH.V(xmlH.Q());
+									xmlH.e(xmlH.O());
 
 								} else {
 
@@ -267,21 +268,21 @@ internal class LUN : LUA, oP, Bo {
 										totalResults = (this.maxResults - this.itemsPushed);
 										if (totalResults < tmpPageSize) {
 
-											if ((totalResults) < (xmlH.Q())) {
+											if ((totalResults) < (xmlH.O())) {
 
-												xmlH.V(totalResults);
+												xmlH.e(totalResults);
 
 											} else {
 
-												xmlH.V(xmlH.Q());
+												xmlH.e(xmlH.O());
 
 											}
 
 										} else {
 
-											if(xmlH.Q() < tmpPageSize) {
+											if(xmlH.O() < tmpPageSize) {
 
-												xmlH.V(xmlH.Q());
+												xmlH.e(xmlH.O());
 
 											}
 
@@ -291,17 +292,17 @@ internal class LUN : LUA, oP, Bo {
 
 								}
 
-								xmlH.O();
+								xmlH.Lr();
 
-								l(LUK.R, rb.MF("logfile"), xmlH.H(), "GET");
-								l(LUK.p, rb.MF("logfile"), xmlH.u(), "GET");
-								responseXML = xmlH.u();
+								LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlH.mK(), "GET");
+								LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlH.mO(), "GET");
+								responseXML = xmlH.mO();
 
 							} catch (Exception ex) {
 
 								this.hasError = true;
-								l(LUK.R, rb.MF("logfile"), xmlH.H(), "GET");
-								l(LUK.p, rb.MF("logfile"), xmlH.u(), "GET");
+								LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlH.mK(), "GET");
+								LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlH.mO(), "GET");
 								throwResponseError(ex.Message);
 
 							}
@@ -312,7 +313,7 @@ internal class LUN : LUA, oP, Bo {
 
 					} else {
 
-						O(rb, xmlH, connGUID);
+						CloseQuery(rb, xmlH, connGUID);
 
 					}
 				}
@@ -331,59 +332,59 @@ internal class LUN : LUA, oP, Bo {
 		// Create a parent string if we are query performing the search
 		string parentPath;
 		if (xb) {
-			parentPath = "/QBPOSXML/QBPOSXMLMsgsRs/" + this.v + "QueryRs";
+			parentPath = "/QBPOSXML/QBPOSXMLMsgsRs/" + this.EntityName + "QueryRs";
 		} else {
 			parentPath = "";
 		}
 
 		// This is fine since the parentPath defaults to nothing
-		string xmlPath = parentPath + LRN.AA(e.MF("RepeatElement"), "");
+		string xmlPath = parentPath + Ro.uo(CurrentOperation.Wo("RepeatElement"), "");
 		string subRepeatPath = "";
 
-		Lfm xmlPathMapping = new Lfm();
-		Lfm xmlArrayPathMapping = new Lfm();
+		lVj xmlPathMapping = new lVj();
+		lVj xmlArrayPathMapping = new lVj();
 
 		// Path and attribute-name lists are paired by index, so their counts must match.
-		if (e.MS("XMLResponsePath") != e.MS("XMLResponseAttrName")) {
-			throw new LAN("QBPOSOpsReceiveData", "You must specify an XMLResponsePath for each XMLResponseAttrName, and vice versa.");
+		if (CurrentOperation.Wa("XMLResponsePath") != CurrentOperation.Wa("XMLResponseAttrName")) {
+			throw new Tc("QBPOSOpsReceiveData", "You must specify an XMLResponsePath for each XMLResponseAttrName, and vice versa.");
 		}
 
-		for (int i = 0; i < e.MS("XMLResponsePath"); i++) {
+		for (int i = 0; i < CurrentOperation.Wa("XMLResponsePath"); i++) {
 
 			if (parentPath.Length > 0) {
-				xmlPathMapping.f(parentPath + e.nL("XMLResponsePath", i), e.nL("XMLResponseAttrName", i));
+				xmlPathMapping.y(parentPath + CurrentOperation.ag("XMLResponsePath", i), CurrentOperation.ag("XMLResponseAttrName", i));
 			} else {
-				xmlPathMapping.f(e.nL("XMLResponsePath", i), e.nL("XMLResponseAttrName", i));
+				xmlPathMapping.y(CurrentOperation.ag("XMLResponsePath", i), CurrentOperation.ag("XMLResponseAttrName", i));
 
 			}
 		}
 
 		// This count reads "XMLarrayResponseAttrName" with a lowercase "a", unlike the input name
 		// listed in the info block.
-		if (e.MS("XMLArrayResponsePath") != e.MS("XMLarrayResponseAttrName")) {
-			throw new LAN("QBPOSOpsReceiveData", "You must specify an XMLArrayResponsePath for each XMLArrayResponseAttrName, and vice versa.");
+		if (CurrentOperation.Wa("XMLArrayResponsePath") != CurrentOperation.Wa("XMLarrayResponseAttrName")) {
+			throw new Tc("QBPOSOpsReceiveData", "You must specify an XMLArrayResponsePath for each XMLArrayResponseAttrName, and vice versa.");
 		}
 
-		for (int i = 0; i < e.MS("XMLArrayResponsePath"); i++) {
+		for (int i = 0; i < CurrentOperation.Wa("XMLArrayResponsePath"); i++) {
 
 			if (parentPath.Length > 0) {
-				xmlArrayPathMapping.f(parentPath + e.nL("XMLArrayResponsePath", i), e.nL("XMLArrayResponseAttrName", i));
+				xmlArrayPathMapping.y(parentPath + CurrentOperation.ag("XMLArrayResponsePath", i), CurrentOperation.ag("XMLArrayResponseAttrName", i));
 			} else {
-				xmlArrayPathMapping.f(e.nL("XMLArrayResponsePath", i), e.nL("XMLArrayResponseAttrName", i));
+				xmlArrayPathMapping.y(CurrentOperation.ag("XMLArrayResponsePath", i), CurrentOperation.ag("XMLArrayResponseAttrName", i));
 			}
 
 		}
 
-		LBL lr = new LBL(e);
+		LBL lr = new LBL(CurrentOperation);
 		lr.G(this);
 		lr.P(xmlArrayPathMapping);
 
-		if (!(LRN.AK(e.MF("SubRepeatElement")))) {
+		if (!(Ro.bo(CurrentOperation.Wo("SubRepeatElement")))) {
 
 			if (parentPath.Length > 0) {
 				subRepeatPath = parentPath;
 			}
-			subRepeatPath += e.MF("SubRepeatElement");
+			subRepeatPath += CurrentOperation.Wo("SubRepeatElement");
 			lr.V(subRepeatPath);
 
 		}
@@ -399,28 +400,28 @@ internal class LUN : LUA, oP, Bo {
 
 		if (this.errorResponse == null) {
 			// Happens when no response was sent by the provider to the connector
-			throw new LAN("QBPOSOpsReceiveData", qb);
+			throw new Tc("QBPOSOpsReceiveData", qb);
 
 		}
 
-		if (LRN.AK(this.errorResponse.GetAttr("Elements_DataContractBase_ValidationErrors_ValidationError_Message"))) {
-			throw new LAN("QBPOSOpsReceiveData", this.errorResponse.GetAttr("ErrorNumber") + ":" + this.errorResponse.GetAttr("Message"));
+		if (Ro.bo(this.errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message"))) {
+			throw new Tc("QBPOSOpsReceiveData", this.errorResponse.Wq("ErrorNumber") + ":" + this.errorResponse.Wq("Message"));
 		}
 
-		if (!(LRN.AK(this.errorResponse.GetAttr("Elements_DataContractBase_ValidationErrors_ValidationError_Message")))) {
-			throw new LAN("QBPOSOpsReceiveData", this.errorResponse.GetAttr("ErrorNumber") + ":" + this.errorResponse.GetAttr("Elements_DataContractBase_ValidationErrors_ValidationError_Message"));
+		if (!(Ro.bo(this.errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message")))) {
+			throw new Tc("QBPOSOpsReceiveData", this.errorResponse.Wq("ErrorNumber") + ":" + this.errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message"));
 		}
 
-		throw new LAN("QBPOSOpsReceiveData", qb);
+		throw new Tc("QBPOSOpsReceiveData", qb);
 	}
 
 	/// <summary>
 	/// While an error is pending the row is kept as the error response rather than output.
 	/// </summary>
-	public void Sg(LAt rb) {
+	public void Sg(llT rb) {
 
 		if (hasError) {
-			errorResponse = rb.FZ();
+			errorResponse = rb.SL();
 		} else {
 
 			// Rows past MaxResults are counted but not output; a MaxResults of 0 outputs every
@@ -430,10 +431,10 @@ internal class LUN : LUA, oP, Bo {
 
 				// rows@next is set only for queries, giving the caller the ItemsPushed value to
 				// send with the next page request.
-				if (LRN.AK(this.n)) {
-					rb.nU("rows@next", LRN.Au(this.itemsPushed));
+				if (Ro.bo(this.ActionName)) {
+					rb.aZ("rows@next", Ro.bg(this.itemsPushed));
 				}
-				rb.My();
+				rb.SY();
 
 			}
 
@@ -443,7 +444,7 @@ internal class LUN : LUA, oP, Bo {
 
 	protected internal bool hasError = false;
 
-	protected internal LEN errorResponse = null;
+	protected internal lua errorResponse = null;
 
 	protected internal int itemsPushed = 0;
 

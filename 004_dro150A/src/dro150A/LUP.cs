@@ -1,7 +1,9 @@
-namespace dro150A {
-internal class LUP : oP {
+using rqo240H;
 
-	public string Kp() {
+namespace dro150A {
+internal class LUP : MM {
+
+	public string mj() {
 
 		string xml = 
                     "<rsb:info desc='Close the alive http connections.'>" + 
@@ -10,10 +12,10 @@ internal class LUP : oP {
 
 	}
 
-	public void So(LAt rb) {
+	public void mU(llT rb) {
 
 		// Closes the connections held under the given connection id.
-		LUU.P(rb.MF("connectionid"));
+		LUU.P(rb.Wo("connectionid"));
 
 	}
 

@@ -1,3 +1,5 @@
+using rqo240H;
+
 namespace dro150A {
 /// <summary>
 /// Holds OAuth 1.0 and 2.0 and JWT settings; expiresIn defaults to 3600 and webServerPort defaults
@@ -55,9 +57,9 @@ internal class LUR {
 
 	private string state = "";
 
-	private Lfm requestParams = new Lfm();
+	private lVj requestParams = new lVj();
 
-	private Lfm responseParams = new Lfm();
+	private lVj responseParams = new lVj();
 
 
 

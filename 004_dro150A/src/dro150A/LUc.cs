@@ -1,38 +1,39 @@
 using System;
+using rqo240H;
 
 namespace dro150A {
 /// <summary>
 /// Tests the connection by opening it and reporting success, then always releases it.
 /// </summary>
-internal class LUc : LUA, oP {
+internal class LUc : QBPOSConnectionManager, MM {
 
-	public string Kp() {
+	public string mj() {
 
-		LVK sb = new LVK();
-		sb.vr("<rsb:info" + 
+		lVn sb = new lVn();
+		sb.cP("<rsb:info" + 
                             "                            " + 
                             "desc='Test and verify the QuickBooks connection.'>");
-		sb.vr(LUK.a);
-		sb.vr("<input name='qbposxmlversion'        " + 
+		sb.cP(QBPOSOperationLogger.NamespaceDeclaration);
+		sb.cP("<input name='qbposxmlversion'        " + 
                             "desc='The version of QBPOSXML used in the outgoing message. />");
-		sb.vr("<input name='conn'                   " + 
+		sb.cP("<input name='conn'                   " + 
                             "desc='The connection property.' />");
-		sb.vr("<output name=success                 " + 
+		sb.cP("<output name=success                 " + 
                             "desc='Whether test success or not.'/>");
-		sb.vr("</rsb:info>");
+		sb.cP("</rsb:info>");
 		return sb.ToString();
 
 	}
 
-	public void So(LAt rb) {
+	public void mU(llT rb) {
 
-		oh xmlG = new oh();
+		GPB xmlG = new GPB(null, null);
 
 		try {
 
-			J(rb, xmlG);
-			rb.nU("success", "true");
-			rb.My();
+			OpenConnection(rb, xmlG);
+			rb.aZ("success", "true");
+			rb.SY();
 
 		} catch (Exception ex) {
 
@@ -41,26 +42,26 @@ internal class LUc : LUA, oP {
 			// gives the same message.
 			if (exMsg.IndexOf("Connection timed out: connect") >= 0 
                         || exMsg.IndexOf("Connection failed: A connection attempt failed because the connected party did not properly respond after a period of time") >= 0) {
-				throw new LRt("Could not connect to the remote machine. Please check the specified URL, the firewall configuration, and the remote machine.");
+				throw new iG("Could not connect to the remote machine. Please check the specified URL, the firewall configuration, and the remote machine.");
 			}
 
 			if (exMsg.IndexOf("Connection refused: connect") >= 0 
                         || exMsg.IndexOf("Connection failed: No connection could be made because the target machine actively refused it") >= 0) {
-				throw new LRt("Could not connect to the Remote Connector. Please make sure the Remote Connector is configured and running, and the connection string is correct.");
+				throw new iG("Could not connect to the Remote Connector. Please make sure the Remote Connector is configured and running, and the connection string is correct.");
 			}
 
 			if (exMsg.IndexOf("401 Authorization Required") >= 0) {
-				throw new LRt("Authorization failed. Please specify the correct User and Password.");
+				throw new iG("Authorization failed. Please specify the correct User and Password.");
 			}
 
-			throw new LRt(ex);
+			throw new iG(ex);
 
 		} finally {
 
 			// A failure while closing is swallowed, so it never hides the result of the test.
 			try {
 
-				H(rb, xmlG);
+				CloseConnection(rb, xmlG);
 
 			} catch (Exception ex) {
 

@@ -1,4 +1,6 @@
 using dro150A;
+using rqo240H;
+using ADO.NET;
 using System;
 using System.Windows.Forms;
 using System.Web;
@@ -11,8 +13,8 @@ namespace dro150A {
 internal class QBPOSQueryItemImpl : Uw {
    public QBPOSQueryItemImpl() {
    }
-   public override LfP<string> SL() {
-   LfP<string> names = base.SL();
+   public override Wii<string> SL() {
+   Wii<string> names = base.SL();
    names.Add(QueryXmlName);
    return names;
    }
@@ -21,46 +23,46 @@ internal class QBPOSQueryItemImpl : Uw {
    return (xml == null || xml.Length <= 0) ? base.yM(name, context) : xml;
    }
    private string BuildQueryXml(string name, JU context) {
-   LfP<LEN> columns = context.E;
-   if (LVh.V(name, QueryXmlName)) {
-   LVK filters = new LVK();
-   if (context.M != null && context.M.s() != null && context.M.s().beh != null) {
-   AppendFilter(context.M.s().beh, filters, context.k, columns, "");
+   Wii<lua> columns = context.E;
+   if (Ro.uN(name, QueryXmlName)) {
+   lVn filters = new lVn();
+   if (context.M != null && context.M.e() != null && context.M.e().@do() != null) {
+   AppendFilter(context.M.e().@do(), filters, context.k, columns, "");
    }
-   LVK request = new LVK();
-   request.vr(filters.ToString());
-   if (context.M != null && context.M.s() != null && context.M.s().bef != null) {
-   LfP<qA> selected = context.M.s().bef;
-   LfR<string, int> selectedNames = new LfR<string, int>();
-   for (int i = 0; i < selected.G(); i++) {
-   selectedNames.O(selected.w(i).J.ToLower(), i);
+   lVn request = new lVn();
+   request.cP(filters.ToString());
+   if (context.M != null && context.M.e() != null && context.M.e().da() != null) {
+   WKh<WKl> selected = context.M.e().da();
+   jDh<string, int> selectedNames = new jDh<string, int>();
+   for (int i = 0; i < selected.u(); i++) {
+   selectedNames.l(selected.s(i).r().ToLower(), i);
    }
-   if (selectedNames.J() == 1 && selectedNames.ContainsKey((object)"*")) {
-   if (request.Y("<OwnerID>") < 0 && (!((qt) context.M.s()).a.ToLower().Equals("pricediscounts") && !((qt) context.M.s()).a.ToLower().Equals("pricediscountitems"))) {
-   request.vr("<OwnerID>0</OwnerID>");
+   if (selectedNames.h() == 1 && selectedNames.ContainsKey("*")) {
+   if (request.Y("<OwnerID>") < 0 && (!context.M.e().b().ToLower().Equals("pricediscounts") && !context.M.e().b().ToLower().Equals("pricediscountitems"))) {
+   request.cP("<OwnerID>0</OwnerID>");
    }
    } else {
-   LfJ<LEN> enumerator = columns.s();
+   lVG<lua> enumerator = columns.J();
    try {
    while (enumerator.MoveNext()) {
-   LEN column = enumerator.Current;
-   if (selectedNames.ContainsKey((object)column.GetAttr("ColumnName").ToLower())) {
-   string includeElement = column.GetAttr("other:includeElement");
-   if (LRN.AK(includeElement)) {
-   if (request.Y("<IncludeRetElement>" + column.GetAttr("ColumnName")) < 0) {
-   request.vr("<IncludeRetElement>").vr(column.GetAttr("ColumnName")).vr("</IncludeRetElement>");
+   lua column = enumerator.Current;
+   if (selectedNames.ContainsKey(column.Wq("ColumnName").ToLower())) {
+   string includeElement = column.Wq("other:includeElement");
+   if (Ro.bo(includeElement)) {
+   if (request.Y("<IncludeRetElement>" + column.Wq("ColumnName")) < 0) {
+   request.cP("<IncludeRetElement>").cP(column.Wq("ColumnName")).cP("</IncludeRetElement>");
    }
    } else {
    if (includeElement.IndexOf(',') > 0) {
-   string[] elements = LRN.AL(includeElement, ",");
+   string[] elements = Ro.ta(includeElement, ",");
    foreach (string element in elements) {
    if (request.Y("<IncludeRetElement>" + element) < 0) {
-   request.vr("<IncludeRetElement>").vr(element).vr("</IncludeRetElement>");
+   request.cP("<IncludeRetElement>").cP(element).cP("</IncludeRetElement>");
    }
    }
    } else {
    if (request.Y("<IncludeRetElement>" + includeElement) < 0) {
-   request.vr("<IncludeRetElement>").vr(column.GetAttr("other:includeElement")).vr("</IncludeRetElement>");
+   request.cP("<IncludeRetElement>").cP(column.Wq("other:includeElement")).cP("</IncludeRetElement>");
    }
    }
    }
@@ -72,61 +74,61 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    }
    if (request.Y("DataExtRet") > 0 && request.Y("<OwnerID>") < 0) {
-   request.vr("<OwnerID>0</OwnerID>");
+   request.cP("<OwnerID>0</OwnerID>");
    }
    }
    }
-   return request.J() > 0 ? request.ToString() : "";
+   return request.l() > 0 ? request.ToString() : "";
    }
    return "";
    }
-   private void AppendFilter(qf condition, LVK output, LfP<Jq> parameters, LfP<LEN> columns, string pairedColumn) {
+   private void AppendFilter(WKj condition, lVn output, Wii<joa> parameters, Wii<lua> columns, string pairedColumn) {
    if (condition == null) {
    return;
    }
-   if (condition is qV) {
-   qV logical = (qV) condition;
-   int length = output.J();
-   if (logical.h is qm) {
-   AppendFilter(logical.g, output, parameters, columns, ((qm) logical.h).P.A);
+   if (condition is WKM) {
+   WKM logical = (WKM) condition;
+   int length = output.l();
+   if (logical.V() is WKP) {
+   AppendFilter(logical.M(), output, parameters, columns, ((WKl) ((WKP) logical.V()).l()).r());
    } else {
-   if (((qV) logical.h).g is qm) {
-   AppendFilter(logical.g, output, parameters, columns, ((qm) ((qV) logical.h).g).P.A);
+   if (((WKM) logical.V()).M() is WKP) {
+   AppendFilter(logical.M(), output, parameters, columns, ((WKl) ((WKP) ((WKM) logical.V()).M()).l()).r());
    } else {
-   AppendFilter(logical.g, output, parameters, columns, "");
+   AppendFilter(logical.M(), output, parameters, columns, "");
    }
    }
-   if (length != output.J()) {
-   if (logical.y == qB.And) {
-   AppendFilter(logical.h, output, parameters, columns, "");
+   if (length != output.l()) {
+   if (logical.N() == WPZ.AND) {
+   AppendFilter(logical.V(), output, parameters, columns, "");
    } else {
-   throw new LAN("QBPOSQueryItemImpl", "Invalid logical operator.  Only the AND operator is supported.");
+   throw new Tc("QBPOSQueryItemImpl", "Invalid logical operator.  Only the AND operator is supported.");
    }
    }
    } else {
-   qm comparison = (qm) condition;
-   string column = comparison.P.A;
+   WKP comparison = (WKP) condition;
+   string column = ((WKl) comparison.l()).r();
    string xPath = "";
    string dataType = "string";
    string filterType = "";
-   LfJ<LEN> enumerator = columns.s();
+   lVG<lua> enumerator = columns.J();
    try {
    while (enumerator.MoveNext()) {
-   LEN info = enumerator.Current;
-   string columnName = info.GetAttr("ColumnName");
-   if (LVh.V(columnName, column)) {
-   if (LRN.X(info.GetAttr("IsList"), false)) {
-   throw new LAN("QBPOSQueryItemImpl", "The QB POS API does not support filtering results on line items.");
+   lua info = enumerator.Current;
+   string columnName = info.Wq("ColumnName");
+   if (Ro.uN(columnName, column)) {
+   if (Ro.uE(info.Wq("IsList"), false)) {
+   throw new Tc("QBPOSQueryItemImpl", "The QB POS API does not support filtering results on line items.");
    }
-   xPath = LRN.AA(info.GetAttr("other:xPath"), "");
-   xPath = LVh.e(xPath, xPath.IndexOf('/') > 0 ? xPath.LastIndexOf('/') : 0);
+   xPath = Ro.uo(info.Wq("other:xPath"), "");
+   xPath = BFc.uF(xPath, xPath.IndexOf('/') > 0 ? xPath.LastIndexOf('/') : 0);
    if (xPath.Length > 0) {
    column = xPath;
    } else {
    column = columnName;
    }
-   dataType = info.GetAttr("DataType").ToLower();
-   filterType = LRN.AA(info.GetAttr("other:FilterType"), "");
+   dataType = info.Wq("DataType").ToLower();
+   filterType = Ro.uo(info.Wq("other:FilterType"), "");
    break;
    }
    }
@@ -135,133 +137,133 @@ internal class QBPOSQueryItemImpl : Uw {
    ((IDisposable) enumerator).Dispose();
    }
    }
-   LVK filter = new LVK();
-   string op = comparison.n;
+   lVn filter = new lVn();
+   string op = comparison.n();
    if (filterType.ToLower().Equals("single")) {
-   if (!LVh.V(op, "=")) {
-   throw new LAN("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for: " + column);
+   if (!Ro.uN(op, "=")) {
+   throw new Tc("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for: " + column);
    }
-   filter.vr("<").vr(column).vr(">");
+   filter.cP("<").cP(column).cP(">");
    if (dataType.Equals("datetime")) {
-   filter.vr(FormatDateTime(comparison, parameters));
+   filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.vr(BP.a(comparison, parameters));
+   filter.cP(BP.a(comparison, parameters));
    }
-   filter.vr("</").vr(column).vr(">");
+   filter.cP("</").cP(column).cP(">");
    } else if (filterType.ToLower().Equals("range")) {
    if (column.ToLower().Equals(pairedColumn.ToLower()) || output.ToString().EndsWith("</From" + column + ">") || output.ToString().EndsWith("</To" + column + ">")) {
    if (column.ToLower().Equals(pairedColumn.ToLower())) {
-   filter.vr("<").vr(column).vr("RangeFilter>");
+   filter.cP("<").cP(column).cP("RangeFilter>");
    if (op.Equals("<")) {
-   filter.vr("<To").vr(column).vr(">");
+   filter.cP("<To").cP(column).cP(">");
    if (dataType.Equals("datetime")) {
-   filter.vr(FormatDateTime(comparison, parameters));
+   filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.vr(BP.a(comparison, parameters));
+   filter.cP(BP.a(comparison, parameters));
    }
-   filter.vr("</To").vr(column).vr(">");
+   filter.cP("</To").cP(column).cP(">");
    } else if (op.Equals(">=")) {
-   filter.vr("<From").vr(column).vr(">");
+   filter.cP("<From").cP(column).cP(">");
    if (dataType.Equals("datetime")) {
-   filter.vr(FormatDateTime(comparison, parameters));
+   filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.vr(BP.a(comparison, parameters));
+   filter.cP(BP.a(comparison, parameters));
    }
-   filter.vr("</From").vr(column).vr(">");
+   filter.cP("</From").cP(column).cP(">");
    } else {
-   throw new LAN("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
+   throw new Tc("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
    }
    } else if (output.ToString().EndsWith("</From" + column + ">")) {
    if (op.Equals("<")) {
-   filter.vr("<To").vr(column).vr(">");
+   filter.cP("<To").cP(column).cP(">");
    if (dataType.Equals("datetime")) {
-   filter.vr(FormatDateTime(comparison, parameters));
+   filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.vr(BP.a(comparison, parameters));
+   filter.cP(BP.a(comparison, parameters));
    }
-   filter.vr("</To").vr(column).vr(">");
+   filter.cP("</To").cP(column).cP(">");
    } else if (op.Equals(">=")) {
-   throw new LAN("QBPOSQueryItemImpl", "The operator (" + op + ") has already been specified for: " + column);
+   throw new Tc("QBPOSQueryItemImpl", "The operator (" + op + ") has already been specified for: " + column);
    } else {
-   throw new LAN("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
+   throw new Tc("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
    }
-   filter.vr("</").vr(column).vr("RangeFilter>");
+   filter.cP("</").cP(column).cP("RangeFilter>");
    } else if (output.ToString().EndsWith("</To" + column + ">")) {
    if (op.Equals(">=")) {
-   filter.vr("<From").vr(column).vr(">");
+   filter.cP("<From").cP(column).cP(">");
    if (dataType.Equals("datetime")) {
-   filter.vr(FormatDateTime(comparison, parameters));
+   filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.vr(BP.a(comparison, parameters));
+   filter.cP(BP.a(comparison, parameters));
    }
-   filter.vr("</From").vr(column).vr(">");
+   filter.cP("</From").cP(column).cP(">");
    } else if (op.Equals("<")) {
-   throw new LAN("QBPOSQueryItemImpl", "The operator (" + op + ") has already been specified for: " + column);
+   throw new Tc("QBPOSQueryItemImpl", "The operator (" + op + ") has already been specified for: " + column);
    } else {
-   throw new LAN("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
+   throw new Tc("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
    }
-   filter.vr("</").vr(column).vr("RangeFilter>");
+   filter.cP("</").cP(column).cP("RangeFilter>");
    }
    } else {
-   filter.vr("<").vr(column).vr("Filter>");
+   filter.cP("<").cP(column).cP("Filter>");
    if (dataType.Equals("string")) {
-   filter.vr(BuildStringFilter(comparison, parameters, column));
+   filter.cP(BuildStringFilter(comparison, parameters, column));
    } else if (dataType.Equals("datetime")) {
-   filter.vr(BuildDateTimeFilter(comparison, parameters, column));
+   filter.cP(BuildDateTimeFilter(comparison, parameters, column));
    } else {
-   filter.vr(BuildNumericFilter(comparison, parameters, column));
+   filter.cP(BuildNumericFilter(comparison, parameters, column));
    }
-   filter.vr("</").vr(column).vr("Filter>");
+   filter.cP("</").cP(column).cP("Filter>");
    }
    } else if (filterType.ToLower().Equals("multi")) {
-   string[] values = LRN.AL(BP.a(comparison, parameters), ",");
+   string[] values = Ro.ta(BP.a(comparison, parameters), ",");
    foreach (string value in values) {
-   filter.vr("<").vr(column).vr(">");
-   filter.vr(value);
-   filter.vr("</").vr(column).vr(">");
+   filter.cP("<").cP(column).cP(">");
+   filter.cP(value);
+   filter.cP("</").cP(column).cP(">");
    }
    } else {
-   throw new LAN("QBPOSQueryItemImpl", "The QB POS API does not support filtering on " + column + ".");
+   throw new Tc("QBPOSQueryItemImpl", "The QB POS API does not support filtering on " + column + ".");
    }
-   output.vr(filter.ToString());
+   output.cP(filter.ToString());
    }
    }
-   private static string FormatDateTime(qm comparison, LfP<Jq> parameters) {
+   private static string FormatDateTime(WKP comparison, Wii<joa> parameters) {
    string value = BP.a(comparison, parameters);
    LRh date = null;
    try {
    date = LRh.u(value);
-   } catch (LAN) {
-   throw new LAN("QBPOSQueryItemImpl", "Invalid Datetime format specified in WHERE clause (" + value + ")");
+   } catch (Tc) {
+   throw new Tc("QBPOSQueryItemImpl", "Invalid Datetime format specified in WHERE clause (" + value + ")");
    }
    return date.pp("");
    }
-   private static string BuildNumericFilter(qm comparison, LfP<Jq> parameters, string column) {
+   private static string BuildNumericFilter(WKP comparison, Wii<joa> parameters, string column) {
    string value = BP.a(comparison, parameters);
-   string op = comparison.n;
+   string op = comparison.n();
    string criterion = "<MatchNumericCriterion>";
-   if (LVh.V(op, "=")) {
+   if (Ro.uN(op, "=")) {
    criterion += "Equal";
-   } else if (LVh.V(op, ">")) {
+   } else if (Ro.uN(op, ">")) {
    criterion += "GreaterThan";
-   } else if (LVh.V(op, "<")) {
+   } else if (Ro.uN(op, "<")) {
    criterion += "LessThan";
-   } else if (LVh.V(op, ">=")) {
+   } else if (Ro.uN(op, ">=")) {
    criterion += "GreaterThanEqual";
-   } else if (LVh.V(op, "<=")) {
+   } else if (Ro.uN(op, "<=")) {
    criterion += "LessThanEqual";
    } else {
-   throw new LAN("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type Numeric: " + column);
+   throw new Tc("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type Numeric: " + column);
    }
    criterion += "</MatchNumericCriterion>";
    string result = criterion + "<" + column + ">" + value + "</" + column + ">";
    return result;
    }
-   private static string BuildStringFilter(qm comparison, LfP<Jq> parameters, string column) {
+   private static string BuildStringFilter(WKP comparison, Wii<joa> parameters, string column) {
    string value = BP.a(comparison, parameters);
-   string op = comparison.n;
+   string op = comparison.n();
    string criterion = "";
-   if (LVh.V(op, "LIKE")) {
+   if (Ro.uN(op, "LIKE")) {
    bool leadingWildcard = value.StartsWith("%");
    bool trailingWildcard = value.EndsWith("%");
    value = value.Replace("%", "");
@@ -279,39 +281,39 @@ internal class QBPOSQueryItemImpl : Uw {
    string result = criterion + "<" + column + ">" + value + "</" + column + ">";
    return result;
    }
-   if (LVh.V(op, "=")) {
+   if (Ro.uN(op, "=")) {
    criterion = "<MatchStringCriterion>Equal</MatchStringCriterion>";
    string result1 = criterion + "<" + column + ">" + value + "</" + column + ">";
    return result1;
    }
-   if (LVh.V(op, ">=") || LVh.V(op, "<")) {
-   throw new LAN("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying an alphabetic range, you must set the lower bound with >= and the upper bound with <.");
+   if (Ro.uN(op, ">=") || Ro.uN(op, "<")) {
+   throw new Tc("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying an alphabetic range, you must set the lower bound with >= and the upper bound with <.");
    }
-   throw new LAN("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type String: " + column);
+   throw new Tc("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type String: " + column);
    }
-   private static string BuildDateTimeFilter(qm comparison, LfP<Jq> parameters, string column) {
+   private static string BuildDateTimeFilter(WKP comparison, Wii<joa> parameters, string column) {
    string value = BP.a(comparison, parameters);
-   string op = comparison.n;
+   string op = comparison.n();
    string criterion = "<MatchNumericCriterion>";
-   if (LVh.V(op, "=")) {
+   if (Ro.uN(op, "=")) {
    criterion += "Equal";
-   } else if (LVh.V(op, ">")) {
+   } else if (Ro.uN(op, ">")) {
    criterion += "GreaterThan";
-   } else if (LVh.V(op, "<")) {
+   } else if (Ro.uN(op, "<")) {
    criterion += "LessThan";
-   } else if (LVh.V(op, ">=")) {
+   } else if (Ro.uN(op, ">=")) {
    criterion += "GreaterThanEqual";
-   } else if (LVh.V(op, "<=")) {
+   } else if (Ro.uN(op, "<=")) {
    criterion += "LessThanEqual";
    } else {
-   throw new LAN("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type Numeric: " + column);
+   throw new Tc("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type Numeric: " + column);
    }
    criterion += "</MatchNumericCriterion>";
    LRh date = null;
    try {
    date = LRh.u(value);
-   } catch (LAN) {
-   throw new LAN("QBPOSQueryItemImpl", "Invalid Datetime format specified in WHERE clause (" + value + ")");
+   } catch (Tc) {
+   throw new Tc("QBPOSQueryItemImpl", "Invalid Datetime format specified in WHERE clause (" + value + ")");
    }
    string result = criterion + "<" + column + ">" + FormatDateTime(comparison, parameters) + "</" + column + ">";
    return result;
@@ -326,95 +328,95 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    }
    internal class QBPOSInputMapper {
-   public static void CopyInputs(LEN source, LEN target, string[] names) {
+   public static void CopyInputs(lua source, lua target, string[] names) {
    string[] list = names;
    for(int i = 0; i < list.Length; i++ ) {
    string name = list[i];
-   if (LVh.V(name, "limit")) {
-   if (!LRN.AK(source.GetAttr("Limit"))) {
-   target.SetAttr("MaxResults", LRN.AA(source.GetAttr("Limit"), "0"));
+   if (Ro.uN(name, "limit")) {
+   if (!Ro.bo(source.Wq("Limit"))) {
+   target.oq("MaxResults", Ro.uo(source.Wq("Limit"), "0"));
    }
    }
    else {
-   string value = source.GetAttr(name);
-   if (!LRN.AK(value)) {
-   target.SetAttr(name, value);
+   string value = source.Wq(name);
+   if (!Ro.bo(value)) {
+   target.oq(name, value);
    }
    }
    }
    }
    }
-   internal class QBPOSAdoStoredProcedures : oP, Xf {
-   protected internal LAt Context = null;
+   internal class QBPOSAdoStoredProcedures : MM, Wol {
+   protected internal llT Context = null;
    protected internal string Operation = null;
-   public string Kp() {
-   LVK info = new LVK();
-   info.vr("<rsb:info                     desc='Performs the desired stored procedure, setting up the connection first.'>");
-   info.vr("<input name='*'               desc='Inputs may vary for various operations.' />");
-   info.vr("<output name='id'             desc='Id of the returned entity.' />");
-   info.vr("<output name='*'              desc='Entities may be returned with many values.' />");
-   info.vr("</rsb:info>");
+   public string mj() {
+   lVn info = new lVn();
+   info.cP("<rsb:info                     desc='Performs the desired stored procedure, setting up the connection first.'>");
+   info.cP("<input name='*'               desc='Inputs may vary for various operations.' />");
+   info.cP("<output name='id'             desc='Id of the returned entity.' />");
+   info.cP("<output name='*'              desc='Entities may be returned with many values.' />");
+   info.cP("</rsb:info>");
    return info.ToString();
    }
-   public void So(LAt operation) {
+   public void mU(llT operation) {
    Operation = "";
    Context = operation;
-   LEN inputs = operation.Mr();
-   inputs.CopyFrom(operation.Fd());
-   Operation = operation.MF("Operation");
+   lua inputs = operation.SI();
+   Ro.ai(operation.SR(), inputs, false);
+   Operation = operation.Wo("Operation");
    if (Operation.Equals("")) {
-   throw new LAN("QBPOSAdoStoredProcedures", "Please specify an operation.");
+   throw new Tc("QBPOSAdoStoredProcedures", "Please specify an operation.");
    }
-   throw new LAN("QBPOSAdoStoredProcedures", "The operation [" + Operation + "] has not been mapped.");
+   throw new Tc("QBPOSAdoStoredProcedures", "The operation [" + Operation + "] has not been mapped.");
    }
-   public void St(LEN item) {
+   public void aU(lua item) {
    ProcessResult(item);
-   Context.My();
+   Context.SY();
    }
-   protected internal virtual void ProcessResult(LEN item) {
+   protected internal virtual void ProcessResult(lua item) {
    }
-   protected internal virtual void ProcessRow(LEN item) {
+   protected internal virtual void ProcessRow(lua item) {
    }
    }
-   internal class QBPOSTestConnection : oP {
-   public string Kp() {
-   LVK info = new LVK();
-   info.vr("<rsb:info                     desc='Test the connection to see if we can communicate with QuickBooks.'>");
-   info.vr("<output name='success'        desc='Whether the test was successful or not.' />");
-   info.vr("</rsb:info>");
+   internal class QBPOSTestConnection : MM {
+   public string mj() {
+   lVn info = new lVn();
+   info.cP("<rsb:info                     desc='Test the connection to see if we can communicate with QuickBooks.'>");
+   info.cP("<output name='success'        desc='Whether the test was successful or not.' />");
+   info.cP("</rsb:info>");
    return info.ToString();
    }
-   public void So(LAt operation) {
-   LEN inputs = operation.Mr();
-   LXP.KC(operation, inputs);
-   inputs.SetAttr("qbposxmlversion", LRN.AA(operation.MF(""), "1.0"));
-   operation.nE(new LUc(), inputs);
+   public void mU(llT operation) {
+   lua inputs = operation.SI();
+   QBPOSConnectionStringParser.ApplyConnectionAttributes(operation, inputs);
+   inputs.oq("qbposxmlversion", Ro.uo(operation.Wo(""), "1.0"));
+   operation.oU(new LUc(), inputs);
    }
    }
    internal class QBPOSSslValidator {
-   protected internal LfA Items = new LfA();
-   protected internal LAt Context = null;
+   protected internal lTF Items = new lTF();
+   protected internal llT Context = null;
    protected internal byte[] CertificateBytes = null;
-   protected internal LfA ResultItems = new LfA();
+   protected internal lTF ResultItems = new lTF();
    protected internal bool IsEnabled = true;
    public static void LogCertificateCheck(string logFile, string configured, byte[] serverCert, bool accepted) {
    try {
-   if (LRN.AK(logFile)) {
+   if (Ro.bo(logFile)) {
    return;
    }
    LmV log = LmV.u(logFile);
    if (log != null) {
-   log.Q(4, "User Authorized SSL Cert: [{0}] Server Cert: [{1}] Accepted: {2}", new string[] { configured, LRN.og(serverCert), LRN.AP(accepted) });
+   log.Q(4, "User Authorized SSL Cert: [{0}] Server Cert: [{1}] Accepted: {2}", new string[] { configured, BFc.Ao(serverCert), Ro.bg(accepted) });
    }
    } catch (System.Exception) {
    }
    }
-   public static bool IsCertificateTrusted(LAt operation, byte[] serverCert, bool defaultResult) {
+   public static bool IsCertificateTrusted(llT operation, byte[] serverCert, bool defaultResult) {
    if (operation == null) {
    return defaultResult;
    }
-   string expected = operation.MF("sslcert");
-   string logFile = operation.MF("logfile");
+   string expected = operation.Wo("sslcert");
+   string logFile = operation.Wo("logfile");
    return CheckCertificate(expected, logFile, serverCert, defaultResult);
    }
    public static bool CheckCertificate(string expected, string logFile, byte[] serverCert, bool defaultResult) {
@@ -432,18 +434,18 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    oK cert = new oK();
    cert.f(serverCert);
-   if (LVh.V(configured, cert.H())) {
+   if (Ro.uN(configured, cert.H())) {
    accepted = true;
-   } else if (LVh.V(configured, cert.Y())) {
+   } else if (Ro.uN(configured, cert.Y())) {
    accepted = true;
    } else if (configured.StartsWith("-----BEGIN RSA PUBLIC KEY-----")) {
    string pem = configured.Replace(" ", "\r\n");
    pem = pem.Replace("\r\nRSA\r\nPUBLIC\r\n", " RSA PUBLIC ");
    if (pem.StartsWith("\r")) {
-   pem = LVh.e(pem, 1);
+   pem = BFc.uF(pem, 1);
    }
    if (pem.StartsWith("\n")) {
-   pem = LVh.e(pem, 1);
+   pem = BFc.uF(pem, 1);
    }
    if (!pem.EndsWith("\r\n")) {
    pem += "\r\n";
@@ -455,10 +457,10 @@ internal class QBPOSQueryItemImpl : Uw {
    string pem = configured.Replace(" ", "\r\n");
    pem = pem.Replace("\r\nCERTIFICATE", " CERTIFICATE");
    if (pem.StartsWith("\r")) {
-   pem = LVh.e(pem, 1);
+   pem = BFc.uF(pem, 1);
    }
    if (pem.StartsWith("\n")) {
-   pem = LVh.e(pem, 1);
+   pem = BFc.uF(pem, 1);
    }
    if (!pem.EndsWith("\r\n")) {
    pem += "\r\n";
@@ -498,58 +500,58 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    }
    internal class QBPOSConnectionManager : QBPOSOperationLogger {
-   protected internal void OpenConnection(LAt operation, oh connection) {
-   connection.T("QBPOS=True");
-   connection.T("QBPOSVersion=" + LRN.AA(operation.MF("QBPOSVersion"), "12"));
-   connection.B(LRN.AA(operation.MF(""), "1.0"));
-   connection.l(LRN.AA(operation.MF("conn"), ""));
-   connection.T("EnforceMaxLength=False");
-   connection.T("IgnoreQBOEWarnings=True");
-   connection.T("AuthFlags=15");
-   connection.u();
+   protected internal void OpenConnection(llT operation, GPB connection) {
+   connection.Hj("QBPOS=True");
+   connection.Hj("QBPOSVersion=" + Ro.uo(operation.Wo("QBPOSVersion"), "12"));
+   connection.XI(Ro.uo(operation.Wo(""), "1.0"));
+   connection.hl(Ro.uo(operation.Wo("conn"), ""));
+   connection.Hj("EnforceMaxLength=False");
+   connection.Hj("IgnoreQBOEWarnings=True");
+   connection.Hj("AuthFlags=15");
+   connection.Lr();
    }
-   protected internal void CloseConnection(LAt operation, oh connection) {
+   protected internal void CloseConnection(llT operation, GPB connection) {
    try {
-   connection.T();
+   connection.NK();
    } catch (System.Exception) {
    }
    }
-   protected internal void OpenQuery(LAt operation, Pd query, string id) {
-   query.Q("QBPOS=True");
-   query.Q("QBPOSVersion=" + LRN.AA(operation.MF("QBPOSVersion"), "11"));
-   query.Q("QBPOSPractice=" + (LRN.X(operation.MF("QBPOSPractice"), false) ? "True" : "False"));
-   query.T(LRN.AA(operation.MF(""), "1.0"));
-   query.s(LRN.AA(operation.MF("conn"), ""));
-   query.Q("EnforceMaxLength=False");
-   query.Q("IgnoreQBOEWarnings=True");
-   query.w();
-   QBPOSOperationLogger.Connections.f(id, query);
+   protected internal void OpenQuery(llT operation, GKn query, string id) {
+   query.Hj("QBPOS=True");
+   query.Hj("QBPOSVersion=" + Ro.uo(operation.Wo("QBPOSVersion"), "11"));
+   query.Hj("QBPOSPractice=" + (Ro.uE(operation.Wo("QBPOSPractice"), false) ? "True" : "False"));
+   query.XI(Ro.uo(operation.Wo(""), "1.0"));
+   query.hl(Ro.uo(operation.Wo("conn"), ""));
+   query.Hj("EnforceMaxLength=False");
+   query.Hj("IgnoreQBOEWarnings=True");
+   ((GFF)query).Lr();
+   QBPOSOperationLogger.Connections.y(id, query);
    }
-   protected internal void CloseQuery(LAt operation, Pd query, string id) {
+   protected internal void CloseQuery(llT operation, GKn query, string id) {
    try {
-   if (query.Q() > 0) {
-   LogMessage(operation.MF("logfile"), "Closed QuickBooks POS Query [" + id + "]");
-   query.Q("StopIterator=True");
-   query.O();
+   if (query.O() > 0) {
+   LogMessage(operation.Wo("logfile"), "Closed QuickBooks POS Query [" + id + "]");
+   query.Hj("StopIterator=True");
+   query.Lr();
    }
-   LogMessage(operation.MF("logfile"), "Closed QuickBooks POS Connection [" + id + "]");
+   LogMessage(operation.Wo("logfile"), "Closed QuickBooks POS Connection [" + id + "]");
    if (QBPOSOperationLogger.Connections.ContainsKey((object)id)) {
-   QBPOSOperationLogger.Connections.s(id);
+   QBPOSOperationLogger.Connections.Remove(id);
    }
-   if (QBPOSOperationLogger.Connections.H() == 0) {
-   query.a();
+   if (QBPOSOperationLogger.Connections.A() == 0) {
+   ((GFF)query).NK();
    }
    } catch (System.Exception) {
    }
    }
    }
    internal class QBPOSOperationLogger : QBPOSSslValidator {
-   protected internal LAt CurrentOperation;
+   protected internal llT CurrentOperation;
    protected internal string EntityName;
    protected internal string TableName;
    protected internal string ActionName;
    protected internal void LogExchange(int direction, string logFile, string message, string action) {
-   if (LRN.AK(logFile)) {
+   if (Ro.bo(logFile)) {
    return;
    }
    string header = "[" + EntityName + " ";
@@ -571,12 +573,12 @@ internal class QBPOSQueryItemImpl : Uw {
    LmV.u(logFile).k(3, message, (string[])null, false);
    }
    protected internal void LogMessage(string logFile, string message) {
-   if (LRN.AK(logFile)) {
+   if (Ro.bo(logFile)) {
    return;
    }
    LmV.u(logFile).k(3, message, (string[])null, true);
    }
-   protected internal static Lfm Connections = new Lfm();
+   protected internal static lVj Connections = new lVj();
    public static string NamespaceDeclaration = "<ns prefix=quickbookspos name=http://www.namespaces.example/ns?QbposOps/v1/>";
    public static int RequestSent = 0;
    public static int ResponseReceived = 1;

@@ -2,206 +2,209 @@ using System;
 using System.Data.Common;
 using System.Data.Odbc;
 using System.Reflection;
+using App.QuickBooks.CreditCardCredit;
+using rqo240H;
+using ADO.NET;
 
 namespace dro150A {
-  internal class LXB : oP, Xf {
-    protected internal LAt cdn;
+  internal class LXB : MM, Wol {
+    protected internal llT cdn;
     protected internal string K;
     protected internal string r;
     protected internal string P;
-    protected internal LEN[] t;
+    protected internal lua[] t;
     protected internal string s = "";
     protected internal string g = "";
     protected internal string a = "";
     protected internal string W = "";
     protected internal string V = "";
     protected internal string c = "";
-    protected internal LfA cdo = new LfA();
+    protected internal lTF cdo = new lTF();
     protected internal int e = 1;
     protected internal string cdp = "";
-    protected internal LfP<string> v = new LfP<string>();
-    protected internal LfP<string> cdq = new LfP<string>();
+    protected internal Wii<string> v = new Wii<string>();
+    protected internal Wii<string> cdq = new Wii<string>();
     protected internal string cdr = "";
 
     protected internal sealed class dA {
       public string M = "";
       public string h = "";
-      public LfP<string> k = new LfP<string>();
+      public Wii<string> k = new Wii<string>();
       public string Q = "";
       public string x = "";
       public string K = "";
       public string B = "";
     }
 
-    protected internal static Lfm d = new Lfm();
+    protected internal static lVj d = new lVj();
 
-    public string Kp() {
-      LVK info = new LVK();
-        info.vr("<rsb:info                     desc='Performs the desired procedure, setting up the connection first.'>");
-        info.vr("<input name='*'               desc='Inputs may vary for various operations.' />");
-        info.vr("<output name='*'              desc='Entities may be returned with many values.' />");
-        info.vr("</rsb:info>");
+    public string mj() {
+      lVn info = new lVn();
+        info.cP("<rsb:info                     desc='Performs the desired procedure, setting up the connection first.'>");
+        info.cP("<input name='*'               desc='Inputs may vary for various operations.' />");
+        info.cP("<output name='*'              desc='Entities may be returned with many values.' />");
+        info.cP("</rsb:info>");
 
       string result = info.ToString();
         return result;
     }
 
-    public void So(LAt context) {
+    public void mU(llT context) {
       cdn = context;
-      LEN input = cdn.Mr();
-      input.CopyFrom(cdn.Fd());
-      LXP.KC(cdn, input);
+      lua input = cdn.SI();
+      Ro.ai(cdn.SR(), input, false);
+      QBPOSConnectionStringParser.ApplyConnectionAttributes(cdn, input);
 
-      K = input.GetAttr("Action");
-      r = LRN.AA(input.GetAttr("RepeatElement"), "");
-      P = LRN.AA(input.GetAttr("SubRepeatElement"), "");
-      a = LRN.AA(input.GetAttr("ObjectName"), "");
-      W = LRN.AA(input.GetAttr("ObjectType"), "");
+      K = input.Wq("Action");
+      r = Ro.uo(input.Wq("RepeatElement"), "");
+      P = Ro.uo(input.Wq("SubRepeatElement"), "");
+      a = Ro.uo(input.Wq("ObjectName"), "");
+      W = Ro.uo(input.Wq("ObjectType"), "");
 
-      LEN tableQuery = cdn.Mr();
-      LYB languageService = (LYB)cdn.ML("language.service");
-      LEN connection = languageService.Fh("_connection");
-      LEN query = languageService.Fh("_query");
-      LEN update = languageService.Fh("_update");
-      cdr = LRN.AA(query.GetAttr("Table"), "");
+      lua tableQuery = cdn.SI();
+      LYB languageService = (LYB)cdn.Wk("language.service");
+      lua connection = languageService.Fh("_connection");
+      lua query = languageService.Fh("_query");
+      lua update = languageService.Fh("_update");
+      cdr = Ro.uo(query.Wq("Table"), "");
 
-      tableQuery.SetAttr("query:table", cdr);
-      tableQuery.SetAttr("connectionobject", LRN.AA(input.GetAttr("connectionobject"), ""));
-      t = cdn.ni(new oJ(), tableQuery);
+      tableQuery.oq("query:table", cdr);
+      tableQuery.oq("connectionobject", Ro.uo(input.Wq("connectionobject"), ""));
+      t = cdn.ni(new GetTableColumnsProcedure(), tableQuery);
 
       string[] keys = GetKeyColumns();
       s = keys[0];
-      V = LRN.AA(input.GetAttr(s), "");
+      V = Ro.uo(input.Wq(s), "");
       g = keys[1];
-      c = LRN.AA(input.GetAttr(g), "");
+      c = Ro.uo(input.Wq(g), "");
 
       CollectColumns(input);
 
       if (K.Equals("Get")) {
-        LUh.P(query, input, new string[] { "QueryXML", "Limit" });
-        input.SetAttr("PageSize", input.GetAttr("PageSize"));
-        input.SetAttr("ItemsPushed", LRN.AA(input.GetAttr("rows@next"), ""));
+        QBPOSInputMapper.CopyInputs(query, input, new string[] { "QueryXML", "Limit" });
+        input.oq("PageSize", input.Wq("PageSize"));
+        input.oq("ItemsPushed", Ro.uo(input.Wq("rows@next"), ""));
 
         Y(input);
         AddResponsePaths(input);
-        if (!d.ContainsKey(query.GetAttr("_hashcode"))) {
-          d.f(query.GetAttr("_hashcode"), connection.GetAttr("_hashcode"));
+        if (!d.ContainsKey(query.Wq("_hashcode"))) {
+          d.y(query.Wq("_hashcode"), connection.Wq("_hashcode"));
         }
-        input.SetAttr("connectionguid", query.GetAttr("_hashcode"));
-        if (!LRN.AK(c))
-          input.SetAttr("ID", c);
-        else if (!LRN.AK(V))
-          input.SetAttr("ID", V);
-        cdn.rv(new LUN(), input, this);
+        input.oq("connectionguid", query.Wq("_hashcode"));
+        if (!Ro.bo(c))
+          input.oq("ID", c);
+        else if (!Ro.bo(V))
+          input.oq("ID", V);
+        cdn.jc(new LUN(), input, this);
       } else if (K.Equals("Post")) {
 
         Y(input);
         AddRequestFields(update, input);
         // A Post that sets either key value is sent as an UPDATE, and K is changed to "Merge" so
         // that later element naming and checks follow the Merge rules.
-        if (!LRN.AK(V) || !LRN.AK(c)) {
-          input.SetAttr("Operation", "UPDATE");
+        if (!Ro.bo(V) || !Ro.bo(c)) {
+          input.oq("Operation", "UPDATE");
           K = "Merge";
         }
         else
-          input.SetAttr("Operation", "INSERT");
+          input.oq("Operation", "INSERT");
 
-        LEN[] response = cdn.ni(new LUE(), input);
-        if (!LRN.AK(response[0].GetAttr("responseXML")))
-          input.SetAttr("responseXML", response[0].GetAttr("responseXML"));
+        lua[] response = cdn.ni(new LUE(), input);
+        if (!Ro.bo(response[0].Wq("responseXML")))
+          input.oq("responseXML", response[0].Wq("responseXML"));
         AddResponsePaths(input);
-        cdn.rv(new LUN(), input, this);
+        cdn.jc(new LUN(), input, this);
       } else if (K.Equals("Merge")) {
-        if (LRN.AK(V))
-          throw new LAN("AdoQBPOS", s + " must be set.");
-        else if (!LRN.AK(g) && LRN.AK(c))
-          throw new LAN("AdoQBPOS", g + " must be set.");
+        if (Ro.bo(V))
+          throw new Tc("AdoQBPOS", s + " must be set.");
+        else if (!Ro.bo(g) && Ro.bo(c))
+          throw new Tc("AdoQBPOS", g + " must be set.");
 
         Y(input);
         AddRequestFields(update, input);
-        input.SetAttr("Operation", "UPDATE");
+        input.oq("Operation", "UPDATE");
 
-        LEN[] response = cdn.ni(new LUE(), input);
-        if (!LRN.AK(response[0].GetAttr("responseXML")))
-          input.SetAttr("responseXML", response[0].GetAttr("responseXML"));
+        lua[] response = cdn.ni(new LUE(), input);
+        if (!Ro.bo(response[0].Wq("responseXML")))
+          input.oq("responseXML", response[0].Wq("responseXML"));
         AddResponsePaths(input);
-        cdn.rv(new LUN(), input, this);
+        cdn.jc(new LUN(), input, this);
       } else if (K.Equals("Delete")) {
-        if (LRN.AK(V))
-          throw new LAN("AdoQBPOS", s + " must be set.");
+        if (Ro.bo(V))
+          throw new Tc("AdoQBPOS", s + " must be set.");
 
         // When the second key is set, only the line-item fields are written as an UPDATE;
         // otherwise the whole record is deleted by its first key.
-        if (!LRN.AK(c)) {
+        if (!Ro.bo(c)) {
           AddRequestFields(update, input);
-          input.SetAttr("Operation", "UPDATE");
+          input.oq("Operation", "UPDATE");
         }
         else {
-          input.SetAttr("requestFieldName#", s);
-          input.SetAttr("requestFieldValue#", V);
-          input.SetAttr("Operation", "DELETE");
+          input.oq("requestFieldName#", s);
+          input.oq("requestFieldValue#", V);
+          input.oq("Operation", "DELETE");
         }
 
-        LEN[] response = cdn.ni(new LUE(), input);
-        if (!LRN.AK(response[0].GetAttr("responseXML")))
-          input.SetAttr("responseXML", response[0].GetAttr("responseXML"));
+        lua[] response = cdn.ni(new LUE(), input);
+        if (!Ro.bo(response[0].Wq("responseXML")))
+          input.oq("responseXML", response[0].Wq("responseXML"));
         AddResponsePaths(input);
-        cdn.rv(new LUN(), input, this);
+        cdn.jc(new LUN(), input, this);
       }
       else
-        throw new LRt("Only Get, Post, Merge, and Delete are valid actions.");
+        throw new iG("Only Get, Post, Merge, and Delete are valid actions.");
     }
 
-    public void St(LEN row) {
+    public void aU(lua row) {
       BuildCustomFields(row);
 
       if (a.Equals("DataExtDef")) {
-        LVK objects = new LVK();
-        for (int i = 0; i < row.GetAttrCount("AssignToObject"); i++) {
+        lVn objects = new lVn();
+        for (int i = 0; i < row.WX("AssignToObject"); i++) {
           if (i > 0)
-            objects.vr(",");
-          objects.vr(row.GetAttr("AssignToObject", i));
+            objects.cP(",");
+          objects.cP(row.oE("AssignToObject", i));
         }
-        row.SetAttr("AssignToObject", objects.ToString());
+        row.oq("AssignToObject", objects.ToString());
       }
 
-      if (LVh.V(cdr, "CustomerShipAddresses")) {
+      if (Ro.uN(cdr, "CustomerShipAddresses")) {
         // Ship-address rows with no address name get "BillingAddress", so the billing entry can be
         // told apart.
-        if (LRN.AK(row.GetAttr("shipaddressaddressname"))) {
-          row.AppendAttr("shipaddressaddressname", "BillingAddress");
+        if (Ro.bo(row.Wq("shipaddressaddressname"))) {
+          row.oq("shipaddressaddressname#", "BillingAddress");
         }
       }
 
       // Rows are expanded into child-table aggregates only when child tables were set up by Y;
       // otherwise the row is emitted as it is.
-      if (cdo.G() > 0)
+      if (cdo.h() > 0)
         D(row);
       else
-        cdn.My();
+        cdn.SY();
     }
 
-    private void BuildCustomFields(LEN row) {
-      LVK fields = new LVK();
+    private void BuildCustomFields(lua row) {
+      lVn fields = new lVn();
 
-      for (int i = 0; i < row.GetAttrCount("CustomFieldName"); i++) {
+      for (int i = 0; i < row.WX("CustomFieldName"); i++) {
         // Custom fields with empty values are left out of the built XML.
-        if(!LRN.AK(row.GetAttr("CustomFieldValue", i))){
-          fields.vr("<CustomField>");
-          fields.vr("<Name>").vr(row.GetAttr("CustomFieldName", i)).vr("</Name>");
-          fields.vr("<Value>").vr(row.GetAttr("CustomFieldValue", i)).vr("</Value>");
-          fields.vr("</CustomField>");
+        if(!Ro.bo(row.oE("CustomFieldValue", i))){
+          fields.cP("<CustomField>");
+          fields.cP("<Name>").cP(row.oE("CustomFieldName", i)).cP("</Name>");
+          fields.cP("<Value>").cP(row.oE("CustomFieldValue", i)).cP("</Value>");
+          fields.cP("</CustomField>");
         }
       }
 
-      if (fields.J() > 0)
-        row.SetAttr("CustomFields", fields.ToString());
+      if (fields.l() > 0)
+        row.oq("CustomFields", fields.ToString());
     }
 
-    public void D(LEN row) {
-      string[] elements = LRN.AL(row.GetAttr("ChildXMLElements"), ",");
+    public void D(lua row) {
+      string[] elements = Ro.ta(row.Wq("ChildXMLElements"), ",");
       int[] maxIndexes = new int[elements.Length];
-      string[] attrs = row.ListAttrs();
+      string[] attrs = row.Sv();
 
       for (int i = 0; i < attrs.Length; i++) {
         string attr = attrs[i];
@@ -214,7 +217,7 @@ namespace dro150A {
             isChild = true;
             int end = attr.IndexOf('_', elements[j].Length + 1);
             if (end > 0) {
-              int index = LRN.H(LVh.f(attr, elements[j].Length + 1, end), 0);
+              int index = Ro.um(BFc.oQ(attr, elements[j].Length + 1, end), 0);
               if (index > maxIndexes[j])
                 maxIndexes[j] = index;
             }
@@ -222,128 +225,128 @@ namespace dro150A {
         }
 
         if (!isChild) {
-          for (int j = 0; j < row.GetAttrCount(attr); j++)
-            cdn.nU(attr, row.GetAttr(attr, j));
+          for (int j = 0; j < row.WX(attr); j++)
+            cdn.aZ(attr, row.oE(attr, j));
         }
       }
 
-      for (int i = 0; i < cdo.G(); i++) {
-        LXB.dA child = (LXB.dA)cdo.a(i);
+      for (int i = 0; i < cdo.h(); i++) {
+        LXB.dA child = (LXB.dA)cdo.p(i);
 
         // Index 0 stands for the plain "element_" form, and any j above 0 stands for "element_j_".
         for (int j = 0; j <= maxIndexes[i]; j++) {
           string separator = "_";
           if (j > 0)
-            separator = separator + LRN.Au(j) + "_";
+            separator = separator + Ro.bg(j) + "_";
 
-          for (int n = 0; n < child.k.G(); n++) {
-            string attr = elements[i] + separator + child.k.w(n).Substring(child.K.Length);
-            if (!LRN.AK(row.GetAttr(attr))) {
+          for (int n = 0; n < child.k.tY(); n++) {
+            string attr = elements[i] + separator + child.k.ov(n).Substring(child.K.Length);
+            if (!Ro.bo(row.Wq(attr))) {
 
               // Each row is opened only when its first non-empty value is found, so rows with no
               // values add no empty Row element.
-              if (LRN.AK(child.Q))
+              if (Ro.bo(child.Q))
                 child.Q = "<" + child.M + "><Row>";
               else if (child.Q.EndsWith("</Row>"))
                 child.Q += "<Row>";
 
-              child.Q += "<" + child.k.w(n) + ">" + LRN.Ar(row.GetAttr(attr)) + "</" + child.k.w(n) + ">";
+              child.Q += "<" + child.k.ov(n) + ">" + Ro.bm(row.Wq(attr)) + "</" + child.k.ov(n) + ">";
             }
           }
 
-          if (!LRN.AK(child.Q) && !child.Q.EndsWith("</Row>"))
+          if (!Ro.bo(child.Q) && !child.Q.EndsWith("</Row>"))
             child.Q += "</Row>";
         }
 
         // The outer element is closed only when at least one row was written; otherwise an empty
         // value is emitted for the aggregate column.
-        if (!LRN.AK(child.Q))
+        if (!Ro.bo(child.Q))
           child.Q = child.Q + "</" + child.M + ">";
 
-        cdn.nU(child.h, child.Q);
+        cdn.aZ(child.h, child.Q);
         // Q is cleared because child objects are kept in cdo and used again for the next row.
         child.Q = "";
       }
-      cdn.My();
+      cdn.SY();
     }
 
-    private void AddResponsePaths(LEN input) {
-      string listPrefix = LRN.AA(input.GetAttr("ListPrefix"), "");
+    private void AddResponsePaths(lua input) {
+      string listPrefix = Ro.uo(input.Wq("ListPrefix"), "");
 
-      foreach (LEN column in t) {
-        string columnName = LRN.AA(column.GetAttr("columnName"), "");
-        string xPath = LRN.AA(column.GetAttr("other:xPath"), "");
+      foreach (lua column in t) {
+        string columnName = Ro.uo(column.Wq("columnName"), "");
+        string xPath = Ro.uo(column.Wq("other:xPath"), "");
 
-        if (LVh.V(columnName, "CustomFields")) {
+        if (Ro.uN(columnName, "CustomFields")) {
           // For each CustomFields column, three array response paths are set in order, one each
           // for name, value and owner ID.
-          input.SetAttr("xmlArrayResponsePath#", r + "/DataExtRet/DataExtName");
-          input.SetAttr("xmlArrayResponseAttrName#", "CustomFieldName");
+          input.oq("xmlArrayResponsePath#", r + "/DataExtRet/DataExtName");
+          input.oq("xmlArrayResponseAttrName#", "CustomFieldName");
 
-          input.SetAttr("xmlArrayResponsePath#", r + "/DataExtRet/DataExtValue");
-          input.SetAttr("xmlArrayResponseAttrName#", "CustomFieldValue");
+          input.oq("xmlArrayResponsePath#", r + "/DataExtRet/DataExtValue");
+          input.oq("xmlArrayResponseAttrName#", "CustomFieldValue");
 
-          input.SetAttr("xmlArrayResponsePath#", r + "/DataExtRet/OrderID");
-          input.SetAttr("xmlArrayResponseAttrName#", "CustomFieldsOwnerID");
+          input.oq("xmlArrayResponsePath#", r + "/DataExtRet/OrderID");
+          input.oq("xmlArrayResponseAttrName#", "CustomFieldsOwnerID");
         }
-        else if (LVh.V(columnName, "AssignToObject")) {
-          input.SetAttr("xmlArrayResponsePath#", r + "/AssignToObject");
-          input.SetAttr("xmlArrayResponseAttrName#", "AssignToObject");
+        else if (Ro.uN(columnName, "AssignToObject")) {
+          input.oq("xmlArrayResponsePath#", r + "/AssignToObject");
+          input.oq("xmlArrayResponseAttrName#", "AssignToObject");
         }
         else {
-          if (!LRN.AK(xPath)) {
+          if (!Ro.bo(xPath)) {
             // A relative xPath is resolved against the repeat element unless that element already
             // ends in "/".
             if (!xPath.StartsWith("/") && !r.EndsWith("/"))
               xPath = r + "/" + xPath;
 
             if (!v.Contains(columnName)) {
-              input.SetAttr("xmlResponsePath#", xPath);
-              input.SetAttr("xmlResponseAttrName#", columnName);
+              input.oq("xmlResponsePath#", xPath);
+              input.oq("xmlResponseAttrName#", columnName);
             }
             else {
-              input.SetAttr("xmlArrayResponsePath#", xPath);
-              input.SetAttr("xmlArrayResponseAttrName#", columnName);
+              input.oq("xmlArrayResponsePath#", xPath);
+              input.oq("xmlArrayResponseAttrName#", columnName);
             }
           }
-          else if (LRN.X(column.GetAttr("isList"), false)) {
-            xPath = LRN.AA(input.GetAttr("SubRepeatElement"), "");
+          else if (Ro.uE(column.Wq("isList"), false)) {
+            xPath = Ro.uo(input.Wq("SubRepeatElement"), "");
             if (!xPath.EndsWith("/"))
               xPath += "/";
 
             if (columnName.StartsWith(listPrefix)) {
               xPath += columnName.Remove(0, listPrefix.Length);
-              input.SetAttr("xmlResponsePath#", xPath);
-              input.SetAttr("xmlResponseAttrName#", columnName);
+              input.oq("xmlResponsePath#", xPath);
+              input.oq("xmlResponseAttrName#", columnName);
             }
           }
         }
       }
     }
 
-    private void AddRequestFields(LEN values, LEN input) {
-      LfR < string, int > columnIndexes = new LfR<string, int>();
+    private void AddRequestFields(lua values, lua input) {
+      jDh < string, int > columnIndexes = new jDh<string, int>();
       for (int i = 0; i < t.Length; i++)
-        columnIndexes.O(t[i].GetAttr("columnName").ToLower(), i);
+        columnIndexes.l(t[i].Wq("columnName").ToLower(), i);
 
-      LfP < string > names = new LfP<string>();
-      LfP < string > fieldValues = new LfP<string>();
+      Wii < string > names = new Wii<string>();
+      Wii < string > fieldValues = new Wii<string>();
 
       int rowNumber = 1;
 
-      if ((K.Equals("Post") || K.Equals("Merge") || K.Equals("Delete")) && !LRN.AK(c)) {
-        string resource = LRN.AA(input.GetAttr("resource"), "");
-        if(LRN.AK(resource))
-          throw new LAN("AdoQBPOS", "Resource must be set.");
+      if ((K.Equals("Post") || K.Equals("Merge") || K.Equals("Delete")) && !Ro.bo(c)) {
+        string resource = Ro.uo(input.Wq("resource"), "");
+        if(Ro.bo(resource))
+          throw new Tc("AdoQBPOS", "Resource must be set.");
 
-        if (LRN.AK(V))
-          throw new LAN("AdoQBPOS", "Missing required column: " + s);
+        if (Ro.bo(V))
+          throw new Tc("AdoQBPOS", "Missing required column: " + s);
 
-        if(input.GetAttr("Resource").ToLower().Equals("customershipaddresses")){
+        if(input.Wq("Resource").ToLower().Equals("customershipaddresses")){
           if(K.Equals("Delete")){
             foreach(string column in v){
-              if(!LRN.X(t[columnIndexes.D(column.ToLower())].GetAttr("isreadonly"), true)){
-                if(LVh.V(column, g)){
+              if(!Ro.uE(t[columnIndexes.l(column.ToLower())].Wq("isreadonly"), true)){
+                if(Ro.uN(column, g)){
                   names.Add(g + "#" + rowNumber);
                   fieldValues.Add(c);
                 }
@@ -356,81 +359,81 @@ namespace dro150A {
           }
         }
         else{
-          LEN lookup = cdn.Mr();
+          lua lookup = cdn.SI();
           // The resource name is bracket-quoted with "]" doubled and the key value is
           // double-quoted with '"' doubled, so neither can end its quoting early inside the lookup
           // query.
-          lookup.SetAttr("query", "SELECT * FROM [" + resource.Replace("]", "]]") + "] WHERE " + s + "=\"" + V.Replace("\"", "\"\"") + "\"");
-          lookup.SetAttr("connection", input.GetAttr("connectionobject"));
-          LEN[] rows = cdn.ni(new oq(), lookup);
+          lookup.oq("query", "SELECT * FROM [" + resource.Replace("]", "]]") + "] WHERE " + s + "=\"" + V.Replace("\"", "\"\"") + "\"");
+          lookup.oq("connection", input.Wq("connectionobject"));
+          lua[] rows = cdn.ni(new ExecuteQueryProcedure(), lookup);
 
           // Every existing row whose second key differs from the one being changed is sent back by
           // its own value under numbered names (#1, #2, ...), so the request carries the sibling
           // lines that are kept.
-          foreach (LEN existing in rows) {
-            if (!existing.GetAttr(g).Equals(c)) {
+          foreach (lua existing in rows) {
+            if (!existing.Wq(g).Equals(c)) {
               names.Add(g + "#" + rowNumber);
-              fieldValues.Add(existing.GetAttr(g));
+              fieldValues.Add(existing.Wq(g));
               rowNumber += 1;
             }
           }
         }
       }
 
-      string[] attrs = values.ListAttrs();
+      string[] attrs = values.Sv();
 
       for (int i = 0; i < attrs.Length; i++)
       {
         // A column given more than once cannot be matched to a single line, so the hash form is
         // required.
-        if (values.GetAttrCount(attrs[i]) > 1)
-          throw new LAN("AdoQBPOS", "If you wish to update multiple line items, you must use the hash notation; for example, LineItem_Description#1 or LineItem_Description#2.");
+        if (values.WX(attrs[i]) > 1)
+          throw new Tc("AdoQBPOS", "If you wish to update multiple line items, you must use the hash notation; for example, LineItem_Description#1 or LineItem_Description#2.");
         names.Add(attrs[i].ToLower());
-        fieldValues.Add(values.GetAttr(attrs[i]));
+        fieldValues.Add(values.Wq(attrs[i]));
 
       }
 
       // On Post without the first key, every required column must be present, either plain or as
       // its "#1" form; when the first key is set, only that key is checked if it is required.
-      if (LVh.V(K, "Post")) {
-        if (LRN.AK(V)) {
+      if (Ro.uN(K, "Post")) {
+        if (Ro.bo(V)) {
           foreach (string required in cdq)
             if (!names.Contains(required.ToLower()) && !names.Contains(required.ToLower() + "#1"))
-              throw new LAN("AdoQBPOS", "Missing required column: " + required);
+              throw new Tc("AdoQBPOS", "Missing required column: " + required);
         }
         else if (cdq.Contains(s)) {
           if (!names.Contains(s.ToLower()) && !names.Contains(s.ToLower() + "#1"))
-            throw new LAN("AdoQBPOS", "Missing required column: " + s);
+            throw new Tc("AdoQBPOS", "Missing required column: " + s);
         }
       }
 
 
-      LfR<string, int> childIndexes = new LfR<string, int>();
-      for (int i = 0; i < cdo.G(); i++) {
-        LXB.dA child = (LXB.dA)cdo.a(i);
-        childIndexes.O(child.h.ToLower(), i);
+      jDh<string, int> childIndexes = new jDh<string, int>();
+      for (int i = 0; i < cdo.h(); i++) {
+        LXB.dA child = (LXB.dA)cdo.p(i);
+        childIndexes.l(child.h.ToLower(), i);
       }
 
-      if (!LRN.AK(V) && columnIndexes.ContainsKey(s.ToLower())) {
-        input.SetAttr("requestFieldName#", s);
-        input.SetAttr("requestFieldValue#", V);
+      if (!Ro.bo(V) && columnIndexes.ContainsKey(s.ToLower())) {
+        input.oq("requestFieldName#", s);
+        input.oq("requestFieldValue#", V);
       }
 
-      string listPrefix = LRN.AA(input.GetAttr("ListPrefix"), "");
+      string listPrefix = Ro.uo(input.Wq("ListPrefix"), "");
       // On Delete the second key is left out here, because AddRequestFields already wrote it into
       // the names list.
-      if (!LRN.AK(c) && columnIndexes.ContainsKey(g.ToLower()) && !K.Equals("Delete")) {
-        if(LVh.V(cdr, "CustomerShipAddresses") && LVh.V(c, "BillingAddress"))
-          throw new LAN("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
+      if (!Ro.bo(c) && columnIndexes.ContainsKey(g.ToLower()) && !K.Equals("Delete")) {
+        if(Ro.uN(cdr, "CustomerShipAddresses") && Ro.uN(c, "BillingAddress"))
+          throw new Tc("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
 
         if (v.Contains(g.ToLower()) && g.StartsWith(listPrefix)) {
-          string fieldName = GetListFieldName(LRN.Au(rowNumber), LVh.e(g, listPrefix.Length));
-          input.SetAttr("requestFieldName#", fieldName);
+          string fieldName = GetListFieldName(Ro.bg(rowNumber), BFc.uF(g, listPrefix.Length));
+          input.oq("requestFieldName#", fieldName);
         }
         else {
-          input.SetAttr("requestFieldName#", g);
+          input.oq("requestFieldName#", g);
         }
-        input.SetAttr("requestFieldValue#", c);
+        input.oq("requestFieldValue#", c);
       }
 
       foreach (string name in names) {
@@ -438,58 +441,58 @@ namespace dro150A {
         string index = "";
         if (name.IndexOf('#') > 0) {
           int hash = name.IndexOf('#');
-          column = LVh.f(name, 0, hash);
-          index = LVh.e(name, hash + 1);
+          column = BFc.oQ(name, 0, hash);
+          index = BFc.uF(name, hash + 1);
         }
 
         if (columnIndexes.ContainsKey(column.ToLower())) {
-          int columnIndex = columnIndexes.D(column.ToLower());
-          string dataType = t[columnIndex].GetAttr("datatype");
-          string readOnly = t[columnIndex].GetAttr("isreadonly");
+          int columnIndex = columnIndexes.l(column.ToLower());
+          string dataType = t[columnIndex].Wq("datatype");
+          string readOnly = t[columnIndex].Wq("isreadonly");
 
           // Read-only columns are skipped unless they were given with a hash index, which marks
           // them as line-item references.
-          if (LRN.X(readOnly, false) && name.IndexOf('#') <= 0)
+          if (Ro.uE(readOnly, false) && name.IndexOf('#') <= 0)
             continue;
 
           if (name.Equals(g))
             continue;
 
           if (childIndexes.ContainsKey(name)) {
-            LXB.dA child = (LXB.dA)cdo.a(childIndexes.D(name));
+            LXB.dA child = (LXB.dA)cdo.p(childIndexes.l(name));
 
-            LEN childRows = cdn.Mr();
-            E(childRows, child.M, child.h, values.GetAttr(name), child.x);
-            LfR<string, string> childColumns = new LfR<string, string>();
+            lua childRows = cdn.SI();
+            E(childRows, child.M, child.h, values.Wq(name), child.x);
+            jDh<string, string> childColumns = new jDh<string, string>();
             foreach (string childColumn in child.k)
-              childColumns.O(childColumn.ToLower(), childColumn);
+              childColumns.l(childColumn.ToLower(), childColumn);
             
-            string[] childAttrs = childRows.ListAttrs();
+            string[] childAttrs = childRows.Sv();
             for (int i = 0; i < childAttrs.Length; i++) {
               string attr = childAttrs[i];
               if (childColumns.ContainsKey(attr)) {
-                for (int j = 0; j < childRows.GetAttrCount(attr); j++) {
+                for (int j = 0; j < childRows.WX(attr); j++) {
                   // Cells holding the "~DNA~" marker from back-filling are skipped, so no request
                   // field is written for a column that row never had.
-                  if (!childRows.GetAttr(attr, j).Equals("~DNA~")) {
+                  if (!childRows.oE(attr, j).Equals("~DNA~")) {
 
                     string element = child.B;
                     // A "...Ret" element name becomes "...Add" on Post, or on Merge when the row
                     // has no key column, and "...Mod" for other Merge rows; for example "ItemRet"
                     // becomes "ItemAdd" or "ItemMod".
                     if (element.EndsWith("Ret")) {
-                      if (K.Equals("Post") || (K.Equals("Merge") && !LRN.X(childRows.GetAttr("RowHasKey", j), true)))
-                        element = LVh.f(element, 0, element.Length - 3) + "Add";
+                      if (K.Equals("Post") || (K.Equals("Merge") && !Ro.uE(childRows.oE("RowHasKey", j), true)))
+                        element = BFc.oQ(element, 0, element.Length - 3) + "Add";
                       else if (K.Equals("Merge"))
-                        element = LVh.f(element, 0, element.Length - 3) + "Mod";
+                        element = BFc.oQ(element, 0, element.Length - 3) + "Mod";
                     }
 
                     // The built name takes the form element#row_column, with the child prefix
                     // removed from the column; row j here is the zero-based position inside the
                     // child XML.
-                    string fieldName = element + "#" + LRN.Au(j) + "_" + childColumns.D(attr).Substring(child.K.Length);
-                    input.SetAttr("requestFieldName#", fieldName);
-                    input.SetAttr("requestFieldValue#", childRows.GetAttr(attr, j));
+                    string fieldName = element + "#" + Ro.bg(j) + "_" + childColumns.l(attr).Substring(child.K.Length);
+                    input.oq("requestFieldName#", fieldName);
+                    input.oq("requestFieldValue#", childRows.oE(attr, j));
                   }
                 }
               }
@@ -498,75 +501,75 @@ namespace dro150A {
           else if (v.Contains(column.ToLower())) {
             string rowIndex = index;
             if (rowIndex.Length == 0)
-              rowIndex = LRN.Au(rowNumber);
-            string fieldName = GetListFieldName(rowIndex, t[columnIndex].GetAttr("columnName").Substring(listPrefix.Length));
+              rowIndex = Ro.bg(rowNumber);
+            string fieldName = GetListFieldName(rowIndex, t[columnIndex].Wq("columnName").Substring(listPrefix.Length));
 
-            input.SetAttr("requestFieldName#", fieldName);
-            input.SetAttr("requestFieldValue#", fieldValues.w(names.IndexOf(name)));
+            input.oq("requestFieldName#", fieldName);
+            input.oq("requestFieldValue#", fieldValues.ov(names.IndexOf(name)));
           }
           else {
-            string columnName = t[columnIndex].GetAttr("columnName");
+            string columnName = t[columnIndex].Wq("columnName");
             // Anything after '#' in the column name is cut off, so the request field uses only the
             // base name.
             if (columnName.IndexOf('#') > 0) {
               int hash = columnName.IndexOf('#');
-              columnName = LVh.f(columnName, 0, hash);
-              index = LVh.e(columnName, hash + 1);
+              columnName = BFc.oQ(columnName, 0, hash);
+              index = BFc.uF(columnName, hash + 1);
             }
 
             string fieldName = "";
-            string xPath = LRN.AA(t[columnIndex].GetAttr("other:xPath"), "");
+            string xPath = Ro.uo(t[columnIndex].Wq("other:xPath"), "");
             if (xPath.Length > 0) {
               // The first "Ret/" in the xPath becomes "Add/" so that response paths map to request
               // element names; a leading "/" marks a path that is used as it stands.
               if (xPath.IndexOf("Ret/") > 0)
-                xPath = LRN.V(xPath, "Ret/", "Add/");
+                xPath = Ro.Mk(xPath, "Ret/", "Add/");
               if (xPath.StartsWith("/"))
-                fieldName = LVh.e(xPath, 1);
+                fieldName = BFc.uF(xPath, 1);
               else {
                 fieldName += xPath.Replace('/', '_');
-                fieldName = LRN.V(fieldName, "__", "_");
+                fieldName = Ro.Mk(fieldName, "__", "_");
               }
             }
             else
-              fieldName += LRN.AA(columnName, "");
+              fieldName += Ro.uo(columnName, "");
 
-            input.SetAttr("requestFieldName#", fieldName);
+            input.oq("requestFieldName#", fieldName);
 
             // Boolean values are lowercased because the request expects "true" or "false".
-            if (LVh.V(dataType, "boolean"))
-              input.SetAttr("requestFieldValue#", fieldValues.w(names.IndexOf(name)).ToLower());
+            if (Ro.uN(dataType, "boolean"))
+              input.oq("requestFieldValue#", fieldValues.ov(names.IndexOf(name)).ToLower());
             else
-              input.SetAttr("requestFieldValue#", fieldValues.w(names.IndexOf(name)));
+              input.oq("requestFieldValue#", fieldValues.ov(names.IndexOf(name)));
           }
         }
       }
     }
 
     private string GetListFieldName(string rowIndex, string column) {
-      string element = LVh.e(P, P.LastIndexOf('/') + 1);
+      string element = BFc.uF(P, P.LastIndexOf('/') + 1);
       if (element.EndsWith("Ret"))
       {
         if (K.Equals("Post"))
-          element = LVh.f(element, 0, element.Length - 3) + "Add";
+          element = BFc.oQ(element, 0, element.Length - 3) + "Add";
         else if(K.Equals("Merge") || K.Equals("Delete"))
-          element = LVh.f(element, 0, element.Length - 3) + "Mod";
+          element = BFc.oQ(element, 0, element.Length - 3) + "Mod";
       }
 
       string fieldName = element + "#" + rowIndex + "_" + column;
       return fieldName;
     }
 
-    public void Y(LEN input) {
+    public void Y(lua input) {
       // Child tables are set up only when both AggregateColumns and ChildTables are set, and only
       // when their counts match; the prefix and element lists are read at the same index, so they
       // must be at least that long.
-      if (!LRN.AK(cdn.MF("AggregateColumns")) && !LRN.AK(cdn.MF("ChildTables"))) {
+      if (!Ro.bo(cdn.Wo("AggregateColumns")) && !Ro.bo(cdn.Wo("ChildTables"))) {
         string tables = "";
-        string[] aggregates = LRN.AL(cdn.MF("AggregateColumns"), ",");
-        string[] childTables = LRN.AL(cdn.MF("ChildTables"), ",");
-        string[] prefixes = LRN.AL(cdn.MF("ChildPrefixes"), ",");
-        string[] elements = LRN.AL(cdn.MF("ChildXMLElements"), ",");
+        string[] aggregates = Ro.ta(cdn.Wo("AggregateColumns"), ",");
+        string[] childTables = Ro.ta(cdn.Wo("ChildTables"), ",");
+        string[] prefixes = Ro.ta(cdn.Wo("ChildPrefixes"), ",");
+        string[] elements = Ro.ta(cdn.Wo("ChildXMLElements"), ",");
         if (aggregates.Length >= 1 && aggregates.Length == childTables.Length)
           for (int i = 0; i < childTables.Length; i++) {
             LXB.dA child = new LXB.dA();
@@ -575,81 +578,81 @@ namespace dro150A {
             child.K = prefixes[i];
             child.B = elements[i];
 
-            LEN tableQuery = cdn.Mr();
-            tableQuery.SetAttr("query:table", child.M);
-            tableQuery.SetAttr("connectionobject", LXP.m(cdn));
-            LEN[] columns = cdn.ni(new oJ(), tableQuery);
+            lua tableQuery = cdn.SI();
+            tableQuery.oq("query:table", child.M);
+            tableQuery.oq("connectionobject", QBPOSConnectionStringParser.GetConnectionObject(cdn));
+            lua[] columns = cdn.ni(new GetTableColumnsProcedure(), tableQuery);
 
             for (int j = 0; j < columns.Length; j++) {
-              LEN column = columns[j];
-              string columnName = column.GetAttr("ColumnName");
-              string isList = column.GetAttr("IsList");
-              if (!LRN.AK(isList) && isList.Equals("true")) {
+              lua column = columns[j];
+              string columnName = column.Wq("ColumnName");
+              string isList = column.Wq("IsList");
+              if (!Ro.bo(isList) && isList.Equals("true")) {
                 child.k.Add(columnName);
-                if (column.GetAttr("IsKey").ToLower().Equals("true"))
+                if (column.Wq("IsKey").ToLower().Equals("true"))
                   child.x = columnName;
               }
             }
 
             cdo.Add(child);
-            string xml = cdn.MF(child.h);
-            if (!LRN.AK(xml)) {
+            string xml = cdn.Wo(child.h);
+            if (!Ro.bo(xml)) {
               tables = tables + child.M + ",";
               E(input, child.M, child.h, xml, child.x);
               // The raw aggregate XML is removed after being expanded into indexed attributes, so
               // it is not also sent as a plain field.
-              input.ClearAttrs(child.h);
+              input.WZ(child.h);
             }
           }
         // The names of the child tables that were given (each followed by a comma) go into
         // deleteabsentlines; this is set to an empty string when no child XML was given.
-        input.SetAttr("deleteabsentlines", tables);
+        input.oq("deleteabsentlines", tables);
       }
     }
 
-    protected internal void E(LEN target, string table, string aggregate, string xml, string keyColumn) {
-      oV reader = new oV();
-      reader.O(xml);
+    protected internal void E(lua target, string table, string aggregate, string xml, string keyColumn) {
+      GPj reader = new GPj();
+      reader.gt(xml);
       keyColumn = keyColumn.ToLower();
       try {
         string root = "/" + table;
-        reader.B(root);
+        reader.Sy(root);
         // Element numbering begins at 1, so the bounds are count+1 and exclusive.
-        int rowEnd = reader.B() + 1;
+        int rowEnd = reader.Ao() + 1;
         for (int row = 1; row < rowEnd; row++) {
-          reader.B(root + "/Row[" + row + "]");
-          int columnEnd = reader.B() + 1;
+          reader.Sy(root + "/Row[" + row + "]");
+          int columnEnd = reader.Ao() + 1;
           bool hasKey = false;
           for (int column = 1; column < columnEnd; column++) {
-            reader.B(root + "/Row[" + row + "]/[" + column + "]");
+            reader.Sy(root + "/Row[" + row + "]/[" + column + "]");
 
-            if (LVh.V(table, "CustomerShipAddresses") && reader.s().ToLower().Equals(keyColumn) && reader.R().ToLower().Equals("billingaddress"))
-              throw new LAN("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
+            if (Ro.uN(table, "CustomerShipAddresses") && reader.AR().ToLower().Equals(keyColumn) && reader.AE().ToLower().Equals("billingaddress"))
+              throw new Tc("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
 
-            target.SetAttr(reader.s(), LRN.AY(reader.R()), row - 1);
-            if (reader.s().ToLower().Equals(keyColumn))
+            target.jX(reader.AR(), Ro.bY(reader.AE()), row - 1);
+            if (reader.AR().ToLower().Equals(keyColumn))
               hasKey = true;
 
             // A column missing from earlier rows is back-filled with the "~DNA~" marker at those
             // positions, so indexes stay aligned across rows; the walk stops at the first earlier
             // row that has the column.
             for (int previous = row - 1; previous > 0; previous--) {
-              if(!reader.G(root + "/Row[" + previous + "]/" + reader.s()))
-                target.SetAttr(reader.s(), "~DNA~", previous - 1);
+              if(!reader.Sr(root + "/Row[" + previous + "]/" + reader.AR()))
+                target.jX(reader.AR(), "~DNA~", previous - 1);
               else
                 break;
             }
           }
           // RowHasKey marks each row as holding the child key column or not; this chooses Add or
           // Mod in AddRequestFields.
-          target.SetAttr("RowHasKey", LRN.AP(hasKey), row - 1);
+          target.jX("RowHasKey", Ro.bg(hasKey), row - 1);
         }
       }
-      catch (LAN error) {
+      catch (Tc error) {
         throw error;
       }
       catch (Exception) {
-        throw new LRt("The input for " + aggregate + " could not be parsed.");
+        throw new iG("The input for " + aggregate + " could not be parsed.");
       }
     }
 
@@ -659,9 +662,9 @@ namespace dro150A {
     private string[] GetKeyColumns() {
       string[] keys = new string[2];
       int count = 0;
-      foreach (LEN column in t) {
-        if (LRN.X(column.GetAttr("isKey"), false)) {
-          keys[count] = column.GetAttr("columnName");
+      foreach (lua column in t) {
+        if (Ro.uE(column.Wq("isKey"), false)) {
+          keys[count] = column.Wq("columnName");
           count++;
           if (count == 2)
             return keys;
@@ -671,18 +674,18 @@ namespace dro150A {
       return keys;
     }
 
-    private void CollectColumns(LEN input) {
-      foreach (LEN column in t) {
-        bool isList = LRN.X(column.GetAttr("IsList"), false);
-        bool required = LRN.X(column.GetAttr("Required"), false);
-        string name = column.GetAttr("ColumnName");
+    private void CollectColumns(lua input) {
+      foreach (lua column in t) {
+        bool isList = Ro.uE(column.Wq("IsList"), false);
+        bool required = Ro.uE(column.Wq("Required"), false);
+        string name = column.Wq("ColumnName");
 
         if (required)
           cdq.Add(name.ToLower());
         if (isList) {
           // Only list columns whose names start with ListPrefix are kept in v, so the prefix can
           // later be removed to give the sub-element field name.
-          string listPrefix = LRN.AA(input.GetAttr("ListPrefix"), "");
+          string listPrefix = Ro.uo(input.Wq("ListPrefix"), "");
           if (name.StartsWith(listPrefix))
             v.Add(name.ToLower());
         }
@@ -691,10 +694,10 @@ namespace dro150A {
   }
 
   internal class LXq : UG {
-    private LXd inner = new LXd();
+    private QBPOSQueryItemImpl inner = new QBPOSQueryItemImpl();
 
-    public override LfP<string> SL() {
-      LfP<string> result = inner.SL();
+    public override Wii<string> SL() {
+      Wii<string> result = inner.SL();
       return result;
     }
 

@@ -9,6 +9,11 @@ using System.Data.Common;
 using System.Drawing.Design;
 using System.Globalization;
 using System.Text.RegularExpressions;
+using CandidateValueAttribute = App.QuickBooks.CreditCardCredit.StandardValuesAttribute;
+using FileSelector = App.QuickBooks.CreditCardCredit.FileNameEditor;
+using FolderSelector = App.QuickBooks.CreditCardCredit.FolderPathEditor;
+using QuickBooksConnectionStringBuilderConverter = App.QuickBooks.CreditCardCredit.DelimitedValuesConverter;
+using QuickBooksConnectionStringBuilderPropertySorter = App.QuickBooks.CreditCardCredit.SortedPropertyConverter;
 
 namespace ZenraRa
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using OdbcRuntime;
+using DescriptorHandle = rqo240H.TTc;
 
 namespace ZenraRa
 {

@@ -11,7 +11,7 @@ namespace rqo200N
     /// </summary>
     internal class Sqa : Gi
     {
-        private static Sup IdentifierFormat = new Sup("\"{0}\"", "@{0}", true, false, true, true, false);
+        private static IdentifierPreparer IdentifierFormat = new IdentifierPreparer("\"{0}\"", "@{0}", true, false, true, true, false);
         /// <summary>
         /// Doubles every occurrence of the close-quote character so the result can sit between
         /// quotes; e.g. a"b becomes a""b. The quotes themselves are not added here.
@@ -19,12 +19,12 @@ namespace rqo200N
         public override string In(string identifier, string openQuote, string closeQuote)
         {
             char openChar, closeChar;
-            Bao builder;
+            TextBuilder builder;
             int index;
             char current;
             string result;
-            // Null or empty identifiers, as judged by uk.cR, are returned unchanged.
-            if (uk.cR(identifier)) result = identifier;
+            // Null or empty identifiers, as judged by StringUtils.IsNullOrEmpty, are returned unchanged.
+            if (StringUtils.IsNullOrEmpty(identifier)) result = identifier;
             else
             {
                 // An empty open or close quote string means no quoting is wanted, so the
@@ -41,34 +41,34 @@ namespace rqo200N
                     }
                     openChar = openQuote[0];
                     closeChar = closeQuote[0];
-                    builder = new Bao();
+                    builder = new TextBuilder();
                     for (index = 0; index < identifier.Length; index++)
                     {
                         current = identifier[index];
                         // Writing the close character twice is the escape; the open character is
                         // never doubled.
-                        if (current == closeChar) builder.Jy(current);
-                        builder.Jy(current);
+                        if (current == closeChar) builder.Append(current);
+                        builder.Append(current);
                     }
                     result = builder.ToString();
                 }
             }
             return result;
         }
-        public override string wL(SrW column)
+        public override string wL(ColumnDefinition column)
         {
-            Bao builder = new Bao();
-            string[] quotes = IdentifierFormat.D();
+            TextBuilder builder = new TextBuilder();
+            string[] quotes = IdentifierFormat.QuoteChars();
             // The name is escaped with the format's own quote pair before IdentifierFormat.P wraps
             // it.
-            builder.Jy(" ").Jy(IdentifierFormat.P(In(column.H, quotes[0], quotes[1])));
-            builder.Jy(" ").Jy(SVj.D(column.a, column.X, column.w));
+            builder.Append(" ").Append(IdentifierFormat.Quote(In(column.Name, quotes[0], quotes[1])));
+            builder.Append(" ").Append(DialectUtilities.TypeWithPrecScale(column.TypeName, column.Precision, column.Scale));
             string result;
             // NOT NULL is written unless the column is nullable and not a primary key, so key
             // columns are always NOT NULL.
-            if (!(column.bnh && !column.T)) builder.Jy(" NOT NULL");
-            if (!column.b.Equals("")) builder.Jy(" ").Jy(column.b);
-            if (!uk.cR(column.O)) builder.Jy(" DEFAULT ").Jy(column.O);
+            if (!(column.IsNullable && !column.IsPrimaryKey)) builder.Append(" NOT NULL");
+            if (!column.Constraints.Equals("")) builder.Append(" ").Append(column.Constraints);
+            if (!StringUtils.IsNullOrEmpty(column.ServerDefault)) builder.Append(" DEFAULT ").Append(column.ServerDefault);
             result = builder.ToString();
             return result;
         }
@@ -76,35 +76,35 @@ namespace rqo200N
         /// Reads a column as a name followed by a type, then an optional PRIMARY KEY and an
         /// optional NOT NULL, in that order only.
         /// </summary>
-        public override SrW AZ(SGo tokenizer)
+        public override ColumnDefinition AZ(Parser tokenizer)
         {
-            SGn token;
-            SrW column;
-            SVa dataType;
-            token = tokenizer.l();
-            column = new SrW();
-            column.H = Ar(token);
-            dataType = SVj.m(tokenizer, null);
-            column.a = dataType.D();
+            Token token;
+            ColumnDefinition column;
+            TypeWithParams dataType;
+            token = tokenizer.NextToken();
+            column = new ColumnDefinition();
+            column.Name = Ar(token);
+            dataType = DialectUtilities.ReadTypeAndParams(tokenizer, null);
+            column.TypeName = dataType.GetTypeName();
             // Type arguments are optional; the first fills X and the second fills w. With none,
             // both keep their defaults.
-            if (!(dataType.l().Length < 1)) column.X = dataType.l()[0];
-            if (!(dataType.l().Length < 2)) column.w = dataType.l()[1];
+            if (!(dataType.GetParams().Length < 1)) column.Precision = dataType.GetParams()[0];
+            if (!(dataType.GetParams().Length < 2)) column.Scale = dataType.GetParams()[1];
             // The next token is peeked and consumed only when it matches, so a following clause
             // stays in the stream.
-            token = tokenizer.t();
-            if (token.s("PRIMARY"))
+            token = tokenizer.PeekToken();
+            if (token.Is("PRIMARY"))
             {
-                tokenizer.l();
-                tokenizer.F("KEY");
-                column.T = true;
+                tokenizer.NextToken();
+                tokenizer.Expect("KEY");
+                column.IsPrimaryKey = true;
             }
-            token = tokenizer.t();
-            if (token.s("NOT"))
+            token = tokenizer.PeekToken();
+            if (token.Is("NOT"))
             {
-                tokenizer.l();
-                tokenizer.F("NULL");
-                column.bnh = false;
+                tokenizer.NextToken();
+                tokenizer.Expect("NULL");
+                column.IsNullable = false;
             }
             return column;
         }
@@ -112,22 +112,22 @@ namespace rqo200N
         /// Joins all columns flagged as primary key into one PRIMARY KEY(a, b) clause; with no key
         /// columns the base class decides.
         /// </summary>
-        public override string wI(Sut<SrW> columns)
+        public override string wI(ElementList<ColumnDefinition> columns)
         {
-            string[] quotes = IdentifierFormat.D();
-            Bao builder = new Bao();
-            Suq<SrW> enumerator = columns.i();
-            SrW current;
+            string[] quotes = IdentifierFormat.QuoteChars();
+            TextBuilder builder = new TextBuilder();
+            System.Collections.Generic.IEnumerator<ColumnDefinition> enumerator = columns.GetEnumerator();
+            ColumnDefinition current;
             string result;
             try
             {
                 while (enumerator.MoveNext())
                 {
                     current = enumerator.Current;
-                    if (current.T)
+                    if (current.IsPrimaryKey)
                     {
-                        if (builder.m() > 0) builder.Jy(", ");
-                        builder.Jy(IdentifierFormat.P(In(current.H, quotes[0], quotes[1])));
+                        if (builder.Length() > 0) builder.Append(", ");
+                        builder.Append(IdentifierFormat.Quote(In(current.Name, quotes[0], quotes[1])));
                     }
                 }
             }
@@ -135,12 +135,12 @@ namespace rqo200N
             {
                 if (enumerator != null) enumerator.Dispose();
             }
-            if (builder.m() > 0)
+            if (builder.Length() > 0)
             {
                 // The prefix is inserted after the loop so that the separator test above sees only
                 // column names.
-                builder.Xr(0, "PRIMARY KEY(");
-                builder.Jy(")");
+                builder.Insert(0, "PRIMARY KEY(");
+                builder.Append(")");
                 result = builder.ToString();
             }
             else result = base.wI(columns);
@@ -150,19 +150,19 @@ namespace rqo200N
         /// Only NEGATE gets this dialect's identifier format; every other expression is left to the
         /// base class.
         /// </summary>
-        public override string AU(SuM expression)
+        public override string AU(ClauseElement expression)
         {
-            SrX function;
-            Suf compiler;
+            FunctionExpression function;
+            ExpressionFormatter compiler;
             string result;
-            if (expression is SrX)
+            if (expression is FunctionExpression)
             {
-                function = (SrX)expression;
-                if (uk.Db(function.W(), "NEGATE"))
+                function = (FunctionExpression)expression;
+                if (StringUtils.EqualsIgnoreCase(function.GetName(), "NEGATE"))
                 {
-                    compiler = Suf.u(this);
-                    compiler.DD(IdentifierFormat);
-                    result = SVj.Q(function, compiler);
+                    compiler = ExpressionFormatter.For(this);
+                    compiler.SetIdentifierFormat(IdentifierFormat);
+                    result = DialectUtilities.FormatNegatedList(function, compiler);
                 }
                 else result = base.AU(expression);
             }

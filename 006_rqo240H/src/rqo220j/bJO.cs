@@ -21,7 +21,6 @@ namespace rqo220j
 			string result = "";
 			return result;
 		}
-#line 23 "ObjectCustomerQuery.vb"
 		/// <summary>
 		/// Id wins over name: when both are given, the name is never used.
 		/// </summary>

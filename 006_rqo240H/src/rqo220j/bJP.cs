@@ -20,7 +20,6 @@ namespace rqo220j
 			string result = "";
 			return result;
 		}
-#line 27 "ObjectItemQuery.vb"
 		private void RunQuery(tfx context,bks component)
 		{
 			string id = context.Px("id");

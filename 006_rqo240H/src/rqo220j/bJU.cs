@@ -20,7 +20,6 @@ namespace rqo220j
 			string result = "";
 			return result;
 		}
-#line 27 "ObjectEmployeeQuery.vb"
 		private void RunQuery(tfx context,bqZ component)
 		{
 			string id = context.Px("id");

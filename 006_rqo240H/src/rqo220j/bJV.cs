@@ -20,7 +20,6 @@ namespace rqo220j
 			string result = "";
 			return result;
 		}
-#line 23 "ObjectInventoryAdjustmentQuery.vb"
 		private void RunQuery(tfx context,bYU component)
 		{
 			string id = context.Px("id");

@@ -21,7 +21,6 @@ namespace rqo220j
 			string result = "";
 			return result;
 		}
-#line 27 "ObjectItemReceiptQuery.vb"
 		private void RunQuery(tfx context,bkV component)
 		{
 			string id = context.Px("id");

@@ -22,7 +22,6 @@ namespace rqo220j
 			string result = "";
 			return result;
 		}
-#line 27 "ObjectEstimateQuery.vb"
 		private void RunQuery(tfx context,bJt component)
 		{
 			string id = context.Px("id");

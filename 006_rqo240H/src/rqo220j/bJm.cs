@@ -29,7 +29,6 @@ namespace rqo220j
 			string result = "";
 			return result;
 		}
-#line 27 "ObjectInvoiceQuery.vb"
 		private void RunQuery(tfx context,bkJ component,CultureInfo culture)
 		{
 			string id = context.Px("id");

@@ -1,140 +1,139 @@
 using System;
 using System.Collections.Generic;
-using rm_l3ash.Tx1a.n833nf;
-using rm_l3ash.ghnkq.n833nf;
+using rqo240H;
 
 namespace rqo220j
 {
-	internal class bWR : bik, mt, gN
+	internal class bWR : lax, MM, Wol
 	{
-		public virtual void sw(tfx context)
+		public virtual void mU(llT context)
 		{
-			S(context);
-			n(context);
-			Q(context);
+			D(context);
+			s(context);
+			y(context);
 			try
 			{
 				c(context);
 			}
-			catch (Rq ex)
+			catch (Tc ex)
 			{
-				bik.D(ex);
+				lax.e(ex);
 			}
 		}
 
-		public void c(tfx context)
+		public void c(llT context)
 		{
 			string methodName = "";
-			bWt query = this.y(context);
-			query.m("selectindividualcolumns");
-			if (!this.L.Equals("KnownList") && !this.L.Equals("KnownTransaction") && !this.L.Equals("LineItem"))
+			lSj query = this.A(context);
+			query.p("selectindividualcolumns");
+			if (!this.W.Equals("KnownList") && !this.W.Equals("KnownTransaction") && !this.W.Equals("LineItem"))
 			{
-				if (this.L.Equals("List") || this.L.Equals("Transaction") || this.L.Equals("OtherCollection"))
+				if (this.W.Equals("List") || this.W.Equals("Transaction") || this.W.Equals("OtherCollection"))
 				{
 					methodName = "qbUpdate";
-					query.V(true);
-					if (!iJ.QV(x.ds("listtype")))
+					query.u(true);
+					if (!Ro.bo(dib.Wq("listtype")))
 					{
-						x.os("objecttype", x.ds("listtype"));
+						dib.oq("objecttype", dib.Wq("listtype"));
 					}
 					else
 					{
-						if (this.L.Equals("List"))
+						if (this.W.Equals("List"))
 						{
-							x.os("objecttype", "List");
+							dib.oq("objecttype", "List");
 						}
 						else
 						{
-							x.os("objecttype", "Txn");
+							dib.oq("objecttype", "Txn");
 						}
 					}
-					x.os("objectname", p);
+					dib.oq("objectname", did);
 				}
 			}
 			else
 			{
-				methodName = "qbUpdate" + p;
+				methodName = "qbUpdate" + did;
 			}
-			if (iJ.QV(methodName))
+			if (Ro.bo(methodName))
 			{
 				string errorCode = "500";
 				string errorMessage = "Unknown {0}. Please set one of the following: {1}.";
 				object[] args = new object[2];
 				args[0] = "ObjectType";
 				args[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction.";
-				throw bOq.B(errorCode, errorMessage, args);
+				throw Goy.F(errorCode, errorMessage, args);
 			}
-			query.W(o.Mx(), x);
-			string includeRetElements = query.c();
-			if (o.Mx() != null && o.Mx().F() != null)
+			query.p((joR)P.e(), dib);
+			string includeRetElements = query.V();
+			if (P.e() is joR && ((joR)P.e()).F() != null)
 			{
-				throw bOq.B("500", "Bulk updates are not allowed at this time.");
+				throw Goy.F("500", "Bulk updates are not allowed at this time.");
 			}
-			string[] columns = iJ.QW(query.V(o.W()), true, ",");
+			string[] columns = Ro.Mh(qB.E((joR)P.e()), true, ",");
 			foreach (string column in columns)
 			{
-				x.os(column, "");
+				dib.oq(column, "");
 			}
-			string id = query.y();
-			if (iJ.QV(id))
+			string id = query.b();
+			if (Ro.bo(id))
 			{
-				throw bOq.B("500", "The Id must be specified to perform an update.");
+				throw Goy.F("500", "The Id must be specified to perform an update.");
 			}
-			if (this.L.Equals("LineItem"))
+			if (this.W.Equals("LineItem"))
 			{
-				this.X(x, "UPDATE");
+				this.V(dib, "UPDATE");
 				this.O(id);
 			}
-			else if (this.L.Equals("OtherCollection"))
+			else if (this.W.Equals("OtherCollection"))
 			{
 				this.O(id);
 			}
 			else
 			{
-				x.os("id", id);
+				dib.oq("id", id);
 			}
-			x.os("includeretelements", includeRetElements);
-			k.Clear();
-			context.Yx(bik.dni.X(methodName), x, (gN)this);
-			if (!iJ.QV(u))
+			dib.oq("includeretelements", includeRetElements);
+			q.Clear();
+			context.jc(lax.dif.e(methodName), dib, (Wol)this);
+			if (!Ro.bo(die))
 			{
-				u = u.ToLower();
+				die = die.ToLower();
 			}
-			A(1);
-			if (!this.L.Equals("List") && !this.L.Equals("Transaction") && !this.L.Equals("KnownList") && !this.L.Equals("KnownTransaction"))
+			V(1);
+			if (!this.W.Equals("List") && !this.W.Equals("Transaction") && !this.W.Equals("KnownList") && !this.W.Equals("KnownTransaction"))
 			{
-				if (this.L.Equals("LineItem"))
+				if (this.W.Equals("LineItem"))
 				{
-					e(u, true);
+					b(die, true);
 				}
-				else if (this.L.Equals("OtherCollection"))
+				else if (this.W.Equals("OtherCollection"))
 				{
-					g(u);
+					w(die);
 				}
 			}
 			else
 			{
-				if (t.c() < 1)
+				if (i.h() < 1)
 				{
-					c();
+					K();
 				}
 				else
 				{
-					this.y();
+					this.w();
 				}
 			}
 		}
 
-		public string qf()
+		public string mj()
 		{
 			string result = "";
 			return result;
 		}
 
-		public void qP(tmA message)
+		public void aU(lua message)
 		{
-			tVW row = ((tmg)message).Q();
-			k.Add(row);
+			lGG row = ((luS)message).V();
+			q.Add(row);
 		}
 	}
 

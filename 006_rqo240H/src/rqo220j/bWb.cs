@@ -3,126 +3,122 @@ using System.Collections.Generic;
 using System.Web;
 using System.Data.Common;
 using System.Security;
-using rm_l3ash.Tx1a.n833nf;
-using rm_l3ash.ghnkq.n833nf;
-using rm_l3ash.yqcw7.l4sn.k0b1a;
-using rm_l3ash.vnsq7.rqxq;
+using rqo240H;
 using System.Transactions;
 
 
 
 namespace rqo220j
 {
-	internal class bWb : bik, mt, gN
+	internal class bWb : lax, MM, Wol
 	{
 
-		public virtual void sw(tfx context)
+		public virtual void mU(llT context)
 		{
-			S(context);
-			n(context);
-			Q(context);
+			D(context);
+			s(context);
+			y(context);
 			try
 			{
 				X(context);
 			}
-			catch (Rq ex)
+			catch (Tc ex)
 			{
-				bik.D(ex);
+				lax.e(ex);
 			}
 		}
 
-		public void X(tfx context)
+		public void X(llT context)
 		{
 			string methodName = "";
-			bWt query = this.y(context);
-			query.i(W(p));
-			query.Q(o.W(), x);
-			string selectMode = query.yy();
-			LYe<string> countColumns = new LYe<string>();
-			string includeRetElements = query.c();
-			string id = query.y();
-			t = query.yb();
-			if (!iJ.QV(dnh.YP("PageSize")))
+			lSj query = this.A(context);
+			query.V(P.e(), dib);
+			string selectMode = query.bW();
+			Wii<string> countColumns = new Wii<string>();
+			string includeRetElements = query.V();
+			string id = query.b();
+			i = query.bi();
+			if (!Ro.bo(dic.Ij("PageSize")))
 			{
-				int pageSize = dnh.lH("PageSize", 0);
+				int pageSize = Ro.um(dic.Ij("PageSize"), 0);
 				if (pageSize > 0)
 				{
-					x.os("pagesize", string.Concat((object)pageSize));
+					dib.oq("pagesize", string.Concat((object)pageSize));
 				}
 			}
 			if (selectMode.Equals("CountOnly"))
 			{
 				methodName = "qbGetCount";
-				x.os("specialquerytype", p);
-				x.os("objectname", p);
-				if (!iJ.QV(dng.Px("querytype")))
+				dib.oq("specialquerytype", did);
+				dib.oq("objectname", did);
+				if (!Ro.bo(context.Wo("querytype")))
 				{
-					x.os("querytype", dng.Px("querytype"));
+					dib.oq("querytype", context.Wo("querytype"));
 				}
 				else
 				{
-					x.os("querytype", p);
+					dib.oq("querytype", did);
 				}
-				if (o != null && o.W() != null)
+				if (P != null && P.e() != null)
 				{
-					countColumns = Ub.F("count", o.W());
+					countColumns = qB.F("count", P.e());
 				}
 			}
 			else
 			{
-				if (this.L.Equals("KnownList") || this.L.Equals("KnownTransaction"))
+				if (this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
 				{
-					if (!p.Equals("Company") && iJ.QV(id))
+					if (!did.Equals("Company") && Ro.bo(id))
 					{
-						methodName = "qbSearch" + p;
-						x.@do("id");
+						methodName = "qbSearch" + did;
+						dib.WZ("id");
 					}
 					else
 					{
-						x.os("id", id);
-						methodName = "qbGet" + p;
+						dib.oq("id", id);
+						methodName = "qbGet" + did;
 					}
 				}
-				else if (this.L.Equals("List") || this.L.Equals("Transaction"))
+				else if (this.W.Equals("List") || this.W.Equals("Transaction"))
 				{
-					if (iJ.QV(id))
+					if (Ro.bo(id))
 					{
 						methodName = "qbSearchEntities";
-						x.@do("id");
+						dib.WZ("id");
 					}
 					else
 					{
 						methodName = "qbGet";
-						x.os("id", id);
+						dib.oq("id", id);
 					}
-					if (this.L.Equals("Transaction"))
+					if (this.W.Equals("Transaction"))
 					{
-						x.os("objecttype", "Txn");
+						dib.oq("objecttype", "Txn");
 					}
 					else
 					{
-						x.os("objecttype", "List");
+						dib.oq("objecttype", "List");
 					}
-					x.os("specialquerytype", p);
-					x.os("objectname", p);
-					if (iJ.QV(dng.Px("querytype")))
+					dib.oq("specialquerytype", did);
+					dib.oq("objectname", did);
+					if (Ro.bo(context.Wo("querytype")))
 					{
 						string code = "500";
 						string message = "A querytype must be specified if the object type is {0}.";
 						object[] args = new object[1];
-						args[0] = this.L;
-						throw bOq.B(code, message, args);
+						args[0] = this.W;
+						throw Goy.F(code, message, args);
 					}
-					x.os("querytype", dng.Px("querytype"));
+					dib.oq("querytype", context.Wo("querytype"));
 				}
-				else if (this.L.Equals("LineItem"))
+				else if (this.W.Equals("LineItem"))
 				{
-					methodName = "qbSearch" + p;
-					if (!iJ.QV(id))
+					methodName = "qbSearch" + did;
+					if (!Ro.bo(id))
 					{
-						methodName = "qbGet" + p;
-						string[] idParts = iJ.vu(id, "|");
-						x.os("id", idParts[0]);
+						methodName = "qbGet" + did;
+						string[] idParts = Ro.ta(id, "|");
+						dib.oq("id", idParts[0]);
 						if (idParts.Length > 1)
 						{
 							a = idParts[1];
@@ -130,254 +126,254 @@ namespace rqo220j
 					}
 					else
 					{
-						x.@do("id");
+						dib.WZ("id");
 					}
 				}
-				else if (this.L.Equals("OtherCollection"))
+				else if (this.W.Equals("OtherCollection"))
 				{
 					methodName = "qbSearchEntities";
-					x.os("specialquerytype", p);
-					x.os("objectname", p);
-					if (iJ.QV(dng.Px("querytype")))
+					dib.oq("specialquerytype", did);
+					dib.oq("objectname", did);
+					if (Ro.bo(context.Wo("querytype")))
 					{
 						string code = "500";
 						string message = "A querytype must be specified if the object type is {0}.";
 						object[] args = new object[1];
-						args[0] = this.L;
-						throw bOq.B(code, message, args);
+						args[0] = this.W;
+						throw Goy.F(code, message, args);
 					}
-					x.os("querytype", dng.Px("querytype"));
-					x.os("objecttype", dng.Px("listtype"));
-					if (!iJ.QV(id))
+					dib.oq("querytype", context.Wo("querytype"));
+					dib.oq("objecttype", context.Wo("listtype"));
+					if (!Ro.bo(id))
 					{
 						methodName = "qbGet";
 						if (j_yH(query))
 						{
-							x.os("id", id);
+							dib.oq("id", id);
 						}
 						else
 						{
-							string[] idParts = iJ.vu(id, "|");
-							x.os("id", idParts[0]);
+							string[] idParts = Ro.ta(id, "|");
+							dib.oq("id", idParts[0]);
 							if (idParts.Length > 1)
 							{
 								a = idParts[1];
 							}
-							string qbxmlVersion = x.ds("");
-							string rawXml = "<?xml version=\"1.0\" ?><?qbxml version=\"" + qbxmlVersion + "\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\"><" + p + "QueryRq><" + x.ds("listtype") + "ID>" + SecurityElement.Escape(idParts[0]) + "</" + x.ds("listtype") + "ID></" + p + "QueryRq></QBXMLMsgsRq></QBXML>";
-							x.os("rawxml", rawXml);
+							string qbxmlVersion = dib.Wq("");
+							string rawXml = "<?xml version=\"1.0\" ?><?qbxml version=\"" + qbxmlVersion + "\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\"><" + did + "QueryRq><" + dib.Wq("listtype") + "ID>" + SecurityElement.Escape(idParts[0]) + "</" + dib.Wq("listtype") + "ID></" + did + "QueryRq></QBXMLMsgsRq></QBXML>";
+							dib.oq("rawxml", rawXml);
 						}
 					}
 					else
 					{
-						x.@do("id");
+						dib.WZ("id");
 					}
 				}
 			}
-			x.os("PaidStatus", query.HV());
-			x.os("ActiveStatus", query.Hg());
-			if (!(dnh.lG("supportenhancedsql", true) && o.W().vf() != null || o.K() != Lsi.blw4 || !(o.O().t() > 0)))
+			dib.oq("PaidStatus", query.bX());
+			dib.oq("ActiveStatus", query.bM());
+			if (P.e().limit > 0)
 			{
-				x.os("maxresults", string.Concat((object)o.O().t()));
+				dib.oq("maxresults", string.Concat((object)P.e().limit));
 			}
-			x.os("includeretelements", includeRetElements);
-			x.os("customFieldMode", dnh.YP(biV.O));
-			string modifiedStart = query.u();
-			string modifiedEnd = query.A();
-			string txnStart = query.t();
-			string txnEnd = query.D();
-			if (iJ.QV(modifiedStart) && iJ.QV(modifiedEnd))
+			dib.oq("includeretelements", includeRetElements);
+			dib.oq("customFieldMode", dic.Ij("CustomFieldMode"));
+			string modifiedStart = query.p();
+			string modifiedEnd = query.s();
+			string txnStart = query.l();
+			string txnEnd = query.M();
+			if (Ro.bo(modifiedStart) && Ro.bo(modifiedEnd))
 			{
-				x.os("starttxndate", txnStart);
-				x.os("endtxndate", txnEnd);
-			}
-			else
-			{
-				x.os("startmodifieddate", modifiedStart);
-				x.os("endmodifieddate", modifiedEnd);
-			}
-			if (!iJ.QV(query.n()))
-			{
-				x.os("totalbalance", query.n());
-			}
-			else if (!iJ.QV(query.V()))
-			{
-				x.os("maxbalance", query.V());
+				dib.oq("starttxndate", txnStart);
+				dib.oq("endtxndate", txnEnd);
 			}
 			else
 			{
-				x.os("minbalance", query.S());
+				dib.oq("startmodifieddate", modifiedStart);
+				dib.oq("endmodifieddate", modifiedEnd);
 			}
-			if (!iJ.QV(query.g()))
+			if (!Ro.bo(query.e()))
 			{
-				x.os("name", query.g());
+				dib.oq("totalbalance", query.e());
+			}
+			else if (!Ro.bo(query.u()))
+			{
+				dib.oq("maxbalance", query.u());
 			}
 			else
 			{
-				x.@do("name");
+				dib.oq("minbalance", query.D());
 			}
-			if (!iJ.QV(query.W()))
+			if (!Ro.bo(query.r()))
 			{
-				x.os("namematchtype", query.W());
-			}
-			if (!iJ.QV(query.m()))
-			{
-				x.os("referencenumber", query.m());
+				dib.oq("name", query.r());
 			}
 			else
 			{
-				x.@do("referencenumber");
+				dib.WZ("name");
 			}
-			if (!iJ.QV(query.i()))
+			if (!Ro.bo(query.i()))
 			{
-				x.os("referencenumbermatchtype", query.i());
+				dib.oq("namematchtype", query.i());
 			}
-			if (!iJ.QV(query.Hc()))
+			if (!Ro.bo(query.O()))
 			{
-				x.os("entity", query.Hc());
+				dib.oq("referencenumber", query.O());
 			}
 			else
 			{
-				x.@do("entity");
+				dib.WZ("referencenumber");
 			}
-			if (!iJ.QV(query.Ht()))
+			if (!Ro.bo(query.N()))
 			{
-				x.os("entitytype", query.Ht());
+				dib.oq("referencenumbermatchtype", query.N());
 			}
-			if (!iJ.QV(query.Hy()))
+			if (!Ro.bo(query.y()))
 			{
-				x.os("item", query.Hy());
+				dib.oq("entity", query.y());
 			}
 			else
 			{
-				x.@do("item");
+				dib.WZ("entity");
 			}
-			if (!iJ.QV(query.HW()))
+			if (!Ro.bo(query.bH()))
 			{
-				x.os("itemtype", query.HW());
+				dib.oq("entitytype", query.bH());
 			}
-			if (!iJ.QV(query.Hu()))
+			if (!Ro.bo(query.z()))
 			{
-				x.os("account", query.Hu());
+				dib.oq("item", query.z());
 			}
 			else
 			{
-				x.@do("account");
+				dib.WZ("item");
 			}
-			if (!iJ.QV(query.HD()))
+			if (!Ro.bo(query.bj()))
 			{
-				x.os("accounttype", query.HD());
+				dib.oq("itemtype", query.bj());
 			}
-			if (!iJ.QV(query.HA()))
+			if (!Ro.bo(query.bV()))
 			{
-				x.os("class", query.HA());
+				dib.oq("account", query.bV());
 			}
 			else
 			{
-				x.@do("class");
+				dib.WZ("account");
 			}
-			if (!iJ.QV(query.Hi()))
+			if (!Ro.bo(query.bp()))
 			{
-				x.os("classtype", query.Hi());
+				dib.oq("accounttype", query.bp());
 			}
-			if (!iJ.QV(query.Hn()))
+			if (!Ro.bo(query.bb()))
 			{
-				x.os("deltype", query.Hn());
+				dib.oq("class", query.bb());
 			}
-			if (!iJ.QV(query.HS()))
+			else
 			{
-				x.os("txntype", query.HS());
+				dib.WZ("class");
 			}
-			if (!iJ.QV(query.Hm()))
+			if (!Ro.bo(query.bf()))
 			{
-				x.os("detaillevel", query.Hm());
+				dib.oq("classtype", query.bf());
 			}
-			if (!iJ.QV(query.yc()))
+			if (!Ro.bo(query.bs()))
 			{
-				x.os("postingstatus", query.yc());
+				dib.oq("deltype", query.bs());
 			}
-			string tableName = o.W().J();
-			if (tgO.n(tableName, "templates"))
+			if (!Ro.bo(query.bl()))
 			{
-				x.@do("isactive");
-				x.@do("name");
-				x.@do("startmodifieddate");
-				x.@do("endmodifieddate");
+				dib.oq("txntype", query.bl());
 			}
-			if (x.ds("entityname").ToLower().Equals("transaction"))
+			if (!Ro.bo(query.bg()))
 			{
-				x.os("includelineitems", "false");
+				dib.oq("detaillevel", query.bg());
 			}
-			if (iJ.QV(methodName))
+			if (!Ro.bo(query.bk()))
+			{
+				dib.oq("postingstatus", query.bk());
+			}
+			string tableName = P.e().b();
+			if (Ro.uN(tableName, "templates"))
+			{
+				dib.WZ("isactive");
+				dib.WZ("name");
+				dib.WZ("startmodifieddate");
+				dib.WZ("endmodifieddate");
+			}
+			if (dib.Wq("entityname").ToLower().Equals("transaction"))
+			{
+				dib.oq("includelineitems", "false");
+			}
+			if (Ro.bo(methodName))
 			{
 				string errorCode = "500";
 				string errorMessage = "Unknown {0}. Please set one of the following: {1}.";
 				object[] errorArgs = new object[2];
 				errorArgs[0] = "ObjectType";
 				errorArgs[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction";
-				throw bOq.B(errorCode, errorMessage, errorArgs);
+				throw Goy.F(errorCode, errorMessage, errorArgs);
 			}
-			string queryId = (string)context.Pj("queryid");
-			if (!bik.dnf.ContainsKey((object)queryId))
+			string queryId = (string)context.Wk("queryid");
+			if (queryId != null && !lax.n.ContainsKey(queryId))
 			{
-				bik.dnf.X((object)queryId, (object)dnh.cx());
+				lax.n[queryId] = dib.Wq("conn");
 			}
-			x.os("connectionguid", queryId);
-			k.Clear();
-			((tfq)(object)context).lG(bik.dni.X(methodName), x, (gN)this, context.If());
-			if (!iJ.QV(u))
+			dib.oq("connectionguid", queryId);
+			q.Clear();
+			context.jc(lax.dif.e(methodName), dib, (Wol)this);
+			if (!Ro.bo(die))
 			{
-				u = u.ToLower();
+				die = die.ToLower();
 			}
 			if (methodName.Equals("qbGetCount"))
 			{
-				tVW countRow = (tVW)k.S(0);
-				Ub.u(countColumns, countRow.u("count"), dng.IM());
-				dng.Ij();
+				lGG countRow = (lGG)q.p(0);
+				qB.u(countColumns, countRow.y("count"), context);
+				context.SY();
 			}
-			else if (this.L.Equals("List") || this.L.Equals("Transaction") || this.L.Equals("KnownList") || this.L.Equals("KnownTransaction"))
+			else if (this.W.Equals("List") || this.W.Equals("Transaction") || this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
 			{
-				if (t.c() < 1)
+				if (i.h() < 1)
 				{
-					c();
+					K();
 				}
 				else
 				{
-					this.y();
+					this.w();
 				}
 			}
-			else if (this.L.Equals("LineItem"))
+			else if (this.W.Equals("LineItem"))
 			{
-				string nextPage = e(u, false);
-				while (!iJ.QV(nextPage))
+				string nextPage = b(die, false);
+				while (!Ro.bo(nextPage))
 				{
-					x.os("rows@next", nextPage);
-					k.Clear();
-					((tfq)(object)context).Yx(bik.dni.X(methodName), x, (gN)this);
-					nextPage = e(u, false);
+					dib.oq("rows@next", nextPage);
+					q.Clear();
+					context.jc(lax.dif.e(methodName), dib, (Wol)this);
+					nextPage = b(die, false);
 				}
 			}
-			else if (this.L.Equals("OtherCollection"))
+			else if (this.W.Equals("OtherCollection"))
 			{
-				g(u);
+				w(die);
 			}
 		}
 
-		private static bool j_yH(bWt query)
+		private static bool j_yH(lSj query)
 		{
-			return !query.yH();
+			return !query.ba();
 		}
 
-		public string qf()
+		public string mj()
 		{
 			string result = "";
 			return result;
 		}
 
-		public void qP(tmA message)
+		public void aU(lua message)
 		{
-			tVW row = ((tmg)message).Q();
-			k.Add(row);
+			lGG row = ((luS)message).V();
+			q.Add(row);
 		}
 	}
 

@@ -1,82 +1,83 @@
 using System;
+using rqo240H;
 
 namespace rqo220j
 {
 	/*
 	 * This class provides methods for executing DELETE statements.
 	 */
-	internal class biA : bik, mt, gN
+	internal class biA : lax, MM, Wol
 	{
 		/*
 		 * Request: Start response chain.
 		 */
-		public virtual void sw(tfx b)
+		public virtual void mU(llT b)
 		{
-			S(b);
-			n(b);
-			Q(b);
+			D(b);
+			s(b);
+			y(b);
 			try
 			{
 				this.c(b);
 			}
-			catch (Rq e)
+			catch (Tc e)
 			{
-				bik.D(e);
+				lax.e(e);
 			}
 		}
 
 		/*
 		 * Request: Delete a record from a QuickBooks list or transaction type.
 		 */
-		public void c(tfx b)
+		public void c(llT b)
 		{
 			string text = "";
-			bWt builder = this.y(b);
-			builder.K(o.MW());
-			string text2 = builder.y();
-			bool flag = iJ.QV(text2);
+			lSj builder = this.A(b);
+			builder.T((WPx)P.e());
+			string text2 = builder.b();
+			bool flag = Ro.bo(text2);
 			if (flag)
 			{
-				throw bOq.B("500", "The Id must be specified to perform a delete.", new object[0]);
+				throw Goy.F("500", "The Id must be specified to perform a delete.", new object[0]);
 			}
-			flag = (this.L.Equals("KnownList") || this.L.Equals("KnownTransaction"));
+			flag = (this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"));
 			if (flag)
 			{
-				text = "qbDelete" + this.p;
-				x.os("id", text2);
+				text = "qbDelete" + this.did;
+				dib.oq("id", text2);
 			}
 			else
 			{
-				flag = (this.L.Equals("List") || this.L.Equals("Transaction"));
+				flag = (this.W.Equals("List") || this.W.Equals("Transaction"));
 				if (flag)
 				{
 					text = "qbDelete";
-					flag = this.L.Equals("List");
+					flag = this.W.Equals("List");
 					if (flag)
 					{
-						x.os("objecttype", "List");
+						dib.oq("objecttype", "List");
 					}
 					else
 					{
-						x.os("objecttype", "Txn");
+						dib.oq("objecttype", "Txn");
 					}
-					x.os("id", text2);
-					x.os("objectname", this.p);
+					dib.oq("id", text2);
+					dib.oq("objectname", this.did);
 				}
 				else
 				{
-					flag = this.L.Equals("LineItem");
+					flag = this.W.Equals("LineItem");
 					if (flag)
 					{
-						text = "qbUpdate" + this.p;
+						text = "qbUpdate" + this.did;
 						this.O(text2);
-						this.X(x, "DELETE");
-						LPe[] columns = Ub.e(b, o.W().J());
-						x.os("includeretelements", "EditSequence," + columns[0].ar("other:selectcolumnname"));
+						this.V(dib, "DELETE");
+						Kh columns = (Kh)b.Wk("table");
+						dib.oq("includeretelements", "EditSequence," + columns.l(0).vY("other:selectcolumnname"));
 					}
 				}
 			}
-			flag = iJ.QV(text);
+			flag = Ro.bo(text);
 			if (flag)
 			{
 				string paramValue = "500";
@@ -86,21 +87,21 @@ namespace rqo220j
 					"ObjectType",
 					"KnownList, KnownTransaction, LineItem, List, or Transaction."
 				};
-				throw bOq.B(paramValue, paramValue2, messageObjs);
+				throw Goy.F(paramValue, paramValue2, messageObjs);
 			}
-			this.k.Clear();
-			b.Yx(bik.dni.X(text), x, this);
-			flag = (this.k.c() > 0);
+			this.q.Clear();
+			b.jc(lax.dif.e(text), dib, this);
+			flag = (this.q.h() > 0);
 			if (flag)
 			{
-				A(1);
+				V(1);
 			}
 		}
 
 		/*
 		 * Response: Return no request text.
 		 */
-		public string qf()
+		public string mj()
 		{
 			string text = "";
 			return text;
@@ -109,10 +110,10 @@ namespace rqo220j
 		/*
 		 * Response: Save single chunk of results.
 		 */
-		public void qP(tmA response)
+		public void aU(lua response)
 		{
-			tVW value = ((tmg)(object)response).Q();
-			this.k.Add(value);
+			lGG value = ((luS)response).V();
+			this.q.Add(value);
 		}
 	}
 }

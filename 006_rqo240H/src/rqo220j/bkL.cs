@@ -20,7 +20,6 @@ namespace rqo220j
 			string result = "";
 			return result;
 		}
-#line 27 "ObjectPriceLevelQuery.vb"
 		private void RunQuery(tfx context,bOb component)
 		{
 			string id = context.Px("id");

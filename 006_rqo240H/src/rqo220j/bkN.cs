@@ -20,7 +20,6 @@ namespace rqo220j
 			component.Ij("WarningCodes=500");
 			RunQuery(context,component);
 		}
-#line 27 "ObjectReceivePaymentQuery.vb"
 		private void RunQuery(tfx context,bOO component)
 		{
 			string id = context.Px("id");

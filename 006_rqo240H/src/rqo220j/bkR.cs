@@ -21,7 +21,6 @@ namespace rqo220j
 			string result = "";
 			return result;
 		}
-#line 27 "ObjectSalesOrderQuery.vb"
 		private void RunQuery(tfx context,bUs component)
 		{
 			string id = context.Px("id");

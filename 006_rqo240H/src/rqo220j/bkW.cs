@@ -20,7 +20,6 @@ namespace rqo220j
 			string result = "";
 			return result;
 		}
-#line 27 "ObjectTimeTrackingQuery.vb"
 		private void RunQuery(tfx context,bVN component)
 		{
 			string id = context.Px("id");

@@ -21,7 +21,6 @@ namespace rqo220j
 			string result = "";
 			return result;
 		}
-#line 27 "ObjectVendorCreditQuery.vb"
 		private void RunQuery(tfx context,bmx component)
 		{
 			string id = context.Px("id");

@@ -783,7 +783,7 @@ namespace rqo240H
 		/// path is skipped entirely. Any exception is wrapped in a new iG, including an iG already
 		/// thrown by InvokeNonBatch.
 		/// </summary>
-		public void Execute(llT context) {
+		public void mU(llT context) {
 			p(context);
 			Goh request = new Goh(context);
 			try {
@@ -799,7 +799,7 @@ namespace rqo240H
 		/// <summary>
 		/// Every command returns an empty display name.
 		/// </summary>
-		public string GetCommandDisplayName() {
+		public string mj() {
 			string name = "";
 			return name;
 		}
@@ -839,7 +839,7 @@ namespace rqo240H
 namespace rqo240H
 {		internal class DeleteAccount : lSx, MM {
 		
-		public void Execute(llT context) {
+		public void mU(llT context) {
 			lSh request = new lSh(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -849,7 +849,7 @@ namespace rqo240H
 			}
 		}
 		
-		public string GetCommandDisplayName() {
+		public string mj() {
 			string name = "";
 			return name;
 		}
@@ -898,7 +898,7 @@ namespace rqo240H
 namespace rqo240H
 {		internal class DeleteBill : lSa, MM {
 		
-		public void Execute(llT context) {
+		public void mU(llT context) {
 			lqM request = new lqM(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -908,7 +908,7 @@ namespace rqo240H
 			}
 		}
 		
-		public string GetCommandDisplayName() {
+		public string mj() {
 			string name = "";
 			return name;
 		}
@@ -946,7 +946,7 @@ namespace rqo240H
 namespace rqo240H
 {		internal class DeleteBillPayment : lSF, MM {
 		
-		public void Execute(llT context) {
+		public void mU(llT context) {
 			lqZ request = new lqZ(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -956,7 +956,7 @@ namespace rqo240H
 			}
 		}
 		
-		public string GetCommandDisplayName() {
+		public string mj() {
 			string name = "";
 			return name;
 		}
@@ -998,7 +998,7 @@ namespace rqo240H
 namespace rqo240H
 {		internal class DeleteBillPaymentCreditCard : lSF, MM {
 		
-		public void Execute(llT context) {
+		public void mU(llT context) {
 			lqZ request = new lqZ(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -1008,7 +1008,7 @@ namespace rqo240H
 			}
 		}
 		
-		public string GetCommandDisplayName() {
+		public string mj() {
 			string name = "";
 			return name;
 		}
@@ -1049,7 +1049,7 @@ namespace rqo240H
 namespace rqo240H
 {		internal class DeleteCheck : lSK, MM {
 		
-		public void Execute(llT context) {
+		public void mU(llT context) {
 			lMu request = new lMu(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -1059,7 +1059,7 @@ namespace rqo240H
 			}
 		}
 		
-		public string GetCommandDisplayName() {
+		public string mj() {
 			string name = "";
 			return name;
 		}
@@ -1097,7 +1097,7 @@ namespace rqo240H
 namespace rqo240H
 {		internal class DeleteCreditCardCharge : lSZ, MM {
 		
-		public void Execute(llT context) {
+		public void mU(llT context) {
 			lMj request = new lMj(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -1107,7 +1107,7 @@ namespace rqo240H
 			}
 		}
 		
-		public string GetCommandDisplayName() {
+		public string mj() {
 			string name = "";
 			return name;
 		}
@@ -1145,7 +1145,7 @@ namespace rqo240H
 namespace rqo240H
 {		internal class DeleteCreditCardCredit : lFW, MM {
 		
-		public void Execute(llT context) {
+		public void mU(llT context) {
 			lMy request = new lMy(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -1155,7 +1155,7 @@ namespace rqo240H
 			}
 		}
 		
-		public string GetCommandDisplayName() {
+		public string mj() {
 			string name = "";
 			return name;
 		}
@@ -1195,7 +1195,7 @@ namespace rqo240H
 namespace rqo240H
 {		internal class DeleteCreditMemo : lFl, MM {
 		
-		public void Execute(llT context) {
+		public void mU(llT context) {
 			lMe request = new lMe(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -1205,7 +1205,7 @@ namespace rqo240H
 			}
 		}
 		
-		public string GetCommandDisplayName() {
+		public string mj() {
 			string name = "";
 			return name;
 		}
@@ -1243,7 +1243,7 @@ namespace rqo240H
 namespace rqo240H
 {		internal class DeleteCustomer : lFu, MM {
 		
-		public void Execute(llT context) {
+		public void mU(llT context) {
 			// Customer deletion uses CustomerComponent, so its records read GetLastRequest and
 			// GetLastResponse instead of Hq() and HX().
 			CustomerComponent request = new CustomerComponent(context);
@@ -1255,7 +1255,7 @@ namespace rqo240H
 			}
 		}
 		
-		public string GetCommandDisplayName() {
+		public string mj() {
 			string name = "";
 			return name;
 		}
@@ -1295,7 +1295,7 @@ namespace rqo240H
 namespace rqo240H
 {		internal class DeleteDeposit : lFT, MM {
 		
-		public void Execute(llT context) {
+		public void mU(llT context) {
 			lKK request = new lKK(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -1305,7 +1305,7 @@ namespace rqo240H
 			}
 		}
 		
-		public string GetCommandDisplayName() {
+		public string mj() {
 			string name = "";
 			return name;
 		}
@@ -1343,7 +1343,7 @@ namespace rqo240H
 namespace rqo240H
 {		internal class DeleteEmployee : lFi, MM {
 		
-		public void Execute(llT context) {
+		public void mU(llT context) {
 			lPo request = new lPo(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -1353,7 +1353,7 @@ namespace rqo240H
 			}
 		}
 		
-		public string GetCommandDisplayName() {
+		public string mj() {
 			string name = "";
 			return name;
 		}
@@ -1391,7 +1391,7 @@ namespace rqo240H
 namespace rqo240H
 {		internal class DeleteEstimate : lFc, MM {
 		
-		public void Execute(llT context) {
+		public void mU(llT context) {
 			lPl request = new lPl(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -1401,7 +1401,7 @@ namespace rqo240H
 			}
 		}
 		
-		public string GetCommandDisplayName() {
+		public string mj() {
 			string name = "";
 			return name;
 		}
@@ -1439,7 +1439,7 @@ namespace rqo240H
 namespace rqo240H
 {		internal class DeleteInventoryAdjustment : lFy, MM {
 		
-		public void Execute(llT context) {
+		public void mU(llT context) {
 			lqD request = new lqD(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -1449,7 +1449,7 @@ namespace rqo240H
 			}
 		}
 		
-		public string GetCommandDisplayName() {
+		public string mj() {
 			string name = "";
 			return name;
 		}
@@ -1487,7 +1487,7 @@ namespace rqo240H
 namespace rqo240H
 {		internal class DeleteInvoice : lFn, MM {
 		
-		public void Execute(llT context) {
+		public void mU(llT context) {
 			lZx request = new lZx(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -1497,7 +1497,7 @@ namespace rqo240H
 			}
 		}
 		
-		public string GetCommandDisplayName() {
+		public string mj() {
 			string name = "";
 			return name;
 		}
@@ -1535,7 +1535,7 @@ namespace rqo240H
 namespace rqo240H
 {		internal class DeleteItem : lFD, MM {
 		
-		public void Execute(llT context) {
+		public void mU(llT context) {
 			lZD request = new lZD(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -1545,7 +1545,7 @@ namespace rqo240H
 			}
 		}
 		
-		public string GetCommandDisplayName() {
+		public string mj() {
 			string name = "";
 			return name;
 		}

@@ -1,6 +1,5 @@
 using System;
 
-using rqo392H;
 
 namespace rqo240H {
 /// <summary> Base component for the QuickBooks driver - will never be instantiated</summary>

@@ -1,10 +1,4 @@
 namespace rqo240H {
-	using rqo170A;
-	using rqo180B;
-	using rqo200C;
-	using rqo210D;
-	using rqo220E;
-	using rqo230F;
 	using System;
 	using System.Text;
 	using System.Globalization;

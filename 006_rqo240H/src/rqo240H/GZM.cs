@@ -1,65 +1,40 @@
-using System;
-
 namespace rqo240H
 {
+	/// <summary>
+	/// The LinkToTxn aggregate of a line: the TxnID of the transaction linked to and, optionally,
+	/// its TxnLineID.
+	/// </summary>
 	internal sealed class GZM : Gqo
 	{
 		private GZu txnId;
 		private GZu txnLineId;
-		public GZM(Object owner, String prefix, String xmlName,
-							  int type, int mode, int flags)
-		: base(owner, prefix, xmlName, type, mode, flags)
+
+		internal GZM(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
 		{
-			// Either ID alone is enough to make the link count as having a value, per ZX.
-			txnId = new GZu(owner, "", "TxnId", "TxnID", 0, 2, 1);
-			txnLineId = new GZu(owner, "", "TxnLineId", "TxnLineID", 0, 2, 1);
+			txnId = new GZu(owner, "", "TxnID", "TxnID", 0, 2, 2);
+			txnLineId = new GZu(owner, "", "TxnLineID", "TxnLineID", 1, 2, 2);
+			o = new GFZ[] { txnId, txnLineId };
 			fad = 2;
-			// fad and o must stay in step: two child fields, in this order.
-			o = new GFZ[2];
-			o[0] = txnId;
-			o[1] = txnLineId;
 		}
 
-		internal override bool ZX()
+		internal string D()
 		{
-			bool hasValue = txnId.ZX() || txnLineId.ZX();
-			return hasValue;
+			return txnId.r();
 		}
 
-		public override String UfU()
+		internal new string M()
 		{
-			String tag = "<LinkToTxn>";
-			return tag;
+			return txnLineId.r();
 		}
 
-		public override String UfR()
+		internal new void x(string value)
 		{
-			String tag = "</LinkToTxn>";
-			return tag;
+			txnId.gW(value);
 		}
 
-		public String D()
+		internal void s(string value)
 		{
-			String value = txnId.r();
-			return value;
+			txnLineId.gW(value);
 		}
-
-		public String M()
-		{
-			String value = txnLineId.r();
-			return value;
-		}
-
-		public void x(String value)
-		{
-			txnId.V(value);
-		}
-
-		public void s(String value)
-		{
-			txnLineId.V(value);
-		}
-
-
 	}
 }

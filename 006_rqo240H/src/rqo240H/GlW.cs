@@ -4,7 +4,7 @@ using EvdeFen.ODBCm;
 
 namespace rqo240H
 {
-	internal class GlW: lFW,EvdeFen.ODBCm.MM
+	internal class GlW: lFW,MM
 	{
 		public void mU(llT rsMetaData)
 		{

@@ -4,7 +4,7 @@ using EvdeFen.ODBCm;
 
 namespace rqo240H
 {
-	internal class Gll: lFu,EvdeFen.ODBCm.MM
+	internal class Gll: lFu,MM
 	{
 		private static string searchName="searchcustomers";
 		public void mU(llT rsMetaData)

@@ -5,7 +5,7 @@ namespace rqo240H {
 /// <summary>
 /// Holds the QuickBooks connector connection properties.
 /// </summary>
-internal sealed class QuickBooksConnectionProperties : WS {
+internal sealed partial class QuickBooksConnectionProperties : WS {
   /// <summary>
   /// Resets the connection properties to their default values.
   /// </summary>

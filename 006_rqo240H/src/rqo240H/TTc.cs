@@ -1,6 +1,9 @@
 using System;
 using System.Collections;
 using ZenraRa;
+using TTW = OdbcRuntime.DiagnosticsHandle;
+using TTj = OdbcRuntime.ConnectionHandle;
+using TTy = OdbcRuntime.OdbcError;
 
 namespace rqo240H
 {

@@ -67,11 +67,18 @@ internal partial class WT {
   }
 
 
+  static WT() {
+    keywordMaps = new jDh<string, jDh<string, string>>();
+    statementLists = new jDh<string, List<string[]>>();
+    initQuickBooks();
+  }
+
   private static void initQuickBooks() {
     List<string[]> ct = new Wii<string[]>();
     // The key is upper-cased to match the lookups in L and R.
     statementLists.l("QuickBooks".ToUpper(), ct);
-    j(ct);
+    keywordMaps.l("QuickBooks".ToUpper(), new jDh<string, string>());
+    AddTables(ct);
   }
 
   }

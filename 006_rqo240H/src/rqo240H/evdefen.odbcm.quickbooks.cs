@@ -2,30 +2,30 @@ using System;
 
 namespace rqo240H
 {
-	internal class StringField : GFZ
+	internal class GZu : GFZ
 	{
 		protected internal string currentValue;
 		protected internal string originalValue;
 		protected internal int maxLength;
 		internal bool alwaysWrite;
-		internal StringField()
+		internal GZu()
 		{
 		}
-		internal StringField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal GZu(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.currentValue = defaultValue;
 			this.originalValue = defaultValue;
 			this.maxLength = 0;
 			this.alwaysWrite = true;
 		}
-		internal StringField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access, int maxLength) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal GZu(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access, int maxLength) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.currentValue = defaultValue;
 			this.originalValue = defaultValue;
 			this.maxLength = maxLength;
 			this.alwaysWrite = true;
 		}
-		internal virtual void SetText(string value)
+		internal virtual void V(string value)
 		{
 			bool flag = value == null;
 			if (flag)
@@ -55,16 +55,16 @@ namespace rqo240H
 				}
 			}
 		}
-		internal void SetValue(string value)
+		internal void gW(string value)
 		{
 			this.u(true);
-			this.SetText(value);
+			this.V(value);
 		}
 		internal override void XW(string value)
 		{
-			this.SetText(value);
+			this.V(value);
 		}
-		internal string GetValue()
+		internal string r()
 		{
 			string result = this.currentValue;
 			return result;
@@ -74,7 +74,7 @@ namespace rqo240H
 			string result = this.currentValue;
 			return result;
 		}
-		internal string GetOriginalValue()
+		internal string e()
 		{
 			string result = this.originalValue;
 			return result;
@@ -119,7 +119,7 @@ namespace rqo240H
 			this.alwaysWrite = value;
 		}
 	}
-	internal sealed class RawStringField : StringField
+	internal sealed class RawStringField : GZu
 	{
 		internal RawStringField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
 		{
@@ -141,7 +141,7 @@ namespace rqo240H
 			return result;
 		}
 	}
-	internal sealed class TaxIdField : StringField
+	internal sealed class TaxIdField : GZu
 	{
 		internal TaxIdField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
 		{
@@ -152,7 +152,7 @@ namespace rqo240H
 			// Values read from XML are stored exactly as given, with no checking.
 			this.currentValue = value;
 		}
-		internal override void SetText(string value)
+		internal override void V(string value)
 		{
 			bool flag = value == null;
 			if (flag)
@@ -244,13 +244,13 @@ namespace rqo240H
 			}
 		}
 	}
-	internal sealed class DateField : StringField
+	internal sealed class GZV : GZu
 	{
-		internal DateField()
+		internal GZV()
 		{
 			this.originalValue = "";
 		}
-		internal DateField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
+		internal GZV(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.maxLength = 0;
 		}
@@ -263,7 +263,7 @@ namespace rqo240H
 			int first = value.IndexOf(separator);
 			int second = value.IndexOf(separator, first + 1);
 			// With fewer than two separators the text is returned unchanged and is then rejected
-			// by the length and digit checks in SetText.
+			// by the length and digit checks in V.
 			bool flag = second == -1;
 			string result;
 			if (flag)
@@ -323,7 +323,7 @@ namespace rqo240H
 			}
 			return result;
 		}
-		internal override void SetText(string value)
+		internal override void V(string value)
 		{
 			bool flag = value == null;
 			if (flag)
@@ -389,14 +389,14 @@ namespace rqo240H
 			this.currentValue = value;
 		}
 	}
-	internal class IntField : GFZ
+	internal class GZi : GFZ
 	{
 		protected internal int value;
 		protected internal int originalValue;
-		internal IntField()
+		internal GZi()
 		{
 		}
-		internal IntField(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal GZi(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.value = defaultValue;
 			this.originalValue = defaultValue;
@@ -405,7 +405,7 @@ namespace rqo240H
 		{
 			this.value = value;
 		}
-		internal virtual void SetValue(int value)
+		internal virtual void gc(int value)
 		{
 			this.u(true);
 			this.SetRawValue(value);
@@ -433,7 +433,7 @@ namespace rqo240H
 		{
 			return this.value.ToString();
 		}
-		internal int GetValue()
+		internal int Q()
 		{
 			int result = this.value;
 			return result;
@@ -457,12 +457,12 @@ namespace rqo240H
 			});
 		}
 	}
-	internal sealed class EnumField : IntField
+	internal sealed class GZR : GZi
 	{
 		internal string[] names;
 		internal int maxIndex;
 		internal bool alwaysWrite;
-		internal EnumField(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access, int maxIndex) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
+		internal GZR(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access, int maxIndex) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.names = new string[maxIndex + 1];
 			// Index 0 is the empty name, so a value of 0 writes nothing when alwaysWrite is off.
@@ -470,7 +470,7 @@ namespace rqo240H
 			this.maxIndex = maxIndex;
 			this.alwaysWrite = true;
 		}
-		internal void SetName(string name, int index)
+		internal void F(string name, int index)
 		{
 			this.names[index] = name;
 		}
@@ -488,7 +488,7 @@ namespace rqo240H
 			}
 			return result;
 		}
-		internal override void SetValue(int value)
+		internal override void gc(int value)
 		{
 			bool flag = value < 0 || value > this.maxIndex;
 			if (flag)
@@ -506,7 +506,7 @@ namespace rqo240H
 				bool found = false;
 				for (int i = 0; i < this.maxIndex + 1; i++)
 				{
-					// Every entry from 0 to maxIndex must be filled by SetName before parsing; a
+					// Every entry from 0 to maxIndex must be filled by F before parsing; a
 					// null entry throws NullReferenceException here.
 					flag = this.names[i].Equals(text);
 					if (flag)
@@ -568,12 +568,12 @@ namespace rqo240H
 			bool result = this.alwaysWrite;
 			return result;
 		}
-		public void SetAlwaysWritten(bool value)
+		public void e(bool value)
 		{
 			this.alwaysWrite = value;
 		}
 	}
-	internal sealed class DurationField : IntField
+	internal sealed class DurationField : GZi
 	{
 		internal bool isSet = false;
 		internal DurationField()
@@ -803,7 +803,7 @@ namespace rqo240H
 		}
 		/// <summary>
 		/// A duration counts as changed only once it has been set by parsing or by SetHoursMinutes;
-		/// SetValue does not set isSet.
+		/// gc does not set isSet.
 		/// </summary>
 		internal override bool ZX()
 		{
@@ -811,7 +811,7 @@ namespace rqo240H
 			return result;
 		}
 	}
-	internal sealed class OptionalBoolField : GFZ
+	internal sealed class GZh : GFZ
 	{
 		/// <summary>
 		/// State 0 means unset, 1 means true and 2 means false; only states 1 and 2 count as
@@ -819,15 +819,15 @@ namespace rqo240H
 		/// </summary>
 		private int state = 0;
 		private int originalState = 0;
-		internal OptionalBoolField()
+		internal GZh()
 		{
 		}
-		internal OptionalBoolField(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal GZh(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.state = defaultValue;
 			this.originalState = defaultValue;
 		}
-		internal void SetState(int value)
+		internal void i(int value)
 		{
 			bool flag = value < 0 || value >= 3;
 			if (flag)
@@ -885,7 +885,7 @@ namespace rqo240H
 			}
 			return result;
 		}
-		internal int GetState()
+		internal int h()
 		{
 			int result = this.state;
 			return result;
@@ -909,22 +909,22 @@ namespace rqo240H
 			});
 		}
 	}
-	internal sealed class FloatField : GFZ
+	internal sealed class GPF : GFZ
 	{
 		protected internal string value;
 		protected internal string originalValue;
-		internal FloatField()
+		internal GPF()
 		{
 		}
-		internal FloatField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal GPF(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.value = defaultValue;
 			this.originalValue = defaultValue;
 		}
-		internal void SetValue(string text)
+		internal void x(string text)
 		{
 			this.u(true);
-			this.SetText(text);
+			this.A(text);
 		}
 		internal override void XW(string text)
 		{
@@ -950,16 +950,16 @@ namespace rqo240H
 				this.value = text;
 			}
 		}
-		internal void SetText(string text)
+		internal void A(string text)
 		{
 			this.XW(text);
 		}
-		internal string GetValue()
+		internal string T()
 		{
 			string result = this.value;
 			return result;
 		}
-		internal string GetOriginalValue()
+		internal string D()
 		{
 			string result = this.originalValue;
 			return result;
@@ -988,25 +988,25 @@ namespace rqo240H
 			});
 		}
 	}
-	internal sealed class BoolField : GFZ
+	internal sealed class GZx : GFZ
 	{
 		private bool value;
 		private bool originalValue;
 		private bool changed;
-		internal BoolField(object owner, bool defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal GZx(object owner, bool defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.value = defaultValue;
 			this.originalValue = defaultValue;
 		}
-		internal void SetRawValue(bool value)
+		internal void M(bool value)
 		{
 			this.value = value;
 			this.changed = true;
 		}
-		internal void SetValue(bool value)
+		internal void F(bool value)
 		{
 			this.u(true);
-			this.SetRawValue(value);
+			this.M(value);
 		}
 		internal override void XW(string text)
 		{
@@ -1061,7 +1061,7 @@ namespace rqo240H
 			}
 			return result;
 		}
-		internal bool GetValue()
+		internal bool F()
 		{
 			bool result = this.value;
 			return result;
@@ -1084,23 +1084,23 @@ namespace rqo240H
 				">"
 			});
 		}
-		internal void ResetChanged()
+		internal void h()
 		{
 			this.changed = false;
 		}
 	}
-	internal sealed class RefField : GFZ
+	internal sealed class GZn : GFZ
 	{
 		private string listId;
 		private string fullName;
 		private string emptyValue;
-		internal RefField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal GZn(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.listId = defaultValue;
 			this.fullName = defaultValue;
 			this.emptyValue = defaultValue;
 		}
-		internal void SetListId(string value)
+		internal void i(string value)
 		{
 			bool flag = value == null;
 			if (flag)
@@ -1113,7 +1113,7 @@ namespace rqo240H
 			this.fullName = this.emptyValue;
 			this.u(true);
 		}
-		internal void SetFullName(string value)
+		internal void M(string value)
 		{
 			bool flag = value == null;
 			if (flag)
@@ -1124,12 +1124,12 @@ namespace rqo240H
 			this.fullName = value;
 			this.u(true);
 		}
-		internal string GetListId()
+		internal string F()
 		{
 			string result = this.listId;
 			return result;
 		}
-		internal string GetFullName()
+		internal string A()
 		{
 			string result = this.fullName;
 			return result;
@@ -1235,49 +1235,49 @@ namespace rqo240H
 			return result;
 		}
 	}
-	internal sealed class CreditCardTxnInfoField : Gqo
+	internal sealed class GZe : Gqo
 	{
-		private StringField creditCardNumber;
-		private StringField expirationMonth;
-		private StringField expirationYear;
-		private StringField nameOnCard;
-		private StringField creditCardAddress;
-		private StringField creditCardPostalCode;
-		private StringField commercialCardCode;
-		private StringField resultCode;
-		private StringField resultMessage;
-		private StringField creditCardTransId;
-		private StringField merchantAccountNumber;
-		private StringField authorizationCode;
-		private StringField avsStreet;
-		private StringField avsZip;
-		private StringField reconBatchId;
-		private StringField paymentGroupingCode;
-		private StringField paymentStatus;
-		private StringField txnAuthorizationTime;
-		private StringField txnAuthorizationStamp;
+		private GZu creditCardNumber;
+		private GZu expirationMonth;
+		private GZu expirationYear;
+		private GZu nameOnCard;
+		private GZu creditCardAddress;
+		private GZu creditCardPostalCode;
+		private GZu commercialCardCode;
+		private GZu resultCode;
+		private GZu resultMessage;
+		private GZu creditCardTransId;
+		private GZu merchantAccountNumber;
+		private GZu authorizationCode;
+		private GZu avsStreet;
+		private GZu avsZip;
+		private GZu reconBatchId;
+		private GZu paymentGroupingCode;
+		private GZu paymentStatus;
+		private GZu txnAuthorizationTime;
+		private GZu txnAuthorizationStamp;
 		private int resultStartIndex = 0;
-		internal CreditCardTxnInfoField(object owner, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal GZe(object owner, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
-			this.creditCardNumber = new StringField(owner, "", "CreditCardNumber", "CreditCardNumber", 0, 2, 2, 0);
-			this.expirationMonth = new StringField(owner, "", "ExpirationMonth", "ExpirationMonth", 0, 2, 2, 0);
-			this.expirationYear = new StringField(owner, "", "ExpirationYear", "ExpirationYear", 0, 2, 2, 0);
-			this.nameOnCard = new StringField(owner, "", "NameOnCard", "NameOnCard", 0, 2, 2, 0);
-			this.creditCardAddress = new StringField(owner, "", "CreditCardAddress", "CreditCardAddress", 1, 2, 2, 0);
-			this.creditCardPostalCode = new StringField(owner, "", "CreditCardPostalCode", "CreditCardPostalCode", 0, 2, 2, 0);
-			this.commercialCardCode = new StringField(owner, "", "CommercialCardCode", "CommercialCardCode", 1, 2, 2, 0);
-			this.resultCode = new StringField(owner, "", "ResultCode", "ResultCode", 0, 2, 2, 0);
-			this.resultMessage = new StringField(owner, "", "ResultMessage", "ResultMessage", 0, 2, 2, 0);
-			this.creditCardTransId = new StringField(owner, "", "CreditCardTransID", "CreditCardTransID", 0, 2, 2, 0);
-			this.merchantAccountNumber = new StringField(owner, "", "MerchantAccountNumber", "MerchantAccountNumber", 0, 2, 2, 0);
-			this.authorizationCode = new StringField(owner, "", "AuthorizationCode", "AuthorizationCode", 0, 2, 2, 0);
-			this.avsStreet = new StringField(owner, "", "AVSStreet", "AVSStreet", 0, 2, 2, 0);
-			this.avsZip = new StringField(owner, "", "AVSZip", "AVSZip", 0, 2, 2, 0);
-			this.reconBatchId = new StringField(owner, "", "ReconBatchID", "ReconBatchID", 0, 2, 2, 0);
-			this.paymentGroupingCode = new StringField(owner, "", "PaymentGroupingCode", "PaymentGroupingCode", 0, 2, 2, 0);
-			this.paymentStatus = new StringField(owner, "", "PaymentStatus", "PaymentStatus", 0, 2, 2, 0);
-			this.txnAuthorizationTime = new StringField(owner, "", "TxnAuthorizationTime", "TxnAuthorizationTime", 0, 2, 2, 0);
-			this.txnAuthorizationStamp = new StringField(owner, "", "TxnAuthorizationStamp", "TxnAuthorizationStamp", 0, 2, 2, 0);
+			this.creditCardNumber = new GZu(owner, "", "CreditCardNumber", "CreditCardNumber", 0, 2, 2, 0);
+			this.expirationMonth = new GZu(owner, "", "ExpirationMonth", "ExpirationMonth", 0, 2, 2, 0);
+			this.expirationYear = new GZu(owner, "", "ExpirationYear", "ExpirationYear", 0, 2, 2, 0);
+			this.nameOnCard = new GZu(owner, "", "NameOnCard", "NameOnCard", 0, 2, 2, 0);
+			this.creditCardAddress = new GZu(owner, "", "CreditCardAddress", "CreditCardAddress", 1, 2, 2, 0);
+			this.creditCardPostalCode = new GZu(owner, "", "CreditCardPostalCode", "CreditCardPostalCode", 0, 2, 2, 0);
+			this.commercialCardCode = new GZu(owner, "", "CommercialCardCode", "CommercialCardCode", 1, 2, 2, 0);
+			this.resultCode = new GZu(owner, "", "ResultCode", "ResultCode", 0, 2, 2, 0);
+			this.resultMessage = new GZu(owner, "", "ResultMessage", "ResultMessage", 0, 2, 2, 0);
+			this.creditCardTransId = new GZu(owner, "", "CreditCardTransID", "CreditCardTransID", 0, 2, 2, 0);
+			this.merchantAccountNumber = new GZu(owner, "", "MerchantAccountNumber", "MerchantAccountNumber", 0, 2, 2, 0);
+			this.authorizationCode = new GZu(owner, "", "AuthorizationCode", "AuthorizationCode", 0, 2, 2, 0);
+			this.avsStreet = new GZu(owner, "", "AVSStreet", "AVSStreet", 0, 2, 2, 0);
+			this.avsZip = new GZu(owner, "", "AVSZip", "AVSZip", 0, 2, 2, 0);
+			this.reconBatchId = new GZu(owner, "", "ReconBatchID", "ReconBatchID", 0, 2, 2, 0);
+			this.paymentGroupingCode = new GZu(owner, "", "PaymentGroupingCode", "PaymentGroupingCode", 0, 2, 2, 0);
+			this.paymentStatus = new GZu(owner, "", "PaymentStatus", "PaymentStatus", 0, 2, 2, 0);
+			this.txnAuthorizationTime = new GZu(owner, "", "TxnAuthorizationTime", "TxnAuthorizationTime", 0, 2, 2, 0);
+			this.txnAuthorizationStamp = new GZu(owner, "", "TxnAuthorizationStamp", "TxnAuthorizationStamp", 0, 2, 2, 0);
 			this.o = new GFZ[19];
 			this.o[0] = this.creditCardNumber;
 			this.o[1] = this.expirationMonth;
@@ -1286,7 +1286,7 @@ namespace rqo240H
 			this.o[4] = this.creditCardAddress;
 			this.o[5] = this.creditCardPostalCode;
 			this.o[6] = this.commercialCardCode;
-			// This index splits o into input fields and result fields; Zg and Load both rely on
+			// This index splits o into input fields and result fields; Zg and K both rely on
 			// it, so reordering the entries above it moves fields between the two XML blocks.
 			this.resultStartIndex = 7;
 			this.o[7] = this.resultCode;
@@ -1341,13 +1341,13 @@ namespace rqo240H
 		internal override void XW(string text)
 		{
 			// The fragment is wrapped in a CreditCardTxnInfo root so that the absolute paths used
-			// in Load resolve.
-			this.Load("<CreditCardTxnInfo>" + text + "</CreditCardTxnInfo>");
+			// in K resolve.
+			this.K("<CreditCardTxnInfo>" + text + "</CreditCardTxnInfo>");
 			// A value read back from XML is not a user edit, so the change mark is cleared after
 			// loading.
 			this.u(false);
 		}
-		public void Load(string xml)
+		public void K(string xml)
 		{
 			bool flag = xml == null || xml.Length == 0;
 			if (flag)
@@ -1419,15 +1419,15 @@ namespace rqo240H
 	}
 	internal sealed class AdditionalContactRef : Gqj, ICloneable
 	{
-		private StringField contactName;
-		private StringField contactValue;
+		private GZu contactName;
+		private GZu contactValue;
 		public AdditionalContactRef()
 		{
 			this.V("AdditionalContactRef", 1, 1, 2);
 		}
 		public object Clone()
 		{
-			// This is a shallow copy, so the clone shares its StringField instances with the
+			// This is a shallow copy, so the clone shares its GZu instances with the
 			// original.
 			object result = this.MemberwiseClone();
 			return result;
@@ -1439,52 +1439,52 @@ namespace rqo240H
 		}
 		protected internal override void UfI()
 		{
-			this.contactName = new StringField(null, "", "ContactName", "ContactName", 0, 0, 2);
-			this.contactValue = new StringField(null, "", "ContactValue", "ContactValue", 0, 1, 2);
+			this.contactName = new GZu(null, "", "ContactName", "ContactName", 0, 0, 2);
+			this.contactValue = new GZu(null, "", "ContactValue", "ContactValue", 0, 1, 2);
 			this.fad = 0;
-			this.o = new GFZ[2];
+			((Gqo)this).o = new GFZ[2];
 			// The order here fixes the index used above: index 1 must stay contactValue.
-			this.o[this.fad++] = this.contactName;
-			this.o[this.fad++] = this.contactValue;
+			((Gqo)this).o[this.fad++] = this.contactName;
+			((Gqo)this).o[this.fad++] = this.contactValue;
 		}
 		public string GetContactName()
 		{
-			string result = this.contactName.GetValue();
+			string result = this.contactName.r();
 			return result;
 		}
 		public void SetContactName(string value)
 		{
-			this.contactName.SetValue(value);
+			this.contactName.gW(value);
 		}
 		public string GetContactValue()
 		{
-			string result = this.contactValue.GetValue();
+			string result = this.contactValue.r();
 			return result;
 		}
 		public void SetContactValue(string value)
 		{
-			this.contactValue.SetValue(value);
+			this.contactValue.gW(value);
 		}
 		protected internal override string Uff()
 		{
 			string text = "";
 			for (int i = 0; i < this.fad; i++)
 			{
-				bool flag = this.o[i] != null;
+				bool flag = ((Gqo)this).o[i] != null;
 				if (flag)
 				{
-					int requirement = this.o[i].Xn(ezw);
-					flag = (requirement == 0 && !this.o[i].ZX());
+					int requirement = ((Gqo)this).o[i].Xn(ezw);
+					flag = (requirement == 0 && !((Gqo)this).o[i].ZX());
 					if (flag)
 					{
-						throw new GKS(201, "Required field " + this.o[i].oM() + " not specified.");
+						throw new GKS(201, "Required field " + ((Gqo)this).o[i].oM() + " not specified.");
 					}
 					// The field at index 1 (contactValue) is also written when the object's ZE()
 					// is true, even if Xc does not select it.
-					flag = ((requirement == 1 || requirement == 0) && (this.o[i].Xc(ezw) || (i == 1 && this.o[i].ZE())));
+					flag = ((requirement == 1 || requirement == 0) && (((Gqo)this).o[i].Xc(ezw) || (i == 1 && ((Gqo)this).o[i].ZE())));
 					if (flag)
 					{
-						text += this.o[i].e(ezw);
+						text += ((Gqo)this).o[i].e(ezw);
 					}
 				}
 			}

@@ -1,4 +1,3 @@
-using Oexd;
 using System.Security.Cryptography;
 
 namespace rqo240H

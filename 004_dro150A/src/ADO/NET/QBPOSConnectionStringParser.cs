@@ -2,152 +2,155 @@ using System;
 using System.Linq; 
 using System.Diagnostics; 
 using System.IO; 
+using FileWriters;
+using rqo240H;
+using dro150A;
 
 namespace ADO.NET 
 { 
 internal class QBPOSConnectionStringParser
 {
-  public static void ApplyConnectionAttributes(ScriptContext context, ScriptItem output)
+  public static void ApplyConnectionAttributes(llT context, lua output)
   {
-    LanguageService service = (LanguageService)context.GetService("language.service");
-    ScriptItem connection = service.GetItem("_connection");
+    LYB service = (LYB)context.Wk("language.service");
+    lua connection = service.Fh("_connection");
     string pageSize;
     string conn;
     string option;
     string proxySsl;
     int verbosity;
-    bool skip = StringUtil.IsNullOrEmpty(connection.GetAttr("ConnectionObject"));
+    bool skip = Ro.bo(connection.Wq("ConnectionObject"));
     if (!skip)
     {
-      output.SetAttr("connectionobject", connection.GetAttr("ConnectionObject"));
+      output.oq("connectionobject", connection.Wq("ConnectionObject"));
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("ObjectName"));
+    skip = Ro.bo(connection.Wq("ObjectName"));
     if (!skip)
     {
-      output.SetAttr("objectname", connection.GetAttr("ObjectName"));
+      output.oq("objectname", connection.Wq("ObjectName"));
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("ObjectType"));
+    skip = Ro.bo(connection.Wq("ObjectType"));
     if (!skip)
     {
-      output.SetAttr("objecttype", connection.GetAttr("ObjectType"));
+      output.oq("objecttype", connection.Wq("ObjectType"));
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("RefId"));
+    skip = Ro.bo(connection.Wq("RefId"));
     if (!skip)
     {
-      output.SetAttr("refid", connection.GetAttr("RefId"));
+      output.oq("refid", connection.Wq("RefId"));
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("RepeatElement"));
+    skip = Ro.bo(connection.Wq("RepeatElement"));
     if (!skip)
     {
-      output.SetAttr("repeatelement", connection.GetAttr("RepeatElement"));
+      output.oq("repeatelement", connection.Wq("RepeatElement"));
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("SubRepeatElement"));
+    skip = Ro.bo(connection.Wq("SubRepeatElement"));
     if (!skip)
     {
-      output.SetAttr("subrepeatelement", connection.GetAttr("SubRepeatElement"));
+      output.oq("subrepeatelement", connection.Wq("SubRepeatElement"));
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("QBPOSXMLVersion"));
+    skip = Ro.bo(connection.Wq("QBPOSXMLVersion"));
     if (!skip)
     {
-      output.SetAttr("qbposxmlversion", connection.GetAttr("QBPOSXMLVersion"));
+      output.oq("qbposxmlversion", connection.Wq("QBPOSXMLVersion"));
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("QBPOSVersion"));
+    skip = Ro.bo(connection.Wq("QBPOSVersion"));
     if (!skip)
     {
-      output.SetAttr("qbposversion", connection.GetAttr("QBPOSVersion"));
+      output.oq("qbposversion", connection.Wq("QBPOSVersion"));
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("QBPOSPractice"));
+    skip = Ro.bo(connection.Wq("QBPOSPractice"));
     if (!skip)
     {
-      output.SetAttr("qbpospractice", connection.GetAttr("QBPOSPractice"));
+      output.oq("qbpospractice", connection.Wq("QBPOSPractice"));
     }
     // With no PageSize supplied the output always gets "500".
     pageSize = "500";
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("PageSize"));
+    skip = Ro.bo(connection.Wq("PageSize"));
     if (!skip)
     {
       // The presence check uses "PageSize" but the value is read as "pagesize", so both spellings
       // must resolve to the same attribute for a supplied page size to be used.
-      pageSize = connection.GetAttr("pagesize");
+      pageSize = connection.Wq("pagesize");
     }
-    output.SetAttr("pagesize", pageSize);
+    output.oq("pagesize", pageSize);
     // This throws only when both url and companyfile are non-empty; either one alone, or neither,
     // passes.
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("url")) || StringUtil.IsNullOrEmpty(connection.GetAttr("companyfile"));
+    skip = Ro.bo(connection.Wq("url")) || Ro.bo(connection.Wq("companyfile"));
     if (!skip)
     {
-      throw new ConnectorException("You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.");
+      throw new iG("You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.");
     }
     conn = "";
     // Auto-start applies only when no URL is given and autostartremoteconnector is "true" in any
     // case; otherwise the URL, user, password, application name and company file are copied as
     // given.
-    skip = !StringUtil.IsNullOrEmpty(connection.GetAttr("url")) || StringUtil.IsNullOrEmpty(connection.GetAttr("autostartremoteconnector")) || !connection.GetAttr("autostartremoteconnector").ToLower().Equals("true");
+    skip = !Ro.bo(connection.Wq("url")) || Ro.bo(connection.Wq("autostartremoteconnector")) || !connection.Wq("autostartremoteconnector").ToLower().Equals("true");
     if (!skip)
     {
       conn = conn + BuildRemoteConnectorConnection(connection);
     }
     else
     {
-      skip = StringUtil.IsNullOrEmpty(connection.GetAttr("url"));
+      skip = Ro.bo(connection.Wq("url"));
       if (!skip)
       {
         // Values are wrapped in double quotes unescaped, so a value that holds a double quote
         // changes how the string is split.
-        conn = conn + "URL=\"" + connection.GetAttr("url") + "\" ";
+        conn = conn + "URL=\"" + connection.Wq("url") + "\" ";
       }
-      skip = StringUtil.IsNullOrEmpty(connection.GetAttr("user"));
+      skip = Ro.bo(connection.Wq("user"));
       if (!skip)
       {
-        conn = conn + "User=\"" + connection.GetAttr("user") + "\" ";
+        conn = conn + "User=\"" + connection.Wq("user") + "\" ";
       }
-      skip = StringUtil.IsNullOrEmpty(connection.GetAttr("password"));
+      skip = Ro.bo(connection.Wq("password"));
       if (!skip)
       {
-        conn = conn + "Password=\"" + connection.GetAttr("password") + "\" ";
+        conn = conn + "Password=\"" + connection.Wq("password") + "\" ";
       }
-      skip = StringUtil.IsNullOrEmpty(connection.GetAttr("applicationname"));
+      skip = Ro.bo(connection.Wq("applicationname"));
       if (!skip)
       {
-        conn = conn + "ApplicationName=\"" + connection.GetAttr("applicationname") + "\" ";
+        conn = conn + "ApplicationName=\"" + connection.Wq("applicationname") + "\" ";
       }
-      skip = StringUtil.IsNullOrEmpty(connection.GetAttr("companyfile"));
+      skip = Ro.bo(connection.Wq("companyfile"));
       if (!skip)
       {
-        conn = conn + "CompanyFile=\"" + connection.GetAttr("companyfile") + "\" ";
+        conn = conn + "CompanyFile=\"" + connection.Wq("companyfile") + "\" ";
       }
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("timeout"));
+    skip = Ro.bo(connection.Wq("timeout"));
     if (!skip)
     {
-      conn = conn + "Timeout=\"" + connection.GetAttr("timeout") + "\" ";
+      conn = conn + "Timeout=\"" + connection.Wq("timeout") + "\" ";
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("delayafterclose"));
+    skip = Ro.bo(connection.Wq("delayafterclose"));
     if (!skip)
     {
-      conn = conn + "DelayAfterClose=\"" + connection.GetAttr("delayafterclose") + "\" ";
+      conn = conn + "DelayAfterClose=\"" + connection.Wq("delayafterclose") + "\" ";
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("firewallhost"));
+    skip = Ro.bo(connection.Wq("firewallhost"));
     if (!skip)
     {
-      conn = conn + "FirewallHost=\"" + connection.GetAttr("firewallhost") + "\" ";
+      conn = conn + "FirewallHost=\"" + connection.Wq("firewallhost") + "\" ";
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("firewallpassword"));
+    skip = Ro.bo(connection.Wq("firewallpassword"));
     if (!skip)
     {
-      conn = conn + "FirewallPassword=\"" + connection.GetAttr("firewallpassword") + "\" ";
+      conn = conn + "FirewallPassword=\"" + connection.Wq("firewallpassword") + "\" ";
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("firewallport"));
+    skip = Ro.bo(connection.Wq("firewallport"));
     if (!skip)
     {
-      conn = conn + "FirewallPort=\"" + connection.GetAttr("firewallport") + "\" ";
+      conn = conn + "FirewallPort=\"" + connection.Wq("firewallport") + "\" ";
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("firewalltype"));
+    skip = Ro.bo(connection.Wq("firewalltype"));
     if (!skip)
     {
       // Firewall types map TUNNEL to 1, SOCKS4 to 2 and SOCKS5 to 3; any other value adds nothing
       // to the connection string.
-      option = connection.GetAttr("firewalltype").ToUpper();
+      option = connection.Wq("firewalltype").ToUpper();
       skip = !option.Equals("TUNNEL");
       if (!skip)
       {
@@ -170,17 +173,17 @@ internal class QBPOSConnectionStringParser
         }
       }
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("firewalluser"));
+    skip = Ro.bo(connection.Wq("firewalluser"));
     if (!skip)
     {
-      conn = conn + "FirewallUser=\"" + connection.GetAttr("firewalluser") + "\" ";
+      conn = conn + "FirewallUser=\"" + connection.Wq("firewalluser") + "\" ";
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("proxyauthorization"));
+    skip = Ro.bo(connection.Wq("proxyauthorization"));
     if (!skip)
     {
       // Proxy authorization maps BASIC to 0, DIGEST to 1, NONE to 3 and NTLM to 4; unknown values
       // are dropped without error.
-      option = connection.GetAttr("proxyauthorization").ToUpper();
+      option = connection.Wq("proxyauthorization").ToUpper();
       skip = !option.Equals("BASIC");
       if (!skip)
       {
@@ -211,22 +214,22 @@ internal class QBPOSConnectionStringParser
         }
       }
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("proxypassword"));
+    skip = Ro.bo(connection.Wq("proxypassword"));
     if (!skip)
     {
-      conn = conn + "ProxyPassword=\"" + connection.GetAttr("proxypassword") + "\" ";
+      conn = conn + "ProxyPassword=\"" + connection.Wq("proxypassword") + "\" ";
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("proxyport"));
+    skip = Ro.bo(connection.Wq("proxyport"));
     if (!skip)
     {
-      conn = conn + "ProxyPort=\"" + connection.GetAttr("proxyport") + "\" ";
+      conn = conn + "ProxyPort=\"" + connection.Wq("proxyport") + "\" ";
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("proxyssl"));
+    skip = Ro.bo(connection.Wq("proxyssl"));
     if (!skip)
     {
       // ProxySSL maps AUTO to 0, ALWAYS to 1, NEVER to 2 and TUNNEL to 3; unknown values are
       // dropped.
-      proxySsl = connection.GetAttr("proxyssl").ToUpper();
+      proxySsl = connection.Wq("proxyssl").ToUpper();
       skip = !proxySsl.Equals("AUTO");
       if (!skip)
       {
@@ -257,53 +260,53 @@ internal class QBPOSConnectionStringParser
         }
       }
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("proxyserver"));
+    skip = Ro.bo(connection.Wq("proxyserver"));
     if (!skip)
     {
-      conn = conn + "ProxyServer=\"" + connection.GetAttr("proxyserver") + "\" ";
+      conn = conn + "ProxyServer=\"" + connection.Wq("proxyserver") + "\" ";
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("proxyuser"));
+    skip = Ro.bo(connection.Wq("proxyuser"));
     if (!skip)
     {
-      conn = conn + "ProxyUser=\"" + connection.GetAttr("proxyuser") + "\" ";
+      conn = conn + "ProxyUser=\"" + connection.Wq("proxyuser") + "\" ";
     }
-    output.SetAttr("conn", conn);
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("sslacceptservercert"));
+    output.oq("conn", conn);
+    skip = Ro.bo(connection.Wq("sslacceptservercert"));
     if (!skip)
     {
-      output.SetAttr("SSLServerCert", connection.GetAttr("sslacceptservercert"));
+      output.oq("SSLServerCert", connection.Wq("sslacceptservercert"));
     }
     // Verbosity defaults to 1, and a log file is passed on only when verbosity is above 1; with
     // "3" and a logfile both are set, with "1" the logfile is ignored.
     verbosity = 1;
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("verbosity"));
+    skip = Ro.bo(connection.Wq("verbosity"));
     if (!skip)
     {
-      verbosity = StringUtil.ToInt(connection.GetAttr("verbosity"));
+      verbosity = Ro.gf(connection.Wq("verbosity"));
     }
-    output.SetAttr("Verbosity", "" + verbosity);
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("logfile")) || !(verbosity > 1);
+    output.oq("Verbosity", "" + verbosity);
+    skip = Ro.bo(connection.Wq("logfile")) || !(verbosity > 1);
     if (!skip)
     {
-      output.SetAttr("Logfile", connection.GetAttr("logfile"));
+      output.oq("Logfile", connection.Wq("logfile"));
     }
-    skip = StringUtil.IsNullOrEmpty(connection.GetAttr("Timeout"));
+    skip = Ro.bo(connection.Wq("Timeout"));
     if (!skip)
     {
-      output.SetAttr("timeout", connection.GetAttr("Timeout"));
+      output.oq("timeout", connection.Wq("Timeout"));
     }
   }
-  public static string GetConnectionObject(ScriptContext context)
+  public static string GetConnectionObject(llT context)
   {
-    LanguageService service = (LanguageService)context.GetService("language.service");
-    ScriptItem connection = service.GetItem("_connection");
-    string connectionObject = connection.GetAttr("connectionobject");
+    LYB service = (LYB)context.Wk("language.service");
+    lua connection = service.Fh("_connection");
+    string connectionObject = connection.Wq("connectionobject");
     return connectionObject;
   }
-  private static string BuildRemoteConnectorConnection(ScriptItem attributes)
+  private static string BuildRemoteConnectorConnection(lua attributes)
   {
     string conn = "";
-    string location = attributes.GetAttr("remoteconnectorlocation");
+    string location = attributes.Wq("remoteconnectorlocation");
     location = LocateRemoteConnector(location);
     string result;
     // The remote-connector path is taken only when the located executable exists; otherwise this
@@ -329,19 +332,19 @@ internal class QBPOSConnectionStringParser
       {
         ini = new IniFile();
       }
-      string port = attributes.GetAttr("port");
-      string user = attributes.GetAttr("user");
-      string password = attributes.GetAttr("password");
-      string companyFile = attributes.GetAttr("companyfile");
-      string appName = attributes.GetAttr("applicationname");
+      string port = attributes.Wq("port");
+      string user = attributes.Wq("user");
+      string password = attributes.Wq("password");
+      string companyFile = attributes.Wq("companyfile");
+      string appName = attributes.Wq("applicationname");
       IniSection options = null;
       IniSection userSection = null;
       // One pass finds the "options" section and the user section: with no user given the first
       // non-options section is taken; with a user given the section whose name matches it ignoring
       // case is taken.
-      for (int index = 0; index < ini.Sections.Count(); index++)
+      for (int index = 0; index < ini.Sections.tY(); index++)
       {
-        IniSection section = ini.Sections.Get(index);
+        IniSection section = ini.Sections.ov(index);
         skip = !section.Name.ToLower().Equals("options");
         if (!skip)
         {
@@ -377,19 +380,19 @@ internal class QBPOSConnectionStringParser
       }
       else
       {
-        skip = port == null || port.Equals(options.Values.Get("port"));
+        skip = port == null || port.Equals(options.Values.D("port"));
         if (!skip)
         {
           changed = true;
-          options.Values.Put("port", port);
+          options.Values.y("port", port);
         }
       }
       // An empty port is filled with 2080 without marking the file changed, so that alone does not
       // rewrite the file.
-      skip = !StringUtil.IsNullOrEmpty((string)options.Values.Get("port"));
+      skip = !Ro.bo((string)options.Values.D("port"));
       if (!skip)
       {
-        options.Values.Put("port", "2080");
+        options.Values.y("port", "2080");
       }
       // When no user section matches, one is created from the given values, with a default user
       // name, a random 20-hex-digit password from 10 random bytes, and a default application name.
@@ -414,12 +417,12 @@ internal class QBPOSConnectionStringParser
         }
         userSection = new IniSection();
         userSection.Name = user;
-        userSection.Values.Put("password", password);
-        userSection.Values.Put("appname", appName);
+        userSection.Values.y("password", password);
+        userSection.Values.y("appname", appName);
         skip = companyFile == null || !(companyFile.Length > 0);
         if (!skip)
         {
-          userSection.Values.Put("companyfile", companyFile);
+          userSection.Values.y("companyfile", companyFile);
         }
         ini.Sections.Add(userSection);
       }
@@ -427,45 +430,45 @@ internal class QBPOSConnectionStringParser
       {
         // For an existing user, only non-blank values that differ from the stored ones overwrite
         // it and mark the file changed.
-        skip = TextUtil.IsBlank(password) || password.Equals(userSection.Values.Get("password"));
+        skip = Ro.bo(password) || password.Equals(userSection.Values.D("password"));
         if (!skip)
         {
           changed = true;
-          userSection.Values.Put("password", password);
+          userSection.Values.y("password", password);
         }
-        skip = TextUtil.IsBlank(appName) || appName.Equals(userSection.Values.Get("appname"));
+        skip = Ro.bo(appName) || appName.Equals(userSection.Values.D("appname"));
         if (!skip)
         {
           changed = true;
-          userSection.Values.Put("appname", appName);
+          userSection.Values.y("appname", appName);
         }
-        string currentCompanyFile = (string)userSection.Values.Get("companyfile");
+        string currentCompanyFile = (string)userSection.Values.D("companyfile");
         // The company file is written when it is non-blank and differs, or when it is given as
         // blank while one is stored, which clears the stored value; a null company file never
         // changes it.
-        skip = (!TextUtil.IsBlank(companyFile) || TextUtil.IsBlank(currentCompanyFile)) && (companyFile == null || companyFile.Equals(currentCompanyFile));
+        skip = (!Ro.bo(companyFile) || Ro.bo(currentCompanyFile)) && (companyFile == null || companyFile.Equals(currentCompanyFile));
         if (!skip)
         {
           changed = true;
-          userSection.Values.Put("companyfile", companyFile);
+          userSection.Values.y("companyfile", companyFile);
         }
       }
       skip = !changed;
       if (!skip)
       {
-        FileOutput output;
+        SharedFileWriter output;
         output = null;
         try
         {
           try
           {
-            output = new FileOutput(iniPath);
+            output = new SharedFileWriter(iniPath);
             // The options section is always written first, then every other section in order;
             // entry comments are not written back, so a rewrite drops them.
             WriteSection(output, options);
-            for (int index = 0; index < ini.Sections.Count(); index++)
+            for (int index = 0; index < ini.Sections.tY(); index++)
             {
-              IniSection section = ini.Sections.Get(index);
+              IniSection section = ini.Sections.ov(index);
               skip = section.Name.ToLower().Equals("options");
               if (!skip)
               {
@@ -475,7 +478,7 @@ internal class QBPOSConnectionStringParser
           }
           catch (System.Exception ex)
           {
-            throw new ConnectorException(ex);
+            throw new iG(ex);
           }
         }
         finally
@@ -489,7 +492,7 @@ internal class QBPOSConnectionStringParser
             }
             catch (System.IO.IOException ex)
             {
-              throw new ConnectorException(ex);
+              throw new iG(ex);
             }
           }
         }
@@ -503,14 +506,14 @@ internal class QBPOSConnectionStringParser
       }
       // The connection points at the local service on the configured port, with single-quoted
       // values taken from the user section.
-      conn += "URL='http://localhost:" + options.Values.Get("port") + "' ";
+      conn += "URL='http://localhost:" + options.Values.D("port") + "' ";
       conn += "User='" + userSection.Name + "' ";
-      conn += "Password='" + userSection.Values.Get("password") + "' ";
-      conn += "ApplicationName='" + userSection.Values.Get("appname") + "' ";
-      skip = userSection.Values.Get("companyfile") == null || !(((string)userSection.Values.Get("companyfile")).Length > 0);
+      conn += "Password='" + userSection.Values.D("password") + "' ";
+      conn += "ApplicationName='" + userSection.Values.D("appname") + "' ";
+      skip = userSection.Values.D("companyfile") == null || !(((string)userSection.Values.D("companyfile")).Length > 0);
       if (!skip)
       {
-        conn += "CompanyFile='" + userSection.Values.Get("companyfile") + "' ";
+        conn += "CompanyFile='" + userSection.Values.D("companyfile") + "' ";
       }
       result = conn;
     }
@@ -543,26 +546,26 @@ internal class QBPOSConnectionStringParser
     skip = process.ExitCode == 0;
     if (!skip)
     {
-      throw new ConnectorComponentException("RemoteConnector", error.Length > 0 ? error : "Unable to start remote connector.");
+      throw new Tc("RemoteConnector", error.Length > 0 ? error : "Unable to start remote connector.");
     }
   }
-  private static void WriteSection(FileOutput output, IniSection section)
+  private static void WriteSection(SharedFileWriter output, IniSection section)
   {
     try
     {
       // Each section starts with a blank line, and lines end in CRLF to match how the reader
       // splits the file.
-      output.Write(ByteConverter.ToBytes("\r\n[" + section.Name + "]\r\n"));
-      KeyEnumerator keys = section.Values.Keys();
-      while (keys.HasMoreElements())
+      output.Write(BFc.AZ("\r\n[" + section.Name + "]\r\n"));
+      lTP keys = section.Values.M();
+      while (keys.Hf())
       {
-        string key = (string)keys.NextElement();
-        output.Write(ByteConverter.ToBytes(key + "=" + section.Values.Get(key) + "\r\n"));
+        string key = (string)keys.SZ();
+        output.Write(BFc.AZ(key + "=" + section.Values.D(key) + "\r\n"));
       }
     }
     catch (System.Exception ex)
     {
-      throw new ConnectorException(ex);
+      throw new iG(ex);
     }
   }
   /// <summary>
@@ -673,7 +676,7 @@ internal class QBPOSConnectionStringParser
 internal sealed class IniFile
 {
   private string path = "";
-  public ObjectList<IniSection> Sections = new ObjectList<IniSection>();
+  public Wii<IniSection> Sections = new Wii<IniSection>();
   public IniFile()
   {
   }
@@ -703,7 +706,7 @@ internal sealed class IniFile
       }
       catch (System.IO.IOException ex)
       {
-        throw new ConnectorException(ex);
+        throw new iG(ex);
       }
       chunk = new byte[4096];
       count = 0;
@@ -716,7 +719,7 @@ internal sealed class IniFile
       }
       catch (System.IO.IOException ex)
       {
-        throw new ConnectorException(ex);
+        throw new iG(ex);
       }
     }
     finally
@@ -730,13 +733,13 @@ internal sealed class IniFile
         }
         catch (System.IO.IOException ex)
         {
-          throw new ConnectorException(ex);
+          throw new iG(ex);
         }
       }
     }
     text = buffer.ToText();
     // The file is split only on CRLF, so a file with bare LF line endings reads as one line.
-    lines = StringHelper.Split(text, "\r\n");
+    lines = Ro.ta(text, "\r\n");
     sectionName = "";
     equalsIndex = -1;
     value = "";
@@ -752,7 +755,7 @@ internal sealed class IniFile
         line = line.Trim();
         // Section names are trimmed and lower-cased, so user lookups elsewhere compare in lower
         // case.
-        sectionName = StringHelper.Substring(line, 1, line.Length - 1).Trim().ToLower();
+        sectionName = BFc.oQ(line, 1, line.Length - 1).Trim().ToLower();
         section = new IniSection();
         section.Name = sectionName;
         Sections.Add(section);
@@ -767,8 +770,8 @@ internal sealed class IniFile
         skip = commentIndex < 0;
         if (!skip)
         {
-          entry.Comment = StringHelper.SubstringFrom(line, commentIndex);
-          line = StringHelper.Substring(line, 0, commentIndex).Trim();
+          entry.Comment = BFc.uF(line, commentIndex);
+          line = BFc.oQ(line, 0, commentIndex).Trim();
         }
         equalsIndex = line.IndexOf('=');
         // Lines without an equals sign are kept only as entries, with no key and no value.
@@ -778,13 +781,13 @@ internal sealed class IniFile
           continue;
         }
         // Keys are lower-cased and trimmed; a repeated key overwrites the earlier value in Values.
-        key = StringHelper.Substring(line, 0, equalsIndex).Trim().ToLower();
-        value = StringHelper.SubstringFrom(line, equalsIndex + 1).Trim();
+        key = BFc.oQ(line, 0, equalsIndex).Trim().ToLower();
+        value = BFc.uF(line, equalsIndex + 1).Trim();
         skip = key.Length <= 0;
         if (!skip)
         {
           entry.Key = key;
-          section.Values.Put(key, value);
+          section.Values.y(key, value);
         }
       }
     }
@@ -793,8 +796,8 @@ internal sealed class IniFile
 internal sealed class IniSection
 {
   public string Name = "";
-  public ObjectList<IniEntry> Entries = new ObjectList<IniEntry>();
-  public PropertyTable Values = new PropertyTable();
+  public Wii<IniEntry> Entries = new Wii<IniEntry>();
+  public lVj Values = new lVj();
   public IniSection()
   {
 }
@@ -813,9 +816,9 @@ internal sealed class IniEntry
   public static bool Loaded;
   public static string[] ParameterNames;
   public static string[] ReservedWords;
-  public static TypeMap<string, System.Type> Operations;
-  public static TypeMap<string, System.Type> CustomOperations;
-  public static SettingList Settings;
+  public static jDh<string, System.Type> Operations;
+  public static jDh<string, System.Type> CustomOperations;
+  public static lTq<string> Settings;
    /// <summary>
    /// Loading this type registers the provider and maps the two operation names, written in upper
    /// case, to their types.
@@ -826,13 +829,13 @@ internal sealed class IniEntry
     Loaded = false;
     ParameterNames = null;
     ReservedWords = null;
-    Operations = new TypeMap<string, System.Type>();
+    Operations = new jDh<string, System.Type>();
     CustomOperations = null;
-    Settings = new SettingList();
+    Settings = new lTq<string>();
     ProviderRegistry.Register(new QBPOSProviderItem());
     Settings.Add("ReplicationTimeCheckColumn=TimeModified");
-    Operations.Put("MELMETRO.QUICKBOOKSPOSADOOPS.QBPOS", typeof(QBPOSOperation));
-    Operations.Put("MELMETRO.QUICKBOOKSPOSADOOPS.TESTCONNECTION", typeof(TestConnectionOperation));
+    Operations.l("MELMETRO.QUICKBOOKSPOSADOOPS.QBPOS", typeof(LXB));
+    Operations.l("MELMETRO.QUICKBOOKSPOSADOOPS.TESTCONNECTION", typeof(QBPOSTestConnection));
   }
 }
 }

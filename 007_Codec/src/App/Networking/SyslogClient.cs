@@ -13,7 +13,7 @@ namespace App.Networking {
 
 		private bool useHostname;
 
-		private PacketSink packetSink;
+		private ISyslogEvents packetSink;
 
 		private SyslogRouter router;
 
@@ -28,8 +28,8 @@ namespace App.Networking {
 			state.isReady = false;
 			router = null;
 			state.count = 0;
-			if (owner is PacketSink) {
-				packetSink = (PacketSink)owner;
+			if (owner is ISyslogEvents) {
+				packetSink = (ISyslogEvents)owner;
 			}
 
 			// The constructor and Reset both apply the same defaults.

@@ -1,6 +1,6 @@
 namespace App.Networking {
 	internal sealed class SyslogRouter : ChannelBase, IChannelListener, IDataEvents, IStatusEvents {
-		private PacketSink packetSink;
+		private ISyslogEvents packetSink;
 
 		private ControlContext context;
 

@@ -981,13 +981,13 @@ namespace nsoftware.ZenviRio
         catch (UnauthorizedAccessException ex)
         {
           string base64 = Convert.ToBase64String(System.Text.Encoding.Default.GetBytes(conf));
-          if (Program.RunAsAdmin(true, "WriteConfigToRegistry", base64) != 0)
+          if (Program.RunAsAdmin(true, "WriteConfigToRegistry", new string[] { base64 }) != 0)
             throw ex;
         }
         catch (System.Security.SecurityException ex)
         {
           string base64 = Convert.ToBase64String(System.Text.Encoding.Default.GetBytes(conf));
-          if (Program.RunAsAdmin(true, "WriteConfigToRegistry", base64) != 0)
+          if (Program.RunAsAdmin(true, "WriteConfigToRegistry", new string[] { base64 }) != 0)
             throw ex;
         }
         // This clears the changed flag without raising Changed, because MarkChanged raises the

@@ -1,4 +1,4 @@
-namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
+namespace rqo240H
 {
 	/// <summary>
 	/// The base is always built on a fresh object. The owner is attached through Hf only when it is

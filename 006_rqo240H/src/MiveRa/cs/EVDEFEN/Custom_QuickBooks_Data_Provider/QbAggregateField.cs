@@ -1,22 +1,22 @@
-namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
+namespace rqo240H
 {
-	internal class QbAggregateField : QbFieldGroup
+	internal class GqW : Gqo
 	{
-		protected internal string assignedXml = "";
+		protected internal string o = "";
 
-		protected internal string defaultXml = "";
+		protected internal string W = "";
 
-		internal QbAggregateField(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
+		internal GqW(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
 		{
-			this.InitializeFields();
+			this.UfI();
 		}
 
-		internal QbAggregateField()
+		internal GqW()
 		{
-			this.Configure("", 1, 1, 2);
+			this.V("", 1, 1, 2);
 		}
 
-		public void Configure(string name, int addMode, int modMode, int filterMode)
+		public void V(string name, int addMode, int modMode, int filterMode)
 		{
 			this.inclusion = 1;
 			this.alternateName = "";
@@ -25,34 +25,34 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			this.maxVersion = "";
 			this.SetXmlName(name);
 			this.fieldName = name;
-			this.addMode = addMode;
-			this.modMode = modMode;
+			this.ezs = addMode;
+			this.ezt = modMode;
 			this.filterMode = filterMode;
-			this.isModified = false;
-			this.InitializeFields();
+			this.ezx = false;
+			this.UfI();
 		}
 
 		/// <summary>
 		/// The owner is attached to the group and its children only for this render. The finally
-		/// block detaches them again even when ToXml throws.
+		/// block detaches them again even when Zg throws.
 		/// </summary>
-		public virtual string ToXmlFor(object owner)
+		public virtual string XS(object owner)
 		{
 			this.SetOwner(owner);
-			for (int i = 0; i < this.fieldCount; i++)
+			for (int i = 0; i < this.fad; i++)
 			{
-				this.fields[i].SetOwner(owner);
+				((Gqo)this).o[i].SetOwner(owner);
 			}
 			string str = "";
 			try
 			{
-				str = this.ToXml();
+				str = this.Zg();
 			}
 			finally
 			{
-				for (int j = 0; j < this.fieldCount; j++)
+				for (int j = 0; j < this.fad; j++)
 				{
-					this.fields[j].SetOwner(null);
+					((Gqo)this).o[j].SetOwner(null);
 				}
 				this.SetOwner(null);
 			}
@@ -60,16 +60,16 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			return str1;
 		}
 
-		protected internal virtual void InitializeFields()
+		protected internal virtual void UfI()
 		{
 		}
 
-		internal override bool IsModified()
+		internal override bool ZE()
 		{
 			int i = 0;
-			while (i < this.fieldCount)
+			while (i < this.fad)
 			{
-				if (!this.fields[i].IsModified())
+				if (!((Gqo)this).o[i].ZE())
 				{
 					i++;
 				}
@@ -87,59 +87,59 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 		/// Assigned XML wins until any child is modified, then the default XML is used, then the
 		/// XML is rebuilt in mode 7.
 		/// </summary>
-		public virtual string GetXml()
+		public virtual string UfY()
 		{
 			string str;
-			if (this.assignedXml.Length <= 0 || this.IsModified())
+			if (this.o.Length <= 0 || this.ZE())
 			{
-				if (this.defaultXml.Length <= 0 || this.IsModified())
+				if (this.W.Length <= 0 || this.ZE())
 				{
-					this.requestMode = 7;
-					str = this.ToXml();
+					this.ezw = 7;
+					str = this.Zg();
 				}
 				else
 				{
-					str = this.defaultXml;
+					str = this.W;
 				}
 			}
 			else
 			{
-				str = this.assignedXml;
+				str = this.o;
 			}
 			return str;
 		}
 
-		public string GetXmlFor(object owner)
+		public string M(object owner)
 		{
 			string str;
-			if (this.assignedXml.Length <= 0 || this.IsModified())
+			if (this.o.Length <= 0 || this.ZE())
 			{
-				if (this.defaultXml.Length <= 0 || this.IsModified())
+				if (this.W.Length <= 0 || this.ZE())
 				{
-					this.requestMode = 7;
-					str = this.ToXmlFor(owner);
+					this.ezw = 7;
+					str = this.XS(owner);
 				}
 				else
 				{
-					str = this.defaultXml;
+					str = this.W;
 				}
 			}
 			else
 			{
-				str = this.assignedXml;
+				str = this.o;
 			}
 			return str;
 		}
 
 		/// <summary>
-		/// The raw XML is kept, so GetXml returns it verbatim until a child is changed. Any default
+		/// The raw XML is kept, so UfY returns it verbatim until a child is changed. Any default
 		/// XML is dropped.
 		/// </summary>
 		public virtual void Assign(string xml)
 		{
-			this.SetValueText(xml);
-			this.assignedXml = xml;
-			this.defaultXml = "";
+			this.XW(xml);
+			this.o = xml;
+			this.W = "";
 		}
 	}
 }

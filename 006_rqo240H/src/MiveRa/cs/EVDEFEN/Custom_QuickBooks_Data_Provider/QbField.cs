@@ -1,10 +1,10 @@
 using System;
 
-namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
+namespace rqo240H
 {
-	internal abstract class QbField : OwnedNode
+	internal abstract class GFZ : OwnedNode
 	{
-		public GFq GetOwner()
+		public GFq V()
 		{
 			GFq gFq = this.owner;
 			return gFq;
@@ -19,7 +19,7 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 		}
 
 		/// <summary>
-		/// The owner accessors below return false without an owner, except IsOwnerDefault, which
+		/// The owner accessors below return false without an owner, except M, which
 		/// returns true.
 		/// </summary>
 		public bool IsSecondaryNaming()
@@ -36,7 +36,7 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			return flag;
 		}
 
-		public bool IsAlternateNaming()
+		public bool F()
 		{
 			bool flag;
 			if (this.owner != null)
@@ -50,7 +50,7 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			return flag;
 		}
 
-		public bool IsOwnerOptionSet()
+		public bool w()
 		{
 			bool flag;
 			if (this.owner != null)
@@ -64,12 +64,12 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			return flag;
 		}
 
-		public bool IsOwnerDefault()
+		public bool M()
 		{
 			bool flag;
 			if (this.owner != null)
 			{
-				flag = (this.owner as GFq).e();
+				flag = ((GFF)this.owner).e();
 			}
 			else
 			{
@@ -78,28 +78,28 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			return flag;
 		}
 
-		internal void SetAddMode(int addMode)
+		internal void G(int addMode)
 		{
-			this.addMode = addMode;
+			this.ezs = addMode;
 		}
 
-		internal int GetAddMode()
+		internal int y()
 		{
-			int num = this.addMode;
+			int num = this.ezs;
 			return num;
 		}
 
-		internal int GetModMode()
+		internal int A()
 		{
-			int num = this.modMode;
+			int num = this.ezt;
 			return num;
 		}
 
-		internal QbField() : base(new object())
+		internal GFZ() : base(new object())
 		{
 		}
 
-		internal QbField(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner)
+		internal GFZ(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner)
 		{
 			this.owner = null;
 			if (owner is GFq)
@@ -113,42 +113,54 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			this.maxVersion = "";
 			this.xmlName = xmlName;
 			this.fieldName = fieldName;
-			this.addMode = addMode;
-			this.modMode = modMode;
+			this.ezs = addMode;
+			this.ezt = modMode;
 			this.filterMode = filterMode;
-			this.isModified = false;
+			this.ezx = false;
 		}
 
-		internal int GetFilterMode()
+		internal int J()
 		{
 			int num = this.filterMode;
 			return num;
 		}
 
-		internal virtual bool IsModified()
+		internal virtual bool ZE()
 		{
-			bool flag = this.isModified;
+			bool flag = this.ezx;
 			return flag;
 		}
 
-		internal void SetModified(bool modified)
+		internal void u(bool modified)
 		{
-			this.isModified = modified;
+			this.ezx = modified;
 		}
 
-		public void SetAlternateName(string name)
+		public void T(string name)
 		{
 			this.alternateName = name;
 		}
 
-		public void SetSecondaryName(string name)
+		public void V(string name)
 		{
 			this.secondaryName = name;
 		}
 
-		public void Mark()
+		public void T()
 		{
 			this.isMarked = true;
+		}
+
+		/// <summary>Takes part in online-edition requests (not marked).</summary>
+		public bool p()
+		{
+			return !this.isMarked;
+		}
+
+		/// <summary>Takes part in desktop requests (not flagged).</summary>
+		public bool b()
+		{
+			return !this.isFlagged;
 		}
 
 		public bool IsMarked()
@@ -178,7 +190,7 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			this.isLocked = true;
 		}
 
-		public bool IsLocked()
+		public bool oF()
 		{
 			bool flag = this.isLocked;
 			return flag;
@@ -197,19 +209,19 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 
 		/// <summary>
 		/// Any of the EXCLUDE alternate names forces usage 2 (never sent) under alternate naming
-		/// when its version condition holds. Modes 7 and 8 use addMode; modes 5 and 6 send only Id;
-		/// mode 2 is always optional; mode 0 uses addMode and any other mode uses modMode.
+		/// when its version condition holds. Modes 7 and 8 use ezs; modes 5 and 6 send only Id;
+		/// mode 2 is always optional; mode 0 uses ezs and any other mode uses ezt.
 		/// </summary>
-		internal virtual int GetUsage(int mode)
+		internal virtual int Xn(int mode)
 		{
 			int num;
-			if (!this.alternateName.Equals("EXCLUDEALL") || !this.IsAlternateNaming())
+			if (!this.alternateName.Equals("EXCLUDEALL") || !this.F())
 			{
-				if (!this.alternateName.Equals("EXCLUDE") || !this.IsAlternateNaming() || !(this.owner as GFq).G("6.0"))
+				if (!this.alternateName.Equals("EXCLUDE") || !this.F() || !((GFF)this.owner).G("6.0"))
 				{
-					if (!this.alternateName.Equals("EXCLUDEOLD") || !this.IsAlternateNaming() || !(this.owner as GFq).G("6.0"))
+					if (!this.alternateName.Equals("EXCLUDEOLD") || !this.F() || !((GFF)this.owner).G("6.0"))
 					{
-						if (!this.alternateName.Equals("EXCLUDEUNIFIED") || !this.IsAlternateNaming() || !(this.owner as GFq).D("7.0"))
+						if (!this.alternateName.Equals("EXCLUDEUNIFIED") || !this.F() || !((GFF)this.owner).D("7.0"))
 						{
 							if ((mode == 7 ? false : mode != 8))
 							{
@@ -217,7 +229,7 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 								{
 									if (mode != 2)
 									{
-										num = (mode == 0 ? this.addMode : this.modMode);
+										num = (mode == 0 ? this.ezs : this.ezt);
 									}
 									else
 									{
@@ -231,7 +243,7 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 							}
 							else
 							{
-								num = this.addMode;
+								num = this.ezs;
 							}
 						}
 						else
@@ -262,24 +274,24 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 		/// a value, or in modes 1 and 7 also when it was modified, so a cleared value can still be
 		/// sent.
 		/// </summary>
-		internal virtual bool IsIncluded(int mode)
+		internal virtual bool Xc(int mode)
 		{
 			bool flag;
 			try
 			{
 				if (this.owner != null)
 				{
-					if (!(this.owner as GFq).D(this.minVersion))
+					if (!((GFF)this.owner).D(this.minVersion))
 					{
 						return false;
 					}
-					if (!(this.owner as GFq).G(this.maxVersion))
+					if (!((GFF)this.owner).G(this.maxVersion))
 					{
 						return false;
 					}
 					if (mode == 1 && !this.minModVersion.Equals(""))
 					{
-						if (!(this.owner as GFq).D(this.minModVersion))
+						if (!((GFF)this.owner).D(this.minModVersion))
 						{
 							return false;
 						}
@@ -302,65 +314,65 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			{
 				if (mode == 7)
 				{
-					flag = this.HasValue() || this.isModified;
+					flag = this.ZX() || this.ezx;
 				}
 				else if (mode == 1)
 				{
-					flag = this.HasValue() || this.isModified;
+					flag = this.ZX() || this.ezx;
 				}
 				else
 				{
-					flag = this.HasValue();
+					flag = this.ZX();
 				}
 			}
 			else
 			{
-				flag = this.HasValue();
+				flag = this.ZX();
 			}
 			return flag;
 		}
 
-		internal void SetMinVersion(string version)
+		internal void h(string version)
 		{
 			this.minVersion = version;
 		}
 
-		internal void SetMinModVersion(string version)
+		internal void y(string version)
 		{
 			this.minModVersion = version;
 		}
 
-		internal void SetMaxVersion(string version)
+		internal void x(string version)
 		{
 			this.maxVersion = version;
 		}
 
 		/// <summary>
-		/// requestMode is set only for the duration of ToXml and is then reset to -1. It is not
-		/// restored if ToXml throws.
+		/// ezw is set only for the duration of Zg and is then reset to -1. It is not
+		/// restored if Zg throws.
 		/// </summary>
-		internal string RenderFor(int mode)
+		internal string e(int mode)
 		{
-			this.requestMode = mode;
-			string str = this.ToXml();
-			this.requestMode = -1;
+			this.ezw = mode;
+			string str = this.Zg();
+			this.ezw = -1;
 			string str1 = str;
 			return str1;
 		}
 
 		internal string Render(int mode)
 		{
-			int num = this.GetUsage(mode);
+			int num = this.Xn(mode);
 			string str;
 			if (num != 2)
 			{
-				if (!this.IsIncluded(mode))
+				if (!this.Xc(mode))
 				{
 					str = "";
 				}
 				else
 				{
-					str = this.RenderFor(mode);
+					str = this.e(mode);
 				}
 			}
 			else
@@ -377,38 +389,38 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 		internal string RenderRequired(int mode, int requiredMode)
 		{
 			string str;
-			if (mode == requiredMode && !this.IsIncluded(mode))
+			if (mode == requiredMode && !this.Xc(mode))
 			{
-				throw new GKS(201, string.Concat("Required field ", this.GetFieldName(), " not specified."));
+				throw new GKS(201, string.Concat("Required field ", this.oM(), " not specified."));
 			}
 			str = this.Render(mode);
 			return str;
 		}
 
-		internal abstract void SetValueText(string value);
+		internal abstract void XW(string value);
 
-		internal abstract bool HasValue();
+		internal abstract bool ZX();
 
-		internal abstract string GetValueText();
+		internal abstract string Zq();
 
 		/// <summary>
 		/// From version 7.0 on, the plain xmlName always wins. Below that, a non-empty secondary
 		/// name takes priority over the alternate name.
 		/// </summary>
-		internal virtual string GetXmlName()
+		internal virtual string ZZ()
 		{
 			string str;
-			if (this.GetOwner() == null)
+			if (this.V() == null)
 			{
 				str = this.xmlName;
 			}
-			else if ((this.GetOwner() as GFq).D("7.0"))
+			else if (((GFF)this.V()).D("7.0"))
 			{
 				str = this.xmlName;
 			}
 			else if (!this.IsSecondaryNaming() || this.secondaryName.Equals(""))
 			{
-				if (!this.IsAlternateNaming())
+				if (!this.F())
 				{
 					str = this.xmlName;
 				}
@@ -424,14 +436,14 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			return str;
 		}
 
-		internal abstract string ToXml();
+		internal abstract string Zg();
 
 		internal void SetXmlName(string xmlName)
 		{
 			this.xmlName = xmlName;
 		}
 
-		internal virtual string GetFieldName()
+		internal virtual string oM()
 		{
 			string str = this.fieldName;
 			return str;
@@ -447,17 +459,17 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 
 		protected internal string fieldName;
 
-		protected internal int addMode;
+		protected internal int ezs;
 
-		protected internal int modMode;
+		protected internal int ezt;
 
 		protected internal int filterMode;
 
 		protected internal int inclusion;
 
-		protected internal int requestMode = -1;
+		protected internal int ezw = -1;
 
-		protected internal bool isModified;
+		protected internal bool ezx;
 
 		internal string minVersion;
 

@@ -1,27 +1,27 @@
 using System;
 
-namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
+namespace rqo240H
 {
-	internal class QbFieldGroup : QbField
+	internal class Gqo : GFZ
 	{
-		public QbField[] fields = null;
+		public GFZ[] o = null;
 
-		public int fieldCount = 0;
+		public int fad = 0;
 
-		internal QbFieldGroup()
+		internal Gqo()
 		{
 		}
 
-		internal QbFieldGroup(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
+		internal Gqo(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
 		{
 		}
 
-		internal override bool HasValue()
+		internal override bool ZX()
 		{
 			int i = 0;
-			while (i < this.fieldCount)
+			while (i < this.fad)
 			{
-				if (!this.fields[i].HasValue())
+				if (!this.o[i].ZX())
 				{
 					i++;
 				}
@@ -35,12 +35,12 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			return flag1;
 		}
 
-		internal override string GetValueText()
+		internal override string Zq()
 		{
 			string empty;
 			try
 			{
-				empty = this.ToXml();
+				empty = this.Zg();
 			}
 			catch (GKa)
 			{
@@ -49,14 +49,14 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			return empty;
 		}
 
-		public string GetFieldValue(string name)
+		public string x(string name)
 		{
 			int index = 0;
-			while (index < this.fieldCount)
+			while (index < this.fad)
 			{
-				if (name.Equals(this.fields[index].GetFieldName()))
+				if (name.Equals(this.o[index].oM()))
 				{
-					string str = this.fields[index].GetValueText();
+					string str = this.o[index].Zq();
 					return str;
 				}
 				index++;
@@ -65,14 +65,14 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			return str1;
 		}
 
-		public void SetFieldValue(string name, string value)
+		public void T(string name, string value)
 		{
 			int index = 0;
-			while (index < this.fieldCount)
+			while (index < this.fad)
 			{
-				if (name.Equals(this.fields[index].GetFieldName()))
+				if (name.Equals(this.o[index].oM()))
 				{
-					this.fields[index].SetValueText(value);
+					this.o[index].XW(value);
 					return;
 				}
 				index++;
@@ -80,24 +80,24 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			throw new GKS(211, "Unsupported field: ", name);
 		}
 
-		protected internal virtual string RenderChildren()
+		protected internal virtual string Uff()
 		{
 			string empty = "";
 			int i = 0;
-			while (i < this.fieldCount)
+			while (i < this.fad)
 			{
-				if (this.fields[i] != null)
+				if (this.o[i] != null)
 				{
-					// Children are rendered with the group's own requestMode. A required child
+					// Children are rendered with the group's own ezw. A required child
 					// (usage 0) with no value aborts the whole group with error 201.
-					int num = this.fields[i].GetUsage(this.requestMode);
-					if (num == 0 && !this.fields[i].HasValue())
+					int num = this.o[i].Xn(this.ezw);
+					if (num == 0 && !this.o[i].ZX())
 					{
-						throw new GKS(201, string.Concat("Required field ", this.fields[i].GetFieldName(), " not specified."));
+						throw new GKS(201, string.Concat("Required field ", this.o[i].oM(), " not specified."));
 					}
-					if ((num == 1 || num == 0) && this.fields[i].IsIncluded(this.requestMode))
+					if ((num == 1 || num == 0) && this.o[i].Xc(this.ezw))
 					{
-						empty = string.Concat(empty, this.fields[i].RenderFor(this.requestMode));
+						empty = string.Concat(empty, this.o[i].e(this.ezw));
 					}
 				}
 				i++;
@@ -106,46 +106,46 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			return str;
 		}
 
-		internal override string ToXml()
+		internal override string Zg()
 		{
 			Bqh bqh = new Bqh();
 			// Modes other than 0, 1, 7 and 8 emit the children with no wrapping element.
-			switch (this.requestMode)
+			switch (this.ezw)
 			{
 				case 0:
 				{
-					bqh.UtI(this.GetAddStartTag());
+					bqh.UtI(this.UfU());
 					break;
 				}
 				case 1:
 				{
-					bqh.UtI(this.GetModStartTag());
+					bqh.UtI(this.UfL());
 					break;
 				}
 				case 7:
 				case 8:
 				{
-					bqh.UtI(string.Concat("<", this.GetXmlName(), ">"));
+					bqh.UtI(string.Concat("<", this.ZZ(), ">"));
 					break;
 				}
 			}
-			bqh.UtI(this.RenderChildren());
-			switch (this.requestMode)
+			bqh.UtI(this.Uff());
+			switch (this.ezw)
 			{
 				case 0:
 				{
-					bqh.UtI(this.GetAddEndTag());
+					bqh.UtI(this.UfR());
 					break;
 				}
 				case 1:
 				{
-					bqh.UtI(this.GetModEndTag());
+					bqh.UtI(this.Ufj());
 					break;
 				}
 				case 7:
 				case 8:
 				{
-					bqh.UtI(string.Concat("</", this.GetXmlName(), ">"));
+					bqh.UtI(string.Concat("</", this.ZZ(), ">"));
 					break;
 				}
 			}
@@ -153,27 +153,27 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			return str;
 		}
 
-		public virtual string GetAddStartTag()
+		public virtual string UfU()
 		{
-			string str = string.Concat("<", this.GetXmlName(), ">");
+			string str = string.Concat("<", this.ZZ(), ">");
 			return str;
 		}
 
-		public virtual string GetAddEndTag()
+		public virtual string UfR()
 		{
-			string str = string.Concat("</", this.GetXmlName(), ">");
+			string str = string.Concat("</", this.ZZ(), ">");
 			return str;
 		}
 
-		public virtual string GetModStartTag()
+		public virtual string UfL()
 		{
-			string str = this.GetAddStartTag();
+			string str = this.UfU();
 			return str;
 		}
 
-		public virtual string GetModEndTag()
+		public virtual string Ufj()
 		{
-			string str = this.GetAddEndTag();
+			string str = this.UfR();
 			return str;
 		}
 
@@ -182,7 +182,7 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 		/// Unknown element names are ignored. An empty string clears every child instead of
 		/// parsing.
 		/// </summary>
-		internal override void SetValueText(string value)
+		internal override void XW(string value)
 		{
 			if (value.Length != 0)
 			{
@@ -203,17 +203,17 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 					for (int i = 0; i < nodes.Count; i++)
 					{
 						uni item = (uni)nodes[i];
-						for (int j = 0; j < this.fieldCount; j++)
+						for (int j = 0; j < this.fad; j++)
 						{
-							if (item.u().Equals(this.fields[j].GetXmlName()))
+							if (item.u().Equals(this.o[j].ZZ()))
 							{
 								if (item.M() == 0)
 								{
-									this.fields[j].SetValueText(item.WG());
+									this.o[j].XW(item.WG());
 								}
 								else
 								{
-									this.fields[j].SetValueText(parser.l(item));
+									this.o[j].XW(parser.l(item));
 								}
 								break;
 							}
@@ -223,9 +223,9 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			}
 			else
 			{
-				for (int i = 0; i < this.fieldCount; i++)
+				for (int i = 0; i < this.fad; i++)
 				{
-					this.fields[i].SetValueText("");
+					this.o[i].XW("");
 				}
 			}
 		}

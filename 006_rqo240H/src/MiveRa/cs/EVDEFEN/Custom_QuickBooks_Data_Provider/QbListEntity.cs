@@ -1,8 +1,8 @@
 using System;
 
-namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
+namespace rqo240H
 {
-	internal abstract class QbListEntity : GFq
+	internal abstract class GFM : GFq
 	{
 		internal override string Zt()
 		{
@@ -17,7 +17,7 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			string str = "</ListID>";
 			str = string.Concat(str, base.D());
 			// OwnerID 0 is added only when the version check for 2.0 passes and y() is false.
-			if (!(!base.D("2.0") || base.y()))
+			if (!(!((GFF)this).D("2.0") || base.y()))
 			{
 				str = string.Concat(str, "<OwnerID>0</OwnerID>");
 			}
@@ -32,11 +32,11 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			return str;
 		}
 
-		internal virtual string GetQueryByNameEnd()
+		internal virtual string ZH()
 		{
 			string str = "</FullName>";
 			str = string.Concat(str, base.D());
-			if (!(!base.D("2.0") || base.y()))
+			if (!(!((GFF)this).D("2.0") || base.y()))
 			{
 				str = string.Concat(str, "<OwnerID>0</OwnerID>");
 			}
@@ -62,7 +62,7 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			return fullName;
 		}
 
-		public QbListEntity(object owner) : base(owner)
+		public GFM(object owner) : base(owner)
 		{
 		}
 
@@ -74,15 +74,15 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 		/// The name is trimmed and passed through GPj.b before the empty check, so a name made only
 		/// of spaces fails with error 110. A null name throws at Trim.
 		/// </summary>
-		public virtual void GetByName(string fullName)
+		public virtual void Xk(string fullName)
 		{
 			fullName = GPj.b(fullName.Trim());
 			if (fullName.Equals(""))
 			{
-				throw new GKS(110, "A full name must be specified to GetByName.");
+				throw new GKS(110, "A full name must be specified to Xk.");
 			}
 			string str = this.FormatFullName(fullName);
-			string[] strArrays = new string[] { base.s(3), this.GetQueryByNameStart(), str, this.GetQueryByNameEnd(), base.D() };
+			string[] strArrays = new string[] { base.s(3), this.GetQueryByNameStart(), str, this.ZH(), base.D() };
 			base.y(string.Concat(strArrays), 3);
 		}
 
@@ -93,19 +93,19 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			fullName = GPj.b(fullName.Trim());
 			if (fullName.Equals(""))
 			{
-				throw new GKS(110, "A full name must be specified to GetByName.");
+				throw new GKS(110, "A full name must be specified to Xk.");
 			}
 			str = this.FormatFullName(fullName);
 			// When eyy is set, the bare query is returned without the s(3) prefix or the trailing
 			// D().
 			if (!base.eyy)
 			{
-				string[] strArrays = new string[] { base.s(3), this.GetQueryByNameStart(), str, this.GetQueryByNameEnd(), base.D() };
+				string[] strArrays = new string[] { base.s(3), this.GetQueryByNameStart(), str, this.ZH(), base.D() };
 				str1 = string.Concat(strArrays);
 			}
 			else
 			{
-				str1 = string.Concat(this.GetQueryByNameStart(), str, this.GetQueryByNameEnd());
+				str1 = string.Concat(this.GetQueryByNameStart(), str, this.ZH());
 			}
 			return str1;
 		}
@@ -113,7 +113,7 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 		protected internal override string Hj(BFR request)
 		{
 			string str;
-			if (!request.K("GetByName"))
+			if (!request.K("Xk"))
 			{
 				str = base.Hj(request);
 			}

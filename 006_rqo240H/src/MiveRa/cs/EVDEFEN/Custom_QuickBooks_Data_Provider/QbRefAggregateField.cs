@@ -1,26 +1,26 @@
 using System;
 
-namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
+namespace rqo240H
 {
-	internal class QbRefAggregateField : QbAggregateField
+	internal class Gqj : GqW
 	{
-		internal QbRefAggregateField(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
+		internal Gqj(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
 		{
-			this.InitializeFields();
+			this.UfI();
 		}
 
-		internal QbRefAggregateField()
+		internal Gqj()
 		{
-			this.Configure("", 1, 1, 2);
+			this.V("", 1, 1, 2);
 		}
 
-		public string GetBaseName()
+		public string T()
 		{
 			string str = this.baseName;
 			return str;
 		}
 
-		public virtual string GetElementName()
+		public virtual string Ufm()
 		{
 			string str = this.elementName;
 			return str;
@@ -32,40 +32,40 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			return str;
 		}
 
-		internal override string GetXmlName()
+		internal override string ZZ()
 		{
-			string str = this.GetElementName();
+			string str = this.Ufm();
 			return str;
 		}
 
-		public void SetBaseName(string name)
+		public void i(string name)
 		{
 			this.baseName = name;
 		}
 
-		public void SetElementName(string name)
+		public void u(string name)
 		{
 			this.elementName = name;
 		}
 
-		public void SetReferenceName(string name)
+		public void p(string name)
 		{
 			this.referenceName = name;
 		}
 
-		public void SetExtraName(string name)
+		public void K(string name)
 		{
 			this.extraName = name;
 		}
 
-		protected internal bool HasReference()
+		protected internal bool C()
 		{
 			bool flag;
-			if (this.refField == null)
+			if (this.o == null)
 			{
 				flag = false;
 			}
-			else if (!this.refField.HasValue())
+			else if (!this.o.ZX())
 			{
 				flag = false;
 			}
@@ -77,31 +77,31 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 		}
 
 		/// <summary>
-		/// The tag prefix switches to referenceName whenever refField has a value. For example,
+		/// The tag prefix switches to referenceName whenever o has a value. For example,
 		/// with baseName "X" and a set reference, the tag is built from referenceName plus "Add"
 		/// rather than "XAdd".
 		/// </summary>
-		public override string GetAddStartTag()
+		public override string UfU()
 		{
-			string str = string.Concat("<", (this.HasReference() ? this.GetReferenceName() : this.GetBaseName()), "Add>");
+			string str = string.Concat("<", (this.C() ? this.GetReferenceName() : this.T()), "Add>");
 			return str;
 		}
 
-		public override string GetAddEndTag()
+		public override string UfR()
 		{
-			string str = string.Concat("</", (this.HasReference() ? this.GetReferenceName() : this.GetBaseName()), "Add>");
+			string str = string.Concat("</", (this.C() ? this.GetReferenceName() : this.T()), "Add>");
 			return str;
 		}
 
-		public override string GetModStartTag()
+		public override string UfL()
 		{
-			string str = string.Concat("<", (this.HasReference() ? this.GetReferenceName() : this.GetBaseName()), "Mod>");
+			string str = string.Concat("<", (this.C() ? this.GetReferenceName() : this.T()), "Mod>");
 			return str;
 		}
 
-		public override string GetModEndTag()
+		public override string Ufj()
 		{
-			string str = string.Concat("</", (this.HasReference() ? this.GetReferenceName() : this.GetBaseName()), "Mod>");
+			string str = string.Concat("</", (this.C() ? this.GetReferenceName() : this.T()), "Mod>");
 			return str;
 		}
 
@@ -109,15 +109,15 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 		/// Once any child is modified, the assigned XML is discarded for good and the output is
 		/// rebuilt.
 		/// </summary>
-		internal override string ToXml()
+		internal override string Zg()
 		{
 			string str;
-			if (this.assignedXml.Length <= 0 || this.IsModified())
+			if (((GqW)this).o.Length <= 0 || this.ZE())
 			{
-				this.assignedXml = "";
-				if (!this.HasReference())
+				((GqW)this).o = "";
+				if (!this.C())
 				{
-					str = base.ToXml();
+					str = base.Zg();
 				}
 				else
 				{
@@ -126,7 +126,7 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			}
 			else
 			{
-				str = this.assignedXml;
+				str = ((GqW)this).o;
 			}
 			return str;
 		}
@@ -138,24 +138,24 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 		protected internal string RenderReference()
 		{
 			string str = "";
-			str = (this.requestMode == 0 ? string.Concat(str, this.GetAddStartTag()) : string.Concat(str, this.GetModStartTag()));
-			if (this.leadField.HasValue() && this.leadField.IsIncluded(this.requestMode))
+			str = (this.ezw == 0 ? string.Concat(str, this.UfU()) : string.Concat(str, this.UfL()));
+			if (this.fae.ZX() && this.fae.Xc(this.ezw))
 			{
-				str = string.Concat(str, this.leadField.ToXml());
+				str = string.Concat(str, this.fae.Zg());
 			}
-			if (this.refField.HasValue())
+			if (this.o.ZX())
 			{
-				str = string.Concat(str, this.refField.ToXml());
+				str = string.Concat(str, this.o.Zg());
 			}
-			if (this.extraField.HasValue())
+			if (this.faf.ZX())
 			{
-				str = string.Concat(str, this.extraField.ToXml());
+				str = string.Concat(str, this.faf.Zg());
 			}
-			if (this.trailField.HasValue() && this.trailField.IsIncluded(this.requestMode))
+			if (this.W.ZX() && this.W.Xc(this.ezw))
 			{
-				str = string.Concat(str, this.trailField.ToXml());
+				str = string.Concat(str, this.W.Zg());
 			}
-			str = (this.requestMode == 0 ? string.Concat(str, this.GetAddEndTag()) : string.Concat(str, this.GetModEndTag()));
+			str = (this.ezw == 0 ? string.Concat(str, this.UfR()) : string.Concat(str, this.Ufj()));
 			string str1 = str;
 			return str1;
 		}
@@ -165,7 +165,7 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 		/// children of its root. Each matched field is then marked unmodified, so loading returned
 		/// data does not count as an edit.
 		/// </summary>
-		internal override void SetValueText(string value)
+		internal override void XW(string value)
 		{
 			if (value.Length != 0)
 			{
@@ -186,19 +186,19 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 					for (int i = 0; i < nodes.Count; i++)
 					{
 						uni item = (uni)nodes[i];
-						for (int j = 0; j < this.fieldCount; j++)
+						for (int j = 0; j < this.fad; j++)
 						{
-							if (item.u().Equals(this.fields[j].GetXmlName()))
+							if (item.u().Equals(((Gqo)this).o[j].ZZ()))
 							{
 								if (item.M() == 0)
 								{
-									this.fields[j].SetValueText(item.WG());
+									((Gqo)this).o[j].XW(item.WG());
 								}
 								else
 								{
-									this.fields[j].SetValueText(parser.l(item));
+									((Gqo)this).o[j].XW(parser.l(item));
 								}
-								this.fields[j].SetModified(false);
+								((Gqo)this).o[j].u(false);
 								break;
 							}
 						}
@@ -207,31 +207,31 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			}
 			else
 			{
-				for (int i = 0; i < this.fieldCount; i++)
+				for (int i = 0; i < this.fad; i++)
 				{
-					this.fields[i].SetValueText("");
+					((Gqo)this).o[i].XW("");
 				}
 			}
 		}
 
-		public string GetLeadValue()
+		public string D()
 		{
-			string str = this.leadField.r();
+			string str = this.fae.r();
 			return str;
 		}
 
-		public void SetLeadValue(string value)
+		public void N(string value)
 		{
-			this.leadField.V(value);
+			this.fae.V(value);
 		}
 
-		protected internal GZn refField;
+		protected internal GZn o;
 
-		protected internal GZu leadField;
+		protected internal GZu fae;
 
-		protected internal GZu trailField;
+		protected internal GZu W;
 
-		protected internal GZy extraField;
+		protected internal GZy faf;
 
 		internal string baseName;
 

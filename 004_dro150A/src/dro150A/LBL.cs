@@ -1,0 +1,100 @@
+using System.Xml;
+using rqo240H;
+
+namespace dro150A {
+/// <summary>
+/// Receives each row LBL reads from a response, the row values set in the context.
+/// </summary>
+internal interface Bo {
+	void Sg(llT c);
+}
+
+/// <summary>
+/// Reads the rows of a response: one row for each element at the repeat path (or, with a sub-repeat
+/// path, for each of its elements), with the values of the mapped paths (path -> column name) set
+/// in the context's current row, then hands the row to the callback.
+/// </summary>
+internal class LBL {
+
+	private llT context;
+
+	private Bo callback;
+
+	private lVj arrayPaths = new lVj();
+
+	private string subRepeatPath = "";
+
+	public LBL(llT context) {
+		this.context = context;
+	}
+
+	public void G(Bo callback) {
+		this.callback = callback;
+	}
+
+	/// <summary>Paths whose every value is set, as values 0, 1, ... of their column.</summary>
+	public void P(lVj arrayPaths) {
+		this.arrayPaths = arrayPaths;
+	}
+
+	public void V(string subRepeatPath) {
+		this.subRepeatPath = subRepeatPath;
+	}
+
+	public void e(string xml, lVj paths, string repeatPath, bool skipEmpty) {
+		XmlDocument document = new XmlDocument();
+		document.LoadXml(xml);
+		if (repeatPath.Length == 0) {
+			repeatPath = "/" + document.DocumentElement.Name;
+		}
+		foreach (XmlNode node in document.SelectNodes(repeatPath)) {
+			bool sub = subRepeatPath.Length > repeatPath.Length && subRepeatPath.StartsWith(repeatPath + "/");
+			XmlNodeList subNodes = sub ? node.SelectNodes(subRepeatPath.Substring(repeatPath.Length + 1)) : null;
+			if (subNodes == null || subNodes.Count == 0) {
+				Row(document, node, repeatPath, null, paths, skipEmpty);
+			} else {
+				foreach (XmlNode subNode in subNodes) {
+					Row(document, node, repeatPath, subNode, paths, skipEmpty);
+				}
+			}
+		}
+	}
+
+	private void Row(XmlDocument document, XmlNode node, string repeatPath, XmlNode subNode, lVj paths, bool skipEmpty) {
+		context.Wt(null);
+		foreach (string path in paths.Keys) {
+			XmlNodeList found = Find(document, node, repeatPath, subNode, path);
+			if (found.Count > 0 && !(skipEmpty && Text(found[0]).Length == 0)) {
+				context.aZ((string)paths.D(path), Text(found[0]));
+			}
+		}
+		foreach (string path in arrayPaths.Keys) {
+			XmlNodeList found = Find(document, node, repeatPath, subNode, path);
+			for (int i = 0; i < found.Count; i++) {
+				context.jW((string)arrayPaths.D(path), Text(found[i]), i);
+			}
+		}
+		callback.Sg(context);
+	}
+
+	private XmlNodeList Find(XmlDocument document, XmlNode node, string repeatPath, XmlNode subNode, string path) {
+		if (subNode != null && path.StartsWith(subRepeatPath + "/")) {
+			return subNode.SelectNodes(path.Substring(subRepeatPath.Length + 1));
+		}
+		if (path.StartsWith(repeatPath + "/")) {
+			return node.SelectNodes(path.Substring(repeatPath.Length + 1));
+		}
+		return document.SelectNodes(path);
+	}
+
+	private static string Text(XmlNode node) {
+		foreach (XmlNode child in node.ChildNodes) {
+			if (child.NodeType == XmlNodeType.Element) {
+				return node.InnerXml;
+			}
+		}
+		return node.InnerText;
+	}
+
+}
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Globalization;
+using rqo240H;
+
+namespace dro150A {
+/// <summary>
+/// A date and time read from the text of a WHERE clause.
+/// </summary>
+internal class LRh {
+
+	private DateTime value;
+
+	/// <summary>Reads text as a date; text that is no date throws Tc.</summary>
+	public static LRh u(string text) {
+		LRh date = new LRh();
+		if (!DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out date.value)) {
+			throw new Tc("LRh", "Invalid date: " + text);
+		}
+		return date;
+	}
+
+	/// <summary>The date in format; an empty format gives yyyy-MM-ddTHH:mm:ss.</summary>
+	public string pp(string format) {
+		return value.ToString(format.Length > 0 ? format : "yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
+	}
+
+}
+}

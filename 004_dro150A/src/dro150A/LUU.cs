@@ -1,0 +1,18 @@
+using rqo240H;
+
+namespace dro150A {
+/// <summary>
+/// Closes the connections the receive operation keeps alive between pages (QBPOSOperationLogger.Connections).
+/// </summary>
+internal class LUU {
+
+	public static void P(string connectionId) {
+		if (connectionId != null && QBPOSOperationLogger.Connections.ContainsKey(connectionId)) {
+			GKn query = (GKn)QBPOSOperationLogger.Connections.D(connectionId);
+			QBPOSOperationLogger.Connections.Remove(connectionId);
+			((GFF)query).NK();
+		}
+	}
+
+}
+}

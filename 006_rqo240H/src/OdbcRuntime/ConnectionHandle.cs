@@ -1,0 +1,340 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Runtime.InteropServices;
+using rqo240H;
+
+namespace OdbcRuntime
+{
+	/// <summary>
+	/// An ODBC connection: the settings of its connection string, the QuickBooks session they
+	/// open, its attributes and GetInfo, and the statements and descriptors made from it.
+	/// </summary>
+	internal sealed class ConnectionHandle : DiagnosticsHandle
+	{
+		private readonly EnvironmentHandle environment;
+		private readonly List<TTc> descriptors = new List<TTc>();
+		private readonly Dictionary<int, object> attributes = new Dictionary<int, object>();
+		private TTD trace;
+		private string connectionString;
+		private bool connected;
+		private ec session;
+		private WVD provider;
+
+		public ConnectionHandle(EnvironmentHandle environment)
+		{
+			this.environment = environment;
+			attributes[101] = 0; // SQL_ATTR_ACCESS_MODE: read/write
+			attributes[102] = 1; // SQL_ATTR_AUTOCOMMIT: on
+			attributes[103] = 0; // SQL_ATTR_LOGIN_TIMEOUT
+			attributes[113] = 0; // SQL_ATTR_CONNECTION_TIMEOUT
+			attributes[108] = 8; // SQL_ATTR_TXN_ISOLATION: serializable
+			attributes[109] = ""; // SQL_ATTR_CURRENT_CATALOG
+			attributes[110] = 0; // SQL_ATTR_ODBC_CURSORS
+			attributes[112] = 4096; // SQL_ATTR_PACKET_SIZE
+		}
+
+		internal override TTD Utm
+		{
+			get { return trace; }
+		}
+
+		/// <summary>The driver's connection (its settings) and its metadata and statement provider.</summary>
+		internal ec Session
+		{
+			get { return session; }
+		}
+
+		internal WVD Provider
+		{
+			get { return provider; }
+		}
+
+		public int AllocHandle(short handleType, IntPtr outputHandle)
+		{
+			V();
+			DiagnosticsHandle handle;
+			if (handleType == 4)
+			{
+				TTc descriptor = new TTc(this);
+				descriptor.AllocType = 2; // SQL_DESC_ALLOC_USER
+				descriptors.Add(descriptor);
+				handle = descriptor;
+			}
+			else
+			{
+				if (!connected)
+				{
+					return F(new OdbcError("08003", "Connection does not exist"));
+				}
+				handle = new StatementHandle(this);
+			}
+			LogTrace(LogLevel.Trace, "SQLAllocHandle", "handleType: {0}, outputHandle: {1}", new object[] { handleType, outputHandle });
+			HandleError error = HandleManager.Register(handle, outputHandle);
+			return error != null ? error.GetReturnCode() : F(null);
+		}
+
+		/// <summary>Detaches a descriptor that is being freed.</summary>
+		internal void UdS(TTc descriptor)
+		{
+			descriptors.Remove(descriptor);
+		}
+
+		public int Connect(IntPtr serverName, short nameLength1, IntPtr userName, short nameLength2, IntPtr authentication, short nameLength3, int codepage)
+		{
+			V();
+			string dsn, user, password;
+			TTF.s(serverName, Bytes(nameLength1, codepage), out dsn, codepage);
+			TTF.s(userName, Bytes(nameLength2, codepage), out user, codepage);
+			TTF.s(authentication, Bytes(nameLength3, codepage), out password, codepage);
+			DbConnectionStringBuilder settings = new DbConnectionStringBuilder();
+			settings["DSN"] = dsn;
+			if (!string.IsNullOrEmpty(user))
+			{
+				settings["User"] = user;
+			}
+			if (!string.IsNullOrEmpty(password))
+			{
+				settings["Password"] = password;
+			}
+			return F(Open(settings.ConnectionString));
+		}
+
+		public int DriverConnect(IntPtr hwnd, IntPtr connStrIn, short connStrInLength, IntPtr connStrOut, short connStrOutMax, IntPtr connStrOutLength, ushort driverCompletion, int codepage)
+		{
+			V();
+			string text;
+			TTF.s(connStrIn, Bytes(connStrInLength, codepage), out text, codepage);
+			OdbcError error = Open(text);
+			if (error == null)
+			{
+				error = TTF.F(text, connStrOut, connStrOutMax, connStrOutLength, typeof(short), true, codepage);
+			}
+			return F(error);
+		}
+
+		/// <summary>Every setting has a default, so one round connects with what is given.</summary>
+		public int BrowseConnect(IntPtr connStrIn, short connStrInLength, IntPtr connStrOut, short connStrOutMax, IntPtr connStrOutLength, int codepage)
+		{
+			return DriverConnect(IntPtr.Zero, connStrIn, connStrInLength, connStrOut, connStrOutMax, connStrOutLength, 0, codepage);
+		}
+
+		public int Disconnect()
+		{
+			V();
+			if (!connected)
+			{
+				return F(new OdbcError("08003", "Connection does not exist"));
+			}
+			Close();
+			connected = false;
+			return F(null);
+		}
+
+		public int FreeConnect()
+		{
+			V();
+			if (connected)
+			{
+				return F(OdbcError.SequenceError);
+			}
+			return UtY();
+		}
+
+		/// <summary>QuickBooks has no transactions: every statement is committed when it runs.</summary>
+		public int EndTran(short completionType)
+		{
+			V();
+			return F(null);
+		}
+
+		public int GetConnectAttr(int attribute, IntPtr value, int bufferLength, IntPtr stringLength, int codepage)
+		{
+			V();
+			object current;
+			if (attribute == 1209) // SQL_ATTR_CONNECTION_DEAD
+			{
+				current = connected ? 0 : 1;
+			}
+			else if (!attributes.TryGetValue(attribute, out current))
+			{
+				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
+			}
+			TBZ field = current is string ? new TBZ(0, TBP.biY, current) : new TBZ(0, TBP.tiz, current);
+			return F(TTF.s(field, value, bufferLength, stringLength, typeof(int), codepage));
+		}
+
+		public int SetConnectAttr(int attribute, IntPtr value, int stringLength, int codepage)
+		{
+			V();
+			object current;
+			if (!attributes.TryGetValue(attribute, out current))
+			{
+				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
+			}
+			if (current is string)
+			{
+				string text;
+				TTF.s(value, Bytes(stringLength, codepage), out text, codepage);
+				attributes[attribute] = text;
+			}
+			else
+			{
+				attributes[attribute] = TTF.G(value);
+			}
+			return F(null);
+		}
+
+		public int NativeSql(IntPtr sqlIn, int sqlInLength, IntPtr sqlOut, int sqlOutMax, IntPtr sqlOutLength, int codepage)
+		{
+			V();
+			string text;
+			TTF.s(sqlIn, Bytes(sqlInLength, codepage), out text, codepage);
+			return F(TTF.F(text, sqlOut, sqlOutMax, sqlOutLength, typeof(int), true, codepage));
+		}
+
+		public int GetInfo(ushort infoType, IntPtr infoValue, short bufferLength, IntPtr stringLength, int codepage)
+		{
+			V();
+			TBZ field = Info(infoType);
+			if (field == null)
+			{
+				return F(new OdbcError("HY096", "Information type out of range"));
+			}
+			return F(TTF.s(field, infoValue, bufferLength, stringLength, typeof(short), codepage));
+		}
+
+		/// <summary>The SQLGetInfo answers: strings, SQLUSMALLINT (X) and SQLUINTEGER bitmasks (tiz).</summary>
+		private TBZ Info(ushort infoType)
+		{
+			short id = (short)infoType;
+			switch (infoType)
+			{
+				case 2: // SQL_DATA_SOURCE_NAME
+				case 16: // SQL_DATABASE_NAME
+				case 13: // SQL_SERVER_NAME
+					return new TBZ(id, TBP.biY, "QuickBooks");
+				case 6: // SQL_DRIVER_NAME
+					return new TBZ(id, TBP.biY, "rqo240H.dll");
+				case 7: // SQL_DRIVER_VER
+					return new TBZ(id, TBP.biY, "24.00.0000");
+				case 77: // SQL_DRIVER_ODBC_VER
+				case 10: // SQL_ODBC_VER
+					return new TBZ(id, TBP.biY, "03.80");
+				case 17: // SQL_DBMS_NAME
+					return new TBZ(id, TBP.biY, "QuickBooks");
+				case 18: // SQL_DBMS_VER
+					return new TBZ(id, TBP.biY, "24.00.0000");
+				case 25: // SQL_DATA_SOURCE_READ_ONLY
+				case 20: // SQL_ACCESSIBLE_PROCEDURES
+				case 19: // SQL_ACCESSIBLE_TABLES
+					return new TBZ(id, TBP.biY, infoType == 25 ? "N" : "Y");
+				case 21: // SQL_PROCEDURES
+				case 36: // SQL_MULT_RESULT_SETS
+				case 37: // SQL_MULTIPLE_ACTIVE_TXN
+				case 73: // SQL_INTEGRITY
+				case 111: // SQL_NEED_LONG_DATA_LEN
+				case 113: // SQL_LIKE_ESCAPE_CLAUSE
+				case 85: // SQL_ORDER_BY_COLUMNS_IN_SELECT
+				case 90: // SQL_COLUMN_ALIAS
+				case 88: // SQL_EXPRESSIONS_IN_ORDERBY
+					return new TBZ(id, TBP.biY, infoType == 21 || infoType == 90 || infoType == 88 || infoType == 113 ? "Y" : "N");
+				case 29: // SQL_IDENTIFIER_QUOTE_CHAR
+					return new TBZ(id, TBP.biY, "\"");
+				case 41: // SQL_CATALOG_NAME_SEPARATOR
+					return new TBZ(id, TBP.biY, ".");
+				case 14: // SQL_SEARCH_PATTERN_ESCAPE
+					return new TBZ(id, TBP.biY, "\\");
+				case 42: // SQL_CATALOG_TERM
+				case 39: // SQL_SCHEMA_TERM
+				case 40: // SQL_PROCEDURE_TERM
+				case 45: // SQL_TABLE_TERM
+					return new TBZ(id, TBP.biY, infoType == 42 ? "catalog" : infoType == 39 ? "schema" : infoType == 40 ? "procedure" : "table");
+				case 74: // SQL_CATALOG_NAME
+					return new TBZ(id, TBP.biY, "N");
+				case 47: // SQL_USER_NAME
+				case 94: // SQL_SPECIAL_CHARACTERS
+					return new TBZ(id, TBP.biY, "");
+				case 23: // SQL_CURSOR_COMMIT_BEHAVIOR: close
+				case 24: // SQL_CURSOR_ROLLBACK_BEHAVIOR
+					return new TBZ(id, TBP.X, 1);
+				case 46: // SQL_TXN_CAPABLE: none
+				case 0: // SQL_MAX_DRIVER_CONNECTIONS
+				case 1: // SQL_MAX_CONCURRENT_ACTIVITIES
+				case 30: // SQL_MAX_COLUMN_NAME_LEN
+				case 31: // SQL_MAX_CURSOR_NAME_LEN
+				case 32: // SQL_MAX_SCHEMA_NAME_LEN
+				case 34: // SQL_MAX_CATALOG_NAME_LEN
+				case 35: // SQL_MAX_TABLE_NAME_LEN
+					return new TBZ(id, TBP.X, infoType == 30 || infoType == 35 ? 128 : infoType == 31 ? 18 : 0);
+				case 28: // SQL_IDENTIFIER_CASE: mixed
+				case 93: // SQL_QUOTED_IDENTIFIER_CASE
+					return new TBZ(id, TBP.X, 4);
+				case 72: // SQL_TXN_ISOLATION_OPTION
+				case 26: // SQL_DEFAULT_TXN_ISOLATION
+				case 8: // SQL_FETCH_DIRECTION: next, first, last, prior, absolute, relative
+				case 81: // SQL_GETDATA_EXTENSIONS: any column, any order, bound
+					return new TBZ(id, TBP.tiz, infoType == 8 ? 0x3F : infoType == 81 ? 11 : 0);
+				case 144: // SQL_DYNAMIC_CURSOR_ATTRIBUTES1
+				case 146: // SQL_FORWARD_ONLY_CURSOR_ATTRIBUTES1
+				case 150: // SQL_KEYSET_CURSOR_ATTRIBUTES1
+				case 167: // SQL_STATIC_CURSOR_ATTRIBUTES1
+					return new TBZ(id, TBP.tiz, infoType == 146 ? 1 : infoType == 167 ? 7 : 0);
+				case 152: // SQL_ODBC_INTERFACE_CONFORMANCE: core
+				case 15: // SQL_ODBC_SQL_CONFORMANCE
+				case 9: // SQL_ODBC_API_CONFORMANCE: level 1
+					return infoType == 152 ? new TBZ(id, TBP.tiz, 1) : new TBZ(id, TBP.X, 1);
+				case 118: // SQL_SQL_CONFORMANCE: entry
+					return new TBZ(id, TBP.tiz, 1);
+				case 91: // SQL_SCHEMA_USAGE
+				case 92: // SQL_CATALOG_USAGE
+				case 44: // SQL_SCROLL_OPTIONS: forward only, static
+					return new TBZ(id, TBP.tiz, infoType == 44 ? 0x11 : 0);
+			}
+			return null;
+		}
+
+		/// <summary>A length in characters of a call in this code page, in bytes; SQL_NTS stays.</summary>
+		internal static int Bytes(int length, int codepage)
+		{
+			return length < 0 ? length : length * TTF.UnitSize(codepage);
+		}
+
+		/// <summary>The settings, without the Driver Manager's own keys (DSN, PLAT).</summary>
+		internal static string DriverSettings(string text)
+		{
+			DbConnectionStringBuilder settings = new DbConnectionStringBuilder();
+			settings.ConnectionString = text;
+			settings.Remove("DSN");
+			settings.Remove("PLAT");
+			return settings.ConnectionString;
+		}
+
+		private OdbcError Open(string text)
+		{
+			if (connected)
+			{
+				return new OdbcError("08002", "Connection name in use");
+			}
+			connectionString = DriverSettings(text);
+			DbConnectionStringBuilder parsed = new DbConnectionStringBuilder();
+			parsed.ConnectionString = connectionString;
+			Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+			foreach (string key in parsed.Keys)
+			{
+				settings[key] = Convert.ToString(parsed[key]);
+			}
+			session = new ec(settings);
+			trace = new TTD(session.Ij("Logfile"));
+			provider = new WVD(session, null);
+			connected = true;
+			return null;
+		}
+
+		private void Close()
+		{
+			provider = null;
+			session = null;
+		}
+	}
+}

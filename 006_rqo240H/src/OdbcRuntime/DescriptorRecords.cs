@@ -1,0 +1,421 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Text;
+using OdbcRuntime;
+using ZenraRa;
+
+namespace rqo240H
+{
+	/// <summary>Kind of a descriptor field value: SQLSMALLINT, integer, pointer-sized, string.</summary>
+	internal enum TBP
+	{
+		X,
+		tiz,
+		Kw,
+		biY
+	}
+
+	/// <summary>One field value read from a descriptor, with its kind.</summary>
+	internal sealed class TBZ
+	{
+		public readonly short Id;
+		public readonly TBP Kind;
+		public readonly object Value;
+
+		public TBZ(short id, TBP kind, object value)
+		{
+			Id = id;
+			Kind = kind;
+			Value = value;
+		}
+	}
+
+	/// <summary>Diagnostics the descriptor reports.</summary>
+	internal static class TTx
+	{
+		public static readonly OdbcError u = new OdbcError("HY091", "Invalid descriptor field identifier");
+	}
+
+	/// <summary>Told of every record a descriptor changes.</summary>
+	internal interface TVj
+	{
+		void n(short recNumber);
+	}
+
+	/// <summary>The connection's trace: one line a call into the Logfile setting, when it is set.</summary>
+	internal sealed class TTD
+	{
+		public static readonly LogLevel f = LogLevel.Trace;
+		private readonly string path;
+
+		public TTD(string path)
+		{
+			this.path = path;
+		}
+
+		public void w(LogLevel level, string fn, string format, params object[] args)
+		{
+			if (string.IsNullOrEmpty(path))
+			{
+				return;
+			}
+			lock (this)
+			{
+				File.AppendAllText(path, DateTime.Now.ToString("s") + " [" + level + "] " + fn + ": " + Messages.Format(format, args) + Environment.NewLine);
+			}
+		}
+
+		public void i(LogLevel level, string fn, string format, params object[] args)
+		{
+			w(level, fn, format, args);
+		}
+
+		public void V(LogLevel level, string fn, string format, params object[] args)
+		{
+			w(level, fn, format, args);
+		}
+
+		public void q(LogLevel level, string fn, string format, params object[] args)
+		{
+			w(level, fn, format, args);
+		}
+
+		public void T(LogLevel level, string fn, string format, params object[] args)
+		{
+			w(level, fn, format, args);
+		}
+	}
+
+	/// <summary>One descriptor record (the SQL_DESC_* record fields).</summary>
+	internal sealed class TTP : ICloneable
+	{
+		public int G;
+		public string mae;
+		public string maf;
+		public int f;
+		public string mag;
+		public short k;
+		public IntPtr o;
+		public short u;
+		public int maj;
+		public short s;
+		public string c;
+		public int mal;
+		public string mam;
+		public string x;
+		public string man;
+		public string r;
+		public short w;
+		public int j;
+		public IntPtr mao;
+		public short a;
+		public short t;
+		public short P;
+		public string maq;
+		public short H;
+		public string mar;
+		public short mas;
+		public string mat;
+		public short mau;
+		public bool mav;
+		public short l;
+		private short intervalPrecision;
+		private IntPtr indicator;
+		private int radix;
+		private short precision;
+
+		public short K()
+		{
+			return intervalPrecision;
+		}
+
+		public short K(bool value, short otherwise)
+		{
+			return value ? (short)1 : otherwise;
+		}
+
+		public void N(short value)
+		{
+			intervalPrecision = value;
+		}
+
+		public short N()
+		{
+			return precision;
+		}
+
+		public void y(short value)
+		{
+			precision = value;
+		}
+
+		public IntPtr y()
+		{
+			return indicator;
+		}
+
+		public void C(IntPtr value)
+		{
+			indicator = value;
+		}
+
+		public int O()
+		{
+			return radix;
+		}
+
+		public void e(int value)
+		{
+			radix = value;
+		}
+
+		/// <summary>Concise type: for the non-interval types it is the type too.</summary>
+		public void A(short value)
+		{
+			k = value;
+			mas = value;
+		}
+
+		public void b(short value)
+		{
+			mas = value;
+			k = value;
+		}
+
+		public object Clone()
+		{
+			return MemberwiseClone();
+		}
+	}
+
+	/// <summary>The records of a descriptor, numbered from 1 (0 is the bookmark record).</summary>
+	internal sealed class TTZ : IEnumerable, ICloneable
+	{
+		private readonly TTc owner;
+		private List<TTP> items = new List<TTP>();
+
+		public TTZ(TTc owner)
+		{
+			this.owner = owner;
+		}
+
+		/// <summary>SQL_DESC_COUNT: the highest record number.</summary>
+		public int T
+		{
+			get { return items.Count == 0 ? 0 : items.Count - 1; }
+		}
+
+		public short G
+		{
+			get { return (short)T; }
+			set
+			{
+				if (value < T)
+				{
+					items.RemoveRange(value + 1, items.Count - value - 1);
+				}
+				else if (value > T)
+				{
+					l(value, true);
+				}
+			}
+		}
+
+		public TTP l(int recNumber, bool create)
+		{
+			if (recNumber < 0)
+			{
+				return null;
+			}
+			while (create && items.Count <= recNumber)
+			{
+				items.Add(new TTP());
+			}
+			return recNumber < items.Count ? items[recNumber] : null;
+		}
+
+		public void l(int recNumber)
+		{
+			if (recNumber < items.Count)
+			{
+				items[recNumber] = new TTP();
+				while (items.Count > 1 && items[items.Count - 1].o == IntPtr.Zero && items[items.Count - 1].mas == 0)
+				{
+					items.RemoveAt(items.Count - 1);
+				}
+			}
+		}
+
+		public void p()
+		{
+			items.Clear();
+		}
+
+		public object Clone()
+		{
+			TTZ copy = new TTZ(owner);
+			foreach (TTP item in items)
+			{
+				copy.items.Add((TTP)item.Clone());
+			}
+			return copy;
+		}
+
+		public IEnumerator GetEnumerator()
+		{
+			return items.GetEnumerator();
+		}
+	}
+
+	/// <summary>
+	/// Moves values between the application's buffers and the driver: numbers by size, strings in
+	/// the code page of the call (OdbcEncoding tells the Unicode ones apart).
+	/// </summary>
+	internal static class TTF
+	{
+		internal static Encoding Encoding(int encoding)
+		{
+			switch (encoding)
+			{
+				case -2:
+					return System.Text.Encoding.Unicode;
+				case -4:
+					return new UTF32Encoding(false, false);
+				case -1:
+					return new UTF8Encoding(false);
+				case 0:
+					return System.Text.Encoding.Default;
+			}
+			return System.Text.Encoding.GetEncoding(encoding);
+		}
+
+		internal static int UnitSize(int encoding)
+		{
+			return encoding == -2 ? OdbcEncoding.UCS2_SIZE : encoding == -4 ? OdbcEncoding.UCS4_SIZE : 1;
+		}
+
+		public static int G(IntPtr value)
+		{
+			return (int)value.ToInt64();
+		}
+
+		public static short V(IntPtr value)
+		{
+			return (short)value.ToInt64();
+		}
+
+		public static OdbcError p(short value, IntPtr target)
+		{
+			if (target != IntPtr.Zero)
+			{
+				Marshal.WriteInt16(target, value);
+			}
+			return null;
+		}
+
+		/// <summary>Writes a SQLLEN.</summary>
+		public static OdbcError T(long value, IntPtr target)
+		{
+			if (target != IntPtr.Zero)
+			{
+				Marshal.WriteInt64(target, value);
+			}
+			return null;
+		}
+
+		public static OdbcError s(TBZ field, IntPtr value, int bufferLength, IntPtr stringLength, Type lengthType, int encoding)
+		{
+			if (field.Kind == TBP.biY)
+			{
+				return F((string)field.Value, value, bufferLength, stringLength, lengthType, false, encoding);
+			}
+			if (value == IntPtr.Zero)
+			{
+				return null;
+			}
+			switch (field.Kind)
+			{
+				case TBP.X:
+					Marshal.WriteInt16(value, Convert.ToInt16(field.Value));
+					break;
+				case TBP.tiz:
+					Marshal.WriteInt32(value, Convert.ToInt32(field.Value));
+					break;
+				default:
+					Marshal.WriteIntPtr(value, field.Value is IntPtr ? (IntPtr)field.Value : new IntPtr(Convert.ToInt64(field.Value)));
+					break;
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Writes a string with its terminator, cut to the buffer; the full length goes to
+		/// stringLength (in characters when inCharacters, else in bytes) and a cut gives 01004.
+		/// </summary>
+		public static OdbcError F(string text, IntPtr buffer, int bufferLength, IntPtr stringLength, Type lengthType, bool inCharacters, int encoding)
+		{
+			text = text ?? "";
+			int unit = UnitSize(encoding);
+			byte[] bytes = Encoding(encoding).GetBytes(text);
+			int capacity = inCharacters ? bufferLength * unit : bufferLength;
+			long total = inCharacters ? bytes.Length / unit : bytes.Length;
+			if (stringLength != IntPtr.Zero)
+			{
+				if (lengthType == typeof(short))
+				{
+					Marshal.WriteInt16(stringLength, (short)total);
+				}
+				else if (lengthType == typeof(long))
+				{
+					Marshal.WriteInt64(stringLength, total);
+				}
+				else
+				{
+					Marshal.WriteInt32(stringLength, (int)total);
+				}
+			}
+			if (buffer == IntPtr.Zero || capacity <= 0)
+			{
+				return null;
+			}
+			int room = (capacity - unit) / unit * unit;
+			if (room < 0)
+			{
+				room = 0;
+			}
+			int count = Math.Min(room, bytes.Length);
+			Marshal.Copy(bytes, 0, buffer, count);
+			for (int i = 0; i < unit && count + i < capacity; i++)
+			{
+				Marshal.WriteByte(buffer, count + i, 0);
+			}
+			return count < bytes.Length ? OdbcError.Truncated : null;
+		}
+
+		/// <summary>Reads a string of the given length (SQL_NTS: -3, up to the terminator).</summary>
+		public static OdbcError s(IntPtr value, int length, out string text, int encoding)
+		{
+			if (value == IntPtr.Zero)
+			{
+				text = null;
+				return null;
+			}
+			int unit = UnitSize(encoding);
+			if (length == -3)
+			{
+				length = unit == 2 ? OdbcEncoding.GetCharCountUCS2(value) : unit == 4 ? OdbcEncoding.GetCharCountUCS4(value) : OdbcEncoding.GetCharCountA(value);
+			}
+			else if (unit > 1)
+			{
+				length = length / unit;
+			}
+			byte[] bytes = new byte[length * unit];
+			Marshal.Copy(value, bytes, 0, bytes.Length);
+			text = Encoding(encoding).GetString(bytes);
+			return null;
+		}
+	}
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using rqo240H;
+
+namespace OdbcRuntime
+{
+	/// <summary>An ODBC environment: its attributes and the connections made from it.</summary>
+	internal sealed class EnvironmentHandle : DiagnosticsHandle
+	{
+		/// <summary>Code page of the wide ("W") calls: SQLWCHAR is UTF-16 under unixODBC.</summary>
+		public static int UnicodeCodePage = -2;
+		/// <summary>Code page of the narrow calls.</summary>
+		public static int DefaultCodePage = Encoding.Default.CodePage;
+
+		private readonly Dictionary<int, int> attributes = new Dictionary<int, int>();
+
+		public EnvironmentHandle()
+		{
+			attributes[200] = 3; // SQL_ATTR_ODBC_VERSION: SQL_OV_ODBC3
+			attributes[201] = 0; // SQL_ATTR_CONNECTION_POOLING: off
+			attributes[202] = 0; // SQL_ATTR_CP_MATCH: strict
+			attributes[10001] = 1; // SQL_ATTR_OUTPUT_NTS: true
+		}
+
+		internal override TTD Utm
+		{
+			get { return null; }
+		}
+
+		public int AllocConnect(IntPtr outputHandle)
+		{
+			V();
+			ConnectionHandle connection = new ConnectionHandle(this);
+			HandleError error = HandleManager.Register(connection, outputHandle);
+			return error != null ? error.GetReturnCode() : F(null);
+		}
+
+		/// <summary>The Driver Manager answers SQLDataSources and SQLDrivers itself.</summary>
+		public int DataSources(ushort direction, IntPtr serverName, short bufferLength1, IntPtr nameLength1, IntPtr description, short bufferLength2, IntPtr nameLength2, int codepage)
+		{
+			V();
+			return F(OdbcError.NotSupported);
+		}
+
+		public int Drivers(ushort direction, IntPtr driverDesc, short driverDescMax, IntPtr driverDescLength, IntPtr driverAttributes, short driverAttributesMax, IntPtr driverAttributesLength, int codepage)
+		{
+			V();
+			return F(OdbcError.NotSupported);
+		}
+
+		/// <summary>QuickBooks has no transactions: every statement is committed when it runs.</summary>
+		public int EndTran(short completionType)
+		{
+			V();
+			return F(null);
+		}
+
+		public int FreeHandle()
+		{
+			V();
+			return UtY();
+		}
+
+		public int GetEnvAttr(int attribute, IntPtr value, int bufferLength, IntPtr stringLength, int codepage)
+		{
+			V();
+			int current;
+			if (!attributes.TryGetValue(attribute, out current))
+			{
+				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
+			}
+			return F(TTF.s(new TBZ((short)attribute, TBP.tiz, current), value, bufferLength, stringLength, typeof(int), codepage));
+		}
+
+		public int SetEnvAttr(int attribute, IntPtr value, int stringLength)
+		{
+			V();
+			if (!attributes.ContainsKey(attribute))
+			{
+				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
+			}
+			attributes[attribute] = TTF.G(value);
+			return F(null);
+		}
+	}
+}

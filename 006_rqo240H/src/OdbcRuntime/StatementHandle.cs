@@ -1,0 +1,667 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Runtime.InteropServices;
+using System.Text;
+using rqo240H;
+
+namespace OdbcRuntime
+{
+	/// <summary>
+	/// An ODBC statement. Its four descriptors are the driver's own TTc: the IRD holds the result
+	/// columns, the ARD the bound columns, the APD/IPD the bound parameters. A result is held as
+	/// rows of values, read by Fetch, GetData and the bound columns.
+	/// </summary>
+	internal sealed partial class StatementHandle : DiagnosticsHandle
+	{
+		private const int SQL_NO_DATA = 100;
+		private const int SQL_NULL_DATA = -1;
+		private const int SQL_NTS = -3;
+
+		private readonly ConnectionHandle connection;
+		private readonly TTc ard;
+		private readonly TTc apd;
+		private readonly TTc ird;
+		private readonly TTc ipd;
+		private readonly Dictionary<int, long> attributes = new Dictionary<int, long>();
+		private string cursorName;
+		private string sql;
+		private List<object[]> rows;
+		private int position;
+		private long rowCount = -1;
+		private int dataColumn;
+		private int dataOffset;
+
+		public StatementHandle(ConnectionHandle connection)
+		{
+			this.connection = connection;
+			ard = new TTc(connection);
+			apd = new TTc(connection);
+			ird = new TTc(connection);
+			ipd = new TTc(connection);
+			foreach (TTc descriptor in new[] { ard, apd, ird, ipd })
+			{
+				descriptor.GetRecord(0, true); // the bookmark record: the records exist from here on
+			}
+			attributes[0] = 0; // SQL_ATTR_QUERY_TIMEOUT
+			attributes[1] = 0; // SQL_ATTR_MAX_ROWS
+			attributes[2] = 0; // SQL_ATTR_NOSCAN
+			attributes[3] = 0; // SQL_ATTR_MAX_LENGTH
+			attributes[4] = 0; // SQL_ATTR_ASYNC_ENABLE
+			attributes[5] = 0; // SQL_ATTR_ROW_BIND_TYPE
+			attributes[6] = 0; // SQL_ATTR_CURSOR_TYPE: forward only
+			attributes[7] = 1; // SQL_ATTR_CONCURRENCY: read only
+			attributes[8] = 0; // SQL_ATTR_KEYSET_SIZE
+			attributes[9] = 1; // SQL_ROWSET_SIZE
+			attributes[10] = 0; // SQL_ATTR_SIMULATE_CURSOR
+			attributes[11] = 0; // SQL_ATTR_RETRIEVE_DATA
+			attributes[12] = 0; // SQL_ATTR_USE_BOOKMARKS
+			attributes[14] = 0; // SQL_ATTR_ROW_NUMBER
+			attributes[15] = 0; // SQL_ATTR_ENABLE_AUTO_IPD
+			attributes[25] = 0; // SQL_ATTR_ROW_STATUS_PTR
+			attributes[26] = 0; // SQL_ATTR_ROWS_FETCHED_PTR
+			attributes[27] = 1; // SQL_ATTR_ROW_ARRAY_SIZE
+			attributes[22] = 1; // SQL_ATTR_PARAMSET_SIZE
+			attributes[21] = 0; // SQL_ATTR_PARAMS_PROCESSED_PTR
+			attributes[-1] = 0; // SQL_ATTR_CURSOR_SCROLLABLE
+			attributes[-2] = 0; // SQL_ATTR_CURSOR_SENSITIVITY
+			attributes[-3] = 0; // SQL_ATTR_METADATA_ID
+			cursorName = "SQL_CUR" + GetHashCode().ToString("X");
+		}
+
+		internal override TTD Utm
+		{
+			get { return connection.Utm; }
+		}
+
+		// ---- preparing and running ----
+
+		public int Prepare(IntPtr statementText, int textLength, int codepage)
+		{
+			V();
+			Close();
+			TTF.s(statementText, ConnectionHandle.Bytes(textLength, codepage), out sql, codepage);
+			return F(null);
+		}
+
+		public int ExecDirect(IntPtr statementText, int textLength, int codepage)
+		{
+			int result = Prepare(statementText, textLength, codepage);
+			return result == 0 ? Execute() : result;
+		}
+
+		public int Execute()
+		{
+			V();
+			if (sql == null)
+			{
+				return F(OdbcError.SequenceError);
+			}
+			Close();
+			object[] parameters = new object[apd.Count];
+			for (int i = 1; i <= parameters.Length; i++)
+			{
+				parameters[i - 1] = ReadParameter(apd.GetRecord(i, true));
+			}
+			return F(Run(sql, parameters));
+		}
+
+		public int BindParameter(ushort parameterNumber, short inputOutputType, short valueType, short parameterType, ulong columnSize, short decimalDigits, IntPtr parameterValue, long bufferLength, IntPtr strLen_or_Ind)
+		{
+			V();
+			if (parameterNumber < 1)
+			{
+				return F(OdbcError.InvalidColumn);
+			}
+			TTP app = apd.GetRecord(parameterNumber, true);
+			app.b(valueType);
+			app.o = parameterValue;
+			app.j = (int)bufferLength;
+			app.mao = strLen_or_Ind;
+			app.C(strLen_or_Ind);
+			TTP implementation = ipd.GetRecord(parameterNumber, true);
+			implementation.b(parameterType);
+			implementation.mal = (int)columnSize;
+			implementation.P = decimalDigits;
+			implementation.a = inputOutputType;
+			return F(null);
+		}
+
+		public int NumParams(IntPtr parameterCount)
+		{
+			V();
+			int count = sql == null ? 0 : new eP(sql).YY().w().J();
+			return F(TTF.p((short)count, parameterCount));
+		}
+
+		public int DescribeParam(ushort parameterNumber, IntPtr dataType, IntPtr parameterSize, IntPtr decimalDigits, IntPtr nullable)
+		{
+			V();
+			return F(OdbcError.NotSupported);
+		}
+
+		public int ParamData(IntPtr value)
+		{
+			V();
+			return F(OdbcError.SequenceError);
+		}
+
+		public int PutData(IntPtr data, long strLen_or_Ind)
+		{
+			V();
+			return F(OdbcError.SequenceError);
+		}
+
+		public int Cancel()
+		{
+			V();
+			return F(null);
+		}
+
+		public int MoreResults()
+		{
+			V();
+			Close();
+			return SQL_NO_DATA;
+		}
+
+		public int RowCount(IntPtr count)
+		{
+			V();
+			return F(TTF.T(rowCount, count));
+		}
+
+		// ---- result columns ----
+
+		public int NumResultCols(IntPtr columnCount)
+		{
+			V();
+			return F(TTF.p((short)(rows == null ? 0 : ird.Count), columnCount));
+		}
+
+		public int DescribeCol(ushort columnNumber, IntPtr columnName, short bufferLength, IntPtr nameLength, IntPtr dataType, IntPtr columnSize, IntPtr decimalDigits, IntPtr nullable, int codepage)
+		{
+			V();
+			TTP column = Column(columnNumber);
+			if (column == null)
+			{
+				return F(OdbcError.InvalidColumn);
+			}
+			OdbcError truncated = TTF.F(column.r, columnName, bufferLength, nameLength, typeof(short), true, codepage);
+			TTF.p(column.k, dataType);
+			TTF.T(column.mal, columnSize);
+			TTF.p(column.P, decimalDigits);
+			TTF.p(column.w, nullable);
+			return F(truncated);
+		}
+
+		/// <summary>The column's IRD field, read the way SQLGetDescField reads it.</summary>
+		public int ColAttribute(ushort columnNumber, ushort fieldIdentifier, IntPtr characterAttribute, short bufferLength, IntPtr stringLength, IntPtr numericAttribute, int codepage)
+		{
+			V();
+			if (fieldIdentifier != 1001 && Column(columnNumber) == null)
+			{
+				return F(OdbcError.InvalidColumn);
+			}
+			bool text = fieldIdentifier == 1011 || fieldIdentifier == 18 || fieldIdentifier == 22 || fieldIdentifier == 23 || (fieldIdentifier >= 14 && fieldIdentifier <= 17) || (fieldIdentifier >= 27 && fieldIdentifier <= 29);
+			if (!text && numericAttribute != IntPtr.Zero)
+			{
+				Marshal.WriteInt64(numericAttribute, 0);
+			}
+			// The descriptor writes a SQLINTEGER length; this call's length is a SQLSMALLINT.
+			IntPtr length = Marshal.AllocHGlobal(4);
+			try
+			{
+				int result = ird.GetDescField((short)columnNumber, (short)fieldIdentifier, text ? characterAttribute : numericAttribute, bufferLength, text ? length : IntPtr.Zero, codepage);
+				if (text)
+				{
+					TTF.p((short)Marshal.ReadInt32(length), stringLength);
+				}
+				return result == -1 ? F(TTx.u) : F(result == 1 ? OdbcError.Truncated : null);
+			}
+			finally
+			{
+				Marshal.FreeHGlobal(length);
+			}
+		}
+
+		/// <summary>SQLColAttributes (ODBC 1.0): the old field numbers mapped onto the new ones.</summary>
+		public int ColAttributes(ushort columnNumber, ushort fieldIdentifier, IntPtr characterAttribute, short bufferLength, IntPtr stringLength, IntPtr numericAttribute, int codepage)
+		{
+			ushort[] map = { 1001, 1011, 2, 1003, 1005, 1006, 6, 1008 };
+			return ColAttribute(columnNumber, fieldIdentifier < map.Length ? map[fieldIdentifier] : fieldIdentifier, characterAttribute, bufferLength, stringLength, numericAttribute, codepage);
+		}
+
+		// ---- fetching ----
+
+		public int BindCol(ushort columnNumber, short targetType, IntPtr targetValue, long bufferLength, IntPtr strLen_or_Ind)
+		{
+			V();
+			if (targetValue == IntPtr.Zero)
+			{
+				ard.RemoveRecord(columnNumber);
+				return F(null);
+			}
+			TTP bound = ard.GetRecord(columnNumber, true);
+			bound.b(targetType);
+			bound.o = targetValue;
+			bound.j = (int)bufferLength;
+			bound.mao = strLen_or_Ind;
+			bound.C(strLen_or_Ind);
+			return F(null);
+		}
+
+		public int Fetch()
+		{
+			return FetchScroll(1, 0);
+		}
+
+		public int FetchScroll(short fetchOrientation, long fetchOffset)
+		{
+			V();
+			if (rows == null)
+			{
+				return F(OdbcError.InvalidCursorState);
+			}
+			long next;
+			switch (fetchOrientation)
+			{
+				case 1: next = position + 1; break;  // SQL_FETCH_NEXT
+				case 2: next = 1; break;  // SQL_FETCH_FIRST
+				case 3: next = rows.Count; break;  // SQL_FETCH_LAST
+				case 4: next = position - 1; break;  // SQL_FETCH_PRIOR
+				case 5: next = fetchOffset < 0 ? rows.Count + fetchOffset + 1 : fetchOffset; break;  // SQL_FETCH_ABSOLUTE
+				case 6: next = position + fetchOffset; break;  // SQL_FETCH_RELATIVE
+				default: return F(new OdbcError("HY106", "Fetch type out of range"));
+			}
+			if (fetchOrientation != 1 && attributes[6] == 0)
+			{
+				return F(new OdbcError("HY106", "Fetch type out of range"));
+			}
+			dataColumn = 0;
+			IntPtr fetched = new IntPtr(attributes[26]);
+			if (next < 1 || next > rows.Count)
+			{
+				position = next < 1 ? 0 : rows.Count + 1;
+				TTF.T(0, fetched);
+				return SQL_NO_DATA;
+			}
+			position = (int)next;
+			TTF.T(1, fetched);
+			TTF.p(0, new IntPtr(attributes[25]));
+			OdbcError warning = null;
+			for (int i = 1; i <= ard.Count; i++)
+			{
+				TTP bound = ard.GetRecord(i, false);
+				if (bound != null && bound.o != IntPtr.Zero && i <= ird.Count)
+				{
+					dataOffset = 0;
+					OdbcError error = Write(i, bound.mas, bound.o, bound.j, bound.y(), EnvironmentHandle.DefaultCodePage);
+					if (error != null && !error.IsWarning)
+					{
+						return F(error);
+					}
+					warning = warning ?? error;
+				}
+			}
+			dataColumn = 0;
+			return F(warning);
+		}
+
+		public int ExtendedFetch(ushort fetchType, long rowNumber, IntPtr rowCountPtr, IntPtr rowStatusArray)
+		{
+			long fetched = attributes[26];
+			long status = attributes[25];
+			attributes[26] = rowCountPtr.ToInt64();
+			attributes[25] = rowStatusArray.ToInt64();
+			int result = FetchScroll((short)fetchType, rowNumber);
+			attributes[26] = fetched;
+			attributes[25] = status;
+			return result;
+		}
+
+		public int GetData(ushort columnNumber, short targetType, IntPtr targetValue, long bufferLength, IntPtr strLen_or_Ind, int codepage)
+		{
+			V();
+			if (rows == null || position < 1 || position > rows.Count)
+			{
+				return F(OdbcError.InvalidCursorState);
+			}
+			if (Column(columnNumber) == null)
+			{
+				return F(OdbcError.InvalidColumn);
+			}
+			if (dataColumn != columnNumber)
+			{
+				dataColumn = columnNumber;
+				dataOffset = 0;
+			}
+			else if (dataOffset < 0)
+			{
+				return SQL_NO_DATA;
+			}
+			return F(Write(columnNumber, targetType, targetValue, bufferLength, strLen_or_Ind, codepage));
+		}
+
+		public int SetPos(ulong rowNumber, ushort operation, ushort lockType)
+		{
+			V();
+			if (operation == 0 && rowNumber <= 1) // SQL_POSITION on the current row
+			{
+				return F(null);
+			}
+			return F(OdbcError.NotSupported);
+		}
+
+		public int BulkOperations(short operation)
+		{
+			V();
+			return F(OdbcError.NotSupported);
+		}
+
+		public int CloseCursor()
+		{
+			V();
+			if (rows == null)
+			{
+				return F(OdbcError.InvalidCursorState);
+			}
+			Close();
+			return F(null);
+		}
+
+		public int FreeStmt(ushort option)
+		{
+			V();
+			switch (option)
+			{
+				case 0: // SQL_CLOSE
+					Close();
+					break;
+				case 1: // SQL_DROP
+					return FreeHandle();
+				case 2: // SQL_UNBIND
+					ard.ClearRecords();
+					break;
+				case 3: // SQL_RESET_PARAMS
+					apd.ClearRecords();
+					ipd.ClearRecords();
+					break;
+			}
+			return F(null);
+		}
+
+		public int FreeHandle()
+		{
+			V();
+			Close();
+			return UtY();
+		}
+
+		// ---- attributes and cursor ----
+
+		public int GetStmtAttr(int attribute, IntPtr value, int bufferLength, IntPtr stringLength, int codepage)
+		{
+			V();
+			long current;
+			if (!attributes.TryGetValue(attribute, out current))
+			{
+				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
+			}
+			if (attribute == 14)
+			{
+				current = rows != null && position >= 1 && position <= rows.Count ? position : 0;
+			}
+			return F(TTF.s(new TBZ((short)attribute, TBP.Kw, current), value, bufferLength, stringLength, typeof(int), codepage));
+		}
+
+		public int SetStmtAttr(int attribute, IntPtr value, int stringLength, int codepage)
+		{
+			V();
+			if (!attributes.ContainsKey(attribute) || attribute == 14)
+			{
+				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
+			}
+			long given = value.ToInt64();
+			if ((attribute == 27 || attribute == 9 || attribute == 22) && given != 1)
+			{
+				return F(new OdbcError("01S02", "Option value changed"));
+			}
+			if (attribute == 6 && given != 0)
+			{
+				given = 3; // SQL_CURSOR_STATIC: the rows are held by the driver
+			}
+			attributes[attribute] = given;
+			return F(given == value.ToInt64() ? null : new OdbcError("01S02", "Option value changed"));
+		}
+
+		public int SetScrollOptions(ushort concurrency, long keysetSize, ushort rowsetSize, int codepage)
+		{
+			V();
+			attributes[7] = concurrency;
+			attributes[6] = keysetSize == 0 ? 0 : 3;
+			return F(rowsetSize == 1 ? null : new OdbcError("01S02", "Option value changed"));
+		}
+
+		public int GetCursorName(IntPtr name, short bufferLength, IntPtr nameLength, int codepage)
+		{
+			V();
+			return F(TTF.F(cursorName, name, bufferLength, nameLength, typeof(short), true, codepage));
+		}
+
+		public int SetCursorName(IntPtr name, short nameLength, int codepage)
+		{
+			V();
+			TTF.s(name, ConnectionHandle.Bytes(nameLength, codepage), out cursorName, codepage);
+			return F(null);
+		}
+
+		// ---- the result ----
+
+		private TTP Column(int columnNumber)
+		{
+			return rows != null && columnNumber >= 1 && columnNumber <= ird.Count ? ird.GetRecord(columnNumber, false) : null;
+		}
+
+		private void Close()
+		{
+			rows = null;
+			position = 0;
+			dataColumn = 0;
+			ird.ClearRecords();
+		}
+
+		/// <summary>Sets the result columns (IRD) from "NAME:type" pairs: s varchar, h smallint, i integer.</summary>
+		private void SetColumns(string columns)
+		{
+			Close();
+			rows = new List<object[]>();
+			string[] names = columns == null ? new string[0] : columns.Split(',');
+			for (int i = 0; i < names.Length; i++)
+			{
+				string[] pair = names[i].Split(':');
+				short type = pair[1] == "h" ? (short)5 : pair[1] == "i" ? (short)4 : (short)12;
+				AddColumn(pair[0], type, type == 5 ? 5 : type == 4 ? 10 : 128, 0, 1, null, type == 5 ? "SMALLINT" : type == 4 ? "INTEGER" : "VARCHAR");
+			}
+		}
+
+		private void AddColumn(string name, short sqlType, int size, short scale, short nullable, string table, string typeName)
+		{
+			TTP column = ird.GetRecord(ird.Count + 1, true);
+			column.r = name;
+			column.c = name;
+			column.mae = name;
+			column.mar = table ?? "";
+			column.maf = table ?? "";
+			column.b(sqlType);
+			column.mal = size;
+			column.j = size;
+			column.maj = size;
+			column.y((short)size);
+			column.P = scale;
+			column.w = nullable;
+			column.mat = typeName;
+			column.H = 3; // SQL_PRED_SEARCHABLE
+			column.mau = 0; // SQL_NAMED
+		}
+
+		/// <summary>
+		/// Writes the current row's value of a column as the C type asked for. Text and binary
+		/// come out in pieces over several calls (dataOffset); a piece cut short gives 01004.
+		/// </summary>
+		private OdbcError Write(int columnNumber, short targetType, IntPtr target, long bufferLength, IntPtr indicator, int codepage)
+		{
+			object value = rows[position - 1][columnNumber - 1];
+			if (value == null || value is DBNull)
+			{
+				dataOffset = -1;
+				if (indicator == IntPtr.Zero)
+				{
+					return new OdbcError("22002", "Indicator variable required but not supplied");
+				}
+				TTF.T(SQL_NULL_DATA, indicator);
+				return null;
+			}
+			if (targetType == 99) // SQL_C_DEFAULT
+			{
+				targetType = value is byte[] ? (short)-2 : value is int ? (short)4 : value is short ? (short)5 : value is long ? (short)-25 : value is double ? (short)8 : (short)1;
+			}
+			try
+			{
+				switch (targetType)
+				{
+					case 1: // SQL_C_CHAR
+					case -8: // SQL_C_WCHAR
+					case -2: // SQL_C_BINARY
+						int unit = targetType == -8 ? TTF.UnitSize(EnvironmentHandle.UnicodeCodePage) : targetType == 1 ? TTF.UnitSize(codepage) : 0;
+						byte[] bytes = value as byte[] ?? TTF.Encoding(targetType == -8 ? EnvironmentHandle.UnicodeCodePage : codepage).GetBytes(Text(value));
+						int left = bytes.Length - dataOffset;
+						TTF.T(left, indicator);
+						int room = (int)Math.Max(0, bufferLength - unit) / Math.Max(unit, 1) * Math.Max(unit, 1);
+						int count = Math.Min(room, left);
+						if (target != IntPtr.Zero)
+						{
+							Marshal.Copy(bytes, dataOffset, target, count);
+							for (int i = 0; i < unit && count + i < bufferLength; i++)
+							{
+								Marshal.WriteByte(target, count + i, 0);
+							}
+						}
+						if (count < left)
+						{
+							dataOffset += count;
+							return OdbcError.Truncated;
+						}
+						dataOffset = -1;
+						return null;
+					case 4: case -16: case -18: // SQL_C_LONG, SLONG, ULONG
+						Marshal.WriteInt32(target, Convert.ToInt32(value, CultureInfo.InvariantCulture));
+						TTF.T(4, indicator);
+						break;
+					case 5: case -15: case -17: // SQL_C_SHORT, SSHORT, USHORT
+						Marshal.WriteInt16(target, Convert.ToInt16(value, CultureInfo.InvariantCulture));
+						TTF.T(2, indicator);
+						break;
+					case -25: case -27: // SQL_C_SBIGINT, UBIGINT
+						Marshal.WriteInt64(target, Convert.ToInt64(value, CultureInfo.InvariantCulture));
+						TTF.T(8, indicator);
+						break;
+					case -7: case -6: case -26: case -28: // SQL_C_BIT, TINYINT
+						Marshal.WriteByte(target, Convert.ToByte(value, CultureInfo.InvariantCulture));
+						TTF.T(1, indicator);
+						break;
+					case 8: // SQL_C_DOUBLE
+						Marshal.Copy(new[] { Convert.ToDouble(value, CultureInfo.InvariantCulture) }, 0, target, 1);
+						TTF.T(8, indicator);
+						break;
+					case 7: // SQL_C_FLOAT
+						Marshal.Copy(new[] { Convert.ToSingle(value, CultureInfo.InvariantCulture) }, 0, target, 1);
+						TTF.T(4, indicator);
+						break;
+					case 9: case 91: case 10: case 92: case 11: case 93: // date, time, timestamp
+						DateTime time = Convert.ToDateTime(value, CultureInfo.InvariantCulture);
+						short[] parts = targetType == 9 || targetType == 91 ? new short[] { (short)time.Year, (short)time.Month, (short)time.Day }
+							: targetType == 10 || targetType == 92 ? new short[] { (short)time.Hour, (short)time.Minute, (short)time.Second }
+							: new short[] { (short)time.Year, (short)time.Month, (short)time.Day, (short)time.Hour, (short)time.Minute, (short)time.Second };
+						Marshal.Copy(parts, 0, target, parts.Length);
+						if (parts.Length == 6)
+						{
+							Marshal.WriteInt32(target, 12, (int)(time.Ticks % TimeSpan.TicksPerSecond * 100));
+						}
+						TTF.T(parts.Length == 6 ? 16 : 6, indicator);
+						break;
+					default:
+						return new OdbcError("07006", "Restricted data type attribute violation");
+				}
+			}
+			catch (FormatException)
+			{
+				return new OdbcError("22018", "Invalid character value for cast specification");
+			}
+			catch (OverflowException)
+			{
+				return new OdbcError("22003", "Numeric value out of range");
+			}
+			catch (InvalidCastException)
+			{
+				return new OdbcError("07006", "Restricted data type attribute violation");
+			}
+			dataOffset = -1;
+			return null;
+		}
+
+		private static string Text(object value)
+		{
+			if (value is DateTime)
+			{
+				return ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+			}
+			if (value is bool)
+			{
+				return (bool)value ? "1" : "0";
+			}
+			return Convert.ToString(value, CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>A bound parameter's value, read from the application's buffer.</summary>
+		private object ReadParameter(TTP parameter)
+		{
+			IntPtr data = parameter.o;
+			long length = parameter.y() != IntPtr.Zero ? Marshal.ReadInt64(parameter.y()) : SQL_NTS;
+			if (length == SQL_NULL_DATA || data == IntPtr.Zero)
+			{
+				return null;
+			}
+			switch (parameter.mas)
+			{
+				case 1:
+				case -8:
+					string text;
+					int codepage = parameter.mas == -8 ? EnvironmentHandle.UnicodeCodePage : EnvironmentHandle.DefaultCodePage;
+					TTF.s(data, length == SQL_NTS ? SQL_NTS : (int)length, out text, codepage);
+					return text;
+				case 4: case -16: case -18: return Marshal.ReadInt32(data);
+				case 5: case -15: case -17: return Marshal.ReadInt16(data);
+				case -25: case -27: return Marshal.ReadInt64(data);
+				case -7: case -6: case -26: case -28: return Marshal.ReadByte(data);
+				case 8:
+					double[] number = new double[1];
+					Marshal.Copy(data, number, 0, 1);
+					return number[0];
+				case 7:
+					float[] single = new float[1];
+					Marshal.Copy(data, single, 0, 1);
+					return (double)single[0];
+				case 9: case 91: case 11: case 93:
+					short[] parts = new short[6];
+					Marshal.Copy(data, parts, 0, parameter.mas == 9 || parameter.mas == 91 ? 3 : 6);
+					return new DateTime(parts[0], parts[1], parts[2], parts[3], parts[4], parts[5]);
+				case -2:
+					byte[] bytes = new byte[length < 0 ? parameter.j : length];
+					Marshal.Copy(data, bytes, 0, bytes.Length);
+					return bytes;
+			}
+			throw new InvalidOperationException(Messages.Format("Unsupported C type {0} of a parameter.", new object[] { parameter.mas }));
+		}
+	}
+}

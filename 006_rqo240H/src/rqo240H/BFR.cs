@@ -1,0 +1,67 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// One config line "Name[index]=value": a read when there is no '=', a write otherwise.
+	/// </summary>
+	internal sealed class BFR
+	{
+		private readonly string name;
+		private readonly string value;
+		private readonly int index = -1;
+
+		public BFR(string text)
+		{
+			int equals = text.IndexOf('=');
+			name = (equals < 0 ? text : text.Substring(0, equals)).Trim();
+			value = equals < 0 ? null : text.Substring(equals + 1);
+			int open = name.IndexOf('[');
+			if (open >= 0 && name.EndsWith("]"))
+			{
+				index = int.Parse(name.Substring(open + 1, name.Length - open - 2));
+				name = name.Substring(0, open);
+			}
+		}
+
+		public bool K(string other)
+		{
+			return string.Equals(name, other, System.StringComparison.OrdinalIgnoreCase);
+		}
+
+		public string G()
+		{
+			return name;
+		}
+
+		/// <summary>The index given in brackets, -1 when none.</summary>
+		public int N()
+		{
+			return index;
+		}
+
+		public bool A()
+		{
+			return value == null;
+		}
+
+		public string V()
+		{
+			return value;
+		}
+
+		public string C()
+		{
+			return value;
+		}
+
+		public bool b()
+		{
+			string text = value.Trim();
+			return text.Equals("true", System.StringComparison.OrdinalIgnoreCase) || text == "1";
+		}
+
+		public int T()
+		{
+			return int.Parse(value.Trim());
+		}
+	}
+}

@@ -1,0 +1,30 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// A list of strings: append, count, index of a value, value at an index.
+	/// </summary>
+	internal sealed class BFS
+	{
+		private readonly System.Collections.Generic.List<string> items = new System.Collections.Generic.List<string>();
+
+		public void r(string value)
+		{
+			items.Add(value);
+		}
+
+		public int l()
+		{
+			return items.Count;
+		}
+
+		public int x(string value)
+		{
+			return items.IndexOf(value);
+		}
+
+		public string F(int index)
+		{
+			return items[index];
+		}
+	}
+}

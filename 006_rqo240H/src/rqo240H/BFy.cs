@@ -1,0 +1,18 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// Signalling between a caller and its worker thread on a shared lock (the caller must hold it).
+	/// </summary>
+	internal static class BFy
+	{
+		public static void i(object lockObject)
+		{
+			System.Threading.Monitor.PulseAll(lockObject);
+		}
+
+		public static bool T(object lockObject, int milliseconds)
+		{
+			return System.Threading.Monitor.Wait(lockObject, milliseconds);
+		}
+	}
+}

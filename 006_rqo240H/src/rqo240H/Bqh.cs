@@ -1,0 +1,30 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// A growing text buffer.
+	/// </summary>
+	internal sealed class Bqh
+	{
+		private readonly System.Text.StringBuilder text = new System.Text.StringBuilder();
+
+		public void UtI(char value)
+		{
+			text.Append(value);
+		}
+
+		public void UtI(string value)
+		{
+			text.Append(value);
+		}
+
+		public string u()
+		{
+			return text.ToString();
+		}
+
+		public override string ToString()
+		{
+			return text.ToString();
+		}
+	}
+}

@@ -1,0 +1,263 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// The XML reader under GPj: gt() parses a text into elements (uni) that keep their place in
+	/// the text, Sy() moves to an element by path ("/QBXML/QBXMLMsgsRs", "[1]" for the first child,
+	/// "Name[2]" for the second child of that name), and the rest read the current element: its
+	/// text, attributes, content, children. Processing instructions, comments and the DOCTYPE are
+	/// skipped; CDATA is text. A missing path or unbalanced tags throw GKa.
+	/// </summary>
+	internal class GPW : GTD
+	{
+		protected internal string fkp;
+		private uni document;
+		private uni current;
+		private string currentPath = "";
+		private bool buildDom = true;
+
+		public GPW(object listener, object sync)
+			: base(sync)
+		{
+		}
+
+		public void UfW()
+		{
+			fkp = null;
+			document = current = null;
+			currentPath = "";
+		}
+
+		public void Sp(bool value)
+		{
+			buildDom = value;
+		}
+
+		protected internal string u(int start, int end)
+		{
+			return fkp.Substring(start, end - start);
+		}
+
+		public void gt(string text)
+		{
+			fkp = text;
+			document = new uni("", null);
+			uni open = document;
+			int index = 0;
+			while (index < text.Length)
+			{
+				if (text[index] != '<')
+				{
+					int next = text.IndexOf('<', index);
+					if (next == -1)
+					{
+						next = text.Length;
+					}
+					open.text.Append(GPj.V(text.Substring(index, next - index)));
+					index = next;
+				}
+				else if (string.CompareOrdinal(text, index, "<![CDATA[", 0, 9) == 0)
+				{
+					int end = Find(text, "]]>", index);
+					open.text.Append(text, index + 9, end - index - 9);
+					index = end + 3;
+				}
+				else if (string.CompareOrdinal(text, index, "<!--", 0, 4) == 0)
+				{
+					index = Find(text, "-->", index) + 3;
+				}
+				else if (string.CompareOrdinal(text, index, "<?", 0, 2) == 0)
+				{
+					index = Find(text, "?>", index) + 2;
+				}
+				else if (string.CompareOrdinal(text, index, "<!", 0, 2) == 0)
+				{
+					int close = Find(text, ">", index);
+					int subset = text.IndexOf('[', index, close - index);
+					index = (subset == -1 ? close : Find(text, "]", subset) + 1);
+					index = Find(text, ">", index) + 1;
+				}
+				else if (text[index + 1] == '/')
+				{
+					int end = Find(text, ">", index);
+					if (open == document || text.Substring(index + 2, end - index - 2).Trim() != open.u())
+					{
+						throw new GKa(101, "Unbalanced element tag at position " + index + ".");
+					}
+					open.n = index;
+					open.hen = end + 1;
+					open = open.parent;
+					index = end + 1;
+				}
+				else
+				{
+					index = OpenElement(text, index, ref open);
+				}
+			}
+			if (open != document)
+			{
+				throw new GKa(101, "Element " + open.u() + " is not closed.");
+			}
+			current = document;
+		}
+
+		private static int Find(string text, string value, int from)
+		{
+			int index = text.IndexOf(value, from, System.StringComparison.Ordinal);
+			if (index == -1)
+			{
+				throw new GKa(101, "Unexpected end of the XML text.");
+			}
+			return index;
+		}
+
+		private int OpenElement(string text, int start, ref uni open)
+		{
+			int index = start + 1;
+			while (index < text.Length && !char.IsWhiteSpace(text[index]) && text[index] != '/' && text[index] != '>')
+			{
+				index++;
+			}
+			uni element = new uni(text.Substring(start + 1, index - start - 1), open);
+			element.hem = start;
+			while (true)
+			{
+				while (index < text.Length && char.IsWhiteSpace(text[index]))
+				{
+					index++;
+				}
+				if (index >= text.Length)
+				{
+					throw new GKa(101, "Unexpected end of the XML text.");
+				}
+				if (text[index] == '>' || text[index] == '/')
+				{
+					break;
+				}
+				int equals = Find(text, "=", index);
+				string name = text.Substring(index, equals - index).Trim();
+				int quote = equals + 1;
+				while (char.IsWhiteSpace(text[quote]))
+				{
+					quote++;
+				}
+				int close = Find(text, text[quote].ToString(), quote + 1);
+				element.hej.Add(new unB(name, text.Substring(quote + 1, close - quote - 1)));
+				index = close + 1;
+			}
+			open.children.Add(element);
+			if (text[index] == '/')
+			{
+				index = Find(text, ">", index) + 1;
+				element.heo = element.n = element.hen = index;
+				return index;
+			}
+			element.heo = index + 1;
+			open = element;
+			return index + 1;
+		}
+
+		private uni Select(string path)
+		{
+			uni node = path.StartsWith("/") || current == null ? document : current;
+			foreach (string step in path.Split('/'))
+			{
+				if (node == null || step.Length == 0)
+				{
+					continue;
+				}
+				string name = step;
+				int position = 1;
+				int bracket = step.IndexOf('[');
+				if (bracket != -1 && step.EndsWith("]"))
+				{
+					name = step.Substring(0, bracket);
+					position = int.Parse(step.Substring(bracket + 1, step.Length - bracket - 2));
+				}
+				uni found = null;
+				foreach (uni child in node.children)
+				{
+					if ((name.Length == 0 || name == "*" || child.u() == name) && --position == 0)
+					{
+						found = child;
+						break;
+					}
+				}
+				node = found;
+			}
+			return node;
+		}
+
+		public void Sy(string path)
+		{
+			uni node = document == null ? null : Select(path);
+			if (node == null)
+			{
+				throw new GKa(102, "XPath does not exist: " + path + ".");
+			}
+			current = node;
+			currentPath = path;
+		}
+
+		public bool Sr(string path)
+		{
+			return document != null && Select(path) != null;
+		}
+
+		public string AZ()
+		{
+			return currentPath;
+		}
+
+		public string AR()
+		{
+			return current.u();
+		}
+
+		public string AE()
+		{
+			return current.WG();
+		}
+
+		public int Ao()
+		{
+			return current.M();
+		}
+
+		public uGy Ag()
+		{
+			return current.children;
+		}
+
+		public string AY()
+		{
+			return u(current.heo, current.n);
+		}
+
+		public int Ab()
+		{
+			return current.hej.Count;
+		}
+
+		public string gc(int index)
+		{
+			return ((unB) current.hej[index]).G();
+		}
+
+		public string gJ(int index)
+		{
+			return ((unB) current.hej[index]).e();
+		}
+
+		public string gu(string name)
+		{
+			foreach (unB attribute in current.hej)
+			{
+				if (attribute.G() == name)
+				{
+					return attribute.e();
+				}
+			}
+			return "";
+		}
+	}
+}

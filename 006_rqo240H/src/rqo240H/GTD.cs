@@ -1,0 +1,32 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// Base of the components: the object they lock on, and their owner.
+	/// </summary>
+	internal class GTD
+	{
+		public object o;
+		protected internal object syncRoot;
+
+		protected internal GTD(object sync)
+		{
+			if (sync == null)
+			{
+				throw new GKa(202, "Synchronization object cannot be null.");
+			}
+			syncRoot = sync;
+		}
+
+		/// <summary>Sets the owner.</summary>
+		public void Hf(object owner)
+		{
+			o = owner;
+		}
+
+		/// <summary>The length of a string, 0 for null.</summary>
+		public int K(string value)
+		{
+			return value == null ? 0 : value.Length;
+		}
+	}
+}

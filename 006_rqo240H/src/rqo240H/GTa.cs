@@ -1,0 +1,54 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// Base of the session and transport components: the timeout, config lines (Hj), the wait of a
+	/// caller on the worker, and the RecordToFile setting.
+	/// </summary>
+	internal class GTa : GTD
+	{
+		/// <summary>Timeout in seconds.</summary>
+		public int L;
+		protected internal string recordFile = "";
+
+		protected internal GTa(object sync)
+			: base(sync)
+		{
+		}
+
+		/// <summary>Log event; components that report logs override it.</summary>
+		public virtual void a(int level, string message)
+		{
+		}
+
+		/// <summary>Reads ("Name") or writes ("Name=value") a config setting.</summary>
+		public string Hj(string config)
+		{
+			return Hj(new BFR(config));
+		}
+
+		protected internal virtual string Hj(BFR property)
+		{
+			if (property.K("RecordToFile"))
+			{
+				if (property.A())
+				{
+					return recordFile;
+				}
+				recordFile = property.V().Trim('"');
+				return "";
+			}
+			throw new GKa(202, "Unknown config property name \"" + property.G() + "\".");
+		}
+
+		/// <summary>Waits up to the given milliseconds on the lock, letting the worker run.</summary>
+		public void Ho(int milliseconds)
+		{
+			System.Threading.Monitor.Wait(syncRoot, milliseconds);
+		}
+
+		public virtual int y(string first, string second)
+		{
+			return string.CompareOrdinal(first.ToLower(), second.ToLower());
+		}
+	}
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Globalization;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// A quantity field: the number is kept as the text given (checked to parse), like GPF.
+	/// b(text) sets it as user-set, h(text) sets it, C() gives it.
+	/// </summary>
+	internal sealed class GZy : GFZ
+	{
+		private string value;
+		private string originalValue;
+
+		internal GZy(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		{
+			this.value = defaultValue;
+			this.originalValue = defaultValue;
+		}
+
+		internal void b(string text)
+		{
+			this.u(true);
+			this.h(text);
+		}
+
+		internal new void h(string text)
+		{
+			this.XW(text);
+		}
+
+		internal override void XW(string text)
+		{
+			if (text == null || text.Equals(""))
+			{
+				this.value = "";
+				return;
+			}
+			double parsed;
+			if (!double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
+			{
+				throw new GKS(108, "Internal Error: Failure to parse float " + text);
+			}
+			this.value = text;
+		}
+
+		internal string C()
+		{
+			return this.value;
+		}
+
+		internal override string Zq()
+		{
+			return this.value;
+		}
+
+		internal override bool ZX()
+		{
+			return !this.value.Equals(this.originalValue);
+		}
+
+		internal override string Zg()
+		{
+			return "<" + this.ZZ() + ">" + this.value + "</" + this.ZZ() + ">";
+		}
+	}
+}

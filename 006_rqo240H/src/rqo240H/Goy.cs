@@ -1,0 +1,16 @@
+using System;
+
+namespace rqo240H {
+  /// <summary>
+  /// Makes the coded errors the operations throw.
+  /// </summary>
+  internal static class Goy {
+    public static Exception F(string code, string message) {
+      return new Tc(code, message);
+    }
+
+    public static Exception F(string code, string message, params object[] args) {
+      return new Tc(code, string.Format(message, args));
+    }
+  }
+}

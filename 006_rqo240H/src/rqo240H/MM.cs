@@ -1,0 +1,10 @@
+namespace rqo240H {
+  /// <summary>
+  /// One operation (stored procedure): mU runs it against the context, reading its inputs and
+  /// writing its rows there; mj gives its display text.
+  /// </summary>
+  internal interface MM {
+    void mU(llT c);
+    string mj();
+  }
+}

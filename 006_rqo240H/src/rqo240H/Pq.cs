@@ -1,0 +1,344 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace rqo240H {
+	/// <summary>A data provider: catalog calls and statement execution. WVD serves them from scripts; f is an inner provider.</summary>
+	internal abstract class Rq {
+		public abstract bool Rt ();
+		public abstract void LL (bool flag);
+		public abstract void Rn ();
+		public abstract void RW ();
+		public abstract void Rc ();
+		public abstract int Ro ();
+		public abstract void Lj (int i);
+		public abstract void Rk ();
+		public abstract jjB[] Rv ();
+		public abstract jle[] Lf (string name);
+		public abstract jlM[] v (string catalog, string schema, string tableName, string[] types);
+		public abstract jjT[] d (string catalog, string schema, string tableName, string columnName);
+		public abstract jlh[] UR (string catalog, string schema, string table);
+		public abstract jjP[] B (string catalog, string schema, string table, int type);
+		public abstract jlj[] UL (string catalog, string schema, string table);
+		public abstract jla[] Uj (string catalog, string schema, string procName);
+		public abstract jlS[] UI (string catalog, string schema, string procName);
+		public abstract jla[] UY (string catalog, string schema, string procName);
+		public abstract jlS[] Um (string catalog, string schema, string procName);
+		public abstract yj Ua (eP command, jlx args, int options);
+		public abstract void Rd ();
+		public abstract void RB ();
+		public abstract void RP ();
+	}
+
+	/// <summary>
+	/// The connection a provider works for: its settings (the connection string's name/value pairs, names compared
+	/// ignoring case), the capabilities it reports and the default catalog and schema.
+	/// </summary>
+	internal class ec : FD, WjB {
+		private Sa types = new Sa ();
+
+		public ec (IDictionary<string, string> settings) {
+			if (settings != null) foreach (var kv in settings) this.settings [kv.Key] = kv.Value;
+		}
+
+		/// <summary>A capability; the QuickBooks provider has neither catalogs nor schemas.</summary>
+		public bool LL (jjS what, bool defaultValue) { return what == jjS.SupportsCatalogs || what == jjS.SupportsSchemas ? false : defaultValue; }
+		public bool bs (jjS what) { return LL (what, false); }
+		public object IY (jjS what) { return what == jjS.GeneratedSchemaTypes ? (Ij ("GeneratedSchemaTypes") ?? "").Split (',') : null; }
+		/// <summary>Whether the inner provider answers catalog calls first (never here).</summary>
+		public ec eb () { return this; }
+		public bool i () { return false; }
+		public Sa Yn () { return types; }
+		/// <summary>Whether names are upper-cased.</summary>
+		public bool bK () { return false; }
+		/// <summary>The default catalog and schema.</summary>
+		public string jZ () { return "QuickBooks"; }
+		public string If () { return "QuickBooks"; }
+		public object Io () { return null; }
+		public WjB IB () { return this; }
+		public jjB[] IR () { return new jjB[] { new jjB (jZ ()) }; }
+		public jle[] II (string catalog) { return new jle[] { new jle (catalog, If (), null) }; }
+		public WjV aI (eP command) { return new Wji (jln.Default); }
+		public WjV aY (jlF fy) { return new Wji (jln.Default); }
+	}
+
+	/// <summary>What a command runs: its values (A), its kind (G: 1 a table statement, 4 a procedure call) and its statement (w).</summary>
+	internal class jlF {
+		private jDh<string, object> values;
+		private WZD statement;
+		public jlF (WZD statement) { this.statement = statement; }
+		public jDh<string, object> A () { return values; }
+		public void G (jDh<string, object> values) { this.values = values; }
+		public int G () { return statement.y () ? 4 : 1; }
+		public WZD w () { return statement; }
+	}
+
+	/// <summary>A command: SQL text made into a statement.</summary>
+	internal class eP {
+		private jlF fy;
+		public eP (string sql) { fy = new jlF (WZD.b (sql)); }
+		public jlF YY () { return fy; }
+	}
+
+	/// <summary>A command with a parameter source.</summary>
+	internal class eZ : eP {
+		private WaK source;
+		public eZ (string sql, WaK source) : base (sql) { this.source = source; }
+		public WaK G () { return source; }
+	}
+
+	internal abstract class WaK { }
+
+	/// <summary>A parameter source holding named parameters.</summary>
+	internal class Wqh : WaK {
+		private Wil parameters;
+		public Wqh (Wil parameters) { this.parameters = parameters; }
+		public Wil w () { return parameters; }
+	}
+
+	/// <summary>Named parameters of a procedure call.</summary>
+	internal class Wil : Dictionary<string, object> {
+		public Wil () : base (StringComparer.OrdinalIgnoreCase) { }
+	}
+
+	/// <summary>The values of a statement's parameter markers, in order.</summary>
+	internal class jlx {
+		internal object[] values;
+		public jlx (params object[] values) { this.values = values ?? new object[0]; }
+	}
+
+	/// <summary>
+	/// A statement's result: the columns (empty for INSERT/UPDATE/DELETE), the rows (values in column order, null for
+	/// SQL NULL) and the number of rows the statement changed (-1 for a query).
+	/// </summary>
+	internal class yj {
+		public List<jjT> Columns = new List<jjT> ();
+		public List<object[]> Rows = new List<object[]> ();
+		public int AffectedRows = -1;
+	}
+
+	/// <summary>Turns a table statement into script inputs: the values it names (its column values and its col = value criteria).</summary>
+	internal class WjF {
+		private ec connection;
+		private bool plain;
+		public WjF (ec connection) { this.connection = connection; }
+		public void aP (bool value) { plain = value; }
+
+		public lVj T (jlF fy, jlx args) {
+			lVj inputs = new lVj ();
+			WMZ statement = fy.w ().e ();
+			foreach (WKl item in statement.da ().G ())
+				if (item.value != null && item.r () != null) inputs.y (item.r (), item.h ().e (""));
+			AddCriteria (statement.@do (), inputs);
+			return inputs;
+		}
+
+		private static void AddCriteria (WKj e, lVj inputs) {
+			if (e is WKM && ((WKM) e).N () == WPZ.AND) { AddCriteria (((WKM) e).M (), inputs); AddCriteria (((WKM) e).V (), inputs); }
+			WKP c = e as WKP;
+			if (c != null && c.h () == WMj.EQUAL_TO && c.l () is WPy && c.G () is joa)
+				inputs.y (((WPy) c.l ()).r (), c.G ().dB ().e (""));
+		}
+	}
+
+	/// <summary>A named call with its inputs (a script run outside a statement).</summary>
+	internal class PT {
+		internal string name;
+		internal lVj inputs;
+		public static PT y (string name, lVj inputs) { return new PT { name = name, inputs = inputs }; }
+	}
+
+	/// <summary>The output rows of a script run outside a statement.</summary>
+	internal class WoG {
+		internal List<lua> rows = new List<lua> ();
+	}
+
+	/// <summary>The columns of a table, by name, as lSj reads them.</summary>
+	internal class Kh {
+		private jjT[] columns;
+		public Kh (jjT[] columns) { this.columns = columns; }
+		public int mj () { return columns.Length; }
+		public jjT l (int i) { return columns [i]; }
+		public bool i (string name) { return Find (name) != null; }
+		public jjT G (string name) { return Find (name); }
+		/// <summary>The qbXML property a column stands for (other:property, else its name).</summary>
+		public string y (string name) { jjT c = Find (name); return c == null ? name : (c.vY ("other:property") ?? c.Name); }
+		/// <summary>The data type code of a column.</summary>
+		public int D (string name) { jjT c = Find (name); return c == null ? 16 : c.MetaType; }
+		internal jjT Find (string name) {
+			foreach (jjT c in columns) if (string.Equals (c.Name, name, StringComparison.OrdinalIgnoreCase)) return c;
+			return null;
+		}
+	}
+}
+
+namespace rqo240H {
+	/// <summary>
+	/// The base of the script provider: the connection (blz), the inner provider (f), the script series (F) and the
+	/// script runner (Y), which runs a method block of a script: &lt;api:set attr value&gt; sets an input,
+	/// &lt;api:call op&gt; runs the operation the registry names and runs its body for each row the operation gives,
+	/// &lt;api:push/&gt; adds the current row to the result.
+	/// </summary>
+	internal abstract class Pq : Rq {
+		protected internal Rq f;
+		protected internal ec blz;
+		/// <summary>The size of a longvarchar column.</summary>
+		protected internal int bma = 2147483647;
+		private Pu series;
+
+		protected Pq (ec connection, Rq inner) {
+			blz = connection;
+			f = inner;
+			connection.session = new qK (this);
+		}
+
+		public Pu F () {
+			if (series == null) series = new Pu (blz.Ij ("Location") ?? Pu.DefaultLocation ());
+			return series;
+		}
+
+		/// <summary>The built-in tables.</summary>
+		public WT i () { return WT.S (); }
+
+		/// <summary>The schema generator (none: GenerateSchemaFiles is Never).</summary>
+		public Generator b () { return generator; }
+		private Generator generator = new Generator ();
+		internal class Generator {
+			public object y () { return null; }
+			public void T () { }
+			public void e () { }
+		}
+
+		/// <summary>Adds a name and its value to a property list.</summary>
+		public static void T (Wii<string> properties, string name, string value) {
+			properties.Add (name);
+			properties.Add (value);
+		}
+
+		/// <summary>The table or procedure a command names.</summary>
+		public static string N (jlF fy, int type) { return fy.w ().e ().b (); }
+
+		/// <summary>The canonical name of a script data type, or null when it has none.</summary>
+		public string ma (string dataType) { return WuM.Canonical (dataType); }
+
+		/// <summary>The statement type a script serves: 1 a table script, 4 a procedure script.</summary>
+		public int mo (lua scriptInfo) { return "rsd".Equals (scriptInfo.Wq ("info:scripttype")) ? 1 : 4; }
+
+		/// <summary>Checks the statement fits the script: a procedure script takes only a procedure call.</summary>
+		public void p (WZD statement, int type) {
+			if (type == 4 && !statement.y ())
+				throw new Tc ("CoreException", global::rqo240H.Ro.tg ("<{0}> is not a valid table.", statement.e ().b ()));
+		}
+
+		/// <summary>The inputs of a procedure call: its named values, then its parameters.</summary>
+		public lVj l (jlF fy, jlx args, Wil parameters) {
+			lVj inputs = new lVj ();
+			foreach (WKl item in fy.w ().e ().da ().G ()) {
+				string value = item.h ().e ("");
+				if (value != null) inputs.y (item.r (), value);
+			}
+			if (parameters != null)
+				foreach (var kv in parameters) inputs.y (kv.Key, kv.Value == null ? null : Convert.ToString (kv.Value, CultureInfo.InvariantCulture));
+			return inputs;
+		}
+
+		/// <summary>Runs the method of the script the statement needs and makes its result.</summary>
+		protected internal yj Y (eP command, jlF fy, jlx args, int options, string scriptName, lVj inputs) {
+			Pu scripts = F ();
+			PB fs = scripts.x (scriptName, Pu.f | Pu.U | Pu.R);
+			lGq script = scripts.D (fs);
+			WMZ statement = fy.w ().e ();
+			string name = N (fy, fy.G ());
+			string method = statement is WPe ? "POST" : statement is joR ? "MERGE" : statement is WPx ? "DELETE" : "GET";
+			llM block = script.Method (method);
+			if (block == null)
+				throw new Tc ("CoreException", global::rqo240H.Ro.tg ("The {0} method is not supported by <{1}>.", method, name));
+			lua input = WVM.T ();
+			foreach (var kv in blz.settings) input.oq (kv.Key, kv.Value);
+			llM info = script.Info ();
+			if (info != null)
+				foreach (llM e in info.children)
+					if (e.Tag == "input" && e.Attr ("default") != null) input.oq (e.Attr ("name"), e.Attr ("default"));
+			foreach (llM e in script.cyp.O (0).children)
+				if (e.F is lTW) input.oq (e.Attr ("attr"), Value (e.Attr ("value"), input, input));
+			if (inputs != null)
+				foreach (string key in inputs.Keys) input.oq (key, inputs.D (key) as string);
+			List<lua> rows = new List<lua> ();
+			Run (block, input, input, rows, fy);
+			yj result = new yj ();
+			if (fy.G () == 4) {
+				foreach (jlS p in UI (null, null, name))
+					if (p.ParamType != "IN") result.Columns.Add (new jjT (result.Columns.Count, blz.jZ (), blz.If (), name, p.Name, WuM.p (p.DataType), WuM.p (p.DataType), 2000, 0, 0, false, false, false, true, true, false, false, p.Description, null, null));
+			} else if (method == "GET") {
+				jjT[] columns = d (null, null, name, null);
+				foreach (WKl item in statement.da ().G ()) {
+					if (item is joF) {
+						foreach (jjT c in columns) if (!c.qH ()) result.Columns.Add (c);
+					} else if (item is WKG) {
+						result.Columns.Add (new jjT (result.Columns.Count, blz.jZ (), blz.If (), name, item.r (), 11, 11, 10, 10, 0, false, false, false, false, true, false, false, item.r (), null, null));
+					} else {
+						jjT found = new Kh (columns).G (item.r ());
+						if (found == null) throw new Tc ("CoreException", global::rqo240H.Ro.tg ("Invalid column name: {0}.", item.r ()));
+						result.Columns.Add (found);
+					}
+				}
+			} else {
+				result.AffectedRows = rows.Count;
+				return result;
+			}
+			foreach (lua row in rows) {
+				object[] values = new object[result.Columns.Count];
+				for (int i = 0; i < values.Length; i++) values [i] = row.Wq (result.Columns [i].Name);
+				result.Rows.Add (values);
+			}
+			if (statement.limit >= 0 && result.Rows.Count > statement.limit) result.Rows.RemoveRange (statement.limit, result.Rows.Count - statement.limit);
+			return result;
+		}
+
+		private void Run (llM block, lua input, lua item, List<lua> rows, jlF fy) {
+			foreach (llM e in block.children) {
+				if (e.F is lTW) {
+					item.oq (e.Attr ("attr"), Value (e.Attr ("value"), item, input));
+				} else if (e.Tag == "api:push") {
+					rows.Add (item);
+				} else if (e.Tag == "api:call") {
+					string op = e.Attr ("op");
+					MM operation = lax.dif.e (op);
+					if (operation == null)
+						throw new Tc ("CoreException", global::rqo240H.Ro.tg ("The operation {0} is not known.", op));
+					lua callInput = WVM.T ();
+					global::rqo240H.Ro.ai (item, callInput, false);
+					llM body = e;
+					foreach (lua row in Call (operation, callInput, fy)) {
+						global::rqo240H.Ro.ai (callInput, row, false);
+						Run (body, input, row, rows, fy);
+					}
+				}
+			}
+		}
+
+		/// <summary>A script value: text, or [name | def(x)] for an attribute of the row (or the input) with a default.</summary>
+		internal static string Value (string text, lua item, lua input) {
+			if (text == null || !text.StartsWith ("[") || !text.EndsWith ("]")) return text;
+			string[] parts = text.Substring (1, text.Length - 2).Split ('|');
+			string name = parts [0].Trim ();
+			string value = item.Wq (name);
+			if (value == null && input != item) value = input.Wq (name);
+			for (int i = 1; i < parts.Length && value == null; i++) {
+				string formatter = parts [i].Trim ();
+				if (formatter.StartsWith ("def(") && formatter.EndsWith (")")) value = formatter.Substring (4, formatter.Length - 5).Trim ('\'', '"');
+			}
+			return value;
+		}
+
+		/// <summary>Runs an operation with its input and gives the rows it writes.</summary>
+		internal List<lua> Call (MM operation, lua input, jlF fy) {
+			llT context = new llT (input);
+			context.Wk ("connection", blz);
+			context.Wk ("statement", fy.w ());
+			if (fy.G () == 1) context.Wk ("table", new Kh (d (null, null, N (fy, 1), null)));
+			operation.mU (context);
+			return context.Rows ();
+		}
+	}
+}

@@ -1,0 +1,69 @@
+namespace rqo240H {
+/// <summary>
+/// The values of the connection properties, set by d() and L(name, value), read by R and Y.
+/// </summary>
+internal sealed partial class QuickBooksConnectionProperties {
+  private string yk;
+  private bool ym;
+  private int h;
+  private string D;
+  private string y;
+  private string H;
+  private string A;
+  private bool ys;
+  private string yt;
+  private int x;
+  private string s;
+  private bool o;
+  private string yw;
+  private string t;
+  private string c;
+  private bool S;
+  private string Q;
+  private int T;
+  private string n;
+  private string za;
+  private string l;
+  private bool k;
+  private bool q;
+  private bool zb;
+  private int zc;
+  private string zd;
+  private string m;
+  private string V;
+  private bool p;
+  private bool ze;
+  private string w;
+  private bool zf;
+  private int U;
+  private int M;
+  private string zg;
+  private int K;
+  private bool zh;
+  private string u;
+  private int C;
+  private string G;
+  private string P;
+  private bool b;
+  private string zi;
+  private string e;
+  private int zj;
+  private string zk;
+  private string z;
+  private string Dj;
+  private string DD;
+  private string Dy;
+  private bool X;
+  private string DH;
+  private string DA;
+  private string DB;
+  private int zl;
+  private bool W;
+  private string Ds;
+  private string Do;
+  private string Dt;
+  private bool zm;
+  private string Dc;
+  private string DQ;
+}
+}

@@ -1,0 +1,13 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// The events a transport reports to its owner: a status text, and the server certificate to
+	/// accept (accept[0] set to true accepts it).
+	/// </summary>
+	internal interface WM
+	{
+		void m(string text);
+
+		void f(byte[] certificate, string subject, string issuer, string status, bool[] accept);
+	}
+}

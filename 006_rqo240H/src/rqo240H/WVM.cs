@@ -1,0 +1,8 @@
+namespace rqo240H {
+  /// <summary>Makes the attribute bags (operation inputs and rows).</summary>
+  internal static class WVM {
+    public static lua T() {
+      return new luS();
+    }
+  }
+}

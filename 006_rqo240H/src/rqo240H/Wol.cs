@@ -1,0 +1,8 @@
+namespace rqo240H {
+  /// <summary>
+  /// Receives the rows of an operation run through llT.jc, one call a row.
+  /// </summary>
+  internal interface Wol {
+    void aU(lua row);
+  }
+}

@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+
+namespace rqo240H {
+  /// <summary>A map: l(key) gets (default when absent), l(key, value) puts, h counts, T walks the keys.</summary>
+  internal class jDh<K, V> : Dictionary<K, V> {
+    public V l(K key) {
+      V value;
+      TryGetValue(key, out value);
+      return value;
+    }
+
+    public void l(K key, V value) {
+      this[key] = value;
+    }
+
+    public int h() {
+      return Count;
+    }
+
+    public lTP T() {
+      return new lTP(new List<K>(Keys));
+    }
+  }
+}

@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+
+namespace rqo240H {
+	// Catalog rows that WVD returns (tables, columns, procedures, parameters, catalogs, schemas)
+	// and the provider capabilities it asks about.
+
+	internal enum jjS { SupportsCatalogs, SupportsSchemas, GeneratedSchemaTypes, ProceduresInRequestedSchema, PlainExecution, ValidateStoredProcedureParameters }
+
+	/// <summary>Extra name/value properties, kept as a flat name, value, name, value list.</summary>
+	internal abstract class jjA {
+		internal Wii<string> other;
+		public string vY (string key) {
+			if (other != null)
+				for (int i = 0; i + 1 < other.Count; i += 2)
+					if (string.Equals (other [i], key, StringComparison.OrdinalIgnoreCase)) return other [i + 1];
+			return null;
+		}
+	}
+
+	/// <summary>A table (SQLTables row).</summary>
+	internal class jlM : jjA {
+		public string Catalog, Schema, Name, Type, Properties, Description;
+		public bool Hidden;
+		public jlM (string catalog, string schema, string name, string type, string properties, string description, bool hidden, Wii<string> other) {
+			Catalog = catalog; Schema = schema; Name = name; Type = type; Properties = properties; Description = description; Hidden = hidden; this.other = other;
+		}
+		public string F () { return Catalog; }
+		public string e () { return Schema; }
+		public string b () { return Name; }
+	}
+
+	/// <summary>A column (SQLColumns row). SqlType and MetaType are WuM codes; WuM.O gives the ODBC type.</summary>
+	internal class jjT : jjA {
+		public int Ordinal, SqlType, MetaType, Size, Precision, Scale;
+		public string Catalog, Schema, Table, Name, Description, References;
+		public bool IsGenerated, IsPrimaryKey, IsNullable, IsReadOnly, IsKey;
+		public jjT (int ordinal, string catalog, string schema, string table, string name, int sqlType, int metaType, int size, int precision, int scale,
+				bool isGenerated, bool isPrimaryKey, bool unused1, bool isNullable, bool isReadOnly, bool isKey, bool unused2, string description, string references, Wii<string> other) {
+			Ordinal = ordinal; Catalog = catalog; Schema = schema; Table = table; Name = name; SqlType = sqlType; MetaType = metaType; Size = size;
+			Precision = precision; Scale = scale; IsGenerated = isGenerated; IsPrimaryKey = isPrimaryKey; IsNullable = isNullable; IsReadOnly = isReadOnly;
+			IsKey = isKey; Description = description; References = references; this.other = other;
+		}
+		public string V () { return Catalog; }
+		public string N () { return Schema; }
+		public string y () { return Table; }
+		public string e () { return Name; }
+		public int M () { return Ordinal; }
+		/// <summary>True for a pseudo column (a script input that is not sent back as data).</summary>
+		public bool qH () { return "true".Equals (vY ("IsPseudoColumn")); }
+	}
+
+	/// <summary>A stored procedure (SQLProcedures row).</summary>
+	internal class jla : jjA {
+		public string Catalog, Schema, Name, Type, Description;
+		public bool Hidden;
+		public jla (string catalog, string schema, string name, string type, bool hidden, string description, Wii<string> other) {
+			Catalog = catalog; Schema = schema; Name = name; Type = type; Hidden = hidden; Description = description; this.other = other;
+		}
+	}
+
+	/// <summary>A procedure parameter or result column (SQLProcedureColumns row).</summary>
+	internal class jlS : jjA {
+		public string Catalog, Schema, Procedure, Name, ParamType, DataType, ColumnSize, DefaultValue, Description;
+		public bool IsNullable, Required;
+		public int Ordinal;
+	}
+
+	/// <summary>A catalog.</summary>
+	internal class jjB {
+		private string name;
+		public jjB (string name) { this.name = name; }
+		public string Bj () { return name; }
+	}
+
+	/// <summary>A schema of a catalog.</summary>
+	internal class jle {
+		private string catalog, schema, description;
+		public jle (string catalog, string schema, string description) { this.catalog = catalog; this.schema = schema; this.description = description; }
+		public string r () { return catalog; }
+		public string e () { return schema; }
+		public static jle u (jle source, string catalog, string schema) { return new jle (catalog, schema, source.description); }
+	}
+
+	/// <summary>Key, index and privilege rows, served only by an inner provider.</summary>
+	internal class jlh { }
+	internal class jjP { }
+	internal class jlj { }
+
+	/// <summary>A set of procedures: T adds, mI sorts by name, ma lists.</summary>
+	internal class WiW {
+		private List<jla> items = new List<jla> ();
+		public void T (jla item) { items.Add (item); }
+		public void mI () { items.Sort ((a, b) => string.Compare (a.Name, b.Name, StringComparison.OrdinalIgnoreCase)); }
+		public Wii<jla> ma () { Wii<jla> list = new Wii<jla> (); list.AddRange (items); return list; }
+	}
+
+	/// <summary>A set of tables: T adds, mI sorts by name, ma lists, h gives an array.</summary>
+	internal class Win {
+		private List<jlM> items = new List<jlM> ();
+		public void T (jlM item) { items.Add (item); }
+		public void mI () { items.Sort ((a, b) => string.Compare (a.Name, b.Name, StringComparison.OrdinalIgnoreCase)); }
+		public Wii<jlM> ma () { Wii<jlM> list = new Wii<jlM> (); list.AddRange (items); return list; }
+		public jlM[] h () { return items.ToArray (); }
+	}
+
+	internal enum jln { Default }
+
+	/// <summary>The kind of table a statement is on.</summary>
+	internal abstract class WjV { }
+
+	internal class Wji : WjV {
+		internal jln kind;
+		public Wji (jln kind) { this.kind = kind; }
+	}
+
+	/// <summary>Tells the table kind of a command.</summary>
+	internal interface WjB {
+		WjV aI (eP command);
+		WjV aY (jlF fy);
+	}
+
+	/// <summary>Cache calls of a provider.</summary>
+	internal interface FF {
+		yj Ym (string name);
+		yj Ya (string name);
+		void Yo (string name);
+		void Yt (jlM table);
+		void Lt (jou parm, jjT[] cols);
+		void YW ();
+		void Yc ();
+		void Yv (jou table);
+	}
+
+	/// <summary>Marks a provider that serves scripts.</summary>
+	internal interface Fq { }
+
+	/// <summary>Execute option bits.</summary>
+	internal static class MV {
+		/// <summary>True when the options ask for the user variables to stay unresolved.</summary>
+		public static bool F (int options) { return (options & 1) != 0; }
+	}
+
+	/// <summary>Script-listing switches.</summary>
+	internal class bly {
+		private static bly instance = new bly ();
+		public static bly IH () { return instance; }
+		/// <summary>True when .rsb procedures are not listed.</summary>
+		public bool y () { return false; }
+	}
+}

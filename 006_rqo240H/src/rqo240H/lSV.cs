@@ -1,0 +1,15 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// The events a session reports to the component that owns it: log lines, warnings and the
+	/// request text, besides the transport events of WM.
+	/// </summary>
+	internal interface lSV : WM
+	{
+		void a(int level, string message);
+
+		void tt(int code, string message);
+
+		void St(string text);
+	}
+}

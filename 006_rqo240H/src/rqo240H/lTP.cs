@@ -1,0 +1,28 @@
+using System.Collections;
+
+namespace rqo240H {
+  /// <summary>Walks a collection: Hf tells whether an item is left, SZ gives it.</summary>
+  internal class lTP {
+    private readonly IEnumerator e;
+    private bool ready;
+    private bool more;
+
+    public lTP(IEnumerable items) {
+      e = items.GetEnumerator();
+    }
+
+    public bool Hf() {
+      if (!ready) {
+        more = e.MoveNext();
+        ready = true;
+      }
+      return more;
+    }
+
+    public object SZ() {
+      Hf();
+      ready = false;
+      return e.Current;
+    }
+  }
+}

@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace rqo240H {
+	/// <summary>The message (F) and status code (A) of an error.</summary>
+	internal static class liR {
+		public static string F (Exception ex) { return global::rqo240H.Ro.qj (ex); }
+		public static int A (Exception ex) {
+			int code;
+			return ex.Data.Contains ("code") && int.TryParse (Convert.ToString (ex.Data ["code"]), out code) ? code : 500;
+		}
+	}
+
+	/// <summary>
+	/// The base of the SQL statement executors (INSERT lan, SELECT, UPDATE, DELETE) and of the schema procedures:
+	/// reads the operation's input (dib), the connection (dic), the statement (P) and the object it works on (W the
+	/// object type, did the object name, die the line item), builds the request with lSj, runs the qb… operation the
+	/// registry (dif) names and writes back the records it returns.
+	/// </summary>
+	internal partial class lax {
+		protected internal llT o;
+		protected internal lua dib;
+		protected internal FD dic;
+		protected internal WZD P;
+		protected internal string W = "";
+		protected internal string did = "";
+		protected internal string die = "";
+		protected internal lTF i = new lTF ();
+		protected internal Records q = new Records ();
+		protected internal int affected;
+		/// <summary>The line of a line item id (the part after |).</summary>
+		protected internal string a;
+
+		/// <summary>The open queries (query id → connection string).</summary>
+		internal static Queries n = new Queries ();
+
+		internal class Records : List<object> {
+			public int h () { return Count; }
+			public object p (int index) { return this [index]; }
+		}
+
+		internal class Queries : Dictionary<string, string> {
+			public lTP M () { List<object> keys = new List<object> (); foreach (string k in Keys) keys.Add (k); return new lTP (keys); }
+			public string D (string key) { string v; return TryGetValue (key, out v) ? v : null; }
+		}
+
+		/// <summary>Reads the connection and a copy of the input.</summary>
+		protected internal void D (llT c) {
+			o = c;
+			dic = (FD) c.Wk ("connection");
+			dib = c.SI ();
+			global::rqo240H.Ro.ai (c.SR (), dib, false);
+		}
+
+		/// <summary>Reads the statement and the object the script names.</summary>
+		protected internal void s (llT c) {
+			P = (WZD) c.Wk ("statement");
+			W = global::rqo240H.Ro.uo (dib.Wq ("objecttype"), "");
+			did = global::rqo240H.Ro.uo (dib.Wq ("objectname"), "");
+			die = global::rqo240H.Ro.uo (dib.Wq ("lineitemname"), "");
+		}
+
+		/// <summary>Adds the connection settings the session needs.</summary>
+		protected internal void y (llT c) {
+			laS.M (c, dib);
+		}
+
+		/// <summary>A request builder for the statement's table.</summary>
+		protected internal lSj A (llT c) {
+			lSj builder = new lSj ();
+			builder.djd = dic;
+			builder.r ((Kh) c.Wk ("table"));
+			builder.F (P.e ().b ());
+			builder.y (dib.Wq ("customfieldformat"));
+			builder.K (global::rqo240H.Ro.uo (dib.Wq ("aggregatecolumns"), ""));
+			builder.b (global::rqo240H.Ro.uo (dib.Wq ("childtables"), ""));
+			builder.l (global::rqo240H.Ro.uo (dib.Wq ("childkeys"), ""));
+			builder.A (global::rqo240H.Ro.uo (dib.Wq ("indexedprefixes"), ""));
+			return builder;
+		}
+
+		/// <summary>Sets the id of the record (and the line, for an id of the form record|line).</summary>
+		protected internal void O (string id) {
+			string[] parts = id.Split ('|');
+			dib.oq ("id", parts [0]);
+			if (parts.Length > 1) a = parts [1];
+		}
+
+		/// <summary>Sets the action of the line item rows of the input.</summary>
+		protected internal void V (lua input, string action) {
+			input.jX (l (die), action, 0);
+		}
+
+		/// <summary>Keeps the number of records the statement changed.</summary>
+		protected internal void V (int count) {
+			affected = count;
+		}
+
+		/// <summary>
+		/// Writes each returned record as a row of the table: a column takes the record value named by its property
+		/// without the object part (CustomerRet_BillAddress_City reads BillAddress_City), else the value of its own name.
+		/// </summary>
+		protected internal void K () {
+			Kh table = o.Wk ("table") as Kh;
+			foreach (object item in q) {
+				lGG record = (lGG) item;
+				if (table == null) {
+					foreach (var kv in record.values) o.aZ (kv.Key, kv.Value);
+				} else {
+					for (int n = 0; n < table.mj (); n++) {
+						jjT column = table.l (n);
+						string property = table.y (column.Name);
+						string key = property.IndexOf ('_') > 0 ? property.Substring (property.IndexOf ('_') + 1) : property;
+						o.aZ (column.Name, record.y (key) ?? record.y (key + "#") ?? record.y (column.Name));
+					}
+				}
+				o.SY ();
+			}
+		}
+
+		/// <summary>Writes the returned records of an object with child tables.</summary>
+		protected internal void w () { K (); }
+
+		/// <summary>Writes the returned records of a line item; gives the next page mark (rows@next) of the last one.</summary>
+		protected internal string b (string lineItem, bool all) {
+			K ();
+			return q.Count == 0 ? null : ((lGG) q [q.Count - 1]).y ("rows@next");
+		}
+
+		/// <summary>Writes the returned records of a collection.</summary>
+		protected internal void w (string collection) { K (); }
+
+		/// <summary>Passes an error of the statement on to the caller.</summary>
+		protected internal static void e (Tc ex) {
+			throw new iG (ex);
+		}
+
+		/// <summary>The column prefix of an object name: Customer gives customer.</summary>
+		protected internal static string x (string objectName) {
+			return (objectName ?? "").ToLowerInvariant ();
+		}
+
+		/// <summary>The action column of a line item or key column: ItemLine or ItemLineId gives itemlineaction.</summary>
+		protected internal static string l (string key) {
+			if (global::rqo240H.Ro.bo (key)) return "";
+			key = key.ToLowerInvariant ();
+			if (key.EndsWith ("id")) key = key.Substring (0, key.Length - 2);
+			return key + "action";
+		}
+
+		/// <summary>Replaces the first occurrence of a text.</summary>
+		protected internal static string A (string text, string find, string replacement) {
+			int at = text.IndexOf (find, StringComparison.Ordinal);
+			return at < 0 ? text : text.Substring (0, at) + replacement + text.Substring (at + find.Length);
+		}
+
+		/// <summary>A date value as qbXML writes it (yyyy-MM-dd).</summary>
+		protected internal static string u (string value) {
+			DateTime d;
+			return DateTime.TryParse (value, CultureInfo.InvariantCulture, DateTimeStyles.None, out d) ? d.ToString ("yyyy-MM-dd", CultureInfo.InvariantCulture) : value;
+		}
+
+		/// <summary>A date and time value as qbXML writes it (yyyy-MM-ddTHH:mm:ss).</summary>
+		protected internal static string G (string value) {
+			DateTime d;
+			return DateTime.TryParse (value, CultureInfo.InvariantCulture, DateTimeStyles.None, out d) ? d.ToString ("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) : value;
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+
+namespace rqo240H {
+	/// <summary>A result record: its values by name (y).</summary>
+	internal class lGG {
+		internal List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>> ();
+		public string y (string name) {
+			foreach (var kv in values) if (string.Equals (kv.Key, name, StringComparison.OrdinalIgnoreCase)) return kv.Value;
+			return null;
+		}
+	}
+
+	/// <summary>A row an operation writes, as another operation's Wol gets it: V() gives its values as a record.</summary>
+	internal class luS : lua {
+		public lGG V () {
+			lGG record = new lGG ();
+			foreach (string name in Sv ()) record.values.Add (new KeyValuePair<string, string> (name, Wq (name)));
+			return record;
+		}
+	}
+}

@@ -1,0 +1,74 @@
+using System;
+
+namespace rqo240H {
+	/// <summary>Statement helpers of the SQL engine (other parts add their own members in their partial file).</summary>
+	internal static partial class qB {
+		/// <summary>The column of a table, or null.</summary>
+		public static jjT s (string name, Kh table) { return table.G (name); }
+
+		/// <summary>The value a column list gives the named column, or null.</summary>
+		public static string eF (WKh<WKl> columns, string name) {
+			foreach (WKl item in columns.G ())
+				if (string.Equals (item.r (), name, StringComparison.OrdinalIgnoreCase)) return item.h ().e ("");
+			return null;
+		}
+
+		/// <summary>The columns an UPDATE sets to NULL, comma separated.</summary>
+		public static string E (joR statement) {
+			string names = "";
+			foreach (WKl item in statement.da ().G ())
+				if (item.h ().u () == joS.NULL) names += (names.Length > 0 ? "," : "") + item.r ();
+			return names;
+		}
+
+		/// <summary>The select columns that call the function (e.g. COUNT).</summary>
+		public static Wii<string> F (string function, WMZ statement) {
+			Wii<string> names = new Wii<string> ();
+			foreach (WKl item in statement.da ().G ())
+				if (item is WKG && string.Equals (item.r (), function, StringComparison.OrdinalIgnoreCase)) names.Add (item.r ());
+			return names;
+		}
+
+		/// <summary>Writes the count under each count column of the current row.</summary>
+		public static void u (Wii<string> columns, string count, llT context) {
+			foreach (string name in columns) context.aZ (name, count);
+		}
+
+		/// <summary>Binds the parameter values to the statement's parameter markers, in order.</summary>
+		public static void A (WZD statement, jlx args, object variables) {
+			if (args == null) return;
+			for (int i = 0; i < statement.J () && i < args.values.Length; i++) statement.L (i, args.values [i]);
+		}
+
+		/// <summary>True when the command carries no statement values (a script run on its own).</summary>
+		public static bool eb (ec connection, jlF fy) { return fy.w () == null; }
+
+		/// <summary>True for a stored procedure call.</summary>
+		public static bool ee (jlF fy, ec connection) { return fy.w ().y (); }
+
+		/// <summary>The size attributes a schema file writes for a type: columnsize, or precision and scale.</summary>
+		public static string G (int type, int size, int precision, int scale) {
+			if (type == 7) return " precision=\"" + precision + "\" scale=\"" + scale + "\" ";
+			if (type == 16) return " columnsize=\"" + size + "\" ";
+			return " ";
+		}
+	}
+
+	/// <summary>The connection as the operations see it (Wk("connection")): its settings by name.</summary>
+	internal partial class FD {
+		internal System.Collections.Generic.Dictionary<string, string> settings = new System.Collections.Generic.Dictionary<string, string> (StringComparer.OrdinalIgnoreCase);
+
+		internal qK session;
+
+		/// <summary>The query session of the connection.</summary>
+		public qK Ig () { return session; }
+
+		/// <summary>A setting, or null.</summary>
+		public string Ij (string name) { string v; return settings.TryGetValue (name, out v) ? v : null; }
+
+		public bool RZ (string name, bool defaultValue) {
+			string v = Ij (name);
+			return string.IsNullOrEmpty (v) ? defaultValue : (v.Equals ("true", StringComparison.OrdinalIgnoreCase) || v == "1");
+		}
+	}
+}

@@ -1,0 +1,14 @@
+using System.Collections;
+
+namespace rqo240H {
+  /// <summary>A list: y(n) cuts it to n items, G(item, n) sets item n.</summary>
+  internal class uGy : ArrayList {
+    public void y(int count) {
+      RemoveRange(count, Count - count);
+    }
+
+    public void G(object item, int index) {
+      this[index] = item;
+    }
+  }
+}

@@ -1,0 +1,27 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// One attribute of a parsed element: its name and its value as written (entities kept).
+	/// </summary>
+	internal sealed class unB
+	{
+		private readonly string name;
+		private readonly string value;
+
+		internal unB(string name, string value)
+		{
+			this.name = name;
+			this.value = value;
+		}
+
+		public string G()
+		{
+			return name;
+		}
+
+		public string e()
+		{
+			return value;
+		}
+	}
+}

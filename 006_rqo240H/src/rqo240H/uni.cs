@@ -1,0 +1,38 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// One element of a parsed document: where it stands in the text (hem..hen the whole element,
+	/// heo..n its content), its attributes (unB), its child elements and its decoded text.
+	/// </summary>
+	internal sealed class uni
+	{
+		internal int hem, hen, heo, n;
+		internal uGy hej = new uGy();
+		internal uGy children = new uGy();
+		internal uni parent;
+		private readonly string name;
+		internal System.Text.StringBuilder text = new System.Text.StringBuilder();
+
+		internal uni(string name, uni parent)
+		{
+			this.name = name;
+			this.parent = parent;
+		}
+
+		public string u()
+		{
+			return name;
+		}
+
+		/// <summary>The number of child elements.</summary>
+		public int M()
+		{
+			return children.Count;
+		}
+
+		public string WG()
+		{
+			return text.ToString();
+		}
+	}
+}

@@ -1,0 +1,122 @@
+using System;
+using System.Collections;
+using System.Text;
+
+namespace App.Networking
+{
+	/// <summary>
+	/// The library's list: an ArrayList under the member names its callers use (X add, Q count,
+	/// m/b get, n insert, k remove at, L last item, P empty). The same list stands in
+	/// Codec/___.cs (TrackedArrayList) and Hashing/masterpieceC.cs (ItemList) under other names.
+	/// </summary>
+	internal class DataBuffer : ArrayList
+	{
+		public DataBuffer() { }
+		public DataBuffer(int capacity) : base(capacity) { }
+
+		internal void X(object value) { Add(value); }
+		internal int Q() { return base.Count; }
+		internal new int Count() { return base.Count; }
+		internal int GetCount() { return base.Count; }
+		internal object m(int index) { return this[index]; }
+		internal object b(int index) { return this[index]; }
+		internal object GetItem(int index) { return this[index]; }
+		internal object Item(int index) { return this[index]; }
+		internal object ItemAt(int index) { return this[index]; }
+		internal void n(object value, int index) { base.Insert(index, value); }
+		internal void Insert(object value, int index) { base.Insert(index, value); }
+		internal void k(int index) { RemoveAt(index); }
+		internal void Remove(int index) { RemoveAt(index); }
+		internal void RemoveItem(int index) { RemoveAt(index); }
+		internal object L() { return this[base.Count - 1]; }
+		internal bool P() { return base.Count == 0; }
+	}
+
+	/// <summary>The list of strings (the same list as DataBuffer).</summary>
+	internal sealed class StringList : DataBuffer
+	{
+	}
+
+	/// <summary>The list of listeners and values QbSession keeps (the same list as DataBuffer).</summary>
+	internal sealed class EventListener : DataBuffer
+	{
+	}
+
+	/// <summary>A StringBuilder under the names its callers use: yf append, U append a code point, r text, w length.</summary>
+	internal sealed class TextBuilder
+	{
+		private readonly StringBuilder text;
+
+		public TextBuilder() { text = new StringBuilder(); }
+		public TextBuilder(int capacity) { text = new StringBuilder(capacity); }
+		public TextBuilder(string value) { text = new StringBuilder(value); }
+
+		internal void yf(string value) { text.Append(value); }
+		internal void yf(char value) { text.Append(value); }
+		internal void yf(object value) { text.Append(value is byte[] ? ByteUtil.Jr((byte[])value) : value); }
+		internal void Append(char value) { text.Append(value); }
+		internal void U(int codePoint) { text.Append(char.ConvertFromUtf32(codePoint)); }
+		internal string r() { return text.ToString(); }
+		internal string GetText() { return text.ToString(); }
+		internal byte[] c() { return ByteUtil.JP(text.ToString()); }
+		internal int w() { return text.Length; }
+		public override string ToString() { return text.ToString(); }
+	}
+
+	/// <summary>
+	/// One "Name[index]=value" config line: a get when there is no '=', a set otherwise. The
+	/// library reads it under three sets of names (w/F/D/Q/r…, Matches/IsQuery/GetBool…,
+	/// NameIs/IsGet/GetBoolean…).
+	/// </summary>
+	internal sealed class ConfigProperty
+	{
+		private readonly string name;
+		private readonly string index;
+		private readonly string value;
+
+		public ConfigProperty(string text)
+		{
+			int equals = text.IndexOf('=');
+			name = (equals < 0 ? text : text.Substring(0, equals)).Trim();
+			value = equals < 0 ? null : text.Substring(equals + 1);
+			index = "";
+			int open = name.IndexOf('[');
+			if (open >= 0 && name.EndsWith("]"))
+			{
+				index = name.Substring(open + 1, name.Length - open - 2);
+				name = name.Substring(0, open);
+			}
+		}
+
+		internal bool w(string other) { return string.Equals(name, other, StringComparison.OrdinalIgnoreCase); }
+		internal bool Matches(string other) { return w(other); }
+		internal bool NameIs(string other) { return w(other); }
+		internal bool Is(string other) { return w(other); }
+		internal string n() { return name; }
+		internal string GetName() { return name; }
+		internal int w() { return index.Length == 0 ? -1 : int.Parse(index); }
+		internal string X() { return index; }
+
+		internal bool F() { return value == null; }
+		internal bool IsQuery() { return F(); }
+		internal bool IsGet() { return F(); }
+
+		internal string r() { return value; }
+		internal string S() { return value; }
+		internal string GetString() { return value; }
+		internal string GetRaw() { return value; }
+		internal string GetValue() { return value; }
+		internal string StringValue() { return value; }
+		internal bool D() { string v = value.Trim(); return v.Equals("true", StringComparison.OrdinalIgnoreCase) || v == "1"; }
+		internal bool GetBool() { return D(); }
+		internal bool GetBoolean() { return D(); }
+		internal bool GetBoolValue() { return D(); }
+		internal bool BoolValue() { return D(); }
+		internal int Q() { return int.Parse(value.Trim()); }
+		internal int GetInt() { return Q(); }
+		internal int GetInt32() { return Q(); }
+		internal int GetIntValue() { return Q(); }
+		internal int IntValue() { return Q(); }
+		internal long k() { return long.Parse(value.Trim()); }
+	}
+}

@@ -1,0 +1,369 @@
+// Stand-in for QuickBooks (desktop and Point of Sale) and its Remote Connector server, which are host
+// programs not in the tree. It listens on 127.0.0.1 at the port given on its command line or in the
+// connector's config file (`/configfile <path>`, the INI text of nsoftware/ZenviRio/Configs: [options]
+// Port, LocalAuth; one section per user with Password), checks the user and password of each HTTP
+// POST (Basic), answers the connector's interaction codes (X-AcctSyncInteractionType) and answers the
+// qbXML / qbposXML requests from records it keeps in memory: XAddRq stores, XQueryRq returns, XModRq
+// changes, ListDelRq/TxnDelRq remove; anything else gets an error status.
+// `/service state|start|stop` act on a copy of itself started in the background (pid in a file).
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Xml;
+using System.Xml.Linq;
+
+namespace QuickBooksStandIn
+{
+	public static class Program
+	{
+		static readonly HashSet<string> TxnTypes = new HashSet<string>(("ARRefundCreditCard Bill BillPaymentCheck BillPaymentCreditCard BuildAssembly Charge Check " +
+			"CreditCardCharge CreditCardCredit CreditMemo Deposit Estimate InventoryAdjustment Invoice ItemReceipt JournalEntry PurchaseOrder " +
+			"ReceivePayment SalesOrder SalesReceipt SalesTaxPaymentCheck TimeTracking Transfer TransferInventory VehicleMileage VendorCredit " +
+			"Voucher TransferSlip InventoryCostAdjustment InventoryQtyAdjustment").Split(' '));
+		static readonly Dictionary<string, string> Users = new Dictionary<string, string>();
+		static readonly Dictionary<string, List<XElement>> Records = new Dictionary<string, List<XElement>>();
+		static readonly Dictionary<string, Queue<XElement>> Iterators = new Dictionary<string, Queue<XElement>>();
+		static readonly object Gate = new object();
+		static int counter;
+		static string companyFile = "C:\\QuickBooks\\Company.qbw";
+
+		static string PidFile { get { return Path.Combine(Path.GetTempPath(), "QuickBooksStandIn.pid"); } }
+
+		public static int Main(string[] args)
+		{
+			int port = 8166;
+			string configFile = null;
+			Microsoft.Win32.RegistryKey registry = null;
+			for (int i = 0; i < args.Length; i++)
+			{
+				string a = args[i].ToLowerInvariant();
+				if (a == "/service" && i + 1 < args.Length) return Service(args[i + 1].ToLowerInvariant(), args);
+				if (a == "/configfile" && (i + 1 == args.Length || args[i + 1].Equals("hkcu", StringComparison.OrdinalIgnoreCase)))
+					registry = ++i < args.Length ? Microsoft.Win32.Registry.CurrentUser : Microsoft.Win32.Registry.LocalMachine;
+				else if (a == "/configfile" && i + 1 < args.Length) configFile = args[++i];
+				else if (a == "/user" && i + 2 < args.Length) { Users[args[i + 1]] = args[i + 2]; i += 2; }
+				else if (a == "/companyfile" && i + 1 < args.Length) companyFile = args[++i];
+				else int.TryParse(args[i], out port);
+			}
+			if (configFile != null) port = ReadConfig(configFile, port);
+			if (registry != null) port = ReadRegistry(registry, port);
+			var listener = new HttpListener();
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			Console.WriteLine("QuickBooks stand-in listening on http://127.0.0.1:" + port + "/");
+			while (true)
+			{
+				var context = listener.GetContext();
+				try { Answer(context); }
+				catch (Exception ex) { Console.Error.WriteLine(ex); try { context.Response.Abort(); } catch (Exception) { } }
+			}
+		}
+
+		/// <summary>The connector's config text: [options] Port and LocalAuth (password of \localuser\), then one section per user.</summary>
+		static int ReadConfig(string path, int port)
+		{
+			string section = "options";
+			foreach (string raw in File.ReadAllLines(path))
+			{
+				string line = raw.Trim();
+				if (line.Length == 0 || line.StartsWith(";")) continue;
+				if (line.StartsWith("[") && line.EndsWith("]")) { section = line.Substring(1, line.Length - 2).Trim(); continue; }
+				int eq = line.IndexOf('=');
+				if (eq <= 0) continue;
+				string key = line.Substring(0, eq).Trim(), value = line.Substring(eq + 1).Trim();
+				if (section.Equals("options", StringComparison.OrdinalIgnoreCase))
+				{
+					if (key.Equals("Port", StringComparison.OrdinalIgnoreCase)) port = int.Parse(value);
+					else if (key.Equals("LocalAuth", StringComparison.OrdinalIgnoreCase)) Users["\\localuser\\"] = value;
+				}
+				else if (key.Equals("Password", StringComparison.OrdinalIgnoreCase)) Users[section] = value;
+				else if (key.Equals("CompanyFile", StringComparison.OrdinalIgnoreCase) && value.Length > 0) companyFile = value;
+			}
+			return port;
+		}
+
+		/// <summary>
+		/// The settings the connector application saved (`/configfile [hkcu]`, as it starts the server): SOFTWARE\RemoteConnector
+		/// of HKLM or HKCU, Port and LocalAuth, and Users\name\Password and CompanyFile.
+		/// </summary>
+		static int ReadRegistry(Microsoft.Win32.RegistryKey root, int port)
+		{
+			using (var key = root.OpenSubKey("SOFTWARE\\RemoteConnector"))
+			{
+				if (key == null) return port;
+				port = Convert.ToInt32(key.GetValue("Port", port));
+				if (key.GetValue("LocalAuth") != null) Users["\\localuser\\"] = (string)key.GetValue("LocalAuth");
+				using (var users = key.OpenSubKey("Users"))
+					foreach (string name in users == null ? new string[0] : users.GetSubKeyNames())
+						using (var user = users.OpenSubKey(name))
+						{
+							Users[name] = (string)user.GetValue("Password", "");
+							string file = (string)user.GetValue("CompanyFile", "");
+							if (file.Length > 0) companyFile = file;
+						}
+			}
+			return port;
+		}
+
+		/// <summary>The service commands the driver and the connector application run: state, start, stop.</summary>
+		static int Service(string command, string[] args)
+		{
+			Process running = null;
+			try { running = Process.GetProcessById(int.Parse(File.ReadAllText(PidFile).Trim())); if (running.HasExited) running = null; }
+			catch (Exception) { running = null; }
+			if (command == "start" && running == null)
+			{
+				string exe = Process.GetCurrentProcess().MainModule.FileName;
+				string self = typeof(Program).Assembly.Location;
+				string rest = string.Join(" ", args.Where(a => !a.Equals("/service", StringComparison.OrdinalIgnoreCase) && !a.Equals(command, StringComparison.OrdinalIgnoreCase)).Select(a => "\"" + a + "\""));
+				var info = exe.EndsWith(self, StringComparison.OrdinalIgnoreCase) ? new ProcessStartInfo(self, rest) : new ProcessStartInfo(exe, "\"" + self + "\" " + rest);
+				info.UseShellExecute = false;
+				File.WriteAllText(PidFile, Process.Start(info).Id.ToString());
+				running = Process.GetProcessById(int.Parse(File.ReadAllText(PidFile)));
+			}
+			else if (command == "stop" && running != null)
+			{
+				running.Kill();
+				running.WaitForExit();
+				File.Delete(PidFile);
+				running = null;
+			}
+			Console.WriteLine("Service state: " + (running != null ? "Started." : "Stopped."));
+			return 0;
+		}
+
+		static void Answer(HttpListenerContext context)
+		{
+			var request = context.Request;
+			string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
+			string reply;
+			int status = 200;
+			string user = "", password = "";
+			string auth = request.Headers["Authorization"] ?? "";
+			if (auth.StartsWith("Basic ", StringComparison.OrdinalIgnoreCase))
+			{
+				string pair = Encoding.UTF8.GetString(Convert.FromBase64String(auth.Substring(6).Trim()));
+				int colon = pair.IndexOf(':');
+				user = colon < 0 ? pair : pair.Substring(0, colon);
+				password = colon < 0 ? "" : pair.Substring(colon + 1);
+			}
+			string expected;
+			bool pos = "True".Equals(request.Headers["X-QBPOS"], StringComparison.OrdinalIgnoreCase);
+			if (request.HttpMethod != "POST")
+			{
+				status = 405;
+				reply = "Only POST is served.";
+			}
+			else if (!Users.TryGetValue(user, out expected) || expected != password)
+			{
+				status = 517;
+				reply = "Invalid user name or password.";
+			}
+			else
+			{
+				int interaction;
+				int.TryParse(request.Headers["X-AcctSyncInteractionType"] ?? "0", out interaction);
+				switch (interaction)
+				{
+					case 0: lock (Gate) reply = Answer(body, pos); break;
+					case 1: reply = request.Headers["X-AcctSyncCompanyFile"] ?? companyFile; break;
+					case 101: case 102: case 105: reply = ""; break;
+					case 103: reply = "13.0"; break;
+					case 104: reply = pos ? "1.0\n2.0\n3.0" : "1.0\n1.1\n2.0\n2.1\n3.0\n4.0\n4.1\n5.0\n6.0\n7.0\n8.0\n9.0\n10.0\n11.0\n12.0\n13.0"; break;
+					case 106: reply = "0"; break;
+					default: reply = pos ? "Error: -1 Unknown interaction type." : "Error: -2147220443"; break;
+				}
+			}
+			var response = context.Response;
+			response.StatusCode = status;
+			if (status == 517) response.StatusDescription = "Server Error";
+			byte[] bytes = Encoding.UTF8.GetBytes(reply + "\r\n");
+			response.ContentType = "text/xml";
+			response.ContentLength64 = bytes.Length;
+			response.OutputStream.Write(bytes, 0, bytes.Length);
+			response.Close();
+		}
+
+		/// <summary>Answers each request of the message set in order; stopOnError stops at the first error.</summary>
+		static string Answer(string body, bool pos)
+		{
+			string root = pos ? "QBPOSXML" : "QBXML";
+			XDocument doc;
+			try { doc = XDocument.Load(XmlReader.Create(new StringReader(body), new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null })); }
+			catch (XmlException) { return pos ? "Error: -2147220480 The request is not well-formed XML." : "Error: -2147220480"; }
+			var msgs = doc.Root == null ? null : doc.Root.Element(root + "MsgsRq");
+			if (doc.Root.Name.LocalName != root || msgs == null) return pos ? "Error: -2147220480 No " + root + "MsgsRq element." : "Error: -2147220480";
+			var rs = new XElement(root + "MsgsRs");
+			bool stop = (string)msgs.Attribute("onError") != "continueOnError";
+			foreach (var rq in msgs.Elements())
+			{
+				var answer = Handle(rq);
+				rs.Add(answer);
+				if (stop && (string)answer.Attribute("statusSeverity") == "Error") break;
+			}
+			return "<?xml version=\"1.0\" ?>\n" + new XElement(root, rs).ToString(SaveOptions.DisableFormatting);
+		}
+
+		static XElement Status(string name, XElement rq, int code, string message, params object[] content)
+		{
+			var rs = new XElement(name);
+			if (rq.Attribute("requestID") != null) rs.Add(new XAttribute("requestID", (string)rq.Attribute("requestID")));
+			rs.Add(new XAttribute("statusCode", code), new XAttribute("statusSeverity", code == 0 || code == 1 ? "Info" : "Error"), new XAttribute("statusMessage", message));
+			rs.Add(content);
+			return rs;
+		}
+
+		static XElement Handle(XElement rq)
+		{
+			string name = rq.Name.LocalName;
+			string rsName = name.EndsWith("Rq") ? name.Substring(0, name.Length - 2) + "Rs" : name + "Rs";
+			if (name == "ListDelRq" || name == "TxnDelRq")
+			{
+				string kind = name.StartsWith("List") ? "List" : "Txn";
+				string type = (string)rq.Element(kind + "DelType");
+				string id = (string)rq.Element(kind + "ID");
+				var record = Find(type, kind + "ID", id);
+				if (record == null) return Status(rsName, rq, 3120, "Object \"" + id + "\" specified in the request cannot be found.");
+				Records[type].Remove(record);
+				return Status(rsName, rq, 0, "Status OK", new XElement(kind + "DelType", type), new XElement(kind + "ID", id),
+					new XElement("TimeDeleted", Now()), kind == "List" ? record.Element("FullName") : record.Element("RefNumber"));
+			}
+			foreach (string op in new[] { "Add", "Mod", "Query" })
+			{
+				if (!name.EndsWith(op + "Rq") || name.Length == op.Length + 2) continue;
+				string type = name.Substring(0, name.Length - op.Length - 2);
+				if (op == "Add") return Add(rq, type, rsName);
+				if (op == "Mod") return Mod(rq, type, rsName);
+				return Query(rq, type, rsName);
+			}
+			return Status(rsName, rq, 3250, "The request " + name + " is not supported.");
+		}
+
+		static string Now() { return DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ssK"); }
+
+		static string IdKind(string type) { return TxnTypes.Contains(type) ? "TxnID" : "ListID"; }
+
+		static XElement Find(string type, string idName, string id)
+		{
+			List<XElement> list;
+			if (type == null || id == null || !Records.TryGetValue(type, out list)) return null;
+			return list.FirstOrDefault(r => (string)r.Element(idName) == id);
+		}
+
+		/// <summary>Lines sent as XLineAdd/XLineMod are kept as XLineRet with their own line ID.</summary>
+		static XElement ToRet(XElement field)
+		{
+			string n = field.Name.LocalName;
+			if (!field.HasElements || !(n.EndsWith("Add") || n.EndsWith("Mod"))) return new XElement(field);
+			var ret = new XElement(n.Substring(0, n.Length - 3) + "Ret");
+			string lineId = (string)field.Element("TxnLineID");
+			ret.Add(new XElement("TxnLineID", lineId == null || lineId == "-1" ? NewId() : lineId));
+			ret.Add(field.Elements().Where(e => e.Name != "TxnLineID").Select(ToRet));
+			return ret;
+		}
+
+		static string NewId() { return (++counter).ToString("X") + "-" + (DateTimeOffset.UtcNow.ToUnixTimeSeconds()); }
+
+		static XElement Add(XElement rq, string type, string rsName)
+		{
+			var add = rq.Element(type + "Add");
+			if (add == null) return Status(rsName, rq, 3250, "The request has no " + type + "Add element.");
+			string idName = IdKind(type);
+			var ret = new XElement(type + "Ret", new XElement(idName, NewId()), new XElement("TimeCreated", Now()), new XElement("TimeModified", Now()),
+				new XElement("EditSequence", (++counter).ToString()));
+			if (idName == "TxnID") ret.Add(new XElement("TxnNumber", counter));
+			foreach (var field in add.Elements())
+			{
+				ret.Add(ToRet(field));
+				if (field.Name == "Name" && add.Element("FullName") == null)
+				{
+					string parent = (string)add.Element("ParentRef")?.Element("FullName");
+					ret.Add(new XElement("FullName", (parent != null ? parent + ":" : "") + (string)field));
+				}
+			}
+			if (!Records.ContainsKey(type)) Records[type] = new List<XElement>();
+			Records[type].Add(ret);
+			return Status(rsName, rq, 0, "Status OK", Select(ret, rq));
+		}
+
+		static XElement Mod(XElement rq, string type, string rsName)
+		{
+			var mod = rq.Element(type + "Mod");
+			string idName = IdKind(type);
+			var record = mod == null ? null : Find(type, idName, (string)mod.Element(idName));
+			if (record == null) return Status(rsName, rq, 3120, "Object \"" + (string)mod?.Element(idName) + "\" specified in the request cannot be found.");
+			if ((string)mod.Element("EditSequence") != (string)record.Element("EditSequence"))
+				return Status(rsName, rq, 3200, "The provided edit sequence \"" + (string)mod.Element("EditSequence") + "\" is out-of-date.");
+			bool linesSent = mod.Elements().Any(e => e.Name.LocalName.EndsWith("LineMod") || e.Name.LocalName.EndsWith("LineGroupMod"));
+			if (linesSent) record.Elements().Where(e => e.Name.LocalName.EndsWith("LineRet") || e.Name.LocalName.EndsWith("LineGroupRet")).Remove();
+			foreach (var field in mod.Elements().Where(e => e.Name != idName && e.Name != "EditSequence"))
+			{
+				var value = ToRet(field);
+				var old = record.Element(value.Name);
+				if (old != null && !value.Name.LocalName.EndsWith("Ret")) old.ReplaceWith(value);
+				else record.Add(value);
+				if (field.Name == "Name") record.SetElementValue("FullName", (string)field);
+			}
+			record.SetElementValue("TimeModified", Now());
+			record.SetElementValue("EditSequence", (++counter).ToString());
+			return Status(rsName, rq, 0, "Status OK", Select(record, rq));
+		}
+
+		/// <summary>IncludeRetElement keeps only the named elements of each record.</summary>
+		static XElement Select(XElement record, XElement rq)
+		{
+			var include = rq.Elements("IncludeRetElement").Select(e => (string)e).ToList();
+			if (include.Count == 0) return new XElement(record);
+			return new XElement(record.Name, record.Elements().Where(e => include.Contains(e.Name.LocalName)).Select(e => new XElement(e)));
+		}
+
+		static XElement Query(XElement rq, string type, string rsName)
+		{
+			string iterator = (string)rq.Attribute("iterator");
+			Queue<XElement> pending;
+			IEnumerable<XElement> found;
+			if (iterator == "Continue")
+			{
+				string id = (string)rq.Attribute("iteratorID");
+				if (id == null || !Iterators.TryGetValue(id, out pending)) return Status(rsName, rq, 3175, "The iterator \"" + id + "\" is not valid.");
+				found = pending;
+			}
+			else
+			{
+				found = Records.Where(p => p.Key == type || (type == "Item" && p.Key.StartsWith("Item"))).SelectMany(p => p.Value);
+				var ids = rq.Elements("ListID").Concat(rq.Elements("TxnID")).Select(e => (string)e).ToList();
+				var names = rq.Elements("FullName").Concat(rq.Elements("RefNumber")).Select(e => (string)e).ToList();
+				if (ids.Count > 0) found = found.Where(r => ids.Contains((string)r.Element("ListID") ?? (string)r.Element("TxnID")));
+				if (names.Count > 0) found = found.Where(r => names.Contains((string)r.Element("FullName") ?? (string)r.Element("RefNumber") ?? (string)r.Element("Name")));
+				var filter = rq.Element("NameFilter");
+				if (filter != null)
+				{
+					string criterion = (string)filter.Element("MatchCriterion"), text = ((string)filter.Element("Name") ?? "").ToLowerInvariant();
+					found = found.Where(r =>
+					{
+						string n = ((string)r.Element("FullName") ?? (string)r.Element("Name") ?? "").ToLowerInvariant();
+						return criterion == "StartsWith" ? n.StartsWith(text) : criterion == "EndsWith" ? n.EndsWith(text) : n.Contains(text);
+					});
+				}
+				found = found.ToList();
+			}
+			int max;
+			if (!int.TryParse((string)rq.Element("MaxReturned"), out max) || max <= 0) max = int.MaxValue;
+			var all = found.ToList();
+			var page = all.Take(max).ToList();
+			var rs = page.Count == 0 ? Status(rsName, rq, 1, "A query request did not find a matching object in QuickBooks")
+				: Status(rsName, rq, 0, "Status OK", page.Select(r => Select(r, rq)));
+			if (iterator == "Start" || iterator == "Continue")
+			{
+				string id = (string)rq.Attribute("iteratorID") ?? "{" + Guid.NewGuid() + "}";
+				Iterators[id] = new Queue<XElement>(all.Skip(page.Count));
+				rs.Add(new XAttribute("iteratorRemainingCount", all.Count - page.Count), new XAttribute("iteratorID", id));
+			}
+			return rs;
+		}
+	}
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Linq;
+using rqo240H;
+using Xunit;
+
+namespace Tests
+{
+	// The SQL engine of 006: statements parsed into the tree lSj/lan/WVD read, WHERE rules, catalog and execution.
+	public class SqlTests
+	{
+		[Fact]
+		public void ParsesEachStatementKind()
+		{
+			WMZ select = WZD.b("SELECT Name, COUNT(*) FROM [Customers] WHERE ID = 'A1' AND Balance >= 10 ORDER BY Name LIMIT 5").e();
+			Assert.Equal("Customers", select.b());
+			Assert.IsType<WPy>(select.da().s(0));
+			Assert.IsType<WKG>(select.da().s(1));
+			Assert.Equal(5, select.limit);
+			WKM and = Assert.IsType<WKM>(select.@do());
+			Assert.Equal(WPZ.AND, and.N());
+			Assert.Equal(WMj.GREATER_THAN_OR_EQUAL_TO, ((WKP)and.V()).h());
+
+			WZD insert = WZD.b("INSERT INTO Customers (Name, Phone) VALUES (?, 'it''s')");
+			Assert.NotNull(insert.my());
+			Assert.Equal(1, insert.J());
+			insert.L(0, "Acme");
+			Assert.Equal("Acme", qB.eF(insert.my().da(), "name"));
+			Assert.Equal("it's", qB.eF(insert.my().da(), "Phone"));
+
+			joR update = Assert.IsType<joR>(WZD.b("UPDATE Customers SET Phone = NULL WHERE ID = '5'").e());
+			Assert.Equal("Phone", qB.E(update));
+			Assert.IsType<WPx>(WZD.b("DELETE FROM Customers WHERE ID IN ('1', '2')").e());
+
+			WZD call = WZD.b("{CALL CreateReportSchema(@ReportName = 'GL', @ReportType = 'GeneralLedger')}");
+			Assert.True(call.y());
+			Assert.Equal("GeneralLedger", qB.eF(call.e().da(), "ReportType"));
+
+			WPe copy = WZD.b("INSERT INTO Customers (Name) SELECT Name FROM Vendors").my();
+			Assert.Equal("SELECT Name FROM Vendors", copy.p().dm().M());
+		}
+
+		[Theory]
+		[InlineData("SELECT * FROM")]
+		[InlineData("INSERT INTO Customers (Name, Phone) VALUES ('a')")]
+		[InlineData("SELECT * FROM Customers WHERE Name = 'x")]
+		[InlineData("MERGE Customers")]
+		public void RejectsMalformedStatements(string sql)
+		{
+			Assert.Throws<FormatException>(() => WZD.b(sql));
+		}
+
+		private static WVD Provider()
+		{
+			return new WVD(new ec(new System.Collections.Generic.Dictionary<string, string> { { "Location", "/nonexistent" } }), null);
+		}
+
+		[Fact]
+		public void CatalogServesTablesColumnsAndProceduresFromTheScripts()
+		{
+			WVD provider = Provider();
+			jlM[] tables = provider.v(null, null, null, null);
+			Assert.Contains(tables, t => t.Name == "Customers" && t.Type == "TABLE");
+			Assert.Contains(tables, t => t.Name == "BalanceSheetDetail" && t.Type == "VIEW");
+			Assert.Empty(provider.v(null, null, "Customers", new[] { "VIEW" }));
+
+			jjT[] columns = provider.d(null, null, "Customers", null);
+			jjT id = columns.Single(c => c.Name == "ID");
+			Assert.True(id.IsKey && id.IsPrimaryKey && !id.IsNullable);
+			Assert.Equal(41, columns.Single(c => c.Name == "Name").Size);
+			Assert.Equal(3, WuM.O(columns.Single(c => c.Name == "Balance").SqlType));
+			Assert.Equal("CustomerRet_Name", columns.Single(c => c.Name == "Name").vY("other:property"));
+
+			Assert.Contains(provider.Uj(null, null, null), p => p.Name == "CreateReportSchema");
+			jlS[] parameters = provider.UI(null, null, "CreateReportSchema");
+			Assert.Equal("IN", parameters.Single(p => p.Name == "ReportName").ParamType);
+			Assert.Equal("RESULT_COLUMN", parameters.Single(p => p.Name == "Result").ParamType);
+		}
+
+		[Fact]
+		public void UnknownTableFailsWithTheDriversMessage()
+		{
+			Exception error = Assert.Throws<Tc>(() => Provider().Ua(new eP("SELECT * FROM Nowhere WHERE ID = '1'"), new jlx(), 0));
+			Assert.Equal("<Nowhere> is not a valid table.", error.Message);
+		}
+
+		[Fact]
+		public void TypeInfoListsEachTypeOnceInDataTypeOrder()
+		{
+			var rows = new ec(null).Yn().TypeInfo(0);
+			Assert.Equal(rows.Count, rows.Select(r => (string)r[0]).Distinct().Count());
+			Assert.True(rows.Select(r => (short)r[1]).SequenceEqual(rows.Select(r => (short)r[1]).OrderBy(x => x)));
+			Assert.Single(new ec(null).Yn().TypeInfo(-9));
+		}
+
+		[Fact]
+		public void DialectFormatsCreateTableFromAColumnList()
+		{
+			var dialect = new rqo200N.Sqa();
+			var columns = new System.Data.Common.ElementList<System.Data.Common.ColumnDefinition>();
+			foreach (string text in new[] { "ID varchar(20) PRIMARY KEY", "Amount decimal(10, 2) NOT NULL", "Memo text" })
+				columns.Add(dialect.AZ(new System.Data.Common.Parser(text)));
+			columns.Get(2).Name = "Me\"mo";
+			string sql = dialect.CreateTable("Bills", new System.Data.Common.CreateTableStatement(columns, false));
+			Assert.Equal("CREATE TABLE Bills ( \"ID\" varchar(20) NOT NULL, \"Amount\" decimal(10,2) NOT NULL, \"Me\"\"mo\" text, PRIMARY KEY(\"ID\"))", sql);
+		}
+	}
+}

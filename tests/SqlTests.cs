@@ -103,5 +103,41 @@ namespace Tests
 			string sql = dialect.CreateTable("Bills", new System.Data.Common.CreateTableStatement(columns, false));
 			Assert.Equal("CREATE TABLE Bills ( \"ID\" varchar(20) NOT NULL, \"Amount\" decimal(10,2) NOT NULL, \"Me\"\"mo\" text, PRIMARY KEY(\"ID\"))", sql);
 		}
+
+		private static lSj Where(string sql)
+		{
+			lSj builder = new lSj();
+			builder.F("Invoice");
+			builder.V(WZD.b(sql).e(), new lua());
+			return builder;
+		}
+
+		[Fact]
+		public void WhereCriteriaBecomeQueryFilters()
+		{
+			Assert.Equal("A1", Where("SELECT * FROM Invoices WHERE ID = 'A1'").b());
+			Assert.True(Where("SELECT * FROM Invoices WHERE InvoiceId = 'A1'").ba());
+			lSj name = Where("SELECT * FROM Invoices WHERE Name LIKE 'Ac%' OR ReferenceNumber = 'R-7'");
+			Assert.Equal("STARTSWITH", name.i());
+			Assert.Equal("Ac", name.r());
+			Assert.Equal("EXACT", name.N());
+			Assert.Equal("R-7", name.O());
+			lSj dates = Where("SELECT * FROM Invoices WHERE '2020-01-01' < TxnDate AND Date <= '2020-02-01' AND TimeModified > '2020-03-01T10:00:00'");
+			Assert.Equal("2020-01-02", dates.l());
+			Assert.Equal("2020-02-01", dates.M());
+			Assert.Equal("2020-03-01T10:00:01", dates.p());
+			lSj balance = Where("SELECT * FROM Invoices WHERE Balance >= 10 AND Balance < 100 AND ActiveStatus = 'false' AND Type = 'A' AND Type = 'B'");
+			Assert.Equal("10", balance.D());
+			Assert.Equal("100", balance.u());
+			Assert.Equal("INACTIVE", balance.bM());
+			Assert.Equal("A,B", balance.bl());
+			lSj entity = Where("SELECT * FROM Invoices WHERE Entity LIKE 'Acme:%' AND ItemId = '8' AND NOT Name = 'x'");
+			Assert.Equal("Acme", entity.y());
+			Assert.Equal("NameWithChildren", entity.bH());
+			Assert.Equal("ID", entity.bj());
+			Assert.Null(entity.r());
+			Assert.Equal("CountOnly", Where("SELECT COUNT(*) FROM Invoices").bW());
+			Assert.Equal("InlineCount", Where("SELECT Name, COUNT(*) FROM Invoices").bW());
+		}
 	}
 }

@@ -4,6 +4,12 @@ using System.Security;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using CertificateItem = App.Networking.Certificate;
+using CertificateGenerator = App.Networking.CertificateManager;
+using CertificateGeneratorBase = App.Networking.SecurityProvider;
+using ICertificateCallback = nsoftware.core.ICertmgrEvents;
+using ChangeUserForm = Codec.PasswordDialog;
+using UserAccountStore = Codec.Impersonator;
 
 namespace App.QuickBooks.CreditCardCredit
 {
@@ -928,8 +934,8 @@ namespace App.QuickBooks.CreditCardCredit
 		/// <summary>
 		/// Callbacks that this dialog has no use for are left empty. Only F and iE gather data.
 		/// </summary>
-		void ICertificateCallback.p(byte[] data, string name, string value, string detail, int first, int second) {}
-		void ICertificateCallback.F(byte[] certEncoded, string certSubject, string certIssuer, string certSerialNumber, bool hasPrivateKey)
+		void ICertificateCallback.FireCertChain(byte[] data, string name, string value, string detail, int first, int second) {}
+		void ICertificateCallback.FireCertList(byte[] certEncoded, string certSubject, string certIssuer, string certSerialNumber, bool hasPrivateKey)
 		{
 			// In public key mode every certificate is kept. In private key mode, certificates
 			// without a private key are dropped before they reach loadedCertificates.
@@ -938,17 +944,17 @@ namespace App.QuickBooks.CreditCardCredit
 				// The item is built from the generator's current state rather than from the
 				// encoded bytes passed in, so it must be made inside the callback, while that
 				// state still describes this certificate.
-				this.loadedCertificates.Add(new CertificateItem(this.certificateGenerator.P(), this.certificateGenerator.q(), this.certificateGenerator.B(), certSubject));
+				this.loadedCertificates.Add(new CertificateItem(this.certificateGenerator.GetMultibyteFlag(), this.certificateGenerator.GetRawBytes(), this.certificateGenerator.GetPassword(), certSubject));
 			}
 		}
 
-		void ICertificateCallback.m(string text, int code, string detail, int kind) {}
-		void ICertificateCallback.uo(int code, string message) {}
+		void ICertificateCallback.FireKeyList(string text, int code, string detail, int kind) {}
+		void ICertificateCallback.FireError(int code, string message) {}
 		/// <summary>
 		/// Store names build up here only while LoadStoreNames is running. That method clears the
 		/// list both before and after the call.
 		/// </summary>
-		void ICertificateCallback.iE(string storeName)
+		void ICertificateCallback.FireStoreList(string storeName)
 		{
 			this.storeNames.Add(storeName);
 		}
@@ -972,7 +978,7 @@ namespace App.QuickBooks.CreditCardCredit
 			{
 				if (certificate != null)
 				{
-					switch (certificate.N())
+					switch (certificate.GetStoreType())
 					{
 						case 0:
 							this.storeTabs.SelectedTab = this.userStorePage;
@@ -1005,7 +1011,7 @@ namespace App.QuickBooks.CreditCardCredit
 
 				if (certificate != null)
 				{
-					switch (certificate.N())
+					switch (certificate.GetStoreType())
 					{
 						case 0:
 							this.SelectCertificate(this.userCertificateList, certificate);
@@ -1018,8 +1024,8 @@ namespace App.QuickBooks.CreditCardCredit
 							// and matching the item in the reloaded list. If the file has moved or
 							// the password no longer fits, the exception goes to the message box
 							// below.
-							this.pfxFileLocation.Text = CertificateHelper.QQ(certificate.a());
-							this.pfxPassword.Text = certificate.T();
+							this.pfxFileLocation.Text = CertificateHelper.QQ(certificate.GetPayload());
+							this.pfxPassword.Text = certificate.GetPassword();
 							this.OpenStore(2, this.pfxFileLocation.Text, this.pfxPassword.Text);
 							this.LoadCertificates(this.pfxCertificateList);
 							this.SelectCertificate(this.pfxCertificateList, certificate);
@@ -1071,14 +1077,14 @@ namespace App.QuickBooks.CreditCardCredit
 			// The store type must be set before enumerating. Type 0 is the user store and type 1
 			// the system store. Any other value enumerates nothing, so the combo box is left
 			// empty.
-			this.certificateGenerator.g(storeType);
+			this.certificateGenerator.SetStoreType(storeType);
 			switch (storeType)
 			{		
 				case 0:
-					this.certificateGenerator.x();
+					this.certificateGenerator.ListCurrentUserStores();
 					break;
 				case 1:
-					this.certificateGenerator.N();
+					this.certificateGenerator.ListLocalMachineStores();
 					break;
 			}
 			foreach (string storeName in this.storeNames)
@@ -1101,9 +1107,9 @@ namespace App.QuickBooks.CreditCardCredit
 		{
 			// Type, password and store name are set in this order on the shared generator. The
 			// store name is passed through CertificateHelper.Qb before it is handed on.
-			this.certificateGenerator.g(storeType);
-			this.certificateGenerator.B(password);
-			this.certificateGenerator.w(CertificateHelper.Qb(storeName));
+			this.certificateGenerator.SetStoreType(storeType);
+			this.certificateGenerator.SetPassword(password);
+			this.certificateGenerator.SetCertData(CertificateHelper.Qb(storeName));
 		}
 
 		private void OnUserStoreChanged(object sender, System.EventArgs e)
@@ -1128,16 +1134,16 @@ namespace App.QuickBooks.CreditCardCredit
 			// so that rows from an earlier store do not reappear, and cleared again afterwards so
 			// the items are held only by the list rows' Tag values.
 			this.loadedCertificates.Clear();
-			this.certificateGenerator.I();
+			this.certificateGenerator.GetStoreContents();
 			foreach (CertificateItem certificate in this.loadedCertificates)
 			{
 				System.Windows.Forms.ListViewItem item = new System.Windows.Forms.ListViewItem();
-				item.Text = certificate.iq();
-				item.SubItems.Add(certificate.iP());
+				item.Text = certificate.GetSubjectName();
+				item.SubItems.Add(certificate.GetIdentifier());
 
 				// An expiration text that does not exactly match "dd-MMM-yyyy HH:mm:ss" makes
 				// ParseExact throw, which stops the load partway through.
-				item.SubItems.Add(CertificateSelectorForm.FormatExpirationDate(certificate.Y()));
+				item.SubItems.Add(CertificateSelectorForm.FormatExpirationDate(certificate.GetValidTo()));
 
 				item.Tag = certificate;
 				certificateList.Items.Add(item);
@@ -1163,7 +1169,7 @@ namespace App.QuickBooks.CreditCardCredit
 		this.selectedCertificate = (CertificateItem)certificateList.SelectedItems[0].Tag;
 		// The selection is also handed to the shared generator, so later operations on it act on
 		// the certificate the user clicked.
-		this.certificateGenerator.q(this.selectedCertificate);
+		this.certificateGenerator.SetCertificate(this.selectedCertificate);
 		clearButton.Enabled = okButton.Enabled = true;
 		}
 		}
@@ -1179,7 +1185,7 @@ namespace App.QuickBooks.CreditCardCredit
 				CertificateItem candidate = (CertificateItem)item.Tag;
 				// Every matching row is selected, not just the first. If several rows match,
 				// selectedCertificate ends up as the last match.
-				if (CertificateHelper.mF(certificate.iq(), candidate.iq()))
+				if (CertificateHelper.mF(certificate.GetSubjectName(), candidate.GetSubjectName()))
 				{
 					item.Selected = true;
 					item.Focused = true;
@@ -1233,11 +1239,11 @@ namespace App.QuickBooks.CreditCardCredit
 
 		private void ShowPemKey(CertificateItem certificate)
 		{
-			this.pemFileLocation.Text = CertificateHelper.QQ(certificate.a());
-			this.pemPassword.Text = certificate.T();
+			this.pemFileLocation.Text = CertificateHelper.QQ(certificate.GetPayload());
+			this.pemPassword.Text = certificate.GetPassword();
 
-			this.pemKeyData.Text = certificate.ia();
-			string encodedKey = CertificateHelper.QQ(certificate.k());
+			this.pemKeyData.Text = certificate.GetKeyPem();
+			string encodedKey = CertificateHelper.QQ(certificate.GetCertificateBytes());
 			// The encoded key is appended on a new line only when it is not empty, so a key
 			// without that part shows just the ia() text.
 			if (encodedKey.Length > 0)
@@ -1283,15 +1289,15 @@ namespace App.QuickBooks.CreditCardCredit
 			{
 				// For N() value 8, the location box and the key text come from a() and k(). For
 				// any other value, a() is shown as the key text and the location is blanked.
-				if (certificate.N() == 8)
+				if (certificate.GetStoreType() == 8)
 				{
-					this.publicKeyLocation.Text = CertificateHelper.QQ(certificate.a());
-					this.publicKeyData.Text = CertificateHelper.QQ(certificate.k());
+					this.publicKeyLocation.Text = CertificateHelper.QQ(certificate.GetPayload());
+					this.publicKeyData.Text = CertificateHelper.QQ(certificate.GetCertificateBytes());
 				}
 				else
 				{
 					this.publicKeyLocation.Text = "";
-					this.publicKeyData.Text = CertificateHelper.QQ(certificate.a());
+					this.publicKeyData.Text = CertificateHelper.QQ(certificate.GetPayload());
 				}
 				this.clearButton.Enabled = this.okButton.Enabled = true;
 			}
@@ -1335,7 +1341,7 @@ namespace App.QuickBooks.CreditCardCredit
 		{
 			if (certificate != null)
 			{
-				this.sshKeyData.Text = CertificateHelper.QQ(certificate.k());
+				this.sshKeyData.Text = CertificateHelper.QQ(certificate.GetCertificateBytes());
 				this.clearButton.Enabled = this.okButton.Enabled = true;
 			}
 			else
@@ -1389,7 +1395,7 @@ namespace App.QuickBooks.CreditCardCredit
 				{
 					// The account change is applied through userAccountStore, then the label and
 					// the user store names are reloaded. If the user cancels, nothing changes.
-					this.userAccountStore.g(changeUserForm.q(), changeUserForm.f());
+					this.userAccountStore.ImpersonateUser(changeUserForm.EnteredText(), changeUserForm.EnteredPassword());
 					this.LoadUserStores();
 				}
 			}
@@ -1414,23 +1420,23 @@ namespace App.QuickBooks.CreditCardCredit
 				// built with a null first argument and a plain object second argument, where the
 				// form's generator gets the form for both.
 				CertificateGenerator generator = new CertificateGenerator(null, new object());
-				((CertificateGeneratorBase)generator).d("UsePlatformSecurityAPI=false");
-				generator.q(new CertificateItem());
-				generator.O().h("1.3.6.1.5.5.7.3.1"); // EKU server authentication
-				generator.g(1);
+				((CertificateGeneratorBase)generator).GetProperty2("UsePlatformSecurityAPI=false");
+				generator.SetCertificate(new CertificateItem());
+				generator.GetCertificate().SetExtendedKeyUsage("1.3.6.1.5.5.7.3.1"); // EKU server authentication
+				generator.SetStoreType(1);
 				// The target store name comes from the system store list in private key mode and
 				// from the user store list otherwise. If the chosen list has no selection,
 				// SelectedItem is null and that null is passed on.
-				generator.w(CertificateHelper.QA(this.isPrivateKeyMode ? (string)this.systemStoreName.SelectedItem : (string)this.userStoreName.SelectedItem));
+				generator.SetCertData(CertificateHelper.QA(this.isPrivateKeyMode ? (string)this.systemStoreName.SelectedItem : (string)this.userStoreName.SelectedItem));
 
 				// 1825 days is 5 times 365, so leap days make the validity slightly shorter than
 				// five calendar years.
-				generator.h(1825); // 5 year
-				generator.k("sha256");
+				generator.SetValidityDays(1825); // 5 year
+				generator.SetCertSignatureAlgorithm("sha256");
 				// The subject name is fixed, so every certificate made here has the same subject
 				// and differs only in its random serial number.
-				generator.g("CN=MelmeTroServer", CreateSerialNumber());
-				((CertificateGeneratorBase)generator).d("UsePlatformSecurityAPI=true");
+				generator.CreateCertificate("CN=MelmeTroServer", CreateSerialNumber());
+				((CertificateGeneratorBase)generator).GetProperty2("UsePlatformSecurityAPI=true");
 
 				// The list is reloaded through the form's own generator, not the one that created
 				// the certificate. The form's generator must still have the system store open for
@@ -1441,7 +1447,7 @@ namespace App.QuickBooks.CreditCardCredit
 					// The new certificate is matched against the list rows by comparing iq()
 					// values, so a row whose iq() value equals that of an existing certificate can
 					// be selected in its place.
-					this.SelectCertificate(this.systemCertificateList, generator.O());
+					this.SelectCertificate(this.systemCertificateList, generator.GetCertificate());
 				}
 			}
 		}

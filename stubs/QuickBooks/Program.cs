@@ -2,7 +2,7 @@
 // programs not in the tree. It listens on 127.0.0.1 at the port given on its command line or in the
 // connector's config file (`/configfile <path>`, the INI text of nsoftware/ZenviRio/Configs: [options]
 // Port, LocalAuth; one section per user with Password), checks the user and password of each HTTP
-// POST (Basic), answers the connector's interaction codes (X-AcctSyncInteractionType) and answers the
+// POST (Basic) and its X-AcctSyncMIC, answers the connector's interaction codes (X-AcctSyncInteractionType) and answers the
 // qbXML / qbposXML requests from records it keeps in memory: XAddRq stores, XQueryRq returns, XModRq
 // changes, ListDelRq/TxnDelRq remove; anything else gets an error status.
 // `/service state|start|stop` act on a copy of itself started in the background (pid in a file).
@@ -35,6 +35,11 @@ namespace QuickBooksStandIn
 
 		public static int Main(string[] args)
 		{
+			if (Environment.GetEnvironmentVariable("QUICKBOOKS_STANDIN_SERVICE") == "1")
+			{
+				Console.SetOut(TextWriter.Null);
+				Console.SetError(TextWriter.Null);
+			}
 			int port = 8166;
 			string configFile = null;
 			Microsoft.Win32.RegistryKey registry = null;
@@ -122,6 +127,8 @@ namespace QuickBooksStandIn
 				string rest = string.Join(" ", args.Where(a => !a.Equals("/service", StringComparison.OrdinalIgnoreCase) && !a.Equals(command, StringComparison.OrdinalIgnoreCase)).Select(a => "\"" + a + "\""));
 				var info = exe.EndsWith(self, StringComparison.OrdinalIgnoreCase) ? new ProcessStartInfo(self, rest) : new ProcessStartInfo(exe, "\"" + self + "\" " + rest);
 				info.UseShellExecute = false;
+				info.RedirectStandardOutput = info.RedirectStandardError = true;
+				info.EnvironmentVariables["QUICKBOOKS_STANDIN_SERVICE"] = "1";
 				File.WriteAllText(PidFile, Process.Start(info).Id.ToString());
 				running = Process.GetProcessById(int.Parse(File.ReadAllText(PidFile)));
 			}
@@ -163,6 +170,11 @@ namespace QuickBooksStandIn
 				status = 517;
 				reply = "Invalid user name or password.";
 			}
+			else if (request.Headers["X-AcctSyncMIC"] != null && request.Headers["X-AcctSyncMIC"] != Mic(body).ToString())
+			{
+				status = 517;
+				reply = "The message integrity code does not match the request.";
+			}
 			else
 			{
 				int interaction;
@@ -186,6 +198,14 @@ namespace QuickBooksStandIn
 			response.ContentLength64 = bytes.Length;
 			response.OutputStream.Write(bytes, 0, bytes.Length);
 			response.Close();
+		}
+
+		/// <summary>The driver's message integrity code (rqo240H GMK.x): a 32-bit polynomial hash of the characters.</summary>
+		static int Mic(string text)
+		{
+			int hash = 0;
+			foreach (char c in text) hash = unchecked(hash * 31 + c);
+			return hash;
 		}
 
 		/// <summary>Answers each request of the message set in order; stopOnError stops at the first error.</summary>
@@ -313,6 +333,23 @@ namespace QuickBooksStandIn
 			return Status(rsName, rq, 0, "Status OK", Select(record, rq));
 		}
 
+		static bool PosMatch(string value, string criterion, string text)
+		{
+			decimal a, b;
+			int order = decimal.TryParse(value, out a) && decimal.TryParse(text, out b) ? a.CompareTo(b) : string.Compare(value, text, StringComparison.OrdinalIgnoreCase);
+			switch (criterion)
+			{
+				case "StartsWith": return value.StartsWith(text, StringComparison.OrdinalIgnoreCase);
+				case "EndsWith": return value.EndsWith(text, StringComparison.OrdinalIgnoreCase);
+				case "Contains": return value.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0;
+				case "GreaterThan": return order > 0;
+				case "LessThan": return order < 0;
+				case "GreaterThanEqual": return order >= 0;
+				case "LessThanEqual": return order <= 0;
+				default: return order == 0;
+			}
+		}
+
 		/// <summary>IncludeRetElement keeps only the named elements of each record.</summary>
 		static XElement Select(XElement record, XElement rq)
 		{
@@ -348,6 +385,13 @@ namespace QuickBooksStandIn
 						string n = ((string)r.Element("FullName") ?? (string)r.Element("Name") ?? "").ToLowerInvariant();
 						return criterion == "StartsWith" ? n.StartsWith(text) : criterion == "EndsWith" ? n.EndsWith(text) : n.Contains(text);
 					});
+				}
+				// QBPOSXML filters: <XFilter><MatchStringCriterion|MatchNumericCriterion>..</..><X>v</X></XFilter>.
+				foreach (var posFilter in rq.Elements().Where(e => e.Name.LocalName.EndsWith("Filter") && (e.Element("MatchStringCriterion") != null || e.Element("MatchNumericCriterion") != null)))
+				{
+					string field = posFilter.Name.LocalName.Substring(0, posFilter.Name.LocalName.Length - 6);
+					string criterion = (string)posFilter.Element("MatchStringCriterion") ?? (string)posFilter.Element("MatchNumericCriterion"), text = (string)posFilter.Element(field) ?? "";
+					found = found.Where(r => PosMatch((string)r.Element(field) ?? "", criterion, text)).ToList();
 				}
 				found = found.ToList();
 			}

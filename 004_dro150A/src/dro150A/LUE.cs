@@ -203,7 +203,7 @@ internal class LUE : QBPOSOperationLogger, MM, Bo {
 		}
 
 
-		GPB xmlI = new GPB(null, null);
+		GPB xmlI = new GPB(null, new object());
 
 		xmlI.Hj("QBPOS=True");
 		xmlI.Hj("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "11"));

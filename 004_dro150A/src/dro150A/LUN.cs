@@ -89,7 +89,7 @@ internal class LUN : QBPOSConnectionManager, MM, Bo {
 			if (!Ro.bo(this.ActionName)) {
 
 				// Perform a Get request here, as we were given an ID.
-				GPB xmlG = new GPB(null, null);
+				GPB xmlG = new GPB(null, new object());
 
 				xmlG.Hj("QBPOS=True");
 				// QBPOSVersion defaults to "12" here, while the send operation defaults it to
@@ -126,7 +126,7 @@ internal class LUN : QBPOSConnectionManager, MM, Bo {
 			} else {
 
 				// Perform a Query here, as we were not given an ID.
-				GKn xmlH = new GKn(null, null);
+				GKn xmlH = new GKn(null, new object());
 				bool perfNewReq = true;
 
 				// The stored query is resumed only when ItemsPushed and ConnectionGUID are both

@@ -27,7 +27,7 @@ internal class LUc : QBPOSConnectionManager, MM {
 
 	public void mU(llT rb) {
 
-		GPB xmlG = new GPB(null, null);
+		GPB xmlG = new GPB(null, new object());
 
 		try {
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data.Common;
 using System.Runtime.InteropServices;
 using rqo240H;
+using ZenraRa;
 
 namespace OdbcRuntime
 {
@@ -316,13 +317,15 @@ namespace OdbcRuntime
 			{
 				return new OdbcError("08002", "Connection name in use");
 			}
-			connectionString = DriverSettings(text);
+			// The driver's builder checks every key and writes them in its own (lower-case) form.
+			connectionString = new QuickBooksConnectionStringBuilder(DriverSettings(text)).ConnectionString;
 			DbConnectionStringBuilder parsed = new DbConnectionStringBuilder();
 			parsed.ConnectionString = connectionString;
 			Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 			foreach (string key in parsed.Keys)
 			{
-				settings[key] = Convert.ToString(parsed[key]);
+				// The session reads the settings by their names without spaces ("CompanyFile").
+				settings[key.Replace(" ", "")] = Convert.ToString(parsed[key]);
 			}
 			session = new ec(settings);
 			trace = new TTD(session.Ij("Logfile"));

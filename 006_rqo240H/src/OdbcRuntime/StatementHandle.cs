@@ -395,6 +395,10 @@ namespace OdbcRuntime
 		{
 			V();
 			Close();
+			foreach (TTc descriptor in new[] { ard, apd, ird, ipd })
+			{
+				HandleManager.Unregister(descriptor.Value);
+			}
 			return UtY();
 		}
 
@@ -404,7 +408,18 @@ namespace OdbcRuntime
 		{
 			V();
 			long current;
-			if (!attributes.TryGetValue(attribute, out current))
+			if (attribute >= 10010 && attribute <= 10013) // SQL_ATTR_APP_ROW_DESC .. SQL_ATTR_IMP_PARAM_DESC
+			{
+				TTc descriptor = new[] { ard, apd, ird, ipd }[attribute - 10010];
+				if (descriptor.Value == IntPtr.Zero)
+				{
+					IntPtr slot = Marshal.AllocHGlobal(IntPtr.Size);
+					HandleManager.Register(descriptor, slot);
+					Marshal.FreeHGlobal(slot);
+				}
+				current = descriptor.Value.ToInt64();
+			}
+			else if (!attributes.TryGetValue(attribute, out current))
 			{
 				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
 			}

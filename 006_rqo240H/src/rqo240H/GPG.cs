@@ -35,14 +35,14 @@ namespace rqo240H {
 			postalCodeField = new GZu((object)null, "", "CreditCardPostalCode", "CreditCardPostalCode", 1, 1, 2);
 			// The slot order sets the order of child elements in the XML, so it must follow the
 			// CreditCardInfo schema sequence. The count in fad must match the array length.
-			this.o = new GFZ[6];
+			((Gqo)this).o = new GFZ[6];
 			this.fad = 6;
-			this.o[0] = this.cardNumberField;
-			this.o[1] = this.expirationMonthField;
-			this.o[2] = this.expirationYearField;
-			this.o[3] = this.nameOnCardField;
-			this.o[4] = this.cardAddressField;
-			this.o[5] = this.postalCodeField;
+			((Gqo)this).o[0] = this.cardNumberField;
+			((Gqo)this).o[1] = this.expirationMonthField;
+			((Gqo)this).o[2] = this.expirationYearField;
+			((Gqo)this).o[3] = this.nameOnCardField;
+			((Gqo)this).o[4] = this.cardAddressField;
+			((Gqo)this).o[5] = this.postalCodeField;
 			// The block is tied to qbXML 3.0 and is only valid in requests of that version or
 			// later.
 			h("3.0");

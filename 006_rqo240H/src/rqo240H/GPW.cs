@@ -3,7 +3,7 @@ namespace rqo240H
 	/// <summary>
 	/// The XML reader under GPj: gt() parses a text into elements (uni) that keep their place in
 	/// the text, Sy() moves to an element by path ("/QBXML/QBXMLMsgsRs", "[1]" for the first child,
-	/// "Name[2]" for the second child of that name), and the rest read the current element: its
+	/// "Name[2]" for the second child of that name, "/" the root element), and the rest read the current element (fky): its
 	/// text, attributes, content, children. Processing instructions, comments and the DOCTYPE are
 	/// skipped; CDATA is text. A missing path or unbalanced tags throw GKa.
 	/// </summary>
@@ -11,20 +11,40 @@ namespace rqo240H
 	{
 		protected internal string fkp;
 		private uni document;
-		private uni current;
+		public uni fky;
 		private string currentPath = "";
 		private bool buildDom = true;
+		private bool fireEvents;
+		private readonly GKe events;
 
 		public GPW(object listener, object sync)
 			: base(sync)
 		{
+			events = listener as GKe;
+		}
+
+		/// <summary>With events on, gt() reports each element and text to the listener as it reads.</summary>
+		public void Su(bool value)
+		{
+			fireEvents = value;
+		}
+
+		private bool Firing()
+		{
+			return fireEvents && events != null;
 		}
 
 		public void UfW()
 		{
 			fkp = null;
-			document = current = null;
+			document = fky = null;
 			currentPath = "";
+		}
+
+		/// <summary>Parses a text, as gt().</summary>
+		public void go(string text)
+		{
+			gt(text);
 		}
 
 		public void Sp(bool value)
@@ -52,13 +72,22 @@ namespace rqo240H
 					{
 						next = text.Length;
 					}
-					open.text.Append(GPj.V(text.Substring(index, next - index)));
+					string characters = GPj.V(text.Substring(index, next - index));
+					open.text.Append(characters);
+					if (Firing() && open != document)
+					{
+						events.gL(characters);
+					}
 					index = next;
 				}
 				else if (string.CompareOrdinal(text, index, "<![CDATA[", 0, 9) == 0)
 				{
 					int end = Find(text, "]]>", index);
 					open.text.Append(text, index + 9, end - index - 9);
+					if (Firing())
+					{
+						events.gL(text.Substring(index + 9, end - index - 9));
+					}
 					index = end + 3;
 				}
 				else if (string.CompareOrdinal(text, index, "<!--", 0, 4) == 0)
@@ -85,6 +114,11 @@ namespace rqo240H
 					}
 					open.n = index;
 					open.hen = end + 1;
+					fky = open;
+					if (Firing())
+					{
+						events.LP("", open.u(), open.u(), false);
+					}
 					open = open.parent;
 					index = end + 1;
 				}
@@ -97,7 +131,7 @@ namespace rqo240H
 			{
 				throw new GKa(101, "Element " + open.u() + " is not closed.");
 			}
-			current = document;
+			fky = document;
 		}
 
 		private static int Find(string text, string value, int from)
@@ -145,10 +179,20 @@ namespace rqo240H
 				index = close + 1;
 			}
 			open.children.Add(element);
-			if (text[index] == '/')
+			fky = element;
+			bool empty = text[index] == '/';
+			if (Firing())
+			{
+				events.LB("", element.u(), element.u(), empty);
+			}
+			if (empty)
 			{
 				index = Find(text, ">", index) + 1;
 				element.heo = element.n = element.hen = index;
+				if (Firing())
+				{
+					events.LP("", element.u(), element.u(), true);
+				}
 				return index;
 			}
 			element.heo = index + 1;
@@ -158,7 +202,7 @@ namespace rqo240H
 
 		private uni Select(string path)
 		{
-			uni node = path.StartsWith("/") || current == null ? document : current;
+			uni node = path.StartsWith("/") || fky == null ? document : fky;
 			foreach (string step in path.Split('/'))
 			{
 				if (node == null || step.Length == 0)
@@ -184,6 +228,11 @@ namespace rqo240H
 				}
 				node = found;
 			}
+			// "/" alone is the root element.
+			if (node == document && document.children.Count > 0)
+			{
+				node = (uni) document.children[0];
+			}
 			return node;
 		}
 
@@ -194,8 +243,27 @@ namespace rqo240H
 			{
 				throw new GKa(102, "XPath does not exist: " + path + ".");
 			}
-			current = node;
+			fky = node;
 			currentPath = path;
+		}
+
+		/// <summary>Selects path when it exists and tells whether it did.</summary>
+		public bool SV(string path)
+		{
+			uni node = document == null ? null : Select(path);
+			if (node == null)
+			{
+				return false;
+			}
+			fky = node;
+			currentPath = path;
+			return true;
+		}
+
+		/// <summary>The element at path, or null.</summary>
+		public uni SN(string path)
+		{
+			return document == null ? null : Select(path);
 		}
 
 		public bool Sr(string path)
@@ -210,47 +278,53 @@ namespace rqo240H
 
 		public string AR()
 		{
-			return current.u();
+			return fky.u();
 		}
 
 		public string AE()
 		{
-			return current.WG();
+			return fky.WG();
 		}
 
 		public int Ao()
 		{
-			return current.M();
+			return fky.M();
 		}
 
 		public uGy Ag()
 		{
-			return current.children;
+			return fky.children;
 		}
 
 		public string AY()
 		{
-			return u(current.heo, current.n);
+			return u(fky.heo, fky.n);
+		}
+
+		/// <summary>The whole fky element, its tags included.</summary>
+		public string AW()
+		{
+			return u(fky.hem, fky.hen);
 		}
 
 		public int Ab()
 		{
-			return current.hej.Count;
+			return fky.hej.Count;
 		}
 
 		public string gc(int index)
 		{
-			return ((unB) current.hej[index]).G();
+			return ((unB) fky.hej[index]).G();
 		}
 
 		public string gJ(int index)
 		{
-			return ((unB) current.hej[index]).e();
+			return ((unB) fky.hej[index]).e();
 		}
 
 		public string gu(string name)
 		{
-			foreach (unB attribute in current.hej)
+			foreach (unB attribute in fky.hej)
 			{
 				if (attribute.G() == name)
 				{

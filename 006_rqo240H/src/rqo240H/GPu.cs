@@ -1,10 +1,4 @@
 namespace rqo240H {
-	using rqo170A;
-	using rqo180B;
-	using rqo200C;
-	using rqo210D;
-	using rqo220E;
-	using rqo230F;
 	using System;
 	
 	
@@ -390,7 +384,7 @@ namespace rqo240H {
 				throw new GKS(999, "You must set the ListType before attempting this transaction.");
 			}
 			bool supported = ((this.G() != 5) 
-						|| this.D("2.0"));
+						|| ((GFF)this).D("2.0"));
 			if (!(supported)) {
 				throw new GKS(752, "QBXMLVersion must be 2.0 or greater to add a PayrollItemWage.");
 			}
@@ -404,7 +398,7 @@ namespace rqo240H {
 				throw new GKS(999, "You must set the ListType before attempting this transaction.");
 			}
 			bool supported = ((this.G() != 5) 
-						|| this.D("2.0"));
+						|| ((GFF)this).D("2.0"));
 			if (!(supported)) {
 				throw new GKS(752, "QBXMLVersion must be 2.0 or greater for PayrollItemWage.");
 			}
@@ -417,7 +411,7 @@ namespace rqo240H {
 				throw new GKS(999, "You must set the ListType before attempting this transaction.");
 			}
 			bool supported = ((this.G() != 5) 
-						|| this.D("2.0"));
+						|| ((GFF)this).D("2.0"));
 			if (!(supported)) {
 				throw new GKS(752, "QBXMLVersion must be 2.0 or greater for PayrollItemWage.");
 			}
@@ -433,7 +427,7 @@ namespace rqo240H {
 			}
 			// Modifying records requires qbXML 3.0 or later for both supported types, even though
 			// the message names only SalesReps.
-			supported = this.D("3.0");
+			supported = ((GFF)this).D("3.0");
 			if (!(supported)) {
 				throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify SalesReps.");
 			}
@@ -452,7 +446,7 @@ namespace rqo240H {
 			string retName = "";
 			try {
 				parser.Sp(true);
-				parser.go(response);
+				parser.gt(response);
 				parser.Sy("/");
 				retName = parser.AR();
 			}

@@ -3,7 +3,7 @@ namespace rqo240H
 	/// <summary>
 	/// Base of the components: the object they lock on, and their owner.
 	/// </summary>
-	internal class GTD
+	internal class GTD : System.IDisposable
 	{
 		public object o;
 		protected internal object syncRoot;
@@ -21,6 +21,11 @@ namespace rqo240H
 		public void Hf(object owner)
 		{
 			o = owner;
+		}
+
+		/// <summary>The components hold nothing that needs releasing.</summary>
+		public virtual void Dispose()
+		{
 		}
 
 		/// <summary>The length of a string, 0 for null.</summary>

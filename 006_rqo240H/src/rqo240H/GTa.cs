@@ -50,5 +50,10 @@ namespace rqo240H
 		{
 			return string.CompareOrdinal(first.ToLower(), second.ToLower());
 		}
+
+		public virtual int D(string first, string second)
+		{
+			return string.CompareOrdinal(first, second);
+		}
 	}
 }

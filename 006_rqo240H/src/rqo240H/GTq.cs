@@ -152,9 +152,11 @@ namespace rqo240H
 				{
 					throw new GKa(ex, 301, ex.Message);
 				}
+				int status = (int) response.StatusCode;
+				string reason = status + " " + response.StatusDescription;
 				responseBody = ReadAll(response);
 				Record(Encoding.UTF8.GetString(responseBody));
-				throw new GKa((int) response.StatusCode, (int) response.StatusCode + " " + response.StatusDescription + ": " + Encoding.UTF8.GetString(responseBody).Trim());
+				throw new GKa(status, reason + ": " + Encoding.UTF8.GetString(responseBody).Trim());
 			}
 			responseBody = ReadAll(response);
 			Record(Encoding.UTF8.GetString(responseBody));

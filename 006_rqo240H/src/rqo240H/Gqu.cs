@@ -396,7 +396,7 @@ namespace rqo240H
 			}
 			return retB;			
 		}        
-        public override string Ed()
+        public string Ed()
         {
             string retS = null;            
             return retS;
@@ -515,7 +515,7 @@ namespace rqo240H
 		/// Supports only the Name and DefaultShipTo config properties. A read returns the value; a
 		/// write returns "". Any other name throws GKa 202.
 		/// </summary>
-		public override string Hj(string value)
+		public string Hj(string value)
 		{
 			BFR request = new BFR(value);
 			string result;

@@ -264,6 +264,7 @@ namespace rqo240H {
 			if (inputs != null)
 				foreach (string key in inputs.Keys) input.oq (key, inputs.D (key) as string);
 			List<lua> rows = new List<lua> ();
+			affected = -1;
 			Run (block, input, input, rows, fy);
 			yj result = new yj ();
 			if (fy.G () == 4) {
@@ -283,7 +284,7 @@ namespace rqo240H {
 					}
 				}
 			} else {
-				result.AffectedRows = rows.Count;
+				result.AffectedRows = affected >= 0 ? affected : rows.Count;
 				return result;
 			}
 			foreach (lua row in rows) {
@@ -304,8 +305,6 @@ namespace rqo240H {
 				} else if (e.Tag == "api:call") {
 					string op = e.Attr ("op");
 					MM operation = lax.dif.e (op);
-					if (operation == null)
-						throw new Tc ("CoreException", global::rqo240H.Ro.tg ("The operation {0} is not known.", op));
 					lua callInput = WVM.T ();
 					global::rqo240H.Ro.ai (item, callInput, false);
 					llM body = e;
@@ -331,13 +330,18 @@ namespace rqo240H {
 			return value;
 		}
 
+		/// <summary>The number of records the last statement's operations said they changed, or -1.</summary>
+		private int affected;
+
 		/// <summary>Runs an operation with its input and gives the rows it writes.</summary>
 		internal List<lua> Call (MM operation, lua input, jlF fy) {
 			llT context = new llT (input);
 			context.Wk ("connection", blz);
 			context.Wk ("statement", fy.w ());
 			if (fy.G () == 1) context.Wk ("table", new Kh (d (null, null, N (fy, 1), null)));
+			else laS.M (context, input);
 			operation.mU (context);
+			if (context.Wk ("affectedrows") is int) affected = Math.Max (affected, 0) + (int) context.Wk ("affectedrows");
 			return context.Rows ();
 		}
 	}

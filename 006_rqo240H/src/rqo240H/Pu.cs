@@ -163,8 +163,7 @@ namespace rqo240H {
 		public void T (llT context, PB fs) {
 			foreach (llM e in D (fs).cyp.O (0).children)
 				if (e.Tag == "api:call") {
-					MM operation = lax.dif.e (e.Attr ("op"));
-					if (operation != null) context.oU (operation, context.SR ());
+					context.oU (lax.dif.e (e.Attr ("op")), context.SR ());
 				}
 		}
 

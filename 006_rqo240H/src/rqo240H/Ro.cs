@@ -185,6 +185,11 @@ namespace rqo240H {
     }
 
     /// <summary>The message of an error.</summary>
+    /// <summary>The UTF-8 bytes of s.</summary>
+    public static byte[] qf(string s) {
+      return Encoding.UTF8.GetBytes(s);
+    }
+
     public static string qj(Exception ex) {
       return ex.Message;
     }

@@ -401,14 +401,14 @@ namespace rqo240H
 			this.value = defaultValue;
 			this.originalValue = defaultValue;
 		}
-		internal void SetRawValue(int value)
+		internal void p(int value)
 		{
 			this.value = value;
 		}
 		internal virtual void gc(int value)
 		{
 			this.u(true);
-			this.SetRawValue(value);
+			this.p(value);
 		}
 		internal override void XW(string text)
 		{
@@ -496,7 +496,7 @@ namespace rqo240H
 				throw new GKS(104, "Illegal value " + value + " for enumerated field " + this.ZZ());
 			}
 			this.u(true);
-			this.SetRawValue(value);
+			this.p(value);
 		}
 		internal override void XW(string text)
 		{

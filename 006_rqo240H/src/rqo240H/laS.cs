@@ -1,4 +1,3 @@
-using Oexd;
 using System;
 using System.Globalization;
 

@@ -38,6 +38,7 @@ namespace rqo240H {
 		internal class Records : List<object> {
 			public int h () { return Count; }
 			public object p (int index) { return this [index]; }
+			public object r (int index) { return this [index]; }
 		}
 
 		internal class Queries : Dictionary<string, string> {
@@ -92,9 +93,10 @@ namespace rqo240H {
 			input.jX (l (die), action, 0);
 		}
 
-		/// <summary>Keeps the number of records the statement changed.</summary>
+		/// <summary>Keeps the number of records the statement changed, for the statement's caller (Wk("affectedrows")).</summary>
 		protected internal void V (int count) {
 			affected = count;
+			o.Wk ("affectedrows", count);
 		}
 
 		/// <summary>

@@ -34,6 +34,11 @@ namespace rqo240H {
 			foreach (string name in columns) context.aZ (name, count);
 		}
 
+		/// <summary>Keeps the result records of a batch in the session, each as its LastResultInfo.</summary>
+		public static void V (object statement, qK session, lTq<lua> results) {
+			foreach (lua result in results) session.LE ("LastResultInfo", result);
+		}
+
 		/// <summary>Binds the parameter values to the statement's parameter markers, in order.</summary>
 		public static void A (WZD statement, jlx args, object variables) {
 			if (args == null) return;
@@ -59,6 +64,9 @@ namespace rqo240H {
 		internal System.Collections.Generic.Dictionary<string, string> settings = new System.Collections.Generic.Dictionary<string, string> (StringComparer.OrdinalIgnoreCase);
 
 		internal qK session;
+
+		/// <summary>The schema folder (the Location setting).</summary>
+		public string em () { return Ij ("Location"); }
 
 		/// <summary>The query session of the connection.</summary>
 		public qK Ig () { return session; }

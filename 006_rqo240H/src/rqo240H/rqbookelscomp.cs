@@ -79,7 +79,7 @@ namespace rqo240H
       }
       request+=D();
       // OwnerID 0 is added from qbXML 2.0 on, and only when y() is false.
-      if(D("2.0")&&!y())
+      if(((GFF)this).D("2.0")&&!y())
       {
         request+="<OwnerID>0</OwnerID>";
       }

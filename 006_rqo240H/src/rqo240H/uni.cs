@@ -30,6 +30,25 @@ namespace rqo240H
 			return children.Count;
 		}
 
+		/// <summary>The first child element named name, or null.</summary>
+		public uni M(string name)
+		{
+			foreach (uni child in children)
+			{
+				if (child.u() == name)
+				{
+					return child;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>The child elements.</summary>
+		public uGy K()
+		{
+			return children;
+		}
+
 		public string WG()
 		{
 			return text.ToString();

@@ -19,6 +19,10 @@ namespace App.Networking {
 
 		private int importCertAction;
 
+		private int keyType;
+
+		private string certificateOutputFormat;
+
 		private string certComment;
 
 		private string publicKeyAlgorithm;

@@ -9,8 +9,14 @@ namespace App.Networking
 	/// </summary>
 	internal abstract class CipherAlgorithmBase : SymmetricAlgorithm
 	{
+		protected internal int Rounds;
+		protected internal int ChunkSize;
+		/// <summary>The associated data of an authenticated cipher.</summary>
+		protected internal byte[] KeyBytes;
+
 		public virtual void SetKey(byte[] key) { Key = key; }
-		public void SetInitializationVector(byte[] iv) { IV = iv; }
+		public virtual void SetInitializationVector(byte[] iv) { IV = iv; }
+		public virtual byte[] GetInitializationVector() { return IV; }
 	}
 
 	/// <summary>

@@ -73,7 +73,7 @@ namespace App.Networking {
 		protected override void OpenSocket() {
 			base.OpenSocket();
 			if (qosTrafficType != 0 || extraFlags != 0)
-				HandleHelper.G(null, socket, ref nativeHandle, qosTrafficType, ref bufferedCount, extraFlags);
+				WinNative.ApplySocketQos(null, socket, null, ref nativeHandle, qosTrafficType, ref bufferedCount, extraFlags);
 		}
 
 		/// <summary>
@@ -82,7 +82,7 @@ namespace App.Networking {
 		/// </summary>
 		protected override void CloseSocket() {
 			if (qosTrafficType != 0 || extraFlags != 0)
-				HandleHelper.G(socket, null, ref nativeHandle, qosTrafficType, ref bufferedCount, extraFlags);
+				WinNative.ApplySocketQos(socket, null, null, ref nativeHandle, qosTrafficType, ref bufferedCount, extraFlags);
 			base.CloseSocket();
 		}
 

@@ -261,4 +261,51 @@ namespace App.Networking
 			internal int[] n;
 		}
 	}
+
+	internal partial class sI
+	{
+		internal struct M
+		{
+			internal int d;
+			internal StringPool.PoolEntry[] t;
+		}
+	}
+
+	internal partial class SignedDataContent
+	{
+		internal struct F
+		{
+			internal BigNumber B;
+		}
+	}
+
+	internal partial class UL
+	{
+		internal struct cr
+		{
+			internal BigNumber H;
+			internal byte[] Y;
+			internal BigNumber t;
+			internal EcPointCoords x;
+		}
+	}
+
+	internal partial class DsaAlgorithmBase
+	{
+		internal struct EventBinding
+		{
+			internal MessageSink J;
+		}
+	}
+
+	/// <summary>RegexReplacer's match cursor: the matches (b), the unmatched span before the current match (i..E), its end (r), the at-end flag (L) and the input text (y).</summary>
+	internal sealed class MatchState
+	{
+		internal System.Text.RegularExpressions.MatchCollection b;
+		internal int E;
+		internal int r;
+		internal int i;
+		internal bool L;
+		internal string y;
+	}
 }

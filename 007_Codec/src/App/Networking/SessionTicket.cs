@@ -1,4 +1,3 @@
-using nsoftware.ZenviRio.UIBinder;
 using System;
 
 namespace App.Networking

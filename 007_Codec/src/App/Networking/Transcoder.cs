@@ -16,6 +16,7 @@ namespace App.Networking
 		private int progressStep=1;
 		private bool overwrite=false;
 		protected internal int Format=0;
+		private byte[] aaa;
 		private string decodedFileName="";
 		private StreamWrapper attachedOutput=null;
 		private bool closeOutput=false;

@@ -48,6 +48,9 @@ namespace App.Networking
 
 		private AddressFamily addressFamily;
 		private DefaultCngProvider.SocketState state;
+		private bool capturePacketInfo;
+		private WaitCallback sendReadyCallback;
+		private new IntPtr InputBuffer;
 		#endregion
 
 		#region " Control Members "
@@ -184,7 +187,7 @@ namespace App.Networking
 		public override void DisposeCore(bool disposing)
 		{
 			base.DisposeCore(disposing);
-			if (nativeHandle != IntPtr.Zero) HandleHelper.Free(ref nativeHandle);
+			if (nativeHandle != IntPtr.Zero) { WinNative.CloseQosHandleChecked(nativeHandle); nativeHandle = IntPtr.Zero; }
 		}
 		protected internal override String ReadProperty(ConfigProperty property)
 		{

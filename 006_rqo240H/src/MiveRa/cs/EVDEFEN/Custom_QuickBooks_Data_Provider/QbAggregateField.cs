@@ -18,16 +18,16 @@ namespace rqo240H
 
 		public void V(string name, int addMode, int modMode, int filterMode)
 		{
-			this.inclusion = 1;
+			this.ezv = 1;
 			this.alternateName = "";
 			this.secondaryName = "";
 			this.minVersion = "";
 			this.maxVersion = "";
-			this.SetXmlName(name);
-			this.fieldName = name;
+			this.F(name);
+			this.ezr = name;
 			this.ezs = addMode;
 			this.ezt = modMode;
-			this.filterMode = filterMode;
+			this.ezu = filterMode;
 			this.ezx = false;
 			this.UfI();
 		}
@@ -135,7 +135,7 @@ namespace rqo240H
 		/// The raw XML is kept, so UfY returns it verbatim until a child is changed. Any default
 		/// XML is dropped.
 		/// </summary>
-		public virtual void Assign(string xml)
+		public virtual void O(string xml)
 		{
 			this.XW(xml);
 			this.o = xml;

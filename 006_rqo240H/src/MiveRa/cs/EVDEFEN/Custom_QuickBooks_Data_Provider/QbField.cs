@@ -106,22 +106,22 @@ namespace rqo240H
 			{
 				this.owner = (GFq)owner;
 			}
-			this.inclusion = 1;
+			this.ezv = 1;
 			this.alternateName = "";
 			this.secondaryName = "";
 			this.minVersion = "";
 			this.maxVersion = "";
 			this.xmlName = xmlName;
-			this.fieldName = fieldName;
+			this.ezr = fieldName;
 			this.ezs = addMode;
 			this.ezt = modMode;
-			this.filterMode = filterMode;
+			this.ezu = filterMode;
 			this.ezx = false;
 		}
 
 		internal int J()
 		{
-			int num = this.filterMode;
+			int num = this.ezu;
 			return num;
 		}
 
@@ -198,13 +198,13 @@ namespace rqo240H
 
 		internal int GetInclusion()
 		{
-			int num = this.inclusion;
+			int num = this.ezv;
 			return num;
 		}
 
 		internal void SetInclusion(int inclusion)
 		{
-			this.inclusion = inclusion;
+			this.ezv = inclusion;
 		}
 
 		/// <summary>
@@ -238,7 +238,7 @@ namespace rqo240H
 								}
 								else
 								{
-									num = (this.fieldName.Equals("Id") ? 0 : 2);
+									num = (this.ezr.Equals("Id") ? 0 : 2);
 								}
 							}
 							else
@@ -302,11 +302,11 @@ namespace rqo240H
 			{
 				return false;
 			}
-			if (this.inclusion == 0)
+			if (this.ezv == 0)
 			{
 				flag = false;
 			}
-			else if (this.inclusion == 2)
+			else if (this.ezv == 2)
 			{
 				flag = true;
 			}
@@ -360,7 +360,7 @@ namespace rqo240H
 			return str1;
 		}
 
-		internal string Render(int mode)
+		internal string D(int mode)
 		{
 			int num = this.Xn(mode);
 			string str;
@@ -393,7 +393,7 @@ namespace rqo240H
 			{
 				throw new GKS(201, string.Concat("Required field ", this.oM(), " not specified."));
 			}
-			str = this.Render(mode);
+			str = this.D(mode);
 			return str;
 		}
 
@@ -438,14 +438,14 @@ namespace rqo240H
 
 		internal abstract string Zg();
 
-		internal void SetXmlName(string xmlName)
+		internal void F(string xmlName)
 		{
 			this.xmlName = xmlName;
 		}
 
 		internal virtual string oM()
 		{
-			string str = this.fieldName;
+			string str = this.ezr;
 			return str;
 		}
 
@@ -457,15 +457,15 @@ namespace rqo240H
 
 		protected internal string secondaryName;
 
-		protected internal string fieldName;
+		protected internal string ezr;
 
 		protected internal int ezs;
 
 		protected internal int ezt;
 
-		protected internal int filterMode;
+		protected internal int ezu;
 
-		protected internal int inclusion;
+		protected internal int ezv;
 
 		protected internal int ezw = -1;
 

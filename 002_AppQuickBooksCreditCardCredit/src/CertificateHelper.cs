@@ -1,0 +1,38 @@
+using System;
+using System.Text;
+
+namespace App.QuickBooks.CreditCardCredit
+{
+	/// <summary>
+	/// The text/byte conversions of the certificate selector. Store names, paths and key text travel as
+	/// Latin-1 bytes, the form Certificate keeps them in, so each text comes back unchanged.
+	/// </summary>
+	internal static class CertificateHelper
+	{
+		private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
+
+		/// <summary>Bytes as text; null gives "".</summary>
+		internal static string QQ(byte[] data)
+		{
+			return data == null ? "" : Latin1.GetString(data);
+		}
+
+		/// <summary>Text as bytes.</summary>
+		internal static byte[] Qb(string text)
+		{
+			return Latin1.GetBytes(text);
+		}
+
+		/// <summary>A store name as bytes; null stays null.</summary>
+		internal static byte[] QA(string text)
+		{
+			return text == null ? null : Latin1.GetBytes(text);
+		}
+
+		/// <summary>Two distinguished names are the same, ignoring case.</summary>
+		internal static bool mF(string a, string b)
+		{
+			return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+		}
+	}
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Globalization;
+
+namespace rqo240H
+{
+	/// <summary>What laS needs of the connection: the permission check, the culture, and the Other settings.</summary>
+	internal partial class FD
+	{
+		/// <summary>The culture values are formatted in.</summary>
+		internal sealed class Formats
+		{
+			internal CultureInfo culture = CultureInfo.CurrentCulture;
+
+			public void eL(CultureInfo value)
+			{
+				culture = value;
+			}
+		}
+
+		private readonly Formats formats = new Formats();
+
+		public Formats Iv()
+		{
+			return formats;
+		}
+
+		/// <summary>
+		/// The operation may run when ProviderPermissions is empty or "All", or lists the permission
+		/// (comma separated); otherwise it is refused.
+		/// </summary>
+		public void G(Pl permission, string operation)
+		{
+			string allowed = Ij("ProviderPermissions");
+			if (Ro.bo(allowed) || Ro.uN(allowed.Trim(), "All"))
+			{
+				return;
+			}
+			foreach (string name in allowed.Split(','))
+			{
+				if (Ro.uN(name.Trim(), permission.ToString()))
+				{
+					return;
+				}
+			}
+			throw Goy.F("500", "The ProviderPermissions setting does not allow " + operation + ".");
+		}
+	}
+
+	internal static partial class qB
+	{
+		/// <summary>The connection's Other setting ("name=value;name=value") goes into the request attributes.</summary>
+		public static void e(lua attributes, FD connection)
+		{
+			string other = connection.Ij("Other");
+			if (Ro.bo(other))
+			{
+				return;
+			}
+			foreach (string pair in other.Split(';'))
+			{
+				int equals = pair.IndexOf('=');
+				if (equals > 0)
+				{
+					attributes.oq(pair.Substring(0, equals).Trim(), pair.Substring(equals + 1).Trim());
+				}
+			}
+		}
+	}
+}

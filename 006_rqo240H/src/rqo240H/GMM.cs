@@ -1,0 +1,90 @@
+using System;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// One expense line of a transaction (ExpenseLine): account, amount, memo, customer, class,
+	/// sales tax code and billable status; its TxnLineID is the lead field of Gqj.
+	/// </summary>
+	internal sealed class GMM : Gqj, ICloneable
+	{
+		private GZn account;
+		private GPF amount;
+		private GZu memo;
+		private GZn customer;
+		private GZn classRef;
+		private GZn salesTaxCode;
+		private GZR billableStatus;
+
+		public GMM()
+		{
+			V("ExpenseLine", 1, 1, 2);
+		}
+
+		/// <summary>
+		/// Keeps the raw data after parsing, in W.
+		/// </summary>
+		public GMM(string data)
+		{
+			V("ExpenseLine", 1, 1, 2);
+			XW(data);
+			((GqW)this).W = data;
+		}
+
+		public object Clone()
+		{
+			return MemberwiseClone();
+		}
+
+		protected internal override void UfI()
+		{
+			fae = new GZu((object)null, "", "LineId", "TxnLineID", 2, 0, 2);
+			account = new GZn(null, "", "Account", "AccountRef", 1, 1, 2);
+			amount = new GPF(null, "", "Amount", "Amount", 1, 1, 2);
+			memo = new GZu((object)null, "", "Memo", "Memo", 1, 1, 2);
+			customer = new GZn(null, "", "Customer", "CustomerRef", 1, 1, 2);
+			classRef = new GZn(null, "", "Class", "ClassRef", 1, 1, 2);
+			salesTaxCode = new GZn(null, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+			billableStatus = new GZR(null, 0, "BillableStatus", "BillableStatus", 1, 1, 2, 3);
+			salesTaxCode.h("6.0");
+			billableStatus.h("2.0");
+			billableStatus.e(false);
+			billableStatus.F("Billable", 1);
+			billableStatus.F("NotBillable", 2);
+			billableStatus.F("HasBeenBilled", 3);
+			fad = 0;
+			((Gqo)this).o = new GFZ[8];
+			((Gqo)this).o[fad++] = fae;
+			((Gqo)this).o[fad++] = account;
+			((Gqo)this).o[fad++] = amount;
+			((Gqo)this).o[fad++] = memo;
+			((Gqo)this).o[fad++] = customer;
+			((Gqo)this).o[fad++] = classRef;
+			((Gqo)this).o[fad++] = salesTaxCode;
+			((Gqo)this).o[fad++] = billableStatus;
+		}
+
+		public string x() { return account.F(); }
+		public void V(string value) { account.i(value); }
+		public string s() { return account.A(); }
+		public void b(string value) { account.M(value); }
+		public string G() { return amount.T(); }
+		public void p(string value) { amount.x(value); }
+		public int F() { return billableStatus.Q(); }
+		public void u(int value) { billableStatus.gc(value); }
+		public string b() { return classRef.F(); }
+		public void i(string value) { classRef.i(value); }
+		public string O() { return classRef.A(); }
+		public new void N(string value) { classRef.M(value); }
+		public string J() { return customer.F(); }
+		public void l(string value) { customer.i(value); }
+		public string y() { return customer.A(); }
+		public void M(string value) { customer.M(value); }
+		public new string V() { return memo.r(); }
+		public void s(string value) { memo.gW(value); }
+		public string h() { return salesTaxCode.F(); }
+		public void e(string value) { salesTaxCode.i(value); }
+		public string z() { return salesTaxCode.A(); }
+		public void D(string value) { salesTaxCode.M(value); }
+	}
+}

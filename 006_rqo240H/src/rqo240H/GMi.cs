@@ -1,0 +1,113 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// A custom field (DataExt) request: adds or changes the value of one custom field of a list
+	/// object (T(1)) or of a transaction (T(2)), given by its object type (p) and ID (u).
+	/// </summary>
+	internal sealed class GMi : GFq
+	{
+		private GZu ownerId;
+		private GZu dataExtName;
+		private GZu listDataExtType;
+		private GZn listObjRef;
+		private GZu txnDataExtType;
+		private GZu txnId;
+		private GZu dataExtValue;
+		private int kind;
+
+		public GMi(object parent) : base(parent)
+		{
+			ZP();
+		}
+
+		protected internal override void ZP()
+		{
+			o = new GFZ[7];
+			eyx = 0;
+			ownerId = new GZu((object)this, "", "OwnerID", "OwnerID", 0, 0, 2);
+			dataExtName = new GZu((object)this, "", "DataExtName", "DataExtName", 0, 0, 2);
+			listDataExtType = new GZu((object)this, "", "ListDataExtType", "ListDataExtType", 1, 1, 2);
+			listObjRef = new GZn(this, "", "ListObj", "ListObjRef", 1, 1, 2);
+			txnDataExtType = new GZu((object)this, "", "TxnDataExtType", "TxnDataExtType", 1, 1, 2);
+			txnId = new GZu((object)this, "", "TxnID", "TxnID", 1, 1, 2);
+			dataExtValue = new GZu((object)this, "", "DataExtValue", "DataExtValue", 0, 0, 2);
+			ownerId.gW("0");
+			o[eyx++] = ownerId;
+			o[eyx++] = dataExtName;
+			o[eyx++] = listDataExtType;
+			o[eyx++] = listObjRef;
+			o[eyx++] = txnDataExtType;
+			o[eyx++] = txnId;
+			o[eyx++] = dataExtValue;
+		}
+
+		internal override string Zo()
+		{
+			return "DataExt";
+		}
+
+		internal override string Zt()
+		{
+			return "<DataExtDefQueryRq>";
+		}
+
+		internal override string Zv()
+		{
+			return "</DataExtDefQueryRq>";
+		}
+
+		internal override string Zd()
+		{
+			return "<DataExtDelRq>";
+		}
+
+		internal override string ZB()
+		{
+			return "</DataExtDelRq>";
+		}
+
+		/// <summary>The custom field name.</summary>
+		public void i(string name)
+		{
+			dataExtName.gW(name);
+		}
+
+		/// <summary>The custom field value.</summary>
+		public new void J(string value)
+		{
+			dataExtValue.gW(value);
+		}
+
+		/// <summary>1: the owner is a list object; 2: a transaction.</summary>
+		public void T(int ownerKind)
+		{
+			kind = ownerKind;
+		}
+
+		/// <summary>The type of the owner object (Customer, Invoice...).</summary>
+		public void p(string objectType)
+		{
+			if (kind == 2)
+			{
+				txnDataExtType.gW(objectType);
+			}
+			else
+			{
+				listDataExtType.gW(objectType);
+			}
+		}
+
+		/// <summary>The ID of the owner object.</summary>
+		public new void u(string id)
+		{
+			if (kind == 2)
+			{
+				txnId.gW(id);
+			}
+			else
+			{
+				listObjRef.i(id);
+			}
+		}
+	}
+}

@@ -1,0 +1,22 @@
+using System;
+using System.IO;
+using System.Text;
+
+namespace rqo240H {
+	/// <summary>Writes text files: T(context, text, path, mode, append); a relative path is taken in the connection's Location.</summary>
+	internal static class Woi {
+		public static void T (object context, string text, string path, int mode, bool append) {
+			llT c = context as llT;
+			FD connection = c == null ? null : c.Wk ("connection") as FD;
+			if (!Path.IsPathRooted (path) && connection != null && !string.IsNullOrEmpty (connection.em ()))
+				path = Path.Combine (connection.em (), path);
+			if (append) File.AppendAllText (path, text, Encoding.UTF8);
+			else File.WriteAllText (path, text, new UTF8Encoding (false));
+		}
+	}
+
+	/// <summary>A stream an operation writes to or reads from (handed on as stream:FileStream or stream:Content): WL writes bytes.</summary>
+	internal class ljh : MemoryStream {
+		public void WL (byte[] data) { Write (data, 0, data.Length); }
+	}
+}

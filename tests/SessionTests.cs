@@ -1,0 +1,89 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using rqo240H;
+using Xunit;
+using ZenraRa;
+
+namespace Tests
+{
+	public class SessionTests
+	{
+		// The builder parses a connection string into its typed properties, lists it back and refuses an unknown key.
+		[Fact]
+		public void BuilderParsesListsAndRejectsUnknownKeys()
+		{
+			var builder = new QuickBooksConnectionStringBuilder("URL=http://127.0.0.1:8166;User=alice;Password='a;b';Pagesize=50");
+			Assert.Equal("http://127.0.0.1:8166", builder.URL);
+			Assert.Equal("a;b", builder.Password);
+			Assert.Equal(50, builder.Pagesize);
+			Assert.Equal(300, builder.Timeout);
+			Assert.True(builder.ContainsKey("user"));
+			Assert.False(builder.ContainsKey("Timeout"));
+			Assert.Contains("Company File", builder.Keys.Cast<string>());
+			var again = new QuickBooksConnectionStringBuilder(builder.ConnectionString);
+			Assert.Equal("a;b", again.Password);
+			Assert.Equal("alice", again["User"]);
+			Assert.Throws<ArgumentException>(() => new QuickBooksConnectionStringBuilder("URL=x;Colour=red"));
+		}
+
+		// A GFq component adds a record through GFF, uoj and GTq to stubs/QuickBooks and gets it back; a wrong password
+		// gives the driver's transport error.
+		[Fact]
+		public void AddsAndGetsARecordThroughTheRemoteConnector()
+		{
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			Process stub = Process.Start(new ProcessStartInfo("mono", "\"" + System.IO.Path.Combine(TestPaths.Root, "stubs", "QuickBooks", "bin", "Debug", "QuickBooks.exe") + "\" " + port + " /user alice secret") { UseShellExecute = false, RedirectStandardOutput = true });
+			try
+			{
+				stub.StandardOutput.ReadLine();
+				string connection = "URL=\"http://127.0.0.1:" + port + "\" User=\"alice\" QBXMLVersion=\"4.0\" Password=";
+				var level = new GKM(null, new object());
+				level.hl(connection + "\"secret\"");
+				level.Lr();
+				level.p("Wholesale & Co");
+				level.Zn();
+				string id = level.Ufk();
+				Assert.False(string.IsNullOrEmpty(id));
+
+				var found = new GKM(null, new object());
+				found.hl(connection + "\"secret\"");
+				found.XB(id);
+				Assert.Equal("Wholesale & Co", found.UfS());
+				Assert.Equal(id, found.Ufk());
+
+				var refused = new GKM(null, new object());
+				refused.hl(connection + "\"wrong\"");
+				GKa error = Assert.ThrowsAny<GKa>(() => refused.XB(id));
+				Assert.Equal(881, error.i());
+				Assert.Contains("Invalid user name or password", error.J());
+			}
+			finally
+			{
+				stub.Kill();
+			}
+		}
+
+		// Status codes: 0 and below 500 pass, 500 becomes 702, 520 is only a warning, >= 1000 maps through GKS,
+		// and a transport "Error: n" reply maps to the driver's code.
+		[Fact]
+		public void MapsQuickBooksStatusCodes()
+		{
+			var session = new GFF(new object());
+			Assert.Equal(0, session.y(0, "ok", 0).i());
+			Assert.Equal(0, session.y(1, "no match", 0).i());
+			Assert.Equal(702, session.y(500, "bad", 0).i());
+			Assert.Equal(0, session.y(520, "warning", 0).i());
+			Assert.Equal(211, session.y(530, "old", 0).i());
+			Assert.Equal(999, session.y(599, "odd", 0).i());
+			Assert.Equal(GKS.i(3100), session.y(3100, "exists", 0).i());
+			session.w(true);
+			Assert.Equal(660, session.y(1, "pos", 0).i());
+		}
+	}
+}

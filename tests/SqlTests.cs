@@ -11,7 +11,7 @@ namespace Tests
 		[Fact]
 		public void ParsesEachStatementKind()
 		{
-			WMZ select = WZD.b("SELECT Name, COUNT(*) FROM [Customers] WHERE ID = 'A1' AND Balance >= 10 ORDER BY Name LIMIT 5").e();
+			WMZ select = WZD.b("SELECT c.Name, COUNT(*) FROM [Customers] AS c WHERE c.ID = 'A1' AND Balance >= 10 ORDER BY Name LIMIT 5").e();
 			Assert.Equal("Customers", select.b());
 			Assert.IsType<WPy>(select.da().s(0));
 			Assert.IsType<WKG>(select.da().s(1));
@@ -77,6 +77,33 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ScriptInTheLocationFolderServesASelect()
+		{
+			string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "sqltests-" + Guid.NewGuid().ToString("N"));
+			System.IO.Directory.CreateDirectory(folder);
+			try
+			{
+				System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Greeting.rsd"),
+					"<api:script xmlns:api=\"http://apiscript.com/ns?v1\"><api:info title=\"Greeting\" other:version=\"20\">" +
+					"<attr name=\"ID\" xs:type=\"int\" key=\"true\" readonly=\"true\"/><attr name=\"Text\" xs:type=\"string\"/>" +
+					"<input name=\"Who\" default=\"World\"/></api:info>" +
+					"<api:script method=\"GET\"><api:set attr=\"ID\" value=\"1\"/><api:set attr=\"Text\" value=\"[Who | def('nobody')]\"/><api:push/></api:script></api:script>");
+				WVD provider = new WVD(new ec(new System.Collections.Generic.Dictionary<string, string> { { "Location", folder } }), null);
+				jlM table = provider.v(null, null, "Greeting", null).Single();
+				Assert.Equal("VIEW", table.Type);
+				yj result = provider.Ua(new eP("SELECT Text, ID FROM Greeting"), new jlx(), 0);
+				Assert.Equal(new[] { "Text", "ID" }, result.Columns.Select(c => c.Name));
+				Assert.Equal(new object[] { "World", "1" }, result.Rows.Single());
+				Assert.Equal("Ann", provider.Ua(new eP("SELECT * FROM Greeting WHERE Who = 'Ann'"), new jlx(), 0).Rows.Single()[1]);
+				Assert.Throws<Tc>(() => provider.Ua(new eP("DELETE FROM Greeting WHERE ID = 1"), new jlx(), 0));
+			}
+			finally
+			{
+				System.IO.Directory.Delete(folder, true);
+			}
+		}
+
+		[Fact]
 		public void UnknownTableFailsWithTheDriversMessage()
 		{
 			Exception error = Assert.Throws<Tc>(() => Provider().Ua(new eP("SELECT * FROM Nowhere WHERE ID = '1'"), new jlx(), 0));
@@ -102,6 +129,13 @@ namespace Tests
 			columns.Get(2).Name = "Me\"mo";
 			string sql = dialect.CreateTable("Bills", new System.Data.Common.CreateTableStatement(columns, false));
 			Assert.Equal("CREATE TABLE Bills ( \"ID\" varchar(20) NOT NULL, \"Amount\" decimal(10,2) NOT NULL, \"Me\"\"mo\" text, PRIMARY KEY(\"ID\"))", sql);
+
+			var server = new rqo200N.Sqi();
+			var serverColumns = new System.Data.Common.ElementList<System.Data.Common.ColumnDefinition>();
+			serverColumns.Add(server.AZ(new System.Data.Common.Parser("[Key]] 1] int PRIMARY KEY")));
+			Assert.Equal("CREATE TABLE T ([Key]] 1] int, PRIMARY KEY([Key]] 1]))", server.CreateTable("T", new System.Data.Common.CreateTableStatement(serverColumns, false)));
+			Assert.Equal(" ALTER COLUMN [Key]] 1] int", server.AM(server.Ad(new System.Data.Common.Parser("ALTER COLUMN [Key]] 1] int"))));
+			Assert.Throws<System.Data.Common.DialectException>(() => new rqo200N.Sqj().Ad(new System.Data.Common.Parser("DROP COLUMN x")));
 		}
 
 		private static lSj Where(string sql)

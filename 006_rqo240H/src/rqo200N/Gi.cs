@@ -7,7 +7,7 @@ namespace rqo200N
     /// The base of the SQL dialects (Sqa and the others): how a dialect escapes and quotes identifiers, writes and
     /// reads a column definition, writes the primary key clause and writes a CREATE TABLE from a column list.
     /// </summary>
-    internal class Gi
+    internal class Gi : ColumnNameConverter
     {
         private static IdentifierPreparer DefaultFormat = new IdentifierPreparer("\"{0}\"", "@{0}", true, false, true, true, false);
 
@@ -37,6 +37,24 @@ namespace rqo200N
 
         /// <summary>The dialect's own text of an expression, or null for the common form.</summary>
         public virtual string AU(ClauseElement expression)
+        {
+            return null;
+        }
+
+        /// <summary>The ALTER TABLE text of an action, or null when the dialect has no form of its own.</summary>
+        public virtual string AM(AlterAction action)
+        {
+            return null;
+        }
+
+        /// <summary>Reads an ALTER TABLE action; the dialects read their own.</summary>
+        public virtual AlterAction Ad(Parser tokenizer)
+        {
+            throw tokenizer.Error("Unknown ALTER TABLE action '" + tokenizer.PeekToken().Text + "'.");
+        }
+
+        /// <summary>The name a column name token stands for (the token's own text here).</summary>
+        public virtual string ConvertName(Token name)
         {
             return null;
         }

@@ -10,15 +10,15 @@ namespace rqo200N
     /// </summary>
     internal class Sqi : Gi
     {
-        private static Sup IdentifierFormat = Sup.S;
+        private static IdentifierPreparer IdentifierFormat = IdentifierPreparer.Brackets;
         public override string In(string identifier, string openQuote, string closeQuote)
         {
             char openChar, closeChar;
-            Bao builder;
+            TextBuilder builder;
             int index;
             char current;
             string result;
-            if (uk.cR(identifier)) result = identifier;
+            if (StringUtils.IsNullOrEmpty(identifier)) result = identifier;
             else
             {
                 if (!((openQuote == null || openQuote.Length != 0) && (closeQuote == null || 0 != closeQuote.Length))) result = identifier;
@@ -33,12 +33,12 @@ namespace rqo200N
                     }
                     openChar = openQuote[0];
                     closeChar = closeQuote[0];
-                    builder = new Bao();
+                    builder = new TextBuilder();
                     for (index = 0; index < identifier.Length; index++)
                     {
                         current = identifier[index];
-                        if (current == closeChar) builder.Jy(current);
-                        builder.Jy(current);
+                        if (current == closeChar) builder.Append(current);
+                        builder.Append(current);
                     }
                     result = builder.ToString();
                 }
@@ -49,42 +49,42 @@ namespace rqo200N
         /// Each column change must have exactly one column or DG is thrown. ALTER writes only the
         /// name and type, so nullability and default are not carried over.
         /// </summary>
-        public override string AM(SVD action)
+        public override string AM(AlterAction action)
         {
-            SVV columnAction;
-            Sut<SrW> columns;
-            Bao builder;
-            SrW column;
+            ColumnAction columnAction;
+            ElementList<ColumnDefinition> columns;
+            TextBuilder builder;
+            ColumnDefinition column;
             string result;
-            if (action is SVV)
+            if (action is ColumnAction)
             {
-                columnAction = (SVV)action;
-                columns = columnAction.s();
-                if (columnAction.Y() == SuG.bCM)
+                columnAction = (ColumnAction)action;
+                columns = columnAction.GetColumns();
+                if (columnAction.GetKind() == ColumnActionKind.Add)
                 {
-                    if (columns.l() != 1) throw new DG("SqlServerDialect", "Add column action must have one column definition.");
-                    builder = new Bao();
-                    builder.Jy(" ADD ");
-                    builder.Jy(wL(columns.N(0)));
+                    if (columns.Size() != 1) throw new DialectException("SqlServerDialect", "Add column action must have one column definition.");
+                    builder = new TextBuilder();
+                    builder.Append(" ADD ");
+                    builder.Append(wL(columns.Get(0)));
                     result = builder.ToString();
                 }
-                else if (columnAction.Y() == SuG.bCN)
+                else if (columnAction.GetKind() == ColumnActionKind.Alter)
                 {
-                    if (columns.l() != 1) throw new DG("SqlServerDialect", "Alter column action must have one column definition.");
-                    builder = new Bao();
-                    builder.Jy(" ALTER COLUMN");
-                    column = columns.N(0);
-                    builder.Jy(" ").Jy(QuoteIdentifier(column.H));
-                    builder.Jy(" ").Jy(SVj.D(column.a, column.X, column.w));
+                    if (columns.Size() != 1) throw new DialectException("SqlServerDialect", "Alter column action must have one column definition.");
+                    builder = new TextBuilder();
+                    builder.Append(" ALTER COLUMN");
+                    column = columns.Get(0);
+                    builder.Append(" ").Append(QuoteIdentifier(column.Name));
+                    builder.Append(" ").Append(DialectUtilities.TypeWithPrecScale(column.TypeName, column.Precision, column.Scale));
                     result = builder.ToString();
                 }
-                else if (columnAction.Y() == SuG.bCO)
+                else if (columnAction.GetKind() == ColumnActionKind.Drop)
                 {
-                    if (columns.l() != 1) throw new DG("SqlServerDialect", "Drop column action must have one column definition.");
-                    builder = new Bao();
-                    builder.Jy(" DROP COLUMN");
-                    column = columns.N(0);
-                    builder.Jy(" ").Jy(QuoteIdentifier(column.H));
+                    if (columns.Size() != 1) throw new DialectException("SqlServerDialect", "Drop column action must have one column definition.");
+                    builder = new TextBuilder();
+                    builder.Append(" DROP COLUMN");
+                    column = columns.Get(0);
+                    builder.Append(" ").Append(QuoteIdentifier(column.Name));
                     result = builder.ToString();
                 }
                 else result = base.AM(action);
@@ -92,90 +92,90 @@ namespace rqo200N
             else result = base.AM(action);
             return result;
         }
-        public override SVD Ad(SGo tokenizer)
+        public override AlterAction Ad(Parser tokenizer)
         {
-            SGn token;
-            Sut<SrW> columns;
-            SrW column;
-            SVa dataType;
-            SVD action;
+            Token token;
+            ElementList<ColumnDefinition> columns;
+            ColumnDefinition column;
+            TypeWithParams dataType;
+            AlterAction action;
 
-            token = tokenizer.t();
+            token = tokenizer.PeekToken();
 
-            if (token.s("ADD"))
+            if (token.Is("ADD"))
             {
-                tokenizer.l();
-                columns = new Sut<SrW>();
+                tokenizer.NextToken();
+                columns = new ElementList<ColumnDefinition>();
                 columns.Add(AZ(tokenizer));
-                action = new SVu(columns, false, false);
+                action = new AddColumnAction(columns, false, false);
             }
-            else if (token.s("ALTER"))
+            else if (token.Is("ALTER"))
             {
-                columns = new Sut<SrW>();
-                tokenizer.l();
-                tokenizer.F("COLUMN");
-                token = tokenizer.l();
-                column = new SrW();
-                column.H = SVj.e(token, this);
-                dataType = SVj.m(tokenizer, null);
-                column.a = dataType.D();
-                if (!(dataType.l().Length < 1)) column.X = dataType.l()[0];
+                columns = new ElementList<ColumnDefinition>();
+                tokenizer.NextToken();
+                tokenizer.Expect("COLUMN");
+                token = tokenizer.NextToken();
+                column = new ColumnDefinition();
+                column.Name = DialectUtilities.ApplyNameConverter(token, this);
+                dataType = DialectUtilities.ReadTypeAndParams(tokenizer, null);
+                column.TypeName = dataType.GetTypeName();
+                if (!(dataType.GetParams().Length < 1)) column.Precision = dataType.GetParams()[0];
                 columns.Add(column);
-                action = new SVG(columns);
+                action = new AlterColumnAction(columns);
             }
-            else if (token.s("DROP"))
+            else if (token.Is("DROP"))
             {
-                columns = new Sut<SrW>();
-                tokenizer.l();
-                tokenizer.F("COLUMN");
-                token = tokenizer.l();
-                column = new SrW();
-                column.H = SVj.e(token, this);
+                columns = new ElementList<ColumnDefinition>();
+                tokenizer.NextToken();
+                tokenizer.Expect("COLUMN");
+                token = tokenizer.NextToken();
+                column = new ColumnDefinition();
+                column.Name = DialectUtilities.ApplyNameConverter(token, this);
                 columns.Add(column);
-                action = new SVl(columns, false);
+                action = new DropColumnAction(columns, false);
             }
             else action = base.Ad(tokenizer);
 
             return action;
         }
-        public override string wL(SrW column)
+        public override string wL(ColumnDefinition column)
         {
-            Bao builder = new Bao();
+            TextBuilder builder = new TextBuilder();
 
-            builder.Jy(QuoteIdentifier(column.H));
+            builder.Append(QuoteIdentifier(column.Name));
 
-            builder.Jy(" ").Jy(SVj.D(column.a, column.X, column.w));
+            builder.Append(" ").Append(DialectUtilities.TypeWithPrecScale(column.TypeName, column.Precision, column.Scale));
             // Unlike the double-quote dialect, a primary key alone does not add NOT NULL here.
-            if (!column.bnh)
+            if (!column.IsNullable)
             {
-                builder.Jy(" NOT NULL");
+                builder.Append(" NOT NULL");
             }
-            if (column.g) builder.Jy(" UNIQUE");
+            if (column.IsUnique) builder.Append(" UNIQUE");
             // Any non-empty b turns on IDENTITY; its text is not written.
-            if (!uk.cR(column.b)) builder.Jy(" IDENTITY");
-            if (!uk.cR(column.O)) builder.Jy(" DEFAULT ").Jy(column.O);
+            if (!StringUtils.IsNullOrEmpty(column.Constraints)) builder.Append(" IDENTITY");
+            if (!StringUtils.IsNullOrEmpty(column.ServerDefault)) builder.Append(" DEFAULT ").Append(column.ServerDefault);
             return builder.ToString();
         }
-        public override SrW AZ(SGo tokenizer)
+        public override ColumnDefinition AZ(Parser tokenizer)
         {
-            SrW column = SVj.K(tokenizer, null, this);
+            ColumnDefinition column = DialectUtilities.ReadColumnDefinition(tokenizer, null, this);
 
             return column;
         }
-        public override string wI(Sut<SrW> columns)
+        public override string wI(ElementList<ColumnDefinition> columns)
         {
-            Bao builder = new Bao();
-            SrW current;
-            Suq<SrW> enumerator = columns.i();
+            TextBuilder builder = new TextBuilder();
+            ColumnDefinition current;
+            System.Collections.Generic.IEnumerator<ColumnDefinition> enumerator = columns.GetEnumerator();
             try
             {
                 while (enumerator.MoveNext())
                 {
                     current = enumerator.Current;
-                    if (current.T)
+                    if (current.IsPrimaryKey)
                     {
-                        if (builder.m() > 0) builder.Jy(", ");
-                        builder.Jy(QuoteIdentifier(current.H));
+                        if (builder.Length() > 0) builder.Append(", ");
+                        builder.Append(QuoteIdentifier(current.Name));
                     }
                 }
             }
@@ -184,10 +184,10 @@ namespace rqo200N
                 if (enumerator != null) enumerator.Dispose();
             }
             string result;
-            if (builder.m() > 0)
+            if (builder.Length() > 0)
             {
-                builder.Xr(0, "PRIMARY KEY(");
-                builder.Jy(")");
+                builder.Insert(0, "PRIMARY KEY(");
+                builder.Append(")");
                 result = builder.ToString();
             }
             else result = base.wI(columns);
@@ -197,34 +197,34 @@ namespace rqo200N
         /// Returns a variable's literal text only when it starts with "@@"; NEGATE is compiled with
         /// brackets. Everything else returns null and does not fall back to the base class.
         /// </summary>
-        public override string AU(SuM expression)
+        public override string AU(ClauseElement expression)
         {
-            SrG variable;
-            SGi literal;
-            SrX function;
-            Suf compiler;
+            VariableExpression variable;
+            LiteralExpression literal;
+            FunctionExpression function;
+            ExpressionFormatter compiler;
             string result;
 
-            if (expression is SrG)
+            if (expression is VariableExpression)
             {
-                variable = (SrG)expression;
-                if (variable.vn() is SGi)
+                variable = (VariableExpression)expression;
+                if (variable.GetValue() is LiteralExpression)
                 {
-                    literal = (SGi)variable.vn();
+                    literal = (LiteralExpression)variable.GetValue();
 
-                    if (literal.V() && literal.N().StartsWith("@@")) result = literal.N();
+                    if (literal.IsText && literal.GetText().StartsWith("@@")) result = literal.GetText();
                     else result = null;
                 }
                 else result = null;
             }
-            else if (expression is SrX)
+            else if (expression is FunctionExpression)
             {
-                function = (SrX)expression;
-                if (uk.Db(function.W(), "NEGATE"))
+                function = (FunctionExpression)expression;
+                if (StringUtils.EqualsIgnoreCase(function.GetName(), "NEGATE"))
                 {
-                    compiler = Suf.u(this);
-                    compiler.DD(IdentifierFormat);
-                    result = SVj.Q(function, compiler);
+                    compiler = ExpressionFormatter.For(this);
+                    compiler.SetIdentifierFormat(IdentifierFormat);
+                    result = DialectUtilities.FormatNegatedList(function, compiler);
                 }
                 else result = null;
             }
@@ -238,7 +238,7 @@ namespace rqo200N
         /// </summary>
         private string QuoteIdentifier(string name)
         {
-            string quoted = IdentifierFormat.P(In(name, "[", "]"));
+            string quoted = IdentifierFormat.Quote(In(name, "[", "]"));
             return quoted;
         }
     }

@@ -10,67 +10,67 @@ namespace rqo200N
     /// </summary>
     internal class Sqj : Gi
     {
-        private static Sup IdentifierFormat = Sup.g;
+        private static IdentifierPreparer IdentifierFormat = IdentifierPreparer.DoubleQuotes;
         /// <summary>
         /// Renders a column change clause. ADD needs exactly one column; ALTER and DROP always
         /// throw DG.
         /// </summary>
-        public override string AM(SVD action)
+        public override string AM(AlterAction action)
         {
-            SVV columnAction;
-            Sut<SrW> columns;
-            Bao builder;
+            ColumnAction columnAction;
+            ElementList<ColumnDefinition> columns;
+            TextBuilder builder;
             string result;
-            if (action is SVV)
+            if (action is ColumnAction)
             {
-                columnAction = (SVV)action;
-                columns = columnAction.s();
-                if (columnAction.Y() == SuG.bCM)
+                columnAction = (ColumnAction)action;
+                columns = columnAction.GetColumns();
+                if (columnAction.GetKind() == ColumnActionKind.Add)
                 {
-                    builder = new Bao();
-                    builder.Jy(" ADD");
+                    builder = new TextBuilder();
+                    builder.Append(" ADD");
                     // The count is checked before anything is written, so a bad action produces no
                     // partial clause.
-                    if (columns.l() != 1) throw new DG("NativeSqliteDialect", "Add column action must have one column definition.");
-                    builder.Jy(SVj.a(columns.N(0), IdentifierFormat));
+                    if (columns.Size() != 1) throw new DialectException("NativeSqliteDialect", "Add column action must have one column definition.");
+                    builder.Append(DialectUtilities.FormatColumn(columns.Get(0), IdentifierFormat));
                     result = builder.ToString();
                 }
-                else if (columnAction.Y() == SuG.bCN)
+                else if (columnAction.GetKind() == ColumnActionKind.Alter)
                 {
-                    throw new DG("NativeSqliteDialect", "The Sqlite does not support alter column action.");
+                    throw new DialectException("NativeSqliteDialect", "The Sqlite does not support alter column action.");
                 }
-                else if (columnAction.Y() == SuG.bCO)
+                else if (columnAction.GetKind() == ColumnActionKind.Drop)
                 {
-                    throw new DG("NativeSqliteDialect", "The Sqlite does not support drop column action.");
+                    throw new DialectException("NativeSqliteDialect", "The Sqlite does not support drop column action.");
                 }
                 else result = base.AM(action);
             }
             else result = base.AM(action);
             return result;
         }
-        public override SVD Ad(SGo tokenizer)
+        public override AlterAction Ad(Parser tokenizer)
         {
-            SGn token;
-            Sut<SrW> columns;
-            SVD action;
+            Token token;
+            ElementList<ColumnDefinition> columns;
+            AlterAction action;
             // The token is peeked, and ADD is consumed only after it matches, so the base class
             // still sees other keywords.
-            token = tokenizer.t();
-            if (token.s("ADD"))
+            token = tokenizer.PeekToken();
+            if (token.Is("ADD"))
             {
-                tokenizer.l();
-                columns = new Sut<SrW>();
+                tokenizer.NextToken();
+                columns = new ElementList<ColumnDefinition>();
                 columns.Add(AZ(tokenizer));
                 // Every ADD is parsed as a single-column action.
-                action = new SVu(columns, false, false);
+                action = new AddColumnAction(columns, false, false);
             }
-            else if (token.s("ALTER"))
+            else if (token.Is("ALTER"))
             {
-                throw new DG("NativeSqliteDialect", "The Sqlite does not support alter column action.");
+                throw new DialectException("NativeSqliteDialect", "The Sqlite does not support alter column action.");
             }
-            else if (token.s("DROP"))
+            else if (token.Is("DROP"))
             {
-                throw new DG("NativeSqliteDialect", "The Sqlite does not support drop column action.");
+                throw new DialectException("NativeSqliteDialect", "The Sqlite does not support drop column action.");
             }
             else action = base.Ad(tokenizer);
             return action;
@@ -82,11 +82,11 @@ namespace rqo200N
         public override string In(string identifier, string openQuote, string closeQuote)
         {
             char openChar, closeChar;
-            Bao builder;
+            TextBuilder builder;
             int index;
             char current;
             string result;
-            if (uk.cR(identifier)) result = identifier;
+            if (StringUtils.IsNullOrEmpty(identifier)) result = identifier;
             else
             {
                 // Empty quote strings turn escaping off; null quotes fall back to the double
@@ -101,33 +101,33 @@ namespace rqo200N
                     }
                     openChar = openQuote[0];
                     closeChar = closeQuote[0];
-                    builder = new Bao();
+                    builder = new TextBuilder();
                     for (index = 0; index < identifier.Length; index++)
                     {
                         current = identifier[index];
-                        if (current == closeChar) builder.Jy(current);
-                        builder.Jy(current);
+                        if (current == closeChar) builder.Append(current);
+                        builder.Append(current);
                     }
                     result = builder.ToString();
                 }
             }
             return result;
         }
-        public override string AU(SuM expression)
+        public override string AU(ClauseElement expression)
         {
-            SrX function;
-            Suf compiler;
+            FunctionExpression function;
+            ExpressionFormatter compiler;
             string result;
-            if (expression is SrX)
+            if (expression is FunctionExpression)
             {
-                function = (SrX)expression;
+                function = (FunctionExpression)expression;
                 // NEGATE is compiled with the SQLite identifier format; everything else goes to
                 // the base class.
-                if (uk.Db(function.W(), "NEGATE"))
+                if (StringUtils.EqualsIgnoreCase(function.GetName(), "NEGATE"))
                 {
-                    compiler = Suf.u(this);
-                    compiler.DD(IdentifierFormat);
-                    result = SVj.Q(function, compiler);
+                    compiler = ExpressionFormatter.For(this);
+                    compiler.SetIdentifierFormat(IdentifierFormat);
+                    result = DialectUtilities.FormatNegatedList(function, compiler);
                 }
                 else result = base.AU(expression);
             }

@@ -254,7 +254,6 @@ namespace rqo240H {
 			if (block == null)
 				throw new Tc ("CoreException", global::rqo240H.Ro.tg ("The {0} method is not supported by <{1}>.", method, name));
 			lua input = WVM.T ();
-			foreach (var kv in blz.settings) input.oq (kv.Key, kv.Value);
 			llM info = script.Info ();
 			if (info != null)
 				foreach (llM e in info.children)

@@ -212,6 +212,7 @@ namespace rqo240H {
 				} while (Comma ());
 				p.Expect ("FROM");
 				s.table = new jou (Name ());
+				Alias ();
 				if (p.PeekToken ().Is ("WHERE")) { p.NextToken (); s.where = Expression (); }
 				if (p.PeekToken ().Is ("ORDER")) { p.NextToken (); p.Expect ("BY"); do { Name (); if (p.PeekToken ().Is ("ASC") || p.PeekToken ().Is ("DESC")) p.NextToken (); } while (Comma ()); }
 				if (p.PeekToken ().Is ("LIMIT")) { p.NextToken (); s.limit = int.Parse (p.NextToken ().Text, CultureInfo.InvariantCulture); }
@@ -250,6 +251,7 @@ namespace rqo240H {
 				p.Expect ("UPDATE");
 				joR s = new joR ();
 				s.table = new jou (Name ());
+				Alias ();
 				p.Expect ("SET");
 				do {
 					string name = Name ();
@@ -265,6 +267,7 @@ namespace rqo240H {
 				p.Expect ("FROM");
 				WPx s = new WPx ();
 				s.table = new jou (Name ());
+				Alias ();
 				if (p.PeekToken ().Is ("WHERE")) { p.NextToken (); s.where = Expression (); }
 				return s;
 			}
@@ -286,6 +289,14 @@ namespace rqo240H {
 				}
 				if (paren) p.Expect (")");
 				return s;
+			}
+
+			/// <summary>Skips a table alias: AS name, or a name that is not the next clause's keyword.</summary>
+			private void Alias () {
+				Token t = p.PeekToken ();
+				if (t.Is ("AS")) { p.NextToken (); p.NextToken (); return; }
+				if ((t.Kind == TokenKind.Word || t.Kind == TokenKind.Quoted) && !t.Is ("WHERE") && !t.Is ("ORDER") && !t.Is ("LIMIT") && !t.Is ("SET"))
+					p.NextToken ();
 			}
 
 			private bool Comma () {

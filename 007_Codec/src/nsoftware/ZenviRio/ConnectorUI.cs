@@ -84,7 +84,7 @@ namespace nsoftware.ZenviRio
             list.FullRowSelect = true;
             list.MultiSelect = false;
             list.HideSelection = false;
-            foreach (string column in columns) list.Columns.Add(column, 110);
+            foreach (string column in columns) list.Columns.Add(column, 95);
             return list;
         }
 
@@ -162,14 +162,11 @@ namespace nsoftware.ZenviRio
         private TabPage ListPage(string title, ListView list, EventHandler add, EventHandler edit, EventHandler remove, EventHandler import)
         {
             TabPage page = new TabPage(title);
-            list.SetBounds(10, 10, 480, 370);
-            list.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+            list.SetBounds(10, 10, 490, 370);
             list.DoubleClick += edit;
             page.Controls.Add(list);
-            Control[] buttons = { NewButton("Add...", 500, 10, add), NewButton("Edit...", 500, 42, edit), NewButton("Remove", 500, 74, remove) };
-            foreach (Control button in buttons) button.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            page.Controls.AddRange(buttons);
-            if (import != null) page.Controls.Add(NewButton("Import...", 500, 106, import));
+            page.Controls.AddRange(new Control[] { NewButton("Add...", 510, 10, add), NewButton("Edit...", 510, 42, edit), NewButton("Remove", 510, 74, remove) });
+            if (import != null) page.Controls.Add(NewButton("Import...", 510, 106, import));
             return page;
         }
 
@@ -303,7 +300,7 @@ namespace nsoftware.ZenviRio
                 dlg.Controls.AddRange(new Control[] { ok, cancel });
                 dlg.AcceptButton = ok;
                 dlg.CancelButton = cancel;
-                dlg.ClientSize = new Size(420, y + 44);
+                dlg.ClientSize = new Size(430, y + 44);
                 return dlg.ShowDialog(this) == DialogResult.OK;
             }
         }

@@ -74,6 +74,11 @@ namespace System.Data.Common
 	/// <summary>How a dialect quotes identifiers: the quote format ({0} is the name) and the parameter format.</summary>
 	internal class IdentifierPreparer
 	{
+		/// <summary>SQL Server quoting: [name].</summary>
+		public static readonly IdentifierPreparer Brackets = new IdentifierPreparer("[{0}]", "@{0}", true, false, true, true, false);
+		/// <summary>SQLite quoting: "name".</summary>
+		public static readonly IdentifierPreparer DoubleQuotes = new IdentifierPreparer("\"{0}\"", "@{0}", true, false, true, true, false);
+
 		private readonly string quoteFormat;
 		private readonly string parameterFormat;
 		public IdentifierPreparer(string quoteFormat, string parameterFormat, bool b1, bool b2, bool b3, bool b4, bool b5)
@@ -101,6 +106,22 @@ namespace System.Data.Common
 	{
 		public string Text;
 		public bool IsName;
+	}
+
+	/// <summary>A variable (@name) and the value it holds.</summary>
+	internal class VariableExpression : ClauseElement
+	{
+		private readonly ClauseElement value;
+		public VariableExpression(ClauseElement value) { this.value = value; }
+		public ClauseElement GetValue() { return value; }
+	}
+
+	/// <summary>A literal; IsText tells a text literal.</summary>
+	internal class LiteralExpression : ClauseElement
+	{
+		public bool IsText;
+		public LiteralExpression(string text, bool isText) { Text = text; IsText = isText; }
+		public string GetText() { return Text; }
 	}
 
 	internal class FunctionExpression : ClauseElement
@@ -131,6 +152,44 @@ namespace System.Data.Common
 	}
 
 	internal enum StatementKind { CreateTable, SchemaObject }
+
+	internal enum ColumnActionKind { Add, Alter, Drop }
+
+	/// <summary>A clause of ALTER TABLE.</summary>
+	internal class AlterAction
+	{
+	}
+
+	/// <summary>An ALTER TABLE clause on columns: ADD, ALTER or DROP.</summary>
+	internal class ColumnAction : AlterAction
+	{
+		private readonly ElementList<ColumnDefinition> columns;
+		private readonly ColumnActionKind kind;
+		public ColumnAction(ColumnActionKind kind, ElementList<ColumnDefinition> columns) { this.kind = kind; this.columns = columns; }
+		public ElementList<ColumnDefinition> GetColumns() { return columns; }
+		public ColumnActionKind GetKind() { return kind; }
+	}
+
+	internal class AddColumnAction : ColumnAction
+	{
+		public AddColumnAction(ElementList<ColumnDefinition> columns, bool ifNotExists, bool first) : base(ColumnActionKind.Add, columns) { }
+	}
+
+	internal class AlterColumnAction : ColumnAction
+	{
+		public AlterColumnAction(ElementList<ColumnDefinition> columns) : base(ColumnActionKind.Alter, columns) { }
+	}
+
+	internal class DropColumnAction : ColumnAction
+	{
+		public DropColumnAction(ElementList<ColumnDefinition> columns, bool ifExists) : base(ColumnActionKind.Drop, columns) { }
+	}
+
+	/// <summary>A statement a dialect can't write or read.</summary>
+	internal class DialectException : Exception
+	{
+		public DialectException(string dialect, string message) : base(message) { Source = dialect; }
+	}
 
 	/// <summary>The schema object an ObjectStatement carries.</summary>
 	internal class SchemaObject

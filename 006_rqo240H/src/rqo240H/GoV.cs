@@ -1,0 +1,24 @@
+namespace rqo240H
+{
+	/// <summary>The BillableStatus names and their values (Billable 1, NotBillable 2, HasBeenBilled 3).</summary>
+	internal static class GoV
+	{
+		/// <summary>The value of a BillableStatus name (ignoring case); 0 when empty or unknown.</summary>
+		public static int Sn(string name)
+		{
+			if (Ro.uN(name, "Billable"))
+			{
+				return 1;
+			}
+			if (Ro.uN(name, "NotBillable"))
+			{
+				return 2;
+			}
+			if (Ro.uN(name, "HasBeenBilled"))
+			{
+				return 3;
+			}
+			return 0;
+		}
+	}
+}

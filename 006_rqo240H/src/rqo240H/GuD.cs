@@ -1,0 +1,20 @@
+using System.Globalization;
+
+namespace rqo240H
+{
+	/// <summary>Parses input text: r a number, b a boolean.</summary>
+	internal static class GuD
+	{
+		/// <summary>text read as a number (invariant culture); throws on bad text.</summary>
+		public static double r(string text)
+		{
+			return double.Parse(text.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>text read as a boolean (true, yes, on, 1).</summary>
+		public static bool b(string text)
+		{
+			return Ro.uE(text, false);
+		}
+	}
+}

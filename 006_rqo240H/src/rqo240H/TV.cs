@@ -1,0 +1,31 @@
+using System;
+using System.IO;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// The connection's log: lines at or below the Verbosity setting (default 1) are appended to the
+	/// Logfile setting's file; with no Logfile nothing is written.
+	/// </summary>
+	internal sealed class TV
+	{
+		private readonly string file;
+		private readonly int verbosity;
+
+		public TV(string file, int verbosity)
+		{
+			this.file = file;
+			this.verbosity = verbosity;
+		}
+
+		public void t(int level, Vc category, string format, object[] args)
+		{
+			if (Ro.bo(file) || level > verbosity)
+			{
+				return;
+			}
+			string text = args.Length == 0 ? format : string.Format(format, args);
+			File.AppendAllText(file, DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss") + " [" + category + "] " + text + Environment.NewLine);
+		}
+	}
+}

@@ -1,0 +1,34 @@
+using System.Collections;
+
+namespace rqo240H
+{
+	/// <summary>The parameters operations of one run share (lookup columns, lookup responses...).</summary>
+	internal sealed class gJh : Hashtable
+	{
+	}
+
+	internal static partial class qB
+	{
+		/// <summary>The shared parameter map of the run c belongs to (made on first use).</summary>
+		public static gJh xn(llT c)
+		{
+			gJh map = c.Wk("xparammap") as gJh;
+			if (map == null)
+			{
+				map = new gJh();
+				c.Wk("xparammap", map);
+			}
+			return map;
+		}
+
+		public static object eO(gJh map, string name)
+		{
+			return map[name];
+		}
+
+		public static void x(gJh map, string name, object value)
+		{
+			map[name] = value;
+		}
+	}
+}

@@ -1,4 +1,8 @@
 using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using rqo240H;
 using Xunit;
 
@@ -18,6 +22,88 @@ namespace Tests
 			string xml = payment.x();
 			Assert.Contains("<ReceivePayment><CustomerRef><FullName>Acme &amp; Sons</FullName></CustomerRef>", xml);
 			Assert.True(xml.IndexOf("</CustomerRef>") < xml.IndexOf("<TotalAmount>10.00</TotalAmount>"));
+		}
+
+		// Runs an operation as the SQL engine does: its inputs, the connection handed on by name; returns its rows.
+		private static lua[] Run(MM operation, string conn, params string[] inputs)
+		{
+			var input = new lua();
+			input.oq("conn", conn);
+			for (int i = 0; i < inputs.Length; i += 2)
+				input.oq(inputs[i], inputs[i + 1]);
+			var context = new llT(input);
+			context.Wk("connection", new FD());
+			operation.mU(context);
+			return context.Rows().ToArray();
+		}
+
+		// Price levels: add stores one at stubs/QuickBooks, query by id gives it back as a row, delete removes it.
+		[Fact]
+		public void PriceLevelOperationsAddQueryAndDelete()
+		{
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			Process stub = Process.Start(new ProcessStartInfo("mono", "\"" + System.IO.Path.Combine(TestPaths.Root, "stubs", "QuickBooks", "bin", "Debug", "QuickBooks.exe") + "\" " + port + " /user alice secret") { UseShellExecute = false, RedirectStandardOutput = true });
+			try
+			{
+				stub.StandardOutput.ReadLine();
+				string conn = "URL=\"http://127.0.0.1:" + port + "\" User=\"alice\" Password=\"secret\"";
+				lua added = Run(new lFP(), conn, "name", "Wholesale", "priceleveltype", "FixedPercentage", "pricelevelfixedpercentage", "-10")[0];
+				string id = added.Wq("id");
+				Assert.False(string.IsNullOrEmpty(id));
+				lua found = Run(new lZj(), conn, "id", id)[0];
+				Assert.Equal("Wholesale", found.Wq("name"));
+				Assert.Equal("-10.00", found.Wq("pricelevelfixedpercentage"));
+				Assert.Equal("true", Run(new lKh(), conn, "id", id)[0].Wq("success"));
+				Assert.True(string.IsNullOrEmpty(Run(new lZj(), conn, "id", id)[0].Wq("name")));
+			}
+			finally
+			{
+				stub.Kill();
+			}
+		}
+
+		// Customers: two adds stored at stubs/QuickBooks, a search with a name filter returns one as a row, an update
+		// changes it, a get by id reads the change, a delete removes it.
+		[Fact]
+		public void CustomerOperationsAddSearchUpdateAndGet()
+		{
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			Process stub = Process.Start(new ProcessStartInfo("mono", "\"" + System.IO.Path.Combine(TestPaths.Root, "stubs", "QuickBooks", "bin", "Debug", "QuickBooks.exe") + "\" " + port + " /user alice secret") { UseShellExecute = false, RedirectStandardOutput = true });
+			try
+			{
+				stub.StandardOutput.ReadLine();
+				string conn = "URL=\"http://127.0.0.1:" + port + "\" User=\"alice\" Password=\"secret\"";
+				lua acme = Run(new QBAddCustomerCmd(), conn, "name", "Acme & Sons", "phone", "555-0100", "billingcity", "Springfield")[0];
+				Run(new QBAddCustomerCmd(), conn, "name", "Globex");
+				lua[] found = Run(new Gll(), conn, "name", "Acme", "connectionguid", "q1");
+				Assert.Single(found);
+				Assert.Equal(acme.Wq("id"), found[0].Wq("id"));
+				Assert.Equal("Springfield", found[0].Wq("billingcity"));
+				Run(new GGn(), conn, "id", acme.Wq("id"), "phone", "555-0199");
+				lua read = Run(new lPe(), conn, "id", acme.Wq("id"))[0];
+				Assert.Equal("Acme & Sons", read.Wq("name"));
+				Assert.Equal("555-0199", read.Wq("phone"));
+				Assert.Equal("true", Run(new DeleteCustomer(), conn, "id", acme.Wq("id"))[0].Wq("success"));
+				Assert.Empty(Run(new Gll(), conn, "name", "Acme", "connectionguid", "q2"));
+			}
+			finally
+			{
+				stub.Kill();
+			}
+		}
+
+		// An operation refuses an empty required input with its own message before anything is sent.
+		[Fact]
+		public void OperationRefusesAnEmptyRequiredInput()
+		{
+			iG error = Assert.Throws<iG>(() => Run(new lFP(), "URL=\"http://127.0.0.1:1\"", "name", ""));
+			Assert.Equal("PriceLevel name is missing.", error.Message);
 		}
 	}
 }

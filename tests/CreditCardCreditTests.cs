@@ -1,5 +1,9 @@
 using System;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
 using App.QuickBooks.CreditCardCredit;
+using rqo240H;
 using Xunit;
 
 namespace Tests
@@ -20,6 +24,47 @@ namespace Tests
 			Assert.Throws<ArgumentException>(() => builder["No Such Key"] = "1");
 			Assert.True(builder.Remove("readonly"));
 			Assert.False(builder.Readonly);
+		}
+	
+		// The add operation sends the credit card credit to stubs/QuickBooks and writes its row; the driver's
+		// CreditCardCredit component gets the same record back by its id.
+		[Fact]
+		public void AddsACreditCardCreditThatAQueryReturns()
+		{
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			Process stub = Process.Start(new ProcessStartInfo("mono", "\"" + System.IO.Path.Combine(TestPaths.Root, "stubs", "QuickBooks", "bin", "Debug", "QuickBooks.exe") + "\" " + port + " /user alice secret") { UseShellExecute = false, RedirectStandardOutput = true });
+			try
+			{
+				stub.StandardOutput.ReadLine();
+				string connection = "URL=\"http://127.0.0.1:" + port + "\" User=\"alice\" Password=\"secret\"";
+				lua input = new lua();
+				input.oq("conn", connection);
+				input.oq("accountname", "Visa");
+				input.oq("payeename", "Office Depot");
+				input.oq("date", "2026-12-01");
+				input.oq("memo", "Returned toner");
+				input.jX("expenseaccount", "Office Supplies", 0);
+				input.jX("expenseamount", "42.50", 0);
+				llT context = new llT(input);
+				MM operation = new CreditCardCreditConnector();
+				operation.mU(context);
+				lua row = context.Rows()[0];
+				Assert.False(string.IsNullOrEmpty(row.Wq("id")));
+				Assert.Equal("Returned toner", row.Wq("memo"));
+
+				var found = new GqS(null, new object());
+				found.hl(connection);
+				found.XB(row.Wq("id"));
+				Assert.Equal("Returned toner", ((Gqy)found).u());
+				Assert.Equal("Office Depot", found.l());
+			}
+			finally
+			{
+				stub.Kill();
+			}
 		}
 	}
 }

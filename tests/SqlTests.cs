@@ -96,10 +96,80 @@ namespace Tests
 				Assert.Equal(new object[] { "World", "1" }, result.Rows.Single());
 				Assert.Equal("Ann", provider.Ua(new eP("SELECT * FROM Greeting WHERE Who = 'Ann'"), new jlx(), 0).Rows.Single()[1]);
 				Assert.Throws<Tc>(() => provider.Ua(new eP("DELETE FROM Greeting WHERE ID = 1"), new jlx(), 0));
+
+				System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Echo.rsb"),
+					"<api:script xmlns:api=\"http://apiscript.com/ns?v1\"><api:info title=\"Echo\"><input name=\"Text\"/><output name=\"Result\"/></api:info>" +
+					"<api:set attr=\"Result\" value=\"[Text]\"/><api:push/></api:script>");
+				eP call = new eP("{CALL Echo(?)}");
+				call.YY().w().L(0, "hi");
+				yj echo = provider.Ua(call, new jlx(), 0);
+				Assert.Equal("Result", echo.Columns.Single().Name);
+				Assert.Equal("hi", echo.Rows.Single()[0]);
 			}
 			finally
 			{
 				System.IO.Directory.Delete(folder, true);
+			}
+		}
+
+		[Theory]
+		[InlineData("INSERT INTO Things (Text) VALUES ('a')", 2)]
+		[InlineData("UPDATE Things SET Text = 'b' WHERE ID = 1", 1)]
+		[InlineData("DELETE FROM Things WHERE ID = 1", 0)]
+		public void EachStatementKindRunsItsScriptMethod(string sql, int affected)
+		{
+			string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "sqltests-" + Guid.NewGuid().ToString("N"));
+			System.IO.Directory.CreateDirectory(folder);
+			try
+			{
+				System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Things.rsd"),
+					"<api:script xmlns:api=\"http://apiscript.com/ns?v1\"><api:info title=\"Things\"><attr name=\"ID\" xs:type=\"int\" key=\"true\"/>" +
+					"<attr name=\"Text\" xs:type=\"string\"/></api:info><api:script method=\"GET\"><api:push/></api:script>" +
+					"<api:script method=\"POST\"><api:push/><api:push/></api:script><api:script method=\"MERGE\"><api:push/></api:script>" +
+					"<api:script method=\"DELETE\"></api:script></api:script>");
+				WVD provider = new WVD(new ec(new System.Collections.Generic.Dictionary<string, string> { { "Location", folder } }), null);
+				yj result = provider.Ua(new eP(sql), new jlx(), 0);
+				Assert.Equal(affected, result.AffectedRows);
+				Assert.Empty(result.Columns);
+			}
+			finally
+			{
+				System.IO.Directory.Delete(folder, true);
+			}
+		}
+
+		// SELECT … WHERE ID and DELETE run through WVD, the script, the executors (bWb, biA), the registry and the
+		// PriceLevel operations to stubs/QuickBooks.
+		[Fact]
+		public void SelectAndDeleteReachTheOperations()
+		{
+			var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			var stub = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" + System.IO.Path.Combine(TestPaths.Root, "stubs", "QuickBooks", "bin", "Debug", "QuickBooks.exe") + "\" " + port + " /user alice secret") { UseShellExecute = false, RedirectStandardOutput = true });
+			try
+			{
+				stub.StandardOutput.ReadLine();
+				var connection = new ec(new System.Collections.Generic.Dictionary<string, string> { { "URL", "http://127.0.0.1:" + port }, { "User", "alice" }, { "Password", "secret" } });
+				WVD provider = new WVD(connection, null);
+				var input = new lua();
+				input.oq("name", "Gold");
+				input.oq("pricelevelfixedpercentage", "10");
+				var add = new llT(input);
+				add.Wk("connection", connection);
+				laS.M(add, input);
+				new lFP().mU(add);
+				string id = add.Rows()[0].Wq("id");
+
+				eP select = new eP("SELECT Name, PriceLevelFixedPercentage FROM PriceLevels WHERE ID = ?");
+				select.YY().w().L(0, id);
+				Assert.Equal(new object[] { "Gold", "10.00" }, provider.Ua(select, new jlx(), 0).Rows.Single());
+				Assert.Equal(1, provider.Ua(new eP("DELETE FROM PriceLevels WHERE ID = '" + id + "'"), new jlx(), 0).AffectedRows);
+			}
+			finally
+			{
+				stub.Kill();
 			}
 		}
 

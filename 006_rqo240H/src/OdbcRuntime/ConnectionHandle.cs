@@ -21,6 +21,7 @@ namespace OdbcRuntime
 		private bool connected;
 		private ec session;
 		private WVD provider;
+		private GFF quickBooks;
 
 		public ConnectionHandle(EnvironmentHandle environment)
 		{
@@ -327,7 +328,18 @@ namespace OdbcRuntime
 				// The session reads the settings by their names without spaces ("CompanyFile").
 				settings[key.Replace(" ", "")] = Convert.ToString(parsed[key]);
 			}
-			session = new ec(settings);
+			ec opened = new ec(settings);
+			// laS turns the settings into the session's connection text; the GFF session is open
+			// while the connection is.
+			lua input = new lua();
+			llT context = new llT(input);
+			context.Wk("connection", opened);
+			laS.M(context, input);
+			GFF client = new GFF(new object());
+			client.hl(input.Wq("conn"));
+			client.Lr();
+			session = opened;
+			quickBooks = client;
 			trace = new TTD(session.Ij("Logfile"));
 			provider = new WVD(session, null);
 			connected = true;
@@ -336,6 +348,8 @@ namespace OdbcRuntime
 
 		private void Close()
 		{
+			quickBooks.NK();
+			quickBooks = null;
 			provider = null;
 			session = null;
 		}

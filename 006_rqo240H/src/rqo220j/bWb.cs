@@ -314,7 +314,7 @@ namespace rqo220j
 				throw Goy.F(errorCode, errorMessage, errorArgs);
 			}
 			string queryId = (string)context.Wk("queryid");
-			if (queryId != null && !lax.n.ContainsKey(queryId))
+			if (!lax.n.ContainsKey(queryId))
 			{
 				lax.n[queryId] = dib.Wq("conn");
 			}

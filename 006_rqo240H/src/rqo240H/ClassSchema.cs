@@ -3,7 +3,7 @@ using System.Globalization;
 
 namespace rqo240H {
 
-  internal class ClassSchema {
+  internal partial class lSy {
 
     protected internal string Tag(string name, string value) {
       if(Ro.bo(value)) {
@@ -20,7 +20,7 @@ namespace rqo240H {
       return "<" + name + ">" + first + second + "</" + name + ">";
     }
 
-    protected internal double ParseDouble(string value) {
+    protected internal double Q(string value) {
       if(value == null || value.Equals("")) {
         return -1;
       }
@@ -138,7 +138,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal string BuildAddress(llT item, string prefix, string defaultAddress) {
+    protected internal string F(llT item, string prefix, string defaultAddress) {
       bool useDefault = Ro.uE(item.Wo("useDefaultAddress"), true);
       bool hasFields = false;
       if(item.SR().Wg(prefix + "*").Length > 0) {
@@ -186,11 +186,11 @@ namespace rqo240H {
       }
     }
 
-    protected internal static string AddressOutputs(string prefix, string entity) {
-      return AddressOutputs(prefix, entity, "");
+    protected internal static string w(string prefix, string entity) {
+      return w(prefix, entity, "");
     }
 
-    protected internal static string AddressOutputs(string prefix, string entity, string kind) {
+    protected internal static string w(string prefix, string entity, string kind) {
       return "<output name=" + prefix + "address       desc='The full " + kind + "address of the " + entity
         + ".'/><output name=" + prefix + "line1         desc='First line of the " + kind + "address for the " + entity
         + ".'/><output name=" + prefix + "line2         desc='Second line of the " + kind + "address for the " + entity
@@ -345,174 +345,6 @@ namespace rqo240H {
       return pairs;
     }
 
-    protected internal void UpdateInvoiceLineFields(llT item, lZx invoice) {
-      int count = item.Wa("ItemCustomFields");
-      for(int n = 0; n < count && n < invoice.bH(); n++) {
-        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
-        string lineId = invoice.Wx(n);
-        if(GetOperationMode() == 1) {
-          lineId = item.ag("itemlineid", n);
-        }
-        SendDataExt(item, invoice.bX(), invoice.bl(), "Invoice", true, fields, invoice.bM(), lineId);
-      }
-    }
-
-    protected internal void UpdateCreditCardChargeLineFields(llT item, lMj charge) {
-      int count = item.Wa("ItemCustomFields");
-      for(int n = 0; n < count && n < charge.x(); n++) {
-        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
-        string lineId = charge.qR(n);
-        if(GetOperationMode() == 1) {
-          lineId = item.ag("itemlineid", n);
-        }
-        SendDataExt(item, charge.Mw(), charge.MM(), "CreditCardCharge", true, fields, charge.Ma(), lineId);
-      }
-    }
-
-    protected internal void UpdateCreditCardCreditLineFields(llT item, lMy credit) {
-      int count = item.Wa("ItemCustomFields");
-      for(int n = 0; n < count && n < credit.b(); n++) {
-        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
-        string lineId = credit.VF(n);
-        if(GetOperationMode() == 1) {
-          lineId = item.ag("itemlineid", n);
-        }
-        SendDataExt(item, credit.Rs(), credit.RG(), "CreditCardCredit", true, fields, credit.RD(), lineId);
-      }
-    }
-
-    protected internal void UpdateBillLineFields(llT item, lqM bill) {
-      int count = item.Wa("ItemCustomFields");
-      for(int n = 0; n < count && n < bill.G(); n++) {
-        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
-        string lineId = bill.Mk(n);
-        if(GetOperationMode() == 1) {
-          lineId = item.ag("itemlineid", n);
-        }
-        SendDataExt(item, bill.DD(), bill.Dj(), "Bill", true, fields, bill.Dy(), lineId);
-      }
-    }
-
-    protected internal void UpdateCheckLineFields(llT item, lMu check) {
-      int count = item.Wa("ItemCustomFields");
-      for(int n = 0; n < count && n < check.D(); n++) {
-        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
-        string lineId = check.pL(n);
-        if(GetOperationMode() == 1) {
-          lineId = item.ag("itemlineid", n);
-        }
-        SendDataExt(item, check.aC(), check.ae(), "Check", true, fields, check.ai(), lineId);
-      }
-    }
-
-    protected internal void UpdateCreditMemoLineFields(llT item, lMe memo) {
-      int count = item.Wa("ItemCustomFields");
-      for(int n = 0; n < count && n < memo.ww(); n++) {
-        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
-        string lineId = memo.PO(n);
-        if(GetOperationMode() == 1) {
-          lineId = item.ag("itemlineid", n);
-        }
-        SendDataExt(item, memo.wc(), memo.wt(), "CreditMemo", true, fields, memo.wP(), lineId);
-      }
-    }
-
-    protected internal void UpdateEstimateLineFields(llT item, lPl estimate) {
-      int count = item.Wa("ItemCustomFields");
-      for(int n = 0; n < count && n < estimate.Q(); n++) {
-        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
-        string lineId = estimate.WT(n);
-        if(GetOperationMode() == 1) {
-          lineId = item.ag("itemlineid", n);
-        }
-        SendDataExt(item, estimate.r(), estimate.w(), "Estimate", true, fields, estimate.N(), lineId);
-      }
-    }
-
-    protected internal void UpdateItemReceiptLineFields(llT item, lZF receipt) {
-      int count = item.Wa("ItemCustomFields");
-      for(int n = 0; n < count && n < receipt.i(); n++) {
-        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
-        string lineId = receipt.iJ(n);
-        if(GetOperationMode() == 1) {
-          lineId = item.ag("itemlineid", n);
-        }
-        SendDataExt(item, receipt.x(), receipt.p(), "ItemReceipt", true, fields, receipt.kD(), lineId);
-      }
-    }
-
-    protected internal void UpdatePurchaseOrderLineFields(llT item, GoT order) {
-      int count = item.Wa("ItemCustomFields");
-      for(int n = 0; n < count && n < order.N(); n++) {
-        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
-        string lineId = order.ec(n);
-        if(GetOperationMode() == 1) {
-          lineId = item.ag("itemlineid", n);
-        }
-        SendDataExt(item, order.wm(), order.ww(), "PurchaseOrder", true, fields, order.wd(), lineId);
-      }
-    }
-
-    protected internal void UpdateSalesOrderLineFields(llT item, GjD order) {
-      int count = item.Wa("ItemCustomFields");
-      for(int n = 0; n < count && n < order.e(); n++) {
-        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
-        string lineId = order.rt(n);
-        if(GetOperationMode() == 1) {
-          lineId = item.ag("itemlineid", n);
-        }
-        SendDataExt(item, order.DA(), order.DH(), "SalesOrder", true, fields, order.DB(), lineId);
-      }
-    }
-
-    protected internal void UpdateSalesReceiptLineFields(llT item, GjF receipt) {
-      int count = item.Wa("ItemCustomFields");
-      for(int n = 0; n < count && n < receipt.z(); n++) {
-        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
-        string lineId = receipt.Cp(n);
-        if(GetOperationMode() == 1) {
-          lineId = item.ag("itemlineid", n);
-        }
-        SendDataExt(item, receipt.Ak(), receipt.AS(), "SalesReceipt", true, fields, receipt.Aq(), lineId);
-      }
-    }
-
-    protected internal void UpdateVendorCreditLineFields(llT item, Guh credit) {
-      int count = item.Wa("ItemCustomFields");
-      for(int n = 0; n < count && n < credit.h(); n++) {
-        lTq<string[]> fields = ParseNameValuePairs(item.ag("ItemCustomFields", n), "ItemCustomFields", "CustomField");
-        string lineId = credit.AB(n);
-        if(GetOperationMode() == 1) {
-          lineId = item.ag("itemlineid", n);
-        }
-        SendDataExt(item, credit.xs(), credit.xx(), "VendorCredit", true, fields, credit.xG(), lineId);
-      }
-    }
-
-    private void SendDataExt(llT item, string version, string connection, string type, bool isTxn, lTq<string[]> fields, string ownerId, string lineId) {
-      for(int n = 0; n < fields.i(); n++) {
-        string[] field = fields.K(n);
-        if(GetOperationMode() == 0) {
-          string request = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", version, BuildDataExtRequest("Add", isTxn, type, ownerId, lineId, field[0], field[1]));
-          LogRequest(item, "DataExtAdd", request);
-          string response = SendRaw(item, request, connection);
-          LogResponse(item, "DataExtAdd", response);
-        } else if(GetOperationMode() == 1) {
-          if(Ro.bo(field[1])) {
-            string request = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", version, BuildDataExtRequest("Del", isTxn, type, ownerId, lineId, field[0], field[1]));
-            LogRequest(item, "DataExtDel", request);
-            string response = SendRaw(item, request, connection);
-            LogResponse(item, "DataExtDel", response);
-          } else {
-            string request = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", version, BuildDataExtRequest("Mod", isTxn, type, ownerId, lineId, field[0], field[1]));
-            LogRequest(item, "DataExtMod", request);
-            string response = SendRaw(item, request, connection);
-            LogResponse(item, "DataExtMod", response);
-          }
-        }
-      }
-    }
-
     protected internal static string BuildDataExtRequest(string action, bool isTxn, string type, string ownerId, string lineId, string name, string value) {
       string request = string.Format("<QBXML><QBXMLMsgsRq onError=\"stopOnError\"><DataExt{0}Rq><DataExt{1}><OwnerID>0</OwnerID><DataExtName>{2}</DataExtName>", action, action, name);
       if(!isTxn) {
@@ -545,7 +377,7 @@ namespace rqo240H {
       return response;
     }
 
-    protected internal void ApplyListFilter(llT item, Goo query, string fromModified, string toModified, string maxResults) {
+    protected internal void V(llT item, Goo query, string fromModified, string toModified, string maxResults) {
       try {
         query.h(true);
         if(!Ro.bo(fromModified)) {
@@ -673,7 +505,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal string BuildTransactionFilter(llT item, int maxReturned) {
+    protected internal string mJ(llT item, int maxReturned) {
       lVn filter = new lVn();
       try {
         filter.cP(Tag("MaxReturned", maxReturned));
@@ -695,8 +527,8 @@ namespace rqo240H {
             }
           }
         }
-        string fromModified = FormatModifiedDate(item, item.Wo("startmodifieddate"));
-        string toModified = FormatModifiedDate(item, item.Wo("endmodifieddate"));
+        string fromModified = mr(item, item.Wo("startmodifieddate"));
+        string toModified = mr(item, item.Wo("endmodifieddate"));
         if(!Ro.bo(fromModified) && !Ro.bo(toModified)) {
           filter.cP(Wrap("TransactionModifiedDateRangeFilter", Tag("FromModifiedDate", fromModified), Tag("ToModifiedDate", toModified)));
         } else if(!Ro.bo(fromModified)) {
@@ -704,9 +536,9 @@ namespace rqo240H {
         } else if(!Ro.bo(toModified)) {
           filter.cP(Tag("TransactionModifiedDateRangeFilter", Tag("ToModifiedDate", toModified)));
         }
-        string date = FormatDate(item.Wo("date"));
-        string fromDate = Ro.bo(date) ? FormatDate(item.Wo("")) : date;
-        string toDate = Ro.bo(date) ? FormatDate(item.Wo("")) : date;
+        string date = y(item.Wo("date"));
+        string fromDate = Ro.bo(date) ? y(item.Wo("")) : date;
+        string toDate = Ro.bo(date) ? y(item.Wo("")) : date;
         if(!Ro.bo(fromDate) && !Ro.bo(toDate)) {
           filter.cP(Wrap("TransactionDateRangeFilter", Tag("FromTxnDate", fromDate), Tag("ToTxnDate", toDate)));
         } else if(!Ro.bo(fromDate)) {
@@ -762,207 +594,6 @@ namespace rqo240H {
       return "";
     }
 
-    protected internal bool ApplyLineItem(lTF groups, int index, llT item, int row) {
-      string lineId = item.ag("itemlineid", row);
-      string itemName = item.ag("itemname", row);
-      string itemId = item.ag("itemid", row);
-      string description = item.ag("itemdescription", row);
-      string quantity = item.ag("itemquantity", row);
-      string unit = item.ag("itemunitofmeasure", row);
-      string cost = item.ag("itemcost", row);
-      string amount = item.ag("itemamount", row);
-      string customer = item.ag("itemcustomer", row);
-      string customerId = item.ag("itemcustomerid", row);
-      string className = item.ag("itemclass", row);
-      string classId = item.ag("itemclassid", row);
-      string taxCode = item.ag("itemtaxcode", row);
-      string taxCodeId = item.ag("itemtaxcodeid", row);
-      string billableStatus = item.ag("itembillablestatus", row);
-      string overrideAccount = item.ag("itemoverrideaccount", row);
-      string overrideAccountId = item.ag("itemoverrideaccountid", row);
-      string groupName = item.ag("itemgroup", row);
-      string groupId = item.ag("itemgroupid", row);
-      string other1 = item.ag("itemother1", row);
-      string other2 = item.ag("itemother2", row);
-      string priceLevel = item.ag("itempricelevel", row);
-      string priceLevelId = item.ag("itempricelevelid", row);
-      string rate = item.ag("itemrate", row);
-      string ratePercent = item.ag("itemratepercent", row);
-      string serviceDate = item.ag("itemservicedate", row);
-      string manuallyClosed = item.ag("itemmanuallyclosed", row);
-      string behavior = item.ag("item_behavior", row);
-      string connection = item.Wo("");
-      int line = -1;
-      BKi group = null;
-      for(int n = 0; n < groups.h(); n++) {
-        BKi candidate = (BKi) groups.p(n);
-        bool groupMatch = (!Ro.bo(groupId) && candidate.M().Equals(groupId)) || (!Ro.bo(groupName) && candidate.w().Equals(groupName));
-        if(groupMatch && behavior.ToUpper().Equals("ADD")
-            || !Ro.bo(lineId) && candidate.i().Equals(lineId) && (behavior.ToUpper().Equals("UPDATE") || behavior.ToUpper().Equals("DELETE"))) {
-          group = candidate;
-          break;
-        }
-      }
-      if(behavior.ToUpper().Equals("ADD")) {
-        lineId = "-1";
-        if(group == null) {
-          if(Ro.bo(groupName) && Ro.bo(groupId)) {
-            return false;
-          }
-          group = new BKi();
-          group.i(index);
-          group.l(lineId);
-          group.YC(connection);
-          if(!Ro.bo(groupId)) {
-            group.e(groupId);
-          }
-          if(!Ro.bo(groupName)) {
-            group.C(groupName);
-          }
-          groups.Add(group);
-        }
-        if(!Ro.bo(itemName) || !Ro.bo(itemId)) {
-          group.s();
-          line = group.p() - 1;
-        } else {
-          if(!Ro.bo(quantity)) {
-            group.Yi(quantity);
-          }
-          if(!Ro.bo(unit)) {
-            group.Yl(unit);
-          }
-          return true;
-        }
-      } else if(behavior.ToUpper().Equals("UPDATE")) {
-        if(group == null) {
-          for(int n = 0; n < groups.h() && group == null; n++) {
-            BKi candidate = (BKi) groups.p(n);
-            for(int entry = 0; entry < candidate.p(); entry++) {
-              if(candidate.ai(entry).Equals(lineId)) {
-                group = candidate;
-                line = entry;
-                break;
-              }
-            }
-          }
-        } else {
-          if(!Ro.bo(quantity)) {
-            group.Yi(quantity);
-          }
-          if(IsSet(unit)) {
-            group.Yl(unit);
-          }
-          return true;
-        }
-      } else if(behavior.ToUpper().Equals("DELETE")) {
-        if(group != null) {
-          groups.Remove(group);
-          return false;
-        }
-        for(int n = 0; n < groups.h() && group == null; n++) {
-          BKi candidate = (BKi) groups.p(n);
-          for(int entry = 0; entry < candidate.p(); entry++) {
-            if(candidate.ai(entry).Equals(lineId)) {
-              group = candidate;
-              line = entry;
-              break;
-            }
-          }
-        }
-        if(group != null && line != -1) {
-          group.w(line);
-          return true;
-        }
-        return false;
-      }
-      if(group == null || line == -1) {
-        return false;
-      }
-      group.l(line, lineId);
-      if(!Ro.bo(quantity)) {
-        group.HF(line, quantity);
-      }
-      if(IsSet(unit)) {
-        group.HK(line, unit);
-      }
-      if(!Ro.bo(itemName)) {
-        group.b(line, itemName);
-      }
-      if(!Ro.bo(itemId)) {
-        group.K(line, itemId);
-      }
-      if(IsSet(description)) {
-        group.y(line, description);
-      }
-      if(!Ro.bo(cost)) {
-        group.p(line, cost);
-      }
-      if(!Ro.bo(amount)) {
-        group.T(line, amount);
-      }
-      if(IsSet(customer)) {
-        group.u(line, customer);
-      }
-      if(IsSet(customerId)) {
-        group.e(line, customerId);
-      }
-      if(IsSet(className)) {
-        group.r(line, className);
-      }
-      if(IsSet(classId)) {
-        group.F(line, classId);
-      }
-      if(IsSet(taxCode)) {
-        group.Hy(line, taxCode);
-      }
-      if(IsSet(taxCodeId)) {
-        group.Hu(line, taxCodeId);
-      }
-      if(IsSet(other1)) {
-        group.A(line, other1);
-      }
-      if(IsSet(other2)) {
-        group.z(line, other2);
-      }
-      if(IsSet(serviceDate)) {
-        group.He(line, FormatDate(serviceDate));
-      }
-      if(!Ro.bo(billableStatus)) {
-        group.x(line, GoV.Sn(billableStatus));
-      }
-      if(IsSet(overrideAccount)) {
-        group.Hq(line, overrideAccount);
-      }
-      if(IsSet(overrideAccountId)) {
-        group.HT(line, overrideAccountId);
-      }
-      if(IsSet(manuallyClosed)) {
-        if(GuD.b(manuallyClosed)) {
-          group.M(line, 1);
-        } else {
-          group.M(line, 2);
-        }
-      }
-      if(!Ro.bo(rate)) {
-        group.Hr(line, rate);
-      } else if(!Ro.bo(ratePercent)) {
-        group.Hp(line, ratePercent);
-      } else if(!Ro.bo(priceLevel)) {
-        group.Hx(line, priceLevel);
-      } else if(!Ro.bo(priceLevelId)) {
-        group.Hg(line, priceLevelId);
-      }
-      if(behavior.ToUpper().Equals("UPDATE") && Ro.bo(amount)) {
-        double quantityValue = ParseDouble(group.D(line));
-        double extra = ParseDouble(group.@as(line));
-        double rateValue = ParseDouble(group.ab(line));
-        if(quantityValue >= 0 && rateValue >= 0) {
-          group.T(line, FormatAmount((quantityValue + extra) * rateValue, 2));
-        }
-      }
-      return true;
-    }
-
     protected internal void FlattenXml(llT item, Tul reader, string path) {
       reader.K(path);
       for(int n = 0; n < reader.s(); n++) {
@@ -993,33 +624,33 @@ namespace rqo240H {
       }
     }
 
-    protected internal virtual int GetOperationMode() {
+    protected internal virtual int Hg() {
       return -1;
     }
 
     internal bool IsSet(string value) {
-      return GetOperationMode() == 1 ? value != null : value != null && !value.Equals("");
+      return Hg() == 1 ? value != null : value != null && !value.Equals("");
     }
 
-    protected internal void RequireVersion(string version, double minimum) {
-      if(ParseDouble(version) < minimum) {
+    protected internal void mV(string version, double minimum) {
+      if(Q(version) < minimum) {
         throw Goy.F("500", "The lowest QBXML version required by the operation is {0}.", new object[] { minimum });
       }
     }
 
-    protected internal static string FormatDate(string value) {
+    protected internal static string y(string value) {
       return Ro.bo(value) ? "" : Ty.h(value, false, true).RB("yyyy-MM-dd");
     }
 
-    protected internal string FormatDateTime(string value) {
+    protected internal string A(string value) {
       return Ro.bo(value) ? "" : Ty.h(value, false, true).RB("");
     }
 
-    protected internal string FormatModifiedDate(llT item, string value) {
-      return FormatDateTime(value);
+    protected internal string mr(llT item, string value) {
+      return A(value);
     }
 
-    protected internal static string TruncateDecimals(string value, int digits) {
+    protected internal static string cT(string value, int digits) {
       if(!Ro.bo(value)) {
         int point = value.IndexOf('.');
         if(point > -1 && value.Length > point + digits + 1) {
@@ -1035,7 +666,7 @@ namespace rqo240H {
       return string.Format("{0:0.00}", amount);
     }
 
-    protected internal void WriteToFile(llT item, string xml) {
+    protected internal void cc(llT item, string xml) {
       string file = item.Wo("writetofile");
       if(!Ro.bo(file)) {
         Woi.T(item, file, xml, 2, true);
@@ -1044,11 +675,11 @@ namespace rqo240H {
       }
     }
 
-    protected internal void LogQuery(llT item, Goo query) {
-      LogRequest(item, item.Wo("entityname") + "Query", query.Sk("SearchAggregate"));
+    protected internal void ca(llT item, Goo query) {
+      r(item, item.Wo("entityname") + "Query", query.Sk("SearchAggregate"));
     }
 
-    protected internal void LogRequest(llT item, string name, string xml) {
+    protected internal void r(llT item, string name, string xml) {
       TV log = ((FD) item.Wk("connection")).IL();
       if(log != null) {
         string connectionId = Ro.uo(item.Wo("connectionId"), "");
@@ -1061,7 +692,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal void LogResponse(llT item, string name, string xml) {
+    protected internal void b(llT item, string name, string xml) {
       TV log = ((FD) item.Wk("connection")).IL();
       if(log != null) {
         string connectionId = Ro.uo(item.Wo("connectionId"), "");
@@ -1074,7 +705,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal void LogMessage(llT item, string message) {
+    protected internal void x(llT item, string message) {
       TV log = ((FD) item.Wk("connection")).IL();
       if(log != null) {
         string connectionId = Ro.uo(item.Wo("connectionId"), "");
@@ -1082,7 +713,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal void EnsureConnected(llT item, Goo query) {
+    protected internal void ce(llT item, Goo query) {
       if(Ro.bo(item.Wo("writetofile")) && query.T() == 0) {
         query.V();
       }
@@ -1100,7 +731,10 @@ namespace rqo240H {
       if(!Ro.bo(recordFile)) {
         client.Sk("RecordToFile=\"" + recordFile + "\"");
       }
-      client.SP(item.Wo(""));
+      // The version input's name is lost (Wo("")); with no version the session keeps its own (GFF.k).
+      if(!Ro.bo(item.Wo(""))) {
+        client.SP(item.Wo(""));
+      }
       string conn = item.Wo("conn");
       if(!Ro.bo(conn)) {
         client.Sv(conn);
@@ -1122,24 +756,24 @@ namespace rqo240H {
       }
     }
 
-    protected internal void CloseConnection(llT item, Goo query) {
-      CloseConnection(item, query, "");
+    protected internal void cw(llT item, Goo query) {
+      on(item, query, "");
     }
 
-    protected internal void CloseConnection(llT item, Goo query, string id) {
+    protected internal void on(llT item, Goo query, string id) {
       bool writingToFile = !Ro.bo(item.Wo("writetofile"));
       try {
         if(!writingToFile) {
           if(query.M() > 0) {
-            LogMessage(item, "Closed query " + id);
+            x(item, "Closed query " + id);
             query.Sk("StopIterator=True");
-            StopQuery(query, item);
+            cN(query, item);
           }
-          LogMessage(item, "Closed connection " + id);
-          if(openQueries.ContainsKey(id)) {
-            openQueries.Remove(id);
+          x(item, "Closed connection " + id);
+          if(q.ContainsKey(id)) {
+            q.Remove(id);
           }
-          if(openQueries.A() == 0 && query.T() == 0) {
+          if(q.A() == 0 && query.T() == 0) {
             query.C();
           }
         }
@@ -1147,7 +781,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal static void SplitList(string list, lTq<string> values) {
+    protected internal static void cp(string list, lTq<string> values) {
       if(!Ro.bo(list)) {
         foreach(string value in Ro.tj(list, ',')) {
           values.Add(value);
@@ -1166,7 +800,7 @@ namespace rqo240H {
       return CultureInfo.GetCultureInfo(name);
     }
 
-    protected internal string ExtractElements(string xml, string element) {
+    protected internal string cH(string xml, string element) {
       lVn result = new lVn();
       while(Ro.z(xml, "<" + element + ">", true)) {
         int start = xml.IndexOf("<" + element + ">");
@@ -1195,53 +829,24 @@ namespace rqo240H {
       }
     }
 
-    protected internal void StopQuery(Goo query, llT item) {
+    protected internal void cN(Goo query, llT item) {
       query.y();
       lay.Ij(query, item, null);
     }
 
-    protected internal void ContinueQuery(llT item, Goo query) {
+    protected internal void cB(llT item, Goo query) {
       query.N();
       lay.Ij(query, item, null);
     }
 
-    protected internal void ExecutePrimary(llT item, lMS request, string id) {
+    protected internal void oQ(llT item, lMS request, string id) {
       request.lD(id);
       lay.Ij(request, item, null);
     }
 
-    protected internal void ExecuteSecondary(llT item, lMS request, string id) {
+    protected internal void oV(llT item, lMS request, string id) {
       request.lb(id);
       lay.Ij(request, item, null);
-    }
-
-    protected internal void ExecutePrimary(llT item, lSh request, string id) {
-      request.b(id);
-      lay.Ij(request, item, null);
-    }
-
-    protected internal void ExecuteSecondary(llT item, lSh request, string id) {
-      request.r(id);
-      lay.Ij(request, item, null);
-    }
-
-    protected internal void ExecutePrimary(llT item, Gui request, string id) {
-      request.gX(id);
-      lay.Ij(request, item, null);
-    }
-
-    protected internal void ExecuteSecondary(llT item, Gui request, string id) {
-      request.ge(id);
-      lay.Ij(request, item, null);
-    }
-
-    protected internal void Submit(llT item, lMR request) {
-      if(!Ro.uN(item.Wo("provideroperation"), "reckonaccountshostedadoops")) {
-        if(request.l() == 0) {
-          request.Ar();
-        }
-        lay.Ij(request, item, null);
-      }
     }
 
     public void oM(lSc client, llT item, string key) {
@@ -1256,9 +861,9 @@ namespace rqo240H {
 
     public bool djn = false;
     protected internal lVj lookupResponses = new lVj();
-    public ClassSchema() {
+    public lSy() {
     }
-    protected internal static lVj openQueries = new lVj();
+    protected internal static lVj q = new lVj();
 
     public static string djo = " <input name=conn              desc='Connection String consisting of various QuickBooks connection properties for connecting to a QuickBooks instance. If QuickBooks is not running locally, a URL must be specified (i.e. URL=\"http://myserver\"). If opening a QuickBooks file locally and QuickBooks is not already open, a company file must be specified. Example:  CompanyFile=\"C:\\mycompanyfile.qbw\". Other possible values to provide are ApplicationName, User, Password, DelayAfterClose. If using QuickBooks Online Edition: QBOEConnectionTicket, QBOESessionTicket, QBOELogin. ' source='qb_conn'/>";
     public static string djp = " <input name=qbxmlversion      desc='The version of QBXML used. It is recommended that you set the QBXMLVersion property to correspond to the version of QuickBooks you are interacting with. The default value is 6.0.'  def='6.0' />";

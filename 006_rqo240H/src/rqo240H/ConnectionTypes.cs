@@ -1241,58 +1241,6 @@ namespace rqo240H
 		public DeleteCreditMemo() {}
 	}	}
 namespace rqo240H
-{		internal class DeleteCustomer : lFu, MM {
-		
-		public void mU(llT context) {
-			// Customer deletion uses CustomerComponent, so its records read GetLastRequest and
-			// GetLastResponse instead of Hq() and HX().
-			CustomerComponent request = new CustomerComponent(context);
-			try {
-				InvokeNonBatch(context, request);
-			}
-			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
-			}
-		}
-		
-		public string mj() {
-			string name = "";
-			return name;
-		}
-		
-		private void InvokeNonBatch(llT context, CustomerComponent request) {
-			string id = context.Wo("id");
-			if(Ro.bo(id)) {
-				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Customer"});
-			}
-			r(context, "CustomerQuery", null);
-			try {
-				oQ(context, request, id);
-			}
-			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
-			}
-			finally{ r(context, null, request.GetLastRequest()); }
-			b(context, "CustomerQuery", request.GetLastResponse());
-			r(context, "ListDel", null);
-			try {
-				// This two-argument r is the delete call. The three-argument r around it records
-				// the exchange, and overload resolution keeps the two apart.
-				r(context, request);
-			}
-			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
-			}
-			finally{ r(context, null, request.GetLastRequest()); }
-			b(context, "ListDel", request.GetLastResponse());
-			context.aZ("id", id);
-			context.aZ("success", "true");
-			context.SY();
-		}
-		
-		public DeleteCustomer() {}
-	}	}
-namespace rqo240H
 {		internal class DeleteDeposit : lFT, MM {
 		
 		public void mU(llT context) {

@@ -1046,7 +1046,9 @@ namespace rqo240H
 
 		public virtual void XI(string version)
 		{
-			k = version;
+			// An operation whose version input is empty keeps the session's version (3.0 unless set).
+			if (!Ro.bo(version))
+				k = version;
 		}
 
 		public void hU(string msgSetId)

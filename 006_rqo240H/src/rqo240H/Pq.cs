@@ -230,12 +230,24 @@ namespace rqo240H {
 				throw new Tc ("CoreException", global::rqo240H.Ro.tg ("<{0}> is not a valid table.", statement.e ().b ()));
 		}
 
-		/// <summary>The inputs of a procedure call: its named values, then its parameters.</summary>
+		/// <summary>The inputs of a procedure call: its named values (a value given by position takes the name of the
+		/// procedure's input at that position), then its parameters.</summary>
 		public lVj l (jlF fy, jlx args, Wil parameters) {
 			lVj inputs = new lVj ();
+			List<string> names = null;
+			int position = 0;
 			foreach (WKl item in fy.w ().e ().da ().G ()) {
+				string name = item.r ();
+				if (name.StartsWith ("@")) {
+					if (names == null) {
+						names = new List<string> ();
+						foreach (jlS p in UI (null, null, N (fy, 4))) if (p.ParamType == "IN") names.Add (p.Name);
+					}
+					name = position < names.Count ? names [position] : name;
+				}
+				position++;
 				string value = item.h ().e ("");
-				if (value != null) inputs.y (item.r (), value);
+				if (value != null) inputs.y (name, value);
 			}
 			if (parameters != null)
 				foreach (var kv in parameters) inputs.y (kv.Key, kv.Value == null ? null : Convert.ToString (kv.Value, CultureInfo.InvariantCulture));
@@ -262,9 +274,6 @@ namespace rqo240H {
 				if (e.F is lTW) input.oq (e.Attr ("attr"), Value (e.Attr ("value"), input, input));
 			if (inputs != null)
 				foreach (string key in inputs.Keys) input.oq (key, inputs.D (key) as string);
-			List<lua> rows = new List<lua> ();
-			affected = -1;
-			Run (block, input, input, rows, fy);
 			yj result = new yj ();
 			if (fy.G () == 4) {
 				foreach (jlS p in UI (null, null, name))
@@ -282,7 +291,11 @@ namespace rqo240H {
 						result.Columns.Add (found);
 					}
 				}
-			} else {
+			}
+			List<lua> rows = new List<lua> ();
+			affected = -1;
+			Run (block, input, input, rows, fy);
+			if (fy.G () != 4 && method != "GET") {
 				result.AffectedRows = affected >= 0 ? affected : rows.Count;
 				return result;
 			}
@@ -337,6 +350,7 @@ namespace rqo240H {
 			llT context = new llT (input);
 			context.Wk ("connection", blz);
 			context.Wk ("statement", fy.w ());
+			context.Wk ("queryid", Guid.NewGuid ().ToString ());
 			if (fy.G () == 1) context.Wk ("table", new Kh (d (null, null, N (fy, 1), null)));
 			else laS.M (context, input);
 			operation.mU (context);

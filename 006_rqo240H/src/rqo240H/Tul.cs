@@ -39,9 +39,60 @@ namespace rqo240H {
 
 		public string x () { return current.InnerText; }
 
+		/// <summary>The prefix of the current element.</summary>
+		public string u () { return Element ().Prefix; }
+
+		/// <summary>Attributes of the current element: G the count, i(n) the local name, y(n) the prefix, x(n) the value.</summary>
+		public int G () { return Element ().Attributes.Count; }
+
+		public string i (int n) { return Element ().Attributes [n].LocalName; }
+
+		public string y (int n) { return Element ().Attributes [n].Prefix; }
+
+		public string x (int n) { return Element ().Attributes [n].Value; }
+
+		/// <summary>Children of the current element: e(n) the name of the n-th (from 0), M(n) its text when it holds no element.</summary>
+		public string e (int n) { return Child (n).Name; }
+
+		public string M (int n) {
+			XmlNode child = Child (n);
+			foreach (XmlNode grandChild in child.ChildNodes) if (grandChild is XmlElement) return "";
+			return child.InnerText;
+		}
+
+		/// <summary>The current element as XML text.</summary>
+		public string b () { return Element ().OuterXml; }
+
+		/// <summary>The path of the current element, as K takes it (/Item/LineRet[2]).</summary>
+		public string l () {
+			string path = "";
+			for (XmlNode node = Element (); node != null && !(node is XmlDocument); node = node.ParentNode) {
+				int index = 1, count = 0;
+				foreach (XmlNode sibling in node.ParentNode.ChildNodes) {
+					if (!(sibling is XmlElement) || sibling.Name != node.Name) continue;
+					count++;
+					if (sibling == node) index = count;
+				}
+				path = "/" + node.Name + (index > 1 ? "[" + index + "]" : "") + path;
+			}
+			return path;
+		}
+
+		private XmlElement Element () { return current is XmlDocument ? ((XmlDocument) current).DocumentElement : (XmlElement) current; }
+
+		private XmlNode Child (int n) {
+			int seen = 0;
+			foreach (XmlNode child in Element ().ChildNodes) if (child is XmlElement && seen++ == n) return child;
+			throw Goy.F ("500", "The element {0} has no child {1}.", Element ().Name, n);
+		}
+
 		private XmlNode Find (string path) {
-			XmlNode node = doc;
+			XmlNode node = path.StartsWith ("..") ? current : doc;
 			foreach (string part in path.Split (new char[] { '/' }, StringSplitOptions.RemoveEmptyEntries)) {
+				if (part == "..") {
+					node = node.ParentNode;
+					continue;
+				}
 				string name = part;
 				int index = 1;
 				int bracket = part.IndexOf ('[');

@@ -13,6 +13,15 @@ namespace rqo240H {
 			if (append) File.AppendAllText (path, text, Encoding.UTF8);
 			else File.WriteAllText (path, text, new UTF8Encoding (false));
 		}
+
+		/// <summary>y(context, path, mode, encoding) reads a text file, a relative path taken like T's.</summary>
+		public static string y (object context, string path, int mode, string encoding) {
+			llT c = context as llT;
+			FD connection = c == null ? null : c.Wk ("connection") as FD;
+			if (!Path.IsPathRooted (path) && connection != null && !string.IsNullOrEmpty (connection.em ()))
+				path = Path.Combine (connection.em (), path);
+			return File.ReadAllText (path, Encoding.GetEncoding (encoding));
+		}
 	}
 
 	/// <summary>A stream an operation writes to or reads from (handed on as stream:FileStream or stream:Content): WL writes bytes.</summary>

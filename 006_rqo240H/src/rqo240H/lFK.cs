@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using EvdeFen.ODBCm;
-using qbXML;
 using System.Linq;
 using System.Data.Odbc;
 using System.Transactions;

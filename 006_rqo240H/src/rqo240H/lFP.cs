@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using EvdeFen.ODBCm;
-using qbXML;
 using System.Data.Odbc;
 using System.Transactions;
 using System.Web.SessionState;
@@ -55,10 +53,10 @@ namespace rqo240H
       {
         priceLevel.Sd(1);
       }
-      // When writetofile is empty, FullRequest is set and the whole request goes to cc without
+      // When writetofile is set, FullRequest is set and the whole request goes to cc without
       // being sent.
       this.r(row, "PriceLevelAdd", (string)null);
-      if (!Ro.bo(row.Wo("writetofile")))
+      if (Ro.bo(row.Wo("writetofile")))
       {
         try
         {

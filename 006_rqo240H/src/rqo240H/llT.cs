@@ -81,7 +81,16 @@ namespace rqo240H {
     public void SY() {
       lua done = row;
       row = WVM.T();
-      if (sink != null) {
+      if (sink != null && parent != null) {
+        // While target.aU handles the row, it is the current row of the context that ran jc, so
+        // the target can change it and end it there with SY.
+        lua previous = parent.row;
+        parent.row = done;
+        sink.aU(done);
+        if (parent.row == done) {
+          parent.row = previous;
+        }
+      } else if (sink != null) {
         sink.aU(done);
       } else {
         rows.Add(done);
@@ -105,8 +114,12 @@ namespace rqo240H {
 
     /// <summary>Runs another operation with the input given; its rows go to target.</summary>
     public void jc(MM operation, lua input, Wol target) {
-      operation.mU(new llT(input, target, rows, objects, messages));
+      llT nested = new llT(input, target, rows, objects, messages);
+      nested.parent = this;
+      operation.mU(nested);
     }
+
+    private llT parent;
 
     /// <summary>Runs another operation with the input given and returns its rows.</summary>
     public lua[] ni(MM operation, lua input) {

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 namespace Codec
 {
-    internal sealed class TeaAlgorithm : TeaAlgorithmBase
+    internal sealed class TeaAlgorithm : XteaAlgorithm
     {
         private static uint ReadUInt32(byte[] buffer, int offset)
         {
@@ -174,12 +174,12 @@ namespace Codec
 
         public override void GenerateKey()
         {
-            SetKey(BigNumberHelper.GenerateRandomBytes(KeySizeValue / 8));
+            SetKey(BigNumberOps.RandomBytes(KeySizeValue / 8));
         }
 
         public override void GenerateIV()
         {
-            SetIV(BigNumberHelper.GenerateRandomBytes(FeedbackSizeValue / 8));
+            SetIV(BigNumberOps.RandomBytes(FeedbackSizeValue / 8));
         }
 
         public override ICryptoTransform CreateDecryptor(byte[] rgbKey, byte[] rgbIV)
@@ -289,11 +289,11 @@ namespace Codec
 
     internal sealed class TeaDecryptor : BlockCipherBase
     {
-        private MessageBase.WordBuffer keyBuffer;
+        private TextFileWriter.WordBuffer keyBuffer;
 
         internal TeaDecryptor(byte[] key, byte[] iv, CipherMode cipherMode, PaddingMode paddingMode) : base(iv, iv.Length, iv.Length, cipherMode, paddingMode)
         {
-            keyBuffer = new MessageBase.WordBuffer();
+            keyBuffer = new TextFileWriter.WordBuffer();
             // The four-word array must exist before ReadBlockWords fills it from the 16-byte key.
             object words = new uint[4];
             keyBuffer.Words = words as uint[];

@@ -42,7 +42,7 @@ namespace Codec
             failed = this.token == IntPtr.Zero;
             if (failed)
             {
-                throw new ProtocolException();
+                throw new CodedException(0, null);
             }
             this.impersonationContext = WindowsIdentity.Impersonate(this.token);
         }

@@ -18,7 +18,7 @@ namespace Codec
             keyState.Words = new uint[4];
             keyState.WordCount = 32;
             variant = 0;
-            XteaCore.InitKey(key, keyState.Words);
+            TeaAlgorithm.ConvertBytesToUInt32Array(key, keyState.Words);
             keyState.WordCount = roundCount;
             variant = keyVariant;
             bi = true;
@@ -31,11 +31,11 @@ namespace Codec
             // those modes also uses EncipherBlock.
             if (bo == CipherMode.CFB || bo == CipherMode.OFB)
             {
-                XteaCore.EncipherBlock(bm, keyState.Words, keyState.WordCount, variant);
+                TeaAlgorithm.EncryptBlock(bm, keyState.Words, keyState.WordCount, variant);
             }
             else
             {
-                XteaCore.DecipherBlock(bm, keyState.Words, keyState.WordCount, variant);
+                TeaAlgorithm.DecryptBlock(bm, keyState.Words, keyState.WordCount, variant);
             }
         }
 

@@ -23,7 +23,7 @@ namespace Codec
 			canTransformMultipleBlocks = true;
 		}
 
-		protected override void DecryptBlocks()
+		protected override void TransformBlocks()
 		{
 			// CFB and OFB build a keystream by encrypting the feedback register, so decryption
 			// also runs Encipher.

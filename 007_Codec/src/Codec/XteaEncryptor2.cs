@@ -25,7 +25,7 @@ namespace Codec
 
             // The key must hold at least 16 bytes, since InitKey reads four words at offsets 0
             // through 12.
-            XteaCore.InitKey(key, keyState.words);
+            TeaAlgorithm.ConvertBytesToUInt32Array(key, keyState.words);
             rounds = roundCount;
             variant = keyVariant;
 
@@ -36,7 +36,7 @@ namespace Codec
         protected override void EncryptBlocks()
         {
             // bm holds one 8-byte block, which is enciphered in place.
-            XteaCore.EncipherBlock(bm, keyState.words, rounds, variant);
+            TeaAlgorithm.EncryptBlock(bm, keyState.words, rounds, variant);
         }
 
         static XteaEncryptor2()

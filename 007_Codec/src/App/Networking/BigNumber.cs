@@ -143,6 +143,13 @@ namespace App.Networking
 			return le;
 		}
 		public byte[] ToByteArray() { return W(); }
+		/// <summary>The big-endian magnitude with no sign byte.</summary>
+		public byte[] ToUnsignedByteArray()
+		{
+			byte[] bytes = W();
+			if (bytes.Length > 1 && bytes[0] == 0) return ByteUtil.O(bytes, 1, bytes.Length - 1);
+			return bytes;
+		}
 
 		public string wo(int radix)
 		{

@@ -1066,7 +1066,7 @@ namespace App.Networking {
 		{
 			if (eventSink != null)
 			{
-				eventSink.t(encoded, subject, issuer, algorithm, errorStatus, infoStatus);
+				eventSink.FilterCandidates(encoded, subject, issuer, algorithm, errorStatus, infoStatus);
 			}
 			state.writer.WriteLine("{0}\t{1}\t{2}\t{3:x}\t{4:x}", subject, issuer, algorithm, errorStatus, infoStatus);
 		}
@@ -1075,7 +1075,7 @@ namespace App.Networking {
 		{
 			if (eventSink != null)
 			{
-				eventSink.J(encoded, subject, issuer, algorithm, hasPrivateKey);
+				eventSink.AddEncodedName(encoded, subject, issuer, algorithm, hasPrivateKey);
 			}
 			state.writer.WriteLine("{0}\t{1}\t{2}\t{3}", subject, issuer, algorithm, hasPrivateKey);
 		}
@@ -1084,7 +1084,7 @@ namespace App.Networking {
 		{
 			if (eventSink != null)
 			{
-				eventSink.y(name, type, value, flags);
+				eventSink.ReportWarning(name, type, value, flags);
 			}
 			state.writer.WriteLine("{0}\t{1}\t{2}\t{3}", name, type, value, flags);
 		}
@@ -1093,7 +1093,7 @@ namespace App.Networking {
 		{
 			if (eventSink != null)
 			{
-				eventSink.y(code, description);
+				eventSink.ReportError(code, description);
 			}
 		}
 
@@ -1101,7 +1101,7 @@ namespace App.Networking {
 		{
 			if (eventSink != null)
 			{
-				eventSink.C(line);
+				eventSink.ReportInfo(line);
 			}
 			state.writer.WriteLine(line);
 		}
@@ -1110,7 +1110,7 @@ namespace App.Networking {
 		{
 			if (eventSink != null)
 			{
-				eventSink.M(level, message, source);
+				eventSink.ReportProgress(level, message, source);
 			}
 		}
 

@@ -908,11 +908,11 @@ namespace App.Networking
 				{
 					RsaPrivateKeyStructure rPK = (RsaPrivateKeyStructure)(object) privateKeyInfo;
 					param.Exponent = ToBytes(rPK.GetPublicExponent());
-					param.P = ToBytes(rPK.GetPrime1());
-					param.Q = ToBytes(rPK.GetPrime2());
-					param.DP = ToBytes(rPK.GetExponent1());
-					param.DQ = ToBytes(rPK.GetExponent2());
-					param.InverseQ = ToBytes(rPK.GetCoefficient());
+					param.P = ToBytes(rPK.GetPrimeP());
+					param.Q = ToBytes(rPK.GetPrimeQ());
+					param.DP = ToBytes(rPK.GetPrimeExponentP());
+					param.DQ = ToBytes(rPK.GetPrimeExponentQ());
+					param.InverseQ = ToBytes(rPK.GetCrtCoefficient());
 				}
 			}
 			PaddedRsa rsaKey = new PaddedRsa();
@@ -1013,7 +1013,7 @@ namespace App.Networking
 				if (chosen.PrivateKey is RSA)
 				{
 					RSAParameters rsaParameters = ((RSA) chosen.PrivateKey).ExportParameters(true);
-					IKeySpec keySpec = new RsaPrivateCrtKeySpec(new BigNumber(1, rsaParameters.Modulus),
+					Mb keySpec = new RsaPrivateCrtKeySpec(new BigNumber(1, rsaParameters.Modulus),
 						new BigNumber(1, rsaParameters.Exponent), new BigNumber(1, rsaParameters.D),
 						new BigNumber(1, rsaParameters.P), new BigNumber(1, rsaParameters.Q),
 						new BigNumber(1, rsaParameters.DP), new BigNumber(1, rsaParameters.DQ),
@@ -1025,7 +1025,7 @@ namespace App.Networking
 				if (chosen.PrivateKey is DSA)
 				{
 					DSAParameters dsaParameters = ((DSA) chosen.PrivateKey).ExportParameters(true);
-					IKeySpec keySpec = new DsaPrivateKeySpec(new BigNumber(1, dsaParameters.X),
+					Mb keySpec = new DsaPrivateKeySpec(new BigNumber(1, dsaParameters.X),
 						new BigNumber(1, dsaParameters.P), new BigNumber(1, dsaParameters.Q),
 						new BigNumber(1, dsaParameters.G));
 					KeyFactoryBase factory = KeyFactoryBase.GetInstance("DSA");
@@ -1071,7 +1071,7 @@ namespace App.Networking
 					RSAParameters rsaParameters = ((RSACryptoServiceProvider) chosen.PublicKey.Key).ExportParameters(false);
 					BigNumber modulus = new BigNumber(1, rsaParameters.Modulus);
 					BigNumber exponent = new BigNumber(1, rsaParameters.Exponent);
-					IKeySpec keySpec = new RsaPublicKeySpec(modulus, exponent);
+					Mb keySpec = new RsaPublicKeySpec(modulus, exponent);
 					KeyFactoryBase factory = KeyFactoryBase.GetInstance("RSA");
 					object publicKey = factory.GeneratePublic(keySpec);
 					return publicKey as IPublicKey;
@@ -1083,7 +1083,7 @@ namespace App.Networking
 					BigNumber p = new BigNumber(1, dsaParameters.P);
 					BigNumber q = new BigNumber(1, dsaParameters.Q);
 					BigNumber g = new BigNumber(1, dsaParameters.G);
-					IKeySpec keySpec = new DsaPublicKeySpec(y, p, q, g);
+					Mb keySpec = new DsaPublicKeySpec(y, p, q, g);
 					KeyFactoryBase factory = KeyFactoryBase.GetInstance("DSA");
 					object publicKey = factory.GeneratePublic(keySpec);
 					return publicKey as IPublicKey;

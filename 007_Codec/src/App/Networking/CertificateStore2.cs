@@ -1011,7 +1011,7 @@ namespace App.Networking
 			
 			if (publicKey != null)
 			{
-				encoded = publicKey.N();
+				encoded = publicKey.GetEncoded();
 			}
 
 			// If no key is found, an empty body is wrapped in PEM markers.
@@ -1040,7 +1040,7 @@ namespace App.Networking
 
 				if (key != null)
 				{
-					b2 = key.N();
+					b2 = key.GetEncoded();
 				}
 
 				toReturn = ByteUtil.Jr(ByteUtil.P(b2, "PRIVATE KEY"));

@@ -60,17 +60,17 @@ namespace App.Networking
 				this.values.h = value;
 			}
 
-			public BigNumber GetQ()
+			public BigNumber GetP()
 			{
 				return this.q;
 			}
 
-			public BigNumber GetG()
+			public BigNumber GetQ()
 			{
 				return this.values.W;
 			}
 
-			public BigNumber GetValue()
+			public BigNumber GetG()
 			{
 				return this.values.h;
 			}
@@ -93,7 +93,7 @@ namespace App.Networking
 				this.parameters = new DsaKeyFactory.DsaParameters(spec.GetQ(), spec.GetG(), spec.GetY());
 			}
 
-			public BigNumber GetP()
+			public BigNumber GetY()
 			{
 				return this.keyHolder.B;
 			}
@@ -110,9 +110,9 @@ namespace App.Networking
 			public byte[] GetEncoded()
 			{
 				BerCodec vd = new BerCodec();
-				vd.WriteTaggedBytes(this.parameters.u().W(), 2);
-				vd.WriteTaggedBytes(this.parameters.Z().W(), 2);
-				vd.WriteTaggedBytes(this.parameters.dt().W(), 2);
+				vd.WriteTaggedBytes(this.parameters.GetP().W(), 2);
+				vd.WriteTaggedBytes(this.parameters.GetQ().W(), 2);
+				vd.WriteTaggedBytes(this.parameters.GetG().W(), 2);
 				byte[] array = vd.GetEncodedBytes();
 				vd = new BerCodec();
 				vd.WriteObjectIdentifier("1.2.840.10040.4.1");
@@ -151,8 +151,8 @@ namespace App.Networking
 				}
 
 				DsaPublicKeyStructure other = (DsaPublicKeyStructure)obj;
-				DsaParameterStructure otherParameters = (DsaParameterStructure)other.dd();
-				return otherParameters.u().Equals(this.parameters.u()) && otherParameters.Z().Equals(this.parameters.Z()) && otherParameters.dt().Equals(this.parameters.dt()) && other.dM().Equals(this.keyHolder.B);
+				DsaParameterStructure otherParameters = (DsaParameterStructure)other.GetParameters();
+				return otherParameters.GetP().Equals(this.parameters.GetP()) && otherParameters.GetQ().Equals(this.parameters.GetQ()) && otherParameters.GetG().Equals(this.parameters.GetG()) && other.GetY().Equals(this.keyHolder.B);
 			}
 		}
 
@@ -171,7 +171,7 @@ namespace App.Networking
 				this.parametersHolder.B = new DsaKeyFactory.DsaParameters(spec.GetQ(), spec.GetG(), spec.GetX());
 			}
 
-			public BigNumber GetP()
+			public BigNumber GetX()
 			{
 				return this.key;
 			}
@@ -188,9 +188,9 @@ namespace App.Networking
 			public byte[] GetEncoded()
 			{
 				BerCodec vd = new BerCodec();
-				vd.WriteTaggedBytes(this.parametersHolder.B.u().W(), 2);
-				vd.WriteTaggedBytes(this.parametersHolder.B.Z().W(), 2);
-				vd.WriteTaggedBytes(this.parametersHolder.B.dt().W(), 2);
+				vd.WriteTaggedBytes(this.parametersHolder.B.GetP().W(), 2);
+				vd.WriteTaggedBytes(this.parametersHolder.B.GetQ().W(), 2);
+				vd.WriteTaggedBytes(this.parametersHolder.B.GetG().W(), 2);
 				byte[] array = vd.GetEncodedBytes();
 				vd = new BerCodec();
 				vd.WriteObjectIdentifier("1.2.840.10040.4.1");
@@ -223,8 +223,8 @@ namespace App.Networking
 				}
 
 				DsaPublicKeyInfo other = (DsaPublicKeyInfo)obj;
-				DsaParameterStructure otherParameters = (DsaParameterStructure)other.dd();
-				return otherParameters.u().Equals(this.parametersHolder.B.u()) && otherParameters.Z().Equals(this.parametersHolder.B.Z()) && otherParameters.dt().Equals(this.parametersHolder.B.dt()) && other.dy().Equals(this.key);
+				DsaParameterStructure otherParameters = (DsaParameterStructure)other.GetParameters();
+				return otherParameters.GetP().Equals(this.parametersHolder.B.GetP()) && otherParameters.GetQ().Equals(this.parametersHolder.B.GetQ()) && otherParameters.GetG().Equals(this.parametersHolder.B.GetG()) && other.GetX().Equals(this.key);
 			}
 		}
 	}

@@ -20,7 +20,7 @@ namespace App.Networking
             return PrivateValue;
         }
 
-        public byte[] ExportEncoded()
+        public byte[] GetEncoded()
         {
             var encoder = new EcPrivateEncoder();
             encoder.B = new CurveKeyPair();

@@ -17,7 +17,7 @@ namespace App.Networking
             return (AffinePoint)this.state.T;
         }
 
-        public byte[] ExportEncoded()
+        public byte[] GetEncoded()
         {
             var keyPair = new CurveKeyPair();
             keyPair.SetCurveByOid(this.curveOid);

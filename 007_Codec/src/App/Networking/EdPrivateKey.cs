@@ -21,7 +21,7 @@ namespace App.Networking
             return this.privateKey == null ? 0 : ((byte[])this.privateKey).Length;
         }
 
-        public byte[] ExportEncoded()
+        public byte[] GetEncoded()
         {
             var encoder = new EdPrivateEncoder();
             encoder.B = EdDsaKey.GetOid(algorithm.GetAlgorithm());

@@ -16,7 +16,7 @@ namespace App.Networking
             return this.slot.keyBytes == null ? 0 : ((byte[])this.slot.keyBytes).Length;
         }
 
-        public byte[] ExportEncoded()
+        public byte[] GetEncoded()
         {
             var encoder = new Ed25519Encoder();
             // The OID comes from the algorithm code, so codes 5 and 6 export with an empty OID.

@@ -9,4 +9,11 @@ namespace App.Networking
 	internal abstract class Mb
 	{
 	}
+
+	/// <summary>A key kept in a store: the config property names that select it, and whether a store backs it (Certificate, the certificate dialog's key).</summary>
+	internal interface SshKeyBase
+	{
+		string[] GetPropertyNames();
+		bool IsStoreBacked();
+	}
 }

@@ -95,6 +95,14 @@ namespace nsoftware.Sys.Internal.Public
 	/// <summary>Reads a CERT_CHAIN_CONTEXT (crypt32): building it for a certificate, its trust status, its simple chains and their elements.</summary>
 	internal static class CertMgrLib
 	{
+		/// <summary>PaddedRsa's private exponents (d, the CRT exponent of q as P) and its strict key-size flag (Q).</summary>
+		internal struct U
+		{
+			internal App.Networking.BigNumber d;
+			internal App.Networking.BigNumber P;
+			internal bool Q;
+		}
+
 		[StructLayout(LayoutKind.Sequential)]
 		private struct CERT_CHAIN_PARA { public int cbSize; public int dwType; public int cUsageIdentifier; public IntPtr rgpszUsageIdentifier; }
 

@@ -115,7 +115,7 @@ namespace App.Networking
 				}
 
 				RsaPublicKeyStructure other = (RsaPublicKeyStructure)obj;
-				return other.e().Equals(this.modulus) && other.R().Equals(this.publicExponent);
+				return other.GetModulus().Equals(this.modulus) && other.GetPublicExponent().Equals(this.publicExponent);
 			}
 		}
 
@@ -165,7 +165,7 @@ namespace App.Networking
 				}
 
 				PrivateKeyInfo other = (PrivateKeyInfo)obj;
-				return other.e().Equals(this.modulusHolder.B) && other.h().Equals(this.privateExponent);
+				return other.GetModulus().Equals(this.modulusHolder.B) && other.GetPrivateExponent().Equals(this.privateExponent);
 			}
 		}
 
@@ -285,7 +285,7 @@ namespace App.Networking
 
 				RsaPrivateKeyStructure other = (RsaPrivateKeyStructure)obj;
 				// Every stored value must match for two keys to be equal.
-				return other.e().Equals(this.values.firstItem) && other.W().Equals(this.values.thirdItem) && other.h().Equals(this.values.secondItem) && other.K().Equals(this.primeP) && other.C().Equals(this.values.fourthItem) && other.x().Equals(this.values.fifthItem) && other.o().Equals(this.values.sixthItem) && other.p().Equals(this.primeExponentQ);
+				return other.GetModulus().Equals(this.values.firstItem) && other.GetPublicExponent().Equals(this.values.thirdItem) && other.GetPrivateExponent().Equals(this.values.secondItem) && other.GetPrimeP().Equals(this.primeP) && other.GetPrimeQ().Equals(this.values.fourthItem) && other.GetPrimeExponentP().Equals(this.values.fifthItem) && other.GetPrimeExponentQ().Equals(this.values.sixthItem) && other.GetCrtCoefficient().Equals(this.primeExponentQ);
 			}
 		}
 

@@ -1081,21 +1081,21 @@ namespace App.Networking
 
 				RSAParameters parameters = new RSAParameters();
 				if (publicKey != null) {
-					parameters.Modulus = ToUnsignedBytes(publicKey.e());
-					parameters.Exponent = ToUnsignedBytes(publicKey.R());
+					parameters.Modulus = ToUnsignedBytes(publicKey.GetModulus());
+					parameters.Exponent = ToUnsignedBytes(publicKey.GetPublicExponent());
 				}
 				if (privateKey != null) {
-					parameters.Modulus = ToUnsignedBytes(privateKey.e());
-					parameters.D = ToUnsignedBytes(privateKey.h());
+					parameters.Modulus = ToUnsignedBytes(privateKey.GetModulus());
+					parameters.D = ToUnsignedBytes(privateKey.GetPrivateExponent());
 
 					if (privateKey is RsaPrivateKeyStructure) {
 						RsaPrivateKeyStructure rsaKey = (RsaPrivateKeyStructure)privateKey;
-						parameters.Exponent = ToUnsignedBytes(rsaKey.W());
-						parameters.P = ToUnsignedBytes(rsaKey.K());
-						parameters.Q = ToUnsignedBytes(rsaKey.C());
-						parameters.DP = ToUnsignedBytes(rsaKey.x());
-						parameters.DQ = ToUnsignedBytes(rsaKey.o());
-						parameters.InverseQ = ToUnsignedBytes(rsaKey.p());
+						parameters.Exponent = ToUnsignedBytes(rsaKey.GetPublicExponent());
+						parameters.P = ToUnsignedBytes(rsaKey.GetPrimeP());
+						parameters.Q = ToUnsignedBytes(rsaKey.GetPrimeQ());
+						parameters.DP = ToUnsignedBytes(rsaKey.GetPrimeExponentP());
+						parameters.DQ = ToUnsignedBytes(rsaKey.GetPrimeExponentQ());
+						parameters.InverseQ = ToUnsignedBytes(rsaKey.GetCrtCoefficient());
 					}
 				}
 				return parameters;
@@ -1125,22 +1125,22 @@ namespace App.Networking
 					object domain = null;
 
 					if (publicKey != null) {
-						parameters.Y = ToUnsignedBytes(publicKey.dM());
-						domain = publicKey.dd();
+						parameters.Y = ToUnsignedBytes(publicKey.GetY());
+						domain = publicKey.GetParameters();
 					}
 
 					if (privateKey != null) {
-						parameters.X = ToUnsignedBytes(privateKey.dy());
+						parameters.X = ToUnsignedBytes(privateKey.GetX());
 						if (publicKey == null) {
-							domain = privateKey.dd();
+							domain = privateKey.GetParameters();
 						}
 					}
 
 					DsaParameterStructure domainParameters = domain as DsaParameterStructure;
 					if (domainParameters != null) {
-						parameters.P = ToUnsignedBytes(domainParameters.u());
-						parameters.G = ToUnsignedBytes(domainParameters.dt());
-						parameters.Q = ToUnsignedBytes(domainParameters.Z());
+						parameters.P = ToUnsignedBytes(domainParameters.GetP());
+						parameters.G = ToUnsignedBytes(domainParameters.GetG());
+						parameters.Q = ToUnsignedBytes(domainParameters.GetQ());
 					}
 
 					return parameters;

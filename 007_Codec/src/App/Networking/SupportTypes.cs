@@ -144,6 +144,16 @@ namespace App.Networking
 		void h();
 	}
 
+	/// <summary>A node of a parsed JSON path (the certificate's and RSA key's unused slots hold them).</summary>
+	internal sealed class JsonPathNode
+	{
+	}
+
+	/// <summary>Base of a framing protocol a data decoder may hold.</summary>
+	internal abstract class IFrameProtocol
+	{
+	}
+
 	/// <summary>Data of StringPool's unused PoolBucket.</summary>
 	internal sealed class YL
 	{

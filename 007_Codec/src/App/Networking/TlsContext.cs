@@ -510,17 +510,17 @@ namespace App.Networking
             }
             RSAParameters result = default(RSAParameters);
             PrivateKeyInfo privateKey = (PrivateKeyInfo)d.GetCertificateInfo();
-            result.Modulus = ToParameterBytes(privateKey.e());
-            result.D = ToParameterBytes(privateKey.h());
+            result.Modulus = ToParameterBytes(privateKey.GetModulus());
+            result.D = ToParameterBytes(privateKey.GetPrivateExponent());
             if (privateKey is RsaPrivateKeyStructure)
             {
                 RsaPrivateKeyStructure rsaKey = (RsaPrivateKeyStructure)privateKey;
-                result.Exponent = ToParameterBytes(rsaKey.W());
-                result.P = ToParameterBytes(rsaKey.K());
-                result.Q = ToParameterBytes(rsaKey.C());
-                result.DP = ToParameterBytes(rsaKey.x());
-                result.DQ = ToParameterBytes(rsaKey.o());
-                result.InverseQ = ToParameterBytes(rsaKey.p());
+                result.Exponent = ToParameterBytes(rsaKey.GetPublicExponent());
+                result.P = ToParameterBytes(rsaKey.GetPrimeP());
+                result.Q = ToParameterBytes(rsaKey.GetPrimeQ());
+                result.DP = ToParameterBytes(rsaKey.GetPrimeExponentP());
+                result.DQ = ToParameterBytes(rsaKey.GetPrimeExponentQ());
+                result.InverseQ = ToParameterBytes(rsaKey.GetCrtCoefficient());
             }
             return result;
         }
@@ -537,8 +537,8 @@ namespace App.Networking
                 RSAParameters result = default(RSAParameters);
                 if (publicKey != null)
                 {
-                    result.Modulus = ToParameterBytes(publicKey.e());
-                    result.Exponent = ToParameterBytes(publicKey.R());
+                    result.Modulus = ToParameterBytes(publicKey.GetModulus());
+                    result.Exponent = ToParameterBytes(publicKey.GetPublicExponent());
                 }
                 return result;
             }
@@ -556,14 +556,14 @@ namespace App.Networking
             object parameters = null;
             if (keyInfo != null)
             {
-                result.X = ToParameterBytes(keyInfo.dy());
-                parameters = keyInfo.dd();
+                result.X = ToParameterBytes(keyInfo.GetX());
+                parameters = keyInfo.GetParameters();
             }
             if (parameters != null)
             {
-                result.P = ToParameterBytes(((DsaParameterStructure)parameters).u());
-                result.G = ToParameterBytes(((DsaParameterStructure)parameters).dt());
-                result.Q = ToParameterBytes(((DsaParameterStructure)parameters).Z());
+                result.P = ToParameterBytes(((DsaParameterStructure)parameters).GetP());
+                result.G = ToParameterBytes(((DsaParameterStructure)parameters).GetG());
+                result.Q = ToParameterBytes(((DsaParameterStructure)parameters).GetQ());
             }
             return result;
         }
@@ -579,14 +579,14 @@ namespace App.Networking
                     object parameters = null;
                     if (publicKey != null)
                     {
-                        result.Y = ToParameterBytes(publicKey.dM());
-                        parameters = publicKey.dd();
+                        result.Y = ToParameterBytes(publicKey.GetY());
+                        parameters = publicKey.GetParameters();
                     }
                     if (parameters != null)
                     {
-                        result.P = ToParameterBytes(((DsaParameterStructure)parameters).u());
-                        result.G = ToParameterBytes(((DsaParameterStructure)parameters).dt());
-                        result.Q = ToParameterBytes(((DsaParameterStructure)parameters).Z());
+                        result.P = ToParameterBytes(((DsaParameterStructure)parameters).GetP());
+                        result.G = ToParameterBytes(((DsaParameterStructure)parameters).GetG());
+                        result.Q = ToParameterBytes(((DsaParameterStructure)parameters).GetQ());
                     }
                     return result;
                 }

@@ -1008,7 +1008,7 @@ namespace App.Networking
 						if (ecKey != null)
 						{
 							CurveKeyPair curve = new CurveKeyPair();
-							curve.CurveId = EcKey.GetCurveIdFromParameters(ecKey.GetCurveParameters());
+							curve.CurveId = EcKey.GetCurveIdFromParameters(ecKey.GetCurve());
 							curve.PointX = CurveKeyPair.FitToLength(EcKey.ToBytes(ecKey.GetPublicPoint().GetX()), curve.GetByteLength());
 							curve.PointY = CurveKeyPair.FitToLength(EcKey.ToBytes(ecKey.GetPublicPoint().GetY()), curve.GetByteLength());
 							string curveName = EcKey.GetCurveName(curve.CurveId);

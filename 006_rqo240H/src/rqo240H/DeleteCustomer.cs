@@ -1,0 +1,52 @@
+using System;
+
+namespace rqo240H
+{		internal class DeleteCustomer : lFu, MM {
+		
+		public void mU(llT context) {
+			lMS request = new lMS(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string mj() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lMS request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Customer"});
+			}
+			r(context, "CustomerQuery", null);
+			try {
+				oQ(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "CustomerQuery", request.HX());
+			r(context, "ListDel", null);
+			try {
+				// This two-argument r is the delete call. The three-argument r around it records
+				// the exchange, and overload resolution keeps the two apart.
+				r(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "ListDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteCustomer() {}
+	}	}

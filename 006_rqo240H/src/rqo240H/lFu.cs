@@ -1,0 +1,146 @@
+namespace rqo240H {
+	/// <summary>
+	/// The base of the Customer operations (add, get, search, update, delete): V, s, b and p copy the inputs to the
+	/// customer (name and parent, person and company, phone and e-mail, notes; only inputs that are given),
+	/// u/O/r send the add/update/delete, i sends the customfields input as DataExt requests, e/w write the customer as a row.
+	/// </summary>
+	internal class lFu : lSy {
+
+		protected internal void V(llT request, lMS customer) {
+			if (request.Wo("name") != null) {
+				customer.SetName(request.Wo("name"));
+			}
+			if (!Ro.bo(request.Wo("isactive"))) {
+				customer.SetIsActive(GuD.b(request.Wo("isactive")));
+			}
+			if (IsSet(request.Wo("parentname"))) {
+				customer.SetParentName(request.Wo("parentname"));
+			}
+			if (IsSet(request.Wo("parentid"))) {
+				customer.SetParentId(request.Wo("parentid"));
+			}
+		}
+
+		protected internal void s(llT request, lMS customer) {
+			if (request.Wo("companyname") != null) {
+				customer.SetCompanyName(request.Wo("companyname"));
+			}
+			if (request.Wo("firstname") != null) {
+				customer.SetFirstName(request.Wo("firstname"));
+			}
+			if (request.Wo("lastname") != null) {
+				customer.SetLastName(request.Wo("lastname"));
+			}
+		}
+
+		protected internal void b(llT request, lMS customer) {
+			if (request.Wo("phone") != null) {
+				customer.SetPhone(request.Wo("phone"));
+			}
+			if (request.Wo("email") != null) {
+				customer.SetEmail(request.Wo("email"));
+			}
+		}
+
+		protected internal void p(llT request, lMS customer) {
+			if (request.Wo("notes") != null) {
+				customer.SetNotes(request.Wo("notes"));
+			}
+		}
+
+		protected internal void u(llT request, lMS customer) {
+			customer.Add();
+			lay.Ij(customer, request, null);
+		}
+
+		protected internal void O(llT request, lMS customer) {
+			customer.Update();
+			lay.Ij(customer, request, null);
+		}
+
+		protected internal void r(llT request, lMS customer) {
+			customer.Delete();
+			lay.Ij(customer, request, null);
+		}
+
+		/// <summary>The customfields input (CustomField elements of Name and Value) as DataExt requests on the customer.</summary>
+		protected internal void i(llT request, lMS customer) {
+			lTq<string[]> fields = ParseNameValuePairs(request.Wo("customfields"), "CustomFields", "CustomField");
+			for (int n = 0; n < fields.i(); n++) {
+				string[] field = fields.K(n);
+				string action = Hg() == 0 ? "Add" : Ro.bo(field[1]) ? "Del" : "Mod";
+				string xml = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", customer.GetQBXMLVersion(), BuildDataExtRequest(action, false, "Customer", customer.GetId(), "", field[0], field[1]));
+				r(request, "DataExt" + action, xml);
+				b(request, "DataExt" + action, SendRaw(request, xml, customer.GetConnectionString()));
+			}
+		}
+
+		protected internal void e(llT request, lMS customer) {
+			w(request, customer, "", new lTq<string>());
+		}
+
+		/// <summary>
+		/// Writes the customer as one row; an empty column list writes every column, else only those named (by their
+		/// qbXML names). A non-empty next gives rows@next (the row to continue a paged search from).
+		/// </summary>
+		protected internal void w(llT request, lMS customer, string next, lTq<string> columns) {
+			bool all = columns.i() == 0;
+			if (all || columns.Contains("ListID")) {
+				request.aZ("id", customer.GetId());
+			}
+			if (all || columns.Contains("EditSequence")) {
+				request.aZ("editsequence", customer.GetEditSequence());
+			}
+			if (all || columns.Contains("TimeCreated")) {
+				request.aZ("timecreated", customer.GetTimeCreated());
+			}
+			if (all || columns.Contains("TimeModified")) {
+				request.aZ("timemodified", customer.GetTimeModified());
+			}
+			if (all || columns.Contains("Name")) {
+				request.aZ("name", customer.GetName());
+			}
+			if (all || columns.Contains("FullName")) {
+				request.aZ("fullname", customer.GetFullName());
+			}
+			if (all || columns.Contains("IsActive")) {
+				request.aZ("isactive", customer.GetIsActive() ? "true" : "false");
+			}
+			if (all || columns.Contains("ParentRef")) {
+				request.aZ("parentname", customer.PO());
+				request.aZ("parentid", customer.GetParentId());
+			}
+			if (all || columns.Contains("CompanyName")) {
+				request.aZ("companyname", customer.GetCompanyName());
+			}
+			if (all || columns.Contains("FirstName")) {
+				request.aZ("firstname", customer.GetFirstName());
+			}
+			if (all || columns.Contains("LastName")) {
+				request.aZ("lastname", customer.GetLastName());
+			}
+			if (all || columns.Contains("BillAddress")) {
+				ParseAddress(request, "billing", customer.b());
+			}
+			if (all || columns.Contains("ShipAddress")) {
+				ParseAddress(request, "shipping", customer.PJ());
+			}
+			if (all || columns.Contains("Phone")) {
+				request.aZ("phone", customer.GetPhone());
+			}
+			if (all || columns.Contains("Email")) {
+				request.aZ("email", customer.GetEmail());
+			}
+			if (all || columns.Contains("Balance")) {
+				request.aZ("balance", customer.GetBalance());
+			}
+			if (all || columns.Contains("Notes")) {
+				request.aZ("notes", customer.GetNotes());
+			}
+			if (!Ro.bo(next)) {
+				request.aZ("rows@next", next);
+			}
+			request.SY();
+		}
+	}
+}

@@ -1,0 +1,328 @@
+using System;
+
+namespace rqo240H {
+	/// <summary>
+	/// The Customer wrapper (entity GMV) bound to an operation context, in the form of the other wrappers (Gol/GoG):
+	/// GKa from the entity becomes Bqa; ce sets the ID, b/ll the billing/shipping address (qbXML fragments), PO is the
+	/// parent's full name (set for a job), lD/lb get a customer by ID/full name; Add, Update and Delete send.
+	/// </summary>
+	internal class lMS : lMD, lSc, IDisposable {
+
+		private GMV client = null;
+
+		public lMS() {
+			client = new GMV(this, this);
+		}
+
+		public lMS(llT settings) : this() {
+			lSy.cU(settings, this);
+		}
+
+		public void Dispose() {
+			if (client != null) {
+				client.Dispose();
+				client = null;
+			}
+		}
+
+		public void ce(String value) {
+			try {
+				client.SetId(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String b() {
+			return client.GetBillAddress();
+		}
+
+		public void b(String value) {
+			try {
+				client.SetBillAddress(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String PJ() {
+			return client.GetShipAddress();
+		}
+
+		public void ll(String value) {
+			try {
+				client.SetShipAddress(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String PO() {
+			return client.GetParentName();
+		}
+
+		public String GetId() {
+			return client.GetId();
+		}
+
+		public void SetId(String value) {
+			try {
+				client.SetId(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String GetName() {
+			return client.GetName();
+		}
+
+		public void SetName(String value) {
+			try {
+				client.SetName(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String GetFullName() {
+			return client.GetFullName();
+		}
+
+		public bool GetIsActive() {
+			return client.GetIsActive();
+		}
+
+		public void SetIsActive(bool value) {
+			try {
+				client.SetIsActive(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String GetParentName() {
+			return client.GetParentName();
+		}
+
+		public void SetParentName(String value) {
+			try {
+				client.SetParentName(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String GetParentId() {
+			return client.GetParentId();
+		}
+
+		public void SetParentId(String value) {
+			try {
+				client.SetParentId(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String GetCompanyName() {
+			return client.GetCompanyName();
+		}
+
+		public void SetCompanyName(String value) {
+			try {
+				client.SetCompanyName(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String GetFirstName() {
+			return client.GetFirstName();
+		}
+
+		public void SetFirstName(String value) {
+			try {
+				client.SetFirstName(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String GetLastName() {
+			return client.GetLastName();
+		}
+
+		public void SetLastName(String value) {
+			try {
+				client.SetLastName(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String GetPhone() {
+			return client.GetPhone();
+		}
+
+		public void SetPhone(String value) {
+			try {
+				client.SetPhone(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String GetEmail() {
+			return client.GetEmail();
+		}
+
+		public void SetEmail(String value) {
+			try {
+				client.SetEmail(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String GetBalance() {
+			return client.GetBalance();
+		}
+
+		public String GetNotes() {
+			return client.GetNotes();
+		}
+
+		public void SetNotes(String value) {
+			try {
+				client.SetNotes(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String GetEditSequence() {
+			return client.GetEditSequence();
+		}
+
+		public String GetTimeCreated() {
+			return client.GetTimeCreated();
+		}
+
+		public String GetTimeModified() {
+			return client.GetTimeModified();
+		}
+
+		public String GetQBXMLVersion() {
+			return client.mO();
+		}
+
+		public String GetConnectionString() {
+			return client.mN();
+		}
+
+		public void lD(String id) {
+			try {
+				client.XB(id);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void lb(String fullName) {
+			try {
+				client.Xk(fullName);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Add() {
+			try {
+				client.Zn();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Update() {
+			try {
+				client.ZW();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Delete() {
+			try {
+				client.WG();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Sk(String value) {
+			try {
+				return client.Hj(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Hq() {
+			return client.M();
+		}
+
+		public String HX() {
+			return client.K();
+		}
+
+		public void SB(String value) {
+			try {
+				client.Xd(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sd(Int32 value) {
+			try {
+				client.y(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void SP(String value) {
+			try {
+				client.XI(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sv(String value) {
+			try {
+				client.hl(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		// No listener: the component's events end here.
+		public virtual void a(Int32 level, String message) {
+		}
+
+		public virtual void tt(Int32 code, String message) {
+		}
+
+		public virtual void St(String text) {
+		}
+
+		public virtual void m(String text) {
+		}
+
+		public virtual void f(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
+		}
+	}
+}

@@ -1,0 +1,16 @@
+namespace rqo240H {
+	/// <summary>
+	/// The step every operation takes right after a component has exchanged a request: the traffic is
+	/// recorded to, or replayed from, the stubbing file (lSy.oo, GoW).
+	/// </summary>
+	internal static class lay {
+		public static void Ij(lSc client, llT item, string ticket) {
+			lSy.oo(client, ticket, item);
+		}
+
+		/// <summary>Gives a request made for a nested operation the connection attributes (conn…), as laS.M does.</summary>
+		public static void x(llT item, lua request) {
+			laS.M(item, request);
+		}
+	}
+}

@@ -66,7 +66,7 @@ namespace Tests
 		}
 
 		// Customers: two adds stored at stubs/QuickBooks, a search with a name filter returns one as a row, an update
-		// changes it, a get by id reads the change, a delete removes it.
+		// changes it, a get by name reads the change, a delete removes it.
 		[Fact]
 		public void CustomerOperationsAddSearchUpdateAndGet()
 		{
@@ -86,7 +86,7 @@ namespace Tests
 				Assert.Equal(acme.Wq("id"), found[0].Wq("id"));
 				Assert.Equal("Springfield", found[0].Wq("billingcity"));
 				Run(new GGn(), conn, "id", acme.Wq("id"), "phone", "555-0199");
-				lua read = Run(new lPe(), conn, "id", acme.Wq("id"))[0];
+				lua read = Run(new lPe(), conn, "name", "Acme & Sons")[0];
 				Assert.Equal("Acme & Sons", read.Wq("name"));
 				Assert.Equal("555-0199", read.Wq("phone"));
 				Assert.Equal("true", Run(new DeleteCustomer(), conn, "id", acme.Wq("id"))[0].Wq("success"));

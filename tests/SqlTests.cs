@@ -138,10 +138,10 @@ namespace Tests
 			}
 		}
 
-		// SELECT … WHERE ID and DELETE run through WVD, the script, the executors (bWb, biA), the registry and the
-		// PriceLevel operations to stubs/QuickBooks.
+		// SELECT, UPDATE and DELETE on Customers run through WVD, the script, the executors (bWb, bWR, biA), the registry
+		// and the Customer operations to stubs/QuickBooks.
 		[Fact]
-		public void SelectAndDeleteReachTheOperations()
+		public void StatementsReachTheOperations()
 		{
 			var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
 			free.Start();
@@ -153,19 +153,27 @@ namespace Tests
 				stub.StandardOutput.ReadLine();
 				var connection = new ec(new System.Collections.Generic.Dictionary<string, string> { { "URL", "http://127.0.0.1:" + port }, { "User", "alice" }, { "Password", "secret" } });
 				WVD provider = new WVD(connection, null);
-				var input = new lua();
-				input.oq("name", "Gold");
-				input.oq("pricelevelfixedpercentage", "10");
-				var add = new llT(input);
-				add.Wk("connection", connection);
-				laS.M(add, input);
-				new lFP().mU(add);
-				string id = add.Rows()[0].Wq("id");
-
-				eP select = new eP("SELECT Name, PriceLevelFixedPercentage FROM PriceLevels WHERE ID = ?");
-				select.YY().w().L(0, id);
-				Assert.Equal(new object[] { "Gold", "10.00" }, provider.Ua(select, new jlx(), 0).Rows.Single());
-				Assert.Equal(1, provider.Ua(new eP("DELETE FROM PriceLevels WHERE ID = '" + id + "'"), new jlx(), 0).AffectedRows);
+				string[] ids = new string[2];
+				for (int i = 0; i < 2; i++)
+				{
+					var input = new lua();
+					input.oq("name", i == 0 ? "Acme" : "Bolt");
+					input.oq("phone", "555");
+					var add = new llT(input);
+					add.Wk("connection", connection);
+					laS.M(add, input);
+					new QBAddCustomerCmd().mU(add);
+					ids[i] = add.Rows()[0].Wq("id");
+				}
+				Func<string, yj> run = sql => provider.Ua(new eP(sql), new jlx(), 0);
+				Assert.Equal(new[] { "Acme", "Bolt" }, run("SELECT Name FROM Customers").Rows.Select(r => (string)r[0]));
+				eP select = new eP("SELECT Name, Phone FROM Customers WHERE ID = ?");
+				select.YY().w().L(0, ids[0]);
+				Assert.Equal(new object[] { "Acme", "555" }, provider.Ua(select, new jlx(), 0).Rows.Single());
+				Assert.Equal(1, run("UPDATE Customers SET Phone = '999' WHERE ID = '" + ids[0] + "'").AffectedRows);
+				Assert.Equal("999", run("SELECT Phone FROM Customers WHERE ID = '" + ids[0] + "'").Rows.Single()[0]);
+				Assert.Equal(1, run("DELETE FROM Customers WHERE ID = '" + ids[1] + "'").AffectedRows);
+				Assert.Equal(new[] { ids[0] }, run("SELECT ID FROM Customers").Rows.Select(r => (string)r[0]));
 			}
 			finally
 			{

@@ -786,12 +786,12 @@ namespace App.Networking {
 			ICertificateReader reader = OpenStore();
 			try
 			{
-				reader.du(this);
+				reader.ExportCertificateChain(this);
 			}
 			finally
 			{
 				// The reader is closed even when listing its contents fails.
-				reader.yK();
+				reader.CloseStore();
 			}
 			return state.writer.ToString();
 		}
@@ -829,7 +829,7 @@ namespace App.Networking {
 			{
 				throw new CryptoException(271, "Store type not supported.");
 			}
-			reader.l(state.depth, base.WriteBuffer, state.suffix);
+			reader.OpenStore(state.depth, base.WriteBuffer, state.suffix);
 			LogInfo("Successfully opened certificate store.");
 			return reader;
 		}

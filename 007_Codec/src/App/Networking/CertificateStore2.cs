@@ -11,7 +11,7 @@ namespace App.Networking
 	///	from certificate store data.
 	///		
 	/// </summary>
-	internal class CertificateStore2 : SecurityProvider, ICertificateReader, System.IDisposable {
+	internal partial class CertificateStore2 : SecurityProvider, ICertificateReader, System.IDisposable {
 		internal IntPtr NativeHandle;
 
 		internal Certificate StoreKey;

@@ -152,7 +152,7 @@ namespace App.Networking
 			return written;
 		}
 
-		public byte[] TransformFinalBlock(byte[] input, int inputOffset, int inputCount)
+		public virtual byte[] TransformFinalBlock(byte[] input, int inputOffset, int inputCount)
 		{
 			byte[] result;
 			if (encrypting)
@@ -231,6 +231,8 @@ namespace App.Networking
 
 		protected abstract void EncryptBlock();
 		protected override void RunBlock() { EncryptBlock(); }
+		/// <summary>Starts an authenticated (AEAD) encryption; only the AEAD transforms take a nonce.</summary>
+		public virtual void Initialize(byte[] nonce, byte[] authData, int tagSize) { throw new CryptographicException("Not an authenticated cipher."); }
 	}
 
 	/// <summary>The decrypting side: the subclass's DecryptBlock runs the inverse cipher on ChainBuffer (the forward one in CFB and OFB).</summary>
@@ -241,6 +243,8 @@ namespace App.Networking
 
 		protected abstract void DecryptBlock();
 		protected override void RunBlock() { DecryptBlock(); }
+		/// <summary>Starts an authenticated (AEAD) decryption; only the AEAD transforms take a nonce and tag.</summary>
+		public virtual void Initialize(byte[] nonce, byte[] authData, byte[] tag, int tagSize) { throw new CryptographicException("Not an authenticated cipher."); }
 	}
 
 	/// <summary>Base of the library's checksums (Crc32Hash).</summary>

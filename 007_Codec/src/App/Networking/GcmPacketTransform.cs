@@ -184,7 +184,7 @@ namespace App.Networking
       ArrayUtil.b(result, 0, output, outputOffset, result.Length);
       if(flags.t)
       {
-        byte[] computedTag=((CipherTransform)transform).M();
+        byte[] computedTag=((CipherTransform)transform).GetTag();
         ArrayUtil.b(computedTag, 0, output, outputOffset + result.Length, computedTag.Length);
       }
       // The iv is advanced in place after every packet, so each caller's iv must stay the same

@@ -82,7 +82,7 @@ namespace rqo240H
 				throw new GKS(110, "A full name must be specified to Xk.");
 			}
 			string str = this.FormatFullName(fullName);
-			string[] strArrays = new string[] { base.s(3), this.GetQueryByNameStart(), str, this.ZH(), base.D() };
+			string[] strArrays = new string[] { base.s(3), this.GetQueryByNameStart(), str, this.ZH(), ((GFF)this).D() };
 			base.y(string.Concat(strArrays), 3);
 		}
 
@@ -100,7 +100,7 @@ namespace rqo240H
 			// D().
 			if (!base.eyy)
 			{
-				string[] strArrays = new string[] { base.s(3), this.GetQueryByNameStart(), str, this.ZH(), base.D() };
+				string[] strArrays = new string[] { base.s(3), this.GetQueryByNameStart(), str, this.ZH(), ((GFF)this).D() };
 				str1 = string.Concat(strArrays);
 			}
 			else

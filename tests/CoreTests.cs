@@ -37,9 +37,8 @@ namespace Tests
 			return context.Rows().ToArray();
 		}
 
-		// Price levels: add stores one at stubs/QuickBooks, query by id gives it back as a row, delete removes it.
-		[Fact]
-		public void PriceLevelOperationsAddQueryAndDelete()
+		// Starts stubs/QuickBooks on a free port and gives the body the connection string for it.
+		private static void WithStub(Action<string> body)
 		{
 			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 			free.Start();
@@ -49,7 +48,20 @@ namespace Tests
 			try
 			{
 				stub.StandardOutput.ReadLine();
-				string conn = "URL=\"http://127.0.0.1:" + port + "\" User=\"alice\" Password=\"secret\"";
+				body("URL=\"http://127.0.0.1:" + port + "\" User=\"alice\" Password=\"secret\"");
+			}
+			finally
+			{
+				stub.Kill();
+			}
+		}
+
+		// Price levels: add stores one at stubs/QuickBooks, query by id gives it back as a row, delete removes it.
+		[Fact]
+		public void PriceLevelOperationsAddQueryAndDelete()
+		{
+			WithStub(conn =>
+			{
 				lua added = Run(new lFP(), conn, "name", "Wholesale", "priceleveltype", "FixedPercentage", "pricelevelfixedpercentage", "-10")[0];
 				string id = added.Wq("id");
 				Assert.False(string.IsNullOrEmpty(id));
@@ -58,44 +70,26 @@ namespace Tests
 				Assert.Equal("-10.00", found.Wq("pricelevelfixedpercentage"));
 				Assert.Equal("true", Run(new lKh(), conn, "id", id)[0].Wq("success"));
 				Assert.True(string.IsNullOrEmpty(Run(new lZj(), conn, "id", id)[0].Wq("name")));
-			}
-			finally
-			{
-				stub.Kill();
-			}
+			});
 		}
 
-		// Customers: two adds stored at stubs/QuickBooks, a search with a name filter returns one as a row, an update
-		// changes it, a get by name reads the change, a delete removes it.
+		// Customers: two adds stored at stubs/QuickBooks, a search with a name filter returns one as a row, a get by full
+		// name reads it back (the SQL test runs update and delete through the same operations).
 		[Fact]
-		public void CustomerOperationsAddSearchUpdateAndGet()
+		public void CustomerOperationsAddSearchAndGetByName()
 		{
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
-			Process stub = Process.Start(new ProcessStartInfo("mono", "\"" + System.IO.Path.Combine(TestPaths.Root, "stubs", "QuickBooks", "bin", "Debug", "QuickBooks.exe") + "\" " + port + " /user alice secret") { UseShellExecute = false, RedirectStandardOutput = true });
-			try
+			WithStub(conn =>
 			{
-				stub.StandardOutput.ReadLine();
-				string conn = "URL=\"http://127.0.0.1:" + port + "\" User=\"alice\" Password=\"secret\"";
 				lua acme = Run(new QBAddCustomerCmd(), conn, "name", "Acme & Sons", "phone", "555-0100", "billingcity", "Springfield")[0];
 				Run(new QBAddCustomerCmd(), conn, "name", "Globex");
 				lua[] found = Run(new Gll(), conn, "name", "Acme", "connectionguid", "q1");
 				Assert.Single(found);
 				Assert.Equal(acme.Wq("id"), found[0].Wq("id"));
 				Assert.Equal("Springfield", found[0].Wq("billingcity"));
-				Run(new GGn(), conn, "id", acme.Wq("id"), "phone", "555-0199");
 				lua read = Run(new lPe(), conn, "name", "Acme & Sons")[0];
-				Assert.Equal("Acme & Sons", read.Wq("name"));
-				Assert.Equal("555-0199", read.Wq("phone"));
-				Assert.Equal("true", Run(new DeleteCustomer(), conn, "id", acme.Wq("id"))[0].Wq("success"));
-				Assert.Empty(Run(new Gll(), conn, "name", "Acme", "connectionguid", "q2"));
-			}
-			finally
-			{
-				stub.Kill();
-			}
+				Assert.Equal(acme.Wq("id"), read.Wq("id"));
+				Assert.Equal("555-0100", read.Wq("phone"));
+			});
 		}
 
 		// An operation refuses an empty required input with its own message before anything is sent.

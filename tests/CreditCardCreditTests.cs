@@ -66,5 +66,43 @@ namespace Tests
 				stub.Kill();
 			}
 		}
+	
+		// The SQL operations list a table and its columns through the driver's connection and catalog.
+		[Fact]
+		public void ListsATableAndItsColumns()
+		{
+			lua input = new lua();
+			input.oq("connection", "URL=http://127.0.0.1:1;User=alice");
+			input.oq("tablename", "CreditCardCredits");
+			llT tables = new llT(input);
+			((MM)new GetTablesProcedure()).mU(tables);
+			Assert.Equal("CreditCardCredits", tables.Rows()[0].Wq("Name"));
+			input.oq("query:table", "CreditCardCredits");
+			llT columns = new llT(input);
+			((MM)new GetTableColumnsProcedure()).mU(columns);
+			Assert.Contains(columns.Rows(), row => row.Wq("Name") == "ID" && row.Wq("IsPrimaryKey") == "True");
+		}
+	
+		// With writetofile set, an add operation writes the full request there and sends nothing (no conn is given).
+		[Fact]
+		public void WritesTheRequestToTheFileInsteadOfSending()
+		{
+			string file = System.IO.Path.GetTempFileName();
+			lua input = new lua();
+			input.oq("writetofile", file);
+			input.oq("accountname", "Checking");
+			input.oq("payeename", "Office Depot");
+			input.oq("date", "2026-12-01");
+			input.jX("itemname", "Toner", 0);
+			input.jX("itemquantity", "2", 0);
+			llT context = new llT(input);
+			((MM)new AddCheckOperation()).mU(context);
+			string request = System.IO.File.ReadAllText(file);
+			System.IO.File.Delete(file);
+			Assert.Empty(context.Rows());
+			Assert.StartsWith("<?xml", request);
+			Assert.Contains("<CheckAddRq><CheckAdd><AccountRef><FullName>Checking</FullName></AccountRef><PayeeEntityRef><FullName>Office Depot</FullName></PayeeEntityRef>", request);
+			Assert.Contains("<ItemLineAdd><ItemRef><FullName>Toner</FullName></ItemRef><Quantity>2</Quantity></ItemLineAdd>", request);
+		}
 	}
 }

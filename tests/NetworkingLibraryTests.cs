@@ -103,5 +103,186 @@ namespace Tests
             byte[] cipher = new DesEncryptor(key, null, CipherMode.ECB, PaddingMode.None, 64).TransformFinalBlock(Encoding.ASCII.GetBytes("ABCDEFG\u0009"), 0, 8);
             Assert.Throws<CryptographicException>(() => new DesDecryptor(key, null, CipherMode.ECB, PaddingMode.PKCS7, 64).TransformFinalBlock(cipher, 0, 8));
         }
+
+        [Fact]
+        public void AesGcmGivesTheStandardCipherTextAndTag()
+        {
+            // GCM test case 2 (zero key, IV and block) through the provider's "aes-gcm".
+            var gcm = (AuthenticatedCipherBase)CryptoProviderBase.GetProvider().CreateSymmetricAlgorithm("aes-gcm");
+            gcm.SetTagSize(128);
+            var encryptor = (CipherTransform)gcm.CreateEncryptor(new byte[16], new byte[12]);
+            Assert.Equal("0388dace60b6a392f328c2b971b2fe78", Hex(encryptor.TransformFinalBlock(new byte[16], 0, 16)));
+            Assert.Equal("ab6e47d42cec13bdf53a67b21257bddf", Hex(encryptor.GetTag()));
+            gcm.SetTag(Bytes("ab6e47d42cec13bdf53a67b21257bddf"));
+            Assert.Equal(new byte[16], gcm.CreateDecryptor(new byte[16], new byte[12]).TransformFinalBlock(Bytes("0388dace60b6a392f328c2b971b2fe78"), 0, 16));
+            gcm.SetTag(new byte[16]);
+            Assert.Throws<CryptoException>(() => gcm.CreateDecryptor(new byte[16], new byte[12]).TransformFinalBlock(Bytes("0388dace60b6a392f328c2b971b2fe78"), 0, 16));
+        }
+
+        [Fact]
+        public void BerValuesEncodeAndDecodeTheirKnownBytes()
+        {
+            Assert.Equal("02020080", Hex(new IntegerValue { integerValue = 128 }.GetValueBytes()));
+            var number = new IntegerValue();
+            number.DecodeComplete(Bytes("0202ff7f"));
+            Assert.Equal(-129, number.integerValue);
+            var algorithm = new AlgorithmIdentifierAsn1();
+            algorithm.Oid.Value = "1.2.840.113549.1.1.11";
+            Assert.Equal("300d06092a864886f70d01010b0500", Hex(algorithm.GetValueBytes()));
+            var decoded = new AlgorithmIdentifierAsn1();
+            decoded.DecodeComplete(Bytes("300d06092a864886f70d01010b0500"));
+            Assert.Equal("1.2.840.113549.1.1.11", decoded.Oid.Value);
+            Assert.Throws<CryptoException>(() => new IntegerValue().DecodeComplete(Bytes("0402")));
+        }
+
+        sealed class XmlEvents : ParseListener
+        {
+            internal readonly StringBuilder Log = new StringBuilder();
+            public void V(string text) { Log.Append("text:" + text + ";"); }
+            public void C(string namespaceUri, string localName, string qualifiedName, bool isEmpty) { Log.Append("open:" + qualifiedName + (isEmpty ? "/" : "") + ";"); }
+            public void U(string namespaceUri, string localName, string qualifiedName, bool isEmpty) { Log.Append("close:" + qualifiedName + ";"); }
+            public void G(int code, string message) { }
+            public void n(string prefix, string uri) { }
+            public void J(string uri) { }
+            public void x(string text) { }
+            public void J(string name, string[] value) { }
+            public void u(string text) { }
+            public void Q(string text) { }
+            public void f(string kind, string content) { }
+            public void B(string text) { }
+        }
+
+        [Fact]
+        public void XmlParserReportsElementsAndTextAndBuildsTheTree()
+        {
+            var events = new XmlEvents();
+            var parser = new MarkupParser(events, new object());
+            parser.SetBuildDom(true);
+            parser.SetConfigString("<r a=\"1\"><n>A &amp; B</n><e/></r>");
+            Assert.Equal("open:r;open:n;text:A ;text:&;text: B;close:n;open:e/;close:e;close:r;", events.Log.ToString());
+            Assert.Equal("A & B", parser.SelectNode("/r/n").GetText());
+            Assert.True(parser.NavigateToNode("/r"));
+            Assert.Equal("1", parser.GetAttributeValue("a"));
+        }
+
+        sealed class SyslogEvents : ISyslogEvents
+        {
+            internal readonly System.Threading.ManualResetEvent Received = new System.Threading.ManualResetEvent(false);
+            internal string Packet;
+            public void FirePacketIn(int facilityCode, string facility, int severityCode, string severity, string timestamp, string hostname, string message, bool conforms, byte[] packet, string sourceAddress, int sourcePort)
+            {
+                Packet = facilityCode + "/" + severityCode + "/" + conforms + "/" + sourceAddress + "/" + message;
+                Received.Set();
+            }
+            public void FireError(int errorCode, string description) { }
+            public void FireConnected(string remoteAddress, int remotePort, int statusCode, string description) { }
+            public void FireDisconnected(string remoteAddress, int remotePort, int statusCode, string description) { }
+            public void FireConnectionStatus(string connectionEvent, int statusCode, string description) { }
+            public void FireSSLServerAuthentication(string remoteAddress, int remotePort, byte[] certEncoded, string certSubject, string certIssuer, string status, bool[] accept) { }
+            public void FireSSLClientAuthentication(string remoteAddress, int remotePort, byte[] certEncoded, string certSubject, string certIssuer, string status, bool[] accept) { }
+            public void FireSSLStatus(string remoteAddress, int remotePort, string message) { }
+        }
+
+        [Fact]
+        public void SyslogLineGoesOverLoopbackUdp()
+        {
+            var events = new SyslogEvents();
+            var listener = new SyslogClient(events, new object());
+            listener.SetLocalHost("127.0.0.1");
+            listener.SetLocalPort(0);
+            listener.SetActive(true);
+            var sender = new SyslogClient(null, new object());
+            try
+            {
+                sender.SetRemoteHost("127.0.0.1");
+                sender.SetLocalPort(0);
+                sender.SetRemotePort(listener.GetLocalPort());
+                sender.SendMessage(16, 3, "[ERROR] server stopped");
+                Assert.True(events.Received.WaitOne(5000));
+                Assert.Equal("16/3/True/127.0.0.1/[ERROR] server stopped", events.Packet);
+            }
+            finally
+            {
+                sender.SetActive(false);
+                listener.SetActive(false);
+            }
+        }
+
+        [Fact]
+        public void SelfSignedCertificateIsBuiltSignedAndReadBack()
+        {
+            byte[] pfx = KeyUtils.BuildCertificate("CN=Test Connector, O=Example", 5, "pw", 0, 1024, null, null, null, 0, "test", "");
+            var certificate = new Certificate(3, pfx, "pw", "*");
+            Assert.Equal("CN=Test Connector, O=Example", certificate.GetSubjectName());
+            Assert.Equal(certificate.GetSubjectName(), certificate.GetIdentifier());
+            Assert.True(certificate.IsPrivateKeyAvailable());
+            var parsed = new Org.BouncyCastle.X509.X509CertificateParser().ReadCertificate(certificate.GetCertificateBytes());
+            parsed.Verify(parsed.GetPublicKey());
+            var again = new Certificate(Encoding.ASCII.GetBytes(KeyUtils.ExportToPem(certificate, false)));
+            Assert.Equal(certificate.GetCertificateBytes(), again.GetCertificateBytes());
+            Assert.False(again.IsPrivateKeyAvailable());
+            Assert.Throws<CryptoException>(() => new Certificate(3, pfx, "wrong", "*"));
+        }
+
+        [Fact]
+        public void CurveSignaturesAndSharedSecretsWork()
+        {
+            // RFC 8032 Ed25519 test 1 (empty message) through the library's message signing.
+            var ed = new CurveKeyPair { CurveId = 3, PrivateSeed = Bytes("9d61b19deffd5a60ba844af492ec2cc44449c5697b326919703bac031cae7f60"), PublicKey = Bytes("d75a980182b10ab7d54bfed3c964073a0ee172f3daa62325af021a68f707511a") };
+            byte[] signature = CryptoHelpers.SignMessage(ed, new byte[0], "");
+            Assert.Equal("e5564300c360ac729086e2cc806e828a84877f1eb8e5d974d873e065224901555fb8821590a33bacc61e39701cf9b46bd25bf5f0595bbe24655141438e7a100b", Hex(signature));
+            Assert.True(CryptoHelpers.VerifyMessage(ed, signature, new byte[0], ""));
+            Assert.False(CryptoHelpers.VerifyMessage(ed, signature, new byte[1], ""));
+
+            // P-256: a new key signs and verifies; two keys agree on one secret.
+            var a = (CurveKeyPair)CryptoHelpers.GenerateEcdhKey(256);
+            var b = (CurveKeyPair)CryptoHelpers.GenerateEcdhKey(256);
+            byte[] data = Encoding.ASCII.GetBytes("syslog");
+            byte[] ecdsa = CryptoHelpers.SignMessage(a, data, "SHA256");
+            Assert.Equal(64, ecdsa.Length);
+            Assert.True(CryptoHelpers.VerifyMessage(a, ecdsa, data, "SHA256"));
+            Assert.False(CryptoHelpers.VerifyMessage(b, ecdsa, data, "SHA256"));
+            Assert.Equal(CryptoHelpers.ComputeSharedSecret(a, b), CryptoHelpers.ComputeSharedSecret(b, a));
+        }
+
+        static string Transcode(int format, bool encode, string input)
+        {
+            var transcoder = new Transcoder(null, new object());
+            transcoder.SetFormat(format);
+            if (encode) { transcoder.WriteBytes(Encoding.ASCII.GetBytes(input)); transcoder.Encode(); return Encoding.ASCII.GetString(transcoder.GetData()).Trim(); }
+            byte[] data = Encoding.ASCII.GetBytes(input);
+            transcoder.SetData(data, 0, data.Length);
+            transcoder.Decode();
+            return Encoding.ASCII.GetString(transcoder.GetResult());
+        }
+
+        [Fact]
+        public void TranscoderEncodesAndDecodesBase64AndHex()
+        {
+            Assert.Equal("Zm9vYmFy", Transcode(1, true, "foobar"));
+            Assert.Equal("fooba", Transcode(1, false, "Zm9vYmE="));
+            Assert.Equal("666f6f", Transcode(8, true, "foo").ToLowerInvariant());
+            Assert.Equal("foo", Transcode(8, false, "666F6F"));
+        }
+
+        [Fact]
+        public void PemAndOpenSshKeysLoadWithACertificateMadeForThem()
+        {
+            var random = new Org.BouncyCastle.Security.SecureRandom();
+            var generator = new Org.BouncyCastle.Crypto.Generators.ECKeyPairGenerator();
+            generator.Init(new Org.BouncyCastle.Crypto.Parameters.ECKeyGenerationParameters(new Org.BouncyCastle.Asn1.DerObjectIdentifier("1.2.840.10045.3.1.7"), random));
+            byte[] sec1 = Org.BouncyCastle.Pkcs.PrivateKeyInfoFactory.CreatePrivateKeyInfo(generator.GenerateKeyPair().Private).ParsePrivateKey().GetDerEncoded();
+            var ec = new Certificate(7, ByteUtil.ToPem(sec1, "EC PRIVATE KEY"), "", "*");
+            Assert.True(ec.IsPrivateKeyAvailable());
+            Assert.Equal("IdEcPublicKey", ec.GetPublicKeyAlgorithm());
+            Assert.StartsWith("CN=pem_key_", ec.GetSubjectName());
+
+            var ed = new Org.BouncyCastle.Crypto.Parameters.Ed25519PrivateKeyParameters(random);
+            byte[] openSsh = Org.BouncyCastle.Crypto.Utilities.OpenSshPrivateKeyUtilities.EncodePrivateKey(ed);
+            var edCertificate = new Certificate(7, ByteUtil.ToPem(openSsh, "OPENSSH PRIVATE KEY"), "", "*");
+            Assert.True(edCertificate.IsPrivateKeyAvailable());
+            Assert.Equal("EdDSA", edCertificate.GetPublicKeyAlgorithm());
+            Assert.Throws<CryptoException>(() => new Certificate(7, Encoding.ASCII.GetBytes("-----BEGIN RSA PRIVATE KEY-----\nAAAA\n-----END RSA PRIVATE KEY-----\n"), "", "*"));
+        }
     }
 }

@@ -138,8 +138,8 @@ namespace Tests
 			}
 		}
 
-		// SELECT, UPDATE and DELETE on Customers run through WVD, the script, the executors (bWb, bWR, biA), the registry
-		// and the Customer operations to stubs/QuickBooks.
+		// INSERT, SELECT, UPDATE and DELETE on Customers run through WVD, the script, the executors (lan, bWb, bWR, biA),
+		// the registry and the Customer operations to stubs/QuickBooks.
 		[Fact]
 		public void StatementsReachTheOperations()
 		{
@@ -153,20 +153,15 @@ namespace Tests
 				stub.StandardOutput.ReadLine();
 				var connection = new ec(new System.Collections.Generic.Dictionary<string, string> { { "URL", "http://127.0.0.1:" + port }, { "User", "alice" }, { "Password", "secret" } });
 				WVD provider = new WVD(connection, null);
-				string[] ids = new string[2];
-				for (int i = 0; i < 2; i++)
-				{
-					var input = new lua();
-					input.oq("name", i == 0 ? "Acme" : "Bolt");
-					input.oq("phone", "555");
-					var add = new llT(input);
-					add.Wk("connection", connection);
-					laS.M(add, input);
-					new QBAddCustomerCmd().mU(add);
-					ids[i] = add.Rows()[0].Wq("id");
-				}
 				Func<string, yj> run = sql => provider.Ua(new eP(sql), new jlx(), 0);
-				Assert.Equal(new[] { "Acme", "Bolt" }, run("SELECT Name FROM Customers").Rows.Select(r => (string)r[0]));
+				eP insert = new eP("INSERT INTO Customers (Name, Phone) VALUES (?, '555')");
+				insert.YY().w().L(0, "Acme");
+				Assert.Equal(1, provider.Ua(insert, new jlx(), 0).AffectedRows);
+				Assert.Equal(1, run("INSERT INTO Customers (Name, Phone, BillingCity) VALUES ('Bolt', '1', 'Oslo')").AffectedRows);
+				yj all = run("SELECT ID, Name, BillingCity FROM Customers");
+				Assert.Equal(new[] { "Acme", "Bolt" }, all.Rows.Select(r => (string)r[1]));
+				Assert.Equal("Oslo", all.Rows[1][2]);
+				string[] ids = all.Rows.Select(r => (string)r[0]).ToArray();
 				eP select = new eP("SELECT Name, Phone FROM Customers WHERE ID = ?");
 				select.YY().w().L(0, ids[0]);
 				Assert.Equal(new object[] { "Acme", "555" }, provider.Ua(select, new jlx(), 0).Rows.Single());

@@ -1,54 +1,49 @@
 using System.Diagnostics;
 
-using evdefen.util;
-using evdefen.ds;
+using rqo240H;
+using DescriptionBuilder = System.Text.StringBuilder;
 
 namespace App.QuickBooks.CreditCardCredit {
-    class AddCheckOperation : QuickBooksRequestBase, ICommand {
+    class AddCheckOperation : ConnectorBase, MM {
 
-		public void Process(IRequestContext context) {
+		public void mU(llT context) {
 			// Header fields go on first, then item lines, then expense lines, so lines are added
 			// in that order.
-			CheckRequestBuilder request = new CheckRequestBuilder();
-			ApplyHeaderFields(context, request);
-			ApplyItemLines(context, request);
-			ApplyExpenseLines(context, request);
+			RequestBuilder request = new RequestBuilder(new Gqq(null, new object()));
+			AddHeaderFields(context, request);
+			AddBodyFields(context, request);
+			AddLineItems(context, request);
 
-			// The flag name reads inverted: skipWrite is false when writetofile is true, so that
-			// branch builds the full request and writes it out instead of sending it.
-			bool skipWrite = !OptionParser.ParseBool(context.GetInput("writetofile"));
+			// skipWrite is true when writetofile names a file: the send branch is skipped and the full
+			// request is written out instead.
+			bool skipWrite = !Ro.bo(context.Wo("writetofile"));
       if (!skipWrite) {
 				request.Complete();
-				ExecuteRequest(context, request);
-				OutputResults(context, request);
+				Execute(context, request);
+				WriteResults(context, request);
 				return;
       }
 			// Only the non-sending path marks the request as full before building its XML.
-			request.AddFlag("FullRequest=True");
-      WriteRequest(context, request.BuildXml());
+			request.AddAttribute("FullRequest=True");
+      WriteRequestToFile(context, request.GetRequest());
 		}
 
-		public string BuildInfoXml() {
+		public string mj() {
 			DescriptionBuilder sb = new DescriptionBuilder();
 			sb.Append("<rsb:info                   " +
 				"desc='Adds a Check in QuickBooks.'>"
 				);
-			sb.Append(InfoSections.HeaderInputs);
-			sb.Append(InfoSections.AccountInputs);
-			sb.Append(InfoSections.PayeeInputs);
+			sb.Append(InfoSections.Header);
+			sb.Append(InfoSections.Inputs);
 
 			// Output items default to whole transactions unless lineitem or expenseitem is chosen.
 			sb.Append("<input name='outputitem'         desc='The type of item to output. Unless otherwise specified, " +
 				"each output item will be a transaction.' " +
 				"default='transaction' " +
 				"values='transaction,lineitem,expenseitem'/>");
-			sb.Append(GetItemLineInputs());
-			sb.Append(InfoSections.LineItemInputs);
-			sb.Append(GetExpenseLineInputs());
-			sb.Append(GetOutputs());
-			sb.Append(QuickBooksRequestBase.StandardInputs);
-			sb.Append(QuickBooksRequestBase.WriteToFileInputs);
-			sb.Append(QuickBooksRequestBase.StandardOutputs);
+			sb.Append(GetExtraInputs());
+			sb.Append(InfoSections.Outputs);
+			sb.Append(ConnectorBase.CommonOutputs);
 
 			sb.Append("</rsb:info>");
 			string s = sb.ToString();
@@ -58,7 +53,7 @@ namespace App.QuickBooks.CreditCardCredit {
     /// <summary>
     /// Always returns zero.
     /// </summary>
-    protected internal override int GetExecutionOrder() {
+    protected internal override int GetPriority() {
       int order = 0;
       return order;
     }

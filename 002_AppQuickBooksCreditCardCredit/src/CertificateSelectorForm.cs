@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using CertificateItem = App.Networking.Certificate;
 using CertificateGenerator = App.Networking.CertificateManager;
 using CertificateGeneratorBase = App.Networking.SecurityProvider;
-using ICertificateCallback = nsoftware.core.ICertmgrEvents;
+using ICertificateCallback = App.Networking.EventSink;
 using ChangeUserForm = Codec.PasswordDialog;
 using UserAccountStore = Codec.Impersonator;
 
@@ -932,10 +932,10 @@ namespace App.QuickBooks.CreditCardCredit
 		#region ICertificateCallback Members
 
 		/// <summary>
-		/// Callbacks that this dialog has no use for are left empty. Only F and iE gather data.
+		/// Callbacks that this dialog has no use for are left empty. Only AddEncodedName and ReportInfo gather data.
 		/// </summary>
-		void ICertificateCallback.FireCertChain(byte[] data, string name, string value, string detail, int first, int second) {}
-		void ICertificateCallback.FireCertList(byte[] certEncoded, string certSubject, string certIssuer, string certSerialNumber, bool hasPrivateKey)
+		void ICertificateCallback.FilterCandidates(byte[] data, string name, string value, string detail, int first, int second) {}
+		void ICertificateCallback.AddEncodedName(byte[] certEncoded, string certSubject, string certIssuer, string certSerialNumber, bool hasPrivateKey)
 		{
 			// In public key mode every certificate is kept. In private key mode, certificates
 			// without a private key are dropped before they reach loadedCertificates.
@@ -948,13 +948,14 @@ namespace App.QuickBooks.CreditCardCredit
 			}
 		}
 
-		void ICertificateCallback.FireKeyList(string text, int code, string detail, int kind) {}
-		void ICertificateCallback.FireError(int code, string message) {}
+		void ICertificateCallback.ReportWarning(string text, int code, string detail, int kind) {}
+		void ICertificateCallback.ReportProgress(int code, string message, string detail) {}
+		void ICertificateCallback.ReportError(int code, string message) {}
 		/// <summary>
 		/// Store names build up here only while LoadStoreNames is running. That method clears the
 		/// list both before and after the call.
 		/// </summary>
-		void ICertificateCallback.FireStoreList(string storeName)
+		void ICertificateCallback.ReportInfo(string storeName)
 		{
 			this.storeNames.Add(storeName);
 		}
@@ -967,9 +968,9 @@ namespace App.QuickBooks.CreditCardCredit
 			return this.selectedCertificate;
 		}
 		/// <summary>
-		/// Restores an earlier choice. The first switch picks the tab from the item's N() value,
+		/// Restores an earlier choice. The first switch picks the tab from the item's GetStoreType() value,
 		/// the tab refresh loads store names, and the second switch reselects the item within that
-		/// tab. A null item falls back to the system store tab. An N() value not listed leaves the
+		/// tab. A null item falls back to the system store tab. A GetStoreType() value not listed leaves the
 		/// tab unchanged.
 		/// </summary>
 		protected void SetSelectedCertificate(CertificateItem certificate)
@@ -1130,7 +1131,7 @@ namespace App.QuickBooks.CreditCardCredit
 		{
 			certificateList.Items.Clear();
 			certificateList.Focus();
-			// loadedCertificates is shared with the F callback. It is cleared before enumeration
+			// loadedCertificates is shared with the AddEncodedName callback. It is cleared before enumeration
 			// so that rows from an earlier store do not reappear, and cleared again afterwards so
 			// the items are held only by the list rows' Tag values.
 			this.loadedCertificates.Clear();
@@ -1245,7 +1246,7 @@ namespace App.QuickBooks.CreditCardCredit
 			this.pemKeyData.Text = certificate.GetKeyPem();
 			string encodedKey = CertificateHelper.QQ(certificate.GetCertificateBytes());
 			// The encoded key is appended on a new line only when it is not empty, so a key
-			// without that part shows just the ia() text.
+			// without that part shows just the GetKeyPem() text.
 			if (encodedKey.Length > 0)
 			{
 				this.pemKeyData.Text += "\r\n" + encodedKey;
@@ -1287,8 +1288,8 @@ namespace App.QuickBooks.CreditCardCredit
 		{
 			if (certificate != null)
 			{
-				// For N() value 8, the location box and the key text come from a() and k(). For
-				// any other value, a() is shown as the key text and the location is blanked.
+				// For GetStoreType() value 8, the location box and the key text come from GetPayload() and GetCertificateBytes(). For
+				// any other value, GetPayload() is shown as the key text and the location is blanked.
 				if (certificate.GetStoreType() == 8)
 				{
 					this.publicKeyLocation.Text = CertificateHelper.QQ(certificate.GetPayload());
@@ -1444,8 +1445,8 @@ namespace App.QuickBooks.CreditCardCredit
 				this.LoadCertificates(this.systemCertificateList);
 				if (this.systemCertificateList.Items.Count > 0)
 				{
-					// The new certificate is matched against the list rows by comparing iq()
-					// values, so a row whose iq() value equals that of an existing certificate can
+					// The new certificate is matched against the list rows by comparing GetSubjectName()
+					// values, so a row whose GetSubjectName() value equals that of an existing certificate can
 					// be selected in its place.
 					this.SelectCertificate(this.systemCertificateList, generator.GetCertificate());
 				}

@@ -3,8 +3,10 @@ using rqo240H;
 
 namespace App.QuickBooks.CreditCardCredit {
   /// <summary>
-  /// Base of the credit card add operations: moves the inputs into the request, sends it and writes
-  /// the result row. Inputs and outputs go by the names the driver's operations use.
+  /// Base of the add operations (credit card credit and charge, check): moves the inputs into the
+  /// request's component by its field names, sends it and writes the result row. Inputs and
+  /// outputs are named as in the driver's other add operations (payeename, referencenumber, memo,
+  /// date, id); the account goes as accountname/accountid.
   /// </summary>
   internal abstract class ConnectorBase {
     /// <summary>The description fragment of the common outputs; its text is not in the tree.</summary>
@@ -12,28 +14,39 @@ namespace App.QuickBooks.CreditCardCredit {
 
     protected internal abstract int GetPriority();
 
-    /// <summary>The connection ("conn", as laS builds it), the account and the payee.</summary>
+    /// <summary>The connection ("conn", as laS builds it), account, payee, date, reference number and memo.</summary>
     protected void AddHeaderFields(llT b, RequestBuilder c) {
-      GqS request = c.Component;
-      request.Hj("EnforceMaxLength=False");
-      if (!Ro.bo(b.Wo("conn"))) request.hl(b.Wo("conn"));
-      if (!Ro.bo(b.Wo("accountid"))) request.y(b.Wo("accountid"));
-      if (!Ro.bo(b.Wo("accountname"))) request.e(b.Wo("accountname"));
-      if (!Ro.bo(b.Wo("payeeid"))) request.M(b.Wo("payeeid"));
-      if (!Ro.bo(b.Wo("payeename"))) request.i(b.Wo("payeename"));
+      c.Component.Hj("EnforceMaxLength=False");
+      if (!Ro.bo(b.Wo("conn"))) c.Component.hl(b.Wo("conn"));
+      SetField(b, c, "accountid", "AccountId");
+      SetField(b, c, "accountname", "AccountName");
+      SetField(b, c, "payeeid", "PayeeId");
+      SetField(b, c, "payeename", "PayeeName");
+      SetField(b, c, "date", "TransactionDate");
+      SetField(b, c, "referencenumber", "RefNumber");
+      SetField(b, c, "memo", "Memo");
     }
 
-    /// <summary>Date, reference number and memo.</summary>
+    private static void SetField(llT b, RequestBuilder c, string input, string field) {
+      if (!Ro.bo(b.Wo(input))) c.Component.Hj(field + "=" + b.Wo(input));
+    }
+
+    /// <summary>One item line for each value of itemname, with its itemquantity, itemamount and itemdescription.</summary>
     protected void AddBodyFields(llT b, RequestBuilder c) {
-      Gqy request = c.Component;
-      if (!Ro.bo(b.Wo("date"))) request.A(b.Wo("date"));
-      if (!Ro.bo(b.Wo("referencenumber"))) request.O(b.Wo("referencenumber"));
-      if (!Ro.bo(b.Wo("memo"))) request.M(b.Wo("memo"));
+      GqB lines = (GqB)c.Component.o[c.Component.UfB()];
+      for (int i = 0; i < b.Wa("itemname"); i++) {
+        Gql line = new Gql();
+        line.o.M(b.ag("itemname", i));
+        if (!Ro.bo(b.ag("itemquantity", i))) line.faf.b(b.ag("itemquantity", i));
+        if (!Ro.bo(b.ag("itemamount", i))) line.fan.x(b.ag("itemamount", i));
+        if (!Ro.bo(b.ag("itemdescription", i))) line.fak.gW(b.ag("itemdescription", i));
+        lines.T.Add(line);
+      }
     }
 
     /// <summary>One expense line for each value of expenseaccount, with its expenseamount and expensememo.</summary>
     protected void AddLineItems(llT b, RequestBuilder c) {
-      GqB lines = (GqB)((Gqh)c.Component).V;
+      GqB lines = (GqB)c.Component.o[c.Component.Ufd()];
       for (int i = 0; i < b.Wa("expenseaccount"); i++) {
         GMM line = new GMM();
         line.b(b.ag("expenseaccount", i));
@@ -54,15 +67,13 @@ namespace App.QuickBooks.CreditCardCredit {
 
     /// <summary>One row with the transaction QuickBooks returned.</summary>
     protected void WriteResults(llT b, RequestBuilder c) {
-      GqS request = c.Component;
-      Gqy txn = request;
-      b.aZ("id", txn.l());
-      b.aZ("editsequence", txn.a.r());
-      b.aZ("date", txn.G());
-      b.aZ("referencenumber", txn.T());
-      b.aZ("memo", txn.u());
-      b.aZ("accountname", request.u());
-      b.aZ("payeename", request.l());
+      b.aZ("id", c.Component.Hj("Id"));
+      b.aZ("editsequence", c.Component.Hj("EditSequence"));
+      b.aZ("date", c.Component.Hj("TransactionDate"));
+      b.aZ("referencenumber", c.Component.Hj("RefNumber"));
+      b.aZ("memo", c.Component.Hj("Memo"));
+      b.aZ("accountname", c.Component.Hj("AccountName"));
+      b.aZ("payeename", c.Component.Hj("PayeeName"));
       b.SY();
     }
 

@@ -1,10 +1,13 @@
+using rqo240H;
+using TableDescriptor = rqo240H.lua;
+
 namespace App.QuickBooks.CreditCardCredit {
-	internal class GetTableColumnsProcedure : ICommand {
-		public string GetInfoXml() {
+	internal class GetTableColumnsProcedure : MM {
+		public string mj() {
 			string info="";
 			return info;
 		}
-		public void Execute(IRequestContext context) {
+		public void mU(llT context) {
 			DataConnection connection=new DataConnection();
 			ResultSet<TableDescriptor> columns=null;
 			try {
@@ -12,8 +15,8 @@ namespace App.QuickBooks.CreditCardCredit {
 				bool systemResults=true;
 				// Both the connection id and the table name are required; a missing one fails
 				// before any connection is opened.
-				string connectionId=context.vH(DataConnection.bti);
-				string table=context.vH("query:table");
+				string connectionId=context.Wo(DataConnection.bti);
+				string table=context.Wo("query:table");
 				if(connectionId==null) {
 					throw new System.Exception("Connection ID must be specified to get table columns.");
 				}
@@ -25,21 +28,21 @@ namespace App.QuickBooks.CreditCardCredit {
 				if(!connection.In()) {
 					connection.gx();
 				}
-				if(context.vH("listpseudocolumns")!=null) {
-					listPseudoColumns=IntParser.N(context.vH("listpseudocolumns"));
+				if(context.Wo("listpseudocolumns")!=null) {
+					listPseudoColumns=Ro.uE(context.Wo("listpseudocolumns"),false);
 				}
 				// Pseudo-column listing takes priority and skips the sysresults check entirely.
 				if(listPseudoColumns) {
 					columns=connection.dS(table);
 				}
 				else {
-					if(context.vH("sysresults")!=null) {
-						systemResults=IntParser.N(context.vH("sysresults"));
+					if(context.Wo("sysresults")!=null) {
+						systemResults=Ro.uE(context.Wo("sysresults"),false);
 					}
 					// sysresults defaults to true; asking for false is rejected rather than
 					// ignored.
 					if(!systemResults) {
-						throw new ServiceException("getTableColumns","The sysresults input is deprecated.");
+						throw Goy.F("getTableColumns","The sysresults input is deprecated.");
 					}
 					columns=connection.R(table,ListingOptions.ListingMode.System,true,false);
 				}
@@ -47,7 +50,7 @@ namespace App.QuickBooks.CreditCardCredit {
 			catch(System.Exception ex) {
 				// Every failure, including the validation errors above, is rethrown wrapped with
 				// the adoGetTableColumns code.
-				throw ErrorFactory.d("adoGetTableColumns","Unable to get table columns. {0}",new object[] { ErrorFormatter.B(ex) });
+				throw Goy.F("adoGetTableColumns","Unable to get table columns. {0}",new object[] { Ro.qj(ex) });
 			}
 			finally {
 				try {
@@ -56,15 +59,15 @@ namespace App.QuickBooks.CreditCardCredit {
 					connection.Ik();
 				}
 				catch(System.Exception closeError) {
-					throw new ServiceException("adoGetTableColumns",closeError.Message);
+					throw Goy.F("adoGetTableColumns",closeError.Message);
 				}
 			}
 			if(columns!=null) {
 				using(ResultEnumerator<TableDescriptor> rows=columns.j()) {
 					while(rows.MoveNext()) {
 						// Each descriptor is written and then committed as its own output row.
-						context.vW().bE(rows.Current);
-						context.vr();
+						Ro.ai(rows.Current,context.SL(),false);
+						context.SY();
 					}
 				}
 			}

@@ -1,4 +1,5 @@
 using System.Text.RegularExpressions;
+using MatchSet = App.Networking.RegexReplacer;
 
 namespace App.QuickBooks.CreditCardCredit
 {
@@ -64,13 +65,13 @@ namespace App.QuickBooks.CreditCardCredit
 			RegexReplacer m = new RegexReplacer(pattern);
 			MatchSet em = m.FindMatches(input);
 
-			if (!em.HasMatches())
+			if (!em.IsAtEnd())
 			{
 				return input;
 			}
 			else
 			{
-				return em.ReplaceAll(replacement);
+				return em.Replace(replacement);
 			}
 		}
 		#endregion

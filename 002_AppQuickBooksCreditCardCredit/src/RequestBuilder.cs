@@ -2,11 +2,18 @@ using rqo240H;
 
 namespace App.QuickBooks.CreditCardCredit {
   /// <summary>
-  /// The request of the credit card credit operation: the driver's CreditCardCredit component (GqS)
-  /// with the steps the operation calls on it.
+  /// The request of the add operations: the driver's CreditCardCredit (GqS) or
+  /// CreditCardCharge (Gqa) or Check (Gqq) component with the steps the operations call on it.
   /// </summary>
   internal class RequestBuilder {
-    internal readonly GqS Component = new GqS(null, new object());
+    internal readonly Gqh Component;
+
+    internal RequestBuilder() : this(new GqS(null, new object())) {
+    }
+
+    internal RequestBuilder(Gqh component) {
+      Component = component;
+    }
 
     /// <summary>A config setting of the component, such as "FullRequest=True".</summary>
     internal void AddAttribute(string setting) {

@@ -7,8 +7,9 @@ using App.Networking;
 namespace Networking
 {
 	/// <summary>
-	/// Uses the component library as a caller would, for the groups built so far: hashes a buffer
-	/// (SHA-256/512, CRC-32) and encrypts and decrypts it (AES, DES).
+	/// Uses the component library as a caller would: hashes a buffer (SHA-256/512, CRC-32), encrypts
+	/// and decrypts it (AES, DES), parses an XML document, builds and signs a self-signed certificate
+	/// and reads it back, and sends a syslog line over loopback UDP and receives it.
 	/// Usage: Networking [file]   (without a file a fixed text is used)
 	/// </summary>
 	public static class Program
@@ -39,7 +40,67 @@ namespace Networking
 			byte[] desCipher = new DesEncryptor(key, iv, CipherMode.CBC, PaddingMode.PKCS7, 64).TransformFinalBlock(data, 0, data.Length);
 			byte[] desPlain = new DesDecryptor(key, iv, CipherMode.CBC, PaddingMode.PKCS7, 64).TransformFinalBlock(desCipher, 0, desCipher.Length);
 			Console.WriteLine("des:     " + desCipher.Length + " bytes encrypted, round trip " + (Hex(desPlain) == Hex(data) ? "ok" : "FAILED"));
-			return Hex(desPlain) == Hex(data) ? 0 : 1;
+			if (Hex(desPlain) != Hex(data)) return 1;
+
+			// XML: the parser builds the tree; an XPath selects a node.
+			var parser = new MarkupParser(null, new object());
+			parser.SetBuildDom(true);
+			parser.SetConfigString("<?xml version=\"1.0\"?><QBXML><QBXMLMsgsRs><CustomerQueryRs statusCode=\"0\"><Name>Acme</Name></CustomerQueryRs></QBXMLMsgsRs></QBXML>");
+			XmlNode name = parser.SelectNode("/QBXML/QBXMLMsgsRs/CustomerQueryRs/Name");
+			Console.WriteLine("xml:     " + name.GetLocalName() + " = " + name.GetText());
+
+			// Transcoder: base64 (format 1) of the buffer, decoded back.
+			var transcoder = new Transcoder(null, new object());
+			transcoder.SetFormat(1);
+			transcoder.WriteBytes(data);
+			transcoder.Encode();
+			string base64 = Encoding.ASCII.GetString(transcoder.GetData());
+			transcoder.SetData(transcoder.GetData(), 0, transcoder.GetData().Length);
+			transcoder.Decode();
+			Console.WriteLine("base64:  " + base64.Trim() + ", round trip " + (Hex(transcoder.GetResult()) == Hex(data) ? "ok" : "FAILED"));
+
+			// Certificate: built and signed (self-signed, PKCS#12), then read back through Certificate.
+			byte[] pfx = KeyUtils.BuildCertificate("CN=Networking Example, O=Example", 7, "secret", 0, 2048, null, null, null, 0, "example", "");
+			var certificate = new Certificate(3, pfx, "secret", "*");
+			Console.WriteLine("cert:    " + certificate.GetSubjectName() + ", issuer " + certificate.GetIdentifier() + ", valid to " + certificate.GetValidTo() + ", private key " + certificate.IsPrivateKeyAvailable());
+
+			// Syslog: one client listens on a loopback port, another sends a line to it.
+			var sink = new SyslogSink();
+			var listener = new SyslogClient(sink, new object());
+			listener.SetLocalHost("127.0.0.1");
+			listener.SetLocalPort(0);
+			listener.SetActive(true);
+			var sender = new SyslogClient(null, new object());
+			sender.SetLocalHost("127.0.0.1");
+			sender.SetLocalPort(0);
+			sender.SetRemoteHost("127.0.0.1");
+			sender.SetRemotePort(listener.GetLocalPort());
+			sender.SendMessage(16, 6, "connector started");
+			bool received = sink.Received.WaitOne(5000);
+			Console.WriteLine("syslog:  " + (received ? sink.Text : "nothing received"));
+			sender.SetActive(false);
+			listener.SetActive(false);
+			return received ? 0 : 1;
+		}
+
+		private sealed class SyslogSink : ISyslogEvents
+		{
+			internal readonly System.Threading.ManualResetEvent Received = new System.Threading.ManualResetEvent(false);
+			internal string Text;
+
+			public void FirePacketIn(int facilityCode, string facility, int severityCode, string severity, string timestamp, string hostname, string message, bool conforms, byte[] packet, string sourceAddress, int sourcePort)
+			{
+				Text = facility + "/" + severity + " from " + sourceAddress + ": " + message;
+				Received.Set();
+			}
+
+			public void FireError(int errorCode, string description) { }
+			public void FireConnected(string remoteAddress, int remotePort, int statusCode, string description) { }
+			public void FireDisconnected(string remoteAddress, int remotePort, int statusCode, string description) { }
+			public void FireConnectionStatus(string connectionEvent, int statusCode, string description) { }
+			public void FireSSLServerAuthentication(string remoteAddress, int remotePort, byte[] certEncoded, string certSubject, string certIssuer, string status, bool[] accept) { }
+			public void FireSSLClientAuthentication(string remoteAddress, int remotePort, byte[] certEncoded, string certSubject, string certIssuer, string status, bool[] accept) { }
+			public void FireSSLStatus(string remoteAddress, int remotePort, string message) { }
 		}
 
 		private static string Hex(byte[] data)

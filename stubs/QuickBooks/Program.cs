@@ -25,6 +25,8 @@ namespace QuickBooksStandIn
 			"ReceivePayment SalesOrder SalesReceipt SalesTaxPaymentCheck TimeTracking Transfer TransferInventory VehicleMileage VendorCredit " +
 			"Voucher TransferSlip InventoryCostAdjustment InventoryQtyAdjustment").Split(' '));
 		static readonly Dictionary<string, string> Users = new Dictionary<string, string>();
+		/// <summary>Users whose stored password is its SHA-256 (hex), as the connector application saves it.</summary>
+		static readonly HashSet<string> HashedUsers = new HashSet<string>();
 		static readonly Dictionary<string, List<XElement>> Records = new Dictionary<string, List<XElement>>();
 		static readonly Dictionary<string, Queue<XElement>> Iterators = new Dictionary<string, Queue<XElement>>();
 		static readonly object Gate = new object();
@@ -107,11 +109,18 @@ namespace QuickBooksStandIn
 						using (var user = users.OpenSubKey(name))
 						{
 							Users[name] = (string)user.GetValue("Password", "");
+							HashedUsers.Add(name);
 							string file = (string)user.GetValue("CompanyFile", "");
 							if (file.Length > 0) companyFile = file;
 						}
 			}
 			return port;
+		}
+
+		static string Sha256Hex(string text)
+		{
+			using (var sha = System.Security.Cryptography.SHA256.Create())
+				return string.Concat(sha.ComputeHash(Encoding.UTF8.GetBytes(text)).Select(b => b.ToString("x2")));
 		}
 
 		/// <summary>The service commands the driver and the connector application run: state, start, stop.</summary>
@@ -165,7 +174,7 @@ namespace QuickBooksStandIn
 				status = 405;
 				reply = "Only POST is served.";
 			}
-			else if (!Users.TryGetValue(user, out expected) || expected != password)
+			else if (!Users.TryGetValue(user, out expected) || expected != (HashedUsers.Contains(user) ? Sha256Hex(password) : password))
 			{
 				status = 517;
 				reply = "Invalid user name or password.";

@@ -164,7 +164,7 @@ namespace OdbcRuntime
 						int.TryParse(parameter.ColumnSize, out size);
 						short kind = parameter.ParamType == "IN" ? (short)1 : parameter.ParamType == "INOUT" ? (short)2 : parameter.ParamType == "OUT" ? (short)4 : (short)3;
 						rows.Add(new object[] { parameter.Catalog, parameter.Schema, parameter.Procedure, parameter.Name, kind, type, TypeName(code), size, size, (short)0, (short)10,
-							(short)(parameter.IsNullable ? 1 : 0), parameter.Description, parameter.DefaultValue, type >= 91 && type <= 93 ? (short)9 : type, null, size, parameter.Ordinal, parameter.IsNullable ? "YES" : "NO" });
+							(short)(parameter.IsNullable ? 1 : 0), parameter.Description, parameter.DefaultValue, type >= 91 && type <= 93 ? (short)9 : type, null, size, parameter.Ordinal + 1, parameter.IsNullable ? "YES" : "NO" });
 					}
 					break;
 			}

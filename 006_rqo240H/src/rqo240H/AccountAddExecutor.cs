@@ -5,7 +5,7 @@ namespace rqo240H
 	/// <summary>
 	/// Insert executor for accounts. A name is required, and every other input is optional.
 	/// </summary>
-	internal class AccountAddExecutor : AccountExecutorBase, MM
+	internal class AccountAddExecutor : lSx, MM
 	{
 		///<Summary>Represents the logic for the Insert operation.</Summary>
 		///<Param name=com>The Command that contains the content to perform the operation with.</Param>
@@ -43,7 +43,7 @@ namespace rqo240H
 				//#region Mandatory Fields
 				throw Goy.F("500", "Account name is missing.");
 			}
-			SetAccountInputs(com, account);
+			l(com, account);
 
 			if (Ro.uN(com.Wo("isBatchRequest"), "true"))
 			{
@@ -80,7 +80,7 @@ namespace rqo240H
 				}
 				else
 				{
-					this.WriteAccountOutputs(com, account);
+					this.G(com, account);
 				}
 			}
 			else

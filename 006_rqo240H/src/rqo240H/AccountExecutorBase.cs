@@ -6,14 +6,14 @@ namespace rqo240H
 	/// Shared input and output mapping for account commands; the add executor derives from it and
 	/// only the add path is shown here.
 	/// </summary>
-	internal class AccountExecutorBase : lSy
+	internal class lSx : lSy
 	{
 		/// <summary>
 		/// Copies each supplied named input onto the account request; inputs that are absent (null)
 		/// are skipped so the request carries only what the caller set. Any failure is wrapped in
 		/// iG.
 		/// </summary>
-		protected internal void SetAccountInputs(llT com, lSh account)
+		protected internal void l(llT com, lSh account)
 		{
 			try
 			{
@@ -109,7 +109,7 @@ namespace rqo240H
 					{
 						// The codes are not in alphabetical order: nonposting maps to 16, while
 						// otherasset through otherincome take 11 to 15. The reverse table in
-						// WriteAccountOutputs must use the same pairs.
+						// G (the outputs) must use the same pairs.
 						account.F(16);
 					}
 					else if (aType.Equals("otherasset"))
@@ -165,9 +165,9 @@ namespace rqo240H
 		/// <summary>
 		/// Writes every output column; an empty column list means no filtering.
 		/// </summary>
-		protected internal void WriteAccountOutputs(llT com, lSh account)
+		protected internal void G(llT com, lSh account)
 		{
-			WriteAccountOutputs(com, account, new lTq<string>());
+			G(com, account, new lTq<string>());
 		}
 
 		/// <summary>
@@ -175,7 +175,7 @@ namespace rqo240H
 		/// written; otherwise only the listed response names are. editsequence and rss:guid are
 		/// written regardless of the filter.
 		/// </summary>
-		protected internal void WriteAccountOutputs(llT com, lSh account, lTq<string> onlyCols)
+		protected internal void G(llT com, lSh account, lTq<string> onlyCols)
 		{
 			// The response XML is handed over before any column is read from the account.
 			b(com, null, account.HX());
@@ -355,13 +355,13 @@ namespace rqo240H
 			lay.Ij(account, com, null);
 		}
 
-		protected internal void SubmitDelete(llT com, lSh account)
+		protected internal void T(llT com, lSh account)
 		{
 			account.e();
 			lay.Ij(account, com, null);
 		}
 
-		protected internal void SubmitUpdate(llT com, lSh account)
+		protected internal void V(llT com, lSh account)
 		{
 			account.u();
 			lay.Ij(account, com, null);

@@ -1,7 +1,7 @@
 namespace rqo240H
 {
 	/// <summary>
-	/// One config line "Name[index]=value": a read when there is no '=', a write otherwise.
+	/// One config line "Name[index]=value" or "Name[index].Field=value": a read when there is no '=', a write otherwise.
 	/// </summary>
 	internal sealed class BFR
 	{
@@ -15,10 +15,12 @@ namespace rqo240H
 			name = (equals < 0 ? text : text.Substring(0, equals)).Trim();
 			value = equals < 0 ? null : text.Substring(equals + 1);
 			int open = name.IndexOf('[');
-			if (open >= 0 && name.EndsWith("]"))
+			int close = open < 0 ? -1 : name.IndexOf(']', open);
+			if (close > open)
 			{
-				index = int.Parse(name.Substring(open + 1, name.Length - open - 2));
-				name = name.Substring(0, open);
+				// "Lines[2].Amount" names the field Lines.Amount at index 2.
+				index = int.Parse(name.Substring(open + 1, close - open - 1));
+				name = name.Substring(0, open) + name.Substring(close + 1);
 			}
 		}
 

@@ -262,7 +262,7 @@ namespace rqo240H {
           if(!Ro.bo(quantity)) {
             group.Yi(quantity);
           }
-          if(IsSet(unit)) {
+          if(w(unit)) {
             group.Yl(unit);
           }
           return true;
@@ -295,7 +295,7 @@ namespace rqo240H {
       if(!Ro.bo(quantity)) {
         group.HF(line, quantity);
       }
-      if(IsSet(unit)) {
+      if(w(unit)) {
         group.HK(line, unit);
       }
       if(!Ro.bo(itemName)) {
@@ -304,7 +304,7 @@ namespace rqo240H {
       if(!Ro.bo(itemId)) {
         group.K(line, itemId);
       }
-      if(IsSet(description)) {
+      if(w(description)) {
         group.y(line, description);
       }
       if(!Ro.bo(cost)) {
@@ -313,43 +313,43 @@ namespace rqo240H {
       if(!Ro.bo(amount)) {
         group.T(line, amount);
       }
-      if(IsSet(customer)) {
+      if(w(customer)) {
         group.u(line, customer);
       }
-      if(IsSet(customerId)) {
+      if(w(customerId)) {
         group.e(line, customerId);
       }
-      if(IsSet(className)) {
+      if(w(className)) {
         group.r(line, className);
       }
-      if(IsSet(classId)) {
+      if(w(classId)) {
         group.F(line, classId);
       }
-      if(IsSet(taxCode)) {
+      if(w(taxCode)) {
         group.Hy(line, taxCode);
       }
-      if(IsSet(taxCodeId)) {
+      if(w(taxCodeId)) {
         group.Hu(line, taxCodeId);
       }
-      if(IsSet(other1)) {
+      if(w(other1)) {
         group.A(line, other1);
       }
-      if(IsSet(other2)) {
+      if(w(other2)) {
         group.z(line, other2);
       }
-      if(IsSet(serviceDate)) {
+      if(w(serviceDate)) {
         group.He(line, y(serviceDate));
       }
       if(!Ro.bo(billableStatus)) {
         group.x(line, GoV.Sn(billableStatus));
       }
-      if(IsSet(overrideAccount)) {
+      if(w(overrideAccount)) {
         group.Hq(line, overrideAccount);
       }
-      if(IsSet(overrideAccountId)) {
+      if(w(overrideAccountId)) {
         group.HT(line, overrideAccountId);
       }
-      if(IsSet(manuallyClosed)) {
+      if(w(manuallyClosed)) {
         if(GuD.b(manuallyClosed)) {
           group.M(line, 1);
         } else {
@@ -376,16 +376,6 @@ namespace rqo240H {
       return true;
     }
 
-    protected internal void oF(llT item, lSh request, string id) {
-      request.b(id);
-      lay.Ij(request, item, null);
-    }
-
-    protected internal void oL(llT item, lSh request, string id) {
-      request.r(id);
-      lay.Ij(request, item, null);
-    }
-
     protected internal void ow(llT item, Gui request, string id) {
       request.gX(id);
       lay.Ij(request, item, null);
@@ -396,13 +386,5 @@ namespace rqo240H {
       lay.Ij(request, item, null);
     }
 
-    protected internal void cL(llT item, lMR request) {
-      if(!Ro.uN(item.Wo("provideroperation"), "reckonaccountshostedadoops")) {
-        if(request.l() == 0) {
-          request.Ar();
-        }
-        lay.Ij(request, item, null);
-      }
-    }
   }
 }

@@ -5,14 +5,14 @@ namespace rqo240H {
 
   internal partial class lSy {
 
-    protected internal string Tag(string name, string value) {
+    protected internal string T(string name, string value) {
       if(Ro.bo(value)) {
         return "";
       }
       return "<" + name + ">" + value + "</" + name + ">";
     }
 
-    protected internal string Tag(string name, int value) {
+    protected internal string T(string name, int value) {
       return "<" + name + ">" + value + "</" + name + ">";
     }
 
@@ -29,7 +29,7 @@ namespace rqo240H {
       return result;
     }
 
-    protected internal void ParseAddress(llT item, string prefix, string xml) {
+    protected internal void Q(llT item, string prefix, string xml) {
       try {
         string full = "";
         string line1 = "";
@@ -281,7 +281,7 @@ namespace rqo240H {
       return result.ToString();
     }
 
-    protected internal void ParseCustomFields(llT item, string xml) {
+    protected internal void F(llT item, string xml) {
       int index = 0;
       int from = 0;
       int lineRet = xml.LastIndexOf("LineRet>");
@@ -362,10 +362,10 @@ namespace rqo240H {
     protected internal string SendRaw(llT item, string request, string connection) {
       Goh client = new Goh(item);
       client.Sv(connection);
-      return SendRequest(item, request, client);
+      return T(item, request, client);
     }
 
-    protected internal string SendRequest(llT item, string request, Goh client) {
+    protected internal string T(llT item, string request, Goh client) {
       string response = null;
       if(client.T() == 0) {
         response = client.p(request);
@@ -434,7 +434,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal void ApplyTransactionFilter(llT item, Goo query, string refNumber, string filter1, string filter2, string filter3, string filter4, string filter5, string filter6, string fromModified, string toModified, string maxResults) {
+    protected internal void o(llT item, Goo query, string refNumber, string filter1, string filter2, string filter3, string filter4, string filter5, string filter6, string fromModified, string toModified, string maxResults) {
       try {
         string connection = item.Wo("");
         query.SP(connection);
@@ -508,20 +508,20 @@ namespace rqo240H {
     protected internal string mJ(llT item, int maxReturned) {
       lVn filter = new lVn();
       try {
-        filter.cP(Tag("MaxReturned", maxReturned));
+        filter.cP(T("MaxReturned", maxReturned));
         string refNumber = item.Wo("referencenumber");
         if(!Ro.bo(refNumber)) {
           string matchType = item.Wo("referencenumbermatchtype");
           if(!Ro.bo(matchType)) {
             matchType = matchType.ToUpper();
             if(matchType.Equals("EXACT")) {
-              filter.cP(Tag("RefNumberCaseSensitive", refNumber));
+              filter.cP(T("RefNumberCaseSensitive", refNumber));
             } else if(matchType.Equals("STARTSWITH")) {
-              filter.cP(Wrap("RefNumberFilter", Tag("MatchCriterion", "StartsWith"), Tag("RefNumber", refNumber)));
+              filter.cP(Wrap("RefNumberFilter", T("MatchCriterion", "StartsWith"), T("RefNumber", refNumber)));
             } else if(matchType.Equals("ENDSWITH")) {
-              filter.cP(Wrap("RefNumberFilter", Tag("MatchCriterion", "EndsWith"), Tag("RefNumber", refNumber)));
+              filter.cP(Wrap("RefNumberFilter", T("MatchCriterion", "EndsWith"), T("RefNumber", refNumber)));
             } else if(matchType.Equals("CONTAINS")) {
-              filter.cP(Wrap("RefNumberFilter", Tag("MatchCriterion", "Contains"), Tag("RefNumber", refNumber)));
+              filter.cP(Wrap("RefNumberFilter", T("MatchCriterion", "Contains"), T("RefNumber", refNumber)));
             } else {
               throw Goy.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
             }
@@ -530,21 +530,21 @@ namespace rqo240H {
         string fromModified = mr(item, item.Wo("startmodifieddate"));
         string toModified = mr(item, item.Wo("endmodifieddate"));
         if(!Ro.bo(fromModified) && !Ro.bo(toModified)) {
-          filter.cP(Wrap("TransactionModifiedDateRangeFilter", Tag("FromModifiedDate", fromModified), Tag("ToModifiedDate", toModified)));
+          filter.cP(Wrap("TransactionModifiedDateRangeFilter", T("FromModifiedDate", fromModified), T("ToModifiedDate", toModified)));
         } else if(!Ro.bo(fromModified)) {
-          filter.cP(Tag("TransactionModifiedDateRangeFilter", Tag("FromModifiedDate", fromModified)));
+          filter.cP(T("TransactionModifiedDateRangeFilter", T("FromModifiedDate", fromModified)));
         } else if(!Ro.bo(toModified)) {
-          filter.cP(Tag("TransactionModifiedDateRangeFilter", Tag("ToModifiedDate", toModified)));
+          filter.cP(T("TransactionModifiedDateRangeFilter", T("ToModifiedDate", toModified)));
         }
         string date = y(item.Wo("date"));
         string fromDate = Ro.bo(date) ? y(item.Wo("")) : date;
         string toDate = Ro.bo(date) ? y(item.Wo("")) : date;
         if(!Ro.bo(fromDate) && !Ro.bo(toDate)) {
-          filter.cP(Wrap("TransactionDateRangeFilter", Tag("FromTxnDate", fromDate), Tag("ToTxnDate", toDate)));
+          filter.cP(Wrap("TransactionDateRangeFilter", T("FromTxnDate", fromDate), T("ToTxnDate", toDate)));
         } else if(!Ro.bo(fromDate)) {
-          filter.cP(Tag("TransactionDateRangeFilter", Tag("FromTxnDate", fromDate)));
+          filter.cP(T("TransactionDateRangeFilter", T("FromTxnDate", fromDate)));
         } else if(!Ro.bo(toDate)) {
-          filter.cP(Tag("TransactionDateRangeFilter", Tag("ToTxnDate", toDate)));
+          filter.cP(T("TransactionDateRangeFilter", T("ToTxnDate", toDate)));
         }
         filter.cP(BuildRefFilter(item, "TransactionEntityFilter", "Entity", "EntityId"));
         filter.cP(BuildRefFilter(item, "TransactionAccountFilter", "AccountName", "AccountId"));
@@ -554,26 +554,26 @@ namespace rqo240H {
           string[] types = Ro.ta(item.Wo("txntype"), ",");
           lVn typeFilter = new lVn();
           for(int n = 0; n < types.Length; n++) {
-            typeFilter.cP(Tag("TxnTypeFilter", types[n]));
+            typeFilter.cP(T("TxnTypeFilter", types[n]));
           }
-          filter.cP(Tag("TransactionTypeFilter", typeFilter.ToString()));
+          filter.cP(T("TransactionTypeFilter", typeFilter.ToString()));
         }
         string detailLevel = item.Wo("detaillevel");
         if(!Ro.bo(detailLevel)) {
-          filter.cP(Tag("TransactionDetailLevelFilter", detailLevel));
+          filter.cP(T("TransactionDetailLevelFilter", detailLevel));
         }
         string postingStatus = item.Wo("postingstatus");
         if(!Ro.bo(postingStatus)) {
-          filter.cP(Tag("TransactionPostingStatusFilter", postingStatus));
+          filter.cP(T("TransactionPostingStatusFilter", postingStatus));
         }
         string paidStatus = item.Wo("paidstatus");
         if(!Ro.bo(paidStatus)) {
           if(paidStatus.ToUpper().Equals("ALL")) {
-            filter.cP(Tag("TransactionPaidStatusFilter", "Either"));
+            filter.cP(T("TransactionPaidStatusFilter", "Either"));
           } else if(paidStatus.ToUpper().Equals("PAID")) {
-            filter.cP(Tag("TransactionPaidStatusFilter", "Closed"));
+            filter.cP(T("TransactionPaidStatusFilter", "Closed"));
           } else if(paidStatus.ToUpper().Equals("UNPAID")) {
-            filter.cP(Tag("TransactionPaidStatusFilter", "Open"));
+            filter.cP(T("TransactionPaidStatusFilter", "Open"));
           }
         }
       } catch(System.Exception ex) {
@@ -586,15 +586,15 @@ namespace rqo240H {
       string name = item.Wo(nameKey.ToLower());
       string id = item.Wo(idKey.ToLower());
       if(!Ro.bo(id)) {
-        return Tag(filterName, Tag("ListID", id));
+        return T(filterName, T("ListID", id));
       }
       if(!Ro.bo(name)) {
-        return Tag(filterName, Tag("FullName", name));
+        return T(filterName, T("FullName", name));
       }
       return "";
     }
 
-    protected internal void FlattenXml(llT item, Tul reader, string path) {
+    protected internal void p(llT item, Tul reader, string path) {
       reader.K(path);
       for(int n = 0; n < reader.s(); n++) {
         string element = reader.e(n);
@@ -606,7 +606,7 @@ namespace rqo240H {
           } else {
             item.aZ(element + "Agg#", reader.b());
           }
-          FlattenXml(item, reader, path + "/[" + (n + 1) + "]/");
+          p(item, reader, path + "/[" + (n + 1) + "]/");
           reader.K(path);
         } else if(!Ro.bo(reader.M(n))) {
           if(lVc.p(path, 1).IndexOf("/") > -1) {
@@ -616,7 +616,7 @@ namespace rqo240H {
             item.aZ(reader.e(n) + "#", reader.M(n));
           }
         } else {
-          FlattenXml(item, reader, path + "/" + reader.e(n));
+          p(item, reader, path + "/" + reader.e(n));
         }
       }
       if(path.IndexOf("/" + reader.D()) > 0) {
@@ -628,7 +628,7 @@ namespace rqo240H {
       return -1;
     }
 
-    internal bool IsSet(string value) {
+    internal bool w(string value) {
       return Hg() == 1 ? value != null : value != null && !value.Equals("");
     }
 
@@ -849,18 +849,36 @@ namespace rqo240H {
       lay.Ij(request, item, null);
     }
 
+    protected internal void oF(llT item, lSh request, string id) {
+      request.b(id);
+      lay.Ij(request, item, null);
+    }
+
+    protected internal void oL(llT item, lSh request, string id) {
+      request.r(id);
+      lay.Ij(request, item, null);
+    }
+
+    protected internal void cL(llT item, lMR request) {
+      if(!Ro.uN(item.Wo("provideroperation"), "reckonaccountshostedadoops")) {
+        if(request.l() == 0) {
+          request.Ar();
+        }
+        lay.Ij(request, item, null);
+      }
+    }
     public void oM(lSc client, llT item, string key) {
       if(!Ro.bo(key)) {
-        lookupResponses = (lVj) qB.eO(qB.xn(item), "lookupresponse");
-        if(lookupResponses.ContainsKey(key)) {
+        m = (lVj) qB.eO(qB.xn(item), "lookupresponse");
+        if(m.ContainsKey(key)) {
           client.Sd(1);
-          client.SB((string) lookupResponses.D(key));
+          client.SB((string) m.D(key));
         }
       }
     }
 
     public bool djn = false;
-    protected internal lVj lookupResponses = new lVj();
+    protected internal lVj m = new lVj();
     public lSy() {
     }
     protected internal static lVj q = new lVj();

@@ -837,65 +837,6 @@ namespace rqo240H
 		public DeleteEntity() {}
 	}	}
 namespace rqo240H
-{		internal class DeleteAccount : lSx, MM {
-		
-		public void mU(llT context) {
-			lSh request = new lSh(context);
-			try {
-				InvokeNonBatch(context, request);
-			}
-			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
-			}
-		}
-		
-		public string mj() {
-			string name = "";
-			return name;
-		}
-		
-		/// <summary>
-		/// There are two exchanges in fixed order, a lookup by id and then the delete. Each is
-		/// bracketed by r with the step name before, r with request.Hq() in finally, and b with
-		/// request.HX() only when the call returned.
-		/// </summary>
-		private void InvokeNonBatch(llT context, lSh request) {
-			string id = context.Wo("id");
-			// The id check comes before any exchange, so a missing id leaves no recorded traffic.
-			// The error carries code "500", and {0} is filled with the entity name.
-			if(Ro.bo(id)) {
-				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Account"});
-			}
-			r(context, "AccountQuery", null);
-			try {
-				oF(context, request, id);
-			}
-			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
-			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "AccountQuery", request.HX());
-			// Account, Customer, Employee and Item use the "ListDel" step name. The transaction
-			// commands use "TxnDel".
-			r(context, "ListDel", null);
-			try {
-				T(context, request);
-			}
-			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
-			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "ListDel", request.HX());
-			// id and success are written only after both steps returned. A caller therefore never
-			// sees success "true" after a failed lookup or delete.
-			context.aZ("id", id);
-			context.aZ("success", "true");
-			context.SY();
-		}
-		
-		public DeleteAccount() {}
-	}	}
-namespace rqo240H
 {		internal class DeleteBill : lSa, MM {
 		
 		public void mU(llT context) {
@@ -1383,54 +1324,6 @@ namespace rqo240H
 		}
 		
 		public DeleteEstimate() {}
-	}	}
-namespace rqo240H
-{		internal class DeleteInventoryAdjustment : lFy, MM {
-		
-		public void mU(llT context) {
-			lqD request = new lqD(context);
-			try {
-				InvokeNonBatch(context, request);
-			}
-			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
-			}
-		}
-		
-		public string mj() {
-			string name = "";
-			return name;
-		}
-		
-		private void InvokeNonBatch(llT context, lqD request) {
-			string id = context.Wo("id");
-			if(Ro.bo(id)) {
-				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"InventoryAdjustment"});
-			}
-			r(context, "InventoryAdjustmentQuery", null);
-			try {
-				N(context, request, id);
-			}
-			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
-			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "InventoryAdjustmentQuery", request.HX());
-			r(context, "TxnDel", null);
-			try {
-				b(context, request);
-			}
-			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
-			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "TxnDel", request.HX());
-			context.aZ("id", id);
-			context.aZ("success", "true");
-			context.SY();
-		}
-		
-		public DeleteInventoryAdjustment() {}
 	}	}
 namespace rqo240H
 {		internal class DeleteInvoice : lFn, MM {

@@ -1,6 +1,5 @@
 using System;
 using System.Data.Odbc;
-using EvdeFen.ODBCm;
 
 namespace rqo240H
 {

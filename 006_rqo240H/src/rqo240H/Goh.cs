@@ -3,7 +3,8 @@ using System;
 namespace rqo240H {
 	/// <summary>
 	/// The raw request wrapper (entity GPB) bound to an operation context: T() the request mode, p(request) sends a
-	/// request as it is and gives the response; the lSc members as in the other wrappers.
+	/// request as it is and gives the response; the object name and kind, fields, results, add/get/update/delete; the
+	/// lSc members as in the other wrappers.
 	/// </summary>
 	internal class Goh : GoR, lSc, IDisposable {
 
@@ -34,6 +35,119 @@ namespace rqo240H {
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
+		}
+
+		/// <summary>The object's name (Customer, Invoice…): s sets, M gets.</summary>
+		public void s(String value) {
+			client.F(value);
+		}
+
+		public String M() {
+			return client.G();
+		}
+
+		/// <summary>The object's kind (List or Txn): A sets, O gets.</summary>
+		public void A(String value) {
+			client.e(value);
+		}
+
+		public String O() {
+			return client.u();
+		}
+
+		/// <summary>Adds a field (an element and its inner XML) to the request.</summary>
+		public void p(String name, String xml) {
+			client.M(name, xml);
+		}
+
+		/// <summary>The results of the last response: b counts them, u(n) gives the n-th one's XML.</summary>
+		public Int32 b() {
+			return client.l().Count;
+		}
+
+		public String u(Int32 index) {
+			return ((GPT) client.l()[index]).l();
+		}
+
+		/// <summary>Add (w), get by ID (b), update (s) and delete (l).</summary>
+		public void w() {
+			try {
+				client.Zn();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void b(String id) {
+			try {
+				client.XB(id);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void s() {
+			try {
+				client.ZW();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void l() {
+			try {
+				client.WG();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		/// <summary>The qbXML version.</summary>
+		public String y() {
+			return client.mO();
+		}
+
+		/// <summary>Opens (G) and closes (K) the connection.</summary>
+		public void G() {
+			try {
+				client.Lr();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void K() {
+			try {
+				client.NK();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		/// <summary>Reads the response by path: Q moves to a path, N counts its children, D gives its text.</summary>
+		public void Q(String path) {
+			try {
+				client.M(path);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public Int32 N() {
+			return client.WT();
+		}
+
+		public String D() {
+			return client.Wi();
+		}
+
+		/// <summary>The value of a field of the last response (V), and a fresh request (p).</summary>
+		public String V(String name) {
+			return client.b(name);
+		}
+
+		public void p() {
+			client.Zc();
 		}
 
 		public String Sk(String value) {

@@ -115,7 +115,7 @@ internal sealed class GqK : GFq {
     Lr();
     // The request is framed as s(3) + query + D() and sent with the same code 3, so the prefix and
     // send call must agree.
-    string request = s(3) + QueryRequest() + D();
+    string request = s(3) + QueryRequest() + ((GFF)this).D();
     y(request, 3);
     NK();
   }

@@ -6,23 +6,23 @@ namespace rqo240H
 	/// Insert executor for generic objects. It tries a raw or file request first and builds one
 	/// from properties only when none was given.
 	/// </summary>
-	internal class ObjectAddExecutor : ObjectExecutorBase, MM
+	internal class ObjectAddExecutor : lSn, MM
 	{
 		///<Summary>Represents the logic for the Insert operation.</Summary>
 		///<Param name=com>The Command that contains the content to perform the operation with.</Param>
 		public void mU(llT com)
 		{
-			SetCommand(com);
+			p(com);
 			Goh qbResult = new Goh(com);
 
 			// Call the Insert stuff
 			try
 			{
-				bool success = ExecuteRawRequest(qbResult);
+				bool success = F(qbResult);
 
 				if (!success)
 				{
-					AddObject(currentCommand, qbResult);
+					AddObject(djt, qbResult);
 				}
 			}
 			catch (Exception e)
@@ -39,7 +39,7 @@ namespace rqo240H
 		}
 
 		private void AddObject(llT com, Goh qbResult) {
-			BuildRequest(qbResult);
+			A(qbResult);
 
 			// The batch flag must be set before the add is logged and submitted.
 			if (Ro.uN(com.Wo("isBatchRequest"), "true"))
@@ -64,7 +64,7 @@ namespace rqo240H
 					// The request text is logged even when the submit throws.
 					r(com, null, qbResult.Hq());
 				}
-				WriteResponse(com, qbResult, false, "Add");
+				G(com, qbResult, false, "Add");
 				if (Ro.uN(com.Wo("isBatchRequest"), "true"))
 				{
 					// Reports the part of the request from the AddRq element up to the end of the
@@ -87,7 +87,7 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// 0 selects add naming in BuildRequest and FormatPropertyValue.
+		/// 0 selects add naming in A and FormatPropertyValue.
 		/// </summary>
 		protected internal override int Hg() {
 			int resultCode =  0;

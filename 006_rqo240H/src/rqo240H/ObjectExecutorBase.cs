@@ -6,39 +6,39 @@ namespace rqo240H
 	/// Generic executor that either sends caller-supplied qbXML or builds a request from property,
 	/// propertyvalue and propertytype lists. Hg in the subclass selects add (0) or mod (1) naming.
 	/// </summary>
-	internal class ObjectExecutorBase : lSy
+	internal class lSn : lSy
 	{
 
-		protected internal llT currentCommand = null;
+		protected internal llT djt = null;
 
-		protected internal bool readFromStream = false;
+		protected internal new bool q = false;
 
 		/// <summary>
 		/// Returns true when a raw or batch request was run, and false when there was nothing to
-		/// send, so the caller falls back to BuildRequest.
+		/// send, so the caller falls back to A (building the request).
 		/// </summary>
-		protected internal bool ExecuteRawRequest(Goh qbResult)
+		protected internal bool F(Goh qbResult)
 		{
-			qbResult.s(currentCommand.Wo("objectname"));
+			qbResult.s(djt.Wo("objectname"));
 
-			qbResult.A(currentCommand.Wo("objecttype"));
+			qbResult.A(djt.Wo("objecttype"));
 
-			string rawResponce = currentCommand.Wo("rawxml");
-			string file = currentCommand.Wo("file");
+			string rawResponce = djt.Wo("rawxml");
+			string file = djt.Wo("file");
 			string aggregateType = "Query";
 			// A file is read only when rawxml is empty; streaming overrides both. Batch responses
 			// accept every warning code.
-			if ((Ro.bo(rawResponce) && !Ro.bo(file)) || readFromStream)
+			if ((Ro.bo(rawResponce) && !Ro.bo(file)) || q)
 			{
-				rawResponce = ObjectExecutorBase.ReadRequest(currentCommand, file, readFromStream);
+				rawResponce = ReadRequest(djt, file, q);
 				aggregateType = "Batch";
 				qbResult.Sk("WarningCodes=*");
 			}
 			if (rawResponce != null && !rawResponce.Equals(""))
 			{
-				r(currentCommand, qbResult.M() + "Query", rawResponce);
-				ExecuteRequest(currentCommand, qbResult, rawResponce);
-				WriteResponse(currentCommand, qbResult, Ro.uE(currentCommand.Wo("OutputRawResponse"), false), aggregateType);
+				r(djt, qbResult.M() + "Query", rawResponce);
+				ExecuteRequest(djt, qbResult, rawResponce);
+				G(djt, qbResult, Ro.uE(djt.Wo("OutputRawResponse"), false), aggregateType);
 				return true;
 			}
 			return false;
@@ -62,11 +62,11 @@ namespace rqo240H
 		/// the leaf. A name such as "Foo#2" keeps separate repeated elements named Foo. The
 		/// property and value counts must match, but type entries may be fewer.
 		/// </summary>
-		protected internal void BuildRequest(Goh qbResult)
+		protected internal void A(Goh qbResult)
 		{
-			int propCount = currentCommand.Wa("property");
-			int propValCount = currentCommand.Wa("propertyvalue");
-			int propTypeCount = currentCommand.Wa("propertytype");
+			int propCount = djt.Wa("property");
+			int propValCount = djt.Wa("propertyvalue");
+			int propTypeCount = djt.Wa("propertytype");
 			//#region Validate that property count and propertyvalue count match
 			if (propCount != propValCount)
 			{
@@ -77,12 +77,12 @@ namespace rqo240H
 			xmlRoot.Add("Root");
 			for (int i = 0; i < propCount; i++)
 			{
-				String currProp = currentCommand.ag("property", i);
-				String currPropVal = Ro.bm(currentCommand.ag("propertyvalue", i));
+				String currProp = djt.ag("property", i);
+				String currPropVal = Ro.bm(djt.ag("propertyvalue", i));
 				//#region PropertyType
 				if (i < propTypeCount)
 				{
-					currPropVal = FormatPropertyValue(currProp, currPropVal, currentCommand.ag("propertytype", i));
+					currPropVal = FormatPropertyValue(currProp, currPropVal, djt.ag("propertytype", i));
 				}
 				//#endregion
 				//#region Replace 'Ret" at the end of currProp with 'Add'/'Mod'
@@ -365,7 +365,7 @@ namespace rqo240H
 			return nodeIdx;
 		}
 
-		protected internal void WriteResponse(llT com, Goh qbResult, bool outputRawResponse, string aggregateType)
+		protected internal void G(llT com, Goh qbResult, bool outputRawResponse, string aggregateType)
 		{
 			b(com, qbResult.O() + aggregateType, qbResult.HX());
 			if (outputRawResponse)
@@ -458,9 +458,9 @@ namespace rqo240H
 			return requestXml;
 		}
 
-		protected internal void SetCommand(llT com)
+		protected internal void p(llT com)
 		{
-			currentCommand = com;
+			djt = com;
 		}
 
 		protected internal void SubmitAdd(llT com, Goh qbResult)
@@ -469,19 +469,19 @@ namespace rqo240H
 			lay.Ij(qbResult, com, null);
 		}
 
-		protected internal void SubmitDelete(llT com, Goh qbResult)
+		protected internal void u(llT com, Goh qbResult)
 		{
 			qbResult.l();
 			lay.Ij(qbResult, com, null);
 		}
 
-		protected internal void SubmitUpdate(llT com, Goh qbResult, string id)
+		protected internal void V(llT com, Goh qbResult, string id)
 		{
 			qbResult.b(id);
 			lay.Ij(qbResult, com, null);
 		}
 
-		protected internal void SubmitSpecial(llT com, Goh qbResult)
+		protected internal void T(llT com, Goh qbResult)
 		{
 			qbResult.s();
 			lay.Ij(qbResult, com, null);

@@ -209,6 +209,11 @@ namespace rqo240H {
       return s == null ? null : s.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&apos;", "'").Replace("&amp;", "&");
     }
 
+    /// <summary>The keys of a map, to walk.</summary>
+    public static lTP oR(lVj map) {
+      return map.M();
+    }
+
     /// <summary>Text as it is written to a stubbing file: line ends made "\n".</summary>
     public static string bn(string s) {
       return s == null ? null : s.Replace("\r\n", "\n");

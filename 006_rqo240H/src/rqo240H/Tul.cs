@@ -19,6 +19,28 @@ namespace rqo240H {
 		public void WT (string xml) {
 			doc.LoadXml (xml);
 			current = doc;
+			if (handler != null) {
+				Walk (doc.DocumentElement);
+				if (!keep) doc = new XmlDocument ();
+				current = doc;
+			}
+		}
+
+		private bool keep = true;
+		private uZ handler;
+
+		/// <summary>G(false): WT only hands the document to the handler (l) and keeps nothing to read by path.</summary>
+		public void G (bool value) { keep = value; }
+
+		/// <summary>The handler WT walks each document through.</summary>
+		public void l (uZ value) { handler = value; }
+
+		private void Walk (XmlElement element) {
+			current = element;
+			bool empty = !element.HasChildNodes;
+			handler.a (element.NamespaceURI, element.LocalName, element.Name, empty);
+			foreach (XmlNode child in element.ChildNodes) if (child is XmlElement) Walk ((XmlElement) child);
+			handler.m (element.NamespaceURI, element.LocalName, element.Name, empty);
 		}
 
 		public void K (string path) {

@@ -22,6 +22,17 @@ namespace rqo240H {
 				path = Path.Combine (connection.em (), path);
 			return File.ReadAllText (path, Encoding.GetEncoding (encoding));
 		}
+
+		/// <summary>K(context, path, mode) reads a text file (UTF-8) like y.</summary>
+		public static string K (object context, string path, int mode) {
+			return y (context, path, mode, "utf-8");
+		}
+
+		/// <summary>h(stream, encoding) reads a stream from its start as text (UTF-8 when no encoding is given).</summary>
+		public static string h (Stream stream, string encoding) {
+			stream.Position = 0;
+			return new StreamReader (stream, encoding == null ? Encoding.UTF8 : Encoding.GetEncoding (encoding)).ReadToEnd ();
+		}
 	}
 
 	/// <summary>A stream an operation writes to or reads from (handed on as stream:FileStream or stream:Content): WL writes bytes.</summary>

@@ -13,10 +13,10 @@ namespace rqo240H {
 			if (!Ro.bo(request.Wo("isactive"))) {
 				customer.SetIsActive(GuD.b(request.Wo("isactive")));
 			}
-			if (IsSet(request.Wo("parentname"))) {
+			if (w(request.Wo("parentname"))) {
 				customer.SetParentName(request.Wo("parentname"));
 			}
-			if (IsSet(request.Wo("parentid"))) {
+			if (w(request.Wo("parentid"))) {
 				customer.SetParentId(request.Wo("parentid"));
 			}
 		}
@@ -120,10 +120,10 @@ namespace rqo240H {
 				request.aZ("lastname", customer.GetLastName());
 			}
 			if (all || columns.Contains("BillAddress")) {
-				ParseAddress(request, "billing", customer.b());
+				Q(request, "billing", customer.b());
 			}
 			if (all || columns.Contains("ShipAddress")) {
-				ParseAddress(request, "shipping", customer.PJ());
+				Q(request, "shipping", customer.PJ());
 			}
 			if (all || columns.Contains("Phone")) {
 				request.aZ("phone", customer.GetPhone());

@@ -1,7 +1,5 @@
 namespace rqo240H
 {
-	using rqo240Q;
-	using Sql;
 	using System;
 
 	internal class lPR : lSy, MM

@@ -1,7 +1,5 @@
 namespace rqo240H
 {
-	using rqo240Q;
-	using Sql;
 	using System;
 	using System.Xml.XPath;
 

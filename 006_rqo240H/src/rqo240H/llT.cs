@@ -102,9 +102,10 @@ namespace rqo240H {
       row = WVM.T();
     }
 
-    /// <summary>Records an information message of the operation.</summary>
+    /// <summary>Ends the current row (as SY) with an information message of the operation.</summary>
     public void of(string name, string message) {
       messages.Add(new string[] { name, message });
+      SY();
     }
 
     /// <summary>Runs another operation with the input given; its rows join these.</summary>

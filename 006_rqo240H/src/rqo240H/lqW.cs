@@ -1,5 +1,4 @@
 using rqo240H;
-using tH9;
 using System;
 
 namespace rqo240H {

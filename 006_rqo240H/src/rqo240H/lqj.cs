@@ -1,5 +1,4 @@
 using rqo240H;
-using tH9;
 using System;
 
 namespace rqo240H {
@@ -31,7 +30,7 @@ namespace rqo240H {
             }
             r(c, "ReceivePaymentAdd", (string)null);
             if (((
-            !Ro.bo(c.Wo("writetofile"))))) {
+            Ro.bo(c.Wo("writetofile"))))) {
                 try {
                     this.O(c, jobj);
                 } catch (System.Exception e) {

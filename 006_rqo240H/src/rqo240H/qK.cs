@@ -56,7 +56,7 @@ namespace rqo240H {
 		}
 	}
 
-	/// <summary>Builds XML from element paths such as /Lines/Row[1]/Name; Q(false) leaves the XML declaration out.</summary>
+	/// <summary>Builds XML from element paths such as /Lines/Row[0]/Name ([n] counts from 0); Q(false) leaves the XML declaration out.</summary>
 	internal class Bj {
 		private XmlDocument doc = new XmlDocument ();
 		private bool declaration = true;
@@ -65,13 +65,13 @@ namespace rqo240H {
 			XmlNode node = doc;
 			foreach (string part in path.Trim ('/').Split ('/')) {
 				string name = part;
-				int index = 1;
+				int index = 0;
 				int bracket = part.IndexOf ('[');
 				if (bracket > 0) { name = part.Substring (0, bracket); index = int.Parse (part.Substring (bracket + 1, part.Length - bracket - 2)); }
 				XmlNode found = null;
 				int seen = 0;
-				foreach (XmlNode child in node.ChildNodes) if (child.Name == name && ++seen == index) found = child;
-				while (found == null) { found = node.AppendChild (doc.CreateElement (name)); if (++seen < index) found = null; }
+				foreach (XmlNode child in node.ChildNodes) if (child.Name == name && seen++ == index) found = child;
+				while (found == null) { found = node.AppendChild (doc.CreateElement (name)); if (seen++ < index) found = null; }
 				node = found;
 			}
 			node.InnerText = value ?? "";

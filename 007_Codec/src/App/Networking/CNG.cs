@@ -695,6 +695,10 @@ namespace App.Networking
 			{
 				this.transform.SetTag(tag);
 			}
+			public byte[] GetTag()
+			{
+				return this.transform.GetTag();
+			}
 			private CngSymmetricBase.CngCipherTransform transform = null;
 		}
 	}

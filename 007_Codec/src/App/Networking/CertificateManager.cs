@@ -118,6 +118,31 @@ namespace App.Networking {
 			}
 		}
 
+		internal Certificate GetCertificate()
+		{
+			return certificate;
+		}
+
+		/// <summary>
+		/// Creates a self-signed certificate for subject with the key length and the extensions of
+		/// the current certificate, adds it to the store set by type, name and password, and makes it
+		/// the current certificate.
+		/// </summary>
+		internal void CreateCertificate(string subject, int serialNumber)
+		{
+			CertificateStore store = new CertificateStore();
+			store.OpenStore(state.depth, base.WriteBuffer, state.suffix);
+			try
+			{
+				store.AddSignedCertificate(subject, serialNumber, keyType, state.offset, null, null, InputBuffer, state.separator, 0, "", "");
+			}
+			finally
+			{
+				store.CloseStore();
+			}
+			SetCertificate(new Certificate(state.depth, base.WriteBuffer, state.suffix, subject));
+		}
+
 		internal void SetStoreType(int value)
 		{
 			state.depth = value;
@@ -431,7 +456,7 @@ namespace App.Networking {
 				if (property.F())
 				{
 					object altNames = (certificate != null) ? certificate.GetExtension("2.5.29.17") : FindExtension("2.5.29.17");
-					return (!(altNames is byte[])) ? "" : KeyUtils.HQ((byte[])altNames);
+					return (!(altNames is byte[])) ? "" : KeyUtils.FormatSubjectAltNames((byte[])altNames);
 				}
 				if (certificate != null)
 				{
@@ -448,7 +473,7 @@ namespace App.Networking {
 				}
 				else
 				{
-					object altNameValue = (!ByteUtil.JQ(property.r())) ? KeyUtils.HX(property.r()).GetValueBytes() : null;
+					object altNameValue = (!ByteUtil.JQ(property.r())) ? KeyUtils.ParseSubjectAltNames(property.r()).GetValueBytes() : null;
 					SetExtension("2.5.29.17", (byte[])altNameValue);
 				}
 			}
@@ -474,7 +499,7 @@ namespace App.Networking {
 				}
 				else
 				{
-					object usageValue = (!ByteUtil.JQ(property.r())) ? KeyUtils.Hz(property.r()) : null;
+					object usageValue = (!ByteUtil.JQ(property.r())) ? KeyUtils.EncodeExtendedKeyUsage(property.r()) : null;
 					SetExtension("2.5.29.37", (byte[])usageValue);
 				}
 			}
@@ -811,7 +836,7 @@ namespace App.Networking {
 			}
 			else if (CanEnumerateStores())
 			{
-				reader = new NativeCertificateStore();
+				reader = new PlatformCertificateStore();
 			}
 			else if (state.depth == 0 || state.depth == 1)
 			{
@@ -823,7 +848,7 @@ namespace App.Networking {
 			}
 			else if (state.depth == 3 || state.depth == 2)
 			{
-				reader = new PfxStoreReader();
+				reader = new PfxCertificateStore();
 			}
 			else
 			{
@@ -1122,7 +1147,7 @@ namespace App.Networking {
 			{
 				if (File.Exists(ByteUtil.Jy(store)))
 				{
-					store = KeyUtils.wN(ByteUtil.Jy(store));
+					store = KeyUtils.ReadFile(ByteUtil.Jy(store));
 				}
 				if (ByteUtil.JW(store))
 				{

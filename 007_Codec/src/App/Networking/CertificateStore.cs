@@ -17,6 +17,10 @@ namespace App.Networking
 		private GcmPacketTransform.CipherContext context;
         
         #endregion
+
+		public CertificateStore() : base(new Object())
+		{
+		}
         
         #region Dispose
 
@@ -184,7 +188,7 @@ namespace App.Networking
 						cert = localCert;
 					}
 					else if (
-						KeyUtils.HashHex(algorithm, localCert.RawData)
+						KeyUtils.Hash(algorithm, localCert.RawData)
 						.Equals(thumbprint))
 					{
 						cert = localCert;
@@ -246,9 +250,9 @@ namespace App.Networking
 			context.sessionContext.SetSignatureAlgorithm(GetSignatureAlgorithmName(cert));
 			context.sessionContext.SetSubjectDN(ReverseDistinguishedName(cert.Subject));
 			context.sessionContext.SetSubjectDNOID(KeyUtils.FormatNameOids(cert.SubjectName.RawData, true));
-			context.sessionContext.SetThumbprintMD5(KeyUtils.HashHex("MD5", cert.RawData));
-			context.sessionContext.SetThumbprintSha1(KeyUtils.HashHex("SHA1", cert.RawData));
-			context.sessionContext.SetThumbprintSHA256(KeyUtils.HashHex("SHA256", cert.RawData));
+			context.sessionContext.SetThumbprintMD5(KeyUtils.Hash("MD5", cert.RawData));
+			context.sessionContext.SetThumbprintSha1(KeyUtils.Hash("SHA1", cert.RawData));
+			context.sessionContext.SetThumbprintSHA256(KeyUtils.Hash("SHA256", cert.RawData));
 			context.sessionContext.SetVersion(GetVersionString(cert));
 			context.sessionContext.SetAlias(cert.FriendlyName);
 			return context.sessionContext;
@@ -605,7 +609,7 @@ namespace App.Networking
 				CertificateHolder holder = new CertificateHolder(cert.RawData);
 				// The byte length is converted to bits, so 256 bytes reports 2048. Any parse
 				// failure reports 0 instead of throwing.
-				return (holder.SubjectPublicKey.GetByteLength() * 8);
+				return (holder.Key.GetKeySize() * 8);
 			}
 			catch (Exception)
 			{

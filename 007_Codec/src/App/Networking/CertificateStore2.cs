@@ -109,7 +109,7 @@ namespace App.Networking
 				format == 16 ||
 				format == 18)
 			{
-				data = KeyUtils.O(text);
+				data = KeyUtils.ReadFile(text);
 				text = ByteUtil.Jr(data);
 			}
 
@@ -129,7 +129,7 @@ namespace App.Networking
 							new RegexReplacer("", null) :
 							KeyUtils.aba.P(text);
 
-			if (!blocks.IsAtEnd()) {
+			if (blocks.IsAtEnd()) {
 				do {
 					String block = blocks.GetGroupValue(0);
 					String label = blocks.GetGroupValue(3);
@@ -193,7 +193,7 @@ namespace App.Networking
 			{
 				blocks = KeyUtils.abb.P(text);
 
-				if (!blocks.IsAtEnd())
+				if (blocks.IsAtEnd())
 				{
 					text = blocks.GetGroupValue(6);
 					data = ByteUtil.Ji(text);
@@ -376,15 +376,15 @@ namespace App.Networking
 				for (int i = 0; i < node.GetNewLine(); i++) {
 					XmlNode child = node.GetNodeAt(i);
 					if (child.MatchesName("P"))
-						keyStore.abs.P = ByteUtil.H(child.GetText());
+						keyStore.DsaParams.P = ByteUtil.H(child.GetText());
 					else if (child.MatchesName("Q"))
-						keyStore.abs.Q = ByteUtil.H(child.GetText());
+						keyStore.DsaParams.Q = ByteUtil.H(child.GetText());
 					else if (child.MatchesName("G"))
-						keyStore.abs.G = ByteUtil.H(child.GetText());
+						keyStore.DsaParams.G = ByteUtil.H(child.GetText());
 					else if (child.MatchesName("Y"))
-						keyStore.abs.Y = ByteUtil.H(child.GetText());
+						keyStore.DsaParams.Y = ByteUtil.H(child.GetText());
 					else if (child.MatchesName("X"))
-						keyStore.abs.X = ByteUtil.H(child.GetText());
+						keyStore.DsaParams.X = ByteUtil.H(child.GetText());
 				}
 				privateKeys.Add(KeyUtils.z(keyStore, keyName));
 			}
@@ -726,13 +726,13 @@ namespace App.Networking
 						break;
 					}
 					else if (ByteUtil.Js(friendly, name) ||
-						ByteUtil.Js(KeyUtils.HS(friendly), KeyUtils.HS(name))) 
+						ByteUtil.Js(KeyUtils.Normalize(friendly), KeyUtils.Normalize(name))) 
 					{
 						cert = entry;
 						break;
 					}
 					else if (cert == null && (friendly.ToLower().IndexOf(name.ToLower()) > -1
-						|| KeyUtils.HS(friendly).ToLower().IndexOf(KeyUtils.HS(name.ToLower())) > -1)) {
+						|| KeyUtils.Normalize(friendly).ToLower().IndexOf(KeyUtils.Normalize(name.ToLower())) > -1)) {
 						cert = entry;
 					}
 
@@ -764,7 +764,7 @@ namespace App.Networking
 				// it is before the fingerprints are taken.
 				RegexReplacer pub = KeyUtils.aba.P(ByteUtil.Je(PublicKeyData));
 
-				if (!pub.IsAtEnd())
+				if (pub.IsAtEnd())
 				{
 					keyBytes = KeyUtils.g(PublicKeyData);
 				}
@@ -773,9 +773,9 @@ namespace App.Networking
 					keyBytes = KeyUtils.b(PublicKeyData);
 				}
 
-				tp.IB(KeyUtils.X("MD5", keyBytes));
-				tp.II(KeyUtils.X("SHA1", keyBytes));
-				tp.IQ(KeyUtils.X("SHA256", keyBytes));
+				tp.IB(KeyUtils.Hash("MD5", keyBytes));
+				tp.II(KeyUtils.Hash("SHA1", keyBytes));
+				tp.IQ(KeyUtils.Hash("SHA256", keyBytes));
 
 				//extract bit size
 				if (PrivateKey != null)
@@ -798,9 +798,9 @@ namespace App.Networking
 					tp.Y(GetFriendlyName(cert.Certificate));
 					tp.z(CurrentSubject);
 					tp.I(GetSubjectDisplayName(cert.Certificate));
-					tp.IB(KeyUtils.X("MD5", ha));
-					tp.II(KeyUtils.X("SHA1", ha));
-					tp.IQ(KeyUtils.X("SHA256", ha));
+					tp.IB(KeyUtils.Hash("MD5", ha));
+					tp.II(KeyUtils.Hash("SHA1", ha));
+					tp.IQ(KeyUtils.Hash("SHA256", ha));
 					tp.IW(GetVersion(cert.Certificate));
 					tp.IX(cert.Serial);
 					tp.IA(cert.IsValid);

@@ -36,6 +36,13 @@ namespace App.Networking
 		protected internal int[] Permutation;
 		protected internal int Phase;
 		protected internal int StepCount;
+		protected internal Rc4RandomGenerator Tables;
+		protected internal AesState Workspace;
+		protected internal byte[] ScratchBlock;
+		protected internal byte[] RawKey;
+		protected internal byte[] CipherBuffer2;
+		protected internal byte[] SavedIv;
+		protected internal byte[] ChainState;
 
 		private readonly PaddingMode padding;
 		private readonly int blockBytes;

@@ -42,7 +42,7 @@ namespace App.Networking
 	{
 	}
 
-	/// <summary>A StringBuilder under the names its callers use: yf append, U append a code point, r text, w length.</summary>
+	/// <summary>A StringBuilder under the names its callers use: yf append, U set the length (U(0) clears), r text, w length.</summary>
 	internal sealed class TextBuilder
 	{
 		private readonly StringBuilder text;
@@ -55,7 +55,7 @@ namespace App.Networking
 		internal void yf(char value) { text.Append(value); }
 		internal void yf(object value) { text.Append(value is byte[] ? ByteUtil.Jr((byte[])value) : value); }
 		internal void Append(char value) { text.Append(value); }
-		internal void U(int codePoint) { text.Append(char.ConvertFromUtf32(codePoint)); }
+		internal void U(int length) { text.Length = length; }
 		internal string r() { return text.ToString(); }
 		internal string GetText() { return text.ToString(); }
 		internal byte[] c() { return ByteUtil.JP(text.ToString()); }

@@ -281,11 +281,11 @@ namespace App.Networking
             }
             if ((text as string).Equals("des"))
             {
-                return new DesCore();
+                return new DesAlgorithm();
             }
             if ((text as string).Equals("rc2"))
             {
-                return new BlockCipherCore();
+                return new SmallBlockCipher();
             }
             if ((text as string).Equals("cast5") || text.Equals("cast128"))
             {
@@ -321,11 +321,11 @@ namespace App.Networking
             }
             if ((text as string).Equals("rijndael"))
             {
-                return new AesKernel();
+                return new AesCipher();
             }
             if ((text as string).Equals("aes-gcm"))
             {
-                return new GcmEngine();
+                return new AesGcmAlgorithm();
             }
             if ((text as string).Equals("chacha20"))
             {

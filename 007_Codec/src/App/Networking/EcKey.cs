@@ -116,7 +116,7 @@ namespace App.Networking
                 }
             }
 
-            object named = NamedCurve.F(curveIndex);
+            object named = NamedCurve.GetCurveById(curveIndex);
 
             if (named as NamedCurve == null)
             {
@@ -124,9 +124,9 @@ namespace App.Networking
             }
 
             // The magnitude constructor with sign 1 treats the curve bytes as unsigned big-endian.
-            var curve = new EcCurve(new PrimeField(new BigNumber(1, (named as NamedCurve).t)), new BigNumber(1, (named as NamedCurve).f), new BigNumber(1, (named as NamedCurve).U), null);
+            var curve = new EcCurve(new PrimeField(new BigNumber(1, (named as NamedCurve).EncodedPoint)), new BigNumber(1, (named as NamedCurve).CoefficientA), new BigNumber(1, (named as NamedCurve).CoefficientB), null);
 
-            var parameters = new EcDomainParameters(curve, new AffinePoint(new BigNumber(1, (named as NamedCurve).o), new BigNumber(1, (named as NamedCurve).l)), new BigNumber(1, (named as NamedCurve).C), (named as NamedCurve).lf);
+            var parameters = new EcDomainParameters(curve, new AffinePoint(new BigNumber(1, (named as NamedCurve).GeneratorX), new BigNumber(1, (named as NamedCurve).GeneratorY)), new BigNumber(1, (named as NamedCurve).Order), ((named as NamedCurve).Cofactor == null ? 1 : (named as NamedCurve).Cofactor[(named as NamedCurve).Cofactor.Length - 1]));
             return (EcDomainParameters)parameters;
         }
 
@@ -210,7 +210,7 @@ namespace App.Networking
 
             var field = (PrimeField)((EcCurve)parameters.GetCurve()).GetField();
             var named = new NamedCurve(ToBytes(((PrimeField)field).GetP()), ToBytes(parameters.GetCurve().GetA()), ToBytes(parameters.GetCurve().GetB()), ToBytes(parameters.GetG().GetX()), ToBytes(parameters.GetG().GetY()), ToBytes(parameters.GetOrder()), parameters.GetCurve().GetSeed());
-            int index = (named as NamedCurve).I();
+            int index = (named as NamedCurve).ResolveCurveIndex();
 
             if (index == 0)
             {

@@ -66,7 +66,7 @@ namespace App.Networking
 		}
 		internal struct FrameHeader
 		{
-			internal Array M;
+			internal byte[] M;
 			internal int v;
 		}
 	}
@@ -307,5 +307,68 @@ namespace App.Networking
 		internal int i;
 		internal bool L;
 		internal string y;
+	}
+	internal partial class CipherTransformBase
+	{
+		internal struct CipherState
+		{
+			internal byte[] Buffer;
+			internal bool IsDirty;
+			internal bool IsFinal;
+			internal bool IsReady;
+			internal CngSymmetricBase Owner;
+		}
+	}
+
+	internal partial class pO
+	{
+		internal struct DecryptState
+		{
+			internal Salsa20Engine h;
+		}
+	}
+
+	internal partial class XteaAlgorithm
+	{
+		internal struct CipherState
+		{
+			internal byte[] Buffer;
+			internal bool IsDirty;
+			internal bool IsFinished;
+			internal bool IsInitialized;
+			internal bool IsValid;
+			internal CurveKeyPair KeySchedule;
+			internal int Length;
+			internal int Offset;
+			internal int Rounds;
+		}
+	}
+
+	internal partial class ManagedSha3224
+	{
+		internal struct KeyPairHolder
+		{
+			internal CurveKeyPair G;
+			internal CurveKeyPair J;
+		}
+	}
+
+	internal partial class ManagedShake256
+	{
+		internal struct EcKeyState
+		{
+			internal EcDomainParameters H;
+			internal AffinePoint T;
+		}
+	}
+
+	internal partial class LI
+	{
+		internal struct V
+		{
+			internal XmlNode G;
+			internal XmlNode J;
+			internal ResourceLocation f;
+		}
 	}
 }

@@ -44,6 +44,17 @@ namespace App.Networking
 			if (owner is IDataEvents) events = (IDataEvents)owner;
 		}
 
+		/// <summary>Over a socket that is connected already (an accepted connection); options are the owner's settings.</summary>
+		internal PacketWriter(object owner, Socket socket, object options) : this(owner)
+		{
+			if (socket == null) return;
+			this.socket = socket;
+			connected = true;
+			reader = new Thread(ReadLoop);
+			reader.IsBackground = UseDaemonThreads;
+			reader.Start(socket);
+		}
+
 		public virtual void SetEventHandlers(object handler)
 		{
 			if (handler is IDataEvents) events = (IDataEvents)handler;

@@ -11,6 +11,8 @@ namespace App.Networking
 	{
 		private byte[] hmacKey=SecurityProvider.EmptyBytes;
 		private int busyOperation=0;
+		// The uuencode file mode ("755"); the name hides the base class flag.
+		private new string IsLocked;
 		internal StreamWrapper InputStream=null;
 		internal StreamWrapper OutputStream=null;
 		private int progressStep=1;
@@ -848,8 +850,8 @@ namespace App.Networking
 					// If we have written a full line so far...
 					if(lineLength==settings.w)
 					{
-						target.Write4(SecurityProvider.CarriageReturnByte);
-						target.Write4(SecurityProvider.LineFeedByte);
+						target.Write6(SecurityProvider.CarriageReturnByte);
+						target.Write6(SecurityProvider.LineFeedByte);
 						lineLength=0;
 					}
 				}

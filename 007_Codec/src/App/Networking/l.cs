@@ -471,7 +471,7 @@ namespace App.Networking
 					DataBuffer certificates = (DataBuffer)this.pkcs11Session.GetCertificates();
 					for (int index = 0; index < certificates.GetCount(); index++)
 					{
-						pem = pem + ByteUtil.GetString(ByteUtil.ToPem(((CertificateHolder)certificates.ItemAt(index)).Content.Encoded.GetBytes(), "CERTIFICATE"));
+						pem = pem + ByteUtil.GetString(ByteUtil.ToPem(((CertificateHolder)certificates.ItemAt(index)).GetRawData(), "CERTIFICATE"));
 					}
 					if (!ByteUtil.IsNullOrEmpty(extraStore))
 					{
@@ -480,7 +480,7 @@ namespace App.Networking
 						DataBuffer extraCertificates = (DataBuffer)extraSession.GetCertificates();
 						for (int index = 0; index < extraCertificates.GetCount(); index++)
 						{
-							pem = pem + ByteUtil.GetString(ByteUtil.ToPem(((CertificateHolder)extraCertificates.ItemAt(index)).Content.Encoded.GetBytes(), "CERTIFICATE"));
+							pem = pem + ByteUtil.GetString(ByteUtil.ToPem(((CertificateHolder)extraCertificates.ItemAt(index)).GetRawData(), "CERTIFICATE"));
 						}
 					}
 					KeyUtils.ParseCertificates(this, pem, result);
@@ -1023,7 +1023,7 @@ namespace App.Networking
 						if (edKey != null)
 						{
 							CurveKeyPair curve = new CurveKeyPair();
-							curve.CurveId = edKey.GetAlgorithm().GetCurveId();
+							curve.CurveId = edKey.GetAlgorithm().GetAlgorithm();
 							curve.PublicKey = edKey.GetPublicKey();
 							if (curve.CurveId == 3)
 							{

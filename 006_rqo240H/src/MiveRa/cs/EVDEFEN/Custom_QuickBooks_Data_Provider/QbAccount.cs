@@ -1,8 +1,8 @@
 using System;
 
-namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
+namespace rqo240H
 {
-	internal sealed class QbAccount : QbListEntity
+	internal sealed class QbAccount : GFM
 	{
 		internal override string Zo()
 		{
@@ -25,7 +25,7 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 		/// </summary>
 		protected internal override void ZP()
 		{
-			base.o = new QbField[30];
+			base.o = new GFZ[30];
 			this.eyx = 0;
 			this.idField = new GZu(this, "", "Id", "ListID", 2, 0, 0);
 			this.timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
@@ -57,14 +57,14 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 			// These three fields are left out of every request when the owner's version check
 			// fails for the given minimum, so older qbXML versions never see SalesTaxCodeRef,
 			// TaxLineID or CurrencyRef.
-			this.salesTaxCodeField.SetMinVersion("6.0");
-			this.taxLineIdField.SetMinVersion("7.0");
-			this.currencyField.SetMinVersion("8.0");
-			this.isActiveField.Mark();
-			this.bankNumberField.Mark();
-			this.salesTaxCodeField.Mark();
-			this.taxLineIdField.Mark();
-			this.currencyField.Mark();
+			this.salesTaxCodeField.h("6.0");
+			this.taxLineIdField.h("7.0");
+			this.currencyField.h("8.0");
+			this.isActiveField.T();
+			this.bankNumberField.T();
+			this.salesTaxCodeField.T();
+			this.taxLineIdField.T();
+			this.currencyField.T();
 			// Codes 1 to 17 map the known type names; 18 is the code that Xo treats as
 			// undocumented. Zero means unset.
 			this.accountTypeField.F("AccountsPayable", 1);
@@ -193,7 +193,7 @@ namespace MiveRa.cs.EVDEFEN.Custom_QuickBooks_Data_Provider
 		/// </summary>
 		protected internal override void Zk()
 		{
-			bool flag = !base.D("6.0");
+			bool flag = !((GFF)this).D("6.0");
 			if (!flag)
 			{
 				return;

@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using rqo240H;
+
+namespace App.QuickBooks.CreditCardCredit {
+  /// <summary>
+  /// The connection of the SQL operations: the driver's connection (ec) and provider (WVD), opened from
+  /// a connection string. Its listings are rows (lua) named after the driver's descriptor fields.
+  /// </summary>
+  internal class DataConnection {
+    /// <summary>The input that holds the connection string.</summary>
+    internal static readonly string bti = "connection";
+
+    private string connectionString;
+    internal WVD Provider;
+
+    internal void h(string text) {
+      connectionString = text;
+    }
+
+    internal bool In() {
+      return Provider != null;
+    }
+
+    internal void gx() {
+      DbConnectionStringBuilder parsed = new DbConnectionStringBuilder();
+      parsed.ConnectionString = connectionString;
+      Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+      foreach (string key in parsed.Keys) {
+        settings[key] = Convert.ToString(parsed[key]);
+      }
+      Provider = new WVD(new ec(settings), null);
+    }
+
+    /// <summary>The tables named table (all when null); hidden ones only with includeHidden.</summary>
+    internal ResultSet<lua> l(TableKind kind, string table, bool systemResults, bool includeHidden) {
+      ResultSet<lua> rows = new ResultSet<lua>();
+      foreach (jlM descriptor in Provider.v(null, null, table, new string[] { kind.ToString().ToUpper() })) {
+        if (includeHidden || !descriptor.Hidden) {
+          rows.Add(Row(descriptor));
+        }
+      }
+      return rows;
+    }
+
+    /// <summary>The columns of table.</summary>
+    internal ResultSet<lua> R(string table, ListingOptions.ListingMode mode, bool systemResults, bool includeHidden) {
+      ResultSet<lua> rows = new ResultSet<lua>();
+      foreach (jjT column in Provider.d(null, null, table, null)) {
+        rows.Add(Row(column));
+      }
+      return rows;
+    }
+
+    /// <summary>The pseudo columns of table: the generated ones.</summary>
+    internal ResultSet<lua> dS(string table) {
+      ResultSet<lua> rows = new ResultSet<lua>();
+      foreach (jjT column in Provider.d(null, null, table, null)) {
+        if (column.IsGenerated) {
+          rows.Add(Row(column));
+        }
+      }
+      return rows;
+    }
+
+    internal void Ik() {
+      Provider = null;
+    }
+
+    /// <summary>A row holding each public field of a descriptor under the field's name.</summary>
+    private static lua Row(object descriptor) {
+      lua row = new lua();
+      foreach (System.Reflection.FieldInfo field in descriptor.GetType().GetFields()) {
+        row.oq(field.Name, Convert.ToString(field.GetValue(descriptor)));
+      }
+      return row;
+    }
+  }
+
+  /// <summary>The kinds of table a listing asks for.</summary>
+  internal enum TableKind {
+    Table
+  }
+
+  /// <summary>How a column listing is made.</summary>
+  internal class ListingOptions {
+    internal enum ListingMode {
+      System
+    }
+  }
+
+  /// <summary>The rows of a listing.</summary>
+  internal class ResultSet<T> : List<T> {
+    internal ResultEnumerator<T> j() {
+      return new ResultEnumerator<T>(GetEnumerator());
+    }
+  }
+
+  internal class ResultEnumerator<T> : IDisposable {
+    private List<T>.Enumerator rows;
+
+    internal ResultEnumerator(List<T>.Enumerator rows) {
+      this.rows = rows;
+    }
+
+    public T Current {
+      get { return rows.Current; }
+    }
+
+    public bool MoveNext() {
+      return rows.MoveNext();
+    }
+
+    public void Dispose() {
+      rows.Dispose();
+    }
+  }
+}

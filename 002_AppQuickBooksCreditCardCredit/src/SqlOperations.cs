@@ -1,0 +1,54 @@
+using rqo240H;
+
+namespace App.QuickBooks.CreditCardCredit {
+  /// <summary>
+  /// Runs the SQL of the SQL operations through the driver's provider: the query input with its
+  /// positional parameters (paramvalue, one value each).
+  /// </summary>
+  internal static class SqlOperations {
+    /// <summary>Runs a SELECT and writes one row for each row it returns.</summary>
+    internal static void q(ProcedureBase procedure, llT context, string connectionString) {
+      yj result = Run(procedure, context, connectionString);
+      foreach (object[] values in result.Rows) {
+        for (int i = 0; i < result.Columns.Count; i++) {
+          context.aZ(result.Columns[i].Name, values[i] == null ? null : values[i].ToString());
+        }
+        context.SY();
+      }
+    }
+
+    internal static yj Run(ProcedureBase procedure, llT context, string connectionString) {
+      DataConnection connection = new DataConnection();
+      connection.h(connectionString);
+      procedure.Open(connection);
+      if (!connection.In()) {
+        connection.gx();
+      }
+      try {
+        eP command = new eP(context.Wo("query"));
+        for (int i = 0; i < context.Wa("paramvalue"); i++) {
+          command.YY().w().L(i, context.ag("paramvalue", i));
+        }
+        return connection.Provider.Ua(command, new jlx(), 0);
+      } finally {
+        connection.Ik();
+      }
+    }
+  }
+
+  /// <summary>Runs the statements (INSERT, UPDATE, DELETE) of the SQL operations.</summary>
+  internal static class ProviderCommands {
+    /// <summary>Runs the statement and writes one row: the affected rows and any values it returns.</summary>
+    internal static void e(ProcedureBase procedure, llT context, string connectionString) {
+      yj result = SqlOperations.Run(procedure, context, connectionString);
+      context.aZ("rows", result.AffectedRows.ToString());
+      if (result.Rows.Count > 0) {
+        for (int i = 0; i < result.Columns.Count; i++) {
+          object value = result.Rows[0][i];
+          context.aZ(result.Columns[i].Name, value == null ? null : value.ToString());
+        }
+      }
+      context.SY();
+    }
+  }
+}

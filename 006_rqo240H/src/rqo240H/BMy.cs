@@ -1,0 +1,17 @@
+namespace rqo240H {
+	/// <summary>
+	/// The listener a company wrapper (lMi) hands its component's events to: error (Hf), SSL server certificate (LW),
+	/// status (UtE), log (Utq) and warning (HU).
+	/// </summary>
+	internal interface BMy {
+		void Hf(int code, string message);
+
+		void LW(byte[] data, string first, string second, string third, bool[] flags);
+
+		void UtE(string text);
+
+		void Utq(string text);
+
+		void HU(int code, string message);
+	}
+}

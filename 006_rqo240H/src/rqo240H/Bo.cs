@@ -1,0 +1,109 @@
+using System.Xml;
+
+namespace rqo240H {
+	/// <summary>
+	/// Reads a qbXML response for an operation (context llT). T(xml, path) makes a row (lua) of each element at path
+	/// ("*" stands for any name): its attributes as "_@name", the text of its elements that hold only text by their
+	/// names (the first one of a name). V counts the rows, C gives them; y(true) also writes them to the context as its
+	/// rows. With x(map of paths to names), the XML inside each element at a mapped path becomes a value of that name in
+	/// the context's current row; the handler given by r then gets the context (Uc) and the rows (US), and the row is
+	/// started again.
+	/// </summary>
+	internal class Bo {
+		private readonly llT context;
+		private GP handler;
+		private lVj outputs = new lVj();
+		private bool writeRows = false;
+		private readonly Wii<lua> rows = new Wii<lua>();
+
+		public Bo(llT context) {
+			this.context = context;
+		}
+
+		public void r(GP value) {
+			handler = value;
+		}
+
+		public void x(lVj map) {
+			outputs = map;
+		}
+
+		public void y(bool value) {
+			writeRows = value;
+		}
+
+		public int V() {
+			return rows.Count;
+		}
+
+		public Wii<lua> C() {
+			return rows;
+		}
+
+		public void T(string xml, string path) {
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml(xml);
+			foreach (XmlElement element in Find(doc, path)) {
+				lua row = WVM.T();
+				foreach (XmlAttribute attribute in element.Attributes) {
+					row.oq("_@" + attribute.Name, attribute.Value);
+				}
+				foreach (XmlNode node in element.GetElementsByTagName("*")) {
+					if (!HasElements(node) && row.Wq(node.Name) == null) {
+						row.oq(node.Name, node.InnerText);
+					}
+				}
+				rows.Add(row);
+				if (writeRows) {
+					foreach (string name in row.Sv()) {
+						context.aZ(name, row.Wq(name));
+					}
+					context.SY();
+				}
+			}
+			lTP mapped = outputs.M();
+			while (mapped.Hf()) {
+				string mappedPath = (string) mapped.SZ();
+				int index = 0;
+				foreach (XmlElement element in Find(doc, mappedPath)) {
+					context.jW((string) outputs.D(mappedPath), element.InnerXml, index++);
+				}
+			}
+			if (handler != null) {
+				handler.Uc(context);
+				handler.US(rows);
+				context.Wt(null);
+			}
+		}
+
+		private static bool HasElements(XmlNode node) {
+			foreach (XmlNode child in node.ChildNodes) {
+				if (child is XmlElement) {
+					return true;
+				}
+			}
+			return false;
+		}
+
+		private static Wii<XmlElement> Find(XmlDocument doc, string path) {
+			Wii<XmlElement> found = new Wii<XmlElement>();
+			found.Add(doc.DocumentElement);
+			string[] parts = path.Trim('/').Split('/');
+			if (parts[0] != "*" && parts[0] != doc.DocumentElement.Name) {
+				return new Wii<XmlElement>();
+			}
+			for (int n = 1; n < parts.Length; n++) {
+				Wii<XmlElement> next = new Wii<XmlElement>();
+				foreach (XmlElement element in found) {
+					foreach (XmlNode child in element.ChildNodes) {
+						if (child is XmlElement && (parts[n] == "*" || child.Name == parts[n])) {
+							next.Add((XmlElement) child);
+						}
+					}
+				}
+				found = next;
+			}
+			return found;
+		}
+	}
+}

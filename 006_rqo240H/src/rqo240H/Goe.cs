@@ -1,0 +1,424 @@
+using System;
+
+namespace rqo240H {
+	/// <summary>
+	/// The ReceivePayment wrapper (entity GPi) bound to an operation context, in the form of the other wrappers: GKa
+	/// from the entity becomes Bqa. The payment's fields, its applied-to lines (Gqc) by index, a custom field, add, get,
+	/// update, delete, and the lSc members.
+	/// </summary>
+	internal class Goe : Gox, lSc, IDisposable {
+
+		private GPi client = null;
+
+		public Goe() {
+			client = new GPi(this, this);
+		}
+
+		public Goe(llT settings) : this() {
+			lSy.cU(settings, this);
+		}
+
+		public void Dispose() {
+			if (client != null) {
+				client.Dispose();
+				client = null;
+			}
+		}
+
+		// The payment.
+
+		public String uu() {
+			return client.b();
+		}
+
+		public String ut() {
+			return client.M();
+		}
+
+		public String uW() {
+			return client.ii();
+		}
+
+		public String i() {
+			return client.N();
+		}
+
+		public String b() {
+			return client.G();
+		}
+
+		public String C() {
+			return client.J();
+		}
+
+		public String N() {
+			return client.F();
+		}
+
+		public String r() {
+			return client.y();
+		}
+
+		public String F() {
+			return client.K();
+		}
+
+		public String l() {
+			return client.T();
+		}
+
+		public String D() {
+			return client.O();
+		}
+
+		public String ui() {
+			return client.z();
+		}
+
+		public String z() {
+			return client.iq();
+		}
+
+		public String um() {
+			return client.h();
+		}
+
+		public Int32 V() {
+			return client.i();
+		}
+
+		public void PM(String value) {
+			try {
+				client.Q(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void u(String value) {
+			try {
+				client.C(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void M(String value) {
+			try {
+				client.D(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void K(String value) {
+			try {
+				client.s(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void D(String value) {
+			try {
+				client.N(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void PN(String value) {
+			try {
+				client.p(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Py(String value) {
+			try {
+				client.J(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void PO(String value) {
+			try {
+				client.i(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void PC(String value) {
+			try {
+				client.r(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void PQ(String value) {
+			try {
+				client.e(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Pb(String value) {
+			try {
+				client.u(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Pi(String value) {
+			try {
+				client.b(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void T(Int32 value) {
+			try {
+				client.w(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		// The applied-to lines: K counts, p adds, N(index) removes, u removes all.
+
+		public Int32 K() {
+			return client.iW().Count;
+		}
+
+		public void p() {
+			client.iW().Add(new Gqc());
+		}
+
+		public void N(Int32 index) {
+			client.iW().RemoveAt(index);
+		}
+
+		public void u() {
+			client.iW().Clear();
+		}
+
+		public String y(Int32 index) {
+			return ((Gqc) client.iW()[index]).Q();
+		}
+
+		public String O(Int32 index) {
+			return ((Gqc) client.iW()[index]).r();
+		}
+
+		public String b(Int32 index) {
+			return ((Gqc) client.iW()[index]).V();
+		}
+
+		public String Q(Int32 index) {
+			return ((Gqc) client.iW()[index]).F();
+		}
+
+		public String C(Int32 index) {
+			return ((Gqc) client.iW()[index]).s();
+		}
+
+		public String i(Int32 index) {
+			return ((Gqc) client.iW()[index]).l();
+		}
+
+		public String e(Int32 index) {
+			return ((Gqc) client.iW()[index]).T();
+		}
+
+		public String V(Int32 index) {
+			return ((Gqc) client.iW()[index]).D();
+		}
+
+		public String r(Int32 index) {
+			return ((Gqc) client.iW()[index]).p();
+		}
+
+		public String J(Int32 index) {
+			return ((Gqc) client.iW()[index]).rQ();
+		}
+
+		public String F(Int32 index) {
+			return ((Gqc) client.iW()[index]).rW();
+		}
+
+		public String l(Int32 index) {
+			return ((Gqc) client.iW()[index]).rr();
+		}
+
+		public void A(Int32 index, String value) {
+			try {
+				((Gqc) client.iW()[index]).i(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void M(Int32 index, String value) {
+			try {
+				((Gqc) client.iW()[index]).V(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void V(Int32 index, String value) {
+			try {
+				((Gqc) client.iW()[index]).b(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void N(Int32 index, String value) {
+			try {
+				((Gqc) client.iW()[index]).p(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void y(Int32 index, String value) {
+			try {
+				((Gqc) client.iW()[index]).s(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void e(Int32 index, String value) {
+			try {
+				((Gqc) client.iW()[index]).l(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void C(Int32 index, String value) {
+			try {
+				((Gqc) client.iW()[index]).M(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		// A custom field (DataExt) of the payment.
+
+		public void b(String name, String value) {
+			try {
+				client.J(name, value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		// Add (ua), get by ID (Pe), update (uE), delete (uj).
+
+		public void ua() {
+			try {
+				client.Zn();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Pe(String id) {
+			try {
+				client.XB(id);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void uE() {
+			try {
+				client.ZW();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void uj() {
+			try {
+				client.WG();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Sk(String value) {
+			try {
+				return client.Hj(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Hq() {
+			return client.M();
+		}
+
+		public String HX() {
+			return client.K();
+		}
+
+		public void SB(String value) {
+			try {
+				client.Xd(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sd(Int32 value) {
+			try {
+				client.y(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void SP(String value) {
+			try {
+				client.XI(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sv(String value) {
+			try {
+				client.hl(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		// No listener: the component's events end here.
+		public virtual void a(Int32 level, String message) {
+		}
+
+		public virtual void tt(Int32 code, String message) {
+		}
+
+		public virtual void St(String text) {
+		}
+
+		public virtual void m(String text) {
+		}
+
+		public virtual void f(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
+		}
+	}
+}

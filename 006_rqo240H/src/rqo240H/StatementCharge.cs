@@ -1,0 +1,442 @@
+using System;
+
+namespace rqo240H {
+	/// The base class for stored procedures accessing statement charge data.
+	internal class lqT : lSy {
+		#region Request building functions
+
+		/// <returns>A string of metadata.</returns>
+		protected internal virtual string GetInputParams() 
+		{
+			// Each input named here is read by name in SetFields. A renamed entry must be renamed
+			// in both places.
+			string metadata = @"<input name=referencenumber             desc='The transaction reference number.'/><input name=customername                desc='The name of the customer on the statement charge.'/><input name=customerid                  desc='The id of the customer on the statement charge.'/><input name=date                        desc='The date of the transaction.'/><input name=itemname                    desc='The item name.'/><input name=itemid                      desc='The item identifier.'/><input name=quantity                    desc='Quantity in stock for this inventory item.'/><input name=unitofmeasure               desc='Unit of measure describing the Quantity.'/><input name=rate                        desc='The unit rate charged for this item.'/><input name=amount                      desc='Total amount for this item.'/><input name=description                 desc='A textual description for the statement charge.'/><input name=accountsreceivable          desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><input name=accountsreceivableid        desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><input name=class                       desc='A reference to the class of transaction.'/><input name=classid                     desc='A reference to the class of transaction.'/><input name=billeddate                  desc='Date when the customer was billed.'/><input name=duedate                     desc='Date when the payment is due.'/>";
+			return metadata;
+		}
+			/// Sets the request fields from the stored procedure parameters.
+			/// <param name="Arguments"> Parameters for the stored procedure.</param>
+			/// <param name="rq"> Used for building the request.</param>
+		protected internal void V(llT Arguments, GGW rq) {
+
+			// An argument that is absent (null) leaves its request field untouched. An empty
+			// string is still passed on.
+			try {
+				if(Arguments.Wo("referencenumber") != null) {
+					rq.RD(Arguments.Wo("referencenumber"));
+				}
+
+				if(Arguments.Wo("customername") != null) {
+					rq.u(Arguments.Wo("customername"));
+				}
+
+				if(Arguments.Wo("customerid") != null) {
+					rq.l(Arguments.Wo("customerid"));
+				}
+
+				if(Arguments.Wo("date") != null) {
+					rq.RV(lSy.y(Arguments.Wo("date")));
+				}
+
+				if(Arguments.Wo("itemname") != null) {
+					rq.RK(Arguments.Wo("itemname"));
+				}
+
+				if(Arguments.Wo("itemid") != null) {
+					rq.y(Arguments.Wo("itemid"));
+				}
+
+				if(Arguments.Wo("quantity") != null) {
+					// Quantity and rate are converted with 5 as the second argument of cT, and
+					// amount with 2.
+					rq.RG(lSy.cT(Arguments.Wo("quantity"), 5));
+				}
+
+				if(Arguments.Wo("customerid") != null) {
+					rq.l(Arguments.Wo("customerid"));
+				}
+
+				if(Arguments.Wo("unitofmeasure") != null) {
+					// Unit of measure is set through the generic Sk setter as a "name=value" pair.
+					rq.Sk("UnitOfMeasure=" + Arguments.Wo("unitofmeasure"));
+				}
+
+				if(Arguments.Wo("rate") != null) {
+					rq.Rs(lSy.cT(Arguments.Wo("rate"), 5));
+				}
+
+				if(Arguments.Wo("amount") != null) {
+					rq.K(lSy.cT(Arguments.Wo("amount"), 2));
+				}
+
+				if(Arguments.Wo("description") != null) {
+					rq.b(Arguments.Wo("description"));
+				}
+
+				if(Arguments.Wo("accountsreceivable") != null) {
+					rq.s(Arguments.Wo("accountsreceivable"));
+				}
+
+				if(Arguments.Wo("accountsreceivableid") != null) {
+					rq.G(Arguments.Wo("accountsreceivableid"));
+				}
+
+				if(Arguments.Wo("class") != null) {
+					rq.p(Arguments.Wo("class"));
+				}
+
+				if(Arguments.Wo("classid") != null) {
+					rq.V(Arguments.Wo("classid"));
+				}
+
+				if(Arguments.Wo("billeddate") != null) {
+					rq.D(Arguments.Wo("billeddate"));
+				}
+
+				if(Arguments.Wo("duedate") != null) {
+					rq.x(Arguments.Wo("duedate"));
+				}
+			}
+			catch(Exception ex) {
+				// Any failure while copying fields is rethrown wrapped in iG, so callers see one
+				// exception type.
+				throw new iG(ex);
+			}
+		}
+
+		
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> Used for building the request.</param>
+		protected internal void b(llT Arguments, GGW rq) {
+			int count = Arguments.Wa("customfield_name");
+			
+			bool AddOrUp = false;
+			
+			// Only TxnID, EditSequence and DataExtRet are asked back. The transaction id taken
+			// next feeds the custom-field requests.
+			rq.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
+			string TxnID = rq.WT();
+			// When custom field names are supplied, one request keyed by the transaction id is
+			// sent before the fields are staged. A second request is sent after the loop only if
+			// at least one non-empty name was staged.
+			if(count > 0) {
+				i(Arguments, rq, TxnID);
+			}
+			
+			for(int i = 0;i < count;i++) {
+				string DataExtName = Arguments.ag("customfield_name", i);
+
+				// Entries with an empty name are skipped. Their values are ignored even if
+				// present.
+				if(!Ro.bo(DataExtName)) {
+					string DataExtValue = Arguments.ag("customfield_value", i);
+					// A missing value becomes an empty string, so the named field is still
+					// written.
+					DataExtValue = DataExtValue == null ? "" : DataExtValue;
+					rq.l(DataExtName, DataExtValue);
+					AddOrUp = true;
+				}
+			}
+			
+			if(AddOrUp) {
+				i(Arguments, rq, TxnID);
+			}
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq">The request holding the response.</param>
+		protected internal void p(llT Arguments, GGW rq) {
+			// An empty selection list means every field is written.
+			this.GetFields(Arguments, rq, new lTq<string>());
+		}
+
+		/// Retrieves a set of user specified fields from the response.
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq">The request holding the response.</param>
+		/// <param name="fieldsToRetrieve">A list of desired fields.</param>
+		protected internal void GetFields(llT Arguments, GGW rq, lTq<string> fieldsToRetrieve) {
+			this.GetFields(Arguments, rq, "", fieldsToRetrieve);
+		}
+		
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq">The request holding the response.</param>
+		/// <param name="nextRequest">The value returned as the next rows request.</param>
+		/// <param name="fieldsToRetrieve">A list of desired fields.</param>
+		protected internal void GetFields(llT Arguments, GGW rq, string nextRequest, lTq<string> fieldsToRetrieve) {
+			try {
+				WriteFields(Arguments, rq, fieldsToRetrieve);
+
+				// If there are more outputs to be returned from another request, send AdditionalRequests
+				Arguments.aZ("rows@next", nextRequest);
+				Arguments.SY();
+
+			}
+			catch(Exception ex) {
+				throw new iG(ex);
+			}
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rs"> The request holding the response.</param>
+		/// <param name="fieldsToRetrieve">A list of selected fields to retrieve.</param>
+		protected internal void WriteFields(llT Arguments, GGW rs, lTq<string> fieldsToRetrieve) {
+			int fieldCount = fieldsToRetrieve.i();
+
+			b(Arguments, null, rs.HX());
+					bool fieldOption;
+						// With an empty list every output is written. With a non-empty list only
+						// the fields the list names are written. The same rule repeats for each
+						// field below.
+						fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnID");
+						if(!fieldOption) {
+				Arguments.aZ("id", rs.WT());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnNumber");
+						if(!fieldOption) {
+				Arguments.aZ("txnnumber", rs.Sk("TransactionNumber"));
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("RefNumber");
+						if(!fieldOption) {
+				Arguments.aZ("referencenumber", rs.WV());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("CustomerRef");
+						if(!fieldOption) {
+				Arguments.aZ("customerid", rs.y());
+				Arguments.aZ("customername", rs.x());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnDate");
+						if(!fieldOption) {
+				Arguments.aZ("date", rs.Wi());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ItemRef");
+						if(!fieldOption) {
+				Arguments.aZ("itemid", rs.M());
+				Arguments.aZ("itemname", rs.K());
+				}
+
+			// With a selection list present, quantity is also left out when its response value
+			// fails the Ro.bo check. Rate, amount and balance follow the same rule.
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Quantity") || Ro.bo(rs.WG()));
+						if(!fieldOption) {
+				Arguments.aZ("quantity", rs.WG());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("UnitOfMeasure");
+						if(!fieldOption) {
+				Arguments.aZ("unitofmeasure", rs.Sk("UnitOfMeasure"));
+				}
+
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Rate") || Ro.bo(rs.Wu()));
+						if(!fieldOption) {
+				Arguments.aZ("rate", rs.Wu());
+				}
+
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Amount") || Ro.bo(rs.l()));
+						if(!fieldOption) {
+				Arguments.aZ("amount", rs.l());
+				}
+
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("BalanceRemaining") || Ro.bo(rs.T()));
+						if(!fieldOption) {
+				Arguments.aZ("balance", rs.T());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("Desc");
+						if(!fieldOption) {
+				Arguments.aZ("description", rs.e());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ARAccountRef");
+						if(!fieldOption) {
+				Arguments.aZ("accountsreceivableid", rs.G());
+				Arguments.aZ("accountsreceivable", rs.u());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ClassRef");
+						if(!fieldOption) {
+				Arguments.aZ("classid", rs.i());
+				Arguments.aZ("class", rs.h());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("BilledDate");
+						if(!fieldOption) {
+				Arguments.aZ("billeddate", rs.V());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("DueDate");
+						if(!fieldOption) {
+				Arguments.aZ("duedate", rs.D());
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("IsPaid");
+						if(!fieldOption) {
+				// Concatenating the bool with "" turns it into its text form, "True" or "False".
+				Arguments.aZ("ispaid", rs.F() + "");
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("EditSequence");
+						if(!fieldOption) {
+				Arguments.aZ("editsequence", rs.Sk("EditSequence"));
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeCreated");
+						if(!fieldOption) {
+				Arguments.aZ("timecreated", rs.Sk("TimeCreated"));
+				}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeModified");
+						if(!fieldOption) {
+				Arguments.aZ("timemodified", rs.Sk("TimeModified"));
+				}
+
+			
+			// Custom field values from the response are written after the fixed fields.
+			this.F(Arguments, rs.HX());
+		}
+
+		#endregion
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> The request to send.</param>
+		protected internal void SendRequest(llT Arguments, GGW rq) {
+			// Each send helper first prepares the request for its own kind of call and then hands
+			// it to lay.Ij: Wh for the add, Rp with a transaction id for the get (i), Wy for the delete (l)
+			// and Wx for the update (M).
+			rq.Wh();
+			lay.Ij(rq, Arguments, null);
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> The request to send.</param>
+		/// <param name="txnId"> The transaction identifier.</param>
+		protected internal void i(llT Arguments, GGW rq, string txnId) {
+			rq.Rp(txnId);
+			lay.Ij(rq, Arguments, null);
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> The request to send.</param>
+		protected internal void l(llT Arguments, GGW rq) {
+			rq.Wy();
+			lay.Ij(rq, Arguments, null);
+		}
+				 
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> The request to send.</param>
+		protected internal void M(llT Arguments, GGW rq) {
+			rq.Wx();
+			lay.Ij(rq, Arguments, null);
+		}
+
+		/// <summary>
+		/// Output names here must match the keys written in WriteFields. The list ends with the
+		/// shared outputs from lSy.djs.
+		/// </summary>
+		public static string OutputParams = "<output name=id                          desc='The unique identifier for this statement charge.'/><output name=txnnumber                   desc='The transaction number.'/><output name=referencenumber             desc='The transaction reference number.'/><output name=customername                desc='The name of the customer on the statement charge.'/><output name=customerid                  desc='The id of the customer on the statement charge.'/><output name=date                        desc='The date of the transaction.'/><output name=itemname                    desc='The item name.'/><output name=itemid                      desc='The item identifier.'/><output name=quantity                    desc='Quantity in stock for this inventory item.'/><output name=unitofmeasure               desc='Unit of measure describing the Quantity.'/><output name=rate                        desc='The unit rate charged for this item.'/><output name=amount                      desc='Total amount for this item.'/><output name=balance                     desc='The unpaid amount for this statement charge.'/><output name=description                 desc='A textual description for the statement charge.'/><output name=accountsreceivable          desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><output name=accountsreceivableid        desc='A reference to the Accounts Receivable account where the money received from this transaction will go.'/><output name=class                       desc='A reference to the class of transaction.'/><output name=classid                     desc='A reference to the class of transaction.'/><output name=billeddate                  desc='Date when the customer was billed.'/><output name=duedate                     desc='Date when the payment is due.'/><output name=ispaid                      desc='Indicates whether this statement charge has been paid.'/><output name=timecreated                 desc='The time the statement charge was created.'/><output name=timemodified                desc='The time the statement charge was modified.'/>" + lSy.djs;
+	}
+
+
+	/// <summary>Stored procedure that adds statement charges.</summary>
+	internal class StatementChargeAdd : lqT, MM {
+		/// Adds a Statement Charge (Charge) to the QuickBooks Application
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		public void mU(llT Arguments) {
+			// The request is built outside the try block, so a failure while building it is not
+			// wrapped in iG.
+			GGW rq = new GGW(Arguments);
+				try {
+					this.InternalExecute(Arguments, rq);
+				}
+				catch(Exception ex) {
+					throw new iG(ex);
+				}
+			}
+
+				/// Returns a string of metadata that can be optionally appended to the configuration string and used to create data source based resource defaults.
+				/// <returns>A string of metadata.</returns>
+            public string mj() {
+				string metadata = "";return metadata;
+			}
+
+			/// <param name="Arguments"> Parameters for the stored procedure.</param>
+			/// <param name="requestProcessor"> The statement charge request.</param>
+			private void InternalExecute(llT Arguments, GGW requestProcessor) {
+
+				string customerName = Arguments.Wo("customername");
+				string customerId   = Arguments.Wo("customerid");
+				string itemName     = Arguments.Wo("itemname");
+				string itemId       = Arguments.Wo("itemid");
+
+				// Each charge needs either a customer name or id, and either an item name or id.
+				// The check runs before any request field is set.
+				if(!w(customerName) && !w(customerId) ) {
+					throw Goy.F("500", "Customer name or id is missing.", new object[0]);
+				}
+				if( !w(itemName) && !w(itemId)) {
+					throw Goy.F("500", "Item name or id is missing.", new object[0]);
+				}
+				base.V(Arguments, requestProcessor);
+				
+				// Batch mode is flagged before sending, so the aggregate slice below can find its
+				// markers.
+				if(Ro.uN(Arguments.Wo("isBatchRequest"), "true"))
+				{
+					requestProcessor.Sd(1);
+				}					
+				
+				r(Arguments, "ChargeAdd", (string)null);
+				
+				if(Ro.bo(Arguments.Wo("writetofile"))) {
+					try {
+						SendRequest(Arguments, requestProcessor);
+					}
+					catch(Exception ex) {
+						throw new iG(ex);
+					}
+					finally
+					{
+						// The request text is recorded whether the send succeeded or not.
+						r(Arguments, (string)null, requestProcessor.Hq());
+					}
+					b(Arguments, "ChargeAdd", null);
+					// Custom fields are handled after the charge is added, because their requests
+					// need the new transaction id.
+					b(Arguments, requestProcessor);
+					if(Ro.uN(Arguments.Wo("isBatchRequest"), "true"))
+					{
+						// Update Aggregate return value
+						string xml = requestProcessor.Hq();
+						// The slice runs from the first ChargeAddRq element to the closing
+						// QBXMLMsgsRq tag. A missing marker gives -1 from IndexOf.
+						int startIndex = xml.IndexOf("<ChargeAddRq>");
+						int endIndex = xml.IndexOf("</QBXMLMsgsRq>");
+						string parsedAggXml = lVc.i(xml, startIndex, endIndex);
+						Arguments.aZ("QBBatchRequestAggregate", parsedAggXml);
+						Arguments.SY();
+					}
+					else
+					{
+						p(Arguments, requestProcessor);
+					}
+				}
+							else {
+								// When the writetofile check fails, the charge is not sent. Its
+								// full request text is passed to cc instead.
+								requestProcessor.Sk("FullRequest=True");
+								cc(Arguments, requestProcessor.Hq());
+							}
+							
+			}
+
+			/// Used to retrieve the number of additional requests that have been added to the request.
+			/// <returns> An integer representing the number of additional requests.</returns>
+			protected internal override int Hg() {
+				// No follow-up requests are ever added.
+				int addrequest = 0;
+				return addrequest; 
+			}
+		}
+}

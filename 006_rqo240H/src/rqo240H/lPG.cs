@@ -1,0 +1,79 @@
+using System;
+
+namespace rqo240H
+{
+    internal class lPG : lSn, MM
+    {
+        public void mU(llT request)
+        {
+            Goh client = new Goh(request);
+            client.Sk("WarningCodes=500");
+            try
+            {
+                p(request);
+                this.q = request.Wk("stream:Content") != null;
+                bool handled = this.F(client);
+                if (!handled)
+                {
+                    this.Retrieve(this.djt, client);
+                }
+            }
+            catch (Exception ex)
+            {
+                bool isBatch = Ro.uN(this.djt.Wo("isbatchrequest"), "true");
+                if (isBatch)
+                {
+                    lay.Ij(client, request, this.djt.Wo("rawxml"));
+                    djt.aZ("RawXMLResponse", client.HX());
+                    this.djt.SY();
+                }
+                else
+                {
+                    throw new iG(ex);
+                }
+            }
+        }
+
+        public string mj()
+        {
+            string result = "";
+            return result;
+        }
+
+        private void Retrieve(llT request, Goh client)
+        {
+            string id = request.Wo("id");
+            bool hasId = id != null && !id.Equals("");
+            if (!hasId)
+            {
+                throw Goy.F("500", "The id must be specified.");
+            }
+            bool enabled = Ro.uE(request.Wo("includelineitems"), false);
+            if (enabled)
+            {
+                client.Sk("IncludeLineItems=True");
+            }
+            enabled = Ro.uE(request.Wo(""), false);
+            if (enabled)
+            {
+                client.Sk("IncludeLinkedTxns=True");
+            }
+
+            r(request, client.M() + "Query", null);
+            try
+            {
+                this.V(request, client, id);
+            }
+            catch (Exception ex)
+            {
+                throw new iG(ex);
+            }
+            finally
+            {
+                r(request, null, client.Hq());
+            }
+
+            this.G(request, client, false, "Query");
+        }
+    }
+}

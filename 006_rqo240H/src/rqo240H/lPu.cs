@@ -1,0 +1,56 @@
+using System;
+
+namespace rqo240H
+{
+    internal class lPu : lSx, MM
+    {
+        public void mU(llT request)
+        {
+            lSh client = new lSh(request);
+            client.Sk("WarningCodes=500");
+            Retrieve(request, client);
+        }
+
+        public string mj()
+        {
+            string result = "";
+            return result;
+        }
+
+        private void Retrieve(llT request, lSh client)
+        {
+            string id = request.Wo("id");
+            string name = request.Wo("name");
+            bool hasKey = !Ro.bo(id) || !Ro.bo(name);
+            if (!hasKey)
+            {
+                throw Goy.F("500", "Either id or name must be provided.");
+            }
+
+            r(request, "AccountQuery", null);
+            try
+            {
+                bool idMissing = Ro.bo(id);
+                if (!idMissing)
+                {
+                    oF(request, client, id);
+                }
+                else
+                {
+                    oL(request, client, name);
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new iG(ex);
+            }
+            finally
+            {
+                r(request, null, client.Hq());
+            }
+
+            b(request, "AccountQuery", null);
+            this.G(request, client);
+        }
+    }
+}

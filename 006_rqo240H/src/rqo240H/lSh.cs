@@ -1,0 +1,252 @@
+using System;
+
+namespace rqo240H {
+	/// <summary>
+	/// The Account wrapper (entity QbAccount) bound to an operation context, in the form of the other wrappers: GKa
+	/// from the entity becomes Bqa. Getters and setters of the account's fields, add (p), update (u), delete (e), get by
+	/// ID (b) or full name (r), and the lSc members.
+	/// </summary>
+	internal class lSh : lSi, lSc, IDisposable {
+
+		private QbAccount client = null;
+
+		public lSh() {
+			client = new QbAccount(this, this);
+		}
+
+		public lSh(llT settings) : this() {
+			lSy.cU(settings, this);
+		}
+
+		public void Dispose() {
+			if (client != null) {
+				client.Dispose();
+				client = null;
+			}
+		}
+
+		public String C() {
+			return client.GetBankNumber();
+		}
+
+		public void w(String value) {
+			try {
+				client.SetBankNumber(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String J() {
+			return client.GetId();
+		}
+
+		public String w() {
+			return client.GetAccountName();
+		}
+
+		public void V(String value) {
+			try {
+				client.SetAccountName(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String r() {
+			return client.GetAccountNumber();
+		}
+
+		public void Q(String value) {
+			try {
+				client.SetAccountNumber(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String N() {
+			return client.GetDescription();
+		}
+
+		public void M(String value) {
+			try {
+				client.SetDescription(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String i() {
+			return client.GetParentId();
+		}
+
+		public void T(String value) {
+			try {
+				client.SetParentId(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String D() {
+			return client.GetParentName();
+		}
+
+		public void p(String value) {
+			try {
+				client.SetParentName(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Q() {
+			return client.GetBalance();
+		}
+
+		public bool s() {
+			return client.GetIsActive();
+		}
+
+		public void y(bool value) {
+			try {
+				client.SetIsActive(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public Int32 b() {
+			return client.GetAccountType();
+		}
+
+		public void F(Int32 value) {
+			try {
+				client.SetAccountType(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void A(String value) {
+			try {
+				client.SetOpeningBalance(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void J(String value) {
+			try {
+				client.SetOpeningBalanceDate(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void p() {
+			try {
+				client.Zn();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void u() {
+			try {
+				client.ZW();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void e() {
+			try {
+				client.WG();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void b(String id) {
+			try {
+				client.XB(id);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void r(String fullName) {
+			try {
+				client.Xk(fullName);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Sk(String value) {
+			try {
+				return client.Hj(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Hq() {
+			return client.M();
+		}
+
+		public String HX() {
+			return client.K();
+		}
+
+		public void SB(String value) {
+			try {
+				client.Xd(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sd(Int32 value) {
+			try {
+				client.y(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void SP(String value) {
+			try {
+				client.XI(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sv(String value) {
+			try {
+				client.hl(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		// No listener: the component's events end here.
+		public virtual void a(Int32 level, String message) {
+		}
+
+		public virtual void tt(Int32 code, String message) {
+		}
+
+		public virtual void St(String text) {
+		}
+
+		public virtual void m(String text) {
+		}
+
+		public virtual void f(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
+		}
+	}
+}

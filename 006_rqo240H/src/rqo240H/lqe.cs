@@ -1,0 +1,463 @@
+using System;
+
+namespace rqo240H
+{
+        /// <summary>
+        /// This type wraps the request object and exposes its fields and its line-item rows. Each
+        /// setter rethrows GKa as Bqa.
+        /// </summary>
+        internal class lqe : lqn, lSV, WM, IDisposable
+        {
+            public lqe() : this(null) {}
+
+            public lqe(BqP pluginif) : this(pluginif, null) {}
+
+            private Gqi bodvobj = null;
+            private BqP plugin = null; 
+
+            public lqe(BqP pluginif, Object parent)
+			{
+				plugin = pluginif;
+				try {
+               	 	// When no parent is given, the wrapper itself is used as the parent.
+               	 	bodvobj = new Gqi(this, parent == null ? this : parent);
+                	// These calls reset every field to an empty string, and y(0) resets the
+                	// numeric setting. A GKa raised during setup is swallowed, so construction
+                	// never fails on it.
+                	bodvobj.y("");
+                	bodvobj.D("");
+                	bodvobj.A("");
+                	bodvobj.s("");
+                	bodvobj.l("");
+                	bodvobj.Q("");
+                	bodvobj.w("");
+                	bodvobj.hl("");
+                	bodvobj.y(0);
+                	bodvobj.F("");
+                	bodvobj.V("");
+                } catch (GKa) {}
+            }
+
+			public void Dispose()
+			{
+				// Dispose can be called more than once, because the field is set to null after the
+				// first call.
+				if (bodvobj != null)
+				{
+					bodvobj.Dispose();
+					bodvobj = null;
+				}			
+			} 
+
+            public String D()
+			{
+			    String retobj = bodvobj.M();
+			    return retobj;            	
+			}
+
+             public void l(String param)
+            {
+                try {
+                    bodvobj.y(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }        
+            }
+
+            public String M()
+			{
+			    String retobj = bodvobj.b();
+			    return retobj;            	
+			}
+
+             public void G(String param) 
+            {
+                try {
+                    bodvobj.D(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }        
+            }
+
+            public void u(Int32 row)
+            {
+                // The row index must be within the current item count. Otherwise the list indexer
+                // throws.
+                bodvobj.T().RemoveAt(row);
+            }
+
+            public void x()
+            {
+                 bodvobj.T().Clear();
+            }
+
+            public void i()
+            { 
+                // i() appends a blank row, so callers add a row before setting fields on it at
+                // index O() - 1.
+                bodvobj.T().Add(new GqR());
+            }             
+
+            public Int32 O() {
+				Int32 size = bodvobj.T().Count;
+				return size;
+			}
+
+            public String T(Int32 row)
+            {
+                String retobj = ((GqR) bodvobj.T()[row]).A();
+                return retobj;
+            }
+
+            public void M(Int32 row, String param)
+            {
+                try {
+                    ((GqR) bodvobj.T()[row]).gL(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String V(Int32 row)
+            {
+                String retobj = ((GqR) bodvobj.T()[row]).x();
+                return retobj;
+            }
+
+            public void w(Int32 row, String param)
+            {
+                try {
+                    ((GqR) bodvobj.T()[row]).gj(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String i(Int32 row)
+            {
+                String retobj = ((GqR) bodvobj.T()[row]).D();
+                return retobj;
+            }
+
+            public void i(Int32 row, String param)
+            {
+                try {
+                    ((GqR) bodvobj.T()[row]).N(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String h(Int32 row)
+            {
+                String retobj = ((GqR) bodvobj.T()[row]).r();
+                return retobj;
+            }
+
+            public void s(Int32 row, String param)
+            {
+                try {
+                    ((GqR) bodvobj.T()[row]).gP(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String y(Int32 row)
+            {
+                String retobj = ((GqR) bodvobj.T()[row]).s();
+                return retobj;
+            }
+
+            public void p(Int32 row, String param)
+            {
+                try {
+                    ((GqR) bodvobj.T()[row]).gB(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String x(Int32 row)
+            {
+                String retobj = ((GqR) bodvobj.T()[row]).b();
+                return retobj;
+            }
+
+            public void K(Int32 row, String param)
+            {
+                try {
+                    ((GqR) bodvobj.T()[row]).gd(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String e(Int32 row)
+            {
+                String retobj = ((GqR) bodvobj.T()[row]).M();
+                return retobj;
+            }
+
+            public void G(Int32 row, String param)
+            {
+                try {
+                    ((GqR) bodvobj.T()[row]).gv(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }
+            }
+
+            public String T()
+			{
+			    String retobj = bodvobj.h();
+			    return retobj;            	
+			}
+
+             public void D(String param) 
+            {
+                try {
+                    bodvobj.A(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }        
+            }
+
+            public String G()
+			{
+			    String retobj = bodvobj.y();
+			    return retobj;            	
+			}
+
+             public void F(String param) 
+            {
+                try {
+                    bodvobj.s(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }        
+            }
+
+            public String Q()
+			{
+			    String retobj = bodvobj.J();
+			    return retobj;            	
+			}
+
+             public void M(String param) 
+            {
+                try {
+                    bodvobj.l(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }        
+            }
+
+            public String F()
+			{
+			    String retobj = bodvobj.K();
+			    return retobj;            	
+			}
+
+             public void K(String param) 
+            {
+                try {
+                    bodvobj.Q(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }        
+            }
+
+            public String K()
+			{
+			    String retobj = bodvobj.F();
+			    return retobj;            	
+			}
+
+             public void Wl(String param) 
+            {
+                try {
+                    bodvobj.w(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }        
+            }
+
+            public void Sv(String param) 
+            {
+                try {
+                    bodvobj.hl(param);
+                } catch (GKa e) {
+                    throw new Bqa(e);
+                }        
+            }            
+
+			public String Hq() {
+				String retobj = ((GFq) bodvobj).M();
+				return retobj;
+			}
+
+			public void Sd(Int32 param) {
+				try {
+					bodvobj.y(param);
+				} catch (GKa e) {
+					throw new Bqa(e);
+				}
+			}
+
+			public String HX() {
+				String retobj = ((GFq) bodvobj).K();
+				return retobj;
+			}
+
+			public void SB(String xmlfragment) {
+				try {
+					bodvobj.Xd(xmlfragment);
+				} catch (GKa e) {
+					throw new Bqa(e);
+				}
+			}
+
+			public void SP(String xmlfragment) {
+				try {
+					bodvobj.XI(xmlfragment);
+				} catch (GKa e) {
+					throw new Bqa(e);
+				}
+			}
+
+			public String z() {
+				String retobj = bodvobj.i();
+				return retobj;
+			}
+
+			public String aD() {
+				String retobj = bodvobj.G();
+				return retobj;
+			}
+
+			public void WG(String param) {
+				try {
+					bodvobj.F(param);
+				} catch (GKa e) {
+					throw new Bqa(e);
+				}
+			}
+
+			public String aM() {
+				String retobj = bodvobj.N();
+				return retobj;
+			}
+
+			public void Wu(String param) {
+				try {
+					bodvobj.V(param);
+				} catch (GKa e) {
+					throw new Bqa(e);
+				}
+			}
+
+			public void ax()
+			{
+				try
+				{ 
+					bodvobj.Zn();
+				}
+				catch (GKa e)
+				{
+					throw new Bqa(e);
+				}
+			}
+	
+			public String Sk(String inParam)
+			{
+				try
+				{
+					return bodvobj.Hj(inParam);
+				}
+				catch (GKa e)
+				{
+					throw new Bqa(e);
+				}
+			} 
+	
+			public void ai()
+			{
+				try
+				{
+					bodvobj.WG();
+				}
+				catch (GKa e)
+				{
+					throw new Bqa(e);
+				}
+			} 
+
+			public void WT(String field)
+			{
+				try
+				{
+					bodvobj.XB(field);
+				}
+				catch (GKa e)
+				{
+					throw new Bqa(e);
+				}
+			} 
+
+			public virtual void a(Int32 handle, String omnivalidationxmlfaultdetail)
+			{
+				// The callbacks in this block do nothing when no plugin was supplied.
+				if (plugin!=null)
+				{
+					plugin.SB(handle, omnivalidationxmlfaultdetail);
+				}
+			} 
+
+			public virtual void f(byte[] handle, String filecallbackurladdress, String ftppath, String fileNameInArchive, bool[] isReplace)
+			{
+				if (plugin!=null)
+				{
+					plugin.Lt(handle, filecallbackurladdress, ftppath, fileNameInArchive, isReplace);
+				}
+			} 
+
+			public virtual void m(String url)
+			{
+				if (plugin!=null)
+				{
+					plugin.Uta(url);
+				}
+			} 
+			
+			public virtual void St(String url)
+			{
+				if (plugin!=null)
+				{
+					plugin.Uto(url);
+				}
+			} 
+
+			public virtual void tt(Int32 handle, String securitytoken)
+			{
+				if (plugin!=null)
+				{
+					plugin.SP(handle, securitytoken);
+				}
+			} 
+			
+        }      
+
+        internal class lqD : lqe, lSc
+        {
+            public lqD() : base() {}
+
+            /// <summary>
+            /// This constructor passes the new instance to lSy.cU together with the handle map.
+            /// </summary>
+            public lqD(llT handlemap) : base()
+            {
+                lSy.cU(handlemap,this);
+            }
+        }
+}

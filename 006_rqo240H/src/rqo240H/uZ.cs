@@ -1,0 +1,11 @@
+namespace rqo240H {
+	/// <summary>
+	/// A handler Tul calls while it walks a document (Tul.l(handler)): a at each element's start (the element's
+	/// attributes are then readable on the Tul), m at its end.
+	/// </summary>
+	internal interface uZ {
+		void a(string uri, string localName, string qualifiedName, bool empty);
+
+		void m(string uri, string localName, string qualifiedName, bool empty);
+	}
+}

@@ -1,0 +1,836 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using Org.BouncyCastle.Asn1;
+using Org.BouncyCastle.Asn1.Pkcs;
+using Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Crypto.Parameters;
+using Org.BouncyCastle.Pkcs;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.X509;
+
+namespace App.Networking
+{
+	/// <summary>
+	/// The certificate and key helpers of the certificate stores, Certificate and CertificateManager:
+	/// PEM and DER, names, times, algorithm names, extensions, key usage, and building certificates
+	/// (on BouncyCastle). The key-file parsers of the private-key formats are not written: they throw
+	/// the library's "Not implemented." error (702).
+	/// </summary>
+	internal sealed class KeyUtils
+	{
+		/// <summary>The certificate export form (1: the alternative form Certificate checks for).</summary>
+		internal static int ExportFormat;
+
+		/// <summary>The key format setting of CertificateManager ("KeyFormat").</summary>
+		internal static int abd;
+
+		/// <summary>A PEM block. Groups: 3 the label, 5 the key type ("RSA PRIVATE", "PUBLIC"…), 7 the key kind (PRIVATE/PUBLIC), 8 the headers, 9 the body.</summary>
+		internal static AlgorithmNamePattern aba = new AlgorithmNamePattern(@"-----BEGIN (()((?:(?=()((?:[A-Z0-9]+ )?()(PRIVATE|PUBLIC)) KEY-----))?[A-Z0-9 ]+?))-----[ \t]*\r?\n((?:[A-Za-z-]+:[^\r\n]*\r?\n)*)\s*([A-Za-z0-9+/=\s]*?)-----END [A-Z0-9 ]+-----");
+
+		/// <summary>An SSH public key line ("ssh-rsa AAAA… comment"); group 6 the base64 key.</summary>
+		internal static AlgorithmNamePattern abb = new AlgorithmNamePattern(@"((((ssh|ecdsa)-[A-Za-z0-9@.-]+)|(sk-[A-Za-z0-9@.-]+))\s+)([A-Za-z0-9+/=]+)");
+
+		private static readonly string[][] SignatureNames =
+		{
+			new[] { "1.2.840.113549.1.1.4", "md5", "md5WithRSAEncryption" },
+			new[] { "1.2.840.113549.1.1.5", "sha1", "sha1WithRSAEncryption" },
+			new[] { "1.2.840.113549.1.1.14", "sha224", "sha224WithRSAEncryption" },
+			new[] { "1.2.840.113549.1.1.11", "sha256", "sha256WithRSAEncryption" },
+			new[] { "1.2.840.113549.1.1.12", "sha384", "sha384WithRSAEncryption" },
+			new[] { "1.2.840.113549.1.1.13", "sha512", "sha512WithRSAEncryption" },
+		};
+
+		private static readonly string[][] KeyAlgorithmNames =
+		{
+			new[] { "1.2.840.113549.1.1.1", "RSA_RSA" },
+			new[] { "1.2.840.10040.4.1", "X957_DSA" },
+			new[] { "1.2.840.10045.2.1", "IdEcPublicKey" },
+			new[] { "1.3.101.112", "EdDSA" },
+			new[] { "1.3.101.113", "EdDSA" },
+		};
+
+		private static readonly string[] KeyUsageNames =
+		{
+			"digitalSignature", "nonRepudiation", "keyEncipherment", "dataEncipherment",
+			"keyAgreement", "keyCertSign", "cRLSign", "encipherOnly", "decipherOnly"
+		};
+
+		/// <summary>The digest of data as lowercase hex.</summary>
+		internal static string Hash(string algorithm, byte[] data)
+		{
+			HashAlgorithm hash = CryptoProviderBase.GetProvider().CreateHashAlgorithm(algorithm);
+			StringBuilder hex = new StringBuilder();
+			foreach (byte b in hash.ComputeHash(data)) hex.Append(b.ToString("x2"));
+			return hex.ToString();
+		}
+
+		internal static byte[] ReadFile(string path) { return File.ReadAllBytes(path); }
+
+		internal static byte[] CopyBytes(byte[] data) { return data == null ? null : (byte[])data.Clone(); }
+
+		internal static bool Q(byte[] a, byte[] b) { return ByteBuffer2.ContentEquals(a, b); }
+
+		internal static bool AreDifferent(byte[] a, byte[] b) { return !Q(a, b); }
+
+		/// <summary>The DER of a PEM block's body (base64), or the data itself when it is DER already.</summary>
+		internal static byte[] g(byte[] data)
+		{
+			string text = ByteUtil.Jr(data).Trim();
+			if (data.Length > 0 && data[0] == 0x30) return data;
+			RegexReplacer block = aba.P(text);
+			if (block.IsAtEnd()) text = block.GetGroupValue(9);
+			return Convert.FromBase64String(text.Replace("\r", "").Replace("\n", "").Replace(" ", ""));
+		}
+
+		/// <summary>The DER of a public key given as PEM or DER.</summary>
+		internal static byte[] b(byte[] data) { return g(data); }
+
+		private static X509Name ToName(Asn1Value names)
+		{
+			return X509Name.GetInstance(Asn1Object.FromByteArray(names.GetValueBytes()));
+		}
+
+		private static string FormatName(X509Name name, bool reverse, System.Collections.Generic.IDictionary<DerObjectIdentifier, string> symbols)
+		{
+			System.Collections.Generic.IList<DerObjectIdentifier> oids = name.GetOidList();
+			System.Collections.Generic.IList<string> values = name.GetValueList();
+			StringBuilder text = new StringBuilder();
+			for (int n = 0; n < oids.Count; n++)
+			{
+				int i = reverse ? oids.Count - 1 - n : n;
+				DerObjectIdentifier oid = (DerObjectIdentifier)oids[i];
+				string key = symbols != null && symbols.ContainsKey(oid) ? symbols[oid] : oid.Id;
+				if (text.Length > 0) text.Append(", ");
+				text.Append(key).Append('=').Append(values[i]);
+			}
+			return text.ToString();
+		}
+
+		/// <summary>A name as a distinguished-name string, most specific part first ("CN=…, O=…").</summary>
+		internal static string w(Asn1Value names) { return FormatName(ToName(names), true, X509Name.DefaultSymbols); }
+
+		/// <summary>A name in encoding order (the LDAP-style display form).</summary>
+		internal static string N(Asn1Value names, bool symbols) { return FormatName(ToName(names), false, symbols ? X509Name.DefaultSymbols : null); }
+
+		/// <summary>A DER name with its attribute types as OIDs.</summary>
+		internal static string FormatNameOids(byte[] rawName, bool reverse) { return FormatName(X509Name.GetInstance(Asn1Object.FromByteArray(rawName)), reverse, null); }
+
+		/// <summary>A distinguished-name string ("CN=…, O=…", most specific first) as an encoded Name.</summary>
+		internal static Asn1Value ParseName(string dn)
+		{
+			AnyValue names = new AnyValue();
+			names.DecodeComplete(new X509Name(true, dn).GetDerEncoded());
+			return names;
+		}
+
+		/// <summary>A distinguished name for comparison: parts trimmed, no spaces around separators, lower case.</summary>
+		internal static string Normalize(string name)
+		{
+			if (name == null) return "";
+			StringBuilder text = new StringBuilder();
+			foreach (string part in name.Split(','))
+			{
+				if (text.Length > 0) text.Append(',');
+				string[] pair = part.Split(new[] { '=' }, 2);
+				text.Append(pair[0].Trim());
+				if (pair.Length > 1) text.Append('=').Append(pair[1].Trim());
+			}
+			return text.ToString().ToLowerInvariant();
+		}
+
+		/// <summary>Whether a subject filter ("CN=x" or a name part) matches a certificate subject: equal, or contained in it.</summary>
+		internal static bool MatchesDistinguishedName(string filter, string subject)
+		{
+			string a = Normalize(filter);
+			string b = Normalize(subject);
+			return a.Length > 0 && (a.Equals(b) || b.IndexOf(a) >= 0);
+		}
+
+		/// <summary>An ASN.1 time (UTCTime, tag 23, or GeneralizedTime, tag 24) as a UTC date.</summary>
+		internal static DateTime T(string time, int tag)
+		{
+			string format = tag == 24 ? "yyyyMMddHHmmss" : "yyMMddHHmmss";
+			return DateTime.ParseExact(time.TrimEnd('Z'), format, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal);
+		}
+
+		/// <summary>A date as an ASN.1 time: UTCTime before 2050, GeneralizedTime after; the tag chosen goes to tag[0].</summary>
+		internal static string FormatTime(DateTime time, int[] tag)
+		{
+			tag[0] = time.Year < 2050 ? 23 : 24;
+			return time.ToString(tag[0] == 23 ? "yyMMddHHmmss" : "yyyyMMddHHmmss", System.Globalization.CultureInfo.InvariantCulture) + "Z";
+		}
+
+		internal static string SignatureNameToOid(string name)
+		{
+			foreach (string[] entry in SignatureNames)
+			{
+				if (entry[1].Equals(name, StringComparison.OrdinalIgnoreCase) || entry[2].Equals(name, StringComparison.OrdinalIgnoreCase) || entry[0].Equals(name)) return entry[0];
+			}
+			throw new CryptoException(271, "Unsupported signature algorithm: " + name);
+		}
+
+		internal static string SignatureOidToName(string oid)
+		{
+			foreach (string[] entry in SignatureNames)
+			{
+				if (entry[0].Equals(oid)) return entry[2];
+			}
+			return oid;
+		}
+
+		/// <summary>The name of a signature algorithm OID (as CertificateStore2 shows it).</summary>
+		internal static string HA(string oid) { return SignatureOidToName(oid); }
+
+		private static SubjectPublicKeyInfo ToKeyInfo(SubjectPublicKeyInfoAsn1 info)
+		{
+			return SubjectPublicKeyInfo.GetInstance(Asn1Object.FromByteArray(info.GetValueBytes()));
+		}
+
+		/// <summary>The key algorithm OID of a SubjectPublicKeyInfo.</summary>
+		internal static string Hd(SubjectPublicKeyInfoAsn1 info) { return info.Algorithm.Oid.Value; }
+
+		/// <summary>The key algorithm name of a SubjectPublicKeyInfo.</summary>
+		internal static string Hg(SubjectPublicKeyInfoAsn1 info)
+		{
+			foreach (string[] entry in KeyAlgorithmNames)
+			{
+				if (entry[0].Equals(info.Algorithm.Oid.Value)) return entry[1];
+			}
+			return info.Algorithm.Oid.Value;
+		}
+
+		/// <summary>The key size in bits of a SubjectPublicKeyInfo.</summary>
+		internal static int Hb(SubjectPublicKeyInfoAsn1 info)
+		{
+			AsymmetricKeyParameter key = PublicKeyFactory.CreateKey(ToKeyInfo(info));
+			if (key is RsaKeyParameters) return ((RsaKeyParameters)key).Modulus.BitLength;
+			if (key is DsaPublicKeyParameters) return ((DsaPublicKeyParameters)key).Parameters.P.BitLength;
+			if (key is ECPublicKeyParameters) return ((ECPublicKeyParameters)key).Parameters.Curve.FieldSize;
+			return 0;
+		}
+
+		/// <summary>Loads the public key of a SubjectPublicKeyInfo into a KeyStore (RSA, DSA, EC, EdDSA).</summary>
+		internal static void l(KeyStore store, SubjectPublicKeyInfoAsn1 info)
+		{
+			Load(store, PublicKeyFactory.CreateKey(ToKeyInfo(info)));
+		}
+
+		/// <summary>The public key of a SubjectPublicKeyInfo as the library's key object.</summary>
+		internal static IPublicKey Hf(SubjectPublicKeyInfoAsn1 info)
+		{
+			KeyStore store = new KeyStore();
+			l(store, info);
+			return z(store, "").GetPrimaryKey();
+		}
+
+		/// <summary>The key object of a KeyStore (RSA, DSA, EC, EdDSA).</summary>
+		internal static KeyBase z(KeyStore store, string name)
+		{
+			Func<byte[], BigNumber> big = v => v == null ? null : new BigNumber(1, v);
+			if (store.KeyType == 2)
+			{
+				DsaKey dsa = new DsaKey();
+				DSAParameters d = store.DsaParams;
+				dsa.PrimeP = big(d.P);
+				dsa.PrimeQ = big(d.Q);
+				dsa.Generator = big(d.G);
+				dsa.PublicValue = big(d.Y);
+				dsa.PrivateValue = big(d.X);
+				dsa.LoadProvider("");
+				return dsa;
+			}
+			if (store.KeyType == 3)
+			{
+				EcKey ec = new EcKey();
+				ec.CurveId = store.EcParams.CurveId;
+				ec.PublicX = big(store.EcParams.PointX);
+				ec.PublicY = big(store.EcParams.PointY);
+				ec.PrivateScalar = big(store.EcParams.PrivateScalar);
+				ec.LoadProvider("");
+				return ec;
+			}
+			if (store.KeyType == 4)
+			{
+				CurveKeyPair ed = store.EdParams;
+				return new EdDsaKey(ed.CurveId, ed.PublicKey, ed.PrivateSeed, (string)CurveKeyPair.GetOidById(ed.CurveId), "");
+			}
+			if (store.KeyType != 1) throw new CryptoException(280, "Error decoding key.");
+			RsaKey key = new RsaKey();
+			RSAParameters p = store.RsaParams;
+			key.Modulus = big(p.Modulus);
+			key.PublicExponent = big(p.Exponent);
+			key.PrivateExponent = big(p.D);
+			key.PrimeP = big(p.P);
+			key.PrimeQ = big(p.Q);
+			key.ExponentP = big(p.DP);
+			key.ExponentQ = big(p.DQ);
+			key.Coefficient = big(p.InverseQ);
+			key.LoadProvider("");
+			return key;
+		}
+
+		/// <summary>The extensions of a certificate as CertificateEntry (OID, value, critical).</summary>
+		internal static DataBuffer Hi(ExtensionList list)
+		{
+			DataBuffer entries = new DataBuffer();
+			X509Extensions extensions = X509Extensions.GetInstance(Asn1Object.FromByteArray(list.GetValueBytes()));
+			foreach (DerObjectIdentifier oid in extensions.ExtensionOids)
+			{
+				X509Extension extension = extensions.GetExtension(oid);
+				entries.Add(new CertificateEntry(oid.Id, extension.Value.GetOctets(), extension.IsCritical));
+			}
+			return entries;
+		}
+
+		/// <summary>The extensions asked for in a certification request's extensionRequest attribute.</summary>
+		internal static SetValue ToExtensionSet(AttributeList attributes)
+		{
+			ExtensionList extensions = new ExtensionList();
+			for (int i = 0; i < attributes.ChildCount(); i++)
+			{
+				AttributePkcs attribute = AttributePkcs.GetInstance(Asn1Object.FromByteArray(attributes.GetChild(i).GetValueBytes()));
+				if (attribute.AttrType.Equals(PkcsObjectIdentifiers.Pkcs9AtExtensionRequest) && attribute.AttrValues.Count > 0)
+				{
+					extensions.DecodeComplete(attribute.AttrValues[0].GetDerEncoded());
+				}
+			}
+			return extensions;
+		}
+
+		/// <summary>The key usage bits of a key usage extension value.</summary>
+		internal static int wT(byte[] extension)
+		{
+			if (extension == null || extension.Length == 0) return 0;
+			return KeyUsage.GetInstance(Asn1Object.FromByteArray(extension)).IntValue;
+		}
+
+		/// <summary>Key usage bits as names ("digitalSignature, keyCertSign").</summary>
+		internal static string ww(int usage)
+		{
+			StringBuilder text = new StringBuilder();
+			int[] bits = { KeyUsage.DigitalSignature, KeyUsage.NonRepudiation, KeyUsage.KeyEncipherment, KeyUsage.DataEncipherment, KeyUsage.KeyAgreement, KeyUsage.KeyCertSign, KeyUsage.CrlSign, KeyUsage.EncipherOnly, KeyUsage.DecipherOnly };
+			for (int i = 0; i < bits.Length; i++)
+			{
+				if ((usage & bits[i]) == 0) continue;
+				if (text.Length > 0) text.Append(", ");
+				text.Append(KeyUsageNames[i]);
+			}
+			return text.ToString();
+		}
+
+		/// <summary>Key usage names (comma separated) as key usage bits.</summary>
+		internal static int ParseKeyUsage(string usage)
+		{
+			int[] bits = { KeyUsage.DigitalSignature, KeyUsage.NonRepudiation, KeyUsage.KeyEncipherment, KeyUsage.DataEncipherment, KeyUsage.KeyAgreement, KeyUsage.KeyCertSign, KeyUsage.CrlSign, KeyUsage.EncipherOnly, KeyUsage.DecipherOnly };
+			int result = 0;
+			foreach (string part in usage.Split(','))
+			{
+				int i = Array.FindIndex(KeyUsageNames, name => name.Equals(part.Trim(), StringComparison.OrdinalIgnoreCase));
+				if (i >= 0) result |= bits[i];
+			}
+			return result;
+		}
+
+		/// <summary>An extended key usage value from OIDs (comma separated).</summary>
+		internal static byte[] EncodeExtendedKeyUsage(string usages)
+		{
+			Asn1EncodableVector oids = new Asn1EncodableVector();
+			foreach (string part in usages.Split(','))
+			{
+				if (part.Trim().Length > 0) oids.Add(new DerObjectIdentifier(part.Trim()));
+			}
+			return new DerSequence(oids).GetDerEncoded();
+		}
+
+		/// <summary>The OIDs of an extended key usage value, comma separated.</summary>
+		internal static string Hl(byte[] extension)
+		{
+			if (extension == null || extension.Length == 0) return "";
+			StringBuilder text = new StringBuilder();
+			foreach (Asn1Encodable oid in Asn1Sequence.GetInstance(Asn1Object.FromByteArray(extension)))
+			{
+				if (text.Length > 0) text.Append(',');
+				text.Append(((DerObjectIdentifier)oid).Id);
+			}
+			return text.ToString();
+		}
+
+		/// <summary>Subject alternative names ("DNS:a.example, IP:127.0.0.1, EMAIL:x@y", or bare DNS names) as GeneralNames.</summary>
+		internal static GeneralNameList ParseSubjectAltNames(string names)
+		{
+			Asn1EncodableVector list = new Asn1EncodableVector();
+			foreach (string part in names.Split(','))
+			{
+				string item = part.Trim();
+				if (item.Length == 0) continue;
+				int colon = item.IndexOf(':');
+				string kind = colon > 0 ? item.Substring(0, colon).ToUpperInvariant() : "DNS";
+				string value = colon > 0 ? item.Substring(colon + 1) : item;
+				int tag = kind == "IP" ? GeneralName.IPAddress : kind == "EMAIL" ? GeneralName.Rfc822Name : kind == "URI" ? GeneralName.UniformResourceIdentifier : GeneralName.DnsName;
+				list.Add(new GeneralName(tag, value));
+			}
+			GeneralNameList result = new GeneralNameList();
+			result.DecodeComplete(new DerSequence(list).GetDerEncoded());
+			return result;
+		}
+
+		/// <summary>A subject alternative name value as text (the form ParseSubjectAltNames reads).</summary>
+		internal static string FormatSubjectAltNames(byte[] extension)
+		{
+			StringBuilder text = new StringBuilder();
+			foreach (GeneralName name in GeneralNames.GetInstance(Asn1Object.FromByteArray(extension)).GetNames())
+			{
+				if (text.Length > 0) text.Append(", ");
+				switch (name.TagNo)
+				{
+					case GeneralName.IPAddress:
+						text.Append("IP:").Append(new System.Net.IPAddress(Asn1OctetString.GetInstance(name.Name).GetOctets()));
+						break;
+					case GeneralName.Rfc822Name:
+						text.Append("EMAIL:").Append(name.Name);
+						break;
+					case GeneralName.UniformResourceIdentifier:
+						text.Append("URI:").Append(name.Name);
+						break;
+					default:
+						text.Append("DNS:").Append(name.Name);
+						break;
+				}
+			}
+			return text.ToString();
+		}
+
+		/// <summary>The certificate (or, with privateKey, its private key) as PEM text.</summary>
+		internal static string ExportToPem(Certificate certificate, bool privateKey)
+		{
+			if (privateKey) return certificate.GetKeyText();
+			return ByteUtil.ToAsciiString(ByteUtil.ToPem(certificate.GetCertificateBytes(), "CERTIFICATE"));
+		}
+
+		/// <summary>Every PEM certificate of the text, as Certificate objects, into result.</summary>
+		internal static void ParseCertificates(Certificate owner, string pem, DataBuffer result)
+		{
+			RegexReplacer blocks = aba.P(pem);
+			if (!blocks.IsAtEnd()) return;
+			do
+			{
+				if (ByteUtil.Js(blocks.GetGroupValue(3), "CERTIFICATE"))
+				{
+					result.Add(new Certificate(g(ByteUtil.JP(blocks.GetGroupValue(0)))));
+				}
+			} while (blocks.MoveNext());
+		}
+
+		/// <summary>The store type as text (for the log).</summary>
+		internal static string wO(int storeType) { return storeType.ToString(); }
+
+		/// <summary>
+		/// Builds a certificate for subject with a new RSA key of keySize bits, signed by the issuer's
+		/// key or (no issuer) by its own, and returns it with its key as PKCS#12 protected by
+		/// password. serial is the serial number; the extensions (CertificateEntry: OID, DER value,
+		/// critical) are added; the validity runs one year from now.
+		/// </summary>
+		internal static byte[] BuildCertificate(string subject, int serial, string password, int keyAlgorithm, int keySize, Certificate issuer, CertificateInfo2 info, DataBuffer extensions, int capi, string friendlyName, string options)
+		{
+			RsaKeyPairGenerator generator = new RsaKeyPairGenerator();
+			generator.Init(new KeyGenerationParameters(new SecureRandom(), keySize > 0 ? keySize : 2048));
+			AsymmetricCipherKeyPair pair = generator.GenerateKeyPair();
+			X509Name subjectName = new X509Name(true, subject);
+			X509Name issuerName = subjectName;
+			AsymmetricKeyParameter signingKey = pair.Private;
+			if (issuer != null)
+			{
+				Org.BouncyCastle.X509.X509Certificate issuerCertificate = new X509CertificateParser().ReadCertificate(issuer.GetCertificateBytes());
+				issuerName = issuerCertificate.SubjectDN;
+				signingKey = PrivateKeyFactory.CreateKey(g(ByteUtil.JP(issuer.GetKeyText())));
+			}
+			X509V3CertificateGenerator certificate = new X509V3CertificateGenerator();
+			certificate.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.ValueOf(serial > 0 ? serial : 1));
+			certificate.SetIssuerDN(issuerName);
+			certificate.SetSubjectDN(subjectName);
+			certificate.SetNotBefore(DateTime.UtcNow.AddMinutes(-5));
+			certificate.SetNotAfter(DateTime.UtcNow.AddYears(1));
+			certificate.SetPublicKey(pair.Public);
+			if (extensions != null)
+			{
+				for (int i = 0; i < extensions.Q(); i++)
+				{
+					CertificateEntry extension = (CertificateEntry)extensions.m(i);
+					certificate.AddExtension(extension.GetDotNetName(), extension.IsProtected(), extension.GetData());
+				}
+			}
+			Org.BouncyCastle.X509.X509Certificate built = certificate.Generate(new Asn1SignatureFactory("SHA256WITHRSA", signingKey));
+			Pkcs12Store store = new Pkcs12StoreBuilder().Build();
+			string alias = string.IsNullOrEmpty(friendlyName) ? subject : friendlyName;
+			store.SetKeyEntry(alias, new AsymmetricKeyEntry(pair.Private), new[] { new X509CertificateEntry(built) });
+			MemoryStream output = new MemoryStream();
+			store.Save(output, (password ?? "").ToCharArray(), new SecureRandom());
+			return output.ToArray();
+		}
+
+		/// <summary>A self-signed certificate (subject, serial, valid from now for days) for the key pair of a KeyStore.</summary>
+		internal static CertificateAsn1 n(KeyStore store, string subject, int serial, int validFromDays, int days, object issuer, object issuerKey, string hash)
+		{
+			AsymmetricKeyParameter publicKey;
+			AsymmetricKeyParameter privateKey = ToPrivateKey(store, out publicKey);
+			string algorithm = store.KeyType == 4 ? (store.EdParams.CurveId == 3 ? "Ed25519" : "Ed448") : hash.ToUpperInvariant() + (store.KeyType == 1 ? "WITHRSA" : store.KeyType == 2 ? "WITHDSA" : "WITHECDSA");
+			X509V3CertificateGenerator certificate = new X509V3CertificateGenerator();
+			X509Name name = new X509Name(true, subject);
+			certificate.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.ValueOf(serial));
+			certificate.SetIssuerDN(name);
+			certificate.SetSubjectDN(name);
+			certificate.SetNotBefore(DateTime.UtcNow.AddDays(validFromDays));
+			certificate.SetNotAfter(DateTime.UtcNow.AddDays(validFromDays + days));
+			certificate.SetPublicKey(publicKey);
+			CertificateAsn1 result = new CertificateAsn1();
+			result.DecodeComplete(certificate.Generate(new Asn1SignatureFactory(algorithm, privateKey)).GetEncoded());
+			return result;
+		}
+
+		/// <summary>The private and public key of a KeyStore as BouncyCastle keys.</summary>
+		private static AsymmetricKeyParameter ToPrivateKey(KeyStore store, out AsymmetricKeyParameter publicKey)
+		{
+			Func<byte[], Org.BouncyCastle.Math.BigInteger> big = v => new Org.BouncyCastle.Math.BigInteger(1, v);
+			switch (store.KeyType)
+			{
+				case 1:
+				{
+					RSAParameters p = store.ExportRsaPrivateParameters();
+					publicKey = new RsaKeyParameters(false, big(p.Modulus), big(p.Exponent));
+					return new RsaPrivateCrtKeyParameters(big(p.Modulus), big(p.Exponent), big(p.D), big(p.P), big(p.Q), big(p.DP), big(p.DQ), big(p.InverseQ));
+				}
+				case 2:
+				{
+					DSAParameters p = store.ExportDsaPrivateParameters();
+					DsaParameters parameters = new DsaParameters(big(p.P), big(p.Q), big(p.G));
+					publicKey = new DsaPublicKeyParameters(big(p.Y), parameters);
+					return new DsaPrivateKeyParameters(big(p.X), parameters);
+				}
+				case 3:
+				{
+					CurveKeyPair p = store.ExportEcdsaPrivateParameters();
+					DerObjectIdentifier oid = new DerObjectIdentifier((string)CurveKeyPair.GetOidById(p.CurveId));
+					ECNamedDomainParameters domain = new ECNamedDomainParameters(oid, Org.BouncyCastle.Asn1.X9.ECNamedCurveTable.GetByOid(oid));
+					publicKey = new ECPublicKeyParameters(domain.Curve.CreatePoint(big(p.PointX), big(p.PointY)), domain);
+					return new ECPrivateKeyParameters(big(p.PrivateScalar), domain);
+				}
+				case 4:
+				{
+					CurveKeyPair p = store.ExportEdDsaPrivateParameters();
+					if (p.CurveId == 3)
+					{
+						Ed25519PrivateKeyParameters ed = new Ed25519PrivateKeyParameters(p.PrivateSeed, 0);
+						publicKey = ed.GeneratePublicKey();
+						return ed;
+					}
+					Ed448PrivateKeyParameters ed448 = new Ed448PrivateKeyParameters(p.PrivateSeed, 0);
+					publicKey = ed448.GeneratePublicKey();
+					return ed448;
+				}
+				default:
+					throw new CryptoException(280, "Error decoding key.");
+			}
+		}
+
+		/// <summary>Whether the certificate's signature verifies with the issuer certificate's public key.</summary>
+		internal static bool O(CertificateAsn1 certificate, Certificate issuer)
+		{
+			try
+			{
+				Org.BouncyCastle.X509.X509Certificate subject = new X509CertificateParser().ReadCertificate(certificate.GetValueBytes());
+				subject.Verify(new X509CertificateParser().ReadCertificate(issuer.GetCertificateBytes()).GetPublicKey());
+				return true;
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
+		private static void Load(KeyStore store, AsymmetricKeyParameter key)
+		{
+			if (key is RsaPrivateCrtKeyParameters)
+			{
+				RsaPrivateCrtKeyParameters rsa = (RsaPrivateCrtKeyParameters)key;
+				store.KeyType = 1;
+				store.RsaParams.Modulus = rsa.Modulus.ToByteArrayUnsigned();
+				store.RsaParams.Exponent = rsa.PublicExponent.ToByteArrayUnsigned();
+				store.RsaParams.D = rsa.Exponent.ToByteArrayUnsigned();
+				store.RsaParams.P = rsa.P.ToByteArrayUnsigned();
+				store.RsaParams.Q = rsa.Q.ToByteArrayUnsigned();
+				store.RsaParams.DP = rsa.DP.ToByteArrayUnsigned();
+				store.RsaParams.DQ = rsa.DQ.ToByteArrayUnsigned();
+				store.RsaParams.InverseQ = rsa.QInv.ToByteArrayUnsigned();
+			}
+			else if (key is RsaKeyParameters)
+			{
+				store.KeyType = 1;
+				store.RsaParams.Modulus = ((RsaKeyParameters)key).Modulus.ToByteArrayUnsigned();
+				store.RsaParams.Exponent = ((RsaKeyParameters)key).Exponent.ToByteArrayUnsigned();
+			}
+			else if (key is DsaKeyParameters)
+			{
+				DsaParameters dsa = ((DsaKeyParameters)key).Parameters;
+				store.KeyType = 2;
+				store.DsaParams.P = dsa.P.ToByteArrayUnsigned();
+				store.DsaParams.Q = dsa.Q.ToByteArrayUnsigned();
+				store.DsaParams.G = dsa.G.ToByteArrayUnsigned();
+				if (key is DsaPublicKeyParameters) store.DsaParams.Y = ((DsaPublicKeyParameters)key).Y.ToByteArrayUnsigned();
+				else
+				{
+					Org.BouncyCastle.Math.BigInteger x = ((DsaPrivateKeyParameters)key).X;
+					store.DsaParams.X = x.ToByteArrayUnsigned();
+					store.DsaParams.Y = dsa.G.ModPow(x, dsa.P).ToByteArrayUnsigned();
+				}
+			}
+			else if (key is ECKeyParameters)
+			{
+				ECKeyParameters ec = (ECKeyParameters)key;
+				string curveOid = ec.Parameters is ECNamedDomainParameters ? ((ECNamedDomainParameters)ec.Parameters).Name.Id : null;
+				for (int id = 0; curveOid == null && id < 3; id++)
+				{
+					Org.BouncyCastle.Asn1.X9.X9ECParameters named = Org.BouncyCastle.Asn1.X9.ECNamedCurveTable.GetByOid(new DerObjectIdentifier((string)CurveKeyPair.GetOidById(id)));
+					if (named.Curve.Equals(ec.Parameters.Curve) && named.G.Equals(ec.Parameters.G)) curveOid = (string)CurveKeyPair.GetOidById(id);
+				}
+				if (curveOid == null) throw new CryptoException(280, "Error decoding key: Unsupported EC curve.");
+				store.KeyType = 3;
+				store.EcParams.SetCurveByOid(curveOid);
+				int length = store.EcParams.GetByteLength();
+				Org.BouncyCastle.Math.EC.ECPoint q;
+				if (key is ECPrivateKeyParameters)
+				{
+					Org.BouncyCastle.Math.BigInteger d = ((ECPrivateKeyParameters)key).D;
+					store.EcParams.PrivateScalar = CurveKeyPair.FitToLength(d.ToByteArrayUnsigned(), length);
+					q = ec.Parameters.G.Multiply(d).Normalize();
+				}
+				else
+				{
+					q = ((ECPublicKeyParameters)key).Q.Normalize();
+				}
+				store.EcParams.PointX = CurveKeyPair.FitToLength(q.AffineXCoord.ToBigInteger().ToByteArrayUnsigned(), length);
+				store.EcParams.PointY = CurveKeyPair.FitToLength(q.AffineYCoord.ToBigInteger().ToByteArrayUnsigned(), length);
+			}
+			else if (key is Ed25519PrivateKeyParameters || key is Ed25519PublicKeyParameters || key is Ed448PrivateKeyParameters || key is Ed448PublicKeyParameters)
+			{
+				store.KeyType = 4;
+				bool ed25519 = key is Ed25519PrivateKeyParameters || key is Ed25519PublicKeyParameters;
+				store.EdParams.SetCurveByOid(ed25519 ? "1.3.101.112" : "1.3.101.113");
+				if (key is Ed25519PrivateKeyParameters) { store.EdParams.PrivateSeed = ((Ed25519PrivateKeyParameters)key).GetEncoded(); store.EdParams.PublicKey = ((Ed25519PrivateKeyParameters)key).GeneratePublicKey().GetEncoded(); }
+				else if (key is Ed448PrivateKeyParameters) { store.EdParams.PrivateSeed = ((Ed448PrivateKeyParameters)key).GetEncoded(); store.EdParams.PublicKey = ((Ed448PrivateKeyParameters)key).GeneratePublicKey().GetEncoded(); }
+				else store.EdParams.PublicKey = key is Ed25519PublicKeyParameters ? ((Ed25519PublicKeyParameters)key).GetEncoded() : ((Ed448PublicKeyParameters)key).GetEncoded();
+			}
+			else
+			{
+				throw new CryptoException(280, "Error decoding key.");
+			}
+		}
+
+		/// <summary>A PKCS#8 private key (encrypted with password when encrypted) into a KeyStore (RSA).</summary>
+		internal static void R(KeyStore store, byte[] der, bool unused, bool encrypted, string password)
+		{
+			Load(store, encrypted ? PrivateKeyFactory.DecryptKey((password ?? "").ToCharArray(), der) : PrivateKeyFactory.CreateKey(der));
+		}
+
+		/// <summary>An OpenSSL private key into a KeyStore: 1 PKCS#1 RSAPrivateKey, 2 DSA (0, p, q, g, y, x), 3 SEC 1 ECPrivateKey.</summary>
+		internal static void x(KeyStore store, int type, byte[] der)
+		{
+			try
+			{
+				Asn1Sequence sequence = Asn1Sequence.GetInstance(Asn1Object.FromByteArray(der));
+				if (type == 1)
+				{
+					Org.BouncyCastle.Asn1.Pkcs.RsaPrivateKeyStructure rsa = Org.BouncyCastle.Asn1.Pkcs.RsaPrivateKeyStructure.GetInstance(sequence);
+					Load(store, new RsaPrivateCrtKeyParameters(rsa.Modulus, rsa.PublicExponent, rsa.PrivateExponent, rsa.Prime1, rsa.Prime2, rsa.Exponent1, rsa.Exponent2, rsa.Coefficient));
+				}
+				else if (type == 2)
+				{
+					Func<int, Org.BouncyCastle.Math.BigInteger> at = i => DerInteger.GetInstance(sequence[i]).Value;
+					Load(store, new DsaPrivateKeyParameters(at(5), new DsaParameters(at(1), at(2), at(3))));
+				}
+				else if (type == 3)
+				{
+					Org.BouncyCastle.Asn1.Sec.ECPrivateKeyStructure ec = Org.BouncyCastle.Asn1.Sec.ECPrivateKeyStructure.GetInstance(sequence);
+					DerObjectIdentifier curve = DerObjectIdentifier.GetInstance(ec.GetParameters());
+					Load(store, new ECPrivateKeyParameters(ec.GetKey(), new ECNamedDomainParameters(curve, Org.BouncyCastle.Asn1.X9.ECNamedCurveTable.GetByOid(curve))));
+				}
+				else
+				{
+					throw new CryptoException(280, "Error decoding key.");
+				}
+			}
+			catch (CryptoException)
+			{
+				throw;
+			}
+			catch (Exception ex)
+			{
+				throw new CryptoException(ex);
+			}
+		}
+
+		/// <summary>A DER public key (SubjectPublicKeyInfo, as Latin-1 text) into a KeyStore.</summary>
+		internal static void HU(KeyStore store, string der)
+		{
+			SubjectPublicKeyInfoAsn1 info = new SubjectPublicKeyInfoAsn1();
+			info.DecodeComplete(ByteUtil.JP(der));
+			l(store, info);
+		}
+
+		/// <summary>
+		/// Decrypts an OpenSSL-encrypted PEM body ("DEK-Info: cipher,iv"): the key is derived from the
+		/// password and the first 8 IV bytes (MD5, OpenSSL's EVP_BytesToKey); with no cipher the data is returned as it is.
+		/// </summary>
+		internal static byte[] F(byte[] data, string password, string cipherList, byte[] iv, bool unused)
+		{
+			if (cipherList == null) return data;
+			string name = cipherList.ToUpperInvariant();
+			SymmetricAlgorithm cipher;
+			int keyLength;
+			if (name.StartsWith("AES-")) { cipher = Aes.Create(); keyLength = int.Parse(name.Substring(4, 3)) / 8; }
+			else if (name.StartsWith("DES-EDE3")) { cipher = TripleDES.Create(); keyLength = 24; }
+			else if (name.StartsWith("DES-")) { cipher = DES.Create(); keyLength = 8; }
+			else throw new CryptoException(702, "Not implemented.");
+			byte[] key = new byte[keyLength];
+			byte[] previous = new byte[0];
+			MD5 md5 = MD5.Create();
+			byte[] secret = Encoding.UTF8.GetBytes(password ?? "");
+			for (int filled = 0; filled < keyLength;)
+			{
+				byte[] input = new byte[previous.Length + secret.Length + 8];
+				Array.Copy(previous, input, previous.Length);
+				Array.Copy(secret, 0, input, previous.Length, secret.Length);
+				Array.Copy(iv, 0, input, previous.Length + secret.Length, 8);
+				previous = md5.ComputeHash(input);
+				int count = Math.Min(previous.Length, keyLength - filled);
+				Array.Copy(previous, 0, key, filled, count);
+				filled += count;
+			}
+			cipher.Mode = CipherMode.CBC;
+			cipher.Padding = PaddingMode.PKCS7;
+			return cipher.CreateDecryptor(key, iv).TransformFinalBlock(data, 0, data.Length);
+		}
+
+		private static byte[] Unsigned(BigNumber value)
+		{
+			if (value == null) return null;
+			byte[] bytes = value.ToByteArray();
+			return bytes.Length > 1 && bytes[0] == 0 ? ByteUtil.O(bytes, 1, bytes.Length - 1) : bytes;
+		}
+
+		/// <summary>The key of a key object into a KeyStore.</summary>
+		internal static void HH(KeyStore store, KeyBase key)
+		{
+			if (key is DsaKey)
+			{
+				DsaKey dsa = (DsaKey)key;
+				store.KeyType = 2;
+				store.DsaParams.P = Unsigned(dsa.PrimeP);
+				store.DsaParams.Q = Unsigned(dsa.PrimeQ);
+				store.DsaParams.G = Unsigned(dsa.Generator);
+				store.DsaParams.Y = Unsigned(dsa.PublicValue);
+				store.DsaParams.X = Unsigned(dsa.PrivateValue);
+				return;
+			}
+			if (key is EcKey)
+			{
+				EcKey ec = (EcKey)key;
+				store.KeyType = 3;
+				store.EcParams.CurveId = ec.CurveId;
+				int length = store.EcParams.GetByteLength();
+				store.EcParams.PointX = ec.PublicX == null ? null : CurveKeyPair.FitToLength(Unsigned(ec.PublicX), length);
+				store.EcParams.PointY = ec.PublicY == null ? null : CurveKeyPair.FitToLength(Unsigned(ec.PublicY), length);
+				store.EcParams.PrivateScalar = ec.PrivateScalar == null ? null : CurveKeyPair.FitToLength(Unsigned(ec.PrivateScalar), length);
+				return;
+			}
+			if (key is EdDsaKey)
+			{
+				EdDsaKey ed = (EdDsaKey)key;
+				store.KeyType = 4;
+				store.EdParams.SetCurveByOid(ed.CurveOid);
+				store.EdParams.PublicKey = ed.PublicKey;
+				store.EdParams.PrivateSeed = ed.PrivateKey;
+				return;
+			}
+			RsaKey rsa = key as RsaKey;
+			if (rsa == null) throw new CryptoException(280, "Error decoding key.");
+			store.KeyType = 1;
+			store.RsaParams.Modulus = Unsigned(rsa.Modulus);
+			store.RsaParams.Exponent = Unsigned(rsa.PublicExponent);
+			store.RsaParams.D = Unsigned(rsa.PrivateExponent);
+			store.RsaParams.P = Unsigned(rsa.PrimeP);
+			store.RsaParams.Q = Unsigned(rsa.PrimeQ);
+			store.RsaParams.DP = Unsigned(rsa.ExponentP);
+			store.RsaParams.DQ = Unsigned(rsa.ExponentQ);
+			store.RsaParams.InverseQ = Unsigned(rsa.Coefficient);
+		}
+
+		/// <summary>A PEM key (PKCS#8, PKCS#1 RSA, or a public key) into a KeyStore.</summary>
+		internal static void HN(KeyStore store, string pem)
+		{
+			RegexReplacer block = aba.P(pem);
+			if (!block.IsAtEnd()) throw new CryptoException(280, "Error decoding key.");
+			byte[] der = g(ByteUtil.JP(block.GetGroupValue(0)));
+			string type = block.GetGroupValue(5);
+			if (ByteUtil.Js(type, "PRIVATE") || ByteUtil.Js(type, "ENCRYPTED PRIVATE")) R(store, der, false, ByteUtil.Js(type, "ENCRYPTED PRIVATE"), "");
+			else if (ByteUtil.Js(type, "RSA PRIVATE")) x(store, 1, der);
+			else HU(store, ByteUtil.Jr(der));
+		}
+
+		/// <summary>The public key of a KeyStore as PEM ("PUBLIC KEY").</summary>
+		internal static string we(KeyStore store)
+		{
+			if (!store.IsRsa()) throw new CryptoException(702, "Not implemented.");
+			RSAParameters p = store.ExportRsaParameters();
+			RsaKeyParameters key = new RsaKeyParameters(false, new Org.BouncyCastle.Math.BigInteger(1, p.Modulus), new Org.BouncyCastle.Math.BigInteger(1, p.Exponent));
+			return ByteUtil.ToAsciiString(ByteUtil.ToPem(SubjectPublicKeyInfoFactory.CreateSubjectPublicKeyInfo(key).GetDerEncoded(), "PUBLIC KEY"));
+		}
+
+		/// <summary>The private key of a KeyStore as PKCS#8 PEM ("PRIVATE KEY").</summary>
+		internal static string HT(object key, string password)
+		{
+			KeyStore store = key as KeyStore;
+			if (store == null || !store.IsRsa()) throw new CryptoException(702, "Not implemented.");
+			RSAParameters p = store.ExportRsaPrivateParameters();
+			Func<byte[], Org.BouncyCastle.Math.BigInteger> big = v => new Org.BouncyCastle.Math.BigInteger(1, v);
+			RsaPrivateCrtKeyParameters rsa = new RsaPrivateCrtKeyParameters(big(p.Modulus), big(p.Exponent), big(p.D), big(p.P), big(p.Q), big(p.DP), big(p.DQ), big(p.InverseQ));
+			return ByteUtil.ToAsciiString(ByteUtil.ToPem(PrivateKeyInfoFactory.CreatePrivateKeyInfo(rsa).GetDerEncoded(), "PRIVATE KEY"));
+		}
+
+		/// <summary>The public key of a KeyStore as PEM.</summary>
+		internal static string wS(object key)
+		{
+			KeyStore store = key as KeyStore;
+			if (store == null) throw new CryptoException(702, "Not implemented.");
+			return we(store);
+		}
+
+		/// <summary>An OpenSSH private key ("openssh-key-v1") into a KeyStore; encrypted ones (bcrypt) are not written (702).</summary>
+		internal static void H(KeyStore store, byte[] data, string password)
+		{
+			try
+			{
+				Load(store, Org.BouncyCastle.Crypto.Utilities.OpenSshPrivateKeyUtilities.ParsePrivateKeyBlob(data));
+			}
+			catch (InvalidOperationException)
+			{
+				throw new CryptoException(702, "Not implemented.");
+			}
+		}
+
+		// The other SSH key formats (the SSH2 public and encrypted blobs, PuTTY PPK, JWK) and the SSH
+		// key agreements are not written: each throws the library's "Not implemented." error.
+
+		internal static void Hj(KeyStore store, byte[] data) { throw new CryptoException(702, "Not implemented."); }
+		internal static void O(KeyStore store, byte[] data, string password) { throw new CryptoException(702, "Not implemented."); }
+		internal static void R(KeyStore store, string text, string password) { throw new CryptoException(702, "Not implemented."); }
+		internal static void Hw(KeyStore store, string text) { throw new CryptoException(702, "Not implemented."); }
+		internal static byte[] S(EcdhKeyBase privateKey, EcdsaKeyBase publicKey) { throw new CryptoException(702, "Not implemented."); }
+		internal static byte[] A(EdPrivateKey privateKey, EdPublicKey publicKey) { throw new CryptoException(702, "Not implemented."); }
+	}
+}

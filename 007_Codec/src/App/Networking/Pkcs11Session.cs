@@ -1,0 +1,121 @@
+using System;
+
+namespace App.Networking
+{
+	/// <summary>
+	/// A certificate store opened from its data (Certificate opens one for every file or blob store
+	/// so that the chain can be built from the store's other certificates; store type 99 finds the
+	/// store's type this way): Open reads a PKCS#12 (PFX) or PEM/DER store given as data or as a file
+	/// path, GetCertificates lists its certificates. It also keeps the keys CertificateManager
+	/// creates, by name (U adds, S(name) removes, v finds, S() and b() give and test the last one).
+	/// A PKCS#11 token (a native Cryptoki module, store type 20 data through h) is not written: h
+	/// throws the library's "Not implemented." error (702).
+	/// </summary>
+	internal sealed class Pkcs11Session
+	{
+		private readonly DataBuffer keys = new DataBuffer();
+		private readonly DataBuffer certificates = new DataBuffer();
+		private bool open;
+		private int storeType = 99;
+		private CertificateHolder selected;
+
+		internal void U(KeyStore key) { keys.Add(key); }
+
+		internal void S(string name)
+		{
+			for (int i = keys.Q() - 1; i >= 0; i--)
+			{
+				if (((KeyStore)keys.m(i)).GetKeyName() == name) keys.k(i);
+			}
+		}
+
+		internal object v(string name)
+		{
+			for (int i = 0; i < keys.Q(); i++)
+			{
+				if (((KeyStore)keys.m(i)).GetKeyName() == name) return keys.m(i);
+			}
+			return null;
+		}
+
+		internal KeyStore S() { return keys.Q() == 0 ? null : (KeyStore)keys.m(keys.Q() - 1); }
+
+		internal bool b() { return keys.Q() > 0; }
+
+		internal void Open(byte[] store, string password)
+		{
+			byte[] data = store;
+			string path = ByteUtil.Jy(store);
+			bool file = path.IndexOfAny(System.IO.Path.GetInvalidPathChars()) < 0 && System.IO.File.Exists(path);
+			if (file) data = KeyUtils.ReadFile(path);
+			certificates.Clear();
+			try
+			{
+				Org.BouncyCastle.Pkcs.Pkcs12Store pfx = new Org.BouncyCastle.Pkcs.Pkcs12StoreBuilder().Build();
+				pfx.Load(new System.IO.MemoryStream(data), (password ?? "").ToCharArray());
+				foreach (string alias in pfx.Aliases)
+				{
+					Org.BouncyCastle.Pkcs.X509CertificateEntry entry = pfx.GetCertificate(alias);
+					if (entry != null) certificates.Add(new CertificateHolder(entry.Certificate.GetEncoded()));
+				}
+				storeType = file ? 2 : 3;
+				open = true;
+				return;
+			}
+			catch (Exception)
+			{
+			}
+			RegexReplacer blocks = KeyUtils.aba.P(ByteUtil.Jr(data));
+			if (blocks.IsAtEnd())
+			{
+				do
+				{
+					if (ByteUtil.Js(blocks.GetGroupValue(3), "CERTIFICATE")) certificates.Add(new CertificateHolder(KeyUtils.g(ByteUtil.JP(blocks.GetGroupValue(0)))));
+				} while (blocks.MoveNext());
+				storeType = file ? 6 : 7;
+				open = true;
+			}
+			else if (data.Length > 0 && data[0] == 0x30)
+			{
+				certificates.Add(new CertificateHolder(data));
+				storeType = file ? 8 : 9;
+				open = true;
+			}
+		}
+
+		internal void LoadFile(string path) { Open(ByteUtil.JP(path), ""); }
+		internal void h(byte[] data, string pin) { throw new CryptoException(702, "Not implemented."); }
+		internal bool IsOpen() { return open; }
+		internal int GetStoreType() { return storeType; }
+		internal TokenInfo GetTokenInfo() { return new TokenInfo(); }
+
+		/// <summary>Selects the certificate whose subject matches ("*" the first).</summary>
+		internal void SelectCertificate(string subject)
+		{
+			selected = null;
+			for (int i = 0; i < certificates.Q() && selected == null; i++)
+			{
+				CertificateHolder holder = (CertificateHolder)certificates.m(i);
+				if (subject == "*" || KeyUtils.MatchesDistinguishedName(subject, KeyUtils.w(holder.Data.h.v.ahs.J))) selected = holder;
+			}
+		}
+
+		internal DataBuffer GetCertificates() { return certificates; }
+
+		/// <summary>The selected certificate of the store (null when none).</summary>
+		internal TokenEntry a() { return selected == null ? null : new TokenEntry { c = selected.Data }; }
+
+		/// <summary>The store's flags: a file or blob store is no hardware token and has no protected path.</summary>
+		internal sealed class TokenInfo
+		{
+			internal bool IsHardware() { return false; }
+			internal bool IsProtectedPath() { return false; }
+		}
+
+		/// <summary>A certificate found on the token.</summary>
+		internal sealed class TokenEntry
+		{
+			internal CertificateData c;
+		}
+	}
+}

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 
+// Windows Forms under Mono (libgdiplus) is not safe to use from several test threads at once.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
 	// Where the test run finds the files the build and .ci/run made beside the sources.

@@ -292,6 +292,11 @@ namespace rqo240H {
 					}
 				}
 			}
+			else if (method != "DELETE") {
+				Kh table = new Kh (d (null, null, name, null));
+				foreach (WKl item in statement.da ().G ())
+					if (!table.i (item.r ())) throw new Tc ("CoreException", global::rqo240H.Ro.tg ("Invalid column name: {0}.", item.r ()));
+			}
 			List<lua> rows = new List<lua> ();
 			affected = -1;
 			Run (block, input, input, rows, fy);

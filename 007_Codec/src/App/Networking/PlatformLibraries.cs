@@ -1,3 +1,6 @@
+// Stands in for the parts of the platform interop library (namespace nsoftware.Sys.Internal.Public, not in the
+// tree) that the component library calls: CFLib (chain trust off Windows), RtlLib/CertLib (field holders), the
+// Kerberos credential-cache settings and SystemCrypto (CryptoAPI signing). Own code, called members only.
 using System;
 using System.IO;
 using System.Runtime.InteropServices;

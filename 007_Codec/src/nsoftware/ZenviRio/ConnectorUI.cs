@@ -37,7 +37,9 @@ namespace nsoftware.ZenviRio
             tabs.TabPages.Add(SettingsPage());
             tabs.TabPages.Add(ListPage("Users", m_Users, AddUser, EditUser, RemoveUser, ImportUsers));
             tabs.TabPages.Add(ListPage("SSH Tunnels", m_Tunnels, AddTunnel, EditTunnel, RemoveTunnel, null));
-            tabs.TabPages.Add(ServicePage());
+            TabPage service = ServicePage();
+            tabs.TabPages.Add(service);
+            tabs.SelectedIndexChanged += delegate { if (tabs.SelectedTab == service) ServiceAction(null); };
             TabPage log = new TabPage("Log");
             m_Log.Multiline = true;
             m_Log.ReadOnly = true;
@@ -107,7 +109,7 @@ namespace nsoftware.ZenviRio
             l.SetBounds(10, y + 3, 140, 20);
             if (label.Length == 0) control.SetBounds(10, y, 395, control.Height);
             else control.SetBounds(155, y, control is CheckBox ? 20 : 250, 22);
-            parent.Controls.Add(l);
+            if (label.Length > 0) parent.Controls.Add(l);
             parent.Controls.Add(control);
             y += control.Height + 6;
         }

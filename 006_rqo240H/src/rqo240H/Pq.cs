@@ -291,8 +291,7 @@ namespace rqo240H {
 						result.Columns.Add (found);
 					}
 				}
-			}
-			else if (method != "DELETE") {
+			} else if (method != "DELETE") {
 				Kh table = new Kh (d (null, null, name, null));
 				foreach (WKl item in statement.da ().G ())
 					if (!table.i (item.r ())) throw new Tc ("CoreException", global::rqo240H.Ro.tg ("Invalid column name: {0}.", item.r ()));

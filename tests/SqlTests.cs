@@ -162,6 +162,7 @@ namespace Tests
 				Assert.Equal(new[] { "Acme", "Bolt" }, all.Rows.Select(r => (string)r[1]));
 				Assert.Equal("Oslo", all.Rows[1][2]);
 				string[] ids = all.Rows.Select(r => (string)r[0]).ToArray();
+				Assert.Equal("1", run("SELECT Phone FROM Customers WHERE Name = 'Bolt'").Rows.Single()[0]);
 				eP select = new eP("SELECT Name, Phone FROM Customers WHERE ID = ?");
 				select.YY().w().L(0, ids[0]);
 				Assert.Equal(new object[] { "Acme", "555" }, provider.Ua(select, new jlx(), 0).Rows.Single());

@@ -32,6 +32,7 @@ namespace rqo240H {
 				"qbDeleteCustomer", "rqo240H.DeleteCustomer",
 				"qbSearchVendor", "rqo240H.GlK",
 				"qbGetVendor", "rqo240H.lZR",
+				"qbAddVendor", "EvdeFen.ODBCm.QB.VendorAdd70",
 				"qbUpdateVendor", "rqo240H.Guu",
 				"qbDeleteVendor", "rqo240H.lKS",
 				"qbGetEmployee", "rqo240H.lPa",

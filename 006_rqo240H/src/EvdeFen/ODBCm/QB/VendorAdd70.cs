@@ -3,11 +3,11 @@ namespace EvdeFen.ODBCm.QB
     using System;
     using EvdeFen.ODBCm;
     using EvdeFen.ODBCm.QB;
-    using GenericDriver;
+    using rqo240H;
 
-    internal class VendorAdd70 : VendorDefs, HandleMV
+    internal class VendorAdd70 : VendorDefs, MM
     {
-        public void ManageVariableFields( RequestWrapper w )
+        public void mU( llT w )
         {
             QBXMLMsgsRq qbxmlMsgHandler = new QBXMLMsgsRq(w);
             // The credit limit is cleared on this new handler before the vendor columns are
@@ -20,36 +20,36 @@ namespace EvdeFen.ODBCm.QB
             }
             catch (Exception e)
             {
-                throw new BuildRequestException(e);
+                throw new iG(e);
             }
 		}
 
-		public string GetAliasList()
+		public string mj()
 		{
 			string aliases = "";
 			return aliases;
 		}
 
-		private void AddVendor(RequestWrapper w, QBXMLMsgsRq qbxmlMsgHandler)
+		private void AddVendor(llT w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
 			// A vendor name is required for an add, so the request fails before anything is built
 			// when it is missing.
-			if (Utility.IsBlankOrNull(w.GetParameter("name")))
+			if (Ro.bo(w.Wo("name")))
 			{
-				throw DriverError.Create("500", "Vendor name is missing.", new object[0]);
+				throw Goy.F("500", "Vendor name is missing.", new object[0]);
 			}
 
 			BuildVendorLead(w, qbxmlMsgHandler);
 
 			// Batch mode is only turned on when isBatchRequest equals "true", ignoring case.
-			if (Utility.EqualsIgnoreCase(w.GetParameter("isBatchRequest"), "true"))
+			if (Ro.uN(w.Wo("isBatchRequest"), "true"))
 			{
-				qbxmlMsgHandler.SetBatchAction(1);
+				qbxmlMsgHandler.Sd(1);
 			}
 
-			CreateQBXMLMsgs(w, "VendorAdd", null);
+			r(w, "VendorAdd", null);
 
-			if (Utility.IsBlankOrNull(w.GetParameter("writetofile")))
+			if (Ro.bo(w.Wo("writetofile")))
 			{
 				try
 				{
@@ -57,25 +57,25 @@ namespace EvdeFen.ODBCm.QB
 				}
 				catch (Exception e)
 				{
-					throw new BuildRequestException(e);
+					throw new iG(e);
 				}
 				finally
 				{
 					// The finally block records the request text even when building it throws.
-					CreateQBXMLMsgs(w, null, qbxmlMsgHandler.GetRequest());
+					r(w, null, qbxmlMsgHandler.Hq());
 				}
 
-				ExecVendorQbWrapper(w, "VendorAdd", null);
+				b(w, "VendorAdd", null);
 				BuildCustomFields(w, qbxmlMsgHandler);
 
-				if (Utility.EqualsIgnoreCase(w.GetParameter("isBatchRequest"), "true"))
+				if (Ro.uN(w.Wo("isBatchRequest"), "true"))
 				{
-					string sRq = qbxmlMsgHandler.GetRequest();
+					string sRq = qbxmlMsgHandler.Hq();
 					// In batch mode the result row holds the text from <VendorAddRq> up to, but
 					// not including, </QBXMLMsgsRq>, so that requests can be combined later.
-					sRq = TextUtil.Substring(sRq, sRq.IndexOf("<VendorAddRq>"), sRq.IndexOf("</QBXMLMsgsRq>"));
-					w.SetParameter("QBBatchRequestAggregate", sRq);
-					w.SendToResults();
+					sRq = lVc.i(sRq, sRq.IndexOf("<VendorAddRq>"), sRq.IndexOf("</QBXMLMsgsRq>"));
+					w.aZ("QBBatchRequestAggregate", sRq);
+					w.SY();
 				}
 				else
 				{
@@ -86,12 +86,12 @@ namespace EvdeFen.ODBCm.QB
 			{
 				// When writetofile is set, nothing is executed; the full request is handed to
 				// GetResults_Close instead.
-				qbxmlMsgHandler.SetValue("FullRequest=True");
-				GetResults_Close(w, qbxmlMsgHandler.GetRequest());
+				qbxmlMsgHandler.Sk("FullRequest=True");
+				cc(w, qbxmlMsgHandler.Hq());
 			}
 		}
 
-		protected internal override int GenerateQbXmlAndSendRequest()
+		protected internal override int Hg()
 		{
 			int error = 0;
 

@@ -3,7 +3,7 @@
 using System;
 using EvdeFen.ODBCm;
 using EvdeFen.ODBCm.QB;
-using GenericDriver;
+using rqo240H;
 
 #endregion
 
@@ -37,8 +37,8 @@ namespace EvdeFen.ODBCm.QB
             "<input name=email                   desc='The Email address of the vendor.'/>" +
             "<input name=Cc                      desc='An additional email adress for a vendor.'/>" +
             "<input name=notes                   desc='Notes on this vendor.'/>" + 
-            BuildAddressInputForQB("", "Vendor") +
-            BuildAddressInputForQB("Shipping", "Vendor") +
+            AddressInputs("", "Vendor") +
+            AddressInputs("Shipping", "Vendor") +
 			"<input name=eligiblefor1099         desc='Boolean indicating whether this vendor is eligible for 1099.'/>" +
 			"<input name=currencyname            desc='Name of the currency code used for this vendor. Requires QBXML Version 8.0 or higher.'/>" +
 			"<input name=currencyid              desc='Id of the currency code used for this vendor. Requires QBXML Version 8.0 or higher.'/>" +
@@ -73,8 +73,8 @@ namespace EvdeFen.ODBCm.QB
 			"<output name=email                    desc='The Email address of the vendor.'/>" +
 			"<output name=Cc                       desc='An additional email adress for a vendor.'/>" +
 			"<output name=notes                    desc='Notes on this vendor.'/>" +
-			BuildAddressOutputForQB("", "Vendor") +
-			BuildAddressOutputForQB("Shipping", "Vendor") +
+			w("", "Vendor") +
+			w("Shipping", "Vendor") +
 			"<output name=balance                  desc='Open balance for this vendor.'/>" +
 			"<output name=eligiblefor1099          desc='Whether this vendor is eligible for 1099.'/>" +
 			"<output name=currencyname             desc='Name of the currency code used for this vendor. Requires QBXML Version 8.0 or higher.'/>" +
@@ -95,148 +95,148 @@ namespace EvdeFen.ODBCm.QB
 		/// Copies every supplied input column onto the handler. A null column is skipped so the
 		/// element stays out of the request, but an empty string is still sent for most fields.
 		/// </summary>
-		protected internal void BuildVendorLead(RequestWrapper w, QBXMLMsgsRq qbxmlMsgHandler)
+		protected internal void BuildVendorLead(llT w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
             try
             {
 				// Id, EditSequence and PrefillAccount are read before ClearValues wipes the
 				// handler, so they survive the reset.
-				string id = qbxmlMsgHandler.GetValue("Id");
-				string editSeq = qbxmlMsgHandler.GetValue("EditSequence");
-				string prefillAccount = qbxmlMsgHandler.GetValue("PrefillAccount");
+				string id = qbxmlMsgHandler.Sk("Id");
+				string editSeq = qbxmlMsgHandler.Sk("EditSequence");
+				string prefillAccount = qbxmlMsgHandler.Sk("PrefillAccount");
 				// After the clear, only the values set below reach the request; Id and
 				// EditSequence are put back right away.
 				qbxmlMsgHandler.ClearValues();
-				qbxmlMsgHandler.SetValue("Id=" + id);
-				qbxmlMsgHandler.SetValue("EditSequence=" + editSeq);
+				qbxmlMsgHandler.Sk("Id=" + id);
+				qbxmlMsgHandler.Sk("EditSequence=" + editSeq);
 				// Runs right after the clear so the saved prefill accounts are applied before any
 				// other field.
 				BuildPrefillAccountRef(w, qbxmlMsgHandler, prefillAccount);
 
-				if (w.GetParameter("name") != null)
+				if (w.Wo("name") != null)
 				{
-					qbxmlMsgHandler.SetElementName(w.GetParameter("name"));
+					qbxmlMsgHandler.SetElementName(w.Wo("name"));
 				}
-				if (w.GetParameter("accountnumber") != null)
+				if (w.Wo("accountnumber") != null)
 				{
-					qbxmlMsgHandler.SetAccountNumber(w.GetParameter("accountnumber"));
+					qbxmlMsgHandler.SetAccountNumber(w.Wo("accountnumber"));
 				}
-				if (w.GetParameter("company") != null)
+				if (w.Wo("company") != null)
 				{
-					qbxmlMsgHandler.SetCompanyName(w.GetParameter("company"));
+					qbxmlMsgHandler.SetCompanyName(w.Wo("company"));
 				}
-				if (w.GetParameter("contact") != null)
+				if (w.Wo("contact") != null)
 				{
-					qbxmlMsgHandler.SetContact(w.GetParameter("contact"));
+					qbxmlMsgHandler.SetContact(w.Wo("contact"));
 				}
-				if (w.GetParameter("creditlimit") != null)
+				if (w.Wo("creditlimit") != null)
 				{
 					// The credit limit is formatted to two decimal places before it is stored.
-					qbxmlMsgHandler.SetCreditLimit(FormatAmount(w.GetParameter("creditlimit"), 2));
+					qbxmlMsgHandler.SetCreditLimit(cT(w.Wo("creditlimit"), 2));
 				}
-				if (w.GetParameter("alternatecontact") != null)
+				if (w.Wo("alternatecontact") != null)
 				{
-					qbxmlMsgHandler.SetAltContact(w.GetParameter("alternatecontact"));
+					qbxmlMsgHandler.SetAltContact(w.Wo("alternatecontact"));
 				}
-				if (w.GetParameter("phone") != null)
+				if (w.Wo("phone") != null)
 				{
-					qbxmlMsgHandler.SetPhone(w.GetParameter("phone"));
+					qbxmlMsgHandler.SetPhone(w.Wo("phone"));
 				}
-				if (w.GetParameter("alternatephone") != null)
+				if (w.Wo("alternatephone") != null)
 				{
-					qbxmlMsgHandler.SetAltPhone(w.GetParameter("alternatephone"));
+					qbxmlMsgHandler.SetAltPhone(w.Wo("alternatephone"));
 				}
-				if (w.GetParameter("firstname") != null)
+				if (w.Wo("firstname") != null)
 				{
-					qbxmlMsgHandler.SetValue("FirstName=" + w.GetParameter("firstname"));
+					qbxmlMsgHandler.Sk("FirstName=" + w.Wo("firstname"));
 				}
-				if (w.GetParameter("middleinitial") != null)
+				if (w.Wo("middleinitial") != null)
 				{
-					qbxmlMsgHandler.SetValue("MiddleInitial=" + w.GetParameter("middleinitial"));
+					qbxmlMsgHandler.Sk("MiddleInitial=" + w.Wo("middleinitial"));
 				}
-				if (w.GetParameter("lastname") != null)
+				if (w.Wo("lastname") != null)
 				{
-					qbxmlMsgHandler.SetValue("LastName=" + w.GetParameter("lastname"));
+					qbxmlMsgHandler.Sk("LastName=" + w.Wo("lastname"));
 				}
-				if (w.GetParameter("salutation") != null)
+				if (w.Wo("salutation") != null)
 				{
-					qbxmlMsgHandler.SetValue("Salutation=" + w.GetParameter("salutation"));
+					qbxmlMsgHandler.Sk("Salutation=" + w.Wo("salutation"));
 				}
-				if (w.GetParameter("fax") != null)
+				if (w.Wo("fax") != null)
 				{
-					qbxmlMsgHandler.SetFax(w.GetParameter("fax"));
+					qbxmlMsgHandler.SetFax(w.Wo("fax"));
 				}
 				// Boolean flags use a blank check rather than a null check, because an empty
 				// string cannot be parsed as a boolean.
-				if (!Utility.IsBlankOrNull(w.GetParameter("isactive")))
+				if (!Ro.bo(w.Wo("isactive")))
 				{
-					qbxmlMsgHandler.SetIsActive(BoolParser.Parse(w.GetParameter("isactive")));
+					qbxmlMsgHandler.SetIsActive(GuD.b(w.Wo("isactive")));
 				}
-				if (w.GetParameter("email") != null)
+				if (w.Wo("email") != null)
 				{
-					qbxmlMsgHandler.SetEmail(w.GetParameter("email"));
+					qbxmlMsgHandler.SetEmail(w.Wo("email"));
 				}
-				if (w.GetParameter("Cc") != null)
+				if (w.Wo("Cc") != null)
 				{
-					qbxmlMsgHandler.SetValue("Cc=" + w.GetParameter("Cc"));
+					qbxmlMsgHandler.Sk("Cc=" + w.Wo("Cc"));
 				}
-				if (w.GetParameter("notes") != null)
+				if (w.Wo("notes") != null)
 				{
-					qbxmlMsgHandler.SetNote(w.GetParameter("notes"));
+					qbxmlMsgHandler.SetNote(w.Wo("notes"));
 				}
-				if (!Utility.IsBlankOrNull(w.GetParameter("eligiblefor1099")))
+				if (!Ro.bo(w.Wo("eligiblefor1099")))
 				{
-					qbxmlMsgHandler.SetEligibleFor1099(BoolParser.Parse(w.GetParameter("eligiblefor1099")));
+					qbxmlMsgHandler.SetEligibleFor1099(GuD.b(w.Wo("eligiblefor1099")));
 				}
-				if (w.GetParameter("type") != null)
+				if (w.Wo("type") != null)
 				{
-					qbxmlMsgHandler.SetVendorType(w.GetParameter("type"));
+					qbxmlMsgHandler.SetVendorType(w.Wo("type"));
 				}
-				if (w.GetParameter("typeid") != null)
+				if (w.Wo("typeid") != null)
 				{
-					qbxmlMsgHandler.SetVendorTypeId(w.GetParameter("typeid"));
+					qbxmlMsgHandler.SetVendorTypeId(w.Wo("typeid"));
 				}
-				if (w.GetParameter("taxidentity") != null)
+				if (w.Wo("taxidentity") != null)
 				{
-					qbxmlMsgHandler.SetVendorTaxIdent(w.GetParameter("taxidentity"));
+					qbxmlMsgHandler.SetVendorTaxIdent(w.Wo("taxidentity"));
 				}
-				if (w.GetParameter("salestaxcountry") != null)
+				if (w.Wo("salestaxcountry") != null)
 				{
-					qbxmlMsgHandler.SetValue("SalesTaxCountry=" + w.GetParameter("salestaxcountry"));
+					qbxmlMsgHandler.Sk("SalesTaxCountry=" + w.Wo("salestaxcountry"));
 				}
-				if (w.GetParameter("terms") != null)
+				if (w.Wo("terms") != null)
 				{
-					qbxmlMsgHandler.SetTerms(w.GetParameter("terms"));
+					qbxmlMsgHandler.SetTerms(w.Wo("terms"));
 				}
-				if (w.GetParameter("termsid") != null)
+				if (w.Wo("termsid") != null)
 				{
-					qbxmlMsgHandler.SetTermsId(w.GetParameter("termsid"));
+					qbxmlMsgHandler.SetTermsId(w.Wo("termsid"));
 				}
-				if (w.GetParameter("nameoncheck") != null)
+				if (w.Wo("nameoncheck") != null)
 				{
-					qbxmlMsgHandler.SetNameOnCheck(w.GetParameter("nameoncheck"));
+					qbxmlMsgHandler.SetNameOnCheck(w.Wo("nameoncheck"));
 				}
                 // Currency is only sent when non-blank, since the package needs qbXML 8.0 or
                 // higher for it.
-                if (!Utility.IsBlankOrNull(w.GetParameter("currencyname")))
+                if (!Ro.bo(w.Wo("currencyname")))
                 {
-					qbxmlMsgHandler.SetValue("CurrencyName=" + w.GetParameter("currencyname"));
+					qbxmlMsgHandler.Sk("CurrencyName=" + w.Wo("currencyname"));
                 }
-                if (!Utility.IsBlankOrNull(w.GetParameter("currencyid")))
+                if (!Ro.bo(w.Wo("currencyid")))
                 {
-					qbxmlMsgHandler.SetValue("CurrencyId=" + w.GetParameter("currencyid"));
+					qbxmlMsgHandler.Sk("CurrencyId=" + w.Wo("currencyid"));
                 }
 
 				// Both addresses are merged into the address value the handler already holds, so
 				// columns that are not given keep their current parts.
-				qbxmlMsgHandler.SetVendorAddress(BuildVendorAddress(w, "", qbxmlMsgHandler.GetVendorAddress()));
-				qbxmlMsgHandler.SetValue("ShipAddress=" + BuildVendorAddress(w, "Shipping", qbxmlMsgHandler.GetValue("ShipAddress")));
+				qbxmlMsgHandler.SetVendorAddress(F(w, "", qbxmlMsgHandler.GetVendorAddress()));
+				qbxmlMsgHandler.Sk("ShipAddress=" + F(w, "Shipping", qbxmlMsgHandler.Sk("ShipAddress")));
             }
 			catch (Exception e)
             {
 				// Any failure while building is wrapped, so callers only have to catch
-				// BuildRequestException.
-				throw new BuildRequestException(e);
+				// iG.
+				throw new iG(e);
 			}
 		}
 
@@ -244,7 +244,7 @@ namespace EvdeFen.ODBCm.QB
 		/// Fills up to three prefill account slots. For each slot, a ListID column wins over a name
 		/// column, and the saved value is used only when neither column is given.
 		/// </summary>
-		private void BuildPrefillAccountRef(RequestWrapper w, QBXMLMsgsRq qbxmlMsgHandler, string prefillAccount)
+		private void BuildPrefillAccountRef(llT w, QBXMLMsgsRq qbxmlMsgHandler, string prefillAccount)
         {
 			//prefillaccountid1, prefillaccountid2, prefillaccountid3, prefillaccountname1, prefillaccountname2, prefillaccountname3
 			try
@@ -253,22 +253,22 @@ namespace EvdeFen.ODBCm.QB
 				// 0, so the saved account for slot i sits at index i. For example,
 				// "<PrefillAccountRef>A</PrefillAccountRef><PrefillAccountRef>B</PrefillAccountRef>"
 				// splits into ["", "A</PrefillAccountRef>", "B</PrefillAccountRef>"].
-				string[] tmpList = Utility.SplitString(prefillAccount, "<PrefillAccountRef>");
+				string[] tmpList = Ro.ta(prefillAccount, "<PrefillAccountRef>");
 				for (int i = 1; i <= 3; i++)
 				{
-					if (!Utility.IsBlankOrNull(w.GetParameter("prefillAccountId" + i)))
+					if (!Ro.bo(w.Wo("prefillAccountId" + i)))
 					{
-						qbxmlMsgHandler.SetValue("PrefillAccount=<ListID>" + w.GetParameter("prefillAccountId" + i) + "</ListID>");
+						qbxmlMsgHandler.Sk("PrefillAccount=<ListID>" + w.Wo("prefillAccountId" + i) + "</ListID>");
 					}
-					else if (!Utility.IsBlankOrNull(w.GetParameter("prefillAccountName" + i)))
+					else if (!Ro.bo(w.Wo("prefillAccountName" + i)))
 					{
-						qbxmlMsgHandler.SetValue("PrefillAccount=<FullName>" + w.GetParameter("prefillAccountName" + i) + "</FullName>");
+						qbxmlMsgHandler.Sk("PrefillAccount=<FullName>" + w.Wo("prefillAccountName" + i) + "</FullName>");
 					}
-					else if (tmpList.Length > i && !Utility.IsBlankOrNull(tmpList[i]))
+					else if (tmpList.Length > i && !Ro.bo(tmpList[i]))
 					{
 						// Removes the closing tag so only the inner XML is passed on as the value.
-						tmpList[i] = Utility.ReplaceText(tmpList[i], "</PrefillAccountRef>", "");
-						qbxmlMsgHandler.SetValue("PrefillAccount=" + tmpList[i]);
+						tmpList[i] = Ro.Mk(tmpList[i], "</PrefillAccountRef>", "");
+						qbxmlMsgHandler.Sk("PrefillAccount=" + tmpList[i]);
 					}
 				}
 			}
@@ -281,12 +281,12 @@ namespace EvdeFen.ODBCm.QB
         /// Writes custom field values as data extensions for the vendor whose ListID is in the
         /// handler, and asks the reply to include ListID, EditSequence and DataExtRet.
         /// </summary>
-        protected internal void BuildCustomFields( RequestWrapper w, QBXMLMsgsRq qbxmlMsgHandler)
+        protected internal void BuildCustomFields( llT w, QBXMLMsgsRq qbxmlMsgHandler)
         {
-            int cfCols = w.GetArrayCount("customfield_name");
+            int cfCols = w.Wa("customfield_name");
             bool useHandler = false;
 
-            qbxmlMsgHandler.SetValue("IncludeRetElements=ListID,EditSequence,DataExtRet");
+            qbxmlMsgHandler.Sk("IncludeRetElements=ListID,EditSequence,DataExtRet");
             string prevVal = qbxmlMsgHandler.GetId();
 
             // When any custom field columns exist, UpdateDataExt runs once before the values are
@@ -296,13 +296,13 @@ namespace EvdeFen.ODBCm.QB
 
             for (int i = 0; i < cfCols; i++)
             {
-                string varName = w.GetArrayParameter("customfield_name", i);
+                string varName = w.ag("customfield_name", i);
                 // Entries with a blank name are skipped, and a null value is sent as an empty
                 // string.
-                if (!Utility.IsBlankOrNull(varName))
+                if (!Ro.bo(varName))
                 {
                     // Set value on handler object
-                    String varvalue = w.GetArrayParameter("customfield_value", i);
+                    String varvalue = w.ag("customfield_value", i);
                     varvalue = (varvalue != null) ? varvalue : "";
                     qbxmlMsgHandler.SetDataExtValue(varName, varvalue);
 
@@ -314,138 +314,138 @@ namespace EvdeFen.ODBCm.QB
                 UpdateDataExt(w, qbxmlMsgHandler, prevVal);
         }
 
-		protected internal void BuildVendorLeadOutput(RequestWrapper w, QBXMLMsgsRq qbxmlMsgHandler)
+		protected internal void BuildVendorLeadOutput(llT w, QBXMLMsgsRq qbxmlMsgHandler)
         {
-			BuildVendorLeadOutput(w, qbxmlMsgHandler, new FieldList<string>());
+			BuildVendorLeadOutput(w, qbxmlMsgHandler, new lTq<string>());
         }
 
 		/// <summary>
 		/// An empty selectFields list means every column is returned; otherwise only the listed
 		/// qbXML elements are mapped.
 		/// </summary>
-		protected internal void BuildVendorLeadOutput(RequestWrapper w, QBXMLMsgsRq qbxmlMsgHandler, FieldList<string> selectFields)
+		protected internal void BuildVendorLeadOutput(llT w, QBXMLMsgsRq qbxmlMsgHandler, lTq<string> selectFields)
         {
-			base.BuildVendorLeadOutput(w, null, qbxmlMsgHandler.GetResponse());
-			int selectFieldsCount = selectFields.GetCount();
+			base.BuildVendorLeadOutput(w, null, qbxmlMsgHandler.HX());
+			int selectFieldsCount = selectFields.i();
 			if (selectFieldsCount == 0 || selectFields.Contains("ListID"))
-				w.SetParameter("id", qbxmlMsgHandler.GetId());
+				w.aZ("id", qbxmlMsgHandler.GetId());
 			if (selectFieldsCount == 0 || selectFields.Contains("AccountNumber"))
-				w.SetParameter("accountnumber", qbxmlMsgHandler.GetAccountNumber());
+				w.aZ("accountnumber", qbxmlMsgHandler.GetAccountNumber());
 			if (selectFieldsCount == 0 || selectFields.Contains("CompanyName"))
-				w.SetParameter("company", qbxmlMsgHandler.GetCompanyName());
+				w.aZ("company", qbxmlMsgHandler.GetCompanyName());
             if (selectFieldsCount == 0 || selectFields.Contains("Contact"))
-				w.SetParameter("contact", qbxmlMsgHandler.GetContact());
+				w.aZ("contact", qbxmlMsgHandler.GetContact());
 			// When fields are selected, creditlimit and balance are also left out if the reply
 			// value is blank.
-			if (selectFieldsCount == 0 || (selectFields.Contains("CreditLimit") && !Utility.IsBlankOrNull(qbxmlMsgHandler.GetCreditLimit())))
-				w.SetParameter("creditlimit", qbxmlMsgHandler.GetCreditLimit());
+			if (selectFieldsCount == 0 || (selectFields.Contains("CreditLimit") && !Ro.bo(qbxmlMsgHandler.GetCreditLimit())))
+				w.aZ("creditlimit", qbxmlMsgHandler.GetCreditLimit());
             if (selectFieldsCount == 0 || selectFields.Contains("AltContact"))
-				w.SetParameter("alternatecontact", qbxmlMsgHandler.GetAltContact());
+				w.aZ("alternatecontact", qbxmlMsgHandler.GetAltContact());
             if (selectFieldsCount == 0 || selectFields.Contains("Phone"))
-				w.SetParameter("phone", qbxmlMsgHandler.GetPhone());
+				w.aZ("phone", qbxmlMsgHandler.GetPhone());
             if (selectFieldsCount == 0 || selectFields.Contains("Fax"))
-				w.SetParameter("fax", qbxmlMsgHandler.GetFax());
+				w.aZ("fax", qbxmlMsgHandler.GetFax());
             if (selectFieldsCount == 0 || selectFields.Contains("IsActive"))
-				w.SetParameter("isactive", Utility.ParseBool(qbxmlMsgHandler.GetIsActive()));
+				w.aZ("isactive", Ro.bg(qbxmlMsgHandler.GetIsActive()));
             if (selectFieldsCount == 0 || selectFields.Contains("AltPhone"))
-				w.SetParameter("alternatephone", qbxmlMsgHandler.GetAltPhone());
+				w.aZ("alternatephone", qbxmlMsgHandler.GetAltPhone());
             if (selectFieldsCount == 0 || selectFields.Contains("FirstName"))	//no generated functions for FirstName, MiddleName, LastName, Salutation
-				w.SetParameter("firstname", qbxmlMsgHandler.GetValue("FirstName"));
+				w.aZ("firstname", qbxmlMsgHandler.Sk("FirstName"));
             if (selectFieldsCount == 0 || selectFields.Contains("MiddleName"))
-				w.SetParameter("middleinitial", qbxmlMsgHandler.GetValue("MiddleInitial"));
+				w.aZ("middleinitial", qbxmlMsgHandler.Sk("MiddleInitial"));
             if (selectFieldsCount == 0 || selectFields.Contains("LastName"))
-				w.SetParameter("lastname", qbxmlMsgHandler.GetValue("LastName"));
+				w.aZ("lastname", qbxmlMsgHandler.Sk("LastName"));
             if (selectFieldsCount == 0 || selectFields.Contains("Salutation"))
-				w.SetParameter("salutation", qbxmlMsgHandler.GetValue("Salutation"));
+				w.aZ("salutation", qbxmlMsgHandler.Sk("Salutation"));
 			if (selectFieldsCount == 0 || selectFields.Contains("Note"))
-				w.SetParameter("notes", qbxmlMsgHandler.GetNote());
+				w.aZ("notes", qbxmlMsgHandler.GetNote());
             if (selectFieldsCount == 0 || selectFields.Contains("Email"))
-				w.SetParameter("email", qbxmlMsgHandler.GetEmail());
+				w.aZ("email", qbxmlMsgHandler.GetEmail());
             if (selectFieldsCount == 0 || selectFields.Contains("Cc"))
-				w.SetParameter("cc", qbxmlMsgHandler.GetValue("Cc"));
-            if (selectFieldsCount == 0 || (selectFields.Contains("Balance") && !Utility.IsBlankOrNull(qbxmlMsgHandler.GetBalance())))
-				w.SetParameter("balance", qbxmlMsgHandler.GetBalance() ?? "");
+				w.aZ("cc", qbxmlMsgHandler.Sk("Cc"));
+            if (selectFieldsCount == 0 || (selectFields.Contains("Balance") && !Ro.bo(qbxmlMsgHandler.GetBalance())))
+				w.aZ("balance", qbxmlMsgHandler.GetBalance() ?? "");
             if (selectFieldsCount == 0 || selectFields.Contains("NameOnCheck"))
-				w.SetParameter("nameoncheck", qbxmlMsgHandler.GetNameOnCheck());
+				w.aZ("nameoncheck", qbxmlMsgHandler.GetNameOnCheck());
             if (selectFieldsCount == 0 || selectFields.Contains("VendorTaxIdent"))
-				w.SetParameter("taxidentity", qbxmlMsgHandler.GetVendorTaxIdent());
+				w.aZ("taxidentity", qbxmlMsgHandler.GetVendorTaxIdent());
             if (selectFieldsCount == 0 || selectFields.Contains("SalesTaxCountry"))
-				w.SetParameter("salestaxcountry", qbxmlMsgHandler.GetValue("SalesTaxCountry"));
+				w.aZ("salestaxcountry", qbxmlMsgHandler.Sk("SalesTaxCountry"));
 			if (selectFieldsCount == 0 || selectFields.Contains("VendorAddress"))
-				BuildVendorAddressOutput(w, "", qbxmlMsgHandler.GetVendorAddress());
+				Q(w, "", qbxmlMsgHandler.GetVendorAddress());
 			if (selectFieldsCount == 0 || selectFields.Contains("ShipAddress"))
-				BuildVendorAddressOutput(w, "Shipping", qbxmlMsgHandler.GetValue("ShipAddress"));
+				Q(w, "Shipping", qbxmlMsgHandler.Sk("ShipAddress"));
 			if (selectFieldsCount == 0 || selectFields.Contains("Name"))
-				w.SetParameter("name", qbxmlMsgHandler.GetElementName());
+				w.aZ("name", qbxmlMsgHandler.GetElementName());
             if (selectFieldsCount == 0 || selectFields.Contains("EditSequence"))
-				w.SetParameter("editsequence", qbxmlMsgHandler.GetValue("EditSequence"));
+				w.aZ("editsequence", qbxmlMsgHandler.Sk("EditSequence"));
 			// eligiblefor1099 is written whatever fields are selected, and defaults to False
 			// whenever the getter reports false.
 			if (qbxmlMsgHandler.GetEligibleFor1099())
 			{
-				w.SetParameter("eligiblefor1099", "True");
+				w.aZ("eligiblefor1099", "True");
 			}
 			else
 			{
-				w.SetParameter("eligiblefor1099", "False");
+				w.aZ("eligiblefor1099", "False");
 			}
             if (selectFieldsCount == 0 || selectFields.Contains("VendorTypeRef"))
             {
-				w.SetParameter("type", qbxmlMsgHandler.GetVendorType());
-				w.SetParameter("typeid", qbxmlMsgHandler.GetVendorTypeId());
+				w.aZ("type", qbxmlMsgHandler.GetVendorType());
+				w.aZ("typeid", qbxmlMsgHandler.GetVendorTypeId());
 			}
             if (selectFieldsCount == 0 || selectFields.Contains("TermsRef"))
             {
-				w.SetParameter("terms", qbxmlMsgHandler.GetTerms());
-				w.SetParameter("termsid", qbxmlMsgHandler.GetTermsId());
+				w.aZ("terms", qbxmlMsgHandler.GetTerms());
+				w.aZ("termsid", qbxmlMsgHandler.GetTermsId());
 			}
             if (selectFieldsCount == 0 || selectFields.Contains("CurrencyRef"))
             {
-				w.SetParameter("currencyname", qbxmlMsgHandler.GetValue("CurrencyName"));
-				w.SetParameter("currencyid", qbxmlMsgHandler.GetValue("CurrencyId"));
+				w.aZ("currencyname", qbxmlMsgHandler.Sk("CurrencyName"));
+				w.aZ("currencyid", qbxmlMsgHandler.Sk("CurrencyId"));
 			}
             // Each of the three prefill slots is read by index, from 0 to 2, and output as columns
             // 1 to 3.
             if (selectFieldsCount == 0 || selectFields.Contains("PrefillAccountRef"))
             {
 				//NOTE: No getter methods for PrefillAccountId and PrefillAccountName, they both get 3 values.
-				w.SetParameter("prefillaccountid1", qbxmlMsgHandler.GetValue("PrefillAccountId[0]"));
-				w.SetParameter("prefillaccountname1", qbxmlMsgHandler.GetValue("PrefillAccountName[0]"));
-				w.SetParameter("prefillaccountid2", qbxmlMsgHandler.GetValue("PrefillAccountId[1]"));
-				w.SetParameter("prefillaccountname2", qbxmlMsgHandler.GetValue("PrefillAccountName[1]"));
-				w.SetParameter("prefillaccountid3", qbxmlMsgHandler.GetValue("PrefillAccountId[2]"));
-				w.SetParameter("prefillaccountname3", qbxmlMsgHandler.GetValue("PrefillAccountName[2]"));
+				w.aZ("prefillaccountid1", qbxmlMsgHandler.Sk("PrefillAccountId[0]"));
+				w.aZ("prefillaccountname1", qbxmlMsgHandler.Sk("PrefillAccountName[0]"));
+				w.aZ("prefillaccountid2", qbxmlMsgHandler.Sk("PrefillAccountId[1]"));
+				w.aZ("prefillaccountname2", qbxmlMsgHandler.Sk("PrefillAccountName[1]"));
+				w.aZ("prefillaccountid3", qbxmlMsgHandler.Sk("PrefillAccountId[2]"));
+				w.aZ("prefillaccountname3", qbxmlMsgHandler.Sk("PrefillAccountName[2]"));
 			}
 			// Time columns are only written when the reply holds a non-blank value.
-			if ((selectFieldsCount == 0 || selectFields.Contains("TimeCreated")) && !Utility.IsBlankOrNull(qbxmlMsgHandler.GetValue("TimeCreated")))
-				w.SetParameter("timecreated", qbxmlMsgHandler.GetValue("TimeCreated"));
-			if ((selectFieldsCount == 0 || selectFields.Contains("TimeModified")) && !Utility.IsBlankOrNull(qbxmlMsgHandler.GetValue("TimeModified")))
-				w.SetParameter("timemodified", qbxmlMsgHandler.GetValue("TimeModified"));
+			if ((selectFieldsCount == 0 || selectFields.Contains("TimeCreated")) && !Ro.bo(qbxmlMsgHandler.Sk("TimeCreated")))
+				w.aZ("timecreated", qbxmlMsgHandler.Sk("TimeCreated"));
+			if ((selectFieldsCount == 0 || selectFields.Contains("TimeModified")) && !Ro.bo(qbxmlMsgHandler.Sk("TimeModified")))
+				w.aZ("timemodified", qbxmlMsgHandler.Sk("TimeModified"));
 
 			// Custom fields are added last, just before the row is sent to results.
-			BuildCustomFieldsOutput(w, qbxmlMsgHandler.GetResponse());
-			w.SendToResults();
+			F(w, qbxmlMsgHandler.HX());
+			w.SY();
         }
 
 		/// <summary>
 		/// Builds the add request on the handler, then has RequestWriter write it out.
 		/// </summary>
-		protected internal void BuildVendorAddRequest(RequestWrapper w, QBXMLMsgsRq qbxmlMsgHandler)
+		protected internal void BuildVendorAddRequest(llT w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
 			qbxmlMsgHandler.CreateVendorAddRq();
-			RequestWriter.Write(qbxmlMsgHandler, w, null);
+			lay.Ij(qbxmlMsgHandler, w, null);
 		}
 
-		protected internal void BuildVendorModRequest(RequestWrapper w, QBXMLMsgsRq qbxmlMsgHandler)
+		protected internal void BuildVendorModRequest(llT w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
 			qbxmlMsgHandler.CreateVendorModRq();
-			RequestWriter.Write(qbxmlMsgHandler, w, null);
+			lay.Ij(qbxmlMsgHandler, w, null);
 		}
 
-		protected internal void BuildVendorQueryRequest(RequestWrapper w, QBXMLMsgsRq qbxmlMsgHandler)
+		protected internal void BuildVendorQueryRequest(llT w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
 			qbxmlMsgHandler.CreateVendorQueryRq();
-			RequestWriter.Write(qbxmlMsgHandler, w, null);
+			lay.Ij(qbxmlMsgHandler, w, null);
 		}
 		#endregion
 	}

@@ -1,0 +1,202 @@
+using System;
+using rqo240H;
+
+namespace EvdeFen.ODBCm.QB
+{
+	/// <summary>
+	/// The Vendor wrapper (entity Vendor) bound to an operation context, in the form of the other wrappers (lMS):
+	/// the named accessors VendorDefs uses go through the entity's config by field name (Sk); GKa becomes Bqa.
+	/// CreateVendorAddRq/ModRq/QueryRq send; SetDataExtValue keeps custom field values until VendorDefs334.UpdateDataExt.
+	/// </summary>
+	internal class QBXMLMsgsRq : lMD, lSc, IDisposable
+	{
+		private Vendor client = null;
+
+		internal lTq<string[]> dataExt = new lTq<string[]>();
+
+		public QBXMLMsgsRq()
+		{
+			client = new Vendor(this, this);
+		}
+
+		public QBXMLMsgsRq(llT settings) : this()
+		{
+			lSy.cU(settings, this);
+		}
+
+		public void Dispose()
+		{
+			if (client != null)
+			{
+				client.Dispose();
+				client = null;
+			}
+		}
+
+		private void Set(string name, string value) { Sk(name + "=" + value); }
+
+		public void ClearValues() { client.Zc(); }
+		public string GetId() { return Sk("Id"); }
+		public string GetElementName() { return Sk("Name"); }
+		public void SetElementName(string value) { Set("Name", value); }
+		public string GetAccountNumber() { return Sk("AccountNumber"); }
+		public void SetAccountNumber(string value) { Set("AccountNumber", value); }
+		public string GetCompanyName() { return Sk("CompanyName"); }
+		public void SetCompanyName(string value) { Set("CompanyName", value); }
+		public string GetContact() { return Sk("Contact"); }
+		public void SetContact(string value) { Set("Contact", value); }
+		public string GetCreditLimit() { return Sk("CreditLimit"); }
+		public void SetCreditLimit(string value) { Set("CreditLimit", value); }
+		public string GetAltContact() { return Sk("AltContact"); }
+		public void SetAltContact(string value) { Set("AltContact", value); }
+		public string GetPhone() { return Sk("Phone"); }
+		public void SetPhone(string value) { Set("Phone", value); }
+		public string GetAltPhone() { return Sk("AltPhone"); }
+		public void SetAltPhone(string value) { Set("AltPhone", value); }
+		public string GetFax() { return Sk("Fax"); }
+		public void SetFax(string value) { Set("Fax", value); }
+		public string GetEmail() { return Sk("Email"); }
+		public void SetEmail(string value) { Set("Email", value); }
+		public string GetNote() { return Sk("Note"); }
+		public void SetNote(string value) { Set("Note", value); }
+		public string GetNameOnCheck() { return Sk("NameOnCheck"); }
+		public void SetNameOnCheck(string value) { Set("NameOnCheck", value); }
+		public string GetVendorTaxIdent() { return Sk("VendorTaxIdent"); }
+		public void SetVendorTaxIdent(string value) { Set("VendorTaxIdent", value); }
+		public string GetVendorType() { return Sk("VendorTypeName"); }
+		public void SetVendorType(string value) { Set("VendorTypeName", value); }
+		public string GetVendorTypeId() { return Sk("VendorTypeId"); }
+		public void SetVendorTypeId(string value) { Set("VendorTypeId", value); }
+		public string GetTerms() { return Sk("TermsName"); }
+		public void SetTerms(string value) { Set("TermsName", value); }
+		public string GetTermsId() { return Sk("TermsId"); }
+		public void SetTermsId(string value) { Set("TermsId", value); }
+		public string GetVendorAddress() { return Sk("VendorAddress"); }
+		public void SetVendorAddress(string value) { Set("VendorAddress", value); }
+		public string GetBalance() { return Sk("Balance"); }
+		public bool GetIsActive() { return client.isActiveField.F(); }
+		public void SetIsActive(bool value) { client.isActiveField.F(value); }
+		public bool GetEligibleFor1099() { return client.eligibleFor1099Field.F(); }
+		public void SetEligibleFor1099(bool value) { client.eligibleFor1099Field.F(value); }
+		public void SetDataExtValue(string name, string value) { dataExt.Add(new string[] { name, value }); }
+
+		/// <summary>Writes one custom field of the vendor whose Id is set (GFq.J).</summary>
+		internal void WriteDataExt(string name, string value)
+		{
+			try
+			{
+				client.J(name, value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public void CreateVendorAddRq()
+		{
+			try
+			{
+				client.Zn();
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public void CreateVendorModRq()
+		{
+			try
+			{
+				client.ZW();
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public void CreateVendorQueryRq()
+		{
+			try
+			{
+				client.XB(GetId());
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Sk(String value)
+		{
+			try
+			{
+				return client.Hj(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Hq() { return client.M(); }
+		public String HX() { return client.K(); }
+
+		public void SB(String value)
+		{
+			try
+			{
+				client.Xd(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sd(Int32 value)
+		{
+			try
+			{
+				client.y(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public void SP(String value)
+		{
+			try
+			{
+				client.XI(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sv(String value)
+		{
+			try
+			{
+				client.hl(value);
+			}
+			catch (GKa ex)
+			{
+				throw new Bqa(ex);
+			}
+		}
+
+		// No listener: the component's events end here.
+		public virtual void a(Int32 level, String message) { }
+		public virtual void tt(Int32 code, String message) { }
+		public virtual void St(String text) { }
+		public virtual void m(String text) { }
+		public virtual void f(Byte[] certificate, String subject, String issuer, String status, bool[] accept) { }
+	}
+}

@@ -138,7 +138,7 @@ namespace Tests
 			}
 		}
 
-		// INSERT, SELECT, UPDATE and DELETE on Customers run through WVD, the script, the executors (lan, bWb, bWR, biA),
+		// INSERT, SELECT (COUNT(*) too: lPh counts the page and the iterator's remaining count), UPDATE and DELETE on Customers run through WVD, the script, the executors (lan, bWb, bWR, biA),
 		// the registry and the Customer operations to stubs/QuickBooks.
 		[Fact]
 		public void StatementsReachTheOperations()
@@ -158,6 +158,7 @@ namespace Tests
 				insert.YY().w().L(0, "Acme");
 				Assert.Equal(1, provider.Ua(insert, new jlx(), 0).AffectedRows);
 				Assert.Equal(1, run("INSERT INTO Customers (Name, Phone, BillingCity) VALUES ('Bolt', '1', 'Oslo')").AffectedRows);
+				Assert.Equal("2", run("SELECT COUNT(*) FROM Customers").Rows.Single()[0]);
 				yj all = run("SELECT ID, Name, BillingCity FROM Customers");
 				Assert.Equal(new[] { "Acme", "Bolt" }, all.Rows.Select(r => (string)r[1]));
 				Assert.Equal("Oslo", all.Rows[1][2]);
@@ -170,6 +171,15 @@ namespace Tests
 				Assert.Equal("999", run("SELECT Phone FROM Customers WHERE ID = '" + ids[0] + "'").Rows.Single()[0]);
 				Assert.Equal(1, run("DELETE FROM Customers WHERE ID = '" + ids[1] + "'").AffectedRows);
 				Assert.Equal(new[] { ids[0] }, run("SELECT ID FROM Customers").Rows.Select(r => (string)r[0]));
+				// A List table (generic qbAdd, qbSearchEntities, qbGet, qbUpdate, qbDelete).
+				Assert.Equal(1, run("INSERT INTO JobTypes (Name, ParentName) VALUES ('Big', 'Top')").AffectedRows);
+				object[] jobRow = run("SELECT ID, ParentName FROM JobTypes").Rows.Single();
+				Assert.Equal("Top", jobRow[1]);
+				string jobType = (string)jobRow[0];
+				Assert.Equal(1, run("UPDATE JobTypes SET Name = 'Huge' WHERE ID = '" + jobType + "'").AffectedRows);
+				Assert.Equal("Huge", run("SELECT Name FROM JobTypes WHERE ID = '" + jobType + "'").Rows.Single()[0]);
+				Assert.Equal(1, run("DELETE FROM JobTypes WHERE ID = '" + jobType + "'").AffectedRows);
+				Assert.Equal("0", run("SELECT COUNT(*) FROM JobTypes").Rows.Single()[0]);
 			}
 			finally
 			{

@@ -11,11 +11,18 @@ namespace Networking
 	/// and decrypts it (AES, DES), parses an XML document, builds and signs a self-signed certificate
 	/// and reads it back, and sends a syslog line over loopback UDP and receives it.
 	/// Usage: Networking [file]   (without a file a fixed text is used)
+	///        Networking ssh host port user keyfile command   (runs the command over SSH)
 	/// </summary>
 	public static class Program
 	{
 		public static int Main(string[] args)
 		{
+			if (args.Length == 6 && args[0] == "ssh")
+			{
+				// SSH: runs a command on a server (e.g. the loopback OpenSSH server of .ci/run).
+				Console.Write(SshSession.Run(args[1], int.Parse(args[2]), args[3], File.ReadAllBytes(args[4]), args[5]));
+				return 0;
+			}
 			byte[] data = args.Length > 0 ? File.ReadAllBytes(args[0]) : Encoding.UTF8.GetBytes("The quick brown fox jumps over the lazy dog");
 			Console.WriteLine("bytes:   " + data.Length);
 			Console.WriteLine("sha256:  " + Hex(new Sha256Hash().ComputeHash(data)));

@@ -1,5 +1,5 @@
 using System;
-using nsoftware.Sys.Internal.Public;
+using App.Networking;
 using System.Net;
 using System.Net.Sockets;
 
@@ -12,14 +12,14 @@ namespace QosSupport {
 			// and flow id stay untouched.
 			bool nothingRequested = trafficType == 0 && flowFlags == 0;
 			if (!nothingRequested) {
-				NSSystem.UpdateQOS(localSocket, remoteSocket, (EndPoint)null, ref qosHandle, trafficType, ref flowId, flowFlags );
+				WinNative.ApplySocketQos(localSocket, remoteSocket, (EndPoint)null, ref qosHandle, trafficType, ref flowId, flowFlags );
 			}
 
 		}
 		public static void CloseQosHandle(ref IntPtr qosHandle ) {
 			bool isClosed = !(qosHandle != IntPtr.Zero);
 			if (!isClosed) {
-				NSSystem.QOSCloseHandle(qosHandle);
+				WinNative.CloseQosHandleChecked(qosHandle);
 				// Resetting to zero lets a repeated call do nothing instead of closing the same
 				// handle twice.
 				qosHandle = IntPtr.Zero;

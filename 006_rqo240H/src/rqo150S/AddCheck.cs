@@ -1,8 +1,4 @@
 using System.Runtime.CompilerServices;
-using rsb3000.xml;
-using rsb3000.xml.schema;
-using rsb3000.re;
-using rsb3000.qb;
 
 namespace rqo150S
 {

@@ -2,34 +2,31 @@ namespace rqo150S
 {
   using System;
   using System.Web;
+  using rqo240H;
 
-  using sqYK = rst.sqYK;
-  using value = rst.value;
-  using aDC = rsb.aDC;
-  using xTI = rsb.xTI;
 
-  internal class DDu : DDV, aMs, aDM
+  internal class DDu : lax, MM, Wol
   {
 
-    public void Ct(aLH context)
+    // The rows the operation returned, in order.
+    private lTq<lua> u = new lTq<lua>();
+
+    public void mU(llT context)
     {
       // The context and input are kept in fields because V reads them after the call returns.
-      R = context;
-      p = context.eu();
-      aEr.UU(context.ej(), p, false);
-      DDF.c(context, p);
-      DDF.K(context, p);
+      D(context);
+      y(context);
 
-      string operation = context.eA("operationname");
+      string operation = context.Wo("operationname");
 
       this.u.Clear();
-      ((aLE)context).DO(DDV.U.c(operation), p, this);
+      context.jc(lax.dif.e(operation), dib, this);
 
       // Title rows are pushed unless the input sets pushtitlecolumns explicitly; a value that does
       // not parse falls back to true.
       bool pushTitleColumns = true;
-      if (!aEr.Mh(p.GetAttr("pushtitlecolumns")))
-        pushTitleColumns = aEr.QN(p.GetAttr("pushtitlecolumns"), true);
+      if (!Ro.bo(dib.Wq("pushtitlecolumns")))
+        pushTitleColumns = Ro.uE(dib.Wq("pushtitlecolumns"), true);
       V(pushTitleColumns);
 
     }
@@ -38,41 +35,40 @@ namespace rqo150S
     {
       // The ids are 1-based positions in the result list, so a skipped title row leaves a gap:
       // rows 0 and 1 with row 0 skipped give the single id "2".
-      for (int i = 0; i < this.u.q(); i++)
+      for (int i = 0; i < this.u.i(); i++)
       {
-        aoB row = (aoB)this.u.Y(i);
-        string rowType = row.o("qb:rowtype");
+        lua row = this.u.K(i);
+        string rowType = row.Wq("rowtype");
         if (rowType.Equals("TitleData") && !pushTitleColumns)
           continue;
 
-        R.tj("id", "" + (i + 1));
-        R.tj("rowtype", rowType);
+        o.aZ("id", "" + (i + 1));
+        o.aZ("rowtype", rowType);
 
-        // Column outputs are numbered from 1, matching the 1-based index passed to h.
-        for (int column = 0; column < row.Y("column_value"); column++)
+        // Column outputs are numbered from 1; the row's values are read from index 0.
+        for (int column = 0; column < row.WX("column_value"); column++)
         {
-          R.tj("ColumnValue" + (column + 1), row.h("qb:column_value", column + 1));
+          o.aZ("ColumnValue" + (column + 1), row.oE("column_value", column));
         }
-        R.ei();
+        o.SY();
       }
     }
 
-    public string QX()
+    public string mj()
     {
-      atD info = new atD();
-      info.OL("<rsb:info                     desc='Executes a stored procedure.'>");
-      info.OL("<input name='operationname'   desc='The name of the operation being executed.' required='true' />");
-      info.OL("<input name='*'               desc='Inputs may vary for various operations.' />");
-      info.OL("<output name='id'             desc='Id of the returned entity.' />");
-      info.OL("<output name='*'              desc='Entities may be returned with many values.' />");
-      info.OL("</rsb:info>");
+      System.Text.StringBuilder info = new System.Text.StringBuilder();
+      info.Append("<rsb:info                     desc='Executes a stored procedure.'>");
+      info.Append("<input name='operationname'   desc='The name of the operation being executed.' required='true' />");
+      info.Append("<input name='*'               desc='Inputs may vary for various operations.' />");
+      info.Append("<output name='id'             desc='Id of the returned entity.' />");
+      info.Append("<output name='*'              desc='Entities may be returned with many values.' />");
+      info.Append("</rsb:info>");
       String result = info.ToString();
       return result;
     }
 
-    public void CQ(aVu item)
+    public void aU(lua row)
     {
-      aoB row = ((aVZ)item).G();
       this.u.Add(row);
     }
 

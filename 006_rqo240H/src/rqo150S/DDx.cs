@@ -4,12 +4,6 @@ namespace rqo150S
   using System.Collections.Generic;
   using System.Web;
 
-  using sqYK = rst.sqYK;
-  using value = rst.value;
-  using oFK = rsb.oFK;
-  using oMO = rsb.oMO;
-  using aDC = rsb.aDC;
-  using xTI = rsb.xTI;
 
   internal class DDx : DDV, aMs, aDM
   {

@@ -1,5 +1,4 @@
 using System;
-using rsb.com;
 
 namespace rqo150S
 {

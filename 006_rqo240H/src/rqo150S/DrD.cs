@@ -4,165 +4,159 @@ namespace rqo150S
   using System.Data.SqlTypes;
   using System.Security;
   using System.Web;
+  using rqo240H;
   
-  using value = rst.value;
-  using oFK = rsb.oFK;
-  using oMO = rsb.oMO;
-  using aDC = rsb.aDC;
-  using xTI = rsb.xTI;
 
-  internal class DrD : DDV, aMs, aDM
+  internal class DrD : lax, MM, Wol
   {
 
-    public void Ct(aLH context)
-    {
-      R = context;
-      p = context.eu();
-      aEr.UU(context.ej(), p, false);
+    // The rows the merge request returned.
+    private lTq<lua> u = new lTq<lua>();
 
-      DDF.c(context, p);
-      DDF.K(context, p);
+    public void mU(llT context)
+    {
+      D(context);
+      y(context);
 
       // The request version is read once, both for the header and to decide which elements are
       // valid.
-      string version = p.GetAttr("qbxmlversion");
+      string version = dib.Wq("qbxmlversion");
 
       // Required
-      string type = context.eA("Type");
-      string mergeFromId = context.eA("MergeFromId");
-      string mergeFromName = context.eA("MergeFromName");
+      string type = context.Wo("Type");
+      string mergeFromId = context.Wo("MergeFromId");
+      string mergeFromName = context.Wo("MergeFromName");
 
-      string mergeToId = context.eA("MergeToId");
-      string mergeToName = context.eA("MergeToName");
+      string mergeToId = context.Wo("MergeToId");
+      string mergeToName = context.Wo("MergeToName");
 
-      bool overwrite = aEr.QN(context.eA("OverwriteDuplicateShipToAddr"), false);
+      bool overwrite = Ro.uE(context.Wo("OverwriteDuplicateShipToAddr"), false);
 
       // Each side of the merge needs an id or a name; both may be given.
-      if (aEr.Mh(mergeFromId) && aEr.Mh(mergeFromName))
-        throw new aHZ("Either the MergeFromId or MergeFromName must be specified.");
+      if (Ro.bo(mergeFromId) && Ro.bo(mergeFromName))
+        throw Goy.F("500", "Either the MergeFromId or MergeFromName must be specified.");
 
-      if (aEr.Mh(mergeToId) && aEr.Mh(mergeToName))
-        throw new aHZ("Either the MergeToId or MergeToName must be specified.");
+      if (Ro.bo(mergeToId) && Ro.bo(mergeToName))
+        throw Goy.F("500", "Either the MergeToId or MergeToName must be specified.");
 
       // Both entries are looked up before any XML is built, so a missing entry throws and nothing
       // is sent.
       var mf = this.FindListEntry(type, mergeFromId, mergeFromName);
       var mt = this.FindListEntry(type, mergeToId, mergeToName);
 
-      var sb = new atD();
-      sb.OL("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
+      var sb = new System.Text.StringBuilder();
+      sb.Append("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
       // All caller values are XML-escaped because the request is built as raw text.
-      sb.OL("<?qbxml version=\"" + SecurityElement.Escape(version) + "\"?>");
+      sb.Append("<?qbxml version=\"" + SecurityElement.Escape(version) + "\"?>");
 
-      sb.OL("<QBXML><QBXMLMsgsRq onError=\"stopOnError\"><ListMergeRq>");
-      sb.OL("<ListMergeType>" + SecurityElement.Escape(type) + "</ListMergeType>");
-      sb.OL("<MergeFrom><ListID>" + SecurityElement.Escape(mf.K("id")) + "</ListID><EditSequence>" + SecurityElement.Escape(mf.K("editsequence")) + "</EditSequence></MergeFrom>");
-      sb.OL("<MergeTo><ListID>" + SecurityElement.Escape(mt.K("id")) + "</ListID><EditSequence>" + SecurityElement.Escape(mt.K("editsequence")) + "</EditSequence></MergeTo>");
+      sb.Append("<QBXML><QBXMLMsgsRq onError=\"stopOnError\"><ListMergeRq>");
+      sb.Append("<ListMergeType>" + SecurityElement.Escape(type) + "</ListMergeType>");
+      sb.Append("<MergeFrom><ListID>" + SecurityElement.Escape(mf.Wq("id")) + "</ListID><EditSequence>" + SecurityElement.Escape(mf.Wq("editsequence")) + "</EditSequence></MergeFrom>");
+      sb.Append("<MergeTo><ListID>" + SecurityElement.Escape(mt.Wq("id")) + "</ListID><EditSequence>" + SecurityElement.Escape(mt.Wq("editsequence")) + "</EditSequence></MergeTo>");
       // Only the major part of the version counts: "13.0" gives 13 and adds the element, "8.0"
       // gives 8 and leaves it out. A version that does not parse counts as 0.
-      if (aEr.Mw(aFu.q(version, ".")[0], 0) > 8)
+      if (Ro.um(Ro.ta(version, ".")[0], 0) > 8)
       {
-        sb.OL("<SameShipAddrOk>" + (overwrite ? "1" : "0") + "</SameShipAddrOk>");
+        sb.Append("<SameShipAddrOk>" + (overwrite ? "1" : "0") + "</SameShipAddrOk>");
       }
-      sb.OL("</ListMergeRq></QBXMLMsgsRq></QBXML>");
+      sb.Append("</ListMergeRq></QBXMLMsgsRq></QBXML>");
 
-      p.SetAttr("rawxml", sb.ToString());
+      dib.oq("rawxml", sb.ToString());
 
       this.u.Clear();
       // Failures of the merge itself become a success=False row with the message instead of an
       // exception; lookup failures above still throw.
       try
       {
-        ((aLE)context).DO(new DsQ(), p, this);
-        context.tj("success", "True");
+        context.jc(new lPG(), dib, this);
+        context.aZ("success", "True");
       }catch(Exception e)
       {
-        context.tj("success", "False");
-        context.tj("errormessage", e.GetBaseException().Message);
+        context.aZ("success", "False");
+        context.aZ("errormessage", e.GetBaseException().Message);
       }
-      context.ei();
+      context.SY();
     }
 
     /// <summary>
     /// Resolves a merge side to its list id and edit sequence; the edit sequence is needed for the
     /// merge to be accepted.
     /// </summary>
-    private aFP FindListEntry(String type, String id, String name)
+    private lua FindListEntry(String type, String id, String name)
     {
-      aFP entry = new aFP();
-      aVu search = R.eu();
-      aEr.UU(p, search, false);
+      lua entry = new lua();
+      lua search = o.SI();
+      Ro.ai(dib, search, false);
 
-      if(!aEr.Mh(id))
-        search.SetAttr("id", id);
-      if (!aEr.Mh(name))
-        search.SetAttr("name", name);
+      if(!Ro.bo(id))
+        search.oq("id", id);
+      if (!Ro.bo(name))
+        search.oq("name", name);
 
       String foundId = "";
       String editSequence = "";
 
-      aVu[] matches = null;
+      lua[] matches = null;
 
       // Types other than account, customer or vendor leave matches null and end in the not-found
       // error.
       if (type.ToLower().Equals("account"))
       {
-        matches = ((aLE)R).tu(new DsF(), search);
+        matches = o.ni(new lPu(), search);
       }
       else if (type.ToLower().Equals("customer"))
       {
-        matches = ((aLE)R).tu(new DWM(), search);
+        matches = o.ni(new lPe(), search);
       }
       else if (type.ToLower().Equals("vendor"))
       {
-        matches = ((aLE)R).tu(new DWC(), search);
+        matches = o.ni(lax.dif.e("qbGetVendor"), search);
       }
 
       if (matches == null || matches.Length == 0)
       {
         // The message names the id when one is given and the name otherwise.
-        throw new aHZ("Could not find " + type + " with " + (aEr.Mh(id) ? "Name '" + name + "'." : "Id '" + id + "'."));
+        throw Goy.F("500", "Could not find " + type + " with " + (Ro.bo(id) ? "Name '" + name + "'." : "Id '" + id + "'."));
       }
 
       // When several entries match, the last one wins.
       foreach (var match in matches)
       {
-        foundId = match.GetAttr("qb:id");
-        editSequence = match.GetAttr("qb:editsequence");
+        foundId = match.Wq("id");
+        editSequence = match.Wq("editsequence");
       }
 
-      entry.d("id", foundId);
-      entry.d("editsequence", editSequence);
+      entry.oq("id", foundId);
+      entry.oq("editsequence", editSequence);
 
       return entry;
     }
 
-    public string QX()
+    public string mj()
     {
-      atD info = new atD();
-      info.OL("<rsb:info title='ListMerge' description='Merge two Accounts, Customers, or Vendors. Requires QBXML Version 7.0 or higher.' >");
-      info.OL("<input name='Type'                           required='true'      desc='The type of the object to be merged.' values='Account,Customer,Vendor'  />");
+      System.Text.StringBuilder info = new System.Text.StringBuilder();
+      info.Append("<rsb:info title='ListMerge' description='Merge two Accounts, Customers, or Vendors. Requires QBXML Version 7.0 or higher.' >");
+      info.Append("<input name='Type'                           required='true'      desc='The type of the object to be merged.' values='Account,Customer,Vendor'  />");
 
-      info.OL("<input name='MergeFromId'                    required='false'     desc='The Id of the object to be merged into another object. Either the name or Id must be specified for the From object.'  />");
-      info.OL("<input name='MergeFromName'                  required='false'     desc='The name of the object to be merged into another object. Either the name or Id must be specified for the From object.'  />");
+      info.Append("<input name='MergeFromId'                    required='false'     desc='The Id of the object to be merged into another object. Either the name or Id must be specified for the From object.'  />");
+      info.Append("<input name='MergeFromName'                  required='false'     desc='The name of the object to be merged into another object. Either the name or Id must be specified for the From object.'  />");
 
-      info.OL("<input name='MergeToId'                      required='false'     desc='The Id of the object into which another object is merged. Either the name or Id must be specified for the To object.'  />");
-      info.OL("<input name='MergeToName'                    required='false'     desc='The name of the object into which another object is merged. Either the name or Id must be specified for the To object.'  />");
+      info.Append("<input name='MergeToId'                      required='false'     desc='The Id of the object into which another object is merged. Either the name or Id must be specified for the To object.'  />");
+      info.Append("<input name='MergeToName'                    required='false'     desc='The name of the object into which another object is merged. Either the name or Id must be specified for the To object.'  />");
 
-      info.OL("<input name='OverwriteDuplicateShipToAddr'   required='false'     desc='If set to true, shipping addresses with the same name will be overwritten with the addresses in the object you are merging to.'  />");
+      info.Append("<input name='OverwriteDuplicateShipToAddr'   required='false'     desc='If set to true, shipping addresses with the same name will be overwritten with the addresses in the object you are merging to.'  />");
 
-      info.OL("<output name='Success'       desc='Whether the two objects were successfully merged.'  />");
-      info.OL("<output name='ErrorMessage'  desc='The error message if there is a failure.'  />");
+      info.Append("<output name='Success'       desc='Whether the two objects were successfully merged.'  />");
+      info.Append("<output name='ErrorMessage'  desc='The error message if there is a failure.'  />");
 
 
-      info.OL("</rsb:info>");
+      info.Append("</rsb:info>");
       String result = info.ToString();
       return result;
     }
     
-    public void CQ(aVu item)
+    public void aU(lua row)
     {
-      aoB row = ((aVZ)item).G();
       this.u.Add(row);
     }
 

@@ -3,11 +3,7 @@ namespace rqo150S
   using System.Collections.Generic;
   using System.Web;
 
-  using value = rst.value;
-  using ray = rst.ray;
   using Conversion = Microsoft.VisualBasic.CompilerServices.Conversion;
-  using xTI = rsb.xTI;
-  using aDC = rsb.aDC;
 
   internal class DrM : aDM
   {

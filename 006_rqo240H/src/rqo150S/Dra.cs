@@ -4,13 +4,7 @@ namespace rqo150S
   using System.Collections.Generic;
   using System.Web;
   
-  using sqYK = rst.sqYK;
-  using value = rst.value;
   using ArrayList = System.Collections.ArrayList;
-  using oFK = rsb.oFK;
-  using oMO = rsb.oMO;
-  using aDC = rsb.aDC;
-  using xTI = rsb.xTI;
 
   internal class Dra : DDV, aMs, aDM
   {

@@ -6,12 +6,6 @@ namespace rqo150S
   using System.Security;
   using System.Web;
 
-  using sqYK = rst.sqYK;
-  using value = rst.value;
-  using oFK = rsb.oFK;
-  using oMO = rsb.oMO;
-  using aDC = rsb.aDC;
-  using xTI = rsb.xTI;
 
   internal class Drr : DDV, aMs, aDM
   {

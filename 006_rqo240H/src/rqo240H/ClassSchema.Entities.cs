@@ -376,15 +376,5 @@ namespace rqo240H {
       return true;
     }
 
-    protected internal void ow(llT item, Gui request, string id) {
-      request.gX(id);
-      lay.Ij(request, item, null);
-    }
-
-    protected internal void oS(llT item, Gui request, string id) {
-      request.ge(id);
-      lay.Ij(request, item, null);
-    }
-
   }
 }

@@ -731,9 +731,9 @@ namespace rqo240H {
       if(!Ro.bo(recordFile)) {
         client.Sk("RecordToFile=\"" + recordFile + "\"");
       }
-      // The version input's name is lost (Wo("")); with no version the session keeps its own (GFF.k).
-      if(!Ro.bo(item.Wo(""))) {
-        client.SP(item.Wo(""));
+      // The version input is qbxmlversion (djp); with no version the session keeps its own (GFF.k).
+      if(!Ro.bo(item.Wo("qbxmlversion"))) {
+        client.SP(item.Wo("qbxmlversion"));
       }
       string conn = item.Wo("conn");
       if(!Ro.bo(conn)) {
@@ -856,6 +856,16 @@ namespace rqo240H {
 
     protected internal void oL(llT item, lSh request, string id) {
       request.r(id);
+      lay.Ij(request, item, null);
+    }
+
+    protected internal void ow(llT item, Gui request, string id) {
+      request.ge(id);
+      lay.Ij(request, item, null);
+    }
+
+    protected internal void oS(llT item, Gui request, string id) {
+      request.gX(id);
       lay.Ij(request, item, null);
     }
 

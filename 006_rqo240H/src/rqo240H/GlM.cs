@@ -6,7 +6,7 @@ namespace rqo240H {
   public void mU(llT rows) {
     Goh client=new Goh(rows) ;
     client.Sk("WarningCodes=500") ;
-    string version=rows.Wo("") ;
+    string version=rows.Wo("qbxmlversion") ;
     mV(version,4.0) ;
 
     /// Build qbXML query

@@ -20,5 +20,20 @@ namespace rqo240H
 			}
 			return 0;
 		}
+
+		/// <summary>The BillableStatus name of a value; empty for 0 or an unknown value.</summary>
+		public static string SW(int value)
+		{
+			switch (value)
+			{
+				case 1:
+					return "Billable";
+				case 2:
+					return "NotBillable";
+				case 3:
+					return "HasBeenBilled";
+			}
+			return "";
+		}
 	}
 }

@@ -2,7 +2,7 @@ namespace rqo240H {
     /// <summary>
     /// Command that adds a deposit. Mode 0 means the line items are always built fresh.
     /// </summary>
-    internal class QBAddDepositCmd : QBDeposit, MM {
+    internal class QBAddDepositCmd : lFT, MM {
         public void mU(llT request) {
             lKK deposit = new lKK(request);
             try {
@@ -16,7 +16,7 @@ namespace rqo240H {
             return description;
         }
         private void AddDeposit(llT request, lKK deposit) {
-            SetDepositFields(request, deposit);
+            h(request, deposit);
             if (Ro.uN(request.Wo("isBatchRequest"), "true")) {
                 deposit.Sd(1);
             }
@@ -39,7 +39,7 @@ namespace rqo240H {
                 b(request, "DepositAdd", null);
                 // Custom fields need the new transaction id, so they are set only after the add
                 // succeeds.
-                this.SetCustomFields(request, deposit);
+                this.F(request, deposit);
                 if (Ro.uN(request.Wo("isBatchRequest"), "true")) {
                     string batchRequest = deposit.Hq();
                     // Cuts from <DepositAddRq> up to </QBXMLMsgsRq> so the request can be merged
@@ -48,7 +48,7 @@ namespace rqo240H {
                     request.aZ("QBBatchRequestAggregate", batchRequest);
                     request.SY();
                 } else {
-                    this.OutputDeposit(request, deposit);
+                    this.T(request, deposit);
                 }
             }
         }

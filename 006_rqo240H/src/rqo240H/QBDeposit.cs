@@ -3,7 +3,7 @@ namespace rqo240H {
     /// Shared base for deposit commands. Hg() picks the mode: 0 builds all line items fresh, 1
     /// edits the existing lines by line id.
     /// </summary>
-    internal class QBDeposit : lSy {
+    internal class lFT : lSy {
         protected internal virtual string GetInputDescription() {
             string inputs = "<input name=cashbackaccount           \t  desc='Account reference to the bank or credit card company.'/>";
             inputs += "<input name=cashbackaccountid           \t   desc='Account reference to the bank or credit card company.'/>";
@@ -48,7 +48,7 @@ namespace rqo240H {
         /// Each header input is copied only when w accepts it, so an absent input leaves the
         /// deposit field unset rather than cleared.
         /// </summary>
-        protected internal void SetDepositFields(llT request, lKK deposit) {
+        protected internal void h(llT request, lKK deposit) {
             string cashBackAccount = request.Wo("cashbackaccount");
             if (this.w(cashBackAccount)) {
                 deposit.e(cashBackAccount);
@@ -271,7 +271,7 @@ namespace rqo240H {
                 throw Goy.F("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.", new object[0]);
             }
         }
-        protected internal void OutputDeposit(llT request, lKK deposit) {
+        protected internal void T(llT request, lKK deposit) {
             OutputDeposit(request, deposit, new lTq<string>());
         }
         protected internal void OutputDeposit(llT request, lKK deposit, lTq<string> elements) {
@@ -389,7 +389,7 @@ namespace rqo240H {
         /// Writes custom fields after the deposit exists. It reads the record first, then reads it
         /// again after setting values, so the output reflects what was stored.
         /// </summary>
-        protected internal void SetCustomFields(llT request, lKK deposit) {
+        protected internal void F(llT request, lKK deposit) {
             int count = request.Wa("customfield_name");
             bool changed = false;
             // Limits the read reply to the ID, edit sequence and custom data needed for the
@@ -397,7 +397,7 @@ namespace rqo240H {
             deposit.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
             string txnId = deposit.F();
             if (count > 0) {
-                ExecuteGet(request, deposit, txnId);
+                u(request, deposit, txnId);
             }
             for (int i = 0; i < count; i++) {
                 string name = request.ag("customfield_name", i);
@@ -410,7 +410,7 @@ namespace rqo240H {
                 }
             }
             if (changed) {
-                ExecuteGet(request, deposit, txnId);
+                u(request, deposit, txnId);
             }
         }
         /// <summary>
@@ -421,16 +421,16 @@ namespace rqo240H {
             deposit.Wl();
             lay.Ij(deposit, request, null);
         }
-        protected internal void ExecuteGet(llT request, lKK deposit, string id) {
+        protected internal void u(llT request, lKK deposit, string id) {
             deposit.eU(id);
             lay.Ij(deposit, request, null);
         }
-        protected internal void ExecuteUpdate(llT request, lKK deposit) {
-            deposit.WG();
+        protected internal void C(llT request, lKK deposit) {
+            deposit.Wu();
             lay.Ij(deposit, request, null);
         }
-        protected internal void ExecuteDelete(llT request, lKK deposit) {
-            deposit.Wu();
+        protected internal void K(llT request, lKK deposit) {
+            deposit.WG();
             lay.Ij(deposit, request, null);
         }
         public static readonly string OutputDescription = "<output name=id           \t                 desc='ID of the Deposit.'/>" + "<output name=cashbackaccount           \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackaccountid          \t   desc='Account reference to the bank or credit card company.'/>" + "<output name=cashbackamount           \t     desc='Cash Back Amount.'/>" + "<output name=cashbackid           \t         desc='Id of the cash back transaction.'/>" + "<output name=cashbackmemo           \t       desc='Additional info for the cash back transaction'/>" + "<output name=deposittoaccount           \t   desc='Account to deposit funds to'/>" + "<output name=deposittoaccountid          \t desc='Account to deposit funds to'/>" + "<output name=memo           \t               desc='Memo to appear on internal reports only.'/>" + "<output name=totaldeposit           \t       desc='The total of the deposit.'/>" + "<output name=date           \t               desc='Date of transaction.'/>" + "<output name=txnnumber                      desc='The transaction number.'/>" + "<output name=currencyname                   desc='The name of the type of currency being used.'/>" + "<output name=currencyid                     desc='The unique id of the type of currency being used.'/>" + "<output name=exchangerate                   desc='Indicates the exchange rate for the transaction.' />" + "<output name=timecreated                    desc='The time the vendor was created.'/>" + "<output name=timemodified                   desc='The time the vendor was modified.'/>" + lSy.djs;

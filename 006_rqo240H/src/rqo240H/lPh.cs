@@ -12,10 +12,10 @@ namespace rqo240H
 			component.Sk("WarningCodes=500");
 			try
 			{
-				bool flag = context.Wo("") != null;
+				bool flag = context.Wo("qbxmlversion") != null;
 				if (flag)
 				{
-					component.SP(context.Wo(""));
+					component.SP(context.Wo("qbxmlversion"));
 				}
 				lPc.tB(context, component);
 				flag = Ro.Mi(SupportedEntities, context.Wo("entityname"), true);

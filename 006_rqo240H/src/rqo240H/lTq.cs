@@ -10,5 +10,10 @@ namespace rqo240H {
     public T K(int index) {
       return this[index];
     }
+
+    /// <summary>Contains for an item given as object (a name cast to object).</summary>
+    public bool Contains(object item) {
+      return item is T && base.Contains((T)item);
+    }
   }
 }

@@ -62,9 +62,11 @@ namespace rqo240H {
 			die = global::rqo240H.Ro.uo (dib.Wq ("lineitemname"), "");
 		}
 
-		/// <summary>Adds the connection settings the session needs.</summary>
+		/// <summary>Adds the connection settings the session needs; the version goes in as the operations' input qbxmlversion (default 6.0, lSy.djp).</summary>
 		protected internal void y (llT c) {
 			laS.M (c, dib);
+			string version = dic.Ij (laS.dil);
+			dib.oq ("qbxmlversion", global::rqo240H.Ro.bo (version) || global::rqo240H.Ro.uN (version, "QBDEFAULT") ? "6.0" : version);
 		}
 
 		/// <summary>A request builder for the statement's table.</summary>
@@ -100,8 +102,9 @@ namespace rqo240H {
 		}
 
 		/// <summary>
-		/// Writes each returned record as a row of the table: a column takes the record value named by its property
-		/// without the object part (CustomerRet_BillAddress_City reads BillAddress_City), else the value of its own name.
+		/// Writes each returned record as a row of the table: a column takes the record value named by its property (a
+		/// generic table's ParentRef_FullName), else by it without the object part (CustomerRet_BillAddress_City reads
+		/// BillAddress_City), else the value of its own name.
 		/// </summary>
 		protected internal void K () {
 			Kh table = o.Wk ("table") as Kh;
@@ -114,7 +117,7 @@ namespace rqo240H {
 						jjT column = table.l (n);
 						string property = table.y (column.Name);
 						string key = property.IndexOf ('_') > 0 ? property.Substring (property.IndexOf ('_') + 1) : property;
-						o.aZ (column.Name, record.y (key) ?? record.y (key + "#") ?? record.y (column.Name));
+						o.aZ (column.Name, record.y (property) ?? record.y (key) ?? record.y (key + "#") ?? record.y (column.Name));
 					}
 				}
 				o.SY ();
@@ -151,9 +154,9 @@ namespace rqo240H {
 			return key + "action";
 		}
 
-		/// <summary>Replaces the first occurrence of a text.</summary>
+		/// <summary>Replaces the first occurrence of a text; an empty text to find (lSj's default prefix list) changes nothing.</summary>
 		protected internal static string A (string text, string find, string replacement) {
-			int at = text.IndexOf (find, StringComparison.Ordinal);
+			int at = find.Length == 0 ? -1 : text.IndexOf (find, StringComparison.Ordinal);
 			return at < 0 ? text : text.Substring (0, at) + replacement + text.Substring (at + find.Length);
 		}
 

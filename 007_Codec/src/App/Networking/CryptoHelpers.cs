@@ -1072,9 +1072,8 @@ namespace App.Networking
 
         /// <summary>
         /// Capture group 1 is the base cipher name given to the provider. The optional key-size,
-        /// "-ede" and "-cbc"/"-ecb" suffixes are matched but not captured, because ExplicitCapture
-        /// turns off capture for unnamed groups.
+        /// "-ede" and "-cbc"/"-ecb" suffixes are matched after it.
         /// </summary>
-        private static AlgorithmNamePattern symmetricNamePattern = new AlgorithmNamePattern("((?:3|triple)?des|aes-gcm$|aes|rijndael|rc2|cast5|cast128|(?:blow|two)fish|rc4|chacha20-poly1305|chacha20|idea|salsa20|arcfour|(?:xx|x)?tea)((?<=aes)128|192|256)?((?<=arcfour)[128|256])?(?:(?<=(?:3|triple)des)-ede)?(?:-(cbc|ecb))?", RegexOptions.ExplicitCapture);
+        private static AlgorithmNamePattern symmetricNamePattern = new AlgorithmNamePattern("((?:3|triple)?des|aes-gcm$|aes|rijndael|rc2|cast5|cast128|(?:blow|two)fish|rc4|chacha20-poly1305|chacha20|idea|salsa20|arcfour|(?:xx|x)?tea)((?<=aes)128|192|256)?((?<=arcfour)[128|256])?(?:(?<=(?:3|triple)des)-ede)?(?:-(cbc|ecb))?");
     }
 }

@@ -67,6 +67,14 @@ namespace App.Networking
 		internal bool IsEdwards() { return CurveId == 3 || CurveId == 4; }
 
 		internal bool IsNistCurve() { return CurveId >= 0 && CurveId <= 2; }
+
+		/// <summary>Takes the public point from its uncompressed encoding (04 || X || Y).</summary>
+		internal void Sign(byte[] point)
+		{
+			int length = (point.Length - 1) / 2;
+			PointX = ByteUtil.O(point, 1, length);
+			PointY = ByteUtil.O(point, 1 + length, length);
+		}
 	}
 
 	/// <summary>An EC public key as SubjectPublicKeyInfo: m the curve OID, Y the encoded point.</summary>
@@ -139,9 +147,21 @@ namespace App.Networking
 
 		internal void SetKeySize(int size)
 		{
-			KeySizeValue = size;
 			CurveKeyPair pair = new CurveKeyPair();
 			Org.BouncyCastle.Security.SecureRandom random = new Org.BouncyCastle.Security.SecureRandom();
+			// The SSH key exchange passes its curve number (0-2 the NIST curves, 5 curve25519) instead of a size.
+			if (size == 5)
+			{
+				Org.BouncyCastle.Crypto.Parameters.X25519PrivateKeyParameters x = new Org.BouncyCastle.Crypto.Parameters.X25519PrivateKeyParameters(random);
+				pair.CurveId = 5;
+				pair.CurveOid = "1.3.101.110";
+				pair.PrivateSeed = x.GetEncoded();
+				pair.PublicKey = x.GeneratePublicKey().GetEncoded();
+				key = pair;
+				return;
+			}
+			if (size >= 0 && size <= 2) size = new int[] { 256, 384, 521 }[size];
+			KeySizeValue = size;
 			if (size == 255 || size == 448)
 			{
 				pair.SetCurveByOid(size == 255 ? "1.3.101.112" : "1.3.101.113");

@@ -24,6 +24,21 @@ namespace App.Networking
 	/// </summary>
 	internal sealed class KeyUtils
 	{
+		/// <summary>Checks the chain of an X.509 host key with the platform's chain engine: 0 when it is valid, else the chain status flags, the first status text in errors[0].</summary>
+		internal static uint u(Certificate certificate, DataBuffer extraCertificates, string a, string b, int flags, string c, string d, string[] chainInfo, string[] errors)
+		{
+			var chain = new System.Security.Cryptography.X509Certificates.X509Chain();
+			if (chain.Build(new System.Security.Cryptography.X509Certificates.X509Certificate2(certificate.GetCertificateBytes()))) return 0;
+			uint status = 0;
+			foreach (var element in chain.ChainStatus) status |= (uint)element.Status;
+			errors[0] = chain.ChainStatus.Length > 0 ? chain.ChainStatus[0].StatusInformation : "";
+			return status == 0 ? 1 : status;
+		}
+
+		/// <summary>The EC (P) and EdDSA (X) key of a PKCS#11 token: tokens are not implemented.</summary>
+		internal static object P(Certificate certificate) { throw new CryptoException(702, "Not implemented."); }
+		internal static object X(Certificate certificate) { throw new CryptoException(702, "Not implemented."); }
+
 		/// <summary>The certificate export form (1: the alternative form Certificate checks for).</summary>
 		internal static int ExportFormat;
 
@@ -88,8 +103,12 @@ namespace App.Networking
 			return Convert.FromBase64String(text.Replace("\r", "").Replace("\n", "").Replace(" ", ""));
 		}
 
-		/// <summary>The DER of a public key given as PEM or DER.</summary>
-		internal static byte[] b(byte[] data) { return g(data); }
+		/// <summary>The bytes of a public key given as base64 text, or the raw bytes themselves (DER, an SSH blob).</summary>
+		internal static byte[] b(byte[] data)
+		{
+			try { return g(data); }
+			catch (FormatException) { return data; }
+		}
 
 		private static X509Name ToName(Asn1Value names)
 		{
@@ -823,14 +842,29 @@ namespace App.Networking
 			}
 		}
 
-		// The other SSH key formats (the SSH2 public and encrypted blobs, PuTTY PPK, JWK) and the SSH
-		// key agreements are not written: each throws the library's "Not implemented." error.
+		/// <summary>An SSH public key blob (the wire form: "ssh-rsa", "ecdsa-sha2-…", "ssh-ed25519", "ssh-dss") into a KeyStore.</summary>
+		internal static void Hj(KeyStore store, byte[] data)
+		{
+			Load(store, Org.BouncyCastle.Crypto.Utilities.OpenSshPublicKeyUtilities.ParsePublicKey(data));
+		}
 
-		internal static void Hj(KeyStore store, byte[] data) { throw new CryptoException(702, "Not implemented."); }
+		// The other SSH key formats (the SSH2 encrypted blobs, PuTTY PPK, JWK) are not written: each
+		// throws the library's "Not implemented." error.
+
 		internal static void O(KeyStore store, byte[] data, string password) { throw new CryptoException(702, "Not implemented."); }
 		internal static void R(KeyStore store, string text, string password) { throw new CryptoException(702, "Not implemented."); }
 		internal static void Hw(KeyStore store, string text) { throw new CryptoException(702, "Not implemented."); }
-		internal static byte[] S(EcdhKeyBase privateKey, EcdsaKeyBase publicKey) { throw new CryptoException(702, "Not implemented."); }
-		internal static byte[] A(EdPrivateKey privateKey, EdPublicKey publicKey) { throw new CryptoException(702, "Not implemented."); }
+
+		/// <summary>The CurveKeyPair of an EC key (S) or EdDSA key (A), from its PKCS#8 or SubjectPublicKeyInfo form.</summary>
+		internal static object S(EcdhKeyBase privateKey, EcdsaKeyBase publicKey) { return ToCurveKey((IKeyEncoder)privateKey, (IKeyEncoder)publicKey).EcParams; }
+		internal static object A(EdPrivateKey privateKey, EdPublicKey publicKey) { return ToCurveKey(privateKey, publicKey).EdParams; }
+
+		private static KeyStore ToCurveKey(IKeyEncoder privateKey, IKeyEncoder publicKey)
+		{
+			KeyStore store = new KeyStore();
+			if (privateKey != null) Load(store, PrivateKeyFactory.CreateKey(privateKey.GetEncoded()));
+			else Load(store, PublicKeyFactory.CreateKey(publicKey.GetEncoded()));
+			return store;
+		}
 	}
 }

@@ -171,6 +171,15 @@ namespace App.Networking
 		internal DataBuffer U() { return entries; }
 
 		internal void P() { }
+
+		/// <summary>Signing with a key of a PKCS#11 token (L opens it): tokens are not implemented.</summary>
+		internal void L(Certificate key) { throw new CryptoException(702, "Not implemented."); }
+		internal bool X() { return false; }
+		internal void b() { }
+		internal void S(int mechanism) { throw new CryptoException(702, "Not implemented."); }
+		internal void r(byte[] data) { throw new CryptoException(702, "Not implemented."); }
+		internal void I() { throw new CryptoException(702, "Not implemented."); }
+		internal object Y() { throw new CryptoException(702, "Not implemented."); }
 	}
 }
 

@@ -304,7 +304,10 @@ namespace App.Networking
 		internal void G(int level, string message, string category)
 		{
 			if (events != null) events.ReportStatus(category, level, message);
+			OnAuthFailure(level, message, category);
 		}
+
+		public virtual void OnAuthFailure(int level, string message, string category) { }
 
 		// hooks for the subclasses
 		public virtual void OnDataReceived(byte[] data, bool endOfLine)

@@ -22,6 +22,11 @@ namespace App.Networking {
     private SessionEvents sessionEvents = null;
     internal int pendingBytes;
     private Rc2Cipher.ParseState settings;
+    private string ayt;
+    private string ayu;
+    private bool ayv;
+    private string ayw;
+    private int e;
 
     [DllImport("Kernel32", EntryPoint = "CreateFileMapping")]
     private static extern IntPtr CreateFileMapping(IntPtr file, uint securityAttributes, uint protection, uint maximumSizeHigh, uint maximumSizeLow, string name);
@@ -377,7 +382,7 @@ namespace App.Networking {
     public virtual void Connect(string host, int port) {
       lock (SyncRoot) {
         try {
-          this.m(host);
+          this.SetRemoteHost(host);
           this.SetBufferSize(port);
           this.SetConnected(true);
         } finally {
@@ -404,7 +409,7 @@ namespace App.Networking {
             settings.flagM = false;
             loggingOff = true;
             try {
-              Hashtable channels = (Hashtable)PP();
+              Hashtable channels = (Hashtable)GetChannels();
               for (IEnumerator keys = (IEnumerator)NetworkHelpers.GetDictionaryKeyEnumerator(channels); keys.MoveNext();) {
                 string key = (string)keys.Current;
                 try {
@@ -529,7 +534,7 @@ namespace App.Networking {
       } else if (SshAlgorithmLists.IsEcdhOrCurve25519(this.NegotiatedKex)) {
         SendEcdhInit();
       } else {
-        this.PB();
+        this.GenerateDhKey();
         this.LogInfo("Sending Diffie-Hellman key exchange initialization request.");
         packet = SshTransport.CreatePacket(30);
         packet.WriteLengthPrefixed(GetLocalKexValue().W());
@@ -1431,6 +1436,11 @@ namespace App.Networking {
       return true;
     }
 
+    /// <summary>The Kerberos service principal; none is set, so "host/&lt;server&gt;@realm" is used.</summary>
+    protected internal virtual string LD() {
+      return "";
+    }
+
     protected internal virtual void ProbeConnection(string host, int port, int attempt, int remaining, int maxRetries, int interval, int reserved1, int reserved2, bool[] cancel) {
     }
 
@@ -1441,7 +1451,7 @@ namespace App.Networking {
       }
     }
 
-    public override void OnSent(string target, int count, string data, string extra) {
+    public virtual void OnSent(string target, int count, string data, string extra) {
       if (sessionEvents != null) {
         sessionEvents.M(target, count, data);
       }
@@ -1453,7 +1463,7 @@ namespace App.Networking {
         sessionEvents.M(code, description);
       }
       ChannelsEnabled = false;
-      Hashtable channels = (Hashtable)PP();
+      Hashtable channels = (Hashtable)GetChannels();
       IEnumerator keys = (IEnumerator)NetworkHelpers.GetDictionaryKeyEnumerator(channels);
       while (keys.MoveNext()) {
         string key = (string)keys.Current;

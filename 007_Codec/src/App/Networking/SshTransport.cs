@@ -40,6 +40,7 @@ namespace App.Networking
 		protected internal BigNumber RemoteKexValue;
 		protected internal BigNumber DhSharedValue;
 		protected internal int GexPreferredBits;
+		protected internal int S;
 		protected internal int GexMinBits;
 		protected internal int GexMaxBits;
 		protected internal bool GexSkipRange;
@@ -808,21 +809,21 @@ namespace App.Networking
 			SendPacketEx(packet, false);
 		}
 
-		protected internal void SendPacketEx(PacketBuffer packet, bool waitForKex) {
-			SendEncryptedPacket(packet, waitForKex, false);
+		protected internal void SendPacketEx(PacketBuffer packet, bool kexPacket) {
+			SendEncryptedPacket(packet, kexPacket, false);
 		}
 
 		protected internal virtual bool IsKeyExchangeComplete() {
 			return ConnectionState == 4;
 		}
 
-		protected internal void SendEncryptedPacket(PacketBuffer packet, bool waitForKex, bool nonBlocking) {
+		protected internal void SendEncryptedPacket(PacketBuffer packet, bool kexPacket, bool nonBlocking) {
 			lock (SyncRoot) {
 				while (Context.IsEnabled) {
 					WaitRemaining();
 				}
 
-				if (waitForKex) {
+				if (!kexPacket) {
 					while (!IsKeyExchangeComplete() || RekeyInProgress) {
 						if (nonBlocking) throw new CryptoException(1133, "would block, reason: key reExchange");
 						WaitRemaining();
@@ -1016,7 +1017,7 @@ namespace App.Networking
 		protected internal bool VerifySignature(Certificate certificate, string algorithm, byte[] signatureBlob, byte[] data) {
 			PacketBuffer blob = new PacketBuffer(signatureBlob);
 			byte[] signature = null;
-			if (!Context.IsStrict) {
+			if (Context.IsStrict) {
 				signature = signatureBlob;
 			} else {
 				string found = blob.ReadString();

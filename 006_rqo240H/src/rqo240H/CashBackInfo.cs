@@ -1,0 +1,50 @@
+using System;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// The cash back part of a deposit (CashBackInfoAdd/Mod, CashBackInfoRet): account, memo and
+	/// amount; its TxnLineID is the lead field of Gqj.
+	/// </summary>
+	internal sealed class CashBackInfo : Gqj
+	{
+		private GZn account;
+		private GZu memo;
+		private GPF amount;
+
+		internal CashBackInfo(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
+		{
+			i(fieldName);
+			u(xmlName);
+		}
+
+		protected internal override void UfI()
+		{
+			fae = new GZu((object)null, "", "LineId", "TxnLineID", 2, 0, 2);
+			account = new GZn(null, "", "Account", "AccountRef", 1, 1, 2);
+			memo = new GZu((object)null, "", "Memo", "Memo", 1, 1, 2);
+			amount = new GPF(null, "", "Amount", "Amount", 1, 1, 2);
+			fad = 0;
+			((Gqo)this).o = new GFZ[4];
+			((Gqo)this).o[fad++] = fae;
+			((Gqo)this).o[fad++] = account;
+			((Gqo)this).o[fad++] = memo;
+			((Gqo)this).o[fad++] = amount;
+		}
+
+		/// <summary>The returned element holds the children only: they are parsed under a root of this name.</summary>
+		internal override void XW(string value)
+		{
+			base.XW(value.Length == 0 ? value : "<" + ZZ() + ">" + value + "</" + ZZ() + ">");
+		}
+
+		public string AccountId() { return account.F(); }
+		public void AccountId(string value) { account.i(value); }
+		public string AccountName() { return account.A(); }
+		public void AccountName(string value) { account.M(value); }
+		public string Memo() { return memo.r(); }
+		public void Memo(string value) { memo.gW(value); }
+		public string Amount() { return amount.T(); }
+		public void Amount(string value) { amount.x(value); }
+	}
+}

@@ -1,0 +1,52 @@
+using System;
+
+namespace rqo240H
+{		internal class DeleteCreditCardCredit : lFW, MM {
+		
+		public void mU(llT context) {
+			lMy request = new lMy(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string mj() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lMy request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditCardCredit"});
+			}
+			r(context, "CreditCardCreditQuery", null);
+			try {
+				w(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "CreditCardCreditQuery", request.HX());
+			r(context, "TxnDel", null);
+			try {
+				// base.F binds to the F inherited from lFW, even if this class later declares its
+				// own F.
+				base.F(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "TxnDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteCreditCardCredit() {}
+	}	}

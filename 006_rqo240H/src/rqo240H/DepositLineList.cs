@@ -1,0 +1,25 @@
+using System;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// The deposit lines of a deposit (GMh): each DepositLineRet node becomes a GMy.
+	/// </summary>
+	internal sealed class DepositLineList : GqB
+	{
+		internal DepositLineList(Object owner, String prefix, String columnName, String xmlName,
+					   String parentName, int type, int mode, int flags)
+					: base(owner, prefix, columnName, xmlName, parentName, type, mode, flags)
+		{
+		}
+
+		public override void gR(String nodeXML)
+		{
+			if (T == null)
+			{
+				T = new uGy();
+			}
+			T.Add(new GMy(nodeXML));
+		}
+	}
+}

@@ -1,0 +1,110 @@
+using System;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// One line of a journal entry (written from its wrapper lZM): a debit (type 0) or credit (type 1)
+	/// line with account, amount, memo, entity, class, sales tax item and billable status; its
+	/// TxnLineID is the lead field of Gqj. Added as JournalDebitLine/JournalCreditLine, changed as
+	/// JournalLineMod with its JournalLineType.
+	/// </summary>
+	internal sealed class GKR : Gqj, ICloneable
+	{
+		private GZR lineType;
+		private GZn account;
+		private GPF amount;
+		private GZu memo;
+		private GZn entity;
+		private GZn classRef;
+		private GZn salesTaxItem;
+		private GZR billableStatus;
+
+		public GKR()
+		{
+			V("JournalLine", 1, 1, 2);
+		}
+
+		/// <summary>
+		/// Keeps the raw data after parsing, in W; a JournalCreditLine element gives type 1.
+		/// </summary>
+		public GKR(string data)
+		{
+			V("JournalLine", 1, 1, 2);
+			XW(data);
+			((GqW)this).W = data;
+			lineType.p(data.StartsWith("<JournalCreditLine", StringComparison.Ordinal) ? 1 : 0);
+		}
+
+		public object Clone()
+		{
+			return MemberwiseClone();
+		}
+
+		protected internal override void UfI()
+		{
+			fae = new GZu((object)null, "", "LineId", "TxnLineID", 2, 0, 2);
+			lineType = new GZR(null, -1, "JournalLineType", "JournalLineType", 2, 1, 2, 1);
+			lineType.F("Debit", 0);
+			lineType.F("Credit", 1);
+			account = new GZn(null, "", "Account", "AccountRef", 1, 1, 2);
+			amount = new GPF(null, "", "Amount", "Amount", 1, 1, 2);
+			memo = new GZu((object)null, "", "Memo", "Memo", 1, 1, 2);
+			entity = new GZn(null, "", "Entity", "EntityRef", 1, 1, 2);
+			classRef = new GZn(null, "", "Class", "ClassRef", 1, 1, 2);
+			salesTaxItem = new GZn(null, "", "ItemSalesTax", "ItemSalesTaxRef", 1, 1, 2);
+			billableStatus = new GZR(null, 0, "BillableStatus", "BillableStatus", 1, 1, 2, 3);
+			billableStatus.h("2.0");
+			billableStatus.e(false);
+			billableStatus.F("Billable", 1);
+			billableStatus.F("NotBillable", 2);
+			billableStatus.F("HasBeenBilled", 3);
+			fad = 0;
+			((Gqo)this).o = new GFZ[9];
+			((Gqo)this).o[fad++] = fae;
+			((Gqo)this).o[fad++] = lineType;
+			((Gqo)this).o[fad++] = account;
+			((Gqo)this).o[fad++] = amount;
+			((Gqo)this).o[fad++] = memo;
+			((Gqo)this).o[fad++] = entity;
+			((Gqo)this).o[fad++] = classRef;
+			((Gqo)this).o[fad++] = salesTaxItem;
+			((Gqo)this).o[fad++] = billableStatus;
+		}
+
+		/// <summary>An added line is a JournalDebitLine or JournalCreditLine element.</summary>
+		public override string UfU()
+		{
+			return "<Journal" + (lineType.Q() == 1 ? "Credit" : "Debit") + "Line>";
+		}
+
+		public override string UfR()
+		{
+			return "</Journal" + (lineType.Q() == 1 ? "Credit" : "Debit") + "Line>";
+		}
+
+		public string e() { return account.F(); }
+		public void y(string value) { account.i(value); }
+		public string F() { return account.A(); }
+		public new void D(string value) { account.M(value); }
+		public string b() { return amount.T(); }
+		public void A(string value) { amount.x(value); }
+		public int h() { return billableStatus.Q(); }
+		public void w(int value) { billableStatus.gc(value); }
+		public string A() { return classRef.F(); }
+		public new void V(string value) { classRef.i(value); }
+		public string w() { return classRef.A(); }
+		public void F(string value) { classRef.M(value); }
+		public string O() { return entity.F(); }
+		public void l(string value) { entity.i(value); }
+		public string y() { return entity.A(); }
+		public void Q(string value) { entity.M(value); }
+		public int eF() { return lineType.Q(); }
+		public void G(int value) { lineType.gc(value); }
+		public string K() { return memo.r(); }
+		public void s(string value) { memo.gW(value); }
+		public string G() { return salesTaxItem.F(); }
+		public void x(string value) { salesTaxItem.i(value); }
+		public string s() { return salesTaxItem.A(); }
+		public new void u(string value) { salesTaxItem.M(value); }
+	}
+}

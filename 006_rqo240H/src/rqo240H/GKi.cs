@@ -1,0 +1,101 @@
+namespace rqo240H
+{
+    /// <summary>
+    /// A JournalEntry transaction (written from its wrapper lZM and the readable qbXML model): date,
+    /// reference number, adjustment flag, currency and the debit/credit lines (GKR).
+    /// </summary>
+    internal sealed class GKi : GqV
+    {
+        internal GZu fno;
+        internal GZu W;
+        internal GZu a;
+        internal GZu j;
+        internal GZi E;
+        internal GZV fnp;
+        internal GZu fnr;
+        internal GZh fnk;
+        internal GZx fnm;
+        internal GZx fnn;
+        internal GZn t;
+        internal JournalLineList fnl;
+
+        internal override int Ufd()
+        {
+            return 12;
+        }
+
+        internal override int UfB()
+        {
+            return -1;
+        }
+
+        internal override string Zo()
+        {
+            return "JournalEntry";
+        }
+
+        public GKi(object parent, object owner) : base(owner)
+        {
+            if (parent is lZq)
+            {
+                exq = (lZq)parent;
+            }
+            ZP();
+        }
+
+        protected internal override void ZP()
+        {
+            fno = new GZu((object)this, "", "Id", "TxnID", 2, 0, 0);
+            W = new GZu((object)this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+            a = new GZu((object)this, "", "TimeModified", "TimeModified", 2, 2, 0);
+            j = new GZu((object)this, "", "EditSequence", "EditSequence", 2, 0, 0);
+            E = new GZi((object)this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+            // The date takes usage 3: vj makes it optional from qbXML 2.0 on.
+            fnp = new GZV((object)this, "", "TransactionDate", "TxnDate", 3, 2, 2);
+            fnr = new GZu((object)this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+            fnk = new GZh((object)this, 0, "Adjustment", "IsAdjustment", 1, 1, 2);
+            fnm = new GZx(this, false, "IsHomeCurrencyAdjustment", "IsHomeCurrencyAdjustment", 1, 2, 2);
+            fnn = new GZx(this, false, "IsAmountsEnteredInHomeCurrency", "IsAmountsEnteredInHomeCurrency", 1, 1, 2);
+            t = new GZn(this, "", "Currency", "CurrencyRef", 1, 1, 2);
+            ((GqV)this).V = new GZy((object)this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+            fnl = new JournalLineList(this, "JournalLine", "", "JournalDebitLine", "JournalCreditLine", 1, 1, 2);
+            fnm.h("8.0");
+            fnn.h("8.0");
+            ((GFZ)((GqV)this).V).h("8.0");
+            t.h("8.0");
+            fnk.h("3.0");
+            base.o = new GFZ[] { fno, W, a, j, E, fnp, fnr, fnk, fnm, fnn, t, ((GqV)this).V, fnl };
+            eyx = 13;
+        }
+
+        protected internal override int vj(int index, int operation)
+        {
+            if (index != 5)
+            {
+                throw new GKS(904, "Internal error: Unknown usage for field " + index);
+            }
+            if (!((GFF)this).D("2.0"))
+            {
+                return 0;
+            }
+            return 1;
+        }
+
+        protected internal override void Zk()
+        {
+            if (!((GFF)this).D("6.0"))
+            {
+                throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify Journal Entry transactions.");
+            }
+        }
+
+        public int r() { return fnk.h(); }
+        public void V(int value) { fnk.i(value); }
+        public uGy p() { return fnl.A(); }
+        public new string T() { return fno.r(); }
+        public new string x() { return fnr.r(); }
+        public void p(string value) { fnr.gW(value); }
+        public new string F() { return fnp.r(); }
+        public void b(string value) { fnp.gW(value); }
+    }
+}

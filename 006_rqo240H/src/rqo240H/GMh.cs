@@ -1,0 +1,117 @@
+namespace rqo240H
+{
+    /// <summary>
+    /// A Deposit transaction (written from its wrapper lKM and the readable qbXML model): deposit-to
+    /// account, memo, date, cash back and the deposit lines (GMy).
+    /// </summary>
+    internal sealed class GMh : GqV
+    {
+        internal GZu fno;
+        internal GZu W;
+        internal GZu a;
+        internal GZu j;
+        internal GZi E;
+        internal GZV fnp;
+        internal GZu fnr;
+        internal GPF fnn;
+        internal GZn S;
+        internal CashBackInfo fnk;
+        internal DepositLineList fnl;
+        internal GZn t;
+
+        internal override int Ufd()
+        {
+            return 12;
+        }
+
+        internal override int UfB()
+        {
+            return -1;
+        }
+
+        internal override string Zo()
+        {
+            return "Deposit";
+        }
+
+        public GMh(object parent, object owner) : base(owner)
+        {
+            if (parent is lKq)
+            {
+                exq = (lKq)parent;
+            }
+            ZP();
+        }
+
+        /// <summary>Thirteen fields; the deposit lines go last (Ufd).</summary>
+        protected internal override void ZP()
+        {
+            fno = new GZu((object)this, "", "Id", "TxnID", 2, 0, 0);
+            W = new GZu((object)this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+            a = new GZu((object)this, "", "TimeModified", "TimeModified", 2, 2, 0);
+            j = new GZu((object)this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+            E = new GZi((object)this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+            fnp = new GZV((object)this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+            fnr = new GZu((object)this, "", "Memo", "Memo", 1, 1, 2, 4095);
+            fnn = new GPF((object)this, "", "DepositTotal", "DepositTotal", 2, 2, 0);
+            S = new GZn(this, "", "DepositToAccount", "DepositToAccountRef", 0, 1, 2);
+            fnk = new CashBackInfo(this, "CashBackInfo", "CashBackInfoRet", 1, 1, 2);
+            fnl = new DepositLineList(this, "DepositLine", "", "DepositLineRet", "", 1, 1, 2);
+            ((GqV)this).V = new GZy((object)this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+            t = new GZn(this, "", "Currency", "CurrencyRef", 1, 1, 2);
+            // ExchangeRate and Currency are sent from qbXML 8.0 on.
+            ((GFZ)((GqV)this).V).h("8.0");
+            t.h("8.0");
+            base.o = new GFZ[] { fno, W, a, j, E, fnp, S, fnr, fnn, fnk, t, ((GqV)this).V, fnl };
+            eyx = 13;
+        }
+
+        public override void XI(string version)
+        {
+            if (!GFF.l(version, "2.0"))
+            {
+                throw new GKS(999, "The Deposit component requires that QBXMLVersion be 2.0 or higher.");
+            }
+            base.XI(version);
+        }
+
+        protected internal override void Zk()
+        {
+            if (!((GFF)this).D("7.0"))
+            {
+                throw new GKS(752, "QBXMLVersion must be 7.0 or higher to modify Deposits.");
+            }
+        }
+
+        /// <summary>"TxnType[i]" reads the transaction type of deposit line i.</summary>
+        protected internal override string Hj(BFR field)
+        {
+            if (field.K("TxnType") && field.A())
+            {
+                return ((GMy)b()[field.N()]).TxnType();
+            }
+            return base.Hj(field);
+        }
+
+        public new string T() { return fnk.AccountId(); }
+        public void p(string value) { fnk.AccountId(value); }
+        public string J() { return fnk.AccountName(); }
+        public void V(string value) { fnk.AccountName(value); }
+        public string r() { return fnk.Amount(); }
+        public new void u(string value) { fnk.Amount(value); }
+        public string A() { return fnk.D(); }
+        public string p() { return fnk.Memo(); }
+        public void l(string value) { fnk.Memo(value); }
+        public uGy b() { return fnl.A(); }
+        public new string y() { return S.F(); }
+        public new void D(string value) { S.i(value); }
+        public new string M() { return S.A(); }
+        public void s(string value) { S.M(value); }
+        public string Q() { return fnr.r(); }
+        public new void G(string value) { fnr.gW(value); }
+        public new string V() { return fno.r(); }
+        public string w() { return fnn.T(); }
+        public new string F() { return fnp.r(); }
+        public new void K(string value) { fnp.gW(value); }
+    }
+}

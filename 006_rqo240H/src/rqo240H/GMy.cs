@@ -1,0 +1,104 @@
+using System;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// One line of a deposit (DepositLine), written from its wrapper lKM: a received payment (its
+	/// TxnID and line) or an entity, account, memo, check number, payment method, class and amount;
+	/// its TxnLineID is the lead field of Gqj.
+	/// </summary>
+	internal sealed class GMy : Gqj, ICloneable
+	{
+		private GZu txnType;
+		private GZu refTxnId;
+		private GZu paymentTxnId;
+		private GZu paymentTxnLineId;
+		private GZn entity;
+		private GZn account;
+		private GZu memo;
+		private GZu checkNumber;
+		private GZn paymentMethod;
+		private GZn classRef;
+		private GPF amount;
+
+		public GMy()
+		{
+			V("DepositLine", 1, 1, 2);
+		}
+
+		/// <summary>
+		/// Keeps the raw data after parsing, in W.
+		/// </summary>
+		public GMy(string data)
+		{
+			V("DepositLine", 1, 1, 2);
+			XW(data);
+			((GqW)this).W = data;
+		}
+
+		public object Clone()
+		{
+			return MemberwiseClone();
+		}
+
+		protected internal override void UfI()
+		{
+			fae = new GZu((object)null, "", "LineId", "TxnLineID", 2, 0, 2);
+			txnType = new GZu((object)null, "", "TxnType", "TxnType", 2, 2, 0);
+			refTxnId = new GZu((object)null, "", "RefTxnId", "TxnID", 2, 2, 0);
+			paymentTxnId = new GZu((object)null, "", "PaymentTxnId", "PaymentTxnID", 1, 1, 2);
+			paymentTxnLineId = new GZu((object)null, "", "PaymentTxnLineId", "PaymentTxnLineID", 1, 1, 2);
+			entity = new GZn(null, "", "Entity", "EntityRef", 1, 1, 2);
+			account = new GZn(null, "", "Account", "AccountRef", 1, 1, 2);
+			memo = new GZu((object)null, "", "Memo", "Memo", 1, 1, 2);
+			checkNumber = new GZu((object)null, "", "CheckNumber", "CheckNumber", 1, 1, 2);
+			paymentMethod = new GZn(null, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
+			classRef = new GZn(null, "", "Class", "ClassRef", 1, 1, 2);
+			amount = new GPF(null, "", "Amount", "Amount", 1, 1, 2);
+			fad = 0;
+			((Gqo)this).o = new GFZ[12];
+			((Gqo)this).o[fad++] = fae;
+			((Gqo)this).o[fad++] = txnType;
+			((Gqo)this).o[fad++] = refTxnId;
+			((Gqo)this).o[fad++] = paymentTxnId;
+			((Gqo)this).o[fad++] = paymentTxnLineId;
+			((Gqo)this).o[fad++] = entity;
+			((Gqo)this).o[fad++] = account;
+			((Gqo)this).o[fad++] = memo;
+			((Gqo)this).o[fad++] = checkNumber;
+			((Gqo)this).o[fad++] = paymentMethod;
+			((Gqo)this).o[fad++] = classRef;
+			((Gqo)this).o[fad++] = amount;
+		}
+
+		/// <summary>The type of the transaction the line refers to (read only).</summary>
+		public string TxnType() { return txnType.r(); }
+		public string O() { return account.F(); }
+		public void x(string value) { account.i(value); }
+		public new string T() { return account.A(); }
+		public void l(string value) { account.M(value); }
+		public string aM() { return amount.T(); }
+		public void b(string value) { amount.x(value); }
+		public string Q() { return checkNumber.r(); }
+		public void Q(string value) { checkNumber.gW(value); }
+		public string z() { return classRef.F(); }
+		public new void N(string value) { classRef.i(value); }
+		public string aD() { return classRef.A(); }
+		public void s(string value) { classRef.M(value); }
+		public string x() { return entity.F(); }
+		public new void p(string value) { entity.i(value); }
+		public string i() { return entity.A(); }
+		public void y(string value) { entity.M(value); }
+		public string G() { return memo.r(); }
+		public void r(string value) { memo.gW(value); }
+		public string ax() { return paymentTxnId.r(); }
+		public void w(string value) { paymentTxnId.gW(value); }
+		public string ai() { return paymentTxnLineId.r(); }
+		public void z(string value) { paymentTxnLineId.gW(value); }
+		public string F() { return paymentMethod.F(); }
+		public void J(string value) { paymentMethod.i(value); }
+		public string K() { return paymentMethod.A(); }
+		public new void G(string value) { paymentMethod.M(value); }
+		public string M() { return refTxnId.r(); }
+	}
+}

@@ -1,0 +1,25 @@
+using System;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// The lines of a journal entry (GKi): each JournalDebitLine or JournalCreditLine node becomes a GKR.
+	/// </summary>
+	internal sealed class JournalLineList : GqB
+	{
+		internal JournalLineList(Object owner, String prefix, String columnName, String xmlName,
+					   String parentName, int type, int mode, int flags)
+					: base(owner, prefix, columnName, xmlName, parentName, type, mode, flags)
+		{
+		}
+
+		public override void gR(String nodeXML)
+		{
+			if (T == null)
+			{
+				T = new uGy();
+			}
+			T.Add(new GKR(nodeXML));
+		}
+	}
+}

@@ -1,0 +1,63 @@
+using System;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// qbSearchEntities: the SELECT of a List or Transaction table with no ID (rqo220j/bWb calls it by this name with
+	/// objecttype, objectname, querytype/specialquerytype and pagesize). Not in the tree; written from that caller and
+	/// from its siblings GlG (search of deleted entities) and lPh (count): the lPc query, one row a returned record
+	/// (lPc.tv), the further pages of the iterator (lSy.cN).
+	/// </summary>
+	internal class SearchEntities : lPc, MM
+	{
+		public void mU(llT context)
+		{
+			Goo component = new Goo(context);
+			try
+			{
+				component.Sk("WarningCodes=500");
+				if (context.Wo("qbxmlversion") != null)
+				{
+					component.SP(context.Wo("qbxmlversion"));
+				}
+				component.h(true);
+				lPc.tB(context, component);
+				int pageSize = Ro.um(context.Wo("pagesize"), 0);
+				if (pageSize > 0)
+				{
+					component.F(pageSize);
+				}
+				ce(context, component);
+				ca(context, component);
+				cB(context, component);
+				b(context, context.Wo("entityname") + "Query", null);
+				do
+				{
+					for (int i = 0; i < component.K(); i++)
+					{
+						tv(context, component.K(i));
+					}
+					if (pageSize <= 0 || component.M() <= 0)
+					{
+						break;
+					}
+					cN(component, context);
+				}
+				while (true);
+			}
+			catch (Exception ex)
+			{
+				throw new iG(Ro.qj(ex));
+			}
+			finally
+			{
+				cw(context, component);
+			}
+		}
+
+		public string mj()
+		{
+			return "";
+		}
+	}
+}

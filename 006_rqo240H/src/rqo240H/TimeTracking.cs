@@ -1,0 +1,380 @@
+using System;
+namespace rqo240H {
+	/// The base class for stored procedures accessing time tracking data.
+	internal class lqi : lSy {
+		#region Request building functions
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> Used for building the request.</param>
+		protected internal void T(llT Arguments, GGu rq) {
+			// The status is matched after ToLower, so case does not matter. Each bs-prefixed
+			// spelling maps to the same code as its plain form: empty 0, billable 1, notbillable
+			// 2, hasbeenbilled 3. An empty value sets no status at all.
+			if(!Ro.bo(Arguments.Wo("billablestatus"))) {
+				string stat = Arguments.Wo("billablestatus").ToLower();
+
+				if(stat.Equals("empty")) {
+					rq.l(0);
+				}
+				else if(stat.Equals("billable")) {
+					rq.l(1);
+				}
+				else if(stat.Equals("notbillable")) {
+					rq.l(2);
+				}
+				else if(stat.Equals("hasbeenbilled")) {
+					rq.l(3);
+				}
+				else if(stat.Equals("bsempty")) {
+					rq.l(0);
+				}
+				else if(stat.Equals("bsbillable")) {
+					rq.l(1);
+				}
+				else if(stat.Equals("bsnotbillable")) {
+					rq.l(2);
+				}
+				else if(stat.Equals("bshasbeenbilled")) {
+					rq.l(3);
+				}
+				else {
+					// Any other status text stops the procedure before further fields are set.
+					throw Goy.F("500", "Unknown {0}. Please set one of the following: {1}.", new object[] { "BillableStatus", "Empty, Billable, NotBillable, HasBeenBilled" });
+				}
+			}
+
+			if(this.w(Arguments.Wo("customername"))) {
+				rq.u(Arguments.Wo("customername"));
+			}
+
+			// The key is spelled customerId here, in InputParams and in WriteFields. Changing one
+			// spelling means changing all of them.
+			if(this.w(Arguments.Wo("customerId"))) {
+				rq.G(Arguments.Wo("customerId"));
+			}
+
+			if(this.w(Arguments.Wo("duration"))) {
+				rq.T(Arguments.Wo("duration"));
+			}
+
+			if(this.w(Arguments.Wo("employeeid"))) {
+				rq.V(Arguments.Wo("employeeid"));
+			}
+
+			if(this.w(Arguments.Wo("employeename"))) {
+				rq.i(Arguments.Wo("employeename"));
+			}
+
+			if(this.w(Arguments.Wo("notes"))) {
+				rq.h(Arguments.Wo("notes"));
+			}
+
+			if(this.w(Arguments.Wo("class"))) {
+				// Class name and class id go through the generic Sk setter as "name=value" pairs.
+				// WriteFields reads them back under the same names.
+				rq.Sk("ClassName=" + Arguments.Wo("class"));
+			}
+
+			if(this.w(Arguments.Wo("classid"))) {
+				rq.Sk("ClassId=" + Arguments.Wo("classid"));
+			}
+
+			if(this.w(Arguments.Wo("payrollwageitemid"))) {
+				rq.y(Arguments.Wo("payrollwageitemid"));
+			}
+
+			if(this.w(Arguments.Wo("payrollwageitemname"))) {
+				rq.x(Arguments.Wo("payrollwageitemname"));
+			}
+
+			if(this.w(Arguments.Wo("serviceitemid"))) {
+				rq.e(Arguments.Wo("serviceitemid"));
+			}
+
+			if(this.w(Arguments.Wo("serviceitemname"))) {
+				rq.D(Arguments.Wo("serviceitemname"));
+			}
+
+			if(this.w(Arguments.Wo("date"))) {
+				// The date is converted by lSy.y before being set.
+				rq.F(lSy.y(Arguments.Wo("date")));
+			}
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> Used for building the request.</param>
+		protected internal void p(llT Arguments, GGu rq) {
+			int count = Arguments.Wa("customfield_name");
+			bool AddOrUp = false;
+			
+          	// Only TxnID, EditSequence and DataExtRet are asked back. The id read next keys the
+          	// custom-field requests.
+          	rq.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
+			string TxnID = rq.V();
+			// One request is sent before staging when any custom field names exist, and another
+			// after the loop only when a non-empty name was staged.
+			if(count > 0) {
+  				A(Arguments, rq, TxnID);
+			}
+			
+          	for(int i = 0; i<count; i++) {
+    			string DataExtName = Arguments.ag("customfield_name", i);
+    			
+				if(!Ro.bo(DataExtName)) {
+      				string DataExtValue = Arguments.ag("customfield_value", i);
+      				// A null value becomes an empty string, so the named field is still written.
+      				DataExtValue = (DataExtValue == null) ? "" : DataExtValue;
+      				rq.V(DataExtName, DataExtValue);
+      				AddOrUp = true;
+    			}
+  			}
+
+  			if(AddOrUp) {
+          		A(Arguments, rq, TxnID);
+			}
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq">The request holding the response.</param>
+		protected internal void C(llT Arguments, GGu rq) {
+			// An empty selection list means every field is written.
+			this.WriteFields(Arguments, rq, new lTq<string>());
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rs"> The request holding the response.</param>
+		/// <param name="fieldsToRetrieve">A list of selected fields to retrieve.</param>
+		protected internal void WriteFields(llT Arguments, GGu rs, lTq<string> fieldsToRetrieve) {
+			int fieldCount = fieldsToRetrieve.i();
+			b(Arguments, null, rs.HX());
+
+						bool fieldOption;
+						fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("BillableStatus");
+						if(!fieldOption) {
+				// Only codes 0 to 3 are mapped back to names. Any other code leaves billablestatus
+				// unset.
+				switch(rs.i()) {
+					case 0:
+						Arguments.aZ("billablestatus", "Empty");
+					break;
+					case 1:
+						Arguments.aZ("billablestatus", "Billable");
+					break;
+					case 2:
+						Arguments.aZ("billablestatus", "NotBillable");
+					break;
+					case 3:
+						Arguments.aZ("billablestatus", "HasBeenBilled");
+					break;
+				}
+					}
+
+							fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("CustomerRef");
+						if(!fieldOption) {
+				// The customer id is written under customerId, matching the key T (set fields) reads.
+				Arguments.aZ("customerId", rs.J());
+				Arguments.aZ("customername", rs.T());
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("EntityRef");
+						if(!fieldOption) {
+				Arguments.aZ("employeename", rs.e());
+				Arguments.aZ("employeeid", rs.u());
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ClassRef");
+						if(!fieldOption) {
+				Arguments.aZ("classid", rs.Sk("ClassId"));
+				Arguments.aZ("class", rs.Sk("ClassName"));
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("PayrollItemWageRef");
+						if(!fieldOption) {
+				Arguments.aZ("payrollwageitemname", rs.y());
+				Arguments.aZ("payrollwageitemid", rs.N());
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ItemServiceRef");
+						if(!fieldOption) {
+				Arguments.aZ("serviceitemname", rs.z());
+				Arguments.aZ("serviceitemid", rs.D());
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("Duration");
+						if(!fieldOption) {
+				Arguments.aZ("duration", rs.p());
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("Notes");
+						if(!fieldOption) {
+				Arguments.aZ("notes", rs.r());
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnID");
+						if(!fieldOption) {
+				Arguments.aZ("id", rs.V());
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnDate") || Ro.bo(rs.gi());
+						if(!fieldOption) {
+				Arguments.aZ("date", rs.gi());
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeCreated") || Ro.bo(rs.Sk("TimeCreated"));
+						if(!fieldOption) {
+				Arguments.aZ("timecreated", rs.Sk("TimeCreated"));
+					}
+
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeModified") || Ro.bo(rs.Sk("TimeModified"));
+						if(!fieldOption) {
+				Arguments.aZ("timemodified", rs.Sk("TimeModified"));
+					}
+
+			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("EditSequence");
+						if(!fieldOption) {
+				// The edit sequence is read under the lower-case name "editsequence".
+				Arguments.aZ("editsequence", rs.Sk("editsequence"));
+					}
+					
+			// Custom field values are written last, and then the row is finished with SY.
+			this.F(Arguments, rs.HX());
+			Arguments.SY();
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> The request to send.</param>
+		protected internal void SendRequest(llT Arguments, GGu rq) {
+			// The send helpers each prepare the request for their own kind of call before lay.Ij:
+			// gg for the main send, M with the transaction id for custom fields, and gS and gc for
+			// the secondary and tertiary requests.
+			rq.gg();
+			lay.Ij(rq, Arguments, null);
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> The request to send.</param>
+		/// <param name="txnId"> The transaction identifier.</param>
+		protected internal void A(llT Arguments, GGu rq, string txnId) {
+			rq.M(txnId);
+			lay.Ij(rq, Arguments, null);
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> The request to send.</param>
+		protected internal void D(llT Arguments, GGu rq) {
+			rq.gS();
+			lay.Ij(rq, Arguments, null);
+		}
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="rq"> The request to send.</param>
+		protected internal void h(llT Arguments, GGu rq) {
+			rq.gc();
+			lay.Ij(rq, Arguments, null);
+		}
+
+		#endregion
+
+		public static string InputParams = "<input name='billablestatus'           desc='The billing status of this line item. If the billing status is empty (that is, if no billing status appears in QuickBooks), then no BillableStatus value will be returned.' value='Empty,Billable,NotBillable,HasBeenBilled' /><input name='customername'             desc='The Customer property indicates the Customer who has purchased goods or services from the company. Either CustomerId or CustomerName is required if BillableStatus is not bsNotBillable.' /><input name='customerId'               desc='The Customer property indicates the Customer who has purchased goods or services from the company. Either CustomerId or CustomerName is required if BillableStatus is not bsNotBillable.' /><input name='employeeid'               desc='A reference to the employee or subcontractor whose time is being tracked. The person is typically an Employee but may be a Vendor or an \"Other Name\" as well. Name/Id Reference Properties. Either EmployeeId or EmployeeName is required.' /><input name='employeename'             desc='A reference to the employee or subcontractor whose time is being tracked. The person is typically an Employee but may be a Vendor or an \"Other Name\" as well. Name/Id Reference Properties. Either EmployeeId or EmployeeName is required.' /><input name='notes'                    desc='Notes about this transaction.' /><input name='class'                    desc='A reference to the class of transaction.'/><input name='classid'                  desc='A reference to the class of transaction.'/><input name='payrollwageitemid'        desc='A payment scheme, such as \"Regular Pay\", \"Overtime Pay\", etc. This property may only be specified if (1) Employee in fact refers to an employee, and not a vendor or subcontractor, and (2) the \"Use time data to create paychecks\" option is selected for this employee (from within the QuickBooks UI.)' /><input name='payrollwageitemname'      desc='A payment scheme, such as \"Regular Pay\", \"Overtime Pay\", etc. This property may only be specified if (1) Employee in fact refers to an employee, and not a vendor or subcontractor, and (2) the \"Use time data to create paychecks\" option is selected for this employee (from within the QuickBooks UI.)' /><input name='serviceitemid'            desc='The type of work being performed. If a Customer is not specified, ServiceItem is not needed. If BillableStatus is set to bsBillable, then both ServiceItem and Customer are required.' /><input name='serviceitemname'          desc='The type of work being performed. If a Customer is not specified, ServiceItem is not needed. If BillableStatus is set to bsBillable, then both ServiceItem and Customer are required.' />";
+
+		/// <summary>
+		/// Output names must match the keys written in WriteFields. The list ends with the shared
+		/// outputs from lSy.djs.
+		/// </summary>
+		public static string OutputParams = "<output name='billablestatus'          desc='The billing status of this line item. If the billing status is empty (that is, if no billing status appears in QuickBooks), then no BillableStatus value will be returned.' /><output name='customername'            desc='The name of the customer who has purchased goods or services from the company.' /><output name='customerId'              desc='The ID of the customer who has purchased goods or services from the company.' /><output name='duration'                desc='The duration of time being tracked.Time is represented in hours followed by minutes, with the character \":\" (colon) separating them. For instance, two hours and thirty minutes is represented as \"2:30\".' /><output name='employeeid'              desc='A reference to the employee or subcontractor whose time is being tracked. The person is typically an Employee but may be a Vendor or an \"Other Name\" as well. Name/Id Reference Properties.' /><output name='employeename'            desc='A reference to the employee or subcontractor whose time is being tracked. The person is typically an Employee but may be a Vendor or an \"Other Name\" as well. Name/Id Reference Properties.' /><output name='notes'                   desc='Notes about this transaction.' /><output name='class'                   desc='A reference to the class of transaction.'/><output name='classid'                 desc='A reference to the class of transaction.'/><output name='payrollwageitemid'       desc='A payment scheme, such as \"Regular Pay\", \"Overtime Pay\", etc. This property may only be specified if (1) Employee in fact refers to an employee, and not a vendor or subcontractor, and (2) the \"Use time data to create paychecks\" option is selected for this employee (from within the QuickBooks UI.)' /><output name='payrollwageitemname'     desc='A payment scheme, such as \"Regular Pay\", \"Overtime Pay\", etc. This property may only be specified if (1) Employee in fact refers to an employee, and not a vendor or subcontractor, and (2) the \"Use time data to create paychecks\" option is selected for this employee (from within the QuickBooks UI.)' /><output name='id'                      desc='An Id is an alphanumerical identifier assigned by the server whenever an object is added to QuickBooks. It is guaranteed to be unique across all objects of the same type.' /><output name='serviceitemid'           desc='The type of work being performed. If a Customer is not specified, ServiceItem is not needed. If BillableStatus is set to bsBillable, then both ServiceItem and Customer are required.' /><output name='serviceitemname'         desc='The type of work being performed. If a Customer is not specified, ServiceItem is not needed. If BillableStatus is set to bsBillable, then both ServiceItem and Customer are required.' /><output name='timecreated'             desc='The time the entry was created.' /><output name='timemodified'            desc='The time the entry was modified.' /><output name='date'                    desc='The date of the transaction. The standard formatting for dates is YYYY-MM-DD; i.e., September 2, 2002 is formatted as 2002-09-02. When getting the value of a date property, the date will always be in this format.' />" + lSy.djs;
+	}
+
+	/// Stored procedure that adds time tracking entries.
+	internal class TimeTrackingAdd : lqi, MM {
+		#region Public member functions
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		public void mU(llT Arguments) {
+
+			GGu rq = new GGu(Arguments);
+
+			try {
+				this.InternalExecute(Arguments, rq);
+			}
+
+			catch(Exception ex) {
+				throw new iG(ex);
+			}
+
+		}
+
+		/// Returns a string of metadata that can be optionally appended to the configuration string and used to create data source based resource defaults.
+		/// <returns>A string of metadata</returns>
+        public string mj() {
+			string metadata = "";
+			return metadata;
+		}
+		#endregion 
+
+		#region private member functions
+
+		/// <param name="Arguments"> Parameters for the stored procedure.</param>
+		/// <param name="requestProcessor"> The time tracking request.</param>
+		private void InternalExecute(llT Arguments, GGu requestProcessor) {
+			// All fields, including the billable status check that may throw, are set before batch
+			// mode is flagged and before anything is sent.
+			this.T(Arguments, requestProcessor);
+			
+			if(Ro.uN(Arguments.Wo("isBatchRequest"), "true"))
+			{
+				requestProcessor.Sd(1);
+			}					
+			
+			r(Arguments, "TimeTrackingAdd", (string)null);
+			
+			if(Ro.bo(Arguments.Wo("writetofile"))) {
+				try {
+					SendRequest(Arguments, requestProcessor);
+				}
+				catch(Exception ex) {
+					throw new iG(ex);
+				}
+				finally
+				{
+					// The request text is recorded even if sending throws.
+					r(Arguments, (string)null, requestProcessor.Hq());
+				}
+				b(Arguments, "TimeTrackingAdd", null);
+				// Custom fields follow the add, since their requests use the returned transaction
+				// id.
+				p(Arguments, requestProcessor);
+				if(Ro.uN(Arguments.Wo("isBatchRequest"), "true"))
+				{
+					// Update Aggregate return value
+					string xml = requestProcessor.Hq();
+					// The aggregate slice runs from the first TimeTrackingAddRq element to the
+					// closing QBXMLMsgsRq tag. A missing marker gives -1 from IndexOf.
+					int startIndex = xml.IndexOf("<TimeTrackingAddRq>");
+					int endIndex = xml.IndexOf("</QBXMLMsgsRq>");
+					string parsedAggXml = lVc.i(xml, startIndex, endIndex);
+					Arguments.aZ("QBBatchRequestAggregate", parsedAggXml);					
+					Arguments.SY();
+				}
+				else
+				{
+					C(Arguments, requestProcessor);
+				}				
+			}
+			else {
+				// When the writetofile check fails, the entry is not sent. Its full request text
+				// is passed to cc instead.
+				requestProcessor.Sk("FullRequest=True");
+				cc(Arguments, requestProcessor.Hq());
+			}
+		}
+
+		/// Used to retrieve the number of additional requests that have been added to the request.
+		/// <returns> An integer representing the number of additional requests.</returns>
+		protected internal override int Hg() {
+			// No follow-up requests are ever added.
+			int Addi = 0;
+			return Addi;
+		}
+		#endregion
+	}
+}

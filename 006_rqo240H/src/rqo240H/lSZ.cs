@@ -1,0 +1,110 @@
+namespace rqo240H {
+	/// <summary>
+	/// The base of the CreditCardCharge operations (written from its callers lFo, lPy, GGh, Glo and
+	/// DeleteCreditCardCharge, and the CreditCardCharges table): V sets the fields, C adds, M gets by id or
+	/// deletes, p updates or writes a row, G sets custom fields, b writes the row.
+	/// </summary>
+	internal class lSZ : lSy {
+
+		/// <summary>
+		/// Header inputs (accountname/accountid, payeename/payeeid, date, referencenumber, memo), one item
+		/// line per itemname/itemid (itemquantity, itemamount, itemdescription) and one expense line per
+		/// expenseaccount/expenseaccountid (expenseamount, expensememo).
+		/// </summary>
+		protected internal void V(llT context, lMj charge) {
+			SetField(context, charge, "accountname", "AccountName");
+			SetField(context, charge, "accountid", "AccountId");
+			SetField(context, charge, "payeename", "PayeeName");
+			SetField(context, charge, "payeeid", "PayeeId");
+			if (w(context.Wo("date"))) {
+				charge.Sk("TransactionDate=" + lSy.y(context.Wo("date")));
+			}
+			SetField(context, charge, "referencenumber", "RefNumber");
+			SetField(context, charge, "memo", "Memo");
+			int items = System.Math.Max(context.Wa("itemname"), context.Wa("itemid"));
+			for (int i = 0; i < items; i++) {
+				string amount = context.ag("itemamount", i);
+				charge.AddItemLine(context.ag("itemname", i), context.ag("itemid", i), context.ag("itemquantity", i), Ro.bo(amount) ? amount : lSy.cT(amount, 2), context.ag("itemdescription", i));
+			}
+			int expenses = System.Math.Max(context.Wa("expenseaccount"), context.Wa("expenseaccountid"));
+			for (int i = 0; i < expenses; i++) {
+				string amount = context.ag("expenseamount", i);
+				charge.AddExpenseLine(context.ag("expenseaccount", i), context.ag("expenseaccountid", i), Ro.bo(amount) ? amount : lSy.cT(amount, 2), context.ag("expensememo", i));
+			}
+		}
+
+		private void SetField(llT context, lMj charge, string input, string field) {
+			if (w(context.Wo(input))) {
+				charge.Sk(field + "=" + context.Wo(input));
+			}
+		}
+
+		protected internal void C(llT context, lMj charge) {
+			charge.Add();
+			lay.Ij(charge, context, null);
+		}
+
+		protected internal void M(llT context, lMj charge, string id) {
+			charge.Get(id);
+			lay.Ij(charge, context, null);
+		}
+
+		protected internal void p(llT context, lMj charge) {
+			charge.Update();
+			lay.Ij(charge, context, null);
+		}
+
+		protected internal void M(llT context, lMj charge) {
+			charge.Delete();
+			lay.Ij(charge, context, null);
+		}
+
+		/// <summary>Sets the customfield_name/customfield_value pairs on the charge QuickBooks returned.</summary>
+		protected internal void G(llT context, lMj charge) {
+			int count = context.Wa("customfield_name");
+			bool changed = false;
+			charge.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
+			string id = charge.Sk("Id");
+			if (count > 0) {
+				M(context, charge, id);
+			}
+			for (int i = 0; i < count; i++) {
+				string name = context.ag("customfield_name", i);
+				if (!Ro.bo(name)) {
+					string value = context.ag("customfield_value", i);
+					charge.SetCustomField(name, value == null ? "" : value);
+					changed = true;
+				}
+			}
+			if (changed) {
+				M(context, charge, id);
+			}
+		}
+
+		protected internal void b(llT context, lMj charge) {
+			p(context, charge, "", new lTq<string>());
+		}
+
+		/// <summary>Writes the charge as one row (the CreditCardCharges columns and its custom fields).</summary>
+		protected internal void p(llT context, lMj charge, string rowsNext, lTq<string> elements) {
+			b(context, null, charge.HX());
+			context.aZ("id", charge.Sk("Id"));
+			context.aZ("editsequence", charge.Sk("EditSequence"));
+			context.aZ("timecreated", charge.Sk("TimeCreated"));
+			context.aZ("timemodified", charge.Sk("TimeModified"));
+			context.aZ("referencenumber", charge.Sk("RefNumber"));
+			context.aZ("date", charge.Sk("TransactionDate"));
+			context.aZ("memo", charge.Sk("Memo"));
+			context.aZ("payeename", charge.Sk("PayeeName"));
+			context.aZ("payeeid", charge.Sk("PayeeId"));
+			context.aZ("accountname", charge.Sk("AccountName"));
+			context.aZ("accountid", charge.Sk("AccountId"));
+			context.aZ("amount", charge.Sk("Amount"));
+			context.aZ("itemcount", string.Concat(charge.x()));
+			context.aZ("expenseitemcount", string.Concat(charge.K()));
+			F(context, charge.HX());
+			context.aZ("rows@next", rowsNext);
+			context.SY();
+		}
+	}
+}

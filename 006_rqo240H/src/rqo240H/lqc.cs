@@ -1,0 +1,97 @@
+namespace rqo240H {
+	/// <summary>
+	/// The base of the Vendor operations (search, get, update, delete): Q copies the inputs to the vendor (only inputs
+	/// that are given; the address from the address* inputs), O/e send the update/delete, w writes the custom fields of
+	/// the response, y/i write the vendor as a row.
+	/// </summary>
+	internal class lqc : lSy {
+
+		protected internal void Q(llT request, Gui vendor) {
+			if (request.Wo("name") != null) {
+				vendor.i(request.Wo("name"));
+			}
+			if (!Ro.bo(request.Wo("isactive"))) {
+				vendor.D(GuD.b(request.Wo("isactive")));
+			}
+			if (request.Wo("companyname") != null) {
+				vendor.J(request.Wo("companyname"));
+			}
+			if (request.Wo("firstname") != null) {
+				vendor.T(request.Wo("firstname"));
+			}
+			if (request.Wo("lastname") != null) {
+				vendor.p(request.Wo("lastname"));
+			}
+			vendor.gg(F(request, "address", vendor.HT()));
+			if (request.Wo("phone") != null) {
+				vendor.u(request.Wo("phone"));
+			}
+			if (request.Wo("email") != null) {
+				vendor.y(request.Wo("email"));
+			}
+			if (request.Wo("accountnumber") != null) {
+				vendor.z(request.Wo("accountnumber"));
+			}
+		}
+
+		protected internal void O(llT request, Gui vendor) {
+			vendor.HM();
+			lay.Ij(vendor, request, null);
+		}
+
+		protected internal void e(llT request, Gui vendor) {
+			vendor.Hb();
+			lay.Ij(vendor, request, null);
+		}
+
+		protected internal void w(llT request, Gui vendor) {
+			F(request, vendor.HX());
+		}
+
+		protected internal void y(llT request, Gui vendor) {
+			i(request, vendor, new lTq<string>());
+		}
+
+		/// <summary>
+		/// Writes the vendor as one row; an empty column list writes every column, else only those named (by their
+		/// qbXML names).
+		/// </summary>
+		protected internal void i(llT request, Gui vendor, lTq<string> columns) {
+			bool all = columns.i() == 0;
+			if (all || columns.Contains("ListID")) {
+				request.aZ("id", vendor.Hx());
+			}
+			if (all || columns.Contains("Name")) {
+				request.aZ("name", vendor.T());
+			}
+			if (all || columns.Contains("IsActive")) {
+				request.aZ("isactive", vendor.M() ? "true" : "false");
+			}
+			if (all || columns.Contains("CompanyName")) {
+				request.aZ("companyname", vendor.x());
+			}
+			if (all || columns.Contains("FirstName")) {
+				request.aZ("firstname", vendor.F());
+			}
+			if (all || columns.Contains("LastName")) {
+				request.aZ("lastname", vendor.r());
+			}
+			if (all || columns.Contains("Phone")) {
+				request.aZ("phone", vendor.e());
+			}
+			if (all || columns.Contains("Email")) {
+				request.aZ("email", vendor.b());
+			}
+			if (all || columns.Contains("Balance")) {
+				request.aZ("balance", vendor.p());
+			}
+			if (all || columns.Contains("VendorAddress")) {
+				Q(request, "address", vendor.HT());
+			}
+			if (all || columns.Contains("AccountNumber")) {
+				request.aZ("accountnumber", vendor.A());
+			}
+			request.SY();
+		}
+	}
+}

@@ -1,0 +1,112 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using rqo240H;
+using Xunit;
+
+namespace Tests
+{
+	public class OlderFoldersTests
+	{
+		// Runs a registered operation as the SQL engine does (lax.dif by name, inputs, the connection handed on with its settings).
+		private static lua[] Run(string operation, string url, params string[] inputs)
+		{
+			var input = new lua();
+			input.oq("conn", "URL=\"" + url + "\" User=\"alice\" Password=\"secret\"");
+			for (int i = 0; i < inputs.Length; i += 2)
+				input.oq(inputs[i], inputs[i + 1]);
+			var context = new llT(input);
+			var connection = new FD();
+			connection.settings["url"] = url;
+			connection.settings["user"] = "alice";
+			connection.settings["password"] = "secret";
+			context.Wk("connection", connection);
+			lax.dif.e(operation).mU(context);
+			return context.Rows().ToArray();
+		}
+
+		// Starts stubs/QuickBooks on a free port and gives the body the connection string for it.
+		private static void WithStub(Action<string> body)
+		{
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			Process stub = Process.Start(new ProcessStartInfo("mono", "\"" + System.IO.Path.Combine(TestPaths.Root, "stubs", "QuickBooks", "bin", "Debug", "QuickBooks.exe") + "\" " + port + " /user alice secret") { UseShellExecute = false, RedirectStandardOutput = true });
+			try
+			{
+				stub.StandardOutput.ReadLine();
+				body("http://127.0.0.1:" + port);
+			}
+			finally
+			{
+				stub.Kill();
+			}
+		}
+
+		// qbAddVendor (VendorAdd70): the vendor is stored at stubs/QuickBooks and comes back as a row with its new ID.
+		[Fact]
+		public void VendorAddStoresTheVendor()
+		{
+			WithStub(conn =>
+			{
+				lua row = Run("qbAddVendor", conn, "name", "Acme Supply", "company", "Acme", "phone", "555-0100", "city", "Springfield")[0];
+				Assert.False(string.IsNullOrEmpty(row.Wq("id")));
+				Assert.Equal("Acme Supply", row.Wq("name"));
+				Assert.Equal("Acme", row.Wq("company"));
+				Assert.Equal("555-0100", row.Wq("phone"));
+				Assert.Equal("Springfield", row.Wq("city"));
+				var missing = Assert.Throws<iG>(() => Run("qbAddVendor", conn, "company", "Acme"));
+				Assert.Equal("Vendor name is missing.", missing.Message);
+			});
+		}
+
+		// qbAddItem (ItemAdd): the type input picks the item request; the item is stored and comes back as a row.
+		[Fact]
+		public void ItemAddStoresTheItemOfItsType()
+		{
+			WithStub(conn =>
+			{
+				lua row = Run("qbAddItem", conn, "name", "Widget", "type", "Inventory")[0];
+				Assert.False(string.IsNullOrEmpty(row.Wq("id")));
+				Assert.Equal("Widget", row.Wq("name"));
+				Assert.Equal("Inventory", row.Wq("type"));
+				var missing = Assert.Throws<iG>(() => Run("qbAddItem", conn, "type", "Inventory"));
+				Assert.Equal("Item name is missing.", missing.Message);
+			});
+		}
+
+		// ListMerge (DrD): each side needs an id or a name; the merge request reaches stubs/QuickBooks (which has no
+		// ListMerge) and its failure comes back as a success=False row.
+		[Fact]
+		public void ListMergeLooksUpBothSidesThenSendsTheMerge()
+		{
+			WithStub(conn =>
+			{
+				string from = Run("qbAddCustomer", conn, "name", "Old Acme")[0].Wq("id");
+				string to = Run("qbAddCustomer", conn, "name", "Acme")[0].Wq("id");
+				var missing = Assert.Throws<Tc>(() => Run("ListMerge", conn, "Type", "Customer", "MergeToId", to));
+				Assert.Equal("Either the MergeFromId or MergeFromName must be specified.", missing.Message);
+				lua row = Run("ListMerge", conn, "Type", "Customer", "MergeFromId", from, "MergeToName", "Acme", "qbxmlversion", "13.0")[0];
+				Assert.Equal("False", row.Wq("success"));
+				Assert.Contains("ListMergeRq", row.Wq("errormessage"));
+			});
+		}
+
+		// In batch mode ItemAdd sends nothing: it hands on its request from the type's own element up to the message set's end.
+		[Theory]
+		[InlineData("Inventory", "<ItemInventoryAddRq>")]
+		[InlineData("SubTotal", "<ItemSubtotalAddRq>")]
+		[InlineData("Group", "<ItemGroupAddRq>")]
+		[InlineData("nosuchtype", "<ItemServiceAddRq>")]
+		public void ItemAddBatchSplitsByItemType(string type, string start)
+		{
+			string aggregate = Run("qbAddItem", "http://127.0.0.1:1", "name", "Widget", "type", type, "isBatchRequest", "true")[0].Wq("QBBatchRequestAggregate");
+			Assert.StartsWith(start, aggregate);
+			Assert.Contains("<Name>Widget</Name>", aggregate);
+			Assert.DoesNotContain("</QBXMLMsgsRq>", aggregate);
+		}
+	}
+}

@@ -171,7 +171,7 @@ namespace Tests
 				Assert.Equal("999", run("SELECT Phone FROM Customers WHERE ID = '" + ids[0] + "'").Rows.Single()[0]);
 				Assert.Equal(1, run("DELETE FROM Customers WHERE ID = '" + ids[1] + "'").AffectedRows);
 				Assert.Equal(new[] { ids[0] }, run("SELECT ID FROM Customers").Rows.Select(r => (string)r[0]));
-				// A List table (generic qbAdd, qbSearchEntities, qbGet, qbUpdate, qbDelete).
+				// A List table (generic qbAdd, qbSearchEntities, qbGet, qbUpdate, qbDelete) and the deleted lists (GlG).
 				Assert.Equal(1, run("INSERT INTO JobTypes (Name, ParentName) VALUES ('Big', 'Top')").AffectedRows);
 				object[] jobRow = run("SELECT ID, ParentName FROM JobTypes").Rows.Single();
 				Assert.Equal("Top", jobRow[1]);
@@ -179,6 +179,7 @@ namespace Tests
 				Assert.Equal(1, run("UPDATE JobTypes SET Name = 'Huge' WHERE ID = '" + jobType + "'").AffectedRows);
 				Assert.Equal("Huge", run("SELECT Name FROM JobTypes WHERE ID = '" + jobType + "'").Rows.Single()[0]);
 				Assert.Equal(1, run("DELETE FROM JobTypes WHERE ID = '" + jobType + "'").AffectedRows);
+				Assert.Equal(jobType, run("SELECT ID FROM DeletedEntities WHERE ListDelType = 'JobType'").Rows.Single()[0]);
 				Assert.Equal("0", run("SELECT COUNT(*) FROM JobTypes").Rows.Single()[0]);
 			}
 			finally

@@ -9,7 +9,8 @@ namespace Networking
 	/// <summary>
 	/// Uses the component library as a caller would: hashes a buffer (SHA-256/512, CRC-32), encrypts
 	/// and decrypts it (AES, DES), parses an XML document, builds and signs a self-signed certificate
-	/// and reads it back, and sends a syslog line over loopback UDP and receives it.
+	/// and reads it back, sends a syslog line over loopback UDP and receives it, and fetches a page
+	/// from a local server with HTTP Digest authentication.
 	/// Usage: Networking [file]   (without a file a fixed text is used)
 	///        Networking ssh host port user keyfile command   (runs the command over SSH)
 	/// </summary>
@@ -87,7 +88,11 @@ namespace Networking
 			Console.WriteLine("syslog:  " + (received ? sink.Text : "nothing received"));
 			sender.SetActive(false);
 			listener.SetActive(false);
-			return received ? 0 : 1;
+			if (!received) return 1;
+
+			// HTTP Digest: a page from a local server that asks for Digest authentication.
+			Console.WriteLine("digest:  " + DigestFetch.Run("Mufasa", "Circle Of Life"));
+			return 0;
 		}
 
 		private sealed class SyslogSink : ISyslogEvents

@@ -10,7 +10,7 @@ namespace Networking
 	/// authenticates with a private key file, opens a "session" channel, sends "exec" and collects
 	/// what the command writes until the server closes the channel.
 	/// </summary>
-	public sealed class SshSession : SessionEvents, IRecordSink
+	public sealed class SshSession : SessionEvents
 	{
 		private readonly StringBuilder output = new StringBuilder();
 		private readonly ManualResetEvent closed = new ManualResetEvent(false);
@@ -20,7 +20,6 @@ namespace Networking
 			var session = new SshSession();
 			var client = new SshClient(session, new object());
 			client.SetUserName(user);
-			client.SetLogLevel(3);
 			client.SetPrivateKey(new Certificate(7, privateKey, "", "*"));
 			client.SetAcceptAnyServerCert(true);
 			client.Connect(host, port);
@@ -53,11 +52,6 @@ namespace Networking
 			}
 		}
 
-		public void SendRequest(string a, string b, string c, string[] d, bool e) { }
-		public void LogMessage(string message) { Console.Error.WriteLine("DBG " + message); }
-		public void LogEvent(int code, string a, string b) { }
-		public void SaveAttachment(byte[] data, string a, string b, string c, string d, string e, bool[] flags) { }
-		public void ReportErrors(string[] errors) { }
 		public void f(string channelType, byte[] data) { lock (output) output.Append(Encoding.UTF8.GetString(data)); }
 		public void M(string channelId) { closed.Set(); }
 		public void v(int code, string description) { closed.Set(); }

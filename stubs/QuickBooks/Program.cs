@@ -4,7 +4,8 @@
 // Port, LocalAuth; one section per user with Password), checks the user and password of each HTTP
 // POST (Basic) and its X-AcctSyncMIC, answers the connector's interaction codes (X-AcctSyncInteractionType) and answers the
 // qbXML / qbposXML requests from records it keeps in memory: XAddRq stores, XQueryRq returns, XModRq
-// changes, ListDelRq/TxnDelRq remove; anything else gets an error status.
+// changes, ListDelRq/TxnDelRq remove (ListDeletedQueryRq/TxnDeletedQueryRq list the removed ones), TransactionQueryRq lists the
+// stored transactions of every type; anything else gets an error status.
 // `/service state|start|stop` act on a copy of itself started in the background (pid in a file).
 using System;
 using System.Collections.Generic;
@@ -258,6 +259,9 @@ namespace QuickBooksStandIn
 				var record = Find(type, kind + "ID", id);
 				if (record == null) return Status(rsName, rq, 3120, "Object \"" + id + "\" specified in the request cannot be found.");
 				Records[type].Remove(record);
+				if (!Records.ContainsKey(kind + "Deleted")) Records[kind + "Deleted"] = new List<XElement>();
+				Records[kind + "Deleted"].Add(new XElement(kind + "DeletedRet", new XElement(kind + "DelType", type), new XElement(kind + "ID", id),
+					record.Element("TimeCreated"), new XElement("TimeDeleted", Now()), kind == "List" ? record.Element("FullName") : record.Element("RefNumber")));
 				return Status(rsName, rq, 0, "Status OK", new XElement(kind + "DelType", type), new XElement(kind + "ID", id),
 					new XElement("TimeDeleted", Now()), kind == "List" ? record.Element("FullName") : record.Element("RefNumber"));
 			}
@@ -381,6 +385,13 @@ namespace QuickBooksStandIn
 			else
 			{
 				found = Records.Where(p => p.Key == type || (type == "Item" && p.Key.StartsWith("Item"))).SelectMany(p => p.Value);
+				// TransactionQuery: one TransactionRet a stored transaction of any type.
+				if (type == "Transaction")
+					found = Records.Where(p => TxnTypes.Contains(p.Key)).SelectMany(p => p.Value.Select(r => new XElement("TransactionRet", new XElement("TxnType", p.Key),
+						r.Elements().Where(e => new[] { "TxnID", "TimeCreated", "TimeModified", "TxnDate", "RefNumber", "Memo" }.Contains(e.Name.LocalName)),
+						r.Elements().Where(e => e.Name.LocalName.EndsWith("Amount")).Take(1).Select(e => new XElement("Amount", (string)e)))));
+				var delTypes = rq.Elements("ListDelType").Concat(rq.Elements("TxnDelType")).Select(e => (string)e).ToList();
+				if (delTypes.Count > 0) found = found.Where(r => delTypes.Contains((string)r.Element("ListDelType") ?? (string)r.Element("TxnDelType")));
 				var ids = rq.Elements("ListID").Concat(rq.Elements("TxnID")).Select(e => (string)e).ToList();
 				var names = rq.Elements("FullName").Concat(rq.Elements("RefNumber")).Select(e => (string)e).ToList();
 				if (ids.Count > 0) found = found.Where(r => ids.Contains((string)r.Element("ListID") ?? (string)r.Element("TxnID")));

@@ -159,7 +159,7 @@ namespace rqo220j
 							{
 								a = idParts[1];
 							}
-							string qbxmlVersion = dib.Wq("");
+							string qbxmlVersion = dib.Wq("qbxmlversion");
 							string rawXml = "<?xml version=\"1.0\" ?><?qbxml version=\"" + qbxmlVersion + "\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\"><" + did + "QueryRq><" + dib.Wq("listtype") + "ID>" + SecurityElement.Escape(idParts[0]) + "</" + dib.Wq("listtype") + "ID></" + did + "QueryRq></QBXMLMsgsRq></QBXML>";
 							dib.oq("rawxml", rawXml);
 						}

@@ -11,7 +11,7 @@ namespace rqo240H
             GoG record = new GoG(request);
             try
             {
-                string value = request.Wo("");
+                string value = request.Wo("qbxmlversion");
                 mV(value, 4d);
                 UpdatePriceLevel(request, record);
             }

@@ -8,7 +8,7 @@ internal class GGT : lSx,MM {
 public void mU(llT input) {
 lSh item=new lSh(input);
 try {
-string setting=input.Wo("");
+string setting=input.Wo("qbxmlversion");
 this.mV(setting,6.0);
 this.UpdateAccount(input,item);
 } catch(System.Exception ex) {

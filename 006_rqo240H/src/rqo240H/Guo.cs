@@ -17,7 +17,7 @@ namespace rqo240H
             Goe record = new Goe(request);
             try
             {
-                string value = request.Wo("");
+                string value = request.Wo("qbxmlversion");
                 mV(value, 6d);
                 UpdateReceivePayment(request, record);
             }

@@ -363,10 +363,10 @@ namespace rqo240H
         lua request = WVM.T();
         Ro.ai(base.o.SR(), request, false);
         lay.x(base.o, request);
-        request.oq("qbxmlversion", this.dib.Wq(""));
+        request.oq("qbxmlversion", this.dib.Wq("qbxmlversion"));
         request.oq("OutputRawResponse", "true");
         request.oq("isBatchRequest", "true");
-        lVn xml = new lVn(Ro.tg("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n<QBXML><QBXMLMsgsRq onError=\"continueOnError\">", Ro.C(this.dib.Wq(""), ".0", false) ? this.dib.Wq("") : (this.dib.Wq("") + ".0")));
+        lVn xml = new lVn(Ro.tg("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n<QBXML><QBXMLMsgsRq onError=\"continueOnError\">", Ro.C(this.dib.Wq("qbxmlversion"), ".0", false) ? this.dib.Wq("qbxmlversion") : (this.dib.Wq("qbxmlversion") + ".0")));
         lVG<string> requests = this.batchRequests.J();
         try
         {

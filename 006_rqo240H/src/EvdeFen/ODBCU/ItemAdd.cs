@@ -4,7 +4,7 @@ using rqo240H;
 namespace EvdeFen.ODBCU {
   class ItemAdd : AbstractExecute, MM {
     public void mU(llT Row){
-      CreateQBWriter qbWriter = new CreateQBWriter(Row);
+      lZD qbWriter = new lZD(Row);
       try {
         InternalExecute(Row, qbWriter);  
       }
@@ -21,7 +21,7 @@ namespace EvdeFen.ODBCU {
       return Value;
     }
 
-    private void InternalExecute(llT Row, CreateQBWriter qbWriter) {
+    private void InternalExecute(llT Row, lZD qbWriter) {
       // A missing name fails here with code "500", before any writer setup or request state is
       // touched.
       if (Ro.bo(Row.Wo("name"))) {

@@ -85,7 +85,7 @@ namespace EvdeFen.ODBCm.QB
 			else
 			{
 				// When writetofile is set, nothing is executed; the full request is handed to
-				// GetResults_Close instead.
+				// cc instead.
 				qbxmlMsgHandler.Sk("FullRequest=True");
 				cc(w, qbxmlMsgHandler.Hq());
 			}

@@ -428,7 +428,7 @@ namespace EvdeFen.ODBCm.QB
         }
 
 		/// <summary>
-		/// Builds the add request on the handler, then has RequestWriter write it out.
+		/// Builds the add request on the handler, then has lay.Ij record it.
 		/// </summary>
 		protected internal void BuildVendorAddRequest(llT w, QBXMLMsgsRq qbxmlMsgHandler)
 		{

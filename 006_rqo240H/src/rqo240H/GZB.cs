@@ -1,0 +1,18 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// A request-only aggregate given as qbXML text (the invoice's SetCreditAggregate): the value is written as it is,
+	/// with no element wrapper and no escaping; an empty value writes nothing.
+	/// </summary>
+	internal sealed class GZB : GZu
+	{
+		internal GZB(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
+		{
+		}
+
+		internal override string Zg()
+		{
+			return currentValue;
+		}
+	}
+}

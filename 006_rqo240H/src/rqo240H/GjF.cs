@@ -1,0 +1,174 @@
+using System;
+
+namespace rqo240H {
+	/// <summary>
+	/// The SalesReceipt wrapper (entity GPn) bound to an operation context, in the form of the other wrappers
+	/// (lMS): GKa from the entity becomes Bqa; h/s set the customer by ID/full name, C/Cd the billing/shipping
+	/// address (qbXML fragments, read back by F/AW); other fields go through Sk
+	/// ("Name=value"), lines through AddItemLine (LineCount counts them); Add, Get, Update, Delete send.
+	/// </summary>
+	internal class GjF : lSc, IDisposable {
+
+		private GPn client = null;
+
+		public GjF() {
+			client = new GPn(this, this);
+		}
+
+		public GjF(llT settings) : this() {
+			lSy.cU(settings, this);
+		}
+
+		public void Dispose() {
+			if (client != null) {
+				client.Dispose();
+				client = null;
+			}
+		}
+
+		public void h(string value) {
+			try {
+				((GMW)client).s(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void s(string value) {
+			try {
+				((GMW)client).p(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public string F() {
+			return ((GMW)client).D();
+		}
+
+		public void C(string value) {
+			try {
+				((GMW)client).G(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public string AW() {
+			return ((GMW)client).e();
+		}
+
+		public void Cd(string value) {
+			try {
+				((GMW)client).K(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public int LineCount() {
+			return ((GqB)((GFq)client).o[client.UfB()]).A().Count;
+		}
+
+		/// <summary>Appends a line; lineId is -1 for a new line of a receipt being changed, else null.</summary>
+		public void AddItemLine(string lineId, string itemName, string itemId, string quantity, string rate, string amount, string description) {
+			GPe line = new GPe();
+			if (!Ro.bo(lineId)) line.N(lineId);
+			if (!Ro.bo(itemName)) ((Gql)line).o.M(itemName);
+			if (!Ro.bo(itemId)) ((Gql)line).o.i(itemId);
+			if (!Ro.bo(quantity)) line.faf.b(quantity);
+			if (!Ro.bo(rate)) ((GqG)line).P.x(rate);
+			if (!Ro.bo(amount)) line.fan.x(amount);
+			if (!Ro.bo(description)) line.fak.gW(description);
+			((GqB)((GFq)client).o[client.UfB()]).T.Add(line);
+		}
+
+		public void SetCustomField(string name, string value) {
+			try {
+				((GFq)client).J(name, value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Add() {
+			try {
+				((GFq)client).Zn();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Get(string id) {
+			try {
+				((GFq)client).XB(id);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Update() {
+			try {
+				((GFq)client).ZW();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Delete() {
+			try {
+				((GFq)client).WG();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public string Sk(string config) {
+			try {
+				return ((GFq)client).Hj(config);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public string Hq() {
+			return ((GFq)client).M();
+		}
+
+		public string HX() {
+			return ((GFq)client).K();
+		}
+
+		public void SB(string response) {
+			try {
+				((GFq)client).Xd(response);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sd(int mode) {
+			try {
+				((GFq)client).y(mode);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void SP(string version) {
+			try {
+				((GFq)client).XI(version);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sv(string connection) {
+			try {
+				((GFq)client).hl(connection);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+	}
+}

@@ -1,0 +1,93 @@
+namespace rqo240H {
+	/// <summary>
+	/// The base of the Item operations (search, get, update, delete): II/IY get an item by ID/full name, T copies the
+	/// inputs to the item (only inputs that are given; description, price and accountname as its SalesOrPurchaseMod),
+	/// u/e send the update/delete, x writes the custom fields of the response, F/Ij write the item as a row.
+	/// </summary>
+	internal class lFD : lSy {
+
+		protected internal void II(llT request, lZD item, string id) {
+			item.GetById(id);
+			lay.Ij(item, request, null);
+		}
+
+		protected internal void IY(llT request, lZD item, string name) {
+			item.GetByName(name);
+			lay.Ij(item, request, null);
+		}
+
+		protected internal void T(llT request, lZD item) {
+			if (!Ro.bo(request.Wo("isactive"))) {
+				item.SetIsActive(GuD.b(request.Wo("isactive")));
+			}
+			string description = request.Wo("description");
+			string price = request.Wo("price");
+			string account = request.Wo("accountname");
+			if (description != null || price != null || account != null) {
+				string xml = "<SalesOrPurchaseMod>";
+				if (description != null) {
+					xml += "<Desc>" + GPj.b(description) + "</Desc>";
+				}
+				if (price != null) {
+					xml += "<Price>" + GPj.b(price) + "</Price>";
+				}
+				if (account != null) {
+					xml += "<AccountRef><FullName>" + GPj.b(account) + "</FullName></AccountRef>";
+				}
+				item.SetSalesOrPurchaseMod(xml + "</SalesOrPurchaseMod>");
+			}
+		}
+
+		protected internal void u(llT request, lZD item) {
+			item.Update();
+			lay.Ij(item, request, null);
+		}
+
+		protected internal void e(llT request, lZD item) {
+			item.Delete();
+			lay.Ij(item, request, null);
+		}
+
+		protected internal void x(llT request, lZD item) {
+			F(request, item.HX());
+		}
+
+		protected internal void F(llT request, lZD item) {
+			Ij(request, item, "");
+		}
+
+		/// <summary>
+		/// Writes the item as one row (description, price and account from SalesOrPurchase, else from the sales
+		/// fields of an inventory item); a non-empty next gives rows@next.
+		/// </summary>
+		protected internal void Ij(llT request, lZD item, string next) {
+			request.aZ("id", item.GetId());
+			request.aZ("editsequence", item.GetEditSequence());
+			request.aZ("timecreated", item.GetTimeCreated());
+			request.aZ("timemodified", item.GetTimeModified());
+			request.aZ("name", item.GetName());
+			request.aZ("fullname", item.GetFullName());
+			request.aZ("isactive", item.GetIsActive() ? "true" : "false");
+			request.aZ("type", item.GetItemType());
+			string salesOrPurchase = item.GetSalesOrPurchase();
+			if (!Ro.bo(salesOrPurchase)) {
+				request.aZ("description", Element(salesOrPurchase, "Desc"));
+				request.aZ("price", Element(salesOrPurchase, "Price"));
+				request.aZ("accountname", Element(salesOrPurchase, "FullName"));
+			} else {
+				request.aZ("description", item.GetSalesDesc());
+				request.aZ("price", item.GetSalesPrice());
+			}
+			if (!Ro.bo(next)) {
+				request.aZ("rows@next", next);
+			}
+			request.SY();
+		}
+
+		private static string Element(string xml, string name) {
+			int start = xml.IndexOf("<" + name + ">");
+			int end = xml.IndexOf("</" + name + ">");
+			return start == -1 || end < start ? "" : GPj.V(xml.Substring(start + name.Length + 2, end - start - name.Length - 2));
+		}
+	}
+}

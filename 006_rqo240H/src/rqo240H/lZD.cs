@@ -1,0 +1,215 @@
+using System;
+
+namespace rqo240H {
+	/// <summary>
+	/// The Item wrapper (entity QbItem) bound to an operation context, in the form of lMS: GKa from the entity becomes
+	/// Bqa; y sets a new name, u is the number of group lines; GetById/GetByName get an item, Update and Delete send.
+	/// </summary>
+	internal class lZD : lMD, lSc, IDisposable {
+
+		private QbItem client = null;
+
+		public lZD() {
+			client = new QbItem(this, this);
+		}
+
+		public lZD(llT settings) : this() {
+			lSy.cU(settings, this);
+		}
+
+		public void Dispose() {
+			if (client != null) {
+				client.Dispose();
+				client = null;
+			}
+		}
+
+		public void y(String value) {
+			try {
+				client.SetName(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public int u() {
+			return client.GetLineCount();
+		}
+
+		public String GetId() {
+			return client.GetId();
+		}
+
+		public String GetName() {
+			return client.GetName();
+		}
+
+		public String GetFullName() {
+			return client.GetFullName();
+		}
+
+		public String GetItemType() {
+			return client.GetItemType();
+		}
+
+		public bool GetIsActive() {
+			return client.GetIsActive();
+		}
+
+		public void SetIsActive(bool value) {
+			try {
+				client.SetIsActive(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String GetSalesOrPurchase() {
+			return client.GetSalesOrPurchase();
+		}
+
+		public void SetSalesOrPurchaseMod(String value) {
+			try {
+				client.SetSalesOrPurchaseMod(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String GetSalesDesc() {
+			return client.GetSalesDesc();
+		}
+
+		public String GetSalesPrice() {
+			return client.GetSalesPrice();
+		}
+
+		public String GetEditSequence() {
+			return client.GetEditSequence();
+		}
+
+		public String GetTimeCreated() {
+			return client.GetTimeCreated();
+		}
+
+		public String GetTimeModified() {
+			return client.GetTimeModified();
+		}
+
+		public void GetById(String id) {
+			try {
+				client.XB(id);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void GetByName(String fullName) {
+			try {
+				client.Xk(fullName);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void SetItemType(String value) {
+			client.SetItemType(value);
+		}
+
+		public String GetQBXMLVersion() {
+			return client.mO();
+		}
+
+		public String GetConnectionString() {
+			return client.mN();
+		}
+
+		public void Add() {
+			try {
+				client.Zn();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Update() {
+			try {
+				client.ZW();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Delete() {
+			try {
+				client.WG();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Sk(String value) {
+			try {
+				return client.Hj(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Hq() {
+			return client.M();
+		}
+
+		public String HX() {
+			return client.K();
+		}
+
+		public void SB(String value) {
+			try {
+				client.Xd(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sd(Int32 value) {
+			try {
+				client.y(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void SP(String value) {
+			try {
+				client.XI(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sv(String value) {
+			try {
+				client.hl(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		// No listener: the component's events end here.
+		public virtual void a(Int32 level, String message) {
+		}
+
+		public virtual void tt(Int32 code, String message) {
+		}
+
+		public virtual void St(String text) {
+		}
+
+		public virtual void m(String text) {
+		}
+
+		public virtual void f(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
+		}
+	}
+}

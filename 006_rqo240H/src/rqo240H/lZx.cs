@@ -1,0 +1,264 @@
+using System;
+
+namespace rqo240H {
+	/// <summary>
+	/// The Invoice wrapper (entity GMZ) bound to an operation context, in the form of lMS: GKa from the entity becomes
+	/// Bqa. h/T set the customer by full name/ID, u/l and lT/be the billing/shipping address (qbXML fragments), lc the
+	/// template, e whether line items are asked for, bH the number of lines, bp of linked transactions.
+	/// </summary>
+	internal class lZx : lZh, lSc, IDisposable {
+
+		private GMZ client = null;
+
+		public lZx() {
+			client = new GMZ(this, this);
+		}
+
+		public lZx(llT settings) : this() {
+			lSy.cU(settings, this);
+		}
+
+		public void Dispose() {
+			if (client != null) {
+				client.Dispose();
+				client = null;
+			}
+		}
+
+		private void Set(GZu field, String value) {
+			try {
+				field.gW(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void h(String value) {
+			((GMW) client).L.M(value);
+		}
+
+		public void T(String value) {
+			((GMW) client).L.i(value);
+		}
+
+		public String l() {
+			return ((GMW) client).m.h();
+		}
+
+		public void u(String value) {
+			((GMW) client).m.z(value);
+		}
+
+		public String be() {
+			return ((GMW) client).b.h();
+		}
+
+		public void lT(String value) {
+			((GMW) client).b.z(value);
+		}
+
+		public void lc(String value) {
+			client.gI(value);
+		}
+
+		public void e(bool value) {
+			client.J(value);
+		}
+
+		public int bH() {
+			return client.UfP() == null ? 0 : client.UfP().Count;
+		}
+
+		public int bp() {
+			return client.G() == null ? 0 : client.G().Count;
+		}
+
+		public String GetId() {
+			return ((GMW) client).H.r();
+		}
+
+		public String GetEditSequence() {
+			return ((GMW) client).E.r();
+		}
+
+		public String GetTimeCreated() {
+			return ((GMW) client).fcw.r();
+		}
+
+		public String GetTimeModified() {
+			return ((GMW) client).R.r();
+		}
+
+		public String GetCustomerName() {
+			return ((GMW) client).L.A();
+		}
+
+		public String GetCustomerId() {
+			return ((GMW) client).L.F();
+		}
+
+		public String GetRefNumber() {
+			return ((GMW) client).W.r();
+		}
+
+		public void SetRefNumber(String value) {
+			Set(((GMW) client).W, value);
+		}
+
+		public String GetDate() {
+			return ((GMW) client).fcx.r();
+		}
+
+		public void SetDate(String value) {
+			Set(((GMW) client).fcx, value);
+		}
+
+		public String GetDueDate() {
+			return ((GMW) client).N.r();
+		}
+
+		public void SetDueDate(String value) {
+			Set(((GMW) client).N, value);
+		}
+
+		public String GetMemo() {
+			return ((GMW) client).o.r();
+		}
+
+		public void SetMemo(String value) {
+			Set(((GMW) client).o, value);
+		}
+
+		public String GetPONumber() {
+			return ((GMj) client).W.r();
+		}
+
+		public void SetPONumber(String value) {
+			Set(((GMj) client).W, value);
+		}
+
+		public void SetTerms(String value) {
+			((GMj) client).j.M(value);
+		}
+
+		public String GetSubtotal() {
+			return ((GMW) client).fcy.T();
+		}
+
+		public String GetBalanceRemaining() {
+			return client.h();
+		}
+
+		public bool GetIsPaid() {
+			return client.M();
+		}
+
+		/// <summary>The line at index (a GKo; group lines are left to the raw XML).</summary>
+		public GKo Line(int index) {
+			return client.UfP()[index] as GKo;
+		}
+
+		/// <summary>Adds an empty line and gives it.</summary>
+		public GKo AddLine() {
+			GKo line = new GKo();
+			client.UfP().Add(line);
+			return line;
+		}
+
+		public void GetById(String id) {
+			try {
+				client.XB(id);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Add() {
+			try {
+				client.Zn();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Update() {
+			try {
+				client.ZW();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Delete() {
+			try {
+				client.WG();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Sk(String value) {
+			try {
+				return client.Hj(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Hq() {
+			return ((GFq) client).M();
+		}
+
+		public String HX() {
+			return client.K();
+		}
+
+		public void SB(String value) {
+			try {
+				client.Xd(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sd(Int32 value) {
+			try {
+				client.y(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void SP(String value) {
+			try {
+				client.XI(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sv(String value) {
+			try {
+				client.hl(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		// No listener: the component's events end here.
+		public virtual void a(Int32 level, String message) {
+		}
+
+		public virtual void tt(Int32 code, String message) {
+		}
+
+		public virtual void St(String text) {
+		}
+
+		public virtual void m(String text) {
+		}
+
+		public virtual void f(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
+		}
+	}
+}

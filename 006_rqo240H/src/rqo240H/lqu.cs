@@ -1,0 +1,95 @@
+namespace rqo240H {
+	/// <summary>
+	/// The base of the SalesReceipt operations (written from its callers SalesReceiptAdd, lZT, Guj and lKe, and
+	/// the SalesReceipts table): F sets the header fields or gets by id, r sets the lines, p adds, u updates,
+	/// e deletes, T sets custom fields, x writes the row.
+	/// </summary>
+	internal class lqu : lSy {
+
+		/// <summary>The inputs referencenumber, date and memo.</summary>
+		protected internal void F(llT context, GjF receipt) {
+			if (w(context.Wo("referencenumber"))) {
+				receipt.Sk("RefNumber=" + context.Wo("referencenumber"));
+			}
+			if (w(context.Wo("date"))) {
+				receipt.Sk("TransactionDate=" + lSy.y(context.Wo("date")));
+			}
+			if (w(context.Wo("memo"))) {
+				receipt.Sk("Memo=" + context.Wo("memo"));
+			}
+		}
+
+		/// <summary>
+		/// One line per itemname/itemid with itemquantity, itemrate, itemamount and itemdescription; on a
+		/// change (Hg() 1) each is a new line (TxnLineID -1).
+		/// </summary>
+		protected internal void r(llT context, GjF receipt) {
+			int items = System.Math.Max(context.Wa("itemname"), context.Wa("itemid"));
+			for (int i = 0; i < items; i++) {
+				string rate = context.ag("itemrate", i);
+				string amount = context.ag("itemamount", i);
+				receipt.AddItemLine(Hg() == 1 ? "-1" : null, context.ag("itemname", i), context.ag("itemid", i), context.ag("itemquantity", i), Ro.bo(rate) ? rate : lSy.cT(rate, 2), Ro.bo(amount) ? amount : lSy.cT(amount, 2), context.ag("itemdescription", i));
+			}
+		}
+
+		protected internal void p(llT context, GjF receipt) {
+			receipt.Add();
+			lay.Ij(receipt, context, null);
+		}
+
+		protected internal void F(llT context, GjF receipt, string id) {
+			receipt.Get(id);
+			lay.Ij(receipt, context, null);
+		}
+
+		protected internal void u(llT context, GjF receipt) {
+			receipt.Update();
+			lay.Ij(receipt, context, null);
+		}
+
+		protected internal void e(llT context, GjF receipt) {
+			receipt.Delete();
+			lay.Ij(receipt, context, null);
+		}
+
+		/// <summary>Sets the customfield_name/customfield_value pairs on the receipt QuickBooks returned.</summary>
+		protected internal void T(llT context, GjF receipt) {
+			int count = context.Wa("customfield_name");
+			bool changed = false;
+			receipt.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
+			string id = receipt.Sk("Id");
+			if (count > 0) {
+				F(context, receipt, id);
+			}
+			for (int i = 0; i < count; i++) {
+				string name = context.ag("customfield_name", i);
+				if (!Ro.bo(name)) {
+					string value = context.ag("customfield_value", i);
+					receipt.SetCustomField(name, value == null ? "" : value);
+					changed = true;
+				}
+			}
+			if (changed) {
+				F(context, receipt, id);
+			}
+		}
+
+		/// <summary>Writes the receipt as one row (the SalesReceipts columns and its custom fields).</summary>
+		protected internal void x(llT context, GjF receipt) {
+			b(context, null, receipt.HX());
+			context.aZ("id", receipt.Sk("Id"));
+			context.aZ("editsequence", receipt.Sk("EditSequence"));
+			context.aZ("timecreated", receipt.Sk("TimeCreated"));
+			context.aZ("timemodified", receipt.Sk("TimeModified"));
+			context.aZ("referencenumber", receipt.Sk("RefNumber"));
+			context.aZ("date", receipt.Sk("TransactionDate"));
+			context.aZ("memo", receipt.Sk("Memo"));
+			context.aZ("customername", receipt.Sk("CustomerName"));
+			context.aZ("customerid", receipt.Sk("CustomerId"));
+			context.aZ("totalamount", receipt.Sk("TotalAmount"));
+			context.aZ("itemcount", string.Concat(receipt.LineCount()));
+			F(context, receipt.HX());
+			context.SY();
+		}
+	}
+}

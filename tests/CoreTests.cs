@@ -99,5 +99,43 @@ namespace Tests
 			iG error = Assert.Throws<iG>(() => Run(new lFP(), "URL=\"http://127.0.0.1:1\"", "name", ""));
 			Assert.Equal("PriceLevel name is missing.", error.Message);
 		}
+
+		// Time tracking takes only the four billable status names (with or without "bs"); any other stops it before sending.
+		[Fact]
+		public void TimeTrackingRefusesAnUnknownBillableStatus()
+		{
+			iG error = Assert.Throws<iG>(() => Run(new TimeTrackingAdd(), "URL=\"http://127.0.0.1:1\"", "billablestatus", "Sometimes"));
+			Assert.Equal("Unknown BillableStatus. Please set one of the following: Empty, Billable, NotBillable, HasBeenBilled.", error.Message);
+		}
+
+		// Deposits: with outputitem=lineitem each deposit line is a row of its own; delete removes the deposit (TxnDel).
+		[Fact]
+		public void DepositLinesAreRowsAndDeleteRemovesIt()
+		{
+			WithStub(conn =>
+			{
+				lua[] lines = Run(new QBAddDepositCmd(), conn, "deposittoaccount", "Checking", "itemaccount", "Sales", "itemamount", "100", "outputitem", "lineitem");
+				Assert.Single(lines);
+				Assert.Equal("Sales", lines[0].Wq("itemaccount"));
+				Assert.Equal("100.00", lines[0].Wq("itemamount"));
+				string id = lines[0].Wq("id");
+				Assert.Equal("true", Run(new DeleteDeposit(), conn, "id", id)[0].Wq("success"));
+				Assert.True(string.IsNullOrEmpty(Run(new lPD(), conn, "id", id)[0].Wq("id")));
+			});
+		}
+
+		// Journal entries: a debit and a credit line come back from QuickBooks as the same kind of line they were sent as.
+		[Fact]
+		public void JournalEntryKeepsDebitAndCreditLines()
+		{
+			WithStub(conn =>
+			{
+				string id = Run(new lFM(), conn, "firstdebitaccount", "Cash", "firstdebitamount", "50", "firstcreditaccount", "Sales", "firstcreditamount", "50")[0].Wq("id");
+				lua read = Run(new lZW(), conn, "id", id)[0];
+				Assert.Equal("Cash", read.Wq("firstdebitaccount"));
+				Assert.Equal("Sales", read.Wq("firstcreditaccount"));
+				Assert.Equal("50.00", read.Wq("firstcreditamount"));
+			});
+		}
 	}
 }

@@ -46,7 +46,8 @@ namespace Tests
 			}
 		}
 
-		// qbAddVendor (VendorAdd70): the vendor is stored at stubs/QuickBooks and comes back as a row with its new ID.
+		// qbAddVendor (VendorAdd70): the vendor is stored at stubs/QuickBooks, comes back as a row with its new ID and
+		// qbGetVendor finds it.
 		[Fact]
 		public void VendorAddStoresTheVendor()
 		{
@@ -58,12 +59,13 @@ namespace Tests
 				Assert.Equal("Acme", row.Wq("company"));
 				Assert.Equal("555-0100", row.Wq("phone"));
 				Assert.Equal("Springfield", row.Wq("city"));
+				Assert.Equal("Acme", Run("qbGetVendor", conn, "id", row.Wq("id"))[0].Wq("companyname"));
 				var missing = Assert.Throws<iG>(() => Run("qbAddVendor", conn, "company", "Acme"));
 				Assert.Equal("Vendor name is missing.", missing.Message);
 			});
 		}
 
-		// qbAddItem (ItemAdd): the type input picks the item request; the item is stored and comes back as a row.
+		// qbAddItem (ItemAdd): the type input picks the item request; the item is stored, comes back as a row and qbGetItem finds it.
 		[Fact]
 		public void ItemAddStoresTheItemOfItsType()
 		{
@@ -73,6 +75,7 @@ namespace Tests
 				Assert.False(string.IsNullOrEmpty(row.Wq("id")));
 				Assert.Equal("Widget", row.Wq("name"));
 				Assert.Equal("Inventory", row.Wq("type"));
+				Assert.Equal("Inventory", Run("qbGetItem", conn, "id", row.Wq("id"))[0].Wq("type"));
 				var missing = Assert.Throws<iG>(() => Run("qbAddItem", conn, "type", "Inventory"));
 				Assert.Equal("Item name is missing.", missing.Message);
 			});

@@ -131,47 +131,4 @@ namespace rqo240H
             A(request, client, "Get BillPayment Success.");
         }
     }
-
-    internal class lPi : lSK, MM
-    {
-        public void mU(llT request)
-        {
-            lMu client = new lMu(request);
-            client.Sk("WarningCodes=500");
-            Retrieve(request, client);
-        }
-
-        public string mj()
-        {
-            string result = "";
-            return result;
-        }
-
-        private void Retrieve(llT request, lMu client)
-        {
-            string id = request.Wo("id");
-            bool hasId = !Ro.bo(id);
-            if (!hasId)
-            {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", "Check");
-            }
-
-            r(request, "CheckQuery", null);
-            try
-            {
-                D(request, client, id);
-            }
-            catch (Exception ex)
-            {
-                throw new iG(ex);
-            }
-            finally
-            {
-                r(request, null, client.Hq());
-            }
-
-            b(request, "CheckQuery", null);
-            this.K(request, client);
-        }
-    }
 }

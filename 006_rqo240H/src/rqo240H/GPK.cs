@@ -98,10 +98,16 @@ namespace rqo240H
 			taxIdentField = new GZu(this, "", "VendorTaxIdent", "VendorTaxIdent", 1, 1, 2, 15);
 			eligibleFor1099Field = new GZx(this, false, "IsVendorEligibleFor1099", "IsVendorEligibleFor1099", 1, 1, 2);
 			balanceField = new GPF(this, "", "Balance", "Balance", 2, 2, 0);
+			// Salutation, MiddleInitial, ShipAddress, Cc, SalesTaxCountry, PrefillAccount and Currency are read and written by
+			// name only (VendorDefs, through QBXMLMsgsRq's config).
 			base.o = new GFZ[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, isActiveField,
-				companyNameField, firstNameField, lastNameField, addressField, phoneField, altPhoneField, faxField, emailField,
-				contactField, altContactField, nameOnCheckField, accountNumberField, notesField, vendorTypeField, termsField,
-				creditLimitField, taxIdentField, eligibleFor1099Field, balanceField };
+				companyNameField, new GZu(this, "", "Salutation", "Salutation", 1, 1, 2, 15), firstNameField,
+				new GZu(this, "", "MiddleInitial", "MiddleName", 1, 1, 2, 5), lastNameField, addressField,
+				new Gqu(this, "", "ShipAddress", "ShipAddress", 1, 1, 2), phoneField, altPhoneField, faxField, emailField,
+				new GZu(this, "", "Cc", "Cc", 1, 1, 2, 1023), contactField, altContactField, nameOnCheckField, accountNumberField,
+				notesField, vendorTypeField, termsField, creditLimitField, taxIdentField, eligibleFor1099Field, balanceField,
+				new GZu(this, "", "SalesTaxCountry", "SalesTaxCountry", 1, 1, 2), new GZn(this, "", "PrefillAccount", "PrefillAccountRef", 1, 1, 2),
+				new GZn(this, "", "Currency", "CurrencyRef", 1, 1, 2) };
 			eyx = base.o.Length;
 		}
 

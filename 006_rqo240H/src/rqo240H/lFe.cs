@@ -49,7 +49,7 @@ namespace rqo240H
 
 			this.r(request, "CustomerQuery", null);
 			try {
-				if(! this.w(customerName)){
+				if(this.w(customerName)){
 					oV(request, customerQuery, customerName);
 					invoice.h(customerName);
 				} else {

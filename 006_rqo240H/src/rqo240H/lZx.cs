@@ -191,7 +191,7 @@ namespace rqo240H {
 
 		public void Delete() {
 			try {
-				client.WG();
+				((GFq) client).WG();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -210,7 +210,7 @@ namespace rqo240H {
 		}
 
 		public String HX() {
-			return client.K();
+			return ((GFq) client).K();
 		}
 
 		public void SB(String value) {

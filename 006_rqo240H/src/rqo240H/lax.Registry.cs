@@ -145,6 +145,7 @@ namespace rqo240H {
 				"qbAddTimeTracking", "rqo240H.TimeTrackingAdd",
 				"qbUpdateTimeTracking", "rqo240H.GuG",
 				"qbDeleteTimeTracking", "rqo240H.lKa",
+				"qbSearchVendorCredit", "rqo240H.GlP",
 				"qbGetVendorCredit", "rqo240H.lZc",
 				"qbAddVendorCredit", "rqo240H.lqx",
 				"qbUpdateVendorCredit", "rqo240H.GuB",

@@ -1,5 +1,4 @@
 using rqo240H;
-using tH9;
 using System;
 
 namespace rqo240H {
@@ -72,7 +71,7 @@ namespace rqo240H {
             }
             r(c, "PurchaseOrderAdd", (string)null);
             if (((
-            !Ro.bo(c.Wo("writetofile"))))) {
+            Ro.bo(c.Wo("writetofile"))))) {
                 try {
                     this.D(c, t);
                 } catch (System.Exception ex) {

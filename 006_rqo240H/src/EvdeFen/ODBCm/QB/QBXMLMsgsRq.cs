@@ -4,19 +4,19 @@ using rqo240H;
 namespace EvdeFen.ODBCm.QB
 {
 	/// <summary>
-	/// The Vendor wrapper (entity Vendor) bound to an operation context, in the form of the other wrappers (lMS):
+	/// The readable Vendor wrapper (entity GPK, as GuV's) bound to an operation context, in the form of the other wrappers (lMS):
 	/// the named accessors VendorDefs uses go through the entity's config by field name (Sk); GKa becomes Bqa.
 	/// CreateVendorAddRq/ModRq/QueryRq send; SetDataExtValue keeps custom field values until VendorDefs334.UpdateDataExt.
 	/// </summary>
-	internal class QBXMLMsgsRq : lMD, lSc, IDisposable
+	internal class QBXMLMsgsRq : GuT, lSc, IDisposable
 	{
-		private Vendor client = null;
+		private GPK client = null;
 
 		internal lTq<string[]> dataExt = new lTq<string[]>();
 
 		public QBXMLMsgsRq()
 		{
-			client = new Vendor(this, this);
+			client = new GPK(this, this);
 		}
 
 		public QBXMLMsgsRq(llT settings) : this()
@@ -57,8 +57,8 @@ namespace EvdeFen.ODBCm.QB
 		public void SetFax(string value) { Set("Fax", value); }
 		public string GetEmail() { return Sk("Email"); }
 		public void SetEmail(string value) { Set("Email", value); }
-		public string GetNote() { return Sk("Note"); }
-		public void SetNote(string value) { Set("Note", value); }
+		public string GetNote() { return Sk("Notes"); }
+		public void SetNote(string value) { Set("Notes", value); }
 		public string GetNameOnCheck() { return Sk("NameOnCheck"); }
 		public void SetNameOnCheck(string value) { Set("NameOnCheck", value); }
 		public string GetVendorTaxIdent() { return Sk("VendorTaxIdent"); }
@@ -71,13 +71,13 @@ namespace EvdeFen.ODBCm.QB
 		public void SetTerms(string value) { Set("TermsName", value); }
 		public string GetTermsId() { return Sk("TermsId"); }
 		public void SetTermsId(string value) { Set("TermsId", value); }
-		public string GetVendorAddress() { return Sk("VendorAddress"); }
-		public void SetVendorAddress(string value) { Set("VendorAddress", value); }
+		public string GetVendorAddress() { return Sk("Address"); }
+		public void SetVendorAddress(string value) { Set("Address", value); }
 		public string GetBalance() { return Sk("Balance"); }
-		public bool GetIsActive() { return client.isActiveField.F(); }
-		public void SetIsActive(bool value) { client.isActiveField.F(value); }
-		public bool GetEligibleFor1099() { return client.eligibleFor1099Field.F(); }
-		public void SetEligibleFor1099(bool value) { client.eligibleFor1099Field.F(value); }
+		public bool GetIsActive() { return client.T(); }
+		public void SetIsActive(bool value) { client.D(value); }
+		public bool GetEligibleFor1099() { return client.gp(); }
+		public void SetEligibleFor1099(bool value) { client.vy(value); }
 		public void SetDataExtValue(string name, string value) { dataExt.Add(new string[] { name, value }); }
 
 		/// <summary>Writes one custom field of the vendor whose Id is set (GFq.J).</summary>

@@ -1,0 +1,50 @@
+using System;
+
+namespace rqo240H
+{		internal class DeleteCheck : lSK, MM {
+		
+		public void mU(llT context) {
+			lMu request = new lMu(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string mj() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lMu request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Check"});
+			}
+			r(context, "CheckQuery", null);
+			try {
+				D(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "CheckQuery", request.HX());
+			r(context, "TxnDel", null);
+			try {
+				i(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, "Check Delete Request:", request.Hq()); }
+			b(context, "TxnDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteCheck() {}
+	}	}

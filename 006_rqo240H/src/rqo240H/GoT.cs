@@ -1,0 +1,188 @@
+using System;
+
+namespace rqo240H {
+	/// <summary>
+	/// The PurchaseOrder wrapper (entity GKZ) bound to an operation context, in the form of the other wrappers
+	/// (lMS): GKa from the entity becomes Bqa; bA/bw set the vendor by full name/ID, bO the vendor address (a
+	/// qbXML fragment), ShipAddress the ship-to address; N counts the lines, eA(k) is the rate percent of line k,
+	/// y(k) removes it, b(true) asks for the lines, RG(k, state) sets its IsManuallyClosed; other fields go through Sk ("Name=value"), lines
+	/// through AddItemLine; Add, Get, Update, Delete send.
+	/// </summary>
+	internal class GoT : lSc, IDisposable {
+
+		private GKZ client = null;
+
+		public GoT() {
+			client = new GKZ(this, this);
+		}
+
+		public GoT(llT settings) : this() {
+			lSy.cU(settings, this);
+		}
+
+		public void Dispose() {
+			if (client != null) {
+				client.Dispose();
+				client = null;
+			}
+		}
+
+		public void bA(string value) {
+			try {
+				client.M(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void bw(string value) {
+			try {
+				client.V(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void bO(string value) {
+			try {
+				client.qV(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void ShipAddress(string value) {
+			try {
+				client.qM(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void b(bool value) {
+			((GqV)client).J(value);
+		}
+
+		public int N() {
+			return client.UfP().Count;
+		}
+
+		public string eA(int index) {
+			return ((GqG)client.UfP()[index]).T.C();
+		}
+
+		public void y(int index) {
+			client.UfP().RemoveAt(index);
+		}
+
+		public void RG(int index, int state) {
+			Gqo line = (Gqo)client.UfP()[index];
+			for (int i = 0; i < line.fad; i++) {
+				if (line.o[i].oM().Equals("IsManuallyClosed")) {
+					((GZh)line.o[i]).i(state);
+				}
+			}
+		}
+
+		/// <summary>Appends a line; lineId is -1 for a new line of an order being changed, else null.</summary>
+		public void AddItemLine(string lineId, string itemName, string itemId, string quantity, string rate, string amount, string description) {
+			GPo line = new GPo();
+			if (!Ro.bo(lineId)) line.N(lineId);
+			if (!Ro.bo(itemName)) ((Gql)line).o.M(itemName);
+			if (!Ro.bo(itemId)) ((Gql)line).o.i(itemId);
+			if (!Ro.bo(quantity)) line.faf.b(quantity);
+			if (!Ro.bo(rate)) ((GqG)line).P.x(rate);
+			if (!Ro.bo(amount)) line.fan.x(amount);
+			if (!Ro.bo(description)) line.fak.gW(description);
+			client.UfP().Add(line);
+		}
+
+		public void SetCustomField(string name, string value) {
+			try {
+				((GFq)client).J(name, value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Add() {
+			try {
+				((GFq)client).Zn();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Get(string id) {
+			try {
+				((GFq)client).XB(id);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Update() {
+			try {
+				((GFq)client).ZW();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Delete() {
+			try {
+				((GFq)client).WG();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public string Sk(string config) {
+			try {
+				return ((GFq)client).Hj(config);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public string Hq() {
+			return ((GFq)client).M();
+		}
+
+		public string HX() {
+			return ((GFq)client).K();
+		}
+
+		public void SB(string response) {
+			try {
+				((GFq)client).Xd(response);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sd(int mode) {
+			try {
+				((GFq)client).y(mode);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void SP(string version) {
+			try {
+				((GFq)client).XI(version);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sv(string connection) {
+			try {
+				((GFq)client).hl(connection);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+	}
+}

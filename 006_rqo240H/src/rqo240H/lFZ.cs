@@ -1,0 +1,103 @@
+namespace rqo240H {
+	/// <summary>
+	/// The base of the PurchaseOrder operations (written from its callers lqo, lZl, GGZ and lKy, and the
+	/// PurchaseOrders table): x sets the header fields or custom fields, b sets the lines or gets by id, h sets the
+	/// ship-to address, D adds, C updates, i deletes, e writes the row.
+	/// </summary>
+	internal class lFZ : lSy {
+
+		/// <summary>The inputs referencenumber, date and memo (mode is "add" or "update").</summary>
+		protected internal void x(llT context, GoT order, string mode) {
+			if (w(context.Wo("referencenumber"))) {
+				order.Sk("RefNumber=" + context.Wo("referencenumber"));
+			}
+			if (w(context.Wo("date"))) {
+				order.Sk("TransactionDate=" + lSy.y(context.Wo("date")));
+			}
+			if (w(context.Wo("memo"))) {
+				order.Sk("Memo=" + context.Wo("memo"));
+			}
+		}
+
+		/// <summary>
+		/// One line per itemname/itemid with itemquantity, itemrate, itemamount and itemdescription; on a
+		/// change (Hg() 1) each is a new line (TxnLineID -1).
+		/// </summary>
+		protected internal void b(llT context, GoT order) {
+			int items = System.Math.Max(context.Wa("itemname"), context.Wa("itemid"));
+			for (int i = 0; i < items; i++) {
+				string rate = context.ag("itemrate", i);
+				string amount = context.ag("itemamount", i);
+				order.AddItemLine(Hg() == 1 ? "-1" : null, context.ag("itemname", i), context.ag("itemid", i), context.ag("itemquantity", i), Ro.bo(rate) ? rate : lSy.cT(rate, 2), Ro.bo(amount) ? amount : lSy.cT(amount, 2), context.ag("itemdescription", i));
+			}
+		}
+
+		/// <summary>The ship-to address from the shipping inputs (shippingline1…, shippingcity…).</summary>
+		protected internal void h(llT context, GoT order) {
+			if (context.SR().Wg("shipping*").Length > 0) {
+				order.ShipAddress(F(context, "shipping", ""));
+			}
+		}
+
+		protected internal void D(llT context, GoT order) {
+			order.Add();
+			lay.Ij(order, context, null);
+		}
+
+		protected internal void b(llT context, GoT order, string id) {
+			order.Get(id);
+			lay.Ij(order, context, null);
+		}
+
+		protected internal void C(llT context, GoT order) {
+			order.Update();
+			lay.Ij(order, context, null);
+		}
+
+		protected internal void i(llT context, GoT order) {
+			order.Delete();
+			lay.Ij(order, context, null);
+		}
+
+		/// <summary>Sets the customfield_name/customfield_value pairs on the order QuickBooks returned.</summary>
+		protected internal void x(llT context, GoT order) {
+			int count = context.Wa("customfield_name");
+			bool changed = false;
+			order.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
+			string id = order.Sk("Id");
+			if (count > 0) {
+				b(context, order, id);
+			}
+			for (int i = 0; i < count; i++) {
+				string name = context.ag("customfield_name", i);
+				if (!Ro.bo(name)) {
+					string value = context.ag("customfield_value", i);
+					order.SetCustomField(name, value == null ? "" : value);
+					changed = true;
+				}
+			}
+			if (changed) {
+				b(context, order, id);
+			}
+		}
+
+		/// <summary>Writes the order as one row (the PurchaseOrders columns and its custom fields).</summary>
+		protected internal void e(llT context, GoT order) {
+			b(context, null, order.HX());
+			context.aZ("id", order.Sk("Id"));
+			context.aZ("editsequence", order.Sk("EditSequence"));
+			context.aZ("timecreated", order.Sk("TimeCreated"));
+			context.aZ("timemodified", order.Sk("TimeModified"));
+			context.aZ("referencenumber", order.Sk("RefNumber"));
+			context.aZ("date", order.Sk("TransactionDate"));
+			context.aZ("memo", order.Sk("Memo"));
+			context.aZ("vendorname", order.Sk("VendorName"));
+			context.aZ("vendorid", order.Sk("VendorId"));
+			context.aZ("totalamount", order.Sk("TotalAmount"));
+			context.aZ("isfullyreceived", order.Sk("IsFullyReceived"));
+			context.aZ("itemcount", string.Concat(order.N()));
+			F(context, order.HX());
+			context.SY();
+		}
+	}
+}

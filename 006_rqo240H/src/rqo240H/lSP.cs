@@ -21,7 +21,7 @@ bool notBatch=!Ro.uN(request.Wo("isBatchRequest"),"true");
 if(!notBatch){
 message.Sd(1);}
 r(request,"CheckAdd",null);
-bool notWriteToFile=!Ro.bo(request.Wo("writetofile"));
+bool notWriteToFile=Ro.bo(request.Wo("writetofile"));
 if(notWriteToFile){
 try{
 try{V(request, message);}

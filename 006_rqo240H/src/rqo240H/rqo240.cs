@@ -1077,14 +1077,14 @@ namespace rqo240H {
 			base.w.h("CA2.0");
 			fbb.h("CA2.0");
 			t.h("3.0");
-			((GqV)this).V.h("8.0");
+			((GFZ)((GqV)this).V).h("8.0");
 			fkj.h("6.0");
 			fkk.h("6.0");
 			fkh.h("6.0");
 			fki.h("6.0");
 			fkl.h("6.0");
-			base.q.x("CA3.0");
-			base.w.x("CA3.0");
+			((GFZ)base.q).x("CA3.0");
+			((GFZ)base.w).x("CA3.0");
 			fbb.x("CA3.0");
 			B.h("8.0");
 			// Currency is read-only here: its add and modify usage are 2 and 0, unlike the

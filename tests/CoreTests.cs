@@ -137,5 +137,75 @@ namespace Tests
 				Assert.Equal("50.00", read.Wq("firstcreditamount"));
 			});
 		}
+
+		// Sends one raw qbXML request to stubs/QuickBooks (the records the tests read back).
+		private static void Send(string conn, string request)
+		{
+			var session = new GFF(new object());
+			session.hl(conn);
+			session.Lr();
+			session.hI(session.s(-1) + request + session.D());
+			session.NK();
+		}
+
+		// Vendors: a get with an id looks the vendor up by its ListID, a get with only a name by its full name.
+		[Fact]
+		public void VendorGetByIdOrByName()
+		{
+			WithStub(conn =>
+			{
+				Send(conn, "<VendorAddRq><VendorAdd><Name>Acme Supply</Name></VendorAdd></VendorAddRq>");
+				Send(conn, "<VendorAddRq><VendorAdd><Name>Globex</Name><Phone>555-0101</Phone></VendorAdd></VendorAddRq>");
+				lua byName = Run(new lZR(), conn, "name", "Globex")[0];
+				Assert.Equal("555-0101", byName.Wq("phone"));
+				Assert.Equal("Globex", Run(new lZR(), conn, "id", byName.Wq("id"))[0].Wq("name"));
+			});
+		}
+
+		// Items: the type comes from the element QuickBooks answers with and names the update that follows (ItemServiceMod).
+		[Fact]
+		public void ItemUpdateFollowsTheItemType()
+		{
+			WithStub(conn =>
+			{
+				Send(conn, "<ItemServiceAddRq><ItemServiceAdd><Name>Consulting</Name><SalesOrPurchase><Desc>Hourly</Desc><Price>90.00</Price></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq>");
+				string id = Run(new lPM(), conn, "name", "Consulting")[0].Wq("id");
+				Run(new GGq(), conn, "id", id, "newname", "Advice");
+				lua read = Run(new lPM(), conn, "id", id)[0];
+				Assert.Equal("Advice", read.Wq("name"));
+				Assert.Equal("Service", read.Wq("type"));
+				Assert.Equal("90.00", read.Wq("price"));
+			});
+		}
+
+		// Invoices: the customer is looked up by the name given, and the lines sent come back as indexed columns.
+		[Fact]
+		public void InvoiceAddLooksUpTheCustomerByNameAndKeepsLines()
+		{
+			WithStub(conn =>
+			{
+				Run(new QBAddCustomerCmd(), conn, "name", "Acme");
+				lua added = Run(new lFe(), conn, "customername", "Acme", "itemname#", "Consulting", "itemquantity#", "2", "itemname#", "Widget")[0];
+				Assert.Equal("Acme", added.Wq("customername"));
+				lua read = Run(new lPq(), conn, "id", added.Wq("id"))[0];
+				Assert.Equal("Widget", read.oE("itemname", 1));
+				Assert.Equal("2", read.Wq("itemquantity"));
+			});
+		}
+
+		// Checks and bills: an add is sent (no writetofile) and its expense lines come back from a get by id.
+		[Fact]
+		public void CheckAndBillExpenseLinesComeBack()
+		{
+			WithStub(conn =>
+			{
+				string check = Run(new lSP(), conn, "accountname", "Checking", "payeename", "Acme", "date", "2026-12-02", "expenseaccount#", "Rent", "expenseamount#", "500.00")[0].Wq("id");
+				Assert.Equal("Rent", Run(new lPi(), conn, "id", check)[0].Wq("expenseaccount"));
+				string bill = Run(new lSS(), conn, "vendorname", "Acme", "date", "2026-12-03", "expenseaccount#", "Supplies", "expenseamount#", "42.00")[0].Wq("id");
+				lua read = Run(new lPB(), conn, "id", bill)[0];
+				Assert.Equal("Acme", read.Wq("vendorname"));
+				Assert.Equal("42.00", read.Wq("expenseamount"));
+			});
+		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using App.QuickBooks.CreditCardCredit;
@@ -26,10 +27,21 @@ namespace Tests
 			Assert.False(builder.Readonly);
 		}
 	
-		// The add operation sends the credit card credit to stubs/QuickBooks and writes its row; the driver's
-		// CreditCardCredit component gets the same record back by its id.
-		[Fact]
-		public void AddsACreditCardCreditThatAQueryReturns()
+		// Runs an operation as the driver does: its inputs, the connection handed on by name; returns its rows.
+		private static lua[] Run(MM operation, string conn, params string[] inputs)
+		{
+			lua input = new lua();
+			input.oq("conn", conn);
+			for (int i = 0; i < inputs.Length; i += 2)
+				input.oq(inputs[i], inputs[i + 1]);
+			llT context = new llT(input);
+			context.Wk("connection", new FD());
+			operation.mU(context);
+			return context.Rows().ToArray();
+		}
+
+		// Starts stubs/QuickBooks on a free port and gives the body the connection string for it.
+		private static void WithStub(Action<string> body)
 		{
 			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 			free.Start();
@@ -39,7 +51,21 @@ namespace Tests
 			try
 			{
 				stub.StandardOutput.ReadLine();
-				string connection = "URL=\"http://127.0.0.1:" + port + "\" User=\"alice\" Password=\"secret\"";
+				body("URL=\"http://127.0.0.1:" + port + "\" User=\"alice\" Password=\"secret\"");
+			}
+			finally
+			{
+				stub.Kill();
+			}
+		}
+
+		// The add operation sends the credit card credit to stubs/QuickBooks and writes its row; the driver's
+		// CreditCardCredit component gets the same record back by its id, and the transaction query lists it.
+		[Fact]
+		public void AddsACreditCardCreditThatAQueryReturns()
+		{
+			WithStub(connection =>
+			{
 				lua input = new lua();
 				input.oq("conn", connection);
 				input.oq("accountname", "Visa");
@@ -60,11 +86,37 @@ namespace Tests
 				found.XB(row.Wq("id"));
 				Assert.Equal("Returned toner", ((Gqy)found).u());
 				Assert.Equal("Office Depot", found.l());
-			}
-			finally
+
+				lua[] listed = Run(new TransactionQueryHandler(), connection, "qbxmlversion", "13.0", "id", row.Wq("id"));
+				Assert.Single(listed);
+				Assert.Equal("CreditCardCredit", listed[0].Wq("type"));
+				Assert.Equal("Returned toner", listed[0].Wq("memo"));
+				Assert.Contains("lowest QBXML version", Assert.ThrowsAny<Exception>(() => Run(new TransactionQueryHandler(), connection, "qbxmlversion", "3.0")).Message);
+			});
+		}
+
+		// Vendor search: an EXACT name gets one vendor; a paged search gives a page, a rows@next token, and the next page
+		// from the query kept under the connection guid.
+		[Fact]
+		public void SearchesVendorsExactlyAndByPages()
+		{
+			WithStub(connection =>
 			{
-				stub.Kill();
-			}
+				var session = new GFF(new object());
+				session.hl(connection);
+				session.Lr();
+				foreach (string name in new[] { "Acme Paper", "Acme Toner", "Bolt Supply" })
+					session.hI(session.s(-1) + "<VendorAddRq><VendorAdd><Name>" + name + "</Name></VendorAdd></VendorAddRq>" + session.D());
+				session.NK();
+				lua[] exact = Run(new VendorSearchHandler(), connection, "name", "Bolt Supply", "namematchtype", "EXACT");
+				Assert.Equal("Bolt Supply", exact.Single().Wq("name"));
+				lua[] first = Run(new VendorSearchHandler(), connection, "qbxmlversion", "13.0", "name", "Acme", "namematchtype", "CONTAINS", "pagesize", "1", "connectionguid", "g1");
+				Assert.Equal("Acme Paper", first.Single().Wq("name"));
+				Assert.Equal("1", first[0].Wq("rows@next"));
+				lua[] next = Run(new VendorSearchHandler(), connection, "qbxmlversion", "13.0", "pagesize", "1", "connectionguid", "g1", "rows@next", "1");
+				Assert.Equal("Acme Toner", next.Single().Wq("name"));
+				Assert.True(string.IsNullOrEmpty(next[0].Wq("rows@next")));
+			});
 		}
 	
 		// The SQL operations list a table and its columns through the driver's connection and catalog.

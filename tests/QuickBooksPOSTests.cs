@@ -1,11 +1,55 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using dro150A;
+using rqo240H;
 using Xunit;
 
 namespace Tests
 {
-	public class QuickBooksPOSTests
+	// Starts stubs/QuickBooks (user u, password p) on a free port for the POS operations.
+	public sealed class PosStub : IDisposable
 	{
+		public readonly int Port = FreePort();
+		readonly Process process;
+		public string Conn { get { return "URL='http://127.0.0.1:" + Port + "' User='u' Password='p'"; } }
+
+		public PosStub()
+		{
+			process = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(TestPaths.Root, "stubs", "QuickBooks", "bin", "Debug", "QuickBooks.exe") + "\" " + Port + " /user u p") { UseShellExecute = false, RedirectStandardOutput = true });
+			process.StandardOutput.ReadLine();
+		}
+
+		public static int FreePort()
+		{
+			var l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
+		}
+
+		public void Dispose() { if (!process.HasExited) process.Kill(); }
+	}
+
+	public class QuickBooksPOSTests : IClassFixture<PosStub>
+	{
+		readonly PosStub stub;
+		public QuickBooksPOSTests(PosStub stub) { this.stub = stub; }
+
+		static llT Run(MM op, params string[] pairs)
+		{
+			var input = new lua();
+			for (int i = 0; i < pairs.Length; i += 2) input.oq(pairs[i], pairs[i + 1]);
+			var c = new llT(input);
+			op.mU(c);
+			return c;
+		}
+
 		[Fact]
 		public void BuilderParsesAndListsAConnectionString()
 		{
@@ -18,6 +62,113 @@ namespace Tests
 			Assert.Contains("QBPOSXML Version", b.Keys.Cast<string>());
 			Assert.Contains("QBPOS Version=11", b.ConnectionString);
 			Assert.Throws<ArgumentException>(() => b["NoSuchKey"] = "x");
+		}
+
+		static llT TestConnection(string url)
+		{
+			var service = new LYB();
+			service.Fh("_connection").oq("url", url);
+			service.Fh("_connection").oq("user", "u");
+			service.Fh("_connection").oq("password", "p");
+			var c = new llT(new lua());
+			c.Wk("language.service", service);
+			new QBPOSTestConnection().mU(c);
+			return c;
+		}
+
+		[Fact]
+		public void TestConnectionSucceedsAndReportsARefusedConnector()
+		{
+			Assert.Equal("true", TestConnection("http://127.0.0.1:" + stub.Port).Rows()[0].Wq("success"));
+			var ex = Assert.ThrowsAny<Exception>(() => TestConnection("http://127.0.0.1:" + PosStub.FreePort()));
+			Assert.StartsWith("Could not connect to the Remote Connector.", ex.Message);
+		}
+
+		string Insert(string desc)
+		{
+			var c = Run(new LUE(), "ObjectName", "ItemInventory", "ObjectType", "List", "Operation", "INSERT", "Conn", stub.Conn,
+				"RequestFieldName#", "Desc1", "RequestFieldValue#", desc, "RequestFieldName#", "Price", "RequestFieldValue#", "5");
+			Assert.Equal("true", c.Rows()[0].Wq("success"));
+			return Regex.Match(c.Rows()[0].Wq("responseXml"), "<ListID>(.*?)</ListID>").Groups[1].Value;
+		}
+
+		[Fact]
+		public void SendInsertsAnItemThatGetReturnsById()
+		{
+			string id = Insert("Widget");
+			var c = Run(new LUN(), "ObjectName", "ItemInventory", "ObjectType", "List", "ID", id, "Conn", stub.Conn,
+				"XMLResponsePath#", "/ItemInventoryRet/Desc1", "XMLResponseAttrName#", "Desc1");
+			Assert.Equal("Widget", c.Rows().Single().Wq("Desc1"));
+		}
+
+		[Fact]
+		public void PagedQueryWithAFilterPagesUntilCloseEndsTheConnection()
+		{
+			foreach (var d in new[] { "PgA", "PgB", "PgC" }) Insert(d);
+			string[] query = { "ObjectName", "ItemInventory", "ObjectType", "List", "Conn", stub.Conn, "PageSize", "2", "ConnectionGUID", "g1",
+				"QueryXML", "<Desc1Filter><MatchStringCriterion>StartsWith</MatchStringCriterion><Desc1>Pg</Desc1></Desc1Filter>",
+				"RepeatElement", "/ItemInventoryRet", "XMLResponsePath#", "/ItemInventoryRet/Desc1", "XMLResponseAttrName#", "Desc1" };
+			var first = Run(new LUN(), query);
+			Assert.Equal(new[] { "PgA", "PgB" }, first.Rows().Select(r => r.Wq("Desc1")));
+			Assert.Equal("2", first.Rows()[1].Wq("rows@next"));
+			var next = Run(new LUN(), query.Concat(new[] { "ItemsPushed", "2" }).ToArray());
+			Assert.Equal(new[] { "PgC" }, next.Rows().Select(r => r.Wq("Desc1")));
+			Run(new LUP(), "connectionid", "g1");
+			var ex = Assert.ThrowsAny<Exception>(() => Run(new LUN(), query.Concat(new[] { "ItemsPushed", "3" }).ToArray()));
+			Assert.Equal("Unable to retrieve next page of results from a closed connection.", ex.Message);
+		}
+
+		[Fact]
+		public void SslCheckAcceptsOnlyTheConfiguredCertificate()
+		{
+			const string body = "MIIB9jCCAV+gAwIBAgIUZNsnodjzny8mnOo+pZksp7BLR74wDQYJKoZIhvcNAQELBQAwDDEKMAgGA1UEAwwBdDAgFw0yNjEyMTMxMTMwNTBaGA8yMTI2MTExOTExMzA1MFowDDEKMAgGA1UEAwwBdDCBnzANBgkqhkiG9w0BAQEFAAOBjQAwgYkCgYEAwUspBqzY0XD/ZUjxdbb5Wyqe9/vTXAOhBucDuNlKriCgbD9POq/bDgxfqPGxBFsAi32aui9GQLEdEkiA6ayrYwQYN65OwmhN9HfPmnfpRV7n9BKjbuQTjAJmk1q7ed34oG+v/SoC5kPQPVekudNtarNK/M7ImxfVpyYVWrAEO2kCAwEAAaNTMFEwHQYDVR0OBBYEFEJoQAqizb87MF1e+Yt93AYFhH7UMB8GA1UdIwQYMBaAFEJoQAqizb87MF1e+Yt93AYFhH7UMA8GA1UdEwEB/wQFMAMBAf8wDQYJKoZIhvcNAQELBQADgYEABOB6a04Msw0B7EyQU4uK5NiMDkn4UrGXXYwFFKoS0B76CRsantzO1Pz+JDtB3LP3LUDKhlwRt5HJLqQQFTI18qq0oyWv0kaASbZVu4CR9XKUcohv446CvGe+I4sVh9mMtrPDZAYy0MZUZucyv2tUHfmZwUyprkhVHbwN5NPdDJk=";
+			string pem = "-----BEGIN CERTIFICATE-----\r\n" + Regex.Replace(body, ".{1,64}", "$0\r\n") + "-----END CERTIFICATE-----\r\n";
+			byte[] server = System.Text.Encoding.ASCII.GetBytes(pem);
+			Assert.True(QBPOSSslValidator.CheckCertificate("*", null, server, false));
+			Assert.False(QBPOSSslValidator.CheckCertificate("trusted", null, server, false));
+			Assert.True(QBPOSSslValidator.CheckCertificate("6F5CF1A779F1D4AFC7B41E0958A8BF52BD6A39B1", null, server, false));
+			Assert.True(QBPOSSslValidator.CheckCertificate(pem.Replace("\r\n", " ").Trim(), null, server, false));
+			Assert.False(QBPOSSslValidator.CheckCertificate("00FF", null, server, true));
+		}
+
+		static string QueryXml(string where)
+		{
+			var columns = new Wii<lua>();
+			foreach (var col in new[] { "ListID,string,single", "Desc1,string,range", "Price,decimal,range", "TimeCreated,datetime,range", "Notes,string,", "ItemLine_Qty,decimal,range,true" })
+			{
+				var parts = col.Split(',');
+				var column = new lua();
+				column.oq("ColumnName", parts[0]);
+				column.oq("DataType", parts[1]);
+				column.oq("other:FilterType", parts[2]);
+				if (parts.Length > 3) column.oq("IsList", parts[3]);
+				columns.Add(column);
+			}
+			return new QBPOSQueryItemImpl().yM("QueryXML", new JU { E = columns, M = WZD.b("SELECT Desc1, Price FROM ItemInventory WHERE " + where) });
+		}
+
+		[Fact]
+		public void QueryXmlTurnsTheWhereClauseIntoFilters()
+		{
+			Assert.Equal("<PriceRangeFilter><FromPrice>1</FromPrice><ToPrice>10</ToPrice></PriceRangeFilter>" +
+				"<Desc1Filter><MatchStringCriterion>Contains</MatchStringCriterion><Desc1>dg</Desc1></Desc1Filter>" +
+				"<ListID>7-1</ListID><IncludeRetElement>Desc1</IncludeRetElement><IncludeRetElement>Price</IncludeRetElement>",
+				QueryXml("Price >= 1 AND Price < 10 AND Desc1 LIKE '%dg%' AND ListID = '7-1'"));
+			Assert.Contains("<MatchStringCriterion>StartsWith</MatchStringCriterion>", QueryXml("Desc1 LIKE 'Wi%'"));
+			Assert.Contains("<TimeCreatedFilter><MatchNumericCriterion>GreaterThan</MatchNumericCriterion><TimeCreated>2024-01-02T00:00:00</TimeCreated></TimeCreatedFilter>", QueryXml("TimeCreated > '2024-01-02'"));
+		}
+
+		[Theory]
+		[InlineData("Desc1 = 'a' OR Price = 1", "Only the AND operator is supported.")]
+		[InlineData("ListID > 'x'", "Invalid operator (>) for: ListID")]
+		[InlineData("Notes = 'x'", "The QB POS API does not support filtering on Notes.")]
+		[InlineData("ItemLine_Qty = 1", "does not support filtering results on line items.")]
+		[InlineData("Price > 1 AND Price < 5", "When specifying a range filter, you must set the lower bound with >= and the upper bound with <.")]
+		[InlineData("Desc1 < 'm'", "When specifying an alphabetic range")]
+		[InlineData("TimeCreated = 'someday'", "Invalid Datetime format specified in WHERE clause (someday)")]
+		public void QueryXmlRejectsFiltersThePosApiLacks(string where, string message)
+		{
+			Assert.Contains(message, Assert.ThrowsAny<Exception>(() => QueryXml(where)).Message);
 		}
 	}
 }

@@ -776,54 +776,6 @@ namespace rqo240H
 		}
 	}}
 namespace rqo240H
-{		internal class DeleteBill : lSa, MM {
-		
-		public void mU(llT context) {
-			lqM request = new lqM(context);
-			try {
-				InvokeNonBatch(context, request);
-			}
-			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
-			}
-		}
-		
-		public string mj() {
-			string name = "";
-			return name;
-		}
-		
-		private void InvokeNonBatch(llT context, lqM request) {
-			string id = context.Wo("id");
-			if(Ro.bo(id)) {
-				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Bill"});
-			}
-			r(context, "BillQuery", null);
-			try {
-				G(context, request, id);
-			}
-			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
-			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "BillQuery", request.HX());
-			r(context, "TxnDel", null);
-			try {
-				w(context, request);
-			}
-			catch(System.Exception ex) {
-				throw new rqo240H.iG(ex);
-			}
-			finally{ r(context, null, request.Hq()); }
-			b(context, "TxnDel", request.HX());
-			context.aZ("id", id);
-			context.aZ("success", "true");
-			context.SY();
-		}
-		
-		public DeleteBill() {}
-	}	}
-namespace rqo240H
 {		internal class DeleteBillPayment : lSF, MM {
 		
 		public void mU(llT context) {

@@ -150,7 +150,7 @@ namespace rqo240H
 				response = ex.Response as HttpWebResponse;
 				if (response == null)
 				{
-					throw new GKa(ex, 301, ex.Message);
+					throw new GKa(ex, 301, ConnectFailure(ex));
 				}
 				int status = (int) response.StatusCode;
 				string reason = status + " " + response.StatusDescription;
@@ -160,6 +160,28 @@ namespace rqo240H
 			}
 			responseBody = ReadAll(response);
 			Record(Encoding.UTF8.GetString(responseBody));
+		}
+
+		/// <summary>
+		/// The transport's text for a connection that could not be made, "Connection failed: " and the
+		/// socket error's text, as the connection tests (GGj, lZG, the POS LUc) read it.
+		/// </summary>
+		private static string ConnectFailure(WebException ex)
+		{
+			System.Net.Sockets.SocketException socket = ex.InnerException as System.Net.Sockets.SocketException;
+			if (socket == null)
+			{
+				return ex.Message;
+			}
+			switch (socket.SocketErrorCode)
+			{
+				case System.Net.Sockets.SocketError.ConnectionRefused:
+					return "Connection failed: No connection could be made because the target machine actively refused it";
+				case System.Net.Sockets.SocketError.TimedOut:
+					return "Connection failed: A connection attempt failed because the connected party did not properly respond after a period of time";
+				default:
+					return "Connection failed: " + socket.Message;
+			}
 		}
 
 		private static WebProxy NewProxy(string host, int port, string user, string password)

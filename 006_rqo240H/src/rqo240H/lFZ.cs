@@ -83,7 +83,7 @@ namespace rqo240H {
 
 		/// <summary>Writes the order as one row (the PurchaseOrders columns and its custom fields).</summary>
 		protected internal void e(llT context, GoT order) {
-			b(context, null, order.HX());
+			b(context, (string)null, order.HX());
 			context.aZ("id", order.Sk("Id"));
 			context.aZ("editsequence", order.Sk("EditSequence"));
 			context.aZ("timecreated", order.Sk("TimeCreated"));

@@ -111,7 +111,7 @@ namespace rqo240H {
 				request.jW("itemname", ((Gql) line).i(), n);
 				request.jW("itemid", line.N(), n);
 				request.jW("itemdescription", line.A(), n);
-				request.jW("itemquantity", line.y(), n);
+				request.jW("itemquantity", ((Gql) line).y(), n);
 				request.jW("itemrate", line.i(), n);
 				request.jW("itemamount", Amount(line.Q(), culture), n);
 			}

@@ -1,0 +1,48 @@
+using System;
+
+namespace rqo240H
+{
+    internal class lPB : lSa, MM
+    {
+        public void mU(llT request)
+        {
+            lqM client = new lqM(request);
+            client.Sk("WarningCodes=500");
+            client.Mi(true);
+            Retrieve(request, client);
+        }
+
+        public string mj()
+        {
+            string result = "";
+            return result;
+        }
+
+        private void Retrieve(llT request, lqM client)
+        {
+            string id = request.Wo("id");
+            bool hasId = !Ro.bo(id);
+            if (!hasId)
+            {
+                throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", "Bill");
+            }
+
+            r(request, "BillQuery", null);
+            try
+            {
+                this.G(request, client, id);
+            }
+            catch (Exception ex)
+            {
+                throw new iG(ex);
+            }
+            finally
+            {
+                r(request, null, client.Hq());
+            }
+
+            b(request, "BillQuery", null);
+            y(request, client);
+        }
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+
+
+namespace rqo240H {
+	class lSS : lSa, MM {
+
+		public void mU(llT idTable) {
+
+			lqM icRequest = new lqM(idTable);
+
+
+			try {
+
+				//Build QBXML for Query
+				AddBill(idTable, icRequest);
+
+			} catch (Exception e) {
+				throw new iG(e);
+			}
+		}
+
+
+		#region ~ GetResults - Generate ResultSet
+		public string mj() {
+			string returnValue = "";
+			return returnValue;
+		}
+		#endregion
+
+
+		private void AddBill(llT idTable, lqM icRequest) {
+
+			base.F(idTable, icRequest);
+			string aReturn;
+
+			//*** Generic Insert Code END
+			if ((Ro.uN(idTable.Wo("isBatchRequest"), "true"))) {
+				// Batch mode is switched on before the request is built, so the generated text
+				// takes the batched form that is cut apart further down.
+				icRequest.Sd(1);
+			}
+			r(idTable, "BillAdd", null);
+
+			// When Ro.bo holds for "writetofile", the request is built, sent and its results
+			// returned. Otherwise the full request text is only written out and nothing is sent.
+			if (Ro.bo(idTable.Wo("writetofile"))) {
+				try {
+					try {
+						O(idTable, icRequest);
+
+					} catch (Exception e) {
+						throw new iG(e);
+					}
+				} finally {
+					// Runs in finally, so the request text is handed to r even when O throws.
+					r(idTable, null, icRequest.Hq());
+				}
+
+				//execute request
+				b(idTable, "BillAdd", null);
+				K(idTable, icRequest);
+				if (Ro.uN(idTable.Wo("isBatchRequest"), "true")) {
+					aReturn = icRequest.Hq();
+					// Keeps only the text from the opening request tag up to, but not including,
+					// the closing messages tag, so the request can be joined into a batch
+					// aggregate. If either tag is missing, IndexOf returns -1.
+					aReturn = lVc.i(aReturn, aReturn.IndexOf("<BillAddRq>"), aReturn.IndexOf("</QBXMLMsgsRq>"));
+					idTable.aZ("QBBatchRequestAggregate", aReturn);
+					idTable.SY();
+				}
+				else {
+					y(idTable, icRequest);
+				}
+			}
+			else {
+				//Write out the query to a file for functional tests
+				icRequest.Sk("FullRequest=True");
+				cc(idTable, icRequest.Hq());
+			}
+
+
+		}
+
+		protected internal override int Hg() {
+			int nIsFull = 0;
+			return nIsFull;
+		}
+	}
+}

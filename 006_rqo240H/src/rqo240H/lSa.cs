@@ -1,0 +1,105 @@
+namespace rqo240H {
+	/// <summary>
+	/// The base of the Bill operations (add, get, update, delete): F copies the inputs to the bill (vendor, AP account,
+	/// date, due date, reference number, memo, terms and the expense lines expenseaccount#/expenseaccountid#/
+	/// expenseamount#/expensememo#; only inputs that are given), O/A/w send the add/update/delete, G gets one by ID,
+	/// K writes the custom fields of the response, y writes the bill as a row.
+	/// </summary>
+	internal class lSa : lSy {
+
+		protected internal void F(llT request, lqM bill) {
+			if (w(request.Wo("vendorname"))) {
+				bill.aQ(request.Wo("vendorname"));
+			}
+			if (w(request.Wo("vendorid"))) {
+				bill.aJ(request.Wo("vendorid"));
+			}
+			if (w(request.Wo("apaccountname"))) {
+				bill.M(request.Wo("apaccountname"));
+			}
+			if (w(request.Wo("apaccountid"))) {
+				bill.i(request.Wo("apaccountid"));
+			}
+			if (w(request.Wo("date"))) {
+				bill.ab(y(request.Wo("date")));
+			}
+			if (w(request.Wo("duedate"))) {
+				bill.e(y(request.Wo("duedate")));
+			}
+			if (request.Wo("referencenumber") != null) {
+				bill.ae(request.Wo("referencenumber"));
+			}
+			if (request.Wo("memo") != null) {
+				bill.aM(request.Wo("memo"));
+			}
+			if (w(request.Wo("terms"))) {
+				bill.ah(request.Wo("terms"));
+			}
+			int count = System.Math.Max(request.Wa("expenseaccount"), request.Wa("expenseaccountid"));
+			for (int n = 0; n < count; n++) {
+				bill.l();
+				int line = bill.F() - 1;
+				if (w(request.ag("expenseaccount", n))) {
+					bill.J(line, request.ag("expenseaccount", n));
+				}
+				if (w(request.ag("expenseaccountid", n))) {
+					bill.i(line, request.ag("expenseaccountid", n));
+				}
+				if (w(request.ag("expenseamount", n))) {
+					bill.T(line, request.ag("expenseamount", n));
+				}
+				if (w(request.ag("expensememo", n))) {
+					bill.V(line, request.ag("expensememo", n));
+				}
+			}
+		}
+
+		protected internal void O(llT request, lqM bill) {
+			bill.Dc();
+			lay.Ij(bill, request, null);
+		}
+
+		protected internal void A(llT request, lqM bill) {
+			bill.Dn();
+			lay.Ij(bill, request, null);
+		}
+
+		protected internal void w(llT request, lqM bill) {
+			bill.DQ();
+			lay.Ij(bill, request, null);
+		}
+
+		protected internal void G(llT request, lqM bill, string id) {
+			bill.ap(id);
+			lay.Ij(bill, request, null);
+		}
+
+		protected internal void K(llT request, lqM bill) {
+			F(request, bill.HX());
+		}
+
+		/// <summary>
+		/// Writes the bill as one row, its expense lines as expenselineid#, expenseaccount#, expenseaccountid#,
+		/// expenseamount#, expensememo#.
+		/// </summary>
+		protected internal void y(llT request, lqM bill) {
+			request.aZ("id", bill.Dy());
+			request.aZ("referencenumber", bill.DH());
+			request.aZ("date", bill.Ds());
+			request.aZ("memo", bill.z());
+			request.aZ("vendorname", bill.Dt());
+			request.aZ("vendorid", bill.Do());
+			request.aZ("duedate", bill.s());
+			request.aZ("amountdue", bill.D());
+			request.aZ("ispaid", bill.w() ? "true" : "false");
+			for (int n = 0; n < bill.F(); n++) {
+				request.jW("expenselineid", bill.G(n), n);
+				request.jW("expenseaccount", bill.b(n), n);
+				request.jW("expenseaccountid", bill.h(n), n);
+				request.jW("expenseamount", bill.J(n), n);
+				request.jW("expensememo", bill.D(n), n);
+			}
+			request.SY();
+		}
+	}
+}

@@ -47,11 +47,11 @@ namespace rqo240H
       this.o[7] = fbo;
       this.o[8] = base.t;
       this.o[9] = fbu;
-      this.o[10] = ((GqV) this).V;
-      this.o[11] = fbp;
-      this.o[12] = E;
-      this.o[13] = fbq;
-      this.o[14] = fbr;
+      this.o[10] = fbp;
+      this.o[11] = E;
+      this.o[12] = fbq;
+      this.o[13] = fbr;
+      this.o[14] = ((GqV) this).V;
       this.o[15] = fba;
       this.o[16] = this.fbt;
       this.o[17] = ((Gqh) this).V;

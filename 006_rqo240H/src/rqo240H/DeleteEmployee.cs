@@ -1,0 +1,50 @@
+using System;
+
+namespace rqo240H
+{		internal class DeleteEmployee : lFi, MM {
+		
+		public void mU(llT context) {
+			lPo request = new lPo(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string mj() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lPo request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Employee"});
+			}
+			r(context, "EmployeeQuery", null);
+			try {
+				IY(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "EmployeeQuery", request.HX());
+			r(context, "ListDel", null);
+			try {
+				Q(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "ListDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteEmployee() {}
+	}	}

@@ -1,0 +1,4 @@
+namespace rqo240H {
+	internal class lFi : lSy {
+	}
+}

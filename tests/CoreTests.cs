@@ -193,6 +193,20 @@ namespace Tests
 			});
 		}
 
+		// Employees: the name given is sent as first and last name; the employee is read back by its id, then deleted.
+		[Fact]
+		public void EmployeeAddGetAndDelete()
+		{
+			WithStub(conn =>
+			{
+				string id = Run(new lFR(), conn, "name", "Jane Doe", "phone", "555-0107")[0].Wq("id");
+				lua read = Run(new lPa(), conn, "id", id)[0];
+				Assert.Equal("Jane", read.Wq("firstname"));
+				Assert.Equal("Doe", read.Wq("lastname"));
+				Assert.Equal("true", Run(new DeleteEmployee(), conn, "id", id)[0].Wq("success"));
+			});
+		}
+
 		// Checks and bills: an add is sent (no writetofile) and its expense lines come back from a get by id.
 		[Fact]
 		public void CheckAndBillExpenseLinesComeBack()

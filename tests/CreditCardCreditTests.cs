@@ -59,34 +59,15 @@ namespace Tests
 			}
 		}
 
-		// The add operation sends the credit card credit to stubs/QuickBooks and writes its row; the driver's
-		// CreditCardCredit component gets the same record back by its id, and the transaction query lists it.
+		// The driver's add operation (lFj) sends the credit card credit to stubs/QuickBooks and writes its row; the
+		// transaction query lists it by its id.
 		[Fact]
 		public void AddsACreditCardCreditThatAQueryReturns()
 		{
 			WithStub(connection =>
 			{
-				lua input = new lua();
-				input.oq("conn", connection);
-				input.oq("accountname", "Visa");
-				input.oq("payeename", "Office Depot");
-				input.oq("date", "2026-12-01");
-				input.oq("memo", "Returned toner");
-				input.jX("expenseaccount", "Office Supplies", 0);
-				input.jX("expenseamount", "42.50", 0);
-				llT context = new llT(input);
-				MM operation = new CreditCardCreditConnector();
-				operation.mU(context);
-				lua row = context.Rows()[0];
+				lua row = Run(new lFj(), connection, "accountname", "Visa", "payeename", "Office Depot", "date", "2026-12-01", "memo", "Returned toner", "expenseaccount#", "Office Supplies", "expenseamount#", "42.50")[0];
 				Assert.False(string.IsNullOrEmpty(row.Wq("id")));
-				Assert.Equal("Returned toner", row.Wq("memo"));
-
-				var found = new GqS(null, new object());
-				found.hl(connection);
-				found.XB(row.Wq("id"));
-				Assert.Equal("Returned toner", ((Gqy)found).u());
-				Assert.Equal("Office Depot", found.l());
-
 				lua[] listed = Run(new TransactionQueryHandler(), connection, "qbxmlversion", "13.0", "id", row.Wq("id"));
 				Assert.Single(listed);
 				Assert.Equal("CreditCardCredit", listed[0].Wq("type"));

@@ -3,7 +3,7 @@ using rqo240H;
 
 namespace App.QuickBooks.CreditCardCredit {
   /// <summary>
-  /// Base of the add operations (credit card credit and charge, check): moves the inputs into the
+  /// Base of the check add operation: moves the inputs into the
   /// request's component by its field names, sends it and writes the result row. Inputs and
   /// outputs are named as in the driver's other add operations (payeename, referencenumber, memo,
   /// date, id); the account goes as accountname/accountid.

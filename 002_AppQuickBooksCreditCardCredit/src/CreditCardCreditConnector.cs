@@ -1,16 +1,13 @@
-using rqo240H;
-using DescriptionBuilder = System.Text.StringBuilder;
-
 namespace App.QuickBooks.CreditCardCredit {
-  internal class CreditCardCreditConnector : ConnectorBase, MM {
-    public void mU(llT b) {
+  internal class CreditCardCreditConnector : ConnectorBase, ICommand {
+    public void Process(IRequestContext b) {
       RequestBuilder c = new RequestBuilder();
       AddHeaderFields(b, c);
       AddBodyFields(b, c);
       AddLineItems(b, c);
-      // Send mode runs only when "writetofile" is empty; a value names the file the request is
-      // written to instead of being sent.
-      bool n = !Ro.bo(b.Wo("writetofile"));
+      // Send mode runs only when "writetofile" parses false; any true value skips sending and only
+      // writes the request to a file.
+      bool n = !OptionParser.ParseBool(b.GetInput("writetofile"));
       if (!n) {
         // Complete is called only on the send path, before Execute; the file path writes the
         // request without it.
@@ -23,7 +20,7 @@ namespace App.QuickBooks.CreditCardCredit {
         WriteRequestToFile(b, c.GetRequest());
       }
     }
-    public string mj() {
+    public string GetDescription() {
       DescriptionBuilder b = new DescriptionBuilder();
       b.Append("<rsb:info             desc='Adds a Credit card credit in QuickBooks.'>");
       b.Append(InfoSections.Header);

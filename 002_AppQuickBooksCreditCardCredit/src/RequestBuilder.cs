@@ -2,14 +2,10 @@ using rqo240H;
 
 namespace App.QuickBooks.CreditCardCredit {
   /// <summary>
-  /// The request of the add operations: the driver's CreditCardCredit (GqS) or
-  /// CreditCardCharge (Gqa) or Check (Gqq) component with the steps the operations call on it.
+  /// The request of the check add operation: the driver's Check (Gqq) component with the steps the operation calls on it.
   /// </summary>
   internal class RequestBuilder {
     internal readonly Gqh Component;
-
-    internal RequestBuilder() : this(new GqS(null, new object())) {
-    }
 
     internal RequestBuilder(Gqh component) {
       Component = component;

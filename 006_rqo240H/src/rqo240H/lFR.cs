@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using rqo240H;
-using Kf;
 namespace rqo240H
 {
     class lFR : lFi, MM

@@ -1,0 +1,373 @@
+using System.Xml;
+
+namespace rqo240H
+{
+	/// <summary>
+	/// The Employee list entity (qbXML EmployeeAdd/EmployeeMod/EmployeeQuery, ListDel): the fields the employee wrapper
+	/// lKZ reads and writes, in qbXML order (name parts, address, print-as, phones, e-mail, employee type, gender,
+	/// hired date, account number, notes, SSN and the payroll info: pay period, earnings lines (GMD), time data use,
+	/// sick (VQ) and vacation (VL) hours).
+	/// </summary>
+	internal sealed class GMe : GFM
+	{
+		private GZu idField;
+
+		private GZu timeCreatedField;
+
+		private GZu timeModifiedField;
+
+		private GZu editSequenceField;
+
+		private GZu nameField;
+
+		private GZx isActiveField;
+
+		private GZu salutationField;
+
+		private GZu firstNameField;
+
+		private GZu lastNameField;
+
+		private Gqu addressField;
+
+		private GZu printAsField;
+
+		private GZu phoneField;
+
+		private GZu mobileField;
+
+		private GZu emailField;
+
+		private GZR employeeTypeField;
+
+		private GZR genderField;
+
+		private GZV hiredDateField;
+
+		private GZu accountNumberField;
+
+		private GZu notesField;
+
+		private GZu ssnField;
+
+		private EmployeePayrollInfo payrollField;
+
+		internal override string Zo()
+		{
+			return "Employee";
+		}
+
+		public GMe(object owner, object parent) : base(parent)
+		{
+			if (owner is lKP)
+			{
+				exq = (lKP) owner;
+			}
+			ZP();
+		}
+
+		protected internal override void ZP()
+		{
+			idField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
+			timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			editSequenceField = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2);
+			nameField = new GZu(this, "", "Name", "Name", 2, 2, 0);
+			isActiveField = new GZx(this, true, "IsActive", "IsActive", 1, 1, 2);
+			salutationField = new GZu(this, "", "Salutation", "Salutation", 1, 1, 2, 15);
+			firstNameField = new GZu(this, "", "FirstName", "FirstName", 1, 1, 2, 25);
+			lastNameField = new GZu(this, "", "LastName", "LastName", 1, 1, 2, 25);
+			addressField = new Gqu(this, "", "Address", "EmployeeAddress", 1, 1, 2);
+			printAsField = new GZu(this, "", "PrintAs", "PrintAs", 1, 1, 2, 41);
+			phoneField = new GZu(this, "", "Phone", "Phone", 1, 1, 2, 21);
+			mobileField = new GZu(this, "", "Mobile", "Mobile", 1, 1, 2, 21);
+			emailField = new GZu(this, "", "Email", "Email", 1, 1, 2, 1023);
+			employeeTypeField = new GZR(this, 0, "EmployeeType", "EmployeeType", 1, 1, 2, 4);
+			employeeTypeField.e(false);
+			employeeTypeField.F("Officer", 1);
+			employeeTypeField.F("Owner", 2);
+			employeeTypeField.F("Regular", 3);
+			employeeTypeField.F("Statutory", 4);
+			genderField = new GZR(this, 0, "Gender", "Gender", 1, 1, 2, 2);
+			genderField.e(false);
+			genderField.F("Male", 1);
+			genderField.F("Female", 2);
+			hiredDateField = new GZV(this, "", "HiredDate", "HiredDate", 1, 1, 2);
+			accountNumberField = new GZu(this, "", "AccountNumber", "AccountNumber", 1, 1, 2, 99);
+			notesField = new GZu(this, "", "Notes", "Notes", 1, 1, 2, 4095);
+			ssnField = new GZu(this, "", "SSN", "SSN", 1, 1, 2, 11);
+			payrollField = new EmployeePayrollInfo(this);
+			base.o = new GFZ[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, isActiveField,
+				salutationField, firstNameField, lastNameField, addressField, printAsField, phoneField, mobileField, emailField,
+				employeeTypeField, genderField, hiredDateField, accountNumberField, notesField, ssnField, payrollField };
+			eyx = base.o.Length;
+		}
+
+		public string oQ() { return idField.r(); }
+
+		public new string V() { return nameField.r(); }
+
+		public bool Q() { return isActiveField.F(); }
+
+		public void T(bool value) { isActiveField.F(value); }
+
+		public void me(string value) { salutationField.gW(value); }
+
+		public string oF() { return firstNameField.r(); }
+
+		public void mw(string value) { firstNameField.gW(value); }
+
+		public new string y() { return lastNameField.r(); }
+
+		public void y(string value) { lastNameField.gW(value); }
+
+		public new string F() { return addressField.h(); }
+
+		public void e(string value) { addressField.z(value); }
+
+		public new string T() { return printAsField.r(); }
+
+		public void Q(string value) { printAsField.gW(value); }
+
+		public string J() { return phoneField.r(); }
+
+		public new void F(string value) { phoneField.gW(value); }
+
+		public string w() { return mobileField.r(); }
+
+		public void w(string value) { mobileField.gW(value); }
+
+		public string p() { return emailField.r(); }
+
+		public void J(string value) { emailField.gW(value); }
+
+		public int b() { return employeeTypeField.Q(); }
+
+		public void r(int value) { employeeTypeField.gc(value); }
+
+		public new int r() { return genderField.Q(); }
+
+		public void V(int value) { genderField.gc(value); }
+
+		public string oV() { return hiredDateField.r(); }
+
+		public void mT(string value) { hiredDateField.gW(value); }
+
+		public string Vn() { return accountNumberField.r(); }
+
+		public void ce(string value) { accountNumberField.gW(value); }
+
+		public string A() { return notesField.r(); }
+
+		public void N(string value) { notesField.gW(value); }
+
+		public string ob() { return ssnField.r(); }
+
+		public void cT(string value) { ssnField.gW(value); }
+
+		public int @or() { return payrollField.PayPeriod; }
+
+		public void mr(int value) { payrollField.PayPeriod = value; }
+
+		public int Vo() { return payrollField.TimeData; }
+
+		public void cw(int value) { payrollField.TimeData = value; }
+
+		public uGy VV() { return payrollField.Earnings; }
+
+		public EmployeeHours VQ() { return payrollField.Sick; }
+
+		public EmployeeHours VL() { return payrollField.Vacation; }
+	}
+
+	/// <summary>An earnings line of an employee's payroll info: the wage item (name, ID) and its rate or rate percent.</summary>
+	internal sealed class GMD
+	{
+		private string itemName = "", itemId = "", rate = "", ratePercent = "";
+
+		public string l() { return itemName; }
+
+		public void h(string value) { itemName = value; }
+
+		public string M() { return itemId; }
+
+		public void p(string value) { itemId = value; }
+
+		public string h() { return rate; }
+
+		public void x(string value) { rate = value; }
+
+		public string F() { return ratePercent; }
+
+		public void C(string value) { ratePercent = value; }
+
+		internal string Xml()
+		{
+			string xml = "<Earnings><PayrollItemWageRef>" + (itemId.Length > 0 ? "<ListID>" + GPj.b(itemId) + "</ListID>" : "")
+				+ (itemName.Length > 0 ? "<FullName>" + GPj.b(itemName) + "</FullName>" : "") + "</PayrollItemWageRef>";
+			if (rate.Length > 0)
+			{
+				xml += "<Rate>" + GPj.b(rate) + "</Rate>";
+			}
+			else if (ratePercent.Length > 0)
+			{
+				xml += "<RatePercent>" + GPj.b(ratePercent) + "</RatePercent>";
+			}
+			return xml + "</Earnings>";
+		}
+	}
+
+	/// <summary>
+	/// Sick or vacation hours of an employee's payroll info: hours available, accrual period (1 BeginningOfYear,
+	/// 2 EveryHourOnPaycheck, 3 EveryPaycheck), hours accrued, maximum hours, reset each new year, hours used, accrual
+	/// start date.
+	/// </summary>
+	internal sealed class EmployeeHours
+	{
+		private static readonly string[] Periods = { "", "BeginningOfYear", "EveryHourOnPaycheck", "EveryPaycheck" };
+
+		private int period;
+
+		private string available = "", accrued = "", maximum = "", used = "", start = "";
+
+		private bool resetting, resettingSet;
+
+		public int F() { return period; }
+
+		public void D(int value) { period = value; }
+
+		public string A() { return available; }
+
+		public void M(string value) { available = value; }
+
+		public string p() { return accrued; }
+
+		public void r(string value) { accrued = value; }
+
+		public string D() { return maximum; }
+
+		public void y(string value) { maximum = value; }
+
+		public string h() { return used; }
+
+		public void T(string value) { used = value; }
+
+		public bool b() { return resetting; }
+
+		public void F(bool value) { resetting = value; resettingSet = true; }
+
+		public string V() { return start; }
+
+		public void C(string value) { start = value; }
+
+		internal string Xml(string name)
+		{
+			string xml = Element("HoursAvailable", available) + Element("AccrualPeriod", period > 0 && period < Periods.Length ? Periods[period] : "")
+				+ Element("HoursAccrued", accrued) + Element("MaximumHours", maximum)
+				+ (resettingSet ? Element("IsResettingHoursEachNewYear", resetting ? "true" : "false") : "")
+				+ Element("HoursUsed", used) + Element("AccrualStartDate", start);
+			return xml.Length == 0 ? "" : "<" + name + ">" + xml + "</" + name + ">";
+		}
+
+		internal void Load(XmlNode node)
+		{
+			available = Text(node, "HoursAvailable");
+			period = System.Array.IndexOf(Periods, Text(node, "AccrualPeriod"));
+			if (period < 0)
+			{
+				period = 0;
+			}
+			accrued = Text(node, "HoursAccrued");
+			maximum = Text(node, "MaximumHours");
+			resettingSet = node != null && node["IsResettingHoursEachNewYear"] != null;
+			resetting = Text(node, "IsResettingHoursEachNewYear") == "true";
+			used = Text(node, "HoursUsed");
+			start = Text(node, "AccrualStartDate");
+		}
+
+		internal static string Element(string name, string value)
+		{
+			return value.Length == 0 ? "" : "<" + name + ">" + GPj.b(value) + "</" + name + ">";
+		}
+
+		internal static string Text(XmlNode node, string name)
+		{
+			return node == null || node[name] == null ? "" : node[name].InnerText;
+		}
+	}
+
+	/// <summary>
+	/// The employee's EmployeePayrollInfo aggregate: pay period (1 Daily … 7 Yearly), earnings lines, time data use
+	/// (1 NotSet, 2 UseTimeData, 3 DoNotUseTimeData), sick and vacation hours; written when any part is set, read back
+	/// from a response.
+	/// </summary>
+	internal sealed class EmployeePayrollInfo : GZu
+	{
+		private static readonly string[] PayPeriods = { "", "Daily", "Weekly", "Biweekly", "Semimonthly", "Monthly", "Quarterly", "Yearly" };
+
+		private static readonly string[] TimeDataUses = { "", "NotSet", "UseTimeData", "DoNotUseTimeData" };
+
+		internal int PayPeriod;
+
+		internal int TimeData;
+
+		internal uGy Earnings = new uGy();
+
+		internal EmployeeHours Sick = new EmployeeHours();
+
+		internal EmployeeHours Vacation = new EmployeeHours();
+
+		internal EmployeePayrollInfo(object owner) : base(owner, "", "PayrollInfo", "EmployeePayrollInfo", 1, 1, 2)
+		{
+		}
+
+		private string Body()
+		{
+			string xml = EmployeeHours.Element("PayPeriod", PayPeriod > 0 && PayPeriod < PayPeriods.Length ? PayPeriods[PayPeriod] : "");
+			for (int n = 0; n < Earnings.Count; n++)
+			{
+				xml += ((GMD) Earnings[n]).Xml();
+			}
+			xml += EmployeeHours.Element("UseTimeDataToCreatePaychecks", TimeData > 0 && TimeData < TimeDataUses.Length ? TimeDataUses[TimeData] : "");
+			return xml + Sick.Xml("SickHours") + Vacation.Xml("VacationHours");
+		}
+
+		internal override bool ZX()
+		{
+			return Body().Length > 0;
+		}
+
+		internal override string Zq()
+		{
+			return Body();
+		}
+
+		internal override string Zg()
+		{
+			string body = Body();
+			return body.Length == 0 ? "" : "<EmployeePayrollInfo>" + body + "</EmployeePayrollInfo>";
+		}
+
+		internal override void XW(string value)
+		{
+			XmlDocument document = new XmlDocument();
+			document.LoadXml("<EmployeePayrollInfo>" + value + "</EmployeePayrollInfo>");
+			XmlNode root = document.DocumentElement;
+			PayPeriod = System.Math.Max(0, System.Array.IndexOf(PayPeriods, EmployeeHours.Text(root, "PayPeriod")));
+			TimeData = System.Math.Max(0, System.Array.IndexOf(TimeDataUses, EmployeeHours.Text(root, "UseTimeDataToCreatePaychecks")));
+			Earnings = new uGy();
+			foreach (XmlNode earning in root.SelectNodes("Earnings"))
+			{
+				GMD line = new GMD();
+				XmlNode item = earning["PayrollItemWageRef"];
+				line.h(EmployeeHours.Text(item, "FullName"));
+				line.p(EmployeeHours.Text(item, "ListID"));
+				line.x(EmployeeHours.Text(earning, "Rate"));
+				line.C(EmployeeHours.Text(earning, "RatePercent"));
+				Earnings.Add(line);
+			}
+			Sick.Load(root["SickHours"]);
+			Vacation.Load(root["VacationHours"]);
+		}
+	}
+}

@@ -1,0 +1,911 @@
+using System;
+
+namespace rqo240H
+{
+    internal class lKZ : lKP, lSV, WM, IDisposable
+    {
+        public lKZ() : this((BMq)null)
+        {
+        }
+
+        public lKZ(BMq owner) : this(owner, null)
+        {
+        }
+
+        private GMe component = null;
+        private BMq listener = null;
+
+        public lKZ(BMq owner, object source)
+        {
+            this.listener = owner;
+            try
+            {
+                component = new GMe(this, source == null ? this : source);
+                component.mw("");
+                component.y("");
+                component.F("");
+                component.J("");
+                component.w("");
+                component.V(0);
+                component.r(0);
+                component.mT("");
+                component.T(true);
+                component.e("");
+                component.mr(0);
+                component.cT("");
+                component.ce("");
+                component.N("");
+                component.hl("");
+                component.y(0);
+                component.me("");
+                component.Q("");
+                component.cw(0);
+            }
+            catch (GKa)
+            {
+            }
+        }
+
+        public void Dispose()
+        {
+            if (component != null)
+            {
+                component.Dispose();
+                component = null;
+            }
+        }
+
+        public string i()
+        {
+            string result = component.oF();
+            return result;
+        }
+
+        public void T(string value)
+        {
+            try
+            {
+                component.mw(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string J()
+        {
+            string result = component.y();
+            return result;
+        }
+
+        public void D(string value)
+        {
+            try
+            {
+                component.y(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string T()
+        {
+            string result = component.J();
+            return result;
+        }
+
+        public void A(string value)
+        {
+            try
+            {
+                component.F(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void e(int index)
+        {
+            component.VV().RemoveAt(index);
+        }
+
+        public void p()
+        {
+            component.VV().Clear();
+        }
+
+        public void u()
+        {
+            component.VV().Add(new GMD());
+        }
+
+        public int e()
+        {
+            int count = component.VV().Count;
+            return count;
+        }
+
+        public string i(int index)
+        {
+            string value = ((GMD)component.VV()[index]).l();
+            return value;
+        }
+
+        public void M(int index, string value)
+        {
+            try
+            {
+                ((GMD)component.VV()[index]).h(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string J(int index)
+        {
+            string value = ((GMD)component.VV()[index]).M();
+            return value;
+        }
+
+        public void O(int index, string value)
+        {
+            try
+            {
+                ((GMD)component.VV()[index]).p(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string V(int index)
+        {
+            string value = ((GMD)component.VV()[index]).h();
+            return value;
+        }
+
+        public void T(int index, string value)
+        {
+            try
+            {
+                ((GMD)component.VV()[index]).x(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string h(int index)
+        {
+            string value = ((GMD)component.VV()[index]).F();
+            return value;
+        }
+
+        public void y(int index, string value)
+        {
+            try
+            {
+                ((GMD)component.VV()[index]).C(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string r()
+        {
+            string result = component.p();
+            return result;
+        }
+
+        public void y(string value)
+        {
+            try
+            {
+                component.J(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string N()
+        {
+            string result = component.w();
+            return result;
+        }
+
+        public void K(string value)
+        {
+            try
+            {
+                component.w(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public int y()
+        {
+            int result = component.r();
+            return result;
+        }
+
+        public void Q(int value)
+        {
+            try
+            {
+                component.V(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public int V()
+        {
+            int result = component.b();
+            return result;
+        }
+
+        public void b(int value)
+        {
+            try
+            {
+                component.r(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string D()
+        {
+            string result = component.oV();
+            return result;
+        }
+
+        public void l(string value)
+        {
+            try
+            {
+                component.mT(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public bool z()
+        {
+            bool result = component.Q();
+            return result;
+        }
+
+        public void M(bool value)
+        {
+            try
+            {
+                component.T(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string gi()
+        {
+            string result = component.F();
+            return result;
+        }
+
+        public void w(string value)
+        {
+            try
+            {
+                component.e(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public int gg()
+        {
+            int result = component.@or();
+            return result;
+        }
+
+        public void r(int value)
+        {
+            try
+            {
+                component.mr(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string gS()
+        {
+            string result = component.ob();
+            return result;
+        }
+
+        public void N(string value)
+        {
+            try
+            {
+                component.cT(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string gc()
+        {
+            string result = component.Vn();
+            return result;
+        }
+
+        public void z(string value)
+        {
+            try
+            {
+                component.ce(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string gJ()
+        {
+            string result = component.A();
+            return result;
+        }
+
+        public void TP(string value)
+        {
+            try
+            {
+                component.N(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void Sv(string value)
+        {
+            try
+            {
+                component.hl(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string Hq()
+        {
+            string result = ((GFq)component).M();
+            return result;
+        }
+
+        public void Sd(int value)
+        {
+            try
+            {
+                component.y(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string HX()
+        {
+            string result = component.K();
+            return result;
+        }
+
+        public void SB(string value)
+        {
+            try
+            {
+                component.Xd(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void SP(string value)
+        {
+            try
+            {
+                component.XI(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string gT()
+        {
+            string result = component.V();
+            return result;
+        }
+
+        public string gp()
+        {
+            string result = component.oQ();
+            return result;
+        }
+
+        public void TT(string value)
+        {
+            try
+            {
+                component.me(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public int gu()
+        {
+            int result = component.VQ().F();
+            return result;
+        }
+
+        public void TD(int value)
+        {
+            try
+            {
+                component.VQ().D(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string ge()
+        {
+            string result = component.VQ().A();
+            return result;
+        }
+
+        public void Tc(string value)
+        {
+            try
+            {
+                component.VQ().M(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string gX()
+        {
+            string result = component.VQ().p();
+            return result;
+        }
+
+        public void TA(string value)
+        {
+            try
+            {
+                component.VQ().r(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string gm()
+        {
+            string result = component.VQ().D();
+            return result;
+        }
+
+        public void TU(string value)
+        {
+            try
+            {
+                component.VQ().y(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string gr()
+        {
+            string result = component.VQ().h();
+            return result;
+        }
+
+        public void Tf(string value)
+        {
+            try
+            {
+                component.VQ().T(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public bool go()
+        {
+            bool result = component.VQ().b();
+            return result;
+        }
+
+        public void Te(bool value)
+        {
+            try
+            {
+                component.VQ().F(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string gf()
+        {
+            string result = component.VQ().V();
+            return result;
+        }
+
+        public void Ti(string value)
+        {
+            try
+            {
+                component.VQ().C(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string gk()
+        {
+            string result = component.T();
+            return result;
+        }
+
+        public void TJ(string value)
+        {
+            try
+            {
+                component.Q(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public int gW()
+        {
+            int result = component.Vo();
+            return result;
+        }
+
+        public void TV(int value)
+        {
+            try
+            {
+                component.cw(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public int gN()
+        {
+            int result = component.VL().F();
+            return result;
+        }
+
+        public void Th(int value)
+        {
+            try
+            {
+                component.VL().D(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string gq()
+        {
+            string result = component.VL().A();
+            return result;
+        }
+
+        public void Tg(string value)
+        {
+            try
+            {
+                component.VL().M(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string gy()
+        {
+            string result = component.VL().p();
+            return result;
+        }
+
+        public void To(string value)
+        {
+            try
+            {
+                component.VL().r(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string gL()
+        {
+            string result = component.VL().D();
+            return result;
+        }
+
+        public void Ty(string value)
+        {
+            try
+            {
+                component.VL().y(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string ga()
+        {
+            string result = component.VL().h();
+            return result;
+        }
+
+        public void TK(string value)
+        {
+            try
+            {
+                component.VL().T(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public bool gB()
+        {
+            bool result = component.VL().b();
+            return result;
+        }
+
+        public void TX(bool value)
+        {
+            try
+            {
+                component.VL().F(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string gH()
+        {
+            string result = component.VL().V();
+            return result;
+        }
+
+        public void TQ(string value)
+        {
+            try
+            {
+                component.VL().C(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void gV()
+        {
+            try
+            {
+                component.Zn();
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public string Sk(string value)
+        {
+            try
+            {
+                return component.Hj(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void gD()
+        {
+            try
+            {
+                component.WG();
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void Tb(string value)
+        {
+            try
+            {
+                component.XB(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void Tl(string value)
+        {
+            try
+            {
+                component.Xk(value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void b(string name, string value)
+        {
+            try
+            {
+                component.J(name, value);
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public void gz()
+        {
+            try
+            {
+                component.ZW();
+            }
+            catch (GKa ex)
+            {
+                throw new Bqa(ex);
+            }
+        }
+
+        public virtual void a(int code, string message)
+        {
+            if (this.listener != null)
+            {
+                this.listener.Ha(code, message);
+            }
+        }
+
+        public virtual void f(byte[] data, string first, string second, string third, bool[] flags)
+        {
+            if (this.listener != null)
+            {
+                this.listener.LE(data, first, second, third, flags);
+            }
+        }
+
+        public virtual void m(string message)
+        {
+            if (this.listener != null)
+            {
+                this.listener.UvL(message);
+            }
+        }
+
+        public virtual void St(string message)
+        {
+            if (this.listener != null)
+            {
+                this.listener.Uvj(message);
+            }
+        }
+
+        public virtual void tt(int level, string message)
+        {
+            if (this.listener != null)
+            {
+                this.listener.Ho(level, message);
+            }
+        }
+    }
+
+    internal class lPo : lKZ, lSc
+    {
+        public lPo() : base()
+        {
+        }
+
+        public lPo(llT request)
+        {
+            lSy.cU(request, this);
+        }
+    }
+}

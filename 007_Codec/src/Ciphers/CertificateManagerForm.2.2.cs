@@ -48,7 +48,7 @@ namespace Ciphers
 				// Each entry records the filter's current state code, certificate bytes and key
 				// label, so SetStoreOptions must run before RunCertOperation for these to describe
 				// the right store.
-				this.dataSource.Errors.Add(new CertificateInfo((this.activeFilter.GetStateCode()), this.activeFilter.GetCertificateBytes(), this.activeFilter.GetKeyLabel(), certSubject));
+				this.dataSource.Errors.Add(new CertificateInfo((this.activeFilter.GetMultibyteFlag()), this.activeFilter.GetRawBytes(), this.activeFilter.GetPassword(), certSubject));
 			}
 		}
 		void ICertmgrEvents.FireKeyList(string keyContainer, int keyType, string algorithmId, int keyLength)
@@ -93,16 +93,16 @@ namespace Ciphers
 			// location never leak into this combo box.
 			this.dataSource.Certificates.Clear();
 			comboBox.Items.Clear();
-			this.activeFilter.SetStateCode(mode);
+			this.activeFilter.SetStoreType(mode);
 			if (mode == 0)
 			{
-				this.activeFilter.ReadCurrentUserSetting();
+				this.activeFilter.ListCurrentUserStores();
 			}
 			else
 			{
 				if (mode == 1)
 				{
-					this.activeFilter.ReadLocalMachineSetting();
+					this.activeFilter.ListLocalMachineStores();
 				}
 			}
 			foreach (string storeName in this.dataSource.Certificates)
@@ -119,9 +119,9 @@ namespace Ciphers
 		}
 		private void SetStoreOptions(int mode, string storeName, string label)
 		{
-			this.activeFilter.SetStateCode(mode);
-			this.activeFilter.SetKeyLabel(label);
-			this.activeFilter.SetCertificateBytes(ControlNames.ႳႠ(storeName));
+			this.activeFilter.SetStoreType(mode);
+			this.activeFilter.SetPassword(label);
+			this.activeFilter.SetCertData(ControlNames.ႳႠ(storeName));
 		}
 		private void OnStoreChanged(object sender, EventArgs e)
 		{
@@ -140,13 +140,13 @@ namespace Ciphers
 			listView.Items.Clear();
 			ControlActions.Ⴀ<Control>(listView, 471, 'Ʈ');
 			this.dataSource.Errors.Clear();
-			this.activeFilter.RunCertOperation();
+			this.activeFilter.GetStoreContents();
 			foreach (CertificateInfo certificate in this.dataSource.Errors)
 			{
 				ListViewItem item = new ListViewItem();
-				item.Text = certificate.ႰႨ();
-				item.SubItems.Add(certificate.ႰႣ());
-				item.SubItems.Add(FormatText(certificate.ႰႷ()));
+				item.Text = certificate.GetFriendlyName();
+				item.SubItems.Add(certificate.GetIdentifier());
+				item.SubItems.Add(FormatText(certificate.GetValidTo()));
 				item.Tag = certificate;
 				listView.Items.Add(item);
 			}

@@ -15,7 +15,7 @@ namespace Ciphers
 			foreach (System.Windows.Forms.ListViewItem item in show.Items)
 			{
 				CertificateInfo thisCert = (CertificateInfo) item.Tag;
-				if (ControlNames.ႰႷ(cert.ႰႨ(), thisCert.ႰႨ()))
+				if (ControlNames.ႰႷ(cert.GetFriendlyName(), thisCert.GetFriendlyName()))
 				{
 					item.Selected = true; // mark as selected
 					item.Focused = true; // and focus
@@ -95,10 +95,10 @@ namespace Ciphers
 
 		private void DisplayCertificate(CertificateInfo cert)
 		{
-			DetailsBox.Text = ControlNames.ႠႼ(cert.ႤႳ());
-			PathTextBox.Text = cert.ႤႷ();
-			this.NameBox.Text = cert.ႠႥ();
-			string serialNumber = ControlNames.ႠႼ(cert.ႤႼ());
+			DetailsBox.Text = ControlNames.ႠႼ(cert.GetPayload());
+			PathTextBox.Text = cert.GetPassword();
+			this.NameBox.Text = cert.GetSubjectName();
+			string serialNumber = ControlNames.ႠႼ(cert.ExportData());
 			// The serial is appended only when non-empty, so no trailing separator is shown.
 			if (serialNumber.Length > 0) {
 				this.NameBox.Text = this.NameBox.Text + KeyContextHolder.Ⴄ(297990661, 6, null) + serialNumber;
@@ -110,10 +110,10 @@ namespace Ciphers
 
 		private void DisplayCertificateDetails(CertificateInfo privateKey)
 		{
-			this.CountryTextBox.Text = ControlNames.ႠႼ(privateKey.ႤႳ());
-			PasswordTextBox.Text = privateKey.ႤႷ();
-			this.SubjectBox.Text = privateKey.ႠႥ();
-			string serialNumber = ControlNames.ႠႼ(privateKey.ႤႼ());
+			this.CountryTextBox.Text = ControlNames.ႠႼ(privateKey.GetPayload());
+			PasswordTextBox.Text = privateKey.GetPassword();
+			this.SubjectBox.Text = privateKey.GetSubjectName();
+			string serialNumber = ControlNames.ႠႼ(privateKey.ExportData());
 			if (serialNumber.Length > 0) {
 				this.SubjectBox.Text = this.SubjectBox.Text + KeyContextHolder.Ⴄ(297990661, 6, null) + serialNumber;
 			}
@@ -149,12 +149,12 @@ namespace Ciphers
 				ImportButton.Enabled = false;
 				ApplyButton.Enabled = false;
 			} else {
-				if (cert.ႤႨ() == 8) {
-					FileNameBox.Text = ControlNames.ႠႼ(cert.ႤႳ());
-					this.IssuerBox.Text = ControlNames.ႠႼ(cert.ႤႼ());
+				if (cert.GetStoreType() == 8) {
+					FileNameBox.Text = ControlNames.ႠႼ(cert.GetPayload());
+					this.IssuerBox.Text = ControlNames.ႠႼ(cert.ExportData());
 				} else {
 					FileNameBox.Text = MessageFormatter.Ⴓ(7, 'a', 400652101, 1);
-					this.IssuerBox.Text = ControlNames.ႠႼ(cert.ႤႳ());
+					this.IssuerBox.Text = ControlNames.ႠႼ(cert.GetPayload());
 				}
 				ImportButton.Enabled = true;
 				ApplyButton.Enabled = true;

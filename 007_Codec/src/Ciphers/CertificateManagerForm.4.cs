@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Windows.Forms;
 using nsoftware.core;
+using CertificateManager = App.Networking.CertificateManager;
 
 namespace Ciphers
 {
@@ -12,7 +13,7 @@ namespace Ciphers
         protected CheckBox ExportCheck;
         private CertificateInfo selectedCertificate;
         private CertificateManager activeFilter;
-        private ImpersonationSession certEvents;
+        private Codec.Impersonator certEvents;
         private bool isBusy;
 
         protected Button closeButton;
@@ -130,7 +131,7 @@ namespace Ciphers
             // The form passes itself for both arguments, so the manager's events come back to this
             // form through ICertmgrEvents.
             activeFilter = new CertificateManager(this, this);
-            certEvents = new ImpersonationSession();
+            certEvents = new Codec.Impersonator();
             // Restricted mode changes the title and text and removes the advanced and about tabs.
             // The pages are only taken out of the tab collection, so their fields still refer to
             // them.

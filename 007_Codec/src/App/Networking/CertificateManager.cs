@@ -9,7 +9,7 @@ using System.Security.Cryptography.X509Certificates;
 using Microsoft.Win32;
 using App.Networking;
 namespace App.Networking {
-	internal sealed class CertificateManager : SecurityProvider
+	internal sealed partial class CertificateManager : SecurityProvider
 	{
 		private static Hashtable storeCache = new Hashtable();
 

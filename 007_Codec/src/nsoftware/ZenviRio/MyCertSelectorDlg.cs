@@ -1,4 +1,5 @@
 using App.Networking;
+using SelectCertDlg = Ciphers.CertificateManagerForm;
 using System.Windows.Forms;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;

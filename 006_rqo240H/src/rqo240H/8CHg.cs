@@ -57,6 +57,7 @@ namespace rqo240H
         public void mU(llT request)
         {
             lqZ client = new lqZ(request);
+            client.pn(1);
             client.Sk("WarningCodes=500");
             Retrieve(request, client);
         }

@@ -142,17 +142,42 @@ namespace nsoftware.ZenviRio
             certType.SelectedIndex = Math.Max(0, Array.IndexOf(CERT_TYPES, ((string)Configs.Instance.GetData(Configs.CFG_CERTTYPE)).ToLower()));
             certType.SelectedIndexChanged += delegate { Configs.Instance.SetData(Configs.CFG_CERTTYPE, certType.Text); };
             AddRow(page, "Certificate store type", certType, ref y);
-            Bind(page, "Certificate store", Configs.CFG_CERTSTORE, new TextBox(), ref y);
+            TextBox store = new TextBox(), subject = new TextBox();
+            Bind(page, "Certificate store", Configs.CFG_CERTSTORE, store, ref y);
             TextBox password = new TextBox();
             password.UseSystemPasswordChar = true;
             Bind(page, "Certificate password", Configs.CFG_CERTPASS, password, ref y);
-            Bind(page, "Certificate subject", Configs.CFG_CERTSUBJ, new TextBox(), ref y);
+            Bind(page, "Certificate subject", Configs.CFG_CERTSUBJ, subject, ref y);
+            page.Controls.Add(NewButton("Select...", 410, y - 29, delegate { SelectCertificate(certType, store, password, subject); }));
             Bind(page, "Log enabled", Configs.CFG_LOGENABLED, new CheckBox(), ref y);
             Bind(page, "Log level", Configs.CFG_LOGLEVEL, NewCombo("Off", "Error", "Warning", "Info", "Verbose", "Debug"), ref y);
             Bind(page, "Log folder", Configs.CFG_LOGDIR, new TextBox(), ref y);
             Bind(page, "Log file per", Configs.CFG_LOGFORMAT, NewCombo("Day", "Week", "Month"), ref y);
             Bind(page, "Run as service", Configs.CFG_RUNASSERVICE, new CheckBox(), ref y);
             return page;
+        }
+
+        /// <summary>
+        /// Opens the certificate picker on the certificate the four fields name (none while the store is empty); OK writes
+        /// the chosen one back to them.
+        /// </summary>
+        private void SelectCertificate(ComboBox type, TextBox store, TextBox password, TextBox subject)
+        {
+            try
+            {
+                using (MyCertSelectorDlg dlg = new MyCertSelectorDlg(store.Text.Length == 0 ? null : new App.Networking.Certificate(Configs.Instance.ConvertCertTypeToInt(type.Text), store.Text, password.Text, subject.Text)))
+                {
+                    if (dlg.ShowDialog(this) != DialogResult.OK || dlg.Cert == null) return;
+                    type.Text = Configs.Instance.ConvertCertTypeToStr(dlg.Cert.GetStoreType());
+                    store.Text = App.Networking.ByteUtil.GetString(dlg.Cert.GetPayload());
+                    password.Text = dlg.Cert.GetPassword();
+                    subject.Text = dlg.Cert.GetFriendlyName();
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, ex.Message, TITLE, MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         private void Bind(Control parent, string label, string dataName, Control control, ref int y)

@@ -1,0 +1,54 @@
+using System;
+
+namespace rqo240H
+{		internal class DeleteBillPayment : lSF, MM {
+		
+		public void mU(llT context) {
+			lqZ request = new lqZ(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string mj() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lqZ request) {
+			// pn(0) is set before the id check and applies to both steps below.
+			// DeleteBillPaymentCreditCard uses the same request type and calls, but with pn(1) and
+			// a different lookup step name.
+			request.pn(0);
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});
+			}
+			r(context, "BillPaymentCheckQuery", null);
+			try {
+				Q(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "BillPaymentCheckQuery", request.HX());
+			r(context, "TxnDel", null);
+			try {
+				F(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "TxnDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteBillPayment() {}
+	}	}

@@ -1,0 +1,53 @@
+using System;
+
+namespace rqo240H
+{		internal class DeleteBillPaymentCreditCard : lSF, MM {
+		
+		public void mU(llT context) {
+			lqZ request = new lqZ(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string mj() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lqZ request) {
+			// The flow matches DeleteBillPayment except for pn(1) and the lookup step name. The
+			// error message still names "BillPayment".
+			request.pn(1);
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});
+			}
+			r(context, "BillPaymentCreditCardQuery", null);
+			try {
+				Q(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "BillPaymentCreditCardQuery", request.HX());
+			r(context, "TxnDel", null);
+			try {
+				F(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "TxnDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteBillPaymentCreditCard() {}
+	}	}

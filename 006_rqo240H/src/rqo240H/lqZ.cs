@@ -1,0 +1,245 @@
+using System;
+
+namespace rqo240H {
+	/// <summary>
+	/// The bill payment wrapper (entity Gqe, BillPaymentCheck or BillPaymentCreditCard by its payment method) bound to an
+	/// operation context, in the form of lMS: GKa from the entity becomes Bqa. Header fields (AP, bank and credit card
+	/// accounts, payee, memo, reference number, date, to-be-printed), the applied-to lines by index (Gqc), and the
+	/// add (gj), delete (gx), update (go) and get by ID (pv).
+	/// </summary>
+	internal class lqZ : lqK, lSc, IDisposable {
+
+		private Gqe client = null;
+
+		public lqZ() {
+			client = new Gqe(this, this);
+		}
+
+		public lqZ(llT settings) : this() {
+			lSy.cU(settings, this);
+		}
+
+		public void Dispose() {
+			if (client != null) {
+				client.Dispose();
+				client = null;
+			}
+		}
+
+		private Gqc Line(int index) {
+			return (Gqc) client.WT()[index];
+		}
+
+		public void T(String value) { client.i(value); }
+
+		public void p(String value) { client.J(value); }
+
+		public String K() { return client.u(); }
+
+		public String V() { return client.T(); }
+
+		public void pp(String value) { client.T(value); }
+
+		public void pC(String value) { client.p(value); }
+
+		public String h() { return client.V(); }
+
+		public String F() { return client.i(); }
+
+		public void pA(String value) { client.u(value); }
+
+		public void pm(String value) { client.e(value); }
+
+		public String b() { return client.h(); }
+
+		public String T() { return client.y(); }
+
+		public void pq(String value) { client.N(value); }
+
+		public String w() { return client.e(); }
+
+		public void ph(String value) { client.y(value); }
+
+		public void pO(String value) { client.V(value); }
+
+		public String y() { return client.D(); }
+
+		public String C() { return client.F(); }
+
+		public void pn(int method) {
+			try {
+				client.gi(method);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public int z() { return client.l(); }
+
+		public void pk(String value) { client.D(value); }
+
+		public String gg() { return client.M(); }
+
+		public void pD(bool value) { client.r(value); }
+
+		public bool D() { return client.x(); }
+
+		public void pE(String value) { client.z(value); }
+
+		public String gN() { return client.K(); }
+
+		public String x() { return client.Wl(); }
+
+		public String gL() { return client.G(); }
+
+		public String N() { return client.WG(); }
+
+		public int s() { return client.WT() == null ? 0 : client.WT().Count; }
+
+		public void i() { client.WT().Clear(); }
+
+		public void u() { client.WT().Add(new Gqc()); }
+
+		public void C(int index) { client.WT().RemoveAt(index); }
+
+		public String J(int index) { return Line(index).p(); }
+
+		public void J(int index, String value) { Line(index).i(value); }
+
+		public String h(int index) { return Line(index).V(); }
+
+		public void p(int index, String value) { Line(index).V(value); }
+
+		public String O(int index) { return Line(index).F(); }
+
+		public void y(int index, String value) { Line(index).b(value); }
+
+		public String r(int index) { return Line(index).s(); }
+
+		public void x(int index, String value) { Line(index).p(value); }
+
+		public String G(int index) { return Line(index).l(); }
+
+		public void l(int index, String value) { Line(index).s(value); }
+
+		public String F(int index) { return Line(index).T(); }
+
+		public void r(int index, String value) { Line(index).l(value); }
+
+		public void Q(int index, String value) { Line(index).M(value); }
+
+		public String A(int index) { return Line(index).D(); }
+
+		public String D(int index) { return Line(index).r(); }
+
+		public String y(int index) { return Line(index).rQ(); }
+
+		public String l(int index) { return Line(index).rW(); }
+
+		public String pT(int index) { return Line(index).rr(); }
+
+		public void G(String name, String value) {
+			try {
+				((GFq) client).J(name, value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void gj() {
+			try {
+				client.Zn();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void gx() {
+			try {
+				((GFq) client).WG();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void go() {
+			try {
+				client.ZW();
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void pv(String id) {
+			try {
+				client.XB(id);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Sk(String value) {
+			try {
+				return client.Hj(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public String Hq() {
+			return ((GFq) client).M();
+		}
+
+		public String HX() {
+			return ((GFq) client).K();
+		}
+
+		public void SB(String value) {
+			try {
+				client.Xd(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sd(Int32 value) {
+			try {
+				client.y(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void SP(String value) {
+			try {
+				client.XI(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		public void Sv(String value) {
+			try {
+				client.hl(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
+		// No listener: the component's events end here.
+		public virtual void a(Int32 level, String message) {
+		}
+
+		public virtual void tt(Int32 code, String message) {
+		}
+
+		public virtual void St(String text) {
+		}
+
+		public virtual void m(String text) {
+		}
+
+		public virtual void f(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
+		}
+	}
+}

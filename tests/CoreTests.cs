@@ -193,6 +193,20 @@ namespace Tests
 			});
 		}
 
+		// Bill payments: the inputs given are sent, and a credit card payment is read back as a credit card payment.
+		[Fact]
+		public void CreditCardBillPaymentComesBackWithItsInputs()
+		{
+			WithStub(conn =>
+			{
+				string id = Run(new lSM(), conn, "payeename", "Acme", "creditcardname", "Visa", "date", "2026-12-04", "referencenumber", "CC-1", "appliedtorefid#", "B-1", "appliedtoamount#", "10")[0].Wq("id");
+				lua read = Run(new lPV(), conn, "id", id)[0];
+				Assert.Equal("Visa", read.Wq("creditcardname"));
+				Assert.Equal("Acme", read.Wq("payeename"));
+				Assert.Equal("10.00", read.Wq("appliedtoamount"));
+			});
+		}
+
 		// Employees: the name given is sent as first and last name; the employee is read back by its id, then deleted.
 		[Fact]
 		public void EmployeeAddGetAndDelete()

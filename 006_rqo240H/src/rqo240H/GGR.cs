@@ -12,7 +12,7 @@ return result;
 public void mU(llT input) {
 lqZ item=new lqZ(input);
 try {
-string setting=input.Wo("");
+string setting=input.Wo("qbxmlversion");
 this.mV(setting,6.0);
 item.pn(1);
 this.UpdateCreditCardPayment(input,item);

@@ -8,7 +8,7 @@ internal class GGc : lSK,MM {
 public void mU(llT input) {
 lMu item=new lMu(input);
 try {
-string setting=input.Wo("");
+string setting=input.Wo("qbxmlversion");
 this.mV(setting,6.0);
 this.UpdateCheck(input,item);
 } catch(System.Exception ex) {

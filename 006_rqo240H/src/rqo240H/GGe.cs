@@ -8,7 +8,7 @@ internal class GGe : lFT,MM {
 public void mU(llT input) {
 try {
 lKK item=new lKK(input);
-string setting=input.Wo("");
+string setting=input.Wo("qbxmlversion");
 this.mV(setting,7.0);
 this.UpdateDeposit(input,item);
 } catch(System.Exception ex) {

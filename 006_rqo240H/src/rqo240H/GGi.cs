@@ -12,7 +12,7 @@ return result;
 public void mU(llT input) {
 lqZ item=new lqZ(input);
 try {
-string setting=input.Wo("");
+string setting=input.Wo("qbxmlversion");
 this.mV(setting,6.0);
 item.pn(1);
 this.UpdateCheckPayment(input,item);
@@ -25,7 +25,7 @@ int result=1;
 return result;
 }
 private void UpdateCheckPayment(llT input,lqZ item) {
-string setting=input.Wo("");
+string setting=input.Wo("qbxmlversion");
 this.mV(setting,6.0);
 item.pn(0);
 string id=input.Wo("id");

@@ -22,7 +22,7 @@ namespace App.Networking
 	/// (on BouncyCastle). The key-file parsers of the private-key formats are not written: they throw
 	/// the library's "Not implemented." error (702).
 	/// </summary>
-	internal sealed class KeyUtils
+	internal sealed partial class KeyUtils
 	{
 		/// <summary>Checks the chain of an X.509 host key with the platform's chain engine: 0 when it is valid, else the chain status flags, the first status text in errors[0].</summary>
 		internal static uint u(Certificate certificate, DataBuffer extraCertificates, string a, string b, int flags, string c, string d, string[] chainInfo, string[] errors)

@@ -35,7 +35,7 @@ namespace nsoftware.Sys.Internal.Public
 	}
 
 	/// <summary>An SSPI credential or context handle.</summary>
-	internal sealed class SecHandle
+	internal sealed partial class SecHandle
 	{
 	}
 
@@ -60,7 +60,7 @@ namespace nsoftware.Sys.Internal.Public
 	}
 
 	/// <summary>CryptoAPI (crypt32, advapi32) calls of the certificate and key classes.</summary>
-	internal static class WinSSL
+	internal static partial class WinSSL
 	{
 		internal delegate bool StoreEnumCallbackDelegate(IntPtr systemStore, uint flags, IntPtr storeInfo, IntPtr reserved, IntPtr arg);
 

@@ -133,6 +133,8 @@ namespace App.Networking
 
 		// connecting
 		internal void de(bool active) { SetConnected(active); }
+		/// <summary>Closes the connection (a SecureChannel aborting its session).</summary>
+		internal void LV() { SetConnected(false); }
 
 		public virtual void SetConnected(bool active)
 		{

@@ -40,7 +40,7 @@ namespace nsoftware.Sys.Internal.Public
 	}
 
 	/// <summary>The settings of one Certificate (store type and password, subject, encoded form, the parsed info).</summary>
-	internal static class RtlLib
+	internal static partial class RtlLib
 	{
 		internal sealed class CertificateState
 		{
@@ -58,7 +58,7 @@ namespace nsoftware.Sys.Internal.Public
 	}
 
 	/// <summary>The holder KerberosSession keeps its Kerberos object in.</summary>
-	internal static class CertLib
+	internal static partial class CertLib
 	{
 		internal sealed class F
 		{

@@ -284,7 +284,7 @@ namespace App.Networking
   }
   }
 
-  internal class ExpectSession : SecurityProvider
+  internal partial class ExpectSession : SecurityProvider
   {static internal string[] ModeNames = new string[] {"CLIENT", "SERVER", "INFO"};
 
   static bool defaultGuiAvailable = true;

@@ -1609,7 +1609,7 @@ namespace App.Networking
 
 		private string alpnProtocol;
 
-		private object sendLock;
+		private object sendLock = new object();
 
 		private SecHandle contextHandle;
 

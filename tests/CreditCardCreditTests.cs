@@ -89,12 +89,12 @@ namespace Tests
 				foreach (string name in new[] { "Acme Paper", "Acme Toner", "Bolt Supply" })
 					session.hI(session.s(-1) + "<VendorAddRq><VendorAdd><Name>" + name + "</Name></VendorAdd></VendorAddRq>" + session.D());
 				session.NK();
-				lua[] exact = Run(new VendorSearchHandler(), connection, "name", "Bolt Supply", "namematchtype", "EXACT");
+				lua[] exact = Run(new GlK(), connection, "name", "Bolt Supply", "namematchtype", "EXACT");
 				Assert.Equal("Bolt Supply", exact.Single().Wq("name"));
-				lua[] first = Run(new VendorSearchHandler(), connection, "qbxmlversion", "13.0", "name", "Acme", "namematchtype", "CONTAINS", "pagesize", "1", "connectionguid", "g1");
+				lua[] first = Run(new GlK(), connection, "qbxmlversion", "13.0", "name", "Acme", "namematchtype", "CONTAINS", "pagesize", "1", "connectionguid", "g1");
 				Assert.Equal("Acme Paper", first.Single().Wq("name"));
 				Assert.Equal("1", first[0].Wq("rows@next"));
-				lua[] next = Run(new VendorSearchHandler(), connection, "qbxmlversion", "13.0", "pagesize", "1", "connectionguid", "g1", "rows@next", "1");
+				lua[] next = Run(new GlK(), connection, "qbxmlversion", "13.0", "pagesize", "1", "connectionguid", "g1", "rows@next", "1");
 				Assert.Equal("Acme Toner", next.Single().Wq("name"));
 				Assert.True(string.IsNullOrEmpty(next[0].Wq("rows@next")));
 			});

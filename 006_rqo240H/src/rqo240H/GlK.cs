@@ -21,7 +21,7 @@ namespace rqo240H {
       /// Get the max results set by the user
       maxResults=0 ;
       pageSize=0 ;
-      string version=rows.Wo("") ;
+      string version=rows.Wo("qbxmlversion") ;
       string maxResultsText=rows.Wo("maxresults") ;
       string pageSizeText=rows.Wo("pagesize") ;
       bool skip=Ro.bo(pageSizeText) ;

@@ -221,6 +221,25 @@ namespace Tests
 			});
 		}
 
+		// Estimates: an add needs a line (the entity's EstimateLine is required); one with a line is read back by id, then deleted.
+		[Fact]
+		public void EstimateNeedsALineAndIsReadBackThenDeleted()
+		{
+			WithStub(conn =>
+			{
+				Run(new QBAddCustomerCmd(), conn, "name", "Acme");
+				var missing = Assert.Throws<iG>(() => Run(new lFh(), conn, "customername", "Acme"));
+				Assert.Contains("Required field EstimateLine not specified.", missing.Message);
+				string id = Run(new lFh(), conn, "customername", "Acme", "memo", "spring", "itemname#", "Widget")[0].Wq("id");
+				lua read = Run(new lPS(), conn, "id", id)[0];
+				Assert.Equal("Acme", read.Wq("customername"));
+				Assert.Equal("spring", read.Wq("memo"));
+				Assert.Equal("1", read.Wq("itemcount"));
+				Assert.Equal("true", Run(new DeleteEstimate(), conn, "id", id)[0].Wq("success"));
+				Assert.True(string.IsNullOrEmpty(Run(new lPS(), conn, "id", id)[0].Wq("customername")));
+			});
+		}
+
 		// Checks and bills: an add is sent (no writetofile) and its expense lines come back from a get by id.
 		[Fact]
 		public void CheckAndBillExpenseLinesComeBack()

@@ -16,7 +16,7 @@ Goo request = new Goo (context); request.Sk("WarningCodes=500");
 try{
 int maxResults=0;
 int pageSize = 0;
-string versionText=context.Wo("");
+string versionText=context.Wo("qbxmlversion");
 string maxResultsText=context.Wo("maxresults");
 string pageSizeText=context.Wo("pagesize");
 if(!Ro.bo(pageSizeText)){

@@ -217,6 +217,10 @@ namespace rqo240H {
 			return client.mO();
 		}
 
+		public String PC() {
+			return client.mO();
+		}
+
 		public String GetConnectionString() {
 			return client.mN();
 		}

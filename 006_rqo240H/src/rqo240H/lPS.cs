@@ -1,6 +1,5 @@
 namespace rqo240H
 {
-	using rqo240Q;
 	using System;
 	using System.Xml.XPath;
 

@@ -1,0 +1,50 @@
+using System;
+
+namespace rqo240H
+{		internal class DeleteEstimate : lFc, MM {
+		
+		public void mU(llT context) {
+			lPl request = new lPl(context);
+			try {
+				InvokeNonBatch(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+		}
+		
+		public string mj() {
+			string name = "";
+			return name;
+		}
+		
+		private void InvokeNonBatch(llT context, lPl request) {
+			string id = context.Wo("id");
+			if(Ro.bo(id)) {
+				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Estimate"});
+			}
+			r(context, "EstimateQuery", null);
+			try {
+				N(context, request, id);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "EstimateQuery", request.HX());
+			r(context, "TxnDel", null);
+			try {
+				M(context, request);
+			}
+			catch(System.Exception ex) {
+				throw new rqo240H.iG(ex);
+			}
+			finally{ r(context, null, request.Hq()); }
+			b(context, "TxnDel", request.HX());
+			context.aZ("id", id);
+			context.aZ("success", "true");
+			context.SY();
+		}
+		
+		public DeleteEstimate() {}
+	}	}

@@ -1,0 +1,389 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// Estimate transaction (written from the wrapper lPj and the readable model 007_Codec/src/Estimate.cs: same
+	/// fields, slots and version limits, in the form of GKZ). ShippingAddress (slot 36) is added for the callers
+	/// (lFh, GGa set and read it by name).
+	/// </summary>
+	internal sealed class GMF : Gqh
+	{
+		internal GZu txnId;
+		internal GZu timeCreated;
+		internal GZu timeModified;
+		internal GZu editSequence;
+		internal GZi txnNumber;
+		internal GZn customer;
+		internal GZu refNumber;
+		internal GZV txnDate;
+		internal GZV dueDate;
+		internal Gqu billAddress;
+		internal Gqu shipAddress;
+		internal GPF totalAmount;
+		internal GPF subtotal;
+		internal GZn itemSalesTax;
+		internal GPF salesTaxTotal;
+		internal GZu memo;
+		internal GZn customerMsg;
+		internal GZn salesRep;
+		internal GZn customerSalesTaxCode;
+		internal GZu fob;
+		internal GZn classRef;
+		internal GZu poNumber;
+		internal GZn terms;
+		internal GZx isActive;
+		internal EstimateLineList lineItems;
+		internal GZx isToBeEmailed;
+		internal GZx isTaxIncluded;
+		internal GZu other;
+		internal Gqu billAddressBlock;
+		internal Gqu shipAddressBlock;
+		internal GZy salesTaxPercentage;
+
+		internal override string Zo()
+		{
+			string result = "Estimate";
+			return result;
+		}
+
+		internal override int Ufd()
+		{
+			int result = -1;
+			return result;
+		}
+
+		internal override int UfB()
+		{
+			int result = 29;
+			return result;
+		}
+
+		public GMF(object owner, object parent) : base(parent)
+		{
+			if (owner is lPW)
+			{
+				exq = (lPW) owner;
+			}
+			ZP();
+		}
+
+		protected internal override void ZP()
+		{
+			base.o = new GFZ[37];
+			eyx = 37;
+			txnId = new GZu(this, "", "Id", "TxnID", 2, 0, 2);
+			timeCreated = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			timeModified = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			editSequence = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+			txnNumber = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+			customer = new GZn(this, "", "Customer", "CustomerRef", 0, 1, 2);
+			refNumber = new GZu(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+			txnDate = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+			dueDate = new GZV(this, "", "DueDate", "DueDate", 1, 1, 2);
+			billAddress = new Gqu(this, "", "BillingAddress", "BillAddress", 1, 1, 2);
+			shipAddress = new Gqu(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
+			totalAmount = new GPF(this, "", "Amount", "TotalAmount", 2, 2, 0);
+			subtotal = new GPF(this, "", "Subtotal", "Subtotal", 2, 2, 0);
+			itemSalesTax = new GZn(this, "", "TaxItem", "ItemSalesTaxRef", 1, 1, 2);
+			salesTaxTotal = new GPF(this, "", "SalesTaxTotal", "SalesTaxTotal", 2, 2, 0);
+			memo = new GZu(this, "", "Memo", "Memo", 1, 1, 2, 4095);
+			customerMsg = new GZn(this, "", "CustomerMessage", "CustomerMsgRef", 1, 1, 2);
+			salesRep = new GZn(this, "", "SalesRep", "SalesRepRef", 1, 1, 2);
+			customerSalesTaxCode = new GZn(this, "", "CustomerSalesTax", "CustomerSalesTaxCodeRef", 1, 1, 2);
+			fob = new GZu(this, "", "FOB", "FOB", 1, 1, 2, 13);
+			classRef = new GZn(this, "", "Class", "ClassRef", 1, 1, 2);
+			poNumber = new GZu(this, "", "PONumber", "PONumber", 1, 1, 2, 25);
+			terms = new GZn(this, "", "Terms", "TermsRef", 1, 1, 2);
+			isActive = new GZx(this, true, "IsActive", "IsActive", 1, 1, 2);
+			base.q = new GPF(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
+			base.w = new GPF(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
+			fbb = new GZu(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+			((GqV)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+			t = new GZn(this, "", "Template", "TemplateRef", 1, 1, 2);
+			lineItems = new EstimateLineList(this, "EstimateLine", "EstimateLineGroup", "EstimateLineRet", "EstimateLineGroupRet", 0, 1, 2);
+			fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+			isToBeEmailed = new GZx(this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
+			isTaxIncluded = new GZx(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+			other = new GZu(this, "", "Other", "Other", 1, 1, 2, 29);
+			billAddressBlock = new Gqu(this, "", "BillingAddressBlock", "BillAddressBlock", 2, 2, 0);
+			shipAddressBlock = new Gqu(this, "", "ShippingAddressBlock", "ShipAddressBlock", 2, 2, 0);
+			salesTaxPercentage = new GZy(this, "", "SalesTaxPercentage", "SalesTaxPercentage", 2, 2, 2);
+			((GFZ)base.q).h("CA2.0");
+			((GFZ)base.w).h("CA2.0");
+			fbb.h("CA2.0");
+			t.h("3.0");
+			isActive.h("3.0");
+			isToBeEmailed.h("6.0");
+			isTaxIncluded.h("6.0");
+			other.h("6.0");
+			((GFZ)base.q).x("CA3.0");
+			((GFZ)base.w).x("CA3.0");
+			fbb.x("CA3.0");
+			((GFZ)((GqV)this).V).h("8.0");
+			itemSalesTax.T("EXCLUDE");
+			salesTaxTotal.T("EXCLUDE");
+			customerSalesTaxCode.T("CustomerTaxCodeRef");
+			salesTaxPercentage.T("EXCLUDE");
+			base.o[0] = txnId;
+			base.o[1] = timeCreated;
+			base.o[2] = timeModified;
+			base.o[3] = editSequence;
+			base.o[4] = txnNumber;
+			base.o[5] = customer;
+			base.o[9] = refNumber;
+			base.o[8] = txnDate;
+			base.o[14] = dueDate;
+			base.o[29] = lineItems;
+			base.o[10] = billAddress;
+			base.o[17] = subtotal;
+			base.o[18] = itemSalesTax;
+			base.o[20] = salesTaxTotal;
+			base.o[22] = memo;
+			base.o[23] = customerMsg;
+			base.o[15] = salesRep;
+			base.o[12] = poNumber;
+			base.o[13] = terms;
+			base.o[26] = customerSalesTaxCode;
+			base.o[19] = salesTaxPercentage;
+			base.o[16] = fob;
+			base.o[6] = classRef;
+			base.o[21] = totalAmount;
+			base.o[30] = fba;
+			base.o[31] = base.q;
+			base.o[32] = base.w;
+			base.o[33] = fbb;
+			base.o[7] = t;
+			base.o[11] = isActive;
+			base.o[24] = isToBeEmailed;
+			base.o[25] = isTaxIncluded;
+			base.o[28] = ((GqV)this).V;
+			base.o[27] = other;
+			base.o[34] = billAddressBlock;
+			base.o[35] = shipAddressBlock;
+			base.o[36] = shipAddress;
+		}
+
+		/// <summary>Changing an estimate needs qbXML 3.0 or higher.</summary>
+		protected internal override void Zk()
+		{
+			if (!((GFF)this).D("3.0"))
+			{
+				throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify Estimates.");
+			}
+		}
+
+		/// <summary>IncludeLinkedTxns reads "True"/"False" or sets the flag; every other property goes to the base.</summary>
+		protected internal override string Hj(BFR property)
+		{
+			if (property.K("IncludeLinkedTxns"))
+			{
+				if (property.A())
+				{
+					return ((GqV)this).l() ? "True" : "False";
+				}
+				((GqV)this).i(property.b());
+				return "";
+			}
+			return base.Hj(property);
+		}
+
+		public string ia()
+		{
+			return totalAmount.T();
+		}
+
+		public string J()
+		{
+			return billAddress.z();
+		}
+
+		public void e(string value)
+		{
+			billAddress.iH(value);
+		}
+
+		public new string M()
+		{
+			return customer.F();
+		}
+
+		public void x(string value)
+		{
+			customer.i(value);
+		}
+
+		public string ii()
+		{
+			return customerMsg.F();
+		}
+
+		public void M(string value)
+		{
+			customerMsg.i(value);
+		}
+
+		public string iq()
+		{
+			return customerMsg.A();
+		}
+
+		public void l(string value)
+		{
+			customerMsg.M(value);
+		}
+
+		public string b()
+		{
+			return customer.A();
+		}
+
+		public void T(string value)
+		{
+			customer.M(value);
+		}
+
+		public new string K()
+		{
+			return dueDate.r();
+		}
+
+		public void p(string value)
+		{
+			dueDate.V(value);
+		}
+
+		public bool ih()
+		{
+			return isActive.F();
+		}
+
+		public void Hr(bool value)
+		{
+			isActive.M(value);
+		}
+
+		public override uGy UfP()
+		{
+			return lineItems.A();
+		}
+
+		public uGy iM()
+		{
+			return fba.A();
+		}
+
+		public string z()
+		{
+			return memo.r();
+		}
+
+		public void b(string value)
+		{
+			memo.V(value);
+		}
+
+		public string iP()
+		{
+			return poNumber.r();
+		}
+
+		public void HT(string value)
+		{
+			poNumber.V(value);
+		}
+
+		public string i()
+		{
+			return txnId.r();
+		}
+
+		public string h()
+		{
+			return refNumber.r();
+		}
+
+		public void F(string value)
+		{
+			refNumber.V(value);
+		}
+
+		public string iW()
+		{
+			return salesRep.F();
+		}
+
+		public void z(string value)
+		{
+			salesRep.i(value);
+		}
+
+		public string ib()
+		{
+			return salesRep.A();
+		}
+
+		public void A(string value)
+		{
+			salesRep.M(value);
+		}
+
+		public string O()
+		{
+			return salesTaxPercentage.C();
+		}
+
+		public new string G()
+		{
+			return salesTaxTotal.T();
+		}
+
+		public string T()
+		{
+			return subtotal.T();
+		}
+
+		public string N()
+		{
+			return itemSalesTax.F();
+		}
+
+		public void K(string value)
+		{
+			itemSalesTax.i(value);
+		}
+
+		public string ic()
+		{
+			return itemSalesTax.A();
+		}
+
+		public void y(string value)
+		{
+			itemSalesTax.M(value);
+		}
+
+		public string iE()
+		{
+			return terms.F();
+		}
+
+		public void Hx(string value)
+		{
+			terms.i(value);
+		}
+
+		public new string y()
+		{
+			return terms.A();
+		}
+
+		public void HF(string value)
+		{
+			terms.M(value);
+		}
+
+		public void r(string value)
+		{
+			txnDate.V(value);
+		}
+	}
+}

@@ -1,0 +1,72 @@
+namespace rqo240H
+{
+	/// <summary>
+	/// An EstimateLine (the Estimate wrapper lPj reads and writes its lines as GMq): the sales line fields of GqG
+	/// and the estimate's own MarkupRate (F/M) and MarkupRatePercent (e/N), which the wrapper reads and sets on
+	/// GMq itself (its GqG/Gqj members it reaches through casts).
+	/// </summary>
+	internal sealed class GMq : GqG
+	{
+		private GPF markupRate;
+		private GZy markupRatePercent;
+
+		public GMq() : base()
+		{
+			V("EstimateLine", 1, 1, 2);
+		}
+
+		public GMq(string data) : base()
+		{
+			V("EstimateLine", 1, 1, 2);
+			XW(data);
+			((GqW)this).W = data;
+		}
+
+		protected internal override void UfI()
+		{
+			base.UfI();
+			markupRate = new GPF((object)null, "", "MarkupRate", "MarkupRate", 1, 1, 2);
+			markupRatePercent = new GZy((object)null, "", "MarkupRatePercent", "MarkupRatePercent", 1, 1, 2);
+			GFZ[] fields = new GFZ[fad + 2];
+			System.Array.Copy(((Gqo)this).o, fields, fad);
+			fields[fad++] = markupRate;
+			fields[fad++] = markupRatePercent;
+			((Gqo)this).o = fields;
+		}
+
+		public new string F()
+		{
+			return markupRate.T();
+		}
+
+		public void M(string value)
+		{
+			io();
+			markupRate.x(value);
+		}
+
+		public string e()
+		{
+			return markupRatePercent.C();
+		}
+
+		public new void N(string value)
+		{
+			io();
+			markupRatePercent.b(value);
+		}
+	}
+
+	/// <summary>Estimate line collection; every returned line XML is wrapped in a GMq.</summary>
+	internal sealed class EstimateLineList : GqZ
+	{
+		internal EstimateLineList(object owner, string lineName, string groupName, string lineRetName, string groupRetName, int addMode, int modMode, int queryMode) : base(owner, lineName, groupName, lineRetName, groupRetName, addMode, modMode, queryMode)
+		{
+		}
+
+		public override void gR(string xml)
+		{
+			T.Add(new GMq(xml));
+		}
+	}
+}

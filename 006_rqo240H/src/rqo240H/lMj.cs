@@ -4,14 +4,19 @@ namespace rqo240H {
 	/// <summary>
 	/// The CreditCardCharge wrapper (entity Gqa) bound to an operation context, in the form of the other wrappers
 	/// (lMS): GKa from the entity becomes Bqa; fields go through Sk ("Name=value"), lines through AddItemLine and
-	/// AddExpenseLine; x/K count the item and expense lines; Add, Get, Update, Delete send.
+	/// AddExpenseLine; x/K count the item and expense lines; Add, Get, Update, Delete send. lMy is the same wrapper over
+	/// CreditCardCredit.
 	/// </summary>
 	internal class lMj : lSc, IDisposable {
 
-		private Gqa client = null;
+		private GqD client = null;
 
 		public lMj() {
-			client = new Gqa(this, this);
+			client = Create();
+		}
+
+		protected virtual GqD Create() {
+			return new Gqa(this, this);
 		}
 
 		public lMj(llT settings) : this() {

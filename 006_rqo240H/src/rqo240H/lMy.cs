@@ -2,142 +2,28 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The CreditCardCredit wrapper (entity GqS) bound to an operation context, in the form of the other wrappers
-	/// (lMS): GKa from the entity becomes Bqa; fields go through Sk ("Name=value"), lines through AddItemLine and
-	/// AddExpenseLine; b/p count the item and expense lines; Add, Get, Update, Delete send.
+	/// The CreditCardCredit wrapper (entity GqS): the CreditCardCharge wrapper lMj over the other entity, with b/p
+	/// counting the item and expense lines.
 	/// </summary>
-	internal class lMy : lSc, IDisposable {
-
-		private GqS client = null;
+	internal class lMy : lMj {
 
 		public lMy() {
-			client = new GqS(this, this);
 		}
 
-		public lMy(llT settings) : this() {
+		public lMy(llT settings) {
 			lSy.cU(settings, this);
 		}
 
-		public void Dispose() {
-			if (client != null) {
-				client.Dispose();
-				client = null;
-			}
+		protected override GqD Create() {
+			return new GqS(this, this);
 		}
 
 		public int b() {
-			return ((GqB)client.o[client.UfB()]).A().Count;
+			return x();
 		}
 
 		public int p() {
-			return ((GqB)client.o[client.Ufd()]).A().Count;
-		}
-
-		public void AddItemLine(string itemName, string itemId, string quantity, string amount, string description) {
-			Gql line = new Gql();
-			if (!Ro.bo(itemName)) line.o.M(itemName);
-			if (!Ro.bo(itemId)) line.o.i(itemId);
-			if (!Ro.bo(quantity)) line.faf.b(quantity);
-			if (!Ro.bo(amount)) line.fan.x(amount);
-			if (!Ro.bo(description)) line.fak.gW(description);
-			((GqB)client.o[client.UfB()]).T.Add(line);
-		}
-
-		public void AddExpenseLine(string accountName, string accountId, string amount, string memo) {
-			GMM line = new GMM();
-			if (!Ro.bo(accountName)) line.b(accountName);
-			if (!Ro.bo(accountId)) line.V(accountId);
-			if (!Ro.bo(amount)) line.p(amount);
-			if (!Ro.bo(memo)) line.s(memo);
-			((GqB)client.o[client.Ufd()]).T.Add(line);
-		}
-
-		public void SetCustomField(string name, string value) {
-			try {
-				client.J(name, value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
-			}
-		}
-
-		public void Add() {
-			try {
-				client.Zn();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
-			}
-		}
-
-		public void Get(string id) {
-			try {
-				client.XB(id);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
-			}
-		}
-
-		public void Update() {
-			try {
-				client.ZW();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
-			}
-		}
-
-		public void Delete() {
-			try {
-				client.WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
-			}
-		}
-
-		public string Sk(string config) {
-			try {
-				return client.Hj(config);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
-			}
-		}
-
-		public string Hq() {
-			return client.M();
-		}
-
-		public string HX() {
-			return client.K();
-		}
-
-		public void SB(string response) {
-			try {
-				client.Xd(response);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
-			}
-		}
-
-		public void Sd(int mode) {
-			try {
-				client.y(mode);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
-			}
-		}
-
-		public void SP(string version) {
-			try {
-				client.XI(version);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
-			}
-		}
-
-		public void Sv(string connection) {
-			try {
-				client.hl(connection);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
-			}
+			return K();
 		}
 	}
 }

@@ -6,7 +6,8 @@
 // qbXML / qbposXML requests from records it keeps in memory: XAddRq stores, XQueryRq returns, XModRq
 // changes, ListDelRq/TxnDelRq remove (ListDeletedQueryRq/TxnDeletedQueryRq list the removed ones), TransactionQueryRq lists the
 // stored transactions of every type; anything else gets an error status.
-// `/service state|start|stop` act on a copy of itself started in the background (pid in a file).
+// `/service install|delete|start|stop|state|auto|manual|disabled` act as a service control on a copy of itself started in the
+// background (pid in a file; the installed service is a file beside it holding the start type).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -38,11 +39,8 @@ namespace QuickBooksStandIn
 
 		public static int Main(string[] args)
 		{
-			if (Environment.GetEnvironmentVariable("QUICKBOOKS_STANDIN_SERVICE") == "1")
-			{
-				Console.SetOut(TextWriter.Null);
-				Console.SetError(TextWriter.Null);
-			}
+			bool service = Environment.GetEnvironmentVariable("QUICKBOOKS_STANDIN_SERVICE") == "1";
+			if (service) Console.SetError(TextWriter.Null);
 			int port = 8166;
 			string configFile = null;
 			Microsoft.Win32.RegistryKey registry = null;
@@ -63,6 +61,8 @@ namespace QuickBooksStandIn
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
 			Console.WriteLine("QuickBooks stand-in listening on http://127.0.0.1:" + port + "/");
+			// The service copy's first line tells `/service start` that it listens; nothing reads its output after that.
+			if (service) Console.SetOut(TextWriter.Null);
 			while (true)
 			{
 				var context = listener.GetContext();
@@ -124,32 +124,72 @@ namespace QuickBooksStandIn
 				return string.Concat(sha.ComputeHash(Encoding.UTF8.GetBytes(text)).Select(b => b.ToString("x2")));
 		}
 
-		/// <summary>The service commands the driver and the connector application run: state, start, stop.</summary>
+		/// <summary>The installed service: a file beside the pid file that holds its start type (auto, manual or disabled).</summary>
+		static string ServiceFile { get { return Path.Combine(Path.GetTempPath(), "QuickBooksStandIn.service"); } }
+
+		/// <summary>
+		/// The service commands the driver and the connector application run, answered as a service control does: install
+		/// (start type manual), delete, start, stop, state and the start types auto, manual and disabled. Every command but
+		/// install finds no service until it is installed ("Service state: Not found."). The service's copy reads the settings
+		/// the connector saved (`/configfile`: SOFTWARE\RemoteConnector of HKLM, where a service reads them).
+		/// </summary>
 		static int Service(string command, string[] args)
 		{
 			Process running = null;
 			try { running = Process.GetProcessById(int.Parse(File.ReadAllText(PidFile).Trim())); if (running.HasExited) running = null; }
 			catch (Exception) { running = null; }
-			if (command == "start" && running == null)
+			string startType = File.Exists(ServiceFile) ? File.ReadAllText(ServiceFile).Trim() : null;
+			if (command == "install")
 			{
+				if (startType != null) { Console.WriteLine("The service already exists."); return 1; }
+				File.WriteAllText(ServiceFile, "manual");
+			}
+			else if (startType == null)
+			{
+				Console.WriteLine("Service state: Not found.");
+				return command == "state" ? 0 : 1;
+			}
+			else if (command == "auto" || command == "manual" || command == "disabled")
+				File.WriteAllText(ServiceFile, command);
+			else if (command == "start" && running == null)
+			{
+				if (startType == "disabled") { Console.WriteLine("The service cannot be started because it is disabled."); return 1; }
 				string exe = Process.GetCurrentProcess().MainModule.FileName;
 				string self = typeof(Program).Assembly.Location;
 				string rest = string.Join(" ", args.Where(a => !a.Equals("/service", StringComparison.OrdinalIgnoreCase) && !a.Equals(command, StringComparison.OrdinalIgnoreCase)).Select(a => "\"" + a + "\""));
+				if (!args.Any(a => a.Equals("/configfile", StringComparison.OrdinalIgnoreCase))) rest += " /configfile";
 				var info = exe.EndsWith(self, StringComparison.OrdinalIgnoreCase) ? new ProcessStartInfo(self, rest) : new ProcessStartInfo(exe, "\"" + self + "\" " + rest);
 				info.UseShellExecute = false;
 				info.RedirectStandardOutput = info.RedirectStandardError = true;
 				info.EnvironmentVariables["QUICKBOOKS_STANDIN_SERVICE"] = "1";
-				File.WriteAllText(PidFile, Process.Start(info).Id.ToString());
-				running = Process.GetProcessById(int.Parse(File.ReadAllText(PidFile)));
+				running = Process.Start(info);
+				File.WriteAllText(PidFile, running.Id.ToString());
+				if (running.StandardOutput.ReadLine() == null)
+				{
+					running.WaitForExit();
+					File.Delete(PidFile);
+					Console.WriteLine("The service did not start (exit code " + running.ExitCode + ").");
+					return 1;
+				}
 			}
-			else if (command == "stop" && running != null)
+			else if ((command == "stop" || command == "delete") && running != null)
 			{
 				running.Kill();
 				running.WaitForExit();
 				File.Delete(PidFile);
 				running = null;
 			}
-			Console.WriteLine("Service state: " + (running != null ? "Started." : "Stopped."));
+			else if (command != "state" && command != "start" && command != "stop" && command != "delete")
+			{
+				Console.WriteLine("Unknown service command: " + command);
+				return 1;
+			}
+			if (command == "delete")
+			{
+				File.Delete(ServiceFile);
+				Console.WriteLine("Service state: Not found.");
+			}
+			else Console.WriteLine("Service state: " + (running != null ? "Started." : "Stopped."));
 			return 0;
 		}
 

@@ -36,7 +36,6 @@ namespace rqo240H {
 				"qbSearchAccount", "rqo240H.SearchEntities",
 				"qbSearchDeposit", "rqo240H.SearchEntities",
 				"qbSearchPriceLevel", "rqo240H.SearchEntities",
-				"qbSearchClass", "rqo240H.SearchEntities",
 				"qbSearchItemReceipt", "rqo240H.SearchEntities",
 				"qbSearchCharge", "rqo240H.SearchEntities",
 				"qbSearchTransaction", "rqo240H.GlM",

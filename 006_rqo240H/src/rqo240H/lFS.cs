@@ -26,7 +26,7 @@ namespace rqo240H {
 			for (int i = 0; i < context.Wa("itemname"); i++) {
 				receipt.N();
 				int line = receipt.i() - 1;
-				receipt.RQ(line, context.ag("itemname", i));
+				receipt.RK(line, context.ag("itemname", i));
 				if (!Ro.bo(context.ag("itemquantity", i))) receipt.Bo(line, context.ag("itemquantity", i));
 				if (!Ro.bo(context.ag("itemamount", i))) receipt.F(line, lSy.cT(context.ag("itemamount", i), 2));
 				if (!Ro.bo(context.ag("itemdescription", i))) receipt.RG(line, context.ag("itemdescription", i));

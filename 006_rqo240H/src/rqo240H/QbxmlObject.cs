@@ -658,7 +658,8 @@ namespace rqo240H
       this.o[this.eyx++] = this.appliedToTxn;
       this.o[this.eyx++] = this.address;
       this.o[this.eyx++] = this.addressBlock;
-      this.gi(0);
+      // The payment method (Check at first) outlives the reset after each response.
+      this.gi(this.paymentMethod);
     }
 
     protected internal override void Zk()

@@ -22,7 +22,7 @@ namespace EvdeFen.ODBCm.QB
 		/// </summary>
 		public static string VendorLeadInputParams = "" +
 			"<input name=accountnumber             desc='The account number for this vendor.'/>" +
-            "<input name=company                 desc='The name of the company.'/>" +
+            "<input name=companyname             desc='The name of the company.'/>" +
             "<input name=contact                 desc='The name of the contact.'/>" +
             "<input name=creditlimit             desc='The credit limit for this vendor. If it is equal to 0, there is no credit limit.'/>" +
             "<input name=alternatecontact        desc='The name of the alternate contact.'/>" +
@@ -37,7 +37,7 @@ namespace EvdeFen.ODBCm.QB
             "<input name=email                   desc='The Email address of the vendor.'/>" +
             "<input name=Cc                      desc='An additional email adress for a vendor.'/>" +
             "<input name=notes                   desc='Notes on this vendor.'/>" + 
-            AddressInputs("", "Vendor") +
+            AddressInputs("address", "Vendor") +
             AddressInputs("Shipping", "Vendor") +
 			"<input name=eligiblefor1099         desc='Boolean indicating whether this vendor is eligible for 1099.'/>" +
 			"<input name=currencyname            desc='Name of the currency code used for this vendor. Requires QBXML Version 8.0 or higher.'/>" +
@@ -58,7 +58,7 @@ namespace EvdeFen.ODBCm.QB
 			"<output name=accountnumber            desc='The account number for this vendor.'/>" +
 			"<output name=id                       desc='The vendor ID.'/>" +
 			"<output name=name                     desc='The name of the vendor.'/>" +
-			"<output name=company                  desc='The company name of the vendor.'/>" +
+			"<output name=companyname              desc='The company name of the vendor.'/>" +
 			"<output name=contact                  desc='The name of the contact.'/>" +
 			"<output name=creditlimit              desc='The credit limit for this vendor. If it is equal to 0, there is no credit limit.'/>" +
 			"<output name=alternatecontact               desc='The name of the alternate contact.'/>" +
@@ -73,7 +73,7 @@ namespace EvdeFen.ODBCm.QB
 			"<output name=email                    desc='The Email address of the vendor.'/>" +
 			"<output name=Cc                       desc='An additional email adress for a vendor.'/>" +
 			"<output name=notes                    desc='Notes on this vendor.'/>" +
-			w("", "Vendor") +
+			w("address", "Vendor") +
 			w("Shipping", "Vendor") +
 			"<output name=balance                  desc='Open balance for this vendor.'/>" +
 			"<output name=eligiblefor1099          desc='Whether this vendor is eligible for 1099.'/>" +
@@ -121,9 +121,9 @@ namespace EvdeFen.ODBCm.QB
 				{
 					qbxmlMsgHandler.SetAccountNumber(w.Wo("accountnumber"));
 				}
-				if (w.Wo("company") != null)
+				if (w.Wo("companyname") != null)
 				{
-					qbxmlMsgHandler.SetCompanyName(w.Wo("company"));
+					qbxmlMsgHandler.SetCompanyName(w.Wo("companyname"));
 				}
 				if (w.Wo("contact") != null)
 				{
@@ -229,7 +229,7 @@ namespace EvdeFen.ODBCm.QB
 
 				// Both addresses are merged into the address value the handler already holds, so
 				// columns that are not given keep their current parts.
-				qbxmlMsgHandler.SetVendorAddress(F(w, "", qbxmlMsgHandler.GetVendorAddress()));
+				qbxmlMsgHandler.SetVendorAddress(F(w, "address", qbxmlMsgHandler.GetVendorAddress()));
 				qbxmlMsgHandler.Sk("ShipAddress=" + F(w, "Shipping", qbxmlMsgHandler.Sk("ShipAddress")));
             }
 			catch (Exception e)
@@ -332,7 +332,7 @@ namespace EvdeFen.ODBCm.QB
 			if (selectFieldsCount == 0 || selectFields.Contains("AccountNumber"))
 				w.aZ("accountnumber", qbxmlMsgHandler.GetAccountNumber());
 			if (selectFieldsCount == 0 || selectFields.Contains("CompanyName"))
-				w.aZ("company", qbxmlMsgHandler.GetCompanyName());
+				w.aZ("companyname", qbxmlMsgHandler.GetCompanyName());
             if (selectFieldsCount == 0 || selectFields.Contains("Contact"))
 				w.aZ("contact", qbxmlMsgHandler.GetContact());
 			// When fields are selected, creditlimit and balance are also left out if the reply
@@ -372,7 +372,7 @@ namespace EvdeFen.ODBCm.QB
             if (selectFieldsCount == 0 || selectFields.Contains("SalesTaxCountry"))
 				w.aZ("salestaxcountry", qbxmlMsgHandler.Sk("SalesTaxCountry"));
 			if (selectFieldsCount == 0 || selectFields.Contains("VendorAddress"))
-				Q(w, "", qbxmlMsgHandler.GetVendorAddress());
+				Q(w, "address", qbxmlMsgHandler.GetVendorAddress());
 			if (selectFieldsCount == 0 || selectFields.Contains("ShipAddress"))
 				Q(w, "Shipping", qbxmlMsgHandler.Sk("ShipAddress"));
 			if (selectFieldsCount == 0 || selectFields.Contains("Name"))

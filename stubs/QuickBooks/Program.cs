@@ -292,10 +292,13 @@ namespace QuickBooksStandIn
 		{
 			string n = field.Name.LocalName;
 			if (!field.HasElements || !(n.EndsWith("Add") || n.EndsWith("Mod"))) return new XElement(field);
+			// A Mod aggregate that is no line (SalesOrPurchaseMod…) is kept under its plain name, as QuickBooks answers it.
+			if (n.EndsWith("Mod") && !n.Contains("Line") && !n.StartsWith("AppliedToTxn")) return new XElement(n.Substring(0, n.Length - 3), field.Elements().Select(ToRet));
 			var ret = new XElement(n.Substring(0, n.Length - 3) + "Ret");
 			string lineId = (string)field.Element("TxnLineID");
 			ret.Add(new XElement("TxnLineID", lineId == null || lineId == "-1" ? NewId() : lineId));
-			ret.Add(field.Elements().Where(e => e.Name != "TxnLineID").Select(ToRet));
+			// An inventory adjustment line's QuantityAdjustment, ValueAdjustment… is answered flat (QuantityDifference…).
+			ret.Add(field.Elements().Where(e => e.Name != "TxnLineID").SelectMany(e => e.Name.LocalName.EndsWith("Adjustment") ? e.Elements() : new[] { e }).Select(ToRet));
 			return ret;
 		}
 
@@ -318,6 +321,7 @@ namespace QuickBooksStandIn
 					ret.Add(new XElement("FullName", (parent != null ? parent + ":" : "") + (string)field));
 				}
 			}
+			if (type == "Employee") EmployeeName(ret);
 			if (!Records.ContainsKey(type)) Records[type] = new List<XElement>();
 			Records[type].Add(ret);
 			return Status(rsName, rq, 0, "Status OK", Select(ret, rq));
@@ -341,9 +345,18 @@ namespace QuickBooksStandIn
 				else record.Add(value);
 				if (field.Name == "Name") record.SetElementValue("FullName", (string)field);
 			}
+			if (type == "Employee") EmployeeName(record);
 			record.SetElementValue("TimeModified", Now());
 			record.SetElementValue("EditSequence", (++counter).ToString());
 			return Status(rsName, rq, 0, "Status OK", Select(record, rq));
+		}
+
+		/// <summary>QuickBooks names an employee (Name, FullName) by its first, middle and last names.</summary>
+		static void EmployeeName(XElement record)
+		{
+			string name = string.Join(" ", new[] { "FirstName", "MiddleName", "LastName" }.Select(n => (string)record.Element(n)).Where(v => !string.IsNullOrEmpty(v)));
+			record.SetElementValue("Name", name);
+			record.SetElementValue("FullName", name);
 		}
 
 		static bool PosMatch(string value, string criterion, string text)
@@ -384,7 +397,7 @@ namespace QuickBooksStandIn
 			}
 			else
 			{
-				found = Records.Where(p => p.Key == type || (type == "Item" && p.Key.StartsWith("Item"))).SelectMany(p => p.Value);
+				found = Records.Where(p => p.Key == type || (type == "Item" && p.Key.StartsWith("Item") && !TxnTypes.Contains(p.Key))).SelectMany(p => p.Value);
 				// TransactionQuery: one TransactionRet a stored transaction of any type.
 				if (type == "Transaction")
 					found = Records.Where(p => TxnTypes.Contains(p.Key)).SelectMany(p => p.Value.Select(r => new XElement("TransactionRet", new XElement("TxnType", p.Key),

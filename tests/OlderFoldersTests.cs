@@ -53,14 +53,14 @@ namespace Tests
 		{
 			WithStub(conn =>
 			{
-				lua row = Run("qbAddVendor", conn, "name", "Acme Supply", "company", "Acme", "phone", "555-0100", "city", "Springfield")[0];
+				lua row = Run("qbAddVendor", conn, "name", "Acme Supply", "companyname", "Acme", "phone", "555-0100", "addresscity", "Springfield")[0];
 				Assert.False(string.IsNullOrEmpty(row.Wq("id")));
 				Assert.Equal("Acme Supply", row.Wq("name"));
-				Assert.Equal("Acme", row.Wq("company"));
+				Assert.Equal("Acme", row.Wq("companyname"));
 				Assert.Equal("555-0100", row.Wq("phone"));
-				Assert.Equal("Springfield", row.Wq("city"));
+				Assert.Equal("Springfield", row.Wq("addresscity"));
 				Assert.Equal("Acme", Run("qbGetVendor", conn, "id", row.Wq("id"))[0].Wq("companyname"));
-				var missing = Assert.Throws<iG>(() => Run("qbAddVendor", conn, "company", "Acme"));
+				var missing = Assert.Throws<iG>(() => Run("qbAddVendor", conn, "companyname", "Acme"));
 				Assert.Equal("Vendor name is missing.", missing.Message);
 			});
 		}

@@ -1,7 +1,7 @@
 using System.Collections;
 
 namespace rqo240H {
-  /// <summary>A list: h counts, p(n) gets, p(item, n) sets, r(n) removes item n.</summary>
+  /// <summary>A list: h counts, p(n) and r(n) get, p(item, n) sets.</summary>
   internal class lTF : ArrayList {
     public int h() {
       return Count;
@@ -16,9 +16,7 @@ namespace rqo240H {
     }
 
     public object r(int index) {
-      object item = this[index];
-      RemoveAt(index);
-      return item;
+      return this[index];
     }
   }
 }

@@ -19,7 +19,7 @@ using System.Xml.Linq;
 
 namespace QuickBooksStandIn
 {
-	public static class Program
+	public static partial class Program
 	{
 		static readonly HashSet<string> TxnTypes = new HashSet<string>(("ARRefundCreditCard Bill BillPaymentCheck BillPaymentCreditCard BuildAssembly Charge Check " +
 			"CreditCardCharge CreditCardCredit CreditMemo Deposit Estimate InventoryAdjustment Invoice ItemReceipt JournalEntry PurchaseOrder " +
@@ -265,6 +265,7 @@ namespace QuickBooksStandIn
 				return Status(rsName, rq, 0, "Status OK", new XElement(kind + "DelType", type), new XElement(kind + "ID", id),
 					new XElement("TimeDeleted", Now()), kind == "List" ? record.Element("FullName") : record.Element("RefNumber"));
 			}
+			if (name.EndsWith("ReportQueryRq")) return Report(rq, name.Substring(0, name.Length - "ReportQueryRq".Length), rsName);
 			foreach (string op in new[] { "Add", "Mod", "Query" })
 			{
 				if (!name.EndsWith(op + "Rq") || name.Length == op.Length + 2) continue;

@@ -375,7 +375,7 @@ namespace QuickBooksStandIn
 			var keys = Columns(rq, "TxnType Date RefNumber Name Memo SplitAccount Amount RunningBalance", true, columns);
 			bool income = type == "profitandlossdetail", balance = type == "balancesheetdetail";
 			var kept = postings.Where(p => p.Date <= to && (balance || p.Date >= from) && (income ? IncomeTypes.Contains(p.Kind) : !balance || !IncomeTypes.Contains(p.Kind))).ToList();
-			decimal total = income ? -kept.Sum(p => p.Amount) : kept.Sum(Shown);
+			decimal total = (income ? -1 : 1) * kept.Sum(p => p.Amount);
 			foreach (var account in kept.GroupBy(p => p.Account).OrderBy(g => g.Key))
 			{
 				rows.Add(Text(account.Key));

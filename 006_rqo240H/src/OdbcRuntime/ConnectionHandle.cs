@@ -67,7 +67,7 @@ namespace OdbcRuntime
 			{
 				if (!connected)
 				{
-					return F(new OdbcError("08003", "Connection does not exist"));
+					return F(OdbcError.NotConnected);
 				}
 				handle = new StatementHandle(this);
 			}
@@ -126,7 +126,7 @@ namespace OdbcRuntime
 			V();
 			if (!connected)
 			{
-				return F(new OdbcError("08003", "Connection does not exist"));
+				return F(OdbcError.NotConnected);
 			}
 			Close();
 			connected = false;
@@ -143,11 +143,14 @@ namespace OdbcRuntime
 			return UtY();
 		}
 
-		/// <summary>QuickBooks has no transactions: every statement is committed when it runs.</summary>
+		/// <summary>
+		/// QuickBooks has no transactions (SQL_TXN_CAPABLE 0): every statement is committed when it
+		/// runs, so a commit has nothing left to do and a rollback can't be done (HYC00).
+		/// </summary>
 		public int EndTran(short completionType)
 		{
 			V();
-			return F(null);
+			return F(completionType == 1 ? OdbcError.NotSupported : null); // SQL_ROLLBACK
 		}
 
 		public int GetConnectAttr(int attribute, IntPtr value, int bufferLength, IntPtr stringLength, int codepage)

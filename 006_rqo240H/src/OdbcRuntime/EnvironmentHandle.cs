@@ -49,11 +49,14 @@ namespace OdbcRuntime
 			return F(OdbcError.NotSupported);
 		}
 
-		/// <summary>QuickBooks has no transactions: every statement is committed when it runs.</summary>
+		/// <summary>
+		/// QuickBooks has no transactions (SQL_TXN_CAPABLE 0): every statement is committed when it
+		/// runs, so a commit has nothing left to do and a rollback can't be done (HYC00).
+		/// </summary>
 		public int EndTran(short completionType)
 		{
 			V();
-			return F(null);
+			return F(completionType == 1 ? OdbcError.NotSupported : null); // SQL_ROLLBACK
 		}
 
 		public int FreeHandle()

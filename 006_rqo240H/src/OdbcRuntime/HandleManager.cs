@@ -95,6 +95,7 @@ namespace OdbcRuntime
 		internal static readonly OdbcError InvalidColumn = new OdbcError("07009", "Invalid descriptor index");
 		internal static readonly OdbcError InvalidCursorState = new OdbcError("24000", "Invalid cursor state");
 		internal static readonly OdbcError SequenceError = new OdbcError("HY010", "Function sequence error");
+		internal static readonly OdbcError NotConnected = new OdbcError("08003", "Connection does not exist");
 
 		public readonly string SqlState;
 		public readonly int NativeError;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using rqo240H;
 
 namespace OdbcRuntime
@@ -93,6 +94,10 @@ namespace OdbcRuntime
 		public int GetTypeInfo(short dataType, int codepage)
 		{
 			V();
+			if (connection.Session == null)
+			{
+				return F(OdbcError.NotConnected);
+			}
 			SetColumns("TYPE_NAME:s,DATA_TYPE:h,COLUMN_SIZE:i,LITERAL_PREFIX:s,LITERAL_SUFFIX:s,CREATE_PARAMS:s,NULLABLE:h,CASE_SENSITIVE:h,SEARCHABLE:h,UNSIGNED_ATTRIBUTE:h,FIXED_PREC_SCALE:h,AUTO_UNIQUE_VALUE:h,LOCAL_TYPE_NAME:s,MINIMUM_SCALE:h,MAXIMUM_SCALE:h,SQL_DATA_TYPE:h,SQL_DATETIME_SUB:h,NUM_PREC_RADIX:i,INTERVAL_PRECISION:h");
 			rows.AddRange(connection.Session.Yn().TypeInfo(dataType));
 			return F(null);
@@ -113,6 +118,11 @@ namespace OdbcRuntime
 		private OdbcError Catalog(string call, string[] names)
 		{
 			WVD provider = connection.Provider;
+			if (provider == null)
+			{
+				Close();
+				return OdbcError.NotConnected;
+			}
 			switch (call)
 			{
 				case "tables":
@@ -121,7 +131,7 @@ namespace OdbcRuntime
 					{
 						types[i] = types[i].Trim();
 					}
-					foreach (jlM table in provider.v(names[0], names[1], names[2], types))
+					foreach (jlM table in Tables(provider, names, types))
 					{
 						rows.Add(new object[] { table.Catalog, table.Schema, table.Name, table.Type, table.Description });
 					}
@@ -130,7 +140,19 @@ namespace OdbcRuntime
 				case "primarykeys":
 				case "specialcolumns":
 					short key = 0;
-					foreach (jjT column in provider.d(names[0], names[1], names[2], call == "columns" ? names[3] : null))
+					List<jjT> columns = new List<jjT>();
+					if (call == "columns")
+					{
+						foreach (jlM table in Tables(provider, names, null))
+						{
+							columns.AddRange(Array.FindAll(provider.d(names[0], Given(names[1]), table.Name, null), column => Matches(names[3], column.Name)));
+						}
+					}
+					else
+					{
+						columns.AddRange(provider.d(names[0], names[1], names[2], null));
+					}
+					foreach (jjT column in columns)
 					{
 						short type = (short)WuM.O(column.SqlType);
 						short verbose = type >= 91 && type <= 93 ? (short)9 : type;
@@ -171,6 +193,44 @@ namespace OdbcRuntime
 			return null;
 		}
 
+		/// <summary>The tables whose schema and name match the schema and table arguments of SQLTables or SQLColumns.</summary>
+		private List<jlM> Tables(WVD provider, string[] names, string[] types)
+		{
+			List<jlM> tables = new List<jlM>();
+			foreach (jlM table in provider.v(names[0], Given(names[1]), Given(names[2]), types))
+			{
+				if (Matches(names[1], table.Schema) && Matches(names[2], table.Name))
+				{
+					tables.Add(table);
+				}
+			}
+			return tables;
+		}
+
+		/// <summary>
+		/// A catalog argument as the metadata takes it: a name as it is, a pattern (with SQL_ATTR_METADATA_ID
+		/// off, one holding %, _ or the escape \) as null, and Matches then picks the names it matches.
+		/// </summary>
+		private string Given(string name)
+		{
+			return attributes[-3] == 0 && name != null && name.IndexOfAny(new[] { '%', '_', '\\' }) >= 0 ? null : name;
+		}
+
+		/// <summary>
+		/// Whether a name matches a catalog argument: % is any run of characters, _ any one, \ makes the next
+		/// one plain; with SQL_ATTR_METADATA_ID on only the name itself. Case is ignored, as the metadata
+		/// ignores it; no argument matches every name.
+		/// </summary>
+		private bool Matches(string argument, string name)
+		{
+			if (string.IsNullOrEmpty(argument))
+			{
+				return true;
+			}
+			string pattern = attributes[-3] != 0 ? Regex.Escape(argument) : Regex.Replace(argument, @"\\(.)|.", part => part.Value == "%" ? ".*" : part.Value == "_" ? "." : Regex.Escape(part.Groups[1].Success ? part.Groups[1].Value : part.Value), RegexOptions.Singleline);
+			return Regex.IsMatch(name ?? "", "^" + pattern + "$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+		}
+
 		/// <summary>The driver's name of a type code (WuM), as SQLGetTypeInfo lists it.</summary>
 		private static string TypeName(int code)
 		{
@@ -187,6 +247,10 @@ namespace OdbcRuntime
 		/// <summary>Runs a statement with its parameters (the engine's eP, run by WVD): a result set, or a count of rows.</summary>
 		private OdbcError Run(string text, object[] parameters)
 		{
+			if (connection.Provider == null)
+			{
+				return OdbcError.NotConnected;
+			}
 			eP command = new eP(text);
 			WZD statement = command.YY().w();
 			for (int i = 0; i < statement.J() && i < parameters.Length; i++)
@@ -203,6 +267,11 @@ namespace OdbcRuntime
 					AddColumn(column.Name, (short)WuM.O(column.SqlType), column.Size, (short)column.Scale, (short)(column.IsNullable ? 1 : 0), column.Table, TypeName(column.SqlType));
 				}
 				rows = result.Rows;
+				long maxRows = attributes[1]; // SQL_ATTR_MAX_ROWS: 0 is all
+				if (maxRows > 0 && rows.Count > maxRows)
+				{
+					rows.RemoveRange((int)maxRows, rows.Count - (int)maxRows);
+				}
 			}
 			return null;
 		}

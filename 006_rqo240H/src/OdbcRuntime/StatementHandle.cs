@@ -17,6 +17,9 @@ namespace OdbcRuntime
 		private const int SQL_NO_DATA = 100;
 		private const int SQL_NULL_DATA = -1;
 		private const int SQL_NTS = -3;
+		/// <summary>The descriptor fields that TTc writes as SQLSMALLINT and as SQLINTEGER.</summary>
+		private static readonly ushort[] SmallFields = { 2, 8, 9, 10, 13, 26, 33, 35, 1001, 1002, 1005, 1006, 1007, 1008, 1012, 1099 };
+		private static readonly ushort[] IntegerFields = { 6, 11, 12, 20, 25, 32, 1003, 1013 };
 
 		private readonly ConnectionHandle connection;
 		private readonly TTc ard;
@@ -216,6 +219,12 @@ namespace OdbcRuntime
 				if (text)
 				{
 					TTF.p((short)Marshal.ReadInt32(length), stringLength);
+				}
+				else if (numericAttribute != IntPtr.Zero)
+				{
+					// The descriptor writes its SQLSMALLINT and SQLINTEGER fields into the low bytes of this SQLLEN: widen them with their sign.
+					long number = Marshal.ReadInt64(numericAttribute);
+					Marshal.WriteInt64(numericAttribute, Array.IndexOf(SmallFields, fieldIdentifier) >= 0 ? (short)number : Array.IndexOf(IntegerFields, fieldIdentifier) >= 0 ? (int)number : number);
 				}
 				return result == -1 ? F(TTx.u) : F(result == 1 ? OdbcError.Truncated : null);
 			}
@@ -527,6 +536,13 @@ namespace OdbcRuntime
 		private OdbcError Write(int columnNumber, short targetType, IntPtr target, long bufferLength, IntPtr indicator, int codepage)
 		{
 			object value = rows[position - 1][columnNumber - 1];
+			short sqlType = ird.GetRecord(columnNumber, false).k;
+			bool flag;
+			if (value is string && sqlType != 1 && sqlType != 12 && sqlType != -1 && (sqlType < -10 || sqlType > -8))
+			{
+				// The engine hands on values as text: in a column that is not text an empty one is no value, and a bit is true or false.
+				value = (string)value == "" ? null : sqlType == -7 && bool.TryParse((string)value, out flag) ? (object)flag : value;
+			}
 			if (value == null || value is DBNull)
 			{
 				dataOffset = -1;

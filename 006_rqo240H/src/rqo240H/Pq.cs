@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace rqo240H {
 	/// <summary>A data provider: catalog calls and statement execution. WVD serves them from scripts; f is an inner provider.</summary>
@@ -254,7 +256,8 @@ namespace rqo240H {
 			return inputs;
 		}
 
-		/// <summary>Runs the method of the script the statement needs and makes its result.</summary>
+		/// <summary>Runs the method of the script the statement needs and makes its result: of a query, the rows its WHERE
+		/// condition matches (conditions on the table's columns), in its ORDER BY order, up to its TOP/LIMIT.</summary>
 		protected internal yj Y (eP command, jlF fy, jlx args, int options, string scriptName, lVj inputs) {
 			Pu scripts = F ();
 			PB fs = scripts.x (scriptName, Pu.f | Pu.U | Pu.R);
@@ -275,15 +278,18 @@ namespace rqo240H {
 			if (inputs != null)
 				foreach (string key in inputs.Keys) input.oq (key, inputs.D (key) as string);
 			yj result = new yj ();
+			Kh filterColumns = null;
 			if (fy.G () == 4) {
 				foreach (jlS p in UI (null, null, name))
 					if (p.ParamType != "IN") result.Columns.Add (new jjT (result.Columns.Count, blz.jZ (), blz.If (), name, p.Name, WuM.p (p.DataType), WuM.p (p.DataType), 2000, 0, 0, false, false, false, true, true, false, false, p.Description, null, null));
 			} else if (method == "GET") {
 				jjT[] columns = d (null, null, name, null);
+				filterColumns = new Kh (columns);
 				foreach (WKl item in statement.da ().G ()) {
 					if (item is joF) {
 						foreach (jjT c in columns) if (!c.qH ()) result.Columns.Add (c);
 					} else if (item is WKG) {
+						filterColumns = null;
 						result.Columns.Add (new jjT (result.Columns.Count, blz.jZ (), blz.If (), name, item.r (), 11, 11, 10, 10, 0, false, false, false, false, true, false, false, item.r (), null, null));
 					} else {
 						jjT found = new Kh (columns).G (item.r ());
@@ -298,11 +304,19 @@ namespace rqo240H {
 			}
 			List<lua> rows = new List<lua> ();
 			affected = -1;
-			Run (block, input, input, rows, fy);
+			// The limit goes to QuickBooks (maxresults) only when no condition or order is left to apply to the rows.
+			int limit = statement.limit;
+			if (filterColumns != null && (statement.@do () != null || statement.order.Count > 0)) statement.limit = -1;
+			try {
+				Run (block, input, input, rows, fy);
+			} finally {
+				statement.limit = limit;
+			}
 			if (fy.G () != 4 && method != "GET") {
 				result.AffectedRows = affected >= 0 ? affected : rows.Count;
 				return result;
 			}
+			if (filterColumns != null) rows = Order (rows.FindAll (row => Matches (statement.@do (), row, filterColumns) != false), statement.order);
 			foreach (lua row in rows) {
 				object[] values = new object[result.Columns.Count];
 				for (int i = 0; i < values.Length; i++) values [i] = row.Wq (result.Columns [i].Name);
@@ -325,11 +339,88 @@ namespace rqo240H {
 					global::rqo240H.Ro.ai (item, callInput, false);
 					llM body = e;
 					foreach (lua row in Call (operation, callInput, fy)) {
-						global::rqo240H.Ro.ai (callInput, row, false);
 						Run (body, input, row, rows, fy);
 					}
 				}
 			}
+		}
+
+		/// <summary>Whether a row meets a condition: true, false, or null when it can't tell (a name that is not a column
+		/// of the table, an expression other than a column or a value); a comparison with NULL is false.</summary>
+		internal static bool? Matches (WKj e, lua row, Kh table) {
+			if (e == null) return true;
+			WKM logical = e as WKM;
+			if (logical != null) {
+				bool? left = Matches (logical.M (), row, table);
+				if (logical.N () == WPZ.NOT) return !left;
+				bool? right = Matches (logical.V (), row, table);
+				if (logical.N () == WPZ.AND) return left == false || right == false ? false : left == null || right == null ? (bool?) null : true;
+				return left == true || right == true ? true : left == null || right == null ? (bool?) null : false;
+			}
+			WKP c = e as WKP;
+			if (c == null) return null;
+			string[] value = Operand (c.l (), row, table);
+			if (value == null) return null;
+			if (c.h () == WMj.IS || c.h () == WMj.IS_NOT) return (value [0] == null) == (c.h () == WMj.IS);
+			WKj[] items = c.G () is WPc ? ((WPc) c.G ()).T () : new WKj[] { c.G () };
+			bool found = false;
+			foreach (WKj item in items) {
+				string[] other = Operand (item, row, table);
+				if (other == null) return null;
+				if (value [0] == null || other [0] == null) continue;
+				if (c.h () == WMj.LIKE) {
+					string pattern = "^" + Regex.Escape (other [0]).Replace ("%", ".*").Replace ("_", ".") + "$";
+					return Regex.IsMatch (value [0], pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
+				}
+				int order = Compare (value [0], other [0]);
+				switch (c.h ()) {
+				case WMj.NOT_EQUAL_TO: return order != 0;
+				case WMj.LESS_THAN: return order < 0;
+				case WMj.GREATER_THAN: return order > 0;
+				case WMj.LESS_THAN_OR_EQUAL_TO: return order <= 0;
+				case WMj.GREATER_THAN_OR_EQUAL_TO: return order >= 0;
+				default: found |= order == 0; break;
+				}
+			}
+			return found;
+		}
+
+		/// <summary>The value of a column of the row or of a literal (in a one-element array), or null when it is neither.</summary>
+		private static string[] Operand (WKj e, lua row, Kh table) {
+			if (e is joa) return new string[] { e.dB ().e ("") };
+			if (e is WPy && table.i (((WPy) e).r ())) return new string[] { row.Wq (((WPy) e).r ()) };
+			return null;
+		}
+
+		/// <summary>Compares two values as numbers when both are, as dates when both are (yyyy-MM-dd…), else as text ignoring case.</summary>
+		internal static int Compare (string a, string b) {
+			if (a == null || b == null) return a == null ? (b == null ? 0 : -1) : 1;
+			decimal x, y;
+			if (decimal.TryParse (a, Number, CultureInfo.InvariantCulture, out x) && decimal.TryParse (b, Number, CultureInfo.InvariantCulture, out y)) return x.CompareTo (y);
+			DateTimeOffset p, q;
+			if (IsDate (a) && IsDate (b) && DateTimeOffset.TryParse (a, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out p) && DateTimeOffset.TryParse (b, CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out q)) return p.CompareTo (q);
+			return string.Compare (a, b, StringComparison.OrdinalIgnoreCase);
+		}
+
+		/// <summary>A number as a value holds it: a sign and a decimal point, no exponent (an ID such as 1E-1700000000 is text).</summary>
+		private const NumberStyles Number = NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint;
+
+		private static bool IsDate (string s) {
+			return s.Length >= 10 && char.IsDigit (s [0]) && s [4] == '-' && s [7] == '-';
+		}
+
+		/// <summary>The rows sorted by the ORDER BY columns (a stable sort; NULL first).</summary>
+		private static List<lua> Order (List<lua> rows, List<KeyValuePair<string, bool>> order) {
+			if (order.Count == 0) return rows;
+			IOrderedEnumerable<lua> sorted = null;
+			IComparer<string> comparer = Comparer<string>.Create (Compare);
+			foreach (var column in order) {
+				string name = column.Key;
+				Func<lua, string> key = row => row.Wq (name);
+				sorted = sorted == null ? (column.Value ? rows.OrderByDescending (key, comparer) : rows.OrderBy (key, comparer))
+					: (column.Value ? sorted.ThenByDescending (key, comparer) : sorted.ThenBy (key, comparer));
+			}
+			return sorted.ToList ();
 		}
 
 		/// <summary>A script value: text, or [name | def(x)] for an attribute of the row (or the input) with a default.</summary>

@@ -129,6 +129,8 @@ namespace rqo240H {
 		internal WKj where;
 		internal jou table;
 		internal int limit = -1;
+		/// <summary>The ORDER BY columns, each with true when it sorts DESC.</summary>
+		internal List<KeyValuePair<string, bool>> order = new List<KeyValuePair<string, bool>> ();
 		public WKh<WKl> da () { return columns; }
 		public WKj @do () { return where; }
 		public string b () { return table == null ? null : table.M (); }
@@ -214,7 +216,7 @@ namespace rqo240H {
 				s.table = new jou (Name ());
 				Alias ();
 				if (p.PeekToken ().Is ("WHERE")) { p.NextToken (); s.where = Expression (); }
-				if (p.PeekToken ().Is ("ORDER")) { p.NextToken (); p.Expect ("BY"); do { Name (); if (p.PeekToken ().Is ("ASC") || p.PeekToken ().Is ("DESC")) p.NextToken (); } while (Comma ()); }
+				if (p.PeekToken ().Is ("ORDER")) { p.NextToken (); p.Expect ("BY"); do { string name = Name (); bool desc = p.PeekToken ().Is ("DESC"); if (desc || p.PeekToken ().Is ("ASC")) p.NextToken (); s.order.Add (new KeyValuePair<string, bool> (name, desc)); } while (Comma ()); }
 				if (p.PeekToken ().Is ("LIMIT")) { p.NextToken (); s.limit = int.Parse (p.NextToken ().Text, CultureInfo.InvariantCulture); }
 				return s;
 			}

@@ -3,7 +3,7 @@
 // connector's config file (`/configfile <path>`, the INI text of nsoftware/ZenviRio/Configs: [options]
 // Port, LocalAuth; one section per user with Password), checks the user and password of each HTTP
 // POST (Basic) and its X-AcctSyncMIC, answers the connector's interaction codes (X-AcctSyncInteractionType) and answers the
-// qbXML / qbposXML requests from records it keeps in memory: XAddRq stores, XQueryRq returns, XModRq
+// qbXML / qbposXML requests from records it keeps in memory: XAddRq stores, XQueryRq returns (by ID, name, date range), XModRq
 // changes, ListDelRq/TxnDelRq remove (ListDeletedQueryRq/TxnDeletedQueryRq list the removed ones), TransactionQueryRq lists the
 // stored transactions of every type; anything else gets an error status.
 // `/service state|start|stop` act on a copy of itself started in the background (pid in a file).
@@ -371,6 +371,16 @@ namespace QuickBooksStandIn
 			return new XElement(record.Name, record.Elements().Where(e => include.Contains(e.Name.LocalName)).Select(e => new XElement(e)));
 		}
 
+		/// <summary>Whether a date lies within from and to (either may be absent; a "to" without a time takes in its whole day).</summary>
+		static bool InRange(string value, XElement from, XElement to)
+		{
+			if (from == null && to == null) return true;
+			DateTimeOffset date, bound;
+			if (value == null || !DateTimeOffset.TryParse(value, out date)) return false;
+			if (from != null && DateTimeOffset.TryParse((string)from, out bound) && date < bound) return false;
+			return to == null || !DateTimeOffset.TryParse((string)to, out bound) || date < (((string)to).Length <= 10 ? bound.AddDays(1) : bound.AddSeconds(1));
+		}
+
 		static XElement Query(XElement rq, string type, string rsName)
 		{
 			string iterator = (string)rq.Attribute("iterator");
@@ -406,6 +416,10 @@ namespace QuickBooksStandIn
 						return criterion == "StartsWith" ? n.StartsWith(text) : criterion == "EndsWith" ? n.EndsWith(text) : n.Contains(text);
 					});
 				}
+				// Date ranges: TxnDateRangeFilter/ModifiedDateRangeFilter (TransactionDateRangeFilter/TransactionModifiedDateRangeFilter
+				// in TransactionQuery, FromModifiedDate/ToModifiedDate of a list query) keep the records dated within them.
+				found = found.Where(r => InRange((string)r.Element("TxnDate"), rq.Descendants("FromTxnDate").FirstOrDefault(), rq.Descendants("ToTxnDate").FirstOrDefault())
+					&& InRange((string)r.Element("TimeModified"), rq.Descendants("FromModifiedDate").FirstOrDefault(), rq.Descendants("ToModifiedDate").FirstOrDefault()));
 				// QBPOSXML filters: <XFilter><MatchStringCriterion|MatchNumericCriterion>..</..><X>v</X></XFilter>.
 				foreach (var posFilter in rq.Elements().Where(e => e.Name.LocalName.EndsWith("Filter") && (e.Element("MatchStringCriterion") != null || e.Element("MatchNumericCriterion") != null)))
 				{

@@ -537,8 +537,8 @@ namespace rqo240H {
           filter.cP(T("TransactionModifiedDateRangeFilter", T("ToModifiedDate", toModified)));
         }
         string date = y(item.Wo("date"));
-        string fromDate = Ro.bo(date) ? y(item.Wo("")) : date;
-        string toDate = Ro.bo(date) ? y(item.Wo("")) : date;
+        string fromDate = Ro.bo(date) ? y(item.Wo("starttxndate")) : date;
+        string toDate = Ro.bo(date) ? y(item.Wo("endtxndate")) : date;
         if(!Ro.bo(fromDate) && !Ro.bo(toDate)) {
           filter.cP(Wrap("TransactionDateRangeFilter", T("FromTxnDate", fromDate), T("ToTxnDate", toDate)));
         } else if(!Ro.bo(fromDate)) {

@@ -77,13 +77,13 @@ namespace rqo240H {
                     string referenceNumber = c.Wo("referencenumber");
                     string startDate = lSy.y(c.Wo("startdate"));
                     string endDate = lSy.y(c.Wo("enddate"));
-                    flag = Ro.bo(c.Wo(""));
+                    flag = Ro.bo(c.Wo("starttxndate"));
                     if (!flag) {
-                        startDate = lSy.y(c.Wo(""));
+                        startDate = lSy.y(c.Wo("starttxndate"));
                     }
-                    flag = Ro.bo(c.Wo(""));
+                    flag = Ro.bo(c.Wo("endtxndate"));
                     if (!flag) {
-                        endDate = lSy.y(c.Wo(""));
+                        endDate = lSy.y(c.Wo("endtxndate"));
                     }
                     flag = Ro.bo(c.Wo("date")) || !Ro.bo(startDate) || !Ro.bo(endDate);
                     if (!flag) {

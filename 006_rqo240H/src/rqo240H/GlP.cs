@@ -89,13 +89,13 @@ namespace rqo240H {
         string accountsPayableId=rows.Wo("accountspayableid") ;
         string startDate=lSy.y(rows.Wo("startdate")) ;
         string endDate=lSy.y(rows.Wo("enddate")) ;
-        skip=Ro.bo(rows.Wo("")) ;
+        skip=Ro.bo(rows.Wo("starttxndate")) ;
         if (!skip) {
-          startDate=lSy.y(rows.Wo("")) ;
+          startDate=lSy.y(rows.Wo("starttxndate")) ;
         }
-        skip=Ro.bo(rows.Wo("")) ;
+        skip=Ro.bo(rows.Wo("endtxndate")) ;
         if (!skip) {
-          endDate=lSy.y(rows.Wo("")) ;
+          endDate=lSy.y(rows.Wo("endtxndate")) ;
         }
         skip=Ro.bo(rows.Wo("date")) || !Ro.bo(startDate) || !Ro.bo(endDate) ;
         if (!skip) {

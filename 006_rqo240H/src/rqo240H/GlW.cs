@@ -81,13 +81,13 @@ namespace rqo240H
 						string accountid=rsMetaData.Wo("accountid");
 						string dStartDate=lSy.y(rsMetaData.Wo("startdate"));
 						string dEndDate=lSy.y(rsMetaData.Wo("enddate"));
-						if (!Ro.bo(rsMetaData.Wo("")))
+						if (!Ro.bo(rsMetaData.Wo("starttxndate")))
 						{
-							dStartDate=lSy.y(rsMetaData.Wo(""));
+							dStartDate=lSy.y(rsMetaData.Wo("starttxndate"));
 						}
-						if (!Ro.bo(rsMetaData.Wo("")))
+						if (!Ro.bo(rsMetaData.Wo("endtxndate")))
 						{
-							dEndDate=lSy.y(rsMetaData.Wo(""));
+							dEndDate=lSy.y(rsMetaData.Wo("endtxndate"));
 						}
 					    if (!Ro.bo(rsMetaData.Wo("date")) && Ro.bo(dStartDate) && Ro.bo(dEndDate))
 					    {

@@ -57,11 +57,11 @@ string customerName=context.Wo("customername");
 string customerId=context.Wo("customerid");
 string startDate=lSy.y(context.Wo("startdate"));
 string endDate=lSy.y(context.Wo("enddate"));
-if(!Ro.bo(context.Wo(""))){
-startDate=lSy.y(context.Wo(""));
+if(!Ro.bo(context.Wo("starttxndate"))){
+startDate=lSy.y(context.Wo("starttxndate"));
 }
-if(!Ro.bo(context.Wo(""))){
-endDate=lSy.y(context.Wo(""));
+if(!Ro.bo(context.Wo("endtxndate"))){
+endDate=lSy.y(context.Wo("endtxndate"));
 }
 if(!Ro.bo(context.Wo("date"))&&Ro.bo(startDate)&&Ro.bo(endDate)){
 startDate=lSy.y(context.Wo("date"));

@@ -394,8 +394,8 @@ namespace rqo240H
 			}
 			string value4 = lSy.y(context.Wo("endmodifieddate"));
 			string value5 = lSy.y(context.Wo("startmodifieddate"));
-			string value6 = lSy.y(context.Wo(""));
-			string value7 = lSy.y(context.Wo(""));
+			string value6 = lSy.y(context.Wo("starttxndate"));
+			string value7 = lSy.y(context.Wo("endtxndate"));
 			string value8 = context.Wo("maxtotalbalance");
 			string value9 = context.Wo("mintotalbalance");
 			string value10 = context.Wo("specialquerytype");

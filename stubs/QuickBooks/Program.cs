@@ -405,7 +405,7 @@ namespace QuickBooksStandIn
 				var ids = rq.Elements("ListID").Concat(rq.Elements("TxnID")).Select(e => (string)e).ToList();
 				var names = rq.Elements("FullName").Concat(rq.Elements("RefNumber")).Select(e => (string)e).ToList();
 				if (ids.Count > 0) found = found.Where(r => ids.Contains((string)r.Element("ListID") ?? (string)r.Element("TxnID")));
-				if (names.Count > 0) found = found.Where(r => names.Contains((string)r.Element("FullName") ?? (string)r.Element("RefNumber") ?? (string)r.Element("Name")));
+				if (names.Count > 0) found = found.Where(r => names.Contains((string)r.Element("FullName") ?? (string)r.Element("RefNumber") ?? (string)r.Element("Name") ?? (string)r.Element("Initial")));
 				var filter = rq.Element("NameFilter");
 				if (filter != null)
 				{

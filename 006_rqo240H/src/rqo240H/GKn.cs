@@ -2537,8 +2537,9 @@ namespace rqo240H
 
 						if (!skip)
 						{
-							// For sales rep queries, SalesRepEntityRef elements are also treated
-							// as record elements.
+							// For sales rep queries, SalesRepEntityRef counts as the record's own
+							// element where a name is captured (a rep's name is its entity's
+							// FullName); the record still ends only at SalesRepRet (LP).
 							result = name.Equals("SalesRepEntityRef");
 						}
 						else
@@ -2765,7 +2766,7 @@ namespace rqo240H
 					this.T.r(H);
 					this.T.i(BFc.Qj(name));
 					this.T.r(fjr);
-					skip = !this.F(name);
+					skip = !this.F(name) || name.Equals("SalesRepEntityRef");
 					if (!skip)
 					{
 						skip = !b;

@@ -104,7 +104,8 @@ namespace rqo240H {
 		/// <summary>
 		/// Writes each returned record as a row of the table: a column takes the record value named by its property (a
 		/// generic table's ParentRef_FullName), else by it without the object part (CustomerRet_BillAddress_City reads
-		/// BillAddress_City), else the value of its own name.
+		/// BillAddress_City; a property whose first part is not an object's XRet, such as ParentRef_FullName, has none),
+		/// else the value of its own name.
 		/// </summary>
 		protected internal void K () {
 			Kh table = o.Wk ("table") as Kh;
@@ -116,7 +117,7 @@ namespace rqo240H {
 					for (int n = 0; n < table.mj (); n++) {
 						jjT column = table.l (n);
 						string property = table.y (column.Name);
-						string key = property.IndexOf ('_') > 0 ? property.Substring (property.IndexOf ('_') + 1) : property;
+						string key = property.IndexOf ('_') > 0 && property.Substring (0, property.IndexOf ('_')).EndsWith ("Ret") ? property.Substring (property.IndexOf ('_') + 1) : property;
 						o.aZ (column.Name, record.y (property) ?? record.y (key) ?? record.y (key + "#") ?? record.y (column.Name));
 					}
 				}

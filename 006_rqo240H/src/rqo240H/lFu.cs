@@ -75,7 +75,9 @@ namespace rqo240H {
 			}
 		}
 
+		/// <summary>Writes the customer a get returned; a get QuickBooks answered with no match (no ID) writes no row.</summary>
 		protected internal void e(llT request, lMS customer) {
+			if (Ro.bo(customer.GetId())) return;
 			w(request, customer, "", new lTq<string>());
 		}
 

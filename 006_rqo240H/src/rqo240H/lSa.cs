@@ -80,9 +80,10 @@ namespace rqo240H {
 
 		/// <summary>
 		/// Writes the bill as one row, its expense lines as expenselineid#, expenseaccount#, expenseaccountid#,
-		/// expenseamount#, expensememo#.
+		/// expenseamount#, expensememo#; a bill QuickBooks answered with no match (no ID) writes no row.
 		/// </summary>
 		protected internal void y(llT request, lqM bill) {
+			if (Ro.bo(bill.Dy())) return;
 			request.aZ("id", bill.Dy());
 			request.aZ("referencenumber", bill.DH());
 			request.aZ("date", bill.Ds());

@@ -48,7 +48,9 @@ namespace rqo240H {
 			F(request, vendor.HX());
 		}
 
+		/// <summary>Writes the vendor QuickBooks returned; one it answered with no match (no ID) writes no row.</summary>
 		protected internal void y(llT request, Gui vendor) {
+			if (Ro.bo(vendor.Hx())) return;
 			i(request, vendor, new lTq<string>());
 		}
 

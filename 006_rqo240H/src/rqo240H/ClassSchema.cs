@@ -624,6 +624,18 @@ namespace rqo240H {
       }
     }
 
+    /// <summary>Writes every element of a returned record (its XML) into the row, as a search writes it (lPc.i, p).</summary>
+    protected internal void WriteRecord(llT item, string xml) {
+      if(Ro.bo(xml)) {
+        return;
+      }
+      Tul reader = new Tul();
+      reader.G(true);
+      reader.WT(xml);
+      reader.K("/");
+      p(item, reader, "/" + reader.D());
+    }
+
     protected internal virtual int Hg() {
       return -1;
     }

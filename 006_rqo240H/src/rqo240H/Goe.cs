@@ -370,7 +370,7 @@ namespace rqo240H {
 		}
 
 		public String HX() {
-			return client.K();
+			return ((GFq) client).K();
 		}
 
 		public void SB(String value) {

@@ -287,6 +287,7 @@ namespace rqo240H {
             if (Ro.bo(outputItem) || !outputItem.Equals("lineitem")) {
                 WriteDepositFields(request, deposit, elements);
                 this.WriteLineItems(request, deposit, false, rowsNext, elements);
+                WriteRecord(request, deposit.HX());
                 request.aZ("rows@next", rowsNext);
                 request.SY();
             } else {

@@ -103,6 +103,7 @@ namespace rqo240H {
 				request.jW("expenseamount", check.O(n), n);
 				request.jW("expensememo", check.pp(n), n);
 			}
+			WriteRecord(request, check.HX());
 			if (!Ro.bo(next)) {
 				request.aZ("rows@next", next);
 			}

@@ -100,6 +100,7 @@ namespace rqo240H {
 				request.jW("expenseamount", bill.J(n), n);
 				request.jW("expensememo", bill.D(n), n);
 			}
+			WriteRecord(request, bill.HX());
 			request.SY();
 		}
 	}

@@ -325,6 +325,7 @@ namespace rqo240H {
             else {
                 this.A(c, jobj, key);
                 this.e(c, jobj, false, output, key);
+                WriteRecord(c, jobj.HX());
                 c.aZ("rows@next", output);
                 c.of(value, null);
             }

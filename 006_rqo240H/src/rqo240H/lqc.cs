@@ -93,6 +93,7 @@ namespace rqo240H {
 			if (all || columns.Contains("AccountNumber")) {
 				request.aZ("accountnumber", vendor.A());
 			}
+			WriteRecord(request, vendor.HX());
 			request.SY();
 		}
 	}

@@ -33,6 +33,8 @@ namespace QuickBooksStandIn
 		static readonly object Gate = new object();
 		static int counter;
 		static string companyFile = "C:\\QuickBooks\\Company.qbw";
+		/// <summary>The company's name, address line and city (/company), null where not given.</summary>
+		static string[] company = new string[3];
 
 		static string PidFile { get { return Path.Combine(Path.GetTempPath(), "QuickBooksStandIn.pid"); } }
 
@@ -55,10 +57,15 @@ namespace QuickBooksStandIn
 				else if (a == "/configfile" && i + 1 < args.Length) configFile = args[++i];
 				else if (a == "/user" && i + 2 < args.Length) { Users[args[i + 1]] = args[i + 2]; i += 2; }
 				else if (a == "/companyfile" && i + 1 < args.Length) companyFile = args[++i];
+				else if (a == "/company" && i + 3 < args.Length) { company = new[] { args[i + 1], args[i + 2], args[i + 3] }; i += 3; }
 				else int.TryParse(args[i], out port);
 			}
 			if (configFile != null) port = ReadConfig(configFile, port);
 			if (registry != null) port = ReadRegistry(registry, port);
+			// The open company (CompanyQueryRq): its name (by default the company file's) and address.
+			string companyName = company[0] ?? Path.GetFileNameWithoutExtension(companyFile.Split('\\', '/').Last());
+			Records["Company"] = new List<XElement> { new XElement("CompanyRet", new XElement("IsSampleCompany", "false"), new XElement("CompanyName", companyName),
+				new XElement("LegalCompanyName", companyName), new XElement("Address", company[1] == null ? null : new XElement("Addr1", company[1]), company[2] == null ? null : new XElement("City", company[2]))) };
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();

@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using rqo240H;
+using Xunit;
+
+namespace Tests
+{
+	// SELECT through WVD, the scripts, bWb and the operations against stubs/QuickBooks: just the rows that match, with
+	// their own values.
+	public class SelectRowsTests : IClassFixture<OdbcTests.StandIn>
+	{
+		readonly ec connection;
+		readonly WVD provider;
+
+		public SelectRowsTests(OdbcTests.StandIn quickBooks)
+		{
+			var settings = quickBooks.Settings.Split(';').Select(s => s.Split('=')).ToDictionary(p => p[0], p => p[1]);
+			connection = new ec(settings);
+			provider = new WVD(connection, null);
+		}
+
+		yj Run(string sql)
+		{
+			return provider.Ua(new eP(sql), new jlx(), 0);
+		}
+
+		static string[][] Values(yj result)
+		{
+			return result.Rows.Select(r => r.Select(v => (string)v).ToArray()).ToArray();
+		}
+
+		// Conditions and ORDER BY that no qbXML filter carries are applied to the returned rows; TOP counts after them.
+		[Fact]
+		public void WhereAndOrderByApplyToTheRows()
+		{
+			foreach (string name in new[] { "A", "B", "C" })
+				Run("INSERT INTO Customers (Name, Phone) VALUES ('" + name + "', '" + (name[0] - 'A' + 1) + "')");
+			Assert.Equal(new[] { new[] { "C" }, new[] { "B" } }, Values(Run("SELECT Name FROM Customers WHERE Phone >= '2' ORDER BY Name DESC")));
+			Assert.Equal(new[] { new[] { "C" }, new[] { "A" } }, Values(Run("SELECT Name FROM Customers WHERE Phone IN ('1', '3') ORDER BY Phone DESC")));
+			Assert.Equal(new[] { new[] { "B" } }, Values(Run("SELECT TOP 1 Name FROM Customers WHERE Phone <> '3' ORDER BY Phone DESC")));
+		}
+
+		// The statement's inputs (its col = value criteria, the script's settings) are not written over the returned rows.
+		[Fact]
+		public void RowsKeepTheirOwnValues()
+		{
+			Run("INSERT INTO Vendors (Name, Phone) VALUES ('V1', '71')");
+			Run("INSERT INTO Vendors (Name, Phone) VALUES ('V2', '72')");
+			Assert.Equal(new[] { new[] { "V2", "72" } }, Values(Run("SELECT Name, Phone FROM Vendors WHERE Phone = '72'")));
+			Run("INSERT INTO OtherNames (Name) VALUES ('Rep Person')");
+			Run("INSERT INTO SalesReps (Initial, EntityName) VALUES ('RP', 'Rep Person')");
+			Assert.Equal(new[] { new[] { "RP", "Rep Person" } }, Values(Run("SELECT Initial, EntityName FROM SalesReps")));
+		}
+
+		// A TxnDate range (no column of these tables, so only the request can apply it) reaches the transaction searches.
+		[Fact]
+		public void TxnDateRangeReachesTheRequest()
+		{
+			Run("INSERT INTO Bills (VendorName, Date, ReferenceNumber) VALUES ('V1', '2024-01-10', 'B-1')");
+			Run("INSERT INTO Bills (VendorName, Date, ReferenceNumber) VALUES ('V2', '2024-03-15', 'B-2')");
+			Run("INSERT INTO Estimates (CustomerName, Date, ReferenceNumber, ItemName, ItemQuantity) VALUES ('A', '2024-01-05', 'E-1', 'Widget', 1)");
+			Run("INSERT INTO Estimates (CustomerName, Date, ReferenceNumber, ItemName, ItemQuantity) VALUES ('B', '2024-02-05', 'E-2', 'Widget', 2)");
+			Assert.Equal(new[] { new[] { "B-2" } }, Values(Run("SELECT ReferenceNumber FROM Bills WHERE TxnDate >= '2024-02-01'")));
+			Assert.Equal(new[] { new[] { "E-2" } }, Values(Run("SELECT ReferenceNumber FROM Estimates WHERE TxnDate >= '2024-02-01'")));
+			Assert.Equal(new[] { new[] { "E-1" }, new[] { "B-1" } }, Values(Run("SELECT ReferenceNumber FROM Transactions WHERE TxnDate <= '2024-02-01' ORDER BY ReferenceNumber DESC")));
+		}
+
+		// The Customer get (qbGetCustomer) writes no row when QuickBooks answers "no match": by ID, after a DELETE, by name.
+		[Fact]
+		public void GetWithNoMatchWritesNoRow()
+		{
+			Run("INSERT INTO Customers (Name) VALUES ('Gone')");
+			string id = (string)Run("SELECT ID FROM Customers WHERE Name = 'Gone'").Rows.Single()[0];
+			Func<string, string, List<lua>> get = (key, value) =>
+			{
+				lua input = WVM.T();
+				input.oq(key, value);
+				llT context = new llT(input);
+				context.Wk("connection", connection);
+				laS.M(context, input);
+				lax.dif.e("qbGetCustomer").mU(context);
+				return context.Rows();
+			};
+			Assert.Equal("Gone", get("id", id).Single().Wq("name"));
+			Run("DELETE FROM Customers WHERE ID = '" + id + "'");
+			Assert.Empty(get("id", id));
+			Assert.Empty(get("id", "NOPE-1"));
+			Assert.Empty(get("name", "Nobody"));
+		}
+	}
+}

@@ -419,7 +419,7 @@ namespace QuickBooksStandIn
 					string criterion = (string)filter.Element("MatchCriterion"), text = ((string)filter.Element("Name") ?? "").ToLowerInvariant();
 					found = found.Where(r =>
 					{
-						string n = ((string)r.Element("FullName") ?? (string)r.Element("Name") ?? "").ToLowerInvariant();
+						string n = ((string)r.Element("FullName") ?? (string)r.Element("Name") ?? (string)r.Element("Initial") ?? "").ToLowerInvariant();
 						return criterion == "StartsWith" ? n.StartsWith(text) : criterion == "EndsWith" ? n.EndsWith(text) : n.Contains(text);
 					});
 				}

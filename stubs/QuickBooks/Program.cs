@@ -3,7 +3,7 @@
 // connector's config file (`/configfile <path>`, the INI text of nsoftware/ZenviRio/Configs: [options]
 // Port, LocalAuth; one section per user with Password), checks the user and password of each HTTP
 // POST (Basic) and its X-AcctSyncMIC, answers the connector's interaction codes (X-AcctSyncInteractionType) and answers the
-// qbXML / qbposXML requests from records it keeps in memory: XAddRq stores, XQueryRq returns, XModRq
+// qbXML / qbposXML requests from records it keeps in memory: XAddRq stores, XQueryRq returns (by ID, name, date range), XModRq
 // changes, ListDelRq/TxnDelRq remove (ListDeletedQueryRq/TxnDeletedQueryRq list the removed ones), TransactionQueryRq lists the
 // stored transactions of every type; anything else gets an error status.
 // `/service install|delete|start|stop|state|auto|manual|disabled` act as a service control on a copy of itself started in the
@@ -34,6 +34,8 @@ namespace QuickBooksStandIn
 		static readonly object Gate = new object();
 		static int counter;
 		static string companyFile = "C:\\QuickBooks\\Company.qbw";
+		/// <summary>The company's name, address line and city (/company), null where not given.</summary>
+		static string[] company = new string[3];
 
 		static string PidFile { get { return Path.Combine(Path.GetTempPath(), "QuickBooksStandIn.pid"); } }
 
@@ -53,10 +55,15 @@ namespace QuickBooksStandIn
 				else if (a == "/configfile" && i + 1 < args.Length) configFile = args[++i];
 				else if (a == "/user" && i + 2 < args.Length) { Users[args[i + 1]] = args[i + 2]; i += 2; }
 				else if (a == "/companyfile" && i + 1 < args.Length) companyFile = args[++i];
+				else if (a == "/company" && i + 3 < args.Length) { company = new[] { args[i + 1], args[i + 2], args[i + 3] }; i += 3; }
 				else int.TryParse(args[i], out port);
 			}
 			if (configFile != null) port = ReadConfig(configFile, port);
 			if (registry != null) port = ReadRegistry(registry, port);
+			// The open company (CompanyQueryRq): its name (by default the company file's) and address.
+			string companyName = company[0] ?? Path.GetFileNameWithoutExtension(companyFile.Split('\\', '/').Last());
+			Records["Company"] = new List<XElement> { new XElement("CompanyRet", new XElement("IsSampleCompany", "false"), new XElement("CompanyName", companyName),
+				new XElement("LegalCompanyName", companyName), new XElement("Address", company[1] == null ? null : new XElement("Addr1", company[1]), company[2] == null ? null : new XElement("City", company[2]))) };
 			var listener = new HttpListener();
 			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 			listener.Start();
@@ -425,6 +432,16 @@ namespace QuickBooksStandIn
 			return new XElement(record.Name, record.Elements().Where(e => include.Contains(e.Name.LocalName)).Select(e => new XElement(e)));
 		}
 
+		/// <summary>Whether a date lies within from and to (either may be absent; a "to" without a time takes in its whole day).</summary>
+		static bool InRange(string value, XElement from, XElement to)
+		{
+			if (from == null && to == null) return true;
+			DateTimeOffset date, bound;
+			if (value == null || !DateTimeOffset.TryParse(value, out date)) return false;
+			if (from != null && DateTimeOffset.TryParse((string)from, out bound) && date < bound) return false;
+			return to == null || !DateTimeOffset.TryParse((string)to, out bound) || date < (((string)to).Length <= 10 ? bound.AddDays(1) : bound.AddSeconds(1));
+		}
+
 		static XElement Query(XElement rq, string type, string rsName)
 		{
 			string iterator = (string)rq.Attribute("iterator");
@@ -449,17 +466,21 @@ namespace QuickBooksStandIn
 				var ids = rq.Elements("ListID").Concat(rq.Elements("TxnID")).Select(e => (string)e).ToList();
 				var names = rq.Elements("FullName").Concat(rq.Elements("RefNumber")).Select(e => (string)e).ToList();
 				if (ids.Count > 0) found = found.Where(r => ids.Contains((string)r.Element("ListID") ?? (string)r.Element("TxnID")));
-				if (names.Count > 0) found = found.Where(r => names.Contains((string)r.Element("FullName") ?? (string)r.Element("RefNumber") ?? (string)r.Element("Name")));
+				if (names.Count > 0) found = found.Where(r => names.Contains((string)r.Element("FullName") ?? (string)r.Element("RefNumber") ?? (string)r.Element("Name") ?? (string)r.Element("Initial")));
 				var filter = rq.Element("NameFilter");
 				if (filter != null)
 				{
 					string criterion = (string)filter.Element("MatchCriterion"), text = ((string)filter.Element("Name") ?? "").ToLowerInvariant();
 					found = found.Where(r =>
 					{
-						string n = ((string)r.Element("FullName") ?? (string)r.Element("Name") ?? "").ToLowerInvariant();
+						string n = ((string)r.Element("FullName") ?? (string)r.Element("Name") ?? (string)r.Element("Initial") ?? "").ToLowerInvariant();
 						return criterion == "StartsWith" ? n.StartsWith(text) : criterion == "EndsWith" ? n.EndsWith(text) : n.Contains(text);
 					});
 				}
+				// Date ranges: TxnDateRangeFilter/ModifiedDateRangeFilter (TransactionDateRangeFilter/TransactionModifiedDateRangeFilter
+				// in TransactionQuery, FromModifiedDate/ToModifiedDate of a list query) keep the records dated within them.
+				found = found.Where(r => InRange((string)r.Element("TxnDate"), rq.Descendants("FromTxnDate").FirstOrDefault(), rq.Descendants("ToTxnDate").FirstOrDefault())
+					&& InRange((string)r.Element("TimeModified"), rq.Descendants("FromModifiedDate").FirstOrDefault(), rq.Descendants("ToModifiedDate").FirstOrDefault()));
 				// QBPOSXML filters: <XFilter><MatchStringCriterion|MatchNumericCriterion>..</..><X>v</X></XFilter>.
 				foreach (var posFilter in rq.Elements().Where(e => e.Name.LocalName.EndsWith("Filter") && (e.Element("MatchStringCriterion") != null || e.Element("MatchNumericCriterion") != null)))
 				{

@@ -537,8 +537,8 @@ namespace rqo240H {
           filter.cP(T("TransactionModifiedDateRangeFilter", T("ToModifiedDate", toModified)));
         }
         string date = y(item.Wo("date"));
-        string fromDate = Ro.bo(date) ? y(item.Wo("")) : date;
-        string toDate = Ro.bo(date) ? y(item.Wo("")) : date;
+        string fromDate = Ro.bo(date) ? y(item.Wo("starttxndate")) : date;
+        string toDate = Ro.bo(date) ? y(item.Wo("endtxndate")) : date;
         if(!Ro.bo(fromDate) && !Ro.bo(toDate)) {
           filter.cP(Wrap("TransactionDateRangeFilter", T("FromTxnDate", fromDate), T("ToTxnDate", toDate)));
         } else if(!Ro.bo(fromDate)) {
@@ -622,6 +622,18 @@ namespace rqo240H {
       if(path.IndexOf("/" + reader.D()) > 0) {
         reader.K("..");
       }
+    }
+
+    /// <summary>Writes every element of a returned record (its XML) into the row, as a search writes it (lPc.i, p).</summary>
+    protected internal void WriteRecord(llT item, string xml) {
+      if(Ro.bo(xml)) {
+        return;
+      }
+      Tul reader = new Tul();
+      reader.G(true);
+      reader.WT(xml);
+      reader.K("/");
+      p(item, reader, "/" + reader.D());
     }
 
     protected internal virtual int Hg() {

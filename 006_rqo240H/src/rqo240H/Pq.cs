@@ -385,10 +385,12 @@ namespace rqo240H {
 			return found;
 		}
 
-		/// <summary>The value of a column of the row or of a literal (in a one-element array), or null when it is neither.</summary>
+		/// <summary>The value of a column of the row or of a literal (in a one-element array), or null when it is neither (a
+		/// pseudo column is an input of the request, not a value of the row).</summary>
 		private static string[] Operand (WKj e, lua row, Kh table) {
 			if (e is joa) return new string[] { e.dB ().e ("") };
-			if (e is WPy && table.i (((WPy) e).r ())) return new string[] { row.Wq (((WPy) e).r ()) };
+			jjT column = e is WPy ? table.G (((WPy) e).r ()) : null;
+			if (column != null && !column.qH ()) return new string[] { row.Wq (column.Name) };
 			return null;
 		}
 

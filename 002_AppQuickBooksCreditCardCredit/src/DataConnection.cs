@@ -6,7 +6,8 @@ using rqo240H;
 namespace App.QuickBooks.CreditCardCredit {
   /// <summary>
   /// The connection of the SQL operations: the driver's connection (ec) and provider (WVD), opened from
-  /// a connection string. Its listings are rows (lua) named after the driver's descriptor fields.
+  /// a connection string. Its listings are rows (lua) named after the driver's descriptor fields (a column's
+  /// also with its ColumnName, DataType and script properties, jjT.Row).
   /// </summary>
   internal class DataConnection {
     /// <summary>The input that holds the connection string.</summary>
@@ -48,7 +49,7 @@ namespace App.QuickBooks.CreditCardCredit {
     internal ResultSet<lua> R(string table, ListingOptions.ListingMode mode, bool systemResults, bool includeHidden) {
       ResultSet<lua> rows = new ResultSet<lua>();
       foreach (jjT column in Provider.d(null, null, table, null)) {
-        rows.Add(Row(column));
+        rows.Add(column.Row());
       }
       return rows;
     }
@@ -58,7 +59,7 @@ namespace App.QuickBooks.CreditCardCredit {
       ResultSet<lua> rows = new ResultSet<lua>();
       foreach (jjT column in Provider.d(null, null, table, null)) {
         if (column.IsGenerated) {
-          rows.Add(Row(column));
+          rows.Add(column.Row());
         }
       }
       return rows;
@@ -68,7 +69,7 @@ namespace App.QuickBooks.CreditCardCredit {
       Provider = null;
     }
 
-    /// <summary>A row holding each public field of a descriptor under the field's name.</summary>
+    /// <summary>A row holding each public field of a table descriptor under the field's name.</summary>
     private static lua Row(object descriptor) {
       lua row = new lua();
       foreach (System.Reflection.FieldInfo field in descriptor.GetType().GetFields()) {

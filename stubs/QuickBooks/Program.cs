@@ -299,6 +299,8 @@ namespace QuickBooksStandIn
 			return ret;
 		}
 
+		static bool IsPos(XElement rq) { return rq.Document.Root.Name.LocalName == "QBPOSXML"; }
+
 		static string NewId() { return (++counter).ToString("X") + "-" + (DateTimeOffset.UtcNow.ToUnixTimeSeconds()); }
 
 		static XElement Add(XElement rq, string type, string rsName)
@@ -306,8 +308,9 @@ namespace QuickBooksStandIn
 			var add = rq.Element(type + "Add");
 			if (add == null) return Status(rsName, rq, 3250, "The request has no " + type + "Add element.");
 			string idName = IdKind(type);
+			// QBPOSXML records carry no edit sequence (POS modify requests send none).
 			var ret = new XElement(type + "Ret", new XElement(idName, NewId()), new XElement("TimeCreated", Now()), new XElement("TimeModified", Now()),
-				new XElement("EditSequence", (++counter).ToString()));
+				IsPos(rq) ? null : new XElement("EditSequence", (++counter).ToString()));
 			if (idName == "TxnID") ret.Add(new XElement("TxnNumber", counter));
 			foreach (var field in add.Elements())
 			{
@@ -329,7 +332,7 @@ namespace QuickBooksStandIn
 			string idName = IdKind(type);
 			var record = mod == null ? null : Find(type, idName, (string)mod.Element(idName));
 			if (record == null) return Status(rsName, rq, 3120, "Object \"" + (string)mod?.Element(idName) + "\" specified in the request cannot be found.");
-			if ((string)mod.Element("EditSequence") != (string)record.Element("EditSequence"))
+			if (!IsPos(rq) && (string)mod.Element("EditSequence") != (string)record.Element("EditSequence"))
 				return Status(rsName, rq, 3200, "The provided edit sequence \"" + (string)mod.Element("EditSequence") + "\" is out-of-date.");
 			bool linesSent = mod.Elements().Any(e => e.Name.LocalName.EndsWith("LineMod") || e.Name.LocalName.EndsWith("LineGroupMod"));
 			if (linesSent) record.Elements().Where(e => e.Name.LocalName.EndsWith("LineRet") || e.Name.LocalName.EndsWith("LineGroupRet")).Remove();
@@ -342,7 +345,7 @@ namespace QuickBooksStandIn
 				if (field.Name == "Name") record.SetElementValue("FullName", (string)field);
 			}
 			record.SetElementValue("TimeModified", Now());
-			record.SetElementValue("EditSequence", (++counter).ToString());
+			if (!IsPos(rq)) record.SetElementValue("EditSequence", (++counter).ToString());
 			return Status(rsName, rq, 0, "Status OK", Select(record, rq));
 		}
 

@@ -41,13 +41,20 @@ internal class LBL {
 		this.subRepeatPath = subRepeatPath;
 	}
 
+	/// <summary>
+	/// A response may also be a fragment of several elements (such as the one a delete returns); the paths start at
+	/// its top elements, read under a root of their own.
+	/// </summary>
 	public void e(string xml, lVj paths, string repeatPath, bool skipEmpty) {
 		XmlDocument document = new XmlDocument();
-		document.LoadXml(xml);
-		if (repeatPath.Length == 0) {
-			repeatPath = "/" + document.DocumentElement.Name;
+		if (xml.TrimStart().StartsWith("<?")) {
+			xml = xml.Substring(xml.IndexOf("?>") + 2);
 		}
-		foreach (XmlNode node in document.SelectNodes(repeatPath)) {
+		document.LoadXml("<" + Root + ">" + xml + "</" + Root + ">");
+		if (repeatPath.Length == 0) {
+			repeatPath = "/" + document.DocumentElement.SelectSingleNode("*").Name;
+		}
+		foreach (XmlNode node in document.SelectNodes("/" + Root + repeatPath)) {
 			bool sub = subRepeatPath.Length > repeatPath.Length && subRepeatPath.StartsWith(repeatPath + "/");
 			XmlNodeList subNodes = sub ? node.SelectNodes(subRepeatPath.Substring(repeatPath.Length + 1)) : null;
 			if (subNodes == null || subNodes.Count == 0) {
@@ -84,8 +91,10 @@ internal class LBL {
 		if (path.StartsWith(repeatPath + "/")) {
 			return node.SelectNodes(path.Substring(repeatPath.Length + 1));
 		}
-		return document.SelectNodes(path);
+		return document.SelectNodes("/" + Root + path);
 	}
+
+	private const string Root = "response";
 
 	private static string Text(XmlNode node) {
 		foreach (XmlNode child in node.ChildNodes) {

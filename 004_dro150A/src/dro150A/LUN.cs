@@ -319,6 +319,11 @@ internal class LUN : QBPOSConnectionManager, MM, Bo {
 				}
 			}
 
+		} else {
+
+			// A given response (such as the one a send returned) is read as a Get response.
+			parseResponse(responseXML, false);
+
 		}
 
 	}

@@ -69,7 +69,7 @@ namespace dro150A {
       cdr = Ro.uo(query.Wq("Table"), "");
 
       tableQuery.oq("query:table", cdr);
-      tableQuery.oq("connectionobject", Ro.uo(input.Wq("connectionobject"), ""));
+      tableQuery.oq(DataConnection.bti, Ro.uo(input.Wq("connectionobject"), ""));
       t = cdn.ni(new GetTableColumnsProcedure(), tableQuery);
 
       string[] keys = GetKeyColumns();
@@ -580,7 +580,7 @@ namespace dro150A {
 
             lua tableQuery = cdn.SI();
             tableQuery.oq("query:table", child.M);
-            tableQuery.oq("connectionobject", QBPOSConnectionStringParser.GetConnectionObject(cdn));
+            tableQuery.oq(DataConnection.bti, QBPOSConnectionStringParser.GetConnectionObject(cdn));
             lua[] columns = cdn.ni(new GetTableColumnsProcedure(), tableQuery);
 
             for (int j = 0; j < columns.Length; j++) {

@@ -302,6 +302,9 @@ namespace OdbcRuntime
 			return length < 0 ? length : length * TTF.UnitSize(codepage);
 		}
 
+		/// <summary>The POS module's connection-string builder, by assembly-qualified name.</summary>
+		private const string PosBuilder = "TorreDex.QuickBooksPOSConnectionStringBuilder, dro150A";
+
 		/// <summary>The settings, without the Driver Manager's own keys (DSN, PLAT).</summary>
 		internal static string DriverSettings(string text)
 		{
@@ -318,8 +321,12 @@ namespace OdbcRuntime
 			{
 				return new OdbcError("08002", "Connection name in use");
 			}
-			// The driver's builder checks every key and writes them in its own (lower-case) form.
-			connectionString = new QuickBooksConnectionStringBuilder(DriverSettings(text)).ConnectionString;
+			// The driver's builder checks every key and writes them in its own (lower-case) form. A connection
+			// string with the POS builder's keys (QBPOS Version, QBPOSXML Version, QBPOS Practice) is a QuickBooks POS
+			// connection: the POS module's builder, shipped beside the driver, checks it instead.
+			string given = DriverSettings(text);
+			Type pos = Array.Exists(given.Split(';'), pair => pair.Replace(" ", "").TrimStart().StartsWith("QBPOS", StringComparison.OrdinalIgnoreCase)) ? Type.GetType(PosBuilder, true) : null;
+			connectionString = pos == null ? new QuickBooksConnectionStringBuilder(given).ConnectionString : ((DbConnectionStringBuilder)Activator.CreateInstance(pos, given)).ConnectionString;
 			DbConnectionStringBuilder parsed = new DbConnectionStringBuilder();
 			parsed.ConnectionString = connectionString;
 			Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -327,6 +334,15 @@ namespace OdbcRuntime
 			{
 				// The session reads the settings by their names without spaces ("CompanyFile").
 				settings[key.Replace(" ", "")] = Convert.ToString(parsed[key]);
+			}
+			if (pos != null)
+			{
+				// The POS module's table scripts serve it (its schema folder beside it, unless a Location is given);
+				// the driver's built-in (desktop) scripts do not. CodeBase is where the module ships, also when the
+				// assembly is loaded from a shadow copy.
+				if (string.IsNullOrEmpty(settings.ContainsKey("Location") ? settings["Location"] : null))
+					settings["Location"] = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(new Uri(pos.Assembly.CodeBase).LocalPath), "QBPOS");
+				settings["EnabledScriptTypes"] = "FILE";
 			}
 			ec opened = new ec(settings);
 			// laS turns the settings into the session's connection text; the GFF session is open
@@ -337,6 +353,10 @@ namespace OdbcRuntime
 			laS.M(context, input);
 			GFF client = new GFF(new object());
 			client.hl(input.Wq("conn"));
+			if (pos != null)
+			{
+				client.Hj("QBPOS=True");
+			}
 			client.Lr();
 			session = opened;
 			quickBooks = client;

@@ -278,6 +278,8 @@ namespace rqo240H {
 			if (fy.G () == 4) {
 				foreach (jlS p in UI (null, null, name))
 					if (p.ParamType != "IN") result.Columns.Add (new jjT (result.Columns.Count, blz.jZ (), blz.If (), name, p.Name, WuM.p (p.DataType), WuM.p (p.DataType), 2000, 0, 0, false, false, false, true, true, false, false, p.Description, null, null));
+				// A procedure whose outputs are "*" gets a column for each value its operations write (Call).
+				if (info != null && fy.A () != null && info.children.Exists (e => e.Tag == "output" && e.Attr ("name") == "*")) fy.A ().l ("@wildcard", result);
 			} else if (method == "GET") {
 				jjT[] columns = d (null, null, name, null);
 				foreach (WKl item in statement.da ().G ()) {
@@ -294,7 +296,7 @@ namespace rqo240H {
 			} else if (method != "DELETE") {
 				Kh table = new Kh (d (null, null, name, null));
 				foreach (WKl item in statement.da ().G ())
-					if (!table.i (item.r ())) throw new Tc ("CoreException", global::rqo240H.Ro.tg ("Invalid column name: {0}.", item.r ()));
+					if (!table.i (item.r ().Split ('#') [0])) throw new Tc ("CoreException", global::rqo240H.Ro.tg ("Invalid column name: {0}.", item.r ()));
 			}
 			List<lua> rows = new List<lua> ();
 			affected = -1;
@@ -349,17 +351,30 @@ namespace rqo240H {
 		/// <summary>The number of records the last statement's operations said they changed, or -1.</summary>
 		private int affected;
 
-		/// <summary>Runs an operation with its input and gives the rows it writes.</summary>
-		internal List<lua> Call (MM operation, lua input, jlF fy) {
+		/// <summary>Runs an operation with its input and gives the rows it writes. An operation that pages the rows of a query
+		/// marks them with rows@next: it runs again from there (a new instance, the same query id) until a page has none.</summary>
+		internal List<lua> Call (MM operation, lua input, jlF fy, string queryid = null) {
 			llT context = new llT (input);
 			context.Wk ("connection", blz);
 			context.Wk ("statement", fy.w ());
-			context.Wk ("queryid", Guid.NewGuid ().ToString ());
+			context.Wk ("queryid", queryid ?? Guid.NewGuid ().ToString ());
 			if (fy.G () == 1) context.Wk ("table", new Kh (d (null, null, N (fy, 1), null)));
 			else laS.M (context, input);
+			context.Wk ("language.service", LYB.T (context, this, operation));
 			operation.mU (context);
+			yj wildcard = fy.A () == null ? null : fy.A ().l ("@wildcard") as yj;
+			foreach (lua row in wildcard == null ? new List<lua> () : context.Rows ())
+				foreach (string column in row.Sv ())
+					if (!wildcard.Columns.Exists (c => string.Equals (c.Name, column, StringComparison.OrdinalIgnoreCase)))
+						wildcard.Columns.Add (new jjT (wildcard.Columns.Count, blz.jZ (), blz.If (), N (fy, 4), column, 16, 16, 2000, 0, 0, false, false, false, true, true, false, false, column, null, null));
 			if (context.Wk ("affectedrows") is int) affected = Math.Max (affected, 0) + (int) context.Wk ("affectedrows");
-			return context.Rows ();
+			List<lua> rows = context.Rows ();
+			string next = rows.Count == 0 ? null : rows [rows.Count - 1].Wq ("rows@next");
+			WMZ statement = fy.w ().e ();
+			if (string.IsNullOrEmpty (next) || fy.G () != 1 || statement is WPe || statement is joR || statement is WPx) return rows;
+			input.oq ("rows@next", next);
+			rows.AddRange (Call ((MM) Activator.CreateInstance (operation.GetType (), true), input, fy, (string) context.Wk ("queryid")));
+			return rows;
 		}
 	}
 }

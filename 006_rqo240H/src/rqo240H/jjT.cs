@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace rqo240H {
 	// Catalog rows that WVD returns (tables, columns, procedures, parameters, catalogs, schemas)
@@ -48,6 +49,20 @@ namespace rqo240H {
 		public int M () { return Ordinal; }
 		/// <summary>True for a pseudo column (a script input that is not sent back as data).</summary>
 		public bool qH () { return "true".Equals (vY ("IsPseudoColumn")); }
+
+		/// <summary>
+		/// The column as a descriptor row (GetTableColumns, a query item): its fields by name, ColumnName, DataType (the
+		/// script type name) and its other properties, script attributes without their info: prefix (IsList, Required…).
+		/// </summary>
+		public lua Row () {
+			lua row = new lua ();
+			foreach (System.Reflection.FieldInfo field in GetType ().GetFields ()) row.oq (field.Name, Convert.ToString (field.GetValue (this)));
+			row.oq ("ColumnName", Name);
+			row.oq ("DataType", (string) WuM.Types.First (t => (int) t [1] == MetaType) [0]);
+			for (int i = 0; other != null && i + 1 < other.Count; i += 2)
+				row.oq (other [i].StartsWith ("info:") ? other [i].Substring (5) : other [i], other [i + 1]);
+			return row;
+		}
 	}
 
 	/// <summary>A stored procedure (SQLProcedures row).</summary>

@@ -83,8 +83,9 @@ namespace rqo240H {
 		}
 
 		/// <summary>
-		/// Writes the check as one row, its expense lines as expenselineid#, expenseaccount#, expenseaccountid#,
-		/// expenseamount#, expensememo#. A non-empty next gives rows@next.
+		/// Writes the check as one row, its item lines as itemlineid#, itemname#, itemid#, itemquantity#, itemamount#,
+		/// itemdescription#, its expense lines as expenselineid#, expenseaccount#, expenseaccountid#, expenseamount#,
+		/// expensememo#. A non-empty next gives rows@next.
 		/// </summary>
 		protected internal void b(llT request, lMu check, string next, lTq<string> columns) {
 			request.aZ("id", check.ai());
@@ -96,6 +97,14 @@ namespace rqo240H {
 			request.aZ("accountname", check.C());
 			request.aZ("accountid", check.e());
 			request.aZ("amount", check.l());
+			for (int n = 0; n < check.D(); n++) {
+				request.jW("itemlineid", check.pD(n), n);
+				request.jW("itemname", check.pO(n), n);
+				request.jW("itemid", check.pU(n), n);
+				request.jW("itemquantity", check.pK(n), n);
+				request.jW("itemamount", check.pe(n), n);
+				request.jW("itemdescription", check.pY(n), n);
+			}
 			for (int n = 0; n < check.V(); n++) {
 				request.jW("expenselineid", check.pn(n), n);
 				request.jW("expenseaccount", check.Q(n), n);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 
 namespace rqo240H {
 	internal partial class lax {
@@ -9,7 +10,9 @@ namespace rqo240H {
 		/// <summary>
 		/// The operations by name: the statement executors the .rsd scripts call, the procedures the .rsb scripts call
 		/// and the qb… requests the executors send (qb + verb + object name for the known objects, qb + verb for the
-		/// generic ones). Each name gives a new instance of its class.
+		/// generic ones). Each name gives a new instance of its class; a class of another part shipped beside the
+		/// driver is named by its assembly-qualified name. The operations of a provider (the QuickBooks POS module) are
+		/// those it registers when its settings class loads.
 		/// </summary>
 		internal class Registry {
 			private static readonly string[] Names = {
@@ -81,7 +84,7 @@ namespace rqo240H {
 				"qbAddBill", "rqo240H.lSS",
 				"qbSearchCheck", "rqo240H.GjZ",
 				"qbGetCheck", "rqo240H.lPi",
-				"qbAddCheck", "rqo240H.lSP",
+				"qbAddCheck", "App.QuickBooks.CreditCardCredit.AddCheckOperation, AppQuickBooksCreditCardCredit",
 				"qbUpdateCheck", "rqo240H.GGc",
 				"qbDeleteCheck", "rqo240H.DeleteCheck",
 				"qbSearchCreditCardCharge", "rqo240H.Glo",
@@ -165,7 +168,43 @@ namespace rqo240H {
 				"qbUpdateCharge", "rqo240H.Gul",
 				"qbDeleteCharge", "rqo240H.lKD",
 				"qbDeleteBill", "rqo240H.DeleteBill",
+				"adoExecuteQuery", "App.QuickBooks.CreditCardCredit.ExecuteQueryProcedure, AppQuickBooksCreditCardCredit",
+				"adoExecuteStatement", "App.QuickBooks.CreditCardCredit.ExecuteStatementProcedure, AppQuickBooksCreditCardCredit",
+				"adoGetTables", "App.QuickBooks.CreditCardCredit.GetTablesProcedure, AppQuickBooksCreditCardCredit",
+				"adoGetTableColumns", "App.QuickBooks.CreditCardCredit.GetTableColumnsProcedure, AppQuickBooksCreditCardCredit",
 			};
+
+			/// <summary>The settings classes of the providers shipped beside the driver; loading one registers the provider.</summary>
+			private static readonly string[] Providers = { "ADO.NET.QBPOSProviderSettings, dro150A" };
+			private bool providersLoaded;
+			private List<KeyValuePair<jDh<string, Type>, Bf>> provided = new List<KeyValuePair<jDh<string, Type>, Bf>> ();
+
+			/// <summary>Registers a provider: its operations by (upper-case) name and the factory of its query item.</summary>
+			public void Register (jDh<string, Type> operations, Bf queryItems) {
+				provided.Add (new KeyValuePair<jDh<string, Type>, Bf> (operations, queryItems));
+			}
+
+			/// <summary>The query item of the provider an operation belongs to, or null.</summary>
+			public UG f (MM operation) {
+				foreach (var provider in provided)
+					if (provider.Key.ContainsValue (operation.GetType ())) return provider.Value == null ? null : provider.Value.SU ();
+				return null;
+			}
+
+			private Type Provided (string name) {
+				if (!providersLoaded) {
+					providersLoaded = true;
+					foreach (string settings in Providers) {
+						Type type = Type.GetType (settings);
+						if (type != null) RuntimeHelpers.RunClassConstructor (type.TypeHandle);
+					}
+				}
+				foreach (var provider in provided) {
+					Type type = provider.Key.l (name.ToUpperInvariant ());
+					if (type != null) return type;
+				}
+				return null;
+			}
 
 			private Dictionary<string, string> classes = new Dictionary<string, string> (StringComparer.OrdinalIgnoreCase);
 
@@ -176,7 +215,7 @@ namespace rqo240H {
 			/// <summary>A new instance of the named operation; a name or class not known is an error.</summary>
 			public MM e (string name) {
 				string typeName;
-				Type type = name != null && classes.TryGetValue (name, out typeName) ? typeof (Registry).Assembly.GetType (typeName) : null;
+				Type type = name == null ? null : classes.TryGetValue (name, out typeName) ? Type.GetType (typeName) : Provided (name);
 				if (type == null) throw Goy.F ("500", "The operation {0} is not known.", name);
 				return (MM) Activator.CreateInstance (type, true);
 			}

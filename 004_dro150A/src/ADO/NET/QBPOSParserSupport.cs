@@ -61,20 +61,22 @@ internal static class RandomUtil
   }
 }
 /// <summary>
-/// The providers registered when their settings load.
+/// The providers registered when their settings load: the driver's operation lookup (lax.dif) finds their
+/// operations, and the language service it hands on carries what their query item works out.
 /// </summary>
 internal static class ProviderRegistry
 {
-  public static lTF Providers = new lTF();
-  public static void Register(object provider)
+  public static void Register(QBPOSProviderItem provider)
   {
-    Providers.Add(provider);
+    lax.dif.Register(provider.Operations, provider.QueryItems);
   }
 }
 /// <summary>
-/// The QuickBooks POS provider: its operations are in QBPOSProviderSettings.Operations.
+/// The QuickBooks POS provider: its operations (QBPOSProviderSettings.Operations) and its query item factory.
 /// </summary>
 internal sealed class QBPOSProviderItem
 {
+  public jDh<string, Type> Operations = QBPOSProviderSettings.Operations;
+  public Bf QueryItems = new dro150A.QBPOSQueryItemFactory();
 }
 }

@@ -1,6 +1,4 @@
-using rqo240H;
-
-namespace dro150A {
+namespace rqo240H {
 /// <summary>
 /// A query item: the values (such as "QueryXML") it works out from a SQL statement, by name.
 /// </summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
+using rqo240H;
 using Xunit;
 using ZenraRa;
 
@@ -97,6 +98,16 @@ namespace Tests
 				Assert.Equal("1", Run(dbc, "INSERT INTO Checks (AccountName, PayeeName, Date, Memo, ItemName#1, ItemQuantity#1, ItemName#2, ItemQuantity#2) " +
 					"VALUES ('Checking', 'Office Depot', '2026-12-01', 'supplies', 'Toner', 2, 'Paper', 5)").Single()[0]);
 				Assert.Equal(new[] { "supplies", "Toner", "2" }, Run(dbc, "EXEC ExecuteQuery @query = 'SELECT Memo, ItemName, ItemQuantity FROM Checks'").Single());
+				// Both item lines went to QuickBooks: the check search gives them as itemname values 0 and 1.
+				var search = new lua();
+				search.oq("conn", "URL=\"http://127.0.0.1:" + stub.Port + "\" User=\"u\" Password=\"p\"");
+				search.oq("connectionguid", Guid.NewGuid().ToString());
+				var context = new llT(search);
+				context.Wk("connection", new FD());
+				lax.dif.e("qbSearchCheck").mU(context);
+				var check = context.Rows().Single();
+				Assert.Equal(new[] { "Toner", "Paper" }, new[] { check.oE("itemname", 0), check.oE("itemname", 1) });
+				Assert.Equal("5", check.oE("itemquantity", 1));
 
 				var columns = Run(dbc, "EXEC GetTableColumns @table = 'Checks'");
 				Assert.Equal(new[] { "ID", "string", "True" }, columns.First().Where((c, i) => i == 0 || i == 1 || i == 3));

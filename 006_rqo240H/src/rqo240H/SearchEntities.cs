@@ -5,8 +5,8 @@ namespace rqo240H
 	/// <summary>
 	/// qbSearchEntities: the SELECT of a List or Transaction table with no ID (rqo220j/bWb calls it by this name with
 	/// objecttype, objectname, querytype/specialquerytype and pagesize). Not in the tree; written from that caller and
-	/// from its siblings GlG (search of deleted entities) and lPh (count): the lPc query, one row a returned record
-	/// (lPc.tv), the further pages of the iterator (lSy.cN).
+	/// from its siblings GlG (search of deleted entities) and lPh (count): the lPc query (with the linked transactions
+	/// when includelinkedtxns is true), one row a returned record (lPc.tv), the further pages of the iterator (lSy.cN).
 	/// </summary>
 	internal class SearchEntities : lPc, MM
 	{
@@ -21,6 +21,10 @@ namespace rqo240H
 					component.SP(context.Wo("qbxmlversion"));
 				}
 				component.h(true);
+				if (Ro.uE(context.Wo("includelinkedtxns"), false))
+				{
+					component.x(true);
+				}
 				lPc.tB(context, component);
 				int pageSize = Ro.um(context.Wo("pagesize"), 0);
 				if (pageSize > 0)

@@ -105,6 +105,7 @@ namespace rqo240H {
 			context.aZ("itemcount", string.Concat(receipt.i()));
 			context.aZ("expenseitemcount", string.Concat(receipt.C()));
 			F(context, receipt.HX());
+			Lines(context, receipt.HX());
 			context.SY();
 		}
 	}

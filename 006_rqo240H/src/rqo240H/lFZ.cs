@@ -97,6 +97,7 @@ namespace rqo240H {
 			context.aZ("isfullyreceived", order.Sk("IsFullyReceived"));
 			context.aZ("itemcount", string.Concat(order.N()));
 			F(context, order.HX());
+			Lines(context, order.HX());
 			context.SY();
 		}
 	}

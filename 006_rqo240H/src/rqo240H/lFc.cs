@@ -120,6 +120,7 @@ namespace rqo240H {
 			context.aZ("isactive", estimate.h() ? "true" : "false");
 			context.aZ("itemcount", string.Concat(estimate.Q()));
 			F(context, estimate.HX());
+			Lines(context, estimate.HX());
 			context.aZ("rows@next", rowsNext);
 			context.SY();
 		}

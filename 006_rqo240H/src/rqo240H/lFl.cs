@@ -94,6 +94,7 @@ namespace rqo240H {
 			context.aZ("creditremaining", memo.Sk("CreditRemaining"));
 			context.aZ("itemcount", string.Concat(memo.ww()));
 			F(context, memo.HX());
+			Lines(context, memo.HX());
 			context.aZ("rows@next", rowsNext);
 			context.SY();
 		}

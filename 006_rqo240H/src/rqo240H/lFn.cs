@@ -4,8 +4,10 @@ namespace rqo240H {
 	/// <summary>
 	/// The base of the Invoice operations (add, get, search, update, delete): l copies the header inputs to the invoice
 	/// and G its line inputs (itemname#/itemid#, itemdescription#, itemquantity#, itemrate#, itemamount#; only inputs
-	/// that are given), T/i/V send the add/update/delete, G(id) gets one, u writes the custom fields of the response,
-	/// l(culture) writes the invoice as a row.
+	/// that are given; by item_behavior#: UPDATE changes, DELETE removes the line itemlineid# names, another adds a
+	/// line, on a change (Hg() 1) a new one, TxnLineID -1), T/i/V send the add/update/delete, G(id) gets one, u writes
+	/// the custom fields of the response, l(culture) writes the invoice as a row (its lines and linked transactions
+	/// also as lSy.Lines writes them).
 	/// </summary>
 	internal class lFn : lSy {
 
@@ -31,9 +33,30 @@ namespace rqo240H {
 		}
 
 		protected internal void G(llT request, lZx invoice) {
-			int count = System.Math.Max(request.Wa("itemname"), request.Wa("itemid"));
+			int count = System.Math.Max(System.Math.Max(request.Wa("itemname"), request.Wa("itemid")), request.Wa("item_behavior"));
 			for (int n = 0; n < count; n++) {
-				GKo line = invoice.AddLine();
+				string behavior = (request.ag("item_behavior", n) ?? "").ToUpper();
+				GKo line;
+				if (behavior.Equals("UPDATE") || behavior.Equals("DELETE")) {
+					string lineId = request.ag("itemlineid", n);
+					int at = invoice.bH() - 1;
+					while (at >= 0 && (invoice.Line(at) == null || ((Gqj) invoice.Line(at)).D() != lineId)) {
+						at--;
+					}
+					if (at < 0) {
+						throw Goy.F("500", "The line item of lineid {0} can not be found.", new object[] { lineId });
+					}
+					if (behavior.Equals("DELETE")) {
+						invoice.RemoveLine(at);
+						continue;
+					}
+					line = invoice.Line(at);
+				} else {
+					line = invoice.AddLine();
+					if (Hg() == 1) {
+						line.N("-1");
+					}
+				}
 				if (w(request.ag("itemname", n))) {
 					line.F(request.ag("itemname", n));
 				}
@@ -115,6 +138,7 @@ namespace rqo240H {
 				request.jW("itemrate", line.i(), n);
 				request.jW("itemamount", Amount(line.Q(), culture), n);
 			}
+			Lines(request, invoice.HX());
 			if (!Ro.bo(next)) {
 				request.aZ("rows@next", next);
 			}

@@ -137,6 +137,7 @@ namespace rqo240H {
 			if (all || columns.Contains("Notes")) {
 				request.aZ("notes", customer.GetNotes());
 			}
+			Lines(request, customer.HX());
 			if (!Ro.bo(next)) {
 				request.aZ("rows@next", next);
 			}

@@ -265,7 +265,18 @@ namespace rqo240H {
 			}
 		}
 
+		/// <summary>A setting of the entity; ShipToAddressCount, AdditionalNotesCount and ContactsRetCount (what Gll asks)
+		/// give how many ship-to addresses, notes and contacts the customer read holds.</summary>
 		public String Sk(String value) {
+			if (value == "ShipToAddressCount" || value == "AdditionalNotesCount" || value == "ContactsRetCount") {
+				string element = "<" + (value == "AdditionalNotesCount" ? "AdditionalNotesRet" : value.Substring(0, value.Length - 5)) + ">";
+				string xml = HX() ?? "";
+				int count = 0;
+				for (int at = xml.IndexOf(element, StringComparison.Ordinal); at >= 0; at = xml.IndexOf(element, at + 1, StringComparison.Ordinal)) {
+					count++;
+				}
+				return count.ToString();
+			}
 			try {
 				return client.Hj(value);
 			} catch (GKa ex) {

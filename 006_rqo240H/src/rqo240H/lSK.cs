@@ -2,8 +2,9 @@ namespace rqo240H {
 	/// <summary>
 	/// The base of the Check operations (add, get, search, update, delete): N copies the inputs to the check (payee,
 	/// account, date, reference number, memo, address, to-be-printed and the expense lines expenseaccount#/
-	/// expenseaccountid#/expenseamount#/expensememo#; only inputs that are given), V/u/i send the add/update/delete,
-	/// D gets one by ID, x writes the custom fields of the response, K/b write the check as a row.
+	/// expenseaccountid#/expenseamount#/expensememo#; only inputs that are given; on a change (Hg() 1) each is a new
+	/// line, TxnLineID -1), V/u/i send the add/update/delete, D gets one by ID, x writes the custom fields of the
+	/// response, K/b write the check as a row (with its lines as lSy.Lines writes them).
 	/// </summary>
 	internal class lSK : lSy {
 
@@ -39,6 +40,9 @@ namespace rqo240H {
 			for (int n = 0; n < count; n++) {
 				check.Q();
 				int line = check.V() - 1;
+				if (Hg() == 1) {
+					check.h(line, "-1");
+				}
 				if (w(request.ag("expenseaccount", n))) {
 					check.e(line, request.ag("expenseaccount", n));
 				}
@@ -103,6 +107,7 @@ namespace rqo240H {
 				request.jW("expenseamount", check.O(n), n);
 				request.jW("expensememo", check.pp(n), n);
 			}
+			Lines(request, check.HX());
 			if (!Ro.bo(next)) {
 				request.aZ("rows@next", next);
 			}

@@ -103,6 +103,7 @@ namespace rqo240H {
 			context.aZ("itemcount", string.Concat(charge.x()));
 			context.aZ("expenseitemcount", string.Concat(charge.K()));
 			F(context, charge.HX());
+			Lines(context, charge.HX());
 			context.aZ("rows@next", rowsNext);
 			context.SY();
 		}

@@ -2,8 +2,9 @@ namespace rqo240H {
 	/// <summary>
 	/// The base of the Bill operations (add, get, update, delete): F copies the inputs to the bill (vendor, AP account,
 	/// date, due date, reference number, memo, terms and the expense lines expenseaccount#/expenseaccountid#/
-	/// expenseamount#/expensememo#; only inputs that are given), O/A/w send the add/update/delete, G gets one by ID,
-	/// K writes the custom fields of the response, y writes the bill as a row.
+	/// expenseamount#/expensememo#; only inputs that are given; on a change (Hg() 1) each is a new line, TxnLineID
+	/// -1), O/A/w send the add/update/delete, G gets one by ID, K writes the custom fields of the response, y writes
+	/// the bill as a row (with its lines as lSy.Lines writes them).
 	/// </summary>
 	internal class lSa : lSy {
 
@@ -39,6 +40,9 @@ namespace rqo240H {
 			for (int n = 0; n < count; n++) {
 				bill.l();
 				int line = bill.F() - 1;
+				if (Hg() == 1) {
+					bill.y(line, "-1");
+				}
 				if (w(request.ag("expenseaccount", n))) {
 					bill.J(line, request.ag("expenseaccount", n));
 				}
@@ -99,6 +103,7 @@ namespace rqo240H {
 				request.jW("expenseamount", bill.J(n), n);
 				request.jW("expensememo", bill.D(n), n);
 			}
+			Lines(request, bill.HX());
 			request.SY();
 		}
 	}

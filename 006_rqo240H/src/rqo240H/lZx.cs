@@ -158,6 +158,11 @@ namespace rqo240H {
 			return client.UfP()[index] as GKo;
 		}
 
+		/// <summary>Removes the line at index.</summary>
+		public void RemoveLine(int index) {
+			client.UfP().RemoveAt(index);
+		}
+
 		/// <summary>Adds an empty line and gives it.</summary>
 		public GKo AddLine() {
 			GKo line = new GKo();

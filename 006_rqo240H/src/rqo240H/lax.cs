@@ -83,16 +83,20 @@ namespace rqo240H {
 			return builder;
 		}
 
-		/// <summary>Sets the id of the record (and the line, for an id of the form record|line).</summary>
+		/// <summary>Sets the id of the record and, for an id of the form record|line, the line, also as the input the line
+		/// column names (itemlineid).</summary>
 		protected internal void O (string id) {
 			string[] parts = id.Split ('|');
 			dib.oq ("id", parts [0]);
-			if (parts.Length > 1) a = parts [1];
+			if (parts.Length > 1) {
+				a = parts [1];
+				if (!global::rqo240H.Ro.bo (die)) dib.oq (die.ToLowerInvariant (), a);
+			}
 		}
 
 		/// <summary>Sets the action of the line item rows of the input.</summary>
 		protected internal void V (lua input, string action) {
-			input.jX (l (die), action, 0);
+			if (l (die).Length > 0) input.jX (l (die), action, 0);
 		}
 
 		/// <summary>Keeps the number of records the statement changed, for the statement's caller (Wk("affectedrows")).</summary>
@@ -127,14 +131,82 @@ namespace rqo240H {
 		/// <summary>Writes the returned records of an object with child tables.</summary>
 		protected internal void w () { K (); }
 
-		/// <summary>Writes the returned records of a line item; gives the next page mark (rows@next) of the last one.</summary>
+		/// <summary>
+		/// Writes the returned records of a line item: one row a line, the line column (lineItem) naming the lines. A
+		/// column of the line (its property under the line's element, as InvoiceLineRet_ItemRef_FullName) takes the
+		/// value the record holds at the line's index, another column the record's one value; a record read from its
+		/// XML (lPc) holds line n+1 of an element under Element[n+1]_ and each line's XML under ElementAgg, and the
+		/// credit lines of a journal entry (JournalCreditLine) follow its debit lines, LineType telling them apart. The
+		/// key column gets record|line and the object's id column (InvoiceId) the record's id. Unless all, a line
+		/// asked for (a) is written alone. Gives the next page mark (rows@next) of the last record.
+		/// </summary>
 		protected internal string b (string lineItem, bool all) {
-			K ();
+			Kh table = o.Wk ("table") as Kh;
+			jjT lineColumn = table == null || global::rqo240H.Ro.bo (lineItem) ? null : table.G (lineItem);
+			if (lineColumn == null) {
+				K ();
+				return q.Count == 0 ? null : ((lGG) q [q.Count - 1]).y ("rows@next");
+			}
+			string lineKey = Key (table, lineColumn);
+			string element = lineKey.IndexOf ('_') > 0 ? lineKey.Substring (0, lineKey.IndexOf ('_')) : null;
+			string[] elements = element == "JournalDebitLine" ? new string[] { element, "JournalCreditLine" } : new string[] { element };
+			foreach (object item in q) {
+				lGG record = (lGG) item;
+				string id = null;
+				foreach (string lines in elements) {
+					bool numbered = element != null && record.all.WX (lines + "Agg") > 0;
+					string held = Held (record, table, lineColumn);
+					int count = numbered ? record.all.WX (lines + "Agg") : held == null || lines != element ? 0 : record.all.WX (held);
+					for (int n = 0; n < count; n++) {
+						string line = Value (record, table, lineColumn, n, element, lines, numbered);
+						if (!all && !global::rqo240H.Ro.bo (a) && line != a) continue;
+						for (int c = 0; c < table.mj (); c++) {
+							jjT column = table.l (c);
+							string value = Value (record, table, column, n, element, lines, numbered);
+							if (c == 0) {
+								id = value;
+								value = value + "|" + line;
+							} else if (value == null && string.Equals (column.Name, x (did) + "id", StringComparison.OrdinalIgnoreCase)) {
+								value = id;
+							} else if (value == null && numbered && column.Name == "LineType" && lines.StartsWith ("Journal")) {
+								value = lines.Substring (7, lines.Length - 11);
+							}
+							o.aZ (column.Name, value);
+						}
+						o.SY ();
+					}
+				}
+			}
 			return q.Count == 0 ? null : ((lGG) q [q.Count - 1]).y ("rows@next");
 		}
 
-		/// <summary>Writes the returned records of a collection.</summary>
-		protected internal void w (string collection) { K (); }
+		/// <summary>A column's qbXML property without the object part (InvoiceRet_RefNumber gives RefNumber).</summary>
+		private static string Key (Kh table, jjT column) {
+			string property = table.y (column.Name);
+			return property.IndexOf ('_') > 0 ? property.Substring (property.IndexOf ('_') + 1) : property;
+		}
+
+		/// <summary>The name under which a record holds a column's values, as K reads them, or null.</summary>
+		private static string Held (lGG record, Kh table, jjT column) {
+			string key = Key (table, column);
+			foreach (string name in new string[] { table.y (column.Name), key, key + "#", column.Name })
+				if (record.all.WX (name) > 0) return name;
+			return null;
+		}
+
+		/// <summary>A column's value at line n of a record whose lines stand under element (numbered: read from its XML,
+		/// the line under lines, element's twin or itself).</summary>
+		private static string Value (lGG record, Kh table, jjT column, int n, string element, string lines, bool numbered) {
+			string key = Key (table, column);
+			bool inLine = element != null && key.StartsWith (element + "_");
+			if (inLine && numbered)
+				return record.all.Wq ((n == 0 ? lines : lines + "[" + (n + 1) + "]") + key.Substring (element.Length));
+			string name = Held (record, table, column);
+			return name == null ? null : record.all.oE (name, inLine ? n : 0);
+		}
+
+		/// <summary>Writes the returned records of a collection: one row a line when the collection names a line column (b).</summary>
+		protected internal void w (string collection) { b (collection, false); }
 
 		/// <summary>Passes an error of the statement on to the caller.</summary>
 		protected internal static void e (Tc ex) {
@@ -146,12 +218,22 @@ namespace rqo240H {
 			return (objectName ?? "").ToLowerInvariant ();
 		}
 
-		/// <summary>The action column of a line item or key column: ItemLine or ItemLineId gives itemlineaction.</summary>
+		/// <summary>
+		/// The input that tells the operations what to do with a line (ADD, UPDATE, DELETE), by the line's key column:
+		/// ItemLineId gives item_behavior, ExpenseLineId expensebehavior, AppliedToRefId appliedto_behavior, EarningsId
+		/// earningsbehavior, LineId linebehavior, ShipToName shiptobehavior, NoteId notebehavior; another key none ("").
+		/// </summary>
 		protected internal static string l (string key) {
-			if (global::rqo240H.Ro.bo (key)) return "";
-			key = key.ToLowerInvariant ();
-			if (key.EndsWith ("id")) key = key.Substring (0, key.Length - 2);
-			return key + "action";
+			switch ((key ?? "").ToLowerInvariant ()) {
+			case "itemlineid": case "lineitemid": return "item_behavior";
+			case "expenselineid": return "expensebehavior";
+			case "appliedtorefid": return "appliedto_behavior";
+			case "earningsid": return "earningsbehavior";
+			case "lineid": return "linebehavior";
+			case "shiptoname": return "shiptobehavior";
+			case "noteid": return "notebehavior";
+			default: return "";
+			}
 		}
 
 		/// <summary>Replaces the first occurrence of a text; an empty text to find (lSj's default prefix list) changes nothing.</summary>

@@ -90,6 +90,7 @@ namespace rqo240H {
 			context.aZ("isfullyinvoiced", order.Sk("IsFullyInvoiced"));
 			context.aZ("itemcount", string.Concat(order.LineCount()));
 			F(context, order.HX());
+			Lines(context, order.HX());
 			context.SY();
 		}
 	}

@@ -89,6 +89,7 @@ namespace rqo240H {
 			context.aZ("totalamount", receipt.Sk("TotalAmount"));
 			context.aZ("itemcount", string.Concat(receipt.LineCount()));
 			F(context, receipt.HX());
+			Lines(context, receipt.HX());
 			context.SY();
 		}
 	}

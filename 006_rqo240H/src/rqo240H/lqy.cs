@@ -101,6 +101,7 @@ namespace rqo240H {
 			context.aZ("itemcount", string.Concat(credit.h()));
 			context.aZ("expenseitemcount", string.Concat(credit.y()));
 			F(context, credit.HX());
+			Lines(context, credit.HX());
 			context.aZ("rows@next", rowsNext);
 			context.SY();
 		}

@@ -2,9 +2,10 @@ using System;
 using System.Collections.Generic;
 
 namespace rqo240H {
-	/// <summary>A result record: its values by name (y).</summary>
+	/// <summary>A result record: its values by name (y); all holds each value of a name that holds several (a line's).</summary>
 	internal class lGG {
 		internal List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>> ();
+		internal lua all = new lua ();
 		public string y (string name) {
 			foreach (var kv in values) if (string.Equals (kv.Key, name, StringComparison.OrdinalIgnoreCase)) return kv.Value;
 			return null;
@@ -16,6 +17,7 @@ namespace rqo240H {
 		public lGG V () {
 			lGG record = new lGG ();
 			foreach (string name in Sv ()) record.values.Add (new KeyValuePair<string, string> (name, Wq (name)));
+			record.all = this;
 			return record;
 		}
 	}

@@ -19,7 +19,7 @@ using System.Xml.Linq;
 
 namespace QuickBooksStandIn
 {
-	public static class Program
+	public static partial class Program
 	{
 		static readonly HashSet<string> TxnTypes = new HashSet<string>(("ARRefundCreditCard Bill BillPaymentCheck BillPaymentCreditCard BuildAssembly Charge Check " +
 			"CreditCardCharge CreditCardCredit CreditMemo Deposit Estimate InventoryAdjustment Invoice ItemReceipt JournalEntry PurchaseOrder " +
@@ -195,7 +195,7 @@ namespace QuickBooksStandIn
 					case 1: reply = request.Headers["X-AcctSyncCompanyFile"] ?? companyFile; break;
 					case 101: case 102: case 105: reply = ""; break;
 					case 103: reply = "13.0"; break;
-					case 104: reply = pos ? "1.0\n2.0\n3.0" : "1.0\n1.1\n2.0\n2.1\n3.0\n4.0\n4.1\n5.0\n6.0\n7.0\n8.0\n9.0\n10.0\n11.0\n12.0\n13.0"; break;
+					case 104: reply = pos ? "1.0\n2.0\n3.0" : string.Join("\n", QbxmlVersions); break;
 					case 106: reply = "0"; break;
 					default: reply = pos ? "Error: -1 Unknown interaction type." : "Error: -2147220443"; break;
 				}
@@ -287,15 +287,15 @@ namespace QuickBooksStandIn
 			return list.FirstOrDefault(r => (string)r.Element(idName) == id);
 		}
 
-		/// <summary>Lines sent as XLineAdd/XLineMod are kept as XLineRet with their own line ID.</summary>
+		/// <summary>Lines sent (XLineAdd/XLineMod as XLineRet, journal lines: LineRet) are kept with their own line ID.</summary>
 		static XElement ToRet(XElement field)
 		{
-			string n = field.Name.LocalName;
-			if (!field.HasElements || !(n.EndsWith("Add") || n.EndsWith("Mod"))) return new XElement(field);
-			var ret = new XElement(n.Substring(0, n.Length - 3) + "Ret");
+			string name = LineRet(field);
+			if (!field.HasElements || name == null) return new XElement(field);
+			var ret = new XElement(name);
 			string lineId = (string)field.Element("TxnLineID");
 			ret.Add(new XElement("TxnLineID", lineId == null || lineId == "-1" ? NewId() : lineId));
-			ret.Add(field.Elements().Where(e => e.Name != "TxnLineID").Select(ToRet));
+			ret.Add(field.Elements().Where(e => e.Name != "TxnLineID" && e.Name != "JournalLineType").Select(ToRet));
 			return ret;
 		}
 
@@ -332,12 +332,12 @@ namespace QuickBooksStandIn
 			if ((string)mod.Element("EditSequence") != (string)record.Element("EditSequence"))
 				return Status(rsName, rq, 3200, "The provided edit sequence \"" + (string)mod.Element("EditSequence") + "\" is out-of-date.");
 			bool linesSent = mod.Elements().Any(e => e.Name.LocalName.EndsWith("LineMod") || e.Name.LocalName.EndsWith("LineGroupMod"));
-			if (linesSent) record.Elements().Where(e => e.Name.LocalName.EndsWith("LineRet") || e.Name.LocalName.EndsWith("LineGroupRet")).Remove();
+			if (linesSent) record.Elements().Where(e => IsLine(e.Name.LocalName)).Remove();
 			foreach (var field in mod.Elements().Where(e => e.Name != idName && e.Name != "EditSequence"))
 			{
 				var value = ToRet(field);
 				var old = record.Element(value.Name);
-				if (old != null && !value.Name.LocalName.EndsWith("Ret")) old.ReplaceWith(value);
+				if (old != null && !value.Name.LocalName.EndsWith("Ret") && !IsLine(value.Name.LocalName)) old.ReplaceWith(value);
 				else record.Add(value);
 				if (field.Name == "Name") record.SetElementValue("FullName", (string)field);
 			}
@@ -384,7 +384,7 @@ namespace QuickBooksStandIn
 			}
 			else
 			{
-				found = Records.Where(p => p.Key == type || (type == "Item" && p.Key.StartsWith("Item"))).SelectMany(p => p.Value);
+				found = Derived(type) ?? Records.Where(p => p.Key == type || (type == "Item" && p.Key.StartsWith("Item"))).SelectMany(p => p.Value);
 				// TransactionQuery: one TransactionRet a stored transaction of any type.
 				if (type == "Transaction")
 					found = Records.Where(p => TxnTypes.Contains(p.Key)).SelectMany(p => p.Value.Select(r => new XElement("TransactionRet", new XElement("TxnType", p.Key),
@@ -420,7 +420,7 @@ namespace QuickBooksStandIn
 			var all = found.ToList();
 			var page = all.Take(max).ToList();
 			var rs = page.Count == 0 ? Status(rsName, rq, 1, "A query request did not find a matching object in QuickBooks")
-				: Status(rsName, rq, 0, "Status OK", page.Select(r => Select(r, rq)));
+				: Status(rsName, rq, 0, "Status OK", page.Select(r => Select(Linked(r, rq), rq)));
 			if (iterator == "Start" || iterator == "Continue")
 			{
 				string id = (string)rq.Attribute("iteratorID") ?? "{" + Guid.NewGuid() + "}";

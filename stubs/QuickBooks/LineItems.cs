@@ -51,10 +51,10 @@ namespace QuickBooksStandIn
 			return n.EndsWith("Add") || n.EndsWith("Mod") ? n.Substring(0, n.Length - 3) + "Ret" : null;
 		}
 
-		/// <summary>Whether a stored element is a line that a modification sending lines replaces.</summary>
+		/// <summary>Whether a stored element is a line (or an AppliedToTxn) that a modification sending lines replaces.</summary>
 		static bool IsLine(string name)
 		{
-			return name.EndsWith("LineRet") || name.EndsWith("LineGroupRet") || name == "JournalDebitLine" || name == "JournalCreditLine";
+			return name.EndsWith("LineRet") || name.EndsWith("LineGroupRet") || name == "JournalDebitLine" || name == "JournalCreditLine" || name == "AppliedToTxnRet";
 		}
 
 		static IEnumerable<XElement> Stored(string type)

@@ -331,7 +331,7 @@ namespace QuickBooksStandIn
 			if (record == null) return Status(rsName, rq, 3120, "Object \"" + (string)mod?.Element(idName) + "\" specified in the request cannot be found.");
 			if ((string)mod.Element("EditSequence") != (string)record.Element("EditSequence"))
 				return Status(rsName, rq, 3200, "The provided edit sequence \"" + (string)mod.Element("EditSequence") + "\" is out-of-date.");
-			bool linesSent = mod.Elements().Any(e => e.Name.LocalName.EndsWith("LineMod") || e.Name.LocalName.EndsWith("LineGroupMod"));
+			bool linesSent = mod.Elements().Any(e => IsLine(LineRet(e) ?? ""));
 			if (linesSent) record.Elements().Where(e => IsLine(e.Name.LocalName)).Remove();
 			foreach (var field in mod.Elements().Where(e => e.Name != idName && e.Name != "EditSequence"))
 			{

@@ -58,7 +58,7 @@ namespace rqo240H {
 
 		/// <summary>
 		/// Writes the item as one row (description, price and account from SalesOrPurchase, else from the sales
-		/// fields of an inventory item); a non-empty next gives rows@next.
+		/// fields of an inventory item) with its lines as Lines writes them; a non-empty next gives rows@next.
 		/// </summary>
 		protected internal void Ij(llT request, lZD item, string next) {
 			request.aZ("id", item.GetId());
@@ -78,6 +78,7 @@ namespace rqo240H {
 				request.aZ("description", item.GetSalesDesc());
 				request.aZ("price", item.GetSalesPrice());
 			}
+			Lines(request, item.HX());
 			if (!Ro.bo(next)) {
 				request.aZ("rows@next", next);
 			}

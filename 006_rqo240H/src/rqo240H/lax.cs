@@ -134,11 +134,12 @@ namespace rqo240H {
 		/// <summary>
 		/// Writes the returned records of a line item: one row a line, the line column (lineItem) naming the lines. A
 		/// column of the line (its property under the line's element, as InvoiceLineRet_ItemRef_FullName) takes the
-		/// value the record holds at the line's index, another column the record's one value; a record read from its
-		/// XML (lPc) holds line n+1 of an element under Element[n+1]_ and each line's XML under ElementAgg, and the
-		/// credit lines of a journal entry (JournalCreditLine) follow its debit lines, LineType telling them apart. The
-		/// key column gets record|line and the object's id column (InvoiceId) the record's id. Unless all, a line
-		/// asked for (a) is written alone. Gives the next page mark (rows@next) of the last record.
+		/// value the record holds at the line's index, another column the record's one value. A record holds line n+1 of
+		/// an element under Element[n+1]_ and each line's XML under ElementAgg when its operation wrote them so (lPc.tv:
+		/// p; lSy.Lines, which b also applies to the XML lPc hands on, xmlentry); the credit lines of a journal entry
+		/// (JournalCreditLine) follow its debit lines, LineType telling them apart. The key column gets record|line and
+		/// the object's id column (InvoiceId) the record's id. Unless all, a line asked for (a) is written alone. Gives
+		/// the next page mark (rows@next) of the last record.
 		/// </summary>
 		protected internal string b (string lineItem, bool all) {
 			Kh table = o.Wk ("table") as Kh;
@@ -153,6 +154,8 @@ namespace rqo240H {
 			foreach (object item in q) {
 				lGG record = (lGG) item;
 				string id = null;
+				if (element != null && record.all.WX (element + "Agg") == 0 && record.all.Wq ("xmlentry") != null)
+					lSy.Lines (record.all, record.all.Wq ("xmlentry"));
 				foreach (string lines in elements) {
 					bool numbered = element != null && record.all.WX (lines + "Agg") > 0;
 					string held = Held (record, table, lineColumn);

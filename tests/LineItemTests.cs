@@ -109,7 +109,7 @@ namespace Tests
 				new[] { billLinked["LinkedTxnId"], billLinked["LinkedTxnType"], billLinked["LinkedTxnDate"], billLinked["LinkedTxnAmount"] });
 		}
 
-		// DeletedTransactions lists the transactions of the type asked for that were deleted; the type must be given.
+		// DeletedTransactions lists the deleted transactions of the type asked for, or of every type.
 		[Fact]
 		public void DeletedTransactionsListADeletedInvoice()
 		{
@@ -121,7 +121,7 @@ namespace Tests
 			Assert.Equal("INV-GONE", deleted["ReferenceNumber"]);
 			Assert.NotNull(deleted["TimeDeleted"]);
 			Assert.Empty(Run("SELECT * FROM DeletedTransactions WHERE TxnDelType = 'Bill'").Rows);
-			Assert.Contains("DeletionType is required", Assert.ThrowsAny<Exception>(() => Run("SELECT * FROM DeletedTransactions")).Message);
+			Assert.Equal("INV-GONE", Rows("SELECT ID, ReferenceNumber FROM DeletedTransactions").Single(r => (string)r["ID"] == invoice)["ReferenceNumber"]);
 		}
 	}
 }

@@ -106,6 +106,7 @@ namespace rqo240H {
 			context.aZ("expenseitemcount", string.Concat(receipt.C()));
 			F(context, receipt.HX());
 			WriteRecord(context, receipt.HX());
+			Lines(context, receipt.HX());
 			context.SY();
 		}
 	}

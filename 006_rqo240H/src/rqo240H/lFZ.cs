@@ -98,6 +98,7 @@ namespace rqo240H {
 			context.aZ("itemcount", string.Concat(order.N()));
 			F(context, order.HX());
 			WriteRecord(context, order.HX());
+			Lines(context, order.HX());
 			context.SY();
 		}
 	}

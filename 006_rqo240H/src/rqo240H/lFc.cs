@@ -121,6 +121,7 @@ namespace rqo240H {
 			context.aZ("itemcount", string.Concat(estimate.Q()));
 			F(context, estimate.HX());
 			WriteRecord(context, estimate.HX());
+			Lines(context, estimate.HX());
 			context.aZ("rows@next", rowsNext);
 			context.SY();
 		}

@@ -95,6 +95,7 @@ namespace rqo240H {
 			context.aZ("itemcount", string.Concat(memo.ww()));
 			F(context, memo.HX());
 			WriteRecord(context, memo.HX());
+			Lines(context, memo.HX());
 			context.aZ("rows@next", rowsNext);
 			context.SY();
 		}

@@ -104,6 +104,7 @@ namespace rqo240H {
 			context.aZ("expenseitemcount", string.Concat(charge.K()));
 			F(context, charge.HX());
 			WriteRecord(context, charge.HX());
+			Lines(context, charge.HX());
 			context.aZ("rows@next", rowsNext);
 			context.SY();
 		}

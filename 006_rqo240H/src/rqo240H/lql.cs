@@ -91,6 +91,7 @@ namespace rqo240H {
 			context.aZ("itemcount", string.Concat(order.LineCount()));
 			F(context, order.HX());
 			WriteRecord(context, order.HX());
+			Lines(context, order.HX());
 			context.SY();
 		}
 	}

@@ -90,6 +90,7 @@ namespace rqo240H {
 			context.aZ("itemcount", string.Concat(receipt.LineCount()));
 			F(context, receipt.HX());
 			WriteRecord(context, receipt.HX());
+			Lines(context, receipt.HX());
 			context.SY();
 		}
 	}

@@ -102,6 +102,7 @@ namespace rqo240H {
 			context.aZ("expenseitemcount", string.Concat(credit.y()));
 			F(context, credit.HX());
 			WriteRecord(context, credit.HX());
+			Lines(context, credit.HX());
 			context.aZ("rows@next", rowsNext);
 			context.SY();
 		}

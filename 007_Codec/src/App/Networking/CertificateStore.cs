@@ -915,8 +915,8 @@ namespace App.Networking
 					param.P = ToBytes(rPK.GetPrimeP());
 					param.Q = ToBytes(rPK.GetPrimeQ());
 					param.DP = ToBytes(rPK.GetPrimeExponentP());
-					param.DQ = ToBytes(rPK.GetPrimeExponentQ());
-					param.InverseQ = ToBytes(rPK.GetCrtCoefficient());
+					param.DQ = ToBytes(rPK.GetCrtCoefficient());
+					param.InverseQ = ToBytes(rPK.GetPrimeExponentQ());
 				}
 			}
 			PaddedRsa rsaKey = new PaddedRsa();

@@ -36,7 +36,11 @@ namespace App.Networking
 		BigNumber GetPrivateExponent();
 	}
 
-	/// <summary>An RSA private key with its CRT values.</summary>
+	/// <summary>
+	/// An RSA private key with its CRT values, under the key factory's names: GetCrtCoefficient is
+	/// d mod (q-1) (DQ) and GetPrimeExponentQ the coefficient q^-1 mod p (InverseQ), as
+	/// RsaPrivateCrtKeySpec takes them and RsaKeyFactory's Equals pairs them.
+	/// </summary>
 	internal interface RsaPrivateKeyStructure : PrivateKeyInfo
 	{
 		BigNumber GetPublicExponent();

@@ -285,7 +285,7 @@ namespace App.Networking
 
 				RsaPrivateKeyStructure other = (RsaPrivateKeyStructure)obj;
 				// Every stored value must match for two keys to be equal.
-				return other.GetModulus().Equals(this.values.firstItem) && other.GetPublicExponent().Equals(this.values.thirdItem) && other.GetPrivateExponent().Equals(this.values.secondItem) && other.GetPrimeP().Equals(this.primeP) && other.GetPrimeQ().Equals(this.values.fourthItem) && other.GetPrimeExponentP().Equals(this.values.fifthItem) && other.GetPrimeExponentQ().Equals(this.values.sixthItem) && other.GetCrtCoefficient().Equals(this.primeExponentQ);
+				return other.GetModulus().Equals(this.values.firstItem) && other.GetPublicExponent().Equals(this.values.thirdItem) && other.GetPrivateExponent().Equals(this.values.secondItem) && other.GetPrimeP().Equals(this.primeP) && other.GetPrimeQ().Equals(this.values.fourthItem) && other.GetPrimeExponentP().Equals(this.values.fifthItem) && other.GetCrtCoefficient().Equals(this.values.sixthItem) && other.GetPrimeExponentQ().Equals(this.primeExponentQ);
 			}
 		}
 

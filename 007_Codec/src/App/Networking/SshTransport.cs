@@ -1095,8 +1095,8 @@ namespace App.Networking
 						parameters.P = ToUnsignedBytes(rsaKey.GetPrimeP());
 						parameters.Q = ToUnsignedBytes(rsaKey.GetPrimeQ());
 						parameters.DP = ToUnsignedBytes(rsaKey.GetPrimeExponentP());
-						parameters.DQ = ToUnsignedBytes(rsaKey.GetPrimeExponentQ());
-						parameters.InverseQ = ToUnsignedBytes(rsaKey.GetCrtCoefficient());
+						parameters.DQ = ToUnsignedBytes(rsaKey.GetCrtCoefficient());
+						parameters.InverseQ = ToUnsignedBytes(rsaKey.GetPrimeExponentQ());
 					}
 				}
 				return parameters;

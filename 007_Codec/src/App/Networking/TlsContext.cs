@@ -519,8 +519,8 @@ namespace App.Networking
                 result.P = ToParameterBytes(rsaKey.GetPrimeP());
                 result.Q = ToParameterBytes(rsaKey.GetPrimeQ());
                 result.DP = ToParameterBytes(rsaKey.GetPrimeExponentP());
-                result.DQ = ToParameterBytes(rsaKey.GetPrimeExponentQ());
-                result.InverseQ = ToParameterBytes(rsaKey.GetCrtCoefficient());
+                result.DQ = ToParameterBytes(rsaKey.GetCrtCoefficient());
+                result.InverseQ = ToParameterBytes(rsaKey.GetPrimeExponentQ());
             }
             return result;
         }

@@ -75,13 +75,97 @@ namespace App.Networking
 
 		protected override IBlockCipher NewEngine() { return new BlowfishEngine(); }
 
+		/// <summary>Blowfish's initial state (P-array, then the four S-boxes): the first 1042 fraction words of pi.</summary>
+		private static uint[] initialState;
+
 		/// <summary>
 		/// The bcrypt hash of OpenSSH's bcrypt_pbkdf (the key schedule of the encrypted OpenSSH
-		/// private keys CertificateStore2 reads): not written, it needs the raw Blowfish state.
+		/// private keys CertificateStore2 reads): the Blowfish state keyed with the salt and
+		/// password hashes and expanded 64 times, then "OxychromaticBlowfishSwatDynamite"
+		/// encrypted 64 times; the 32 bytes go out as little-endian words.
 		/// </summary>
 		internal static void J(byte[] sha2pass, byte[] sha2salt, byte[] output)
 		{
-			throw new CryptoException(702, "Not implemented.");
+			uint[] state = (uint[])InitialState().Clone();
+			Expand(state, sha2salt, sha2pass);
+			for (int i = 0; i < 64; i++)
+			{
+				Expand(state, null, sha2salt);
+				Expand(state, null, sha2pass);
+			}
+			byte[] text = System.Text.Encoding.ASCII.GetBytes("OxychromaticBlowfishSwatDynamite");
+			uint[] words = new uint[8];
+			int position = 0;
+			for (int i = 0; i < 8; i++) words[i] = NextWord(text, ref position);
+			for (int round = 0; round < 64; round++)
+			{
+				for (int i = 0; i < 8; i += 2) Encipher(state, ref words[i], ref words[i + 1]);
+			}
+			for (int i = 0; i < 32; i++) output[i] = (byte)(words[i / 4] >> (8 * (i % 4)));
+		}
+
+		private static uint[] InitialState()
+		{
+			if (initialState != null) return initialState;
+			// pi = 16 atan(1/5) - 4 atan(1/239) in fixed point, with 64 guard bits below the words.
+			int bits = 1042 * 32 + 64;
+			System.Numerics.BigInteger one = System.Numerics.BigInteger.One << bits;
+			System.Numerics.BigInteger fraction = ((16 * ArcTangent(5, one) - 4 * ArcTangent(239, one)) - 3 * one) >> 64;
+			uint[] state = new uint[1042];
+			for (int i = state.Length - 1; i >= 0; i--, fraction >>= 32) state[i] = (uint)(fraction & uint.MaxValue);
+			return initialState = state;
+		}
+
+		/// <summary>atan(1/x) times one: the sum of (-1)^k / ((2k+1) x^(2k+1)).</summary>
+		private static System.Numerics.BigInteger ArcTangent(int x, System.Numerics.BigInteger one)
+		{
+			System.Numerics.BigInteger sum = 0, power = one / x;
+			for (int n = 1, sign = 1; !power.IsZero; n += 2, sign = -sign, power /= x * x) sum += sign * (power / n);
+			return sum;
+		}
+
+		/// <summary>The Blowfish key expansion: the key words XORed into the P-array, then the whole state re-encrypted, each block XORed with the data words first when there is data.</summary>
+		private static void Expand(uint[] state, byte[] data, byte[] key)
+		{
+			int position = 0;
+			for (int i = 0; i < 18; i++) state[i] ^= NextWord(key, ref position);
+			position = 0;
+			uint left = 0, right = 0;
+			for (int i = 0; i < state.Length; i += 2)
+			{
+				if (data != null)
+				{
+					left ^= NextWord(data, ref position);
+					right ^= NextWord(data, ref position);
+				}
+				Encipher(state, ref left, ref right);
+				state[i] = left;
+				state[i + 1] = right;
+			}
+		}
+
+		private static uint NextWord(byte[] data, ref int position)
+		{
+			uint word = 0;
+			for (int i = 0; i < 4; i++, position = (position + 1) % data.Length) word = (word << 8) | data[position];
+			return word;
+		}
+
+		private static void Encipher(uint[] state, ref uint left, ref uint right)
+		{
+			uint l = left ^ state[0], r = right;
+			for (int i = 1; i <= 16; i += 2)
+			{
+				r ^= Round(state, l) ^ state[i];
+				l ^= Round(state, r) ^ state[i + 1];
+			}
+			left = r ^ state[17];
+			right = l;
+		}
+
+		private static uint Round(uint[] state, uint x)
+		{
+			return ((state[18 + (x >> 24)] + state[274 + ((x >> 16) & 0xff)]) ^ state[530 + ((x >> 8) & 0xff)]) + state[786 + (x & 0xff)];
 		}
 	}
 

@@ -8,6 +8,7 @@ using Org.BouncyCastle.Asn1.Pkcs;
 using Org.BouncyCastle.Asn1.X509;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Macs;
 using Org.BouncyCastle.Crypto.Operators;
 using Org.BouncyCastle.Crypto.Parameters;
 using Org.BouncyCastle.Pkcs;
@@ -19,8 +20,8 @@ namespace App.Networking
 	/// <summary>
 	/// The certificate and key helpers of the certificate stores, Certificate and CertificateManager:
 	/// PEM and DER, names, times, algorithm names, extensions, key usage, and building certificates
-	/// (on BouncyCastle). The key-file parsers of the private-key formats are not written: they throw
-	/// the library's "Not implemented." error (702).
+	/// (on BouncyCastle), and the private-key files: PKCS#8, PKCS#1, SEC 1 and OpenSSL-encrypted PEM,
+	/// OpenSSH (plain or bcrypt-encrypted), PuTTY, JWK and the SSH2 (RFC 4716) private-key blobs.
 	/// </summary>
 	internal sealed partial class KeyUtils
 	{
@@ -45,8 +46,11 @@ namespace App.Networking
 		/// <summary>The key format setting of CertificateManager ("KeyFormat").</summary>
 		internal static int abd;
 
-		/// <summary>A PEM block. Groups: 3 the label, 5 the key type ("RSA PRIVATE", "PUBLIC"…), 7 the key kind (PRIVATE/PUBLIC), 8 the headers, 9 the body.</summary>
-		internal static AlgorithmNamePattern aba = new AlgorithmNamePattern(@"-----BEGIN (()((?:(?=()((?:[A-Z0-9]+ )?()(PRIVATE|PUBLIC)) KEY-----))?[A-Z0-9 ]+?))-----[ \t]*\r?\n((?:[A-Za-z-]+:[^\r\n]*\r?\n)*)\s*([A-Za-z0-9+/=\s]*?)-----END [A-Z0-9 ]+-----");
+		/// <summary>
+		/// A PEM block. Groups: 3 the label, 5 the key type ("RSA PRIVATE", "PUBLIC"…), 7 the key kind (PRIVATE/PUBLIC), 8 the headers, 9 the body.
+		/// An SSH2 block ("---- BEGIN SSH2 ENCRYPTED PRIVATE KEY ----", RFC 4716) has no label and its kind in group 7.
+		/// </summary>
+		internal static AlgorithmNamePattern aba = new AlgorithmNamePattern(@"(?:-----BEGIN (()((?:(?=()((?:[A-Z0-9]+ )?()(PRIVATE|PUBLIC)) KEY-----))?[A-Z0-9 ]+?))-----|---- BEGIN SSH2 (?<7>ENCRYPTED PRIVATE|PUBLIC) KEY ----)[ \t]*\r?\n((?:[A-Za-z-]+:[^\r\n]*\r?\n)*)\s*([A-Za-z0-9+/=\s]*?)(?:-----END [A-Z0-9 ]+-----|---- END SSH2 [A-Z ]+ ----)");
 
 		/// <summary>An SSH public key line ("ssh-rsa AAAA… comment"); group 6 the base64 key.</summary>
 		internal static AlgorithmNamePattern abb = new AlgorithmNamePattern(@"((((ssh|ecdsa)-[A-Za-z0-9@.-]+)|(sk-[A-Za-z0-9@.-]+))\s+)([A-Za-z0-9+/=]+)");
@@ -534,8 +538,7 @@ namespace App.Networking
 				case 3:
 				{
 					CurveKeyPair p = store.ExportEcdsaPrivateParameters();
-					DerObjectIdentifier oid = new DerObjectIdentifier((string)CurveKeyPair.GetOidById(p.CurveId));
-					ECNamedDomainParameters domain = new ECNamedDomainParameters(oid, Org.BouncyCastle.Asn1.X9.ECNamedCurveTable.GetByOid(oid));
+					ECNamedDomainParameters domain = ToDomain(p.CurveId);
 					publicKey = new ECPublicKeyParameters(domain.Curve.CreatePoint(big(p.PointX), big(p.PointY)), domain);
 					return new ECPrivateKeyParameters(big(p.PrivateScalar), domain);
 				}
@@ -701,20 +704,30 @@ namespace App.Networking
 			l(store, info);
 		}
 
+		/// <summary>The OpenSSL PEM cipher names (less the mode) as BouncyCastle's cipher and key length in bytes; AES, Camellia and ARIA carry their key bits in the name.</summary>
+		private static readonly string[][] PemCiphers =
+		{
+			new[] { "DES", "DES", "8" }, new[] { "DES-EDE", "DESEDE", "16" }, new[] { "DES-EDE3", "DESEDE", "24" },
+			new[] { "BF", "BLOWFISH", "16" }, new[] { "CAST5", "CAST5", "16" }, new[] { "IDEA", "IDEA", "16" }, new[] { "SEED", "SEED", "16" },
+			new[] { "RC2", "RC2", "16" }, new[] { "RC2-40", "RC2", "5" }, new[] { "RC2-64", "RC2", "8" },
+		};
+
 		/// <summary>
-		/// Decrypts an OpenSSL-encrypted PEM body ("DEK-Info: cipher,iv"): the key is derived from the
-		/// password and the first 8 IV bytes (MD5, OpenSSL's EVP_BytesToKey); with no cipher the data is returned as it is.
+		/// Decrypts an OpenSSL-encrypted PEM body ("DEK-Info: cipher,iv", e.g. AES-256-CBC, DES-EDE3-CBC,
+		/// CAMELLIA-128-CBC, BF-CBC, SEED-CBC): the key is derived from the password and the first 8 IV
+		/// bytes (MD5, OpenSSL's EVP_BytesToKey); with no cipher the data is returned as it is.
 		/// </summary>
 		internal static byte[] F(byte[] data, string password, string cipherList, byte[] iv, bool unused)
 		{
 			if (cipherList == null) return data;
 			string name = cipherList.ToUpperInvariant();
-			SymmetricAlgorithm cipher;
-			int keyLength;
-			if (name.StartsWith("AES-")) { cipher = Aes.Create(); keyLength = int.Parse(name.Substring(4, 3)) / 8; }
-			else if (name.StartsWith("DES-EDE3")) { cipher = TripleDES.Create(); keyLength = 24; }
-			else if (name.StartsWith("DES-")) { cipher = DES.Create(); keyLength = 8; }
-			else throw new CryptoException(702, "Not implemented.");
+			int dash = name.LastIndexOf('-');
+			string mode = name.Substring(dash + 1), algorithm = dash > 0 ? name.Substring(0, dash) : "";
+			string[] cipherName = Array.Find(PemCiphers, entry => entry[0] == algorithm);
+			System.Text.RegularExpressions.Match sized = System.Text.RegularExpressions.Regex.Match(algorithm, "^(AES|CAMELLIA|ARIA)-(128|192|256)$");
+			if (sized.Success) cipherName = new[] { algorithm, sized.Groups[1].Value, (int.Parse(sized.Groups[2].Value) / 8).ToString() };
+			if (cipherName == null) throw new CryptoException(280, "Error decoding key: Unsupported cipher " + cipherList + ".");
+			int keyLength = int.Parse(cipherName[2]);
 			byte[] key = new byte[keyLength];
 			byte[] previous = new byte[0];
 			MD5 md5 = MD5.Create();
@@ -730,9 +743,20 @@ namespace App.Networking
 				Array.Copy(previous, 0, key, filled, count);
 				filled += count;
 			}
-			cipher.Mode = CipherMode.CBC;
-			cipher.Padding = PaddingMode.PKCS7;
-			return cipher.CreateDecryptor(key, iv).TransformFinalBlock(data, 0, data.Length);
+			try
+			{
+				IBufferedCipher cipher = CipherUtilities.GetCipher(cipherName[1] + "/" + mode + (mode == "CBC" || mode == "ECB" ? "/PKCS7PADDING" : "/NOPADDING"));
+				cipher.Init(false, mode == "ECB" ? (ICipherParameters)new KeyParameter(key) : new ParametersWithIV(new KeyParameter(key), iv));
+				return cipher.DoFinal(data);
+			}
+			catch (SecurityUtilityException)
+			{
+				throw new CryptoException(280, "Error decoding key: Unsupported cipher " + cipherList + ".");
+			}
+			catch (InvalidCipherTextException)
+			{
+				throw new CryptoException(280, "Error decoding key: Password was incorrect.");
+			}
 		}
 
 		private static byte[] Unsigned(BigNumber value)
@@ -801,59 +825,358 @@ namespace App.Networking
 			else HU(store, ByteUtil.Jr(der));
 		}
 
-		/// <summary>The public key of a KeyStore as PEM ("PUBLIC KEY").</summary>
+		/// <summary>The public key of a KeyStore (RSA, DSA, EC, EdDSA) as PEM ("PUBLIC KEY").</summary>
 		internal static string we(KeyStore store)
 		{
-			if (!store.IsRsa()) throw new CryptoException(702, "Not implemented.");
-			RSAParameters p = store.ExportRsaParameters();
-			RsaKeyParameters key = new RsaKeyParameters(false, new Org.BouncyCastle.Math.BigInteger(1, p.Modulus), new Org.BouncyCastle.Math.BigInteger(1, p.Exponent));
-			return ByteUtil.ToAsciiString(ByteUtil.ToPem(SubjectPublicKeyInfoFactory.CreateSubjectPublicKeyInfo(key).GetDerEncoded(), "PUBLIC KEY"));
+			return ByteUtil.ToAsciiString(ByteUtil.ToPem(SubjectPublicKeyInfoFactory.CreateSubjectPublicKeyInfo(ToPublicKey(store)).GetDerEncoded(), "PUBLIC KEY"));
 		}
 
-		/// <summary>The private key of a KeyStore as PKCS#8 PEM ("PRIVATE KEY").</summary>
+		/// <summary>The private key of a KeyStore (RSA, DSA, EC, EdDSA) as PKCS#8 PEM ("PRIVATE KEY").</summary>
 		internal static string HT(object key, string password)
 		{
-			KeyStore store = key as KeyStore;
-			if (store == null || !store.IsRsa()) throw new CryptoException(702, "Not implemented.");
-			RSAParameters p = store.ExportRsaPrivateParameters();
-			Func<byte[], Org.BouncyCastle.Math.BigInteger> big = v => new Org.BouncyCastle.Math.BigInteger(1, v);
-			RsaPrivateCrtKeyParameters rsa = new RsaPrivateCrtKeyParameters(big(p.Modulus), big(p.Exponent), big(p.D), big(p.P), big(p.Q), big(p.DP), big(p.DQ), big(p.InverseQ));
-			return ByteUtil.ToAsciiString(ByteUtil.ToPem(PrivateKeyInfoFactory.CreatePrivateKeyInfo(rsa).GetDerEncoded(), "PRIVATE KEY"));
+			AsymmetricKeyParameter publicKey;
+			return ByteUtil.ToAsciiString(ByteUtil.ToPem(PrivateKeyInfoFactory.CreatePrivateKeyInfo(ToPrivateKey((KeyStore)key, out publicKey)).GetDerEncoded(), "PRIVATE KEY"));
 		}
 
 		/// <summary>The public key of a KeyStore as PEM.</summary>
 		internal static string wS(object key)
 		{
-			KeyStore store = key as KeyStore;
-			if (store == null) throw new CryptoException(702, "Not implemented.");
-			return we(store);
+			return we((KeyStore)key);
 		}
 
-		/// <summary>An OpenSSH private key ("openssh-key-v1") into a KeyStore; encrypted ones (bcrypt) are not written (702).</summary>
+		/// <summary>The public key of a KeyStore as a BouncyCastle key (from the private key when the store has it).</summary>
+		private static AsymmetricKeyParameter ToPublicKey(KeyStore store)
+		{
+			AsymmetricKeyParameter publicKey;
+			if (store.IsComplete())
+			{
+				ToPrivateKey(store, out publicKey);
+				return publicKey;
+			}
+			Func<byte[], Org.BouncyCastle.Math.BigInteger> big = v => new Org.BouncyCastle.Math.BigInteger(1, v);
+			switch (store.KeyType)
+			{
+				case 1:
+					RSAParameters rsa = store.ExportRsaParameters();
+					return new RsaKeyParameters(false, big(rsa.Modulus), big(rsa.Exponent));
+				case 2:
+					DSAParameters dsa = store.ExportDsaParameters();
+					return new DsaPublicKeyParameters(big(dsa.Y), new DsaParameters(big(dsa.P), big(dsa.Q), big(dsa.G)));
+				case 3:
+					CurveKeyPair ec = store.ExportEcdsaParameters();
+					ECNamedDomainParameters domain = ToDomain(ec.CurveId);
+					return new ECPublicKeyParameters(domain.Curve.CreatePoint(big(ec.PointX), big(ec.PointY)), domain);
+				case 4:
+					CurveKeyPair ed = store.ExportEdDsaPublicParameters();
+					return ed.CurveId == 3 ? (AsymmetricKeyParameter)new Ed25519PublicKeyParameters(ed.PublicKey, 0) : new Ed448PublicKeyParameters(ed.PublicKey, 0);
+				default:
+					throw new CryptoException(280, "Error decoding key.");
+			}
+		}
+
+		private static ECNamedDomainParameters ToDomain(int curveId)
+		{
+			DerObjectIdentifier oid = new DerObjectIdentifier((string)CurveKeyPair.GetOidById(curveId));
+			return new ECNamedDomainParameters(oid, Org.BouncyCastle.Asn1.X9.ECNamedCurveTable.GetByOid(oid));
+		}
+
+		/// <summary>
+		/// An OpenSSH private key ("openssh-key-v1") into a KeyStore. An encrypted one (aes256-ctr or
+		/// aes256-cbc, the key and IV from the password by bcrypt_pbkdf) is decrypted first and read
+		/// as the plain form.
+		/// </summary>
 		internal static void H(KeyStore store, byte[] data, string password)
 		{
 			try
 			{
+				PacketBuffer reader = new PacketBuffer(data);
+				reader.Skip(15);
+				string cipherName = reader.ReadString();
+				if (cipherName != "none")
+				{
+					string kdf = reader.ReadString();
+					PacketBuffer options = new PacketBuffer(reader.ReadLengthPrefixedBytes());
+					byte[] salt = options.ReadLengthPrefixedBytes();
+					int rounds = options.ReadInt32();
+					int count = reader.ReadInt32();
+					byte[] publicKey = reader.ReadLengthPrefixedBytes();
+					byte[] section = reader.ReadLengthPrefixedBytes();
+					if (cipherName != "aes256-ctr" && cipherName != "aes256-cbc") throw new CryptoException(280, "Error decoding key: Unsupported cipher " + cipherName + ".");
+					byte[] key = new byte[32], iv = new byte[16];
+					CertificateStore2.DecryptBcryptKey(password ?? "", kdf, salt, rounds, key, iv);
+					IBufferedCipher cipher = CipherUtilities.GetCipher(cipherName == "aes256-ctr" ? "AES/CTR/NOPADDING" : "AES/CBC/NOPADDING");
+					cipher.Init(false, new ParametersWithIV(new KeyParameter(key), iv));
+					section = cipher.DoFinal(section);
+					PacketBuffer check = new PacketBuffer(section);
+					if (check.ReadInt32() != check.ReadInt32()) throw new CryptoException(280, "Error decoding key: Password was incorrect.");
+					// The section is padded (1, 2, 3…) to the cipher's 16-byte blocks; the plain form pads to 8.
+					int padding = section[section.Length - 1];
+					if (padding >= 8 && padding < 16) section = ByteUtil.O(section, 0, section.Length - 8);
+					PacketBuffer plain = new PacketBuffer();
+					plain.WriteRange(data, 0, 15);
+					plain.WriteAsciiString("none");
+					plain.WriteAsciiString("none");
+					plain.WriteLengthPrefixed(new byte[0]);
+					plain.WriteInt32(count);
+					plain.WriteLengthPrefixed(publicKey);
+					plain.WriteLengthPrefixed(section);
+					data = plain.ToArray();
+				}
 				Load(store, Org.BouncyCastle.Crypto.Utilities.OpenSshPrivateKeyUtilities.ParsePrivateKeyBlob(data));
 			}
-			catch (InvalidOperationException)
+			catch (CryptoException)
 			{
-				throw new CryptoException(702, "Not implemented.");
+				throw;
+			}
+			catch (Exception ex)
+			{
+				throw new CryptoException(280, "Error decoding key: " + ex.Message);
 			}
 		}
 
-		/// <summary>An SSH public key blob (the wire form: "ssh-rsa", "ecdsa-sha2-…", "ssh-ed25519", "ssh-dss") into a KeyStore.</summary>
+		/// <summary>An SSH public key blob (the wire form: "ssh-rsa", "ecdsa-sha2-…", "ssh-ed25519", "ssh-dss"), or its base64 text, into a KeyStore.</summary>
 		internal static void Hj(KeyStore store, byte[] data)
 		{
-			Load(store, Org.BouncyCastle.Crypto.Utilities.OpenSshPublicKeyUtilities.ParsePublicKey(data));
+			Load(store, Org.BouncyCastle.Crypto.Utilities.OpenSshPublicKeyUtilities.ParsePublicKey(b(data)));
 		}
 
-		// The other SSH key formats (the SSH2 encrypted blobs, PuTTY PPK, JWK) are not written: each
-		// throws the library's "Not implemented." error.
+		/// <summary>
+		/// An SSH2 private key blob (RFC 4716 "SSH2 ENCRYPTED PRIVATE KEY", or its base64 text) into a KeyStore: the magic
+		/// 0x3f6ff9eb, the length, the key type ("if-modn{sign{rsa…" or "dl-modp{sign{dsa…"), the
+		/// cipher ("none" or "3des-cbc", keyed with MD5(password) || MD5(password || MD5(password)),
+		/// zero IV) and the key data, whose numbers carry their length in bits.
+		/// </summary>
+		internal static void O(KeyStore store, byte[] data, string password)
+		{
+			try
+			{
+				PacketBuffer reader = new PacketBuffer(b(data));
+				if (reader.ReadInt32() != 0x3f6ff9eb) throw new CryptoException(280, "Error decoding key.");
+				reader.ReadInt32();
+				string type = reader.ReadString();
+				string cipherName = reader.ReadString();
+				byte[] blob = reader.ReadLengthPrefixedBytes();
+				if (cipherName == "3des-cbc")
+				{
+					MD5 md5 = MD5.Create();
+					byte[] secret = Encoding.UTF8.GetBytes(password ?? "");
+					byte[] first = md5.ComputeHash(secret);
+					byte[] key = ByteUtil.O(Org.BouncyCastle.Utilities.Arrays.Concatenate(first, md5.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(secret, first))), 0, 24);
+					IBufferedCipher cipher = CipherUtilities.GetCipher("DESEDE/CBC/NOPADDING");
+					cipher.Init(false, new ParametersWithIV(new KeyParameter(key), new byte[8]));
+					blob = cipher.DoFinal(blob);
+				}
+				else if (cipherName != "none")
+				{
+					throw new CryptoException(280, "Error decoding key: Unsupported cipher " + cipherName + ".");
+				}
+				PacketBuffer values = new PacketBuffer(blob);
+				int length = values.ReadInt32();
+				if (length < 0 || length > blob.Length - 4) throw new CryptoException(280, "Error decoding key: Password was incorrect.");
+				Func<Org.BouncyCastle.Math.BigInteger> next = () => new Org.BouncyCastle.Math.BigInteger(1, values.ReadBitField());
+				if (type.StartsWith("if-modn{sign{rsa"))
+				{
+					Org.BouncyCastle.Math.BigInteger e = next(), d = next(), n = next(), u = next(), p = next(), q = next();
+					Load(store, ToRsaKey(n, e, d, p, q));
+				}
+				else if (type.StartsWith("dl-modp{sign{dsa"))
+				{
+					if (values.ReadInt32() != 0) throw new CryptoException(280, "Error decoding key: Predefined DSA parameters are not supported.");
+					Org.BouncyCastle.Math.BigInteger p = next(), g = next(), q = next(), y = next(), x = next();
+					Load(store, new DsaPrivateKeyParameters(x, new DsaParameters(p, q, g)));
+				}
+				else
+				{
+					throw new CryptoException(280, "Error decoding key: Unsupported key type " + type + ".");
+				}
+			}
+			catch (CryptoException)
+			{
+				throw;
+			}
+			catch (Exception ex)
+			{
+				throw new CryptoException(280, "Error decoding key: " + ex.Message);
+			}
+		}
 
-		internal static void O(KeyStore store, byte[] data, string password) { throw new CryptoException(702, "Not implemented."); }
-		internal static void R(KeyStore store, string text, string password) { throw new CryptoException(702, "Not implemented."); }
-		internal static void Hw(KeyStore store, string text) { throw new CryptoException(702, "Not implemented."); }
+		/// <summary>An RSA private key from n, e, d and the primes (the CRT exponents and coefficient worked out).</summary>
+		private static RsaPrivateCrtKeyParameters ToRsaKey(Org.BouncyCastle.Math.BigInteger n, Org.BouncyCastle.Math.BigInteger e, Org.BouncyCastle.Math.BigInteger d, Org.BouncyCastle.Math.BigInteger p, Org.BouncyCastle.Math.BigInteger q)
+		{
+			Org.BouncyCastle.Math.BigInteger one = Org.BouncyCastle.Math.BigInteger.One;
+			return new RsaPrivateCrtKeyParameters(n, e, d, p, q, d.Mod(p.Subtract(one)), d.Mod(q.Subtract(one)), q.ModInverse(p));
+		}
+
+		/// <summary>
+		/// A PuTTY private key file (PPK version 2 or 3) into a KeyStore. An encrypted one
+		/// ("Encryption: aes256-cbc") is keyed from the password: version 2 by SHA-1 (zero IV),
+		/// version 3 by Argon2 (cipher key, IV and MAC key). The Private-MAC (HMAC-SHA-1 or -SHA-256
+		/// over the key type, encryption, comment, public and private blobs) is checked.
+		/// </summary>
+		internal static void R(KeyStore store, string text, string password)
+		{
+			try
+			{
+				Hashtable fields = new Hashtable();
+				string[] lines = text.Replace("\r", "").Split('\n');
+				for (int i = 0; i < lines.Length; i++)
+				{
+					int colon = lines[i].IndexOf(": ");
+					if (colon < 0) continue;
+					string name = lines[i].Substring(0, colon), value = lines[i].Substring(colon + 2).Trim();
+					if (name.EndsWith("-Lines"))
+					{
+						int count = int.Parse(value);
+						value = string.Join("", lines, i + 1, count);
+						i += count;
+					}
+					fields[name] = value;
+				}
+				string version = fields.ContainsKey("PuTTY-User-Key-File-3") ? "3" : fields.ContainsKey("PuTTY-User-Key-File-2") ? "2" : null;
+				if (version == null) throw new CryptoException(280, "Error decoding key: Not a PuTTY key file.");
+				string algorithm = (string)fields["PuTTY-User-Key-File-" + version];
+				string encryption = (string)fields["Encryption"];
+				bool encrypted = encryption != "none";
+				if (encrypted && encryption != "aes256-cbc") throw new CryptoException(280, "Error decoding key: Unsupported cipher " + encryption + ".");
+				byte[] publicBlob = Convert.FromBase64String((string)fields["Public-Lines"]);
+				byte[] privateBlob = Convert.FromBase64String((string)fields["Private-Lines"]);
+				byte[] secret = Encoding.UTF8.GetBytes(encrypted ? password ?? "" : "");
+				byte[] key, iv = new byte[16], macKey;
+				HMac mac;
+				if (version == "2")
+				{
+					SHA1 sha1 = SHA1.Create();
+					key = ByteUtil.O(Org.BouncyCastle.Utilities.Arrays.Concatenate(sha1.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(new byte[4], secret)), sha1.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(new byte[] { 0, 0, 0, 1 }, secret))), 0, 32);
+					macKey = sha1.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(Encoding.ASCII.GetBytes("putty-private-key-file-mac-key"), secret));
+					mac = new HMac(new Org.BouncyCastle.Crypto.Digests.Sha1Digest());
+				}
+				else
+				{
+					byte[] derived = new byte[80];
+					if (encrypted)
+					{
+						string kdf = (string)fields["Key-Derivation"];
+						int type = kdf == "Argon2d" ? Argon2Parameters.Argon2d : kdf == "Argon2i" ? Argon2Parameters.Argon2i : Argon2Parameters.Argon2id;
+						Argon2BytesGenerator argon2 = new Argon2BytesGenerator();
+						argon2.Init(new Argon2Parameters.Builder(type).WithVersion(Argon2Parameters.Version13)
+							.WithMemoryAsKB(int.Parse((string)fields["Argon2-Memory"])).WithIterations(int.Parse((string)fields["Argon2-Passes"]))
+							.WithParallelism(int.Parse((string)fields["Argon2-Parallelism"])).WithSalt(Org.BouncyCastle.Utilities.Encoders.Hex.Decode((string)fields["Argon2-Salt"])).Build());
+						argon2.GenerateBytes(secret, derived);
+					}
+					key = ByteUtil.O(derived, 0, 32);
+					iv = ByteUtil.O(derived, 32, 16);
+					macKey = ByteUtil.O(derived, 48, 32);
+					mac = new HMac(new Org.BouncyCastle.Crypto.Digests.Sha256Digest());
+				}
+				if (encrypted)
+				{
+					IBufferedCipher cipher = CipherUtilities.GetCipher("AES/CBC/NOPADDING");
+					cipher.Init(false, new ParametersWithIV(new KeyParameter(key), iv));
+					privateBlob = cipher.DoFinal(privateBlob);
+				}
+				PacketBuffer signed = new PacketBuffer();
+				signed.WriteAsciiString(algorithm);
+				signed.WriteAsciiString(encryption);
+				signed.WriteLengthPrefixed(Encoding.UTF8.GetBytes((string)fields["Comment"] ?? ""));
+				signed.WriteLengthPrefixed(publicBlob);
+				signed.WriteLengthPrefixed(privateBlob);
+				byte[] macData = signed.ToArray();
+				mac.Init(new KeyParameter(macKey));
+				mac.BlockUpdate(macData, 0, macData.Length);
+				byte[] computed = new byte[mac.GetMacSize()];
+				mac.DoFinal(computed, 0);
+				if (!Org.BouncyCastle.Utilities.Encoders.Hex.ToHexString(computed).Equals(((string)fields["Private-MAC"]).ToLowerInvariant()))
+					throw new CryptoException(280, encrypted ? "Error decoding key: Password was incorrect." : "Error decoding key: MAC check failed.");
+
+				AsymmetricKeyParameter publicKey = Org.BouncyCastle.Crypto.Utilities.OpenSshPublicKeyUtilities.ParsePublicKey(publicBlob);
+				PacketBuffer values = new PacketBuffer(privateBlob);
+				Func<Org.BouncyCastle.Math.BigInteger> next = () => new Org.BouncyCastle.Math.BigInteger(1, values.ReadLengthPrefixedBytes());
+				if (publicKey is RsaKeyParameters)
+				{
+					RsaKeyParameters rsa = (RsaKeyParameters)publicKey;
+					Org.BouncyCastle.Math.BigInteger d = next(), p = next(), q = next();
+					Load(store, ToRsaKey(rsa.Modulus, rsa.Exponent, d, p, q));
+				}
+				else if (publicKey is DsaPublicKeyParameters) Load(store, new DsaPrivateKeyParameters(next(), ((DsaPublicKeyParameters)publicKey).Parameters));
+				else if (publicKey is ECPublicKeyParameters) Load(store, new ECPrivateKeyParameters(next(), ((ECPublicKeyParameters)publicKey).Parameters));
+				else if (publicKey is Ed25519PublicKeyParameters) Load(store, new Ed25519PrivateKeyParameters(values.ReadLengthPrefixedBytes(), 0));
+				else Load(store, new Ed448PrivateKeyParameters(values.ReadLengthPrefixedBytes(), 0));
+			}
+			catch (CryptoException)
+			{
+				throw;
+			}
+			catch (Exception ex)
+			{
+				throw new CryptoException(280, "Error decoding key: " + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// A JSON Web Key (RFC 7517/7518/8037: "kty" RSA, EC or OKP, base64url values) into a KeyStore.
+		/// Its other string and array members go to the attributes as "JWK_2_name" and "JWK_1_name"
+		/// (an array as its values joined by commas), the names the certificate manager reads.
+		/// </summary>
+		internal static void Hw(KeyStore store, string text)
+		{
+			try
+			{
+				System.Xml.Linq.XElement root;
+				using (System.Xml.XmlDictionaryReader reader = System.Runtime.Serialization.Json.JsonReaderWriterFactory.CreateJsonReader(Encoding.UTF8.GetBytes(text), System.Xml.XmlDictionaryReaderQuotas.Max))
+				{
+					root = System.Xml.Linq.XElement.Load(reader);
+				}
+				Func<string, string> member = name => root.Element(name) == null ? null : root.Element(name).Value;
+				Func<string, byte[]> bytes = name => Convert.FromBase64String(PadBase64(member(name).Replace('-', '+').Replace('_', '/')));
+				Func<string, Org.BouncyCastle.Math.BigInteger> big = name => new Org.BouncyCastle.Math.BigInteger(1, bytes(name));
+				string kty = member("kty"), crv = member("crv");
+				bool privateKey = member("d") != null;
+				if (kty == "RSA")
+				{
+					if (privateKey) Load(store, new RsaPrivateCrtKeyParameters(big("n"), big("e"), big("d"), big("p"), big("q"), big("dp"), big("dq"), big("qi")));
+					else Load(store, new RsaKeyParameters(false, big("n"), big("e")));
+				}
+				else if (kty == "EC")
+				{
+					Org.BouncyCastle.Asn1.X9.X9ECParameters curve = Org.BouncyCastle.Asn1.X9.ECNamedCurveTable.GetByName(crv);
+					if (curve == null) throw new CryptoException(280, "Error decoding key: Unsupported EC curve " + crv + ".");
+					ECNamedDomainParameters domain = new ECNamedDomainParameters(Org.BouncyCastle.Asn1.X9.ECNamedCurveTable.GetOid(crv), curve);
+					if (privateKey) Load(store, new ECPrivateKeyParameters(big("d"), domain));
+					else Load(store, new ECPublicKeyParameters(curve.Curve.CreatePoint(big("x"), big("y")), domain));
+				}
+				else if (kty == "OKP" && (crv == "Ed25519" || crv == "Ed448"))
+				{
+					string name = privateKey ? "d" : "x";
+					if (crv == "Ed25519") Load(store, privateKey ? (AsymmetricKeyParameter)new Ed25519PrivateKeyParameters(bytes(name), 0) : new Ed25519PublicKeyParameters(bytes(name), 0));
+					else Load(store, privateKey ? (AsymmetricKeyParameter)new Ed448PrivateKeyParameters(bytes(name), 0) : new Ed448PublicKeyParameters(bytes(name), 0));
+				}
+				else
+				{
+					throw new CryptoException(280, "Error decoding key: Unsupported key type " + kty + ".");
+				}
+				foreach (System.Xml.Linq.XElement element in root.Elements())
+				{
+					string name = element.Attribute("item") != null ? element.Attribute("item").Value : element.Name.LocalName;
+					string type = element.Attribute("type") == null ? "" : element.Attribute("type").Value;
+					if (Array.IndexOf(new[] { "kty", "crv", "n", "e", "d", "p", "q", "dp", "dq", "qi", "x", "y" }, name) >= 0) continue;
+					if (type == "string") NetworkHelpers.SetDictionaryValue(store.Attributes, "JWK_2_" + name, element.Value);
+					else if (type == "array") NetworkHelpers.SetDictionaryValue(store.Attributes, "JWK_1_" + name, string.Join(",", System.Linq.Enumerable.Select(element.Elements(), item => item.Value)));
+				}
+			}
+			catch (CryptoException)
+			{
+				throw;
+			}
+			catch (Exception ex)
+			{
+				throw new CryptoException(280, "Error decoding key: " + ex.Message);
+			}
+		}
+
+		private static string PadBase64(string text)
+		{
+			return text + new string('=', (4 - text.Length % 4) % 4);
+		}
 
 		/// <summary>The CurveKeyPair of an EC key (S) or EdDSA key (A), from its PKCS#8 or SubjectPublicKeyInfo form.</summary>
 		internal static object S(EcdhKeyBase privateKey, EcdsaKeyBase publicKey) { return ToCurveKey((IKeyEncoder)privateKey, (IKeyEncoder)publicKey).EcParams; }

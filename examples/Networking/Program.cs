@@ -12,16 +12,16 @@ namespace Networking
 	/// and reads it back, sends a syslog line over loopback UDP and receives it, and fetches a page
 	/// from a local server with HTTP Digest authentication.
 	/// Usage: Networking [file]   (without a file a fixed text is used)
-	///        Networking ssh host port user keyfile command   (runs the command over SSH)
+	///        Networking ssh host port user keyfile command [key password]   (runs the command over SSH)
 	/// </summary>
 	public static class Program
 	{
 		public static int Main(string[] args)
 		{
-			if (args.Length == 6 && args[0] == "ssh")
+			if ((args.Length == 6 || args.Length == 7) && args[0] == "ssh")
 			{
 				// SSH: runs a command on a server (e.g. the loopback OpenSSH server of .ci/run).
-				Console.Write(SshSession.Run(args[1], int.Parse(args[2]), args[3], File.ReadAllBytes(args[4]), args[5]));
+				Console.Write(SshSession.Run(args[1], int.Parse(args[2]), args[3], File.ReadAllBytes(args[4]), args[5], args.Length == 7 ? args[6] : ""));
 				return 0;
 			}
 			byte[] data = args.Length > 0 ? File.ReadAllBytes(args[0]) : Encoding.UTF8.GetBytes("The quick brown fox jumps over the lazy dog");

@@ -7,20 +7,20 @@ namespace Networking
 {
 	/// <summary>
 	/// Runs one command over SSH through the library's SshClient: connects (key exchange, host key),
-	/// authenticates with a private key file, opens a "session" channel, sends "exec" and collects
-	/// what the command writes until the server closes the channel.
+	/// authenticates with a private key file (and its password, if it has one), opens a "session"
+	/// channel, sends "exec" and collects what the command writes until the server closes the channel.
 	/// </summary>
 	public sealed class SshSession : SessionEvents
 	{
 		private readonly StringBuilder output = new StringBuilder();
 		private readonly ManualResetEvent closed = new ManualResetEvent(false);
 
-		public static string Run(string host, int port, string user, byte[] privateKey, string command)
+		public static string Run(string host, int port, string user, byte[] privateKey, string command, string keyPassword = "")
 		{
 			var session = new SshSession();
 			var client = new SshClient(session, new object());
 			client.SetUserName(user);
-			client.SetPrivateKey(new Certificate(7, privateKey, "", "*"));
+			client.SetPrivateKey(new Certificate(7, privateKey, keyPassword, "*"));
 			client.SetAcceptAnyServerCert(true);
 			client.Connect(host, port);
 			try

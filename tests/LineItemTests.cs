@@ -1,8 +1,5 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using rqo240H;
 using Xunit;
 
@@ -10,36 +7,13 @@ namespace Tests
 {
 	// The line item tables and views of 006 (scripts with object type LineItem, lax.b) run through WVD, the executors and
 	// the parents' operations against stubs/QuickBooks.
-	public class LineItemTests : IClassFixture<LineItemTests.StandIn>
+	public class LineItemTests : IClassFixture<OdbcTests.StandIn>
 	{
 		readonly WVD provider;
 
-		public LineItemTests(StandIn quickBooks)
+		public LineItemTests(OdbcTests.StandIn quickBooks)
 		{
-			provider = new WVD(new ec(new System.Collections.Generic.Dictionary<string, string> { { "URL", quickBooks.Url }, { "User", "test" }, { "Password", "secret" } }), null);
-		}
-
-		// stubs/QuickBooks on a free port, with the user test/secret.
-		public class StandIn : IDisposable
-		{
-			readonly Process stub;
-			public readonly string Url;
-
-			public StandIn()
-			{
-				TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-				free.Start();
-				int port = ((IPEndPoint)free.LocalEndpoint).Port;
-				free.Stop();
-				stub = Process.Start(new ProcessStartInfo("mono", "\"" + System.IO.Path.Combine(TestPaths.Root, "stubs", "QuickBooks", "bin", "Debug", "QuickBooks.exe") + "\" " + port + " /user test secret") { UseShellExecute = false, RedirectStandardOutput = true });
-				stub.StandardOutput.ReadLine();
-				Url = "http://127.0.0.1:" + port;
-			}
-
-			public void Dispose()
-			{
-				stub.Kill();
-			}
+			provider = new WVD(new ec(quickBooks.Values()), null);
 		}
 
 		yj Run(string sql)

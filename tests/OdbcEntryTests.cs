@@ -8,36 +8,13 @@ using ZenraRa;
 namespace Tests
 {
 	// The answers of the ODBC entry layer that a Driver Manager's applications rely on, against stubs/QuickBooks.
-	public class OdbcEntryTests : IClassFixture<OdbcTests.StandIn>
+	public class OdbcEntryTests : OdbcCalls, IClassFixture<OdbcTests.StandIn>
 	{
-		readonly MelmeTroOdbcImp driver = new MelmeTroOdbcImp();
 		readonly OdbcTests.StandIn QuickBooks;
 
 		public OdbcEntryTests(OdbcTests.StandIn quickBooks)
 		{
 			QuickBooks = quickBooks;
-		}
-
-		IntPtr Alloc(short handleType, IntPtr parent)
-		{
-			IntPtr slot = Marshal.AllocHGlobal(8);
-			Assert.Equal(0, driver.SQLAllocHandle(handleType, parent, slot));
-			return Marshal.ReadIntPtr(slot);
-		}
-
-		static IntPtr Text(string value)
-		{
-			byte[] bytes = Encoding.UTF8.GetBytes(value + "\0");
-			IntPtr buffer = Marshal.AllocHGlobal(bytes.Length + 8);
-			Marshal.Copy(bytes, 0, buffer, bytes.Length);
-			return buffer;
-		}
-
-		string Diagnostic(short handleType, IntPtr handle)
-		{
-			IntPtr state = Marshal.AllocHGlobal(6), message = Marshal.AllocHGlobal(512), length = Marshal.AllocHGlobal(2);
-			int rc = driver.SQLGetDiagRec(handleType, handle, 1, state, IntPtr.Zero, message, 512, length);
-			return rc == 100 ? null : Marshal.PtrToStringAnsi(state) + ": " + Marshal.PtrToStringAnsi(message);
 		}
 
 		IntPtr Connect()

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
@@ -9,10 +10,37 @@ using ZenraRa;
 
 namespace Tests
 {
-	// The ODBC entry layer, called the way a Driver Manager calls it: handle slots in host memory.
-	public class OdbcTests : IClassFixture<OdbcTests.StandIn>
+	// Calls on the ODBC entry layer as a Driver Manager makes them: handle slots and texts in host memory.
+	public abstract class OdbcCalls
 	{
-		readonly MelmeTroOdbcImp driver = new MelmeTroOdbcImp();
+		protected readonly MelmeTroOdbcImp driver = new MelmeTroOdbcImp();
+
+		protected IntPtr Alloc(short handleType, IntPtr parent)
+		{
+			IntPtr slot = Marshal.AllocHGlobal(8);
+			Assert.Equal(0, driver.SQLAllocHandle(handleType, parent, slot));
+			return Marshal.ReadIntPtr(slot);
+		}
+
+		protected static IntPtr Text(string value)
+		{
+			byte[] bytes = Encoding.UTF8.GetBytes(value + "\0");
+			IntPtr buffer = Marshal.AllocHGlobal(bytes.Length + 8);
+			Marshal.Copy(bytes, 0, buffer, bytes.Length);
+			return buffer;
+		}
+
+		protected string Diagnostic(short handleType, IntPtr handle)
+		{
+			IntPtr state = Marshal.AllocHGlobal(6), message = Marshal.AllocHGlobal(512), length = Marshal.AllocHGlobal(2);
+			int rc = driver.SQLGetDiagRec(handleType, handle, 1, state, IntPtr.Zero, message, 512, length);
+			return rc == 100 ? null : Marshal.PtrToStringAnsi(state) + ": " + Marshal.PtrToStringAnsi(message);
+		}
+	}
+
+	// The ODBC entry layer, called the way a Driver Manager calls it: handle slots in host memory.
+	public class OdbcTests : OdbcCalls, IClassFixture<OdbcTests.StandIn>
+	{
 		readonly StandIn QuickBooks;
 
 		public OdbcTests(StandIn quickBooks)
@@ -37,33 +65,21 @@ namespace Tests
 				Settings = "URL=http://127.0.0.1:" + port + ";User=test;Password=secret";
 			}
 
+			/// <summary>The settings as the SQL engine's connection (ec) takes them.</summary>
+			public Dictionary<string, string> Values()
+			{
+				var values = new Dictionary<string, string>();
+				foreach (string pair in Settings.Split(';'))
+					values[pair.Substring(0, pair.IndexOf('='))] = pair.Substring(pair.IndexOf('=') + 1);
+				return values;
+			}
+
 			public void Dispose()
 			{
 				stub.Kill();
 			}
 		}
 
-		IntPtr Alloc(short handleType, IntPtr parent)
-		{
-			IntPtr slot = Marshal.AllocHGlobal(8);
-			Assert.Equal(0, driver.SQLAllocHandle(handleType, parent, slot));
-			return Marshal.ReadIntPtr(slot);
-		}
-
-		static IntPtr Text(string value)
-		{
-			byte[] bytes = Encoding.UTF8.GetBytes(value + "\0");
-			IntPtr buffer = Marshal.AllocHGlobal(bytes.Length + 8);
-			Marshal.Copy(bytes, 0, buffer, bytes.Length);
-			return buffer;
-		}
-
-		string Diagnostic(short handleType, IntPtr handle)
-		{
-			IntPtr state = Marshal.AllocHGlobal(6), message = Marshal.AllocHGlobal(512), length = Marshal.AllocHGlobal(2);
-			int rc = driver.SQLGetDiagRec(handleType, handle, 1, state, IntPtr.Zero, message, 512, length);
-			return rc == 100 ? null : Marshal.PtrToStringAnsi(state) + ": " + Marshal.PtrToStringAnsi(message);
-		}
 
 		[Fact]
 		public void DescriptorHandleIsTheDriversDescriptor()

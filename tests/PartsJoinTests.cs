@@ -11,25 +11,8 @@ namespace Tests
 {
 	// The parts the driver finds beside it: the QuickBooks POS module (004) behind a POS connection's table scripts, and
 	// 002's operations behind the driver's procedures and its check add. Run through the ODBC entry against stubs/QuickBooks.
-	public class PartsJoinTests
+	public class PartsJoinTests : OdbcCalls
 	{
-		readonly MelmeTroOdbcImp driver = new MelmeTroOdbcImp();
-
-		IntPtr Alloc(short handleType, IntPtr parent)
-		{
-			IntPtr slot = Marshal.AllocHGlobal(8);
-			Assert.Equal(0, driver.SQLAllocHandle(handleType, parent, slot));
-			return Marshal.ReadIntPtr(slot);
-		}
-
-		static IntPtr Text(string value)
-		{
-			byte[] bytes = Encoding.UTF8.GetBytes(value + "\0");
-			IntPtr buffer = Marshal.AllocHGlobal(bytes.Length);
-			Marshal.Copy(bytes, 0, buffer, bytes.Length);
-			return buffer;
-		}
-
 		IntPtr Connect(string settings)
 		{
 			IntPtr dbc = Alloc(2, Alloc(1, IntPtr.Zero));

@@ -15,8 +15,7 @@ namespace Tests
 
 		public SelectRowsTests(OdbcTests.StandIn quickBooks)
 		{
-			var settings = quickBooks.Settings.Split(';').Select(s => s.Split('=')).ToDictionary(p => p[0], p => p[1]);
-			connection = new ec(settings);
+			connection = new ec(quickBooks.Values());
 			provider = new WVD(connection, null);
 		}
 

@@ -13,10 +13,7 @@ namespace Tests
 
 		public WriteStatementsTests(OdbcTests.StandIn quickBooks)
 		{
-			var settings = new System.Collections.Generic.Dictionary<string, string>();
-			foreach (string pair in quickBooks.Settings.Split(';'))
-				settings[pair.Substring(0, pair.IndexOf('='))] = pair.Substring(pair.IndexOf('=') + 1);
-			provider = new WVD(new ec(settings), null);
+			provider = new WVD(new ec(quickBooks.Values()), null);
 		}
 
 		yj Run(string sql)

@@ -51,10 +51,19 @@ namespace QuickBooksStandIn
 			return n.EndsWith("Add") || n.EndsWith("Mod") ? n.Substring(0, n.Length - 3) + "Ret" : null;
 		}
 
-		/// <summary>Whether a stored element is a line (or an AppliedToTxn) that a modification sending lines replaces.</summary>
+		/// <summary>Whether a stored element is a line (or an AppliedToTxn) that a modification sending lines of its list replaces.</summary>
 		static bool IsLine(string name)
 		{
 			return name.EndsWith("LineRet") || name.EndsWith("LineGroupRet") || name == "JournalDebitLine" || name == "JournalCreditLine" || name == "AppliedToTxnRet";
+		}
+
+		/// <summary>
+		/// The list a stored line belongs to: a modification that sends lines of a list replaces that list alone (item
+		/// lines and item group lines are one list, as are a journal entry's debit and credit lines).
+		/// </summary>
+		static string LineList(string name)
+		{
+			return name.StartsWith("Journal") ? "Journal" : name.Replace("Group", "");
 		}
 
 		static IEnumerable<XElement> Stored(string type)

@@ -387,8 +387,8 @@ namespace QuickBooksStandIn
 			if (record == null) return Status(rsName, rq, 3120, "Object \"" + (string)mod?.Element(idName) + "\" specified in the request cannot be found.");
 			if (!IsPos(rq) && (string)mod.Element("EditSequence") != (string)record.Element("EditSequence"))
 				return Status(rsName, rq, 3200, "The provided edit sequence \"" + (string)mod.Element("EditSequence") + "\" is out-of-date.");
-			bool linesSent = mod.Elements().Any(e => IsLine(LineRet(e) ?? ""));
-			if (linesSent) record.Elements().Where(e => IsLine(e.Name.LocalName)).Remove();
+			var listsSent = mod.Elements().Select(e => LineRet(e) ?? "").Where(IsLine).Select(LineList).ToList();
+			record.Elements().Where(e => IsLine(e.Name.LocalName) && listsSent.Contains(LineList(e.Name.LocalName))).Remove();
 			foreach (var field in mod.Elements().Where(e => e.Name != idName && e.Name != "EditSequence"))
 			{
 				var value = ToRet(field);

@@ -1,3 +1,5 @@
+using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
@@ -16,7 +18,8 @@ namespace rqo240H {
 		/// XML under ElementAgg. The lines are the elements p takes as lines and the repeated aggregates p reads as
 		/// one: AppliedToTxnRet, a customer's ShipToAddress, AdditionalNotesRet and ContactsRet, an item group's
 		/// ItemGroupLine and an employee's Earnings (in EmployeePayrollInfo). xml is the record (XRet) or a response
-		/// holding it. The line item tables read these values (lax.b).
+		/// holding it. The line item tables read these values (lax.b). A line whose XML the row already holds (written by
+		/// p, which WriteRecord runs first) is not added again.
 		/// </summary>
 		protected internal static void Lines(lua row, string xml) {
 			XElement record;
@@ -39,12 +42,127 @@ namespace rqo240H {
 				}
 				int n;
 				counts[name] = n = (counts.TryGetValue(name, out n) ? n : 0) + 1;
-				row.oq((name.Equals("LineRet") ? "LineAggregate" : name) + "Agg#", line.ToString(SaveOptions.DisableFormatting));
+				string aggregate = (name.Equals("LineRet") ? "LineAggregate" : name) + "Agg";
+				if (row.WX(aggregate) < n) {
+					row.oq(aggregate + "#", line.ToString(SaveOptions.DisableFormatting));
+				}
 				string prefix = n == 1 ? name : name + "[" + n + "]";
 				foreach (XElement leaf in line.Descendants().Where(e => !e.HasElements)) {
 					row.oq(prefix + "_" + string.Join("_", leaf.AncestorsAndSelf().TakeWhile(e => e != line).Reverse().Select(e => e.Name.LocalName)) + "#", leaf.Value);
 				}
 			}
+		}
+
+		/// <summary>How many line inputs a request holds: the most values one of the inputs named holds.</summary>
+		protected internal static int LineCount(llT request, params string[] inputs) {
+			return inputs.Max(input => request.Wa(input));
+		}
+
+		/// <summary>
+		/// The line that line input n stands for among a transaction's count lines, read as lFn reads item_behavior and
+		/// itemlineid (the inputs lax.l names: behavior, e.g. expensebehavior, and lineId, e.g. expenselineid): UPDATE
+		/// gives the index of the line whose TxnLineID (id) lineId# names, DELETE removes that line (remove) and gives
+		/// -1, another action adds a line (add) and gives its index, on a change (Hg() 1) a new one (setId -1). A line
+		/// ID that no line has gives 500, and so does deleting the last line of the list (a change that sends no line of
+		/// a list keeps its lines; QBDeposit and lfq refuse it the same way).
+		/// </summary>
+		protected internal int LineAt(llT request, string behavior, string lineId, int n, int count, Func<int, string> id, Action<int> remove, Action add, Action<int, string> setId) {
+			string action = (request.ag(behavior, n) ?? "").ToUpper();
+			if (!action.Equals("UPDATE") && !action.Equals("DELETE")) {
+				add();
+				if (Hg() == 1) {
+					setId(count, "-1");
+				}
+				return count;
+			}
+			string line = request.ag(lineId, n);
+			int at = count - 1;
+			while (at >= 0 && id(at) != line) {
+				at--;
+			}
+			if (at < 0) {
+				throw Goy.F("500", "The line item of lineid {0} can not be found.", new object[] { line });
+			}
+			if (action.Equals("DELETE")) {
+				if (count == 1) {
+					throw Goy.F("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.", new object[0]);
+				}
+				remove(at);
+				return -1;
+			}
+			return at;
+		}
+
+		/// <summary>LineAt over an entity's list of lines (Gqj), new lines made by create.</summary>
+		protected internal int LineAt(llT request, string behavior, string lineId, int n, IList lines, Func<Gqj> create) {
+			return LineAt(request, behavior, lineId, n, lines.Count, i => ((Gqj) lines[i]).D(), lines.RemoveAt, () => lines.Add(create()), (i, value) => ((Gqj) lines[i]).N(value));
+		}
+
+		/// <summary>
+		/// Changes an entity's item lines (new ones made by create) by the item inputs, line by line as LineAt reads
+		/// item_behavior#/itemlineid#: itemname#, itemid#, itemdescription#, itemquantity#, itemrate# (a line with a
+		/// rate), itemcost#, itemamount#, only those given.
+		/// </summary>
+		protected internal void ItemLines(llT request, IList lines, Func<Gql> create) {
+			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
+				int at = LineAt(request, "item_behavior", "itemlineid", n, lines, create);
+				if (at < 0) {
+					continue;
+				}
+				Gql line = (Gql) lines[at];
+				if (w(request.ag("itemname", n))) {
+					line.o.M(request.ag("itemname", n));
+				}
+				if (w(request.ag("itemid", n))) {
+					line.o.i(request.ag("itemid", n));
+				}
+				if (w(request.ag("itemdescription", n))) {
+					line.fak.gW(request.ag("itemdescription", n));
+				}
+				if (w(request.ag("itemquantity", n))) {
+					line.faf.b(request.ag("itemquantity", n));
+				}
+				if (w(request.ag("itemrate", n)) && line is GqG) {
+					((GqG) line).P.x(Amount(request.ag("itemrate", n)));
+				}
+				if (w(request.ag("itemcost", n))) {
+					line.fao.x(Amount(request.ag("itemcost", n)));
+				}
+				if (w(request.ag("itemamount", n))) {
+					line.fan.x(Amount(request.ag("itemamount", n)));
+				}
+			}
+		}
+
+		/// <summary>
+		/// Changes an entity's expense lines (GMM) by the expense inputs, line by line as LineAt reads expensebehavior#/
+		/// expenselineid#: expenseaccount#, expenseaccountid#, expenseamount#, expensememo#, only those given.
+		/// </summary>
+		protected internal void ExpenseLines(llT request, IList lines) {
+			for (int n = 0; n < LineCount(request, "expenseaccount", "expenseaccountid", "expensebehavior"); n++) {
+				int at = LineAt(request, "expensebehavior", "expenselineid", n, lines, () => new GMM());
+				if (at < 0) {
+					continue;
+				}
+				GMM line = (GMM) lines[at];
+				if (w(request.ag("expenseaccount", n))) {
+					line.b(request.ag("expenseaccount", n));
+				}
+				if (w(request.ag("expenseaccountid", n))) {
+					line.V(request.ag("expenseaccountid", n));
+				}
+				if (w(request.ag("expenseamount", n))) {
+					line.p(Amount(request.ag("expenseamount", n)));
+				}
+				if (w(request.ag("expensememo", n))) {
+					line.s(request.ag("expensememo", n));
+				}
+			}
+		}
+
+		/// <summary>An amount given as two decimals (cT); an empty one as it is.</summary>
+		private static string Amount(string value) {
+			return Ro.bo(value) ? value : cT(value, 2);
 		}
 	}
 }

@@ -1,11 +1,12 @@
 using System;
+using System.Collections;
 
 namespace rqo240H {
 	/// <summary>
 	/// The SalesReceipt wrapper (entity GPn) bound to an operation context, in the form of the other wrappers
 	/// (lMS): GKa from the entity becomes Bqa; h/s set the customer by ID/full name, C/Cd the billing/shipping
 	/// address (qbXML fragments, read back by F/AW); other fields go through Sk
-	/// ("Name=value"), lines through AddItemLine (LineCount counts them); Add, Get, Update, Delete send.
+	/// ("Name=value"), lines through ItemLines (LineCount counts them); Add, Get, Update, Delete send.
 	/// </summary>
 	internal class GjF : lSc, IDisposable {
 
@@ -70,17 +71,9 @@ namespace rqo240H {
 			return ((GqB)((GFq)client).o[client.UfB()]).A().Count;
 		}
 
-		/// <summary>Appends a line; lineId is -1 for a new line of a receipt being changed, else null.</summary>
-		public void AddItemLine(string lineId, string itemName, string itemId, string quantity, string rate, string amount, string description) {
-			GPe line = new GPe();
-			if (!Ro.bo(lineId)) line.N(lineId);
-			if (!Ro.bo(itemName)) ((Gql)line).o.M(itemName);
-			if (!Ro.bo(itemId)) ((Gql)line).o.i(itemId);
-			if (!Ro.bo(quantity)) line.faf.b(quantity);
-			if (!Ro.bo(rate)) ((GqG)line).P.x(rate);
-			if (!Ro.bo(amount)) line.fan.x(amount);
-			if (!Ro.bo(description)) line.fak.gW(description);
-			((GqB)((GFq)client).o[client.UfB()]).T.Add(line);
+		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
+		public IList ItemLines() {
+			return ((GqB)((GFq)client).o[client.UfB()]).A();
 		}
 
 		public void SetCustomField(string name, string value) {

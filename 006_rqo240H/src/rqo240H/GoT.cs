@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 
 namespace rqo240H {
 	/// <summary>
@@ -6,7 +7,7 @@ namespace rqo240H {
 	/// (lMS): GKa from the entity becomes Bqa; bA/bw set the vendor by full name/ID, bO the vendor address (a
 	/// qbXML fragment), ShipAddress the ship-to address; N counts the lines, eA(k) is the rate percent of line k,
 	/// y(k) removes it, b(true) asks for the lines, RG(k, state) sets its IsManuallyClosed; other fields go through Sk ("Name=value"), lines
-	/// through AddItemLine; Add, Get, Update, Delete send.
+	/// through ItemLines; Add, Get, Update, Delete send.
 	/// </summary>
 	internal class GoT : lSc, IDisposable {
 
@@ -84,17 +85,9 @@ namespace rqo240H {
 			}
 		}
 
-		/// <summary>Appends a line; lineId is -1 for a new line of an order being changed, else null.</summary>
-		public void AddItemLine(string lineId, string itemName, string itemId, string quantity, string rate, string amount, string description) {
-			GPo line = new GPo();
-			if (!Ro.bo(lineId)) line.N(lineId);
-			if (!Ro.bo(itemName)) ((Gql)line).o.M(itemName);
-			if (!Ro.bo(itemId)) ((Gql)line).o.i(itemId);
-			if (!Ro.bo(quantity)) line.faf.b(quantity);
-			if (!Ro.bo(rate)) ((GqG)line).P.x(rate);
-			if (!Ro.bo(amount)) line.fan.x(amount);
-			if (!Ro.bo(description)) line.fak.gW(description);
-			client.UfP().Add(line);
+		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
+		public IList ItemLines() {
+			return client.UfP();
 		}
 
 		public void SetCustomField(string name, string value) {

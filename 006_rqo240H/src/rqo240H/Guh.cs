@@ -1,10 +1,11 @@
 using System;
+using System.Collections;
 
 namespace rqo240H {
 	/// <summary>
 	/// The VendorCredit wrapper (entity VendorCredit) bound to an operation context, in the form of the other
 	/// wrappers (lMS): GKa from the entity becomes Bqa; fields go through Sk ("Name=value"), lines through
-	/// AddItemLine and AddExpenseLine; h/y/z count the item lines, expense lines and linked transactions, AA(true)
+	/// ItemLines and ExpenseLines; h/y/z count the item lines, expense lines and linked transactions, AA(true)
 	/// asks for the lines; Add, Get, Update, Delete send.
 	/// </summary>
 	internal class Guh : lSc, IDisposable {
@@ -42,23 +43,14 @@ namespace rqo240H {
 			return ((GqB)client.fba).A().Count;
 		}
 
-		public void AddItemLine(string itemName, string itemId, string quantity, string amount, string description) {
-			Gql line = new Gql();
-			if (!Ro.bo(itemName)) line.o.M(itemName);
-			if (!Ro.bo(itemId)) line.o.i(itemId);
-			if (!Ro.bo(quantity)) line.faf.b(quantity);
-			if (!Ro.bo(amount)) line.fan.x(amount);
-			if (!Ro.bo(description)) line.fak.gW(description);
-			((GqB)((GFq)client).o[client.UfB()]).T.Add(line);
+		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
+		public IList ItemLines() {
+			return ((GqB)((GFq)client).o[client.UfB()]).A();
 		}
 
-		public void AddExpenseLine(string accountName, string accountId, string amount, string memo) {
-			GMM line = new GMM();
-			if (!Ro.bo(accountName)) line.b(accountName);
-			if (!Ro.bo(accountId)) line.V(accountId);
-			if (!Ro.bo(amount)) line.p(amount);
-			if (!Ro.bo(memo)) line.s(memo);
-			((GqB)((GFq)client).o[client.Ufd()]).T.Add(line);
+		/// <summary>The expense lines (lSy.ExpenseLines changes them).</summary>
+		public IList ExpenseLines() {
+			return ((GqB)((GFq)client).o[client.Ufd()]).A();
 		}
 
 		public void SetCustomField(string name, string value) {

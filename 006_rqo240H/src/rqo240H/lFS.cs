@@ -7,8 +7,9 @@ namespace rqo240H {
 
 		/// <summary>
 		/// Header inputs (vendorname/vendorid, accountspayable/accountspayableid, date, referencenumber, memo,
-		/// linktotxnid), one item line per itemname (itemquantity, itemamount, itemdescription) and one expense
-		/// line per expenseaccount (expenseamount, expensememo; a new line, TxnLineID -1, on a change).
+		/// linktotxnid), the item lines (itemname#, itemquantity#, itemamount#, itemdescription#) and the expense
+		/// lines (expenseaccount#, expenseamount#, expensememo#), each line added, or changed or removed by
+		/// item_behavior#/expensebehavior# (lSy.LineAt).
 		/// </summary>
 		protected internal void M(llT context, lZF receipt) {
 			SetField(context, receipt, "vendorname", "VendorName");
@@ -23,19 +24,18 @@ namespace rqo240H {
 			if (w(context.Wo("linktotxnid"))) {
 				receipt.iL(context.Wo("linktotxnid"));
 			}
-			for (int i = 0; i < context.Wa("itemname"); i++) {
-				receipt.N();
-				int line = receipt.i() - 1;
-				receipt.RK(line, context.ag("itemname", i));
+			for (int i = 0; i < LineCount(context, "itemname", "item_behavior"); i++) {
+				int line = LineAt(context, "item_behavior", "itemlineid", i, receipt.i(), receipt.iJ, receipt.z, receipt.N, receipt.RC);
+				if (line < 0) continue;
+				if (!Ro.bo(context.ag("itemname", i))) receipt.RK(line, context.ag("itemname", i));
 				if (!Ro.bo(context.ag("itemquantity", i))) receipt.Bo(line, context.ag("itemquantity", i));
 				if (!Ro.bo(context.ag("itemamount", i))) receipt.F(line, lSy.cT(context.ag("itemamount", i), 2));
 				if (!Ro.bo(context.ag("itemdescription", i))) receipt.RG(line, context.ag("itemdescription", i));
 			}
-			for (int i = 0; i < context.Wa("expenseaccount"); i++) {
-				receipt.T();
-				int line = receipt.C() - 1;
-				if (Hg() == 1) receipt.Q(line, "-1");
-				receipt.e(line, context.ag("expenseaccount", i));
+			for (int i = 0; i < LineCount(context, "expenseaccount", "expensebehavior"); i++) {
+				int line = LineAt(context, "expensebehavior", "expenselineid", i, receipt.C(), receipt.s, receipt.C, receipt.T, receipt.Q);
+				if (line < 0) continue;
+				if (!Ro.bo(context.ag("expenseaccount", i))) receipt.e(line, context.ag("expenseaccount", i));
 				if (!Ro.bo(context.ag("expenseamount", i))) receipt.x(line, lSy.cT(context.ag("expenseamount", i), 2));
 				if (!Ro.bo(context.ag("expensememo", i))) receipt.A(line, context.ag("expensememo", i));
 			}

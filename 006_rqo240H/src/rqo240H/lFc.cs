@@ -29,16 +29,14 @@ namespace rqo240H {
 		}
 
 		/// <summary>
-		/// One line per itemname/itemid with itemquantity, itemrate, itemamount and itemdescription; on a
-		/// change (Hg() 1) each is a new line (TxnLineID -1).
+		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
+		/// added, or changed or removed by item_behavior# (lSy.LineAt).
 		/// </summary>
 		protected internal void x(llT context, lPl estimate) {
-			int items = System.Math.Max(context.Wa("itemname"), context.Wa("itemid"));
-			for (int i = 0; i < items; i++) {
-				estimate.K();
-				int line = estimate.Q() - 1;
-				if (Hg() == 1) {
-					estimate.y(line, "-1");
+			for (int i = 0; i < LineCount(context, "itemname", "itemid", "item_behavior"); i++) {
+				int line = LineAt(context, "item_behavior", "itemlineid", i, estimate.Q(), estimate.WT, estimate.y, estimate.K, estimate.y);
+				if (line < 0) {
+					continue;
 				}
 				string name = context.ag("itemname", i);
 				string id = context.ag("itemid", i);

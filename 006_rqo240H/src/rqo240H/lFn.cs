@@ -5,9 +5,9 @@ namespace rqo240H {
 	/// The base of the Invoice operations (add, get, search, update, delete): l copies the header inputs to the invoice
 	/// and G its line inputs (itemname#/itemid#, itemdescription#, itemquantity#, itemrate#, itemamount#; only inputs
 	/// that are given; by item_behavior#: UPDATE changes, DELETE removes the line itemlineid# names, another adds a
-	/// line, on a change (Hg() 1) a new one, TxnLineID -1), T/i/V send the add/update/delete, G(id) gets one, u writes
-	/// the custom fields of the response, l(culture) writes the invoice as a row (its lines and linked transactions
-	/// also as lSy.Lines writes them).
+	/// line, on a change (Hg() 1) a new one, TxnLineID -1, as lSy.LineAt reads them), T/i/V send the add/update/
+	/// delete, G(id) gets one, u writes the custom fields of the response, l(culture) writes the invoice as a row (its
+	/// lines and linked transactions also as lSy.Lines writes them).
 	/// </summary>
 	internal class lFn : lSy {
 
@@ -33,30 +33,12 @@ namespace rqo240H {
 		}
 
 		protected internal void G(llT request, lZx invoice) {
-			int count = System.Math.Max(System.Math.Max(request.Wa("itemname"), request.Wa("itemid")), request.Wa("item_behavior"));
-			for (int n = 0; n < count; n++) {
-				string behavior = (request.ag("item_behavior", n) ?? "").ToUpper();
-				GKo line;
-				if (behavior.Equals("UPDATE") || behavior.Equals("DELETE")) {
-					string lineId = request.ag("itemlineid", n);
-					int at = invoice.bH() - 1;
-					while (at >= 0 && (invoice.Line(at) == null || ((Gqj) invoice.Line(at)).D() != lineId)) {
-						at--;
-					}
-					if (at < 0) {
-						throw Goy.F("500", "The line item of lineid {0} can not be found.", new object[] { lineId });
-					}
-					if (behavior.Equals("DELETE")) {
-						invoice.RemoveLine(at);
-						continue;
-					}
-					line = invoice.Line(at);
-				} else {
-					line = invoice.AddLine();
-					if (Hg() == 1) {
-						line.N("-1");
-					}
+			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
+				int at = LineAt(request, "item_behavior", "itemlineid", n, invoice.bH(), i => invoice.Line(i) == null ? null : ((Gqj) invoice.Line(i)).D(), invoice.RemoveLine, () => invoice.AddLine(), (i, value) => invoice.Line(i).N(value));
+				if (at < 0) {
+					continue;
 				}
+				GKo line = invoice.Line(at);
 				if (w(request.ag("itemname", n))) {
 					line.F(request.ag("itemname", n));
 				}

@@ -1,11 +1,12 @@
 using System;
+using System.Collections;
 
 namespace rqo240H {
 	/// <summary>
 	/// The CreditMemo wrapper (entity GMl) bound to an operation context, in the form of the other wrappers
 	/// (lMS): GKa from the entity becomes Bqa; O/C set the customer by ID/full name, y/Ne the billing/shipping
 	/// address (qbXML fragments), e(true) asks for the lines, wm counts the linked transactions; other fields go through Sk
-	/// ("Name=value"), lines through AddItemLine (ww counts them); Add, Get, Update, Delete send.
+	/// ("Name=value"), lines through ItemLines (ww counts them); Add, Get, Update, Delete send.
 	/// </summary>
 	internal class lMe : lSc, IDisposable {
 
@@ -70,17 +71,9 @@ namespace rqo240H {
 			return ((GqB)client.fba).A().Count;
 		}
 
-		/// <summary>Appends a line; lineId is -1 for a new line of a credit memo being changed, else null.</summary>
-		public void AddItemLine(string lineId, string itemName, string itemId, string quantity, string rate, string amount, string description) {
-			GMG line = new GMG();
-			if (!Ro.bo(lineId)) line.N(lineId);
-			if (!Ro.bo(itemName)) ((Gql)line).o.M(itemName);
-			if (!Ro.bo(itemId)) ((Gql)line).o.i(itemId);
-			if (!Ro.bo(quantity)) line.faf.b(quantity);
-			if (!Ro.bo(rate)) ((GqG)line).P.x(rate);
-			if (!Ro.bo(amount)) line.fan.x(amount);
-			if (!Ro.bo(description)) line.fak.gW(description);
-			((GqB)((GFq)client).o[client.UfB()]).T.Add(line);
+		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
+		public IList ItemLines() {
+			return ((GqB)((GFq)client).o[client.UfB()]).A();
 		}
 
 		public void SetCustomField(string name, string value) {

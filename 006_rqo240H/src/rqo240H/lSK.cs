@@ -1,10 +1,12 @@
 namespace rqo240H {
 	/// <summary>
 	/// The base of the Check operations (add, get, search, update, delete): N copies the inputs to the check (payee,
-	/// account, date, reference number, memo, address, to-be-printed and the expense lines expenseaccount#/
-	/// expenseaccountid#/expenseamount#/expensememo#; only inputs that are given; on a change (Hg() 1) each is a new
-	/// line, TxnLineID -1), V/u/i send the add/update/delete, D gets one by ID, x writes the custom fields of the
-	/// response, K/b write the check as a row (with its lines as lSy.Lines writes them).
+	/// account, date, reference number, memo, address, to-be-printed, the item lines itemname#/itemid#/
+	/// itemdescription#/itemquantity#/itemcost#/itemamount# and the expense lines expenseaccount#/expenseaccountid#/
+	/// expenseamount#/expensememo#; only inputs that are given; each line added, or changed or removed by
+	/// item_behavior#/expensebehavior# as lSy.LineAt reads them), V/u/i send the add/update/delete, D gets one by ID,
+	/// x writes the custom fields of the response, K/b write the check as a row (with its lines as lSy.Lines writes
+	/// them).
 	/// </summary>
 	internal class lSK : lSy {
 
@@ -36,12 +38,34 @@ namespace rqo240H {
 			if (!Ro.bo(request.Wo("istobeprinted"))) {
 				check.pX(GuD.b(request.Wo("istobeprinted")));
 			}
-			int count = System.Math.Max(request.Wa("expenseaccount"), request.Wa("expenseaccountid"));
-			for (int n = 0; n < count; n++) {
-				check.Q();
-				int line = check.V() - 1;
-				if (Hg() == 1) {
-					check.h(line, "-1");
+			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
+				int line = LineAt(request, "item_behavior", "itemlineid", n, check.D(), check.pL, check.pr, check.s, check.en);
+				if (line < 0) {
+					continue;
+				}
+				if (w(request.ag("itemname", n))) {
+					check.eU(line, request.ag("itemname", n));
+				}
+				if (w(request.ag("itemid", n))) {
+					check.ed(line, request.ag("itemid", n));
+				}
+				if (w(request.ag("itemdescription", n))) {
+					check.ew(line, request.ag("itemdescription", n));
+				}
+				if (w(request.ag("itemquantity", n))) {
+					check.eP(line, request.ag("itemquantity", n));
+				}
+				if (w(request.ag("itemcost", n))) {
+					check.eq(line, request.ag("itemcost", n));
+				}
+				if (w(request.ag("itemamount", n))) {
+					check.eb(line, request.ag("itemamount", n));
+				}
+			}
+			for (int n = 0; n < LineCount(request, "expenseaccount", "expenseaccountid", "expensebehavior"); n++) {
+				int line = LineAt(request, "expensebehavior", "expenselineid", n, check.V(), check.pn, check.D, check.Q, check.h);
+				if (line < 0) {
+					continue;
 				}
 				if (w(request.ag("expenseaccount", n))) {
 					check.e(line, request.ag("expenseaccount", n));

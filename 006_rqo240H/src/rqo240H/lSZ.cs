@@ -7,9 +7,10 @@ namespace rqo240H {
 	internal class lSZ : lSy {
 
 		/// <summary>
-		/// Header inputs (accountname/accountid, payeename/payeeid, date, referencenumber, memo), one item
-		/// line per itemname/itemid (itemquantity, itemamount, itemdescription) and one expense line per
-		/// expenseaccount/expenseaccountid (expenseamount, expensememo).
+		/// Header inputs (accountname/accountid, payeename/payeeid, date, referencenumber, memo), the item lines
+		/// (itemname#/itemid#, itemquantity#, itemcost#, itemamount#, itemdescription#) and the expense lines
+		/// (expenseaccount#/expenseaccountid#, expenseamount#, expensememo#), each line added, or changed or removed by
+		/// item_behavior#/expensebehavior# (lSy.ItemLines, ExpenseLines).
 		/// </summary>
 		protected internal void V(llT context, lMj charge) {
 			SetField(context, charge, "accountname", "AccountName");
@@ -21,16 +22,8 @@ namespace rqo240H {
 			}
 			SetField(context, charge, "referencenumber", "RefNumber");
 			SetField(context, charge, "memo", "Memo");
-			int items = System.Math.Max(context.Wa("itemname"), context.Wa("itemid"));
-			for (int i = 0; i < items; i++) {
-				string amount = context.ag("itemamount", i);
-				charge.AddItemLine(context.ag("itemname", i), context.ag("itemid", i), context.ag("itemquantity", i), Ro.bo(amount) ? amount : lSy.cT(amount, 2), context.ag("itemdescription", i));
-			}
-			int expenses = System.Math.Max(context.Wa("expenseaccount"), context.Wa("expenseaccountid"));
-			for (int i = 0; i < expenses; i++) {
-				string amount = context.ag("expenseamount", i);
-				charge.AddExpenseLine(context.ag("expenseaccount", i), context.ag("expenseaccountid", i), Ro.bo(amount) ? amount : lSy.cT(amount, 2), context.ag("expensememo", i));
-			}
+			ItemLines(context, charge.ItemLines(), () => new Gql());
+			ExpenseLines(context, charge.ExpenseLines());
 		}
 
 		private void SetField(llT context, lMj charge, string input, string field) {

@@ -1,10 +1,11 @@
 namespace rqo240H {
 	/// <summary>
 	/// The base of the Bill operations (add, get, update, delete): F copies the inputs to the bill (vendor, AP account,
-	/// date, due date, reference number, memo, terms and the expense lines expenseaccount#/expenseaccountid#/
-	/// expenseamount#/expensememo#; only inputs that are given; on a change (Hg() 1) each is a new line, TxnLineID
-	/// -1), O/A/w send the add/update/delete, G gets one by ID, K writes the custom fields of the response, y writes
-	/// the bill as a row (with its lines as lSy.Lines writes them).
+	/// date, due date, reference number, memo, terms, the item lines itemname#/itemid#/itemdescription#/itemquantity#/
+	/// itemcost#/itemamount# and the expense lines expenseaccount#/expenseaccountid#/expenseamount#/expensememo#; only
+	/// inputs that are given; each line added, or changed or removed by item_behavior#/expensebehavior# as lSy.LineAt
+	/// reads them), O/A/w send the add/update/delete, G gets one by ID, K writes the custom fields of the response, y
+	/// writes the bill as a row (with its lines as lSy.Lines writes them).
 	/// </summary>
 	internal class lSa : lSy {
 
@@ -36,12 +37,34 @@ namespace rqo240H {
 			if (w(request.Wo("terms"))) {
 				bill.ah(request.Wo("terms"));
 			}
-			int count = System.Math.Max(request.Wa("expenseaccount"), request.Wa("expenseaccountid"));
-			for (int n = 0; n < count; n++) {
-				bill.l();
-				int line = bill.F() - 1;
-				if (Hg() == 1) {
-					bill.y(line, "-1");
+			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
+				int line = LineAt(request, "item_behavior", "itemlineid", n, bill.G(), bill.Mk, bill.MM, bill.u, bill.gf);
+				if (line < 0) {
+					continue;
+				}
+				if (w(request.ag("itemname", n))) {
+					bill.go(line, request.ag("itemname", n));
+				}
+				if (w(request.ag("itemid", n))) {
+					bill.gr(line, request.ag("itemid", n));
+				}
+				if (w(request.ag("itemdescription", n))) {
+					bill.ge(line, request.ag("itemdescription", n));
+				}
+				if (w(request.ag("itemquantity", n))) {
+					bill.gN(line, request.ag("itemquantity", n));
+				}
+				if (w(request.ag("itemcost", n))) {
+					bill.gT(line, request.ag("itemcost", n));
+				}
+				if (w(request.ag("itemamount", n))) {
+					bill.gg(line, request.ag("itemamount", n));
+				}
+			}
+			for (int n = 0; n < LineCount(request, "expenseaccount", "expenseaccountid", "expensebehavior"); n++) {
+				int line = LineAt(request, "expensebehavior", "expenselineid", n, bill.F(), bill.G, bill.y, bill.l, bill.y);
+				if (line < 0) {
+					continue;
 				}
 				if (w(request.ag("expenseaccount", n))) {
 					bill.J(line, request.ag("expenseaccount", n));

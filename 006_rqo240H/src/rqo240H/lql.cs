@@ -20,16 +20,11 @@ namespace rqo240H {
 		}
 
 		/// <summary>
-		/// One line per itemname/itemid with itemquantity, itemrate, itemamount and itemdescription; on a
-		/// change (Hg() 1) each is a new line (TxnLineID -1).
+		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
+		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
 		/// </summary>
 		protected internal void T(llT context, GjD order) {
-			int items = System.Math.Max(context.Wa("itemname"), context.Wa("itemid"));
-			for (int i = 0; i < items; i++) {
-				string rate = context.ag("itemrate", i);
-				string amount = context.ag("itemamount", i);
-				order.AddItemLine(Hg() == 1 ? "-1" : null, context.ag("itemname", i), context.ag("itemid", i), context.ag("itemquantity", i), Ro.bo(rate) ? rate : lSy.cT(rate, 2), Ro.bo(amount) ? amount : lSy.cT(amount, 2), context.ag("itemdescription", i));
-			}
+			ItemLines(context, order.ItemLines(), () => new GPy());
 		}
 
 		protected internal void V(llT context, GjD order) {

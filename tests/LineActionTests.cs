@@ -8,13 +8,13 @@ namespace Tests
 	// UPDATE and DELETE of one line in the line item and expense item tables whose parents' operations read the line
 	// actions through lSy.LineAt (item_behavior/itemlineid, expensebehavior/expenselineid), through WVD and the
 	// executors against stubs/QuickBooks.
-	public class LineActionTests : IClassFixture<LineItemTests.StandIn>
+	public class LineActionTests : IClassFixture<OdbcTests.StandIn>
 	{
 		readonly WVD provider;
 
-		public LineActionTests(LineItemTests.StandIn quickBooks)
+		public LineActionTests(OdbcTests.StandIn quickBooks)
 		{
-			provider = new WVD(new ec(new Dictionary<string, string> { { "URL", quickBooks.Url }, { "User", "test" }, { "Password", "secret" } }), null);
+			provider = new WVD(new ec(quickBooks.Values()), null);
 		}
 
 		yj Run(string sql)

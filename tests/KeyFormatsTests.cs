@@ -83,5 +83,61 @@ namespace Tests
             Assert.Equal("key-1", certificate.GetProperties()["JWK_2_kid"]);
             Assert.Equal("sign,verify", certificate.GetProperties()["JWK_1_key_ops"]);
         }
+
+        [Fact]
+        public void PublicKeyPemFilesVerifyOpenSslSignatures()
+        {
+            // RSA as "PUBLIC KEY" and PKCS#1 "RSA PUBLIC KEY", P-256 as "PUBLIC KEY" and "EC PUBLIC KEY",
+            // store types 7 (blob) and 9: each verifies the signature openssl made with the private key.
+            string dir = NewFolder();
+            Run("openssl", "genrsa -out " + dir + "/rsa.pem 2048");
+            Run("openssl", "ecparam -genkey -name prime256v1 -noout -out " + dir + "/ec.pem");
+            foreach (string name in new[] { "rsa", "ec" })
+                Run("openssl", "dgst -sha256 -sign " + dir + "/" + name + ".pem -out " + dir + "/" + name + ".sig " + dir + "/data");
+            string rsaSpki = Run("openssl", "pkey -in " + dir + "/rsa.pem -pubout");
+            string ecSpki = Run("openssl", "pkey -in " + dir + "/ec.pem -pubout");
+            var files = new[]
+            {
+                Tuple.Create(7, rsaSpki, "rsa"), Tuple.Create(9, Run("openssl", "rsa -in " + dir + "/rsa.pem -RSAPublicKey_out"), "rsa"),
+                Tuple.Create(9, ecSpki, "ec"), Tuple.Create(7, ecSpki.Replace("PUBLIC KEY", "EC PUBLIC KEY"), "ec"),
+            };
+            foreach (var file in files)
+            {
+                byte[] signature = File.ReadAllBytes(dir + "/" + file.Item3 + ".sig");
+                object key = SshTransport.GetKeyParameters(new Certificate(file.Item1, Encoding.ASCII.GetBytes(file.Item2), "", "*"), true);
+                if (key is CurveKeyPair)
+                {
+                    // openssl's ECDSA signature is DER (r, s); the library takes r || s.
+                    var rs = (Org.BouncyCastle.Asn1.Asn1Sequence)Org.BouncyCastle.Asn1.Asn1Object.FromByteArray(signature);
+                    signature = rs.Cast<Org.BouncyCastle.Asn1.DerInteger>().SelectMany(i => CurveKeyPair.FitToLength(i.Value.ToByteArrayUnsigned(), 32)).ToArray();
+                }
+                Assert.True(CryptoHelpers.VerifyMessage(key, signature, Data, "SHA256"), file.Item2);
+                Assert.False(CryptoHelpers.VerifyMessage(key, signature, Encoding.ASCII.GetBytes("other data"), "SHA256"), file.Item2);
+            }
+        }
+
+        [Fact]
+        public void WrongPasswordsAndForeignFilesGiveTheStoresOwnErrors()
+        {
+            // An encrypted PKCS#8 key loads with its password; a wrong one gives error 280 as the
+            // DEK-Info and OpenSSH keys do. A PuTTY or JWK file given as store type 7 gives 271.
+            string dir = NewFolder();
+            Run("openssl", "genpkey -algorithm EC -pkeyopt ec_paramgen_curve:P-256 -aes-256-cbc -pass pass:right -out " + dir + "/p8.pem");
+            byte[] pem = File.ReadAllBytes(dir + "/p8.pem");
+            Assert.Contains("BEGIN ENCRYPTED PRIVATE KEY", Encoding.ASCII.GetString(pem));
+            Assert.True(new Certificate(7, pem, "right", "*").IsPrivateKeyAvailable());
+            CryptoException wrong = Assert.Throws<CryptoException>(() => new Certificate(7, pem, "wrong", "*"));
+            Assert.Equal(280, wrong.GetErrorCode());
+            Assert.Contains("Password was incorrect", wrong.Message);
+
+            string putty = "PuTTY-User-Key-File-2: ssh-ed25519\nEncryption: none\nComment: key\nPublic-Lines: 1\nAAAAC3NzaC1lZDI1NTE5AAAAIA==\n";
+            string jwk = "{\"kty\":\"OKP\",\"crv\":\"Ed25519\",\"x\":\"11qYAYKxCrfVS_7TyWQHOg7hcvPapiMlrwIaaPcHURo\"}";
+            foreach (string text in new[] { putty, jwk })
+            {
+                CryptoException error = Assert.Throws<CryptoException>(() => new Certificate(7, Encoding.ASCII.GetBytes(text), "", "*"));
+                Assert.Equal(271, error.GetErrorCode());
+                Assert.StartsWith("Cannot open certificate store", error.Message);
+            }
+        }
     }
 }

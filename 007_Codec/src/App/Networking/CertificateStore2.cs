@@ -256,7 +256,7 @@ namespace App.Networking
 					entry.Subject = GetSubjectName(entry.Certificate);
 
 					Certificates.Add(entry);
-				} catch (CryptoException) {
+				} catch (Exception ex) when (ex is CryptoException || ex is FormatException) {
 					throw new CryptoException(271, "Cannot open certificate store: could not read store data.");
 				}
 			}
@@ -508,13 +508,14 @@ namespace App.Networking
 			}else{
 				String derstr = "";
 				if (ByteUtil.Js(keyType, "RSA PUBLIC"))
-					derstr = ByteUtil.Jr(ByteUtil.P(data, "RSA PUBLIC KEY"));
+					// PKCS#1 RSAPublicKey, given the SubjectPublicKeyInfo around it that the other labels carry
+					derstr = ByteUtil.Jr(new Org.BouncyCastle.Asn1.X509.SubjectPublicKeyInfo(new Org.BouncyCastle.Asn1.X509.AlgorithmIdentifier(Org.BouncyCastle.Asn1.Pkcs.PkcsObjectIdentifiers.RsaEncryption, Org.BouncyCastle.Asn1.DerNull.Instance), KeyUtils.g(data)).GetDerEncoded());
 				else if (ByteUtil.Js(keyType, "DSA PUBLIC"))
-					derstr = ByteUtil.Jr(ByteUtil.P(data, "DSA PUBLIC KEY"));
+					derstr = ByteUtil.Jr(KeyUtils.g(data));
 				else if (ByteUtil.Js(keyType, "EC PUBLIC"))
-					derstr = ByteUtil.Jr(ByteUtil.P(data, "EC PUBLIC KEY"));
+					derstr = ByteUtil.Jr(KeyUtils.g(data));
 				else if (ByteUtil.Js(keyType, "PUBLIC"))
-					derstr = ByteUtil.Jr(ByteUtil.P(data, "PUBLIC KEY"));
+					derstr = ByteUtil.Jr(KeyUtils.g(data));
 				
 				KeyUtils.HU(keyStore, derstr);
 				tmpKeyPair = KeyUtils.z(keyStore, keyName);

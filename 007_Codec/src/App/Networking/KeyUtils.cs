@@ -656,7 +656,11 @@ namespace App.Networking
 		/// <summary>A PKCS#8 private key (encrypted with password when encrypted) into a KeyStore (RSA).</summary>
 		internal static void R(KeyStore store, byte[] der, bool unused, bool encrypted, string password)
 		{
-			Load(store, encrypted ? PrivateKeyFactory.DecryptKey((password ?? "").ToCharArray(), der) : PrivateKeyFactory.CreateKey(der));
+			AsymmetricKeyParameter key;
+			// A wrong password leaves garbage that fails the padding or the key structure, as in the DEK-Info path.
+			try { key = encrypted ? PrivateKeyFactory.DecryptKey((password ?? "").ToCharArray(), der) : PrivateKeyFactory.CreateKey(der); }
+			catch (Exception) when (encrypted) { throw new CryptoException(280, "Error decoding key: Password was incorrect."); }
+			Load(store, key);
 		}
 
 		/// <summary>An OpenSSL private key into a KeyStore: 1 PKCS#1 RSAPrivateKey, 2 DSA (0, p, q, g, y, x), 3 SEC 1 ECPrivateKey.</summary>
@@ -813,7 +817,7 @@ namespace App.Networking
 			store.RsaParams.InverseQ = Unsigned(rsa.Coefficient);
 		}
 
-		/// <summary>A PEM key (PKCS#8, PKCS#1 RSA, or a public key) into a KeyStore.</summary>
+		/// <summary>A PEM key (PKCS#8, PKCS#1 RSA, SEC 1 EC, or a public key) into a KeyStore.</summary>
 		internal static void HN(KeyStore store, string pem)
 		{
 			RegexReplacer block = aba.P(pem);
@@ -822,6 +826,7 @@ namespace App.Networking
 			string type = block.GetGroupValue(5);
 			if (ByteUtil.Js(type, "PRIVATE") || ByteUtil.Js(type, "ENCRYPTED PRIVATE")) R(store, der, false, ByteUtil.Js(type, "ENCRYPTED PRIVATE"), "");
 			else if (ByteUtil.Js(type, "RSA PRIVATE")) x(store, 1, der);
+			else if (ByteUtil.Js(type, "EC PRIVATE")) x(store, 3, der);
 			else HU(store, ByteUtil.Jr(der));
 		}
 

@@ -54,11 +54,11 @@ namespace App.QuickBooks.CreditCardCredit {
       return rows;
     }
 
-    /// <summary>The pseudo columns of table: the generated ones.</summary>
+    /// <summary>The pseudo columns of table: the inputs its script declares (IsPseudoColumn).</summary>
     internal ResultSet<lua> dS(string table) {
       ResultSet<lua> rows = new ResultSet<lua>();
       foreach (jjT column in Provider.d(null, null, table, null)) {
-        if (column.IsGenerated) {
+        if (column.qH()) {
           rows.Add(column.Row());
         }
       }

@@ -15,6 +15,12 @@ namespace App.QuickBooks.CreditCardCredit {
         }
         context.SY();
       }
+      // With no rows the columns are still written, in a row that is not ended.
+      if (result.Rows.Count == 0) {
+        foreach (jjT column in result.Columns) {
+          context.aZ(column.Name, null);
+        }
+      }
     }
 
     internal static yj Run(ProcedureBase procedure, llT context, string connectionString) {
@@ -46,6 +52,13 @@ namespace App.QuickBooks.CreditCardCredit {
         for (int i = 0; i < result.Columns.Count; i++) {
           object value = result.Rows[0][i];
           context.aZ(result.Columns[i].Name, value == null ? null : value.ToString());
+        }
+      }
+      if (result.Written != null) {
+        foreach (string name in result.Written.Sv()) {
+          if (name.IndexOf('@') < 0) {
+            context.aZ(name, result.Written.Wq(name));
+          }
         }
       }
       context.SY();

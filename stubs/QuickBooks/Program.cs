@@ -29,7 +29,10 @@ namespace QuickBooksStandIn
 		static readonly Dictionary<string, string> Users = new Dictionary<string, string>();
 		/// <summary>Users whose stored password is its SHA-256 (hex), as the connector application saves it.</summary>
 		static readonly HashSet<string> HashedUsers = new HashSet<string>();
-		static readonly Dictionary<string, List<XElement>> Records = new Dictionary<string, List<XElement>>();
+		/// <summary>The records of the request being answered: POS (QBPOSXML) and desktop records are kept apart.</summary>
+		static Dictionary<string, List<XElement>> Records { get { return posRequest ? PosRecords : DesktopRecords; } }
+		static readonly Dictionary<string, List<XElement>> DesktopRecords = new Dictionary<string, List<XElement>>(), PosRecords = new Dictionary<string, List<XElement>>();
+		static bool posRequest;
 		static readonly Dictionary<string, Queue<XElement>> Iterators = new Dictionary<string, Queue<XElement>>();
 		static readonly object Gate = new object();
 		static int counter;
@@ -269,6 +272,7 @@ namespace QuickBooksStandIn
 		static string Answer(string body, bool pos)
 		{
 			string root = pos ? "QBPOSXML" : "QBXML";
+			posRequest = pos;
 			XDocument doc;
 			try { doc = XDocument.Load(XmlReader.Create(new StringReader(body), new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null })); }
 			catch (XmlException) { return pos ? "Error: -2147220480 The request is not well-formed XML." : "Error: -2147220480"; }

@@ -146,6 +146,9 @@ namespace dro150A {
         }
 
         lua[] response = cdn.ni(new LUE(), input);
+        // The answer to a delete holds no record: the record the send removed is the one row affected.
+        if (Ro.uE(response[0].Wq("success"), false))
+          cdn.Wk("affectedrows", 1);
         if (!Ro.bo(response[0].Wq("responseXML")))
           input.oq("responseXML", response[0].Wq("responseXML"));
         AddResponsePaths(input);

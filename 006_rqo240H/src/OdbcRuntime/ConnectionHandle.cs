@@ -308,6 +308,13 @@ namespace OdbcRuntime
 		/// <summary>The POS module's connection-string builder, by assembly-qualified name.</summary>
 		private const string PosBuilder = "TorreDex.QuickBooksPOSConnectionStringBuilder, dro150A";
 
+		/// <summary>The settings as the POS builder writes them; its own error when it rejects them (not the reflection wrapper).</summary>
+		private static string PosSettings(Type pos, string given)
+		{
+			try { return ((DbConnectionStringBuilder)Activator.CreateInstance(pos, given)).ConnectionString; }
+			catch (System.Reflection.TargetInvocationException e) { throw e.InnerException; }
+		}
+
 		/// <summary>The settings, without the Driver Manager's own keys (DSN, PLAT).</summary>
 		internal static string DriverSettings(string text)
 		{
@@ -329,7 +336,7 @@ namespace OdbcRuntime
 			// connection: the POS module's builder, shipped beside the driver, checks it instead.
 			string given = DriverSettings(text);
 			Type pos = Array.Exists(given.Split(';'), pair => pair.Replace(" ", "").TrimStart().StartsWith("QBPOS", StringComparison.OrdinalIgnoreCase)) ? Type.GetType(PosBuilder, true) : null;
-			connectionString = pos == null ? new QuickBooksConnectionStringBuilder(given).ConnectionString : ((DbConnectionStringBuilder)Activator.CreateInstance(pos, given)).ConnectionString;
+			connectionString = pos == null ? new QuickBooksConnectionStringBuilder(given).ConnectionString : PosSettings(pos, given);
 			DbConnectionStringBuilder parsed = new DbConnectionStringBuilder();
 			parsed.ConnectionString = connectionString;
 			Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);

@@ -117,6 +117,8 @@ namespace rqo240H {
 		public List<jjT> Columns = new List<jjT> ();
 		public List<object[]> Rows = new List<object[]> ();
 		public int AffectedRows = -1;
+		/// <summary>The record an INSERT wrote (its new Id and values), or null.</summary>
+		public lua Written;
 	}
 
 	/// <summary>Turns a table statement into script inputs: the values it names (its column values and its col = value criteria).</summary>
@@ -249,7 +251,15 @@ namespace rqo240H {
 				}
 				position++;
 				string value = item.h ().e ("");
-				if (value != null) inputs.y (name, value);
+				if (value == null) continue;
+				// A name given more than once, or as name# or name#n (1-based), holds each of its values (the input name#).
+				int hash = name.IndexOf ('#'), n;
+				string key = hash > 0 ? name.Substring (0, hash) : name;
+				if (hash < 0 && !inputs.ContainsKey (key) && !inputs.ContainsKey (key + "#")) { inputs.y (name, value); continue; }
+				List<string> values = inputs.D (key + "#") as List<string> ?? new List<string> ();
+				if (inputs.ContainsKey (key)) { values.Add (inputs.D (key) as string); inputs.Remove (key); }
+				if (hash > 0 && int.TryParse (name.Substring (hash + 1), out n) && n > 0) { while (values.Count < n) values.Add (null); values [n - 1] = value; } else values.Add (value);
+				inputs.y (key + "#", values);
 			}
 			if (parameters != null)
 				foreach (var kv in parameters) inputs.y (kv.Key, kv.Value == null ? null : Convert.ToString (kv.Value, CultureInfo.InvariantCulture));
@@ -276,7 +286,8 @@ namespace rqo240H {
 			foreach (llM e in script.cyp.O (0).children)
 				if (e.F is lTW) input.oq (e.Attr ("attr"), Value (e.Attr ("value"), input, input));
 			if (inputs != null)
-				foreach (string key in inputs.Keys) input.oq (key, inputs.D (key) as string);
+				foreach (string key in inputs.Keys)
+					foreach (string value in inputs.D (key) as List<string> ?? new List<string> { inputs.D (key) as string }) input.oq (key, value);
 			yj result = new yj ();
 			Kh filterColumns = null;
 			if (fy.G () == 4) {
@@ -314,8 +325,16 @@ namespace rqo240H {
 			} finally {
 				statement.limit = limit;
 			}
+			// A COUNT that no operation wrote (a POS query gives its records) is the number of rows they gave.
+			Wii<string> counts = fy.G () != 4 && method == "GET" ? qB.F ("count", statement) : new Wii<string> ();
+			if (counts.Count > 0 && !rows.Exists (row => row.Wq (counts [0]) != null)) {
+				lua total = WVM.T ();
+				foreach (string count in counts) total.oq (count, rows.Count.ToString ());
+				rows = new List<lua> { total };
+			}
 			if (fy.G () != 4 && method != "GET") {
 				result.AffectedRows = affected >= 0 ? affected : rows.Count;
+				result.Written = method == "POST" && rows.Count > 0 ? rows [0] : null;
 				return result;
 			}
 			if (filterColumns != null) rows = Order (rows.FindAll (row => Matches (statement.@do (), row, filterColumns) != false), statement.order);
@@ -456,7 +475,8 @@ namespace rqo240H {
 			context.Wk ("language.service", LYB.T (context, this, operation));
 			operation.mU (context);
 			yj wildcard = fy.A () == null ? null : fy.A ().l ("@wildcard") as yj;
-			foreach (lua row in wildcard == null ? new List<lua> () : context.Rows ())
+			// A value written in a row not ended (a query with no rows writes its columns so) names a column too.
+			foreach (lua row in wildcard == null ? new List<lua> () : context.Rows ().Concat (new[] { context.SL () }))
 				foreach (string column in row.Sv ())
 					if (!wildcard.Columns.Exists (c => string.Equals (c.Name, column, StringComparison.OrdinalIgnoreCase)))
 						wildcard.Columns.Add (new jjT (wildcard.Columns.Count, blz.jZ (), blz.If (), N (fy, 4), column, 16, 16, 2000, 0, 0, false, false, false, true, true, false, false, column, null, null));

@@ -8,7 +8,10 @@ namespace rqo240H {
 
 		private Ty (DateTime value) { this.value = value; }
 
-		public static Ty Q (string text) { return h (text, false, true); }
+		/// <summary>Reads a date or date and time; throws iG (the operations' error) when the text is neither.</summary>
+		public static Ty Q (string text) {
+			try { return h (text, false, true); } catch (FormatException e) { throw new iG (e); }
+		}
 
 		/// <summary>Reads a date or date and time; throws FormatException when the text is neither.</summary>
 		public static Ty h (string text, bool utc, bool local) {

@@ -588,6 +588,8 @@ namespace rqo240H
                 col_caption = "Label";
                 int i2 = 2;
                 String modifiedCoulumn = col_caption;
+                // The caption this cell replaces is not counted.
+                if (columns.h() > j) columnCaptions.p("", j);
                 // Blank header cells become "Label", "Label_2" and so on. Names starting with
                 // "Label" are skipped as prefixes when later title rows are merged.
                 while (columnCaptions.Contains(modifiedCoulumn)) {

@@ -65,8 +65,11 @@ namespace Tests
 
 				Assert.Equal("1", Run(dbc, "UPDATE ItemInventory SET Price1 = 8, Desc2 = 'blue' WHERE ListID = '" + gadget + "'").Single()[0]);
 				Assert.Equal(new[] { "Gadget", "blue", "8" }, Run(dbc, "SELECT Desc1, Desc2, Price1 FROM ItemInventory WHERE ListID = '" + gadget + "'").Single());
-				Run(dbc, "DELETE FROM ItemInventory WHERE ListID = '" + widget + "'");
+				// COUNT(*) counts the records the pages gave; a delete reports the record it removed.
+				Assert.Equal("2", Run(dbc, "SELECT COUNT(*) FROM ItemInventory").Single()[0]);
+				Assert.Equal("1", Run(dbc, "DELETE FROM ItemInventory WHERE ListID = '" + widget + "'").Single()[0]);
 				Assert.Equal(new[] { gadget }, Run(dbc, "SELECT ListID FROM ItemInventory").Select(r => r[0]));
+				Assert.Equal("1", Run(dbc, "SELECT COUNT(*) FROM ItemInventory").Single()[0]);
 			}
 		}
 
@@ -91,6 +94,15 @@ namespace Tests
 				var check = context.Rows().Single();
 				Assert.Equal(new[] { "Toner", "Paper" }, new[] { check.oE("itemname", 0), check.oE("itemname", 1) });
 				Assert.Equal("5", check.oE("itemquantity", 1));
+
+				// Parameters by number (in any order) or repeated; the insert gives back the new record; a query with no rows
+				// still has its columns.
+				var delta = Run(dbc, "EXEC ExecuteStatement @query = 'INSERT INTO Customers (Name, Phone) VALUES (?, ?)', @paramvalue#2 = '555', @paramvalue#1 = 'Delta'").Single();
+				var echo = Run(dbc, "EXEC ExecuteStatement @query = 'INSERT INTO Customers (Name, Phone) VALUES (?, ?)', @paramvalue = 'Echo', @paramvalue = '666'").Single();
+				Assert.Equal(new[] { "1", "Delta", "555" }, new[] { delta[0], delta[5], delta[11] });
+				Assert.Equal(new[] { new[] { delta[1], "Delta", "555" }, new[] { echo[1], "Echo", "666" } }, Run(dbc, "SELECT ID, Name, Phone FROM Customers"));
+				Assert.Empty(Run(dbc, "EXEC ExecuteQuery @query = 'SELECT Name FROM Customers WHERE Name = ''nobody'''"));
+				Assert.Equal("TxnDelType", Run(dbc, "EXEC GetTableColumns @table = 'DeletedTransactions', @listpseudocolumns = 'true'").Single()[0]);
 
 				var columns = Run(dbc, "EXEC GetTableColumns @table = 'Checks'");
 				Assert.Equal(new[] { "ID", "string", "True" }, columns.First().Where((c, i) => i == 0 || i == 1 || i == 3));

@@ -77,6 +77,12 @@ namespace Tests
 			Assert.Equal(new[] { "Net Income", "8.00" }, company.Row(report, "Net Income"));
 			yj spring = company.Run("SELECT * FROM ProfitAndLossStandard WHERE ReportPeriod = '2024-01-01:2024-04-30'");
 			Assert.Equal(new[] { "Net Income", "58.00" }, company.Row(spring, "Net Income"));
+			// A period macro: ALL takes in the 2024 records, THISYEAR none of them.
+			company.Run("EXEC CreateReportSchema @ReportName='PLAll', @ReportType='ProfitAndLossStandard', @ReportPeriod='ALL'");
+			Assert.Equal(new[] { "Net Income", "8.00" }, company.Row(company.Run("SELECT * FROM PLAll"), "Net Income"));
+			company.Run("EXEC CreateReportSchema @ReportName='PLThisYear', @ReportType='ProfitAndLossStandard', @ReportPeriod='THISYEAR'");
+			Assert.Contains("default=\"THISYEAR\"", File.ReadAllText(Path.Combine(company.Folder, "PLThisYear.rsd")));
+			Assert.DoesNotContain(company.Run("SELECT * FROM PLThisYear").Rows, r => Convert.ToString(r[0]) == "Total Income");
 			Exception missing = Assert.ThrowsAny<Exception>(() => company.Run("EXEC CreateReportSchema @ReportName='Nothing'"));
 			Assert.Contains("The ReportType is missing", missing.Message);
 		}
@@ -111,18 +117,18 @@ namespace Tests
 		}
 
 		// laF's title rows: a later title row's caption is added to the one above it, replaces a Label, and an empty cell
-		// under a Label makes a new Label; # % $ and spaces are cleaned; each column reads the value of its position.
+		// under a Label keeps it the Label; # % $ and spaces are cleaned; each column reads the value of its position.
 		[Fact]
 		public void TitleRowsMergeIntoColumnNames()
 		{
 			company.Run("EXEC CreateReportSchema @ReportName='Budget', @ReportType='ProfitAndLossBudgetVsActual', @ReportPeriod='2024-01-01:2024-12-31', @FiscalYear='2024'");
 			string script = File.ReadAllText(Path.Combine(company.Folder, "Budget.rsd"));
-			Assert.Contains("<attr name=\"Label_5\" xs:type=\"string\"", script);
+			Assert.Contains("<attr name=\"Label\" xs:type=\"string\"", script);
 			Assert.Contains("<attr name=\"Jan_24___Dec_24_Actual\" xs:type=\"double\"", script);
 			Assert.Contains("<api:set attr=\"Budget\" value=\"[ColumnValue3 | def()]\" />", script);
 			Assert.Contains("<api:set attr=\"Percent_of_Budget\" value=\"[ColumnValue5 | def()]\" />", script);
 			yj report = company.Run("SELECT * FROM Budget");
-			Assert.Equal(new[] { "Label_5", "Jan_24___Dec_24_Actual", "Budget", "__Over_Budget", "Percent_of_Budget" }, report.Columns.Select(c => c.Name));
+			Assert.Equal(new[] { "Label", "Jan_24___Dec_24_Actual", "Budget", "__Over_Budget", "Percent_of_Budget" }, report.Columns.Select(c => c.Name));
 			Assert.Equal(new[] { "Net Income", "8.00", "0.00", "8.00", "" }, company.Row(report, "Net Income"));
 		}
 	}

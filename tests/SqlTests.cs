@@ -74,6 +74,7 @@ namespace Tests
 			jlS[] parameters = provider.UI(null, null, "CreateReportSchema");
 			Assert.Equal("IN", parameters.Single(p => p.Name == "ReportName").ParamType);
 			Assert.Equal("RESULT_COLUMN", parameters.Single(p => p.Name == "Result").ParamType);
+			Assert.Equal("IN", parameters.Single(p => p.Name == "FiscalYear").ParamType);
 		}
 
 		[Fact]

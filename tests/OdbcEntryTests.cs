@@ -49,7 +49,7 @@ namespace Tests
 			Assert.Equal(-7, Marshal.ReadInt64(number)); // SQL_BIT
 		}
 
-		// A bool column comes out as SQL_C_BIT 1 or 0; an empty decimal is NULL in SQL_C_DOUBLE.
+		// A bool column comes out as SQL_C_BIT 1 or 0, and compares with a bit; an empty decimal is NULL in SQL_C_DOUBLE.
 		[Fact]
 		public void BitAndEmptyDecimalConvert()
 		{
@@ -71,6 +71,15 @@ namespace Tests
 			}
 			Assert.Equal(1, bits["Bit On"]);
 			Assert.Equal(0, bits["Bit Off"]);
+
+			// A bit compares with the bool column: the literal 0 and a bound SQL_C_BIT 1.
+			stmt = Alloc(3, Connect());
+			Assert.Equal(0, driver.SQLExecDirect(stmt, Text("SELECT Name FROM Customers WHERE IsActive = 0"), -3));
+			Assert.Equal(new[] { "Bit Off" }, Fetch(stmt, 1));
+			Marshal.WriteByte(bit, 1);
+			Assert.Equal(0, driver.SQLBindParameter(stmt, 1, 1, -7, -7, 1, 0, bit, 0, IntPtr.Zero));
+			Assert.Equal(0, driver.SQLExecDirect(stmt, Text("SELECT Name FROM Customers WHERE IsActive = ?"), -3));
+			Assert.Equal(new[] { "Bit On" }, Fetch(stmt, 1));
 		}
 
 		// Catalog arguments are ODBC patterns (% any run, _ any one, \ escapes) unless SQL_ATTR_METADATA_ID is on.

@@ -70,6 +70,20 @@ namespace Tests
 			}
 		}
 
+		// A POS query asks for the columns its WHERE and ORDER BY name as well as the selected ones.
+		[Fact]
+		public void PosFilterAndOrderOnColumnsNotSelected()
+		{
+			using (var stub = new PosStub())
+			{
+				IntPtr dbc = Connect("URL=http://127.0.0.1:" + stub.Port + ";User=u;Password=p;QBPOS Version=11");
+				foreach (string item in new[] { "'Green', 'G-1', 5", "'Red', 'R-1', 9", "'Blue', 'B-1', 7" })
+					Run(dbc, "INSERT INTO ItemInventory (Desc1, ALU, Price1) VALUES (" + item + ")");
+				Assert.Equal(new[] { "Green" }, Run(dbc, "SELECT Desc1 FROM ItemInventory WHERE ALU = 'G-1'").Select(r => r[0]));
+				Assert.Equal(new[] { "Red", "Blue", "Green" }, Run(dbc, "SELECT Desc1 FROM ItemInventory ORDER BY Price1 DESC").Select(r => r[0]));
+			}
+		}
+
 		// On an ordinary connection the driver's procedures run 002's SQL operations (adoExecuteQuery…) and its check add
 		// (qbAddCheck) is 002's, which sends the item lines.
 		[Fact]

@@ -152,7 +152,7 @@ namespace Tests
 		{
 			Assert.Equal("<PriceRangeFilter><FromPrice>1</FromPrice><ToPrice>10</ToPrice></PriceRangeFilter>" +
 				"<Desc1Filter><MatchStringCriterion>Contains</MatchStringCriterion><Desc1>dg</Desc1></Desc1Filter>" +
-				"<ListID>7-1</ListID><IncludeRetElement>Desc1</IncludeRetElement><IncludeRetElement>Price</IncludeRetElement>",
+				"<ListID>7-1</ListID><IncludeRetElement>ListID</IncludeRetElement><IncludeRetElement>Desc1</IncludeRetElement><IncludeRetElement>Price</IncludeRetElement>",
 				QueryXml("Price >= 1 AND Price < 10 AND Desc1 LIKE '%dg%' AND ListID = '7-1'"));
 			Assert.Contains("<MatchStringCriterion>StartsWith</MatchStringCriterion>", QueryXml("Desc1 LIKE 'Wi%'"));
 			Assert.Contains("<TimeCreatedFilter><MatchNumericCriterion>GreaterThan</MatchNumericCriterion><TimeCreated>2024-01-02T00:00:00</TimeCreated></TimeCreatedFilter>", QueryXml("TimeCreated > '2024-01-02'"));

@@ -40,6 +40,28 @@ namespace Tests
 			Assert.Equal(new[] { new[] { "B" } }, Values(Run("SELECT TOP 1 Name FROM Customers WHERE Phone <> '3' ORDER BY Phone DESC")));
 		}
 
+		// What OR joins narrows no request: the rows of either side, across one column and across two.
+		[Fact]
+		public void OrGivesTheRowsOfEitherSide()
+		{
+			foreach (string name in new[] { "Or1", "Or2", "Or3" })
+				Run("INSERT INTO Customers (Name, Phone) VALUES ('" + name + "', '90" + name[2] + "')");
+			Assert.Equal(new[] { new[] { "Or1" }, new[] { "Or2" } }, Values(Run("SELECT Name FROM Customers WHERE Name = 'Or1' OR Name = 'Or2'")));
+			Assert.Equal(new[] { new[] { "Or1" }, new[] { "Or3" } }, Values(Run("SELECT Name FROM Customers WHERE Name = 'Or1' OR Phone = '903'")));
+		}
+
+		// WHERE and ORDER BY read the columns they name whether the select list names them or not.
+		[Fact]
+		public void FilterAndOrderOnColumnsNotSelected()
+		{
+			Run("INSERT INTO Checks (PayeeName, AccountName, Date, ReferenceNumber, ItemName, ItemQuantity, ItemAmount) VALUES ('P1', 'Bank', '2030-01-07', 'CK-1', 'Toner', 1, 20)");
+			string check = (string)Run("SELECT ID, ReferenceNumber FROM Checks").Rows.Single(r => (string)r[1] == "CK-1")[0];
+			Run("INSERT INTO CheckLineItems (CheckId, ItemName, ItemAmount) VALUES ('" + check + "', 'Paper', 5)");
+			Run("INSERT INTO CheckLineItems (CheckId, ItemName, ItemAmount) VALUES ('" + check + "', 'Ink', 12)");
+			Assert.Equal(new[] { new[] { "Toner" } }, Values(Run("SELECT ItemName FROM CheckLineItems WHERE ItemName = 'Toner' AND CheckId = '" + check + "'")));
+			Assert.Equal(new[] { new[] { "Toner" }, new[] { "Ink" }, new[] { "Paper" } }, Values(Run("SELECT ItemName FROM CheckLineItems WHERE CheckId = '" + check + "' ORDER BY ItemAmount DESC")));
+		}
+
 		// The statement's inputs (its col = value criteria, the script's settings) are not written over the returned rows.
 		[Fact]
 		public void RowsKeepTheirOwnValues()
@@ -52,7 +74,8 @@ namespace Tests
 			Assert.Equal(new[] { new[] { "RP", "Rep Person" } }, Values(Run("SELECT Initial, EntityName FROM SalesReps")));
 		}
 
-		// A TxnDate range (no column of these tables, so only the request can apply it) reaches the transaction searches.
+		// A TxnDate range (no column of these tables, so only the request can apply it) reaches the transaction searches
+		// and the Transactions count.
 		[Fact]
 		public void TxnDateRangeReachesTheRequest()
 		{
@@ -63,6 +86,8 @@ namespace Tests
 			Assert.Equal(new[] { new[] { "B-2" } }, Values(Run("SELECT ReferenceNumber FROM Bills WHERE TxnDate >= '2024-02-01'")));
 			Assert.Equal(new[] { new[] { "E-2" } }, Values(Run("SELECT ReferenceNumber FROM Estimates WHERE TxnDate >= '2024-02-01'")));
 			Assert.Equal(new[] { new[] { "E-1" }, new[] { "B-1" } }, Values(Run("SELECT ReferenceNumber FROM Transactions WHERE TxnDate <= '2024-02-01' ORDER BY ReferenceNumber DESC")));
+			Assert.Equal("2", Convert.ToString(Run("SELECT COUNT(*) FROM Transactions WHERE Date <= '2024-02-01'").Rows.Single()[0]));
+			Assert.Equal("1", Convert.ToString(Run("SELECT COUNT(*) FROM Transactions WHERE Date >= '2024-02-01' AND Date < '2024-03-01'").Rows.Single()[0]));
 		}
 
 		// The Customer get (qbGetCustomer) writes no row when QuickBooks answers "no match": by ID, after a DELETE, by name.

@@ -236,11 +236,16 @@ namespace Tests
 		{
 			Assert.Equal("A1", Where("SELECT * FROM Invoices WHERE ID = 'A1'").b());
 			Assert.True(Where("SELECT * FROM Invoices WHERE InvoiceId = 'A1'").ba());
-			lSj name = Where("SELECT * FROM Invoices WHERE Name LIKE 'Ac%' OR ReferenceNumber = 'R-7'");
+			lSj name = Where("SELECT * FROM Invoices WHERE Name LIKE 'Ac%' AND ReferenceNumber = 'R-7'");
 			Assert.Equal("STARTSWITH", name.i());
 			Assert.Equal("Ac", name.r());
 			Assert.Equal("EXACT", name.N());
 			Assert.Equal("R-7", name.O());
+			// What OR joins narrows no request: the rows are filtered afterwards.
+			lSj either = Where("SELECT * FROM Invoices WHERE Name = 'Ac' OR ReferenceNumber = 'R-7' OR ID = 'A1'");
+			Assert.Null(either.r());
+			Assert.Null(either.O());
+			Assert.Empty(either.b());
 			lSj dates = Where("SELECT * FROM Invoices WHERE '2020-01-01' < TxnDate AND Date <= '2020-02-01' AND TimeModified > '2020-03-01T10:00:00'");
 			Assert.Equal("2020-01-02", dates.l());
 			Assert.Equal("2020-02-01", dates.M());

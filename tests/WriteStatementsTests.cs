@@ -41,6 +41,19 @@ namespace Tests
 			Assert.Equal(new object[] { "Nail", "NonInventory", "false" }, Row("Name, Type, IsActive", "Items", NewId("Items", "Nail")));
 		}
 
+		// Items: the add (qbAddItem) sends the account, price and description; the update (qbUpdateItem) renames.
+		[Fact]
+		public void ItemInsertCarriesItsAccountAndPriceAndUpdateRenamesIt()
+		{
+			Assert.Equal(1, Run("INSERT INTO Items (Name, Type, AccountName, Price, Description) VALUES ('Consulting', 'Service', 'Sales', 100, 'Hourly')").AffectedRows);
+			Assert.Equal(1, Run("INSERT INTO Items (Name, Type, AccountName, Price) VALUES ('Gizmo', 'NonInventory', 'Other Income', 7.5)").AffectedRows);
+			string id = NewId("Items", "Gizmo");
+			Assert.Equal(new object[] { "Sales", "100", "Hourly" }, Row("AccountName, Price, Description", "Items", NewId("Items", "Consulting")));
+			Assert.Equal(new object[] { "Other Income", "7.5" }, Row("AccountName, Price", "Items", id));
+			Assert.Equal(1, Run("UPDATE Items SET Name = 'Gizmo2' WHERE ID = '" + id + "'").AffectedRows);
+			Assert.Equal(new object[] { "Gizmo2", "Other Income", "7.5" }, Row("Name, AccountName, Price", "Items", id));
+		}
+
 		// Bill payments by credit card: the payment method outlives the query that precedes an update or a delete, so the
 		// update meets the component's rule for credit card payments (no BillPaymentCheckMod for another object) and the
 		// delete removes the credit card payment.

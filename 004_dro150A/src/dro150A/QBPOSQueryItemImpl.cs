@@ -37,6 +37,13 @@ internal class QBPOSQueryItemImpl : Uw {
    for (int i = 0; i < selected.u(); i++) {
    selectedNames.l(selected.s(i).r().ToLower(), i);
    }
+   if (!selectedNames.ContainsKey("*")) {
+   foreach (string filterName in context.M.e().FilterColumns()) {
+   if (!selectedNames.ContainsKey(filterName.ToLower())) {
+   selectedNames.l(filterName.ToLower(), selectedNames.h());
+   }
+   }
+   }
    if (selectedNames.h() == 1 && selectedNames.ContainsKey("*")) {
    if (request.Y("<OwnerID>") < 0 && (!context.M.e().b().ToLower().Equals("pricediscounts") && !context.M.e().b().ToLower().Equals("pricediscountitems"))) {
    request.cP("<OwnerID>0</OwnerID>");

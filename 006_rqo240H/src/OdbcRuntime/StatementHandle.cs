@@ -674,7 +674,8 @@ namespace OdbcRuntime
 				case 4: case -16: case -18: return Marshal.ReadInt32(data);
 				case 5: case -15: case -17: return Marshal.ReadInt16(data);
 				case -25: case -27: return Marshal.ReadInt64(data);
-				case -7: case -6: case -26: case -28: return Marshal.ReadByte(data);
+				case -7: return Marshal.ReadByte(data) != 0;
+				case -6: case -26: case -28: return Marshal.ReadByte(data);
 				case 8:
 					double[] number = new double[1];
 					Marshal.Copy(data, number, 0, 1);

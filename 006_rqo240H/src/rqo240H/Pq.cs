@@ -396,9 +396,11 @@ namespace rqo240H {
 			return null;
 		}
 
-		/// <summary>Compares two values as numbers when both are, as dates when both are (yyyy-MM-dd…), else as text ignoring case.</summary>
+		/// <summary>Compares two values as numbers when both are (a bool value against 1 or 0 as a bit), as dates when both are
+		/// (yyyy-MM-dd…), else as text ignoring case.</summary>
 		internal static int Compare (string a, string b) {
 			if (a == null || b == null) return a == null ? (b == null ? 0 : -1) : 1;
+			if (b == "1" || b == "0") a = Bit (a); else if (a == "1" || a == "0") b = Bit (b);
 			decimal x, y;
 			if (decimal.TryParse (a, Number, CultureInfo.InvariantCulture, out x) && decimal.TryParse (b, Number, CultureInfo.InvariantCulture, out y)) return x.CompareTo (y);
 			DateTimeOffset p, q;
@@ -408,6 +410,10 @@ namespace rqo240H {
 
 		/// <summary>A number as a value holds it: a sign and a decimal point, no exponent (an ID such as 1E-1700000000 is text).</summary>
 		private const NumberStyles Number = NumberStyles.AllowLeadingSign | NumberStyles.AllowDecimalPoint;
+
+		private static string Bit (string s) {
+			return string.Equals (s, "true", StringComparison.OrdinalIgnoreCase) ? "1" : string.Equals (s, "false", StringComparison.OrdinalIgnoreCase) ? "0" : s;
+		}
 
 		private static bool IsDate (string s) {
 			return s.Length >= 10 && char.IsDigit (s [0]) && s [4] == '-' && s [7] == '-';

@@ -56,7 +56,7 @@ namespace rqo240H
 			nameField = new GZu(this, "", "Name", "Name", 0, 1, 2, 31);
 			fullNameField = new GZu(this, "", "FullName", "FullName", 2, 2, 0);
 			isActiveField = new GZx(this, true, "IsActive", "IsActive", 1, 1, 2);
-			salesOrPurchaseField = new RawStringField(this, "", "SalesOrPurchase", "SalesOrPurchase", 2, 2, 0);
+			salesOrPurchaseField = new RawStringField(this, "", "SalesOrPurchase", "SalesOrPurchase", 1, 2, 0);
 			salesOrPurchaseModField = new RawStringField(this, "", "SalesOrPurchaseMod", "SalesOrPurchaseMod", 2, 1, 2);
 			salesOrPurchaseModField.SetAlwaysWritten(false);
 			salesDescField = new GZu(this, "", "SalesDesc", "SalesDesc", 2, 2, 0);
@@ -140,6 +140,12 @@ namespace rqo240H
 		public string GetSalesOrPurchase()
 		{
 			return salesOrPurchaseField.r();
+		}
+
+		/// <summary>Sets the SalesOrPurchase element an add sends (the element and its content, as written).</summary>
+		public void SetSalesOrPurchase(string xml)
+		{
+			salesOrPurchaseField.gW(xml);
 		}
 
 		public void SetSalesOrPurchaseMod(string xml)

@@ -135,6 +135,13 @@ namespace rqo240H {
 		public WKj @do () { return where; }
 		public string b () { return table == null ? null : table.M (); }
 		public jou dm () { return table; }
+		/// <summary>The names of the columns the WHERE condition and the ORDER BY read.</summary>
+		public List<string> FilterColumns () { List<string> names = new List<string> (); FilterColumns (where, names); foreach (var o in order) names.Add (o.Key); return names; }
+		private static void FilterColumns (WKj e, List<string> names) {
+			if (e is WPy) names.Add (((WPy) e).r ());
+			else if (e is WKM) { FilterColumns (((WKM) e).M (), names); FilterColumns (((WKM) e).V (), names); }
+			else if (e is WKP) { FilterColumns (((WKP) e).l (), names); FilterColumns (((WKP) e).G (), names); }
+		}
 	}
 
 	/// <summary>INSERT INTO t (a, b) VALUES (1, 2) or INSERT INTO t (a, b) SELECT ...</summary>

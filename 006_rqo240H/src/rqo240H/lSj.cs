@@ -453,6 +453,14 @@ namespace rqo240H {
 					CollectColumnNames(names, item);
 				}
 
+				if (!selectAll) {
+					foreach (string name in query.FilterColumns()) {
+						if (FindColumn(name) != null) {
+							CollectColumnNames(names, new WPy(name));
+						}
+					}
+				}
+
 				result = ResolveSelectColumns(query, names, selectAll);
 			}
 
@@ -566,7 +574,7 @@ namespace rqo240H {
 				WKM logical = (WKM)expression;
 				WPZ logicalOp = logical.N();
 
-				if (logicalOp != WPZ.NOT) {
+				if (logicalOp == WPZ.AND) {
 					ApplyCriterion(logical.M(), passThrough, request);
 					ApplyCriterion(logical.V(), passThrough, request);
 

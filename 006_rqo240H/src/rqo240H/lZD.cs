@@ -68,6 +68,14 @@ namespace rqo240H {
 			return client.GetSalesOrPurchase();
 		}
 
+		public void SetSalesOrPurchase(String value) {
+			try {
+				client.SetSalesOrPurchase(value);
+			} catch (GKa ex) {
+				throw new Bqa(ex);
+			}
+		}
+
 		public void SetSalesOrPurchaseMod(String value) {
 			try {
 				client.SetSalesOrPurchaseMod(value);

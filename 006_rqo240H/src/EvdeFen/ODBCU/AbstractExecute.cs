@@ -4,7 +4,8 @@ using rqo240H;
 namespace EvdeFen.ODBCU {
   /// <summary>
   /// The base of ItemAdd (written from its calls, in the form of the other operation bases such as lFu), over the
-  /// Item wrapper lZD: Initialize copies the inputs to the item (type, name, active flag; only inputs that are given),
+  /// Item wrapper lZD: Initialize copies the inputs to the item (type, name, active flag, and description, price and
+  /// account as SalesOrPurchase; only inputs that are given),
   /// the other members send the add, write its custom fields and write the added item as a row. Request logging is
   /// lSy's (r, b, cc).
   /// </summary>
@@ -19,6 +20,11 @@ namespace EvdeFen.ODBCU {
       qbWriter.y(Row.Wo("name"));
       if (!Ro.bo(Row.Wo("isactive"))) {
         qbWriter.SetIsActive(GuD.b(Row.Wo("isactive")));
+      }
+      string description = Row.Wo("description"), price = Row.Wo("price"), account = Row.Wo("accountname");
+      if (description != null || price != null || account != null) {
+        qbWriter.SetSalesOrPurchase("<SalesOrPurchase>" + (description != null ? "<Desc>" + GPj.b(description) + "</Desc>" : "") + (price != null ? "<Price>" + GPj.b(price) + "</Price>" : "")
+          + (account != null ? "<AccountRef><FullName>" + GPj.b(account) + "</FullName></AccountRef>" : "") + "</SalesOrPurchase>");
       }
     }
 

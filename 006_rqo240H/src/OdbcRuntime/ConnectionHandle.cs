@@ -34,6 +34,7 @@ namespace OdbcRuntime
 			attributes[109] = ""; // SQL_ATTR_CURRENT_CATALOG
 			attributes[110] = 0; // SQL_ATTR_ODBC_CURSORS
 			attributes[112] = 4096; // SQL_ATTR_PACKET_SIZE
+			attributes[10014] = 0; // SQL_ATTR_METADATA_ID: the default of its statements
 		}
 
 		internal override TTD Utm
@@ -50,6 +51,12 @@ namespace OdbcRuntime
 		internal WVD Provider
 		{
 			get { return provider; }
+		}
+
+		/// <summary>A connection attribute that is a number.</summary>
+		internal long Attribute(int attribute)
+		{
+			return Convert.ToInt64(attributes[attribute]);
 		}
 
 		public int AllocHandle(short handleType, IntPtr outputHandle)
@@ -240,10 +247,10 @@ namespace OdbcRuntime
 				case 73: // SQL_INTEGRITY
 				case 111: // SQL_NEED_LONG_DATA_LEN
 				case 113: // SQL_LIKE_ESCAPE_CLAUSE
-				case 85: // SQL_ORDER_BY_COLUMNS_IN_SELECT
-				case 90: // SQL_COLUMN_ALIAS
-				case 88: // SQL_EXPRESSIONS_IN_ORDERBY
-					return new TBZ(id, TBP.biY, infoType == 21 || infoType == 90 || infoType == 88 || infoType == 113 ? "Y" : "N");
+				case 90: // SQL_ORDER_BY_COLUMNS_IN_SELECT
+				case 87: // SQL_COLUMN_ALIAS
+				case 27: // SQL_EXPRESSIONS_IN_ORDERBY: ORDER BY takes column names
+					return new TBZ(id, TBP.biY, infoType == 21 || infoType == 87 || infoType == 113 ? "Y" : "N");
 				case 29: // SQL_IDENTIFIER_QUOTE_CHAR
 					return new TBZ(id, TBP.biY, "\"");
 				case 41: // SQL_CATALOG_NAME_SEPARATOR
@@ -255,8 +262,12 @@ namespace OdbcRuntime
 				case 40: // SQL_PROCEDURE_TERM
 				case 45: // SQL_TABLE_TERM
 					return new TBZ(id, TBP.biY, infoType == 42 ? "catalog" : infoType == 39 ? "schema" : infoType == 40 ? "procedure" : "table");
-				case 74: // SQL_CATALOG_NAME
+				case 10003: // SQL_CATALOG_NAME
 					return new TBZ(id, TBP.biY, "N");
+				case 74: // SQL_CORRELATION_NAME: any (a table takes an alias)
+				case 85: // SQL_NULL_COLLATION: low (NULL sorts first, last in DESC)
+				case 88: // SQL_GROUP_BY: not supported
+					return new TBZ(id, TBP.X, infoType == 74 ? 2 : infoType == 85 ? 1 : 0);
 				case 47: // SQL_USER_NAME
 				case 94: // SQL_SPECIAL_CHARACTERS
 					return new TBZ(id, TBP.biY, "");

@@ -172,11 +172,12 @@ namespace rqo240H
 			radix = value;
 		}
 
-		/// <summary>Concise type: for the non-interval types it is the type too.</summary>
+		/// <summary>Concise type: for the non-interval types it is the type too; a date, time or timestamp is SQL_DATETIME with its code.</summary>
 		public void A(short value)
 		{
 			k = value;
-			mas = value;
+			mas = value >= 91 && value <= 93 ? (short)9 : value;
+			u = value >= 91 && value <= 93 ? (short)(value - 90) : (short)0;
 		}
 
 		public void b(short value)

@@ -172,13 +172,13 @@ namespace OdbcRuntime
 					}
 					break;
 				case "procedures":
-					foreach (jla procedure in provider.Uj(names[0], names[1], names[2]))
+					foreach (jla procedure in Array.FindAll(provider.Uj(names[0], Given(names[1]), Given(names[2])), procedure => Matches(names[1], procedure.Schema) && Matches(names[2], procedure.Name)))
 					{
 						rows.Add(new object[] { procedure.Catalog, procedure.Schema, procedure.Name, null, null, null, procedure.Description, (short)1 });
 					}
 					break;
 				case "procedurecolumns":
-					foreach (jlS parameter in provider.UI(names[0], names[1], names[2]))
+					foreach (jlS parameter in Array.FindAll(provider.UI(names[0], Given(names[1]), Given(names[2])), parameter => Matches(names[1], parameter.Schema) && Matches(names[2], parameter.Procedure) && Matches(names[3], parameter.Name)))
 					{
 						int code = WuM.p(parameter.DataType);
 						short type = (short)WuM.O(code);
@@ -213,7 +213,7 @@ namespace OdbcRuntime
 		/// </summary>
 		private string Given(string name)
 		{
-			return attributes[-3] == 0 && name != null && name.IndexOfAny(new[] { '%', '_', '\\' }) >= 0 ? null : name;
+			return attributes[10014] == 0 && name != null && name.IndexOfAny(new[] { '%', '_', '\\' }) >= 0 ? null : name;
 		}
 
 		/// <summary>
@@ -227,7 +227,7 @@ namespace OdbcRuntime
 			{
 				return true;
 			}
-			string pattern = attributes[-3] != 0 ? Regex.Escape(argument) : Regex.Replace(argument, @"\\(.)|.", part => part.Value == "%" ? ".*" : part.Value == "_" ? "." : Regex.Escape(part.Groups[1].Success ? part.Groups[1].Value : part.Value), RegexOptions.Singleline);
+			string pattern = attributes[10014] != 0 ? Regex.Escape(argument) : Regex.Replace(argument, @"\\(.)|.", part => part.Value == "%" ? ".*" : part.Value == "_" ? "." : Regex.Escape(part.Groups[1].Success ? part.Groups[1].Value : part.Value), RegexOptions.Singleline);
 			return Regex.IsMatch(name ?? "", "^" + pattern + "$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 		}
 
@@ -245,7 +245,7 @@ namespace OdbcRuntime
 		}
 
 		/// <summary>Runs a statement with its parameters (the engine's eP, run by WVD): a result set, or a count of rows.</summary>
-		private OdbcError Run(string text, object[] parameters)
+		private OdbcError Run(string text, object[] parameters, int options = 0)
 		{
 			if (connection.Provider == null)
 			{
@@ -257,7 +257,7 @@ namespace OdbcRuntime
 			{
 				statement.L(i, parameters[i]);
 			}
-			yj result = connection.Provider.Ua(command, new jlx(), 0);
+			yj result = connection.Provider.Ua(command, new jlx(), options);
 			rowCount = result.AffectedRows;
 			if (result.Columns.Count > 0)
 			{

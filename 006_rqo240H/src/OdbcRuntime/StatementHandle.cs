@@ -17,6 +17,9 @@ namespace OdbcRuntime
 		private const int SQL_NO_DATA = 100;
 		private const int SQL_NULL_DATA = -1;
 		private const int SQL_NTS = -3;
+		private const int SQL_NEED_DATA = 99;
+		private const int SQL_DATA_AT_EXEC = -2;
+		private const int SQL_LEN_DATA_AT_EXEC_OFFSET = -100;
 		/// <summary>The descriptor fields that TTc writes as SQLSMALLINT and as SQLINTEGER.</summary>
 		private static readonly ushort[] SmallFields = { 2, 8, 9, 10, 13, 26, 33, 35, 1001, 1002, 1005, 1006, 1007, 1008, 1012, 1099 };
 		private static readonly ushort[] IntegerFields = { 6, 11, 12, 20, 25, 32, 1003, 1013 };
@@ -34,6 +37,12 @@ namespace OdbcRuntime
 		private long rowCount = -1;
 		private int dataColumn;
 		private int dataOffset;
+		private bool prepared;
+		private bool described;
+		/// <summary>Data at execution: the values taken so far, the parameter taking data now (0: none yet) and its data.</summary>
+		private object[] atExec;
+		private int needData;
+		private List<byte> piece;
 
 		public StatementHandle(ConnectionHandle connection)
 		{
@@ -65,10 +74,11 @@ namespace OdbcRuntime
 			attributes[26] = 0; // SQL_ATTR_ROWS_FETCHED_PTR
 			attributes[27] = 1; // SQL_ATTR_ROW_ARRAY_SIZE
 			attributes[22] = 1; // SQL_ATTR_PARAMSET_SIZE
+			attributes[18] = 0; // SQL_ATTR_PARAM_BIND_TYPE: column-wise
 			attributes[21] = 0; // SQL_ATTR_PARAMS_PROCESSED_PTR
 			attributes[-1] = 0; // SQL_ATTR_CURSOR_SCROLLABLE
 			attributes[-2] = 0; // SQL_ATTR_CURSOR_SENSITIVITY
-			attributes[-3] = 0; // SQL_ATTR_METADATA_ID
+			attributes[10014] = connection.Attribute(10014); // SQL_ATTR_METADATA_ID: the connection's
 			cursorName = "SQL_CUR" + GetHashCode().ToString("X");
 		}
 
@@ -84,12 +94,14 @@ namespace OdbcRuntime
 			V();
 			Close();
 			TTF.s(statementText, ConnectionHandle.Bytes(textLength, codepage), out sql, codepage);
+			prepared = true;
 			return F(null);
 		}
 
 		public int ExecDirect(IntPtr statementText, int textLength, int codepage)
 		{
 			int result = Prepare(statementText, textLength, codepage);
+			prepared = false; // a statement run at once is not described before it runs
 			return result == 0 ? Execute() : result;
 		}
 
@@ -101,12 +113,47 @@ namespace OdbcRuntime
 				return F(OdbcError.SequenceError);
 			}
 			Close();
-			object[] parameters = new object[apd.Count];
-			for (int i = 1; i <= parameters.Length; i++)
+			atExec = null;
+			int markers = Math.Min(apd.Count, new eP(sql).YY().w().J());
+			for (int i = 1; i <= markers; i++)
 			{
-				parameters[i - 1] = ReadParameter(apd.GetRecord(i, true));
+				if (AtExec(apd.GetRecord(i, true)))
+				{
+					// SQLParamData and SQLPutData give the values of the data-at-execution parameters.
+					atExec = new object[markers];
+					needData = 0;
+					return SQL_NEED_DATA;
+				}
 			}
-			return F(Run(sql, parameters));
+			return Execute(null);
+		}
+
+		/// <summary>Runs the statement once a set of parameters (SQL_ATTR_PARAMSET_SIZE) and counts the sets processed.</summary>
+		private int Execute(object[] given)
+		{
+			long affected = 0;
+			OdbcError error = null;
+			for (int set = 0; set < attributes[22] && error == null; set++)
+			{
+				object[] parameters = new object[apd.Count];
+				for (int i = 1; i <= parameters.Length; i++)
+				{
+					TTP parameter = apd.GetRecord(i, true);
+					parameters[i - 1] = !AtExec(parameter) ? ReadParameter(parameter, set) : given != null && i <= given.Length ? given[i - 1] : null;
+				}
+				TTF.T(set + 1, new IntPtr(attributes[21])); // SQL_ATTR_PARAMS_PROCESSED_PTR
+				error = Run(sql, parameters);
+				affected += rowCount;
+			}
+			rowCount = rowCount < 0 ? rowCount : affected;
+			return F(error);
+		}
+
+		/// <summary>Whether a bound parameter's length is SQL_DATA_AT_EXEC or SQL_LEN_DATA_AT_EXEC(length).</summary>
+		private static bool AtExec(TTP parameter)
+		{
+			long length = parameter.y() != IntPtr.Zero ? Marshal.ReadInt64(parameter.y()) : 0;
+			return length == SQL_DATA_AT_EXEC || length <= SQL_LEN_DATA_AT_EXEC_OFFSET;
 		}
 
 		public int BindParameter(ushort parameterNumber, short inputOutputType, short valueType, short parameterType, ulong columnSize, short decimalDigits, IntPtr parameterValue, long bufferLength, IntPtr strLen_or_Ind)
@@ -117,13 +164,13 @@ namespace OdbcRuntime
 				return F(OdbcError.InvalidColumn);
 			}
 			TTP app = apd.GetRecord(parameterNumber, true);
-			app.b(valueType);
+			app.A(valueType);
 			app.o = parameterValue;
 			app.j = (int)bufferLength;
 			app.mao = strLen_or_Ind;
 			app.C(strLen_or_Ind);
 			TTP implementation = ipd.GetRecord(parameterNumber, true);
-			implementation.b(parameterType);
+			implementation.A(parameterType);
 			implementation.mal = (int)columnSize;
 			implementation.P = decimalDigits;
 			implementation.a = inputOutputType;
@@ -143,16 +190,75 @@ namespace OdbcRuntime
 			return F(OdbcError.NotSupported);
 		}
 
+		/// <summary>Takes the data of the parameter before and names the next data-at-execution one (its value pointer); after the last one the statement runs.</summary>
 		public int ParamData(IntPtr value)
 		{
 			V();
-			return F(OdbcError.SequenceError);
+			if (atExec == null)
+			{
+				return F(OdbcError.SequenceError);
+			}
+			if (needData > 0 && piece != null)
+			{
+				IntPtr data = Marshal.AllocHGlobal(piece.Count + 1);
+				try
+				{
+					Marshal.Copy(piece.ToArray(), 0, data, piece.Count);
+					atExec[needData - 1] = ReadParameter(apd.GetRecord(needData, true), data, piece.Count);
+				}
+				finally
+				{
+					Marshal.FreeHGlobal(data);
+				}
+			}
+			while (++needData <= atExec.Length)
+			{
+				TTP parameter = apd.GetRecord(needData, true);
+				if (AtExec(parameter))
+				{
+					piece = null;
+					if (value != IntPtr.Zero)
+					{
+						Marshal.WriteIntPtr(value, parameter.o);
+					}
+					return SQL_NEED_DATA;
+				}
+			}
+			object[] given = atExec;
+			atExec = null;
+			return Execute(given);
 		}
 
+		/// <summary>A piece of the data of the parameter that SQLParamData named: text and binary pieces are joined.</summary>
 		public int PutData(IntPtr data, long strLen_or_Ind)
 		{
 			V();
-			return F(OdbcError.SequenceError);
+			if (atExec == null || needData < 1 || needData > atExec.Length)
+			{
+				return F(OdbcError.SequenceError);
+			}
+			short type = apd.GetRecord(needData, true).k;
+			if (strLen_or_Ind == SQL_NULL_DATA)
+			{
+				piece = null;
+				return F(null);
+			}
+			byte[] bytes;
+			if (strLen_or_Ind == SQL_NTS && (type == 1 || type == -8))
+			{
+				string text;
+				int codepage = type == -8 ? EnvironmentHandle.UnicodeCodePage : EnvironmentHandle.DefaultCodePage;
+				TTF.s(data, SQL_NTS, out text, codepage);
+				bytes = TTF.Encoding(codepage).GetBytes(text);
+			}
+			else
+			{
+				bytes = new byte[type == 1 || type == -8 || type == -2 ? strLen_or_Ind : Size(type, strLen_or_Ind)];
+				Marshal.Copy(data, bytes, 0, bytes.Length);
+			}
+			piece = piece ?? new List<byte>();
+			piece.AddRange(bytes);
+			return F(null);
 		}
 
 		public int Cancel()
@@ -179,12 +285,18 @@ namespace OdbcRuntime
 		public int NumResultCols(IntPtr columnCount)
 		{
 			V();
-			return F(TTF.p((short)(rows == null ? 0 : ird.Count), columnCount));
+			OdbcError error = Describe();
+			return F(error ?? TTF.p((short)(rows == null && !described ? 0 : ird.Count), columnCount));
 		}
 
 		public int DescribeCol(ushort columnNumber, IntPtr columnName, short bufferLength, IntPtr nameLength, IntPtr dataType, IntPtr columnSize, IntPtr decimalDigits, IntPtr nullable, int codepage)
 		{
 			V();
+			OdbcError error = Describe();
+			if (error != null)
+			{
+				return F(error);
+			}
 			TTP column = Column(columnNumber);
 			if (column == null)
 			{
@@ -202,6 +314,11 @@ namespace OdbcRuntime
 		public int ColAttribute(ushort columnNumber, ushort fieldIdentifier, IntPtr characterAttribute, short bufferLength, IntPtr stringLength, IntPtr numericAttribute, int codepage)
 		{
 			V();
+			OdbcError error = Describe();
+			if (error != null)
+			{
+				return F(error);
+			}
 			if (fieldIdentifier != 1001 && Column(columnNumber) == null)
 			{
 				return F(OdbcError.InvalidColumn);
@@ -252,7 +369,7 @@ namespace OdbcRuntime
 				return F(null);
 			}
 			TTP bound = ard.GetRecord(columnNumber, true);
-			bound.b(targetType);
+			bound.A(targetType);
 			bound.o = targetValue;
 			bound.j = (int)bufferLength;
 			bound.mao = strLen_or_Ind;
@@ -273,12 +390,13 @@ namespace OdbcRuntime
 				return F(OdbcError.InvalidCursorState);
 			}
 			long next;
+			long size = attributes[27]; // SQL_ATTR_ROW_ARRAY_SIZE: the rows of a rowset; position is its first
 			switch (fetchOrientation)
 			{
-				case 1: next = position + 1; break;  // SQL_FETCH_NEXT
+				case 1: next = position < 1 ? 1 : position + size; break;  // SQL_FETCH_NEXT
 				case 2: next = 1; break;  // SQL_FETCH_FIRST
-				case 3: next = rows.Count; break;  // SQL_FETCH_LAST
-				case 4: next = position - 1; break;  // SQL_FETCH_PRIOR
+				case 3: next = Math.Max(1, rows.Count - size + 1); break;  // SQL_FETCH_LAST
+				case 4: next = position > rows.Count ? Math.Max(1, rows.Count - size + 1) : position > 1 ? Math.Max(1, position - size) : 0; break;  // SQL_FETCH_PRIOR
 				case 5: next = fetchOffset < 0 ? rows.Count + fetchOffset + 1 : fetchOffset; break;  // SQL_FETCH_ABSOLUTE
 				case 6: next = position + fetchOffset; break;  // SQL_FETCH_RELATIVE
 				default: return F(new OdbcError("HY106", "Fetch type out of range"));
@@ -296,36 +414,50 @@ namespace OdbcRuntime
 				return SQL_NO_DATA;
 			}
 			position = (int)next;
-			TTF.T(1, fetched);
-			TTF.p(0, new IntPtr(attributes[25]));
+			int count = (int)Math.Min(size, rows.Count - position + 1);
+			TTF.T(count, fetched);
+			// SQL_ATTR_ROW_BIND_TYPE: 0 binds column-wise (arrays of values and of lengths), else it is the size of a bound row.
+			long bindType = attributes[5];
 			OdbcError warning = null;
-			for (int i = 1; i <= ard.Count; i++)
+			for (int row = 0; row < size; row++)
 			{
-				TTP bound = ard.GetRecord(i, false);
-				if (bound != null && bound.o != IntPtr.Zero && i <= ird.Count)
+				OdbcError rowWarning = null;
+				for (int i = 1; row < count && i <= ard.Count; i++)
 				{
-					dataOffset = 0;
-					OdbcError error = Write(i, bound.mas, bound.o, bound.j, bound.y(), EnvironmentHandle.DefaultCodePage);
-					if (error != null && !error.IsWarning)
+					TTP bound = ard.GetRecord(i, false);
+					if (bound != null && bound.o != IntPtr.Zero && i <= ird.Count)
 					{
-						return F(error);
+						dataOffset = 0;
+						OdbcError error = Write(position + row, i, bound.k, Offset(bound.o, row * (bindType == 0 ? Size(bound.k, bound.j) : bindType)), bound.j, Offset(bound.y(), row * (bindType == 0 ? 8 : bindType)), EnvironmentHandle.DefaultCodePage);
+						if (error != null && !error.IsWarning)
+						{
+							TTF.p(5, Offset(new IntPtr(attributes[25]), row * 2)); // SQL_ROW_ERROR
+							return F(error);
+						}
+						rowWarning = rowWarning ?? error;
 					}
-					warning = warning ?? error;
 				}
+				// SQL_ATTR_ROW_STATUS_PTR: SQL_ROW_SUCCESS, SQL_ROW_SUCCESS_WITH_INFO, or SQL_ROW_NOROW past the last row.
+				TTF.p((short)(row >= count ? 3 : rowWarning != null ? 6 : 0), Offset(new IntPtr(attributes[25]), row * 2));
+				warning = warning ?? rowWarning;
 			}
 			dataColumn = 0;
 			return F(warning);
 		}
 
+		/// <summary>SQLExtendedFetch (ODBC 2.0): SQLFetchScroll with the rowset size of SQL_ROWSET_SIZE and its own count and status array.</summary>
 		public int ExtendedFetch(ushort fetchType, long rowNumber, IntPtr rowCountPtr, IntPtr rowStatusArray)
 		{
 			long fetched = attributes[26];
 			long status = attributes[25];
+			long size = attributes[27];
 			attributes[26] = rowCountPtr.ToInt64();
 			attributes[25] = rowStatusArray.ToInt64();
+			attributes[27] = attributes[9];
 			int result = FetchScroll((short)fetchType, rowNumber);
 			attributes[26] = fetched;
 			attributes[25] = status;
+			attributes[27] = size;
 			return result;
 		}
 
@@ -349,7 +481,7 @@ namespace OdbcRuntime
 			{
 				return SQL_NO_DATA;
 			}
-			return F(Write(columnNumber, targetType, targetValue, bufferLength, strLen_or_Ind, codepage));
+			return F(Write(position, columnNumber, targetType, targetValue, bufferLength, strLen_or_Ind, codepage));
 		}
 
 		public int SetPos(ulong rowNumber, ushort operation, ushort lockType)
@@ -447,9 +579,9 @@ namespace OdbcRuntime
 				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
 			}
 			long given = value.ToInt64();
-			if ((attribute == 27 || attribute == 9 || attribute == 22) && given != 1)
+			if ((attribute == 27 || attribute == 9 || attribute == 22) && given < 1)
 			{
-				return F(new OdbcError("01S02", "Option value changed"));
+				return F(new OdbcError("HY024", "Invalid attribute value"));
 			}
 			if (attribute == 6 && given != 0)
 			{
@@ -464,7 +596,8 @@ namespace OdbcRuntime
 			V();
 			attributes[7] = concurrency;
 			attributes[6] = keysetSize == 0 ? 0 : 3;
-			return F(rowsetSize == 1 ? null : new OdbcError("01S02", "Option value changed"));
+			attributes[9] = Math.Max((int)rowsetSize, 1); // SQL_ROWSET_SIZE
+			return F(rowsetSize >= 1 ? null : new OdbcError("01S02", "Option value changed"));
 		}
 
 		public int GetCursorName(IntPtr name, short bufferLength, IntPtr nameLength, int codepage)
@@ -484,15 +617,29 @@ namespace OdbcRuntime
 
 		private TTP Column(int columnNumber)
 		{
-			return rows != null && columnNumber >= 1 && columnNumber <= ird.Count ? ird.GetRecord(columnNumber, false) : null;
+			return (rows != null || described) && columnNumber >= 1 && columnNumber <= ird.Count ? ird.GetRecord(columnNumber, false) : null;
 		}
 
 		private void Close()
 		{
 			rows = null;
+			described = false;
 			position = 0;
 			dataColumn = 0;
 			ird.ClearRecords();
+		}
+
+		/// <summary>The result columns of a prepared SELECT that has not run: the engine gives them without running it.</summary>
+		private OdbcError Describe()
+		{
+			if (rows != null || described || !prepared || new eP(sql).YY().w().e().GetType() != typeof(WMZ))
+			{
+				return null;
+			}
+			OdbcError error = Run(sql, new object[0], 2);
+			rows = null;
+			described = error == null;
+			return error;
 		}
 
 		/// <summary>Sets the result columns (IRD) from "NAME:type" pairs: s varchar, h smallint, i integer.</summary>
@@ -517,9 +664,9 @@ namespace OdbcRuntime
 			column.mae = name;
 			column.mar = table ?? "";
 			column.maf = table ?? "";
-			column.b(sqlType);
+			column.A(sqlType);
 			column.mal = size;
-			column.j = size;
+			column.j = sqlType >= -10 && sqlType <= -8 ? size * TTF.UnitSize(EnvironmentHandle.UnicodeCodePage) : size; // wide text: its length in bytes
 			column.maj = size;
 			column.y((short)size);
 			column.P = scale;
@@ -530,12 +677,12 @@ namespace OdbcRuntime
 		}
 
 		/// <summary>
-		/// Writes the current row's value of a column as the C type asked for. Text and binary
+		/// Writes a row's value of a column as the C type asked for. Text and binary
 		/// come out in pieces over several calls (dataOffset); a piece cut short gives 01004.
 		/// </summary>
-		private OdbcError Write(int columnNumber, short targetType, IntPtr target, long bufferLength, IntPtr indicator, int codepage)
+		private OdbcError Write(int row, int columnNumber, short targetType, IntPtr target, long bufferLength, IntPtr indicator, int codepage)
 		{
-			object value = rows[position - 1][columnNumber - 1];
+			object value = rows[row - 1][columnNumber - 1];
 			short sqlType = ird.GetRecord(columnNumber, false).k;
 			bool flag;
 			if (value is string && sqlType != 1 && sqlType != 12 && sqlType != -1 && (sqlType < -10 || sqlType > -8))
@@ -654,16 +801,24 @@ namespace OdbcRuntime
 			return Convert.ToString(value, CultureInfo.InvariantCulture);
 		}
 
-		/// <summary>A bound parameter's value, read from the application's buffer.</summary>
-		private object ReadParameter(TTP parameter)
+		/// <summary>
+		/// A bound parameter's value in a set of the parameter array, read from the application's buffer. SQL_ATTR_PARAM_BIND_TYPE:
+		/// 0 binds column-wise (arrays of values and of lengths), else it is the size of a bound row.
+		/// </summary>
+		private object ReadParameter(TTP parameter, int set)
 		{
-			IntPtr data = parameter.o;
-			long length = parameter.y() != IntPtr.Zero ? Marshal.ReadInt64(parameter.y()) : SQL_NTS;
+			long bindType = attributes[18];
+			IntPtr indicator = Offset(parameter.y(), set * (bindType == 0 ? 8 : bindType));
+			return ReadParameter(parameter, Offset(parameter.o, set * (bindType == 0 ? Size(parameter.k, parameter.j) : bindType)), indicator != IntPtr.Zero ? Marshal.ReadInt64(indicator) : SQL_NTS);
+		}
+
+		private object ReadParameter(TTP parameter, IntPtr data, long length)
+		{
 			if (length == SQL_NULL_DATA || data == IntPtr.Zero)
 			{
 				return null;
 			}
-			switch (parameter.mas)
+			switch (parameter.k)
 			{
 				case 1:
 				case -8:
@@ -685,14 +840,34 @@ namespace OdbcRuntime
 					return (double)single[0];
 				case 9: case 91: case 11: case 93:
 					short[] parts = new short[6];
-					Marshal.Copy(data, parts, 0, parameter.mas == 9 || parameter.mas == 91 ? 3 : 6);
+					Marshal.Copy(data, parts, 0, parameter.k == 9 || parameter.k == 91 ? 3 : 6);
 					return new DateTime(parts[0], parts[1], parts[2], parts[3], parts[4], parts[5]);
 				case -2:
 					byte[] bytes = new byte[length < 0 ? parameter.j : length];
 					Marshal.Copy(data, bytes, 0, bytes.Length);
 					return bytes;
 			}
-			throw new InvalidOperationException(Messages.Format("Unsupported C type {0} of a parameter.", new object[] { parameter.mas }));
+			throw new InvalidOperationException(Messages.Format("Unsupported C type {0} of a parameter.", new object[] { parameter.k }));
+		}
+
+		/// <summary>The size of a value of a C type in an array: a fixed-size type's own, else the buffer length.</summary>
+		private static long Size(short type, long bufferLength)
+		{
+			switch (type)
+			{
+				case 4: case -16: case -18: case 7: return 4;
+				case 5: case -15: case -17: return 2;
+				case -25: case -27: case 8: return 8;
+				case -7: case -6: case -26: case -28: return 1;
+				case 9: case 91: case 10: case 92: return 6;
+				case 11: case 93: return 16;
+			}
+			return bufferLength;
+		}
+
+		private static IntPtr Offset(IntPtr pointer, long bytes)
+		{
+			return pointer == IntPtr.Zero ? pointer : new IntPtr(pointer.ToInt64() + bytes);
 		}
 	}
 }

@@ -304,6 +304,8 @@ namespace rqo240H {
 				foreach (WKl item in statement.da ().G ())
 					if (!table.i (item.r ().Split ('#') [0])) throw new Tc ("CoreException", global::rqo240H.Ro.tg ("Invalid column name: {0}.", item.r ()));
 			}
+			// Option 2 (schema only): the columns of the result, nothing is run.
+			if ((options & 2) != 0) return result;
 			List<lua> rows = new List<lua> ();
 			affected = -1;
 			// The limit goes to QuickBooks (maxresults) only when no condition or order is left to apply to the rows.

@@ -74,11 +74,11 @@ namespace Tests
 
 			// A bit compares with the bool column: the literal 0 and a bound SQL_C_BIT 1.
 			stmt = Alloc(3, Connect());
-			Assert.Equal(0, driver.SQLExecDirect(stmt, Text("SELECT Name FROM Customers WHERE IsActive = 0"), -3));
+			Assert.Equal(0, driver.SQLExecDirect(stmt, Text("SELECT Name FROM Customers WHERE Name LIKE 'Bit%' AND IsActive = 0"), -3));
 			Assert.Equal(new[] { "Bit Off" }, Fetch(stmt, 1));
 			Marshal.WriteByte(bit, 1);
 			Assert.Equal(0, driver.SQLBindParameter(stmt, 1, 1, -7, -7, 1, 0, bit, 0, IntPtr.Zero));
-			Assert.Equal(0, driver.SQLExecDirect(stmt, Text("SELECT Name FROM Customers WHERE IsActive = ?"), -3));
+			Assert.Equal(0, driver.SQLExecDirect(stmt, Text("SELECT Name FROM Customers WHERE Name LIKE 'Bit%' AND IsActive = ?"), -3));
 			Assert.Equal(new[] { "Bit On" }, Fetch(stmt, 1));
 		}
 

@@ -65,9 +65,9 @@ namespace QuickBooksStandIn
 			Records["Company"] = new List<XElement> { new XElement("CompanyRet", new XElement("IsSampleCompany", "false"), new XElement("CompanyName", companyName),
 				new XElement("LegalCompanyName", companyName), new XElement("Address", company[1] == null ? null : new XElement("Addr1", company[1]), company[2] == null ? null : new XElement("City", company[2]))) };
 			var listener = new HttpListener();
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Prefixes.Add("http://127.0.0.1:" + Listen(port) + "/");
 			listener.Start();
-			Console.WriteLine("QuickBooks stand-in listening on http://127.0.0.1:" + port + "/");
+			Console.WriteLine("QuickBooks stand-in listening on " + Scheme + "://127.0.0.1:" + port + "/");
 			// The service copy's first line tells `/service start` that it listens; nothing reads its output after that.
 			if (service) Console.SetOut(TextWriter.Null);
 			while (true)
@@ -94,6 +94,7 @@ namespace QuickBooksStandIn
 				{
 					if (key.Equals("Port", StringComparison.OrdinalIgnoreCase)) port = int.Parse(value);
 					else if (key.Equals("LocalAuth", StringComparison.OrdinalIgnoreCase)) Users["\\localuser\\"] = value;
+					else SslSetting(key, value);
 				}
 				else if (key.Equals("Password", StringComparison.OrdinalIgnoreCase)) Users[section] = value;
 				else if (key.Equals("CompanyFile", StringComparison.OrdinalIgnoreCase) && value.Length > 0) companyFile = value;
@@ -112,6 +113,7 @@ namespace QuickBooksStandIn
 				if (key == null) return port;
 				port = Convert.ToInt32(key.GetValue("Port", port));
 				if (key.GetValue("LocalAuth") != null) Users["\\localuser\\"] = (string)key.GetValue("LocalAuth");
+				foreach (string name in key.GetValueNames()) SslSetting(name, key.GetValue(name));
 				using (var users = key.OpenSubKey("Users"))
 					foreach (string name in users == null ? new string[0] : users.GetSubKeyNames())
 						using (var user = users.OpenSubKey(name))

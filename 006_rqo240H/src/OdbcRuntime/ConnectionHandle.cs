@@ -360,6 +360,10 @@ namespace OdbcRuntime
 			{
 				client.Hj("QBPOS=True");
 			}
+			if (!string.IsNullOrEmpty(input.Wq("SSLServerCert")))
+			{
+				client.Hj("SSLAcceptServerCert=" + input.Wq("SSLServerCert"));
+			}
 			client.Lr();
 			session = opened;
 			quickBooks = client;

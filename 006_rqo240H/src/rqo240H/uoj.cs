@@ -881,9 +881,22 @@ namespace rqo240H
 				((GFF) component).hE(text);
 			}
 		}
+		/// <summary>The DER bytes of a certificate given as its PEM text or base64 body, or null when it is neither.</summary>
+		private static byte[] Der(byte[] trusted)
+		{
+			System.Text.RegularExpressions.Match pem = System.Text.RegularExpressions.Regex.Match(BFc.Ao(trusted), "^(?:.*?-----BEGIN [^-]*-----)?(.*?)(?:-----END .*)?$", System.Text.RegularExpressions.RegexOptions.Singleline);
+			try
+			{
+				return Convert.FromBase64String(pem.Groups[1].Value.Trim());
+			}
+			catch (FormatException)
+			{
+				return null;
+			}
+		}
 		public void f(byte[] certificate, string subject, string issuer, string status, bool[] accept)
 		{
-			if (trustedCertificate != null && BFc.y(certificate, trustedCertificate))
+			if (trustedCertificate != null && (BFc.y(certificate, trustedCertificate) || BFc.y(certificate, Der(trustedCertificate))))
 			{
 				accept[0] = true;
 			}

@@ -1,7 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
+using System.Windows.Forms;
+using App.Networking;
 using nsoftware.ZenviRio;
 using Xunit;
 
@@ -9,7 +15,7 @@ namespace Tests
 {
 	// The connector application (007 nsoftware.ZenviRio). Runs in HKCU mode, so the settings go to
 	// HKCU\SOFTWARE\RemoteConnector of Mono's registry.
-	public class ConnectorTests
+	public class ConnectorTests : OdbcCalls
 	{
 		static ConnectorTests()
 		{
@@ -127,6 +133,140 @@ namespace Tests
 				Commander.Instance.Stop();
 				c.Reload();
 			}
+		}
+
+		// Save while the connector server runs: the server starts again on the saved port and users.
+		[Fact]
+		public void SaveRestartsARunningServer()
+		{
+			Configs c = Configs.Instance;
+			c.Reload();
+			int first = FreePort(), second = FreePort();
+			SetServer(c, first, "alice");
+			c.Save();
+			QBConnectorServer server = QBConnectorServer.Instance;
+			ConnectorUI ui = new ConnectorUI(new string[0]);
+			try
+			{
+				server.CheckState();
+				server.Start();
+				Assert.True(Listening(first));
+				Assert.Equal(new[] { "Acme" }, WriteAndRead("URL=http://127.0.0.1:" + first + ";User=alice;Password=secret", "Acme"));
+
+				SetServer(c, second, "bob");
+				ui.Show();
+				Assert.True(server.IsStarted);
+				((Button)Find(ui, "Save")).PerformClick();
+				Assert.False(c.IsChanged);
+				Assert.True(Listening(second));
+				Assert.Equal(new[] { "Bolt", "Cory" }, WriteAndRead("URL=http://127.0.0.1:" + second + ";User=bob;Password=secret", "Bolt", "Cory"));
+				Assert.ThrowsAny<SocketException>(() => new TcpClient("127.0.0.1", first));
+			}
+			finally
+			{
+				// Hidden, not disposed: the window stays subscribed to the Commander's events, as it does while the
+				// application runs, and the other tests log through them.
+				ui.Hide();
+				server.CheckState();
+				server.Stop();
+				Commander.Instance.Stop();
+				c.Reload();
+			}
+		}
+
+		// SSL saved with a PFX certificate: the server started on it serves https, and the driver's SSLServerCert accepts that
+		// certificate (its PEM text or base64 body) and refuses another with the trust error.
+		[Fact]
+		public void SslServerCertAcceptsTheSavedCertificateAndRefusesAnother()
+		{
+			Configs c = Configs.Instance;
+			c.Reload();
+			int port = FreePort();
+			string file = Path.GetTempFileName();
+			byte[] pfx = KeyUtils.BuildCertificate("CN=127.0.0.1", 1, "pw", 0, 2048, null, null, null, 0, "connector", "");
+			File.WriteAllBytes(file, pfx);
+			string pem = KeyUtils.ExportToPem(new Certificate(3, pfx, "pw", "*"), false);
+			string other = KeyUtils.ExportToPem(new Certificate(3, KeyUtils.BuildCertificate("CN=127.0.0.1", 2, "pw", 0, 2048, null, null, null, 0, "other", ""), "pw", "*"), false);
+			SetServer(c, port, "alice");
+			c.SetData(Configs.CFG_SSLENALED, true);
+			c.SetData(Configs.CFG_CERTTYPE, "pfx");
+			c.SetData(Configs.CFG_CERTSTORE, file);
+			c.SetData(Configs.CFG_CERTPASS, "pw");
+			c.Save();
+			QBConnectorServer server = QBConnectorServer.Instance;
+			try
+			{
+				server.CheckState();
+				server.Start();
+				Assert.True(Listening(port));
+				string settings = "URL=https://127.0.0.1:" + port + ";User=alice;Password=secret;SSLServerCert=";
+				IntPtr refused = Alloc(2, Alloc(1, IntPtr.Zero));
+				Assert.Equal(-1, driver.SQLDriverConnect(refused, IntPtr.Zero, Text(settings + other), -3, IntPtr.Zero, 0, IntPtr.Zero, 0));
+				Assert.Contains("TrustFailure", Diagnostic(2, refused));
+				Assert.Equal(new[] { "Acme", "Bolt" }, WriteAndRead(settings + pem, "Acme", "Bolt"));
+				string body = string.Concat(pem.Split('\n').Where(line => !line.StartsWith("-----")).Select(line => line.Trim()));
+				Assert.Equal(new[] { "Acme", "Bolt", "Cory" }, WriteAndRead(settings + body, "Cory"));
+			}
+			finally
+			{
+				server.CheckState();
+				server.Stop();
+				c.Reload();
+				File.Delete(file);
+			}
+		}
+
+		static int FreePort()
+		{
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			int port = ((IPEndPoint)free.LocalEndpoint).Port;
+			free.Stop();
+			return port;
+		}
+
+		// The server's port, no SSL and its one user (password "secret", saved as the connector saves it).
+		static void SetServer(Configs c, int port, string user)
+		{
+			c.SetData(Configs.CFG_PORT, (decimal)port);
+			c.SetData(Configs.CFG_SSLENALED, false);
+			c.Users.Clear();
+			User u = new User(user);
+			u.Password = Utils.GetSha256Hash("secret");
+			c.Users.Add(u);
+		}
+
+		// The server started: its port takes connections within 10 seconds.
+		static bool Listening(int port)
+		{
+			for (int i = 0; i < 100; i++)
+			{
+				try { new TcpClient("127.0.0.1", port).Close(); return true; }
+				catch (SocketException) { Thread.Sleep(100); }
+			}
+			return false;
+		}
+
+		static Control Find(Control parent, string text)
+		{
+			foreach (Control child in parent.Controls)
+			{
+				Control found = child.Text == text ? child : Find(child, text);
+				if (found != null) return found;
+			}
+			return null;
+		}
+
+		// Adds a customer of each name through the ODBC entry, then reads the names of all customers.
+		string[] WriteAndRead(string settings, params string[] names)
+		{
+			IntPtr stmt = Alloc(3, Connect(settings));
+			foreach (string name in names)
+				Assert.Equal(0, driver.SQLExecDirect(stmt, Text("INSERT INTO Customers (Name) VALUES ('" + name + "')"), -3));
+			Assert.Equal(0, driver.SQLExecDirect(stmt, Text("SELECT Name FROM Customers"), -3));
+			List<string> read = new List<string>();
+			while (driver.SQLFetch(stmt) == 0) read.Add(Cell(stmt, 1));
+			return read.ToArray();
 		}
 	}
 }

@@ -30,6 +30,20 @@ namespace Tests
 			return buffer;
 		}
 
+		protected IntPtr Connect(string settings)
+		{
+			IntPtr dbc = Alloc(2, Alloc(1, IntPtr.Zero));
+			Assert.Equal(0, driver.SQLDriverConnect(dbc, IntPtr.Zero, Text("DSN=EvdeFen QuickBooks Source;PLAT=AUTO;" + settings), -3, IntPtr.Zero, 0, IntPtr.Zero, 0));
+			return dbc;
+		}
+
+		protected string Cell(IntPtr stmt, ushort column)
+		{
+			IntPtr value = Marshal.AllocHGlobal(256), length = Marshal.AllocHGlobal(8);
+			Assert.Equal(0, driver.SQLGetData(stmt, column, 1, value, 256, length));
+			return Marshal.ReadInt64(length) == -1 ? null : Marshal.PtrToStringAnsi(value);
+		}
+
 		protected string Diagnostic(short handleType, IntPtr handle)
 		{
 			IntPtr state = Marshal.AllocHGlobal(6), message = Marshal.AllocHGlobal(512), length = Marshal.AllocHGlobal(2);
@@ -100,20 +114,6 @@ namespace Tests
 			Assert.Null(Diagnostic(4, desc));
 			Assert.Equal(0, driver.SQLFreeHandle(4, desc));
 			Assert.Equal(-1, driver.SQLGetDescField(desc, 0, 1001, shorts, 2, IntPtr.Zero));
-		}
-
-		IntPtr Connect(string settings)
-		{
-			IntPtr dbc = Alloc(2, Alloc(1, IntPtr.Zero));
-			Assert.Equal(0, driver.SQLDriverConnect(dbc, IntPtr.Zero, Text("DSN=EvdeFen QuickBooks Source;PLAT=AUTO;" + settings), -3, IntPtr.Zero, 0, IntPtr.Zero, 0));
-			return dbc;
-		}
-
-		string Cell(IntPtr stmt, ushort column)
-		{
-			IntPtr value = Marshal.AllocHGlobal(256), length = Marshal.AllocHGlobal(8);
-			Assert.Equal(0, driver.SQLGetData(stmt, column, 1, value, 256, length));
-			return Marshal.ReadInt64(length) == -1 ? null : Marshal.PtrToStringAnsi(value);
 		}
 
 		// The Driver Manager's part, as examples/OdbcHost does it, against stubs/QuickBooks.

@@ -48,8 +48,10 @@ namespace QuickBooksStandIn
 			SslSettings.TryGetValue("SSLCertPassword", out password);
 			if (!string.IsNullOrEmpty(type) && !type.Equals("pfx", StringComparison.OrdinalIgnoreCase))
 				throw new NotSupportedException("The stand-in serves SSL from a PFX file only, not from the store type " + type + ".");
-			var certificate = new X509Certificate2(store ?? "", password ?? "");
-			if (!certificate.HasPrivateKey) throw new InvalidOperationException("The certificate " + store + " has no private key.");
+			X509Certificate2 certificate;
+			try { certificate = new X509Certificate2(store ?? "", password ?? ""); }
+			catch (System.Security.Cryptography.CryptographicException ex) { throw new InvalidOperationException("The SSL certificate \"" + store + "\" can't be read: " + ex.Message, ex); }
+			if (!certificate.HasPrivateKey) throw new InvalidOperationException("The SSL certificate \"" + store + "\" has no private key.");
 			var inner = new TcpListener(IPAddress.Loopback, 0);
 			inner.Start();
 			int innerPort = ((IPEndPoint)inner.LocalEndpoint).Port;
@@ -86,7 +88,7 @@ namespace QuickBooksStandIn
 						back.Join();
 					}
 				}
-				catch (Exception ex)
+				catch (Exception ex) when (!(ex is System.IO.IOException))
 				{
 					Console.Error.WriteLine("TLS: " + ex.Message);
 				}

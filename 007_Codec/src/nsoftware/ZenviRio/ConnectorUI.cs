@@ -269,6 +269,8 @@ namespace nsoftware.ZenviRio
             {
                 Configs.Instance.Save();
                 Commander.Instance.LoadConfigs(true);
+                // The server reads the settings when it starts, so a running one starts again on the saved ones.
+                if (QBConnectorServer.Instance.CanRestart) QBConnectorServer.Instance.Restart();
                 Text = Text.TrimStart('*', ' ');
             }
             catch (Exception ex)

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using App.Networking;
@@ -164,9 +165,8 @@ namespace Tests
 			}
 			finally
 			{
-				// Hidden, not disposed: the window stays subscribed to the Commander's events, as it does while the
-				// application runs, and the other tests log through them.
-				ui.Hide();
+				ui.Close();
+				Detach(ui, Commander.Instance, Configs.Instance, server);
 				server.CheckState();
 				server.Stop();
 				Commander.Instance.Stop();
@@ -245,6 +245,20 @@ namespace Tests
 				catch (SocketException) { Thread.Sleep(100); }
 			}
 			return false;
+		}
+
+		// The closed window's handlers leave the program's single instances (the application's window stays until it exits).
+		static void Detach(object window, params object[] sources)
+		{
+			foreach (object source in sources)
+				foreach (FieldInfo field in source.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
+				{
+					Delegate handlers = field.GetValue(source) as Delegate;
+					if (handlers == null) continue;
+					foreach (Delegate handler in handlers.GetInvocationList())
+						if (handler.Target == window) handlers = Delegate.Remove(handlers, handler);
+					field.SetValue(source, handlers);
+				}
 		}
 
 		static Control Find(Control parent, string text)

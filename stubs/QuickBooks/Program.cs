@@ -65,8 +65,7 @@ namespace QuickBooksStandIn
 			Records["Company"] = new List<XElement> { new XElement("CompanyRet", new XElement("IsSampleCompany", "false"), new XElement("CompanyName", companyName),
 				new XElement("LegalCompanyName", companyName), new XElement("Address", company[1] == null ? null : new XElement("Addr1", company[1]), company[2] == null ? null : new XElement("City", company[2]))) };
 			var listener = new HttpListener();
-			listener.Prefixes.Add("http://127.0.0.1:" + Listen(port) + "/");
-			listener.Start();
+			Listen(listener, port);
 			Console.WriteLine("QuickBooks stand-in listening on " + Scheme + "://127.0.0.1:" + port + "/");
 			// The service copy's first line tells `/service start` that it listens; nothing reads its output after that.
 			if (service) Console.SetOut(TextWriter.Null);

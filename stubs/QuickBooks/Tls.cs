@@ -36,12 +36,17 @@ namespace QuickBooksStandIn
 		}
 
 		/// <summary>
-		/// The port the HttpListener takes: the given one without SSL; with SSL a free loopback port, while the given one
-		/// serves TLS with the saved certificate and passes each connection on to it.
+		/// Starts the listener: on the given port without SSL; with SSL on a free loopback port, while the given port serves
+		/// TLS with the saved certificate and passes each connection on to it.
 		/// </summary>
-		static int Listen(int port)
+		static void Listen(HttpListener listener, int port)
 		{
-			if (!SslOn) return port;
+			if (!SslOn)
+			{
+				listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+				listener.Start();
+				return;
+			}
 			string type, store, password;
 			SslSettings.TryGetValue("SSLCertType", out type);
 			SslSettings.TryGetValue("SSLCertStore", out store);
@@ -52,12 +57,14 @@ namespace QuickBooksStandIn
 			try { certificate = new X509Certificate2(store ?? "", password ?? ""); }
 			catch (System.Security.Cryptography.CryptographicException ex) { throw new InvalidOperationException("The SSL certificate \"" + store + "\" can't be read: " + ex.Message, ex); }
 			if (!certificate.HasPrivateKey) throw new InvalidOperationException("The SSL certificate \"" + store + "\" has no private key.");
+			var outer = new TcpListener(IPAddress.Loopback, port);
+			outer.Start();
 			var inner = new TcpListener(IPAddress.Loopback, 0);
 			inner.Start();
 			int innerPort = ((IPEndPoint)inner.LocalEndpoint).Port;
 			inner.Stop();
-			var outer = new TcpListener(IPAddress.Loopback, port);
-			outer.Start();
+			listener.Prefixes.Add("http://127.0.0.1:" + innerPort + "/");
+			listener.Start();
 			new Thread(() =>
 			{
 				while (true)
@@ -66,7 +73,6 @@ namespace QuickBooksStandIn
 					new Thread(() => Relay(client, certificate, innerPort)) { IsBackground = true }.Start();
 				}
 			}) { IsBackground = true }.Start();
-			return innerPort;
 		}
 
 		/// <summary>One TLS connection: the handshake with the certificate, then the bytes both ways to the HttpListener.</summary>
@@ -88,9 +94,10 @@ namespace QuickBooksStandIn
 						back.Join();
 					}
 				}
-				catch (Exception ex) when (!(ex is System.IO.IOException))
+				catch (Exception ex)
 				{
-					Console.Error.WriteLine("TLS: " + ex.Message);
+					// A client that closes the connection (or refuses the certificate) is no fault of the server's.
+					if (!(ex is System.IO.IOException)) Console.Error.WriteLine("TLS: " + ex.Message);
 				}
 			}
 		}

@@ -13,13 +13,6 @@ namespace Tests
 	// 002's operations behind the driver's procedures and its check add. Run through the ODBC entry against stubs/QuickBooks.
 	public class PartsJoinTests : OdbcCalls
 	{
-		IntPtr Connect(string settings)
-		{
-			IntPtr dbc = Alloc(2, Alloc(1, IntPtr.Zero));
-			Assert.Equal(0, driver.SQLDriverConnect(dbc, IntPtr.Zero, Text(settings), -3, IntPtr.Zero, 0, IntPtr.Zero, 0));
-			return dbc;
-		}
-
 		// Runs a statement: its rows (each cell as text, null for NULL), or the rows it changed as one cell.
 		List<string[]> Run(IntPtr dbc, string sql)
 		{

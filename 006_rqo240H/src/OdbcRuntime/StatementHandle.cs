@@ -428,7 +428,7 @@ namespace OdbcRuntime
 					if (bound != null && bound.o != IntPtr.Zero && i <= ird.Count)
 					{
 						dataOffset = 0;
-						OdbcError error = Write(position + row, i, bound.k, Offset(bound.o, row * (bindType == 0 ? Size(bound.k, bound.j) : bindType)), bound.j, Offset(bound.y(), row * (bindType == 0 ? 8 : bindType)), EnvironmentHandle.DefaultCodePage);
+						OdbcError error = Write(position + row, i, bound.k, Element(bound.o, row, bindType, Size(bound.k, bound.j)), bound.j, Element(bound.y(), row, bindType, 8), EnvironmentHandle.DefaultCodePage);
 						if (error != null && !error.IsWarning)
 						{
 							TTF.p(5, Offset(new IntPtr(attributes[25]), row * 2)); // SQL_ROW_ERROR
@@ -808,8 +808,8 @@ namespace OdbcRuntime
 		private object ReadParameter(TTP parameter, int set)
 		{
 			long bindType = attributes[18];
-			IntPtr indicator = Offset(parameter.y(), set * (bindType == 0 ? 8 : bindType));
-			return ReadParameter(parameter, Offset(parameter.o, set * (bindType == 0 ? Size(parameter.k, parameter.j) : bindType)), indicator != IntPtr.Zero ? Marshal.ReadInt64(indicator) : SQL_NTS);
+			IntPtr indicator = Element(parameter.y(), set, bindType, 8);
+			return ReadParameter(parameter, Element(parameter.o, set, bindType, Size(parameter.k, parameter.j)), indicator != IntPtr.Zero ? Marshal.ReadInt64(indicator) : SQL_NTS);
 		}
 
 		private object ReadParameter(TTP parameter, IntPtr data, long length)
@@ -864,6 +864,15 @@ namespace OdbcRuntime
 				case 11: case 93: return 16;
 			}
 			return bufferLength;
+		}
+
+		/// <summary>
+		/// The element of a bound array for a row or a parameter set: column-wise (bind type 0) the elements lie their own size
+		/// apart, row-wise the bind type (the size of a bound row) apart.
+		/// </summary>
+		private static IntPtr Element(IntPtr pointer, long index, long bindType, long elementSize)
+		{
+			return Offset(pointer, index * (bindType == 0 ? elementSize : bindType));
 		}
 
 		private static IntPtr Offset(IntPtr pointer, long bytes)

@@ -120,7 +120,7 @@ namespace Tests
         public void WrongPasswordsAndForeignFilesGiveTheStoresOwnErrors()
         {
             // An encrypted PKCS#8 key loads with its password; a wrong one gives error 280 as the
-            // DEK-Info and OpenSSH keys do. A PuTTY or JWK file given as store type 7 gives 271.
+            // DEK-Info and OpenSSH keys do. A PuTTY or JWK file given as store type 7, or as type 8 (file) or 9 (blob), gives 271.
             string dir = NewFolder();
             Run("openssl", "genpkey -algorithm EC -pkeyopt ec_paramgen_curve:P-256 -aes-256-cbc -pass pass:right -out " + dir + "/p8.pem");
             byte[] pem = File.ReadAllBytes(dir + "/p8.pem");
@@ -137,6 +137,9 @@ namespace Tests
                 CryptoException error = Assert.Throws<CryptoException>(() => new Certificate(7, Encoding.ASCII.GetBytes(text), "", "*"));
                 Assert.Equal(271, error.GetErrorCode());
                 Assert.StartsWith("Cannot open certificate store", error.Message);
+                File.WriteAllText(dir + "/foreign", text);
+                Assert.Equal(271, Assert.Throws<CryptoException>(() => new Certificate(8, Encoding.ASCII.GetBytes(dir + "/foreign"), "", "*")).GetErrorCode());
+                Assert.Equal(271, Assert.Throws<CryptoException>(() => new Certificate(9, Encoding.ASCII.GetBytes(text), "", "*")).GetErrorCode());
             }
         }
     }

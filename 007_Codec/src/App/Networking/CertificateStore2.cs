@@ -185,7 +185,7 @@ namespace App.Networking
 					entry.Subject = GetSubjectName(entry.Certificate);
 
 					Certificates.Add(entry);
-				} catch (CryptoException fe) {
+				} catch (Exception fe) when (fe is CryptoException || fe is FormatException) {
 					throw new CryptoException(fe, 271, "Invalid certificate.");
 				}
 			}

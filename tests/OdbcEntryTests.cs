@@ -152,7 +152,7 @@ namespace Tests
 				Assert.Equal(info[1], Marshal.ReadInt16(number));
 			}
 			IntPtr text = Marshal.AllocHGlobal(8);
-			foreach (var info in new[] { Tuple.Create(90, "N"), Tuple.Create(87, "Y"), Tuple.Create(27, "N"), Tuple.Create(10003, "N") })
+			foreach (var info in new[] { Tuple.Create(90, "N"), Tuple.Create(87, "N"), Tuple.Create(27, "N"), Tuple.Create(10003, "N") })
 			{
 				Assert.Equal(0, driver.SQLGetInfo(dbc, (ushort)info.Item1, text, 8, IntPtr.Zero));
 				Assert.Equal(info.Item2, Marshal.PtrToStringAnsi(text));
@@ -286,6 +286,105 @@ namespace Tests
 			Assert.Equal(new[] { "At Exec One", "At Exec Two" }, Fetch(stmt, 1));
 			Assert.Equal(0, driver.SQLExecDirect(stmt, Text("SELECT Notes FROM Customers WHERE Name LIKE 'At Exec%'"), -3));
 			Assert.Equal(new[] { "first note", "second note" }, Fetch(stmt, 1));
+		}
+
+		// Each set's status (SQL_ATTR_PARAM_STATUS_PTR or the IPD's SQL_DESC_ARRAY_STATUS_PTR): a failed set ends the run; a set marked SQL_PARAM_IGNORE is not run.
+		[Fact]
+		public void ParameterStatusArrayGivesEachSet()
+		{
+			IntPtr dbc = Connect(), stmt = Alloc(3, dbc), status = Marshal.AllocHGlobal(4 * 2), operations = Marshal.AllocHGlobal(3 * 2), ipd = Marshal.AllocHGlobal(8);
+			IntPtr names = Marshal.AllocHGlobal(3 * 16), lengths = Marshal.AllocHGlobal(3 * 8);
+			for (int i = 0; i < 3; i++)
+			{
+				byte[] name = Encoding.ASCII.GetBytes("Status " + (i + 1) + "\0");
+				Marshal.Copy(name, 0, names + 16 * i, name.Length);
+				Marshal.WriteInt64(lengths, 8 * i, i == 1 ? -1 : -3); // set 2: no name
+				Marshal.WriteInt16(operations, 2 * i, (short)(i == 1 ? 1 : 0));
+			}
+			Assert.Equal(0, driver.SQLSetStmtAttr(stmt, 22, new IntPtr(3), 0)); // SQL_ATTR_PARAMSET_SIZE
+			Assert.Equal(0, driver.SQLSetStmtAttr(stmt, 20, status, 0)); // SQL_ATTR_PARAM_STATUS_PTR
+			Assert.Equal(0, driver.SQLBindParameter(stmt, 1, 1, 1, 12, 41, 0, names, 16, lengths));
+			Assert.Equal(0, driver.SQLPrepare(stmt, Text("INSERT INTO Customers (Name) VALUES (?)"), -3));
+			Assert.Equal(-1, driver.SQLExecute(stmt));
+			Assert.Contains("Customer name is missing", Diagnostic(3, stmt));
+			Assert.Equal(new short[] { 0, 5, 7 }, new[] { Marshal.ReadInt16(status), Marshal.ReadInt16(status, 2), Marshal.ReadInt16(status, 4) });
+
+			Assert.Equal(0, driver.SQLSetStmtAttr(stmt, 19, operations, 0)); // SQL_ATTR_PARAM_OPERATION_PTR: set 2 SQL_PARAM_IGNORE
+			Assert.Equal(0, driver.SQLGetStmtAttr(stmt, 10013, ipd, 8, IntPtr.Zero)); // SQL_ATTR_IMP_PARAM_DESC
+			Assert.Equal(0, driver.SQLSetDescField(Marshal.ReadIntPtr(ipd), 0, 21, status + 2, 0)); // SQL_DESC_ARRAY_STATUS_PTR
+			Assert.Equal(0, driver.SQLExecute(stmt));
+			Assert.Equal(new short[] { 0, 7, 0 }, new[] { Marshal.ReadInt16(status, 2), Marshal.ReadInt16(status, 4), Marshal.ReadInt16(status, 6) });
+			IntPtr select = Alloc(3, dbc);
+			Assert.Equal(0, driver.SQLExecDirect(select, Text("SELECT Name FROM Customers WHERE Name LIKE 'Status %'"), -3));
+			Assert.Equal(new[] { "Status 1", "Status 1", "Status 3" }, Fetch(select, 1));
+		}
+
+		// SQL_ATTR_PARAM_BIND_OFFSET_PTR and SQL_ATTR_ROW_BIND_OFFSET_PTR: the offset they point to is added to the bound data and length addresses.
+		[Fact]
+		public void BindOffsetsMoveTheBoundAddresses()
+		{
+			IntPtr stmt = Alloc(3, Connect()), offset = Marshal.AllocHGlobal(8), buffer = Marshal.AllocHGlobal(256), lengths = Marshal.AllocHGlobal(256);
+			for (int i = 0; i <= 2; i++)
+			{
+				byte[] name = Encoding.ASCII.GetBytes((i == 0 ? "Not Offset" : "Offset " + i) + "\0");
+				Marshal.Copy(name, 0, buffer + 64 * i, name.Length);
+				Marshal.WriteInt64(lengths, 64 * i, -3);
+			}
+			Assert.Equal(0, driver.SQLSetStmtAttr(stmt, 17, offset, 0)); // SQL_ATTR_PARAM_BIND_OFFSET_PTR
+			Assert.Equal(0, driver.SQLBindParameter(stmt, 1, 1, 1, 12, 41, 0, buffer, 16, lengths));
+			Assert.Equal(0, driver.SQLPrepare(stmt, Text("INSERT INTO Customers (Name) VALUES (?)"), -3));
+			for (int i = 1; i <= 2; i++)
+			{
+				Marshal.WriteInt64(offset, 64 * i);
+				Assert.Equal(0, driver.SQLExecute(stmt));
+			}
+
+			IntPtr rows = Marshal.AllocHGlobal(256), rowLengths = Marshal.AllocHGlobal(256);
+			Marshal.Copy(new byte[256], 0, rows, 256);
+			Assert.Equal(0, driver.SQLExecDirect(stmt, Text("SELECT Name FROM Customers WHERE Name LIKE '%Offset%'"), -3));
+			Assert.Equal(0, driver.SQLSetStmtAttr(stmt, 23, offset, 0)); // SQL_ATTR_ROW_BIND_OFFSET_PTR
+			Assert.Equal(0, driver.SQLBindCol(stmt, 1, 1, rows, 16, rowLengths));
+			for (int i = 1; i <= 2; i++)
+			{
+				Marshal.WriteInt64(offset, 64 * i);
+				Assert.Equal(0, driver.SQLFetch(stmt));
+				Assert.Equal("Offset " + i, Marshal.PtrToStringAnsi(rows + 64 * i));
+				Assert.Equal(8, Marshal.ReadInt64(rowLengths, 64 * i));
+			}
+			Assert.Equal("Offset 1", Marshal.PtrToStringAnsi(rows + 64));
+			Assert.Equal(0, Marshal.ReadByte(rows)); // nothing at the bound address itself
+			Assert.Equal(100, driver.SQLFetch(stmt));
+		}
+
+		// Data at execution over two parameter sets: each set asks for its own data (the token is that set's element); SQLCancel ends the data still owed.
+		[Fact]
+		public void DataAtExecutionAsksEachSet()
+		{
+			IntPtr stmt = Alloc(3, Connect()), token = Marshal.AllocHGlobal(8), lengths = Marshal.AllocHGlobal(16);
+			Marshal.WriteInt64(lengths, -2); // SQL_DATA_AT_EXEC in both sets
+			Marshal.WriteInt64(lengths, 8, -2);
+			Assert.Equal(0, driver.SQLSetStmtAttr(stmt, 22, new IntPtr(2), 0)); // SQL_ATTR_PARAMSET_SIZE
+			Assert.Equal(0, driver.SQLBindParameter(stmt, 1, 1, 1, 12, 41, 0, new IntPtr(1000), 16, lengths));
+			Assert.Equal(0, driver.SQLPrepare(stmt, Text("INSERT INTO Customers (Name) VALUES (?)"), -3));
+			Assert.Equal(99, driver.SQLExecute(stmt)); // SQL_NEED_DATA
+			for (int set = 0; set < 2; set++)
+			{
+				Assert.Equal(99, driver.SQLParamData(stmt, token));
+				Assert.Equal(1000 + 16 * set, Marshal.ReadInt64(token));
+				Assert.Equal(0, driver.SQLPutData(stmt, Text("Two Sets " + (set + 1)), -3));
+			}
+			Assert.Equal(0, driver.SQLParamData(stmt, token));
+
+			Assert.Equal(99, driver.SQLExecute(stmt));
+			Assert.Equal(99, driver.SQLParamData(stmt, token));
+			Assert.Equal(0, driver.SQLCancel(stmt));
+			Assert.Equal(-1, driver.SQLPutData(stmt, Text("Two Sets 3"), -3));
+			Assert.StartsWith("HY010", Diagnostic(3, stmt));
+			Assert.Equal(-1, driver.SQLParamData(stmt, token));
+			Assert.StartsWith("HY010", Diagnostic(3, stmt));
+			Assert.Equal(0, driver.SQLSetStmtAttr(stmt, 22, new IntPtr(1), 0));
+			Assert.Equal(0, driver.SQLExecDirect(stmt, Text("SELECT Name FROM Customers WHERE Name LIKE 'Two Sets%'"), -3));
+			Assert.Equal(new[] { "Two Sets 1", "Two Sets 2" }, Fetch(stmt, 1));
 		}
 
 		// A prepared SELECT is described before SQLExecute; a timestamp is SQL_DATETIME with code 3, wide text has 2 bytes a character.

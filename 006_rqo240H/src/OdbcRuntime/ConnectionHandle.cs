@@ -248,9 +248,9 @@ namespace OdbcRuntime
 				case 111: // SQL_NEED_LONG_DATA_LEN
 				case 113: // SQL_LIKE_ESCAPE_CLAUSE
 				case 90: // SQL_ORDER_BY_COLUMNS_IN_SELECT
-				case 87: // SQL_COLUMN_ALIAS
+				case 87: // SQL_COLUMN_ALIAS: the parser skips a select list's AS name
 				case 27: // SQL_EXPRESSIONS_IN_ORDERBY: ORDER BY takes column names
-					return new TBZ(id, TBP.biY, infoType == 21 || infoType == 87 || infoType == 113 ? "Y" : "N");
+					return new TBZ(id, TBP.biY, infoType == 21 || infoType == 113 ? "Y" : "N");
 				case 29: // SQL_IDENTIFIER_QUOTE_CHAR
 					return new TBZ(id, TBP.biY, "\"");
 				case 41: // SQL_CATALOG_NAME_SEPARATOR

@@ -39,8 +39,9 @@ namespace OdbcRuntime
 		private int dataOffset;
 		private bool prepared;
 		private bool described;
-		/// <summary>Data at execution: the values taken so far, the parameter taking data now (0: none yet) and its data.</summary>
+		/// <summary>Data at execution: the values taken so far (set after set, markers a set), the one taking data now (0: none yet) and its data.</summary>
 		private object[] atExec;
+		private int markers;
 		private int needData;
 		private List<byte> piece;
 
@@ -114,13 +115,13 @@ namespace OdbcRuntime
 			}
 			Close();
 			atExec = null;
-			int markers = Math.Min(apd.Count, new eP(sql).YY().w().J());
-			for (int i = 1; i <= markers; i++)
+			markers = Math.Min(apd.Count, new eP(sql).YY().w().J());
+			for (int i = 0; i < markers * attributes[22]; i++)
 			{
-				if (AtExec(apd.GetRecord(i, true)))
+				if (AtExec(apd.GetRecord(i % markers + 1, true), i / markers))
 				{
-					// SQLParamData and SQLPutData give the values of the data-at-execution parameters.
-					atExec = new object[markers];
+					// SQLParamData and SQLPutData give the values of the data-at-execution parameters, set by set.
+					atExec = new object[markers * attributes[22]];
 					needData = 0;
 					return SQL_NEED_DATA;
 				}
@@ -128,32 +129,56 @@ namespace OdbcRuntime
 			return Execute(null);
 		}
 
-		/// <summary>Runs the statement once a set of parameters (SQL_ATTR_PARAMSET_SIZE) and counts the sets processed.</summary>
+		/// <summary>
+		/// Runs the statement once a set of parameters (SQL_ATTR_PARAMSET_SIZE) and counts the sets processed. A set that
+		/// fails ends the run; SQL_ATTR_PARAM_STATUS_PTR (the IPD's array status) gets each set's status.
+		/// </summary>
 		private int Execute(object[] given)
 		{
 			long affected = 0;
 			OdbcError error = null;
-			for (int set = 0; set < attributes[22] && error == null; set++)
+			for (int set = 0; set < attributes[22]; set++)
 			{
+				IntPtr status = Offset(ipd.ArrayStatusPtr, set * 2);
+				if (error != null || Ignored(set))
+				{
+					TTF.p(7, status); // SQL_PARAM_UNUSED
+					continue;
+				}
 				object[] parameters = new object[apd.Count];
 				for (int i = 1; i <= parameters.Length; i++)
 				{
 					TTP parameter = apd.GetRecord(i, true);
-					parameters[i - 1] = !AtExec(parameter) ? ReadParameter(parameter, set) : given != null && i <= given.Length ? given[i - 1] : null;
+					parameters[i - 1] = !AtExec(parameter, set) ? ReadParameter(parameter, set) : given != null && i <= markers ? given[set * markers + i - 1] : null;
 				}
 				TTF.T(set + 1, new IntPtr(attributes[21])); // SQL_ATTR_PARAMS_PROCESSED_PTR
-				error = Run(sql, parameters);
-				affected += rowCount;
+				try
+				{
+					error = Run(sql, parameters);
+					affected += rowCount;
+				}
+				catch (Exception ex)
+				{
+					error = OdbcError.General.FromMessage(ex.Message);
+				}
+				TTF.p((short)(error == null ? 0 : 5), status); // SQL_PARAM_SUCCESS, SQL_PARAM_ERROR
 			}
 			rowCount = rowCount < 0 ? rowCount : affected;
 			return F(error);
 		}
 
-		/// <summary>Whether a bound parameter's length is SQL_DATA_AT_EXEC or SQL_LEN_DATA_AT_EXEC(length).</summary>
-		private static bool AtExec(TTP parameter)
+		/// <summary>Whether a bound parameter's length in a set that runs is SQL_DATA_AT_EXEC or SQL_LEN_DATA_AT_EXEC(length).</summary>
+		private bool AtExec(TTP parameter, int set)
 		{
-			long length = parameter.y() != IntPtr.Zero ? Marshal.ReadInt64(parameter.y()) : 0;
-			return length == SQL_DATA_AT_EXEC || length <= SQL_LEN_DATA_AT_EXEC_OFFSET;
+			IntPtr indicator = Element(parameter.y(), set, attributes[18], 8, apd.BindOffsetPtr);
+			long length = indicator != IntPtr.Zero ? Marshal.ReadInt64(indicator) : 0;
+			return !Ignored(set) && (length == SQL_DATA_AT_EXEC || length <= SQL_LEN_DATA_AT_EXEC_OFFSET);
+		}
+
+		/// <summary>Whether SQL_ATTR_PARAM_OPERATION_PTR (the APD's array status) marks a set SQL_PARAM_IGNORE.</summary>
+		private bool Ignored(int set)
+		{
+			return apd.ArrayStatusPtr != IntPtr.Zero && Marshal.ReadInt16(apd.ArrayStatusPtr, set * 2) == 1;
 		}
 
 		public int BindParameter(ushort parameterNumber, short inputOutputType, short valueType, short parameterType, ulong columnSize, short decimalDigits, IntPtr parameterValue, long bufferLength, IntPtr strLen_or_Ind)
@@ -190,7 +215,7 @@ namespace OdbcRuntime
 			return F(OdbcError.NotSupported);
 		}
 
-		/// <summary>Takes the data of the parameter before and names the next data-at-execution one (its value pointer); after the last one the statement runs.</summary>
+		/// <summary>Takes the data of the parameter before and names the next data-at-execution one (its element of the set); after the last one the statement runs.</summary>
 		public int ParamData(IntPtr value)
 		{
 			V();
@@ -204,7 +229,7 @@ namespace OdbcRuntime
 				try
 				{
 					Marshal.Copy(piece.ToArray(), 0, data, piece.Count);
-					atExec[needData - 1] = ReadParameter(apd.GetRecord(needData, true), data, piece.Count);
+					atExec[needData - 1] = ReadParameter(apd.GetRecord((needData - 1) % markers + 1, true), data, piece.Count);
 				}
 				finally
 				{
@@ -213,13 +238,14 @@ namespace OdbcRuntime
 			}
 			while (++needData <= atExec.Length)
 			{
-				TTP parameter = apd.GetRecord(needData, true);
-				if (AtExec(parameter))
+				int set = (needData - 1) / markers;
+				TTP parameter = apd.GetRecord((needData - 1) % markers + 1, true);
+				if (AtExec(parameter, set))
 				{
 					piece = null;
 					if (value != IntPtr.Zero)
 					{
-						Marshal.WriteIntPtr(value, parameter.o);
+						Marshal.WriteIntPtr(value, Element(parameter.o, set, attributes[18], Size(parameter.k, parameter.j), apd.BindOffsetPtr));
 					}
 					return SQL_NEED_DATA;
 				}
@@ -237,7 +263,7 @@ namespace OdbcRuntime
 			{
 				return F(OdbcError.SequenceError);
 			}
-			short type = apd.GetRecord(needData, true).k;
+			short type = apd.GetRecord((needData - 1) % markers + 1, true).k;
 			if (strLen_or_Ind == SQL_NULL_DATA)
 			{
 				piece = null;
@@ -264,6 +290,7 @@ namespace OdbcRuntime
 		public int Cancel()
 		{
 			V();
+			atExec = null; // data still owed: the statement is not run
 			return F(null);
 		}
 
@@ -428,7 +455,7 @@ namespace OdbcRuntime
 					if (bound != null && bound.o != IntPtr.Zero && i <= ird.Count)
 					{
 						dataOffset = 0;
-						OdbcError error = Write(position + row, i, bound.k, Element(bound.o, row, bindType, Size(bound.k, bound.j)), bound.j, Element(bound.y(), row, bindType, 8), EnvironmentHandle.DefaultCodePage);
+						OdbcError error = Write(position + row, i, bound.k, Element(bound.o, row, bindType, Size(bound.k, bound.j), ard.BindOffsetPtr), bound.j, Element(bound.y(), row, bindType, 8, ard.BindOffsetPtr), EnvironmentHandle.DefaultCodePage);
 						if (error != null && !error.IsWarning)
 						{
 							TTF.p(5, Offset(new IntPtr(attributes[25]), row * 2)); // SQL_ROW_ERROR
@@ -560,6 +587,10 @@ namespace OdbcRuntime
 				}
 				current = descriptor.Value.ToInt64();
 			}
+			else if (attribute == 17 || attribute == 19 || attribute == 20 || attribute == 23)
+			{
+				current = (attribute == 17 ? apd.BindOffsetPtr : attribute == 23 ? ard.BindOffsetPtr : attribute == 19 ? apd.ArrayStatusPtr : ipd.ArrayStatusPtr).ToInt64();
+			}
 			else if (!attributes.TryGetValue(attribute, out current))
 			{
 				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
@@ -574,6 +605,16 @@ namespace OdbcRuntime
 		public int SetStmtAttr(int attribute, IntPtr value, int stringLength, int codepage)
 		{
 			V();
+			if (attribute == 17 || attribute == 23) // SQL_ATTR_PARAM_BIND_OFFSET_PTR, SQL_ATTR_ROW_BIND_OFFSET_PTR: the APD's and the ARD's SQL_DESC_BIND_OFFSET_PTR
+			{
+				(attribute == 17 ? apd : ard).BindOffsetPtr = value;
+				return F(null);
+			}
+			if (attribute == 19 || attribute == 20) // SQL_ATTR_PARAM_OPERATION_PTR, SQL_ATTR_PARAM_STATUS_PTR: the APD's and the IPD's SQL_DESC_ARRAY_STATUS_PTR
+			{
+				(attribute == 19 ? apd : ipd).ArrayStatusPtr = value;
+				return F(null);
+			}
 			if (!attributes.ContainsKey(attribute) || attribute == 14)
 			{
 				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
@@ -808,8 +849,8 @@ namespace OdbcRuntime
 		private object ReadParameter(TTP parameter, int set)
 		{
 			long bindType = attributes[18];
-			IntPtr indicator = Element(parameter.y(), set, bindType, 8);
-			return ReadParameter(parameter, Element(parameter.o, set, bindType, Size(parameter.k, parameter.j)), indicator != IntPtr.Zero ? Marshal.ReadInt64(indicator) : SQL_NTS);
+			IntPtr indicator = Element(parameter.y(), set, bindType, 8, apd.BindOffsetPtr);
+			return ReadParameter(parameter, Element(parameter.o, set, bindType, Size(parameter.k, parameter.j), apd.BindOffsetPtr), indicator != IntPtr.Zero ? Marshal.ReadInt64(indicator) : SQL_NTS);
 		}
 
 		private object ReadParameter(TTP parameter, IntPtr data, long length)
@@ -868,11 +909,11 @@ namespace OdbcRuntime
 
 		/// <summary>
 		/// The element of a bound array for a row or a parameter set: column-wise (bind type 0) the elements lie their own size
-		/// apart, row-wise the bind type (the size of a bound row) apart.
+		/// apart, row-wise the bind type (the size of a bound row) apart; the value that the bind offset pointer (SQL_DESC_BIND_OFFSET_PTR) holds is added.
 		/// </summary>
-		private static IntPtr Element(IntPtr pointer, long index, long bindType, long elementSize)
+		private static IntPtr Element(IntPtr pointer, long index, long bindType, long elementSize, IntPtr bindOffset)
 		{
-			return Offset(pointer, index * (bindType == 0 ? elementSize : bindType));
+			return Offset(pointer, index * (bindType == 0 ? elementSize : bindType) + (bindOffset != IntPtr.Zero ? Marshal.ReadInt64(bindOffset) : 0));
 		}
 
 		private static IntPtr Offset(IntPtr pointer, long bytes)

@@ -118,7 +118,7 @@ namespace OdbcRuntime
 			markers = Math.Min(apd.Count, new eP(sql).YY().w().J());
 			for (int i = 0; i < markers * attributes[22]; i++)
 			{
-				if (AtExec(apd.GetRecord(i % markers + 1, true), i / markers))
+				if (AtExec(Marker(i), i / markers))
 				{
 					// SQLParamData and SQLPutData give the values of the data-at-execution parameters, set by set.
 					atExec = new object[markers * attributes[22]];
@@ -175,6 +175,12 @@ namespace OdbcRuntime
 			return !Ignored(set) && (length == SQL_DATA_AT_EXEC || length <= SQL_LEN_DATA_AT_EXEC_OFFSET);
 		}
 
+		/// <summary>The parameter of a data-at-execution value: the values lie set after set, markers a set.</summary>
+		private TTP Marker(int index)
+		{
+			return apd.GetRecord(index % markers + 1, true);
+		}
+
 		/// <summary>Whether SQL_ATTR_PARAM_OPERATION_PTR (the APD's array status) marks a set SQL_PARAM_IGNORE.</summary>
 		private bool Ignored(int set)
 		{
@@ -229,7 +235,7 @@ namespace OdbcRuntime
 				try
 				{
 					Marshal.Copy(piece.ToArray(), 0, data, piece.Count);
-					atExec[needData - 1] = ReadParameter(apd.GetRecord((needData - 1) % markers + 1, true), data, piece.Count);
+					atExec[needData - 1] = ReadParameter(Marker(needData - 1), data, piece.Count);
 				}
 				finally
 				{
@@ -239,7 +245,7 @@ namespace OdbcRuntime
 			while (++needData <= atExec.Length)
 			{
 				int set = (needData - 1) / markers;
-				TTP parameter = apd.GetRecord((needData - 1) % markers + 1, true);
+				TTP parameter = Marker(needData - 1);
 				if (AtExec(parameter, set))
 				{
 					piece = null;
@@ -263,7 +269,7 @@ namespace OdbcRuntime
 			{
 				return F(OdbcError.SequenceError);
 			}
-			short type = apd.GetRecord((needData - 1) % markers + 1, true).k;
+			short type = Marker(needData - 1).k;
 			if (strLen_or_Ind == SQL_NULL_DATA)
 			{
 				piece = null;

@@ -27,10 +27,7 @@ namespace Tests
 			MornitorService service = MornitorService.Instance;
 			try
 			{
-				TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-				free.Start();
-				int port = ((IPEndPoint)free.LocalEndpoint).Port;
-				free.Stop();
+				int port = OdbcTests.StandIn.FreePort();
 				c.SetData(Configs.CFG_PORT, (decimal)port);
 				c.Users.Clear();
 				User alice = new User("alice");

@@ -142,7 +142,7 @@ namespace Tests
 		{
 			Configs c = Configs.Instance;
 			c.Reload();
-			int first = FreePort(), second = FreePort();
+			int first = OdbcTests.StandIn.FreePort(), second = OdbcTests.StandIn.FreePort();
 			SetServer(c, first, "alice");
 			c.Save();
 			QBConnectorServer server = QBConnectorServer.Instance;
@@ -181,7 +181,7 @@ namespace Tests
 		{
 			Configs c = Configs.Instance;
 			c.Reload();
-			int port = FreePort();
+			int port = OdbcTests.StandIn.FreePort();
 			string file = Path.GetTempFileName();
 			byte[] pfx = KeyUtils.BuildCertificate("CN=127.0.0.1", 1, "pw", 0, 2048, null, null, null, 0, "connector", "");
 			File.WriteAllBytes(file, pfx);
@@ -214,15 +214,6 @@ namespace Tests
 				c.Reload();
 				File.Delete(file);
 			}
-		}
-
-		static int FreePort()
-		{
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
-			return port;
 		}
 
 		// The server's port, no SSL and its one user (password "secret", saved as the connector saves it).

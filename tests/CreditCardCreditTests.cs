@@ -43,19 +43,9 @@ namespace Tests
 		// Starts stubs/QuickBooks on a free port and gives the body the connection string for it.
 		private static void WithStub(Action<string> body)
 		{
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
-			Process stub = Process.Start(new ProcessStartInfo("mono", "\"" + System.IO.Path.Combine(TestPaths.Root, "stubs", "QuickBooks", "bin", "Debug", "QuickBooks.exe") + "\" " + port + " /user alice secret") { UseShellExecute = false, RedirectStandardOutput = true });
-			try
+			using (var quickBooks = new OdbcTests.StandIn("alice", "secret"))
 			{
-				stub.StandardOutput.ReadLine();
-				body("URL=\"http://127.0.0.1:" + port + "\" User=\"alice\" Password=\"secret\"");
-			}
-			finally
-			{
-				stub.Kill();
+				body("URL=\"http://127.0.0.1:" + quickBooks.Port + "\" User=\"alice\" Password=\"secret\"");
 			}
 		}
 

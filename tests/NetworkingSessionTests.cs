@@ -21,10 +21,7 @@ namespace Tests
             File.Copy(dir + "/user.pub", dir + "/authorized_keys");
             File.WriteAllText(dir + "/sshd_config", "ListenAddress 127.0.0.1\nHostKey " + dir + "/host\nAuthorizedKeysFile " + dir +
                 "/authorized_keys\nPidFile " + dir + "/sshd.pid\nStrictModes no\nUsePAM no\nPasswordAuthentication no\n");
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = OdbcTests.StandIn.FreePort();
             Process sshd = Process.Start(new ProcessStartInfo("/usr/sbin/sshd", "-D -f " + dir + "/sshd_config -p " + port) { UseShellExecute = false });
             try
             {

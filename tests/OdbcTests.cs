@@ -62,21 +62,31 @@ namespace Tests
 			QuickBooks = quickBooks;
 		}
 
-		// stubs/QuickBooks on a free port, with the user test/secret.
+		// stubs/QuickBooks on a free port, with the user test/secret (or the one given).
 		public class StandIn : IDisposable
 		{
 			readonly Process stub;
+			public readonly int Port = FreePort();
 			public readonly string Settings;
 
-			public StandIn()
+			public StandIn() : this("test", "secret")
+			{
+			}
+
+			internal StandIn(string user, string password)
+			{
+				stub = Process.Start(new ProcessStartInfo("mono", "\"" + System.IO.Path.Combine(TestPaths.Root, "stubs", "QuickBooks", "bin", "Debug", "QuickBooks.exe") + "\" " + Port + " /user " + user + " " + password) { UseShellExecute = false, RedirectStandardOutput = true });
+				stub.StandardOutput.ReadLine();
+				Settings = "URL=http://127.0.0.1:" + Port + ";User=" + user + ";Password=" + password;
+			}
+
+			public static int FreePort()
 			{
 				TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 				free.Start();
 				int port = ((IPEndPoint)free.LocalEndpoint).Port;
 				free.Stop();
-				stub = Process.Start(new ProcessStartInfo("mono", "\"" + System.IO.Path.Combine(TestPaths.Root, "stubs", "QuickBooks", "bin", "Debug", "QuickBooks.exe") + "\" " + port + " /user test secret") { UseShellExecute = false, RedirectStandardOutput = true });
-				stub.StandardOutput.ReadLine();
-				Settings = "URL=http://127.0.0.1:" + port + ";User=test;Password=secret";
+				return port;
 			}
 
 			/// <summary>The settings as the SQL engine's connection (ec) takes them.</summary>
@@ -90,7 +100,8 @@ namespace Tests
 
 			public void Dispose()
 			{
-				stub.Kill();
+				if (!stub.HasExited)
+					stub.Kill();
 			}
 		}
 

@@ -12,28 +12,13 @@ using Xunit;
 namespace Tests
 {
 	// Starts stubs/QuickBooks (user u, password p) on a free port for the POS operations.
-	public sealed class PosStub : IDisposable
+	public sealed class PosStub : OdbcTests.StandIn
 	{
-		public readonly int Port = FreePort();
-		readonly Process process;
 		public string Conn { get { return "URL='http://127.0.0.1:" + Port + "' User='u' Password='p'"; } }
 
-		public PosStub()
+		public PosStub() : base("u", "p")
 		{
-			process = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(TestPaths.Root, "stubs", "QuickBooks", "bin", "Debug", "QuickBooks.exe") + "\" " + Port + " /user u p") { UseShellExecute = false, RedirectStandardOutput = true });
-			process.StandardOutput.ReadLine();
 		}
-
-		public static int FreePort()
-		{
-			var l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			int port = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
-			return port;
-		}
-
-		public void Dispose() { if (!process.HasExited) process.Kill(); }
 	}
 
 	public class QuickBooksPOSTests : IClassFixture<PosStub>

@@ -24,21 +24,16 @@ namespace Tests
 		// stubs/QuickBooks on a free port with the records added, and a provider whose Location is a new folder.
 		public class Company : IDisposable
 		{
-			readonly Process stub;
+			readonly OdbcTests.StandIn quickBooks = new OdbcTests.StandIn();
 			public readonly string Folder = Path.Combine(Path.GetTempPath(), "reporttests-" + Guid.NewGuid().ToString("N"));
 			internal readonly WVD Provider;
 
 			public Company()
 			{
-				TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-				free.Start();
-				int port = ((IPEndPoint)free.LocalEndpoint).Port;
-				free.Stop();
-				stub = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(TestPaths.Root, "stubs", "QuickBooks", "bin", "Debug", "QuickBooks.exe") + "\" " + port + " /user test secret") { UseShellExecute = false, RedirectStandardOutput = true });
-				stub.StandardOutput.ReadLine();
 				Directory.CreateDirectory(Folder);
-				Provider = new WVD(new ec(new System.Collections.Generic.Dictionary<string, string> {
-					{ "URL", "http://127.0.0.1:" + port }, { "User", "test" }, { "Password", "secret" }, { "Location", Folder } }), null);
+				var values = quickBooks.Values();
+				values["Location"] = Folder;
+				Provider = new WVD(new ec(values), null);
 				Run("INSERT INTO Invoices (CustomerName, Date, DueDate, ItemName, ItemQuantity, ItemRate, ItemAmount) VALUES ('Acme', '2024-03-05', '2024-04-04', 'Consulting', 2, 50, 100)");
 				Run("INSERT INTO Invoices (CustomerName, Date, DueDate, ItemName, ItemQuantity, ItemRate, ItemAmount) VALUES ('Bolt Ltd', '2024-05-10', '2024-06-09', 'Consulting', 5, 50, 250)");
 				Run("INSERT INTO Bills (VendorName, Date, DueDate, ExpenseAccount, ExpenseAmount) VALUES ('Paper Co', '2024-03-06', '2024-04-05', 'Supplies', 42)");
@@ -58,7 +53,7 @@ namespace Tests
 
 			public void Dispose()
 			{
-				stub.Kill();
+				quickBooks.Dispose();
 				Directory.Delete(Folder, true);
 			}
 		}

@@ -34,15 +34,9 @@ namespace Tests
 		[Fact]
 		public void AddsAndGetsARecordThroughTheRemoteConnector()
 		{
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
-			Process stub = Process.Start(new ProcessStartInfo("mono", "\"" + System.IO.Path.Combine(TestPaths.Root, "stubs", "QuickBooks", "bin", "Debug", "QuickBooks.exe") + "\" " + port + " /user alice secret") { UseShellExecute = false, RedirectStandardOutput = true });
-			try
+			using (var quickBooks = new OdbcTests.StandIn("alice", "secret"))
 			{
-				stub.StandardOutput.ReadLine();
-				string connection = "URL=\"http://127.0.0.1:" + port + "\" User=\"alice\" QBXMLVersion=\"4.0\" Password=";
+				string connection = "URL=\"http://127.0.0.1:" + quickBooks.Port + "\" User=\"alice\" QBXMLVersion=\"4.0\" Password=";
 				var level = new GKM(null, new object());
 				level.hl(connection + "\"secret\"");
 				level.Lr();
@@ -62,10 +56,6 @@ namespace Tests
 				GKa error = Assert.ThrowsAny<GKa>(() => refused.XB(id));
 				Assert.Equal(881, error.i());
 				Assert.Contains("Invalid user name or password", error.J());
-			}
-			finally
-			{
-				stub.Kill();
 			}
 		}
 

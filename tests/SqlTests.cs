@@ -144,15 +144,9 @@ namespace Tests
 		[Fact]
 		public void StatementsReachTheOperations()
 		{
-			var free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-			free.Start();
-			int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
-			free.Stop();
-			var stub = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("mono", "\"" + System.IO.Path.Combine(TestPaths.Root, "stubs", "QuickBooks", "bin", "Debug", "QuickBooks.exe") + "\" " + port + " /user alice secret") { UseShellExecute = false, RedirectStandardOutput = true });
-			try
+			using (var quickBooks = new OdbcTests.StandIn("alice", "secret"))
 			{
-				stub.StandardOutput.ReadLine();
-				var connection = new ec(new System.Collections.Generic.Dictionary<string, string> { { "URL", "http://127.0.0.1:" + port }, { "User", "alice" }, { "Password", "secret" } });
+				var connection = new ec(quickBooks.Values());
 				WVD provider = new WVD(connection, null);
 				Func<string, yj> run = sql => provider.Ua(new eP(sql), new jlx(), 0);
 				eP insert = new eP("INSERT INTO Customers (Name, Phone) VALUES (?, '555')");
@@ -182,10 +176,6 @@ namespace Tests
 				Assert.Equal(1, run("DELETE FROM JobTypes WHERE ID = '" + jobType + "'").AffectedRows);
 				Assert.Equal(jobType, run("SELECT ID FROM DeletedEntities WHERE ListDelType = 'JobType'").Rows.Single()[0]);
 				Assert.Equal("0", run("SELECT COUNT(*) FROM JobTypes").Rows.Single()[0]);
-			}
-			finally
-			{
-				stub.Kill();
 			}
 		}
 

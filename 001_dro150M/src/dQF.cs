@@ -16,9 +16,9 @@ namespace dro150M{
       dXd utils = new dXd();
       utils.QD("<rsb:info                            desc='Test and verify the QuickBooks connection.'>");
       utils.QD(dQd.F);
-      utils.QD("<input name='qbposxmlversion'        desc='The version of QBPOSXML used in the outgoing message. />");
+      utils.QD("<input name='qbposxmlversion'        desc='The version of QBPOSXML used in the outgoing message.' />");
       utils.QD("<input name='conn'                   desc='The connection property.' />");
-      utils.QD("<output name=success                 desc='Whether test success or not.'/>");
+      utils.QD("<output name='success'               desc='Whether test success or not.'/>");
       utils.QD("</rsb:info>");
 
       return utils.ToString();

@@ -49,8 +49,8 @@ namespace dro150M{
       String query = dnH.K(context.ml("QueryXML"), "");
       String ret = dnH.K(context.ml("ResponseXML"), "");
 
-      // When ResponseXML is supplied no request is sent; the given XML is parsed as-is further
-      // down only if this branch is skipped, so it produces no rows here.
+      // When ResponseXML is supplied no request is sent; the given XML is parsed as-is in the
+      // else branch below.
       if (dnH.JK(ret)) {
         base.y = dnH.K(context.ml("ID"), "");
         D = dnH.K(context.ml("ObjectName"), "");
@@ -230,6 +230,9 @@ namespace dro150M{
             }
           }
         }
+      }
+      else {
+        ParseResponse(ret, false);
       }
     }
 

@@ -2,8 +2,8 @@ namespace App.QuickBooks.CreditCardCredit {
     using System;
 
     /// <summary>
-    /// List of AdditionalContact entries; the list is created on first add, so GetCount and
-    /// SetCount assume L already exists.
+    /// List of AdditionalContact entries; the list is created on first add or by SetCount, and
+    /// GetCount reports zero until then.
     /// </summary>
     internal sealed class AdditionalContactList : RepeatingFieldBase {
         internal AdditionalContactList(Object owner, String name, String xmlName, String itemName, String itemXmlName, int kind, int access, int options) :
@@ -41,7 +41,7 @@ namespace App.QuickBooks.CreditCardCredit {
             return xml;
         }
         public int GetCount() {
-            int count = L.w();
+            int count = L == null ? 0 : L.w();
             return count;
         }
         /// <summary>
@@ -49,6 +49,9 @@ namespace App.QuickBooks.CreditCardCredit {
         /// AddContactFromText.
         /// </summary>
         public void SetCount(int count) {
+            if (L == null) {
+                L = new ObjectList();
+            }
             int missing = count - GetCount();
             if (missing < 0) {
                 L.s(count);
@@ -63,8 +66,8 @@ namespace App.QuickBooks.CreditCardCredit {
             }
         }
         public AdditionalContact GetContact(int index) {
-            // The upper check lets index equal the count through to L.P.
-            if (index < 0 || index > GetCount()) {
+            // Indexes outside the list yield null rather than reaching L.P.
+            if (index < 0 || index >= GetCount()) {
                 return null;
             }
             AdditionalContact contact = (AdditionalContact)L.P(index);

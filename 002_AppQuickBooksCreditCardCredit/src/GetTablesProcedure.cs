@@ -6,7 +6,7 @@ namespace App.QuickBooks.CreditCardCredit {
 		public string mj() {
 			// Describes the inputs: a required connection, sysresults defaulting to TRUE, an
 			// optional table-name filter and includinghidden defaulting to true.
-			string info="<rsb:info desc='Gets the table descriptors. Uses the internal cache if applicable.'><ns prefix='ado' name='http://www.ns-host.example/ns?AdoOps/'/><input name='" + DataConnection.bti + "' desc='The connection string used to initialize a connection.' req='true'/><input name=sysresults desc='Should the listing be as exactly as it is from sys_tables scripts?' value='TRUE, FALSE' def='TRUE'/><input name='tablename' desc='The tablename used to narrow the results.'/><input name='includinghidden' desc='Determines whether to return the hidden tables.' def='true'/><output name='*:*' desc='The table descriptors.'/></rsb:info>";
+			string info="<rsb:info desc='Gets the table descriptors. Uses the internal cache if applicable.'><ns prefix='ado' name='http://www.ns-host.example/ns?AdoOps/'/><input name='" + DataConnection.bti + "' desc='The connection string used to initialize a connection.' req='true'/><input name='sysresults' desc='Should the listing be as exactly as it is from sys_tables scripts?' value='TRUE, FALSE' def='TRUE'/><input name='tablename' desc='The tablename used to narrow the results.'/><input name='includinghidden' desc='Determines whether to return the hidden tables.' def='true'/><output name='*:*' desc='The table descriptors.'/></rsb:info>";
 			return info;
 		}
 		public void mU(llT context) {

@@ -115,7 +115,7 @@ namespace dro150Q
 					// document. Entries with an empty Name are skipped, and an empty Value is sent
 					// as "".
 					document.p("<Item>" + customFieldsXml + "</Item>");
-					document.j("/");
+					document.j("/Item");
 					int count = document.C();
 					int index = 1;
 					while (index <= count)

@@ -320,7 +320,7 @@ namespace rqo240H {
       if(!Ro.bo(xml)) {
         Tul reader = new Tul();
         reader.WT("<Item>" + xml + "</Item>");
-        reader.K("/");
+        reader.K("/Item");
         int count = reader.s();
         try {
           for(int n = 1; n < count + 1; n++) {

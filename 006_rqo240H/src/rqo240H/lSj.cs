@@ -826,7 +826,7 @@ namespace rqo240H {
 
 				Tul xml = new Tul();
 				xml.WT("<Item>" + content + "</Item>");
-				xml.K("/");
+				xml.K("/Item");
 				count = xml.s();
 
 				try {

@@ -8,7 +8,7 @@ namespace dro150Q
 			KNp info = new KNp();
 			info.YK("<rsb:info                            desc='Test and verify the QuickBooks connection.'>");
 			info.YK(KGD.P);
-			info.YK("<input name='qbposxmlversion'        desc='The version of QBPOSXML used in the outgoing message. />");
+			info.YK("<input name='qbposxmlversion'        desc='The version of QBPOSXML used in the outgoing message.' />");
 			info.YK("<input name='conn'                   desc='The connection property.' />");
 			info.YK("<output name=success                 desc='Whether test success or not.'/>");
 			info.YK("</rsb:info>");

@@ -491,7 +491,7 @@ namespace dro150Q {
           if (Kty.k(isReadOnly, false) && name.IndexOf('#') <= 0)
             continue;
 
-          if (name.Equals(P))
+          if (string.Equals(name, P, StringComparison.OrdinalIgnoreCase))
             continue;
           
           if (relationsIndex.ContainsKey(name)) {

@@ -458,7 +458,7 @@ namespace dro150A {
           if (Ro.uE(readOnly, false) && name.IndexOf('#') <= 0)
             continue;
 
-          if (name.Equals(g))
+          if (Ro.uN(name, g))
             continue;
 
           if (childIndexes.ContainsKey(name)) {

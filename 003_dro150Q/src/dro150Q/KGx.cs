@@ -15,9 +15,9 @@ namespace dro150Q
 			info.YK(KGD.P);
 			info.YK("<input name='ObjectName'                 desc='The name of the entity being searched for.' />");
 			info.YK("<input name='ObjectType'                 desc='The type of object. For instance, List, Transaction.' value='List, Txn' />");
-			info.YK("<input name='QBPOSXMLVersion'            desc='The version of QBPOSXML used in the outgoing message. />");
-			info.YK("<input name='QBPOSVersion'               desc='The QB POS software version used in the outgoing message to perform a connection. />");
-			info.YK("<input name='QBPOSPractice'              desc='Specifies whether to use the practice portion of QB POS. />");
+			info.YK("<input name='QBPOSXMLVersion'            desc='The version of QBPOSXML used in the outgoing message.' />");
+			info.YK("<input name='QBPOSVersion'               desc='The QB POS software version used in the outgoing message to perform a connection.' />");
+			info.YK("<input name='QBPOSPractice'              desc='Specifies whether to use the practice portion of QB POS.' />");
 			info.YK("<input name='ID'                         desc='The ID of the specific object you wish to retrieve.' />");
 			info.YK("<input name='QueryXML'                   desc='The QueryXML used to filter the search results. Not applicable when ID is specified.' />");
 			info.YK("<input name='Conn'                       desc='The connection property.' />");

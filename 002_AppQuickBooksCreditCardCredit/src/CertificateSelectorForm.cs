@@ -1425,10 +1425,9 @@ namespace App.QuickBooks.CreditCardCredit
 				generator.SetCertificate(new CertificateItem());
 				generator.GetCertificate().SetExtendedKeyUsage("1.3.6.1.5.5.7.3.1"); // EKU server authentication
 				generator.SetStoreType(1);
-				// The target store name comes from the system store list in private key mode and
-				// from the user store list otherwise. If the chosen list has no selection,
-				// SelectedItem is null and that null is passed on.
-				generator.SetCertData(CertificateHelper.QA(this.isPrivateKeyMode ? (string)this.systemStoreName.SelectedItem : (string)this.userStoreName.SelectedItem));
+				// The target store name comes from the system store list, matching the store type
+				// set above. If it has no selection, SelectedItem is null and that null is passed on.
+				generator.SetCertData(CertificateHelper.QA((string)this.systemStoreName.SelectedItem));
 
 				// 1825 days is 5 times 365, so leap days make the validity slightly shorter than
 				// five calendar years.

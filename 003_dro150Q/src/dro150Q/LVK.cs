@@ -1374,10 +1374,9 @@ namespace dro150Q
 				lvy.p(new LQB());
 				lvy.a().f("1.3.6.1.5.5.7.3.1");
 				lvy.a(1);
-				// The target store comes from the system combo box in private-key-only mode and
-				// from the user combo box otherwise, even though the store type set above is 1 in
-				// both cases.
-				lvy.k(Kyf.kk(this.isPrivateKeyOnly ? ((string) (cbSystemStoreNames.SelectedItem)) : ((string) (cbUserStoreNames.SelectedItem))));
+				// The target store comes from the system combo box, matching the store type set
+				// above.
+				lvy.k(Kyf.kk((string) (cbSystemStoreNames.SelectedItem)));
 				// The certificate is valid for 1825 days, about five years.
 				lvy.M(1825);
 				lvy.o("sha256");

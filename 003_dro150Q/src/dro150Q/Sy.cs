@@ -862,9 +862,9 @@ namespace dro150Q {
             }
         }
         /// <summary>
-        /// This resets only the typed fields and the additional-property map. It does not call
-        /// base.Clear, so entries already in the base dictionary stay until they are removed or the
-        /// connection string is replaced. Each default here must match the DefaultValue attribute
+        /// This resets the typed fields and the additional-property map. It also calls base.Clear,
+        /// so entries already in the base dictionary are removed together with the typed values.
+        /// Each default here must match the DefaultValue attribute
         /// on its property and the value restored in Remove. Otherwise the property grid shows a
         /// reset value as modified.
         /// </summary>
@@ -920,6 +920,7 @@ namespace dro150Q {
             // Setting this to null discards any additional properties gathered so far. Uy builds a
             // fresh, empty map on its next call.
             additionalProperties = null;
+            base.Clear();
         }
         /// <summary>
         /// The keyword list is built on the first read and cached in a read-only collection. Later

@@ -749,6 +749,7 @@ namespace TorreDex {
         /// Remove; otherwise the grid shows values as changed that were never set.
         /// </summary>
         public override void Clear() {
+            base.Clear();
             _ApplicationName = "";
             _AutoCache = false;
             _AutoStartRemoteConnector = true;
@@ -1560,9 +1561,10 @@ namespace TorreDex {
                 Verbosity = Convert.ToString(value);
                 return true;
             }
-            // List.Contains compares exactly and is case-sensitive. A key therefore matches only
-            // when its whitespace-stripped form is already lowercase, such as "maxprecision".
-            if (ProviderUndocumentedPropertyList.Contains(key)) {
+            // The lookup ignores case, like every other name comparison in this class, and the
+            // key is stored lowercased, such as "maxprecision".
+            if (ProviderUndocumentedPropertyList.Contains(key, _comparer)) {
+                key = key.ToLower();
                 // Setting the same extra option again overwrites its value rather than adding a
                 // duplicate. The value is kept in this dictionary only and is not written into the
                 // base connection string.

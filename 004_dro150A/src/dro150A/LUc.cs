@@ -15,10 +15,10 @@ internal class LUc : QBPOSConnectionManager, MM {
                             "desc='Test and verify the QuickBooks connection.'>");
 		sb.cP(QBPOSOperationLogger.NamespaceDeclaration);
 		sb.cP("<input name='qbposxmlversion'        " + 
-                            "desc='The version of QBPOSXML used in the outgoing message. />");
+                            "desc='The version of QBPOSXML used in the outgoing message.' />");
 		sb.cP("<input name='conn'                   " + 
                             "desc='The connection property.' />");
-		sb.cP("<output name=success                 " + 
+		sb.cP("<output name='success'               " + 
                             "desc='Whether test success or not.'/>");
 		sb.cP("</rsb:info>");
 		return sb.ToString();

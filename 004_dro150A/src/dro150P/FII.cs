@@ -9,10 +9,10 @@ namespace dro150P {
             results.kI("<rsb:info                            desc='Test and verify the QuickBooks connection.'>");
             results.kI(FIU.H);
 
-            results.kI("<input name='qbposxmlversion'        desc='The version of QBPOSXML used in the outgoing message. />");
+            results.kI("<input name='qbposxmlversion'        desc='The version of QBPOSXML used in the outgoing message.' />");
             results.kI("<input name='conn'                   desc='The connection property.' />");
 
-            results.kI("<output name=success                 desc='Whether test success or not.'/>");
+            results.kI("<output name='success'               desc='Whether test success or not.'/>");
 
             results.kI("</rsb:info>");
 

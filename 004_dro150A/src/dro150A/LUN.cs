@@ -21,11 +21,11 @@ internal class LUN : QBPOSConnectionManager, MM, Bo {
 		sb.cP("<input name='ObjectType'                 " + 
                             "desc='The type of object. For instance, List, Transaction.' value='List, Txn' />");
 		sb.cP("<input name='QBPOSXMLVersion'            " + 
-                            "desc='The version of QBPOSXML used in the outgoing message. />");
+                            "desc='The version of QBPOSXML used in the outgoing message.' />");
 		sb.cP("<input name='QBPOSVersion'               " + 
-                            "desc='The QB POS software version used in the outgoing message to perform a connection. />");
+                            "desc='The QB POS software version used in the outgoing message to perform a connection.' />");
 		sb.cP("<input name='QBPOSPractice'              " + 
-                            "desc='Specifies whether to use the practice portion of QB POS. />");
+                            "desc='Specifies whether to use the practice portion of QB POS.' />");
 		sb.cP("<input name='ID'                         " + 
                             "desc='The ID of the specific object you wish to retrieve.' />");
 		sb.cP("<input name='QueryXML'                   " + 

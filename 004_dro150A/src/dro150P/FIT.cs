@@ -17,9 +17,9 @@ namespace dro150P {
             // INPUT
             results.kI("<input name='ObjectName'                 desc='The name of the entity being searched for.' />");
             results.kI("<input name='ObjectType'                 desc='The type of object. For instance, List, Transaction.' value='List, Txn' />");
-            results.kI("<input name='QBPOSXMLVersion'            desc='The version of QBPOSXML used in the outgoing message. />"); 
-            results.kI("<input name='QBPOSVersion'               desc='The QB POS software version used in the outgoing message to perform a connection. />");
-            results.kI("<input name='QBPOSPractice'              desc='Specifies whether to use the practice portion of QB POS. />");
+            results.kI("<input name='QBPOSXMLVersion'            desc='The version of QBPOSXML used in the outgoing message.' />"); 
+            results.kI("<input name='QBPOSVersion'               desc='The QB POS software version used in the outgoing message to perform a connection.' />");
+            results.kI("<input name='QBPOSPractice'              desc='Specifies whether to use the practice portion of QB POS.' />");
             results.kI("<input name='ID'                         desc='The ID of the specific object you wish to retrieve.' />");
             results.kI("<input name='QueryXML'                   desc='The QueryXML used to filter the search results. Not applicable when ID is specified.' />");
             results.kI("<input name='Conn'                       desc='The connection property.' />");
@@ -267,6 +267,8 @@ namespace dro150P {
                         }
                     }
                 }
+            } else {
+                caseStart(xml, false);
             }
         }
 

@@ -107,9 +107,9 @@ internal class LUE : QBPOSOperationLogger, MM, Bo {
 		sb.cP("<input name='QBPOSXMLVersion'        " + 
                             "desc='The version of QBPOSXML used in the outgoing message.' />");
 		sb.cP("<input name='QBPOSVersion'           " + 
-                            "desc='The QB POS software version used in the outgoing message to perform a connection. />");
+                            "desc='The QB POS software version used in the outgoing message to perform a connection.' />");
 		sb.cP("<input name='QBPOSPractice'          " + 
-                            "desc='Specifies whether to use the practice portion of QB POS. />");
+                            "desc='Specifies whether to use the practice portion of QB POS.' />");
 		sb.cP("<input name='Conn'                   " + 
                             "desc='The connection property.' />");
 		sb.cP("<output name='*'                     " + 

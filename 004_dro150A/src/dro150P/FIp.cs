@@ -78,8 +78,8 @@ namespace dro150P {
             results.kI("<input name='RequestFieldValue#'     desc='Collection of request field values, each value must have an RequestFieldName matching it.' />");
             results.kI("<input name='Operation'              desc='The type of operation you wish to perform when submitting the QBPOS data.' values='INSERT,UPDATE,DELETE' required=true />");
             results.kI("<input name='QBPOSXMLVersion'        desc='The version of QBPOSXML used in the outgoing message.' />"); 
-            results.kI("<input name='QBPOSVersion'           desc='The QB POS software version used in the outgoing message to perform a connection. />");
-            results.kI("<input name='QBPOSPractice'          desc='Specifies whether to use the practice portion of QB POS. />");
+            results.kI("<input name='QBPOSVersion'           desc='The QB POS software version used in the outgoing message to perform a connection.' />");
+            results.kI("<input name='QBPOSPractice'          desc='Specifies whether to use the practice portion of QB POS.' />");
             results.kI("<input name='Conn'                   desc='The connection property.' />");
 
             results.kI("<output name='*'                     desc='Entities may be returned with many values.' />");

@@ -297,6 +297,7 @@ namespace QuickBooks.Net
                     result = canonicalStorage.GetInputStream ();
                 } else
                 {
+                    storage.Clear ();
                     storage.Write (
                         Utility.GetBytes (
                             canonical));
@@ -344,12 +345,13 @@ namespace QuickBooks.Net
                 {
                     ByteString headers = new ByteString ();
                     WriteHeaders (headers);
-                    hash.ComputeHash(headers.GetBytes ());
-                    hash.ComputeHash (DigestConstants.Separator);
+                    Byte[] headerBytes = headers.GetBytes ();
+                    hash.TransformBlock (headerBytes, 0, headerBytes.Length, null, 0);
+                    hash.TransformBlock (DigestConstants.Separator, 0, DigestConstants.Separator.Length, null, 0);
                     if (canonicalHash != null)
                     {
-                        canonicalHash.ComputeHash(headers.GetBytes ());
-                        canonicalHash.ComputeHash(DigestConstants.Separator);
+                        canonicalHash.TransformBlock (headerBytes, 0, headerBytes.Length, null, 0);
+                        canonicalHash.TransformBlock (DigestConstants.Separator, 0, DigestConstants.Separator.Length, null, 0);
                     }
                 }
             }

@@ -1489,6 +1489,7 @@ namespace ZenraRa
             // the record of user input. Both collections are recreated empty by their lazy
             // properties on next use. The base ConnectionString setter calls this before it
             // applies new pairs.
+            base.Clear();
             PropertyManagerInternal.Reset();
             _undocumentedProperties = null;
             _userInputProperties = null;
@@ -1661,7 +1662,9 @@ namespace ZenraRa
 
                 // Keys with this prefix are accepted without being listed. At this point value is
                 // still null, so what gets recorded is the converted null value.
-                UndocumentedProperties.Add(key, Convert.ToString(value));
+                if (UndocumentedProperties.ContainsKey(key))
+                    value = UndocumentedProperties[key];
+                else UndocumentedProperties.Add(key, Convert.ToString(value));
                 return true;                
             }
             return false;

@@ -323,7 +323,15 @@ namespace ZenraRa
         return SQL_ERROR;
       }
       // The source descriptor's own result is returned directly.
-      return srcDescHandle.CopyDesc(tgtDescHandle);
+      try
+      {
+        return srcDescHandle.CopyDesc(tgtDescHandle);
+      }
+      catch(Exception ex)
+      {
+        srcDescHandle.AddError(OdbcError.General.FromMessage(ex.Message));
+      }
+      return SQL_ERROR;
     }
 
     //SQLDataSources (ODBC 2.0) - Returns the list of available data sources.
@@ -1363,8 +1371,9 @@ namespace ZenraRa
       Tracer.Enter("SQLTransact");
       EnvironmentHandle envHandle = HandleManager.Lookup(environmentHandle) as EnvironmentHandle;
       ConnectionHandle connHandle = HandleManager.Lookup(connectionHandle) as ConnectionHandle;
-      // Exactly one of the two handles must resolve. If both or neither resolve, the call returns
-      // SQL_ERROR without recording anything. completionType is narrowed from UInt16 to short for
+      // A resolved connection handle is used and the environment is then ignored; otherwise a
+      // resolved environment is used. If neither resolves, the call returns SQL_ERROR without
+      // recording anything. completionType is narrowed from UInt16 to short for
       // EndTran; the ODBC completion values fit.
       if(envHandle != null && connHandle == null)
       {
@@ -1378,7 +1387,7 @@ namespace ZenraRa
         }
         return SQL_ERROR;
       }
-      if(envHandle == null && connHandle != null)
+      if(connHandle != null)
       {
         try
         {
@@ -1579,7 +1588,15 @@ namespace ZenraRa
         return SQL_ERROR;
       }
       // The handle's own result is returned directly.
-      return connHandle.NativeSql(szSqlStrIn, cchSqlStrIn, szSqlStr, cchSqlStrMax, pcbSqlStr, this.codepage);
+      try
+      {
+        return connHandle.NativeSql(szSqlStrIn, cchSqlStrIn, szSqlStr, cchSqlStrMax, pcbSqlStr, this.codepage);
+      }
+      catch(Exception ex)
+      {
+        connHandle.AddError(OdbcError.General.FromMessage(ex.Message));
+      }
+      return SQL_ERROR;
     }
   	
     //SQLNumParams (ODBC 1.0) - Returns the number of parameters in an SQL statement.
@@ -1615,12 +1632,12 @@ namespace ZenraRa
       /* just pass them */
       try
       {
-        // The paramset size is set first and the processed-rows pointer second. Any positive
-        // result, including a with-info result, is returned at once and the second attribute is
-        // not set. A negative result does not stop the second step, and the method then returns 0.
+        // The paramset size is set first and the processed-rows pointer second. Any nonzero
+        // result, including a with-info or error result, is returned at once and the second
+        // attribute is not set.
         // Example: crow 10 becomes an IntPtr holding 10 for SQL_ATTR_PARAMSET_SIZE.
         if ((retv = stmtHandle.SetStmtAttr(SQL_ATTR_PARAMSET_SIZE, new IntPtr((long)crow), 0,
-          this.codepage)) > 0)
+          this.codepage)) != 0)
         {
           return retv;
         }
@@ -1637,7 +1654,7 @@ namespace ZenraRa
         // pirow is passed through as a pointer. The statement writes the processed count into the
         // caller's memory through it.
         if ((retv = stmtHandle.SetStmtAttr(SQL_ATTR_PARAMS_PROCESSED_PTR, pirow, 0,
-          this.codepage)) > 0)
+          this.codepage)) != 0)
         {
           return retv;
         }

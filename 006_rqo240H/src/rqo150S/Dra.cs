@@ -83,7 +83,7 @@ namespace rqo150S
         }
 
         // For line items, deleteby names the key column that holds the parent id.
-        if (csq.Equals("LineItem"))
+        if (csq.Equals("LineItem") || csq.Equals("OtherCollection"))
         {
           String key = r();
           context.tj("deleteby", key + "id");
@@ -96,7 +96,7 @@ namespace rqo150S
         context.ei();
       }
 
-      if (csq.Equals("LineItem"))
+      if (csq.Equals("LineItem") || csq.Equals("OtherCollection"))
       {
         PushLineItems(context, listObjectType);
       }

@@ -108,7 +108,7 @@ namespace rqo220j
 							}
 						}
 					}
-					flag = this.L.Equals("LineItem");
+					flag = this.L.Equals("LineItem") || this.L.Equals("OtherCollection");
 					if (flag)
 					{
 						string text5 = bik.W(this.p);
@@ -121,7 +121,7 @@ namespace rqo220j
 					}
 					b.Ij();
 				}
-				flag = this.L.Equals("LineItem");
+				flag = this.L.Equals("LineItem") || this.L.Equals("OtherCollection");
 				if (flag)
 				{
 					this.OutputDeletedItems(b, text2);

@@ -632,6 +632,10 @@ namespace rqo200N {
 			bzp = false;
 			bzq = false;
 			bzo = false;
+			bzm = false;
+			bzk = 1;
+			bzl = -1;
+			savedAuthToken = h.cee.g;
 
 			string opname = a.V(h);
 			try {

@@ -122,10 +122,11 @@ namespace rqo200N
         {
             parser.l();
             SGn token = null;
-            token = parser.l();
+            token = parser.t();
             bool flag = token.s("INTO");
             if (flag)
             {
+                parser.l();
                 SGk table = Soo.e(parser, parent);
                 this.target = table.c();
             }

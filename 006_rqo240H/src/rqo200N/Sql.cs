@@ -194,10 +194,9 @@ namespace rqo200N
                             else
                             {
                                 record.Values[i] = (string)reader.gg(i, 16);
-                                // The key is plain concatenation with no separator, so ("ab","c")
-                                // and ("a","bc") give the same key and the later row replaces the
-                                // earlier one.
-                                key += record.Values[i];
+                                // Each value is prefixed with its length, so ("ab","c") and
+                                // ("a","bc") give different keys.
+                                key += (record.Values[i] == null ? -1 : record.Values[i].Length) + ":" + record.Values[i];
                             }
                         }
                         records.H(key, record);
@@ -218,7 +217,7 @@ namespace rqo200N
             Sun result;
             // A statement query is used only when K() exists and K().z() is false; otherwise the
             // whole source table is read.
-            bool useTable = statement.K() == null || !statement.K().z();
+            bool useTable = statement.K() == null || statement.K().z();
             if (!useTable)
             {
                 query = statement.K().a();

@@ -45,6 +45,7 @@ namespace rqo200N
 				{
 					customerQuery.IN(customerName);
 					salesOrder.e(customerName);
+					this.t(customerQuery);
 				}
 				else
 				{

@@ -75,7 +75,7 @@ namespace rqo230M{
 			C(oDataProcessingProperties, "ItemAdd", null);
 			// When writetofile is empty the request is built and processed; when it holds a value,
 			// only the full request text is rendered and nothing is sent.
-			if(!eV.Kc(oDataProcessingProperties.yO("writetofile"))){
+			if(eV.Kc(oDataProcessingProperties.yO("writetofile"))){
 				try{
 					l(oDataProcessingProperties, oXmlGenerator);
 				}

@@ -55,8 +55,8 @@ namespace rqo240H {
 			// (Hg() == 0), the existing lines are cleared, so only the given lines are sent.
 			if (Hg() == 1) {
 
-				// The snapshot is taken before any line is added or removed. Its indexes are what
-				// lineIndex points to for Update and Delete.
+				// The snapshot is taken before any line is added or removed. It is used to prune
+				// absent lines later.
 				existingRefIds = new string[icRequest.s()];
 				i = 0;
 				while (i < icRequest.s()) {
@@ -96,6 +96,7 @@ namespace rqo240H {
 
 					if (behavior.ToUpper().Equals("ADD")) {
 						icRequest.u();
+						lineIndex = icRequest.s() - 1;
 					}
 					else
 					{
@@ -104,8 +105,8 @@ namespace rqo240H {
 						// lines to keep.
 						updatedRefIds = updatedRefIds + refId + ",";
 						existingIndex = 0;
-						while (existingIndex < existingRefIds.Length) {
-							if (existingRefIds[existingIndex].Equals(refId)) {
+						while (existingIndex < icRequest.s()) {
+							if (string.Equals(refId, icRequest.J(existingIndex))) {
 								lineIndex = existingIndex;
 								break;
 							}
@@ -113,7 +114,7 @@ namespace rqo240H {
 						}
 						// The loop ran to the end without a match, so the ref id is not on the
 						// existing payment. Updating or deleting it is refused.
-						if (existingIndex == existingRefIds.Length) {
+						if (existingIndex == icRequest.s()) {
 
 							throw Goy.F("500", "The appliedto item of refid {0} can not be found.", refId);
 						}

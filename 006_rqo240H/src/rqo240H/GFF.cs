@@ -2205,11 +2205,11 @@ namespace rqo240H
 					ObtainFinalSessionTicket();
 				}
 
-				if (!(mO().IndexOf("CA", StringComparison.Ordinal) == -1))
+				if (mO().IndexOf("CA", StringComparison.Ordinal) == -1)
 				{
-					if (!(mO().IndexOf("UK", StringComparison.Ordinal) == -1))
+					if (mO().IndexOf("UK", StringComparison.Ordinal) == -1)
 					{
-						if (!(mO().IndexOf("OZ", StringComparison.Ordinal) == -1))
+						if (mO().IndexOf("OZ", StringComparison.Ordinal) == -1)
 						{
 							if (!D("3.0"))
 							{

@@ -412,12 +412,12 @@ internal abstract class GFq:GFF {
 		
         if (!senderName.Equals(""))
 		{
-			content = content + "<SenderName>" + senderName + "</SenderName>";
+			content = content + "<SenderName>" + System.Security.SecurityElement.Escape(senderName) + "</SenderName>";
 		}
         
         if (!senderAddress.Equals(""))
 		{
-			content = content + "<SenderAddress>" + senderAddress + "</SenderAddress>";
+			content = content + "<SenderAddress>" + System.Security.SecurityElement.Escape(senderAddress) + "</SenderAddress>";
 		}
 		
 		content = content + openTag + body + closeTag;
@@ -530,7 +530,7 @@ internal abstract class GFq:GFF {
 				}
 				else if (elementName.Equals("SenderAddress"))
 				{
-					senderAddress = parser.l(element);
+					senderAddress = GPj.V(parser.l(element));
 				}
 				else if (Xa(elementName))
 				{
@@ -1218,6 +1218,11 @@ internal abstract class GFq:GFF {
 		else
 		{
 			customField.ZW();
+		}
+		if (O == null || eyw == null)
+		{
+			O = new uGy();
+			eyw = new uGy();
 		}
 		position = O.IndexOf(name);
 		if (position == - 1)

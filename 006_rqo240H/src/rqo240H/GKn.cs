@@ -2794,6 +2794,7 @@ namespace rqo240H
 					}
 				}
 				elementStack.RemoveAt(elementStack.Count - 1);
+				depth--;
 			}
 			public void gI(string value)
 			{

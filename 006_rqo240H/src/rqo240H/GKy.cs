@@ -462,14 +462,16 @@ namespace rqo240H
 		protected internal override String Hj( BFR column )
 		{
 			Int32 rowIndex; Gql itemLine; GPo lineValue;
-			// Unlike the other branches, the InvoicedAmount read does not check the row index
+			// Like the other branches, the InvoicedAmount read checks the row index
 			// first.
 			bool flag = column.K( "LineItems.InvoicedAmount" ) && column.A();
 			String result;
 
 			if( flag )
 			{
-				result = ((GKc)fit.A()[ column.N() ]).l();
+				rowIndex = column.N();
+				flag = ( rowIndex >= 0 ) && ( rowIndex < fit.A().Count );
+				result = flag ? ((GKc)fit.A()[ rowIndex ]).l() : "";
 			} else if( column.K( 
 						"ItemLineInventorySiteName" ) || 
 						column.K( "LineItems.InventorySiteName" ) )

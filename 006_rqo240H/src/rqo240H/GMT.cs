@@ -33,7 +33,7 @@ namespace rqo240H {
           // Wrapping is skipped if the body already starts with either the add or the modify tag,
           // so no double wrapping.
           if (!s2.StartsWith(note.UfU(), System.StringComparison.Ordinal) &&
-             !s2.StartsWith(note.Ufj(), System.StringComparison.Ordinal)) s2 = (ezw == 0 ? note.UfU() : note.UfL()) + s2
+             !s2.StartsWith(note.UfL(), System.StringComparison.Ordinal)) s2 = (ezw == 0 ? note.UfU() : note.UfL()) + s2
                                                                                                         + (ezw == 0 ? note.UfR() : note.Ufj());
           s += s2;
         }// end For
@@ -42,13 +42,14 @@ namespace rqo240H {
       return s1;
     }
     public int l() {
-      int i = T.Count;
+      int i = T == null ? 0 : T.Count;
       return i;
     }
     /// <summary>
     /// Same resize rule as the address list: truncate or pad with blank 12.0 notes.
     /// </summary>
     public void w(int count) {
+      if (T == null) T = new uGy();
       int i = count - l();
       if (i < 0) {
         T.y(count);

@@ -53,6 +53,7 @@ namespace rqo240H {
     /// flag until Zg runs.
     /// </summary>
     public void x(int count) {
+      if (T == null) T = new uGy();
       int i = count - l();
       if (i < 0) {
         T.y(count);

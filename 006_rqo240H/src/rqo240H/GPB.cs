@@ -256,7 +256,7 @@ this.ParseResults (false);
 private string GetObjectType(string name) {
 // The order matters: the "Item" prefix is tested before the suffix rules, so ItemQueryRs maps to
 // "Item" rather than "ItemQuery".
-if (name.StartsWith ("Item", System.StringComparison.Ordinal)) {
+if (name.StartsWith ("Item", System.StringComparison.Ordinal) && !name.StartsWith ("ItemAssembliesCanBuild", System.StringComparison.Ordinal)) {
 name = "Item";
 }
 else if (name.StartsWith ("CreditCardCharge", System.StringComparison.Ordinal)) {

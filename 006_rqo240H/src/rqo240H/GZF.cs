@@ -59,6 +59,10 @@ namespace rqo240H
 
 		public int u()
 		{
+			if (T == null)
+			{
+				T = new uGy();
+			}
 			int count = T.Count;
 			return count;
 		}

@@ -45,8 +45,11 @@ namespace rqo240H
 
 		public override void gR(String nodeXML)
 		{
-			// Replaces the whole list, so only the latest node's ID is kept.
-			T = new uGy();
+			// Appends to the list, so every node's ID is kept.
+			if (T == null)
+			{
+				T = new uGy();
+			}
 			GZu field = new GZu(base.V(), "", "LinkToTxnID", "LinkToTxnID", y(), ((GFZ)this).A(), J());
 			String openTag = "<" + field.ZZ() + ">";
 			String closeTag = "</" + field.ZZ() + ">";

@@ -61,14 +61,18 @@ namespace rqo240H
 
 		public int l()
 		{
-			// Throws if no node has been read and N was never called, because T stays null until
+			// Returns zero if no node has been read and N was never called, because T stays null until
 			// then.
-			int count = T.Count;
+			int count = T == null ? 0 : T.Count;
 			return count;
 		}
 
 		public void N(int newCount)
 		{
+			if (T == null)
+			{
+				T = new uGy();
+			}
 			// Negative means shrink to newCount; zero leaves the list unchanged.
 			int missing = newCount - l();
 			if (missing < 0)

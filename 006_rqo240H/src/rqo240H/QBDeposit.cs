@@ -109,8 +109,8 @@ namespace rqo240H {
             // one that never had lines.
             int originalCount = deposit.y();
             if (Hg() == 1) {
-                // Snapshot of the current line ids. Later adds and deletes shift positions, so
-                // lookups must use this copy and not live indexes.
+                // Snapshot of the current line ids, used to tell which ids existed before this
+                // call. Positions are looked up in the live list.
                 existingLineIds = new string[deposit.y()];
                 for (int i = 0; i < deposit.y(); i++) {
                     existingLineIds[i] = deposit.eb(i);
@@ -182,6 +182,12 @@ namespace rqo240H {
                                     lineId
                                 });
                             }
+                            for (int k = 0; k < deposit.y(); k++) {
+                                if (lineId.Equals(deposit.eb(k))) {
+                                    index = k;
+                                    break;
+                                }
+                            }
                         } else {
                             throw Goy.F("500", "The {0} must be specified for update or delete line items.", new object[] {
                                 "itemlineid"
@@ -189,9 +195,8 @@ namespace rqo240H {
                         }
                     }
                     if (behavior.ToUpper().Equals("DELETE")) {
-                        // Removing a line shifts later positions. index comes from the snapshot,
-                        // so a delete followed by later edits in one request can point at the
-                        // wrong line.
+                        // Removing a line shifts later positions, so index is taken from the
+                        // live list by line id.
                         deposit.y(index);
                         continue;
                     } else {

@@ -81,7 +81,7 @@ namespace rqo240H
 		{
 			get
 			{
-				int result = records.T;
+				int result = records != null ? records.T : 0;
 				return result;
 			}
 		}

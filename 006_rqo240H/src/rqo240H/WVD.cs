@@ -40,7 +40,7 @@ namespace rqo240H {
 
 		public override int Ro () {
 			if (f != null)
-				f.Rc ();
+				return f.Ro ();
 			return -1;
 		}
 

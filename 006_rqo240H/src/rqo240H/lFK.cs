@@ -62,11 +62,11 @@ namespace rqo240H
         }
         if (row.Wo("pricelevelperitemret_currencyref_fullname") != null)
         {
-          priceLevel.Sk("CurrencyName=" + row.Wo("currencyname"));
+          priceLevel.Sk("CurrencyName=" + row.Wo("pricelevelperitemret_currencyref_fullname"));
         }
         if (row.Wo("pricelevelperitemret_currencyref_listid") != null)
         {
-          priceLevel.Sk("CurrencyId=" + row.Wo("currencyid"));
+          priceLevel.Sk("CurrencyId=" + row.Wo("pricelevelperitemret_currencyref_listid"));
         }
       }
       catch (Exception ex)

@@ -232,9 +232,11 @@ namespace rqo240H {
                     }
                     if (itmbhvr.ToUpper().Equals("DELETE"))
                     {
-                        // Deleting shifts later lines down, so lineIndex values taken from the
-                        // snapshot point at lines after the deleted one afterwards.
+                        // Deleting shifts later lines down, so the snapshot is shifted the same
+                        // way to keep its indexes matching the current lines.
                         oRows.u(lineIndex);
+                        Array.Copy(itemlineids, lineIndex + 1, itemlineids, lineIndex, itemlineids.Length - lineIndex - 1);
+                        Array.Resize(ref itemlineids, itemlineids.Length - 1);
                         continue;
                     }
                     else if (itmbhvr.ToUpper().Equals("UPDATE"))

@@ -38,7 +38,7 @@ namespace rqo240H {
                               " desc='The payment amount to be applied.' />" +
                               (
                                 (this.Hg() == 1) ? 
-                              "<input name=appliedto_behavior#" + 
+                              "<input name='appliedto_behavior#'" + 
                               " desc='The behavior for the appliedto. This is required for updating appliedto. There are three behaviors: Add, Delete and Update.'"+
                               " values='ADD,DELETE,UPDATE'/>" : "" )+
                               "<input name='accountsreceivableid'" +
@@ -121,17 +121,17 @@ namespace rqo240H {
                     } else {
                         // For UPDATE and DELETE the ref id is noted, and deleteabsentlines later
                         // uses this list to decide which lines were mentioned. A line is matched
-                        // by ref id against the snapshot. If there is no match, a new line is
+                        // by ref id against the current lines. If there is no match, a new line is
                         // appended at the end.
                         details = details + appliedtorefid + ",";
                         int u2 = 0;
-                        for (; u2 < i.Length; u2++) {
-                            if (i[u2].Equals(appliedtorefid)) {
+                        for (; u2 < jobj.K(); u2++) {
+                            if (System.String.Equals(jobj.r(u2), appliedtorefid)) {
                                 index = u2;
                                 break;
                             }
                         }
-                        if (u2 == i.Length) {
+                        if (u2 == jobj.K()) {
                             index = u2;
                             jobj.p();
                         }
@@ -238,9 +238,12 @@ namespace rqo240H {
                 jobj.K(ar_acc_id);
             }
 
-            // This reads the input accountsreceivable, while the schema lists
-            // accountsreceivablename.
-            System.String ar_acc_name = c.Wo("accountsreceivable");
+            // This reads the input accountsreceivablename, as the schema lists, and falls back
+            // to accountsreceivable.
+            System.String ar_acc_name = c.Wo("accountsreceivablename");
+            if (!this.w(ar_acc_name)) {
+                ar_acc_name = c.Wo("accountsreceivable");
+            }
             if (this.w(ar_acc_name)) {
                 jobj.D(ar_acc_name);
             }

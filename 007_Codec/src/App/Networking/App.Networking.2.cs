@@ -552,9 +552,9 @@ namespace App.Networking
 				}
 			}
 
-			// With no ending comma the value stops one character short of the end, which drops a
-			// final closing quote.
-			if (end == -1) end = text.Length - 1;
+			// With no ending comma the value runs to the end of the text, and a final closing
+			// quote is dropped.
+			if (end == -1) { end = text.Length; if (end > start && text[end - 1] == '"') end--; }
 
 			return ByteUtil.X(text, start, end);
 		}

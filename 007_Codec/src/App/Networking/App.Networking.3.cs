@@ -543,7 +543,7 @@ namespace App.Networking
 					table.E(name, value);
 					table.c(owner.P().I());
 				}
-				else if ((first & 0x10) == 16)
+				else if ((first & 0xF0) == 16)
 				{
 					if (first != 16)
 					{

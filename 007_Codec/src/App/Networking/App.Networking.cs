@@ -254,7 +254,7 @@ namespace App.Networking {
 		internal static int ArpAddressOffset = 0;
 		/// <summary>
 		/// The address view takes 28 bytes, so Index is at 28, Reserved at 32, PhysAddress at 40
-		/// and its length at 72. Type is at 76, Protocol at 80 and Flags at 82, for 86 bytes in
+		/// and its length at 72. Type is at 76, Protocol at 80 and Flags at 84, for 88 bytes in
 		/// total.
 		/// </summary>
 		internal static int IndexOffset = ArpAddressOffset + SocketAddress2.TotalSize;
@@ -263,7 +263,7 @@ namespace App.Networking {
 		internal static int PhysAddressLengthOffset = PhysAddressOffset + 32;
 		internal static int TypeOffset = PhysAddressLengthOffset + 4;
 		internal static int ProtocolOffset = TypeOffset + 4;
-		internal static int FlagsOffset = ProtocolOffset + 2;
+		internal static int FlagsOffset = ProtocolOffset + 4;
 		internal static int TotalSize = FlagsOffset + 4;
 		protected override int Size {
 			get {

@@ -1312,6 +1312,7 @@ namespace App.Networking {
                             // the last mark is added before each decoded entity.
                             if (this.markEnd > this.state.MarkStart) this.valueBuilder.yf(this.GetBufferRange(this.state.MarkStart, this.markEnd));
                             this.valueBuilder.yf(text);
+                            this.markEnd = this.state.MarkStart = this.entityEnd;
                             this.state.Mode = 7;
                             if (ch != ';') {
                                 this.state.Position--;

@@ -142,7 +142,9 @@ namespace App.Networking
 				{
 					if ((candidate == size))
 					return true;
-					// With SkipSize 0 this loop never ends unless MinSize equals size.
+					// With SkipSize 0 only MinSize is checked.
+					if (legalTagSizes[index].SkipSize == 0)
+					break;
 					candidate+=legalTagSizes[index].SkipSize;
 				};
 				index++;

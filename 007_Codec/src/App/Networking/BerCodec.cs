@@ -584,12 +584,13 @@ namespace App.Networking
 			}
 			// In long form, the low seven bits give how many length bytes follow. Zero means an
 			// indefinite length, and more than 4 cannot fit in an int.
+			this.Indefinite = false;
 			bool flag = ((num & 128) > 0);
 			if (flag)
 			{
 				num = (byte)(num & -129);
-				// Indefinite is set only on this path. Other paths never clear it, so it stays
-				// true after an earlier indefinite header.
+				// Indefinite is set true only on this path. It is cleared above for every other
+				// length form.
 				this.Indefinite = (num == 0);
 				if (this.Indefinite)
 				{

@@ -263,9 +263,9 @@ namespace App.Networking
 			}
 			int wordShift = bits >> 5;
 			int bitShift = bits & 31;
-			// When wordShift equals WordCount the code falls through. The copy loop then does
-			// nothing and WordCount becomes 0.
-			if (wordShift > number.WordCount)
+			// When wordShift equals WordCount and bitShift is zero the code falls through. The copy
+			// loop then does nothing and WordCount becomes 0.
+			if (wordShift > number.WordCount || (wordShift == number.WordCount && bitShift != 0))
 			{
 				number.WordCount = 1;
 				number.Words[0] = 0u;

@@ -63,6 +63,7 @@ namespace App.Networking
                     break;
                 }
             }
+            current = (CertificateData)(ordered as DataBuffer).m((ordered as DataBuffer).Q() - 1);
             while (true)
             {
                 found = this.FindLinked(current as CertificateData, b, false);

@@ -83,10 +83,10 @@ namespace App.Networking
                     Object cd = state.M.m(i);
 
                     if ((cd as StoreEntry).Contents != null) cc.Add((cd as StoreEntry).Contents.PrimaryCertificate.Data);
-                    if ((cd as StoreEntry).Chain != null) cc.Add((cd as StoreEntry).Chain.Leaf.Data);
-                    if ((cd as StoreEntry).Certificate != null) cc.Add(((StoreEntry)cd).Certificate.Data);
-                    if ((cd as StoreEntry).Key != null) cc.Add(null);
-                    if ((cd as StoreEntry).Attributes != null) cc.Add((cd as StoreEntry).Attributes.Certificate);
+                    else if ((cd as StoreEntry).Chain != null) cc.Add((cd as StoreEntry).Chain.Leaf.Data);
+                    else if ((cd as StoreEntry).Certificate != null) cc.Add(((StoreEntry)cd).Certificate.Data);
+                    else if ((cd as StoreEntry).Key != null) cc.Add(null);
+                    else if ((cd as StoreEntry).Attributes != null) cc.Add((cd as StoreEntry).Attributes.Certificate);
                 }
                 state.c = KeyUtils.HA(cc, msrc);
                 if (state.c < 0)

@@ -332,13 +332,13 @@ namespace App.Networking
 			CERT_CONTEXT* pCert = null;
 			// 65537 combines X509_ASN_ENCODING (1) and PKCS_7_ASN_ENCODING (0x10000).
 			int dwEncoding = 65537;
-			while ((pCert = CryptApi.W(hStore, dwEncoding, 0, 0, IntPtr.Zero, null)) != null) {
+			while ((pCert = CryptApi.W(hStore, dwEncoding, 0, 0, IntPtr.Zero, pCert)) != null) {
 				int dwSizeRequired = 512;
 				IntPtr hCryptContext = IntPtr.Zero;
 				if (CryptApi.H(pCert, 2, &keyInfo, ref dwSizeRequired)) {
 					WinSSL.CryptAcquireContext.Invoke(ref hCryptContext, new string(keyInfo.d), new string(keyInfo.Y), keyInfo.c, keyInfo.P | 16u);
 				}
-				CryptApi.j(pCert);
+				// The next find call releases pCert as the previous context.
 			}
 		}
 

@@ -512,9 +512,9 @@ namespace App.Networking
 			}
 			if (chosen != null)
 			{
-				// The container name is read from the public key object of the last certificate
-				// that matched.
-				return ((ICspAsymmetricAlgorithm) chosen.PublicKey.Key).CspKeyContainerInfo.KeyContainerName;
+				// The container name is read from the private key object of the last certificate
+				// that matched, or from its public key object when it has no private key.
+				return ((ICspAsymmetricAlgorithm) (chosen.HasPrivateKey ? chosen.PrivateKey : chosen.PublicKey.Key)).CspKeyContainerInfo.KeyContainerName;
 			}
 			else
 				return "";
@@ -888,7 +888,7 @@ namespace App.Networking
 
 			PrivateKeyInfo privateKeyInfo = (PrivateKeyInfo)(object) GetPrivateKey(context.sessionContext.GetSignerAlias());
 			RsaPublicKeyStructure publicKeyInfo = (RsaPublicKeyStructure)(object) GetPublicKey2(ConfigKey, lookupData);
-			if (privateKeyInfo == null && publicKeyInfo == null)
+			if (privateKeyInfo == null)
 			{
 				return null;
 			}
@@ -923,9 +923,8 @@ namespace App.Networking
 			rsaKey.ImportParameters(param);
 			byte[] bSign = rsaKey.SignHashPkcs1(newCert.TbsCertificate.GetValueBytes(),
 				CryptoProviderBase.GetProvider().CreateHashAlgorithm(hashAlgorithm));
-			// A zero byte is prepended as the BIT STRING unused-bits count. A signature that
-			// already starts with zero is used as-is.
-			if (bSign != null && bSign.Length > 0 && bSign[0] != 0x00)
+			// A zero byte is prepended as the BIT STRING unused-bits count.
+			if (bSign != null && bSign.Length > 0)
 			{
 				byte[] encodedSign = new byte[bSign.Length + 1];
 				ArrayUtil.Copy(bSign, 0, encodedSign, 1, bSign.Length);

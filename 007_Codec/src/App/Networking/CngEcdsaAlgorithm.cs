@@ -1027,7 +1027,7 @@ namespace App.Networking
                 {
                     BigNumber2 original = new BigNumber2();
                     BigNumber2.CopyFrom(ref original, scalar);
-                    for (int i = 2; i < curve.CurveType; i++)
+                    for (int i = 1; i < curve.CurveType; i++)
                     {
                         BigNumber2.Add(scalar, original, scalar);
                     }

@@ -12,7 +12,7 @@ namespace App.Networking
 		{
 			this.NextBytes(this.state.U);
 			int num = BitConverter.ToInt32(this.state.U, 0);
-			return (int)((uint)num);
+			return (int)((uint)num & 0x7FFFFFFFu);
 		}
 
 		public override int Next(int maxValue)

@@ -48,8 +48,8 @@ namespace App.Networking
             this.rngNames.Add("rng");
             this.rngNames.Add("rc4");
             this.algorithmNames.Entries.Add("aes");
-            // The list says "aesgcm" but CreateSymmetricAlgorithm only accepts "aes-gcm", so a
-            // name reported here can still fail to create.
+            // The list says "aesgcm"; CreateSymmetricAlgorithm accepts both "aesgcm" and
+            // "aes-gcm".
             this.algorithmNames.Entries.Add("aesgcm");
             this.algorithmNames.Entries.Add("3des");
             this.algorithmNames.Entries.Add("tripledes");
@@ -323,7 +323,7 @@ namespace App.Networking
             {
                 return new AesCipher();
             }
-            if ((text as string).Equals("aes-gcm"))
+            if ((text as string).Equals("aes-gcm") || text.Equals("aesgcm"))
             {
                 return new AesGcmAlgorithm();
             }

@@ -101,7 +101,7 @@ namespace App.Networking
 			block[14] = (uint)((int)byteCount.SecondValue << 3);
 			// Bit length, high word: the top 3 bits of the low byte count plus the wrap counter
 			// shifted by 3, so the total is a 64-bit bit count split across two words.
-			block[15] = (uint)((int)byteCount.SecondValue >> 29 | byteCount.FirstValue << 3);
+			block[15] = (uint)((uint)byteCount.SecondValue >> 29 | byteCount.FirstValue << 3);
 			Compress(block);
 			// HashSizeValue is 160, so this gives 20 bytes, 4 for each state word.
 			HashValue = new byte[HashSizeValue / 8];

@@ -27,6 +27,8 @@ namespace App.Networking
 
 		public int BuildRequest(Certificate certificate, string caCertFilePaths)
 		{
+			this.matched = false;
+			this.error.Code = 0;
 			CertificateManager manager = new CertificateManager(this, this, true);
 			manager.SetCaCertFilePaths(caCertFilePaths);
 			manager.SetCertificate(certificate);

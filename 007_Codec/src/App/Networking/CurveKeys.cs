@@ -98,7 +98,7 @@ namespace App.Networking
 		{
 			DerObjectIdentifier curve = new DerObjectIdentifier(B.CurveOid);
 			Org.BouncyCastle.Math.BigInteger d = new Org.BouncyCastle.Math.BigInteger(1, B.PrivateScalar);
-			ECPrivateKeyStructure key = new ECPrivateKeyStructure(B.GetByteLength() * 8, d, new DerBitString(B.GetSignatureBytes(false)), null);
+			ECPrivateKeyStructure key = new ECPrivateKeyStructure(B.GetByteLength() * 8, d, B.PointX == null ? null : new DerBitString(B.GetSignatureBytes(false)), null);
 			return new Org.BouncyCastle.Asn1.Pkcs.PrivateKeyInfo(new AlgorithmIdentifier(X9ObjectIdentifiers.IdECPublicKey, curve), key).GetDerEncoded();
 		}
 	}

@@ -25,11 +25,14 @@ namespace App.Networking
             var encoder = new EcPrivateEncoder();
             encoder.B = new CurveKeyPair();
             encoder.B.SetCurveByOid(this.curveOid);
-            // All three values are fitted to the curve byte length. A null public coordinate makes
-            // this method throw.
+            // All three values are fitted to the curve byte length. Public coordinates that are null
+            // are left unset.
             encoder.B.PrivateScalar = CurveKeyPair.FitToLength(PrivateValue.W(), encoder.B.GetByteLength());
-            encoder.B.PointX = CurveKeyPair.FitToLength(PublicX.W(), encoder.B.GetByteLength());
-            encoder.B.PointY = CurveKeyPair.FitToLength(PublicY.W(), encoder.B.GetByteLength());
+            if (PublicX != null && PublicY != null)
+            {
+                encoder.B.PointX = CurveKeyPair.FitToLength(PublicX.W(), encoder.B.GetByteLength());
+                encoder.B.PointY = CurveKeyPair.FitToLength(PublicY.W(), encoder.B.GetByteLength());
+            }
             byte[] encoded = ((EcPrivateEncoder)encoder).L();
             return (byte[])encoded;
         }

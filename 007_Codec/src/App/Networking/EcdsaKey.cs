@@ -41,8 +41,8 @@ namespace App.Networking
         }
 
         /// <summary>
-        /// Equals compares values, but GetHashCode stays identity-based. Equal keys can therefore
-        /// hash differently in hash-based collections.
+        /// Equals compares values, and GetHashCode is derived from the same values, so equal keys
+        /// hash alike in hash-based collections.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -57,7 +57,13 @@ namespace App.Networking
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = this.state.T.GetX().GetHashCode();
+                hash = hash * 31 + this.state.T.GetY().GetHashCode();
+                hash = hash * 31 + this.curveOid.GetHashCode();
+                return hash;
+            }
         }
 
         private string curveOid;

@@ -74,7 +74,7 @@ namespace App.Networking
             }
 
             // Tag 160 is context-specific [0], constructed. It is read only to step past it.
-            if (body.GetChild(index).GetTag() == 160)
+            if (index < (body as BerCodec).GetChildCount() && body.GetChild(index).GetTag() == 160)
             {
                 var extensions = (body as BerCodec).GetChild(index++).ReadBytesAfter(0);
             }

@@ -573,15 +573,15 @@ namespace App.Networking
                 this.GenerateKeyPair();
             }
             RSAParameters parameters = new RSAParameters();
-            parameters.Modulus = this.modulus.W();
+            parameters.Modulus = CryptoHelpers.ToUnsignedBytes(this.modulus);
             parameters.Exponent = CryptoHelpers.ToUnsignedBytes(this.publicExponent);
-            parameters.P = CryptoHelpers.ToUnsignedBytes(this.primeP);
-            parameters.Q = CryptoHelpers.ToUnsignedBytes(this.primeQ);
-            parameters.DP = CryptoHelpers.ToUnsignedBytes(this.exponentP);
-            parameters.DQ = CryptoHelpers.ToUnsignedBytes(this.keyState.P);
-            parameters.InverseQ = CryptoHelpers.ToUnsignedBytes(this.inverseQ);
             if (includePrivateParameters)
             {
+                parameters.P = CryptoHelpers.ToUnsignedBytes(this.primeP);
+                parameters.Q = CryptoHelpers.ToUnsignedBytes(this.primeQ);
+                parameters.DP = CryptoHelpers.ToUnsignedBytes(this.exponentP);
+                parameters.DQ = CryptoHelpers.ToUnsignedBytes(this.keyState.P);
+                parameters.InverseQ = CryptoHelpers.ToUnsignedBytes(this.inverseQ);
                 parameters.D = CryptoHelpers.ToUnsignedBytes(this.keyState.d);
             }
             return parameters;
@@ -629,6 +629,11 @@ namespace App.Networking
             this.modulus = newModulus;
             this.publicExponent = newExponent;
             this.keyState.d = newPrivateExponent;
+            this.primeP = null;
+            this.primeQ = null;
+            this.exponentP = null;
+            this.keyState.P = null;
+            this.inverseQ = null;
             if ((parameters.P != null) && (parameters.P.Length > 0))
             {
                 this.primeP = new BigNumber(1, parameters.P);
@@ -809,7 +814,7 @@ namespace App.Networking
         {
             if (usePss)
             {
-                return this.SignPss(rgbHash, noPrefix, mgfHashName, saltLength, new RNGCryptoServiceProvider());
+                return this.SignPss(rgbHash, mgfHashName, mgfHashName, saltLength, new RNGCryptoServiceProvider());
             }
             return this.SignPkcs1Core(rgbHash, noPrefix);
         }

@@ -181,7 +181,7 @@ namespace App.Networking
 
             // Restarts from the lowest certificate in name and walks downward, appending the
             // certificates that each one issued.
-            cert = (CertificateEntry2) name.Item(0);
+            cert = (CertificateEntry2) name.Item(name.Count() - 1);
 
             while (true == true)
             {

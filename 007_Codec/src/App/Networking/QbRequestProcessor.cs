@@ -1113,8 +1113,8 @@ namespace App.Networking {
                     return base.ReadProperty(property);
                 }
 
-                // Kind 1 fields are write-only and cannot be read; on writes, any kind other than
-                // 0 is read-only.
+                // Kind 1 fields are write-only and cannot be read; on writes, kind 0 is
+                // read-only.
                 if (Fields[field.Start].GetKind() == 1) {
                     throw new QbException(403, "Read access attempted of write only field " + name);
                 }
@@ -1140,7 +1140,7 @@ namespace App.Networking {
             }
 
             if (field.Start >= 0) {
-                if (Fields[field.Start].GetKind() != 0 && checkReadOnly) {
+                if (Fields[field.Start].GetKind() == 0 && checkReadOnly) {
                     string message = "Write access attempted of read only field " + name;
 
                     throw new QbException(402, message);

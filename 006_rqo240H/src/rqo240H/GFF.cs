@@ -700,7 +700,7 @@ namespace rqo240H
 		/// Splits the stored connection string into lowercase keys and raw values. Outside quotes,
 		/// '=' ends a key. Inside quotes, '=' is kept as text. A value is captured only when its
 		/// closing quote is reached. For example, name="a=b" user="x" gives the keys name and user
-		/// with the values a=b and x. Text between a closing quote and the next '=' becomes part of
+		/// with the values a=b and x. Two double quotes inside a value stand for one. Text between a closing quote and the next '=' becomes part of
 		/// the next key and is then trimmed. Any imbalance between keys and values is reported as
 		/// error 110.
 		/// </summary>
@@ -729,8 +729,13 @@ namespace rqo240H
 							inQuotes = false;
 							break;
 						case '"':
+							if (inQuotes && pos + 1 < bytes.Length && bytes[pos + 1] == '"')
+							{
+								pos++;
+								break;
+							}
 							if (inQuotes)
-								values.r(BFc.ow(bytes, start, pos - start));
+								values.r(BFc.ow(bytes, start, pos - start).Replace("\"\"", "\""));
 							start = pos + 1;
 							inQuotes = !inQuotes;
 							break;
@@ -940,8 +945,8 @@ namespace rqo240H
 		/// <summary>
 		/// Stores a new connection string after changing it to double quotes. Single-quoted values
 		/// become double-quoted. A quote of the other kind inside a value is kept as a literal
-		/// character. A closing quote must be the last character or be followed by a space. For
-		/// example, Url='a"b' becomes Url="a"b".
+		/// character; a double quote is doubled. A closing quote must be the last character or be
+		/// followed by a space. For example, Url='a"b' becomes Url="a""b", which reads back as a"b.
 		/// </summary>
 		public void hl(string value)
 		{
@@ -1021,7 +1026,8 @@ namespace rqo240H
 								}
 								break;
 							default:
-								builder.UtI(value[index]);
+								builder.UtI('\"');
+								builder.UtI('\"');
 								break;
 						}
 						break;

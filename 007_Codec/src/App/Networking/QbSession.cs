@@ -795,8 +795,13 @@ namespace App.Networking
 							inQuotes = false;
 							break;
 						case '"':
+							if (inQuotes && i + 1 < data.Length && data[i + 1] == '"')
+							{
+								i++;
+								break;
+							}
 							if (inQuotes)
-								values.Add(ByteUtil.GetString(data, start, i - start));
+								values.Add(ByteUtil.GetString(data, start, i - start).Replace("\"\"", "\""));
 							start = i + 1;
 							inQuotes = !inQuotes;
 							break;
@@ -1046,7 +1051,8 @@ namespace App.Networking
 										throw new QbException(110, "Invalid value for QBConnectionString (double quotes are not allowed inside double-quoted values - use single quotes instead).");
 									break;
 								default:
-									builder.Append(value[i]);
+									builder.Append('"');
+									builder.Append('"');
 									break;
 							}
 							break;

@@ -117,21 +117,23 @@ namespace App.Networking
           "ZP4", "+04:00",
           "ZP5", "+05:00",
           "ZP6", "+06:00",
-          "Z", "+08:00"
+          "Z", "+00:00"
         };
         var found = false;
         int index;
         // The step is 2 so that index always lands on an abbreviation, and index+1 is its offset.
-        // The first abbreviation in list order that ends the upper-cased text wins, so the order
-        // of the pairs decides which entry is used when one abbreviation ends another.
+        // The longest abbreviation that ends the upper-cased text wins, so a shorter one that ends
+        // another never cuts the suffix short. Between equal lengths the earlier pair is used.
+        int best = -1;
         for (index = 0; index < zones.Length; index += 2)
         {
-          if (text.ToUpper().EndsWith(zones[index]))
+          if (text.ToUpper().EndsWith(zones[index]) && (best < 0 || zones[index].Length > zones[best].Length))
           {
             found = true;
-            break;
+            best = index;
           }
         }
+        index = best;
 
         if (found)
         {

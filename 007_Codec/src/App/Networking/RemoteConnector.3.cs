@@ -230,7 +230,7 @@ namespace App.Networking
         private string GetObjectName(string name)
         {
             object compareTo;
-            if (name.StartsWith("Item"))
+            if (name.StartsWith("Item") && !name.StartsWith("ItemAssembliesCanBuild"))
             {
                 compareTo = "Item";
             }

@@ -174,21 +174,35 @@ namespace App.Networking
 
         /// <summary>
         /// An empty PKCS#12 password may have been applied either as no bytes or as a lone NUL.
-        /// When the result for "" or "\0" is not valid BER, the other form is tried once and used
+        /// When decrypting with "" or "\0" fails or is not valid BER, the other form is tried once and used
         /// only if it gives valid BER. Its errors are ignored, and storePassword is always
         /// restored.
         /// </summary>
         private byte[] DecryptBag(byte[] s, string algorithmOid, Asn1Value o)
         {
-            byte[] result = DecryptContent(s, algorithmOid, o);
-            if ((storePassword.Equals("") || storePassword.Equals("\0")) && !BerCodec.IsValidBer(result))
+            byte[] result = null;
+            Exception firstError = null;
+            try
+            {
+                result = DecryptContent(s, algorithmOid, o);
+            }
+            catch (Exception ex)
+            {
+                if (!(storePassword.Equals("") || storePassword.Equals("\0"))) throw;
+                firstError = ex;
+            }
+            if ((storePassword.Equals("") || storePassword.Equals("\0")) && (firstError != null || !BerCodec.IsValidBer(result)))
             {
                 Object originalPassword = storePassword;
                 try
                 {
                     storePassword = (storePassword.Equals("")) ? ("\0") : ("");
                     byte[] v = DecryptContent(s, algorithmOid, o);
-                    if (BerCodec.IsValidBer(v)) result = v;
+                    if (BerCodec.IsValidBer(v))
+                    {
+                        result = v;
+                        firstError = null;
+                    }
                 }
                 catch (Exception)
                 {
@@ -198,6 +212,7 @@ namespace App.Networking
                     storePassword = originalPassword as string;
                 }
             }
+            if (firstError != null) throw firstError;
             return result;
         }
 

@@ -667,7 +667,8 @@ namespace App.Networking
 							}
 							// If the system chain check failed, the chain is retried against the
 							// caller-supplied trusted CA list, with the remaining chain entries
-							// used as intermediates. Success overrides the earlier failure.
+							// used as intermediates, the revocation check when it is on, and the
+							// host name. Success overrides the earlier failure.
 							if (result != 0 && !ByteUtil.JQ(this.state.text))
 							{
 								string[] chainCertificates = KeyUtils.wb(chain);
@@ -679,7 +680,15 @@ namespace App.Networking
 								}
 								string[] errors = new string[1];
 								string[] details = new string[1];
-								uint checkResult = KeyUtils.t(leafCertificate, intermediates, this.state.text, "", 0, "", "", errors, details, false);
+								uint checkResult = KeyUtils.t(leafCertificate, intermediates, this.state.text, "", 0, "", "", errors, details, this.state.isDone);
+								if (checkResult == 0u && !isServer && !ByteUtil.JQ(this.targetName))
+								{
+									Certificate peerCertificate = new Certificate(ByteUtil.Jc(chainCertificates[0]));
+									if (!TlsUtilities.MatchesCommonName(peerCertificate.GetFriendlyName(), this.targetName) && !TlsUtilities.MatchesSubjectAltName(peerCertificate.GetSubjectAlternativeNames(), this.targetName))
+									{
+										checkResult = 1u;
+									}
+								}
 								if (checkResult == 0u)
 								{
 									this.listener.df("Verified certificate chain with trusted CA certificates successfully");

@@ -32,6 +32,7 @@ namespace App.Networking
 			}
 			// With a pattern, each call moves to the next number; without one, the same file is
 			// simply reopened.
+			bool first = Counter == 0;
 			if (path.IndexOf("?") > 0)
 			{
 				HasPattern = true;
@@ -60,7 +61,7 @@ namespace App.Networking
 			}
 			bool exists = new FileTarget(path).P();
 			// Only the first file must exist; a later missing number ends the sequence.
-			if (Counter == 0 && (!exists))
+			if (first && (!exists))
 			{
 				throw new CryptoException(4, "File \"" + path + "\" does not exist.");
 			}
@@ -72,7 +73,7 @@ namespace App.Networking
 			{
 				// A failure to open a later file is treated as the end of the data: reader becomes
 				// null, and both reads and the remaining count report end from then on.
-				if (Counter > 0)
+				if (!first)
 				{
 					reader = null;
 					HasPattern = false;

@@ -327,7 +327,10 @@ namespace App.Networking
 
 		public void SendPacket(PacketBuffer packet)
 		{
-			transport.SendPacket(packet);
+			if(transport != null)
+			{
+				transport.SendPacket(packet);
+			}
 		}
 
 		public override object Clone()

@@ -307,7 +307,7 @@ namespace App.Networking {
       } else if (property.w("ClientSSHVersion") || property.w("ClientSSHVersionString")) {
         if (!property.F()) return GetLocalVersion();
         SetRemoteVersion((string)property.r());
-      } else if ((property.w("ServerSSHVersion") || property.w("ServerSSHVersionString")) && property.F()) {
+      } else if ((property.w("ServerSSHVersion") || property.w("ServerSSHVersionString")) && !property.F()) {
         return this.ReadKexString();
       } else if (property.w("KerberosRealm")) {
         if (!property.F()) return ayu;
@@ -666,6 +666,7 @@ namespace App.Networking {
           try {
             status = KeyUtils.u(serverHostKey, new DataBuffer(), "", "", 0, "", "", chainInfo, errors);
           } catch (Exception) {
+            status = uint.MaxValue;
           }
           accept[0] = status == 0;
           if (!ByteUtil.JQ(errors[0])) validationError = errors[0];
@@ -1369,7 +1370,7 @@ namespace App.Networking {
         byte[] caExponent = caReader.ReadLengthPrefixedBytes();
         byte[] caModulus = caReader.ReadLengthPrefixedBytes();
         long now = ByteUtil.H();
-        if (now < validAfter || now > validBefore) {
+        if ((ulong)now < (ulong)validAfter || (ulong)now > (ulong)validBefore) {
           string[] message = {"The server host key is expired.(valid after: ", FormatUnixTime(validAfter), "  valid before: ", FormatUnixTime(validBefore), ")."};
           LogInfo(string.Concat(message));
           NetworkHelpers.SetDictionaryValue(result, "Result", "False");
@@ -1379,10 +1380,11 @@ namespace App.Networking {
           byte[] signedData = (byte[])reader.ReadBytes(signedLength);
           byte[] signatureBlob = reader.ReadLengthPrefixedBytes();
           caReader = new PacketBuffer(signatureBlob);
-          caReader.ReadString();
+          string signatureType = caReader.ReadString();
           byte[] signature = caReader.ReadLengthPrefixedBytes();
           RSAParameters caParameters = new RSAParameters { Exponent = caExponent, Modulus = caModulus };
-          if (!CryptoHelpers.VerifyMessage(caParameters, signature, signedData, "SHA1")) {
+          string signatureHash = signatureType == "rsa-sha2-512" ? "SHA512" : (signatureType == "rsa-sha2-256" ? "SHA256" : "SHA1");
+          if (!CryptoHelpers.VerifyMessage(caParameters, signature, signedData, signatureHash)) {
             LogInfo("Failed to verify signed host key.");
             NetworkHelpers.SetDictionaryValue(result, "Result", "False");
           }

@@ -188,12 +188,17 @@ namespace App.Networking {
 						pos++;
 					}
 
-					// An empty line (a terminator at the start) also stops parsing, which leaves
-					// it in the buffer.
-					if (pos >= length || pos - start <= 0) {
+					// An empty line (a terminator at the start) is consumed without yielding a
+					// frame.
+					if (pos >= length) {
 						if (start > 0)
 							pending.RemoveRange(0, start);
 						return;
+					}
+
+					if (pos - start <= 0) {
+						start = pos + 1;
+						continue;
 					}
 
 					context.J.OnDataReceived(ByteUtil.O(buffer, start, pos - start), host, port);

@@ -1646,7 +1646,9 @@ namespace App.Networking
 						if(name.StartsWith("#"))
 						{
 							int code;
-							code=int.Parse(ByteUtil.JW(name,1));
+							string digits=ByteUtil.JW(name,1);
+							if(digits.StartsWith("x") || digits.StartsWith("X")) code=int.Parse(digits.Substring(1),System.Globalization.NumberStyles.HexNumber);
+							else code=int.Parse(digits);
 							result.yf(FromCodePoint(code));
 						}
 						else if(ByteUtil.Js(name,"lt"))

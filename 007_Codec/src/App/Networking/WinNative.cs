@@ -122,7 +122,7 @@ namespace App.Networking
             IntPtr hLayering,
             Int32 FlowID,
             Int32 operation,
-            Int64 Size,
+            Int32 Size,
             byte[] Buffer,
             Int32 Flags,
             IntPtr pOverlapped);

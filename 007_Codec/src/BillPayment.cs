@@ -102,7 +102,7 @@ internal partial class BillPayment : TransactionBase {
 
 	public override void CheckVersion(string version)
 	{
-		if ((Strings.InStr(1, version, "1.", CompareMethod.Binary) != 0))
+		if ((Strings.InStr(1, version, "1.", CompareMethod.Binary) == 1))
 			throw new QbxmlException(999, "The BillPayment component requires that QBXMLVersion be 2.0 or higher.");
 		base.CheckVersion(version);
 	}

@@ -56,11 +56,11 @@ internal partial class Deposit : TransactionBase {
 	}
 
 	/// <summary>
-	/// The same "1." substring rule as the other components: any version containing it is refused.
+	/// The same rule as the other components: a version starting with "1." is refused.
 	/// </summary>
 	public override void CheckVersion(string version)
 	{
-		if ((Strings.InStr(1, version, "1.", CompareMethod.Binary) != 0))
+		if ((Strings.InStr(1, version, "1.", CompareMethod.Binary) == 1))
 			throw new QbxmlException(999, "The Deposit component requires that QBXMLVersion be 2.0 or higher.");
 		base.CheckVersion(version);
 	}

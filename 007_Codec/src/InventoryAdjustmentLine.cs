@@ -63,12 +63,11 @@ internal partial class InventoryAdjustment : TransactionBase {
 	}
 
 	/// <summary>
-	/// Any version containing "1." is rejected before the base check runs; this is a substring
-	/// match, not a parse of the major number.
+	/// A version starting with "1." is rejected before the base check runs.
 	/// </summary>
 	public override void CheckVersion(string version)
 	{
-		if ((Strings.InStr(1, version, "1.", CompareMethod.Binary) != 0))
+		if ((Strings.InStr(1, version, "1.", CompareMethod.Binary) == 1))
 			throw new QbxmlException(999, "The AdjustInventory component requires that QBXMLVersion be 2.0 or higher.");
 		base.CheckVersion(version);
 	}

@@ -33,9 +33,9 @@ internal partial class Check : AmountTxnBase {
 		this.address = new AddressField(((object)this), "", "Address", "Address", 1, 1, 2);
 		this.isToBePrinted = new BoolField(this, false, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
 		base.f = new DateField(((object)this), "", "TransactionDate", "TxnDate", 0, 1, 2);
-		// The XML name "SalestaxCodeRef" is spelled as it stands, and the name as spelled is what
+		// The XML name "SalesTaxCodeRef" is spelled as it stands, and the name as spelled is what
 		// gets sent.
-		this.salesTaxCode = new ReferenceField(this, "", "SalesTaxCode", "SalestaxCodeRef", 1, 1, 2);
+		this.salesTaxCode = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
 		this.isTaxIncluded = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
 		this.applyCheckToTxn = new ApplyCheckField(this, "ApplyCheckToTxn", "ApplyCheckToTxn", 1, 1, 2);
 		// IsTaxIncluded and SalesTaxCode need version 6.0 and ApplyCheckToTxn needs 7.0.

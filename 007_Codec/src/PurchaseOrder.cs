@@ -58,9 +58,7 @@ internal partial class PurchaseOrder : TransactionBase2
         this.isFullyReceived = new BoolField(this, false, "IsFullyReceived", "IsFullyReceived", 2, 2, 0);
         this.isToBeEmailed = new BoolField(this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
         this.isTaxIncluded = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-        // The XML name is "SalestaxCodeRef" with a lower-case t; it must match the name the
-        // service expects.
-        this.salesTaxCode = new ReferenceField(this, "", "SalesTaxCode", "SalestaxCodeRef", 1, 1, 2);
+        this.salesTaxCode = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
         this.amy = new RateField2(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
         this.other1 = new StringField(this, "", "Other1", "Other1", 1, 1, 2);
         this.other2 = new StringField(this, "", "Other2", "Other2", 1, 1, 2);

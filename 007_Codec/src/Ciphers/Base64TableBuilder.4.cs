@@ -29,8 +29,9 @@ namespace Ciphers
 					return;
 				}
 				this.CheckAborted();
-				// "==" must be followed by exactly CR LF (13, 10); in tolerant mode a malformed
-				// sequence is written back as read instead of failing.
+				// "==" must be followed by exactly CR LF (13, 10), a soft line break inside the
+				// escape, whose digits follow it; in tolerant mode a malformed sequence is written
+				// back as read instead of failing.
 				if (by == 61)
 				{
 					int num = InputStream.ReadBuffer(array);
@@ -45,6 +46,12 @@ namespace Ciphers
 						{
 							throw new DecodeException(1, StringDecoder2.DecodeString(3, 5, 711960700));
 						}
+						int next = InputStream.ReadByte();
+						if (next == -1)
+						{
+							throw new DecodeException(1, StringDecoder2.DecodeString(5, 2, 711960698));
+						}
+						by = next;
 					}
 					catch (DecodeException ex)
 					{

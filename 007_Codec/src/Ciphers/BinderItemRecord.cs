@@ -417,7 +417,7 @@ namespace Ciphers
 
 		public bool HasValue()
 		{
-			if (archive != null)
+			if (archive != null && state.Preferences != null)
 				return archive.Exists(state.Preferences.GetPath());
 			return false;
 		}
@@ -431,7 +431,7 @@ namespace Ciphers
 
 		public string GetLabel()
 		{
-			if (archive != null)
+			if (archive != null && state.Preferences != null)
 				return archive.Resolve(state.Preferences.GetPath(), base.StorePassword);
 			return ErrorFormatter.DecodeString(1038540411, null, null, 5);
 		}
@@ -501,7 +501,9 @@ namespace Ciphers
 
 		public string GetNote()
 		{
-			return state.Preferences.GetNote();
+			if (state.Preferences != null)
+				return state.Preferences.GetNote();
+			return null;
 		}
 
 		public string GetFormatted()
@@ -603,7 +605,7 @@ namespace Ciphers
 
 		public Cursor2 GetParent()
 		{
-			if (archive != null)
+			if (archive != null && state.Preferences != null)
 				return archive.Create(state.Preferences.GetPath(), base.StorePassword) as Cursor2;
 			return null;
 		}

@@ -352,6 +352,7 @@ namespace Ciphers {
 				return;
 			}
 			if ((value & 0x80) <= 0) {
+				this.isFinal = false;
 				this.count = value;
 				return;
 			}

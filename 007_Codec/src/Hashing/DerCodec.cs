@@ -347,6 +347,7 @@ namespace Hashing
             }
             if ((lengthByte & 128) <= 0)
             {
+                IsIndefinite = false;
                 ContentLength = lengthByte;
                 return;
             }
@@ -354,8 +355,8 @@ namespace Hashing
             // indefinite length. For example 0x82 0x01 0x00 gives a count of 2 and a length of
             // 256.
             lengthByte = (byte)(lengthByte & -129);
-            // IsIndefinite is only set here and stays as it was when a short-form length or
-            // end-of-contents is read.
+            // IsIndefinite is set true only here; a short-form length clears it, and it stays as
+            // it was when end-of-contents is read.
             IsIndefinite = lengthByte == 0;
             if (IsIndefinite)
             {

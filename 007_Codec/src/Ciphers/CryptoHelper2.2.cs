@@ -175,7 +175,8 @@ namespace Ciphers
 				FeedbackBase.ImportKey<System.Security.Cryptography.RSA>((RsaCryptoProvider)verifier, rsaParameters, 'ɼ', 638);
 				// The hash is chosen from the certificate's own signature algorithm id. An id not
 				// in CreateHashAlgorithm throws rather than returning false.
-				return ((RsaCryptoProvider)verifier).VerifyData(certificate.Body.GetBytes(), CreateHashAlgorithm(certificate.SignatureAlgorithm.Algorithm.ObjectId), ((InflaterBase)certificate.Signature).Window);
+				byte[] signatureBits = ((InflaterBase)certificate.Signature).Window;
+				return ((RsaCryptoProvider)verifier).VerifyData(certificate.Body.GetBytes(), CreateHashAlgorithm(certificate.SignatureAlgorithm.Algorithm.ObjectId), BufferCopier.Slice(signatureBits, 1, signatureBits.Length - 1));
 			}
 			if (key.GetIndex() == 2)
 			{

@@ -157,7 +157,7 @@ namespace Codec
                 RSAParameters rsaparameters = (RSAParameters)ExportValue(issuer);
                 RsaEngine rsa = new RsaEngine();
                 ParameterLoader.Load<RSA>(rsa, rsaparameters, 'ƭ', 'Ǿ');
-                return rsa.Verify(certificate.Primary.Encode(), CreateHashAlgorithm(certificate.Secondary.Identifier.Text), certificate.Tertiary.Value);
+                return rsa.Verify(certificate.Primary.Encode(), CreateHashAlgorithm(certificate.Secondary.Identifier.Text), StringUtil.SubArray(certificate.Tertiary.Value, 1, certificate.Tertiary.Value.Length - 1));
             }
             if (issuer.ComputeResult() == 2)
             {

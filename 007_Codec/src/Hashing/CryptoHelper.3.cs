@@ -154,7 +154,7 @@ namespace Hashing
                 RSAParameters parameters = (RSAParameters)ReadValue(key);
                 PkcsRsaProvider rsa = new PkcsRsaProvider();
                 DerCodec.ImportRsaKey<RSA>(rsa, parameters, 85, ';');
-                return rsa.VerifyHash(message.Pages.GetBytes(), CreateHashAlgorithm(message.Counter.Identifier.Oid), message.Writer.buffer);
+                return rsa.VerifyHash(message.Pages.GetBytes(), CreateHashAlgorithm(message.Counter.Identifier.Oid), Transcoder.Slice(message.Writer.buffer, 1, message.Writer.buffer.Length - 1));
             }
 
             if (key.RunStateMachine() == 2)

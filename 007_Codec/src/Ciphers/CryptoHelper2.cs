@@ -183,6 +183,7 @@ namespace Ciphers
 				throw new DecodeException(271, DecodeException.Describe(ex));
 			}
 			RandomBytesSource.SetMode(algorithm, CipherMode.CBC);
+			RandomBytesSource.SetPadding(algorithm, PaddingMode.None);
 			try
 			{
 				byte[] passwordBytes = BufferCopier.GetTextBytes(p);

@@ -117,6 +117,7 @@ namespace Codec
                 throw new CodecException(271, CodecException.GetMessage(exception));
             }
             KeyBytes.SetMode(algorithm, CipherMode.CBC);
+            KeyBytes.SetPadding(algorithm, PaddingMode.None);
             try
             {
                 byte[] passwordBytes = StringUtil.GetBytes(password);

@@ -142,6 +142,7 @@ namespace Codec {
         throw new CodedException(271, CodedException.FormatMessage(ex));
       }
       BigNumberOps.SetMode(cipher, CipherMode.CBC);
+      BigNumberOps.SetPadding(cipher, PaddingMode.None);
       try {
         byte[] passwordBytes = ByteCopier.GetBytes(password);
         byte[] key = new byte[32];

@@ -168,6 +168,7 @@ namespace Codec
             }
 
             BigNumberHelper.SetMode(algorithm, CipherMode.CBC);
+            BigNumberHelper.SetPadding(algorithm, PaddingMode.None);
 
             try
             {

@@ -22,8 +22,12 @@ namespace Ciphers
         protected override void Ⴄ()
         {
             // Transforms the 16-byte block in place using the round keys and table built in the
-            // constructor.
-            CipherCore2.Ⴀ(be, roundKeys, keyState.Ⴓ);
+            // constructor. CFB and OFB decrypt with the forward routine; the other modes take the
+            // inverse routine.
+            if (bg == CipherMode.CFB || bg == CipherMode.OFB)
+                CipherCore2.Ⴀ(be, roundKeys, keyState.Ⴓ);
+            else
+                CipherCore2.Ⴃ(be, roundKeys, keyState.Ⴓ);
         }
     }
 }

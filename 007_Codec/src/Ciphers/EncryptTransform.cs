@@ -18,11 +18,8 @@ namespace Ciphers
         protected override void Ⴗ()
         {
             // CFB and OFB decrypt with the forward routine too, so encryption takes the forward
-            // routine only for those modes and the other routine otherwise.
-            if (bg == CipherMode.CFB || bg == CipherMode.OFB)
-                CipherCore2.Ⴀ(be, bx, table);
-            else
-                CipherCore2.Ⴃ(be, bx, table);
+            // routine in every mode.
+            CipherCore2.Ⴀ(be, bx, table);
         }
     }
 }

@@ -169,7 +169,7 @@ namespace Ciphers
         {
             // The check runs before any read, so on failure position is unchanged and no partial
             // value is consumed.
-            if (position + length > Length)
+            if (length < 0 || length > Length - position)
             {
                 throw new DecodeException(0, StringDecoder2.DecodeString(7, length, 711962402));
             }

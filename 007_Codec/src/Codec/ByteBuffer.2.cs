@@ -185,7 +185,7 @@ namespace Codec
 		{
 			// Rejects any read that would pass Length, so fixed-size reads never return partial
 			// data.
-			if (Position + e > Length)
+			if (e < 0 || e > Length - Position)
 			{
 				throw new ProtocolException(0, ByteArrayStream.Ⴀ(1654762796, null, 2));
 			}

@@ -139,7 +139,7 @@ namespace Codec
 		/// </summary>
 		protected internal void EnsureReadable(int count)
 		{
-			if (Position + count > Length)
+			if (count < 0 || count > Length - Position)
 			{
 				throw new WrappedException(0, StringHelper.Ⴗ(695702811, 10, 'Ð', 8));
 			}

@@ -352,7 +352,7 @@ namespace App.Networking
         {
             int e = GetPosition();
             int f = GetLength();
-            if (e + d > f)
+            if (d < 0 || d > f - e)
             {
                 object g = "Packet too short.";
                 throw new CryptoException(0, (string)g);
@@ -485,7 +485,7 @@ namespace App.Networking
         public virtual byte[] ReadLengthPrefixedBytes()
         {
             // The length is taken as a signed 32-bit value. A prefix with the top bit set reads as
-            // negative and makes new byte[d] fail.
+            // negative and is refused by ReadBytes as too short.
             int d = ReadInt32();
             object e = ReadBytes(d);
             return (byte[])e;

@@ -67,7 +67,7 @@ namespace Ciphers
 
         [DllImport("qwave.dll", EntryPoint = "QOSSetFlow", CharSet = CharSet.Auto)]
         private extern static bool QOSSetFlow(
-            IntPtr qosHandle, int flowId, int operation, long size,
+            IntPtr qosHandle, int flowId, int operation, int size,
             byte[] buffer, int flags, IntPtr overlapped);
 
         internal static IntPtr AllocateLocalMemory(int in_Needed)
@@ -323,7 +323,7 @@ namespace Ciphers
             }
             // Flags must be 0 and no overlapped structure is passed, so the call completes
             // synchronously.
-            returnValue = QOSSetFlow(qosHandle, flowId, operation, (long)buffer.Length, buffer, 0, IntPtr.Zero);
+            returnValue = QOSSetFlow(qosHandle, flowId, operation, buffer.Length, buffer, 0, IntPtr.Zero);
 
             return returnValue;
         }

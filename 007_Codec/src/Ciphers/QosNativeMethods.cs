@@ -53,7 +53,7 @@ namespace Ciphers
         private static extern bool QOSRemoveSocketFromFlow(IntPtr qosHandle, IntPtr socket, int flowId, int flags);
 
         [DllImport("qwave.dll", EntryPoint = "QOSSetFlow", CharSet = CharSet.Auto)]
-        private static extern bool QOSSetFlow(IntPtr qosHandle, int flowId, int operation, long size, byte[] buffer, int flags, IntPtr overlapped);
+        private static extern bool QOSSetFlow(IntPtr qosHandle, int flowId, int operation, int size, byte[] buffer, int flags, IntPtr overlapped);
 
         /// <summary>
         /// Returns zero-filled memory: flag 64 is LMEM_FIXED | LMEM_ZEROINIT. It never returns

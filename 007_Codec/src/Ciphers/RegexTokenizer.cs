@@ -90,13 +90,12 @@ namespace Ciphers
 
         /// <summary>
         /// Returns the text between the end of the previous match and the start of the current one;
-        /// the second argument is the current match's index, used as a length. Example: previous
-        /// end 3 and current start 10 give text.Substring(3, 10), which matches the gap only while
-        /// the previous end is 0.
+        /// the length is the current match's index minus the previous end. Example: previous
+        /// end 3 and current start 10 give text.Substring(3, 7).
         /// </summary>
         public string ReadToken()
         {
-            return this.text.Substring(this.state.blockIndex, this.matchStart);
+            return this.text.Substring(this.state.blockIndex, this.matchStart - this.state.blockIndex);
         }
 
         public void EmitMatch(TextBuilder e, string p)
@@ -110,20 +109,20 @@ namespace Ciphers
         }
 
         /// <summary>
-        /// Writes the text before the first match and that match with p applied. The text after the
-        /// match is added only when there is no second match, so with two or more matches the
-        /// output stops after the first replacement.
+        /// Writes the text before each match and that match with p applied, then the text after
+        /// the last match.
         /// </summary>
         public void Process(TextBuilder e, string p)
         {
             this.Reset();
-            e.ႤႣ(this.ReadToken());
-            this.EmitMatch(e, p);
-            if (!this.MoveNext())
+            do
             {
-                e.ႤႣ(this.ReadKey());
-                this.Reset();
+                e.ႤႣ(this.ReadToken());
+                this.EmitMatch(e, p);
             }
+            while (this.MoveNext());
+            e.ႤႣ(this.ReadKey());
+            this.Reset();
         }
 
         public string Tokenize(string e)

@@ -170,9 +170,9 @@ namespace Ciphers
         internal static unsafe void OpenSession(IntPtr e)
         {
             ႰႼႠ info = default;
-            NativeHandle* context;
+            NativeHandle* context = null;
             int encoding = 65537;
-            while ((context = ArrayCopyHelper.Ⴐ(e, encoding, 0, 0, IntPtr.Zero, null)) != null)
+            while ((context = ArrayCopyHelper.Ⴐ(e, encoding, 0, 0, IntPtr.Zero, context)) != null)
             {
                 // The size is reset on every pass because the query takes it by ref and can
                 // overwrite it. A leftover value from the previous context would limit the next
@@ -183,9 +183,8 @@ namespace Ciphers
                 // query fails is still released below.
                 if (ArrayCopyHelper.ႠႣ(context, 2, &info, ref size))
                     NativeLoader.Md5Hash.Invoke(ref provider, new string(info.Ⴄ), new string(info.Ⴗ), info.Ⴐ, info.Ⴀ | 16u);
-                // Each context is released inside the loop before the next one is requested, so
-                // none stays open whether or not the query succeeded.
-                ArrayCopyHelper.ႨႷ(context);
+                // Each context is passed back to the enumerator as the previous one, which
+                // releases it, so none stays open whether or not the query succeeded.
             }
         }
 

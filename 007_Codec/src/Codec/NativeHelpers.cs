@@ -187,14 +187,14 @@ namespace Codec
         /// <summary>
         /// Enumerates entries until the native enumerator returns null. Each entry is queried for
         /// its details, passed to the invoke delegate with bit 16 added to its flags, and then
-        /// released.
+        /// released by the next enumerator call.
         /// </summary>
         internal static unsafe void InvokeNativeCall(nint handle)
         {
             ႤႷႨ info = default;
             int flags = 65537;
-            ႤႨႷ* entry;
-            while ((entry = ႤႠႠ.Ⴄ(handle, flags, 0, 0, IntPtr.Zero, null)) != null)
+            ႤႨႷ* entry = null;
+            while ((entry = ႤႠႠ.Ⴄ(handle, flags, 0, 0, IntPtr.Zero, entry)) != null)
             {
                 // The size is reset to 512 on every pass because the query takes it by ref and may
                 // change it. A value left over from an earlier entry would understate the buffer
@@ -205,9 +205,8 @@ namespace Codec
                 // info structure keeps whatever the last successful query wrote.
                 if (ႤႠႠ.ႤႥ(entry, 2, &info, ref size))
                     NativeInterop.hw.Invoke(ref result, new string(info.Ⴀ), new string(info.Ⴐ), info.ho, info.Ⴅ | 16u);
-                // Release runs for every entry, whether or not the query succeeded, so no entry is
-                // left open.
-                ႤႠႠ.ႠႰ(entry);
+                // Each entry is passed back to the enumerator as the previous one, which releases
+                // it, whether or not the query succeeded, so no entry is left open.
             }
         }
 

@@ -198,9 +198,8 @@ namespace Ciphers
             }
             else
             {
-                // 129 is the start byte 1 and the end bit 128 combined into one byte. This value
-                // never depends on PadMode.
-                padded[length] = 129;
+                // The start byte and the end bit 128 combined into one byte.
+                padded[length] = (byte)((PadMode != 2 ? PadStartByte : DomainPadByte) | 128);
             }
             return padded;
         }

@@ -160,7 +160,7 @@ namespace Ciphers
 			byte[] array = new byte[num];
 			ArrayCopyHelper.Copy<Array, Array>(data, 0, array, 0, length, '˚', 654);
 			// When at least two bytes are free, the start marker and the final 0x80 go in separate
-			// bytes; otherwise both bits share the single last byte as 129.
+			// bytes; otherwise both share the single last byte (129 in mode 1).
 			if (length % RateInBytes <= RateInBytes - 2)
 			{
 				if (PaddingMode == 2)
@@ -175,7 +175,7 @@ namespace Ciphers
 			}
 			else
 			{
-				array[length] = 129;
+				array[length] = (byte)((PaddingMode == 2 ? PaddingByteE : PaddingByteA) | 128);
 			}
 			return array;
 		}

@@ -181,7 +181,7 @@ namespace Codec
 
             // At least two free bytes remain, so the start marker and the closing 0x80 go in
             // separate bytes. With only one byte left (length 71) both markers share it, which
-            // gives 0x81 (129).
+            // gives 0x81 (129), or 0x86 in PaddingMode 2.
             if (length % BlockSize <= BlockSize - 2)
             {
                 // PaddingMode 2 selects the SHA-3 domain byte. The constructor sets 1, so the
@@ -194,7 +194,7 @@ namespace Codec
             }
             else
             {
-                padded[length] = 129;
+                padded[length] = (byte)((PaddingMode == 2 ? Sha3PadByte : LegacyPadByte) | 128);
             }
 
             return padded;

@@ -176,7 +176,7 @@ namespace Codec
 			byte[] array = new byte[length];
 			Array.Copy(e, 0, array, 0, p);
 			// With at least two free bytes the domain byte and the closing 0x80 go in separate
-			// bytes; with exactly one free byte both are merged into 129 (0x81).
+			// bytes; with exactly one free byte both are merged into one byte (0x81 or 0x86).
 			if (p % this.BlockSize <= this.BlockSize - 2)
 			{
 				if (this.PaddingMode != 2)
@@ -191,7 +191,7 @@ namespace Codec
 			}
 			else
 			{
-				array[p] = 129;
+				array[p] = (byte)((this.PaddingMode != 2 ? PadValue01 : PadValue06) | 128);
 			}
 			return array;
 		}

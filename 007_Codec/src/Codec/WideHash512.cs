@@ -180,7 +180,7 @@ internal class WideHash512 : HashAlgorithm {
 			else
 			{
 				// With a single free byte, the start marker and the final 0x80 bit share it.
-				padded_buff[used] = (byte)(0x01|0x80);
+				padded_buff[used] = (byte)((message_padding == 2 ? pad_sha3 : pad_keccak)|0x80);
 			}
 			return padded_buff;
 	}

@@ -169,14 +169,14 @@ namespace Hashing {
 
 			// At least two free bytes remain in the block, so the start byte and the closing 0x80
 			// go in separate positions. With one free byte both bits merge into the single byte
-			// 0x81.
+			// (0x81, or 0x86 in PaddingMode 2).
 			if (length % RateBytes <= RateBytes - 2) {
 				// Only PaddingMode 2 uses DomainByte; the constructors shown set mode 1, so
 				// PadOneByte is written.
 				padded[length] = (PaddingMode == 2) ? DomainByte : PadOneByte;
 				padded[paddedLength - 1] = 0x80;
 			} else {
-				padded[length] = 0x81;
+				padded[length] = (byte)(((PaddingMode == 2) ? DomainByte : PadOneByte) | 0x80);
 			}
 			return padded;
 		}

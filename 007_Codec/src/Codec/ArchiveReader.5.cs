@@ -80,10 +80,10 @@ namespace Codec
 				inEntity = false;
 				entity.SetLength(0);
 			}
-			// A trailing '&' with no closing ';' is kept without its '&'; only the collected text
-			// is appended.
-			if (entity.Length > 0)
+			// A trailing '&' with no closing ';' is kept together with the collected text.
+			if (inEntity)
 			{
+				result.Append('&');
 				result.Append(entity.ToString());
 			}
 			this.OutputStream.Write(TextHelper.GetBytes(result.ToString()));
@@ -179,32 +179,44 @@ namespace Codec
 		}
 
 		/// <summary>
-		/// Converts each chunk on its own, so a multi-byte character split across a 2048-byte read
-		/// boundary may not convert intact.
+		/// Collects the whole input before converting, so a multi-byte character split across a
+		/// 2048-byte read boundary converts intact.
 		/// </summary>
 		private void CopyWithEncoding()
 		{
+			ByteStream buffer = new ByteStream();
 			byte[] array = new byte[2048];
 			int count;
 			while ((count = this.InputStream.Read(array, 0, array.Length)) > 0)
 			{
 				this.CopyChunks();
-				byte[] array2 = (byte[])ValueCodec.ConvertEncoding(TextEncodingHelper.GetEncoding(893, 775), ByteEncoder.GetEncoding(), array, 0, count, 565, 561);
+				buffer.WriteSegment(array, 0, count);
+			}
+			byte[] whole = buffer.ToArray();
+			if (whole.Length > 0)
+			{
+				byte[] array2 = (byte[])ValueCodec.ConvertEncoding(TextEncodingHelper.GetEncoding(893, 775), ByteEncoder.GetEncoding(), whole, 0, whole.Length, 565, 561);
 				this.OutputStream.Write(array2, 0, array2.Length);
 			}
 		}
 
 		/// <summary>
-		/// The reverse direction of the encoding copy, with the same per-chunk conversion.
+		/// The reverse direction of the encoding copy, with the same whole-input conversion.
 		/// </summary>
 		private void CopyWithDecoding()
 		{
+			ByteStream buffer = new ByteStream();
 			byte[] array = new byte[2048];
 			int count;
 			while ((count = this.InputStream.Read(array, 0, array.Length)) > 0)
 			{
 				this.CopyChunks();
-				byte[] array2 = (byte[])ValueCodec.ConvertEncoding(ByteEncoder.GetEncoding(), TextEncodingHelper.GetEncoding(772, 894), array, 0, count, 661, 657);
+				buffer.WriteSegment(array, 0, count);
+			}
+			byte[] whole = buffer.ToArray();
+			if (whole.Length > 0)
+			{
+				byte[] array2 = (byte[])ValueCodec.ConvertEncoding(ByteEncoder.GetEncoding(), TextEncodingHelper.GetEncoding(772, 894), whole, 0, whole.Length, 661, 657);
 				this.OutputStream.Write(array2, 0, array2.Length);
 			}
 		}

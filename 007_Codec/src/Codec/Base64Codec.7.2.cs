@@ -87,10 +87,10 @@ namespace Codec
                 }
                 num2++;
             }
-            // An entity with no closing ';' at end of input keeps its name text but loses the
-            // leading '&'.
-            if (entity.GetLength() > 0)
+            // An entity with no closing ';' at end of input is kept with its leading '&'.
+            if (flag)
             {
+                builder.Append('&');
                 builder.Append(entity.GetText());
             }
             Output.Write(TextCodec.EncodeText(builder.GetText()));

@@ -1689,7 +1689,7 @@ namespace App.Networking
 					result.yf(character);
 				}
 			} // for
-			if(entity.w()>0) result.yf(entity.r());
+			if(inEntity) result.yf("&"+entity.r());
 			OutputStream.Write6(TextConverter.v(result.r()));
 		} // DecodeXml()
 		
@@ -1758,25 +1758,29 @@ namespace App.Networking
 		}
 		
 		private void EncodeUtf8() {
+			ByteBuffer2 collected=new ByteBuffer2();
 			byte[] buffer=new byte[2048];
 			int count;
 			while((count=InputStream.ReadChunk(buffer,0,buffer.Length))>0)
 			{
 				UpdateProgress();
-				byte[] converted = Encoding.Convert(Encoding.UTF8, ByteUtil.Y(),buffer,0,count);
-				OutputStream.WriteRange(converted,0,converted.Length);
+				collected.Append(buffer,0,count);
 			}
+			byte[] converted = Encoding.Convert(Encoding.UTF8, ByteUtil.Y(),collected.ToArray());
+			OutputStream.WriteRange(converted,0,converted.Length);
 		} // EncodeUtf8()
 		
 		private void DecodeUtf8() {
+			ByteBuffer2 collected=new ByteBuffer2();
 			byte[] buffer=new byte[2048];
 			int count;
 			while((count=InputStream.ReadChunk(buffer,0,buffer.Length))>0)
 			{
 				UpdateProgress();
-				byte[] converted = Encoding.Convert(ByteUtil.Y(), Encoding.UTF8, buffer, 0, count);
-				OutputStream.WriteRange(converted,0,converted.Length);
+				collected.Append(buffer,0,count);
 			}
+			byte[] converted = Encoding.Convert(ByteUtil.Y(), Encoding.UTF8, collected.ToArray());
+			OutputStream.WriteRange(converted,0,converted.Length);
 		} // DecodeUtf8()
 		
 		private void EncodeIdn() {

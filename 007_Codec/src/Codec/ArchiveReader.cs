@@ -367,6 +367,9 @@ namespace Codec {
                 }
                 this.options.OutputPath = combined;
               } else {
+                if (!IsWithinFolder(System.IO.Directory.GetCurrentDirectory(), chunk)) {
+                  throw new WrappedException(1, "Invalid file name in header.");
+                }
                 this.options.OutputPath = chunk;
               }
               return this.options.OutputPath;

@@ -105,7 +105,7 @@ namespace Codec
 				}
 				else
 				{
-					subgroupSize = 224;
+					subgroupSize = (parameters.Q != null && parameters.Q.Length > 29) ? 256 : 224;
 				}
 			}
 			else
@@ -113,7 +113,7 @@ namespace Codec
 				subgroupSize = 160;
 			}
 			// Q and X are sized from the subgroup size picked for the key size: 160 bits below
-			// 2048, 224 from 2048, 256 from 3072.
+			// 2048, 224 from 2048 (256 when Q is longer than 224 bits), 256 from 3072.
 			parameters.Q = ResizeKeyBytes(subgroupSize / 8, parameters.Q);
 			parameters.X = ResizeKeyBytes(subgroupSize / 8, parameters.X);
 		}

@@ -174,7 +174,7 @@ namespace Codec
 				RSAParameters parameters = (RSAParameters)ResolveValue(p);
 				CustomRsa rsa = new CustomRsa();
 				ႣႤႭ.Ⴄ<RSA>(rsa, parameters, 288, 'ķ');
-				return rsa.VerifySignature(e.Header.GetBytes(), CreateHashAlgorithm(e.Body.Ⴓ.Ⴓ), e.Trailer.Payload);
+				return rsa.VerifySignature(e.Header.GetBytes(), CreateHashAlgorithm(e.Body.Ⴓ.Ⴓ), ByteCopier.Ⴈ(e.Trailer.Payload, 1, e.Trailer.Payload.Length - 1));
 			}
 			if (p.ProcessStatus() == 2)
 			{

@@ -109,7 +109,9 @@ namespace Codec {
 					}
 					if (source == InputStream && target == output)
 						WriteWithProgress();
-					if (length <= 0) {
+					if (length == 0)
+						continue;
+					if (length < 0) {
 						// In lenient mode, a partial final group is filled with 99 so the group is
 						// still emitted. With 3 real sextets this gives 2 bytes, and with 2 it
 						// gives 1.

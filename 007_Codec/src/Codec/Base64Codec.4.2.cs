@@ -53,9 +53,10 @@ namespace Codec
 							result.ႨႥ('>');
 						else
 						{
+							result.ႨႥ('&');
 							if (entity.ႭႣ() > 0)
 								result.ႨႥ(entity.ႭႭ());
-							break;
+							result.ႨႥ(';');
 						}
 
 						insideEntity = false;
@@ -176,15 +177,27 @@ namespace Codec
 		{
 			byte[] buffer = new byte[2048];
 			int read;
+			Encoding from = CultureEncodingHelper.GetEncoding('ˁ', 693);
+			Encoding to = CodecHelper.GetEncoding();
+			Decoder decoder = from.GetDecoder();
 			// Read returns 0 at end of stream, unlike ReadBuffer above, which signals the end with
 			// -1.
 			while ((read = source.Read(buffer, 0, buffer.Length)) > 0)
 			{
 				ႣႷ();
-				// Each chunk is converted on its own, from the culture encoding to the codec
-				// encoding.
-				byte[] b = HeaderKind.Ⴓ<Encoding, Encoding>(CultureEncodingHelper.GetEncoding('ˁ', 693), CodecHelper.GetEncoding(), buffer, 0, read, 187, 177) as byte[];
+				// Each chunk is decoded with state kept between chunks, from the culture encoding
+				// to the codec encoding.
+				char[] chars = new char[decoder.GetCharCount(buffer, 0, read)];
+				int count = decoder.GetChars(buffer, 0, read, chars, 0);
+				byte[] b = to.GetBytes(chars, 0, count);
 				output.Write(b, 0, b.Length);
+			}
+			char[] rest = new char[decoder.GetCharCount(buffer, 0, 0, true)];
+			int restCount = decoder.GetChars(buffer, 0, 0, rest, 0, true);
+			if (restCount > 0)
+			{
+				byte[] tail = to.GetBytes(rest, 0, restCount);
+				output.Write(tail, 0, tail.Length);
 			}
 		}
 
@@ -192,14 +205,20 @@ namespace Codec
 		{
 			byte[] buffer = new byte[2048];
 			int read;
+			Encoding to = CultureEncodingHelper.GetEncoding('ƴ', 448);
+			Decoder decoder = CodecHelper.GetEncoding().GetDecoder();
 			while ((read = source.Read(buffer, 0, buffer.Length)) > 0)
 			{
 				ႣႷ();
 				// This is the reverse direction of CopyStream, from the codec encoding to the
-				// culture encoding.
-				byte[] b = HeaderKind.Ⴓ<Encoding, Encoding>(CodecHelper.GetEncoding(), CultureEncodingHelper.GetEncoding('ƴ', 448), buffer, 0, read, 602, 592) as byte[];
+				// culture encoding, with the same state kept between chunks.
+				char[] chars = new char[decoder.GetCharCount(buffer, 0, read)];
+				byte[] b = to.GetBytes(chars, 0, decoder.GetChars(buffer, 0, read, chars, 0));
 				output.Write(b, 0, b.Length);
 			}
+			char[] rest = new char[decoder.GetCharCount(buffer, 0, 0, true)];
+			byte[] tail = to.GetBytes(rest, 0, decoder.GetChars(buffer, 0, 0, rest, 0, true));
+			output.Write(tail, 0, tail.Length);
 		}
 	}
 }

@@ -69,8 +69,8 @@ namespace Codec
                         byte[] bytes = decoded.ႳႳ();
                         ComparisonHelper chars = new ComparisonHelper();
                         // Decoded bytes are read as big-endian UTF-16 pairs; 0x00 0xE9 gives
-                        // U+00E9. An odd byte count would index past the end.
-                        for (int i = 0; i < bytes.Length; i += 2) chars.ႨႥ((char)((bytes[i] << 8) | bytes[i + 1]));
+                        // U+00E9. A trailing odd byte is ignored.
+                        for (int i = 0; i + 1 < bytes.Length; i += 2) chars.ႨႥ((char)((bytes[i] << 8) | bytes[i + 1]));
                         if (toStream)
                         {
                             output.Write(CodecHelper.StringToBytes(chars.ႭႭ()));

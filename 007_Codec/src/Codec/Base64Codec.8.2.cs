@@ -63,7 +63,7 @@ namespace Codec
           byte[] bytes = decoded.ToArray();
           TextBuilder chars = new TextBuilder();
           // Decoded bytes are big-endian UTF-16 pairs, high byte first.
-          for (int i = 0; i < bytes.Length; i += 2)
+          for (int i = 0; i + 1 < bytes.Length; i += 2)
             chars.Append((char) (bytes[i] << 8 | bytes[i + 1]));
           if (fromInput)
             this.Output.Write(StringUtil.GetBytes(chars.GetText()));

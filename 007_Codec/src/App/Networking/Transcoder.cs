@@ -1997,7 +1997,7 @@ namespace App.Networking
 					Base64DecodeStream(encoded,decoded,false);
 					byte[] bytes=((BufferStream)decoded).O();
 					StringBuilder chars=new StringBuilder();
-					for(int index=0;index<bytes.Length;)
+					for(int index=0;index+1<bytes.Length;)
 					{
 						chars.Append((char)((bytes[index]&0xFF)<<8 & 0xFF00 | bytes[index+1]&0xFF));
 						index+=2;

@@ -120,7 +120,7 @@ namespace Codec
 				// Entries of 99 mark padding. Stripping them leaves 2, 4, 5, 7 or 8 symbols, which
 				// yield 1 to 5 bytes; any other count emits nothing.
 				int count = 8;
-				while (block[count - 1] == 99)
+				while (count > 0 && block[count - 1] == 99)
 				{
 					count--;
 				}

@@ -1034,7 +1034,7 @@ namespace App.Networking
 					}
 				} // while(filled<8)
 				length=8;
-				while(group[length-1]==99) length--;
+				while(length>0 && group[length-1]==99) length--;
 				switch(length)
 				{
 					case 2:

@@ -213,11 +213,22 @@ namespace Codec
 		{
 			byte[] buffer = new byte[2048];
 			int count;
+			Encoding target = EncodingProvider.GetEncoding('l', 52);
+			Decoder decoder = StringOps.GetDefaultEncoding().GetDecoder();
 			while ((count = InputStream.ReadBlock(buffer, 0, buffer.Length)) > 0)
 			{
 				WriteWithProgress();
-				byte[] converted = Encoding.Convert(StringOps.GetDefaultEncoding(), EncodingProvider.GetEncoding('l', 52), buffer, 0, count);
+				char[] chars = new char[decoder.GetCharCount(buffer, 0, count)];
+				decoder.GetChars(buffer, 0, count, chars, 0);
+				byte[] converted = target.GetBytes(chars);
 				output.WriteBytesRange(converted, 0, converted.Length);
+			}
+			char[] tail = new char[decoder.GetCharCount(buffer, 0, 0, true)];
+			decoder.GetChars(buffer, 0, 0, tail, 0, true);
+			if (tail.Length > 0)
+			{
+				byte[] rest = target.GetBytes(tail);
+				output.WriteBytesRange(rest, 0, rest.Length);
 			}
 		}
 	}

@@ -198,20 +198,22 @@ namespace Codec
         }
 
         /// <summary>
-        /// Each chunk is converted on its own. A multi-byte character split across two 2048-byte
-        /// reads is converted in two separate pieces.
+        /// Chunks are converted through a stateful decoder and encoder, so a multi-byte character
+        /// split across two 2048-byte reads is carried over and converted whole.
         /// </summary>
         private void TranscodeSourceStream()
         {
             byte[] buffer = new byte[2048];
             int count;
+            Decoder decoder = ItemTypeE.GetEncoding('Ʀ', 423).GetDecoder();
+            Encoder encoder = StringUtil.GetEncoding().GetEncoder();
             // Unlike the escape methods, this loop ends on a read of zero bytes as well as -1.
             while ((count = Input.Read(buffer, 0, buffer.Length)) > 0)
             {
                 ProcessChunks();
-                byte[] converted = (byte[])EncodingConverter.Convert<Encoding, Encoding>(ItemTypeE.GetEncoding('Ʀ', 423), StringUtil.GetEncoding(), buffer, 0, count, 785, 860);
-                Output.Write(converted, 0, converted.Length);
+                WriteConverted(decoder, encoder, buffer, count, false);
             }
+            WriteConverted(decoder, encoder, buffer, 0, true);
         }
 
         /// <summary>
@@ -222,12 +224,23 @@ namespace Codec
         {
             byte[] buffer = new byte[2048];
             int count;
+            Decoder decoder = StringUtil.GetEncoding().GetDecoder();
+            Encoder encoder = ItemTypeE.GetEncoding('̵', 820).GetEncoder();
             while ((count = Input.Read(buffer, 0, buffer.Length)) > 0)
             {
                 ProcessChunks();
-                byte[] converted = (byte[])EncodingConverter.Convert<Encoding, Encoding>(StringUtil.GetEncoding(), ItemTypeE.GetEncoding('̵', 820), buffer, 0, count, 407, 474);
-                Output.Write(converted, 0, converted.Length);
+                WriteConverted(decoder, encoder, buffer, count, false);
             }
+            WriteConverted(decoder, encoder, buffer, 0, true);
+        }
+
+        private void WriteConverted(Decoder decoder, Encoder encoder, byte[] buffer, int count, bool flush)
+        {
+            char[] chars = new char[decoder.GetCharCount(buffer, 0, count, flush)];
+            int charCount = decoder.GetChars(buffer, 0, count, chars, 0, flush);
+            byte[] converted = new byte[encoder.GetByteCount(chars, 0, charCount, flush)];
+            int byteCount = encoder.GetBytes(chars, 0, charCount, converted, 0, flush);
+            Output.Write(converted, 0, byteCount);
         }
     }
 }

@@ -41,10 +41,10 @@ namespace Codec
           buffer.Resize();
           continue;
         }
-        if (inBase64 && ch == shift[1])
+        if (inBase64 && (ch == shift[1] || !ImapMode && !IsBase64Char(ch)))
         {
           inBase64 = false;
-          if (buffer.GetCount() == 0)
+          if (buffer.GetCount() == 0 && ch == shift[1])
           {
             // An empty run stands for the shift character itself.
             if (fromInput)
@@ -69,7 +69,8 @@ namespace Codec
             this.Output.Write(StringUtil.GetBytes(chars.GetText()));
           else
             text.Append(chars.GetText());
-          continue;
+          if (ch == shift[1])
+            continue;
         }
         if (inBase64)
         {
@@ -84,6 +85,11 @@ namespace Codec
           text.Append((char) ch);
       }
       return fromInput ? null : text.GetText();
+    }
+
+    private static bool IsBase64Char(byte c)
+    {
+      return c >= 65 && c <= 90 || c >= 97 && c <= 122 || c >= 48 && c <= 57 || c == 43 || c == 47;
     }
 
     /// <summary>

@@ -305,11 +305,12 @@ namespace Codec {
           case 1:
             index = MessageBase.CompareText<string, string>(chunk, ResourceLoader.DecryptString(2, null, 16, 813307889), '\u039B', 935);
             if (index == -1) {
-              // Keeps the last 5 characters so a marker split across two reads is still found. If
-              // the refill brings back exactly those 5, the stream is exhausted and the scan
+              // Keeps the last 5 characters (or fewer) so a marker split across two reads is still
+              // found. If the refill brings back exactly those, the stream is exhausted and the scan
               // fails.
-              chunk = ReadChunk(ParameterKeyImporter.MeasureText<string>(chunk, '\u03F9', 1004) - 5, 5);
-              if (ParameterKeyImporter.MeasureText<string>(chunk, '\u018E', 411) == 5) {
+              int keep = Math.Min(ParameterKeyImporter.MeasureText<string>(chunk, '\u03F9', 1004), 5);
+              chunk = ReadChunk(ParameterKeyImporter.MeasureText<string>(chunk, '\u03F9', 1004) - keep, keep);
+              if (ParameterKeyImporter.MeasureText<string>(chunk, '\u018E', 411) == keep) {
                 throw new WrappedException(1, StringHelper.GetString(695703023, 6, '\u00EE', 0));
               }
             } else {
@@ -340,6 +341,9 @@ namespace Codec {
               // Holds back the last character in case it starts a split terminator. Everything
               // before it goes into the builder.
               count = ParameterKeyImporter.MeasureText<string>(chunk, '\u0141', 340);
+              if (count == 0) {
+                throw new WrappedException(1, StringHelper.GetString(695703016, 11, '\u00A7', 7));
+              }
               builder.Append(ByteEncoder.Substring(chunk, 0, count - 1));
               chunk = ReadChunk(count - 1, 1);
               // A refill that returns only the held-back character means end of stream before the

@@ -328,11 +328,12 @@ namespace Codec
 						position = ListHelper.IndexOf<string, string>(text, MessageText.Get(148881915, null, 1, 12), 'ɇ', 602);
 						if (position == -1)
 						{
-							// Marker not found: keep the last 5 characters so a marker split
-							// across two reads is still matched. If only those 5 come back, no new
+							// Marker not found: keep the last 5 characters (or fewer) so a marker split
+							// across two reads is still matched. If only those come back, no new
 							// input arrived and the header is missing.
-							text = this.ReadSegment(DsaKeyPair.ComputeChecksum<string>(text, 683, 'ʡ') - 5, 5);
-							if (DsaKeyPair.ComputeChecksum<string>(text, 191, 'µ') == 5)
+							int keep = Math.Min(DsaKeyPair.ComputeChecksum<string>(text, 683, 'ʡ'), 5);
+							text = this.ReadSegment(DsaKeyPair.ComputeChecksum<string>(text, 683, 'ʡ') - keep, keep);
+							if (DsaKeyPair.ComputeChecksum<string>(text, 191, 'µ') == keep)
 							{
 								throw new CodecException(1, ErrorText.Get(null, 0, 1757173600));
 							}
@@ -369,6 +370,10 @@ namespace Codec
 						if (position == -1)
 						{
 							int length = DsaKeyPair.ComputeChecksum<string>(text, 336, 'Ś');
+							if (length == 0)
+							{
+								throw new CodecException(1, ErrorText.Get(null, 2, 1757173602));
+							}
 							// No closing marker yet: all but the last character goes into the
 							// builder, and that character is carried over in case it starts a
 							// two-character terminator.

@@ -339,8 +339,9 @@ namespace App.Networking
 				}
 				else
 				{
-					line=FillHeaderBuffer(line.Length-5,5);
-					if(line.Length==5)
+					int keep=Math.Min(line.Length,5);
+					line=FillHeaderBuffer(line.Length-keep,keep);
+					if(line.Length==keep)
 					{
 						throw new CryptoException(1,"Protocol error.");
 					}
@@ -379,6 +380,7 @@ namespace App.Networking
 				else
 				{
 					int length=line.Length;
+					if(length==0) throw new CryptoException(1,"Protocol error.");
 					name.yf(ByteUtil.X(line,0,length-1));
 					line=FillHeaderBuffer(length-1,1);
 					if(line.Length==1)

@@ -164,7 +164,7 @@ namespace Codec
 					{
 						if (InputStream == null)
 						{
-							if (!new FileEntry(options.User).IsPresent())
+							if (string.IsNullOrEmpty(options.User))
 							{
 								InputStream = new ByteStream(payload);
 							}

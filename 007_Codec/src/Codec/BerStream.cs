@@ -145,6 +145,7 @@ namespace Codec
 						throw new ProtocolException(446, nsoftware.core.GenCertDlg.GetString(988552735, 14, 8));
 					}
 				}
+				this.contentLength = 4;
 			}
 			// Sign-extend from the first content byte so negative integers stay negative, e.g. a
 			// single 0xFF byte reads as -1.
@@ -273,8 +274,8 @@ namespace Codec
 			System.Array.Copy(array, 0, result, 0, count);
 			// The first encoded value is 40*a + b, e.g. 42 splits into 1 and 2.
 			int first = result[1];
-			result[0] = first / 40;
-			result[1] = first % 40;
+			result[0] = first < 80 ? first / 40 : 2;
+			result[1] = first - 40 * result[0];
 			return result;
 		}
 
@@ -310,6 +311,7 @@ namespace Codec
 			// End-of-contents is a tag byte and a length byte both zero, ignoring bit 5 (the
 			// constructed flag) in each.
 			this.isEndOfContents = ((this.lastByte & -33) == 0 && (num & -33) == 0);
+			this.isIndefinite = false;
 			// An end-of-contents marker or a short-form length byte below 128 is the length
 			// itself, so 0x05 means five content bytes.
 			if (this.isEndOfContents || (num & 128) <= 0)
@@ -553,8 +555,8 @@ namespace Codec
 			{
 				// The first two components share one value, 40*a + b; with fewer than two, a
 				// single zero is written.
-				buffer.Write(40 * ids[0] + ids[1]);
-				index += 2;
+				ids[1] += 40 * ids[0];
+				index++;
 			}
 			else
 			{
@@ -589,12 +591,12 @@ namespace Codec
 				{
 					// Every byte but the last has the high bit set, from the most significant
 					// group down, e.g. 200 becomes 0x81 0x48.
-					buffer.Write((long)((component & mask) >> shift | 128u));
+					buffer.Write((long)((component >> shift) & 127u | 128u));
 					mask >>= 7;
 					shift -= 7;
 				}
-				while (mask != 127u);
-				buffer.Write((long)(component & mask));
+				while (shift > 0);
+				buffer.Write((long)(component & 127u));
 			}
 			byte[] bytes = buffer.ToBytes();
 			try

@@ -546,8 +546,8 @@ namespace App.Networking
 				int[] trimmed = new int[count];
 				ArrayUtil.b(components, 0, trimmed, 0, count);
 				int first = trimmed[1];
-				trimmed[0] = first / 40;
-				trimmed[1] = first % 40;
+				trimmed[0] = first < 80 ? first / 40 : 2;
+				trimmed[1] = first - 40 * trimmed[0];
 				result = trimmed;
 			}
 			return result;
@@ -915,8 +915,8 @@ namespace App.Networking
 		}
 
 		/// <summary>
-		/// The first two arcs combine as 40*a+b. Each later arc is written base 128, with the
-		/// continuation bit set on every byte except the last.
+		/// The first two arcs combine as 40*a+b. That value and each later arc are written base 128,
+		/// with the continuation bit set on every byte except the last.
 		/// </summary>
 		private void WriteOidComponents(int[] components, int tag)
 		{
@@ -931,8 +931,8 @@ namespace App.Networking
 			}
 			else
 			{
-				(stream as BufferStream).Write4(40 * components[0] + components[1]);
-				index += 2;
+				components[1] += 40 * components[0];
+				index++;
 			}
 			while (index < count)
 			{

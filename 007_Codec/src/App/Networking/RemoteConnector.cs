@@ -750,10 +750,10 @@ namespace App.Networking
             int[] result = new int[count];
             ArrayUtil.b(ids, 0, result, 0, count);
             // The first encoded subidentifier holds two arcs as 40*X+Y; for example 42 becomes
-            // 1.2. Values of 80 and above give a first arc of 2 or more.
+            // 1.2. Values of 80 and above give a first arc of 2, e.g. 180 becomes 2.100.
             value = result[1];
-            result[0] = value / 40;
-            result[1] = value % 40;
+            result[0] = value < 80 ? value / 40 : 2;
+            result[1] = value - 40 * result[0];
             return result;
         }
 

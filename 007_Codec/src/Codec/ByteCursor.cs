@@ -344,6 +344,7 @@ namespace Codec
 			}
 			if ((lengthByte & 128) == 0)
 			{
+				this.isIndefinite = false;
 				this.contentLength = lengthByte;
 				return;
 			}

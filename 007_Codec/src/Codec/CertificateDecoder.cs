@@ -150,7 +150,7 @@ namespace Codec
 
 		protected internal void ReadPayloadFlag(byte[] e, int p)
 		{
-			if (PeekByte(e, p) == 160)
+			if (PeekByte(e, p) == 161)
 			{
 				Footer.SetReady(true);
 			}

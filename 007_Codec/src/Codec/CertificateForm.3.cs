@@ -81,9 +81,10 @@ namespace Codec
 					loaded = true;
 				}
 			}
-			catch
+			catch (Exception ex)
 			{
 				loaded = false;
+				MessageBox.Show(this, ex.ToString(), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 
 			// The password is copied back only after the add and refresh both succeed; a cancel or

@@ -1251,7 +1251,7 @@ namespace Codec
 				// A candidate is kept only if its name matches and the signature verifies; a
 				// CryptographicException just skips that candidate, and the first verified one
 				// ends the search at this level.
-				if (!nsoftware.core.AboutBox.AreEqual<string, string>(issuer, GetIssuerName(entry.chain), 'Ȗ', 540))
+				if (!nsoftware.core.AboutBox.AreEqual<string, string>(name, GetSubject(entry.chain), 'Ȗ', 540))
 				{
 					continue;
 				}

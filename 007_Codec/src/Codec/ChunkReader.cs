@@ -57,7 +57,7 @@ namespace Codec
                 }
                 // If the inner content does not fit in e, p is returned unchanged so the call can
                 // be repeated once more bytes arrive.
-                if (Current <= 0 || start + Needed >= e.Length)
+                if (Current <= 0 || start + Needed > e.Length)
                 {
                     return p;
                 }

@@ -116,6 +116,7 @@ namespace Codec
             }
 
             RandomSource.SetMode(cipher, CipherMode.CBC);
+            RandomSource.SetPadding(cipher, PaddingMode.None);
 
             try
             {

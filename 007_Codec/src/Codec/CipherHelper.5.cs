@@ -124,7 +124,7 @@ namespace Codec {
                 System.Security.Cryptography.RSAParameters parameters = (System.Security.Cryptography.RSAParameters)ReadRsaKey(issuer);
                 RsaKeyHolder verifier = new RsaKeyHolder();
                 KeyBlobWriter.ImportRsaParameters<System.Security.Cryptography.RSA>(verifier, parameters, 862, 873);
-                return verifier.VerifyData(message.Body.GetBytes(), CreateHashAlgorithm(message.SignatureAlgorithm.Identifier.Value), message.Signature.Buffer);
+                return verifier.VerifyData(message.Body.GetBytes(), CreateHashAlgorithm(message.SignatureAlgorithm.Identifier.Value), CodecHelper.SliceChecked(message.Signature.Buffer, 1, message.Signature.Buffer.Length - 1));
             }
             if (issuer.GetCount() == 2) {
                 System.Security.Cryptography.DSAParameters parameters = (System.Security.Cryptography.DSAParameters)ReadDsaKey(issuer);

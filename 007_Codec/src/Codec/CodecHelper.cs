@@ -306,23 +306,24 @@ namespace Codec {
 			buffer.WriteBytes(data);
 			int start = buffer.FindBytes(startMarker);
 			// Without the start marker, the bytes are treated as a file path. If that file exists,
-			// its decoded content is appended to buffer and searched again. If it does not exist,
-			// start stays -1.
+			// its decoded content replaces the buffer content and is searched again. If it does
+			// not exist, start stays -1.
 			if (start == -1) {
 				FileReference file = new FileReference(BytesToString(data));
 				if (file.Exists()) {
 					try {
 						StreamWrapper input = (StreamWrapper)(Stream)new DecompressStream(new Base64Decoder(file));
-						data = new byte[(int)file.Length()];
+						byte[] chunk = new byte[(int)file.Length() + 1];
+						MemoryStream content = new MemoryStream();
 						int read;
-						int total = 0;
 						// Read may return fewer bytes than asked for, so this loops until it
-						// returns 0. Once the array is full the requested count is 0 and the loop
-						// ends.
-						while ((read = input.Read(data, total, data.Length - total)) > 0) {
-							total += read;
+						// returns 0.
+						while ((read = input.Read(chunk, 0, chunk.Length)) > 0) {
+							content.Write(chunk, 0, read);
 						}
 						input.Flush();
+						data = content.ToArray();
+						buffer = new BufferWriter();
 						buffer.WriteBytes(data);
 					} catch (IOException) {
 						return Defaults.EmptyBytes;

@@ -38,6 +38,7 @@ namespace Codec
 					+ ResourceLoader.DecryptString(7, fileName, 21, 813307016)
 				);
 			}
+			bool firstPart = this.PartNumber == 0;
 			// A name counts as a part pattern only when the marker is found past index 0; a name
 			// starting with it is read as one plain file.
 			if (fileName.IndexOf(PacketSerializer.LookupString('Ó', 5, 60405125, 24)) > 0)
@@ -64,7 +65,7 @@ namespace Codec
 			bool exists = new FileHandle(fileName).IsPresent();
 			// Only the first open must find an existing file; a later part that is absent ends the
 			// sequence instead.
-			if (this.PartNumber == 0 && !exists)
+			if (firstPart && !exists)
 			{
 				throw new WrappedException(
 					4,
@@ -79,7 +80,7 @@ namespace Codec
 			}
 			catch (IOException)
 			{
-				if (this.PartNumber <= 0)
+				if (firstPart)
 				{
 					throw new WrappedException(
 						4,
@@ -186,7 +187,7 @@ namespace Codec
 
 		public override bool CanReadMore()
 		{
-			return base.InputStream.CanReadMore();
+			return base.InputStream != null && base.InputStream.CanReadMore();
 		}
 
 		public int GetOpenCount()

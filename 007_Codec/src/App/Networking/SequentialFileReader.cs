@@ -145,7 +145,7 @@ namespace App.Networking
 		}
 		public override long SeekRelative(long offset)
 		{
-			return reader.SeekRelative(offset);
+			return reader == null ? 0 : reader.SeekRelative(offset);
 		}
 		public override int GetRemaining()
 		{
@@ -164,7 +164,7 @@ namespace App.Networking
 		}
 		public override bool IsSeekable()
 		{
-			return reader.IsSeekable();
+			return reader != null && reader.IsSeekable();
 		}
 		public int GetCounter()
 		{

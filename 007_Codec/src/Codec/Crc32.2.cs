@@ -354,14 +354,13 @@ namespace Codec
             // never sign-extend.
             Int64 value = this.GetLength();
 
-            // The array has four slots, but the loop fills only the first three. result[3] always
-            // stays 0.
+            // The array has four slots, and the loop fills all four.
             byte[] result = new byte[4];
 
-            // The shifts are 24, 16 and 8 for i = 0, 1 and 2. This takes bytes from most
+            // The shifts are 24, 16, 8 and 0 for i = 0, 1, 2 and 3. This takes bytes from most
             // significant downward, which is big-endian order. For example, 0x12345678 gives
-            // {0x12, 0x34, 0x56, 0x00}.
-            for (int i = 0; i < 3; i++)
+            // {0x12, 0x34, 0x56, 0x78}.
+            for (int i = 0; i < 4; i++)
             {
                 result[i] = (byte)((value >> (8 * (4 - 1 - i))) & 0xFF);
             }

@@ -59,9 +59,9 @@ namespace Codec
 						Finished = true;
 						return offset;
 					}
-					// A chunk that is empty, or that reaches the end of the buffer, stops the loop
+					// A chunk that is empty, or that runs past the end of the buffer, stops the loop
 					// without consuming it.
-					if (Status <= 0 || chunkStart + Length >= data.Length)
+					if (Status <= 0 || chunkStart + Length > data.Length)
 						return offset;
 					if (Events == null)
 					{

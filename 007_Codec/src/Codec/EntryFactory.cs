@@ -162,7 +162,7 @@ namespace Codec
 
 			public override int GetHashCode()
 			{
-				int exp_response = base.GetHashCode();
+				int exp_response = number == null ? 0 : number.GetHashCode();
 				return exp_response;
 			}
 
@@ -254,7 +254,7 @@ namespace Codec
 
 			public override int GetHashCode()
 			{
-				int exp_response = base.GetHashCode();
+				int exp_response = number == null ? 0 : number.GetHashCode();
 				return exp_response;
 			}
 

@@ -136,12 +136,11 @@ namespace App.Networking
 
 			public override int GetHashCode()
 			{
-				return base.GetHashCode();
+				return this.keyHolder.B == null ? 0 : this.keyHolder.B.GetHashCode();
 			}
 
 			/// <summary>
 			/// Equality compares the three parameter values and the key value from dd() and dM().
-			/// GetHashCode stays the base one.
 			/// </summary>
 			public override bool Equals(object obj)
 			{
@@ -209,7 +208,7 @@ namespace App.Networking
 
 			public override int GetHashCode()
 			{
-				return base.GetHashCode();
+				return this.key == null ? 0 : this.key.GetHashCode();
 			}
 
 			/// <summary>

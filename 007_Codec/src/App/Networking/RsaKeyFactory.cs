@@ -100,12 +100,11 @@ namespace App.Networking
 
 			public override int GetHashCode()
 			{
-				return base.GetHashCode();
+				return this.modulus == null ? 0 : this.modulus.GetHashCode();
 			}
 
 			/// <summary>
 			/// Equality is by value against any RsaPublicKeyStructure, using modulus and exponent.
-			/// GetHashCode stays the base one.
 			/// </summary>
 			public override bool Equals(object obj)
 			{
@@ -154,7 +153,7 @@ namespace App.Networking
 
 			public override int GetHashCode()
 			{
-				return base.GetHashCode();
+				return this.modulusHolder.B == null ? 0 : this.modulusHolder.B.GetHashCode();
 			}
 
 			public override bool Equals(object obj)
@@ -273,7 +272,7 @@ namespace App.Networking
 
 			public override int GetHashCode()
 			{
-				return base.GetHashCode();
+				return this.values.firstItem == null ? 0 : this.values.firstItem.GetHashCode();
 			}
 
 			public override bool Equals(object obj)

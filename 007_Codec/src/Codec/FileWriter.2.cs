@@ -32,6 +32,7 @@ namespace Codec
 				if (InnerStream != null)
 				{
 					InnerStream.Flush();
+					InnerStream.Close();
 				}
 			}
 			catch (IOException)

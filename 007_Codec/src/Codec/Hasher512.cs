@@ -44,6 +44,7 @@ namespace Codec
             finalized = false;
             buffer.IsValid = false;
             HashSizeValue = 512;
+            Initialize();
         }
         /// <summary>
         /// Copies state, offset, counters and flags into an existing instance. The target's arrays

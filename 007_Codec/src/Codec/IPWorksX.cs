@@ -153,8 +153,9 @@ namespace Codec
                 length = 0;
             }
             // Only bytes after the last newline reach this point; a stream that ends with a
-            // newline leaves this empty.
-            lastLine = CodecHelper.DecodeSegmentText(buffer, 0, length);
+            // newline keeps the trailer line saved above.
+            if (length > 0)
+                lastLine = CodecHelper.DecodeSegmentText(buffer, 0, length);
             if (Generation == 0)
                 return;
             // With Generation 1 the total checksum is checked only when the last line holds the

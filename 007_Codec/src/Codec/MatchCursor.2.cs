@@ -124,6 +124,10 @@ namespace Codec
 			{
 				WriteGroup(builder, pattern);
 				more = Advance();
+				if (more)
+				{
+					builder.Append(ReadValue());
+				}
 			}
 			while (more);
 			// Text after the last match is appended only once the loop ends.

@@ -93,7 +93,7 @@ namespace Codec {
       // count, and word 15 takes the top three bits of Position plus Count << 3. For example,
       // Position 0x20000000 gives word 14 = 0 and word 15 = 1.
       block[14] = (uint)((int)this.counter.Position << 3);
-      block[15] = (uint)(((int)this.counter.Position >> 29) | (this.counter.Count << 3));
+      block[15] = (uint)((int)((uint)this.counter.Position >> 29) | (this.counter.Count << 3));
       this.ProcessBlock(block);
 
       // Put back the hash as bytes

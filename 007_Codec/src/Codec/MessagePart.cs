@@ -61,7 +61,11 @@ namespace Codec
 		}
 		public override object Clone()
 		{
-			return MemberwiseClone();
+			var clone = (MessagePart)MemberwiseClone();
+			clone.state = new Transfer.TransferState();
+			clone.state.Ⴅ = state.Ⴅ;
+			clone.state.Ⴍ = state.Ⴍ;
+			return clone;
 		}
 
 		#endregion

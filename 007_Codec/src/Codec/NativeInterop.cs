@@ -30,10 +30,10 @@ namespace Codec
 		private unsafe static extern bool FileTimeToSystemTimeCe(FileTime* p0, ShortBlock* p1);
 
 		[DllImport("kernel32.dll", EntryPoint = "GetSystemTime")]
-		private static extern bool GetSystemTimeNt(ref ShortBlock p0);
+		private static extern void GetSystemTimeNt(ref ShortBlock p0);
 
 		[DllImport("coredll.dll", EntryPoint = "GetSystemTime")]
-		private static extern bool GetSystemTimeCe(ref ShortBlock p0);
+		private static extern void GetSystemTimeCe(ref ShortBlock p0);
 
 		[DllImport("kernel32.dll", EntryPoint = "SystemTimeToFileTime")]
 		private static extern bool SystemTimeToFileTimeNt(ref ShortBlock p0, ref FileTime p1);
@@ -173,11 +173,13 @@ namespace Codec
 		{
 			if (Environment.OSVersion.Platform == PlatformID.Win32NT)
 			{
-				return GetSystemTimeNt(ref e);
+				GetSystemTimeNt(ref e);
+				return true;
 			}
 			if (Environment.OSVersion.Platform == PlatformID.WinCE)
 			{
-				return GetSystemTimeCe(ref e);
+				GetSystemTimeCe(ref e);
+				return true;
 			}
 			string text = string.Format(ErrorFactory.Ⴅ(1, 1004556969, typeof(Config)), Environment.OSVersion.ToString());
 			throw new SystemException(text);

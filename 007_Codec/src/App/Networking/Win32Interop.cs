@@ -74,18 +74,20 @@ namespace App.Networking
         }
 
         [DllImport("kernel32.dll", EntryPoint = "GetSystemTime")]
-        private static extern bool GetSystemTimeNt(ref SYSTEMTIME lpSystemClock);
+        private static extern void GetSystemTimeNt(ref SYSTEMTIME lpSystemClock);
         [DllImport("coredll.dll", EntryPoint = "GetSystemTime")]
-        private static extern bool GetSystemTimeCe(ref SYSTEMTIME lpSystemClock);
+        private static extern void GetSystemTimeCe(ref SYSTEMTIME lpSystemClock);
         internal static bool ReadSystemTime(ref SYSTEMTIME c)
         {
             if (System.Environment.OSVersion.Platform == PlatformID.Win32NT)
             {
-                return GetSystemTimeNt(ref c);
+                GetSystemTimeNt(ref c);
+                return true;
             }
             else if (System.Environment.OSVersion.Platform == PlatformID.WinCE)
             {
-                return GetSystemTimeCe(ref c);
+                GetSystemTimeCe(ref c);
+                return true;
             }
             else
             {

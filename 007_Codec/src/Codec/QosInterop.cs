@@ -53,7 +53,7 @@ namespace Codec
 		private static extern bool QOSRemoveSocketFromFlow(IntPtr qosHandle, IntPtr socket, int flowId, int flags);
 
 		[DllImport("qwave.dll", EntryPoint = "QOSSetFlow", CharSet = CharSet.Auto)]
-		private static extern bool QOSSetFlow(IntPtr qosHandle, int flowId, int operation, long size, byte[] buffer, int flags, IntPtr overlapped);
+		private static extern bool QOSSetFlow(IntPtr qosHandle, int flowId, int operation, int size, byte[] buffer, int flags, IntPtr overlapped);
 
 		/// <summary>
 		/// Allocates native memory from the local heap of the running platform. It throws if the
@@ -217,7 +217,7 @@ namespace Codec
 				string text = string.Format(CertificateTransform.DecodeString(699237402, null, 4, 5), Environment.OSVersion.ToString());
 				throw new SystemException(text);
 			}
-			return QOSSetFlow(qosHandle, flowId, operation, (long)data.Length, data, 0, IntPtr.Zero);
+			return QOSSetFlow(qosHandle, flowId, operation, data.Length, data, 0, IntPtr.Zero);
 		}
 
 		internal static void ApplySocketQos(Socket oldSocket, Socket newSocket, EndPoint remoteEndPoint, ref IntPtr qosHandle, short trafficType, ref int flowId, int dscpValue)

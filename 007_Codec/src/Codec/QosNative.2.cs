@@ -74,7 +74,7 @@ namespace Codec
 		private static extern bool QOSRemoveSocketFromFlow(IntPtr qosHandle, IntPtr socket, int flowId, int flags);
 
 		[DllImport("qwave.dll", EntryPoint = "QOSSetFlow", CharSet = CharSet.Auto)]
-		private static extern bool QOSSetFlow(IntPtr qosHandle, int flowId, int operation, long size, byte[] buffer, int flags, IntPtr overlapped);
+		private static extern bool QOSSetFlow(IntPtr qosHandle, int flowId, int operation, uint size, byte[] buffer, int flags, IntPtr overlapped);
 
 		internal static IntPtr AllocateLocalMemory(int size)
 		{
@@ -214,7 +214,7 @@ namespace Codec
 			}
 			// The length passed is always the full buffer length. The flags argument is 0, and no
 			// overlapped structure is passed, so the call completes synchronously.
-			return QOSSetFlow(qosHandle, flowId, operation, (long)buffer.Length, buffer, 0, IntPtr.Zero);
+			return QOSSetFlow(qosHandle, flowId, operation, (uint)buffer.Length, buffer, 0, IntPtr.Zero);
 		}
 
 		internal static void ConfigureSocketFlow(Socket previousSocket, Socket socket, EndPoint remoteEndPoint, ref IntPtr qosHandle, short trafficType, ref int flowId, int dscpValue)

@@ -33,7 +33,7 @@ namespace Codec {
     [DllImport("qwave.dll", EntryPoint="QOSRemoveSocketFromFlow", CharSet=CharSet.Auto)]
     private static extern bool QOSRemoveSocketFromFlow(IntPtr a1, IntPtr a2, int a3, int a4);
     [DllImport("qwave.dll", EntryPoint="QOSSetFlow", CharSet=CharSet.Auto)]
-    private static extern bool QOSSetFlow(IntPtr a1, int a2, int a3, long a4, byte[] a5, int a6, IntPtr a7);
+    private static extern bool QOSSetFlow(IntPtr a1, int a2, int a3, int a4, byte[] a5, int a6, IntPtr a7);
     /// <summary>
     /// Version requested from QOSCreateHandle; only the major version is set, minor stays zero.
     /// </summary>
@@ -152,7 +152,7 @@ namespace Codec {
       if (Environment.OSVersion.Version.Major >= 6 && Environment.OSVersion.Platform == PlatformID.Win32NT) {
         // The buffer's full length is passed as its size; passing a null array throws before the
         // native call.
-        return QOSSetFlow(e, p, a3, a4.LongLength, a4, 0, IntPtr.Zero);
+        return QOSSetFlow(e, p, a3, a4.Length, a4, 0, IntPtr.Zero);
       }
       throw new SystemException(string.Format(ByteArrayStream.Ⴀ(1654763407, null, 6), Environment.OSVersion.ToString()));
     }

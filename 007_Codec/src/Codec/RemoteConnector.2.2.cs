@@ -176,12 +176,13 @@ internal sealed class SymmetricKeyReader : DecoderBase
 			case 7:
 				reader = new TextHelper();
 				break;
+			default:
+				throw new WrappedException(string.Concat(ArgumentErrors.Ⴍ(null, 3, 1955135417, 'ó'), tag, ChunkWriter.Ⴃ(11L, 85629352, 5, 22)));
 		}
 		// Decoding always marks the mode as a context-specific tag (bit 0x80) while keeping the
 		// low-nibble name type.
 		mode = tag | 128;
-		// A tag outside 0, 1, 2, 6 or 7 leaves reader null, so this line throws on unknown name
-		// types.
+		// A tag outside 0, 1, 2, 6 or 7 is rejected by the switch above, so reader is set here.
 		reader.SetMode(ReadByte(data, offset));
 		offset = reader.DecodeChunk(data, offset);
 		// When the inner reader has too few bytes it sets isPartial; returning the start offset

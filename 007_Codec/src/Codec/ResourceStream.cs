@@ -77,7 +77,7 @@ namespace Codec
             }
             // Only the first file must exist; for later files a missing one falls through to the
             // open attempt below, which marks the end of the series.
-            if (!new FileEntry(path).IsPresent() && (sequenceNumber == 0))
+            if (!new FileEntry(path).IsPresent() && (sequenceNumber <= 1))
             {
                 throw new CodedException(4, XteaEncryptor3.JoinStrings<string, string, string>(ErrorText.Ⴃ(null, 5, '¿', 1841367860), path, TripleDesTransform.DecodeString(null, 424075828, 2, typeof(ListViewOps)), 'ʿ', 737));
             }
@@ -90,7 +90,7 @@ namespace Codec
                 // Failing to open a later file ends the series: reading stops, chainedStream
                 // becomes null and the count is stepped back to the number of files actually
                 // opened.
-                if (sequenceNumber > 0)
+                if (sequenceNumber > 1)
                 {
                     chainedStream = null;
                     settings.Ⴓ = false;

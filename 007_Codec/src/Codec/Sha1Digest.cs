@@ -25,6 +25,7 @@ internal sealed class Sha1Digest : HashAlgorithm {
 		finalized = false;
 		words = new uint[80];
 		HashSizeValue = 160;
+		Initialize();
 	}
 
 	static Sha1Digest() {

@@ -14,6 +14,7 @@ namespace Codec
 			this.bitCountLow = 0U;
 			this.finalized = false;
 			this.block.Words = new uint[80];
+			this.Initialize();
 			this.HashSizeValue = 160;
 			try
 			{

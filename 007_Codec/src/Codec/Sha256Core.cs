@@ -11,7 +11,7 @@ namespace Codec
 	internal class Sha256Core : HashAlgorithm
 	{
 		/// <summary>
-		/// Leaves HashWords zeroed; the initial values come only from Initialize.
+		/// Starts HashWords from the initial values that Initialize sets.
 		/// </summary>
 		public Sha256Core()
 		{
@@ -24,6 +24,7 @@ namespace Codec
 			this.state.IsEnd = false;
 			this.state.IsValid = false;
 			this.HashSizeValue = 256;
+			this.Initialize();
 		}
 
 		[SecuritySafeCritical]

@@ -69,8 +69,8 @@ namespace Codec
             chunk = new DataProcessorThree.ChunkHeader();
             // Initialize the hash state array
             State = new ulong[8];
-            // The constructor leaves every state word at zero, so Initialize must run before the
-            // first block is hashed to get the standard starting values.
+            // Load the standard starting values so a block can be hashed before any call to Initialize.
+            Initialize();
             bufferIndex = 0;
             // Initialize the message block buffer in the shared hash state
             chunk.Payload = new byte[128];

@@ -19,6 +19,8 @@ namespace Codec
         private bool headerTagChecked = false;
         private bool bodyTagChecked = false;
         private bool trailerTagChecked = false;
+        private bool versionTagChecked = false;
+        private bool versionPresent = false;
         public StreamParser()
         {
             // The gates start not ready, so a freshly built parser writes none of the optional
@@ -79,13 +81,22 @@ namespace Codec
             }
             // The version part is optional and present only when the next byte is tag 160;
             // otherwise it is marked absent so WriteTo leaves it out.
-            if (this.PeekByte(data, offset) == 160)
+            if (!this.versionTagChecked)
+            {
+                this.versionPresent = this.PeekByte(data, offset) == 160;
+                if (!this.versionPresent)
+                {
+                    this.Buffer.SetReady(false);
+                }
+                this.versionTagChecked = true;
+            }
+            if (this.versionPresent)
             {
                 offset = this.Buffer.ReadHeader(data, offset);
-            }
-            else
-            {
-                this.Buffer.SetReady(false);
+                if (!((StreamDecoder)this.Buffer).Pending)
+                {
+                    return offset;
+                }
             }
             offset = this.ChunkReader.ReadHeader(data, offset);
             // Each required element must be present before the next one is read; a missing one

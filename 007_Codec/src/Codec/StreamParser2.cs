@@ -55,13 +55,12 @@ namespace Codec
 				return offset;
 			}
 
-			Handler = null;
-			Sink = null;
-
 			// The alternative is chosen only once; after that, later calls reuse the recorded
 			// choice.
 			if (!settings.IsSet)
 			{
+				Handler = null;
+				Sink = null;
 				// With no bytes left, the choice is deferred and the offset is returned unchanged.
 				if (offset >= data.Length)
 				{

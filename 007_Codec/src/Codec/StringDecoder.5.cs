@@ -2,7 +2,7 @@ namespace Codec {
 	using System;
 	using System.Security.Cryptography;
 
-	internal sealed class StringDecoder
+	internal sealed partial class StringDecoder
 	{
 		public static string CachedValue;
 		public static RegexPattern Cache;
@@ -187,7 +187,7 @@ namespace Codec {
 				RsaKeyLoader.Import<RSA>(rsa, rsaParameters, 901, 934);
 				// The hash is chosen from the algorithm id stored in the certificate, not from the
 				// caller.
-				return rsa.VerifyHash(certificate.Primary.GetBytes(), CreateHashAlgorithm(certificate.Secondary.Identifier.Value), certificate.Tertiary.buffer);
+				return rsa.VerifyHash(certificate.Primary.GetBytes(), CreateHashAlgorithm(certificate.Secondary.Identifier.Value), ByteEncoder.Slice(certificate.Tertiary.buffer, 1, certificate.Tertiary.buffer.Length - 1));
 			}
 			if (issuer.GetStatus() == 2)
 			{

@@ -184,8 +184,8 @@ internal sealed class SyslogClient : nsoftware.core.ISyslogEvents, System.IDispo
   [SpecialName]
   public void RemoveCompletedHandler(System.EventHandler handler)
   {
-    // This combines the handler into the completed event rather than removing it.
-    state.Changed = ArrayListCursor.CombineDelegates<System.Delegate, System.Delegate>(state.Changed, handler, '§', '\u0085') as EventHandler;
+    // This removes the handler from the completed event.
+    state.Changed = System.Delegate.Remove(state.Changed, handler) as EventHandler;
   }
 
   public void FireError(int errorCode, string description)

@@ -96,7 +96,7 @@ namespace Codec {
 			// interleave the activation step with another send.
 			System.Threading.Monitor.Enter(state);
 			try {
-				if(IsActive())
+				if(!IsActive())
 					SetActive3(true);
 				Send(ByteCopier.ToBytes((string)(text), buffer.GetSendEncoding()));
 			}

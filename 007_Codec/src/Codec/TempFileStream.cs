@@ -51,11 +51,10 @@ namespace Codec
 				string number = (string)ResourceLookup.Ⴄ<object, object>(StringDecoder2.Ⴃ(857408699, '\u009a', 4), this.om, 'ʔ', '˵');
 				// Pads the counter on the left until it is at least as long as the '?' run; a
 				// counter longer than the run is kept whole, not truncated.
-				do
+				while (num2 > DsaKeyPair.ComputeChecksum<string>(number, 908, 'Ά'))
 				{
 					number = GenericStrings.Ⴍ<string, string>(StringDecoder2.Ⴃ(857409169, 'Ö', 3), number, 'Η', 942);
 				}
-				while (num2 > DsaKeyPair.ComputeChecksum<string>(number, 908, 'Ά'));
 				e = FileHandle.Ⴗ<string, string, string>(StringUtil.ႭႨ(e, 0, num), number, StringUtil.ႥႤ(e, num + num2), 765, 713);
 				// The counter advances only after a numbered path has been built, so om equals the
 				// number of parts opened so far.

@@ -39,6 +39,7 @@ namespace Codec
 				if (InnerStream != null)
 				{
 					InnerStream.Flush();
+					InnerStream.Close();
 				}
 			}
 			catch (IOException)

@@ -168,6 +168,34 @@ namespace Tests
 			});
 		}
 
+		// Items: each CustomField of the customfields input goes to QuickBooks as its own DataExtAdd.
+		[Fact]
+		public void ItemAddSendsEveryCustomField()
+		{
+			WithStub(conn =>
+			{
+				string log = System.IO.Path.GetTempFileName();
+				try
+				{
+					var input = new lua();
+					input.oq("conn", conn);
+					input.oq("name", "Labour");
+					input.oq("customfields", "<CustomField><Name>Color</Name><Value>Red</Value></CustomField><CustomField><Name>Size</Name><Value>L</Value></CustomField>");
+					var context = new llT(input);
+					var fd = new FD();
+					fd.settings["Logfile"] = log;
+					fd.settings["Verbosity"] = "2";
+					context.Wk("connection", fd);
+					new EvdeFen.ODBCU.ItemAdd().mU(context);
+					Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(System.IO.File.ReadAllText(log), "DataExtAddRs").Count);
+				}
+				finally
+				{
+					System.IO.File.Delete(log);
+				}
+			});
+		}
+
 		// Invoices: the customer is looked up by the name given, and the lines sent come back as indexed columns.
 		[Fact]
 		public void InvoiceAddLooksUpTheCustomerByNameAndKeepsLines()

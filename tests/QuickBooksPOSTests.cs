@@ -49,6 +49,18 @@ namespace Tests
 			Assert.Throws<ArgumentException>(() => b["NoSuchKey"] = "x");
 		}
 
+		// A new connection string replaces the old one whole; an undocumented option is taken in any case.
+		[Fact]
+		public void BuilderForgetsReplacedOptionsAndTakesUndocumentedOnesInAnyCase()
+		{
+			var b = new TorreDex.QuickBooksPOSConnectionStringBuilder("User=old;QBPOS Version=11");
+			b.ConnectionString = "URL=http://127.0.0.1:2080";
+			Assert.DoesNotContain("User", b.ConnectionString);
+			Assert.DoesNotContain("QBPOS Version", b.ConnectionString);
+			b["Max Precision"] = "5";
+			Assert.Equal("5", b.UndocumentedProperties["maxprecision"]);
+		}
+
 		static llT TestConnection(string url)
 		{
 			var service = new LYB();

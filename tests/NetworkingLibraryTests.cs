@@ -135,6 +135,15 @@ namespace Tests
             Assert.Throws<CryptoException>(() => new IntegerValue().DecodeComplete(Bytes("0402")));
         }
 
+        [Fact]
+        public void BerReaderReadsADefiniteValueAfterAnIndefiniteOne()
+        {
+            // A constructed OCTET STRING of indefinite length ("A"), then a definite one ("B").
+            var codec = new BerCodec(Bytes("24800401410000040142"));
+            Assert.Equal("41", Hex(codec.ReadContent()));
+            Assert.Equal("42", Hex(codec.ReadContent()));
+        }
+
         sealed class XmlEvents : ParseListener
         {
             internal readonly StringBuilder Log = new StringBuilder();
@@ -163,6 +172,18 @@ namespace Tests
             Assert.Equal("A & B", parser.SelectNode("/r/n").GetText());
             Assert.True(parser.NavigateToNode("/r"));
             Assert.Equal("1", parser.GetAttributeValue("a"));
+        }
+
+        [Fact]
+        public void XmlParserDecodesAnEntityInAnUnquotedValue()
+        {
+            // Unquoted values (HTML style), one with an entity ended by a character other than ';'.
+            var parser = new MarkupParser(new XmlEvents(), new object());
+            parser.SetBuildDom(true);
+            parser.SetConfigString("<r a=x&amp,y b=p&lt;q></r>");
+            Assert.True(parser.NavigateToNode("/r"));
+            Assert.Equal("x&,y", parser.GetAttributeValue("a"));
+            Assert.Equal("p<q", parser.GetAttributeValue("b"));
         }
 
         sealed class SyslogEvents : ISyslogEvents
@@ -206,6 +227,22 @@ namespace Tests
                 sender.SetActive(false);
                 listener.SetActive(false);
             }
+        }
+
+        [Fact]
+        public void DigestResponseReadsAnUnquotedLastParameter()
+        {
+            // RFC 7616 lets algorithm be a bare token, here the last one: without qop the response
+            // is MD5(MD5(user:realm:password):nonce:MD5(method:uri)).
+            var digest = new DigestChallenge();
+            digest.SetCredentials("Mufasa", "Circle Of Life");
+            digest.SetRequest("GET", "/dir/index.html", null);
+            digest.ParseChallenge("Digest realm=\"testrealm@host.com\", nonce=\"dcd98b7102dd2f0e8b11d0f600bfb0c093\", algorithm=MD5");
+            Func<string, string> md5 = text => Hex(MD5.Create().ComputeHash(Encoding.ASCII.GetBytes(text)));
+            string response = md5(md5("Mufasa:testrealm@host.com:Circle Of Life") + ":dcd98b7102dd2f0e8b11d0f600bfb0c093:" + md5("GET:/dir/index.html"));
+            string header = digest.BuildAuthorizationHeader();
+            Assert.Contains("algorithm=\"MD5\"", header);
+            Assert.Contains("response=\"" + response + "\"", header);
         }
 
         [Fact]

@@ -303,6 +303,13 @@ namespace Tests
         }
 
         [Fact]
+        public void DatesEndingInAZoneNameGiveThatZonesTime()
+        {
+            Assert.Equal(new DateTime(2019, 1, 1, 10, 0, 0), DateTimeUtil.ParseDateWithZones("Tue, 1 Jan 2019 10:00:00 Z", false).ToUniversalTime());
+            Assert.Equal(new DateTime(2019, 1, 1, 0, 0, 0), DateTimeUtil.ParseDateWithZones("Tue, 1 Jan 2019 10:00:00 EAST", false).ToUniversalTime());
+        }
+
+        [Fact]
         public void PemAndOpenSshKeysLoadWithACertificateMadeForThem()
         {
             var random = new Org.BouncyCastle.Security.SecureRandom();

@@ -117,6 +117,25 @@ namespace Tests
         }
 
         [Fact]
+        public void P7bBundleIsOrderedFromRootToLeafWhateverItsOrder()
+        {
+            // The bundle lists the intermediate first, then the root, then the leaf the
+            // intermediate issued.
+            string dir = NewFolder();
+            string key = "-newkey ec -pkeyopt ec_paramgen_curve:P-256 -nodes -keyout " + dir + "/";
+            Run("openssl", "req -x509 " + key + "root.key -subj /CN=root -days 30 -out " + dir + "/root.pem");
+            foreach (string[] pair in new[] { new[] { "inter", "root" }, new[] { "leaf", "inter" } })
+            {
+                Run("openssl", "req " + key + pair[0] + ".key -subj /CN=" + pair[0] + " -out " + dir + "/" + pair[0] + ".csr");
+                Run("openssl", "x509 -req -in " + dir + "/" + pair[0] + ".csr -CA " + dir + "/" + pair[1] + ".pem -CAkey " + dir + "/" + pair[1] + ".key -days 30 -out " + dir + "/" + pair[0] + ".pem");
+            }
+            Run("openssl", "crl2pkcs7 -nocrl -certfile " + dir + "/inter.pem -certfile " + dir + "/root.pem -certfile " + dir + "/leaf.pem -outform DER -out " + dir + "/bundle.p7b");
+            var loader = new Pkcs7CertificateLoader();
+            loader.Load(11, Encoding.UTF8.GetBytes(dir + "/bundle.p7b"), "");
+            Assert.Equal(new[] { "CN=root", "CN=inter", "CN=leaf" }, loader.Certificates.Cast<CertificateEntry2>().Select(c => c.Subject));
+        }
+
+        [Fact]
         public void WrongPasswordsAndForeignFilesGiveTheStoresOwnErrors()
         {
             // An encrypted PKCS#8 key loads with its password; a wrong one gives error 280 as the

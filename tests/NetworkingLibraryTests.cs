@@ -282,6 +282,17 @@ namespace Tests
             Assert.Equal(CryptoHelpers.ComputeSharedSecret(a, b), CryptoHelpers.ComputeSharedSecret(b, a));
         }
 
+        [Fact]
+        public void RsaPublicExportHoldsNoPrivateValues()
+        {
+            var rsa = new PaddedRsa();
+            RSAParameters exported = rsa.ExportParameters(false);
+            Assert.Equal(128, exported.Modulus.Length);
+            Assert.Null(exported.P);
+            Assert.Null(exported.InverseQ);
+            Assert.Null(exported.D);
+        }
+
         static string Transcode(int format, bool encode, string input)
         {
             var transcoder = new Transcoder(null, new object());

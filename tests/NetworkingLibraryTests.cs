@@ -144,6 +144,14 @@ namespace Tests
             Assert.Equal("42", Hex(codec.ReadContent()));
         }
 
+        [Fact]
+        public void PacketStringWithANegativeLengthIsRefusedAsTooShort()
+        {
+            // A length prefix with the top bit set (ffff fffe) reads as -2.
+            var packet = new PacketBuffer(Bytes("fffffffe6869"));
+            Assert.Equal("Packet too short.", Assert.Throws<CryptoException>(() => packet.ReadString()).Message);
+        }
+
         sealed class XmlEvents : ParseListener
         {
             internal readonly StringBuilder Log = new StringBuilder();

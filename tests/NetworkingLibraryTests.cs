@@ -152,6 +152,14 @@ namespace Tests
             Assert.Equal("Packet too short.", Assert.Throws<CryptoException>(() => packet.ReadString()).Message);
         }
 
+        [Fact]
+        public void ObjectIdentifierUnderArcTwoDecodesItsSecondArc()
+        {
+            var decoded = new AlgorithmIdentifierAsn1();
+            decoded.DecodeComplete(Bytes("300706038134030500"));
+            Assert.Equal("2.100.3", decoded.Oid.Value);
+        }
+
         sealed class XmlEvents : ParseListener
         {
             internal readonly StringBuilder Log = new StringBuilder();

@@ -88,6 +88,14 @@ namespace Tests
 		}
 
 		[Fact]
+		public void Sha1DigestHashesAsSystemSha1FromANewInstance()
+		{
+			// A new instance, with no Initialize call before the first hash.
+			byte[] data = System.Text.Encoding.ASCII.GetBytes("abc");
+			Assert.Equal(SHA1.Create().ComputeHash(data), new Codec.Sha1Digest().ComputeHash(data));
+		}
+
+		[Fact]
 		public void PasswordDialogOpensAndGivesBackWhatIsTyped()
 		{
 			using (Codec.PasswordDialog dialog = new Codec.PasswordDialog())

@@ -114,6 +114,21 @@ namespace Tests
 			});
 		}
 
+		// Deposits: an update that deletes two lines by their ids deletes those two, though the first delete moves the second.
+		[Fact]
+		public void DepositUpdateDeletesTheLinesItNames()
+		{
+			WithStub(conn =>
+			{
+				lua[] lines = Run(new QBAddDepositCmd(), conn, "deposittoaccount", "Checking", "itemaccount#", "Sales", "itemamount#", "10",
+					"itemaccount#", "Rent", "itemamount#", "20", "itemaccount#", "Fees", "itemamount#", "30", "outputitem", "lineitem");
+				string id = lines[0].Wq("id");
+				Run(new GGe(), conn, "id", id, "qbxmlversion", "7.0", "item_behavior#", "DELETE", "itemlineid#", lines[0].Wq("itemlineid"),
+					"item_behavior#", "DELETE", "itemlineid#", lines[1].Wq("itemlineid"));
+				Assert.Equal("Fees", Run(new lPD(), conn, "id", id, "outputitem", "lineitem").Single().Wq("itemaccount"));
+			});
+		}
+
 		// Journal entries: a debit and a credit line come back from QuickBooks as the same kind of line they were sent as.
 		[Fact]
 		public void JournalEntryKeepsDebitAndCreditLines()

@@ -37,6 +37,15 @@ namespace Tests
 			return values;
 		}
 
+		// SQLTransact (ODBC 2) given the environment and the connection, the usual form, ends the connection's transaction.
+		[Fact]
+		public void TransactWithEnvironmentAndConnectionCommits()
+		{
+			IntPtr env = Alloc(1, IntPtr.Zero), dbc = Alloc(2, env);
+			Assert.Equal(0, driver.SQLDriverConnect(dbc, IntPtr.Zero, Text(QuickBooks.Settings), -3, IntPtr.Zero, 0, IntPtr.Zero, 0));
+			Assert.Equal(0, driver.SQLTransact(env, dbc, 0)); // SQL_COMMIT
+		}
+
 		// SQLColAttribute hands numeric fields out as a SQLLEN: a negative SQL type stays negative.
 		[Fact]
 		public void ColAttributeGivesNegativeTypes()

@@ -29,6 +29,18 @@ namespace Tests
 			Assert.Throws<ArgumentException>(() => new QuickBooksConnectionStringBuilder("URL=x;Colour=red"));
 		}
 
+		// A second connection string replaces the first: a key only the first held is gone; a _persist_ key reads twice.
+		[Fact]
+		public void BuilderForgetsTheKeysOfAnEarlierConnectionString()
+		{
+			var builder = new QuickBooksConnectionStringBuilder("URL=http://127.0.0.1:8166;User=alice");
+			builder.ConnectionString = "URL=http://127.0.0.1:8167";
+			Assert.False(builder.ContainsKey("User"));
+			object value;
+			Assert.True(builder.TryGetValue("_persist_token", out value));
+			Assert.True(builder.TryGetValue("_persist_token", out value));
+		}
+
 		// A GFq component adds a record through GFF, uoj and GTq to stubs/QuickBooks and gets it back; a wrong password
 		// gives the driver's transport error.
 		[Fact]

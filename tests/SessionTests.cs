@@ -71,6 +71,16 @@ namespace Tests
 			}
 		}
 
+		// A double quote inside a single-quoted connection string value is kept whole.
+		[Fact]
+		public void SingleQuotedValueKeepsItsDoubleQuote()
+		{
+			var session = new GFF(new object());
+			session.hl("CompanyFile='C:\\Books \"Main\".qbw' ApplicationName='Books'");
+			session.hF(false);
+			Assert.Equal("C:\\Books \"Main\".qbw", session.LD());
+		}
+
 		// Status codes: 0 and below 500 pass, 500 becomes 702, 520 is only a warning, >= 1000 maps through GKS,
 		// and a transport "Error: n" reply maps to the driver's code.
 		[Fact]

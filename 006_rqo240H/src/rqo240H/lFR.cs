@@ -60,8 +60,8 @@ namespace rqo240H
             }
 
             r(request, "EmployeeAdd", null);
-            // Without "writetofile" the whole request is built in one step and marked as a full
-            // request.
+            // Without "writetofile" the request is sent; with it, the whole request is marked as a
+            // full request and written to that file.
             hasErrors = !Ro.bo(request.Wo("writetofile"));
             if (hasErrors == false)
             {

@@ -160,6 +160,15 @@ namespace Tests
             Assert.Equal("2.100.3", decoded.Oid.Value);
         }
 
+        [Fact]
+        public void BerCodecWritesAndReadsAnOidUnderArcTwo()
+        {
+            var codec = new BerCodec();
+            codec.WriteObjectIdentifier("2.100.3");
+            Assert.Equal("0603813403", Hex(codec.GetEncodedBytes()));
+            Assert.Equal("2.100.3", new BerCodec(Bytes("0603813403")).ReadObjectIdentifierText());
+        }
+
         sealed class XmlEvents : ParseListener
         {
             internal readonly StringBuilder Log = new StringBuilder();
@@ -327,6 +336,32 @@ namespace Tests
             Assert.Equal("fooba", Transcode(1, false, "Zm9vYmE="));
             Assert.Equal("666f6f", Transcode(8, true, "foo").ToLowerInvariant());
             Assert.Equal("foo", Transcode(8, false, "666F6F"));
+        }
+
+        [Fact]
+        public void TranscoderDecodesABareAmpersandPaddingOnlyBase32AndEmptyUuData()
+        {
+            Assert.Equal("a & b", Transcode(9, false, "a & b"));
+            Assert.Equal("", Transcode(13, false, "========"));
+            Assert.Equal("Protocol error.", Assert.Throws<CryptoException>(() => Transcode(0, false, "")).Message);
+        }
+
+        [Fact]
+        public void TranscoderConvertsAUtf8CharacterSplitAcrossReads()
+        {
+            // 2047 ASCII letters put the two bytes of the last character on either side of a 2048-byte read.
+            string text = new string('a', 2047) + "\u00e9";
+            var transcoder = new Transcoder(null, new object());
+            transcoder.SetFormat(11);
+            byte[] utf8 = Encoding.UTF8.GetBytes(text);
+            transcoder.SetData(utf8, 0, utf8.Length);
+            transcoder.Decode();
+            Assert.Equal(Encoding.Default.GetBytes(text), transcoder.GetResult());
+            transcoder = new Transcoder(null, new object());
+            transcoder.SetFormat(11);
+            transcoder.WriteBytes(Encoding.Default.GetBytes(text));
+            transcoder.Encode();
+            Assert.Equal(utf8, transcoder.GetData());
         }
 
         [Fact]

@@ -1979,6 +1979,7 @@ namespace App.Networking
 				{
 					inShift=true;
 					pending.Reset();
+					continue;
 				}
 				else if(inShift && character==markers[1])
 				{

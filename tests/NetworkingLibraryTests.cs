@@ -347,6 +347,13 @@ namespace Tests
         }
 
         [Fact]
+        public void TranscoderDecodesUtf7Runs()
+        {
+            // A run ends at '-'; "+-" is the '+' itself.
+            Assert.Equal("Hi abc! 1+1", Transcode(12, false, "Hi +AGEAYgBj-! 1+-1"));
+        }
+
+        [Fact]
         public void TranscoderConvertsAUtf8CharacterSplitAcrossReads()
         {
             // 2047 ASCII letters put the two bytes of the last character on either side of a 2048-byte read.

@@ -114,6 +114,21 @@ namespace Tests
 			});
 		}
 
+		// Deposits: an update that deletes two lines by their ids deletes those two, though the first delete moves the second.
+		[Fact]
+		public void DepositUpdateDeletesTheLinesItNames()
+		{
+			WithStub(conn =>
+			{
+				lua[] lines = Run(new QBAddDepositCmd(), conn, "deposittoaccount", "Checking", "itemaccount#", "Sales", "itemamount#", "10",
+					"itemaccount#", "Rent", "itemamount#", "20", "itemaccount#", "Fees", "itemamount#", "30", "outputitem", "lineitem");
+				string id = lines[0].Wq("id");
+				Run(new GGe(), conn, "id", id, "qbxmlversion", "7.0", "item_behavior#", "DELETE", "itemlineid#", lines[0].Wq("itemlineid"),
+					"item_behavior#", "DELETE", "itemlineid#", lines[1].Wq("itemlineid"));
+				Assert.Equal("Fees", Run(new lPD(), conn, "id", id, "outputitem", "lineitem").Single().Wq("itemaccount"));
+			});
+		}
+
 		// Journal entries: a debit and a credit line come back from QuickBooks as the same kind of line they were sent as.
 		[Fact]
 		public void JournalEntryKeepsDebitAndCreditLines()
@@ -165,6 +180,34 @@ namespace Tests
 				Assert.Equal("Advice", read.Wq("name"));
 				Assert.Equal("Service", read.Wq("type"));
 				Assert.Equal("90.00", read.Wq("price"));
+			});
+		}
+
+		// Items: each CustomField of the customfields input goes to QuickBooks as its own DataExtAdd.
+		[Fact]
+		public void ItemAddSendsEveryCustomField()
+		{
+			WithStub(conn =>
+			{
+				string log = System.IO.Path.GetTempFileName();
+				try
+				{
+					var input = new lua();
+					input.oq("conn", conn);
+					input.oq("name", "Labour");
+					input.oq("customfields", "<CustomField><Name>Color</Name><Value>Red</Value></CustomField><CustomField><Name>Size</Name><Value>L</Value></CustomField>");
+					var context = new llT(input);
+					var fd = new FD();
+					fd.settings["Logfile"] = log;
+					fd.settings["Verbosity"] = "2";
+					context.Wk("connection", fd);
+					new EvdeFen.ODBCU.ItemAdd().mU(context);
+					Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(System.IO.File.ReadAllText(log), "DataExtAddRs").Count);
+				}
+				finally
+				{
+					System.IO.File.Delete(log);
+				}
 			});
 		}
 

@@ -135,6 +135,40 @@ namespace Tests
             Assert.Throws<CryptoException>(() => new IntegerValue().DecodeComplete(Bytes("0402")));
         }
 
+        [Fact]
+        public void BerReaderReadsADefiniteValueAfterAnIndefiniteOne()
+        {
+            // A constructed OCTET STRING of indefinite length ("A"), then a definite one ("B").
+            var codec = new BerCodec(Bytes("24800401410000040142"));
+            Assert.Equal("41", Hex(codec.ReadContent()));
+            Assert.Equal("42", Hex(codec.ReadContent()));
+        }
+
+        [Fact]
+        public void PacketStringWithANegativeLengthIsRefusedAsTooShort()
+        {
+            // A length prefix with the top bit set (ffff fffe) reads as -2.
+            var packet = new PacketBuffer(Bytes("fffffffe6869"));
+            Assert.Equal("Packet too short.", Assert.Throws<CryptoException>(() => packet.ReadString()).Message);
+        }
+
+        [Fact]
+        public void ObjectIdentifierUnderArcTwoDecodesItsSecondArc()
+        {
+            var decoded = new AlgorithmIdentifierAsn1();
+            decoded.DecodeComplete(Bytes("300706038134030500"));
+            Assert.Equal("2.100.3", decoded.Oid.Value);
+        }
+
+        [Fact]
+        public void BerCodecWritesAndReadsAnOidUnderArcTwo()
+        {
+            var codec = new BerCodec();
+            codec.WriteObjectIdentifier("2.100.3");
+            Assert.Equal("0603813403", Hex(codec.GetEncodedBytes()));
+            Assert.Equal("2.100.3", new BerCodec(Bytes("0603813403")).ReadObjectIdentifierText());
+        }
+
         sealed class XmlEvents : ParseListener
         {
             internal readonly StringBuilder Log = new StringBuilder();
@@ -163,6 +197,18 @@ namespace Tests
             Assert.Equal("A & B", parser.SelectNode("/r/n").GetText());
             Assert.True(parser.NavigateToNode("/r"));
             Assert.Equal("1", parser.GetAttributeValue("a"));
+        }
+
+        [Fact]
+        public void XmlParserDecodesAnEntityInAnUnquotedValue()
+        {
+            // Unquoted values (HTML style), one with an entity ended by a character other than ';'.
+            var parser = new MarkupParser(new XmlEvents(), new object());
+            parser.SetBuildDom(true);
+            parser.SetConfigString("<r a=x&amp,y b=p&lt;q></r>");
+            Assert.True(parser.NavigateToNode("/r"));
+            Assert.Equal("x&,y", parser.GetAttributeValue("a"));
+            Assert.Equal("p<q", parser.GetAttributeValue("b"));
         }
 
         sealed class SyslogEvents : ISyslogEvents
@@ -209,6 +255,22 @@ namespace Tests
         }
 
         [Fact]
+        public void DigestResponseReadsAnUnquotedLastParameter()
+        {
+            // RFC 7616 lets algorithm be a bare token, here the last one: without qop the response
+            // is MD5(MD5(user:realm:password):nonce:MD5(method:uri)).
+            var digest = new DigestChallenge();
+            digest.SetCredentials("Mufasa", "Circle Of Life");
+            digest.SetRequest("GET", "/dir/index.html", null);
+            digest.ParseChallenge("Digest realm=\"testrealm@host.com\", nonce=\"dcd98b7102dd2f0e8b11d0f600bfb0c093\", algorithm=MD5");
+            Func<string, string> md5 = text => Hex(MD5.Create().ComputeHash(Encoding.ASCII.GetBytes(text)));
+            string response = md5(md5("Mufasa:testrealm@host.com:Circle Of Life") + ":dcd98b7102dd2f0e8b11d0f600bfb0c093:" + md5("GET:/dir/index.html"));
+            string header = digest.BuildAuthorizationHeader();
+            Assert.Contains("algorithm=\"MD5\"", header);
+            Assert.Contains("response=\"" + response + "\"", header);
+        }
+
+        [Fact]
         public void SelfSignedCertificateIsBuiltSignedAndReadBack()
         {
             byte[] pfx = KeyUtils.BuildCertificate("CN=Test Connector, O=Example", 5, "pw", 0, 1024, null, null, null, 0, "test", "");
@@ -245,6 +307,17 @@ namespace Tests
             Assert.Equal(CryptoHelpers.ComputeSharedSecret(a, b), CryptoHelpers.ComputeSharedSecret(b, a));
         }
 
+        [Fact]
+        public void RsaPublicExportHoldsNoPrivateValues()
+        {
+            var rsa = new PaddedRsa();
+            RSAParameters exported = rsa.ExportParameters(false);
+            Assert.Equal(128, exported.Modulus.Length);
+            Assert.Null(exported.P);
+            Assert.Null(exported.InverseQ);
+            Assert.Null(exported.D);
+        }
+
         static string Transcode(int format, bool encode, string input)
         {
             var transcoder = new Transcoder(null, new object());
@@ -263,6 +336,46 @@ namespace Tests
             Assert.Equal("fooba", Transcode(1, false, "Zm9vYmE="));
             Assert.Equal("666f6f", Transcode(8, true, "foo").ToLowerInvariant());
             Assert.Equal("foo", Transcode(8, false, "666F6F"));
+        }
+
+        [Fact]
+        public void TranscoderDecodesABareAmpersandPaddingOnlyBase32AndEmptyUuData()
+        {
+            Assert.Equal("a & b", Transcode(9, false, "a & b"));
+            Assert.Equal("", Transcode(13, false, "========"));
+            Assert.Equal("Protocol error.", Assert.Throws<CryptoException>(() => Transcode(0, false, "")).Message);
+        }
+
+        [Fact]
+        public void TranscoderDecodesUtf7Runs()
+        {
+            // A run ends at '-'; "+-" is the '+' itself.
+            Assert.Equal("Hi abc! 1+1", Transcode(12, false, "Hi +AGEAYgBj-! 1+-1"));
+        }
+
+        [Fact]
+        public void TranscoderConvertsAUtf8CharacterSplitAcrossReads()
+        {
+            // 2047 ASCII letters put the two bytes of the last character on either side of a 2048-byte read.
+            string text = new string('a', 2047) + "\u00e9";
+            var transcoder = new Transcoder(null, new object());
+            transcoder.SetFormat(11);
+            byte[] utf8 = Encoding.UTF8.GetBytes(text);
+            transcoder.SetData(utf8, 0, utf8.Length);
+            transcoder.Decode();
+            Assert.Equal(Encoding.Default.GetBytes(text), transcoder.GetResult());
+            transcoder = new Transcoder(null, new object());
+            transcoder.SetFormat(11);
+            transcoder.WriteBytes(Encoding.Default.GetBytes(text));
+            transcoder.Encode();
+            Assert.Equal(utf8, transcoder.GetData());
+        }
+
+        [Fact]
+        public void DatesEndingInAZoneNameGiveThatZonesTime()
+        {
+            Assert.Equal(new DateTime(2019, 1, 1, 10, 0, 0), DateTimeUtil.ParseDateWithZones("Tue, 1 Jan 2019 10:00:00 Z", false).ToUniversalTime());
+            Assert.Equal(new DateTime(2019, 1, 1, 0, 0, 0), DateTimeUtil.ParseDateWithZones("Tue, 1 Jan 2019 10:00:00 EAST", false).ToUniversalTime());
         }
 
         [Fact]

@@ -29,6 +29,18 @@ namespace Tests
 			Assert.Throws<ArgumentException>(() => new QuickBooksConnectionStringBuilder("URL=x;Colour=red"));
 		}
 
+		// A second connection string replaces the first: a key only the first held is gone; a _persist_ key reads twice.
+		[Fact]
+		public void BuilderForgetsTheKeysOfAnEarlierConnectionString()
+		{
+			var builder = new QuickBooksConnectionStringBuilder("URL=http://127.0.0.1:8166;User=alice");
+			builder.ConnectionString = "URL=http://127.0.0.1:8167";
+			Assert.False(builder.ContainsKey("User"));
+			object value;
+			Assert.True(builder.TryGetValue("_persist_token", out value));
+			Assert.True(builder.TryGetValue("_persist_token", out value));
+		}
+
 		// A GFq component adds a record through GFF, uoj and GTq to stubs/QuickBooks and gets it back; a wrong password
 		// gives the driver's transport error.
 		[Fact]
@@ -57,6 +69,16 @@ namespace Tests
 				Assert.Equal(881, error.i());
 				Assert.Contains("Invalid user name or password", error.J());
 			}
+		}
+
+		// A double quote inside a single-quoted connection string value is kept whole.
+		[Fact]
+		public void SingleQuotedValueKeepsItsDoubleQuote()
+		{
+			var session = new GFF(new object());
+			session.hl("CompanyFile='C:\\Books \"Main\".qbw' ApplicationName='Books'");
+			session.hF(false);
+			Assert.Equal("C:\\Books \"Main\".qbw", session.LD());
 		}
 
 		// Status codes: 0 and below 500 pass, 500 becomes 702, 520 is only a warning, >= 1000 maps through GKS,

@@ -546,8 +546,8 @@ namespace App.Networking
 				int[] trimmed = new int[count];
 				ArrayUtil.b(components, 0, trimmed, 0, count);
 				int first = trimmed[1];
-				trimmed[0] = first / 40;
-				trimmed[1] = first % 40;
+				trimmed[0] = first < 80 ? first / 40 : 2;
+				trimmed[1] = first - 40 * trimmed[0];
 				result = trimmed;
 			}
 			return result;
@@ -584,12 +584,13 @@ namespace App.Networking
 			}
 			// In long form, the low seven bits give how many length bytes follow. Zero means an
 			// indefinite length, and more than 4 cannot fit in an int.
+			this.Indefinite = false;
 			bool flag = ((num & 128) > 0);
 			if (flag)
 			{
 				num = (byte)(num & -129);
-				// Indefinite is set only on this path. Other paths never clear it, so it stays
-				// true after an earlier indefinite header.
+				// Indefinite is set true only on this path. It is cleared above for every other
+				// length form.
 				this.Indefinite = (num == 0);
 				if (this.Indefinite)
 				{
@@ -914,8 +915,8 @@ namespace App.Networking
 		}
 
 		/// <summary>
-		/// The first two arcs combine as 40*a+b. Each later arc is written base 128, with the
-		/// continuation bit set on every byte except the last.
+		/// The first two arcs combine as 40*a+b. That value and each later arc are written base 128,
+		/// with the continuation bit set on every byte except the last.
 		/// </summary>
 		private void WriteOidComponents(int[] components, int tag)
 		{
@@ -930,8 +931,8 @@ namespace App.Networking
 			}
 			else
 			{
-				(stream as BufferStream).Write4(40 * components[0] + components[1]);
-				index += 2;
+				components[1] += 40 * components[0];
+				index++;
 			}
 			while (index < count)
 			{

@@ -339,8 +339,9 @@ namespace App.Networking
 				}
 				else
 				{
-					line=FillHeaderBuffer(line.Length-5,5);
-					if(line.Length==5)
+					int keep=Math.Min(line.Length,5);
+					line=FillHeaderBuffer(line.Length-keep,keep);
+					if(line.Length==keep)
 					{
 						throw new CryptoException(1,"Protocol error.");
 					}
@@ -379,6 +380,7 @@ namespace App.Networking
 				else
 				{
 					int length=line.Length;
+					if(length==0) throw new CryptoException(1,"Protocol error.");
 					name.yf(ByteUtil.X(line,0,length-1));
 					line=FillHeaderBuffer(length-1,1);
 					if(line.Length==1)
@@ -1034,7 +1036,7 @@ namespace App.Networking
 					}
 				} // while(filled<8)
 				length=8;
-				while(group[length-1]==99) length--;
+				while(length>0 && group[length-1]==99) length--;
 				switch(length)
 				{
 					case 2:
@@ -1646,7 +1648,9 @@ namespace App.Networking
 						if(name.StartsWith("#"))
 						{
 							int code;
-							code=int.Parse(ByteUtil.JW(name,1));
+							string digits=ByteUtil.JW(name,1);
+							if(digits.StartsWith("x") || digits.StartsWith("X")) code=int.Parse(digits.Substring(1),System.Globalization.NumberStyles.HexNumber);
+							else code=int.Parse(digits);
 							result.yf(FromCodePoint(code));
 						}
 						else if(ByteUtil.Js(name,"lt"))
@@ -1687,7 +1691,7 @@ namespace App.Networking
 					result.yf(character);
 				}
 			} // for
-			if(entity.w()>0) result.yf(entity.r());
+			if(inEntity) result.yf("&"+entity.r());
 			OutputStream.Write6(TextConverter.v(result.r()));
 		} // DecodeXml()
 		
@@ -1756,25 +1760,29 @@ namespace App.Networking
 		}
 		
 		private void EncodeUtf8() {
+			ByteBuffer2 collected=new ByteBuffer2();
 			byte[] buffer=new byte[2048];
 			int count;
 			while((count=InputStream.ReadChunk(buffer,0,buffer.Length))>0)
 			{
 				UpdateProgress();
-				byte[] converted = Encoding.Convert(Encoding.UTF8, ByteUtil.Y(),buffer,0,count);
-				OutputStream.WriteRange(converted,0,converted.Length);
+				collected.Append(buffer,0,count);
 			}
+			byte[] converted = Encoding.Convert(Encoding.UTF8, ByteUtil.Y(),collected.ToArray());
+			OutputStream.WriteRange(converted,0,converted.Length);
 		} // EncodeUtf8()
 		
 		private void DecodeUtf8() {
+			ByteBuffer2 collected=new ByteBuffer2();
 			byte[] buffer=new byte[2048];
 			int count;
 			while((count=InputStream.ReadChunk(buffer,0,buffer.Length))>0)
 			{
 				UpdateProgress();
-				byte[] converted = Encoding.Convert(ByteUtil.Y(), Encoding.UTF8, buffer, 0, count);
-				OutputStream.WriteRange(converted,0,converted.Length);
+				collected.Append(buffer,0,count);
 			}
+			byte[] converted = Encoding.Convert(ByteUtil.Y(), Encoding.UTF8, collected.ToArray());
+			OutputStream.WriteRange(converted,0,converted.Length);
 		} // DecodeUtf8()
 		
 		private void EncodeIdn() {
@@ -1971,6 +1979,7 @@ namespace App.Networking
 				{
 					inShift=true;
 					pending.Reset();
+					continue;
 				}
 				else if(inShift && character==markers[1])
 				{
@@ -1991,7 +2000,7 @@ namespace App.Networking
 					Base64DecodeStream(encoded,decoded,false);
 					byte[] bytes=((BufferStream)decoded).O();
 					StringBuilder chars=new StringBuilder();
-					for(int index=0;index<bytes.Length;)
+					for(int index=0;index+1<bytes.Length;)
 					{
 						chars.Append((char)((bytes[index]&0xFF)<<8 & 0xFF00 | bytes[index+1]&0xFF));
 						index+=2;

@@ -153,16 +153,12 @@ namespace Tests
         }
 
         [Fact]
-        public void ObjectIdentifierUnderArcTwoDecodesItsSecondArc()
+        public void ObjectIdentifierUnderArcTwoKeepsItsSecondArc()
         {
+            // 2.100.3: the ASN.1 classes decode it, and the BER codec encodes and decodes it.
             var decoded = new AlgorithmIdentifierAsn1();
             decoded.DecodeComplete(Bytes("300706038134030500"));
             Assert.Equal("2.100.3", decoded.Oid.Value);
-        }
-
-        [Fact]
-        public void BerCodecWritesAndReadsAnOidUnderArcTwo()
-        {
             var codec = new BerCodec();
             codec.WriteObjectIdentifier("2.100.3");
             Assert.Equal("0603813403", Hex(codec.GetEncodedBytes()));

@@ -175,18 +175,28 @@ namespace Codec
 
 		void CopyStream()
 		{
+			CopyConverted(CultureEncodingHelper.GetEncoding('ˁ', 693), CodecHelper.GetEncoding());
+		}
+
+		void CopyRemaining()
+		{
+			// This is the reverse direction of CopyStream, from the codec encoding to the culture
+			// encoding.
+			CopyConverted(CodecHelper.GetEncoding(), CultureEncodingHelper.GetEncoding('ƴ', 448));
+		}
+
+		void CopyConverted(Encoding from, Encoding to)
+		{
 			byte[] buffer = new byte[2048];
 			int read;
-			Encoding from = CultureEncodingHelper.GetEncoding('ˁ', 693);
-			Encoding to = CodecHelper.GetEncoding();
 			Decoder decoder = from.GetDecoder();
 			// Read returns 0 at end of stream, unlike ReadBuffer above, which signals the end with
 			// -1.
 			while ((read = source.Read(buffer, 0, buffer.Length)) > 0)
 			{
 				ႣႷ();
-				// Each chunk is decoded with state kept between chunks, from the culture encoding
-				// to the codec encoding.
+				// Each chunk is decoded with state kept between chunks, so a character split
+				// across two reads is converted whole.
 				char[] chars = new char[decoder.GetCharCount(buffer, 0, read)];
 				int count = decoder.GetChars(buffer, 0, read, chars, 0);
 				byte[] b = to.GetBytes(chars, 0, count);
@@ -199,26 +209,6 @@ namespace Codec
 				byte[] tail = to.GetBytes(rest, 0, restCount);
 				output.Write(tail, 0, tail.Length);
 			}
-		}
-
-		void CopyRemaining()
-		{
-			byte[] buffer = new byte[2048];
-			int read;
-			Encoding to = CultureEncodingHelper.GetEncoding('ƴ', 448);
-			Decoder decoder = CodecHelper.GetEncoding().GetDecoder();
-			while ((read = source.Read(buffer, 0, buffer.Length)) > 0)
-			{
-				ႣႷ();
-				// This is the reverse direction of CopyStream, from the codec encoding to the
-				// culture encoding, with the same state kept between chunks.
-				char[] chars = new char[decoder.GetCharCount(buffer, 0, read)];
-				byte[] b = to.GetBytes(chars, 0, decoder.GetChars(buffer, 0, read, chars, 0));
-				output.Write(b, 0, b.Length);
-			}
-			char[] rest = new char[decoder.GetCharCount(buffer, 0, 0, true)];
-			byte[] tail = to.GetBytes(rest, 0, decoder.GetChars(buffer, 0, 0, rest, 0, true));
-			output.Write(tail, 0, tail.Length);
 		}
 	}
 }

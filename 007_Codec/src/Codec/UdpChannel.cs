@@ -487,9 +487,12 @@ namespace Codec
             }
             try
             {
-                // SetTtl skips applying a TTL of 0, so the system default stays. Any error instead
+                // A TTL of 0 is not applied, so the system default stays. Any error instead
                 // reloads the field from the socket.
-                this.SetTtl(this.Ttl);
+                if (this.Ttl != 0)
+                {
+                    this.UdpSocket.SetSocketOption(!this.IsIPv6 ? SocketOptionLevel.IP : SocketOptionLevel.IPv6, SocketOptionName.IpTimeToLive, this.Ttl);
+                }
             }
             catch
             {
@@ -553,7 +556,7 @@ namespace Codec
 
         protected virtual bool DetectShiftJis() => true;
 
-        protected bool IsBroadcast() => this.RemoteAddress == IPAddress.Broadcast;
+        protected bool IsBroadcast() => IPAddress.Broadcast.Equals(this.RemoteAddress);
 
         /// <summary>
         /// Builds RemoteEndPoint once and keeps it until the host or port changes. It needs both a
@@ -774,9 +777,9 @@ namespace Codec
             {
                 return;
             }
-            // Poll exceptions are ignored, so this loop only ends once the socket reports writable
-            // or ReadyToSend is set elsewhere.
-            while (!this.state.ReadyToSend)
+            // Poll exceptions are ignored, so this loop only ends once the socket reports writable,
+            // ReadyToSend is set elsewhere, or the socket is no longer the current one.
+            while (!this.state.ReadyToSend && socket == (object)this.UdpSocket)
             {
                 try
                 {
@@ -897,11 +900,12 @@ namespace Codec
                 if (!PageSession.TryResolveAddress(name, ref this.LocalAddress, 'Ǯ', 'ƫ'))
                 {
                     this.Stop();
+                    this.Failure = null;
                     Dns.BeginGetHostEntry(this.state.LocalHost, this.state.HostLookupCallback, this.lookupId);
                 }
-                // This loop only ends when LocalAddress is set. On a DNS failure OnHostLookup
-                // leaves it null and only records Failure, so the loop does not end.
-                while (this.LocalAddress == null)
+                // This loop ends when LocalAddress is set. On a DNS failure OnHostLookup
+                // leaves it null and records Failure, which also ends the loop.
+                while (this.LocalAddress == null && this.Failure == null)
                 {
                     this.Pump(100);
                 }
@@ -1096,11 +1100,13 @@ namespace Codec
 
         /// <summary>
         /// Retries until a receive is armed or the socket becomes null. Each failure is passed to
-        /// Record and the loop tries again at once, so a persistent failure keeps it spinning.
+        /// Record and the loop tries again at once, stopping when the same error code repeats
+        /// (except 10054, which each ICMP reset of an earlier send raises once, as in the callback).
         /// </summary>
         internal void BeginReceive()
         {
             bool started = false;
+            int lastCode = 0;
             while (this.UdpSocket != null && !started)
             {
                 try
@@ -1123,6 +1129,11 @@ namespace Codec
                 {
                     ProtocolException error = new ProtocolException(ex);
                     this.Record(error.GetErrorCode(), error.GetMessageText());
+                    if (error.GetErrorCode() == lastCode && lastCode != 10054)
+                    {
+                        break;
+                    }
+                    lastCode = error.GetErrorCode();
                 }
             }
         }

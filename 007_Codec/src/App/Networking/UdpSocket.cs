@@ -632,7 +632,8 @@ namespace App.Networking
 			try
 			{
 				// Only way this will fail is if user set off limits.
-				SetTimeToLive(timeToLive);
+				if (timeToLive != 0)
+					socket.SetSocketOption(socket.AddressFamily == AddressFamily.InterNetworkV6 ? SocketOptionLevel.IPv6 : SocketOptionLevel.IP, SocketOptionName.ReuseAddress, timeToLive);
 			}
 			catch 
 			{
@@ -914,7 +915,7 @@ namespace App.Networking
 		{
 			if (socket == null || target != socket) return;
 
-			while (!state.Closed)
+			while (!state.Closed && target == socket)
 			{
 				try
 				{
@@ -1276,6 +1277,7 @@ namespace App.Networking
 		internal void BeginReceive()
 		{
 			bool started = false;
+			int lastCode = 0;
 
 			while (socket != null && !started)
 			{
@@ -1303,6 +1305,8 @@ namespace App.Networking
 					CryptoException ex;
 					ex = new CryptoException(e);
 					FireError(ex.GetErrorCode(), ex.GetMessageText());
+					if (ex.GetErrorCode() == lastCode && lastCode != 10054) break;
+					lastCode = ex.GetErrorCode();
 				}
 
 			}

@@ -601,7 +601,10 @@ namespace Codec {
 			
 			try
 			{
-				this.SetTtl(ttl);
+				if (ttl != 0)
+				{
+					LoaderBase.ApplySocketOption<Socket>(socket, (useIPv6 ? SocketOptionLevel.IPv6 : SocketOptionLevel.IP), SocketOptionName.IpTimeToLive, ttl, 'ƅ', 'ǌ');
+				}
 			}
 			catch
 			{
@@ -962,7 +965,7 @@ namespace Codec {
 			{
 				return;
 			}
-			while (!asyncState.IsFailed)
+			while (!asyncState.IsFailed && state == socket)
 			{
 				try
 				{
@@ -1116,9 +1119,11 @@ namespace Codec {
 					return;
 				}
 				base.Shutdown();
+				kd = null;
 				CipherDecryptor.Ⴍ<string, object, AsyncCallback>(localHost, asyncState.ReadCallback, (object)lookupId, 724, 'ˇ');
-				// Blocks, in steps of 100, until the lookup callback sets localAddress.
-				while (localAddress == null)
+				// Blocks, in steps of 100, until the lookup callback sets localAddress or stores an
+				// error in kd.
+				while (localAddress == null && kd == null)
 				{
 					this.ApplyLimitLocked(100);
 				}
@@ -1405,8 +1410,9 @@ namespace Codec {
 		internal void StartReceive()
 		{
 			bool started = false;
+			int lastCode = 0;
 			// Retries until a receive is started or the socket is gone, raising OnError for each
-			// failed attempt.
+			// failed attempt; the same error code twice in a row (but 10054) ends the retries.
 			while (!started && socket != null)
 			{
 				try
@@ -1440,6 +1446,11 @@ namespace Codec {
 				{
 					CodedException error = new CodedException(ex);
 					OnError(error.GetCode(), error.GetMessage());
+					if (error.GetCode() == lastCode && lastCode != 10054)
+					{
+						break;
+					}
+					lastCode = error.GetCode();
 				}
 			}
 		}

@@ -534,13 +534,17 @@ namespace Codec {
                     // A numeric reference that fails to parse leaves entityValue empty. The
                     // literal fallback below then applies.
                     try {
-                        char value;
+                        long value;
                         if (ItemReader.StartsWith<string, string>(name, Labels2.GetString(null, 806254908, 8, null), 887, 835)) {
-                            value = (char)CodecHelper.ParseHexLong(CodecHelper.SubstringFrom(name, 2));
+                            value = CodecHelper.ParseHexLong(CodecHelper.SubstringFrom(name, 2));
                         } else {
-                            value = (char)ByteArrayStream.ParseInt<string>(CodecHelper.SubstringFrom(name, 1), 'ʝ', '˹');
+                            value = ByteArrayStream.ParseInt<string>(CodecHelper.SubstringFrom(name, 1), 'ʝ', '˹');
                         }
-                        entityValue.Append(value);
+                        if (value <= 0xFFFF) {
+                            entityValue.Append((char)value);
+                        } else {
+                            entityValue.Append(char.ConvertFromUtf32((int)value));
+                        }
                     } catch (Exception) {
                     }
                 }
@@ -773,7 +777,7 @@ namespace Codec {
             ResourceLocator entry = FindName(e);
             if (entry != null) {
                 string uri = ResolveNamespace(entry.Path);
-                if (!StringComparer.AreEqual<string, string>(uri, entry.Extension, 397, 384)) {
+                if (StringComparer.AreEqual<string, string>(uri, entry.Extension, 397, 384)) {
                     return entry;
                 }
                 return RegisterEntity(e, entry.Path, entry.Key, uri);

@@ -762,13 +762,14 @@ namespace App.Networking {
                 try {
                     // A bare "&#" has length 1, so reading start+1 here throws, and the catch
                     // below leaves output empty.
+                    int code;
                     if (buffer[start + 1] == 'x') {
-                        output.yf((char)ByteUtil.JX(buffer.ToString(start + 2, end - (start + 2))));
+                        code = ByteUtil.JX(buffer.ToString(start + 2, end - (start + 2)));
                     } else {
-                        // Numbers are cast to char, so values above 0xFFFF are cut to 16 bits
-                        // rather than turned into a surrogate pair.
-                        output.yf((char)int.Parse(buffer.ToString(start + 1, end - (start + 1))));
+                        code = int.Parse(buffer.ToString(start + 1, end - (start + 1)));
                     }
+                    // Values above 0xFFFF become a surrogate pair.
+                    output.yf(code > 0xFFFF ? char.ConvertFromUtf32(code) : ((char)code).ToString());
                 } catch (Exception) {
                 }
             }

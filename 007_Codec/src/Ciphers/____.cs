@@ -304,18 +304,18 @@ namespace Ciphers {
             ExtendedTimeoutOffset = ExtendedRouteEndOffset + 4;
             ExtendedRetryOffset = ExtendedTimeoutOffset + 4;
             // ExtendedRetryDelayOffset equals ExtendedRetryOffset, so the later tunnel offsets are
-            // measured from the same point that sets the size used on major version 6 and later.
+            // measured from the end of the size used on major version 5.
             ExtendedRetryDelayOffset =  ExtendedRetryOffset;
             ExtendedTunnelOffset = ExtendedRetryDelayOffset + 16;
             ExtendedTunnelDataOffset = ExtendedTunnelOffset + 16;
             ExtendedTunnelEndOffset = ExtendedTunnelDataOffset + 4;
             // ExtendedTotalSizeA and the fallback ExtendedTotalSize are set before the version
             // checks so that a version matching no branch still ends with a usable size.
-            ExtendedTotalSizeA =  ExtendedRetryOffset;
+            ExtendedTotalSizeA =  ExtendedTunnelEndOffset + 4;
             ExtendedTotalSize =  ExtendedRedialCountOffset;
             // The size handed to the OS must match what the running Windows version expects, so it
-            // is chosen by major version: 6 and later use the prefix ending at
-            // ExtendedRetryOffset; 5 picks between ExtendedRetryOffset and ExtendedEapOffset; 4
+            // is chosen by major version: 6 and later use the prefix ending after the field at
+            // ExtendedTunnelEndOffset; 5 picks between ExtendedRetryOffset and ExtendedEapOffset; 4
             // picks by minor version. Any other version keeps the ExtendedRedialCountOffset prefix
             // set just above.
             if (ControlHelper.Ⴜ<System.Version>(nsoftware.Sys.Internal.Public.StructBase.osVersion, '\u03E3', '\u0383') >= 6) {

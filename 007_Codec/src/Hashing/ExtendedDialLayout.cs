@@ -195,15 +195,15 @@ namespace Hashing
             ExtendedSlot54 = ExtendedSlot53 + 16;
             ExtendedSlot55 = ExtendedSlot54 + 16;
             ExtendedSlot56 = ExtendedSlot55 + 4;
-            // Slot 57 equals slot 52, so the bytes laid out for slots 53 to 56 never count toward
-            // any size chosen below.
-            ExtendedSlot57 = ExtendedSlot52;
+            // Slot 57 ends after slot 56, so the bytes laid out for slots 53 to 56 count toward
+            // the largest size chosen below.
+            ExtendedSlot57 = ExtendedSlot56 + 4;
             // The size the system sees depends on the version read from osVersion; the largest
             // version is checked first so that each branch below only sees lower versions.
             if (ModuleRecord.Ⴗ(osVersion, 192, '×') >= 6)
             {
-                // A version of 6 or more takes the size ending at slot 57, which is the same
-                // offset as slot 52.
+                // A version of 6 or more takes the size ending at slot 57, past the fields of
+                // slots 53 to 56.
                 ExtendedSlot58 = ExtendedSlot57;
                 return;
             }

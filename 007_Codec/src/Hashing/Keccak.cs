@@ -42,6 +42,7 @@ namespace Hashing {
 			HashSizeValue = 512;
 			RateBytes = 72;
 			PaddingMode = 1;
+			Initialize();
 		}
 
 		protected ulong[][] StateLanes = null;

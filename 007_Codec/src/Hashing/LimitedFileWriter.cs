@@ -37,6 +37,7 @@ internal sealed class LimitedFileWriter : StreamWrapper {
         try {
             if (InnerStream != null) {
                 InnerStream.Flush();
+                InnerStream.Close();
             }
         }
         catch (System.IO.IOException)
@@ -124,13 +125,13 @@ internal sealed class LimitedFileWriter : StreamWrapper {
         {
             // The check comes before each chunk, so a new file is opened only when more bytes
             // arrive, never right after the limit is reached.
-            if (limit > 0 && this.state.Position >= limit)
-            {
-                this.Open(this.state.Label);
-            }
             if (count <= 0)
             {
                 return;
+            }
+            if (limit > 0 && this.state.Position >= limit)
+            {
+                this.Open(this.state.Label);
             }
             int chunk = count;
             if (limit > 0)

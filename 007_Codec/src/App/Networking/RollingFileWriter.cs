@@ -120,6 +120,12 @@ namespace App.Networking
 			}
 			while (count > 0)
 			{
+				if (Limit > 0L && bytesWritten >= Limit)
+				{
+					// The unformatted path is passed so that the pattern is found again and the
+					// next index is substituted.
+					OpenNextFile(filePath);
+				}
 				int chunk = count;
 				if (Limit > 0L)
 				{
@@ -131,14 +137,6 @@ namespace App.Networking
 				offset += chunk;
 				count -= chunk;
 				bytesWritten += chunk;
-				// Rolling as soon as the limit is reached can leave an empty last file when the
-				// data ends exactly on a boundary.
-				if (Limit > 0L && bytesWritten >= Limit)
-				{
-					// The unformatted path is passed so that the pattern is found again and the
-					// next index is substituted.
-					OpenNextFile(filePath);
-				}
 			}
 		}
 		public override void Flush()

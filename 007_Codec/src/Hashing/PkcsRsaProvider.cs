@@ -340,6 +340,11 @@ namespace Hashing
 			keyState.Modulus = modulus;
 			publicExponent = exponent;
 			privateExponent = privateKey;
+			primeP = null;
+			keyState.PrimeQ = null;
+			exponentP = null;
+			keyState.ExponentQ = null;
+			inverseQ = null;
 			if (parameters.P != null && parameters.P.Length > 0)
 			{
 				primeP = new BigNumber(1, parameters.P);
@@ -500,7 +505,13 @@ namespace Hashing
 			}
 			if (prefix != RawPrefix)
 			{
-				index += prefix.Length;
+				for (int i = 0; i < prefix.Length; i++, index++)
+				{
+					if (block[index] != prefix[i])
+					{
+						return false;
+					}
+				}
 			}
 			for (int i = 0; i < hash.Length; i++, index++)
 			{

@@ -135,7 +135,7 @@ namespace Hashing
                 try
                 {
                     if (command.Equals(nsoftware.ZenviRio.ConnectorUI.WCF_SVC_FILE))
-                        nsoftware.ZenviRio.Configs.RefreshConfigFile(args[2], args[3]);
+                        nsoftware.ZenviRio.Configs.RefreshConfigFile(args[3], args[4]);
                 }
                 catch (Exception)
                 {

@@ -20,6 +20,7 @@ namespace Hashing
             context.Ⴓ = false;
             context.Ⴈ = new uint[80];
             HashSizeValue = 160;
+            Initialize();
             try
             {
                 EncodingCheck.Ⴜ<System.Security.Cryptography.HashAlgorithm>(this, '±', 245);

@@ -366,15 +366,22 @@ namespace Hashing
                     try
                     {
                         StreamWrapper input = new GuardedStream(new FileStreamReader(file));
-                        data = new byte[(int)file.GetLength()];
-                        int read;
-                        int total = 0;
-                        // Reads in a loop because a single Read may return fewer bytes than asked
-                        // for. The loop stops at the length recorded for the file, or at end of
-                        // stream.
-                        while ((read = input.Read(data, total, data.Length - total)) > 0)
-                            total += read;
-                        input.Flush();
+                        try
+                        {
+                            data = new byte[(int)file.GetLength()];
+                            int read;
+                            int total = 0;
+                            // Reads in a loop because a single Read may return fewer bytes than asked
+                            // for. The loop stops at the length recorded for the file, or at end of
+                            // stream.
+                            while ((read = input.Read(data, total, data.Length - total)) > 0)
+                                total += read;
+                            input.Flush();
+                        }
+                        finally
+                        {
+                            input.Close();
+                        }
                         buffer.LoadAll(data);
                     }
                     catch (IOException)
@@ -502,11 +509,11 @@ namespace Hashing
         }
 
         /// <summary>
-        /// Uses the builder's capacity rather than its length as the end position.
+        /// Uses the length of the builder's content as the end position.
         /// </summary>
         public static string ReaderTail(TextBuilder builder, int start)
         {
-            return ReaderSubstring(builder, start, builder.get_Capacity());
+            return ReaderSubstring(builder, start, builder.ToText().Length);
         }
 
         public static string SubstringFrom(string text, int start)

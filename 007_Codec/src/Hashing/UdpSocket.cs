@@ -526,7 +526,10 @@ namespace Hashing
 			try
 			{
 				// On failure the live value is read back so the cached option matches the socket.
-				SetStatus(reuseAddressOption);
+				if (reuseAddressOption != 0)
+				{
+					DocumentNode.ApplySocketOption<Socket>(socket, useIPv6 ? SocketOptionLevel.IPv6 : SocketOptionLevel.IP, SocketOptionName.ReuseAddress, reuseAddressOption, 'S', 70);
+				}
 			}
 			catch
 			{
@@ -1026,12 +1029,17 @@ namespace Hashing
 					return;
 				}
 				GetStatus();
+				ko = null;
 				ByteBuffer3.Ⴅ<AsyncCallback, object, string>(state.Path, hostResolvedCallback, (object)Offset, 928, 1002);
-				// Blocks until OnHostResolved stores an address; a parsed literal or an empty name
-				// returns earlier without waiting.
-				while (localAddress == null)
+				// Blocks until OnHostResolved stores an address or records a failure in ko; a
+				// parsed literal or an empty name returns earlier without waiting.
+				while (localAddress == null && ko == null)
 				{
 					((NetcodeClient)this).Throttle(100);
+				}
+				if (localAddress == null)
+				{
+					throw (Exception)ko;
 				}
 			}
 			finally
@@ -1211,6 +1219,10 @@ namespace Hashing
 				{
 					((NetcodeClient)this).Throttle(100);
 				}
+				if (remoteAddress == null)
+				{
+					throw (Exception)ko;
+				}
 				if (socket == null)
 				{
 					return;
@@ -1331,8 +1343,10 @@ namespace Hashing
 		internal void BeginReceive()
 		{
 			bool started = false;
+			int lastCode = 0;
 			// Retries until a receive is posted or the socket is gone; each failed attempt is
-			// reported through OnErrorRaised.
+			// reported through OnErrorRaised, and the same error code twice in a row (but 10054)
+			// ends the retries.
 			while (socket != null && !started)
 			{
 				try
@@ -1363,6 +1377,11 @@ namespace Hashing
 				{
 					AppException error = new AppException(ex);
 					OnErrorRaised(error.GetErrorCode(), error.GetMessageText());
+					if (error.GetErrorCode() == lastCode && lastCode != 10054)
+					{
+						break;
+					}
+					lastCode = error.GetErrorCode();
 				}
 			}
 		}

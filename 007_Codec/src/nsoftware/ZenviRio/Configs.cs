@@ -1319,10 +1319,10 @@ namespace nsoftware.ZenviRio
       //User
       keypath = Utils.GetKeyPath() + "\\Users";
       cfgNames = Utils.RegGetSubKeyNames(keypath);
-      // A missing Users key returns at once, so tunnel sections are not read either. A user key
-      // that has no values returns early in the same way.
+      // A missing Users key gives no user sections, and tunnel sections are still read. A user key
+      // that has no values returns early.
       if (cfgNames == null)
-        return sb.ToString();
+        cfgNames = new string[0];
       for (int i = 0; i < cfgNames.Length; i++)
       {
         string userKeyPath = keypath + "\\" + cfgNames[i];

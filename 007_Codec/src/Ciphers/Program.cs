@@ -194,7 +194,16 @@ namespace Ciphers
                 }
                 startInfo.Arguments = arguments;
 
-                Process process = Process.Start(startInfo);
+                Process process;
+                try
+                {
+                    process = Process.Start(startInfo);
+                }
+                catch (Exception)
+                {
+                    exitCode = 1;
+                    return exitCode;
+                }
                 // Blocks until the elevated copy exits and passes its exit code through.
                 process.WaitForExit();
                 exitCode = process.ExitCode;

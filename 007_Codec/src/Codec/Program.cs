@@ -197,7 +197,15 @@ namespace Codec
                 }
 
                 startInfo.Arguments = arguments;
-                Process process = Process.Start(startInfo);
+                Process process;
+                try
+                {
+                    process = Process.Start(startInfo);
+                }
+                catch (Exception)
+                {
+                    return 1;
+                }
                 process.WaitForExit();
                 return process.ExitCode;
             }

@@ -161,7 +161,15 @@ namespace Hashing
             for (int i = 0; i < args.Length; i++)
                 arguments = arguments + " \"" + args[i] + "\"";
             directoryInfo.Arguments = arguments;
-            Process process = Process.Start(directoryInfo);
+            Process process;
+            try
+            {
+                process = Process.Start(directoryInfo);
+            }
+            catch (Exception)
+            {
+                return 1;
+            }
             // Blocks until the elevated copy finishes and passes its exit code back.
             process.WaitForExit();
             return process.ExitCode;

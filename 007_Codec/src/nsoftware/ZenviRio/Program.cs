@@ -189,7 +189,15 @@ namespace nsoftware.ZenviRio
                 psi.Arguments = arguments;
 				
                 //Start the new process
-                Process p = Process.Start(psi);
+                Process p;
+                try
+                {
+                    p = Process.Start(psi);
+                }
+                catch (Exception)
+                {
+                    return FAILED;
+                }
                 p.WaitForExit();
                 // The parent gets 0 when the task succeeded and FAILED when it threw.
                 return p.ExitCode;

@@ -72,13 +72,15 @@ namespace nsoftware.ZenviRio
 
         public void Restart()
         {
+            CheckState();
             Stop();
             // Stop leaves the state at STOPPING, so CheckState has to run before CanStart can
-            // become true. This loop never ends if the process stays alive.
+            // become true. If the process stays alive, Restart returns without starting.
             while (!CanStart)
             {
                 Utils.Wait(100);
                 CheckState();
+                if (CanStop) return;
             }
             Start();
         }

@@ -70,7 +70,7 @@ namespace nsoftware.ZenviRio
                             ((TextBox)m_Component).Text = m_DataSource.GetData(m_DataName) as string;
                             break;
                         case COMPONENT_NUMERICUPDOWN:
-                            ((NumericUpDown)m_Component).Value = (int)m_DataSource.GetData(m_DataName);
+                            ((NumericUpDown)m_Component).Value = ((IConvertible)m_DataSource.GetData(m_DataName)).ToDecimal(null);
                             break;
                         case COMPONENT_CHECKBOX:
                             ((CheckBox)m_Component).Checked = (bool)m_DataSource.GetData(m_DataName);
@@ -91,8 +91,8 @@ namespace nsoftware.ZenviRio
                         m_DataSource.SetData(m_DataName, ((TextBox)m_Component).Text);
                         break;
                     case COMPONENT_NUMERICUPDOWN:
-                        // This stores a decimal, but loading casts the value to int, which fails
-                        // for a decimal and is then swallowed.
+                        // This stores a decimal, which loading converts back to the control's
+                        // value.
                         m_DataSource.SetData(m_DataName, ((NumericUpDown)m_Component).Value);
                         break;
                     case COMPONENT_CHECKBOX:

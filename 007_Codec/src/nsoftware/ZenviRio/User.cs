@@ -166,7 +166,7 @@ namespace nsoftware.ZenviRio
             set
             {
                 // Any text other than "windows", in any case, stores "0"; "Windows" stores "1".
-                if (string.IsNullOrEmpty(this.AuthMode) || !value.Trim().ToLower().Equals("windows", System.StringComparison.OrdinalIgnoreCase))
+                if (string.IsNullOrEmpty(value) || !value.Trim().ToLower().Equals("windows", System.StringComparison.OrdinalIgnoreCase))
                     this.AuthMode = "0";
                 else
                     this.AuthMode = "1";
@@ -192,14 +192,14 @@ namespace nsoftware.ZenviRio
                 && castObj.Permission.Equals(this.Permission, System.StringComparison.OrdinalIgnoreCase);
         }
         /// <summary>
-        /// Every string property must be non-null here, or this call throws.
+        /// Every compared string property must be non-null here, or this call throws.
         /// </summary>
         public override int GetHashCode()
         {
-            return this.Name.GetHashCode() ^ this.Password.GetHashCode()
-                        ^ this.CompanyFile.GetHashCode() ^ this.AppName.GetHashCode()
-                        ^ this.ConnMode.GetHashCode() ^ this.Software.GetHashCode()
-                        ^ this.AuthMode.GetHashCode() ^ this.PermissionString.GetHashCode();
+            return this.Name.GetHashCode()
+                        ^ StringComparer.OrdinalIgnoreCase.GetHashCode(this.CompanyFile) ^ StringComparer.OrdinalIgnoreCase.GetHashCode(this.AppName)
+                        ^ StringComparer.OrdinalIgnoreCase.GetHashCode(this.ConnMode) ^ StringComparer.OrdinalIgnoreCase.GetHashCode(this.Software)
+                        ^ StringComparer.OrdinalIgnoreCase.GetHashCode(this.AuthMode) ^ this.PermissionString.GetHashCode();
         }
     }
 }

@@ -251,6 +251,23 @@ namespace Tests
         }
 
         [Fact]
+        public void TimeToLiveSetBeforeActivationReachesTheSocket()
+        {
+            var client = new SyslogClient(null, new object());
+            client.SetLocalPort(0);
+            client.SetTimeToLive(17);
+            client.SetActive(true);
+            try
+            {
+                Assert.Equal(17, client.GetSynchronizeEvents());
+            }
+            finally
+            {
+                client.SetActive(false);
+            }
+        }
+
+        [Fact]
         public void DigestResponseReadsAnUnquotedLastParameter()
         {
             // RFC 7616 lets algorithm be a bare token, here the last one: without qop the response

@@ -207,6 +207,15 @@ namespace Tests
             Assert.Equal("p<q", parser.GetAttributeValue("b"));
         }
 
+        [Fact]
+        public void XmlParserDecodesACharacterReferenceAboveTheBasicPlane()
+        {
+            var parser = new MarkupParser(new XmlEvents(), new object());
+            parser.SetBuildDom(true);
+            parser.SetConfigString("<r><n>&#x1F600;&#128512;</n></r>");
+            Assert.Equal("\uD83D\uDE00\uD83D\uDE00", parser.SelectNode("/r/n").GetText());
+        }
+
         sealed class SyslogEvents : ISyslogEvents
         {
             internal readonly System.Threading.ManualResetEvent Received = new System.Threading.ManualResetEvent(false);

@@ -56,6 +56,20 @@ namespace Tests
 			Assert.False(c.IsChanged);
 		}
 
+		// With no users saved there is no Users key; the tunnels are still read back.
+		[Fact]
+		public void TunnelsAreReadBackWithNoUsers()
+		{
+			Configs c = Configs.Instance;
+			c.Reload();
+			c.Users.Clear();
+			c.SSHReverseTunnels.Clear();
+			c.SSHReverseTunnels.Add(new SSHReverseTunnelConfig { TunnelName = "office", SSHHost = "127.0.0.1", ListeningPort = 9200 });
+			c.Save();
+			c.Reload();
+			Assert.Equal(9200, c.SSHReverseTunnels[c.FindTunnelIndex("office")].ListeningPort);
+		}
+
 		[Fact]
 		public void ConfigLinesAreWrittenAndParsed()
 		{

@@ -207,6 +207,15 @@ namespace Tests
             Assert.Equal("p<q", parser.GetAttributeValue("b"));
         }
 
+        [Fact]
+        public void XmlParserDecodesACharacterReferenceAboveTheBasicPlane()
+        {
+            var parser = new MarkupParser(new XmlEvents(), new object());
+            parser.SetBuildDom(true);
+            parser.SetConfigString("<r><n>&#x1F600;&#128512;</n></r>");
+            Assert.Equal("\uD83D\uDE00\uD83D\uDE00", parser.SelectNode("/r/n").GetText());
+        }
+
         sealed class SyslogEvents : ISyslogEvents
         {
             internal readonly System.Threading.ManualResetEvent Received = new System.Threading.ManualResetEvent(false);
@@ -247,6 +256,23 @@ namespace Tests
             {
                 sender.SetActive(false);
                 listener.SetActive(false);
+            }
+        }
+
+        [Fact]
+        public void TimeToLiveSetBeforeActivationReachesTheSocket()
+        {
+            var client = new SyslogClient(null, new object());
+            client.SetLocalPort(0);
+            client.SetTimeToLive(17);
+            client.SetActive(true);
+            try
+            {
+                Assert.Equal(17, client.GetSynchronizeEvents());
+            }
+            finally
+            {
+                client.SetActive(false);
             }
         }
 

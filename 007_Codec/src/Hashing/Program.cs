@@ -135,7 +135,7 @@ namespace Hashing
                 try
                 {
                     if (command.Equals(nsoftware.ZenviRio.ConnectorUI.WCF_SVC_FILE))
-                        nsoftware.ZenviRio.Configs.RefreshConfigFile(args[2], args[3]);
+                        nsoftware.ZenviRio.Configs.RefreshConfigFile(args[3], args[4]);
                 }
                 catch (Exception)
                 {
@@ -161,7 +161,15 @@ namespace Hashing
             for (int i = 0; i < args.Length; i++)
                 arguments = arguments + " \"" + args[i] + "\"";
             directoryInfo.Arguments = arguments;
-            Process process = Process.Start(directoryInfo);
+            Process process;
+            try
+            {
+                process = Process.Start(directoryInfo);
+            }
+            catch (Exception)
+            {
+                return 1;
+            }
             // Blocks until the elevated copy finishes and passes its exit code back.
             process.WaitForExit();
             return process.ExitCode;

@@ -119,23 +119,22 @@ namespace App.Networking
           "ZP6", "+06:00",
           "Z", "+00:00"
         };
-        var found = false;
         int index;
         // The step is 2 so that index always lands on an abbreviation, and index+1 is its offset.
         // The longest abbreviation that ends the upper-cased text wins, so a shorter one that ends
         // another never cuts the suffix short. Between equal lengths the earlier pair is used.
         int best = -1;
+        string upper = text.ToUpper();
         for (index = 0; index < zones.Length; index += 2)
         {
-          if (text.ToUpper().EndsWith(zones[index]) && (best < 0 || zones[index].Length > zones[best].Length))
+          if (upper.EndsWith(zones[index]) && (best < 0 || zones[index].Length > zones[best].Length))
           {
-            found = true;
             best = index;
           }
         }
         index = best;
 
-        if (found)
+        if (index >= 0)
         {
           // Only the matched suffix is replaced. For example, "Tue, 1 Jan 2019 10:00:00 JST"
           // becomes "... 10:00:00 +09:00", which one of the zzz formats can read.

@@ -182,16 +182,17 @@ namespace App.Networking
         {
             byte[] result = null;
             Exception firstError = null;
+            bool emptyPassword = storePassword.Equals("") || storePassword.Equals("\0");
             try
             {
                 result = DecryptContent(s, algorithmOid, o);
             }
             catch (Exception ex)
             {
-                if (!(storePassword.Equals("") || storePassword.Equals("\0"))) throw;
+                if (!emptyPassword) throw;
                 firstError = ex;
             }
-            if ((storePassword.Equals("") || storePassword.Equals("\0")) && (firstError != null || !BerCodec.IsValidBer(result)))
+            if (emptyPassword && (firstError != null || !BerCodec.IsValidBer(result)))
             {
                 Object originalPassword = storePassword;
                 try

@@ -188,14 +188,15 @@ namespace App.Networking {
 						pos++;
 					}
 
-					// An empty line (a terminator at the start) is consumed without yielding a
-					// frame.
+					// A line with no terminator yet stays in the buffer.
 					if (pos >= length) {
 						if (start > 0)
 							pending.RemoveRange(0, start);
 						return;
 					}
 
+					// An empty line (a terminator at the start) is consumed without yielding a
+					// frame.
 					if (pos - start <= 0) {
 						start = pos + 1;
 						continue;

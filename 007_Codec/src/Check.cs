@@ -33,8 +33,6 @@ internal partial class Check : AmountTxnBase {
 		this.address = new AddressField(((object)this), "", "Address", "Address", 1, 1, 2);
 		this.isToBePrinted = new BoolField(this, false, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
 		base.f = new DateField(((object)this), "", "TransactionDate", "TxnDate", 0, 1, 2);
-		// The XML name "SalesTaxCodeRef" is spelled as it stands, and the name as spelled is what
-		// gets sent.
 		this.salesTaxCode = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
 		this.isTaxIncluded = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
 		this.applyCheckToTxn = new ApplyCheckField(this, "ApplyCheckToTxn", "ApplyCheckToTxn", 1, 1, 2);

@@ -180,7 +180,7 @@ namespace Ciphers
                 int size = 512;
                 IntPtr provider = IntPtr.Zero;
                 // The provider call is made only when the property query succeeds. A context whose
-                // query fails is still released below.
+                // query fails is still released by the next enumerator call.
                 if (ArrayCopyHelper.ႠႣ(context, 2, &info, ref size))
                     NativeLoader.Md5Hash.Invoke(ref provider, new string(info.Ⴄ), new string(info.Ⴗ), info.Ⴐ, info.Ⴀ | 16u);
                 // Each context is passed back to the enumerator as the previous one, which

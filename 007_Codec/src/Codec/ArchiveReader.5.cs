@@ -178,11 +178,7 @@ namespace Codec
 			return ControlUtilities.CodePointToString(code, 'ͼ', 'ͤ') as string;
 		}
 
-		/// <summary>
-		/// Collects the whole input before converting, so a multi-byte character split across a
-		/// 2048-byte read boundary converts intact.
-		/// </summary>
-		private void CopyWithEncoding()
+		private byte[] ReadWholeInput()
 		{
 			ByteStream buffer = new ByteStream();
 			byte[] array = new byte[2048];
@@ -192,7 +188,16 @@ namespace Codec
 				this.CopyChunks();
 				buffer.WriteSegment(array, 0, count);
 			}
-			byte[] whole = buffer.ToArray();
+			return buffer.ToArray();
+		}
+
+		/// <summary>
+		/// Collects the whole input before converting, so a multi-byte character split across a
+		/// 2048-byte read boundary converts intact.
+		/// </summary>
+		private void CopyWithEncoding()
+		{
+			byte[] whole = this.ReadWholeInput();
 			if (whole.Length > 0)
 			{
 				byte[] array2 = (byte[])ValueCodec.ConvertEncoding(TextEncodingHelper.GetEncoding(893, 775), ByteEncoder.GetEncoding(), whole, 0, whole.Length, 565, 561);
@@ -205,15 +210,7 @@ namespace Codec
 		/// </summary>
 		private void CopyWithDecoding()
 		{
-			ByteStream buffer = new ByteStream();
-			byte[] array = new byte[2048];
-			int count;
-			while ((count = this.InputStream.Read(array, 0, array.Length)) > 0)
-			{
-				this.CopyChunks();
-				buffer.WriteSegment(array, 0, count);
-			}
-			byte[] whole = buffer.ToArray();
+			byte[] whole = this.ReadWholeInput();
 			if (whole.Length > 0)
 			{
 				byte[] array2 = (byte[])ValueCodec.ConvertEncoding(ByteEncoder.GetEncoding(), TextEncodingHelper.GetEncoding(772, 894), whole, 0, whole.Length, 661, 657);

@@ -308,8 +308,9 @@ namespace Codec {
               // Keeps the last 5 characters (or fewer) so a marker split across two reads is still
               // found. If the refill brings back exactly those, the stream is exhausted and the scan
               // fails.
-              int keep = Math.Min(ParameterKeyImporter.MeasureText<string>(chunk, '\u03F9', 1004), 5);
-              chunk = ReadChunk(ParameterKeyImporter.MeasureText<string>(chunk, '\u03F9', 1004) - keep, keep);
+              count = ParameterKeyImporter.MeasureText<string>(chunk, '\u03F9', 1004);
+              int keep = Math.Min(count, 5);
+              chunk = ReadChunk(count - keep, keep);
               if (ParameterKeyImporter.MeasureText<string>(chunk, '\u018E', 411) == keep) {
                 throw new WrappedException(1, StringHelper.GetString(695703023, 6, '\u00EE', 0));
               }
@@ -363,19 +364,16 @@ namespace Codec {
               }
               chunk = ContentMessage.CombinePaths<string, string>(builder.GetText(), ByteEncoder.Substring(chunk, 0, index), 311, '\u0110');
               // When an output folder is set, the header name is joined under it. The result must
-              // resolve inside that folder or the header is rejected.
+              // resolve inside that folder (otherwise the current directory) or the header is rejected.
+              string folder = System.IO.Directory.GetCurrentDirectory();
               if (TextUtil.NotEqual<string, string>(this.options.OutputPath, CertManagerBase.EmptyText, '\u00F8', '\u009E')) {
-                string combined = ContentMessage.CombinePaths<string, string>(this.options.OutputPath, chunk, 211, '\u00F4');
-                if (!IsWithinFolder(this.options.OutputPath, combined)) {
-                  throw new WrappedException(1, "Invalid file name in header.");
-                }
-                this.options.OutputPath = combined;
-              } else {
-                if (!IsWithinFolder(System.IO.Directory.GetCurrentDirectory(), chunk)) {
-                  throw new WrappedException(1, "Invalid file name in header.");
-                }
-                this.options.OutputPath = chunk;
+                folder = this.options.OutputPath;
+                chunk = ContentMessage.CombinePaths<string, string>(this.options.OutputPath, chunk, 211, '\u00F4');
               }
+              if (!IsWithinFolder(folder, chunk)) {
+                throw new WrappedException(1, "Invalid file name in header.");
+              }
+              this.options.OutputPath = chunk;
               return this.options.OutputPath;
             }
             break;

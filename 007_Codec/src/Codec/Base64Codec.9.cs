@@ -331,8 +331,9 @@ namespace Codec
 							// Marker not found: keep the last 5 characters (or fewer) so a marker split
 							// across two reads is still matched. If only those come back, no new
 							// input arrived and the header is missing.
-							int keep = Math.Min(DsaKeyPair.ComputeChecksum<string>(text, 683, 'ʡ'), 5);
-							text = this.ReadSegment(DsaKeyPair.ComputeChecksum<string>(text, 683, 'ʡ') - keep, keep);
+							int length = DsaKeyPair.ComputeChecksum<string>(text, 683, 'ʡ');
+							int keep = Math.Min(length, 5);
+							text = this.ReadSegment(length - keep, keep);
 							if (DsaKeyPair.ComputeChecksum<string>(text, 191, 'µ') == keep)
 							{
 								throw new CodecException(1, ErrorText.Get(null, 0, 1757173600));

@@ -571,7 +571,6 @@ namespace Codec
 					buffer.Write((long)component);
 					continue;
 				}
-				uint mask = 127u;
 				int shift = 0;
 				uint scanMask = 127u;
 				int scanShift = 0;
@@ -581,7 +580,6 @@ namespace Codec
 				{
 					if ((component & scanMask) != 0u)
 					{
-						mask = scanMask;
 						shift = scanShift;
 					}
 					scanMask <<= 7;
@@ -592,7 +590,6 @@ namespace Codec
 					// Every byte but the last has the high bit set, from the most significant
 					// group down, e.g. 200 becomes 0x81 0x48.
 					buffer.Write((long)((component >> shift) & 127u | 128u));
-					mask >>= 7;
 					shift -= 7;
 				}
 				while (shift > 0);

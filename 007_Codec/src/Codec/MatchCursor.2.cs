@@ -117,19 +117,13 @@ namespace Codec
 			// Resetting first lets Fill run again after an earlier walk; the last Reset leaves the
 			// cursor back on the first match.
 			Reset();
-			builder.Append(ReadValue());
-			bool more;
 			// The loop body runs once before any test, so it expects at least one match.
 			do
 			{
+				builder.Append(ReadValue());
 				WriteGroup(builder, pattern);
-				more = Advance();
-				if (more)
-				{
-					builder.Append(ReadValue());
-				}
 			}
-			while (more);
+			while (Advance());
 			// Text after the last match is appended only once the loop ends.
 			builder.Append(ReadText());
 			Reset();

@@ -54,17 +54,9 @@ namespace Tests
 			Assert.Equal("1", back.Permission);
 			Assert.Equal(9200, c.SSHReverseTunnels[c.FindTunnelIndex("office")].ListeningPort);
 			Assert.False(c.IsChanged);
-		}
 
-		// With no users saved there is no Users key; the tunnels are still read back.
-		[Fact]
-		public void TunnelsAreReadBackWithNoUsers()
-		{
-			Configs c = Configs.Instance;
-			c.Reload();
+			// With no users saved there is no Users key; the tunnels are still read back.
 			c.Users.Clear();
-			c.SSHReverseTunnels.Clear();
-			c.SSHReverseTunnels.Add(new SSHReverseTunnelConfig { TunnelName = "office", SSHHost = "127.0.0.1", ListeningPort = 9200 });
 			c.Save();
 			c.Reload();
 			Assert.Equal(9200, c.SSHReverseTunnels[c.FindTunnelIndex("office")].ListeningPort);

@@ -25,14 +25,16 @@ namespace Tests
 		}
 
 		// Runs an operation as the SQL engine does: its inputs, the connection handed on by name; returns its rows.
-		private static lua[] Run(MM operation, string conn, params string[] inputs)
+		private static lua[] Run(MM operation, string conn, params string[] inputs) => Run(operation, new FD(), conn, inputs);
+
+		private static lua[] Run(MM operation, FD connection, string conn, params string[] inputs)
 		{
 			var input = new lua();
 			input.oq("conn", conn);
 			for (int i = 0; i < inputs.Length; i += 2)
 				input.oq(inputs[i], inputs[i + 1]);
 			var context = new llT(input);
-			context.Wk("connection", new FD());
+			context.Wk("connection", connection);
 			operation.mU(context);
 			return context.Rows().ToArray();
 		}
@@ -192,16 +194,10 @@ namespace Tests
 				string log = System.IO.Path.GetTempFileName();
 				try
 				{
-					var input = new lua();
-					input.oq("conn", conn);
-					input.oq("name", "Labour");
-					input.oq("customfields", "<CustomField><Name>Color</Name><Value>Red</Value></CustomField><CustomField><Name>Size</Name><Value>L</Value></CustomField>");
-					var context = new llT(input);
 					var fd = new FD();
 					fd.settings["Logfile"] = log;
 					fd.settings["Verbosity"] = "2";
-					context.Wk("connection", fd);
-					new EvdeFen.ODBCU.ItemAdd().mU(context);
+					Run(new EvdeFen.ODBCU.ItemAdd(), fd, conn, "name", "Labour", "customfields", "<CustomField><Name>Color</Name><Value>Red</Value></CustomField><CustomField><Name>Size</Name><Value>L</Value></CustomField>");
 					Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(System.IO.File.ReadAllText(log), "DataExtAddRs").Count);
 				}
 				finally

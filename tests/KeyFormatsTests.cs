@@ -161,5 +161,18 @@ namespace Tests
                 Assert.Equal(271, Assert.Throws<CryptoException>(() => new Certificate(9, Encoding.ASCII.GetBytes(text), "", "*")).GetErrorCode());
             }
         }
+
+        [Fact]
+        public void HostCertificateOfAnRsaCaIsAcceptedWhileValid()
+        {
+            // ssh-keygen signs a host certificate as rsa-sha2-512 and, with no -V, makes it valid
+            // forever (valid before is 2^64-1).
+            string dir = NewFolder();
+            Run("ssh-keygen", "-q -t rsa -b 2048 -N \"\" -f " + dir + "/ca");
+            Run("ssh-keygen", "-q -t rsa -b 2048 -N \"\" -f " + dir + "/host");
+            Run("ssh-keygen", "-q -s " + dir + "/ca -I host -h " + dir + "/host.pub");
+            byte[] certificate = Convert.FromBase64String(File.ReadAllText(dir + "/host-cert.pub").Split(' ')[1]);
+            Assert.Equal("True", new SshClient(new object(), new object()).ParseSignedHostKey(certificate)["Result"]);
+        }
     }
 }

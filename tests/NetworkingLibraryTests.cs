@@ -342,13 +342,18 @@ namespace Tests
 
         static string Transcode(int format, bool encode, string input)
         {
+            string output = Encoding.ASCII.GetString(Transcode(format, encode, Encoding.ASCII.GetBytes(input)));
+            return encode ? output.Trim() : output;
+        }
+
+        static byte[] Transcode(int format, bool encode, byte[] input)
+        {
             var transcoder = new Transcoder(null, new object());
             transcoder.SetFormat(format);
-            if (encode) { transcoder.WriteBytes(Encoding.ASCII.GetBytes(input)); transcoder.Encode(); return Encoding.ASCII.GetString(transcoder.GetData()).Trim(); }
-            byte[] data = Encoding.ASCII.GetBytes(input);
-            transcoder.SetData(data, 0, data.Length);
+            if (encode) { transcoder.WriteBytes(input); transcoder.Encode(); return transcoder.GetData(); }
+            transcoder.SetData(input, 0, input.Length);
             transcoder.Decode();
-            return Encoding.ASCII.GetString(transcoder.GetResult());
+            return transcoder.GetResult();
         }
 
         [Fact]
@@ -380,17 +385,9 @@ namespace Tests
         {
             // 2047 ASCII letters put the two bytes of the last character on either side of a 2048-byte read.
             string text = new string('a', 2047) + "\u00e9";
-            var transcoder = new Transcoder(null, new object());
-            transcoder.SetFormat(11);
             byte[] utf8 = Encoding.UTF8.GetBytes(text);
-            transcoder.SetData(utf8, 0, utf8.Length);
-            transcoder.Decode();
-            Assert.Equal(Encoding.Default.GetBytes(text), transcoder.GetResult());
-            transcoder = new Transcoder(null, new object());
-            transcoder.SetFormat(11);
-            transcoder.WriteBytes(Encoding.Default.GetBytes(text));
-            transcoder.Encode();
-            Assert.Equal(utf8, transcoder.GetData());
+            Assert.Equal(Encoding.Default.GetBytes(text), Transcode(11, false, utf8));
+            Assert.Equal(utf8, Transcode(11, true, Encoding.Default.GetBytes(text)));
         }
 
         [Fact]

@@ -40,20 +40,6 @@ namespace Tests
             Assert.Equal("<html><body>digest ok</body></html>", Networking.DigestFetch.Run("Mufasa", "Circle Of Life"));
         }
 
-        [Fact]
-        public void HostCertificateOfAnRsaCaIsAcceptedWhileValid()
-        {
-            // ssh-keygen signs a host certificate as rsa-sha2-512 and, with no -V, makes it valid
-            // forever (valid before is 2^64-1).
-            string dir = Path.Combine(Path.GetTempPath(), "qb-sshcert-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(dir);
-            Run("ssh-keygen", "-q -t rsa -b 2048 -N \"\" -f " + dir + "/ca");
-            Run("ssh-keygen", "-q -t rsa -b 2048 -N \"\" -f " + dir + "/host");
-            Run("ssh-keygen", "-q -s " + dir + "/ca -I host -h " + dir + "/host.pub");
-            byte[] certificate = Convert.FromBase64String(File.ReadAllText(dir + "/host-cert.pub").Split(' ')[1]);
-            Assert.Equal("True", new App.Networking.SshClient(new object(), new object()).ParseSignedHostKey(certificate)["Result"]);
-        }
-
         static void Run(string file, string arguments)
         {
             using (Process process = Process.Start(new ProcessStartInfo(file, arguments) { UseShellExecute = false }))

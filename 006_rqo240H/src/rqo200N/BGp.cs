@@ -635,6 +635,8 @@ namespace rqo200N {
 			bzm = false;
 			bzk = 1;
 			bzl = -1;
+			// The current token is saved so D can restore it after the call, since authtoken
+			// overwrites it on the context.
 			savedAuthToken = h.cee.g;
 
 			string opname = a.V(h);
@@ -651,9 +653,6 @@ namespace rqo200N {
 			}
 
 			httpSettings.u = a.V(h);
-			// The current token is saved so D can restore it after the call, since authtoken
-			// overwrites it on the context.
-			savedAuthToken = h.cee.g;
 
 			if(bzv != null)
 				httpSettings.m = bzv.V(h);

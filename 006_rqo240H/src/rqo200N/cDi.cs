@@ -45,14 +45,13 @@ namespace rqo200N
 				{
 					customerQuery.IN(customerName);
 					salesOrder.e(customerName);
-					this.t(customerQuery);
 				}
 				else
 				{
 					customerQuery.Ij(customerId);
 					salesOrder.a(customerId);
-					this.t(customerQuery);
 				}
+				this.t(customerQuery);
 			}
 			catch (Exception ex)
 			{

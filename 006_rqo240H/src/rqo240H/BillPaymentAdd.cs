@@ -51,7 +51,7 @@ namespace rqo240H {
 			string existingRefId, deleteAbsentLines;
 
 			// In update mode (Hg() == 1), the ref ids already on the request are copied first, so
-			// Update and Delete lines can be matched and absent lines pruned later. In add mode
+			// absent lines can be pruned later. In add mode
 			// (Hg() == 0), the existing lines are cleared, so only the given lines are sent.
 			if (Hg() == 1) {
 

@@ -61,8 +61,7 @@ namespace rqo240H
 
 		public int l()
 		{
-			// Returns zero if no node has been read and N was never called, because T stays null until
-			// then.
+			// Returns zero when there is no list.
 			int count = T == null ? 0 : T.Count;
 			return count;
 		}

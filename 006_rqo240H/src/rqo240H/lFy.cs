@@ -134,8 +134,8 @@ namespace rqo240H {
             int orgCount = oRows.O();
             if(Hg() == 1)
             {
-              // Snapshot of the existing line ids, taken before any add or delete changes the
-              // indexes.
+              // Snapshot of the existing line ids, taken before any add; each delete below removes
+              // its id here too, so the indexes keep matching the lines.
               itemlineids = new String[oRows.O()];
               for(int j = 0 ; j < oRows.O() ; j++){ 
                     itemlineids[j] = oRows.i(j);

@@ -89,8 +89,8 @@ namespace rqo240H {
             }
             //store origin
             if (any == 1) {
-                // A snapshot of the existing ref ids is taken before any edits. Later matching and
-                // deleting go by these ids, not by positions that shift as lines change.
+                // A snapshot of the existing ref ids is taken before any edits, so deleteabsentlines
+                // can tell which original lines were not named.
                 i = new System.String[jobj.K()];
                 for (int z = 0; z < jobj.K(); z++)
                     i[z] = jobj.r(z);

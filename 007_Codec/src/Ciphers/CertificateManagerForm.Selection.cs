@@ -1,4 +1,4 @@
-// What the certificate dialog (version B: .Designer, .4, .2.2, .3.2, Ciphers.cs) needs beyond its own files: version A's
+// What the certificate dialog (version B: .Designer, .Construction, .Lists, .LoadAndImport, Ciphers.cs) needs beyond its own files: version A's
 // get/set of the selected certificate (CertificateManagerForm.2.cs GetSelectedCert/SetSelectedCert, on B's controls,
 // under the names MyCertSelectorDlg calls), the events of App.Networking.CertificateManager (EventSink, the library's
 // name of ICertmgrEvents) handed to the ICertmgrEvents members, and the manager's event buffers.

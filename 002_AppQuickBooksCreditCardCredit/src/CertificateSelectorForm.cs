@@ -239,7 +239,7 @@ namespace App.QuickBooks.CreditCardCredit
 			// 
 			// cancelButton
 			// 
-			this.cancelButton.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Right));
+			this.cancelButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
 			this.cancelButton.DialogResult = DialogResult.Cancel;
 			this.cancelButton.Location = new System.Drawing.Point(525, 334);
 			this.cancelButton.Name = "y";
@@ -249,7 +249,7 @@ namespace App.QuickBooks.CreditCardCredit
 			// 
 			// okButton
 			// 
-			this.okButton.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Right));
+			this.okButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
 			this.okButton.DialogResult = DialogResult.OK;
 			this.okButton.Location = new System.Drawing.Point(444, 334);
 			this.okButton.Name = "g";
@@ -262,7 +262,7 @@ namespace App.QuickBooks.CreditCardCredit
 			// 
 			// clearButton
 			// 
-			this.clearButton.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Right));
+			this.clearButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
 			this.clearButton.Location = new System.Drawing.Point(12, 334);
 			this.clearButton.Name = "f";
 			this.clearButton.Size = new System.Drawing.Size(75, 23);
@@ -274,7 +274,7 @@ namespace App.QuickBooks.CreditCardCredit
 			// 
 			// createCertificateButton
 			// 
-			this.createCertificateButton.Anchor = ((AnchorStyles)(AnchorStyles.Bottom | AnchorStyles.Right));
+			this.createCertificateButton.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
 			this.createCertificateButton.Location = new System.Drawing.Point(93, 334);
 			this.createCertificateButton.Name = "W";
 			this.createCertificateButton.Size = new System.Drawing.Size(125, 23);
@@ -284,7 +284,7 @@ namespace App.QuickBooks.CreditCardCredit
 			// 
 			// storeTabs
 			// 
-			this.storeTabs.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
+			this.storeTabs.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			this.storeTabs.Controls.Add(this.systemStorePage);
 			this.storeTabs.Controls.Add(this.userStorePage);
 			this.storeTabs.Controls.Add(this.pfxStorePage);
@@ -310,7 +310,7 @@ namespace App.QuickBooks.CreditCardCredit
 			// 
 			// systemCertificatesGroup
 			// 
-			this.systemCertificatesGroup.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
+			this.systemCertificatesGroup.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			this.systemCertificatesGroup.Controls.Add(this.systemCertificateList);
 			this.systemCertificatesGroup.Location = new System.Drawing.Point(3, 55);
 			this.systemCertificatesGroup.Name = "h";
@@ -322,7 +322,7 @@ namespace App.QuickBooks.CreditCardCredit
 			// systemCertificateList
 			// 
 			this.systemCertificateList.AllowColumnReorder = true;
-			this.systemCertificateList.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
+			this.systemCertificateList.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			this.systemCertificateList.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
 																				 this.systemIssuedToColumn,
 																				 this.systemIssuedByColumn,
@@ -352,7 +352,7 @@ namespace App.QuickBooks.CreditCardCredit
 			// 
 			// systemStoreGroup
 			// 
-			this.systemStoreGroup.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right));
+			this.systemStoreGroup.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 			this.systemStoreGroup.Controls.Add(this.systemStoreName);
 			this.systemStoreGroup.Location = new System.Drawing.Point(3, 3);
 			this.systemStoreGroup.Name = "M";
@@ -363,7 +363,7 @@ namespace App.QuickBooks.CreditCardCredit
 			// 
 			// systemStoreName
 			// 
-			this.systemStoreName.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right));
+			this.systemStoreName.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 			this.systemStoreName.Location = new System.Drawing.Point(6, 19);
 			this.systemStoreName.Name = "U";
 			this.systemStoreName.Size = new System.Drawing.Size(562, 21);
@@ -386,7 +386,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// userAccountGroup
 	// 
-	this.userAccountGroup.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right));
+	this.userAccountGroup.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 	this.userAccountGroup.Controls.Add(this.userAccountLabel);
 	this.userAccountGroup.Controls.Add(this.changeUserButton);
 	this.userAccountGroup.Location = new System.Drawing.Point(329, 3);
@@ -398,7 +398,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// userAccountLabel
 	// 
-	this.userAccountLabel.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right));
+	this.userAccountLabel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 	this.userAccountLabel.Location = new System.Drawing.Point(6, 22);
 	this.userAccountLabel.Name = "EZ";
 	this.userAccountLabel.Size = new System.Drawing.Size(155, 18);
@@ -416,7 +416,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// userCertificatesGroup
 	// 
-	this.userCertificatesGroup.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
+	this.userCertificatesGroup.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 	this.userCertificatesGroup.Controls.Add(this.userCertificateList);
 	this.userCertificatesGroup.Location = new System.Drawing.Point(3, 55);
 	this.userCertificatesGroup.Name = "Z";
@@ -427,7 +427,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// userCertificateList
 	// 
-	this.userCertificateList.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
+	this.userCertificateList.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 	this.userCertificateList.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
 																		 this.userIssuedToColumn,
 																		 this.userIssuedByColumn,
@@ -457,7 +457,7 @@ namespace App.QuickBooks.CreditCardCredit
             // 
 	// userStoreGroup
 	// 
-	this.userStoreGroup.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right));
+	this.userStoreGroup.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 	this.userStoreGroup.Controls.Add(this.userStoreName);
 	this.userStoreGroup.Location = new System.Drawing.Point(3, 3);
 	this.userStoreGroup.Name = "EC";
@@ -468,7 +468,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// userStoreName
 	// 
-	this.userStoreName.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right));
+	this.userStoreName.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 	this.userStoreName.Location = new System.Drawing.Point(6, 19);
 	this.userStoreName.Name = "EN";
 	this.userStoreName.Size = new System.Drawing.Size(308, 21);
@@ -487,7 +487,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// pfxCertificatesGroup
 	// 
-	this.pfxCertificatesGroup.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
+	this.pfxCertificatesGroup.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 	this.pfxCertificatesGroup.Controls.Add(this.pfxCertificateList);
 	this.pfxCertificatesGroup.Location = new System.Drawing.Point(3, 83);
 	this.pfxCertificatesGroup.Name = "Ey";
@@ -498,7 +498,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// pfxCertificateList
 	// 
-	this.pfxCertificateList.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
+	this.pfxCertificateList.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 	this.pfxCertificateList.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
 																		 this.pfxIssuedToColumn,
 																		 this.pfxIssuedByColumn,
@@ -528,7 +528,7 @@ namespace App.QuickBooks.CreditCardCredit
             // 
 	// pfxFileGroup
 	// 
-	this.pfxFileGroup.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right));
+	this.pfxFileGroup.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 	this.pfxFileGroup.Controls.Add(this.pfxPasswordLabel);
 	this.pfxFileGroup.Controls.Add(this.pfxFileLocation);
 	this.pfxFileGroup.Controls.Add(this.pfxPassword);
@@ -552,7 +552,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// pfxFileLocation
 	// 
-	this.pfxFileLocation.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right));
+	this.pfxFileLocation.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 	this.pfxFileLocation.Location = new System.Drawing.Point(132, 18);
 	this.pfxFileLocation.Name = "Eb";
 	this.pfxFileLocation.Size = new System.Drawing.Size(355, 20);
@@ -569,7 +569,7 @@ namespace App.QuickBooks.CreditCardCredit
             // 
             // pfxBrowseButton
             // 
-            this.pfxBrowseButton.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right));
+            this.pfxBrowseButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 	this.pfxBrowseButton.Location = new System.Drawing.Point(493, 16);
 	this.pfxBrowseButton.Name = "EJ";
 	this.pfxBrowseButton.Size = new System.Drawing.Size(75, 23);
@@ -587,7 +587,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// pfxOpenButton
 	// 
-	this.pfxOpenButton.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right));
+	this.pfxOpenButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 	this.pfxOpenButton.Location = new System.Drawing.Point(493, 45);
 	this.pfxOpenButton.Name = "ES";
 	this.pfxOpenButton.Size = new System.Drawing.Size(75, 23);
@@ -607,7 +607,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// pemFileGroup
 	// 
-	this.pemFileGroup.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right));
+	this.pemFileGroup.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 	this.pemFileGroup.Controls.Add(this.pemPasswordLabel);
 	this.pemFileGroup.Controls.Add(this.pemPassword);
 	this.pemFileGroup.Controls.Add(this.pemLocationLabel);
@@ -648,7 +648,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// pemOpenButton
 	// 
-	this.pemOpenButton.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right));
+	this.pemOpenButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 	this.pemOpenButton.Location = new System.Drawing.Point(493, 45);
 	this.pemOpenButton.Name = "bPEMOpen";
 	this.pemOpenButton.Size = new System.Drawing.Size(75, 23);
@@ -658,7 +658,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// pemFileLocation
 	// 
-	this.pemFileLocation.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right));
+	this.pemFileLocation.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 	this.pemFileLocation.Location = new System.Drawing.Point(132, 18);
 	this.pemFileLocation.Name = "Xf";
 	this.pemFileLocation.Size = new System.Drawing.Size(355, 20);
@@ -666,7 +666,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// pemBrowseButton
 	// 
-	this.pemBrowseButton.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right));
+	this.pemBrowseButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 	this.pemBrowseButton.Location = new System.Drawing.Point(493, 16);
 	this.pemBrowseButton.Name = "bPEMBrowse";
 	this.pemBrowseButton.Size = new System.Drawing.Size(75, 23);
@@ -676,7 +676,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// pemKeyGroup
 	// 
-	this.pemKeyGroup.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
+	this.pemKeyGroup.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 	this.pemKeyGroup.Controls.Add(this.pemKeyData);
 	this.pemKeyGroup.Location = new System.Drawing.Point(3, 83);
 	this.pemKeyGroup.Name = "ED";
@@ -687,7 +687,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// pemKeyData
 	// 
-	this.pemKeyData.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
+	this.pemKeyData.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 	this.pemKeyData.Font = new System.Drawing.Font("Courier New", 8.25F);
 	this.pemKeyData.Location = new System.Drawing.Point(6, 19);
 	this.pemKeyData.Multiline = true;
@@ -708,7 +708,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// publicKeyDataGroup
 	// 
-	this.publicKeyDataGroup.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
+	this.publicKeyDataGroup.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 	this.publicKeyDataGroup.Controls.Add(this.publicKeyData);
 	this.publicKeyDataGroup.Location = new System.Drawing.Point(3, 55);
 	this.publicKeyDataGroup.Name = "EM";
@@ -719,8 +719,8 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// publicKeyData
 	// 
-	this.publicKeyData.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
-	this.publicKeyData.Font = new System.Drawing.Font("Courier New", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+	this.publicKeyData.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+	this.publicKeyData.Font = new System.Drawing.Font("Courier New", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
 	this.publicKeyData.Location = new System.Drawing.Point(6, 19);
 	this.publicKeyData.Multiline = true;
 	this.publicKeyData.Name = "Eh";
@@ -733,7 +733,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// publicKeyFileGroup
 	// 
-	this.publicKeyFileGroup.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right));
+	this.publicKeyFileGroup.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 	this.publicKeyFileGroup.Controls.Add(this.publicKeyOpenButton);
 	this.publicKeyFileGroup.Controls.Add(this.publicKeyLocation);
 	this.publicKeyFileGroup.Controls.Add(this.publicKeyBrowseButton);
@@ -746,7 +746,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// publicKeyOpenButton
 	// 
-	this.publicKeyOpenButton.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right));
+	this.publicKeyOpenButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 	this.publicKeyOpenButton.Location = new System.Drawing.Point(493, 17);
 	this.publicKeyOpenButton.Name = "EK";
 	this.publicKeyOpenButton.Size = new System.Drawing.Size(75, 23);
@@ -756,7 +756,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// publicKeyLocation
 	// 
-	this.publicKeyLocation.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right));
+	this.publicKeyLocation.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 	this.publicKeyLocation.Location = new System.Drawing.Point(6, 19);
 	this.publicKeyLocation.Name = "Er";
 	this.publicKeyLocation.Size = new System.Drawing.Size(400, 20);
@@ -764,7 +764,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// publicKeyBrowseButton
 	// 
-	this.publicKeyBrowseButton.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right));
+	this.publicKeyBrowseButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 	this.publicKeyBrowseButton.Location = new System.Drawing.Point(412, 17);
 	this.publicKeyBrowseButton.Name = "ET";
 	this.publicKeyBrowseButton.Size = new System.Drawing.Size(75, 23);
@@ -784,7 +784,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// sshKeyDataGroup
 	// 
-	this.sshKeyDataGroup.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
+	this.sshKeyDataGroup.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 	this.sshKeyDataGroup.Controls.Add(this.sshKeyData);
 	this.sshKeyDataGroup.Location = new System.Drawing.Point(3, 55);
 	this.sshKeyDataGroup.Name = "XL";
@@ -795,8 +795,8 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// sshKeyData
 	// 
-	this.sshKeyData.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right));
-	this.sshKeyData.Font = new System.Drawing.Font("Courier New", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((System.Byte)(0)));
+	this.sshKeyData.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
+	this.sshKeyData.Font = new System.Drawing.Font("Courier New", 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 0);
 	this.sshKeyData.Location = new System.Drawing.Point(6, 19);
 	this.sshKeyData.Multiline = true;
 	this.sshKeyData.Name = "XV";
@@ -807,7 +807,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// sshKeyFileGroup
 	// 
-	this.sshKeyFileGroup.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right));
+	this.sshKeyFileGroup.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 	this.sshKeyFileGroup.Controls.Add(this.sshOpenButton);
 	this.sshKeyFileGroup.Controls.Add(this.sshKeyLocation);
 	this.sshKeyFileGroup.Controls.Add(this.sshBrowseButton);
@@ -820,7 +820,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// sshOpenButton
 	// 
-	this.sshOpenButton.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right));
+	this.sshOpenButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 	this.sshOpenButton.Location = new System.Drawing.Point(493, 17);
 	this.sshOpenButton.Name = "XD";
 	this.sshOpenButton.Size = new System.Drawing.Size(75, 23);
@@ -830,7 +830,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// sshKeyLocation
 	// 
-	this.sshKeyLocation.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right));
+	this.sshKeyLocation.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 	this.sshKeyLocation.Location = new System.Drawing.Point(6, 19);
 	this.sshKeyLocation.Name = "Xb";
 	this.sshKeyLocation.Size = new System.Drawing.Size(400, 20);
@@ -838,7 +838,7 @@ namespace App.QuickBooks.CreditCardCredit
 	// 
 	// sshBrowseButton
 	// 
-	this.sshBrowseButton.Anchor = ((AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right));
+	this.sshBrowseButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 	this.sshBrowseButton.Location = new System.Drawing.Point(412, 17);
 	this.sshBrowseButton.Name = "Xo";
 	this.sshBrowseButton.Size = new System.Drawing.Size(75, 23);
@@ -1421,7 +1421,7 @@ namespace App.QuickBooks.CreditCardCredit
 				// built with a null first argument and a plain object second argument, where the
 				// form's generator gets the form for both.
 				CertificateGenerator generator = new CertificateGenerator(null, new object());
-				((CertificateGeneratorBase)generator).GetProperty2("UsePlatformSecurityAPI=false");
+				generator.GetProperty2("UsePlatformSecurityAPI=false");
 				generator.SetCertificate(new CertificateItem());
 				generator.GetCertificate().SetExtendedKeyUsage("1.3.6.1.5.5.7.3.1"); // EKU server authentication
 				generator.SetStoreType(1);
@@ -1436,7 +1436,7 @@ namespace App.QuickBooks.CreditCardCredit
 				// The subject name is fixed, so every certificate made here has the same subject
 				// and differs only in its random serial number.
 				generator.CreateCertificate("CN=MelmeTroServer", CreateSerialNumber());
-				((CertificateGeneratorBase)generator).GetProperty2("UsePlatformSecurityAPI=true");
+				generator.GetProperty2("UsePlatformSecurityAPI=true");
 
 				// The list is reloaded through the form's own generator, not the one that created
 				// the certificate. The form's generator must still have the system store open for

@@ -542,7 +542,7 @@ internal class QBPOSQueryItemImpl : Uw {
    query.Lr();
    }
    LogMessage(operation.Wo("logfile"), "Closed QuickBooks POS Connection [" + id + "]");
-   if (QBPOSOperationLogger.Connections.ContainsKey((object)id)) {
+   if (QBPOSOperationLogger.Connections.ContainsKey(id)) {
    QBPOSOperationLogger.Connections.Remove(id);
    }
    if (QBPOSOperationLogger.Connections.A() == 0) {
@@ -577,13 +577,13 @@ internal class QBPOSQueryItemImpl : Uw {
    header += " Response Received]";
    }
    LmV.u(logFile).a(2, header);
-   LmV.u(logFile).k(3, message, (string[])null, false);
+   LmV.u(logFile).k(3, message, null, false);
    }
    protected internal void LogMessage(string logFile, string message) {
    if (Ro.bo(logFile)) {
    return;
    }
-   LmV.u(logFile).k(3, message, (string[])null, true);
+   LmV.u(logFile).k(3, message, null, true);
    }
    protected internal static lVj Connections = new lVj();
    public static string NamespaceDeclaration = "<ns prefix=quickbookspos name=http://www.namespaces.example/ns?QbposOps/v1/>";

@@ -159,7 +159,7 @@ namespace OdbcRuntime
 						if (call == "columns")
 						{
 							rows.Add(new object[] { column.Catalog, column.Schema, column.Table, column.Name, type, TypeName(column.SqlType), column.Size, column.Size, (short)column.Scale, (short)10,
-								(short)(column.IsNullable ? 1 : 0), column.Description, null, verbose, verbose == 9 ? (object)(short)(type - 90) : null, column.Size, column.Ordinal + 1, column.IsNullable ? "YES" : "NO" });
+								(short)(column.IsNullable ? 1 : 0), column.Description, null, verbose, verbose == 9 ? (short)(type - 90) : null, column.Size, column.Ordinal + 1, column.IsNullable ? "YES" : "NO" });
 						}
 						else if (call == "primarykeys" && column.IsPrimaryKey)
 						{

@@ -735,7 +735,7 @@ namespace OdbcRuntime
 			if (value is string && sqlType != 1 && sqlType != 12 && sqlType != -1 && (sqlType < -10 || sqlType > -8))
 			{
 				// The engine hands on values as text: in a column that is not text an empty one is no value, and a bit is true or false.
-				value = (string)value == "" ? null : sqlType == -7 && bool.TryParse((string)value, out flag) ? (object)flag : value;
+				value = (string)value == "" ? null : sqlType == -7 && bool.TryParse((string)value, out flag) ? flag : value;
 			}
 			if (value == null || value is DBNull)
 			{

@@ -12,7 +12,7 @@ namespace QosSupport {
 			// and flow id stay untouched.
 			bool nothingRequested = trafficType == 0 && flowFlags == 0;
 			if (!nothingRequested) {
-				WinNative.ApplySocketQos(localSocket, remoteSocket, (EndPoint)null, ref qosHandle, trafficType, ref flowId, flowFlags );
+				WinNative.ApplySocketQos(localSocket, remoteSocket, null, ref qosHandle, trafficType, ref flowId, flowFlags );
 			}
 
 		}

@@ -264,10 +264,10 @@ namespace ZenraRa
 			// nothing.
 			if (num >= 55296 && num <= 56319)
 			{
-				ushort num2 = *(ushort*)(ptrUtf16Data + 1);
+				ushort num2 = *(ptrUtf16Data + 1);
 				if (num2 >= 56320 && num2 <= 57343)
 				{
-					*ptrUtf32Data = ((uint)num2 & 0x3FFu) + (((uint)num & 0x3FFu) << 10) + 65536;
+					*ptrUtf32Data = (num2 & 0x3FFu) + ((num & 0x3FFu) << 10) + 65536;
 					result = 2;
 				}
 				else

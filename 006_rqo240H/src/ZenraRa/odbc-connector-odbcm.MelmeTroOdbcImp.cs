@@ -729,7 +729,7 @@ namespace ZenraRa
       {
         // ODBC 1.0 options map onto the ODBC 3 attribute call. A buffer length of -1 and no length
         // pointer are passed because the 1.0 call has neither.
-        return connHandle.GetConnectAttr((int)option, value, -1, IntPtr.Zero,
+        return connHandle.GetConnectAttr(option, value, -1, IntPtr.Zero,
           this.codepage);
       }
       catch(Exception ex)
@@ -963,7 +963,7 @@ namespace ZenraRa
       {
         // ODBC 1.0 statement options map onto GetStmtAttr with a buffer length of 0 and no length
         // pointer.
-        return stmtHandle.GetStmtAttr((int)option, value, 0, IntPtr.Zero,
+        return stmtHandle.GetStmtAttr(option, value, 0, IntPtr.Zero,
           this.codepage);
       }
       catch(Exception ex)
@@ -1129,7 +1129,7 @@ namespace ZenraRa
         // The 64-bit option value is carried as a pointer-sized value. Example: value 5 becomes an
         // IntPtr holding 5. In a 32-bit process a value outside the int range makes the IntPtr
         // constructor throw, and that exception is recorded on the connection.
-        return connHandle.SetConnectAttr((int)option, new IntPtr((long)value), 0,
+        return connHandle.SetConnectAttr(option, new IntPtr((long)value), 0,
           this.codepage);
       }
       catch(Exception ex)
@@ -1285,7 +1285,7 @@ namespace ZenraRa
       {
         // Same carrying rule as SQLSetConnectOption. A conversion exception is recorded on the
         // statement.
-        return stmtHandle.SetStmtAttr((int)option, new IntPtr((long)value), 0,
+        return stmtHandle.SetStmtAttr(option, new IntPtr((long)value), 0,
           this.codepage);
       }
       catch(Exception ex)
@@ -2077,7 +2077,7 @@ namespace ZenraRa
       try
       {
         // Same mapping as SQLGetConnectOption: buffer length -1 and no length pointer.
-        return connHandle.GetConnectAttr((int)option, value, -1, IntPtr.Zero,
+        return connHandle.GetConnectAttr(option, value, -1, IntPtr.Zero,
           this.unicode);
       }
       catch(Exception ex)
@@ -2305,7 +2305,7 @@ namespace ZenraRa
       IntPtr addr = new IntPtr((long)value);
       try
       {
-        return connHandle.SetConnectAttr((int)option, addr, 0,
+        return connHandle.SetConnectAttr(option, addr, 0,
           this.unicode);
       }
       catch(Exception ex)

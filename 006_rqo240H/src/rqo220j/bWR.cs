@@ -94,7 +94,7 @@ namespace rqo220j
 			}
 			dib.oq("includeretelements", includeRetElements);
 			q.Clear();
-			context.jc(lax.dif.e(methodName), dib, (Wol)this);
+			context.jc(lax.dif.e(methodName), dib, this);
 			if (!Ro.bo(die))
 			{
 				die = die.ToLower();

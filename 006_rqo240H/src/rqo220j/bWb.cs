@@ -43,7 +43,7 @@ namespace rqo220j
 				int pageSize = Ro.um(dic.Ij("PageSize"), 0);
 				if (pageSize > 0)
 				{
-					dib.oq("pagesize", string.Concat((object)pageSize));
+					dib.oq("pagesize", string.Concat(pageSize));
 				}
 			}
 			if (selectMode.Equals("CountOnly"))
@@ -174,7 +174,7 @@ namespace rqo220j
 			dib.oq("ActiveStatus", query.bM());
 			if (P.e().limit > 0)
 			{
-				dib.oq("maxresults", string.Concat((object)P.e().limit));
+				dib.oq("maxresults", string.Concat(P.e().limit));
 			}
 			dib.oq("includeretelements", includeRetElements);
 			dib.oq("customFieldMode", dic.Ij("CustomFieldMode"));
@@ -320,7 +320,7 @@ namespace rqo220j
 			}
 			dib.oq("connectionguid", queryId);
 			q.Clear();
-			context.jc(lax.dif.e(methodName), dib, (Wol)this);
+			context.jc(lax.dif.e(methodName), dib, this);
 			if (!Ro.bo(die))
 			{
 				die = die.ToLower();
@@ -349,7 +349,7 @@ namespace rqo220j
 				{
 					dib.oq("rows@next", nextPage);
 					q.Clear();
-					context.jc(lax.dif.e(methodName), dib, (Wol)this);
+					context.jc(lax.dif.e(methodName), dib, this);
 					nextPage = b(die, false);
 				}
 			}

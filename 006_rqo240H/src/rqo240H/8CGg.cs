@@ -4,7 +4,7 @@ namespace rqo240H
 {
     internal class lPj : lPW, lSV, WM, IDisposable
     {
-        public lPj() : this((BMK)null)
+        public lPj() : this(null)
         {
         }
 

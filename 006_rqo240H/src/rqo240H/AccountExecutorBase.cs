@@ -222,7 +222,7 @@ namespace rqo240H
 			}
 			if (cnt == 0 || onlyCols.Contains("IsActive"))
 			{
-				com.aZ("isactive", string.Concat((object)account.s()));
+				com.aZ("isactive", string.Concat(account.s()));
 			}
 			if (cnt == 0 || onlyCols.Contains("ParentRef"))
 			{

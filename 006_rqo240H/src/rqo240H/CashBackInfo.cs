@@ -20,9 +20,9 @@ namespace rqo240H
 
 		protected internal override void UfI()
 		{
-			fae = new GZu((object)null, "", "LineId", "TxnLineID", 2, 0, 2);
+			fae = new GZu(null, "", "LineId", "TxnLineID", 2, 0, 2);
 			account = new GZn(null, "", "Account", "AccountRef", 1, 1, 2);
-			memo = new GZu((object)null, "", "Memo", "Memo", 1, 1, 2);
+			memo = new GZu(null, "", "Memo", "Memo", 1, 1, 2);
 			amount = new GPF(null, "", "Amount", "Amount", 1, 1, 2);
 			fad = 0;
 			((Gqo)this).o = new GFZ[4];

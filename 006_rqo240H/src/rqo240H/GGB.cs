@@ -27,7 +27,7 @@ bool flag=id!=null&&!id.Equals("");
 if(!flag) {
 throw Goy.F("500","The id must be specified.",new object[0]);
 }
-this.r(input,item.M()+"Query",(string)null);
+this.r(input,item.M()+"Query",null);
 flag=Ro.bo(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
@@ -36,7 +36,7 @@ try {
 this.V(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,item.M()+"Query",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,item.M()+"Query",item.HX());
 string editSequence=item.V("EditSequence");
 item.p();
 item.s(input.Wo("objectname"));
@@ -44,12 +44,12 @@ item.A(input.Wo("objecttype"));
 item.p(input.Wo("objecttype")+"ID",id);
 item.p("EditSequence",editSequence);
 this.A(item);
-this.r(input,item.M()+"Mod",(string)null);
+this.r(input,item.M()+"Mod",null);
 try {
 this.T(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.G(input,item,false,"Mod");
+} finally {this.r(input,null,item.Hq());}this.G(input,item,false,"Mod");
 }
 }
 }

@@ -30,19 +30,19 @@ flag=Ro.bo(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
 }
-this.r(input,"EmployeeQuery",(string)null);
+this.r(input,"EmployeeQuery",null);
 try {
 this.IY(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"EmployeeQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"EmployeeQuery",item.HX());
 this.N(input,item);
-this.r(input,"EmployeeMod",(string)null);
+this.r(input,"EmployeeMod",null);
 try {
 this.C(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"EmployeeMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"EmployeeMod",null);
 this.y(input,item);
 this.O(input,item);
 }

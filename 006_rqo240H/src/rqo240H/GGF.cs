@@ -37,17 +37,17 @@ string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Invoice"};
 throw Goy.F(code,message,args);
 }
-this.r(input,"InvoiceQuery",(string)null);
+this.r(input,"InvoiceQuery",null);
 try {
 this.G(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"InvoiceQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"InvoiceQuery",item.HX());
 string customerName=input.Wo("customername");
 string customerId=input.Wo("customerid");
 flag=Ro.bo(customerName)&&Ro.bo(customerId);
 if(!flag) {
-this.r(input,"CustomerQuery",(string)null);
+this.r(input,"CustomerQuery",null);
 try {
 flag=Ro.bo(customerName);
 if(!flag) {
@@ -59,7 +59,7 @@ item.T(customerId);
 }
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,customer.Hq());}this.b(input,"CustomerQuery",customer.HX());
+} finally {this.r(input,null,customer.Hq());}this.b(input,"CustomerQuery",customer.HX());
 billingAddress=customer.b();
 shippingAddress=customer.PJ();
 } else {
@@ -79,12 +79,12 @@ item.u(this.F(input,"billing",billingAddress));
 item.lT(this.F(input,"shipping",shippingAddress));
 this.l(input,item);
 this.G(input,item);
-this.r(input,"InvoiceMod",(string)null);
+this.r(input,"InvoiceMod",null);
 try {
 this.i(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"InvoiceMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"InvoiceMod",null);
 this.u(input,item);
 this.l(input,item,culture);
 }

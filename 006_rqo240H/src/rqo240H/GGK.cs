@@ -52,7 +52,7 @@ namespace rqo240H
                 throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "JournalEntry" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "JournalEntryQuery", (string)null);
+            r(request, "JournalEntryQuery", null);
             try
             {
                 this.T(request, record, id);
@@ -63,14 +63,14 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "JournalEntryQuery", record.HX());
 
             this.F(request, record);
             A(request, record);
-            r(request, "JournalEntryMod", (string)null);
+            r(request, "JournalEntryMod", null);
             try
             {
                 V(request, record);
@@ -81,7 +81,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "JournalEntryMod", null);

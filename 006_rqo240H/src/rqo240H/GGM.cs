@@ -21,7 +21,7 @@ namespace rqo240H
                 throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "ItemReceipt" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "ItemReceiptQuery", (string)null);
+            r(request, "ItemReceiptQuery", null);
             try
             {
                 b(request, record, id);
@@ -32,13 +32,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "ItemReceiptQuery", record.HX());
 
             this.M(request, record);
-            r(request, "ItemReceiptMod", (string)null);
+            r(request, "ItemReceiptMod", null);
             try
             {
                 b(request, record);
@@ -49,7 +49,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "ItemReceiptMod", null);

@@ -56,7 +56,7 @@ namespace rqo240H
                 throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "PriceLevel" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "PriceLevelQuery", (string)null);
+            r(request, "PriceLevelQuery", null);
             try
             {
                 y(request, record, id);
@@ -67,13 +67,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "PriceLevelQuery", record.HX());
             b(request, record);
             this.i(request, record);
-            r(request, "PriceLevelMod", (string)null);
+            r(request, "PriceLevelMod", null);
             try
             {
                 C(request, record);
@@ -84,7 +84,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "PriceLevelMod", null);

@@ -37,19 +37,19 @@ flag=Ro.bo(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
 }
-this.r(input,"BillPaymentCreditCardQuery",(string)null);
+this.r(input,"BillPaymentCreditCardQuery",null);
 try {
 this.Q(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"BillPaymentCreditCardQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"BillPaymentCreditCardQuery",item.HX());
 this.s(input,item,"credit");
-this.r(input,"BillPaymentCreditCardMod",(string)null);
+this.r(input,"BillPaymentCreditCardMod",null);
 try {
 this.M(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"BillPaymentCreditCardMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"BillPaymentCreditCardMod",null);
 this.x(input,item);
 this.A(input,item,"Update BillPayment Success.");
 }

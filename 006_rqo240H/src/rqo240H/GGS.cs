@@ -30,20 +30,20 @@ string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "InventoryAdjustment"};
 throw Goy.F(code,message,args);
 }
-this.r(input,"InventoryAdjustmentQuery",(string)null);
+this.r(input,"InventoryAdjustmentQuery",null);
 try {
 this.N(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"InventoryAdjustmentQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"InventoryAdjustmentQuery",item.HX());
 this.F(input,item);
 this.A(input,item);
-this.r(input,"InventoryAdjustmentMod",(string)null);
+this.r(input,"InventoryAdjustmentMod",null);
 try {
 this.e(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.r(input,"InventoryAdjustmentMod",(string)null);
+} finally {this.r(input,null,item.Hq());}this.r(input,"InventoryAdjustmentMod",null);
 this.r(input,item);
 }
 protected internal override int Hg() {

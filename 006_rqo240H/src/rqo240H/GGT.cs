@@ -36,19 +36,19 @@ string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Account"};
 throw Goy.F(code,message,args);
 }
-this.r(input,"AccountQuery",(string)null);
+this.r(input,"AccountQuery",null);
 try {
 this.oF(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"AccountQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"AccountQuery",item.HX());
 this.l(input,item);
-this.r(input,"AccountMod",(string)null);
+this.r(input,"AccountMod",null);
 try {
 this.V(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"AccountMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"AccountMod",null);
 this.G(input,item);
 }
 }

@@ -34,19 +34,19 @@ flag=Ro.bo(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
 }
-this.r(input,"BillQuery",(string)null);
+this.r(input,"BillQuery",null);
 try {
 this.G(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"BillQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"BillQuery",item.HX());
 this.F(input,item);
-this.r(input,"BillMod",(string)null);
+this.r(input,"BillMod",null);
 try {
 this.A(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"BillMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"BillMod",null);
 this.K(input,item);
 this.y(input,item);
 }

@@ -50,7 +50,7 @@ namespace rqo240H
                 throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "PurchaseOrder" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "PurchaseOrderQuery", (string)null);
+            r(request, "PurchaseOrderQuery", null);
             try
             {
                 b(request, record, id);
@@ -61,7 +61,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "PurchaseOrderQuery", record.HX());
@@ -81,7 +81,7 @@ namespace rqo240H
            
             if (!isGreater)
             {
-                r(request, "VendorQuery", (string)null);
+                r(request, "VendorQuery", null);
                 try
                 {
                     isGreater = Ro.bo(vendorName);
@@ -102,7 +102,7 @@ namespace rqo240H
                 }
                 finally
                 {
-                    r(request, (string)null, vendor.Hq());
+                    r(request, null, vendor.Hq());
                 }
                 b(request, "VendorQuery", vendor.HX());
 
@@ -111,7 +111,7 @@ namespace rqo240H
             this.x(request, record, "update");
             b(request, record);
             h(request, record);
-            r(request, "PurchaseOrderMod", (string)null);
+            r(request, "PurchaseOrderMod", null);
             try
             {
                 isGreater = record.N() > 1;
@@ -132,7 +132,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "PurchaseOrderMod", null);

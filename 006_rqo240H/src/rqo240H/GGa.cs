@@ -34,17 +34,17 @@ string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Estimate"};
 throw Goy.F(code,message,args);
 }
-this.r(input,"EstimateQuery",(string)null);
+this.r(input,"EstimateQuery",null);
 try {
 this.N(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"EstimateQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"EstimateQuery",item.HX());
 string customerName=input.Wo("customername");
 string customerId=input.Wo("customerid");
 flag=Ro.bo(customerName)&&Ro.bo(customerId);
 if(!flag) {
-this.r(input,"CustomerQuery",(string)null);
+this.r(input,"CustomerQuery",null);
 try {
 flag=Ro.bo(customerName);
 if(!flag) {
@@ -56,7 +56,7 @@ item.G(customerId);
 }
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,customer.Hq());}this.b(input,"CustomerQuery",customer.HX());
+} finally {this.r(input,null,customer.Hq());}this.b(input,"CustomerQuery",customer.HX());
 billingAddress=customer.b();
 shippingAddress=customer.PJ();
 } else {
@@ -70,12 +70,12 @@ item.Sk("ShippingAddress="+this.F(input,"shipping",shippingAddress));
 }
 this.A(input,item);
 this.x(input,item);
-this.r(input,"EstimateMod",(string)null);
+this.r(input,"EstimateMod",null);
 try {
 this.s(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"EstimateMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"EstimateMod",null);
 this.y(input,item);
 this.G(input,item);
 }

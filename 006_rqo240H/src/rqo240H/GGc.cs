@@ -36,19 +36,19 @@ flag=Ro.bo(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
 }
-this.r(input,"CheckQuery",(string)null);
+this.r(input,"CheckQuery",null);
 try {
 this.D(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CheckQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"CheckQuery",item.HX());
 this.N(input,item);
-this.r(input,"CheckMod",(string)null);
+this.r(input,"CheckMod",null);
 try {
 this.u(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CheckMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"CheckMod",null);
 this.x(input,item);
 this.K(input,item);
 }

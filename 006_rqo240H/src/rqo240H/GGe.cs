@@ -32,19 +32,19 @@ flag=Ro.bo(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
 }
-this.r(input,"DepositQuery",(string)null);
+this.r(input,"DepositQuery",null);
 try {
 this.u(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"DepositQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"DepositQuery",item.HX());
 this.h(input,item);
-this.r(input,"DepositMod",(string)null);
+this.r(input,"DepositMod",null);
 try {
 this.C(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"DepositMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"DepositMod",null);
 this.F(input,item);
 this.T(input,item);
 }

@@ -34,19 +34,19 @@ flag=Ro.bo(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
 }
-this.r(input,"CreditCardChargeQuery",(string)null);
+this.r(input,"CreditCardChargeQuery",null);
 try {
 this.M(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditCardChargeQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"CreditCardChargeQuery",item.HX());
 this.V(input,item);
-this.r(input,"CreditCardChargeMod",(string)null);
+this.r(input,"CreditCardChargeMod",null);
 try {
 this.p(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditCardChargeMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"CreditCardChargeMod",null);
 this.G(input,item);
 this.b(input,item);
 }

@@ -36,7 +36,7 @@ string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "BillPayment"};
 throw Goy.F(code,message,args);
 }
-this.r(input,"BillPaymentCheckQuery",(string)null);
+this.r(input,"BillPaymentCheckQuery",null);
 flag=Ro.bo(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
@@ -45,14 +45,14 @@ try {
 this.Q(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"BillPaymentCheckQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"BillPaymentCheckQuery",item.HX());
 this.s(input,item,"check");
-this.r(input,"BillPaymentCheckMod",(string)null);
+this.r(input,"BillPaymentCheckMod",null);
 try {
 this.M(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"BillPaymentCheckMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"BillPaymentCheckMod",null);
 this.x(input,item);
 this.A(input,item,"Update BillPayment Success.");
 }

@@ -30,24 +30,24 @@ flag=Ro.bo(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
 }
-this.r(input,"CustomerQuery",(string)null);
+this.r(input,"CustomerQuery",null);
 try {
 this.oQ(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CustomerQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"CustomerQuery",item.HX());
 this.V(input,item);
 this.s(input,item);
 this.b(input,item);
 this.p(input,item);
 item.b(this.F(input,"billing",item.b()));
 item.ll(this.F(input,"shipping",item.PJ()));
-this.r(input,"CustomerMod",(string)null);
+this.r(input,"CustomerMod",null);
 try {
 this.O(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CustomerMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"CustomerMod",null);
 this.i(input,item);
 this.e(input,item);
 }

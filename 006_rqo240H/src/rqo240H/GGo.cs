@@ -40,12 +40,12 @@ namespace rqo240H {
     }
   }
 
-  public GGo():this((BPG)null) {
+  public GGo():this(null) {
   }
 
   private GPS component=null ;
   private BPG listener=null ;
-  public GGo(BPG eventListener):this(eventListener,(object)null) {
+  public GGo(BPG eventListener):this(eventListener,null) {
   }
 
   public GGo(BPG eventListener,object owner) {

@@ -53,7 +53,7 @@ namespace rqo240H
                 throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "Item" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "ItemQuery", (string)null);
+            r(request, "ItemQuery", null);
             try
             {
                 II(request, record, id);
@@ -64,7 +64,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "ItemQuery", record.HX());
@@ -75,7 +75,7 @@ namespace rqo240H
             }
             this.T(request, record);
             // do the modification
-            r(request, "ItemMod", (string)null);
+            r(request, "ItemMod", null);
             try
             {
                 u(request, record);
@@ -86,7 +86,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "ItemMod", null);

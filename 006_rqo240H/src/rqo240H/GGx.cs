@@ -35,15 +35,15 @@ try {
 this.u(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditMemoQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"CreditMemoQuery",item.HX());
 this.l(input,item);
 this.G(input,item);
-this.r(input,"CreditMemoMod",(string)null);
+this.r(input,"CreditMemoMod",null);
 try {
 this.h(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditMemoQuery",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"CreditMemoQuery",null);
 this.u(input,item);
 this.T(input,item);
 }

@@ -34,19 +34,19 @@ flag=Ro.bo(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
 }
-this.r(input,"CreditCardCreditQuery",(string)null);
+this.r(input,"CreditCardCreditQuery",null);
 try {
 this.w(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditCardCreditQuery",item.HX());
+} finally {this.r(input,null,item.Hq());}this.b(input,"CreditCardCreditQuery",item.HX());
 this.u(input,item);
-this.r(input,"CreditCardCreditMod",(string)null);
+this.r(input,"CreditCardCreditMod",null);
 try {
 this.N(input,item);
 } catch(System.Exception ex) {
 throw new iG(ex);
-} finally {this.r(input,(string)null,item.Hq());}this.b(input,"CreditCardCreditMod",null);
+} finally {this.r(input,null,item.Hq());}this.b(input,"CreditCardCreditMod",null);
 this.G(input,item);
 this.V(input,item);
 }

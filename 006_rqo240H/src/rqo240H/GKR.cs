@@ -42,13 +42,13 @@ namespace rqo240H
 
 		protected internal override void UfI()
 		{
-			fae = new GZu((object)null, "", "LineId", "TxnLineID", 2, 0, 2);
+			fae = new GZu(null, "", "LineId", "TxnLineID", 2, 0, 2);
 			lineType = new GZR(null, -1, "JournalLineType", "JournalLineType", 2, 1, 2, 1);
 			lineType.F("Debit", 0);
 			lineType.F("Credit", 1);
 			account = new GZn(null, "", "Account", "AccountRef", 1, 1, 2);
 			amount = new GPF(null, "", "Amount", "Amount", 1, 1, 2);
-			memo = new GZu((object)null, "", "Memo", "Memo", 1, 1, 2);
+			memo = new GZu(null, "", "Memo", "Memo", 1, 1, 2);
 			entity = new GZn(null, "", "Entity", "EntityRef", 1, 1, 2);
 			classRef = new GZn(null, "", "Class", "ClassRef", 1, 1, 2);
 			salesTaxItem = new GZn(null, "", "ItemSalesTax", "ItemSalesTaxRef", 1, 1, 2);

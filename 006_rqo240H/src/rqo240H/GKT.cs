@@ -41,9 +41,9 @@ namespace rqo240H
       base.ZP();
       this.o = new GFZ[22];
       this.eyx = 22;
-      base.t = new GPF((object) this, "", "Amount", "TotalAmount", 2, 2, 0);
-      this.fbo = new GZV((object) this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-      this.fbx = new GZu((object) this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
+      base.t = new GPF(this, "", "Amount", "TotalAmount", 2, 2, 0);
+      this.fbo = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+      this.fbx = new GZu(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
       this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       this.o[0] = this.L;
       this.o[1] = fbn;

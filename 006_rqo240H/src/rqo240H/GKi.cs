@@ -45,19 +45,19 @@ namespace rqo240H
 
         protected internal override void ZP()
         {
-            fno = new GZu((object)this, "", "Id", "TxnID", 2, 0, 0);
-            W = new GZu((object)this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-            a = new GZu((object)this, "", "TimeModified", "TimeModified", 2, 2, 0);
-            j = new GZu((object)this, "", "EditSequence", "EditSequence", 2, 0, 0);
-            E = new GZi((object)this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+            fno = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
+            W = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+            a = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+            j = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 0);
+            E = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
             // The date takes usage 3: vj makes it optional from qbXML 2.0 on.
-            fnp = new GZV((object)this, "", "TransactionDate", "TxnDate", 3, 2, 2);
-            fnr = new GZu((object)this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
-            fnk = new GZh((object)this, 0, "Adjustment", "IsAdjustment", 1, 1, 2);
+            fnp = new GZV(this, "", "TransactionDate", "TxnDate", 3, 2, 2);
+            fnr = new GZu(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+            fnk = new GZh(this, 0, "Adjustment", "IsAdjustment", 1, 1, 2);
             fnm = new GZx(this, false, "IsHomeCurrencyAdjustment", "IsHomeCurrencyAdjustment", 1, 2, 2);
             fnn = new GZx(this, false, "IsAmountsEnteredInHomeCurrency", "IsAmountsEnteredInHomeCurrency", 1, 1, 2);
             t = new GZn(this, "", "Currency", "CurrencyRef", 1, 1, 2);
-            ((GqV)this).V = new GZy((object)this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+            ((GqV)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
             fnl = new JournalLineList(this, "JournalLine", "", "JournalDebitLine", "JournalCreditLine", 1, 1, 2);
             fnm.h("8.0");
             fnn.h("8.0");

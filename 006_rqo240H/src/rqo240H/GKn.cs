@@ -2660,7 +2660,7 @@ namespace rqo240H
 									fjp = true;
 									// A FullName seen right after Name replaces the captured Name
 									// text with the FullName value.
-									v.G((object)"", v.Count - 1);
+									v.G("", v.Count - 1);
 								}
 							}
 						}

@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H {
   internal sealed class GMB : Gqj, System.ICloneable {
-    public GMB() : this((object)null, "AdditionalNotes", "AdditionalNotes", 1, 1, 2) {
+    public GMB() : this(null, "AdditionalNotes", "AdditionalNotes", 1, 1, 2) {
     }
 
     public GMB(object parent, string name, string retName, int access1, int access2, int access3) : base(parent, name, retName, access1, access2, access3) {

@@ -107,8 +107,8 @@ namespace rqo240H
 			billAddressBlock = new Gqu(this, "", "BillingAddressBlock", "BillAddressBlock", 2, 2, 0);
 			shipAddressBlock = new Gqu(this, "", "ShippingAddressBlock", "ShipAddressBlock", 2, 2, 0);
 			salesTaxPercentage = new GZy(this, "", "SalesTaxPercentage", "SalesTaxPercentage", 2, 2, 2);
-			((GFZ)base.q).h("CA2.0");
-			((GFZ)base.w).h("CA2.0");
+			q.h("CA2.0");
+			w.h("CA2.0");
 			fbb.h("CA2.0");
 			t.h("3.0");
 			isActive.h("3.0");
@@ -180,7 +180,7 @@ namespace rqo240H
 				{
 					return ((GqV)this).l() ? "True" : "False";
 				}
-				((GqV)this).i(property.b());
+				this.i(property.b());
 				return "";
 			}
 			return base.Hj(property);

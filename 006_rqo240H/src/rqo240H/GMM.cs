@@ -38,10 +38,10 @@ namespace rqo240H
 
 		protected internal override void UfI()
 		{
-			fae = new GZu((object)null, "", "LineId", "TxnLineID", 2, 0, 2);
+			fae = new GZu(null, "", "LineId", "TxnLineID", 2, 0, 2);
 			account = new GZn(null, "", "Account", "AccountRef", 1, 1, 2);
 			amount = new GPF(null, "", "Amount", "Amount", 1, 1, 2);
-			memo = new GZu((object)null, "", "Memo", "Memo", 1, 1, 2);
+			memo = new GZu(null, "", "Memo", "Memo", 1, 1, 2);
 			customer = new GZn(null, "", "Customer", "CustomerRef", 1, 1, 2);
 			classRef = new GZn(null, "", "Class", "ClassRef", 1, 1, 2);
 			salesTaxCode = new GZn(null, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);

@@ -46,18 +46,18 @@ namespace rqo240H
         /// <summary>Thirteen fields; the deposit lines go last (Ufd).</summary>
         protected internal override void ZP()
         {
-            fno = new GZu((object)this, "", "Id", "TxnID", 2, 0, 0);
-            W = new GZu((object)this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-            a = new GZu((object)this, "", "TimeModified", "TimeModified", 2, 2, 0);
-            j = new GZu((object)this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
-            E = new GZi((object)this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-            fnp = new GZV((object)this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-            fnr = new GZu((object)this, "", "Memo", "Memo", 1, 1, 2, 4095);
-            fnn = new GPF((object)this, "", "DepositTotal", "DepositTotal", 2, 2, 0);
+            fno = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
+            W = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+            a = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+            j = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+            E = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+            fnp = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+            fnr = new GZu(this, "", "Memo", "Memo", 1, 1, 2, 4095);
+            fnn = new GPF(this, "", "DepositTotal", "DepositTotal", 2, 2, 0);
             S = new GZn(this, "", "DepositToAccount", "DepositToAccountRef", 0, 1, 2);
             fnk = new CashBackInfo(this, "CashBackInfo", "CashBackInfoRet", 1, 1, 2);
             fnl = new DepositLineList(this, "DepositLine", "", "DepositLineRet", "", 1, 1, 2);
-            ((GqV)this).V = new GZy((object)this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+            ((GqV)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
             t = new GZn(this, "", "Currency", "CurrencyRef", 1, 1, 2);
             // ExchangeRate and Currency are sent from qbXML 8.0 on.
             ((GFZ)((GqV)this).V).h("8.0");

@@ -24,13 +24,13 @@ namespace rqo240H
 		{
 			o = new GFZ[7];
 			eyx = 0;
-			ownerId = new GZu((object)this, "", "OwnerID", "OwnerID", 0, 0, 2);
-			dataExtName = new GZu((object)this, "", "DataExtName", "DataExtName", 0, 0, 2);
-			listDataExtType = new GZu((object)this, "", "ListDataExtType", "ListDataExtType", 1, 1, 2);
+			ownerId = new GZu(this, "", "OwnerID", "OwnerID", 0, 0, 2);
+			dataExtName = new GZu(this, "", "DataExtName", "DataExtName", 0, 0, 2);
+			listDataExtType = new GZu(this, "", "ListDataExtType", "ListDataExtType", 1, 1, 2);
 			listObjRef = new GZn(this, "", "ListObj", "ListObjRef", 1, 1, 2);
-			txnDataExtType = new GZu((object)this, "", "TxnDataExtType", "TxnDataExtType", 1, 1, 2);
-			txnId = new GZu((object)this, "", "TxnID", "TxnID", 1, 1, 2);
-			dataExtValue = new GZu((object)this, "", "DataExtValue", "DataExtValue", 0, 0, 2);
+			txnDataExtType = new GZu(this, "", "TxnDataExtType", "TxnDataExtType", 1, 1, 2);
+			txnId = new GZu(this, "", "TxnID", "TxnID", 1, 1, 2);
+			dataExtValue = new GZu(this, "", "DataExtValue", "DataExtValue", 0, 0, 2);
 			ownerId.gW("0");
 			o[eyx++] = ownerId;
 			o[eyx++] = dataExtName;

@@ -25,8 +25,8 @@ namespace rqo240H
 		protected internal override void UfI()
 		{
 			base.UfI();
-			markupRate = new GPF((object)null, "", "MarkupRate", "MarkupRate", 1, 1, 2);
-			markupRatePercent = new GZy((object)null, "", "MarkupRatePercent", "MarkupRatePercent", 1, 1, 2);
+			markupRate = new GPF(null, "", "MarkupRate", "MarkupRate", 1, 1, 2);
+			markupRatePercent = new GZy(null, "", "MarkupRatePercent", "MarkupRatePercent", 1, 1, 2);
 			GFZ[] fields = new GFZ[fad + 2];
 			System.Array.Copy(((Gqo)this).o, fields, fad);
 			fields[fad++] = markupRate;

@@ -43,15 +43,15 @@ namespace rqo240H
 
 		protected internal override void UfI()
 		{
-			fae = new GZu((object)null, "", "LineId", "TxnLineID", 2, 0, 2);
-			txnType = new GZu((object)null, "", "TxnType", "TxnType", 2, 2, 0);
-			refTxnId = new GZu((object)null, "", "RefTxnId", "TxnID", 2, 2, 0);
-			paymentTxnId = new GZu((object)null, "", "PaymentTxnId", "PaymentTxnID", 1, 1, 2);
-			paymentTxnLineId = new GZu((object)null, "", "PaymentTxnLineId", "PaymentTxnLineID", 1, 1, 2);
+			fae = new GZu(null, "", "LineId", "TxnLineID", 2, 0, 2);
+			txnType = new GZu(null, "", "TxnType", "TxnType", 2, 2, 0);
+			refTxnId = new GZu(null, "", "RefTxnId", "TxnID", 2, 2, 0);
+			paymentTxnId = new GZu(null, "", "PaymentTxnId", "PaymentTxnID", 1, 1, 2);
+			paymentTxnLineId = new GZu(null, "", "PaymentTxnLineId", "PaymentTxnLineID", 1, 1, 2);
 			entity = new GZn(null, "", "Entity", "EntityRef", 1, 1, 2);
 			account = new GZn(null, "", "Account", "AccountRef", 1, 1, 2);
-			memo = new GZu((object)null, "", "Memo", "Memo", 1, 1, 2);
-			checkNumber = new GZu((object)null, "", "CheckNumber", "CheckNumber", 1, 1, 2);
+			memo = new GZu(null, "", "Memo", "Memo", 1, 1, 2);
+			checkNumber = new GZu(null, "", "CheckNumber", "CheckNumber", 1, 1, 2);
 			paymentMethod = new GZn(null, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
 			classRef = new GZn(null, "", "Class", "ClassRef", 1, 1, 2);
 			amount = new GPF(null, "", "Amount", "Amount", 1, 1, 2);

@@ -33,8 +33,8 @@ value = node.WG ();
 } else {
 value = this.eyt.l (node);
 }
-this.fieldNames.Add ((object)name);
-this.fieldValues.Add ((object)value);
+this.fieldNames.Add (name);
+this.fieldValues.Add (value);
 index++;
 }
 ParseResults ();
@@ -103,15 +103,15 @@ this.fieldValues = new uGy ();
 results = new uGy ();
 }
 public void M(string name, string value) {
-fieldNames.Add ((object)name);
-fieldValues.Add ((object)value);
+fieldNames.Add (name);
+fieldValues.Add (value);
 }
 /// <summary>
 /// Looks up the first field with this name; an unknown name gives an empty string, never an
 /// exception.
 /// </summary>
 public string b(string name) {
-int index = fieldNames.IndexOf ((object)name);
+int index = fieldNames.IndexOf (name);
 string value;
 if (0 > index){
  value = "";
@@ -310,7 +310,7 @@ bool hasMessages = this.eyt.SV (messagesPath);
 if (!hasMessages) {
 this.eyt.Sy ("/");
 if (this.eyt.AR ().EndsWith ("Ret", System.StringComparison.Ordinal)) {
-results.Add ((object)new GPT (GetObjectType(this.eyt.AR()), this.eyt.AW()));
+results.Add (new GPT (GetObjectType(this.eyt.AR()), this.eyt.AW()));
 }
 return;
 }
@@ -351,7 +351,7 @@ throw error;
 content = "<" + N() +"><" +this.N() +"MsgsRs>" +this.eyt.s (response) +"</" +N() +"MsgsRs></" +this.N() +">";
 }
 try {
-this.results.Add ((object)new GPT (objectName, content));
+this.results.Add (new GPT (objectName, content));
 } catch (GKa) {
 throw new GKS (901, "Internal error in XML Parser (ParseResults).");
 }

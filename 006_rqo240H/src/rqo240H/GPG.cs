@@ -27,12 +27,12 @@ namespace rqo240H {
 		}
 		
 		protected internal override void UfI() {
-			cardNumberField = new GZu((object)null, "", "CreditCardNumber", "CreditCardNumber", 1, 1, 2);
-			expirationMonthField = new GZi((object)null, 0, "ExpirationMonth", "ExpirationMonth", 1, 1, 2);
-			expirationYearField = new GZi((object)null, 0, "ExpirationYear", "ExpirationYear", 1, 1, 2);
-			nameOnCardField = new GZu((object)null, "", "NameOnCard", "NameOnCard", 1, 1, 2);
-			cardAddressField = new GZu((object)null, "", "CreditCardAddress", "CreditCardAddress", 1, 1, 2);
-			postalCodeField = new GZu((object)null, "", "CreditCardPostalCode", "CreditCardPostalCode", 1, 1, 2);
+			cardNumberField = new GZu(null, "", "CreditCardNumber", "CreditCardNumber", 1, 1, 2);
+			expirationMonthField = new GZi(null, 0, "ExpirationMonth", "ExpirationMonth", 1, 1, 2);
+			expirationYearField = new GZi(null, 0, "ExpirationYear", "ExpirationYear", 1, 1, 2);
+			nameOnCardField = new GZu(null, "", "NameOnCard", "NameOnCard", 1, 1, 2);
+			cardAddressField = new GZu(null, "", "CreditCardAddress", "CreditCardAddress", 1, 1, 2);
+			postalCodeField = new GZu(null, "", "CreditCardPostalCode", "CreditCardPostalCode", 1, 1, 2);
 			// The slot order sets the order of child elements in the XML, so it must follow the
 			// CreditCardInfo schema sequence. The count in fad must match the array length.
 			((Gqo)this).o = new GFZ[6];

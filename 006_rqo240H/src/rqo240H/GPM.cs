@@ -49,24 +49,24 @@ namespace rqo240H
 
         protected internal override void ZP()
         {
-            fno = new GZu((object)this, "", "Id", "TxnID", 2, 0, 0);
-            W = new GZu((object)this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-            a = new GZu((object)this, "", "TimeModified", "TimeModified", 2, 2, 0);
-            j = new GZu((object)this, "", "EditSequence", "EditSequence", 2, 0, 0, 16);
-            b = new GZV((object)this, "", "TransactionDate", "TxnDate", 0, 1, 2);
+            fno = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
+            W = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+            a = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+            j = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 0, 16);
+            b = new GZV(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
             E = new GZn(this, "", "Employee", "EntityRef", 0, 0, 2);
             // Customer and service item take usage 3: vj decides from IsBillable.
             fnk = new GZn(this, "", "Customer", "CustomerRef", 3, 1, 2);
             A = new GZn(this, "", "ServiceItem", "ItemServiceRef", 3, 1, 2);
-            fnq = new GPF((object)this, "", "Rate", "Rate", 1, 2, 2);
-            k = new DurationField((object)this, 0, "Duration", "Duration", 0, 0, 2);
+            fnq = new GPF(this, "", "Rate", "Rate", 1, 2, 2);
+            k = new DurationField(this, 0, "Duration", "Duration", 0, 0, 2);
             S = new GZn(this, "", "Class", "ClassRef", 1, 1, 2);
             t = new GZn(this, "", "PayrollWageItem", "PayrollItemWageRef", 1, 1, 2);
-            fnr = new GZu((object)this, "", "Notes", "Notes", 1, 1, 2, 4095);
-            fnl = new GZh((object)this, 0, "IsBillable", "IsBillable", 1, 1, 2);
-            fnm = new GZh((object)this, 0, "IsBilled", "IsBilled", 2, 1, 0);
+            fnr = new GZu(this, "", "Notes", "Notes", 1, 1, 2, 4095);
+            fnl = new GZh(this, 0, "IsBillable", "IsBillable", 1, 1, 2);
+            fnm = new GZh(this, 0, "IsBilled", "IsBilled", 2, 1, 0);
             // Codes 1 Billable, 2 NotBillable, 3 HasBeenBilled; the status needs qbXML 6.0.
-            v = new GZR((object)this, 0, "BillableStatus", "BillableStatus", 1, 1, 2, 3);
+            v = new GZR(this, 0, "BillableStatus", "BillableStatus", 1, 1, 2, 3);
             v.F("Billable", 1);
             v.F("NotBillable", 2);
             v.F("HasBeenBilled", 3);

@@ -69,32 +69,32 @@ namespace rqo240H
         /// </summary>
         protected internal override void ZP()
         {
-            W = new GZu((object)this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-            a = new GZu((object)this, "", "TimeModified", "TimeModified", 2, 2, 0);
+            W = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+            a = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
             // j is assigned here and again lower down; the second assignment, which has no length
             // argument, is the one that stays.
-            j = new GZu((object)this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+            j = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
             fnk = new GZn(this, "", "Customer", "CustomerRef", 0, 1, 2);
-            b = new GZV((object)this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-            i = new GZu((object)this, "", "RefNumber", "RefNumber", 1, 1, 2);
+            b = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+            i = new GZu(this, "", "RefNumber", "RefNumber", 1, 1, 2);
             A = new GZn(this, "", "Item", "ItemRef", 0, 1, 2);
-            k = new GZy((object)this, "", "Quantity", "Quantity", 1, 1, 2);
-            M = new GPF((object)this, "", "Rate", "Rate", 1, 1, 2);
-            u = new GZu((object)this, "", "Desc", "Desc", 1, 1, 2);
+            k = new GZy(this, "", "Quantity", "Quantity", 1, 1, 2);
+            M = new GPF(this, "", "Rate", "Rate", 1, 1, 2);
+            u = new GZu(this, "", "Desc", "Desc", 1, 1, 2);
             o = new GZn(this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
             S = new GZn(this, "", "Class", "ClassRef", 1, 1, 2);
-            m = new GZV((object)this, "", "BilledDate", "BilledDate", 1, 1, 2);
-            fnl = new GZV((object)this, "", "DueDate", "DueDate", 1, 1, 2);
+            m = new GZV(this, "", "BilledDate", "BilledDate", 1, 1, 2);
+            fnl = new GZV(this, "", "DueDate", "DueDate", 1, 1, 2);
             fnm = new GZn(this, "", "OverrideItemAccount", "OverrideItemAccountRef", 1, 1, 2);
-            t = new GZu((object)this, "", "UnitOfMeasure", "UnitOfMeasure", 1, 1, 2);
-            fno = new GZu((object)this, "", "Id", "TxnID", 2, 0, 2);
-            j = new GZu((object)this, "", "EditSequence", "EditSequence", 2, 0, 2);
+            t = new GZu(this, "", "UnitOfMeasure", "UnitOfMeasure", 1, 1, 2);
+            fno = new GZu(this, "", "Id", "TxnID", 2, 0, 2);
+            j = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2);
             fnp = new GZn(this, "", "OverrideUOMSet", "OverrideUOMSetRef", 2, 1, 2);
-            fnn = new GPF((object)this, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
-            E = new GZu((object)this, "", "TransactionNumber", "TxnNumber", 2, 2, 0);
+            fnn = new GPF(this, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
+            E = new GZu(this, "", "TransactionNumber", "TxnNumber", 2, 2, 0);
             v = new GZx(this, false, "IsPaid", "IsPaid", 2, 2, 0);
             this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
-            q = new GPF((object)this, "", "Amount", "Amount", 1, 1, 2);
+            q = new GPF(this, "", "Amount", "Amount", 1, 1, 2);
             // Version tags are set after creation. Unit of measure and the override unit set get
             // 7.0, and the override item account gets 3.0.
             t.h("7.0");

@@ -6,7 +6,7 @@ namespace rqo240H
 internal sealed class GPc : GqZ
 {
 public override void gR(string xml) {
-this.T.Add ((object)new GPy (xml));
+this.T.Add (new GPy (xml));
 }
 internal GPc(object owner, string
 lineName, string groupName, string lineRetName, string groupRetName, int addMode, int modMode, int queryMode): base(owner, lineName, groupName, lineRetName, groupRetName, addMode, modMode, queryMode) {

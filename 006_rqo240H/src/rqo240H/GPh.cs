@@ -11,11 +11,11 @@ base.ZP ();
 ((GFq)this).o = new GFZ[41];
 this.eyx = 41;
 base.L = new GZn (this, "", "Customer", "CustomerRef", 0, 1, 2);
-this.V = new GZh ((object)this, 0, "IsManuallyClosed", "IsManuallyClosed", 1, 1, 2);
+this.V = new GZh (this, 0, "IsManuallyClosed", "IsManuallyClosed", 1, 1, 2);
 this.L = new GZx (this, false, "IsFullyInvoiced", "IsFullyInvoiced", 2, 2, 0);
-this.fmu = new GZu ((object)this, "", "PONumber", "PONumber", 1, 1, 2);
+this.fmu = new GZu (this, "", "PONumber", "PONumber", 1, 1, 2);
 this.t = new GZn (this, "", "Terms", "TermsRef", 1, 1, 2);
-this.j = new GPF ((object)this, "", "Amount", "TotalAmount", 2, 2, 0);
+this.j = new GPF (this, "", "Amount", "TotalAmount", 2, 2, 0);
 this.fba = new GZq (this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
 // Add and modify mode 0 together with query mode 2; UfB returns 35, which is this collection's
 // slot.
@@ -23,9 +23,9 @@ this.fmv = new GPc (this, "SalesOrderLine", "SalesOrderLineGroup", "SalesOrderLi
 base.t = new GZn (this, "", "Template", "TemplateRef", 1, 1, 2);
 this.q = new GZx (this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
 this.fdi = new GZx (this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-this.C = new GZu ((object)this, "", "Other", "Other", 1, 1, 2);
-((GqV)this).V = new GZy ((object)this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-this.D = new GPF ((object)this, "", "TotalAmountInHomeCurrency", "TotalAmountInHomeCurrency", 2, 2, 0);
+this.C = new GZu (this, "", "Other", "Other", 1, 1, 2);
+((GqV)this).V = new GZy (this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+this.D = new GPF (this, "", "TotalAmountInHomeCurrency", "TotalAmountInHomeCurrency", 2, 2, 0);
 this.q.h ("6.0");
 this.fdi.h ("6.0");
 this.C.h ("6.0");

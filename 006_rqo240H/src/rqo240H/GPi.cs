@@ -69,7 +69,7 @@ return k.x (BFc.uF (property.G (), 42));
 }
 else if (property.K ("TotalAmountInHomeCurrency") && property.A ()) {
 uGy names = base.L;
-int index = names.IndexOf ((object)property.G ());
+int index = names.IndexOf (property.G ());
 if (index != -1) {
 return (string)base.N [index];
 }
@@ -100,25 +100,25 @@ base.Xo (parser);
 protected internal override void ZP() {
 base.o = new GFZ[20];
 this.eyx = 20;
-this.fml = new GZu ((object)this, "", "Id", "TxnID", 2, 0, 0);
-this.j = new GZi ((object)this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-this.fmp = new GZu ((object)this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
-this.P = new GZV ((object)this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-this.fmm = new GZu ((object)this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-this.fmn = new GZu ((object)this, "", "TimeModified", "TimeModified", 2, 2, 0);
-this.fmo = new GZu ((object)this, "", "EditSequence", "EditSequence", 2, 0, 0, 16);
+this.fml = new GZu (this, "", "Id", "TxnID", 2, 0, 0);
+this.j = new GZi (this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+this.fmp = new GZu (this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+this.P = new GZV (this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+this.fmm = new GZu (this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+this.fmn = new GZu (this, "", "TimeModified", "TimeModified", 2, 2, 0);
+this.fmo = new GZu (this, "", "EditSequence", "EditSequence", 2, 0, 0, 16);
 this.H = new GZn (this, "", "Customer", "CustomerRef", 0, 1, 2);
 this.R = new GZn (this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
 this.fmr = new GZn (this, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
-this.c = new GZu ((object)this, "", "Memo", "Memo", 1, 1, 2, 4095);
+this.c = new GZu (this, "", "Memo", "Memo", 1, 1, 2, 4095);
 this.E = new GZn (this, "", "DepositToAccount", "DepositToAccountRef", 1, 1, 2);
-this.fmq = new GPF ((object)this, "", "Amount", "TotalAmount", 1, 1, 2);
-this.fms = new GPF ((object)this, "", "UnusedPayment", "UnusedPayment", 2, 2, 0);
-this.fmt = new GPF ((object)this, "", "UnusedCredits", "UnusedCredits", 2, 2, 0);
+this.fmq = new GPF (this, "", "Amount", "TotalAmount", 1, 1, 2);
+this.fms = new GPF (this, "", "UnusedPayment", "UnusedPayment", 2, 2, 0);
+this.fmt = new GPF (this, "", "UnusedCredits", "UnusedCredits", 2, 2, 0);
 this.k = new GZe (this, "CreditCardTxnInfo", "CreditCardTxnInfo", 1, 2, 2);
 this.a = new GZP (this, "AppliedToTxn", "", "AppliedToTxnRet", "", 1, 1, 2);
 this.o = new GZn (this, "", "Currency", "CurrencyRef", 2, 2, 0);
-this.V = new GZy ((object)this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+this.V = new GZy (this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 // Credit card details need version 4.1, and currency needs 8.0.
 this.k.h ("4.1");
 this.k.T ();

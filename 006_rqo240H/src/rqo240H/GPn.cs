@@ -54,9 +54,9 @@ namespace rqo240H
             base.L = new GZn(this, "", "Customer", "CustomerRef", 1, 1, 2);
             // The fields are created before any property is set on them, because F and base.t are
             // configured just below.
-            L = new GPF((object)this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
+            L = new GPF(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
             t = new GZn(this, "", "DepositToAccount", "DepositToAccountRef", 1, 1, 2);
-            j = new GZu((object)this, "", "CheckNumber", "CheckNumber", 1, 1, 2, 25);
+            j = new GZu(this, "", "CheckNumber", "CheckNumber", 1, 1, 2, 25);
             x = new GZn(this, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
             fmw = new GZx(this, false, "IsPending", "IsPending", 1, 1, 2);
             M = new GPx(this, "SalesReceiptLine", "SalesReceiptLineGroup", "SalesReceiptLineRet", "SalesReceiptLineGroupRet", 1, 1, 2);

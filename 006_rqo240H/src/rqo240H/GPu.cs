@@ -57,27 +57,27 @@ namespace rqo240H {
 			// The array holds exactly 19 slots, one per field below. Adding a field without
 			// growing the array throws IndexOutOfRangeException.
 			this.o = new GFZ[19];
-			this.listIdField = new GZu((object)this, "", "Id", "ListID", 2, 0, 2);
-			this.timeCreatedField = new GZu((object)this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-			this.timeModifiedField = new GZu((object)this, "", "TimeModified", "TimeModified", 2, 2, 0);
-			this.editSequenceField = new GZu((object)this, "", "EditSequence", "EditSequence", 2, 0, 2);
-			this.nameField = new GZu((object)this, "", "Name", "Name", 0, 2, 2);
-			this.fullNameField = new GZu((object)this, "", "FullName", "FullName", 2, 2, 0);
+			this.listIdField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
+			this.timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			this.timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			this.editSequenceField = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2);
+			this.nameField = new GZu(this, "", "Name", "Name", 0, 2, 2);
+			this.fullNameField = new GZu(this, "", "FullName", "FullName", 2, 2, 0);
 			this.isActiveField = new GZx(this, true, "IsActive", "IsActive", 1, 1, 2);
 			this.parentField = new GZn(this, "", "Parent", "ParentRef", 2, 2, 2);
-			this.sublevelField = new GZi((object)this, 0, "Sublevel", "Sublevel", 2, 2, 0);
+			this.sublevelField = new GZi(this, 0, "Sublevel", "Sublevel", 2, 2, 0);
 			this.isTaxableField = new GZx(this, false, "IsTaxable", "IsTaxable", 2, 2, 2);
-			this.descriptionField = new GZu((object)this, "", "Description", "Desc", 2, 2, 2);
+			this.descriptionField = new GZu(this, "", "Description", "Desc", 2, 2, 2);
 			this.salesRepEntityField = new GZn(this, "", "SalesRepEntity", "SalesRepEntityRef", 2, 1, 2);
-			this.initialField = new GZu((object)this, "", "Initial", "Initial", 2, 1, 2);
-			this.wageTypeField = new GZu((object)this, "", "WageType", "WageType", 2, 2, 2);
+			this.initialField = new GZu(this, "", "Initial", "Initial", 2, 1, 2);
+			this.wageTypeField = new GZu(this, "", "WageType", "WageType", 2, 2, 2);
 			this.expenseAccountField = new GZn(this, "", "ExpenseAccount", "ExpenseAccountRef", 2, 2, 2);
-			this.dueNextMonthDaysField = new GZi((object)this, 0, "DueNextMonthDays", "DueNextMonthDays", 2, 2, 2);
-			this.discountPercentField = new GZy((object)this, "", "DiscountPercent", "DiscountPct", 2, 2, 2);
+			this.dueNextMonthDaysField = new GZi(this, 0, "DueNextMonthDays", "DueNextMonthDays", 2, 2, 2);
+			this.discountPercentField = new GZy(this, "", "DiscountPercent", "DiscountPct", 2, 2, 2);
 			// The XML names of DueDay and DiscountDay are placeholders. w renames them per terms
 			// type before any request is built.
-			this.dueDayField = new GZi((object)this, -1, "DueDay ", "not set yet", 2, 2, 2);
-			this.discountDayField = new GZi((object)this, 0, "DiscountDay", "not set yet", 2, 2, 2);
+			this.dueDayField = new GZi(this, -1, "DueDay ", "not set yet", 2, 2, 2);
+			this.discountDayField = new GZi(this, 0, "DiscountDay", "not set yet", 2, 2, 2);
 			this.eyx = 0;
 			// Registration order sets the emitted element order, so it must follow the qbXML
 			// schema sequence for these records.

@@ -21,7 +21,7 @@ namespace rqo240H
             }
             // Each item string becomes a new sales receipt line, so the collection holds only GPe
             // objects; Hj casts its entries to GPe.
-            T.Add((object)new GPe(item));
+            T.Add(new GPe(item));
         }
     }
 }

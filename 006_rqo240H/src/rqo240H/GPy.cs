@@ -35,8 +35,8 @@ namespace rqo240H
             // The base call comes first so the inherited fields exist before they are copied into
             // the table below.
             base.UfI();
-            manuallyClosed = new GZh((object)null, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
-            invoicedAmount = new GPF((object)null, "", "InvoicedAmount", "Invoiced", 2, 2, 0);
+            manuallyClosed = new GZh(null, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
+            invoicedAmount = new GPF(null, "", "InvoicedAmount", "Invoiced", 2, 2, 0);
 
             fad = 0;
             ((Gqo)this).o = new GFZ[20];

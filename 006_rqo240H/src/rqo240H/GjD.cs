@@ -29,7 +29,7 @@ namespace rqo240H {
 
 		public void e(string value) {
 			try {
-				((GMW)client).s(value);
+				client.s(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -37,19 +37,19 @@ namespace rqo240H {
 
 		public void h(string value) {
 			try {
-				((GMW)client).p(value);
+				client.p(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
 		}
 
 		public string y() {
-			return ((GMW)client).D();
+			return client.D();
 		}
 
 		public void r(string value) {
 			try {
-				((GMW)client).G(value);
+				client.G(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -61,14 +61,14 @@ namespace rqo240H {
 
 		public void et(string value) {
 			try {
-				((GMW)client).K(value);
+				client.K(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
 		}
 
 		public void V(bool value) {
-			((GqV)client).J(value);
+			client.J(value);
 		}
 
 		public int LineCount() {
@@ -82,7 +82,7 @@ namespace rqo240H {
 
 		public void SetCustomField(string name, string value) {
 			try {
-				((GFq)client).J(name, value);
+				client.J(name, value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -90,7 +90,7 @@ namespace rqo240H {
 
 		public void Add() {
 			try {
-				((GFq)client).Zn();
+				client.Zn();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -98,7 +98,7 @@ namespace rqo240H {
 
 		public void Get(string id) {
 			try {
-				((GFq)client).XB(id);
+				client.XB(id);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -106,7 +106,7 @@ namespace rqo240H {
 
 		public void Update() {
 			try {
-				((GFq)client).ZW();
+				client.ZW();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -122,7 +122,7 @@ namespace rqo240H {
 
 		public string Sk(string config) {
 			try {
-				return ((GFq)client).Hj(config);
+				return client.Hj(config);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -138,7 +138,7 @@ namespace rqo240H {
 
 		public void SB(string response) {
 			try {
-				((GFq)client).Xd(response);
+				client.Xd(response);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -154,7 +154,7 @@ namespace rqo240H {
 
 		public void SP(string version) {
 			try {
-				((GFq)client).XI(version);
+				client.XI(version);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -162,7 +162,7 @@ namespace rqo240H {
 
 		public void Sv(string connection) {
 			try {
-				((GFq)client).hl(connection);
+				client.hl(connection);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

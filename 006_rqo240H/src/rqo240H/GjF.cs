@@ -29,7 +29,7 @@ namespace rqo240H {
 
 		public void h(string value) {
 			try {
-				((GMW)client).s(value);
+				client.s(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -44,24 +44,24 @@ namespace rqo240H {
 		}
 
 		public string F() {
-			return ((GMW)client).D();
+			return client.D();
 		}
 
 		public void C(string value) {
 			try {
-				((GMW)client).G(value);
+				client.G(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
 		}
 
 		public string AW() {
-			return ((GMW)client).e();
+			return client.e();
 		}
 
 		public void Cd(string value) {
 			try {
-				((GMW)client).K(value);
+				client.K(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -78,7 +78,7 @@ namespace rqo240H {
 
 		public void SetCustomField(string name, string value) {
 			try {
-				((GFq)client).J(name, value);
+				client.J(name, value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -86,7 +86,7 @@ namespace rqo240H {
 
 		public void Add() {
 			try {
-				((GFq)client).Zn();
+				client.Zn();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -94,7 +94,7 @@ namespace rqo240H {
 
 		public void Get(string id) {
 			try {
-				((GFq)client).XB(id);
+				client.XB(id);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -102,7 +102,7 @@ namespace rqo240H {
 
 		public void Update() {
 			try {
-				((GFq)client).ZW();
+				client.ZW();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -118,7 +118,7 @@ namespace rqo240H {
 
 		public string Sk(string config) {
 			try {
-				return ((GFq)client).Hj(config);
+				return client.Hj(config);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -134,7 +134,7 @@ namespace rqo240H {
 
 		public void SB(string response) {
 			try {
-				((GFq)client).Xd(response);
+				client.Xd(response);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -142,7 +142,7 @@ namespace rqo240H {
 
 		public void Sd(int mode) {
 			try {
-				((GFq)client).y(mode);
+				client.y(mode);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -150,7 +150,7 @@ namespace rqo240H {
 
 		public void SP(string version) {
 			try {
-				((GFq)client).XI(version);
+				client.XI(version);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -158,7 +158,7 @@ namespace rqo240H {
 
 		public void Sv(string connection) {
 			try {
-				((GFq)client).hl(connection);
+				client.hl(connection);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

@@ -61,7 +61,7 @@ namespace rqo240H {
 		}
 
 		public void b(bool value) {
-			((GqV)client).J(value);
+			client.J(value);
 		}
 
 		public int N() {
@@ -92,7 +92,7 @@ namespace rqo240H {
 
 		public void SetCustomField(string name, string value) {
 			try {
-				((GFq)client).J(name, value);
+				client.J(name, value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -100,7 +100,7 @@ namespace rqo240H {
 
 		public void Add() {
 			try {
-				((GFq)client).Zn();
+				client.Zn();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -108,7 +108,7 @@ namespace rqo240H {
 
 		public void Get(string id) {
 			try {
-				((GFq)client).XB(id);
+				client.XB(id);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -116,7 +116,7 @@ namespace rqo240H {
 
 		public void Update() {
 			try {
-				((GFq)client).ZW();
+				client.ZW();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -124,7 +124,7 @@ namespace rqo240H {
 
 		public void Delete() {
 			try {
-				((GFq)client).WG();
+				client.WG();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -132,7 +132,7 @@ namespace rqo240H {
 
 		public string Sk(string config) {
 			try {
-				return ((GFq)client).Hj(config);
+				return client.Hj(config);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -143,12 +143,12 @@ namespace rqo240H {
 		}
 
 		public string HX() {
-			return ((GFq)client).K();
+			return client.K();
 		}
 
 		public void SB(string response) {
 			try {
-				((GFq)client).Xd(response);
+				client.Xd(response);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -156,7 +156,7 @@ namespace rqo240H {
 
 		public void Sd(int mode) {
 			try {
-				((GFq)client).y(mode);
+				client.y(mode);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -164,7 +164,7 @@ namespace rqo240H {
 
 		public void SP(string version) {
 			try {
-				((GFq)client).XI(version);
+				client.XI(version);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -172,7 +172,7 @@ namespace rqo240H {
 
 		public void Sv(string connection) {
 			try {
-				((GFq)client).hl(connection);
+				client.hl(connection);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

@@ -44,15 +44,15 @@ namespace rqo240H
 			j  = new GZn(null, "", "OverrideUOMSet", "OverrideUOMSetRef", 1, 1, 2);			
 			o  = new GZn(null, "", "PriceLevel"		, "PriceLevelRef"  , 1, 1, 2);
 			W  = new GZn(null, "", "InventorySite", "InventorySiteRef"  , 1, 1, 2);
-			q = new GZh((object)null, 0, "IsTaxable", "IsTaxable", 1, 1, 2);
-			P = new GPF((object)null, "", "Rate"					, "Rate"         , 1, 1, 2);
-            T = new GZy((object)null, "", "RatePercent"				, "RatePercent"  , 1, 1, 2);
-			far = new GZV((object)null, "", "ServiceDate"			, "ServiceDate"  , 1, 1, 2);
-			fas = new GZu((object)null, "", "Other1"				, "Other1"       , 1, 1, 2);
-			H = new GZu((object)null, "", "Other2"					, "Other2"       , 1, 1, 2);
+			q = new GZh(null, 0, "IsTaxable", "IsTaxable", 1, 1, 2);
+			P = new GPF(null, "", "Rate"					, "Rate"         , 1, 1, 2);
+            T = new GZy(null, "", "RatePercent"				, "RatePercent"  , 1, 1, 2);
+			far = new GZV(null, "", "ServiceDate"			, "ServiceDate"  , 1, 1, 2);
+			fas = new GZu(null, "", "Other1"				, "Other1"       , 1, 1, 2);
+			H = new GZu(null, "", "Other2"					, "Other2"       , 1, 1, 2);
 			// fal and fam are created again, so they replace the base instances.
-			fal = new GZu((object)null, "", "SerialNumber"			, "SerialNumber" , 1, 1, 2);
-			fam = new GZu((object)null, "", "LotNumber"				, "LotNumber"    , 1, 1, 2);
+			fal = new GZu(null, "", "SerialNumber"			, "SerialNumber" , 1, 1, 2);
+			fam = new GZu(null, "", "LotNumber"				, "LotNumber"    , 1, 1, 2);
 
             j.h("7.0");
             o.h("4.0");

@@ -57,18 +57,18 @@ namespace rqo240H
 		/// </summary>
 		protected internal override void UfI()
 		{
-			fae  = new GZu  ((object)null, "", "LineId"					, "TxnLineID"     , 2, 0, 2);
+			fae  = new GZu  (null, "", "LineId"					, "TxnLineID"     , 2, 0, 2);
 			o    = new GZn    (null, "", "Item"						, "ItemRef"       , 1, 1, 2);
 			base.o	= new GZn    (null, "", "ItemGroup"				, "ItemGroupRef"  , 1, 1, 2);
 			W    = new GZn    (null, "", "InventorySiteRef"     , "InventorySiteRef"    , 1, 1, 2);
 			j    = new GZn    (null, "", "InventorySiteLocationRef" , "InventorySiteLocationRef"      , 1, 1, 2);
-			fal   = new GZu ((object)null, "", "SerialNumber"				, "SerialNumber"  , 1, 1, 2);
-			fam   = new GZu ((object)null, "", "LotNumber"				, "LotNumber"     , 1, 1, 2);
-			fak   = new GZu ((object)null, "", "Desc"						, "Desc"          , 1, 1, 2);
-			faf   = new GZy ((object)null, "", "Quantity"					, "Quantity"      , 1, 1, 2);		
-			base.W	= new GZu ((object)null, "", "UnitOfMeasure"            , "UnitOfMeasure" , 1, 1, 2);
-			fao	 = new GPF ((object)null, "", "Cost"					, "Cost"          , 1, 1, 2);
-			fan	 = new GPF ((object)null, "", "Amount"				, "Amount"        , 1, 1, 2);
+			fal   = new GZu (null, "", "SerialNumber"				, "SerialNumber"  , 1, 1, 2);
+			fam   = new GZu (null, "", "LotNumber"				, "LotNumber"     , 1, 1, 2);
+			fak   = new GZu (null, "", "Desc"						, "Desc"          , 1, 1, 2);
+			faf   = new GZy (null, "", "Quantity"					, "Quantity"      , 1, 1, 2);		
+			base.W	= new GZu (null, "", "UnitOfMeasure"            , "UnitOfMeasure" , 1, 1, 2);
+			fao	 = new GPF (null, "", "Cost"					, "Cost"          , 1, 1, 2);
+			fan	 = new GPF (null, "", "Amount"				, "Amount"        , 1, 1, 2);
 			l	 = new GZn    (null, "", "Customer"				, "CustomerRef"   , 1, 1, 2);
 			fai	 = new GZn    (null, "", "Class"					, "ClassRef"      , 1, 1, 2);
 			faj	 = new GZn    (null, "", "SalesTaxCode"			, "SalesTaxCodeRef" , 1, 1, 2);

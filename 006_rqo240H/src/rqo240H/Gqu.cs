@@ -36,7 +36,7 @@ namespace rqo240H
 	
 		public Gqu(object parent, object owner)
 		{
-			((GTD)this).o = owner;
+			this.o = owner;
 			this.defaultValue = "";
 			this.Clear();
 			this.fat = false;
@@ -77,7 +77,7 @@ namespace rqo240H
 			this.postalCode = value;
 			this.country = value;
 			this.defaultValue = value;
-			((GTD)this).o = null;
+			this.o = null;
 			this.shipToName = "";
 			this.hasShipToName = false;
 			this.isDefaultShipTo = false;

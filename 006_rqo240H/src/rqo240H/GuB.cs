@@ -48,7 +48,7 @@ namespace rqo240H
                 throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "VendorCredit" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "VendorCreditQuery", (string)null);
+            r(request, "VendorCreditQuery", null);
             try
             {
                 this.x(request, record, id);
@@ -59,13 +59,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "VendorCreditQuery", record.HX());
 
             this.G(request, record);
-            r(request, "VendorCreditMod", (string)null);
+            r(request, "VendorCreditMod", null);
             try
             {
                 h(request, record);
@@ -76,7 +76,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "VendorCreditMod", null);

@@ -45,7 +45,7 @@ namespace rqo240H
                 throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "TimeTracking" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "TimeTrackingQuery", (string)null);
+            r(request, "TimeTrackingQuery", null);
             try
             {
                 A(request, record, id);
@@ -56,13 +56,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "TimeTrackingQuery", record.HX());
 
             this.T(request, record);
-            r(request, "TimeTrackingMod", (string)null);
+            r(request, "TimeTrackingMod", null);
             try
             {
                 h(request, record);
@@ -73,7 +73,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "TimeTrackingMod", null);

@@ -44,7 +44,7 @@ private void UpdateSalesOrder(llT request, GjD record)
         throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesOrder" });
     }
     // process the query response to get the list id and edit sequence.
-    r(request, "SalesOrderQuery", (string)null);
+    r(request, "SalesOrderQuery", null);
     try
     {
         u(request, record, id);
@@ -55,7 +55,7 @@ private void UpdateSalesOrder(llT request, GjD record)
     }
     finally
     {
-        r(request, (string)null, record.Hq());
+        r(request, null, record.Hq());
     }
 
     b(request, "SalesOrderQuery", record.HX());
@@ -64,7 +64,7 @@ private void UpdateSalesOrder(llT request, GjD record)
     isGreater = Ro.bo(customerName) && Ro.bo(customerId);
     if (!isGreater)
     {
-        r(request, "CustomerQuery", (string)null);
+        r(request, "CustomerQuery", null);
         try
         {
             isGreater = Ro.bo(customerName);
@@ -85,7 +85,7 @@ private void UpdateSalesOrder(llT request, GjD record)
         }
         finally
         {
-            r(request, (string)null, customer.Hq());
+            r(request, null, customer.Hq());
         }
 
         b(request, "CustomerQuery", customer.HX());
@@ -101,7 +101,7 @@ private void UpdateSalesOrder(llT request, GjD record)
     record.et(this.F(request, "shipping", shipping));
     u(request, record);
     this.T(request, record);
-    r(request, "SalesOrderMod", (string)null);
+    r(request, "SalesOrderMod", null);
     try
     {
         h(request, record);
@@ -112,7 +112,7 @@ private void UpdateSalesOrder(llT request, GjD record)
     }
     finally
     {
-        r(request, (string)null, record.Hq());
+        r(request, null, record.Hq());
     }
 
     b(request, "SalesOrderMod", null);

@@ -28,34 +28,34 @@ namespace rqo240H {
 		}
 
 		public void AA(bool value) {
-			((GqV)client).J(value);
+			client.J(value);
 		}
 
 		public int h() {
-			return ((GqB)((GFq)client).o[client.UfB()]).A().Count;
+			return ((GqB)client.o[client.UfB()]).A().Count;
 		}
 
 		public int y() {
-			return ((GqB)((GFq)client).o[client.Ufd()]).A().Count;
+			return ((GqB)client.o[client.Ufd()]).A().Count;
 		}
 
 		public int z() {
-			return ((GqB)client.fba).A().Count;
+			return client.fba.A().Count;
 		}
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((GqB)((GFq)client).o[client.UfB()]).A();
+			return ((GqB)client.o[client.UfB()]).A();
 		}
 
 		/// <summary>The expense lines (lSy.ExpenseLines changes them).</summary>
 		public IList ExpenseLines() {
-			return ((GqB)((GFq)client).o[client.Ufd()]).A();
+			return ((GqB)client.o[client.Ufd()]).A();
 		}
 
 		public void SetCustomField(string name, string value) {
 			try {
-				((GFq)client).J(name, value);
+				client.J(name, value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -63,7 +63,7 @@ namespace rqo240H {
 
 		public void Add() {
 			try {
-				((GFq)client).Zn();
+				client.Zn();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -71,7 +71,7 @@ namespace rqo240H {
 
 		public void Get(string id) {
 			try {
-				((GFq)client).XB(id);
+				client.XB(id);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -79,7 +79,7 @@ namespace rqo240H {
 
 		public void Update() {
 			try {
-				((GFq)client).ZW();
+				client.ZW();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -87,7 +87,7 @@ namespace rqo240H {
 
 		public void Delete() {
 			try {
-				((GFq)client).WG();
+				client.WG();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -95,23 +95,23 @@ namespace rqo240H {
 
 		public string Sk(string config) {
 			try {
-				return ((GFq)client).Hj(config);
+				return client.Hj(config);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
 		}
 
 		public string Hq() {
-			return ((GFq)client).M();
+			return client.M();
 		}
 
 		public string HX() {
-			return ((GFq)client).K();
+			return client.K();
 		}
 
 		public void SB(string response) {
 			try {
-				((GFq)client).Xd(response);
+				client.Xd(response);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -119,7 +119,7 @@ namespace rqo240H {
 
 		public void Sd(int mode) {
 			try {
-				((GFq)client).y(mode);
+				client.y(mode);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -127,7 +127,7 @@ namespace rqo240H {
 
 		public void SP(string version) {
 			try {
-				((GFq)client).XI(version);
+				client.XI(version);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -135,7 +135,7 @@ namespace rqo240H {
 
 		public void Sv(string connection) {
 			try {
-				((GFq)client).hl(connection);
+				client.hl(connection);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

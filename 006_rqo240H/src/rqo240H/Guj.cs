@@ -58,7 +58,7 @@ namespace rqo240H
                 throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "SalesReceiptQuery", (string)null);
+            r(request, "SalesReceiptQuery", null);
             try
             {
                 this.F(request, record, id);
@@ -69,7 +69,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "SalesReceiptQuery", record.HX());
@@ -78,7 +78,7 @@ namespace rqo240H
             isGreater = Ro.bo(customerName) && Ro.bo(customerId);
             if (!isGreater)
             {
-                r(request, "CustomerQuery", (string)null);
+                r(request, "CustomerQuery", null);
                 try
                 {
                     isGreater = Ro.bo(customerName);
@@ -103,7 +103,7 @@ namespace rqo240H
                 }
                 finally
                 {
-                    r(request, (string)null, customer.Hq());
+                    r(request, null, customer.Hq());
                 }
                 b(request, "CustomerQuery", customer.HX());
                 billing = customer.b();
@@ -118,7 +118,7 @@ namespace rqo240H
             record.Cd(this.F(request, "shipping", shipping));
             this.F(request, record);
             r(request, record);
-            r(request, "SalesReceiptMod", (string)null);
+            r(request, "SalesReceiptMod", null);
             try
             {
                 u(request, record);
@@ -129,7 +129,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "SalesReceiptMod", null);

@@ -45,7 +45,7 @@ namespace rqo240H
                 throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "StatementCharge" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "ChargeQuery", (string)null);
+            r(request, "ChargeQuery", null);
             try
             {
                 this.i(request, record, id);
@@ -56,13 +56,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "ChargeQuery", record.HX());
 
             V(request, record);
-            r(request, "ChargeMod", (string)null);
+            r(request, "ChargeMod", null);
             try
             {
                 this.M(request, record);
@@ -73,7 +73,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "ChargeMod", null);

@@ -68,7 +68,7 @@ namespace rqo240H
             b(request, "ReceivePaymentQuery", record.HX());
 
             this.K(request, record);
-            r(request, "ReceivePaymentMod", (string)null);
+            r(request, "ReceivePaymentMod", null);
             try
             {
                 w(request, record);

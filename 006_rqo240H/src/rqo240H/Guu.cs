@@ -45,7 +45,7 @@ namespace rqo240H
                 throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "Vendor" });
             }
             // process the query response to get the list id and edit sequence.
-            r(request, "VendorQuery", (string)null);
+            r(request, "VendorQuery", null);
             try
             {
                 ow(request, record, id);
@@ -56,13 +56,13 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "VendorQuery", record.HX());
 
             Q(request, record);
-            r(request, "VendorMod", (string)null);
+            r(request, "VendorMod", null);
             try
             {
                 O(request, record);
@@ -73,7 +73,7 @@ namespace rqo240H
             }
             finally
             {
-                r(request, (string)null, record.Hq());
+                r(request, null, record.Hq());
             }
 
             b(request, "VendorMod", null);

@@ -418,7 +418,7 @@ namespace rqo240H
 			else if (stream)
 			{
 				ljh tmpStream = (ljh)com.Wk("stream:Content");
-				requestXml = Woi.h((System.IO.Stream)tmpStream, (string)null);
+				requestXml = Woi.h(tmpStream, null);
 			}
 			if (!Ro.bo(com.Wo("continueOnError")))
 			{

@@ -377,8 +377,8 @@ namespace rqo240H {
 				bool? left = Matches (logical.M (), row, table);
 				if (logical.N () == WPZ.NOT) return !left;
 				bool? right = Matches (logical.V (), row, table);
-				if (logical.N () == WPZ.AND) return left == false || right == false ? false : left == null || right == null ? (bool?) null : true;
-				return left == true || right == true ? true : left == null || right == null ? (bool?) null : false;
+				if (logical.N () == WPZ.AND) return left == false || right == false ? false : left == null || right == null ? null : true;
+				return left == true || right == true ? true : left == null || right == null ? null : false;
 			}
 			WKP c = e as WKP;
 			if (c == null) return null;

@@ -265,7 +265,7 @@ namespace rqo240H {
 		private static llM Read (XmlElement element) {
 			llM node = new llM ();
 			node.Tag = element.Name;
-			node.F = element.Name == "api:script" || element.Name == "rsb:script" ? (object) new lBP () : element.Name == "api:set" || element.Name == "rsb:set" ? new lTW () : element.Name;
+			node.F = element.Name == "api:script" || element.Name == "rsb:script" ? new lBP () : element.Name == "api:set" || element.Name == "rsb:set" ? new lTW () : element.Name;
 			foreach (XmlAttribute a in element.Attributes)
 				if (a.Prefix != "xmlns" && a.Name != "xmlns") node.cxh.Add (new llS (a.Name, a.Value));
 			foreach (XmlNode child in element.ChildNodes)

@@ -37,7 +37,7 @@ namespace rqo240H {
             if (!check) {
                 customer.Sd(1);
             }
-            r(request, "CustomerAdd", (string)null);
+            r(request, "CustomerAdd", null);
             // If writetofile is empty the request is sent; otherwise it is only serialized with
             // FullRequest=True and handed to cc.
             check = !Ro.bo(request.Wo("writetofile"));
@@ -50,7 +50,7 @@ namespace rqo240H {
                     }
                 } finally {
                     // In finally, so the request text is recorded even when the add throws.
-                    r(request, (string)null, customer.Hq());
+                    r(request, null, customer.Hq());
                 }
                 b(request, "CustomerAdd", null);
                 this.i(request, customer);

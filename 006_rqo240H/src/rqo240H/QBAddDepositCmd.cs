@@ -20,7 +20,7 @@ namespace rqo240H {
             if (Ro.uN(request.Wo("isBatchRequest"), "true")) {
                 deposit.Sd(1);
             }
-            r(request, "DepositAdd", (string)null);
+            r(request, "DepositAdd", null);
             // This branch order is the reverse of the customer command: a non-empty writetofile
             // writes the request to a file, and an empty one sends it.
             if (!Ro.bo(request.Wo("writetofile"))) {
@@ -34,7 +34,7 @@ namespace rqo240H {
                         throw new iG(ex);
                     }
                 } finally {
-                    r(request, (string)null, deposit.Hq());
+                    r(request, null, deposit.Hq());
                 }
                 b(request, "DepositAdd", null);
                 // Custom fields need the new transaction id, so they are set only after the add

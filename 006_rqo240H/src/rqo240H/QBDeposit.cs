@@ -302,7 +302,7 @@ namespace rqo240H {
         private void WriteDepositFields(llT request, lKK deposit, lTq<string> elements) {
             // An empty elements list means all fields. Otherwise only the fields whose return
             // element was requested are written.
-            if (elements.i() == 0 || elements.Contains((object)"CashBackInfoRet")) {
+            if (elements.i() == 0 || elements.Contains("CashBackInfoRet")) {
                 request.aZ("cashbackaccount", deposit.G());
                 request.aZ("cashbackaccountid", deposit.l());
                 if (!Ro.bo(deposit.u())) {
@@ -311,45 +311,45 @@ namespace rqo240H {
                 request.aZ("cashbackid", deposit.T());
                 request.aZ("cashbackmemo", deposit.V());
             }
-            if (elements.i() == 0 || elements.Contains((object)"DepositToAccountRef")) {
+            if (elements.i() == 0 || elements.Contains("DepositToAccountRef")) {
                 request.aZ("deposittoaccountid", deposit.x());
                 request.aZ("deposittoaccount", deposit.e());
             }
-            if (elements.i() == 0 || elements.Contains((object)"CurrencyRef")) {
+            if (elements.i() == 0 || elements.Contains("CurrencyRef")) {
                 request.aZ("currencyid", deposit.Sk("CurrencyId"));
                 request.aZ("currencyname", deposit.Sk("CurrencyName"));
             }
-            if (elements.i() == 0 || elements.Contains((object)"TxnID")) {
+            if (elements.i() == 0 || elements.Contains("TxnID")) {
                 request.aZ("id", deposit.F());
             }
-            if (elements.i() == 0 || elements.Contains((object)"Memo")) {
+            if (elements.i() == 0 || elements.Contains("Memo")) {
                 request.aZ("memo", deposit.D());
             }
             // The && binds before the ||, so with no element filter totaldeposit is written even
             // when empty. Only the filtered case checks for a value.
-            if (elements.i() == 0 || elements.Contains((object)"DepositTotal") && !Ro.bo(deposit.M())) {
+            if (elements.i() == 0 || elements.Contains("DepositTotal") && !Ro.bo(deposit.M())) {
                 request.aZ("totaldeposit", deposit.M());
             }
-            if (elements.i() == 0 || elements.Contains((object)"TxnNumber")) {
+            if (elements.i() == 0 || elements.Contains("TxnNumber")) {
                 request.aZ("txnnumber", deposit.Sk("TransactionNumber"));
             }
-            if (elements.i() == 0 || elements.Contains((object)"ExchangeRate") && !Ro.bo(deposit.Sk("ExchangeRate"))) {
+            if (elements.i() == 0 || elements.Contains("ExchangeRate") && !Ro.bo(deposit.Sk("ExchangeRate"))) {
                 request.aZ("exchangerate", deposit.Sk("ExchangeRate") ?? "");
             }
-            if (elements.i() == 0 || elements.Contains((object)"DepositLineRet")) {
-                request.aZ("itemcount", string.Concat((object)deposit.y()));
+            if (elements.i() == 0 || elements.Contains("DepositLineRet")) {
+                request.aZ("itemcount", string.Concat(deposit.y()));
             }
-            if ((elements.i() == 0 || elements.Contains((object)"TxnDate")) && !Ro.bo(deposit.K())) {
+            if ((elements.i() == 0 || elements.Contains("TxnDate")) && !Ro.bo(deposit.K())) {
                 request.aZ("date", deposit.K());
             }
-            if ((elements.i() == 0 || elements.Contains((object)"TimeCreated")) && !Ro.bo(deposit.Sk("TimeCreated"))) {
+            if ((elements.i() == 0 || elements.Contains("TimeCreated")) && !Ro.bo(deposit.Sk("TimeCreated"))) {
                 request.aZ("timecreated", deposit.Sk("TimeCreated"));
             }
-            if ((elements.i() == 0 || elements.Contains((object)"TimeModified")) && !Ro.bo(deposit.Sk("TimeModified"))) {
+            if ((elements.i() == 0 || elements.Contains("TimeModified")) && !Ro.bo(deposit.Sk("TimeModified"))) {
                 request.aZ("timemodified", deposit.Sk("TimeModified"));
             }
             // The raw line XML is attached only when IncludeLineItems is true and lines exist.
-            if ((elements.i() == 0 || elements.Contains((object)"DepositLineRet")) && Ro.uE(request.Wo("IncludeLineItems"), false) && deposit.y() > 0) {
+            if ((elements.i() == 0 || elements.Contains("DepositLineRet")) && Ro.uE(request.Wo("IncludeLineItems"), false) && deposit.y() > 0) {
                 request.aZ("ItemAggregate", cH(deposit.HX(), "DepositLineRet"));
             }
             this.F(request, deposit.HX());
@@ -383,7 +383,7 @@ namespace rqo240H {
                 request.jW("itempaymentmethod", deposit.et(i), outputIndex);
                 request.jW("itempaymentmethodid", deposit.eq(i), outputIndex);
                 request.jW("itemrefid", deposit.eO(i), outputIndex);
-                request.jW("itemtxntype", deposit.Sk(string.Concat((object)"TxnType[", (object)i, (object)"]")), outputIndex);
+                request.jW("itemtxntype", deposit.Sk(string.Concat("TxnType[", i, "]")), outputIndex);
                 if (rowPerLineItem) {
                     WriteDepositFields(request, deposit, elements);
                     request.aZ("rows@next", rowsNext);

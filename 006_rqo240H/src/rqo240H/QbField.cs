@@ -27,7 +27,7 @@ namespace rqo240H
 			bool flag;
 			if (this.owner != null)
 			{
-				flag = (this.owner as GFq).i();
+				flag = owner .i();
 			}
 			else
 			{
@@ -41,7 +41,7 @@ namespace rqo240H
 			bool flag;
 			if (this.owner != null)
 			{
-				flag = (this.owner as GFq).V();
+				flag = owner .V();
 			}
 			else
 			{
@@ -55,7 +55,7 @@ namespace rqo240H
 			bool flag;
 			if (this.owner != null)
 			{
-				flag = (this.owner as GFq).h();
+				flag = owner .h();
 			}
 			else
 			{

@@ -32,19 +32,19 @@ namespace rqo240H
 
     protected internal override void ZP()
     {
-      L = new GZu((object) this, "", "Id", "TxnID", 2, 0, 2);
-      fbn = new GZu((object) this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-      w = new GZu((object) this, "", "TimeModified", "TimeModified", 2, 2, 0);
-      this.a = new GZu((object) this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
-      this.F = new GZi((object) this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-      fbp = new GZu((object) this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+      L = new GZu(this, "", "Id", "TxnID", 2, 0, 2);
+      fbn = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+      w = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+      this.a = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+      this.F = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+      fbp = new GZu(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
       j = new GZK(this, "ItemLine", "ItemGroupLine", "ItemLineRet", "ItemGroupLineRet", 1, 1, 2);
       base.V = new GKF(this, "ExpenseLine", "", "ExpenseLineRet", "", 1, 1, 2);
-      E = new GZu((object) this, "", "Memo", "Memo", 1, 1, 2, 4095);
-      this.q = new GPF((object) this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
-      base.w = new GPF((object) this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
-      fbb = new GZu((object) this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-      ((GqV) this).V = new GZy((object) this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      E = new GZu(this, "", "Memo", "Memo", 1, 1, 2, 4095);
+      this.q = new GPF(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
+      base.w = new GPF(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
+      fbb = new GZu(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      ((GqV) this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
       fbu = new GZn(this, "", "Currency", "CurrencyRef", 2, 2, 0);
       this.q.h("CA2.0");
       base.w.h("CA2.0");
@@ -351,7 +351,7 @@ namespace rqo240H
       base.ZP();
       this.fbv = new GZn(this, "", "Vendor", "VendorRef", 0, 1, 2);
       this.fbw = new GZn(this, "", "APAccount", "APAccountRef", 1, 1, 2);
-      this.fbo = new GZV((object) this, "", "TransactionDate", "TxnDate", 0, 1, 2);
+      this.fbo = new GZV(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
       this.fbw.h("2.0");
     }
 
@@ -445,9 +445,9 @@ namespace rqo240H
       base.ZP();
       this.o = new GFZ[27];
       this.eyx = 27;
-      this.t = new GZV((object) this, "", "DueDate", "DueDate", 1, 1, 2);
-      base.t = new GPF((object) this, "", "Amount", "AmountDue", 2, 2, 0);
-      this.j = new GZu((object) this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
+      this.t = new GZV(this, "", "DueDate", "DueDate", 1, 1, 2);
+      base.t = new GPF(this, "", "Amount", "AmountDue", 2, 2, 0);
+      this.j = new GZu(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
       this.F = new GZn(this, "", "Terms", "TermsRef", 1, 1, 2);
       this.h = new GZx(this, false, "IsPaid", "IsPaid", 2, 2, 0);
       this.fbq = new GZx(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
@@ -611,25 +611,25 @@ namespace rqo240H
     {
       this.o = new GFZ[20];
       this.eyx = 20;
-      this.txnId = new GZu((object) this, "", "Id", "TxnID", 2, 0, 0);
-      this.timeCreated = new GZu((object) this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-      this.timeModified = new GZu((object) this, "", "TimeModified", "TimeModified", 2, 2, 0);
-      this.editSequence = new GZu((object) this, "", "EditSequence", "EditSequence", 2, 0, 0);
-      this.txnNumber = new GZi((object) this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+      this.txnId = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
+      this.timeCreated = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+      this.timeModified = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+      this.editSequence = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 0);
+      this.txnNumber = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
       this.payeeEntity = new GZn(this, "", "PayeeEntity", "PayeeEntityRef", 0, 2, 2);
       this.apAccount = new GZn(this, "", "APAccount", "APAccountRef", 1, 2, 2);
-      this.txnDate = new GZV((object) this, "", "TxnDate", "TxnDate", 1, 1, 2);
+      this.txnDate = new GZV(this, "", "TxnDate", "TxnDate", 1, 1, 2);
       this.bankAccount = new GZn(this, "", "BankAccount", "BankAccountRef", 0, 1, 0);
       this.creditCardAccount = new GZn(this, "", "CreditCardAccount", "CreditCardAccountRef", 0, 2, 2);
-      this.amount = new GPF((object) this, "", "Amount", "Amount", 2, 1, 2);
+      this.amount = new GPF(this, "", "Amount", "Amount", 2, 1, 2);
       this.currency = new GZn(this, "", "Currency", "CurrencyRef", 2, 2, 0);
-      this.amountInHomeCurrency = new GPF((object) this, "", "AmountInHomeCurrency", "AmountInHomeCurrency", 2, 2, 0);
-      base.V = new GZy((object) this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      this.amountInHomeCurrency = new GPF(this, "", "AmountInHomeCurrency", "AmountInHomeCurrency", 2, 2, 0);
+      base.V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
       this.isToBePrinted = new GZx(this, false, "IsToBePrinted", "IsToBePrinted", 1, 3, 2);
-      this.refNumber = new GZu((object) this, "", "RefNumber", "RefNumber", 1, 1, 2);
-      this.memo = new GZu((object) this, "", "Memo", "Memo", 1, 1, 2);
-      this.address = new Gqu((object) this, "", "Address", "Address", 2, 2, 0);
-      this.addressBlock = new Gqu((object) this, "", "AddressBlock", "AddressBlock", 2, 2, 0);
+      this.refNumber = new GZu(this, "", "RefNumber", "RefNumber", 1, 1, 2);
+      this.memo = new GZu(this, "", "Memo", "Memo", 1, 1, 2);
+      this.address = new Gqu(this, "", "Address", "Address", 2, 2, 0);
+      this.addressBlock = new Gqu(this, "", "AddressBlock", "AddressBlock", 2, 2, 0);
       this.appliedToTxn = new GZP(this, "AppliedToTxn", "", "AppliedToTxnRet", "", 0, 1, 2);
       this.addressBlock.V(true);
       ((GFZ) base.V).h("8.0");
@@ -980,8 +980,8 @@ namespace rqo240H
       base.ZP();
       this.P = new GZn(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
       this.fci = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
-      this.fbo = new GZV((object) this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-      this.t = new GPF((object) this, "", "Amount", "Amount", 2, 2, 0);
+      this.fbo = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+      this.t = new GPF(this, "", "Amount", "Amount", 2, 2, 0);
       this.o[0] = this.L;
       this.o[4] = F;
       this.o[6] = P;
@@ -1107,8 +1107,8 @@ namespace rqo240H
 
     public GqF(object owner, string name, string xmlName, int access, int addUsage, int modUsage) : base(owner, name, xmlName, access, addUsage, modUsage)
     {
-      this.h = new GZu((object) this, "", "TxnID", "TxnID", 0, 0, 2);
-      this.M = new GPF((object) this, "", "Amount", "Amount", 1, 1, 2);
+      this.h = new GZu(this, "", "TxnID", "TxnID", 0, 0, 2);
+      this.M = new GPF(this, "", "Amount", "Amount", 1, 1, 2);
       this.o = new GFZ[2];
       this.o[this.fad++] = h;
       this.o[this.fad++] = this.M;
@@ -1194,10 +1194,10 @@ namespace rqo240H
       this.eyx = 25;
       this.fcj = new GZn(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
       this.fck = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
-      t = new GPF((object) this, "", "Amount", "Amount", 2, 2, 0);
-      this.Q = new Gqu((object) this, "", "Address", "Address", 1, 1, 2);
+      t = new GPF(this, "", "Amount", "Amount", 2, 2, 0);
+      this.Q = new Gqu(this, "", "Address", "Address", 1, 1, 2);
       this.H = new GZx(this, false, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
-      this.fbo = new GZV((object) this, "", "TransactionDate", "TxnDate", 0, 1, 2);
+      this.fbo = new GZV(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
       this.C = new GZn(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
       this.R = new GZx(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
       this.Y = new GqF(this, "ApplyCheckToTxn", "ApplyCheckToTxn", 1, 1, 2);

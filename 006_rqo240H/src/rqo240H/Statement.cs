@@ -43,7 +43,7 @@ namespace rqo240H {
 					oM(customerRq, Arguments, Ro.uo(customerId, customerName));
 				}
 
-				r(Arguments, "CustomerQuery", (string)null);
+				r(Arguments, "CustomerQuery", null);
 				try {
 					// A customer name takes precedence: the id is used only when the name check
 					// fails. Only one of the two ends up on the receipt.
@@ -63,7 +63,7 @@ namespace rqo240H {
 				{
 					// The customer query text is recorded in the finally block, so it is kept
 					// whether the lookup succeeded or threw.
-					r(Arguments, (string)null, customerRq.Hq());
+					r(Arguments, null, customerRq.Hq());
 				}
 				b(Arguments, "CustomerQuery", customerRq.HX());
 
@@ -82,7 +82,7 @@ namespace rqo240H {
 					rq.Sd(1);
 				}
 				
-				r(Arguments, "SalesReceiptAdd", (string)null);
+				r(Arguments, "SalesReceiptAdd", null);
 
 				// When this check on writetofile holds, the request is sent and its response is
 				// read back. Otherwise the request is only marked FullRequest=True and its text is
@@ -97,7 +97,7 @@ namespace rqo240H {
 					finally
 					{
 						// The sent request text is recorded even when sending fails.
-						r(Arguments, (string)null, rq.Hq());
+						r(Arguments, null, rq.Hq());
 					}
 					b(Arguments, "SalesReceiptAdd", null);
 					this.T(Arguments, rq);

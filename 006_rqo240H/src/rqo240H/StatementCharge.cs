@@ -387,7 +387,7 @@ namespace rqo240H {
 					requestProcessor.Sd(1);
 				}					
 				
-				r(Arguments, "ChargeAdd", (string)null);
+				r(Arguments, "ChargeAdd", null);
 				
 				if(Ro.bo(Arguments.Wo("writetofile"))) {
 					try {
@@ -399,7 +399,7 @@ namespace rqo240H {
 					finally
 					{
 						// The request text is recorded whether the send succeeded or not.
-						r(Arguments, (string)null, requestProcessor.Hq());
+						r(Arguments, null, requestProcessor.Hq());
 					}
 					b(Arguments, "ChargeAdd", null);
 					// Custom fields are handled after the charge is added, because their requests

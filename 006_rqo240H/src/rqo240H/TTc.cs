@@ -208,7 +208,7 @@ namespace rqo240H
 			TBZ field = null;
 			// Passing create = true means reading a field of a record that does not exist yet
 			// creates that record.
-			TTP record = GetRecord((int)recNumber, true);
+			TTP record = GetRecord(recNumber, true);
 			switch (fieldIdentifier)
 			{
 				// An unknown field identifier returns the diagnostic TTx.u and writes nothing to
@@ -353,7 +353,7 @@ namespace rqo240H
 				{
 					// bufferLength is cut to short before the call, so values above 32767 wrap
 					// around and become negative.
-					diagnostic = TTF.s(field, value, (int)(short)bufferLength, stringLength, typeof(int), encoding);
+					diagnostic = TTF.s(field, value, (short)bufferLength, stringLength, typeof(int), encoding);
 				}
 				result = F(diagnostic);
 			}
@@ -368,12 +368,12 @@ namespace rqo240H
 			}
 			base.V();
 			TTy diagnostic = null;
-			TTP record = GetRecord((int)recNumber, true);
+			TTP record = GetRecord(recNumber, true);
 			int result;
 			// Fields are written in a fixed order (name, type, subtype, length, precision, scale,
 			// nullable), and the first one that fails stops the rest, so later output pointers are
 			// left as they were.
-			if ((diagnostic = TTF.F(record.r, name, (int)bufferLength, stringLength, typeof(int), true, encoding)) != null)
+			if ((diagnostic = TTF.F(record.r, name, bufferLength, stringLength, typeof(int), true, encoding)) != null)
 			{
 				result = F(diagnostic);
 			}
@@ -391,7 +391,7 @@ namespace rqo240H
 					}
 					else
 					{
-						if ((diagnostic = TTF.T((int)record.j, length)) != null)
+						if ((diagnostic = TTF.T(record.j, length)) != null)
 						{
 							result = F(diagnostic);
 						}
@@ -434,7 +434,7 @@ namespace rqo240H
 			}
 			base.V();
 			TTy diagnostic = null;
-			TTP record = GetRecord((int)recNumber, true);
+			TTP record = GetRecord(recNumber, true);
 			switch (fieldIdentifier)
 			{
 				// Fields listed here with only a break are accepted and left unchanged, so setting
@@ -573,7 +573,7 @@ namespace rqo240H
 			base.V();
 			// Every record field is overwritten here, including the data, string-length and
 			// indicator pointers, which SetDescField never does in a single call.
-			TTP record = GetRecord((int)recNumber, true);
+			TTP record = GetRecord(recNumber, true);
 			record.mas = type;
 			record.u = subType;
 			record.j = (int)length;

@@ -325,7 +325,7 @@ namespace rqo240H {
 				requestProcessor.Sd(1);
 			}					
 			
-			r(Arguments, "TimeTrackingAdd", (string)null);
+			r(Arguments, "TimeTrackingAdd", null);
 			
 			if(Ro.bo(Arguments.Wo("writetofile"))) {
 				try {
@@ -337,7 +337,7 @@ namespace rqo240H {
 				finally
 				{
 					// The request text is recorded even if sending throws.
-					r(Arguments, (string)null, requestProcessor.Hq());
+					r(Arguments, null, requestProcessor.Hq());
 				}
 				b(Arguments, "TimeTrackingAdd", null);
 				// Custom fields follow the add, since their requests use the returned transaction

@@ -35,7 +35,7 @@ namespace rqo240H
       base.ZP();
       this.o = new GFZ[23];
       this.eyx = 23;
-      base.t = new GPF((object) this, "", "Amount", "CreditAmount", 2, 2, 0);
+      base.t = new GPF(this, "", "Amount", "CreditAmount", 2, 2, 0);
       this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       this.o[0] = this.L;
       this.o[1] = fbn;

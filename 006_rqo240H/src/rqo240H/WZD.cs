@@ -395,7 +395,7 @@ namespace rqo240H {
 					if (t.Is ("-")) {
 						WKj e = Primary ();
 						if (e is joa && ((joa) e).val.value is decimal) return new joa (-(decimal) ((joa) e).val.value);
-						return e is WZh ? (WKj) new WZc (e) : new WZh (new joa (0m), "-", e);
+						return e is WZh ? new WZc (e) : new WZh (new joa (0m), "-", e);
 					}
 					if (t.Is ("*")) return new joF ();
 					break;

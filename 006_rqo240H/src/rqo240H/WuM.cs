@@ -117,8 +117,8 @@ namespace rqo240H {
 				bool numeric = !text && odbc != -7;
 				int dateType = odbc >= 91 && odbc <= 93 ? 9 : odbc;
 				rows.Add (new object[] { r [0], (short) odbc, (int) r [3], r [6], r [6], odbc == 3 ? "precision,scale" : null, (short) 1,
-					(short) (text && odbc < 0 ? 1 : 0), (short) 3, numeric ? (object) (short) 0 : null, (short) (odbc == 3 ? 1 : 0), numeric ? (object) (short) 0 : null,
-					r [0], (short) 0, (short) (int) r [5], (short) dateType, dateType == 9 ? (object) (short) (odbc - 90) : null, numeric ? (object) 10 : null, null });
+					(short) (text && odbc < 0 ? 1 : 0), (short) 3, numeric ? (short) 0 : null, (short) (odbc == 3 ? 1 : 0), numeric ? (short) 0 : null,
+					r [0], (short) 0, (short) (int) r [5], (short) dateType, dateType == 9 ? (short) (odbc - 90) : null, numeric ? 10 : null, null });
 			}
 			rows.Sort ((a, b) => ((short) a [1]).CompareTo ((short) b [1]));
 			return rows;

@@ -792,7 +792,7 @@ namespace rqo240H
 			// The fraction of an hour becomes minutes and is rounded half up, so 0.25 gives 15 and
 			// "1.25" gives 75 minutes.
 			fraction *= 60.0;
-			double remainder = fraction - (double)((int)fraction);
+			double remainder = fraction - (int)fraction;
 			flag = (remainder >= 0.5);
 			if (flag)
 			{

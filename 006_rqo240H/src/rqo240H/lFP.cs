@@ -55,7 +55,7 @@ namespace rqo240H
       }
       // When writetofile is set, FullRequest is set and the whole request goes to cc without
       // being sent.
-      this.r(row, "PriceLevelAdd", (string)null);
+      this.r(row, "PriceLevelAdd", null);
       if (Ro.bo(row.Wo("writetofile")))
       {
         try
@@ -69,7 +69,7 @@ namespace rqo240H
         finally
         {
           // Runs even when F fails, so the request text is still recorded.
-          this.r(row, (string)null, priceLevel.Hq());
+          this.r(row, null, priceLevel.Hq());
         }
         this.b(row, "PriceLevelAdd", null);
         if (Ro.uN(row.Wo("isBatchRequest"), "true"))

@@ -33,22 +33,22 @@ namespace rqo240H {
                 args[0] = "StatementCharge";
                 throw Goy.F(code, message, args);
             }
-            r(request, "ChargeQuery", (string)null);
+            r(request, "ChargeQuery", null);
             try {
                 this.i(request, operation, id);
             } catch (Exception ex) {
                 throw new iG(ex);
             } finally {
-                r(request, (string)null, operation.Hq());
+                r(request, null, operation.Hq());
             }
             b(request, "ChargeQuery", operation.HX());
-            r(request, "TxnDel", (string)null);
+            r(request, "TxnDel", null);
             try {
                 base.l(request, operation);
             } catch (Exception ex) {
                 throw new iG(ex);
             } finally {
-                r(request, (string)null, operation.Hq());
+                r(request, null, operation.Hq());
             }
             b(request, "TxnDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.

@@ -9,7 +9,7 @@ namespace rqo240H {
         /// <summary>
         /// Creates a wrapper with no listener, so every event is dropped.
         /// </summary>
-        public lKM() : this((BMS)null) {
+        public lKM() : this(null) {
         }
         public lKM(BMS listener) : this(listener, null) {
         }

@@ -33,22 +33,22 @@ namespace rqo240H {
                 args[0] = "ItemReceipt";
                 throw Goy.F(code, message, args);
             }
-            r(request, "ItemReceiptQuery", (string)null);
+            r(request, "ItemReceiptQuery", null);
             try {
                 b(request, operation, id);
             } catch (Exception ex) {
                 throw new iG(ex);
             } finally {
-                r(request, (string)null, operation.Hq());
+                r(request, null, operation.Hq());
             }
             b(request, "ItemReceiptQuery", operation.HX());
-            r(request, "TxtDel", (string)null);
+            r(request, "TxtDel", null);
             try {
                 this.G(request, operation);
             } catch (Exception ex) {
                 throw new iG(ex);
             } finally {
-                r(request, (string)null, operation.Hq());
+                r(request, null, operation.Hq());
             }
             b(request, "TxtDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.

@@ -33,22 +33,22 @@ namespace rqo240H {
                 args[0] = "Vendor";
                 throw Goy.F(code, message, args);
             }
-            r(request, "VendorQuery", (string)null);
+            r(request, "VendorQuery", null);
             try {
                 this.ow(request, operation, id);
             } catch (Exception ex) {
                 throw new iG(ex);
             } finally {
-                r(request, (string)null, operation.Hq());
+                r(request, null, operation.Hq());
             }
             b(request, "VendorQuery", operation.HX());
-            r(request, "ListDel", (string)null);
+            r(request, "ListDel", null);
             try {
                 this.e(request, operation);
             } catch (Exception ex) {
                 throw new iG(ex);
             } finally {
-                r(request, (string)null, operation.Hq());
+                r(request, null, operation.Hq());
             }
             b(request, "ListDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.

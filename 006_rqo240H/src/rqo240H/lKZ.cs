@@ -4,7 +4,7 @@ namespace rqo240H
 {
     internal class lKZ : lKP, lSV, WM, IDisposable
     {
-        public lKZ() : this((BMq)null)
+        public lKZ() : this(null)
         {
         }
 
@@ -414,7 +414,7 @@ namespace rqo240H
 
         public string Hq()
         {
-            string result = ((GFq)component).M();
+            string result = component.M();
             return result;
         }
 

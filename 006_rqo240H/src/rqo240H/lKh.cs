@@ -33,22 +33,22 @@ namespace rqo240H {
                 args[0] = "PriceLevel";
                 throw Goy.F(code, message, args);
             }
-            r(request, "PriceLevelQuery", (string)null);
+            r(request, "PriceLevelQuery", null);
             try {
                 this.y(request, operation, id);
             } catch (Exception ex) {
                 throw new iG(ex);
             } finally {
-                r(request, (string)null, operation.Hq());
+                r(request, null, operation.Hq());
             }
             b(request, "PriceLevelQuery", operation.HX());
-            r(request, "ListDel", (string)null);
+            r(request, "ListDel", null);
             try {
                 base.e(request, operation);
             } catch (Exception ex) {
                 throw new iG(ex);
             } finally {
-                r(request, (string)null, operation.Hq());
+                r(request, null, operation.Hq());
             }
             b(request, "ListDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.

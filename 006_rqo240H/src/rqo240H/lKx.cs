@@ -33,7 +33,7 @@ namespace rqo240H {
                 args[0] = "ReceivePayment";
                 throw Goy.F(code, message, args);
             }
-            r(request, "ReceivePaymentQuery", (string)null);
+            r(request, "ReceivePaymentQuery", null);
             try {
                 r(request, operation, id);
             } catch (Exception ex) {
@@ -42,7 +42,7 @@ namespace rqo240H {
                 base.r(request, (string)null, operation.Hq());
             }
             b(request, "ReceivePaymentQuery", operation.HX());
-            r(request, "TxnDel", (string)null);
+            r(request, "TxnDel", null);
             try {
                 this.G(request, operation);
             } catch (Exception ex) {

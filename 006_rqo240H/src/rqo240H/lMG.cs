@@ -17,7 +17,7 @@ namespace rqo240H
 		/// <summary>
 		/// With no listener, every callback below becomes a no-op.
 		/// </summary>
-		public lMG():this((BMc)null)
+		public lMG():this(null)
 		{
 		}
 

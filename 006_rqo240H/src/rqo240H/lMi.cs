@@ -12,7 +12,7 @@ namespace rqo240H
   /// </summary>
   internal class lMi : lMV, lSV, WM, System.IDisposable 
   {
-		public lMi():this((BMy)null)
+		public lMi():this(null)
 		{
 		}
 

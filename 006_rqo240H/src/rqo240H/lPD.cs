@@ -29,7 +29,7 @@ namespace rqo240H
 					"Deposit"
 				});
 			}
-			r(context, "DepositQuery", (string)null);
+			r(context, "DepositQuery", null);
 			try
 			{
 				try
@@ -43,7 +43,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, (string)null, component.Hq());
+				r(context, null, component.Hq());
 			}
 			b(context, "DepositQuery", null);
 			this.T(context, component);

@@ -29,7 +29,7 @@ namespace rqo240H
 					"InventoryAdjustment"
 				});
 			}
-			r(context, "InventoryAdjustmentQuery", (string)null);
+			r(context, "InventoryAdjustmentQuery", null);
 			try
 			{
 				try
@@ -43,7 +43,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, (string)null, component.Hq());
+				r(context, null, component.Hq());
 			}
 			b(context, "InventoryAdjustmentQuery", null);
 			r(context, component);

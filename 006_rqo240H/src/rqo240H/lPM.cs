@@ -51,7 +51,7 @@ internal class lPM: lFD, MM
       }
       // This opening call comes before the try. The finally block below then always pairs it with
       // the request's Hq() value, even when the read throws.
-      this.r(query, "ItemQuery", (string)null);
+      this.r(query, "ItemQuery", null);
       try
       {
          //Execute Read Request
@@ -73,7 +73,7 @@ internal class lPM: lFD, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This runs only after a successful read. Responses are handled after it.
       this.b(query, "ItemQuery", null);

@@ -19,7 +19,7 @@ namespace rqo240H
 
 		private void RunQuery(llT context, lMR company)
 		{
-			r(context, "CompanyQuery", (string)null);
+			r(context, "CompanyQuery", null);
 			try
 			{
 				try
@@ -34,7 +34,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, (string)null, company.Hq());
+				r(context, null, company.Hq());
 			}
 			b(context, "CompanyQuery", company.HX());
 			Q(context, "", company.F());

@@ -30,7 +30,7 @@ namespace rqo240H
 					"Estimate"
 				});
 			}
-			r(context, "EstimateQuery", (string)null);
+			r(context, "EstimateQuery", null);
 			try
 			{
 				try
@@ -44,7 +44,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, (string)null, component.Hq());
+				r(context, null, component.Hq());
 			}
 			b(context, "EstimateQuery", null);
 			this.G(context, component);

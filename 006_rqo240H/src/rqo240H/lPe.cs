@@ -27,7 +27,7 @@ namespace rqo240H
 			{
 				throw Goy.F("500", "Either id or name must be provided.", new object[0]);
 			}
-			r(context, "CustomerQuery", (string)null);
+			r(context, "CustomerQuery", null);
 			try
 			{
 				try
@@ -49,7 +49,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, (string)null, component.Hq());
+				r(context, null, component.Hq());
 			}
 			b(context, "CustomerQuery", null);
 			e(context, component);

@@ -27,7 +27,7 @@ namespace rqo240H
 				this.ca(context, component);
 				this.cB(context, component);
 				b(context, context.Wo("entityname") + "Query", component.HX());
-				context.aZ("count", string.Concat((object)(component.K() + component.M())));
+				context.aZ("count", string.Concat(component.K() + component.M()));
 				context.SY();
 				cw(context, component);
 			}

@@ -30,7 +30,7 @@ namespace rqo240H
 					"CreditMemo"
 				});
 			}
-			r(context, "CreditMemoQuery", (string)null);
+			r(context, "CreditMemoQuery", null);
 			try
 			{
 				try
@@ -44,7 +44,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, (string)null, component.Hq());
+				r(context, null, component.Hq());
 			}
 			b(context, "CreditMemoQuery", null);
 			this.T(context, component);

@@ -37,7 +37,7 @@ namespace rqo240H
 					"Invoice"
 				});
 			}
-			r(context, "InvoiceQuery", (string)null);
+			r(context, "InvoiceQuery", null);
 			try
 			{
 				try
@@ -51,7 +51,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, (string)null, component.Hq());
+				r(context, null, component.Hq());
 			}
 			b(context, "InvoiceQuery", null);
 			l(context, component, culture);

@@ -29,7 +29,7 @@ namespace rqo240H
 					"CreditCardCredit"
 				});
 			}
-			r(context, "CreditCardCreditQuery", (string)null);
+			r(context, "CreditCardCreditQuery", null);
 			try
 			{
 				try
@@ -43,7 +43,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, (string)null, component.Hq());
+				r(context, null, component.Hq());
 			}
 			b(context, "CreditCardCreditQuery", null);
 			V(context, component);

@@ -29,7 +29,7 @@ namespace rqo240H
 					"CreditCardCharge"
 				});
 			}
-			r(context, "CreditCardChargeQuery", (string)null);
+			r(context, "CreditCardChargeQuery", null);
 			try
 			{
 				try
@@ -43,7 +43,7 @@ namespace rqo240H
 			}
 			finally
 			{
-				r(context, (string)null, component.Hq());
+				r(context, null, component.Hq());
 			}
 			b(context, "CreditCardChargeQuery", null);
 			b(context, component);

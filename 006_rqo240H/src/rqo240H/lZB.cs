@@ -56,7 +56,7 @@ internal class lZB: lql, MM
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, including on failure.
-      this.r(query, "SalesOrderQuery", (string)null);
+      this.r(query, "SalesOrderQuery", null);
       try
       {
          //Execute Read Request
@@ -69,7 +69,7 @@ internal class lZB: lql, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This is reached only when the read succeeds, and response handling follows it.
       this.b(query, "SalesOrderQuery", null);

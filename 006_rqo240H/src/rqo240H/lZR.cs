@@ -54,7 +54,7 @@ internal class lZR: lqc, MM
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, including on failure.
-      this.r(query, "VendorQuery", (string)null);
+      this.r(query, "VendorQuery", null);
       try
       {
          //Execute Read Request
@@ -76,7 +76,7 @@ internal class lZR: lqc, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This runs only after a successful read. Response handling follows it.
       this.b(query, "VendorQuery", null);

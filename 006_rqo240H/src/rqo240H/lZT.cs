@@ -54,7 +54,7 @@ internal class lZT: lqu, MM
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even if the read throws.
-      this.r(query, "SalesReceiptQuery", (string)null);
+      this.r(query, "SalesReceiptQuery", null);
       try
       {
          //Execute Read Request
@@ -67,7 +67,7 @@ internal class lZT: lqu, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This runs only after a successful read. Responses are handled after it.
       this.b(query, "SalesReceiptQuery", null);

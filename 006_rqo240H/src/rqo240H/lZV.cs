@@ -54,7 +54,7 @@ internal class lZV: lqT, MM
       }
       // The query label used here is "ChargeQuery", and the closing call below repeats it. The
       // finally block always records the request's Hq() value.
-      this.r(query, "ChargeQuery", (string)null);
+      this.r(query, "ChargeQuery", null);
       try
       {
          //Execute Read Request
@@ -67,7 +67,7 @@ internal class lZV: lqT, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This runs only after a successful read, and response handling follows it.
       this.b(query, "ChargeQuery", null);

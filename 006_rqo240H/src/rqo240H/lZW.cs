@@ -54,7 +54,7 @@ internal class lZW: lFq, MM
       }
       // This opening call comes before the try, so the finally block can always pair it with the
       // request's Hq() value.
-      this.r(query, "JournalEntryQuery", (string)null);
+      this.r(query, "JournalEntryQuery", null);
       try
       {
          //Execute Read Request
@@ -67,7 +67,7 @@ internal class lZW: lFq, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This is reached only when the read did not throw. Response handling follows it.
       this.b(query, "JournalEntryQuery", null);

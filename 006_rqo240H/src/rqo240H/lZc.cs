@@ -57,7 +57,7 @@ internal class lZc: lqy, MM
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even if the read throws.
-      this.r(query, "VendorCreditQuery", (string)null);
+      this.r(query, "VendorCreditQuery", null);
       try
       {
          //Execute Read Request
@@ -70,7 +70,7 @@ internal class lZc: lqy, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This is reached only when the read succeeds, and responses are handled after it.
       this.b(query, "VendorCreditQuery", null);

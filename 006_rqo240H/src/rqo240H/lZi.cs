@@ -55,7 +55,7 @@ internal class lZi: lqi, MM
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even when the read fails.
-      this.r(query, "TimeTrackingQuery", (string)null);
+      this.r(query, "TimeTrackingQuery", null);
       try
       {
          //Execute Read Request
@@ -68,7 +68,7 @@ internal class lZi: lqi, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This is reached only on success, and responses are handled after it.
       this.b(query, "TimeTrackingQuery", null);

@@ -56,7 +56,7 @@ internal class lZj: lFK, MM
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, including on failure.
-      this.r(query, "PriceLevelQuery", (string)null);
+      this.r(query, "PriceLevelQuery", null);
       try
       {
          //Execute Read Request
@@ -78,7 +78,7 @@ internal class lZj: lFK, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This runs only after a successful read. The response step is given an empty message.
       this.b(query, "PriceLevelQuery", null);

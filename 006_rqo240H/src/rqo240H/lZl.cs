@@ -57,7 +57,7 @@ internal class lZl: lFZ, MM
 
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even if the read throws.
-      this.r(query, "PurchaseOrderQuery", (string)null);
+      this.r(query, "PurchaseOrderQuery", null);
       try
       {
          //Execute Read Request
@@ -70,7 +70,7 @@ internal class lZl: lFZ, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This is reached only on success, and response handling follows it.
       this.b(query, "PurchaseOrderQuery", null);

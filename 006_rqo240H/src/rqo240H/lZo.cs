@@ -56,7 +56,7 @@ internal class lZo: lFS, MM
       }
       // This opening call comes before the try. The finally block always records the request's
       // Hq() value, even if the read fails.
-      this.r(query, "ItemReceiptQuery", (string)null);
+      this.r(query, "ItemReceiptQuery", null);
       try
       {
          //Execute Read Request
@@ -69,7 +69,7 @@ internal class lZo: lFS, MM
       }
       finally
       {
-         this.r(query, (string)null, request.Hq());
+         this.r(query, null, request.Hq());
       }
       // This runs only after a successful read, and only then are the responses handled.
       this.b(query, "ItemReceiptQuery", null);

@@ -55,7 +55,7 @@ internal class lZu: lqW, MM
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, even when the read fails.
-      this.r(query, "ReceivePaymentQuery", (string)null);
+      this.r(query, "ReceivePaymentQuery", null);
       try
       {
          //Execute Read Request

@@ -42,19 +42,19 @@ namespace rqo240H {
 		}
 
 		public String l() {
-			return ((GMW) client).m.h();
+			return client.m.h();
 		}
 
 		public void u(String value) {
-			((GMW) client).m.z(value);
+			client.m.z(value);
 		}
 
 		public String be() {
-			return ((GMW) client).b.h();
+			return client.b.h();
 		}
 
 		public void lT(String value) {
-			((GMW) client).b.z(value);
+			client.b.z(value);
 		}
 
 		public void lc(String value) {
@@ -74,19 +74,19 @@ namespace rqo240H {
 		}
 
 		public String GetId() {
-			return ((GMW) client).H.r();
+			return client.H.r();
 		}
 
 		public String GetEditSequence() {
-			return ((GMW) client).E.r();
+			return client.E.r();
 		}
 
 		public String GetTimeCreated() {
-			return ((GMW) client).fcw.r();
+			return client.fcw.r();
 		}
 
 		public String GetTimeModified() {
-			return ((GMW) client).R.r();
+			return client.R.r();
 		}
 
 		public String GetCustomerName() {
@@ -106,35 +106,35 @@ namespace rqo240H {
 		}
 
 		public String GetDate() {
-			return ((GMW) client).fcx.r();
+			return client.fcx.r();
 		}
 
 		public void SetDate(String value) {
-			Set(((GMW) client).fcx, value);
+			Set(client.fcx, value);
 		}
 
 		public String GetDueDate() {
-			return ((GMW) client).N.r();
+			return client.N.r();
 		}
 
 		public void SetDueDate(String value) {
-			Set(((GMW) client).N, value);
+			Set(client.N, value);
 		}
 
 		public String GetMemo() {
-			return ((GMW) client).o.r();
+			return client.o.r();
 		}
 
 		public void SetMemo(String value) {
-			Set(((GMW) client).o, value);
+			Set(client.o, value);
 		}
 
 		public String GetPONumber() {
-			return ((GMj) client).W.r();
+			return client.W.r();
 		}
 
 		public void SetPONumber(String value) {
-			Set(((GMj) client).W, value);
+			Set(client.W, value);
 		}
 
 		public void SetTerms(String value) {
@@ -142,7 +142,7 @@ namespace rqo240H {
 		}
 
 		public String GetSubtotal() {
-			return ((GMW) client).fcy.T();
+			return client.fcy.T();
 		}
 
 		public String GetBalanceRemaining() {

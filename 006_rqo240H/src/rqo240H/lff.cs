@@ -43,7 +43,7 @@ namespace rqo240H
 			    paramObject.Sd(1);
 			}
 			
-			r(paramExecuteInfo, "ItemReceiptAdd", (string)null);
+			r(paramExecuteInfo, "ItemReceiptAdd", null);
 			
 			// check writeToFile before routing the request.
 			isLogMode = Ro.bo(paramExecuteInfo.Wo("writetofile"));
@@ -61,7 +61,7 @@ namespace rqo240H
 				}
 				finally
 				{
-					r(paramExecuteInfo,(string)null,paramObject.Hq());
+					r(paramExecuteInfo,null,paramObject.Hq());
 				}			
 				b(paramExecuteInfo,"ItemReceiptAdd",null);
 				

@@ -45,7 +45,7 @@ namespace rqo240H
 			    paramObject.Sd(1);
 			}
 			
-			r(paramExecuteInfo, "JournalEntryAdd", (string)null);
+			r(paramExecuteInfo, "JournalEntryAdd", null);
 	
 			// check writeToFile before routing the request.
 			isLogMode = Ro.bo(paramExecuteInfo.Wo("writetofile"));
@@ -63,7 +63,7 @@ namespace rqo240H
 				}
 				finally
 				{
-					r(paramExecuteInfo,(string)null,paramObject.Hq());
+					r(paramExecuteInfo,null,paramObject.Hq());
 				}			
 				b(paramExecuteInfo,"JournalEntryAdd",null);
 				

@@ -140,7 +140,7 @@ namespace rqo240H {
 
 		public void G(String name, String value) {
 			try {
-				((GFq) client).J(name, value);
+				client.J(name, value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

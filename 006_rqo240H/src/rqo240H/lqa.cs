@@ -89,7 +89,7 @@ namespace rqo240H
 			private void enqueuePacketForRequest(String sb_xml, llT gEnv, Goh gWorkRequest)
 	        {						
 		        Bo wSvcClient = new Bo(gEnv);
-		        wSvcClient.r((GP) this);
+		        wSvcClient.r(this);
         		
 		        lVj outParamMego = new lVj();
 		        // This maps each returned record to the "response" output. {0} is replaced with

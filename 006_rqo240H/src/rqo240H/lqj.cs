@@ -28,7 +28,7 @@ namespace rqo240H {
                 // The batch flag must be set before the request text is produced.
                 jobj.Sd(1);
             }
-            r(c, "ReceivePaymentAdd", (string)null);
+            r(c, "ReceivePaymentAdd", null);
             if (((
             Ro.bo(c.Wo("writetofile"))))) {
                 try {

@@ -39,7 +39,7 @@ namespace rqo240H {
                 // Runs only for batch requests, before the vendor query is sent.
                 this.oM(p, c, Ro.uo(id, name));
             }
-            r(c, "VendorQuery", (string)null);
+            r(c, "VendorQuery", null);
             try {
                 if (((!Ro.bo(name)))) {
                     this.oS(c, p, name);
@@ -54,7 +54,7 @@ namespace rqo240H {
             } finally {
                 // Runs in the finally block so the raw vendor request text is recorded even when
                 // the query throws.
-                r(c, (string)null, p.Hq());
+                r(c, null, p.Hq());
             }
             //Check the response
             b(c, "VendorQuery", p.HX());
@@ -69,7 +69,7 @@ namespace rqo240H {
                 // is produced below.
                 t.Sd(1);
             }
-            r(c, "PurchaseOrderAdd", (string)null);
+            r(c, "PurchaseOrderAdd", null);
             if (((
             Ro.bo(c.Wo("writetofile"))))) {
                 try {
@@ -77,7 +77,7 @@ namespace rqo240H {
                 } catch (System.Exception ex) {
                     throw new iG(ex);
                 } finally {
-                    r(c, (string)null, t.Hq());
+                    r(c, null, t.Hq());
                 }
                 b(c, "PurchaseOrderAdd", null);
                 this.x(c, t);

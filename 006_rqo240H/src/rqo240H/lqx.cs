@@ -40,7 +40,7 @@ namespace rqo240H
 				// This first call passes the request name with a null body, and the call in the
 				// finally block below passes a null name with the built text. The order of these
 				// two calls should be kept.
-				r(handlemap, "VendorCreditAdd", (String) null);
+				r(handlemap, "VendorCreditAdd", null);
 				
 				// The writetofile setting decides between two paths. The first builds the request
 				// here and either stores or sends it. The other path asks the work request for the
@@ -53,7 +53,7 @@ namespace rqo240H
 					} finally {
 						// This runs in the finally block, so the request text is passed on even
 						// when J throws. The exception is still rethrown wrapped in iG afterwards.
-						r(handlemap, (String) null, workrequest.Hq());
+						r(handlemap, null, workrequest.Hq());
 					}
 					
 					//FINAL ADD

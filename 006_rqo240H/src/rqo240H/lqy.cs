@@ -80,7 +80,7 @@ namespace rqo240H {
 
 		/// <summary>Writes the credit as one row (the VendorCredits columns and its custom fields).</summary>
 		protected internal void i(llT context, Guh credit, string rowsNext, lTq<string> elements) {
-			b(context, (string)null, credit.HX());
+			b(context, null, credit.HX());
 			context.aZ("id", credit.Sk("Id"));
 			context.aZ("editsequence", credit.Sk("EditSequence"));
 			context.aZ("timecreated", credit.Sk("TimeCreated"));

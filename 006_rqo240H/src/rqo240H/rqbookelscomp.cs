@@ -185,18 +185,18 @@ namespace rqo240H
       // Thirteen slots match the thirteen assignments below; adding a field means enlarging this
       // array and keeping UfB pointing at the adjustment line collection.
       o=new GFZ[13];
-      txnId = new GZu((object)this, "", "Id", "TxnID", 2, 0, 0);
-      timeCreated = new GZu((object)this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-      timeModified = new GZu((object)this, "", "TimeModified", "TimeModified", 2, 2, 0);
-      editSequence = new GZu((object)this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
-      txnNumber = new GZi((object)this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+      txnId = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
+      timeCreated = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+      timeModified = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+      editSequence = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+      txnNumber = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
       account = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
       inventorySite = new GZn(this, "", "InventorySite", "InventorySiteRef", 1, 1, 2);
-      txnDate = new GZV((object)this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-      refNumber = new GZu((object)this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+      txnDate = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+      refNumber = new GZu(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
       customer = new GZn(this, "", "Customer", "CustomerRef", 1, 1, 2);
       classRef = new GZn(this, "", "Class", "ClassRef", 1, 1, 2);
-      memo = new GZu((object)this, "", "Memo", "Memo", 1, 1, 2, 4095);
+      memo = new GZu(this, "", "Memo", "Memo", 1, 1, 2, 4095);
       adjustmentLines = new GqT(this, "InventoryAdjustmentLine", "", "InventoryAdjustmentLineRet", "", 0, 1, 2);
       eyx=0;
       o[eyx++]=txnId;
@@ -542,18 +542,18 @@ internal sealed class GqR :Gqj, System.ICloneable
     }
     protected internal override void UfI()
     {
-      fae = new GZu((object)null, "", "LineId", "TxnLineID", 2, 0, 0);
+      fae = new GZu(null, "", "LineId", "TxnLineID", 2, 0, 0);
       item = new GZn(null, "", "Item", "ItemRef", 0, 1, 2);
       inventorySiteLocation = new GZn(null, "", "InventorySiteLocation", "InventorySiteLocationRef", 1, 1, 2);
-      newQuantity = new GZy((object)null, "", "NewQuantity", "NewQuantity", 1, 2, 1);
-      newValue = new GPF((object)null, "", "NewValue", "NewValue", 1, 2, 1);
-      lotNumber = new GZu((object)null, "", "LotNumber", "LotNumber", 1, 1, 2);
-      quantityDifference = new GZy((object)null, "", "QuantityDifference", "QuantityDifference", 1, 1, 2);
-      valueDifference = new GPF((object)null, "", "ValueDifference", "ValueDifference", 1, 1, 2);
-      serialNumber = new GZu((object)null, "", "SerialNumber", "SerialNumber", 1, 1, 2);
-      addSerialNumber = new GZu((object)null, "", "AddSerialNumber", "AddSerialNumber", 1, 2, 1);
-      removeSerialNumber = new GZu((object)null, "", "RemoveSerialNumber", "RemoveSerialNumber", 1, 2, 1);
-      serialNumberAddedOrRemoved = new GZu((object)null, "", "SerialNumberAddedOrRemoved", "SerialNumberAddedOrRemoved", 1, 1, 0);
+      newQuantity = new GZy(null, "", "NewQuantity", "NewQuantity", 1, 2, 1);
+      newValue = new GPF(null, "", "NewValue", "NewValue", 1, 2, 1);
+      lotNumber = new GZu(null, "", "LotNumber", "LotNumber", 1, 1, 2);
+      quantityDifference = new GZy(null, "", "QuantityDifference", "QuantityDifference", 1, 1, 2);
+      valueDifference = new GPF(null, "", "ValueDifference", "ValueDifference", 1, 1, 2);
+      serialNumber = new GZu(null, "", "SerialNumber", "SerialNumber", 1, 1, 2);
+      addSerialNumber = new GZu(null, "", "AddSerialNumber", "AddSerialNumber", 1, 2, 1);
+      removeSerialNumber = new GZu(null, "", "RemoveSerialNumber", "RemoveSerialNumber", 1, 2, 1);
+      serialNumberAddedOrRemoved = new GZu(null, "", "SerialNumberAddedOrRemoved", "SerialNumberAddedOrRemoved", 1, 1, 0);
       ((Gqo)this).o=new GFZ[12];
       fad=0;
       ((Gqo)this).o[fad++]=fae;
@@ -855,17 +855,17 @@ internal sealed class Gqc: Gqj, System.ICloneable
     }
     protected internal override void UfI()
     {
-      txnId = new GZu((object)null, "", "Id", "TxnID", 0, 0, 2);
-      paymentAmount = new GPF((object)null, "", "PaymentAmount", "PaymentAmount", 1, 1, 2);
-      creditMemoId = new GZu((object)null, "", "CreditMemoId", "CreditTxnID", 1, 1, 2);
-      creditMemoAppliedAmount = new GPF((object)null, "", "CreditMemoAppliedAmount", "AppliedAmount", 1, 1, 2);
-      discountAmount = new GPF((object)null, "", "DiscountAmount", "DiscountAmount", 1, 1, 0);
+      txnId = new GZu(null, "", "Id", "TxnID", 0, 0, 2);
+      paymentAmount = new GPF(null, "", "PaymentAmount", "PaymentAmount", 1, 1, 2);
+      creditMemoId = new GZu(null, "", "CreditMemoId", "CreditTxnID", 1, 1, 2);
+      creditMemoAppliedAmount = new GPF(null, "", "CreditMemoAppliedAmount", "AppliedAmount", 1, 1, 2);
+      discountAmount = new GPF(null, "", "DiscountAmount", "DiscountAmount", 1, 1, 0);
       discountAccount = new GZn(null, "", "DiscountAccount", "DiscountAccountRef", 1, 1, 0);
-      txnType = new GZu((object)null, "", "TransactionType", "TxnType", 2, 2, 0);
-      txnDate = new GZV((object)null, "", "TransactionDate", "TxnDate", 2, 2, 0);
-      refNumber = new GZu((object)null, "", "RefNumber", "RefNumber", 2, 2, 0);
-      balanceRemaining = new GPF((object)null, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
-      amount = new GPF((object)null, "", "Amount", "Amount", 2, 2, 0);
+      txnType = new GZu(null, "", "TransactionType", "TxnType", 2, 2, 0);
+      txnDate = new GZV(null, "", "TransactionDate", "TxnDate", 2, 2, 0);
+      refNumber = new GZu(null, "", "RefNumber", "RefNumber", 2, 2, 0);
+      balanceRemaining = new GPF(null, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
+      amount = new GPF(null, "", "Amount", "Amount", 2, 2, 0);
       fad=0;
       ((Gqo)this).o=new GFZ[11];
       ((Gqo)this).o[fad++]=txnId;
@@ -1113,7 +1113,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
         {
           if(field.A())
           {
-            string result=(((GqW)aggregate).M(this));
+            string result=(aggregate.M(this));
             return result;
           }
           else

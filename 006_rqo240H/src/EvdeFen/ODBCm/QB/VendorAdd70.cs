@@ -12,7 +12,7 @@ namespace EvdeFen.ODBCm.QB
             QBXMLMsgsRq qbxmlMsgHandler = new QBXMLMsgsRq(w);
             // The credit limit is cleared on this new handler before the vendor columns are
             // applied.
-            qbxmlMsgHandler.SetCreditLimit((string)null);
+            qbxmlMsgHandler.SetCreditLimit(null);
 
             try
             {

@@ -114,11 +114,11 @@ namespace Ciphers
             activeFilter = null;
             certEvents = null;
             {
-                IEnumerable errors = (IEnumerable)new ArrayList();
+                IEnumerable errors = new ArrayList();
                 this.dataSource.Errors = (ArrayList)errors;
             }
             {
-                object certificates = (object)new ArrayList();
+                object certificates = new ArrayList();
                 this.dataSource.Certificates = certificates as ArrayList;
             }
             isBusy = false;

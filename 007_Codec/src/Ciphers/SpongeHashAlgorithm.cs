@@ -211,7 +211,7 @@ namespace Ciphers
 		private static ulong ReadLane(byte[] f, int g)
 		{
 			// Little-endian: byte g is the lowest-order byte of the lane.
-			return (ulong)f[g + 7] << 56 | (ulong)f[g + 6] << 48 | (ulong)f[g + 5] << 40 | (ulong)f[g + 4] << 32 | (ulong)f[g + 3] << 24 | (ulong)f[g + 2] << 16 | (ulong)f[g + 1] << 8 | (ulong)f[g];
+			return (ulong)f[g + 7] << 56 | (ulong)f[g + 6] << 48 | (ulong)f[g + 5] << 40 | (ulong)f[g + 4] << 32 | (ulong)f[g + 3] << 24 | (ulong)f[g + 2] << 16 | (ulong)f[g + 1] << 8 | f[g];
 		}
 
 		private static void Permute(ulong[][] f)

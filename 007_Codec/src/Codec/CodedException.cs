@@ -14,12 +14,12 @@ namespace Codec
 		/// </summary>
 		private int code = 0;
 
-		public CodedException(System.Exception e, int code, string message) : base((string) message, e)
+		public CodedException(System.Exception e, int code, string message) : base(message, e)
 		{
 			this.code = code;
 		}
 
-		public CodedException(int code, string message) : this((System.Exception) null, code, message)
+		public CodedException(int code, string message) : this(null, code, message)
 		{
 		}
 

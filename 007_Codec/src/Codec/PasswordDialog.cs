@@ -83,8 +83,8 @@ namespace Codec
             // 
             // usernameBox
             // 
-            controls.UserNameBox.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Left)
-                        | AnchorStyles.Right)));
+            controls.UserNameBox.Anchor = ((AnchorStyles.Top | AnchorStyles.Left)
+                        | AnchorStyles.Right);
             controls.UserNameBox.Location = new Point(76, 12);
             controls.UserNameBox.Name = Hasher.Decode(447555054, 6, 10);
             controls.UserNameBox.Size = new Size(226, 20);
@@ -92,8 +92,8 @@ namespace Codec
             // 
             // passwordBox
             // 
-            passwordBox.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Left)
-                        | AnchorStyles.Right)));
+            passwordBox.Anchor = ((AnchorStyles.Top | AnchorStyles.Left)
+                        | AnchorStyles.Right);
             passwordBox.Location = new Point(76, 38);
             passwordBox.Name = ResourceLookup.Decode(1359357313, null, null, 2);
             passwordBox.PasswordChar = ((char)(42));
@@ -102,7 +102,7 @@ namespace Codec
             // 
             // okButton
             // 
-            okButton.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Right)));
+            okButton.Anchor = (AnchorStyles.Top | AnchorStyles.Right);
             okButton.DialogResult = DialogResult.OK;
             okButton.Location = new Point(146, 64);
             okButton.Name = DsaKeyPair.DecodeString(4, 115045429, 7);
@@ -112,7 +112,7 @@ namespace Codec
             // 
             // cancelButton
             // 
-            cancelButton.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Right)));
+            cancelButton.Anchor = (AnchorStyles.Top | AnchorStyles.Right);
             cancelButton.DialogResult = DialogResult.Cancel;
             cancelButton.Location = new Point(227, 64);
             cancelButton.Name = ChainBase.Decode(null, 8, 1432105701, 13);

@@ -20,7 +20,7 @@ namespace Codec
 		{
 			// First byte is most significant: bytes 01 02 03 04 give 0x01020304. Needs offset + 4
 			// <= length.
-			return ((uint)buffer[offset] << 24 & 0xFF000000u) | ((uint)buffer[offset + 1] << 16 & 0xFF0000u) | ((uint)buffer[offset + 2] << 8 & 0xFF00u) | ((uint)buffer[offset + 3] & 0xFFu);
+			return ((uint)buffer[offset] << 24 & 0xFF000000u) | ((uint)buffer[offset + 1] << 16 & 0xFF0000u) | ((uint)buffer[offset + 2] << 8 & 0xFF00u) | (buffer[offset + 3] & 0xFFu);
 		}
 
 		private static void WriteUInt32BigEndian(uint value, byte[] buffer, int offset)

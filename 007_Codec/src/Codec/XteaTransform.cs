@@ -10,7 +10,7 @@ namespace Codec {
       return ((uint)data[offset] << 24) & 0xFF000000u
         | ((uint)data[offset + 1] << 16) & 0x00FF0000u
         | ((uint)data[offset + 2] << 8) & 0x0000FF00u
-        | (uint)data[offset + 3] & 0x000000FFu;
+        | data[offset + 3] & 0x000000FFu;
     } 
 
     static void WriteWord(uint value, byte[] data, int offset) { 

@@ -104,7 +104,7 @@ namespace App.Networking
 			{
 				// The inverse is the exponent 255 - log(x), followed by the affine transform built
 				// from four one-bit rotations xored with 99.
-				value=(uint)(expTable[0xFF - logTable[index]]);
+				value=expTable[0xFF - logTable[index]];
 				temp=value;
 				temp=((temp << 1) | (temp >> 7)) & 0xFF;
 				value^=temp;

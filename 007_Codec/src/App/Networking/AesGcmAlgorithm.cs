@@ -129,7 +129,7 @@ namespace App.Networking
 
 			public byte[] GetTag()
 			{
-				return Workspace.V as byte[];
+				return Workspace.V ;
 			}
 
 			public void SetTag(byte[] value)

@@ -312,7 +312,7 @@ namespace App.Networking
 
 			internal Keystream(byte[] key, byte[] iv) : base(null, 64, 64, CipherMode.ECB, PaddingMode.None, 512)
 			{
-				engine = iv.Length == 8 ? (IStreamCipher)new ChaChaEngine() : new ChaCha7539Engine();
+				engine = iv.Length == 8 ? new ChaChaEngine() : new ChaCha7539Engine();
 				engine.Init(true, new ParametersWithIV(new KeyParameter(key), iv));
 				IsFinalPending = true;
 				ReuseAllowed = false;

@@ -196,7 +196,7 @@ namespace App.Networking
 					parts[2] = " more than dataLen ";
 					parts[3] = dataLength;
 					parts[4] = ".";
-					throw new CryptoException(code, string.Concat((object[])parts));
+					throw new CryptoException(code, string.Concat(parts));
 				}
 			}
 			DataFrame frame = this;
@@ -347,7 +347,7 @@ namespace App.Networking
 				frame.options.g = weight;
 			}
 			block = ((PacketBuffer)buffer).ReadRemaining();
-			Headers = DecodeHeaderBlock((byte[])block, 0, ((Array)block).Length - padLength, connection);
+			Headers = DecodeHeaderBlock((byte[])block, 0, block.Length - padLength, connection);
 		}
 
 		public static byte[] EncodeInteger(int value, int prefixBits)
@@ -442,11 +442,11 @@ namespace App.Networking
 				{
 					if (neverIndex)
 					{
-						output.WriteByte((byte)0);
+						output.WriteByte(0);
 					}
 					else
 					{
-						output.WriteByte((byte)64);
+						output.WriteByte(64);
 					}
 					if (useHuffman)
 					{
@@ -512,7 +512,7 @@ namespace App.Networking
 
 		public static DataBuffer DecodeHeaderBlock(byte[] block, int offset, int length, Connection owner)
 		{
-			HeaderTable table = (HeaderTable)owner.P().n();
+			HeaderTable table = owner.P().n();
 			ArrayList list = new DataBuffer();
 			PacketBuffer buffer = new PacketBuffer(block);
 			while (buffer.GetPosition() + offset < length)

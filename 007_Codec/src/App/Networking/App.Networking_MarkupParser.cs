@@ -475,7 +475,7 @@ namespace App.Networking {
         }
         public DataBuffer GetCurrentChildren() {
             if (this.CurrentNode == null) return new DataBuffer();
-            return (DataBuffer)this.CurrentNode.GetChildList();
+            return this.CurrentNode.GetChildList();
         }
         public bool GetAllowLeadingDigit() {
             return this.IsFinalized;
@@ -623,7 +623,7 @@ namespace App.Networking {
             }
             PathSegments segments = new PathSegments(path, "/");
             if (segments.L() && node != null) {
-                node = node.SelectNode(segments, absolute) as XmlNode;
+                node = node.SelectNode(segments, absolute) ;
             }
             this.lastSelectedNode = node;
             return node;
@@ -957,7 +957,7 @@ namespace App.Networking {
                     }
                 }
 
-                XmlNode parent = this.CurrentNode == null ? null : this.CurrentNode.GetParent() as XmlNode;
+                XmlNode parent = this.CurrentNode == null ? null : this.CurrentNode.GetParent() ;
 
                 this.OnElementClose(location.BaseUri, location.Value, name, isEmpty);
                 if (this.state.BuildDom && parent != null) this.CurrentNode = parent;
@@ -970,7 +970,7 @@ namespace App.Networking {
                         throw new CryptoException(201, "Unbalanced element tag: " + name);
                     }
                     this.OpenElements.k(this.OpenElements.Q() - 1);
-                    List<XmlAttribute> scope = this.namespaceScopes.GetCurrentScope() as List<XmlAttribute>;
+                    List<XmlAttribute> scope = this.namespaceScopes.GetCurrentScope() ;
                     if (scope != null) {
                         for (int index = 0; index < scope.Count; index++) {
                             this.OnNamespaceEnd(scope[index].GetValue());
@@ -1003,7 +1003,7 @@ namespace App.Networking {
             int space = declaration.IndexOf(" ");
             if (space > -1) {
                 string rest = ByteUtil.JW(declaration, space + 1);
-                RegexReplacer match = (RegexReplacer)attributePattern.P(rest);
+                RegexReplacer match = attributePattern.P(rest);
                 if (match.IsAtEnd()) {
                     do {
                         string name = match.GetGroupValue(1);
@@ -1098,7 +1098,7 @@ namespace App.Networking {
         /// and the namespace is empty.
         /// </summary>
         private string LookupElementNamespace(string prefix) {
-            XmlAttribute namespaceDecl = this.namespaceScopes.FindAttribute(prefix) as XmlAttribute;
+            XmlAttribute namespaceDecl = this.namespaceScopes.FindAttribute(prefix) ;
             if (namespaceDecl == null) {
                 string message = "Unknown element prefix (can't find namespace).";
                 if (!this.GetIgnoreBadElementPrefixes()) {
@@ -1116,7 +1116,7 @@ namespace App.Networking {
             if (prefix == null || prefix.Length == 0) {
                 return "";
             }
-            XmlAttribute namespaceDecl = this.namespaceScopes.FindAttribute(prefix) as XmlAttribute;
+            XmlAttribute namespaceDecl = this.namespaceScopes.FindAttribute(prefix) ;
             if (namespaceDecl == null) {
                 string message = "Unknown attribute prefix (can't find namespace).";
                 if (!this.GetMultibyteFlag()) {

@@ -38,7 +38,7 @@ namespace App.Networking
 
 		public virtual byte[] GetAssociatedData()
 		{
-			return (byte[])KeyBytes;
+			return KeyBytes;
 		}
 
 		public virtual void SetTag(byte[] value)
@@ -49,7 +49,7 @@ namespace App.Networking
 
 		public virtual byte[] GetTag()
 		{
-			return (byte[])tag;
+			return tag;
 		}
 
 		public virtual int GetTagSize()
@@ -90,7 +90,7 @@ namespace App.Networking
 			if (KeyValue == null)
 			GenerateKey();
 			ICryptoTransform transform;
-			transform=(ICryptoTransform)this.CreateGcmEncryptor(KeyValue, IVValue, KeyBytes);
+			transform=this.CreateGcmEncryptor(KeyValue, IVValue, KeyBytes);
 			return transform;
 		}
 

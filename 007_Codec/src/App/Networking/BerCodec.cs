@@ -807,7 +807,7 @@ namespace App.Networking
 		{
 			uint mask = 4286578688u;
 			int count = 4;
-			while (((value & (long)mask) == 0L || (value & (long)mask) == (long)mask) && count > 1)
+			while (((value & mask) == 0L || (value & mask) == mask) && count > 1)
 			{
 				count--;
 				value <<= 8;
@@ -824,7 +824,7 @@ namespace App.Networking
 			while (count > 0)
 			{
 				// Takes the top byte after each shift, which writes the value big-endian.
-				this.state.Cipher.Write4((int)(byte)((uint)(value & (int)mask) >> 24));
+				this.state.Cipher.Write4((byte)((uint)(value & (int)mask) >> 24));
 				value <<= 8;
 				count--;
 			}
@@ -894,7 +894,7 @@ namespace App.Networking
 
 		internal void WriteBitStringChecked(byte[] data, int tag)
 		{
-			bool flag = data == null || data.Length == 0 || (int)data[0] > 7;
+			bool flag = data == null || data.Length == 0 || data[0] > 7;
 			if (flag)
 			{
 				throw new CryptoException(445, "Error encoding.");
@@ -942,7 +942,7 @@ namespace App.Networking
 				flag = (0u <= value && value < 127u);
 				if (flag)
 				{
-					(stream as BufferStream).Write3((long)value);
+					(stream as BufferStream).Write3(value);
 				}
 				else
 				{
@@ -972,11 +972,11 @@ namespace App.Networking
 						{
 							groupMask = 266338304u;
 						}
-						(stream as BufferStream).Write3((long)((value & groupMask) >> groupShift | 128u));
+						(stream as BufferStream).Write3((value & groupMask) >> groupShift | 128u);
 						groupMask >>= 7;
 						groupShift -= 7;
 					}
-					(stream as BufferStream).Write3((long)(value & groupMask));
+					(stream as BufferStream).Write3(value & groupMask);
 				}
 			}
 			byte[] array = (stream as BufferStream).O();
@@ -1049,7 +1049,7 @@ namespace App.Networking
 				stream.Write4(byteCount | 128);
 				for (int j = byteCount; j > 0; j--)
 				{
-					stream.Write3((long)(((uint)length >> (8 * j - 8)) & 255u));
+					stream.Write3(((uint)length >> (8 * j - 8)) & 255u);
 				}
 			}
 		}

@@ -20,7 +20,7 @@ namespace App.Networking
 
 		public BigNumber2(uint value)
 		{
-			Words = new uint[(int)MaxWords];
+			Words = new uint[MaxWords];
 			Words[0] = value;
 			WordCount = 1;
 			// true here marks the value as non-negative, and every arithmetic routine below reads
@@ -36,12 +36,12 @@ namespace App.Networking
 			{
 				throw new CryptographicException(NumberTooLargeMessage);
 			}
-			RandomNumberGenerator randomNumberGenerator = (RandomNumberGenerator)CryptoHelpers.CreateRandomGenerator("RNG");
+			RandomNumberGenerator randomNumberGenerator = CryptoHelpers.CreateRandomGenerator("RNG");
 			byte[] buffer = new byte[4];
 			for (int i = 0; i < wordCount; i++)
 			{
 				CryptoHelpers.FillBufferFrom(randomNumberGenerator, buffer);
-				number.Words[i] = (uint)ByteUtil.ReadUInt32(buffer);
+				number.Words[i] = ByteUtil.ReadUInt32(buffer);
 			}
 			number.WordCount = wordCount;
 			number.IsNegative = true;
@@ -617,7 +617,7 @@ namespace App.Networking
 
 		public static bool TestBit(BigNumber2 number, int bit)
 		{
-			return bit >= 0 && ((ulong)number.Words[bit >> 5] & (1UL << (bit & 31))) != 0UL;
+			return bit >= 0 && (number.Words[bit >> 5] & (1UL << (bit & 31))) != 0UL;
 		}
 
 		/// <summary>
@@ -668,7 +668,7 @@ namespace App.Networking
 
 		public static void SetZero(BigNumber2 number)
 		{
-			Array.Copy(Zero.Words, 0, number.Words, 0, (int)MaxWords);
+			Array.Copy(Zero.Words, 0, number.Words, 0, MaxWords);
 			number.WordCount = 1;
 		}
 
@@ -676,7 +676,7 @@ namespace App.Networking
 		{
 			// Copies the whole MaxWords buffer, not just WordCount words, so the zero tail carries
 			// over too.
-			Array.Copy(source.Words, 0, target.Words, 0, (int)MaxWords);
+			Array.Copy(source.Words, 0, target.Words, 0, MaxWords);
 			target.WordCount = source.WordCount;
 			target.IsNegative = source.IsNegative;
 		}

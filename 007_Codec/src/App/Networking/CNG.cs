@@ -22,7 +22,7 @@ namespace App.Networking
 			// raw status and never a partial buffer.
 			if (status != 0)
 			{
-				throw new CryptoException(1005, string.Concat((object)"Encrypt error:", (object)status));
+				throw new CryptoException(1005, string.Concat("Encrypt error:", status));
 			}
 			// Trimming keeps the returned array exactly as long as the bytes produced. An array
 			// exactly as long as the output is returned as is.
@@ -45,7 +45,7 @@ namespace App.Networking
 			int status = BCryptDecrypt(key, input, input != null ? input.Length : 0, ref info, iv, iv != null ? iv.Length : 0, output, output.Length, out written, 0);
 			if (status != 0)
 			{
-				throw new CryptoException(2001, string.Concat((object)"Cannot decrypt. error code:", (object)status));
+				throw new CryptoException(2001, string.Concat("Cannot decrypt. error code:", status));
 			}
 			if (written != output.Length)
 			{
@@ -75,13 +75,13 @@ namespace App.Networking
 			uint status = BCryptGetProperty(handle, property, null, 0, ref size, 0u);
 			if (status != 0u)
 			{
-				throw new CryptoException(1005, string.Format("Cannot get size, ret_code code:{0}", (object)status));
+				throw new CryptoException(1005, string.Format("Cannot get size, ret_code code:{0}", status));
 			}
 			byte[] value = new byte[size];
 			status = BCryptGetProperty(handle, property, value, value.Length, ref size, 0u);
 			if (status != 0u)
 			{
-				throw new CryptoException(1005, string.Format("Cannot get property:{0}, ret_code code:{1}", (object)property, (object)status));
+				throw new CryptoException(1005, string.Format("Cannot get property:{0}, ret_code code:{1}", property, status));
 			}
 			return value;
 		}
@@ -385,7 +385,7 @@ namespace App.Networking
 			uint status = BCryptNative.BCryptImportKey(this.AlgorithmHandle, System.IntPtr.Zero, BCryptNative.KeyDataBlobName, out this.nativeHandle, this.nativeLength, objectSize, keyBlob, keyBlob.Length, 0u);
 			if (status != 0u)
 			{
-				throw new CryptoException(1004, string.Format("Cannot import key, status code:{0}", (object)status));
+				throw new CryptoException(1004, string.Format("Cannot import key, status code:{0}", status));
 			}
 		}
 		internal static int FlagNone = 0;
@@ -419,7 +419,7 @@ namespace App.Networking
 				}
 				else
 				{
-					this.Prepare(owner.IV, ((AuthenticatedCipherBase)owner).GetAssociatedData(), ((AuthenticatedCipherBase)owner).GetTag(), owner.GetTagSize());
+					this.Prepare(owner.IV, ((AuthenticatedCipherBase)owner).GetAssociatedData(), owner.GetTag(), owner.GetTagSize());
 				}
 			}
 			/// <summary>

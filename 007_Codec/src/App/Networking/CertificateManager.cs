@@ -166,7 +166,7 @@ namespace App.Networking {
 
 		internal byte[] GetRawBytes()
 		{
-			return (byte[])base.WriteBuffer;
+			return WriteBuffer;
 		}
 
 		internal void SetPassword(string value)
@@ -389,7 +389,7 @@ namespace App.Networking {
 				{
 					// With a certificate set, the usage is read from it; otherwise it comes from
 					// the pending custom extension list.
-					byte[] usage = ((certificate != null) ? certificate.GetExtension("2.5.29.15") : FindExtension("2.5.29.15")) as byte[];
+					byte[] usage = (certificate != null) ? certificate.GetExtension("2.5.29.15") : FindExtension("2.5.29.15");
 					return "" + KeyUtils.wT(usage);
 				}
 				if (certificate != null)
@@ -423,7 +423,7 @@ namespace App.Networking {
 			{
 				if (property.F())
 				{
-					byte[] usage = ((certificate != null) ? certificate.GetExtension("2.5.29.15") : FindExtension("2.5.29.15")) as byte[];
+					byte[] usage = (certificate != null) ? certificate.GetExtension("2.5.29.15") : FindExtension("2.5.29.15");
 					return KeyUtils.ww(KeyUtils.wT(usage));
 				}
 				if (certificate != null)
@@ -481,7 +481,7 @@ namespace App.Networking {
 			{
 				if (property.F())
 				{
-					byte[] usage = ((certificate != null) ? certificate.GetExtension("2.5.29.37") : FindExtension("2.5.29.37")) as byte[];
+					byte[] usage = (certificate != null) ? certificate.GetExtension("2.5.29.37") : FindExtension("2.5.29.37");
 					return KeyUtils.Hl(usage);
 				}
 				if (certificate != null)
@@ -793,7 +793,7 @@ namespace App.Networking {
 				try
 				{
 					signatureContext.x(ByteUtil.Jy(base.WriteBuffer), state.suffix);
-					DataBuffer entries = (DataBuffer)signatureContext.U();
+					DataBuffer entries = signatureContext.U();
 					for (int i = 0; i < entries.Q(); i++)
 					{
 						Certificate entry = (Certificate)entries.m(i);
@@ -912,7 +912,7 @@ namespace App.Networking {
 			state.writer = new StringWriter();
 			int errorStatus = 0;
 			int infoStatus = 0;
-			Certificate[] chain = (Certificate[])certificate.GetChainFromStore();
+			Certificate[] chain = certificate.GetChainFromStore();
 			if (CanEnumerateStores())
 			{
 				GetChainTrustStatus(ref errorStatus, ref infoStatus);
@@ -1047,7 +1047,7 @@ namespace App.Networking {
 						store.OpenStore(0, ByteUtil.Ji(name), string.Empty);
 						try
 						{
-							CertificateInfo2 match = (CertificateInfo2)store.FindBySubject(root.GetFriendlyName(), SecurityProvider.EmptyBytes);
+							CertificateInfo2 match = store.FindBySubject(root.GetFriendlyName(), SecurityProvider.EmptyBytes);
 							if (match != null && !string.IsNullOrEmpty(match.Y()) && ByteBuffer2.ContentEquals(root.GetCertificateBytes(), match.F()))
 							{
 								// Only the 0x20 bit is cleared, so a validity error set above
@@ -1055,7 +1055,7 @@ namespace App.Networking {
 								errorStatus &= ~0x20;
 								break;
 							}
-							CertificateInfo2 identifierMatch = (CertificateInfo2)store.FindBySubject(root.GetIdentifier(), SecurityProvider.EmptyBytes);
+							CertificateInfo2 identifierMatch = store.FindBySubject(root.GetIdentifier(), SecurityProvider.EmptyBytes);
 							if (identifierMatch != null && !string.IsNullOrEmpty(identifierMatch.Y()) && KeyUtils.Q(root.GetCertificateBytes(), identifierMatch.F()))
 							{
 								errorStatus &= ~0x20;

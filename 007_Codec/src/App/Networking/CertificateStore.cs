@@ -908,7 +908,7 @@ namespace App.Networking
 			{
 				param.Modulus = ToBytes(privateKeyInfo.GetModulus());
 				param.D = ToBytes(privateKeyInfo.GetPrivateExponent());
-				if ((object) privateKeyInfo is RsaPrivateKeyStructure)
+				if (privateKeyInfo is RsaPrivateKeyStructure)
 				{
 					RsaPrivateKeyStructure rPK = (RsaPrivateKeyStructure)(object) privateKeyInfo;
 					param.Exponent = ToBytes(rPK.GetPublicExponent());

@@ -933,7 +933,7 @@ namespace App.Networking
 		public virtual IPublicKey FindPrivateKey(string subject, byte[] serial)
 		{
 			if (PrivateKey != null)
-				return (IPublicKey) PrivateKey.GetPrimaryKey();
+				return PrivateKey.GetPrimaryKey();
 			else
 			{
 				CertificateEntry2 cert = null;
@@ -1007,7 +1007,7 @@ namespace App.Networking
 			}
 			else if (PrivateKey != null)
 			{
-				publicKey = (IPublicKey) PrivateKey.GetPrimaryKey();
+				publicKey = PrivateKey.GetPrimaryKey();
 			}
 			
 			if (publicKey != null)

@@ -247,7 +247,7 @@ namespace App.Networking
 				tag = expectedTag;
 				byte[] nonce = new byte[openSsh ? 8 : 12];
 				if (iv != null) Array.Copy(iv, Math.Max(0, iv.Length - nonce.Length), nonce, Math.Max(0, nonce.Length - iv.Length), Math.Min(nonce.Length, iv.Length));
-				cipher = openSsh ? (IStreamCipher)new ChaChaEngine(20) : new ChaCha7539Engine();
+				cipher = openSsh ? new ChaChaEngine(20) : new ChaCha7539Engine();
 				cipher.Init(true, new ParametersWithIV(new KeyParameter(key), nonce));
 				byte[] block0 = new byte[64];
 				cipher.ProcessBytes(block0, 0, 64, block0, 0);

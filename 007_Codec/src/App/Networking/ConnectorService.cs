@@ -16,8 +16,8 @@ namespace App.Networking
     static CharsetCoder()
     {
       CharsetCoder.defaultCharsets = new StringList();
-      CharsetCoder.defaultCharsets.X((object) "");
-      CharsetCoder.defaultCharsets.X((object) "US-ASCII");
+      CharsetCoder.defaultCharsets.X("");
+      CharsetCoder.defaultCharsets.X("US-ASCII");
     }
 
     public CharsetCoder(bool detectMode)
@@ -45,18 +45,18 @@ namespace App.Networking
       {
         case 0:
           // Mode 0 leaves both names null, so Decode and Encode use the default codec helpers.
-          this.secondaryName = this.J = (string) null;
-          this.charsets.X((object) "");
-          this.charsets.X((object) "US-ASCII");
+          this.secondaryName = this.J = null;
+          this.charsets.X("");
+          this.charsets.X("US-ASCII");
           break;
         case 1:
           // Mode 1 encodes outgoing text as ISO-2022-JP while J is set to an empty string, so
           // decoding still uses the default helper.
           this.secondaryName = "ISO-2022-JP";
           this.J = "";
-          this.charsets.X((object) "");
-          this.charsets.X((object) "US-ASCII");
-          this.charsets.X((object) "ISO-2022-JP");
+          this.charsets.X("");
+          this.charsets.X("US-ASCII");
+          this.charsets.X("ISO-2022-JP");
           break;
       }
     }
@@ -116,7 +116,7 @@ namespace App.Networking
   {
     public static void CopyBytes(byte[] a, int d, byte[] e, int f, int g)
     {
-      Array.Copy((Array) a, d, (Array) e, f, g);
+      Array.Copy(a, d, e, f, g);
     }
 
     public static Thread GetCurrentThread()
@@ -166,7 +166,7 @@ namespace App.Networking
       }
       // No address of the requested family was found, so the message names 6 or 4 to match d.
       int num = d ? 6 : 4;
-      throw new CryptoException(0, "Could not detect an IPv" + (object) num + " address for hostname \"" + a + "\".");
+      throw new CryptoException(0, "Could not detect an IPv" + num + " address for hostname \"" + a + "\".");
     }
 
     public static string ResolveAddressText(string a, bool d)
@@ -289,9 +289,9 @@ namespace App.Networking
     public RegexReplacer(string a, MatchCollection d)
     {
       this.state = new MatchState();
-      this.state.b = (MatchCollection) null;
+      this.state.b = null;
       this.matchIndex = 0;
-      this.currentMatch = (Match) null;
+      this.currentMatch = null;
       this.state.E = 0;
       this.state.r = 0;
       this.state.i = 0;
@@ -324,7 +324,7 @@ namespace App.Networking
         }
         else
         {
-          this.currentMatch = (Match) null;
+          this.currentMatch = null;
         }
       }
       return flag;
@@ -344,7 +344,7 @@ namespace App.Networking
     public void Reset()
     {
       this.matchIndex = 0;
-      this.currentMatch = (Match) null;
+      this.currentMatch = null;
       this.state.E = 0;
       this.state.r = 0;
       this.state.i = 0;
@@ -399,7 +399,7 @@ namespace App.Networking
     {
       TextBuilder builder = new TextBuilder();
       this.ReplaceAll(builder, a);
-      string result = (string) builder.r();
+      string result = builder.r();
       return result;
     }
   }

@@ -316,7 +316,7 @@ namespace App.Networking
 			// The state is stored un-inverted; each call inverts it, folds in the low eight bits
 			// of value (higher bits are masked away), and inverts it back, so GetChecksum can read
 			// the state directly at any time.
-			this.state.O = Crc32Hash.CrcTable[(int)(((long)this.state.O ^ value) & 255L)] ^ this.state.O >> 8;
+			this.state.O = Crc32Hash.CrcTable[(int)((state.O ^ value) & 255L)] ^ this.state.O >> 8;
 			this.state.O = this.state.O ^ Crc32Hash.FinalXorMask;
 		}
 
@@ -350,7 +350,7 @@ namespace App.Networking
 			{
 				// Big-endian order: i = 0 shifts by 24 and takes the top byte, i = 3 shifts by 0
 				// and takes the lowest. For a checksum of 0x12345678 the result is 12 34 56 78.
-				val[i] = (byte)(num >> 24 - 8 * i & (long)255);
+				val[i] = (byte)(num >> 24 - 8 * i & 255);
 			}
 			return val;
 		}

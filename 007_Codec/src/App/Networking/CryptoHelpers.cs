@@ -68,7 +68,7 @@ namespace App.Networking
 
         public static byte[] GetKey(SymmetricAlgorithm algorithm)
         {
-            return algorithm.Key as byte[];
+            return algorithm.Key ;
         }
 
         public static void SetSymmetricKeySize(SymmetricAlgorithm algorithm, int keySize)
@@ -126,7 +126,7 @@ namespace App.Networking
 
         public static byte[] GetHashValue(HashAlgorithm algorithm)
         {
-            return algorithm.Hash as byte[];
+            return algorithm.Hash ;
         }
 
         public static void SetHmacKey(KeyedHashAlgorithm algorithm, byte[] key)
@@ -211,12 +211,12 @@ namespace App.Networking
 
         public static HashAlgorithm CreateHashAlgorithm(string name)
         {
-            return CryptoProviderBase.GetProvider().CreateHashAlgorithm(name) as HashAlgorithm;
+            return CryptoProviderBase.GetProvider().CreateHashAlgorithm(name) ;
         }
 
         public static HashAlgorithm CreateHashAlgorithmWithProvider(string name, int providerId)
         {
-            return CryptoProviderBase.CreateProviderById(providerId).CreateHashAlgorithm(name) as HashAlgorithm;
+            return CryptoProviderBase.CreateProviderById(providerId).CreateHashAlgorithm(name) ;
         }
 
         /// <summary>
@@ -327,7 +327,7 @@ namespace App.Networking
                 // Set before ImportKey so the imported key is used only for this call.
                 eddsa.SetPersistKey(false);
                 eddsa.ImportKey(key as CurveKeyPair);
-                return eddsa.SignData(data) as byte[];
+                return eddsa.SignData(data) ;
             }
             HashAlgorithm hashAlgorithm = CreateHashAlgorithm(hashName);
             byte[] hash = hashAlgorithm.ComputeHash(data);
@@ -377,11 +377,11 @@ namespace App.Networking
                 // hash bytes.
                 if (padHash)
                 {
-                    signature = paddedRsa.SignHashPadded(hash, hashName, usePss, mgfHashName, saltLength) as byte[];
+                    signature = paddedRsa.SignHashPadded(hash, hashName, usePss, mgfHashName, saltLength) ;
                 }
                 else
                 {
-                    signature = paddedRsa.SignRawHash(hash, usePss, mgfHashName, saltLength) as byte[];
+                    signature = paddedRsa.SignRawHash(hash, usePss, mgfHashName, saltLength) ;
                 }
                 return signature;
             }
@@ -405,7 +405,7 @@ namespace App.Networking
                         // Format 1 asks for a DER-encoded signature instead of raw r and s.
                         dsa.SetFormat(1);
                     }
-                    return dsa.SignHash(hash, hashName) as byte[];
+                    return dsa.SignHash(hash, hashName) ;
                 }
                 else
                 {
@@ -429,7 +429,7 @@ namespace App.Networking
                     {
                         eccAlgorithm.SetSignatureFormat(1);
                     }
-                    return eccAlgorithm.SignHash(hash) as byte[];
+                    return eccAlgorithm.SignHash(hash) ;
                 }
             }
         }
@@ -562,7 +562,7 @@ namespace App.Networking
                 }
                 PaddedRsa paddedRsa = algorithm as PaddedRsa;
                 paddedRsa.ImportParameters((RSAParameters)key);
-                return paddedRsa.EncryptPadded(data, useOaep, oaepLabel, oaepOptions, oaepHashName) as byte[];
+                return paddedRsa.EncryptPadded(data, useOaep, oaepLabel, oaepOptions, oaepHashName) ;
             }
             // Only changes the name in the error message. DSA keys still throw.
             if (key is DSAParameters)
@@ -598,7 +598,7 @@ namespace App.Networking
                 }
                 PaddedRsa paddedRsa = algorithm as PaddedRsa;
                 paddedRsa.ImportParameters((RSAParameters)key);
-                return paddedRsa.DecryptPadded(data, useOaep, oaepLabel, oaepOptions, oaepHashName) as byte[];
+                return paddedRsa.DecryptPadded(data, useOaep, oaepLabel, oaepOptions, oaepHashName) ;
             }
             if (key is DSAParameters)
             {

@@ -64,7 +64,7 @@ namespace App.Networking
 
         public static CryptoProviderBase GetProvider()
         {
-            return (current as CryptoProviderBase);
+            return current ;
         }
 
         /// <summary>

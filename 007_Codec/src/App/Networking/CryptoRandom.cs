@@ -35,7 +35,7 @@ namespace App.Networking
 			// The value is scaled to the range and rounded, then clamped. Example: min=0 and
 			// max=10 gives a result from 0 to 10 inclusive, but the two end values are half as
 			// likely as the others.
-			return (int)Math.Min(Math.Max(Math.Round((double)minValue + this.NextDouble() * (double)(maxValue - minValue) - 0.5, 0, MidpointRounding.AwayFromZero), (double)minValue), (double)maxValue);
+			return (int)Math.Min(Math.Max(Math.Round(minValue + this.NextDouble() * (maxValue - minValue) - 0.5, 0, MidpointRounding.AwayFromZero), minValue), maxValue);
 		}
 
 		public override void NextBytes(byte[] buffer)
@@ -54,7 +54,7 @@ namespace App.Networking
 			this.NextBytes(this.state.U);
 			uint num = BitConverter.ToUInt32(this.state.U, 0);
 			// Dividing by 2^32 keeps the result in [0, 1).
-			return (double)num / 4294967296.0;
+			return num / 4294967296.0;
 		}
 
 		private AesState.b state;
@@ -63,7 +63,7 @@ namespace App.Networking
 		{
 			this.state = new AesState.b();
 			// Produces null if the "RNG" generator cannot be created.
-			this.state.c = CryptoHelpers.TryCreateRandomGenerator("RNG") as System.Security.Cryptography.RandomNumberGenerator;
+			this.state.c = CryptoHelpers.TryCreateRandomGenerator("RNG") ;
 			this.state.U = new byte[4];
 		}
 	}

@@ -252,12 +252,12 @@ namespace App.Networking
 			if (key.CurveId == 3)
 			{
 				signer = new Org.BouncyCastle.Crypto.Signers.Ed25519Signer();
-				signer.Init(signing, signing ? (Org.BouncyCastle.Crypto.ICipherParameters)new Org.BouncyCastle.Crypto.Parameters.Ed25519PrivateKeyParameters(key.PrivateSeed, 0) : new Org.BouncyCastle.Crypto.Parameters.Ed25519PublicKeyParameters(key.PublicKey, 0));
+				signer.Init(signing, signing ? new Org.BouncyCastle.Crypto.Parameters.Ed25519PrivateKeyParameters(key.PrivateSeed, 0) : new Org.BouncyCastle.Crypto.Parameters.Ed25519PublicKeyParameters(key.PublicKey, 0));
 			}
 			else
 			{
 				signer = new Org.BouncyCastle.Crypto.Signers.Ed448Signer(new byte[0]);
-				signer.Init(signing, signing ? (Org.BouncyCastle.Crypto.ICipherParameters)new Org.BouncyCastle.Crypto.Parameters.Ed448PrivateKeyParameters(key.PrivateSeed, 0) : new Org.BouncyCastle.Crypto.Parameters.Ed448PublicKeyParameters(key.PublicKey, 0));
+				signer.Init(signing, signing ? new Org.BouncyCastle.Crypto.Parameters.Ed448PrivateKeyParameters(key.PrivateSeed, 0) : new Org.BouncyCastle.Crypto.Parameters.Ed448PublicKeyParameters(key.PublicKey, 0));
 			}
 			return signer;
 		}

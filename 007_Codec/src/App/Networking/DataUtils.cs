@@ -479,7 +479,7 @@ namespace App.Networking
         {
             var v = ReadLengthPrefixedBytes();
             var str = ByteUtil.Jr(v);
-            return str as string;
+            return str ;
         }
 
         public virtual byte[] ReadLengthPrefixedBytes()

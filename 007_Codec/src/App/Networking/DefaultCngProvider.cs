@@ -23,12 +23,12 @@ internal sealed class DefaultCngProvider : CryptoProviderBase
 		lists.Pending = at;
 
 		at = new ArrayList();
-		lists.Marks = at as ArrayList;
+		lists.Marks = at ;
 
 		pendingNames = new ArrayList();
 
 		at = new ArrayList();
-		lists.History = at as ArrayList;
+		lists.History = at ;
 
 		spareNames = new ArrayList();
 		spareNames.Add("aes");
@@ -36,7 +36,7 @@ internal sealed class DefaultCngProvider : CryptoProviderBase
 
 	public override IList GetAsymmetricNames()
 	{
-		return lists.Chunks as IList;
+		return lists.Chunks ;
 	}
 
 	public override IList GetHashNames()
@@ -46,7 +46,7 @@ internal sealed class DefaultCngProvider : CryptoProviderBase
 
 	public override IList GetAllHashNames()
 	{
-		return lists.Marks as IList;
+		return lists.Marks ;
 	}
 
 	public override IList GetKeyedHashNames()
@@ -56,7 +56,7 @@ internal sealed class DefaultCngProvider : CryptoProviderBase
 
 	public override IList GetRandomNames()
 	{
-		return lists.History as IList;
+		return lists.History ;
 	}
 
 	public override IList GetSymmetricNames()

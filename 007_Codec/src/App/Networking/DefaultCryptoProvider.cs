@@ -66,37 +66,37 @@ namespace App.Networking
 
         public override string ProviderName()
         {
-            return (string) defaultProviderName;
+            return defaultProviderName;
         }
 
         public override IList GetAsymmetricNames()
         {
-            return (this.algorithmNames.Items as IList);
+            return algorithmNames.Items ;
         }
 
         public override IList GetHashNames()
         {
-            return (IList) this.hashNames;
+            return hashNames;
         }
 
         public override IList GetAllHashNames()
         {
-            return (this.GetHashNames() as IList);
+            return this.GetHashNames() ;
         }
 
         public override IList GetKeyedHashNames()
         {
-            return (this.keyedHashNames as IList);
+            return keyedHashNames ;
         }
 
         public override IList GetRandomNames()
         {
-            return (IList) this.rngNames;
+            return rngNames;
         }
 
         public override IList GetSymmetricNames()
         {
-            return (IList) this.algorithmNames.Entries;
+            return algorithmNames.Entries;
         }
 
         public override AsymmetricAlgorithm CreateAsymmetricAlgorithm(string a)
@@ -105,7 +105,7 @@ namespace App.Networking
             // below depends on this lowercased form.
             string text = a.ToLower();
             AsymmetricAlgorithm algorithm;
-            if ((text as string).Equals("rsa"))
+            if (text .Equals("rsa"))
             {
                 return new PaddedRsa();
             }
@@ -113,13 +113,13 @@ namespace App.Networking
             {
                 return new DsaSignatureAlgorithm();
             }
-            if ((text as string).Equals("elgamal"))
+            if (text .Equals("elgamal"))
             {
                 return new ExtendedDiffieHellman();
             }
             // Five names (ecc, ecdsa, ecdh, ecies, eddsa) share one curve object, which is
             // switched with p(false), unlike the FIPS provider's p(true).
-            if ((!(text as string).Equals("ecc") && !(text as string).Equals("ecdsa")) && ((!(text as string).Equals("ecdh") && !(text as string).Equals("ecies")) && !(text as string).Equals("eddsa")))
+            if ((!text .Equals("ecc") && !text .Equals("ecdsa")) && ((!text .Equals("ecdh") && !text .Equals("ecies")) && !text .Equals("eddsa")))
             {
                 throw new CryptographicException("Could not create asymmetric algorithm: \"" + a + "\" not supported.");
             }
@@ -131,19 +131,19 @@ namespace App.Networking
         public override HashAlgorithm CreateHashAlgorithm(string a)
         {
             string text = a.ToLower();
-            if (text.Equals("sha1") || (text as string).Equals("sha-1"))
+            if (text.Equals("sha1") || text .Equals("sha-1"))
             {
                 return new Sha1Hash();
             }
-            if ((text as string).Equals("md2"))
+            if (text .Equals("md2"))
             {
                 return new ManagedMd2();
             }
-            if ((text as string).Equals("md4"))
+            if (text .Equals("md4"))
             {
                 return new ManagedMd4();
             }
-            if ((text as string).Equals("md5"))
+            if (text .Equals("md5"))
             {
                 return new ManagedMd5();
             }
@@ -151,57 +151,57 @@ namespace App.Networking
             {
                 return new ManagedMd5Sha1();
             }
-            if (text.Equals("sha224") || (text as string).Equals("sha-224"))
+            if (text.Equals("sha224") || text .Equals("sha-224"))
             {
                 return new Sha224Hash();
             }
-            if ((text as string).Equals("sha256") || (text as string).Equals("sha-256"))
+            if (text .Equals("sha256") || text .Equals("sha-256"))
             {
                 return new Sha256Hash();
             }
-            if ((text as string).Equals("sha384") || (text as string).Equals("sha-384"))
+            if (text .Equals("sha384") || text .Equals("sha-384"))
             {
                 return new Sha384Hash();
             }
-            if ((text as string).Equals("sha512") || (text as string).Equals("sha-512"))
+            if (text .Equals("sha512") || text .Equals("sha-512"))
             {
                 return new Sha512Hash();
             }
-            if ((text as string).Equals("sha512/224") || (text as string).Equals("sha-512/224"))
+            if (text .Equals("sha512/224") || text .Equals("sha-512/224"))
             {
                 return new ManagedSha512Trunc224();
             }
-            if ((text as string).Equals("sha512/256") || (text as string).Equals("sha-512/256"))
+            if (text .Equals("sha512/256") || text .Equals("sha-512/256"))
             {
                 return new ManagedSha512Trunc256();
             }
             // "md160" is accepted as a third spelling of RIPEMD-160 but is not in the hash name
             // list.
-            if ((text as string).Equals("ripemd160") || (text as string).Equals("ripemd-160") || (text as string).Equals("md160"))
+            if (text .Equals("ripemd160") || text .Equals("ripemd-160") || text .Equals("md160"))
             {
                 return new Digest160Algorithm();
             }
-            if ((text as string).Equals("sha3_224") || (text as string).Equals("sha3-224"))
+            if (text .Equals("sha3_224") || text .Equals("sha3-224"))
             {
                 return new ManagedSha3224();
             }
-            if ((text as string).Equals("sha3_256") || (text as string).Equals("sha3-256"))
+            if (text .Equals("sha3_256") || text .Equals("sha3-256"))
             {
                 return new ManagedSha3256();
             }
-            if ((text as string).Equals("sha3_384") || (text as string).Equals("sha3-384"))
+            if (text .Equals("sha3_384") || text .Equals("sha3-384"))
             {
                 return new ManagedSha3384();
             }
-            if ((text as string).Equals("sha3_512") || (text as string).Equals("sha3-512"))
+            if (text .Equals("sha3_512") || text .Equals("sha3-512"))
             {
                 return new ManagedSha3512();
             }
-            if ((text as string).Equals("shake256"))
+            if (text .Equals("shake256"))
             {
                 return new ManagedShake256();
             }
-            if ((text as string).Equals("shake128"))
+            if (text .Equals("shake128"))
             {
                 return new ManagedShake128();
             }
@@ -214,7 +214,7 @@ namespace App.Networking
         /// </summary>
         public override HashAlgorithm CreateDigest(string a)
         {
-            return (HashAlgorithm) this.CreateHashAlgorithm(a);
+            return this.CreateHashAlgorithm(a);
         }
 
         public override KeyedHashAlgorithm CreateKeyedHashAlgorithm(string a)
@@ -223,31 +223,31 @@ namespace App.Networking
             // error message then shows the name without hyphens.
             a = a.Replace("-", "");
             string text = a.ToLower();
-            if ((text as string).Equals("hmacsha1"))
+            if (text .Equals("hmacsha1"))
             {
                 return new ManagedHmacSha1();
             }
-            if ((text as string).Equals("hmacmd5"))
+            if (text .Equals("hmacmd5"))
             {
                 return new ManagedHmacMd5();
             }
-            if ((text as string).Equals("hmacsha256"))
+            if (text .Equals("hmacsha256"))
             {
                 return new ManagedHmacSha256();
             }
-            if ((text as string).Equals("hmacsha224"))
+            if (text .Equals("hmacsha224"))
             {
                 return new ManagedHmacSha224();
             }
-            if ((text as string).Equals("hmacsha384"))
+            if (text .Equals("hmacsha384"))
             {
                 return new ManagedHmacSha384();
             }
-            if ((text as string).Equals("hmacsha512"))
+            if (text .Equals("hmacsha512"))
             {
                 return new ManagedHmacSha512();
             }
-            if (!(text as string).Equals("hmacripemd160"))
+            if (!text .Equals("hmacripemd160"))
             {
                 throw new CryptographicException("Could not create keyed hash algorithm: \"" + a + "\" not supported.");
             }
@@ -257,11 +257,11 @@ namespace App.Networking
         public override RandomNumberGenerator CreateRandomNumberGenerator(string a)
         {
             string text = a.ToLower();
-            if ((text as string).Equals("rng"))
+            if (text .Equals("rng"))
             {
                 return new RNGCryptoServiceProvider();
             }
-            if (!(text as string).Equals("rc4"))
+            if (!text .Equals("rc4"))
             {
                 throw new CryptographicException("Could not create random number generator: \"" + a + "\" not supported.");
             }
@@ -271,71 +271,71 @@ namespace App.Networking
         public override SymmetricAlgorithm CreateSymmetricAlgorithm(string a)
         {
             string text = a.ToLower();
-            if ((text as string).Equals("aes"))
+            if (text .Equals("aes"))
             {
-                return (SymmetricAlgorithm) new AesCore();
+                return new AesCore();
             }
-            if ((text as string).Equals("3des") || text.Equals("tripledes"))
+            if (text .Equals("3des") || text.Equals("tripledes"))
             {
                 return new ManagedTripleDes();
             }
-            if ((text as string).Equals("des"))
+            if (text .Equals("des"))
             {
                 return new DesAlgorithm();
             }
-            if ((text as string).Equals("rc2"))
+            if (text .Equals("rc2"))
             {
                 return new SmallBlockCipher();
             }
-            if ((text as string).Equals("cast5") || text.Equals("cast128"))
+            if (text .Equals("cast5") || text.Equals("cast128"))
             {
                 return new ManagedCast5();
             }
-            if ((text as string).Equals("blowfish"))
+            if (text .Equals("blowfish"))
             {
                 return new KeyDeriver();
             }
-            if ((text as string).Equals("twofish"))
+            if (text .Equals("twofish"))
             {
                 return new ManagedTwofish();
             }
-            if ((text as string).Equals("idea"))
+            if (text .Equals("idea"))
             {
                 return new ManagedIdea();
             }
-            if ((text as string).Equals("rc4") || (text as string).Equals("arcfour"))
+            if (text .Equals("rc4") || text .Equals("arcfour"))
             {
                 return new KeystreamXorHelper();
             }
-            if ((text as string).Equals("tea"))
+            if (text .Equals("tea"))
             {
                 return new ManagedTea();
             }
-            if ((text as string).Equals("xtea") || text.Equals("blocktea"))
+            if (text .Equals("xtea") || text.Equals("blocktea"))
             {
                 return new XteaCore();
             }
-            if ((text as string).Equals("xxtea") || text.Equals("correctedblocktea"))
+            if (text .Equals("xxtea") || text.Equals("correctedblocktea"))
             {
                 return new XxteaCore();
             }
-            if ((text as string).Equals("rijndael"))
+            if (text .Equals("rijndael"))
             {
                 return new AesCipher();
             }
-            if ((text as string).Equals("aes-gcm") || text.Equals("aesgcm"))
+            if (text .Equals("aes-gcm") || text.Equals("aesgcm"))
             {
                 return new AesGcmAlgorithm();
             }
-            if ((text as string).Equals("chacha20"))
+            if (text .Equals("chacha20"))
             {
                 return new WideBlockCipher();
             }
-            if ((text as string).Equals("chacha20-poly1305"))
+            if (text .Equals("chacha20-poly1305"))
             {
                 return new AesCipher3();
             }
-            if (!(text as string).Equals("salsa20"))
+            if (!text .Equals("salsa20"))
             {
                 throw new CryptographicException("Could not create symmetric algorithm: \"" + a + "\" not supported.");
             }

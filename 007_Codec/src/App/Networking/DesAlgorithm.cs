@@ -9,23 +9,23 @@ internal class DesAlgorithm : CipherAlgorithmBase
 {
 	protected static byte[][] WeakKeys = {
 			new byte[] {1, 1, 1, 1, 1, 1, 1, 1},
-			new byte[] {unchecked ((byte) 0xFE), unchecked ((byte) 0xFE), unchecked ((byte) 0xFE), unchecked ((byte) 0xFE), unchecked ((byte) 0xFE), unchecked ((byte) 0xFE), unchecked ((byte) 0xFE), unchecked ((byte) 0xFE)},
-			new byte[] {unchecked ((byte) 0x1F), unchecked ((byte) 0x1F), unchecked ((byte) 0x1F), unchecked ((byte) 0x1F), (byte) 0x0E, (byte) 0x0E, (byte) 0x0E, (byte) 0x0E},
-			new byte[] {unchecked ((byte) 0xE0), unchecked ((byte) 0xE0), unchecked ((byte) 0xE0), unchecked ((byte) 0xE0), unchecked ((byte) 0xF1), unchecked ((byte) 0xF1), unchecked ((byte) 0xF1), unchecked ((byte) 0xF1)}};
+			new byte[] {unchecked (0xFE), unchecked (0xFE), unchecked (0xFE), unchecked (0xFE), unchecked (0xFE), unchecked (0xFE), unchecked (0xFE), unchecked (0xFE)},
+			new byte[] {unchecked (0x1F), unchecked (0x1F), unchecked (0x1F), unchecked (0x1F), 0x0E, 0x0E, 0x0E, 0x0E},
+			new byte[] {unchecked (0xE0), unchecked (0xE0), unchecked (0xE0), unchecked (0xE0), unchecked (0xF1), unchecked (0xF1), unchecked (0xF1), unchecked (0xF1)}};
    
 	protected static byte[][] SemiWeakKeys = {
-			new byte[] {1, unchecked ((byte) 0xFE), 1, unchecked ((byte) 0xFE), 1, unchecked ((byte) 0xFE), 1, unchecked ((byte) 0xFE)},
-			new byte[] {unchecked ((byte) 0xFE), 1, unchecked ((byte) 0xFE), 1, unchecked ((byte) 0xFE), 1, unchecked ((byte) 0xFE), 1},
-			new byte[] {(byte) 0x1F, unchecked ((byte) 0xE0), (byte) 0x1F, unchecked ((byte) 0xE0), (byte) 0x0E, unchecked ((byte) 0xF1), (byte) 0x0E, unchecked ((byte) 0xF1)},
-			new byte[] {unchecked ((byte) 0xE0), (byte) 0x1F, unchecked ((byte) 0xE0), (byte) 0x1F, unchecked ((byte) 0xF1), (byte) 0x0E, unchecked ((byte) 0xF1), (byte) 0x0E},
-			new byte[] {1, unchecked ((byte) 0xE0), 1, unchecked ((byte) 0xE0), 1, unchecked ((byte) 0xF1), 1, unchecked ((byte) 0xF1)},
-			new byte[] {unchecked ((byte) 0xE0), 1, unchecked ((byte) 0xE0), 1, unchecked ((byte) 0xF1), 1, unchecked ((byte) 0xF1), 1},
-			new byte[] {(byte) 0x1F, unchecked ((byte) 0xFE), (byte) 0x1F, unchecked ((byte) 0xFE), (byte) 0x0E, unchecked ((byte) 0xFE), (byte) 0x0E, unchecked ((byte) 0xFE)},
-			new byte[] {unchecked ((byte) 0xFE), (byte) 0x1F, unchecked ((byte) 0xFE), (byte) 0x1F, unchecked ((byte) 0xFE), (byte) 0x0E, unchecked ((byte) 0xFE), (byte) 0x0E},
-			new byte[] {1, (byte) 0x1F, 1, (byte) 0x1F, 1, (byte) 0x0E, 1, (byte) 0x0E},
-			new byte[] {(byte) 0x1F, 1, (byte) 0x1F, 1, (byte) 0x0E, 1, (byte) 0x0E, 1},
-			new byte[] {unchecked ((byte) 0xE0), unchecked ((byte) 0xFE), unchecked ((byte) 0xE0), unchecked ((byte) 0xFE), unchecked ((byte) 0xF1), unchecked ((byte) 0xFE), unchecked ((byte) 0xF1), unchecked ((byte) 0xFE)},
-			new byte[] {unchecked ((byte) 0xFE), unchecked ((byte) 0xE0), unchecked ((byte) 0xFE), unchecked ((byte) 0xE0), unchecked ((byte) 0xFE), unchecked ((byte) 0xF1), unchecked ((byte) 0xFE), unchecked ((byte) 0xF1)}};
+			new byte[] {1, unchecked (0xFE), 1, unchecked (0xFE), 1, unchecked (0xFE), 1, unchecked (0xFE)},
+			new byte[] {unchecked (0xFE), 1, unchecked (0xFE), 1, unchecked (0xFE), 1, unchecked (0xFE), 1},
+			new byte[] { 0x1F, unchecked (0xE0), 0x1F, unchecked (0xE0), 0x0E, unchecked (0xF1), 0x0E, unchecked (0xF1)},
+			new byte[] {unchecked (0xE0), 0x1F, unchecked (0xE0), 0x1F, unchecked (0xF1), 0x0E, unchecked (0xF1), 0x0E},
+			new byte[] {1, unchecked (0xE0), 1, unchecked (0xE0), 1, unchecked (0xF1), 1, unchecked (0xF1)},
+			new byte[] {unchecked (0xE0), 1, unchecked (0xE0), 1, unchecked (0xF1), 1, unchecked (0xF1), 1},
+			new byte[] { 0x1F, unchecked (0xFE), 0x1F, unchecked (0xFE), 0x0E, unchecked (0xFE), 0x0E, unchecked (0xFE)},
+			new byte[] {unchecked (0xFE), 0x1F, unchecked (0xFE), 0x1F, unchecked (0xFE), 0x0E, unchecked (0xFE), 0x0E},
+			new byte[] {1, 0x1F, 1, 0x1F, 1, 0x0E, 1, 0x0E},
+			new byte[] { 0x1F, 1, 0x1F, 1, 0x0E, 1, 0x0E, 1},
+			new byte[] {unchecked (0xE0), unchecked (0xFE), unchecked (0xE0), unchecked (0xFE), unchecked (0xF1), unchecked (0xFE), unchecked (0xF1), unchecked (0xFE)},
+			new byte[] {unchecked (0xFE), unchecked (0xE0), unchecked (0xFE), unchecked (0xE0), unchecked (0xFE), unchecked (0xF1), unchecked (0xFE), unchecked (0xF1)}};
 
 	public DesAlgorithm() : base()
 	{

@@ -676,7 +676,7 @@ namespace App.Networking
 		private static uint ToUInt32(byte[] b, int e)
 		{
 			// Little-endian read of 4 bytes starting at e; e+3 must be in range.
-			return (uint)b[e + 3] << 24 & 4278190080u | (uint)b[e + 2] << 16 & 16711680u | (uint)b[e + 1] << 8 & 65280u | (uint)b[e] & 255u;
+			return (uint)b[e + 3] << 24 & 4278190080u | (uint)b[e + 2] << 16 & 16711680u | (uint)b[e + 1] << 8 & 65280u | b[e] & 255u;
 		}
 		/// <summary>
 		/// Little-endian write, the inverse of ToUInt32.

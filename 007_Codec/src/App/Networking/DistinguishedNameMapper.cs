@@ -284,9 +284,9 @@ namespace App.Networking
 
 		private bool MatchesCertificate(byte[] certData, string subject, string issuer, string algorithm, Certificate candidate)
 		{
-			string friendlyName = candidate.GetFriendlyName() as string;
-			string identifier = candidate.GetIdentifier() as string;
-			string publicKeyAlgorithm = candidate.GetPublicKeyAlgorithm() as string;
+			string friendlyName = candidate.GetFriendlyName() ;
+			string identifier = candidate.GetIdentifier() ;
+			string publicKeyAlgorithm = candidate.GetPublicKeyAlgorithm() ;
 			if (subject.Equals(friendlyName) && issuer.Equals(identifier) && algorithm.Equals(publicKeyAlgorithm))
 			{
 				if (KeyUtils.Q(new Certificate(certData).GetCertificateBytes(), candidate.GetCertificateBytes()))

@@ -150,7 +150,7 @@ namespace App.Networking
 				}
 
 				DsaPublicKeyStructure other = (DsaPublicKeyStructure)obj;
-				DsaParameterStructure otherParameters = (DsaParameterStructure)other.GetParameters();
+				DsaParameterStructure otherParameters = other.GetParameters();
 				return otherParameters.GetP().Equals(this.parameters.GetP()) && otherParameters.GetQ().Equals(this.parameters.GetQ()) && otherParameters.GetG().Equals(this.parameters.GetG()) && other.GetY().Equals(this.keyHolder.B);
 			}
 		}
@@ -222,7 +222,7 @@ namespace App.Networking
 				}
 
 				DsaPublicKeyInfo other = (DsaPublicKeyInfo)obj;
-				DsaParameterStructure otherParameters = (DsaParameterStructure)other.GetParameters();
+				DsaParameterStructure otherParameters = other.GetParameters();
 				return otherParameters.GetP().Equals(this.parametersHolder.B.GetP()) && otherParameters.GetQ().Equals(this.parametersHolder.B.GetQ()) && otherParameters.GetG().Equals(this.parametersHolder.B.GetG()) && other.GetX().Equals(this.key);
 			}
 		}

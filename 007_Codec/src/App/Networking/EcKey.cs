@@ -40,14 +40,14 @@ namespace App.Networking
 
                 if (PublicX != null && PublicY != null)
                 {
-                    this.PrimaryKey = new EcdsaKey(PublicX, PublicY, curve as EcDomainParameters, (string)curveOid);
+                    this.PrimaryKey = new EcdsaKey(PublicX, PublicY, curve , (string)curveOid);
                 }
 
                 if (PrivateScalar != null)
                 {
                     // The private key object keeps the public coordinates too, which may be null
                     // here.
-                    this.SecondaryKey = new EcdhKey(PrivateScalar, PublicX, PublicY, curve as EcDomainParameters, (string)curveOid);
+                    this.SecondaryKey = new EcdhKey(PrivateScalar, PublicX, PublicY, curve , (string)curveOid);
                 }
             }
             catch (Exception ex)
@@ -127,7 +127,7 @@ namespace App.Networking
             var curve = new EcCurve(new PrimeField(new BigNumber(1, (named as NamedCurve).EncodedPoint)), new BigNumber(1, (named as NamedCurve).CoefficientA), new BigNumber(1, (named as NamedCurve).CoefficientB), null);
 
             var parameters = new EcDomainParameters(curve, new AffinePoint(new BigNumber(1, (named as NamedCurve).GeneratorX), new BigNumber(1, (named as NamedCurve).GeneratorY)), new BigNumber(1, (named as NamedCurve).Order), ((named as NamedCurve).Cofactor == null ? 1 : (named as NamedCurve).Cofactor[(named as NamedCurve).Cofactor.Length - 1]));
-            return (EcDomainParameters)parameters;
+            return parameters;
         }
 
         public static int GetCurveIdFromName(string name)
@@ -208,9 +208,9 @@ namespace App.Networking
                 return -1;
             }
 
-            var field = (PrimeField)((EcCurve)parameters.GetCurve()).GetField();
-            var named = new NamedCurve(ToBytes(((PrimeField)field).GetP()), ToBytes(parameters.GetCurve().GetA()), ToBytes(parameters.GetCurve().GetB()), ToBytes(parameters.GetG().GetX()), ToBytes(parameters.GetG().GetY()), ToBytes(parameters.GetOrder()), parameters.GetCurve().GetSeed());
-            int index = (named as NamedCurve).ResolveCurveIndex();
+            var field = (PrimeField)parameters.GetCurve().GetField();
+            var named = new NamedCurve(ToBytes(field.GetP()), ToBytes(parameters.GetCurve().GetA()), ToBytes(parameters.GetCurve().GetB()), ToBytes(parameters.GetG().GetX()), ToBytes(parameters.GetG().GetY()), ToBytes(parameters.GetOrder()), parameters.GetCurve().GetSeed());
+            int index = named .ResolveCurveIndex();
 
             if (index == 0)
             {

@@ -33,8 +33,8 @@ namespace App.Networking
                 encoder.B.PointX = CurveKeyPair.FitToLength(PublicX.W(), encoder.B.GetByteLength());
                 encoder.B.PointY = CurveKeyPair.FitToLength(PublicY.W(), encoder.B.GetByteLength());
             }
-            byte[] encoded = ((EcPrivateEncoder)encoder).L();
-            return (byte[])encoded;
+            byte[] encoded = encoder.L();
+            return encoded;
         }
 
         public EcDomainParameters GetCurve()

@@ -8,13 +8,13 @@ namespace App.Networking
         public EcdsaKey(BigNumber x, BigNumber y, EcDomainParameters parameters, string curveOid)
         {
             this.state.T = new AffinePoint(x, y);
-            this.state.H = parameters as EcDomainParameters;
+            this.state.H = parameters ;
             this.curveOid = curveOid;
         }
 
         public AffinePoint GetPublicPoint()
         {
-            return (AffinePoint)this.state.T;
+            return state.T;
         }
 
         public byte[] GetEncoded()
@@ -26,18 +26,18 @@ namespace App.Networking
             keyPair.PointX = CurveKeyPair.FitToLength(this.state.T.GetX().W(), keyPair.GetByteLength());
             keyPair.PointY = CurveKeyPair.FitToLength(this.state.T.GetY().W(), keyPair.GetByteLength());
             // The argument false is passed to GetSignatureBytes when building the point bytes.
-            System.Array point = ((CurveKeyPair)keyPair).GetSignatureBytes(false);
+            System.Array point = keyPair.GetSignatureBytes(false);
             var encoder = new EcEncoder();
-            ((EcEncoder)encoder).m = this.curveOid;
-            ((EcEncoder)encoder).Y = (byte[])point;
-            System.Array encoded = ((EcEncoder)encoder).GetValueBytes();
+            encoder.m = this.curveOid;
+            encoder.Y = (byte[])point;
+            System.Array encoded = encoder.GetValueBytes();
             byte[] result = (byte[])encoded;
-            return (byte[])result;
+            return result;
         }
 
         public EcDomainParameters GetCurve()
         {
-            return this.state.H as EcDomainParameters;
+            return state.H ;
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace App.Networking
             }
 
             var other = (EcdsaKey)(EcdsaKeyBase)obj;
-            return this.state.T.GetX().Equals(((EcdsaKey)other).state.T.GetX()) && this.state.T.GetY().Equals(((EcdsaKey)other).state.T.GetY()) && this.curveOid.Equals(((EcdsaKey)other).curveOid);
+            return this.state.T.GetX().Equals(other.state.T.GetX()) && this.state.T.GetY().Equals(other.state.T.GetY()) && this.curveOid.Equals(other.curveOid);
         }
 
         public override int GetHashCode()

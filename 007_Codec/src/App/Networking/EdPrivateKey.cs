@@ -18,7 +18,7 @@ namespace App.Networking
         /// </summary>
         public int GetKeySize()
         {
-            return this.privateKey == null ? 0 : ((byte[])this.privateKey).Length;
+            return this.privateKey == null ? 0 : privateKey.Length;
         }
 
         public byte[] GetEncoded()
@@ -27,12 +27,12 @@ namespace App.Networking
             encoder.B = EdDsaKey.GetOid(algorithm.GetAlgorithm());
             encoder.aig = this.privateKey;
             encoder.w = this.publicKey;
-            return encoder.L() as byte[];
+            return encoder.L() ;
         }
 
         public byte[] GetPrivateKey()
         {
-            return (byte[])this.privateKey;
+            return privateKey;
         }
 
         public EdDsaAlgorithm GetAlgorithm()

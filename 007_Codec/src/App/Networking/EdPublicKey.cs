@@ -13,7 +13,7 @@ namespace App.Networking
 
         public int GetPublicLength()
         {
-            return this.slot.keyBytes == null ? 0 : ((byte[])this.slot.keyBytes).Length;
+            return this.slot.keyBytes == null ? 0 : slot.keyBytes.Length;
         }
 
         public byte[] GetEncoded()
@@ -22,17 +22,17 @@ namespace App.Networking
             // The OID comes from the algorithm code, so codes 5 and 6 export with an empty OID.
             encoder.d = EdDsaKey.GetOid(this.slot.entry.GetAlgorithm());
             encoder.h = this.slot.keyBytes;
-            return ((Ed25519Encoder)encoder).GetValueBytes() as byte[];
+            return encoder.GetValueBytes() ;
         }
 
         public EdDsaAlgorithm GetAlgorithm()
         {
-            return (EdDsaAlgorithm)this.slot.entry;
+            return slot.entry;
         }
 
         public byte[] GetPublicKey()
         {
-            return (byte[])this.slot.keyBytes;
+            return slot.keyBytes;
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace App.Networking
             }
 
             var other = (EdPublicKey)obj;
-            return ByteBuffer2.ContentEquals(this.GetPublicKey(), ((EdPublicKey)other).GetPublicKey());
+            return ByteBuffer2.ContentEquals(this.GetPublicKey(), other.GetPublicKey());
         }
 
         public override int GetHashCode()

@@ -103,7 +103,7 @@ namespace App.Networking
             lock (this.state.Context)
             {
                 name = SessionTicket.EncodeToString(ticketData);
-                cache = (SessionTicket)NetworkHelpers.GetDictionaryValue(this.state.Entries, name) as SessionTicket;
+                cache = (SessionTicket)NetworkHelpers.GetDictionaryValue(this.state.Entries, name) ;
                 if (cache != null && !cache.IsExpired())
                 {
                     NetworkHelpers.SetDictionaryValue(this.state.Entries, name, null);

@@ -68,47 +68,47 @@ namespace App.Networking
 
         public override IList GetAsymmetricNames()
         {
-            return (this.nameTable.U as IList);
+            return nameTable.U ;
         }
 
         public override IList GetHashNames()
         {
-            return (IList) this.fipsHashNames;
+            return fipsHashNames;
         }
 
         public override IList GetAllHashNames()
         {
-            return (this.hashNamesWithLegacy as IList);
+            return hashNamesWithLegacy ;
         }
 
         public override IList GetKeyedHashNames()
         {
-            return (IList) this.nameTable.Q;
+            return nameTable.Q;
         }
 
         public override IList GetRandomNames()
         {
-            return (this.randomNames as IList);
+            return randomNames ;
         }
 
         public override IList GetSymmetricNames()
         {
-            return (IList) this.nameTable.J;
+            return nameTable.J;
         }
 
         public override AsymmetricAlgorithm CreateAsymmetricAlgorithm(string a)
         {
             string _string = a.ToLower();
-            if ((_string as string).Equals("rsa"))
+            if (_string .Equals("rsa"))
             {
                 return new RSACryptoServiceProvider();
             }
-            if ((_string as string).Equals("dsa"))
+            if (_string .Equals("dsa"))
             {
                 return new DSACryptoServiceProvider();
             }
             // EndsWith rather than Equals, so any name ending in "ecdsa" is accepted.
-            if (!(_string as string).EndsWith("ecdsa"))
+            if (!_string .EndsWith("ecdsa"))
             {
                 throw new CryptographicException("Could not create asymmetric algorithm: \"" + a + "\" not supported.");
             }
@@ -120,19 +120,19 @@ namespace App.Networking
         public override HashAlgorithm CreateHashAlgorithm(string a)
         {
             string _string = a.ToLower();
-            if ((_string as string).Equals("sha1"))
+            if (_string .Equals("sha1"))
             {
                 return new SHA1CryptoServiceProvider();
             }
-            if (!(_string as string).Equals("sha256") && !(_string as string).Equals("sha-256"))
+            if (!_string .Equals("sha256") && !_string .Equals("sha-256"))
             {
-                if (!(_string as string).Equals("sha384") && !(_string as string).Equals("sha-384"))
+                if (!_string .Equals("sha384") && !_string .Equals("sha-384"))
                 {
-                    if (!(_string as string).Equals("sha512") && !(_string as string).Equals("sha-512"))
+                    if (!_string .Equals("sha512") && !_string .Equals("sha-512"))
                     {
                         // md5 and md2 get a distinct message saying they are refused under FIPS
                         // mode, while other unknown names get the generic one.
-                        if (!(_string as string).Equals("md5") && !(_string as string).Equals("md2"))
+                        if (!_string .Equals("md5") && !_string .Equals("md2"))
                         {
                             throw new CryptographicException("Could not create hash algorithm: \"" + a + "\" not supported.");
                         }
@@ -152,21 +152,21 @@ namespace App.Networking
         public override HashAlgorithm CreateDigest(string a)
         {
             string _string = a.ToLower();
-            if ((_string as string).Equals("md5"))
+            if (_string .Equals("md5"))
             {
                 return new ManagedMd5();
             }
-            if ((_string as string).Equals("md5sha1"))
+            if (_string .Equals("md5sha1"))
             {
                 return new ManagedMd5Sha1();
             }
-            return (HashAlgorithm) this.CreateHashAlgorithm(a);
+            return this.CreateHashAlgorithm(a);
         }
 
         public override KeyedHashAlgorithm CreateKeyedHashAlgorithm(string a)
         {
             string _string = a.ToLower();
-            if ((_string as string).Equals("hmacsha1"))
+            if (_string .Equals("hmacsha1"))
             {
                 return new HMACSHA1();
             }
@@ -177,15 +177,15 @@ namespace App.Networking
                 Version version = Environment.OSVersion.Version;
                 if ((version.Major > 5) && (Environment.OSVersion.Platform != PlatformID.WinCE))
                 {
-                    if ((_string as string).Equals("hmacsha256"))
+                    if (_string .Equals("hmacsha256"))
                     {
                         return new HMACSHA256();
                     }
-                    if ((_string as string).Equals("hmacsha384"))
+                    if (_string .Equals("hmacsha384"))
                     {
                         return new HMACSHA384();
                     }
-                    if ((_string as string).Equals("hmacsha512"))
+                    if (_string .Equals("hmacsha512"))
                     {
                         return new HMACSHA512();
                     }
@@ -196,7 +196,7 @@ namespace App.Networking
 
         public override RandomNumberGenerator CreateRandomNumberGenerator(string a)
         {
-            if ((a.ToLower() as string).Equals("rng"))
+            if (a.ToLower().Equals("rng"))
             {
                 return new RNGCryptoServiceProvider();
             }
@@ -206,11 +206,11 @@ namespace App.Networking
         public override SymmetricAlgorithm CreateSymmetricAlgorithm(string a)
         {
             string _string = a.ToLower();
-            if ((_string as string).Equals("aes") && (aesProviderType != null))
+            if (_string .Equals("aes") && (aesProviderType != null))
             {
                 return (SymmetricAlgorithm) Activator.CreateInstance(aesProviderType);
             }
-            if ((_string as string).Equals("3des") || (_string as string).Equals("tripledes"))
+            if (_string .Equals("3des") || _string .Equals("tripledes"))
             {
                 return new TripleDESCryptoServiceProvider();
             }

@@ -79,7 +79,7 @@ namespace App.Networking
 
         public string GetUserName()
         {
-            return this.holder.J.GetUserName() as string;
+            return this.holder.J.GetUserName() ;
         }
 
         /// <summary>
@@ -93,12 +93,12 @@ namespace App.Networking
 
         public byte[] Sign(byte[] data)
         {
-            return this.holder.J.Sign(data) as byte[];
+            return this.holder.J.Sign(data) ;
         }
 
         public string GetDefaultRealm(string host)
         {
-            return this.holder.J.GetDefaultRealm(host) as string;
+            return this.holder.J.GetDefaultRealm(host) ;
         }
     }
 

@@ -20,7 +20,7 @@ namespace App.Networking
 
         public IPublicKey GetPrimaryKey()
         {
-            return this.PrimaryKey as IPublicKey;
+            return PrimaryKey ;
         }
 
         public int GetKeyKind()
@@ -41,7 +41,7 @@ namespace App.Networking
                 factory = KeyFactoryBase.GetInstance(algorithm);
             }
 
-            return factory as KeyFactoryBase;
+            return factory ;
         }
 
         internal sealed class StateBox

@@ -168,7 +168,7 @@ namespace App.Networking
                 result.Curve = this.EcParams.Curve;
                 result.PointX = this.EcParams.PointX;
                 result.PointY = this.EcParams.PointY;
-                return (CurveKeyPair)result;
+                return result;
             }
             else
             {
@@ -324,17 +324,17 @@ namespace App.Networking
                         {
                             // dP = d mod (p-1) and dQ = d mod (q-1). With d=103, p=11 and q=13,
                             // these give 3 and 7.
-                            parameters.DP = ((BigNumber)privateExponent).Q(((BigNumber)primeP).o(BigNumber.rl)).W();
+                            parameters.DP = privateExponent.Q(primeP.o(BigNumber.rl)).W();
                         }
 
                         if (parameters.DQ == null)
                         {
-                            parameters.DQ = ((BigNumber)privateExponent).Q(((BigNumber)primeQ).o(BigNumber.rl)).W();
+                            parameters.DQ = privateExponent.Q(primeQ.o(BigNumber.rl)).W();
                         }
 
                         if (parameters.InverseQ == null)
                         {
-                            parameters.InverseQ = ((BigNumber)primeQ).L(primeP).W();
+                            parameters.InverseQ = primeQ.L(primeP).W();
                         }
                     }
                 }
@@ -370,7 +370,7 @@ namespace App.Networking
                 var prime = new BigNumber(1, parameters.P);
                 var privateValue = new BigNumber(1, parameters.X);
                 // Computes y = g^x mod p. For example, g=2, x=3 and p=11 give y=8.
-                parameters.Y = ((BigNumber)generator).v(privateValue, prime).W();
+                parameters.Y = generator.v(privateValue, prime).W();
             }
 
             return parameters;
@@ -390,7 +390,7 @@ namespace App.Networking
                 name = (string)NetworkHelpers.GetDictionaryValue(this.Attributes, "__KEY_NAME__");
             }
 
-            return (string)name;
+            return name;
         }
 
         public void SetKeyName(string name)

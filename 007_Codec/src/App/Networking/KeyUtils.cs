@@ -127,7 +127,7 @@ namespace App.Networking
 			for (int n = 0; n < oids.Count; n++)
 			{
 				int i = reverse ? oids.Count - 1 - n : n;
-				DerObjectIdentifier oid = (DerObjectIdentifier)oids[i];
+				DerObjectIdentifier oid = oids[i];
 				string key = symbols != null && symbols.ContainsKey(oid) ? symbols[oid] : oid.Id;
 				if (text.Length > 0) text.Append(", ");
 				text.Append(key).Append('=').Append(values[i]);
@@ -750,7 +750,7 @@ namespace App.Networking
 			try
 			{
 				IBufferedCipher cipher = CipherUtilities.GetCipher(cipherName[1] + "/" + mode + (mode == "CBC" || mode == "ECB" ? "/PKCS7PADDING" : "/NOPADDING"));
-				cipher.Init(false, mode == "ECB" ? (ICipherParameters)new KeyParameter(key) : new ParametersWithIV(new KeyParameter(key), iv));
+				cipher.Init(false, mode == "ECB" ? new KeyParameter(key) : new ParametersWithIV(new KeyParameter(key), iv));
 				return cipher.DoFinal(data);
 			}
 			catch (SecurityUtilityException)
@@ -873,7 +873,7 @@ namespace App.Networking
 					return new ECPublicKeyParameters(domain.Curve.CreatePoint(big(ec.PointX), big(ec.PointY)), domain);
 				case 4:
 					CurveKeyPair ed = store.ExportEdDsaPublicParameters();
-					return ed.CurveId == 3 ? (AsymmetricKeyParameter)new Ed25519PublicKeyParameters(ed.PublicKey, 0) : new Ed448PublicKeyParameters(ed.PublicKey, 0);
+					return ed.CurveId == 3 ? new Ed25519PublicKeyParameters(ed.PublicKey, 0) : new Ed448PublicKeyParameters(ed.PublicKey, 0);
 				default:
 					throw new CryptoException(280, "Error decoding key.");
 			}
@@ -1152,8 +1152,8 @@ namespace App.Networking
 				else if (kty == "OKP" && (crv == "Ed25519" || crv == "Ed448"))
 				{
 					string name = privateKey ? "d" : "x";
-					if (crv == "Ed25519") Load(store, privateKey ? (AsymmetricKeyParameter)new Ed25519PrivateKeyParameters(bytes(name), 0) : new Ed25519PublicKeyParameters(bytes(name), 0));
-					else Load(store, privateKey ? (AsymmetricKeyParameter)new Ed448PrivateKeyParameters(bytes(name), 0) : new Ed448PublicKeyParameters(bytes(name), 0));
+					if (crv == "Ed25519") Load(store, privateKey ? new Ed25519PrivateKeyParameters(bytes(name), 0) : new Ed25519PublicKeyParameters(bytes(name), 0));
+					else Load(store, privateKey ? new Ed448PrivateKeyParameters(bytes(name), 0) : new Ed448PublicKeyParameters(bytes(name), 0));
 				}
 				else
 				{

@@ -591,7 +591,7 @@ namespace App.Networking
             {
                 // Hashtable enumeration order is not defined. If several registered entries
                 // matched, whichever is reached first would win.
-                System.Collections.IEnumerator keys = (System.Collections.IEnumerator)NetworkHelpers.GetDictionaryKeyEnumerator(registeredCurves);
+                System.Collections.IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(registeredCurves);
                 while (keys.MoveNext())
                 {
                     // The cast requires every registry key to be a boxed int. The static

@@ -133,7 +133,7 @@ namespace App.Networking
             for (int i = 0; i < certificates.Certificates.Count(); ++i)
             {
                 CertificateEntry2 cert = new CertificateEntry2();
-                cert.Certificate = (CertificateData)certificates.Certificates.Item(i);
+                cert.Certificate = certificates.Certificates.Item(i);
                 cert.Subject = GetSubjectName(cert.Certificate);
                 this.Certificates.Add(cert);
             }
@@ -171,7 +171,7 @@ namespace App.Networking
                 if (null != find)
                 {
                     cert = find as CertificateEntry2;
-                    name.Insert((CertificateEntry2)cert, 0);
+                    name.Insert(cert, 0);
                 }
                 else
                 {
@@ -243,7 +243,7 @@ namespace App.Networking
                 }
             }
 
-            return (CertificateEntry2) null;
+            return null;
         }
 
         /// <summary>
@@ -264,26 +264,26 @@ namespace App.Networking
                 // order, the end certificate, is picked.
                 if (true == owner.Equals("*"))
                 {
-                    singlecert = (CertificateEntry2)cert;
+                    singlecert = cert;
                 }
                 else if (true == ByteUtil.MatchesWildcard(name, owner) ||
                     true == ByteUtil.MatchesWildcard(KeyUtils.Normalize(name), KeyUtils.Normalize(owner)))
                 {
-                    singlecert = (CertificateEntry2)cert;
+                    singlecert = cert;
                 }
                 else if (null == singlecert)
                 {
                     if (-1 < name.ToLower().IndexOf(owner.ToLower()) ||
                          -1 < KeyUtils.Normalize(name).ToLower().IndexOf(KeyUtils.Normalize(owner.ToLower())))
                     {
-                        singlecert = (CertificateEntry2)cert;
+                        singlecert = cert;
                     }
                 }
 
                 // Equal raw data is checked last in each pass, so it overrides any name match.
                 if (true == ByteUtil.BytesEqual(hash, GetRawData(cert.Certificate)))
                 {
-                    singlecert = (CertificateEntry2)cert;
+                    singlecert = cert;
                 }
             }
 
@@ -291,7 +291,7 @@ namespace App.Networking
             if (null != singlecert)
             {
                 this.CurrentSubject = GetSubjectName(singlecert.Certificate);
-                Byte[] rawData = GetRawData(singlecert.Certificate) as Byte[];
+                Byte[] rawData = GetRawData(singlecert.Certificate) ;
                 info.SetRawData(rawData);
                 info.SetValidFrom(GetValidFrom(singlecert.Certificate));
                 info.SetValidTo(GetValidTo(singlecert.Certificate));

@@ -18,10 +18,10 @@ namespace App.Networking
             // for hashes this provider can create.
             this.asymmetricNames = new System.Collections.ArrayList();
             this.platformHashNames = new System.Collections.ArrayList();
-            this.nameTable.U = (ArrayList) new System.Collections.ArrayList();
-            this.nameTable.Q = (ArrayList) new System.Collections.ArrayList();
+            this.nameTable.U = new System.Collections.ArrayList();
+            this.nameTable.Q = new System.Collections.ArrayList();
             this.platformRandomNames = new System.Collections.ArrayList();
-            this.nameTable.J = (ArrayList) new System.Collections.ArrayList();
+            this.nameTable.J = new System.Collections.ArrayList();
             if ((aesProviderType != null) || (rijndaelType != null))
             {
                 this.nameTable.J.Add("aes");
@@ -30,12 +30,12 @@ namespace App.Networking
 
         public override IList GetAsymmetricNames()
         {
-            return (System.Collections.IList) this.asymmetricNames;
+            return asymmetricNames;
         }
 
         public override IList GetHashNames()
         {
-            return (System.Collections.IList) this.platformHashNames;
+            return platformHashNames;
         }
 
         /// <summary>
@@ -43,28 +43,28 @@ namespace App.Networking
         /// </summary>
         public override IList GetAllHashNames()
         {
-            return (System.Collections.IList) this.nameTable.U;
+            return nameTable.U;
         }
 
         public override IList GetKeyedHashNames()
         {
-            return (System.Collections.IList) this.nameTable.Q;
+            return nameTable.Q;
         }
 
         public override IList GetRandomNames()
         {
-            return (System.Collections.IList) this.platformRandomNames;
+            return platformRandomNames;
         }
 
         public override IList GetSymmetricNames()
         {
-            return (System.Collections.IList) this.nameTable.J;
+            return nameTable.J;
         }
 
         public override string ProviderName()
         {
             string text = "/n software Default Platform Crypto Provider";
-            return (string) text;
+            return text;
         }
 
         public override AsymmetricAlgorithm CreateAsymmetricAlgorithm(string a)
@@ -82,7 +82,7 @@ namespace App.Networking
             string text = a.ToLower();
             // Any name other than "aes", or "aes" when both types are missing, falls through to
             // the exception.
-            if (text as string == "aes")
+            if (text == "aes")
             {
                 SymmetricAlgorithm algorithm;
                 if (aesProviderType != null)
@@ -94,8 +94,8 @@ namespace App.Networking
                 if (rijndaelType != null)
                 {
                     (algorithm = Activator.CreateInstance(rijndaelType) as SymmetricAlgorithm).BlockSize = 128;
-                    (algorithm as SymmetricAlgorithm).FeedbackSize = 128;
-                    return (algorithm as SymmetricAlgorithm);
+                    algorithm .FeedbackSize = 128;
+                    return algorithm ;
                 }
             }
             throw new CryptographicException("Could not create symmetric algorithm: \"" + a + "\" not supported.");
@@ -110,25 +110,25 @@ namespace App.Networking
         public override HashAlgorithm CreateHashAlgorithm(string a)
         {
             string text = a.ToLower();
-            if (text as string == "sha1")
+            if (text == "sha1")
             {
                 return new SHA1CryptoServiceProvider();
             }
-            if ((text as string == "sha256") || (text as string == "sha-256"))
+            if ((text == "sha256") || (text == "sha-256"))
             {
                 // Hashes use the System.Core types by reflection; if a type failed to load,
                 // CreateInstance is given null and throws.
                 return (HashAlgorithm) Activator.CreateInstance(sha256ProviderType);
             }
-            if ((text as string == "sha384") || (text as string == "sha-384"))
+            if ((text == "sha384") || (text == "sha-384"))
             {
                 return (HashAlgorithm) Activator.CreateInstance(sha384ProviderType);
             }
-            if ((text as string == "sha512") || (text as string == "sha-512"))
+            if ((text == "sha512") || (text == "sha-512"))
             {
                 return (HashAlgorithm) Activator.CreateInstance(sha512ProviderType);
             }
-            if (text as string == "md5")
+            if (text == "md5")
             {
                 return new MD5CryptoServiceProvider();
             }

@@ -41,7 +41,7 @@ namespace App.Networking {
         }
 
         public bool MatchesQualified (string key) {
-            if (((key as string).IndexOf (":", 0) <= 0)) {
+            if ((key .IndexOf (":", 0) <= 0)) {
                 return key.Equals (this.Name);
             }
             return key.Equals (this.Prefix + ":" + this.Name);
@@ -68,7 +68,7 @@ namespace App.Networking {
             if (this.Prefix.Length > 0) {
                 (buf as TextBuilder).yf ((this.Prefix + ":"));
             }
-            char quote = ((this.Value as string).IndexOf ("\"", 0) > 0) ? '\'' : '\"';
+            char quote = (Value .IndexOf ("\"", 0) > 0) ? '\'' : '\"';
             (buf as TextBuilder).yf ((this.Name + "=" + quote.ToString () + this.Value + quote));
             return (buf as TextBuilder).r ();
         }

@@ -98,7 +98,7 @@ internal sealed class ReflectedCngProvider : CryptoProviderBase
 		}
 		catch (CryptographicException e)
 		{
-                  return (this.GetHashNames() as IList);
+                  return this.GetHashNames() ;
 		}
 	}
 

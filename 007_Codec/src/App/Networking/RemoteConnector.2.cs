@@ -7,7 +7,7 @@ namespace App.Networking
 
   public static string FormatNow(string format) {
     object instance = new DateTimeUtil();
-    return (string)((DateTimeUtil)instance).Format(format);
+    return ((DateTimeUtil)instance).Format(format);
   }
 
   internal static System.DateTime ParseDate(string text) {
@@ -26,7 +26,7 @@ namespace App.Networking
       {
         // Parsing uses the fixed en-US format info and tries every pattern in the list, so month
         // and day names parse the same whatever the user's culture is.
-        result = System.DateTime.ParseExact(text, formats, (System.IFormatProvider)formatInfo, System.Globalization.DateTimeStyles.AllowWhiteSpaces);
+        result = System.DateTime.ParseExact(text, formats, formatInfo, System.Globalization.DateTimeStyles.AllowWhiteSpaces);
       }
       catch (System.Exception parseError)
       {
@@ -139,7 +139,7 @@ namespace App.Networking
           // Only the matched suffix is replaced. For example, "Tue, 1 Jan 2019 10:00:00 JST"
           // becomes "... 10:00:00 +09:00", which one of the zzz formats can read.
           text = text.Substring(0, text.Length-zones[index].Length)+zones[index+1];
-          result = System.DateTime.ParseExact(text, formats, (System.IFormatProvider)formatInfo, System.Globalization.DateTimeStyles.AllowWhiteSpaces);
+          result = System.DateTime.ParseExact(text, formats, formatInfo, System.Globalization.DateTimeStyles.AllowWhiteSpaces);
         }
         else
         {
@@ -202,7 +202,7 @@ namespace App.Networking
     try
     {
       string text = null;
-      text = date.ToString(format, (System.IFormatProvider)formatInfo);
+      text = date.ToString(format, formatInfo);
       // The colon is removed from numeric offsets, so "+05:30" is written as "+0530".
       return AlgorithmNamePattern.w(text, "([+-]\\d\\d):(\\d\\d)", "$1$2");
     }
@@ -247,7 +247,7 @@ namespace App.Networking
 
   public string Format(string format) {
     object formatted = FormatDate(CurrentDate(), format);
-    return (string)(object)formatted;
+    return (string)formatted;
   }
 
   public System.DateTime CurrentDate() {
@@ -256,7 +256,7 @@ namespace App.Networking
 
   public string FormatUtc(string format) {
     object formatted = FormatDate(timestamp.a.ToUniversalTime(), format);
-    return (string)(object)formatted;
+    return (string)formatted;
   }
 
   private static System.Globalization.DateTimeFormatInfo formatInfo;
@@ -409,7 +409,7 @@ namespace App.Networking
 
   public string UsesManagedSecurity() {
     object culture = settings.t;
-    return (string)(object)culture;
+    return (string)culture;
   }
 
   public void SetCulture(string culture) {
@@ -420,7 +420,7 @@ namespace App.Networking
 
   public string HasFlags() {
     object culture = settings.x;
-    return (string)(object)culture;
+    return (string)culture;
   }
 
   public void SetConfigString(string culture) {
@@ -616,7 +616,7 @@ namespace App.Networking
 
   public string GetRecordToFile() {
     object path = recordFile;
-    return (string)(object)path;
+    return (string)path;
   }
 
   /// <summary>
@@ -726,10 +726,10 @@ namespace App.Networking
     System.Type contextType = System.Type.GetType(typeName);
     if (contextType != null)
     {
-      System.Reflection.PropertyInfo currentProperty = ((System.Type)contextType).GetProperty("Current");
+      System.Reflection.PropertyInfo currentProperty = contextType.GetProperty("Current");
       if (currentProperty != null)
       {
-        return ((System.Reflection.PropertyInfo)currentProperty).GetValue(null, null);
+        return currentProperty.GetValue(null, null);
       }
     }
 
@@ -1008,7 +1008,7 @@ namespace App.Networking
 
   public static string GetNewLine() {
     object newLine = System.Environment.NewLine;
-    return (string)(object)newLine;
+    return (string)newLine;
   }
 
   public static string  DotNetVersion = GetDotNetName();

@@ -68,7 +68,7 @@ namespace App.Networking
             errorInfo.Code = code;
         }
 
-        public CryptoException(int code, string message) : this((Exception)null, code, message)
+        public CryptoException(int code, string message) : this(null, code, message)
         {
         }
 
@@ -527,7 +527,7 @@ namespace App.Networking
         public byte[] GetValueBytes()
         {
             EncodedValue encoded = BuildValue();
-            return encoded.Content as byte[];
+            return encoded.Content ;
         }
 
         public EncodedValue BuildValue()

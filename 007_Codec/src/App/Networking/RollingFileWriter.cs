@@ -99,7 +99,7 @@ namespace App.Networking
 		}
 		public override void Write5(char value)
 		{
-			Write4((int)value);
+			Write4(value);
 		}
 		public override void Write6(byte[] buffer)
 		{

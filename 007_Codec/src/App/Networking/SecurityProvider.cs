@@ -200,7 +200,7 @@ internal class SecurityProvider : IDisposable
     public virtual int GetConfigFlags() {return Config.GetMode();}
 
     public virtual void SetConfigString(string k) {Config.ParseLabel(k);}
-    public virtual string GetConfigString() {return Config.BuildLabel() as string;}
+    public virtual string GetConfigString() {return Config.BuildLabel() ;}
 
 
     /// <summary>
@@ -285,7 +285,7 @@ internal class SecurityProvider : IDisposable
     }
 
     public string GetProperty2(string k) {
-        return (string)ReadProperty(new ConfigProperty(k));
+        return ReadProperty(new ConfigProperty(k));
     }
 
 #endregion

@@ -245,7 +245,7 @@ namespace App.Networking
 			{
 				// When the session's flag is positive, data goes through the windowed send path.
 				// Otherwise it is sent immediately.
-				if(((ExpectSession)transport).GetMultibyteFlag() > 0)
+				if(transport.GetMultibyteFlag() > 0)
 				{
 					transport.SendChannelDataWindowed(this, data, offset, length);
 				}

@@ -173,7 +173,7 @@ namespace App.Networking {
 
     public void SetServerCAKeys(string caKeys) {
       settings.textN = caKeys;
-      string[] algorithms = (string[])GetPublicKeyList();
+      string[] algorithms = GetPublicKeyList();
       DataBuffer list = new DataBuffer();
       if (!ByteUtil.JQ(caKeys)) list.Add("ssh-rsa-cert-v01@openssh.com");
       for (int i = 0; i < algorithms.Length; i += 1) {
@@ -297,16 +297,16 @@ namespace App.Networking {
         SetAcceptAnyServerCert(property.D());
       } else if (property.w("SSHAcceptServerHostKeyFingerPrint")) {
         if (!property.F()) return settings.textQ;
-        settings.textQ = (string)property.r();
+        settings.textQ = property.r();
       } else if (property.w("SSHAcceptServerCAKey")) {
         if (!property.F()) return GetMacAlgorithms();
-        SetServerCAKeys((string)property.r());
+        SetServerCAKeys(property.r());
       } else if (property.w("DoNotRepeatAuthMethods")) {
         if (!property.F()) return "" + doNotRepeatAuthMethods;
         doNotRepeatAuthMethods = property.D();
       } else if (property.w("ClientSSHVersion") || property.w("ClientSSHVersionString")) {
         if (!property.F()) return GetLocalVersion();
-        SetRemoteVersion((string)property.r());
+        SetRemoteVersion(property.r());
       } else if ((property.w("ServerSSHVersion") || property.w("ServerSSHVersionString")) && !property.F()) {
         return this.ReadKexString();
       } else if (property.w("KerberosRealm")) {
@@ -333,19 +333,19 @@ namespace App.Networking {
         if (!property.F()) return "" + settings.flagU;
         settings.flagU = property.D();
       } else if (property.w("UpdateTerminalSize") && !property.F()) {
-        parts = (string[])ByteUtil.v((string)property.r(), ",");
+        parts = ByteUtil.v(property.r(), ",");
         if (parts.Length == 4) {
           SendWindowChange(GetChannel(parts[0]), (int)ByteUtil.JB(parts[1]), (int)ByteUtil.JB(parts[2]), this.CompareIgnoreCase(parts[3], "true") == 0);
         }
       } else if (property.w("SignedSSHCert")) {
         if (!property.F()) return "" + settings.textV;
-        settings.textV = (string)property.r();
+        settings.textV = property.r();
       } else if (property.w("SSHPubKeyAuthSigAlgorithms")) {
         if (!property.F()) return "" + ayw;
         ayw = property.S();
       } else if (property.w("PasswordPrompt")) {
         if (!property.F()) return settings.textK;
-        settings.textK = (string)property.r();
+        settings.textK = property.r();
       } else if (property.w("AutoReconnect")) {
         if (!property.F()) return "" + settings.count;
         settings.count = property.Q();
@@ -357,7 +357,7 @@ namespace App.Networking {
         e = property.Q();
       } else if (property.w("SSHFingerprintHashAlgorithm")) {
         if (!property.F()) return this.GetCompressionAlgorithms();
-        SetFingerprintHashAlgorithm((string)property.r());
+        SetFingerprintHashAlgorithm(property.r());
       } else if (property.w("EnablePageantAuth")) {
         if (!property.F()) return "" + pageantAuthMode;
         pageantAuthMode = property.Q();
@@ -409,8 +409,8 @@ namespace App.Networking {
             settings.flagM = false;
             loggingOff = true;
             try {
-              Hashtable channels = (Hashtable)GetChannels();
-              for (IEnumerator keys = (IEnumerator)NetworkHelpers.GetDictionaryKeyEnumerator(channels); keys.MoveNext();) {
+              Hashtable channels = GetChannels();
+              for (IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(channels); keys.MoveNext();) {
                 string key = (string)keys.Current;
                 try {
                   ((SshChannel)NetworkHelpers.GetDictionaryValue(channels, key)).SendChannelClose();
@@ -489,14 +489,14 @@ namespace App.Networking {
         if (this.NegotiatedKex.Equals("curve25519-sha256") || this.NegotiatedKex.Equals("curve25519-sha256@libssh.org")) {
           remoteKey.PublicKey = ExtraKexValueA;
           try {
-            secret = (byte[])CryptoHelpers.ComputeSharedSecret(LocalEcKey, remoteKey);
+            secret = CryptoHelpers.ComputeSharedSecret(LocalEcKey, remoteKey);
           } catch (Exception error) {
             FireError(1038, CryptoException.DescribeException(error));
           }
         } else {
           remoteKey.Sign(ExtraKexValueA);
           try {
-            secret = (byte[])CryptoHelpers.ComputeSharedSecret(LocalEcKey, remoteKey);
+            secret = CryptoHelpers.ComputeSharedSecret(LocalEcKey, remoteKey);
           } catch (Exception error) {
             FireError(1038, CryptoException.DescribeException(error));
           }
@@ -555,7 +555,7 @@ namespace App.Networking {
       this.LogInfo("Sending ECDH key exchange initialization request.");
       try {
         PacketBuffer packet = SshTransport.CreatePacket(30);
-        AsymmetricAlgorithm ecdh = (AsymmetricAlgorithm)CryptoHelpers.CreateAsymmetricAlgorithm("ecdh");
+        AsymmetricAlgorithm ecdh = CryptoHelpers.CreateAsymmetricAlgorithm("ecdh");
         if (this.NegotiatedKex.Equals("ecdh-sha2-nistp256")) {
           CryptoHelpers.SetCurveSize(ecdh, 0);
           KexHash = CryptoHelpers.CreateHashAlgorithm("SHA256");
@@ -574,7 +574,7 @@ namespace App.Networking {
         if (this.NegotiatedKex.Equals("curve25519-sha256") || this.NegotiatedKex.Equals("curve25519-sha256@libssh.org")) {
           localPublic = LocalEcKey.PublicKey;
         } else {
-          localPublic = (byte[])LocalEcKey.GetSignatureBytes(false);
+          localPublic = LocalEcKey.GetSignatureBytes(false);
         }
         this.SetSharedSecretBytes(localPublic);
         packet.WriteLengthPrefixed(localPublic);
@@ -620,8 +620,8 @@ namespace App.Networking {
         caSigned = ByteUtil.Js("true", (string)NetworkHelpers.GetDictionaryValue(parsed, "Result"));
       } else if (SshTransport.IsX509Algorithm(this.NegotiatedHostKeyAlgorithm)) {
         hostKey = new Certificate(hostKeyBlob);
-        friendlyName = (string)hostKey.GetFriendlyName();
-        identifier = (string)hostKey.GetIdentifier();
+        friendlyName = hostKey.GetFriendlyName();
+        identifier = hostKey.GetIdentifier();
       } else {
         hostKey = new Certificate(10, hostKeyBlob, "", "");
       }
@@ -635,7 +635,7 @@ namespace App.Networking {
             accept[0] = ((IPublicKey)trustedKey).Equals((IPublicKey)offeredKey);
           }
         }
-        string fingerprint = (string)serverHostKey.GetFingerprint(this.GetCompressionAlgorithms());
+        string fingerprint = serverHostKey.GetFingerprint(this.GetCompressionAlgorithms());
         if (settings.textQ != null && settings.textQ.Length > 0) {
           string[] trusted = (string[])ByteUtil.s(settings.textQ, ",", true, false);
           if (trusted != null && trusted.Length > 0) {
@@ -646,7 +646,7 @@ namespace App.Networking {
               string[] hashAlgorithms = {"SHA256", "SHA1", "MD5"};
               for (int i = 0; i < hashAlgorithms.Length; i++) {
                 if (ByteUtil.Js(hashAlgorithms[i], this.GetCompressionAlgorithms())) continue;
-                string alternate = (string)serverHostKey.GetFingerprint(hashAlgorithms[i]);
+                string alternate = serverHostKey.GetFingerprint(hashAlgorithms[i]);
                 for (int j = 0; !accept[0] && j < trusted.Length; j++) {
                   accept[0] = accept[0] || ByteUtil.Js(alternate, trusted[j]);
                 }
@@ -656,7 +656,7 @@ namespace App.Networking {
           }
         }
         if (!accept[0] && caSigned && caKey.Length > 0 && !ByteUtil.JQ(settings.textN)) {
-          if (ByteUtil.X(caKey, ParseCertificateBlob(settings.textN, (string[])null))) accept[0] = true;
+          if (ByteUtil.X(caKey, ParseCertificateBlob(settings.textN, null))) accept[0] = true;
         }
         string validationError = "";
         if (SshTransport.IsX509Algorithm(this.NegotiatedHostKeyAlgorithm)) {
@@ -730,9 +730,9 @@ namespace App.Networking {
         } else if ((ByteUtil.JQ(ayw) || ByteUtil.Js(algorithm, "ssh-dss")) && this.GetHostKeyKind() == 2) {
           return "ssh-dss";
         } else if ((ByteUtil.JQ(ayw) || ByteUtil.Js(algorithm, "ecdsa-sha2-nistp256") || ByteUtil.Js(algorithm, "ecdsa-sha2-nistp384") || ByteUtil.Js(algorithm, "ecdsa-sha2-nistp521")) && this.GetHostKeyKind() == 3) {
-          byte[] encodedKey = (byte[])this.EncodeHostKey(base.GetPrivateKey());
+          byte[] encodedKey = this.EncodeHostKey(base.GetPrivateKey());
           PacketBuffer reader = new PacketBuffer(encodedKey);
-          return (string)reader.ReadString();
+          return reader.ReadString();
         } else if ((ByteUtil.JQ(ayw) || ByteUtil.Js(algorithm, "ssh-ed448")) && this.GetHostKeyKind() == 4) {
           return "ssh-ed448";
         } else if ((ByteUtil.JQ(ayw) || ByteUtil.Js(algorithm, "ssh-ed25519")) && this.GetHostKeyKind() == 4) {
@@ -773,7 +773,7 @@ namespace App.Networking {
       IntPtr pageantWindow = pageantAuthMode != 0 ? FindWindow("Pageant", "Pageant") : IntPtr.Zero;
       bool promptForPassword = false;
       while (SshTransport.GetPacketType(response) != 52) {
-        string[] methods = (string[])ByteUtil.v(availableMethods, ",");
+        string[] methods = ByteUtil.v(availableMethods, ",");
         string methodName = "Anonymous";
         request = SshTransport.CreatePacket(50);
         request.WriteEncodedString(userName, "UTF-8");
@@ -846,7 +846,7 @@ namespace App.Networking {
                     algorithm = "ssh-ed448";
                   }
                 }
-                publicKeyBlob = (byte[])this.EncodeHostKey(base.GetPrivateKey());
+                publicKeyBlob = this.EncodeHostKey(base.GetPrivateKey());
               } catch (Exception) {
                 if (signer.X()) signer.b();
                 signer.P();
@@ -861,7 +861,7 @@ namespace App.Networking {
                 if (publicKeyBlob.Length == 0) this.LogInfo("Failed to parse 'SignedSSHCert': \"" + settings.textV + "\".");
               } else {
                 algorithm = GetClientSigningAlgorithm();
-                publicKeyBlob = (byte[])this.GetHostKeyBlob(algorithm);
+                publicKeyBlob = this.GetHostKeyBlob(algorithm);
               }
             }
             request.WriteEncodedString("publickey", "US-ASCII");
@@ -886,7 +886,7 @@ namespace App.Networking {
                     signer.S(6);
                     signer.r(signedData.ToArray());
                   } else if (keyType == 3) {
-                    HashAlgorithm hash = (HashAlgorithm)CryptoHelpers.CreateHashAlgorithm(hashAlgorithm);
+                    HashAlgorithm hash = CryptoHelpers.CreateHashAlgorithm(hashAlgorithm);
                     byte[] digest = hash.ComputeHash(signedData.ToArray());
                     signer.S(4161);
                     signer.r(digest);
@@ -924,7 +924,7 @@ namespace App.Networking {
           request.WriteEncodedString("gssapi-with-mic", "US-ASCII");
           KerberosSession kerberos = new KerberosSession();
           try {
-            string[] mechanisms = (string[])SshAlgorithmLists.GetGssMechanisms(this.GetKeepAliveCountMax());
+            string[] mechanisms = SshAlgorithmLists.GetGssMechanisms(this.GetKeepAliveCountMax());
             request.WriteInt32(mechanisms.Length);
             for (int i = 0; i < mechanisms.Length; i += 1) {
               BerCodec oid = new BerCodec();
@@ -956,7 +956,7 @@ namespace App.Networking {
               }
               PacketBuffer micData = new PacketBuffer();
               micData.WriteLengthPrefixed(GetSessionId());
-              micData.WriteByte((byte) 50);
+              micData.WriteByte(50);
               micData.WriteEncodedString(userName, "UTF-8");
               micData.WriteEncodedString(service, "US-ASCII");
               micData.WriteAsciiString("gssapi-with-mic");
@@ -985,7 +985,7 @@ namespace App.Networking {
               }
               this.LogInfo("Authenticating with username '" + kerberos.GetUserName() + "'.");
               this.LogInfo("Signing GSSAPI MIC packet.");
-              byte[] mic = (byte[])kerberos.Sign(micData.ToArray());
+              byte[] mic = kerberos.Sign(micData.ToArray());
               request = SshTransport.CreatePacket(66);
               request.WriteLengthPrefixed(mic);
               response = this.SendAndExpect(request, new byte[] {52, 51, 64});
@@ -1148,7 +1148,7 @@ namespace App.Networking {
           return SecurityProvider.EmptyBytes;
         }
         if (algorithm != null && algorithm.Length > 0) algorithm[0] = parts[0];
-        return (byte[])ByteUtil.H(parts[1]);
+        return ByteUtil.H(parts[1]);
       } catch (Exception) {
         return SecurityProvider.EmptyBytes;
       }
@@ -1230,7 +1230,7 @@ namespace App.Networking {
           PacketBuffer query = new PacketBuffer(keyBlob);
           keyAlgorithm = query.ReadString();
           Certificate agentKey = new Certificate(99, keyBlob, "", "");
-          encodedKey = (byte[])EncodeHostKey(agentKey);
+          encodedKey = EncodeHostKey(agentKey);
           query = SshTransport.CreatePacket(50);
           query.WriteEncodedString(userName, "UTF-8");
           query.WriteEncodedString(service, "US-ASCII");
@@ -1340,8 +1340,8 @@ namespace App.Networking {
     }
 
     private string FormatUnixTime(long seconds) {
-      DateTimeUtil time = (DateTimeUtil)new DateTimeUtil("19700101000000+00:00").AddSeconds((int)seconds);
-      return (string)time.Format("yyyy-MM-dd HH:mm:ss");
+      DateTimeUtil time = new DateTimeUtil("19700101000000+00:00").AddSeconds((int)seconds);
+      return time.Format("yyyy-MM-dd HH:mm:ss");
     }
 
     protected internal Hashtable ParseSignedHostKey(byte[] blob) {
@@ -1377,7 +1377,7 @@ namespace App.Networking {
         } else {
           int signedLength = reader.GetPosition();
           reader.Rewind();
-          byte[] signedData = (byte[])reader.ReadBytes(signedLength);
+          byte[] signedData = reader.ReadBytes(signedLength);
           byte[] signatureBlob = reader.ReadLengthPrefixedBytes();
           caReader = new PacketBuffer(signatureBlob);
           string signatureType = caReader.ReadString();
@@ -1465,8 +1465,8 @@ namespace App.Networking {
         sessionEvents.M(code, description);
       }
       ChannelsEnabled = false;
-      Hashtable channels = (Hashtable)GetChannels();
-      IEnumerator keys = (IEnumerator)NetworkHelpers.GetDictionaryKeyEnumerator(channels);
+      Hashtable channels = GetChannels();
+      IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(channels);
       while (keys.MoveNext()) {
         string key = (string)keys.Current;
         channels.Remove(key);

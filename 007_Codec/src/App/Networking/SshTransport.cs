@@ -161,10 +161,10 @@ namespace App.Networking
 			Context.IsClosed = true;
 			Context.IsFinal = true;
 			KexAlgorithmList = SshAlgorithmLists.KexAlgorithms;
-			Context.Names = (string[])SshAlgorithmLists.PublicKeyAlgorithms;
-			Context.Values = (string[])SshAlgorithmLists.CipherAlgorithms;
-			Context.Keys = (string[])SshAlgorithmLists.MacAlgorithms;
-			Context.Labels = (string[])SshAlgorithmLists.CompressionAlgorithms;
+			Context.Names = SshAlgorithmLists.PublicKeyAlgorithms;
+			Context.Values = SshAlgorithmLists.CipherAlgorithms;
+			Context.Keys = SshAlgorithmLists.MacAlgorithms;
+			Context.Labels = SshAlgorithmLists.CompressionAlgorithms;
 			Context.Handler = null;
 			DhModulus = null;
 			DhGenerator = null;
@@ -272,10 +272,10 @@ namespace App.Networking
 			Context.IsClosed = true;
 			Context.IsFinal = true;
 			KexAlgorithmList = SshAlgorithmLists.KexAlgorithms;
-			Context.Names = (string[])SshAlgorithmLists.PublicKeyAlgorithms;
-			Context.Values = (string[])SshAlgorithmLists.CipherAlgorithms;
-			Context.Keys = (string[])SshAlgorithmLists.MacAlgorithms;
-			Context.Labels = (string[])SshAlgorithmLists.CompressionAlgorithms;
+			Context.Names = SshAlgorithmLists.PublicKeyAlgorithms;
+			Context.Values = SshAlgorithmLists.CipherAlgorithms;
+			Context.Keys = SshAlgorithmLists.MacAlgorithms;
+			Context.Labels = SshAlgorithmLists.CompressionAlgorithms;
 			Context.Handler = null;
 			DhModulus = null;
 			DhGenerator = null;
@@ -370,7 +370,7 @@ namespace App.Networking
 		}
 
 		public string GetDescription() {
-			return (string)LT();
+			return LT();
 		}
 
 		public int GetPendingCount() {
@@ -466,11 +466,11 @@ namespace App.Networking
 		}
 
 		public void SetCompressionList(string[] values) {
-			Context.Labels = (string[])SshAlgorithmLists.FilterCompressionAlgorithms(values);
+			Context.Labels = SshAlgorithmLists.FilterCompressionAlgorithms(values);
 		}
 
 		public void SetCipherList(string[] values) {
-			Context.Values = (string[])SshAlgorithmLists.FilterCipherAlgorithms(values);
+			Context.Values = SshAlgorithmLists.FilterCipherAlgorithms(values);
 		}
 
 		public void SetKexList(string[] values) {
@@ -478,11 +478,11 @@ namespace App.Networking
 		}
 
 		public void SetMacList(string[] values) {
-			Context.Keys = (string[])SshAlgorithmLists.FilterMacAlgorithms(values);
+			Context.Keys = SshAlgorithmLists.FilterMacAlgorithms(values);
 		}
 
 		public void SetPublicKeyList(string[] values) {
-			Context.Names = (string[])SshAlgorithmLists.FilterPublicKeyAlgorithms(values);
+			Context.Names = SshAlgorithmLists.FilterPublicKeyAlgorithms(values);
 		}
 
 		public void SetPrivateKey(Certificate key) {
@@ -518,7 +518,7 @@ namespace App.Networking
 				}
 
 				lock (SyncRoot) {
-					IEnumerator keys = (IEnumerator)NetworkHelpers.GetDictionaryKeyEnumerator(Channels);
+					IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(Channels);
 					DataBuffer expired = new DataBuffer();
 					long now = ArrayUtil.U();
 					while (keys.MoveNext()) {
@@ -720,7 +720,7 @@ namespace App.Networking
 					Context.UseHash = option.D();
 				}
 			} else if (option.w("SSHHostIP") && option.F()) {
-				return (string)Ls();
+				return Ls();
 			} else if (option.w("SendEOFBeforeCloseChannel")) {
 
 				if (option.F()) {
@@ -791,15 +791,15 @@ namespace App.Networking
 		}
 
 		public string BytesToString(byte[] data) {
-			return (string)ChannelRequestFormats.BytesToText(data);
+			return ChannelRequestFormats.BytesToText(data);
 		}
 
 		public byte[] StringToBytes(string text) {
-			return (byte[])ChannelRequestFormats.TextToBytes(text);
+			return ChannelRequestFormats.TextToBytes(text);
 		}
 
 		public static PacketBuffer CreatePacket(byte type) {
-			return (PacketBuffer)ChannelRequestFormats.CreateByteWriter(type);
+			return ChannelRequestFormats.CreateByteWriter(type);
 		}
 
 		protected internal virtual void InitializeSession() {
@@ -863,7 +863,7 @@ namespace App.Networking
 						}
 						Context.Provider.X();
 						compressedLength += Context.Provider.dt(CompressBuffer, compressedLength, CompressBuffer.Length - compressedLength);
-					} while (!((Compressor)Context.Provider).n());
+					} while (!Context.Provider.n());
 					compressedLength += Context.Provider.P(CompressBuffer, compressedLength, CompressBuffer.Length - compressedLength);
 					length = 5 + compressedLength;
 				}
@@ -872,7 +872,7 @@ namespace App.Networking
 					totalLength = 4 + ByteUtil.g(Math.Max(length + 4, 16), OutBlockSize) + 16;
 					paddingLength = totalLength - length - 16;
 					output = new byte[totalLength];
-					ByteUtil.c((long)(totalLength - 4 - 16), output, 0, 4);
+					ByteUtil.c(totalLength - 4 - 16, output, 0, 4);
 					output[4] = (byte)paddingLength;
 					if (Context.Provider != null) {
 						ArrayUtil.b(CompressBuffer, 0, output, 5, length - 5);
@@ -893,7 +893,7 @@ namespace App.Networking
 
 					paddingLength = totalLength - length;
 					output = new byte[totalLength + OutMacLength];
-					ByteUtil.c((long)(totalLength - 4), output, 0, 4);
+					ByteUtil.c(totalLength - 4, output, 0, 4);
 					output[4] = (byte)paddingLength;
 					if (Context.Provider != null) {
 						ArrayUtil.b(CompressBuffer, 0, output, 5, length - 5);
@@ -1179,7 +1179,7 @@ namespace App.Networking
 						hashName = "SHA512";
 						algorithm = "rsa-sha2-512";
 					}
-					signature = (byte[])CryptoHelpers.SignMessage(keyParameters, data, hashName);
+					signature = CryptoHelpers.SignMessage(keyParameters, data, hashName);
 					if (keyParameters is CurveKeyPair && !((CurveKeyPair)keyParameters).IsEdwards()) {
 						PacketBuffer encoded = new PacketBuffer();
 						//Split r || s so we can encode the mpint properly
@@ -1193,7 +1193,7 @@ namespace App.Networking
 						try {
 							keyParameters = GetKeyParameters(Context.Handler, true);
 							if (Context.Handler.GetNativeHandle() != IntPtr.Zero) {
-								signature = (byte[])nsoftware.Sys.Internal.Public.SystemCrypto.SignHash(data, Context.Handler.GetNativeHandle(), 32772);
+								signature = nsoftware.Sys.Internal.Public.SystemCrypto.SignHash(data, Context.Handler.GetNativeHandle(), 32772);
 							}
 						} catch {
 							throw ex;
@@ -1326,7 +1326,7 @@ namespace App.Networking
 				Y(data, 0, length);
 			} catch (CryptoException ex) {
 				if (ex.GetErrorCode() == 135) {
-					IEnumerator keys = (IEnumerator)NetworkHelpers.GetDictionaryKeyEnumerator(Channels);
+					IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(Channels);
 
 					while (keys.MoveNext()) {
 						SshChannel channel = (SshChannel)NetworkHelpers.GetDictionaryValue(Channels, keys.Current);
@@ -1391,10 +1391,10 @@ namespace App.Networking
 				KexAlgorithmList = SshAlgorithmLists.FilterKeyExchangeAlgorithms(KexAlgorithmList);
 			}
 
-			Context.Names = (string[])SshAlgorithmLists.FilterPublicKeyAlgorithms(Context.Names);
-			Context.Values = (string[])SshAlgorithmLists.FilterCipherAlgorithms(Context.Values);
-			Context.Keys = (string[])SshAlgorithmLists.FilterMacAlgorithms(Context.Keys);
-			Context.Labels = (string[])SshAlgorithmLists.FilterCompressionAlgorithms(Context.Labels);
+			Context.Names = SshAlgorithmLists.FilterPublicKeyAlgorithms(Context.Names);
+			Context.Values = SshAlgorithmLists.FilterCipherAlgorithms(Context.Values);
+			Context.Keys = SshAlgorithmLists.FilterMacAlgorithms(Context.Keys);
+			Context.Labels = SshAlgorithmLists.FilterCompressionAlgorithms(Context.Labels);
 
 			Context.Total = 0;
 			InSequence = 0;
@@ -1571,14 +1571,14 @@ namespace App.Networking
 			LogInfo("Reading remote enabled algorithm list.");
 			ReceiveKexInit(packet.ToArray());
 			packet.ReadBytes(16);
-			string[] kexAlgorithms = (string[])ByteUtil.v(packet.ReadString(), ",");
-			string[] hostKeyAlgorithms = (string[])ByteUtil.v(packet.ReadString(), ",");
-			string[] clientCiphers = (string[])ByteUtil.v(packet.ReadString(), ",");
-			string[] serverCiphers = (string[])ByteUtil.v(packet.ReadString(), ",");
-			string[] clientMacs = (string[])ByteUtil.v(packet.ReadString(), ",");
-			string[] serverMacs = (string[])ByteUtil.v(packet.ReadString(), ",");
-			string[] clientCompression = (string[])ByteUtil.v(packet.ReadString(), ",");
-			string[] serverCompression = (string[])ByteUtil.v(packet.ReadString(), ",");
+			string[] kexAlgorithms = ByteUtil.v(packet.ReadString(), ",");
+			string[] hostKeyAlgorithms = ByteUtil.v(packet.ReadString(), ",");
+			string[] clientCiphers = ByteUtil.v(packet.ReadString(), ",");
+			string[] serverCiphers = ByteUtil.v(packet.ReadString(), ",");
+			string[] clientMacs = ByteUtil.v(packet.ReadString(), ",");
+			string[] serverMacs = ByteUtil.v(packet.ReadString(), ",");
+			string[] clientCompression = ByteUtil.v(packet.ReadString(), ",");
+			string[] serverCompression = ByteUtil.v(packet.ReadString(), ",");
 			LogAlgorithms(false, kexAlgorithms, hostKeyAlgorithms, clientCiphers, clientMacs, clientCompression);
 			NegotiatedKex = NegotiateAlgorithm(KexAlgorithmList, kexAlgorithms, "key exchange");
 			NegotiatedHostKeyAlgorithm = NegotiateAlgorithm(Context.Names, hostKeyAlgorithms, "server host key");
@@ -1776,9 +1776,9 @@ namespace App.Networking
 					Context.Hasher = null;
 					OutMacLength = 0;
 				} else {
-					string[] parts = (string[])ByteUtil.v(mac, "-");
+					string[] parts = ByteUtil.v(mac, "-");
 
-					string hmacName = (string)ByteUtil.U("", parts, 0, 2);
+					string hmacName = ByteUtil.U("", parts, 0, 2);
 					if (hmacName.Equals("hmacsha2")) {
 						if (parts.Length >= 3 &&
 							!parts[2].Equals("256")) {
@@ -1792,7 +1792,7 @@ namespace App.Networking
 					Context.Hasher = null;
 					if (CryptoProviderBase.GetProvider() is DefaultCryptoProvider) {
 						try {
-							Context.Hasher = CryptoHelpers.CreateKeyedHashAlgorithmWithOption(hmacName, true) as KeyedHashAlgorithm;
+							Context.Hasher = CryptoHelpers.CreateKeyedHashAlgorithmWithOption(hmacName, true) ;
 						} catch (Exception) {
 							// HMAC with SHA-2 not implemented!
 						}
@@ -1850,13 +1850,13 @@ namespace App.Networking
 					cipher = ByteUtil.X(cipher, 0, cipher.Length - 4);
 					if (CryptoProviderBase.GetProvider() is DefaultCryptoProvider) {
 						try {
-							algorithm = (SymmetricAlgorithm)CryptoHelpers.CreateSymmetricAlgorithmWithProvider(cipher, 2);
+							algorithm = CryptoHelpers.CreateSymmetricAlgorithmWithProvider(cipher, 2);
 						} catch (Exception) {
 							// CTR mode is not supported!
 						}
 					}
 
-					if (algorithm == null) algorithm = (SymmetricAlgorithm)CryptoHelpers.CreateSymmetricAlgorithm(cipher);
+					if (algorithm == null) algorithm = CryptoHelpers.CreateSymmetricAlgorithm(cipher);
 
 					CryptoHelpers.SetCipherMode(algorithm, CipherMode.ECB);
 					effectiveIv = null;
@@ -1864,12 +1864,12 @@ namespace App.Networking
 				} else {
 					if (CryptoProviderBase.GetProvider() is DefaultCryptoProvider) {
 						try {
-							algorithm = (SymmetricAlgorithm)CryptoHelpers.CreateSymmetricAlgorithmWithProvider(cipher, 2);
+							algorithm = CryptoHelpers.CreateSymmetricAlgorithmWithProvider(cipher, 2);
 						} catch (Exception) {
 						}
 					}
 
-					if (algorithm == null) algorithm = (SymmetricAlgorithm)CryptoHelpers.CreateSymmetricAlgorithm(cipher);
+					if (algorithm == null) algorithm = CryptoHelpers.CreateSymmetricAlgorithm(cipher);
 
 					CryptoHelpers.SetCipherMode(algorithm, CipherMode.CBC);
 				}
@@ -1914,9 +1914,9 @@ namespace App.Networking
 					InboundMac = null;
 					adi = 0;
 				} else {
-					string[] parts = (string[])ByteUtil.v(mac, "-");
+					string[] parts = ByteUtil.v(mac, "-");
 
-					string hmacName = (string)ByteUtil.U("", parts, 0, 2);
+					string hmacName = ByteUtil.U("", parts, 0, 2);
 					if (hmacName.Equals("hmacsha2")) {
 						if (parts.Length >= 3 &&
 							!parts[2].Equals("256")) {
@@ -2022,7 +2022,7 @@ namespace App.Networking
 					buffer.WriteAsciiString(curveKey.CurveId == 3 ? "ssh-ed25519" : "ssh-ed448");
 					buffer.WriteLengthPrefixed(curveKey.PublicKey);
 				} else {
-					string curveName = (string)EcKey.GetCurveName(curveKey.CurveId);
+					string curveName = EcKey.GetCurveName(curveKey.CurveId);
 					buffer.WriteAsciiString("ecdsa-sha2-" + curveName);
 					buffer.WriteAsciiString(curveName);
 					buffer.WriteLengthPrefixed(curveKey.GetSignatureBytes(false));
@@ -2045,7 +2045,7 @@ namespace App.Networking
 				return EncodeHostKey(Context.Handler);
 			}
 
-			return (byte[])GetPrivateKey().GetCertificateBytes();
+			return GetPrivateKey().GetCertificateBytes();
 		}
 
 		public virtual SshChannel OpenChannel(string channelType) {
@@ -2212,7 +2212,7 @@ namespace App.Networking
 			channel.AdvanceOffset(increment);
 			FlushChannelPayload(channel);
 
-			if (channel.GetOffset() > 0 && ((ExpectSession)this).GetMultibyteFlag() == 0) {
+			if (channel.GetOffset() > 0 && this.GetMultibyteFlag() == 0) {
 				channel.SetEofState(channel.GetEofState() & ~(1 << 0));
 				if (channel.IsInitialState())
 					OnChannelCloseRequested(channel);
@@ -2268,7 +2268,7 @@ namespace App.Networking
 				throw;
 			}
 
-			IEnumerator keys = (IEnumerator)NetworkHelpers.GetDictionaryKeyEnumerator(Channels);
+			IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(Channels);
 
 			while (keys.MoveNext()) {
 				SshChannel channel = (SshChannel)NetworkHelpers.GetDictionaryValue(Channels, keys.Current);
@@ -2349,7 +2349,7 @@ namespace App.Networking
 
 						BytesSinceRekey = 0;
 						ApplyChannelFlags(2);
-						IEnumerator values = (IEnumerator)NetworkHelpers.GetCollectionEnumerator(Channels.Values);
+						IEnumerator values = NetworkHelpers.GetCollectionEnumerator(Channels.Values);
 
 						while (values.MoveNext()) {
 							SshChannel openChannel = (SshChannel)values.Current;
@@ -2903,7 +2903,7 @@ namespace App.Networking
 				builder.b(raw, typeIndex, raw.Length - typeIndex);
 			}
 
-			return (string)builder.b();
+			return builder.b();
 		}
 
 		private void LogDebug(string message) {
@@ -2924,14 +2924,14 @@ namespace App.Networking
 			int end = Math.Min(data.Length, offset + count);
 			while (position < end) {
 				for (int i = 0; i < 16 && position < data.Length; i++) {
-					builder.yf(ByteUtil.H((long)data[position], 1, true));
+					builder.yf(ByteUtil.H(data[position], 1, true));
 					builder.yf(" ");
 					position++;
 				}
 				builder.yf("\r\n");
 			}
 
-			return (string)builder.r();
+			return builder.r();
 		}
 
 		public void LogInfo(string message) {

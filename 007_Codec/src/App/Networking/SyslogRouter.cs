@@ -85,7 +85,7 @@ namespace App.Networking {
 			string remoteHost = context.J.GetRemoteHost();
 			int remotePort = context.J.GetRemotePort();
 			System.Collections.IDictionary connections = (System.Collections.IDictionary)context.k.Q();
-			System.Collections.IEnumerator keys = (System.Collections.IEnumerator)NetworkHelpers.GetDictionaryKeyEnumerator(connections);
+			System.Collections.IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(connections);
 			while (keys.MoveNext()) {
 				PacketWriter connection = (PacketWriter)NetworkHelpers.GetDictionaryValue(connections, keys.Current);
 				if (connection != null && connection.Li() == remotePort && connection.LT().Equals(remoteHost)) {

@@ -401,7 +401,7 @@ namespace App.Networking
 			if(!target.P()) target.w();
 			try
 			{
-				OutputStream=(StreamWrapper)(Stream)new BufferedReadStream(new FileReadStream(fileName));
+				OutputStream=(StreamWrapper)new BufferedReadStream(new FileReadStream(fileName));
 			}
 			catch(IOException)
 			{
@@ -608,7 +608,7 @@ namespace App.Networking
 						{
 							try
 							{
-								InputStream=(StreamWrapper)(Stream)new Envelope(new ByteArraySource(decodedFileName));
+								InputStream=(StreamWrapper)new Envelope(new ByteArraySource(decodedFileName));
 							}
 							catch(FileNotFoundException)
 							{
@@ -1484,7 +1484,7 @@ namespace App.Networking
 		internal void ComputeHash2(string algorithm) {
 			try
 			{
-				HashAlgorithm hash=(HashAlgorithm)CryptoHelpers.CreateHashAlgorithm(algorithm);
+				HashAlgorithm hash=CryptoHelpers.CreateHashAlgorithm(algorithm);
 				byte[] digest=hash.ComputeHash(InputStream.BaseStream);
 				if(encodeHash)
 				{
@@ -1954,7 +1954,7 @@ namespace App.Networking
 		
 		internal string EncodeModifiedUtf7(string input) {
 			byte[] markers={43,45};
-			if(useModifiedUtf7) markers[0]=(byte)38;
+			if(useModifiedUtf7) markers[0]=38;
 			StringBuilder result=new StringBuilder();
 			ByteBuffer2 pending=new ByteBuffer2();
 			bool inShift=false;
@@ -1974,7 +1974,7 @@ namespace App.Networking
 				{
 					return result.ToString();
 				}
-				byte character=(byte)(value & (int)sbyte.MaxValue);
+				byte character=(byte)(value & sbyte.MaxValue);
 				if(!inShift && character==markers[0])
 				{
 					inShift=true;
@@ -2012,7 +2012,7 @@ namespace App.Networking
 				{
 					if(toStream) 
 					{
-						OutputStream.Write4((int)character);
+						OutputStream.Write4(character);
 					}
 					else
 					{
@@ -2055,7 +2055,7 @@ namespace App.Networking
 				return result.GetString();
 			}
 			byte[] markers={43,45};
-			if(useModifiedUtf7) markers[0]=(byte)38;
+			if(useModifiedUtf7) markers[0]=38;
 			byte[] pair=new byte[2];
 			ByteBuffer2 pending=new ByteBuffer2();
 			for(int index=0;index<text.Length;index++)
@@ -2207,7 +2207,7 @@ namespace App.Networking
 				{
 					throw new CryptoException(19,"HMAC algorithm \""+parts[0]+"\" is not supported.");
 				}
-				KeyedHashAlgorithm hmac=CryptoHelpers.CreateKeyedHashAlgorithm(algorithm) as KeyedHashAlgorithm;
+				KeyedHashAlgorithm hmac=CryptoHelpers.CreateKeyedHashAlgorithm(algorithm) ;
 				CryptoHelpers.SetHmacKey(hmac,hmacKey);
 				byte[] digest=hmac.ComputeHash((Stream)InputStream);
 				int length=digest.Length;

@@ -654,7 +654,7 @@ namespace App.Networking
 		protected IPAddress FindLinkLocalAddress()
 		{
 			long scopeId = (remoteAddress == null) ? 0 : remoteAddress.ScopeId;
-			ArrayList addresses = (ArrayList)AddressHelper.GetLocalAddresses(true);
+			ArrayList addresses = AddressHelper.GetLocalAddresses(true);
 			IPAddress ip;
 
 			if (scopeId > 0)
@@ -1360,7 +1360,7 @@ namespace App.Networking
 					// get data
 					data = new byte[received];
 
-                    Array.Copy((Byte[])state.Buffer, 0, (Byte[])data, 0, received);
+                    Array.Copy(state.Buffer, 0, (Byte[])data, 0, received);
 					
 					OnTick(received);
 
@@ -1369,7 +1369,7 @@ namespace App.Networking
 					address = endPoint.Address.ToString();
 					port = endPoint.Port;
 
-					OnDataReceived((byte[])data, (String)address, port);
+					OnDataReceived((byte[])data, address, port);
 
 					// loop
 					if (result.AsyncState != socket) 

@@ -272,7 +272,7 @@ namespace App.Networking
             {
                 return string.Format(format,
                                          systemTime.wDay,
-                                         MonthNames[(int)systemTime.wMonth],
+                                         MonthNames[systemTime.wMonth],
                                          systemTime.wYear,
                                          systemTime.wHour,
                                          systemTime.wMinute,

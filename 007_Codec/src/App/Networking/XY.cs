@@ -8,8 +8,8 @@ namespace App.Networking {
 
         public Rc4RandomGenerator() {
             this.state = new Uq.Rc4State();
-            this.state.n = new int[256] as int[];
-            this.state.V = new int[2] as int[];
+            this.state.n = new int[256] ;
+            this.state.V = new int[2] ;
             this.state.V[1] = this.state.V[0] = 0;
         }
 
@@ -72,10 +72,10 @@ namespace App.Networking {
 
     internal class AesCipher : CipherAlgorithmBase {
         public AesCipher() {
-            this.LegalKeySizesValue = new System.Security.Cryptography.KeySizes[1] as System.Security.Cryptography.KeySizes[];
+            this.LegalKeySizesValue = new System.Security.Cryptography.KeySizes[1] ;
             // Key and block sizes may be 128, 192 or 256 bits.
             this.LegalKeySizesValue[0] = new System.Security.Cryptography.KeySizes(128, 256, 64);
-            this.LegalBlockSizesValue = new System.Security.Cryptography.KeySizes[1] as System.Security.Cryptography.KeySizes[];
+            this.LegalBlockSizesValue = new System.Security.Cryptography.KeySizes[1] ;
             this.LegalBlockSizesValue[0] = new System.Security.Cryptography.KeySizes(128, 256, 64);
             this.BlockSizeValue = 128;
             this.FeedbackSizeValue = 128;
@@ -97,11 +97,11 @@ namespace App.Networking {
         }
 
         public override System.Security.Cryptography.ICryptoTransform CreateDecryptor(byte[] key, byte[] iv) {
-            return new AesDecryptor(key, iv, this.ModeValue, this.PaddingValue, (this.BlockSizeValue / 8), this.FeedbackSizeValue) as System.Security.Cryptography.ICryptoTransform;
+            return new AesDecryptor(key, iv, this.ModeValue, this.PaddingValue, (this.BlockSizeValue / 8), this.FeedbackSizeValue) ;
         }
 
         public override System.Security.Cryptography.ICryptoTransform CreateEncryptor(byte[] key, byte[] iv) {
-            return new AesEncryptor(key, iv, this.ModeValue, this.PaddingValue, (this.BlockSizeValue / 8), this.FeedbackSizeValue) as System.Security.Cryptography.ICryptoTransform;
+            return new AesEncryptor(key, iv, this.ModeValue, this.PaddingValue, (this.BlockSizeValue / 8), this.FeedbackSizeValue) ;
         }
     }
 

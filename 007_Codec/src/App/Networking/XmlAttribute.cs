@@ -28,10 +28,10 @@ namespace App.Networking {
                 return base.Equals (obj);
             }
             string str = (string) obj;
-            if (((str as string).IndexOf (":", 0) > 0)) {
-                return (this.prefix + ":" + (str as string)).Equals (this.prefix + ":" + this.value);
+            if ((str .IndexOf (":", 0) > 0)) {
+                return (this.prefix + ":" + str ).Equals (this.prefix + ":" + this.value);
             }
-            return (str as string).Equals (this.value);
+            return str .Equals (this.value);
         }
 
         public override int GetHashCode () {

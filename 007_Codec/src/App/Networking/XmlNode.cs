@@ -61,7 +61,7 @@ namespace App.Networking {
                 this.childCache = new DataBuffer ((base.Position));
                 CertificateBase ta = this.firstChild;
                 while ((ta as XmlNode) != null) {
-                    this.childCache.Add ((object) (ta as XmlNode));
+                    this.childCache.Add (ta as XmlNode);
                     ta = ((XmlNode) ta).links.J;
                 }
             }
@@ -131,11 +131,11 @@ namespace App.Networking {
                                 }
                                 else {
                                     tn = this.firstChild;
-                                    while ((tn as XmlNode) != null) {
-                                        if ((((XmlNode) tn).MatchesName ((string) st) == true) && ((--Y) == 0)) {
+                                    while (tn != null) {
+                                        if ((tn.MatchesName ((string) st) == true) && ((--Y) == 0)) {
                                             break;
                                         }
-                                        tn = ((XmlNode) tn).links.J;
+                                        tn = tn.links.J;
                                     }
                                 }
                             }
@@ -171,11 +171,11 @@ namespace App.Networking {
 
                         if ((_new == false)) {
                             tn = this.firstChild;
-                            while ((tn as XmlNode) != null) {
-                                if ((((XmlNode) tn).MatchesName ((string) st) == true) && (((XmlNode) tn).HasAttribute ((key as string), ((string) val)) == true)) {
+                            while (tn != null) {
+                                if ((tn.MatchesName ((string) st) == true) && (tn.HasAttribute ((key as string), ((string) val)) == true)) {
                                     break;
                                 }
-                                tn = ((XmlNode) tn).links.J;
+                                tn = tn.links.J;
                             }
                         }
                         else {
@@ -197,14 +197,14 @@ namespace App.Networking {
                         }
 
                         tn = (lastChild);
-                        while ((tn as XmlNode) != null) {
-                            if ((((XmlNode) tn).MatchesName ((st as string)) == true)) {
+                        while (tn != null) {
+                            if ((tn.MatchesName ((st as string)) == true)) {
                                 if (hel == 0) {
                                     break;
                                 }
                                 hel--;
                             }
-                            tn = ((XmlNode) tn).previousSibling;
+                            tn = tn.previousSibling;
                         }
                     }
                     else {
@@ -213,21 +213,21 @@ namespace App.Networking {
                 }
                 else if (_new == false) {
                     tn = this.firstChild;
-                    while ((tn as XmlNode) != null) {
-                        if ((((XmlNode) tn).MatchesName (((string) st)) == true)) {
+                    while (tn != null) {
+                        if ((tn.MatchesName (((string) st)) == true)) {
                             break;
                         }
-                        tn = ((XmlNode) tn).links.J;
+                        tn = tn.links.J;
                     }
                 }
             }
             if (_new == true) {
                 tn = this;
             }
-            if ((P.L () == true) && ((tn as XmlNode) != null)) {
-                return ((XmlNode) tn).SelectNode (P, false);
+            if ((P.L () == true) && (tn != null)) {
+                return tn.SelectNode (P, false);
             }
-            return ((tn as XmlNode));
+            return tn ;
         }
 
         public bool MatchesName (string tag) {
@@ -264,7 +264,7 @@ namespace App.Networking {
             for (int i = 0; i < childNodes.Q (); i++) {
                 CertificateBase value = (childNodes.b (i) as QualifiedAttribute);
                 if ((((string) prefix).Length <= 0) || ((value as QualifiedAttribute).GetPrefix ().Equals ((string) prefix))) {
-                    if ((value as QualifiedAttribute).GetName ().Equals ((string) ns) && (value as QualifiedAttribute).GetValue ().Equals ((string) val)) {
+                    if ((value as QualifiedAttribute).GetName ().Equals (ns) && (value as QualifiedAttribute).GetValue ().Equals (val)) {
                         return true;
                     }
                 }

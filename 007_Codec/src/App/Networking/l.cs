@@ -342,7 +342,7 @@ namespace App.Networking
 				}
 				else if (property.Is("Thumbprint"))
 				{
-					this.settings.Thumbprint = (string)property.GetValue();
+					this.settings.Thumbprint = property.GetValue();
 				}
 				else
 				{
@@ -366,11 +366,11 @@ namespace App.Networking
 			this.CreateStore();
 			if (this.settings.Thumbprint != null && this.settings.Thumbprint.Length > 0)
 			{
-				this.settings.Info = (CertificateInfo2)this.Store.FindByThumbprint(this.settings.Thumbprint);
+				this.settings.Info = this.Store.FindByThumbprint(this.settings.Thumbprint);
 			}
 			else
 			{
-				this.settings.Info = (CertificateInfo2)this.Store.FindBySubject(subject, encoded);
+				this.settings.Info = this.Store.FindBySubject(subject, encoded);
 			}
 			if (this.AutoInitialize && storeType != 0 && storeType != 1)
 			{
@@ -423,7 +423,7 @@ namespace App.Networking
 
 		public Hashtable GetProperties()
 		{
-			return (this.Store == null) ? new Hashtable() : (Hashtable)this.Store.CreateAttributeTable();
+			return (this.Store == null) ? new Hashtable() : this.Store.CreateAttributeTable();
 		}
 
 		public new bool GetLabel()
@@ -468,7 +468,7 @@ namespace App.Networking
 				{
 					string pem = "";
 					DataBuffer result = new DataBuffer();
-					DataBuffer certificates = (DataBuffer)this.pkcs11Session.GetCertificates();
+					DataBuffer certificates = this.pkcs11Session.GetCertificates();
 					for (int index = 0; index < certificates.GetCount(); index++)
 					{
 						pem = pem + ByteUtil.GetString(ByteUtil.ToPem(((CertificateHolder)certificates.ItemAt(index)).GetRawData(), "CERTIFICATE"));
@@ -477,7 +477,7 @@ namespace App.Networking
 					{
 						Pkcs11Session extraSession = new Pkcs11Session();
 						extraSession.LoadFile(extraStore);
-						DataBuffer extraCertificates = (DataBuffer)extraSession.GetCertificates();
+						DataBuffer extraCertificates = extraSession.GetCertificates();
 						for (int index = 0; index < extraCertificates.GetCount(); index++)
 						{
 							pem = pem + ByteUtil.GetString(ByteUtil.ToPem(((CertificateHolder)extraCertificates.ItemAt(index)).GetRawData(), "CERTIFICATE"));
@@ -502,7 +502,7 @@ namespace App.Networking
 			}
 			try
 			{
-				return (Certificate[])this.Store.GetCertificateChain(this.settings.Info.GetKeyId());
+				return this.Store.GetCertificateChain(this.settings.Info.GetKeyId());
 			}
 			catch (Exception ex)
 			{
@@ -935,7 +935,7 @@ namespace App.Networking
 			{
 				return null;
 			}
-			return (IPrivateKey)this.Store.GetPrivateKey(this.settings.Info.GetKeyId());
+			return this.Store.GetPrivateKey(this.settings.Info.GetKeyId());
 		}
 
 		public IPublicKey GetPublicKey()
@@ -944,7 +944,7 @@ namespace App.Networking
 			{
 				return null;
 			}
-			return this.Store.GetPublicKey2(this.subjectFilter, this.settings.EncodedCertificate) as IPublicKey;
+			return this.Store.GetPublicKey2(this.subjectFilter, this.settings.EncodedCertificate) ;
 		}
 
 		public IntPtr GetNativeHandle()

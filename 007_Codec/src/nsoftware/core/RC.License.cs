@@ -123,16 +123,16 @@ namespace nsoftware.core {
 			Hashing.ReceiveBuffer2.SetButtonStyle<System.Windows.Forms.ButtonBase> (controls.ShowPasswordCheckBox, true, 659, 738);
 			controls.ShowPasswordCheckBox.CheckedChanged +=
 				new System.EventHandler(OnShowPasswordChanged);
-			AcceptButton = (System.Windows.Forms.IButtonControl)okButton;
+			AcceptButton = okButton;
 			this.AutoScaleDimensions = new System.Drawing.SizeF (6f, 13f);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			CancelButton = (System.Windows.Forms.IButtonControl)cancelButton;
+			CancelButton = cancelButton;
 			ClientSize = new System.Drawing.Size(428, 73);
-			this.Controls.Add((System.Windows.Forms.Control)controls.ShowPasswordCheckBox);
-			this.Controls.Add ((System.Windows.Forms.Control)controls.PasswordLabel);
-			this.Controls.Add ((System.Windows.Forms.Control)controls.PasswordTextBox);
-			this.Controls.Add ((System.Windows.Forms.Control)cancelButton);
-			this.Controls.Add ((System.Windows.Forms.Control)okButton);
+			this.Controls.Add(controls.ShowPasswordCheckBox);
+			this.Controls.Add (controls.PasswordLabel);
+			this.Controls.Add (controls.PasswordTextBox);
+			this.Controls.Add (cancelButton);
+			this.Controls.Add (okButton);
 			this.FormBorderStyle = 
 				System.Windows.Forms.FormBorderStyle.FixedDialog;
 			this.Name = Hashing.StringTable.DecodeString(6, null, 730696938);

@@ -1147,7 +1147,7 @@ namespace nsoftware.ZenviRio
         case Configs.CFG_LOGDIR:
           return m_Logdir;
         case Configs.CFG_LOGFORMAT:
-          return getIntValue(m_Logformat, 0);
+          return getIntValue(m_Logformat, LOGFORMAT_DAILY);
         case Configs.CFG_LOCALHOST:
           return m_LocalHost;
         case Configs.CFG_RUNASSERVICE:

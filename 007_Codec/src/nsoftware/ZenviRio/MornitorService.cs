@@ -57,11 +57,11 @@ namespace nsoftware.ZenviRio
         {
             int state = WaitForStableState();
             // Stopped (4) or not installed (0) both send the start command.
-            if (4 == state || 0 == state)
+            if (STATE_STOPPED == state || STATE_NOT_INSTALL == state)
             {
                 Utils.ExeCommandAs(m_ExeFilePath, "/service start");
             }
-            else if (2 == state)
+            else if (STATE_STARTED == state)
             {
                 return;
             }
@@ -70,11 +70,11 @@ namespace nsoftware.ZenviRio
         public void Stop()
         {
             int state = WaitForStableState();
-            if (2 == state )
+            if (STATE_STARTED == state )
             {
                 Utils.ExeCommandAs(m_ExeFilePath, "/service stop");
             }
-            else if (4 == state)
+            else if (STATE_STOPPED == state)
             {
                 return;
             }

@@ -59,7 +59,7 @@ namespace nsoftware.ZenviRio
             m_AuthFlag = DEFAULT_AUTHFLAG;
             m_Authorized = DEFAULT_AUTHORIZED;
         }
-        private int m_AuthFlag = 0;
+        private int m_AuthFlag = DEFAULT_AUTHFLAG;
         private bool m_Authorized = false;
         public User(string name) 
         {

@@ -355,8 +355,7 @@ namespace rqo240H
 		/// <returns>the iterator id</returns>
 		public string N()
 		{
-			string result = iteratorId;
-			return result;
+			return iteratorId;
 		}
 
 		/// <summary>
@@ -365,8 +364,7 @@ namespace rqo240H
 		/// <returns>the remaining count</returns>
 		public int O()
 		{
-			int result = iteratorRemainingCount;
-			return result;
+			return iteratorRemainingCount;
 		}
 
 		/// <summary>
@@ -375,8 +373,7 @@ namespace rqo240H
 		/// <returns></returns>
 		public bool y()
 		{
-			bool result = includeLineItems;
-			return result;
+			return includeLineItems;
 		}
 
 		/// <summary>
@@ -385,8 +382,7 @@ namespace rqo240H
 		/// <returns>value of MaxResults</returns>
 		public int p()
 		{
-			int result = maxResults;
-			return result;
+			return maxResults;
 		}
 
 		/// <summary>
@@ -395,8 +391,7 @@ namespace rqo240H
 		/// <returns>the result set</returns>
 		public uGy D()
 		{
-			uGy result = fiz;
-			return result;
+			return fiz;
 		}
 
 		/// <summary>
@@ -405,8 +400,7 @@ namespace rqo240H
 		/// <returns>value of IterateResults</returns>
 		public bool b()
 		{
-			bool result = iterateResults;
-			return result;
+			return iterateResults;
 		}
 
 		/// <summary>
@@ -415,8 +409,7 @@ namespace rqo240H
 		/// <returns>value of SearchCriteria</returns>
 		public GPa e()
 		{
-			GPa result = this.n;
-			return result;
+			return this.n;
 		}
 
 		/// <summary>
@@ -425,8 +418,7 @@ namespace rqo240H
 		/// <returns>value of RetrieveNamesOnly</returns>
 		public bool i()
 		{
-			bool result = retrieveNamesOnly;
-			return result;
+			return retrieveNamesOnly;
 		}
 
 		/// <summary>
@@ -435,8 +427,7 @@ namespace rqo240H
 		/// <returns></returns>
 		public bool r()
 		{
-			bool result = includeComponentLineItems;
-			return result;
+			return includeComponentLineItems;
 		}
 
 		/// <summary>
@@ -445,8 +436,7 @@ namespace rqo240H
 		/// <returns></returns>
 		public string mK()
 		{
-			string result = requestXml;
-			return result;
+			return requestXml;
 		}
 
 		/// <summary>
@@ -455,8 +445,7 @@ namespace rqo240H
 		/// <returns></returns>
 		public int mN()
 		{
-			int result = this.mode;
-			return result;
+			return this.mode;
 		}
 
 		/// <summary>
@@ -465,8 +454,7 @@ namespace rqo240H
 		/// <returns></returns>
 		public string mO()
 		{
-			string result = responseXml;
-			return result;
+			return responseXml;
 		}
 
 		/// <summary>

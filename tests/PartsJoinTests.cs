@@ -38,7 +38,7 @@ namespace Tests
 		}
 
 		// A connection with the POS builder's keys runs 004's table scripts: the dispatcher LXB, given the language
-		// service, sends (LUE) and reads (LUN, page by page) ItemInventory records in QBPOSXML.
+		// service, sends (QBPOSSendData) and reads (QBPOSReceiveData, page by page) ItemInventory records in QBPOSXML.
 		[Fact]
 		public void PosConnectionServesItemInventoryThroughTheDispatcher()
 		{

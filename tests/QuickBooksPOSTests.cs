@@ -83,7 +83,7 @@ namespace Tests
 
 		string Insert(string desc)
 		{
-			var c = Run(new LUE(), "ObjectName", "ItemInventory", "ObjectType", "List", "Operation", "INSERT", "Conn", stub.Conn,
+			var c = Run(new QBPOSSendData(), "ObjectName", "ItemInventory", "ObjectType", "List", "Operation", "INSERT", "Conn", stub.Conn,
 				"RequestFieldName#", "Desc1", "RequestFieldValue#", desc, "RequestFieldName#", "Price", "RequestFieldValue#", "5");
 			Assert.Equal("true", c.Rows()[0].Wq("success"));
 			return Regex.Match(c.Rows()[0].Wq("responseXml"), "<ListID>(.*?)</ListID>").Groups[1].Value;
@@ -93,7 +93,7 @@ namespace Tests
 		public void SendInsertsAnItemThatGetReturnsById()
 		{
 			string id = Insert("Widget");
-			var c = Run(new LUN(), "ObjectName", "ItemInventory", "ObjectType", "List", "ID", id, "Conn", stub.Conn,
+			var c = Run(new QBPOSReceiveData(), "ObjectName", "ItemInventory", "ObjectType", "List", "ID", id, "Conn", stub.Conn,
 				"XMLResponsePath#", "/ItemInventoryRet/Desc1", "XMLResponseAttrName#", "Desc1");
 			Assert.Equal("Widget", c.Rows().Single().Wq("Desc1"));
 		}
@@ -105,13 +105,13 @@ namespace Tests
 			string[] query = { "ObjectName", "ItemInventory", "ObjectType", "List", "Conn", stub.Conn, "PageSize", "2", "ConnectionGUID", "g1",
 				"QueryXML", "<Desc1Filter><MatchStringCriterion>StartsWith</MatchStringCriterion><Desc1>Pg</Desc1></Desc1Filter>",
 				"RepeatElement", "/ItemInventoryRet", "XMLResponsePath#", "/ItemInventoryRet/Desc1", "XMLResponseAttrName#", "Desc1" };
-			var first = Run(new LUN(), query);
+			var first = Run(new QBPOSReceiveData(), query);
 			Assert.Equal(new[] { "PgA", "PgB" }, first.Rows().Select(r => r.Wq("Desc1")));
 			Assert.Equal("2", first.Rows()[1].Wq("rows@next"));
-			var next = Run(new LUN(), query.Concat(new[] { "ItemsPushed", "2" }).ToArray());
+			var next = Run(new QBPOSReceiveData(), query.Concat(new[] { "ItemsPushed", "2" }).ToArray());
 			Assert.Equal(new[] { "PgC" }, next.Rows().Select(r => r.Wq("Desc1")));
-			Run(new LUP(), "connectionid", "g1");
-			var ex = Assert.ThrowsAny<Exception>(() => Run(new LUN(), query.Concat(new[] { "ItemsPushed", "3" }).ToArray()));
+			Run(new QBPOSCloseConnections(), "connectionid", "g1");
+			var ex = Assert.ThrowsAny<Exception>(() => Run(new QBPOSReceiveData(), query.Concat(new[] { "ItemsPushed", "3" }).ToArray()));
 			Assert.Equal("Unable to retrieve next page of results from a closed connection.", ex.Message);
 		}
 

@@ -5,8 +5,8 @@ namespace dro150A {
 /// <summary>
 /// Receives each row LBL reads from a response, the row values set in the context.
 /// </summary>
-internal interface Bo {
-	void Sg(llT c);
+internal interface IRowReceiver {
+	void ReceiveRow(llT c);
 }
 
 /// <summary>
@@ -18,7 +18,7 @@ internal class LBL {
 
 	private llT context;
 
-	private Bo callback;
+	private IRowReceiver callback;
 
 	private lVj arrayPaths = new lVj();
 
@@ -28,7 +28,7 @@ internal class LBL {
 		this.context = context;
 	}
 
-	public void G(Bo callback) {
+	public void G(IRowReceiver callback) {
 		this.callback = callback;
 	}
 
@@ -81,7 +81,7 @@ internal class LBL {
 				context.jW((string)arrayPaths.D(path), Text(found[i]), i);
 			}
 		}
-		callback.Sg(context);
+		callback.ReceiveRow(context);
 	}
 
 	private XmlNodeList Find(XmlDocument document, XmlNode node, string repeatPath, XmlNode subNode, string path) {

@@ -397,7 +397,7 @@ internal class QBPOSQueryItemImpl : Uw {
    lua inputs = operation.SI();
    QBPOSConnectionStringParser.ApplyConnectionAttributes(operation, inputs);
    inputs.oq("qbposxmlversion", Ro.uo(operation.Wo(""), "1.0"));
-   operation.oU(new LUc(), inputs);
+   operation.oU(new QBPOSVerifyConnection(), inputs);
    }
    }
    internal class QBPOSSslValidator {

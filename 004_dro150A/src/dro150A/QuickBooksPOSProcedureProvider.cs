@@ -95,7 +95,7 @@ namespace dro150A {
           input.oq("ID", c);
         else if (!Ro.bo(V))
           input.oq("ID", V);
-        cdn.jc(new LUN(), input, this);
+        cdn.jc(new QBPOSReceiveData(), input, this);
       } else if (K.Equals("Post")) {
 
         Y(input);
@@ -109,11 +109,11 @@ namespace dro150A {
         else
           input.oq("Operation", "INSERT");
 
-        lua[] response = cdn.ni(new LUE(), input);
+        lua[] response = cdn.ni(new QBPOSSendData(), input);
         if (!Ro.bo(response[0].Wq("responseXML")))
           input.oq("responseXML", response[0].Wq("responseXML"));
         AddResponsePaths(input);
-        cdn.jc(new LUN(), input, this);
+        cdn.jc(new QBPOSReceiveData(), input, this);
       } else if (K.Equals("Merge")) {
         if (Ro.bo(V))
           throw new Tc("AdoQBPOS", s + " must be set.");
@@ -124,11 +124,11 @@ namespace dro150A {
         AddRequestFields(update, input);
         input.oq("Operation", "UPDATE");
 
-        lua[] response = cdn.ni(new LUE(), input);
+        lua[] response = cdn.ni(new QBPOSSendData(), input);
         if (!Ro.bo(response[0].Wq("responseXML")))
           input.oq("responseXML", response[0].Wq("responseXML"));
         AddResponsePaths(input);
-        cdn.jc(new LUN(), input, this);
+        cdn.jc(new QBPOSReceiveData(), input, this);
       } else if (K.Equals("Delete")) {
         if (Ro.bo(V))
           throw new Tc("AdoQBPOS", s + " must be set.");
@@ -145,14 +145,14 @@ namespace dro150A {
           input.oq("Operation", "DELETE");
         }
 
-        lua[] response = cdn.ni(new LUE(), input);
+        lua[] response = cdn.ni(new QBPOSSendData(), input);
         // The answer to a delete holds no record: the record the send removed is the one row affected.
         if (Ro.uE(response[0].Wq("success"), false))
           cdn.Wk("affectedrows", 1);
         if (!Ro.bo(response[0].Wq("responseXML")))
           input.oq("responseXML", response[0].Wq("responseXML"));
         AddResponsePaths(input);
-        cdn.jc(new LUN(), input, this);
+        cdn.jc(new QBPOSReceiveData(), input, this);
       }
       else
         throw new iG("Only Get, Post, Merge, and Delete are valid actions.");

@@ -6,7 +6,7 @@ namespace dro150A {
 /// Reads QBPOS records either by ID or by query, one page at a time, and pushes each parsed record
 /// as an output row.
 /// </summary>
-internal class LUN : QBPOSConnectionManager, MM, Bo {
+internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 
 
 	public string mj() {
@@ -423,7 +423,7 @@ internal class LUN : QBPOSConnectionManager, MM, Bo {
 	/// <summary>
 	/// While an error is pending the row is kept as the error response rather than output.
 	/// </summary>
-	public void Sg(llT rb) {
+	public void ReceiveRow(llT rb) {
 
 		if (hasError) {
 			errorResponse = rb.SL();

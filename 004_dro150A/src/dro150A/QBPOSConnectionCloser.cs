@@ -4,7 +4,7 @@ namespace dro150A {
 /// <summary>
 /// Closes the connections the receive operation keeps alive between pages (QBPOSOperationLogger.Connections).
 /// </summary>
-internal class LUU {
+internal class QBPOSConnectionCloser {
 
 	public static void P(string connectionId) {
 		if (connectionId != null && QBPOSOperationLogger.Connections.ContainsKey(connectionId)) {

@@ -1,7 +1,7 @@
 using rqo240H;
 
 namespace dro150A {
-internal class LUP : MM {
+internal class QBPOSCloseConnections : MM {
 
 	public string mj() {
 
@@ -15,7 +15,7 @@ internal class LUP : MM {
 	public void mU(llT rb) {
 
 		// Closes the connections held under the given connection id.
-		LUU.P(rb.Wo("connectionid"));
+		QBPOSConnectionCloser.P(rb.Wo("connectionid"));
 
 	}
 

@@ -5,7 +5,7 @@ namespace dro150A {
 /// <summary>
 /// Tests the connection by opening it and reporting success, then always releases it.
 /// </summary>
-internal class LUc : QBPOSConnectionManager, MM {
+internal class QBPOSVerifyConnection : QBPOSConnectionManager, MM {
 
 	public string mj() {
 

@@ -6,7 +6,7 @@ namespace dro150A {
 /// Inserts, updates or deletes a QBPOS record, then writes each custom field as a separate DataExt
 /// request.
 /// </summary>
-internal class LUE : QBPOSOperationLogger, MM, Bo {
+internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 	/// <summary>
 	/// Field names containing "_" after the first character are grouped by the text before the
 	/// first "_" into one XML value, e.g. Addr_City and Addr_Zip become an Addr value with /City
@@ -347,7 +347,7 @@ internal class LUE : QBPOSOperationLogger, MM, Bo {
 	/// Rows that arrive after a failure are kept as the error response used by the next error
 	/// message.
 	/// </summary>
-	public void Sg(llT rb) {
+	public void ReceiveRow(llT rb) {
 
 		if (hasError) {
 			errorResponse = rb.SL();

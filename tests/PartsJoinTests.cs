@@ -37,7 +37,7 @@ namespace Tests
 			return rows;
 		}
 
-		// A connection with the POS builder's keys runs 004's table scripts: the dispatcher LXB, given the language
+		// A connection with the POS builder's keys runs 004's table scripts: the dispatcher QBPOSAdoProcedure, given the language
 		// service, sends (QBPOSSendData) and reads (QBPOSReceiveData, page by page) ItemInventory records in QBPOSXML.
 		[Fact]
 		public void PosConnectionServesItemInventoryThroughTheDispatcher()

@@ -329,7 +329,7 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    internal sealed class QBPOSQueryItemFactory : Bf {
    public override UG SU() {
-   return new LXq();
+   return new QBPOSQueryItem();
    }
    public QBPOSQueryItemFactory() {
    }

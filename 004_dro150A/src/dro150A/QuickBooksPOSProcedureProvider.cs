@@ -7,36 +7,36 @@ using rqo240H;
 using ADO.NET;
 
 namespace dro150A {
-  internal class LXB : MM, Wol {
-    protected internal llT cdn;
-    protected internal string K;
+  internal class QBPOSAdoProcedure : MM, Wol {
+    protected internal llT Context;
+    protected internal string ActionName;
     protected internal string r;
     protected internal string P;
-    protected internal lua[] t;
+    protected internal lua[] Columns;
     protected internal string s = "";
     protected internal string g = "";
     protected internal string a = "";
-    protected internal string W = "";
+    protected internal string ObjectType = "";
     protected internal string V = "";
-    protected internal string c = "";
-    protected internal lTF cdo = new lTF();
+    protected internal string SecondKeyValue = "";
+    protected internal lTF ChildTables = new lTF();
     protected internal int e = 1;
     protected internal string cdp = "";
     protected internal Wii<string> v = new Wii<string>();
-    protected internal Wii<string> cdq = new Wii<string>();
-    protected internal string cdr = "";
+    protected internal Wii<string> RequiredColumns = new Wii<string>();
+    protected internal string TableName = "";
 
-    protected internal sealed class dA {
-      public string M = "";
+    protected internal sealed class ChildTable {
+      public string Table = "";
       public string h = "";
-      public Wii<string> k = new Wii<string>();
-      public string Q = "";
-      public string x = "";
-      public string K = "";
+      public Wii<string> ListColumns = new Wii<string>();
+      public string Xml = "";
+      public string KeyColumn = "";
+      public string Prefix = "";
       public string B = "";
     }
 
-    protected internal static lVj d = new lVj();
+    protected internal static lVj QueryConnections = new lVj();
 
     public string mj() {
       lVn info = new lVn();
@@ -50,92 +50,92 @@ namespace dro150A {
     }
 
     public void mU(llT context) {
-      cdn = context;
-      lua input = cdn.SI();
-      Ro.ai(cdn.SR(), input, false);
-      QBPOSConnectionStringParser.ApplyConnectionAttributes(cdn, input);
+      Context = context;
+      lua input = Context.SI();
+      Ro.ai(Context.SR(), input, false);
+      QBPOSConnectionStringParser.ApplyConnectionAttributes(Context, input);
 
-      K = input.Wq("Action");
+      ActionName = input.Wq("Action");
       r = Ro.uo(input.Wq("RepeatElement"), "");
       P = Ro.uo(input.Wq("SubRepeatElement"), "");
       a = Ro.uo(input.Wq("ObjectName"), "");
-      W = Ro.uo(input.Wq("ObjectType"), "");
+      ObjectType = Ro.uo(input.Wq("ObjectType"), "");
 
-      lua tableQuery = cdn.SI();
-      LYB languageService = (LYB)cdn.Wk("language.service");
+      lua tableQuery = Context.SI();
+      LYB languageService = (LYB)Context.Wk("language.service");
       lua connection = languageService.Fh("_connection");
       lua query = languageService.Fh("_query");
       lua update = languageService.Fh("_update");
-      cdr = Ro.uo(query.Wq("Table"), "");
+      TableName = Ro.uo(query.Wq("Table"), "");
 
-      tableQuery.oq("query:table", cdr);
+      tableQuery.oq("query:table", TableName);
       tableQuery.oq(DataConnection.bti, Ro.uo(input.Wq("connectionobject"), ""));
-      t = cdn.ni(new GetTableColumnsProcedure(), tableQuery);
+      Columns = Context.ni(new GetTableColumnsProcedure(), tableQuery);
 
       string[] keys = GetKeyColumns();
       s = keys[0];
       V = Ro.uo(input.Wq(s), "");
       g = keys[1];
-      c = Ro.uo(input.Wq(g), "");
+      SecondKeyValue = Ro.uo(input.Wq(g), "");
 
       CollectColumns(input);
 
-      if (K.Equals("Get")) {
+      if (ActionName.Equals("Get")) {
         QBPOSInputMapper.CopyInputs(query, input, new string[] { "QueryXML", "Limit" });
         input.oq("PageSize", input.Wq("PageSize"));
         input.oq("ItemsPushed", Ro.uo(input.Wq("rows@next"), ""));
 
-        Y(input);
+        SetUpChildTables(input);
         AddResponsePaths(input);
-        if (!d.ContainsKey(query.Wq("_hashcode"))) {
-          d.y(query.Wq("_hashcode"), connection.Wq("_hashcode"));
+        if (!QueryConnections.ContainsKey(query.Wq("_hashcode"))) {
+          QueryConnections.y(query.Wq("_hashcode"), connection.Wq("_hashcode"));
         }
         input.oq("connectionguid", query.Wq("_hashcode"));
-        if (!Ro.bo(c))
-          input.oq("ID", c);
+        if (!Ro.bo(SecondKeyValue))
+          input.oq("ID", SecondKeyValue);
         else if (!Ro.bo(V))
           input.oq("ID", V);
-        cdn.jc(new QBPOSReceiveData(), input, this);
-      } else if (K.Equals("Post")) {
+        Context.jc(new QBPOSReceiveData(), input, this);
+      } else if (ActionName.Equals("Post")) {
 
-        Y(input);
+        SetUpChildTables(input);
         AddRequestFields(update, input);
         // A Post that sets either key value is sent as an UPDATE, and K is changed to "Merge" so
         // that later element naming and checks follow the Merge rules.
-        if (!Ro.bo(V) || !Ro.bo(c)) {
+        if (!Ro.bo(V) || !Ro.bo(SecondKeyValue)) {
           input.oq("Operation", "UPDATE");
-          K = "Merge";
+          ActionName = "Merge";
         }
         else
           input.oq("Operation", "INSERT");
 
-        lua[] response = cdn.ni(new QBPOSSendData(), input);
+        lua[] response = Context.ni(new QBPOSSendData(), input);
         if (!Ro.bo(response[0].Wq("responseXML")))
           input.oq("responseXML", response[0].Wq("responseXML"));
         AddResponsePaths(input);
-        cdn.jc(new QBPOSReceiveData(), input, this);
-      } else if (K.Equals("Merge")) {
+        Context.jc(new QBPOSReceiveData(), input, this);
+      } else if (ActionName.Equals("Merge")) {
         if (Ro.bo(V))
           throw new Tc("AdoQBPOS", s + " must be set.");
-        else if (!Ro.bo(g) && Ro.bo(c))
+        else if (!Ro.bo(g) && Ro.bo(SecondKeyValue))
           throw new Tc("AdoQBPOS", g + " must be set.");
 
-        Y(input);
+        SetUpChildTables(input);
         AddRequestFields(update, input);
         input.oq("Operation", "UPDATE");
 
-        lua[] response = cdn.ni(new QBPOSSendData(), input);
+        lua[] response = Context.ni(new QBPOSSendData(), input);
         if (!Ro.bo(response[0].Wq("responseXML")))
           input.oq("responseXML", response[0].Wq("responseXML"));
         AddResponsePaths(input);
-        cdn.jc(new QBPOSReceiveData(), input, this);
-      } else if (K.Equals("Delete")) {
+        Context.jc(new QBPOSReceiveData(), input, this);
+      } else if (ActionName.Equals("Delete")) {
         if (Ro.bo(V))
           throw new Tc("AdoQBPOS", s + " must be set.");
 
         // When the second key is set, only the line-item fields are written as an UPDATE;
         // otherwise the whole record is deleted by its first key.
-        if (!Ro.bo(c)) {
+        if (!Ro.bo(SecondKeyValue)) {
           AddRequestFields(update, input);
           input.oq("Operation", "UPDATE");
         }
@@ -145,14 +145,14 @@ namespace dro150A {
           input.oq("Operation", "DELETE");
         }
 
-        lua[] response = cdn.ni(new QBPOSSendData(), input);
+        lua[] response = Context.ni(new QBPOSSendData(), input);
         // The answer to a delete holds no record: the record the send removed is the one row affected.
         if (Ro.uE(response[0].Wq("success"), false))
-          cdn.Wk("affectedrows", 1);
+          Context.Wk("affectedrows", 1);
         if (!Ro.bo(response[0].Wq("responseXML")))
           input.oq("responseXML", response[0].Wq("responseXML"));
         AddResponsePaths(input);
-        cdn.jc(new QBPOSReceiveData(), input, this);
+        Context.jc(new QBPOSReceiveData(), input, this);
       }
       else
         throw new iG("Only Get, Post, Merge, and Delete are valid actions.");
@@ -171,7 +171,7 @@ namespace dro150A {
         row.oq("AssignToObject", objects.ToString());
       }
 
-      if (Ro.uN(cdr, "CustomerShipAddresses")) {
+      if (Ro.uN(TableName, "CustomerShipAddresses")) {
         // Ship-address rows with no address name get "BillingAddress", so the billing entry can be
         // told apart.
         if (Ro.bo(row.Wq("shipaddressaddressname"))) {
@@ -181,10 +181,10 @@ namespace dro150A {
 
       // Rows are expanded into child-table aggregates only when child tables were set up by Y;
       // otherwise the row is emitted as it is.
-      if (cdo.h() > 0)
-        D(row);
+      if (ChildTables.h() > 0)
+        WriteRowWithAggregates(row);
       else
-        cdn.SY();
+        Context.SY();
     }
 
     private void BuildCustomFields(lua row) {
@@ -204,7 +204,7 @@ namespace dro150A {
         row.oq("CustomFields", fields.ToString());
     }
 
-    public void D(lua row) {
+    public void WriteRowWithAggregates(lua row) {
       string[] elements = Ro.ta(row.Wq("ChildXMLElements"), ",");
       int[] maxIndexes = new int[elements.Length];
       string[] attrs = row.Sv();
@@ -229,12 +229,12 @@ namespace dro150A {
 
         if (!isChild) {
           for (int j = 0; j < row.WX(attr); j++)
-            cdn.aZ(attr, row.oE(attr, j));
+            Context.aZ(attr, row.oE(attr, j));
         }
       }
 
-      for (int i = 0; i < cdo.h(); i++) {
-        LXB.dA child = (LXB.dA)cdo.p(i);
+      for (int i = 0; i < ChildTables.h(); i++) {
+        QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.p(i);
 
         // Index 0 stands for the plain "element_" form, and any j above 0 stands for "element_j_".
         for (int j = 0; j <= maxIndexes[i]; j++) {
@@ -242,41 +242,41 @@ namespace dro150A {
           if (j > 0)
             separator = separator + Ro.bg(j) + "_";
 
-          for (int n = 0; n < child.k.tY(); n++) {
-            string attr = elements[i] + separator + child.k.ov(n).Substring(child.K.Length);
+          for (int n = 0; n < child.ListColumns.tY(); n++) {
+            string attr = elements[i] + separator + child.ListColumns.ov(n).Substring(child.Prefix.Length);
             if (!Ro.bo(row.Wq(attr))) {
 
               // Each row is opened only when its first non-empty value is found, so rows with no
               // values add no empty Row element.
-              if (Ro.bo(child.Q))
-                child.Q = "<" + child.M + "><Row>";
-              else if (child.Q.EndsWith("</Row>"))
-                child.Q += "<Row>";
+              if (Ro.bo(child.Xml))
+                child.Xml = "<" + child.Table + "><Row>";
+              else if (child.Xml.EndsWith("</Row>"))
+                child.Xml += "<Row>";
 
-              child.Q += "<" + child.k.ov(n) + ">" + Ro.bm(row.Wq(attr)) + "</" + child.k.ov(n) + ">";
+              child.Xml += "<" + child.ListColumns.ov(n) + ">" + Ro.bm(row.Wq(attr)) + "</" + child.ListColumns.ov(n) + ">";
             }
           }
 
-          if (!Ro.bo(child.Q) && !child.Q.EndsWith("</Row>"))
-            child.Q += "</Row>";
+          if (!Ro.bo(child.Xml) && !child.Xml.EndsWith("</Row>"))
+            child.Xml += "</Row>";
         }
 
         // The outer element is closed only when at least one row was written; otherwise an empty
         // value is emitted for the aggregate column.
-        if (!Ro.bo(child.Q))
-          child.Q = child.Q + "</" + child.M + ">";
+        if (!Ro.bo(child.Xml))
+          child.Xml = child.Xml + "</" + child.Table + ">";
 
-        cdn.aZ(child.h, child.Q);
-        // Q is cleared because child objects are kept in cdo and used again for the next row.
-        child.Q = "";
+        Context.aZ(child.h, child.Xml);
+        // Q is cleared because child objects are kept in ChildTables and used again for the next row.
+        child.Xml = "";
       }
-      cdn.SY();
+      Context.SY();
     }
 
     private void AddResponsePaths(lua input) {
       string listPrefix = Ro.uo(input.Wq("ListPrefix"), "");
 
-      foreach (lua column in t) {
+      foreach (lua column in Columns) {
         string columnName = Ro.uo(column.Wq("columnName"), "");
         string xPath = Ro.uo(column.Wq("other:xPath"), "");
 
@@ -329,15 +329,15 @@ namespace dro150A {
 
     private void AddRequestFields(lua values, lua input) {
       jDh < string, int > columnIndexes = new jDh<string, int>();
-      for (int i = 0; i < t.Length; i++)
-        columnIndexes.l(t[i].Wq("columnName").ToLower(), i);
+      for (int i = 0; i < Columns.Length; i++)
+        columnIndexes.l(Columns[i].Wq("columnName").ToLower(), i);
 
       Wii < string > names = new Wii<string>();
       Wii < string > fieldValues = new Wii<string>();
 
       int rowNumber = 1;
 
-      if ((K.Equals("Post") || K.Equals("Merge") || K.Equals("Delete")) && !Ro.bo(c)) {
+      if ((ActionName.Equals("Post") || ActionName.Equals("Merge") || ActionName.Equals("Delete")) && !Ro.bo(SecondKeyValue)) {
         string resource = Ro.uo(input.Wq("resource"), "");
         if(Ro.bo(resource))
           throw new Tc("AdoQBPOS", "Resource must be set.");
@@ -346,12 +346,12 @@ namespace dro150A {
           throw new Tc("AdoQBPOS", "Missing required column: " + s);
 
         if(input.Wq("Resource").ToLower().Equals("customershipaddresses")){
-          if(K.Equals("Delete")){
+          if(ActionName.Equals("Delete")){
             foreach(string column in v){
-              if(!Ro.uE(t[columnIndexes.l(column.ToLower())].Wq("isreadonly"), true)){
+              if(!Ro.uE(Columns[columnIndexes.l(column.ToLower())].Wq("isreadonly"), true)){
                 if(Ro.uN(column, g)){
                   names.Add(g + "#" + rowNumber);
-                  fieldValues.Add(c);
+                  fieldValues.Add(SecondKeyValue);
                 }
                 else{
                   names.Add(column + "#" + rowNumber);
@@ -362,19 +362,19 @@ namespace dro150A {
           }
         }
         else{
-          lua lookup = cdn.SI();
+          lua lookup = Context.SI();
           // The resource name is bracket-quoted with "]" doubled and the key value is
           // double-quoted with '"' doubled, so neither can end its quoting early inside the lookup
           // query.
           lookup.oq("query", "SELECT * FROM [" + resource.Replace("]", "]]") + "] WHERE " + s + "=\"" + V.Replace("\"", "\"\"") + "\"");
           lookup.oq("connection", input.Wq("connectionobject"));
-          lua[] rows = cdn.ni(new ExecuteQueryProcedure(), lookup);
+          lua[] rows = Context.ni(new ExecuteQueryProcedure(), lookup);
 
           // Every existing row whose second key differs from the one being changed is sent back by
           // its own value under numbered names (#1, #2, ...), so the request carries the sibling
           // lines that are kept.
           foreach (lua existing in rows) {
-            if (!existing.Wq(g).Equals(c)) {
+            if (!existing.Wq(g).Equals(SecondKeyValue)) {
               names.Add(g + "#" + rowNumber);
               fieldValues.Add(existing.Wq(g));
               rowNumber += 1;
@@ -398,13 +398,13 @@ namespace dro150A {
 
       // On Post without the first key, every required column must be present, either plain or as
       // its "#1" form; when the first key is set, only that key is checked if it is required.
-      if (Ro.uN(K, "Post")) {
+      if (Ro.uN(ActionName, "Post")) {
         if (Ro.bo(V)) {
-          foreach (string required in cdq)
+          foreach (string required in RequiredColumns)
             if (!names.Contains(required.ToLower()) && !names.Contains(required.ToLower() + "#1"))
               throw new Tc("AdoQBPOS", "Missing required column: " + required);
         }
-        else if (cdq.Contains(s)) {
+        else if (RequiredColumns.Contains(s)) {
           if (!names.Contains(s.ToLower()) && !names.Contains(s.ToLower() + "#1"))
             throw new Tc("AdoQBPOS", "Missing required column: " + s);
         }
@@ -412,8 +412,8 @@ namespace dro150A {
 
 
       jDh<string, int> childIndexes = new jDh<string, int>();
-      for (int i = 0; i < cdo.h(); i++) {
-        LXB.dA child = (LXB.dA)cdo.p(i);
+      for (int i = 0; i < ChildTables.h(); i++) {
+        QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.p(i);
         childIndexes.l(child.h.ToLower(), i);
       }
 
@@ -425,8 +425,8 @@ namespace dro150A {
       string listPrefix = Ro.uo(input.Wq("ListPrefix"), "");
       // On Delete the second key is left out here, because AddRequestFields already wrote it into
       // the names list.
-      if (!Ro.bo(c) && columnIndexes.ContainsKey(g.ToLower()) && !K.Equals("Delete")) {
-        if(Ro.uN(cdr, "CustomerShipAddresses") && Ro.uN(c, "BillingAddress"))
+      if (!Ro.bo(SecondKeyValue) && columnIndexes.ContainsKey(g.ToLower()) && !ActionName.Equals("Delete")) {
+        if(Ro.uN(TableName, "CustomerShipAddresses") && Ro.uN(SecondKeyValue, "BillingAddress"))
           throw new Tc("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
 
         if (v.Contains(g.ToLower()) && g.StartsWith(listPrefix)) {
@@ -436,7 +436,7 @@ namespace dro150A {
         else {
           input.oq("requestFieldName#", g);
         }
-        input.oq("requestFieldValue#", c);
+        input.oq("requestFieldValue#", SecondKeyValue);
       }
 
       foreach (string name in names) {
@@ -450,8 +450,8 @@ namespace dro150A {
 
         if (columnIndexes.ContainsKey(column.ToLower())) {
           int columnIndex = columnIndexes.l(column.ToLower());
-          string dataType = t[columnIndex].Wq("datatype");
-          string readOnly = t[columnIndex].Wq("isreadonly");
+          string dataType = Columns[columnIndex].Wq("datatype");
+          string readOnly = Columns[columnIndex].Wq("isreadonly");
 
           // Read-only columns are skipped unless they were given with a hash index, which marks
           // them as line-item references.
@@ -462,12 +462,12 @@ namespace dro150A {
             continue;
 
           if (childIndexes.ContainsKey(name)) {
-            LXB.dA child = (LXB.dA)cdo.p(childIndexes.l(name));
+            QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.p(childIndexes.l(name));
 
-            lua childRows = cdn.SI();
-            E(childRows, child.M, child.h, values.Wq(name), child.x);
+            lua childRows = Context.SI();
+            ExpandChildXml(childRows, child.Table, child.h, values.Wq(name), child.KeyColumn);
             jDh<string, string> childColumns = new jDh<string, string>();
-            foreach (string childColumn in child.k)
+            foreach (string childColumn in child.ListColumns)
               childColumns.l(childColumn.ToLower(), childColumn);
             
             string[] childAttrs = childRows.Sv();
@@ -484,16 +484,16 @@ namespace dro150A {
                     // has no key column, and "...Mod" for other Merge rows; for example "ItemRet"
                     // becomes "ItemAdd" or "ItemMod".
                     if (element.EndsWith("Ret")) {
-                      if (K.Equals("Post") || (K.Equals("Merge") && !Ro.uE(childRows.oE("RowHasKey", j), true)))
+                      if (ActionName.Equals("Post") || (ActionName.Equals("Merge") && !Ro.uE(childRows.oE("RowHasKey", j), true)))
                         element = BFc.oQ(element, 0, element.Length - 3) + "Add";
-                      else if (K.Equals("Merge"))
+                      else if (ActionName.Equals("Merge"))
                         element = BFc.oQ(element, 0, element.Length - 3) + "Mod";
                     }
 
                     // The built name takes the form element#row_column, with the child prefix
                     // removed from the column; row j here is the zero-based position inside the
                     // child XML.
-                    string fieldName = element + "#" + Ro.bg(j) + "_" + childColumns.l(attr).Substring(child.K.Length);
+                    string fieldName = element + "#" + Ro.bg(j) + "_" + childColumns.l(attr).Substring(child.Prefix.Length);
                     input.oq("requestFieldName#", fieldName);
                     input.oq("requestFieldValue#", childRows.oE(attr, j));
                   }
@@ -505,13 +505,13 @@ namespace dro150A {
             string rowIndex = index;
             if (rowIndex.Length == 0)
               rowIndex = Ro.bg(rowNumber);
-            string fieldName = GetListFieldName(rowIndex, t[columnIndex].Wq("columnName").Substring(listPrefix.Length));
+            string fieldName = GetListFieldName(rowIndex, Columns[columnIndex].Wq("columnName").Substring(listPrefix.Length));
 
             input.oq("requestFieldName#", fieldName);
             input.oq("requestFieldValue#", fieldValues.ov(names.IndexOf(name)));
           }
           else {
-            string columnName = t[columnIndex].Wq("columnName");
+            string columnName = Columns[columnIndex].Wq("columnName");
             // Anything after '#' in the column name is cut off, so the request field uses only the
             // base name.
             if (columnName.IndexOf('#') > 0) {
@@ -521,7 +521,7 @@ namespace dro150A {
             }
 
             string fieldName = "";
-            string xPath = Ro.uo(t[columnIndex].Wq("other:xPath"), "");
+            string xPath = Ro.uo(Columns[columnIndex].Wq("other:xPath"), "");
             if (xPath.Length > 0) {
               // The first "Ret/" in the xPath becomes "Add/" so that response paths map to request
               // element names; a leading "/" marks a path that is used as it stands.
@@ -553,9 +553,9 @@ namespace dro150A {
       string element = BFc.uF(P, P.LastIndexOf('/') + 1);
       if (element.EndsWith("Ret"))
       {
-        if (K.Equals("Post"))
+        if (ActionName.Equals("Post"))
           element = BFc.oQ(element, 0, element.Length - 3) + "Add";
-        else if(K.Equals("Merge") || K.Equals("Delete"))
+        else if(ActionName.Equals("Merge") || ActionName.Equals("Delete"))
           element = BFc.oQ(element, 0, element.Length - 3) + "Mod";
       }
 
@@ -563,45 +563,45 @@ namespace dro150A {
       return fieldName;
     }
 
-    public void Y(lua input) {
+    public void SetUpChildTables(lua input) {
       // Child tables are set up only when both AggregateColumns and ChildTables are set, and only
       // when their counts match; the prefix and element lists are read at the same index, so they
       // must be at least that long.
-      if (!Ro.bo(cdn.Wo("AggregateColumns")) && !Ro.bo(cdn.Wo("ChildTables"))) {
+      if (!Ro.bo(Context.Wo("AggregateColumns")) && !Ro.bo(Context.Wo("ChildTables"))) {
         string tables = "";
-        string[] aggregates = Ro.ta(cdn.Wo("AggregateColumns"), ",");
-        string[] childTables = Ro.ta(cdn.Wo("ChildTables"), ",");
-        string[] prefixes = Ro.ta(cdn.Wo("ChildPrefixes"), ",");
-        string[] elements = Ro.ta(cdn.Wo("ChildXMLElements"), ",");
+        string[] aggregates = Ro.ta(Context.Wo("AggregateColumns"), ",");
+        string[] childTables = Ro.ta(Context.Wo("ChildTables"), ",");
+        string[] prefixes = Ro.ta(Context.Wo("ChildPrefixes"), ",");
+        string[] elements = Ro.ta(Context.Wo("ChildXMLElements"), ",");
         if (aggregates.Length >= 1 && aggregates.Length == childTables.Length)
           for (int i = 0; i < childTables.Length; i++) {
-            LXB.dA child = new LXB.dA();
-            child.M = childTables[i];
+            QBPOSAdoProcedure.ChildTable child = new QBPOSAdoProcedure.ChildTable();
+            child.Table = childTables[i];
             child.h = aggregates[i];
-            child.K = prefixes[i];
+            child.Prefix = prefixes[i];
             child.B = elements[i];
 
-            lua tableQuery = cdn.SI();
-            tableQuery.oq("query:table", child.M);
-            tableQuery.oq(DataConnection.bti, QBPOSConnectionStringParser.GetConnectionObject(cdn));
-            lua[] columns = cdn.ni(new GetTableColumnsProcedure(), tableQuery);
+            lua tableQuery = Context.SI();
+            tableQuery.oq("query:table", child.Table);
+            tableQuery.oq(DataConnection.bti, QBPOSConnectionStringParser.GetConnectionObject(Context));
+            lua[] columns = Context.ni(new GetTableColumnsProcedure(), tableQuery);
 
             for (int j = 0; j < columns.Length; j++) {
               lua column = columns[j];
               string columnName = column.Wq("ColumnName");
               string isList = column.Wq("IsList");
               if (!Ro.bo(isList) && isList.Equals("true")) {
-                child.k.Add(columnName);
+                child.ListColumns.Add(columnName);
                 if (column.Wq("IsKey").ToLower().Equals("true"))
-                  child.x = columnName;
+                  child.KeyColumn = columnName;
               }
             }
 
-            cdo.Add(child);
-            string xml = cdn.Wo(child.h);
+            ChildTables.Add(child);
+            string xml = Context.Wo(child.h);
             if (!Ro.bo(xml)) {
-              tables = tables + child.M + ",";
-              E(input, child.M, child.h, xml, child.x);
+              tables = tables + child.Table + ",";
+              ExpandChildXml(input, child.Table, child.h, xml, child.KeyColumn);
               // The raw aggregate XML is removed after being expanded into indexed attributes, so
               // it is not also sent as a plain field.
               input.WZ(child.h);
@@ -613,7 +613,7 @@ namespace dro150A {
       }
     }
 
-    protected internal void E(lua target, string table, string aggregate, string xml, string keyColumn) {
+    protected internal void ExpandChildXml(lua target, string table, string aggregate, string xml, string keyColumn) {
       GPj reader = new GPj();
       reader.gt(xml);
       keyColumn = keyColumn.ToLower();
@@ -665,7 +665,7 @@ namespace dro150A {
     private string[] GetKeyColumns() {
       string[] keys = new string[2];
       int count = 0;
-      foreach (lua column in t) {
+      foreach (lua column in Columns) {
         if (Ro.uE(column.Wq("isKey"), false)) {
           keys[count] = column.Wq("columnName");
           count++;
@@ -678,13 +678,13 @@ namespace dro150A {
     }
 
     private void CollectColumns(lua input) {
-      foreach (lua column in t) {
+      foreach (lua column in Columns) {
         bool isList = Ro.uE(column.Wq("IsList"), false);
         bool required = Ro.uE(column.Wq("Required"), false);
         string name = column.Wq("ColumnName");
 
         if (required)
-          cdq.Add(name.ToLower());
+          RequiredColumns.Add(name.ToLower());
         if (isList) {
           // Only list columns whose names start with ListPrefix are kept in v, so the prefix can
           // later be removed to give the sub-element field name.
@@ -696,7 +696,7 @@ namespace dro150A {
     }
   }
 
-  internal class LXq : UG {
+  internal class QBPOSQueryItem : UG {
     private QBPOSQueryItemImpl inner = new QBPOSQueryItemImpl();
 
     public override Wii<string> SL() {

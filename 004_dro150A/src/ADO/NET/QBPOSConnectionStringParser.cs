@@ -834,7 +834,7 @@ internal sealed class IniEntry
     Settings = new lTq<string>();
     ProviderRegistry.Register(new QBPOSProviderItem());
     Settings.Add("ReplicationTimeCheckColumn=TimeModified");
-    Operations.l("MELMETRO.QUICKBOOKSPOSADOOPS.QBPOS", typeof(LXB));
+    Operations.l("MELMETRO.QUICKBOOKSPOSADOOPS.QBPOS", typeof(QBPOSAdoProcedure));
     Operations.l("MELMETRO.QUICKBOOKSPOSADOOPS.TESTCONNECTION", typeof(QBPOSTestConnection));
   }
 }

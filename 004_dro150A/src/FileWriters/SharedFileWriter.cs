@@ -33,7 +33,7 @@ namespace FileWriters {
                 // Append creates the file if it is missing and writes after its existing end,
                 // while Create replaces any existing contents. Append permits only write access,
                 // which is why Write is passed.
-                this.l = FileOpener.c(path, append ? System.IO.FileMode.Append : System.IO.FileMode.Create, System.IO.FileAccess.Write, fileShare);
+                this.stream = FileOpener.Open(path, append ? System.IO.FileMode.Append : System.IO.FileMode.Create, System.IO.FileAccess.Write, fileShare);
             } catch (System.Exception e) { throw new System.IO.IOException(e.Message, e); }
         }
     }

@@ -5,14 +5,14 @@ namespace FileWriters {
 	/// The base of the file writers: holds the stream the writer opened and writes to it.
 	/// </summary>
 	internal abstract class WriterBase {
-		protected internal Stream l;
+		protected internal Stream stream;
 
 		internal void Write(byte[] data) {
-			l.Write(data, 0, data.Length);
+			stream.Write(data, 0, data.Length);
 		}
 
 		internal void Close() {
-			l.Close();
+			stream.Close();
 		}
 	}
 
@@ -20,7 +20,7 @@ namespace FileWriters {
 	/// Opens the file stream a writer writes to.
 	/// </summary>
 	internal static class FileOpener {
-		internal static Stream c(string path, FileMode mode, FileAccess access, FileShare share) {
+		internal static Stream Open(string path, FileMode mode, FileAccess access, FileShare share) {
 			return new FileStream(path, mode, access, share);
 		}
 	}

@@ -20,7 +20,7 @@ internal class LRh {
 	}
 
 	/// <summary>The date in format; an empty format gives yyyy-MM-ddTHH:mm:ss.</summary>
-	public string pp(string format) {
+	public string Format(string format) {
 		return value.ToString(format.Length > 0 ? format : "yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
 	}
 

@@ -243,7 +243,7 @@ internal class QBPOSQueryItemImpl : Uw {
    } catch (Tc) {
    throw new Tc("QBPOSQueryItemImpl", "Invalid Datetime format specified in WHERE clause (" + value + ")");
    }
-   return date.pp("");
+   return date.Format("");
    }
    private static string BuildNumericFilter(WKP comparison, Wii<joa> parameters, string column) {
    string value = BP.a(comparison, parameters);
@@ -411,9 +411,9 @@ internal class QBPOSQueryItemImpl : Uw {
    if (Ro.bo(logFile)) {
    return;
    }
-   LmV log = LmV.u(logFile);
+   LogWriter log = LogWriter.u(logFile);
    if (log != null) {
-   log.Q(4, "User Authorized SSL Cert: [{0}] Server Cert: [{1}] Accepted: {2}", new string[] { configured, BFc.Ao(serverCert), Ro.bg(accepted) });
+   log.WriteFormat(4, "User Authorized SSL Cert: [{0}] Server Cert: [{1}] Accepted: {2}", new string[] { configured, BFc.Ao(serverCert), Ro.bg(accepted) });
    }
    } catch (System.Exception) {
    }
@@ -439,11 +439,11 @@ internal class QBPOSQueryItemImpl : Uw {
    LogCertificateCheck(logFile, configured, serverCert, true);
    return true;
    }
-   oK cert = new oK();
-   cert.f(serverCert);
-   if (Ro.uN(configured, cert.H())) {
+   SslCertificate cert = new SslCertificate();
+   cert.LoadEncoded(serverCert);
+   if (Ro.uN(configured, cert.GetSha1Fingerprint())) {
    accepted = true;
-   } else if (Ro.uN(configured, cert.Y())) {
+   } else if (Ro.uN(configured, cert.GetSha256Fingerprint())) {
    accepted = true;
    } else if (configured.StartsWith("-----BEGIN RSA PUBLIC KEY-----")) {
    string pem = configured.Replace(" ", "\r\n");
@@ -486,7 +486,7 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    } else {
    accepted = true;
-   cert = new oK();
+   cert = new SslCertificate();
    cert.e(configured);
    if (cert.e().Length != serverCert.Length) {
    accepted = false;
@@ -576,14 +576,14 @@ internal class QBPOSQueryItemImpl : Uw {
    } else if (direction == ResponseReceived) {
    header += " Response Received]";
    }
-   LmV.u(logFile).a(2, header);
-   LmV.u(logFile).k(3, message, null, false);
+   LogWriter.u(logFile).a(2, header);
+   LogWriter.u(logFile).Write(3, message, null, false);
    }
    protected internal void LogMessage(string logFile, string message) {
    if (Ro.bo(logFile)) {
    return;
    }
-   LmV.u(logFile).k(3, message, null, true);
+   LogWriter.u(logFile).Write(3, message, null, true);
    }
    protected internal static lVj Connections = new lVj();
    public static string NamespaceDeclaration = "<ns prefix=quickbookspos name=http://www.namespaces.example/ns?QbposOps/v1/>";

@@ -380,8 +380,8 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 
 		}
 
-		LBL lr = new LBL(CurrentOperation);
-		lr.G(this);
+		ResponseRowReader lr = new ResponseRowReader(CurrentOperation);
+		lr.SetReceiver(this);
 		lr.P(xmlArrayPathMapping);
 
 		if (!(Ro.bo(CurrentOperation.Wo("SubRepeatElement")))) {

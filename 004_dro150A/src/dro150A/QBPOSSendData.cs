@@ -45,8 +45,8 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 
 				// Get the prefix from the first entry, which is what we use to group other matching "flat" 
 				// results into a proper XML structure for processing it.
-				LBY sb = new LBY();
-				sb.LW(false);
+				XmlPathBuilder sb = new XmlPathBuilder();
+				sb.SetDeclaration(false);
 
 				lTP enumer = flatResults.T();
 				string tempVal = (string)enumer.SZ();
@@ -55,7 +55,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 				// The part after the first _ becomes the XML path of the value.
 				string xmlPath = "/" + BFc.uF(tempVal, tempVal.IndexOf('_') + 1);
 
-				sb.Kq(xmlPath, flatResults.l(tempVal));
+				sb.Add(xmlPath, flatResults.l(tempVal));
 
 				// We need to make sure we remove the val, or we'll end up in an infinite loop
 				flatResults.Remove(tempVal);
@@ -69,7 +69,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 
 						xmlPath = "/" + BFc.uF(tempVal, tempVal.IndexOf('_') + 1);
 						
-						sb.Kq(xmlPath, flatResults.l(tempVal));
+						sb.Add(xmlPath, flatResults.l(tempVal));
 
 						flatResults.Remove(tempVal);
 

@@ -9,12 +9,12 @@ namespace dro150A {
 /// A certificate as the SSL check compares it: its fingerprints, its RSA public key in PEM form and
 /// its encoded bytes.
 /// </summary>
-internal class oK {
+internal class SslCertificate {
 
 	private byte[] encoded = new byte[0];
 
 	/// <summary>Loads the certificate from its encoded (DER or PEM) bytes.</summary>
-	public void f(byte[] data) {
+	public void LoadEncoded(byte[] data) {
 		encoded = new X509Certificate2(data).RawData;
 	}
 
@@ -28,12 +28,12 @@ internal class oK {
 	}
 
 	/// <summary>The SHA-1 fingerprint, hexadecimal.</summary>
-	public string H() {
+	public string GetSha1Fingerprint() {
 		return Hex(SHA1.Create().ComputeHash(encoded));
 	}
 
 	/// <summary>The SHA-256 fingerprint, hexadecimal.</summary>
-	public string Y() {
+	public string GetSha256Fingerprint() {
 		return Hex(SHA256.Create().ComputeHash(encoded));
 	}
 

@@ -7,18 +7,18 @@ namespace dro150A {
 /// Writes XML from path/value pairs: Kq("/Addr/City", v) adds &lt;Addr&gt;&lt;City&gt;v&lt;/City&gt;&lt;/Addr&gt;, and pairs
 /// that follow each other share their common parent elements.
 /// </summary>
-internal class LBY {
+internal class XmlPathBuilder {
 
 	private List<string[]> items = new List<string[]>();
 
 	private bool declaration;
 
 	/// <summary>Whether the text starts with an XML declaration.</summary>
-	public void LW(bool value) {
+	public void SetDeclaration(bool value) {
 		declaration = value;
 	}
 
-	public void Kq(string path, string value) {
+	public void Add(string path, string value) {
 		items.Add(new string[] { path, value });
 	}
 

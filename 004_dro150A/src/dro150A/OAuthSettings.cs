@@ -5,7 +5,7 @@ namespace dro150A {
 /// Holds OAuth 1.0 and 2.0 and JWT settings; expiresIn defaults to 3600 and webServerPort defaults
 /// to -1.
 /// </summary>
-internal class LUR {
+internal class OAuthSettings {
 
 	private string consumerKey = "";
 

@@ -3,7 +3,7 @@ using rqo240H;
 
 namespace dro150A {
 /// <summary>
-/// Receives each row LBL reads from a response, the row values set in the context.
+/// Receives each row ResponseRowReader reads from a response, the row values set in the context.
 /// </summary>
 internal interface IRowReceiver {
 	void ReceiveRow(llT c);
@@ -14,7 +14,7 @@ internal interface IRowReceiver {
 /// path, for each of its elements), with the values of the mapped paths (path -> column name) set
 /// in the context's current row, then hands the row to the callback.
 /// </summary>
-internal class LBL {
+internal class ResponseRowReader {
 
 	private llT context;
 
@@ -24,11 +24,11 @@ internal class LBL {
 
 	private string subRepeatPath = "";
 
-	public LBL(llT context) {
+	public ResponseRowReader(llT context) {
 		this.context = context;
 	}
 
-	public void G(IRowReceiver callback) {
+	public void SetReceiver(IRowReceiver callback) {
 		this.callback = callback;
 	}
 

@@ -12,25 +12,25 @@ namespace App.QuickBooks.CreditCardCredit
 		private static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
 
 		/// <summary>Bytes as text; null gives "".</summary>
-		internal static string QQ(byte[] data)
+		internal static string ToText(byte[] data)
 		{
 			return data == null ? "" : Latin1.GetString(data);
 		}
 
 		/// <summary>Text as bytes.</summary>
-		internal static byte[] Qb(string text)
+		internal static byte[] ToBytes(string text)
 		{
 			return Latin1.GetBytes(text);
 		}
 
 		/// <summary>A store name as bytes; null stays null.</summary>
-		internal static byte[] QA(string text)
+		internal static byte[] StoreNameToBytes(string text)
 		{
 			return text == null ? null : Latin1.GetBytes(text);
 		}
 
 		/// <summary>Two distinguished names are the same, ignoring case.</summary>
-		internal static bool mF(string a, string b)
+		internal static bool SameDistinguishedName(string a, string b)
 		{
 			return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
 		}

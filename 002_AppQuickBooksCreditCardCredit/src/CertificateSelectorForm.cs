@@ -1025,7 +1025,7 @@ namespace App.QuickBooks.CreditCardCredit
 							// and matching the item in the reloaded list. If the file has moved or
 							// the password no longer fits, the exception goes to the message box
 							// below.
-							this.pfxFileLocation.Text = CertificateHelper.QQ(certificate.GetPayload());
+							this.pfxFileLocation.Text = CertificateHelper.ToText(certificate.GetPayload());
 							this.pfxPassword.Text = certificate.GetPassword();
 							this.OpenStore(2, this.pfxFileLocation.Text, this.pfxPassword.Text);
 							this.LoadCertificates(this.pfxCertificateList);
@@ -1110,7 +1110,7 @@ namespace App.QuickBooks.CreditCardCredit
 			// store name is passed through CertificateHelper.Qb before it is handed on.
 			this.certificateGenerator.SetStoreType(storeType);
 			this.certificateGenerator.SetPassword(password);
-			this.certificateGenerator.SetCertData(CertificateHelper.Qb(storeName));
+			this.certificateGenerator.SetCertData(CertificateHelper.ToBytes(storeName));
 		}
 
 		private void OnUserStoreChanged(object sender, System.EventArgs e)
@@ -1186,7 +1186,7 @@ namespace App.QuickBooks.CreditCardCredit
 				CertificateItem candidate = (CertificateItem)item.Tag;
 				// Every matching row is selected, not just the first. If several rows match,
 				// selectedCertificate ends up as the last match.
-				if (CertificateHelper.mF(certificate.GetSubjectName(), candidate.GetSubjectName()))
+				if (CertificateHelper.SameDistinguishedName(certificate.GetSubjectName(), candidate.GetSubjectName()))
 				{
 					item.Selected = true;
 					item.Focused = true;
@@ -1240,11 +1240,11 @@ namespace App.QuickBooks.CreditCardCredit
 
 		private void ShowPemKey(CertificateItem certificate)
 		{
-			this.pemFileLocation.Text = CertificateHelper.QQ(certificate.GetPayload());
+			this.pemFileLocation.Text = CertificateHelper.ToText(certificate.GetPayload());
 			this.pemPassword.Text = certificate.GetPassword();
 
 			this.pemKeyData.Text = certificate.GetKeyPem();
-			string encodedKey = CertificateHelper.QQ(certificate.GetCertificateBytes());
+			string encodedKey = CertificateHelper.ToText(certificate.GetCertificateBytes());
 			// The encoded key is appended on a new line only when it is not empty, so a key
 			// without that part shows just the GetKeyPem() text.
 			if (encodedKey.Length > 0)
@@ -1274,7 +1274,7 @@ namespace App.QuickBooks.CreditCardCredit
 					{
 						// Pasted text goes through CertificateHelper.Qb before parsing. Text that
 						// does not parse is reported and the previous selection stays.
-						this.ShowPublicKey(new CertificateItem(CertificateHelper.Qb(keyText)));
+						this.ShowPublicKey(new CertificateItem(CertificateHelper.ToBytes(keyText)));
 					}
 				}
 				catch (System.Exception ex)
@@ -1292,13 +1292,13 @@ namespace App.QuickBooks.CreditCardCredit
 				// any other value, GetPayload() is shown as the key text and the location is blanked.
 				if (certificate.GetStoreType() == 8)
 				{
-					this.publicKeyLocation.Text = CertificateHelper.QQ(certificate.GetPayload());
-					this.publicKeyData.Text = CertificateHelper.QQ(certificate.GetCertificateBytes());
+					this.publicKeyLocation.Text = CertificateHelper.ToText(certificate.GetPayload());
+					this.publicKeyData.Text = CertificateHelper.ToText(certificate.GetCertificateBytes());
 				}
 				else
 				{
 					this.publicKeyLocation.Text = "";
-					this.publicKeyData.Text = CertificateHelper.QQ(certificate.GetPayload());
+					this.publicKeyData.Text = CertificateHelper.ToText(certificate.GetPayload());
 				}
 				this.clearButton.Enabled = this.okButton.Enabled = true;
 			}
@@ -1328,7 +1328,7 @@ namespace App.QuickBooks.CreditCardCredit
 					{
 						// Pasted SSH text is wrapped as a type 10 item with an empty password, the
 						// same form OnOpenClick builds from a file path.
-						this.ShowSshKey(new CertificateItem(10, CertificateHelper.Qb(keyText), "", "*"));
+						this.ShowSshKey(new CertificateItem(10, CertificateHelper.ToBytes(keyText), "", "*"));
 					}
 				}
 				catch (System.Exception ex)
@@ -1342,7 +1342,7 @@ namespace App.QuickBooks.CreditCardCredit
 		{
 			if (certificate != null)
 			{
-				this.sshKeyData.Text = CertificateHelper.QQ(certificate.GetCertificateBytes());
+				this.sshKeyData.Text = CertificateHelper.ToText(certificate.GetCertificateBytes());
 				this.clearButton.Enabled = this.okButton.Enabled = true;
 			}
 			else
@@ -1427,7 +1427,7 @@ namespace App.QuickBooks.CreditCardCredit
 				generator.SetStoreType(1);
 				// The target store name comes from the system store list, matching the store type
 				// set above. If it has no selection, SelectedItem is null and that null is passed on.
-				generator.SetCertData(CertificateHelper.QA((string)this.systemStoreName.SelectedItem));
+				generator.SetCertData(CertificateHelper.StoreNameToBytes((string)this.systemStoreName.SelectedItem));
 
 				// 1825 days is 5 times 365, so leap days make the validity slightly shorter than
 				// five calendar years.

@@ -11,7 +11,7 @@ namespace App.QuickBooks.CreditCardCredit {
   /// </summary>
   internal class DataConnection {
     /// <summary>The input that holds the connection string.</summary>
-    internal static readonly string bti = "connection";
+    internal static readonly string ConnectionInput = "connection";
 
     private string connectionString;
     internal WVD Provider;
@@ -24,7 +24,7 @@ namespace App.QuickBooks.CreditCardCredit {
       return Provider != null;
     }
 
-    internal void gx() {
+    internal void Open() {
       DbConnectionStringBuilder parsed = new DbConnectionStringBuilder();
       parsed.ConnectionString = connectionString;
       Dictionary<string, string> settings = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
@@ -35,7 +35,7 @@ namespace App.QuickBooks.CreditCardCredit {
     }
 
     /// <summary>The tables named table (all when null); hidden ones only with includeHidden.</summary>
-    internal ResultSet<lua> l(TableKind kind, string table, bool systemResults, bool includeHidden) {
+    internal ResultSet<lua> GetTables(TableKind kind, string table, bool systemResults, bool includeHidden) {
       ResultSet<lua> rows = new ResultSet<lua>();
       foreach (jlM descriptor in Provider.v(null, null, table, new string[] { kind.ToString().ToUpper() })) {
         if (includeHidden || !descriptor.Hidden) {
@@ -46,7 +46,7 @@ namespace App.QuickBooks.CreditCardCredit {
     }
 
     /// <summary>The columns of table.</summary>
-    internal ResultSet<lua> R(string table, ListingOptions.ListingMode mode, bool systemResults, bool includeHidden) {
+    internal ResultSet<lua> GetColumns(string table, ListingOptions.ListingMode mode, bool systemResults, bool includeHidden) {
       ResultSet<lua> rows = new ResultSet<lua>();
       foreach (jjT column in Provider.d(null, null, table, null)) {
         rows.Add(column.Row());
@@ -55,7 +55,7 @@ namespace App.QuickBooks.CreditCardCredit {
     }
 
     /// <summary>The pseudo columns of table: the inputs its script declares (IsPseudoColumn).</summary>
-    internal ResultSet<lua> dS(string table) {
+    internal ResultSet<lua> GetPseudoColumns(string table) {
       ResultSet<lua> rows = new ResultSet<lua>();
       foreach (jjT column in Provider.d(null, null, table, null)) {
         if (column.qH()) {
@@ -65,7 +65,7 @@ namespace App.QuickBooks.CreditCardCredit {
       return rows;
     }
 
-    internal void Ik() {
+    internal void Close() {
       Provider = null;
     }
 

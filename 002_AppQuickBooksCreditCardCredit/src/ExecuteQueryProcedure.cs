@@ -13,7 +13,7 @@ namespace App.QuickBooks.CreditCardCredit {
 		}
 		public void mU(llT context) {
 			// Passing this object lets SqlOperations.q call the Open hook.
-			SqlOperations.q(this,context,context.Wo("connection"));
+			SqlOperations.RunQuery(this,context,context.Wo("connection"));
 		}
 	}
 	internal class ExecuteQueryRunner : ExecuteQueryProcedure {

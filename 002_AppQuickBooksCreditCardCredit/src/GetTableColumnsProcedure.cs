@@ -15,7 +15,7 @@ namespace App.QuickBooks.CreditCardCredit {
 				bool systemResults=true;
 				// Both the connection id and the table name are required; a missing one fails
 				// before any connection is opened.
-				string connectionId=context.Wo(DataConnection.bti);
+				string connectionId=context.Wo(DataConnection.ConnectionInput);
 				string table=context.Wo("query:table");
 				if(connectionId==null) {
 					throw new System.Exception("Connection ID must be specified to get table columns.");
@@ -26,14 +26,14 @@ namespace App.QuickBooks.CreditCardCredit {
 				connection.h(connectionId);
 				// The connection is opened only if it is not already open.
 				if(!connection.In()) {
-					connection.gx();
+					connection.Open();
 				}
 				if(context.Wo("listpseudocolumns")!=null) {
 					listPseudoColumns=Ro.uE(context.Wo("listpseudocolumns"),false);
 				}
 				// Pseudo-column listing takes priority and skips the sysresults check entirely.
 				if(listPseudoColumns) {
-					columns=connection.dS(table);
+					columns=connection.GetPseudoColumns(table);
 				}
 				else {
 					if(context.Wo("sysresults")!=null) {
@@ -44,7 +44,7 @@ namespace App.QuickBooks.CreditCardCredit {
 					if(!systemResults) {
 						throw Goy.F("getTableColumns","The sysresults input is deprecated.");
 					}
-					columns=connection.R(table,ListingOptions.ListingMode.System,true,false);
+					columns=connection.GetColumns(table,ListingOptions.ListingMode.System,true,false);
 				}
 			}
 			catch(System.Exception ex) {
@@ -56,7 +56,7 @@ namespace App.QuickBooks.CreditCardCredit {
 				try {
 					// The connection is closed before results are written, so the returned set
 					// must not depend on an open connection.
-					connection.Ik();
+					connection.Close();
 				}
 				catch(System.Exception closeError) {
 					throw Goy.F("adoGetTableColumns",closeError.Message);

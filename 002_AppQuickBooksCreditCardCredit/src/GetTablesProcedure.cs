@@ -6,22 +6,22 @@ namespace App.QuickBooks.CreditCardCredit {
 		public string mj() {
 			// Describes the inputs: a required connection, sysresults defaulting to TRUE, an
 			// optional table-name filter and includinghidden defaulting to true.
-			string info="<rsb:info desc='Gets the table descriptors. Uses the internal cache if applicable.'><ns prefix='ado' name='http://www.ns-host.example/ns?AdoOps/'/><input name='" + DataConnection.bti + "' desc='The connection string used to initialize a connection.' req='true'/><input name='sysresults' desc='Should the listing be as exactly as it is from sys_tables scripts?' value='TRUE, FALSE' def='TRUE'/><input name='tablename' desc='The tablename used to narrow the results.'/><input name='includinghidden' desc='Determines whether to return the hidden tables.' def='true'/><output name='*:*' desc='The table descriptors.'/></rsb:info>";
+			string info="<rsb:info desc='Gets the table descriptors. Uses the internal cache if applicable.'><ns prefix='ado' name='http://www.ns-host.example/ns?AdoOps/'/><input name='" + DataConnection.ConnectionInput + "' desc='The connection string used to initialize a connection.' req='true'/><input name='sysresults' desc='Should the listing be as exactly as it is from sys_tables scripts?' value='TRUE, FALSE' def='TRUE'/><input name='tablename' desc='The tablename used to narrow the results.'/><input name='includinghidden' desc='Determines whether to return the hidden tables.' def='true'/><output name='*:*' desc='The table descriptors.'/></rsb:info>";
 			return info;
 		}
 		public void mU(llT context) {
 			DataConnection connection=new DataConnection();
 			ResultSet<TableDescriptor> tables=null;
 			try {
-				connection.h(context.Wo(DataConnection.bti));
+				connection.h(context.Wo(DataConnection.ConnectionInput));
 				if(!connection.In()) {
-					connection.gx();
+					connection.Open();
 				}
 				// Both flags are parsed without a null check, unlike GetTableColumnsProcedure, so
 				// their handling when absent rests on the fallback given to Ro.uE.
 				bool systemResults=Ro.uE(context.Wo("sysresults"),false);
 				bool includeHidden=Ro.uE(context.Wo("includinghidden"),false);
-				tables=connection.l(TableKind.Table,context.Wo("tablename"),systemResults,includeHidden);
+				tables=connection.GetTables(TableKind.Table,context.Wo("tablename"),systemResults,includeHidden);
 			}
 			catch(System.Exception ex) {
 				// Failures are wrapped with the adoGetTables code; a failure on close replaces any
@@ -30,7 +30,7 @@ namespace App.QuickBooks.CreditCardCredit {
 			}
 			finally {
 				try {
-					connection.Ik();
+					connection.Close();
 				}
 				catch(System.Exception closeError) {
 					throw Goy.F("adoGetTables",closeError.Message);

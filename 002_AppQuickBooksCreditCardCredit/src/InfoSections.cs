@@ -15,7 +15,7 @@ namespace App.QuickBooks.CreditCardCredit {
     internal static readonly string cyp = "";
 
     /// <summary>An error the operation raised itself (iG) goes on as it is; any other is left to the caller to wrap.</summary>
-    internal static bool N(Exception e) {
+    internal static bool RethrowIfOwnError(Exception e) {
       if (e is iG) throw e;
       return false;
     }

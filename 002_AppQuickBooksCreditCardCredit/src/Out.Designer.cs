@@ -144,7 +144,7 @@ namespace App.QuickBooks.CreditCardCredit {
 				qry += "</TransactionQueryRq></QBXMLMsgsRq></QBXML>";
 
 			} catch (Exception e) {
-				if (!N(e)) {
+				if (!RethrowIfOwnError(e)) {
 					throw new RequestException(e);
 				}
 			}

@@ -7,7 +7,7 @@ namespace App.QuickBooks.CreditCardCredit {
   /// </summary>
   internal static class SqlOperations {
     /// <summary>Runs a SELECT and writes one row for each row it returns.</summary>
-    internal static void q(ProcedureBase procedure, llT context, string connectionString) {
+    internal static void RunQuery(ProcedureBase procedure, llT context, string connectionString) {
       yj result = Run(procedure, context, connectionString);
       foreach (object[] values in result.Rows) {
         for (int i = 0; i < result.Columns.Count; i++) {
@@ -28,7 +28,7 @@ namespace App.QuickBooks.CreditCardCredit {
       connection.h(connectionString);
       procedure.Open(connection);
       if (!connection.In()) {
-        connection.gx();
+        connection.Open();
       }
       try {
         eP command = new eP(context.Wo("query"));
@@ -37,7 +37,7 @@ namespace App.QuickBooks.CreditCardCredit {
         }
         return connection.Provider.Ua(command, new jlx(), 0);
       } finally {
-        connection.Ik();
+        connection.Close();
       }
     }
   }

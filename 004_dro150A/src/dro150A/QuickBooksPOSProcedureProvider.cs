@@ -69,7 +69,7 @@ namespace dro150A {
       TableName = Ro.uo(query.Wq("Table"), "");
 
       tableQuery.oq("query:table", TableName);
-      tableQuery.oq(DataConnection.bti, Ro.uo(input.Wq("connectionobject"), ""));
+      tableQuery.oq(DataConnection.ConnectionInput, Ro.uo(input.Wq("connectionobject"), ""));
       Columns = Context.ni(new GetTableColumnsProcedure(), tableQuery);
 
       string[] keys = GetKeyColumns();
@@ -583,7 +583,7 @@ namespace dro150A {
 
             lua tableQuery = Context.SI();
             tableQuery.oq("query:table", child.Table);
-            tableQuery.oq(DataConnection.bti, QBPOSConnectionStringParser.GetConnectionObject(Context));
+            tableQuery.oq(DataConnection.ConnectionInput, QBPOSConnectionStringParser.GetConnectionObject(Context));
             lua[] columns = Context.ni(new GetTableColumnsProcedure(), tableQuery);
 
             for (int j = 0; j < columns.Length; j++) {

@@ -6,7 +6,7 @@ namespace rqo240H
 	/// Shared input and output mapping for account commands; the add executor derives from it and
 	/// only the add path is shown here.
 	/// </summary>
-	internal class lSx : lSy
+	internal class AccountExecutorBase : lSy
 	{
 		/// <summary>
 		/// Copies each supplied named input onto the account request; inputs that are absent (null)

@@ -59,7 +59,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>
-		/// The line that line input n stands for among a transaction's count lines, read as lFn reads item_behavior and
+		/// The line that line input n stands for among a transaction's count lines, read as InvoiceExecutorBase reads item_behavior and
 		/// itemlineid (the inputs lax.l names: behavior, e.g. expensebehavior, and lineId, e.g. expenselineid): UPDATE
 		/// gives the index of the line whose TxnLineID (id) lineId# names, DELETE removes that line (remove) and gives
 		/// -1, another action adds a line (add) and gives its index, on a change (Hg() 1) a new one (setId -1). A line

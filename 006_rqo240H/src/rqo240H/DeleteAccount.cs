@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteAccount : lSx, MM {
+{		internal class DeleteAccount : AccountExecutorBase, MM {
 		
 		public void mU(llT context) {
 			lSh request = new lSh(context);

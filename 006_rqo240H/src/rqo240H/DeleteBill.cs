@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteBill : lSa, MM {
+{		internal class DeleteBill : BillExecutorBase, MM {
 		
 		public void mU(llT context) {
 			lqM request = new lqM(context);

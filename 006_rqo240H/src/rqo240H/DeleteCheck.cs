@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteCheck : lSK, MM {
+{		internal class DeleteCheck : CheckExecutorBase, MM {
 		
 		public void mU(llT context) {
 			lMu request = new lMu(context);

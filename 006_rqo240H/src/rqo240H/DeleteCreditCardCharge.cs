@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteCreditCardCharge : lSZ, MM {
+{		internal class DeleteCreditCardCharge : CreditCardChargeExecutorBase, MM {
 		
 		public void mU(llT context) {
 			lMj request = new lMj(context);

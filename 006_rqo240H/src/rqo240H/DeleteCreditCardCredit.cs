@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteCreditCardCredit : lFW, MM {
+{		internal class DeleteCreditCardCredit : CreditCardCreditExecutorBase, MM {
 		
 		public void mU(llT context) {
 			lMy request = new lMy(context);
@@ -34,7 +34,7 @@ namespace rqo240H
 			b(context, "CreditCardCreditQuery", request.HX());
 			r(context, "TxnDel", null);
 			try {
-				// base.F binds to the F inherited from lFW, even if this class later declares its
+				// base.F binds to the F inherited from CreditCardCreditExecutorBase, even if this class later declares its
 				// own F.
 				base.F(context, request);
 			}

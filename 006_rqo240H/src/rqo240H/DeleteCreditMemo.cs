@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteCreditMemo : lFl, MM {
+{		internal class DeleteCreditMemo : CreditMemoExecutorBase, MM {
 		
 		public void mU(llT context) {
 			lMe request = new lMe(context);

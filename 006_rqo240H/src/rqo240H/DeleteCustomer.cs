@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteCustomer : lFu, MM {
+{		internal class DeleteCustomer : CustomerExecutorBase, MM {
 		
 		public void mU(llT context) {
 			lMS request = new lMS(context);

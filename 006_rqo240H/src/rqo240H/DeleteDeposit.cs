@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteDeposit : lFT, MM {
+{		internal class DeleteDeposit : DepositExecutorBase, MM {
 		
 		public void mU(llT context) {
 			lKK request = new lKK(context);

@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteEmployee : lFi, MM {
+{		internal class DeleteEmployee : EmployeeExecutorBase, MM {
 		
 		public void mU(llT context) {
 			lPo request = new lPo(context);

@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteEstimate : lFc, MM {
+{		internal class DeleteEstimate : EstimateExecutorBase, MM {
 		
 		public void mU(llT context) {
 			lPl request = new lPl(context);

@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteInventoryAdjustment : lFy, MM {
+{		internal class DeleteInventoryAdjustment : InventoryAdjustmentExecutorBase, MM {
 		
 		public void mU(llT context) {
 			lqD request = new lqD(context);

@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteInvoice : lFn, MM {
+{		internal class DeleteInvoice : InvoiceExecutorBase, MM {
 		
 		public void mU(llT context) {
 			lZx request = new lZx(context);

@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteItem : lFD, MM {
+{		internal class DeleteItem : ItemExecutorBase, MM {
 		
 		public void mU(llT context) {
 			lZD request = new lZD(context);

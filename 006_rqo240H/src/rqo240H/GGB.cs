@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGB : lSn,MM {
+internal class GGB : ObjectExecutorBase,MM {
 public void mU(llT input) {
 this.p(input);
 Goh item=new Goh(input);

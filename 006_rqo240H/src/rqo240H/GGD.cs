@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGD : lFi,MM {
+internal class GGD : EmployeeExecutorBase,MM {
 public void mU(llT input) {
 lPo item=new lPo(input);
 try {

@@ -5,7 +5,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGF : lFn,MM {
+internal class GGF : InvoiceExecutorBase,MM {
 public void mU(llT input) {
 lZx item=new lZx(input);
 try {

@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class GGK : lFq, MM
+    class GGK : JournalEntryExecutorBase, MM
     {
         #region MM Members
 

@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class GGM : lFS, MM
+    class GGM : ItemReceiptExecutorBase, MM
     {
         // this call is used to modify an existing ItemReceipt in the company file.
         private void UpdateItemReceipt(llT request, lZF record)

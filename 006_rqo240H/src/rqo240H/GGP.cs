@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class GGP : lFK, MM
+    class GGP : PriceLevelExecutorBase, MM
     {
 
         #region MM Members

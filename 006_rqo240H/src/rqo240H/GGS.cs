@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGS : lFy,MM {
+internal class GGS : InventoryAdjustmentExecutorBase,MM {
 public void mU(llT input) {
 lqD item=new lqD(input);
 try {

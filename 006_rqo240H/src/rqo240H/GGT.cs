@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGT : lSx,MM {
+internal class GGT : AccountExecutorBase,MM {
 public void mU(llT input) {
 lSh item=new lSh(input);
 try {

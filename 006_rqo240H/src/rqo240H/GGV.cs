@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGV : lSa,MM {
+internal class GGV : BillExecutorBase,MM {
 public void mU(llT input) {
 lqM item=new lqM(input);
 try {

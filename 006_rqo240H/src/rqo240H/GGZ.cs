@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    class GGZ : lFZ, MM 
+    class GGZ : PurchaseOrderExecutorBase, MM 
     {
         #region MM Members
 

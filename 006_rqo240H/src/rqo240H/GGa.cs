@@ -5,7 +5,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGa : lFc,MM {
+internal class GGa : EstimateExecutorBase,MM {
 public void mU(llT input) {
 lPl item=new lPl(input);
 try {

@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGc : lSK,MM {
+internal class GGc : CheckExecutorBase,MM {
 public void mU(llT input) {
 lMu item=new lMu(input);
 try {

@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGe : lFT,MM {
+internal class GGe : DepositExecutorBase,MM {
 public void mU(llT input) {
 try {
 lKK item=new lKK(input);

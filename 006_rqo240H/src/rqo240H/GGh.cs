@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGh : lSZ,MM {
+internal class GGh : CreditCardChargeExecutorBase,MM {
 public void mU(llT input) {
 lMj item=new lMj(input);
 try {

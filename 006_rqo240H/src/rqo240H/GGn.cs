@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGn : lFu,MM {
+internal class GGn : CustomerExecutorBase,MM {
 public void mU(llT input) {
 lMS item=new lMS(input);
 try {

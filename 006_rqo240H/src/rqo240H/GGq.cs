@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class GGq : lFD, MM
+    class GGq : ItemExecutorBase, MM
     {
         #region MM Members
 

@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGx : lFl,MM {
+internal class GGx : CreditMemoExecutorBase,MM {
 public void mU(llT input) {
 lMe item=new lMe(input);
 try {

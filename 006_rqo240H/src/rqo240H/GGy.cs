@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGy : lFW,MM {
+internal class GGy : CreditCardCreditExecutorBase,MM {
 public void mU(llT input) {
 lMy item=new lMy(input);
 try {

@@ -3,7 +3,7 @@ using System.Data.Common;
 using System.Data.SqlTypes;
 
 namespace rqo240H {
-  internal class GlK:lqc, MM {
+  internal class GlK:VendorExecutorBase, MM {
   public void mU(llT rows) {
     int rowCount=0 ;
     string nextRow=rows.Wo("rows@next") ;

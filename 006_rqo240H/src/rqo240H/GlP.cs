@@ -3,7 +3,7 @@ using System.Data.Common;
 using System.Data.SqlTypes;
 
 namespace rqo240H {
-  internal class GlP:lqy, MM {
+  internal class GlP:VendorCreditExecutorBase, MM {
   public void mU(llT rows) {
     int rowCount=0 ;
     string nextRow=rows.Wo("rows@next") ;

@@ -4,7 +4,7 @@ using EvdeFen.ODBCm;
 
 namespace rqo240H
 {
-	internal class GlW: lFW,MM
+	internal class GlW: CreditCardCreditExecutorBase,MM
 	{
 		public void mU(llT rsMetaData)
 		{

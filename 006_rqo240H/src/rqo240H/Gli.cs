@@ -5,7 +5,7 @@ using System.Security.Authentication;
 using System.Windows.Forms;
 
 namespace rqo240H {
-internal class Gli : lFc, MM {
+internal class Gli : EstimateExecutorBase, MM {
 public void mU(llT context){
 int rowCount=0;
 string nextRow=context.Wo("rows@next");

@@ -4,7 +4,7 @@ using EvdeFen.ODBCm;
 
 namespace rqo240H
 {
-	internal class Glj: lFl,MM
+	internal class Glj: CreditMemoExecutorBase,MM
 	{
 		private static string searchName="searchcreditmemos";
 		public void mU(llT rsMetaData)

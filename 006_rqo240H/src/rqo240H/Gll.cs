@@ -3,7 +3,7 @@ using System.Data.Odbc;
 
 namespace rqo240H
 {
-	internal class Gll: lFu,MM
+	internal class Gll: CustomerExecutorBase,MM
 	{
 		private static string searchName="searchcustomers";
 		public void mU(llT rsMetaData)

@@ -4,7 +4,7 @@ using System.Security;
 using System.Xml.XPath;
 
 namespace rqo240H {
-    internal class Glo : lSZ, MM {
+    internal class Glo : CreditCardChargeExecutorBase, MM {
         public void mU(llT c) {
             int rowCount = 0;
             string nextRows = c.Wo("rows@next");

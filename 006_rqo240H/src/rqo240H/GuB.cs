@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class GuB : lqy, MM
+    class GuB : VendorCreditExecutorBase, MM
     {
         #region MM Members
 

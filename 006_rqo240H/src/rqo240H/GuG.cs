@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class GuG : lqi, MM
+    class GuG : TimeTrackingExecutorBase, MM
     {
         #region MM Members
 

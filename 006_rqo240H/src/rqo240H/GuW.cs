@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class GuW : lql, MM
+    class GuW : SalesOrderExecutorBase, MM
     {
         #region MM Members
 public void mU(llT request)

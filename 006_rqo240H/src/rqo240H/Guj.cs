@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class Guj : lqu, MM
+    class Guj : SalesReceiptExecutorBase, MM
     {
         #region MM Members
 

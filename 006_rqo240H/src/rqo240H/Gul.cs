@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class Gul : lqT, MM
+    class Gul : StatementChargeExecutorBase, MM
     {
         #region MM Members
 

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    class Guo : lqW, MM
+    class Guo : ReceivePaymentExecutorBase, MM
     {
         #region MM Members
 

@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class Guu : lqc, MM
+    class Guu : VendorExecutorBase, MM
     {
         #region MM Members
 

@@ -6,7 +6,7 @@ namespace rqo240H
 	/// Generic executor that either sends caller-supplied qbXML or builds a request from property,
 	/// propertyvalue and propertytype lists. Hg in the subclass selects add (0) or mod (1) naming.
 	/// </summary>
-	internal class lSn : lSy
+	internal class ObjectExecutorBase : lSy
 	{
 
 		protected internal llT djt = null;

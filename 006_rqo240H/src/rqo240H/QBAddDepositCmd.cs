@@ -2,7 +2,7 @@ namespace rqo240H {
     /// <summary>
     /// Command that adds a deposit. Mode 0 means the line items are always built fresh.
     /// </summary>
-    internal class QBAddDepositCmd : lFT, MM {
+    internal class QBAddDepositCmd : DepositExecutorBase, MM {
         public void mU(llT request) {
             lKK deposit = new lKK(request);
             try {

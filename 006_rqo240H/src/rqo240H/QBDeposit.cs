@@ -3,7 +3,7 @@ namespace rqo240H {
     /// Shared base for deposit commands. Hg() picks the mode: 0 builds all line items fresh, 1
     /// edits the existing lines by line id.
     /// </summary>
-    internal class lFT : lSy {
+    internal class DepositExecutorBase : lSy {
         protected internal virtual string GetInputDescription() {
             string inputs = "<input name=cashbackaccount           \t  desc='Account reference to the bank or credit card company.'/>";
             inputs += "<input name=cashbackaccountid           \t   desc='Account reference to the bank or credit card company.'/>";

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H {
 	/// The base class for stored procedures accessing statement charge data.
-	internal class lqT : lSy {
+	internal class StatementChargeExecutorBase : lSy {
 		#region Request building functions
 
 		/// <returns>A string of metadata.</returns>
@@ -340,7 +340,7 @@ namespace rqo240H {
 
 
 	/// <summary>Stored procedure that adds statement charges.</summary>
-	internal class StatementChargeAdd : lqT, MM {
+	internal class StatementChargeAdd : StatementChargeExecutorBase, MM {
 		/// Adds a Statement Charge (Charge) to the QuickBooks Application
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		public void mU(llT Arguments) {

@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H {
 	/// The base class for stored procedures accessing time tracking data.
-	internal class lqi : lSy {
+	internal class TimeTrackingExecutorBase : lSy {
 		#region Request building functions
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
@@ -285,7 +285,7 @@ namespace rqo240H {
 	}
 
 	/// Stored procedure that adds time tracking entries.
-	internal class TimeTrackingAdd : lqi, MM {
+	internal class TimeTrackingAdd : TimeTrackingExecutorBase, MM {
 		#region Public member functions
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>

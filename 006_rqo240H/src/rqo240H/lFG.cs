@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H {
-    internal class lFG : lFl, MM {
+    internal class lFG : CreditMemoExecutorBase, MM {
         public void mU(llT context) {
             lMe creditMemo = new lMe(context);
             try {

@@ -12,7 +12,7 @@ namespace rqo240H
   /// <summary>
   /// Add operation for price levels.
   /// </summary>
-  internal class lFP : lFK, MM
+  internal class lFP : PriceLevelExecutorBase, MM
   {
 
     // Methods

@@ -3,7 +3,7 @@ using System.Data;
 using rqo240H;
 namespace rqo240H
 {
-    class lFR : lFi, MM
+    class lFR : EmployeeExecutorBase, MM
     {
         #region MM Members
         /// <summary>

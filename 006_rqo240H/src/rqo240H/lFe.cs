@@ -5,7 +5,7 @@ using rqo240H;
 
 namespace rqo240H
 {
-	internal class lFe : lFn, MM
+	internal class lFe : InvoiceExecutorBase, MM
 	{
 		
 		public void mU(llT request)

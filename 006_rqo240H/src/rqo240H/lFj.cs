@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H {
-	internal class lFj : lFW, MM {
+	internal class lFj : CreditCardCreditExecutorBase, MM {
 		public void mU(llT context) {
 			lMy request = new lMy(context);
 			try {

@@ -1,6 +1,6 @@
 using System;
 namespace rqo240H {
-	internal class lFo : lSZ, MM {
+	internal class lFo : CreditCardChargeExecutorBase, MM {
 		public void mU(llT context) {
 			lMj request = new lMj(context);
 			try {

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    internal class lPB : lSa, MM
+    internal class lPB : BillExecutorBase, MM
     {
         public void mU(llT request)
         {

@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPD : lFT, MM
+	internal class lPD : DepositExecutorBase, MM
 	{
 		public void mU(llT context)
 		{

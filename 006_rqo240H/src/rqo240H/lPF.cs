@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPF : lFy, MM
+	internal class lPF : InventoryAdjustmentExecutorBase, MM
 	{
 		public void mU(llT context)
 		{

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    internal class lPG : lSn, MM
+    internal class lPG : ObjectExecutorBase, MM
     {
         public void mU(llT request)
         {

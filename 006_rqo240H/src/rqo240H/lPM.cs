@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-internal class lPM: lFD, MM
+internal class lPM: ItemExecutorBase, MM
 {
    #region " mU() "
    /// <summary>

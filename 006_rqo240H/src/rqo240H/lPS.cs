@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPS : lFc, MM
+	internal class lPS : EstimateExecutorBase, MM
 	{
 		public void mU(llT context)
 		{

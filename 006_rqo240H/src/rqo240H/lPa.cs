@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPa : lFi, MM
+	internal class lPa : EmployeeExecutorBase, MM
 	{
 		public void mU(llT context)
 		{

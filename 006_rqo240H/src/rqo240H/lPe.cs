@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPe : lFu, MM
+	internal class lPe : CustomerExecutorBase, MM
 	{
 		public void mU(llT context)
 		{

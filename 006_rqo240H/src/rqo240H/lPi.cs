@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    internal class lPi : lSK, MM
+    internal class lPi : CheckExecutorBase, MM
     {
         public void mU(llT request)
         {

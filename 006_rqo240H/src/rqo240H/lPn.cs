@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPn : lFl, MM
+	internal class lPn : CreditMemoExecutorBase, MM
 	{
 		public void mU(llT context)
 		{

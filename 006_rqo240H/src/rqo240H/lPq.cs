@@ -4,7 +4,7 @@ namespace rqo240H
 	using System.Globalization;
 	using System.Xml.XPath;
 
-	internal class lPq : lFn, MM
+	internal class lPq : InvoiceExecutorBase, MM
 	{
 		public void mU(llT context)
 		{

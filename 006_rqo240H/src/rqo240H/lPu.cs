@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    internal class lPu : lSx, MM
+    internal class lPu : AccountExecutorBase, MM
     {
         public void mU(llT request)
         {

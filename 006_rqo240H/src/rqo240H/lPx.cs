@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPx : lFW, MM
+	internal class lPx : CreditCardCreditExecutorBase, MM
 	{
 		public void mU(llT context)
 		{

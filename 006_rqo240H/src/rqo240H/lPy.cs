@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPy : lSZ, MM
+	internal class lPy : CreditCardChargeExecutorBase, MM
 	{
 		public void mU(llT context)
 		{

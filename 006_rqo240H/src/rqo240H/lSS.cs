@@ -2,7 +2,7 @@ using System;
 
 
 namespace rqo240H {
-	class lSS : lSa, MM {
+	class lSS : BillExecutorBase, MM {
 
 		public void mU(llT idTable) {
 

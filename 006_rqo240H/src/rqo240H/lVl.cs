@@ -1,7 +1,7 @@
 using System.Collections;
 
 namespace rqo240H {
-	/// <summary>A node of the tree lSn builds a request from: a list whose entries are its name, values and child nodes;
+	/// <summary>A node of the tree ObjectExecutorBase builds a request from: a list whose entries are its name, values and child nodes;
 	/// i(n) gets, p(n, value) replaces, s() counts.</summary>
 	internal class lVl : ArrayList {
 		public object i(int index) {

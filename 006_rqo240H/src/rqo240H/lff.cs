@@ -6,7 +6,7 @@ namespace rqo240H
 	 /// <summary>
 	 ///  Helper class for table RQO240H.QBItemReceiptAdd. 
 	 /// </summary>
-	internal class lFF : lFS, MM
+	internal class lFF : ItemReceiptExecutorBase, MM
 	{
 		#region QBObjectSchemaHelpers impl
 		public void mU(llT c) 

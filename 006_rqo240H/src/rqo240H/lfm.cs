@@ -6,7 +6,7 @@ namespace rqo240H
 	 /// <summary>
 	 ///  Helper class for JournalEntryAdd. 
 	 /// </summary>
-	internal class lFM : lFq, MM
+	internal class lFM : JournalEntryExecutorBase, MM
 	{
 		#region QBObjectSchemaHelpers impl
 		public void mU(llT c) 

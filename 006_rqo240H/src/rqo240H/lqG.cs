@@ -2,7 +2,7 @@ using rqo240H;
 using System;
 namespace rqo240H
 {
-	internal class lqG : lql, MM
+	internal class lqG : SalesOrderExecutorBase, MM
 	{
 		public void mU(llT request)
 		{

@@ -6,7 +6,7 @@ namespace rqo240H {
 	/// Handler for adding a received payment. It builds the payment, sends it, then applies custom
 	/// fields and returns the results.
 	/// </summary>
-	internal class lqj : lqW, MM {
+	internal class lqj : ReceivePaymentExecutorBase, MM {
 		// Add
         public void mU(llT c) {
             // Create a new ReceivePayment request.

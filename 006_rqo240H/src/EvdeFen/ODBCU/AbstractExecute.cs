@@ -3,7 +3,7 @@ using rqo240H;
 
 namespace EvdeFen.ODBCU {
   /// <summary>
-  /// The base of ItemAdd (written from its calls, in the form of the other operation bases such as lFu), over the
+  /// The base of ItemAdd (written from its calls, in the form of the other operation bases such as CustomerExecutorBase), over the
   /// Item wrapper lZD: Initialize copies the inputs to the item (type, name, active flag, and description, price and
   /// account as SalesOrPurchase; only inputs that are given),
   /// the other members send the add, write its custom fields and write the added item as a row. Request logging is

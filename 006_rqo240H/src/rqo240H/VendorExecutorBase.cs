@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// that are given; the address from the address* inputs), O/e send the update/delete, w writes the custom fields of
 	/// the response, y/i write the vendor as a row.
 	/// </summary>
-	internal class lqc : lSy {
+	internal class VendorExecutorBase : lSy {
 
 		protected internal void Q(llT request, Gui vendor) {
 			if (request.Wo("name") != null) {

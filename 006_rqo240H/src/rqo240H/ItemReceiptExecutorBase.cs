@@ -3,7 +3,7 @@ namespace rqo240H {
 	/// The base of the ItemReceipt operations (written from its callers lFF, lZo, GGM and lKR, and the ItemReceipts
 	/// table): M sets the fields, K adds, b gets by id or updates, G deletes, s sets custom fields, p writes the row.
 	/// </summary>
-	internal class lFS : lSy {
+	internal class ItemReceiptExecutorBase : lSy {
 
 		/// <summary>
 		/// Header inputs (vendorname/vendorid, accountspayable/accountspayableid, date, referencenumber, memo,

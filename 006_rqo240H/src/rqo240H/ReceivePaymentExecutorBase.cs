@@ -7,7 +7,7 @@ namespace rqo240H {
 	/// applied-to line handling, custom fields and how result fields are returned. Subclasses
 	/// choose add (Hg 0) or update (Hg 1).
 	/// </summary>
-	internal class lqW : lSy {
+	internal class ReceivePaymentExecutorBase : lSy {
         /// <summary>
         /// The appliedto_behavior input is listed only when Hg() is 1, because only updates need a
         /// per-line behavior.

@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// the SalesReceipts table): F sets the header fields or gets by id, r sets the lines, p adds, u updates,
 	/// e deletes, T sets custom fields, x writes the row.
 	/// </summary>
-	internal class lqu : lSy {
+	internal class SalesReceiptExecutorBase : lSy {
 
 		/// <summary>The inputs referencenumber, date and memo.</summary>
 		protected internal void F(llT context, GjF receipt) {

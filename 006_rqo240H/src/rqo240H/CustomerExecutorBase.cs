@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// customer (name and parent, person and company, phone and e-mail, notes; only inputs that are given),
 	/// u/O/r send the add/update/delete, i sends the customfields input as DataExt requests, e/w write the customer as a row.
 	/// </summary>
-	internal class lFu : lSy {
+	internal class CustomerExecutorBase : lSy {
 
 		protected internal void V(llT request, lMS customer) {
 			if (request.Wo("name") != null) {

@@ -1,13 +1,13 @@
 namespace rqo240H {
 	/// <summary>
-	/// The base of the SalesOrder operations (written from its callers lqG, lZB, GuW and lKn, and the SalesOrders
-	/// table): u sets the header fields or gets by id, T sets the lines, V adds, h updates, i deletes, l sets
-	/// custom fields, G writes the row.
+	/// The base of the PurchaseOrder operations (written from its callers lqo, lZl, GGZ and lKy, and the
+	/// PurchaseOrders table): x sets the header fields or custom fields, b sets the lines or gets by id, h sets the
+	/// ship-to address, D adds, C updates, i deletes, e writes the row.
 	/// </summary>
-	internal class lql : lSy {
+	internal class PurchaseOrderExecutorBase : lSy {
 
-		/// <summary>The inputs referencenumber, date and memo.</summary>
-		protected internal void u(llT context, GjD order) {
+		/// <summary>The inputs referencenumber, date and memo (mode is "add" or "update").</summary>
+		protected internal void x(llT context, GoT order, string mode) {
 			if (w(context.Wo("referencenumber"))) {
 				order.Sk("RefNumber=" + context.Wo("referencenumber"));
 			}
@@ -23,38 +23,45 @@ namespace rqo240H {
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
 		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
 		/// </summary>
-		protected internal void T(llT context, GjD order) {
-			ItemLines(context, order.ItemLines(), () => new GPy());
+		protected internal void b(llT context, GoT order) {
+			ItemLines(context, order.ItemLines(), () => new GPo());
 		}
 
-		protected internal void V(llT context, GjD order) {
+		/// <summary>The ship-to address from the shipping inputs (shippingline1…, shippingcity…).</summary>
+		protected internal void h(llT context, GoT order) {
+			if (context.SR().Wg("shipping*").Length > 0) {
+				order.ShipAddress(F(context, "shipping", ""));
+			}
+		}
+
+		protected internal void D(llT context, GoT order) {
 			order.Add();
 			lay.Ij(order, context, null);
 		}
 
-		protected internal void u(llT context, GjD order, string id) {
+		protected internal void b(llT context, GoT order, string id) {
 			order.Get(id);
 			lay.Ij(order, context, null);
 		}
 
-		protected internal void h(llT context, GjD order) {
+		protected internal void C(llT context, GoT order) {
 			order.Update();
 			lay.Ij(order, context, null);
 		}
 
-		protected internal void i(llT context, GjD order) {
+		protected internal void i(llT context, GoT order) {
 			order.Delete();
 			lay.Ij(order, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the order QuickBooks returned.</summary>
-		protected internal void l(llT context, GjD order) {
+		protected internal void x(llT context, GoT order) {
 			int count = context.Wa("customfield_name");
 			bool changed = false;
 			order.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
 			string id = order.Sk("Id");
 			if (count > 0) {
-				u(context, order, id);
+				b(context, order, id);
 			}
 			for (int i = 0; i < count; i++) {
 				string name = context.ag("customfield_name", i);
@@ -65,13 +72,13 @@ namespace rqo240H {
 				}
 			}
 			if (changed) {
-				u(context, order, id);
+				b(context, order, id);
 			}
 		}
 
-		/// <summary>Writes the order as one row (the SalesOrders columns and its custom fields).</summary>
-		protected internal void G(llT context, GjD order) {
-			b(context, null, order.HX());
+		/// <summary>Writes the order as one row (the PurchaseOrders columns and its custom fields).</summary>
+		protected internal void e(llT context, GoT order) {
+			b(context, (string)null, order.HX());
 			context.aZ("id", order.Sk("Id"));
 			context.aZ("editsequence", order.Sk("EditSequence"));
 			context.aZ("timecreated", order.Sk("TimeCreated"));
@@ -79,11 +86,11 @@ namespace rqo240H {
 			context.aZ("referencenumber", order.Sk("RefNumber"));
 			context.aZ("date", order.Sk("TransactionDate"));
 			context.aZ("memo", order.Sk("Memo"));
-			context.aZ("customername", order.Sk("CustomerName"));
-			context.aZ("customerid", order.Sk("CustomerId"));
-			context.aZ("totalamount", order.Sk("Amount"));
-			context.aZ("isfullyinvoiced", order.Sk("IsFullyInvoiced"));
-			context.aZ("itemcount", string.Concat(order.LineCount()));
+			context.aZ("vendorname", order.Sk("VendorName"));
+			context.aZ("vendorid", order.Sk("VendorId"));
+			context.aZ("totalamount", order.Sk("TotalAmount"));
+			context.aZ("isfullyreceived", order.Sk("IsFullyReceived"));
+			context.aZ("itemcount", string.Concat(order.N()));
 			F(context, order.HX());
 			WriteRecord(context, order.HX());
 			Lines(context, order.HX());

@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// DeleteCreditCardCharge, and the CreditCardCharges table): V sets the fields, C adds, M gets by id or
 	/// deletes, p updates or writes a row, G sets custom fields, b writes the row.
 	/// </summary>
-	internal class lSZ : lSy {
+	internal class CreditCardChargeExecutorBase : lSy {
 
 		/// <summary>
 		/// Header inputs (accountname/accountid, payeename/payeeid, date, referencenumber, memo), the item lines

@@ -5,7 +5,7 @@ namespace rqo240H {
 	/// account number, notes; only inputs that are given), b/C/Q send the add/update/delete, IY/Im get one by ID/full
 	/// name, y writes the custom fields of the response, O writes the employee as a row.
 	/// </summary>
-	internal class lFi : lSy {
+	internal class EmployeeExecutorBase : lSy {
 
 		protected internal void N(llT request, lPo employee) {
 			string firstName = request.Wo("firstname");

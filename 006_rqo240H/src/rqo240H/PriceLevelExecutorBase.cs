@@ -14,7 +14,7 @@ namespace rqo240H
   /// Maps price level rows to and from add requests. The indexed per-item columns carry a position
   /// suffix, and subclasses choose through Hg how the item count is found.
   /// </summary>
-  internal class lFK : lSy
+  internal class PriceLevelExecutorBase : lSy
   {
 
     // Methods

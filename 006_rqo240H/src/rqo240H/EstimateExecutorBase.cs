@@ -1,10 +1,10 @@
 namespace rqo240H {
 	/// <summary>
 	/// The base of the Estimate operations (written from its callers lFh, lPS, Gli, GGa and DeleteEstimate, and the
-	/// Estimates table, in the form of lFl): A sets the header fields, x the lines, b adds, N gets by id, s updates,
+	/// Estimates table, in the form of CreditMemoExecutorBase): A sets the header fields, x the lines, b adds, N gets by id, s updates,
 	/// M deletes, y sets custom fields, G and i write the row.
 	/// </summary>
-	internal class lFc : lSy {
+	internal class EstimateExecutorBase : lSy {
 
 		/// <summary>The inputs referencenumber, date, duedate, memo, ponumber and isactive.</summary>
 		protected internal void A(llT context, lPl estimate) {

@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// VendorCredits table): G sets the fields, J adds, x gets by id, h updates, b deletes, A sets custom fields,
 	/// C and i write the row.
 	/// </summary>
-	internal class lqy : lSy {
+	internal class VendorCreditExecutorBase : lSy {
 
 		/// <summary>
 		/// Header inputs (vendorname/vendorid, accountspayable/accountspayableid, date, referencenumber, memo), the item

@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// and the CreditMemos table): l sets the header fields or writes a row, G sets the lines, u gets by id or sets
 	/// custom fields, V adds, h updates, i deletes, T writes the row.
 	/// </summary>
-	internal class lFl : lSy {
+	internal class CreditMemoExecutorBase : lSy {
 
 		/// <summary>The inputs referencenumber, date and memo.</summary>
 		protected internal void l(llT context, lMe memo) {

@@ -4,7 +4,7 @@ namespace rqo240H {
     using System.Resources;
     using System.Web;
 
-    internal class lFy : lSy {
+    internal class InventoryAdjustmentExecutorBase : lSy {
     public static string t = "<input name=referencenumber          desc='The transaction reference number.'/>" +
         "<input name=account                  desc='The name of the Expense or Income account from which the Inventory Adjustment affects. Either account or accountid must be specified.'/>" +
         "<input name=accountid                desc='The id of the Expense or Income account from which the Inventory Adjustment affects. Either account or accountid must be specified.'/>" +

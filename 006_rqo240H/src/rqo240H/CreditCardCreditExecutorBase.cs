@@ -1,11 +1,11 @@
 namespace rqo240H {
 	/// <summary>
 	/// The base of the CreditCardCredit operations (written from its callers lFj, lPx, GGy, GlW and
-	/// DeleteCreditCardCredit, and the CreditCardCredits table): the CreditCardCharge base lSZ under the names these
-	/// callers use: u sets the fields, l adds, w gets by id, N updates, F deletes, G (lSZ's) sets custom fields,
+	/// DeleteCreditCardCredit, and the CreditCardCredits table): the CreditCardCharge base CreditCardChargeExecutorBase under the names these
+	/// callers use: u sets the fields, l adds, w gets by id, N updates, F deletes, G (CreditCardChargeExecutorBase's) sets custom fields,
 	/// V and A write the row.
 	/// </summary>
-	internal class lFW : lSZ {
+	internal class CreditCardCreditExecutorBase : CreditCardChargeExecutorBase {
 
 		protected internal void u(llT context, lMy credit) {
 			V(context, (lMj)credit);

@@ -9,7 +9,7 @@ namespace rqo240H {
 	/// delete, G(id) gets one, u writes the custom fields of the response, l(culture) writes the invoice as a row (its
 	/// lines and linked transactions also as lSy.Lines writes them).
 	/// </summary>
-	internal class lFn : lSy {
+	internal class InvoiceExecutorBase : lSy {
 
 		protected internal void l(llT request, lZx invoice) {
 			if (request.Wo("referencenumber") != null) {

@@ -8,7 +8,7 @@ namespace rqo240H {
 	/// x writes the custom fields of the response, K/b write the check as a row (with its lines as lSy.Lines writes
 	/// them).
 	/// </summary>
-	internal class lSK : lSy {
+	internal class CheckExecutorBase : lSy {
 
 		protected internal void N(llT request, lMu check) {
 			if (w(request.Wo("payeename"))) {

@@ -7,7 +7,7 @@ namespace rqo240H {
 	/// reads them), O/A/w send the add/update/delete, G gets one by ID, K writes the custom fields of the response, y
 	/// writes the bill as a row (with its lines as lSy.Lines writes them).
 	/// </summary>
-	internal class lSa : lSy {
+	internal class BillExecutorBase : lSy {
 
 		protected internal void F(llT request, lqM bill) {
 			if (w(request.Wo("vendorname"))) {

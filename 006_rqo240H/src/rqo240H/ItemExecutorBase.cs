@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// inputs to the item (only inputs that are given; description, price and accountname as its SalesOrPurchaseMod),
 	/// u/e send the update/delete, x writes the custom fields of the response, F/Ij write the item as a row.
 	/// </summary>
-	internal class lFD : lSy {
+	internal class ItemExecutorBase : lSy {
 
 		protected internal void II(llT request, lZD item, string id) {
 			item.GetById(id);

@@ -624,7 +624,7 @@ namespace rqo240H {
       }
     }
 
-    /// <summary>Writes every element of a returned record (its XML) into the row, as a search writes it (lPc.i, p).</summary>
+    /// <summary>Writes every element of a returned record (its XML) into the row, as a search writes it (SearchExecutorBase.i, p).</summary>
     protected internal void WriteRecord(llT item, string xml) {
       if(Ro.bo(xml)) {
         return;

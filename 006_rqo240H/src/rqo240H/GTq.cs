@@ -164,7 +164,7 @@ namespace rqo240H
 
 		/// <summary>
 		/// The transport's text for a connection that could not be made, "Connection failed: " and the
-		/// socket error's text, as the connection tests (GGj, lZG, the POS LUc) read it.
+		/// socket error's text, as the connection tests (GGj, CompanyFileStatus, the POS LUc) read it.
 		/// </summary>
 		private static string ConnectFailure(WebException ex)
 		{

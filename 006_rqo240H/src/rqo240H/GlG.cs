@@ -3,7 +3,7 @@ using System.Data.Odbc;
 
 namespace rqo240H
 {
-	internal class GlG: lPc,MM
+	internal class GlG: SearchExecutorBase,MM
 	{
         private string [] itemDeletionTypes = new string[]{"ItemDiscount", "ItemFixedAsset", "ItemGroup", "ItemInventory", "ItemInventoryAssembly", "ItemNonInventory", "ItemOtherCharge", "ItemPayment", "ItemSalesTax", "ItemSalesTaxGroup", "ItemService", "ItemSubtotal"};
 		internal int maxResultsLimit;
@@ -113,7 +113,7 @@ namespace rqo240H
                 {
                     break;
                 }
-                tv(rsMetaData, rrMD4.K(i));
+                WriteRecord(rsMetaData, rrMD4.K(i));
                 iEnteredRows++;
                 i++;
             }
@@ -131,7 +131,7 @@ namespace rqo240H
                     {
                         break;
                     }
-                    tv(rsMetaData, rrMD4.K(i));
+                    WriteRecord(rsMetaData, rrMD4.K(i));
                     iEnteredRows++;
                     i++;
                 }

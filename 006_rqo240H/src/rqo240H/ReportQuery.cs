@@ -36,7 +36,7 @@ namespace rqo240H
 			Goo component = new Goo(context);
 			try
 			{
-				component.M(lPc.h("OtherTransaction"));
+				component.M(SearchExecutorBase.h("OtherTransaction"));
 				component.xr(family + "Report");
 				component.Sk("RawSearchCriteriaXML=" + Criteria(context));
 				ce(context, component);

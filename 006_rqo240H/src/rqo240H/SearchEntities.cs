@@ -5,10 +5,10 @@ namespace rqo240H
 	/// <summary>
 	/// qbSearchEntities: the SELECT of a List or Transaction table with no ID (rqo220j/bWb calls it by this name with
 	/// objecttype, objectname, querytype/specialquerytype and pagesize). Not in the tree; written from that caller and
-	/// from its siblings GlG (search of deleted entities) and lPh (count): the lPc query (with the linked transactions
-	/// when includelinkedtxns is true), one row a returned record (lPc.tv), the further pages of the iterator (lSy.cN).
+	/// from its siblings GlG (search of deleted entities) and lPh (count): the SearchExecutorBase query (with the linked transactions
+	/// when includelinkedtxns is true), one row a returned record (SearchExecutorBase.tv), the further pages of the iterator (lSy.cN).
 	/// </summary>
-	internal class SearchEntities : lPc, MM
+	internal class SearchEntities : SearchExecutorBase, MM
 	{
 		public void mU(llT context)
 		{
@@ -25,7 +25,7 @@ namespace rqo240H
 				{
 					component.x(true);
 				}
-				lPc.tB(context, component);
+				SearchExecutorBase.SetSearchFilters(context, component);
 				int pageSize = Ro.um(context.Wo("pagesize"), 0);
 				if (pageSize > 0)
 				{
@@ -39,7 +39,7 @@ namespace rqo240H
 				{
 					for (int i = 0; i < component.K(); i++)
 					{
-						tv(context, component.K(i));
+						WriteRecord(context, component.K(i));
 					}
 					if (pageSize <= 0 || component.M() <= 0)
 					{

@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPh : lPc, MM
+	internal class lPh : SearchExecutorBase, MM
 	{
 		public void mU(llT context)
 		{
@@ -17,7 +17,7 @@ namespace rqo240H
 				{
 					component.SP(context.Wo("qbxmlversion"));
 				}
-				lPc.tB(context, component);
+				SearchExecutorBase.SetSearchFilters(context, component);
 				flag = Ro.Mi(SupportedEntities, context.Wo("entityname"), true);
 				if (!flag)
 				{

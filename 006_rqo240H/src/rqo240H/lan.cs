@@ -471,7 +471,7 @@ namespace rqo240H
                 }
             }
             qB.x(qB.xn(base.o), "lookupcolumns", this.lookupColumns);
-            base.o.oU(new lqa(), this.dib);
+            base.o.oU(new BatchListLookup(), this.dib);
         }
     }
     // Fields

@@ -136,8 +136,8 @@ namespace rqo240H {
 		/// Writes the returned records of a line item: one row a line, the line column (lineItem) naming the lines. A
 		/// column of the line (its property under the line's element, as InvoiceLineRet_ItemRef_FullName) takes the
 		/// value the record holds at the line's index, another column the record's one value. A record holds line n+1 of
-		/// an element under Element[n+1]_ and each line's XML under ElementAgg when its operation wrote them so (lPc.tv:
-		/// p; lSy.Lines, which b also applies to the XML lPc hands on, xmlentry); the credit lines of a journal entry
+		/// an element under Element[n+1]_ and each line's XML under ElementAgg when its operation wrote them so (SearchExecutorBase.tv:
+		/// p; lSy.Lines, which b also applies to the XML SearchExecutorBase hands on, xmlentry); the credit lines of a journal entry
 		/// (JournalCreditLine) follow its debit lines, LineType telling them apart. The key column gets record|line and
 		/// the object's id column (InvoiceId) the record's id. Unless all, a line asked for (a) is written alone. Gives
 		/// the next page mark (rows@next) of the last record.

@@ -2,9 +2,9 @@ namespace rqo240H
 {
 	using System;
 
-	internal class lPc : lSy
+	internal class SearchExecutorBase : lSy
 	{
-		public void tv(llT context, string xml)
+		public void WriteRecord(llT context, string xml)
 		{
 			this.i(context, xml, "", true);
 		}
@@ -32,7 +32,7 @@ namespace rqo240H
 			context.SY();
 		}
 
-		public static void td(llT context, lZZ component)
+		public static void SetNameFilter(llT context, lZZ component)
 		{
 			string value = context.Wo("name");
 			string value2 = context.Wo("namematch");
@@ -244,7 +244,7 @@ namespace rqo240H
 			return -1;
 		}
 
-		public static void tB(llT context, lZZ component)
+		public static void SetSearchFilters(llT context, lZZ component)
 		{
 			bool flag = Ro.bo(context.Wo("includelineitems"));
 			if (!flag)
@@ -452,7 +452,7 @@ namespace rqo240H
 					component.y(value13);
 				}
 			}
-			td(context, component);
+			SetNameFilter(context, component);
 			flag = Ro.bo(value10);
 			if (!flag)
 			{

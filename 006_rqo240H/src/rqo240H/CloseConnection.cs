@@ -5,7 +5,7 @@ using System.Runtime;
 
 namespace rqo240H
 {
-  internal class lMT:lSy,MM
+  internal class CloseConnection:lSy,MM
   {
 		public void mU(llT request)
 		{

@@ -198,20 +198,20 @@ namespace Tests
 		[Fact]
 		public void DialectFormatsCreateTableFromAColumnList()
 		{
-			var dialect = new rqo200N.Sqa();
+			var dialect = new rqo200N.DoubleQuoteDialect();
 			var columns = new System.Data.Common.ElementList<System.Data.Common.ColumnDefinition>();
 			foreach (string text in new[] { "ID varchar(20) PRIMARY KEY", "Amount decimal(10, 2) NOT NULL", "Memo text" })
-				columns.Add(dialect.AZ(new System.Data.Common.Parser(text)));
+				columns.Add(dialect.ReadColumn(new System.Data.Common.Parser(text)));
 			columns.Get(2).Name = "Me\"mo";
 			string sql = dialect.CreateTable("Bills", new System.Data.Common.CreateTableStatement(columns, false));
 			Assert.Equal("CREATE TABLE Bills ( \"ID\" varchar(20) NOT NULL, \"Amount\" decimal(10,2) NOT NULL, \"Me\"\"mo\" text, PRIMARY KEY(\"ID\"))", sql);
 
-			var server = new rqo200N.Sqi();
+			var server = new rqo200N.SqlServerDialect();
 			var serverColumns = new System.Data.Common.ElementList<System.Data.Common.ColumnDefinition>();
-			serverColumns.Add(server.AZ(new System.Data.Common.Parser("[Key]] 1] int PRIMARY KEY")));
+			serverColumns.Add(server.ReadColumn(new System.Data.Common.Parser("[Key]] 1] int PRIMARY KEY")));
 			Assert.Equal("CREATE TABLE T ([Key]] 1] int, PRIMARY KEY([Key]] 1]))", server.CreateTable("T", new System.Data.Common.CreateTableStatement(serverColumns, false)));
-			Assert.Equal(" ALTER COLUMN [Key]] 1] int", server.AM(server.Ad(new System.Data.Common.Parser("ALTER COLUMN [Key]] 1] int"))));
-			Assert.Throws<System.Data.Common.DialectException>(() => new rqo200N.Sqj().Ad(new System.Data.Common.Parser("DROP COLUMN x")));
+			Assert.Equal(" ALTER COLUMN [Key]] 1] int", server.FormatAlterAction(server.ReadAlterAction(new System.Data.Common.Parser("ALTER COLUMN [Key]] 1] int"))));
+			Assert.Throws<System.Data.Common.DialectException>(() => new rqo200N.SqliteDialect().ReadAlterAction(new System.Data.Common.Parser("DROP COLUMN x")));
 		}
 
 		private static lSj Where(string sql)

@@ -4,10 +4,10 @@ using System.Data.Common;
 namespace rqo200N
 {
     /// <summary>
-    /// The base of the SQL dialects (Sqa and the others): how a dialect escapes and quotes identifiers, writes and
+    /// The base of the SQL dialects (DoubleQuoteDialect and the others): how a dialect escapes and quotes identifiers, writes and
     /// reads a column definition, writes the primary key clause and writes a CREATE TABLE from a column list.
     /// </summary>
-    internal class Gi : ColumnNameConverter
+    internal class SqlDialect : ColumnNameConverter
     {
         private static IdentifierPreparer DefaultFormat = new IdentifierPreparer("\"{0}\"", "@{0}", true, false, true, true, false);
 
@@ -18,19 +18,19 @@ namespace rqo200N
         }
 
         /// <summary>A column of a CREATE TABLE, starting with a space.</summary>
-        public virtual string wL(ColumnDefinition column)
+        public virtual string FormatColumn(ColumnDefinition column)
         {
             return DialectUtilities.FormatColumn(column, DefaultFormat);
         }
 
         /// <summary>Reads a column definition: name, type, optional PRIMARY KEY.</summary>
-        public virtual ColumnDefinition AZ(Parser tokenizer)
+        public virtual ColumnDefinition ReadColumn(Parser tokenizer)
         {
             return DialectUtilities.ReadColumnDefinition(tokenizer, null, null);
         }
 
         /// <summary>The primary key clause of a column list, or null when the columns carry it themselves.</summary>
-        public virtual string wI(ElementList<ColumnDefinition> columns)
+        public virtual string PrimaryKeyClause(ElementList<ColumnDefinition> columns)
         {
             return null;
         }
@@ -42,13 +42,13 @@ namespace rqo200N
         }
 
         /// <summary>The ALTER TABLE text of an action, or null when the dialect has no form of its own.</summary>
-        public virtual string AM(AlterAction action)
+        public virtual string FormatAlterAction(AlterAction action)
         {
             return null;
         }
 
         /// <summary>Reads an ALTER TABLE action; the dialects read their own.</summary>
-        public virtual AlterAction Ad(Parser tokenizer)
+        public virtual AlterAction ReadAlterAction(Parser tokenizer)
         {
             throw tokenizer.Error("Unknown ALTER TABLE action '" + tokenizer.PeekToken().Text + "'.");
         }
@@ -60,7 +60,7 @@ namespace rqo200N
         }
 
         /// <summary>The name a column name token stands for.</summary>
-        protected string Ar(Token name)
+        protected string ConvertColumnName(Token name)
         {
             return DialectUtilities.ApplyNameConverter(name, null);
         }
@@ -71,9 +71,9 @@ namespace rqo200N
             System.Text.StringBuilder sql = new System.Text.StringBuilder("CREATE TABLE " + table + " (");
             for (int i = 0; i < statement.Columns.Size(); i++)
             {
-                sql.Append(i > 0 ? "," : "").Append(wL(statement.Columns.Get(i)));
+                sql.Append(i > 0 ? "," : "").Append(FormatColumn(statement.Columns.Get(i)));
             }
-            string key = wI(statement.Columns);
+            string key = PrimaryKeyClause(statement.Columns);
             if (!string.IsNullOrEmpty(key))
             {
                 sql.Append(", ").Append(key);

@@ -8,14 +8,14 @@ namespace rqo200N
     /// Dialect helper for SQLite: only ADD is accepted as a column change, and ALTER and DROP
     /// throw.
     /// </summary>
-    internal class Sqj : Gi
+    internal class SqliteDialect : SqlDialect
     {
         private static IdentifierPreparer IdentifierFormat = IdentifierPreparer.DoubleQuotes;
         /// <summary>
         /// Renders a column change clause. ADD needs exactly one column; ALTER and DROP always
         /// throw DG.
         /// </summary>
-        public override string AM(AlterAction action)
+        public override string FormatAlterAction(AlterAction action)
         {
             ColumnAction columnAction;
             ElementList<ColumnDefinition> columns;
@@ -43,12 +43,12 @@ namespace rqo200N
                 {
                     throw new DialectException("NativeSqliteDialect", "The Sqlite does not support drop column action.");
                 }
-                else result = base.AM(action);
+                else result = base.FormatAlterAction(action);
             }
-            else result = base.AM(action);
+            else result = base.FormatAlterAction(action);
             return result;
         }
-        public override AlterAction Ad(Parser tokenizer)
+        public override AlterAction ReadAlterAction(Parser tokenizer)
         {
             Token token;
             ElementList<ColumnDefinition> columns;
@@ -60,7 +60,7 @@ namespace rqo200N
             {
                 tokenizer.NextToken();
                 columns = new ElementList<ColumnDefinition>();
-                columns.Add(AZ(tokenizer));
+                columns.Add(ReadColumn(tokenizer));
                 // Every ADD is parsed as a single-column action.
                 action = new AddColumnAction(columns, false, false);
             }
@@ -72,7 +72,7 @@ namespace rqo200N
             {
                 throw new DialectException("NativeSqliteDialect", "The Sqlite does not support drop column action.");
             }
-            else action = base.Ad(tokenizer);
+            else action = base.ReadAlterAction(tokenizer);
             return action;
         }
         /// <summary>

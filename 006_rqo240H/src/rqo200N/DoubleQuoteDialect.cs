@@ -9,7 +9,7 @@ namespace rqo200N
     /// Dialect helper that writes identifiers, column definitions and primary key clauses with
     /// double-quote quoting.
     /// </summary>
-    internal class Sqa : Gi
+    internal class DoubleQuoteDialect : SqlDialect
     {
         private static IdentifierPreparer IdentifierFormat = new IdentifierPreparer("\"{0}\"", "@{0}", true, false, true, true, false);
         /// <summary>
@@ -55,7 +55,7 @@ namespace rqo200N
             }
             return result;
         }
-        public override string wL(ColumnDefinition column)
+        public override string FormatColumn(ColumnDefinition column)
         {
             TextBuilder builder = new TextBuilder();
             string[] quotes = IdentifierFormat.QuoteChars();
@@ -76,14 +76,14 @@ namespace rqo200N
         /// Reads a column as a name followed by a type, then an optional PRIMARY KEY and an
         /// optional NOT NULL, in that order only.
         /// </summary>
-        public override ColumnDefinition AZ(Parser tokenizer)
+        public override ColumnDefinition ReadColumn(Parser tokenizer)
         {
             Token token;
             ColumnDefinition column;
             TypeWithParams dataType;
             token = tokenizer.NextToken();
             column = new ColumnDefinition();
-            column.Name = Ar(token);
+            column.Name = ConvertColumnName(token);
             dataType = DialectUtilities.ReadTypeAndParams(tokenizer, null);
             column.TypeName = dataType.GetTypeName();
             // Type arguments are optional; the first fills X and the second fills w. With none,
@@ -112,7 +112,7 @@ namespace rqo200N
         /// Joins all columns flagged as primary key into one PRIMARY KEY(a, b) clause; with no key
         /// columns the base class decides.
         /// </summary>
-        public override string wI(ElementList<ColumnDefinition> columns)
+        public override string PrimaryKeyClause(ElementList<ColumnDefinition> columns)
         {
             string[] quotes = IdentifierFormat.QuoteChars();
             TextBuilder builder = new TextBuilder();
@@ -143,7 +143,7 @@ namespace rqo200N
                 builder.Append(")");
                 result = builder.ToString();
             }
-            else result = base.wI(columns);
+            else result = base.PrimaryKeyClause(columns);
             return result;
         }
         /// <summary>

@@ -8,7 +8,7 @@ namespace rqo200N
     /// <summary>
     /// Dialect helper for SQL Server: bracket quoting, IDENTITY, UNIQUE, and column ADD/ALTER/DROP.
     /// </summary>
-    internal class Sqi : Gi
+    internal class SqlServerDialect : SqlDialect
     {
         private static IdentifierPreparer IdentifierFormat = IdentifierPreparer.Brackets;
         public override string In(string identifier, string openQuote, string closeQuote)
@@ -49,7 +49,7 @@ namespace rqo200N
         /// Each column change must have exactly one column or DG is thrown. ALTER writes only the
         /// name and type, so nullability and default are not carried over.
         /// </summary>
-        public override string AM(AlterAction action)
+        public override string FormatAlterAction(AlterAction action)
         {
             ColumnAction columnAction;
             ElementList<ColumnDefinition> columns;
@@ -65,7 +65,7 @@ namespace rqo200N
                     if (columns.Size() != 1) throw new DialectException("SqlServerDialect", "Add column action must have one column definition.");
                     builder = new TextBuilder();
                     builder.Append(" ADD ");
-                    builder.Append(wL(columns.Get(0)));
+                    builder.Append(FormatColumn(columns.Get(0)));
                     result = builder.ToString();
                 }
                 else if (columnAction.GetKind() == ColumnActionKind.Alter)
@@ -87,12 +87,12 @@ namespace rqo200N
                     builder.Append(" ").Append(QuoteIdentifier(column.Name));
                     result = builder.ToString();
                 }
-                else result = base.AM(action);
+                else result = base.FormatAlterAction(action);
             }
-            else result = base.AM(action);
+            else result = base.FormatAlterAction(action);
             return result;
         }
-        public override AlterAction Ad(Parser tokenizer)
+        public override AlterAction ReadAlterAction(Parser tokenizer)
         {
             Token token;
             ElementList<ColumnDefinition> columns;
@@ -106,7 +106,7 @@ namespace rqo200N
             {
                 tokenizer.NextToken();
                 columns = new ElementList<ColumnDefinition>();
-                columns.Add(AZ(tokenizer));
+                columns.Add(ReadColumn(tokenizer));
                 action = new AddColumnAction(columns, false, false);
             }
             else if (token.Is("ALTER"))
@@ -134,11 +134,11 @@ namespace rqo200N
                 columns.Add(column);
                 action = new DropColumnAction(columns, false);
             }
-            else action = base.Ad(tokenizer);
+            else action = base.ReadAlterAction(tokenizer);
 
             return action;
         }
-        public override string wL(ColumnDefinition column)
+        public override string FormatColumn(ColumnDefinition column)
         {
             TextBuilder builder = new TextBuilder();
 
@@ -156,13 +156,13 @@ namespace rqo200N
             if (!StringUtils.IsNullOrEmpty(column.ServerDefault)) builder.Append(" DEFAULT ").Append(column.ServerDefault);
             return builder.ToString();
         }
-        public override ColumnDefinition AZ(Parser tokenizer)
+        public override ColumnDefinition ReadColumn(Parser tokenizer)
         {
             ColumnDefinition column = DialectUtilities.ReadColumnDefinition(tokenizer, null, this);
 
             return column;
         }
-        public override string wI(ElementList<ColumnDefinition> columns)
+        public override string PrimaryKeyClause(ElementList<ColumnDefinition> columns)
         {
             TextBuilder builder = new TextBuilder();
             ColumnDefinition current;
@@ -190,7 +190,7 @@ namespace rqo200N
                 builder.Append(")");
                 result = builder.ToString();
             }
-            else result = base.wI(columns);
+            else result = base.PrimaryKeyClause(columns);
             return result;
         }
         /// <summary>

@@ -22,7 +22,7 @@ namespace rqo240H
 
 				if (!success)
 				{
-					AddObject(djt, qbResult);
+					AddObject(command, qbResult);
 				}
 			}
 			catch (Exception e)

@@ -9,7 +9,7 @@ namespace rqo240H
 	internal class ObjectExecutorBase : lSy
 	{
 
-		protected internal llT djt = null;
+		protected internal llT command = null;
 
 		protected internal new bool q = false;
 
@@ -19,26 +19,26 @@ namespace rqo240H
 		/// </summary>
 		protected internal bool F(Goh qbResult)
 		{
-			qbResult.s(djt.Wo("objectname"));
+			qbResult.s(command.Wo("objectname"));
 
-			qbResult.A(djt.Wo("objecttype"));
+			qbResult.A(command.Wo("objecttype"));
 
-			string rawResponce = djt.Wo("rawxml");
-			string file = djt.Wo("file");
+			string rawResponce = command.Wo("rawxml");
+			string file = command.Wo("file");
 			string aggregateType = "Query";
 			// A file is read only when rawxml is empty; streaming overrides both. Batch responses
 			// accept every warning code.
 			if ((Ro.bo(rawResponce) && !Ro.bo(file)) || q)
 			{
-				rawResponce = ReadRequest(djt, file, q);
+				rawResponce = ReadRequest(command, file, q);
 				aggregateType = "Batch";
 				qbResult.Sk("WarningCodes=*");
 			}
 			if (rawResponce != null && !rawResponce.Equals(""))
 			{
-				r(djt, qbResult.M() + "Query", rawResponce);
-				ExecuteRequest(djt, qbResult, rawResponce);
-				G(djt, qbResult, Ro.uE(djt.Wo("OutputRawResponse"), false), aggregateType);
+				r(command, qbResult.M() + "Query", rawResponce);
+				ExecuteRequest(command, qbResult, rawResponce);
+				G(command, qbResult, Ro.uE(command.Wo("OutputRawResponse"), false), aggregateType);
 				return true;
 			}
 			return false;
@@ -64,9 +64,9 @@ namespace rqo240H
 		/// </summary>
 		protected internal void A(Goh qbResult)
 		{
-			int propCount = djt.Wa("property");
-			int propValCount = djt.Wa("propertyvalue");
-			int propTypeCount = djt.Wa("propertytype");
+			int propCount = command.Wa("property");
+			int propValCount = command.Wa("propertyvalue");
+			int propTypeCount = command.Wa("propertytype");
 			//#region Validate that property count and propertyvalue count match
 			if (propCount != propValCount)
 			{
@@ -77,12 +77,12 @@ namespace rqo240H
 			xmlRoot.Add("Root");
 			for (int i = 0; i < propCount; i++)
 			{
-				String currProp = djt.ag("property", i);
-				String currPropVal = Ro.bm(djt.ag("propertyvalue", i));
+				String currProp = command.ag("property", i);
+				String currPropVal = Ro.bm(command.ag("propertyvalue", i));
 				//#region PropertyType
 				if (i < propTypeCount)
 				{
-					currPropVal = FormatPropertyValue(currProp, currPropVal, djt.ag("propertytype", i));
+					currPropVal = FormatPropertyValue(currProp, currPropVal, command.ag("propertytype", i));
 				}
 				//#endregion
 				//#region Replace 'Ret" at the end of currProp with 'Add'/'Mod'
@@ -460,7 +460,7 @@ namespace rqo240H
 
 		protected internal void p(llT com)
 		{
-			djt = com;
+			command = com;
 		}
 
 		protected internal void SubmitAdd(llT com, Goh qbResult)

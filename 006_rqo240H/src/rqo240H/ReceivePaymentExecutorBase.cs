@@ -467,7 +467,7 @@ namespace rqo240H {
             lay.Ij(jobj, c, null);
         }
         
-        public static System.String djz = "<output name='unusedpayment'" +
+        public static System.String OutputParams = "<output name='unusedpayment'" +
             " desc='This property will contain the amount of the payment that was not applied to existing " +
             "invoices.' /><output name='amount'" +
             " desc='The amount of the payment received from the Customer.' />" +

@@ -15,17 +15,17 @@ namespace rqo240H
                 bool handled = this.F(client);
                 if (!handled)
                 {
-                    this.Retrieve(this.djt, client);
+                    this.Retrieve(this.command, client);
                 }
             }
             catch (Exception ex)
             {
-                bool isBatch = Ro.uN(this.djt.Wo("isbatchrequest"), "true");
+                bool isBatch = Ro.uN(this.command.Wo("isbatchrequest"), "true");
                 if (isBatch)
                 {
-                    lay.Ij(client, request, this.djt.Wo("rawxml"));
-                    djt.aZ("RawXMLResponse", client.HX());
-                    this.djt.SY();
+                    lay.Ij(client, request, this.command.Wo("rawxml"));
+                    command.aZ("RawXMLResponse", client.HX());
+                    this.command.SY();
                 }
                 else
                 {

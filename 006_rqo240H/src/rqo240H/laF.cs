@@ -49,7 +49,7 @@ namespace rqo240H
             lTF columns          = new lTF();
             lua message; 
             string col_caption;
-            laq col;
+            ReportColumn col;
       
             int j, i;
       
@@ -528,16 +528,16 @@ namespace rqo240H
               // with the caption already stored at the same index, so stacked headers become one
               // name: "Jan" over "Amount" gives "Jan_Amount". An empty cell in a later row leaves
               // col_caption empty, and that cell then goes to the Label branch below.
-              if (i != 0 && columns.h() > j && !((laq)(columns.r(j))).T.StartsWith("Label")) {
+              if (i != 0 && columns.h() > j && !((ReportColumn)(columns.r(j))).T.StartsWith("Label")) {
                 if (!Ro.bo(message.oE("column_value", j))) {
-                  col_caption = ((laq)(columns.r(j))).T
+                  col_caption = ((ReportColumn)(columns.r(j))).T
                       + "_" + message.oE("column_value", j);
                 }
               } else {
                 col_caption = message.oE("column_value", j);
               }
               if ((!(col_caption.Equals("")))) {
-                col = new laq();
+                col = new ReportColumn();
                 col.H = col_caption;
                 // Replace the # char
                 if (col_caption.IndexOf("#") > -1) {
@@ -584,7 +584,7 @@ namespace rqo240H
                   columnCaptions.Add(col.T);
                 }
               } else {
-                col = new laq();
+                col = new ReportColumn();
                 col_caption = "Label";
                 int i2 = 2;
                 String modifiedCoulumn = col_caption;
@@ -642,7 +642,7 @@ namespace rqo240H
           // Add columns info to the XML Buffer.
           XMLBufferToBeSet3 = "    ";
           for (i = 0; i < columns.h(); i++) {
-            col = (laq)(columns.r(i));
+            col = (ReportColumn)(columns.r(i));
             // Each column's schema type decides the extra attributes written between the type and
             // readonly.
             int typeI = WuM.p(col.S);
@@ -796,7 +796,7 @@ namespace rqo240H
           // Each column is bound by its 1-based cell index. def() is used as the fallback for
           // missing values, so columns keep the header order captured above.
           for (i = 0; i < columns.h(); i++) {
-            col = (laq)(columns.r(i));
+            col = (ReportColumn)(columns.r(i));
             XMLBufferToBeSet1_2.cP("    <api:set attr=\"" + EscapeValue(col.T, true)
               + "\" value=\"[ColumnValue" + col.f + " | def()]\" />\r\n");
           }

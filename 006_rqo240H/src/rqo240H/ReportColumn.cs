@@ -2,7 +2,7 @@ using System.IO;
 
 namespace rqo240H {
 	/// <summary>A report column of a schema CreateReportSchema writes: header text (H), column name (T), report data type (q), schema type (S), 1-based cell index (f).</summary>
-	internal class laq {
+	internal class ReportColumn {
 		public string H;
 		public string T;
 		public string q;

@@ -148,10 +148,10 @@ namespace Tests
 		// Sends one raw qbXML request to stubs/QuickBooks (the records the tests read back).
 		private static void Send(string conn, string request)
 		{
-			var session = new GFF(new object());
-			session.hl(conn);
+			var session = new QbxmlSession(new object());
+			session.SetConnectionString(conn);
 			session.Lr();
-			session.hI(session.s(-1) + request + session.D());
+			session.SendRequest(session.s(-1) + request + session.D());
 			session.NK();
 		}
 

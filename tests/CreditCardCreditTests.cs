@@ -73,11 +73,11 @@ namespace Tests
 		{
 			WithStub(connection =>
 			{
-				var session = new GFF(new object());
-				session.hl(connection);
+				var session = new QbxmlSession(new object());
+				session.SetConnectionString(connection);
 				session.Lr();
 				foreach (string name in new[] { "Acme Paper", "Acme Toner", "Bolt Supply" })
-					session.hI(session.s(-1) + "<VendorAddRq><VendorAdd><Name>" + name + "</Name></VendorAdd></VendorAddRq>" + session.D());
+					session.SendRequest(session.s(-1) + "<VendorAddRq><VendorAdd><Name>" + name + "</Name></VendorAdd></VendorAddRq>" + session.D());
 				session.NK();
 				lua[] exact = Run(new GlK(), connection, "name", "Bolt Supply", "namematchtype", "EXACT");
 				Assert.Equal("Bolt Supply", exact.Single().Wq("name"));

@@ -41,7 +41,7 @@ namespace Tests
 			Assert.True(builder.TryGetValue("_persist_token", out value));
 		}
 
-		// A GFq component adds a record through GFF, uoj and GTq to stubs/QuickBooks and gets it back; a wrong password
+		// A GFq component adds a record through QbxmlSession, uoj and GTq to stubs/QuickBooks and gets it back; a wrong password
 		// gives the driver's transport error.
 		[Fact]
 		public void AddsAndGetsARecordThroughTheRemoteConnector()
@@ -50,7 +50,7 @@ namespace Tests
 			{
 				string connection = "URL=\"http://127.0.0.1:" + quickBooks.Port + "\" User=\"alice\" QBXMLVersion=\"4.0\" Password=";
 				var level = new GKM(null, new object());
-				level.hl(connection + "\"secret\"");
+				level.SetConnectionString(connection + "\"secret\"");
 				level.Lr();
 				level.p("Wholesale & Co");
 				level.Zn();
@@ -58,13 +58,13 @@ namespace Tests
 				Assert.False(string.IsNullOrEmpty(id));
 
 				var found = new GKM(null, new object());
-				found.hl(connection + "\"secret\"");
+				found.SetConnectionString(connection + "\"secret\"");
 				found.XB(id);
 				Assert.Equal("Wholesale & Co", found.UfS());
 				Assert.Equal(id, found.Ufk());
 
 				var refused = new GKM(null, new object());
-				refused.hl(connection + "\"wrong\"");
+				refused.SetConnectionString(connection + "\"wrong\"");
 				GKa error = Assert.ThrowsAny<GKa>(() => refused.XB(id));
 				Assert.Equal(881, error.i());
 				Assert.Contains("Invalid user name or password", error.J());
@@ -75,10 +75,10 @@ namespace Tests
 		[Fact]
 		public void SingleQuotedValueKeepsItsDoubleQuote()
 		{
-			var session = new GFF(new object());
-			session.hl("CompanyFile='C:\\Books \"Main\".qbw' ApplicationName='Books'");
-			session.hF(false);
-			Assert.Equal("C:\\Books \"Main\".qbw", session.LD());
+			var session = new QbxmlSession(new object());
+			session.SetConnectionString("CompanyFile='C:\\Books \"Main\".qbw' ApplicationName='Books'");
+			session.RebuildFromConnectionString(false);
+			Assert.Equal("C:\\Books \"Main\".qbw", session.GetCompanyFile());
 		}
 
 		// Status codes: 0 and below 500 pass, 500 becomes 702, 520 is only a warning, >= 1000 maps through GKS,
@@ -86,7 +86,7 @@ namespace Tests
 		[Fact]
 		public void MapsQuickBooksStatusCodes()
 		{
-			var session = new GFF(new object());
+			var session = new QbxmlSession(new object());
 			Assert.Equal(0, session.y(0, "ok", 0).i());
 			Assert.Equal(0, session.y(1, "no match", 0).i());
 			Assert.Equal(702, session.y(500, "bad", 0).i());

@@ -17,7 +17,7 @@ namespace App.QuickBooks.CreditCardCredit {
     /// <summary>The connection ("conn", as laS builds it), account, payee, date, reference number and memo.</summary>
     protected void AddHeaderFields(llT b, RequestBuilder c) {
       c.Component.Hj("EnforceMaxLength=False");
-      if (!Ro.bo(b.Wo("conn"))) c.Component.hl(b.Wo("conn"));
+      if (!Ro.bo(b.Wo("conn"))) c.Component.SetConnectionString(b.Wo("conn"));
       SetField(b, c, "accountid", "AccountId");
       SetField(b, c, "accountname", "AccountName");
       SetField(b, c, "payeeid", "PayeeId");

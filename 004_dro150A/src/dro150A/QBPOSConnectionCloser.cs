@@ -10,7 +10,7 @@ internal class QBPOSConnectionCloser {
 		if (connectionId != null && QBPOSOperationLogger.Connections.ContainsKey(connectionId)) {
 			GKn query = (GKn)QBPOSOperationLogger.Connections.D(connectionId);
 			QBPOSOperationLogger.Connections.Remove(connectionId);
-			((GFF)query).NK();
+			((QbxmlSession)query).NK();
 		}
 	}
 

@@ -510,8 +510,8 @@ internal class QBPOSQueryItemImpl : Uw {
    protected internal void OpenConnection(llT operation, GPB connection) {
    connection.Hj("QBPOS=True");
    connection.Hj("QBPOSVersion=" + Ro.uo(operation.Wo("QBPOSVersion"), "12"));
-   connection.XI(Ro.uo(operation.Wo(""), "1.0"));
-   connection.hl(Ro.uo(operation.Wo("conn"), ""));
+   connection.SetQbxmlVersion(Ro.uo(operation.Wo(""), "1.0"));
+   connection.SetConnectionString(Ro.uo(operation.Wo("conn"), ""));
    connection.Hj("EnforceMaxLength=False");
    connection.Hj("IgnoreQBOEWarnings=True");
    connection.Hj("AuthFlags=15");
@@ -527,11 +527,11 @@ internal class QBPOSQueryItemImpl : Uw {
    query.Hj("QBPOS=True");
    query.Hj("QBPOSVersion=" + Ro.uo(operation.Wo("QBPOSVersion"), "11"));
    query.Hj("QBPOSPractice=" + (Ro.uE(operation.Wo("QBPOSPractice"), false) ? "True" : "False"));
-   query.XI(Ro.uo(operation.Wo(""), "1.0"));
-   query.hl(Ro.uo(operation.Wo("conn"), ""));
+   query.SetQbxmlVersion(Ro.uo(operation.Wo(""), "1.0"));
+   query.SetConnectionString(Ro.uo(operation.Wo("conn"), ""));
    query.Hj("EnforceMaxLength=False");
    query.Hj("IgnoreQBOEWarnings=True");
-   ((GFF)query).Lr();
+   ((QbxmlSession)query).Lr();
    QBPOSOperationLogger.Connections.y(id, query);
    }
    protected internal void CloseQuery(llT operation, GKn query, string id) {
@@ -546,7 +546,7 @@ internal class QBPOSQueryItemImpl : Uw {
    QBPOSOperationLogger.Connections.Remove(id);
    }
    if (QBPOSOperationLogger.Connections.A() == 0) {
-   ((GFF)query).NK();
+   ((QbxmlSession)query).NK();
    }
    } catch (System.Exception) {
    }

@@ -96,8 +96,8 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 				// "11".
 				xmlG.Hj("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "12"));
 				xmlG.Hj("QBPOSPractice=" + (Ro.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
-				xmlG.XI(Ro.uo(rb.Wo("QBPOSXMLVersion"), "1.0"));
-				xmlG.hl(Ro.uo(rb.Wo("Conn"), ""));
+				xmlG.SetQbxmlVersion(Ro.uo(rb.Wo("QBPOSXMLVersion"), "1.0"));
+				xmlG.SetConnectionString(Ro.uo(rb.Wo("Conn"), ""));
 				xmlG.F(this.EntityName);
 				xmlG.e(base.TableName);
 

@@ -208,8 +208,8 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 		xmlI.Hj("QBPOS=True");
 		xmlI.Hj("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "11"));
 		xmlI.Hj("QBPOSPractice=" + (Ro.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
-		xmlI.XI(Ro.uo(rb.Wo("QBPOSXMLVersion"), "1.0"));
-		xmlI.hl(Ro.uo(rb.Wo("Conn"), ""));
+		xmlI.SetQbxmlVersion(Ro.uo(rb.Wo("QBPOSXMLVersion"), "1.0"));
+		xmlI.SetConnectionString(Ro.uo(rb.Wo("Conn"), ""));
 		xmlI.F(this.EntityName);
 		xmlI.e(base.TableName);
 
@@ -252,8 +252,8 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 				xmlI.Hj("QBPOS=True");
 				xmlI.Hj("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "11"));
 				xmlI.Hj("QBPOSPractice=" + (Ro.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
-				xmlI.XI(Ro.uo(rb.Wo("QBPOSXMLVersion"), "1.0"));
-				xmlI.hl(Ro.uo(rb.Wo("Conn"), ""));
+				xmlI.SetQbxmlVersion(Ro.uo(rb.Wo("QBPOSXMLVersion"), "1.0"));
+				xmlI.SetConnectionString(Ro.uo(rb.Wo("Conn"), ""));
 				xmlI.F("DataExt");
 				xmlI.e("List");
 				xmlI.M("OwnerID", ownerID);

@@ -21,7 +21,7 @@ namespace OdbcRuntime
 		private bool connected;
 		private ec session;
 		private WVD provider;
-		private GFF quickBooks;
+		private QbxmlSession quickBooks;
 
 		public ConnectionHandle(EnvironmentHandle environment)
 		{
@@ -366,14 +366,14 @@ namespace OdbcRuntime
 				settings["EnabledScriptTypes"] = "FILE";
 			}
 			ec opened = new ec(settings);
-			// laS turns the settings into the session's connection text; the GFF session is open
+			// laS turns the settings into the session's connection text; the QbxmlSession session is open
 			// while the connection is.
 			lua input = new lua();
 			llT context = new llT(input);
 			context.Wk("connection", opened);
 			laS.M(context, input);
-			GFF client = new GFF(new object());
-			client.hl(input.Wq("conn"));
+			QbxmlSession client = new QbxmlSession(new object());
+			client.SetConnectionString(input.Wq("conn"));
 			if (pos != null)
 			{
 				client.Hj("QBPOS=True");

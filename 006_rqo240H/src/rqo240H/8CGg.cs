@@ -30,7 +30,7 @@ namespace rqo240H
                 component.Hr(true);
                 component.b("");
                 component.HT("");
-                component.hl("");
+                component.SetConnectionString("");
                 component.y(0);
                 component.F("");
                 component.z("");
@@ -690,7 +690,7 @@ namespace rqo240H
 
         public string w()
         {
-            string result = component.mN();
+            string result = component.GetConnectionString();
             return result;
         }
 
@@ -698,7 +698,7 @@ namespace rqo240H
         {
             try
             {
-                component.hl(value);
+                component.SetConnectionString(value);
             }
             catch (GKa ex)
             {
@@ -744,7 +744,7 @@ namespace rqo240H
 
         public string r()
         {
-            string result = component.mO();
+            string result = component.GetQbxmlVersion();
             return result;
         }
 
@@ -752,7 +752,7 @@ namespace rqo240H
         {
             try
             {
-                component.XI(value);
+                component.SetQbxmlVersion(value);
             }
             catch (GKa ex)
             {

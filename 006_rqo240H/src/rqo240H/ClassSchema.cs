@@ -743,7 +743,7 @@ namespace rqo240H {
       if(!Ro.bo(recordFile)) {
         client.Sk("RecordToFile=\"" + recordFile + "\"");
       }
-      // The version input is qbxmlversion (djp); with no version the session keeps its own (GFF.k).
+      // The version input is qbxmlversion (djp); with no version the session keeps its own (QbxmlSession.k).
       if(!Ro.bo(item.Wo("qbxmlversion"))) {
         client.SP(item.Wo("qbxmlversion"));
       }

@@ -5,7 +5,7 @@ namespace rqo240H {
 /// <summary> Base component for the QuickBooks driver - will never be instantiated</summary>
 
 
-internal abstract class GFq:GFF {
+internal abstract class GFq:QbxmlSession {
 
 
    
@@ -762,7 +762,7 @@ internal abstract class GFq:GFF {
 				}
 				// For codes that hM() accepts, the error becomes a warning through M() and "" is
 				// returned, so y() skips parsing the response.
-				if (this.hM(statusCode))
+				if (this.IsWarningCode(statusCode))
 				{
 					M(statusCode, error.J());
                     // continuable error
@@ -809,7 +809,7 @@ internal abstract class GFq:GFF {
 			// Async
 			return;
 		}
-		System.String response = hI(request);
+		System.String response = SendRequest(request);
 		if (ezb)
 		{
 			base.T("\n\n*** DEBUGGING INFO --- Incoming From QB: \n" + response);
@@ -997,7 +997,7 @@ internal abstract class GFq:GFF {
         EnsureConnectionOpened();
 	    // Zk() raises error 421 unless a subclass overrides it, so components without update
 	    // support stop here before a request is built.
-	    hF(false);
+	    RebuildFromConnectionString(false);
         Zk();
         System.String request = IW(1, u(), T());
 		y(request, 1);
@@ -1183,7 +1183,7 @@ internal abstract class GFq:GFF {
 		
         customField = new GMi(((GTD)this).o);
         customField.p(b());
-		customField.exq = exq;
+		customField.events = events;
 		customField.i(name);
 		customField.J(value);
 		if (this is GFM)
@@ -1195,7 +1195,7 @@ internal abstract class GFq:GFF {
 		    customField.T(2);
 		}
         customField.p(Zo());
-		customField.eyc = eyc;
+		customField.acceptedServerCert = acceptedServerCert;
 		idSetting = new BFR("Id"); // no validation
 		id = Hj(idSetting);
         if (id == null || id.Equals(""))
@@ -1203,8 +1203,8 @@ internal abstract class GFq:GFF {
 			throw new GKS(- 1, "You must retreive this object from QuickBooks before setting custom fields.");
 		}
 		customField.u(id);
-		customField.hl(mN());
-		customField.XI(mO());
+		customField.SetConnectionString(GetConnectionString());
+		customField.SetQbxmlVersion(GetQbxmlVersion());
 		// A custom field that does not exist yet, set to an empty value, sends no request and
 		// leaves the cache as it is.
 		if (existing.Equals(""))
@@ -1276,12 +1276,12 @@ internal abstract class GFq:GFF {
         return result;
 	}
 
-	public override void vR(System.String name, System.String value)
+	public override void SetSpecialField(System.String name, System.String value)
 	{
 		
 	}
 
-	public override System.String XY(System.String name)
+	public override System.String GetSpecialField(System.String name)
 	{
 	    System.String result = "";
         return  result;
@@ -1295,7 +1295,7 @@ internal abstract class GFq:GFF {
         appendAfterFields = new uGy();
         appendAfterValues = new uGy();
 		X = 0;
-        LO();
+        RenewMessageSetId();
         return;
 	}
 

@@ -9,7 +9,7 @@ public GGG():this(null){}
 public GGG(BPB handler):this(handler,null){}
 private GPM component=null;
 private BPB handler=null;
-public GGG(BPB handler,object sender) {this.handler=handler;try {this.component=new GPM(this,sender==null?this:sender);this.component.aD(0);this.component.O("");this.component.i("");this.component.K("");this.component.x("");this.component.M("");this.component.z("");this.component.F("");this.component.Q("");this.component.hl("");this.component.y(0);this.component.G("");this.component.T("");this.component.D("");} catch (GKa) { }}
+public GGG(BPB handler,object sender) {this.handler=handler;try {this.component=new GPM(this,sender==null?this:sender);this.component.aD(0);this.component.O("");this.component.i("");this.component.K("");this.component.x("");this.component.M("");this.component.z("");this.component.F("");this.component.Q("");this.component.SetConnectionString("");this.component.y(0);this.component.G("");this.component.T("");this.component.D("");} catch (GKa) { }}
 public void Dispose() {
 bool disposed=this.component==null;
 if(!disposed) {
@@ -118,7 +118,7 @@ throw new Bqa(ex);
 }
 public void Sv(string value) {
 try {
-this.component.hl(value);
+this.component.SetConnectionString(value);
 } catch(GKa ex) {
 throw new Bqa(ex);
 }
@@ -147,7 +147,7 @@ throw new Bqa(ex);
 }
 public void SP(string value) {
 try {
-this.component.XI(value);
+this.component.SetQbxmlVersion(value);
 } catch(GKa ex) {
 throw new Bqa(ex);
 }

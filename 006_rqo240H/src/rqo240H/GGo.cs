@@ -64,7 +64,7 @@ namespace rqo240H {
       component.G("") ;
       component.T("") ;
       component.z("") ;
-      component.hl("") ;
+      component.SetConnectionString("") ;
       component.y(0) ;
       component.pn("") ;
       component.pp("") ;
@@ -255,7 +255,7 @@ namespace rqo240H {
 
   public void Sv(string value) {
     try {
-      component.hl(value) ;
+      component.SetConnectionString(value) ;
     } catch (GKa ex) {
       throw new Bqa(ex) ;
     }
@@ -289,7 +289,7 @@ namespace rqo240H {
 
   public void SP(string value) {
     try {
-      component.XI(value) ;
+      component.SetQbxmlVersion(value) ;
     } catch (GKa ex) {
       throw new Bqa(ex) ;
     }

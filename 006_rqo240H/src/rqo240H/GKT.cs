@@ -13,7 +13,7 @@ namespace rqo240H
     {
       if (component is lZa)
       {
-        this.exq = (lZa) component;
+        this.events = (lZa) component;
       }
       this.ZP();
     }

@@ -38,7 +38,7 @@ namespace rqo240H
         {
             if (parent is lZq)
             {
-                exq = (lZq)parent;
+                events = (lZq)parent;
             }
             ZP();
         }
@@ -74,7 +74,7 @@ namespace rqo240H
             {
                 throw new GKS(904, "Internal error: Unknown usage for field " + index);
             }
-            if (!((GFF)this).D("2.0"))
+            if (!((QbxmlSession)this).D("2.0"))
             {
                 return 0;
             }
@@ -83,7 +83,7 @@ namespace rqo240H
 
         protected internal override void Zk()
         {
-            if (!((GFF)this).D("6.0"))
+            if (!((QbxmlSession)this).D("6.0"))
             {
                 throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify Journal Entry transactions.");
             }

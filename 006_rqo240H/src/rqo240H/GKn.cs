@@ -6,7 +6,7 @@ namespace rqo240H
 	/// <summary>
 	/// Builds qbXML query requests, runs them and parses the query responses.
 	/// </summary>
-	internal sealed class GKn : GFF
+	internal sealed class GKn : QbxmlSession
 	{
 		private const int QueryTypeNone = 0;
 		private const int QueryTypeVendor = 1;
@@ -128,7 +128,7 @@ namespace rqo240H
 			responseXml = "";
 			iterateResults = true;
 			iteratorId = "";
-			// A reset does not clear includeRetElements, the filter element names or exq.
+			// A reset does not clear includeRetElements, the filter element names or events.
 			rawSearchCriteriaXml = "";
 			transactionDetailLevelFilter = "";
 			iteratorRemainingCount = 0;
@@ -226,12 +226,12 @@ namespace rqo240H
 
 		public GKn(object connection, object owner) : base(owner)
 		{
-			// A connection of any other type leaves exq unchanged.
+			// A connection of any other type leaves events unchanged.
 			bool skip = !(connection is lZP);
 
 			if (!skip)
 			{
-				exq = (lZP)connection;
+				events = (lZP)connection;
 			}
 
 			// The reset runs last so each new instance starts with its defaults and a fresh result
@@ -779,8 +779,8 @@ namespace rqo240H
 			{
 				return;
 			}
-			response = hI(requestXml);
-			this.ho("Parsing XML Response.");
+			response = SendRequest(requestXml);
+			this.ReportRequestText("Parsing XML Response.");
 
 			this.ParseResponse(response);
 			responseXml = response;
@@ -1560,7 +1560,7 @@ namespace rqo240H
 
 			parser.V(base.y());
 
-			parser.q = eyj;
+			parser.q = ignoreQboeWarnings;
 			parser.Q(base.N());
 
 			int status = parser.w(response, GetResponseElementName());
@@ -1577,7 +1577,7 @@ namespace rqo240H
 				skip = error == null || error.i() == 0;
 				if (!skip)
 				{
-					skip = !this.hM(status);
+					skip = !this.IsWarningCode(status);
 					if (!skip)
 					{
 						this.M(status, error.J());
@@ -2113,8 +2113,8 @@ namespace rqo240H
 				throw new GKS(201, "You must set the SearchCriteria.");
 			}
 			// Iteration continues on the same open session. The request is refused in send mode
-			// unless eyb.Ma() and exw are both empty.
-			skip = this.mode != ModeSend || !eyb.Ma().Equals("") || !exw.Equals("");
+			// unless transport.Ma() and connectorUrl are both empty.
+			skip = this.mode != ModeSend || !transport.Ma().Equals("") || !connectorUrl.Equals("");
 
 			if (!skip)
 			{
@@ -2207,8 +2207,8 @@ namespace rqo240H
 			}
 			else
 			{
-				response = hI(request);
-				this.ho("Parsing XML Response.");
+				response = SendRequest(request);
+				this.ReportRequestText("Parsing XML Response.");
 
 				this.ParseResponse(response);
 				responseXml = response;

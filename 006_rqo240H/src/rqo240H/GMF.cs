@@ -61,7 +61,7 @@ namespace rqo240H
 		{
 			if (owner is lPW)
 			{
-				exq = (lPW) owner;
+				events = (lPW) owner;
 			}
 			ZP();
 		}
@@ -165,7 +165,7 @@ namespace rqo240H
 		/// <summary>Changing an estimate needs qbXML 3.0 or higher.</summary>
 		protected internal override void Zk()
 		{
-			if (!((GFF)this).D("3.0"))
+			if (!((QbxmlSession)this).D("3.0"))
 			{
 				throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify Estimates.");
 			}

@@ -131,7 +131,7 @@ namespace rqo240H
 			: base ( source )
 		{
 			// The owner is kept only when it is an lZh; any other owner leaves the field unset.
-			if ( owner is lZh ) { exq = ( lZh ) owner; }
+			if ( owner is lZh ) { events = ( lZh ) owner; }
 			ZP (); 
 		} //GMZ
 
@@ -140,7 +140,7 @@ namespace rqo240H
 		/// </summary>
 		protected internal override void Zk()
 		{
-			if ( !((GFF)this).D("2.1"))
+			if ( !((QbxmlSession)this).D("2.1"))
 			{ 
 				throw new GKS(752, "QBXMLVersion must be 2.1 or higher to modify invoices.");
 			}

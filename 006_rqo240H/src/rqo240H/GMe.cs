@@ -61,7 +61,7 @@ namespace rqo240H
 		{
 			if (owner is lKP)
 			{
-				exq = (lKP) owner;
+				events = (lKP) owner;
 			}
 			ZP();
 		}

@@ -38,7 +38,7 @@ namespace rqo240H
         {
             if (parent is lKq)
             {
-                exq = (lKq)parent;
+                events = (lKq)parent;
             }
             ZP();
         }
@@ -66,18 +66,18 @@ namespace rqo240H
             eyx = 13;
         }
 
-        public override void XI(string version)
+        public override void SetQbxmlVersion(string version)
         {
-            if (!GFF.l(version, "2.0"))
+            if (!QbxmlSession.l(version, "2.0"))
             {
                 throw new GKS(999, "The Deposit component requires that QBXMLVersion be 2.0 or higher.");
             }
-            base.XI(version);
+            base.SetQbxmlVersion(version);
         }
 
         protected internal override void Zk()
         {
-            if (!((GFF)this).D("7.0"))
+            if (!((QbxmlSession)this).D("7.0"))
             {
                 throw new GKS(752, "QBXMLVersion must be 7.0 or higher to modify Deposits.");
             }

@@ -7,7 +7,7 @@ namespace rqo240H {
     internal GPF G;
     public GMl(object parent, object context) : base(context) {
       if (parent is lMx) {
-        exq = (lMx)parent;
+        events = (lMx)parent;
       }
       ZP();
     }
@@ -105,7 +105,7 @@ namespace rqo240H {
     /// Modifying a credit memo is rejected with code 752 unless the qbXML version is at least 3.0.
     /// </summary>
     protected override internal void Zk() {
-      if (!((GFF)this).D("3.0"))
+      if (!((QbxmlSession)this).D("3.0"))
         throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify Credit Memos.");
     }
     /// <summary>

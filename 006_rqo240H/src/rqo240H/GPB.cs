@@ -45,7 +45,7 @@ throw new GKS (901, "Error in XML Parser:" +ex.J (), xml);
 }
 }
 protected internal override string IW(int mode, string prefix, string suffix) {
-string request = s(mode) +prefix +Xm(mode) + suffix +((GFF)this).D();
+string request = s(mode) +prefix +Xm(mode) + suffix +((QbxmlSession)this).D();
 return request;
 }
 protected internal override string Xm(int mode) {
@@ -75,7 +75,7 @@ private bool includeLinkedTxns = false;
 internal Bqh fmk = new Bqh ();
 public GPB (object parent, object owner): base(owner) {
 if (parent is GoR) {
-exq = (GoR)parent;
+events = (GoR)parent;
 }
 this.ZP ();
 }
@@ -152,7 +152,7 @@ return "";
 return base.Hj (property);
 }
 internal string T() {
-string aggregate = this.p () +this.fmk.u () + ((GFF)this).D();
+string aggregate = this.p () +this.fmk.u () + ((QbxmlSession)this).D();
 return aggregate;
 }
 internal override string Zo() {
@@ -339,7 +339,7 @@ string content = this.eyt.l (response);
 if ((error != null) && (error.i () != 0)) {
 if (raiseErrors) {
 // Codes that hM accepts are recorded as warnings through M; every other error code stops parsing.
-if (this.hM (code)) {
+if (this.IsWarningCode (code)) {
 this.M (code, error.J ());
 }
 else {

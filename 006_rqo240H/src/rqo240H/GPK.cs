@@ -66,7 +66,7 @@ namespace rqo240H
 		{
 			if (owner is GuT)
 			{
-				exq = (GuT) owner;
+				events = (GuT) owner;
 			}
 			ZP();
 		}

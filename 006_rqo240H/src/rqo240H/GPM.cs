@@ -43,7 +43,7 @@ namespace rqo240H
             ZP();
             if (parent is GGl)
             {
-                exq = (GGl)parent;
+                events = (GGl)parent;
             }
         }
 
@@ -93,7 +93,7 @@ namespace rqo240H
 
         protected internal override void Zk()
         {
-            if (!((GFF)this).D("6.0"))
+            if (!((QbxmlSession)this).D("6.0"))
             {
                 throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify Time Tracking transactions.");
             }

@@ -56,7 +56,7 @@ namespace rqo240H
         {
             if (parent is GlZ)
             {
-                exq = (GlZ)parent;
+                events = (GlZ)parent;
             }
             ZP();
             // J(false) is called only after ZP has built every field.
@@ -179,7 +179,7 @@ namespace rqo240H
         /// </summary>
         protected internal override void Zk()
         {
-            if (!((GFF)this).D("3.0"))
+            if (!((QbxmlSession)this).D("3.0"))
             {
                 throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify Statement Charges.");
             }
@@ -188,13 +188,13 @@ namespace rqo240H
         /// <summary>
         /// A version below 2.0 is rejected before the base ever sees it.
         /// </summary>
-        public override void XI(string version)
+        public override void SetQbxmlVersion(string version)
         {
-            if (!GFF.l(version, "2.0"))
+            if (!QbxmlSession.l(version, "2.0"))
             {
                 throw new GKS(752, "The StatementCharge component requires that QBXMLVersion be 2.0 or higher.");
             }
-            base.XI(version);
+            base.SetQbxmlVersion(version);
         }
 
         /// <summary>

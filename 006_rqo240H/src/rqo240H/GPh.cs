@@ -77,19 +77,19 @@ this.fbb.x ("CA3.0");
 }
 public GPh(object parent, object owner): base(owner) {
 if (parent is Gjn) {
-this.exq = (Gjn)parent;
+this.events = (Gjn)parent;
 }
 this.ZP ();
 // A version below 2.1 makes XI throw; that error is swallowed here, so construction still
 // succeeds.
 try {
-this.XI ("3.0");
+this.SetQbxmlVersion ("3.0");
 }
 catch (GKa) {
 }
 }
 protected internal override void Zk() {
-if (!((GFF)this).D ("3.0")) {
+if (!((QbxmlSession)this).D ("3.0")) {
 throw new GKS (752, "QBXMLVersion must be 3.0 or higher to modify Sales Orders.");
 }
 }
@@ -144,12 +144,12 @@ public string y() {
 string value = this.C.r ();
 return value;
 }
-public override void XI(string version) {
+public override void SetQbxmlVersion(string version) {
 // Sales orders need qbXML 2.1 or later, while modifying one needs 3.0 (see Zk).
-if (!GFF.l (version, "2.1")) {
+if (!QbxmlSession.l (version, "2.1")) {
 throw new GKS (752, "The SalesOrder component requires that QBXMLVersion be 2.1 or higher.");
 }
-base.XI (version);
+base.SetQbxmlVersion (version);
 }
 protected internal override string Hj(BFR property) {
 int index;

@@ -152,7 +152,7 @@ base.o [17] = this.k;
 }
 public GPi(object parent, object owner): base(owner) {
 if (parent is Gox) {
-this.exq = (Gox)parent;
+this.events = (Gox)parent;
 }
 this.ZP ();
 }
@@ -277,7 +277,7 @@ public void F(string value) {
 this.k.K (value);
 }
 protected internal override void Zk() {
-if (!((GFF)this).D ("6.0")) {
+if (!((QbxmlSession)this).D ("6.0")) {
 throw new GKS (752, "QBXMLVersion must be 6.0 or higher to modify Received Payments.");
 }
 }

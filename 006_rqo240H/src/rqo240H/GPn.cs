@@ -116,7 +116,7 @@ namespace rqo240H
         {
             if (parent is Gja)
             {
-                exq = (Gja)parent;
+                events = (Gja)parent;
             }
             ZP();
         }
@@ -383,7 +383,7 @@ namespace rqo240H
         /// </summary>
         protected internal override void Zk()
         {
-            if (!((GFF)this).D("5.0"))
+            if (!((QbxmlSession)this).D("5.0"))
             {
                 throw new GKS(752, "QBXMLVersion must be 5.0 or higher to modify Sales Receipts.");
             }

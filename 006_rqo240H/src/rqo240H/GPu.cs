@@ -48,7 +48,7 @@ namespace rqo240H {
 				base(context) {
 			bool isOwner = (owner is GZW);
 			if (isOwner) {
-				this.exq = ((GZW)(owner));
+				this.events = ((GZW)(owner));
 			}
 			this.ZP();
 		}
@@ -384,7 +384,7 @@ namespace rqo240H {
 				throw new GKS(999, "You must set the ListType before attempting this transaction.");
 			}
 			bool supported = ((this.G() != 5) 
-						|| ((GFF)this).D("2.0"));
+						|| ((QbxmlSession)this).D("2.0"));
 			if (!(supported)) {
 				throw new GKS(752, "QBXMLVersion must be 2.0 or greater to add a PayrollItemWage.");
 			}
@@ -398,7 +398,7 @@ namespace rqo240H {
 				throw new GKS(999, "You must set the ListType before attempting this transaction.");
 			}
 			bool supported = ((this.G() != 5) 
-						|| ((GFF)this).D("2.0"));
+						|| ((QbxmlSession)this).D("2.0"));
 			if (!(supported)) {
 				throw new GKS(752, "QBXMLVersion must be 2.0 or greater for PayrollItemWage.");
 			}
@@ -411,7 +411,7 @@ namespace rqo240H {
 				throw new GKS(999, "You must set the ListType before attempting this transaction.");
 			}
 			bool supported = ((this.G() != 5) 
-						|| ((GFF)this).D("2.0"));
+						|| ((QbxmlSession)this).D("2.0"));
 			if (!(supported)) {
 				throw new GKS(752, "QBXMLVersion must be 2.0 or greater for PayrollItemWage.");
 			}
@@ -427,7 +427,7 @@ namespace rqo240H {
 			}
 			// Modifying records requires qbXML 3.0 or later for both supported types, even though
 			// the message names only SalesReps.
-			supported = ((GFF)this).D("3.0");
+			supported = ((QbxmlSession)this).D("3.0");
 			if (!(supported)) {
 				throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify SalesReps.");
 			}

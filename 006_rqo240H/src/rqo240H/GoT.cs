@@ -164,7 +164,7 @@ namespace rqo240H {
 
 		public void SP(string version) {
 			try {
-				client.XI(version);
+				client.SetQbxmlVersion(version);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -172,7 +172,7 @@ namespace rqo240H {
 
 		public void Sv(string connection) {
 			try {
-				client.hl(connection);
+				client.SetConnectionString(connection);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

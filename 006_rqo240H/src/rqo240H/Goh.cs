@@ -104,7 +104,7 @@ namespace rqo240H {
 
 		/// <summary>The qbXML version.</summary>
 		public String y() {
-			return client.mO();
+			return client.GetQbxmlVersion();
 		}
 
 		/// <summary>Opens (G) and closes (K) the connection.</summary>
@@ -184,7 +184,7 @@ namespace rqo240H {
 
 		public void SP(String value) {
 			try {
-				client.XI(value);
+				client.SetQbxmlVersion(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -192,7 +192,7 @@ namespace rqo240H {
 
 		public void Sv(String value) {
 			try {
-				client.hl(value);
+				client.SetConnectionString(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

@@ -106,7 +106,7 @@ internal sealed class GqK : GFq {
   }
   public GqK(object parent, object context) : base(context) {
     if (parent is lMV) {
-      exq = (lMV)parent;
+      events = (lMV)parent;
     }
     // ZP runs after the parent is captured so the fields are built against a fully wired owner.
     ZP();
@@ -115,7 +115,7 @@ internal sealed class GqK : GFq {
     Lr();
     // The request is framed as s(3) + query + D() and sent with the same code 3, so the prefix and
     // send call must agree.
-    string request = s(3) + QueryRequest() + ((GFF)this).D();
+    string request = s(3) + QueryRequest() + ((QbxmlSession)this).D();
     y(request, 3);
     NK();
   }

@@ -426,7 +426,7 @@ namespace rqo240H
 			if(check)
 				retB = true;
 			else
-				retB = ((GFF) base.V()).D(version);
+				retB = ((QbxmlSession) base.V()).D(version);
 			return retB;
 		}
 		internal string xG()			//returns qbxml fragment

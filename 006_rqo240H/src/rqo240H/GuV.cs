@@ -39,7 +39,7 @@ namespace rqo240H
                 this.inner.s("");
                 this.inner.HT("");
                 this.inner.vA("");
-                this.inner.hl("");
+                this.inner.SetConnectionString("");
                 this.inner.y(0);
                 this.inner.vC("");
                 this.inner.HD("");
@@ -340,7 +340,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.hl(val);
+                this.inner.SetConnectionString(val);
             }
             catch (GKa iaex)
             {
@@ -391,7 +391,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.XI(val);
+                this.inner.SetQbxmlVersion(val);
             }
             catch (GKa iaex)
             {

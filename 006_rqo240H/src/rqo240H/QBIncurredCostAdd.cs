@@ -41,7 +41,7 @@ namespace rqo240H
                 	((GqV)byzvobj).i(false);
                 	byzvobj.Q("");
                 	byzvobj.M("");
-                	byzvobj.hl("");
+                	byzvobj.SetConnectionString("");
                 	byzvobj.y(0);
                 	byzvobj.O("");
                 	byzvobj.A("");
@@ -742,14 +742,14 @@ namespace rqo240H
 
             public String Dj()
 			{
-			    String retobj = byzvobj.mN();
+			    String retobj = byzvobj.GetConnectionString();
 			    return retobj;            	
 			}
 
              public void Sv(String param) 
             {
                 try {
-                    byzvobj.hl(param);
+                    byzvobj.SetConnectionString(param);
                 } catch (GKa e) {
                     throw new Bqa(e);
                 }        
@@ -789,13 +789,13 @@ namespace rqo240H
 			}
 
 			public String DD() {
-				String retobj = byzvobj.mO();
+				String retobj = byzvobj.GetQbxmlVersion();
 				return retobj;
 			}
 
 			public void SP(String xmlfragment) {
 				try {
-					byzvobj.XI(xmlfragment);
+					byzvobj.SetQbxmlVersion(xmlfragment);
 				} catch (GKa e) {
 					throw new Bqa(e);
 				}

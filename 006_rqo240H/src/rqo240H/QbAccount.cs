@@ -14,7 +14,7 @@ namespace rqo240H
 		{
 			if (context is lSi)
 			{
-				this.exq = context as lSi;
+				this.events = context as lSi;
 			}
 			this.ZP();
 		}
@@ -193,7 +193,7 @@ namespace rqo240H
 		/// </summary>
 		protected internal override void Zk()
 		{
-			bool flag = !((GFF)this).D("6.0");
+			bool flag = !((QbxmlSession)this).D("6.0");
 			if (!flag)
 			{
 				return;

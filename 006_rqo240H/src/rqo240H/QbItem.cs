@@ -41,7 +41,7 @@ namespace rqo240H
 		{
 			if (owner is lMD)
 			{
-				exq = (lMD) owner;
+				events = (lMD) owner;
 			}
 			ZP();
 		}

@@ -414,7 +414,7 @@ namespace rqo240H
     {
       if (component is lqF)
       {
-        this.exq = (lqF) component;
+        this.events = (lqF) component;
       }
       this.ZP();
     }
@@ -486,7 +486,7 @@ namespace rqo240H
 
     protected internal override void Zk()
     {
-      if (!((GFF) this).D("3.0"))
+      if (!((QbxmlSession) this).D("3.0"))
       {
         throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify bills.");
       }
@@ -581,7 +581,7 @@ namespace rqo240H
     {
       if (component is lqK)
       {
-        this.exq = (lqK) component;
+        this.events = (lqK) component;
       }
       this.ZP();
     }
@@ -664,7 +664,7 @@ namespace rqo240H
 
     protected internal override void Zk()
     {
-      if (!((GFF) this).D("6.0"))
+      if (!((QbxmlSession) this).D("6.0"))
       {
         throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify BillPayments.");
       }
@@ -674,13 +674,13 @@ namespace rqo240H
       }
     }
 
-    public override void XI(string version)
+    public override void SetQbxmlVersion(string version)
     {
-      if (!GFF.l(version, "2.0"))
+      if (!QbxmlSession.l(version, "2.0"))
       {
         throw new GKS(752, "The BillPayment component requires that QBXMLVersion be 2.0 or higher.");
       }
-      base.XI(version);
+      base.SetQbxmlVersion(version);
     }
 
     public override void Zn()
@@ -1008,7 +1008,7 @@ namespace rqo240H
 
     protected internal override void Zk()
     {
-      if (!((GFF) this).D("6.0"))
+      if (!((QbxmlSession) this).D("6.0"))
       {
         throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify Credit Card transactions.");
       }
@@ -1161,7 +1161,7 @@ namespace rqo240H
     {
       if (component is lMl)
       {
-        this.exq = (lMl) component;
+        this.events = (lMl) component;
       }
       this.ZP();
     }
@@ -1237,7 +1237,7 @@ namespace rqo240H
 
     protected internal override void Zk()
     {
-      if (!((GFF) this).D("6.0"))
+      if (!((QbxmlSession) this).D("6.0"))
       {
         throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify Checks.");
       }

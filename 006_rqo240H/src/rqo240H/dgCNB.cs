@@ -20,7 +20,7 @@ namespace rqo240H {
 				client.F(true);
 				client.p("");
 				client.M(0);
-				client.hl("");
+				client.SetConnectionString("");
 				client.y(0);
 			} catch (GKa) {
 			}
@@ -140,7 +140,7 @@ namespace rqo240H {
 
 		public void Sv(String value) {
 			try {
-				client.hl(value);
+				client.SetConnectionString(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -172,7 +172,7 @@ namespace rqo240H {
 
 		public void SP(String value) {
 			try {
-				client.XI(value);
+				client.SetQbxmlVersion(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

@@ -32,7 +32,7 @@ namespace rqo240H {
                 component.D("");
                 component.s("");
                 component.G("");
-                component.hl("");
+                component.SetConnectionString("");
                 component.y(0);
                 component.K("");
             } catch (GKa) {}
@@ -325,7 +325,7 @@ namespace rqo240H {
         }
         public void Sv(string value) {
             try {
-                component.hl(value);
+                component.SetConnectionString(value);
             } catch (GKa ex) {
                 throw new Bqa(ex);
             }
@@ -357,7 +357,7 @@ namespace rqo240H {
         }
         public void SP(string value) {
             try {
-                component.XI(value);
+                component.SetQbxmlVersion(value);
             } catch (GKa ex) {
                 throw new Bqa(ex);
             }

@@ -35,7 +35,7 @@ namespace rqo240H
                 component.cT("");
                 component.ce("");
                 component.N("");
-                component.hl("");
+                component.SetConnectionString("");
                 component.y(0);
                 component.me("");
                 component.Q("");
@@ -404,7 +404,7 @@ namespace rqo240H
         {
             try
             {
-                component.hl(value);
+                component.SetConnectionString(value);
             }
             catch (GKa ex)
             {
@@ -452,7 +452,7 @@ namespace rqo240H
         {
             try
             {
-                component.XI(value);
+                component.SetQbxmlVersion(value);
             }
             catch (GKa ex)
             {

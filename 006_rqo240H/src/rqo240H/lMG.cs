@@ -51,7 +51,7 @@ namespace rqo240H
 				component.M("");
 				component.G("");
 				component.w("");
-				component.hl("");
+				component.SetConnectionString("");
 				component.y(0);
 				component.O("");
 				((Gqy)component).A("");
@@ -856,7 +856,7 @@ namespace rqo240H
 
 		public string ae()
 		{
-			string result = component.mN();
+			string result = component.GetConnectionString();
 			return result;
 		}
 
@@ -864,7 +864,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.hl(value);
+				component.SetConnectionString(value);
 			}
 			catch (GKa ex)
 			{
@@ -910,7 +910,7 @@ namespace rqo240H
 
 		public string aC()
 		{
-			string result = component.mO();
+			string result = component.GetQbxmlVersion();
 			return result;
 		}
 
@@ -918,7 +918,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.XI(value);
+				component.SetQbxmlVersion(value);
 			}
 			catch (GKa ex)
 			{

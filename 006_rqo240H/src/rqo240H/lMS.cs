@@ -214,15 +214,15 @@ namespace rqo240H {
 		}
 
 		public String GetQBXMLVersion() {
-			return client.mO();
+			return client.GetQbxmlVersion();
 		}
 
 		public String PC() {
-			return client.mO();
+			return client.GetQbxmlVersion();
 		}
 
 		public String GetConnectionString() {
-			return client.mN();
+			return client.GetConnectionString();
 		}
 
 		public void lD(String id) {
@@ -310,7 +310,7 @@ namespace rqo240H {
 
 		public void SP(String value) {
 			try {
-				client.XI(value);
+				client.SetQbxmlVersion(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -318,7 +318,7 @@ namespace rqo240H {
 
 		public void Sv(String value) {
 			try {
-				client.hl(value);
+				client.SetConnectionString(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

@@ -33,7 +33,7 @@ namespace rqo240H
 				// empty, empty and 0, and a GKa here is caught and not rethrown.
 				component = new GqK(this, (owner == null) ? this : owner);
 				component.T("");
-				component.hl("");
+				component.SetConnectionString("");
 				component.y(0);
 			}
 			catch (GKa )
@@ -124,7 +124,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.hl(value);
+				component.SetConnectionString(value);
 			}
 			catch (GKa ex)
 			{
@@ -181,7 +181,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.XI(value);
+				component.SetQbxmlVersion(value);
 			}
 			catch (GKa ex)
 			{

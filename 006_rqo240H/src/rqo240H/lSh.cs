@@ -219,7 +219,7 @@ namespace rqo240H {
 
 		public void SP(String value) {
 			try {
-				client.XI(value);
+				client.SetQbxmlVersion(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -227,7 +227,7 @@ namespace rqo240H {
 
 		public void Sv(String value) {
 			try {
-				client.hl(value);
+				client.SetConnectionString(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

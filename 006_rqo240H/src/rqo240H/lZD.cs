@@ -125,11 +125,11 @@ namespace rqo240H {
 		}
 
 		public String GetQBXMLVersion() {
-			return client.mO();
+			return client.GetQbxmlVersion();
 		}
 
 		public String GetConnectionString() {
-			return client.mN();
+			return client.GetConnectionString();
 		}
 
 		public void Add() {
@@ -190,7 +190,7 @@ namespace rqo240H {
 
 		public void SP(String value) {
 			try {
-				client.XI(value);
+				client.SetQbxmlVersion(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -198,7 +198,7 @@ namespace rqo240H {
 
 		public void Sv(String value) {
 			try {
-				client.hl(value);
+				client.SetConnectionString(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

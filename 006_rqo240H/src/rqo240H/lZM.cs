@@ -33,7 +33,7 @@ namespace rqo240H
                 // Defaults, applied in this order: V and y set to 0, text settings empty. A
                 // failure skips the calls after it.
                 this.component.V(0);
-                this.component.hl("");
+                this.component.SetConnectionString("");
                 this.component.y(0);
                 this.component.p("");
                 this.component.b("");
@@ -399,7 +399,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.hl(newValue);
+                this.component.SetConnectionString(newValue);
             }
             catch (GKa ex)
             {
@@ -447,7 +447,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.XI(newValue);
+                this.component.SetQbxmlVersion(newValue);
             }
             catch (GKa ex)
             {

@@ -47,7 +47,7 @@ namespace rqo240H
                 ((GqV) this.component).i(false);
                 this.component.gL("");
                 this.component.M("");
-                this.component.hl("");
+                this.component.SetConnectionString("");
                 this.component.y(0);
                 this.component.O("");
                 this.component.A("");
@@ -910,7 +910,7 @@ namespace rqo240H
 
         public string p()
         {
-            string str = this.component.mN();
+            string str = this.component.GetConnectionString();
             return str;
         }
 
@@ -918,7 +918,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.hl(newValue);
+                this.component.SetConnectionString(newValue);
             }
             catch (GKa ex)
             {
@@ -964,7 +964,7 @@ namespace rqo240H
 
         public string x()
         {
-            string str = this.component.mO();
+            string str = this.component.GetQbxmlVersion();
             return str;
         }
 
@@ -972,7 +972,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.XI(newValue);
+                this.component.SetQbxmlVersion(newValue);
             }
             catch (GKa ex)
             {

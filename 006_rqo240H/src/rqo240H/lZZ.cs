@@ -37,7 +37,7 @@ namespace rqo240H
                 this.component.F(false);
                 this.component.u(true);
                 this.component.e(0);
-                this.component.hl("");
+                this.component.SetConnectionString("");
                 this.component.l(0);
                 this.component.p(0);
                 this.component.K(false);
@@ -169,7 +169,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.hl(newValue);
+                this.component.SetConnectionString(newValue);
             }
             catch (GKa ex)
             {
@@ -220,11 +220,11 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// The cast binds to GFF's mO, which need not be the member HX() reaches through GKn.
+        /// The cast binds to QbxmlSession's mO, which need not be the member HX() reaches through GKn.
         /// </summary>
         public string F()
         {
-            string str = ((GFF) this.component).mO();
+            string str = ((QbxmlSession) this.component).GetQbxmlVersion();
             return str;
         }
 
@@ -232,7 +232,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.XI(newValue);
+                this.component.SetQbxmlVersion(newValue);
             }
             catch (GKa ex)
             {
@@ -667,13 +667,13 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// The call binds through the GFF view.
+        /// The call binds through the QbxmlSession view.
         /// </summary>
         public void C()
         {
             try
             {
-                ((GFF) this.component).NK();
+                ((QbxmlSession) this.component).NK();
             }
             catch (GKa ex)
             {
@@ -696,7 +696,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// y() and V() both call Lr, but V() binds through GFF, so the two need not reach the same
+        /// y() and V() both call Lr, but V() binds through QbxmlSession, so the two need not reach the same
         /// member.
         /// </summary>
         public void y()
@@ -715,7 +715,7 @@ namespace rqo240H
         {
             try
             {
-                ((GFF) this.component).Lr();
+                ((QbxmlSession) this.component).Lr();
             }
             catch (GKa ex)
             {

@@ -31,7 +31,7 @@ namespace rqo240H
                 	bodvobj.l("");
                 	bodvobj.Q("");
                 	bodvobj.w("");
-                	bodvobj.hl("");
+                	bodvobj.SetConnectionString("");
                 	bodvobj.y(0);
                 	bodvobj.F("");
                 	bodvobj.V("");
@@ -286,7 +286,7 @@ namespace rqo240H
             public void Sv(String param) 
             {
                 try {
-                    bodvobj.hl(param);
+                    bodvobj.SetConnectionString(param);
                 } catch (GKa e) {
                     throw new Bqa(e);
                 }        
@@ -320,7 +320,7 @@ namespace rqo240H
 
 			public void SP(String xmlfragment) {
 				try {
-					bodvobj.XI(xmlfragment);
+					bodvobj.SetQbxmlVersion(xmlfragment);
 				} catch (GKa e) {
 					throw new Bqa(e);
 				}

@@ -79,7 +79,7 @@ namespace rqo240H
       }
       request+=D();
       // OwnerID 0 is added from qbXML 2.0 on, and only when y() is false.
-      if(((GFF)this).D("2.0")&&!y())
+      if(((QbxmlSession)this).D("2.0")&&!y())
       {
         request+="<OwnerID>0</OwnerID>";
       }
@@ -176,7 +176,7 @@ namespace rqo240H
     {
       if(context is lqn)
       {
-        exq=(lqn)context;
+        events=(lqn)context;
       }
       ZP();
     }
@@ -222,19 +222,19 @@ namespace rqo240H
     /// Adjustment requests cannot be built below qbXML 2.0, so the version is checked before the
     /// base class accepts it.
     /// </summary>
-    public override void XI(string version)
+    public override void SetQbxmlVersion(string version)
     {
-      if(!GFF.l(version, "2.0"))
+      if(!QbxmlSession.l(version, "2.0"))
       {
         throw new GKS(752, "The AdjustInventory component requires that QBXMLVersion be 2.0 or higher.");
       }
-      base.XI(version);
+      base.SetQbxmlVersion(version);
     }
     protected internal override void Zk()
     {
       // Modification requests need qbXML 9.0 or higher; the message text names Checks even though
       // this class builds InventoryAdjustment requests.
-      if(!((GFF)this).D("9.0"))
+      if(!((QbxmlSession)this).D("9.0"))
       {
         throw new GKS(752, "QBXMLVersion must be 9.0 or higher to modify Checks.");
       }

@@ -615,7 +615,7 @@ namespace rqo240H {
 		{
 			if (owner is Goj)
 			{
-				exq = (Goj) owner;
+				events = (Goj) owner;
 			}
 			ZP();
 		}
@@ -680,18 +680,18 @@ namespace rqo240H {
 			lastIndex = eyx - 1;
 			// Starts at 4.0, the lowest version allowed. Going through XI means lower versions are
 			// rejected before the base class sees them.
-			XI("4.0");
+			SetQbxmlVersion("4.0");
 		}
 		
-		public override void XI(string version)
+		public override void SetQbxmlVersion(string version)
 		{
 			// Throws GKS 752 for any version below 4.0. The component's version can therefore
 			// never drop under 4.0.
-			if (!GFF.l(version, "4.0"))
+			if (!QbxmlSession.l(version, "4.0"))
 			{
 				throw new GKS(752, "The PriceLevel component requires that QBXMLVersion be 4.0 or higher.");
 			}
-			base.XI(version);
+			base.SetQbxmlVersion(version);
 		}
 		
 		public string Ufk()
@@ -1133,7 +1133,7 @@ namespace rqo240H {
 		{
 			if (owner is Gou)
 			{
-				exq = (Gou) owner;
+				events = (Gou) owner;
 			}
 			ZP();
 		}
@@ -1394,7 +1394,7 @@ namespace rqo240H {
 		/// </summary>
 		protected internal override void Zk()
 		{
-			if (!((GFF)this).D("2.1"))
+			if (!((QbxmlSession)this).D("2.1"))
 			{
 				throw new GKS(752, "QBXMLVersion must be 2.1 or higher to modify Purchase Orders.");
 			}

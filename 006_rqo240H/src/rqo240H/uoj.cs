@@ -246,16 +246,16 @@ namespace rqo240H
 		}
 		private void Log(string message)
 		{
-			if (component != null && component is GFF)
+			if (component != null && component is QbxmlSession)
 			{
-				((GFF) component).ho(message);
+				((QbxmlSession) component).ReportRequestText(message);
 			}
 		}
 		private bool IsVerbose()
 		{
-			if (component != null && component is GFF)
+			if (component != null && component is QbxmlSession)
 			{
-				return ((GFF) component).b();
+				return ((QbxmlSession) component).b();
 			}
 			return false;
 		}
@@ -388,7 +388,7 @@ namespace rqo240H
 					}
 				}
 				int required = 1;
-				if (GFF.l(qbxmlVersion, "3.0"))
+				if (QbxmlSession.l(qbxmlVersion, "3.0"))
 				{
 					required = 2;
 				}
@@ -483,7 +483,7 @@ namespace rqo240H
 					}
 				}
 				int required = 1;
-				if (GFF.l(qbxmlVersion, "3.0"))
+				if (QbxmlSession.l(qbxmlVersion, "3.0"))
 				{
 					required = 2;
 				}
@@ -755,21 +755,21 @@ namespace rqo240H
 				{
 					http.Hj("RecordToFile=\"" + recordToFile + "\"");
 				}
-				if (component != null && component is GFF)
+				if (component != null && component is QbxmlSession)
 				{
-					http.sk().G(((GFF) component).P);
-					http.sk().u(((GFF) component).L);
-					http.sk().T(((GFF) component).eyn);
-					http.sk().V(((GFF) component).B);
-					http.sk().i(((GFF) component).j);
-					http.PN().w(((GFF) component).eyo);
-					http.PN().Q(((GFF) component).eyp);
-					http.PN().C(((GFF) component).eyq);
-					http.PN().r(((GFF) component).eyr);
-					http.PN().M(((GFF) component).Z);
-					http.PN().u(((GFF) component).gk);
-					http.HW(((GFF) component).gg);
-					http.Hc(((GFF) component).eys);
+					http.sk().G(((QbxmlSession) component).P);
+					http.sk().u(((QbxmlSession) component).L);
+					http.sk().T(((QbxmlSession) component).firewallPort);
+					http.sk().V(((QbxmlSession) component).B);
+					http.sk().i(((QbxmlSession) component).j);
+					http.PN().w(((QbxmlSession) component).proxyAuthorization);
+					http.PN().Q(((QbxmlSession) component).proxyPassword);
+					http.PN().C(((QbxmlSession) component).proxyPort);
+					http.PN().r(((QbxmlSession) component).proxySsl);
+					http.PN().M(((QbxmlSession) component).proxyServer);
+					http.PN().u(((QbxmlSession) component).proxyUser);
+					http.HW(((QbxmlSession) component).gg);
+					http.Hc(((QbxmlSession) component).localPort);
 				}
 				http.pJ(BFc.AZ(requestXml));
 				http.Cv(0L);
@@ -833,26 +833,26 @@ namespace rqo240H
 				http = new GTq(this, new object());
 				http.pJ(BFc.AZ(requestXml));
 				http.Cv(0L);
-				int httpTimeout = ((GTa)(GFF) component).L;
+				int httpTimeout = ((GTa)(QbxmlSession) component).L;
 				http.Hm(httpTimeout != 0 ? httpTimeout : 30);
 				http.Ek("");
 				if (recordToFile != null && !recordToFile.Equals(""))
 				{
 					http.Hj("RecordToFile=\"" + recordToFile + "\"");
 				}
-				if (component != null && component is GFF)
+				if (component != null && component is QbxmlSession)
 				{
-					http.sk().G(((GFF) component).P);
-					http.sk().u(((GFF) component).L);
-					http.sk().T(((GFF) component).eyn);
-					http.sk().V(((GFF) component).B);
-					http.sk().i(((GFF) component).j);
-					http.PN().w(((GFF) component).eyo);
-					http.PN().Q(((GFF) component).eyp);
-					http.PN().C(((GFF) component).eyq);
-					http.PN().r(((GFF) component).eyr);
-					http.PN().M(((GFF) component).Z);
-					http.PN().u(((GFF) component).gk);
+					http.sk().G(((QbxmlSession) component).P);
+					http.sk().u(((QbxmlSession) component).L);
+					http.sk().T(((QbxmlSession) component).firewallPort);
+					http.sk().V(((QbxmlSession) component).B);
+					http.sk().i(((QbxmlSession) component).j);
+					http.PN().w(((QbxmlSession) component).proxyAuthorization);
+					http.PN().Q(((QbxmlSession) component).proxyPassword);
+					http.PN().C(((QbxmlSession) component).proxyPort);
+					http.PN().r(((QbxmlSession) component).proxySsl);
+					http.PN().M(((QbxmlSession) component).proxyServer);
+					http.PN().u(((QbxmlSession) component).proxyUser);
 				}
 				http.O(postUrl);
 				if (IsVerbose())
@@ -876,9 +876,9 @@ namespace rqo240H
 		}
 		public void m(string text)
 		{
-			if (component != null && component is GFF)
+			if (component != null && component is QbxmlSession)
 			{
-				((GFF) component).hE(text);
+				((QbxmlSession) component).ReportStatus(text);
 			}
 		}
 		/// <summary>The DER bytes of a certificate given as its PEM text or base64 body, or null when it is neither.</summary>
@@ -904,9 +904,9 @@ namespace rqo240H
 			{
 				accept[0] = true;
 			}
-			if (component != null && component is GFF)
+			if (component != null && component is QbxmlSession)
 			{
-				((GFF) component).K(certificate, subject, issuer, status, accept);
+				((QbxmlSession) component).K(certificate, subject, issuer, status, accept);
 			}
 		}
 	}

@@ -172,7 +172,7 @@ namespace EvdeFen.ODBCm.QB
 		{
 			try
 			{
-				client.XI(value);
+				client.SetQbxmlVersion(value);
 			}
 			catch (GKa ex)
 			{
@@ -184,7 +184,7 @@ namespace EvdeFen.ODBCm.QB
 		{
 			try
 			{
-				client.hl(value);
+				client.SetConnectionString(value);
 			}
 			catch (GKa ex)
 			{

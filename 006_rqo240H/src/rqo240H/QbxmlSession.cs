@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace rqo240H
 {
-	internal class GFF : GTa
+	internal class QbxmlSession : GTa
 	{
 		private const int ModeSingleUser = 1;
 		private const int ModeMultiUser = 2;
@@ -11,118 +11,118 @@ namespace rqo240H
 
 		private const int OmitMsgSetId = 3;
 
-		public lSV exq;
+		public lSV events;
 		private string applicationName;
 		private string applicationId;
 		private string companyFile;
 		private int connectionMode;
 		protected internal string o;
 
-		public string exw;
+		public string connectorUrl;
 		private string remoteUser;
 		private string remotePassword;
 
-		public uoj eyb;
+		public uoj transport;
 
 		public string k = "3.0";
-		protected internal bool exr = true;
-		public bool exs = true;
-		protected internal bool exv = false;
+		protected internal bool stopOnError = true;
+		public bool useNewRateUpdatePriority = true;
+		protected internal bool useRds = false;
 		private bool connectionStringParsed = false;
 		private bool busy = false;
 		private bool useLocalConnection = false;
-		internal int exz = 0;
+		internal int delayAfterClose = 0;
 		private string connectionString = "";
-		protected internal byte[] eyc = null;
+		protected internal byte[] acceptedServerCert = null;
 		protected internal int E = 0;
-		protected internal string eyd = "";
-		protected internal string eye = "";
+		protected internal string certStore = "";
+		protected internal string certStorePassword = "";
 		protected internal string m = "";
 		protected internal string Y = "https://apps.quickbooks.com/j/AppGateway";
-		protected internal string eyf = "https://login.quickbooks.com/j/qbn/sdkapp/connauth";
-		protected internal string eyg = "";
-		protected internal string eyh = "";
+		protected internal string qboeLoginUrl = "https://login.quickbooks.com/j/qbn/sdkapp/connauth";
+		protected internal string qboeAbsoluteLoginUrl = "";
+		protected internal string qboeSessionTicket = "";
 		protected internal string U = "";
 		private string qboeLogin = "";
 		private string qboeConnectionTicket = "";
 		private string warningCodes = "";
-		protected internal bool eyj = false;
+		protected internal bool ignoreQboeWarnings = false;
 		private bool useHkcu = false;
 		private bool debugTrace = false;
 		private bool enforceMaxLength = true;
 		public string P = "";
 		public string L = "";
-		public int eyn = 0;
+		public int firewallPort = 0;
 		public int B = 0;
 		public string j = "";
-		public string eyo = "";
-		public string eyp = "";
-		public int eyq = 0;
-		public int eyr = 0;
-		public string Z = "";
-		public string gk = "";
+		public string proxyAuthorization = "";
+		public string proxyPassword = "";
+		public int proxyPort = 0;
+		public int proxySsl = 0;
+		public string proxyServer = "";
+		public string proxyUser = "";
 		public string gg = "";
-		public int eys = 0;
+		public int localPort = 0;
 
 		/// <summary>
 		/// Defaults: an unnamed application, local processor mode, and a new message set ID so that
 		/// IDs are on from the start.
 		/// </summary>
-		public GFF(object connEx)
+		public QbxmlSession(object connEx)
 			: base(connEx)
 		{
 			applicationName = "Unnamed Application";
 			applicationId = "";
 			companyFile = "";
-			exw = "";
+			connectorUrl = "";
 			remoteUser = "";
 			remotePassword = "";
 
 			o = GenNewMsgSetID();
 
 			connectionMode = ModeDontCare;
-			exv = false;
+			useRds = false;
 
-			eyb = new uoj(connEx, this);
+			transport = new uoj(connEx, this);
 		}
 
 		public void M(int code, string message)
 		{
-			if (exq != null)
+			if (events != null)
 			{
-				exq.tt(code, message);
+				events.tt(code, message);
 			}
 		}
 
 		public override void a(int level, string message)
 		{
-			if (exq != null)
+			if (events != null)
 			{
-				exq.a(level, message);
+				events.a(level, message);
 			}
 		}
 
-		public void ho(string xml)
+		public void ReportRequestText(string xml)
 		{
-			if (exq != null)
+			if (events != null)
 			{
-				exq.St(xml);
+				events.St(xml);
 			}
 		}
 
-		public void hE(string xml)
+		public void ReportStatus(string xml)
 		{
-			if (exq != null)
+			if (events != null)
 			{
-				exq.m(xml);
+				events.m(xml);
 			}
 		}
 
 		public void K(byte[] certificate, string fingerprint, string details, string status, bool[] accept)
 		{
-			if (exq != null)
+			if (events != null)
 			{
-				exq.f(certificate, fingerprint, details, status, accept);
+				events.f(certificate, fingerprint, details, status, accept);
 			}
 		}
 
@@ -473,7 +473,7 @@ namespace rqo240H
 			{
 				try
 				{
-					hF(false);
+					RebuildFromConnectionString(false);
 				}
 				catch (Exception)
 				{
@@ -481,7 +481,7 @@ namespace rqo240H
 				}
 			}
 
-			return !eyh.Equals("") || !qboeConnectionTicket.Equals("") || !U.Equals("");
+			return !qboeSessionTicket.Equals("") || !qboeConnectionTicket.Equals("") || !U.Equals("");
 		}
 
 		/// <summary>
@@ -608,17 +608,17 @@ namespace rqo240H
 		/// </summary>
 		protected internal string s(int mode)
 		{
-			var msgSetIdWasEmpty = my().Equals("");
+			var msgSetIdWasEmpty = GetMessageSetId().Equals("");
 
 			if (mode == OmitMsgSetId)
-				hU("");
+				SetMessageSetId("");
 
 			try
 			{
 				var request = GetXmlHeader();
 
 				if (!connectionStringParsed)
-					hF(false);
+					RebuildFromConnectionString(false);
 
 				if (!U.Equals(""))
 					request += BuildSignonTicketRequest();
@@ -631,8 +631,8 @@ namespace rqo240H
 			{
 				if (mode == OmitMsgSetId && !msgSetIdWasEmpty)
 				{
-					hU("*");
-					LO();
+					SetMessageSetId("*");
+					RenewMessageSetId();
 				}
 			}
 		}
@@ -664,12 +664,12 @@ namespace rqo240H
 
 		public void w(bool value)
 		{
-			eyb.M(value);
+			transport.M(value);
 		}
 
 		public bool i()
 		{
-			return eyb.K();
+			return transport.K();
 		}
 
 		public void T(string value)
@@ -685,13 +685,13 @@ namespace rqo240H
 			try
 			{
 				var file = new Bqe(fileName);
-				eyc = new byte[file.UUv()];
-				file.YI(eyc, 0, eyc.Length);
+				acceptedServerCert = new byte[file.UUv()];
+				file.YI(acceptedServerCert, 0, acceptedServerCert.Length);
 				file.UUB();
 			}
 			catch (System.IO.IOException)
 			{
-				eyc = null;
+				acceptedServerCert = null;
 				throw new GKS(181, "Could not open certificate file.");
 			}
 		}
@@ -762,60 +762,60 @@ namespace rqo240H
 				applicationId = GetValue(keys, values, "applicationid");
 				companyFile = GetValue(keys, values, "companyfile");
 
-				exw = GetValue(keys, values, "url");
+				connectorUrl = GetValue(keys, values, "url");
 				remoteUser = GetValue(keys, values, "user");
 				remotePassword = GetValue(keys, values, "password");
 
 				base.L = GetIntValue(keys, values, "timeout");
-				exz = GetIntValue(keys, values, "delayafterclose");
-				exv = y(GetValue(keys, values, "userds"), "true") == 0;
+				delayAfterClose = GetIntValue(keys, values, "delayafterclose");
+				useRds = y(GetValue(keys, values, "userds"), "true") == 0;
 
-				eyh = GetValue(keys, values, "qboesessionticket");
+				qboeSessionTicket = GetValue(keys, values, "qboesessionticket");
 				U = GetValue(keys, values, "qboefinalsessionticket");
 				qboeConnectionTicket = GetValue(keys, values, "qboeconnectionticket");
 				qboeLogin = GetValue(keys, values, "qboelogin");
 
 				P = GetValue(keys, values, "firewallhost");
 				L = GetValue(keys, values, "firewallpassword");
-				eyn = GetIntValue(keys, values, "firewallport");
+				firewallPort = GetIntValue(keys, values, "firewallport");
 				B = GetIntValue(keys, values, "firewalltype");
 				j = GetValue(keys, values, "firewalluser");
 
-				eyo = GetValue(keys, values, "proxyauthorization");
-				eyp = GetValue(keys, values, "proxypassword");
-				eyq = GetIntValue(keys, values, "proxyport");
-				eyr = GetIntValue(keys, values, "proxyssl");
-				Z = GetValue(keys, values, "proxyserver");
-				gk = GetValue(keys, values, "proxyuser");
+				proxyAuthorization = GetValue(keys, values, "proxyauthorization");
+				proxyPassword = GetValue(keys, values, "proxypassword");
+				proxyPort = GetIntValue(keys, values, "proxyport");
+				proxySsl = GetIntValue(keys, values, "proxyssl");
+				proxyServer = GetValue(keys, values, "proxyserver");
+				proxyUser = GetValue(keys, values, "proxyuser");
 
 				gg = GetValue(keys, values, "localhost");
-				eys = GetIntValue(keys, values, "localport");
+				localPort = GetIntValue(keys, values, "localport");
 
 				var version = GetValue(keys, values, "qbxmlversion");
 				var mode = GetValue(keys, values, "qbconnectionmode").ToLower(System.Globalization.CultureInfo.InvariantCulture);
 
 				if (!(version.Equals("")))
 				{
-					XI(version);
+					SetQbxmlVersion(version);
 				}
 				if (mode.Equals("dontcare"))
 				{
-					hv(ModeDontCare);
+					SetConnectionMode(ModeDontCare);
 				}
 				else if (mode.Equals("singleusermode"))
 				{
-					hv(ModeSingleUser);
+					SetConnectionMode(ModeSingleUser);
 				}
 				else if (mode.Equals("multiusermode"))
 				{
-					hv(ModeMultiUser);
+					SetConnectionMode(ModeMultiUser);
 				}
 
 				if (y(GetValue(keys, values, "uselocalconnection"), "true") == 0)
 				{
 					remoteUser = "\\localuser\\";
 					remotePassword = l(useHkcu);
-					exw = (Q(useHkcu) ? "https://localhost:" : "http://localhost:") + M(useHkcu);
+					connectorUrl = (Q(useHkcu) ? "https://localhost:" : "http://localhost:") + M(useHkcu);
 
 					x(useHkcu);
 					useLocalConnection = true;
@@ -837,9 +837,9 @@ namespace rqo240H
 				applicationName = "Unnamed Application";
 				applicationId = "";
 				companyFile = "";
-				exw = "";
-				exz = 0;
-				exv = false;
+				connectorUrl = "";
+				delayAfterClose = 0;
+				useRds = false;
 				throw new GKS(110, "Invalid value for QBConnectionString.");
 			}
 		}
@@ -874,7 +874,7 @@ namespace rqo240H
 			}
 		}
 
-		public void hF(bool Initialize)
+		public void RebuildFromConnectionString(bool Initialize)
 		{
 			r();    //Rebuild from connection string.
 		}
@@ -948,7 +948,7 @@ namespace rqo240H
 		/// character; a double quote is doubled. A closing quote must be the last character or be
 		/// followed by a space. For example, Url='a"b' becomes Url="a""b", which reads back as a"b.
 		/// </summary>
-		public void hl(string value)
+		public void SetConnectionString(string value)
 		{
 			connectionStringParsed = false;
 
@@ -972,8 +972,8 @@ namespace rqo240H
 			// transport and renews the message set ID.
 			if (value.Equals("interrupt"))
 			{
-				eyb.Mp();
-				LO();
+				transport.Mp();
+				RenewMessageSetId();
 				return;
 			}
 
@@ -1040,39 +1040,39 @@ namespace rqo240H
 			connectionString = builder.u();
 		}
 
-		public string mN()
+		public string GetConnectionString()
 		{
 			return connectionString;
 		}
 		
-		public string mO()
+		public string GetQbxmlVersion()
 		{
 			return k;
 		}
 
-		public virtual void XI(string version)
+		public virtual void SetQbxmlVersion(string version)
 		{
 			// An operation whose version input is empty keeps the session's version (3.0 unless set).
 			if (!Ro.bo(version))
 				k = version;
 		}
 
-		public void hU(string msgSetId)
+		public void SetMessageSetId(string msgSetId)
 		{
 			o = msgSetId;
 		}
 
-		public string my()
+		public string GetMessageSetId()
 		{
 			return o;
 		}
 
-		public int mp()
+		public int GetConnectionMode()
 		{
 			return connectionMode;
 		}
 
-		public void hv(int mode)
+		public void SetConnectionMode(int mode)
 		{
 			connectionMode = mode;
 		}
@@ -1155,7 +1155,7 @@ namespace rqo240H
 		{
 			U = "";
 			var request = GetXmlHeader() + BuildSignonDesktopRequest() + "</" + this.N() + ">";
-			var response = hI(request);
+			var response = SendRequest(request);
 
 			GKa error = null;
 			GPj parser = new GPj();
@@ -1194,7 +1194,7 @@ namespace rqo240H
 		/// </summary>
 		void ObtainFinalSessionTicket()
 		{
-			if (eyh.Equals(""))
+			if (qboeSessionTicket.Equals(""))
 			{
 				throw new GKS(651, "You do not have a preliminary QBOE session ticket.");
 			}
@@ -1209,12 +1209,12 @@ namespace rqo240H
 
 			var client = new GTq(new GPV(), new object());
 
-			var url = eyf;
-			url = url + "?serviceid=2004&appid=" + applicationId + "&conntkt=" + qboeConnectionTicket + "&sessiontkt=" + eyh;
+			var url = qboeLoginUrl;
+			url = url + "?serviceid=2004&appid=" + applicationId + "&conntkt=" + qboeConnectionTicket + "&sessiontkt=" + qboeSessionTicket;
 
-			if (!(eyg.Equals("")))
+			if (!(qboeAbsoluteLoginUrl.Equals("")))
 			{
-				url = eyg;
+				url = qboeAbsoluteLoginUrl;
 			}
 
 			client.Cv(0);
@@ -1250,8 +1250,8 @@ namespace rqo240H
 		{
 			try
 			{
-				uGP store = new uGP(E, eyd, eye, m);
-				eyc = store.l();
+				uGP store = new uGP(E, certStore, certStorePassword, m);
+				acceptedServerCert = store.l();
 			}
 			catch (GKa)
 			{
@@ -1263,7 +1263,7 @@ namespace rqo240H
 		/// "*" treats every code as a warning. Otherwise WarningCodes is a comma list matched
 		/// against the exact decimal text, for example "520,530".
 		/// </summary>
-		public bool hM(int code)
+		public bool IsWarningCode(int code)
 		{
 			if (warningCodes.Equals("*"))
 			{
@@ -1306,7 +1306,7 @@ namespace rqo240H
 				{
 					return null;
 				}
-				else if (this.hM(code))
+				else if (this.IsWarningCode(code))
 				{
 					M(error.i(), error.J());
 					return null;
@@ -1322,7 +1322,7 @@ namespace rqo240H
 
 		string BuildMsgsRqOpenTag()
 		{
-			var onError = exr ? "stopOnError" : "continueOnError";
+			var onError = stopOnError ? "stopOnError" : "continueOnError";
 
 			string tag;
 
@@ -1343,7 +1343,7 @@ namespace rqo240H
 		/// An empty ID means message set IDs are turned off, so it stays empty. Otherwise each sent
 		/// request gets a new ID, so a resend is not taken as the same set.
 		/// </summary>
-		protected internal void LO()
+		protected internal void RenewMessageSetId()
 		{
 			if (!(o.Equals("")))
 			{
@@ -1412,7 +1412,7 @@ namespace rqo240H
 						M(520, message);
 						break;
 					case 530:
-						if (y() && eyj)
+						if (y() && ignoreQboeWarnings)
 						{
 							M(530, message);
 						}
@@ -1658,8 +1658,8 @@ namespace rqo240H
 					}
 					
 					message += " (Error: " + BFc.QQ(code);
-					if (eyb.o.Length > 0)
-						message += " - " + eyb.o;
+					if (transport.o.Length > 0)
+						message += " - " + transport.o;
 					message += ").";
 					break;
 			}
@@ -1681,27 +1681,27 @@ namespace rqo240H
 			{
 				if (!property.A())
 				{
-					eyj = property.b();
+					ignoreQboeWarnings = property.b();
 				}
 				else
 				{
-					return "" + eyj;
+					return "" + ignoreQboeWarnings;
 				}
 			}
 			else if (property.K("sslacceptservercert"))
 			{
 				if (!property.A())
 				{
-					eyc = BFc.AZ(property.C());
+					acceptedServerCert = BFc.AZ(property.C());
 				}
 				else
 				{
-					return BFc.Ao(eyc);
+					return BFc.Ao(acceptedServerCert);
 				}
 			}
 			else if (property.K("QBOpenCompanyFile"))
 			{
-				return Lp();
+				return GetOpenCompanyFile();
 			}
 			else if (property.K("sslacceptservercertfile"))
 			{
@@ -1729,9 +1729,9 @@ namespace rqo240H
 			{
 				if (property.A())
 				{
-					return eyd;
+					return certStore;
 				}
-				eyd = property.V();
+				certStore = property.V();
 				LoadServerCertFromStore();
 
 				return "";
@@ -1740,9 +1740,9 @@ namespace rqo240H
 			{
 				if (property.A())
 				{
-					return eye;
+					return certStorePassword;
 				}
-				eye = property.V();
+				certStorePassword = property.V();
 				LoadServerCertFromStore();
 
 				return "";
@@ -1795,115 +1795,115 @@ namespace rqo240H
 			{
 				if (!property.A())
 				{
-					eyf = property.V();
+					qboeLoginUrl = property.V();
 				}
 				else
 				{
-					return eyf;
+					return qboeLoginUrl;
 				}
 			}
 			else if (property.K("qboeabsoluteloginurl"))
 			{
 				if (!property.A())
 				{
-					eyg = property.V();
+					qboeAbsoluteLoginUrl = property.V();
 				}
 				else
 				{
-					return eyg;
+					return qboeAbsoluteLoginUrl;
 				}
 			}
 			else if (property.K("qbconnectionmode"))
 			{
 				if (!property.A())
 				{
-					hv(property.T());
+					SetConnectionMode(property.T());
 				}
 				else
 				{
-					return "" + mp();
+					return "" + GetConnectionMode();
 				}
 			}
 			else if (property.K("UseNewRateUpdatePriority"))
 			{
 				if (!property.A())
 				{
-					exs = property.b();
+					useNewRateUpdatePriority = property.b();
 				}
 				else
 				{
-					return exs ? "True" : "False";
+					return useNewRateUpdatePriority ? "True" : "False";
 				}
 			}
 			else if (property.K("GetHighestVersion"))
 			{
 				// The version list has one version per line, so the last line is returned as the
 				// highest.
-				var versions = Li();
+				var versions = GetSupportedVersions();
 				versions = versions.Trim();
 				var lastLine = versions.LastIndexOf("\n", StringComparison.Ordinal);
 				return BFc.uF(versions, lastLine + 1);
 			}
 			else if (property.K("GetRequestProcessorDLLVersion"))
 			{
-				return Le();
+				return GetRequestProcessorVersion();
 			}
 			else if (property.K("GetSupportedVersions"))
 			{
-				return Li();
+				return GetSupportedVersions();
 			}
 			else if (property.K("AuthFlags"))
 			{
 				if (property.A())
 				{
-					return "" + eyb.M();
+					return "" + transport.M();
 				}
-				eyb.V(property.T());
+				transport.V(property.T());
 				return "";
 			}
 			else if (property.K("IsReadOnly"))
 			{
 				if (property.A())
 				{
-					return eyb.w() ? "True" : "False";
+					return transport.w() ? "True" : "False";
 				}
-				eyb.b(property.b());
+				transport.b(property.b());
 				return "";
 			}
 			else if (property.K("UnattendedModePref"))
 			{
 				if (property.A())
 				{
-					return eyb.s();
+					return transport.s();
 				}
-				eyb.s(property.V());
+				transport.s(property.V());
 				return "";
 			}
 			else if (property.K("PersonalDataPref"))
 			{
 				if (property.A())
 				{
-					return eyb.p();
+					return transport.p();
 				}
-				eyb.l(property.V());
+				transport.l(property.V());
 				return "";
 			}
 			else if (property.K("StopOnError"))
 			{
 				if (property.A())
 				{
-					return exr ? "True" : "False";
+					return stopOnError ? "True" : "False";
 				}
-				exr = property.b();
+				stopOnError = property.b();
 				return "";
 			}
 			else if (property.K("RecordToFile"))
 			{
 				if (property.A())
 				{
-					return eyb.J();
+					return transport.J();
 				}
-				eyb.u(property.V());
+				transport.u(property.V());
 			}
 			else if (property.K("QBOEFinalSessionTicket"))
 			{
@@ -1928,44 +1928,44 @@ namespace rqo240H
 			{
 				if (property.A())
 				{
-					var version = eyb.G();
+					var version = transport.G();
 					if (version == null)
 						return "";
 					return version;
 				}
-				eyb.i(property.V());
+				transport.i(property.V());
 			}
 			else if (property.K("QBPOSPractice"))
 			{
 				if (property.A())
 				{
-					return "" + eyb.x();
+					return "" + transport.x();
 				}
-				eyb.e(property.b());
+				transport.e(property.b());
 			}
 			else if (property.K("DelayAfterOpen"))
 			{
 				if (property.A())
 				{
-					return "" + eyb.T();
+					return "" + transport.T();
 				}
-				eyb.D(property.T());
+				transport.D(property.T());
 			}
 			else if (property.K("AllowForceClose"))
 			{
 				if (property.A())
 				{
-					return "" + eyb.ML();
+					return "" + transport.ML();
 				}
-				eyb.r(property.b());
+				transport.r(property.b());
 			}
 			else if (property.K("UserAgent"))
 			{
 				if (property.A())
 				{
-					return eyb.i();
+					return transport.i();
 				}
-				eyb.p(property.V());
+				transport.p(property.V());
 			}
 			else if (property.K("UseHKCU"))
 			{
@@ -1997,7 +1997,7 @@ namespace rqo240H
 		/// <summary>
 		/// Only these names may be set here. Any other name throws 401.
 		/// </summary>
-		public virtual void vR(string name, string value)
+		public virtual void SetSpecialField(string name, string value)
 		{
 			if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qboeposturl"))
 			{
@@ -2005,15 +2005,15 @@ namespace rqo240H
 			}
 			else if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qboeloginurl"))
 			{
-				eyf = value;
+				qboeLoginUrl = value;
 			}
 			else if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qboeabsoluteloginurl"))
 			{
-				eyg = value;
+				qboeAbsoluteLoginUrl = value;
 			}
 			else if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qbconnectionmode"))
 			{
-				hv(BFc.x(value));
+				SetConnectionMode(BFc.x(value));
 			}
 			else
 			{
@@ -2021,7 +2021,7 @@ namespace rqo240H
 			}
 		}
 
-		public virtual string XY(string name)
+		public virtual string GetSpecialField(string name)
 		{
 			if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qboeposturl"))
 			{
@@ -2029,11 +2029,11 @@ namespace rqo240H
 			}
 			else if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qboeloginurl"))
 			{
-				return eyf;
+				return qboeLoginUrl;
 			}
 			else if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qboeabsoluteloginurl"))
 			{
-				return eyg;
+				return qboeAbsoluteLoginUrl;
 			}
 			else
 			{
@@ -2041,7 +2041,7 @@ namespace rqo240H
 			}
 		}
 
-		public string Lp()
+		public string GetOpenCompanyFile()
 		{
 			string companyFileName = "";
 
@@ -2057,7 +2057,7 @@ namespace rqo240H
 			return companyFileName;
 		}
 
-		public string LD()
+		public string GetCompanyFile()
 		{
 			return companyFile;
 		}
@@ -2071,10 +2071,10 @@ namespace rqo240H
 		{
 			if (!connectionStringParsed)
 			{
-				hF(false);
+				RebuildFromConnectionString(false);
 			}
 
-			var openFile = Lp();
+			var openFile = GetOpenCompanyFile();
 			var requestedFile = companyFile.Replace('/', '\\');
 			openFile = openFile.Replace('/', '\\');
 
@@ -2088,13 +2088,13 @@ namespace rqo240H
 			}
 		}
 		
-		internal string Le()
+		internal string GetRequestProcessorVersion()
 		{
 			var version = qb("GET DLL VERSION", 103);
 			return version;
 		}
 		
-		internal string Li()
+		internal string GetSupportedVersions()
 		{
 			var versions = qb("GET QBXML VERSION LIST", 104).Trim();
 			return versions;
@@ -2103,10 +2103,10 @@ namespace rqo240H
 		/// <summary>
 		/// Sends a request and then renews the message set ID for the next one.
 		/// </summary>
-		protected internal string hI(string request)
+		protected internal string SendRequest(string request)
 		{
 			string response = qb(request, 0);
-			LO();
+			RenewMessageSetId();
 			return response;
 		}
 		
@@ -2179,7 +2179,7 @@ namespace rqo240H
 					if (code == -4)
 					{
 						code = 660;
-						message = "QBPOS Error: " + code + " (" + eyb.o + ").";
+						message = "QBPOS Error: " + code + " (" + transport.o + ").";
 					}
 				}
 				catch (Exception)
@@ -2202,7 +2202,7 @@ namespace rqo240H
 			}
 			else
 			{
-				if (eyh.Equals(""))
+				if (qboeSessionTicket.Equals(""))
 				{
 					SignonDesktop();
 				}
@@ -2211,15 +2211,15 @@ namespace rqo240H
 					ObtainFinalSessionTicket();
 				}
 
-				if (mO().IndexOf("CA", StringComparison.Ordinal) == -1)
+				if (GetQbxmlVersion().IndexOf("CA", StringComparison.Ordinal) == -1)
 				{
-					if (mO().IndexOf("UK", StringComparison.Ordinal) == -1)
+					if (GetQbxmlVersion().IndexOf("UK", StringComparison.Ordinal) == -1)
 					{
-						if (mO().IndexOf("OZ", StringComparison.Ordinal) == -1)
+						if (GetQbxmlVersion().IndexOf("OZ", StringComparison.Ordinal) == -1)
 						{
 							if (!D("3.0"))
 							{
-								XI("3.0");
+								SetQbxmlVersion("3.0");
 							}
 						}
 					}
@@ -2240,7 +2240,7 @@ namespace rqo240H
 
 			qb(".", 102);
 
-			if (exw.Equals(""))
+			if (connectorUrl.Equals(""))
 			{
 				RemoveConnectionTicket();
 			}
@@ -2261,24 +2261,24 @@ namespace rqo240H
 				// The connection string is parsed again on every request, so edits made through hl
 				// or SetConnectionStringValue take effect on the next call. A parse error throws
 				// here, before any transport is used.
-				hF(false);
+				RebuildFromConnectionString(false);
 
 				// Routing is decided in this order: online edition when any online ticket is set,
 				// then the local request processor when no URL is given, then the remote connector
 				// at URL.
 				if (y())
 				{
-					response = eyb.V(request, Y);
+					response = transport.V(request, Y);
 				}
 				else
 				{
-					if (exw.Equals(""))
+					if (connectorUrl.Equals(""))
 					{
-						response = eyb.t(request, requestType, applicationId, applicationName, companyFile, connectionMode, exv, exz, k);
+						response = transport.t(request, requestType, applicationId, applicationName, companyFile, connectionMode, useRds, delayAfterClose, k);
 					}
 					else
 					{
-						response = eyb.T(request, requestType, exw, remoteUser, remotePassword, base.L, applicationId, applicationName, companyFile, connectionMode, exz, k, eyc, useLocalConnection);
+						response = transport.T(request, requestType, connectorUrl, remoteUser, remotePassword, base.L, applicationId, applicationName, companyFile, connectionMode, delayAfterClose, k, acceptedServerCert, useLocalConnection);
 					}
 				}
 

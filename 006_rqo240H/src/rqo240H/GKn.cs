@@ -2114,7 +2114,7 @@ namespace rqo240H
 			}
 			// Iteration continues on the same open session. The request is refused in send mode
 			// unless transport.Ma() and connectorUrl are both empty.
-			skip = this.mode != ModeSend || !transport.Ma().Equals("") || !connectorUrl.Equals("");
+			skip = this.mode != ModeSend || !transport.GetTicket().Equals("") || !connectorUrl.Equals("");
 
 			if (!skip)
 			{

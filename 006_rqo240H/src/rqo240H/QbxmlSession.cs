@@ -22,7 +22,7 @@ namespace rqo240H
 		private string remoteUser;
 		private string remotePassword;
 
-		public uoj transport;
+		public QbxmlTransport transport;
 
 		public string k = "3.0";
 		protected internal bool stopOnError = true;
@@ -83,7 +83,7 @@ namespace rqo240H
 			connectionMode = ModeDontCare;
 			useRds = false;
 
-			transport = new uoj(connEx, this);
+			transport = new QbxmlTransport(connEx, this);
 		}
 
 		public void M(int code, string message)
@@ -972,7 +972,7 @@ namespace rqo240H
 			// transport and renews the message set ID.
 			if (value.Equals("interrupt"))
 			{
-				transport.Mp();
+				transport.Interrupt();
 				RenewMessageSetId();
 				return;
 			}
@@ -1955,7 +1955,7 @@ namespace rqo240H
 			{
 				if (property.A())
 				{
-					return "" + transport.ML();
+					return "" + transport.GetAllowForceClose();
 				}
 				transport.r(property.b());
 			}

@@ -3,9 +3,9 @@ namespace rqo240H
 	/// <summary>
 	/// The first QuickBooks request processor, used for qbXML versions below 3.0.
 	/// </summary>
-	internal sealed class uoD : uoh
+	internal sealed class QbxmlRequestProcessor : RequestProcessor
 	{
-		public uoD()
+		public QbxmlRequestProcessor()
 			: base("QBXMLRP.RequestProcessor")
 		{
 		}

@@ -6,14 +6,14 @@ namespace rqo240H
 	/// The QuickBooks request processor for qbXML 3.0 and later. The authorization preferences are
 	/// set before the connection opens; Use RDS opens a remote (RDS) connection instead of a local one.
 	/// </summary>
-	internal sealed class uWW : uoh
+	internal sealed class QbxmlRequestProcessor2 : RequestProcessor
 	{
-		public uWW()
+		public QbxmlRequestProcessor2()
 			: base("QBXMLRP2.RequestProcessor")
 		{
 		}
 
-		public override void vW(string appId, string appName)
+		public override void OpenConnection(string appId, string appName)
 		{
 			lastError = 0;
 			object preferences = Invoke(null, "AuthPreferences", BindingFlags.GetProperty);

@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 namespace rqo240H
 {
-	internal sealed class uoj: WM
+	internal sealed class QbxmlTransport: WM
 	{
 		private string requestXml;
 		private string applicationId;
@@ -169,14 +169,14 @@ namespace rqo240H
 		{
 			allowForceClose = value;
 		}
-		public bool ML()
+		public bool GetAllowForceClose()
 		{
 			return allowForceClose;
 		}
-		public uoj()
+		public QbxmlTransport()
 		{
 		}
-		public uoj(object lockObject, object owner)
+		public QbxmlTransport(object lockObject, object owner)
 		{
 			syncRoot = lockObject;
 			SetComponent(owner);
@@ -189,7 +189,7 @@ namespace rqo240H
 		{
 			persistentTimeout = seconds * 1000;
 		}
-		public int Mw()
+		public int GetConnectionTimeout()
 		{
 			return connectionTimeout / 1000;
 		}
@@ -198,9 +198,9 @@ namespace rqo240H
 			connectionTimeout = seconds * 1000;
 		}
 		private bool running = false;
-		private uoh processor = null;
+		private RequestProcessor processor = null;
 		private string ticket = "";
-		public string Ma()
+		public string GetTicket()
 		{
 			return ticket;
 		}
@@ -209,7 +209,7 @@ namespace rqo240H
 		{
 			pendingAction = 0;
 			running = true;
-			worker = new System.Threading.Thread(new System.Threading.ThreadStart(this.MK));
+			worker = new System.Threading.Thread(new System.Threading.ThreadStart(this.RunWorker));
 			worker.ApartmentState = System.Threading.ApartmentState.STA;
 			worker.Start();
 		}
@@ -299,7 +299,7 @@ namespace rqo240H
 			if (NeedsReconnect(interaction, appId, appName, file, mode, version))
 			{
 				Log("Need to close old persistent connection.");
-				this.Mx();
+				this.CloseSession();
 			}
 			requestXml = request;
 			interactionType = interaction;
@@ -333,12 +333,12 @@ namespace rqo240H
 			}
 			return result;
 		}
-		public void Mp()
+		public void Interrupt()
 		{
 			cancelled = true;
 			worker.Interrupt();
 		}
-		public void MK()
+		public void RunWorker()
 		{
 			lock (syncRoot)
 			{
@@ -355,10 +355,10 @@ namespace rqo240H
 								result = PostToRemoteConnector();
 								break;
 							case 3:
-								result = Mf();
+								result = OpenSession();
 								break;
 							case 4:
-								this.Mx();
+								this.CloseSession();
 								break;
 							case 5:
 								result = PostHttp();
@@ -378,11 +378,11 @@ namespace rqo240H
 				int current = 0;
 				if (processor != null)
 				{
-					if (processor is uoD)
+					if (processor is QbxmlRequestProcessor)
 					{
 						current = 1;
 					}
-					else if (processor is uWW)
+					else if (processor is QbxmlRequestProcessor2)
 					{
 						current = 2;
 					}
@@ -402,44 +402,44 @@ namespace rqo240H
 				}
 				if (processor != null)
 				{
-					this.Mx();
+					this.CloseSession();
 				}
 				if (required == 1)
 				{
-					processor = new uoD();
+					processor = new QbxmlRequestProcessor();
 				}
 				else if (required == 2)
 				{
-					processor = new uWW();
+					processor = new QbxmlRequestProcessor2();
 				}
 			}
 			else
 			{
-				if (processor != null && !(processor is uoy))
+				if (processor != null && !(processor is PosRequestProcessor))
 				{
-					this.Mx();
+					this.CloseSession();
 					processor = null;
 				}
 				if (processor == null)
 				{
-					processor = new uoy();
+					processor = new PosRequestProcessor();
 				}
 			}
 		}
-		public void Mb()
+		public void CloseIfPersistentTimedOut()
 		{
 			if (persistentTimeout != 0 && persistentDeadline != 0 && ticket.Length != 0 && System.Environment.TickCount > persistentDeadline)
 			{
 				Log("QuickBooks persistent connection timeout. Closing the connection/session.");
-				this.Mx();
+				this.CloseSession();
 			}
 		}
-		public void Mq()
+		public void CloseIfConnectionTimedOut()
 		{
 			if (connectionTimeout != 0 && connectionDeadline != 0 && ticket.Length != 0 && System.Environment.TickCount > connectionDeadline)
 			{
 				Log("QuickBooks connection timeout. Closing the connection/session.");
-				this.Mx();
+				this.CloseSession();
 			}
 		}
 		private bool NeedsReconnect(int interaction, string appId, string appName, string file, int mode, string version)
@@ -473,11 +473,11 @@ namespace rqo240H
 				int current = 0;
 				if (processor != null)
 				{
-					if (processor is uoD)
+					if (processor is QbxmlRequestProcessor)
 					{
 						current = 1;
 					}
-					else if (processor is uWW)
+					else if (processor is QbxmlRequestProcessor2)
 					{
 						current = 2;
 					}
@@ -517,22 +517,22 @@ namespace rqo240H
 				connectionDeadline = 0;
 			}
 		}
-		public string Mf()
+		public string OpenSession()
 		{
 			EnsureProcessor();
 			lastError = "";
-			processor.ZU(authFlags);
-			processor.ZR(openFlag);
-			processor.ZL(unattendedModePref);
-			processor.Zj(personalDataPref);
-			processor.Za(connectFlag);
+			processor.SetAuthFlags(authFlags);
+			processor.SetReadOnly(openFlag);
+			processor.SetUnattendedModePref(unattendedModePref);
+			processor.SetPersonalDataPref(personalDataPref);
+			processor.SetRemote(connectFlag);
 			if (pointOfSale)
 			{
-				processor.ZY(posVersion);
-				processor.Zm(posPractice);
+				processor.SetPosVersion(posVersion);
+				processor.SetPractice(posPractice);
 				if (posComputerName.Length > 0)
 				{
-					processor.ZI(posComputerName);
+					processor.SetComputerName(posComputerName);
 				}
 			}
 			string appId = applicationId;
@@ -540,33 +540,33 @@ namespace rqo240H
 			{
 				appId = "POSAppID";
 			}
-			processor.vW(appId, applicationName);
-			if (processor.UfX() != 0)
+			processor.OpenConnection(appId, applicationName);
+			if (processor.GetLastError() != 0)
 			{
 				if (!this.K())
 				{
-					lastError = "Error: " + processor.UfX();
+					lastError = "Error: " + processor.GetLastError();
 				}
 				else
 				{
-					lastError = "Error: " + processor.UfX() + " " + processor.Ufq();
+					lastError = "Error: " + processor.GetLastError() + " " + processor.GetLastMessage();
 				}
 				processor = null;
 				return lastError;
 			}
 			Log("Connection to QuickBooks opened.");
-			ticket = processor.vc(companyFile, connectionMode);
-			if (processor.UfX() != 0)
+			ticket = processor.BeginSession(companyFile, connectionMode);
+			if (processor.GetLastError() != 0)
 			{
 				if (!this.K())
 				{
-					lastError = "Error: " + processor.UfX();
+					lastError = "Error: " + processor.GetLastError();
 				}
 				else
 				{
-					lastError = "Error: " + processor.UfX() + " " + processor.Ufq();
+					lastError = "Error: " + processor.GetLastError() + " " + processor.GetLastMessage();
 				}
-				processor.UfE();
+				processor.CloseConnection();
 				processor = null;
 				return lastError;
 			}
@@ -577,14 +577,14 @@ namespace rqo240H
 			Log("Session with company file opened.");
 			return "";
 		}
-		public void Mx()
+		public void CloseSession()
 		{
 			if (!ticket.Equals(""))
 			{
 				lastError = "";
 				processor.gg(ticket);
 				Log("Session with company file closed.");
-				processor.UfE();
+				processor.CloseConnection();
 				Log("Connection to QuickBooks closed.");
 				ticket = "";
 				persistentDeadline = 0;
@@ -593,7 +593,7 @@ namespace rqo240H
 				{
 					System.Threading.Thread.Sleep(closeDelay);
 				}
-				processor.UfH();
+				processor.Release();
 			}
 		}
 		private string ProcessRequest()
@@ -628,7 +628,7 @@ namespace rqo240H
 			EnsureProcessor();
 			if (ticket.Equals("") && interactionType != 102)
 			{
-				if (!Mf().Equals(""))
+				if (!OpenSession().Equals(""))
 				{
 					return lastError;
 				}
@@ -641,7 +641,7 @@ namespace rqo240H
 					{
 						Log(requestXml);
 					}
-					response = processor.vS(ticket, requestXml);
+					response = processor.ProcessRequest(ticket, requestXml);
 					ResetTimeouts();
 					if (closeAfter && persistentTimeout > 0)
 					{
@@ -649,7 +649,7 @@ namespace rqo240H
 					}
 					break;
 				case 1:
-					response = processor.gZ(ticket);
+					response = processor.GetCurrentCompanyFileName(ticket);
 					ResetTimeouts();
 					if (closeAfter && persistentTimeout > 0)
 					{
@@ -657,8 +657,8 @@ namespace rqo240H
 					}
 					break;
 				case 103:
-					int major = processor.Ufg();
-					int minor = processor.UfZ();
+					int major = processor.GetMajorVersion();
+					int minor = processor.GetMinorVersion();
 					if (minor != -1 && major != -1)
 					{
 						response = major + "." + minor;
@@ -674,7 +674,7 @@ namespace rqo240H
 					}
 					break;
 				case 104:
-					response = processor.Zf(ticket);
+					response = processor.GetVersionsForSession(ticket);
 					ResetTimeouts();
 					if (closeAfter && persistentTimeout > 0)
 					{
@@ -686,13 +686,13 @@ namespace rqo240H
 					break;
 			}
 			Log("Response received from QuickBooks request processor.");
-			if (processor.UfX() != 0)
+			if (processor.GetLastError() != 0)
 			{
-				response = "Error: " + processor.UfX();
+				response = "Error: " + processor.GetLastError();
 			}
 			if (closeAfter)
 			{
-				this.Mx();
+				this.CloseSession();
 			}
 			if (IsVerbose())
 			{
@@ -749,7 +749,7 @@ namespace rqo240H
 				{
 					headers = headers + "\r\nX-AcctSyncAuthFlags: " + authFlags;
 				}
-				headers = headers + "\r\nX-AllowForceClose: " + (ML() ? "True" : "False");
+				headers = headers + "\r\nX-AllowForceClose: " + (GetAllowForceClose() ? "True" : "False");
 				http.ES(headers);
 				if (recordToFile != null && !recordToFile.Equals(""))
 				{

@@ -4,14 +4,14 @@ namespace rqo240H
 	/// The QuickBooks Point of Sale request processor. Its session opens on a connection text made
 	/// of the computer name, the company data, the POS version and the practice flag.
 	/// </summary>
-	internal sealed class uoy : uoh
+	internal sealed class PosRequestProcessor : RequestProcessor
 	{
-		public uoy()
+		public PosRequestProcessor()
 			: base("QBPOSXMLRPLib.RequestProcessor")
 		{
 		}
 
-		public override string vc(string companyData, int mode)
+		public override string BeginSession(string companyData, int mode)
 		{
 			if (computerName == null || computerName.Length == 0)
 			{

@@ -7,10 +7,10 @@ namespace rqo240H
 	/// <summary>
 	/// The QuickBooks request processor, reached by late binding through its COM ProgID: open the
 	/// connection, begin a session on a company file, process requests, read the current file and
-	/// the versions, end the session and close. A failure is kept as its HRESULT (UfX) and message
-	/// (Ufq), not thrown; a ProgID that is not registered gives REGDB_E_CLASSNOTREG.
+	/// the versions, end the session and close. A failure is kept as its HRESULT (GetLastError) and message
+	/// (GetLastMessage), not thrown; a ProgID that is not registered gives REGDB_E_CLASSNOTREG.
 	/// </summary>
-	internal abstract class uoh
+	internal abstract class RequestProcessor
 	{
 		private readonly string progId;
 		protected object processor;
@@ -25,22 +25,22 @@ namespace rqo240H
 		protected bool practice;
 		protected string computerName = Environment.MachineName;
 
-		protected uoh(string progId)
+		protected RequestProcessor(string progId)
 		{
 			this.progId = progId;
 		}
 
-		public void ZU(int flags) { authFlags = flags; }
-		public void ZR(bool value) { readOnly = value; }
-		public void ZL(int pref) { unattendedModePref = pref; }
-		public void Zj(int pref) { personalDataPref = pref; }
-		public void Za(bool value) { remote = value; }
-		public void ZY(string version) { posVersion = version; }
-		public void Zm(bool value) { practice = value; }
-		public void ZI(string name) { computerName = name; }
+		public void SetAuthFlags(int flags) { authFlags = flags; }
+		public void SetReadOnly(bool value) { readOnly = value; }
+		public void SetUnattendedModePref(int pref) { unattendedModePref = pref; }
+		public void SetPersonalDataPref(int pref) { personalDataPref = pref; }
+		public void SetRemote(bool value) { remote = value; }
+		public void SetPosVersion(string version) { posVersion = version; }
+		public void SetPractice(bool value) { practice = value; }
+		public void SetComputerName(string name) { computerName = name; }
 
-		public int UfX() { return lastError; }
-		public string Ufq() { return lastMessage; }
+		public int GetLastError() { return lastError; }
+		public string GetLastMessage() { return lastMessage; }
 
 		protected object Invoke(object target, string name, BindingFlags kind, params object[] args)
 		{
@@ -74,24 +74,24 @@ namespace rqo240H
 			return Invoke(null, name, BindingFlags.InvokeMethod, args);
 		}
 
-		public virtual void vW(string appId, string appName)
+		public virtual void OpenConnection(string appId, string appName)
 		{
 			lastError = 0;
 			Call("OpenConnection", appId, appName);
 		}
 
 		/// <summary>Modes 1 single user, 2 multi user, 3 either become the processor's 0, 1, 2.</summary>
-		public virtual string vc(string companyFile, int mode)
+		public virtual string BeginSession(string companyFile, int mode)
 		{
 			return Call("BeginSession", companyFile, mode - 1) as string ?? "";
 		}
 
-		public string vS(string ticket, string request)
+		public string ProcessRequest(string ticket, string request)
 		{
 			return Call("ProcessRequest", ticket, request) as string ?? "";
 		}
 
-		public string gZ(string ticket)
+		public string GetCurrentCompanyFileName(string ticket)
 		{
 			return Call("GetCurrentCompanyFileName", ticket) as string ?? "";
 		}
@@ -101,12 +101,12 @@ namespace rqo240H
 			Call("EndSession", ticket);
 		}
 
-		public void UfE()
+		public void CloseConnection()
 		{
 			Call("CloseConnection");
 		}
 
-		public void UfH()
+		public void Release()
 		{
 			if (processor != null && Marshal.IsComObject(processor))
 			{
@@ -115,20 +115,20 @@ namespace rqo240H
 			processor = null;
 		}
 
-		public int Ufg()
+		public int GetMajorVersion()
 		{
 			object major = Invoke(null, "MajorVersion", BindingFlags.GetProperty);
 			return major == null ? -1 : Convert.ToInt32(major);
 		}
 
-		public int UfZ()
+		public int GetMinorVersion()
 		{
 			object minor = Invoke(null, "MinorVersion", BindingFlags.GetProperty);
 			return minor == null ? -1 : Convert.ToInt32(minor);
 		}
 
 		/// <summary>The versions the session supports, each followed by '\n'.</summary>
-		public string Zf(string ticket)
+		public string GetVersionsForSession(string ticket)
 		{
 			string lines = "";
 			string[] versions = Call("QBXMLVersionsForSession", ticket) as string[];

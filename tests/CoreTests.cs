@@ -17,8 +17,8 @@ namespace Tests
 			var payment = new GPi(null, new object());
 			var missing = Assert.Throws<GKS>(() => payment.x());
 			Assert.Contains("Required field Customer not specified.", missing.Message);
-			payment.Hj("CustomerName=Acme & Sons");
-			payment.Hj("Amount=10.00");
+			payment.Config("CustomerName=Acme & Sons");
+			payment.Config("Amount=10.00");
 			string xml = payment.x();
 			Assert.Contains("<ReceivePayment><CustomerRef><FullName>Acme &amp; Sons</FullName></CustomerRef>", xml);
 			Assert.True(xml.IndexOf("</CustomerRef>") < xml.IndexOf("<TotalAmount>10.00</TotalAmount>"));

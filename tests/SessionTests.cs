@@ -41,7 +41,7 @@ namespace Tests
 			Assert.True(builder.TryGetValue("_persist_token", out value));
 		}
 
-		// A GFq component adds a record through QbxmlSession, QbxmlTransport and GTq to stubs/QuickBooks and gets it back; a wrong password
+		// A GFq component adds a record through QbxmlSession, QbxmlTransport and HttpComponent to stubs/QuickBooks and gets it back; a wrong password
 		// gives the driver's transport error.
 		[Fact]
 		public void AddsAndGetsARecordThroughTheRemoteConnector()

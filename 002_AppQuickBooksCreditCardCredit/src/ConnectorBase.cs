@@ -16,7 +16,7 @@ namespace App.QuickBooks.CreditCardCredit {
 
     /// <summary>The connection ("conn", as laS builds it), account, payee, date, reference number and memo.</summary>
     protected void AddHeaderFields(llT b, RequestBuilder c) {
-      c.Component.Hj("EnforceMaxLength=False");
+      c.Component.Config("EnforceMaxLength=False");
       if (!Ro.bo(b.Wo("conn"))) c.Component.SetConnectionString(b.Wo("conn"));
       SetField(b, c, "accountid", "AccountId");
       SetField(b, c, "accountname", "AccountName");
@@ -28,7 +28,7 @@ namespace App.QuickBooks.CreditCardCredit {
     }
 
     private static void SetField(llT b, RequestBuilder c, string input, string field) {
-      if (!Ro.bo(b.Wo(input))) c.Component.Hj(field + "=" + b.Wo(input));
+      if (!Ro.bo(b.Wo(input))) c.Component.Config(field + "=" + b.Wo(input));
     }
 
     /// <summary>One item line for each value of itemname, with its itemquantity, itemamount and itemdescription.</summary>
@@ -67,13 +67,13 @@ namespace App.QuickBooks.CreditCardCredit {
 
     /// <summary>One row with the transaction QuickBooks returned.</summary>
     protected void WriteResults(llT b, RequestBuilder c) {
-      b.aZ("id", c.Component.Hj("Id"));
-      b.aZ("editsequence", c.Component.Hj("EditSequence"));
-      b.aZ("date", c.Component.Hj("TransactionDate"));
-      b.aZ("referencenumber", c.Component.Hj("RefNumber"));
-      b.aZ("memo", c.Component.Hj("Memo"));
-      b.aZ("accountname", c.Component.Hj("AccountName"));
-      b.aZ("payeename", c.Component.Hj("PayeeName"));
+      b.aZ("id", c.Component.Config("Id"));
+      b.aZ("editsequence", c.Component.Config("EditSequence"));
+      b.aZ("date", c.Component.Config("TransactionDate"));
+      b.aZ("referencenumber", c.Component.Config("RefNumber"));
+      b.aZ("memo", c.Component.Config("Memo"));
+      b.aZ("accountname", c.Component.Config("AccountName"));
+      b.aZ("payeename", c.Component.Config("PayeeName"));
       b.SY();
     }
 

@@ -13,7 +13,7 @@ namespace App.QuickBooks.CreditCardCredit {
 
     /// <summary>A config setting of the component, such as "FullRequest=True".</summary>
     internal void AddAttribute(string setting) {
-      Component.Hj(setting);
+      Component.Config(setting);
     }
 
     /// <summary>Opens the QuickBooks session the request is sent in.</summary>

@@ -508,13 +508,13 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    internal class QBPOSConnectionManager : QBPOSOperationLogger {
    protected internal void OpenConnection(llT operation, GPB connection) {
-   connection.Hj("QBPOS=True");
-   connection.Hj("QBPOSVersion=" + Ro.uo(operation.Wo("QBPOSVersion"), "12"));
+   connection.Config("QBPOS=True");
+   connection.Config("QBPOSVersion=" + Ro.uo(operation.Wo("QBPOSVersion"), "12"));
    connection.SetQbxmlVersion(Ro.uo(operation.Wo(""), "1.0"));
    connection.SetConnectionString(Ro.uo(operation.Wo("conn"), ""));
-   connection.Hj("EnforceMaxLength=False");
-   connection.Hj("IgnoreQBOEWarnings=True");
-   connection.Hj("AuthFlags=15");
+   connection.Config("EnforceMaxLength=False");
+   connection.Config("IgnoreQBOEWarnings=True");
+   connection.Config("AuthFlags=15");
    connection.Lr();
    }
    protected internal void CloseConnection(llT operation, GPB connection) {
@@ -524,13 +524,13 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    }
    protected internal void OpenQuery(llT operation, GKn query, string id) {
-   query.Hj("QBPOS=True");
-   query.Hj("QBPOSVersion=" + Ro.uo(operation.Wo("QBPOSVersion"), "11"));
-   query.Hj("QBPOSPractice=" + (Ro.uE(operation.Wo("QBPOSPractice"), false) ? "True" : "False"));
+   query.Config("QBPOS=True");
+   query.Config("QBPOSVersion=" + Ro.uo(operation.Wo("QBPOSVersion"), "11"));
+   query.Config("QBPOSPractice=" + (Ro.uE(operation.Wo("QBPOSPractice"), false) ? "True" : "False"));
    query.SetQbxmlVersion(Ro.uo(operation.Wo(""), "1.0"));
    query.SetConnectionString(Ro.uo(operation.Wo("conn"), ""));
-   query.Hj("EnforceMaxLength=False");
-   query.Hj("IgnoreQBOEWarnings=True");
+   query.Config("EnforceMaxLength=False");
+   query.Config("IgnoreQBOEWarnings=True");
    ((QbxmlSession)query).Lr();
    QBPOSOperationLogger.Connections.y(id, query);
    }
@@ -538,7 +538,7 @@ internal class QBPOSQueryItemImpl : Uw {
    try {
    if (query.O() > 0) {
    LogMessage(operation.Wo("logfile"), "Closed QuickBooks POS Query [" + id + "]");
-   query.Hj("StopIterator=True");
+   query.Config("StopIterator=True");
    query.Lr();
    }
    LogMessage(operation.Wo("logfile"), "Closed QuickBooks POS Connection [" + id + "]");

@@ -91,11 +91,11 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 				// Perform a Get request here, as we were given an ID.
 				GPB xmlG = new GPB(null, new object());
 
-				xmlG.Hj("QBPOS=True");
+				xmlG.Config("QBPOS=True");
 				// QBPOSVersion defaults to "12" here, while the send operation defaults it to
 				// "11".
-				xmlG.Hj("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "12"));
-				xmlG.Hj("QBPOSPractice=" + (Ro.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
+				xmlG.Config("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "12"));
+				xmlG.Config("QBPOSPractice=" + (Ro.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
 				xmlG.SetQbxmlVersion(Ro.uo(rb.Wo("QBPOSXMLVersion"), "1.0"));
 				xmlG.SetConnectionString(Ro.uo(rb.Wo("Conn"), ""));
 				xmlG.F(this.EntityName);
@@ -209,7 +209,7 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 
 					// The MaxReturned element is placed ahead of the caller's QueryXML, so
 					// QueryXML must not carry its own MaxReturned.
-					xmlH.Hj("RawSearchCriteriaXML=" + maxResultsStr + openOp);
+					xmlH.Config("RawSearchCriteriaXML=" + maxResultsStr + openOp);
 
 					try {
 

@@ -205,9 +205,9 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 
 		GPB xmlI = new GPB(null, new object());
 
-		xmlI.Hj("QBPOS=True");
-		xmlI.Hj("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "11"));
-		xmlI.Hj("QBPOSPractice=" + (Ro.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
+		xmlI.Config("QBPOS=True");
+		xmlI.Config("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "11"));
+		xmlI.Config("QBPOSPractice=" + (Ro.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
 		xmlI.SetQbxmlVersion(Ro.uo(rb.Wo("QBPOSXMLVersion"), "1.0"));
 		xmlI.SetConnectionString(Ro.uo(rb.Wo("Conn"), ""));
 		xmlI.F(this.EntityName);
@@ -249,9 +249,9 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 				// The same request object is reset and rebuilt for each custom field.
 				xmlI.Zc();
 
-				xmlI.Hj("QBPOS=True");
-				xmlI.Hj("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "11"));
-				xmlI.Hj("QBPOSPractice=" + (Ro.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
+				xmlI.Config("QBPOS=True");
+				xmlI.Config("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "11"));
+				xmlI.Config("QBPOSPractice=" + (Ro.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
 				xmlI.SetQbxmlVersion(Ro.uo(rb.Wo("QBPOSXMLVersion"), "1.0"));
 				xmlI.SetConnectionString(Ro.uo(rb.Wo("Conn"), ""));
 				xmlI.F("DataExt");

@@ -376,11 +376,11 @@ namespace OdbcRuntime
 			client.SetConnectionString(input.Wq("conn"));
 			if (pos != null)
 			{
-				client.Hj("QBPOS=True");
+				client.Config("QBPOS=True");
 			}
 			if (!string.IsNullOrEmpty(input.Wq("SSLServerCert")))
 			{
-				client.Hj("SSLAcceptServerCert=" + input.Wq("SSLServerCert"));
+				client.Config("SSLAcceptServerCert=" + input.Wq("SSLServerCert"));
 			}
 			client.Lr();
 			session = opened;

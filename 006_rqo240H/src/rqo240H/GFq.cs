@@ -836,7 +836,7 @@ internal abstract class GFq:QbxmlSession {
         System.String result;
         // IncludeRetElement is used only from version 4.0 and only when the comma list eyz is not
         // empty. Otherwise "" is returned.
-        if (!base.D("4.0") || ((GTD)this).K(eyz) == 0)
+        if (!base.D("4.0") || ((ComponentBase)this).K(eyz) == 0)
 		{
 			result = "";
 		}
@@ -1181,7 +1181,7 @@ internal abstract class GFq:QbxmlSession {
 		}
 		existing = D(name);
 		
-        customField = new GMi(((GTD)this).o);
+        customField = new GMi(((ComponentBase)this).o);
         customField.p(b());
 		customField.events = events;
 		customField.i(name);
@@ -1197,7 +1197,7 @@ internal abstract class GFq:QbxmlSession {
         customField.p(Zo());
 		customField.acceptedServerCert = acceptedServerCert;
 		idSetting = new BFR("Id"); // no validation
-		id = Hj(idSetting);
+		id = Config(idSetting);
         if (id == null || id.Equals(""))
 		{
 			throw new GKS(- 1, "You must retreive this object from QuickBooks before setting custom fields.");
@@ -1303,7 +1303,7 @@ internal abstract class GFq:QbxmlSession {
     /// Config dispatcher. A dotted name is a special field, named settings come next, and any other
     /// name is a field, optionally with the "ro-" prefix. setting.A() means a read.
     /// </summary>
-    protected internal override System.String Hj(BFR setting)
+    protected internal override System.String Config(BFR setting)
     {
         bool writable = true;
         System.String importName;
@@ -1586,7 +1586,7 @@ internal abstract class GFq:QbxmlSession {
                     result = (System.String)N[position];
                     return result;
                 }
-                result = base.Hj(setting);
+                result = base.Config(setting);
                 return result;
             }
             if (field.q >= 0)
@@ -1626,7 +1626,7 @@ internal abstract class GFq:QbxmlSession {
                 result = "";
                 return result;
             }
-            result = base.Hj(setting);
+            result = base.Config(setting);
             return result;
         }
         return "";

@@ -198,7 +198,7 @@ throw new Bqa(ex);
 }
 public string Sk(string value) {
 try {
-return this.component.Hj(value);
+return this.component.Config(value);
 } catch(GKa ex) {
 throw new Bqa(ex);
 }

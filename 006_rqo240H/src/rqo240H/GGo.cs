@@ -362,7 +362,7 @@ namespace rqo240H {
 
   public string Sk(string value) {
     try {
-      return component.Hj(value) ;
+      return component.Config(value) ;
     } catch (GKa ex) {
       throw new Bqa(ex) ;
     }

@@ -1610,7 +1610,7 @@ namespace rqo240H
 		///  This function gets or sets the configuration property named by the request
 		/// </summary>
 		/// <returns></returns>
-		protected internal override string Hj(BFR property)
+		protected internal override string Config(BFR property)
 		{
 			string result;
 			// ParseResponse is a write-style command, and ResultCount can only be read. Setting
@@ -2074,7 +2074,7 @@ namespace rqo240H
 																						else
 																						{
 																							// Names not handled here go to the base class.
-																							return base.Hj(property);
+																							return base.Config(property);
 																						}
 																					}
 																				}

@@ -172,7 +172,7 @@ namespace rqo240H
 		}
 
 		/// <summary>IncludeLinkedTxns reads "True"/"False" or sets the flag; every other property goes to the base.</summary>
-		protected internal override string Hj(BFR property)
+		protected internal override string Config(BFR property)
 		{
 			if (property.K("IncludeLinkedTxns"))
 			{
@@ -183,7 +183,7 @@ namespace rqo240H
 				this.i(property.b());
 				return "";
 			}
-			return base.Hj(property);
+			return base.Config(property);
 		}
 
 		public string ia()

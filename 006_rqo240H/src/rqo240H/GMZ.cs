@@ -233,7 +233,7 @@ namespace rqo240H
 		/// Column names are matched in order; a name that matches none of them falls through to the
 		/// base class.
 		/// </summary>
-		protected internal override string Hj ( BFR column )
+		protected internal override string Config ( BFR column )
 		{
 			int index;
 			string result = "";
@@ -409,7 +409,7 @@ namespace rqo240H
 			}
 			else
 			{
-				result = base.Hj ( column );
+				result = base.Config ( column );
 			}
 			return result;
 		} //Hj

@@ -84,13 +84,13 @@ namespace rqo240H
         }
 
         /// <summary>"TxnType[i]" reads the transaction type of deposit line i.</summary>
-        protected internal override string Hj(BFR field)
+        protected internal override string Config(BFR field)
         {
             if (field.K("TxnType") && field.A())
             {
                 return ((GMy)b()[field.N()]).TxnType();
             }
-            return base.Hj(field);
+            return base.Config(field);
         }
 
         public new string T() { return fnk.AccountId(); }

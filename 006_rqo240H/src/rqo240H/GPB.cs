@@ -121,7 +121,7 @@ else {
  }
 return value;
 }
-protected internal override string Hj(BFR property) {
+protected internal override string Config(BFR property) {
 if (property.K ("QueueAggregate")) {
 if (property.A ()) {
 // QueueAggregate can only be read; a write falls through and returns an empty string.
@@ -149,7 +149,7 @@ return string.Concat (this.includeLinkedTxns);
 includeLinkedTxns = property.b ();
 return "";
 }
-return base.Hj (property);
+return base.Config (property);
 }
 internal string T() {
 string aggregate = this.p () +this.fmk.u () + ((QbxmlSession)this).D();

@@ -7,7 +7,7 @@ namespace rqo240H
 	/// text, attributes, content, children. Processing instructions, comments and the DOCTYPE are
 	/// skipped; CDATA is text. A missing path or unbalanced tags throw GKa.
 	/// </summary>
-	internal class GPW : GTD
+	internal class GPW : ComponentBase
 	{
 		protected internal string fkp;
 		private uni document;

@@ -151,7 +151,7 @@ throw new GKS (752, "The SalesOrder component requires that QBXMLVersion be 2.1 
 }
 base.SetQbxmlVersion (version);
 }
-protected internal override string Hj(BFR property) {
+protected internal override string Config(BFR property) {
 int index;
 // Line item indexes are not range-checked here, so an index outside the line list throws from the
 // list itself.
@@ -218,7 +218,7 @@ return ((GPy)this.fmv.A () [index]).b ();
 ((GPy)this.fmv.A () [index]).XZ (property.V ());
 }
 else {
-return base.Hj (property);
+return base.Config (property);
 }
 return "";
 }

@@ -39,7 +39,7 @@ internal override int UfB() {
 int value = -1;
 return value;
 }
-protected internal override string Hj(BFR property) {
+protected internal override string Config(BFR property) {
 if (property.K ("CreditCardTxnInfo") || property.K ("CCAggregate")) {
 if (!property.A ()) {
 this.F(property.V ());
@@ -89,7 +89,7 @@ return appliedTo.Zq ();
 appliedTo.N (property.V ());
 }
 else {
-return base.Hj (property);
+return base.Config (property);
 }
 return "";
 }

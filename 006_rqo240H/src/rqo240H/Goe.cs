@@ -359,7 +359,7 @@ namespace rqo240H {
 
 		public String Sk(String value) {
 			try {
-				return client.Hj(value);
+				return client.Config(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

@@ -537,7 +537,7 @@ namespace rqo240H
         {
             try
             {
-                return this.inner.Hj(path);
+                return this.inner.Config(path);
             }
             catch (GKa iaex)
             {

@@ -4,7 +4,7 @@ namespace rqo240H
 	/// The base is always built on a fresh object. The owner is attached through Hf only when it is
 	/// not null.
 	/// </summary>
-	internal class OwnedNode : GTD
+	internal class OwnedNode : ComponentBase
 	{
 		public OwnedNode(object owner) : base(new object())
 		{

@@ -900,7 +900,7 @@ namespace rqo240H
 			{
 				try
 				{
-					return byzvobj.Hj(inParam);
+					return byzvobj.Config(inParam);
 				}
 				catch (GKa e)
 				{

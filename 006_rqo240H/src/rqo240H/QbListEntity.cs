@@ -110,12 +110,12 @@ namespace rqo240H
 			return str1;
 		}
 
-		protected internal override string Hj(BFR request)
+		protected internal override string Config(BFR request)
 		{
 			string str;
 			if (!request.K("Xk"))
 			{
-				str = base.Hj(request);
+				str = base.Config(request);
 			}
 			else if (!request.A())
 			{

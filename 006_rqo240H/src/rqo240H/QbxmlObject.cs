@@ -184,7 +184,7 @@ namespace rqo240H
       }
     }
 
-    protected internal override string Hj(BFR request)
+    protected internal override string Config(BFR request)
     {
       if (request.K("ClearExpenseLinesFlag"))
       {
@@ -316,7 +316,7 @@ namespace rqo240H
         line.Ap(request.V());
         return "";
       }
-      return base.Hj(request);
+      return base.Config(request);
     }
 
     private Gql ItemLineAt(BFR request)
@@ -920,7 +920,7 @@ namespace rqo240H
       base.Xo(parser);
     }
 
-    protected internal override string Hj(BFR request)
+    protected internal override string Config(BFR request)
     {
       if (request.K("AppliedToAggregate"))
       {
@@ -941,7 +941,7 @@ namespace rqo240H
       {
         return this.Wu();
       }
-      return base.Hj(request);
+      return base.Config(request);
     }
     #endregion
   }
@@ -1309,7 +1309,7 @@ namespace rqo240H
       this.H.F(value);
     }
 
-    protected internal override string Hj(BFR request)
+    protected internal override string Config(BFR request)
     {
       string result;
       if (request.K("ApplyCheckToTxnId"))
@@ -1340,7 +1340,7 @@ namespace rqo240H
         }
         else
         {
-          result = base.Hj(request);
+          result = base.Config(request);
         }
       }
       return result;

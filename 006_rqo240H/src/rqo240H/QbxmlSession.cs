@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 namespace rqo240H
 {
-	internal class QbxmlSession : GTa
+	internal class QbxmlSession : ConfigurableComponent
 	{
 		private const int ModeSingleUser = 1;
 		private const int ModeMultiUser = 2;
@@ -1207,7 +1207,7 @@ namespace rqo240H
 				throw new GKS(651, "You have not specified your ApplicationID.");
 			}
 
-			var client = new GTq(new GPV(), new object());
+			var client = new HttpComponent(new GPV(), new object());
 
 			var url = qboeLoginUrl;
 			url = url + "?serviceid=2004&appid=" + applicationId + "&conntkt=" + qboeConnectionTicket + "&sessiontkt=" + qboeSessionTicket;
@@ -1217,10 +1217,10 @@ namespace rqo240H
 				url = qboeAbsoluteLoginUrl;
 			}
 
-			client.Cv(0);
+			client.SetStartByte(0);
 			client.D(url);
 
-			var bytes = client.NO();
+			var bytes = client.GetResponseBody();
 			var reply = BFc.Ao(bytes);
 
 			// A reply starts with a 3-digit status, and "000" means success. The rest of the reply
@@ -1675,7 +1675,7 @@ namespace rqo240H
 		/// write. Branches that fall through return "". Names not listed are passed to the base
 		/// class.
 		/// </summary>
-		protected internal override string Hj(BFR property)
+		protected internal override string Config(BFR property)
 		{
 			if (property.K("IgnoreQBOEWarnings") || property.K("QBOEIgnoreUnsupportedFields"))
 			{
@@ -1988,7 +1988,7 @@ namespace rqo240H
 			}
 			else
 			{
-				return base.Hj(property);
+				return base.Config(property);
 			}
 
 			return "";

@@ -21,7 +21,7 @@ namespace rqo240H
 		private int interactionType;
 		private int connectionMode;
 		private int closeDelay;
-		private GTa component;
+		private ConfigurableComponent component;
 		private byte[] trustedCertificate;
 		public void V(int flags)
 		{
@@ -235,9 +235,9 @@ namespace rqo240H
 		private int connectionDeadline = 0;
 		private void SetComponent(object owner)
 		{
-			if (owner is GTa)
+			if (owner is ConfigurableComponent)
 			{
-				component = (GTa) owner;
+				component = (ConfigurableComponent) owner;
 			}
 			else
 			{
@@ -705,10 +705,10 @@ namespace rqo240H
 			string response;
 			try
 			{
-				GTq http = new GTq(this, new object());
+				HttpComponent http = new HttpComponent(this, new object());
 				try
 				{
-					http.Xv("*");
+					http.SetAccept("*");
 				}
 				catch (GKa)
 				{
@@ -718,7 +718,7 @@ namespace rqo240H
 				http.Hm(timeout != 0 ? timeout : 30);
 				if (userAgent != null && userAgent.Length > 0)
 				{
-					http.Cm(userAgent);
+					http.SetUserAgent(userAgent);
 				}
 				string headers = "";
 				headers += "X-AcctSyncVersion: 1.0.2\r\n";
@@ -750,29 +750,29 @@ namespace rqo240H
 					headers = headers + "\r\nX-AcctSyncAuthFlags: " + authFlags;
 				}
 				headers = headers + "\r\nX-AllowForceClose: " + (GetAllowForceClose() ? "True" : "False");
-				http.ES(headers);
+				http.SetOtherHeaders(headers);
 				if (recordToFile != null && !recordToFile.Equals(""))
 				{
-					http.Hj("RecordToFile=\"" + recordToFile + "\"");
+					http.Config("RecordToFile=\"" + recordToFile + "\"");
 				}
 				if (component != null && component is QbxmlSession)
 				{
-					http.sk().G(((QbxmlSession) component).P);
-					http.sk().u(((QbxmlSession) component).L);
-					http.sk().T(((QbxmlSession) component).firewallPort);
-					http.sk().V(((QbxmlSession) component).B);
-					http.sk().i(((QbxmlSession) component).j);
-					http.PN().w(((QbxmlSession) component).proxyAuthorization);
-					http.PN().Q(((QbxmlSession) component).proxyPassword);
-					http.PN().C(((QbxmlSession) component).proxyPort);
-					http.PN().r(((QbxmlSession) component).proxySsl);
-					http.PN().M(((QbxmlSession) component).proxyServer);
-					http.PN().u(((QbxmlSession) component).proxyUser);
+					http.GetFirewall().G(((QbxmlSession) component).P);
+					http.GetFirewall().u(((QbxmlSession) component).L);
+					http.GetFirewall().T(((QbxmlSession) component).firewallPort);
+					http.GetFirewall().V(((QbxmlSession) component).B);
+					http.GetFirewall().i(((QbxmlSession) component).j);
+					http.GetProxy().w(((QbxmlSession) component).proxyAuthorization);
+					http.GetProxy().Q(((QbxmlSession) component).proxyPassword);
+					http.GetProxy().C(((QbxmlSession) component).proxyPort);
+					http.GetProxy().r(((QbxmlSession) component).proxySsl);
+					http.GetProxy().M(((QbxmlSession) component).proxyServer);
+					http.GetProxy().u(((QbxmlSession) component).proxyUser);
 					http.HW(((QbxmlSession) component).gg);
 					http.Hc(((QbxmlSession) component).localPort);
 				}
-				http.pJ(BFc.AZ(requestXml));
-				http.Cv(0L);
+				http.SetPostData(BFc.AZ(requestXml));
+				http.SetStartByte(0L);
 				Log("Posting data to Remote Connector.");
 				if (IsVerbose())
 				{
@@ -780,7 +780,7 @@ namespace rqo240H
 				}
 				http.O(connectorUrl);
 				Log("Response received from Remote Connector.");
-				byte[] data = http.NO();
+				byte[] data = http.GetResponseBody();
 				if (IsVerbose())
 				{
 					Log(this.K() ? BFc.AM(data) : BFc.Ao(data));
@@ -821,7 +821,7 @@ namespace rqo240H
 		}
 		private string PostHttp()
 		{
-			GTq http = null;
+			HttpComponent http = null;
 			string response;
 			try
 			{
@@ -830,41 +830,41 @@ namespace rqo240H
 					Log("Posting Data.");
 					Log(requestXml);
 				}
-				http = new GTq(this, new object());
-				http.pJ(BFc.AZ(requestXml));
-				http.Cv(0L);
-				int httpTimeout = ((GTa)(QbxmlSession) component).L;
+				http = new HttpComponent(this, new object());
+				http.SetPostData(BFc.AZ(requestXml));
+				http.SetStartByte(0L);
+				int httpTimeout = ((ConfigurableComponent)(QbxmlSession) component).L;
 				http.Hm(httpTimeout != 0 ? httpTimeout : 30);
 				http.Ek("");
 				if (recordToFile != null && !recordToFile.Equals(""))
 				{
-					http.Hj("RecordToFile=\"" + recordToFile + "\"");
+					http.Config("RecordToFile=\"" + recordToFile + "\"");
 				}
 				if (component != null && component is QbxmlSession)
 				{
-					http.sk().G(((QbxmlSession) component).P);
-					http.sk().u(((QbxmlSession) component).L);
-					http.sk().T(((QbxmlSession) component).firewallPort);
-					http.sk().V(((QbxmlSession) component).B);
-					http.sk().i(((QbxmlSession) component).j);
-					http.PN().w(((QbxmlSession) component).proxyAuthorization);
-					http.PN().Q(((QbxmlSession) component).proxyPassword);
-					http.PN().C(((QbxmlSession) component).proxyPort);
-					http.PN().r(((QbxmlSession) component).proxySsl);
-					http.PN().M(((QbxmlSession) component).proxyServer);
-					http.PN().u(((QbxmlSession) component).proxyUser);
+					http.GetFirewall().G(((QbxmlSession) component).P);
+					http.GetFirewall().u(((QbxmlSession) component).L);
+					http.GetFirewall().T(((QbxmlSession) component).firewallPort);
+					http.GetFirewall().V(((QbxmlSession) component).B);
+					http.GetFirewall().i(((QbxmlSession) component).j);
+					http.GetProxy().w(((QbxmlSession) component).proxyAuthorization);
+					http.GetProxy().Q(((QbxmlSession) component).proxyPassword);
+					http.GetProxy().C(((QbxmlSession) component).proxyPort);
+					http.GetProxy().r(((QbxmlSession) component).proxySsl);
+					http.GetProxy().M(((QbxmlSession) component).proxyServer);
+					http.GetProxy().u(((QbxmlSession) component).proxyUser);
 				}
 				http.O(postUrl);
 				if (IsVerbose())
 				{
 					Log("Received Response.");
-					Log(BFc.Ao(http.NO()));
+					Log(BFc.Ao(http.GetResponseBody()));
 				}
-				response = BFc.Ao(http.NO());
+				response = BFc.Ao(http.GetResponseBody());
 			}
 			catch (GKa ex)
 			{
-				string text = BFc.Ao(http.NO());
+				string text = BFc.Ao(http.GetResponseBody());
 				if (text.Length > 500)
 				{
 					text = BFc.oQ(text, 0, 500);

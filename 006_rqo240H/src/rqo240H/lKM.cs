@@ -394,7 +394,7 @@ namespace rqo240H {
         /// </summary>
         public string Sk(string value) {
             try {
-                string result = component.Hj(value);
+                string result = component.Config(value);
                 return result;
             } catch (GKa ex) {
                 throw new Bqa(ex);

@@ -788,7 +788,7 @@ namespace rqo240H
         {
             try
             {
-                return component.Hj(value);
+                return component.Config(value);
             }
             catch (GKa ex)
             {

@@ -987,7 +987,7 @@ namespace rqo240H
 		{
 			try
 			{
-				return component.Hj(name);
+				return component.Config(name);
 			}
 			catch (GKa ex)
 			{

@@ -278,7 +278,7 @@ namespace rqo240H {
 				return count.ToString();
 			}
 			try {
-				return client.Hj(value);
+				return client.Config(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

@@ -244,7 +244,7 @@ namespace rqo240H
 		{
 			try
 			{
-				return component.Hj(name);
+				return component.Config(name);
 			}
 			catch (GKa ex)
 			{

@@ -91,7 +91,7 @@ namespace rqo240H {
 
 		public string Sk(string config) {
 			try {
-				return client.Hj(config);
+				return client.Config(config);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

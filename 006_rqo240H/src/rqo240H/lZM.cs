@@ -520,7 +520,7 @@ namespace rqo240H
             string str;
             try
             {
-                str = this.component.Hj(sql);
+                str = this.component.Config(sql);
             }
             catch (GKa ex)
             {

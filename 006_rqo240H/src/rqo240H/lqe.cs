@@ -373,7 +373,7 @@ namespace rqo240H
 			{
 				try
 				{
-					return bodvobj.Hj(inParam);
+					return bodvobj.Config(inParam);
 				}
 				catch (GKa e)
 				{

@@ -87,7 +87,7 @@ namespace rqo240H
       string result=(request);
       return result;
     }
-    protected internal override string Hj(BFR field)
+    protected internal override string Config(BFR field)
     {
       // TransactionId and ro-TransactionId are aliases that are rewritten to Id and ro-Id before
       // the base handler resolves them.
@@ -96,13 +96,13 @@ namespace rqo240H
         if(field.A())
         {
           BFR idField=new BFR("Id");
-          string result=(base.Hj(idField));
+          string result=(base.Config(idField));
           return result;
         }
         else
         {
           BFR idAssignment=new BFR("Id="+field.V());
-          string result=(base.Hj(idAssignment));
+          string result=(base.Config(idAssignment));
           return result;
         }
       }
@@ -113,13 +113,13 @@ namespace rqo240H
           if(field.A())
           {
             BFR readOnlyIdField=new BFR("ro-Id");
-            string result=(base.Hj(readOnlyIdField));
+            string result=(base.Config(readOnlyIdField));
             return result;
           }
           else
           {
             BFR readOnlyIdAssignment=new BFR("ro-Id="+field.V());
-            string result=(base.Hj(readOnlyIdAssignment));
+            string result=(base.Config(readOnlyIdAssignment));
             return result;
           }
         }
@@ -147,7 +147,7 @@ namespace rqo240H
           }
         }
       }
-      string baseResult=(base.Hj(field));
+      string baseResult=(base.Config(field));
       return baseResult;
     }
   }
@@ -340,7 +340,7 @@ namespace rqo240H
       uGy result=(adjustmentLines.A());
       return result;
     }
-    protected internal override string Hj(BFR field)
+    protected internal override string Config(BFR field)
     {
       // Line-level properties are addressed as "Adjustments.<name>" with an index; field.N()
       // selects the line and an out-of-range index fails in the collection lookup.
@@ -480,7 +480,7 @@ namespace rqo240H
                         }
                         else
                         {
-                          string result=(base.Hj(field));
+                          string result=(base.Config(field));
                           return result;
                         }
                       }
@@ -1096,7 +1096,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
       }
       ((Gqo)UfP()[index]).T(field, value);
     }
-    protected internal override string Hj(BFR field)
+    protected internal override string Config(BFR field)
     {
       if(field.K("ExpenseLineAggregate"))
       {
@@ -1126,7 +1126,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
       }
       else
       {
-        string result=(base.Hj(field));
+        string result=(base.Config(field));
         return result;
       }
     }

@@ -1405,7 +1405,7 @@ namespace rqo240H {
 		/// other field to the base class. The index is not range-checked, so a bad index raises the
 		/// list's own exception.
 		/// </summary>
-		protected internal override string Hj(BFR request)
+		protected internal override string Config(BFR request)
 		{
 			string result;
 			if (request.K("LineItems.InventorySiteLocationId"))
@@ -1446,7 +1446,7 @@ namespace rqo240H {
 			}
 			else
 			{
-				result = base.Hj(request);
+				result = base.Config(request);
 			}
 			return result;
 		}

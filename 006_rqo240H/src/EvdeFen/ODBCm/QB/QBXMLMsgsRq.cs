@@ -133,7 +133,7 @@ namespace EvdeFen.ODBCm.QB
 		{
 			try
 			{
-				return client.Hj(value);
+				return client.Config(value);
 			}
 			catch (GKa ex)
 			{

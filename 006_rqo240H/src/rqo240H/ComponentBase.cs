@@ -3,12 +3,12 @@ namespace rqo240H
 	/// <summary>
 	/// Base of the components: the object they lock on, and their owner.
 	/// </summary>
-	internal class GTD : System.IDisposable
+	internal class ComponentBase : System.IDisposable
 	{
 		public object o;
 		protected internal object syncRoot;
 
-		protected internal GTD(object sync)
+		protected internal ComponentBase(object sync)
 		{
 			if (sync == null)
 			{

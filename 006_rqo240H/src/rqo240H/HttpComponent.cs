@@ -12,9 +12,9 @@ namespace rqo240H
 	/// user and password (Basic), the timeout, user agent, Accept, content type and other header
 	/// lines, through a firewall tunnel or a proxy, bound to a local host and port when set. The
 	/// owner decides on a server certificate that does not validate. A reply with an error status
-	/// throws GKa with "status reason: body"; the body stays readable through NO().
+	/// throws GKa with "status reason: body"; the body stays readable through GetResponseBody().
 	/// </summary>
-	internal sealed class GTq : GTa
+	internal sealed class HttpComponent : ConfigurableComponent
 	{
 		/// <summary>Firewall settings: host, password, port, type (0 none, 1 tunnel, 2 SOCKS4, 3 SOCKS5), user.</summary>
 		internal sealed class Firewall
@@ -59,26 +59,26 @@ namespace rqo240H
 		private byte[] postData = new byte[0];
 		private byte[] responseBody = new byte[0];
 
-		public GTq(WM owner, object sync)
+		public HttpComponent(WM owner, object sync)
 			: base(sync)
 		{
 			this.owner = owner;
 		}
 
-		public void Xv(string value) { accept = value; }
+		public void SetAccept(string value) { accept = value; }
 		public void En(string value) { user = value; }
 		public void EW(string value) { password = value; }
 		public void Hm(int seconds) { timeout = seconds; }
-		public void Cm(string value) { userAgent = value; }
-		public void ES(string value) { otherHeaders = value; }
+		public void SetUserAgent(string value) { userAgent = value; }
+		public void SetOtherHeaders(string value) { otherHeaders = value; }
 		public void Ek(string value) { contentType = value; }
 		public void HW(string value) { localHost = value; }
 		public void Hc(int value) { localPort = value; }
-		public void pJ(byte[] value) { postData = value; }
-		public void Cv(long value) { startByte = value; }
-		public Firewall sk() { return firewall; }
-		public Proxy PN() { return proxy; }
-		public byte[] NO() { return responseBody; }
+		public void SetPostData(byte[] value) { postData = value; }
+		public void SetStartByte(long value) { startByte = value; }
+		public Firewall GetFirewall() { return firewall; }
+		public Proxy GetProxy() { return proxy; }
+		public byte[] GetResponseBody() { return responseBody; }
 
 		public void O(string url)
 		{

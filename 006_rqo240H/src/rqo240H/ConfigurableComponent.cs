@@ -4,13 +4,13 @@ namespace rqo240H
 	/// Base of the session and transport components: the timeout, config lines (Hj), the wait of a
 	/// caller on the worker, and the RecordToFile setting.
 	/// </summary>
-	internal class GTa : GTD
+	internal class ConfigurableComponent : ComponentBase
 	{
 		/// <summary>Timeout in seconds.</summary>
 		public int L;
 		protected internal string recordFile = "";
 
-		protected internal GTa(object sync)
+		protected internal ConfigurableComponent(object sync)
 			: base(sync)
 		{
 		}
@@ -21,12 +21,12 @@ namespace rqo240H
 		}
 
 		/// <summary>Reads ("Name") or writes ("Name=value") a config setting.</summary>
-		public string Hj(string config)
+		public string Config(string config)
 		{
-			return Hj(new BFR(config));
+			return Config(new BFR(config));
 		}
 
-		protected internal virtual string Hj(BFR property)
+		protected internal virtual string Config(BFR property)
 		{
 			if (property.K("RecordToFile"))
 			{

@@ -25,9 +25,9 @@ namespace Tests
 		}
 
 		// Runs an operation as the SQL engine does: its inputs, the connection handed on by name; returns its rows.
-		private static lua[] Run(MM operation, string conn, params string[] inputs) => Run(operation, new FD(), conn, inputs);
+		private static lua[] Run(MM operation, string conn, params string[] inputs) => Run(operation, new OperationConnection(), conn, inputs);
 
-		private static lua[] Run(MM operation, FD connection, string conn, params string[] inputs)
+		private static lua[] Run(MM operation, OperationConnection connection, string conn, params string[] inputs)
 		{
 			var input = new lua();
 			input.oq("conn", conn);
@@ -194,7 +194,7 @@ namespace Tests
 				string log = System.IO.Path.GetTempFileName();
 				try
 				{
-					var fd = new FD();
+					var fd = new OperationConnection();
 					fd.settings["Logfile"] = log;
 					fd.settings["Verbosity"] = "2";
 					Run(new EvdeFen.ODBCU.ItemAdd(), fd, conn, "name", "Labour", "customfields", "<CustomField><Name>Color</Name><Value>Red</Value></CustomField><CustomField><Name>Size</Name><Value>L</Value></CustomField>");

@@ -35,7 +35,7 @@ namespace Tests
 			for (int i = 0; i < inputs.Length; i += 2)
 				input.oq(inputs[i], inputs[i + 1]);
 			llT context = new llT(input);
-			context.Wk("connection", new FD());
+			context.Wk("connection", new OperationConnection());
 			operation.mU(context);
 			return context.Rows().ToArray();
 		}

@@ -18,7 +18,7 @@ namespace Tests
 			for (int i = 0; i < inputs.Length; i += 2)
 				input.oq(inputs[i], inputs[i + 1]);
 			var context = new llT(input);
-			var connection = new FD();
+			var connection = new OperationConnection();
 			connection.settings["url"] = url;
 			connection.settings["user"] = "alice";
 			connection.settings["password"] = "secret";

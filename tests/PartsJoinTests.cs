@@ -96,7 +96,7 @@ namespace Tests
 				search.oq("conn", "URL=\"http://127.0.0.1:" + stub.Port + "\" User=\"u\" Password=\"p\"");
 				search.oq("connectionguid", Guid.NewGuid().ToString());
 				var context = new llT(search);
-				context.Wk("connection", new FD());
+				context.Wk("connection", new OperationConnection());
 				lax.dif.e("qbSearchCheck").mU(context);
 				var check = context.Rows().Single();
 				Assert.Equal(new[] { "Toner", "Paper" }, new[] { check.oE("itemname", 0), check.oE("itemname", 1) });

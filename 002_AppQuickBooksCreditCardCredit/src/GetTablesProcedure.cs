@@ -26,14 +26,14 @@ namespace App.QuickBooks.CreditCardCredit {
 			catch(System.Exception ex) {
 				// Failures are wrapped with the adoGetTables code; a failure on close replaces any
 				// earlier error.
-				throw Goy.F("adoGetTables","Unable to get table metadata. Error: {0}",new object[] { Ro.qj(ex) });
+				throw CodedErrors.F("adoGetTables","Unable to get table metadata. Error: {0}",new object[] { Ro.qj(ex) });
 			}
 			finally {
 				try {
 					connection.Close();
 				}
 				catch(System.Exception closeError) {
-					throw Goy.F("adoGetTables",closeError.Message);
+					throw CodedErrors.F("adoGetTables",closeError.Message);
 				}
 			}
 			// Rows are emitted only after the connection has been closed.

@@ -61,13 +61,13 @@ namespace rqo220j
 				object[] args = new object[2];
 				args[0] = "ObjectType";
 				args[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction.";
-				throw Goy.F(errorCode, errorMessage, args);
+				throw CodedErrors.F(errorCode, errorMessage, args);
 			}
 			query.p((joR)P.e(), dib);
 			string includeRetElements = query.V();
 			if (P.e() is joR && ((joR)P.e()).F() != null)
 			{
-				throw Goy.F("500", "Bulk updates are not allowed at this time.");
+				throw CodedErrors.F("500", "Bulk updates are not allowed at this time.");
 			}
 			string[] columns = Ro.Mh(qB.E((joR)P.e()), true, ",");
 			foreach (string column in columns)
@@ -77,7 +77,7 @@ namespace rqo220j
 			string id = query.b();
 			if (Ro.bo(id))
 			{
-				throw Goy.F("500", "The Id must be specified to perform an update.");
+				throw CodedErrors.F("500", "The Id must be specified to perform an update.");
 			}
 			if (this.W.Equals("LineItem"))
 			{

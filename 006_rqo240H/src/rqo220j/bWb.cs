@@ -107,7 +107,7 @@ namespace rqo220j
 						string message = "A querytype must be specified if the object type is {0}.";
 						object[] args = new object[1];
 						args[0] = this.W;
-						throw Goy.F(code, message, args);
+						throw CodedErrors.F(code, message, args);
 					}
 					dib.oq("querytype", context.Wo("querytype"));
 				}
@@ -140,7 +140,7 @@ namespace rqo220j
 						string message = "A querytype must be specified if the object type is {0}.";
 						object[] args = new object[1];
 						args[0] = this.W;
-						throw Goy.F(code, message, args);
+						throw CodedErrors.F(code, message, args);
 					}
 					dib.oq("querytype", context.Wo("querytype"));
 					dib.oq("objecttype", context.Wo("listtype"));
@@ -311,7 +311,7 @@ namespace rqo220j
 				object[] errorArgs = new object[2];
 				errorArgs[0] = "ObjectType";
 				errorArgs[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction";
-				throw Goy.F(errorCode, errorMessage, errorArgs);
+				throw CodedErrors.F(errorCode, errorMessage, errorArgs);
 			}
 			string queryId = (string)context.Wk("queryid");
 			if (!lax.n.ContainsKey(queryId))

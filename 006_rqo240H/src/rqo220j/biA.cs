@@ -38,7 +38,7 @@ namespace rqo220j
 			bool flag = Ro.bo(text2);
 			if (flag)
 			{
-				throw Goy.F("500", "The Id must be specified to perform a delete.", new object[0]);
+				throw CodedErrors.F("500", "The Id must be specified to perform a delete.", new object[0]);
 			}
 			flag = (this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"));
 			if (flag)
@@ -87,7 +87,7 @@ namespace rqo220j
 					"ObjectType",
 					"KnownList, KnownTransaction, LineItem, List, or Transaction."
 				};
-				throw Goy.F(paramValue, paramValue2, messageObjs);
+				throw CodedErrors.F(paramValue, paramValue2, messageObjs);
 			}
 			this.q.Clear();
 			b.jc(lax.dif.e(text), dib, this);

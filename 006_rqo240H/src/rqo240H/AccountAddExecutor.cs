@@ -41,7 +41,7 @@ namespace rqo240H
 			if (Ro.bo(com.Wo("name")))
 			{
 				//#region Mandatory Fields
-				throw Goy.F("500", "Account name is missing.");
+				throw CodedErrors.F("500", "Account name is missing.");
 			}
 			l(com, account);
 

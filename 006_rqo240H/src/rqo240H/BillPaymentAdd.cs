@@ -90,7 +90,7 @@ namespace rqo240H {
 					// whole request with a 500 error.
 					if (Ro.bo(behavior)) {
 					
-						throw Goy.F("500", "The {0} must be specified for Update items.",  "appliedto_behavior");
+						throw CodedErrors.F("500", "The {0} must be specified for Update items.",  "appliedto_behavior");
 					}
 
 
@@ -116,7 +116,7 @@ namespace rqo240H {
 						// existing payment. Updating or deleting it is refused.
 						if (existingIndex == icRequest.s()) {
 
-							throw Goy.F("500", "The appliedto item of refid {0} can not be found.", refId);
+							throw CodedErrors.F("500", "The appliedto item of refid {0} can not be found.", refId);
 						}
 					}
 					if (behavior.ToUpper().Equals("DELETE")) {
@@ -268,7 +268,7 @@ namespace rqo240H {
 			// This test reads z(), which is the method set just above, so it must stay after pn.
 			// For a check, a reference number and istobeprinted=true together are rejected.
 			if (icRequest.z() == 0 && Ro.uE(isToBePrinted, false) && !Ro.bo(referenceNumber)) {
-				throw Goy.F("500", "Can not specify the referencenumber and set the istobeprinted to true for check payment at same time.");
+				throw CodedErrors.F("500", "Can not specify the referencenumber and set the istobeprinted to true for check payment at same time.");
 			}
 
 			// A reference number takes precedence. The to-be-printed flag is sent only when no

@@ -339,7 +339,7 @@ namespace rqo240H {
             pairs.Add(pair);
           }
         } catch(System.Exception) {
-          throw Goy.F("500", "The {0} input has an invalid format.", new object[] { inputName });
+          throw CodedErrors.F("500", "The {0} input has an invalid format.", new object[] { inputName });
         }
       }
       return pairs;
@@ -401,7 +401,7 @@ namespace rqo240H {
           } else if(matchType.Equals("CONTAINS")) {
             query.xU(name);
           } else {
-            throw Goy.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
+            throw CodedErrors.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
           }
         }
         string activeStatus = item.Wo("activestatus");
@@ -426,7 +426,7 @@ namespace rqo240H {
           try {
             query.F((int) GuD.r(maxResults));
           } catch(System.Exception) {
-            throw Goy.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
+            throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
           }
         }
       } catch(System.Exception ex) {
@@ -466,7 +466,7 @@ namespace rqo240H {
           } else if(matchType.Equals("EXACT")) {
             query.xg(refNumber);
           } else {
-            throw Goy.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
+            throw CodedErrors.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
           }
         }
         if(!Ro.bo(filter1)) {
@@ -497,7 +497,7 @@ namespace rqo240H {
           try {
             query.F((int) GuD.r(maxResults));
           } catch(System.Exception) {
-            throw Goy.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
+            throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "MaxResults" });
           }
         }
       } catch(System.Exception ex) {
@@ -523,7 +523,7 @@ namespace rqo240H {
             } else if(matchType.Equals("CONTAINS")) {
               filter.cP(Wrap("RefNumberFilter", T("MatchCriterion", "Contains"), T("RefNumber", refNumber)));
             } else {
-              throw Goy.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
+              throw CodedErrors.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
             }
           }
         }
@@ -646,7 +646,7 @@ namespace rqo240H {
 
     protected internal void mV(string version, double minimum) {
       if(Q(version) < minimum) {
-        throw Goy.F("500", "The lowest QBXML version required by the operation is {0}.", new object[] { minimum });
+        throw CodedErrors.F("500", "The lowest QBXML version required by the operation is {0}.", new object[] { minimum });
       }
     }
 
@@ -682,7 +682,7 @@ namespace rqo240H {
       string file = item.Wo("writetofile");
       if(!Ro.bo(file)) {
         Woi.T(item, file, xml, 2, true);
-        ((FD) item.Wk("connection")).IL().t(3, Vc.Sm, xml, new object[0]);
+        ((OperationConnection) item.Wk("connection")).GetLog().t(3, Vc.Sm, xml, new object[0]);
         item.of("writetofile", "The request XML aggregate is saved to " + file);
       }
     }
@@ -692,7 +692,7 @@ namespace rqo240H {
     }
 
     protected internal void r(llT item, string name, string xml) {
-      TV log = ((FD) item.Wk("connection")).IL();
+      TV log = ((OperationConnection) item.Wk("connection")).GetLog();
       if(log != null) {
         string connectionId = Ro.uo(item.Wo("connectionId"), "");
         if(!Ro.bo(name)) {
@@ -705,7 +705,7 @@ namespace rqo240H {
     }
 
     protected internal void b(llT item, string name, string xml) {
-      TV log = ((FD) item.Wk("connection")).IL();
+      TV log = ((OperationConnection) item.Wk("connection")).GetLog();
       if(log != null) {
         string connectionId = Ro.uo(item.Wo("connectionId"), "");
         if(!Ro.bo(name)) {
@@ -718,7 +718,7 @@ namespace rqo240H {
     }
 
     protected internal void x(llT item, string message) {
-      TV log = ((FD) item.Wk("connection")).IL();
+      TV log = ((OperationConnection) item.Wk("connection")).GetLog();
       if(log != null) {
         string connectionId = Ro.uo(item.Wo("connectionId"), "");
         log.t(3, Vc.g.RW(connectionId), message, new object[0]);

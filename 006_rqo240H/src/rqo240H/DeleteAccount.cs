@@ -28,7 +28,7 @@ namespace rqo240H
 			// The id check comes before any exchange, so a missing id leaves no recorded traffic.
 			// The error carries code "500", and {0} is filled with the entity name.
 			if(Ro.bo(id)) {
-				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Account"});
+				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Account"});
 			}
 			r(context, "AccountQuery", null);
 			try {

@@ -25,7 +25,7 @@ namespace rqo240H
 			request.pn(0);
 			string id = context.Wo("id");
 			if(Ro.bo(id)) {
-				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});
+				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});
 			}
 			r(context, "BillPaymentCheckQuery", null);
 			try {

@@ -24,7 +24,7 @@ namespace rqo240H
 			request.pn(1);
 			string id = context.Wo("id");
 			if(Ro.bo(id)) {
-				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});
+				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});
 			}
 			r(context, "BillPaymentCreditCardQuery", null);
 			try {

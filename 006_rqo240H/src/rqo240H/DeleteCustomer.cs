@@ -21,7 +21,7 @@ namespace rqo240H
 		private void InvokeNonBatch(llT context, lMS request) {
 			string id = context.Wo("id");
 			if(Ro.bo(id)) {
-				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Customer"});
+				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Customer"});
 			}
 			r(context, "CustomerQuery", null);
 			try {

@@ -32,7 +32,7 @@ namespace rqo240H
 		private void InvokeNonBatch(llT context, Goh request) {
 			string id = context.Wo("id");
 			if(Ro.bo(id)) {
-				throw Goy.F("500", "The id must be specified.", new object[0]);
+				throw CodedErrors.F("500", "The id must be specified.", new object[0]);
 			}
 			// Step names come from the request. If M() returns "Invoice", this step is
 			// "InvoiceQuery", and the delete step joins O() with "Del" the same way.

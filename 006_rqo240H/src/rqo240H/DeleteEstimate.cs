@@ -21,7 +21,7 @@ namespace rqo240H
 		private void InvokeNonBatch(llT context, lPl request) {
 			string id = context.Wo("id");
 			if(Ro.bo(id)) {
-				throw Goy.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Estimate"});
+				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Estimate"});
 			}
 			r(context, "EstimateQuery", null);
 			try {

@@ -25,7 +25,7 @@ protected internal void s(llT input,Goh item) {
 string id=input.Wo("id");
 bool flag=id!=null&&!id.Equals("");
 if(!flag) {
-throw Goy.F("500","The id must be specified.",new object[0]);
+throw CodedErrors.F("500","The id must be specified.",new object[0]);
 }
 this.r(input,item.M()+"Query",null);
 flag=Ro.bo(input.Wo("includeretelements"));

@@ -35,7 +35,7 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Invoice"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
 this.r(input,"InvoiceQuery",null);
 try {

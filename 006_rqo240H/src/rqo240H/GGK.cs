@@ -49,7 +49,7 @@ namespace rqo240H
             isGreater = !Ro.bo(id);
             if (!isGreater)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "JournalEntry" });
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "JournalEntry" });
             }
             // process the query response to get the list id and edit sequence.
             r(request, "JournalEntryQuery", null);

@@ -28,7 +28,7 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "CreditCardCharge"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
 flag=Ro.bo(input.Wo("includeretelements"));
 if(!flag) {

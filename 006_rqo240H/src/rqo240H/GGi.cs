@@ -34,7 +34,7 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "BillPayment"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
 this.r(input,"BillPaymentCheckQuery",null);
 flag=Ro.bo(input.Wo("includeretelements"));

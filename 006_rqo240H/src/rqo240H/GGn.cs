@@ -24,7 +24,7 @@ if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Customer"};
-throw Goy.F(code,message,args);
+throw CodedErrors.F(code,message,args);
 }
 flag=Ro.bo(input.Wo("includeretelements"));
 if(!flag) {

@@ -50,7 +50,7 @@ namespace rqo240H
             isGreater = !Ro.bo(id);
             if (!isGreater)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "Item" });
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "Item" });
             }
             // process the query response to get the list id and edit sequence.
             r(request, "ItemQuery", null);

@@ -31,7 +31,7 @@ namespace rqo240H {
                     try {
                         pageSize = (int)GuD.r(pageSizeText);
                     } catch (Exception) {
-                        throw Goy.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
+                        throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
                     }
                 }
                 double min;
@@ -58,11 +58,11 @@ namespace rqo240H {
                 } else {
                     flag = Ro.bo(nextRows);
                     if (!flag) {
-                        throw Goy.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+                        throw CodedErrors.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
                     }
                     flag = Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid);
                     if (!flag) {
-                        throw Goy.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+                        throw CodedErrors.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
                     }
                 }
                 flag = !newQuery;

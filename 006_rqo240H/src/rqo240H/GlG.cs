@@ -59,7 +59,7 @@ namespace rqo240H
 					catch (System.Exception e)
 					{
 						
-						throw Goy.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+						throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
 				double dfmdver=Q(rrMD4.F());

@@ -31,7 +31,7 @@ namespace rqo240H {
         try {
           pageSize=(int)GuD.r(pageSizeText) ;
         } catch (System.Exception) {
-          throw Goy.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize") ;
+          throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize") ;
         }
       }
 
@@ -63,11 +63,11 @@ namespace rqo240H {
       } else {
         skip=Ro.bo(nextRow) ;
         if (!skip) {
-          throw Goy.F("500","Unable to retrieve next page of results from a closed connection.") ;
+          throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.") ;
         }
         skip=Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
         if (!skip) {
-          throw Goy.F("500","Attempted to retrieve next page of results without a starting point.") ;
+          throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.") ;
         }
       }
       skip=!newQuery ;

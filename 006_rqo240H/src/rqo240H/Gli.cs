@@ -23,7 +23,7 @@ if(!Ro.bo(pageSizeText)){
 try{
 pageSize=(int)GuD.r(pageSizeText);
 }catch(System.Exception){
-throw Goy.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
+throw CodedErrors.F("500", "A non-integral value was specified for {0}, which must be an integer.", new object[] { "PageSize" });
 }
 }
 double version=Q(versionText);
@@ -43,10 +43,10 @@ if(!Ro.bo(nextRow)&&!Ro.bo(connectionId)&&lSy.q.ContainsKey(connectionId)){
 isFirstPage=false;
 }else{
 if(!Ro.bo(nextRow)){
-throw Goy.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
+throw CodedErrors.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
 }
 if(!Ro.bo(connectionId)&&lSy.q.ContainsKey(connectionId)){
-throw Goy.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
+throw CodedErrors.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
 }
 }
 if(isFirstPage){

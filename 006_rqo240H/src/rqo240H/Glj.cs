@@ -34,7 +34,7 @@ namespace rqo240H
 					}
 					catch (System.Exception e)
 					{	
-						throw Goy.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+						throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
 				double dfmdver=Q(sFromModifiedDate);
@@ -62,11 +62,11 @@ namespace rqo240H
 				{
 					if (!Ro.bo(rowsNext))
 					{
-						throw Goy.F("500","Unable to retrieve next page of results from a closed connection.");
+						throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.");
 					}
 					if (!Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
 					{
-						throw Goy.F("500","Attempted to retrieve next page of results without a starting point.");
+						throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.");
 					}
 				}		
 				if (bExecute)

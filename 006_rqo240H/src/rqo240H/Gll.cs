@@ -32,7 +32,7 @@ namespace rqo240H
 					}
 					catch (System.Exception ex)
 					{	
-						throw Goy.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
+						throw CodedErrors.F("500","A non-integral value was specified for {0}, which must be an integer.","PageSize");
 					}
 				}
 				double dfmdver=Q(sFromModifiedDate);
@@ -60,11 +60,11 @@ namespace rqo240H
 				{
 					if (!Ro.bo(rowsNext))
 					{
-						throw Goy.F("500","Unable to retrieve next page of results from a closed connection.");
+						throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.");
 					}
 					if (!Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
 					{
-						throw Goy.F("500","Attempted to retrieve next page of results without a starting point.");
+						throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.");
 					}
 				}		
 				bool includeJobs=GuD.b(rsMetaData.Wo("includeJobs"));
@@ -80,7 +80,7 @@ namespace rqo240H
 						string entityFullName=rsMetaData.Wo("name");
 						if (Ro.bo(entityFullName))
 						{
-							throw Goy.F("500","Please enter the {0} fullname to search for in QuickBooks.","Customer");
+							throw CodedErrors.F("500","Please enter the {0} fullname to search for in QuickBooks.","Customer");
 						}
 						try
 						{

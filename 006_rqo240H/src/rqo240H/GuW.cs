@@ -41,7 +41,7 @@ private void UpdateSalesOrder(llT request, GjD record)
     isGreater = !Ro.bo(id);
     if (!isGreater)
     {
-        throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesOrder" });
+        throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesOrder" });
     }
     // process the query response to get the list id and edit sequence.
     r(request, "SalesOrderQuery", null);

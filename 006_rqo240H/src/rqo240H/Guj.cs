@@ -15,7 +15,7 @@ namespace rqo240H
                     UpdateSalesReceipt(request, record);
                 else
                 {
-                    throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
+                    throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
                 }
               
             }
@@ -55,7 +55,7 @@ namespace rqo240H
             isGreater = !Ro.bo(id);
             if (!isGreater)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
             }
             // process the query response to get the list id and edit sequence.
             r(request, "SalesReceiptQuery", null);

@@ -107,7 +107,7 @@ namespace rqo240H
 			behave = paramExecuteInfo.Wa("linebehavior") <= 0 || noLine;
 			if (!behave) 
 			{
-						throw Goy.F("500","Unable to process the request. Please specify either the LineAggregate or the FirstCredit and FirstDebit inputs, but not both.");
+						throw CodedErrors.F("500","Unable to process the request. Please specify either the LineAggregate or the FirstCredit and FirstDebit inputs, but not both.");
 			}
 
 			if (Hg() == 1) 
@@ -188,7 +188,7 @@ namespace rqo240H
 							behave = Ro.bo(linetype);
 							if (behave)
 							{ 
-								throw Goy.F("500","The linetype must be specified to add line items.");
+								throw CodedErrors.F("500","The linetype must be specified to add line items.");
 							} 
 							rowIndexArray[itemLineCounter++] = i;
 						}
@@ -198,7 +198,7 @@ namespace rqo240H
 							behave = Ro.bo(lineid);
 							if (behave) 
 							{ 
-								throw Goy.F("500","The {0} must be specified for update or delete line items.","lineid");
+								throw CodedErrors.F("500","The {0} must be specified for update or delete line items.","lineid");
 							}
 							for(int searchIndex = 0; searchIndex < oringinalLineIDs.Length; searchIndex++) 
 							{ 
@@ -212,7 +212,7 @@ namespace rqo240H
 							behave = !(lineid.Equals(""));
 							if (behave) 
 							{
-							    throw Goy.F("500","The line item of lineid {0} can not be found.",lineid);
+							    throw CodedErrors.F("500","The line item of lineid {0} can not be found.",lineid);
 							}
 						}
 					}
@@ -290,12 +290,12 @@ namespace rqo240H
         			    behave = noLine;
 			            if (!behave) 
 			            { 
-							throw Goy.F("500","Unable to support the insert. Please specify either the ItemAggregate column or the First* columns, but not both.");
+							throw CodedErrors.F("500","Unable to support the insert. Please specify either the ItemAggregate column or the First* columns, but not both.");
 			            }
 						behave = !(rowSize == 0);
 						if (!behave) 
 						{ 
-							throw Goy.F("500","The line items must be specified.");
+							throw CodedErrors.F("500","The line items must be specified.");
 						}
 						rowIndexArray = new int[rowSize];
 						for (int i = 0; i < rowSize; i++) 
@@ -304,13 +304,13 @@ namespace rqo240H
 							behave = Ro.bo(linetype);
 							if (behave) 
 							{ 
-								throw Goy.F("500","The linetype must be specified to add line items.");
+								throw CodedErrors.F("500","The linetype must be specified to add line items.");
 							}
 							rowIndexArray[itemLineCounter++] = i;
 							behave = !Ro.bo(paramExecuteInfo.ag("lineaccount",i)) || !Ro.bo(paramExecuteInfo.ag("lineaccountid",i));
 							if (!behave) 
 							{
-								throw Goy.F("500","Either the lineaccount or the lineaccountid must be provided.");
+								throw CodedErrors.F("500","Either the lineaccount or the lineaccountid must be provided.");
 							}
 						}
 					paramObject.D();
@@ -427,7 +427,7 @@ namespace rqo240H
 			behave = (Hg() == 1 && paramObject.e() == 0 && originalLineCount != 0);
 			if (behave)
 			{
-				throw Goy.F("500","You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.");
+				throw CodedErrors.F("500","You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.");
 			}
 		}
 		

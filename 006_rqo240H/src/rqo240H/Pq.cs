@@ -36,7 +36,7 @@ namespace rqo240H {
 	/// The connection a provider works for: its settings (the connection string's name/value pairs, names compared
 	/// ignoring case), the capabilities it reports and the default catalog and schema.
 	/// </summary>
-	internal class ec : FD, WjB {
+	internal class ec : OperationConnection, WjB {
 		private Sa types = new Sa ();
 
 		public ec (IDictionary<string, string> settings) {

@@ -42,7 +42,7 @@ namespace rqo240H
           {
             if (!text.Equals("peritem"))
             {
-              throw Goy.F("500", "Unknown {0}. Please set one of the following: {1}.", new object[]
+              throw CodedErrors.F("500", "Unknown {0}. Please set one of the following: {1}.", new object[]
                 {
                   "PriceLevelType", "FixedPercentage, PerItem"
                 });

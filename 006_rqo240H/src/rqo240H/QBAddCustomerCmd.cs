@@ -23,7 +23,7 @@ namespace rqo240H {
             // mapped.
             bool check = !Ro.bo(request.Wo("name"));
             if (!check) {
-                throw Goy.F("500", "Customer name is missing.", new object[0]);
+                throw CodedErrors.F("500", "Customer name is missing.", new object[0]);
             }
             V(request, customer);
             s(request, customer);

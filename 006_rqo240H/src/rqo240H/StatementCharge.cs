@@ -373,10 +373,10 @@ namespace rqo240H {
 				// Each charge needs either a customer name or id, and either an item name or id.
 				// The check runs before any request field is set.
 				if(!w(customerName) && !w(customerId) ) {
-					throw Goy.F("500", "Customer name or id is missing.", new object[0]);
+					throw CodedErrors.F("500", "Customer name or id is missing.", new object[0]);
 				}
 				if( !w(itemName) && !w(itemId)) {
-					throw Goy.F("500", "Item name or id is missing.", new object[0]);
+					throw CodedErrors.F("500", "Item name or id is missing.", new object[0]);
 				}
 				base.V(Arguments, requestProcessor);
 				

@@ -39,7 +39,7 @@ namespace rqo240H {
 				}
 				else {
 					// Any other status text stops the procedure before further fields are set.
-					throw Goy.F("500", "Unknown {0}. Please set one of the following: {1}.", new object[] { "BillableStatus", "Empty, Billable, NotBillable, HasBeenBilled" });
+					throw CodedErrors.F("500", "Unknown {0}. Please set one of the following: {1}.", new object[] { "BillableStatus", "Empty, Billable, NotBillable, HasBeenBilled" });
 				}
 			}
 

@@ -82,7 +82,7 @@ namespace rqo240H {
 				return f.d (catalog, schema, tableName, columnName);
 				
 			string mode = blz.Ij ("GenerateSchemaFiles");
-			bool ignoreGenerate = blz.RZ ("_ignore_generateschemafiles", false);
+			bool ignoreGenerate = blz.GetBoolSetting ("_ignore_generateschemafiles", false);
 			// An empty GenerateSchemaFiles setting, or the _ignore_generateschemafiles flag, is
 			// treated as "Never", so no generation step runs.
 			if (rqo240H.Ro.bo (mode) || ignoreGenerate)
@@ -414,7 +414,7 @@ namespace rqo240H {
 			WZD cs = fy.w ();
 			// User variables are passed through qB.A only when MV.F(options) is false and
 			// AllowUserVariables is off.
-			if (!MV.F (options) && !blz.RZ ("AllowUserVariables", false))
+			if (!MV.F (options) && !blz.GetBoolSetting ("AllowUserVariables", false))
 				qB.A (cs, args, blz.Io ());
 			lua sb = GetScriptInfo (fy);
 	 		if (sb != null) {
@@ -486,7 +486,7 @@ namespace rqo240H {
 				return f.Ua (command, args, options);
 			// With no driver, a procedure call is rejected when ValidateStoredProcedureParameters
 			// is on. The connection setting's default comes from the property of the same name.
-			if (qB.ee (fy, blz) && blz.LL (jjS.ValidateStoredProcedureParameters, blz.RZ ("ValidateStoredProcedureParameters", false))) {
+			if (qB.ee (fy, blz) && blz.LL (jjS.ValidateStoredProcedureParameters, blz.GetBoolSetting ("ValidateStoredProcedureParameters", false))) {
 				int procType = fy.G ();
 				string spName = Pq.N (fy, procType);
 				throw new Tc ("CoreException",
@@ -637,7 +637,7 @@ namespace rqo240H {
 		private void AddColumns (string catalog, string schema, string table, Wii<lua> infos, Wii <jjT> cols) {
 			int colocno = 0;
 			int version = -1;
-			bool normalize = blz.RZ ("Normalizeschema", false);
+			bool normalize = blz.GetBoolSetting ("Normalizeschema", false);
 			Sa dtg = blz.Yn ();
 			for (int i = 0; i < infos.tY (); i++) {
 				string isArray = "false";

@@ -7,9 +7,9 @@ namespace rqo240H {
 	internal static class Woi {
 		public static void T (object context, string text, string path, int mode, bool append) {
 			llT c = context as llT;
-			FD connection = c == null ? null : c.Wk ("connection") as FD;
-			if (!Path.IsPathRooted (path) && connection != null && !string.IsNullOrEmpty (connection.em ()))
-				path = Path.Combine (connection.em (), path);
+			OperationConnection connection = c == null ? null : c.Wk ("connection") as OperationConnection;
+			if (!Path.IsPathRooted (path) && connection != null && !string.IsNullOrEmpty (connection.GetLocation ()))
+				path = Path.Combine (connection.GetLocation (), path);
 			if (append) File.AppendAllText (path, text, Encoding.UTF8);
 			else File.WriteAllText (path, text, new UTF8Encoding (false));
 		}
@@ -17,9 +17,9 @@ namespace rqo240H {
 		/// <summary>y(context, path, mode, encoding) reads a text file, a relative path taken like T's.</summary>
 		public static string y (object context, string path, int mode, string encoding) {
 			llT c = context as llT;
-			FD connection = c == null ? null : c.Wk ("connection") as FD;
-			if (!Path.IsPathRooted (path) && connection != null && !string.IsNullOrEmpty (connection.em ()))
-				path = Path.Combine (connection.em (), path);
+			OperationConnection connection = c == null ? null : c.Wk ("connection") as OperationConnection;
+			if (!Path.IsPathRooted (path) && connection != null && !string.IsNullOrEmpty (connection.GetLocation ()))
+				path = Path.Combine (connection.GetLocation (), path);
 			return File.ReadAllText (path, Encoding.GetEncoding (encoding));
 		}
 

@@ -24,7 +24,7 @@ namespace rqo240H {
             string customerId = context.Wo("customerid");
             // At least one of name or id must be given; if both are present, the name wins below.
             if (Ro.bo(customerName) && Ro.bo(customerId)) {
-                throw Goy.F("500", "Customer name or id is missing.");
+                throw CodedErrors.F("500", "Customer name or id is missing.");
             }
             if (Ro.uN(context.Wo("isBatchRequest"), "true")) {
                 oM(customerQuery, context, Ro.uo(customerId, customerName));

@@ -45,7 +45,7 @@ namespace rqo240H
       string text;
       if (Ro.bo(row.Wo("name")))
       {
-        throw Goy.F("500", "PriceLevel name is missing.", new object[0]);
+        throw CodedErrors.F("500", "PriceLevel name is missing.", new object[0]);
       }
       this.b(row, priceLevel);
       this.i(row, priceLevel);

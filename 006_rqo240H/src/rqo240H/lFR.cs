@@ -47,7 +47,7 @@ namespace rqo240H
             hasErrors = !Ro.bo(request.Wo("name"));
             if (hasErrors == false)
             {
-                throw Goy.F("500", "Employee name is missing.", new object[] { });
+                throw CodedErrors.F("500", "Employee name is missing.", new object[] { });
             }
 
             base.N(request, requestinfo);

@@ -40,7 +40,7 @@ namespace rqo240H
 
 			if (!this.w(customerName) && !this.w(customerId)) {
 				
-				throw Goy.F("500", "Customer name or id is missing.");
+				throw CodedErrors.F("500", "Customer name or id is missing.");
 			}
 
 			if(Ro.uN(request.Wo("isBatchRequest"), "true")){

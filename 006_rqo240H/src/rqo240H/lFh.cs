@@ -45,7 +45,7 @@ namespace rqo240H {
       // fail.
       if (Ro.bo(name) && Ro.bo(id))
       {
-        throw Goy.F("500",
+        throw CodedErrors.F("500",
                           "Customer name or id is missing."
                           );
       }

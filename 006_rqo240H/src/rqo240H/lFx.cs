@@ -51,7 +51,7 @@ namespace rqo240H
           // used when both are given.
           if (!this.w(name) && !this.w(id))
           {
-            throw Goy.F("500",
+            throw CodedErrors.F("500",
                               "Account name or id is missing."
                               );
           }

@@ -31,7 +31,7 @@ namespace rqo240H {
                 string message = "Please enter the ID of the {0} you want to delete.";
                 object[] args = new object[1];
                 args[0] = "TimeTracking";
-                throw Goy.F(code, message, args);
+                throw CodedErrors.F(code, message, args);
             }
             r(request, "TimeTrackingQuery", null);
             try {

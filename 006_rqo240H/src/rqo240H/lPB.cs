@@ -24,7 +24,7 @@ namespace rqo240H
             bool hasId = !Ro.bo(id);
             if (!hasId)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", "Bill");
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", "Bill");
             }
 
             r(request, "BillQuery", null);

@@ -24,7 +24,7 @@ namespace rqo240H
 			bool flag = !Ro.bo(value);
 			if (!flag)
 			{
-				throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
+				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]
 				{
 					"InventoryAdjustment"
 				});

@@ -46,7 +46,7 @@ namespace rqo240H
             bool hasId = id != null && !id.Equals("");
             if (!hasId)
             {
-                throw Goy.F("500", "The id must be specified.");
+                throw CodedErrors.F("500", "The id must be specified.");
             }
             bool enabled = Ro.uE(request.Wo("includelineitems"), false);
             if (enabled)

@@ -47,7 +47,7 @@ internal class lPM: ItemExecutorBase, MM
       bool missing = (Ro.bo(id) && Ro.bo(name));
       if (missing)
       {
-         throw Goy.F("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
+         throw CodedErrors.F("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
       }
       // This opening call comes before the try. The finally block below then always pairs it with
       // the request's Hq() value, even when the read throws.

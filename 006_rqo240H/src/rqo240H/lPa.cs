@@ -25,7 +25,7 @@ namespace rqo240H
 			bool flag = !Ro.bo(value) || !Ro.bo(value2);
 			if (!flag)
 			{
-				throw Goy.F("500", "Either id or name must be provided.", new object[0]);
+				throw CodedErrors.F("500", "Either id or name must be provided.", new object[0]);
 			}
 			r(context, "EmployeeQuery", null);
 			try

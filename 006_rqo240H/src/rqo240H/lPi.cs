@@ -23,7 +23,7 @@ namespace rqo240H
             bool hasId = !Ro.bo(id);
             if (!hasId)
             {
-                throw Goy.F("500", "Please enter the ID of the {0} you want to retrieve.", "Check");
+                throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", "Check");
             }
 
             r(request, "CheckQuery", null);

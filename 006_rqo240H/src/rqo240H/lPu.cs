@@ -24,7 +24,7 @@ namespace rqo240H
             bool hasKey = !Ro.bo(id) || !Ro.bo(name);
             if (!hasKey)
             {
-                throw Goy.F("500", "Either id or name must be provided.");
+                throw CodedErrors.F("500", "Either id or name must be provided.");
             }
 
             r(request, "AccountQuery", null);

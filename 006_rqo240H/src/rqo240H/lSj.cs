@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H {
 	internal partial class lSj : qh {
-		protected internal FD djd;
+		protected internal OperationConnection djd;
 		private Kh table = null;
 		private string selectColumns = "";
 		private string selectMode = "";
@@ -850,7 +850,7 @@ namespace rqo240H {
 						}
 					}
 				} catch (Exception) {
-					throw Goy.F("500", "The custom fields have an invalid format.");
+					throw CodedErrors.F("500", "The custom fields have an invalid format.");
 				}
 			}
 		}
@@ -972,7 +972,7 @@ namespace rqo240H {
 					}
 				}
 			} catch (Exception) {
-				throw Goy.F("500", "The input for {0} could not be parsed.", columnName);
+				throw CodedErrors.F("500", "The input for {0} could not be parsed.", columnName);
 			}
 		}
 
@@ -982,7 +982,7 @@ namespace rqo240H {
 			lua[] rows;
 
 			try {
-				rows = WGy.F(djd.Ig(), tempTable, tempTable, "", true, true);
+				rows = WGy.F(djd.GetSession(), tempTable, tempTable, "", true, true);
 
 				for (int i = 0; i < rows.Length; i++) {
 					lua row = rows[i];

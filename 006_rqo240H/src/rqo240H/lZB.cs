@@ -50,7 +50,7 @@ internal class lZB: SalesOrderExecutorBase, MM
       bool missing = Ro.bo(id);
       if (missing)
       {
-         throw Goy.F("500",
+         throw CodedErrors.F("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "SalesOrder" });   //CR# 10386
       }

@@ -50,7 +50,7 @@ internal class lZR: VendorExecutorBase, MM
       bool missing = (Ro.bo(id) && Ro.bo(name));
       if (missing)
       {
-         throw Goy.F("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
+         throw CodedErrors.F("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
       }
       // This opening call comes before the try, so the finally block always records the request's
       // Hq() value, including on failure.

@@ -49,7 +49,7 @@ internal class lZu: ReceivePaymentExecutorBase, MM
       bool missing = Ro.bo(id);
       if (missing)
       {
-         throw Goy.F("500",
+         throw CodedErrors.F("500",
                      "Please enter the ID of the {0} you want to retrieve.",
                      new object[] { "ReceivePayment" });   //CR# 10386
       }

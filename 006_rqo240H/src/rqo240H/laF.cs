@@ -69,7 +69,7 @@ namespace rqo240H
             // the report run and the file text) depends on it.
             if (Ro.bo(report_type))
             {
-                throw Goy.F("500", "The ReportType is missing", new Object[0]);
+                throw CodedErrors.F("500", "The ReportType is missing", new Object[0]);
             }
 
             // Validate the report type
@@ -90,7 +90,7 @@ namespace rqo240H
             // operationName stays empty when no list entry matched, which makes an unknown type
             // fail here before any file or report work.
             if (Ro.bo(operationName)) {
-              throw Goy.F("500", "The ReportType is not valid", new Object[0]);
+              throw CodedErrors.F("500", "The ReportType is not valid", new Object[0]);
             }
             
             if (report_name.IndexOf("%") > 0) {
@@ -104,7 +104,7 @@ namespace rqo240H
             //Checked for illegal chars in the ReportName
             report_name = Ro.bh(report_name);
         
-            String filePath = dic.em();
+            String filePath = dic.GetLocation();
             // With no FileStream, a Location must be set. The file then goes to Location plus a
             // separator plus "<name>.rsd", for example "C:\schemas" gives
             // "C:\schemas\ReportGeneralLedger.rsd".
@@ -113,7 +113,7 @@ namespace rqo240H
             }
         
             if (Ro.bo(filePath) && fs == null) {
-              throw Goy.F("500", "Please set the Location connection string property. "
+              throw CodedErrors.F("500", "Please set the Location connection string property. "
                   + "The Location is the folder where schema files are created and it must be specified to define new schemas or set FileStream.", new Object[0]);
             }else {
               rsdFilename = report_name + ".rsd";
@@ -253,23 +253,23 @@ namespace rqo240H
             //- Parameter validation based on Report Type/report_name
             if (Ro.uN(report_type, "JOBESTIMATESVSACTUALSDETAIL") || Ro.uN(report_type, "JOBPROFITABILITYDETAIL")) {
               if (Ro.bo(v1.Wo("EntityList")) && Ro.bo(v1.Wo("EntityListType"))) {
-                throw Goy.F("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"EntityList", "EntityListType",
+                throw CodedErrors.F("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"EntityList", "EntityListType",
                   report_type});
               }
             } else if (Ro.uN(report_type, "MISSINGCHECKS") && Ro.bo(v1.Wo("AccountList"))
                 && Ro.bo(v1.Wo("AccountListType"))) {
-              throw Goy.F("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"AccountList", "AccountListType",
+              throw CodedErrors.F("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"AccountList", "AccountListType",
                   report_type});
             } else if (grandFatherParentName.Equals("qbReportBudgetSummary")
                 && Ro.bo(fiscalYear)) {
-              throw Goy.F("500", "A default fiscal year must be specified for the report {0}.", new Object[] {report_type});
+              throw CodedErrors.F("500", "A default fiscal year must be specified for the report {0}.", new Object[] {report_type});
             }
 
             //- qbReportAging, qbReportGeneralDetail, qbReportBudgetSummary and
             //qbReportCustomDetail do not support the SummarizeColumnsBy input.
             if ((Ro.uN(grandFatherParentName, "qbReportGeneralDetail") || Ro.uN(grandFatherParentName, "qbReportAging")
                 || Ro.uN(grandFatherParentName, "qbReportBudgetSummary") || Ro.uN(grandFatherParentName, "qbReportCustomDetail")) && !(Ro.bo(summarizeColumnsBy))) {
-              throw Goy.F("500", "QuickBooks does not support SummarizeColumnsBy input in the Report Type: " + report_type, new Object[0]);
+              throw CodedErrors.F("500", "QuickBooks does not support SummarizeColumnsBy input in the Report Type: " + report_type, new Object[0]);
             }
 
             // This group list and the branches inside it decide which filters are sent for the

@@ -13,20 +13,20 @@ namespace rqo240H
 
 		public static void Q(llT b, lua d, int e)
 		{
-			FD connection = (FD)b.Wk("connection");
+			OperationConnection connection = (OperationConnection)b.Wk("connection");
 			if (!Ro.bo(connection.Ij("url")) && !Ro.bo(connection.Ij(laS.W)))
 			{
-				throw Goy.F("500", "You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.", new object[0]);
+				throw CodedErrors.F("500", "You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.", new object[0]);
 			}
 			bool noUrl = Ro.bo(connection.Ij("url"));
-			bool connectDirectly = connection.RZ(laS.j, false);
+			bool connectDirectly = connection.GetBoolSetting(laS.j, false);
 			if (connectDirectly && Ro.uN(connection.Ij(laS.dil), "QBDEFAULT"))
 			{
-				throw Goy.F("500", "QBXMLVersion Property needs to be set to a value other than the default value (QBDEFAULT) when ConnectDirectly property is set to True.", new object[0]);
+				throw CodedErrors.F("500", "QBXMLVersion Property needs to be set to a value other than the default value (QBDEFAULT) when ConnectDirectly property is set to True.", new object[0]);
 			}
 			if (noUrl && !Ro.uN(d.Wq("provideroperation"), "reckonaccountshostedadoops"))
 			{
-				FD currentConnection = (FD)b.Wk("connection");
+				OperationConnection currentConnection = (OperationConnection)b.Wk("connection");
 				currentConnection.G(Pl.bkt, "Connection");
 			}
 			lVn options = new lVn();
@@ -182,11 +182,11 @@ namespace rqo240H
 			}
 			else
 			{
-				connection.Iv().eL(CultureInfo.CurrentCulture);
+				connection.GetFormats().SetCulture(CultureInfo.CurrentCulture);
 			}
 			if (!Ro.bo(connection.Ij("Location")))
 			{
-				d.oq("location", connection.em());
+				d.oq("location", connection.GetLocation());
 			}
 			if (!Ro.bo(connection.Ij(laS.V)))
 			{
@@ -203,7 +203,7 @@ namespace rqo240H
 		}
 
 		// Method
-		private static void AppendOption(lVn options, FD connection, string name)
+		private static void AppendOption(lVn options, OperationConnection connection, string name)
 		{
 			if (!Ro.bo(connection.Ij(name)))
 			{
@@ -212,7 +212,7 @@ namespace rqo240H
 		}
 
 		// Method
-		private static void AppendOptionOrDefault(lVn options, FD connection, string name, string match, string replacement)
+		private static void AppendOptionOrDefault(lVn options, OperationConnection connection, string name, string match, string replacement)
 		{
 			if (Ro.uN(connection.Ij(name), match))
 			{

@@ -73,7 +73,7 @@ namespace rqo240H
             object[] array = new object[2];
             array[0] = "ObjectType";
             array[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction.";
-            throw Goy.F(statusCode, arg, array);
+            throw CodedErrors.F(statusCode, arg, array);
         }
         base.q.Clear();
         if (this.P.my() != null && this.P.my().p() != null)
@@ -95,7 +95,7 @@ namespace rqo240H
                 batchSize = 500;
             }
             this.dib.oq("batchsize", string.Concat(batchSize));
-            session = this.dic.Ig();
+            session = this.dic.GetSession();
             string sourceQuery = this.P.my().p().dm().M();
             qF rows = null;
             try
@@ -137,7 +137,7 @@ namespace rqo240H
                                         string arg2 = "Multiple values found for the {0} column. Please specify only a single value.";
                                         object[] array = new object[1];
                                         array[0] = columnName;
-                                        throw Goy.F(statusCode, arg2, array);
+                                        throw CodedErrors.F(statusCode, arg2, array);
                                     }
                                 }
                                 else

@@ -219,7 +219,7 @@ namespace rqo240H {
 			public MM e (string name) {
 				string typeName;
 				Type type = name == null ? null : classes.TryGetValue (name, out typeName) ? Type.GetType (typeName) : Provided (name);
-				if (type == null) throw Goy.F ("500", "The operation {0} is not known.", name);
+				if (type == null) throw CodedErrors.F ("500", "The operation {0} is not known.", name);
 				return (MM) Activator.CreateInstance (type, true);
 			}
 		}

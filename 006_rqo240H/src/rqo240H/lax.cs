@@ -21,7 +21,7 @@ namespace rqo240H {
 	internal partial class lax {
 		protected internal llT o;
 		protected internal lua dib;
-		protected internal FD dic;
+		protected internal OperationConnection dic;
 		protected internal WZD P;
 		protected internal string W = "";
 		protected internal string did = "";
@@ -49,7 +49,7 @@ namespace rqo240H {
 		/// <summary>Reads the connection and a copy of the input.</summary>
 		protected internal void D (llT c) {
 			o = c;
-			dic = (FD) c.Wk ("connection");
+			dic = (OperationConnection) c.Wk ("connection");
 			dib = c.SI ();
 			global::rqo240H.Ro.ai (c.SR (), dib, false);
 		}

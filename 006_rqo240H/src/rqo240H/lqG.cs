@@ -30,7 +30,7 @@ namespace rqo240H
 			// is used for the lookup below.
 			if (Ro.bo(customerName) && Ro.bo(customerId))
 			{
-				throw Goy.F("500", "Customer name or id is missing.", new object[]
+				throw CodedErrors.F("500", "Customer name or id is missing.", new object[]
 				{
 
 				});

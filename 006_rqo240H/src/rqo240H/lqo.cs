@@ -32,7 +32,7 @@ namespace rqo240H {
             // name wins below.
             if (((
             Ro.bo(name) && Ro.bo(id)))) {
-                throw Goy.F("500", "Vendor name or id is missing.", new object[0]);
+                throw CodedErrors.F("500", "Vendor name or id is missing.", new object[0]);
             }
             if (((
             Ro.uN(c.Wo("isBatchRequest"), "true")))) {

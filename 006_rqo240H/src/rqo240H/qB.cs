@@ -60,21 +60,21 @@ namespace rqo240H {
 	}
 
 	/// <summary>The connection as the operations see it (Wk("connection")): its settings by name.</summary>
-	internal partial class FD {
+	internal partial class OperationConnection {
 		internal System.Collections.Generic.Dictionary<string, string> settings = new System.Collections.Generic.Dictionary<string, string> (StringComparer.OrdinalIgnoreCase);
 
 		internal qK session;
 
 		/// <summary>The schema folder (the Location setting).</summary>
-		public string em () { return Ij ("Location"); }
+		public string GetLocation () { return Ij ("Location"); }
 
 		/// <summary>The query session of the connection.</summary>
-		public qK Ig () { return session; }
+		public qK GetSession () { return session; }
 
 		/// <summary>A setting, or null.</summary>
 		public string Ij (string name) { string v; return settings.TryGetValue (name, out v) ? v : null; }
 
-		public bool RZ (string name, bool defaultValue) {
+		public bool GetBoolSetting (string name, bool defaultValue) {
 			string v = Ij (name);
 			return string.IsNullOrEmpty (v) ? defaultValue : (v.Equals ("true", StringComparison.OrdinalIgnoreCase) || v == "1");
 		}

@@ -35,7 +35,7 @@ namespace rqo240H {
 	internal class qS {
 		public WKl[] bja;
 		public jjT[] biz;
-		public qS (qF rows, WKh<WKl> sourceColumns, WKh<WKl> targetColumns, jou table, FD connection) {
+		public qS (qF rows, WKh<WKl> sourceColumns, WKh<WKl> targetColumns, jou table, OperationConnection connection) {
 			bja = new WKl[targetColumns.u ()];
 			biz = new jjT[targetColumns.u ()];
 			for (int i = 0; i < bja.Length; i++) {

@@ -25,7 +25,7 @@ namespace EvdeFen.ODBCU {
       // A missing name fails here with code "500", before any writer setup or request state is
       // touched.
       if (Ro.bo(Row.Wo("name"))) {
-        throw Goy.F("500", "Item name is missing.");
+        throw CodedErrors.F("500", "Item name is missing.");
       }
 
       Initialize(Row, qbWriter);

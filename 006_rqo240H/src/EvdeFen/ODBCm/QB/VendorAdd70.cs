@@ -36,7 +36,7 @@ namespace EvdeFen.ODBCm.QB
 			// when it is missing.
 			if (Ro.bo(w.Wo("name")))
 			{
-				throw Goy.F("500", "Vendor name is missing.", new object[0]);
+				throw CodedErrors.F("500", "Vendor name is missing.", new object[0]);
 			}
 
 			BuildVendorLead(w, qbxmlMsgHandler);

@@ -4,14 +4,14 @@ using System.Globalization;
 namespace rqo240H
 {
 	/// <summary>What laS needs of the connection: the permission check, the culture, and the Other settings.</summary>
-	internal partial class FD
+	internal partial class OperationConnection
 	{
 		/// <summary>The culture values are formatted in.</summary>
 		internal sealed class Formats
 		{
 			internal CultureInfo culture = CultureInfo.CurrentCulture;
 
-			public void eL(CultureInfo value)
+			public void SetCulture(CultureInfo value)
 			{
 				culture = value;
 			}
@@ -19,7 +19,7 @@ namespace rqo240H
 
 		private readonly Formats formats = new Formats();
 
-		public Formats Iv()
+		public Formats GetFormats()
 		{
 			return formats;
 		}
@@ -42,14 +42,14 @@ namespace rqo240H
 					return;
 				}
 			}
-			throw Goy.F("500", "The ProviderPermissions setting does not allow " + operation + ".");
+			throw CodedErrors.F("500", "The ProviderPermissions setting does not allow " + operation + ".");
 		}
 	}
 
 	internal static partial class qB
 	{
 		/// <summary>The connection's Other setting ("name=value;name=value") goes into the request attributes.</summary>
-		public static void e(lua attributes, FD connection)
+		public static void e(lua attributes, OperationConnection connection)
 		{
 			string other = connection.Ij("Other");
 			if (Ro.bo(other))

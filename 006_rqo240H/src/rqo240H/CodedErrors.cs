@@ -4,7 +4,7 @@ namespace rqo240H {
   /// <summary>
   /// Makes the coded errors the operations throw.
   /// </summary>
-  internal static class Goy {
+  internal static class CodedErrors {
     public static Exception F(string code, string message) {
       return new Tc(code, message);
     }

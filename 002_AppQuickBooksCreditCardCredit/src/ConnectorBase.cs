@@ -14,7 +14,7 @@ namespace App.QuickBooks.CreditCardCredit {
 
     protected internal abstract int GetPriority();
 
-    /// <summary>The connection ("conn", as laS builds it), account, payee, date, reference number and memo.</summary>
+    /// <summary>The connection ("conn", as ConnectionAttributes builds it), account, payee, date, reference number and memo.</summary>
     protected void AddHeaderFields(llT b, RequestBuilder c) {
       c.Component.Config("EnforceMaxLength=False");
       if (!Ro.bo(b.Wo("conn"))) c.Component.SetConnectionString(b.Wo("conn"));

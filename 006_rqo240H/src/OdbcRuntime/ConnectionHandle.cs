@@ -366,12 +366,12 @@ namespace OdbcRuntime
 				settings["EnabledScriptTypes"] = "FILE";
 			}
 			ec opened = new ec(settings);
-			// laS turns the settings into the session's connection text; the QbxmlSession session is open
+			// ConnectionAttributes turns the settings into the session's connection text; the QbxmlSession session is open
 			// while the connection is.
 			lua input = new lua();
 			llT context = new llT(input);
 			context.Wk("connection", opened);
-			laS.M(context, input);
+			ConnectionAttributes.M(context, input);
 			QbxmlSession client = new QbxmlSession(new object());
 			client.SetConnectionString(input.Wq("conn"));
 			if (pos != null)

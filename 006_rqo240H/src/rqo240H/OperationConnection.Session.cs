@@ -3,7 +3,7 @@ using System.Globalization;
 
 namespace rqo240H
 {
-	/// <summary>What laS needs of the connection: the permission check, the culture, and the Other settings.</summary>
+	/// <summary>What ConnectionAttributes needs of the connection: the permission check, the culture, and the Other settings.</summary>
 	internal partial class OperationConnection
 	{
 		/// <summary>The culture values are formatted in.</summary>

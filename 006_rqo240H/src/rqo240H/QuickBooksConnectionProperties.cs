@@ -5,7 +5,7 @@ namespace rqo240H {
 /// <summary>
 /// Holds the QuickBooks connector connection properties.
 /// </summary>
-internal sealed partial class QuickBooksConnectionProperties : WS {
+internal sealed partial class QuickBooksConnectionProperties : ConnectionPropertiesBase {
   /// <summary>
   /// Resets the connection properties to their default values.
   /// </summary>
@@ -13,70 +13,70 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
     // These defaults must match the values in the reset method L(string). Some of them are not
     // empty or zero: Cache Tolerance 600, Limit Key Size 255, Maximum Column Size 16000, Pagesize
     // 500, Proxy Port 80, Timeout 300, Map To WVarchar and Proxy Auto Detect true.
-    this.yk = "EvdeFen QuickBooks Connector";
-    this.ym = false;
+    this.applicationName = "EvdeFen QuickBooks Connector";
+    this.autoCache = false;
     this.h = 0;
     this.D = "";
     this.y = "";
     this.H = "";
     // The path is stored with %APPDATA% unexpanded. The shown code does not expand the variable.
     this.A = "%APPDATA%\\EvdeFen\\QuickBooks Data Provider";
-    this.ys = false;
-    this.yt = "";
+    this.cacheMetadata = false;
+    this.cacheProvider = "";
     this.x = 600;
     this.s = "";
     this.o = false;
-    this.yw = "XML";
+    this.customFieldMode = "XML";
     this.t = "";
     this.c = "";
     this.S = false;
     this.Q = "";
     this.T = 0;
     this.n = "";
-    this.za = "NONE";
+    this.firewallType = "NONE";
     this.l = "";
     this.k = false;
     this.q = false;
-    this.zb = false;
-    this.zc = 255;
-    this.zd = "%APPDATA%\\EvdeFen\\QuickBooks Data Provider\\Schema";
+    this.includeLinkedTxns = false;
+    this.limitKeySize = 255;
+    this.location = "%APPDATA%\\EvdeFen\\QuickBooks Data Provider\\Schema";
     this.m = "";
     this.V = "";
     this.p = false;
-    this.ze = false;
+    this.mapToInt = false;
     // Map To Long Varchar is stored as the string "-1", not as an integer.
     this.w = "-1";
-    this.zf = true;
+    this.mapToWVarchar = true;
     this.U = 16000;
     // Max Log File Count and Max Rows both default to -1.
     this.M = -1;
-    this.zg = "100MB";
+    this.maxLogFileSize = "100MB";
     this.K = -1;
-    this.zh = false;
+    this.offline = false;
     this.u = "";
     this.C = 500;
     this.G = "";
     this.P = "BASIC";
     this.b = true;
-    this.zi = "";
+    this.proxyExceptions = "";
     this.e = "";
-    this.zj = 80;
+    this.proxyPort = 80;
     this.zk = "";
     this.z = "AUTO";
-    this.Dj = "";
+    this.proxyUser = "";
     this.DD = "";
     this.Dy = "QBDEFAULT";
     this.X = false;
     this.DH = "";
-    this.DA = "";
-    this.DB = "";
+    this.sslServerCert = "";
+    this.tables = "";
     this.zl = 300;
     this.W = false;
-    this.Ds = "";
+    this.url = "";
     this.Do = "";
-    this.Dt = "";
-    this.zm = false;
-    this.Dc = "1";
+    this.userDefinedViews = "";
+    this.useRds = false;
+    this.verbosity = "1";
     this.DQ = "";
   }
 
@@ -87,11 +87,11 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
     // Reset accepts only the spaced names that B lists. Each branch writes the same default that d
     // assigns, so the two methods must change together.
     if (v.Compare(propertyName, "Application Name") == 0) {
-      this.yk = "EvdeFen QuickBooks Connector";
+      this.applicationName = "EvdeFen QuickBooks Connector";
       return true;
     }
     if (v.Compare(propertyName, "Auto Cache") == 0) {
-      this.ym = false;
+      this.autoCache = false;
       return true;
     }
     if (v.Compare(propertyName, "Batch Size") == 0) {
@@ -115,11 +115,11 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "Cache Metadata") == 0) {
-      this.ys = false;
+      this.cacheMetadata = false;
       return true;
     }
     if (v.Compare(propertyName, "Cache Provider") == 0) {
-      this.yt = "";
+      this.cacheProvider = "";
       return true;
     }
     if (v.Compare(propertyName, "Cache Tolerance") == 0) {
@@ -135,7 +135,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "Custom Field Mode") == 0) {
-      this.yw = "XML";
+      this.customFieldMode = "XML";
       return true;
     }
     if (v.Compare(propertyName, "Default Domain") == 0) {
@@ -163,7 +163,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "Firewall Type") == 0) {
-      this.za = "NONE";
+      this.firewallType = "NONE";
       return true;
     }
     if (v.Compare(propertyName, "Firewall User") == 0) {
@@ -179,15 +179,15 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "Include Linked Txns") == 0) {
-      this.zb = false;
+      this.includeLinkedTxns = false;
       return true;
     }
     if (v.Compare(propertyName, "Limit Key Size") == 0) {
-      this.zc = 255;
+      this.limitKeySize = 255;
       return true;
     }
     if (v.Compare(propertyName, "Location") == 0) {
-      this.zd = "%APPDATA%\\EvdeFen\\QuickBooks Data Provider\\Schema";
+      this.location = "%APPDATA%\\EvdeFen\\QuickBooks Data Provider\\Schema";
       return true;
     }
     if (v.Compare(propertyName, "Logfile") == 0) {
@@ -203,7 +203,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "Map To Int") == 0) {
-      this.ze = false;
+      this.mapToInt = false;
       return true;
     }
     if (v.Compare(propertyName, "Map To Long Varchar") == 0) {
@@ -211,7 +211,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "Map To WVarchar") == 0) {
-      this.zf = true;
+      this.mapToWVarchar = true;
       return true;
     }
     if (v.Compare(propertyName, "Maximum Column Size") == 0) {
@@ -223,7 +223,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "Max Log File Size") == 0) {
-      this.zg = "100MB";
+      this.maxLogFileSize = "100MB";
       return true;
     }
     if (v.Compare(propertyName, "Max Rows") == 0) {
@@ -231,7 +231,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "Offline") == 0) {
-      this.zh = false;
+      this.offline = false;
       return true;
     }
     if (v.Compare(propertyName, "Other") == 0) {
@@ -255,7 +255,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "Proxy Exceptions") == 0) {
-      this.zi = "";
+      this.proxyExceptions = "";
       return true;
     }
     if (v.Compare(propertyName, "Proxy Password") == 0) {
@@ -263,7 +263,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "Proxy Port") == 0) {
-      this.zj = 80;
+      this.proxyPort = 80;
       return true;
     }
     if (v.Compare(propertyName, "Proxy Server") == 0) {
@@ -275,7 +275,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "Proxy User") == 0) {
-      this.Dj = "";
+      this.proxyUser = "";
       return true;
     }
     if (v.Compare(propertyName, "Pseudo Columns") == 0) {
@@ -295,11 +295,11 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "SSL Server Cert") == 0) {
-      this.DA = "";
+      this.sslServerCert = "";
       return true;
     }
     if (v.Compare(propertyName, "Tables") == 0) {
-      this.DB = "";
+      this.tables = "";
       return true;
     }
     if (v.Compare(propertyName, "Timeout") == 0) {
@@ -311,7 +311,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "URL") == 0) {
-      this.Ds = "";
+      this.url = "";
       return true;
     }
     if (v.Compare(propertyName, "User") == 0) {
@@ -319,15 +319,15 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "User Defined Views") == 0) {
-      this.Dt = "";
+      this.userDefinedViews = "";
       return true;
     }
     if (v.Compare(propertyName, "Use RDS") == 0) {
-      this.zm = false;
+      this.useRds = false;
       return true;
     }
     if (v.Compare(propertyName, "Verbosity") == 0) {
-      this.Dc = "1";
+      this.verbosity = "1";
       return true;
     }
     if (v.Compare(propertyName, "Views") == 0) {
@@ -622,11 +622,11 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
     // The getter and setter keys are lowercase with no spaces. Whether a spaced or mixed-case name
     // matches depends on v.Compare.
     if (v.Compare(propertyName, "applicationname") == 0) {
-      value = this.yk;
+      value = this.applicationName;
       return true;
     }
     if (v.Compare(propertyName, "autocache") == 0) {
-      value = this.ym;
+      value = this.autoCache;
       return true;
     }
     if (v.Compare(propertyName, "batchsize") == 0) {
@@ -650,11 +650,11 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "cachemetadata") == 0) {
-      value = this.ys;
+      value = this.cacheMetadata;
       return true;
     }
     if (v.Compare(propertyName, "cacheprovider") == 0) {
-      value = this.yt;
+      value = this.cacheProvider;
       return true;
     }
     if (v.Compare(propertyName, "cachetolerance") == 0) {
@@ -670,7 +670,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "customfieldmode") == 0) {
-      value = this.yw;
+      value = this.customFieldMode;
       return true;
     }
     if (v.Compare(propertyName, "defaultdomain") == 0) {
@@ -698,7 +698,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "firewalltype") == 0) {
-      value = this.za;
+      value = this.firewallType;
       return true;
     }
     if (v.Compare(propertyName, "firewalluser") == 0) {
@@ -714,15 +714,15 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "includelinkedtxns") == 0) {
-      value = this.zb;
+      value = this.includeLinkedTxns;
       return true;
     }
     if (v.Compare(propertyName, "limitkeysize") == 0) {
-      value = this.zc;
+      value = this.limitKeySize;
       return true;
     }
     if (v.Compare(propertyName, "location") == 0) {
-      value = this.zd;
+      value = this.location;
       return true;
     }
     if (v.Compare(propertyName, "logfile") == 0) {
@@ -738,7 +738,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "maptoint") == 0) {
-      value = this.ze;
+      value = this.mapToInt;
       return true;
     }
     if (v.Compare(propertyName, "maptolongvarchar") == 0) {
@@ -746,7 +746,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "maptowvarchar") == 0) {
-      value = this.zf;
+      value = this.mapToWVarchar;
       return true;
     }
     if (v.Compare(propertyName, "maximumcolumnsize") == 0) {
@@ -758,7 +758,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "maxlogfilesize") == 0) {
-      value = this.zg;
+      value = this.maxLogFileSize;
       return true;
     }
     if (v.Compare(propertyName, "maxrows") == 0) {
@@ -766,7 +766,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "offline") == 0) {
-      value = this.zh;
+      value = this.offline;
       return true;
     }
     if (v.Compare(propertyName, "other") == 0) {
@@ -790,7 +790,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "proxyexceptions") == 0) {
-      value = this.zi;
+      value = this.proxyExceptions;
       return true;
     }
     if (v.Compare(propertyName, "proxypassword") == 0) {
@@ -798,7 +798,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "proxyport") == 0) {
-      value = this.zj;
+      value = this.proxyPort;
       return true;
     }
     if (v.Compare(propertyName, "proxyserver") == 0) {
@@ -810,7 +810,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "proxyuser") == 0) {
-      value = this.Dj;
+      value = this.proxyUser;
       return true;
     }
     if (v.Compare(propertyName, "pseudocolumns") == 0) {
@@ -830,11 +830,11 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "sslservercert") == 0) {
-      value = this.DA;
+      value = this.sslServerCert;
       return true;
     }
     if (v.Compare(propertyName, "tables") == 0) {
-      value = this.DB;
+      value = this.tables;
       return true;
     }
     if (v.Compare(propertyName, "timeout") == 0) {
@@ -846,7 +846,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "url") == 0) {
-      value = this.Ds;
+      value = this.url;
       return true;
     }
     if (v.Compare(propertyName, "user") == 0) {
@@ -854,16 +854,16 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "userdefinedviews") == 0) {
-      value = this.Dt;
+      value = this.userDefinedViews;
       return true;
     }
     // "userds" reads the Use RDS flag and is not the same key as "user".
     if (v.Compare(propertyName, "userds") == 0) {
-      value = this.zm;
+      value = this.useRds;
       return true;
     }
     if (v.Compare(propertyName, "verbosity") == 0) {
-      value = this.Dc;
+      value = this.verbosity;
       return true;
     }
     if (v.Compare(propertyName, "views") == 0) {
@@ -883,11 +883,11 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
     // FormatException, and a number outside the Int32 range throws OverflowException. The field is
     // then left unchanged and nothing is returned.
     if (v.Compare(propertyName, "applicationname") == 0) {
-      this.yk = System.Convert.ToString(value);
+      this.applicationName = System.Convert.ToString(value);
       return true;
     }
     if (v.Compare(propertyName, "autocache") == 0) {
-      this.ym = System.Convert.ToBoolean(value);
+      this.autoCache = System.Convert.ToBoolean(value);
       return true;
     }
     if (v.Compare(propertyName, "batchsize") == 0) {
@@ -911,11 +911,11 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "cachemetadata") == 0) {
-      this.ys = System.Convert.ToBoolean(value);
+      this.cacheMetadata = System.Convert.ToBoolean(value);
       return true;
     }
     if (v.Compare(propertyName, "cacheprovider") == 0) {
-      this.yt = System.Convert.ToString(value);
+      this.cacheProvider = System.Convert.ToString(value);
       return true;
     }
     if (v.Compare(propertyName, "cachetolerance") == 0) {
@@ -931,7 +931,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "customfieldmode") == 0) {
-      this.yw = System.Convert.ToString(value);
+      this.customFieldMode = System.Convert.ToString(value);
       return true;
     }
     if (v.Compare(propertyName, "defaultdomain") == 0) {
@@ -959,7 +959,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "firewalltype") == 0) {
-      this.za = System.Convert.ToString(value);
+      this.firewallType = System.Convert.ToString(value);
       return true;
     }
     if (v.Compare(propertyName, "firewalluser") == 0) {
@@ -975,15 +975,15 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "includelinkedtxns") == 0) {
-      this.zb = System.Convert.ToBoolean(value);
+      this.includeLinkedTxns = System.Convert.ToBoolean(value);
       return true;
     }
     if (v.Compare(propertyName, "limitkeysize") == 0) {
-      this.zc = System.Convert.ToInt32(value);
+      this.limitKeySize = System.Convert.ToInt32(value);
       return true;
     }
     if (v.Compare(propertyName, "location") == 0) {
-      this.zd = System.Convert.ToString(value);
+      this.location = System.Convert.ToString(value);
       return true;
     }
     if (v.Compare(propertyName, "logfile") == 0) {
@@ -999,7 +999,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "maptoint") == 0) {
-      this.ze = System.Convert.ToBoolean(value);
+      this.mapToInt = System.Convert.ToBoolean(value);
       return true;
     }
     if (v.Compare(propertyName, "maptolongvarchar") == 0) {
@@ -1007,7 +1007,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "maptowvarchar") == 0) {
-      this.zf = System.Convert.ToBoolean(value);
+      this.mapToWVarchar = System.Convert.ToBoolean(value);
       return true;
     }
     if (v.Compare(propertyName, "maximumcolumnsize") == 0) {
@@ -1019,7 +1019,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "maxlogfilesize") == 0) {
-      this.zg = System.Convert.ToString(value);
+      this.maxLogFileSize = System.Convert.ToString(value);
       return true;
     }
     if (v.Compare(propertyName, "maxrows") == 0) {
@@ -1027,7 +1027,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "offline") == 0) {
-      this.zh = System.Convert.ToBoolean(value);
+      this.offline = System.Convert.ToBoolean(value);
       return true;
     }
     if (v.Compare(propertyName, "other") == 0) {
@@ -1051,7 +1051,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "proxyexceptions") == 0) {
-      this.zi = System.Convert.ToString(value);
+      this.proxyExceptions = System.Convert.ToString(value);
       return true;
     }
     if (v.Compare(propertyName, "proxypassword") == 0) {
@@ -1059,7 +1059,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "proxyport") == 0) {
-      this.zj = System.Convert.ToInt32(value);
+      this.proxyPort = System.Convert.ToInt32(value);
       return true;
     }
     if (v.Compare(propertyName, "proxyserver") == 0) {
@@ -1071,7 +1071,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "proxyuser") == 0) {
-      this.Dj = System.Convert.ToString(value);
+      this.proxyUser = System.Convert.ToString(value);
       return true;
     }
     if (v.Compare(propertyName, "pseudocolumns") == 0) {
@@ -1091,11 +1091,11 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "sslservercert") == 0) {
-      this.DA = System.Convert.ToString(value);
+      this.sslServerCert = System.Convert.ToString(value);
       return true;
     }
     if (v.Compare(propertyName, "tables") == 0) {
-      this.DB = System.Convert.ToString(value);
+      this.tables = System.Convert.ToString(value);
       return true;
     }
     if (v.Compare(propertyName, "timeout") == 0) {
@@ -1107,7 +1107,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "url") == 0) {
-      this.Ds = System.Convert.ToString(value);
+      this.url = System.Convert.ToString(value);
       return true;
     }
     if (v.Compare(propertyName, "user") == 0) {
@@ -1115,17 +1115,17 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       return true;
     }
     if (v.Compare(propertyName, "userdefinedviews") == 0) {
-      this.Dt = System.Convert.ToString(value);
+      this.userDefinedViews = System.Convert.ToString(value);
       return true;
     }
     // "userds" is the key for the Use RDS boolean. It is a separate entry from "user", which sets
     // the user name string.
     if (v.Compare(propertyName, "userds") == 0) {
-      this.zm = System.Convert.ToBoolean(value);
+      this.useRds = System.Convert.ToBoolean(value);
       return true;
     }
     if (v.Compare(propertyName, "verbosity") == 0) {
-      this.Dc = System.Convert.ToString(value);
+      this.verbosity = System.Convert.ToString(value);
       return true;
     }
     if (v.Compare(propertyName, "views") == 0) {
@@ -1343,10 +1343,10 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
     if (!properties.ContainsKey(Ro.gj("ApplicationName"))) {
       // ToString is called on every string field. The setter stores Convert.ToString results,
       // which are never null, so it does not throw for values that came in through it.
-      properties.y(Ro.gw("ApplicationName"), this.yk.ToString());
+      properties.y(Ro.gw("ApplicationName"), this.applicationName.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("AutoCache"))) {
-      properties.y(Ro.gw("AutoCache"), this.ym.ToString());
+      properties.y(Ro.gw("AutoCache"), this.autoCache.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("BatchSize"))) {
       properties.y(Ro.gw("BatchSize"), this.h.ToString());
@@ -1364,10 +1364,10 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       properties.y(Ro.gw("CacheLocation"), this.A.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("CacheMetadata"))) {
-      properties.y(Ro.gw("CacheMetadata"), this.ys.ToString());
+      properties.y(Ro.gw("CacheMetadata"), this.cacheMetadata.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("CacheProvider"))) {
-      properties.y(Ro.gw("CacheProvider"), this.yt.ToString());
+      properties.y(Ro.gw("CacheProvider"), this.cacheProvider.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("CacheTolerance"))) {
       properties.y(Ro.gw("CacheTolerance"), this.x.ToString());
@@ -1379,7 +1379,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       properties.y(Ro.gw("ConnectDirectly"), this.o.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("CustomFieldMode"))) {
-      properties.y(Ro.gw("CustomFieldMode"), this.yw.ToString());
+      properties.y(Ro.gw("CustomFieldMode"), this.customFieldMode.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("DefaultDomain"))) {
       properties.y(Ro.gw("DefaultDomain"), this.t.ToString());
@@ -1400,7 +1400,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       properties.y(Ro.gw("FirewallServer"), this.n.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("FirewallType"))) {
-      properties.y(Ro.gw("FirewallType"), this.za.ToString());
+      properties.y(Ro.gw("FirewallType"), this.firewallType.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("FirewallUser"))) {
       properties.y(Ro.gw("FirewallUser"), this.l.ToString());
@@ -1412,13 +1412,13 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       properties.y(Ro.gw("IncludeLineItems"), this.q.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("IncludeLinkedTxns"))) {
-      properties.y(Ro.gw("IncludeLinkedTxns"), this.zb.ToString());
+      properties.y(Ro.gw("IncludeLinkedTxns"), this.includeLinkedTxns.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("LimitKeySize"))) {
-      properties.y(Ro.gw("LimitKeySize"), this.zc.ToString());
+      properties.y(Ro.gw("LimitKeySize"), this.limitKeySize.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("Location"))) {
-      properties.y(Ro.gw("Location"), this.zd.ToString());
+      properties.y(Ro.gw("Location"), this.location.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("Logfile"))) {
       properties.y(Ro.gw("Logfile"), this.m.ToString());
@@ -1430,13 +1430,13 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       properties.y(Ro.gw("MapBigintToVarchar"), this.p.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("MapToInt"))) {
-      properties.y(Ro.gw("MapToInt"), this.ze.ToString());
+      properties.y(Ro.gw("MapToInt"), this.mapToInt.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("MapToLongVarchar"))) {
       properties.y(Ro.gw("MapToLongVarchar"), this.w.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("MapToWVarchar"))) {
-      properties.y(Ro.gw("MapToWVarchar"), this.zf.ToString());
+      properties.y(Ro.gw("MapToWVarchar"), this.mapToWVarchar.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("MaximumColumnSize"))) {
       properties.y(Ro.gw("MaximumColumnSize"), this.U.ToString());
@@ -1445,13 +1445,13 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       properties.y(Ro.gw("MaxLogFileCount"), this.M.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("MaxLogFileSize"))) {
-      properties.y(Ro.gw("MaxLogFileSize"), this.zg.ToString());
+      properties.y(Ro.gw("MaxLogFileSize"), this.maxLogFileSize.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("MaxRows"))) {
       properties.y(Ro.gw("MaxRows"), this.K.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("Offline"))) {
-      properties.y(Ro.gw("Offline"), this.zh.ToString());
+      properties.y(Ro.gw("Offline"), this.offline.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("Other"))) {
       properties.y(Ro.gw("Other"), this.u.ToString());
@@ -1469,13 +1469,13 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       properties.y(Ro.gw("ProxyAutoDetect"), this.b.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("ProxyExceptions"))) {
-      properties.y(Ro.gw("ProxyExceptions"), this.zi.ToString());
+      properties.y(Ro.gw("ProxyExceptions"), this.proxyExceptions.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("ProxyPassword"))) {
       properties.y(Ro.gw("ProxyPassword"), this.e.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("ProxyPort"))) {
-      properties.y(Ro.gw("ProxyPort"), this.zj.ToString());
+      properties.y(Ro.gw("ProxyPort"), this.proxyPort.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("ProxyServer"))) {
       properties.y(Ro.gw("ProxyServer"), this.zk.ToString());
@@ -1484,7 +1484,7 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       properties.y(Ro.gw("ProxySSLType"), this.z.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("ProxyUser"))) {
-      properties.y(Ro.gw("ProxyUser"), this.Dj.ToString());
+      properties.y(Ro.gw("ProxyUser"), this.proxyUser.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("PseudoColumns"))) {
       properties.y(Ro.gw("PseudoColumns"), this.DD.ToString());
@@ -1499,10 +1499,10 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       properties.y(Ro.gw("RTK"), this.DH.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("SSLServerCert"))) {
-      properties.y(Ro.gw("SSLServerCert"), this.DA.ToString());
+      properties.y(Ro.gw("SSLServerCert"), this.sslServerCert.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("Tables"))) {
-      properties.y(Ro.gw("Tables"), this.DB.ToString());
+      properties.y(Ro.gw("Tables"), this.tables.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("Timeout"))) {
       properties.y(Ro.gw("Timeout"), this.zl.ToString());
@@ -1511,19 +1511,19 @@ internal sealed partial class QuickBooksConnectionProperties : WS {
       properties.y(Ro.gw("UpperCaseIdentifiers"), this.W.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("URL"))) {
-      properties.y(Ro.gw("URL"), this.Ds.ToString());
+      properties.y(Ro.gw("URL"), this.url.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("User"))) {
       properties.y(Ro.gw("User"), this.Do.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("UserDefinedViews"))) {
-      properties.y(Ro.gw("UserDefinedViews"), this.Dt.ToString());
+      properties.y(Ro.gw("UserDefinedViews"), this.userDefinedViews.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("UseRDS"))) {
-      properties.y(Ro.gw("UseRDS"), this.zm.ToString());
+      properties.y(Ro.gw("UseRDS"), this.useRds.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("Verbosity"))) {
-      properties.y(Ro.gw("Verbosity"), this.Dc.ToString());
+      properties.y(Ro.gw("Verbosity"), this.verbosity.ToString());
     }
     if (!properties.ContainsKey(Ro.gj("Views"))) {
       properties.y(Ro.gw("Views"), this.DQ.ToString());

@@ -6,7 +6,7 @@ namespace rqo240H
 	/// Catalogue of connection settings kept as one flat string array, 19 strings per setting, so a
 	/// setting's fields are found by offset from its row start and not by name.
 	/// </summary>
-	internal sealed class Wo : M
+	internal sealed class ConnectionSettingCatalogue : M
 	{
 		/// <summary>
 		/// Returns the whole flat table. Row k starts at index 19 * k. The array is built on the
@@ -22,7 +22,7 @@ namespace rqo240H
 			bool flag = array == null;
 			if (flag)
 			{
-				Wo wo = this;
+				ConnectionSettingCatalogue wo = this;
 				// 3496 is 184 rows of 19 fields (184 * 19 = 3496). A row added or removed must
 				// change this size by exactly 19, or the last row is cut short or trailing slots
 				// stay null.
@@ -3586,7 +3586,7 @@ namespace rqo240H
 		/// This is a single shared instance. Callers that go through it all share one lazily built
 		/// table.
 		/// </summary>
-		public static Wo q = new Wo();
+		public static ConnectionSettingCatalogue q = new ConnectionSettingCatalogue();
 
 		/// <summary>
 		/// The field stays null until f() first runs and is never cleared afterwards.

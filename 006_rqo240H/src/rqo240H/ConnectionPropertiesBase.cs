@@ -5,7 +5,7 @@ namespace rqo240H {
 /// Base of a set of connection properties: reset all (d) or one (L), the names (B), existence (j),
 /// get (R), set (L), display name (I) and export (Y). Names compare ignoring case (v).
 /// </summary>
-internal abstract class WS {
+internal abstract class ConnectionPropertiesBase {
   protected static readonly System.StringComparer v = System.StringComparer.OrdinalIgnoreCase;
 
   public abstract void d();

@@ -3,24 +3,24 @@ using System.Globalization;
 
 namespace rqo240H
 {
-	internal class laS
+	internal class ConnectionAttributes
 	{
 		// Methods
 		public static void M(llT b, lua d)
 		{
-			laS.Q(b, d, 0);
+			ConnectionAttributes.Q(b, d, 0);
 		}
 
 		public static void Q(llT b, lua d, int e)
 		{
 			OperationConnection connection = (OperationConnection)b.Wk("connection");
-			if (!Ro.bo(connection.Ij("url")) && !Ro.bo(connection.Ij(laS.W)))
+			if (!Ro.bo(connection.Ij("url")) && !Ro.bo(connection.Ij(ConnectionAttributes.W)))
 			{
 				throw CodedErrors.F("500", "You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.", new object[0]);
 			}
 			bool noUrl = Ro.bo(connection.Ij("url"));
-			bool connectDirectly = connection.GetBoolSetting(laS.j, false);
-			if (connectDirectly && Ro.uN(connection.Ij(laS.dil), "QBDEFAULT"))
+			bool connectDirectly = connection.GetBoolSetting(ConnectionAttributes.j, false);
+			if (connectDirectly && Ro.uN(connection.Ij(ConnectionAttributes.QbxmlVersionName), "QBDEFAULT"))
 			{
 				throw CodedErrors.F("500", "QBXMLVersion Property needs to be set to a value other than the default value (QBDEFAULT) when ConnectDirectly property is set to True.", new object[0]);
 			}
@@ -36,19 +36,19 @@ namespace rqo240H
 			}
 			else
 			{
-				laS.AppendOption(options, connection, "url");
-				laS.AppendOption(options, connection, "user");
-				laS.AppendOption(options, connection, "password");
+				ConnectionAttributes.AppendOption(options, connection, "url");
+				ConnectionAttributes.AppendOption(options, connection, "user");
+				ConnectionAttributes.AppendOption(options, connection, "password");
 			}
-			laS.AppendOption(options, connection, laS.o);
-			laS.AppendOption(options, connection, laS.W);
-			laS.AppendOption(options, connection, laS.h);
-			laS.AppendOptionOrDefault(options, connection, "Timeout", "0", "99999");
-			laS.AppendOption(options, connection, laS.G);
-			laS.AppendOption(options, connection, "FirewallServer");
-			laS.AppendOption(options, connection, "FirewallPassword");
-			laS.AppendOption(options, connection, "FirewallUser");
-			laS.AppendOption(options, connection, "FirewallPort");
+			ConnectionAttributes.AppendOption(options, connection, ConnectionAttributes.o);
+			ConnectionAttributes.AppendOption(options, connection, ConnectionAttributes.W);
+			ConnectionAttributes.AppendOption(options, connection, ConnectionAttributes.h);
+			ConnectionAttributes.AppendOptionOrDefault(options, connection, "Timeout", "0", "99999");
+			ConnectionAttributes.AppendOption(options, connection, ConnectionAttributes.G);
+			ConnectionAttributes.AppendOption(options, connection, "FirewallServer");
+			ConnectionAttributes.AppendOption(options, connection, "FirewallPassword");
+			ConnectionAttributes.AppendOption(options, connection, "FirewallUser");
+			ConnectionAttributes.AppendOption(options, connection, "FirewallPort");
 			if (!Ro.bo(connection.Ij("FirewallType")))
 			{
 				string firewallType = connection.Ij("FirewallType").ToUpper();
@@ -136,10 +136,10 @@ namespace rqo240H
 					}
 				}
 			}
-			laS.AppendOption(options, connection, "ProxyServer");
-			laS.AppendOption(options, connection, "ProxyPort");
-			laS.AppendOption(options, connection, "ProxyUser");
-			laS.AppendOption(options, connection, "ProxyPassword");
+			ConnectionAttributes.AppendOption(options, connection, "ProxyServer");
+			ConnectionAttributes.AppendOption(options, connection, "ProxyPort");
+			ConnectionAttributes.AppendOption(options, connection, "ProxyUser");
+			ConnectionAttributes.AppendOption(options, connection, "ProxyPassword");
 			d.oq("conn", options.ToString());
 			qB.e(d, connection);
 			if (!Ro.bo(connection.Ij("SSLServerCert")))
@@ -152,29 +152,29 @@ namespace rqo240H
 				pageSize = connection.Ij("PageSize");
 			}
 			d.oq("pagesize", pageSize);
-			if (!Ro.bo(connection.Ij(laS.B)) && Ro.bo(d.Wq(laS.B)) && Ro.bo(d.Wq("id")))
+			if (!Ro.bo(connection.Ij(ConnectionAttributes.B)) && Ro.bo(d.Wq(ConnectionAttributes.B)) && Ro.bo(d.Wq("id")))
 			{
-				d.oq("includelineitems", connection.Ij(laS.B).ToLower());
+				d.oq("includelineitems", connection.Ij(ConnectionAttributes.B).ToLower());
 			}
-			if (!Ro.bo(connection.Ij(laS.T)) && Ro.bo(d.Wq(laS.T)) && Ro.bo(d.Wq("id")))
+			if (!Ro.bo(connection.Ij(ConnectionAttributes.T)) && Ro.bo(d.Wq(ConnectionAttributes.T)) && Ro.bo(d.Wq("id")))
 			{
-				d.oq("includelinkedtxns", connection.Ij(laS.T).ToLower());
+				d.oq("includelinkedtxns", connection.Ij(ConnectionAttributes.T).ToLower());
 			}
-			if (!Ro.bo(connection.Ij(laS.y)))
+			if (!Ro.bo(connection.Ij(ConnectionAttributes.y)))
 			{
-				d.oq("writetofile", connection.Ij(laS.y));
+				d.oq("writetofile", connection.Ij(ConnectionAttributes.y));
 			}
-			if (!Ro.bo(connection.Ij(laS.u)))
+			if (!Ro.bo(connection.Ij(ConnectionAttributes.u)))
 			{
-				d.oq("delayafteropen", connection.Ij(laS.u));
+				d.oq("delayafteropen", connection.Ij(ConnectionAttributes.u));
 			}
-			if (!Ro.bo(connection.Ij(laS.c)))
+			if (!Ro.bo(connection.Ij(ConnectionAttributes.c)))
 			{
 				d.oq("UseDefaultAddress", connection.Ij("UseDefaultAddress"));
 			}
-			if (!Ro.bo(connection.Ij(laS.R)))
+			if (!Ro.bo(connection.Ij(ConnectionAttributes.R)))
 			{
-				d.oq("SimplifyAggregates", connection.Ij(laS.R));
+				d.oq("SimplifyAggregates", connection.Ij(ConnectionAttributes.R));
 			}
 			if (!Ro.bo(connection.Ij("culture")))
 			{
@@ -188,9 +188,9 @@ namespace rqo240H
 			{
 				d.oq("location", connection.GetLocation());
 			}
-			if (!Ro.bo(connection.Ij(laS.V)))
+			if (!Ro.bo(connection.Ij(ConnectionAttributes.V)))
 			{
-				d.oq("PreserveAggregateWhitespace", connection.Ij(laS.V));
+				d.oq("PreserveAggregateWhitespace", connection.Ij(ConnectionAttributes.V));
 			}
 			if (!Ro.bo(connection.Ij("_userconnection")))
 			{
@@ -241,7 +241,7 @@ namespace rqo240H
 
 		public static string V = "PreserveAggregateWhitespace";
 
-		public static string dil = "QBXMLVersion";
+		public static string QbxmlVersionName = "QBXMLVersion";
 
 		public static string R = "SimplifyAggregates";
 

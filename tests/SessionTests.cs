@@ -41,7 +41,7 @@ namespace Tests
 			Assert.True(builder.TryGetValue("_persist_token", out value));
 		}
 
-		// A GFq component adds a record through QbxmlSession, QbxmlTransport and HttpComponent to stubs/QuickBooks and gets it back; a wrong password
+		// A QbxmlComponent component adds a record through QbxmlSession, QbxmlTransport and HttpComponent to stubs/QuickBooks and gets it back; a wrong password
 		// gives the driver's transport error.
 		[Fact]
 		public void AddsAndGetsARecordThroughTheRemoteConnector()
@@ -53,19 +53,19 @@ namespace Tests
 				level.SetConnectionString(connection + "\"secret\"");
 				level.Lr();
 				level.p("Wholesale & Co");
-				level.Zn();
+				level.Add();
 				string id = level.Ufk();
 				Assert.False(string.IsNullOrEmpty(id));
 
 				var found = new GKM(null, new object());
 				found.SetConnectionString(connection + "\"secret\"");
-				found.XB(id);
+				found.Get(id);
 				Assert.Equal("Wholesale & Co", found.UfS());
 				Assert.Equal(id, found.Ufk());
 
 				var refused = new GKM(null, new object());
 				refused.SetConnectionString(connection + "\"wrong\"");
-				GKa error = Assert.ThrowsAny<GKa>(() => refused.XB(id));
+				GKa error = Assert.ThrowsAny<GKa>(() => refused.Get(id));
 				Assert.Equal(881, error.i());
 				Assert.Contains("Invalid user name or password", error.J());
 			}

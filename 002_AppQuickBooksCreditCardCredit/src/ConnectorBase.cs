@@ -59,7 +59,7 @@ namespace App.QuickBooks.CreditCardCredit {
     /// <summary>Sends the add request in the session Complete opened, then closes it.</summary>
     protected void Execute(llT b, RequestBuilder c) {
       try {
-        c.Component.Zn();
+        c.Component.Add();
       } finally {
         c.Component.NK();
       }

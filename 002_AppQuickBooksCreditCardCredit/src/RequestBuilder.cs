@@ -24,7 +24,7 @@ namespace App.QuickBooks.CreditCardCredit {
     /// <summary>The add request as it would be sent; built in async mode, so nothing is sent.</summary>
     internal string GetRequest() {
       Component.y(1);
-      Component.Zn();
+      Component.Add();
       return Component.M();
     }
   }

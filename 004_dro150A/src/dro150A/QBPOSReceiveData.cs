@@ -103,7 +103,7 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 
 				try {
 
-					xmlG.XB(this.ActionName);
+					xmlG.Get(this.ActionName);
 					// Both the request and the response are logged before the response is used,
 					// and again on failure, so a failed call still leaves a trace in the log file.
 					LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlG.M(), "GET");

@@ -247,7 +247,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 			for (int i = 0; i < tableMapping.WX("customfield_name"); i++) {
 
 				// The same request object is reset and rebuilt for each custom field.
-				xmlI.Zc();
+				xmlI.Reset();
 
 				xmlI.Config("QBPOS=True");
 				xmlI.Config("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "11"));
@@ -287,14 +287,14 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 
 			if (Ro.uN(o, "INSERT")) {
 
-				n.Zn();
+				n.Add();
 				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.M(), o);
 				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.K(), o);
 				return n.K();
 
 			} else if (Ro.uN(o, "UPDATE")) {
 
-				n.ZW();
+				n.Update();
 				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.M(), o);
 				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.K(), o);
 				return n.K();

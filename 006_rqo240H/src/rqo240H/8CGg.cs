@@ -708,7 +708,7 @@ namespace rqo240H
 
         public string Hq()
         {
-            string result = ((GFq)component).M();
+            string result = ((QbxmlComponent)component).M();
             return result;
         }
 
@@ -726,7 +726,7 @@ namespace rqo240H
 
         public string HX()
         {
-            string result = ((GFq)component).K();
+            string result = ((QbxmlComponent)component).K();
             return result;
         }
 
@@ -734,7 +734,7 @@ namespace rqo240H
         {
             try
             {
-                component.Xd(value);
+                component.LoadResponse(value);
             }
             catch (GKa ex)
             {
@@ -926,7 +926,7 @@ namespace rqo240H
         {
             try
             {
-                component.Zn();
+                component.Add();
             }
             catch (GKa ex)
             {
@@ -962,7 +962,7 @@ namespace rqo240H
         {
             try
             {
-                component.XB(value);
+                component.Get(value);
             }
             catch (GKa ex)
             {
@@ -986,7 +986,7 @@ namespace rqo240H
         {
             try
             {
-                component.ZW();
+                component.Update();
             }
             catch (GKa ex)
             {

@@ -140,7 +140,7 @@ return result;
 }
 public void SB(string value) {
 try {
-this.component.Xd(value);
+this.component.LoadResponse(value);
 } catch(GKa ex) {
 throw new Bqa(ex);
 }
@@ -191,7 +191,7 @@ throw new Bqa(ex);
 }
 public void gg() {
 try {
-this.component.Zn();
+this.component.Add();
 } catch(GKa ex) {
 throw new Bqa(ex);
 }
@@ -212,7 +212,7 @@ throw new Bqa(ex);
 }
 public void M(string value) {
 try {
-this.component.XB(value);
+this.component.Get(value);
 } catch(GKa ex) {
 throw new Bqa(ex);
 }
@@ -226,7 +226,7 @@ throw new Bqa(ex);
 }
 public void gc() {
 try {
-this.component.ZW();
+this.component.Update();
 } catch(GKa ex) {
 throw new Bqa(ex);
 }

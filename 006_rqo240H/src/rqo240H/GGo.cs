@@ -281,7 +281,7 @@ namespace rqo240H {
 
   public void SB(string value) {
     try {
-      component.Xd(value) ;
+      component.LoadResponse(value) ;
     } catch (GKa ex) {
       throw new Bqa(ex) ;
     }
@@ -354,7 +354,7 @@ namespace rqo240H {
 
   public void Wh() {
     try {
-      component.Zn() ;
+      component.Add() ;
     } catch (GKa ex) {
       throw new Bqa(ex) ;
     }
@@ -378,7 +378,7 @@ namespace rqo240H {
 
   public void Rp(string value) {
     try {
-      component.XB(value) ;
+      component.Get(value) ;
     } catch (GKa ex) {
       throw new Bqa(ex) ;
     }
@@ -394,7 +394,7 @@ namespace rqo240H {
 
   public void Wx() {
     try {
-      component.ZW() ;
+      component.Update() ;
     } catch (GKa ex) {
       throw new Bqa(ex) ;
     }

@@ -15,10 +15,10 @@ namespace rqo240H
       {
         this.events = (lZa) component;
       }
-      this.ZP();
+      this.BuildFields();
     }
 
-    internal override string Zo()
+    internal override string GetObjectName()
     {
       string result = "ItemReceipt";
       return result;
@@ -36,11 +36,11 @@ namespace rqo240H
       return result;
     }
 
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
-      base.ZP();
+      base.BuildFields();
       this.o = new GFZ[22];
-      this.eyx = 22;
+      this.fieldCount = 22;
       base.t = new GPF(this, "", "Amount", "TotalAmount", 2, 2, 0);
       this.fbo = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
       this.fbx = new GZu(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
@@ -72,7 +72,7 @@ namespace rqo240H
     /// <summary>
     /// No version check, so an item receipt can be changed at any request version.
     /// </summary>
-    protected internal override void Zk()
+    protected internal override void CheckUpdateSupported()
     {
     }
 

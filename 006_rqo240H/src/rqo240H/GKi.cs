@@ -29,7 +29,7 @@ namespace rqo240H
             return -1;
         }
 
-        internal override string Zo()
+        internal override string GetObjectName()
         {
             return "JournalEntry";
         }
@@ -40,10 +40,10 @@ namespace rqo240H
             {
                 events = (lZq)parent;
             }
-            ZP();
+            BuildFields();
         }
 
-        protected internal override void ZP()
+        protected internal override void BuildFields()
         {
             fno = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
             W = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
@@ -65,10 +65,10 @@ namespace rqo240H
             t.h("8.0");
             fnk.h("3.0");
             base.o = new GFZ[] { fno, W, a, j, E, fnp, fnr, fnk, fnm, fnn, t, ((GqV)this).V, fnl };
-            eyx = 13;
+            fieldCount = 13;
         }
 
-        protected internal override int vj(int index, int operation)
+        protected internal override int GetSpecialUsage(int index, int operation)
         {
             if (index != 5)
             {
@@ -81,7 +81,7 @@ namespace rqo240H
             return 1;
         }
 
-        protected internal override void Zk()
+        protected internal override void CheckUpdateSupported()
         {
             if (!((QbxmlSession)this).D("6.0"))
             {

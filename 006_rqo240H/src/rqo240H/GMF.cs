@@ -39,7 +39,7 @@ namespace rqo240H
 		internal Gqu shipAddressBlock;
 		internal GZy salesTaxPercentage;
 
-		internal override string Zo()
+		internal override string GetObjectName()
 		{
 			string result = "Estimate";
 			return result;
@@ -63,13 +63,13 @@ namespace rqo240H
 			{
 				events = (lPW) owner;
 			}
-			ZP();
+			BuildFields();
 		}
 
-		protected internal override void ZP()
+		protected internal override void BuildFields()
 		{
 			base.o = new GFZ[37];
-			eyx = 37;
+			fieldCount = 37;
 			txnId = new GZu(this, "", "Id", "TxnID", 2, 0, 2);
 			timeCreated = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
 			timeModified = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
@@ -163,7 +163,7 @@ namespace rqo240H
 		}
 
 		/// <summary>Changing an estimate needs qbXML 3.0 or higher.</summary>
-		protected internal override void Zk()
+		protected internal override void CheckUpdateSupported()
 		{
 			if (!((QbxmlSession)this).D("3.0"))
 			{

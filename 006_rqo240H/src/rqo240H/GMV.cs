@@ -40,7 +40,7 @@ namespace rqo240H
 
 		private GZu notesField;
 
-		internal override string Zo()
+		internal override string GetObjectName()
 		{
 			return "Customer";
 		}
@@ -51,10 +51,10 @@ namespace rqo240H
 			{
 				events = (lMD) owner;
 			}
-			ZP();
+			BuildFields();
 		}
 
-		protected internal override void ZP()
+		protected internal override void BuildFields()
 		{
 			idField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
 			timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
@@ -76,7 +76,7 @@ namespace rqo240H
 			base.o = new GFZ[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, fullNameField,
 				isActiveField, parentField, companyNameField, firstNameField, lastNameField, billAddressField, shipAddressField,
 				phoneField, emailField, balanceField, notesField };
-			eyx = base.o.Length;
+			fieldCount = base.o.Length;
 		}
 
 		public string GetId()

@@ -40,7 +40,7 @@ namespace rqo240H {
     public GMW(object parent): base(parent) {
     }
 
-    protected override internal void ZP() {
+    protected override internal void BuildFields() {
       H = new GZu(this, "", "Id", "TxnID", 2, 0, 2);
       fcw = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
       R = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);

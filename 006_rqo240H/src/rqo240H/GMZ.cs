@@ -21,7 +21,7 @@ namespace rqo240H
 		private GPF balanceInHomeCurrency; // BalanceInHomeCurrency
 		private GZB setCreditAggregate; // SetCreditAggregate
 		#endregion
-		internal override string Zo() { string name; name = "Invoice"; return name; }
+		internal override string GetObjectName() { string name; name = "Invoice"; return name; }
 		/// <summary>
 		/// Fifty columns are reserved; each field below is placed at a fixed index in the column
 		/// table, and index 40 holds the line list.
@@ -32,13 +32,13 @@ namespace rqo240H
 		/// The base fields must exist before this runs, because many of the column slots below take
 		/// fields set up by the base class.
 		/// </summary>
-		protected internal override void ZP()
+		protected internal override void BuildFields()
 		{
-			base.ZP();
-			((GFq)this).o = new GFZ[50];
+			base.BuildFields();
+			((QbxmlComponent)this).o = new GFZ[50];
 			// This count must match the size of the column array; a larger count would read empty
 			// slots.
-			eyx = 50;
+			fieldCount = 50;
 			// Output-only fields (SIDE_OUT) are read from responses and never sent in add or
 			// modify requests.
 			L = new GPF ( this, "", "AppliedAmount", "AppliedAmount", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
@@ -75,56 +75,56 @@ namespace rqo240H
 			balanceInHomeCurrency.h ( "8.0" );
 			setCreditAggregate.h ( "10.0" );
 
-			((GFq)this).o[0] = H;
-			((GFq)this).o[1] = fcw;
-			((GFq)this).o[2] = R;
-			((GFq)this).o[3] = E;
-			((GFq)this).o[4] = fcv;
-			((GFq)this).o[5] = base.L;
-			((GFq)this).o[7] = base.M;
-			((GFq)this).o[10] = ((GMW)this).W;
-			((GFq)this).o[9] = fcx;
-			((GFq)this).o[20] = g;
-			((GFq)this).o[17] = N;
-			((GFq)this).o[40] = t;
-			((GFq)this).o[12] = b;
-			((GFq)this).o[11] = m;
-			((GFq)this).o[21] = f;
-			((GFq)this).o[22] = fcy;
-			((GFq)this).o[23] = fcz;
-			((GFq)this).o[25] = ((GMW)this).j;
-			((GFq)this).o[26] = L;
-			((GFq)this).o[27] = fha;
-			((GFq)this).o[28] = o;
-			((GFq)this).o[29] = fda;
-			((GFq)this).o[30] = base.a;
-			((GFq)this).o[18] = fdb;
-			((GFq)this).o[13] = k;
-			((GFq)this).o[14] = financeCharge;
-			((GFq)this).o[15] = W;
-			((GFq)this).o[16] = base.j;
-			((GFq)this).o[34] = w;
-			((GFq)this).o[35] = fhb;
-			((GFq)this).o[33] = fdc;
-			((GFq)this).o[24] = fdd;
-			((GFq)this).o[19] = fde;
-			((GFq)this).o[6] = fdf;
-			((GFq)this).o[41] = fba;
-			((GFq)this).o[42] = j;
-			((GFq)this).o[43] = ((GqV)this).q;
-			((GFq)this).o[44] = base.w;
-			((GFq)this).o[45] = fbb;
-			((GFq)this).o[8] = base.t;
-			((GFq)this).o[31] = q;
-			((GFq)this).o[32] = fdi;
-			((GFq)this).o[36] = C;
-			((GFq)this).o[38] = T;
-			((GFq)this).o[46] = fdg;
-			((GFq)this).o[47] = fdh;
-			((GFq)this).o[37] = ((GqV)this).V;
-			((GFq)this).o[48] = n;
-			((GFq)this).o[49] = balanceInHomeCurrency;
-			((GFq)this).o[39] = setCreditAggregate;
+			((QbxmlComponent)this).o[0] = H;
+			((QbxmlComponent)this).o[1] = fcw;
+			((QbxmlComponent)this).o[2] = R;
+			((QbxmlComponent)this).o[3] = E;
+			((QbxmlComponent)this).o[4] = fcv;
+			((QbxmlComponent)this).o[5] = base.L;
+			((QbxmlComponent)this).o[7] = base.M;
+			((QbxmlComponent)this).o[10] = ((GMW)this).W;
+			((QbxmlComponent)this).o[9] = fcx;
+			((QbxmlComponent)this).o[20] = g;
+			((QbxmlComponent)this).o[17] = N;
+			((QbxmlComponent)this).o[40] = t;
+			((QbxmlComponent)this).o[12] = b;
+			((QbxmlComponent)this).o[11] = m;
+			((QbxmlComponent)this).o[21] = f;
+			((QbxmlComponent)this).o[22] = fcy;
+			((QbxmlComponent)this).o[23] = fcz;
+			((QbxmlComponent)this).o[25] = ((GMW)this).j;
+			((QbxmlComponent)this).o[26] = L;
+			((QbxmlComponent)this).o[27] = fha;
+			((QbxmlComponent)this).o[28] = o;
+			((QbxmlComponent)this).o[29] = fda;
+			((QbxmlComponent)this).o[30] = base.a;
+			((QbxmlComponent)this).o[18] = fdb;
+			((QbxmlComponent)this).o[13] = k;
+			((QbxmlComponent)this).o[14] = financeCharge;
+			((QbxmlComponent)this).o[15] = W;
+			((QbxmlComponent)this).o[16] = base.j;
+			((QbxmlComponent)this).o[34] = w;
+			((QbxmlComponent)this).o[35] = fhb;
+			((QbxmlComponent)this).o[33] = fdc;
+			((QbxmlComponent)this).o[24] = fdd;
+			((QbxmlComponent)this).o[19] = fde;
+			((QbxmlComponent)this).o[6] = fdf;
+			((QbxmlComponent)this).o[41] = fba;
+			((QbxmlComponent)this).o[42] = j;
+			((QbxmlComponent)this).o[43] = ((GqV)this).q;
+			((QbxmlComponent)this).o[44] = base.w;
+			((QbxmlComponent)this).o[45] = fbb;
+			((QbxmlComponent)this).o[8] = base.t;
+			((QbxmlComponent)this).o[31] = q;
+			((QbxmlComponent)this).o[32] = fdi;
+			((QbxmlComponent)this).o[36] = C;
+			((QbxmlComponent)this).o[38] = T;
+			((QbxmlComponent)this).o[46] = fdg;
+			((QbxmlComponent)this).o[47] = fdh;
+			((QbxmlComponent)this).o[37] = ((GqV)this).V;
+			((QbxmlComponent)this).o[48] = n;
+			((QbxmlComponent)this).o[49] = balanceInHomeCurrency;
+			((QbxmlComponent)this).o[39] = setCreditAggregate;
 		}
 
 		public GMZ ( object owner, object source )
@@ -132,13 +132,13 @@ namespace rqo240H
 		{
 			// The owner is kept only when it is an lZh; any other owner leaves the field unset.
 			if ( owner is lZh ) { events = ( lZh ) owner; }
-			ZP (); 
+			BuildFields (); 
 		} //GMZ
 
 		/// <summary>
 		/// Modifying invoices is refused below request version 2.1 and fails with error 752.
 		/// </summary>
-		protected internal override void Zk()
+		protected internal override void CheckUpdateSupported()
 		{
 			if ( !((QbxmlSession)this).D("2.1"))
 			{ 

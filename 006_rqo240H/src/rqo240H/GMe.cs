@@ -52,7 +52,7 @@ namespace rqo240H
 
 		private EmployeePayrollInfo payrollField;
 
-		internal override string Zo()
+		internal override string GetObjectName()
 		{
 			return "Employee";
 		}
@@ -63,10 +63,10 @@ namespace rqo240H
 			{
 				events = (lKP) owner;
 			}
-			ZP();
+			BuildFields();
 		}
 
-		protected internal override void ZP()
+		protected internal override void BuildFields()
 		{
 			idField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
 			timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
@@ -100,7 +100,7 @@ namespace rqo240H
 			base.o = new GFZ[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, isActiveField,
 				salutationField, firstNameField, lastNameField, addressField, printAsField, phoneField, mobileField, emailField,
 				employeeTypeField, genderField, hiredDateField, accountNumberField, notesField, ssnField, payrollField };
-			eyx = base.o.Length;
+			fieldCount = base.o.Length;
 		}
 
 		public string oQ() { return idField.r(); }

@@ -29,7 +29,7 @@ namespace rqo240H
             return -1;
         }
 
-        internal override string Zo()
+        internal override string GetObjectName()
         {
             return "Deposit";
         }
@@ -40,11 +40,11 @@ namespace rqo240H
             {
                 events = (lKq)parent;
             }
-            ZP();
+            BuildFields();
         }
 
         /// <summary>Thirteen fields; the deposit lines go last (Ufd).</summary>
-        protected internal override void ZP()
+        protected internal override void BuildFields()
         {
             fno = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
             W = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
@@ -63,7 +63,7 @@ namespace rqo240H
             ((GFZ)((GqV)this).V).h("8.0");
             t.h("8.0");
             base.o = new GFZ[] { fno, W, a, j, E, fnp, S, fnr, fnn, fnk, t, ((GqV)this).V, fnl };
-            eyx = 13;
+            fieldCount = 13;
         }
 
         public override void SetQbxmlVersion(string version)
@@ -75,7 +75,7 @@ namespace rqo240H
             base.SetQbxmlVersion(version);
         }
 
-        protected internal override void Zk()
+        protected internal override void CheckUpdateSupported()
         {
             if (!((QbxmlSession)this).D("7.0"))
             {

@@ -4,7 +4,7 @@ namespace rqo240H
 	/// A custom field (DataExt) request: adds or changes the value of one custom field of a list
 	/// object (T(1)) or of a transaction (T(2)), given by its object type (p) and ID (u).
 	/// </summary>
-	internal sealed class GMi : GFq
+	internal sealed class GMi : QbxmlComponent
 	{
 		private GZu ownerId;
 		private GZu dataExtName;
@@ -17,13 +17,13 @@ namespace rqo240H
 
 		public GMi(object parent) : base(parent)
 		{
-			ZP();
+			BuildFields();
 		}
 
-		protected internal override void ZP()
+		protected internal override void BuildFields()
 		{
 			o = new GFZ[7];
-			eyx = 0;
+			fieldCount = 0;
 			ownerId = new GZu(this, "", "OwnerID", "OwnerID", 0, 0, 2);
 			dataExtName = new GZu(this, "", "DataExtName", "DataExtName", 0, 0, 2);
 			listDataExtType = new GZu(this, "", "ListDataExtType", "ListDataExtType", 1, 1, 2);
@@ -32,36 +32,36 @@ namespace rqo240H
 			txnId = new GZu(this, "", "TxnID", "TxnID", 1, 1, 2);
 			dataExtValue = new GZu(this, "", "DataExtValue", "DataExtValue", 0, 0, 2);
 			ownerId.gW("0");
-			o[eyx++] = ownerId;
-			o[eyx++] = dataExtName;
-			o[eyx++] = listDataExtType;
-			o[eyx++] = listObjRef;
-			o[eyx++] = txnDataExtType;
-			o[eyx++] = txnId;
-			o[eyx++] = dataExtValue;
+			o[fieldCount++] = ownerId;
+			o[fieldCount++] = dataExtName;
+			o[fieldCount++] = listDataExtType;
+			o[fieldCount++] = listObjRef;
+			o[fieldCount++] = txnDataExtType;
+			o[fieldCount++] = txnId;
+			o[fieldCount++] = dataExtValue;
 		}
 
-		internal override string Zo()
+		internal override string GetObjectName()
 		{
 			return "DataExt";
 		}
 
-		internal override string Zt()
+		internal override string GetQueryStart()
 		{
 			return "<DataExtDefQueryRq>";
 		}
 
-		internal override string Zv()
+		internal override string GetQueryEnd()
 		{
 			return "</DataExtDefQueryRq>";
 		}
 
-		internal override string Zd()
+		internal override string GetDeleteStart()
 		{
 			return "<DataExtDelRq>";
 		}
 
-		internal override string ZB()
+		internal override string GetDeleteEnd()
 		{
 			return "</DataExtDelRq>";
 		}

@@ -10,8 +10,8 @@ namespace rqo240H {
     public GMj(object parent) : base(parent) {
     }
 
-    protected override internal void ZP() {
-      base.ZP();
+    protected override internal void BuildFields() {
+      base.BuildFields();
       // Customer is the one required field (first access value 0) and fills the L slot the base
       // expects.
       L = new GZn(this, "", "Customer", "CustomerRef", 0, 1, 2);

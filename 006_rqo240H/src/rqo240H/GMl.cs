@@ -9,10 +9,10 @@ namespace rqo240H {
       if (parent is lMx) {
         events = (lMx)parent;
       }
-      ZP();
+      BuildFields();
     }
 
-    internal override string Zo() {
+    internal override string GetObjectName() {
       string s;
       s = "CreditMemo";
       return s;
@@ -32,12 +32,12 @@ namespace rqo240H {
 
     /// <summary>
     /// Slots are filled by index, not in order, so every index 0 to 42 must be assigned exactly
-    /// once; 43 must match eyx.
+    /// once; 43 must match fieldCount.
     /// </summary>
-    protected override internal void ZP() {
-      base.ZP();
-      ((GFq)this).o = new GFZ[43];
-      eyx = 43;
+    protected override internal void BuildFields() {
+      base.BuildFields();
+      ((QbxmlComponent)this).o = new GFZ[43];
+      fieldCount = 43;
       q = new GPF(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
       G = new GPF(this, "", "CreditRemaining", "CreditRemaining", 2, 2, 0);
       t = new GZn(this, "", "Template", "TemplateRef", 1, 1, 2);
@@ -45,49 +45,49 @@ namespace rqo240H {
       // Credit memo lines are held in a GMo so each parsed line becomes a GMG.
       s = new GMo(this, "CreditMemoLine", "CreditMemoLineGroup", "CreditMemoLineRet","CreditMemoLineGroupRet", 1, 1, 2);
       t.h("3.0");
-      ((GFq)this).o[0] = H;
-      ((GFq)this).o[1] = fcw;
-      ((GFq)this).o[2] = R;
-      ((GFq)this).o[3] = E;
-      ((GFq)this).o[4] = fcv;
-      ((GFq)this).o[5] = L;
-      ((GFq)this).o[7] = M;
-      ((GFq)this).o[10] = ((GMW)this).W;
-      ((GFq)this).o[9] = fcx;
-      ((GFq)this).o[19] = g;
-      ((GFq)this).o[16] = N;
-      ((GFq)this).o[34] = s;
-      ((GFq)this).o[12] = base.b;
-      ((GFq)this).o[11] = m;
-      ((GFq)this).o[20] = f;
-      ((GFq)this).o[21] = fcy;
-      ((GFq)this).o[22] = fcz;
-      ((GFq)this).o[24] = ((GMW)this).j;
-      ((GFq)this).o[25] = q;
-      ((GFq)this).o[26] = o;
-      ((GFq)this).o[27] = fda;
-      ((GFq)this).o[28] = a;
-      ((GFq)this).o[29] = base.q;
-      ((GFq)this).o[30] = fdi;
-      ((GFq)this).o[17] = fdb;
-      ((GFq)this).o[13] = k;
-      ((GFq)this).o[14] = W;
-      ((GFq)this).o[15] = j;
-      ((GFq)this).o[31] = fdc;
-      ((GFq)this).o[32] = C;
-      ((GFq)this).o[23] = fdd;
-      ((GFq)this).o[18] = fde;
-      ((GFq)this).o[6] = fdf;
-      ((GFq)this).o[35] = fba;
-      ((GFq)this).o[36] = ((GqV)this).q;
-      ((GFq)this).o[37] = w;
-      ((GFq)this).o[38] = fbb;
-      ((GFq)this).o[8] = t;
-      ((GFq)this).o[39] = G;
-      ((GFq)this).o[40] = n;
-      ((GFq)this).o[41] = fdg;
-      ((GFq)this).o[42] = fdh;
-      ((GFq)this).o[33] = ((GqV)this).V;
+      ((QbxmlComponent)this).o[0] = H;
+      ((QbxmlComponent)this).o[1] = fcw;
+      ((QbxmlComponent)this).o[2] = R;
+      ((QbxmlComponent)this).o[3] = E;
+      ((QbxmlComponent)this).o[4] = fcv;
+      ((QbxmlComponent)this).o[5] = L;
+      ((QbxmlComponent)this).o[7] = M;
+      ((QbxmlComponent)this).o[10] = ((GMW)this).W;
+      ((QbxmlComponent)this).o[9] = fcx;
+      ((QbxmlComponent)this).o[19] = g;
+      ((QbxmlComponent)this).o[16] = N;
+      ((QbxmlComponent)this).o[34] = s;
+      ((QbxmlComponent)this).o[12] = base.b;
+      ((QbxmlComponent)this).o[11] = m;
+      ((QbxmlComponent)this).o[20] = f;
+      ((QbxmlComponent)this).o[21] = fcy;
+      ((QbxmlComponent)this).o[22] = fcz;
+      ((QbxmlComponent)this).o[24] = ((GMW)this).j;
+      ((QbxmlComponent)this).o[25] = q;
+      ((QbxmlComponent)this).o[26] = o;
+      ((QbxmlComponent)this).o[27] = fda;
+      ((QbxmlComponent)this).o[28] = a;
+      ((QbxmlComponent)this).o[29] = base.q;
+      ((QbxmlComponent)this).o[30] = fdi;
+      ((QbxmlComponent)this).o[17] = fdb;
+      ((QbxmlComponent)this).o[13] = k;
+      ((QbxmlComponent)this).o[14] = W;
+      ((QbxmlComponent)this).o[15] = j;
+      ((QbxmlComponent)this).o[31] = fdc;
+      ((QbxmlComponent)this).o[32] = C;
+      ((QbxmlComponent)this).o[23] = fdd;
+      ((QbxmlComponent)this).o[18] = fde;
+      ((QbxmlComponent)this).o[6] = fdf;
+      ((QbxmlComponent)this).o[35] = fba;
+      ((QbxmlComponent)this).o[36] = ((GqV)this).q;
+      ((QbxmlComponent)this).o[37] = w;
+      ((QbxmlComponent)this).o[38] = fbb;
+      ((QbxmlComponent)this).o[8] = t;
+      ((QbxmlComponent)this).o[39] = G;
+      ((QbxmlComponent)this).o[40] = n;
+      ((QbxmlComponent)this).o[41] = fdg;
+      ((QbxmlComponent)this).o[42] = fdh;
+      ((QbxmlComponent)this).o[33] = ((GqV)this).V;
     }
     public string Q() {
       string s = q.T();
@@ -104,7 +104,7 @@ namespace rqo240H {
     /// <summary>
     /// Modifying a credit memo is rejected with code 752 unless the qbXML version is at least 3.0.
     /// </summary>
-    protected override internal void Zk() {
+    protected override internal void CheckUpdateSupported() {
       if (!((QbxmlSession)this).D("3.0"))
         throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify Credit Memos.");
     }

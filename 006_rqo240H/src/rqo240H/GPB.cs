@@ -6,7 +6,7 @@ namespace rqo240H
 /// Generic list and transaction query, delete and raw XML object; field names and values are kept
 /// as parallel lists, so the same index in both always refers to one field.
 /// </summary>
-internal sealed class GPB : GFq
+internal sealed class GPB : QbxmlComponent
 {
 private uGy fieldNames;
 private uGy fieldValues;
@@ -14,15 +14,15 @@ private uGy fieldValues;
 /// Each child of the root becomes a name/value pair: a leaf child keeps its text, a child with
 /// sub-elements keeps its inner XML.
 /// </summary>
-protected internal override void vL(string xml, bool append) {
+protected internal override void ParseResponse(string xml, bool append) {
 try {
 // Results are cleared before parsing so a failed parse leaves no stale entries behind.
 this.results = new uGy ();
-eyt.UfW();
-eyt.Sp (true);
-eyt.gt (xml);
-eyt.Sy ("/[1]");
-uGy children = eyt.Ag ();
+responseParser.UfW();
+responseParser.Sp (true);
+responseParser.gt (xml);
+responseParser.Sy ("/[1]");
+uGy children = responseParser.Ag ();
 int index = 0;
 while (index < children.Count) {
 uni node = (uni)children [index];
@@ -31,7 +31,7 @@ string value = "";
 if (node.M () == 0) {
 value = node.WG ();
 } else {
-value = this.eyt.l (node);
+value = this.responseParser.l (node);
 }
 this.fieldNames.Add (name);
 this.fieldValues.Add (value);
@@ -44,11 +44,11 @@ ParseResults ();
 throw new GKS (901, "Error in XML Parser:" +ex.J (), xml);
 }
 }
-protected internal override string IW(int mode, string prefix, string suffix) {
-string request = s(mode) +prefix +Xm(mode) + suffix +((QbxmlSession)this).D();
+protected internal override string BuildRequest(int mode, string prefix, string suffix) {
+string request = s(mode) +prefix +BuildRequestBody(mode) + suffix +((QbxmlSession)this).D();
 return request;
 }
-protected internal override string Xm(int mode) {
+protected internal override string BuildRequestBody(int mode) {
 Bqh builder = new Bqh ();
 int index = 0;
 // Fields are written in insertion order; a name added twice produces two elements.
@@ -77,7 +77,7 @@ public GPB (object parent, object owner): base(owner) {
 if (parent is GoR) {
 events = (GoR)parent;
 }
-this.ZP ();
+this.BuildFields ();
 }
 public uGy l() {
 uGy list = results;
@@ -97,7 +97,7 @@ return value;
 public void e(string value) {
 category =value;
 }
-protected internal override void ZP() {
+protected internal override void BuildFields() {
 this.fieldNames = new uGy ();
 this.fieldValues = new uGy ();
 results = new uGy ();
@@ -155,17 +155,17 @@ internal string T() {
 string aggregate = this.p () +this.fmk.u () + ((QbxmlSession)this).D();
 return aggregate;
 }
-internal override string Zo() {
+internal override string GetObjectName() {
 string value = this.objectType;
 return value;
 }
-internal override string Zt() {
+internal override string GetQueryStart() {
 // For objectType "Customer" and category "List" the prefix is "<CustomerQueryRq><ListID>", and the
 // ID value goes between this and the suffix.
 string prefix = "<" + this.objectType +"QueryRq><" +category +"ID>";
 return prefix;
 }
-internal override string Zv() {
+internal override string GetQueryEnd() {
 string suffix = "</" + this .category +"ID>";
 // The line item and linked transaction flags are only emitted for transaction queries, never for
 // list queries.
@@ -180,13 +180,13 @@ suffix +="<IncludeLinkedTxns>true</IncludeLinkedTxns>";
 string result = suffix +"</" +this.objectType +"QueryRq>";
 return result;
 }
-internal override string Zd() {
+internal override string GetDeleteStart() {
 // Delete requests name the object type inside a ListDelType or TxnDelType element taken from the
 // category.
 string prefix = "<" + category +"DelRq><" +category +"DelType>" +this.objectType +"</" +category +"DelType>";
 return prefix;
 }
-internal override string ZB() {
+internal override string GetDeleteEnd() {
 string suffix = "</" +category +"DelRq>";
 return suffix;
 }
@@ -197,54 +197,54 @@ throw new GKS (201, "You cannot send an empty request with the SendRawXML method
 }
 // The previous response is cleared first so that a send which fails does not leave the old reply
 // in place.
-eyu ="";
-eyu = qb (request, 0);
+lastResponse ="";
+lastResponse = qb (request, 0);
 // With ParseResponse turned off, the raw reply is returned and Results keeps what the previous
 // parse left.
 if (this.parseResponse) {
-eyt.UfW();
-eyt.Sp (true);
-eyt.gt (eyu);
+responseParser.UfW();
+responseParser.Sp (true);
+responseParser.gt (lastResponse);
 ParseResults ();
 }
-string response = eyu;
+string response = lastResponse;
 return response;
 }
-public override void Zc() {
+public override void Reset() {
 this.results =new uGy ();
 this.fmk =new Bqh ();
-eyt.UfW();
-base.Zc ();
+responseParser.UfW();
+base.Reset ();
 }
 private void ParseForReturnedObject(string xml) {
 GKa error;
 try {
-eyt.UfW();
-eyt.Sp (true);
-eyt.gt (xml);
+responseParser.UfW();
+responseParser.Sp (true);
+responseParser.gt (xml);
 } catch (GKa ex) {
 error = ex;
 throw new GKS (901, "Internal error in XML Parser (ParseForReturnedObject)");
 }
 // The sign-on reply is only checked when U is non-empty.
 if (!U.Equals ("")) {
-error = p (eyt, -1, "/" +this.N() +"/SignonMsgsRs/SignonTicketRs");
+error = p (responseParser, -1, "/" +this.N() +"/SignonMsgsRs/SignonTicketRs");
 if (error != null) {
 throw error;
 }
 }
 try {
-this.eyt.Sy ("/" +this.N() + "/" +this.N() +"MsgsRs");
+this.responseParser.Sy ("/" +this.N() + "/" +this.N() +"MsgsRs");
 } catch (GKa ex) {
 error = ex;
 throw new GKS (901, "Internal error in XML Parser (ParseForReturnedObject)");
 }
-int attributeCount = eyt.Ab ();
+int attributeCount = responseParser.Ab ();
 int index = 0;
 // Any attribute named messageSetStatusCode on the message set is taken to mean the request ID has
 // been used before.
 while (index < attributeCount) {
-if (eyt.gc (index).Equals ("messageSetStatusCode")) {
+if (responseParser.gc (index).Equals ("messageSetStatusCode")) {
 throw new GKS (511, "The QBRequestId has been used previously for another request. Please use a different Id.");
 }
 index++;
@@ -304,22 +304,22 @@ this.ParseResults (true);
 private void ParseResults(bool raiseErrors) {
 results = new uGy ();
 string messagesPath = "/" + N() + "/" +this.N() +"MsgsRs/";
-bool hasMessages = this.eyt.SV (messagesPath);
+bool hasMessages = this.responseParser.SV (messagesPath);
 // Without a message set the root itself may be a single returned object; any other root yields an
 // empty result list.
 if (!hasMessages) {
-this.eyt.Sy ("/");
-if (this.eyt.AR ().EndsWith ("Ret", System.StringComparison.Ordinal)) {
-results.Add (new GPT (GetObjectType(this.eyt.AR()), this.eyt.AW()));
+this.responseParser.Sy ("/");
+if (this.responseParser.AR ().EndsWith ("Ret", System.StringComparison.Ordinal)) {
+results.Add (new GPT (GetObjectType(this.responseParser.AR()), this.responseParser.AW()));
 }
 return;
 }
-uGy responses = this.eyt.Ag ();
+uGy responses = this.responseParser.Ag ();
 int index = 0;
 while (index < responses.Count) {
 uni response = (uni)responses [index];
 string objectName = GetObjectType(response.u ());
-string statusCode = this.eyt.V (response, "statusCode");
+string statusCode = this.responseParser.V (response, "statusCode");
 if (statusCode.Length == 0) {
 throw new GKS (901, "Failure to parse error code");
 }
@@ -333,9 +333,9 @@ throw new GKS (901, "Failure to parse error code");
 position++;
 }
 int code = int.Parse (statusCode);
-string message = this.eyt.V (response, "statusMessage");
+string message = this.responseParser.V (response, "statusMessage");
 GKa error = this.y(code, message, -1);
-string content = this.eyt.l (response);
+string content = this.responseParser.l (response);
 if ((error != null) && (error.i () != 0)) {
 if (raiseErrors) {
 // Codes that hM accepts are recorded as warnings through M; every other error code stops parsing.
@@ -348,7 +348,7 @@ throw error;
 }
 // A failed response is wrapped back into a full document, so its result holds the error reply
 // rather than data.
-content = "<" + N() +"><" +this.N() +"MsgsRs>" +this.eyt.s (response) +"</" +N() +"MsgsRs></" +this.N() +">";
+content = "<" + N() +"><" +this.N() +"MsgsRs>" +this.responseParser.s (response) +"</" +N() +"MsgsRs></" +this.N() +">";
 }
 try {
 this.results.Add (new GPT (objectName, content));
@@ -358,19 +358,19 @@ throw new GKS (901, "Internal error in XML Parser (ParseResults).");
 index++;
 }
 }
-public override void Xd(string response) {
-this.Zc ();
-eyu =response;
+public override void LoadResponse(string response) {
+this.Reset ();
+lastResponse =response;
 // A reply that contains the root element is parsed as a full message set; any other non-empty text
 // is parsed as field pairs.
 if (response.IndexOf ("<" + this.N() +">", System.StringComparison.Ordinal) != -1) {
 ParseForReturnedObject(response);
 }
 else if (!"".Equals (response)) {
-vL(response, false);
+ParseResponse(response, false);
 }
 }
-protected internal override void Zk() {
+protected internal override void CheckUpdateSupported() {
 }
 }
 }

@@ -57,7 +57,7 @@ namespace rqo240H
 
 		private GPF balanceField;
 
-		internal override string Zo()
+		internal override string GetObjectName()
 		{
 			return "Vendor";
 		}
@@ -68,10 +68,10 @@ namespace rqo240H
 			{
 				events = (GuT) owner;
 			}
-			ZP();
+			BuildFields();
 		}
 
-		protected internal override void ZP()
+		protected internal override void BuildFields()
 		{
 			idField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
 			timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
@@ -108,7 +108,7 @@ namespace rqo240H
 				notesField, vendorTypeField, termsField, creditLimitField, taxIdentField, eligibleFor1099Field, balanceField,
 				new GZu(this, "", "SalesTaxCountry", "SalesTaxCountry", 1, 1, 2), new GZn(this, "", "PrefillAccount", "PrefillAccountRef", 1, 1, 2),
 				new GZn(this, "", "Currency", "CurrencyRef", 1, 1, 2) };
-			eyx = base.o.Length;
+			fieldCount = base.o.Length;
 		}
 
 		public new string i() { return idField.r(); }

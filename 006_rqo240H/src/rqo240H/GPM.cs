@@ -33,21 +33,21 @@ namespace rqo240H
             return -1;
         }
 
-        internal override string Zo()
+        internal override string GetObjectName()
         {
             return "TimeTracking";
         }
 
         public GPM(object parent, object owner) : base(owner)
         {
-            ZP();
+            BuildFields();
             if (parent is GGl)
             {
                 events = (GGl)parent;
             }
         }
 
-        protected internal override void ZP()
+        protected internal override void BuildFields()
         {
             fno = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
             W = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
@@ -74,11 +74,11 @@ namespace rqo240H
             fnl.x("5.0");
             fnm.x("5.0");
             base.o = new GFZ[] { fno, W, a, j, b, E, fnk, A, fnq, k, S, t, fnr, v, fnl, fnm };
-            eyx = 16;
+            fieldCount = 16;
         }
 
         /// <summary>Customer (6) and service item (7) are required when IsBillable is true.</summary>
-        protected internal override int vj(int index, int operation)
+        protected internal override int GetSpecialUsage(int index, int operation)
         {
             switch (index)
             {
@@ -91,7 +91,7 @@ namespace rqo240H
             }
         }
 
-        protected internal override void Zk()
+        protected internal override void CheckUpdateSupported()
         {
             if (!((QbxmlSession)this).D("6.0"))
             {

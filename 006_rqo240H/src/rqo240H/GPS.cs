@@ -45,7 +45,7 @@ namespace rqo240H
             return -1;
         }
 
-        internal override string Zo()
+        internal override string GetObjectName()
         {
             return "Charge";
         }
@@ -58,16 +58,16 @@ namespace rqo240H
             {
                 events = (GlZ)parent;
             }
-            ZP();
+            BuildFields();
             // J(false) is called only after ZP has built every field.
             J(false);
         }
 
         /// <summary>
         /// Each field is created before it is placed in the table. The table holds 23 entries, and
-        /// eyx counts them, so adding a field means growing the array as well.
+        /// fieldCount counts them, so adding a field means growing the array as well.
         /// </summary>
-        protected internal override void ZP()
+        protected internal override void BuildFields()
         {
             W = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
             a = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
@@ -101,83 +101,83 @@ namespace rqo240H
             fnp.h("7.0");
             fnm.h("3.0");
             base.o = new GFZ[23];
-            eyx = 0;
+            fieldCount = 0;
             GFZ[] array = base.o;
             int num;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array[num] = fno;
             GFZ[] array2 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array2[num] = W;
             GFZ[] array3 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array3[num] = this.a;
             GFZ[] array4 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array4[num] = j;
             GFZ[] array5 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array5[num] = E;
             GFZ[] array6 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array6[num] = fnk;
             GFZ[] array7 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array7[num] = b;
             GFZ[] array8 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array8[num] = i;
             GFZ[] array9 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array9[num] = A;
             GFZ[] array10 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array10[num] = k;
             GFZ[] array11 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array11[num] = t;
             GFZ[] array12 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array12[num] = fnp;
             GFZ[] array13 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array13[num] = M;
             GFZ[] array14 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array14[num] = q;
             GFZ[] array15 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array15[num] = fnn;
             GFZ[] array16 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array16[num] = u;
             GFZ[] array17 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array17[num] = o;
             GFZ[] array18 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array18[num] = S;
             GFZ[] array19 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array19[num] = m;
             GFZ[] array20 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array20[num] = fnl;
             GFZ[] array21 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array21[num] = fnm;
             GFZ[] arrayg = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             arrayg[num] = v;
             GFZ[] array22 = base.o;
-            eyx = (num = eyx) + 1;
+            fieldCount = (num = fieldCount) + 1;
             array22[num] = fba;
         }
 
         /// <summary>
         /// Changes are refused unless the request version is 3.0 or higher.
         /// </summary>
-        protected internal override void Zk()
+        protected internal override void CheckUpdateSupported()
         {
             if (!((QbxmlSession)this).D("3.0"))
             {

@@ -6,10 +6,10 @@ namespace rqo240H
 /// </summary>
 internal sealed class GPh : GMW
 {
-protected internal override void ZP() {
-base.ZP ();
-((GFq)this).o = new GFZ[41];
-this.eyx = 41;
+protected internal override void BuildFields() {
+base.BuildFields ();
+((QbxmlComponent)this).o = new GFZ[41];
+this.fieldCount = 41;
 base.L = new GZn (this, "", "Customer", "CustomerRef", 0, 1, 2);
 this.V = new GZh (this, 0, "IsManuallyClosed", "IsManuallyClosed", 1, 1, 2);
 this.L = new GZx (this, false, "IsFullyInvoiced", "IsFullyInvoiced", 2, 2, 0);
@@ -33,53 +33,53 @@ this.C.h ("6.0");
 base.t.h ("3.0");
 this.D.h ("8.0");
 this.fbb.x ("CA3.0");
-((GFq)this).o [25] = this.V;
-((GFq)this).o [26] = this.L;
-((GFq)this).o [23] = this.j;
-((GFq)this).o [0] = this.H;
-((GFq)this).o [1] = this.fcw;
-((GFq)this).o [2] = this.R;
-((GFq)this).o [3] = this.E;
-((GFq)this).o [4] = this.fcv;
-((GFq)this).o [5] = base.L;
-((GFq)this).o [9] = this.W;
-((GFq)this).o [8] = this.fcx;
-((GFq)this).o [17] = this.g;
-((GFq)this).o [14] = this.N;
-((GFq)this).o [35] = this.fmv;
-((GFq)this).o [11] = base.b;
-((GFq)this).o [10] = this.m;
-((GFq)this).o [18] = this.f;
-((GFq)this).o [19] = this.fcy;
-((GFq)this).o [20] = this.fcz;
-((GFq)this).o [22] = base.j;
-((GFq)this).o [27] = this.o;
-((GFq)this).o [28] = this.fda;
-((GFq)this).o [29] = this.a;
-((GFq)this).o [15] = this.fdb;
-((GFq)this).o [12] = this.fmu;
-((GFq)this).o [13] = this.t;
-((GFq)this).o [32] = this.fdc;
-((GFq)this).o [21] = this.fdd;
-((GFq)this).o [16] = this.fde;
-((GFq)this).o [6] = this.fdf;
-((GFq)this).o [36] = this.fba;
-((GFq)this).o [37] = ((GqV)this).q;
-((GFq)this).o [38] = this.w;
-((GFq)this).o [39] = this.fbb;
-((GFq)this).o [7] = base.t;
-((GFq)this).o [30] = this.q;
-((GFq)this).o [31] = this.fdi;
-((GFq)this).o [33] = this.C;
-((GFq)this).o [34] = ((GqV)this).V;
-((GFq)this).o [40] = this.D;
-((GFq)this).o [24] = this.n;
+((QbxmlComponent)this).o [25] = this.V;
+((QbxmlComponent)this).o [26] = this.L;
+((QbxmlComponent)this).o [23] = this.j;
+((QbxmlComponent)this).o [0] = this.H;
+((QbxmlComponent)this).o [1] = this.fcw;
+((QbxmlComponent)this).o [2] = this.R;
+((QbxmlComponent)this).o [3] = this.E;
+((QbxmlComponent)this).o [4] = this.fcv;
+((QbxmlComponent)this).o [5] = base.L;
+((QbxmlComponent)this).o [9] = this.W;
+((QbxmlComponent)this).o [8] = this.fcx;
+((QbxmlComponent)this).o [17] = this.g;
+((QbxmlComponent)this).o [14] = this.N;
+((QbxmlComponent)this).o [35] = this.fmv;
+((QbxmlComponent)this).o [11] = base.b;
+((QbxmlComponent)this).o [10] = this.m;
+((QbxmlComponent)this).o [18] = this.f;
+((QbxmlComponent)this).o [19] = this.fcy;
+((QbxmlComponent)this).o [20] = this.fcz;
+((QbxmlComponent)this).o [22] = base.j;
+((QbxmlComponent)this).o [27] = this.o;
+((QbxmlComponent)this).o [28] = this.fda;
+((QbxmlComponent)this).o [29] = this.a;
+((QbxmlComponent)this).o [15] = this.fdb;
+((QbxmlComponent)this).o [12] = this.fmu;
+((QbxmlComponent)this).o [13] = this.t;
+((QbxmlComponent)this).o [32] = this.fdc;
+((QbxmlComponent)this).o [21] = this.fdd;
+((QbxmlComponent)this).o [16] = this.fde;
+((QbxmlComponent)this).o [6] = this.fdf;
+((QbxmlComponent)this).o [36] = this.fba;
+((QbxmlComponent)this).o [37] = ((GqV)this).q;
+((QbxmlComponent)this).o [38] = this.w;
+((QbxmlComponent)this).o [39] = this.fbb;
+((QbxmlComponent)this).o [7] = base.t;
+((QbxmlComponent)this).o [30] = this.q;
+((QbxmlComponent)this).o [31] = this.fdi;
+((QbxmlComponent)this).o [33] = this.C;
+((QbxmlComponent)this).o [34] = ((GqV)this).V;
+((QbxmlComponent)this).o [40] = this.D;
+((QbxmlComponent)this).o [24] = this.n;
 }
 public GPh(object parent, object owner): base(owner) {
 if (parent is Gjn) {
 this.events = (Gjn)parent;
 }
-this.ZP ();
+this.BuildFields ();
 // A version below 2.1 makes XI throw; that error is swallowed here, so construction still
 // succeeds.
 try {
@@ -88,7 +88,7 @@ this.SetQbxmlVersion ("3.0");
 catch (GKa) {
 }
 }
-protected internal override void Zk() {
+protected internal override void CheckUpdateSupported() {
 if (!((QbxmlSession)this).D ("3.0")) {
 throw new GKS (752, "QBXMLVersion must be 3.0 or higher to modify Sales Orders.");
 }
@@ -229,7 +229,7 @@ internal GZn t;
 internal GPF j;
 internal GPc fmv;
 internal GPF D;
-internal override string Zo() {
+internal override string GetObjectName() {
 string name = "SalesOrder";
 return name;
 }

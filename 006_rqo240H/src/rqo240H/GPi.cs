@@ -27,7 +27,7 @@ internal GZP a;
 internal GZe k;
 internal GZn o;
 internal int W;
-internal override string Zo() {
+internal override string GetObjectName() {
 string name = "ReceivePayment";
 return name;
 }
@@ -93,13 +93,13 @@ return base.Config (property);
 }
 return "";
 }
-protected internal override void Xo(GPj parser) {
+protected internal override void ParseOtherElements(GPj parser) {
 this.a.G (parser);
-base.Xo (parser);
+base.ParseOtherElements (parser);
 }
-protected internal override void ZP() {
+protected internal override void BuildFields() {
 base.o = new GFZ[20];
-this.eyx = 20;
+this.fieldCount = 20;
 this.fml = new GZu (this, "", "Id", "TxnID", 2, 0, 0);
 this.j = new GZi (this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
 this.fmp = new GZu (this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
@@ -154,7 +154,7 @@ public GPi(object parent, object owner): base(owner) {
 if (parent is Gox) {
 this.events = (Gox)parent;
 }
-this.ZP ();
+this.BuildFields ();
 }
 public int i() {
 int value = this.W;
@@ -276,18 +276,18 @@ this.fmr.i (value);
 public void F(string value) {
 this.k.K (value);
 }
-protected internal override void Zk() {
+protected internal override void CheckUpdateSupported() {
 if (!((QbxmlSession)this).D ("6.0")) {
 throw new GKS (752, "QBXMLVersion must be 6.0 or higher to modify Received Payments.");
 }
 }
-protected internal override string Xm(int mode) {
+protected internal override string BuildRequestBody(int mode) {
 // An Add in mode 0 needs AutoApply set to something other than 0, or at least one applied
 // transaction.
 if (mode == 0 && 0 ==this.i() &&this.iW ().Count == 0) {
 throw new GKS (201, "You must specify either the AutoApply property, or individual transactions in the ApplyTo array properties.");
 }
-string body = base.Xm (mode);
+string body = base.BuildRequestBody (mode);
 return body;
 }
 }

@@ -23,7 +23,7 @@ namespace rqo240H
         /// <summary>
         /// Record type name used for this receipt.
         /// </summary>
-        internal override string Zo()
+        internal override string GetObjectName()
         {
             return "SalesReceipt";
         }
@@ -42,13 +42,13 @@ namespace rqo240H
         /// Fills a table of 40 fixed slots. Each field has its own index, so the stores need not
         /// run in order, but a slot reused by two fields keeps only the last one stored.
         /// </summary>
-        protected internal override void ZP()
+        protected internal override void BuildFields()
         {
             // The base call must come first: it creates the inherited fields that are read below.
-            base.ZP();
+            base.BuildFields();
 
-            ((GFq)this).o = new GFZ[40];
-            eyx = 40;
+            ((QbxmlComponent)this).o = new GFZ[40];
+            fieldCount = 40;
 
             //  Initialize these first....
             base.L = new GZn(this, "", "Customer", "CustomerRef", 1, 1, 2);
@@ -70,46 +70,46 @@ namespace rqo240H
 
             base.t.h("3.0");
 
-            ((GFq)this).o[0] = H;
-            ((GFq)this).o[1] = fcw;
-            ((GFq)this).o[2] = R;
-            ((GFq)this).o[3] = E;
-            ((GFq)this).o[4] = fcv;
-            ((GFq)this).o[5] = base.L;
-            ((GFq)this).o[32] = t;
-            ((GFq)this).o[9] = W;
-            ((GFq)this).o[8] = fcx;
-            ((GFq)this).o[17] = g;
-            ((GFq)this).o[15] = N;
-            ((GFq)this).o[36] = M;
-            ((GFq)this).o[11] = b;
-            ((GFq)this).o[10] = m;
-            ((GFq)this).o[18] = f;
-            ((GFq)this).o[20] = fcy;
-            ((GFq)this).o[21] = fcz;
-            ((GFq)this).o[23] = base.j;
-            ((GFq)this).o[24] = L;
-            ((GFq)this).o[25] = n;
-            ((GFq)this).o[26] = o;
-            ((GFq)this).o[27] = fda;
-            ((GFq)this).o[28] = a;
-            ((GFq)this).o[16] = fdb;
-            ((GFq)this).o[12] = fmw;
-            ((GFq)this).o[13] = j;
-            ((GFq)this).o[14] = x;
-            ((GFq)this).o[31] = fdc;
-            ((GFq)this).o[22] = fdd;
-            ((GFq)this).o[19] = fde;
-            ((GFq)this).o[6] = fdf;
-            ((GFq)this).o[33] = F;
-            ((GFq)this).o[37] = ((GqV)this).q;
-            ((GFq)this).o[38] = w;
-            ((GFq)this).o[39] = fbb;
-            ((GFq)this).o[7] = base.t;
-            ((GFq)this).o[35] = ((GqV)this).V;
-            ((GFq)this).o[34] = C;
-            ((GFq)this).o[29] = this.q;
-            ((GFq)this).o[30] = fdi;
+            ((QbxmlComponent)this).o[0] = H;
+            ((QbxmlComponent)this).o[1] = fcw;
+            ((QbxmlComponent)this).o[2] = R;
+            ((QbxmlComponent)this).o[3] = E;
+            ((QbxmlComponent)this).o[4] = fcv;
+            ((QbxmlComponent)this).o[5] = base.L;
+            ((QbxmlComponent)this).o[32] = t;
+            ((QbxmlComponent)this).o[9] = W;
+            ((QbxmlComponent)this).o[8] = fcx;
+            ((QbxmlComponent)this).o[17] = g;
+            ((QbxmlComponent)this).o[15] = N;
+            ((QbxmlComponent)this).o[36] = M;
+            ((QbxmlComponent)this).o[11] = b;
+            ((QbxmlComponent)this).o[10] = m;
+            ((QbxmlComponent)this).o[18] = f;
+            ((QbxmlComponent)this).o[20] = fcy;
+            ((QbxmlComponent)this).o[21] = fcz;
+            ((QbxmlComponent)this).o[23] = base.j;
+            ((QbxmlComponent)this).o[24] = L;
+            ((QbxmlComponent)this).o[25] = n;
+            ((QbxmlComponent)this).o[26] = o;
+            ((QbxmlComponent)this).o[27] = fda;
+            ((QbxmlComponent)this).o[28] = a;
+            ((QbxmlComponent)this).o[16] = fdb;
+            ((QbxmlComponent)this).o[12] = fmw;
+            ((QbxmlComponent)this).o[13] = j;
+            ((QbxmlComponent)this).o[14] = x;
+            ((QbxmlComponent)this).o[31] = fdc;
+            ((QbxmlComponent)this).o[22] = fdd;
+            ((QbxmlComponent)this).o[19] = fde;
+            ((QbxmlComponent)this).o[6] = fdf;
+            ((QbxmlComponent)this).o[33] = F;
+            ((QbxmlComponent)this).o[37] = ((GqV)this).q;
+            ((QbxmlComponent)this).o[38] = w;
+            ((QbxmlComponent)this).o[39] = fbb;
+            ((QbxmlComponent)this).o[7] = base.t;
+            ((QbxmlComponent)this).o[35] = ((GqV)this).V;
+            ((QbxmlComponent)this).o[34] = C;
+            ((QbxmlComponent)this).o[29] = this.q;
+            ((QbxmlComponent)this).o[30] = fdi;
         }
 
         public GPn(object parent, object owner) : base(owner)
@@ -118,7 +118,7 @@ namespace rqo240H
             {
                 events = (Gja)parent;
             }
-            ZP();
+            BuildFields();
         }
 
         public string Ufc()
@@ -381,7 +381,7 @@ namespace rqo240H
         /// <summary>
         /// Changes are refused unless the request version is 5.0 or higher.
         /// </summary>
-        protected internal override void Zk()
+        protected internal override void CheckUpdateSupported()
         {
             if (!((QbxmlSession)this).D("5.0"))
             {

@@ -50,10 +50,10 @@ namespace rqo240H {
 			if (isOwner) {
 				this.events = ((GZW)(owner));
 			}
-			this.ZP();
+			this.BuildFields();
 		}
 		
-		protected internal override void ZP() {
+		protected internal override void BuildFields() {
 			// The array holds exactly 19 slots, one per field below. Adding a field without
 			// growing the array throws IndexOutOfRangeException.
 			this.o = new GFZ[19];
@@ -78,28 +78,28 @@ namespace rqo240H {
 			// type before any request is built.
 			this.dueDayField = new GZi(this, -1, "DueDay ", "not set yet", 2, 2, 2);
 			this.discountDayField = new GZi(this, 0, "DiscountDay", "not set yet", 2, 2, 2);
-			this.eyx = 0;
+			this.fieldCount = 0;
 			// Registration order sets the emitted element order, so it must follow the qbXML
 			// schema sequence for these records.
-			this.o[this.eyx++] = this.listIdField;
-			this.o[this.eyx++] = this.timeCreatedField;
-			this.o[this.eyx++] = this.timeModifiedField;
-			this.o[this.eyx++] = this.editSequenceField;
-			this.o[this.eyx++] = this.nameField;
-			this.o[this.eyx++] = this.fullNameField;
-			this.o[this.eyx++] = this.initialField;
-			this.o[this.eyx++] = this.isActiveField;
-			this.o[this.eyx++] = this.parentField;
-			this.o[this.eyx++] = this.wageTypeField;
-			this.o[this.eyx++] = this.expenseAccountField;
-			this.o[this.eyx++] = this.isTaxableField;
-			this.o[this.eyx++] = this.descriptionField;
-			this.o[this.eyx++] = this.salesRepEntityField;
-			this.o[this.eyx++] = this.sublevelField;
-			this.o[this.eyx++] = this.dueDayField;
-			this.o[this.eyx++] = this.dueNextMonthDaysField;
-			this.o[this.eyx++] = this.discountDayField;
-			this.o[this.eyx++] = this.discountPercentField;
+			this.o[this.fieldCount++] = this.listIdField;
+			this.o[this.fieldCount++] = this.timeCreatedField;
+			this.o[this.fieldCount++] = this.timeModifiedField;
+			this.o[this.fieldCount++] = this.editSequenceField;
+			this.o[this.fieldCount++] = this.nameField;
+			this.o[this.fieldCount++] = this.fullNameField;
+			this.o[this.fieldCount++] = this.initialField;
+			this.o[this.fieldCount++] = this.isActiveField;
+			this.o[this.fieldCount++] = this.parentField;
+			this.o[this.fieldCount++] = this.wageTypeField;
+			this.o[this.fieldCount++] = this.expenseAccountField;
+			this.o[this.fieldCount++] = this.isTaxableField;
+			this.o[this.fieldCount++] = this.descriptionField;
+			this.o[this.fieldCount++] = this.salesRepEntityField;
+			this.o[this.fieldCount++] = this.sublevelField;
+			this.o[this.fieldCount++] = this.dueDayField;
+			this.o[this.fieldCount++] = this.dueNextMonthDaysField;
+			this.o[this.fieldCount++] = this.discountDayField;
+			this.o[this.fieldCount++] = this.discountPercentField;
 		}
 		
 		// **********************************
@@ -305,7 +305,7 @@ namespace rqo240H {
 			this.discountPercentField.b(value);
 		}
 		
-		internal override string Zo() {
+		internal override string GetObjectName() {
 			string name = wd(this.G());
 			return name;
 		}
@@ -360,7 +360,7 @@ namespace rqo240H {
 			return name;
 		}
 		
-		protected internal override bool Xa(string name) {
+		protected internal override bool IsObjectElement(string name) {
 			int type = 1;
 			// The loop reaches 13, which wd maps to the not-set text. It never matches a real
 			// name, so 13 is never passed to z.
@@ -375,7 +375,7 @@ namespace rqo240H {
 			return false;
 		}
 		
-		protected internal override string Xm(int action) {
+		protected internal override string BuildRequestBody(int action) {
 			// w runs before validation so that field requirements match the current type when the
 			// base class builds the request.
 			this.w();
@@ -388,11 +388,11 @@ namespace rqo240H {
 			if (!(supported)) {
 				throw new GKS(752, "QBXMLVersion must be 2.0 or greater to add a PayrollItemWage.");
 			}
-			string request = base.Xm(action);
+			string request = base.BuildRequestBody(action);
 			return request;
 		}
 		
-		public override void XB(string value) {
+		public override void Get(string value) {
 			bool notSet = (this.G() == 0);
 			if (notSet) {
 				throw new GKS(999, "You must set the ListType before attempting this transaction.");
@@ -402,7 +402,7 @@ namespace rqo240H {
 			if (!(supported)) {
 				throw new GKS(752, "QBXMLVersion must be 2.0 or greater for PayrollItemWage.");
 			}
-			base.XB(value);
+			base.Get(value);
 		}
 		
 		public override void Xk(string value) {
@@ -418,7 +418,7 @@ namespace rqo240H {
 			base.Xk(value);
 		}
 		
-		protected internal override void Zk() {
+		protected internal override void CheckUpdateSupported() {
 			this.w();
 			bool supported = ((this.G() == 8) 
 						|| (this.G() == 10));
@@ -433,8 +433,8 @@ namespace rqo240H {
 			}
 		}
 		
-		public override void Xd(string response) {
-			base.Zc();
+		public override void LoadResponse(string response) {
+			base.Reset();
 			GPj parser = new GPj();
 			// Check if the response string has an outer framing element
 			bool framed = (response.IndexOf("<" + this.N() + ">", StringComparison.Ordinal) != -1);
@@ -451,7 +451,7 @@ namespace rqo240H {
 				retName = parser.AR();
 			}
 			catch (GKa) {
-				base.Xd(response);
+				base.LoadResponse(response);
 				return;
 			}
 			// Remove the 'Ret' portion from our response type to derive
@@ -473,31 +473,31 @@ namespace rqo240H {
 			// Now put us into our normal ordering
 			this.w();
 			// Record the original response
-			eyu = response;
+			lastResponse = response;
 			// And parse it if we need to
 			bool hasContent = !(response.Equals(""));
 			if (hasContent) {
-				this.vL(response, false);
+				this.ParseResponse(response, false);
 			}
 		}
 		
-		internal override string Zv() {
-			string closing = ("</ListID></" + this.Zo() 
+		internal override string GetQueryEnd() {
+			string closing = ("</ListID></" + this.GetObjectName() 
 						+ "QueryRq>");
 			return closing;
 		}
 		
 		internal override string ZH() {
-			string closing = ("</FullName></" + this.Zo() 
+			string closing = ("</FullName></" + this.GetObjectName() 
 						+ "QueryRq>");
 			return closing;
 		}
 		
-		public override void Zc() {
+		public override void Reset() {
 			// The type is reset before the base clear, so a reused object must have its list type
 			// set again before the next transaction.
 			this.z(0);
-			base.Zc();
+			base.Reset();
 		}
 	}
 }

@@ -68,12 +68,12 @@ namespace rqo240H {
 		}
 
 		public int LineCount() {
-			return ((GqB)((GFq)client).o[client.UfB()]).A().Count;
+			return ((GqB)((QbxmlComponent)client).o[client.UfB()]).A().Count;
 		}
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((GqB)((GFq)client).o[client.UfB()]).A();
+			return ((GqB)((QbxmlComponent)client).o[client.UfB()]).A();
 		}
 
 		public void SetCustomField(string name, string value) {
@@ -86,7 +86,7 @@ namespace rqo240H {
 
 		public void Add() {
 			try {
-				client.Zn();
+				client.Add();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -94,7 +94,7 @@ namespace rqo240H {
 
 		public void Get(string id) {
 			try {
-				client.XB(id);
+				client.Get(id);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -102,7 +102,7 @@ namespace rqo240H {
 
 		public void Update() {
 			try {
-				client.ZW();
+				client.Update();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -110,7 +110,7 @@ namespace rqo240H {
 
 		public void Delete() {
 			try {
-				((GFq)client).WG();
+				((QbxmlComponent)client).WG();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -125,16 +125,16 @@ namespace rqo240H {
 		}
 
 		public string Hq() {
-			return ((GFq)client).M();
+			return ((QbxmlComponent)client).M();
 		}
 
 		public string HX() {
-			return ((GFq)client).K();
+			return ((QbxmlComponent)client).K();
 		}
 
 		public void SB(string response) {
 			try {
-				client.Xd(response);
+				client.LoadResponse(response);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

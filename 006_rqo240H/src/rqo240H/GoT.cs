@@ -100,7 +100,7 @@ namespace rqo240H {
 
 		public void Add() {
 			try {
-				client.Zn();
+				client.Add();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -108,7 +108,7 @@ namespace rqo240H {
 
 		public void Get(string id) {
 			try {
-				client.XB(id);
+				client.Get(id);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -116,7 +116,7 @@ namespace rqo240H {
 
 		public void Update() {
 			try {
-				client.ZW();
+				client.Update();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -139,7 +139,7 @@ namespace rqo240H {
 		}
 
 		public string Hq() {
-			return ((GFq)client).M();
+			return ((QbxmlComponent)client).M();
 		}
 
 		public string HX() {
@@ -148,7 +148,7 @@ namespace rqo240H {
 
 		public void SB(string response) {
 			try {
-				client.Xd(response);
+				client.LoadResponse(response);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

@@ -327,7 +327,7 @@ namespace rqo240H {
 
 		public void ua() {
 			try {
-				client.Zn();
+				client.Add();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -335,7 +335,7 @@ namespace rqo240H {
 
 		public void Pe(String id) {
 			try {
-				client.XB(id);
+				client.Get(id);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -343,7 +343,7 @@ namespace rqo240H {
 
 		public void uE() {
 			try {
-				client.ZW();
+				client.Update();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -370,12 +370,12 @@ namespace rqo240H {
 		}
 
 		public String HX() {
-			return ((GFq) client).K();
+			return ((QbxmlComponent) client).K();
 		}
 
 		public void SB(String value) {
 			try {
-				client.Xd(value);
+				client.LoadResponse(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

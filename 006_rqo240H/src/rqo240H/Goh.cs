@@ -72,7 +72,7 @@ namespace rqo240H {
 		/// <summary>Add (w), get by ID (b), update (s) and delete (l).</summary>
 		public void w() {
 			try {
-				client.Zn();
+				client.Add();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -80,7 +80,7 @@ namespace rqo240H {
 
 		public void b(String id) {
 			try {
-				client.XB(id);
+				client.Get(id);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -88,7 +88,7 @@ namespace rqo240H {
 
 		public void s() {
 			try {
-				client.ZW();
+				client.Update();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -147,7 +147,7 @@ namespace rqo240H {
 		}
 
 		public void p() {
-			client.Zc();
+			client.Reset();
 		}
 
 		public String Sk(String value) {
@@ -168,7 +168,7 @@ namespace rqo240H {
 
 		public void SB(String value) {
 			try {
-				client.Xd(value);
+				client.LoadResponse(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

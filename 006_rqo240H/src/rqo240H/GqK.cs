@@ -1,32 +1,32 @@
 using System.Runtime.Versioning;
 
 namespace rqo240H {
-internal sealed class GqK : GFq {
-  internal override string Zo() {
+internal sealed class GqK : QbxmlComponent {
+  internal override string GetObjectName() {
     string s;
     s = "Company";
     return s;
   }
 
-  internal override string Zt() {
+  internal override string GetQueryStart() {
     string s;
     s = "";
     return s;
   }
 
-  internal override string Zv() {
+  internal override string GetQueryEnd() {
     string s;
     s = "";
     return s;
   }
 
-  internal override string Zd() {
+  internal override string GetDeleteStart() {
     string s;
     s = "";
     return s;
   }
 
-  internal override string ZB() {
+  internal override string GetDeleteEnd() {
     string s;
     s = "";
     return s;
@@ -54,7 +54,7 @@ internal sealed class GqK : GFq {
   internal string fcu = "";
   internal string k = "";
   internal static char[] ce;
-  protected override internal void ZP() {
+  protected override internal void BuildFields() {
     // The slot array holds exactly 19 fields; adding a field without growing this size overflows
     // the fill below.
     o = new GFZ[19];
@@ -83,33 +83,33 @@ internal sealed class GqK : GFq {
     c.V(true);
     // The order of slots here is the order fields are exposed; EIN is placed before SSN even
     // though SSN was created first.
-    eyx = 0;
-    o[eyx++] = f;
-    o[eyx++] = fcl;
-    o[eyx++] = P;
-    o[eyx++] = fcm;
-    o[eyx++] = fcn;
-    o[eyx++] = D;
-    o[eyx++] = N;
-    o[eyx++] = fco;
-    o[eyx++] = O;
-    o[eyx++] = fcp;
-    o[eyx++] = fcq;
-    o[eyx++] = C;
-    o[eyx++] = i;
-    o[eyx++] = e;
-    o[eyx++] = fcr;
-    o[eyx++] = fcs;
-    o[eyx++] = c;
-    o[eyx++] = fct;
-    o[eyx++] = H;
+    fieldCount = 0;
+    o[fieldCount++] = f;
+    o[fieldCount++] = fcl;
+    o[fieldCount++] = P;
+    o[fieldCount++] = fcm;
+    o[fieldCount++] = fcn;
+    o[fieldCount++] = D;
+    o[fieldCount++] = N;
+    o[fieldCount++] = fco;
+    o[fieldCount++] = O;
+    o[fieldCount++] = fcp;
+    o[fieldCount++] = fcq;
+    o[fieldCount++] = C;
+    o[fieldCount++] = i;
+    o[fieldCount++] = e;
+    o[fieldCount++] = fcr;
+    o[fieldCount++] = fcs;
+    o[fieldCount++] = c;
+    o[fieldCount++] = fct;
+    o[fieldCount++] = H;
   }
   public GqK(object parent, object context) : base(context) {
     if (parent is lMV) {
       events = (lMV)parent;
     }
     // ZP runs after the parent is captured so the fields are built against a fully wired owner.
-    ZP();
+    BuildFields();
   }
   public void V() {
     Lr();
@@ -200,7 +200,7 @@ internal sealed class GqK : GFq {
       s = "<CompanyQueryRq>" + filter + "<OwnerID>" + fcu + "</OwnerID></CompanyQueryRq>";}
     return s;
   }
-  protected override internal void Xo(GPj response) {
+  protected override internal void ParseOtherElements(GPj response) {
     // Both IDs are cleared first so a response without OwnerID leaves them empty instead of
     // keeping stale values.
     fcu = "";

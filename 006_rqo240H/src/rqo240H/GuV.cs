@@ -378,7 +378,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.Xd(val);
+                this.inner.LoadResponse(val);
             }
             catch (GKa iaex)
             {
@@ -524,7 +524,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.Zn();
+                this.inner.Add();
             }
             catch (GKa iaex)
             {
@@ -563,7 +563,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.XB(val);
+                this.inner.Get(val);
             }
             catch (GKa iaex)
             {
@@ -589,7 +589,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.Zc();
+                this.inner.Reset();
             }
             catch (GKa iaex)
             {
@@ -614,7 +614,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.ZW();
+                this.inner.Update();
             }
             catch (GKa iaex)
             {

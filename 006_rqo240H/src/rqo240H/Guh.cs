@@ -63,7 +63,7 @@ namespace rqo240H {
 
 		public void Add() {
 			try {
-				client.Zn();
+				client.Add();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -71,7 +71,7 @@ namespace rqo240H {
 
 		public void Get(string id) {
 			try {
-				client.XB(id);
+				client.Get(id);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -79,7 +79,7 @@ namespace rqo240H {
 
 		public void Update() {
 			try {
-				client.ZW();
+				client.Update();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -111,7 +111,7 @@ namespace rqo240H {
 
 		public void SB(string response) {
 			try {
-				client.Xd(response);
+				client.LoadResponse(response);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

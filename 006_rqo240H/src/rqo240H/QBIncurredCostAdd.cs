@@ -782,7 +782,7 @@ namespace rqo240H
 
 			public void SB(String xmlfragment) {
 				try {
-					byzvobj.Xd(xmlfragment);
+					byzvobj.LoadResponse(xmlfragment);
 				} catch (GKa e) {
 					throw new Bqa(e);
 				}
@@ -888,7 +888,7 @@ namespace rqo240H
 			{
 				try
 				{ 
-					byzvobj.Zn();
+					byzvobj.Add();
 				}
 				catch (GKa e)
 				{
@@ -924,7 +924,7 @@ namespace rqo240H
 			{
 				try
 				{
-					byzvobj.XB(field);
+					byzvobj.Get(field);
 				}
 				catch (GKa e)
 				{
@@ -946,7 +946,7 @@ namespace rqo240H
 
 			public void Dn() {
 				try {
-					byzvobj.ZW();
+					byzvobj.Update();
 				} catch (GKa e) {
 					throw new Bqa(e);
 				}

@@ -4,7 +4,7 @@ namespace rqo240H
 {
 	internal sealed class QbAccount : GFM
 	{
-		internal override string Zo()
+		internal override string GetObjectName()
 		{
 			string str = "Account";
 			return str;
@@ -16,17 +16,17 @@ namespace rqo240H
 			{
 				this.events = context as lSi;
 			}
-			this.ZP();
+			this.BuildFields();
 		}
 
 		/// <summary>
 		/// Builds the field table. Each field's three trailing ints are add, modify and filter
 		/// modes as QbField reads them; in GetUsage, 0 means required and 2 means never sent.
 		/// </summary>
-		protected internal override void ZP()
+		protected internal override void BuildFields()
 		{
 			base.o = new GFZ[30];
-			this.eyx = 0;
+			this.fieldCount = 0;
 			this.idField = new GZu(this, "", "Id", "ListID", 2, 0, 0);
 			this.timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
 			this.timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
@@ -85,32 +85,32 @@ namespace rqo240H
 			this.accountTypeField.F("NonPosting", 16);
 			this.accountTypeField.F("Suspense", 17);
 			this.accountTypeField.F("???", 18);
-			// The array holds 30 slots but only 24 fields are stored, so eyx ends at 24. The order
+			// The array holds 30 slots but only 24 fields are stored, so fieldCount ends at 24. The order
 			// here is the order in which fields are stored in o.
-			base.o[this.eyx++] = this.idField;
-			base.o[this.eyx++] = this.timeCreatedField;
-			base.o[this.eyx++] = this.timeModifiedField;
-			base.o[this.eyx++] = this.editSequenceField;
-			base.o[this.eyx++] = this.nameField;
-			base.o[this.eyx++] = this.fullNameField;
-			base.o[this.eyx++] = this.isActiveField;
-			base.o[this.eyx++] = this.parentField;
-			base.o[this.eyx++] = this.sublevelField;
-			base.o[this.eyx++] = this.accountTypeField;
-			base.o[this.eyx++] = this.specialAccountTypeField;
-			base.o[this.eyx++] = this.accountNumberField;
-			base.o[this.eyx++] = this.bankNumberField;
-			base.o[this.eyx++] = this.descriptionField;
-			base.o[this.eyx++] = this.nonInclusiveBalanceField;
-			base.o[this.eyx++] = this.balanceField;
-			base.o[this.eyx++] = this.taxLineInfoField;
-			base.o[this.eyx++] = this.cashFlowClassificationField;
-			base.o[this.eyx++] = this.openingBalanceField;
-			base.o[this.eyx++] = this.openingBalanceDateField;
-			base.o[this.eyx++] = this.salesTaxCodeField;
-			base.o[this.eyx++] = this.taxLineIdField;
-			base.o[this.eyx++] = this.currencyField;
-			base.o[this.eyx++] = this.isTaxAccountField;
+			base.o[this.fieldCount++] = this.idField;
+			base.o[this.fieldCount++] = this.timeCreatedField;
+			base.o[this.fieldCount++] = this.timeModifiedField;
+			base.o[this.fieldCount++] = this.editSequenceField;
+			base.o[this.fieldCount++] = this.nameField;
+			base.o[this.fieldCount++] = this.fullNameField;
+			base.o[this.fieldCount++] = this.isActiveField;
+			base.o[this.fieldCount++] = this.parentField;
+			base.o[this.fieldCount++] = this.sublevelField;
+			base.o[this.fieldCount++] = this.accountTypeField;
+			base.o[this.fieldCount++] = this.specialAccountTypeField;
+			base.o[this.fieldCount++] = this.accountNumberField;
+			base.o[this.fieldCount++] = this.bankNumberField;
+			base.o[this.fieldCount++] = this.descriptionField;
+			base.o[this.fieldCount++] = this.nonInclusiveBalanceField;
+			base.o[this.fieldCount++] = this.balanceField;
+			base.o[this.fieldCount++] = this.taxLineInfoField;
+			base.o[this.fieldCount++] = this.cashFlowClassificationField;
+			base.o[this.fieldCount++] = this.openingBalanceField;
+			base.o[this.fieldCount++] = this.openingBalanceDateField;
+			base.o[this.fieldCount++] = this.salesTaxCodeField;
+			base.o[this.fieldCount++] = this.taxLineIdField;
+			base.o[this.fieldCount++] = this.currencyField;
+			base.o[this.fieldCount++] = this.isTaxAccountField;
 		}
 
 		public void SetIsActive(bool isActive)
@@ -191,7 +191,7 @@ namespace rqo240H
 		/// Modifying an account needs qbXML 6.0 or later; older versions get error 421 before any
 		/// request is built.
 		/// </summary>
-		protected internal override void Zk()
+		protected internal override void CheckUpdateSupported()
 		{
 			bool flag = !((QbxmlSession)this).D("6.0");
 			if (!flag)
@@ -211,7 +211,7 @@ namespace rqo240H
 		/// After a response, an account type of 18 ("???") is reported as warning 104 and reset to
 		/// 0. Callers therefore never see 18 from GetAccountType.
 		/// </summary>
-		protected internal override void Xo(GPj response)
+		protected internal override void ParseOtherElements(GPj response)
 		{
 			bool flag = this.GetAccountType() != 18;
 			if (!flag)

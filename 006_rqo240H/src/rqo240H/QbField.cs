@@ -4,17 +4,17 @@ namespace rqo240H
 {
 	internal abstract class GFZ : OwnedNode
 	{
-		public GFq V()
+		public QbxmlComponent V()
 		{
-			GFq gFq = this.owner;
+			QbxmlComponent gFq = this.owner;
 			return gFq;
 		}
 
 		protected internal void SetOwner(object owner)
 		{
-			if (owner is GFq)
+			if (owner is QbxmlComponent)
 			{
-				this.owner = (GFq)owner;
+				this.owner = (QbxmlComponent)owner;
 			}
 		}
 
@@ -102,9 +102,9 @@ namespace rqo240H
 		internal GFZ(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner)
 		{
 			this.owner = null;
-			if (owner is GFq)
+			if (owner is QbxmlComponent)
 			{
-				this.owner = (GFq)owner;
+				this.owner = (QbxmlComponent)owner;
 			}
 			this.ezv = 1;
 			this.alternateName = "";
@@ -449,7 +449,7 @@ namespace rqo240H
 			return str;
 		}
 
-		private GFq owner = null;
+		private QbxmlComponent owner = null;
 
 		private string xmlName;
 

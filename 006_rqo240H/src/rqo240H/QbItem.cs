@@ -32,7 +32,7 @@ namespace rqo240H
 
 		private GPF salesPriceField;
 
-		internal override string Zo()
+		internal override string GetObjectName()
 		{
 			return "Item" + itemType;
 		}
@@ -43,10 +43,10 @@ namespace rqo240H
 			{
 				events = (lMD) owner;
 			}
-			ZP();
+			BuildFields();
 		}
 
-		protected internal override void ZP()
+		protected internal override void BuildFields()
 		{
 			itemType = "";
 			idField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
@@ -63,11 +63,11 @@ namespace rqo240H
 			salesPriceField = new GPF(this, "", "SalesPrice", "SalesPrice", 2, 2, 0);
 			base.o = new GFZ[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, fullNameField,
 				isActiveField, salesOrPurchaseField, salesOrPurchaseModField, salesDescField, salesPriceField };
-			eyx = base.o.Length;
+			fieldCount = base.o.Length;
 		}
 
 		/// <summary>The type is the loaded element's name between "Item" and "Ret".</summary>
-		protected internal override void Xo(GPj parser)
+		protected internal override void ParseOtherElements(GPj parser)
 		{
 			parser.Sy("/[1]");
 			string element = parser.AR();

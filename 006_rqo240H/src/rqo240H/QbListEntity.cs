@@ -2,17 +2,17 @@ using System;
 
 namespace rqo240H
 {
-	internal abstract class GFM : GFq
+	internal abstract class GFM : QbxmlComponent
 	{
-		internal override string Zt()
+		internal override string GetQueryStart()
 		{
 			// The ListID query is split into a start and an end so the caller can insert the ID
 			// between them.
-			string str = string.Concat("<", this.Zo(), "QueryRq><ListID>");
+			string str = string.Concat("<", this.GetObjectName(), "QueryRq><ListID>");
 			return str;
 		}
 
-		internal override string Zv()
+		internal override string GetQueryEnd()
 		{
 			string str = "</ListID>";
 			str = string.Concat(str, base.D());
@@ -21,14 +21,14 @@ namespace rqo240H
 			{
 				str = string.Concat(str, "<OwnerID>0</OwnerID>");
 			}
-			str = string.Concat(str, "</", this.Zo(), "QueryRq>");
+			str = string.Concat(str, "</", this.GetObjectName(), "QueryRq>");
 			string str1 = str;
 			return str1;
 		}
 
 		internal virtual string GetQueryByNameStart()
 		{
-			string str = string.Concat("<", this.Zo(), "QueryRq><FullName>");
+			string str = string.Concat("<", this.GetObjectName(), "QueryRq><FullName>");
 			return str;
 		}
 
@@ -40,18 +40,18 @@ namespace rqo240H
 			{
 				str = string.Concat(str, "<OwnerID>0</OwnerID>");
 			}
-			str = string.Concat(str, "</", this.Zo(), "QueryRq>");
+			str = string.Concat(str, "</", this.GetObjectName(), "QueryRq>");
 			string str1 = str;
 			return str1;
 		}
 
-		internal override string Zd()
+		internal override string GetDeleteStart()
 		{
-			string str = string.Concat("<ListDelRq><ListDelType>", this.Zo(), "</ListDelType>");
+			string str = string.Concat("<ListDelRq><ListDelType>", this.GetObjectName(), "</ListDelType>");
 			return str;
 		}
 
-		internal override string ZB()
+		internal override string GetDeleteEnd()
 		{
 			string str = "</ListDelRq>";
 			return str;
@@ -66,7 +66,7 @@ namespace rqo240H
 		{
 		}
 
-		protected internal override void Zk()
+		protected internal override void CheckUpdateSupported()
 		{
 		}
 
@@ -96,9 +96,9 @@ namespace rqo240H
 				throw new GKS(110, "A full name must be specified to Xk.");
 			}
 			str = this.FormatFullName(fullName);
-			// When eyy is set, the bare query is returned without the s(3) prefix or the trailing
+			// When useXmlProlog is set, the bare query is returned without the s(3) prefix or the trailing
 			// D().
-			if (!base.eyy)
+			if (!base.useXmlProlog)
 			{
 				string[] strArrays = new string[] { base.s(3), this.GetQueryByNameStart(), str, this.ZH(), ((QbxmlSession)this).D() };
 				str1 = string.Concat(strArrays);

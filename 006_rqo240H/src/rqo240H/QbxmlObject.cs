@@ -30,7 +30,7 @@ namespace rqo240H
 
     #region methods
 
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
       L = new GZu(this, "", "Id", "TxnID", 2, 0, 2);
       fbn = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
@@ -346,9 +346,9 @@ namespace rqo240H
 
     #region methods
 
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
-      base.ZP();
+      base.BuildFields();
       this.fbv = new GZn(this, "", "Vendor", "VendorRef", 0, 1, 2);
       this.fbw = new GZn(this, "", "APAccount", "APAccountRef", 1, 1, 2);
       this.fbo = new GZV(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
@@ -416,13 +416,13 @@ namespace rqo240H
       {
         this.events = (lqF) component;
       }
-      this.ZP();
+      this.BuildFields();
     }
     #endregion
 
     #region methods
 
-    internal override string Zo()
+    internal override string GetObjectName()
     {
       string result = "Bill";
       return result;
@@ -440,11 +440,11 @@ namespace rqo240H
       return result;
     }
 
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
-      base.ZP();
+      base.BuildFields();
       this.o = new GFZ[27];
-      this.eyx = 27;
+      this.fieldCount = 27;
       this.t = new GZV(this, "", "DueDate", "DueDate", 1, 1, 2);
       base.t = new GPF(this, "", "Amount", "AmountDue", 2, 2, 0);
       this.j = new GZu(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
@@ -484,7 +484,7 @@ namespace rqo240H
       this.o[16] = ((GqV) this).V;
     }
 
-    protected internal override void Zk()
+    protected internal override void CheckUpdateSupported()
     {
       if (!((QbxmlSession) this).D("3.0"))
       {
@@ -583,13 +583,13 @@ namespace rqo240H
       {
         this.events = (lqK) component;
       }
-      this.ZP();
+      this.BuildFields();
     }
     #endregion
 
     #region methods
 
-    internal override string Zo()
+    internal override string GetObjectName()
     {
       string result = "BillPayment" + (this.l() == 0 ? "Check" : "CreditCard");
       return result;
@@ -607,10 +607,10 @@ namespace rqo240H
       return result;
     }
 
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
       this.o = new GFZ[20];
-      this.eyx = 20;
+      this.fieldCount = 20;
       this.txnId = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
       this.timeCreated = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
       this.timeModified = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
@@ -636,33 +636,33 @@ namespace rqo240H
       this.currency.h("8.0");
       this.currency.T();
       this.amountInHomeCurrency.h("8.0");
-      this.eyx = 0;
-      this.o[this.eyx++] = this.txnId;
-      this.o[this.eyx++] = this.timeCreated;
-      this.o[this.eyx++] = this.timeModified;
-      this.o[this.eyx++] = this.editSequence;
-      this.o[this.eyx++] = this.txnNumber;
-      this.o[this.eyx++] = this.payeeEntity;
-      this.o[this.eyx++] = this.apAccount;
-      this.o[this.eyx++] = this.txnDate;
-      this.o[this.eyx++] = this.bankAccount;
-      this.o[this.eyx++] = this.creditCardAccount;
-      this.o[this.eyx++] = this.amount;
-      this.o[this.eyx++] = this.currency;
-      this.o[this.eyx++] = this.amountInHomeCurrency;
-      this.o[this.eyx++] = base.V;
-      this.o[this.eyx++] = this.isToBePrinted;
-      this.toBePrintedIndex = this.eyx - 1;
-      this.o[this.eyx++] = this.refNumber;
-      this.o[this.eyx++] = this.memo;
-      this.o[this.eyx++] = this.appliedToTxn;
-      this.o[this.eyx++] = this.address;
-      this.o[this.eyx++] = this.addressBlock;
+      this.fieldCount = 0;
+      this.o[this.fieldCount++] = this.txnId;
+      this.o[this.fieldCount++] = this.timeCreated;
+      this.o[this.fieldCount++] = this.timeModified;
+      this.o[this.fieldCount++] = this.editSequence;
+      this.o[this.fieldCount++] = this.txnNumber;
+      this.o[this.fieldCount++] = this.payeeEntity;
+      this.o[this.fieldCount++] = this.apAccount;
+      this.o[this.fieldCount++] = this.txnDate;
+      this.o[this.fieldCount++] = this.bankAccount;
+      this.o[this.fieldCount++] = this.creditCardAccount;
+      this.o[this.fieldCount++] = this.amount;
+      this.o[this.fieldCount++] = this.currency;
+      this.o[this.fieldCount++] = this.amountInHomeCurrency;
+      this.o[this.fieldCount++] = base.V;
+      this.o[this.fieldCount++] = this.isToBePrinted;
+      this.toBePrintedIndex = this.fieldCount - 1;
+      this.o[this.fieldCount++] = this.refNumber;
+      this.o[this.fieldCount++] = this.memo;
+      this.o[this.fieldCount++] = this.appliedToTxn;
+      this.o[this.fieldCount++] = this.address;
+      this.o[this.fieldCount++] = this.addressBlock;
       // The payment method (Check at first) outlives the reset after each response.
       this.gi(this.paymentMethod);
     }
 
-    protected internal override void Zk()
+    protected internal override void CheckUpdateSupported()
     {
       if (!((QbxmlSession) this).D("6.0"))
       {
@@ -683,7 +683,7 @@ namespace rqo240H
       base.SetQbxmlVersion(version);
     }
 
-    public override void Zn()
+    public override void Add()
     {
       if (this.l() == 0)
       {
@@ -692,10 +692,10 @@ namespace rqo240H
           throw new GKS(201, "You must set IsToBePrinted or RefNumber when adding Bill Payment Check transactions.");
         }
       }
-      base.Zn();
+      base.Add();
     }
 
-    protected internal override int vj(int index, int mode)
+    protected internal override int GetSpecialUsage(int index, int mode)
     {
       int result;
       if (index == this.toBePrintedIndex)
@@ -711,7 +711,7 @@ namespace rqo240H
       }
       else
       {
-        result = base.vj(index, mode);
+        result = base.GetSpecialUsage(index, mode);
       }
       return result;
     }
@@ -914,10 +914,10 @@ namespace rqo240H
       return result;
     }
 
-    protected internal override void Xo(GPj parser)
+    protected internal override void ParseOtherElements(GPj parser)
     {
       this.appliedToTxn.G(parser);
-      base.Xo(parser);
+      base.ParseOtherElements(parser);
     }
 
     protected internal override string Config(BFR request)
@@ -955,7 +955,7 @@ namespace rqo240H
 
     public GqD(object parent) : base(parent)
     {
-      this.ZP();
+      this.BuildFields();
     }
     #endregion
 
@@ -973,11 +973,11 @@ namespace rqo240H
       return result;
     }
 
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
       this.o = new GFZ[22];
-      this.eyx = 22;
-      base.ZP();
+      this.fieldCount = 22;
+      base.BuildFields();
       this.P = new GZn(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
       this.fci = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
       this.fbo = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
@@ -1006,7 +1006,7 @@ namespace rqo240H
       this.o[14] = ((GqV) this).V;
     }
 
-    protected internal override void Zk()
+    protected internal override void CheckUpdateSupported()
     {
       if (!((QbxmlSession) this).D("6.0"))
       {
@@ -1071,7 +1071,7 @@ namespace rqo240H
 
     #region methods
 
-    internal override string Zo()
+    internal override string GetObjectName()
     {
       string result = "CreditCardCharge";
       return result;
@@ -1090,7 +1090,7 @@ namespace rqo240H
 
     #region methods
 
-    internal override string Zo()
+    internal override string GetObjectName()
     {
       string result = "CreditCardCredit";
       return result;
@@ -1163,13 +1163,13 @@ namespace rqo240H
       {
         this.events = (lMl) component;
       }
-      this.ZP();
+      this.BuildFields();
     }
     #endregion
 
     #region methods
 
-    internal override string Zo()
+    internal override string GetObjectName()
     {
       string result = "Check";
       return result;
@@ -1187,11 +1187,11 @@ namespace rqo240H
       return result;
     }
 
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
-      base.ZP();
+      base.BuildFields();
       this.o = new GFZ[25];
-      this.eyx = 25;
+      this.fieldCount = 25;
       this.fcj = new GZn(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
       this.fck = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
       t = new GPF(this, "", "Amount", "Amount", 2, 2, 0);
@@ -1235,7 +1235,7 @@ namespace rqo240H
       this.o[17] = this.Y;
     }
 
-    protected internal override void Zk()
+    protected internal override void CheckUpdateSupported()
     {
       if (!((QbxmlSession) this).D("6.0"))
       {

@@ -9,10 +9,10 @@ namespace rqo240H
   {
     public VendorCredit(object component, object parent) : base(parent)
     {
-      this.ZP();
+      this.BuildFields();
     }
 
-    internal override string Zo()
+    internal override string GetObjectName()
     {
       string result = "VendorCredit";
       return result;
@@ -30,11 +30,11 @@ namespace rqo240H
       return result;
     }
 
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
-      base.ZP();
+      base.BuildFields();
       this.o = new GFZ[23];
-      this.eyx = 23;
+      this.fieldCount = 23;
       base.t = new GPF(this, "", "Amount", "CreditAmount", 2, 2, 0);
       this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       this.o[0] = this.L;
@@ -62,7 +62,7 @@ namespace rqo240H
       this.o[22] = fbb;
     }
 
-    protected internal override void Zk()
+    protected internal override void CheckUpdateSupported()
     {
       if (!((QbxmlSession) this).D("8.0"))
       {

@@ -164,7 +164,7 @@ namespace rqo240H {
 
 		public void SB(String value) {
 			try {
-				client.Xd(value);
+				client.LoadResponse(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -184,7 +184,7 @@ namespace rqo240H {
 
 		public void M() {
 			try {
-				client.Zn();
+				client.Add();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -208,7 +208,7 @@ namespace rqo240H {
 
 		public void y(String value) {
 			try {
-				client.XB(value);
+				client.Get(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -224,7 +224,7 @@ namespace rqo240H {
 
 		public void z() {
 			try {
-				client.ZW();
+				client.Update();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

@@ -331,10 +331,10 @@ namespace rqo240H {
             }
         }
         /// <summary>
-        /// Reads M through the GFq view of the component, not through GMh's own M.
+        /// Reads M through the QbxmlComponent view of the component, not through GMh's own M.
         /// </summary>
         public string Hq() {
-            string result = ((GFq)component).M();
+            string result = ((QbxmlComponent)component).M();
             return result;
         }
         public void Sd(int value) {
@@ -350,7 +350,7 @@ namespace rqo240H {
         }
         public void SB(string value) {
             try {
-                component.Xd(value);
+                component.LoadResponse(value);
             } catch (GKa ex) {
                 throw new Bqa(ex);
             }
@@ -383,7 +383,7 @@ namespace rqo240H {
         }
         public void Wl() {
             try {
-                component.Zn();
+                component.Add();
             } catch (GKa ex) {
                 throw new Bqa(ex);
             }
@@ -409,7 +409,7 @@ namespace rqo240H {
         }
         public void eU(string value) {
             try {
-                component.XB(value);
+                component.Get(value);
             } catch (GKa ex) {
                 throw new Bqa(ex);
             }
@@ -423,7 +423,7 @@ namespace rqo240H {
         }
         public void Wu() {
             try {
-                component.ZW();
+                component.Update();
             } catch (GKa ex) {
                 throw new Bqa(ex);
             }

@@ -440,7 +440,7 @@ namespace rqo240H
         {
             try
             {
-                component.Xd(value);
+                component.LoadResponse(value);
             }
             catch (GKa ex)
             {
@@ -776,7 +776,7 @@ namespace rqo240H
         {
             try
             {
-                component.Zn();
+                component.Add();
             }
             catch (GKa ex)
             {
@@ -812,7 +812,7 @@ namespace rqo240H
         {
             try
             {
-                component.XB(value);
+                component.Get(value);
             }
             catch (GKa ex)
             {
@@ -848,7 +848,7 @@ namespace rqo240H
         {
             try
             {
-                component.ZW();
+                component.Update();
             }
             catch (GKa ex)
             {

@@ -900,7 +900,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.Xd(value);
+				component.LoadResponse(value);
 			}
 			catch (GKa ex)
 			{
@@ -975,7 +975,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.Zn();
+				component.Add();
 			}
 			catch (GKa ex)
 			{
@@ -1011,7 +1011,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.XB(value);
+				component.Get(value);
 			}
 			catch (GKa ex)
 			{
@@ -1034,7 +1034,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.ZW();
+				component.Update();
 			}
 			catch (GKa ex)
 			{

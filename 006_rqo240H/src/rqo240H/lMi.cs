@@ -133,17 +133,17 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// These two read through the GFq view of the component rather than through GqK directly.
+		/// These two read through the QbxmlComponent view of the component rather than through GqK directly.
 		/// </summary>
 		public string Hq()
 		{
-			string result = ((GFq)component).M();
+			string result = ((QbxmlComponent)component).M();
 			return result;
 		}
 
 		public int l()
 		{
-			int result = ((GFq)component).F();
+			int result = ((QbxmlComponent)component).F();
 			return result;
 		}
 
@@ -169,7 +169,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.Xd(value);
+				component.LoadResponse(value);
 			}
 			catch (GKa ex)
 			{

@@ -59,7 +59,7 @@ namespace rqo240H {
 
 		public void Add() {
 			try {
-				client.Zn();
+				client.Add();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -67,7 +67,7 @@ namespace rqo240H {
 
 		public void Get(string id) {
 			try {
-				client.XB(id);
+				client.Get(id);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -75,7 +75,7 @@ namespace rqo240H {
 
 		public void Update() {
 			try {
-				client.ZW();
+				client.Update();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -107,7 +107,7 @@ namespace rqo240H {
 
 		public void SB(string response) {
 			try {
-				client.Xd(response);
+				client.LoadResponse(response);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

@@ -147,7 +147,7 @@ namespace rqo240H {
 
 		public void p() {
 			try {
-				client.Zn();
+				client.Add();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -155,7 +155,7 @@ namespace rqo240H {
 
 		public void u() {
 			try {
-				client.ZW();
+				client.Update();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -171,7 +171,7 @@ namespace rqo240H {
 
 		public void b(String id) {
 			try {
-				client.XB(id);
+				client.Get(id);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -203,7 +203,7 @@ namespace rqo240H {
 
 		public void SB(String value) {
 			try {
-				client.Xd(value);
+				client.LoadResponse(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

@@ -106,7 +106,7 @@ namespace rqo240H {
 
 		public void GetById(String id) {
 			try {
-				client.XB(id);
+				client.Get(id);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -134,7 +134,7 @@ namespace rqo240H {
 
 		public void Add() {
 			try {
-				client.Zn();
+				client.Add();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -142,7 +142,7 @@ namespace rqo240H {
 
 		public void Update() {
 			try {
-				client.ZW();
+				client.Update();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -174,7 +174,7 @@ namespace rqo240H {
 
 		public void SB(String value) {
 			try {
-				client.Xd(value);
+				client.LoadResponse(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

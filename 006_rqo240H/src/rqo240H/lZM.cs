@@ -435,7 +435,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.Xd(newValue);
+                this.component.LoadResponse(newValue);
             }
             catch (GKa ex)
             {
@@ -504,7 +504,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.Zn();
+                this.component.Add();
             }
             catch (GKa ex)
             {
@@ -548,7 +548,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.XB(tableNames);
+                this.component.Get(tableNames);
             }
             catch (GKa ex)
             {
@@ -572,7 +572,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.ZW();
+                this.component.Update();
             }
             catch (GKa ex)
             {

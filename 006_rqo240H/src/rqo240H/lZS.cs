@@ -954,7 +954,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.Xd(newValue);
+                this.component.LoadResponse(newValue);
             }
             catch (GKa ex)
             {
@@ -1065,7 +1065,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.Zn();
+                this.component.Add();
             }
             catch (GKa ex)
             {
@@ -1109,7 +1109,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.XB(tableNames);
+                this.component.Get(tableNames);
             }
             catch (GKa ex)
             {
@@ -1133,7 +1133,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.ZW();
+                this.component.Update();
             }
             catch (GKa ex)
             {

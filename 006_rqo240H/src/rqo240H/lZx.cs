@@ -172,7 +172,7 @@ namespace rqo240H {
 
 		public void GetById(String id) {
 			try {
-				client.XB(id);
+				client.Get(id);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -180,7 +180,7 @@ namespace rqo240H {
 
 		public void Add() {
 			try {
-				client.Zn();
+				client.Add();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -188,7 +188,7 @@ namespace rqo240H {
 
 		public void Update() {
 			try {
-				client.ZW();
+				client.Update();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -196,7 +196,7 @@ namespace rqo240H {
 
 		public void Delete() {
 			try {
-				((GFq) client).WG();
+				((QbxmlComponent) client).WG();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -211,16 +211,16 @@ namespace rqo240H {
 		}
 
 		public String Hq() {
-			return ((GFq) client).M();
+			return ((QbxmlComponent) client).M();
 		}
 
 		public String HX() {
-			return ((GFq) client).K();
+			return ((QbxmlComponent) client).K();
 		}
 
 		public void SB(String value) {
 			try {
-				client.Xd(value);
+				client.LoadResponse(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

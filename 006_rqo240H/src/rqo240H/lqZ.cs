@@ -148,7 +148,7 @@ namespace rqo240H {
 
 		public void gj() {
 			try {
-				client.Zn();
+				client.Add();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -156,7 +156,7 @@ namespace rqo240H {
 
 		public void gx() {
 			try {
-				((GFq) client).WG();
+				((QbxmlComponent) client).WG();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -164,7 +164,7 @@ namespace rqo240H {
 
 		public void go() {
 			try {
-				client.ZW();
+				client.Update();
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -172,7 +172,7 @@ namespace rqo240H {
 
 		public void pv(String id) {
 			try {
-				client.XB(id);
+				client.Get(id);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}
@@ -187,16 +187,16 @@ namespace rqo240H {
 		}
 
 		public String Hq() {
-			return ((GFq) client).M();
+			return ((QbxmlComponent) client).M();
 		}
 
 		public String HX() {
-			return ((GFq) client).K();
+			return ((QbxmlComponent) client).K();
 		}
 
 		public void SB(String value) {
 			try {
-				client.Xd(value);
+				client.LoadResponse(value);
 			} catch (GKa ex) {
 				throw new Bqa(ex);
 			}

@@ -293,7 +293,7 @@ namespace rqo240H
             }            
 
 			public String Hq() {
-				String retobj = ((GFq) bodvobj).M();
+				String retobj = ((QbxmlComponent) bodvobj).M();
 				return retobj;
 			}
 
@@ -306,13 +306,13 @@ namespace rqo240H
 			}
 
 			public String HX() {
-				String retobj = ((GFq) bodvobj).K();
+				String retobj = ((QbxmlComponent) bodvobj).K();
 				return retobj;
 			}
 
 			public void SB(String xmlfragment) {
 				try {
-					bodvobj.Xd(xmlfragment);
+					bodvobj.LoadResponse(xmlfragment);
 				} catch (GKa e) {
 					throw new Bqa(e);
 				}
@@ -361,7 +361,7 @@ namespace rqo240H
 			{
 				try
 				{ 
-					bodvobj.Zn();
+					bodvobj.Add();
 				}
 				catch (GKa e)
 				{
@@ -397,7 +397,7 @@ namespace rqo240H
 			{
 				try
 				{
-					bodvobj.XB(field);
+					bodvobj.Get(field);
 				}
 				catch (GKa e)
 				{

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-  internal abstract class GqV: GFq
+  internal abstract class GqV: QbxmlComponent
   {
     protected internal GZq fba=null;
     public GPF q;
@@ -34,7 +34,7 @@ namespace rqo240H
       bool result=U;
       return result;
     }
-    protected internal override void Xo(GPj target)
+    protected internal override void ParseOtherElements(GPj target)
     {
       // A slot index of -1 means the subclass has no such collection, so that slot is skipped.
       if(Ufd()!=-1)
@@ -50,22 +50,22 @@ namespace rqo240H
         fba.G(target);
       }
     }
-    internal override string Zd()
+    internal override string GetDeleteStart()
     {
-      string result="<TxnDelRq><TxnDelType>"+Zo()+"</TxnDelType>";
+      string result="<TxnDelRq><TxnDelType>"+GetObjectName()+"</TxnDelType>";
       return result;
     }
-    internal override string ZB()
+    internal override string GetDeleteEnd()
     {
       string result="</TxnDelRq>";
       return result;
     }
-    internal override string Zt()
+    internal override string GetQueryStart()
     {
-      string result="<"+Zo()+"QueryRq><TxnID>";
+      string result="<"+GetObjectName()+"QueryRq><TxnID>";
       return result;
     }
-    internal override string Zv()
+    internal override string GetQueryEnd()
     {
       string request="</TxnID>";
       // Line items are requested only when the include flag is set and y() is false.
@@ -83,7 +83,7 @@ namespace rqo240H
       {
         request+="<OwnerID>0</OwnerID>";
       }
-      request=request+"</"+Zo()+"QueryRq>";
+      request=request+"</"+GetObjectName()+"QueryRq>";
       string result=(request);
       return result;
     }
@@ -167,7 +167,7 @@ namespace rqo240H
     private GZu memo;
     private GqT adjustmentLines;
     private int adjustmentLinesIndex;
-    internal override string Zo()
+    internal override string GetObjectName()
     {
       string result="InventoryAdjustment";
       return result;
@@ -178,9 +178,9 @@ namespace rqo240H
       {
         events=(lqn)context;
       }
-      ZP();
+      BuildFields();
     }
-    protected internal override void ZP()
+    protected internal override void BuildFields()
     {
       // Thirteen slots match the thirteen assignments below; adding a field means enlarging this
       // array and keeping UfB pointing at the adjustment line collection.
@@ -198,25 +198,25 @@ namespace rqo240H
       classRef = new GZn(this, "", "Class", "ClassRef", 1, 1, 2);
       memo = new GZu(this, "", "Memo", "Memo", 1, 1, 2, 4095);
       adjustmentLines = new GqT(this, "InventoryAdjustmentLine", "", "InventoryAdjustmentLineRet", "", 0, 1, 2);
-      eyx=0;
-      o[eyx++]=txnId;
-      o[eyx++]=timeCreated;
-      o[eyx++]=timeModified;
-      o[eyx++]=editSequence;
-      o[eyx++]=txnNumber;
-      o[eyx++]=account;
-      o[eyx++]=txnDate;
-      o[eyx++]=refNumber;
+      fieldCount=0;
+      o[fieldCount++]=txnId;
+      o[fieldCount++]=timeCreated;
+      o[fieldCount++]=timeModified;
+      o[fieldCount++]=editSequence;
+      o[fieldCount++]=txnNumber;
+      o[fieldCount++]=account;
+      o[fieldCount++]=txnDate;
+      o[fieldCount++]=refNumber;
       // inventorySite sits after refNumber here for add requests; ZW temporarily moves it ahead of
       // txnDate, so changing this order also means changing the indices used there.
-      o[eyx++]=inventorySite;
-      o[eyx++]=customer;
-      o[eyx++]=classRef;
-      o[eyx++]=memo;
-      o[eyx++]=adjustmentLines;
+      o[fieldCount++]=inventorySite;
+      o[fieldCount++]=customer;
+      o[fieldCount++]=classRef;
+      o[fieldCount++]=memo;
+      o[fieldCount++]=adjustmentLines;
       // Recorded after the last assignment, so with thirteen fields this is 12; UfB returns it so
       // Xo and the line-collection lookups can find the adjustment lines.
-      adjustmentLinesIndex=eyx-1;
+      adjustmentLinesIndex=fieldCount-1;
     }
     /// <summary>
     /// Adjustment requests cannot be built below qbXML 2.0, so the version is checked before the
@@ -230,7 +230,7 @@ namespace rqo240H
       }
       base.SetQbxmlVersion(version);
     }
-    protected internal override void Zk()
+    protected internal override void CheckUpdateSupported()
     {
       // Modification requests need qbXML 9.0 or higher; the message text names Checks even though
       // this class builds InventoryAdjustment requests.
@@ -474,7 +474,7 @@ namespace rqo240H
                         // request rather than returning a value.
                         if(field.K("UpdateAdjustInventory")&&field.A())
                         {
-                          ZW();
+                          Update();
                           string result=("");
                           return result;
                         }
@@ -493,7 +493,7 @@ namespace rqo240H
         }
       }
     }
-    public override void ZW()
+    public override void Update()
     {
         try
         {
@@ -503,7 +503,7 @@ namespace rqo240H
             o[7] = this.txnDate;
             o[8] = this.refNumber;
             o[6] = this.inventorySite;
-            base.ZW();
+            base.Update();
         }
         finally
         {
@@ -1061,11 +1061,11 @@ internal sealed class Gqc: Gqj, System.ICloneable
     public Gqh(object owner): base(owner)
     {
     }
-    protected internal override void Xo(GPj target)
+    protected internal override void ParseOtherElements(GPj target)
     {
-      base.Xo(target);
+      base.ParseOtherElements(target);
     }
-    internal override string Ic(string collection, string field, int index)
+    internal override string GetIndexedSpecialField(string collection, string field, int index)
     {
       // The line collection may be addressed by the generic names or by its own element name; with
       // no collection the name is empty.
@@ -1083,7 +1083,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
       string result=(((Gqo)UfP()[index]).x(field));
       return result;
     }
-    internal override void Ld(string collection, string field, string value, int index)
+    internal override void SetIndexedSpecialField(string collection, string field, string value, int index)
     {
       string lineCollectionName=((UfB()==-1)?"":o[UfB()].oM());
       if(!BFc.uj(collection, "LineItem") && !BFc.uj(collection, "LineItems") && !BFc.uj(collection, "Items") && !BFc.uj(collection, "Item") && !BFc.uj(collection, lineCollectionName))

@@ -605,7 +605,7 @@ namespace rqo240H {
 
 		private int lastIndex;
 		
-		internal override string Zo()
+		internal override string GetObjectName()
 		{
 			string result = "PriceLevel";
 			return result;
@@ -617,7 +617,7 @@ namespace rqo240H {
 			{
 				events = (Goj) owner;
 			}
-			ZP();
+			BuildFields();
 		}
 		
 		/// <summary>
@@ -625,7 +625,7 @@ namespace rqo240H {
 		/// records the last filled slot, which is 9. Inserting a field means growing the array of
 		/// 10 and keeping that order.
 		/// </summary>
-		protected internal override void ZP()
+		protected internal override void BuildFields()
 		{
 			base.o = new GFZ[10];
 			idField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
@@ -645,39 +645,39 @@ namespace rqo240H {
 			// Currency is limited to QBXMLVersion 8.0 and above.
 			currencyField.h("8.0");
 			currencyField.T();
-			eyx = 0;
+			fieldCount = 0;
 			GFZ[] array = base.o;
 			int num;
-			eyx = (num = eyx) + 1;
+			fieldCount = (num = fieldCount) + 1;
 			array[num] = idField;
 			GFZ[] array2 = base.o;
-			eyx = (num = eyx) + 1;
+			fieldCount = (num = fieldCount) + 1;
 			array2[num] = timeCreatedField;
 			GFZ[] array3 = base.o;
-			eyx = (num = eyx) + 1;
+			fieldCount = (num = fieldCount) + 1;
 			array3[num] = timeModifiedField;
 			GFZ[] array4 = base.o;
-			eyx = (num = eyx) + 1;
+			fieldCount = (num = fieldCount) + 1;
 			array4[num] = editSequenceField;
 			GFZ[] array5 = base.o;
-			eyx = (num = eyx) + 1;
+			fieldCount = (num = fieldCount) + 1;
 			array5[num] = nameField;
 			GFZ[] array6 = base.o;
-			eyx = (num = eyx) + 1;
+			fieldCount = (num = fieldCount) + 1;
 			array6[num] = isActiveField;
 			GFZ[] array7 = base.o;
-			eyx = (num = eyx) + 1;
+			fieldCount = (num = fieldCount) + 1;
 			array7[num] = priceLevelTypeField;
 			GFZ[] array8 = base.o;
-			eyx = (num = eyx) + 1;
+			fieldCount = (num = fieldCount) + 1;
 			array8[num] = fixedPercentageField;
 			GFZ[] array9 = base.o;
-			eyx = (num = eyx) + 1;
+			fieldCount = (num = fieldCount) + 1;
 			array9[num] = perItemList;
 			GFZ[] array10 = base.o;
-			eyx = (num = eyx) + 1;
+			fieldCount = (num = fieldCount) + 1;
 			array10[num] = currencyField;
-			lastIndex = eyx - 1;
+			lastIndex = fieldCount - 1;
 			// Starts at 4.0, the lowest version allowed. Going through XI means lower versions are
 			// rejected before the base class sees them.
 			SetQbxmlVersion("4.0");
@@ -755,21 +755,21 @@ namespace rqo240H {
 			return result;
 		}
 		
-		internal override string Zv()
+		internal override string GetQueryEnd()
 		{
 			// These closing tags match a query request keyed by ListID and by FullName, each built
 			// from the name Zo returns.
-			string result = "</ListID></" + Zo() + "QueryRq>";
+			string result = "</ListID></" + GetObjectName() + "QueryRq>";
 			return result;
 		}
 		
 		internal override string ZH()
 		{
-			string result = "</FullName></" + Zo() + "QueryRq>";
+			string result = "</FullName></" + GetObjectName() + "QueryRq>";
 			return result;
 		}
 		
-		protected internal override void Xo(GPj item)
+		protected internal override void ParseOtherElements(GPj item)
 		{
 			perItemList.G(item);
 		}
@@ -1011,7 +1011,7 @@ namespace rqo240H {
 
 		internal GZn B;
 		
-		internal override string Zo()
+		internal override string GetObjectName()
 		{
 			string result = "PurchaseOrder";
 			return result;
@@ -1029,12 +1029,12 @@ namespace rqo240H {
 			return result;
 		}
 		
-		protected internal override void ZP()
+		protected internal override void BuildFields()
 		{
 			base.o = new GFZ[36];
-			// The array is filled by explicit index below rather than in sequence, so eyx is set
+			// The array is filled by explicit index below rather than in sequence, so fieldCount is set
 			// to 36 up front. Every slot from 0 to 35 is assigned exactly once.
-			eyx = 36;
+			fieldCount = 36;
 			n = new GZu(this, "", "Id", "TxnID", 2, 0, 2);
 			o = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
 			fjv = new GZn(this, "", "Vendor", "VendorRef", 1, 1, 2);
@@ -1135,7 +1135,7 @@ namespace rqo240H {
 			{
 				events = (Gou) owner;
 			}
-			ZP();
+			BuildFields();
 		}
 		
 		public string u()
@@ -1392,7 +1392,7 @@ namespace rqo240H {
 		/// Modifying a purchase order requires QBXMLVersion 2.1 or higher and throws GKS 752
 		/// otherwise.
 		/// </summary>
-		protected internal override void Zk()
+		protected internal override void CheckUpdateSupported()
 		{
 			if (!((QbxmlSession)this).D("2.1"))
 			{

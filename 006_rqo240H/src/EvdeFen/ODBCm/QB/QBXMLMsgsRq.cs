@@ -35,7 +35,7 @@ namespace EvdeFen.ODBCm.QB
 
 		private void Set(string name, string value) { Sk(name + "=" + value); }
 
-		public void ClearValues() { client.Zc(); }
+		public void ClearValues() { client.Reset(); }
 		public string GetId() { return Sk("Id"); }
 		public string GetElementName() { return Sk("Name"); }
 		public void SetElementName(string value) { Set("Name", value); }
@@ -80,7 +80,7 @@ namespace EvdeFen.ODBCm.QB
 		public void SetEligibleFor1099(bool value) { client.vy(value); }
 		public void SetDataExtValue(string name, string value) { dataExt.Add(new string[] { name, value }); }
 
-		/// <summary>Writes one custom field of the vendor whose Id is set (GFq.J).</summary>
+		/// <summary>Writes one custom field of the vendor whose Id is set (QbxmlComponent.J).</summary>
 		internal void WriteDataExt(string name, string value)
 		{
 			try
@@ -97,7 +97,7 @@ namespace EvdeFen.ODBCm.QB
 		{
 			try
 			{
-				client.Zn();
+				client.Add();
 			}
 			catch (GKa ex)
 			{
@@ -109,7 +109,7 @@ namespace EvdeFen.ODBCm.QB
 		{
 			try
 			{
-				client.ZW();
+				client.Update();
 			}
 			catch (GKa ex)
 			{
@@ -121,7 +121,7 @@ namespace EvdeFen.ODBCm.QB
 		{
 			try
 			{
-				client.XB(GetId());
+				client.Get(GetId());
 			}
 			catch (GKa ex)
 			{
@@ -148,7 +148,7 @@ namespace EvdeFen.ODBCm.QB
 		{
 			try
 			{
-				client.Xd(value);
+				client.LoadResponse(value);
 			}
 			catch (GKa ex)
 			{

@@ -5,7 +5,7 @@ namespace rqo240H {
 /// <summary> Base component for the QuickBooks driver - will never be instantiated</summary>
 
 
-internal abstract class GFq:QbxmlSession {
+internal abstract class QbxmlComponent:QbxmlSession {
 
 
    
@@ -13,7 +13,7 @@ internal abstract class GFq:QbxmlSession {
    /// <summary>The last generated request</summary> 
     public System.String B;
     
-    public System.String eyu;
+    public System.String lastResponse;
     
 
     public bool V()
@@ -45,7 +45,7 @@ internal abstract class GFq:QbxmlSession {
     protected internal uGy N;
     
     public uGy O;
-    public uGy eyw;
+    public uGy customFieldValues;
     
     private uGy appendAfterFields;
     
@@ -53,7 +53,7 @@ internal abstract class GFq:QbxmlSession {
 
     /// <summary>Database fields of the component</summary>
     protected internal GFZ[] o;
-    protected internal int eyx;
+    protected internal int fieldCount;
     
     /// <summary>Global request mode - 0 => Synchronous , 1 => Async </summary>
     protected internal int H;
@@ -61,14 +61,14 @@ internal abstract class GFq:QbxmlSession {
     
     
     /// <summary>Comma separated list of elements to include in query responses</summary>
-    protected internal System.String eyz;
+    protected internal System.String includeRetElements;
     
     
     /// <summary>QBXML Request/Response object</summary>
-    public GPj eyt = new GPj();
+    public GPj responseParser = new GPj();
     
     /// <summary>Connection options; use passed XMLProlog?</summary>
-    protected internal bool eyy = true;
+    protected internal bool useXmlProlog = true;
 
     /// <summary>Connection options; auto-decode HTML characters?</summary>
     protected internal bool g = false;
@@ -84,50 +84,50 @@ internal abstract class GFq:QbxmlSession {
     private System.String senderAddress = "";
     
     /// <summary> Global debug flag</summary>
-    public static bool ezb = false;
+    public static bool debug = false;
     
     /// <summary>Whether line items are forced to update.</summary>
     private bool forceLineItemUpdate = true;
 
-    /// <summary>Initializes the new GFq object</summary>
+    /// <summary>Initializes the new QbxmlComponent object</summary>
     /// <param name="parent">The parent component</param>
-	internal GFq(System.Object parent):base(parent)
+	internal QbxmlComponent(System.Object parent):base(parent)
 	{
 	    B = "";
-	    eyu = "";
-	    eyz = "";
+	    lastResponse = "";
+	    includeRetElements = "";
 	    importNames = new uGy();
 	    importValues = new uGy();
 	    L = new uGy();
 	    N = new uGy();
 	    appendAfterFields = new uGy();
 	    appendAfterValues = new uGy();
-        eyt.UfW();
+        responseParser.UfW();
 	    H = 0;
 	}
     
     
     /// <summary>
-    /// Gives the element name that l(), G(), u(), T(), Xa() and x() wrap around the request body
+    /// Gives the element name that l(), G(), u(), T(), IsObjectElement() and x() wrap around the request body
     /// and the export content.
     /// </summary>
-    internal abstract System.String Zo();
+    internal abstract System.String GetObjectName();
 
-    internal abstract System.String Zt();
-
-   
-    internal abstract System.String Zv();
-
-    internal abstract System.String Zd();
+    internal abstract System.String GetQueryStart();
 
    
-    internal abstract System.String ZB();
+    internal abstract System.String GetQueryEnd();
 
-    protected internal abstract void ZP();
+    internal abstract System.String GetDeleteStart();
+
+   
+    internal abstract System.String GetDeleteEnd();
+
+    protected internal abstract void BuildFields();
 
 	
     /// <summary>
-    /// Opening tags for an add request. If Zo() returns "X", the result is
+    /// Opening tags for an add request. If GetObjectName() returns "X", the result is
     /// "&lt;XAddRq&gt;&lt;XAdd&gt;", and G() returns the matching "&lt;/XAdd&gt;&lt;/XAddRq&gt;".
     /// </summary>
     internal System.String l()
@@ -135,9 +135,9 @@ internal abstract class GFq:QbxmlSession {
         System.String tag;
         System.String[] parts = new String[5];
         parts[0] = "<";
-        parts[1] = Zo();
+        parts[1] = GetObjectName();
         parts[2] = "AddRq><";
-        parts[3] = Zo();
+        parts[3] = GetObjectName();
         parts[4] = "Add>";
         tag = System.String.Concat(parts);
         return tag;
@@ -148,16 +148,16 @@ internal abstract class GFq:QbxmlSession {
         System.String tag;
         System.String[] parts = new String[5];
         parts[0] = "</";
-        parts[1] = Zo();
+        parts[1] = GetObjectName();
         parts[2] = "Add></";
-        parts[3] = Zo();
+        parts[3] = GetObjectName();
         parts[4] = "AddRq>";
         tag = System.String.Concat(parts);
         return tag;
     }
 
 	/// <summary>
-	/// Opening tags for a modify request. If Zo() returns "X", the result is
+	/// Opening tags for a modify request. If GetObjectName() returns "X", the result is
 	/// "&lt;XModRq&gt;&lt;XMod&gt;", and T() gives the matching close.
 	/// </summary>
 	internal System.String u()
@@ -166,9 +166,9 @@ internal abstract class GFq:QbxmlSession {
 
         System.String[] parts = new String[5];
         parts[0] = "<";
-        parts[1] = Zo();
+        parts[1] = GetObjectName();
         parts[2] = "ModRq><";
-        parts[3] = Zo();
+        parts[3] = GetObjectName();
         parts[4] = "Mod>";
         tag = System.String.Concat(parts);
         return tag;
@@ -179,9 +179,9 @@ internal abstract class GFq:QbxmlSession {
         System.String tag;
         System.String[] parts = new String[5];
         parts[0] = "</";
-        parts[1] = Zo();
+        parts[1] = GetObjectName();
         parts[2] = "Mod></";
-        parts[3] = Zo();
+        parts[3] = GetObjectName();
         parts[4] = "ModRq>";
         tag = System.String.Concat(parts);
         return tag;
@@ -222,7 +222,7 @@ internal abstract class GFq:QbxmlSession {
 	protected internal int G(System.String name)
 	{
 		int i = 0;
-        while (i < eyx)
+        while (i < fieldCount)
 		{
 			System.String fieldName = o[i].oM();
             if (BFc.uj(fieldName, name))
@@ -281,14 +281,14 @@ internal abstract class GFq:QbxmlSession {
 	/// Builds the request body for an operation from the fields in index order. The field order
 	/// here becomes the element order in the XML.
 	/// </summary>
-	protected internal virtual System.String Xm(int operation)
+	protected internal virtual System.String BuildRequestBody(int operation)
 	{
 		System.String request = "";
 		int status;
 		bool special = false;
 		Xv(operation);
 		int i = 0;
-		while (i < eyx)
+		while (i < fieldCount)
 		{
 			// Which fields take part depends on the connection mode, p() when base.y() holds and
 			// b() otherwise. On an update (operation 1) in that mode, fields with oF() set are
@@ -297,18 +297,18 @@ internal abstract class GFq:QbxmlSession {
 			    && !(operation == 1 && base.y() && o[i].oF()))
 			{
 			    status = o[i].Xn(operation);
-				// Status 3 hands the decision to the subclass through vj(). Status 2 means the
+				// Status 3 hands the decision to the subclass through GetSpecialUsage(). Status 2 means the
 				// field is not emitted, and status 0 means the field is required.
 				special = status == 3;
 				if (special)
 				{
-					status = vj(i, operation);
+					status = GetSpecialUsage(i, operation);
 				}
 				if (status == 2 && o[i].ZE() && operation == 1)
 				{
 					M(801, "User-set value of " + o[i].oM() + ": " + o[i].Zq() + " cannot be set for this operation. Ignoring.");
 				}
-				// Fields delegated through vj() get their own message, so the two required-field
+				// Fields delegated through GetSpecialUsage() get their own message, so the two required-field
 				// errors can be told apart.
 				if (status == 0 && !o[i].ZX() && special)
 				{
@@ -356,13 +356,13 @@ internal abstract class GFq:QbxmlSession {
 	/// Full request layout: prolog from p(), opening tags, body, closing tags, then the trailer
 	/// from base.D(). h() later strips the message set wrapper by looking for that same trailer.
 	/// </summary>
-	protected internal virtual System.String IW(int operation, System.String start, System.String end)
+	protected internal virtual System.String BuildRequest(int operation, System.String start, System.String end)
 	{
 		System.String request;
         System.String[] parts = new String[5];
         parts[0] = p();
         parts[1] = start;
-        parts[2] = Xm(operation);
+        parts[2] = BuildRequestBody(operation);
         parts[3] = end;
         parts[4] = base.D();
         request = System.String.Concat(parts);
@@ -374,7 +374,7 @@ internal abstract class GFq:QbxmlSession {
 	private bool HasIdValue()
 	{
 	    int i = 0;
-		while (i < eyx)
+		while (i < fieldCount)
 		{
 			if (o[i] != null)
 			{
@@ -398,16 +398,16 @@ internal abstract class GFq:QbxmlSession {
 	/// <returns> xml document</returns>
 	public virtual System.String x()
 	{
-		// h() reports this flag, so fields can see during Xm() that the body is being built for
+		// h() reports this flag, so fields can see during BuildRequestBody() that the body is being built for
 		// export.
 		isExporting = true;
 		// With an Id set, the export carries the edit fields (7). Without one it carries the add
 		// fields (8).
-		System.String body = Xm(HasIdValue() ? 7 : 8);
+		System.String body = BuildRequestBody(HasIdValue() ? 7 : 8);
 		isExporting = false;
 		
-		System.String openTag = "<" + Zo() + ">";
-		System.String closeTag = "</" + Zo() + ">";
+		System.String openTag = "<" + GetObjectName() + ">";
+		System.String closeTag = "</" + GetObjectName() + ">";
 		System.String content = "";
 		
         if (!senderName.Equals(""))
@@ -444,9 +444,9 @@ internal abstract class GFq:QbxmlSession {
         throw new GKS(862, "There is no HTTP context.");
 	}
 
-	protected internal virtual bool Xa(System.String name)
+	protected internal virtual bool IsObjectElement(System.String name)
 	{
-		bool matches = name.Equals(Zo());
+		bool matches = name.Equals(GetObjectName());
         return  matches?true:false;
 	}
 	
@@ -455,7 +455,7 @@ internal abstract class GFq:QbxmlSession {
 	/// </param>
 	public virtual void u(System.String response)
 	{
-	    Xd(response);
+	    LoadResponse(response);
 	}
 	
 	/// <summary>Imports an exported xml document into the component.</summary>
@@ -532,7 +532,7 @@ internal abstract class GFq:QbxmlSession {
 				{
 					senderAddress = GPj.V(parser.l(element));
 				}
-				else if (Xa(elementName))
+				else if (IsObjectElement(elementName))
 				{
 					objectCount++;
                     // A second object element ends the import with an error. By then the first
@@ -545,7 +545,7 @@ internal abstract class GFq:QbxmlSession {
 					isImporting = true;
 					// Passing true marks every imported value as user-set, so a following add or
 					// update sends it.
-					vL(objectXml, true);
+					ParseResponse(objectXml, true);
 					isImporting = false;
 				}
 				else
@@ -593,7 +593,7 @@ internal abstract class GFq:QbxmlSession {
 	}
     
 	/// <summary>
-	/// Adds one DataExtRet entry to the custom field lists O and eyw. It needs both a DataExtName
+	/// Adds one DataExtRet entry to the custom field lists O and customFieldValues. It needs both a DataExtName
 	/// and a DataExtValue element, and otherwise error 901 is raised.
 	/// </summary>
 	public void i(System.String dataExt)
@@ -617,7 +617,7 @@ internal abstract class GFq:QbxmlSession {
 		    System.String name = GPj.V(BFc.oQ(dataExt, nameStart + 13, nameEnd));
             System.String value = GPj.V(BFc.oQ(dataExt, valueStart + 14, valueEnd));
 			O.Add(name);
-			eyw.Add(value);
+			customFieldValues.Add(value);
 		}
 		else
 		{
@@ -628,7 +628,7 @@ internal abstract class GFq:QbxmlSession {
 	/// <summary>
 	/// Spreads the children of the first response element over the fields. Anything that matches no
 	/// field and is not a line element goes into L and N, and every DataExtRet is added to O and
-	/// eyw.
+	/// customFieldValues.
 	/// </summary>
 	protected internal void x(GPj parser, bool importing)
 	{
@@ -658,7 +658,7 @@ internal abstract class GFq:QbxmlSession {
 		L = new uGy();
 		N = new uGy();
 		O = new uGy();
-		eyw = new uGy();
+		customFieldValues = new uGy();
 		
         i = 0;
         while (i < count)
@@ -667,7 +667,7 @@ internal abstract class GFq:QbxmlSession {
             i = i + 1;
 		}
         i = 0;
-        while (i < eyx)
+        while (i < fieldCount)
 		{
 			if (o[i] != null)
 			{
@@ -700,7 +700,7 @@ internal abstract class GFq:QbxmlSession {
 	
 	/// <summary>Parses other type elements encountered during a parse process</summary>
 	/// <param name="parser"> element set returned so far by parser</param>
-	protected internal virtual void Xo(GPj parser)
+	protected internal virtual void ParseOtherElements(GPj parser)
 	{
 	}
 	
@@ -708,14 +708,14 @@ internal abstract class GFq:QbxmlSession {
 	/// elements are handled via the Xo override.</summary>
 	/// <param name="response">String of xml to be parsed.</param>
 	/// <param name="importing">True if the parsing is during an import operation.</param>
-	protected internal virtual void vL(System.String response, bool importing)
+	protected internal virtual void ParseResponse(System.String response, bool importing)
 	{
 		GPj parser = new GPj();
         parser.Sp(true);
         parser.gt(response);
         parser.o = g;
 		this.x(parser, importing);
-		Xo(parser);
+		ParseOtherElements(parser);
 	}
 	
 	protected internal System.String s(System.String response, int operation)
@@ -723,25 +723,25 @@ internal abstract class GFq:QbxmlSession {
         GKS error = null;
 		try
 		{
-            eyt.UfW();
-            eyt.Sp(true);
-            eyt.gt(response);
+            responseParser.UfW();
+            responseParser.Sp(true);
+            responseParser.gt(response);
 
             // The sign-on response is checked only when U is not empty.
             if (!U.Equals(""))
 			{
-				error = p(eyt, operation, "/" + N() + "/SignonMsgsRs/SignonTicketRs");
+				error = p(responseParser, operation, "/" + N() + "/SignonMsgsRs/SignonTicketRs");
 			}
 			if (error == null)
 			{
-                eyt.Sy("/" + N() + "/" + N() + "MsgsRs");
-                int count = eyt.Ab();
+                responseParser.Sy("/" + N() + "/" + N() + "MsgsRs");
+                int count = responseParser.Ab();
                 int i = 0;
 				while (i < count)
 				{
                     // A messageSetStatusCode attribute on the message set is treated as a reused
                     // request Id.
-                    if (eyt.gc(i).Equals("messageSetStatusCode"))
+                    if (responseParser.gc(i).Equals("messageSetStatusCode"))
 					{
 						error = new GKS(511, "The QBRequestId has been used previously for another request. Please use a different Id.");
 					}
@@ -750,14 +750,14 @@ internal abstract class GFq:QbxmlSession {
 			}
 			if (error == null)
 			{
-                eyt.Sy("/" + N() + "/" + N() + "MsgsRs/[1]");
+                responseParser.Sy("/" + N() + "/" + N() + "MsgsRs/[1]");
                 // A non-numeric statusCode raises FormatException, which is reported as error 901
                 // below.
-                int statusCode = System.Int32.Parse(eyt.gu("statusCode"));
-				error = y(statusCode, GPj.V(eyt.gu("statusMessage")), operation);
+                int statusCode = System.Int32.Parse(responseParser.gu("statusCode"));
+				error = y(statusCode, GPj.V(responseParser.gu("statusMessage")), operation);
 				if (error.i() == 0)
 				{
-					System.String result = eyt.AY();
+					System.String result = responseParser.AY();
                     return result;
 				}
 				// For codes that hM() accepts, the error becomes a warning through M() and "" is
@@ -790,7 +790,7 @@ internal abstract class GFq:QbxmlSession {
 	/// <param name="operation">The request type.</param>
 	protected internal void y(System.String request, int operation)
 	{
-        if (ezb)
+        if (debug)
 		{
 			base.T("\n\n*** DEBUGGING INFO --- Outgoing To QB: \n" + request);
 		}
@@ -799,7 +799,7 @@ internal abstract class GFq:QbxmlSession {
         // stripped.
         B = request;
 
-        if (!eyy)
+        if (!useXmlProlog)
 		{
 			B = h(B);
 		}
@@ -810,20 +810,20 @@ internal abstract class GFq:QbxmlSession {
 			return;
 		}
 		System.String response = SendRequest(request);
-		if (ezb)
+		if (debug)
 		{
 			base.T("\n\n*** DEBUGGING INFO --- Incoming From QB: \n" + response);
 		}
 		System.String result = s(response, operation);
 		// Fields are cleared after the status check and before the parse, so an error response
 		// leaves the previous values untouched.
-		Zc();
-		eyu = result;
+		Reset();
+		lastResponse = result;
         // Only add (0), modify (1) and get (3) responses are parsed into fields. A delete response
         // is not.
-        if ((operation == 3 || operation == 1 || operation == 0) && eyu.Length > 0)
+        if ((operation == 3 || operation == 1 || operation == 0) && lastResponse.Length > 0)
 		{
-			vL(result, false);
+			ParseResponse(result, false);
 		}
 	}
 
@@ -834,16 +834,16 @@ internal abstract class GFq:QbxmlSession {
         System.String[] list;
         int i;
         System.String result;
-        // IncludeRetElement is used only from version 4.0 and only when the comma list eyz is not
+        // IncludeRetElement is used only from version 4.0 and only when the comma list includeRetElements is not
         // empty. Otherwise "" is returned.
-        if (!base.D("4.0") || ((ComponentBase)this).K(eyz) == 0)
+        if (!base.D("4.0") || ((ComponentBase)this).K(includeRetElements) == 0)
 		{
 			result = "";
 		}
 		else
 		{
 			elements = "";
-            list = BFc.ua(eyz, ",");
+            list = BFc.ua(includeRetElements, ",");
 			if (list != null)
 			{
                 i = 0;
@@ -893,7 +893,7 @@ internal abstract class GFq:QbxmlSession {
 		
 	}
 
-	protected internal virtual int vj(int index, int operation)
+	protected internal virtual int GetSpecialUsage(int index, int operation)
 	{
 		throw new GKS(903, "Internal Error: Special usage for field " + index + " under operation " + operation + " should not exist");
 	}
@@ -903,7 +903,7 @@ internal abstract class GFq:QbxmlSession {
 		throw new GKS(303, "Invalid field index " + index);
 	}
 	
-	protected internal virtual void Zk()
+	protected internal virtual void CheckUpdateSupported()
 	{
 		throw new GKS(421, "Update is not supported for this component.");
 	}
@@ -939,7 +939,7 @@ internal abstract class GFq:QbxmlSession {
 	/// of that response takes place. This is stored in this readonly property.</summary>
 	public System.String K()
 	{
-		System.String response = eyu;
+		System.String response = lastResponse;
 		return response;
 	}
 
@@ -947,18 +947,18 @@ internal abstract class GFq:QbxmlSession {
 	/// Parses a response handed in from outside. A full envelope containing "&lt;" + N() + "&gt;"
 	/// is first checked and unwrapped by s(). An empty result leaves the fields cleared.
 	/// </summary>
-	public virtual void Xd(System.String response)
+	public virtual void LoadResponse(System.String response)
 	{
-		Zc();
+		Reset();
 		if (response.IndexOf("<" + N() + ">", System.StringComparison.Ordinal) != - 1)
 		{
 			response = s(response, 0);
 		}
-		eyu = response;
+		lastResponse = response;
         bool empty = response.Equals("");
 		if (!empty)
 		{
-			vL(response, false);
+			ParseResponse(response, false);
 		}
 	}
 	
@@ -984,22 +984,22 @@ internal abstract class GFq:QbxmlSession {
 	
 	/// <summary>Sends an add request built from the set field values and
 	/// parses the response into the fields.</summary>
-	public virtual void Zn()
+	public virtual void Add()
 	{
         EnsureConnectionOpened();
-        System.String request = IW(0, l(), G());
+        System.String request = BuildRequest(0, l(), G());
 		y(request, 0);
 	}
 	
 	/// <summary>Sends an update request built from the set field values.</summary>
-	public virtual void ZW()
+	public virtual void Update()
 	{
         EnsureConnectionOpened();
-	    // Zk() raises error 421 unless a subclass overrides it, so components without update
+	    // CheckUpdateSupported() raises error 421 unless a subclass overrides it, so components without update
 	    // support stop here before a request is built.
 	    RebuildFromConnectionString(false);
-        Zk();
-        System.String request = IW(1, u(), T());
+        CheckUpdateSupported();
+        System.String request = BuildRequest(1, u(), T());
 		y(request, 1);
 	}
 	
@@ -1007,13 +1007,13 @@ internal abstract class GFq:QbxmlSession {
 	public void WG()
 	{
         EnsureConnectionOpened();
-        System.String request = IW(5, Zd(), ZB());
+        System.String request = BuildRequest(5, GetDeleteStart(), GetDeleteEnd());
 		y(request, 5);
 	}
 
 	/// <summary>Gets the object with the given Id.</summary>
 	/// <param name="id">The Id of the object</param>
-	public virtual void XB(System.String id)
+	public virtual void Get(System.String id)
 	{
         EnsureConnectionOpened();
 		// Ids are trimmed, and an Id that is blank after trimming is rejected.
@@ -1024,18 +1024,18 @@ internal abstract class GFq:QbxmlSession {
 		}
         System.String[] parts = new System.String[5];
         parts[0] = s(3);
-        parts[1] = Zt();
+        parts[1] = GetQueryStart();
         parts[2] = id;
-        parts[3] = Zv();
+        parts[3] = GetQueryEnd();
         parts[4] = base.D();
         System.String request = System.String.Concat(parts);
 		y(request, 3);
 	}
 	
 	/// <summary>
-	/// By default no "Object.Field[index]" special field exists. Subclasses override this and Ld().
+	/// By default no "Object.Field[index]" special field exists. Subclasses override this and SetIndexedSpecialField().
 	/// </summary>
-	internal virtual System.String Ic(System.String objectName, System.String fieldName, int index)
+	internal virtual System.String GetIndexedSpecialField(System.String objectName, System.String fieldName, int index)
 	{
 		int code = 401;
         System.Object[] parts = new Object[7];
@@ -1049,7 +1049,7 @@ internal abstract class GFq:QbxmlSession {
         throw new GKS(code, System.String.Concat(parts));
 	}
 
-	internal virtual void Ld(System.String objectName, System.String fieldName, System.String value, int index)
+	internal virtual void SetIndexedSpecialField(System.String objectName, System.String fieldName, System.String value, int index)
 	{
 		int code = 401;
         System.Object[] parts = new Object[7];
@@ -1100,7 +1100,7 @@ internal abstract class GFq:QbxmlSession {
 			throw new GKS(112, "Incorrect special field syntax.");
 		}
 
-		Ld(objectName, fieldName, value, index);
+		SetIndexedSpecialField(objectName, fieldName, value, index);
 	}
 
 	private System.String GetSpecialField(BFR setting)
@@ -1134,7 +1134,7 @@ internal abstract class GFq:QbxmlSession {
 				fieldName = BFc.oQ(fieldName, 0, fieldName.Length - 2);
 				suffix = "Id";
 			}
-			value = Ic(objectName, fieldName, index);
+			value = GetIndexedSpecialField(objectName, fieldName, index);
 			if (suffix.Equals(""))
 			{
 				result = value;
@@ -1194,7 +1194,7 @@ internal abstract class GFq:QbxmlSession {
 		{
 		    customField.T(2);
 		}
-        customField.p(Zo());
+        customField.p(GetObjectName());
 		customField.acceptedServerCert = acceptedServerCert;
 		idSetting = new BFR("Id"); // no validation
 		id = Config(idSetting);
@@ -1213,34 +1213,34 @@ internal abstract class GFq:QbxmlSession {
 			{
 				return;
 			}
-			customField.Zn();
+			customField.Add();
 		}
 		else
 		{
-			customField.ZW();
+			customField.Update();
 		}
-		if (O == null || eyw == null)
+		if (O == null || customFieldValues == null)
 		{
 			O = new uGy();
-			eyw = new uGy();
+			customFieldValues = new uGy();
 		}
 		position = O.IndexOf(name);
 		if (position == - 1)
 		{
 			O.Add(name);
-			eyw.Add(value);
+			customFieldValues.Add(value);
 		}
 		else
 		{
 		    // An empty value removes the cached entry, so D() then returns "" for it.
 		    if (!value.Equals(""))
 			{
-				eyw.G(value, position);
+				customFieldValues.G(value, position);
 			}
 			else
 			{
 				O.RemoveAt(position);
-				eyw.RemoveAt(position);
+				customFieldValues.RemoveAt(position);
 			}
 		}
 	}
@@ -1266,7 +1266,7 @@ internal abstract class GFq:QbxmlSession {
                 customName = (System.String) O[i];
                 if (customName.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals(name.ToLower(System.Globalization.CultureInfo.InvariantCulture)))
 				{
-                    result = (System.String) eyw[i];
+                    result = (System.String) customFieldValues[i];
 				    return result;
 				}
 				i++;
@@ -1287,9 +1287,9 @@ internal abstract class GFq:QbxmlSession {
         return  result;
 	}
 	
-	public virtual void Zc()
+	public virtual void Reset()
 	{
-		this.ZP();
+		this.BuildFields();
 		L = new uGy();
         N = new uGy();
         appendAfterFields = new uGy();
@@ -1333,12 +1333,12 @@ internal abstract class GFq:QbxmlSession {
         {
             if (!setting.A())
             {
-                eyy = setting.b();
+                useXmlProlog = setting.b();
             }
             else
             {
                 // Concatenating a bool gives "True" or "False".
-                result = System.String.Concat(new System.Object[] { eyy });
+                result = System.String.Concat(new System.Object[] { useXmlProlog });
                 return result;
             }
             return "";
@@ -1509,7 +1509,7 @@ internal abstract class GFq:QbxmlSession {
             if (!setting.A())
             {
                 // 12 is the length of "appendafter:". The prefix is matched case-insensitively and
-                // the field name is trimmed. Zc() clears these entries after every response.
+                // the field name is trimmed. Reset() clears these entries after every response.
                 appendField = BFc.uF(setting.G(), 12).Trim();
                 appendAfterFields.Add(appendField);
                 appendAfterValues.Add(setting.V());
@@ -1520,10 +1520,10 @@ internal abstract class GFq:QbxmlSession {
         {
             if (setting.A())
             {
-                result = eyz;
+                result = includeRetElements;
                 return result;
             }
-            eyz = setting.V();
+            includeRetElements = setting.V();
             return "";
         }
         else
@@ -1596,7 +1596,7 @@ internal abstract class GFq:QbxmlSession {
                     message = "Write access attempted of read only field " + fieldName;
                     throw new GKS(402, message);
                 }
-                // The field is flagged as user-set before the value is stored, so Xm() treats it
+                // The field is flagged as user-set before the value is stored, so BuildRequestBody() treats it
                 // as specified.
                 o[field.q].u(true);
                 if (field.i == PlainField)
@@ -1634,7 +1634,7 @@ internal abstract class GFq:QbxmlSession {
 
     /// <summary>
     /// Builds the get request string for an Id without sending it. The prolog and trailer are added
-    /// only when eyy is true.
+    /// only when useXmlProlog is true.
     /// </summary>
     public System.String F(System.String id)
     {
@@ -1645,56 +1645,56 @@ internal abstract class GFq:QbxmlSession {
         }
 
         System.String request;
-        if (eyy)
+        if (useXmlProlog)
         {
             System.String[] parts = new System.String[5];
             parts[0] = s(3);
-            parts[1] = Zt();
+            parts[1] = GetQueryStart();
             parts[2] = id;
-            parts[3] = Zv();
+            parts[3] = GetQueryEnd();
             parts[4] = base.D();
             request = System.String.Concat(parts);
         }
         else
         {
-            request = Zt() + id + Zv();
+            request = GetQueryStart() + id + GetQueryEnd();
         }
         return request;
     }
 
     public void M(System.String xpath)
     {
-        eyt.Sy(xpath);
+        responseParser.Sy(xpath);
         return;
     }
 
     public System.String Wu()
     {
-        System.String xpath = eyt.AZ();
+        System.String xpath = responseParser.AZ();
         return xpath;
     }
 
     public int WT()
     {
-        int children = eyt.Ao();
+        int children = responseParser.Ao();
         return children;
     }
 
     public System.String WV()
     {
-        System.String element = eyt.AR();
+        System.String element = responseParser.AR();
         return element;
     }
 
     public System.String Wi()
     {
-        System.String text = eyt.AE();
+        System.String text = responseParser.AE();
         return text;
     }
 
     public bool K(System.String xpath)
     {
-        bool exists = eyt.Sr(xpath);
+        bool exists = responseParser.Sr(xpath);
         return exists;
     }
 
@@ -1721,6 +1721,6 @@ internal abstract class GFq:QbxmlSession {
     /// Field reference kinds from FindField(): the field itself, its Id part, or its Name part.
     /// </summary>
     private static int PlainField = 0, IdField = 1, NameField = 2;
-	// class GFq
+	// class QbxmlComponent
 }
 }

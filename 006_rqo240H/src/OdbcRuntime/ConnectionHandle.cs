@@ -14,9 +14,9 @@ namespace OdbcRuntime
 	internal sealed class ConnectionHandle : DiagnosticsHandle
 	{
 		private readonly EnvironmentHandle environment;
-		private readonly List<TTc> descriptors = new List<TTc>();
+		private readonly List<DescriptorHandle> descriptors = new List<DescriptorHandle>();
 		private readonly Dictionary<int, object> attributes = new Dictionary<int, object>();
-		private TTD trace;
+		private ConnectionTrace trace;
 		private string connectionString;
 		private bool connected;
 		private ec session;
@@ -37,7 +37,7 @@ namespace OdbcRuntime
 			attributes[10014] = 0; // SQL_ATTR_METADATA_ID: the default of its statements
 		}
 
-		internal override TTD Utm
+		internal override ConnectionTrace Trace
 		{
 			get { return trace; }
 		}
@@ -65,7 +65,7 @@ namespace OdbcRuntime
 			DiagnosticsHandle handle;
 			if (handleType == 4)
 			{
-				TTc descriptor = new TTc(this);
+				DescriptorHandle descriptor = new DescriptorHandle(this);
 				descriptor.AllocType = 2; // SQL_DESC_ALLOC_USER
 				descriptors.Add(descriptor);
 				handle = descriptor;
@@ -84,7 +84,7 @@ namespace OdbcRuntime
 		}
 
 		/// <summary>Detaches a descriptor that is being freed.</summary>
-		internal void UdS(TTc descriptor)
+		internal void DetachDescriptor(DescriptorHandle descriptor)
 		{
 			descriptors.Remove(descriptor);
 		}
@@ -93,9 +93,9 @@ namespace OdbcRuntime
 		{
 			V();
 			string dsn, user, password;
-			TTF.s(serverName, Bytes(nameLength1, codepage), out dsn, codepage);
-			TTF.s(userName, Bytes(nameLength2, codepage), out user, codepage);
-			TTF.s(authentication, Bytes(nameLength3, codepage), out password, codepage);
+			BufferMarshal.s(serverName, Bytes(nameLength1, codepage), out dsn, codepage);
+			BufferMarshal.s(userName, Bytes(nameLength2, codepage), out user, codepage);
+			BufferMarshal.s(authentication, Bytes(nameLength3, codepage), out password, codepage);
 			DbConnectionStringBuilder settings = new DbConnectionStringBuilder();
 			settings["DSN"] = dsn;
 			if (!string.IsNullOrEmpty(user))
@@ -113,11 +113,11 @@ namespace OdbcRuntime
 		{
 			V();
 			string text;
-			TTF.s(connStrIn, Bytes(connStrInLength, codepage), out text, codepage);
+			BufferMarshal.s(connStrIn, Bytes(connStrInLength, codepage), out text, codepage);
 			OdbcError error = Open(text);
 			if (error == null)
 			{
-				error = TTF.F(text, connStrOut, connStrOutMax, connStrOutLength, typeof(short), true, codepage);
+				error = BufferMarshal.F(text, connStrOut, connStrOutMax, connStrOutLength, typeof(short), true, codepage);
 			}
 			return F(error);
 		}
@@ -147,7 +147,7 @@ namespace OdbcRuntime
 			{
 				return F(OdbcError.SequenceError);
 			}
-			return UtY();
+			return ReleaseHandle();
 		}
 
 		/// <summary>
@@ -172,8 +172,8 @@ namespace OdbcRuntime
 			{
 				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
 			}
-			TBZ field = current is string ? new TBZ(0, TBP.biY, current) : new TBZ(0, TBP.tiz, current);
-			return F(TTF.s(field, value, bufferLength, stringLength, typeof(int), codepage));
+			DescriptorFieldValue field = current is string ? new DescriptorFieldValue(0, DescriptorFieldKind.biY, current) : new DescriptorFieldValue(0, DescriptorFieldKind.tiz, current);
+			return F(BufferMarshal.s(field, value, bufferLength, stringLength, typeof(int), codepage));
 		}
 
 		public int SetConnectAttr(int attribute, IntPtr value, int stringLength, int codepage)
@@ -187,12 +187,12 @@ namespace OdbcRuntime
 			if (current is string)
 			{
 				string text;
-				TTF.s(value, Bytes(stringLength, codepage), out text, codepage);
+				BufferMarshal.s(value, Bytes(stringLength, codepage), out text, codepage);
 				attributes[attribute] = text;
 			}
 			else
 			{
-				attributes[attribute] = TTF.G(value);
+				attributes[attribute] = BufferMarshal.G(value);
 			}
 			return F(null);
 		}
@@ -201,23 +201,23 @@ namespace OdbcRuntime
 		{
 			V();
 			string text;
-			TTF.s(sqlIn, Bytes(sqlInLength, codepage), out text, codepage);
-			return F(TTF.F(text, sqlOut, sqlOutMax, sqlOutLength, typeof(int), true, codepage));
+			BufferMarshal.s(sqlIn, Bytes(sqlInLength, codepage), out text, codepage);
+			return F(BufferMarshal.F(text, sqlOut, sqlOutMax, sqlOutLength, typeof(int), true, codepage));
 		}
 
 		public int GetInfo(ushort infoType, IntPtr infoValue, short bufferLength, IntPtr stringLength, int codepage)
 		{
 			V();
-			TBZ field = Info(infoType);
+			DescriptorFieldValue field = Info(infoType);
 			if (field == null)
 			{
 				return F(new OdbcError("HY096", "Information type out of range"));
 			}
-			return F(TTF.s(field, infoValue, bufferLength, stringLength, typeof(short), codepage));
+			return F(BufferMarshal.s(field, infoValue, bufferLength, stringLength, typeof(short), codepage));
 		}
 
 		/// <summary>The SQLGetInfo answers: strings, SQLUSMALLINT (X) and SQLUINTEGER bitmasks (tiz).</summary>
-		private TBZ Info(ushort infoType)
+		private DescriptorFieldValue Info(ushort infoType)
 		{
 			short id = (short)infoType;
 			switch (infoType)
@@ -225,22 +225,22 @@ namespace OdbcRuntime
 				case 2: // SQL_DATA_SOURCE_NAME
 				case 16: // SQL_DATABASE_NAME
 				case 13: // SQL_SERVER_NAME
-					return new TBZ(id, TBP.biY, "QuickBooks");
+					return new DescriptorFieldValue(id, DescriptorFieldKind.biY, "QuickBooks");
 				case 6: // SQL_DRIVER_NAME
-					return new TBZ(id, TBP.biY, "rqo240H.dll");
+					return new DescriptorFieldValue(id, DescriptorFieldKind.biY, "rqo240H.dll");
 				case 7: // SQL_DRIVER_VER
-					return new TBZ(id, TBP.biY, "24.00.0000");
+					return new DescriptorFieldValue(id, DescriptorFieldKind.biY, "24.00.0000");
 				case 77: // SQL_DRIVER_ODBC_VER
 				case 10: // SQL_ODBC_VER
-					return new TBZ(id, TBP.biY, "03.80");
+					return new DescriptorFieldValue(id, DescriptorFieldKind.biY, "03.80");
 				case 17: // SQL_DBMS_NAME
-					return new TBZ(id, TBP.biY, "QuickBooks");
+					return new DescriptorFieldValue(id, DescriptorFieldKind.biY, "QuickBooks");
 				case 18: // SQL_DBMS_VER
-					return new TBZ(id, TBP.biY, "24.00.0000");
+					return new DescriptorFieldValue(id, DescriptorFieldKind.biY, "24.00.0000");
 				case 25: // SQL_DATA_SOURCE_READ_ONLY
 				case 20: // SQL_ACCESSIBLE_PROCEDURES
 				case 19: // SQL_ACCESSIBLE_TABLES
-					return new TBZ(id, TBP.biY, infoType == 25 ? "N" : "Y");
+					return new DescriptorFieldValue(id, DescriptorFieldKind.biY, infoType == 25 ? "N" : "Y");
 				case 21: // SQL_PROCEDURES
 				case 36: // SQL_MULT_RESULT_SETS
 				case 37: // SQL_MULTIPLE_ACTIVE_TXN
@@ -250,30 +250,30 @@ namespace OdbcRuntime
 				case 90: // SQL_ORDER_BY_COLUMNS_IN_SELECT
 				case 87: // SQL_COLUMN_ALIAS: the parser skips a select list's AS name
 				case 27: // SQL_EXPRESSIONS_IN_ORDERBY: ORDER BY takes column names
-					return new TBZ(id, TBP.biY, infoType == 21 || infoType == 113 ? "Y" : "N");
+					return new DescriptorFieldValue(id, DescriptorFieldKind.biY, infoType == 21 || infoType == 113 ? "Y" : "N");
 				case 29: // SQL_IDENTIFIER_QUOTE_CHAR
-					return new TBZ(id, TBP.biY, "\"");
+					return new DescriptorFieldValue(id, DescriptorFieldKind.biY, "\"");
 				case 41: // SQL_CATALOG_NAME_SEPARATOR
-					return new TBZ(id, TBP.biY, ".");
+					return new DescriptorFieldValue(id, DescriptorFieldKind.biY, ".");
 				case 14: // SQL_SEARCH_PATTERN_ESCAPE
-					return new TBZ(id, TBP.biY, "\\");
+					return new DescriptorFieldValue(id, DescriptorFieldKind.biY, "\\");
 				case 42: // SQL_CATALOG_TERM
 				case 39: // SQL_SCHEMA_TERM
 				case 40: // SQL_PROCEDURE_TERM
 				case 45: // SQL_TABLE_TERM
-					return new TBZ(id, TBP.biY, infoType == 42 ? "catalog" : infoType == 39 ? "schema" : infoType == 40 ? "procedure" : "table");
+					return new DescriptorFieldValue(id, DescriptorFieldKind.biY, infoType == 42 ? "catalog" : infoType == 39 ? "schema" : infoType == 40 ? "procedure" : "table");
 				case 10003: // SQL_CATALOG_NAME
-					return new TBZ(id, TBP.biY, "N");
+					return new DescriptorFieldValue(id, DescriptorFieldKind.biY, "N");
 				case 74: // SQL_CORRELATION_NAME: any (a table takes an alias)
 				case 85: // SQL_NULL_COLLATION: low (NULL sorts first, last in DESC)
 				case 88: // SQL_GROUP_BY: not supported
-					return new TBZ(id, TBP.X, infoType == 74 ? 2 : infoType == 85 ? 1 : 0);
+					return new DescriptorFieldValue(id, DescriptorFieldKind.X, infoType == 74 ? 2 : infoType == 85 ? 1 : 0);
 				case 47: // SQL_USER_NAME
 				case 94: // SQL_SPECIAL_CHARACTERS
-					return new TBZ(id, TBP.biY, "");
+					return new DescriptorFieldValue(id, DescriptorFieldKind.biY, "");
 				case 23: // SQL_CURSOR_COMMIT_BEHAVIOR: close
 				case 24: // SQL_CURSOR_ROLLBACK_BEHAVIOR
-					return new TBZ(id, TBP.X, 1);
+					return new DescriptorFieldValue(id, DescriptorFieldKind.X, 1);
 				case 46: // SQL_TXN_CAPABLE: none
 				case 0: // SQL_MAX_DRIVER_CONNECTIONS
 				case 1: // SQL_MAX_CONCURRENT_ACTIVITIES
@@ -282,30 +282,30 @@ namespace OdbcRuntime
 				case 32: // SQL_MAX_SCHEMA_NAME_LEN
 				case 34: // SQL_MAX_CATALOG_NAME_LEN
 				case 35: // SQL_MAX_TABLE_NAME_LEN
-					return new TBZ(id, TBP.X, infoType == 30 || infoType == 35 ? 128 : infoType == 31 ? 18 : 0);
+					return new DescriptorFieldValue(id, DescriptorFieldKind.X, infoType == 30 || infoType == 35 ? 128 : infoType == 31 ? 18 : 0);
 				case 28: // SQL_IDENTIFIER_CASE: mixed
 				case 93: // SQL_QUOTED_IDENTIFIER_CASE
-					return new TBZ(id, TBP.X, 4);
+					return new DescriptorFieldValue(id, DescriptorFieldKind.X, 4);
 				case 72: // SQL_TXN_ISOLATION_OPTION
 				case 26: // SQL_DEFAULT_TXN_ISOLATION
 				case 8: // SQL_FETCH_DIRECTION: next, first, last, prior, absolute, relative
 				case 81: // SQL_GETDATA_EXTENSIONS: any column, any order, bound
-					return new TBZ(id, TBP.tiz, infoType == 8 ? 0x3F : infoType == 81 ? 11 : 0);
+					return new DescriptorFieldValue(id, DescriptorFieldKind.tiz, infoType == 8 ? 0x3F : infoType == 81 ? 11 : 0);
 				case 144: // SQL_DYNAMIC_CURSOR_ATTRIBUTES1
 				case 146: // SQL_FORWARD_ONLY_CURSOR_ATTRIBUTES1
 				case 150: // SQL_KEYSET_CURSOR_ATTRIBUTES1
 				case 167: // SQL_STATIC_CURSOR_ATTRIBUTES1
-					return new TBZ(id, TBP.tiz, infoType == 146 ? 1 : infoType == 167 ? 7 : 0);
+					return new DescriptorFieldValue(id, DescriptorFieldKind.tiz, infoType == 146 ? 1 : infoType == 167 ? 7 : 0);
 				case 152: // SQL_ODBC_INTERFACE_CONFORMANCE: core
 				case 15: // SQL_ODBC_SQL_CONFORMANCE
 				case 9: // SQL_ODBC_API_CONFORMANCE: level 1
-					return infoType == 152 ? new TBZ(id, TBP.tiz, 1) : new TBZ(id, TBP.X, 1);
+					return infoType == 152 ? new DescriptorFieldValue(id, DescriptorFieldKind.tiz, 1) : new DescriptorFieldValue(id, DescriptorFieldKind.X, 1);
 				case 118: // SQL_SQL_CONFORMANCE: entry
-					return new TBZ(id, TBP.tiz, 1);
+					return new DescriptorFieldValue(id, DescriptorFieldKind.tiz, 1);
 				case 91: // SQL_SCHEMA_USAGE
 				case 92: // SQL_CATALOG_USAGE
 				case 44: // SQL_SCROLL_OPTIONS: forward only, static
-					return new TBZ(id, TBP.tiz, infoType == 44 ? 0x11 : 0);
+					return new DescriptorFieldValue(id, DescriptorFieldKind.tiz, infoType == 44 ? 0x11 : 0);
 			}
 			return null;
 		}
@@ -313,7 +313,7 @@ namespace OdbcRuntime
 		/// <summary>A length in characters of a call in this code page, in bytes; SQL_NTS stays.</summary>
 		internal static int Bytes(int length, int codepage)
 		{
-			return length < 0 ? length : length * TTF.UnitSize(codepage);
+			return length < 0 ? length : length * BufferMarshal.UnitSize(codepage);
 		}
 
 		/// <summary>The POS module's connection-string builder, by assembly-qualified name.</summary>
@@ -385,7 +385,7 @@ namespace OdbcRuntime
 			client.Lr();
 			session = opened;
 			quickBooks = client;
-			trace = new TTD(session.Ij("Logfile"));
+			trace = new ConnectionTrace(session.Ij("Logfile"));
 			provider = new WVD(session, null);
 			connected = true;
 			return null;

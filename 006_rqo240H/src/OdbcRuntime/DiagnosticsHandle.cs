@@ -7,7 +7,7 @@ namespace OdbcRuntime
 {
 	/// <summary>
 	/// What every handle has: its diagnostic records, cleared at the start of each call (V) and read
-	/// through SQLGetDiagRec/SQLGetDiagField/SQLError, and its trace (Utm).
+	/// through SQLGetDiagRec/SQLGetDiagField/SQLError, and its trace (Trace).
 	/// </summary>
 	internal abstract class DiagnosticsHandle
 	{
@@ -17,7 +17,7 @@ namespace OdbcRuntime
 		/// <summary>The value the Driver Manager holds for this handle.</summary>
 		internal IntPtr Value;
 
-		internal abstract TTD Utm { get; }
+		internal abstract ConnectionTrace Trace { get; }
 
 		public void AddError(OdbcError error)
 		{
@@ -26,9 +26,9 @@ namespace OdbcRuntime
 
 		public void LogTrace(LogLevel level, string fn, string format, object[] args)
 		{
-			if (Utm != null)
+			if (Trace != null)
 			{
-				Utm.w(level, fn, format, args);
+				Trace.w(level, fn, format, args);
 			}
 		}
 
@@ -53,7 +53,7 @@ namespace OdbcRuntime
 		}
 
 		/// <summary>Releases the handle.</summary>
-		internal int UtY()
+		internal int ReleaseHandle()
 		{
 			HandleManager.Unregister(Value);
 			return 0;
@@ -70,12 +70,12 @@ namespace OdbcRuntime
 				return SQL_NO_DATA;
 			}
 			OdbcError error = errors[recNumber - 1];
-			TTF.F(error.SqlState, sqlstate, 6, IntPtr.Zero, typeof(short), true, codepage);
+			BufferMarshal.F(error.SqlState, sqlstate, 6, IntPtr.Zero, typeof(short), true, codepage);
 			if (nativeError != IntPtr.Zero)
 			{
 				Marshal.WriteInt32(nativeError, error.NativeError);
 			}
-			return TTF.F(error.Message, messageText, bufferLength, textLength, typeof(short), true, codepage) == null ? 0 : 1;
+			return BufferMarshal.F(error.Message, messageText, bufferLength, textLength, typeof(short), true, codepage) == null ? 0 : 1;
 		}
 
 		public int GetDiagField(short recNumber, short diagIdentifier, IntPtr diagInfo, short bufferLength, IntPtr stringLength, int codepage)
@@ -84,7 +84,7 @@ namespace OdbcRuntime
 			switch (diagIdentifier)
 			{
 				case 2: // SQL_DIAG_NUMBER
-					TTF.s(new TBZ(diagIdentifier, TBP.tiz, errors.Count), diagInfo, bufferLength, stringLength, typeof(short), codepage);
+					BufferMarshal.s(new DescriptorFieldValue(diagIdentifier, DescriptorFieldKind.tiz, errors.Count), diagInfo, bufferLength, stringLength, typeof(short), codepage);
 					return 0;
 				case 4: // SQL_DIAG_SQLSTATE
 				case 5: // SQL_DIAG_NATIVE
@@ -98,8 +98,8 @@ namespace OdbcRuntime
 						return SQL_NO_DATA;
 					}
 					OdbcError error = errors[recNumber - 1];
-					TBZ field = diagIdentifier == 5 ? new TBZ(diagIdentifier, TBP.tiz, error.NativeError) : new TBZ(diagIdentifier, TBP.biY, diagIdentifier == 4 ? error.SqlState : error.Message);
-					truncated = TTF.s(field, diagInfo, bufferLength, stringLength, typeof(short), codepage);
+					DescriptorFieldValue field = diagIdentifier == 5 ? new DescriptorFieldValue(diagIdentifier, DescriptorFieldKind.tiz, error.NativeError) : new DescriptorFieldValue(diagIdentifier, DescriptorFieldKind.biY, diagIdentifier == 4 ? error.SqlState : error.Message);
+					truncated = BufferMarshal.s(field, diagInfo, bufferLength, stringLength, typeof(short), codepage);
 					return truncated == null ? 0 : 1;
 			}
 			return -1;

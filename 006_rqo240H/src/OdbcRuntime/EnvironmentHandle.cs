@@ -23,7 +23,7 @@ namespace OdbcRuntime
 			attributes[10001] = 1; // SQL_ATTR_OUTPUT_NTS: true
 		}
 
-		internal override TTD Utm
+		internal override ConnectionTrace Trace
 		{
 			get { return null; }
 		}
@@ -62,7 +62,7 @@ namespace OdbcRuntime
 		public int FreeHandle()
 		{
 			V();
-			return UtY();
+			return ReleaseHandle();
 		}
 
 		public int GetEnvAttr(int attribute, IntPtr value, int bufferLength, IntPtr stringLength, int codepage)
@@ -73,7 +73,7 @@ namespace OdbcRuntime
 			{
 				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
 			}
-			return F(TTF.s(new TBZ((short)attribute, TBP.tiz, current), value, bufferLength, stringLength, typeof(int), codepage));
+			return F(BufferMarshal.s(new DescriptorFieldValue((short)attribute, DescriptorFieldKind.tiz, current), value, bufferLength, stringLength, typeof(int), codepage));
 		}
 
 		public int SetEnvAttr(int attribute, IntPtr value, int stringLength)
@@ -83,7 +83,7 @@ namespace OdbcRuntime
 			{
 				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
 			}
-			attributes[attribute] = TTF.G(value);
+			attributes[attribute] = BufferMarshal.G(value);
 			return F(null);
 		}
 	}

@@ -109,7 +109,7 @@ namespace OdbcRuntime
 			string[] names = new string[pairs.Length / 2];
 			for (int i = 0; i < names.Length; i++)
 			{
-				TTF.s((IntPtr)pairs[2 * i], ConnectionHandle.Bytes((short)pairs[2 * i + 1], codepage), out names[i], codepage);
+				BufferMarshal.s((IntPtr)pairs[2 * i], ConnectionHandle.Bytes((short)pairs[2 * i + 1], codepage), out names[i], codepage);
 			}
 			return names;
 		}

@@ -8,7 +8,7 @@ using rqo240H;
 namespace OdbcRuntime
 {
 	/// <summary>
-	/// An ODBC statement. Its four descriptors are the driver's own TTc: the IRD holds the result
+	/// An ODBC statement. Its four descriptors are the driver's own DescriptorHandle: the IRD holds the result
 	/// columns, the ARD the bound columns, the APD/IPD the bound parameters. A result is held as
 	/// rows of values, read by Fetch, GetData and the bound columns.
 	/// </summary>
@@ -20,15 +20,15 @@ namespace OdbcRuntime
 		private const int SQL_NEED_DATA = 99;
 		private const int SQL_DATA_AT_EXEC = -2;
 		private const int SQL_LEN_DATA_AT_EXEC_OFFSET = -100;
-		/// <summary>The descriptor fields that TTc writes as SQLSMALLINT and as SQLINTEGER.</summary>
+		/// <summary>The descriptor fields that DescriptorHandle writes as SQLSMALLINT and as SQLINTEGER.</summary>
 		private static readonly ushort[] SmallFields = { 2, 8, 9, 10, 13, 26, 33, 35, 1001, 1002, 1005, 1006, 1007, 1008, 1012, 1099 };
 		private static readonly ushort[] IntegerFields = { 6, 11, 12, 20, 25, 32, 1003, 1013 };
 
 		private readonly ConnectionHandle connection;
-		private readonly TTc ard;
-		private readonly TTc apd;
-		private readonly TTc ird;
-		private readonly TTc ipd;
+		private readonly DescriptorHandle ard;
+		private readonly DescriptorHandle apd;
+		private readonly DescriptorHandle ird;
+		private readonly DescriptorHandle ipd;
 		private readonly Dictionary<int, long> attributes = new Dictionary<int, long>();
 		private string cursorName;
 		private string sql;
@@ -48,11 +48,11 @@ namespace OdbcRuntime
 		public StatementHandle(ConnectionHandle connection)
 		{
 			this.connection = connection;
-			ard = new TTc(connection);
-			apd = new TTc(connection);
-			ird = new TTc(connection);
-			ipd = new TTc(connection);
-			foreach (TTc descriptor in new[] { ard, apd, ird, ipd })
+			ard = new DescriptorHandle(connection);
+			apd = new DescriptorHandle(connection);
+			ird = new DescriptorHandle(connection);
+			ipd = new DescriptorHandle(connection);
+			foreach (DescriptorHandle descriptor in new[] { ard, apd, ird, ipd })
 			{
 				descriptor.GetRecord(0, true); // the bookmark record: the records exist from here on
 			}
@@ -83,9 +83,9 @@ namespace OdbcRuntime
 			cursorName = "SQL_CUR" + GetHashCode().ToString("X");
 		}
 
-		internal override TTD Utm
+		internal override ConnectionTrace Trace
 		{
-			get { return connection.Utm; }
+			get { return connection.Trace; }
 		}
 
 		// ---- preparing and running ----
@@ -94,7 +94,7 @@ namespace OdbcRuntime
 		{
 			V();
 			Close();
-			TTF.s(statementText, ConnectionHandle.Bytes(textLength, codepage), out sql, codepage);
+			BufferMarshal.s(statementText, ConnectionHandle.Bytes(textLength, codepage), out sql, codepage);
 			prepared = true;
 			return F(null);
 		}
@@ -142,16 +142,16 @@ namespace OdbcRuntime
 				IntPtr status = Offset(ipd.ArrayStatusPtr, set * 2);
 				if (error != null || Ignored(set))
 				{
-					TTF.p(7, status); // SQL_PARAM_UNUSED
+					BufferMarshal.p(7, status); // SQL_PARAM_UNUSED
 					continue;
 				}
 				object[] parameters = new object[apd.Count];
 				for (int i = 1; i <= parameters.Length; i++)
 				{
-					TTP parameter = apd.GetRecord(i, true);
+					DescriptorRecord parameter = apd.GetRecord(i, true);
 					parameters[i - 1] = !AtExec(parameter, set) ? ReadParameter(parameter, set) : given != null && i <= markers ? given[set * markers + i - 1] : null;
 				}
-				TTF.T(set + 1, new IntPtr(attributes[21])); // SQL_ATTR_PARAMS_PROCESSED_PTR
+				BufferMarshal.T(set + 1, new IntPtr(attributes[21])); // SQL_ATTR_PARAMS_PROCESSED_PTR
 				try
 				{
 					error = Run(sql, parameters);
@@ -161,14 +161,14 @@ namespace OdbcRuntime
 				{
 					error = OdbcError.General.FromMessage(ex.Message);
 				}
-				TTF.p((short)(error == null ? 0 : 5), status); // SQL_PARAM_SUCCESS, SQL_PARAM_ERROR
+				BufferMarshal.p((short)(error == null ? 0 : 5), status); // SQL_PARAM_SUCCESS, SQL_PARAM_ERROR
 			}
 			rowCount = rowCount < 0 ? rowCount : affected;
 			return F(error);
 		}
 
 		/// <summary>Whether a bound parameter's length in a set that runs is SQL_DATA_AT_EXEC or SQL_LEN_DATA_AT_EXEC(length).</summary>
-		private bool AtExec(TTP parameter, int set)
+		private bool AtExec(DescriptorRecord parameter, int set)
 		{
 			IntPtr indicator = Element(parameter.y(), set, attributes[18], 8, apd.BindOffsetPtr);
 			long length = indicator != IntPtr.Zero ? Marshal.ReadInt64(indicator) : 0;
@@ -176,7 +176,7 @@ namespace OdbcRuntime
 		}
 
 		/// <summary>The parameter of a data-at-execution value: the values lie set after set, markers a set.</summary>
-		private TTP Marker(int index)
+		private DescriptorRecord Marker(int index)
 		{
 			return apd.GetRecord(index % markers + 1, true);
 		}
@@ -194,15 +194,15 @@ namespace OdbcRuntime
 			{
 				return F(OdbcError.InvalidColumn);
 			}
-			TTP app = apd.GetRecord(parameterNumber, true);
+			DescriptorRecord app = apd.GetRecord(parameterNumber, true);
 			app.A(valueType);
 			app.o = parameterValue;
 			app.j = (int)bufferLength;
-			app.mao = strLen_or_Ind;
+			app.OctetLengthPtr = strLen_or_Ind;
 			app.C(strLen_or_Ind);
-			TTP implementation = ipd.GetRecord(parameterNumber, true);
+			DescriptorRecord implementation = ipd.GetRecord(parameterNumber, true);
 			implementation.A(parameterType);
-			implementation.mal = (int)columnSize;
+			implementation.Length = (int)columnSize;
 			implementation.P = decimalDigits;
 			implementation.a = inputOutputType;
 			return F(null);
@@ -212,7 +212,7 @@ namespace OdbcRuntime
 		{
 			V();
 			int count = sql == null ? 0 : new eP(sql).YY().w().J();
-			return F(TTF.p((short)count, parameterCount));
+			return F(BufferMarshal.p((short)count, parameterCount));
 		}
 
 		public int DescribeParam(ushort parameterNumber, IntPtr dataType, IntPtr parameterSize, IntPtr decimalDigits, IntPtr nullable)
@@ -245,7 +245,7 @@ namespace OdbcRuntime
 			while (++needData <= atExec.Length)
 			{
 				int set = (needData - 1) / markers;
-				TTP parameter = Marker(needData - 1);
+				DescriptorRecord parameter = Marker(needData - 1);
 				if (AtExec(parameter, set))
 				{
 					piece = null;
@@ -280,8 +280,8 @@ namespace OdbcRuntime
 			{
 				string text;
 				int codepage = type == -8 ? EnvironmentHandle.UnicodeCodePage : EnvironmentHandle.DefaultCodePage;
-				TTF.s(data, SQL_NTS, out text, codepage);
-				bytes = TTF.Encoding(codepage).GetBytes(text);
+				BufferMarshal.s(data, SQL_NTS, out text, codepage);
+				bytes = BufferMarshal.Encoding(codepage).GetBytes(text);
 			}
 			else
 			{
@@ -310,7 +310,7 @@ namespace OdbcRuntime
 		public int RowCount(IntPtr count)
 		{
 			V();
-			return F(TTF.T(rowCount, count));
+			return F(BufferMarshal.T(rowCount, count));
 		}
 
 		// ---- result columns ----
@@ -319,7 +319,7 @@ namespace OdbcRuntime
 		{
 			V();
 			OdbcError error = Describe();
-			return F(error ?? TTF.p((short)(rows == null && !described ? 0 : ird.Count), columnCount));
+			return F(error ?? BufferMarshal.p((short)(rows == null && !described ? 0 : ird.Count), columnCount));
 		}
 
 		public int DescribeCol(ushort columnNumber, IntPtr columnName, short bufferLength, IntPtr nameLength, IntPtr dataType, IntPtr columnSize, IntPtr decimalDigits, IntPtr nullable, int codepage)
@@ -330,16 +330,16 @@ namespace OdbcRuntime
 			{
 				return F(error);
 			}
-			TTP column = Column(columnNumber);
+			DescriptorRecord column = Column(columnNumber);
 			if (column == null)
 			{
 				return F(OdbcError.InvalidColumn);
 			}
-			OdbcError truncated = TTF.F(column.r, columnName, bufferLength, nameLength, typeof(short), true, codepage);
-			TTF.p(column.k, dataType);
-			TTF.T(column.mal, columnSize);
-			TTF.p(column.P, decimalDigits);
-			TTF.p(column.w, nullable);
+			OdbcError truncated = BufferMarshal.F(column.r, columnName, bufferLength, nameLength, typeof(short), true, codepage);
+			BufferMarshal.p(column.k, dataType);
+			BufferMarshal.T(column.Length, columnSize);
+			BufferMarshal.p(column.P, decimalDigits);
+			BufferMarshal.p(column.w, nullable);
 			return F(truncated);
 		}
 
@@ -368,7 +368,7 @@ namespace OdbcRuntime
 				int result = ird.GetDescField((short)columnNumber, (short)fieldIdentifier, text ? characterAttribute : numericAttribute, bufferLength, text ? length : IntPtr.Zero, codepage);
 				if (text)
 				{
-					TTF.p((short)Marshal.ReadInt32(length), stringLength);
+					BufferMarshal.p((short)Marshal.ReadInt32(length), stringLength);
 				}
 				else if (numericAttribute != IntPtr.Zero)
 				{
@@ -376,7 +376,7 @@ namespace OdbcRuntime
 					long number = Marshal.ReadInt64(numericAttribute);
 					Marshal.WriteInt64(numericAttribute, Array.IndexOf(SmallFields, fieldIdentifier) >= 0 ? (short)number : Array.IndexOf(IntegerFields, fieldIdentifier) >= 0 ? (int)number : number);
 				}
-				return result == -1 ? F(TTx.u) : F(result == 1 ? OdbcError.Truncated : null);
+				return result == -1 ? F(DescriptorErrors.u) : F(result == 1 ? OdbcError.Truncated : null);
 			}
 			finally
 			{
@@ -401,11 +401,11 @@ namespace OdbcRuntime
 				ard.RemoveRecord(columnNumber);
 				return F(null);
 			}
-			TTP bound = ard.GetRecord(columnNumber, true);
+			DescriptorRecord bound = ard.GetRecord(columnNumber, true);
 			bound.A(targetType);
 			bound.o = targetValue;
 			bound.j = (int)bufferLength;
-			bound.mao = strLen_or_Ind;
+			bound.OctetLengthPtr = strLen_or_Ind;
 			bound.C(strLen_or_Ind);
 			return F(null);
 		}
@@ -443,12 +443,12 @@ namespace OdbcRuntime
 			if (next < 1 || next > rows.Count)
 			{
 				position = next < 1 ? 0 : rows.Count + 1;
-				TTF.T(0, fetched);
+				BufferMarshal.T(0, fetched);
 				return SQL_NO_DATA;
 			}
 			position = (int)next;
 			int count = (int)Math.Min(size, rows.Count - position + 1);
-			TTF.T(count, fetched);
+			BufferMarshal.T(count, fetched);
 			// SQL_ATTR_ROW_BIND_TYPE: 0 binds column-wise (arrays of values and of lengths), else it is the size of a bound row.
 			long bindType = attributes[5];
 			OdbcError warning = null;
@@ -457,21 +457,21 @@ namespace OdbcRuntime
 				OdbcError rowWarning = null;
 				for (int i = 1; row < count && i <= ard.Count; i++)
 				{
-					TTP bound = ard.GetRecord(i, false);
+					DescriptorRecord bound = ard.GetRecord(i, false);
 					if (bound != null && bound.o != IntPtr.Zero && i <= ird.Count)
 					{
 						dataOffset = 0;
 						OdbcError error = Write(position + row, i, bound.k, Element(bound.o, row, bindType, Size(bound.k, bound.j), ard.BindOffsetPtr), bound.j, Element(bound.y(), row, bindType, 8, ard.BindOffsetPtr), EnvironmentHandle.DefaultCodePage);
 						if (error != null && !error.IsWarning)
 						{
-							TTF.p(5, Offset(new IntPtr(attributes[25]), row * 2)); // SQL_ROW_ERROR
+							BufferMarshal.p(5, Offset(new IntPtr(attributes[25]), row * 2)); // SQL_ROW_ERROR
 							return F(error);
 						}
 						rowWarning = rowWarning ?? error;
 					}
 				}
 				// SQL_ATTR_ROW_STATUS_PTR: SQL_ROW_SUCCESS, SQL_ROW_SUCCESS_WITH_INFO, or SQL_ROW_NOROW past the last row.
-				TTF.p((short)(row >= count ? 3 : rowWarning != null ? 6 : 0), Offset(new IntPtr(attributes[25]), row * 2));
+				BufferMarshal.p((short)(row >= count ? 3 : rowWarning != null ? 6 : 0), Offset(new IntPtr(attributes[25]), row * 2));
 				warning = warning ?? rowWarning;
 			}
 			dataColumn = 0;
@@ -569,11 +569,11 @@ namespace OdbcRuntime
 		{
 			V();
 			Close();
-			foreach (TTc descriptor in new[] { ard, apd, ird, ipd })
+			foreach (DescriptorHandle descriptor in new[] { ard, apd, ird, ipd })
 			{
 				HandleManager.Unregister(descriptor.Value);
 			}
-			return UtY();
+			return ReleaseHandle();
 		}
 
 		// ---- attributes and cursor ----
@@ -584,7 +584,7 @@ namespace OdbcRuntime
 			long current;
 			if (attribute >= 10010 && attribute <= 10013) // SQL_ATTR_APP_ROW_DESC .. SQL_ATTR_IMP_PARAM_DESC
 			{
-				TTc descriptor = new[] { ard, apd, ird, ipd }[attribute - 10010];
+				DescriptorHandle descriptor = new[] { ard, apd, ird, ipd }[attribute - 10010];
 				if (descriptor.Value == IntPtr.Zero)
 				{
 					IntPtr slot = Marshal.AllocHGlobal(IntPtr.Size);
@@ -605,7 +605,7 @@ namespace OdbcRuntime
 			{
 				current = rows != null && position >= 1 && position <= rows.Count ? position : 0;
 			}
-			return F(TTF.s(new TBZ((short)attribute, TBP.Kw, current), value, bufferLength, stringLength, typeof(int), codepage));
+			return F(BufferMarshal.s(new DescriptorFieldValue((short)attribute, DescriptorFieldKind.Kw, current), value, bufferLength, stringLength, typeof(int), codepage));
 		}
 
 		public int SetStmtAttr(int attribute, IntPtr value, int stringLength, int codepage)
@@ -650,19 +650,19 @@ namespace OdbcRuntime
 		public int GetCursorName(IntPtr name, short bufferLength, IntPtr nameLength, int codepage)
 		{
 			V();
-			return F(TTF.F(cursorName, name, bufferLength, nameLength, typeof(short), true, codepage));
+			return F(BufferMarshal.F(cursorName, name, bufferLength, nameLength, typeof(short), true, codepage));
 		}
 
 		public int SetCursorName(IntPtr name, short nameLength, int codepage)
 		{
 			V();
-			TTF.s(name, ConnectionHandle.Bytes(nameLength, codepage), out cursorName, codepage);
+			BufferMarshal.s(name, ConnectionHandle.Bytes(nameLength, codepage), out cursorName, codepage);
 			return F(null);
 		}
 
 		// ---- the result ----
 
-		private TTP Column(int columnNumber)
+		private DescriptorRecord Column(int columnNumber)
 		{
 			return (rows != null || described) && columnNumber >= 1 && columnNumber <= ird.Count ? ird.GetRecord(columnNumber, false) : null;
 		}
@@ -705,22 +705,22 @@ namespace OdbcRuntime
 
 		private void AddColumn(string name, short sqlType, int size, short scale, short nullable, string table, string typeName)
 		{
-			TTP column = ird.GetRecord(ird.Count + 1, true);
+			DescriptorRecord column = ird.GetRecord(ird.Count + 1, true);
 			column.r = name;
 			column.c = name;
-			column.mae = name;
-			column.mar = table ?? "";
-			column.maf = table ?? "";
+			column.BaseColumnName = name;
+			column.TableName = table ?? "";
+			column.BaseTableName = table ?? "";
 			column.A(sqlType);
-			column.mal = size;
-			column.j = sqlType >= -10 && sqlType <= -8 ? size * TTF.UnitSize(EnvironmentHandle.UnicodeCodePage) : size; // wide text: its length in bytes
-			column.maj = size;
+			column.Length = size;
+			column.j = sqlType >= -10 && sqlType <= -8 ? size * BufferMarshal.UnitSize(EnvironmentHandle.UnicodeCodePage) : size; // wide text: its length in bytes
+			column.DisplaySize = size;
 			column.y((short)size);
 			column.P = scale;
 			column.w = nullable;
-			column.mat = typeName;
+			column.TypeName = typeName;
 			column.H = 3; // SQL_PRED_SEARCHABLE
-			column.mau = 0; // SQL_NAMED
+			column.Unnamed = 0; // SQL_NAMED
 		}
 
 		/// <summary>
@@ -744,7 +744,7 @@ namespace OdbcRuntime
 				{
 					return new OdbcError("22002", "Indicator variable required but not supplied");
 				}
-				TTF.T(SQL_NULL_DATA, indicator);
+				BufferMarshal.T(SQL_NULL_DATA, indicator);
 				return null;
 			}
 			if (targetType == 99) // SQL_C_DEFAULT
@@ -758,10 +758,10 @@ namespace OdbcRuntime
 					case 1: // SQL_C_CHAR
 					case -8: // SQL_C_WCHAR
 					case -2: // SQL_C_BINARY
-						int unit = targetType == -8 ? TTF.UnitSize(EnvironmentHandle.UnicodeCodePage) : targetType == 1 ? TTF.UnitSize(codepage) : 0;
-						byte[] bytes = value as byte[] ?? TTF.Encoding(targetType == -8 ? EnvironmentHandle.UnicodeCodePage : codepage).GetBytes(Text(value));
+						int unit = targetType == -8 ? BufferMarshal.UnitSize(EnvironmentHandle.UnicodeCodePage) : targetType == 1 ? BufferMarshal.UnitSize(codepage) : 0;
+						byte[] bytes = value as byte[] ?? BufferMarshal.Encoding(targetType == -8 ? EnvironmentHandle.UnicodeCodePage : codepage).GetBytes(Text(value));
 						int left = bytes.Length - dataOffset;
-						TTF.T(left, indicator);
+						BufferMarshal.T(left, indicator);
 						int room = (int)Math.Max(0, bufferLength - unit) / Math.Max(unit, 1) * Math.Max(unit, 1);
 						int count = Math.Min(room, left);
 						if (target != IntPtr.Zero)
@@ -781,27 +781,27 @@ namespace OdbcRuntime
 						return null;
 					case 4: case -16: case -18: // SQL_C_LONG, SLONG, ULONG
 						Marshal.WriteInt32(target, Convert.ToInt32(value, CultureInfo.InvariantCulture));
-						TTF.T(4, indicator);
+						BufferMarshal.T(4, indicator);
 						break;
 					case 5: case -15: case -17: // SQL_C_SHORT, SSHORT, USHORT
 						Marshal.WriteInt16(target, Convert.ToInt16(value, CultureInfo.InvariantCulture));
-						TTF.T(2, indicator);
+						BufferMarshal.T(2, indicator);
 						break;
 					case -25: case -27: // SQL_C_SBIGINT, UBIGINT
 						Marshal.WriteInt64(target, Convert.ToInt64(value, CultureInfo.InvariantCulture));
-						TTF.T(8, indicator);
+						BufferMarshal.T(8, indicator);
 						break;
 					case -7: case -6: case -26: case -28: // SQL_C_BIT, TINYINT
 						Marshal.WriteByte(target, Convert.ToByte(value, CultureInfo.InvariantCulture));
-						TTF.T(1, indicator);
+						BufferMarshal.T(1, indicator);
 						break;
 					case 8: // SQL_C_DOUBLE
 						Marshal.Copy(new[] { Convert.ToDouble(value, CultureInfo.InvariantCulture) }, 0, target, 1);
-						TTF.T(8, indicator);
+						BufferMarshal.T(8, indicator);
 						break;
 					case 7: // SQL_C_FLOAT
 						Marshal.Copy(new[] { Convert.ToSingle(value, CultureInfo.InvariantCulture) }, 0, target, 1);
-						TTF.T(4, indicator);
+						BufferMarshal.T(4, indicator);
 						break;
 					case 9: case 91: case 10: case 92: case 11: case 93: // date, time, timestamp
 						DateTime time = Convert.ToDateTime(value, CultureInfo.InvariantCulture);
@@ -813,7 +813,7 @@ namespace OdbcRuntime
 						{
 							Marshal.WriteInt32(target, 12, (int)(time.Ticks % TimeSpan.TicksPerSecond * 100));
 						}
-						TTF.T(parts.Length == 6 ? 16 : 6, indicator);
+						BufferMarshal.T(parts.Length == 6 ? 16 : 6, indicator);
 						break;
 					default:
 						return new OdbcError("07006", "Restricted data type attribute violation");
@@ -852,14 +852,14 @@ namespace OdbcRuntime
 		/// A bound parameter's value in a set of the parameter array, read from the application's buffer. SQL_ATTR_PARAM_BIND_TYPE:
 		/// 0 binds column-wise (arrays of values and of lengths), else it is the size of a bound row.
 		/// </summary>
-		private object ReadParameter(TTP parameter, int set)
+		private object ReadParameter(DescriptorRecord parameter, int set)
 		{
 			long bindType = attributes[18];
 			IntPtr indicator = Element(parameter.y(), set, bindType, 8, apd.BindOffsetPtr);
 			return ReadParameter(parameter, Element(parameter.o, set, bindType, Size(parameter.k, parameter.j), apd.BindOffsetPtr), indicator != IntPtr.Zero ? Marshal.ReadInt64(indicator) : SQL_NTS);
 		}
 
-		private object ReadParameter(TTP parameter, IntPtr data, long length)
+		private object ReadParameter(DescriptorRecord parameter, IntPtr data, long length)
 		{
 			if (length == SQL_NULL_DATA || data == IntPtr.Zero)
 			{
@@ -870,8 +870,8 @@ namespace OdbcRuntime
 				case 1:
 				case -8:
 					string text;
-					int codepage = parameter.mas == -8 ? EnvironmentHandle.UnicodeCodePage : EnvironmentHandle.DefaultCodePage;
-					TTF.s(data, length == SQL_NTS ? SQL_NTS : (int)length, out text, codepage);
+					int codepage = parameter.Type == -8 ? EnvironmentHandle.UnicodeCodePage : EnvironmentHandle.DefaultCodePage;
+					BufferMarshal.s(data, length == SQL_NTS ? SQL_NTS : (int)length, out text, codepage);
 					return text;
 				case 4: case -16: case -18: return Marshal.ReadInt32(data);
 				case 5: case -15: case -17: return Marshal.ReadInt16(data);

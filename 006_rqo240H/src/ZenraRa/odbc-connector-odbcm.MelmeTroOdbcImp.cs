@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 using OdbcRuntime;
-using DescriptorHandle = rqo240H.TTc;
+using DescriptorHandle = rqo240H.DescriptorHandle;
 
 namespace ZenraRa
 {

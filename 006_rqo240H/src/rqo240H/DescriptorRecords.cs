@@ -10,7 +10,7 @@ using ZenraRa;
 namespace rqo240H
 {
 	/// <summary>Kind of a descriptor field value: SQLSMALLINT, integer, pointer-sized, string.</summary>
-	internal enum TBP
+	internal enum DescriptorFieldKind
 	{
 		X,
 		tiz,
@@ -19,13 +19,13 @@ namespace rqo240H
 	}
 
 	/// <summary>One field value read from a descriptor, with its kind.</summary>
-	internal sealed class TBZ
+	internal sealed class DescriptorFieldValue
 	{
 		public readonly short Id;
-		public readonly TBP Kind;
+		public readonly DescriptorFieldKind Kind;
 		public readonly object Value;
 
-		public TBZ(short id, TBP kind, object value)
+		public DescriptorFieldValue(short id, DescriptorFieldKind kind, object value)
 		{
 			Id = id;
 			Kind = kind;
@@ -34,24 +34,24 @@ namespace rqo240H
 	}
 
 	/// <summary>Diagnostics the descriptor reports.</summary>
-	internal static class TTx
+	internal static class DescriptorErrors
 	{
 		public static readonly OdbcError u = new OdbcError("HY091", "Invalid descriptor field identifier");
 	}
 
 	/// <summary>Told of every record a descriptor changes.</summary>
-	internal interface TVj
+	internal interface DescriptorRecordListener
 	{
 		void n(short recNumber);
 	}
 
 	/// <summary>The connection's trace: one line a call into the Logfile setting, when it is set.</summary>
-	internal sealed class TTD
+	internal sealed class ConnectionTrace
 	{
 		public static readonly LogLevel f = LogLevel.Trace;
 		private readonly string path;
 
-		public TTD(string path)
+		public ConnectionTrace(string path)
 		{
 			this.path = path;
 		}
@@ -90,37 +90,37 @@ namespace rqo240H
 	}
 
 	/// <summary>One descriptor record (the SQL_DESC_* record fields).</summary>
-	internal sealed class TTP : ICloneable
+	internal sealed class DescriptorRecord : ICloneable
 	{
 		public int G;
-		public string mae;
-		public string maf;
+		public string BaseColumnName;
+		public string BaseTableName;
 		public int f;
-		public string mag;
+		public string CatalogName;
 		public short k;
 		public IntPtr o;
 		public short u;
-		public int maj;
+		public int DisplaySize;
 		public short s;
 		public string c;
-		public int mal;
-		public string mam;
+		public int Length;
+		public string LiteralPrefix;
 		public string x;
-		public string man;
+		public string LocalTypeName;
 		public string r;
 		public short w;
 		public int j;
-		public IntPtr mao;
+		public IntPtr OctetLengthPtr;
 		public short a;
 		public short t;
 		public short P;
-		public string maq;
+		public string SchemaName;
 		public short H;
-		public string mar;
-		public short mas;
-		public string mat;
-		public short mau;
-		public bool mav;
+		public string TableName;
+		public short Type;
+		public string TypeName;
+		public short Unnamed;
+		public bool Unsigned;
 		public short l;
 		private short intervalPrecision;
 		private IntPtr indicator;
@@ -176,13 +176,13 @@ namespace rqo240H
 		public void A(short value)
 		{
 			k = value;
-			mas = value >= 91 && value <= 93 ? (short)9 : value;
+			Type = value >= 91 && value <= 93 ? (short)9 : value;
 			u = value >= 91 && value <= 93 ? (short)(value - 90) : (short)0;
 		}
 
 		public void b(short value)
 		{
-			mas = value;
+			Type = value;
 			k = value;
 		}
 
@@ -193,12 +193,12 @@ namespace rqo240H
 	}
 
 	/// <summary>The records of a descriptor, numbered from 1 (0 is the bookmark record).</summary>
-	internal sealed class TTZ : IEnumerable, ICloneable
+	internal sealed class DescriptorRecordList : IEnumerable, ICloneable
 	{
-		private readonly TTc owner;
-		private List<TTP> items = new List<TTP>();
+		private readonly DescriptorHandle owner;
+		private List<DescriptorRecord> items = new List<DescriptorRecord>();
 
-		public TTZ(TTc owner)
+		public DescriptorRecordList(DescriptorHandle owner)
 		{
 			this.owner = owner;
 		}
@@ -225,7 +225,7 @@ namespace rqo240H
 			}
 		}
 
-		public TTP l(int recNumber, bool create)
+		public DescriptorRecord l(int recNumber, bool create)
 		{
 			if (recNumber < 0)
 			{
@@ -233,7 +233,7 @@ namespace rqo240H
 			}
 			while (create && items.Count <= recNumber)
 			{
-				items.Add(new TTP());
+				items.Add(new DescriptorRecord());
 			}
 			return recNumber < items.Count ? items[recNumber] : null;
 		}
@@ -242,8 +242,8 @@ namespace rqo240H
 		{
 			if (recNumber < items.Count)
 			{
-				items[recNumber] = new TTP();
-				while (items.Count > 1 && items[items.Count - 1].o == IntPtr.Zero && items[items.Count - 1].mas == 0)
+				items[recNumber] = new DescriptorRecord();
+				while (items.Count > 1 && items[items.Count - 1].o == IntPtr.Zero && items[items.Count - 1].Type == 0)
 				{
 					items.RemoveAt(items.Count - 1);
 				}
@@ -257,10 +257,10 @@ namespace rqo240H
 
 		public object Clone()
 		{
-			TTZ copy = new TTZ(owner);
-			foreach (TTP item in items)
+			DescriptorRecordList copy = new DescriptorRecordList(owner);
+			foreach (DescriptorRecord item in items)
 			{
-				copy.items.Add((TTP)item.Clone());
+				copy.items.Add((DescriptorRecord)item.Clone());
 			}
 			return copy;
 		}
@@ -275,7 +275,7 @@ namespace rqo240H
 	/// Moves values between the application's buffers and the driver: numbers by size, strings in
 	/// the code page of the call (OdbcEncoding tells the Unicode ones apart).
 	/// </summary>
-	internal static class TTF
+	internal static class BufferMarshal
 	{
 		internal static Encoding Encoding(int encoding)
 		{
@@ -327,9 +327,9 @@ namespace rqo240H
 			return null;
 		}
 
-		public static OdbcError s(TBZ field, IntPtr value, int bufferLength, IntPtr stringLength, Type lengthType, int encoding)
+		public static OdbcError s(DescriptorFieldValue field, IntPtr value, int bufferLength, IntPtr stringLength, Type lengthType, int encoding)
 		{
-			if (field.Kind == TBP.biY)
+			if (field.Kind == DescriptorFieldKind.biY)
 			{
 				return F((string)field.Value, value, bufferLength, stringLength, lengthType, false, encoding);
 			}
@@ -339,10 +339,10 @@ namespace rqo240H
 			}
 			switch (field.Kind)
 			{
-				case TBP.X:
+				case DescriptorFieldKind.X:
 					Marshal.WriteInt16(value, Convert.ToInt16(field.Value));
 					break;
-				case TBP.tiz:
+				case DescriptorFieldKind.tiz:
 					Marshal.WriteInt32(value, Convert.ToInt32(field.Value));
 					break;
 				default:

@@ -8,15 +8,15 @@ using TTy = OdbcRuntime.OdbcError;
 namespace rqo240H
 {
 	/// <summary>
-	/// Holds one ODBC descriptor: header fields live here, per-record fields live in the TTZ
+	/// Holds one ODBC descriptor: header fields live here, per-record fields live in the DescriptorRecordList
 	/// collection, and every public entry point starts with base.V() and returns its result through
 	/// F.
 	/// </summary>
-	internal sealed class TTc : TTW
+	internal sealed class DescriptorHandle : TTW
 	{
 		private TTj connection;
-		private TTZ records;
-		private TVj listener;
+		private DescriptorRecordList records;
+		private DescriptorRecordListener listener;
 		private short allocType;
 		private int arraySize;
 		private int bindType;
@@ -132,7 +132,7 @@ namespace rqo240H
 				IEnumerable result;
 				if (records == null)
 				{
-					records = new TTZ(this);
+					records = new DescriptorRecordList(this);
 				}
 				result = records;
 				return result;
@@ -141,14 +141,14 @@ namespace rqo240H
 
 		internal TTj Connection => connection;
 
-		override internal TTD Utm
+		override internal ConnectionTrace Trace
 		{
 			get
 			{
-				TTD result;
+				ConnectionTrace result;
 				if (connection != null)
 				{
-					result = connection.Utm;
+					result = connection.Trace;
 				}
 				else
 				{
@@ -158,18 +158,18 @@ namespace rqo240H
 			}
 		}
 
-		public TTc(TTj owner)
+		public DescriptorHandle(TTj owner)
 		{
 			connection = owner;
 			Initialize();
 		}
 
-		public int CopyDesc(TTc target)
+		public int CopyDesc(DescriptorHandle target)
 		{
 			int result;
-			if (Utm != null)
+			if (Trace != null)
 			{
-				Utm.w(TTD.f, "SQLCopyDesc", "targetDescHandle: {0}", target);
+				Trace.w(ConnectionTrace.f, "SQLCopyDesc", "targetDescHandle: {0}", target);
 			}
 			base.V();
 			Copy(this, target);
@@ -178,168 +178,168 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// The descriptor is detached from its connection before base.UtY releases it; a descriptor
+		/// The descriptor is detached from its connection before base.ReleaseHandle releases it; a descriptor
 		/// with no connection is only released.
 		/// </summary>
 		public int FreeHandle()
 		{
 			int result;
-			if (Utm != null)
+			if (Trace != null)
 			{
-				Utm.i(TTD.f, "SQLFreeHandle", "handleType: SQL_HANDLE_DESC(4)");
+				Trace.i(ConnectionTrace.f, "SQLFreeHandle", "handleType: SQL_HANDLE_DESC(4)");
 			}
 			base.V();
 			if (connection != null)
 			{
-				connection.UdS(this);
+				connection.DetachDescriptor(this);
 			}
-			result = base.UtY();
+			result = base.ReleaseHandle();
 			return result;
 		}
 
 		public int GetDescField(short recNumber, short fieldIdentifier, IntPtr value, long bufferLength, IntPtr stringLength, int encoding)
 		{
-			if (Utm != null)
+			if (Trace != null)
 			{
-				Utm.V(TTD.f, "SQLGetDescField", "recNumber: {0}, fieldIdentifier: {1}, value: {2}, bufferLength: {3}, stringLength: {4}", recNumber, fieldIdentifier, value, bufferLength, stringLength);
+				Trace.V(ConnectionTrace.f, "SQLGetDescField", "recNumber: {0}, fieldIdentifier: {1}, value: {2}, bufferLength: {3}, stringLength: {4}", recNumber, fieldIdentifier, value, bufferLength, stringLength);
 			}
 			base.V();
 			TTy diagnostic = null;
-			TBZ field = null;
+			DescriptorFieldValue field = null;
 			// Passing create = true means reading a field of a record that does not exist yet
 			// creates that record.
-			TTP record = GetRecord(recNumber, true);
+			DescriptorRecord record = GetRecord(recNumber, true);
 			switch (fieldIdentifier)
 			{
-				// An unknown field identifier returns the diagnostic TTx.u and writes nothing to
+				// An unknown field identifier returns the diagnostic DescriptorErrors.u and writes nothing to
 				// value or stringLength.
 				default:
 					{
-						diagnostic = TTx.u;
+						diagnostic = DescriptorErrors.u;
 						break;
 					}
 				case 1099:
-					field = new TBZ(fieldIdentifier, TBP.X, allocType);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, allocType);
 					break;
 				case 20:
-					field = new TBZ(fieldIdentifier, TBP.tiz, arraySize);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, arraySize);
 					break;
 				case 21:
-					field = new TBZ(fieldIdentifier, TBP.Kw, arrayStatusPtr);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.Kw, arrayStatusPtr);
 					break;
 				case 24:
-					field = new TBZ(fieldIdentifier, TBP.Kw, bindOffsetPtr);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.Kw, bindOffsetPtr);
 					break;
 				case 25:
-					field = new TBZ(fieldIdentifier, TBP.tiz, bindType);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, bindType);
 					break;
 				case 1001:
-					field = new TBZ(fieldIdentifier, TBP.X, records.T);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, records.T);
 					break;
 				case 34:
-					field = new TBZ(fieldIdentifier, TBP.Kw, rowsProcessedPtr);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.Kw, rowsProcessedPtr);
 					break;
 				case 11:
-					field = new TBZ(fieldIdentifier, TBP.tiz, record.G);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, record.G);
 					break;
 				case 22:
-					field = new TBZ(fieldIdentifier, TBP.biY, record.mae);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.BaseColumnName);
 					break;
 				case 23:
-					field = new TBZ(fieldIdentifier, TBP.biY, record.maf);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.BaseTableName);
 					break;
 				case 12:
-					field = new TBZ(fieldIdentifier, TBP.tiz, record.f);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, record.f);
 					break;
 				case 17:
-					field = new TBZ(fieldIdentifier, TBP.biY, record.mag);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.CatalogName);
 					break;
 				case 2:
-					field = new TBZ(fieldIdentifier, TBP.X, record.k);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.k);
 					break;
 				case 1010:
-					field = new TBZ(fieldIdentifier, TBP.Kw, record.o);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.Kw, record.o);
 					break;
 				case 1007:
-					field = new TBZ(fieldIdentifier, TBP.X, record.u);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.u);
 					break;
 				case 26:
-					field = new TBZ(fieldIdentifier, TBP.X, record.K());
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.K());
 					break;
 				case 6:
-					field = new TBZ(fieldIdentifier, TBP.tiz, record.maj);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, record.DisplaySize);
 					break;
 				case 9:
-					field = new TBZ(fieldIdentifier, TBP.X, record.s);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.s);
 					break;
 				case 1009:
-					field = new TBZ(fieldIdentifier, TBP.Kw, record.y());
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.Kw, record.y());
 					break;
 				case 18:
-					field = new TBZ(fieldIdentifier, TBP.biY, record.c);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.c);
 					break;
 				case 1003:
-					field = new TBZ(fieldIdentifier, TBP.tiz, record.mal);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, record.Length);
 					break;
 				case 27:
-					field = new TBZ(fieldIdentifier, TBP.biY, record.mam);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.LiteralPrefix);
 					break;
 				case 28:
-					field = new TBZ(fieldIdentifier, TBP.biY, record.x);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.x);
 					break;
 				case 29:
-					field = new TBZ(fieldIdentifier, TBP.biY, record.man);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.LocalTypeName);
 					break;
 				case 1011:
-					field = new TBZ(fieldIdentifier, TBP.biY, record.r);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.r);
 					break;
 				case 1008:
-					field = new TBZ(fieldIdentifier, TBP.X, record.w);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.w);
 					break;
 				case 32:
-					field = new TBZ(fieldIdentifier, TBP.tiz, record.O());
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, record.O());
 					break;
 				case 1013:
-					field = new TBZ(fieldIdentifier, TBP.tiz, record.j);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, record.j);
 					break;
 				case 1004:
-					field = new TBZ(fieldIdentifier, TBP.Kw, record.mao);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.Kw, record.OctetLengthPtr);
 					break;
 				case 33:
-					field = new TBZ(fieldIdentifier, TBP.X, record.a);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.a);
 					break;
 				case 1005:
-					field = new TBZ(fieldIdentifier, TBP.X, record.N());
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.N());
 					break;
 				case 35:
-					field = new TBZ(fieldIdentifier, TBP.X, record.t);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.t);
 					break;
 				case 1006:
-					field = new TBZ(fieldIdentifier, TBP.X, record.P);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.P);
 					break;
 				case 16:
-					field = new TBZ(fieldIdentifier, TBP.biY, record.maq);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.SchemaName);
 					break;
 				case 13:
-					field = new TBZ(fieldIdentifier, TBP.X, record.H);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.H);
 					break;
 				case 15:
-					field = new TBZ(fieldIdentifier, TBP.biY, record.mar);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.TableName);
 					break;
 				case 1002:
-					field = new TBZ(fieldIdentifier, TBP.X, record.mas);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.Type);
 					break;
 				case 14:
-					field = new TBZ(fieldIdentifier, TBP.biY, record.mat);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.TypeName);
 					break;
 				case 1012:
-					field = new TBZ(fieldIdentifier, TBP.X, record.mau);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.Unnamed);
 					break;
 				case 8:
-					field = new TBZ(fieldIdentifier, TBP.X, record.K(record.mav, 0));
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.K(record.Unsigned, 0));
 					break;
 				case 10:
-					field = new TBZ(fieldIdentifier, TBP.X, record.l);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.l);
 					break;
 			}
 			int result;
@@ -353,7 +353,7 @@ namespace rqo240H
 				{
 					// bufferLength is cut to short before the call, so values above 32767 wrap
 					// around and become negative.
-					diagnostic = TTF.s(field, value, (short)bufferLength, stringLength, typeof(int), encoding);
+					diagnostic = BufferMarshal.s(field, value, (short)bufferLength, stringLength, typeof(int), encoding);
 				}
 				result = F(diagnostic);
 			}
@@ -362,54 +362,54 @@ namespace rqo240H
 
 		public int GetDescRec(short recNumber, IntPtr name, short bufferLength, IntPtr stringLength, IntPtr type, IntPtr subType, IntPtr length, IntPtr precision, IntPtr scale, IntPtr nullable, int encoding)
 		{
-			if (Utm != null)
+			if (Trace != null)
 			{
-				Utm.q(TTD.f, "SQLGetDescRec", "recNumber: {0}, name: {1}, bufferLength: {2}, stringLength: {3}, type: {4}, subType: {5}, length: {6}, precision: {7}, scale: {8}, nullable: {9}", recNumber, name, bufferLength, stringLength, type, subType, length, precision, scale, nullable);
+				Trace.q(ConnectionTrace.f, "SQLGetDescRec", "recNumber: {0}, name: {1}, bufferLength: {2}, stringLength: {3}, type: {4}, subType: {5}, length: {6}, precision: {7}, scale: {8}, nullable: {9}", recNumber, name, bufferLength, stringLength, type, subType, length, precision, scale, nullable);
 			}
 			base.V();
 			TTy diagnostic = null;
-			TTP record = GetRecord(recNumber, true);
+			DescriptorRecord record = GetRecord(recNumber, true);
 			int result;
 			// Fields are written in a fixed order (name, type, subtype, length, precision, scale,
 			// nullable), and the first one that fails stops the rest, so later output pointers are
 			// left as they were.
-			if ((diagnostic = TTF.F(record.r, name, bufferLength, stringLength, typeof(int), true, encoding)) != null)
+			if ((diagnostic = BufferMarshal.F(record.r, name, bufferLength, stringLength, typeof(int), true, encoding)) != null)
 			{
 				result = F(diagnostic);
 			}
 			else
 			{
-				if ((diagnostic = TTF.p(record.mas, type)) != null)
+				if ((diagnostic = BufferMarshal.p(record.Type, type)) != null)
 				{
 					result = F(diagnostic);
 				}
 				else
 				{
-					if ((diagnostic = TTF.p(record.u, subType)) != null)
+					if ((diagnostic = BufferMarshal.p(record.u, subType)) != null)
 					{
 						result = F(diagnostic);
 					}
 					else
 					{
-						if ((diagnostic = TTF.T(record.j, length)) != null)
+						if ((diagnostic = BufferMarshal.T(record.j, length)) != null)
 						{
 							result = F(diagnostic);
 						}
 						else
 						{
-							if ((diagnostic = TTF.p(record.N(), precision)) != null)
+							if ((diagnostic = BufferMarshal.p(record.N(), precision)) != null)
 							{
 								result = F(diagnostic);
 							}
 							else
 							{
-								if ((diagnostic = TTF.p(record.P, scale)) != null)
+								if ((diagnostic = BufferMarshal.p(record.P, scale)) != null)
 								{
 									result = F(diagnostic);
 								}
 								else
 								{
-									if ((diagnostic = TTF.p(record.w, nullable)) != null)
+									if ((diagnostic = BufferMarshal.p(record.w, nullable)) != null)
 									{
 										result = F(diagnostic);
 									}
@@ -428,13 +428,13 @@ namespace rqo240H
 
 		public int SetDescField(short recNumber, short fieldIdentifier, IntPtr value, long bufferLength, int encoding)
 		{
-			if (Utm != null)
+			if (Trace != null)
 			{
-				Utm.w(TTD.f, "SQLSetDescField", "recNumber: {0}, fieldIdentifier: {1}, value: {2}, bufferLength: {3}", recNumber, fieldIdentifier, value, bufferLength);
+				Trace.w(ConnectionTrace.f, "SQLSetDescField", "recNumber: {0}, fieldIdentifier: {1}, value: {2}, bufferLength: {3}", recNumber, fieldIdentifier, value, bufferLength);
 			}
 			base.V();
 			TTy diagnostic = null;
-			TTP record = GetRecord(recNumber, true);
+			DescriptorRecord record = GetRecord(recNumber, true);
 			switch (fieldIdentifier)
 			{
 				// Fields listed here with only a break are accepted and left unchanged, so setting
@@ -442,7 +442,7 @@ namespace rqo240H
 				case 1099:
 					break;
 				case 20:
-					arraySize = TTF.G(value);
+					arraySize = BufferMarshal.G(value);
 					break;
 				case 21:
 					arrayStatusPtr = value;
@@ -451,12 +451,12 @@ namespace rqo240H
 					bindOffsetPtr = value;
 					break;
 				case 25:
-					bindType = TTF.G(value);
+					bindType = BufferMarshal.G(value);
 					break;
 				case 1001:
 					// Writing 1001 changes the record count through records.G; records is touched
 					// directly here, while GetRecord above has already created it.
-					records.G = TTF.V(value);
+					records.G = BufferMarshal.V(value);
 					break;
 				case 34:
 					rowsProcessedPtr = value;
@@ -468,16 +468,16 @@ namespace rqo240H
 				case 23:
 					break;
 				case 2:
-					record.A(TTF.V(value));
+					record.A(BufferMarshal.V(value));
 					break;
 				case 1010:
 					record.o = value;
 					break;
 				case 1007:
-					record.u = TTF.V(value);
+					record.u = BufferMarshal.V(value);
 					break;
 				case 26:
-					record.N(TTF.V(value));
+					record.N(BufferMarshal.V(value));
 					break;
 				case 6:
 				case 9:
@@ -492,40 +492,40 @@ namespace rqo240H
 				case 1003:
 					break;
 				case 1011:
-					// Storing a new name also zeroes mau, the value GetDescField reports for field
+					// Storing a new name also zeroes Unnamed, the value GetDescField reports for field
 					// 1012.
-					diagnostic = TTF.s(value, (int)bufferLength, out record.r, encoding);
-					record.mau = 0;
+					diagnostic = BufferMarshal.s(value, (int)bufferLength, out record.r, encoding);
+					record.Unnamed = 0;
 					break;
 				case 1008:
 					break;
 				case 32:
-					record.e(TTF.G(value));
+					record.e(BufferMarshal.G(value));
 					break;
 				case 1013:
-					record.j = TTF.G(value);
+					record.j = BufferMarshal.G(value);
 					break;
 				case 1004:
-					record.mao = value;
+					record.OctetLengthPtr = value;
 					break;
 				case 33:
-					record.a = TTF.V(value);
+					record.a = BufferMarshal.V(value);
 					break;
 				case 1005:
-					record.y(TTF.V(value));
+					record.y(BufferMarshal.V(value));
 					break;
 				case 35:
-					record.t = TTF.V(value);
+					record.t = BufferMarshal.V(value);
 					break;
 				case 1006:
-					record.P = TTF.V(value);
+					record.P = BufferMarshal.V(value);
 					break;
 				case 13:
 				case 15:
 				case 16:
 					break;
 				case 1002:
-					record.b(TTF.V(value));
+					record.b(BufferMarshal.V(value));
 					break;
 				case 14:
 					break;
@@ -566,21 +566,21 @@ namespace rqo240H
 
 		public int SetDescRec(short recNumber, short type, short subType, long length, short precision, short scale, IntPtr data, IntPtr stringLength, IntPtr indicator, int encoding)
 		{
-			if (Utm != null)
+			if (Trace != null)
 			{
-				Utm.T(TTD.f, "SQLSetDescRec", "recNumber: {0}, type: {1}, subType: {2}, length: {3}, precision: {4}, scale: {5}, data: {6}, stringLength: {7}, indicator: {8}", recNumber, type, subType, length, precision, scale, data, stringLength, indicator);
+				Trace.T(ConnectionTrace.f, "SQLSetDescRec", "recNumber: {0}, type: {1}, subType: {2}, length: {3}, precision: {4}, scale: {5}, data: {6}, stringLength: {7}, indicator: {8}", recNumber, type, subType, length, precision, scale, data, stringLength, indicator);
 			}
 			base.V();
 			// Every record field is overwritten here, including the data, string-length and
 			// indicator pointers, which SetDescField never does in a single call.
-			TTP record = GetRecord(recNumber, true);
-			record.mas = type;
+			DescriptorRecord record = GetRecord(recNumber, true);
+			record.Type = type;
 			record.u = subType;
 			record.j = (int)length;
 			record.y(precision);
 			record.P = scale;
 			record.o = data;
-			record.mao = stringLength;
+			record.OctetLengthPtr = stringLength;
 			record.C(indicator);
 			if (listener != null)
 			{
@@ -598,7 +598,7 @@ namespace rqo240H
 			}
 		}
 
-		public static void Copy(TTc source, TTc target)
+		public static void Copy(DescriptorHandle source, DescriptorHandle target)
 		{
 			if (target != null)
 			{
@@ -606,15 +606,15 @@ namespace rqo240H
 			}
 		}
 
-		public void CopyFrom(TTc source)
+		public void CopyFrom(DescriptorHandle source)
 		{
-			// The target takes the source's connection as well, so after a copy its Utm tracing
+			// The target takes the source's connection as well, so after a copy its Trace tracing
 			// follows the source's connection.
 			connection = source.connection;
 			// Records are cloned so later edits to the target do not change the source; the
 			// pointer fields below are copied as plain addresses, so both descriptors then point
 			// at the same application buffers.
-			records = source.records != null ? source.records.Clone() as TTZ : null;
+			records = source.records != null ? source.records.Clone() as DescriptorRecordList : null;
 			allocType = source.allocType;
 			arraySize = source.arraySize;
 			bindType = source.bindType;
@@ -635,17 +635,17 @@ namespace rqo240H
 		/// Builds the record collection on first use, so callers never have to check for null
 		/// records.
 		/// </summary>
-		internal TTP GetRecord(int recNumber, bool create)
+		internal DescriptorRecord GetRecord(int recNumber, bool create)
 		{
 			if (records == null)
 			{
-				records = new TTZ(this);
+				records = new DescriptorRecordList(this);
 			}
-			TTP result = records.l(recNumber, create);
+			DescriptorRecord result = records.l(recNumber, create);
 			return result;
 		}
 
-		internal void SetListener(TVj value)
+		internal void SetListener(DescriptorRecordListener value)
 		{
 			listener = value;
 		}

@@ -15,7 +15,7 @@ namespace Tests
 		public void EntityExportKeepsFieldOrderAndRequiresItsFields()
 		{
 			var payment = new GPi(null, new object());
-			var missing = Assert.Throws<GKS>(() => payment.x());
+			var missing = Assert.Throws<QbxmlException>(() => payment.x());
 			Assert.Contains("Required field Customer not specified.", missing.Message);
 			payment.Config("CustomerName=Acme & Sons");
 			payment.Config("Amount=10.00");

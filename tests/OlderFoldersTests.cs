@@ -80,7 +80,7 @@ namespace Tests
 			{
 				string from = Run("qbAddCustomer", conn, "name", "Old Acme")[0].Wq("id");
 				string to = Run("qbAddCustomer", conn, "name", "Acme")[0].Wq("id");
-				var missing = Assert.Throws<Tc>(() => Run("ListMerge", conn, "Type", "Customer", "MergeToId", to));
+				var missing = Assert.Throws<OperationException>(() => Run("ListMerge", conn, "Type", "Customer", "MergeToId", to));
 				Assert.Equal("Either the MergeFromId or MergeFromName must be specified.", missing.Message);
 				lua row = Run("ListMerge", conn, "Type", "Customer", "MergeFromId", from, "MergeToName", "Acme", "qbxmlversion", "13.0")[0];
 				Assert.Equal("False", row.Wq("success"));

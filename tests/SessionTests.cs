@@ -65,7 +65,7 @@ namespace Tests
 
 				var refused = new GKM(null, new object());
 				refused.SetConnectionString(connection + "\"wrong\"");
-				GKa error = Assert.ThrowsAny<GKa>(() => refused.Get(id));
+				ComponentException error = Assert.ThrowsAny<ComponentException>(() => refused.Get(id));
 				Assert.Equal(881, error.i());
 				Assert.Contains("Invalid user name or password", error.J());
 			}
@@ -81,7 +81,7 @@ namespace Tests
 			Assert.Equal("C:\\Books \"Main\".qbw", session.GetCompanyFile());
 		}
 
-		// Status codes: 0 and below 500 pass, 500 becomes 702, 520 is only a warning, >= 1000 maps through GKS,
+		// Status codes: 0 and below 500 pass, 500 becomes 702, 520 is only a warning, >= 1000 maps through QbxmlException,
 		// and a transport "Error: n" reply maps to the driver's code.
 		[Fact]
 		public void MapsQuickBooksStatusCodes()
@@ -93,7 +93,7 @@ namespace Tests
 			Assert.Equal(0, session.y(520, "warning", 0).i());
 			Assert.Equal(211, session.y(530, "old", 0).i());
 			Assert.Equal(999, session.y(599, "odd", 0).i());
-			Assert.Equal(GKS.i(3100), session.y(3100, "exists", 0).i());
+			Assert.Equal(QbxmlException.i(3100), session.y(3100, "exists", 0).i());
 			session.w(true);
 			Assert.Equal(660, session.y(1, "pos", 0).i());
 		}

@@ -96,7 +96,7 @@ namespace Tests
 				Assert.Equal(new[] { "Text", "ID" }, result.Columns.Select(c => c.Name));
 				Assert.Equal(new object[] { "World", "1" }, result.Rows.Single());
 				Assert.Equal("Ann", provider.Ua(new eP("SELECT * FROM Greeting WHERE Who = 'Ann'"), new jlx(), 0).Rows.Single()[1]);
-				Assert.Throws<Tc>(() => provider.Ua(new eP("DELETE FROM Greeting WHERE ID = 1"), new jlx(), 0));
+				Assert.Throws<OperationException>(() => provider.Ua(new eP("DELETE FROM Greeting WHERE ID = 1"), new jlx(), 0));
 
 				System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Echo.rsb"),
 					"<api:script xmlns:api=\"http://apiscript.com/ns?v1\"><api:info title=\"Echo\"><input name=\"Text\"/><output name=\"Result\"/></api:info>" +
@@ -182,7 +182,7 @@ namespace Tests
 		[Fact]
 		public void UnknownTableFailsWithTheDriversMessage()
 		{
-			Exception error = Assert.Throws<Tc>(() => Provider().Ua(new eP("SELECT * FROM Nowhere WHERE ID = '1'"), new jlx(), 0));
+			Exception error = Assert.Throws<OperationException>(() => Provider().Ua(new eP("SELECT * FROM Nowhere WHERE ID = '1'"), new jlx(), 0));
 			Assert.Equal("<Nowhere> is not a valid table.", error.Message);
 		}
 

@@ -14,7 +14,7 @@ internal class LRh {
 	public static LRh u(string text) {
 		LRh date = new LRh();
 		if (!DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out date.value)) {
-			throw new Tc("LRh", "Invalid date: " + text);
+			throw new OperationException("LRh", "Invalid date: " + text);
 		}
 		return date;
 	}

@@ -109,7 +109,7 @@ internal class QBPOSQueryItemImpl : Uw {
    if (logical.N() == WPZ.AND) {
    AppendFilter(logical.V(), output, parameters, columns, "");
    } else {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid logical operator.  Only the AND operator is supported.");
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid logical operator.  Only the AND operator is supported.");
    }
    }
    } else {
@@ -125,7 +125,7 @@ internal class QBPOSQueryItemImpl : Uw {
    string columnName = info.Wq("ColumnName");
    if (Ro.uN(columnName, column)) {
    if (Ro.uE(info.Wq("IsList"), false)) {
-   throw new Tc("QBPOSQueryItemImpl", "The QB POS API does not support filtering results on line items.");
+   throw new OperationException("QBPOSQueryItemImpl", "The QB POS API does not support filtering results on line items.");
    }
    xPath = Ro.uo(info.Wq("other:xPath"), "");
    xPath = BFc.uF(xPath, xPath.IndexOf('/') > 0 ? xPath.LastIndexOf('/') : 0);
@@ -148,7 +148,7 @@ internal class QBPOSQueryItemImpl : Uw {
    string op = comparison.n();
    if (filterType.ToLower().Equals("single")) {
    if (!Ro.uN(op, "=")) {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for: " + column);
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for: " + column);
    }
    filter.cP("<").cP(column).cP(">");
    if (dataType.Equals("datetime")) {
@@ -178,7 +178,7 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    filter.cP("</From").cP(column).cP(">");
    } else {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
    }
    } else if (output.ToString().EndsWith("</From" + column + ">")) {
    if (op.Equals("<")) {
@@ -190,9 +190,9 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    filter.cP("</To").cP(column).cP(">");
    } else if (op.Equals(">=")) {
-   throw new Tc("QBPOSQueryItemImpl", "The operator (" + op + ") has already been specified for: " + column);
+   throw new OperationException("QBPOSQueryItemImpl", "The operator (" + op + ") has already been specified for: " + column);
    } else {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
    }
    filter.cP("</").cP(column).cP("RangeFilter>");
    } else if (output.ToString().EndsWith("</To" + column + ">")) {
@@ -205,9 +205,9 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    filter.cP("</From").cP(column).cP(">");
    } else if (op.Equals("<")) {
-   throw new Tc("QBPOSQueryItemImpl", "The operator (" + op + ") has already been specified for: " + column);
+   throw new OperationException("QBPOSQueryItemImpl", "The operator (" + op + ") has already been specified for: " + column);
    } else {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying a range filter, you must set the lower bound with >= and the upper bound with <.");
    }
    filter.cP("</").cP(column).cP("RangeFilter>");
    }
@@ -230,7 +230,7 @@ internal class QBPOSQueryItemImpl : Uw {
    filter.cP("</").cP(column).cP(">");
    }
    } else {
-   throw new Tc("QBPOSQueryItemImpl", "The QB POS API does not support filtering on " + column + ".");
+   throw new OperationException("QBPOSQueryItemImpl", "The QB POS API does not support filtering on " + column + ".");
    }
    output.cP(filter.ToString());
    }
@@ -240,8 +240,8 @@ internal class QBPOSQueryItemImpl : Uw {
    LRh date = null;
    try {
    date = LRh.u(value);
-   } catch (Tc) {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid Datetime format specified in WHERE clause (" + value + ")");
+   } catch (OperationException) {
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid Datetime format specified in WHERE clause (" + value + ")");
    }
    return date.Format("");
    }
@@ -260,7 +260,7 @@ internal class QBPOSQueryItemImpl : Uw {
    } else if (Ro.uN(op, "<=")) {
    criterion += "LessThanEqual";
    } else {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type Numeric: " + column);
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type Numeric: " + column);
    }
    criterion += "</MatchNumericCriterion>";
    string result = criterion + "<" + column + ">" + value + "</" + column + ">";
@@ -294,9 +294,9 @@ internal class QBPOSQueryItemImpl : Uw {
    return result1;
    }
    if (Ro.uN(op, ">=") || Ro.uN(op, "<")) {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying an alphabetic range, you must set the lower bound with >= and the upper bound with <.");
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying an alphabetic range, you must set the lower bound with >= and the upper bound with <.");
    }
-   throw new Tc("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type String: " + column);
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type String: " + column);
    }
    private static string BuildDateTimeFilter(WKP comparison, Wii<joa> parameters, string column) {
    string value = BP.a(comparison, parameters);
@@ -313,14 +313,14 @@ internal class QBPOSQueryItemImpl : Uw {
    } else if (Ro.uN(op, "<=")) {
    criterion += "LessThanEqual";
    } else {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type Numeric: " + column);
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type Numeric: " + column);
    }
    criterion += "</MatchNumericCriterion>";
    LRh date = null;
    try {
    date = LRh.u(value);
-   } catch (Tc) {
-   throw new Tc("QBPOSQueryItemImpl", "Invalid Datetime format specified in WHERE clause (" + value + ")");
+   } catch (OperationException) {
+   throw new OperationException("QBPOSQueryItemImpl", "Invalid Datetime format specified in WHERE clause (" + value + ")");
    }
    string result = criterion + "<" + column + ">" + FormatDateTime(comparison, parameters) + "</" + column + ">";
    return result;
@@ -372,9 +372,9 @@ internal class QBPOSQueryItemImpl : Uw {
    Ro.ai(operation.SR(), inputs, false);
    Operation = operation.Wo("Operation");
    if (Operation.Equals("")) {
-   throw new Tc("QBPOSAdoStoredProcedures", "Please specify an operation.");
+   throw new OperationException("QBPOSAdoStoredProcedures", "Please specify an operation.");
    }
-   throw new Tc("QBPOSAdoStoredProcedures", "The operation [" + Operation + "] has not been mapped.");
+   throw new OperationException("QBPOSAdoStoredProcedures", "The operation [" + Operation + "] has not been mapped.");
    }
    public void aU(lua item) {
    ProcessResult(item);

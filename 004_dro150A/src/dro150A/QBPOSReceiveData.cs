@@ -78,11 +78,11 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 			this.ActionName = Ro.uo(rb.Wo("ID"), "");
 			this.EntityName = Ro.uo(rb.Wo("ObjectName"), "");
 			if (Ro.bo(this.EntityName)) {
-				throw new Tc("QBPOSOpsReceiveData", "ObjectName must be set.");
+				throw new OperationException("QBPOSOpsReceiveData", "ObjectName must be set.");
 			}
 			base.TableName = Ro.uo(rb.Wo("ObjectType"), "");
 			if (Ro.bo(base.TableName)) {
-				throw new Tc("QBPOSOpsReceiveData", "ObjectType must be set.");
+				throw new OperationException("QBPOSOpsReceiveData", "ObjectType must be set.");
 			}
 
 			// A non-empty ID always wins over QueryXML, so QueryXML is ignored whenever ID is set.
@@ -140,13 +140,13 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 
 					if (!Ro.bo(itemsPushedStr)) {
 
-						throw new Tc("QBPOSOpsReceiveData", "Unable to retrieve next page of results from a closed connection.");
+						throw new OperationException("QBPOSOpsReceiveData", "Unable to retrieve next page of results from a closed connection.");
 
 					}
 
 					if (!(Ro.bo(connGUID) || !QBPOSOperationLogger.Connections.ContainsKey(connGUID))) {
 
-						throw new Tc("QBPOSOpsReceiveData", "Attempted to retrieve next page of results without a starting point.");
+						throw new OperationException("QBPOSOpsReceiveData", "Attempted to retrieve next page of results without a starting point.");
 
 					}
 
@@ -161,7 +161,7 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 				try {
 					tmpPageSize = Ro.um(rb.Wo("pagesize"), 0);
 				} catch (Exception ex) {
-					throw new Tc("QBPOSOpsReceiveData", "A non-integral value was specified for PageSize, which must be an integer.");
+					throw new OperationException("QBPOSOpsReceiveData", "A non-integral value was specified for PageSize, which must be an integer.");
 				}
 
 				if (perfNewReq) {
@@ -351,7 +351,7 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 
 		// Path and attribute-name lists are paired by index, so their counts must match.
 		if (CurrentOperation.Wa("XMLResponsePath") != CurrentOperation.Wa("XMLResponseAttrName")) {
-			throw new Tc("QBPOSOpsReceiveData", "You must specify an XMLResponsePath for each XMLResponseAttrName, and vice versa.");
+			throw new OperationException("QBPOSOpsReceiveData", "You must specify an XMLResponsePath for each XMLResponseAttrName, and vice versa.");
 		}
 
 		for (int i = 0; i < CurrentOperation.Wa("XMLResponsePath"); i++) {
@@ -367,7 +367,7 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 		// This count reads "XMLarrayResponseAttrName" with a lowercase "a", unlike the input name
 		// listed in the info block.
 		if (CurrentOperation.Wa("XMLArrayResponsePath") != CurrentOperation.Wa("XMLarrayResponseAttrName")) {
-			throw new Tc("QBPOSOpsReceiveData", "You must specify an XMLArrayResponsePath for each XMLArrayResponseAttrName, and vice versa.");
+			throw new OperationException("QBPOSOpsReceiveData", "You must specify an XMLArrayResponsePath for each XMLArrayResponseAttrName, and vice versa.");
 		}
 
 		for (int i = 0; i < CurrentOperation.Wa("XMLArrayResponsePath"); i++) {
@@ -405,19 +405,19 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 
 		if (this.errorResponse == null) {
 			// Happens when no response was sent by the provider to the connector
-			throw new Tc("QBPOSOpsReceiveData", qb);
+			throw new OperationException("QBPOSOpsReceiveData", qb);
 
 		}
 
 		if (Ro.bo(this.errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message"))) {
-			throw new Tc("QBPOSOpsReceiveData", this.errorResponse.Wq("ErrorNumber") + ":" + this.errorResponse.Wq("Message"));
+			throw new OperationException("QBPOSOpsReceiveData", this.errorResponse.Wq("ErrorNumber") + ":" + this.errorResponse.Wq("Message"));
 		}
 
 		if (!(Ro.bo(this.errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message")))) {
-			throw new Tc("QBPOSOpsReceiveData", this.errorResponse.Wq("ErrorNumber") + ":" + this.errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message"));
+			throw new OperationException("QBPOSOpsReceiveData", this.errorResponse.Wq("ErrorNumber") + ":" + this.errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message"));
 		}
 
-		throw new Tc("QBPOSOpsReceiveData", qb);
+		throw new OperationException("QBPOSOpsReceiveData", qb);
 	}
 
 	/// <summary>

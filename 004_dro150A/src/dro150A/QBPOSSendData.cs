@@ -124,16 +124,16 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 		CurrentOperation = rb;
 		this.EntityName = Ro.uo(rb.Wo("ObjectName"), "");
 		if (Ro.bo(this.EntityName)) {
-			throw new Tc("QBPOSOpsSendData", "ObjectName must be set.");
+			throw new OperationException("QBPOSOpsSendData", "ObjectName must be set.");
 		}
 
 		base.TableName = Ro.uo(rb.Wo("ObjectType"), "");
 		if (Ro.bo(base.TableName)) {
-			throw new Tc("QBPOSOpsSendData", "ObjectType must be set.");
+			throw new OperationException("QBPOSOpsSendData", "ObjectType must be set.");
 		}
 
 		if (rb.Wa("RequestFieldName") != rb.Wa("RequestFieldValue")) {
-			throw new Tc("QBPOSOpsSendData", "You must specify a RequestFieldName for each RequestFieldValue, and vice versa.");
+			throw new OperationException("QBPOSOpsSendData", "You must specify a RequestFieldName for each RequestFieldValue, and vice versa.");
 		}
 
 		string responseMsg = "";
@@ -197,7 +197,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 			}
 
 			} catch (Exception ex) {
-				throw new Tc("QBPOSOpsSendData", "CustomFields contains an invalid XML format.");
+				throw new OperationException("QBPOSOpsSendData", "CustomFields contains an invalid XML format.");
 			}
 
 		}
@@ -308,11 +308,11 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 
 			} else {
 
-				throw new Tc("QBPOSOpsSendData", "Invalid operation type specified.");
+				throw new OperationException("QBPOSOpsSendData", "Invalid operation type specified.");
 
 			}
 
-		} catch (Tc ex) {
+		} catch (OperationException ex) {
 
 			this.hasError = true;
 			LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.M(), o);
@@ -320,24 +320,24 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 			LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.K(), o);
 
 			if (errorResponse == null) {
-				throw new Tc("QBPOSOpsSendData", ex.Message);
+				throw new OperationException("QBPOSOpsSendData", ex.Message);
 			}
 
 			if (Ro.bo(errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message"))) {
-				throw new Tc("QBPOSOpsSendData", errorResponse.Wq("ErrorNumber") + ":" + errorResponse.Wq("Message"));
+				throw new OperationException("QBPOSOpsSendData", errorResponse.Wq("ErrorNumber") + ":" + errorResponse.Wq("Message"));
 			}
 
 			if (!(Ro.bo(errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message")))) {
-				throw new Tc("QBPOSOpsSendData", errorResponse.Wq("ErrorNumber") + ":" + errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message"));
+				throw new OperationException("QBPOSOpsSendData", errorResponse.Wq("ErrorNumber") + ":" + errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message"));
 			}
 
-			throw new Tc("QBPOSOpsSendData", ex.Message);
+			throw new OperationException("QBPOSOpsSendData", ex.Message);
 
 		} catch (Exception ex) {
 
 			this.hasError = true;
 			LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.M(), o);
-			throw new Tc("QBPOSOpsSendData", ex.Message);
+			throw new OperationException("QBPOSOpsSendData", ex.Message);
 
 		}
 

@@ -116,9 +116,9 @@ namespace dro150A {
         Context.jc(new QBPOSReceiveData(), input, this);
       } else if (ActionName.Equals("Merge")) {
         if (Ro.bo(V))
-          throw new Tc("AdoQBPOS", s + " must be set.");
+          throw new OperationException("AdoQBPOS", s + " must be set.");
         else if (!Ro.bo(g) && Ro.bo(SecondKeyValue))
-          throw new Tc("AdoQBPOS", g + " must be set.");
+          throw new OperationException("AdoQBPOS", g + " must be set.");
 
         SetUpChildTables(input);
         AddRequestFields(update, input);
@@ -131,7 +131,7 @@ namespace dro150A {
         Context.jc(new QBPOSReceiveData(), input, this);
       } else if (ActionName.Equals("Delete")) {
         if (Ro.bo(V))
-          throw new Tc("AdoQBPOS", s + " must be set.");
+          throw new OperationException("AdoQBPOS", s + " must be set.");
 
         // When the second key is set, only the line-item fields are written as an UPDATE;
         // otherwise the whole record is deleted by its first key.
@@ -340,10 +340,10 @@ namespace dro150A {
       if ((ActionName.Equals("Post") || ActionName.Equals("Merge") || ActionName.Equals("Delete")) && !Ro.bo(SecondKeyValue)) {
         string resource = Ro.uo(input.Wq("resource"), "");
         if(Ro.bo(resource))
-          throw new Tc("AdoQBPOS", "Resource must be set.");
+          throw new OperationException("AdoQBPOS", "Resource must be set.");
 
         if (Ro.bo(V))
-          throw new Tc("AdoQBPOS", "Missing required column: " + s);
+          throw new OperationException("AdoQBPOS", "Missing required column: " + s);
 
         if(input.Wq("Resource").ToLower().Equals("customershipaddresses")){
           if(ActionName.Equals("Delete")){
@@ -390,7 +390,7 @@ namespace dro150A {
         // A column given more than once cannot be matched to a single line, so the hash form is
         // required.
         if (values.WX(attrs[i]) > 1)
-          throw new Tc("AdoQBPOS", "If you wish to update multiple line items, you must use the hash notation; for example, LineItem_Description#1 or LineItem_Description#2.");
+          throw new OperationException("AdoQBPOS", "If you wish to update multiple line items, you must use the hash notation; for example, LineItem_Description#1 or LineItem_Description#2.");
         names.Add(attrs[i].ToLower());
         fieldValues.Add(values.Wq(attrs[i]));
 
@@ -402,11 +402,11 @@ namespace dro150A {
         if (Ro.bo(V)) {
           foreach (string required in RequiredColumns)
             if (!names.Contains(required.ToLower()) && !names.Contains(required.ToLower() + "#1"))
-              throw new Tc("AdoQBPOS", "Missing required column: " + required);
+              throw new OperationException("AdoQBPOS", "Missing required column: " + required);
         }
         else if (RequiredColumns.Contains(s)) {
           if (!names.Contains(s.ToLower()) && !names.Contains(s.ToLower() + "#1"))
-            throw new Tc("AdoQBPOS", "Missing required column: " + s);
+            throw new OperationException("AdoQBPOS", "Missing required column: " + s);
         }
       }
 
@@ -427,7 +427,7 @@ namespace dro150A {
       // the names list.
       if (!Ro.bo(SecondKeyValue) && columnIndexes.ContainsKey(g.ToLower()) && !ActionName.Equals("Delete")) {
         if(Ro.uN(TableName, "CustomerShipAddresses") && Ro.uN(SecondKeyValue, "BillingAddress"))
-          throw new Tc("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
+          throw new OperationException("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
 
         if (v.Contains(g.ToLower()) && g.StartsWith(listPrefix)) {
           string fieldName = GetListFieldName(Ro.bg(rowNumber), BFc.uF(g, listPrefix.Length));
@@ -630,7 +630,7 @@ namespace dro150A {
             reader.Sy(root + "/Row[" + row + "]/[" + column + "]");
 
             if (Ro.uN(table, "CustomerShipAddresses") && reader.AR().ToLower().Equals(keyColumn) && reader.AE().ToLower().Equals("billingaddress"))
-              throw new Tc("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
+              throw new OperationException("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
 
             target.jX(reader.AR(), Ro.bY(reader.AE()), row - 1);
             if (reader.AR().ToLower().Equals(keyColumn))
@@ -651,7 +651,7 @@ namespace dro150A {
           target.jX("RowHasKey", Ro.bg(hasKey), row - 1);
         }
       }
-      catch (Tc error) {
+      catch (OperationException error) {
         throw error;
       }
       catch (Exception) {

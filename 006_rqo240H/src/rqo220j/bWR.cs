@@ -15,7 +15,7 @@ namespace rqo220j
 			{
 				c(context);
 			}
-			catch (Tc ex)
+			catch (OperationException ex)
 			{
 				lax.e(ex);
 			}

@@ -22,7 +22,7 @@ namespace rqo220j
 			{
 				X(context);
 			}
-			catch (Tc ex)
+			catch (OperationException ex)
 			{
 				lax.e(ex);
 			}

@@ -20,7 +20,7 @@ namespace rqo220j
 			{
 				this.c(b);
 			}
-			catch (Tc e)
+			catch (OperationException e)
 			{
 				lax.e(e);
 			}

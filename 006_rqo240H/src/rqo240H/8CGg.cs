@@ -41,7 +41,7 @@ namespace rqo240H
                 component.HF("");
                 component.r("");
             }
-            catch (GKa)
+            catch (ComponentException)
             {
             }
         }
@@ -73,9 +73,9 @@ namespace rqo240H
             {
                 component.e(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -91,9 +91,9 @@ namespace rqo240H
             {
                 component.x(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -109,9 +109,9 @@ namespace rqo240H
             {
                 component.M(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -127,9 +127,9 @@ namespace rqo240H
             {
                 component.l(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -145,9 +145,9 @@ namespace rqo240H
             {
                 component.T(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -163,9 +163,9 @@ namespace rqo240H
             {
                 component.p(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -181,9 +181,9 @@ namespace rqo240H
             {
                 component.Hr(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -220,9 +220,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).O(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -238,9 +238,9 @@ namespace rqo240H
             {
                 ((Gql)(GMq)component.UfP()[index]).y(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -256,9 +256,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).G(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -274,9 +274,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).i(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -292,9 +292,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).h(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -310,9 +310,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).AA(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -328,9 +328,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).AF(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -346,9 +346,9 @@ namespace rqo240H
             {
                 ((Gql)(GMq)component.UfP()[index]).A(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -364,9 +364,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).F(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -382,9 +382,9 @@ namespace rqo240H
             {
                 ((Gqj)(GMq)component.UfP()[index]).N(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -400,9 +400,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).M(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -418,9 +418,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).N(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -436,9 +436,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).y(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -454,9 +454,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).A(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -466,9 +466,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).z(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -478,9 +478,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).T(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -496,9 +496,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).b(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -514,9 +514,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).Xg(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -532,9 +532,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).XZ(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -550,9 +550,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).D(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -568,9 +568,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).r(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -586,9 +586,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).e(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -604,9 +604,9 @@ namespace rqo240H
             {
                 ((GMq)component.UfP()[index]).V(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -664,9 +664,9 @@ namespace rqo240H
             {
                 component.b(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -682,9 +682,9 @@ namespace rqo240H
             {
                 component.HT(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -700,9 +700,9 @@ namespace rqo240H
             {
                 component.SetConnectionString(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -718,9 +718,9 @@ namespace rqo240H
             {
                 component.y(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -736,9 +736,9 @@ namespace rqo240H
             {
                 component.LoadResponse(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -754,9 +754,9 @@ namespace rqo240H
             {
                 component.SetQbxmlVersion(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -778,9 +778,9 @@ namespace rqo240H
             {
                 component.F(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -796,9 +796,9 @@ namespace rqo240H
             {
                 component.z(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -814,9 +814,9 @@ namespace rqo240H
             {
                 component.A(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -844,9 +844,9 @@ namespace rqo240H
             {
                 component.K(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -862,9 +862,9 @@ namespace rqo240H
             {
                 component.y(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -880,9 +880,9 @@ namespace rqo240H
             {
                 component.Hx(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -898,9 +898,9 @@ namespace rqo240H
             {
                 component.HF(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -916,9 +916,9 @@ namespace rqo240H
             {
                 component.r(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -928,9 +928,9 @@ namespace rqo240H
             {
                 component.Add();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -940,9 +940,9 @@ namespace rqo240H
             {
                 return component.Config(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -952,9 +952,9 @@ namespace rqo240H
             {
                 component.WG();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -964,9 +964,9 @@ namespace rqo240H
             {
                 component.Get(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -976,9 +976,9 @@ namespace rqo240H
             {
                 component.J(name, value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -988,9 +988,9 @@ namespace rqo240H
             {
                 component.Update();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 

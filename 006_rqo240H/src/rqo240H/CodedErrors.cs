@@ -6,11 +6,11 @@ namespace rqo240H {
   /// </summary>
   internal static class CodedErrors {
     public static Exception F(string code, string message) {
-      return new Tc(code, message);
+      return new OperationException(code, message);
     }
 
     public static Exception F(string code, string message, params object[] args) {
-      return new Tc(code, string.Format(message, args));
+      return new OperationException(code, string.Format(message, args));
     }
   }
 }

@@ -12,7 +12,7 @@ namespace rqo240H
 		{
 			if (sync == null)
 			{
-				throw new GKa(202, "Synchronization object cannot be null.");
+				throw new ComponentException(202, "Synchronization object cannot be null.");
 			}
 			syncRoot = sync;
 		}

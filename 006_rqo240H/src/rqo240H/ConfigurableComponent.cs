@@ -37,7 +37,7 @@ namespace rqo240H
 				recordFile = property.V().Trim('"');
 				return "";
 			}
-			throw new GKa(202, "Unknown config property name \"" + property.G() + "\".");
+			throw new ComponentException(202, "Unknown config property name \"" + property.G() + "\".");
 		}
 
 		/// <summary>Waits up to the given milliseconds on the lock, letting the worker run.</summary>

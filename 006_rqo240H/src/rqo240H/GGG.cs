@@ -9,7 +9,7 @@ public GGG():this(null){}
 public GGG(BPB handler):this(handler,null){}
 private GPM component=null;
 private BPB handler=null;
-public GGG(BPB handler,object sender) {this.handler=handler;try {this.component=new GPM(this,sender==null?this:sender);this.component.aD(0);this.component.O("");this.component.i("");this.component.K("");this.component.x("");this.component.M("");this.component.z("");this.component.F("");this.component.Q("");this.component.SetConnectionString("");this.component.y(0);this.component.G("");this.component.T("");this.component.D("");} catch (GKa) { }}
+public GGG(BPB handler,object sender) {this.handler=handler;try {this.component=new GPM(this,sender==null?this:sender);this.component.aD(0);this.component.O("");this.component.i("");this.component.K("");this.component.x("");this.component.M("");this.component.z("");this.component.F("");this.component.Q("");this.component.SetConnectionString("");this.component.y(0);this.component.G("");this.component.T("");this.component.D("");} catch (ComponentException) { }}
 public void Dispose() {
 bool disposed=this.component==null;
 if(!disposed) {
@@ -24,8 +24,8 @@ return result;
 public void l(int value) {
 try {
 this.component.aD(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string J() {
@@ -35,8 +35,8 @@ return result;
 public void G(string value) {
 try {
 this.component.O(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string T() {
@@ -46,8 +46,8 @@ return result;
 public void u(string value) {
 try {
 this.component.i(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string p() {
@@ -57,8 +57,8 @@ return result;
 public void T(string value) {
 try {
 this.component.K(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string u() {
@@ -68,8 +68,8 @@ return result;
 public void V(string value) {
 try {
 this.component.x(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string e() {
@@ -79,8 +79,8 @@ return result;
 public void i(string value) {
 try {
 this.component.M(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string r() {
@@ -90,8 +90,8 @@ return result;
 public void h(string value) {
 try {
 this.component.z(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string N() {
@@ -101,8 +101,8 @@ return result;
 public void y(string value) {
 try {
 this.component.F(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string y() {
@@ -112,15 +112,15 @@ return result;
 public void x(string value) {
 try {
 this.component.Q(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public void Sv(string value) {
 try {
 this.component.SetConnectionString(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string Hq() {
@@ -130,8 +130,8 @@ return result;
 public void Sd(int value) {
 try {
 this.component.y(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string HX() {
@@ -141,15 +141,15 @@ return result;
 public void SB(string value) {
 try {
 this.component.LoadResponse(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public void SP(string value) {
 try {
 this.component.SetQbxmlVersion(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string V() {
@@ -163,8 +163,8 @@ return result;
 public void e(string value) {
 try {
 this.component.G(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string z() {
@@ -174,8 +174,8 @@ return result;
 public void D(string value) {
 try {
 this.component.T(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string gi() {
@@ -185,50 +185,50 @@ return result;
 public void F(string value) {
 try {
 this.component.D(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public void gg() {
 try {
 this.component.Add();
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public string Sk(string value) {
 try {
 return this.component.Config(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public void gS() {
 try {
 this.component.WG();
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public void M(string value) {
 try {
 this.component.Get(value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public void V(string name,string value) {
 try {
 this.component.J(name,value);
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public void gc() {
 try {
 this.component.Update();
-} catch(GKa ex) {
-throw new Bqa(ex);
+} catch(ComponentException ex) {
+throw new ComponentWrapperException(ex);
 }
 }
 public virtual void a(int code,string text) {

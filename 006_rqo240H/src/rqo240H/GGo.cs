@@ -70,7 +70,7 @@ namespace rqo240H {
       component.pp("") ;
       component.ps("") ;
       component.pH("") ;
-    } catch (GKa ) {
+    } catch (ComponentException ) {
     }
   }
 
@@ -90,8 +90,8 @@ namespace rqo240H {
   public void K(string value) {
     try {
       component.e(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -103,8 +103,8 @@ namespace rqo240H {
   public void G(string value) {
     try {
       component.D(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -116,8 +116,8 @@ namespace rqo240H {
   public void s(string value) {
     try {
       component.r(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -134,8 +134,8 @@ namespace rqo240H {
   public void D(string value) {
     try {
       component.Q(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -147,8 +147,8 @@ namespace rqo240H {
   public void V(string value) {
     try {
       component.F(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -160,8 +160,8 @@ namespace rqo240H {
   public void p(string value) {
     try {
       component.O(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -173,8 +173,8 @@ namespace rqo240H {
   public void l(string value) {
     try {
       component.s(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -186,8 +186,8 @@ namespace rqo240H {
   public void u(string value) {
     try {
       component.p(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -199,8 +199,8 @@ namespace rqo240H {
   public void b(string value) {
     try {
       component.K(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -212,8 +212,8 @@ namespace rqo240H {
   public void x(string value) {
     try {
       component.G(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -230,8 +230,8 @@ namespace rqo240H {
   public void y(string value) {
     try {
       component.T(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -243,8 +243,8 @@ namespace rqo240H {
   public void RK(string value) {
     try {
       component.z(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -256,8 +256,8 @@ namespace rqo240H {
   public void Sv(string value) {
     try {
       component.SetConnectionString(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -269,8 +269,8 @@ namespace rqo240H {
   public void Sd(int value) {
     try {
       component.y(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -282,16 +282,16 @@ namespace rqo240H {
   public void SB(string value) {
     try {
       component.LoadResponse(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public void SP(string value) {
     try {
       component.SetQbxmlVersion(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -303,8 +303,8 @@ namespace rqo240H {
   public void RG(string value) {
     try {
       component.pn(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -316,8 +316,8 @@ namespace rqo240H {
   public void Rs(string value) {
     try {
       component.pp(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -334,8 +334,8 @@ namespace rqo240H {
   public void RD(string value) {
     try {
       component.ps(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
@@ -347,56 +347,56 @@ namespace rqo240H {
   public void RV(string value) {
     try {
       component.pH(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public void Wh() {
     try {
       component.Add() ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string Sk(string value) {
     try {
       return component.Config(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public void Wy() {
     try {
       component.WG() ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public void Rp(string value) {
     try {
       component.Get(value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public void l(string name,string value) {
     try {
       component.J(name,value) ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
 
   public void Wx() {
     try {
       component.Update() ;
-    } catch (GKa ex) {
-      throw new Bqa(ex) ;
+    } catch (ComponentException ex) {
+      throw new ComponentWrapperException(ex) ;
     }
   }
   }

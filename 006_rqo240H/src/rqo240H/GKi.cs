@@ -72,7 +72,7 @@ namespace rqo240H
         {
             if (index != 5)
             {
-                throw new GKS(904, "Internal error: Unknown usage for field " + index);
+                throw new QbxmlException(904, "Internal error: Unknown usage for field " + index);
             }
             if (!((QbxmlSession)this).D("2.0"))
             {
@@ -85,7 +85,7 @@ namespace rqo240H
         {
             if (!((QbxmlSession)this).D("6.0"))
             {
-                throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify Journal Entry transactions.");
+                throw new QbxmlException(752, "QBXMLVersion must be 6.0 or higher to modify Journal Entry transactions.");
             }
         }
 

@@ -344,7 +344,7 @@ namespace rqo240H
 
 			if (!valid)
 			{
-				throw new GKS(832, "Invalid request mode.");
+				throw new QbxmlException(832, "Invalid request mode.");
 			}
 			this.mode = value;
 		}
@@ -470,19 +470,19 @@ namespace rqo240H
 			switch (queryType)
 			{
 				case QueryTypeNone:
-					throw new GKS(201, "QueryType must be specified prior to search.");
+					throw new QbxmlException(201, "QueryType must be specified prior to search.");
 				case QueryTypePriceLevel:
 					supported = D("4.0");
 					if (!supported)
 					{
-						throw new GKS(752, "QBXMLVersion must be 4.0 or greater for a Price Level search.");
+						throw new QbxmlException(752, "QBXMLVersion must be 4.0 or greater for a Price Level search.");
 					}
 					break;
 				case QueryTypeSalesOrder:
 					supported = D("2.1");
 					if (!supported)
 					{
-						throw new GKS(752, "QBXMLVersion must be 2.1 or greater for a Sales Order search.");
+						throw new QbxmlException(752, "QBXMLVersion must be 2.1 or greater for a Sales Order search.");
 					}
 					break;
 				case QueryTypeDeposit:
@@ -498,14 +498,14 @@ namespace rqo240H
 					supported = D("2.0");
 					if (!supported)
 					{
-						throw new GKS(752, "QBXMLVersion must be 2.0 or greater for this QueryType.");
+						throw new QbxmlException(752, "QBXMLVersion must be 2.0 or greater for this QueryType.");
 					}
 					break;
 				case QueryTypeItemAssembliesCanBuild:
 					supported = D("5.0");
 					if (!supported)
 					{
-						throw new GKS(752, "QBXMLVersion must be 5.0 or greater for an Item Assemblies Can Build search.");
+						throw new QbxmlException(752, "QBXMLVersion must be 5.0 or greater for an Item Assemblies Can Build search.");
 					}
 					break;
 				case QueryTypeReceivePayment:
@@ -513,21 +513,21 @@ namespace rqo240H
 					supported = D("1.1");
 					if (!supported)
 					{
-						throw new GKS(752, "QBXMLVersion must be 1.1 or greater for this QueryType.");
+						throw new QbxmlException(752, "QBXMLVersion must be 1.1 or greater for this QueryType.");
 					}
 					break;
 				case QueryTypeItemReceipt:
 					supported = D("3.0");
 					if (!supported)
 					{
-						throw new GKS(752, "QBXMLVersion must be 3.0 or greater for this QueryType.");
+						throw new QbxmlException(752, "QBXMLVersion must be 3.0 or greater for this QueryType.");
 					}
 					break;
 				case QueryTypeVehicleMileage:
 					supported = D("6.0");
 					if (!supported)
 					{
-						throw new GKS(752, "QBXMLVersion must be 6.0 or greater for this QueryType.");
+						throw new QbxmlException(752, "QBXMLVersion must be 6.0 or greater for this QueryType.");
 					}
 					break;
 			}
@@ -768,7 +768,7 @@ namespace rqo240H
 
 			if (!skip)
 			{
-				throw new GKS(201, "You must set the SearchCriteria.");
+				throw new QbxmlException(201, "You must set the SearchCriteria.");
 			}
 			requestXml = mD();
 			// In build-only mode the request is kept in requestXml, but nothing is sent and the
@@ -1295,7 +1295,7 @@ namespace rqo240H
 				skip = this.n.e().Length <= 0 || this.n.D().Length <= 0 || !(this.n.F().Length > 0);
 				if (!skip)
 				{
-					throw new GKS(501, "Only one of TotalBalanceMinimum, TotalBalanceMaximum and TotalBalance may be specified");
+					throw new QbxmlException(501, "Only one of TotalBalanceMinimum, TotalBalanceMaximum and TotalBalance may be specified");
 				}
 				else
 				{
@@ -1347,7 +1347,7 @@ namespace rqo240H
 
 				if (!skip)
 				{
-					throw new GKS(752, "QBXMLVersion must be 4.0 or greater to use case-sensitive reference numbers.");
+					throw new QbxmlException(752, "QBXMLVersion must be 4.0 or greater to use case-sensitive reference numbers.");
 				}
 				// A RefNumber lookup emits only the reference number and include flags. The date,
 				// entity, account, item, class and paid filters are skipped for this search.
@@ -1415,7 +1415,7 @@ namespace rqo240H
 					skip = D("2.0");
 					if (!skip)
 					{
-						throw new GKS(752, "QBXMLVersion must be 2.0 or greater to search by EntityId.");
+						throw new QbxmlException(752, "QBXMLVersion must be 2.0 or greater to search by EntityId.");
 					}
 					skip = !findWithChildren;
 					if (!skip)
@@ -1571,7 +1571,7 @@ namespace rqo240H
 
 			if (!skip)
 			{
-				GKS error = y(status, parser.fjk, 4);
+				QbxmlException error = y(status, parser.fjk, 4);
 				// If no error can be built, or its code is 0, records are still collected as if
 				// the call had succeeded.
 				skip = error == null || error.i() == 0;
@@ -2110,7 +2110,7 @@ namespace rqo240H
 
 			if (!skip)
 			{
-				throw new GKS(201, "You must set the SearchCriteria.");
+				throw new QbxmlException(201, "You must set the SearchCriteria.");
 			}
 			// Iteration continues on the same open session. The request is refused in send mode
 			// unless transport.Ma() and connectorUrl are both empty.
@@ -2118,32 +2118,32 @@ namespace rqo240H
 
 			if (!skip)
 			{
-				throw new GKS(999, "You must open a persistant connection before calling this method.");
+				throw new QbxmlException(999, "You must open a persistant connection before calling this method.");
 			}
 			// There is nothing to continue once the server reports no remaining results.
 			skip = O() > 0;
 			if (!skip)
 			{
-				throw new GKS(201, "No results left to retrieve.");
+				throw new QbxmlException(201, "No results left to retrieve.");
 			}
 			// Iterators need version 5.0 unless base.i() holds.
 			skip = D("5.0") || base.i();
 
 			if (!skip)
 			{
-				throw new GKS(752, "QBXMLVersion must be at least 5.0 to use this feature.");
+				throw new QbxmlException(752, "QBXMLVersion must be at least 5.0 to use this feature.");
 			}
 			skip = iterateResults;
 
 			if (!skip)
 			{
-				throw new GKS(201, "You must set the IterateResults configuration setting to True to use this feature.");
+				throw new QbxmlException(201, "You must set the IterateResults configuration setting to True to use this feature.");
 			}
 			skip = !(fiw == QueryTypeNone);
 
 			if (!skip)
 			{
-				throw new GKS(201, "QueryType must be specified prior to search.");
+				throw new QbxmlException(201, "QueryType must be specified prior to search.");
 			}
 			// Employee, Account, TxnDeleted and the types from PriceLevel to
 			// ReceivePaymentToDeposit are refused here.
@@ -2151,7 +2151,7 @@ namespace rqo240H
 
 			if (!skip)
 			{
-				throw new GKS(201, "This QueryType does not support Iterator Queries.");
+				throw new QbxmlException(201, "This QueryType does not support Iterator Queries.");
 			}
 			request = fullRequest ? s(3) : "";
 			request = request + "<" + GetRequestElementName();
@@ -2266,7 +2266,7 @@ namespace rqo240H
 				skip = !required;
 				if (!skip)
 				{
-					throw new GKS(201, elementName + " must be specified for this transaction.");
+					throw new QbxmlException(201, elementName + " must be specified for this transaction.");
 				}
 			}
 			result = element;
@@ -2301,7 +2301,7 @@ namespace rqo240H
 
 					if (!flag)
 					{
-						throw new GKS(201, "Date is required for ItemAssembliesCanBuild queries.");
+						throw new QbxmlException(201, "Date is required for ItemAssembliesCanBuild queries.");
 					}
 					criteria = criteria + "<TxnDate>" + this.n.jT() + "</TxnDate>";
 					break;
@@ -2313,9 +2313,9 @@ namespace rqo240H
 					{
 						if (queryType == QueryTypeListDeleted)
 						{
-							throw new GKS(201, "DeletionType is required for ListDeleted queries.");
+							throw new QbxmlException(201, "DeletionType is required for ListDeleted queries.");
 						}
-						throw new GKS(201, "DeletionType is required for TxnDeleted queries.");
+						throw new QbxmlException(201, "DeletionType is required for TxnDeleted queries.");
 					}
 
 					// DeletionType is a comma-separated list. Each entry becomes its own
@@ -2460,7 +2460,7 @@ namespace rqo240H
 			internal bool fjp;
 			internal bool d;
 			internal bool N;
-			private GKa pendingError;
+			private ComponentException pendingError;
 			/// <summary>
 			/// Sets the flag that enables the sign-on status check
 			/// </summary>
@@ -2763,7 +2763,7 @@ namespace rqo240H
 							// A record element closed while b is still true means a TxnID or
 							// ListID tag was opened but never got text. The error is held in
 							// pendingError and thrown by w after parsing ends.
-							pendingError = new GKS(901, "Internal Error: Failed to find ID.");
+							pendingError = new QbxmlException(901, "Internal Error: Failed to find ID.");
 						}
 						// The record XML is added even when its ID was missing. This is why the id
 						// and name lists can end up shorter than B.
@@ -2956,7 +2956,7 @@ namespace rqo240H
 				}
 				catch (System.Exception)
 				{
-					throw new GKS(901, "XML Parser Error in Search.", "");
+					throw new QbxmlException(901, "XML Parser Error in Search.", "");
 				}
 
 				// Status 530 is downgraded to 0 only when the sign-on check is on and q is set. In

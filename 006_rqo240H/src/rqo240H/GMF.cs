@@ -167,7 +167,7 @@ namespace rqo240H
 		{
 			if (!((QbxmlSession)this).D("3.0"))
 			{
-				throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify Estimates.");
+				throw new QbxmlException(752, "QBXMLVersion must be 3.0 or higher to modify Estimates.");
 			}
 		}
 

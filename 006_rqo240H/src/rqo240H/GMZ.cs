@@ -142,7 +142,7 @@ namespace rqo240H
 		{
 			if ( !((QbxmlSession)this).D("2.1"))
 			{ 
-				throw new GKS(752, "QBXMLVersion must be 2.1 or higher to modify invoices.");
+				throw new QbxmlException(752, "QBXMLVersion must be 2.1 or higher to modify invoices.");
 			}
 		} //Zk
 

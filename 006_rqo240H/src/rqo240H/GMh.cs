@@ -70,7 +70,7 @@ namespace rqo240H
         {
             if (!QbxmlSession.l(version, "2.0"))
             {
-                throw new GKS(999, "The Deposit component requires that QBXMLVersion be 2.0 or higher.");
+                throw new QbxmlException(999, "The Deposit component requires that QBXMLVersion be 2.0 or higher.");
             }
             base.SetQbxmlVersion(version);
         }
@@ -79,7 +79,7 @@ namespace rqo240H
         {
             if (!((QbxmlSession)this).D("7.0"))
             {
-                throw new GKS(752, "QBXMLVersion must be 7.0 or higher to modify Deposits.");
+                throw new QbxmlException(752, "QBXMLVersion must be 7.0 or higher to modify Deposits.");
             }
         }
 

@@ -106,7 +106,7 @@ namespace rqo240H {
     /// </summary>
     protected override internal void CheckUpdateSupported() {
       if (!((QbxmlSession)this).D("3.0"))
-        throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify Credit Memos.");
+        throw new QbxmlException(752, "QBXMLVersion must be 3.0 or higher to modify Credit Memos.");
     }
     /// <summary>
     /// Line fields are addressed by the index from field.N(); an index past the line count throws

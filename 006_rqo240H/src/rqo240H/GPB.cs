@@ -38,10 +38,10 @@ this.fieldValues.Add (value);
 index++;
 }
 ParseResults ();
-} catch (GKa ex) {
+} catch (ComponentException ex) {
 // Parser failures are rethrown as error 901 carrying the raw XML, so the caller can see which
 // input failed.
-throw new GKS (901, "Error in XML Parser:" +ex.J (), xml);
+throw new QbxmlException (901, "Error in XML Parser:" +ex.J (), xml);
 }
 }
 protected internal override string BuildRequest(int mode, string prefix, string suffix) {
@@ -193,7 +193,7 @@ return suffix;
 public string K(string request) {
 // An empty request is refused before anything is sent.
 if (request.Length == 0) {
-throw new GKS (201, "You cannot send an empty request with the SendRawXML method.");
+throw new QbxmlException (201, "You cannot send an empty request with the SendRawXML method.");
 }
 // The previous response is cleared first so that a send which fails does not leave the old reply
 // in place.
@@ -217,14 +217,14 @@ responseParser.UfW();
 base.Reset ();
 }
 private void ParseForReturnedObject(string xml) {
-GKa error;
+ComponentException error;
 try {
 responseParser.UfW();
 responseParser.Sp (true);
 responseParser.gt (xml);
-} catch (GKa ex) {
+} catch (ComponentException ex) {
 error = ex;
-throw new GKS (901, "Internal error in XML Parser (ParseForReturnedObject)");
+throw new QbxmlException (901, "Internal error in XML Parser (ParseForReturnedObject)");
 }
 // The sign-on reply is only checked when U is non-empty.
 if (!U.Equals ("")) {
@@ -235,9 +235,9 @@ throw error;
 }
 try {
 this.responseParser.Sy ("/" +this.N() + "/" +this.N() +"MsgsRs");
-} catch (GKa ex) {
+} catch (ComponentException ex) {
 error = ex;
-throw new GKS (901, "Internal error in XML Parser (ParseForReturnedObject)");
+throw new QbxmlException (901, "Internal error in XML Parser (ParseForReturnedObject)");
 }
 int attributeCount = responseParser.Ab ();
 int index = 0;
@@ -245,7 +245,7 @@ int index = 0;
 // been used before.
 while (index < attributeCount) {
 if (responseParser.gc (index).Equals ("messageSetStatusCode")) {
-throw new GKS (511, "The QBRequestId has been used previously for another request. Please use a different Id.");
+throw new QbxmlException (511, "The QBRequestId has been used previously for another request. Please use a different Id.");
 }
 index++;
 }
@@ -321,20 +321,20 @@ uni response = (uni)responses [index];
 string objectName = GetObjectType(response.u ());
 string statusCode = this.responseParser.V (response, "statusCode");
 if (statusCode.Length == 0) {
-throw new GKS (901, "Failure to parse error code");
+throw new QbxmlException (901, "Failure to parse error code");
 }
 int position = 0;
 // Only digits are accepted, so a status code with a sign or with spaces is rejected before
 // int.Parse is called.
 while (position < statusCode.Length) {
 if (statusCode [position] < '0' || statusCode [position] > '9') {
-throw new GKS (901, "Failure to parse error code");
+throw new QbxmlException (901, "Failure to parse error code");
 }
 position++;
 }
 int code = int.Parse (statusCode);
 string message = this.responseParser.V (response, "statusMessage");
-GKa error = this.y(code, message, -1);
+ComponentException error = this.y(code, message, -1);
 string content = this.responseParser.l (response);
 if ((error != null) && (error.i () != 0)) {
 if (raiseErrors) {
@@ -352,8 +352,8 @@ content = "<" + N() +"><" +this.N() +"MsgsRs>" +this.responseParser.s (response)
 }
 try {
 this.results.Add (new GPT (objectName, content));
-} catch (GKa) {
-throw new GKS (901, "Internal error in XML Parser (ParseResults).");
+} catch (ComponentException) {
+throw new QbxmlException (901, "Internal error in XML Parser (ParseResults).");
 }
 index++;
 }

@@ -87,7 +87,7 @@ namespace rqo240H
                 case 7:
                     return fnl.h() == 1 ? 0 : 1;
                 default:
-                    throw new GKS(904, "Internal error: Unknown usage for field " + index);
+                    throw new QbxmlException(904, "Internal error: Unknown usage for field " + index);
             }
         }
 
@@ -95,7 +95,7 @@ namespace rqo240H
         {
             if (!((QbxmlSession)this).D("6.0"))
             {
-                throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify Time Tracking transactions.");
+                throw new QbxmlException(752, "QBXMLVersion must be 6.0 or higher to modify Time Tracking transactions.");
             }
         }
 

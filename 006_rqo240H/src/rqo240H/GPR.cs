@@ -46,7 +46,7 @@ internal override string Zg() {
 string xml;
 switch (this.payment.W) {
 case 0:
-throw new GKS (201, "You must set the AutoApply property before attempting an Add.");
+throw new QbxmlException (201, "You must set the AutoApply property before attempting an Add.");
 case 1:
 xml = "<IsAutoApply>0</IsAutoApply>";
 break;
@@ -55,12 +55,12 @@ xml = "<IsAutoApply>1</IsAutoApply>";
 break;
 case 3:
 if (!this.payment.a.ZX()) {
-throw new GKS (141, "You must set the AppliedTo collection to do a custom ReceivePayment.");
+throw new QbxmlException (141, "You must set the AppliedTo collection to do a custom ReceivePayment.");
 }
 xml = "";
 break;
 default:
-throw new GKS (999, "Bad value for AutoApply.");
+throw new QbxmlException (999, "Bad value for AutoApply.");
 }
 return xml;
 }

@@ -181,7 +181,7 @@ namespace rqo240H
         {
             if (!((QbxmlSession)this).D("3.0"))
             {
-                throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify Statement Charges.");
+                throw new QbxmlException(752, "QBXMLVersion must be 3.0 or higher to modify Statement Charges.");
             }
         }
 
@@ -192,7 +192,7 @@ namespace rqo240H
         {
             if (!QbxmlSession.l(version, "2.0"))
             {
-                throw new GKS(752, "The StatementCharge component requires that QBXMLVersion be 2.0 or higher.");
+                throw new QbxmlException(752, "The StatementCharge component requires that QBXMLVersion be 2.0 or higher.");
             }
             base.SetQbxmlVersion(version);
         }

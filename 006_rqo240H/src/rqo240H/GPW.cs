@@ -5,7 +5,7 @@ namespace rqo240H
 	/// the text, Sy() moves to an element by path ("/QBXML/QBXMLMsgsRs", "[1]" for the first child,
 	/// "Name[2]" for the second child of that name, "/" the root element), and the rest read the current element (fky): its
 	/// text, attributes, content, children. Processing instructions, comments and the DOCTYPE are
-	/// skipped; CDATA is text. A missing path or unbalanced tags throw GKa.
+	/// skipped; CDATA is text. A missing path or unbalanced tags throw ComponentException.
 	/// </summary>
 	internal class GPW : ComponentBase
 	{
@@ -110,7 +110,7 @@ namespace rqo240H
 					int end = Find(text, ">", index);
 					if (open == document || text.Substring(index + 2, end - index - 2).Trim() != open.u())
 					{
-						throw new GKa(101, "Unbalanced element tag at position " + index + ".");
+						throw new ComponentException(101, "Unbalanced element tag at position " + index + ".");
 					}
 					open.n = index;
 					open.hen = end + 1;
@@ -129,7 +129,7 @@ namespace rqo240H
 			}
 			if (open != document)
 			{
-				throw new GKa(101, "Element " + open.u() + " is not closed.");
+				throw new ComponentException(101, "Element " + open.u() + " is not closed.");
 			}
 			fky = document;
 		}
@@ -139,7 +139,7 @@ namespace rqo240H
 			int index = text.IndexOf(value, from, System.StringComparison.Ordinal);
 			if (index == -1)
 			{
-				throw new GKa(101, "Unexpected end of the XML text.");
+				throw new ComponentException(101, "Unexpected end of the XML text.");
 			}
 			return index;
 		}
@@ -161,7 +161,7 @@ namespace rqo240H
 				}
 				if (index >= text.Length)
 				{
-					throw new GKa(101, "Unexpected end of the XML text.");
+					throw new ComponentException(101, "Unexpected end of the XML text.");
 				}
 				if (text[index] == '>' || text[index] == '/')
 				{
@@ -241,7 +241,7 @@ namespace rqo240H
 			uni node = document == null ? null : Select(path);
 			if (node == null)
 			{
-				throw new GKa(102, "XPath does not exist: " + path + ".");
+				throw new ComponentException(102, "XPath does not exist: " + path + ".");
 			}
 			fky = node;
 			currentPath = path;

@@ -217,7 +217,7 @@ namespace rqo240H
         {
             if (value < 0 || value > 3)
             {
-                throw new GKS(104, "Illegal value for ActiveStatus");
+                throw new QbxmlException(104, "Illegal value for ActiveStatus");
             }
             activeStatus = value;
         }
@@ -347,7 +347,7 @@ namespace rqo240H
         {
             if (value < 0 || value > 3)
             {
-                throw new GKS(104, "Illegal value for PaidStatus");
+                throw new QbxmlException(104, "Illegal value for PaidStatus");
             }
             paidStatus = value;
         }
@@ -358,14 +358,14 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Only 0 to 13 is accepted. Note that this check throws GKa, while the other range checks
-        /// throw GKS.
+        /// Only 0 to 13 is accepted. Note that this check throws ComponentException, while the other range checks
+        /// throw QbxmlException.
         /// </summary>
         public void Uz(int value)
         {
             if (value < 0 || value > 13)
             {
-                throw new GKa(104, "Illegal value for ItemType.");
+                throw new ComponentException(104, "Illegal value for ItemType.");
             }
             itemType = value;
         }
@@ -387,7 +387,7 @@ namespace rqo240H
         {
             if (value < 0 || value > 16)
             {
-                throw new GKS(104, "Illegal value for this AccountType");
+                throw new QbxmlException(104, "Illegal value for this AccountType");
             }
             accountType = value;
         }

@@ -85,12 +85,12 @@ this.BuildFields ();
 try {
 this.SetQbxmlVersion ("3.0");
 }
-catch (GKa) {
+catch (ComponentException) {
 }
 }
 protected internal override void CheckUpdateSupported() {
 if (!((QbxmlSession)this).D ("3.0")) {
-throw new GKS (752, "QBXMLVersion must be 3.0 or higher to modify Sales Orders.");
+throw new QbxmlException (752, "QBXMLVersion must be 3.0 or higher to modify Sales Orders.");
 }
 }
 public void M(string value) {
@@ -147,7 +147,7 @@ return value;
 public override void SetQbxmlVersion(string version) {
 // Sales orders need qbXML 2.1 or later, while modifying one needs 3.0 (see Zk).
 if (!QbxmlSession.l (version, "2.1")) {
-throw new GKS (752, "The SalesOrder component requires that QBXMLVersion be 2.1 or higher.");
+throw new QbxmlException (752, "The SalesOrder component requires that QBXMLVersion be 2.1 or higher.");
 }
 base.SetQbxmlVersion (version);
 }

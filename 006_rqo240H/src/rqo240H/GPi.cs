@@ -170,7 +170,7 @@ case 3:
 this.W = value;
 break;
 default:
-throw new GKS (104, "Bad value for enumerated field AutoApply.");
+throw new QbxmlException (104, "Bad value for enumerated field AutoApply.");
 }
 }
 public string b() {
@@ -278,14 +278,14 @@ this.k.K (value);
 }
 protected internal override void CheckUpdateSupported() {
 if (!((QbxmlSession)this).D ("6.0")) {
-throw new GKS (752, "QBXMLVersion must be 6.0 or higher to modify Received Payments.");
+throw new QbxmlException (752, "QBXMLVersion must be 6.0 or higher to modify Received Payments.");
 }
 }
 protected internal override string BuildRequestBody(int mode) {
 // An Add in mode 0 needs AutoApply set to something other than 0, or at least one applied
 // transaction.
 if (mode == 0 && 0 ==this.i() &&this.iW ().Count == 0) {
-throw new GKS (201, "You must specify either the AutoApply property, or individual transactions in the ApplyTo array properties.");
+throw new QbxmlException (201, "You must specify either the AutoApply property, or individual transactions in the ApplyTo array properties.");
 }
 string body = base.BuildRequestBody (mode);
 return body;

@@ -385,7 +385,7 @@ namespace rqo240H
         {
             if (!((QbxmlSession)this).D("5.0"))
             {
-                throw new GKS(752, "QBXMLVersion must be 5.0 or higher to modify Sales Receipts.");
+                throw new QbxmlException(752, "QBXMLVersion must be 5.0 or higher to modify Sales Receipts.");
             }
         }
     }

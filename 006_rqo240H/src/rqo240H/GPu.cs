@@ -288,7 +288,7 @@ namespace rqo240H {
 			bool invalid = ((value < 0) 
 						|| (value >= 13));
 			if (invalid) {
-				throw new GKS(104, "Illegal value for ListType.");
+				throw new QbxmlException(104, "Illegal value for ListType.");
 			}
 			this.listType = value;
 		}
@@ -381,12 +381,12 @@ namespace rqo240H {
 			this.w();
 			bool notSet = (this.G() == 0);
 			if (notSet) {
-				throw new GKS(999, "You must set the ListType before attempting this transaction.");
+				throw new QbxmlException(999, "You must set the ListType before attempting this transaction.");
 			}
 			bool supported = ((this.G() != 5) 
 						|| ((QbxmlSession)this).D("2.0"));
 			if (!(supported)) {
-				throw new GKS(752, "QBXMLVersion must be 2.0 or greater to add a PayrollItemWage.");
+				throw new QbxmlException(752, "QBXMLVersion must be 2.0 or greater to add a PayrollItemWage.");
 			}
 			string request = base.BuildRequestBody(action);
 			return request;
@@ -395,12 +395,12 @@ namespace rqo240H {
 		public override void Get(string value) {
 			bool notSet = (this.G() == 0);
 			if (notSet) {
-				throw new GKS(999, "You must set the ListType before attempting this transaction.");
+				throw new QbxmlException(999, "You must set the ListType before attempting this transaction.");
 			}
 			bool supported = ((this.G() != 5) 
 						|| ((QbxmlSession)this).D("2.0"));
 			if (!(supported)) {
-				throw new GKS(752, "QBXMLVersion must be 2.0 or greater for PayrollItemWage.");
+				throw new QbxmlException(752, "QBXMLVersion must be 2.0 or greater for PayrollItemWage.");
 			}
 			base.Get(value);
 		}
@@ -408,12 +408,12 @@ namespace rqo240H {
 		public override void Xk(string value) {
 			bool notSet = (this.G() == 0);
 			if (notSet) {
-				throw new GKS(999, "You must set the ListType before attempting this transaction.");
+				throw new QbxmlException(999, "You must set the ListType before attempting this transaction.");
 			}
 			bool supported = ((this.G() != 5) 
 						|| ((QbxmlSession)this).D("2.0"));
 			if (!(supported)) {
-				throw new GKS(752, "QBXMLVersion must be 2.0 or greater for PayrollItemWage.");
+				throw new QbxmlException(752, "QBXMLVersion must be 2.0 or greater for PayrollItemWage.");
 			}
 			base.Xk(value);
 		}
@@ -423,13 +423,13 @@ namespace rqo240H {
 			bool supported = ((this.G() == 8) 
 						|| (this.G() == 10));
 			if (!(supported)) {
-				throw new GKS(999, "Updates only supported for the SalesRep and Vehicle ListTypes.");
+				throw new QbxmlException(999, "Updates only supported for the SalesRep and Vehicle ListTypes.");
 			}
 			// Modifying records requires qbXML 3.0 or later for both supported types, even though
 			// the message names only SalesReps.
 			supported = ((QbxmlSession)this).D("3.0");
 			if (!(supported)) {
-				throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify SalesReps.");
+				throw new QbxmlException(752, "QBXMLVersion must be 3.0 or higher to modify SalesReps.");
 			}
 		}
 		
@@ -450,7 +450,7 @@ namespace rqo240H {
 				parser.Sy("/");
 				retName = parser.AR();
 			}
-			catch (GKa) {
+			catch (ComponentException) {
 				base.LoadResponse(response);
 				return;
 			}

@@ -39,7 +39,7 @@ namespace rqo240H
 			double parsed;
 			if (!double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out parsed))
 			{
-				throw new GKS(108, "Internal Error: Failure to parse float " + text);
+				throw new QbxmlException(108, "Internal Error: Failure to parse float " + text);
 			}
 			this.value = text;
 		}

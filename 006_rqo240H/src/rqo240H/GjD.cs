@@ -4,7 +4,7 @@ using System.Collections;
 namespace rqo240H {
 	/// <summary>
 	/// The SalesOrder wrapper (entity GPh) bound to an operation context, in the form of the other wrappers
-	/// (lMS): GKa from the entity becomes Bqa; e/h set the customer by ID/full name, r/et the billing/shipping
+	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; e/h set the customer by ID/full name, r/et the billing/shipping
 	/// address (qbXML fragments, read back by y/Dl), V(true) asks for the lines; other fields go through Sk
 	/// ("Name=value"), lines through ItemLines (LineCount counts them); Add, Get, Update, Delete send.
 	/// </summary>
@@ -30,16 +30,16 @@ namespace rqo240H {
 		public void e(string value) {
 			try {
 				client.s(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void h(string value) {
 			try {
 				client.p(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -50,8 +50,8 @@ namespace rqo240H {
 		public void r(string value) {
 			try {
 				client.G(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -62,8 +62,8 @@ namespace rqo240H {
 		public void et(string value) {
 			try {
 				client.K(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -83,48 +83,48 @@ namespace rqo240H {
 		public void SetCustomField(string name, string value) {
 			try {
 				client.J(name, value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Add() {
 			try {
 				client.Add();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Get(string id) {
 			try {
 				client.Get(id);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Update() {
 			try {
 				client.Update();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Delete() {
 			try {
 				((QbxmlComponent)client).WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string Sk(string config) {
 			try {
 				return client.Config(config);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -139,32 +139,32 @@ namespace rqo240H {
 		public void SB(string response) {
 			try {
 				client.LoadResponse(response);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sd(int mode) {
 			try {
 				((QbxmlComponent)client).y(mode);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(string version) {
 			try {
 				client.SetQbxmlVersion(version);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(string connection) {
 			try {
 				client.SetConnectionString(connection);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 	}

@@ -165,7 +165,7 @@ on(context,request,connectionId);
 on(context,request,connectionId);
 }
 }
-}catch(Tc exception){
+}catch(OperationException exception){
 error=exception;
 }finally{
 if(error!=null){

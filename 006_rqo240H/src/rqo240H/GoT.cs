@@ -4,7 +4,7 @@ using System.Collections;
 namespace rqo240H {
 	/// <summary>
 	/// The PurchaseOrder wrapper (entity GKZ) bound to an operation context, in the form of the other wrappers
-	/// (lMS): GKa from the entity becomes Bqa; bA/bw set the vendor by full name/ID, bO the vendor address (a
+	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; bA/bw set the vendor by full name/ID, bO the vendor address (a
 	/// qbXML fragment), ShipAddress the ship-to address; N counts the lines, eA(k) is the rate percent of line k,
 	/// y(k) removes it, b(true) asks for the lines, RG(k, state) sets its IsManuallyClosed; other fields go through Sk ("Name=value"), lines
 	/// through ItemLines; Add, Get, Update, Delete send.
@@ -31,32 +31,32 @@ namespace rqo240H {
 		public void bA(string value) {
 			try {
 				client.M(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void bw(string value) {
 			try {
 				client.V(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void bO(string value) {
 			try {
 				client.qV(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void ShipAddress(string value) {
 			try {
 				client.qM(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -93,48 +93,48 @@ namespace rqo240H {
 		public void SetCustomField(string name, string value) {
 			try {
 				client.J(name, value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Add() {
 			try {
 				client.Add();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Get(string id) {
 			try {
 				client.Get(id);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Update() {
 			try {
 				client.Update();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Delete() {
 			try {
 				client.WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string Sk(string config) {
 			try {
 				return client.Config(config);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -149,32 +149,32 @@ namespace rqo240H {
 		public void SB(string response) {
 			try {
 				client.LoadResponse(response);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sd(int mode) {
 			try {
 				client.y(mode);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(string version) {
 			try {
 				client.SetQbxmlVersion(version);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(string connection) {
 			try {
 				client.SetConnectionString(connection);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 	}

@@ -117,7 +117,7 @@ namespace rqo240H {
                 ParseLineRanges(ReadLineInfo(fileLines));
             } catch (Exception ex) {
 
-                throw new Tc("Validate HTTP Request", ex.Message);
+                throw new OperationException("Validate HTTP Request", ex.Message);
             }
 
             if (e()) {
@@ -156,8 +156,8 @@ namespace rqo240H {
             expectedXml.K("/[1]");
             try {
                 CompareElements(actualXml, expectedXml, false, false);
-            } catch (Tc ex) {
-                throw new Tc("400", Ro.qj(ex) + " Lines: " + requestStart + "-" + responseStart + ".");
+            } catch (OperationException ex) {
+                throw new OperationException("400", Ro.qj(ex) + " Lines: " + requestStart + "-" + responseStart + ".");
             }
         }
 

@@ -398,11 +398,11 @@ namespace rqo240H
 
 		protected internal void io()
 		{   
-			// Group lines must be edited through the group component, so this throws GKS 818
+			// Group lines must be edited through the group component, so this throws QbxmlException 818
 			// instead.
 			bool isGroupLine = base.C();
 			if(isGroupLine)
-				throw new GKS(818, "You must use the LineItemGroups component to edit group lines.");		
+				throw new QbxmlException(818, "You must use the LineItemGroups component to edit group lines.");		
 		}   	
 	}
 }

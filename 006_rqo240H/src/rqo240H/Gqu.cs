@@ -277,10 +277,10 @@ namespace rqo240H
 					else if(name.Equals("DefaultShipTo"))
 						G(node.WG().ToLower(CultureInfo.InvariantCulture).Equals("true"));
 				}
-			} catch(GKa ex) {
+			} catch(ComponentException ex) {
 
-				// Parser errors are thrown again as GKS 901, carrying the source text.
-				throw new GKS(901, "Error parsing XML in Address: " + ex.J(), text);
+				// Parser errors are thrown again as QbxmlException 901, carrying the source text.
+				throw new QbxmlException(901, "Error parsing XML in Address: " + ex.J(), text);
 			} 
 		}
 		/// <summary>
@@ -448,7 +448,7 @@ namespace rqo240H
 						if(check) {
 							check = state.Length > 0;
 							if(check)
-								throw new GKS(211, "Address state/county is not allowed in UK, AU, or OZ Employee addresses.");
+								throw new QbxmlException(211, "Address state/county is not allowed in UK, AU, or OZ Employee addresses.");
 						} else
 							stateElement = "County";
 					}
@@ -469,7 +469,7 @@ namespace rqo240H
 				// written.
 				check = addr3.Length > 0 && this.fat == true && fau == false;
 				if(check)
-					throw new GKS(211, "Address line 3 is not allowed for this operation.");
+					throw new QbxmlException(211, "Address line 3 is not allowed for this operation.");
 				check = this.hasShipToName == true;
 				if(check)
 					retS += this.T("Name", this.shipToName);
@@ -513,7 +513,7 @@ namespace rqo240H
 		}
 		/// <summary>
 		/// Supports only the Name and DefaultShipTo config properties. A read returns the value; a
-		/// write returns "". Any other name throws GKa 202.
+		/// write returns "". Any other name throws ComponentException 202.
 		/// </summary>
 		public string Hj(string value)
 		{
@@ -540,7 +540,7 @@ namespace rqo240H
 						result = "";
 					}
 				} else
-					throw new GKa(202, "Unknown config property name.");
+					throw new ComponentException(202, "Unknown config property name.");
 			}
 			return result;
 		}

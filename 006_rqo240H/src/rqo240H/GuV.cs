@@ -48,7 +48,7 @@ namespace rqo240H
                 this.inner.HA("");
                 this.inner.Hw("");
             }
-            catch (GKa)
+            catch (ComponentException)
             {
             }
         }
@@ -76,9 +76,9 @@ namespace rqo240H
             {
                 this.inner.vs(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -95,9 +95,9 @@ namespace rqo240H
             {
                 this.inner.vK(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -114,9 +114,9 @@ namespace rqo240H
             {
                 this.inner.y(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -133,9 +133,9 @@ namespace rqo240H
             {
                 this.inner.vQ(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -158,9 +158,9 @@ namespace rqo240H
             {
                 this.inner.T(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -177,9 +177,9 @@ namespace rqo240H
             {
                 this.inner.C(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -196,9 +196,9 @@ namespace rqo240H
             {
                 this.inner.HK(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -215,9 +215,9 @@ namespace rqo240H
             {
                 this.inner.vy(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -234,9 +234,9 @@ namespace rqo240H
             {
                 this.inner.vT(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -253,9 +253,9 @@ namespace rqo240H
             {
                 this.inner.vD(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -272,9 +272,9 @@ namespace rqo240H
             {
                 this.inner.D(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -291,9 +291,9 @@ namespace rqo240H
             {
                 this.inner.s(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -310,9 +310,9 @@ namespace rqo240H
             {
                 this.inner.HT(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -329,9 +329,9 @@ namespace rqo240H
             {
                 this.inner.vA(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -342,9 +342,9 @@ namespace rqo240H
             {
                 this.inner.SetConnectionString(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -361,9 +361,9 @@ namespace rqo240H
             {
                 this.inner.y(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -380,9 +380,9 @@ namespace rqo240H
             {
                 this.inner.LoadResponse(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -393,9 +393,9 @@ namespace rqo240H
             {
                 this.inner.SetQbxmlVersion(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -418,9 +418,9 @@ namespace rqo240H
             {
                 this.inner.vC(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -437,9 +437,9 @@ namespace rqo240H
             {
                 this.inner.HD(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -456,9 +456,9 @@ namespace rqo240H
             {
                 this.inner.HQ(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -475,9 +475,9 @@ namespace rqo240H
             {
                 this.inner.Q(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -494,9 +494,9 @@ namespace rqo240H
             {
                 this.inner.HA(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -513,9 +513,9 @@ namespace rqo240H
             {
                 this.inner.Hw(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -526,9 +526,9 @@ namespace rqo240H
             {
                 this.inner.Add();
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -539,9 +539,9 @@ namespace rqo240H
             {
                 return this.inner.Config(path);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -552,9 +552,9 @@ namespace rqo240H
             {
                 this.inner.WG();
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -565,9 +565,9 @@ namespace rqo240H
             {
                 this.inner.Get(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -578,9 +578,9 @@ namespace rqo240H
             {
                 this.inner.Xk(val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -591,9 +591,9 @@ namespace rqo240H
             {
                 this.inner.Reset();
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -603,9 +603,9 @@ namespace rqo240H
             {
                 this.inner.J(path, val);
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }
@@ -616,9 +616,9 @@ namespace rqo240H
             {
                 this.inner.Update();
             }
-            catch (GKa iaex)
+            catch (ComponentException iaex)
             {
-                throw new Bqa(iaex);
+                throw new ComponentWrapperException(iaex);
             }
 
         }

@@ -12,7 +12,7 @@ namespace rqo240H
 	/// user and password (Basic), the timeout, user agent, Accept, content type and other header
 	/// lines, through a firewall tunnel or a proxy, bound to a local host and port when set. The
 	/// owner decides on a server certificate that does not validate. A reply with an error status
-	/// throws GKa with "status reason: body"; the body stays readable through GetResponseBody().
+	/// throws ComponentException with "status reason: body"; the body stays readable through GetResponseBody().
 	/// </summary>
 	internal sealed class HttpComponent : ConfigurableComponent
 	{
@@ -114,7 +114,7 @@ namespace rqo240H
 			}
 			if (firewall.type == 2 || firewall.type == 3)
 			{
-				throw new GKa(301, "SOCKS firewalls are not supported by this HTTP client.");
+				throw new ComponentException(301, "SOCKS firewalls are not supported by this HTTP client.");
 			}
 			if (firewall.type == 1 && firewall.host.Length > 0)
 			{
@@ -150,13 +150,13 @@ namespace rqo240H
 				response = ex.Response as HttpWebResponse;
 				if (response == null)
 				{
-					throw new GKa(ex, 301, ConnectFailure(ex));
+					throw new ComponentException(ex, 301, ConnectFailure(ex));
 				}
 				int status = (int) response.StatusCode;
 				string reason = status + " " + response.StatusDescription;
 				responseBody = ReadAll(response);
 				Record(Encoding.UTF8.GetString(responseBody));
-				throw new GKa(status, reason + ": " + Encoding.UTF8.GetString(responseBody).Trim());
+				throw new ComponentException(status, reason + ": " + Encoding.UTF8.GetString(responseBody).Trim());
 			}
 			responseBody = ReadAll(response);
 			Record(Encoding.UTF8.GetString(responseBody));

@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// <summary>Makes the provider's errors: a Tc of the kind given, with the message formatted.</summary>
 	internal static class Pn {
 		public static Exception M (string kind, string message, object[] args) {
-			return new Tc (kind, string.Format (message, args));
+			return new OperationException (kind, string.Format (message, args));
 		}
 	}
 }

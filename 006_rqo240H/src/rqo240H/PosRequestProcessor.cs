@@ -15,11 +15,11 @@ namespace rqo240H
 		{
 			if (computerName == null || computerName.Length == 0)
 			{
-				throw new GKS(701, "Can't get computer name, please set the value manually.");
+				throw new QbxmlException(701, "Can't get computer name, please set the value manually.");
 			}
 			if (posVersion == null || posVersion.Length == 0)
 			{
-				throw new GKS(701, "Please set QuickBooks POS version number.");
+				throw new QbxmlException(701, "Please set QuickBooks POS version number.");
 			}
 			string connection = "Computer Name=" + computerName + ";Company Data=" + companyData + ";Version=" + posVersion + (practice ? ";Practice=Yes" : "");
 			return Call("BeginSession", connection) as string ?? "";

@@ -231,7 +231,7 @@ namespace rqo240H {
 		/// <summary>Checks the statement fits the script: a procedure script takes only a procedure call.</summary>
 		public void p (WZD statement, int type) {
 			if (type == 4 && !statement.y ())
-				throw new Tc ("CoreException", global::rqo240H.Ro.tg ("<{0}> is not a valid table.", statement.e ().b ()));
+				throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("<{0}> is not a valid table.", statement.e ().b ()));
 		}
 
 		/// <summary>The inputs of a procedure call: its named values (a value given by position takes the name of the
@@ -277,7 +277,7 @@ namespace rqo240H {
 			string method = statement is WPe ? "POST" : statement is joR ? "MERGE" : statement is WPx ? "DELETE" : "GET";
 			llM block = script.Method (method);
 			if (block == null)
-				throw new Tc ("CoreException", global::rqo240H.Ro.tg ("The {0} method is not supported by <{1}>.", method, name));
+				throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("The {0} method is not supported by <{1}>.", method, name));
 			lua input = WVM.T ();
 			llM info = script.Info ();
 			if (info != null)
@@ -306,14 +306,14 @@ namespace rqo240H {
 						result.Columns.Add (new jjT (result.Columns.Count, blz.jZ (), blz.If (), name, item.r (), 11, 11, 10, 10, 0, false, false, false, false, true, false, false, item.r (), null, null));
 					} else {
 						jjT found = new Kh (columns).G (item.r ());
-						if (found == null) throw new Tc ("CoreException", global::rqo240H.Ro.tg ("Invalid column name: {0}.", item.r ()));
+						if (found == null) throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("Invalid column name: {0}.", item.r ()));
 						result.Columns.Add (found);
 					}
 				}
 			} else if (method != "DELETE") {
 				Kh table = new Kh (d (null, null, name, null));
 				foreach (WKl item in statement.da ().G ())
-					if (!table.i (item.r ().Split ('#') [0])) throw new Tc ("CoreException", global::rqo240H.Ro.tg ("Invalid column name: {0}.", item.r ()));
+					if (!table.i (item.r ().Split ('#') [0])) throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("Invalid column name: {0}.", item.r ()));
 			}
 			// Option 2 (schema only): the columns of the result, nothing is run.
 			if ((options & 2) != 0) return result;

@@ -13,7 +13,7 @@ namespace rqo240H
         /// <summary>
         /// This type wraps the incurred-cost request. It exposes two row lists, the one from Gqh's
         /// l() and the one from UfP(), plus a read-only collection from x(). Each setter rethrows
-        /// GKa as Bqa.
+        /// ComponentException as ComponentWrapperException.
         /// </summary>
         internal class lqq : lqF, lSV, WM, IDisposable
         {
@@ -33,7 +33,7 @@ namespace rqo240H
                	 	byzvobj = new Gqn(this, parent == null ? this : parent);
                 	// Every field is cleared, the flag reached through the GqV view is set to
                 	// false, and the numeric setting is set to 0. Some fields are reached through
-                	// the GqV, Gqy and Gqx views of the same object. A GKa raised here is
+                	// the GqV, Gqy and Gqx views of the same object. A ComponentException raised here is
                 	// swallowed.
                 	byzvobj.b("");
                 	byzvobj.V("");
@@ -49,7 +49,7 @@ namespace rqo240H
                 	((Gqy)byzvobj).A("");
                 	((Gqx)byzvobj).s("");
                 	byzvobj.p("");
-                }catch (GKa) {}
+                }catch (ComponentException) {}
             }
 
 			public void Dispose()
@@ -79,8 +79,8 @@ namespace rqo240H
             {
                 try {
                     byzvobj.b(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -94,8 +94,8 @@ namespace rqo240H
             {
                 try {
                     byzvobj.V(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -109,8 +109,8 @@ namespace rqo240H
             {
                 try {
                     byzvobj.s(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -151,8 +151,8 @@ namespace rqo240H
             {
                 try {
                     ((GMM) ((Gqh) byzvobj).l()[row]).V(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -166,8 +166,8 @@ namespace rqo240H
             {
                 try {
                     ((GMM) ((Gqh) byzvobj).l()[row]).b(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -181,8 +181,8 @@ namespace rqo240H
             {
                 try {
                     ((GMM) ((Gqh) byzvobj).l()[row]).p(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -196,8 +196,8 @@ namespace rqo240H
             {
                 try {
                     ((GMM) ((Gqh) byzvobj).l()[row]).u(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -211,8 +211,8 @@ namespace rqo240H
             {
                 try {
                     ((GMM) ((Gqh) byzvobj).l()[row]).i(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -226,8 +226,8 @@ namespace rqo240H
             {
                 try {
                     ((GMM) ((Gqh) byzvobj).l()[row]).N(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -241,8 +241,8 @@ namespace rqo240H
             {
                 try {
                     ((GMM) ((Gqh) byzvobj).l()[row]).l(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -256,8 +256,8 @@ namespace rqo240H
             {
                 try {
                     ((GMM) ((Gqh) byzvobj).l()[row]).M(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -271,8 +271,8 @@ namespace rqo240H
             {
                 try {
                     ((Gqj) (GMM) ((Gqh) byzvobj).l()[row]).N(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -286,8 +286,8 @@ namespace rqo240H
             {
                 try {
                     ((GMM) ((Gqh) byzvobj).l()[row]).s(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -301,8 +301,8 @@ namespace rqo240H
             {
                 try {
                     ((GMM) ((Gqh) byzvobj).l()[row]).e(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -316,8 +316,8 @@ namespace rqo240H
             {
                 try {
                     ((GMM) ((Gqh) byzvobj).l()[row]).D(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -335,8 +335,8 @@ namespace rqo240H
             {
                 try {
                     ((GqV)byzvobj).i(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -383,8 +383,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).O(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -398,8 +398,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).y(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -413,8 +413,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).Ao(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -428,8 +428,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).G(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -443,8 +443,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).i(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -458,8 +458,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).AS(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -473,8 +473,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).Ak(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -488,8 +488,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).Aq(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -503,8 +503,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).h(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -518,8 +518,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).AA(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -533,8 +533,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).AF(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -548,8 +548,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).A(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -563,8 +563,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).F(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -578,8 +578,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).N(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -587,8 +587,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).z(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -596,8 +596,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).T(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -611,8 +611,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).b(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -626,8 +626,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).r(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -641,8 +641,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).e(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -656,8 +656,8 @@ namespace rqo240H
             {
                 try {
                     ((Gql) byzvobj.UfP()[row]).V(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -720,8 +720,8 @@ namespace rqo240H
             {
                 try {
                     byzvobj.Q(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -735,8 +735,8 @@ namespace rqo240H
             {
                 try {
                     byzvobj.M(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -750,8 +750,8 @@ namespace rqo240H
             {
                 try {
                     byzvobj.SetConnectionString(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -770,8 +770,8 @@ namespace rqo240H
 			public void Sd(int param) {
 				try {
 					byzvobj.y(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -783,8 +783,8 @@ namespace rqo240H
 			public void SB(String xmlfragment) {
 				try {
 					byzvobj.LoadResponse(xmlfragment);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -796,8 +796,8 @@ namespace rqo240H
 			public void SP(String xmlfragment) {
 				try {
 					byzvobj.SetQbxmlVersion(xmlfragment);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -814,8 +814,8 @@ namespace rqo240H
 			public void ae(String param) {
 				try {
 					byzvobj.O(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -827,8 +827,8 @@ namespace rqo240H
 			public void ay(String param) {
 				try {
 					byzvobj.A(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -840,8 +840,8 @@ namespace rqo240H
 			public void ah(String param) {
 				try {
 					byzvobj.u(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -853,8 +853,8 @@ namespace rqo240H
 			public void ab(String param) {
 				try {
 					((Gqy)byzvobj).A(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -866,8 +866,8 @@ namespace rqo240H
 			public void aJ(String param) {
 				try {
 					((Gqx)byzvobj).s(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -879,8 +879,8 @@ namespace rqo240H
 			public void aQ(String param) {
 				try {
 					byzvobj.p(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -890,9 +890,9 @@ namespace rqo240H
 				{ 
 					byzvobj.Add();
 				}
-				catch (GKa e)
+				catch (ComponentException e)
 				{
-					throw new Bqa(e);
+					throw new ComponentWrapperException(e);
 				}
 			}
 	
@@ -902,9 +902,9 @@ namespace rqo240H
 				{
 					return byzvobj.Config(inParam);
 				}
-				catch (GKa e)
+				catch (ComponentException e)
 				{
-					throw new Bqa(e);
+					throw new ComponentWrapperException(e);
 				}
 			} 
 	
@@ -914,9 +914,9 @@ namespace rqo240H
 				{
 					byzvobj.WG();
 				}
-				catch (GKa e)
+				catch (ComponentException e)
 				{
-					throw new Bqa(e);
+					throw new ComponentWrapperException(e);
 				}
 			} 
 
@@ -926,29 +926,29 @@ namespace rqo240H
 				{
 					byzvobj.Get(field);
 				}
-				catch (GKa e)
+				catch (ComponentException e)
 				{
-					throw new Bqa(e);
+					throw new ComponentWrapperException(e);
 				}
 			} 
 
 			/// <summary>
-			/// This sets a named field, given as biName, on the request. Failures surface as Bqa
+			/// This sets a named field, given as biName, on the request. Failures surface as ComponentWrapperException
 			/// like the other setters.
 			/// </summary>
 			public void ga(string biName, String param) {
 				try {
 					byzvobj.J(biName, param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public void Dn() {
 				try {
 					byzvobj.Update();
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 

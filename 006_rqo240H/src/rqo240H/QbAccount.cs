@@ -198,7 +198,7 @@ namespace rqo240H
 			{
 				return;
 			}
-			throw new GKS(421, "QBXMLVersion must be 6.0 or higher to modify Accounts.");
+			throw new QbxmlException(421, "QBXMLVersion must be 6.0 or higher to modify Accounts.");
 		}
 
 		public string GetAccountName()

@@ -391,7 +391,7 @@ namespace rqo240H
 			string str;
 			if (mode == requiredMode && !this.Xc(mode))
 			{
-				throw new GKS(201, string.Concat("Required field ", this.oM(), " not specified."));
+				throw new QbxmlException(201, string.Concat("Required field ", this.oM(), " not specified."));
 			}
 			str = this.D(mode);
 			return str;

@@ -42,7 +42,7 @@ namespace rqo240H
 			{
 				empty = this.Zg();
 			}
-			catch (GKa)
+			catch (ComponentException)
 			{
 				empty = "";
 			}
@@ -77,7 +77,7 @@ namespace rqo240H
 				}
 				index++;
 			}
-			throw new GKS(211, "Unsupported field: ", name);
+			throw new QbxmlException(211, "Unsupported field: ", name);
 		}
 
 		protected internal virtual string Uff()
@@ -93,7 +93,7 @@ namespace rqo240H
 					int num = this.o[i].Xn(this.ezw);
 					if (num == 0 && !this.o[i].ZX())
 					{
-						throw new GKS(201, string.Concat("Required field ", this.o[i].oM(), " not specified."));
+						throw new QbxmlException(201, string.Concat("Required field ", this.o[i].oM(), " not specified."));
 					}
 					if ((num == 1 || num == 0) && this.o[i].Xc(this.ezw))
 					{
@@ -193,9 +193,9 @@ namespace rqo240H
 					parser.Sp(true);
 					parser.gt(string.Concat("<DummyTag>", value, "</DummyTag>"));
 				}
-				catch (GKa)
+				catch (ComponentException)
 				{
-					throw new GKS(901, "Unable to parse input string.");
+					throw new QbxmlException(901, "Unable to parse input string.");
 				}
 				if (parser.SV("/DummyTag"))
 				{

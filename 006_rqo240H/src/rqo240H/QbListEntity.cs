@@ -79,7 +79,7 @@ namespace rqo240H
 			fullName = GPj.b(fullName.Trim());
 			if (fullName.Equals(""))
 			{
-				throw new GKS(110, "A full name must be specified to Xk.");
+				throw new QbxmlException(110, "A full name must be specified to Xk.");
 			}
 			string str = this.FormatFullName(fullName);
 			string[] strArrays = new string[] { base.s(3), this.GetQueryByNameStart(), str, this.ZH(), ((QbxmlSession)this).D() };
@@ -93,7 +93,7 @@ namespace rqo240H
 			fullName = GPj.b(fullName.Trim());
 			if (fullName.Equals(""))
 			{
-				throw new GKS(110, "A full name must be specified to Xk.");
+				throw new QbxmlException(110, "A full name must be specified to Xk.");
 			}
 			str = this.FormatFullName(fullName);
 			// When useXmlProlog is set, the bare query is returned without the s(3) prefix or the trailing

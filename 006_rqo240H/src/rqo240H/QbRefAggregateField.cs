@@ -176,9 +176,9 @@ namespace rqo240H
 					parser.Sp(true);
 					parser.gt(value);
 				}
-				catch (GKa)
+				catch (ComponentException)
 				{
-					throw new GKS(901, "Unable to parse input string.");
+					throw new QbxmlException(901, "Unable to parse input string.");
 				}
 				if (parser.SV("/[1]"))
 				{

@@ -312,11 +312,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
 				// errors can be told apart.
 				if (status == 0 && !o[i].ZX() && special)
 				{
-					throw new GKS(201, "Field " + o[i].oM() + " is required in this context.");
+					throw new QbxmlException(201, "Field " + o[i].oM() + " is required in this context.");
 				}
 				if (status == 0 && !o[i].ZX())
 				{
-					throw new GKS(201, "Required field " + o[i].oM() + " not specified.");
+					throw new QbxmlException(201, "Required field " + o[i].oM() + " not specified.");
 				}
 				if (status != 2 && o[i].Xc(operation))
 				{
@@ -441,7 +441,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	public void e()
 	{
 		System.String export = x();
-        throw new GKS(862, "There is no HTTP context.");
+        throw new QbxmlException(862, "There is no HTTP context.");
 	}
 
 	protected internal virtual bool IsObjectElement(System.String name)
@@ -506,14 +506,14 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			// malformed, before any hashing is done.
 			if (exportStart == - 1 || contentStart == - 1 || exportEnd == - 1 || exportEnd < contentStart)
 			{
-				throw new GKS(500, "Invalid data for import.");
+				throw new QbxmlException(500, "Invalid data for import.");
 			}
 			System.String expectedMic = GMK.x(BFc.oQ(document, contentStart, exportEnd)).ToString();
 			// The comparison is on strings, so a missing MIC attribute (an empty string) never
 			// matches a computed value.
 			if (!mic.Equals(expectedMic))
 			{
-				throw new GKS(500, "Import: MIC does not match the document content.");
+				throw new QbxmlException(500, "Import: MIC does not match the document content.");
 			}
 			
 			elements = parser.Ag();
@@ -539,7 +539,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                     // object has already been loaded into the fields.
                     if (objectCount > 1)
 					{
-						throw new GKS(500, "Can't import multiple objects at once.");
+						throw new QbxmlException(500, "Can't import multiple objects at once.");
 					}
 					System.String objectXml = parser.s(element);
 					isImporting = true;
@@ -550,19 +550,19 @@ internal abstract class QbxmlComponent:QbxmlSession {
 				}
 				else
 				{
-					throw new GKS(500, "Import: Unrecognized element " + elementName + ".");
+					throw new QbxmlException(500, "Import: Unrecognized element " + elementName + ".");
 				}
 				i++;
 			}
 		}
-        catch (GKa ex)
+        catch (ComponentException ex)
 		{
 			isImporting = false;
-			if (ex is GKS)
+			if (ex is QbxmlException)
 			{
 				throw ex;
 			}
-			throw new GKS(500, "Invalid data for import.");
+			throw new QbxmlException(500, "Invalid data for import.");
 		}
 	}
 	
@@ -621,7 +621,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		}
 		else
 		{
-			throw new GKS(901, "Error in XML Parser: No elements available.");
+			throw new QbxmlException(901, "Error in XML Parser: No elements available.");
 		}
 	}
 	
@@ -720,7 +720,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	
 	protected internal System.String s(System.String response, int operation)
 	{
-        GKS error = null;
+        QbxmlException error = null;
 		try
 		{
             responseParser.UfW();
@@ -743,7 +743,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                     // request Id.
                     if (responseParser.gc(i).Equals("messageSetStatusCode"))
 					{
-						error = new GKS(511, "The QBRequestId has been used previously for another request. Please use a different Id.");
+						error = new QbxmlException(511, "The QBRequestId has been used previously for another request. Please use a different Id.");
 					}
 					i++;
 				}
@@ -772,11 +772,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		}
 		catch (System.FormatException )
 		{
-			throw new GKS(901, "Failure to parse error code", response);
+			throw new QbxmlException(901, "Failure to parse error code", response);
 		}
-		catch (GKa )
+		catch (ComponentException )
 		{
-			throw new GKS(901, "Internal error in XML Parser (ParseForReturnedObject)", response);
+			throw new QbxmlException(901, "Internal error in XML Parser (ParseForReturnedObject)", response);
 		}
 		if (error.i() != 0)
 		{
@@ -885,7 +885,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	
 	protected internal virtual System.String Xt(int index)
 	{
-		throw new GKS(303, "Invalid field index " + index);
+		throw new QbxmlException(303, "Invalid field index " + index);
 	}
 	
 	protected internal virtual void Xv(int operation)
@@ -895,17 +895,17 @@ internal abstract class QbxmlComponent:QbxmlSession {
 
 	protected internal virtual int GetSpecialUsage(int index, int operation)
 	{
-		throw new GKS(903, "Internal Error: Special usage for field " + index + " under operation " + operation + " should not exist");
+		throw new QbxmlException(903, "Internal Error: Special usage for field " + index + " under operation " + operation + " should not exist");
 	}
 
 	protected internal virtual void vI(int index, int operation)
 	{
-		throw new GKS(303, "Invalid field index " + index);
+		throw new QbxmlException(303, "Invalid field index " + index);
 	}
 	
 	protected internal virtual void CheckUpdateSupported()
 	{
-		throw new GKS(421, "Update is not supported for this component.");
+		throw new QbxmlException(421, "Update is not supported for this component.");
 	}
 
 	/// <summary>Gets the request mode.</summary>
@@ -922,7 +922,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         bool valid = mode == 1 || mode == 0;
 		if (!valid)
 		{
-			throw new GKS(832, "Invalid request mode.");
+			throw new QbxmlException(832, "Invalid request mode.");
 		}
 		H = mode;
 	}
@@ -979,7 +979,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
             return;
         }
 
-        throw new GKS(821, "You must first explicitly open the connection to use QuickBooks Online.");
+        throw new QbxmlException(821, "You must first explicitly open the connection to use QuickBooks Online.");
 	}
 	
 	/// <summary>Sends an add request built from the set field values and
@@ -1020,7 +1020,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		id = id.Trim();
 		if (id.Equals(""))
 		{
-			throw new GKS(110, "An Id must be specified to Get.");
+			throw new QbxmlException(110, "An Id must be specified to Get.");
 		}
         System.String[] parts = new System.String[5];
         parts[0] = s(3);
@@ -1046,7 +1046,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         parts[4] = "[";
         parts[5] = index;
         parts[6] = "]";
-        throw new GKS(code, System.String.Concat(parts));
+        throw new QbxmlException(code, System.String.Concat(parts));
 	}
 
 	internal virtual void SetIndexedSpecialField(System.String objectName, System.String fieldName, System.String value, int index)
@@ -1060,7 +1060,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         parts[4] = "[";
         parts[5] = index;
         parts[6] = "]";
-        throw new GKS(code, System.String.Concat(parts));
+        throw new QbxmlException(code, System.String.Concat(parts));
 	}
 	
 	private void SetSpecialField(BFR setting)
@@ -1078,7 +1078,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
             index = setting.N();
 			if (dot == - 1)
 			{
-				throw new GKS(112, "Incorrect special field syntax.");
+				throw new QbxmlException(112, "Incorrect special field syntax.");
 			}
             objectName = BFc.oQ(name, 0, dot);
             fieldName = BFc.uF(name, dot + 1);
@@ -1097,7 +1097,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		}
         catch (System.Exception )
 		{
-			throw new GKS(112, "Incorrect special field syntax.");
+			throw new QbxmlException(112, "Incorrect special field syntax.");
 		}
 
 		SetIndexedSpecialField(objectName, fieldName, value, index);
@@ -1119,7 +1119,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
             index = setting.N();
             if (dot == - 1)
 			{
-				throw new GKS(112, "Incorrect special field syntax.");
+				throw new QbxmlException(112, "Incorrect special field syntax.");
 			}
             objectName = BFc.oQ(name, 0, dot);
             fieldName = BFc.uF(name, dot + 1);
@@ -1153,13 +1153,13 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		}
 		catch (System.Exception ex)
 		{
-			// Errors already raised as GKa (including GKS) are passed on. Anything else becomes
+			// Errors already raised as ComponentException (including QbxmlException) are passed on. Anything else becomes
 			// error 112.
-			if (ex is GKa)
+			if (ex is ComponentException)
 			{
 				throw;
 			}
-			throw new GKS(112, "Incorrect special field syntax.");
+			throw new QbxmlException(112, "Incorrect special field syntax.");
 		}
 		return result;
 	}
@@ -1177,7 +1177,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         int position;
         if (!base.D("3.0"))
 		{
-			throw new GKS(752, "Setting custom fields requires that QBXMLVersion be at least 3.0.");
+			throw new QbxmlException(752, "Setting custom fields requires that QBXMLVersion be at least 3.0.");
 		}
 		existing = D(name);
 		
@@ -1200,7 +1200,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		id = Config(idSetting);
         if (id == null || id.Equals(""))
 		{
-			throw new GKS(- 1, "You must retreive this object from QuickBooks before setting custom fields.");
+			throw new QbxmlException(- 1, "You must retreive this object from QuickBooks before setting custom fields.");
 		}
 		customField.u(id);
 		customField.SetConnectionString(GetConnectionString());
@@ -1425,7 +1425,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         {
             if (setting.A())
             {
-                throw new GKa(401, "SendRawXML is a write-only configuration setting.");
+                throw new ComponentException(401, "SendRawXML is a write-only configuration setting.");
             }
             result = qb(setting.V().Trim(), 0);
             return result;
@@ -1466,7 +1466,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
             }
             if (i >= importNames.Count)
             {
-                throw new GKS(401, setting.G() + " may not be accessed by a Config query");
+                throw new QbxmlException(401, setting.G() + " may not be accessed by a Config query");
             }
             result = (System.String)importValues[i];
             return result;
@@ -1547,7 +1547,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                     // J() == 1 marks a write-only field, and J() == 0 marks a read-only field.
                     if (o[field.q].J() == 1)
                     {
-                        throw new GKS(403, "Read access attempted of write only field " + fieldName);
+                        throw new QbxmlException(403, "Read access attempted of write only field " + fieldName);
                     }
                     if (field.i == PlainField)
                     {
@@ -1561,7 +1561,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                     catch (System.Exception ex)
                     {
                         error = ex;
-                        throw new GKS(999, "Error parsing config name.");
+                        throw new QbxmlException(999, "Error parsing config name.");
                     }
                     if (field.i == IdField)
                     {
@@ -1594,7 +1594,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                 if (o[field.q].J() == 0 && writable)
                 {
                     message = "Write access attempted of read only field " + fieldName;
-                    throw new GKS(402, message);
+                    throw new QbxmlException(402, message);
                 }
                 // The field is flagged as user-set before the value is stored, so BuildRequestBody() treats it
                 // as specified.
@@ -1612,7 +1612,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                     catch (System.Exception ex)
                     {
                         error = ex;
-                        throw new GKS(999, "Error parsing special field name.");
+                        throw new QbxmlException(999, "Error parsing special field name.");
                     }
                     if (field.i == IdField)
                     {
@@ -1641,7 +1641,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         id = id.Trim();
         if (id.Equals(""))
         {
-            throw new GKS(110, "An Id must be specified to Get.");
+            throw new QbxmlException(110, "An Id must be specified to Get.");
         }
 
         System.String request;
@@ -1703,7 +1703,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         bool valid = BFc.Qg(name);
         if (!valid)
         {
-            throw new GKa(702, "Not yet implemented.");
+            throw new ComponentException(702, "Not yet implemented.");
         }
         return;
     }
@@ -1713,7 +1713,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         bool valid = BFc.Qg(name);
         if (!valid)
         {
-            throw new GKa(702, "Not yet implemented.");
+            throw new ComponentException(702, "Not yet implemented.");
         }
         return;
     }

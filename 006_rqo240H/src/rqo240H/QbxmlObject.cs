@@ -488,7 +488,7 @@ namespace rqo240H
     {
       if (!((QbxmlSession) this).D("3.0"))
       {
-        throw new GKS(752, "QBXMLVersion must be 3.0 or higher to modify bills.");
+        throw new QbxmlException(752, "QBXMLVersion must be 3.0 or higher to modify bills.");
       }
     }
 
@@ -666,11 +666,11 @@ namespace rqo240H
     {
       if (!((QbxmlSession) this).D("6.0"))
       {
-        throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify BillPayments.");
+        throw new QbxmlException(752, "QBXMLVersion must be 6.0 or higher to modify BillPayments.");
       }
       if (this.l() != 0)
       {
-        throw new GKS(421, "Updates are only allowed for the 'Check' PaymentMethod.");
+        throw new QbxmlException(421, "Updates are only allowed for the 'Check' PaymentMethod.");
       }
     }
 
@@ -678,7 +678,7 @@ namespace rqo240H
     {
       if (!QbxmlSession.l(version, "2.0"))
       {
-        throw new GKS(752, "The BillPayment component requires that QBXMLVersion be 2.0 or higher.");
+        throw new QbxmlException(752, "The BillPayment component requires that QBXMLVersion be 2.0 or higher.");
       }
       base.SetQbxmlVersion(version);
     }
@@ -689,7 +689,7 @@ namespace rqo240H
       {
         if (!(this.isToBePrinted.ZX() || this.refNumber.ZX()))
         {
-          throw new GKS(201, "You must set IsToBePrinted or RefNumber when adding Bill Payment Check transactions.");
+          throw new QbxmlException(201, "You must set IsToBePrinted or RefNumber when adding Bill Payment Check transactions.");
         }
       }
       base.Add();
@@ -903,7 +903,7 @@ namespace rqo240H
         this.isToBePrinted.G(2);
         break;
       default:
-        throw new GKS(104, "Invalid value for PaymentMethod.");
+        throw new QbxmlException(104, "Invalid value for PaymentMethod.");
       }
       this.paymentMethod = method;
     }
@@ -1010,7 +1010,7 @@ namespace rqo240H
     {
       if (!((QbxmlSession) this).D("6.0"))
       {
-        throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify Credit Card transactions.");
+        throw new QbxmlException(752, "QBXMLVersion must be 6.0 or higher to modify Credit Card transactions.");
       }
     }
 
@@ -1239,7 +1239,7 @@ namespace rqo240H
     {
       if (!((QbxmlSession) this).D("6.0"))
       {
-        throw new GKS(752, "QBXMLVersion must be 6.0 or higher to modify Checks.");
+        throw new QbxmlException(752, "QBXMLVersion must be 6.0 or higher to modify Checks.");
       }
     }
 
@@ -1414,7 +1414,7 @@ namespace rqo240H
           this.subscribedServices.Add(new GqP(serviceName, domain, status));
         }
       }
-      catch (GKa)
+      catch (ComponentException)
       {
       }
     }

@@ -36,7 +36,7 @@ namespace rqo240H
 			Invoke(preferences, name, BindingFlags.InvokeMethod, value);
 			if (lastError != 0)
 			{
-				throw new GKS(701, "The current Request Processor does not support " + name + ".");
+				throw new QbxmlException(701, "The current Request Processor does not support " + name + ".");
 			}
 		}
 	}

@@ -216,16 +216,16 @@ namespace rqo240H
 			var path = "";
 
 			try { path = (string)ReadRegistryValue(currentUser, "Path"); }
-			catch (Exception ex) { throw new GKa(0, "Failed to get the path of Remote Connector Service from the registry: " + ex.Message); }
+			catch (Exception ex) { throw new ComponentException(0, "Failed to get the path of Remote Connector Service from the registry: " + ex.Message); }
 
 			if (string.IsNullOrEmpty(path))
 			{
-				throw new GKa(0, "Failed to get the path of Remote Connector Service from the registry.");
+				throw new ComponentException(0, "Failed to get the path of Remote Connector Service from the registry.");
 			}
 
 			if (!(System.IO.File.Exists(path)))
 			{
-				throw new GKa(0, "Remote Connector service cannot be found at \"" + path + "\".");
+				throw new ComponentException(0, "Remote Connector service cannot be found at \"" + path + "\".");
 			}
 
 			return path;
@@ -251,7 +251,7 @@ namespace rqo240H
 				if (string.IsNullOrEmpty(error))
 					error = output[0];
 				
-				throw new GKa(0, "Failed to check state of Remote Connector: " + error);
+				throw new ComponentException(0, "Failed to check state of Remote Connector: " + error);
 			}
 
 			var state = output[0];
@@ -329,7 +329,7 @@ namespace rqo240H
 			}
 			catch (Exception ex)
 			{
-				throw new GKa(0, "Failed to read 'SOFTWARE\\RemoteConnector\\" + valueName + "' value from the registry (error: " + ex.Message + ").");
+				throw new ComponentException(0, "Failed to read 'SOFTWARE\\RemoteConnector\\" + valueName + "' value from the registry (error: " + ex.Message + ").");
 			}
 
 			return null;
@@ -343,7 +343,7 @@ namespace rqo240H
 		{
 			var localAuth = (string)ReadRegistryValue(currentUser, "LocalAuth");
 			if (string.IsNullOrEmpty(localAuth))
-				throw new GKa(0, "Failed to read 'SOFTWARE\\RemoteConnector\\LocalAuth' value from the registry.");
+				throw new ComponentException(0, "Failed to read 'SOFTWARE\\RemoteConnector\\LocalAuth' value from the registry.");
 			return localAuth;
 		}
 
@@ -354,7 +354,7 @@ namespace rqo240H
 		{
 			var port = (int)ReadRegistryValue(currentUser, "Port");
 			if (port < 0)
-				throw new GKa(0, "Failed to read 'SOFTWARE\\RemoteConnector\\Port' value from the registry.");
+				throw new ComponentException(0, "Failed to read 'SOFTWARE\\RemoteConnector\\Port' value from the registry.");
 			return port;
 		}
 
@@ -383,7 +383,7 @@ namespace rqo240H
 			}
 			else if (!state.Equals("stopped"))
 			{
-				throw new GKa(0, "Remote Connector Windows service is not started (State: " + state + ").");
+				throw new ComponentException(0, "Remote Connector Windows service is not started (State: " + state + ").");
 			}
 			else
 			{
@@ -397,7 +397,7 @@ namespace rqo240H
 					if (string.IsNullOrEmpty(error))
 						error = output[0];
 
-					throw new GKa(0, "Failed to start Remote Connector Windows service: " + error);
+					throw new ComponentException(0, "Failed to start Remote Connector Windows service: " + error);
 				}
 
 				for (int attempt = 0; attempt < 5; attempt++)
@@ -411,7 +411,7 @@ namespace rqo240H
 					System.Threading.Thread.Sleep(1000); //Wait 1sec.
 				}
 				
-				throw new GKa(0, "Remote Connector Windows service is not started (State: " + state + ").");
+				throw new ComponentException(0, "Remote Connector Windows service is not started (State: " + state + ").");
 			}
 		}
 
@@ -692,7 +692,7 @@ namespace rqo240H
 			catch (System.IO.IOException)
 			{
 				acceptedServerCert = null;
-				throw new GKS(181, "Could not open certificate file.");
+				throw new QbxmlException(181, "Could not open certificate file.");
 			}
 		}
 		
@@ -750,7 +750,7 @@ namespace rqo240H
 				// different lengths.
 				if (keys.l() != values.l())
 				{
-					throw new GKS(110, "Invalid value for QBConnectionString.");
+					throw new QbxmlException(110, "Invalid value for QBConnectionString.");
 				}
 
 				applicationName = GetValue(keys, values, "applicationname");
@@ -829,9 +829,9 @@ namespace rqo240H
 			}
 			catch (Exception ex)
 			{
-				if (ex is GKa)
+				if (ex is ComponentException)
 				{
-					throw (GKa)ex;
+					throw (ComponentException)ex;
 				}
 
 				applicationName = "Unnamed Application";
@@ -840,7 +840,7 @@ namespace rqo240H
 				connectorUrl = "";
 				delayAfterClose = 0;
 				useRds = false;
-				throw new GKS(110, "Invalid value for QBConnectionString.");
+				throw new QbxmlException(110, "Invalid value for QBConnectionString.");
 			}
 		}
 
@@ -959,7 +959,7 @@ namespace rqo240H
 			{
 				if (value.IndexOf("QBConnectionTicket", StringComparison.Ordinal) != -1)
 				{
-					throw new GKS(871, "You may not set QBConnectionTicket. This value is readonly.");
+					throw new QbxmlException(871, "You may not set QBConnectionTicket. This value is readonly.");
 				}
 				if (connectionString.IndexOf("QBConnectionTicket", StringComparison.Ordinal) != -1)
 				{
@@ -999,7 +999,7 @@ namespace rqo240H
 								}
 								else
 								{
-									throw new GKS(110, "Invalid value for QBConnectionString (single quotes are not allowed inside single-quoted values - use double quotes instead).");
+									throw new QbxmlException(110, "Invalid value for QBConnectionString (single quotes are not allowed inside single-quoted values - use double quotes instead).");
 								}
 								break;
 							default:
@@ -1022,7 +1022,7 @@ namespace rqo240H
 								}
 								else
 								{
-									throw new GKS(110, "Invalid value for QBConnectionString (double quotes are not allowed inside double-quoted values - use single quotes instead).");
+									throw new QbxmlException(110, "Invalid value for QBConnectionString (double quotes are not allowed inside double-quoted values - use single quotes instead).");
 								}
 								break;
 							default:
@@ -1086,7 +1086,7 @@ namespace rqo240H
 			}
 			catch (Exception)
 			{
-				throw new GKS(999, "Unable to create date string.");
+				throw new QbxmlException(999, "Unable to create date string.");
 			}
 		}
 
@@ -1098,12 +1098,12 @@ namespace rqo240H
 		{
 			if (U.Equals(""))
 			{
-				throw new GKS(201, "You have not connected to QuickBooks Online.");
+				throw new QbxmlException(201, "You have not connected to QuickBooks Online.");
 			}
 
 			if (applicationId.Equals(""))
 			{
-				throw new GKS(201, "Application ID not specified.");
+				throw new QbxmlException(201, "Application ID not specified.");
 			}
 
 			var request = "";
@@ -1125,12 +1125,12 @@ namespace rqo240H
 		{
 			if (applicationId.Equals(""))
 			{
-				throw new GKS(201, "Application ID not specified.");
+				throw new QbxmlException(201, "Application ID not specified.");
 			}
 
 			if (qboeLogin.Equals(""))
 			{
-				throw new GKS(201, "QBOE login not specified.");
+				throw new QbxmlException(201, "QBOE login not specified.");
 			}
 			var request = "";
 			request += "<SignonMsgsRq><SignonDesktopRq>";
@@ -1157,7 +1157,7 @@ namespace rqo240H
 			var request = GetXmlHeader() + BuildSignonDesktopRequest() + "</" + this.N() + ">";
 			var response = SendRequest(request);
 
-			GKa error = null;
+			ComponentException error = null;
 			GPj parser = new GPj();
 
 			try
@@ -1178,7 +1178,7 @@ namespace rqo240H
 			}
 			catch (Exception)
 			{
-				throw new GKS(901, "Internal error in XML Parser (ParseForReturnedObject)");
+				throw new QbxmlException(901, "Internal error in XML Parser (ParseForReturnedObject)");
 			}
 
 			if (error != null)
@@ -1196,15 +1196,15 @@ namespace rqo240H
 		{
 			if (qboeSessionTicket.Equals(""))
 			{
-				throw new GKS(651, "You do not have a preliminary QBOE session ticket.");
+				throw new QbxmlException(651, "You do not have a preliminary QBOE session ticket.");
 			}
 			if (qboeConnectionTicket.Equals(""))
 			{
-				throw new GKS(651, "You do not have a QBOE connection ticket.");
+				throw new QbxmlException(651, "You do not have a QBOE connection ticket.");
 			}
 			if (applicationId.Equals(""))
 			{
-				throw new GKS(651, "You have not specified your ApplicationID.");
+				throw new QbxmlException(651, "You have not specified your ApplicationID.");
 			}
 
 			var client = new HttpComponent(new GPV(), new object());
@@ -1227,13 +1227,13 @@ namespace rqo240H
 			// is the ticket, so a reply shorter than 4 characters cannot hold one.
 			if (reply.Length < 4)
 			{
-				throw new GKS(651, "Unable to connect to QuickBooks Online. (Could not obtain final session ticket.)");
+				throw new QbxmlException(651, "Unable to connect to QuickBooks Online. (Could not obtain final session ticket.)");
 			}
 
 			var status = reply.Substring(0, 3);
 			if (!(status.Equals("000")))
 			{
-				throw new GKS(651, "Unable to connect to QuickBooks Online. (Could not obtain final session ticket.)");
+				throw new QbxmlException(651, "Unable to connect to QuickBooks Online. (Could not obtain final session ticket.)");
 			}
 
 			// The ticket is also written into the connection string, so the next parse, which runs
@@ -1244,7 +1244,7 @@ namespace rqo240H
 
 		/// <summary>
 		/// Reloads the accepted server certificate after any store setting changes. If loading
-		/// fails with a GKa error, the earlier certificate is kept.
+		/// fails with a ComponentException error, the earlier certificate is kept.
 		/// </summary>
 		void LoadServerCertFromStore()
 		{
@@ -1253,7 +1253,7 @@ namespace rqo240H
 				uGP store = new uGP(E, certStore, certStorePassword, m);
 				acceptedServerCert = store.l();
 			}
-			catch (GKa)
+			catch (ComponentException)
 			{
 
 			}
@@ -1290,7 +1290,7 @@ namespace rqo240H
 		/// returns null on success, and also when the code is listed in WarningCodes. Listed codes
 		/// are reported as warnings instead. Any exception, including a missing path, becomes 901.
 		/// </summary>
-		protected internal GKS p(GPj parser, int requestType, string path)
+		protected internal QbxmlException p(GPj parser, int requestType, string path)
 		{
 			int code;
 
@@ -1316,7 +1316,7 @@ namespace rqo240H
 			}
 			catch (Exception)
 			{
-				throw new GKS(901, "Internal error in XML Parser (ParseForReturnedObject)");
+				throw new QbxmlException(901, "Internal error in XML Parser (ParseForReturnedObject)");
 			}
 		}
 
@@ -1373,11 +1373,11 @@ namespace rqo240H
 		/// <summary>
 		/// Maps a status code to a driver error, where code 0 means no error. For point of sale,
 		/// every nonzero code becomes 660. For the desktop, 2020 and codes of 1000 or more are
-		/// mapped through GKS. 520 is only a warning. 530 is a warning only when online with the
+		/// mapped through QbxmlException. 520 is only a warning. 530 is a warning only when online with the
 		/// ignore flag set, otherwise it is 211. Other codes of 500 or more are unrecognized
 		/// warnings, and codes below 500 are success.
 		/// </summary>
-		protected internal GKS y(int code, string message, int requestType)
+		protected internal QbxmlException y(int code, string message, int requestType)
 		{
 			int mapped;
 
@@ -1385,29 +1385,29 @@ namespace rqo240H
 			{
 				if (code != 0)
 				{
-					return new GKS(660, message);
+					return new QbxmlException(660, message);
 				}
 			}
 			else
 			{
 				if (code == 2020)
 				{
-					mapped = GKS.i(code);
-					return new GKS(mapped, "Session authentication required for this connection: you must specify QBOESessionTicket before connecting.");
+					mapped = QbxmlException.i(code);
+					return new QbxmlException(mapped, "Session authentication required for this connection: you must specify QBOESessionTicket before connecting.");
 				}
 
 				if (code >= 1000)
 				{
-					mapped = GKS.i(code);
-					return new GKS(mapped, message);
+					mapped = QbxmlException.i(code);
+					return new QbxmlException(mapped, message);
 				}
 
 				switch (code)
 				{
 					case 500:
-						return new GKS(702, message);
+						return new QbxmlException(702, message);
 					case 510:
-						return new GKS(510, message);
+						return new QbxmlException(510, message);
 					case 520:
 						M(520, message);
 						break;
@@ -1418,26 +1418,26 @@ namespace rqo240H
 						}
 						else
 						{
-							return new GKS(211, message);
+							return new QbxmlException(211, message);
 						}
 						break;
 					default:
 						if (code >= 500)
 						{
-							return new GKS(999, "Unrecognized QuickBooks warning: " + code + ": " + message);
+							return new QbxmlException(999, "Unrecognized QuickBooks warning: " + code + ": " + message);
 						}
 						break;
 				}
 			}
 
-			return new GKS(0);
+			return new QbxmlException(0);
 		}
 
 		/// <summary>
-		/// Turns native request processor codes into driver error codes. An empty message lets GKS
+		/// Turns native request processor codes into driver error codes. An empty message lets QbxmlException
 		/// supply its default text for that code.
 		/// </summary>
-		GKS MapConnectionError(int code, string response)
+		QbxmlException MapConnectionError(int code, string response)
 		{
 			int errorCode = 0;
 			string message = "";
@@ -1665,9 +1665,9 @@ namespace rqo240H
 			}
 
 			if (message.Equals(""))
-				return new GKS(errorCode);
+				return new QbxmlException(errorCode);
 			else
-				return new GKS(errorCode, message);
+				return new QbxmlException(errorCode, message);
 		}
 
 		/// <summary>
@@ -2017,7 +2017,7 @@ namespace rqo240H
 			}
 			else
 			{
-				throw new GKS(401, name + " may not be accessed by SetSpecialField");
+				throw new QbxmlException(401, name + " may not be accessed by SetSpecialField");
 			}
 		}
 
@@ -2037,7 +2037,7 @@ namespace rqo240H
 			}
 			else
 			{
-				throw new GKS(401, name + " may not be accessed by GetSpecialField");
+				throw new QbxmlException(401, name + " may not be accessed by GetSpecialField");
 			}
 		}
 
@@ -2049,7 +2049,7 @@ namespace rqo240H
 			{
 				companyFileName = qb("x", 1);
 			}
-			catch (GKa)
+			catch (ComponentException)
 			{
 				companyFileName = "";
 			}
@@ -2135,7 +2135,7 @@ namespace rqo240H
 				}
 				catch (Exception)
 				{
-					throw new GKS(777, "parsing error");
+					throw new QbxmlException(777, "parsing error");
 				}
 				throw MapConnectionError(code, response);
 			}
@@ -2184,9 +2184,9 @@ namespace rqo240H
 				}
 				catch (Exception)
 				{
-					throw new GKS(777, "parsing error");
+					throw new QbxmlException(777, "parsing error");
 				}
-				throw new GKS(code, message);
+				throw new QbxmlException(code, message);
 			}
 		}
 
@@ -2250,7 +2250,7 @@ namespace rqo240H
 		{
 			if (busy)
 			{
-				throw new GKS(732, "Busy interacting with QuickBooks.");
+				throw new QbxmlException(732, "Busy interacting with QuickBooks.");
 			}
 			
 			var response = "";

@@ -710,7 +710,7 @@ namespace rqo240H
 				{
 					http.SetAccept("*");
 				}
-				catch (GKa)
+				catch (ComponentException)
 				{
 				}
 				http.En(user);
@@ -807,7 +807,7 @@ namespace rqo240H
 			}
 			catch (System.Exception ex)
 			{
-				string message = GKa.go(ex);
+				string message = ComponentException.go(ex);
 				string prefix = "517 Server Error: ";
 				int index = message.IndexOf(prefix, System.StringComparison.Ordinal);
 				if (index != -1)
@@ -862,7 +862,7 @@ namespace rqo240H
 				}
 				response = BFc.Ao(http.GetResponseBody());
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
 				string text = BFc.Ao(http.GetResponseBody());
 				if (text.Length > 500)

@@ -66,7 +66,7 @@ namespace rqo240H
     {
       if (!((QbxmlSession) this).D("8.0"))
       {
-        throw new GKS(752, "QBXMLVersion must be 8.0 or higher to modify Vendor Credits.");
+        throw new QbxmlException(752, "QBXMLVersion must be 8.0 or higher to modify Vendor Credits.");
       }
     }
   }

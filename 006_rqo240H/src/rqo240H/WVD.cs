@@ -489,7 +489,7 @@ namespace rqo240H {
 			if (qB.ee (fy, blz) && blz.LL (jjS.ValidateStoredProcedureParameters, blz.GetBoolSetting ("ValidateStoredProcedureParameters", false))) {
 				int procType = fy.G ();
 				string spName = Pq.N (fy, procType);
-				throw new Tc ("CoreException",
+				throw new OperationException ("CoreException",
 						rqo240H.Ro.tg ("<{0}> is not a valid stored procedure.", spName));
 			}
 			// When no script matches and there is no driver, the name is reported as an invalid
@@ -497,9 +497,9 @@ namespace rqo240H {
 			if (sb == null) {
 				string spName = Pq.N (fy, fy.G ());
 				if (rqo240H.Ro.bo (spName)) {
-					throw new Tc ("CoreException", "The table is invalid.");
+					throw new OperationException ("CoreException", "The table is invalid.");
 				}
-				throw new Tc ("CoreException",
+				throw new OperationException ("CoreException",
 						rqo240H.Ro.tg ("<{0}> is not a valid table.", spName));
 			}
 			return null;
@@ -705,7 +705,7 @@ namespace rqo240H {
 									info.Wq ("info:scale"), isKey || hasReferences);
 						}
 					} catch (Exception ex) {
-						throw new Tc ("DataTypeDescriptor", rqo240H.Ro.qj (ex), ex);
+						throw new OperationException ("DataTypeDescriptor", rqo240H.Ro.qj (ex), ex);
 					}
 					size = dtg.Rv (sqlType, typeDesc.H, isKey || hasReferences);
 					precision = 0;
@@ -723,7 +723,7 @@ namespace rqo240H {
 									info.Wq ("info:scale"), isKey || hasReferences);
 						}
 					} catch (Exception ex) {
-						throw new Tc ("DataTypeDescriptor", rqo240H.Ro.qj (ex), ex);
+						throw new OperationException ("DataTypeDescriptor", rqo240H.Ro.qj (ex), ex);
 					}
 					size = typeDesc.H;
 					precision = typeDesc.q;

@@ -22,7 +22,7 @@ namespace rqo240H {
 				client.M(0);
 				client.SetConnectionString("");
 				client.y(0);
-			} catch (GKa) {
+			} catch (ComponentException) {
 			}
 
         }
@@ -41,8 +41,8 @@ namespace rqo240H {
 		public void N(String value) {
 			try {
 				client.A(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -53,8 +53,8 @@ namespace rqo240H {
 		public void K(bool value) {
 			try {
 				client.F(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -73,8 +73,8 @@ namespace rqo240H {
 		public void M(Int32 index, String value) {
 			try {
 				((GKK)(client.UfH()[index])).p(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -85,8 +85,8 @@ namespace rqo240H {
 		public void w(Int32 index, String value) {
 			try {
 				((GKK)(client.UfH()[index])).s(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -97,8 +97,8 @@ namespace rqo240H {
 		public void i(Int32 index, String value) {
 			try {
 				((GKK)(client.UfH()[index])).V(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -109,8 +109,8 @@ namespace rqo240H {
 		public void s(Int32 index, String value) {
 			try {
 				((GKK)(client.UfH()[index])).b(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -121,8 +121,8 @@ namespace rqo240H {
 		public void b(String value) {
 			try {
 				client.p(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -133,16 +133,16 @@ namespace rqo240H {
 		public void T(Int32 value) {
 			try {
 				client.M(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(String value) {
 			try {
 				client.SetConnectionString(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -153,8 +153,8 @@ namespace rqo240H {
 		public void Sd(Int32 value) {
 			try {
 				client.y(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -165,16 +165,16 @@ namespace rqo240H {
 		public void SB(String value) {
 			try {
 				client.LoadResponse(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(String value) {
 			try {
 				client.SetQbxmlVersion(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -185,48 +185,48 @@ namespace rqo240H {
 		public void M() {
 			try {
 				client.Add();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String Sk(String value) {
 			try {
 				return client.Config(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void w() {
 			try {
 				client.WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void y(String value) {
 			try {
 				client.Get(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void z(String value) {
 			try {
 				client.Xk(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void z() {
 			try {
 				client.Update();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 

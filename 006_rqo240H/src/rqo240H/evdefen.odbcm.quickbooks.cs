@@ -49,7 +49,7 @@ namespace rqo240H
 					if (flag)
 					{
 						this.currentValue = BFc.oQ(value, 0, this.maxLength);
-						throw new GKS(101, "String " + value + " too long. Maximum length: " + this.maxLength);
+						throw new QbxmlException(101, "String " + value + " too long. Maximum length: " + this.maxLength);
 					}
 					this.currentValue = value;
 				}
@@ -157,7 +157,7 @@ namespace rqo240H
 			bool flag = value == null;
 			if (flag)
 			{
-				throw new GKS(102);
+				throw new QbxmlException(102);
 			}
 			flag = this.F();
 			if (flag)
@@ -188,7 +188,7 @@ namespace rqo240H
 						flag = (text.Length < 10);
 						if (flag)
 						{
-							throw new GKS(102);
+							throw new QbxmlException(102);
 						}
 						flag = (text.Length == 10);
 						if (flag)
@@ -234,7 +234,7 @@ namespace rqo240H
 						flag = !valid;
 						if (flag)
 						{
-							throw new GKS(102);
+							throw new QbxmlException(102);
 						}
 					}
 					// The untrimmed value is stored even though the checks ran on the trimmed
@@ -328,7 +328,7 @@ namespace rqo240H
 			bool flag = value == null;
 			if (flag)
 			{
-				throw new GKS(103, "Bad date format. Dates may be YYYY-MM-DD.");
+				throw new QbxmlException(103, "Bad date format. Dates may be YYYY-MM-DD.");
 			}
 			// The original value is accepted as it is, even if it is empty or not in YYYY-MM-DD
 			// form.
@@ -383,7 +383,7 @@ namespace rqo240H
 				flag = !valid;
 				if (flag)
 				{
-					throw new GKS(103, "Bad date format " + value + ". Dates may be YYYY-MM-DD.");
+					throw new QbxmlException(103, "Bad date format " + value + ". Dates may be YYYY-MM-DD.");
 				}
 			}
 			this.currentValue = value;
@@ -424,7 +424,7 @@ namespace rqo240H
 				catch (FormatException)
 				{
 					parsed = 0;
-					throw new GKS(105, "Failure to parse integer " + text);
+					throw new QbxmlException(105, "Failure to parse integer " + text);
 				}
 				this.value = parsed;
 			}
@@ -493,7 +493,7 @@ namespace rqo240H
 			bool flag = value < 0 || value > this.maxIndex;
 			if (flag)
 			{
-				throw new GKS(104, "Illegal value " + value + " for enumerated field " + this.ZZ());
+				throw new QbxmlException(104, "Illegal value " + value + " for enumerated field " + this.ZZ());
 			}
 			this.u(true);
 			this.p(value);
@@ -530,13 +530,13 @@ namespace rqo240H
 						this.value = 0;
 						// The value is reset to 0 before the error is thrown, so a failed parse
 						// leaves the field empty.
-						throw new GKS(104, "Unrecognized value " + text + " in enumerated field " + this.ZZ());
+						throw new QbxmlException(104, "Unrecognized value " + text + " in enumerated field " + this.ZZ());
 					}
 				}
 				flag = (this.value < 0 || this.value > this.maxIndex);
 				if (flag)
 				{
-					throw new GKS(104, "Illegal value " + text + " for enumerated field " + this.ZZ());
+					throw new QbxmlException(104, "Illegal value " + text + " for enumerated field " + this.ZZ());
 				}
 			}
 		}
@@ -639,7 +639,7 @@ namespace rqo240H
 					catch (Exception)
 					{
 						this.value = 0;
-						throw new GKS(110, "Invalid time interval representation " + text + ".");
+						throw new QbxmlException(110, "Invalid time interval representation " + text + ".");
 					}
 					this.isSet = true;
 				}
@@ -736,7 +736,7 @@ namespace rqo240H
 						flag = (colonIndex == -1);
 						if (flag)
 						{
-							throw new GKS(110, "This property must be in the format hours:minutes. The colon is required.");
+							throw new QbxmlException(110, "This property must be in the format hours:minutes. The colon is required.");
 						}
 						hours = int.Parse(BFc.oQ(text, 0, colonIndex));
 						flag = (colonIndex + 1 < text.Length);
@@ -748,7 +748,7 @@ namespace rqo240H
 						{
 							// A trailing colon with nothing after it, as in "3:", reparses the
 							// whole text; because the colon is still there this throws
-							// FormatException, not the GKS error.
+							// FormatException, not the QbxmlException error.
 							hours = int.Parse(text);
 						}
 						this.value = (60 * hours + minutes) * sign;
@@ -832,7 +832,7 @@ namespace rqo240H
 			bool flag = value < 0 || value >= 3;
 			if (flag)
 			{
-				throw new GKS(104, "Illegal value " + value + " for enumerated field " + this.ZZ());
+				throw new QbxmlException(104, "Illegal value " + value + " for enumerated field " + this.ZZ());
 			}
 			this.state = value;
 			// The change mark follows the new state, so setting state 0 clears it.
@@ -861,7 +861,7 @@ namespace rqo240H
 					this.state = 2;
 					break;
 				default:
-					throw new GKS(107, "Failure to parse " + text + " as boolean (must be 'true' or 'false')");
+					throw new QbxmlException(107, "Failure to parse " + text + " as boolean (must be 'true' or 'false')");
 				}
 			}
 		}
@@ -943,7 +943,7 @@ namespace rqo240H
 				}
 				catch (FormatException)
 				{
-					throw new GKS(108, "Internal Error: Failure to parse float " + text);
+					throw new QbxmlException(108, "Internal Error: Failure to parse float " + text);
 				}
 				// float.Parse follows the current culture, so whether "1,5" or "1.5" is accepted
 				// depends on the machine settings.
@@ -1039,7 +1039,7 @@ namespace rqo240H
 				}
 				else
 				{
-					throw new GKS(107, "Failure to parse " + text + " as boolean (must be 'true' or 'false')");
+					throw new QbxmlException(107, "Failure to parse " + text + " as boolean (must be 'true' or 'false')");
 				}
 				// Any successful parse marks the field changed, even when the value is the same as
 				// before.
@@ -1176,7 +1176,7 @@ namespace rqo240H
 			{
 				result = this.Zg();
 			}
-			catch (GKa)
+			catch (ComponentException)
 			{
 				result = "";
 			}
@@ -1326,7 +1326,7 @@ namespace rqo240H
 				flag = (!this.o[i].ZX() && this.o[i].Xn(ezw) == 0);
 				if (flag)
 				{
-					throw new GKS(201, "Required property '" + this.o[i].oM() + "' missing.");
+					throw new QbxmlException(201, "Required property '" + this.o[i].oM() + "' missing.");
 				}
 				flag = this.o[i].ZX();
 				if (flag)
@@ -1372,7 +1372,7 @@ namespace rqo240H
 				{
 					// Any parser failure is reported as one error code, and the inner exception is
 					// dropped.
-					throw new GKS(901, "Unable to parse CreditCardTxnInfo. (Invalid XML)");
+					throw new QbxmlException(901, "Unable to parse CreditCardTxnInfo. (Invalid XML)");
 				}
 				uni inputInfo = parser.SN("/CreditCardTxnInfo/CreditCardTxnInputInfo");
 				// Any field absent from the input block is reset to empty, so a load never keeps
@@ -1477,7 +1477,7 @@ namespace rqo240H
 					flag = (requirement == 0 && !((Gqo)this).o[i].ZX());
 					if (flag)
 					{
-						throw new GKS(201, "Required field " + ((Gqo)this).o[i].oM() + " not specified.");
+						throw new QbxmlException(201, "Required field " + ((Gqo)this).o[i].oM() + " not specified.");
 					}
 					// The field at index 1 (contactValue) is also written when the object's ZE()
 					// is true, even if Xc does not select it.

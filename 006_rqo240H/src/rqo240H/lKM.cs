@@ -2,7 +2,7 @@ using System;
 using System.Data.Common;
 namespace rqo240H {
     /// <summary>
-    /// Wraps one GMh component. Its setters and actions turn GKa into Bqa, and its events go to an
+    /// Wraps one GMh component. Its setters and actions turn ComponentException into ComponentWrapperException, and its events go to an
     /// optional listener.
     /// </summary>
     internal class lKM : lKq, lSV, WM, IDisposable {
@@ -35,7 +35,7 @@ namespace rqo240H {
                 component.SetConnectionString("");
                 component.y(0);
                 component.K("");
-            } catch (GKa) {}
+            } catch (ComponentException) {}
         }
         /// <summary>
         /// Safe to call more than once: component is set to null after the first call, and later
@@ -49,21 +49,21 @@ namespace rqo240H {
             }
         }
         /// <summary>
-        /// Getters call the component directly, so unlike the setters they do not turn GKa into
-        /// Bqa.
+        /// Getters call the component directly, so unlike the setters they do not turn ComponentException into
+        /// ComponentWrapperException.
         /// </summary>
         public string l() {
             string result = component.T();
             return result;
         }
         /// <summary>
-        /// Setters rethrow GKa as Bqa, so callers handle one exception type for invalid values.
+        /// Setters rethrow ComponentException as ComponentWrapperException, so callers handle one exception type for invalid values.
         /// </summary>
         public void F(string value) {
             try {
                 component.p(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string G() {
@@ -73,8 +73,8 @@ namespace rqo240H {
         public void e(string value) {
             try {
                 component.V(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string u() {
@@ -84,8 +84,8 @@ namespace rqo240H {
         public void b(string value) {
             try {
                 component.u(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string T() {
@@ -99,8 +99,8 @@ namespace rqo240H {
         public void K(string value) {
             try {
                 component.l(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         /// <summary>
@@ -135,8 +135,8 @@ namespace rqo240H {
         public void K(int index, string value) {
             try {
                 ((GMy)component.b()[index]).x(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string w(int index) {
@@ -146,8 +146,8 @@ namespace rqo240H {
         public void G(int index, string value) {
             try {
                 ((GMy)component.b()[index]).l(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string A(int index) {
@@ -157,8 +157,8 @@ namespace rqo240H {
         public void s(int index, string value) {
             try {
                 ((GMy)component.b()[index]).b(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string h(int index) {
@@ -168,8 +168,8 @@ namespace rqo240H {
         public void D(int index, string value) {
             try {
                 ((GMy)component.b()[index]).Q(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string G(int index) {
@@ -179,8 +179,8 @@ namespace rqo240H {
         public void V(int index, string value) {
             try {
                 ((GMy)component.b()[index]).N(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string s(int index) {
@@ -190,8 +190,8 @@ namespace rqo240H {
         public void p(int index, string value) {
             try {
                 ((GMy)component.b()[index]).s(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string eF(int index) {
@@ -201,8 +201,8 @@ namespace rqo240H {
         public void l(int index, string value) {
             try {
                 ((GMy)component.b()[index]).p(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string ee(int index) {
@@ -212,8 +212,8 @@ namespace rqo240H {
         public void u(int index, string value) {
             try {
                 ((GMy)component.b()[index]).y(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         /// <summary>
@@ -227,8 +227,8 @@ namespace rqo240H {
         public void b(int index, string value) {
             try {
                 ((Gqj)component.b()[index]).N(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string eK(int index) {
@@ -238,8 +238,8 @@ namespace rqo240H {
         public void x(int index, string value) {
             try {
                 ((GMy)component.b()[index]).r(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string ey(int index) {
@@ -249,8 +249,8 @@ namespace rqo240H {
         public void y(int index, string value) {
             try {
                 ((GMy)component.b()[index]).w(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string ec(int index) {
@@ -260,8 +260,8 @@ namespace rqo240H {
         public void RK(int index, string value) {
             try {
                 ((GMy)component.b()[index]).z(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string eq(int index) {
@@ -271,8 +271,8 @@ namespace rqo240H {
         public void RG(int index, string value) {
             try {
                 ((GMy)component.b()[index]).J(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string et(int index) {
@@ -282,8 +282,8 @@ namespace rqo240H {
         public void Rs(int index, string value) {
             try {
                 ((GMy)component.b()[index]).G(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string eO(int index) {
@@ -297,8 +297,8 @@ namespace rqo240H {
         public void ew(string value) {
             try {
                 component.D(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string e() {
@@ -308,8 +308,8 @@ namespace rqo240H {
         public void eL(string value) {
             try {
                 component.s(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string D() {
@@ -319,15 +319,15 @@ namespace rqo240H {
         public void eA(string value) {
             try {
                 component.G(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public void Sv(string value) {
             try {
                 component.SetConnectionString(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         /// <summary>
@@ -340,8 +340,8 @@ namespace rqo240H {
         public void Sd(int value) {
             try {
                 component.y(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string HX() {
@@ -351,15 +351,15 @@ namespace rqo240H {
         public void SB(string value) {
             try {
                 component.LoadResponse(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public void SP(string value) {
             try {
                 component.SetQbxmlVersion(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public string F() {
@@ -377,55 +377,55 @@ namespace rqo240H {
         public void ed(string value) {
             try {
                 component.K(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public void Wl() {
             try {
                 component.Add();
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         /// <summary>
-        /// The only action here that returns a value. A GKa is still turned into Bqa rather than
+        /// The only action here that returns a value. A ComponentException is still turned into ComponentWrapperException rather than
         /// giving a result.
         /// </summary>
         public string Sk(string value) {
             try {
                 string result = component.Config(value);
                 return result;
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public void WG() {
             try {
                 component.WG();
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public void eU(string value) {
             try {
                 component.Get(value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public void RD(string name, string value) {
             try {
                 component.J(name, value);
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         public void Wu() {
             try {
                 component.Update();
-            } catch (GKa ex) {
-                throw new Bqa(ex);
+            } catch (ComponentException ex) {
+                throw new ComponentWrapperException(ex);
             }
         }
         /// <summary>

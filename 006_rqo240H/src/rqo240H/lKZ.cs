@@ -41,7 +41,7 @@ namespace rqo240H
                 component.Q("");
                 component.cw(0);
             }
-            catch (GKa)
+            catch (ComponentException)
             {
             }
         }
@@ -67,9 +67,9 @@ namespace rqo240H
             {
                 component.mw(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -85,9 +85,9 @@ namespace rqo240H
             {
                 component.y(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -103,9 +103,9 @@ namespace rqo240H
             {
                 component.F(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -142,9 +142,9 @@ namespace rqo240H
             {
                 ((GMD)component.VV()[index]).h(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -160,9 +160,9 @@ namespace rqo240H
             {
                 ((GMD)component.VV()[index]).p(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -178,9 +178,9 @@ namespace rqo240H
             {
                 ((GMD)component.VV()[index]).x(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -196,9 +196,9 @@ namespace rqo240H
             {
                 ((GMD)component.VV()[index]).C(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -214,9 +214,9 @@ namespace rqo240H
             {
                 component.J(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -232,9 +232,9 @@ namespace rqo240H
             {
                 component.w(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -250,9 +250,9 @@ namespace rqo240H
             {
                 component.V(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -268,9 +268,9 @@ namespace rqo240H
             {
                 component.r(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -286,9 +286,9 @@ namespace rqo240H
             {
                 component.mT(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -304,9 +304,9 @@ namespace rqo240H
             {
                 component.T(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -322,9 +322,9 @@ namespace rqo240H
             {
                 component.e(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -340,9 +340,9 @@ namespace rqo240H
             {
                 component.mr(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -358,9 +358,9 @@ namespace rqo240H
             {
                 component.cT(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -376,9 +376,9 @@ namespace rqo240H
             {
                 component.ce(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -394,9 +394,9 @@ namespace rqo240H
             {
                 component.N(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -406,9 +406,9 @@ namespace rqo240H
             {
                 component.SetConnectionString(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -424,9 +424,9 @@ namespace rqo240H
             {
                 component.y(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -442,9 +442,9 @@ namespace rqo240H
             {
                 component.LoadResponse(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -454,9 +454,9 @@ namespace rqo240H
             {
                 component.SetQbxmlVersion(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -478,9 +478,9 @@ namespace rqo240H
             {
                 component.me(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -496,9 +496,9 @@ namespace rqo240H
             {
                 component.VQ().D(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -514,9 +514,9 @@ namespace rqo240H
             {
                 component.VQ().M(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -532,9 +532,9 @@ namespace rqo240H
             {
                 component.VQ().r(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -550,9 +550,9 @@ namespace rqo240H
             {
                 component.VQ().y(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -568,9 +568,9 @@ namespace rqo240H
             {
                 component.VQ().T(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -586,9 +586,9 @@ namespace rqo240H
             {
                 component.VQ().F(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -604,9 +604,9 @@ namespace rqo240H
             {
                 component.VQ().C(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -622,9 +622,9 @@ namespace rqo240H
             {
                 component.Q(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -640,9 +640,9 @@ namespace rqo240H
             {
                 component.cw(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -658,9 +658,9 @@ namespace rqo240H
             {
                 component.VL().D(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -676,9 +676,9 @@ namespace rqo240H
             {
                 component.VL().M(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -694,9 +694,9 @@ namespace rqo240H
             {
                 component.VL().r(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -712,9 +712,9 @@ namespace rqo240H
             {
                 component.VL().y(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -730,9 +730,9 @@ namespace rqo240H
             {
                 component.VL().T(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -748,9 +748,9 @@ namespace rqo240H
             {
                 component.VL().F(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -766,9 +766,9 @@ namespace rqo240H
             {
                 component.VL().C(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -778,9 +778,9 @@ namespace rqo240H
             {
                 component.Add();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -790,9 +790,9 @@ namespace rqo240H
             {
                 return component.Config(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -802,9 +802,9 @@ namespace rqo240H
             {
                 component.WG();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -814,9 +814,9 @@ namespace rqo240H
             {
                 component.Get(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -826,9 +826,9 @@ namespace rqo240H
             {
                 component.Xk(value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -838,9 +838,9 @@ namespace rqo240H
             {
                 component.J(name, value);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -850,9 +850,9 @@ namespace rqo240H
             {
                 component.Update();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 

@@ -8,7 +8,7 @@ namespace rqo240H
 {
   /// <summary>
   /// Wraps one Gqq engine component. Settings and two entry lists are read and written through it.
-  /// Engine GKa errors from writes and actions are rethrown as Bqa, and engine callbacks are
+  /// Engine ComponentException errors from writes and actions are rethrown as ComponentWrapperException, and engine callbacks are
   /// forwarded to an optional BMc listener.
   /// </summary>
   internal class lMG:lMl,lSV,WM,System.IDisposable 
@@ -36,7 +36,7 @@ namespace rqo240H
 		public lMG(BMc listener, object owner)
 		{
 			eventListener = listener;
-			// A GKa raised while building or resetting the component is caught and not rethrown,
+			// A ComponentException raised while building or resetting the component is caught and not rethrown,
 			// unlike in the setters, so construction still completes.
 			try
 			{
@@ -56,7 +56,7 @@ namespace rqo240H
 				component.O("");
 				((Gqy)component).A("");
 			}
-			catch (GKa )
+			catch (ComponentException )
 			{
 			}
 		}
@@ -77,7 +77,7 @@ namespace rqo240H
 
 		/// <summary>
 		/// Getters call the engine directly and let its exceptions pass unchanged. Only setters and
-		/// actions translate GKa into Bqa.
+		/// actions translate ComponentException into ComponentWrapperException.
 		/// </summary>
 		public string e()
 		{
@@ -86,8 +86,8 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// Setter pattern used throughout: the engine's GKa is wrapped in a Bqa built from the
-		/// original, so callers only need to catch Bqa.
+		/// Setter pattern used throughout: the engine's ComponentException is wrapped in a ComponentWrapperException built from the
+		/// original, so callers only need to catch ComponentWrapperException.
 		/// </summary>
 		public void p(string value)
 		{
@@ -95,9 +95,9 @@ namespace rqo240H
 			{
 				component.e(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -113,9 +113,9 @@ namespace rqo240H
 			{
 				component.A(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -131,9 +131,9 @@ namespace rqo240H
 			{
 				component.i(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -187,9 +187,9 @@ namespace rqo240H
 			{
 				((GMM)((Gqh)component).l()[index]).V(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -205,9 +205,9 @@ namespace rqo240H
 			{
 				((GMM)((Gqh)component).l()[index]).b(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -223,9 +223,9 @@ namespace rqo240H
 			{
 				((GMM)((Gqh)component).l()[index]).p(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -241,9 +241,9 @@ namespace rqo240H
 			{
 				((GMM)((Gqh)component).l()[index]).u(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 		public string K(int index)
@@ -258,9 +258,9 @@ namespace rqo240H
 			{
 				((GMM)((Gqh)component).l()[index]).i(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -276,9 +276,9 @@ namespace rqo240H
 			{
 				((GMM)((Gqh)component).l()[index]).N(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -294,9 +294,9 @@ namespace rqo240H
 			{
 				((GMM)((Gqh)component).l()[index]).l(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -312,9 +312,9 @@ namespace rqo240H
 			{
 				((GMM)((Gqh)component).l()[index]).M(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -334,9 +334,9 @@ namespace rqo240H
 			{
 				((Gqj)((GMM)((Gqh)component).l()[index])).N(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -352,9 +352,9 @@ namespace rqo240H
 			{
 				((GMM)((Gqh)component).l()[index]).s(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -370,9 +370,9 @@ namespace rqo240H
 			{
 				((GMM)((Gqh)component).l()[index]).e(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -388,9 +388,9 @@ namespace rqo240H
 			{
 				((GMM)((Gqh)component).l()[index]).D(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 		public bool p()
@@ -405,9 +405,9 @@ namespace rqo240H
 			{
 				component.l(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -450,9 +450,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).O(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -468,9 +468,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).y(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -486,9 +486,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).Ao(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -504,9 +504,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).G(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -522,9 +522,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).i(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -540,9 +540,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).AS(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -558,9 +558,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).Ak(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -576,9 +576,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).Aq(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -594,9 +594,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).h(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -612,9 +612,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).AA(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -630,9 +630,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).AF(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -648,9 +648,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).A(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -666,9 +666,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).F(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -687,9 +687,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).N(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -705,9 +705,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).z(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -723,9 +723,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).T(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -741,9 +741,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).b(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -759,9 +759,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).r(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -777,9 +777,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).e(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -795,9 +795,9 @@ namespace rqo240H
 			{
 				((Gql)component.UfP()[index]).V(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 		public string N()
@@ -812,9 +812,9 @@ namespace rqo240H
 			{
 				component.M(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -830,9 +830,9 @@ namespace rqo240H
 			{
 				component.G(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -848,9 +848,9 @@ namespace rqo240H
 			{
 				component.w(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -866,9 +866,9 @@ namespace rqo240H
 			{
 				component.SetConnectionString(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -884,9 +884,9 @@ namespace rqo240H
 			{
 				component.y(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -902,9 +902,9 @@ namespace rqo240H
 			{
 				component.LoadResponse(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -920,9 +920,9 @@ namespace rqo240H
 			{
 				component.SetQbxmlVersion(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -944,9 +944,9 @@ namespace rqo240H
 			{
 				component.O(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -962,13 +962,13 @@ namespace rqo240H
 			{
 				((Gqy)component).A(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 		/// <summary>
-		/// Actions and the named lookup below translate GKa to Bqa like the setters; Sk returns the
+		/// Actions and the named lookup below translate ComponentException to ComponentWrapperException like the setters; Sk returns the
 		/// engine's value unchanged.
 		/// </summary>
 		public void aQ()
@@ -977,9 +977,9 @@ namespace rqo240H
 			{
 				component.Add();
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -989,9 +989,9 @@ namespace rqo240H
 			{
 				return component.Config(name);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -1001,9 +1001,9 @@ namespace rqo240H
 			{
 				component.WG();
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -1013,9 +1013,9 @@ namespace rqo240H
 			{
 				component.Get(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -1025,9 +1025,9 @@ namespace rqo240H
 			{
 				component.J(name, value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 		public void ap()
@@ -1036,9 +1036,9 @@ namespace rqo240H
 			{
 				component.Update();
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}	
 		/// <summary>

@@ -3,7 +3,7 @@ using System;
 namespace rqo240H {
 	/// <summary>
 	/// The Customer wrapper (entity GMV) bound to an operation context, in the form of the other wrappers (Gol/GoG):
-	/// GKa from the entity becomes Bqa; ce sets the ID, b/ll the billing/shipping address (qbXML fragments), PO is the
+	/// ComponentException from the entity becomes ComponentWrapperException; ce sets the ID, b/ll the billing/shipping address (qbXML fragments), PO is the
 	/// parent's full name (set for a job), lD/lb get a customer by ID/full name; Add, Update and Delete send.
 	/// </summary>
 	internal class lMS : lMD, lSc, IDisposable {
@@ -28,8 +28,8 @@ namespace rqo240H {
 		public void ce(String value) {
 			try {
 				client.SetId(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -40,8 +40,8 @@ namespace rqo240H {
 		public void b(String value) {
 			try {
 				client.SetBillAddress(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -52,8 +52,8 @@ namespace rqo240H {
 		public void ll(String value) {
 			try {
 				client.SetShipAddress(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -68,8 +68,8 @@ namespace rqo240H {
 		public void SetId(String value) {
 			try {
 				client.SetId(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -80,8 +80,8 @@ namespace rqo240H {
 		public void SetName(String value) {
 			try {
 				client.SetName(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -96,8 +96,8 @@ namespace rqo240H {
 		public void SetIsActive(bool value) {
 			try {
 				client.SetIsActive(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -108,8 +108,8 @@ namespace rqo240H {
 		public void SetParentName(String value) {
 			try {
 				client.SetParentName(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -120,8 +120,8 @@ namespace rqo240H {
 		public void SetParentId(String value) {
 			try {
 				client.SetParentId(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -132,8 +132,8 @@ namespace rqo240H {
 		public void SetCompanyName(String value) {
 			try {
 				client.SetCompanyName(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -144,8 +144,8 @@ namespace rqo240H {
 		public void SetFirstName(String value) {
 			try {
 				client.SetFirstName(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -156,8 +156,8 @@ namespace rqo240H {
 		public void SetLastName(String value) {
 			try {
 				client.SetLastName(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -168,8 +168,8 @@ namespace rqo240H {
 		public void SetPhone(String value) {
 			try {
 				client.SetPhone(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -180,8 +180,8 @@ namespace rqo240H {
 		public void SetEmail(String value) {
 			try {
 				client.SetEmail(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -196,8 +196,8 @@ namespace rqo240H {
 		public void SetNotes(String value) {
 			try {
 				client.SetNotes(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -228,40 +228,40 @@ namespace rqo240H {
 		public void lD(String id) {
 			try {
 				client.Get(id);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void lb(String fullName) {
 			try {
 				client.Xk(fullName);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Add() {
 			try {
 				client.Add();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Update() {
 			try {
 				client.Update();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Delete() {
 			try {
 				client.WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -279,8 +279,8 @@ namespace rqo240H {
 			}
 			try {
 				return client.Config(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -295,32 +295,32 @@ namespace rqo240H {
 		public void SB(String value) {
 			try {
 				client.LoadResponse(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sd(Int32 value) {
 			try {
 				client.y(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(String value) {
 			try {
 				client.SetQbxmlVersion(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(String value) {
 			try {
 				client.SetConnectionString(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 

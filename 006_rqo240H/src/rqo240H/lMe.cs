@@ -4,7 +4,7 @@ using System.Collections;
 namespace rqo240H {
 	/// <summary>
 	/// The CreditMemo wrapper (entity GMl) bound to an operation context, in the form of the other wrappers
-	/// (lMS): GKa from the entity becomes Bqa; O/C set the customer by ID/full name, y/Ne the billing/shipping
+	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; O/C set the customer by ID/full name, y/Ne the billing/shipping
 	/// address (qbXML fragments), e(true) asks for the lines, wm counts the linked transactions; other fields go through Sk
 	/// ("Name=value"), lines through ItemLines (ww counts them); Add, Get, Update, Delete send.
 	/// </summary>
@@ -30,32 +30,32 @@ namespace rqo240H {
 		public void O(string value) {
 			try {
 				client.s(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void C(string value) {
 			try {
 				client.p(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void y(string value) {
 			try {
 				((GMW)client).G(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Ne(string value) {
 			try {
 				client.K(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -79,48 +79,48 @@ namespace rqo240H {
 		public void SetCustomField(string name, string value) {
 			try {
 				client.J(name, value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Add() {
 			try {
 				client.Add();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Get(string id) {
 			try {
 				client.Get(id);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Update() {
 			try {
 				client.Update();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Delete() {
 			try {
 				((QbxmlComponent)client).WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string Sk(string config) {
 			try {
 				return client.Config(config);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -135,32 +135,32 @@ namespace rqo240H {
 		public void SB(string response) {
 			try {
 				client.LoadResponse(response);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sd(int mode) {
 			try {
 				client.y(mode);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(string version) {
 			try {
 				client.SetQbxmlVersion(version);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(string connection) {
 			try {
 				client.SetConnectionString(connection);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 	}

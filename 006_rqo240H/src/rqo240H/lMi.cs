@@ -8,7 +8,7 @@ namespace rqo240H
 {
   /// <summary>
   /// Counterpart of lMG over a GqK component and a BMy listener. Most values are read-only here;
-  /// only a few settings can be written, and GKa from writes and actions becomes Bqa.
+  /// only a few settings can be written, and ComponentException from writes and actions becomes ComponentWrapperException.
   /// </summary>
   internal class lMi : lMV, lSV, WM, System.IDisposable 
   {
@@ -30,13 +30,13 @@ namespace rqo240H
 			try
 			{
 				// A null owner is replaced by this instance. Only three settings are reset, to
-				// empty, empty and 0, and a GKa here is caught and not rethrown.
+				// empty, empty and 0, and a ComponentException here is caught and not rethrown.
 				component = new GqK(this, (owner == null) ? this : owner);
 				component.T("");
 				component.SetConnectionString("");
 				component.y(0);
 			}
-			catch (GKa )
+			catch (ComponentException )
 			{
 			}
 		}
@@ -126,9 +126,9 @@ namespace rqo240H
 			{
 				component.SetConnectionString(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -153,9 +153,9 @@ namespace rqo240H
 			{
 				component.y(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -171,9 +171,9 @@ namespace rqo240H
 			{
 				component.LoadResponse(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -183,9 +183,9 @@ namespace rqo240H
 			{
 				component.SetQbxmlVersion(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -246,9 +246,9 @@ namespace rqo240H
 			{
 				return component.Config(name);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -258,9 +258,9 @@ namespace rqo240H
 			{
 				component.V();
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 

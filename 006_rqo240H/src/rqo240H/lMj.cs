@@ -4,7 +4,7 @@ using System.Collections;
 namespace rqo240H {
 	/// <summary>
 	/// The CreditCardCharge wrapper (entity Gqa) bound to an operation context, in the form of the other wrappers
-	/// (lMS): GKa from the entity becomes Bqa; fields go through Sk ("Name=value"), lines through ItemLines and
+	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; fields go through Sk ("Name=value"), lines through ItemLines and
 	/// ExpenseLines; x/K count the item and expense lines; Add, Get, Update, Delete send. lMy is the same wrapper over
 	/// CreditCardCredit.
 	/// </summary>
@@ -52,48 +52,48 @@ namespace rqo240H {
 		public void SetCustomField(string name, string value) {
 			try {
 				client.J(name, value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Add() {
 			try {
 				client.Add();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Get(string id) {
 			try {
 				client.Get(id);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Update() {
 			try {
 				client.Update();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Delete() {
 			try {
 				client.WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public string Sk(string config) {
 			try {
 				return client.Config(config);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -108,32 +108,32 @@ namespace rqo240H {
 		public void SB(string response) {
 			try {
 				client.LoadResponse(response);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sd(int mode) {
 			try {
 				client.y(mode);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(string version) {
 			try {
 				client.SetQbxmlVersion(version);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(string connection) {
 			try {
 				client.SetConnectionString(connection);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 	}

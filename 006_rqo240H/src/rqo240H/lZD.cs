@@ -2,8 +2,8 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The Item wrapper (entity QbItem) bound to an operation context, in the form of lMS: GKa from the entity becomes
-	/// Bqa; y sets a new name, u is the number of group lines; GetById/GetByName get an item, Update and Delete send.
+	/// The Item wrapper (entity QbItem) bound to an operation context, in the form of lMS: ComponentException from the entity becomes
+	/// ComponentWrapperException; y sets a new name, u is the number of group lines; GetById/GetByName get an item, Update and Delete send.
 	/// </summary>
 	internal class lZD : lMD, lSc, IDisposable {
 
@@ -27,8 +27,8 @@ namespace rqo240H {
 		public void y(String value) {
 			try {
 				client.SetName(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -59,8 +59,8 @@ namespace rqo240H {
 		public void SetIsActive(bool value) {
 			try {
 				client.SetIsActive(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -71,16 +71,16 @@ namespace rqo240H {
 		public void SetSalesOrPurchase(String value) {
 			try {
 				client.SetSalesOrPurchase(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SetSalesOrPurchaseMod(String value) {
 			try {
 				client.SetSalesOrPurchaseMod(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -107,16 +107,16 @@ namespace rqo240H {
 		public void GetById(String id) {
 			try {
 				client.Get(id);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void GetByName(String fullName) {
 			try {
 				client.Xk(fullName);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -135,32 +135,32 @@ namespace rqo240H {
 		public void Add() {
 			try {
 				client.Add();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Update() {
 			try {
 				client.Update();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Delete() {
 			try {
 				client.WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String Sk(String value) {
 			try {
 				return client.Config(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -175,32 +175,32 @@ namespace rqo240H {
 		public void SB(String value) {
 			try {
 				client.LoadResponse(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sd(Int32 value) {
 			try {
 				client.y(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(String value) {
 			try {
 				client.SetQbxmlVersion(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(String value) {
 			try {
 				client.SetConnectionString(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 

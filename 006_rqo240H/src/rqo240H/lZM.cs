@@ -3,7 +3,7 @@ namespace rqo240H
     using System;
 
     /// <summary>
-    /// Same pattern around GKi: GKa from setters and operations becomes Bqa, and callbacks go to
+    /// Same pattern around GKi: ComponentException from setters and operations becomes ComponentWrapperException, and callbacks go to
     /// the optional BKu listener.
     /// </summary>
     internal class lZM : lZq, lSV, WM, IDisposable
@@ -19,7 +19,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// The listener may be null. A GKa during setup is swallowed. If GKi's constructor threw,
+        /// The listener may be null. A ComponentException during setup is swallowed. If GKi's constructor threw,
         /// component stays null and every member except Dispose throws NullReferenceException.
         /// </summary>
         public lZM(BKu events, object owner)
@@ -38,7 +38,7 @@ namespace rqo240H
                 this.component.p("");
                 this.component.b("");
             }
-            catch (GKa)
+            catch (ComponentException)
             {
             }
         }
@@ -56,7 +56,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Getter outside any try, so a GKa from r() is not translated.
+        /// Getter outside any try, so a ComponentException from r() is not translated.
         /// </summary>
         public int T()
         {
@@ -95,9 +95,9 @@ namespace rqo240H
             {
                 this.component.V(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -165,7 +165,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Only GKa is translated to Bqa; other exceptions pass through.
+        /// Only ComponentException is translated to ComponentWrapperException; other exceptions pass through.
         /// </summary>
         public void V(int index, string newValue)
         {
@@ -173,9 +173,9 @@ namespace rqo240H
             {
                 ((GKR) this.component.p()[index]).y(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -191,9 +191,9 @@ namespace rqo240H
             {
                 ((GKR) this.component.p()[index]).D(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -209,9 +209,9 @@ namespace rqo240H
             {
                 ((GKR) this.component.p()[index]).A(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -227,9 +227,9 @@ namespace rqo240H
             {
                 ((GKR) this.component.p()[index]).w(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -245,9 +245,9 @@ namespace rqo240H
             {
                 ((GKR) this.component.p()[index]).V(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -263,9 +263,9 @@ namespace rqo240H
             {
                 ((GKR) this.component.p()[index]).F(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -281,9 +281,9 @@ namespace rqo240H
             {
                 ((GKR) this.component.p()[index]).l(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -299,9 +299,9 @@ namespace rqo240H
             {
                 ((GKR) this.component.p()[index]).Q(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -317,9 +317,9 @@ namespace rqo240H
             {
                 ((GKR) this.component.p()[index]).N(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -335,9 +335,9 @@ namespace rqo240H
             {
                 ((GKR) this.component.p()[index]).G(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -353,9 +353,9 @@ namespace rqo240H
             {
                 ((GKR) this.component.p()[index]).s(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -371,9 +371,9 @@ namespace rqo240H
             {
                 ((GKR) this.component.p()[index]).x(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -389,9 +389,9 @@ namespace rqo240H
             {
                 ((GKR) this.component.p()[index]).u(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -401,9 +401,9 @@ namespace rqo240H
             {
                 this.component.SetConnectionString(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -419,9 +419,9 @@ namespace rqo240H
             {
                 this.component.y(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -437,9 +437,9 @@ namespace rqo240H
             {
                 this.component.LoadResponse(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -449,9 +449,9 @@ namespace rqo240H
             {
                 this.component.SetQbxmlVersion(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -473,9 +473,9 @@ namespace rqo240H
             {
                 this.component.p(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -491,14 +491,14 @@ namespace rqo240H
             {
                 this.component.b(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         /// <summary>
-        /// Calls Zn, with GKa turned into Bqa.
+        /// Calls Zn, with ComponentException turned into ComponentWrapperException.
         /// </summary>
         public void h()
         {
@@ -506,9 +506,9 @@ namespace rqo240H
             {
                 this.component.Add();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -522,9 +522,9 @@ namespace rqo240H
             {
                 str = this.component.Config(sql);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
             return str;
         }
@@ -535,9 +535,9 @@ namespace rqo240H
             {
                 this.component.WG();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -550,9 +550,9 @@ namespace rqo240H
             {
                 this.component.Get(tableNames);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -562,9 +562,9 @@ namespace rqo240H
             {
                 this.component.J(tableName, columnName);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -574,9 +574,9 @@ namespace rqo240H
             {
                 this.component.Update();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
     }

@@ -3,8 +3,8 @@ namespace rqo240H
     using System;
 
     /// <summary>
-    /// Wraps one GKT component. It forwards settings and list entries to the component, turns GKa
-    /// raised by setters and operations into Bqa, and relays callbacks to the optional BKl
+    /// Wraps one GKT component. It forwards settings and list entries to the component, turns ComponentException
+    /// raised by setters and operations into ComponentWrapperException, and relays callbacks to the optional BKl
     /// listener. Every member except Dispose dereferences component, so each one needs a live
     /// component.
     /// </summary>
@@ -33,7 +33,7 @@ namespace rqo240H
             this.component = null;
             this.events = null;
             this.events = events;
-            // A GKa from creating or setting up the component is swallowed, so construction always
+            // A ComponentException from creating or setting up the component is swallowed, so construction always
             // returns. If GKT's constructor threw, component stays null and later members throw
             // NullReferenceException. If a later setter threw, the defaults after it are not
             // applied.
@@ -54,7 +54,7 @@ namespace rqo240H
                 this.component.s("");
                 this.component.p("");
             }
-            catch (GKa)
+            catch (ComponentException)
             {
             }
         }
@@ -74,8 +74,8 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Getters call the component outside any try, so a GKa they raise reaches the caller as
-        /// GKa, not Bqa.
+        /// Getters call the component outside any try, so a ComponentException they raise reaches the caller as
+        /// ComponentException, not ComponentWrapperException.
         /// </summary>
         public string D()
         {
@@ -116,7 +116,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Setter pattern used throughout: only GKa is translated to Bqa, with the original passed
+        /// Setter pattern used throughout: only ComponentException is translated to ComponentWrapperException, with the original passed
         /// in. Other exception types pass through unchanged.
         /// </summary>
         public void i(string newName)
@@ -125,9 +125,9 @@ namespace rqo240H
             {
                 this.component.b(newName);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -170,9 +170,9 @@ namespace rqo240H
             {
                 this.component.V(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -222,9 +222,9 @@ namespace rqo240H
             {
                 ((GMM) ((Gqh) this.component).l()[index]).V(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -240,9 +240,9 @@ namespace rqo240H
             {
                 ((GMM) ((Gqh) this.component).l()[index]).b(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -258,9 +258,9 @@ namespace rqo240H
             {
                 ((GMM) ((Gqh) this.component).l()[index]).p(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -276,9 +276,9 @@ namespace rqo240H
             {
                 ((GMM) ((Gqh) this.component).l()[index]).u(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -294,9 +294,9 @@ namespace rqo240H
             {
                 ((GMM) ((Gqh) this.component).l()[index]).i(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -312,9 +312,9 @@ namespace rqo240H
             {
                 ((GMM) ((Gqh) this.component).l()[index]).N(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -330,9 +330,9 @@ namespace rqo240H
             {
                 ((GMM) ((Gqh) this.component).l()[index]).l(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -348,9 +348,9 @@ namespace rqo240H
             {
                 ((GMM) ((Gqh) this.component).l()[index]).M(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -369,9 +369,9 @@ namespace rqo240H
             {
                 ((Gqj) (GMM) ((Gqh) this.component).l()[index]).N(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -387,9 +387,9 @@ namespace rqo240H
             {
                 ((GMM) ((Gqh) this.component).l()[index]).s(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -405,9 +405,9 @@ namespace rqo240H
             {
                 ((GMM) ((Gqh) this.component).l()[index]).e(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -423,9 +423,9 @@ namespace rqo240H
             {
                 ((GMM) ((Gqh) this.component).l()[index]).D(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -444,15 +444,15 @@ namespace rqo240H
             {
                 ((GqV) this.component).i(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         /// <summary>
         /// Second list, from UfP, holding Gql entries. It follows the same index rules as the GMM
-        /// list, and RemoveAt, Clear and Add likewise get no Bqa translation.
+        /// list, and RemoveAt, Clear and Add likewise get no ComponentWrapperException translation.
         /// </summary>
         public void z(int index)
         {
@@ -490,9 +490,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).O(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -508,9 +508,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).y(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -526,9 +526,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).Ao(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -544,9 +544,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).G(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -562,9 +562,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).i(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -580,9 +580,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).AS(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -598,9 +598,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).Ak(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -616,9 +616,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).Aq(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -634,9 +634,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).h(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -652,9 +652,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).AA(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -670,9 +670,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).AF(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -688,9 +688,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).A(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -706,9 +706,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).F(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -727,9 +727,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).N(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -739,9 +739,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).z(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -751,9 +751,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).T(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -769,9 +769,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).b(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -787,9 +787,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).r(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -805,9 +805,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).e(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -823,9 +823,9 @@ namespace rqo240H
             {
                 ((Gql) this.component.UfP()[index]).V(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -881,9 +881,9 @@ namespace rqo240H
             {
                 this.component.gL(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -902,9 +902,9 @@ namespace rqo240H
             {
                 this.component.M(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -920,9 +920,9 @@ namespace rqo240H
             {
                 this.component.SetConnectionString(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -938,9 +938,9 @@ namespace rqo240H
             {
                 this.component.y(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -956,9 +956,9 @@ namespace rqo240H
             {
                 this.component.LoadResponse(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -974,9 +974,9 @@ namespace rqo240H
             {
                 this.component.SetQbxmlVersion(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -998,9 +998,9 @@ namespace rqo240H
             {
                 this.component.O(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -1016,9 +1016,9 @@ namespace rqo240H
             {
                 this.component.A(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -1034,9 +1034,9 @@ namespace rqo240H
             {
                 this.component.s(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -1052,14 +1052,14 @@ namespace rqo240H
             {
                 this.component.p(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         /// <summary>
-        /// Operations forward to the component and translate GKa to Bqa.
+        /// Operations forward to the component and translate ComponentException to ComponentWrapperException.
         /// </summary>
         public void kC()
         {
@@ -1067,9 +1067,9 @@ namespace rqo240H
             {
                 this.component.Add();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -1083,9 +1083,9 @@ namespace rqo240H
             {
                 str = this.component.Config(sql);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
             return str;
         }
@@ -1096,9 +1096,9 @@ namespace rqo240H
             {
                 this.component.WG();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -1111,9 +1111,9 @@ namespace rqo240H
             {
                 this.component.Get(tableNames);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -1123,9 +1123,9 @@ namespace rqo240H
             {
                 this.component.J(tableName, columnName);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -1135,9 +1135,9 @@ namespace rqo240H
             {
                 this.component.Update();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
     }

@@ -4,7 +4,7 @@ namespace rqo240H
 
     /// <summary>
     /// Wraps a GKn component and the sub-object returned by its e(), which most x-prefixed setters
-    /// write to. It uses the same GKa-to-Bqa translation and optional BKR listener as the sibling
+    /// write to. It uses the same ComponentException-to-ComponentWrapperException translation and optional BKR listener as the sibling
     /// wrappers.
     /// </summary>
     internal class lZZ : lZP, lSV, WM, IDisposable
@@ -20,7 +20,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// The listener may be null. A GKa during setup is swallowed. If GKn's constructor threw,
+        /// The listener may be null. A ComponentException during setup is swallowed. If GKn's constructor threw,
         /// component stays null and every member except Dispose throws NullReferenceException.
         /// </summary>
         public lZZ(BKR events, object owner)
@@ -43,7 +43,7 @@ namespace rqo240H
                 this.component.K(false);
                 this.component.y("");
             }
-            catch (GKa)
+            catch (ComponentException)
             {
             }
         }
@@ -84,9 +84,9 @@ namespace rqo240H
             {
                 this.component.r(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -105,9 +105,9 @@ namespace rqo240H
             {
                 this.component.F(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -141,9 +141,9 @@ namespace rqo240H
             {
                 this.component.u(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -159,9 +159,9 @@ namespace rqo240H
             {
                 this.component.e(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -171,9 +171,9 @@ namespace rqo240H
             {
                 this.component.SetConnectionString(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -195,9 +195,9 @@ namespace rqo240H
             {
                 this.component.l(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -213,9 +213,9 @@ namespace rqo240H
             {
                 this.component.b(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -234,9 +234,9 @@ namespace rqo240H
             {
                 this.component.SetQbxmlVersion(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -246,9 +246,9 @@ namespace rqo240H
             {
                 this.component.p(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -283,9 +283,9 @@ namespace rqo240H
             {
                 this.component.e().Ue(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -295,9 +295,9 @@ namespace rqo240H
             {
                 this.component.e().UF(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -307,9 +307,9 @@ namespace rqo240H
             {
                 this.component.e().vF(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -319,9 +319,9 @@ namespace rqo240H
             {
                 this.component.e().h(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -331,9 +331,9 @@ namespace rqo240H
             {
                 this.component.e().Ui(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -343,9 +343,9 @@ namespace rqo240H
             {
                 this.component.e().Ub(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -358,9 +358,9 @@ namespace rqo240H
             {
                 this.component.e().Uz(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -372,12 +372,12 @@ namespace rqo240H
         {
             try
             {
-                // Null and unknown names raise GKa inside the try, so the catch below turns them
-                // into Bqa like any component error.
+                // Null and unknown names raise ComponentException inside the try, so the catch below turns them
+                // into ComponentWrapperException like any component error.
                 bool flag = !(resourceString == null);
                 if (!flag)
                 {
-                    throw new GKa("The Enum string value can't be null.");
+                    throw new ComponentException("The Enum string value can't be null.");
                 }
                 // The numbers here are what xh receives, so changing a case value changes the
                 // stored setting.
@@ -426,12 +426,12 @@ namespace rqo240H
                         this.xh(13);
                         break;
                     default:
-                        throw new GKa("The Enum string value '" + resourceString + "' is invalid.");
+                        throw new ComponentException("The Enum string value '" + resourceString + "' is invalid.");
                 }
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -441,9 +441,9 @@ namespace rqo240H
             {
                 this.component.e().e(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -453,9 +453,9 @@ namespace rqo240H
             {
                 this.component.e().F(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -465,9 +465,9 @@ namespace rqo240H
             {
                 this.component.e().db(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -477,9 +477,9 @@ namespace rqo240H
             {
                 this.component.e().dF(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -489,9 +489,9 @@ namespace rqo240H
             {
                 this.component.e().z(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -501,9 +501,9 @@ namespace rqo240H
             {
                 this.component.e().O(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -513,9 +513,9 @@ namespace rqo240H
             {
                 this.component.e().di(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -525,9 +525,9 @@ namespace rqo240H
             {
                 this.component.e().Uh(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -537,9 +537,9 @@ namespace rqo240H
             {
                 this.component.e().UO(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -549,9 +549,9 @@ namespace rqo240H
             {
                 this.component.e().dh(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -561,9 +561,9 @@ namespace rqo240H
             {
                 this.component.e().dz(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -573,9 +573,9 @@ namespace rqo240H
             {
                 this.component.e().dM(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -585,9 +585,9 @@ namespace rqo240H
             {
                 this.component.e().dl(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -597,9 +597,9 @@ namespace rqo240H
             {
                 this.component.e().dO(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -609,9 +609,9 @@ namespace rqo240H
             {
                 this.component.e().dC(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -621,9 +621,9 @@ namespace rqo240H
             {
                 this.component.e().de(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -633,9 +633,9 @@ namespace rqo240H
             {
                 this.component.e().C(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -645,9 +645,9 @@ namespace rqo240H
             {
                 this.component.e().Q(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -660,9 +660,9 @@ namespace rqo240H
             {
                 this.component.y(newValue);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -675,9 +675,9 @@ namespace rqo240H
             {
                 ((QbxmlSession) this.component).NK();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -688,9 +688,9 @@ namespace rqo240H
             {
                 str = this.component.Config(sql);
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
             return str;
         }
@@ -705,9 +705,9 @@ namespace rqo240H
             {
                 this.component.Lr();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
@@ -717,14 +717,14 @@ namespace rqo240H
             {
                 ((QbxmlSession) this.component).Lr();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
 
         /// <summary>
-        /// Calls me, with GKa turned into Bqa.
+        /// Calls me, with ComponentException turned into ComponentWrapperException.
         /// </summary>
         public void N()
         {
@@ -732,9 +732,9 @@ namespace rqo240H
             {
                 this.component.me();
             }
-            catch (GKa ex)
+            catch (ComponentException ex)
             {
-                throw new Bqa(ex);
+                throw new ComponentWrapperException(ex);
             }
         }
     }

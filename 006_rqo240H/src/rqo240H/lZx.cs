@@ -2,8 +2,8 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The Invoice wrapper (entity GMZ) bound to an operation context, in the form of lMS: GKa from the entity becomes
-	/// Bqa. h/T set the customer by full name/ID, u/l and lT/be the billing/shipping address (qbXML fragments), lc the
+	/// The Invoice wrapper (entity GMZ) bound to an operation context, in the form of lMS: ComponentException from the entity becomes
+	/// ComponentWrapperException. h/T set the customer by full name/ID, u/l and lT/be the billing/shipping address (qbXML fragments), lc the
 	/// template, e whether line items are asked for, bH the number of lines, bp of linked transactions.
 	/// </summary>
 	internal class lZx : lZh, lSc, IDisposable {
@@ -28,8 +28,8 @@ namespace rqo240H {
 		private void Set(GZu field, String value) {
 			try {
 				field.gW(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -173,40 +173,40 @@ namespace rqo240H {
 		public void GetById(String id) {
 			try {
 				client.Get(id);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Add() {
 			try {
 				client.Add();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Update() {
 			try {
 				client.Update();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Delete() {
 			try {
 				((QbxmlComponent) client).WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String Sk(String value) {
 			try {
 				return client.Config(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -221,32 +221,32 @@ namespace rqo240H {
 		public void SB(String value) {
 			try {
 				client.LoadResponse(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sd(Int32 value) {
 			try {
 				client.y(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(String value) {
 			try {
 				client.SetQbxmlVersion(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(String value) {
 			try {
 				client.SetConnectionString(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 

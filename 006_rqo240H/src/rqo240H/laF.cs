@@ -27,7 +27,7 @@ namespace rqo240H
             {
                 i(v1);
             }
-            catch (Tc E) {
+            catch (OperationException E) {
               lax.e(E);
             }
         }

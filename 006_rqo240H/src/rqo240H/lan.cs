@@ -17,7 +17,7 @@ namespace rqo240H
       {
         this.h(c);
         return;
-      } catch (Tc ex) {
+      } catch (OperationException ex) {
         lax.e(ex);
         return;
       }
@@ -193,7 +193,7 @@ namespace rqo240H
                         {
                             this.ExecuteRequest(isBulk, builder, statement.my(), requestName, session, row);
                         }
-                        catch (Tc ex)
+                        catch (OperationException ex)
                         {
                             lua errorRow = WVM.T();
                             errorRow.oq("Success", "false");
@@ -301,7 +301,7 @@ namespace rqo240H
                 }
                 catch (Exception ex)
                 {
-                    throw new Tc("", liR.F(ex));
+                    throw new OperationException("", liR.F(ex));
                 }
                 rowIndex++;
             }

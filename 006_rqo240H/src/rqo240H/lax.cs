@@ -213,7 +213,7 @@ namespace rqo240H {
 		protected internal void w (string collection) { b (collection, false); }
 
 		/// <summary>Passes an error of the statement on to the caller.</summary>
-		protected internal static void e (Tc ex) {
+		protected internal static void e (OperationException ex) {
 			throw new iG (ex);
 		}
 

@@ -3,7 +3,7 @@ using System;
 namespace rqo240H {
 	/// <summary>
 	/// The bill payment wrapper (entity Gqe, BillPaymentCheck or BillPaymentCreditCard by its payment method) bound to an
-	/// operation context, in the form of lMS: GKa from the entity becomes Bqa. Header fields (AP, bank and credit card
+	/// operation context, in the form of lMS: ComponentException from the entity becomes ComponentWrapperException. Header fields (AP, bank and credit card
 	/// accounts, payee, memo, reference number, date, to-be-printed), the applied-to lines by index (Gqc), and the
 	/// add (gj), delete (gx), update (go) and get by ID (pv).
 	/// </summary>
@@ -69,8 +69,8 @@ namespace rqo240H {
 		public void pn(int method) {
 			try {
 				client.gi(method);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -141,48 +141,48 @@ namespace rqo240H {
 		public void G(String name, String value) {
 			try {
 				client.J(name, value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void gj() {
 			try {
 				client.Add();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void gx() {
 			try {
 				((QbxmlComponent) client).WG();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void go() {
 			try {
 				client.Update();
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void pv(String id) {
 			try {
 				client.Get(id);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String Sk(String value) {
 			try {
 				return client.Config(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -197,32 +197,32 @@ namespace rqo240H {
 		public void SB(String value) {
 			try {
 				client.LoadResponse(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sd(Int32 value) {
 			try {
 				client.y(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void SP(String value) {
 			try {
 				client.SetQbxmlVersion(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public void Sv(String value) {
 			try {
 				client.SetConnectionString(value);
-			} catch (GKa ex) {
-				throw new Bqa(ex);
+			} catch (ComponentException ex) {
+				throw new ComponentWrapperException(ex);
 			}
 		}
 

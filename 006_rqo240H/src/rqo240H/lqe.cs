@@ -4,7 +4,7 @@ namespace rqo240H
 {
         /// <summary>
         /// This type wraps the request object and exposes its fields and its line-item rows. Each
-        /// setter rethrows GKa as Bqa.
+        /// setter rethrows ComponentException as ComponentWrapperException.
         /// </summary>
         internal class lqe : lqn, lSV, WM, IDisposable
         {
@@ -22,7 +22,7 @@ namespace rqo240H
                	 	// When no parent is given, the wrapper itself is used as the parent.
                	 	bodvobj = new Gqi(this, parent == null ? this : parent);
                 	// These calls reset every field to an empty string, and y(0) resets the
-                	// numeric setting. A GKa raised during setup is swallowed, so construction
+                	// numeric setting. A ComponentException raised during setup is swallowed, so construction
                 	// never fails on it.
                 	bodvobj.y("");
                 	bodvobj.D("");
@@ -35,7 +35,7 @@ namespace rqo240H
                 	bodvobj.y(0);
                 	bodvobj.F("");
                 	bodvobj.V("");
-                } catch (GKa) {}
+                } catch (ComponentException) {}
             }
 
 			public void Dispose()
@@ -59,8 +59,8 @@ namespace rqo240H
             {
                 try {
                     bodvobj.y(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -74,8 +74,8 @@ namespace rqo240H
             {
                 try {
                     bodvobj.D(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -113,8 +113,8 @@ namespace rqo240H
             {
                 try {
                     ((GqR) bodvobj.T()[row]).gL(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -128,8 +128,8 @@ namespace rqo240H
             {
                 try {
                     ((GqR) bodvobj.T()[row]).gj(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -143,8 +143,8 @@ namespace rqo240H
             {
                 try {
                     ((GqR) bodvobj.T()[row]).N(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -158,8 +158,8 @@ namespace rqo240H
             {
                 try {
                     ((GqR) bodvobj.T()[row]).gP(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -173,8 +173,8 @@ namespace rqo240H
             {
                 try {
                     ((GqR) bodvobj.T()[row]).gB(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -188,8 +188,8 @@ namespace rqo240H
             {
                 try {
                     ((GqR) bodvobj.T()[row]).gd(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -203,8 +203,8 @@ namespace rqo240H
             {
                 try {
                     ((GqR) bodvobj.T()[row]).gv(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }
             }
 
@@ -218,8 +218,8 @@ namespace rqo240H
             {
                 try {
                     bodvobj.A(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -233,8 +233,8 @@ namespace rqo240H
             {
                 try {
                     bodvobj.s(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -248,8 +248,8 @@ namespace rqo240H
             {
                 try {
                     bodvobj.l(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -263,8 +263,8 @@ namespace rqo240H
             {
                 try {
                     bodvobj.Q(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -278,8 +278,8 @@ namespace rqo240H
             {
                 try {
                     bodvobj.w(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }
 
@@ -287,8 +287,8 @@ namespace rqo240H
             {
                 try {
                     bodvobj.SetConnectionString(param);
-                } catch (GKa e) {
-                    throw new Bqa(e);
+                } catch (ComponentException e) {
+                    throw new ComponentWrapperException(e);
                 }        
             }            
 
@@ -300,8 +300,8 @@ namespace rqo240H
 			public void Sd(Int32 param) {
 				try {
 					bodvobj.y(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -313,16 +313,16 @@ namespace rqo240H
 			public void SB(String xmlfragment) {
 				try {
 					bodvobj.LoadResponse(xmlfragment);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public void SP(String xmlfragment) {
 				try {
 					bodvobj.SetQbxmlVersion(xmlfragment);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -339,8 +339,8 @@ namespace rqo240H
 			public void WG(String param) {
 				try {
 					bodvobj.F(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -352,8 +352,8 @@ namespace rqo240H
 			public void Wu(String param) {
 				try {
 					bodvobj.V(param);
-				} catch (GKa e) {
-					throw new Bqa(e);
+				} catch (ComponentException e) {
+					throw new ComponentWrapperException(e);
 				}
 			}
 
@@ -363,9 +363,9 @@ namespace rqo240H
 				{ 
 					bodvobj.Add();
 				}
-				catch (GKa e)
+				catch (ComponentException e)
 				{
-					throw new Bqa(e);
+					throw new ComponentWrapperException(e);
 				}
 			}
 	
@@ -375,9 +375,9 @@ namespace rqo240H
 				{
 					return bodvobj.Config(inParam);
 				}
-				catch (GKa e)
+				catch (ComponentException e)
 				{
-					throw new Bqa(e);
+					throw new ComponentWrapperException(e);
 				}
 			} 
 	
@@ -387,9 +387,9 @@ namespace rqo240H
 				{
 					bodvobj.WG();
 				}
-				catch (GKa e)
+				catch (ComponentException e)
 				{
-					throw new Bqa(e);
+					throw new ComponentWrapperException(e);
 				}
 			} 
 
@@ -399,9 +399,9 @@ namespace rqo240H
 				{
 					bodvobj.Get(field);
 				}
-				catch (GKa e)
+				catch (ComponentException e)
 				{
-					throw new Bqa(e);
+					throw new ComponentWrapperException(e);
 				}
 			} 
 

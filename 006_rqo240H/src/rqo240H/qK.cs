@@ -50,7 +50,7 @@ namespace rqo240H {
 		private static Dictionary<string, List<lua>> tables = new Dictionary<string, List<lua>> (StringComparer.OrdinalIgnoreCase);
 		public static lua[] F (qK session, string table, string alias, string filter, bool all, bool remove) {
 			List<lua> rows;
-			if (!tables.TryGetValue (table, out rows)) throw new Tc ("CoreException", global::rqo240H.Ro.tg ("<{0}> is not a valid table.", table));
+			if (!tables.TryGetValue (table, out rows)) throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("<{0}> is not a valid table.", table));
 			if (remove) tables.Remove (table);
 			return rows.ToArray ();
 		}

@@ -226,7 +226,7 @@ namespace rqo240H
     {
       if(!QbxmlSession.l(version, "2.0"))
       {
-        throw new GKS(752, "The AdjustInventory component requires that QBXMLVersion be 2.0 or higher.");
+        throw new QbxmlException(752, "The AdjustInventory component requires that QBXMLVersion be 2.0 or higher.");
       }
       base.SetQbxmlVersion(version);
     }
@@ -236,7 +236,7 @@ namespace rqo240H
       // this class builds InventoryAdjustment requests.
       if(!((QbxmlSession)this).D("9.0"))
       {
-        throw new GKS(752, "QBXMLVersion must be 9.0 or higher to modify Checks.");
+        throw new QbxmlException(752, "QBXMLVersion must be 9.0 or higher to modify Checks.");
       }
     }
     public string i()
@@ -700,7 +700,7 @@ internal sealed class GqR :Gqj, System.ICloneable
         builder.UtI(UfL());
         if(!fae.ZX())
         {
-          throw new GKS(201, "Required field Adjustment LineId not specified.");
+          throw new QbxmlException(201, "Required field Adjustment LineId not specified.");
         }
         builder.UtI(fae.Zg());
         // A serial number takes precedence; the lot number is sent only when no serial number
@@ -732,7 +732,7 @@ internal sealed class GqR :Gqj, System.ICloneable
         builder.UtI(UfU());
         if(!item.ZX())
         {
-          throw new GKS(201, "Required field Adjustment ItemRef not specified.");
+          throw new QbxmlException(201, "Required field Adjustment ItemRef not specified.");
         }
         builder.UtI(item.Zg());
         // On add, the first matching kind wins: value adjustment, then serial number adjustment,
@@ -787,7 +787,7 @@ internal sealed class GqR :Gqj, System.ICloneable
           // Never true here, since the branch is entered only when one of the quantities is set.
           if(!newQuantity.ZX() && !quantityDifference.ZX())
           {
-            throw new GKS(201, "You must set a NewValue, ValueDifference, NewQuantity, or QuantityDifference for each adjustment line.");
+            throw new QbxmlException(201, "You must set a NewValue, ValueDifference, NewQuantity, or QuantityDifference for each adjustment line.");
           }
           if(newQuantity.ZX())
           {
@@ -909,7 +909,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
         }
         if(!txnId.ZX())
         {
-          throw new GKS(201, "You must set a RefId for each AppliedTo line.");
+          throw new QbxmlException(201, "You must set a RefId for each AppliedTo line.");
         }
         builder.UtI(txnId.Zg());
         // On modify, when no payment amount was set, the returned Amount is sent in its place so
@@ -930,7 +930,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
         {
           if(!creditMemoId.ZX() || !creditMemoAppliedAmount.ZX())
           {
-            throw new GKS(201, "CreditMemoId and CreditMemoAppliedAmount must either both be present, or neither be present in an AppliedTo line.");
+            throw new QbxmlException(201, "CreditMemoId and CreditMemoAppliedAmount must either both be present, or neither be present in an AppliedTo line.");
           }
           builder.UtI("<SetCredit>");
           builder.UtI(creditMemoId.Zg());
@@ -1072,13 +1072,13 @@ internal sealed class Gqc: Gqj, System.ICloneable
       string lineCollectionName=((UfB()==-1)?"":o[UfB()].oM());
       if(!BFc.uj(collection, "LineItem") && !BFc.uj(collection, "LineItems") && !BFc.uj(collection, "Items") && !BFc.uj(collection, "Item") && !BFc.uj(collection, lineCollectionName))
       {
-        throw new GKS(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
+        throw new QbxmlException(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
       }
       // UfP returns null unless a subclass overrides it, so callers get error 303 instead of a
       // null dereference.
       if(UfP()==null)
       {
-        throw new GKS(303, "No LineItems collection present.");
+        throw new QbxmlException(303, "No LineItems collection present.");
       }
       string result=(((Gqo)UfP()[index]).x(field));
       return result;
@@ -1088,11 +1088,11 @@ internal sealed class Gqc: Gqj, System.ICloneable
       string lineCollectionName=((UfB()==-1)?"":o[UfB()].oM());
       if(!BFc.uj(collection, "LineItem") && !BFc.uj(collection, "LineItems") && !BFc.uj(collection, "Items") && !BFc.uj(collection, "Item") && !BFc.uj(collection, lineCollectionName))
       {
-        throw new GKS(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
+        throw new QbxmlException(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
       }
       if(UfP()==null)
       {
-        throw new GKS(303, "No LineItems collection present.");
+        throw new QbxmlException(303, "No LineItems collection present.");
       }
       ((Gqo)UfP()[index]).T(field, value);
     }

@@ -35,7 +35,7 @@ namespace rqo240H {
 		}
 	}
 
-	internal class GKa : Exception
+	internal class ComponentException : Exception
 	{
 		
 		public static string go(Exception exception)
@@ -60,7 +60,7 @@ namespace rqo240H {
 		/// </summary>
 		public static string i(Exception exception, bool trim)
 		{
-			string text = GKa.go(exception);
+			string text = ComponentException.go(exception);
 			if (text != null && trim)
 			{
 				int num;
@@ -98,20 +98,20 @@ namespace rqo240H {
 		
 		public static int gt(Exception exception)
 		{
-			int result = GKa.gv(exception);
+			int result = ComponentException.gv(exception);
 			return result;
 		}
 		
 		/// <summary>
-		/// Picks a code for an exception: the stored code for GKa, the socket error code for
+		/// Picks a code for an exception: the stored code for ComponentException, the socket error code for
 		/// SocketException, and 700 for anything else.
 		/// </summary>
 		private static int gv(Exception exception)
 		{
 			int result;
-			if (exception is GKa)
+			if (exception is ComponentException)
 			{
-				result = ((GKa)exception).i();
+				result = ((ComponentException)exception).i();
 			}
 			else if (exception is System.Net.Sockets.SocketException)
 			{
@@ -126,50 +126,50 @@ namespace rqo240H {
 		
 		/// <summary>
 		/// Picks the message used when wrapping an exception. Messages from exceptions that are not
-		/// GKa get a "System error: " prefix.
+		/// ComponentException get a "System error: " prefix.
 		/// </summary>
 		private static string gd(Exception exception)
 		{
 			string result;
-			if (exception is GKa)
+			if (exception is ComponentException)
 			{
-				result = ((GKa)exception).J();
+				result = ((ComponentException)exception).J();
 			}
 			else
 			{
-				result = "System error: " + GKa.go(exception);
+				result = "System error: " + ComponentException.go(exception);
 			}
 			return result;
 		}
 		
 		private int errorCode = 0;
 		
-		public GKa(Exception inner, int code, string message) : 
+		public ComponentException(Exception inner, int code, string message) : 
 				base(message, inner) {
 			errorCode = code;
 		}
 		
-		public GKa(int code, string message) : 
+		public ComponentException(int code, string message) : 
 				this(null, code, message) {
 		}
 		
 		/// <summary>
 		/// A message without a code gets code 0, which J treats as "No error."
 		/// </summary>
-		public GKa(string message) : 
+		public ComponentException(string message) : 
 				this(0, message) {
 		}
 		
 		/// <summary>
-		/// Copies the code from the wrapped exception, so a non-GKa inner exception gets code 700.
+		/// Copies the code from the wrapped exception, so a non-ComponentException inner exception gets code 700.
 		/// This calls gv on inner directly, so inner must be non-null.
 		/// </summary>
-		public GKa(Exception inner, string message) : 
-				this(inner, GKa.gv(inner), message) {
+		public ComponentException(Exception inner, string message) : 
+				this(inner, ComponentException.gv(inner), message) {
 		}
 		
-		public GKa(Exception inner) : 
-				this(inner, GKa.gd(inner)) {
+		public ComponentException(Exception inner) : 
+				this(inner, ComponentException.gd(inner)) {
 		}
 		
 		public virtual int i()
@@ -185,7 +185,7 @@ namespace rqo240H {
 		}
 	}
 
-	internal sealed class GKS : GKa
+	internal sealed class QbxmlException : ComponentException
 	{
 		
 		internal static int i(int code)
@@ -500,15 +500,15 @@ namespace rqo240H {
 		/// <summary>
 		/// The default constructor uses code 999 with a generic message, not code 0.
 		/// </summary>
-		public GKS() : 
+		public QbxmlException() : 
 				base(999, "Unknown.") {
 		}
 		
-		public GKS(int code, string message) : 
+		public QbxmlException(int code, string message) : 
 				base(code, message) {
 		}
 		
-		public GKS(int code, string message, string detail) : 
+		public QbxmlException(int code, string message, string detail) : 
 				base(code, message) {
 			V = detail;
 		}
@@ -516,8 +516,8 @@ namespace rqo240H {
 		/// <summary>
 		/// Looks up the message from the code, so an unlisted code produces "Unknown."
 		/// </summary>
-		public GKS(int code) : 
-				base(code, GKS.J(code)) {
+		public QbxmlException(int code) : 
+				base(code, QbxmlException.J(code)) {
 		}
 	}
 
@@ -685,11 +685,11 @@ namespace rqo240H {
 		
 		public override void SetQbxmlVersion(string version)
 		{
-			// Throws GKS 752 for any version below 4.0. The component's version can therefore
+			// Throws QbxmlException 752 for any version below 4.0. The component's version can therefore
 			// never drop under 4.0.
 			if (!QbxmlSession.l(version, "4.0"))
 			{
-				throw new GKS(752, "The PriceLevel component requires that QBXMLVersion be 4.0 or higher.");
+				throw new QbxmlException(752, "The PriceLevel component requires that QBXMLVersion be 4.0 or higher.");
 			}
 			base.SetQbxmlVersion(version);
 		}
@@ -863,10 +863,10 @@ namespace rqo240H {
 		public override string XS(object context)
 		{
 			// Each per-item line must have either CustomPrice or CustomPricePercent set before it
-			// is written out. Otherwise it throws GKS 201.
+			// is written out. Otherwise it throws QbxmlException 201.
 			if (!F.ZX() && !D.ZX())
 			{
-				throw new GKS(201, "You must set either the CustomPrice or CustomPricePercent for each PriceLevel item.");
+				throw new QbxmlException(201, "You must set either the CustomPrice or CustomPricePercent for each PriceLevel item.");
 			}
 			string result = base.XS(context);
 			return result;
@@ -1389,14 +1389,14 @@ namespace rqo240H {
 		}
 		
 		/// <summary>
-		/// Modifying a purchase order requires QBXMLVersion 2.1 or higher and throws GKS 752
+		/// Modifying a purchase order requires QBXMLVersion 2.1 or higher and throws QbxmlException 752
 		/// otherwise.
 		/// </summary>
 		protected internal override void CheckUpdateSupported()
 		{
 			if (!((QbxmlSession)this).D("2.1"))
 			{
-				throw new GKS(752, "QBXMLVersion must be 2.1 or higher to modify Purchase Orders.");
+				throw new QbxmlException(752, "QBXMLVersion must be 2.1 or higher to modify Purchase Orders.");
 			}
 		}
 		

@@ -31,7 +31,7 @@ namespace rqo240H
 			}
 			else
 			{
-				throw new GKa(271, "Unsupported certificate store type: " + storeType + ".");
+				throw new ComponentException(271, "Unsupported certificate store type: " + storeType + ".");
 			}
 			foreach (X509Certificate2 candidate in found)
 			{
@@ -43,7 +43,7 @@ namespace rqo240H
 			}
 			if (certificate == null)
 			{
-				throw new GKa(271, "Certificate not found: " + subject + ".");
+				throw new ComponentException(271, "Certificate not found: " + subject + ".");
 			}
 		}
 

@@ -39,7 +39,7 @@ namespace rqo240H
 		{
 			if (!(mode == 0 || mode == 1))
 			{
-				throw new GKS(890, "Invalid AuthMode value.");
+				throw new QbxmlException(890, "Invalid AuthMode value.");
 			}
 			authMode = mode;
 		}

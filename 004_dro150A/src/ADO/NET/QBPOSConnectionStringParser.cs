@@ -546,7 +546,7 @@ internal class QBPOSConnectionStringParser
     skip = process.ExitCode == 0;
     if (!skip)
     {
-      throw new Tc("RemoteConnector", error.Length > 0 ? error : "Unable to start remote connector.");
+      throw new OperationException("RemoteConnector", error.Length > 0 ? error : "Unable to start remote connector.");
     }
   }
   private static void WriteSection(SharedFileWriter output, IniSection section)

@@ -5,7 +5,7 @@ namespace EvdeFen.ODBCm.QB
 {
 	/// <summary>
 	/// The readable Vendor wrapper (entity GPK, as GuV's) bound to an operation context, in the form of the other wrappers (lMS):
-	/// the named accessors VendorDefs uses go through the entity's config by field name (Sk); GKa becomes Bqa.
+	/// the named accessors VendorDefs uses go through the entity's config by field name (Sk); ComponentException becomes ComponentWrapperException.
 	/// CreateVendorAddRq/ModRq/QueryRq send; SetDataExtValue keeps custom field values until VendorDefs334.UpdateDataExt.
 	/// </summary>
 	internal class QBXMLMsgsRq : GuT, lSc, IDisposable
@@ -87,9 +87,9 @@ namespace EvdeFen.ODBCm.QB
 			{
 				client.J(name, value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -99,9 +99,9 @@ namespace EvdeFen.ODBCm.QB
 			{
 				client.Add();
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -111,9 +111,9 @@ namespace EvdeFen.ODBCm.QB
 			{
 				client.Update();
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -123,9 +123,9 @@ namespace EvdeFen.ODBCm.QB
 			{
 				client.Get(GetId());
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -135,9 +135,9 @@ namespace EvdeFen.ODBCm.QB
 			{
 				return client.Config(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -150,9 +150,9 @@ namespace EvdeFen.ODBCm.QB
 			{
 				client.LoadResponse(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -162,9 +162,9 @@ namespace EvdeFen.ODBCm.QB
 			{
 				client.y(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -174,9 +174,9 @@ namespace EvdeFen.ODBCm.QB
 			{
 				client.SetQbxmlVersion(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 
@@ -186,9 +186,9 @@ namespace EvdeFen.ODBCm.QB
 			{
 				client.SetConnectionString(value);
 			}
-			catch (GKa ex)
+			catch (ComponentException ex)
 			{
-				throw new Bqa(ex);
+				throw new ComponentWrapperException(ex);
 			}
 		}
 

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    internal class lPj : lPW, lSV, WM, IDisposable
+    internal class lPj : lPW, QbxmlSessionEvents, TransportEvents, IDisposable
     {
         public lPj() : this(null)
         {

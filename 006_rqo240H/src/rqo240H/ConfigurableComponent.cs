@@ -23,10 +23,10 @@ namespace rqo240H
 		/// <summary>Reads ("Name") or writes ("Name=value") a config setting.</summary>
 		public string Config(string config)
 		{
-			return Config(new BFR(config));
+			return Config(new ConfigLine(config));
 		}
 
-		protected internal virtual string Config(BFR property)
+		protected internal virtual string Config(ConfigLine property)
 		{
 			if (property.K("RecordToFile"))
 			{

@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGG : GGl,lSV,WM,System.IDisposable {
+internal class GGG : GGl,QbxmlSessionEvents,TransportEvents,System.IDisposable {
 public GGG():this(null){}
 public GGG(BPB handler):this(handler,null){}
 private GPM component=null;

@@ -1610,7 +1610,7 @@ namespace rqo240H
 		///  This function gets or sets the configuration property named by the request
 		/// </summary>
 		/// <returns></returns>
-		protected internal override string Config(BFR property)
+		protected internal override string Config(ConfigLine property)
 		{
 			string result;
 			// ParseResponse is a write-style command, and ResultCount can only be read. Setting

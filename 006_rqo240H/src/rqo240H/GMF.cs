@@ -172,7 +172,7 @@ namespace rqo240H
 		}
 
 		/// <summary>IncludeLinkedTxns reads "True"/"False" or sets the flag; every other property goes to the base.</summary>
-		protected internal override string Config(BFR property)
+		protected internal override string Config(ConfigLine property)
 		{
 			if (property.K("IncludeLinkedTxns"))
 			{

@@ -254,7 +254,7 @@ namespace rqo240H {
     /// A field with A() true is a read and returns "True"/"False"; otherwise the value is written
     /// and an empty string returns.
     /// </summary>
-    protected override internal string Config(BFR field) {
+    protected override internal string Config(ConfigLine field) {
       string s = "";
       if (field.K("IsToBeEmailed")) {
         if (field.A()) s = Wi() ? "True" : "False";

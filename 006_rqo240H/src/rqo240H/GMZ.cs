@@ -233,7 +233,7 @@ namespace rqo240H
 		/// Column names are matched in order; a name that matches none of them falls through to the
 		/// base class.
 		/// </summary>
-		protected internal override string Config ( BFR column )
+		protected internal override string Config ( ConfigLine column )
 		{
 			int index;
 			string result = "";

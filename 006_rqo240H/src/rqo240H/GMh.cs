@@ -84,7 +84,7 @@ namespace rqo240H
         }
 
         /// <summary>"TxnType[i]" reads the transaction type of deposit line i.</summary>
-        protected internal override string Config(BFR field)
+        protected internal override string Config(ConfigLine field)
         {
             if (field.K("TxnType") && field.A())
             {

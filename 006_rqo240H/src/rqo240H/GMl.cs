@@ -112,7 +112,7 @@ namespace rqo240H {
     /// Line fields are addressed by the index from field.N(); an index past the line count throws
     /// from the collection.
     /// </summary>
-    protected override internal string Config(BFR field) {
+    protected override internal string Config(ConfigLine field) {
       string sValue = "";
       int count;
       if (field.K("LineItems.InventorySiteId")) {

@@ -121,7 +121,7 @@ else {
  }
 return value;
 }
-protected internal override string Config(BFR property) {
+protected internal override string Config(ConfigLine property) {
 if (property.K ("QueueAggregate")) {
 if (property.A ()) {
 // QueueAggregate can only be read; a write falls through and returns an empty string.

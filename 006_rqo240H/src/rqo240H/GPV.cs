@@ -3,7 +3,7 @@ namespace rqo240H
 /// <summary>
 /// Both methods have empty bodies, so calls to them have no effect.
 /// </summary>
-internal sealed class GPV : WM
+internal sealed class GPV : TransportEvents
 {
 public void m(string text) {
 }

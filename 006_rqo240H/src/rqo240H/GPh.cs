@@ -151,7 +151,7 @@ throw new QbxmlException (752, "The SalesOrder component requires that QBXMLVers
 }
 base.SetQbxmlVersion (version);
 }
-protected internal override string Config(BFR property) {
+protected internal override string Config(ConfigLine property) {
 int index;
 // Line item indexes are not range-checked here, so an index outside the line list throws from the
 // list itself.

@@ -39,7 +39,7 @@ internal override int UfB() {
 int value = -1;
 return value;
 }
-protected internal override string Config(BFR property) {
+protected internal override string Config(ConfigLine property) {
 if (property.K ("CreditCardTxnInfo") || property.K ("CCAggregate")) {
 if (!property.A ()) {
 this.F(property.V ());

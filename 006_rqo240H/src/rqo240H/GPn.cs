@@ -215,7 +215,7 @@ namespace rqo240H
         /// returned; when false, request.V() is written and "" is returned. Names not matched here
         /// go to the base class.
         /// </summary>
-        protected internal override string Config(BFR request)
+        protected internal override string Config(ConfigLine request)
         {
             //  If the XMLForType is specified to be CCAggregate or CreditCardTxnInfo then always return the CreditCardTxnInfo parameters
             if (request.K("CreditCardTxnInfo") || request.K("CCAggregate"))

@@ -517,7 +517,7 @@ namespace rqo240H
 		/// </summary>
 		public string Hj(string value)
 		{
-			BFR request = new BFR(value);
+			ConfigLine request = new ConfigLine(value);
 			string result;
 
 			bool check = request.K("Name");

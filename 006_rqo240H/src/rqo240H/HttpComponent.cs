@@ -43,7 +43,7 @@ namespace rqo240H
 			public void u(string value) { user = value; }
 		}
 
-		private readonly WM owner;
+		private readonly TransportEvents owner;
 		private readonly Firewall firewall = new Firewall();
 		private readonly Proxy proxy = new Proxy();
 		private string accept = "";
@@ -59,7 +59,7 @@ namespace rqo240H
 		private byte[] postData = new byte[0];
 		private byte[] responseBody = new byte[0];
 
-		public HttpComponent(WM owner, object sync)
+		public HttpComponent(TransportEvents owner, object sync)
 			: base(sync)
 		{
 			this.owner = owner;

@@ -15,7 +15,7 @@ namespace rqo240H
         /// l() and the one from UfP(), plus a read-only collection from x(). Each setter rethrows
         /// ComponentException as ComponentWrapperException.
         /// </summary>
-        internal class lqq : lqF, lSV, WM, IDisposable
+        internal class lqq : lqF, QbxmlSessionEvents, TransportEvents, IDisposable
         {
             public lqq() : this(null) {}
 

@@ -110,7 +110,7 @@ namespace rqo240H
 			return str1;
 		}
 
-		protected internal override string Config(BFR request)
+		protected internal override string Config(ConfigLine request)
 		{
 			string str;
 			if (!request.K("Xk"))

@@ -425,7 +425,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         // The MIC covers only the content, meaning the sender elements and the object element, and
         // not the prolog or the root tag. T() recomputes it over exactly this span, so the content
         // must not be changed after it is computed.
-        int mic = GMK.x(content);
+        int mic = MessageIntegrityCode.x(content);
         System.String document;
 
         document = "<?xml version=\"1.0\" ?>";
@@ -508,7 +508,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			{
 				throw new QbxmlException(500, "Invalid data for import.");
 			}
-			System.String expectedMic = GMK.x(BFc.oQ(document, contentStart, exportEnd)).ToString();
+			System.String expectedMic = MessageIntegrityCode.x(BFc.oQ(document, contentStart, exportEnd)).ToString();
 			// The comparison is on strings, so a missing MIC attribute (an empty string) never
 			// matches a computed value.
 			if (!mic.Equals(expectedMic))
@@ -1063,7 +1063,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         throw new QbxmlException(code, System.String.Concat(parts));
 	}
 	
-	private void SetSpecialField(BFR setting)
+	private void SetSpecialField(ConfigLine setting)
 	{
         System.String objectName, fieldName, name, value;
         int index = - 1;
@@ -1103,7 +1103,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		SetIndexedSpecialField(objectName, fieldName, value, index);
 	}
 
-	private System.String GetSpecialField(BFR setting)
+	private System.String GetSpecialField(ConfigLine setting)
 	{
 		System.String objectName, fieldName, name;
         int index = - 1;
@@ -1172,7 +1172,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	{
 	    System.String existing;
         GMi customField;
-        BFR idSetting;
+        ConfigLine idSetting;
         System.String id;
         int position;
         if (!base.D("3.0"))
@@ -1196,7 +1196,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		}
         customField.p(GetObjectName());
 		customField.acceptedServerCert = acceptedServerCert;
-		idSetting = new BFR("Id"); // no validation
+		idSetting = new ConfigLine("Id"); // no validation
 		id = Config(idSetting);
         if (id == null || id.Equals(""))
 		{
@@ -1303,7 +1303,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
     /// Config dispatcher. A dotted name is a special field, named settings come next, and any other
     /// name is a field, optionally with the "ro-" prefix. setting.A() means a read.
     /// </summary>
-    protected internal override System.String Config(BFR setting)
+    protected internal override System.String Config(ConfigLine setting)
     {
         bool writable = true;
         System.String importName;

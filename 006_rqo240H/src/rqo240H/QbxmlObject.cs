@@ -184,7 +184,7 @@ namespace rqo240H
       }
     }
 
-    protected internal override string Config(BFR request)
+    protected internal override string Config(ConfigLine request)
     {
       if (request.K("ClearExpenseLinesFlag"))
       {
@@ -319,7 +319,7 @@ namespace rqo240H
       return base.Config(request);
     }
 
-    private Gql ItemLineAt(BFR request)
+    private Gql ItemLineAt(ConfigLine request)
     {
       int index = request.N();
       if (index < 0 || index >= this.j.A().Count)
@@ -920,7 +920,7 @@ namespace rqo240H
       base.ParseOtherElements(parser);
     }
 
-    protected internal override string Config(BFR request)
+    protected internal override string Config(ConfigLine request)
     {
       if (request.K("AppliedToAggregate"))
       {
@@ -1309,7 +1309,7 @@ namespace rqo240H
       this.H.F(value);
     }
 
-    protected internal override string Config(BFR request)
+    protected internal override string Config(ConfigLine request)
     {
       string result;
       if (request.K("ApplyCheckToTxnId"))

@@ -11,7 +11,7 @@ namespace rqo240H
 
 		private const int OmitMsgSetId = 3;
 
-		public lSV events;
+		public QbxmlSessionEvents events;
 		private string applicationName;
 		private string applicationId;
 		private string companyFile;
@@ -684,7 +684,7 @@ namespace rqo240H
 		{
 			try
 			{
-				var file = new Bqe(fileName);
+				var file = new InputFile(fileName);
 				acceptedServerCert = new byte[file.UUv()];
 				file.YI(acceptedServerCert, 0, acceptedServerCert.Length);
 				file.UUB();
@@ -1250,7 +1250,7 @@ namespace rqo240H
 		{
 			try
 			{
-				uGP store = new uGP(E, certStore, certStorePassword, m);
+				StoreCertificate store = new StoreCertificate(E, certStore, certStorePassword, m);
 				acceptedServerCert = store.l();
 			}
 			catch (ComponentException)
@@ -1675,7 +1675,7 @@ namespace rqo240H
 		/// write. Branches that fall through return "". Names not listed are passed to the base
 		/// class.
 		/// </summary>
-		protected internal override string Config(BFR property)
+		protected internal override string Config(ConfigLine property)
 		{
 			if (property.K("IgnoreQBOEWarnings") || property.K("QBOEIgnoreUnsupportedFields"))
 			{

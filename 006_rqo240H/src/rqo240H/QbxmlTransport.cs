@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 namespace rqo240H
 {
-	internal sealed class QbxmlTransport: WM
+	internal sealed class QbxmlTransport: TransportEvents
 	{
 		private string requestXml;
 		private string applicationId;
@@ -217,7 +217,7 @@ namespace rqo240H
 		{
 			lock (syncRoot)
 			{
-				BFy.i(syncRoot);
+				WorkerSignal.i(syncRoot);
 				while (pendingAction != 0)
 				{
 					component.Ho(100);
@@ -366,8 +366,8 @@ namespace rqo240H
 						}
 						pendingAction = 0;
 					}
-					BFy.i(syncRoot);
-					BFy.T(syncRoot, 100);
+					WorkerSignal.i(syncRoot);
+					WorkerSignal.T(syncRoot, 100);
 				}
 			}
 		}
@@ -744,7 +744,7 @@ namespace rqo240H
 				{
 					headers = headers + "X-DelayAfterOpen: " + T() + "\r\n";
 				}
-				headers = headers + "X-AcctSyncMIC: " + GMK.x(requestXml);
+				headers = headers + "X-AcctSyncMIC: " + MessageIntegrityCode.x(requestXml);
 				if (authFlags != 0)
 				{
 					headers = headers + "\r\nX-AcctSyncAuthFlags: " + authFlags;

@@ -1,7 +1,7 @@
 namespace rqo240H
 {
-	/// <summary>The events the employee wrapper (lKZ) takes from its entity (see lSV).</summary>
-	internal interface lKP : lSV
+	/// <summary>The events the employee wrapper (lKZ) takes from its entity (see QbxmlSessionEvents).</summary>
+	internal interface lKP : QbxmlSessionEvents
 	{
 	}
 }

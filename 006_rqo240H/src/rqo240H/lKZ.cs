@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    internal class lKZ : lKP, lSV, WM, IDisposable
+    internal class lKZ : lKP, QbxmlSessionEvents, TransportEvents, IDisposable
     {
         public lKZ() : this(null)
         {

@@ -1,7 +1,7 @@
 namespace rqo240H
 {
-	/// <summary>The events a deposit wrapper (lKM) takes from its entity (see lSV).</summary>
-	internal interface lKq : lSV
+	/// <summary>The events a deposit wrapper (lKM) takes from its entity (see QbxmlSessionEvents).</summary>
+	internal interface lKq : QbxmlSessionEvents
 	{
 	}
 }

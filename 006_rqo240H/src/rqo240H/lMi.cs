@@ -10,7 +10,7 @@ namespace rqo240H
   /// Counterpart of lMG over a GqK component and a BMy listener. Most values are read-only here;
   /// only a few settings can be written, and ComponentException from writes and actions becomes ComponentWrapperException.
   /// </summary>
-  internal class lMi : lMV, lSV, WM, System.IDisposable 
+  internal class lMi : lMV, QbxmlSessionEvents, TransportEvents, System.IDisposable 
   {
 		public lMi():this(null)
 		{

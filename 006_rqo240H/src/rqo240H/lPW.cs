@@ -1,7 +1,7 @@
 namespace rqo240H
 {
-	/// <summary>The events the estimate wrapper (lPj) takes from its entity GMF (see lSV).</summary>
-	internal interface lPW : lSV
+	/// <summary>The events the estimate wrapper (lPj) takes from its entity GMF (see QbxmlSessionEvents).</summary>
+	internal interface lPW : QbxmlSessionEvents
 	{
 	}
 }

@@ -6,7 +6,7 @@ namespace rqo240H
     /// Same pattern around GKi: ComponentException from setters and operations becomes ComponentWrapperException, and callbacks go to
     /// the optional BKu listener.
     /// </summary>
-    internal class lZM : lZq, lSV, WM, IDisposable
+    internal class lZM : lZq, QbxmlSessionEvents, TransportEvents, IDisposable
     {
         private GKi component;
         private BKu events;

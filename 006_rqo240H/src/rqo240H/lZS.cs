@@ -8,7 +8,7 @@ namespace rqo240H
     /// listener. Every member except Dispose dereferences component, so each one needs a live
     /// component.
     /// </summary>
-    internal class lZS : lZa, lSV, WM, IDisposable
+    internal class lZS : lZa, QbxmlSessionEvents, TransportEvents, IDisposable
     {
         private GKT component;
         private BKl events;

@@ -7,7 +7,7 @@ namespace rqo240H
     /// write to. It uses the same ComponentException-to-ComponentWrapperException translation and optional BKR listener as the sibling
     /// wrappers.
     /// </summary>
-    internal class lZZ : lZP, lSV, WM, IDisposable
+    internal class lZZ : lZP, QbxmlSessionEvents, TransportEvents, IDisposable
     {
         private GKn component;
         private BKR events;

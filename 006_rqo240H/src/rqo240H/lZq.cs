@@ -1,7 +1,7 @@
 namespace rqo240H
 {
-	/// <summary>The events a journal entry wrapper (lZM) takes from its entity (see lSV).</summary>
-	internal interface lZq : lSV
+	/// <summary>The events a journal entry wrapper (lZM) takes from its entity (see QbxmlSessionEvents).</summary>
+	internal interface lZq : QbxmlSessionEvents
 	{
 	}
 }

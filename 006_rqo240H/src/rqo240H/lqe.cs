@@ -6,7 +6,7 @@ namespace rqo240H
         /// This type wraps the request object and exposes its fields and its line-item rows. Each
         /// setter rethrows ComponentException as ComponentWrapperException.
         /// </summary>
-        internal class lqe : lqn, lSV, WM, IDisposable
+        internal class lqe : lqn, QbxmlSessionEvents, TransportEvents, IDisposable
         {
             public lqe() : this(null) {}
 

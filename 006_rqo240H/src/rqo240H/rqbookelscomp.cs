@@ -87,7 +87,7 @@ namespace rqo240H
       string result=(request);
       return result;
     }
-    protected internal override string Config(BFR field)
+    protected internal override string Config(ConfigLine field)
     {
       // TransactionId and ro-TransactionId are aliases that are rewritten to Id and ro-Id before
       // the base handler resolves them.
@@ -95,13 +95,13 @@ namespace rqo240H
       {
         if(field.A())
         {
-          BFR idField=new BFR("Id");
+          ConfigLine idField=new ConfigLine("Id");
           string result=(base.Config(idField));
           return result;
         }
         else
         {
-          BFR idAssignment=new BFR("Id="+field.V());
+          ConfigLine idAssignment=new ConfigLine("Id="+field.V());
           string result=(base.Config(idAssignment));
           return result;
         }
@@ -112,13 +112,13 @@ namespace rqo240H
         {
           if(field.A())
           {
-            BFR readOnlyIdField=new BFR("ro-Id");
+            ConfigLine readOnlyIdField=new ConfigLine("ro-Id");
             string result=(base.Config(readOnlyIdField));
             return result;
           }
           else
           {
-            BFR readOnlyIdAssignment=new BFR("ro-Id="+field.V());
+            ConfigLine readOnlyIdAssignment=new ConfigLine("ro-Id="+field.V());
             string result=(base.Config(readOnlyIdAssignment));
             return result;
           }
@@ -340,7 +340,7 @@ namespace rqo240H
       uGy result=(adjustmentLines.A());
       return result;
     }
-    protected internal override string Config(BFR field)
+    protected internal override string Config(ConfigLine field)
     {
       // Line-level properties are addressed as "Adjustments.<name>" with an index; field.N()
       // selects the line and an out-of-range index fails in the collection lookup.
@@ -1096,7 +1096,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
       }
       ((Gqo)UfP()[index]).T(field, value);
     }
-    protected internal override string Config(BFR field)
+    protected internal override string Config(ConfigLine field)
     {
       if(field.K("ExpenseLineAggregate"))
       {

@@ -1405,7 +1405,7 @@ namespace rqo240H {
 		/// other field to the base class. The index is not range-checked, so a bad index raises the
 		/// list's own exception.
 		/// </summary>
-		protected internal override string Config(BFR request)
+		protected internal override string Config(ConfigLine request)
 		{
 			string result;
 			if (request.K("LineItems.InventorySiteLocationId"))

@@ -3,7 +3,7 @@ namespace rqo240H
 	/// <summary>
 	/// Signalling between a caller and its worker thread on a shared lock (the caller must hold it).
 	/// </summary>
-	internal static class BFy
+	internal static class WorkerSignal
 	{
 		public static void i(object lockObject)
 		{

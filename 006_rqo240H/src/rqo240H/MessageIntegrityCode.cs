@@ -4,7 +4,7 @@ namespace rqo240H
 	/// The message integrity code of a text (X-AcctSyncMIC and the MIC of exported documents): a
 	/// 32-bit polynomial hash of its characters, the same on every runtime.
 	/// </summary>
-	internal static class GMK
+	internal static class MessageIntegrityCode
 	{
 		public static int x(string text)
 		{

@@ -4,7 +4,7 @@ namespace rqo240H
 	/// The events a session reports to the component that owns it: log lines, warnings and the
 	/// request text, besides the transport events of WM.
 	/// </summary>
-	internal interface lSV : WM
+	internal interface QbxmlSessionEvents : TransportEvents
 	{
 		void a(int level, string message);
 

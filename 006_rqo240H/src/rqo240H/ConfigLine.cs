@@ -3,13 +3,13 @@ namespace rqo240H
 	/// <summary>
 	/// One config line "Name[index]=value" or "Name[index].Field=value": a read when there is no '=', a write otherwise.
 	/// </summary>
-	internal sealed class BFR
+	internal sealed class ConfigLine
 	{
 		private readonly string name;
 		private readonly string value;
 		private readonly int index = -1;
 
-		public BFR(string text)
+		public ConfigLine(string text)
 		{
 			int equals = text.IndexOf('=');
 			name = (equals < 0 ? text : text.Substring(0, equals)).Trim();

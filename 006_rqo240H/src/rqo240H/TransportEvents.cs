@@ -4,7 +4,7 @@ namespace rqo240H
 	/// The events a transport reports to its owner: a status text, and the server certificate to
 	/// accept (accept[0] set to true accepts it).
 	/// </summary>
-	internal interface WM
+	internal interface TransportEvents
 	{
 		void m(string text);
 

@@ -7,11 +7,11 @@ namespace rqo240H
 	/// name), 2 a PFX file, 3 a PFX blob; the subject "*" takes the first one, otherwise the first
 	/// whose subject contains it. l() gives its encoded bytes.
 	/// </summary>
-	internal sealed class uGP
+	internal sealed class StoreCertificate
 	{
 		private readonly X509Certificate2 certificate;
 
-		public uGP(int storeType, string store, string password, string subject)
+		public StoreCertificate(int storeType, string store, string password, string subject)
 		{
 			X509Certificate2Collection found = new X509Certificate2Collection();
 			if (storeType == 0 || storeType == 1)

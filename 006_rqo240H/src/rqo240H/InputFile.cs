@@ -3,11 +3,11 @@ namespace rqo240H
 	/// <summary>
 	/// A file opened for reading: its length, a block read, and closing it.
 	/// </summary>
-	internal sealed class Bqe
+	internal sealed class InputFile
 	{
 		private readonly System.IO.FileStream stream;
 
-		public Bqe(string fileName)
+		public InputFile(string fileName)
 		{
 			stream = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 		}

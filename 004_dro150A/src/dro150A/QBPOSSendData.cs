@@ -50,10 +50,10 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 
 				lTP enumer = flatResults.T();
 				string tempVal = (string)enumer.SZ();
-				string tempPrefix = BFc.oQ(tempVal, 0, tempVal.IndexOf('_'));
+				string tempPrefix = StringHelpers.oQ(tempVal, 0, tempVal.IndexOf('_'));
 
 				// The part after the first _ becomes the XML path of the value.
-				string xmlPath = "/" + BFc.uF(tempVal, tempVal.IndexOf('_') + 1);
+				string xmlPath = "/" + StringHelpers.uF(tempVal, tempVal.IndexOf('_') + 1);
 
 				sb.Add(xmlPath, flatResults.l(tempVal));
 
@@ -64,10 +64,10 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 				while (enumer.Hf()) {
 
 					tempVal = (string)enumer.SZ();
-					string prefix = BFc.oQ(tempVal, 0, tempVal.IndexOf('_'));
+					string prefix = StringHelpers.oQ(tempVal, 0, tempVal.IndexOf('_'));
 					if (prefix == tempPrefix) {
 
-						xmlPath = "/" + BFc.uF(tempVal, tempVal.IndexOf('_') + 1);
+						xmlPath = "/" + StringHelpers.uF(tempVal, tempVal.IndexOf('_') + 1);
 						
 						sb.Add(xmlPath, flatResults.l(tempVal));
 
@@ -165,7 +165,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 		if (!(Ro.bo(customFieldName))) {
 
 			try {
-				GPj xmlG = new GPj();
+				ExpandedXmlStreamParser xmlG = new ExpandedXmlStreamParser();
 			// The value is wrapped in an Item element so that several CustomField elements parse
 			// as one document.
 			xmlG.gt("<Item>" + customFieldName + "</Item>");
@@ -223,7 +223,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 			// A "#" suffix lets the same field name be given more than once; only the text before
 			// it is sent.
 			if (finalKey.IndexOf('#') > 0) {
-				finalKey = BFc.oQ(finalKey, 0, finalKey.IndexOf('#'));
+				finalKey = StringHelpers.oQ(finalKey, 0, finalKey.IndexOf('#'));
 			}
 
 			xmlI.M(finalKey, coll.l(tempKey));
@@ -236,7 +236,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 		if (tableMapping.WX("customfield_name") > 0) {
 
 			string listIDStr = "";
-			GPj xmlG = new GPj();
+			ExpandedXmlStreamParser xmlG = new ExpandedXmlStreamParser();
 			xmlG.gt(responseMsg);
 			// If the response has no ListID, the DataExt requests are sent with an empty ListID.
 			if (xmlG.Sr("/[1]/ListID")) {

@@ -220,7 +220,7 @@ namespace dro150A {
             isChild = true;
             int end = attr.IndexOf('_', elements[j].Length + 1);
             if (end > 0) {
-              int index = Ro.um(BFc.oQ(attr, elements[j].Length + 1, end), 0);
+              int index = Ro.um(StringHelpers.oQ(attr, elements[j].Length + 1, end), 0);
               if (index > maxIndexes[j])
                 maxIndexes[j] = index;
             }
@@ -430,7 +430,7 @@ namespace dro150A {
           throw new OperationException("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
 
         if (v.Contains(g.ToLower()) && g.StartsWith(listPrefix)) {
-          string fieldName = GetListFieldName(Ro.bg(rowNumber), BFc.uF(g, listPrefix.Length));
+          string fieldName = GetListFieldName(Ro.bg(rowNumber), StringHelpers.uF(g, listPrefix.Length));
           input.oq("requestFieldName#", fieldName);
         }
         else {
@@ -444,8 +444,8 @@ namespace dro150A {
         string index = "";
         if (name.IndexOf('#') > 0) {
           int hash = name.IndexOf('#');
-          column = BFc.oQ(name, 0, hash);
-          index = BFc.uF(name, hash + 1);
+          column = StringHelpers.oQ(name, 0, hash);
+          index = StringHelpers.uF(name, hash + 1);
         }
 
         if (columnIndexes.ContainsKey(column.ToLower())) {
@@ -485,9 +485,9 @@ namespace dro150A {
                     // becomes "ItemAdd" or "ItemMod".
                     if (element.EndsWith("Ret")) {
                       if (ActionName.Equals("Post") || (ActionName.Equals("Merge") && !Ro.uE(childRows.oE("RowHasKey", j), true)))
-                        element = BFc.oQ(element, 0, element.Length - 3) + "Add";
+                        element = StringHelpers.oQ(element, 0, element.Length - 3) + "Add";
                       else if (ActionName.Equals("Merge"))
-                        element = BFc.oQ(element, 0, element.Length - 3) + "Mod";
+                        element = StringHelpers.oQ(element, 0, element.Length - 3) + "Mod";
                     }
 
                     // The built name takes the form element#row_column, with the child prefix
@@ -516,8 +516,8 @@ namespace dro150A {
             // base name.
             if (columnName.IndexOf('#') > 0) {
               int hash = columnName.IndexOf('#');
-              columnName = BFc.oQ(columnName, 0, hash);
-              index = BFc.uF(columnName, hash + 1);
+              columnName = StringHelpers.oQ(columnName, 0, hash);
+              index = StringHelpers.uF(columnName, hash + 1);
             }
 
             string fieldName = "";
@@ -528,7 +528,7 @@ namespace dro150A {
               if (xPath.IndexOf("Ret/") > 0)
                 xPath = Ro.Mk(xPath, "Ret/", "Add/");
               if (xPath.StartsWith("/"))
-                fieldName = BFc.uF(xPath, 1);
+                fieldName = StringHelpers.uF(xPath, 1);
               else {
                 fieldName += xPath.Replace('/', '_');
                 fieldName = Ro.Mk(fieldName, "__", "_");
@@ -550,13 +550,13 @@ namespace dro150A {
     }
 
     private string GetListFieldName(string rowIndex, string column) {
-      string element = BFc.uF(P, P.LastIndexOf('/') + 1);
+      string element = StringHelpers.uF(P, P.LastIndexOf('/') + 1);
       if (element.EndsWith("Ret"))
       {
         if (ActionName.Equals("Post"))
-          element = BFc.oQ(element, 0, element.Length - 3) + "Add";
+          element = StringHelpers.oQ(element, 0, element.Length - 3) + "Add";
         else if(ActionName.Equals("Merge") || ActionName.Equals("Delete"))
-          element = BFc.oQ(element, 0, element.Length - 3) + "Mod";
+          element = StringHelpers.oQ(element, 0, element.Length - 3) + "Mod";
       }
 
       string fieldName = element + "#" + rowIndex + "_" + column;
@@ -614,7 +614,7 @@ namespace dro150A {
     }
 
     protected internal void ExpandChildXml(lua target, string table, string aggregate, string xml, string keyColumn) {
-      GPj reader = new GPj();
+      ExpandedXmlStreamParser reader = new ExpandedXmlStreamParser();
       reader.gt(xml);
       keyColumn = keyColumn.ToLower();
       try {

@@ -25,7 +25,7 @@ namespace rqo240H
 
 		public void C(string text)
 		{
-			O(System.Text.Encoding.UTF8.GetBytes(GPj.b(text)));
+			O(System.Text.Encoding.UTF8.GetBytes(ExpandedXmlStreamParser.b(text)));
 		}
 
 		public string K()

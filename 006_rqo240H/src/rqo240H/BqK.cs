@@ -45,7 +45,7 @@ namespace rqo240H {
 			lVn fragment = new lVn();
 			for (int index = 0; index < Names.Length; index++) {
 				if (values[index] != null) {
-					fragment.cP("<" + Names[index] + ">" + GPj.b(values[index]) + "</" + Names[index] + ">");
+					fragment.cP("<" + Names[index] + ">" + ExpandedXmlStreamParser.b(values[index]) + "</" + Names[index] + ">");
 				}
 			}
 			return fragment.ToString();

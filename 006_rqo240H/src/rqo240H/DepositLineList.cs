@@ -17,7 +17,7 @@ namespace rqo240H
 		{
 			if (T == null)
 			{
-				T = new uGy();
+				T = new ItemList();
 			}
 			T.Add(new GMy(nodeXML));
 		}

@@ -81,9 +81,9 @@ namespace rqo240H
       fbx.V(value);
     }
 
-    public uGy i()
+    public ItemList i()
     {
-      uGy result = fba.A();
+      ItemList result = fba.A();
       return result;
     }
   }

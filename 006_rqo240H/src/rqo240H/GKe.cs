@@ -1,7 +1,7 @@
 namespace rqo240H
 {
 	/// <summary>
-	/// The events GPW fires while it reads a text with events on (Su): an element opens (LB), text
+	/// The events XmlPathReader fires while it reads a text with events on (Su): an element opens (LB), text
 	/// (gL, entities resolved), an element closes (LP; an empty element fires both).
 	/// </summary>
 	internal interface GKe

@@ -91,7 +91,7 @@ namespace rqo240H
 
         public int r() { return fnk.h(); }
         public void V(int value) { fnk.i(value); }
-        public uGy p() { return fnl.A(); }
+        public ItemList p() { return fnl.A(); }
         public new string T() { return fno.r(); }
         public new string x() { return fnr.r(); }
         public void p(string value) { fnr.gW(value); }

@@ -117,7 +117,7 @@ namespace rqo240H
 		/// <summary>
 		/// Response Criteria: result set returned by the request
 		/// </summary>
-		protected internal uGy fiz;
+		protected internal ItemList fiz;
 		/// <summary>
 		/// Resets all properties to their default value.
 		/// </summary>
@@ -142,7 +142,7 @@ namespace rqo240H
 
 			// A reset also replaces the search criteria object, so earlier filters do not carry
 			// over to the next search.
-			fiz = new uGy();
+			fiz = new ItemList();
 			this.n = new GPa();
 
 			retrieveNamesOnly = false;
@@ -389,7 +389,7 @@ namespace rqo240H
 		/// A response criteria that gets the result set returned by the query
 		/// </summary>
 		/// <returns>the result set</returns>
-		public uGy D()
+		public ItemList D()
 		{
 			return fiz;
 		}
@@ -1132,12 +1132,12 @@ namespace rqo240H
 			{
 				// If both a name and an ID are set, two TimeTrackingEntityFilter elements are
 				// emitted.
-				filter = filter + "<TimeTrackingEntityFilter><FullName>" + GPj.b(this.n.Wi()) + "</FullName></TimeTrackingEntityFilter>";
+				filter = filter + "<TimeTrackingEntityFilter><FullName>" + ExpandedXmlStreamParser.b(this.n.Wi()) + "</FullName></TimeTrackingEntityFilter>";
 			}
 			skip = this.n.Wh().Equals("");
 			if (!skip)
 			{
-				filter = filter + "<TimeTrackingEntityFilter><ListID>" + GPj.b(this.n.Wh()) + "</ListID></TimeTrackingEntityFilter>";
+				filter = filter + "<TimeTrackingEntityFilter><ListID>" + ExpandedXmlStreamParser.b(this.n.Wh()) + "</ListID></TimeTrackingEntityFilter>";
 			}
 			result = filter;
 			return result;
@@ -1180,12 +1180,12 @@ namespace rqo240H
 			skip = this.n.Wi().Equals("");
 			if (!skip)
 			{
-				filter = filter + "<FullName>" + GPj.b(this.n.Wi()) + "</FullName>";
+				filter = filter + "<FullName>" + ExpandedXmlStreamParser.b(this.n.Wi()) + "</FullName>";
 			}
 			skip = this.n.Wh().Equals("");
 			if (!skip)
 			{
-				filter = filter + "<ListID>" + GPj.b(this.n.Wh()) + "</ListID>";
+				filter = filter + "<ListID>" + ExpandedXmlStreamParser.b(this.n.Wh()) + "</ListID>";
 			}
 			skip = !(this.n.T() == ActiveStatusActiveOnly);
 			if (!skip)
@@ -1219,21 +1219,21 @@ namespace rqo240H
 			{
 				// Only one name filter is emitted, in this order: Contains, then StartsWith, then
 				// EndsWith, then the range. A later one is ignored when an earlier one is set.
-				filter = filter + "<NameFilter><MatchCriterion>Contains</MatchCriterion><Name>" + GPj.b(this.n.h()) + "</Name></NameFilter>";
+				filter = filter + "<NameFilter><MatchCriterion>Contains</MatchCriterion><Name>" + ExpandedXmlStreamParser.b(this.n.h()) + "</Name></NameFilter>";
 			}
 			else
 			{
 				skip = this.n.y().Equals("");
 				if (!skip)
 				{
-					filter = filter + "<NameFilter><MatchCriterion>StartsWith</MatchCriterion><Name>" + GPj.b(this.n.y()) + "</Name></NameFilter>";
+					filter = filter + "<NameFilter><MatchCriterion>StartsWith</MatchCriterion><Name>" + ExpandedXmlStreamParser.b(this.n.y()) + "</Name></NameFilter>";
 				}
 				else
 				{
 					skip = this.n.x().Equals("");
 					if (!skip)
 					{
-						filter = filter + "<NameFilter><MatchCriterion>EndsWith</MatchCriterion><Name>" + GPj.b(this.n.x()) + "</Name></NameFilter>";
+						filter = filter + "<NameFilter><MatchCriterion>EndsWith</MatchCriterion><Name>" + ExpandedXmlStreamParser.b(this.n.x()) + "</Name></NameFilter>";
 					}
 					else
 					{
@@ -1244,12 +1244,12 @@ namespace rqo240H
 							skip = this.n.V().Equals("");
 							if (!skip)
 							{
-								filter = filter + "<FromName>" + GPj.b(this.n.V()) + "</FromName>";
+								filter = filter + "<FromName>" + ExpandedXmlStreamParser.b(this.n.V()) + "</FromName>";
 							}
 							skip = this.n.i().Equals("");
 							if (!skip)
 							{
-								filter = filter + "<ToName>" + GPj.b(this.n.i()) + "</ToName>";
+								filter = filter + "<ToName>" + ExpandedXmlStreamParser.b(this.n.i()) + "</ToName>";
 							}
 							filter += "</NameRangeFilter>";
 						}
@@ -1263,7 +1263,7 @@ namespace rqo240H
 				skip = this.n.jV() == AccountTypeAny;
 				if (!skip)
 				{
-					// The value from jy goes into the XML without GPj.b, unlike the name values.
+					// The value from jy goes into the XML without ExpandedXmlStreamParser.b, unlike the name values.
 					// The currency and date values below are treated the same way.
 					filter = filter + "<AccountType>" + this.n.jy() + "</AccountType>";
 				}
@@ -1353,7 +1353,7 @@ namespace rqo240H
 				// entity, account, item, class and paid filters are skipped for this search.
 				filter += refNumberCaseSensitive ? "<RefNumberCaseSensitive>" : "<RefNumber>";
 
-				filter += GPj.b(this.n.jl());
+				filter += ExpandedXmlStreamParser.b(this.n.jl());
 
 				filter += refNumberCaseSensitive ? "</RefNumberCaseSensitive>" : "</RefNumber>";
 
@@ -1400,11 +1400,11 @@ namespace rqo240H
 
 					if (!skip)
 					{
-						filter = filter + "<" + entityFilterName + ">" + "<FullNameWithChildren>" + GPj.b(this.n.Wi()) + "</FullNameWithChildren>" + "</" + entityFilterName + ">";
+						filter = filter + "<" + entityFilterName + ">" + "<FullNameWithChildren>" + ExpandedXmlStreamParser.b(this.n.Wi()) + "</FullNameWithChildren>" + "</" + entityFilterName + ">";
 					}
 					else
 					{
-						filter = filter + "<" + entityFilterName + ">" + "<FullName>" + GPj.b(this.n.Wi()) + "</FullName>" + "</" + entityFilterName + ">";
+						filter = filter + "<" + entityFilterName + ">" + "<FullName>" + ExpandedXmlStreamParser.b(this.n.Wi()) + "</FullName>" + "</" + entityFilterName + ">";
 					}
 				}
 				skip = this.n.Wh().Equals("");
@@ -1420,63 +1420,63 @@ namespace rqo240H
 					skip = !findWithChildren;
 					if (!skip)
 					{
-						filter = filter + "<" + entityFilterName + ">" + "<ListIDWithChildren>" + GPj.b(this.n.Wh()) + "</ListIDWithChildren>" + "</" + entityFilterName + ">";
+						filter = filter + "<" + entityFilterName + ">" + "<ListIDWithChildren>" + ExpandedXmlStreamParser.b(this.n.Wh()) + "</ListIDWithChildren>" + "</" + entityFilterName + ">";
 					}
 					else
 					{
-						filter = filter + "<" + entityFilterName + ">" + "<ListID>" + GPj.b(this.n.Wh()) + "</ListID>" + "</" + entityFilterName + ">";
+						filter = filter + "<" + entityFilterName + ">" + "<ListID>" + ExpandedXmlStreamParser.b(this.n.Wh()) + "</ListID>" + "</" + entityFilterName + ">";
 					}
 				}
 				skip = this.n.Wy().Equals("");
 				if (!skip)
 				{
-					filter = filter + "<" + accountFilterName + ">" + "<FullName>" + GPj.b(this.n.Wy()) + "</FullName>" + "</" + accountFilterName + ">";
+					filter = filter + "<" + accountFilterName + ">" + "<FullName>" + ExpandedXmlStreamParser.b(this.n.Wy()) + "</FullName>" + "</" + accountFilterName + ">";
 				}
 				skip = this.n.Wx().Equals("");
 				if (!skip)
 				{
-					filter = filter + "<" + accountFilterName + ">" + "<ListID>" + GPj.b(this.n.Wx()) + "</ListID>" + "</" + accountFilterName + ">";
+					filter = filter + "<" + accountFilterName + ">" + "<ListID>" + ExpandedXmlStreamParser.b(this.n.Wx()) + "</ListID>" + "</" + accountFilterName + ">";
 				}
 				skip = this.n.We().Equals("");
 				if (!skip)
 				{
-					filter = filter + "<" + itemFilterName + ">" + "<FullName>" + GPj.b(this.n.We()) + "</FullName>" + "</" + itemFilterName + ">";
+					filter = filter + "<" + itemFilterName + ">" + "<FullName>" + ExpandedXmlStreamParser.b(this.n.We()) + "</FullName>" + "</" + itemFilterName + ">";
 				}
 				skip = this.n.WD().Equals("");
 				if (!skip)
 				{
-					filter = filter + "<" + itemFilterName + ">" + "<ListID>" + GPj.b(this.n.WD()) + "</ListID>" + "</" + itemFilterName + ">";
+					filter = filter + "<" + itemFilterName + ">" + "<ListID>" + ExpandedXmlStreamParser.b(this.n.WD()) + "</ListID>" + "</" + itemFilterName + ">";
 				}
 				skip = this.n.WF().Equals("");
 				if (!skip)
 				{
-					filter = filter + "<" + classFilterName + ">" + "<FullName>" + GPj.b(this.n.WF()) + "</FullName>" + "</" + classFilterName + ">";
+					filter = filter + "<" + classFilterName + ">" + "<FullName>" + ExpandedXmlStreamParser.b(this.n.WF()) + "</FullName>" + "</" + classFilterName + ">";
 				}
 				skip = this.n.WM().Equals("");
 				if (!skip)
 				{
-					filter = filter + "<" + classFilterName + ">" + "<ListID>" + GPj.b(this.n.WM()) + "</ListID>" + "</" + classFilterName + ">";
+					filter = filter + "<" + classFilterName + ">" + "<ListID>" + ExpandedXmlStreamParser.b(this.n.WM()) + "</ListID>" + "</" + classFilterName + ">";
 				}
 				// Only one reference-number filter is emitted, in this order: Contains, then
 				// StartsWith, then EndsWith, then the range.
 				skip = this.n.Wu().Equals("");
 				if (!skip)
 				{
-					filter = filter + "<RefNumberFilter><MatchCriterion>Contains</MatchCriterion><RefNumber>" + GPj.b(this.n.Wu()) + "</RefNumber></RefNumberFilter>";
+					filter = filter + "<RefNumberFilter><MatchCriterion>Contains</MatchCriterion><RefNumber>" + ExpandedXmlStreamParser.b(this.n.Wu()) + "</RefNumber></RefNumberFilter>";
 				}
 				else
 				{
 					skip = this.n.WT().Equals("");
 					if (!skip)
 					{
-						filter = filter + "<RefNumberFilter><MatchCriterion>StartsWith</MatchCriterion><RefNumber>" + GPj.b(this.n.WT()) + "</RefNumber></RefNumberFilter>";
+						filter = filter + "<RefNumberFilter><MatchCriterion>StartsWith</MatchCriterion><RefNumber>" + ExpandedXmlStreamParser.b(this.n.WT()) + "</RefNumber></RefNumberFilter>";
 					}
 					else
 					{
 						skip = this.n.WV().Equals("");
 						if (!skip)
 						{
-							filter = filter + "<RefNumberFilter><MatchCriterion>EndsWith</MatchCriterion><RefNumber>" + GPj.b(this.n.WV()) + "</RefNumber></RefNumberFilter>";
+							filter = filter + "<RefNumberFilter><MatchCriterion>EndsWith</MatchCriterion><RefNumber>" + ExpandedXmlStreamParser.b(this.n.WV()) + "</RefNumber></RefNumberFilter>";
 						}
 						else
 						{
@@ -1487,12 +1487,12 @@ namespace rqo240H
 								skip = this.n.Wl().Equals("");
 								if (!skip)
 								{
-									filter = filter + "<FromRefNumber>" + GPj.b(this.n.Wl()) + "</FromRefNumber>";
+									filter = filter + "<FromRefNumber>" + ExpandedXmlStreamParser.b(this.n.Wl()) + "</FromRefNumber>";
 								}
 								skip = this.n.WG().Equals("");
 								if (!skip)
 								{
-									filter = filter + "<ToRefNumber>" + GPj.b(this.n.WG()) + "</ToRefNumber>";
+									filter = filter + "<ToRefNumber>" + ExpandedXmlStreamParser.b(this.n.WG()) + "</ToRefNumber>";
 								}
 								filter += "</RefNumberRangeFilter>";
 							}
@@ -1531,8 +1531,8 @@ namespace rqo240H
 					filter = filter + "<IncludeComponentLineItems>" + (r() ? "true" : "false") + "</IncludeComponentLineItems>";
 				}
 				// TransactionDetailLevelFilter is sent only for "Transaction" document queries,
-				// and only when the value passes the BFc.Qg test.
-				skip = BFc.Qg(transactionDetailLevelFilter) || fiw != QueryTypeTxnDocument || !documentType.Equals("Transaction");
+				// and only when the value passes the StringHelpers.Qg test.
+				skip = StringHelpers.Qg(transactionDetailLevelFilter) || fiw != QueryTypeTxnDocument || !documentType.Equals("Transaction");
 
 				if (!skip)
 				{
@@ -1590,7 +1590,7 @@ namespace rqo240H
 			}
 			// The previous result set is always replaced, and becomes empty when the parser found
 			// no records.
-			fiz = new uGy();
+			fiz = new ItemList();
 			for (int index = 0; index < parser.B.Count; index++)
 			{
 				// The id and name lists can be shorter than the record list. Missing entries
@@ -2245,9 +2245,9 @@ namespace rqo240H
 			bool skip = listId.Length <= 0 && !(fullName.Length > 0);
 			if (!skip)
 			{
-				// Both values are passed through GPj.b before they are written into the XML.
-				listId = GPj.b(listId);
-				fullName = GPj.b(fullName);
+				// Both values are passed through ExpandedXmlStreamParser.b before they are written into the XML.
+				listId = ExpandedXmlStreamParser.b(listId);
+				fullName = ExpandedXmlStreamParser.b(fullName);
 				element = element + "<" + elementName + ">";
 				skip = listId.Length <= 0;
 				if (!skip)
@@ -2320,7 +2320,7 @@ namespace rqo240H
 
 					// DeletionType is a comma-separated list. Each entry becomes its own
 					// ListDelType or TxnDelType element, so "Customer,Vendor" gives two elements.
-					deletionTypes = BFc.ua(this.n.ju(), ",");
+					deletionTypes = StringHelpers.ua(this.n.ju(), ",");
 					for (index = 0; index < deletionTypes.Length; index++)
 					{
 						flag = !(fiw == QueryTypeListDeleted);
@@ -2369,7 +2369,7 @@ namespace rqo240H
 
 			if (!skip)
 			{
-				names = BFc.ua(includeRetElements, ",");
+				names = StringHelpers.ua(includeRetElements, ",");
 
 				skip = names == null;
 
@@ -2456,7 +2456,7 @@ namespace rqo240H
 			internal bool U;
 			internal bool b;
 			internal BFe T;
-			internal GPW fjn;
+			internal XmlPathReader fjn;
 			internal bool fjp;
 			internal bool d;
 			internal bool N;
@@ -2480,15 +2480,15 @@ namespace rqo240H
 				o = value;
 			}
 			public bool q = false;
-			public uGy B = new uGy();
-			public uGy fjl = new uGy();
-			public uGy v = new uGy();
+			public ItemList B = new ItemList();
+			public ItemList fjl = new ItemList();
+			public ItemList v = new ItemList();
 			internal bool m = false;
 			private int depth = 0;
 			public string X = "";
 			public int fjm = 0;
 			public int S = 0;
-			private uGy elementStack = new uGy();
+			private ItemList elementStack = new ItemList();
 			internal byte fjq = System.Convert.ToByte(60);
 			internal byte fjr = System.Convert.ToByte(62);
 			internal byte H = System.Convert.ToByte(47);
@@ -2602,7 +2602,7 @@ namespace rqo240H
 						// The buffer rebuilds the record's tags by hand from names only.
 						// Attributes of the record element are not copied into B.
 						this.T.O(new byte[] { fjq });
-						this.T.i(BFc.Qj(name));
+						this.T.i(StringHelpers.Qj(name));
 						this.T.r(fjr);
 					}
 				}
@@ -2683,7 +2683,7 @@ namespace rqo240H
 							}
 						}
 						this.T.r(fjq);
-						this.T.i(BFc.Qj(name));
+						this.T.i(StringHelpers.Qj(name));
 						this.T.r(fjr);
 					}
 				}
@@ -2722,15 +2722,15 @@ namespace rqo240H
 					if (!skip)
 					{
 						string current = (string)v[last];
-						// Name text goes through BFc.w(9, ...) before it is stored.
-						current += BFc.w(9, text);
+						// Name text goes through StringHelpers.w(9, ...) before it is stored.
+						current += StringHelpers.w(9, text);
 						v.G(current, last);
 					}
 					else
 					{
 						// With no id row yet, the text opens a new name slot. v can then run ahead
 						// of fjl.
-						v.Add(BFc.w(9, text));
+						v.Add(StringHelpers.w(9, text));
 					}
 				}
 			}
@@ -2752,7 +2752,7 @@ namespace rqo240H
 				{
 					this.T.r(fjq);
 					this.T.r(H);
-					this.T.i(BFc.Qj(name));
+					this.T.i(StringHelpers.Qj(name));
 					this.T.r(fjr);
 					skip = !this.F(name) || name.Equals("SalesRepEntityRef");
 					if (!skip)
@@ -2850,7 +2850,7 @@ namespace rqo240H
 
 						if (!missing)
 						{
-							string element = BFc.oQ(text, open + 1, close);
+							string element = StringHelpers.oQ(text, open + 1, close);
 
 							mismatch = !this.F(element);
 						}
@@ -2882,7 +2882,7 @@ namespace rqo240H
 				// the attribute text at 60, the value starts at 72.
 				int codeStart = w(text.IndexOf("statusCode=\"", tagPos, System.StringComparison.Ordinal)) + 12;
 				int codeEnd = w(text.IndexOf("\"", codeStart, System.StringComparison.Ordinal));
-				code = BFc.oQ(text, codeStart, codeEnd);
+				code = StringHelpers.oQ(text, codeStart, codeEnd);
 
 				bool ok = code.Equals("0");
 
@@ -2898,7 +2898,7 @@ namespace rqo240H
 					// statusMessage attribute in the head.
 					messageStart = w(text.IndexOf("statusMessage=\"", System.StringComparison.Ordinal)) + 15;
 					messageEnd = w(text.IndexOf("\"", messageStart, System.StringComparison.Ordinal));
-					fjk = GPj.V(BFc.oQ(text, messageStart, messageEnd));
+					fjk = ExpandedXmlStreamParser.V(StringHelpers.oQ(text, messageStart, messageEnd));
 				}
 
 				result = status;
@@ -2927,7 +2927,7 @@ namespace rqo240H
 					// Only the first 1000 characters are searched for the record element and the
 					// status attributes. Status data that appears later in the response is not
 					// seen.
-					string head = response.Length > 1000 ? BFc.oQ(response, 0, 1000) : response;
+					string head = response.Length > 1000 ? StringHelpers.oQ(response, 0, 1000) : response;
 
 					// The status is read only when the head does not already begin with a record
 					// element. A bare record stream is treated as status 0 and goes straight to
@@ -2974,7 +2974,7 @@ namespace rqo240H
 				if (!keep)
 				{
 					this.pendingError = null;
-					fjn = new GPW(this, new object());
+					fjn = new XmlPathReader(this, new object());
 					fjn.Sp(false);
 					fjn.Su(true);
 					fjn.gt(response);

@@ -261,12 +261,12 @@ namespace rqo240H
 			isActive.M(value);
 		}
 
-		public override uGy UfP()
+		public override ItemList UfP()
 		{
 			return lineItems.A();
 		}
 
-		public uGy iM()
+		public ItemList iM()
 		{
 			return fba.A();
 		}

@@ -7,7 +7,7 @@ namespace rqo240H {
     /// Invoice lines set their own element names in GKo, so the base copying of names is skipped here.
     /// </summary>
     public override void gR(string source) {
-      if (T == null) T = new uGy();
+      if (T == null) T = new ItemList();
       T.Add(new GKo(source));
     }
   }

@@ -8,7 +8,7 @@ namespace rqo240H {
     public GMT(object parent, string name, string groupName, string retName, string groupRetName, int access1, int access2, int access3) : base(parent, name, groupName, retName, groupRetName, access1, access2, access3) {
     }
     public override void gR(string source) {
-      if (T == null) T = new uGy();
+      if (T == null) T = new ItemList();
       GMB note;
       note = new GMB();
       note.h("12.0");
@@ -49,7 +49,7 @@ namespace rqo240H {
     /// Same resize rule as the address list: truncate or pad with blank 12.0 notes.
     /// </summary>
     public void w(int count) {
-      if (T == null) T = new uGy();
+      if (T == null) T = new ItemList();
       int i = count - l();
       if (i < 0) {
         T.y(count);

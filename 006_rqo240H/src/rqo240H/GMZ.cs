@@ -195,16 +195,16 @@ namespace rqo240H
 			return result;
 		} //D
 	
-		public uGy G()
+		public ItemList G()
 		{
-			uGy result;
+			ItemList result;
 			result = fba.A();
 			return result;
 		} //G
 	
-		public override uGy UfP()
+		public override ItemList UfP()
 		{
-			uGy result;
+			ItemList result;
 			result = t.A();
 			return result;
 		} //UfP

@@ -173,7 +173,7 @@ namespace rqo240H
 
 		public void cw(int value) { payrollField.TimeData = value; }
 
-		public uGy VV() { return payrollField.Earnings; }
+		public ItemList VV() { return payrollField.Earnings; }
 
 		public EmployeeHours VQ() { return payrollField.Sick; }
 
@@ -203,15 +203,15 @@ namespace rqo240H
 
 		internal string Xml()
 		{
-			string xml = "<Earnings><PayrollItemWageRef>" + (itemId.Length > 0 ? "<ListID>" + GPj.b(itemId) + "</ListID>" : "")
-				+ (itemName.Length > 0 ? "<FullName>" + GPj.b(itemName) + "</FullName>" : "") + "</PayrollItemWageRef>";
+			string xml = "<Earnings><PayrollItemWageRef>" + (itemId.Length > 0 ? "<ListID>" + ExpandedXmlStreamParser.b(itemId) + "</ListID>" : "")
+				+ (itemName.Length > 0 ? "<FullName>" + ExpandedXmlStreamParser.b(itemName) + "</FullName>" : "") + "</PayrollItemWageRef>";
 			if (rate.Length > 0)
 			{
-				xml += "<Rate>" + GPj.b(rate) + "</Rate>";
+				xml += "<Rate>" + ExpandedXmlStreamParser.b(rate) + "</Rate>";
 			}
 			else if (ratePercent.Length > 0)
 			{
-				xml += "<RatePercent>" + GPj.b(ratePercent) + "</RatePercent>";
+				xml += "<RatePercent>" + ExpandedXmlStreamParser.b(ratePercent) + "</RatePercent>";
 			}
 			return xml + "</Earnings>";
 		}
@@ -287,7 +287,7 @@ namespace rqo240H
 
 		internal static string Element(string name, string value)
 		{
-			return value.Length == 0 ? "" : "<" + name + ">" + GPj.b(value) + "</" + name + ">";
+			return value.Length == 0 ? "" : "<" + name + ">" + ExpandedXmlStreamParser.b(value) + "</" + name + ">";
 		}
 
 		internal static string Text(XmlNode node, string name)
@@ -311,7 +311,7 @@ namespace rqo240H
 
 		internal int TimeData;
 
-		internal uGy Earnings = new uGy();
+		internal ItemList Earnings = new ItemList();
 
 		internal EmployeeHours Sick = new EmployeeHours();
 
@@ -355,7 +355,7 @@ namespace rqo240H
 			XmlNode root = document.DocumentElement;
 			PayPeriod = System.Math.Max(0, System.Array.IndexOf(PayPeriods, EmployeeHours.Text(root, "PayPeriod")));
 			TimeData = System.Math.Max(0, System.Array.IndexOf(TimeDataUses, EmployeeHours.Text(root, "UseTimeDataToCreatePaychecks")));
-			Earnings = new uGy();
+			Earnings = new ItemList();
 			foreach (XmlNode earning in root.SelectNodes("Earnings"))
 			{
 				GMD line = new GMD();

@@ -102,7 +102,7 @@ namespace rqo240H
         public string A() { return fnk.D(); }
         public string p() { return fnk.Memo(); }
         public void l(string value) { fnk.Memo(value); }
-        public uGy b() { return fnl.A(); }
+        public ItemList b() { return fnl.A(); }
         public new string y() { return S.F(); }
         public new void D(string value) { S.i(value); }
         public new string M() { return S.A(); }

@@ -93,12 +93,12 @@ namespace rqo240H {
       string s = q.T();
       return s;
     }
-    public override uGy UfP() {
-      uGy u = s.A();
+    public override ItemList UfP() {
+      ItemList u = s.A();
       return u;
     }
-    public uGy b() {
-      uGy u = fba.A();
+    public ItemList b() {
+      ItemList u = fba.A();
       return u;
     }
     /// <summary>

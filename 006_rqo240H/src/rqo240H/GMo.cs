@@ -9,7 +9,7 @@ namespace rqo240H {
     /// skipped here.
     /// </summary>
     public override void gR(string source) {
-      if (T == null) T = new uGy();
+      if (T == null) T = new ItemList();
       T.Add(new GMG(source));
     }
   }// GMo

@@ -16,7 +16,7 @@ namespace rqo240H {
     /// Each parsed address gets the current enabled flag and is limited to version 12.0.
     /// </summary>
     public override void gR(string source) {
-      if (T == null) T = new uGy();
+      if (T == null) T = new ItemList();
       Gqu address;
       address = new Gqu(V(), "", "ShipToAddress", "ShipToAddress", 1, 1, 2);
       address.p(enabled);
@@ -53,7 +53,7 @@ namespace rqo240H {
     /// flag until Zg runs.
     /// </summary>
     public void x(int count) {
-      if (T == null) T = new uGy();
+      if (T == null) T = new ItemList();
       int i = count - l();
       if (i < 0) {
         T.y(count);

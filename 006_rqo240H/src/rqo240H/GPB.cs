@@ -8,8 +8,8 @@ namespace rqo240H
 /// </summary>
 internal sealed class GPB : QbxmlComponent
 {
-private uGy fieldNames;
-private uGy fieldValues;
+private ItemList fieldNames;
+private ItemList fieldValues;
 /// <summary>
 /// Each child of the root becomes a name/value pair: a leaf child keeps its text, a child with
 /// sub-elements keeps its inner XML.
@@ -17,15 +17,15 @@ private uGy fieldValues;
 protected internal override void ParseResponse(string xml, bool append) {
 try {
 // Results are cleared before parsing so a failed parse leaves no stale entries behind.
-this.results = new uGy ();
+this.results = new ItemList ();
 responseParser.UfW();
 responseParser.Sp (true);
 responseParser.gt (xml);
 responseParser.Sy ("/[1]");
-uGy children = responseParser.Ag ();
+ItemList children = responseParser.Ag ();
 int index = 0;
 while (index < children.Count) {
-uni node = (uni)children [index];
+ParsedElement node = (ParsedElement)children [index];
 string name = node.u ();
 string value = "";
 if (node.M () == 0) {
@@ -68,7 +68,7 @@ return body;
 }
 private string objectType = "";
 private string category = "List";
-private uGy results = new uGy ();
+private ItemList results = new ItemList ();
 private bool parseResponse = true;
 private bool includeLineItems = false;
 private bool includeLinkedTxns = false;
@@ -79,8 +79,8 @@ events = (GoR)parent;
 }
 this.BuildFields ();
 }
-public uGy l() {
-uGy list = results;
+public ItemList l() {
+ItemList list = results;
 return list;
 }
 public string G() {
@@ -98,9 +98,9 @@ public void e(string value) {
 category =value;
 }
 protected internal override void BuildFields() {
-this.fieldNames = new uGy ();
-this.fieldValues = new uGy ();
-results = new uGy ();
+this.fieldNames = new ItemList ();
+this.fieldValues = new ItemList ();
+results = new ItemList ();
 }
 public void M(string name, string value) {
 fieldNames.Add (name);
@@ -211,7 +211,7 @@ string response = lastResponse;
 return response;
 }
 public override void Reset() {
-this.results =new uGy ();
+this.results =new ItemList ();
 this.fmk =new Bqh ();
 responseParser.UfW();
 base.Reset ();
@@ -286,15 +286,15 @@ name.StartsWith ("TxnDeleted", System.StringComparison.Ordinal)) {
 return "QBObject";
 }
 else if (name.EndsWith ("QueryRs", System.StringComparison.Ordinal)) {
-return BFc.oQ(name, 0, name.Length - "QueryRs".Length);
+return StringHelpers.oQ(name, 0, name.Length - "QueryRs".Length);
 }
 else if (name.EndsWith ("AddRs", System.StringComparison.Ordinal) || name.EndsWith ("ModRs", System.StringComparison.Ordinal)) {
 // "AddRs" and "ModRs" are both 5 characters long, so for example "CustomerAddRs" becomes
 // "Customer".
-return BFc.oQ(name, 0, name.Length - 5);
+return StringHelpers.oQ(name, 0, name.Length - 5);
 }
 else if (name.EndsWith ("Ret", System.StringComparison.Ordinal)) {
-return BFc.oQ(name, 0, name.Length - 3);
+return StringHelpers.oQ(name, 0, name.Length - 3);
 }
 return name;
 }
@@ -302,7 +302,7 @@ private void ParseResults() {
 this.ParseResults (true);
 }
 private void ParseResults(bool raiseErrors) {
-results = new uGy ();
+results = new ItemList ();
 string messagesPath = "/" + N() + "/" +this.N() +"MsgsRs/";
 bool hasMessages = this.responseParser.SV (messagesPath);
 // Without a message set the root itself may be a single returned object; any other root yields an
@@ -314,10 +314,10 @@ results.Add (new GPT (GetObjectType(this.responseParser.AR()), this.responsePars
 }
 return;
 }
-uGy responses = this.responseParser.Ag ();
+ItemList responses = this.responseParser.Ag ();
 int index = 0;
 while (index < responses.Count) {
-uni response = (uni)responses [index];
+ParsedElement response = (ParsedElement)responses [index];
 string objectName = GetObjectType(response.u ());
 string statusCode = this.responseParser.V (response, "statusCode");
 if (statusCode.Length == 0) {

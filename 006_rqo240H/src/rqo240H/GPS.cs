@@ -325,9 +325,9 @@ namespace rqo240H
         /// Returns the linked transactions. fba is created in ZP, so this can be called once
         /// construction is done.
         /// </summary>
-        public uGy mp()
+        public ItemList mp()
         {
-            uGy result = fba.A();
+            ItemList result = fba.A();
             return result;
         }
 

@@ -132,12 +132,12 @@ public int e() {
 int value = this.V.h ();
 return value;
 }
-public override uGy UfP() {
-uGy list = this.fmv.A ();
+public override ItemList UfP() {
+ItemList list = this.fmv.A ();
 return list;
 }
-public uGy u() {
-uGy list = this.fba.A ();
+public ItemList u() {
+ItemList list = this.fba.A ();
 return list;
 }
 public string y() {

@@ -52,23 +52,23 @@ else if (property.G ().StartsWith ("CreditCardTxnInfo/CreditCardTxnInputInfo/", 
 if (!property.A ()) {
 // 41 is the length of the prefix "CreditCardTxnInfo/CreditCardTxnInputInfo/", so only the
 // sub-field name after it reaches k.
-k.T(BFc.uF(property.G (), 41), property.V());
+k.T(StringHelpers.uF(property.G (), 41), property.V());
 }
 else {
-return k.x (BFc.uF (property.G (), 41));
+return k.x (StringHelpers.uF (property.G (), 41));
 }
 }
 else if (property.G ().StartsWith ("CreditCardTxnInfo/CreditCardTxnResultInfo/", System.StringComparison.Ordinal)) {
 if (!property.A ()) {
 // 42 is the length of the "CreditCardTxnInfo/CreditCardTxnResultInfo/" prefix.
-k.T(BFc.uF(property.G (), 42), property.V());
+k.T(StringHelpers.uF(property.G (), 42), property.V());
 }
 else {
-return k.x (BFc.uF (property.G (), 42));
+return k.x (StringHelpers.uF (property.G (), 42));
 }
 }
 else if (property.K ("TotalAmountInHomeCurrency") && property.A ()) {
-uGy names = base.L;
+ItemList names = base.L;
 int index = names.IndexOf (property.G ());
 if (index != -1) {
 return (string)base.N [index];
@@ -93,7 +93,7 @@ return base.Config (property);
 }
 return "";
 }
-protected internal override void ParseOtherElements(GPj parser) {
+protected internal override void ParseOtherElements(ExpandedXmlStreamParser parser) {
 this.a.G (parser);
 base.ParseOtherElements (parser);
 }
@@ -233,8 +233,8 @@ public string ib() {
 string value = this.k.Zq ();
 return value;
 }
-public uGy iW() {
-uGy list = this.a.A ();
+public ItemList iW() {
+ItemList list = this.a.A ();
 return list;
 }
 public void r(string value) {

@@ -435,7 +435,7 @@ namespace rqo240H {
 		
 		public override void LoadResponse(string response) {
 			base.Reset();
-			GPj parser = new GPj();
+			ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
 			// Check if the response string has an outer framing element
 			bool framed = (response.IndexOf("<" + this.N() + ">", StringComparison.Ordinal) != -1);
 			if (framed) {

@@ -17,7 +17,7 @@ namespace rqo240H
         {
             if (T == null)
             {
-                T = new uGy();
+                T = new ItemList();
             }
             // Each item string becomes a new sales receipt line, so the collection holds only GPe
             // objects; Hj casts its entries to GPe.

@@ -17,7 +17,7 @@ namespace rqo240H
 		{
 			if (T == null)
 			{
-				T = new uGy();
+				T = new ItemList();
 			}
 			GZS contact = new GZS();
 			contact.h("13.0");
@@ -61,7 +61,7 @@ namespace rqo240H
 		{
 			if (T == null)
 			{
-				T = new uGy();
+				T = new ItemList();
 			}
 			int count = T.Count;
 			return count;

@@ -17,7 +17,7 @@ namespace rqo240H
 		{
 			if (T == null)
 			{
-				T = new uGy();
+				T = new ItemList();
 			}
 			Gqc reference = new Gqc(nodeXML);
 			T.Add(reference);

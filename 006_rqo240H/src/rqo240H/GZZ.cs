@@ -13,7 +13,7 @@ namespace rqo240H
 			 : base(owner, prefix, columnName, xmlName, parentName, type, mode, flags)
 		{
 			currentIndex = 0;
-			T = new uGy();
+			T = new ItemList();
 		}
 
 		internal override String Zg()
@@ -48,7 +48,7 @@ namespace rqo240H
 			// Appends to the list, so every node's ID is kept.
 			if (T == null)
 			{
-				T = new uGy();
+				T = new ItemList();
 			}
 			GZu field = new GZu(base.V(), "", "LinkToTxnID", "LinkToTxnID", y(), ((GFZ)this).A(), J());
 			String openTag = "<" + field.ZZ() + ">";
@@ -57,7 +57,7 @@ namespace rqo240H
 			// one; no check guards this.
 			int start = nodeXML.IndexOf(openTag, System.StringComparison.Ordinal) + openTag.Length;
 			int end = nodeXML.IndexOf(closeTag, System.StringComparison.Ordinal);
-			field.XW(BFc.oQ(nodeXML, start, end));
+			field.XW(StringHelpers.oQ(nodeXML, start, end));
 			T.Add(field);
 		}
 

@@ -7,7 +7,7 @@ namespace rqo240H
 	/// </summary>
 	internal class GqB : GFZ
 	{
-		protected internal uGy T;
+		protected internal ItemList T;
 		internal string i;
 		internal string g;
 		internal string S;
@@ -23,7 +23,7 @@ namespace rqo240H
 			this.g = secondName;			
 			this.S = itemName;
 			this.c = altItemName;
-			this.T = new uGy();			
+			this.T = new ItemList();			
 		}
 		
 
@@ -97,24 +97,24 @@ namespace rqo240H
 		public virtual void gR(string value) {
 
         }
-		public uGy A()					        //gets the items
+		public ItemList A()					        //gets the items
 		{
-			uGy retU = this.T;
+			ItemList retU = this.T;
 			return retU;
 		}
 		/// <summary>
 		/// Replaces the whole list. Only children named S or c are added, and each one goes through
 		/// XW.
 		/// </summary>
-		internal void G(GPj parser)	            //set from xml
+		internal void G(ExpandedXmlStreamParser parser)	            //set from xml
 		{
-			this.T = new uGy();
+			this.T = new ItemList();
 			parser.Sy("/[1]");
-			uGy nodes = parser.Ag();
+			ItemList nodes = parser.Ag();
 			int index;
 			for(index = 0; index < nodes.Count; index++) 
             {
-				uni node = (uni)nodes[index];
+				ParsedElement node = (ParsedElement)nodes[index];
 				bool check = node.u().Equals(this.S) || node.u().Equals(this.c);
 				if(check)
 					XW(parser.s(node));

@@ -179,8 +179,8 @@ internal sealed class GqK : QbxmlComponent {
     string s = fcs.r();
     return s;
   }
-  public uGy oM() {
-    uGy u = H.N();
+  public ItemList oM() {
+    ItemList u = H.N();
     return u;
   }
   public void T(string ownerId) {
@@ -200,7 +200,7 @@ internal sealed class GqK : QbxmlComponent {
       s = "<CompanyQueryRq>" + filter + "<OwnerID>" + fcu + "</OwnerID></CompanyQueryRq>";}
     return s;
   }
-  protected override internal void ParseOtherElements(GPj response) {
+  protected override internal void ParseOtherElements(ExpandedXmlStreamParser response) {
     // Both IDs are cleared first so a response without OwnerID leaves them empty instead of
     // keeping stale values.
     fcu = "";

@@ -9,7 +9,7 @@ namespace rqo240H {
     /// under the same tags.
     /// </summary>
     public override void gR(string source) {
-      if (T == null) T = new uGy();
+      if (T == null) T = new ItemList();
       T.Add(new GqG(source));
 
       ((Gqj)(GqG)Bqi.y(T)).i(i);

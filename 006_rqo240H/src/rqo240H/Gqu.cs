@@ -87,7 +87,7 @@ namespace rqo240H
 		//user-accessible utils
 		public void i(string value) {//set addr line 1
 			addr1 = value;
-			GPj.p(value);
+			ExpandedXmlStreamParser.p(value);
 		}
 		public string s() {//get addr line 1
 			string retS = addr1;
@@ -95,7 +95,7 @@ namespace rqo240H
 		}
 		public void N(string value) {//set addr line 2
 			addr2 = value;
-			GPj.p(value);
+			ExpandedXmlStreamParser.p(value);
 		}
 		public string G() {//get addr line 2
 			string retS = addr2;
@@ -103,7 +103,7 @@ namespace rqo240H
 		}
 		public void C(string value) {//set addr line 3
 			addr3 = value;
-			GPj.p(value);
+			ExpandedXmlStreamParser.p(value);
 		}
 		public string V() {//get addr line 3
 			string retS = addr3;
@@ -111,7 +111,7 @@ namespace rqo240H
 		}
 		public void u(string value) {//set addr line 4
 			addr4 = value;
-			GPj.p(value);
+			ExpandedXmlStreamParser.p(value);
 		}
 		public string J() {//get addr line 4
 			string retS = addr4;
@@ -119,27 +119,27 @@ namespace rqo240H
 		}
 		public void A(string value) {//set addr line 5
 			addr5 = value;
-			GPj.p(value);
+			ExpandedXmlStreamParser.p(value);
 		}
 		public void y(string value) {//set city
 			city = value;
-			GPj.p(value);
+			ExpandedXmlStreamParser.p(value);
 		}
 		public void b(string value) {//set state/prov/county
 			state = value;
-			GPj.p(value);
+			ExpandedXmlStreamParser.p(value);
 		}
 		public void K(string value) {//set postal code
 			postalCode = value;				
-			GPj.p(value);
+			ExpandedXmlStreamParser.p(value);
 		}
 		public void J(string value) {//set country
 			country = value;
-			GPj.p(value);
+			ExpandedXmlStreamParser.p(value);
 		}
         public void Q(string value) {//set note
 			note = value;
-			GPj.p(value);
+			ExpandedXmlStreamParser.p(value);
 		}		
 		public void D(bool value) {
 			this.fat = value;
@@ -164,7 +164,7 @@ namespace rqo240H
 		/// </summary>
 		public void M(string value)  {//set the name for the shipping address
 			shipToName = value;
-			GPj.p(value);
+			ExpandedXmlStreamParser.p(value);
 			hasShipToName = true;
 		}
 		public string O() {//get the name for the shipping address
@@ -226,7 +226,7 @@ namespace rqo240H
 
 		private void ParseAddress(string text, bool wrap) {
 
-			GPj parser = new GPj();
+			ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
 			
 			try {					
 				parser.UfW();
@@ -242,11 +242,11 @@ namespace rqo240H
 					parser.gt(text);				
 					parser.Sy("/[1]");
 				}
-				uGy nodes = parser.Ag();
+				ItemList nodes = parser.Ag();
             
 				int count = nodes.Count;
 				for(int index = 0; index < count; ++index) {
-					uni node = (uni)nodes[index];
+					ParsedElement node = (ParsedElement)nodes[index];
 					string name = node.u();                    
 					if(name.Equals("Addr1"))
 						addr1 = node.WG();
@@ -409,13 +409,13 @@ namespace rqo240H
 		internal string e(string element, string value, bool allowEmpty)		//returns qbxml fragment of <element>value</element>
 		{																		//or if allowEmpty is true also supports an empty element
 			string retS;
-			// An empty value is dropped unless allowEmpty is set. The value goes through GPj.b
+			// An empty value is dropped unless allowEmpty is set. The value goes through ExpandedXmlStreamParser.b
 			// before it is wrapped.
 			bool check = value.Length != 0 ? true : allowEmpty;
 			if(!check)
 				retS = "";			
 			else
-				retS = "<" + element + ">" + GPj.b(value) + "</" + element + ">";			
+				retS = "<" + element + ">" + ExpandedXmlStreamParser.b(value) + "</" + element + ">";			
 			return retS;
 		}
 		internal bool iR(string version)

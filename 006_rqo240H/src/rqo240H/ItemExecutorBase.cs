@@ -26,13 +26,13 @@ namespace rqo240H {
 			if (description != null || price != null || account != null) {
 				string xml = "<SalesOrPurchaseMod>";
 				if (description != null) {
-					xml += "<Desc>" + GPj.b(description) + "</Desc>";
+					xml += "<Desc>" + ExpandedXmlStreamParser.b(description) + "</Desc>";
 				}
 				if (price != null) {
-					xml += "<Price>" + GPj.b(price) + "</Price>";
+					xml += "<Price>" + ExpandedXmlStreamParser.b(price) + "</Price>";
 				}
 				if (account != null) {
-					xml += "<AccountRef><FullName>" + GPj.b(account) + "</FullName></AccountRef>";
+					xml += "<AccountRef><FullName>" + ExpandedXmlStreamParser.b(account) + "</FullName></AccountRef>";
 				}
 				item.SetSalesOrPurchaseMod(xml + "</SalesOrPurchaseMod>");
 			}
@@ -88,7 +88,7 @@ namespace rqo240H {
 		private static string Element(string xml, string name) {
 			int start = xml.IndexOf("<" + name + ">");
 			int end = xml.IndexOf("</" + name + ">");
-			return start == -1 || end < start ? "" : GPj.V(xml.Substring(start + name.Length + 2, end - start - name.Length - 2));
+			return start == -1 || end < start ? "" : ExpandedXmlStreamParser.V(xml.Substring(start + name.Length + 2, end - start - name.Length - 2));
 		}
 	}
 }

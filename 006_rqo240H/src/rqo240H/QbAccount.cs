@@ -211,7 +211,7 @@ namespace rqo240H
 		/// After a response, an account type of 18 ("???") is reported as warning 104 and reset to
 		/// 0. Callers therefore never see 18 from GetAccountType.
 		/// </summary>
-		protected internal override void ParseOtherElements(GPj response)
+		protected internal override void ParseOtherElements(ExpandedXmlStreamParser response)
 		{
 			bool flag = this.GetAccountType() != 18;
 			if (!flag)

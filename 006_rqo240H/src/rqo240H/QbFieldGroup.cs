@@ -186,7 +186,7 @@ namespace rqo240H
 		{
 			if (value.Length != 0)
 			{
-				GPj parser = new GPj();
+				ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
 				parser.UfW();
 				try
 				{
@@ -199,10 +199,10 @@ namespace rqo240H
 				}
 				if (parser.SV("/DummyTag"))
 				{
-					uGy nodes = parser.Ag();
+					ItemList nodes = parser.Ag();
 					for (int i = 0; i < nodes.Count; i++)
 					{
-						uni item = (uni)nodes[i];
+						ParsedElement item = (ParsedElement)nodes[i];
 						for (int j = 0; j < this.fad; j++)
 						{
 							if (item.u().Equals(this.o[j].ZZ()))

@@ -67,7 +67,7 @@ namespace rqo240H
 		}
 
 		/// <summary>The type is the loaded element's name between "Item" and "Ret".</summary>
-		protected internal override void ParseOtherElements(GPj parser)
+		protected internal override void ParseOtherElements(ExpandedXmlStreamParser parser)
 		{
 			parser.Sy("/[1]");
 			string element = parser.AR();

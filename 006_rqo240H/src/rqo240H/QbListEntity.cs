@@ -71,12 +71,12 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// The name is trimmed and passed through GPj.b before the empty check, so a name made only
+		/// The name is trimmed and passed through ExpandedXmlStreamParser.b before the empty check, so a name made only
 		/// of spaces fails with error 110. A null name throws at Trim.
 		/// </summary>
 		public virtual void Xk(string fullName)
 		{
-			fullName = GPj.b(fullName.Trim());
+			fullName = ExpandedXmlStreamParser.b(fullName.Trim());
 			if (fullName.Equals(""))
 			{
 				throw new QbxmlException(110, "A full name must be specified to Xk.");
@@ -90,7 +90,7 @@ namespace rqo240H
 		{
 			string str;
 			string str1;
-			fullName = GPj.b(fullName.Trim());
+			fullName = ExpandedXmlStreamParser.b(fullName.Trim());
 			if (fullName.Equals(""))
 			{
 				throw new QbxmlException(110, "A full name must be specified to Xk.");

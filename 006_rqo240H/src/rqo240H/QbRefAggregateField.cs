@@ -169,7 +169,7 @@ namespace rqo240H
 		{
 			if (value.Length != 0)
 			{
-				GPj parser = new GPj();
+				ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
 				parser.UfW();
 				try
 				{
@@ -182,10 +182,10 @@ namespace rqo240H
 				}
 				if (parser.SV("/[1]"))
 				{
-					uGy nodes = parser.Ag();
+					ItemList nodes = parser.Ag();
 					for (int i = 0; i < nodes.Count; i++)
 					{
-						uni item = (uni)nodes[i];
+						ParsedElement item = (ParsedElement)nodes[i];
 						for (int j = 0; j < this.fad; j++)
 						{
 							if (item.u().Equals(((Gqo)this).o[j].ZZ()))

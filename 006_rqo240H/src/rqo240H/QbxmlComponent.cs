@@ -36,20 +36,20 @@ internal abstract class QbxmlComponent:QbxmlSession {
     
     
     /// <summary>Attribute names and values read from the imported document</summary>
-    private uGy         importNames;
-    private uGy         importValues;
+    private ItemList         importNames;
+    private ItemList         importValues;
     
     
    /// <summary> Names and values of response elements not matched to a field</summary>
-    protected internal uGy L;
-    protected internal uGy N;
+    protected internal ItemList L;
+    protected internal ItemList N;
     
-    public uGy O;
-    public uGy customFieldValues;
+    public ItemList O;
+    public ItemList customFieldValues;
     
-    private uGy appendAfterFields;
+    private ItemList appendAfterFields;
     
-    private uGy appendAfterValues;
+    private ItemList appendAfterValues;
 
     /// <summary>Database fields of the component</summary>
     protected internal GFZ[] o;
@@ -65,7 +65,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
     
     
     /// <summary>QBXML Request/Response object</summary>
-    public GPj responseParser = new GPj();
+    public ExpandedXmlStreamParser responseParser = new ExpandedXmlStreamParser();
     
     /// <summary>Connection options; use passed XMLProlog?</summary>
     protected internal bool useXmlProlog = true;
@@ -96,12 +96,12 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	    B = "";
 	    lastResponse = "";
 	    includeRetElements = "";
-	    importNames = new uGy();
-	    importValues = new uGy();
-	    L = new uGy();
-	    N = new uGy();
-	    appendAfterFields = new uGy();
-	    appendAfterValues = new uGy();
+	    importNames = new ItemList();
+	    importValues = new ItemList();
+	    L = new ItemList();
+	    N = new ItemList();
+	    appendAfterFields = new ItemList();
+	    appendAfterValues = new ItemList();
         responseParser.UfW();
 	    H = 0;
 	}
@@ -207,12 +207,12 @@ internal abstract class QbxmlComponent:QbxmlSession {
             if (name.EndsWith("Name", System.StringComparison.Ordinal))
 			{
 				kind = NameField;
-                index = G(BFc.oQ(name, 0, name.Length - 4));
+                index = G(StringHelpers.oQ(name, 0, name.Length - 4));
 			}
             else if (name.EndsWith("Id", System.StringComparison.Ordinal))
 			{
 				kind = IdField;
-                index = G(BFc.oQ(name, 0, name.Length - 2));
+                index = G(StringHelpers.oQ(name, 0, name.Length - 2));
 			}
 			result = new GPl(index, kind);
 		}
@@ -225,7 +225,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         while (i < fieldCount)
 		{
 			System.String fieldName = o[i].oM();
-            if (BFc.uj(fieldName, name))
+            if (StringHelpers.uj(fieldName, name))
 			{
 			    int found = i;
                 return found;
@@ -462,13 +462,13 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// <param name="document"></param>
 	public virtual void T(System.String document)
 	{
-        uGy elements;
+        ItemList elements;
 		try
 		{
 			// The previous import's attributes are dropped, even if this import fails.
-			importNames = new uGy();
-			importValues = new uGy();
-			GPj parser = new GPj();
+			importNames = new ItemList();
+			importValues = new ItemList();
+			ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
             parser.UfW();
 			parser.Sp(true);
 			parser.gt(document);
@@ -508,7 +508,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			{
 				throw new QbxmlException(500, "Invalid data for import.");
 			}
-			System.String expectedMic = MessageIntegrityCode.x(BFc.oQ(document, contentStart, exportEnd)).ToString();
+			System.String expectedMic = MessageIntegrityCode.x(StringHelpers.oQ(document, contentStart, exportEnd)).ToString();
 			// The comparison is on strings, so a missing MIC attribute (an empty string) never
 			// matches a computed value.
 			if (!mic.Equals(expectedMic))
@@ -521,7 +521,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			i = 0;
 			while (i < elements.Count)
 			{
-				uni element = (uni) elements[i];
+				ParsedElement element = (ParsedElement) elements[i];
 				System.String elementName = element.u();
                 if (elementName.Equals("SenderName"))
 				{
@@ -530,7 +530,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 				}
 				else if (elementName.Equals("SenderAddress"))
 				{
-					senderAddress = GPj.V(parser.l(element));
+					senderAddress = ExpandedXmlStreamParser.V(parser.l(element));
 				}
 				else if (IsObjectElement(elementName))
 				{
@@ -614,8 +614,8 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		{
 		    // 13 and 14 are the lengths of "<DataExtName>" and "<DataExtValue>", so only the inner
 		    // text is taken before it is decoded.
-		    System.String name = GPj.V(BFc.oQ(dataExt, nameStart + 13, nameEnd));
-            System.String value = GPj.V(BFc.oQ(dataExt, valueStart + 14, valueEnd));
+		    System.String name = ExpandedXmlStreamParser.V(StringHelpers.oQ(dataExt, nameStart + 13, nameEnd));
+            System.String value = ExpandedXmlStreamParser.V(StringHelpers.oQ(dataExt, valueStart + 14, valueEnd));
 			O.Add(name);
 			customFieldValues.Add(value);
 		}
@@ -630,17 +630,17 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// field and is not a line element goes into L and N, and every DataExtRet is added to O and
 	/// customFieldValues.
 	/// </summary>
-	protected internal void x(GPj parser, bool importing)
+	protected internal void x(ExpandedXmlStreamParser parser, bool importing)
 	{
 		parser.Sy("/[1]");
-        uGy elements = parser.Ag();
+        ItemList elements = parser.Ag();
         int count = elements.Count;
         System.String[] names = new System.String[count];
         System.String[] values = new System.String[count];
         int i = 0;
         while (i < count)
 		{
-			uni element = (uni) elements[i];
+			ParsedElement element = (ParsedElement) elements[i];
 			names[i] = element.u();
 			if (element.M() == 0)
 			{
@@ -655,10 +655,10 @@ internal abstract class QbxmlComponent:QbxmlSession {
         bool[] matched = new bool[count];
 		// The unmatched-element and custom-field lists are rebuilt on every parse, so they
 		// describe only the latest response.
-		L = new uGy();
-		N = new uGy();
-		O = new uGy();
-		customFieldValues = new uGy();
+		L = new ItemList();
+		N = new ItemList();
+		O = new ItemList();
+		customFieldValues = new ItemList();
 		
         i = 0;
         while (i < count)
@@ -700,7 +700,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	
 	/// <summary>Parses other type elements encountered during a parse process</summary>
 	/// <param name="parser"> element set returned so far by parser</param>
-	protected internal virtual void ParseOtherElements(GPj parser)
+	protected internal virtual void ParseOtherElements(ExpandedXmlStreamParser parser)
 	{
 	}
 	
@@ -710,7 +710,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// <param name="importing">True if the parsing is during an import operation.</param>
 	protected internal virtual void ParseResponse(System.String response, bool importing)
 	{
-		GPj parser = new GPj();
+		ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
         parser.Sp(true);
         parser.gt(response);
         parser.o = g;
@@ -754,7 +754,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                 // A non-numeric statusCode raises FormatException, which is reported as error 901
                 // below.
                 int statusCode = System.Int32.Parse(responseParser.gu("statusCode"));
-				error = y(statusCode, GPj.V(responseParser.gu("statusMessage")), operation);
+				error = y(statusCode, ExpandedXmlStreamParser.V(responseParser.gu("statusMessage")), operation);
 				if (error.i() == 0)
 				{
 					System.String result = responseParser.AY();
@@ -843,7 +843,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		else
 		{
 			elements = "";
-            list = BFc.ua(includeRetElements, ",");
+            list = StringHelpers.ua(includeRetElements, ",");
 			if (list != null)
 			{
                 i = 0;
@@ -871,13 +871,13 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			index = request.IndexOf(">", index, System.StringComparison.Ordinal);
 			if (index != - 1)
 			{
-				request = BFc.uF(request, index + 1);
+				request = StringHelpers.uF(request, index + 1);
 			}
 		}
         index = request.IndexOf(base.D(), System.StringComparison.Ordinal);
 		if (index != - 1)
 		{
-			request = BFc.oQ(request, 0, index);
+			request = StringHelpers.oQ(request, 0, index);
 		}
         System.String result = request;
         return result;
@@ -1080,18 +1080,18 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			{
 				throw new QbxmlException(112, "Incorrect special field syntax.");
 			}
-            objectName = BFc.oQ(name, 0, dot);
-            fieldName = BFc.uF(name, dot + 1);
+            objectName = StringHelpers.oQ(name, 0, dot);
+            fieldName = StringHelpers.uF(name, dot + 1);
             // A "Name" suffix sends the value wrapped in FullName, and an "Id" suffix wraps it in
             // ListID. In both cases the suffix is stripped from the field name.
             if (fieldName.EndsWith("Name", System.StringComparison.Ordinal))
 			{
-				fieldName = BFc.oQ(fieldName, 0, fieldName.Length - 4);
+				fieldName = StringHelpers.oQ(fieldName, 0, fieldName.Length - 4);
 				value = "<FullName>" + value + "</FullName>";
 			}
             else if (fieldName.EndsWith("Id", System.StringComparison.Ordinal))
 			{
-				fieldName = BFc.oQ(fieldName, 0, fieldName.Length - 2);
+				fieldName = StringHelpers.oQ(fieldName, 0, fieldName.Length - 2);
 				value = "<ListID>" + value + "</ListID>";
 			}
 		}
@@ -1121,17 +1121,17 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			{
 				throw new QbxmlException(112, "Incorrect special field syntax.");
 			}
-            objectName = BFc.oQ(name, 0, dot);
-            fieldName = BFc.uF(name, dot + 1);
+            objectName = StringHelpers.oQ(name, 0, dot);
+            fieldName = StringHelpers.uF(name, dot + 1);
 			suffix = "";
             if (fieldName.EndsWith("Name", System.StringComparison.Ordinal))
 			{
-				fieldName = BFc.oQ(fieldName, 0, fieldName.Length - 4);
+				fieldName = StringHelpers.oQ(fieldName, 0, fieldName.Length - 4);
 				suffix = "Name";
 			}
             else if (fieldName.EndsWith("Id", System.StringComparison.Ordinal) && !fieldName.Equals("TransactionId") && !fieldName.Equals("LineId"))
 			{
-				fieldName = BFc.oQ(fieldName, 0, fieldName.Length - 2);
+				fieldName = StringHelpers.oQ(fieldName, 0, fieldName.Length - 2);
 				suffix = "Id";
 			}
 			value = GetIndexedSpecialField(objectName, fieldName, index);
@@ -1221,8 +1221,8 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		}
 		if (O == null || customFieldValues == null)
 		{
-			O = new uGy();
-			customFieldValues = new uGy();
+			O = new ItemList();
+			customFieldValues = new ItemList();
 		}
 		position = O.IndexOf(name);
 		if (position == - 1)
@@ -1290,10 +1290,10 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	public virtual void Reset()
 	{
 		this.BuildFields();
-		L = new uGy();
-        N = new uGy();
-        appendAfterFields = new uGy();
-        appendAfterValues = new uGy();
+		L = new ItemList();
+        N = new ItemList();
+        appendAfterFields = new ItemList();
+        appendAfterValues = new ItemList();
 		X = 0;
         RenewMessageSetId();
         return;
@@ -1454,7 +1454,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         {
             // 7 is the length of "import-". The rest is matched exactly against the root attribute
             // names from the last import.
-            importName = BFc.uF(setting.G(), 7);
+            importName = StringHelpers.uF(setting.G(), 7);
             i = 0;
             while (i < importNames.Count)
             {
@@ -1510,7 +1510,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
             {
                 // 12 is the length of "appendafter:". The prefix is matched case-insensitively and
                 // the field name is trimmed. Reset() clears these entries after every response.
-                appendField = BFc.uF(setting.G(), 12).Trim();
+                appendField = StringHelpers.uF(setting.G(), 12).Trim();
                 appendAfterFields.Add(appendField);
                 appendAfterValues.Add(setting.V());
                 return "";
@@ -1531,7 +1531,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
             // The "ro-" prefix lets a read-only field be written. 3 is the length of the prefix.
             if (setting.G().StartsWith("ro-", System.StringComparison.Ordinal))
             {
-                fieldName = BFc.uF(setting.G(), 3);
+                fieldName = StringHelpers.uF(setting.G(), 3);
                 writable = false;
             }
             else
@@ -1700,7 +1700,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 
     public void Wl(System.String name)
     {
-        bool valid = BFc.Qg(name);
+        bool valid = StringHelpers.Qg(name);
         if (!valid)
         {
             throw new ComponentException(702, "Not yet implemented.");
@@ -1710,7 +1710,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 
     public void WG(System.String name)
     {
-        bool valid = BFc.Qg(name);
+        bool valid = StringHelpers.Qg(name);
         if (!valid)
         {
             throw new ComponentException(702, "Not yet implemented.");

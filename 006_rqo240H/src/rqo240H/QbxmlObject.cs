@@ -95,9 +95,9 @@ namespace rqo240H
       return result;
     }
 
-    public override uGy UfP()
+    public override ItemList UfP()
     {
-      uGy result = j.A();
+      ItemList result = j.A();
       return result;
     }
 
@@ -522,9 +522,9 @@ namespace rqo240H
       return result;
     }
 
-    public uGy x()
+    public ItemList x()
     {
-      uGy result = fba.A();
+      ItemList result = fba.A();
       return result;
     }
 
@@ -908,13 +908,13 @@ namespace rqo240H
       this.paymentMethod = method;
     }
 
-    public uGy WT()
+    public ItemList WT()
     {
-      uGy result = this.appliedToTxn.A();
+      ItemList result = this.appliedToTxn.A();
       return result;
     }
 
-    protected internal override void ParseOtherElements(GPj parser)
+    protected internal override void ParseOtherElements(ExpandedXmlStreamParser parser)
     {
       this.appliedToTxn.G(parser);
       base.ParseOtherElements(parser);
@@ -1349,7 +1349,7 @@ namespace rqo240H
   }
   internal sealed class GqM : GFZ
   {
-    private uGy subscribedServices = new uGy();
+    private ItemList subscribedServices = new ItemList();
 
     #region constructor
 
@@ -1381,23 +1381,23 @@ namespace rqo240H
 
     internal override void XW(string value)
     {
-      this.subscribedServices = new uGy();
+      this.subscribedServices = new ItemList();
       try
       {
-        GPj parser = new GPj();
+        ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
         parser.Sp(true);
         parser.gt("<SubscribedServices>" + value + "</SubscribedServices>");
         parser.Sy("/SubscribedServices");
-        uGy services = parser.Ag();
+        ItemList services = parser.Ag();
         for (int serviceIndex = 0; serviceIndex < services.Count; serviceIndex++)
         {
-          uGy elements = ((uni) services[serviceIndex]).K();
+          ItemList elements = ((ParsedElement) services[serviceIndex]).K();
           string serviceName = "";
           string domain = "";
           string status = "";
           for (int elementIndex = 0; elementIndex < elements.Count; elementIndex++)
           {
-            uni element = (uni) elements[elementIndex];
+            ParsedElement element = (ParsedElement) elements[elementIndex];
             if (element.u().Equals("Name"))
             {
               serviceName = element.WG();
@@ -1419,9 +1419,9 @@ namespace rqo240H
       }
     }
 
-    public uGy N()
+    public ItemList N()
     {
-      uGy result = subscribedServices;
+      ItemList result = subscribedServices;
       return result;
     }
     #endregion

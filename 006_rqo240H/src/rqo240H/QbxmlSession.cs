@@ -711,7 +711,7 @@ namespace rqo240H
 
 			try
 			{
-				var bytes = BFc.AZ(connectionString);
+				var bytes = StringHelpers.AZ(connectionString);
 
 				var start = 0;
 				var pos = 0;
@@ -724,7 +724,7 @@ namespace rqo240H
 						case '=':
 							if (inQuotes)
 								break;
-							keys.r(BFc.ow(bytes, start, pos - start).Trim().ToLower(System.Globalization.CultureInfo.InvariantCulture));
+							keys.r(StringHelpers.ow(bytes, start, pos - start).Trim().ToLower(System.Globalization.CultureInfo.InvariantCulture));
 							start = pos + 1;
 							inQuotes = false;
 							break;
@@ -735,7 +735,7 @@ namespace rqo240H
 								break;
 							}
 							if (inQuotes)
-								values.r(BFc.ow(bytes, start, pos - start).Replace("\"\"", "\""));
+								values.r(StringHelpers.ow(bytes, start, pos - start).Replace("\"\"", "\""));
 							start = pos + 1;
 							inQuotes = !inQuotes;
 							break;
@@ -918,20 +918,20 @@ namespace rqo240H
 					if (singleQuote != -1)
 					{
 						var closing = connectionString.IndexOf("'", singleQuote + 1, StringComparison.Ordinal);
-						var result = BFc.oQ(connectionString, 0, keyIndex);
+						var result = StringHelpers.oQ(connectionString, 0, keyIndex);
 
 						if (closing < connectionString.Length)
-							result += BFc.uF(connectionString, closing + 1);
+							result += StringHelpers.uF(connectionString, closing + 1);
 
 						connectionString = result;
 					}
 					else if (doubleQuote != -1)
 					{
 						var closing = connectionString.IndexOf("\"", doubleQuote + 1, StringComparison.Ordinal);
-						var result = BFc.oQ(connectionString, 0, keyIndex);
+						var result = StringHelpers.oQ(connectionString, 0, keyIndex);
 
 						if (closing < connectionString.Length)
-							result += BFc.uF(connectionString, closing + 1);
+							result += StringHelpers.uF(connectionString, closing + 1);
 
 						connectionString = result;
 					}
@@ -1158,7 +1158,7 @@ namespace rqo240H
 			var response = SendRequest(request);
 
 			ComponentException error = null;
-			GPj parser = new GPj();
+			ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
 
 			try
 			{
@@ -1207,7 +1207,7 @@ namespace rqo240H
 				throw new QbxmlException(651, "You have not specified your ApplicationID.");
 			}
 
-			var client = new HttpComponent(new GPV(), new object());
+			var client = new HttpComponent(new IgnoredTransportEvents(), new object());
 
 			var url = qboeLoginUrl;
 			url = url + "?serviceid=2004&appid=" + applicationId + "&conntkt=" + qboeConnectionTicket + "&sessiontkt=" + qboeSessionTicket;
@@ -1221,7 +1221,7 @@ namespace rqo240H
 			client.D(url);
 
 			var bytes = client.GetResponseBody();
-			var reply = BFc.Ao(bytes);
+			var reply = StringHelpers.Ao(bytes);
 
 			// A reply starts with a 3-digit status, and "000" means success. The rest of the reply
 			// is the ticket, so a reply shorter than 4 characters cannot hold one.
@@ -1238,7 +1238,7 @@ namespace rqo240H
 
 			// The ticket is also written into the connection string, so the next parse, which runs
 			// on every request, keeps it.
-			U = BFc.uF(reply, 3);
+			U = StringHelpers.uF(reply, 3);
 			SetConnectionStringValue("QBOEFinalSessionTicket", U);
 		}
 
@@ -1271,7 +1271,7 @@ namespace rqo240H
 			}
 			else
 			{
-				var codes = BFc.p(warningCodes, ",", true);
+				var codes = StringHelpers.p(warningCodes, ",", true);
 
 				for (int index = 0; index < codes.Length; index++)
 				{
@@ -1290,7 +1290,7 @@ namespace rqo240H
 		/// returns null on success, and also when the code is listed in WarningCodes. Listed codes
 		/// are reported as warnings instead. Any exception, including a missing path, becomes 901.
 		/// </summary>
-		protected internal QbxmlException p(GPj parser, int requestType, string path)
+		protected internal QbxmlException p(ExpandedXmlStreamParser parser, int requestType, string path)
 		{
 			int code;
 
@@ -1300,7 +1300,7 @@ namespace rqo240H
 
 				code = int.Parse(parser.gJ(0));
 				
-				var error = y(code, "QuickBooks Online login failed: " + GPj.V(parser.gJ(1)), requestType);
+				var error = y(code, "QuickBooks Online login failed: " + ExpandedXmlStreamParser.V(parser.gJ(1)), requestType);
 
 				if (error.i() == 0)
 				{
@@ -1657,7 +1657,7 @@ namespace rqo240H
 						message = "Unable to find the QuickBooks Request Processor on your system. Please make sure your application is running a 32-bit process and that QuickBooks 2002 Pro or higher is installed on your system, or use the Remote Connector.";
 					}
 					
-					message += " (Error: " + BFc.QQ(code);
+					message += " (Error: " + StringHelpers.QQ(code);
 					if (transport.o.Length > 0)
 						message += " - " + transport.o;
 					message += ").";
@@ -1692,11 +1692,11 @@ namespace rqo240H
 			{
 				if (!property.A())
 				{
-					acceptedServerCert = BFc.AZ(property.C());
+					acceptedServerCert = StringHelpers.AZ(property.C());
 				}
 				else
 				{
-					return BFc.Ao(acceptedServerCert);
+					return StringHelpers.Ao(acceptedServerCert);
 				}
 			}
 			else if (property.K("QBOpenCompanyFile"))
@@ -1842,7 +1842,7 @@ namespace rqo240H
 				var versions = GetSupportedVersions();
 				versions = versions.Trim();
 				var lastLine = versions.LastIndexOf("\n", StringComparison.Ordinal);
-				return BFc.uF(versions, lastLine + 1);
+				return StringHelpers.uF(versions, lastLine + 1);
 			}
 			else if (property.K("GetRequestProcessorDLLVersion"))
 			{
@@ -2013,7 +2013,7 @@ namespace rqo240H
 			}
 			else if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qbconnectionmode"))
 			{
-				SetConnectionMode(BFc.x(value));
+				SetConnectionMode(StringHelpers.x(value));
 			}
 			else
 			{
@@ -2125,13 +2125,13 @@ namespace rqo240H
 				return;
 
 			/* Only check responses for confirmed errors. */
-			var prefix = BFc.oQ(response, 0, 6);
+			var prefix = StringHelpers.oQ(response, 0, 6);
 			if (prefix.Equals("Error:"))
 			{
 				int code;
 				try
 				{
-					code = int.Parse(BFc.uF(response, 7));
+					code = int.Parse(StringHelpers.uF(response, 7));
 				}
 				catch (Exception)
 				{
@@ -2154,7 +2154,7 @@ namespace rqo240H
 			if (response.Length < 6)
 				return;
 
-			var prefix = BFc.oQ(response, 0, 6);
+			var prefix = StringHelpers.oQ(response, 0, 6);
 
 			if (prefix.Equals("Error:"))
 			{
@@ -2167,13 +2167,13 @@ namespace rqo240H
 
 					if (space == -1)
 					{
-						code = int.Parse(BFc.uF(response, 7));
+						code = int.Parse(StringHelpers.uF(response, 7));
 						message = "Unknown error.";
 					}
 					else
 					{
-						code = int.Parse(BFc.oQ(response, 7, space));
-						message = BFc.uF(response, space + 1);
+						code = int.Parse(StringHelpers.oQ(response, 7, space));
+						message = StringHelpers.uF(response, space + 1);
 					}
 
 					if (code == -4)

@@ -771,7 +771,7 @@ namespace rqo240H
 					http.HW(((QbxmlSession) component).gg);
 					http.Hc(((QbxmlSession) component).localPort);
 				}
-				http.SetPostData(BFc.AZ(requestXml));
+				http.SetPostData(StringHelpers.AZ(requestXml));
 				http.SetStartByte(0L);
 				Log("Posting data to Remote Connector.");
 				if (IsVerbose())
@@ -783,26 +783,26 @@ namespace rqo240H
 				byte[] data = http.GetResponseBody();
 				if (IsVerbose())
 				{
-					Log(this.K() ? BFc.AM(data) : BFc.Ao(data));
+					Log(this.K() ? StringHelpers.AM(data) : StringHelpers.Ao(data));
 				}
 				if (data.Length > 1 && data[data.Length - 1] == 10 && data[data.Length - 2] == 13)
 				{
 					if (!this.K())
 					{
-						response = BFc.oF(data, 0, data.Length - 2);
+						response = StringHelpers.oF(data, 0, data.Length - 2);
 					}
 					else
 					{
-						response = BFc.ow(data, 0, data.Length - 2);
+						response = StringHelpers.ow(data, 0, data.Length - 2);
 					}
 				}
 				else if (!this.K())
 				{
-					response = BFc.Ao(data);
+					response = StringHelpers.Ao(data);
 				}
 				else
 				{
-					response = BFc.AM(data);
+					response = StringHelpers.AM(data);
 				}
 			}
 			catch (System.Exception ex)
@@ -812,7 +812,7 @@ namespace rqo240H
 				int index = message.IndexOf(prefix, System.StringComparison.Ordinal);
 				if (index != -1)
 				{
-					message = BFc.oQ(message, 0, index) + BFc.uF(message, index + prefix.Length);
+					message = StringHelpers.oQ(message, 0, index) + StringHelpers.uF(message, index + prefix.Length);
 				}
 				o = message;
 				response = "Error: -4";
@@ -831,7 +831,7 @@ namespace rqo240H
 					Log(requestXml);
 				}
 				http = new HttpComponent(this, new object());
-				http.SetPostData(BFc.AZ(requestXml));
+				http.SetPostData(StringHelpers.AZ(requestXml));
 				http.SetStartByte(0L);
 				int httpTimeout = ((ConfigurableComponent)(QbxmlSession) component).L;
 				http.Hm(httpTimeout != 0 ? httpTimeout : 30);
@@ -858,16 +858,16 @@ namespace rqo240H
 				if (IsVerbose())
 				{
 					Log("Received Response.");
-					Log(BFc.Ao(http.GetResponseBody()));
+					Log(StringHelpers.Ao(http.GetResponseBody()));
 				}
-				response = BFc.Ao(http.GetResponseBody());
+				response = StringHelpers.Ao(http.GetResponseBody());
 			}
 			catch (ComponentException ex)
 			{
-				string text = BFc.Ao(http.GetResponseBody());
+				string text = StringHelpers.Ao(http.GetResponseBody());
 				if (text.Length > 500)
 				{
-					text = BFc.oQ(text, 0, 500);
+					text = StringHelpers.oQ(text, 0, 500);
 				}
 				o = ex.J() + ": " + text;
 				response = "Error: -4";
@@ -884,7 +884,7 @@ namespace rqo240H
 		/// <summary>The DER bytes of a certificate given as its PEM text or base64 body, or null when it is neither.</summary>
 		private static byte[] Der(byte[] trusted)
 		{
-			System.Text.RegularExpressions.Match pem = System.Text.RegularExpressions.Regex.Match(BFc.Ao(trusted), "^(?:.*?-----BEGIN [^-]*-----)?(.*?)(?:-----END .*)?$", System.Text.RegularExpressions.RegexOptions.Singleline);
+			System.Text.RegularExpressions.Match pem = System.Text.RegularExpressions.Regex.Match(StringHelpers.Ao(trusted), "^(?:.*?-----BEGIN [^-]*-----)?(.*?)(?:-----END .*)?$", System.Text.RegularExpressions.RegexOptions.Singleline);
 			try
 			{
 				return Convert.FromBase64String(pem.Groups[1].Value.Trim());
@@ -896,7 +896,7 @@ namespace rqo240H
 		}
 		public void f(byte[] certificate, string subject, string issuer, string status, bool[] accept)
 		{
-			if (trustedCertificate != null && (BFc.y(certificate, trustedCertificate) || BFc.y(certificate, Der(trustedCertificate))))
+			if (trustedCertificate != null && (StringHelpers.y(certificate, trustedCertificate) || StringHelpers.y(certificate, Der(trustedCertificate))))
 			{
 				accept[0] = true;
 			}

@@ -34,7 +34,7 @@ namespace rqo240H
       bool result=U;
       return result;
     }
-    protected internal override void ParseOtherElements(GPj target)
+    protected internal override void ParseOtherElements(ExpandedXmlStreamParser target)
     {
       // A slot index of -1 means the subclass has no such collection, so that slot is skipped.
       if(Ufd()!=-1)
@@ -335,9 +335,9 @@ namespace rqo240H
       int result=(adjustmentLinesIndex);
       return result;
     }
-    public uGy T()
+    public ItemList T()
     {
-      uGy result=(adjustmentLines.A());
+      ItemList result=(adjustmentLines.A());
       return result;
     }
     protected internal override string Config(ConfigLine field)
@@ -1048,20 +1048,20 @@ internal sealed class Gqc: Gqj, System.ICloneable
   {
     protected internal GKF V;
     public GZn t;
-    public uGy l()
+    public ItemList l()
     {
-        uGy result=(V.A());
+        ItemList result=(V.A());
         return result;
     }
-    public virtual uGy UfP()
+    public virtual ItemList UfP()
     {
-      uGy result=(null);
+      ItemList result=(null);
       return result;
     }
     public Gqh(object owner): base(owner)
     {
     }
-    protected internal override void ParseOtherElements(GPj target)
+    protected internal override void ParseOtherElements(ExpandedXmlStreamParser target)
     {
       base.ParseOtherElements(target);
     }
@@ -1070,7 +1070,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
       // The line collection may be addressed by the generic names or by its own element name; with
       // no collection the name is empty.
       string lineCollectionName=((UfB()==-1)?"":o[UfB()].oM());
-      if(!BFc.uj(collection, "LineItem") && !BFc.uj(collection, "LineItems") && !BFc.uj(collection, "Items") && !BFc.uj(collection, "Item") && !BFc.uj(collection, lineCollectionName))
+      if(!StringHelpers.uj(collection, "LineItem") && !StringHelpers.uj(collection, "LineItems") && !StringHelpers.uj(collection, "Items") && !StringHelpers.uj(collection, "Item") && !StringHelpers.uj(collection, lineCollectionName))
       {
         throw new QbxmlException(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
       }
@@ -1086,7 +1086,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
     internal override void SetIndexedSpecialField(string collection, string field, string value, int index)
     {
       string lineCollectionName=((UfB()==-1)?"":o[UfB()].oM());
-      if(!BFc.uj(collection, "LineItem") && !BFc.uj(collection, "LineItems") && !BFc.uj(collection, "Items") && !BFc.uj(collection, "Item") && !BFc.uj(collection, lineCollectionName))
+      if(!StringHelpers.uj(collection, "LineItem") && !StringHelpers.uj(collection, "LineItems") && !StringHelpers.uj(collection, "Items") && !StringHelpers.uj(collection, "Item") && !StringHelpers.uj(collection, lineCollectionName))
       {
         throw new QbxmlException(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
       }

@@ -89,7 +89,7 @@ namespace rqo240H {
 				{
 					// The end index passed here is exclusive. For example, "  ab " gives num 2 and
 					// num2 3, so characters 2 up to 4 are kept, which is "ab".
-					text = BFc.oQ(text, num, num2 + 1);
+					text = StringHelpers.oQ(text, num, num2 + 1);
 				}
 			}
 			string result = text;
@@ -537,7 +537,7 @@ namespace rqo240H {
 		{
 			if (this.T == null)
 			{
-				this.T = new uGy();
+				this.T = new ItemList();
 			}
 			this.T.Add(new GMM(data));
 		}
@@ -749,9 +749,9 @@ namespace rqo240H {
 			nameField.gW(name);
 		}
 		
-		public uGy UfH()
+		public ItemList UfH()
 		{
-			uGy result = perItemList.A();
+			ItemList result = perItemList.A();
 			return result;
 		}
 		
@@ -769,7 +769,7 @@ namespace rqo240H {
 			return result;
 		}
 		
-		protected internal override void ParseOtherElements(GPj item)
+		protected internal override void ParseOtherElements(ExpandedXmlStreamParser item)
 		{
 			perItemList.G(item);
 		}
@@ -1258,15 +1258,15 @@ namespace rqo240H {
 			return result;
 		}
 		
-		public override uGy UfP()
+		public override ItemList UfP()
 		{
-			uGy result = T.A();
+			ItemList result = T.A();
 			return result;
 		}
 		
-		public uGy uP()
+		public ItemList uP()
 		{
-			uGy result = fba.A();
+			ItemList result = fba.A();
 			return result;
 		}
 		

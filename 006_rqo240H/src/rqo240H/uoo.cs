@@ -13,7 +13,7 @@ namespace rqo240H
 			 : base(owner, prefix, columnName, xmlName, parentName, type, mode, flags)
 		{
 			ezr = objectName;
-			base.T = new uGy();
+			base.T = new ItemList();
 		}
 
 		internal override String Zg()

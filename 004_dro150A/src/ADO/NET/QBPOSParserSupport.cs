@@ -41,7 +41,7 @@ internal sealed class ByteBuffer : MemoryStream
 {
   public string ToText()
   {
-    return BFc.Ao(ToArray());
+    return StringHelpers.Ao(ToArray());
   }
 }
 internal static class TextUtil

@@ -23,8 +23,8 @@ namespace EvdeFen.ODBCU {
       }
       string description = Row.Wo("description"), price = Row.Wo("price"), account = Row.Wo("accountname");
       if (description != null || price != null || account != null) {
-        qbWriter.SetSalesOrPurchase("<SalesOrPurchase>" + (description != null ? "<Desc>" + GPj.b(description) + "</Desc>" : "") + (price != null ? "<Price>" + GPj.b(price) + "</Price>" : "")
-          + (account != null ? "<AccountRef><FullName>" + GPj.b(account) + "</FullName></AccountRef>" : "") + "</SalesOrPurchase>");
+        qbWriter.SetSalesOrPurchase("<SalesOrPurchase>" + (description != null ? "<Desc>" + ExpandedXmlStreamParser.b(description) + "</Desc>" : "") + (price != null ? "<Price>" + ExpandedXmlStreamParser.b(price) + "</Price>" : "")
+          + (account != null ? "<AccountRef><FullName>" + ExpandedXmlStreamParser.b(account) + "</FullName></AccountRef>" : "") + "</SalesOrPurchase>");
       }
     }
 

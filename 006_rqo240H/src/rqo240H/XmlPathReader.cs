@@ -1,23 +1,23 @@
 namespace rqo240H
 {
 	/// <summary>
-	/// The XML reader under GPj: gt() parses a text into elements (uni) that keep their place in
+	/// The XML reader under ExpandedXmlStreamParser: gt() parses a text into elements (ParsedElement) that keep their place in
 	/// the text, Sy() moves to an element by path ("/QBXML/QBXMLMsgsRs", "[1]" for the first child,
 	/// "Name[2]" for the second child of that name, "/" the root element), and the rest read the current element (fky): its
 	/// text, attributes, content, children. Processing instructions, comments and the DOCTYPE are
 	/// skipped; CDATA is text. A missing path or unbalanced tags throw ComponentException.
 	/// </summary>
-	internal class GPW : ComponentBase
+	internal class XmlPathReader : ComponentBase
 	{
 		protected internal string fkp;
-		private uni document;
-		public uni fky;
+		private ParsedElement document;
+		public ParsedElement fky;
 		private string currentPath = "";
 		private bool buildDom = true;
 		private bool fireEvents;
 		private readonly GKe events;
 
-		public GPW(object listener, object sync)
+		public XmlPathReader(object listener, object sync)
 			: base(sync)
 		{
 			events = listener as GKe;
@@ -60,8 +60,8 @@ namespace rqo240H
 		public void gt(string text)
 		{
 			fkp = text;
-			document = new uni("", null);
-			uni open = document;
+			document = new ParsedElement("", null);
+			ParsedElement open = document;
 			int index = 0;
 			while (index < text.Length)
 			{
@@ -72,7 +72,7 @@ namespace rqo240H
 					{
 						next = text.Length;
 					}
-					string characters = GPj.V(text.Substring(index, next - index));
+					string characters = ExpandedXmlStreamParser.V(text.Substring(index, next - index));
 					open.text.Append(characters);
 					if (Firing() && open != document)
 					{
@@ -144,14 +144,14 @@ namespace rqo240H
 			return index;
 		}
 
-		private int OpenElement(string text, int start, ref uni open)
+		private int OpenElement(string text, int start, ref ParsedElement open)
 		{
 			int index = start + 1;
 			while (index < text.Length && !char.IsWhiteSpace(text[index]) && text[index] != '/' && text[index] != '>')
 			{
 				index++;
 			}
-			uni element = new uni(text.Substring(start + 1, index - start - 1), open);
+			ParsedElement element = new ParsedElement(text.Substring(start + 1, index - start - 1), open);
 			element.hem = start;
 			while (true)
 			{
@@ -200,9 +200,9 @@ namespace rqo240H
 			return index + 1;
 		}
 
-		private uni Select(string path)
+		private ParsedElement Select(string path)
 		{
-			uni node = path.StartsWith("/") || fky == null ? document : fky;
+			ParsedElement node = path.StartsWith("/") || fky == null ? document : fky;
 			foreach (string step in path.Split('/'))
 			{
 				if (node == null || step.Length == 0)
@@ -217,8 +217,8 @@ namespace rqo240H
 					name = step.Substring(0, bracket);
 					position = int.Parse(step.Substring(bracket + 1, step.Length - bracket - 2));
 				}
-				uni found = null;
-				foreach (uni child in node.children)
+				ParsedElement found = null;
+				foreach (ParsedElement child in node.children)
 				{
 					if ((name.Length == 0 || name == "*" || child.u() == name) && --position == 0)
 					{
@@ -231,14 +231,14 @@ namespace rqo240H
 			// "/" alone is the root element.
 			if (node == document && document.children.Count > 0)
 			{
-				node = (uni) document.children[0];
+				node = (ParsedElement) document.children[0];
 			}
 			return node;
 		}
 
 		public void Sy(string path)
 		{
-			uni node = document == null ? null : Select(path);
+			ParsedElement node = document == null ? null : Select(path);
 			if (node == null)
 			{
 				throw new ComponentException(102, "XPath does not exist: " + path + ".");
@@ -250,7 +250,7 @@ namespace rqo240H
 		/// <summary>Selects path when it exists and tells whether it did.</summary>
 		public bool SV(string path)
 		{
-			uni node = document == null ? null : Select(path);
+			ParsedElement node = document == null ? null : Select(path);
 			if (node == null)
 			{
 				return false;
@@ -261,7 +261,7 @@ namespace rqo240H
 		}
 
 		/// <summary>The element at path, or null.</summary>
-		public uni SN(string path)
+		public ParsedElement SN(string path)
 		{
 			return document == null ? null : Select(path);
 		}
@@ -291,7 +291,7 @@ namespace rqo240H
 			return fky.M();
 		}
 
-		public uGy Ag()
+		public ItemList Ag()
 		{
 			return fky.children;
 		}

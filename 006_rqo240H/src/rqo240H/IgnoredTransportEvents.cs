@@ -3,13 +3,13 @@ namespace rqo240H
 /// <summary>
 /// Both methods have empty bodies, so calls to them have no effect.
 /// </summary>
-internal sealed class GPV : TransportEvents
+internal sealed class IgnoredTransportEvents : TransportEvents
 {
 public void m(string text) {
 }
 public void f(byte[] data, string first, string second, string third, bool[] flags) {
 }
-public GPV() {
+public IgnoredTransportEvents() {
 }
 }
 }

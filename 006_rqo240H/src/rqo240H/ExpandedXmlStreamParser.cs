@@ -13,11 +13,11 @@ namespace rqo240H {
 	// * expected strings and automatically
 	// * handles XML entities.
 	// **********************************
-	sealed class GPj : GPW {
+	sealed class ExpandedXmlStreamParser : XmlPathReader {
 		public bool o = false;
 		
 		// Constructor
-		public GPj() : 
+		public ExpandedXmlStreamParser() : 
 				base(null, new object()) {
 		}
 		
@@ -31,7 +31,7 @@ namespace rqo240H {
 			while ((index < text.Length)) {
 				bool matched = (text[index] == '&');
 				if (matched) {
-					matched = (BFc.oQ(text, index, (index + 4)) == "&lt;");
+					matched = (StringHelpers.oQ(text, index, (index + 4)) == "&lt;");
 					// LESS THAN
 					if (matched) {
 						// Append the '<' character
@@ -40,7 +40,7 @@ namespace rqo240H {
 						index = (index + 3);
 					}
 					else {
-						matched = (BFc.oQ(text, index, (index + 4)) == "&gt;");
+						matched = (StringHelpers.oQ(text, index, (index + 4)) == "&gt;");
 						// GREATER THAN
 						if (matched) {
 							// Append the '>' character
@@ -49,7 +49,7 @@ namespace rqo240H {
 							index = (index + 3);
 						}
 						else {
-							matched = (BFc.oQ(text, index, (index + 5)) == "&amp;");
+							matched = (StringHelpers.oQ(text, index, (index + 5)) == "&amp;");
 							if (matched) {
 								// Append the '&' character
 								result = (result + '&');
@@ -57,7 +57,7 @@ namespace rqo240H {
 								index = (index + 4);
 							}
 							else {
-								matched = (BFc.oQ(text, index, (index + 6)) == "&apos;");
+								matched = (StringHelpers.oQ(text, index, (index + 6)) == "&apos;");
 								// APOSTROPHE
 								if (matched) {
 									// Append the '\'' character
@@ -66,7 +66,7 @@ namespace rqo240H {
 									index = (index + 5);
 								}
 								else {
-									matched = (BFc.oQ(text, index, (index + 6)) == "&quot;");
+									matched = (StringHelpers.oQ(text, index, (index + 6)) == "&quot;");
 									// QUOTATION MARK
 									if (matched) {
 										// Append the '\"' character
@@ -78,7 +78,7 @@ namespace rqo240H {
 										// A hexadecimal reference such as "&#x41;" stays encoded:
 										// only the '&' is copied here and the remaining characters
 										// are copied one by one on later passes.
-										matched = (BFc.oQ(text, index, (index + 3)).ToLower(CultureInfo.InvariantCulture) == "&#x");
+										matched = (StringHelpers.oQ(text, index, (index + 3)).ToLower(CultureInfo.InvariantCulture) == "&#x");
 										if (matched) {
 											// Hex encoded character: keep it as it is
 											result = (result + '&');
@@ -102,7 +102,7 @@ namespace rqo240H {
 														// skipped. A value above 65535 is truncated by the
 														// cast to char.
 														try {
-															string digits = BFc.oQ(text, (index + 2), semicolon);
+															string digits = StringHelpers.oQ(text, (index + 2), semicolon);
 															// With "&#;" the digit run is empty, so index is not
 															// moved and the '#' and ';' are copied as plain text
 															// on later passes.
@@ -217,7 +217,7 @@ namespace rqo240H {
 		}
 		
 		// Returns the value of an element given its full path, ex: QBXML/QBXMLMsgsRq
-		public string s(uni element) {
+		public string s(ParsedElement element) {
 			string value;
 			// Both accessors return an empty string instead of throwing when there is no element
 			// or no buffer to read from.
@@ -233,7 +233,7 @@ namespace rqo240H {
 		}
 		
 		// Returns the value of an element given just its name, ex: QBXML
-		public string l(uni element) {
+		public string l(ParsedElement element) {
 			string value;
 			bool missing = ((element == null) 
 						|| (fkp == null));
@@ -248,7 +248,7 @@ namespace rqo240H {
 		
 		// Returns the attribute value with the given name from the given
 		// element
-		public string V(uni element, string name) {
+		public string V(ParsedElement element, string name) {
 			// The first attribute whose name matches exactly, with case counted, wins. Any miss
 			// yields an empty string rather than null.
 			if ((element == null) 
@@ -269,7 +269,7 @@ namespace rqo240H {
 		}
 		
 		// Fixes a string with double-encoded characters
-		public string M(uni element) {
+		public string M(ParsedElement element) {
 			// The repair only runs when o is set. Any character in the range 127–159 is taken as a
 			// sign that bytes were read as Latin-1. The text is re-encoded to Latin-1 bytes and
 			// then decoded as Windows-1252, which maps that range to printable characters.

@@ -4,16 +4,16 @@ namespace rqo240H
 	/// One element of a parsed document: where it stands in the text (hem..hen the whole element,
 	/// heo..n its content), its attributes (unB), its child elements and its decoded text.
 	/// </summary>
-	internal sealed class uni
+	internal sealed class ParsedElement
 	{
 		internal int hem, hen, heo, n;
-		internal uGy hej = new uGy();
-		internal uGy children = new uGy();
-		internal uni parent;
+		internal ItemList hej = new ItemList();
+		internal ItemList children = new ItemList();
+		internal ParsedElement parent;
 		private readonly string name;
 		internal System.Text.StringBuilder text = new System.Text.StringBuilder();
 
-		internal uni(string name, uni parent)
+		internal ParsedElement(string name, ParsedElement parent)
 		{
 			this.name = name;
 			this.parent = parent;
@@ -31,9 +31,9 @@ namespace rqo240H
 		}
 
 		/// <summary>The first child element named name, or null.</summary>
-		public uni M(string name)
+		public ParsedElement M(string name)
 		{
-			foreach (uni child in children)
+			foreach (ParsedElement child in children)
 			{
 				if (child.u() == name)
 				{
@@ -44,7 +44,7 @@ namespace rqo240H
 		}
 
 		/// <summary>The child elements.</summary>
-		public uGy K()
+		public ItemList K()
 		{
 			return children;
 		}

@@ -2,7 +2,7 @@ using System.Collections;
 
 namespace rqo240H {
   /// <summary>A list: y(n) cuts it to n items, G(item, n) sets item n.</summary>
-  internal class uGy : ArrayList {
+  internal class ItemList : ArrayList {
     public void y(int count) {
       RemoveRange(count, Count - count);
     }

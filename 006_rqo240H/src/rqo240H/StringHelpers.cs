@@ -9,7 +9,7 @@ namespace rqo240H {
   /// Byte/string conversions (UTF-8) and substring, split and compare helpers of the session,
   /// request and field classes.
   /// </summary>
-  internal static class BFc {
+  internal static class StringHelpers {
     /// <summary>The text of s from start up to (not including) end.</summary>
     public static string oQ(string s, int start, int end) {
       return s.Substring(start, end - start);

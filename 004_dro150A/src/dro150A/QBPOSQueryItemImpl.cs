@@ -128,7 +128,7 @@ internal class QBPOSQueryItemImpl : Uw {
    throw new OperationException("QBPOSQueryItemImpl", "The QB POS API does not support filtering results on line items.");
    }
    xPath = Ro.uo(info.Wq("other:xPath"), "");
-   xPath = StringHelpers.uF(xPath, xPath.IndexOf('/') > 0 ? xPath.LastIndexOf('/') : 0);
+   xPath = StringHelpers.SliceFrom(xPath, xPath.IndexOf('/') > 0 ? xPath.LastIndexOf('/') : 0);
    if (xPath.Length > 0) {
    column = xPath;
    } else {
@@ -413,7 +413,7 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    LogWriter log = LogWriter.u(logFile);
    if (log != null) {
-   log.WriteFormat(4, "User Authorized SSL Cert: [{0}] Server Cert: [{1}] Accepted: {2}", new string[] { configured, StringHelpers.Ao(serverCert), Ro.bg(accepted) });
+   log.WriteFormat(4, "User Authorized SSL Cert: [{0}] Server Cert: [{1}] Accepted: {2}", new string[] { configured, StringHelpers.FromUtf8Bytes(serverCert), Ro.bg(accepted) });
    }
    } catch (System.Exception) {
    }
@@ -449,10 +449,10 @@ internal class QBPOSQueryItemImpl : Uw {
    string pem = configured.Replace(" ", "\r\n");
    pem = pem.Replace("\r\nRSA\r\nPUBLIC\r\n", " RSA PUBLIC ");
    if (pem.StartsWith("\r")) {
-   pem = StringHelpers.uF(pem, 1);
+   pem = StringHelpers.SliceFrom(pem, 1);
    }
    if (pem.StartsWith("\n")) {
-   pem = StringHelpers.uF(pem, 1);
+   pem = StringHelpers.SliceFrom(pem, 1);
    }
    if (!pem.EndsWith("\r\n")) {
    pem += "\r\n";
@@ -464,10 +464,10 @@ internal class QBPOSQueryItemImpl : Uw {
    string pem = configured.Replace(" ", "\r\n");
    pem = pem.Replace("\r\nCERTIFICATE", " CERTIFICATE");
    if (pem.StartsWith("\r")) {
-   pem = StringHelpers.uF(pem, 1);
+   pem = StringHelpers.SliceFrom(pem, 1);
    }
    if (pem.StartsWith("\n")) {
-   pem = StringHelpers.uF(pem, 1);
+   pem = StringHelpers.SliceFrom(pem, 1);
    }
    if (!pem.EndsWith("\r\n")) {
    pem += "\r\n";

@@ -50,10 +50,10 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 
 				lTP enumer = flatResults.T();
 				string tempVal = (string)enumer.SZ();
-				string tempPrefix = StringHelpers.oQ(tempVal, 0, tempVal.IndexOf('_'));
+				string tempPrefix = StringHelpers.Slice(tempVal, 0, tempVal.IndexOf('_'));
 
 				// The part after the first _ becomes the XML path of the value.
-				string xmlPath = "/" + StringHelpers.uF(tempVal, tempVal.IndexOf('_') + 1);
+				string xmlPath = "/" + StringHelpers.SliceFrom(tempVal, tempVal.IndexOf('_') + 1);
 
 				sb.Add(xmlPath, flatResults.l(tempVal));
 
@@ -64,10 +64,10 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 				while (enumer.Hf()) {
 
 					tempVal = (string)enumer.SZ();
-					string prefix = StringHelpers.oQ(tempVal, 0, tempVal.IndexOf('_'));
+					string prefix = StringHelpers.Slice(tempVal, 0, tempVal.IndexOf('_'));
 					if (prefix == tempPrefix) {
 
-						xmlPath = "/" + StringHelpers.uF(tempVal, tempVal.IndexOf('_') + 1);
+						xmlPath = "/" + StringHelpers.SliceFrom(tempVal, tempVal.IndexOf('_') + 1);
 						
 						sb.Add(xmlPath, flatResults.l(tempVal));
 
@@ -169,13 +169,13 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 			// The value is wrapped in an Item element so that several CustomField elements parse
 			// as one document.
 			xmlG.gt("<Item>" + customFieldName + "</Item>");
-			xmlG.Sy("/");
+			xmlG.SelectPath("/");
 
-			int xCount = xmlG.Ao();
+			int xCount = xmlG.GetChildCount();
 			for (int i = 1; i <= xCount; i++) {
 
-				xmlG.Sy("/Item/CustomField[" + i + "]/Name");
-				string xmlName = xmlG.AE();
+				xmlG.SelectPath("/Item/CustomField[" + i + "]/Name");
+				string xmlName = xmlG.GetElementText();
 
 				// A custom field with no name is skipped; one with no value is written as an empty
 				// value.
@@ -185,8 +185,8 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 					continue;
 				}
 
-				xmlG.Sy("/Item/CustomField[" + i + "]/Value");
-				string xmlValue = xmlG.AE();
+				xmlG.SelectPath("/Item/CustomField[" + i + "]/Value");
+				string xmlValue = xmlG.GetElementText();
 
 				if (Ro.bo(xmlValue)) {
 					tableMapping.oq("customfield_value#", "");
@@ -223,7 +223,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 			// A "#" suffix lets the same field name be given more than once; only the text before
 			// it is sent.
 			if (finalKey.IndexOf('#') > 0) {
-				finalKey = StringHelpers.oQ(finalKey, 0, finalKey.IndexOf('#'));
+				finalKey = StringHelpers.Slice(finalKey, 0, finalKey.IndexOf('#'));
 			}
 
 			xmlI.M(finalKey, coll.l(tempKey));
@@ -239,9 +239,9 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 			ExpandedXmlStreamParser xmlG = new ExpandedXmlStreamParser();
 			xmlG.gt(responseMsg);
 			// If the response has no ListID, the DataExt requests are sent with an empty ListID.
-			if (xmlG.Sr("/[1]/ListID")) {
-				xmlG.Sy("/[1]/ListID");
-				listIDStr = xmlG.AE();
+			if (xmlG.PathExists("/[1]/ListID")) {
+				xmlG.SelectPath("/[1]/ListID");
+				listIDStr = xmlG.GetElementText();
 			}
 
 			for (int i = 0; i < tableMapping.WX("customfield_name"); i++) {

@@ -220,7 +220,7 @@ namespace dro150A {
             isChild = true;
             int end = attr.IndexOf('_', elements[j].Length + 1);
             if (end > 0) {
-              int index = Ro.um(StringHelpers.oQ(attr, elements[j].Length + 1, end), 0);
+              int index = Ro.um(StringHelpers.Slice(attr, elements[j].Length + 1, end), 0);
               if (index > maxIndexes[j])
                 maxIndexes[j] = index;
             }
@@ -430,7 +430,7 @@ namespace dro150A {
           throw new OperationException("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
 
         if (v.Contains(g.ToLower()) && g.StartsWith(listPrefix)) {
-          string fieldName = GetListFieldName(Ro.bg(rowNumber), StringHelpers.uF(g, listPrefix.Length));
+          string fieldName = GetListFieldName(Ro.bg(rowNumber), StringHelpers.SliceFrom(g, listPrefix.Length));
           input.oq("requestFieldName#", fieldName);
         }
         else {
@@ -444,8 +444,8 @@ namespace dro150A {
         string index = "";
         if (name.IndexOf('#') > 0) {
           int hash = name.IndexOf('#');
-          column = StringHelpers.oQ(name, 0, hash);
-          index = StringHelpers.uF(name, hash + 1);
+          column = StringHelpers.Slice(name, 0, hash);
+          index = StringHelpers.SliceFrom(name, hash + 1);
         }
 
         if (columnIndexes.ContainsKey(column.ToLower())) {
@@ -485,9 +485,9 @@ namespace dro150A {
                     // becomes "ItemAdd" or "ItemMod".
                     if (element.EndsWith("Ret")) {
                       if (ActionName.Equals("Post") || (ActionName.Equals("Merge") && !Ro.uE(childRows.oE("RowHasKey", j), true)))
-                        element = StringHelpers.oQ(element, 0, element.Length - 3) + "Add";
+                        element = StringHelpers.Slice(element, 0, element.Length - 3) + "Add";
                       else if (ActionName.Equals("Merge"))
-                        element = StringHelpers.oQ(element, 0, element.Length - 3) + "Mod";
+                        element = StringHelpers.Slice(element, 0, element.Length - 3) + "Mod";
                     }
 
                     // The built name takes the form element#row_column, with the child prefix
@@ -516,8 +516,8 @@ namespace dro150A {
             // base name.
             if (columnName.IndexOf('#') > 0) {
               int hash = columnName.IndexOf('#');
-              columnName = StringHelpers.oQ(columnName, 0, hash);
-              index = StringHelpers.uF(columnName, hash + 1);
+              columnName = StringHelpers.Slice(columnName, 0, hash);
+              index = StringHelpers.SliceFrom(columnName, hash + 1);
             }
 
             string fieldName = "";
@@ -528,7 +528,7 @@ namespace dro150A {
               if (xPath.IndexOf("Ret/") > 0)
                 xPath = Ro.Mk(xPath, "Ret/", "Add/");
               if (xPath.StartsWith("/"))
-                fieldName = StringHelpers.uF(xPath, 1);
+                fieldName = StringHelpers.SliceFrom(xPath, 1);
               else {
                 fieldName += xPath.Replace('/', '_');
                 fieldName = Ro.Mk(fieldName, "__", "_");
@@ -550,13 +550,13 @@ namespace dro150A {
     }
 
     private string GetListFieldName(string rowIndex, string column) {
-      string element = StringHelpers.uF(P, P.LastIndexOf('/') + 1);
+      string element = StringHelpers.SliceFrom(P, P.LastIndexOf('/') + 1);
       if (element.EndsWith("Ret"))
       {
         if (ActionName.Equals("Post"))
-          element = StringHelpers.oQ(element, 0, element.Length - 3) + "Add";
+          element = StringHelpers.Slice(element, 0, element.Length - 3) + "Add";
         else if(ActionName.Equals("Merge") || ActionName.Equals("Delete"))
-          element = StringHelpers.oQ(element, 0, element.Length - 3) + "Mod";
+          element = StringHelpers.Slice(element, 0, element.Length - 3) + "Mod";
       }
 
       string fieldName = element + "#" + rowIndex + "_" + column;
@@ -619,20 +619,20 @@ namespace dro150A {
       keyColumn = keyColumn.ToLower();
       try {
         string root = "/" + table;
-        reader.Sy(root);
+        reader.SelectPath(root);
         // Element numbering begins at 1, so the bounds are count+1 and exclusive.
-        int rowEnd = reader.Ao() + 1;
+        int rowEnd = reader.GetChildCount() + 1;
         for (int row = 1; row < rowEnd; row++) {
-          reader.Sy(root + "/Row[" + row + "]");
-          int columnEnd = reader.Ao() + 1;
+          reader.SelectPath(root + "/Row[" + row + "]");
+          int columnEnd = reader.GetChildCount() + 1;
           bool hasKey = false;
           for (int column = 1; column < columnEnd; column++) {
-            reader.Sy(root + "/Row[" + row + "]/[" + column + "]");
+            reader.SelectPath(root + "/Row[" + row + "]/[" + column + "]");
 
-            if (Ro.uN(table, "CustomerShipAddresses") && reader.AR().ToLower().Equals(keyColumn) && reader.AE().ToLower().Equals("billingaddress"))
+            if (Ro.uN(table, "CustomerShipAddresses") && reader.AR().ToLower().Equals(keyColumn) && reader.GetElementText().ToLower().Equals("billingaddress"))
               throw new OperationException("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
 
-            target.jX(reader.AR(), Ro.bY(reader.AE()), row - 1);
+            target.jX(reader.AR(), Ro.bY(reader.GetElementText()), row - 1);
             if (reader.AR().ToLower().Equals(keyColumn))
               hasKey = true;
 
@@ -640,7 +640,7 @@ namespace dro150A {
             // positions, so indexes stay aligned across rows; the walk stops at the first earlier
             // row that has the column.
             for (int previous = row - 1; previous > 0; previous--) {
-              if(!reader.Sr(root + "/Row[" + previous + "]/" + reader.AR()))
+              if(!reader.PathExists(root + "/Row[" + previous + "]/" + reader.AR()))
                 target.jX(reader.AR(), "~DNA~", previous - 1);
               else
                 break;

@@ -31,7 +31,7 @@ namespace rqo240H {
 			while ((index < text.Length)) {
 				bool matched = (text[index] == '&');
 				if (matched) {
-					matched = (StringHelpers.oQ(text, index, (index + 4)) == "&lt;");
+					matched = (StringHelpers.Slice(text, index, (index + 4)) == "&lt;");
 					// LESS THAN
 					if (matched) {
 						// Append the '<' character
@@ -40,7 +40,7 @@ namespace rqo240H {
 						index = (index + 3);
 					}
 					else {
-						matched = (StringHelpers.oQ(text, index, (index + 4)) == "&gt;");
+						matched = (StringHelpers.Slice(text, index, (index + 4)) == "&gt;");
 						// GREATER THAN
 						if (matched) {
 							// Append the '>' character
@@ -49,7 +49,7 @@ namespace rqo240H {
 							index = (index + 3);
 						}
 						else {
-							matched = (StringHelpers.oQ(text, index, (index + 5)) == "&amp;");
+							matched = (StringHelpers.Slice(text, index, (index + 5)) == "&amp;");
 							if (matched) {
 								// Append the '&' character
 								result = (result + '&');
@@ -57,7 +57,7 @@ namespace rqo240H {
 								index = (index + 4);
 							}
 							else {
-								matched = (StringHelpers.oQ(text, index, (index + 6)) == "&apos;");
+								matched = (StringHelpers.Slice(text, index, (index + 6)) == "&apos;");
 								// APOSTROPHE
 								if (matched) {
 									// Append the '\'' character
@@ -66,7 +66,7 @@ namespace rqo240H {
 									index = (index + 5);
 								}
 								else {
-									matched = (StringHelpers.oQ(text, index, (index + 6)) == "&quot;");
+									matched = (StringHelpers.Slice(text, index, (index + 6)) == "&quot;");
 									// QUOTATION MARK
 									if (matched) {
 										// Append the '\"' character
@@ -78,7 +78,7 @@ namespace rqo240H {
 										// A hexadecimal reference such as "&#x41;" stays encoded:
 										// only the '&' is copied here and the remaining characters
 										// are copied one by one on later passes.
-										matched = (StringHelpers.oQ(text, index, (index + 3)).ToLower(CultureInfo.InvariantCulture) == "&#x");
+										matched = (StringHelpers.Slice(text, index, (index + 3)).ToLower(CultureInfo.InvariantCulture) == "&#x");
 										if (matched) {
 											// Hex encoded character: keep it as it is
 											result = (result + '&');
@@ -102,7 +102,7 @@ namespace rqo240H {
 														// skipped. A value above 65535 is truncated by the
 														// cast to char.
 														try {
-															string digits = StringHelpers.oQ(text, (index + 2), semicolon);
+															string digits = StringHelpers.Slice(text, (index + 2), semicolon);
 															// With "&#;" the digit run is empty, so index is not
 															// moved and the '#' and ';' are copied as plain text
 															// on later passes.
@@ -222,7 +222,7 @@ namespace rqo240H {
 			// Both accessors return an empty string instead of throwing when there is no element
 			// or no buffer to read from.
 			bool missing = ((element == null) 
-						|| (fkp == null));
+						|| (documentText == null));
 			if (missing) {
 				value = "";
 			}
@@ -236,7 +236,7 @@ namespace rqo240H {
 		public string l(ParsedElement element) {
 			string value;
 			bool missing = ((element == null) 
-						|| (fkp == null));
+						|| (documentText == null));
 			if (missing) {
 				value = "";
 			}

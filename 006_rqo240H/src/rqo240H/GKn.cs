@@ -1531,8 +1531,8 @@ namespace rqo240H
 					filter = filter + "<IncludeComponentLineItems>" + (r() ? "true" : "false") + "</IncludeComponentLineItems>";
 				}
 				// TransactionDetailLevelFilter is sent only for "Transaction" document queries,
-				// and only when the value passes the StringHelpers.Qg test.
-				skip = StringHelpers.Qg(transactionDetailLevelFilter) || fiw != QueryTypeTxnDocument || !documentType.Equals("Transaction");
+				// and only when the value passes the StringHelpers.IsNullOrEmpty test.
+				skip = StringHelpers.IsNullOrEmpty(transactionDetailLevelFilter) || fiw != QueryTypeTxnDocument || !documentType.Equals("Transaction");
 
 				if (!skip)
 				{
@@ -2556,7 +2556,7 @@ namespace rqo240H
 				{
 					try
 					{
-						X = fjn.gu("iteratorID");
+						X = fjn.GetAttributeValue("iteratorID");
 					}
 					catch (System.Exception)
 					{
@@ -2564,7 +2564,7 @@ namespace rqo240H
 					}
 					try
 					{
-						string retCount = fjn.gu("retCount");
+						string retCount = fjn.GetAttributeValue("retCount");
 						// A missing or non-numeric retCount gives 0 rather than an error. The same
 						// holds for iteratorRemainingCount below.
 						fjm = retCount.Length == 0 ? 0 : int.Parse(retCount);
@@ -2575,7 +2575,7 @@ namespace rqo240H
 					}
 					try
 					{
-						string remaining = fjn.gu("iteratorRemainingCount");
+						string remaining = fjn.GetAttributeValue("iteratorRemainingCount");
 						S = remaining.Length == 0 ? 0 : int.Parse(remaining);
 					}
 					catch (System.Exception)
@@ -2850,7 +2850,7 @@ namespace rqo240H
 
 						if (!missing)
 						{
-							string element = StringHelpers.oQ(text, open + 1, close);
+							string element = StringHelpers.Slice(text, open + 1, close);
 
 							mismatch = !this.F(element);
 						}
@@ -2882,7 +2882,7 @@ namespace rqo240H
 				// the attribute text at 60, the value starts at 72.
 				int codeStart = w(text.IndexOf("statusCode=\"", tagPos, System.StringComparison.Ordinal)) + 12;
 				int codeEnd = w(text.IndexOf("\"", codeStart, System.StringComparison.Ordinal));
-				code = StringHelpers.oQ(text, codeStart, codeEnd);
+				code = StringHelpers.Slice(text, codeStart, codeEnd);
 
 				bool ok = code.Equals("0");
 
@@ -2898,7 +2898,7 @@ namespace rqo240H
 					// statusMessage attribute in the head.
 					messageStart = w(text.IndexOf("statusMessage=\"", System.StringComparison.Ordinal)) + 15;
 					messageEnd = w(text.IndexOf("\"", messageStart, System.StringComparison.Ordinal));
-					fjk = ExpandedXmlStreamParser.V(StringHelpers.oQ(text, messageStart, messageEnd));
+					fjk = ExpandedXmlStreamParser.V(StringHelpers.Slice(text, messageStart, messageEnd));
 				}
 
 				result = status;
@@ -2927,7 +2927,7 @@ namespace rqo240H
 					// Only the first 1000 characters are searched for the record element and the
 					// status attributes. Status data that appears later in the response is not
 					// seen.
-					string head = response.Length > 1000 ? StringHelpers.oQ(response, 0, 1000) : response;
+					string head = response.Length > 1000 ? StringHelpers.Slice(response, 0, 1000) : response;
 
 					// The status is read only when the head does not already begin with a record
 					// element. A bare record stream is treated as status 0 and goes straight to
@@ -2975,8 +2975,8 @@ namespace rqo240H
 				{
 					this.pendingError = null;
 					fjn = new XmlPathReader(this, new object());
-					fjn.Sp(false);
-					fjn.Su(true);
+					fjn.SetBuildDom(false);
+					fjn.SetFireEvents(true);
 					fjn.gt(response);
 					// An ID-less record recorded during event parsing is thrown only after the
 					// whole document has been read.

@@ -18,11 +18,11 @@ protected internal override void ParseResponse(string xml, bool append) {
 try {
 // Results are cleared before parsing so a failed parse leaves no stale entries behind.
 this.results = new ItemList ();
-responseParser.UfW();
-responseParser.Sp (true);
+responseParser.Reset();
+responseParser.SetBuildDom (true);
 responseParser.gt (xml);
-responseParser.Sy ("/[1]");
-ItemList children = responseParser.Ag ();
+responseParser.SelectPath ("/[1]");
+ItemList children = responseParser.GetChildren ();
 int index = 0;
 while (index < children.Count) {
 ParsedElement node = (ParsedElement)children [index];
@@ -202,8 +202,8 @@ lastResponse = qb (request, 0);
 // With ParseResponse turned off, the raw reply is returned and Results keeps what the previous
 // parse left.
 if (this.parseResponse) {
-responseParser.UfW();
-responseParser.Sp (true);
+responseParser.Reset();
+responseParser.SetBuildDom (true);
 responseParser.gt (lastResponse);
 ParseResults ();
 }
@@ -213,14 +213,14 @@ return response;
 public override void Reset() {
 this.results =new ItemList ();
 this.fmk =new Bqh ();
-responseParser.UfW();
+responseParser.Reset();
 base.Reset ();
 }
 private void ParseForReturnedObject(string xml) {
 ComponentException error;
 try {
-responseParser.UfW();
-responseParser.Sp (true);
+responseParser.Reset();
+responseParser.SetBuildDom (true);
 responseParser.gt (xml);
 } catch (ComponentException ex) {
 error = ex;
@@ -234,12 +234,12 @@ throw error;
 }
 }
 try {
-this.responseParser.Sy ("/" +this.N() + "/" +this.N() +"MsgsRs");
+this.responseParser.SelectPath ("/" +this.N() + "/" +this.N() +"MsgsRs");
 } catch (ComponentException ex) {
 error = ex;
 throw new QbxmlException (901, "Internal error in XML Parser (ParseForReturnedObject)");
 }
-int attributeCount = responseParser.Ab ();
+int attributeCount = responseParser.GetAttributeCount ();
 int index = 0;
 // Any attribute named messageSetStatusCode on the message set is taken to mean the request ID has
 // been used before.
@@ -286,15 +286,15 @@ name.StartsWith ("TxnDeleted", System.StringComparison.Ordinal)) {
 return "QBObject";
 }
 else if (name.EndsWith ("QueryRs", System.StringComparison.Ordinal)) {
-return StringHelpers.oQ(name, 0, name.Length - "QueryRs".Length);
+return StringHelpers.Slice(name, 0, name.Length - "QueryRs".Length);
 }
 else if (name.EndsWith ("AddRs", System.StringComparison.Ordinal) || name.EndsWith ("ModRs", System.StringComparison.Ordinal)) {
 // "AddRs" and "ModRs" are both 5 characters long, so for example "CustomerAddRs" becomes
 // "Customer".
-return StringHelpers.oQ(name, 0, name.Length - 5);
+return StringHelpers.Slice(name, 0, name.Length - 5);
 }
 else if (name.EndsWith ("Ret", System.StringComparison.Ordinal)) {
-return StringHelpers.oQ(name, 0, name.Length - 3);
+return StringHelpers.Slice(name, 0, name.Length - 3);
 }
 return name;
 }
@@ -304,17 +304,17 @@ this.ParseResults (true);
 private void ParseResults(bool raiseErrors) {
 results = new ItemList ();
 string messagesPath = "/" + N() + "/" +this.N() +"MsgsRs/";
-bool hasMessages = this.responseParser.SV (messagesPath);
+bool hasMessages = this.responseParser.TrySelectPath (messagesPath);
 // Without a message set the root itself may be a single returned object; any other root yields an
 // empty result list.
 if (!hasMessages) {
-this.responseParser.Sy ("/");
+this.responseParser.SelectPath ("/");
 if (this.responseParser.AR ().EndsWith ("Ret", System.StringComparison.Ordinal)) {
 results.Add (new GPT (GetObjectType(this.responseParser.AR()), this.responseParser.AW()));
 }
 return;
 }
-ItemList responses = this.responseParser.Ag ();
+ItemList responses = this.responseParser.GetChildren ();
 int index = 0;
 while (index < responses.Count) {
 ParsedElement response = (ParsedElement)responses [index];

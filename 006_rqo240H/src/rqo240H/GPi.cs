@@ -52,19 +52,19 @@ else if (property.G ().StartsWith ("CreditCardTxnInfo/CreditCardTxnInputInfo/", 
 if (!property.A ()) {
 // 41 is the length of the prefix "CreditCardTxnInfo/CreditCardTxnInputInfo/", so only the
 // sub-field name after it reaches k.
-k.T(StringHelpers.uF(property.G (), 41), property.V());
+k.T(StringHelpers.SliceFrom(property.G (), 41), property.V());
 }
 else {
-return k.x (StringHelpers.uF (property.G (), 41));
+return k.x (StringHelpers.SliceFrom (property.G (), 41));
 }
 }
 else if (property.G ().StartsWith ("CreditCardTxnInfo/CreditCardTxnResultInfo/", System.StringComparison.Ordinal)) {
 if (!property.A ()) {
 // 42 is the length of the "CreditCardTxnInfo/CreditCardTxnResultInfo/" prefix.
-k.T(StringHelpers.uF(property.G (), 42), property.V());
+k.T(StringHelpers.SliceFrom(property.G (), 42), property.V());
 }
 else {
-return k.x (StringHelpers.uF (property.G (), 42));
+return k.x (StringHelpers.SliceFrom (property.G (), 42));
 }
 }
 else if (property.K ("TotalAmountInHomeCurrency") && property.A ()) {

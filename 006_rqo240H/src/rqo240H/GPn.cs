@@ -235,11 +235,11 @@ namespace rqo240H
                 {
                     // 41 is the length of "CreditCardTxnInfo/CreditCardTxnInputInfo/", so the name
                     // passed on is the part after that prefix.
-                    F.T(StringHelpers.uF(request.G(), 41), request.V());
+                    F.T(StringHelpers.SliceFrom(request.G(), 41), request.V());
                 }
                 else
                 {
-                    return F.x(StringHelpers.uF(request.G(), 41));
+                    return F.x(StringHelpers.SliceFrom(request.G(), 41));
                 }
             }
             else if (request.G().StartsWith("CreditCardTxnInfo/CreditCardTxnResultInfo/", StringComparison.Ordinal))
@@ -248,11 +248,11 @@ namespace rqo240H
                 {
                     // 42 is the length of "CreditCardTxnInfo/CreditCardTxnResultInfo/", so the
                     // same cut is made for result fields.
-                    F.T(StringHelpers.uF(request.G(), 42), request.V());
+                    F.T(StringHelpers.SliceFrom(request.G(), 42), request.V());
                 }
                 else
                 {
-                    return F.x(StringHelpers.uF(request.G(), 42));
+                    return F.x(StringHelpers.SliceFrom(request.G(), 42));
                 }
             }
             else if (request.K("LineItems.InventorySiteId"))

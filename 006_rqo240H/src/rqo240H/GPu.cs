@@ -445,9 +445,9 @@ namespace rqo240H {
 			// cannot be parsed, let the base class handle it
 			string retName = "";
 			try {
-				parser.Sp(true);
+				parser.SetBuildDom(true);
 				parser.gt(response);
-				parser.Sy("/");
+				parser.SelectPath("/");
 				retName = parser.AR();
 			}
 			catch (ComponentException) {

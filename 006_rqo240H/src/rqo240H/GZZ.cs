@@ -57,7 +57,7 @@ namespace rqo240H
 			// one; no check guards this.
 			int start = nodeXML.IndexOf(openTag, System.StringComparison.Ordinal) + openTag.Length;
 			int end = nodeXML.IndexOf(closeTag, System.StringComparison.Ordinal);
-			field.XW(StringHelpers.oQ(nodeXML, start, end));
+			field.XW(StringHelpers.Slice(nodeXML, start, end));
 			T.Add(field);
 		}
 

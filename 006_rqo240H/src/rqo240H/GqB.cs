@@ -109,8 +109,8 @@ namespace rqo240H
 		internal void G(ExpandedXmlStreamParser parser)	            //set from xml
 		{
 			this.T = new ItemList();
-			parser.Sy("/[1]");
-			ItemList nodes = parser.Ag();
+			parser.SelectPath("/[1]");
+			ItemList nodes = parser.GetChildren();
 			int index;
 			for(index = 0; index < nodes.Count; index++) 
             {

@@ -205,9 +205,9 @@ internal sealed class GqK : QbxmlComponent {
     // keeping stale values.
     fcu = "";
     k = "";
-    if (response.Sr("/[1]/DataExtRet/OwnerID")) {
-      response.Sy("/[1]/DataExtRet/OwnerID");
-      fcu = response.AE();
+    if (response.PathExists("/[1]/DataExtRet/OwnerID")) {
+      response.SelectPath("/[1]/DataExtRet/OwnerID");
+      fcu = response.GetElementText();
     }
     // FileID is only read when an owner ID came back.
     if (fcu != null && fcu.Length > 0) k = D("FileID");

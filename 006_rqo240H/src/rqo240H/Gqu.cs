@@ -229,20 +229,20 @@ namespace rqo240H
 			ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
 			
 			try {					
-				parser.UfW();
-				parser.Sp(true);
+				parser.Reset();
+				parser.SetBuildDom(true);
 				
 				if (wrap)
 				{
 					parser.gt("<Dummy>" + text + "</Dummy>");
-					parser.Sy("/Dummy");
+					parser.SelectPath("/Dummy");
 				}
 				else
 				{
 					parser.gt(text);				
-					parser.Sy("/[1]");
+					parser.SelectPath("/[1]");
 				}
-				ItemList nodes = parser.Ag();
+				ItemList nodes = parser.GetChildren();
             
 				int count = nodes.Count;
 				for(int index = 0; index < count; ++index) {

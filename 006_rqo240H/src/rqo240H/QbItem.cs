@@ -69,7 +69,7 @@ namespace rqo240H
 		/// <summary>The type is the loaded element's name between "Item" and "Ret".</summary>
 		protected internal override void ParseOtherElements(ExpandedXmlStreamParser parser)
 		{
-			parser.Sy("/[1]");
+			parser.SelectPath("/[1]");
 			string element = parser.AR();
 			if (element.StartsWith("Item") && element.EndsWith("Ret"))
 			{

@@ -170,19 +170,19 @@ namespace rqo240H
 			if (value.Length != 0)
 			{
 				ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
-				parser.UfW();
+				parser.Reset();
 				try
 				{
-					parser.Sp(true);
+					parser.SetBuildDom(true);
 					parser.gt(value);
 				}
 				catch (ComponentException)
 				{
 					throw new QbxmlException(901, "Unable to parse input string.");
 				}
-				if (parser.SV("/[1]"))
+				if (parser.TrySelectPath("/[1]"))
 				{
-					ItemList nodes = parser.Ag();
+					ItemList nodes = parser.GetChildren();
 					for (int i = 0; i < nodes.Count; i++)
 					{
 						ParsedElement item = (ParsedElement)nodes[i];

@@ -102,7 +102,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	    N = new ItemList();
 	    appendAfterFields = new ItemList();
 	    appendAfterValues = new ItemList();
-        responseParser.UfW();
+        responseParser.Reset();
 	    H = 0;
 	}
     
@@ -207,12 +207,12 @@ internal abstract class QbxmlComponent:QbxmlSession {
             if (name.EndsWith("Name", System.StringComparison.Ordinal))
 			{
 				kind = NameField;
-                index = G(StringHelpers.oQ(name, 0, name.Length - 4));
+                index = G(StringHelpers.Slice(name, 0, name.Length - 4));
 			}
             else if (name.EndsWith("Id", System.StringComparison.Ordinal))
 			{
 				kind = IdField;
-                index = G(StringHelpers.oQ(name, 0, name.Length - 2));
+                index = G(StringHelpers.Slice(name, 0, name.Length - 2));
 			}
 			result = new GPl(index, kind);
 		}
@@ -469,10 +469,10 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			importNames = new ItemList();
 			importValues = new ItemList();
 			ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
-            parser.UfW();
-			parser.Sp(true);
+            parser.Reset();
+			parser.SetBuildDom(true);
 			parser.gt(document);
-			parser.Sy("/AcctSync-Export");
+			parser.SelectPath("/AcctSync-Export");
 			
             // The import parser uses the same HTML-decoding option as responses do.
             parser.o = g;
@@ -481,17 +481,17 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			System.String mic = "";
 			
             int i = 0;
-            while (i < parser.Ab())
+            while (i < parser.GetAttributeCount())
 			{
 				importNames.Add(parser.gc(i));
-				importValues.Add(parser.gJ(i));
+				importValues.Add(parser.GetAttributeValue(i));
                 if (parser.gc(i).Equals("Version"))
 				{
-					version = parser.gJ(i);
+					version = parser.GetAttributeValue(i);
 				}
                 if (parser.gc(i).Equals("MIC"))
 				{
-					mic = parser.gJ(i);
+					mic = parser.GetAttributeValue(i);
 				}
                 i++;
 			}
@@ -508,7 +508,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			{
 				throw new QbxmlException(500, "Invalid data for import.");
 			}
-			System.String expectedMic = MessageIntegrityCode.x(StringHelpers.oQ(document, contentStart, exportEnd)).ToString();
+			System.String expectedMic = MessageIntegrityCode.x(StringHelpers.Slice(document, contentStart, exportEnd)).ToString();
 			// The comparison is on strings, so a missing MIC attribute (an empty string) never
 			// matches a computed value.
 			if (!mic.Equals(expectedMic))
@@ -516,7 +516,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 				throw new QbxmlException(500, "Import: MIC does not match the document content.");
 			}
 			
-			elements = parser.Ag();
+			elements = parser.GetChildren();
 			int objectCount = 0;
 			i = 0;
 			while (i < elements.Count)
@@ -614,8 +614,8 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		{
 		    // 13 and 14 are the lengths of "<DataExtName>" and "<DataExtValue>", so only the inner
 		    // text is taken before it is decoded.
-		    System.String name = ExpandedXmlStreamParser.V(StringHelpers.oQ(dataExt, nameStart + 13, nameEnd));
-            System.String value = ExpandedXmlStreamParser.V(StringHelpers.oQ(dataExt, valueStart + 14, valueEnd));
+		    System.String name = ExpandedXmlStreamParser.V(StringHelpers.Slice(dataExt, nameStart + 13, nameEnd));
+            System.String value = ExpandedXmlStreamParser.V(StringHelpers.Slice(dataExt, valueStart + 14, valueEnd));
 			O.Add(name);
 			customFieldValues.Add(value);
 		}
@@ -632,8 +632,8 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// </summary>
 	protected internal void x(ExpandedXmlStreamParser parser, bool importing)
 	{
-		parser.Sy("/[1]");
-        ItemList elements = parser.Ag();
+		parser.SelectPath("/[1]");
+        ItemList elements = parser.GetChildren();
         int count = elements.Count;
         System.String[] names = new System.String[count];
         System.String[] values = new System.String[count];
@@ -711,7 +711,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	protected internal virtual void ParseResponse(System.String response, bool importing)
 	{
 		ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
-        parser.Sp(true);
+        parser.SetBuildDom(true);
         parser.gt(response);
         parser.o = g;
 		this.x(parser, importing);
@@ -723,8 +723,8 @@ internal abstract class QbxmlComponent:QbxmlSession {
         QbxmlException error = null;
 		try
 		{
-            responseParser.UfW();
-            responseParser.Sp(true);
+            responseParser.Reset();
+            responseParser.SetBuildDom(true);
             responseParser.gt(response);
 
             // The sign-on response is checked only when U is not empty.
@@ -734,8 +734,8 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			}
 			if (error == null)
 			{
-                responseParser.Sy("/" + N() + "/" + N() + "MsgsRs");
-                int count = responseParser.Ab();
+                responseParser.SelectPath("/" + N() + "/" + N() + "MsgsRs");
+                int count = responseParser.GetAttributeCount();
                 int i = 0;
 				while (i < count)
 				{
@@ -750,14 +750,14 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			}
 			if (error == null)
 			{
-                responseParser.Sy("/" + N() + "/" + N() + "MsgsRs/[1]");
+                responseParser.SelectPath("/" + N() + "/" + N() + "MsgsRs/[1]");
                 // A non-numeric statusCode raises FormatException, which is reported as error 901
                 // below.
-                int statusCode = System.Int32.Parse(responseParser.gu("statusCode"));
-				error = y(statusCode, ExpandedXmlStreamParser.V(responseParser.gu("statusMessage")), operation);
+                int statusCode = System.Int32.Parse(responseParser.GetAttributeValue("statusCode"));
+				error = y(statusCode, ExpandedXmlStreamParser.V(responseParser.GetAttributeValue("statusMessage")), operation);
 				if (error.i() == 0)
 				{
-					System.String result = responseParser.AY();
+					System.String result = responseParser.GetContent();
                     return result;
 				}
 				// For codes that hM() accepts, the error becomes a warning through M() and "" is
@@ -871,13 +871,13 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			index = request.IndexOf(">", index, System.StringComparison.Ordinal);
 			if (index != - 1)
 			{
-				request = StringHelpers.uF(request, index + 1);
+				request = StringHelpers.SliceFrom(request, index + 1);
 			}
 		}
         index = request.IndexOf(base.D(), System.StringComparison.Ordinal);
 		if (index != - 1)
 		{
-			request = StringHelpers.oQ(request, 0, index);
+			request = StringHelpers.Slice(request, 0, index);
 		}
         System.String result = request;
         return result;
@@ -1080,18 +1080,18 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			{
 				throw new QbxmlException(112, "Incorrect special field syntax.");
 			}
-            objectName = StringHelpers.oQ(name, 0, dot);
-            fieldName = StringHelpers.uF(name, dot + 1);
+            objectName = StringHelpers.Slice(name, 0, dot);
+            fieldName = StringHelpers.SliceFrom(name, dot + 1);
             // A "Name" suffix sends the value wrapped in FullName, and an "Id" suffix wraps it in
             // ListID. In both cases the suffix is stripped from the field name.
             if (fieldName.EndsWith("Name", System.StringComparison.Ordinal))
 			{
-				fieldName = StringHelpers.oQ(fieldName, 0, fieldName.Length - 4);
+				fieldName = StringHelpers.Slice(fieldName, 0, fieldName.Length - 4);
 				value = "<FullName>" + value + "</FullName>";
 			}
             else if (fieldName.EndsWith("Id", System.StringComparison.Ordinal))
 			{
-				fieldName = StringHelpers.oQ(fieldName, 0, fieldName.Length - 2);
+				fieldName = StringHelpers.Slice(fieldName, 0, fieldName.Length - 2);
 				value = "<ListID>" + value + "</ListID>";
 			}
 		}
@@ -1121,17 +1121,17 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			{
 				throw new QbxmlException(112, "Incorrect special field syntax.");
 			}
-            objectName = StringHelpers.oQ(name, 0, dot);
-            fieldName = StringHelpers.uF(name, dot + 1);
+            objectName = StringHelpers.Slice(name, 0, dot);
+            fieldName = StringHelpers.SliceFrom(name, dot + 1);
 			suffix = "";
             if (fieldName.EndsWith("Name", System.StringComparison.Ordinal))
 			{
-				fieldName = StringHelpers.oQ(fieldName, 0, fieldName.Length - 4);
+				fieldName = StringHelpers.Slice(fieldName, 0, fieldName.Length - 4);
 				suffix = "Name";
 			}
             else if (fieldName.EndsWith("Id", System.StringComparison.Ordinal) && !fieldName.Equals("TransactionId") && !fieldName.Equals("LineId"))
 			{
-				fieldName = StringHelpers.oQ(fieldName, 0, fieldName.Length - 2);
+				fieldName = StringHelpers.Slice(fieldName, 0, fieldName.Length - 2);
 				suffix = "Id";
 			}
 			value = GetIndexedSpecialField(objectName, fieldName, index);
@@ -1454,7 +1454,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         {
             // 7 is the length of "import-". The rest is matched exactly against the root attribute
             // names from the last import.
-            importName = StringHelpers.uF(setting.G(), 7);
+            importName = StringHelpers.SliceFrom(setting.G(), 7);
             i = 0;
             while (i < importNames.Count)
             {
@@ -1510,7 +1510,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
             {
                 // 12 is the length of "appendafter:". The prefix is matched case-insensitively and
                 // the field name is trimmed. Reset() clears these entries after every response.
-                appendField = StringHelpers.uF(setting.G(), 12).Trim();
+                appendField = StringHelpers.SliceFrom(setting.G(), 12).Trim();
                 appendAfterFields.Add(appendField);
                 appendAfterValues.Add(setting.V());
                 return "";
@@ -1531,7 +1531,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
             // The "ro-" prefix lets a read-only field be written. 3 is the length of the prefix.
             if (setting.G().StartsWith("ro-", System.StringComparison.Ordinal))
             {
-                fieldName = StringHelpers.uF(setting.G(), 3);
+                fieldName = StringHelpers.SliceFrom(setting.G(), 3);
                 writable = false;
             }
             else
@@ -1664,19 +1664,19 @@ internal abstract class QbxmlComponent:QbxmlSession {
 
     public void M(System.String xpath)
     {
-        responseParser.Sy(xpath);
+        responseParser.SelectPath(xpath);
         return;
     }
 
     public System.String Wu()
     {
-        System.String xpath = responseParser.AZ();
+        System.String xpath = responseParser.GetCurrentPath();
         return xpath;
     }
 
     public int WT()
     {
-        int children = responseParser.Ao();
+        int children = responseParser.GetChildCount();
         return children;
     }
 
@@ -1688,19 +1688,19 @@ internal abstract class QbxmlComponent:QbxmlSession {
 
     public System.String Wi()
     {
-        System.String text = responseParser.AE();
+        System.String text = responseParser.GetElementText();
         return text;
     }
 
     public bool K(System.String xpath)
     {
-        bool exists = responseParser.Sr(xpath);
+        bool exists = responseParser.PathExists(xpath);
         return exists;
     }
 
     public void Wl(System.String name)
     {
-        bool valid = StringHelpers.Qg(name);
+        bool valid = StringHelpers.IsNullOrEmpty(name);
         if (!valid)
         {
             throw new ComponentException(702, "Not yet implemented.");
@@ -1710,7 +1710,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 
     public void WG(System.String name)
     {
-        bool valid = StringHelpers.Qg(name);
+        bool valid = StringHelpers.IsNullOrEmpty(name);
         if (!valid)
         {
             throw new ComponentException(702, "Not yet implemented.");

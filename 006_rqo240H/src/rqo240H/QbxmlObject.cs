@@ -1385,10 +1385,10 @@ namespace rqo240H
       try
       {
         ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
-        parser.Sp(true);
+        parser.SetBuildDom(true);
         parser.gt("<SubscribedServices>" + value + "</SubscribedServices>");
-        parser.Sy("/SubscribedServices");
-        ItemList services = parser.Ag();
+        parser.SelectPath("/SubscribedServices");
+        ItemList services = parser.GetChildren();
         for (int serviceIndex = 0; serviceIndex < services.Count; serviceIndex++)
         {
           ItemList elements = ((ParsedElement) services[serviceIndex]).K();

@@ -711,7 +711,7 @@ namespace rqo240H
 
 			try
 			{
-				var bytes = StringHelpers.AZ(connectionString);
+				var bytes = StringHelpers.ToUtf8Bytes(connectionString);
 
 				var start = 0;
 				var pos = 0;
@@ -918,20 +918,20 @@ namespace rqo240H
 					if (singleQuote != -1)
 					{
 						var closing = connectionString.IndexOf("'", singleQuote + 1, StringComparison.Ordinal);
-						var result = StringHelpers.oQ(connectionString, 0, keyIndex);
+						var result = StringHelpers.Slice(connectionString, 0, keyIndex);
 
 						if (closing < connectionString.Length)
-							result += StringHelpers.uF(connectionString, closing + 1);
+							result += StringHelpers.SliceFrom(connectionString, closing + 1);
 
 						connectionString = result;
 					}
 					else if (doubleQuote != -1)
 					{
 						var closing = connectionString.IndexOf("\"", doubleQuote + 1, StringComparison.Ordinal);
-						var result = StringHelpers.oQ(connectionString, 0, keyIndex);
+						var result = StringHelpers.Slice(connectionString, 0, keyIndex);
 
 						if (closing < connectionString.Length)
-							result += StringHelpers.uF(connectionString, closing + 1);
+							result += StringHelpers.SliceFrom(connectionString, closing + 1);
 
 						connectionString = result;
 					}
@@ -1162,8 +1162,8 @@ namespace rqo240H
 
 			try
 			{
-				parser.UfW();
-				parser.Sp(true);
+				parser.Reset();
+				parser.SetBuildDom(true);
 
 				parser.gt(response);
 
@@ -1171,8 +1171,8 @@ namespace rqo240H
 
 				if (error == null)
 				{
-					parser.Sy("/" + this.N() + "/SignonMsgsRs/SignonDesktopRs/SessionTicket");
-					U = parser.AE();
+					parser.SelectPath("/" + this.N() + "/SignonMsgsRs/SignonDesktopRs/SessionTicket");
+					U = parser.GetElementText();
 					SetConnectionStringValue("QBOEFinalSessionTicket", U);
 				}
 			}
@@ -1221,7 +1221,7 @@ namespace rqo240H
 			client.D(url);
 
 			var bytes = client.GetResponseBody();
-			var reply = StringHelpers.Ao(bytes);
+			var reply = StringHelpers.FromUtf8Bytes(bytes);
 
 			// A reply starts with a 3-digit status, and "000" means success. The rest of the reply
 			// is the ticket, so a reply shorter than 4 characters cannot hold one.
@@ -1238,7 +1238,7 @@ namespace rqo240H
 
 			// The ticket is also written into the connection string, so the next parse, which runs
 			// on every request, keeps it.
-			U = StringHelpers.uF(reply, 3);
+			U = StringHelpers.SliceFrom(reply, 3);
 			SetConnectionStringValue("QBOEFinalSessionTicket", U);
 		}
 
@@ -1296,11 +1296,11 @@ namespace rqo240H
 
 			try
 			{
-				parser.Sy(path);
+				parser.SelectPath(path);
 
-				code = int.Parse(parser.gJ(0));
+				code = int.Parse(parser.GetAttributeValue(0));
 				
-				var error = y(code, "QuickBooks Online login failed: " + ExpandedXmlStreamParser.V(parser.gJ(1)), requestType);
+				var error = y(code, "QuickBooks Online login failed: " + ExpandedXmlStreamParser.V(parser.GetAttributeValue(1)), requestType);
 
 				if (error.i() == 0)
 				{
@@ -1657,7 +1657,7 @@ namespace rqo240H
 						message = "Unable to find the QuickBooks Request Processor on your system. Please make sure your application is running a 32-bit process and that QuickBooks 2002 Pro or higher is installed on your system, or use the Remote Connector.";
 					}
 					
-					message += " (Error: " + StringHelpers.QQ(code);
+					message += " (Error: " + StringHelpers.ToHexCode(code);
 					if (transport.o.Length > 0)
 						message += " - " + transport.o;
 					message += ").";
@@ -1692,11 +1692,11 @@ namespace rqo240H
 			{
 				if (!property.A())
 				{
-					acceptedServerCert = StringHelpers.AZ(property.C());
+					acceptedServerCert = StringHelpers.ToUtf8Bytes(property.C());
 				}
 				else
 				{
-					return StringHelpers.Ao(acceptedServerCert);
+					return StringHelpers.FromUtf8Bytes(acceptedServerCert);
 				}
 			}
 			else if (property.K("QBOpenCompanyFile"))
@@ -1842,7 +1842,7 @@ namespace rqo240H
 				var versions = GetSupportedVersions();
 				versions = versions.Trim();
 				var lastLine = versions.LastIndexOf("\n", StringComparison.Ordinal);
-				return StringHelpers.uF(versions, lastLine + 1);
+				return StringHelpers.SliceFrom(versions, lastLine + 1);
 			}
 			else if (property.K("GetRequestProcessorDLLVersion"))
 			{
@@ -2125,13 +2125,13 @@ namespace rqo240H
 				return;
 
 			/* Only check responses for confirmed errors. */
-			var prefix = StringHelpers.oQ(response, 0, 6);
+			var prefix = StringHelpers.Slice(response, 0, 6);
 			if (prefix.Equals("Error:"))
 			{
 				int code;
 				try
 				{
-					code = int.Parse(StringHelpers.uF(response, 7));
+					code = int.Parse(StringHelpers.SliceFrom(response, 7));
 				}
 				catch (Exception)
 				{
@@ -2154,7 +2154,7 @@ namespace rqo240H
 			if (response.Length < 6)
 				return;
 
-			var prefix = StringHelpers.oQ(response, 0, 6);
+			var prefix = StringHelpers.Slice(response, 0, 6);
 
 			if (prefix.Equals("Error:"))
 			{
@@ -2167,13 +2167,13 @@ namespace rqo240H
 
 					if (space == -1)
 					{
-						code = int.Parse(StringHelpers.uF(response, 7));
+						code = int.Parse(StringHelpers.SliceFrom(response, 7));
 						message = "Unknown error.";
 					}
 					else
 					{
-						code = int.Parse(StringHelpers.oQ(response, 7, space));
-						message = StringHelpers.uF(response, space + 1);
+						code = int.Parse(StringHelpers.Slice(response, 7, space));
+						message = StringHelpers.SliceFrom(response, space + 1);
 					}
 
 					if (code == -4)

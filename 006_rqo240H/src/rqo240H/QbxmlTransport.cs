@@ -771,7 +771,7 @@ namespace rqo240H
 					http.HW(((QbxmlSession) component).gg);
 					http.Hc(((QbxmlSession) component).localPort);
 				}
-				http.SetPostData(StringHelpers.AZ(requestXml));
+				http.SetPostData(StringHelpers.ToUtf8Bytes(requestXml));
 				http.SetStartByte(0L);
 				Log("Posting data to Remote Connector.");
 				if (IsVerbose())
@@ -783,7 +783,7 @@ namespace rqo240H
 				byte[] data = http.GetResponseBody();
 				if (IsVerbose())
 				{
-					Log(this.K() ? StringHelpers.AM(data) : StringHelpers.Ao(data));
+					Log(this.K() ? StringHelpers.AM(data) : StringHelpers.FromUtf8Bytes(data));
 				}
 				if (data.Length > 1 && data[data.Length - 1] == 10 && data[data.Length - 2] == 13)
 				{
@@ -798,7 +798,7 @@ namespace rqo240H
 				}
 				else if (!this.K())
 				{
-					response = StringHelpers.Ao(data);
+					response = StringHelpers.FromUtf8Bytes(data);
 				}
 				else
 				{
@@ -812,7 +812,7 @@ namespace rqo240H
 				int index = message.IndexOf(prefix, System.StringComparison.Ordinal);
 				if (index != -1)
 				{
-					message = StringHelpers.oQ(message, 0, index) + StringHelpers.uF(message, index + prefix.Length);
+					message = StringHelpers.Slice(message, 0, index) + StringHelpers.SliceFrom(message, index + prefix.Length);
 				}
 				o = message;
 				response = "Error: -4";
@@ -831,7 +831,7 @@ namespace rqo240H
 					Log(requestXml);
 				}
 				http = new HttpComponent(this, new object());
-				http.SetPostData(StringHelpers.AZ(requestXml));
+				http.SetPostData(StringHelpers.ToUtf8Bytes(requestXml));
 				http.SetStartByte(0L);
 				int httpTimeout = ((ConfigurableComponent)(QbxmlSession) component).L;
 				http.Hm(httpTimeout != 0 ? httpTimeout : 30);
@@ -858,16 +858,16 @@ namespace rqo240H
 				if (IsVerbose())
 				{
 					Log("Received Response.");
-					Log(StringHelpers.Ao(http.GetResponseBody()));
+					Log(StringHelpers.FromUtf8Bytes(http.GetResponseBody()));
 				}
-				response = StringHelpers.Ao(http.GetResponseBody());
+				response = StringHelpers.FromUtf8Bytes(http.GetResponseBody());
 			}
 			catch (ComponentException ex)
 			{
-				string text = StringHelpers.Ao(http.GetResponseBody());
+				string text = StringHelpers.FromUtf8Bytes(http.GetResponseBody());
 				if (text.Length > 500)
 				{
-					text = StringHelpers.oQ(text, 0, 500);
+					text = StringHelpers.Slice(text, 0, 500);
 				}
 				o = ex.J() + ": " + text;
 				response = "Error: -4";
@@ -884,7 +884,7 @@ namespace rqo240H
 		/// <summary>The DER bytes of a certificate given as its PEM text or base64 body, or null when it is neither.</summary>
 		private static byte[] Der(byte[] trusted)
 		{
-			System.Text.RegularExpressions.Match pem = System.Text.RegularExpressions.Regex.Match(StringHelpers.Ao(trusted), "^(?:.*?-----BEGIN [^-]*-----)?(.*?)(?:-----END .*)?$", System.Text.RegularExpressions.RegexOptions.Singleline);
+			System.Text.RegularExpressions.Match pem = System.Text.RegularExpressions.Regex.Match(StringHelpers.FromUtf8Bytes(trusted), "^(?:.*?-----BEGIN [^-]*-----)?(.*?)(?:-----END .*)?$", System.Text.RegularExpressions.RegexOptions.Singleline);
 			try
 			{
 				return Convert.FromBase64String(pem.Groups[1].Value.Trim());

@@ -11,22 +11,22 @@ namespace rqo240H {
   /// </summary>
   internal static class StringHelpers {
     /// <summary>The text of s from start up to (not including) end.</summary>
-    public static string oQ(string s, int start, int end) {
+    public static string Slice(string s, int start, int end) {
       return s.Substring(start, end - start);
     }
 
     /// <summary>The text of s from start on.</summary>
-    public static string uF(string s, int start) {
+    public static string SliceFrom(string s, int start) {
       return s.Substring(start);
     }
 
     /// <summary>s as UTF-8 bytes.</summary>
-    public static byte[] AZ(string s) {
+    public static byte[] ToUtf8Bytes(string s) {
       return Encoding.UTF8.GetBytes(s);
     }
 
     /// <summary>UTF-8 bytes as text.</summary>
-    public static string Ao(byte[] data) {
+    public static string FromUtf8Bytes(byte[] data) {
       return Encoding.UTF8.GetString(data);
     }
 
@@ -80,7 +80,7 @@ namespace rqo240H {
     }
 
     /// <summary>True for null or "".</summary>
-    public static bool Qg(string s) {
+    public static bool IsNullOrEmpty(string s) {
       return string.IsNullOrEmpty(s);
     }
 
@@ -100,7 +100,7 @@ namespace rqo240H {
     }
 
     /// <summary>An error code in hexadecimal (0x...).</summary>
-    public static string QQ(int code) {
+    public static string ToHexCode(int code) {
       return "0x" + code.ToString("X8", CultureInfo.InvariantCulture);
     }
   }

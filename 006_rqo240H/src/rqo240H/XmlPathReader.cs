@@ -2,16 +2,16 @@ namespace rqo240H
 {
 	/// <summary>
 	/// The XML reader under ExpandedXmlStreamParser: gt() parses a text into elements (ParsedElement) that keep their place in
-	/// the text, Sy() moves to an element by path ("/QBXML/QBXMLMsgsRs", "[1]" for the first child,
-	/// "Name[2]" for the second child of that name, "/" the root element), and the rest read the current element (fky): its
+	/// the text, SelectPath() moves to an element by path ("/QBXML/QBXMLMsgsRs", "[1]" for the first child,
+	/// "Name[2]" for the second child of that name, "/" the root element), and the rest read the current element (current): its
 	/// text, attributes, content, children. Processing instructions, comments and the DOCTYPE are
 	/// skipped; CDATA is text. A missing path or unbalanced tags throw ComponentException.
 	/// </summary>
 	internal class XmlPathReader : ComponentBase
 	{
-		protected internal string fkp;
+		protected internal string documentText;
 		private ParsedElement document;
-		public ParsedElement fky;
+		public ParsedElement current;
 		private string currentPath = "";
 		private bool buildDom = true;
 		private bool fireEvents;
@@ -24,7 +24,7 @@ namespace rqo240H
 		}
 
 		/// <summary>With events on, gt() reports each element and text to the listener as it reads.</summary>
-		public void Su(bool value)
+		public void SetFireEvents(bool value)
 		{
 			fireEvents = value;
 		}
@@ -34,10 +34,10 @@ namespace rqo240H
 			return fireEvents && events != null;
 		}
 
-		public void UfW()
+		public void Reset()
 		{
-			fkp = null;
-			document = fky = null;
+			documentText = null;
+			document = current = null;
 			currentPath = "";
 		}
 
@@ -47,19 +47,19 @@ namespace rqo240H
 			gt(text);
 		}
 
-		public void Sp(bool value)
+		public void SetBuildDom(bool value)
 		{
 			buildDom = value;
 		}
 
 		protected internal string u(int start, int end)
 		{
-			return fkp.Substring(start, end - start);
+			return documentText.Substring(start, end - start);
 		}
 
 		public void gt(string text)
 		{
-			fkp = text;
+			documentText = text;
 			document = new ParsedElement("", null);
 			ParsedElement open = document;
 			int index = 0;
@@ -114,7 +114,7 @@ namespace rqo240H
 					}
 					open.n = index;
 					open.hen = end + 1;
-					fky = open;
+					current = open;
 					if (Firing())
 					{
 						events.LP("", open.u(), open.u(), false);
@@ -131,7 +131,7 @@ namespace rqo240H
 			{
 				throw new ComponentException(101, "Element " + open.u() + " is not closed.");
 			}
-			fky = document;
+			current = document;
 		}
 
 		private static int Find(string text, string value, int from)
@@ -179,7 +179,7 @@ namespace rqo240H
 				index = close + 1;
 			}
 			open.children.Add(element);
-			fky = element;
+			current = element;
 			bool empty = text[index] == '/';
 			if (Firing())
 			{
@@ -202,7 +202,7 @@ namespace rqo240H
 
 		private ParsedElement Select(string path)
 		{
-			ParsedElement node = path.StartsWith("/") || fky == null ? document : fky;
+			ParsedElement node = path.StartsWith("/") || current == null ? document : current;
 			foreach (string step in path.Split('/'))
 			{
 				if (node == null || step.Length == 0)
@@ -236,95 +236,95 @@ namespace rqo240H
 			return node;
 		}
 
-		public void Sy(string path)
+		public void SelectPath(string path)
 		{
 			ParsedElement node = document == null ? null : Select(path);
 			if (node == null)
 			{
 				throw new ComponentException(102, "XPath does not exist: " + path + ".");
 			}
-			fky = node;
+			current = node;
 			currentPath = path;
 		}
 
 		/// <summary>Selects path when it exists and tells whether it did.</summary>
-		public bool SV(string path)
+		public bool TrySelectPath(string path)
 		{
 			ParsedElement node = document == null ? null : Select(path);
 			if (node == null)
 			{
 				return false;
 			}
-			fky = node;
+			current = node;
 			currentPath = path;
 			return true;
 		}
 
 		/// <summary>The element at path, or null.</summary>
-		public ParsedElement SN(string path)
+		public ParsedElement FindElement(string path)
 		{
 			return document == null ? null : Select(path);
 		}
 
-		public bool Sr(string path)
+		public bool PathExists(string path)
 		{
 			return document != null && Select(path) != null;
 		}
 
-		public string AZ()
+		public string GetCurrentPath()
 		{
 			return currentPath;
 		}
 
 		public string AR()
 		{
-			return fky.u();
+			return current.u();
 		}
 
-		public string AE()
+		public string GetElementText()
 		{
-			return fky.WG();
+			return current.WG();
 		}
 
-		public int Ao()
+		public int GetChildCount()
 		{
-			return fky.M();
+			return current.M();
 		}
 
-		public ItemList Ag()
+		public ItemList GetChildren()
 		{
-			return fky.children;
+			return current.children;
 		}
 
-		public string AY()
+		public string GetContent()
 		{
-			return u(fky.heo, fky.n);
+			return u(current.heo, current.n);
 		}
 
-		/// <summary>The whole fky element, its tags included.</summary>
+		/// <summary>The whole current element, its tags included.</summary>
 		public string AW()
 		{
-			return u(fky.hem, fky.hen);
+			return u(current.hem, current.hen);
 		}
 
-		public int Ab()
+		public int GetAttributeCount()
 		{
-			return fky.hej.Count;
+			return current.hej.Count;
 		}
 
 		public string gc(int index)
 		{
-			return ((unB) fky.hej[index]).G();
+			return ((unB) current.hej[index]).G();
 		}
 
-		public string gJ(int index)
+		public string GetAttributeValue(int index)
 		{
-			return ((unB) fky.hej[index]).e();
+			return ((unB) current.hej[index]).e();
 		}
 
-		public string gu(string name)
+		public string GetAttributeValue(string name)
 		{
-			foreach (unB attribute in fky.hej)
+			foreach (unB attribute in current.hej)
 			{
 				if (attribute.G() == name)
 				{

@@ -48,7 +48,7 @@ namespace rqo240H
 					flag = value.Length > this.maxLength && this.maxLength != 0;
 					if (flag)
 					{
-						this.currentValue = StringHelpers.oQ(value, 0, this.maxLength);
+						this.currentValue = StringHelpers.Slice(value, 0, this.maxLength);
 						throw new QbxmlException(101, "String " + value + " too long. Maximum length: " + this.maxLength);
 					}
 					this.currentValue = value;
@@ -279,13 +279,13 @@ namespace rqo240H
 				}
 				// The first part becomes the month and the second the day, padded to two digits,
 				// so "3/7/24" becomes "2024-03-07".
-				month = month + StringHelpers.oQ(value, 0, first);
+				month = month + StringHelpers.Slice(value, 0, first);
 				flag = (second - first == 2);
 				if (flag)
 				{
 					day = "0";
 				}
-				day = day + StringHelpers.oQ(value, first + 1, second);
+				day = day + StringHelpers.Slice(value, first + 1, second);
 				// Only a two-digit year gets the "20" prefix; a four-digit year is copied as it
 				// is.
 				flag = (value.Length - second == 3);
@@ -293,7 +293,7 @@ namespace rqo240H
 				{
 					year = "20";
 				}
-				year = year + StringHelpers.uF(value, second + 1);
+				year = year + StringHelpers.SliceFrom(value, second + 1);
 				text = year + "-" + month + "-" + day;
 				result = text;
 			}
@@ -619,18 +619,18 @@ namespace rqo240H
 						flag = (hourIndex != -1);
 						if (flag)
 						{
-							hours = int.Parse(StringHelpers.oQ(text, timeIndex + 1, hourIndex));
+							hours = int.Parse(StringHelpers.Slice(text, timeIndex + 1, hourIndex));
 							flag = (minuteIndex != -1);
 							if (flag)
 							{
-								minutes = int.Parse(StringHelpers.oQ(text, hourIndex + 1, minuteIndex));
+								minutes = int.Parse(StringHelpers.Slice(text, hourIndex + 1, minuteIndex));
 							}
 						}
 						else
 						{
 							// With no 'H' the text must contain 'M'; if it does not, the substring
 							// call fails and the catch reports an invalid interval.
-							minutes = int.Parse(StringHelpers.oQ(text, timeIndex + 1, minuteIndex));
+							minutes = int.Parse(StringHelpers.Slice(text, timeIndex + 1, minuteIndex));
 						}
 						// For example, "-PT1H30M" gives sign -1, hours 1 and minutes 30, so value
 						// is -90 minutes.
@@ -730,7 +730,7 @@ namespace rqo240H
 						if (flag)
 						{
 							sign = -1;
-							text = StringHelpers.uF(text, 1);
+							text = StringHelpers.SliceFrom(text, 1);
 						}
 						int colonIndex = text.IndexOf(':');
 						flag = (colonIndex == -1);
@@ -738,11 +738,11 @@ namespace rqo240H
 						{
 							throw new QbxmlException(110, "This property must be in the format hours:minutes. The colon is required.");
 						}
-						hours = int.Parse(StringHelpers.oQ(text, 0, colonIndex));
+						hours = int.Parse(StringHelpers.Slice(text, 0, colonIndex));
 						flag = (colonIndex + 1 < text.Length);
 						if (flag)
 						{
-							minutes = int.Parse(StringHelpers.uF(text, colonIndex + 1));
+							minutes = int.Parse(StringHelpers.SliceFrom(text, colonIndex + 1));
 						}
 						else
 						{
@@ -767,7 +767,7 @@ namespace rqo240H
 			if (flag)
 			{
 				sign = -1;
-				text = StringHelpers.uF(text, 1);
+				text = StringHelpers.SliceFrom(text, 1);
 			}
 			int dotIndex = text.IndexOf('.');
 			flag = (dotIndex == -1);
@@ -777,8 +777,8 @@ namespace rqo240H
 			}
 			else
 			{
-				hours = int.Parse(StringHelpers.oQ(text, 0, dotIndex));
-				string digits = StringHelpers.uF(text, dotIndex + 1);
+				hours = int.Parse(StringHelpers.Slice(text, 0, dotIndex));
+				string digits = StringHelpers.SliceFrom(text, dotIndex + 1);
 				// The fraction is the digits after the dot over ten to their count, for example
 				// "1.25" gives 25/100 = 0.25.
 				fraction = int.Parse(digits) / Math.Pow(10.0, digits.Length);
@@ -1153,7 +1153,7 @@ namespace rqo240H
 						// The ListID offset of 8 is the length of "<ListID>", and the FullName
 						// offset of 10 is the length of "<FullName>". Only the full name is
 						// unescaped.
-						this.listId = StringHelpers.oQ(text, start + 8, end);
+						this.listId = StringHelpers.Slice(text, start + 8, end);
 					}
 				}
 				start = text.IndexOf("<FullName>", StringComparison.Ordinal);
@@ -1164,7 +1164,7 @@ namespace rqo240H
 					flag = (end != -1);
 					if (flag)
 					{
-						this.fullName = ExpandedXmlStreamParser.V(StringHelpers.oQ(text, start + 10, end));
+						this.fullName = ExpandedXmlStreamParser.V(StringHelpers.Slice(text, start + 10, end));
 					}
 				}
 			}
@@ -1362,10 +1362,10 @@ namespace rqo240H
 			else
 			{
 				ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
-				parser.UfW();
+				parser.Reset();
 				try
 				{
-					parser.Sp(true);
+					parser.SetBuildDom(true);
 					parser.gt(xml);
 				}
 				catch (Exception)
@@ -1374,7 +1374,7 @@ namespace rqo240H
 					// dropped.
 					throw new QbxmlException(901, "Unable to parse CreditCardTxnInfo. (Invalid XML)");
 				}
-				ParsedElement inputInfo = parser.SN("/CreditCardTxnInfo/CreditCardTxnInputInfo");
+				ParsedElement inputInfo = parser.FindElement("/CreditCardTxnInfo/CreditCardTxnInputInfo");
 				// Any field absent from the input block is reset to empty, so a load never keeps
 				// stale values from an earlier record.
 				for (int i = 0; i < this.resultStartIndex; i++)
@@ -1395,7 +1395,7 @@ namespace rqo240H
 						this.o[i].XW("");
 					}
 				}
-				ParsedElement resultInfo = parser.SN("/CreditCardTxnInfo/CreditCardTxnResultInfo");
+				ParsedElement resultInfo = parser.FindElement("/CreditCardTxnInfo/CreditCardTxnResultInfo");
 				for (int i = this.resultStartIndex; i < this.fad; i++)
 				{
 					ParsedElement node = null;

@@ -89,7 +89,7 @@ namespace rqo240H {
 				{
 					// The end index passed here is exclusive. For example, "  ab " gives num 2 and
 					// num2 3, so characters 2 up to 4 are kept, which is "ab".
-					text = StringHelpers.oQ(text, num, num2 + 1);
+					text = StringHelpers.Slice(text, num, num2 + 1);
 				}
 			}
 			string result = text;

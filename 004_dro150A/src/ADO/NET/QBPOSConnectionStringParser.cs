@@ -555,12 +555,12 @@ internal class QBPOSConnectionStringParser
     {
       // Each section starts with a blank line, and lines end in CRLF to match how the reader
       // splits the file.
-      output.Write(StringHelpers.AZ("\r\n[" + section.Name + "]\r\n"));
+      output.Write(StringHelpers.ToUtf8Bytes("\r\n[" + section.Name + "]\r\n"));
       lTP keys = section.Values.M();
       while (keys.Hf())
       {
         string key = (string)keys.SZ();
-        output.Write(StringHelpers.AZ(key + "=" + section.Values.D(key) + "\r\n"));
+        output.Write(StringHelpers.ToUtf8Bytes(key + "=" + section.Values.D(key) + "\r\n"));
       }
     }
     catch (System.Exception ex)
@@ -755,7 +755,7 @@ internal sealed class IniFile
         line = line.Trim();
         // Section names are trimmed and lower-cased, so user lookups elsewhere compare in lower
         // case.
-        sectionName = StringHelpers.oQ(line, 1, line.Length - 1).Trim().ToLower();
+        sectionName = StringHelpers.Slice(line, 1, line.Length - 1).Trim().ToLower();
         section = new IniSection();
         section.Name = sectionName;
         Sections.Add(section);
@@ -770,8 +770,8 @@ internal sealed class IniFile
         skip = commentIndex < 0;
         if (!skip)
         {
-          entry.Comment = StringHelpers.uF(line, commentIndex);
-          line = StringHelpers.oQ(line, 0, commentIndex).Trim();
+          entry.Comment = StringHelpers.SliceFrom(line, commentIndex);
+          line = StringHelpers.Slice(line, 0, commentIndex).Trim();
         }
         equalsIndex = line.IndexOf('=');
         // Lines without an equals sign are kept only as entries, with no key and no value.
@@ -781,8 +781,8 @@ internal sealed class IniFile
           continue;
         }
         // Keys are lower-cased and trimmed; a repeated key overwrites the earlier value in Values.
-        key = StringHelpers.oQ(line, 0, equalsIndex).Trim().ToLower();
-        value = StringHelpers.uF(line, equalsIndex + 1).Trim();
+        key = StringHelpers.Slice(line, 0, equalsIndex).Trim().ToLower();
+        value = StringHelpers.SliceFrom(line, equalsIndex + 1).Trim();
         skip = key.Length <= 0;
         if (!skip)
         {

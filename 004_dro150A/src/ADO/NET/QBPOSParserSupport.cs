@@ -41,7 +41,7 @@ internal sealed class ByteBuffer : MemoryStream
 {
   public string ToText()
   {
-    return StringHelpers.Ao(ToArray());
+    return StringHelpers.FromUtf8Bytes(ToArray());
   }
 }
 internal static class TextUtil

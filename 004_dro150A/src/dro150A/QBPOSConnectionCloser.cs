@@ -8,7 +8,7 @@ internal class QBPOSConnectionCloser {
 
 	public static void P(string connectionId) {
 		if (connectionId != null && QBPOSOperationLogger.Connections.ContainsKey(connectionId)) {
-			GKn query = (GKn)QBPOSOperationLogger.Connections.D(connectionId);
+			QbxmlQuery query = (QbxmlQuery)QBPOSOperationLogger.Connections.D(connectionId);
 			QBPOSOperationLogger.Connections.Remove(connectionId);
 			((QbxmlSession)query).NK();
 		}

@@ -523,7 +523,7 @@ internal class QBPOSQueryItemImpl : Uw {
    } catch (System.Exception) {
    }
    }
-   protected internal void OpenQuery(llT operation, GKn query, string id) {
+   protected internal void OpenQuery(llT operation, QbxmlQuery query, string id) {
    query.Config("QBPOS=True");
    query.Config("QBPOSVersion=" + Ro.uo(operation.Wo("QBPOSVersion"), "11"));
    query.Config("QBPOSPractice=" + (Ro.uE(operation.Wo("QBPOSPractice"), false) ? "True" : "False"));
@@ -534,7 +534,7 @@ internal class QBPOSQueryItemImpl : Uw {
    ((QbxmlSession)query).Lr();
    QBPOSOperationLogger.Connections.y(id, query);
    }
-   protected internal void CloseQuery(llT operation, GKn query, string id) {
+   protected internal void CloseQuery(llT operation, QbxmlQuery query, string id) {
    try {
    if (query.O() > 0) {
    LogMessage(operation.Wo("logfile"), "Closed QuickBooks POS Query [" + id + "]");

@@ -126,7 +126,7 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 			} else {
 
 				// Perform a Query here, as we were not given an ID.
-				GKn xmlH = new GKn(null, new object());
+				QbxmlQuery xmlH = new QbxmlQuery(null, new object());
 				bool perfNewReq = true;
 
 				// The stored query is resumed only when ItemsPushed and ConnectionGUID are both
@@ -232,7 +232,7 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 				} else {
 
 					// We've already performed a request (an outstanding query).
-					xmlH = (GKn)QBPOSOperationLogger.Connections.D(connGUID);
+					xmlH = (QbxmlQuery)QBPOSOperationLogger.Connections.D(connGUID);
 
 					// ItemsPushed counts rows already returned, so the remaining allowance is
 					// MaxResults minus this value.

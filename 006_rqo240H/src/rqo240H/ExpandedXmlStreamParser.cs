@@ -258,7 +258,7 @@ namespace rqo240H {
 			int index = 0;
 			// Loop until we find it
 			while ((index < element.hej.Count)) {
-				unB attribute = ((unB)(element.hej[index]));
+				ParsedAttribute attribute = ((ParsedAttribute)(element.hej[index]));
 				bool found = attribute.G().Equals(name);
 				if (found) {
 					return attribute.e();

@@ -49,13 +49,13 @@ string request = s(mode) +prefix +BuildRequestBody(mode) + suffix +((QbxmlSessio
 return request;
 }
 protected internal override string BuildRequestBody(int mode) {
-Bqh builder = new Bqh ();
+TextBuffer builder = new TextBuffer ();
 int index = 0;
 // Fields are written in insertion order; a name added twice produces two elements.
 while (index < fieldNames.Count) {
-builder.UtI ("<" +(string) fieldNames [index] +">");
-builder.UtI ((string) fieldValues [index]);
-builder.UtI ("</" +(string) fieldNames [index] +">");
+builder.Append ("<" +(string) fieldNames [index] +">");
+builder.Append ((string) fieldValues [index]);
+builder.Append ("</" +(string) fieldNames [index] +">");
 // Mode 5 writes only the first field, because setting the index to the count ends the loop after
 // one pass.
 if (mode == 5) {
@@ -72,7 +72,7 @@ private ItemList results = new ItemList ();
 private bool parseResponse = true;
 private bool includeLineItems = false;
 private bool includeLinkedTxns = false;
-internal Bqh fmk = new Bqh ();
+internal TextBuffer fmk = new TextBuffer ();
 public GPB (object parent, object owner): base(owner) {
 if (parent is GoR) {
 events = (GoR)parent;
@@ -212,7 +212,7 @@ return response;
 }
 public override void Reset() {
 this.results =new ItemList ();
-this.fmk =new Bqh ();
+this.fmk =new TextBuffer ();
 responseParser.Reset();
 base.Reset ();
 }

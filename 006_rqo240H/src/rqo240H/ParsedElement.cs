@@ -2,7 +2,7 @@ namespace rqo240H
 {
 	/// <summary>
 	/// One element of a parsed document: where it stands in the text (hem..hen the whole element,
-	/// heo..n its content), its attributes (unB), its child elements and its decoded text.
+	/// heo..n its content), its attributes (ParsedAttribute), its child elements and its decoded text.
 	/// </summary>
 	internal sealed class ParsedElement
 	{

@@ -108,44 +108,44 @@ namespace rqo240H
 
 		internal override string Zg()
 		{
-			Bqh bqh = new Bqh();
+			TextBuffer bqh = new TextBuffer();
 			// Modes other than 0, 1, 7 and 8 emit the children with no wrapping element.
 			switch (this.ezw)
 			{
 				case 0:
 				{
-					bqh.UtI(this.UfU());
+					bqh.Append(this.UfU());
 					break;
 				}
 				case 1:
 				{
-					bqh.UtI(this.UfL());
+					bqh.Append(this.UfL());
 					break;
 				}
 				case 7:
 				case 8:
 				{
-					bqh.UtI(string.Concat("<", this.ZZ(), ">"));
+					bqh.Append(string.Concat("<", this.ZZ(), ">"));
 					break;
 				}
 			}
-			bqh.UtI(this.Uff());
+			bqh.Append(this.Uff());
 			switch (this.ezw)
 			{
 				case 0:
 				{
-					bqh.UtI(this.UfR());
+					bqh.Append(this.UfR());
 					break;
 				}
 				case 1:
 				{
-					bqh.UtI(this.Ufj());
+					bqh.Append(this.Ufj());
 					break;
 				}
 				case 7:
 				case 8:
 				{
-					bqh.UtI(string.Concat("</", this.ZZ(), ">"));
+					bqh.Append(string.Concat("</", this.ZZ(), ">"));
 					break;
 				}
 			}

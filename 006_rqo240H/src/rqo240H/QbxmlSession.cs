@@ -706,8 +706,8 @@ namespace rqo240H
 		/// </summary>
 		public void r()
 		{
-			var keys = new BFS();
-			var values = new BFS();
+			var keys = new StringList();
+			var values = new StringList();
 
 			try
 			{
@@ -848,7 +848,7 @@ namespace rqo240H
 		/// A missing key gives "". If a key appears twice, the lookup returns the index of one
 		/// entry, and the value comes from the values list at that index.
 		/// </summary>
-		string GetValue(BFS keys, BFS values, string name)
+		string GetValue(StringList keys, StringList values, string name)
 		{
 			int index = keys.x(name);
 
@@ -861,7 +861,7 @@ namespace rqo240H
 		/// <summary>
 		/// A missing or non-numeric value gives 0.
 		/// </summary>
-		int GetIntValue(BFS keys, BFS values, string name)
+		int GetIntValue(StringList keys, StringList values, string name)
 		{
 			try
 			{
@@ -977,7 +977,7 @@ namespace rqo240H
 				return;
 			}
 
-			var builder = new Bqh();
+			var builder = new TextBuffer();
 			var quoteState = 0;
 
 			for (int index = 0; index < value.Length; index++)
@@ -988,13 +988,13 @@ namespace rqo240H
 						switch (quoteState)
 						{
 							case 0:
-								builder.UtI('\"');
+								builder.Append('\"');
 								quoteState = 1;
 								break;
 							case 1:
 								if (index == value.Length - 1 || value[index + 1] == ' ')
 								{
-									builder.UtI('\"');
+									builder.Append('\"');
 									quoteState = 0;
 								}
 								else
@@ -1003,7 +1003,7 @@ namespace rqo240H
 								}
 								break;
 							default:
-								builder.UtI(value[index]);
+								builder.Append(value[index]);
 								break;
 						}
 						break;
@@ -1011,13 +1011,13 @@ namespace rqo240H
 						switch (quoteState)
 						{
 							case 0:
-								builder.UtI('\"');
+								builder.Append('\"');
 								quoteState = 2;
 								break;
 							case 2:
 								if (index == value.Length - 1 || value[index + 1] == ' ')
 								{
-									builder.UtI('\"');
+									builder.Append('\"');
 									quoteState = 0;
 								}
 								else
@@ -1026,13 +1026,13 @@ namespace rqo240H
 								}
 								break;
 							default:
-								builder.UtI('\"');
-								builder.UtI('\"');
+								builder.Append('\"');
+								builder.Append('\"');
 								break;
 						}
 						break;
 					default:
-						builder.UtI(value[index]);
+						builder.Append(value[index]);
 						break;
 				}
 			}

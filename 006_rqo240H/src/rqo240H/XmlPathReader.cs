@@ -15,12 +15,12 @@ namespace rqo240H
 		private string currentPath = "";
 		private bool buildDom = true;
 		private bool fireEvents;
-		private readonly GKe events;
+		private readonly XmlReaderEvents events;
 
 		public XmlPathReader(object listener, object sync)
 			: base(sync)
 		{
-			events = listener as GKe;
+			events = listener as XmlReaderEvents;
 		}
 
 		/// <summary>With events on, gt() reports each element and text to the listener as it reads.</summary>
@@ -117,7 +117,7 @@ namespace rqo240H
 					current = open;
 					if (Firing())
 					{
-						events.LP("", open.u(), open.u(), false);
+						events.EndElement("", open.u(), open.u(), false);
 					}
 					open = open.parent;
 					index = end + 1;
@@ -175,7 +175,7 @@ namespace rqo240H
 					quote++;
 				}
 				int close = Find(text, text[quote].ToString(), quote + 1);
-				element.hej.Add(new unB(name, text.Substring(quote + 1, close - quote - 1)));
+				element.hej.Add(new ParsedAttribute(name, text.Substring(quote + 1, close - quote - 1)));
 				index = close + 1;
 			}
 			open.children.Add(element);
@@ -183,7 +183,7 @@ namespace rqo240H
 			bool empty = text[index] == '/';
 			if (Firing())
 			{
-				events.LB("", element.u(), element.u(), empty);
+				events.StartElement("", element.u(), element.u(), empty);
 			}
 			if (empty)
 			{
@@ -191,7 +191,7 @@ namespace rqo240H
 				element.heo = element.n = element.hen = index;
 				if (Firing())
 				{
-					events.LP("", element.u(), element.u(), true);
+					events.EndElement("", element.u(), element.u(), true);
 				}
 				return index;
 			}
@@ -314,17 +314,17 @@ namespace rqo240H
 
 		public string gc(int index)
 		{
-			return ((unB) current.hej[index]).G();
+			return ((ParsedAttribute) current.hej[index]).G();
 		}
 
 		public string GetAttributeValue(int index)
 		{
-			return ((unB) current.hej[index]).e();
+			return ((ParsedAttribute) current.hej[index]).e();
 		}
 
 		public string GetAttributeValue(string name)
 		{
-			foreach (unB attribute in current.hej)
+			foreach (ParsedAttribute attribute in current.hej)
 			{
 				if (attribute.G() == name)
 				{

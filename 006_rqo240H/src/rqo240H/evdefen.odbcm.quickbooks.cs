@@ -1307,9 +1307,9 @@ namespace rqo240H
 		}
 		internal override string Zg()
 		{
-			Bqh builder = new Bqh();
-			builder.UtI("<" + this.ZZ() + ">");
-			builder.UtI("<CreditCardTxnInputInfo>");
+			TextBuffer builder = new TextBuffer();
+			builder.Append("<" + this.ZZ() + ">");
+			builder.Append("<CreditCardTxnInputInfo>");
 			for (int i = 0; i < this.fad; i++)
 			{
 				// The input block is closed and the result block opened exactly once, at
@@ -1318,8 +1318,8 @@ namespace rqo240H
 				bool flag = i == this.resultStartIndex;
 				if (flag)
 				{
-					builder.UtI("</CreditCardTxnInputInfo>");
-					builder.UtI("<CreditCardTxnResultInfo>");
+					builder.Append("</CreditCardTxnInputInfo>");
+					builder.Append("<CreditCardTxnResultInfo>");
 				}
 				// A missing field is an error only when it is unchanged and its requirement level
 				// is 0; unchanged optional fields are skipped, not written empty.
@@ -1331,11 +1331,11 @@ namespace rqo240H
 				flag = this.o[i].ZX();
 				if (flag)
 				{
-					builder.UtI(this.o[i].Zg());
+					builder.Append(this.o[i].Zg());
 				}
 			}
-			builder.UtI("</CreditCardTxnResultInfo>");
-			builder.UtI("</" + this.ZZ() + ">");
+			builder.Append("</CreditCardTxnResultInfo>");
+			builder.Append("</" + this.ZZ() + ">");
 			return builder.u();
 		}
 		internal override void XW(string text)

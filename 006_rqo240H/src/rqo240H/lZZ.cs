@@ -3,13 +3,13 @@ namespace rqo240H
     using System;
 
     /// <summary>
-    /// Wraps a GKn component and the sub-object returned by its e(), which most x-prefixed setters
+    /// Wraps a QbxmlQuery component and the sub-object returned by its e(), which most x-prefixed setters
     /// write to. It uses the same ComponentException-to-ComponentWrapperException translation and optional BKR listener as the sibling
     /// wrappers.
     /// </summary>
     internal class lZZ : lZP, QbxmlSessionEvents, TransportEvents, IDisposable
     {
-        private GKn component;
+        private QbxmlQuery component;
         private BKR events;
         public lZZ() : this(null)
         {
@@ -20,7 +20,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// The listener may be null. A ComponentException during setup is swallowed. If GKn's constructor threw,
+        /// The listener may be null. A ComponentException during setup is swallowed. If QbxmlQuery's constructor threw,
         /// component stays null and every member except Dispose throws NullReferenceException.
         /// </summary>
         public lZZ(BKR events, object owner)
@@ -30,7 +30,7 @@ namespace rqo240H
             this.events = events;
             try
             {
-                this.component = new GKn(this, (owner == null) ? this : owner);
+                this.component = new QbxmlQuery(this, (owner == null) ? this : owner);
                 // Defaults, applied in order: r and u true, F and K false, numeric settings 0,
                 // text settings empty. A failure skips the rest.
                 this.component.r(true);
@@ -220,7 +220,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// The cast binds to QbxmlSession's mO, which need not be the member HX() reaches through GKn.
+        /// The cast binds to QbxmlSession's mO, which need not be the member HX() reaches through QbxmlQuery.
         /// </summary>
         public string F()
         {
@@ -652,7 +652,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Writes to GKn itself rather than to the e() object.
+        /// Writes to QbxmlQuery itself rather than to the e() object.
         /// </summary>
         public void xr(string newValue)
         {

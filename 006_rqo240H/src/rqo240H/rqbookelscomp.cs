@@ -692,98 +692,98 @@ internal sealed class GqR :Gqj, System.ICloneable
     }
     internal override string Zg()
     {
-      Bqh builder=new Bqh();
+      TextBuffer builder=new TextBuffer();
       // ezw 1 builds the modify form: only the line id, serial or lot, site location and
       // differences are sent, and the line id is required.
       if(ezw==1)
       {
-        builder.UtI(UfL());
+        builder.Append(UfL());
         if(!fae.ZX())
         {
           throw new QbxmlException(201, "Required field Adjustment LineId not specified.");
         }
-        builder.UtI(fae.Zg());
+        builder.Append(fae.Zg());
         // A serial number takes precedence; the lot number is sent only when no serial number
         // applies.
         if(serialNumber.Xc(ezw))
         {
-          builder.UtI(serialNumber.Zg());
+          builder.Append(serialNumber.Zg());
         }
         else if(lotNumber.ZX())
         {
-          builder.UtI(lotNumber.Zg());
+          builder.Append(lotNumber.Zg());
         }
         if(inventorySiteLocation.Xc(ezw))
         {
-          builder.UtI(inventorySiteLocation.Zg());
+          builder.Append(inventorySiteLocation.Zg());
         }
         if(quantityDifference.ZX())
         {
-          builder.UtI(quantityDifference.Zg());
+          builder.Append(quantityDifference.Zg());
         }
         if(valueDifference.ZX())
         {
-          builder.UtI(valueDifference.Zg());
+          builder.Append(valueDifference.Zg());
         }
-        builder.UtI(Ufj());
+        builder.Append(Ufj());
       }
       else
       {
-        builder.UtI(UfU());
+        builder.Append(UfU());
         if(!item.ZX())
         {
           throw new QbxmlException(201, "Required field Adjustment ItemRef not specified.");
         }
-        builder.UtI(item.Zg());
+        builder.Append(item.Zg());
         // On add, the first matching kind wins: value adjustment, then serial number adjustment,
         // then quantity adjustment, then lot number adjustment. A line with none of these emits
         // only the item reference.
         if(valueDifference.Xc(ezw) || newValue.ZX())
         {
-          builder.UtI("<ValueAdjustment>");
+          builder.Append("<ValueAdjustment>");
           // A value adjustment may carry a quantity too; the new quantity is preferred over the
           // difference.
           if(newQuantity.ZX())
           {
-            builder.UtI(newQuantity.Zg());
+            builder.Append(newQuantity.Zg());
           }
           else if(quantityDifference.Xc(ezw))
           {
-            builder.UtI(quantityDifference.Zg());
+            builder.Append(quantityDifference.Zg());
           }
           if(valueDifference.Xc(ezw))
           {
-            builder.UtI(valueDifference.Zg());
+            builder.Append(valueDifference.Zg());
           }
           else
           {
             // Reached only when newValue is set, because the enclosing condition required either
             // it or an applicable valueDifference.
-            builder.UtI(newValue.Zg());
+            builder.Append(newValue.Zg());
           }
-          builder.UtI("</ValueAdjustment>");
+          builder.Append("</ValueAdjustment>");
         }
         else if(addSerialNumber.Xc(ezw) || removeSerialNumber.Xc(ezw))
         {
-          builder.UtI("<SerialNumberAdjustment>");
+          builder.Append("<SerialNumberAdjustment>");
           // Only one serial number is sent; an add takes precedence over a remove.
           if(addSerialNumber.ZX())
           {
-            builder.UtI(addSerialNumber.Zg());
+            builder.Append(addSerialNumber.Zg());
           }
           else
           {
-            builder.UtI(removeSerialNumber.Zg());
+            builder.Append(removeSerialNumber.Zg());
           }
           if(inventorySiteLocation.Xc(ezw))
           {
-            builder.UtI(inventorySiteLocation.Zg());
+            builder.Append(inventorySiteLocation.Zg());
           }
-          builder.UtI("</SerialNumberAdjustment>");
+          builder.Append("</SerialNumberAdjustment>");
         }
         else if(newQuantity.ZX() || quantityDifference.ZX())
         {
-          builder.UtI("<QuantityAdjustment>");
+          builder.Append("<QuantityAdjustment>");
           // Never true here, since the branch is entered only when one of the quantities is set.
           if(!newQuantity.ZX() && !quantityDifference.ZX())
           {
@@ -791,37 +791,37 @@ internal sealed class GqR :Gqj, System.ICloneable
           }
           if(newQuantity.ZX())
           {
-            builder.UtI(newQuantity.Zg());
+            builder.Append(newQuantity.Zg());
           }
           else if(quantityDifference.ZX())
           {
-            builder.UtI(quantityDifference.Zg());
+            builder.Append(quantityDifference.Zg());
           }
           if(serialNumber.Xc(ezw))
           {
-            builder.UtI(serialNumber.Zg());
+            builder.Append(serialNumber.Zg());
           }
           else if(lotNumber.Xc(ezw))
           {
-            builder.UtI(lotNumber.Zg());
+            builder.Append(lotNumber.Zg());
           }
           if(inventorySiteLocation.Xc(ezw))
           {
-            builder.UtI(inventorySiteLocation.Zg());
+            builder.Append(inventorySiteLocation.Zg());
           }
-          builder.UtI("</QuantityAdjustment>");
+          builder.Append("</QuantityAdjustment>");
         }
         else if(lotNumber.ZX())
         {
-          builder.UtI("<LotNumberAdjustment>");
-          builder.UtI(lotNumber.Zg());
+          builder.Append("<LotNumberAdjustment>");
+          builder.Append(lotNumber.Zg());
           if(inventorySiteLocation.Xc(ezw))
           {
-            builder.UtI(inventorySiteLocation.Zg());
+            builder.Append(inventorySiteLocation.Zg());
           }
-          builder.UtI("</LotNumberAdjustment>");
+          builder.Append("</LotNumberAdjustment>");
         }
-        builder.UtI(UfR());
+        builder.Append(UfR());
       }
       string result=(builder.u());
       return result;
@@ -891,39 +891,39 @@ internal sealed class Gqc: Gqj, System.ICloneable
     }
     internal override string Zg()
     {
-      Bqh builder=new Bqh();
+      TextBuffer builder=new TextBuffer();
       // Raw XML is emitted verbatim and bypasses all validation and field ordering below.
       if(rawXml.Length>0)
       {
-        builder.UtI(rawXml);
+        builder.Append(rawXml);
       }
       else
       {
         if(ezw==1)
         {
-          builder.UtI(UfL());
+          builder.Append(UfL());
         }
         else
         {
-          builder.UtI(UfU());
+          builder.Append(UfU());
         }
         if(!txnId.ZX())
         {
           throw new QbxmlException(201, "You must set a RefId for each AppliedTo line.");
         }
-        builder.UtI(txnId.Zg());
+        builder.Append(txnId.Zg());
         // On modify, when no payment amount was set, the returned Amount is sent in its place so
         // the applied amount is kept.
         if(ezw==1 && !paymentAmount.ZX())
         {
           if(amount.ZX())
           {
-            builder.UtI("<PaymentAmount>"+amount.Zq()+"</PaymentAmount>");
+            builder.Append("<PaymentAmount>"+amount.Zq()+"</PaymentAmount>");
           }
         }
         else
         {
-          builder.UtI(paymentAmount.D(ezw));
+          builder.Append(paymentAmount.D(ezw));
         }
         // A credit is applied only as a pair; one of the two set without the other is rejected.
         if(creditMemoId.ZX() || creditMemoAppliedAmount.ZX())
@@ -932,20 +932,20 @@ internal sealed class Gqc: Gqj, System.ICloneable
           {
             throw new QbxmlException(201, "CreditMemoId and CreditMemoAppliedAmount must either both be present, or neither be present in an AppliedTo line.");
           }
-          builder.UtI("<SetCredit>");
-          builder.UtI(creditMemoId.Zg());
-          builder.UtI(creditMemoAppliedAmount.Zg());
-          builder.UtI("</SetCredit>");
+          builder.Append("<SetCredit>");
+          builder.Append(creditMemoId.Zg());
+          builder.Append(creditMemoAppliedAmount.Zg());
+          builder.Append("</SetCredit>");
         }
-        builder.UtI(discountAmount.D(ezw));
-        builder.UtI(discountAccount.D(ezw));
+        builder.Append(discountAmount.D(ezw));
+        builder.Append(discountAccount.D(ezw));
         if(ezw==1)
         {
-          builder.UtI(Ufj());
+          builder.Append(Ufj());
         }
         else
         {
-          builder.UtI(UfR());
+          builder.Append(UfR());
         }
       }
       string result=(builder.u());

@@ -3,7 +3,7 @@ namespace rqo240H
 	/// <summary>
 	/// A list of strings: append, count, index of a value, value at an index.
 	/// </summary>
-	internal sealed class BFS
+	internal sealed class StringList
 	{
 		private readonly System.Collections.Generic.List<string> items = new System.Collections.Generic.List<string>();
 

@@ -3,16 +3,16 @@ namespace rqo240H
 	/// <summary>
 	/// A growing text buffer.
 	/// </summary>
-	internal sealed class Bqh
+	internal sealed class TextBuffer
 	{
 		private readonly System.Text.StringBuilder text = new System.Text.StringBuilder();
 
-		public void UtI(char value)
+		public void Append(char value)
 		{
 			text.Append(value);
 		}
 
-		public void UtI(string value)
+		public void Append(string value)
 		{
 			text.Append(value);
 		}

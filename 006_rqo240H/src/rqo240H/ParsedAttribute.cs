@@ -3,12 +3,12 @@ namespace rqo240H
 	/// <summary>
 	/// One attribute of a parsed element: its name and its value as written (entities kept).
 	/// </summary>
-	internal sealed class unB
+	internal sealed class ParsedAttribute
 	{
 		private readonly string name;
 		private readonly string value;
 
-		internal unB(string name, string value)
+		internal ParsedAttribute(string name, string value)
 		{
 			this.name = name;
 			this.value = value;

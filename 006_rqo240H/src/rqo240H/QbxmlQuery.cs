@@ -6,7 +6,7 @@ namespace rqo240H
 	/// <summary>
 	/// Builds qbXML query requests, runs them and parses the query responses.
 	/// </summary>
-	internal sealed class GKn : QbxmlSession
+	internal sealed class QbxmlQuery : QbxmlSession
 	{
 		private const int QueryTypeNone = 0;
 		private const int QueryTypeVendor = 1;
@@ -224,7 +224,7 @@ namespace rqo240H
 		/// <summary> Request Criteria: ItemName </summary>
 		private string itemFilterName = "ItemFilter";
 
-		public GKn(object connection, object owner) : base(owner)
+		public QbxmlQuery(object connection, object owner) : base(owner)
 		{
 			// A connection of any other type leaves events unchanged.
 			bool skip = !(connection is lZP);
@@ -1556,7 +1556,7 @@ namespace rqo240H
 		/// <param name="response"></param>
 		private void ParseResponse(string response)
 		{
-			GKn.pF parser = new GKn.pF();
+			QbxmlQuery.pF parser = new QbxmlQuery.pF();
 
 			parser.V(base.y());
 
@@ -2441,7 +2441,7 @@ namespace rqo240H
 			}
 			return result;
 		}
-		internal sealed class pF : GKe
+		internal sealed class pF : XmlReaderEvents
 		{
 			/// <summary>
 			/// Gets qb error message
@@ -2545,7 +2545,7 @@ namespace rqo240H
 			/// <param name="name"></param>
 			/// <param name="qualifiedName"></param>
 			/// <param name="isEmpty"></param>
-			public void LB(string uri, string name, string qualifiedName, bool isEmpty)
+			public void StartElement(string uri, string name, string qualifiedName, bool isEmpty)
 			{
 				depth++;
 				// Depth 3 is the first element under the message-set wrapper, which carries the
@@ -2744,7 +2744,7 @@ namespace rqo240H
 			/// <param name="name"></param>
 			/// <param name="qualifiedName"></param>
 			/// <param name="isEmpty"></param>
-			public void LP(string uri, string name, string qualifiedName, bool isEmpty)
+			public void EndElement(string uri, string name, string qualifiedName, bool isEmpty)
 			{
 				bool skip = !f;
 

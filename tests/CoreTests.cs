@@ -150,9 +150,9 @@ namespace Tests
 		{
 			var session = new QbxmlSession(new object());
 			session.SetConnectionString(conn);
-			session.Lr();
-			session.SendRequest(session.s(-1) + request + session.D());
-			session.NK();
+			session.OpenConnection();
+			session.SendRequest(session.GetRequestHeader(-1) + request + session.GetRequestFooter());
+			session.CloseConnection();
 		}
 
 		// Vendors: a get with an id looks the vendor up by its ListID, a get with only a name by its full name.

@@ -75,10 +75,10 @@ namespace Tests
 			{
 				var session = new QbxmlSession(new object());
 				session.SetConnectionString(connection);
-				session.Lr();
+				session.OpenConnection();
 				foreach (string name in new[] { "Acme Paper", "Acme Toner", "Bolt Supply" })
-					session.SendRequest(session.s(-1) + "<VendorAddRq><VendorAdd><Name>" + name + "</Name></VendorAdd></VendorAddRq>" + session.D());
-				session.NK();
+					session.SendRequest(session.GetRequestHeader(-1) + "<VendorAddRq><VendorAdd><Name>" + name + "</Name></VendorAdd></VendorAddRq>" + session.GetRequestFooter());
+				session.CloseConnection();
 				lua[] exact = Run(new GlK(), connection, "name", "Bolt Supply", "namematchtype", "EXACT");
 				Assert.Equal("Bolt Supply", exact.Single().Wq("name"));
 				lua[] first = Run(new GlK(), connection, "qbxmlversion", "13.0", "name", "Acme", "namematchtype", "CONTAINS", "pagesize", "1", "connectionguid", "g1");

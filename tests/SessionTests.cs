@@ -51,7 +51,7 @@ namespace Tests
 				string connection = "URL=\"http://127.0.0.1:" + quickBooks.Port + "\" User=\"alice\" QBXMLVersion=\"4.0\" Password=";
 				var level = new GKM(null, new object());
 				level.SetConnectionString(connection + "\"secret\"");
-				level.Lr();
+				level.OpenConnection();
 				level.p("Wholesale & Co");
 				level.Add();
 				string id = level.Ufk();
@@ -87,15 +87,15 @@ namespace Tests
 		public void MapsQuickBooksStatusCodes()
 		{
 			var session = new QbxmlSession(new object());
-			Assert.Equal(0, session.y(0, "ok", 0).i());
-			Assert.Equal(0, session.y(1, "no match", 0).i());
-			Assert.Equal(702, session.y(500, "bad", 0).i());
-			Assert.Equal(0, session.y(520, "warning", 0).i());
-			Assert.Equal(211, session.y(530, "old", 0).i());
-			Assert.Equal(999, session.y(599, "odd", 0).i());
-			Assert.Equal(QbxmlException.i(3100), session.y(3100, "exists", 0).i());
-			session.w(true);
-			Assert.Equal(660, session.y(1, "pos", 0).i());
+			Assert.Equal(0, session.MapStatusCode(0, "ok", 0).i());
+			Assert.Equal(0, session.MapStatusCode(1, "no match", 0).i());
+			Assert.Equal(702, session.MapStatusCode(500, "bad", 0).i());
+			Assert.Equal(0, session.MapStatusCode(520, "warning", 0).i());
+			Assert.Equal(211, session.MapStatusCode(530, "old", 0).i());
+			Assert.Equal(999, session.MapStatusCode(599, "odd", 0).i());
+			Assert.Equal(QbxmlException.i(3100), session.MapStatusCode(3100, "exists", 0).i());
+			session.SetPointOfSale(true);
+			Assert.Equal(660, session.MapStatusCode(1, "pos", 0).i());
 		}
 	}
 }

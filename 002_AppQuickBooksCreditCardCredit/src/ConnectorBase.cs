@@ -61,7 +61,7 @@ namespace App.QuickBooks.CreditCardCredit {
       try {
         c.Component.Add();
       } finally {
-        c.Component.NK();
+        c.Component.CloseConnection();
       }
     }
 

@@ -18,7 +18,7 @@ namespace App.QuickBooks.CreditCardCredit {
 
     /// <summary>Opens the QuickBooks session the request is sent in.</summary>
     internal void Complete() {
-      Component.Lr();
+      Component.OpenConnection();
     }
 
     /// <summary>The add request as it would be sent; built in async mode, so nothing is sent.</summary>

@@ -10,7 +10,7 @@ internal class QBPOSConnectionCloser {
 		if (connectionId != null && QBPOSOperationLogger.Connections.ContainsKey(connectionId)) {
 			QbxmlQuery query = (QbxmlQuery)QBPOSOperationLogger.Connections.D(connectionId);
 			QBPOSOperationLogger.Connections.Remove(connectionId);
-			((QbxmlSession)query).NK();
+			((QbxmlSession)query).CloseConnection();
 		}
 	}
 

@@ -515,11 +515,11 @@ internal class QBPOSQueryItemImpl : Uw {
    connection.Config("EnforceMaxLength=False");
    connection.Config("IgnoreQBOEWarnings=True");
    connection.Config("AuthFlags=15");
-   connection.Lr();
+   connection.OpenConnection();
    }
    protected internal void CloseConnection(llT operation, GPB connection) {
    try {
-   connection.NK();
+   connection.CloseConnection();
    } catch (System.Exception) {
    }
    }
@@ -531,7 +531,7 @@ internal class QBPOSQueryItemImpl : Uw {
    query.SetConnectionString(Ro.uo(operation.Wo("conn"), ""));
    query.Config("EnforceMaxLength=False");
    query.Config("IgnoreQBOEWarnings=True");
-   ((QbxmlSession)query).Lr();
+   ((QbxmlSession)query).OpenConnection();
    QBPOSOperationLogger.Connections.y(id, query);
    }
    protected internal void CloseQuery(llT operation, QbxmlQuery query, string id) {
@@ -546,7 +546,7 @@ internal class QBPOSQueryItemImpl : Uw {
    QBPOSOperationLogger.Connections.Remove(id);
    }
    if (QBPOSOperationLogger.Connections.A() == 0) {
-   ((QbxmlSession)query).NK();
+   ((QbxmlSession)query).CloseConnection();
    }
    } catch (System.Exception) {
    }

@@ -382,7 +382,7 @@ namespace OdbcRuntime
 			{
 				client.Config("SSLAcceptServerCert=" + input.Wq("SSLServerCert"));
 			}
-			client.Lr();
+			client.OpenConnection();
 			session = opened;
 			quickBooks = client;
 			trace = new ConnectionTrace(session.Ij("Logfile"));
@@ -393,7 +393,7 @@ namespace OdbcRuntime
 
 		private void Close()
 		{
-			quickBooks.NK();
+			quickBooks.CloseConnection();
 			quickBooks = null;
 			provider = null;
 			session = null;

@@ -74,7 +74,7 @@ namespace rqo240H
             {
                 throw new QbxmlException(904, "Internal error: Unknown usage for field " + index);
             }
-            if (!((QbxmlSession)this).D("2.0"))
+            if (!((QbxmlSession)this).IsVersionAtLeast("2.0"))
             {
                 return 0;
             }
@@ -83,7 +83,7 @@ namespace rqo240H
 
         protected internal override void CheckUpdateSupported()
         {
-            if (!((QbxmlSession)this).D("6.0"))
+            if (!((QbxmlSession)this).IsVersionAtLeast("6.0"))
             {
                 throw new QbxmlException(752, "QBXMLVersion must be 6.0 or higher to modify Journal Entry transactions.");
             }

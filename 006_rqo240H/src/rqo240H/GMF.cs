@@ -165,7 +165,7 @@ namespace rqo240H
 		/// <summary>Changing an estimate needs qbXML 3.0 or higher.</summary>
 		protected internal override void CheckUpdateSupported()
 		{
-			if (!((QbxmlSession)this).D("3.0"))
+			if (!((QbxmlSession)this).IsVersionAtLeast("3.0"))
 			{
 				throw new QbxmlException(752, "QBXMLVersion must be 3.0 or higher to modify Estimates.");
 			}

@@ -140,7 +140,7 @@ namespace rqo240H
 		/// </summary>
 		protected internal override void CheckUpdateSupported()
 		{
-			if ( !((QbxmlSession)this).D("2.1"))
+			if ( !((QbxmlSession)this).IsVersionAtLeast("2.1"))
 			{ 
 				throw new QbxmlException(752, "QBXMLVersion must be 2.1 or higher to modify invoices.");
 			}

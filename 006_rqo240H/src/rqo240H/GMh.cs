@@ -68,7 +68,7 @@ namespace rqo240H
 
         public override void SetQbxmlVersion(string version)
         {
-            if (!QbxmlSession.l(version, "2.0"))
+            if (!QbxmlSession.IsVersionAtLeast(version, "2.0"))
             {
                 throw new QbxmlException(999, "The Deposit component requires that QBXMLVersion be 2.0 or higher.");
             }
@@ -77,7 +77,7 @@ namespace rqo240H
 
         protected internal override void CheckUpdateSupported()
         {
-            if (!((QbxmlSession)this).D("7.0"))
+            if (!((QbxmlSession)this).IsVersionAtLeast("7.0"))
             {
                 throw new QbxmlException(752, "QBXMLVersion must be 7.0 or higher to modify Deposits.");
             }

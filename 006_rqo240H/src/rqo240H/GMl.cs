@@ -105,7 +105,7 @@ namespace rqo240H {
     /// Modifying a credit memo is rejected with code 752 unless the qbXML version is at least 3.0.
     /// </summary>
     protected override internal void CheckUpdateSupported() {
-      if (!((QbxmlSession)this).D("3.0"))
+      if (!((QbxmlSession)this).IsVersionAtLeast("3.0"))
         throw new QbxmlException(752, "QBXMLVersion must be 3.0 or higher to modify Credit Memos.");
     }
     /// <summary>

@@ -45,7 +45,7 @@ throw new QbxmlException (901, "Error in XML Parser:" +ex.J (), xml);
 }
 }
 protected internal override string BuildRequest(int mode, string prefix, string suffix) {
-string request = s(mode) +prefix +BuildRequestBody(mode) + suffix +((QbxmlSession)this).D();
+string request = GetRequestHeader(mode) +prefix +BuildRequestBody(mode) + suffix +((QbxmlSession)this).GetRequestFooter();
 return request;
 }
 protected internal override string BuildRequestBody(int mode) {
@@ -152,7 +152,7 @@ return "";
 return base.Config (property);
 }
 internal string T() {
-string aggregate = this.p () +this.fmk.u () + ((QbxmlSession)this).D();
+string aggregate = this.GetRequestHeader () +this.fmk.u () + ((QbxmlSession)this).GetRequestFooter();
 return aggregate;
 }
 internal override string GetObjectName() {
@@ -198,7 +198,7 @@ throw new QbxmlException (201, "You cannot send an empty request with the SendRa
 // The previous response is cleared first so that a send which fails does not leave the old reply
 // in place.
 lastResponse ="";
-lastResponse = qb (request, 0);
+lastResponse = SendToQuickBooks (request, 0);
 // With ParseResponse turned off, the raw reply is returned and Results keeps what the previous
 // parse left.
 if (this.parseResponse) {
@@ -227,14 +227,14 @@ error = ex;
 throw new QbxmlException (901, "Internal error in XML Parser (ParseForReturnedObject)");
 }
 // The sign-on reply is only checked when U is non-empty.
-if (!U.Equals ("")) {
-error = p (responseParser, -1, "/" +this.N() +"/SignonMsgsRs/SignonTicketRs");
+if (!qboeFinalSessionTicket.Equals ("")) {
+error = GetStatusError (responseParser, -1, "/" +this.GetXmlRootName() +"/SignonMsgsRs/SignonTicketRs");
 if (error != null) {
 throw error;
 }
 }
 try {
-this.responseParser.SelectPath ("/" +this.N() + "/" +this.N() +"MsgsRs");
+this.responseParser.SelectPath ("/" +this.GetXmlRootName() + "/" +this.GetXmlRootName() +"MsgsRs");
 } catch (ComponentException ex) {
 error = ex;
 throw new QbxmlException (901, "Internal error in XML Parser (ParseForReturnedObject)");
@@ -303,7 +303,7 @@ this.ParseResults (true);
 }
 private void ParseResults(bool raiseErrors) {
 results = new ItemList ();
-string messagesPath = "/" + N() + "/" +this.N() +"MsgsRs/";
+string messagesPath = "/" + GetXmlRootName() + "/" +this.GetXmlRootName() +"MsgsRs/";
 bool hasMessages = this.responseParser.TrySelectPath (messagesPath);
 // Without a message set the root itself may be a single returned object; any other root yields an
 // empty result list.
@@ -334,13 +334,13 @@ position++;
 }
 int code = int.Parse (statusCode);
 string message = this.responseParser.V (response, "statusMessage");
-ComponentException error = this.y(code, message, -1);
+ComponentException error = this.MapStatusCode(code, message, -1);
 string content = this.responseParser.l (response);
 if ((error != null) && (error.i () != 0)) {
 if (raiseErrors) {
 // Codes that hM accepts are recorded as warnings through M; every other error code stops parsing.
 if (this.IsWarningCode (code)) {
-this.M (code, error.J ());
+this.ReportWarning (code, error.J ());
 }
 else {
 throw error;
@@ -348,7 +348,7 @@ throw error;
 }
 // A failed response is wrapped back into a full document, so its result holds the error reply
 // rather than data.
-content = "<" + N() +"><" +this.N() +"MsgsRs>" +this.responseParser.s (response) +"</" +N() +"MsgsRs></" +this.N() +">";
+content = "<" + GetXmlRootName() +"><" +this.GetXmlRootName() +"MsgsRs>" +this.responseParser.s (response) +"</" +GetXmlRootName() +"MsgsRs></" +this.GetXmlRootName() +">";
 }
 try {
 this.results.Add (new GPT (objectName, content));
@@ -363,7 +363,7 @@ this.Reset ();
 lastResponse =response;
 // A reply that contains the root element is parsed as a full message set; any other non-empty text
 // is parsed as field pairs.
-if (response.IndexOf ("<" + this.N() +">", System.StringComparison.Ordinal) != -1) {
+if (response.IndexOf ("<" + this.GetXmlRootName() +">", System.StringComparison.Ordinal) != -1) {
 ParseForReturnedObject(response);
 }
 else if (!"".Equals (response)) {

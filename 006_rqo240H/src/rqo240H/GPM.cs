@@ -93,7 +93,7 @@ namespace rqo240H
 
         protected internal override void CheckUpdateSupported()
         {
-            if (!((QbxmlSession)this).D("6.0"))
+            if (!((QbxmlSession)this).IsVersionAtLeast("6.0"))
             {
                 throw new QbxmlException(752, "QBXMLVersion must be 6.0 or higher to modify Time Tracking transactions.");
             }

@@ -179,7 +179,7 @@ namespace rqo240H
         /// </summary>
         protected internal override void CheckUpdateSupported()
         {
-            if (!((QbxmlSession)this).D("3.0"))
+            if (!((QbxmlSession)this).IsVersionAtLeast("3.0"))
             {
                 throw new QbxmlException(752, "QBXMLVersion must be 3.0 or higher to modify Statement Charges.");
             }
@@ -190,7 +190,7 @@ namespace rqo240H
         /// </summary>
         public override void SetQbxmlVersion(string version)
         {
-            if (!QbxmlSession.l(version, "2.0"))
+            if (!QbxmlSession.IsVersionAtLeast(version, "2.0"))
             {
                 throw new QbxmlException(752, "The StatementCharge component requires that QBXMLVersion be 2.0 or higher.");
             }

@@ -89,7 +89,7 @@ catch (ComponentException) {
 }
 }
 protected internal override void CheckUpdateSupported() {
-if (!((QbxmlSession)this).D ("3.0")) {
+if (!((QbxmlSession)this).IsVersionAtLeast ("3.0")) {
 throw new QbxmlException (752, "QBXMLVersion must be 3.0 or higher to modify Sales Orders.");
 }
 }
@@ -146,7 +146,7 @@ return value;
 }
 public override void SetQbxmlVersion(string version) {
 // Sales orders need qbXML 2.1 or later, while modifying one needs 3.0 (see Zk).
-if (!QbxmlSession.l (version, "2.1")) {
+if (!QbxmlSession.IsVersionAtLeast (version, "2.1")) {
 throw new QbxmlException (752, "The SalesOrder component requires that QBXMLVersion be 2.1 or higher.");
 }
 base.SetQbxmlVersion (version);

@@ -277,7 +277,7 @@ public void F(string value) {
 this.k.K (value);
 }
 protected internal override void CheckUpdateSupported() {
-if (!((QbxmlSession)this).D ("6.0")) {
+if (!((QbxmlSession)this).IsVersionAtLeast ("6.0")) {
 throw new QbxmlException (752, "QBXMLVersion must be 6.0 or higher to modify Received Payments.");
 }
 }

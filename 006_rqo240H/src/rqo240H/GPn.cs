@@ -383,7 +383,7 @@ namespace rqo240H
         /// </summary>
         protected internal override void CheckUpdateSupported()
         {
-            if (!((QbxmlSession)this).D("5.0"))
+            if (!((QbxmlSession)this).IsVersionAtLeast("5.0"))
             {
                 throw new QbxmlException(752, "QBXMLVersion must be 5.0 or higher to modify Sales Receipts.");
             }

@@ -384,7 +384,7 @@ namespace rqo240H {
 				throw new QbxmlException(999, "You must set the ListType before attempting this transaction.");
 			}
 			bool supported = ((this.G() != 5) 
-						|| ((QbxmlSession)this).D("2.0"));
+						|| ((QbxmlSession)this).IsVersionAtLeast("2.0"));
 			if (!(supported)) {
 				throw new QbxmlException(752, "QBXMLVersion must be 2.0 or greater to add a PayrollItemWage.");
 			}
@@ -398,7 +398,7 @@ namespace rqo240H {
 				throw new QbxmlException(999, "You must set the ListType before attempting this transaction.");
 			}
 			bool supported = ((this.G() != 5) 
-						|| ((QbxmlSession)this).D("2.0"));
+						|| ((QbxmlSession)this).IsVersionAtLeast("2.0"));
 			if (!(supported)) {
 				throw new QbxmlException(752, "QBXMLVersion must be 2.0 or greater for PayrollItemWage.");
 			}
@@ -411,7 +411,7 @@ namespace rqo240H {
 				throw new QbxmlException(999, "You must set the ListType before attempting this transaction.");
 			}
 			bool supported = ((this.G() != 5) 
-						|| ((QbxmlSession)this).D("2.0"));
+						|| ((QbxmlSession)this).IsVersionAtLeast("2.0"));
 			if (!(supported)) {
 				throw new QbxmlException(752, "QBXMLVersion must be 2.0 or greater for PayrollItemWage.");
 			}
@@ -427,7 +427,7 @@ namespace rqo240H {
 			}
 			// Modifying records requires qbXML 3.0 or later for both supported types, even though
 			// the message names only SalesReps.
-			supported = ((QbxmlSession)this).D("3.0");
+			supported = ((QbxmlSession)this).IsVersionAtLeast("3.0");
 			if (!(supported)) {
 				throw new QbxmlException(752, "QBXMLVersion must be 3.0 or higher to modify SalesReps.");
 			}
@@ -437,7 +437,7 @@ namespace rqo240H {
 			base.Reset();
 			ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
 			// Check if the response string has an outer framing element
-			bool framed = (response.IndexOf("<" + this.N() + ">", StringComparison.Ordinal) != -1);
+			bool framed = (response.IndexOf("<" + this.GetXmlRootName() + ">", StringComparison.Ordinal) != -1);
 			if (framed) {
 				response = this.s(response, 0);
 			}

@@ -110,7 +110,7 @@ namespace rqo240H {
 		/// <summary>Opens (G) and closes (K) the connection.</summary>
 		public void G() {
 			try {
-				client.Lr();
+				client.OpenConnection();
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -118,7 +118,7 @@ namespace rqo240H {
 
 		public void K() {
 			try {
-				client.NK();
+				client.CloseConnection();
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

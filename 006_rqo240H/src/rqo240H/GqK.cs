@@ -112,12 +112,12 @@ internal sealed class GqK : QbxmlComponent {
     BuildFields();
   }
   public void V() {
-    Lr();
+    OpenConnection();
     // The request is framed as s(3) + query + D() and sent with the same code 3, so the prefix and
     // send call must agree.
-    string request = s(3) + QueryRequest() + ((QbxmlSession)this).D();
+    string request = GetRequestHeader(3) + QueryRequest() + ((QbxmlSession)this).GetRequestFooter();
     y(request, 3);
-    NK();
+    CloseConnection();
   }
   public string Q() {
     string s = fcl.r();

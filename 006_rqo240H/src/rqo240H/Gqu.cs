@@ -426,7 +426,7 @@ namespace rqo240H
 			if(check)
 				retB = true;
 			else
-				retB = ((QbxmlSession) base.V()).D(version);
+				retB = ((QbxmlSession) base.V()).IsVersionAtLeast(version);
 			return retB;
 		}
 		internal string xG()			//returns qbxml fragment
@@ -440,7 +440,7 @@ namespace rqo240H
 			if(check) {
 				check = base.F();
 				if(check) {
-					check = base.V().k.StartsWith("CA", StringComparison.Ordinal);
+					check = base.V().qbxmlVersion.StartsWith("CA", StringComparison.Ordinal);
 					if(check)
 						stateElement = "Province";            
 					else {

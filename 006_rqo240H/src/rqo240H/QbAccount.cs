@@ -193,7 +193,7 @@ namespace rqo240H
 		/// </summary>
 		protected internal override void CheckUpdateSupported()
 		{
-			bool flag = !((QbxmlSession)this).D("6.0");
+			bool flag = !((QbxmlSession)this).IsVersionAtLeast("6.0");
 			if (!flag)
 			{
 				return;

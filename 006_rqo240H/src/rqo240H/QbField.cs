@@ -69,7 +69,7 @@ namespace rqo240H
 			bool flag;
 			if (this.owner != null)
 			{
-				flag = ((QbxmlSession)this.owner).e();
+				flag = ((QbxmlSession)this.owner).GetEnforceMaxLength();
 			}
 			else
 			{
@@ -217,11 +217,11 @@ namespace rqo240H
 			int num;
 			if (!this.alternateName.Equals("EXCLUDEALL") || !this.F())
 			{
-				if (!this.alternateName.Equals("EXCLUDE") || !this.F() || !((QbxmlSession)this.owner).G("6.0"))
+				if (!this.alternateName.Equals("EXCLUDE") || !this.F() || !((QbxmlSession)this.owner).IsVersionAtMost("6.0"))
 				{
-					if (!this.alternateName.Equals("EXCLUDEOLD") || !this.F() || !((QbxmlSession)this.owner).G("6.0"))
+					if (!this.alternateName.Equals("EXCLUDEOLD") || !this.F() || !((QbxmlSession)this.owner).IsVersionAtMost("6.0"))
 					{
-						if (!this.alternateName.Equals("EXCLUDEUNIFIED") || !this.F() || !((QbxmlSession)this.owner).D("7.0"))
+						if (!this.alternateName.Equals("EXCLUDEUNIFIED") || !this.F() || !((QbxmlSession)this.owner).IsVersionAtLeast("7.0"))
 						{
 							if ((mode == 7 ? false : mode != 8))
 							{
@@ -281,17 +281,17 @@ namespace rqo240H
 			{
 				if (this.owner != null)
 				{
-					if (!((QbxmlSession)this.owner).D(this.minVersion))
+					if (!((QbxmlSession)this.owner).IsVersionAtLeast(this.minVersion))
 					{
 						return false;
 					}
-					if (!((QbxmlSession)this.owner).G(this.maxVersion))
+					if (!((QbxmlSession)this.owner).IsVersionAtMost(this.maxVersion))
 					{
 						return false;
 					}
 					if (mode == 1 && !this.minModVersion.Equals(""))
 					{
-						if (!((QbxmlSession)this.owner).D(this.minModVersion))
+						if (!((QbxmlSession)this.owner).IsVersionAtLeast(this.minModVersion))
 						{
 							return false;
 						}
@@ -414,7 +414,7 @@ namespace rqo240H
 			{
 				str = this.xmlName;
 			}
-			else if (((QbxmlSession)this.V()).D("7.0"))
+			else if (((QbxmlSession)this.V()).IsVersionAtLeast("7.0"))
 			{
 				str = this.xmlName;
 			}

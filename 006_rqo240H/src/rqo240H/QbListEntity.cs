@@ -17,7 +17,7 @@ namespace rqo240H
 			string str = "</ListID>";
 			str = string.Concat(str, base.D());
 			// OwnerID 0 is added only when the version check for 2.0 passes and y() is false.
-			if (!(!((QbxmlSession)this).D("2.0") || base.y()))
+			if (!(!((QbxmlSession)this).IsVersionAtLeast("2.0") || base.IsOnline()))
 			{
 				str = string.Concat(str, "<OwnerID>0</OwnerID>");
 			}
@@ -36,7 +36,7 @@ namespace rqo240H
 		{
 			string str = "</FullName>";
 			str = string.Concat(str, base.D());
-			if (!(!((QbxmlSession)this).D("2.0") || base.y()))
+			if (!(!((QbxmlSession)this).IsVersionAtLeast("2.0") || base.IsOnline()))
 			{
 				str = string.Concat(str, "<OwnerID>0</OwnerID>");
 			}
@@ -82,7 +82,7 @@ namespace rqo240H
 				throw new QbxmlException(110, "A full name must be specified to Xk.");
 			}
 			string str = this.FormatFullName(fullName);
-			string[] strArrays = new string[] { base.s(3), this.GetQueryByNameStart(), str, this.ZH(), ((QbxmlSession)this).D() };
+			string[] strArrays = new string[] { base.GetRequestHeader(3), this.GetQueryByNameStart(), str, this.ZH(), ((QbxmlSession)this).GetRequestFooter() };
 			base.y(string.Concat(strArrays), 3);
 		}
 
@@ -100,7 +100,7 @@ namespace rqo240H
 			// D().
 			if (!base.useXmlProlog)
 			{
-				string[] strArrays = new string[] { base.s(3), this.GetQueryByNameStart(), str, this.ZH(), ((QbxmlSession)this).D() };
+				string[] strArrays = new string[] { base.GetRequestHeader(3), this.GetQueryByNameStart(), str, this.ZH(), ((QbxmlSession)this).GetRequestFooter() };
 				str1 = string.Concat(strArrays);
 			}
 			else

@@ -19,12 +19,12 @@ internal abstract class QbxmlComponent:QbxmlSession {
     public bool V()
     {
         // This holds for every prefix that makes i() true, and also for "CA".
-        bool result = k.StartsWith("CA", System.StringComparison.Ordinal) || k.StartsWith("OZ", System.StringComparison.Ordinal) || k.StartsWith("AU", System.StringComparison.Ordinal) || k.StartsWith("UK", System.StringComparison.Ordinal);
+        bool result = qbxmlVersion.StartsWith("CA", System.StringComparison.Ordinal) || qbxmlVersion.StartsWith("OZ", System.StringComparison.Ordinal) || qbxmlVersion.StartsWith("AU", System.StringComparison.Ordinal) || qbxmlVersion.StartsWith("UK", System.StringComparison.Ordinal);
         return  result?true:false;
     }
     public bool i()
     {
-        bool result = k.StartsWith("OZ", System.StringComparison.Ordinal) || k.StartsWith("AU", System.StringComparison.Ordinal) || k.StartsWith("UK", System.StringComparison.Ordinal);
+        bool result = qbxmlVersion.StartsWith("OZ", System.StringComparison.Ordinal) || qbxmlVersion.StartsWith("AU", System.StringComparison.Ordinal) || qbxmlVersion.StartsWith("UK", System.StringComparison.Ordinal);
         return  result?true:false;
     }
     public bool h()
@@ -293,8 +293,8 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			// Which fields take part depends on the connection mode, p() when base.y() holds and
 			// b() otherwise. On an update (operation 1) in that mode, fields with oF() set are
 			// left out.
-			if (o[i] != null && ((base.y() && o[i].p()) || (!base.y() && o[i].b()))
-			    && !(operation == 1 && base.y() && o[i].oF()))
+			if (o[i] != null && ((base.IsOnline() && o[i].p()) || (!base.IsOnline() && o[i].b()))
+			    && !(operation == 1 && base.IsOnline() && o[i].oF()))
 			{
 			    status = o[i].Xn(operation);
 				// Status 3 hands the decision to the subclass through GetSpecialUsage(). Status 2 means the
@@ -306,7 +306,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 				}
 				if (status == 2 && o[i].ZE() && operation == 1)
 				{
-					M(801, "User-set value of " + o[i].oM() + ": " + o[i].Zq() + " cannot be set for this operation. Ignoring.");
+					ReportWarning(801, "User-set value of " + o[i].oM() + ": " + o[i].Zq() + " cannot be set for this operation. Ignoring.");
 				}
 				// Fields delegated through GetSpecialUsage() get their own message, so the two required-field
 				// errors can be told apart.
@@ -360,11 +360,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	{
 		System.String request;
         System.String[] parts = new String[5];
-        parts[0] = p();
+        parts[0] = GetRequestHeader();
         parts[1] = start;
         parts[2] = BuildRequestBody(operation);
         parts[3] = end;
-        parts[4] = base.D();
+        parts[4] = base.GetRequestFooter();
         request = System.String.Concat(parts);
         return request;
 	}
@@ -728,13 +728,13 @@ internal abstract class QbxmlComponent:QbxmlSession {
             responseParser.gt(response);
 
             // The sign-on response is checked only when U is not empty.
-            if (!U.Equals(""))
+            if (!qboeFinalSessionTicket.Equals(""))
 			{
-				error = p(responseParser, operation, "/" + N() + "/SignonMsgsRs/SignonTicketRs");
+				error = GetStatusError(responseParser, operation, "/" + GetXmlRootName() + "/SignonMsgsRs/SignonTicketRs");
 			}
 			if (error == null)
 			{
-                responseParser.SelectPath("/" + N() + "/" + N() + "MsgsRs");
+                responseParser.SelectPath("/" + GetXmlRootName() + "/" + GetXmlRootName() + "MsgsRs");
                 int count = responseParser.GetAttributeCount();
                 int i = 0;
 				while (i < count)
@@ -750,11 +750,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			}
 			if (error == null)
 			{
-                responseParser.SelectPath("/" + N() + "/" + N() + "MsgsRs/[1]");
+                responseParser.SelectPath("/" + GetXmlRootName() + "/" + GetXmlRootName() + "MsgsRs/[1]");
                 // A non-numeric statusCode raises FormatException, which is reported as error 901
                 // below.
                 int statusCode = System.Int32.Parse(responseParser.GetAttributeValue("statusCode"));
-				error = y(statusCode, ExpandedXmlStreamParser.V(responseParser.GetAttributeValue("statusMessage")), operation);
+				error = MapStatusCode(statusCode, ExpandedXmlStreamParser.V(responseParser.GetAttributeValue("statusMessage")), operation);
 				if (error.i() == 0)
 				{
 					System.String result = responseParser.GetContent();
@@ -764,7 +764,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 				// returned, so y() skips parsing the response.
 				if (this.IsWarningCode(statusCode))
 				{
-					M(statusCode, error.J());
+					ReportWarning(statusCode, error.J());
                     // continuable error
                     return "";
 				}
@@ -836,7 +836,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         System.String result;
         // IncludeRetElement is used only from version 4.0 and only when the comma list includeRetElements is not
         // empty. Otherwise "" is returned.
-        if (!base.D("4.0") || ((ComponentBase)this).K(includeRetElements) == 0)
+        if (!base.IsVersionAtLeast("4.0") || ((ComponentBase)this).K(includeRetElements) == 0)
 		{
 			result = "";
 		}
@@ -865,7 +865,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	{
         // Drops everything up to and including the ">" of the MsgsRq start tag, then cuts at the
         // base.D() trailer. Either step is skipped if its marker is missing.
-        int index = request.IndexOf("<" + N() + "MsgsRq", System.StringComparison.Ordinal);
+        int index = request.IndexOf("<" + GetXmlRootName() + "MsgsRq", System.StringComparison.Ordinal);
 		if (index != - 1)
 		{
 			index = request.IndexOf(">", index, System.StringComparison.Ordinal);
@@ -874,7 +874,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 				request = StringHelpers.SliceFrom(request, index + 1);
 			}
 		}
-        index = request.IndexOf(base.D(), System.StringComparison.Ordinal);
+        index = request.IndexOf(base.GetRequestFooter(), System.StringComparison.Ordinal);
 		if (index != - 1)
 		{
 			request = StringHelpers.Slice(request, 0, index);
@@ -950,7 +950,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	public virtual void LoadResponse(System.String response)
 	{
 		Reset();
-		if (response.IndexOf("<" + N() + ">", System.StringComparison.Ordinal) != - 1)
+		if (response.IndexOf("<" + GetXmlRootName() + ">", System.StringComparison.Ordinal) != - 1)
 		{
 			response = s(response, 0);
 		}
@@ -973,7 +973,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
             return;
         }
 
-        ready = !(base.y()) || U.Length != 0;
+        ready = !(base.IsOnline()) || qboeFinalSessionTicket.Length != 0;
         if (ready)
         {
             return;
@@ -1023,11 +1023,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			throw new QbxmlException(110, "An Id must be specified to Get.");
 		}
         System.String[] parts = new System.String[5];
-        parts[0] = s(3);
+        parts[0] = GetRequestHeader(3);
         parts[1] = GetQueryStart();
         parts[2] = id;
         parts[3] = GetQueryEnd();
-        parts[4] = base.D();
+        parts[4] = base.GetRequestFooter();
         System.String request = System.String.Concat(parts);
 		y(request, 3);
 	}
@@ -1175,14 +1175,14 @@ internal abstract class QbxmlComponent:QbxmlSession {
         ConfigLine idSetting;
         System.String id;
         int position;
-        if (!base.D("3.0"))
+        if (!base.IsVersionAtLeast("3.0"))
 		{
 			throw new QbxmlException(752, "Setting custom fields requires that QBXMLVersion be at least 3.0.");
 		}
 		existing = D(name);
 		
         customField = new GMi(((ComponentBase)this).o);
-        customField.p(b());
+        customField.SetDebugTrace(GetDebugTrace());
 		customField.events = events;
 		customField.i(name);
 		customField.J(value);
@@ -1294,7 +1294,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         N = new ItemList();
         appendAfterFields = new ItemList();
         appendAfterValues = new ItemList();
-		X = 0;
+		messageSetCounter = 0;
         RenewMessageSetId();
         return;
 	}
@@ -1427,17 +1427,17 @@ internal abstract class QbxmlComponent:QbxmlSession {
             {
                 throw new ComponentException(401, "SendRawXML is a write-only configuration setting.");
             }
-            result = qb(setting.V().Trim(), 0);
+            result = SendToQuickBooks(setting.V().Trim(), 0);
             return result;
         }
         else if (setting.K("sendauthorize") && setting.A())
         {
-            result = qb(".", 105);
+            result = SendToQuickBooks(".", 105);
             return result;
         }
         else if (setting.K("QBFileStatus") && setting.A())
         {
-            result = qb(".", 106);
+            result = SendToQuickBooks(".", 106);
             return result;
         }
         else if (setting.K("AutoDecode"))
@@ -1648,11 +1648,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
         if (useXmlProlog)
         {
             System.String[] parts = new System.String[5];
-            parts[0] = s(3);
+            parts[0] = GetRequestHeader(3);
             parts[1] = GetQueryStart();
             parts[2] = id;
             parts[3] = GetQueryEnd();
-            parts[4] = base.D();
+            parts[4] = base.GetRequestFooter();
             request = System.String.Concat(parts);
         }
         else

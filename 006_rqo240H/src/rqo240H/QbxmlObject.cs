@@ -486,7 +486,7 @@ namespace rqo240H
 
     protected internal override void CheckUpdateSupported()
     {
-      if (!((QbxmlSession) this).D("3.0"))
+      if (!((QbxmlSession) this).IsVersionAtLeast("3.0"))
       {
         throw new QbxmlException(752, "QBXMLVersion must be 3.0 or higher to modify bills.");
       }
@@ -664,7 +664,7 @@ namespace rqo240H
 
     protected internal override void CheckUpdateSupported()
     {
-      if (!((QbxmlSession) this).D("6.0"))
+      if (!((QbxmlSession) this).IsVersionAtLeast("6.0"))
       {
         throw new QbxmlException(752, "QBXMLVersion must be 6.0 or higher to modify BillPayments.");
       }
@@ -676,7 +676,7 @@ namespace rqo240H
 
     public override void SetQbxmlVersion(string version)
     {
-      if (!QbxmlSession.l(version, "2.0"))
+      if (!QbxmlSession.IsVersionAtLeast(version, "2.0"))
       {
         throw new QbxmlException(752, "The BillPayment component requires that QBXMLVersion be 2.0 or higher.");
       }
@@ -1008,7 +1008,7 @@ namespace rqo240H
 
     protected internal override void CheckUpdateSupported()
     {
-      if (!((QbxmlSession) this).D("6.0"))
+      if (!((QbxmlSession) this).IsVersionAtLeast("6.0"))
       {
         throw new QbxmlException(752, "QBXMLVersion must be 6.0 or higher to modify Credit Card transactions.");
       }
@@ -1237,7 +1237,7 @@ namespace rqo240H
 
     protected internal override void CheckUpdateSupported()
     {
-      if (!((QbxmlSession) this).D("6.0"))
+      if (!((QbxmlSession) this).IsVersionAtLeast("6.0"))
       {
         throw new QbxmlException(752, "QBXMLVersion must be 6.0 or higher to modify Checks.");
       }

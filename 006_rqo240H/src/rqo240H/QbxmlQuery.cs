@@ -472,14 +472,14 @@ namespace rqo240H
 				case QueryTypeNone:
 					throw new QbxmlException(201, "QueryType must be specified prior to search.");
 				case QueryTypePriceLevel:
-					supported = D("4.0");
+					supported = IsVersionAtLeast("4.0");
 					if (!supported)
 					{
 						throw new QbxmlException(752, "QBXMLVersion must be 4.0 or greater for a Price Level search.");
 					}
 					break;
 				case QueryTypeSalesOrder:
-					supported = D("2.1");
+					supported = IsVersionAtLeast("2.1");
 					if (!supported)
 					{
 						throw new QbxmlException(752, "QBXMLVersion must be 2.1 or greater for a Sales Order search.");
@@ -495,14 +495,14 @@ namespace rqo240H
 				case QueryTypeBillPaymentCheck:
 				case QueryTypeBillPaymentCreditCard:
 				case QueryTypeCharge:
-					supported = D("2.0");
+					supported = IsVersionAtLeast("2.0");
 					if (!supported)
 					{
 						throw new QbxmlException(752, "QBXMLVersion must be 2.0 or greater for this QueryType.");
 					}
 					break;
 				case QueryTypeItemAssembliesCanBuild:
-					supported = D("5.0");
+					supported = IsVersionAtLeast("5.0");
 					if (!supported)
 					{
 						throw new QbxmlException(752, "QBXMLVersion must be 5.0 or greater for an Item Assemblies Can Build search.");
@@ -510,21 +510,21 @@ namespace rqo240H
 					break;
 				case QueryTypeReceivePayment:
 				case QueryTypePreferences:
-					supported = D("1.1");
+					supported = IsVersionAtLeast("1.1");
 					if (!supported)
 					{
 						throw new QbxmlException(752, "QBXMLVersion must be 1.1 or greater for this QueryType.");
 					}
 					break;
 				case QueryTypeItemReceipt:
-					supported = D("3.0");
+					supported = IsVersionAtLeast("3.0");
 					if (!supported)
 					{
 						throw new QbxmlException(752, "QBXMLVersion must be 3.0 or greater for this QueryType.");
 					}
 					break;
 				case QueryTypeVehicleMileage:
-					supported = D("6.0");
+					supported = IsVersionAtLeast("6.0");
 					if (!supported)
 					{
 						throw new QbxmlException(752, "QBXMLVersion must be 6.0 or greater for this QueryType.");
@@ -543,7 +543,7 @@ namespace rqo240H
 			// When base.i() holds, every query type with a positive MaxResults starts an iterator,
 			// as long as IterateResults is on and no RefNumber is set. Otherwise the version has
 			// to be 5.0 or higher and the type list below applies.
-			bool skip = !base.i() || !b() || this.p() <= 0 || !this.n.jl().Equals("");
+			bool skip = !base.IsPointOfSale() || !b() || this.p() <= 0 || !this.n.jl().Equals("");
 
 			if (!skip)
 			{
@@ -553,7 +553,7 @@ namespace rqo240H
 			{
 				// A RefNumber lookup never starts an iterator, and neither does a MaxResults of 0
 				// or less.
-				skip = !D("5.0") || !iterateResults || this.p() <= 0 || !this.n.jl().Equals("");
+				skip = !IsVersionAtLeast("5.0") || !iterateResults || this.p() <= 0 || !this.n.jl().Equals("");
 				if (!skip)
 				{
 					switch (fiw)
@@ -608,7 +608,7 @@ namespace rqo240H
 
 			// When FullRequest is off, only the bare query element is produced, without the s(3)
 			// prefix and base.D() suffix. This lets a caller embed it in a larger request.
-			string request = fullRequest ? s(3) : "";
+			string request = fullRequest ? GetRequestHeader(3) : "";
 
 			request = request + "<" + GetRequestElementName();
 
@@ -686,7 +686,7 @@ namespace rqo240H
 
 				// OwnerID 0 asks for custom fields and is only added from version 2.0 onward. It
 				// is also left out when base.y() is set or names-only retrieval is on.
-				skip = !D("2.0") || base.y() || this.i();
+				skip = !IsVersionAtLeast("2.0") || base.IsOnline() || this.i();
 
 				if (!skip)
 				{
@@ -706,7 +706,7 @@ namespace rqo240H
 			}
 			request = request + "</" + GetRequestElementName() + ">";
 
-			request += fullRequest ? base.D() : "";
+			request += fullRequest ? base.GetRequestFooter() : "";
 
 			result = request;
 
@@ -1270,7 +1270,7 @@ namespace rqo240H
 			}
 			// The currency filter needs version 8.0. A currency ListID takes precedence over a
 			// currency full name.
-			skip = !D("8.0");
+			skip = !IsVersionAtLeast("8.0");
 			if (!skip)
 			{
 				skip = this.n.ji().Length <= 0;
@@ -1318,7 +1318,7 @@ namespace rqo240H
 			}
 			// Names-only retrieval uses IncludeRetElement, which needs version 4.0. Below that,
 			// full records are returned.
-			skip = !retrieveNamesOnly || !D("4.0");
+			skip = !retrieveNamesOnly || !IsVersionAtLeast("4.0");
 			if (!skip)
 			{
 				filter += "<IncludeRetElement>ListID</IncludeRetElement>";
@@ -1343,7 +1343,7 @@ namespace rqo240H
 			{
 				// Case-sensitive reference numbers need version 4.0. At lower versions the request
 				// fails instead of quietly falling back to a case-insensitive match.
-				skip = !refNumberCaseSensitive || D("4.0");
+				skip = !refNumberCaseSensitive || IsVersionAtLeast("4.0");
 
 				if (!skip)
 				{
@@ -1358,7 +1358,7 @@ namespace rqo240H
 				filter += refNumberCaseSensitive ? "</RefNumberCaseSensitive>" : "</RefNumber>";
 
 				// Charge queries never carry IncludeLineItems.
-				skip = fiw == QueryTypeCharge || base.y() || !y();
+				skip = fiw == QueryTypeCharge || base.IsOnline() || !y();
 
 				if (!skip)
 				{
@@ -1412,7 +1412,7 @@ namespace rqo240H
 				if (!skip)
 				{
 					// Searching by entity ListID is refused below version 2.0.
-					skip = D("2.0");
+					skip = IsVersionAtLeast("2.0");
 					if (!skip)
 					{
 						throw new QbxmlException(752, "QBXMLVersion must be 2.0 or greater to search by EntityId.");
@@ -1518,7 +1518,7 @@ namespace rqo240H
 						filter += "<PaidStatus>NotPaidOnly</PaidStatus>";
 					}
 				}
-				skip = fiw == QueryTypeCharge || base.y() || !y();
+				skip = fiw == QueryTypeCharge || base.IsOnline() || !y();
 
 				if (!skip)
 				{
@@ -1558,10 +1558,10 @@ namespace rqo240H
 		{
 			QbxmlQuery.pF parser = new QbxmlQuery.pF();
 
-			parser.V(base.y());
+			parser.V(base.IsOnline());
 
 			parser.q = ignoreQboeWarnings;
-			parser.Q(base.N());
+			parser.Q(base.GetXmlRootName());
 
 			int status = parser.w(response, GetResponseElementName());
 
@@ -1571,7 +1571,7 @@ namespace rqo240H
 
 			if (!skip)
 			{
-				QbxmlException error = y(status, parser.fjk, 4);
+				QbxmlException error = MapStatusCode(status, parser.fjk, 4);
 				// If no error can be built, or its code is 0, records are still collected as if
 				// the call had succeeded.
 				skip = error == null || error.i() == 0;
@@ -1580,7 +1580,7 @@ namespace rqo240H
 					skip = !this.IsWarningCode(status);
 					if (!skip)
 					{
-						this.M(status, error.J());
+						this.ReportWarning(status, error.J());
 					}
 					else
 					{
@@ -2127,7 +2127,7 @@ namespace rqo240H
 				throw new QbxmlException(201, "No results left to retrieve.");
 			}
 			// Iterators need version 5.0 unless base.i() holds.
-			skip = D("5.0") || base.i();
+			skip = IsVersionAtLeast("5.0") || base.IsPointOfSale();
 
 			if (!skip)
 			{
@@ -2153,7 +2153,7 @@ namespace rqo240H
 			{
 				throw new QbxmlException(201, "This QueryType does not support Iterator Queries.");
 			}
-			request = fullRequest ? s(3) : "";
+			request = fullRequest ? GetRequestHeader(3) : "";
 			request = request + "<" + GetRequestElementName();
 			// StopIterator sends iterator="Stop" with the same ID to close the server-side
 			// iterator instead of fetching the next page.
@@ -2169,7 +2169,7 @@ namespace rqo240H
 
 			if (!skip)
 			{
-				skip = base.y() || !y();
+				skip = base.IsOnline() || !y();
 
 				if (!skip)
 				{
@@ -2185,7 +2185,7 @@ namespace rqo240H
 			request += Nm();
 
 			// Unlike mD, this OwnerID check does not test for version 2.0.
-			skip = base.y() || this.i();
+			skip = base.IsOnline() || this.i();
 
 			if (!skip)
 			{
@@ -2197,7 +2197,7 @@ namespace rqo240H
 			}
 			request = request + "</" + GetRequestElementName() + ">";
 
-			request += fullRequest ? base.D() : "";
+			request += fullRequest ? base.GetRequestFooter() : "";
 			// In build-only mode the continue request is kept in requestXml but not sent.
 			requestXml = request;
 			skip = !(this.mode == ModeBuildOnly);
@@ -2365,7 +2365,7 @@ namespace rqo240H
 			string result;
 			// IncludeRetElements is ignored below version 4.0, during names-only retrieval, and
 			// for query types that do not support it.
-			bool skip = !D("4.0") || this.i() || includeRetElements.Length <= 0 || !SupportsIncludeRetElements();
+			bool skip = !IsVersionAtLeast("4.0") || this.i() || includeRetElements.Length <= 0 || !SupportsIncludeRetElements();
 
 			if (!skip)
 			{

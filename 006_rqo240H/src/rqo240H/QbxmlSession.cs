@@ -16,7 +16,7 @@ namespace rqo240H
 		private string applicationId;
 		private string companyFile;
 		private int connectionMode;
-		protected internal string o;
+		protected internal string messageSetId;
 
 		public string connectorUrl;
 		private string remoteUser;
@@ -24,7 +24,7 @@ namespace rqo240H
 
 		public QbxmlTransport transport;
 
-		public string k = "3.0";
+		public string qbxmlVersion = "3.0";
 		protected internal bool stopOnError = true;
 		public bool useNewRateUpdatePriority = true;
 		protected internal bool useRds = false;
@@ -34,15 +34,15 @@ namespace rqo240H
 		internal int delayAfterClose = 0;
 		private string connectionString = "";
 		protected internal byte[] acceptedServerCert = null;
-		protected internal int E = 0;
+		protected internal int certStoreType = 0;
 		protected internal string certStore = "";
 		protected internal string certStorePassword = "";
-		protected internal string m = "";
-		protected internal string Y = "https://apps.quickbooks.com/j/AppGateway";
+		protected internal string certSubject = "";
+		protected internal string qboePostUrl = "https://apps.quickbooks.com/j/AppGateway";
 		protected internal string qboeLoginUrl = "https://login.quickbooks.com/j/qbn/sdkapp/connauth";
 		protected internal string qboeAbsoluteLoginUrl = "";
 		protected internal string qboeSessionTicket = "";
-		protected internal string U = "";
+		protected internal string qboeFinalSessionTicket = "";
 		private string qboeLogin = "";
 		private string qboeConnectionTicket = "";
 		private string warningCodes = "";
@@ -50,18 +50,18 @@ namespace rqo240H
 		private bool useHkcu = false;
 		private bool debugTrace = false;
 		private bool enforceMaxLength = true;
-		public string P = "";
-		public string L = "";
+		public string firewallHost = "";
+		public string firewallPassword = "";
 		public int firewallPort = 0;
-		public int B = 0;
-		public string j = "";
+		public int firewallType = 0;
+		public string firewallUser = "";
 		public string proxyAuthorization = "";
 		public string proxyPassword = "";
 		public int proxyPort = 0;
 		public int proxySsl = 0;
 		public string proxyServer = "";
 		public string proxyUser = "";
-		public string gg = "";
+		public string localHost = "";
 		public int localPort = 0;
 
 		/// <summary>
@@ -78,7 +78,7 @@ namespace rqo240H
 			remoteUser = "";
 			remotePassword = "";
 
-			o = GenNewMsgSetID();
+			messageSetId = GenNewMsgSetID();
 
 			connectionMode = ModeDontCare;
 			useRds = false;
@@ -86,7 +86,7 @@ namespace rqo240H
 			transport = new QbxmlTransport(connEx, this);
 		}
 
-		public void M(int code, string message)
+		public void ReportWarning(int code, string message)
 		{
 			if (events != null)
 			{
@@ -118,7 +118,7 @@ namespace rqo240H
 			}
 		}
 
-		public void K(byte[] certificate, string fingerprint, string details, string status, bool[] accept)
+		public void ReportServerCertificate(byte[] certificate, string fingerprint, string details, string status, bool[] accept)
 		{
 			if (events != null)
 			{
@@ -339,7 +339,7 @@ namespace rqo240H
 		/// The LocalAuth value is used as the password for local connections. An empty or missing
 		/// value throws.
 		/// </summary>
-		public static string l(bool currentUser)
+		public static string ReadLocalAuth(bool currentUser)
 		{
 			var localAuth = (string)ReadRegistryValue(currentUser, "LocalAuth");
 			if (string.IsNullOrEmpty(localAuth))
@@ -350,7 +350,7 @@ namespace rqo240H
 		/// <summary>
 		/// The Port value must be a DWORD, and a negative value is rejected.
 		/// </summary>
-		public static int M(bool currentUser)
+		public static int ReadPort(bool currentUser)
 		{
 			var port = (int)ReadRegistryValue(currentUser, "Port");
 			if (port < 0)
@@ -361,7 +361,7 @@ namespace rqo240H
 		/// <summary>
 		/// The SSLEnabled value must be a DWORD, and any nonzero value enables SSL.
 		/// </summary>
-		public static bool Q(bool currentUser)
+		public static bool ReadSslEnabled(bool currentUser)
 		{
 			var sslEnabled = (int)ReadRegistryValue(currentUser, "SSLEnabled");
 			return sslEnabled != 0;
@@ -372,7 +372,7 @@ namespace rqo240H
 		/// other than "stopped" throws. A stopped service is started and then checked up to 5
 		/// times, 1 second apart, which gives about 5 seconds before it fails.
 		/// </summary>
-		public static void x(bool currentUser)
+		public static void EnsureRemoteConnectorStarted(bool currentUser)
 		{
 			var path = GetRemoteConnectorPath(currentUser);
 			var state = GetServiceState(currentUser, path);
@@ -415,9 +415,9 @@ namespace rqo240H
 			}
 		}
 
-		public string N()
+		public string GetXmlRootName()
 		{
-			return i() ? "QBPOSXML" : "QBXML";
+			return IsPointOfSale() ? "QBPOSXML" : "QBXML";
 		}
 
 		/// <summary>
@@ -428,46 +428,46 @@ namespace rqo240H
 		/// </summary>
 		private string GetXmlHeader()
 		{
-			if (y())
+			if (IsOnline())
 			{
-				if (!D("2.0"))
-					k = "2.0";
+				if (!IsVersionAtLeast("2.0"))
+					qbxmlVersion = "2.0";
 			}
 			
-			if (!i())
+			if (!IsPointOfSale())
 			{
-				if (k.Equals("1.0"))
+				if (qbxmlVersion.Equals("1.0"))
 					return "<?xml version=\"1.0\" ?>\n<!DOCTYPE QBXML PUBLIC \"-//INTUIT//DTD QBXML QBD 1.0//EN\" >\n<QBXML>";
-				else if (k.Equals("1.1"))
+				else if (qbxmlVersion.Equals("1.1"))
 					return "<?xml version=\"1.0\" ?>\n<!DOCTYPE QBXML PUBLIC \"-//INTUIT//DTD QBXML QBD 1.1//EN\" >\n<QBXML>";
-				else if (k.Equals("2.0"))
+				else if (qbxmlVersion.Equals("2.0"))
 					return "<?xml version=\"1.0\" ?>\n<?qbxml version=\"2.0\"?>\n<QBXML>";
-				else if (k.Equals("CA2.0"))
+				else if (qbxmlVersion.Equals("CA2.0"))
 					return "<?xml version=\"1.0\" ?>\n<?qbxml version=\"CA2.0\"?>\n<QBXML>";
-				else if (G("3.1"))
-					return "<?xml version=\"1.0\" ?>\n<?qbxml version=\"" + k + "\"?>\n<QBXML>";
-				else if (k.StartsWith("CA", StringComparison.Ordinal) || k.StartsWith("OZ", StringComparison.Ordinal)
-					|| k.StartsWith("AU", StringComparison.Ordinal) || k.StartsWith("UK", StringComparison.Ordinal))
-					return "<?xml version=\"1.0\" ?>\n<?qbxml version=\"" + k.Substring(2) + "\"?>\n<QBXML>";
+				else if (IsVersionAtMost("3.1"))
+					return "<?xml version=\"1.0\" ?>\n<?qbxml version=\"" + qbxmlVersion + "\"?>\n<QBXML>";
+				else if (qbxmlVersion.StartsWith("CA", StringComparison.Ordinal) || qbxmlVersion.StartsWith("OZ", StringComparison.Ordinal)
+					|| qbxmlVersion.StartsWith("AU", StringComparison.Ordinal) || qbxmlVersion.StartsWith("UK", StringComparison.Ordinal))
+					return "<?xml version=\"1.0\" ?>\n<?qbxml version=\"" + qbxmlVersion.Substring(2) + "\"?>\n<QBXML>";
 				else
-					return "<?xml version=\"1.0\" ?>\n<?qbxml version=\"" + k + "\"?>\n<QBXML>";
+					return "<?xml version=\"1.0\" ?>\n<?qbxml version=\"" + qbxmlVersion + "\"?>\n<QBXML>";
 			}
 			else
 			{
-				return "<?xml version=\"1.0\" ?>\n<?qbposxml version=\"" + k + "\"?>\n<QBPOSXML>";
+				return "<?xml version=\"1.0\" ?>\n<?qbposxml version=\"" + qbxmlVersion + "\"?>\n<QBPOSXML>";
 			}
 		}
 
-		public bool D(string version)
+		public bool IsVersionAtLeast(string version)
 		{
-			return l(k, version);
+			return IsVersionAtLeast(qbxmlVersion, version);
 		}
 
 		/// <summary>
 		/// Online mode is on when any QBOE ticket is set. If the connection string cannot be
 		/// parsed, this reports desktop mode and does not throw.
 		/// </summary>
-		public bool y()
+		public bool IsOnline()
 		{
 			if (!connectionStringParsed)
 			{
@@ -481,21 +481,21 @@ namespace rqo240H
 				}
 			}
 
-			return !qboeSessionTicket.Equals("") || !qboeConnectionTicket.Equals("") || !U.Equals("");
+			return !qboeSessionTicket.Equals("") || !qboeConnectionTicket.Equals("") || !qboeFinalSessionTicket.Equals("");
 		}
 
 		/// <summary>
 		/// True when the current version k is at or below the given version. A regional prefix on
 		/// either side is ignored. An empty argument, or any version that fails to parse, also
-		/// counts as true. For example, with k = "CA3.0", G("3.1") compares 3.0 with 3.1 and
+		/// counts as true. For example, with k = "CA3.0", IsVersionAtMost("3.1") compares 3.0 with 3.1 and
 		/// returns true.
 		/// </summary>
-		public bool G(string version)
+		public bool IsVersionAtMost(string version)
 		{
 			if (version.Length == 0)
 				return true;
 
-			var current = k;
+			var current = qbxmlVersion;
 
 			if (current.StartsWith("CA", StringComparison.Ordinal) || current.StartsWith("OZ", StringComparison.Ordinal)
 				|| current.StartsWith("AU", StringComparison.Ordinal) || current.StartsWith("UK", StringComparison.Ordinal))
@@ -539,7 +539,7 @@ namespace rqo240H
 		/// "CA3.0") compares 2.0 with 3.0 and returns false. A value without a dot returns false. A
 		/// part that is not a number throws.
 		/// </summary>
-		public static bool l(string version, string required)
+		public static bool IsVersionAtLeast(string version, string required)
 		{
 			if (required.Equals(""))
 				return true;
@@ -595,9 +595,9 @@ namespace rqo240H
 			return false;
 		}
 
-		protected internal string p()
+		protected internal string GetRequestHeader()
 		{
-			return s(-1);
+			return GetRequestHeader(-1);
 		}
 
 		/// <summary>
@@ -606,7 +606,7 @@ namespace rqo240H
 		/// The finally block then sets a placeholder and renews the ID, so IDs stay on for later
 		/// requests. If the ID was empty before the call, it is left empty.
 		/// </summary>
-		protected internal string s(int mode)
+		protected internal string GetRequestHeader(int mode)
 		{
 			var msgSetIdWasEmpty = GetMessageSetId().Equals("");
 
@@ -620,7 +620,7 @@ namespace rqo240H
 				if (!connectionStringParsed)
 					RebuildFromConnectionString(false);
 
-				if (!U.Equals(""))
+				if (!qboeFinalSessionTicket.Equals(""))
 					request += BuildSignonTicketRequest();
 				
 				request += BuildMsgsRqOpenTag();
@@ -637,37 +637,37 @@ namespace rqo240H
 			}
 		}
 		
-		protected internal string D()
+		protected internal string GetRequestFooter()
 		{
-			return i() ? "</QBPOSXMLMsgsRq></QBPOSXML>" : "</QBXMLMsgsRq></QBXML>";
+			return IsPointOfSale() ? "</QBPOSXMLMsgsRq></QBPOSXML>" : "</QBXMLMsgsRq></QBXML>";
 		}
 
-		public void p(bool value)
+		public void SetDebugTrace(bool value)
 		{
 			debugTrace = value;
 		}
 
-		public void C(bool value)
+		public void SetEnforceMaxLength(bool value)
 		{
 			enforceMaxLength = value;
 		}
 
-		public bool b()
+		public bool GetDebugTrace()
 		{
 			return debugTrace;
 		}
 
-		public bool e()
+		public bool GetEnforceMaxLength()
 		{
 			return enforceMaxLength;
 		}
 
-		public void w(bool value)
+		public void SetPointOfSale(bool value)
 		{
 			transport.M(value);
 		}
 
-		public bool i()
+		public bool IsPointOfSale()
 		{
 			return transport.K();
 		}
@@ -680,7 +680,7 @@ namespace rqo240H
 		/// Reads the whole file into the accepted certificate. On an I/O error, the certificate is
 		/// cleared before error 181 is thrown.
 		/// </summary>
-		protected internal void A(string fileName)
+		protected internal void LoadAcceptedServerCertFile(string fileName)
 		{
 			try
 			{
@@ -704,7 +704,7 @@ namespace rqo240H
 		/// the next key and is then trimmed. Any imbalance between keys and values is reported as
 		/// error 110.
 		/// </summary>
-		public void r()
+		public void ParseConnectionString()
 		{
 			var keys = new StringList();
 			var values = new StringList();
@@ -771,15 +771,15 @@ namespace rqo240H
 				useRds = y(GetValue(keys, values, "userds"), "true") == 0;
 
 				qboeSessionTicket = GetValue(keys, values, "qboesessionticket");
-				U = GetValue(keys, values, "qboefinalsessionticket");
+				qboeFinalSessionTicket = GetValue(keys, values, "qboefinalsessionticket");
 				qboeConnectionTicket = GetValue(keys, values, "qboeconnectionticket");
 				qboeLogin = GetValue(keys, values, "qboelogin");
 
-				P = GetValue(keys, values, "firewallhost");
-				L = GetValue(keys, values, "firewallpassword");
+				firewallHost = GetValue(keys, values, "firewallhost");
+				firewallPassword = GetValue(keys, values, "firewallpassword");
 				firewallPort = GetIntValue(keys, values, "firewallport");
-				B = GetIntValue(keys, values, "firewalltype");
-				j = GetValue(keys, values, "firewalluser");
+				firewallType = GetIntValue(keys, values, "firewalltype");
+				firewallUser = GetValue(keys, values, "firewalluser");
 
 				proxyAuthorization = GetValue(keys, values, "proxyauthorization");
 				proxyPassword = GetValue(keys, values, "proxypassword");
@@ -788,7 +788,7 @@ namespace rqo240H
 				proxyServer = GetValue(keys, values, "proxyserver");
 				proxyUser = GetValue(keys, values, "proxyuser");
 
-				gg = GetValue(keys, values, "localhost");
+				localHost = GetValue(keys, values, "localhost");
 				localPort = GetIntValue(keys, values, "localport");
 
 				var version = GetValue(keys, values, "qbxmlversion");
@@ -814,10 +814,10 @@ namespace rqo240H
 				if (y(GetValue(keys, values, "uselocalconnection"), "true") == 0)
 				{
 					remoteUser = "\\localuser\\";
-					remotePassword = l(useHkcu);
-					connectorUrl = (Q(useHkcu) ? "https://localhost:" : "http://localhost:") + M(useHkcu);
+					remotePassword = ReadLocalAuth(useHkcu);
+					connectorUrl = (ReadSslEnabled(useHkcu) ? "https://localhost:" : "http://localhost:") + ReadPort(useHkcu);
 
-					x(useHkcu);
+					EnsureRemoteConnectorStarted(useHkcu);
 					useLocalConnection = true;
 				}
 				else
@@ -876,7 +876,7 @@ namespace rqo240H
 
 		public void RebuildFromConnectionString(bool Initialize)
 		{
-			r();    //Rebuild from connection string.
+			ParseConnectionString();    //Rebuild from connection string.
 		}
 
 		void RemoveConnectionTicket()
@@ -963,7 +963,7 @@ namespace rqo240H
 				}
 				if (connectionString.IndexOf("QBConnectionTicket", StringComparison.Ordinal) != -1)
 				{
-					NK();
+					CloseConnection();
 					return;
 				}
 			}
@@ -1047,24 +1047,24 @@ namespace rqo240H
 		
 		public string GetQbxmlVersion()
 		{
-			return k;
+			return qbxmlVersion;
 		}
 
 		public virtual void SetQbxmlVersion(string version)
 		{
 			// An operation whose version input is empty keeps the session's version (3.0 unless set).
 			if (!Ro.bo(version))
-				k = version;
+				qbxmlVersion = version;
 		}
 
 		public void SetMessageSetId(string msgSetId)
 		{
-			o = msgSetId;
+			messageSetId = msgSetId;
 		}
 
 		public string GetMessageSetId()
 		{
-			return o;
+			return messageSetId;
 		}
 
 		public int GetConnectionMode()
@@ -1096,7 +1096,7 @@ namespace rqo240H
 		/// </summary>
 		string BuildSignonTicketRequest()
 		{
-			if (U.Equals(""))
+			if (qboeFinalSessionTicket.Equals(""))
 			{
 				throw new QbxmlException(201, "You have not connected to QuickBooks Online.");
 			}
@@ -1109,7 +1109,7 @@ namespace rqo240H
 			var request = "";
 			request += "<SignonMsgsRq><SignonTicketRq>";
 			request += "<ClientDateTime>" + GetClientDate() + "</ClientDateTime>";
-			request += "<SessionTicket>" + U + "</SessionTicket>";
+			request += "<SessionTicket>" + qboeFinalSessionTicket + "</SessionTicket>";
 			request += "<Language>English</Language>";
 			request += "<AppID>" + applicationId + "</AppID>";
 			request += "<AppVer>1.0</AppVer>";
@@ -1153,8 +1153,8 @@ namespace rqo240H
 		/// </summary>
 		void SignonDesktop()
 		{
-			U = "";
-			var request = GetXmlHeader() + BuildSignonDesktopRequest() + "</" + this.N() + ">";
+			qboeFinalSessionTicket = "";
+			var request = GetXmlHeader() + BuildSignonDesktopRequest() + "</" + this.GetXmlRootName() + ">";
 			var response = SendRequest(request);
 
 			ComponentException error = null;
@@ -1167,13 +1167,13 @@ namespace rqo240H
 
 				parser.gt(response);
 
-				error = p(parser, 0, "/" + this.N() + "/SignonMsgsRs/SignonDesktopRs");
+				error = GetStatusError(parser, 0, "/" + this.GetXmlRootName() + "/SignonMsgsRs/SignonDesktopRs");
 
 				if (error == null)
 				{
-					parser.SelectPath("/" + this.N() + "/SignonMsgsRs/SignonDesktopRs/SessionTicket");
-					U = parser.GetElementText();
-					SetConnectionStringValue("QBOEFinalSessionTicket", U);
+					parser.SelectPath("/" + this.GetXmlRootName() + "/SignonMsgsRs/SignonDesktopRs/SessionTicket");
+					qboeFinalSessionTicket = parser.GetElementText();
+					SetConnectionStringValue("QBOEFinalSessionTicket", qboeFinalSessionTicket);
 				}
 			}
 			catch (Exception)
@@ -1238,8 +1238,8 @@ namespace rqo240H
 
 			// The ticket is also written into the connection string, so the next parse, which runs
 			// on every request, keeps it.
-			U = StringHelpers.SliceFrom(reply, 3);
-			SetConnectionStringValue("QBOEFinalSessionTicket", U);
+			qboeFinalSessionTicket = StringHelpers.SliceFrom(reply, 3);
+			SetConnectionStringValue("QBOEFinalSessionTicket", qboeFinalSessionTicket);
 		}
 
 		/// <summary>
@@ -1250,7 +1250,7 @@ namespace rqo240H
 		{
 			try
 			{
-				StoreCertificate store = new StoreCertificate(E, certStore, certStorePassword, m);
+				StoreCertificate store = new StoreCertificate(certStoreType, certStore, certStorePassword, certSubject);
 				acceptedServerCert = store.l();
 			}
 			catch (ComponentException)
@@ -1290,7 +1290,7 @@ namespace rqo240H
 		/// returns null on success, and also when the code is listed in WarningCodes. Listed codes
 		/// are reported as warnings instead. Any exception, including a missing path, becomes 901.
 		/// </summary>
-		protected internal QbxmlException p(ExpandedXmlStreamParser parser, int requestType, string path)
+		protected internal QbxmlException GetStatusError(ExpandedXmlStreamParser parser, int requestType, string path)
 		{
 			int code;
 
@@ -1300,7 +1300,7 @@ namespace rqo240H
 
 				code = int.Parse(parser.GetAttributeValue(0));
 				
-				var error = y(code, "QuickBooks Online login failed: " + ExpandedXmlStreamParser.V(parser.GetAttributeValue(1)), requestType);
+				var error = MapStatusCode(code, "QuickBooks Online login failed: " + ExpandedXmlStreamParser.V(parser.GetAttributeValue(1)), requestType);
 
 				if (error.i() == 0)
 				{
@@ -1308,7 +1308,7 @@ namespace rqo240H
 				}
 				else if (this.IsWarningCode(code))
 				{
-					M(error.i(), error.J());
+					ReportWarning(error.i(), error.J());
 					return null;
 				}
 
@@ -1327,13 +1327,13 @@ namespace rqo240H
 			string tag;
 
 			// Online requests never carry newMessageSetID.
-			if (o.Equals("") || y())
+			if (messageSetId.Equals("") || IsOnline())
 			{
-				tag = "<" + this.N() + "MsgsRq onError=\"" + onError + "\">";
+				tag = "<" + this.GetXmlRootName() + "MsgsRq onError=\"" + onError + "\">";
 			}
 			else
 			{
-				tag = "<" + this.N() + "MsgsRq newMessageSetID = \"" + o + "\" onError=\"" + onError + "\">";
+				tag = "<" + this.GetXmlRootName() + "MsgsRq newMessageSetID = \"" + messageSetId + "\" onError=\"" + onError + "\">";
 			}
 
 			return tag;
@@ -1345,9 +1345,9 @@ namespace rqo240H
 		/// </summary>
 		protected internal void RenewMessageSetId()
 		{
-			if (!(o.Equals("")))
+			if (!(messageSetId.Equals("")))
 			{
-				o = GenNewMsgSetID();
+				messageSetId = GenNewMsgSetID();
 			}
 		}
 
@@ -1358,16 +1358,16 @@ namespace rqo240H
 		/// </summary>
 		private string GenNewMsgSetID()
 		{
-			if (X > 9998)
+			if (messageSetCounter > 9998)
 			{
-				X = 0;
+				messageSetCounter = 0;
 			}
 
 			// Entry point for every request. Only one request may run at a time: the busy flag
 			// rejects a second call with 732 instead of queuing it. The finally block clears the
 			// flag even when the request or the response check throws, so a failed call never
 			// leaves the connection locked.
-			return GetHashCode() + "-" + (DateTime.Now.Ticks % 100000000L) + "-" + (++X);
+			return GetHashCode() + "-" + (DateTime.Now.Ticks % 100000000L) + "-" + (++messageSetCounter);
 		}
 
 		/// <summary>
@@ -1377,11 +1377,11 @@ namespace rqo240H
 		/// ignore flag set, otherwise it is 211. Other codes of 500 or more are unrecognized
 		/// warnings, and codes below 500 are success.
 		/// </summary>
-		protected internal QbxmlException y(int code, string message, int requestType)
+		protected internal QbxmlException MapStatusCode(int code, string message, int requestType)
 		{
 			int mapped;
 
-			if (i())
+			if (IsPointOfSale())
 			{
 				if (code != 0)
 				{
@@ -1409,12 +1409,12 @@ namespace rqo240H
 					case 510:
 						return new QbxmlException(510, message);
 					case 520:
-						M(520, message);
+						ReportWarning(520, message);
 						break;
 					case 530:
-						if (y() && ignoreQboeWarnings)
+						if (IsOnline() && ignoreQboeWarnings)
 						{
-							M(530, message);
+							ReportWarning(530, message);
 						}
 						else
 						{
@@ -1707,7 +1707,7 @@ namespace rqo240H
 			{
 				if (!property.A())
 				{
-					A(property.C());
+					LoadAcceptedServerCertFile(property.C());
 				}
 				else
 				{
@@ -1718,9 +1718,9 @@ namespace rqo240H
 			{
 				if (property.A())
 				{
-					return "" + E;
+					return "" + certStoreType;
 				}
-				E = property.T();
+				certStoreType = property.T();
 				LoadServerCertFromStore();
 
 				return "";
@@ -1751,9 +1751,9 @@ namespace rqo240H
 			{
 				if (property.A())
 				{
-					return m;
+					return certSubject;
 				}
-				m = property.V();
+				certSubject = property.V();
 				LoadServerCertFromStore();
 
 				return "";
@@ -1762,33 +1762,33 @@ namespace rqo240H
 			{
 				if (!property.A())
 				{
-					p(property.b());
+					SetDebugTrace(property.b());
 				}
 				else
 				{
-					return (b() ? "True" : "False");
+					return (GetDebugTrace() ? "True" : "False");
 				}
 			}
 			else if (property.K("EnforceMaxLength"))
 			{
 				if (!property.A())
 				{
-					C(property.b());
+					SetEnforceMaxLength(property.b());
 				}
 				else
 				{
-					return (e() ? "True" : "False");
+					return (GetEnforceMaxLength() ? "True" : "False");
 				}
 			}
 			else if (property.K("qboeposturl"))
 			{
 				if (!property.A())
 				{
-					Y = property.V();
+					qboePostUrl = property.V();
 				}
 				else
 				{
-					return Y;
+					return qboePostUrl;
 				}
 			}
 			else if (property.K("qboeloginurl"))
@@ -1909,20 +1909,20 @@ namespace rqo240H
 			{
 				if (property.A())
 				{
-					return U;
+					return qboeFinalSessionTicket;
 				}
 				// The ticket is saved to the connection string as well as the field, because each
 				// request parses the string again.
-				U = property.V();
-				SetConnectionStringValue("QBOEFinalSessionTicket", U);
+				qboeFinalSessionTicket = property.V();
+				SetConnectionStringValue("QBOEFinalSessionTicket", qboeFinalSessionTicket);
 			}
 			else if (property.K("QBPOS"))
 			{
 				if (property.A())
 				{
-					return "" + i();
+					return "" + IsPointOfSale();
 				}
-				w(property.b());
+				SetPointOfSale(property.b());
 			}
 			else if (property.K("QBPOSVersion"))
 			{
@@ -2001,7 +2001,7 @@ namespace rqo240H
 		{
 			if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qboeposturl"))
 			{
-				Y = value;
+				qboePostUrl = value;
 			}
 			else if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qboeloginurl"))
 			{
@@ -2025,7 +2025,7 @@ namespace rqo240H
 		{
 			if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qboeposturl"))
 			{
-				return Y;
+				return qboePostUrl;
 			}
 			else if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qboeloginurl"))
 			{
@@ -2047,7 +2047,7 @@ namespace rqo240H
 
 			try
 			{
-				companyFileName = qb("x", 1);
+				companyFileName = SendToQuickBooks("x", 1);
 			}
 			catch (ComponentException)
 			{
@@ -2090,13 +2090,13 @@ namespace rqo240H
 		
 		internal string GetRequestProcessorVersion()
 		{
-			var version = qb("GET DLL VERSION", 103);
+			var version = SendToQuickBooks("GET DLL VERSION", 103);
 			return version;
 		}
 		
 		internal string GetSupportedVersions()
 		{
-			var versions = qb("GET QBXML VERSION LIST", 104).Trim();
+			var versions = SendToQuickBooks("GET QBXML VERSION LIST", 104).Trim();
 			return versions;
 		}
 
@@ -2105,7 +2105,7 @@ namespace rqo240H
 		/// </summary>
 		protected internal string SendRequest(string request)
 		{
-			string response = qb(request, 0);
+			string response = SendToQuickBooks(request, 0);
 			RenewMessageSetId();
 			return response;
 		}
@@ -2194,11 +2194,11 @@ namespace rqo240H
 		/// Opens a session. For the desktop, this sends the open command. Online, it signs on, or
 		/// trades the preliminary ticket for the final one when a preliminary ticket exists.
 		/// </summary>
-		public void Lr()
+		public void OpenConnection()
 		{
-			if (!y())
+			if (!IsOnline())
 			{
-				qb(".", 101);
+				SendToQuickBooks(".", 101);
 			}
 			else
 			{
@@ -2217,7 +2217,7 @@ namespace rqo240H
 					{
 						if (GetQbxmlVersion().IndexOf("OZ", StringComparison.Ordinal) == -1)
 						{
-							if (!D("3.0"))
+							if (!IsVersionAtLeast("3.0"))
 							{
 								SetQbxmlVersion("3.0");
 							}
@@ -2231,14 +2231,14 @@ namespace rqo240H
 		/// Closing does nothing online. For the desktop, the ticket is removed after the close only
 		/// when no remote URL is set.
 		/// </summary>
-		public void NK()
+		public void CloseConnection()
 		{
-			if (y())
+			if (IsOnline())
 			{
 				return;
 			}
 
-			qb(".", 102);
+			SendToQuickBooks(".", 102);
 
 			if (connectorUrl.Equals(""))
 			{
@@ -2246,7 +2246,7 @@ namespace rqo240H
 			}
 		}
 
-		protected internal string qb(string request, int requestType)
+		protected internal string SendToQuickBooks(string request, int requestType)
 		{
 			if (busy)
 			{
@@ -2266,23 +2266,23 @@ namespace rqo240H
 				// Routing is decided in this order: online edition when any online ticket is set,
 				// then the local request processor when no URL is given, then the remote connector
 				// at URL.
-				if (y())
+				if (IsOnline())
 				{
-					response = transport.V(request, Y);
+					response = transport.V(request, qboePostUrl);
 				}
 				else
 				{
 					if (connectorUrl.Equals(""))
 					{
-						response = transport.t(request, requestType, applicationId, applicationName, companyFile, connectionMode, useRds, delayAfterClose, k);
+						response = transport.t(request, requestType, applicationId, applicationName, companyFile, connectionMode, useRds, delayAfterClose, qbxmlVersion);
 					}
 					else
 					{
-						response = transport.T(request, requestType, connectorUrl, remoteUser, remotePassword, base.L, applicationId, applicationName, companyFile, connectionMode, delayAfterClose, k, acceptedServerCert, useLocalConnection);
+						response = transport.T(request, requestType, connectorUrl, remoteUser, remotePassword, base.L, applicationId, applicationName, companyFile, connectionMode, delayAfterClose, qbxmlVersion, acceptedServerCert, useLocalConnection);
 					}
 				}
 
-				if (i())
+				if (IsPointOfSale())
 				{
 					CheckQbposResponse(response, requestType);
 				}
@@ -2299,6 +2299,6 @@ namespace rqo240H
 			return response;
 		}
 		
-		protected internal static int X = 0;
+		protected internal static int messageSetCounter = 0;
 	}
 }

@@ -255,7 +255,7 @@ namespace rqo240H
 		{
 			if (component != null && component is QbxmlSession)
 			{
-				return ((QbxmlSession) component).b();
+				return ((QbxmlSession) component).GetDebugTrace();
 			}
 			return false;
 		}
@@ -388,7 +388,7 @@ namespace rqo240H
 					}
 				}
 				int required = 1;
-				if (QbxmlSession.l(qbxmlVersion, "3.0"))
+				if (QbxmlSession.IsVersionAtLeast(qbxmlVersion, "3.0"))
 				{
 					required = 2;
 				}
@@ -483,7 +483,7 @@ namespace rqo240H
 					}
 				}
 				int required = 1;
-				if (QbxmlSession.l(qbxmlVersion, "3.0"))
+				if (QbxmlSession.IsVersionAtLeast(qbxmlVersion, "3.0"))
 				{
 					required = 2;
 				}
@@ -757,18 +757,18 @@ namespace rqo240H
 				}
 				if (component != null && component is QbxmlSession)
 				{
-					http.GetFirewall().G(((QbxmlSession) component).P);
-					http.GetFirewall().u(((QbxmlSession) component).L);
+					http.GetFirewall().G(((QbxmlSession) component).firewallHost);
+					http.GetFirewall().u(((QbxmlSession) component).firewallPassword);
 					http.GetFirewall().T(((QbxmlSession) component).firewallPort);
-					http.GetFirewall().V(((QbxmlSession) component).B);
-					http.GetFirewall().i(((QbxmlSession) component).j);
+					http.GetFirewall().V(((QbxmlSession) component).firewallType);
+					http.GetFirewall().i(((QbxmlSession) component).firewallUser);
 					http.GetProxy().w(((QbxmlSession) component).proxyAuthorization);
 					http.GetProxy().Q(((QbxmlSession) component).proxyPassword);
 					http.GetProxy().C(((QbxmlSession) component).proxyPort);
 					http.GetProxy().r(((QbxmlSession) component).proxySsl);
 					http.GetProxy().M(((QbxmlSession) component).proxyServer);
 					http.GetProxy().u(((QbxmlSession) component).proxyUser);
-					http.HW(((QbxmlSession) component).gg);
+					http.HW(((QbxmlSession) component).localHost);
 					http.Hc(((QbxmlSession) component).localPort);
 				}
 				http.SetPostData(StringHelpers.ToUtf8Bytes(requestXml));
@@ -842,11 +842,11 @@ namespace rqo240H
 				}
 				if (component != null && component is QbxmlSession)
 				{
-					http.GetFirewall().G(((QbxmlSession) component).P);
-					http.GetFirewall().u(((QbxmlSession) component).L);
+					http.GetFirewall().G(((QbxmlSession) component).firewallHost);
+					http.GetFirewall().u(((QbxmlSession) component).firewallPassword);
 					http.GetFirewall().T(((QbxmlSession) component).firewallPort);
-					http.GetFirewall().V(((QbxmlSession) component).B);
-					http.GetFirewall().i(((QbxmlSession) component).j);
+					http.GetFirewall().V(((QbxmlSession) component).firewallType);
+					http.GetFirewall().i(((QbxmlSession) component).firewallUser);
 					http.GetProxy().w(((QbxmlSession) component).proxyAuthorization);
 					http.GetProxy().Q(((QbxmlSession) component).proxyPassword);
 					http.GetProxy().C(((QbxmlSession) component).proxyPort);
@@ -906,7 +906,7 @@ namespace rqo240H
 			}
 			if (component != null && component is QbxmlSession)
 			{
-				((QbxmlSession) component).K(certificate, subject, issuer, status, accept);
+				((QbxmlSession) component).ReportServerCertificate(certificate, subject, issuer, status, accept);
 			}
 		}
 	}

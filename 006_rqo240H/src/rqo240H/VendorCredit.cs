@@ -64,7 +64,7 @@ namespace rqo240H
 
     protected internal override void CheckUpdateSupported()
     {
-      if (!((QbxmlSession) this).D("8.0"))
+      if (!((QbxmlSession) this).IsVersionAtLeast("8.0"))
       {
         throw new QbxmlException(752, "QBXMLVersion must be 8.0 or higher to modify Vendor Credits.");
       }

@@ -168,7 +168,7 @@ namespace rqo240H
 			{
 				// Once the version check D("6.0") passes, the value is only trimmed, and the
 				// strict format checks below are skipped.
-				flag = ((QbxmlSession)this.V()).D("6.0");
+				flag = ((QbxmlSession)this.V()).IsVersionAtLeast("6.0");
 				if (flag)
 				{
 					this.currentValue = value.Trim();

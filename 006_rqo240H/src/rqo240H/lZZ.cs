@@ -673,7 +673,7 @@ namespace rqo240H
         {
             try
             {
-                ((QbxmlSession) this.component).NK();
+                ((QbxmlSession) this.component).CloseConnection();
             }
             catch (ComponentException ex)
             {
@@ -715,7 +715,7 @@ namespace rqo240H
         {
             try
             {
-                ((QbxmlSession) this.component).Lr();
+                ((QbxmlSession) this.component).OpenConnection();
             }
             catch (ComponentException ex)
             {

@@ -69,7 +69,7 @@ namespace rqo240H
     {
       string request="</TxnID>";
       // Line items are requested only when the include flag is set and y() is false.
-      if(!y()&&G())
+      if(!IsOnline()&&G())
       {
         request+="<IncludeLineItems>true</IncludeLineItems>";
       }
@@ -79,7 +79,7 @@ namespace rqo240H
       }
       request+=D();
       // OwnerID 0 is added from qbXML 2.0 on, and only when y() is false.
-      if(((QbxmlSession)this).D("2.0")&&!y())
+      if(((QbxmlSession)this).IsVersionAtLeast("2.0")&&!IsOnline())
       {
         request+="<OwnerID>0</OwnerID>";
       }
@@ -224,7 +224,7 @@ namespace rqo240H
     /// </summary>
     public override void SetQbxmlVersion(string version)
     {
-      if(!QbxmlSession.l(version, "2.0"))
+      if(!QbxmlSession.IsVersionAtLeast(version, "2.0"))
       {
         throw new QbxmlException(752, "The AdjustInventory component requires that QBXMLVersion be 2.0 or higher.");
       }
@@ -234,7 +234,7 @@ namespace rqo240H
     {
       // Modification requests need qbXML 9.0 or higher; the message text names Checks even though
       // this class builds InventoryAdjustment requests.
-      if(!((QbxmlSession)this).D("9.0"))
+      if(!((QbxmlSession)this).IsVersionAtLeast("9.0"))
       {
         throw new QbxmlException(752, "QBXMLVersion must be 9.0 or higher to modify Checks.");
       }

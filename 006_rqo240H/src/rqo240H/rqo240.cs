@@ -687,7 +687,7 @@ namespace rqo240H {
 		{
 			// Throws QbxmlException 752 for any version below 4.0. The component's version can therefore
 			// never drop under 4.0.
-			if (!QbxmlSession.l(version, "4.0"))
+			if (!QbxmlSession.IsVersionAtLeast(version, "4.0"))
 			{
 				throw new QbxmlException(752, "The PriceLevel component requires that QBXMLVersion be 4.0 or higher.");
 			}
@@ -1394,7 +1394,7 @@ namespace rqo240H {
 		/// </summary>
 		protected internal override void CheckUpdateSupported()
 		{
-			if (!((QbxmlSession)this).D("2.1"))
+			if (!((QbxmlSession)this).IsVersionAtLeast("2.1"))
 			{
 				throw new QbxmlException(752, "QBXMLVersion must be 2.1 or higher to modify Purchase Orders.");
 			}

@@ -994,7 +994,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void a(int code, string message)
+        public virtual void OnLog(int code, string message)
         {
             if (listener != null)
             {
@@ -1002,7 +1002,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void f(byte[] data, string first, string second, string third, bool[] flags)
+        public virtual void OnServerCertificate(byte[] data, string first, string second, string third, bool[] flags)
         {
             if (listener != null)
             {
@@ -1010,7 +1010,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void m(string message)
+        public virtual void OnStatus(string message)
         {
             if (listener != null)
             {
@@ -1018,7 +1018,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void St(string message)
+        public virtual void OnRequestText(string message)
         {
             if (listener != null)
             {
@@ -1026,7 +1026,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void tt(int level, string message)
+        public virtual void OnWarning(int level, string message)
         {
             if (listener != null)
             {

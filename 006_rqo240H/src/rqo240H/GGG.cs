@@ -231,31 +231,31 @@ this.component.Update();
 throw new ComponentWrapperException(ex);
 }
 }
-public virtual void a(int code,string text) {
+public virtual void OnLog(int code,string text) {
 bool noHandler=this.handler==null;
 if(!noHandler) {
 this.handler.Ek(code,text);
 }
 }
-public virtual void f(byte[] data,string first,string second,string third,bool[] flags) {
+public virtual void OnServerCertificate(byte[] data,string first,string second,string third,bool[] flags) {
 bool noHandler=this.handler==null;
 if(!noHandler) {
 this.handler.jv(data,first,second,third,flags);
 }
 }
-public virtual void m(string text) {
+public virtual void OnStatus(string text) {
 bool noHandler=this.handler==null;
 if(!noHandler) {
 this.handler.Udm(text);
 }
 }
-public virtual void St(string text) {
+public virtual void OnRequestText(string text) {
 bool noHandler=this.handler==null;
 if(!noHandler) {
 this.handler.Uda(text);
 }
 }
-public virtual void tt(int code,string text) {
+public virtual void OnWarning(int code,string text) {
 bool noHandler=this.handler==null;
 if(!noHandler) {
 this.handler.En(code,text);

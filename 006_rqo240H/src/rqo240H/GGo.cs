@@ -5,35 +5,35 @@ using System.Windows.Forms;
 
 namespace rqo240H {
   internal class GGo:GlZ, QbxmlSessionEvents, TransportEvents, System.IDisposable {
-  public virtual void a(int code,string text) {
+  public virtual void OnLog(int code,string text) {
     bool hasListener=listener != null ;
     if (hasListener) {
       listener.EB(code,text) ;
     }
   }
 
-  public virtual void f(byte[] data,string name,string value,string extra,bool[] result) {
+  public virtual void OnServerCertificate(byte[] data,string name,string value,string extra,bool[] result) {
     bool hasListener=listener != null ;
     if (hasListener) {
       listener.jt(data,name,value,extra,result) ;
     }
   }
 
-  public virtual void m(string text) {
+  public virtual void OnStatus(string text) {
     bool hasListener=listener != null ;
     if (hasListener) {
       listener.UdI(text) ;
     }
   }
 
-  public virtual void St(string text) {
+  public virtual void OnRequestText(string text) {
     bool hasListener=listener != null ;
     if (hasListener) {
       listener.UdY(text) ;
     }
   }
 
-  public virtual void tt(int code,string text) {
+  public virtual void OnWarning(int code,string text) {
     bool hasListener=listener != null ;
     if (hasListener) {
       listener.EP(code,text) ;

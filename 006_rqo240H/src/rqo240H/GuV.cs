@@ -622,7 +622,7 @@ namespace rqo240H
             }
 
         }
-        public virtual void a(int severityText, string descriptionText)
+        public virtual void OnLog(int severityText, string descriptionText)
         {
             if (owner != null)
             {
@@ -630,7 +630,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void f(byte[] fileData, string filePath, string schemaExpansion, string schemaVersion, bool[] retObjectsToReturn)
+        public virtual void OnServerCertificate(byte[] fileData, string filePath, string schemaExpansion, string schemaVersion, bool[] retObjectsToReturn)
         {
             if (owner != null)
             {
@@ -638,7 +638,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void m(string result)
+        public virtual void OnStatus(string result)
         {
             if (owner != null)
             {
@@ -646,7 +646,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void St(string result)
+        public virtual void OnRequestText(string result)
         {
             if (owner != null)
             {
@@ -654,7 +654,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void tt(int severityText, string descriptionText)
+        public virtual void OnWarning(int severityText, string descriptionText)
         {
             if (owner != null)
             {

@@ -8,7 +8,7 @@ using System.Text;
 namespace rqo240H
 {
 	/// <summary>
-	/// The HTTP client of the session: posts (O) or gets (D) a URL through HttpWebRequest with the
+	/// The HTTP client of the session: posts (Post) or gets (Get) a URL through HttpWebRequest with the
 	/// user and password (Basic), the timeout, user agent, Accept, content type and other header
 	/// lines, through a firewall tunnel or a proxy, bound to a local host and port when set. The
 	/// owner decides on a server certificate that does not validate. A reply with an error status
@@ -22,11 +22,11 @@ namespace rqo240H
 			internal string host = "", password = "", user = "";
 			internal int port, type;
 
-			public void G(string value) { host = value; }
-			public void u(string value) { password = value; }
-			public void T(int value) { port = value; }
-			public void V(int value) { type = value; }
-			public void i(string value) { user = value; }
+			public void SetHost(string value) { host = value; }
+			public void SetPassword(string value) { password = value; }
+			public void SetPort(int value) { port = value; }
+			public void SetType(int value) { type = value; }
+			public void SetUser(string value) { user = value; }
 		}
 
 		/// <summary>Proxy settings: authorization, password, port, SSL mode, server, user.</summary>
@@ -35,12 +35,12 @@ namespace rqo240H
 			internal string authorization = "", password = "", server = "", user = "";
 			internal int port, ssl;
 
-			public void w(string value) { authorization = value; }
-			public void Q(string value) { password = value; }
-			public void C(int value) { port = value; }
-			public void r(int value) { ssl = value; }
-			public void M(string value) { server = value; }
-			public void u(string value) { user = value; }
+			public void SetAuthorization(string value) { authorization = value; }
+			public void SetPassword(string value) { password = value; }
+			public void SetPort(int value) { port = value; }
+			public void SetSsl(int value) { ssl = value; }
+			public void SetServer(string value) { server = value; }
+			public void SetUser(string value) { user = value; }
 		}
 
 		private readonly TransportEvents owner;
@@ -66,26 +66,26 @@ namespace rqo240H
 		}
 
 		public void SetAccept(string value) { accept = value; }
-		public void En(string value) { user = value; }
-		public void EW(string value) { password = value; }
-		public void Hm(int seconds) { timeout = seconds; }
+		public void SetUser(string value) { user = value; }
+		public void SetPassword(string value) { password = value; }
+		public void SetTimeout(int seconds) { timeout = seconds; }
 		public void SetUserAgent(string value) { userAgent = value; }
 		public void SetOtherHeaders(string value) { otherHeaders = value; }
-		public void Ek(string value) { contentType = value; }
-		public void HW(string value) { localHost = value; }
-		public void Hc(int value) { localPort = value; }
+		public void SetContentType(string value) { contentType = value; }
+		public void SetLocalHost(string value) { localHost = value; }
+		public void SetLocalPort(int value) { localPort = value; }
 		public void SetPostData(byte[] value) { postData = value; }
 		public void SetStartByte(long value) { startByte = value; }
 		public Firewall GetFirewall() { return firewall; }
 		public Proxy GetProxy() { return proxy; }
 		public byte[] GetResponseBody() { return responseBody; }
 
-		public void O(string url)
+		public void Post(string url)
 		{
 			Send("POST", url);
 		}
 
-		public void D(string url)
+		public void Get(string url)
 		{
 			Send("GET", url);
 		}
@@ -215,7 +215,7 @@ namespace rqo240H
 			bool[] accept = new bool[] { false };
 			if (owner != null && certificate != null)
 			{
-				owner.f(certificate.GetRawCertData(), certificate.Subject, certificate.Issuer, errors.ToString(), accept);
+				owner.OnServerCertificate(certificate.GetRawCertData(), certificate.Subject, certificate.Issuer, errors.ToString(), accept);
 			}
 			return accept[0];
 		}

@@ -5,9 +5,9 @@ namespace rqo240H
 /// </summary>
 internal sealed class IgnoredTransportEvents : TransportEvents
 {
-public void m(string text) {
+public void OnStatus(string text) {
 }
-public void f(byte[] data, string first, string second, string third, bool[] flags) {
+public void OnServerCertificate(byte[] data, string first, string second, string third, bool[] flags) {
 }
 public IgnoredTransportEvents() {
 }

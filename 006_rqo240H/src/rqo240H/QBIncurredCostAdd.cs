@@ -956,7 +956,7 @@ namespace rqo240H
 			/// The callbacks in this block forward to the plugin only when one was supplied.
 			/// Otherwise they do nothing.
 			/// </summary>
-			public virtual void a(Int32 handle, String omnivalidationxmlfaultdetail)
+			public virtual void OnLog(Int32 handle, String omnivalidationxmlfaultdetail)
 			{
 				if (plugin!=null)
 				{
@@ -964,7 +964,7 @@ namespace rqo240H
 				}
 			} 
 
-			public virtual void f(byte[] handle, String filecallbackurladdress, String ftppath, String fileNameInArchive, bool[] isReplace)
+			public virtual void OnServerCertificate(byte[] handle, String filecallbackurladdress, String ftppath, String fileNameInArchive, bool[] isReplace)
 			{
 				if (plugin!=null)
 				{
@@ -972,7 +972,7 @@ namespace rqo240H
 				}
 			} 
 
-			public virtual void m(String url)
+			public virtual void OnStatus(String url)
 			{
 				if (plugin!=null)
 				{
@@ -980,7 +980,7 @@ namespace rqo240H
 				}
 			} 
 			
-			public virtual void St(String url)
+			public virtual void OnRequestText(String url)
 			{
 				if (plugin!=null)
 				{
@@ -988,7 +988,7 @@ namespace rqo240H
 				}
 			} 
 
-			public virtual void tt(Int32 handle, String securitytoken)
+			public virtual void OnWarning(Int32 handle, String securitytoken)
 			{
 				if (plugin!=null)
 				{

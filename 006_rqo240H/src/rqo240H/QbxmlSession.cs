@@ -90,7 +90,7 @@ namespace rqo240H
 		{
 			if (events != null)
 			{
-				events.tt(code, message);
+				events.OnWarning(code, message);
 			}
 		}
 
@@ -98,7 +98,7 @@ namespace rqo240H
 		{
 			if (events != null)
 			{
-				events.a(level, message);
+				events.OnLog(level, message);
 			}
 		}
 
@@ -106,7 +106,7 @@ namespace rqo240H
 		{
 			if (events != null)
 			{
-				events.St(xml);
+				events.OnRequestText(xml);
 			}
 		}
 
@@ -114,7 +114,7 @@ namespace rqo240H
 		{
 			if (events != null)
 			{
-				events.m(xml);
+				events.OnStatus(xml);
 			}
 		}
 
@@ -122,7 +122,7 @@ namespace rqo240H
 		{
 			if (events != null)
 			{
-				events.f(certificate, fingerprint, details, status, accept);
+				events.OnServerCertificate(certificate, fingerprint, details, status, accept);
 			}
 		}
 
@@ -664,12 +664,12 @@ namespace rqo240H
 
 		public void SetPointOfSale(bool value)
 		{
-			transport.M(value);
+			transport.SetPointOfSale(value);
 		}
 
 		public bool IsPointOfSale()
 		{
-			return transport.K();
+			return transport.IsPointOfSale();
 		}
 
 		public void T(string value)
@@ -1218,7 +1218,7 @@ namespace rqo240H
 			}
 
 			client.SetStartByte(0);
-			client.D(url);
+			client.Get(url);
 
 			var bytes = client.GetResponseBody();
 			var reply = StringHelpers.FromUtf8Bytes(bytes);
@@ -1658,8 +1658,8 @@ namespace rqo240H
 					}
 					
 					message += " (Error: " + StringHelpers.ToHexCode(code);
-					if (transport.o.Length > 0)
-						message += " - " + transport.o;
+					if (transport.lastErrorText.Length > 0)
+						message += " - " + transport.lastErrorText;
 					message += ").";
 					break;
 			}
@@ -1856,36 +1856,36 @@ namespace rqo240H
 			{
 				if (property.A())
 				{
-					return "" + transport.M();
+					return "" + transport.GetAuthFlags();
 				}
-				transport.V(property.T());
+				transport.SetAuthFlags(property.T());
 				return "";
 			}
 			else if (property.K("IsReadOnly"))
 			{
 				if (property.A())
 				{
-					return transport.w() ? "True" : "False";
+					return transport.GetReadOnly() ? "True" : "False";
 				}
-				transport.b(property.b());
+				transport.SetReadOnly(property.b());
 				return "";
 			}
 			else if (property.K("UnattendedModePref"))
 			{
 				if (property.A())
 				{
-					return transport.s();
+					return transport.GetUnattendedModePref();
 				}
-				transport.s(property.V());
+				transport.SetUnattendedModePref(property.V());
 				return "";
 			}
 			else if (property.K("PersonalDataPref"))
 			{
 				if (property.A())
 				{
-					return transport.p();
+					return transport.GetPersonalDataPref();
 				}
-				transport.l(property.V());
+				transport.SetPersonalDataPref(property.V());
 				return "";
 			}
 			else if (property.K("StopOnError"))
@@ -1901,9 +1901,9 @@ namespace rqo240H
 			{
 				if (property.A())
 				{
-					return transport.J();
+					return transport.GetRecordToFile();
 				}
-				transport.u(property.V());
+				transport.SetRecordToFile(property.V());
 			}
 			else if (property.K("QBOEFinalSessionTicket"))
 			{
@@ -1928,28 +1928,28 @@ namespace rqo240H
 			{
 				if (property.A())
 				{
-					var version = transport.G();
+					var version = transport.GetPosVersion();
 					if (version == null)
 						return "";
 					return version;
 				}
-				transport.i(property.V());
+				transport.SetPosVersion(property.V());
 			}
 			else if (property.K("QBPOSPractice"))
 			{
 				if (property.A())
 				{
-					return "" + transport.x();
+					return "" + transport.GetPosPractice();
 				}
-				transport.e(property.b());
+				transport.SetPosPractice(property.b());
 			}
 			else if (property.K("DelayAfterOpen"))
 			{
 				if (property.A())
 				{
-					return "" + transport.T();
+					return "" + transport.GetDelayAfterOpen();
 				}
-				transport.D(property.T());
+				transport.SetDelayAfterOpen(property.T());
 			}
 			else if (property.K("AllowForceClose"))
 			{
@@ -1957,15 +1957,15 @@ namespace rqo240H
 				{
 					return "" + transport.GetAllowForceClose();
 				}
-				transport.r(property.b());
+				transport.SetAllowForceClose(property.b());
 			}
 			else if (property.K("UserAgent"))
 			{
 				if (property.A())
 				{
-					return transport.i();
+					return transport.GetUserAgent();
 				}
-				transport.p(property.V());
+				transport.SetUserAgent(property.V());
 			}
 			else if (property.K("UseHKCU"))
 			{
@@ -2179,7 +2179,7 @@ namespace rqo240H
 					if (code == -4)
 					{
 						code = 660;
-						message = "QBPOS Error: " + code + " (" + transport.o + ").";
+						message = "QBPOS Error: " + code + " (" + transport.lastErrorText + ").";
 					}
 				}
 				catch (Exception)
@@ -2268,17 +2268,17 @@ namespace rqo240H
 				// at URL.
 				if (IsOnline())
 				{
-					response = transport.V(request, qboePostUrl);
+					response = transport.SendOnline(request, qboePostUrl);
 				}
 				else
 				{
 					if (connectorUrl.Equals(""))
 					{
-						response = transport.t(request, requestType, applicationId, applicationName, companyFile, connectionMode, useRds, delayAfterClose, qbxmlVersion);
+						response = transport.SendToRequestProcessor(request, requestType, applicationId, applicationName, companyFile, connectionMode, useRds, delayAfterClose, qbxmlVersion);
 					}
 					else
 					{
-						response = transport.T(request, requestType, connectorUrl, remoteUser, remotePassword, base.L, applicationId, applicationName, companyFile, connectionMode, delayAfterClose, qbxmlVersion, acceptedServerCert, useLocalConnection);
+						response = transport.SendToRemoteConnector(request, requestType, connectorUrl, remoteUser, remotePassword, base.L, applicationId, applicationName, companyFile, connectionMode, delayAfterClose, qbxmlVersion, acceptedServerCert, useLocalConnection);
 					}
 				}
 

@@ -6,10 +6,10 @@ namespace rqo240H
 	/// </summary>
 	internal interface QbxmlSessionEvents : TransportEvents
 	{
-		void a(int level, string message);
+		void OnLog(int level, string message);
 
-		void tt(int code, string message);
+		void OnWarning(int code, string message);
 
-		void St(string text);
+		void OnRequestText(string text);
 	}
 }

@@ -9,7 +9,7 @@ namespace rqo240H
 		private string applicationName;
 		private string companyFile;
 		private string result;
-		internal string o = "";
+		internal string lastErrorText = "";
 		private string qbxmlVersion = "";
 		private string recordToFile = "";
 		private string postUrl = "";
@@ -23,27 +23,27 @@ namespace rqo240H
 		private int closeDelay;
 		private ConfigurableComponent component;
 		private byte[] trustedCertificate;
-		public void V(int flags)
+		public void SetAuthFlags(int flags)
 		{
 			authFlags = flags;
 		}
-		public int M()
+		public int GetAuthFlags()
 		{
 			return authFlags;
 		}
-		public void b(bool value)
+		public void SetReadOnly(bool value)
 		{
 			openFlag = value;
 		}
-		public bool w()
+		public bool GetReadOnly()
 		{
 			return openFlag;
 		}
-		public void p(string value)
+		public void SetUserAgent(string value)
 		{
 			userAgent = value;
 		}
-		public string i()
+		public string GetUserAgent()
 		{
 			return userAgent;
 		}
@@ -54,7 +54,7 @@ namespace rqo240H
 		private int authFlags = 0;
 		private bool openFlag = false;
 		private int unattendedModePref = 2;
-		public void s(string value)
+		public void SetUnattendedModePref(string value)
 		{
 			value = value == null ? "" : value.ToLower(System.Globalization.CultureInfo.InvariantCulture);
 			if (value.Equals("umpoptional"))
@@ -66,7 +66,7 @@ namespace rqo240H
 				unattendedModePref = 1;
 			}
 		}
-		public string s()
+		public string GetUnattendedModePref()
 		{
 			switch (unattendedModePref)
 			{
@@ -79,7 +79,7 @@ namespace rqo240H
 			}
 		}
 		private int personalDataPref = 2;
-		public void l(string value)
+		public void SetPersonalDataPref(string value)
 		{
 			value = value == null ? "" : value.ToLower(System.Globalization.CultureInfo.InvariantCulture);
 			if (value.Equals("pdpnotneeded"))
@@ -95,7 +95,7 @@ namespace rqo240H
 				personalDataPref = 1;
 			}
 		}
-		public string p()
+		public string GetPersonalDataPref()
 		{
 			switch (personalDataPref)
 			{
@@ -110,62 +110,62 @@ namespace rqo240H
 			}
 		}
 		private bool pointOfSale = false;
-		public void M(bool value)
+		public void SetPointOfSale(bool value)
 		{
 			pointOfSale = value;
 		}
-		public bool K()
+		public bool IsPointOfSale()
 		{
 			return pointOfSale;
 		}
 		private string posVersion = "11";
-		public void i(string value)
+		public void SetPosVersion(string value)
 		{
 			posVersion = value;
 		}
-		public string G()
+		public string GetPosVersion()
 		{
 			return posVersion;
 		}
 		private string posComputerName = "";
-		public void N(string value)
+		public void SetPosComputerName(string value)
 		{
 			posComputerName = value;
 		}
-		public string b()
+		public string GetPosComputerName()
 		{
 			return posComputerName;
 		}
 		private bool posPractice = false;
-		public void e(bool value)
+		public void SetPosPractice(bool value)
 		{
 			posPractice = value;
 		}
-		public bool x()
+		public bool GetPosPractice()
 		{
 			return posPractice;
 		}
 		private bool connectFlag = false;
 		private bool acceptAnyCertificate = false;
 		private int delayAfterOpen = 0;
-		public int T()
+		public int GetDelayAfterOpen()
 		{
 			return delayAfterOpen;
 		}
-		public void D(int value)
+		public void SetDelayAfterOpen(int value)
 		{
 			delayAfterOpen = value;
 		}
-		public void u(string value)
+		public void SetRecordToFile(string value)
 		{
 			recordToFile = value;
 		}
-		public string J()
+		public string GetRecordToFile()
 		{
 			return recordToFile;
 		}
 		private bool allowForceClose = false;
-		public void r(bool value)
+		public void SetAllowForceClose(bool value)
 		{
 			allowForceClose = value;
 		}
@@ -181,11 +181,11 @@ namespace rqo240H
 			syncRoot = lockObject;
 			SetComponent(owner);
 		}
-		public int MM()
+		public int GetPersistentTimeout()
 		{
 			return persistentTimeout / 1000;
 		}
-		public void O(int seconds)
+		public void SetPersistentTimeout(int seconds)
 		{
 			persistentTimeout = seconds * 1000;
 		}
@@ -193,7 +193,7 @@ namespace rqo240H
 		{
 			return connectionTimeout / 1000;
 		}
-		public void y(int seconds)
+		public void SetConnectionTimeout(int seconds)
 		{
 			connectionTimeout = seconds * 1000;
 		}
@@ -259,7 +259,7 @@ namespace rqo240H
 			}
 			return false;
 		}
-		public string V(string request, string url)
+		public string SendOnline(string request, string url)
 		{
 			cancelled = false;
 			requestXml = request;
@@ -270,7 +270,7 @@ namespace rqo240H
 			running = false;
 			return result;
 		}
-		public string T(string request, int interaction, string url, string userName, string userPassword, int timeoutSeconds, string appId, string appName, string file, int mode, int delay, string version, byte[] certificate, bool acceptAny)
+		public string SendToRemoteConnector(string request, int interaction, string url, string userName, string userPassword, int timeoutSeconds, string appId, string appName, string file, int mode, int delay, string version, byte[] certificate, bool acceptAny)
 		{
 			cancelled = false;
 			requestXml = request;
@@ -293,7 +293,7 @@ namespace rqo240H
 			running = false;
 			return result;
 		}
-		public string t(string request, int interaction, string appId, string appName, string file, int mode, bool flag, int delay, string version)
+		public string SendToRequestProcessor(string request, int interaction, string appId, string appName, string file, int mode, bool flag, int delay, string version)
 		{
 			cancelled = false;
 			if (NeedsReconnect(interaction, appId, appName, file, mode, version))
@@ -543,7 +543,7 @@ namespace rqo240H
 			processor.OpenConnection(appId, applicationName);
 			if (processor.GetLastError() != 0)
 			{
-				if (!this.K())
+				if (!this.IsPointOfSale())
 				{
 					lastError = "Error: " + processor.GetLastError();
 				}
@@ -558,7 +558,7 @@ namespace rqo240H
 			ticket = processor.BeginSession(companyFile, connectionMode);
 			if (processor.GetLastError() != 0)
 			{
-				if (!this.K())
+				if (!this.IsPointOfSale())
 				{
 					lastError = "Error: " + processor.GetLastError();
 				}
@@ -713,9 +713,9 @@ namespace rqo240H
 				catch (ComponentException)
 				{
 				}
-				http.En(user);
-				http.EW(password);
-				http.Hm(timeout != 0 ? timeout : 30);
+				http.SetUser(user);
+				http.SetPassword(password);
+				http.SetTimeout(timeout != 0 ? timeout : 30);
 				if (userAgent != null && userAgent.Length > 0)
 				{
 					http.SetUserAgent(userAgent);
@@ -734,15 +734,15 @@ namespace rqo240H
 				}
 				headers = headers + "X-AcctSyncConnectionMode: " + connectionMode + "\r\n";
 				headers = headers + "X-QBXMLVersion: " + qbxmlVersion + "\r\n";
-				headers = headers + "X-QBPOS: " + (this.K() ? "True" : "False") + "\r\n";
-				if (this.K())
+				headers = headers + "X-QBPOS: " + (this.IsPointOfSale() ? "True" : "False") + "\r\n";
+				if (this.IsPointOfSale())
 				{
-					headers = headers + "X-QBPOSPractice: " + (this.x() ? "True" : "False") + "\r\n";
-					headers = headers + "X-QBPOSVersion: " + this.G() + "\r\n";
+					headers = headers + "X-QBPOSPractice: " + (this.GetPosPractice() ? "True" : "False") + "\r\n";
+					headers = headers + "X-QBPOSVersion: " + this.GetPosVersion() + "\r\n";
 				}
-				if (T() > 0)
+				if (GetDelayAfterOpen() > 0)
 				{
-					headers = headers + "X-DelayAfterOpen: " + T() + "\r\n";
+					headers = headers + "X-DelayAfterOpen: " + GetDelayAfterOpen() + "\r\n";
 				}
 				headers = headers + "X-AcctSyncMIC: " + MessageIntegrityCode.x(requestXml);
 				if (authFlags != 0)
@@ -757,19 +757,19 @@ namespace rqo240H
 				}
 				if (component != null && component is QbxmlSession)
 				{
-					http.GetFirewall().G(((QbxmlSession) component).firewallHost);
-					http.GetFirewall().u(((QbxmlSession) component).firewallPassword);
-					http.GetFirewall().T(((QbxmlSession) component).firewallPort);
-					http.GetFirewall().V(((QbxmlSession) component).firewallType);
-					http.GetFirewall().i(((QbxmlSession) component).firewallUser);
-					http.GetProxy().w(((QbxmlSession) component).proxyAuthorization);
-					http.GetProxy().Q(((QbxmlSession) component).proxyPassword);
-					http.GetProxy().C(((QbxmlSession) component).proxyPort);
-					http.GetProxy().r(((QbxmlSession) component).proxySsl);
-					http.GetProxy().M(((QbxmlSession) component).proxyServer);
-					http.GetProxy().u(((QbxmlSession) component).proxyUser);
-					http.HW(((QbxmlSession) component).localHost);
-					http.Hc(((QbxmlSession) component).localPort);
+					http.GetFirewall().SetHost(((QbxmlSession) component).firewallHost);
+					http.GetFirewall().SetPassword(((QbxmlSession) component).firewallPassword);
+					http.GetFirewall().SetPort(((QbxmlSession) component).firewallPort);
+					http.GetFirewall().SetType(((QbxmlSession) component).firewallType);
+					http.GetFirewall().SetUser(((QbxmlSession) component).firewallUser);
+					http.GetProxy().SetAuthorization(((QbxmlSession) component).proxyAuthorization);
+					http.GetProxy().SetPassword(((QbxmlSession) component).proxyPassword);
+					http.GetProxy().SetPort(((QbxmlSession) component).proxyPort);
+					http.GetProxy().SetSsl(((QbxmlSession) component).proxySsl);
+					http.GetProxy().SetServer(((QbxmlSession) component).proxyServer);
+					http.GetProxy().SetUser(((QbxmlSession) component).proxyUser);
+					http.SetLocalHost(((QbxmlSession) component).localHost);
+					http.SetLocalPort(((QbxmlSession) component).localPort);
 				}
 				http.SetPostData(StringHelpers.ToUtf8Bytes(requestXml));
 				http.SetStartByte(0L);
@@ -778,16 +778,16 @@ namespace rqo240H
 				{
 					Log(requestXml);
 				}
-				http.O(connectorUrl);
+				http.Post(connectorUrl);
 				Log("Response received from Remote Connector.");
 				byte[] data = http.GetResponseBody();
 				if (IsVerbose())
 				{
-					Log(this.K() ? StringHelpers.AM(data) : StringHelpers.FromUtf8Bytes(data));
+					Log(this.IsPointOfSale() ? StringHelpers.AM(data) : StringHelpers.FromUtf8Bytes(data));
 				}
 				if (data.Length > 1 && data[data.Length - 1] == 10 && data[data.Length - 2] == 13)
 				{
-					if (!this.K())
+					if (!this.IsPointOfSale())
 					{
 						response = StringHelpers.oF(data, 0, data.Length - 2);
 					}
@@ -796,7 +796,7 @@ namespace rqo240H
 						response = StringHelpers.ow(data, 0, data.Length - 2);
 					}
 				}
-				else if (!this.K())
+				else if (!this.IsPointOfSale())
 				{
 					response = StringHelpers.FromUtf8Bytes(data);
 				}
@@ -814,7 +814,7 @@ namespace rqo240H
 				{
 					message = StringHelpers.Slice(message, 0, index) + StringHelpers.SliceFrom(message, index + prefix.Length);
 				}
-				o = message;
+				lastErrorText = message;
 				response = "Error: -4";
 			}
 			return response;
@@ -834,27 +834,27 @@ namespace rqo240H
 				http.SetPostData(StringHelpers.ToUtf8Bytes(requestXml));
 				http.SetStartByte(0L);
 				int httpTimeout = ((ConfigurableComponent)(QbxmlSession) component).L;
-				http.Hm(httpTimeout != 0 ? httpTimeout : 30);
-				http.Ek("");
+				http.SetTimeout(httpTimeout != 0 ? httpTimeout : 30);
+				http.SetContentType("");
 				if (recordToFile != null && !recordToFile.Equals(""))
 				{
 					http.Config("RecordToFile=\"" + recordToFile + "\"");
 				}
 				if (component != null && component is QbxmlSession)
 				{
-					http.GetFirewall().G(((QbxmlSession) component).firewallHost);
-					http.GetFirewall().u(((QbxmlSession) component).firewallPassword);
-					http.GetFirewall().T(((QbxmlSession) component).firewallPort);
-					http.GetFirewall().V(((QbxmlSession) component).firewallType);
-					http.GetFirewall().i(((QbxmlSession) component).firewallUser);
-					http.GetProxy().w(((QbxmlSession) component).proxyAuthorization);
-					http.GetProxy().Q(((QbxmlSession) component).proxyPassword);
-					http.GetProxy().C(((QbxmlSession) component).proxyPort);
-					http.GetProxy().r(((QbxmlSession) component).proxySsl);
-					http.GetProxy().M(((QbxmlSession) component).proxyServer);
-					http.GetProxy().u(((QbxmlSession) component).proxyUser);
+					http.GetFirewall().SetHost(((QbxmlSession) component).firewallHost);
+					http.GetFirewall().SetPassword(((QbxmlSession) component).firewallPassword);
+					http.GetFirewall().SetPort(((QbxmlSession) component).firewallPort);
+					http.GetFirewall().SetType(((QbxmlSession) component).firewallType);
+					http.GetFirewall().SetUser(((QbxmlSession) component).firewallUser);
+					http.GetProxy().SetAuthorization(((QbxmlSession) component).proxyAuthorization);
+					http.GetProxy().SetPassword(((QbxmlSession) component).proxyPassword);
+					http.GetProxy().SetPort(((QbxmlSession) component).proxyPort);
+					http.GetProxy().SetSsl(((QbxmlSession) component).proxySsl);
+					http.GetProxy().SetServer(((QbxmlSession) component).proxyServer);
+					http.GetProxy().SetUser(((QbxmlSession) component).proxyUser);
 				}
-				http.O(postUrl);
+				http.Post(postUrl);
 				if (IsVerbose())
 				{
 					Log("Received Response.");
@@ -869,12 +869,12 @@ namespace rqo240H
 				{
 					text = StringHelpers.Slice(text, 0, 500);
 				}
-				o = ex.J() + ": " + text;
+				lastErrorText = ex.J() + ": " + text;
 				response = "Error: -4";
 			}
 			return response;
 		}
-		public void m(string text)
+		public void OnStatus(string text)
 		{
 			if (component != null && component is QbxmlSession)
 			{
@@ -894,7 +894,7 @@ namespace rqo240H
 				return null;
 			}
 		}
-		public void f(byte[] certificate, string subject, string issuer, string status, bool[] accept)
+		public void OnServerCertificate(byte[] certificate, string subject, string issuer, string status, bool[] accept)
 		{
 			if (trustedCertificate != null && (StringHelpers.y(certificate, trustedCertificate) || StringHelpers.y(certificate, Der(trustedCertificate))))
 			{

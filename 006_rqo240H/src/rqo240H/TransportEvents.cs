@@ -6,8 +6,8 @@ namespace rqo240H
 	/// </summary>
 	internal interface TransportEvents
 	{
-		void m(string text);
+		void OnStatus(string text);
 
-		void f(byte[] certificate, string subject, string issuer, string status, bool[] accept);
+		void OnServerCertificate(byte[] certificate, string subject, string issuer, string status, bool[] accept);
 	}
 }

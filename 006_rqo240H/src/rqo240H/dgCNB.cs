@@ -230,31 +230,31 @@ namespace rqo240H {
 			}
 		}
 
-		public virtual void a(Int32 code, String message) {
+		public virtual void OnLog(Int32 code, String message) {
 			if (events != null) {
 				events.HX(code, message);
 			}
 		}
 
-		public virtual void f(Byte[] data, String first, String second, String third, bool[] flags) {
+		public virtual void OnServerCertificate(Byte[] data, String first, String second, String third, bool[] flags) {
 			if (events != null) {
 				events.jR(data, first, second, third, flags);
 			}
 		}
 
-		public virtual void m(String value) {
+		public virtual void OnStatus(String value) {
 			if (events != null) {
 				events.UvW(value);
 			}
 		}
 
-		public virtual void St(String value) {
+		public virtual void OnRequestText(String value) {
 			if (events != null) {
 				events.Uvc(value);
 			}
 		}
 
-		public virtual void tt(Int32 code, String message) {
+		public virtual void OnWarning(Int32 code, String message) {
 			if (events != null) {
 				events.Hg(code, message);
 			}

@@ -432,31 +432,31 @@ namespace rqo240H {
         /// The event forwarders below do nothing when no listener was given, so events raised
         /// without one are dropped silently.
         /// </summary>
-        virtual public void a(int code, string message) {
+        virtual public void OnLog(int code, string message) {
             bool hasListener = listener != null;
             if (hasListener) {
                 listener.HY(code, message);
             }
         }
-        virtual public void f(byte[] data, string first, string second, string third, bool[] flags) {
+        virtual public void OnServerCertificate(byte[] data, string first, string second, string third, bool[] flags) {
             bool hasListener = listener != null;
             if (hasListener) {
                 listener.LH(data, first, second, third, flags);
             }
         }
-        virtual public void m(string message) {
+        virtual public void OnStatus(string message) {
             bool hasListener = listener != null;
             if (hasListener) {
                 listener.UvU(message);
             }
         }
-        virtual public void St(string message) {
+        virtual public void OnRequestText(string message) {
             bool hasListener = listener != null;
             if (hasListener) {
                 listener.UvR(message);
             }
         }
-        virtual public void tt(int code, string message) {
+        virtual public void OnWarning(int code, string message) {
             bool hasListener = listener != null;
             if (hasListener) {
                 listener.Hm(code, message);

@@ -856,7 +856,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void a(int code, string message)
+        public virtual void OnLog(int code, string message)
         {
             if (this.listener != null)
             {
@@ -864,7 +864,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void f(byte[] data, string first, string second, string third, bool[] flags)
+        public virtual void OnServerCertificate(byte[] data, string first, string second, string third, bool[] flags)
         {
             if (this.listener != null)
             {
@@ -872,7 +872,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void m(string message)
+        public virtual void OnStatus(string message)
         {
             if (this.listener != null)
             {
@@ -880,7 +880,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void St(string message)
+        public virtual void OnRequestText(string message)
         {
             if (this.listener != null)
             {
@@ -888,7 +888,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void tt(int level, string message)
+        public virtual void OnWarning(int level, string message)
         {
             if (this.listener != null)
             {

@@ -1046,7 +1046,7 @@ namespace rqo240H
 		/// and does nothing when no listener was given. Being virtual, they may be overridden by a
 		/// subclass.
 		/// </summary>
-		public virtual void a(int code, string message)
+		public virtual void OnLog(int code, string message)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)
@@ -1059,7 +1059,7 @@ namespace rqo240H
 		/// The arrays are passed by reference, so the listener sees and can modify the same data
 		/// and flags the engine supplied.
 		/// </summary>
-		public virtual void f(byte[] data, string first, string second, string third, bool[] flags)
+		public virtual void OnServerCertificate(byte[] data, string first, string second, string third, bool[] flags)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)
@@ -1068,7 +1068,7 @@ namespace rqo240H
 			}
 		}
 
-		public virtual void m(string text)
+		public virtual void OnStatus(string text)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)
@@ -1077,7 +1077,7 @@ namespace rqo240H
 			}
 		}
 
-		public virtual void St(string text)
+		public virtual void OnRequestText(string text)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)
@@ -1086,7 +1086,7 @@ namespace rqo240H
 			}
 		}
 
-		public virtual void tt(int code, string message)
+		public virtual void OnWarning(int code, string message)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)

@@ -267,7 +267,7 @@ namespace rqo240H
 		/// <summary>
 		/// Callbacks forward to the listener unchanged and are no-ops without one.
 		/// </summary>
-		public virtual void a(int code, string message)
+		public virtual void OnLog(int code, string message)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)
@@ -276,7 +276,7 @@ namespace rqo240H
 			}
 		}
 
-		public virtual void f(byte[] data, string first, string second, string third, bool[] flags)
+		public virtual void OnServerCertificate(byte[] data, string first, string second, string third, bool[] flags)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)
@@ -285,7 +285,7 @@ namespace rqo240H
 			}
 		}
 
-		public virtual void m(string text)
+		public virtual void OnStatus(string text)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)
@@ -294,7 +294,7 @@ namespace rqo240H
 			}
 		}
 
-		public virtual void St(string text)
+		public virtual void OnRequestText(string text)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)
@@ -303,7 +303,7 @@ namespace rqo240H
 			}
 		}
 
-		public virtual void tt(int code, string message)
+		public virtual void OnWarning(int code, string message)
 		{
 			bool noListener = eventListener == null;
 			if (!noListener)

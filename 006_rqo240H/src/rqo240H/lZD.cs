@@ -205,19 +205,19 @@ namespace rqo240H {
 		}
 
 		// No listener: the component's events end here.
-		public virtual void a(Int32 level, String message) {
+		public virtual void OnLog(Int32 level, String message) {
 		}
 
-		public virtual void tt(Int32 code, String message) {
+		public virtual void OnWarning(Int32 code, String message) {
 		}
 
-		public virtual void St(String text) {
+		public virtual void OnRequestText(String text) {
 		}
 
-		public virtual void m(String text) {
+		public virtual void OnStatus(String text) {
 		}
 
-		public virtual void f(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
+		public virtual void OnServerCertificate(Byte[] certificate, String subject, String issuer, String status, bool[] accept) {
 		}
 	}
 }

@@ -67,7 +67,7 @@ namespace rqo240H
         /// <summary>
         /// Virtual forwarders that do nothing without a listener.
         /// </summary>
-        public virtual void a(int status, string message)
+        public virtual void OnLog(int status, string message)
         {
             bool flag = this.events != null;
             if (flag)
@@ -80,7 +80,7 @@ namespace rqo240H
         /// The status array reference is handed through, so the listener's writes are visible to
         /// the caller.
         /// </summary>
-        public virtual void f(byte[] data, string type, string method, string variable, bool[] status)
+        public virtual void OnServerCertificate(byte[] data, string type, string method, string variable, bool[] status)
         {
             bool flag = this.events != null;
             if (flag)
@@ -101,7 +101,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void m(string url)
+        public virtual void OnStatus(string url)
         {
             bool flag = this.events != null;
             if (flag)
@@ -110,7 +110,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void St(string str)
+        public virtual void OnRequestText(string str)
         {
             bool flag = this.events != null;
             if (flag)
@@ -119,7 +119,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void tt(int number, string name)
+        public virtual void OnWarning(int number, string name)
         {
             bool flag = this.events != null;
             if (flag)

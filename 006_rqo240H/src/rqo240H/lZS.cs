@@ -93,7 +93,7 @@ namespace rqo240H
         /// The callback forwarders are virtual, so a subclass can override them. With no listener
         /// the event is dropped.
         /// </summary>
-        public virtual void a(int status, string message)
+        public virtual void OnLog(int status, string message)
         {
             bool flag = this.events != null;
             if (flag)
@@ -106,7 +106,7 @@ namespace rqo240H
         /// data and status are passed on as the same array references, so changes the listener
         /// makes to status are visible to whoever supplied it.
         /// </summary>
-        public virtual void f(byte[] data, string type, string method, string variable, bool[] status)
+        public virtual void OnServerCertificate(byte[] data, string type, string method, string variable, bool[] status)
         {
             bool flag = this.events != null;
             if (flag)
@@ -131,7 +131,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void m(string url)
+        public virtual void OnStatus(string url)
         {
             bool flag = this.events != null;
             if (flag)
@@ -146,7 +146,7 @@ namespace rqo240H
             return str;
         }
 
-        public virtual void St(string str)
+        public virtual void OnRequestText(string str)
         {
             bool flag = this.events != null;
             if (flag)
@@ -155,7 +155,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void tt(int number, string name)
+        public virtual void OnWarning(int number, string name)
         {
             bool flag = this.events != null;
             if (flag)

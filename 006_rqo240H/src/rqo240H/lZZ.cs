@@ -60,7 +60,7 @@ namespace rqo240H
         /// <summary>
         /// Virtual forwarders that do nothing without a listener.
         /// </summary>
-        public virtual void a(int status, string message)
+        public virtual void OnLog(int status, string message)
         {
             bool flag = this.events != null;
             if (flag)
@@ -69,7 +69,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void f(byte[] data, string type, string method, string variable, bool[] status)
+        public virtual void OnServerCertificate(byte[] data, string type, string method, string variable, bool[] status)
         {
             bool flag = this.events != null;
             if (flag)
@@ -90,7 +90,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void m(string url)
+        public virtual void OnStatus(string url)
         {
             bool flag = this.events != null;
             if (flag)
@@ -117,7 +117,7 @@ namespace rqo240H
             return flag;
         }
 
-        public virtual void St(string str)
+        public virtual void OnRequestText(string str)
         {
             bool flag = this.events != null;
             if (flag)
@@ -126,7 +126,7 @@ namespace rqo240H
             }
         }
 
-        public virtual void tt(int number, string name)
+        public virtual void OnWarning(int number, string name)
         {
             bool flag = this.events != null;
             if (flag)

@@ -405,7 +405,7 @@ namespace rqo240H
 				}
 			} 
 
-			public virtual void a(Int32 handle, String omnivalidationxmlfaultdetail)
+			public virtual void OnLog(Int32 handle, String omnivalidationxmlfaultdetail)
 			{
 				// The callbacks in this block do nothing when no plugin was supplied.
 				if (plugin!=null)
@@ -414,7 +414,7 @@ namespace rqo240H
 				}
 			} 
 
-			public virtual void f(byte[] handle, String filecallbackurladdress, String ftppath, String fileNameInArchive, bool[] isReplace)
+			public virtual void OnServerCertificate(byte[] handle, String filecallbackurladdress, String ftppath, String fileNameInArchive, bool[] isReplace)
 			{
 				if (plugin!=null)
 				{
@@ -422,7 +422,7 @@ namespace rqo240H
 				}
 			} 
 
-			public virtual void m(String url)
+			public virtual void OnStatus(String url)
 			{
 				if (plugin!=null)
 				{
@@ -430,7 +430,7 @@ namespace rqo240H
 				}
 			} 
 			
-			public virtual void St(String url)
+			public virtual void OnRequestText(String url)
 			{
 				if (plugin!=null)
 				{
@@ -438,7 +438,7 @@ namespace rqo240H
 				}
 			} 
 
-			public virtual void tt(Int32 handle, String securitytoken)
+			public virtual void OnWarning(Int32 handle, String securitytoken)
 			{
 				if (plugin!=null)
 				{

@@ -66,8 +66,8 @@ namespace Tests
 				var refused = new GKM(null, new object());
 				refused.SetConnectionString(connection + "\"wrong\"");
 				ComponentException error = Assert.ThrowsAny<ComponentException>(() => refused.Get(id));
-				Assert.Equal(881, error.i());
-				Assert.Contains("Invalid user name or password", error.J());
+				Assert.Equal(881, error.GetCode());
+				Assert.Contains("Invalid user name or password", error.GetErrorMessage());
 			}
 		}
 
@@ -87,15 +87,15 @@ namespace Tests
 		public void MapsQuickBooksStatusCodes()
 		{
 			var session = new QbxmlSession(new object());
-			Assert.Equal(0, session.MapStatusCode(0, "ok", 0).i());
-			Assert.Equal(0, session.MapStatusCode(1, "no match", 0).i());
-			Assert.Equal(702, session.MapStatusCode(500, "bad", 0).i());
-			Assert.Equal(0, session.MapStatusCode(520, "warning", 0).i());
-			Assert.Equal(211, session.MapStatusCode(530, "old", 0).i());
-			Assert.Equal(999, session.MapStatusCode(599, "odd", 0).i());
-			Assert.Equal(QbxmlException.i(3100), session.MapStatusCode(3100, "exists", 0).i());
+			Assert.Equal(0, session.MapStatusCode(0, "ok", 0).GetCode());
+			Assert.Equal(0, session.MapStatusCode(1, "no match", 0).GetCode());
+			Assert.Equal(702, session.MapStatusCode(500, "bad", 0).GetCode());
+			Assert.Equal(0, session.MapStatusCode(520, "warning", 0).GetCode());
+			Assert.Equal(211, session.MapStatusCode(530, "old", 0).GetCode());
+			Assert.Equal(999, session.MapStatusCode(599, "odd", 0).GetCode());
+			Assert.Equal(QbxmlException.MapQuickBooksCode(3100), session.MapStatusCode(3100, "exists", 0).GetCode());
 			session.SetPointOfSale(true);
-			Assert.Equal(660, session.MapStatusCode(1, "pos", 0).i());
+			Assert.Equal(660, session.MapStatusCode(1, "pos", 0).GetCode());
 		}
 	}
 }

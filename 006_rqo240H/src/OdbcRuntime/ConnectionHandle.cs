@@ -385,7 +385,7 @@ namespace OdbcRuntime
 			client.OpenConnection();
 			session = opened;
 			quickBooks = client;
-			trace = new ConnectionTrace(session.Ij("Logfile"));
+			trace = new ConnectionTrace(session.GetSetting("Logfile"));
 			provider = new WVD(session, null);
 			connected = true;
 			return null;

@@ -38,9 +38,9 @@ namespace rqo220j
 			string includeRetElements = query.V();
 			string id = query.b();
 			i = query.bi();
-			if (!Ro.bo(dic.Ij("PageSize")))
+			if (!Ro.bo(dic.GetSetting("PageSize")))
 			{
-				int pageSize = Ro.um(dic.Ij("PageSize"), 0);
+				int pageSize = Ro.um(dic.GetSetting("PageSize"), 0);
 				if (pageSize > 0)
 				{
 					dib.oq("pagesize", string.Concat(pageSize));
@@ -177,7 +177,7 @@ namespace rqo220j
 				dib.oq("maxresults", string.Concat(P.e().limit));
 			}
 			dib.oq("includeretelements", includeRetElements);
-			dib.oq("customFieldMode", dic.Ij("CustomFieldMode"));
+			dib.oq("customFieldMode", dic.GetSetting("CustomFieldMode"));
 			string modifiedStart = query.p();
 			string modifiedEnd = query.s();
 			string txnStart = query.l();

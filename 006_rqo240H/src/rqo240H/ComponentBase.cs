@@ -5,7 +5,7 @@ namespace rqo240H
 	/// </summary>
 	internal class ComponentBase : System.IDisposable
 	{
-		public object o;
+		public object ownerObject;
 		protected internal object syncRoot;
 
 		protected internal ComponentBase(object sync)
@@ -18,9 +18,9 @@ namespace rqo240H
 		}
 
 		/// <summary>Sets the owner.</summary>
-		public void Hf(object owner)
+		public void SetOwner(object owner)
 		{
-			o = owner;
+			ownerObject = owner;
 		}
 
 		/// <summary>The components hold nothing that needs releasing.</summary>
@@ -29,7 +29,7 @@ namespace rqo240H
 		}
 
 		/// <summary>The length of a string, 0 for null.</summary>
-		public int K(string value)
+		public int LengthOf(string value)
 		{
 			return value == null ? 0 : value.Length;
 		}

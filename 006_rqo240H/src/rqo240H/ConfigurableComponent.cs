@@ -7,7 +7,7 @@ namespace rqo240H
 	internal class ConfigurableComponent : ComponentBase
 	{
 		/// <summary>Timeout in seconds.</summary>
-		public int L;
+		public int timeout;
 		protected internal string recordFile = "";
 
 		protected internal ConfigurableComponent(object sync)
@@ -16,7 +16,7 @@ namespace rqo240H
 		}
 
 		/// <summary>Log event; components that report logs override it.</summary>
-		public virtual void a(int level, string message)
+		public virtual void Log(int level, string message)
 		{
 		}
 
@@ -41,17 +41,17 @@ namespace rqo240H
 		}
 
 		/// <summary>Waits up to the given milliseconds on the lock, letting the worker run.</summary>
-		public void Ho(int milliseconds)
+		public void Wait(int milliseconds)
 		{
 			System.Threading.Monitor.Wait(syncRoot, milliseconds);
 		}
 
-		public virtual int y(string first, string second)
+		public virtual int CompareIgnoreCase(string first, string second)
 		{
 			return string.CompareOrdinal(first.ToLower(), second.ToLower());
 		}
 
-		public virtual int D(string first, string second)
+		public virtual int CompareOrdinal(string first, string second)
 		{
 			return string.CompareOrdinal(first, second);
 		}

@@ -14,20 +14,20 @@ namespace rqo240H
 		public static void Q(llT b, lua d, int e)
 		{
 			OperationConnection connection = (OperationConnection)b.Wk("connection");
-			if (!Ro.bo(connection.Ij("url")) && !Ro.bo(connection.Ij(ConnectionAttributes.W)))
+			if (!Ro.bo(connection.GetSetting("url")) && !Ro.bo(connection.GetSetting(ConnectionAttributes.W)))
 			{
 				throw CodedErrors.F("500", "You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.", new object[0]);
 			}
-			bool noUrl = Ro.bo(connection.Ij("url"));
+			bool noUrl = Ro.bo(connection.GetSetting("url"));
 			bool connectDirectly = connection.GetBoolSetting(ConnectionAttributes.j, false);
-			if (connectDirectly && Ro.uN(connection.Ij(ConnectionAttributes.QbxmlVersionName), "QBDEFAULT"))
+			if (connectDirectly && Ro.uN(connection.GetSetting(ConnectionAttributes.QbxmlVersionName), "QBDEFAULT"))
 			{
 				throw CodedErrors.F("500", "QBXMLVersion Property needs to be set to a value other than the default value (QBDEFAULT) when ConnectDirectly property is set to True.", new object[0]);
 			}
 			if (noUrl && !Ro.uN(d.Wq("provideroperation"), "reckonaccountshostedadoops"))
 			{
 				OperationConnection currentConnection = (OperationConnection)b.Wk("connection");
-				currentConnection.G(Pl.bkt, "Connection");
+				currentConnection.CheckPermission(Pl.bkt, "Connection");
 			}
 			lVn options = new lVn();
 			if (noUrl && !connectDirectly && e == 0)
@@ -49,9 +49,9 @@ namespace rqo240H
 			ConnectionAttributes.AppendOption(options, connection, "FirewallPassword");
 			ConnectionAttributes.AppendOption(options, connection, "FirewallUser");
 			ConnectionAttributes.AppendOption(options, connection, "FirewallPort");
-			if (!Ro.bo(connection.Ij("FirewallType")))
+			if (!Ro.bo(connection.GetSetting("FirewallType")))
 			{
-				string firewallType = connection.Ij("FirewallType").ToUpper();
+				string firewallType = connection.GetSetting("FirewallType").ToUpper();
 				if (firewallType.Equals("TUNNEL"))
 				{
 					options.cP("FirewallType=\"" + 1 + "\" ");
@@ -71,9 +71,9 @@ namespace rqo240H
 					}
 				}
 			}
-			if (!Ro.bo(connection.Ij("ProxyAuthScheme")))
+			if (!Ro.bo(connection.GetSetting("ProxyAuthScheme")))
 			{
-				string authScheme = connection.Ij("ProxyAuthScheme").ToUpper();
+				string authScheme = connection.GetSetting("ProxyAuthScheme").ToUpper();
 				if (authScheme.Equals("BASIC"))
 				{
 					options.cP("ProxyAuthorization=\"" + 0 + "\" ");
@@ -107,9 +107,9 @@ namespace rqo240H
 					}
 				}
 			}
-			if (!Ro.bo(connection.Ij("ProxySSLType")))
+			if (!Ro.bo(connection.GetSetting("ProxySSLType")))
 			{
-				string sslType = connection.Ij("ProxySSLType").ToUpper();
+				string sslType = connection.GetSetting("ProxySSLType").ToUpper();
 				if (sslType.Equals("AUTO"))
 				{
 					options.cP("ProxySSL=\"" + 0 + "\" ");
@@ -142,84 +142,84 @@ namespace rqo240H
 			ConnectionAttributes.AppendOption(options, connection, "ProxyPassword");
 			d.oq("conn", options.ToString());
 			qB.e(d, connection);
-			if (!Ro.bo(connection.Ij("SSLServerCert")))
+			if (!Ro.bo(connection.GetSetting("SSLServerCert")))
 			{
-				d.oq("SSLServerCert", connection.Ij("SSLServerCert"));
+				d.oq("SSLServerCert", connection.GetSetting("SSLServerCert"));
 			}
 			string pageSize = "500";
-			if (!Ro.bo(connection.Ij("PageSize")))
+			if (!Ro.bo(connection.GetSetting("PageSize")))
 			{
-				pageSize = connection.Ij("PageSize");
+				pageSize = connection.GetSetting("PageSize");
 			}
 			d.oq("pagesize", pageSize);
-			if (!Ro.bo(connection.Ij(ConnectionAttributes.B)) && Ro.bo(d.Wq(ConnectionAttributes.B)) && Ro.bo(d.Wq("id")))
+			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.B)) && Ro.bo(d.Wq(ConnectionAttributes.B)) && Ro.bo(d.Wq("id")))
 			{
-				d.oq("includelineitems", connection.Ij(ConnectionAttributes.B).ToLower());
+				d.oq("includelineitems", connection.GetSetting(ConnectionAttributes.B).ToLower());
 			}
-			if (!Ro.bo(connection.Ij(ConnectionAttributes.T)) && Ro.bo(d.Wq(ConnectionAttributes.T)) && Ro.bo(d.Wq("id")))
+			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.T)) && Ro.bo(d.Wq(ConnectionAttributes.T)) && Ro.bo(d.Wq("id")))
 			{
-				d.oq("includelinkedtxns", connection.Ij(ConnectionAttributes.T).ToLower());
+				d.oq("includelinkedtxns", connection.GetSetting(ConnectionAttributes.T).ToLower());
 			}
-			if (!Ro.bo(connection.Ij(ConnectionAttributes.y)))
+			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.y)))
 			{
-				d.oq("writetofile", connection.Ij(ConnectionAttributes.y));
+				d.oq("writetofile", connection.GetSetting(ConnectionAttributes.y));
 			}
-			if (!Ro.bo(connection.Ij(ConnectionAttributes.u)))
+			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.u)))
 			{
-				d.oq("delayafteropen", connection.Ij(ConnectionAttributes.u));
+				d.oq("delayafteropen", connection.GetSetting(ConnectionAttributes.u));
 			}
-			if (!Ro.bo(connection.Ij(ConnectionAttributes.c)))
+			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.c)))
 			{
-				d.oq("UseDefaultAddress", connection.Ij("UseDefaultAddress"));
+				d.oq("UseDefaultAddress", connection.GetSetting("UseDefaultAddress"));
 			}
-			if (!Ro.bo(connection.Ij(ConnectionAttributes.R)))
+			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.R)))
 			{
-				d.oq("SimplifyAggregates", connection.Ij(ConnectionAttributes.R));
+				d.oq("SimplifyAggregates", connection.GetSetting(ConnectionAttributes.R));
 			}
-			if (!Ro.bo(connection.Ij("culture")))
+			if (!Ro.bo(connection.GetSetting("culture")))
 			{
-				d.oq("rcculture", connection.Ij("culture"));
+				d.oq("rcculture", connection.GetSetting("culture"));
 			}
 			else
 			{
 				connection.GetFormats().SetCulture(CultureInfo.CurrentCulture);
 			}
-			if (!Ro.bo(connection.Ij("Location")))
+			if (!Ro.bo(connection.GetSetting("Location")))
 			{
 				d.oq("location", connection.GetLocation());
 			}
-			if (!Ro.bo(connection.Ij(ConnectionAttributes.V)))
+			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.V)))
 			{
-				d.oq("PreserveAggregateWhitespace", connection.Ij(ConnectionAttributes.V));
+				d.oq("PreserveAggregateWhitespace", connection.GetSetting(ConnectionAttributes.V));
 			}
-			if (!Ro.bo(connection.Ij("_userconnection")))
+			if (!Ro.bo(connection.GetSetting("_userconnection")))
 			{
-				d.oq("connectionId", connection.Ij("_userconnection"));
+				d.oq("connectionId", connection.GetSetting("_userconnection"));
 			}
-			if (!Ro.bo(connection.Ij("")))
+			if (!Ro.bo(connection.GetSetting("")))
 			{
-				d.oq("__httptestfile", connection.Ij(""));
+				d.oq("__httptestfile", connection.GetSetting(""));
 			}
 		}
 
 		// Method
 		private static void AppendOption(lVn options, OperationConnection connection, string name)
 		{
-			if (!Ro.bo(connection.Ij(name)))
+			if (!Ro.bo(connection.GetSetting(name)))
 			{
-				options.cP(name).cP("=\"").cP(connection.Ij(name)).cP("\" ");
+				options.cP(name).cP("=\"").cP(connection.GetSetting(name)).cP("\" ");
 			}
 		}
 
 		// Method
 		private static void AppendOptionOrDefault(lVn options, OperationConnection connection, string name, string match, string replacement)
 		{
-			if (Ro.uN(connection.Ij(name), match))
+			if (Ro.uN(connection.GetSetting(name), match))
 			{
 				options.cP(name).cP("=\"").cP(replacement).cP("\" ");
 				return;
 			}
-			options.cP(name).cP("=\"").cP(connection.Ij(name)).cP("\" ");
+			options.cP(name).cP("=\"").cP(connection.GetSetting(name)).cP("\" ");
 		}
 
 		// Fields

@@ -41,7 +41,7 @@ ParseResults ();
 } catch (ComponentException ex) {
 // Parser failures are rethrown as error 901 carrying the raw XML, so the caller can see which
 // input failed.
-throw new QbxmlException (901, "Error in XML Parser:" +ex.J (), xml);
+throw new QbxmlException (901, "Error in XML Parser:" +ex.GetErrorMessage (), xml);
 }
 }
 protected internal override string BuildRequest(int mode, string prefix, string suffix) {
@@ -336,11 +336,11 @@ int code = int.Parse (statusCode);
 string message = this.responseParser.V (response, "statusMessage");
 ComponentException error = this.MapStatusCode(code, message, -1);
 string content = this.responseParser.l (response);
-if ((error != null) && (error.i () != 0)) {
+if ((error != null) && (error.GetCode () != 0)) {
 if (raiseErrors) {
 // Codes that hM accepts are recorded as warnings through M; every other error code stops parsing.
 if (this.IsWarningCode (code)) {
-this.ReportWarning (code, error.J ());
+this.ReportWarning (code, error.GetErrorMessage ());
 }
 else {
 throw error;

@@ -194,7 +194,7 @@ internal sealed class GqK : QbxmlComponent {
     string s;
     string filter = D();
     if (fcu == null || fcu.Length == 0) {
-      s = ((ComponentBase)this).K(filter) > 0 ? "<CompanyQueryRq>" + filter + "</CompanyQueryRq>" : "<CompanyQueryRq />";
+      s = ((ComponentBase)this).LengthOf(filter) > 0 ? "<CompanyQueryRq>" + filter + "</CompanyQueryRq>" : "<CompanyQueryRq />";
     }
     else {
       s = "<CompanyQueryRq>" + filter + "<OwnerID>" + fcu + "</OwnerID></CompanyQueryRq>";}

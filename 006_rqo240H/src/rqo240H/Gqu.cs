@@ -36,7 +36,7 @@ namespace rqo240H
 	
 		public Gqu(object parent, object owner)
 		{
-			this.o = owner;
+			this.ownerObject = owner;
 			this.defaultValue = "";
 			this.Clear();
 			this.fat = false;
@@ -77,7 +77,7 @@ namespace rqo240H
 			this.postalCode = value;
 			this.country = value;
 			this.defaultValue = value;
-			this.o = null;
+			this.ownerObject = null;
 			this.shipToName = "";
 			this.hasShipToName = false;
 			this.isDefaultShipTo = false;
@@ -280,7 +280,7 @@ namespace rqo240H
 			} catch(ComponentException ex) {
 
 				// Parser errors are thrown again as QbxmlException 901, carrying the source text.
-				throw new QbxmlException(901, "Error parsing XML in Address: " + ex.J(), text);
+				throw new QbxmlException(901, "Error parsing XML in Address: " + ex.GetErrorMessage(), text);
 			} 
 		}
 		/// <summary>

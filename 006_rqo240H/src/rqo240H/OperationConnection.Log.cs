@@ -5,7 +5,7 @@ namespace rqo240H
 		/// <summary>The log of this connection.</summary>
 		public TV GetLog()
 		{
-			return new TV(Ij("Logfile"), Ro.um(Ij("Verbosity"), 1));
+			return new TV(GetSetting("Logfile"), Ro.um(GetSetting("Verbosity"), 1));
 		}
 	}
 }

@@ -28,9 +28,9 @@ namespace rqo240H
 		/// The operation may run when ProviderPermissions is empty or "All", or lists the permission
 		/// (comma separated); otherwise it is refused.
 		/// </summary>
-		public void G(Pl permission, string operation)
+		public void CheckPermission(Pl permission, string operation)
 		{
-			string allowed = Ij("ProviderPermissions");
+			string allowed = GetSetting("ProviderPermissions");
 			if (Ro.bo(allowed) || Ro.uN(allowed.Trim(), "All"))
 			{
 				return;
@@ -51,7 +51,7 @@ namespace rqo240H
 		/// <summary>The connection's Other setting ("name=value;name=value") goes into the request attributes.</summary>
 		public static void e(lua attributes, OperationConnection connection)
 		{
-			string other = connection.Ij("Other");
+			string other = connection.GetSetting("Other");
 			if (Ro.bo(other))
 			{
 				return;

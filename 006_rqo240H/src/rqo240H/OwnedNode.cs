@@ -10,7 +10,7 @@ namespace rqo240H
 		{
 			if (owner != null)
 			{
-				Hf(owner);
+				SetOwner(owner);
 			}
 		}
 

@@ -46,7 +46,7 @@ namespace rqo240H {
 		/// <summary>A capability; the QuickBooks provider has neither catalogs nor schemas.</summary>
 		public bool LL (jjS what, bool defaultValue) { return what == jjS.SupportsCatalogs || what == jjS.SupportsSchemas ? false : defaultValue; }
 		public bool bs (jjS what) { return LL (what, false); }
-		public object IY (jjS what) { return what == jjS.GeneratedSchemaTypes ? (Ij ("GeneratedSchemaTypes") ?? "").Split (',') : null; }
+		public object IY (jjS what) { return what == jjS.GeneratedSchemaTypes ? (GetSetting ("GeneratedSchemaTypes") ?? "").Split (',') : null; }
 		/// <summary>Whether the inner provider answers catalog calls first (never here).</summary>
 		public ec eb () { return this; }
 		public bool i () { return false; }
@@ -197,7 +197,7 @@ namespace rqo240H {
 		}
 
 		public Pu F () {
-			if (series == null) series = new Pu (blz.Ij ("Location") ?? Pu.DefaultLocation ());
+			if (series == null) series = new Pu (blz.GetSetting ("Location") ?? Pu.DefaultLocation ());
 			return series;
 		}
 

@@ -216,7 +216,7 @@ namespace rqo240H
 			bool flag = this.GetAccountType() != 18;
 			if (!flag)
 			{
-				this.a(104, "QuickBooks has returned an undocumented Account Type.");
+				this.Log(104, "QuickBooks has returned an undocumented Account Type.");
 				this.SetAccountType(0);
 			}
 		}

@@ -755,7 +755,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                 // below.
                 int statusCode = System.Int32.Parse(responseParser.GetAttributeValue("statusCode"));
 				error = MapStatusCode(statusCode, ExpandedXmlStreamParser.V(responseParser.GetAttributeValue("statusMessage")), operation);
-				if (error.i() == 0)
+				if (error.GetCode() == 0)
 				{
 					System.String result = responseParser.GetContent();
                     return result;
@@ -764,7 +764,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 				// returned, so y() skips parsing the response.
 				if (this.IsWarningCode(statusCode))
 				{
-					ReportWarning(statusCode, error.J());
+					ReportWarning(statusCode, error.GetErrorMessage());
                     // continuable error
                     return "";
 				}
@@ -778,7 +778,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		{
 			throw new QbxmlException(901, "Internal error in XML Parser (ParseForReturnedObject)", response);
 		}
-		if (error.i() != 0)
+		if (error.GetCode() != 0)
 		{
 			throw error;
 		}
@@ -836,7 +836,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         System.String result;
         // IncludeRetElement is used only from version 4.0 and only when the comma list includeRetElements is not
         // empty. Otherwise "" is returned.
-        if (!base.IsVersionAtLeast("4.0") || ((ComponentBase)this).K(includeRetElements) == 0)
+        if (!base.IsVersionAtLeast("4.0") || ((ComponentBase)this).LengthOf(includeRetElements) == 0)
 		{
 			result = "";
 		}
@@ -1181,7 +1181,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		}
 		existing = D(name);
 		
-        customField = new GMi(((ComponentBase)this).o);
+        customField = new GMi(((ComponentBase)this).ownerObject);
         customField.SetDebugTrace(GetDebugTrace());
 		customField.events = events;
 		customField.i(name);

@@ -1574,13 +1574,13 @@ namespace rqo240H
 				QbxmlException error = MapStatusCode(status, parser.fjk, 4);
 				// If no error can be built, or its code is 0, records are still collected as if
 				// the call had succeeded.
-				skip = error == null || error.i() == 0;
+				skip = error == null || error.GetCode() == 0;
 				if (!skip)
 				{
 					skip = !this.IsWarningCode(status);
 					if (!skip)
 					{
-						this.ReportWarning(status, error.J());
+						this.ReportWarning(status, error.GetErrorMessage());
 					}
 					else
 					{
@@ -2380,7 +2380,7 @@ namespace rqo240H
 					{
 						// The comparison goes through D(string, string), and a result of 0 means
 						// the entry names ListID.
-						skip = !(D(names[index], "ListID") == 0);
+						skip = !(CompareOrdinal(names[index], "ListID") == 0);
 						if (!skip)
 						{
 							hasListId = true;

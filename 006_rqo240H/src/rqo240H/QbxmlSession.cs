@@ -94,7 +94,7 @@ namespace rqo240H
 			}
 		}
 
-		public override void a(int level, string message)
+		public override void Log(int level, string message)
 		{
 			if (events != null)
 			{
@@ -766,9 +766,9 @@ namespace rqo240H
 				remoteUser = GetValue(keys, values, "user");
 				remotePassword = GetValue(keys, values, "password");
 
-				base.L = GetIntValue(keys, values, "timeout");
+				base.timeout = GetIntValue(keys, values, "timeout");
 				delayAfterClose = GetIntValue(keys, values, "delayafterclose");
-				useRds = y(GetValue(keys, values, "userds"), "true") == 0;
+				useRds = CompareIgnoreCase(GetValue(keys, values, "userds"), "true") == 0;
 
 				qboeSessionTicket = GetValue(keys, values, "qboesessionticket");
 				qboeFinalSessionTicket = GetValue(keys, values, "qboefinalsessionticket");
@@ -811,7 +811,7 @@ namespace rqo240H
 					SetConnectionMode(ModeMultiUser);
 				}
 
-				if (y(GetValue(keys, values, "uselocalconnection"), "true") == 0)
+				if (CompareIgnoreCase(GetValue(keys, values, "uselocalconnection"), "true") == 0)
 				{
 					remoteUser = "\\localuser\\";
 					remotePassword = ReadLocalAuth(useHkcu);
@@ -1302,13 +1302,13 @@ namespace rqo240H
 				
 				var error = MapStatusCode(code, "QuickBooks Online login failed: " + ExpandedXmlStreamParser.V(parser.GetAttributeValue(1)), requestType);
 
-				if (error.i() == 0)
+				if (error.GetCode() == 0)
 				{
 					return null;
 				}
 				else if (this.IsWarningCode(code))
 				{
-					ReportWarning(error.i(), error.J());
+					ReportWarning(error.GetCode(), error.GetErrorMessage());
 					return null;
 				}
 
@@ -1392,13 +1392,13 @@ namespace rqo240H
 			{
 				if (code == 2020)
 				{
-					mapped = QbxmlException.i(code);
+					mapped = QbxmlException.MapQuickBooksCode(code);
 					return new QbxmlException(mapped, "Session authentication required for this connection: you must specify QBOESessionTicket before connecting.");
 				}
 
 				if (code >= 1000)
 				{
-					mapped = QbxmlException.i(code);
+					mapped = QbxmlException.MapQuickBooksCode(code);
 					return new QbxmlException(mapped, message);
 				}
 
@@ -2278,7 +2278,7 @@ namespace rqo240H
 					}
 					else
 					{
-						response = transport.SendToRemoteConnector(request, requestType, connectorUrl, remoteUser, remotePassword, base.L, applicationId, applicationName, companyFile, connectionMode, delayAfterClose, qbxmlVersion, acceptedServerCert, useLocalConnection);
+						response = transport.SendToRemoteConnector(request, requestType, connectorUrl, remoteUser, remotePassword, base.timeout, applicationId, applicationName, companyFile, connectionMode, delayAfterClose, qbxmlVersion, acceptedServerCert, useLocalConnection);
 					}
 				}
 

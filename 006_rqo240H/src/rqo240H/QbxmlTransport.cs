@@ -220,7 +220,7 @@ namespace rqo240H
 				WorkerSignal.i(syncRoot);
 				while (pendingAction != 0)
 				{
-					component.Ho(100);
+					component.Wait(100);
 				}
 			}
 			if (cancelled)
@@ -807,7 +807,7 @@ namespace rqo240H
 			}
 			catch (System.Exception ex)
 			{
-				string message = ComponentException.go(ex);
+				string message = ComponentException.MessageOf(ex);
 				string prefix = "517 Server Error: ";
 				int index = message.IndexOf(prefix, System.StringComparison.Ordinal);
 				if (index != -1)
@@ -833,7 +833,7 @@ namespace rqo240H
 				http = new HttpComponent(this, new object());
 				http.SetPostData(StringHelpers.ToUtf8Bytes(requestXml));
 				http.SetStartByte(0L);
-				int httpTimeout = ((ConfigurableComponent)(QbxmlSession) component).L;
+				int httpTimeout = ((ConfigurableComponent)(QbxmlSession) component).timeout;
 				http.SetTimeout(httpTimeout != 0 ? httpTimeout : 30);
 				http.SetContentType("");
 				if (recordToFile != null && !recordToFile.Equals(""))
@@ -869,7 +869,7 @@ namespace rqo240H
 				{
 					text = StringHelpers.Slice(text, 0, 500);
 				}
-				lastErrorText = ex.J() + ": " + text;
+				lastErrorText = ex.GetErrorMessage() + ": " + text;
 				response = "Error: -4";
 			}
 			return response;

@@ -81,7 +81,7 @@ namespace rqo240H {
 			if (blz.eb ().i () && f != null)
 				return f.d (catalog, schema, tableName, columnName);
 				
-			string mode = blz.Ij ("GenerateSchemaFiles");
+			string mode = blz.GetSetting ("GenerateSchemaFiles");
 			bool ignoreGenerate = blz.GetBoolSetting ("_ignore_generateschemafiles", false);
 			// An empty GenerateSchemaFiles setting, or the _ignore_generateschemafiles flag, is
 			// treated as "Never", so no generation step runs.
@@ -1218,7 +1218,7 @@ namespace rqo240H {
 		private int GetScriptFlags () {
 			// No EnabledScriptTypes setting enables file, built-in and customized scripts.
 			// MetadataSources set to "User" overrides this with file and customized scripts only.
-			string f_ = blz.Ij ("EnabledScriptTypes");
+			string f_ = blz.GetSetting ("EnabledScriptTypes");
 			int flag;
 			if (rqo240H.Ro.bo (f_)) {
 				flag = Pu.f | Pu.U | Pu.R;
@@ -1232,7 +1232,7 @@ namespace rqo240H {
 				if (rqo240H.Ro.uV (scriptTypes, "CUSTOMIZED") > -1)
 					flag |= Pu.R;
 			}
-			String sm = blz.Ij ("MetadataSources");
+			String sm = blz.GetSetting ("MetadataSources");
 			if (rqo240H.Ro.uN (sm, "User"))
 				flag=Pu.R | Pu.f;
 			int result_ = flag;

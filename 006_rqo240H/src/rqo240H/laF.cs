@@ -20,7 +20,7 @@ namespace rqo240H
         public virtual void mU(llT v1)
         {
             D(v1);
-            dic.G(Pl.a, "CreateReportSchema");
+            dic.CheckPermission(Pl.a, "CreateReportSchema");
             s(v1);
 
             try
@@ -109,7 +109,7 @@ namespace rqo240H
             // separator plus "<name>.rsd", for example "C:\schemas" gives
             // "C:\schemas\ReportGeneralLedger.rsd".
             if (fs == null && !Ro.bo(filePath)) {
-              dic.G(Pl.bkt, "CreateReportSchema");
+              dic.CheckPermission(Pl.bkt, "CreateReportSchema");
             }
         
             if (Ro.bo(filePath) && fs == null) {

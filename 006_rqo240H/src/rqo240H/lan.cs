@@ -89,7 +89,7 @@ namespace rqo240H
                     "InventoryAdjustments",
                     "PurchaseOrders"
             }, this.P.my().b(), true);
-            int batchSize = Ro.um(this.dic.Ij("batchsize"), 0);
+            int batchSize = Ro.um(this.dic.GetSetting("batchsize"), 0);
             if (batchSize == 0 || batchSize > 500)
             {
                 batchSize = 500;

@@ -66,16 +66,16 @@ namespace rqo240H {
 		internal qK session;
 
 		/// <summary>The schema folder (the Location setting).</summary>
-		public string GetLocation () { return Ij ("Location"); }
+		public string GetLocation () { return GetSetting ("Location"); }
 
 		/// <summary>The query session of the connection.</summary>
 		public qK GetSession () { return session; }
 
 		/// <summary>A setting, or null.</summary>
-		public string Ij (string name) { string v; return settings.TryGetValue (name, out v) ? v : null; }
+		public string GetSetting (string name) { string v; return settings.TryGetValue (name, out v) ? v : null; }
 
 		public bool GetBoolSetting (string name, bool defaultValue) {
-			string v = Ij (name);
+			string v = GetSetting (name);
 			return string.IsNullOrEmpty (v) ? defaultValue : (v.Equals ("true", StringComparison.OrdinalIgnoreCase) || v == "1");
 		}
 	}

@@ -38,7 +38,7 @@ namespace rqo240H {
 	internal class ComponentException : Exception
 	{
 		
-		public static string go(Exception exception)
+		public static string MessageOf(Exception exception)
 		{
 			string result;
 			if (exception is System.TypeInitializationException)
@@ -60,7 +60,7 @@ namespace rqo240H {
 		/// </summary>
 		public static string i(Exception exception, bool trim)
 		{
-			string text = ComponentException.go(exception);
+			string text = ComponentException.MessageOf(exception);
 			if (text != null && trim)
 			{
 				int num;
@@ -96,9 +96,9 @@ namespace rqo240H {
 			return result;
 		}
 		
-		public static int gt(Exception exception)
+		public static int CodeOf(Exception exception)
 		{
-			int result = ComponentException.gv(exception);
+			int result = ComponentException.PickCode(exception);
 			return result;
 		}
 		
@@ -106,12 +106,12 @@ namespace rqo240H {
 		/// Picks a code for an exception: the stored code for ComponentException, the socket error code for
 		/// SocketException, and 700 for anything else.
 		/// </summary>
-		private static int gv(Exception exception)
+		private static int PickCode(Exception exception)
 		{
 			int result;
 			if (exception is ComponentException)
 			{
-				result = ((ComponentException)exception).i();
+				result = ((ComponentException)exception).GetCode();
 			}
 			else if (exception is System.Net.Sockets.SocketException)
 			{
@@ -128,16 +128,16 @@ namespace rqo240H {
 		/// Picks the message used when wrapping an exception. Messages from exceptions that are not
 		/// ComponentException get a "System error: " prefix.
 		/// </summary>
-		private static string gd(Exception exception)
+		private static string PickMessage(Exception exception)
 		{
 			string result;
 			if (exception is ComponentException)
 			{
-				result = ((ComponentException)exception).J();
+				result = ((ComponentException)exception).GetErrorMessage();
 			}
 			else
 			{
-				result = "System error: " + ComponentException.go(exception);
+				result = "System error: " + ComponentException.MessageOf(exception);
 			}
 			return result;
 		}
@@ -165,20 +165,20 @@ namespace rqo240H {
 		/// This calls gv on inner directly, so inner must be non-null.
 		/// </summary>
 		public ComponentException(Exception inner, string message) : 
-				this(inner, ComponentException.gv(inner), message) {
+				this(inner, ComponentException.PickCode(inner), message) {
 		}
 		
 		public ComponentException(Exception inner) : 
-				this(inner, ComponentException.gd(inner)) {
+				this(inner, ComponentException.PickMessage(inner)) {
 		}
 		
-		public virtual int i()
+		public virtual int GetCode()
 		{
 			int result = errorCode;
 			return result;
 		}
 		
-		public virtual string J()
+		public virtual string GetErrorMessage()
 		{
 			string result = Message;
 			return result;
@@ -188,7 +188,7 @@ namespace rqo240H {
 	internal sealed class QbxmlException : ComponentException
 	{
 		
-		internal static int i(int code)
+		internal static int MapQuickBooksCode(int code)
 		{
 			int result;
 			// Codes above 3130 are matched in the outer else branch, so adding a case means
@@ -309,7 +309,7 @@ namespace rqo240H {
 		/// Maps a numeric error code to readable text. Codes 651 to 655 are the targets of i for
 		/// 2000 to 2040, so those two tables must change together.
 		/// </summary>
-		internal static string J(int code)
+		internal static string DefaultMessage(int code)
 		{
 			string result;
 			int num = code;
@@ -517,7 +517,7 @@ namespace rqo240H {
 		/// Looks up the message from the code, so an unlisted code produces "Unknown."
 		/// </summary>
 		public QbxmlException(int code) : 
-				base(code, QbxmlException.J(code)) {
+				base(code, QbxmlException.DefaultMessage(code)) {
 		}
 	}
 

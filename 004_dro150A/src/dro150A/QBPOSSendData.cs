@@ -168,7 +168,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 				ExpandedXmlStreamParser xmlG = new ExpandedXmlStreamParser();
 			// The value is wrapped in an Item element so that several CustomField elements parse
 			// as one document.
-			xmlG.gt("<Item>" + customFieldName + "</Item>");
+			xmlG.Parse("<Item>" + customFieldName + "</Item>");
 			xmlG.SelectPath("/");
 
 			int xCount = xmlG.GetChildCount();
@@ -237,7 +237,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 
 			string listIDStr = "";
 			ExpandedXmlStreamParser xmlG = new ExpandedXmlStreamParser();
-			xmlG.gt(responseMsg);
+			xmlG.Parse(responseMsg);
 			// If the response has no ListID, the DataExt requests are sent with an empty ListID.
 			if (xmlG.PathExists("/[1]/ListID")) {
 				xmlG.SelectPath("/[1]/ListID");

@@ -615,7 +615,7 @@ namespace dro150A {
 
     protected internal void ExpandChildXml(lua target, string table, string aggregate, string xml, string keyColumn) {
       ExpandedXmlStreamParser reader = new ExpandedXmlStreamParser();
-      reader.gt(xml);
+      reader.Parse(xml);
       keyColumn = keyColumn.ToLower();
       try {
         string root = "/" + table;
@@ -629,19 +629,19 @@ namespace dro150A {
           for (int column = 1; column < columnEnd; column++) {
             reader.SelectPath(root + "/Row[" + row + "]/[" + column + "]");
 
-            if (Ro.uN(table, "CustomerShipAddresses") && reader.AR().ToLower().Equals(keyColumn) && reader.GetElementText().ToLower().Equals("billingaddress"))
+            if (Ro.uN(table, "CustomerShipAddresses") && reader.GetElementName().ToLower().Equals(keyColumn) && reader.GetElementText().ToLower().Equals("billingaddress"))
               throw new OperationException("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
 
-            target.jX(reader.AR(), Ro.bY(reader.GetElementText()), row - 1);
-            if (reader.AR().ToLower().Equals(keyColumn))
+            target.jX(reader.GetElementName(), Ro.bY(reader.GetElementText()), row - 1);
+            if (reader.GetElementName().ToLower().Equals(keyColumn))
               hasKey = true;
 
             // A column missing from earlier rows is back-filled with the "~DNA~" marker at those
             // positions, so indexes stay aligned across rows; the walk stops at the first earlier
             // row that has the column.
             for (int previous = row - 1; previous > 0; previous--) {
-              if(!reader.PathExists(root + "/Row[" + previous + "]/" + reader.AR()))
-                target.jX(reader.AR(), "~DNA~", previous - 1);
+              if(!reader.PathExists(root + "/Row[" + previous + "]/" + reader.GetElementName()))
+                target.jX(reader.GetElementName(), "~DNA~", previous - 1);
               else
                 break;
             }

@@ -14,7 +14,7 @@ namespace rqo240H {
 	// * handles XML entities.
 	// **********************************
 	sealed class ExpandedXmlStreamParser : XmlPathReader {
-		public bool o = false;
+		public bool repairEncoding = false;
 		
 		// Constructor
 		public ExpandedXmlStreamParser() : 
@@ -22,7 +22,7 @@ namespace rqo240H {
 		}
 		
 		// Converts an XML encoded string to a normal string
-		public static string V(string text) {
+		public static string Decode(string text) {
 			// Every matched entity leaves index on its last character; the shared increment at the
 			// bottom of the loop then steps past it. For example "&amp;" at index 0 sets index to
 			// 4, and the loop resumes at 5.
@@ -217,7 +217,7 @@ namespace rqo240H {
 		}
 		
 		// Returns the value of an element given its full path, ex: QBXML/QBXMLMsgsRq
-		public string s(ParsedElement element) {
+		public string GetOuterXml(ParsedElement element) {
 			string value;
 			// Both accessors return an empty string instead of throwing when there is no element
 			// or no buffer to read from.
@@ -227,13 +227,13 @@ namespace rqo240H {
 				value = "";
 			}
 			else {
-				value = u(element.hem, element.hen);
+				value = GetText(element.hem, element.hen);
 			}
 			return value;
 		}
 		
 		// Returns the value of an element given just its name, ex: QBXML
-		public string l(ParsedElement element) {
+		public string GetContent(ParsedElement element) {
 			string value;
 			bool missing = ((element == null) 
 						|| (documentText == null));
@@ -241,14 +241,14 @@ namespace rqo240H {
 				value = "";
 			}
 			else {
-				value = u(element.heo, element.n);
+				value = GetText(element.heo, element.n);
 			}
 			return value;
 		}
 		
 		// Returns the attribute value with the given name from the given
 		// element
-		public string V(ParsedElement element, string name) {
+		public string GetAttributeValue(ParsedElement element, string name) {
 			// The first attribute whose name matches exactly, with case counted, wins. Any miss
 			// yields an empty string rather than null.
 			if ((element == null) 
@@ -269,11 +269,11 @@ namespace rqo240H {
 		}
 		
 		// Fixes a string with double-encoded characters
-		public string M(ParsedElement element) {
+		public string GetRepairedText(ParsedElement element) {
 			// The repair only runs when o is set. Any character in the range 127–159 is taken as a
 			// sign that bytes were read as Latin-1. The text is re-encoded to Latin-1 bytes and
 			// then decoded as Windows-1252, which maps that range to printable characters.
-			if (o) {
+			if (repairEncoding) {
 				// Figure out if we need to run the Windows-1252 conversion
 				bool needsFix = false;
 				int length = element.WG().Length;

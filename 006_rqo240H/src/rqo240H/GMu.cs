@@ -56,7 +56,7 @@ namespace rqo240H {
       if (T == null) T = new ItemList();
       int i = count - l();
       if (i < 0) {
-        T.y(count);
+        T.Truncate(count);
         return;
       }// else
       Gqu address;

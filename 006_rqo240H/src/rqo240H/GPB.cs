@@ -20,7 +20,7 @@ try {
 this.results = new ItemList ();
 responseParser.Reset();
 responseParser.SetBuildDom (true);
-responseParser.gt (xml);
+responseParser.Parse (xml);
 responseParser.SelectPath ("/[1]");
 ItemList children = responseParser.GetChildren ();
 int index = 0;
@@ -31,7 +31,7 @@ string value = "";
 if (node.M () == 0) {
 value = node.WG ();
 } else {
-value = this.responseParser.l (node);
+value = this.responseParser.GetContent (node);
 }
 this.fieldNames.Add (name);
 this.fieldValues.Add (value);
@@ -63,7 +63,7 @@ index = fieldNames.Count;
 }
 index++;
 }
-string body = builder.u ();
+string body = builder.GetText ();
 return body;
 }
 private string objectType = "";
@@ -152,7 +152,7 @@ return "";
 return base.Config (property);
 }
 internal string T() {
-string aggregate = this.GetRequestHeader () +this.fmk.u () + ((QbxmlSession)this).GetRequestFooter();
+string aggregate = this.GetRequestHeader () +this.fmk.GetText () + ((QbxmlSession)this).GetRequestFooter();
 return aggregate;
 }
 internal override string GetObjectName() {
@@ -204,7 +204,7 @@ lastResponse = SendToQuickBooks (request, 0);
 if (this.parseResponse) {
 responseParser.Reset();
 responseParser.SetBuildDom (true);
-responseParser.gt (lastResponse);
+responseParser.Parse (lastResponse);
 ParseResults ();
 }
 string response = lastResponse;
@@ -221,7 +221,7 @@ ComponentException error;
 try {
 responseParser.Reset();
 responseParser.SetBuildDom (true);
-responseParser.gt (xml);
+responseParser.Parse (xml);
 } catch (ComponentException ex) {
 error = ex;
 throw new QbxmlException (901, "Internal error in XML Parser (ParseForReturnedObject)");
@@ -244,7 +244,7 @@ int index = 0;
 // Any attribute named messageSetStatusCode on the message set is taken to mean the request ID has
 // been used before.
 while (index < attributeCount) {
-if (responseParser.gc (index).Equals ("messageSetStatusCode")) {
+if (responseParser.GetAttributeName (index).Equals ("messageSetStatusCode")) {
 throw new QbxmlException (511, "The QBRequestId has been used previously for another request. Please use a different Id.");
 }
 index++;
@@ -309,8 +309,8 @@ bool hasMessages = this.responseParser.TrySelectPath (messagesPath);
 // empty result list.
 if (!hasMessages) {
 this.responseParser.SelectPath ("/");
-if (this.responseParser.AR ().EndsWith ("Ret", System.StringComparison.Ordinal)) {
-results.Add (new GPT (GetObjectType(this.responseParser.AR()), this.responseParser.AW()));
+if (this.responseParser.GetElementName ().EndsWith ("Ret", System.StringComparison.Ordinal)) {
+results.Add (new GPT (GetObjectType(this.responseParser.GetElementName()), this.responseParser.GetOuterXml()));
 }
 return;
 }
@@ -319,7 +319,7 @@ int index = 0;
 while (index < responses.Count) {
 ParsedElement response = (ParsedElement)responses [index];
 string objectName = GetObjectType(response.u ());
-string statusCode = this.responseParser.V (response, "statusCode");
+string statusCode = this.responseParser.GetAttributeValue (response, "statusCode");
 if (statusCode.Length == 0) {
 throw new QbxmlException (901, "Failure to parse error code");
 }
@@ -333,9 +333,9 @@ throw new QbxmlException (901, "Failure to parse error code");
 position++;
 }
 int code = int.Parse (statusCode);
-string message = this.responseParser.V (response, "statusMessage");
+string message = this.responseParser.GetAttributeValue (response, "statusMessage");
 ComponentException error = this.MapStatusCode(code, message, -1);
-string content = this.responseParser.l (response);
+string content = this.responseParser.GetContent (response);
 if ((error != null) && (error.GetCode () != 0)) {
 if (raiseErrors) {
 // Codes that hM accepts are recorded as warnings through M; every other error code stops parsing.
@@ -348,7 +348,7 @@ throw error;
 }
 // A failed response is wrapped back into a full document, so its result holds the error reply
 // rather than data.
-content = "<" + GetXmlRootName() +"><" +this.GetXmlRootName() +"MsgsRs>" +this.responseParser.s (response) +"</" +GetXmlRootName() +"MsgsRs></" +this.GetXmlRootName() +">";
+content = "<" + GetXmlRootName() +"><" +this.GetXmlRootName() +"MsgsRs>" +this.responseParser.GetOuterXml (response) +"</" +GetXmlRootName() +"MsgsRs></" +this.GetXmlRootName() +">";
 }
 try {
 this.results.Add (new GPT (objectName, content));

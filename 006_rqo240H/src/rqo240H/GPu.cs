@@ -446,9 +446,9 @@ namespace rqo240H {
 			string retName = "";
 			try {
 				parser.SetBuildDom(true);
-				parser.gt(response);
+				parser.Parse(response);
 				parser.SelectPath("/");
-				retName = parser.AR();
+				retName = parser.GetElementName();
 			}
 			catch (ComponentException) {
 				base.LoadResponse(response);

@@ -73,7 +73,7 @@ namespace rqo240H
 			int missing = newCount - u();
 			if (missing < 0)
 			{
-				T.y(newCount);
+				T.Truncate(newCount);
 			}
 			else
 			{

@@ -102,7 +102,7 @@ namespace rqo240H
 		{
 			if (newCount < T.Count)
 			{
-				T.y(newCount);
+				T.Truncate(newCount);
 			}
 			else
 			{

@@ -117,7 +117,7 @@ namespace rqo240H
 				ParsedElement node = (ParsedElement)nodes[index];
 				bool check = node.u().Equals(this.S) || node.u().Equals(this.c);
 				if(check)
-					XW(parser.s(node));
+					XW(parser.GetOuterXml(node));
 			}
 		}
 		public void b(string value)

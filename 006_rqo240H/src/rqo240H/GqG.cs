@@ -247,7 +247,7 @@ namespace rqo240H
 			string retS;
 			// When ezw is 1 and the item reference matches "subtotal", only the line ID and the
 			// item group fields are written; every other case uses the full base output.
-			bool useBase = ezw != 1 || !StringHelpers.uj(base.i(), "subtotal");
+			bool useBase = ezw != 1 || !StringHelpers.EqualsIgnoreCase(base.i(), "subtotal");
 			if(!useBase)
 				retS = fae.e(ezw) + base.o.e(ezw);
 			else

@@ -234,12 +234,12 @@ namespace rqo240H
 				
 				if (wrap)
 				{
-					parser.gt("<Dummy>" + text + "</Dummy>");
+					parser.Parse("<Dummy>" + text + "</Dummy>");
 					parser.SelectPath("/Dummy");
 				}
 				else
 				{
-					parser.gt(text);				
+					parser.Parse(text);				
 					parser.SelectPath("/[1]");
 				}
 				ItemList nodes = parser.GetChildren();

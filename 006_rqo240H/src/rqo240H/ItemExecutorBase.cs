@@ -88,7 +88,7 @@ namespace rqo240H {
 		private static string Element(string xml, string name) {
 			int start = xml.IndexOf("<" + name + ">");
 			int end = xml.IndexOf("</" + name + ">");
-			return start == -1 || end < start ? "" : ExpandedXmlStreamParser.V(xml.Substring(start + name.Length + 2, end - start - name.Length - 2));
+			return start == -1 || end < start ? "" : ExpandedXmlStreamParser.Decode(xml.Substring(start + name.Length + 2, end - start - name.Length - 2));
 		}
 	}
 }

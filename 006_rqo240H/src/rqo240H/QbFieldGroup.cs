@@ -149,7 +149,7 @@ namespace rqo240H
 					break;
 				}
 			}
-			string str = bqh.u();
+			string str = bqh.GetText();
 			return str;
 		}
 
@@ -191,7 +191,7 @@ namespace rqo240H
 				try
 				{
 					parser.SetBuildDom(true);
-					parser.gt(string.Concat("<DummyTag>", value, "</DummyTag>"));
+					parser.Parse(string.Concat("<DummyTag>", value, "</DummyTag>"));
 				}
 				catch (ComponentException)
 				{
@@ -213,7 +213,7 @@ namespace rqo240H
 								}
 								else
 								{
-									this.o[j].XW(parser.l(item));
+									this.o[j].XW(parser.GetContent(item));
 								}
 								break;
 							}

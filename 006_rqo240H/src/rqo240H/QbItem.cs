@@ -70,7 +70,7 @@ namespace rqo240H
 		protected internal override void ParseOtherElements(ExpandedXmlStreamParser parser)
 		{
 			parser.SelectPath("/[1]");
-			string element = parser.AR();
+			string element = parser.GetElementName();
 			if (element.StartsWith("Item") && element.EndsWith("Ret"))
 			{
 				itemType = element.Substring(4, element.Length - 7);

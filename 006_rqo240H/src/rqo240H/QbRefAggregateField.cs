@@ -174,7 +174,7 @@ namespace rqo240H
 				try
 				{
 					parser.SetBuildDom(true);
-					parser.gt(value);
+					parser.Parse(value);
 				}
 				catch (ComponentException)
 				{
@@ -196,7 +196,7 @@ namespace rqo240H
 								}
 								else
 								{
-									((Gqo)this).o[j].XW(parser.l(item));
+									((Gqo)this).o[j].XW(parser.GetContent(item));
 								}
 								((Gqo)this).o[j].u(false);
 								break;

@@ -225,7 +225,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         while (i < fieldCount)
 		{
 			System.String fieldName = o[i].oM();
-            if (StringHelpers.uj(fieldName, name))
+            if (StringHelpers.EqualsIgnoreCase(fieldName, name))
 			{
 			    int found = i;
                 return found;
@@ -471,11 +471,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
             parser.Reset();
 			parser.SetBuildDom(true);
-			parser.gt(document);
+			parser.Parse(document);
 			parser.SelectPath("/AcctSync-Export");
 			
             // The import parser uses the same HTML-decoding option as responses do.
-            parser.o = g;
+            parser.repairEncoding = g;
 			
 			System.String version = "";
 			System.String mic = "";
@@ -483,13 +483,13 @@ internal abstract class QbxmlComponent:QbxmlSession {
             int i = 0;
             while (i < parser.GetAttributeCount())
 			{
-				importNames.Add(parser.gc(i));
+				importNames.Add(parser.GetAttributeName(i));
 				importValues.Add(parser.GetAttributeValue(i));
-                if (parser.gc(i).Equals("Version"))
+                if (parser.GetAttributeName(i).Equals("Version"))
 				{
 					version = parser.GetAttributeValue(i);
 				}
-                if (parser.gc(i).Equals("MIC"))
+                if (parser.GetAttributeName(i).Equals("MIC"))
 				{
 					mic = parser.GetAttributeValue(i);
 				}
@@ -526,11 +526,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
                 if (elementName.Equals("SenderName"))
 				{
 					
-					senderName = parser.M(element);
+					senderName = parser.GetRepairedText(element);
 				}
 				else if (elementName.Equals("SenderAddress"))
 				{
-					senderAddress = ExpandedXmlStreamParser.V(parser.l(element));
+					senderAddress = ExpandedXmlStreamParser.Decode(parser.GetContent(element));
 				}
 				else if (IsObjectElement(elementName))
 				{
@@ -541,7 +541,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 					{
 						throw new QbxmlException(500, "Can't import multiple objects at once.");
 					}
-					System.String objectXml = parser.s(element);
+					System.String objectXml = parser.GetOuterXml(element);
 					isImporting = true;
 					// Passing true marks every imported value as user-set, so a following add or
 					// update sends it.
@@ -614,8 +614,8 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		{
 		    // 13 and 14 are the lengths of "<DataExtName>" and "<DataExtValue>", so only the inner
 		    // text is taken before it is decoded.
-		    System.String name = ExpandedXmlStreamParser.V(StringHelpers.Slice(dataExt, nameStart + 13, nameEnd));
-            System.String value = ExpandedXmlStreamParser.V(StringHelpers.Slice(dataExt, valueStart + 14, valueEnd));
+		    System.String name = ExpandedXmlStreamParser.Decode(StringHelpers.Slice(dataExt, nameStart + 13, nameEnd));
+            System.String value = ExpandedXmlStreamParser.Decode(StringHelpers.Slice(dataExt, valueStart + 14, valueEnd));
 			O.Add(name);
 			customFieldValues.Add(value);
 		}
@@ -644,11 +644,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			names[i] = element.u();
 			if (element.M() == 0)
 			{
-				values[i] = parser.M(element);
+				values[i] = parser.GetRepairedText(element);
 			}
 			else
 			{
-				values[i] = parser.l(element);
+				values[i] = parser.GetContent(element);
 			}
             i = i + 1;
 		}
@@ -712,8 +712,8 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	{
 		ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
         parser.SetBuildDom(true);
-        parser.gt(response);
-        parser.o = g;
+        parser.Parse(response);
+        parser.repairEncoding = g;
 		this.x(parser, importing);
 		ParseOtherElements(parser);
 	}
@@ -725,7 +725,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		{
             responseParser.Reset();
             responseParser.SetBuildDom(true);
-            responseParser.gt(response);
+            responseParser.Parse(response);
 
             // The sign-on response is checked only when U is not empty.
             if (!qboeFinalSessionTicket.Equals(""))
@@ -741,7 +741,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 				{
                     // A messageSetStatusCode attribute on the message set is treated as a reused
                     // request Id.
-                    if (responseParser.gc(i).Equals("messageSetStatusCode"))
+                    if (responseParser.GetAttributeName(i).Equals("messageSetStatusCode"))
 					{
 						error = new QbxmlException(511, "The QBRequestId has been used previously for another request. Please use a different Id.");
 					}
@@ -754,7 +754,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                 // A non-numeric statusCode raises FormatException, which is reported as error 901
                 // below.
                 int statusCode = System.Int32.Parse(responseParser.GetAttributeValue("statusCode"));
-				error = MapStatusCode(statusCode, ExpandedXmlStreamParser.V(responseParser.GetAttributeValue("statusMessage")), operation);
+				error = MapStatusCode(statusCode, ExpandedXmlStreamParser.Decode(responseParser.GetAttributeValue("statusMessage")), operation);
 				if (error.GetCode() == 0)
 				{
 					System.String result = responseParser.GetContent();
@@ -843,7 +843,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		else
 		{
 			elements = "";
-            list = StringHelpers.ua(includeRetElements, ",");
+            list = StringHelpers.SplitTrimmed(includeRetElements, ",");
 			if (list != null)
 			{
                 i = 0;
@@ -1235,7 +1235,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		    // An empty value removes the cached entry, so D() then returns "" for it.
 		    if (!value.Equals(""))
 			{
-				customFieldValues.G(value, position);
+				customFieldValues.SetAt(value, position);
 			}
 			else
 			{
@@ -1682,7 +1682,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 
     public System.String WV()
     {
-        System.String element = responseParser.AR();
+        System.String element = responseParser.GetElementName();
         return element;
     }
 

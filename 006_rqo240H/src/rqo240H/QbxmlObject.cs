@@ -1386,7 +1386,7 @@ namespace rqo240H
       {
         ExpandedXmlStreamParser parser = new ExpandedXmlStreamParser();
         parser.SetBuildDom(true);
-        parser.gt("<SubscribedServices>" + value + "</SubscribedServices>");
+        parser.Parse("<SubscribedServices>" + value + "</SubscribedServices>");
         parser.SelectPath("/SubscribedServices");
         ItemList services = parser.GetChildren();
         for (int serviceIndex = 0; serviceIndex < services.Count; serviceIndex++)

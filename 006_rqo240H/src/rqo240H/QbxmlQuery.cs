@@ -2320,7 +2320,7 @@ namespace rqo240H
 
 					// DeletionType is a comma-separated list. Each entry becomes its own
 					// ListDelType or TxnDelType element, so "Customer,Vendor" gives two elements.
-					deletionTypes = StringHelpers.ua(this.n.ju(), ",");
+					deletionTypes = StringHelpers.SplitTrimmed(this.n.ju(), ",");
 					for (index = 0; index < deletionTypes.Length; index++)
 					{
 						flag = !(fiw == QueryTypeListDeleted);
@@ -2369,7 +2369,7 @@ namespace rqo240H
 
 			if (!skip)
 			{
-				names = StringHelpers.ua(includeRetElements, ",");
+				names = StringHelpers.SplitTrimmed(includeRetElements, ",");
 
 				skip = names == null;
 
@@ -2648,7 +2648,7 @@ namespace rqo240H
 									fjp = true;
 									// A FullName seen right after Name replaces the captured Name
 									// text with the FullName value.
-									v.G("", v.Count - 1);
+									v.SetAt("", v.Count - 1);
 								}
 							}
 						}
@@ -2722,15 +2722,15 @@ namespace rqo240H
 					if (!skip)
 					{
 						string current = (string)v[last];
-						// Name text goes through StringHelpers.w(9, ...) before it is stored.
-						current += StringHelpers.w(9, text);
-						v.G(current, last);
+						// Name text goes through StringHelpers.HtmlDecode(9, ...) before it is stored.
+						current += StringHelpers.HtmlDecode(9, text);
+						v.SetAt(current, last);
 					}
 					else
 					{
 						// With no id row yet, the text opens a new name slot. v can then run ahead
 						// of fjl.
-						v.Add(StringHelpers.w(9, text));
+						v.Add(StringHelpers.HtmlDecode(9, text));
 					}
 				}
 			}
@@ -2898,7 +2898,7 @@ namespace rqo240H
 					// statusMessage attribute in the head.
 					messageStart = w(text.IndexOf("statusMessage=\"", System.StringComparison.Ordinal)) + 15;
 					messageEnd = w(text.IndexOf("\"", messageStart, System.StringComparison.Ordinal));
-					fjk = ExpandedXmlStreamParser.V(StringHelpers.Slice(text, messageStart, messageEnd));
+					fjk = ExpandedXmlStreamParser.Decode(StringHelpers.Slice(text, messageStart, messageEnd));
 				}
 
 				result = status;
@@ -2977,7 +2977,7 @@ namespace rqo240H
 					fjn = new XmlPathReader(this, new object());
 					fjn.SetBuildDom(false);
 					fjn.SetFireEvents(true);
-					fjn.gt(response);
+					fjn.Parse(response);
 					// An ID-less record recorded during event parsing is thrown only after the
 					// whole document has been read.
 					keep = this.pendingError == null;

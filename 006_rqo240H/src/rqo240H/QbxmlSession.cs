@@ -724,7 +724,7 @@ namespace rqo240H
 						case '=':
 							if (inQuotes)
 								break;
-							keys.r(StringHelpers.ow(bytes, start, pos - start).Trim().ToLower(System.Globalization.CultureInfo.InvariantCulture));
+							keys.Add(StringHelpers.ow(bytes, start, pos - start).Trim().ToLower(System.Globalization.CultureInfo.InvariantCulture));
 							start = pos + 1;
 							inQuotes = false;
 							break;
@@ -735,7 +735,7 @@ namespace rqo240H
 								break;
 							}
 							if (inQuotes)
-								values.r(StringHelpers.ow(bytes, start, pos - start).Replace("\"\"", "\""));
+								values.Add(StringHelpers.ow(bytes, start, pos - start).Replace("\"\"", "\""));
 							start = pos + 1;
 							inQuotes = !inQuotes;
 							break;
@@ -748,7 +748,7 @@ namespace rqo240H
 
 				// A key without a quoted value, or a stray quote, leaves the two lists with
 				// different lengths.
-				if (keys.l() != values.l())
+				if (keys.Count() != values.Count())
 				{
 					throw new QbxmlException(110, "Invalid value for QBConnectionString.");
 				}
@@ -850,12 +850,12 @@ namespace rqo240H
 		/// </summary>
 		string GetValue(StringList keys, StringList values, string name)
 		{
-			int index = keys.x(name);
+			int index = keys.IndexOf(name);
 
 			if (index == -1)
 				return "";
 			else
-				return values.F(index);
+				return values.Get(index);
 		}
 
 		/// <summary>
@@ -1037,7 +1037,7 @@ namespace rqo240H
 				}
 			}
 
-			connectionString = builder.u();
+			connectionString = builder.GetText();
 		}
 
 		public string GetConnectionString()
@@ -1165,7 +1165,7 @@ namespace rqo240H
 				parser.Reset();
 				parser.SetBuildDom(true);
 
-				parser.gt(response);
+				parser.Parse(response);
 
 				error = GetStatusError(parser, 0, "/" + this.GetXmlRootName() + "/SignonMsgsRs/SignonDesktopRs");
 
@@ -1271,7 +1271,7 @@ namespace rqo240H
 			}
 			else
 			{
-				var codes = StringHelpers.p(warningCodes, ",", true);
+				var codes = StringHelpers.Split(warningCodes, ",", true);
 
 				for (int index = 0; index < codes.Length; index++)
 				{
@@ -1300,7 +1300,7 @@ namespace rqo240H
 
 				code = int.Parse(parser.GetAttributeValue(0));
 				
-				var error = MapStatusCode(code, "QuickBooks Online login failed: " + ExpandedXmlStreamParser.V(parser.GetAttributeValue(1)), requestType);
+				var error = MapStatusCode(code, "QuickBooks Online login failed: " + ExpandedXmlStreamParser.Decode(parser.GetAttributeValue(1)), requestType);
 
 				if (error.GetCode() == 0)
 				{
@@ -2013,7 +2013,7 @@ namespace rqo240H
 			}
 			else if (name.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals("qbconnectionmode"))
 			{
-				SetConnectionMode(StringHelpers.x(value));
+				SetConnectionMode(StringHelpers.ParseInt(value));
 			}
 			else
 			{

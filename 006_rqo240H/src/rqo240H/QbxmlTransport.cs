@@ -896,7 +896,7 @@ namespace rqo240H
 		}
 		public void OnServerCertificate(byte[] certificate, string subject, string issuer, string status, bool[] accept)
 		{
-			if (trustedCertificate != null && (StringHelpers.y(certificate, trustedCertificate) || StringHelpers.y(certificate, Der(trustedCertificate))))
+			if (trustedCertificate != null && (StringHelpers.BytesEqual(certificate, trustedCertificate) || StringHelpers.BytesEqual(certificate, Der(trustedCertificate))))
 			{
 				accept[0] = true;
 			}

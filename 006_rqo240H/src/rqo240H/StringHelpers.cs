@@ -46,7 +46,7 @@ namespace rqo240H {
     }
 
     /// <summary>True when both arrays hold the same bytes.</summary>
-    public static bool y(byte[] a, byte[] b) {
+    public static bool BytesEqual(byte[] a, byte[] b) {
       if (a == null || b == null || a.Length != b.Length) {
         return a == b;
       }
@@ -59,7 +59,7 @@ namespace rqo240H {
     }
 
     /// <summary>Splits s at separator, trimming the parts when trim is set.</summary>
-    public static string[] p(string s, string separator, bool trim) {
+    public static string[] Split(string s, string separator, bool trim) {
       string[] parts = s.Split(new string[] { separator }, StringSplitOptions.None);
       if (trim) {
         for (int i = 0; i < parts.Length; i++) {
@@ -70,12 +70,12 @@ namespace rqo240H {
     }
 
     /// <summary>Splits s at separator, trimmed.</summary>
-    public static string[] ua(string s, string separator) {
-      return p(s, separator, true);
+    public static string[] SplitTrimmed(string s, string separator) {
+      return Split(s, separator, true);
     }
 
     /// <summary>Equal, ignoring case.</summary>
-    public static bool uj(string a, string b) {
+    public static bool EqualsIgnoreCase(string a, string b) {
       return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
     }
 
@@ -90,12 +90,12 @@ namespace rqo240H {
     }
 
     /// <summary>Markup text with its character references resolved.</summary>
-    public static string w(int mode, string s) {
+    public static string HtmlDecode(int mode, string s) {
       return WebUtility.HtmlDecode(s);
     }
 
     /// <summary>s read as an integer.</summary>
-    public static int x(string s) {
+    public static int ParseInt(string s) {
       return int.Parse(s.Trim(), CultureInfo.InvariantCulture);
     }
 

@@ -7,22 +7,22 @@ namespace rqo240H
 	{
 		private readonly System.Collections.Generic.List<string> items = new System.Collections.Generic.List<string>();
 
-		public void r(string value)
+		public void Add(string value)
 		{
 			items.Add(value);
 		}
 
-		public int l()
+		public int Count()
 		{
 			return items.Count;
 		}
 
-		public int x(string value)
+		public int IndexOf(string value)
 		{
 			return items.IndexOf(value);
 		}
 
-		public string F(int index)
+		public string Get(int index)
 		{
 			return items[index];
 		}

@@ -17,7 +17,7 @@ namespace rqo240H
 			text.Append(value);
 		}
 
-		public string u()
+		public string GetText()
 		{
 			return text.ToString();
 		}

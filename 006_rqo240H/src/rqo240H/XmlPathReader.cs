@@ -1,7 +1,7 @@
 namespace rqo240H
 {
 	/// <summary>
-	/// The XML reader under ExpandedXmlStreamParser: gt() parses a text into elements (ParsedElement) that keep their place in
+	/// The XML reader under ExpandedXmlStreamParser: Parse() parses a text into elements (ParsedElement) that keep their place in
 	/// the text, SelectPath() moves to an element by path ("/QBXML/QBXMLMsgsRs", "[1]" for the first child,
 	/// "Name[2]" for the second child of that name, "/" the root element), and the rest read the current element (current): its
 	/// text, attributes, content, children. Processing instructions, comments and the DOCTYPE are
@@ -23,7 +23,7 @@ namespace rqo240H
 			events = listener as XmlReaderEvents;
 		}
 
-		/// <summary>With events on, gt() reports each element and text to the listener as it reads.</summary>
+		/// <summary>With events on, Parse() reports each element and text to the listener as it reads.</summary>
 		public void SetFireEvents(bool value)
 		{
 			fireEvents = value;
@@ -41,10 +41,10 @@ namespace rqo240H
 			currentPath = "";
 		}
 
-		/// <summary>Parses a text, as gt().</summary>
+		/// <summary>Parses a text, as Parse().</summary>
 		public void go(string text)
 		{
-			gt(text);
+			Parse(text);
 		}
 
 		public void SetBuildDom(bool value)
@@ -52,12 +52,12 @@ namespace rqo240H
 			buildDom = value;
 		}
 
-		protected internal string u(int start, int end)
+		protected internal string GetText(int start, int end)
 		{
 			return documentText.Substring(start, end - start);
 		}
 
-		public void gt(string text)
+		public void Parse(string text)
 		{
 			documentText = text;
 			document = new ParsedElement("", null);
@@ -72,7 +72,7 @@ namespace rqo240H
 					{
 						next = text.Length;
 					}
-					string characters = ExpandedXmlStreamParser.V(text.Substring(index, next - index));
+					string characters = ExpandedXmlStreamParser.Decode(text.Substring(index, next - index));
 					open.text.Append(characters);
 					if (Firing() && open != document)
 					{
@@ -276,7 +276,7 @@ namespace rqo240H
 			return currentPath;
 		}
 
-		public string AR()
+		public string GetElementName()
 		{
 			return current.u();
 		}
@@ -298,13 +298,13 @@ namespace rqo240H
 
 		public string GetContent()
 		{
-			return u(current.heo, current.n);
+			return GetText(current.heo, current.n);
 		}
 
 		/// <summary>The whole current element, its tags included.</summary>
-		public string AW()
+		public string GetOuterXml()
 		{
-			return u(current.hem, current.hen);
+			return GetText(current.hem, current.hen);
 		}
 
 		public int GetAttributeCount()
@@ -312,7 +312,7 @@ namespace rqo240H
 			return current.hej.Count;
 		}
 
-		public string gc(int index)
+		public string GetAttributeName(int index)
 		{
 			return ((ParsedAttribute) current.hej[index]).G();
 		}

@@ -1164,7 +1164,7 @@ namespace rqo240H
 					flag = (end != -1);
 					if (flag)
 					{
-						this.fullName = ExpandedXmlStreamParser.V(StringHelpers.Slice(text, start + 10, end));
+						this.fullName = ExpandedXmlStreamParser.Decode(StringHelpers.Slice(text, start + 10, end));
 					}
 				}
 			}
@@ -1336,7 +1336,7 @@ namespace rqo240H
 			}
 			builder.Append("</CreditCardTxnResultInfo>");
 			builder.Append("</" + this.ZZ() + ">");
-			return builder.u();
+			return builder.GetText();
 		}
 		internal override void XW(string text)
 		{
@@ -1366,7 +1366,7 @@ namespace rqo240H
 				try
 				{
 					parser.SetBuildDom(true);
-					parser.gt(xml);
+					parser.Parse(xml);
 				}
 				catch (Exception)
 				{

@@ -823,7 +823,7 @@ internal sealed class GqR :Gqj, System.ICloneable
         }
         builder.Append(UfR());
       }
-      string result=(builder.u());
+      string result=(builder.GetText());
       return result;
     }
 }
@@ -948,7 +948,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
           builder.Append(UfR());
         }
       }
-      string result=(builder.u());
+      string result=(builder.GetText());
       return result;
     }
     public string Q()
@@ -1070,7 +1070,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
       // The line collection may be addressed by the generic names or by its own element name; with
       // no collection the name is empty.
       string lineCollectionName=((UfB()==-1)?"":o[UfB()].oM());
-      if(!StringHelpers.uj(collection, "LineItem") && !StringHelpers.uj(collection, "LineItems") && !StringHelpers.uj(collection, "Items") && !StringHelpers.uj(collection, "Item") && !StringHelpers.uj(collection, lineCollectionName))
+      if(!StringHelpers.EqualsIgnoreCase(collection, "LineItem") && !StringHelpers.EqualsIgnoreCase(collection, "LineItems") && !StringHelpers.EqualsIgnoreCase(collection, "Items") && !StringHelpers.EqualsIgnoreCase(collection, "Item") && !StringHelpers.EqualsIgnoreCase(collection, lineCollectionName))
       {
         throw new QbxmlException(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
       }
@@ -1086,7 +1086,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
     internal override void SetIndexedSpecialField(string collection, string field, string value, int index)
     {
       string lineCollectionName=((UfB()==-1)?"":o[UfB()].oM());
-      if(!StringHelpers.uj(collection, "LineItem") && !StringHelpers.uj(collection, "LineItems") && !StringHelpers.uj(collection, "Items") && !StringHelpers.uj(collection, "Item") && !StringHelpers.uj(collection, lineCollectionName))
+      if(!StringHelpers.EqualsIgnoreCase(collection, "LineItem") && !StringHelpers.EqualsIgnoreCase(collection, "LineItems") && !StringHelpers.EqualsIgnoreCase(collection, "Items") && !StringHelpers.EqualsIgnoreCase(collection, "Item") && !StringHelpers.EqualsIgnoreCase(collection, lineCollectionName))
       {
         throw new QbxmlException(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
       }

@@ -105,7 +105,7 @@ namespace rqo240H
 		{
 			if (newCount < base.T.Count)
 			{
-				base.T.y(newCount);
+				base.T.Truncate(newCount);
 			}
 			else
 			{

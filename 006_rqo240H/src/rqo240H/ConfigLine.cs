@@ -24,28 +24,28 @@ namespace rqo240H
 			}
 		}
 
-		public bool K(string other)
+		public bool IsNamed(string other)
 		{
 			return string.Equals(name, other, System.StringComparison.OrdinalIgnoreCase);
 		}
 
-		public string G()
+		public string GetName()
 		{
 			return name;
 		}
 
 		/// <summary>The index given in brackets, -1 when none.</summary>
-		public int N()
+		public int GetIndex()
 		{
 			return index;
 		}
 
-		public bool A()
+		public bool IsRead()
 		{
 			return value == null;
 		}
 
-		public string V()
+		public string GetValue()
 		{
 			return value;
 		}
@@ -55,13 +55,13 @@ namespace rqo240H
 			return value;
 		}
 
-		public bool b()
+		public bool GetBool()
 		{
 			string text = value.Trim();
 			return text.Equals("true", System.StringComparison.OrdinalIgnoreCase) || text == "1";
 		}
 
-		public int T()
+		public int GetInt()
 		{
 			return int.Parse(value.Trim());
 		}

@@ -28,16 +28,16 @@ namespace rqo240H
 
 		protected internal virtual string Config(ConfigLine property)
 		{
-			if (property.K("RecordToFile"))
+			if (property.IsNamed("RecordToFile"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return recordFile;
 				}
-				recordFile = property.V().Trim('"');
+				recordFile = property.GetValue().Trim('"');
 				return "";
 			}
-			throw new ComponentException(202, "Unknown config property name \"" + property.G() + "\".");
+			throw new ComponentException(202, "Unknown config property name \"" + property.GetName() + "\".");
 		}
 
 		/// <summary>Waits up to the given milliseconds on the lock, letting the worker run.</summary>

@@ -227,7 +227,7 @@ namespace rqo240H {
 				value = "";
 			}
 			else {
-				value = GetText(element.hem, element.hen);
+				value = GetText(element.elementStart, element.elementEnd);
 			}
 			return value;
 		}
@@ -241,7 +241,7 @@ namespace rqo240H {
 				value = "";
 			}
 			else {
-				value = GetText(element.heo, element.n);
+				value = GetText(element.contentStart, element.contentEnd);
 			}
 			return value;
 		}
@@ -252,16 +252,16 @@ namespace rqo240H {
 			// The first attribute whose name matches exactly, with case counted, wins. Any miss
 			// yields an empty string rather than null.
 			if ((element == null) 
-						|| (element.hej == null)) {
+						|| (element.attributes == null)) {
 				return "";
 			}
 			int index = 0;
 			// Loop until we find it
-			while ((index < element.hej.Count)) {
-				ParsedAttribute attribute = ((ParsedAttribute)(element.hej[index]));
-				bool found = attribute.G().Equals(name);
+			while ((index < element.attributes.Count)) {
+				ParsedAttribute attribute = ((ParsedAttribute)(element.attributes[index]));
+				bool found = attribute.GetName().Equals(name);
 				if (found) {
-					return attribute.e();
+					return attribute.GetValue();
 				}
 				index = (index + 1);
 			}
@@ -276,10 +276,10 @@ namespace rqo240H {
 			if (repairEncoding) {
 				// Figure out if we need to run the Windows-1252 conversion
 				bool needsFix = false;
-				int length = element.WG().Length;
+				int length = element.GetText().Length;
 				int index = 0;
 				while ((index < length)) {
-					char current = element.WG()[index];
+					char current = element.GetText()[index];
 					bool outside = ((current < 127) 
 								|| (current > 159));
 					if (!outside) {
@@ -290,10 +290,10 @@ namespace rqo240H {
 				}
 				if (needsFix) {
 					// Reinterpret the characters as Windows-1252
-					return System.Text.Encoding.GetEncoding("Windows-1252").GetString(System.Text.Encoding.GetEncoding("iso-8859-1").GetBytes(element.WG()));
+					return System.Text.Encoding.GetEncoding("Windows-1252").GetString(System.Text.Encoding.GetEncoding("iso-8859-1").GetBytes(element.GetText()));
 				}
 			}
-			return element.WG();
+			return element.GetText();
 		}
 	}
 }

@@ -174,13 +174,13 @@ namespace rqo240H
 		/// <summary>IncludeLinkedTxns reads "True"/"False" or sets the flag; every other property goes to the base.</summary>
 		protected internal override string Config(ConfigLine property)
 		{
-			if (property.K("IncludeLinkedTxns"))
+			if (property.IsNamed("IncludeLinkedTxns"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return ((GqV)this).l() ? "True" : "False";
 				}
-				this.i(property.b());
+				this.i(property.GetBool());
 				return "";
 			}
 			return base.Config(property);

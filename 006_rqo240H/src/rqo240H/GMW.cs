@@ -256,13 +256,13 @@ namespace rqo240H {
     /// </summary>
     protected override internal string Config(ConfigLine field) {
       string s = "";
-      if (field.K("IsToBeEmailed")) {
-        if (field.A()) s = Wi() ? "True" : "False";
-        else pH(field.b());
+      if (field.IsNamed("IsToBeEmailed")) {
+        if (field.IsRead()) s = Wi() ? "True" : "False";
+        else pH(field.GetBool());
       }
-      else if (field.K("TaxItem.AlteredByUser")) {
-        if (field.A()) s = fcz.ZE() ? "True" : "False";
-        else fcz.u(field.b());
+      else if (field.IsNamed("TaxItem.AlteredByUser")) {
+        if (field.IsRead()) s = fcz.ZE() ? "True" : "False";
+        else fcz.u(field.GetBool());
       }
       else s = base.Config(field);
       return s;

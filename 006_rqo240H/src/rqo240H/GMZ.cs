@@ -238,174 +238,174 @@ namespace rqo240H
 			int index;
 			string result = "";
 
-			if ( column.K ( "LineItems.InventorySiteId" ) )
+			if ( column.IsNamed ( "LineItems.InventorySiteId" ) )
 			{
 				// The column index picks the invoice line; an index outside the line list throws
 				// rather than being skipped.
-				index = column.N ();
+				index = column.GetIndex ();
 				// A read returns the line's value, while a write stores the column's value and
 				// returns an empty string.
-				if ( column.A () )
+				if ( column.IsRead () )
 				{
 					result = (( GKo) t.A () [index]).Ufo ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).XE ( column.V () );
+					(( GKo) t.A () [index]).XE ( column.GetValue () );
 				}
 			}
-			else if ( column.K ( "LineItems.InventorySiteName" ) )
+			else if ( column.IsNamed ( "LineItems.InventorySiteName" ) )
 			{
-				index = column.N ();
-				if ( column.A () )
+				index = column.GetIndex ();
+				if ( column.IsRead () )
 				{
 					result = (( GKo) t.A () [index]).Ufa ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).XH ( column.V () );
+					(( GKo) t.A () [index]).XH ( column.GetValue () );
 				}
 			}
-			else if ( column.K ( "LineItems.InventorySiteLocationId" ) )
+			else if ( column.IsNamed ( "LineItems.InventorySiteLocationId" ) )
 			{
-				index = column.N ();
-				if ( column.A () )
+				index = column.GetIndex ();
+				if ( column.IsRead () )
 				{
 					result = (( GKo) t.A () [index]).u ();
 				}
 				else
 				{
-					(( Gql) ( GKo) t.A () [index]).D ( column.V () );
+					(( Gql) ( GKo) t.A () [index]).D ( column.GetValue () );
 				}
 			}
-			else if ( column.K ( "LineItems.InventorySiteLocationName" ) )
+			else if ( column.IsNamed ( "LineItems.InventorySiteLocationName" ) )
 			{
-				index = column.N ();
-				if ( column.A () )
+				index = column.GetIndex ();
+				if ( column.IsRead () )
 				{
 					result = (( GKo) t.A () [index]).C ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).p ( column.V () );
+					(( GKo) t.A () [index]).p ( column.GetValue () );
 				}
 			}
-			else if ( column.K ( "LineItems.SerialNumber" ) )
+			else if ( column.IsNamed ( "LineItems.SerialNumber" ) )
 			{
-				index = column.N ();
-				if ( column.A () )
+				index = column.GetIndex ();
+				if ( column.IsRead () )
 				{
 					result = (( GKo) t.A () [index]).iE ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).An ( column.V () );
+					(( GKo) t.A () [index]).An ( column.GetValue () );
 				}
 			}
-			else if ( column.K ( "LineItems.LotNumber" ) )
+			else if ( column.IsNamed ( "LineItems.LotNumber" ) )
 			{
-				index = column.N ();
-				if ( column.A () )
+				index = column.GetIndex ();
+				if ( column.IsRead () )
 				{
 					result = (( GKo) t.A () [index]).iW ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).Ap ( column.V () );
+					(( GKo) t.A () [index]).Ap ( column.GetValue () );
 				}
 			}
-			else if ( column.K ( "LineItems.OverrideUOMSetName" ) )
+			else if ( column.IsNamed ( "LineItems.OverrideUOMSetName" ) )
 			{
-				index = column.N ();
-				if ( column.A () )
+				index = column.GetIndex ();
+				if ( column.IsRead () )
 				{
 					result = (( GKo) t.A () [index]).K ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).s ( column.V () );
+					(( GKo) t.A () [index]).s ( column.GetValue () );
 				}
 			}
-			else if ( column.K ( "LineItems.OverrideUOMSetId" ) )
+			else if ( column.IsNamed ( "LineItems.OverrideUOMSetId" ) )
 			{
-				index = column.N ();
-				if ( column.A () )
+				index = column.GetIndex ();
+				if ( column.IsRead () )
 				{
 					result = (( GKo) t.A () [index]).J ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).Q ( column.V () );
+					(( GKo) t.A () [index]).Q ( column.GetValue () );
 				}
 			}
-			else if ( column.K ( "LineItems.ResetRate" ) && column.A () )
+			else if ( column.IsNamed ( "LineItems.ResetRate" ) && column.IsRead () )
 			{
-				(( GKo) t.A () [column.N ()]).F ();
+				(( GKo) t.A () [column.GetIndex ()]).F ();
 			}
-			else if ( column.K ( "LineItems.ResetRatePercent" ) && column.A () )
+			else if ( column.IsNamed ( "LineItems.ResetRatePercent" ) && column.IsRead () )
 			{
-				(( GKo) t.A () [column.N ()]).G ();
+				(( GKo) t.A () [column.GetIndex ()]).G ();
 			}
-			else if ( column.K ( "LineItems.Rate" ) )
+			else if ( column.IsNamed ( "LineItems.Rate" ) )
 			{
-				index = column.N ();
-				if ( column.A () )
+				index = column.GetIndex ();
+				if ( column.IsRead () )
 				{
 					result = (( GKo) t.A () [index]).i ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).Xg ( column.V () );
+					(( GKo) t.A () [index]).Xg ( column.GetValue () );
 				}
 			}
-			else if ( column.K ( "LineItems.RatePercent" ) )
+			else if ( column.IsNamed ( "LineItems.RatePercent" ) )
 			{
-				index = column.N ();
-				if ( column.A () )
+				index = column.GetIndex ();
+				if ( column.IsRead () )
 				{
 					result = (( GKo) t.A () [index]).b ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).XZ ( column.V () );
+					(( GKo) t.A () [index]).XZ ( column.GetValue () );
 				}
 			}
-			else if ( column.K ( "Other" ) )
+			else if ( column.IsNamed ( "Other" ) )
 			{
-				if ( column.A () )
+				if ( column.IsRead () )
 				{
 					result = C.r ();
 				}
 				else
 				{
-					C.gW ( column.V () );
+					C.gW ( column.GetValue () );
 				}
 			}
-			else if ( column.K ( "LinkToTxnIdCount" ) )
+			else if ( column.IsNamed ( "LinkToTxnIdCount" ) )
 			{
-				if ( column.A () )
+				if ( column.IsRead () )
 				{
 					result = "" + T.F ();
 				}
 				else
 				{
-					T.x ( column.T () );
+					T.x ( column.GetInt () );
 				}
 			}
-			else if ( column.K ( "LinkToTxnIdIndex" ) )
+			else if ( column.IsNamed ( "LinkToTxnIdIndex" ) )
 			{
-				if ( column.A () )
+				if ( column.IsRead () )
 				{
 					result = "" + T.Q ();
 				}
 				else
 				{
-					T.l ( column.T () );
+					T.l ( column.GetInt () );
 				}
 			}
-			else if ( column.K ( "SetCreditAggregate" ) && !column.A () )
+			else if ( column.IsNamed ( "SetCreditAggregate" ) && !column.IsRead () )
 			{
-				setCreditAggregate.gW ( column.V () );
+				setCreditAggregate.gW ( column.GetValue () );
 			}
 			else
 			{

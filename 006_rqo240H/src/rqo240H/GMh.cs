@@ -86,9 +86,9 @@ namespace rqo240H
         /// <summary>"TxnType[i]" reads the transaction type of deposit line i.</summary>
         protected internal override string Config(ConfigLine field)
         {
-            if (field.K("TxnType") && field.A())
+            if (field.IsNamed("TxnType") && field.IsRead())
             {
-                return ((GMy)b()[field.N()]).TxnType();
+                return ((GMy)b()[field.GetIndex()]).TxnType();
             }
             return base.Config(field);
         }

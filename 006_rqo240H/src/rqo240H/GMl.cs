@@ -115,56 +115,56 @@ namespace rqo240H {
     protected override internal string Config(ConfigLine field) {
       string sValue = "";
       int count;
-      if (field.K("LineItems.InventorySiteId")) {
-        count = field.N();
-        if (!field.A()) ((GMG)s.A()[count]).XE(field.V());
+      if (field.IsNamed("LineItems.InventorySiteId")) {
+        count = field.GetIndex();
+        if (!field.IsRead()) ((GMG)s.A()[count]).XE(field.GetValue());
         else sValue = ((GMG)s.A()[count]).Ufo(); 
       }
-      else if (field.K("LineItems.InventorySiteName")) {
-        count = field.N();
-        if (!field.A()) ((GMG)s.A()[count]).XH(field.V());
+      else if (field.IsNamed("LineItems.InventorySiteName")) {
+        count = field.GetIndex();
+        if (!field.IsRead()) ((GMG)s.A()[count]).XH(field.GetValue());
         else sValue = ((GMG)s.A()[count]).Ufa(); 
       }
-      else if (field.K("LineItems.InventorySiteLocationId")) {
-        count = field.N();
-        if (!field.A()) ((Gql)(GMG)s.A()[count]).D(field.V());
+      else if (field.IsNamed("LineItems.InventorySiteLocationId")) {
+        count = field.GetIndex();
+        if (!field.IsRead()) ((Gql)(GMG)s.A()[count]).D(field.GetValue());
         else sValue = ((GMG)s.A()[count]).u(); 
       }
-      else if (field.K("LineItems.InventorySiteLocationName")) {
-        count = field.N();
-        if (!field.A()) ((GMG)s.A()[count]).p(field.V());
+      else if (field.IsNamed("LineItems.InventorySiteLocationName")) {
+        count = field.GetIndex();
+        if (!field.IsRead()) ((GMG)s.A()[count]).p(field.GetValue());
         else sValue = ((GMG)s.A()[count]).C(); 
       }
-      else if (field.K("LineItems.SerialNumber")) {
-        count = field.N();
-        if (!field.A()) ((GMG)s.A()[count]).An(field.V());
+      else if (field.IsNamed("LineItems.SerialNumber")) {
+        count = field.GetIndex();
+        if (!field.IsRead()) ((GMG)s.A()[count]).An(field.GetValue());
         else sValue = ((GMG)s.A()[count]).iE(); 
       }
-      else if (field.K("LineItems.LotNumber")) {
-        count = field.N();
-        if (!field.A()) ((GMG)s.A()[count]).Ap(field.V());
+      else if (field.IsNamed("LineItems.LotNumber")) {
+        count = field.GetIndex();
+        if (!field.IsRead()) ((GMG)s.A()[count]).Ap(field.GetValue());
         else sValue = ((GMG)s.A()[count]).iW(); 
       }
-      else if (field.K("LineItems.OverrideUOMSetName")) {
-        count = field.N();
-        if (!field.A()) ((GMG)s.A()[count]).s(field.V());
+      else if (field.IsNamed("LineItems.OverrideUOMSetName")) {
+        count = field.GetIndex();
+        if (!field.IsRead()) ((GMG)s.A()[count]).s(field.GetValue());
         else sValue = ((GMG)s.A()[count]).K(); 
       }
-      else if (field.K("LineItems.OverrideUOMSetId")) {
-        count = field.N();
-        if (!field.A()) ((GMG)s.A()[count]).Q(field.V());
+      else if (field.IsNamed("LineItems.OverrideUOMSetId")) {
+        count = field.GetIndex();
+        if (!field.IsRead()) ((GMG)s.A()[count]).Q(field.GetValue());
         else sValue = ((GMG)s.A()[count]).J(); 
       }
-      else if (field.K("LineItems.ResetRate") && field.A()) ((GMG)s.A()[field.N()]).F(); 
-      else if (field.K("LineItems.ResetRatePercent") && field.A()) ((GMG)s.A()[field.N()]).G(); 
-      else if (field.K("LineItems.Rate")) {
-        count = field.N();
-        if (!field.A()) ((GMG)s.A()[count]).Xg(field.V());
+      else if (field.IsNamed("LineItems.ResetRate") && field.IsRead()) ((GMG)s.A()[field.GetIndex()]).F(); 
+      else if (field.IsNamed("LineItems.ResetRatePercent") && field.IsRead()) ((GMG)s.A()[field.GetIndex()]).G(); 
+      else if (field.IsNamed("LineItems.Rate")) {
+        count = field.GetIndex();
+        if (!field.IsRead()) ((GMG)s.A()[count]).Xg(field.GetValue());
         else sValue = ((GMG)s.A()[count]).i(); 
       }
-      else if (field.K("LineItems.RatePercent")) {
-        count = field.N();
-        if (!field.A()) ((GMG)s.A()[count]).XZ(field.V());
+      else if (field.IsNamed("LineItems.RatePercent")) {
+        count = field.GetIndex();
+        if (!field.IsRead()) ((GMG)s.A()[count]).XZ(field.GetValue());
         else sValue = ((GMG)s.A()[count]).b(); 
       }
 

@@ -26,10 +26,10 @@ ItemList children = responseParser.GetChildren ();
 int index = 0;
 while (index < children.Count) {
 ParsedElement node = (ParsedElement)children [index];
-string name = node.u ();
+string name = node.GetName ();
 string value = "";
-if (node.M () == 0) {
-value = node.WG ();
+if (node.GetChildCount () == 0) {
+value = node.GetText ();
 } else {
 value = this.responseParser.GetContent (node);
 }
@@ -122,31 +122,31 @@ else {
 return value;
 }
 protected internal override string Config(ConfigLine property) {
-if (property.K ("QueueAggregate")) {
-if (property.A ()) {
+if (property.IsNamed ("QueueAggregate")) {
+if (property.IsRead ()) {
 // QueueAggregate can only be read; a write falls through and returns an empty string.
 return this.T();
 }
 }
-else if (property.K ("ParseResponse")) {
-if (property.A ()) {
+else if (property.IsNamed ("ParseResponse")) {
+if (property.IsRead ()) {
 return string.Concat (this.parseResponse);
 }
-parseResponse = property.b ();
+parseResponse = property.GetBool ();
 return "";
 }
-else if (property.K ("IncludeLineItems")) {
-if (property.A ()) {
+else if (property.IsNamed ("IncludeLineItems")) {
+if (property.IsRead ()) {
 return string.Concat (this.includeLineItems);
 }
-includeLineItems = property.b ();
+includeLineItems = property.GetBool ();
 return "";
 }
-else if (property.K ("IncludeLinkedTxns")) {
-if (property.A ()) {
+else if (property.IsNamed ("IncludeLinkedTxns")) {
+if (property.IsRead ()) {
 return string.Concat (this.includeLinkedTxns);
 }
-includeLinkedTxns = property.b ();
+includeLinkedTxns = property.GetBool ();
 return "";
 }
 return base.Config (property);
@@ -318,7 +318,7 @@ ItemList responses = this.responseParser.GetChildren ();
 int index = 0;
 while (index < responses.Count) {
 ParsedElement response = (ParsedElement)responses [index];
-string objectName = GetObjectType(response.u ());
+string objectName = GetObjectType(response.GetName ());
 string statusCode = this.responseParser.GetAttributeValue (response, "statusCode");
 if (statusCode.Length == 0) {
 throw new QbxmlException (901, "Failure to parse error code");

@@ -155,67 +155,67 @@ protected internal override string Config(ConfigLine property) {
 int index;
 // Line item indexes are not range-checked here, so an index outside the line list throws from the
 // list itself.
-if (property.K ("LineItems.InventorySiteId")) {
-index = property.N ();
-if (property.A ()) {
+if (property.IsNamed ("LineItems.InventorySiteId")) {
+index = property.GetIndex ();
+if (property.IsRead ()) {
 return ((GPy)this.fmv.A () [index]).Ufo ();
 }
-((GPy)this.fmv.A () [index]).XE (property.V ());
+((GPy)this.fmv.A () [index]).XE (property.GetValue ());
 }
-else if (property.K ("LineItems.InventorySiteName")) {
-index = property.N ();
-if (property.A ()) {
+else if (property.IsNamed ("LineItems.InventorySiteName")) {
+index = property.GetIndex ();
+if (property.IsRead ()) {
 return ((GPy)this.fmv.A () [index]).Ufa ();
 }
-((GPy)this.fmv.A () [index]).XH (property.V ());
+((GPy)this.fmv.A () [index]).XH (property.GetValue ());
 }
-else if (property.K ("LineItems.SerialNumber")) {
-index = property.N ();
-if (property.A ()) {
+else if (property.IsNamed ("LineItems.SerialNumber")) {
+index = property.GetIndex ();
+if (property.IsRead ()) {
 return ((GPy)this.fmv.A () [index]).iE ();
 }
-((GPy)this.fmv.A () [index]).An (property.V ());
+((GPy)this.fmv.A () [index]).An (property.GetValue ());
 }
-else if (property.K ("LineItems.LotNumber")) {
-index = property.N ();
-if (property.A ()) {
+else if (property.IsNamed ("LineItems.LotNumber")) {
+index = property.GetIndex ();
+if (property.IsRead ()) {
 return ((GPy)this.fmv.A () [index]).iW ();
 }
-((GPy)this.fmv.A () [index]).Ap (property.V ());
+((GPy)this.fmv.A () [index]).Ap (property.GetValue ());
 }
-else if (property.K ("LineItems.OverrideUOMSetName")) {
-index = property.N ();
-if (property.A ()) {
+else if (property.IsNamed ("LineItems.OverrideUOMSetName")) {
+index = property.GetIndex ();
+if (property.IsRead ()) {
 return ((GPy)this.fmv.A () [index]).K ();
 }
-((GPy)this.fmv.A () [index]).s (property.V ());
+((GPy)this.fmv.A () [index]).s (property.GetValue ());
 }
-else if (property.K ("LineItems.OverrideUOMSetId")) {
-index = property.N ();
-if (property.A ()) {
+else if (property.IsNamed ("LineItems.OverrideUOMSetId")) {
+index = property.GetIndex ();
+if (property.IsRead ()) {
 return ((GPy)this.fmv.A () [index]).J ();
 }
-((GPy)this.fmv.A () [index]).Q (property.V ());
+((GPy)this.fmv.A () [index]).Q (property.GetValue ());
 }
-else if (property.K ("LineItems.ResetRate") && property.A ()) {
-((GPy)this.fmv.A () [property.N ()]).F ();
+else if (property.IsNamed ("LineItems.ResetRate") && property.IsRead ()) {
+((GPy)this.fmv.A () [property.GetIndex ()]).F ();
 }
-else if (property.K ("LineItems.ResetRatePercent") && property.A ()) {
-((GPy)this.fmv.A () [property.N ()]).G ();
+else if (property.IsNamed ("LineItems.ResetRatePercent") && property.IsRead ()) {
+((GPy)this.fmv.A () [property.GetIndex ()]).G ();
 }
-else if (property.K ("LineItems.Rate")) {
-index = property.N ();
-if (property.A ()) {
+else if (property.IsNamed ("LineItems.Rate")) {
+index = property.GetIndex ();
+if (property.IsRead ()) {
 return ((GPy)this.fmv.A () [index]).i ();
 }
-((GPy)this.fmv.A () [index]).Xg (property.V ());
+((GPy)this.fmv.A () [index]).Xg (property.GetValue ());
 }
-else if (property.K ("LineItems.RatePercent")) {
-index = property.N ();
-if (property.A ()) {
+else if (property.IsNamed ("LineItems.RatePercent")) {
+index = property.GetIndex ();
+if (property.IsRead ()) {
 return ((GPy)this.fmv.A () [index]).b ();
 }
-((GPy)this.fmv.A () [index]).XZ (property.V ());
+((GPy)this.fmv.A () [index]).XZ (property.GetValue ());
 }
 else {
 return base.Config (property);

@@ -40,53 +40,53 @@ int value = -1;
 return value;
 }
 protected internal override string Config(ConfigLine property) {
-if (property.K ("CreditCardTxnInfo") || property.K ("CCAggregate")) {
-if (!property.A ()) {
-this.F(property.V ());
+if (property.IsNamed ("CreditCardTxnInfo") || property.IsNamed ("CCAggregate")) {
+if (!property.IsRead ()) {
+this.F(property.GetValue ());
 }
 else {
 return ib ();
 }
 }
-else if (property.G ().StartsWith ("CreditCardTxnInfo/CreditCardTxnInputInfo/", System.StringComparison.Ordinal)) {
-if (!property.A ()) {
+else if (property.GetName ().StartsWith ("CreditCardTxnInfo/CreditCardTxnInputInfo/", System.StringComparison.Ordinal)) {
+if (!property.IsRead ()) {
 // 41 is the length of the prefix "CreditCardTxnInfo/CreditCardTxnInputInfo/", so only the
 // sub-field name after it reaches k.
-k.T(StringHelpers.SliceFrom(property.G (), 41), property.V());
+k.T(StringHelpers.SliceFrom(property.GetName (), 41), property.GetValue());
 }
 else {
-return k.x (StringHelpers.SliceFrom (property.G (), 41));
+return k.x (StringHelpers.SliceFrom (property.GetName (), 41));
 }
 }
-else if (property.G ().StartsWith ("CreditCardTxnInfo/CreditCardTxnResultInfo/", System.StringComparison.Ordinal)) {
-if (!property.A ()) {
+else if (property.GetName ().StartsWith ("CreditCardTxnInfo/CreditCardTxnResultInfo/", System.StringComparison.Ordinal)) {
+if (!property.IsRead ()) {
 // 42 is the length of the "CreditCardTxnInfo/CreditCardTxnResultInfo/" prefix.
-k.T(StringHelpers.SliceFrom(property.G (), 42), property.V());
+k.T(StringHelpers.SliceFrom(property.GetName (), 42), property.GetValue());
 }
 else {
-return k.x (StringHelpers.SliceFrom (property.G (), 42));
+return k.x (StringHelpers.SliceFrom (property.GetName (), 42));
 }
 }
-else if (property.K ("TotalAmountInHomeCurrency") && property.A ()) {
+else if (property.IsNamed ("TotalAmountInHomeCurrency") && property.IsRead ()) {
 ItemList names = base.L;
-int index = names.IndexOf (property.G ());
+int index = names.IndexOf (property.GetName ());
 if (index != -1) {
 return (string)base.N [index];
 }
 return "";
 }
-else if (property.K ("AppliedToAggregate")) {
-int index = property.N ();
+else if (property.IsNamed ("AppliedToAggregate")) {
+int index = property.GetIndex ();
 // An index outside the applied transaction list reads as an empty string, and writes to it are
 // ignored.
 if (index < 0 || index >= this.a.A ().Count) {
 return "";
 }
 Gqc appliedTo = (Gqc)this.a.A () [index];
-if (property.A ()) {
+if (property.IsRead ()) {
 return appliedTo.Zq ();
 }
-appliedTo.N (property.V ());
+appliedTo.N (property.GetValue ());
 }
 else {
 return base.Config (property);

@@ -218,151 +218,151 @@ namespace rqo240H
         protected internal override string Config(ConfigLine request)
         {
             //  If the XMLForType is specified to be CCAggregate or CreditCardTxnInfo then always return the CreditCardTxnInfo parameters
-            if (request.K("CreditCardTxnInfo") || request.K("CCAggregate"))
+            if (request.IsNamed("CreditCardTxnInfo") || request.IsNamed("CCAggregate"))
             {
-                if (!request.A())
+                if (!request.IsRead())
                 {
-                    r(request.V());
+                    r(request.GetValue());
                 }
                 else
                 {
                     return UfZ();
                 }
             }
-            else if (request.G().StartsWith("CreditCardTxnInfo/CreditCardTxnInputInfo/", StringComparison.Ordinal))
+            else if (request.GetName().StartsWith("CreditCardTxnInfo/CreditCardTxnInputInfo/", StringComparison.Ordinal))
             {
-                if (!request.A())
+                if (!request.IsRead())
                 {
                     // 41 is the length of "CreditCardTxnInfo/CreditCardTxnInputInfo/", so the name
                     // passed on is the part after that prefix.
-                    F.T(StringHelpers.SliceFrom(request.G(), 41), request.V());
+                    F.T(StringHelpers.SliceFrom(request.GetName(), 41), request.GetValue());
                 }
                 else
                 {
-                    return F.x(StringHelpers.SliceFrom(request.G(), 41));
+                    return F.x(StringHelpers.SliceFrom(request.GetName(), 41));
                 }
             }
-            else if (request.G().StartsWith("CreditCardTxnInfo/CreditCardTxnResultInfo/", StringComparison.Ordinal))
+            else if (request.GetName().StartsWith("CreditCardTxnInfo/CreditCardTxnResultInfo/", StringComparison.Ordinal))
             {
-                if (!request.A())
+                if (!request.IsRead())
                 {
                     // 42 is the length of "CreditCardTxnInfo/CreditCardTxnResultInfo/", so the
                     // same cut is made for result fields.
-                    F.T(StringHelpers.SliceFrom(request.G(), 42), request.V());
+                    F.T(StringHelpers.SliceFrom(request.GetName(), 42), request.GetValue());
                 }
                 else
                 {
-                    return F.x(StringHelpers.SliceFrom(request.G(), 42));
+                    return F.x(StringHelpers.SliceFrom(request.GetName(), 42));
                 }
             }
-            else if (request.K("LineItems.InventorySiteId"))
+            else if (request.IsNamed("LineItems.InventorySiteId"))
             {
                 // request.N() picks the line. The index is not checked against the line count, so
                 // an index out of range throws from the collection.
-                int index = request.N();
-                if (!request.A())
+                int index = request.GetIndex();
+                if (!request.IsRead())
                 {
-                    ((GPe)M.A()[index]).XE(request.V());
+                    ((GPe)M.A()[index]).XE(request.GetValue());
                 }
                 else
                 {
                     return ((GPe)M.A()[index]).Ufo();
                 }
             }
-            else if (request.K("LineItems.InventorySiteName"))
+            else if (request.IsNamed("LineItems.InventorySiteName"))
             {
-                int index2 = request.N();
-                if (!request.A())
+                int index2 = request.GetIndex();
+                if (!request.IsRead())
                 {
-                    ((GPe)M.A()[index2]).XH(request.V());
+                    ((GPe)M.A()[index2]).XH(request.GetValue());
                 }
                 else
                 {
                     return ((GPe)M.A()[index2]).Ufa();
                 }
             }
-            else if (request.K("LineItems.SerialNumber"))
+            else if (request.IsNamed("LineItems.SerialNumber"))
             {
-                int index3 = request.N();
-                if (!request.A())
+                int index3 = request.GetIndex();
+                if (!request.IsRead())
                 {
-                    ((GPe)M.A()[index3]).An(request.V());
+                    ((GPe)M.A()[index3]).An(request.GetValue());
                 }
                 else
                 {
                     return ((GPe)M.A()[index3]).iE();
                 }
             }
-            else if (request.K("LineItems.LotNumber"))
+            else if (request.IsNamed("LineItems.LotNumber"))
             {
-                int index4 = request.N();
-                if (!request.A())
+                int index4 = request.GetIndex();
+                if (!request.IsRead())
                 {
-                    ((GPe)M.A()[index4]).Ap(request.V());
+                    ((GPe)M.A()[index4]).Ap(request.GetValue());
                 }
                 else
                 {
                     return ((GPe)M.A()[index4]).iW();
                 }
             }
-            else if (request.K("LineItems.OverrideUOMSetName"))
+            else if (request.IsNamed("LineItems.OverrideUOMSetName"))
             {
-                int index5 = request.N();
-                if (!request.A())
+                int index5 = request.GetIndex();
+                if (!request.IsRead())
                 {
-                    ((GPe)M.A()[index5]).s(request.V());
+                    ((GPe)M.A()[index5]).s(request.GetValue());
                 }
                 else
                 {
                     return ((GPe)M.A()[index5]).K();
                 }
             }
-            else if (request.K("LineItems.OverrideUOMSetId"))
+            else if (request.IsNamed("LineItems.OverrideUOMSetId"))
             {
-                int index6 = request.N();
-                if (!request.A())
+                int index6 = request.GetIndex();
+                if (!request.IsRead())
                 {
-                    ((GPe)M.A()[index6]).Q(request.V());
+                    ((GPe)M.A()[index6]).Q(request.GetValue());
                 }
                 else
                 {
                     return ((GPe)M.A()[index6]).J();
                 }
             }
-            else if (request.K("LineItems.RateAlteredByUser") && !request.A())
+            else if (request.IsNamed("LineItems.RateAlteredByUser") && !request.IsRead())
             {
-                int index7 = request.N();
-                ((GPe)M.A()[index7]).l(request.b());
-                ((GPe)M.A()[index7]).F(request.b());
+                int index7 = request.GetIndex();
+                ((GPe)M.A()[index7]).l(request.GetBool());
+                ((GPe)M.A()[index7]).F(request.GetBool());
             }
-            else if (request.K("LineItems.ResetRate") && request.A())
+            else if (request.IsNamed("LineItems.ResetRate") && request.IsRead())
             {
-                int index8 = request.N();
+                int index8 = request.GetIndex();
                 ((GPe)M.A()[index8]).F();
             }
-            else if (request.K("LineItems.ResetRatePercent") && request.A())
+            else if (request.IsNamed("LineItems.ResetRatePercent") && request.IsRead())
             {
-                int index9 = request.N();
+                int index9 = request.GetIndex();
                 ((GPe)M.A()[index9]).G();
             }
-            else if (request.K("LineItems.Rate"))
+            else if (request.IsNamed("LineItems.Rate"))
             {
-                int index10 = request.N();
-                if (!request.A())
+                int index10 = request.GetIndex();
+                if (!request.IsRead())
                 {
-                    ((GPe)M.A()[index10]).Xg(request.V());
+                    ((GPe)M.A()[index10]).Xg(request.GetValue());
                 }
                 else
                 {
                     return ((GPe)M.A()[index10]).i();
                 }
             }
-            else if (request.K("LineItems.RatePercent"))
+            else if (request.IsNamed("LineItems.RatePercent"))
             {
-                int index11 = request.N();
-                if (!request.A())
+                int index11 = request.GetIndex();
+                if (!request.IsRead())
                 {
-                    ((GPe)M.A()[index11]).XZ(request.V());
+                    ((GPe)M.A()[index11]).XZ(request.GetValue());
                 }
                 else
                 {

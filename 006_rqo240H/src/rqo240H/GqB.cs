@@ -115,7 +115,7 @@ namespace rqo240H
 			for(index = 0; index < nodes.Count; index++) 
             {
 				ParsedElement node = (ParsedElement)nodes[index];
-				bool check = node.u().Equals(this.S) || node.u().Equals(this.c);
+				bool check = node.GetName().Equals(this.S) || node.GetName().Equals(this.c);
 				if(check)
 					XW(parser.GetOuterXml(node));
 			}

@@ -247,35 +247,35 @@ namespace rqo240H
 				int count = nodes.Count;
 				for(int index = 0; index < count; ++index) {
 					ParsedElement node = (ParsedElement)nodes[index];
-					string name = node.u();                    
+					string name = node.GetName();                    
 					if(name.Equals("Addr1"))
-						addr1 = node.WG();
+						addr1 = node.GetText();
 					else if(name.Equals("Addr2"))
-						addr2 = node.WG();
+						addr2 = node.GetText();
 					else if(name.Equals("Addr3"))
-						addr3 = node.WG();
+						addr3 = node.GetText();
 					else if(name.Equals("Addr4"))
-						addr4 = node.WG();
+						addr4 = node.GetText();
 					else if(name.Equals("Addr5"))
-						addr5 = node.WG();
+						addr5 = node.GetText();
 					else if(name.Equals("Note"))
-						note = node.WG();
+						note = node.GetText();
 					else if(name.Equals("City"))
-						city = node.WG();
+						city = node.GetText();
 					else if(name.Equals("State"))
-						state = node.WG();
+						state = node.GetText();
 					else if(name.Equals("Province"))
-						state = node.WG();					
+						state = node.GetText();					
 					else if(name.Equals("County"))
-						state = node.WG();					
+						state = node.GetText();					
 					else if(name.Equals("PostalCode"))
-						postalCode = node.WG();
+						postalCode = node.GetText();
 					else if(name.Equals("Country"))
-						country = node.WG();
+						country = node.GetText();
 					else if(name.Equals("Name"))
-						M(node.WG());
+						M(node.GetText());
 					else if(name.Equals("DefaultShipTo"))
-						G(node.WG().ToLower(CultureInfo.InvariantCulture).Equals("true"));
+						G(node.GetText().ToLower(CultureInfo.InvariantCulture).Equals("true"));
 				}
 			} catch(ComponentException ex) {
 
@@ -520,23 +520,23 @@ namespace rqo240H
 			ConfigLine request = new ConfigLine(value);
 			string result;
 
-			bool check = request.K("Name");
+			bool check = request.IsNamed("Name");
 			if(check) {
-				check = request.A();
+				check = request.IsRead();
 				if(check)
 					result = this.O();
 				else {
-					this.M(request.V());
+					this.M(request.GetValue());
 					result = "";
 				}
 			} else {
-				check = request.K("DefaultShipTo");
+				check = request.IsNamed("DefaultShipTo");
 				if(check) {
-					check = request.A();
+					check = request.IsRead();
 					if(check)
 						result = "" + this.F();
 					else {
-						this.G(request.b());
+						this.G(request.GetBool());
 						result = "";
 					}
 				} else

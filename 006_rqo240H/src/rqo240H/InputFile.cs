@@ -12,12 +12,12 @@ namespace rqo240H
 			stream = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 		}
 
-		public long UUv()
+		public long GetLength()
 		{
 			return stream.Length;
 		}
 
-		public int YI(byte[] buffer, int offset, int count)
+		public int Read(byte[] buffer, int offset, int count)
 		{
 			int total = 0;
 			while (total < count)
@@ -32,7 +32,7 @@ namespace rqo240H
 			return total;
 		}
 
-		public void UUB()
+		public void Close()
 		{
 			stream.Close();
 		}

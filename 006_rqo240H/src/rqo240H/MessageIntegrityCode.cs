@@ -6,7 +6,7 @@ namespace rqo240H
 	/// </summary>
 	internal static class MessageIntegrityCode
 	{
-		public static int x(string text)
+		public static int Compute(string text)
 		{
 			int hash = 0;
 			for (int index = 0; index < text.Length; index++)

@@ -14,12 +14,12 @@ namespace rqo240H
 			this.value = value;
 		}
 
-		public string G()
+		public string GetName()
 		{
 			return name;
 		}
 
-		public string e()
+		public string GetValue()
 		{
 			return value;
 		}

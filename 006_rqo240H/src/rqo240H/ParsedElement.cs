@@ -1,13 +1,13 @@
 namespace rqo240H
 {
 	/// <summary>
-	/// One element of a parsed document: where it stands in the text (hem..hen the whole element,
-	/// heo..n its content), its attributes (ParsedAttribute), its child elements and its decoded text.
+	/// One element of a parsed document: where it stands in the text (elementStart..elementEnd the whole element,
+	/// contentStart..n its content), its attributes (ParsedAttribute), its child elements and its decoded text.
 	/// </summary>
 	internal sealed class ParsedElement
 	{
-		internal int hem, hen, heo, n;
-		internal ItemList hej = new ItemList();
+		internal int elementStart, elementEnd, contentStart, contentEnd;
+		internal ItemList attributes = new ItemList();
 		internal ItemList children = new ItemList();
 		internal ParsedElement parent;
 		private readonly string name;
@@ -19,23 +19,23 @@ namespace rqo240H
 			this.parent = parent;
 		}
 
-		public string u()
+		public string GetName()
 		{
 			return name;
 		}
 
 		/// <summary>The number of child elements.</summary>
-		public int M()
+		public int GetChildCount()
 		{
 			return children.Count;
 		}
 
 		/// <summary>The first child element named name, or null.</summary>
-		public ParsedElement M(string name)
+		public ParsedElement FindChild(string name)
 		{
 			foreach (ParsedElement child in children)
 			{
-				if (child.u() == name)
+				if (child.GetName() == name)
 				{
 					return child;
 				}
@@ -44,12 +44,12 @@ namespace rqo240H
 		}
 
 		/// <summary>The child elements.</summary>
-		public ItemList K()
+		public ItemList GetChildren()
 		{
 			return children;
 		}
 
-		public string WG()
+		public string GetText()
 		{
 			return text.ToString();
 		}

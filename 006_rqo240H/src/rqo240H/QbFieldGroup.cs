@@ -205,11 +205,11 @@ namespace rqo240H
 						ParsedElement item = (ParsedElement)nodes[i];
 						for (int j = 0; j < this.fad; j++)
 						{
-							if (item.u().Equals(this.o[j].ZZ()))
+							if (item.GetName().Equals(this.o[j].ZZ()))
 							{
-								if (item.M() == 0)
+								if (item.GetChildCount() == 0)
 								{
-									this.o[j].XW(item.WG());
+									this.o[j].XW(item.GetText());
 								}
 								else
 								{

@@ -113,13 +113,13 @@ namespace rqo240H
 		protected internal override string Config(ConfigLine request)
 		{
 			string str;
-			if (!request.K("Xk"))
+			if (!request.IsNamed("Xk"))
 			{
 				str = base.Config(request);
 			}
-			else if (!request.A())
+			else if (!request.IsRead())
 			{
-				str = this.BuildGetByNameRequest(request.V());
+				str = this.BuildGetByNameRequest(request.GetValue());
 			}
 			else
 			{

@@ -188,11 +188,11 @@ namespace rqo240H
 						ParsedElement item = (ParsedElement)nodes[i];
 						for (int j = 0; j < this.fad; j++)
 						{
-							if (item.u().Equals(((Gqo)this).o[j].ZZ()))
+							if (item.GetName().Equals(((Gqo)this).o[j].ZZ()))
 							{
-								if (item.M() == 0)
+								if (item.GetChildCount() == 0)
 								{
-									((Gqo)this).o[j].XW(item.WG());
+									((Gqo)this).o[j].XW(item.GetText());
 								}
 								else
 								{

@@ -425,7 +425,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         // The MIC covers only the content, meaning the sender elements and the object element, and
         // not the prolog or the root tag. T() recomputes it over exactly this span, so the content
         // must not be changed after it is computed.
-        int mic = MessageIntegrityCode.x(content);
+        int mic = MessageIntegrityCode.Compute(content);
         System.String document;
 
         document = "<?xml version=\"1.0\" ?>";
@@ -508,7 +508,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			{
 				throw new QbxmlException(500, "Invalid data for import.");
 			}
-			System.String expectedMic = MessageIntegrityCode.x(StringHelpers.Slice(document, contentStart, exportEnd)).ToString();
+			System.String expectedMic = MessageIntegrityCode.Compute(StringHelpers.Slice(document, contentStart, exportEnd)).ToString();
 			// The comparison is on strings, so a missing MIC attribute (an empty string) never
 			// matches a computed value.
 			if (!mic.Equals(expectedMic))
@@ -522,7 +522,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			while (i < elements.Count)
 			{
 				ParsedElement element = (ParsedElement) elements[i];
-				System.String elementName = element.u();
+				System.String elementName = element.GetName();
                 if (elementName.Equals("SenderName"))
 				{
 					
@@ -641,8 +641,8 @@ internal abstract class QbxmlComponent:QbxmlSession {
         while (i < count)
 		{
 			ParsedElement element = (ParsedElement) elements[i];
-			names[i] = element.u();
-			if (element.M() == 0)
+			names[i] = element.GetName();
+			if (element.GetChildCount() == 0)
 			{
 				values[i] = parser.GetRepairedText(element);
 			}
@@ -1067,15 +1067,15 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	{
         System.String objectName, fieldName, name, value;
         int index = - 1;
-		name = setting.G();
-        value = setting.V();
+		name = setting.GetName();
+        value = setting.GetValue();
 
 		try
 		{
 		    // The name has the form "Object.Field". Any failure while splitting it becomes error
 		    // 112.
 		    int dot = name.IndexOf(".", System.StringComparison.Ordinal);
-            index = setting.N();
+            index = setting.GetIndex();
 			if (dot == - 1)
 			{
 				throw new QbxmlException(112, "Incorrect special field syntax.");
@@ -1107,7 +1107,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	{
 		System.String objectName, fieldName, name;
         int index = - 1;
-		name = setting.G();
+		name = setting.GetName();
 
 		int dot;
 		System.String suffix, value;
@@ -1116,7 +1116,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		try
 		{
             dot = name.IndexOf(".", System.StringComparison.Ordinal);
-            index = setting.N();
+            index = setting.GetIndex();
             if (dot == - 1)
 			{
 				throw new QbxmlException(112, "Incorrect special field syntax.");
@@ -1316,9 +1316,9 @@ internal abstract class QbxmlComponent:QbxmlSession {
         System.String customValue;
         int position;
         System.String message, result;
-        if (setting.G().IndexOf('.') != - 1)
+        if (setting.GetName().IndexOf('.') != - 1)
         {
-            if (!setting.A())
+            if (!setting.IsRead())
             {
                 SetSpecialField(setting);
             }
@@ -1329,11 +1329,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
             }
             return "";
         }
-        if (setting.K("FullRequest") || setting.K("IncludeXMLProlog"))
+        if (setting.IsNamed("FullRequest") || setting.IsNamed("IncludeXMLProlog"))
         {
-            if (!setting.A())
+            if (!setting.IsRead())
             {
-                useXmlProlog = setting.b();
+                useXmlProlog = setting.GetBool();
             }
             else
             {
@@ -1343,11 +1343,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
             }
             return "";
         }
-        if (setting.K("xpath"))
+        if (setting.IsNamed("xpath"))
         {
-            if (!setting.A())
+            if (!setting.IsRead())
             {
-                M(setting.V());
+                M(setting.GetValue());
             }
             else
             {
@@ -1356,50 +1356,50 @@ internal abstract class QbxmlComponent:QbxmlSession {
             }
             return "";
         }
-        if (setting.K("HasXPath"))
+        if (setting.IsNamed("HasXPath"))
         {
-            result = K(setting.V()) ? "True" : "False";
+            result = K(setting.GetValue()) ? "True" : "False";
             return result;
         }
-        if (setting.K("XChildren"))
+        if (setting.IsNamed("XChildren"))
         {
-            if (setting.A())
+            if (setting.IsRead())
             {
                 result = System.String.Concat(new System.Object[] { WT() });
                 return result;
             }
         }
-        else if (setting.K("XElement"))
+        else if (setting.IsNamed("XElement"))
         {
-            if (setting.A())
+            if (setting.IsRead())
             {
                 result = WV();
                 return result;
             }
         }
-        else if (setting.K("XText"))
+        else if (setting.IsNamed("XText"))
         {
-            if (setting.A())
+            if (setting.IsRead())
             {
                 result = Wi();
                 return result;
             }
         }
-        else if (setting.K("Get"))
+        else if (setting.IsNamed("Get"))
         {
-            if (setting.A())
+            if (setting.IsRead())
             {
                 result = "";
                 return result;
             }
-            result = F(setting.V());
+            result = F(setting.GetValue());
             return result;
         }
-        else if (setting.K("sendername"))
+        else if (setting.IsNamed("sendername"))
         {
-            if (!setting.A())
+            if (!setting.IsRead())
             {
-                senderName = setting.V();
+                senderName = setting.GetValue();
             }
             else
             {
@@ -1408,11 +1408,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
             }
             return "";
         }
-        else if (setting.K("senderaddress"))
+        else if (setting.IsNamed("senderaddress"))
         {
-            if (!setting.A())
+            if (!setting.IsRead())
             {
-                senderAddress = setting.V();
+                senderAddress = setting.GetValue();
             }
             else
             {
@@ -1421,40 +1421,40 @@ internal abstract class QbxmlComponent:QbxmlSession {
             }
             return "";
         }
-        else if (setting.K("sendrawxml"))
+        else if (setting.IsNamed("sendrawxml"))
         {
-            if (setting.A())
+            if (setting.IsRead())
             {
                 throw new ComponentException(401, "SendRawXML is a write-only configuration setting.");
             }
-            result = SendToQuickBooks(setting.V().Trim(), 0);
+            result = SendToQuickBooks(setting.GetValue().Trim(), 0);
             return result;
         }
-        else if (setting.K("sendauthorize") && setting.A())
+        else if (setting.IsNamed("sendauthorize") && setting.IsRead())
         {
             result = SendToQuickBooks(".", 105);
             return result;
         }
-        else if (setting.K("QBFileStatus") && setting.A())
+        else if (setting.IsNamed("QBFileStatus") && setting.IsRead())
         {
             result = SendToQuickBooks(".", 106);
             return result;
         }
-        else if (setting.K("AutoDecode"))
+        else if (setting.IsNamed("AutoDecode"))
         {
-            if (setting.A())
+            if (setting.IsRead())
             {
                 result = System.String.Concat(new System.Object[] { g });
                 return result;
             }
-            g = setting.b();
+            g = setting.GetBool();
             return "";
         }
-        else if (setting.G().StartsWith("import-", System.StringComparison.Ordinal) && setting.A())
+        else if (setting.GetName().StartsWith("import-", System.StringComparison.Ordinal) && setting.IsRead())
         {
             // 7 is the length of "import-". The rest is matched exactly against the root attribute
             // names from the last import.
-            importName = StringHelpers.SliceFrom(setting.G(), 7);
+            importName = StringHelpers.SliceFrom(setting.GetName(), 7);
             i = 0;
             while (i < importNames.Count)
             {
@@ -1466,36 +1466,36 @@ internal abstract class QbxmlComponent:QbxmlSession {
             }
             if (i >= importNames.Count)
             {
-                throw new QbxmlException(401, setting.G() + " may not be accessed by a Config query");
+                throw new QbxmlException(401, setting.GetName() + " may not be accessed by a Config query");
             }
             result = (System.String)importValues[i];
             return result;
         }
-        else if (setting.K("acctsync-import") && !setting.A())
+        else if (setting.IsNamed("acctsync-import") && !setting.IsRead())
         {
-            T(setting.V());
+            T(setting.GetValue());
             return "";
         }
-        else if (setting.K("AXMImport") && !setting.A())
+        else if (setting.IsNamed("AXMImport") && !setting.IsRead())
         {
-            T(setting.V());
+            T(setting.GetValue());
             return "";
         }
-        else if (setting.K("AXMExport"))
+        else if (setting.IsNamed("AXMExport"))
         {
             result = x();
             return result;
         }
-        else if (setting.K("WebExport"))
+        else if (setting.IsNamed("WebExport"))
         {
             e();
             return "";
         }
-        else if (setting.K("forcelineitemupdate"))
+        else if (setting.IsNamed("forcelineitemupdate"))
         {
-            if (!setting.A())
+            if (!setting.IsRead())
             {
-                forceLineItemUpdate = setting.b();
+                forceLineItemUpdate = setting.GetBool();
             }
             else
             {
@@ -1504,43 +1504,43 @@ internal abstract class QbxmlComponent:QbxmlSession {
             }
             return "";
         }
-        else if (setting.G().ToLower(System.Globalization.CultureInfo.InvariantCulture).StartsWith("appendafter:", System.StringComparison.Ordinal))
+        else if (setting.GetName().ToLower(System.Globalization.CultureInfo.InvariantCulture).StartsWith("appendafter:", System.StringComparison.Ordinal))
         {
-            if (!setting.A())
+            if (!setting.IsRead())
             {
                 // 12 is the length of "appendafter:". The prefix is matched case-insensitively and
                 // the field name is trimmed. Reset() clears these entries after every response.
-                appendField = StringHelpers.SliceFrom(setting.G(), 12).Trim();
+                appendField = StringHelpers.SliceFrom(setting.GetName(), 12).Trim();
                 appendAfterFields.Add(appendField);
-                appendAfterValues.Add(setting.V());
+                appendAfterValues.Add(setting.GetValue());
                 return "";
             }
         }
-        else if (setting.K("IncludeRetElements"))
+        else if (setting.IsNamed("IncludeRetElements"))
         {
-            if (setting.A())
+            if (setting.IsRead())
             {
                 result = includeRetElements;
                 return result;
             }
-            includeRetElements = setting.V();
+            includeRetElements = setting.GetValue();
             return "";
         }
         else
         {
             // The "ro-" prefix lets a read-only field be written. 3 is the length of the prefix.
-            if (setting.G().StartsWith("ro-", System.StringComparison.Ordinal))
+            if (setting.GetName().StartsWith("ro-", System.StringComparison.Ordinal))
             {
-                fieldName = StringHelpers.SliceFrom(setting.G(), 3);
+                fieldName = StringHelpers.SliceFrom(setting.GetName(), 3);
                 writable = false;
             }
             else
             {
-                fieldName = setting.G();
+                fieldName = setting.GetName();
             }
             fieldName.Trim();
             field = FindField(fieldName);
-            if (setting.A())
+            if (setting.IsRead())
             {
                 if (field.q >= 0)
                 {
@@ -1574,13 +1574,13 @@ internal abstract class QbxmlComponent:QbxmlSession {
                 // Unknown names are read from custom fields, then from unmatched response
                 // elements, then from the base class. A custom value of "" falls through to the
                 // next source.
-                customValue = D(setting.G());
+                customValue = D(setting.GetName());
                 if (!customValue.Equals(""))
                 {
                     result = customValue;
                     return result;
                 }
-                position = L.IndexOf(setting.G());
+                position = L.IndexOf(setting.GetName());
                 if (position != - 1)
                 {
                     result = (System.String)N[position];
@@ -1601,7 +1601,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                 o[field.q].u(true);
                 if (field.i == PlainField)
                 {
-                    o[field.q].XW(setting.V());
+                    o[field.q].XW(setting.GetValue());
                 }
                 else 
                 {
@@ -1616,11 +1616,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
                     }
                     if (field.i == IdField)
                     {
-                        specialField.i(setting.V());
+                        specialField.i(setting.GetValue());
                     }
                     else if (field.i == NameField)
                     {
-                        specialField.M(setting.V());
+                        specialField.M(setting.GetValue());
                     }
                 }
                 result = "";

@@ -186,134 +186,134 @@ namespace rqo240H
 
     protected internal override string Config(ConfigLine request)
     {
-      if (request.K("ClearExpenseLinesFlag"))
+      if (request.IsNamed("ClearExpenseLinesFlag"))
       {
-        if (request.A())
+        if (request.IsRead())
         {
           return this.x() ? "True" : "False";
         }
-        this.i(request.b());
+        this.i(request.GetBool());
         return "";
       }
-      if (request.K("ClearItemLinesFlag"))
+      if (request.IsNamed("ClearItemLinesFlag"))
       {
-        if (request.A())
+        if (request.IsRead())
         {
           return this.y() ? "True" : "False";
         }
-        this.K(request.b());
+        this.K(request.GetBool());
         return "";
       }
-      if (request.K("ItemLineLinkToTxnId"))
+      if (request.IsNamed("ItemLineLinkToTxnId"))
       {
         Gql line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
         }
-        if (request.A())
+        if (request.IsRead())
         {
           return line.Uft();
         }
-        line.Xq(request.V());
+        line.Xq(request.GetValue());
         return "";
       }
-      if (request.K("ItemLineLinkToTxnLineId"))
+      if (request.IsNamed("ItemLineLinkToTxnLineId"))
       {
         Gql line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
         }
-        if (request.A())
+        if (request.IsRead())
         {
           return line.Ufv();
         }
-        line.XX(request.V());
+        line.XX(request.GetValue());
         return "";
       }
-      if (request.K("ItemLineInventorySiteName") || request.K("LineItems.InventorySiteName"))
+      if (request.IsNamed("ItemLineInventorySiteName") || request.IsNamed("LineItems.InventorySiteName"))
       {
         Gql line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
         }
-        if (request.A())
+        if (request.IsRead())
         {
           return line.Ufa();
         }
-        line.XH(request.V());
+        line.XH(request.GetValue());
         return "";
       }
-      if (request.K("ItemLineInventorySiteId") || request.K("LineItems.InventorySiteId"))
+      if (request.IsNamed("ItemLineInventorySiteId") || request.IsNamed("LineItems.InventorySiteId"))
       {
         Gql line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
         }
-        if (request.A())
+        if (request.IsRead())
         {
           return line.Ufo();
         }
-        line.XE(request.V());
+        line.XE(request.GetValue());
         return "";
       }
-      if (request.K("ItemLineInventorySiteLocationName") || request.K("LineItems.InventorySiteLocationName"))
+      if (request.IsNamed("ItemLineInventorySiteLocationName") || request.IsNamed("LineItems.InventorySiteLocationName"))
       {
         Gql line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
         }
-        if (request.A())
+        if (request.IsRead())
         {
           return line.C();
         }
-        line.p(request.V());
+        line.p(request.GetValue());
         return "";
       }
-      if (request.K("ItemLineInventorySiteLocationId") || request.K("LineItems.InventorySiteLocationId"))
+      if (request.IsNamed("ItemLineInventorySiteLocationId") || request.IsNamed("LineItems.InventorySiteLocationId"))
       {
         Gql line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
         }
-        if (request.A())
+        if (request.IsRead())
         {
           return line.u();
         }
-        line.D(request.V());
+        line.D(request.GetValue());
         return "";
       }
-      if (request.K("ItemLineSerialNumber") || request.K("LineItems.SerialNumber"))
+      if (request.IsNamed("ItemLineSerialNumber") || request.IsNamed("LineItems.SerialNumber"))
       {
         Gql line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
         }
-        if (request.A())
+        if (request.IsRead())
         {
           return line.iE();
         }
-        line.An(request.V());
+        line.An(request.GetValue());
         return "";
       }
-      if (request.K("ItemLineLotNumber") || request.K("LineItems.LotNumber"))
+      if (request.IsNamed("ItemLineLotNumber") || request.IsNamed("LineItems.LotNumber"))
       {
         Gql line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
         }
-        if (request.A())
+        if (request.IsRead())
         {
           return line.iW();
         }
-        line.Ap(request.V());
+        line.Ap(request.GetValue());
         return "";
       }
       return base.Config(request);
@@ -321,7 +321,7 @@ namespace rqo240H
 
     private Gql ItemLineAt(ConfigLine request)
     {
-      int index = request.N();
+      int index = request.GetIndex();
       if (index < 0 || index >= this.j.A().Count)
       {
         return null;
@@ -922,22 +922,22 @@ namespace rqo240H
 
     protected internal override string Config(ConfigLine request)
     {
-      if (request.K("AppliedToAggregate"))
+      if (request.IsNamed("AppliedToAggregate"))
       {
-        int index = request.N();
+        int index = request.GetIndex();
         if (index < 0 || index >= this.appliedToTxn.A().Count)
         {
           return "";
         }
         Gqc applied = (Gqc) this.appliedToTxn.A()[index];
-        if (request.A())
+        if (request.IsRead())
         {
           return applied.Zq();
         }
-        applied.N(request.V());
+        applied.N(request.GetValue());
         return "";
       }
-      if (request.K("AmountInHomeCurrency") && request.A())
+      if (request.IsNamed("AmountInHomeCurrency") && request.IsRead())
       {
         return this.Wu();
       }
@@ -1312,29 +1312,29 @@ namespace rqo240H
     protected internal override string Config(ConfigLine request)
     {
       string result;
-      if (request.K("ApplyCheckToTxnId"))
+      if (request.IsNamed("ApplyCheckToTxnId"))
       {
-        if (request.A())
+        if (request.IsRead())
         {
           result = this.Y.x("");
         }
         else
         {
-          this.Y.T("TxnID", request.V());
+          this.Y.T("TxnID", request.GetValue());
           result = "";
         }
       }
       else
       {
-        if (request.K("ApplyCheckToTxnAmount"))
+        if (request.IsNamed("ApplyCheckToTxnAmount"))
         {
-          if (request.A())
+          if (request.IsRead())
           {
             result = this.Y.x("Amount");
           }
           else
           {
-            this.Y.T("Amount", request.V());
+            this.Y.T("Amount", request.GetValue());
             result = "";
           }
         }
@@ -1391,24 +1391,24 @@ namespace rqo240H
         ItemList services = parser.GetChildren();
         for (int serviceIndex = 0; serviceIndex < services.Count; serviceIndex++)
         {
-          ItemList elements = ((ParsedElement) services[serviceIndex]).K();
+          ItemList elements = ((ParsedElement) services[serviceIndex]).GetChildren();
           string serviceName = "";
           string domain = "";
           string status = "";
           for (int elementIndex = 0; elementIndex < elements.Count; elementIndex++)
           {
             ParsedElement element = (ParsedElement) elements[elementIndex];
-            if (element.u().Equals("Name"))
+            if (element.GetName().Equals("Name"))
             {
-              serviceName = element.WG();
+              serviceName = element.GetText();
             }
-            else if (element.u().Equals("Domain"))
+            else if (element.GetName().Equals("Domain"))
             {
-              domain = element.WG();
+              domain = element.GetText();
             }
-            else if (element.u().Equals("ServiceStatus"))
+            else if (element.GetName().Equals("ServiceStatus"))
             {
-              status = element.WG();
+              status = element.GetText();
             }
           }
           this.subscribedServices.Add(new GqP(serviceName, domain, status));

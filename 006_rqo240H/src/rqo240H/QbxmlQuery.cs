@@ -1615,21 +1615,21 @@ namespace rqo240H
 			string result;
 			// ParseResponse is a write-style command, and ResultCount can only be read. Setting
 			// ResultCount does nothing.
-			bool skip = !property.K("ParseResponse");
+			bool skip = !property.IsNamed("ParseResponse");
 			if (!skip)
 			{
-				this.ParseResponse(property.V());
+				this.ParseResponse(property.GetValue());
 				result = "";
 			}
 			else
 			{
-				skip = !property.K("SearchAggregate");
+				skip = !property.IsNamed("SearchAggregate");
 
 				if (!skip)
 				{
 					// SearchAggregate returns the built request when it is read. Setting it does
 					// nothing.
-					skip = !property.A();
+					skip = !property.IsRead();
 					if (!skip)
 					{
 						return mD();
@@ -1637,13 +1637,13 @@ namespace rqo240H
 				}
 				else
 				{
-					skip = !property.K("RefNumberCaseSensitive");
+					skip = !property.IsNamed("RefNumberCaseSensitive");
 					if (!skip)
 					{
-						skip = property.A();
+						skip = property.IsRead();
 						if (!skip)
 						{
-							refNumberCaseSensitive = property.b();
+							refNumberCaseSensitive = property.GetBool();
 						}
 						else
 						{
@@ -1652,13 +1652,13 @@ namespace rqo240H
 					}
 					else
 					{
-						skip = !property.K("EntityID");
+						skip = !property.IsNamed("EntityID");
 						if (!skip)
 						{
-							skip = property.A();
+							skip = property.IsRead();
 							if (!skip)
 							{
-								this.n.Ui(property.V());
+								this.n.Ui(property.GetValue());
 							}
 							else
 							{
@@ -1667,13 +1667,13 @@ namespace rqo240H
 						}
 						else
 						{
-							skip = !property.K("IterateResults");
+							skip = !property.IsNamed("IterateResults");
 							if (!skip)
 							{
-								skip = property.A();
+								skip = property.IsRead();
 								if (!skip)
 								{
-									iterateResults = property.b();
+									iterateResults = property.GetBool();
 								}
 								else
 								{
@@ -1682,13 +1682,13 @@ namespace rqo240H
 							}
 							else
 							{
-								skip = !property.K("IteratorId");
+								skip = !property.IsNamed("IteratorId");
 								if (!skip)
 								{
-									skip = property.A();
+									skip = property.IsRead();
 									if (!skip)
 									{
-										this.T(property.V());
+										this.T(property.GetValue());
 									}
 									else
 									{
@@ -1697,19 +1697,19 @@ namespace rqo240H
 								}
 								else
 								{
-									skip = !property.K("FindWithChildren");
+									skip = !property.IsNamed("FindWithChildren");
 									if (!skip)
 									{
-										skip = !property.A();
+										skip = !property.IsRead();
 										if (!skip)
 										{
 											return findWithChildren ? "True" : "False";
 										}
-										findWithChildren = property.b();
+										findWithChildren = property.GetBool();
 									}
 									else
 									{
-										skip = !property.K("DeletionType");
+										skip = !property.IsNamed("DeletionType");
 										if (!skip)
 										{
 											// Criteria-backed settings recreate the search
@@ -1720,16 +1720,16 @@ namespace rqo240H
 											{
 												this.n = new GPa();
 											}
-											skip = !property.A();
+											skip = !property.IsRead();
 											if (!skip)
 											{
 												return this.n.ju();
 											}
-											this.n.b(property.V());
+											this.n.b(property.GetValue());
 										}
 										else
 										{
-											skip = !property.K("Date");
+											skip = !property.IsNamed("Date");
 											if (!skip)
 											{
 												skip = !(this.n == null);
@@ -1737,16 +1737,16 @@ namespace rqo240H
 												{
 													this.n = new GPa();
 												}
-												skip = !property.A();
+												skip = !property.IsRead();
 												if (!skip)
 												{
 													return this.n.jT();
 												}
-												this.n.i(property.V());
+												this.n.i(property.GetValue());
 											}
 											else
 											{
-												skip = !property.K("CurrencyId");
+												skip = !property.IsNamed("CurrencyId");
 												if (!skip)
 												{
 													skip = !(this.n == null);
@@ -1754,16 +1754,16 @@ namespace rqo240H
 													{
 														this.n = new GPa();
 													}
-													skip = !property.A();
+													skip = !property.IsRead();
 													if (!skip)
 													{
 														return this.n.ji();
 													}
-													this.n.vb(property.V());
+													this.n.vb(property.GetValue());
 												}
 												else
 												{
-													skip = !property.K("CurrencyName");
+													skip = !property.IsNamed("CurrencyName");
 													if (!skip)
 													{
 														skip = !(this.n == null);
@@ -1771,60 +1771,60 @@ namespace rqo240H
 														{
 															this.n = new GPa();
 														}
-														skip = !property.A();
+														skip = !property.IsRead();
 														if (!skip)
 														{
 															return this.n.jh();
 														}
-														this.n.vi(property.V());
+														this.n.vi(property.GetValue());
 													}
 													else
 													{
-														skip = !property.K("RetrieveNamesOnly");
+														skip = !property.IsNamed("RetrieveNamesOnly");
 														if (!skip)
 														{
-															skip = !property.A();
+															skip = !property.IsRead();
 															if (!skip)
 															{
 																return retrieveNamesOnly ? "True" : "False";
 															}
-															retrieveNamesOnly = property.b();
+															retrieveNamesOnly = property.GetBool();
 															return "";
 														}
-														skip = !property.K("IncludeComponentLineItems");
+														skip = !property.IsNamed("IncludeComponentLineItems");
 														if (!skip)
 														{
-															skip = !property.A();
+															skip = !property.IsRead();
 															if (!skip)
 															{
 																return includeComponentLineItems ? "True" : "False";
 															}
-															includeComponentLineItems = property.b();
+															includeComponentLineItems = property.GetBool();
 															return "";
 														}
-														skip = !property.K("TxnDateRangeFilterName");
+														skip = !property.IsNamed("TxnDateRangeFilterName");
 														if (!skip)
 														{
-															skip = !property.A();
+															skip = !property.IsRead();
 															if (!skip)
 															{
 																return txnDateRangeFilterName;
 															}
-															txnDateRangeFilterName = property.V();
+															txnDateRangeFilterName = property.GetValue();
 															return "";
 														}
-														skip = !property.K("ModifiedDateRangeFilterName");
+														skip = !property.IsNamed("ModifiedDateRangeFilterName");
 														if (!skip)
 														{
-															skip = !property.A();
+															skip = !property.IsRead();
 															if (!skip)
 															{
 																return modifiedDateRangeFilterName;
 															}
-															modifiedDateRangeFilterName = property.V();
+															modifiedDateRangeFilterName = property.GetValue();
 															return "";
 														}
-														skip = !property.K("TransactionDateStart");
+														skip = !property.IsNamed("TransactionDateStart");
 														if (!skip)
 														{
 															skip = !(this.n == null);
@@ -1832,16 +1832,16 @@ namespace rqo240H
 															{
 																this.n = new GPa();
 															}
-															skip = !property.A();
+															skip = !property.IsRead();
 															if (!skip)
 															{
 																return this.n.M();
 															}
-															this.n.M(property.V());
+															this.n.M(property.GetValue());
 														}
 														else
 														{
-															skip = !property.K("TransactionDateEnd");
+															skip = !property.IsNamed("TransactionDateEnd");
 															if (!skip)
 															{
 																skip = !(this.n == null);
@@ -1849,27 +1849,27 @@ namespace rqo240H
 																{
 																	this.n = new GPa();
 																}
-																skip = !property.A();
+																skip = !property.IsRead();
 																if (!skip)
 																{
 																	return this.n.K();
 																}
-																this.n.l(property.V());
+																this.n.l(property.GetValue());
 															}
 															else
 															{
-																skip = !property.K("IncludeRetElements");
+																skip = !property.IsNamed("IncludeRetElements");
 																if (!skip)
 																{
-																	skip = !property.A();
+																	skip = !property.IsRead();
 																	if (!skip)
 																	{
 																		return includeRetElements;
 																	}
-																	includeRetElements = property.V();
+																	includeRetElements = property.GetValue();
 																	return "";
 																}
-																skip = !property.K("TotalBalance");
+																skip = !property.IsNamed("TotalBalance");
 																if (!skip)
 																{
 																	skip = !(this.n == null);
@@ -1877,62 +1877,62 @@ namespace rqo240H
 																	{
 																		this.n = new GPa();
 																	}
-																	skip = !property.A();
+																	skip = !property.IsRead();
 																	if (!skip)
 																	{
 																		return this.n.F();
 																	}
-																	this.n.dQ(property.V());
+																	this.n.dQ(property.GetValue());
 																	return "";
 																}
-																skip = !property.K("RawSearchCriteriaXML");
+																skip = !property.IsNamed("RawSearchCriteriaXML");
 																if (!skip)
 																{
-																	skip = !property.A();
+																	skip = !property.IsRead();
 																	if (!skip)
 																	{
 																		return rawSearchCriteriaXml;
 																	}
-																	rawSearchCriteriaXml = property.V();
+																	rawSearchCriteriaXml = property.GetValue();
 																	return "";
 																}
-																skip = !property.K("StopIterator");
+																skip = !property.IsNamed("StopIterator");
 																if (!skip)
 																{
-																	skip = !property.A();
+																	skip = !property.IsRead();
 																	if (!skip)
 																	{
 																		return "" + stopIterator;
 																	}
-																	stopIterator = property.b();
+																	stopIterator = property.GetBool();
 																	return "";
 																}
-																skip = !property.K("FullRequest");
+																skip = !property.IsNamed("FullRequest");
 																if (!skip)
 																{
-																	skip = !property.A();
+																	skip = !property.IsRead();
 																	if (!skip)
 																	{
 																		return "" + fullRequest;
 																	}
-																	fullRequest = property.b();
+																	fullRequest = property.GetBool();
 																	return "";
 																}
-																skip = !property.K("MetaDataType");
+																skip = !property.IsNamed("MetaDataType");
 																if (!skip)
 																{
-																	skip = !property.A();
+																	skip = !property.IsRead();
 																	if (!skip)
 																	{
 																		return "" + metaDataType;
 																	}
-																	metaDataType = property.T();
+																	metaDataType = property.GetInt();
 																	return "";
 																}
-																skip = !property.K("ResultCount");
+																skip = !property.IsNamed("ResultCount");
 																if (!skip)
 																{
-																	skip = !property.A();
+																	skip = !property.IsRead();
 																	if (!skip)
 																	{
 																		return "" + resultCount;
@@ -1940,32 +1940,32 @@ namespace rqo240H
 																	return "";
 																}
 
-																skip = !property.K("TransactionDetailLevelFilter");
+																skip = !property.IsNamed("TransactionDetailLevelFilter");
 
 																if (!skip)
 																{
-																	skip = !property.A();
+																	skip = !property.IsRead();
 																	if (!skip)
 																	{
 																		return transactionDetailLevelFilter;
 																	}
-																	transactionDetailLevelFilter = property.V();
+																	transactionDetailLevelFilter = property.GetValue();
 																	return "";
 																}
 
-																skip = !property.K("AccountFilter");
+																skip = !property.IsNamed("AccountFilter");
 
 																if (!skip)
 																{
-																	skip = !property.A();
+																	skip = !property.IsRead();
 																	if (!skip)
 																	{
 																		return accountFilterName;
 																	}
-																	accountFilterName = property.V();
+																	accountFilterName = property.GetValue();
 																	return "";
 																}
-																skip = !property.K("ClassName");
+																skip = !property.IsNamed("ClassName");
 
 																if (!skip)
 																{
@@ -1974,16 +1974,16 @@ namespace rqo240H
 																	{
 																		this.n = new GPa();
 																	}
-																	skip = !property.A();
+																	skip = !property.IsRead();
 																	if (!skip)
 																	{
 																		return this.n.WF();
 																	}
-																	this.n.Ul(property.V());
+																	this.n.Ul(property.GetValue());
 																}
 																else
 																{
-																	skip = !property.K("ClassId");
+																	skip = !property.IsNamed("ClassId");
 																	if (!skip)
 																	{
 																		skip = !(this.n == null);
@@ -1991,41 +1991,41 @@ namespace rqo240H
 																		{
 																			this.n = new GPa();
 																		}
-																		skip = !property.A();
+																		skip = !property.IsRead();
 																		if (!skip)
 																		{
 																			return this.n.WM();
 																		}
-																		this.n.UM(property.V());
+																		this.n.UM(property.GetValue());
 																	}
 																	else
 																	{
-																		skip = !property.K("ClassFilter");
+																		skip = !property.IsNamed("ClassFilter");
 																		if (!skip)
 																		{
-																			skip = !property.A();
+																			skip = !property.IsRead();
 																			if (!skip)
 																			{
 																				return classFilterName;
 																			}
-																			classFilterName = property.V();
+																			classFilterName = property.GetValue();
 																		}
 																		else
 																		{
-																			skip = !property.K("EntityFilter");
+																			skip = !property.IsNamed("EntityFilter");
 
 																			if (!skip)
 																			{
-																				skip = !property.A();
+																				skip = !property.IsRead();
 																				if (!skip)
 																				{
 																					return entityFilterName;
 																				}
-																				entityFilterName = property.V();
+																				entityFilterName = property.GetValue();
 																			}
 																			else
 																			{
-																				skip = !property.K("ItemName");
+																				skip = !property.IsNamed("ItemName");
 
 																				if (!skip)
 																				{
@@ -2035,16 +2035,16 @@ namespace rqo240H
 																					{
 																						this.n = new GPa();
 																					}
-																					skip = !property.A();
+																					skip = !property.IsRead();
 																					if (!skip)
 																					{
 																						return this.n.We();
 																					}
-																					this.n.UC(property.V());
+																					this.n.UC(property.GetValue());
 																				}
 																				else
 																				{
-																					skip = !property.K("ItemId");
+																					skip = !property.IsNamed("ItemId");
 																					if (!skip)
 																					{
 																						skip = !(this.n == null);
@@ -2052,24 +2052,24 @@ namespace rqo240H
 																						{
 																							this.n = new GPa();
 																						}
-																						skip = !property.A();
+																						skip = !property.IsRead();
 																						if (!skip)
 																						{
 																							return this.n.WD();
 																						}
-																						this.n.UQ(property.V());
+																						this.n.UQ(property.GetValue());
 																					}
 																					else
 																					{
-																						skip = !property.K("ItemFilter");
+																						skip = !property.IsNamed("ItemFilter");
 																						if (!skip)
 																						{
-																							skip = !property.A();
+																							skip = !property.IsRead();
 																							if (!skip)
 																							{
 																								return itemFilterName;
 																							}
-																							itemFilterName = property.V();
+																							itemFilterName = property.GetValue();
 																						}
 																						else
 																						{

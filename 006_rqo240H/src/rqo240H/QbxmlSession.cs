@@ -685,9 +685,9 @@ namespace rqo240H
 			try
 			{
 				var file = new InputFile(fileName);
-				acceptedServerCert = new byte[file.UUv()];
-				file.YI(acceptedServerCert, 0, acceptedServerCert.Length);
-				file.UUB();
+				acceptedServerCert = new byte[file.GetLength()];
+				file.Read(acceptedServerCert, 0, acceptedServerCert.Length);
+				file.Close();
 			}
 			catch (System.IO.IOException)
 			{
@@ -1251,7 +1251,7 @@ namespace rqo240H
 			try
 			{
 				StoreCertificate store = new StoreCertificate(certStoreType, certStore, certStorePassword, certSubject);
-				acceptedServerCert = store.l();
+				acceptedServerCert = store.GetEncoded();
 			}
 			catch (ComponentException)
 			{
@@ -1677,20 +1677,20 @@ namespace rqo240H
 		/// </summary>
 		protected internal override string Config(ConfigLine property)
 		{
-			if (property.K("IgnoreQBOEWarnings") || property.K("QBOEIgnoreUnsupportedFields"))
+			if (property.IsNamed("IgnoreQBOEWarnings") || property.IsNamed("QBOEIgnoreUnsupportedFields"))
 			{
-				if (!property.A())
+				if (!property.IsRead())
 				{
-					ignoreQboeWarnings = property.b();
+					ignoreQboeWarnings = property.GetBool();
 				}
 				else
 				{
 					return "" + ignoreQboeWarnings;
 				}
 			}
-			else if (property.K("sslacceptservercert"))
+			else if (property.IsNamed("sslacceptservercert"))
 			{
-				if (!property.A())
+				if (!property.IsRead())
 				{
 					acceptedServerCert = StringHelpers.ToUtf8Bytes(property.C());
 				}
@@ -1699,13 +1699,13 @@ namespace rqo240H
 					return StringHelpers.FromUtf8Bytes(acceptedServerCert);
 				}
 			}
-			else if (property.K("QBOpenCompanyFile"))
+			else if (property.IsNamed("QBOpenCompanyFile"))
 			{
 				return GetOpenCompanyFile();
 			}
-			else if (property.K("sslacceptservercertfile"))
+			else if (property.IsNamed("sslacceptservercertfile"))
 			{
-				if (!property.A())
+				if (!property.IsRead())
 				{
 					LoadAcceptedServerCertFile(property.C());
 				}
@@ -1714,128 +1714,128 @@ namespace rqo240H
 					return "";
 				}
 			}
-			else if (property.K("SSLAcceptServerCertStoreType"))
+			else if (property.IsNamed("SSLAcceptServerCertStoreType"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return "" + certStoreType;
 				}
-				certStoreType = property.T();
+				certStoreType = property.GetInt();
 				LoadServerCertFromStore();
 
 				return "";
 			}
-			else if (property.K("SSLAcceptServerCertStore"))
+			else if (property.IsNamed("SSLAcceptServerCertStore"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return certStore;
 				}
-				certStore = property.V();
+				certStore = property.GetValue();
 				LoadServerCertFromStore();
 
 				return "";
 			}
-			else if (property.K("SSLAcceptServerCertStorePassword"))
+			else if (property.IsNamed("SSLAcceptServerCertStorePassword"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return certStorePassword;
 				}
-				certStorePassword = property.V();
+				certStorePassword = property.GetValue();
 				LoadServerCertFromStore();
 
 				return "";
 			}
-			else if (property.K("SSLAcceptServerCertSubject"))
+			else if (property.IsNamed("SSLAcceptServerCertSubject"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return certSubject;
 				}
-				certSubject = property.V();
+				certSubject = property.GetValue();
 				LoadServerCertFromStore();
 
 				return "";
 			}
-			else if (property.K("DebugTrace"))
+			else if (property.IsNamed("DebugTrace"))
 			{
-				if (!property.A())
+				if (!property.IsRead())
 				{
-					SetDebugTrace(property.b());
+					SetDebugTrace(property.GetBool());
 				}
 				else
 				{
 					return (GetDebugTrace() ? "True" : "False");
 				}
 			}
-			else if (property.K("EnforceMaxLength"))
+			else if (property.IsNamed("EnforceMaxLength"))
 			{
-				if (!property.A())
+				if (!property.IsRead())
 				{
-					SetEnforceMaxLength(property.b());
+					SetEnforceMaxLength(property.GetBool());
 				}
 				else
 				{
 					return (GetEnforceMaxLength() ? "True" : "False");
 				}
 			}
-			else if (property.K("qboeposturl"))
+			else if (property.IsNamed("qboeposturl"))
 			{
-				if (!property.A())
+				if (!property.IsRead())
 				{
-					qboePostUrl = property.V();
+					qboePostUrl = property.GetValue();
 				}
 				else
 				{
 					return qboePostUrl;
 				}
 			}
-			else if (property.K("qboeloginurl"))
+			else if (property.IsNamed("qboeloginurl"))
 			{
-				if (!property.A())
+				if (!property.IsRead())
 				{
-					qboeLoginUrl = property.V();
+					qboeLoginUrl = property.GetValue();
 				}
 				else
 				{
 					return qboeLoginUrl;
 				}
 			}
-			else if (property.K("qboeabsoluteloginurl"))
+			else if (property.IsNamed("qboeabsoluteloginurl"))
 			{
-				if (!property.A())
+				if (!property.IsRead())
 				{
-					qboeAbsoluteLoginUrl = property.V();
+					qboeAbsoluteLoginUrl = property.GetValue();
 				}
 				else
 				{
 					return qboeAbsoluteLoginUrl;
 				}
 			}
-			else if (property.K("qbconnectionmode"))
+			else if (property.IsNamed("qbconnectionmode"))
 			{
-				if (!property.A())
+				if (!property.IsRead())
 				{
-					SetConnectionMode(property.T());
+					SetConnectionMode(property.GetInt());
 				}
 				else
 				{
 					return "" + GetConnectionMode();
 				}
 			}
-			else if (property.K("UseNewRateUpdatePriority"))
+			else if (property.IsNamed("UseNewRateUpdatePriority"))
 			{
-				if (!property.A())
+				if (!property.IsRead())
 				{
-					useNewRateUpdatePriority = property.b();
+					useNewRateUpdatePriority = property.GetBool();
 				}
 				else
 				{
 					return useNewRateUpdatePriority ? "True" : "False";
 				}
 			}
-			else if (property.K("GetHighestVersion"))
+			else if (property.IsNamed("GetHighestVersion"))
 			{
 				// The version list has one version per line, so the last line is returned as the
 				// highest.
@@ -1844,147 +1844,147 @@ namespace rqo240H
 				var lastLine = versions.LastIndexOf("\n", StringComparison.Ordinal);
 				return StringHelpers.SliceFrom(versions, lastLine + 1);
 			}
-			else if (property.K("GetRequestProcessorDLLVersion"))
+			else if (property.IsNamed("GetRequestProcessorDLLVersion"))
 			{
 				return GetRequestProcessorVersion();
 			}
-			else if (property.K("GetSupportedVersions"))
+			else if (property.IsNamed("GetSupportedVersions"))
 			{
 				return GetSupportedVersions();
 			}
-			else if (property.K("AuthFlags"))
+			else if (property.IsNamed("AuthFlags"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return "" + transport.GetAuthFlags();
 				}
-				transport.SetAuthFlags(property.T());
+				transport.SetAuthFlags(property.GetInt());
 				return "";
 			}
-			else if (property.K("IsReadOnly"))
+			else if (property.IsNamed("IsReadOnly"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return transport.GetReadOnly() ? "True" : "False";
 				}
-				transport.SetReadOnly(property.b());
+				transport.SetReadOnly(property.GetBool());
 				return "";
 			}
-			else if (property.K("UnattendedModePref"))
+			else if (property.IsNamed("UnattendedModePref"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return transport.GetUnattendedModePref();
 				}
-				transport.SetUnattendedModePref(property.V());
+				transport.SetUnattendedModePref(property.GetValue());
 				return "";
 			}
-			else if (property.K("PersonalDataPref"))
+			else if (property.IsNamed("PersonalDataPref"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return transport.GetPersonalDataPref();
 				}
-				transport.SetPersonalDataPref(property.V());
+				transport.SetPersonalDataPref(property.GetValue());
 				return "";
 			}
-			else if (property.K("StopOnError"))
+			else if (property.IsNamed("StopOnError"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return stopOnError ? "True" : "False";
 				}
-				stopOnError = property.b();
+				stopOnError = property.GetBool();
 				return "";
 			}
-			else if (property.K("RecordToFile"))
+			else if (property.IsNamed("RecordToFile"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return transport.GetRecordToFile();
 				}
-				transport.SetRecordToFile(property.V());
+				transport.SetRecordToFile(property.GetValue());
 			}
-			else if (property.K("QBOEFinalSessionTicket"))
+			else if (property.IsNamed("QBOEFinalSessionTicket"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return qboeFinalSessionTicket;
 				}
 				// The ticket is saved to the connection string as well as the field, because each
 				// request parses the string again.
-				qboeFinalSessionTicket = property.V();
+				qboeFinalSessionTicket = property.GetValue();
 				SetConnectionStringValue("QBOEFinalSessionTicket", qboeFinalSessionTicket);
 			}
-			else if (property.K("QBPOS"))
+			else if (property.IsNamed("QBPOS"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return "" + IsPointOfSale();
 				}
-				SetPointOfSale(property.b());
+				SetPointOfSale(property.GetBool());
 			}
-			else if (property.K("QBPOSVersion"))
+			else if (property.IsNamed("QBPOSVersion"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					var version = transport.GetPosVersion();
 					if (version == null)
 						return "";
 					return version;
 				}
-				transport.SetPosVersion(property.V());
+				transport.SetPosVersion(property.GetValue());
 			}
-			else if (property.K("QBPOSPractice"))
+			else if (property.IsNamed("QBPOSPractice"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return "" + transport.GetPosPractice();
 				}
-				transport.SetPosPractice(property.b());
+				transport.SetPosPractice(property.GetBool());
 			}
-			else if (property.K("DelayAfterOpen"))
+			else if (property.IsNamed("DelayAfterOpen"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return "" + transport.GetDelayAfterOpen();
 				}
-				transport.SetDelayAfterOpen(property.T());
+				transport.SetDelayAfterOpen(property.GetInt());
 			}
-			else if (property.K("AllowForceClose"))
+			else if (property.IsNamed("AllowForceClose"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return "" + transport.GetAllowForceClose();
 				}
-				transport.SetAllowForceClose(property.b());
+				transport.SetAllowForceClose(property.GetBool());
 			}
-			else if (property.K("UserAgent"))
+			else if (property.IsNamed("UserAgent"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return transport.GetUserAgent();
 				}
-				transport.SetUserAgent(property.V());
+				transport.SetUserAgent(property.GetValue());
 			}
-			else if (property.K("UseHKCU"))
+			else if (property.IsNamed("UseHKCU"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return useHkcu ? "True" : "False";
 				}
 				else
 				{
-					useHkcu = property.b();
+					useHkcu = property.GetBool();
 				}
 			}
-			else if (property.K("WarningCodes"))
+			else if (property.IsNamed("WarningCodes"))
 			{
-				if (property.A())
+				if (property.IsRead())
 				{
 					return warningCodes;
 				}
-				warningCodes = property.V();
+				warningCodes = property.GetValue();
 			}
 			else
 			{

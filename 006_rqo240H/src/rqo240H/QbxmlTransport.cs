@@ -217,7 +217,7 @@ namespace rqo240H
 		{
 			lock (syncRoot)
 			{
-				WorkerSignal.i(syncRoot);
+				WorkerSignal.PulseAll(syncRoot);
 				while (pendingAction != 0)
 				{
 					component.Wait(100);
@@ -366,8 +366,8 @@ namespace rqo240H
 						}
 						pendingAction = 0;
 					}
-					WorkerSignal.i(syncRoot);
-					WorkerSignal.T(syncRoot, 100);
+					WorkerSignal.PulseAll(syncRoot);
+					WorkerSignal.Wait(syncRoot, 100);
 				}
 			}
 		}
@@ -744,7 +744,7 @@ namespace rqo240H
 				{
 					headers = headers + "X-DelayAfterOpen: " + GetDelayAfterOpen() + "\r\n";
 				}
-				headers = headers + "X-AcctSyncMIC: " + MessageIntegrityCode.x(requestXml);
+				headers = headers + "X-AcctSyncMIC: " + MessageIntegrityCode.Compute(requestXml);
 				if (authFlags != 0)
 				{
 					headers = headers + "\r\nX-AcctSyncAuthFlags: " + authFlags;

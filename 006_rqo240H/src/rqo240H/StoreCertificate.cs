@@ -5,7 +5,7 @@ namespace rqo240H
 	/// <summary>
 	/// A certificate taken from a store: type 0 the user's store, 1 the machine's store (by store
 	/// name), 2 a PFX file, 3 a PFX blob; the subject "*" takes the first one, otherwise the first
-	/// whose subject contains it. l() gives its encoded bytes.
+	/// whose subject contains it. GetEncoded() gives its encoded bytes.
 	/// </summary>
 	internal sealed class StoreCertificate
 	{
@@ -47,7 +47,7 @@ namespace rqo240H
 			}
 		}
 
-		public byte[] l()
+		public byte[] GetEncoded()
 		{
 			return certificate.RawData;
 		}

@@ -5,12 +5,12 @@ namespace rqo240H
 	/// </summary>
 	internal static class WorkerSignal
 	{
-		public static void i(object lockObject)
+		public static void PulseAll(object lockObject)
 		{
 			System.Threading.Monitor.PulseAll(lockObject);
 		}
 
-		public static bool T(object lockObject, int milliseconds)
+		public static bool Wait(object lockObject, int milliseconds)
 		{
 			return System.Threading.Monitor.Wait(lockObject, milliseconds);
 		}

@@ -108,16 +108,16 @@ namespace rqo240H
 				else if (text[index + 1] == '/')
 				{
 					int end = Find(text, ">", index);
-					if (open == document || text.Substring(index + 2, end - index - 2).Trim() != open.u())
+					if (open == document || text.Substring(index + 2, end - index - 2).Trim() != open.GetName())
 					{
 						throw new ComponentException(101, "Unbalanced element tag at position " + index + ".");
 					}
-					open.n = index;
-					open.hen = end + 1;
+					open.contentEnd = index;
+					open.elementEnd = end + 1;
 					current = open;
 					if (Firing())
 					{
-						events.EndElement("", open.u(), open.u(), false);
+						events.EndElement("", open.GetName(), open.GetName(), false);
 					}
 					open = open.parent;
 					index = end + 1;
@@ -129,7 +129,7 @@ namespace rqo240H
 			}
 			if (open != document)
 			{
-				throw new ComponentException(101, "Element " + open.u() + " is not closed.");
+				throw new ComponentException(101, "Element " + open.GetName() + " is not closed.");
 			}
 			current = document;
 		}
@@ -152,7 +152,7 @@ namespace rqo240H
 				index++;
 			}
 			ParsedElement element = new ParsedElement(text.Substring(start + 1, index - start - 1), open);
-			element.hem = start;
+			element.elementStart = start;
 			while (true)
 			{
 				while (index < text.Length && char.IsWhiteSpace(text[index]))
@@ -175,7 +175,7 @@ namespace rqo240H
 					quote++;
 				}
 				int close = Find(text, text[quote].ToString(), quote + 1);
-				element.hej.Add(new ParsedAttribute(name, text.Substring(quote + 1, close - quote - 1)));
+				element.attributes.Add(new ParsedAttribute(name, text.Substring(quote + 1, close - quote - 1)));
 				index = close + 1;
 			}
 			open.children.Add(element);
@@ -183,19 +183,19 @@ namespace rqo240H
 			bool empty = text[index] == '/';
 			if (Firing())
 			{
-				events.StartElement("", element.u(), element.u(), empty);
+				events.StartElement("", element.GetName(), element.GetName(), empty);
 			}
 			if (empty)
 			{
 				index = Find(text, ">", index) + 1;
-				element.heo = element.n = element.hen = index;
+				element.contentStart = element.contentEnd = element.elementEnd = index;
 				if (Firing())
 				{
-					events.EndElement("", element.u(), element.u(), true);
+					events.EndElement("", element.GetName(), element.GetName(), true);
 				}
 				return index;
 			}
-			element.heo = index + 1;
+			element.contentStart = index + 1;
 			open = element;
 			return index + 1;
 		}
@@ -220,7 +220,7 @@ namespace rqo240H
 				ParsedElement found = null;
 				foreach (ParsedElement child in node.children)
 				{
-					if ((name.Length == 0 || name == "*" || child.u() == name) && --position == 0)
+					if ((name.Length == 0 || name == "*" || child.GetName() == name) && --position == 0)
 					{
 						found = child;
 						break;
@@ -278,17 +278,17 @@ namespace rqo240H
 
 		public string GetElementName()
 		{
-			return current.u();
+			return current.GetName();
 		}
 
 		public string GetElementText()
 		{
-			return current.WG();
+			return current.GetText();
 		}
 
 		public int GetChildCount()
 		{
-			return current.M();
+			return current.GetChildCount();
 		}
 
 		public ItemList GetChildren()
@@ -298,37 +298,37 @@ namespace rqo240H
 
 		public string GetContent()
 		{
-			return GetText(current.heo, current.n);
+			return GetText(current.contentStart, current.contentEnd);
 		}
 
 		/// <summary>The whole current element, its tags included.</summary>
 		public string GetOuterXml()
 		{
-			return GetText(current.hem, current.hen);
+			return GetText(current.elementStart, current.elementEnd);
 		}
 
 		public int GetAttributeCount()
 		{
-			return current.hej.Count;
+			return current.attributes.Count;
 		}
 
 		public string GetAttributeName(int index)
 		{
-			return ((ParsedAttribute) current.hej[index]).G();
+			return ((ParsedAttribute) current.attributes[index]).GetName();
 		}
 
 		public string GetAttributeValue(int index)
 		{
-			return ((ParsedAttribute) current.hej[index]).e();
+			return ((ParsedAttribute) current.attributes[index]).GetValue();
 		}
 
 		public string GetAttributeValue(string name)
 		{
-			foreach (ParsedAttribute attribute in current.hej)
+			foreach (ParsedAttribute attribute in current.attributes)
 			{
-				if (attribute.G() == name)
+				if (attribute.GetName() == name)
 				{
-					return attribute.e();
+					return attribute.GetValue();
 				}
 			}
 			return "";

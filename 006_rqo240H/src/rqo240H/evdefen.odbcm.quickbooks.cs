@@ -1383,12 +1383,12 @@ namespace rqo240H
 					bool found = inputInfo != null;
 					if (found)
 					{
-						node = inputInfo.M(this.o[i].ZZ());
+						node = inputInfo.FindChild(this.o[i].ZZ());
 					}
 					found = (node != null);
 					if (found)
 					{
-						this.o[i].XW(node.WG());
+						this.o[i].XW(node.GetText());
 					}
 					else
 					{
@@ -1402,12 +1402,12 @@ namespace rqo240H
 					bool found = resultInfo != null;
 					if (found)
 					{
-						node = resultInfo.M(this.o[i].ZZ());
+						node = resultInfo.FindChild(this.o[i].ZZ());
 					}
 					found = (node != null);
 					if (found)
 					{
-						this.o[i].XW(node.WG());
+						this.o[i].XW(node.GetText());
 					}
 					else
 					{

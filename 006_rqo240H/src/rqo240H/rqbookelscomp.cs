@@ -91,9 +91,9 @@ namespace rqo240H
     {
       // TransactionId and ro-TransactionId are aliases that are rewritten to Id and ro-Id before
       // the base handler resolves them.
-      if(field.K("TransactionId"))
+      if(field.IsNamed("TransactionId"))
       {
-        if(field.A())
+        if(field.IsRead())
         {
           ConfigLine idField=new ConfigLine("Id");
           string result=(base.Config(idField));
@@ -101,16 +101,16 @@ namespace rqo240H
         }
         else
         {
-          ConfigLine idAssignment=new ConfigLine("Id="+field.V());
+          ConfigLine idAssignment=new ConfigLine("Id="+field.GetValue());
           string result=(base.Config(idAssignment));
           return result;
         }
       }
       else
       {
-        if(field.K("ro-TransactionId"))
+        if(field.IsNamed("ro-TransactionId"))
         {
-          if(field.A())
+          if(field.IsRead())
           {
             ConfigLine readOnlyIdField=new ConfigLine("ro-Id");
             string result=(base.Config(readOnlyIdField));
@@ -118,7 +118,7 @@ namespace rqo240H
           }
           else
           {
-            ConfigLine readOnlyIdAssignment=new ConfigLine("ro-Id="+field.V());
+            ConfigLine readOnlyIdAssignment=new ConfigLine("ro-Id="+field.GetValue());
             string result=(base.Config(readOnlyIdAssignment));
             return result;
           }
@@ -127,19 +127,19 @@ namespace rqo240H
         {
           // Setting ExchangeRate also copies the value into fbb when present, keeping both fields
           // in step; reading comes only from V.
-          if(field.K("ExchangeRate"))
+          if(field.IsNamed("ExchangeRate"))
           {
-            if(field.A())
+            if(field.IsRead())
             {
               string result=(V.C());
               return result;
             }
             else
             {
-              V.b(field.V());
+              V.b(field.GetValue());
               if(fbb!=null)
               {
-                fbb.V(field.V());
+                fbb.V(field.GetValue());
               }
               string result=("");
               return result;
@@ -344,51 +344,51 @@ namespace rqo240H
     {
       // Line-level properties are addressed as "Adjustments.<name>" with an index; field.N()
       // selects the line and an out-of-range index fails in the collection lookup.
-      if(field.K("Adjustments.LotNumber"))
+      if(field.IsNamed("Adjustments.LotNumber"))
       {
-        int index=field.N();
-        if(field.A())
+        int index=field.GetIndex();
+        if(field.IsRead())
         {
           string result=(((GqR)adjustmentLines.A()[index]).i());
           return result;
         }
         else
         {
-          ((GqR)adjustmentLines.A()[index]).gm(field.V());
+          ((GqR)adjustmentLines.A()[index]).gm(field.GetValue());
           string result=("");
           return result;
         }
       }
       else
       {
-        if(field.K("Adjustments.InventorySiteLocationId"))
+        if(field.IsNamed("Adjustments.InventorySiteLocationId"))
         {
-          int index=field.N();
-          if(field.A())
+          int index=field.GetIndex();
+          if(field.IsRead())
           {
             string result=(((GqR)adjustmentLines.A()[index]).y());
             return result;
           }
           else
           {
-            ((GqR)adjustmentLines.A()[index]).gI(field.V());
+            ((GqR)adjustmentLines.A()[index]).gI(field.GetValue());
             string result=("");
             return result;
           }
         }
         else
         {
-          if(field.K("Adjustments.InventorySiteLocationName"))
+          if(field.IsNamed("Adjustments.InventorySiteLocationName"))
           {
-            int index=field.N();
-            if(field.A())
+            int index=field.GetIndex();
+            if(field.IsRead())
             {
               string result=(((GqR)adjustmentLines.A()[index]).G());
               return result;
             }
             else
             {
-              ((GqR)adjustmentLines.A()[index]).gY(field.V());
+              ((GqR)adjustmentLines.A()[index]).gY(field.GetValue());
               string result=("");
               return result;
             }
@@ -397,32 +397,32 @@ namespace rqo240H
           {
             // AddSerialNumber and RemoveSerialNumber are write-only here; a read falls through to
             // the later branches and finally to the base class.
-            if(field.K("Adjustments.AddSerialNumber")&&!field.A())
+            if(field.IsNamed("Adjustments.AddSerialNumber")&&!field.IsRead())
             {
-              ((GqR)adjustmentLines.A()[field.N()]).ga(field.V());
+              ((GqR)adjustmentLines.A()[field.GetIndex()]).ga(field.GetValue());
               string result=("");
               return result;
             }
             else
             {
-              if(field.K("Adjustments.RemoveSerialNumber")&&!field.A())
+              if(field.IsNamed("Adjustments.RemoveSerialNumber")&&!field.IsRead())
               {
-                ((GqR)adjustmentLines.A()[field.N()]).go(field.V());
+                ((GqR)adjustmentLines.A()[field.GetIndex()]).go(field.GetValue());
                 string result=("");
                 return result;
               }
               else
               {
-                if(field.K("Adjustments.SerialNumber"))
+                if(field.IsNamed("Adjustments.SerialNumber"))
                 {
-                  if(field.A())
+                  if(field.IsRead())
                   {
-                    string result=(((GqR)adjustmentLines.A()[field.N()]).LA());
+                    string result=(((GqR)adjustmentLines.A()[field.GetIndex()]).LA());
                     return result;
                   }
                   else
                   {
-                    ((GqR)adjustmentLines.A()[field.N()]).gt(field.V());
+                    ((GqR)adjustmentLines.A()[field.GetIndex()]).gt(field.GetValue());
                     string result=("");
                     return result;
                   }
@@ -431,39 +431,39 @@ namespace rqo240H
                 {
                   // SerialNumberAddedOrRemoved is read-only; a write falls through to the base
                   // handler.
-                  if(field.K("Adjustments.SerialNumberAddedOrRemoved")&&field.A())
+                  if(field.IsNamed("Adjustments.SerialNumberAddedOrRemoved")&&field.IsRead())
                   {
-                    string result=(((GqR)adjustmentLines.A()[field.N()]).Lx());
+                    string result=(((GqR)adjustmentLines.A()[field.GetIndex()]).Lx());
                     return result;
                   }
                   else
                   {
-                    if(field.K("InventorySiteName"))
+                    if(field.IsNamed("InventorySiteName"))
                     {
-                      if(field.A())
+                      if(field.IsRead())
                       {
                         string result=(inventorySite.A());
                         return result;
                       }
                       else
                       {
-                        inventorySite.M(field.V());
+                        inventorySite.M(field.GetValue());
                         string result=("");
                         return result;
                       }
                     }
                     else
                     {
-                      if(field.K("InventorySiteId"))
+                      if(field.IsNamed("InventorySiteId"))
                       {
-                        if(field.A())
+                        if(field.IsRead())
                         {
                           string result=(inventorySite.F());
                           return result;
                         }
                         else
                         {
-                          inventorySite.i(field.V());
+                          inventorySite.i(field.GetValue());
                           string result=("");
                           return result;
                         }
@@ -472,7 +472,7 @@ namespace rqo240H
                       {
                         // Reading the UpdateAdjustInventory pseudo-field triggers the update
                         // request rather than returning a value.
-                        if(field.K("UpdateAdjustInventory")&&field.A())
+                        if(field.IsNamed("UpdateAdjustInventory")&&field.IsRead())
                         {
                           Update();
                           string result=("");
@@ -1098,9 +1098,9 @@ internal sealed class Gqc: Gqj, System.ICloneable
     }
     protected internal override string Config(ConfigLine field)
     {
-      if(field.K("ExpenseLineAggregate"))
+      if(field.IsNamed("ExpenseLineAggregate"))
       {
-        int index=field.N();
+        int index=field.GetIndex();
         GMM aggregate=V.F(index);
         // An index with no expense line aggregate yields an empty string for both read and write,
         // so writes to it are silently dropped.
@@ -1111,14 +1111,14 @@ internal sealed class Gqc: Gqj, System.ICloneable
         }
         else
         {
-          if(field.A())
+          if(field.IsRead())
           {
             string result=(aggregate.M(this));
             return result;
           }
           else
           {
-            aggregate.O(field.V());
+            aggregate.O(field.GetValue());
             string result=("");
             return result;
           }

@@ -1408,41 +1408,41 @@ namespace rqo240H {
 		protected internal override string Config(ConfigLine request)
 		{
 			string result;
-			if (request.K("LineItems.InventorySiteLocationId"))
+			if (request.IsNamed("LineItems.InventorySiteLocationId"))
 			{
-				int index = request.N();
-				if (request.A())
+				int index = request.GetIndex();
+				if (request.IsRead())
 				{
 					result = ((GPo) T.A()[index]).u();
 				}
 				else
 				{
-					((Gql) T.A()[index]).D(request.V());
+					((Gql) T.A()[index]).D(request.GetValue());
 					result = "";
 				}
 			}
-			else if (request.K("LineItems.InventorySiteLocationName"))
+			else if (request.IsNamed("LineItems.InventorySiteLocationName"))
 			{
-				int index2 = request.N();
-				if (request.A())
+				int index2 = request.GetIndex();
+				if (request.IsRead())
 				{
 					result = ((GPo) T.A()[index2]).C();
 				}
 				else
 				{
-					((GPo) T.A()[index2]).p(request.V());
+					((GPo) T.A()[index2]).p(request.GetValue());
 					result = "";
 				}
 			}
-			else if (request.A() && request.K("LineItems.IsPrintItemsInGroup"))
+			else if (request.IsRead() && request.IsNamed("LineItems.IsPrintItemsInGroup"))
 			{
 				// IsPrintItemsInGroup and TotalAmount are only handled here on reads. Writes to
 				// them fall through to the base class.
-				result = string.Concat(((GPo) T.A()[request.N()]).s());
+				result = string.Concat(((GPo) T.A()[request.GetIndex()]).s());
 			}
-			else if (request.A() && request.K("LineItems.TotalAmount"))
+			else if (request.IsRead() && request.IsNamed("LineItems.TotalAmount"))
 			{
-				result = ((GPo) T.A()[request.N()]).l();
+				result = ((GPo) T.A()[request.GetIndex()]).l();
 			}
 			else
 			{

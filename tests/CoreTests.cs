@@ -15,11 +15,11 @@ namespace Tests
 		public void EntityExportKeepsFieldOrderAndRequiresItsFields()
 		{
 			var payment = new GPi(null, new object());
-			var missing = Assert.Throws<QbxmlException>(() => payment.x());
+			var missing = Assert.Throws<QbxmlException>(() => payment.Export());
 			Assert.Contains("Required field Customer not specified.", missing.Message);
 			payment.Config("CustomerName=Acme & Sons");
 			payment.Config("Amount=10.00");
-			string xml = payment.x();
+			string xml = payment.Export();
 			Assert.Contains("<ReceivePayment><CustomerRef><FullName>Acme &amp; Sons</FullName></CustomerRef>", xml);
 			Assert.True(xml.IndexOf("</CustomerRef>") < xml.IndexOf("<TotalAmount>10.00</TotalAmount>"));
 		}

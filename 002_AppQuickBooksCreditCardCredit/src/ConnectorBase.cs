@@ -33,7 +33,7 @@ namespace App.QuickBooks.CreditCardCredit {
 
     /// <summary>One item line for each value of itemname, with its itemquantity, itemamount and itemdescription.</summary>
     protected void AddBodyFields(llT b, RequestBuilder c) {
-      GqB lines = (GqB)c.Component.o[c.Component.UfB()];
+      GqB lines = (GqB)c.Component.fields[c.Component.UfB()];
       for (int i = 0; i < b.Wa("itemname"); i++) {
         Gql line = new Gql();
         line.o.M(b.ag("itemname", i));
@@ -46,7 +46,7 @@ namespace App.QuickBooks.CreditCardCredit {
 
     /// <summary>One expense line for each value of expenseaccount, with its expenseamount and expensememo.</summary>
     protected void AddLineItems(llT b, RequestBuilder c) {
-      GqB lines = (GqB)c.Component.o[c.Component.Ufd()];
+      GqB lines = (GqB)c.Component.fields[c.Component.Ufd()];
       for (int i = 0; i < b.Wa("expenseaccount"); i++) {
         GMM line = new GMM();
         line.b(b.ag("expenseaccount", i));

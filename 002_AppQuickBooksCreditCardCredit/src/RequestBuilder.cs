@@ -23,9 +23,9 @@ namespace App.QuickBooks.CreditCardCredit {
 
     /// <summary>The add request as it would be sent; built in async mode, so nothing is sent.</summary>
     internal string GetRequest() {
-      Component.y(1);
+      Component.SetRequestMode(1);
       Component.Add();
-      return Component.M();
+      return Component.GetLastRequest();
     }
   }
 }

@@ -106,15 +106,15 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 					xmlG.Get(this.ActionName);
 					// Both the request and the response are logged before the response is used,
 					// and again on failure, so a failed call still leaves a trace in the log file.
-					LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlG.M(), "GET");
-					LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlG.K(), "GET");
-					responseXML = xmlG.K();
+					LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlG.GetLastRequest(), "GET");
+					LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlG.GetLastResponse(), "GET");
+					responseXML = xmlG.GetLastResponse();
 
 				} catch (Exception ex) {
 
 					this.hasError = true;
-					LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlG.M(), "GET");
-					LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlG.K(), "GET");
+					LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlG.GetLastRequest(), "GET");
+					LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlG.GetLastResponse(), "GET");
 					throwResponseError(ex.Message);
 
 				}

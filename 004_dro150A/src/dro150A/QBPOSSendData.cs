@@ -288,23 +288,23 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 			if (Ro.uN(o, "INSERT")) {
 
 				n.Add();
-				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.M(), o);
-				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.K(), o);
-				return n.K();
+				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.GetLastRequest(), o);
+				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.GetLastResponse(), o);
+				return n.GetLastResponse();
 
 			} else if (Ro.uN(o, "UPDATE")) {
 
 				n.Update();
-				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.M(), o);
-				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.K(), o);
-				return n.K();
+				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.GetLastRequest(), o);
+				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.GetLastResponse(), o);
+				return n.GetLastResponse();
 
 			} else if (Ro.uN(o, "DELETE")) {
 
 				n.WG();
-				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.M(), o);
-				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.K(), o);
-				return n.K();
+				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.GetLastRequest(), o);
+				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.GetLastResponse(), o);
+				return n.GetLastResponse();
 
 			} else {
 
@@ -315,9 +315,9 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 		} catch (OperationException ex) {
 
 			this.hasError = true;
-			LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.M(), o);
+			LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.GetLastRequest(), o);
 
-			LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.K(), o);
+			LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.GetLastResponse(), o);
 
 			if (errorResponse == null) {
 				throw new OperationException("QBPOSOpsSendData", ex.Message);
@@ -336,7 +336,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 		} catch (Exception ex) {
 
 			this.hasError = true;
-			LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.M(), o);
+			LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.GetLastRequest(), o);
 			throw new OperationException("QBPOSOpsSendData", ex.Message);
 
 		}

@@ -31,7 +31,7 @@ namespace rqo240H
                 component.b("");
                 component.HT("");
                 component.SetConnectionString("");
-                component.y(0);
+                component.SetRequestMode(0);
                 component.F("");
                 component.z("");
                 component.A("");
@@ -708,7 +708,7 @@ namespace rqo240H
 
         public string Hq()
         {
-            string result = ((QbxmlComponent)component).M();
+            string result = ((QbxmlComponent)component).GetLastRequest();
             return result;
         }
 
@@ -716,7 +716,7 @@ namespace rqo240H
         {
             try
             {
-                component.y(value);
+                component.SetRequestMode(value);
             }
             catch (ComponentException ex)
             {
@@ -726,7 +726,7 @@ namespace rqo240H
 
         public string HX()
         {
-            string result = ((QbxmlComponent)component).K();
+            string result = ((QbxmlComponent)component).GetLastResponse();
             return result;
         }
 
@@ -974,7 +974,7 @@ namespace rqo240H
         {
             try
             {
-                component.J(name, value);
+                component.SetCustomField(name, value);
             }
             catch (ComponentException ex)
             {

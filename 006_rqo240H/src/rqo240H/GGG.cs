@@ -9,7 +9,7 @@ public GGG():this(null){}
 public GGG(BPB handler):this(handler,null){}
 private GPM component=null;
 private BPB handler=null;
-public GGG(BPB handler,object sender) {this.handler=handler;try {this.component=new GPM(this,sender==null?this:sender);this.component.aD(0);this.component.O("");this.component.i("");this.component.K("");this.component.x("");this.component.M("");this.component.z("");this.component.F("");this.component.Q("");this.component.SetConnectionString("");this.component.y(0);this.component.G("");this.component.T("");this.component.D("");} catch (ComponentException) { }}
+public GGG(BPB handler,object sender) {this.handler=handler;try {this.component=new GPM(this,sender==null?this:sender);this.component.aD(0);this.component.O("");this.component.i("");this.component.K("");this.component.x("");this.component.M("");this.component.z("");this.component.F("");this.component.Q("");this.component.SetConnectionString("");this.component.SetRequestMode(0);this.component.G("");this.component.T("");this.component.D("");} catch (ComponentException) { }}
 public void Dispose() {
 bool disposed=this.component==null;
 if(!disposed) {
@@ -124,18 +124,18 @@ throw new ComponentWrapperException(ex);
 }
 }
 public string Hq() {
-string result=this.component.M();
+string result=this.component.GetLastRequest();
 return result;
 }
 public void Sd(int value) {
 try {
-this.component.y(value);
+this.component.SetRequestMode(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
 public string HX() {
-string result=this.component.K();
+string result=this.component.GetLastResponse();
 return result;
 }
 public void SB(string value) {
@@ -219,7 +219,7 @@ throw new ComponentWrapperException(ex);
 }
 public void V(string name,string value) {
 try {
-this.component.J(name,value);
+this.component.SetCustomField(name,value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }

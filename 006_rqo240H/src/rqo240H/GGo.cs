@@ -65,7 +65,7 @@ namespace rqo240H {
       component.T("") ;
       component.z("") ;
       component.SetConnectionString("") ;
-      component.y(0) ;
+      component.SetRequestMode(0) ;
       component.pn("") ;
       component.pp("") ;
       component.ps("") ;
@@ -262,20 +262,20 @@ namespace rqo240H {
   }
 
   public string Hq() {
-    string result=component.M() ;
+    string result=component.GetLastRequest() ;
     return result ;
   }
 
   public void Sd(int value) {
     try {
-      component.y(value) ;
+      component.SetRequestMode(value) ;
     } catch (ComponentException ex) {
       throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string HX() {
-    string result=component.K() ;
+    string result=component.GetLastResponse() ;
     return result ;
   }
 
@@ -386,7 +386,7 @@ namespace rqo240H {
 
   public void l(string name,string value) {
     try {
-      component.J(name,value) ;
+      component.SetCustomField(name,value) ;
     } catch (ComponentException ex) {
       throw new ComponentWrapperException(ex) ;
     }

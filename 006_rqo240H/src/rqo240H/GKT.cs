@@ -39,34 +39,34 @@ namespace rqo240H
     protected internal override void BuildFields()
     {
       base.BuildFields();
-      this.o = new GFZ[22];
+      this.fields = new GFZ[22];
       this.fieldCount = 22;
       base.t = new GPF(this, "", "Amount", "TotalAmount", 2, 2, 0);
       this.fbo = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
       this.fbx = new GZu(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
       this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
-      this.o[0] = this.L;
-      this.o[1] = fbn;
-      this.o[2] = w;
-      this.o[3] = a;
-      this.o[4] = base.F;
-      this.o[5] = fbv;
-      this.o[6] = fbw;
-      this.o[7] = fbo;
-      this.o[8] = base.t;
-      this.o[9] = fbp;
-      this.o[10] = E;
-      this.o[11] = fbu;
-      this.o[12] = ((GqV) this).V;
-      this.o[13] = fbx;
-      this.o[14] = fba;
-      this.o[15] = this.fbt;
-      this.o[16] = ((Gqh) this).V;
-      this.o[17] = fbs;
-      this.o[18] = base.j;
-      this.o[19] = this.q;
-      this.o[20] = ((GqV) this).w;
-      this.o[21] = fbb;
+      this.fields[0] = this.L;
+      this.fields[1] = fbn;
+      this.fields[2] = w;
+      this.fields[3] = a;
+      this.fields[4] = base.F;
+      this.fields[5] = fbv;
+      this.fields[6] = fbw;
+      this.fields[7] = fbo;
+      this.fields[8] = base.t;
+      this.fields[9] = fbp;
+      this.fields[10] = E;
+      this.fields[11] = fbu;
+      this.fields[12] = ((GqV) this).V;
+      this.fields[13] = fbx;
+      this.fields[14] = fba;
+      this.fields[15] = this.fbt;
+      this.fields[16] = ((Gqh) this).V;
+      this.fields[17] = fbs;
+      this.fields[18] = base.j;
+      this.fields[19] = this.q;
+      this.fields[20] = ((GqV) this).w;
+      this.fields[21] = fbb;
     }
 
     /// <summary>

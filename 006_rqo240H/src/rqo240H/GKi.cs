@@ -64,7 +64,7 @@ namespace rqo240H
             ((GFZ)((GqV)this).V).h("8.0");
             t.h("8.0");
             fnk.h("3.0");
-            base.o = new GFZ[] { fno, W, a, j, E, fnp, fnr, fnk, fnm, fnn, t, ((GqV)this).V, fnl };
+            base.fields = new GFZ[] { fno, W, a, j, E, fnp, fnr, fnk, fnm, fnn, t, ((GqV)this).V, fnl };
             fieldCount = 13;
         }
 

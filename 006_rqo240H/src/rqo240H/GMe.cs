@@ -97,10 +97,10 @@ namespace rqo240H
 			notesField = new GZu(this, "", "Notes", "Notes", 1, 1, 2, 4095);
 			ssnField = new GZu(this, "", "SSN", "SSN", 1, 1, 2, 11);
 			payrollField = new EmployeePayrollInfo(this);
-			base.o = new GFZ[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, isActiveField,
+			base.fields = new GFZ[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, isActiveField,
 				salutationField, firstNameField, lastNameField, addressField, printAsField, phoneField, mobileField, emailField,
 				employeeTypeField, genderField, hiredDateField, accountNumberField, notesField, ssnField, payrollField };
-			fieldCount = base.o.Length;
+			fieldCount = base.fields.Length;
 		}
 
 		public string oQ() { return idField.r(); }

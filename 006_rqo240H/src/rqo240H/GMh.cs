@@ -62,7 +62,7 @@ namespace rqo240H
             // ExchangeRate and Currency are sent from qbXML 8.0 on.
             ((GFZ)((GqV)this).V).h("8.0");
             t.h("8.0");
-            base.o = new GFZ[] { fno, W, a, j, E, fnp, S, fnr, fnn, fnk, t, ((GqV)this).V, fnl };
+            base.fields = new GFZ[] { fno, W, a, j, E, fnp, S, fnr, fnn, fnk, t, ((GqV)this).V, fnl };
             fieldCount = 13;
         }
 

@@ -22,7 +22,7 @@ namespace rqo240H
 
 		protected internal override void BuildFields()
 		{
-			o = new GFZ[7];
+			fields = new GFZ[7];
 			fieldCount = 0;
 			ownerId = new GZu(this, "", "OwnerID", "OwnerID", 0, 0, 2);
 			dataExtName = new GZu(this, "", "DataExtName", "DataExtName", 0, 0, 2);
@@ -32,13 +32,13 @@ namespace rqo240H
 			txnId = new GZu(this, "", "TxnID", "TxnID", 1, 1, 2);
 			dataExtValue = new GZu(this, "", "DataExtValue", "DataExtValue", 0, 0, 2);
 			ownerId.gW("0");
-			o[fieldCount++] = ownerId;
-			o[fieldCount++] = dataExtName;
-			o[fieldCount++] = listDataExtType;
-			o[fieldCount++] = listObjRef;
-			o[fieldCount++] = txnDataExtType;
-			o[fieldCount++] = txnId;
-			o[fieldCount++] = dataExtValue;
+			fields[fieldCount++] = ownerId;
+			fields[fieldCount++] = dataExtName;
+			fields[fieldCount++] = listDataExtType;
+			fields[fieldCount++] = listObjRef;
+			fields[fieldCount++] = txnDataExtType;
+			fields[fieldCount++] = txnId;
+			fields[fieldCount++] = dataExtValue;
 		}
 
 		internal override string GetObjectName()

@@ -100,7 +100,7 @@ namespace rqo240H
 			balanceField = new GPF(this, "", "Balance", "Balance", 2, 2, 0);
 			// Salutation, MiddleInitial, ShipAddress, Cc, SalesTaxCountry, PrefillAccount and Currency are read and written by
 			// name only (VendorDefs, through QBXMLMsgsRq's config).
-			base.o = new GFZ[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, isActiveField,
+			base.fields = new GFZ[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, isActiveField,
 				companyNameField, new GZu(this, "", "Salutation", "Salutation", 1, 1, 2, 15), firstNameField,
 				new GZu(this, "", "MiddleInitial", "MiddleName", 1, 1, 2, 5), lastNameField, addressField,
 				new Gqu(this, "", "ShipAddress", "ShipAddress", 1, 1, 2), phoneField, altPhoneField, faxField, emailField,
@@ -108,7 +108,7 @@ namespace rqo240H
 				notesField, vendorTypeField, termsField, creditLimitField, taxIdentField, eligibleFor1099Field, balanceField,
 				new GZu(this, "", "SalesTaxCountry", "SalesTaxCountry", 1, 1, 2), new GZn(this, "", "PrefillAccount", "PrefillAccountRef", 1, 1, 2),
 				new GZn(this, "", "Currency", "CurrencyRef", 1, 1, 2) };
-			fieldCount = base.o.Length;
+			fieldCount = base.fields.Length;
 		}
 
 		public new string i() { return idField.r(); }

@@ -68,10 +68,10 @@ return k.x (StringHelpers.SliceFrom (property.GetName (), 42));
 }
 }
 else if (property.IsNamed ("TotalAmountInHomeCurrency") && property.IsRead ()) {
-ItemList names = base.L;
+ItemList names = base.unmatchedNames;
 int index = names.IndexOf (property.GetName ());
 if (index != -1) {
-return (string)base.N [index];
+return (string)base.unmatchedValues [index];
 }
 return "";
 }
@@ -98,7 +98,7 @@ this.a.G (parser);
 base.ParseOtherElements (parser);
 }
 protected internal override void BuildFields() {
-base.o = new GFZ[20];
+base.fields = new GFZ[20];
 this.fieldCount = 20;
 this.fml = new GZu (this, "", "Id", "TxnID", 2, 0, 0);
 this.j = new GZi (this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
@@ -129,26 +129,26 @@ this.o.T ();
 ((GFZ)this.V).h ("8.0");
 // AutoApply starts at 2, so a new payment sends IsAutoApply 1 unless this is changed.
 this.W = 2;
-base.o [0] = this.fml;
-base.o [1] = this.fmm;
-base.o [2] = this.fmn;
-base.o [3] = this.fmo;
-base.o [4] = this.j;
-base.o [8] = this.fmp;
-base.o [7] = this.P;
-base.o [9] = this.fmq;
-base.o [10] = this.o;
-base.o [15] = this.fms;
-base.o [16] = this.fmt;
-base.o [14] = this.E;
-base.o [6] = this.R;
-base.o [12] = this.fmr;
-base.o [5] = this.H;
-base.o [11] = this.V;
-base.o [13] = this.c;
-base.o [18] = this.L;
-base.o [19] = this.a;
-base.o [17] = this.k;
+base.fields [0] = this.fml;
+base.fields [1] = this.fmm;
+base.fields [2] = this.fmn;
+base.fields [3] = this.fmo;
+base.fields [4] = this.j;
+base.fields [8] = this.fmp;
+base.fields [7] = this.P;
+base.fields [9] = this.fmq;
+base.fields [10] = this.o;
+base.fields [15] = this.fms;
+base.fields [16] = this.fmt;
+base.fields [14] = this.E;
+base.fields [6] = this.R;
+base.fields [12] = this.fmr;
+base.fields [5] = this.H;
+base.fields [11] = this.V;
+base.fields [13] = this.c;
+base.fields [18] = this.L;
+base.fields [19] = this.a;
+base.fields [17] = this.k;
 }
 public GPi(object parent, object owner): base(owner) {
 if (parent is Gox) {

@@ -47,7 +47,7 @@ namespace rqo240H
             // The base call must come first: it creates the inherited fields that are read below.
             base.BuildFields();
 
-            ((QbxmlComponent)this).o = new GFZ[40];
+            ((QbxmlComponent)this).fields = new GFZ[40];
             fieldCount = 40;
 
             //  Initialize these first....
@@ -70,46 +70,46 @@ namespace rqo240H
 
             base.t.h("3.0");
 
-            ((QbxmlComponent)this).o[0] = H;
-            ((QbxmlComponent)this).o[1] = fcw;
-            ((QbxmlComponent)this).o[2] = R;
-            ((QbxmlComponent)this).o[3] = E;
-            ((QbxmlComponent)this).o[4] = fcv;
-            ((QbxmlComponent)this).o[5] = base.L;
-            ((QbxmlComponent)this).o[32] = t;
-            ((QbxmlComponent)this).o[9] = W;
-            ((QbxmlComponent)this).o[8] = fcx;
-            ((QbxmlComponent)this).o[17] = g;
-            ((QbxmlComponent)this).o[15] = N;
-            ((QbxmlComponent)this).o[36] = M;
-            ((QbxmlComponent)this).o[11] = b;
-            ((QbxmlComponent)this).o[10] = m;
-            ((QbxmlComponent)this).o[18] = f;
-            ((QbxmlComponent)this).o[20] = fcy;
-            ((QbxmlComponent)this).o[21] = fcz;
-            ((QbxmlComponent)this).o[23] = base.j;
-            ((QbxmlComponent)this).o[24] = L;
-            ((QbxmlComponent)this).o[25] = n;
-            ((QbxmlComponent)this).o[26] = o;
-            ((QbxmlComponent)this).o[27] = fda;
-            ((QbxmlComponent)this).o[28] = a;
-            ((QbxmlComponent)this).o[16] = fdb;
-            ((QbxmlComponent)this).o[12] = fmw;
-            ((QbxmlComponent)this).o[13] = j;
-            ((QbxmlComponent)this).o[14] = x;
-            ((QbxmlComponent)this).o[31] = fdc;
-            ((QbxmlComponent)this).o[22] = fdd;
-            ((QbxmlComponent)this).o[19] = fde;
-            ((QbxmlComponent)this).o[6] = fdf;
-            ((QbxmlComponent)this).o[33] = F;
-            ((QbxmlComponent)this).o[37] = ((GqV)this).q;
-            ((QbxmlComponent)this).o[38] = w;
-            ((QbxmlComponent)this).o[39] = fbb;
-            ((QbxmlComponent)this).o[7] = base.t;
-            ((QbxmlComponent)this).o[35] = ((GqV)this).V;
-            ((QbxmlComponent)this).o[34] = C;
-            ((QbxmlComponent)this).o[29] = this.q;
-            ((QbxmlComponent)this).o[30] = fdi;
+            ((QbxmlComponent)this).fields[0] = H;
+            ((QbxmlComponent)this).fields[1] = fcw;
+            ((QbxmlComponent)this).fields[2] = R;
+            ((QbxmlComponent)this).fields[3] = E;
+            ((QbxmlComponent)this).fields[4] = fcv;
+            ((QbxmlComponent)this).fields[5] = base.L;
+            ((QbxmlComponent)this).fields[32] = t;
+            ((QbxmlComponent)this).fields[9] = W;
+            ((QbxmlComponent)this).fields[8] = fcx;
+            ((QbxmlComponent)this).fields[17] = g;
+            ((QbxmlComponent)this).fields[15] = N;
+            ((QbxmlComponent)this).fields[36] = M;
+            ((QbxmlComponent)this).fields[11] = b;
+            ((QbxmlComponent)this).fields[10] = m;
+            ((QbxmlComponent)this).fields[18] = f;
+            ((QbxmlComponent)this).fields[20] = fcy;
+            ((QbxmlComponent)this).fields[21] = fcz;
+            ((QbxmlComponent)this).fields[23] = base.j;
+            ((QbxmlComponent)this).fields[24] = L;
+            ((QbxmlComponent)this).fields[25] = n;
+            ((QbxmlComponent)this).fields[26] = o;
+            ((QbxmlComponent)this).fields[27] = fda;
+            ((QbxmlComponent)this).fields[28] = a;
+            ((QbxmlComponent)this).fields[16] = fdb;
+            ((QbxmlComponent)this).fields[12] = fmw;
+            ((QbxmlComponent)this).fields[13] = j;
+            ((QbxmlComponent)this).fields[14] = x;
+            ((QbxmlComponent)this).fields[31] = fdc;
+            ((QbxmlComponent)this).fields[22] = fdd;
+            ((QbxmlComponent)this).fields[19] = fde;
+            ((QbxmlComponent)this).fields[6] = fdf;
+            ((QbxmlComponent)this).fields[33] = F;
+            ((QbxmlComponent)this).fields[37] = ((GqV)this).q;
+            ((QbxmlComponent)this).fields[38] = w;
+            ((QbxmlComponent)this).fields[39] = fbb;
+            ((QbxmlComponent)this).fields[7] = base.t;
+            ((QbxmlComponent)this).fields[35] = ((GqV)this).V;
+            ((QbxmlComponent)this).fields[34] = C;
+            ((QbxmlComponent)this).fields[29] = this.q;
+            ((QbxmlComponent)this).fields[30] = fdi;
         }
 
         public GPn(object parent, object owner) : base(owner)

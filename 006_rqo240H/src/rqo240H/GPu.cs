@@ -56,7 +56,7 @@ namespace rqo240H {
 		protected internal override void BuildFields() {
 			// The array holds exactly 19 slots, one per field below. Adding a field without
 			// growing the array throws IndexOutOfRangeException.
-			this.o = new GFZ[19];
+			this.fields = new GFZ[19];
 			this.listIdField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
 			this.timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
 			this.timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
@@ -81,25 +81,25 @@ namespace rqo240H {
 			this.fieldCount = 0;
 			// Registration order sets the emitted element order, so it must follow the qbXML
 			// schema sequence for these records.
-			this.o[this.fieldCount++] = this.listIdField;
-			this.o[this.fieldCount++] = this.timeCreatedField;
-			this.o[this.fieldCount++] = this.timeModifiedField;
-			this.o[this.fieldCount++] = this.editSequenceField;
-			this.o[this.fieldCount++] = this.nameField;
-			this.o[this.fieldCount++] = this.fullNameField;
-			this.o[this.fieldCount++] = this.initialField;
-			this.o[this.fieldCount++] = this.isActiveField;
-			this.o[this.fieldCount++] = this.parentField;
-			this.o[this.fieldCount++] = this.wageTypeField;
-			this.o[this.fieldCount++] = this.expenseAccountField;
-			this.o[this.fieldCount++] = this.isTaxableField;
-			this.o[this.fieldCount++] = this.descriptionField;
-			this.o[this.fieldCount++] = this.salesRepEntityField;
-			this.o[this.fieldCount++] = this.sublevelField;
-			this.o[this.fieldCount++] = this.dueDayField;
-			this.o[this.fieldCount++] = this.dueNextMonthDaysField;
-			this.o[this.fieldCount++] = this.discountDayField;
-			this.o[this.fieldCount++] = this.discountPercentField;
+			this.fields[this.fieldCount++] = this.listIdField;
+			this.fields[this.fieldCount++] = this.timeCreatedField;
+			this.fields[this.fieldCount++] = this.timeModifiedField;
+			this.fields[this.fieldCount++] = this.editSequenceField;
+			this.fields[this.fieldCount++] = this.nameField;
+			this.fields[this.fieldCount++] = this.fullNameField;
+			this.fields[this.fieldCount++] = this.initialField;
+			this.fields[this.fieldCount++] = this.isActiveField;
+			this.fields[this.fieldCount++] = this.parentField;
+			this.fields[this.fieldCount++] = this.wageTypeField;
+			this.fields[this.fieldCount++] = this.expenseAccountField;
+			this.fields[this.fieldCount++] = this.isTaxableField;
+			this.fields[this.fieldCount++] = this.descriptionField;
+			this.fields[this.fieldCount++] = this.salesRepEntityField;
+			this.fields[this.fieldCount++] = this.sublevelField;
+			this.fields[this.fieldCount++] = this.dueDayField;
+			this.fields[this.fieldCount++] = this.dueNextMonthDaysField;
+			this.fields[this.fieldCount++] = this.discountDayField;
+			this.fields[this.fieldCount++] = this.discountPercentField;
 		}
 		
 		// **********************************
@@ -439,7 +439,7 @@ namespace rqo240H {
 			// Check if the response string has an outer framing element
 			bool framed = (response.IndexOf("<" + this.GetXmlRootName() + ">", StringComparison.Ordinal) != -1);
 			if (framed) {
-				response = this.s(response, 0);
+				response = this.CheckResponse(response, 0);
 			}
 			// Find the name of the returned element; if the response
 			// cannot be parsed, let the base class handle it

@@ -72,17 +72,17 @@ namespace rqo240H {
 		}
 
 		public int LineCount() {
-			return ((GqB)((QbxmlComponent)client).o[client.UfB()]).A().Count;
+			return ((GqB)((QbxmlComponent)client).fields[client.UfB()]).A().Count;
 		}
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((GqB)((QbxmlComponent)client).o[client.UfB()]).A();
+			return ((GqB)((QbxmlComponent)client).fields[client.UfB()]).A();
 		}
 
 		public void SetCustomField(string name, string value) {
 			try {
-				client.J(name, value);
+				client.SetCustomField(name, value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -129,11 +129,11 @@ namespace rqo240H {
 		}
 
 		public string Hq() {
-			return ((QbxmlComponent)client).M();
+			return ((QbxmlComponent)client).GetLastRequest();
 		}
 
 		public string HX() {
-			return ((QbxmlComponent)client).K();
+			return ((QbxmlComponent)client).GetLastResponse();
 		}
 
 		public void SB(string response) {
@@ -146,7 +146,7 @@ namespace rqo240H {
 
 		public void Sd(int mode) {
 			try {
-				((QbxmlComponent)client).y(mode);
+				((QbxmlComponent)client).SetRequestMode(mode);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

@@ -92,7 +92,7 @@ namespace rqo240H {
 
 		public void SetCustomField(string name, string value) {
 			try {
-				client.J(name, value);
+				client.SetCustomField(name, value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -139,11 +139,11 @@ namespace rqo240H {
 		}
 
 		public string Hq() {
-			return ((QbxmlComponent)client).M();
+			return ((QbxmlComponent)client).GetLastRequest();
 		}
 
 		public string HX() {
-			return client.K();
+			return client.GetLastResponse();
 		}
 
 		public void SB(string response) {
@@ -156,7 +156,7 @@ namespace rqo240H {
 
 		public void Sd(int mode) {
 			try {
-				client.y(mode);
+				client.SetRequestMode(mode);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

@@ -317,7 +317,7 @@ namespace rqo240H {
 
 		public void b(String name, String value) {
 			try {
-				client.J(name, value);
+				client.SetCustomField(name, value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -370,7 +370,7 @@ namespace rqo240H {
 		}
 
 		public String HX() {
-			return ((QbxmlComponent) client).K();
+			return ((QbxmlComponent) client).GetLastResponse();
 		}
 
 		public void SB(String value) {
@@ -383,7 +383,7 @@ namespace rqo240H {
 
 		public void Sd(Int32 value) {
 			try {
-				client.y(value);
+				client.SetRequestMode(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

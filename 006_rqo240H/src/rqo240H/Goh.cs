@@ -26,7 +26,7 @@ namespace rqo240H {
 		}
 
 		public Int32 T() {
-			return client.F();
+			return client.GetRequestMode();
 		}
 
 		public String p(String request) {
@@ -127,18 +127,18 @@ namespace rqo240H {
 		/// <summary>Reads the response by path: Q moves to a path, N counts its children, D gives its text.</summary>
 		public void Q(String path) {
 			try {
-				client.M(path);
+				client.SelectPath(path);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public Int32 N() {
-			return client.WT();
+			return client.GetChildCount();
 		}
 
 		public String D() {
-			return client.Wi();
+			return client.GetElementText();
 		}
 
 		/// <summary>The value of a field of the last response (V), and a fresh request (p).</summary>
@@ -159,11 +159,11 @@ namespace rqo240H {
 		}
 
 		public String Hq() {
-			return client.M();
+			return client.GetLastRequest();
 		}
 
 		public String HX() {
-			return client.K();
+			return client.GetLastResponse();
 		}
 
 		public void SB(String value) {
@@ -176,7 +176,7 @@ namespace rqo240H {
 
 		public void Sd(Int32 value) {
 			try {
-				client.y(value);
+				client.SetRequestMode(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

@@ -57,7 +57,7 @@ internal sealed class GqK : QbxmlComponent {
   protected override internal void BuildFields() {
     // The slot array holds exactly 19 fields; adding a field without growing this size overflows
     // the fill below.
-    o = new GFZ[19];
+    fields = new GFZ[19];
     f = new GZx(this, false, "IsSampleCompany", "IsSampleCompany", 2, 2, 0);
     fcl = new GZu(this, "", "CompanyName", "CompanyName", 2, 2, 0);
     P = new GZu(this, "", "LegalName", "LegalCompanyName", 2, 2, 0);
@@ -84,25 +84,25 @@ internal sealed class GqK : QbxmlComponent {
     // The order of slots here is the order fields are exposed; EIN is placed before SSN even
     // though SSN was created first.
     fieldCount = 0;
-    o[fieldCount++] = f;
-    o[fieldCount++] = fcl;
-    o[fieldCount++] = P;
-    o[fieldCount++] = fcm;
-    o[fieldCount++] = fcn;
-    o[fieldCount++] = D;
-    o[fieldCount++] = N;
-    o[fieldCount++] = fco;
-    o[fieldCount++] = O;
-    o[fieldCount++] = fcp;
-    o[fieldCount++] = fcq;
-    o[fieldCount++] = C;
-    o[fieldCount++] = i;
-    o[fieldCount++] = e;
-    o[fieldCount++] = fcr;
-    o[fieldCount++] = fcs;
-    o[fieldCount++] = c;
-    o[fieldCount++] = fct;
-    o[fieldCount++] = H;
+    fields[fieldCount++] = f;
+    fields[fieldCount++] = fcl;
+    fields[fieldCount++] = P;
+    fields[fieldCount++] = fcm;
+    fields[fieldCount++] = fcn;
+    fields[fieldCount++] = D;
+    fields[fieldCount++] = N;
+    fields[fieldCount++] = fco;
+    fields[fieldCount++] = O;
+    fields[fieldCount++] = fcp;
+    fields[fieldCount++] = fcq;
+    fields[fieldCount++] = C;
+    fields[fieldCount++] = i;
+    fields[fieldCount++] = e;
+    fields[fieldCount++] = fcr;
+    fields[fieldCount++] = fcs;
+    fields[fieldCount++] = c;
+    fields[fieldCount++] = fct;
+    fields[fieldCount++] = H;
   }
   public GqK(object parent, object context) : base(context) {
     if (parent is lMV) {
@@ -116,7 +116,7 @@ internal sealed class GqK : QbxmlComponent {
     // The request is framed as s(3) + query + D() and sent with the same code 3, so the prefix and
     // send call must agree.
     string request = GetRequestHeader(3) + QueryRequest() + ((QbxmlSession)this).GetRequestFooter();
-    y(request, 3);
+    SendAndParse(request, 3);
     CloseConnection();
   }
   public string Q() {
@@ -192,7 +192,7 @@ internal sealed class GqK : QbxmlComponent {
   /// </summary>
   string QueryRequest() {
     string s;
-    string filter = D();
+    string filter = GetIncludeRetElements();
     if (fcu == null || fcu.Length == 0) {
       s = ((ComponentBase)this).LengthOf(filter) > 0 ? "<CompanyQueryRq>" + filter + "</CompanyQueryRq>" : "<CompanyQueryRq />";
     }
@@ -210,7 +210,7 @@ internal sealed class GqK : QbxmlComponent {
       fcu = response.GetElementText();
     }
     // FileID is only read when an owner ID came back.
-    if (fcu != null && fcu.Length > 0) k = D("FileID");
+    if (fcu != null && fcu.Length > 0) k = GetCustomField("FileID");
   }
 }
 }

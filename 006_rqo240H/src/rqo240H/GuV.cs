@@ -40,7 +40,7 @@ namespace rqo240H
                 this.inner.HT("");
                 this.inner.vA("");
                 this.inner.SetConnectionString("");
-                this.inner.y(0);
+                this.inner.SetRequestMode(0);
                 this.inner.vC("");
                 this.inner.HD("");
                 this.inner.HQ("");
@@ -351,7 +351,7 @@ namespace rqo240H
 
         public string Hq()
         {
-            string temp = this.inner.M();
+            string temp = this.inner.GetLastRequest();
             return temp;
         }
 
@@ -359,7 +359,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.y(val);
+                this.inner.SetRequestMode(val);
             }
             catch (ComponentException iaex)
             {
@@ -370,7 +370,7 @@ namespace rqo240H
 
         public string HX()
         {
-            string temp = this.inner.K();
+            string temp = this.inner.GetLastResponse();
             return temp;
         }
 
@@ -601,7 +601,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.J(path, val);
+                this.inner.SetCustomField(path, val);
             }
             catch (ComponentException iaex)
             {

@@ -32,11 +32,11 @@ namespace rqo240H {
 		}
 
 		public int h() {
-			return ((GqB)client.o[client.UfB()]).A().Count;
+			return ((GqB)client.fields[client.UfB()]).A().Count;
 		}
 
 		public int y() {
-			return ((GqB)client.o[client.Ufd()]).A().Count;
+			return ((GqB)client.fields[client.Ufd()]).A().Count;
 		}
 
 		public int z() {
@@ -45,17 +45,17 @@ namespace rqo240H {
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((GqB)client.o[client.UfB()]).A();
+			return ((GqB)client.fields[client.UfB()]).A();
 		}
 
 		/// <summary>The expense lines (lSy.ExpenseLines changes them).</summary>
 		public IList ExpenseLines() {
-			return ((GqB)client.o[client.Ufd()]).A();
+			return ((GqB)client.fields[client.Ufd()]).A();
 		}
 
 		public void SetCustomField(string name, string value) {
 			try {
-				client.J(name, value);
+				client.SetCustomField(name, value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -102,11 +102,11 @@ namespace rqo240H {
 		}
 
 		public string Hq() {
-			return client.M();
+			return client.GetLastRequest();
 		}
 
 		public string HX() {
-			return client.K();
+			return client.GetLastResponse();
 		}
 
 		public void SB(string response) {
@@ -119,7 +119,7 @@ namespace rqo240H {
 
 		public void Sd(int mode) {
 			try {
-				client.y(mode);
+				client.SetRequestMode(mode);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

@@ -42,7 +42,7 @@ namespace rqo240H
                 	byzvobj.Q("");
                 	byzvobj.M("");
                 	byzvobj.SetConnectionString("");
-                	byzvobj.y(0);
+                	byzvobj.SetRequestMode(0);
                 	byzvobj.O("");
                 	byzvobj.A("");
                 	byzvobj.u("");
@@ -760,7 +760,7 @@ namespace rqo240H
 			/// reads it after the final add.
 			/// </summary>
 			public String Hq() {
-				String retobj = byzvobj.M();
+				String retobj = byzvobj.GetLastRequest();
 				return retobj;
 			}
 
@@ -769,14 +769,14 @@ namespace rqo240H
 			/// </summary>
 			public void Sd(int param) {
 				try {
-					byzvobj.y(param);
+					byzvobj.SetRequestMode(param);
 				} catch (ComponentException e) {
 					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public String HX() {
-				String retobj = byzvobj.K();
+				String retobj = byzvobj.GetLastResponse();
 				return retobj;
 			}
 
@@ -938,7 +938,7 @@ namespace rqo240H
 			/// </summary>
 			public void ga(string biName, String param) {
 				try {
-					byzvobj.J(biName, param);
+					byzvobj.SetCustomField(biName, param);
 				} catch (ComponentException e) {
 					throw new ComponentWrapperException(e);
 				}

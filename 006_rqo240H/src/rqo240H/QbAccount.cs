@@ -25,7 +25,7 @@ namespace rqo240H
 		/// </summary>
 		protected internal override void BuildFields()
 		{
-			base.o = new GFZ[30];
+			base.fields = new GFZ[30];
 			this.fieldCount = 0;
 			this.idField = new GZu(this, "", "Id", "ListID", 2, 0, 0);
 			this.timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
@@ -87,30 +87,30 @@ namespace rqo240H
 			this.accountTypeField.F("???", 18);
 			// The array holds 30 slots but only 24 fields are stored, so fieldCount ends at 24. The order
 			// here is the order in which fields are stored in o.
-			base.o[this.fieldCount++] = this.idField;
-			base.o[this.fieldCount++] = this.timeCreatedField;
-			base.o[this.fieldCount++] = this.timeModifiedField;
-			base.o[this.fieldCount++] = this.editSequenceField;
-			base.o[this.fieldCount++] = this.nameField;
-			base.o[this.fieldCount++] = this.fullNameField;
-			base.o[this.fieldCount++] = this.isActiveField;
-			base.o[this.fieldCount++] = this.parentField;
-			base.o[this.fieldCount++] = this.sublevelField;
-			base.o[this.fieldCount++] = this.accountTypeField;
-			base.o[this.fieldCount++] = this.specialAccountTypeField;
-			base.o[this.fieldCount++] = this.accountNumberField;
-			base.o[this.fieldCount++] = this.bankNumberField;
-			base.o[this.fieldCount++] = this.descriptionField;
-			base.o[this.fieldCount++] = this.nonInclusiveBalanceField;
-			base.o[this.fieldCount++] = this.balanceField;
-			base.o[this.fieldCount++] = this.taxLineInfoField;
-			base.o[this.fieldCount++] = this.cashFlowClassificationField;
-			base.o[this.fieldCount++] = this.openingBalanceField;
-			base.o[this.fieldCount++] = this.openingBalanceDateField;
-			base.o[this.fieldCount++] = this.salesTaxCodeField;
-			base.o[this.fieldCount++] = this.taxLineIdField;
-			base.o[this.fieldCount++] = this.currencyField;
-			base.o[this.fieldCount++] = this.isTaxAccountField;
+			base.fields[this.fieldCount++] = this.idField;
+			base.fields[this.fieldCount++] = this.timeCreatedField;
+			base.fields[this.fieldCount++] = this.timeModifiedField;
+			base.fields[this.fieldCount++] = this.editSequenceField;
+			base.fields[this.fieldCount++] = this.nameField;
+			base.fields[this.fieldCount++] = this.fullNameField;
+			base.fields[this.fieldCount++] = this.isActiveField;
+			base.fields[this.fieldCount++] = this.parentField;
+			base.fields[this.fieldCount++] = this.sublevelField;
+			base.fields[this.fieldCount++] = this.accountTypeField;
+			base.fields[this.fieldCount++] = this.specialAccountTypeField;
+			base.fields[this.fieldCount++] = this.accountNumberField;
+			base.fields[this.fieldCount++] = this.bankNumberField;
+			base.fields[this.fieldCount++] = this.descriptionField;
+			base.fields[this.fieldCount++] = this.nonInclusiveBalanceField;
+			base.fields[this.fieldCount++] = this.balanceField;
+			base.fields[this.fieldCount++] = this.taxLineInfoField;
+			base.fields[this.fieldCount++] = this.cashFlowClassificationField;
+			base.fields[this.fieldCount++] = this.openingBalanceField;
+			base.fields[this.fieldCount++] = this.openingBalanceDateField;
+			base.fields[this.fieldCount++] = this.salesTaxCodeField;
+			base.fields[this.fieldCount++] = this.taxLineIdField;
+			base.fields[this.fieldCount++] = this.currencyField;
+			base.fields[this.fieldCount++] = this.isTaxAccountField;
 		}
 
 		public void SetIsActive(bool isActive)

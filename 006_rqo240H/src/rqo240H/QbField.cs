@@ -27,7 +27,7 @@ namespace rqo240H
 			bool flag;
 			if (this.owner != null)
 			{
-				flag = owner .i();
+				flag = owner .IsUkOrAustraliaVersion();
 			}
 			else
 			{
@@ -41,7 +41,7 @@ namespace rqo240H
 			bool flag;
 			if (this.owner != null)
 			{
-				flag = owner .V();
+				flag = owner .IsRegionalVersion();
 			}
 			else
 			{
@@ -55,7 +55,7 @@ namespace rqo240H
 			bool flag;
 			if (this.owner != null)
 			{
-				flag = owner .h();
+				flag = owner .IsExporting();
 			}
 			else
 			{

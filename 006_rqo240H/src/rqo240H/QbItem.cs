@@ -61,9 +61,9 @@ namespace rqo240H
 			salesOrPurchaseModField.SetAlwaysWritten(false);
 			salesDescField = new GZu(this, "", "SalesDesc", "SalesDesc", 2, 2, 0);
 			salesPriceField = new GPF(this, "", "SalesPrice", "SalesPrice", 2, 2, 0);
-			base.o = new GFZ[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, fullNameField,
+			base.fields = new GFZ[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, fullNameField,
 				isActiveField, salesOrPurchaseField, salesOrPurchaseModField, salesDescField, salesPriceField };
-			fieldCount = base.o.Length;
+			fieldCount = base.fields.Length;
 		}
 
 		/// <summary>The type is the loaded element's name between "Item" and "Ret".</summary>
@@ -97,9 +97,9 @@ namespace rqo240H
 		private int CountOf(string name)
 		{
 			int count = 0;
-			for (int n = 0; n < L.Count; n++)
+			for (int n = 0; n < unmatchedNames.Count; n++)
 			{
-				if (name.Equals(L[n]))
+				if (name.Equals(unmatchedNames[n]))
 				{
 					count++;
 				}

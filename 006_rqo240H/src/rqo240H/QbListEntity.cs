@@ -15,7 +15,7 @@ namespace rqo240H
 		internal override string GetQueryEnd()
 		{
 			string str = "</ListID>";
-			str = string.Concat(str, base.D());
+			str = string.Concat(str, base.GetIncludeRetElements());
 			// OwnerID 0 is added only when the version check for 2.0 passes and y() is false.
 			if (!(!((QbxmlSession)this).IsVersionAtLeast("2.0") || base.IsOnline()))
 			{
@@ -35,7 +35,7 @@ namespace rqo240H
 		internal virtual string ZH()
 		{
 			string str = "</FullName>";
-			str = string.Concat(str, base.D());
+			str = string.Concat(str, base.GetIncludeRetElements());
 			if (!(!((QbxmlSession)this).IsVersionAtLeast("2.0") || base.IsOnline()))
 			{
 				str = string.Concat(str, "<OwnerID>0</OwnerID>");
@@ -83,7 +83,7 @@ namespace rqo240H
 			}
 			string str = this.FormatFullName(fullName);
 			string[] strArrays = new string[] { base.GetRequestHeader(3), this.GetQueryByNameStart(), str, this.ZH(), ((QbxmlSession)this).GetRequestFooter() };
-			base.y(string.Concat(strArrays), 3);
+			base.SendAndParse(string.Concat(strArrays), 3);
 		}
 
 		public string BuildGetByNameRequest(string fullName)

@@ -11,23 +11,23 @@ internal abstract class QbxmlComponent:QbxmlSession {
    
     
    /// <summary>The last generated request</summary> 
-    public System.String B;
+    public System.String lastRequest;
     
     public System.String lastResponse;
     
 
-    public bool V()
+    public bool IsRegionalVersion()
     {
         // This holds for every prefix that makes i() true, and also for "CA".
         bool result = qbxmlVersion.StartsWith("CA", System.StringComparison.Ordinal) || qbxmlVersion.StartsWith("OZ", System.StringComparison.Ordinal) || qbxmlVersion.StartsWith("AU", System.StringComparison.Ordinal) || qbxmlVersion.StartsWith("UK", System.StringComparison.Ordinal);
         return  result?true:false;
     }
-    public bool i()
+    public bool IsUkOrAustraliaVersion()
     {
         bool result = qbxmlVersion.StartsWith("OZ", System.StringComparison.Ordinal) || qbxmlVersion.StartsWith("AU", System.StringComparison.Ordinal) || qbxmlVersion.StartsWith("UK", System.StringComparison.Ordinal);
         return  result?true:false;
     }
-    public bool h()
+    public bool IsExporting()
     {
         bool exporting = isExporting;
         return exporting;
@@ -41,10 +41,10 @@ internal abstract class QbxmlComponent:QbxmlSession {
     
     
    /// <summary> Names and values of response elements not matched to a field</summary>
-    protected internal ItemList L;
-    protected internal ItemList N;
+    protected internal ItemList unmatchedNames;
+    protected internal ItemList unmatchedValues;
     
-    public ItemList O;
+    public ItemList customFieldNames;
     public ItemList customFieldValues;
     
     private ItemList appendAfterFields;
@@ -52,11 +52,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
     private ItemList appendAfterValues;
 
     /// <summary>Database fields of the component</summary>
-    protected internal GFZ[] o;
+    protected internal GFZ[] fields;
     protected internal int fieldCount;
     
     /// <summary>Global request mode - 0 => Synchronous , 1 => Async </summary>
-    protected internal int H;
+    protected internal int requestMode;
     
     
     
@@ -93,22 +93,22 @@ internal abstract class QbxmlComponent:QbxmlSession {
     /// <param name="parent">The parent component</param>
 	internal QbxmlComponent(System.Object parent):base(parent)
 	{
-	    B = "";
+	    lastRequest = "";
 	    lastResponse = "";
 	    includeRetElements = "";
 	    importNames = new ItemList();
 	    importValues = new ItemList();
-	    L = new ItemList();
-	    N = new ItemList();
+	    unmatchedNames = new ItemList();
+	    unmatchedValues = new ItemList();
 	    appendAfterFields = new ItemList();
 	    appendAfterValues = new ItemList();
         responseParser.Reset();
-	    H = 0;
+	    requestMode = 0;
 	}
     
     
     /// <summary>
-    /// Gives the element name that l(), G(), u(), T(), IsObjectElement() and x() wrap around the request body
+    /// Gives the element name that GetAddStart(), G(), u(), T(), IsObjectElement() and x() wrap around the request body
     /// and the export content.
     /// </summary>
     internal abstract System.String GetObjectName();
@@ -130,7 +130,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
     /// Opening tags for an add request. If GetObjectName() returns "X", the result is
     /// "&lt;XAddRq&gt;&lt;XAdd&gt;", and G() returns the matching "&lt;/XAdd&gt;&lt;/XAddRq&gt;".
     /// </summary>
-    internal System.String l()
+    internal System.String GetAddStart()
     {
         System.String tag;
         System.String[] parts = new String[5];
@@ -143,7 +143,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         return tag;
     }
     
-    internal System.String G()
+    internal System.String GetAddEnd()
     {
         System.String tag;
         System.String[] parts = new String[5];
@@ -160,7 +160,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// Opening tags for a modify request. If GetObjectName() returns "X", the result is
 	/// "&lt;XModRq&gt;&lt;XMod&gt;", and T() gives the matching close.
 	/// </summary>
-	internal System.String u()
+	internal System.String GetModStart()
     {
         System.String tag;
 
@@ -174,7 +174,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         return tag;
     }
     
-    internal System.String T()
+    internal System.String GetModEnd()
     {
         System.String tag;
         System.String[] parts = new String[5];
@@ -194,7 +194,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// </summary>
 	private GPl FindField(System.String name)
 	{
-		int index = G(name);
+		int index = FindFieldIndex(name);
         int kind;
         GPl result;
 		if (index >= 0)
@@ -207,24 +207,24 @@ internal abstract class QbxmlComponent:QbxmlSession {
             if (name.EndsWith("Name", System.StringComparison.Ordinal))
 			{
 				kind = NameField;
-                index = G(StringHelpers.Slice(name, 0, name.Length - 4));
+                index = FindFieldIndex(StringHelpers.Slice(name, 0, name.Length - 4));
 			}
             else if (name.EndsWith("Id", System.StringComparison.Ordinal))
 			{
 				kind = IdField;
-                index = G(StringHelpers.Slice(name, 0, name.Length - 2));
+                index = FindFieldIndex(StringHelpers.Slice(name, 0, name.Length - 2));
 			}
 			result = new GPl(index, kind);
 		}
 		return result;
 	}
 	
-	protected internal int G(System.String name)
+	protected internal int FindFieldIndex(System.String name)
 	{
 		int i = 0;
         while (i < fieldCount)
 		{
-			System.String fieldName = o[i].oM();
+			System.String fieldName = fields[i].oM();
             if (StringHelpers.EqualsIgnoreCase(fieldName, name))
 			{
 			    int found = i;
@@ -238,7 +238,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         return notFound;
 	}
 	
-	protected internal int IS(System.String[] names, System.String name, int count)
+	protected internal int IndexOfName(System.String[] names, System.String name, int count)
 	{
 		int found = - 1;
         int i = 0;
@@ -262,9 +262,9 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// markSet is true, as during import, the field is also flagged as user-set. Returns the
 	/// matched position, or -1.
 	/// </summary>
-	protected internal int M(GFZ field, System.String[] names, System.String[] values, int count, bool markSet)
+	protected internal int MatchField(GFZ field, System.String[] names, System.String[] values, int count, bool markSet)
 	{
-        int index = IS(names, field.ZZ(), count);
+        int index = IndexOfName(names, field.ZZ(), count);
         if (index != - 1)
 		{
 			field.XW(values[index]);
@@ -293,10 +293,10 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			// Which fields take part depends on the connection mode, p() when base.y() holds and
 			// b() otherwise. On an update (operation 1) in that mode, fields with oF() set are
 			// left out.
-			if (o[i] != null && ((base.IsOnline() && o[i].p()) || (!base.IsOnline() && o[i].b()))
-			    && !(operation == 1 && base.IsOnline() && o[i].oF()))
+			if (fields[i] != null && ((base.IsOnline() && fields[i].p()) || (!base.IsOnline() && fields[i].b()))
+			    && !(operation == 1 && base.IsOnline() && fields[i].oF()))
 			{
-			    status = o[i].Xn(operation);
+			    status = fields[i].Xn(operation);
 				// Status 3 hands the decision to the subclass through GetSpecialUsage(). Status 2 means the
 				// field is not emitted, and status 0 means the field is required.
 				special = status == 3;
@@ -304,28 +304,28 @@ internal abstract class QbxmlComponent:QbxmlSession {
 				{
 					status = GetSpecialUsage(i, operation);
 				}
-				if (status == 2 && o[i].ZE() && operation == 1)
+				if (status == 2 && fields[i].ZE() && operation == 1)
 				{
-					ReportWarning(801, "User-set value of " + o[i].oM() + ": " + o[i].Zq() + " cannot be set for this operation. Ignoring.");
+					ReportWarning(801, "User-set value of " + fields[i].oM() + ": " + fields[i].Zq() + " cannot be set for this operation. Ignoring.");
 				}
 				// Fields delegated through GetSpecialUsage() get their own message, so the two required-field
 				// errors can be told apart.
-				if (status == 0 && !o[i].ZX() && special)
+				if (status == 0 && !fields[i].ZX() && special)
 				{
-					throw new QbxmlException(201, "Field " + o[i].oM() + " is required in this context.");
+					throw new QbxmlException(201, "Field " + fields[i].oM() + " is required in this context.");
 				}
-				if (status == 0 && !o[i].ZX())
+				if (status == 0 && !fields[i].ZX())
 				{
-					throw new QbxmlException(201, "Required field " + o[i].oM() + " not specified.");
+					throw new QbxmlException(201, "Required field " + fields[i].oM() + " not specified.");
 				}
-				if (status != 2 && o[i].Xc(operation))
+				if (status != 2 && fields[i].Xc(operation))
 				{
-					request += o[i].e(operation);
+					request += fields[i].e(operation);
 				}
                 // Raw text registered through "appendafter:<field>" goes straight after that
                 // field's element, whether or not the field itself was written. It is matched by
                 // the field's ZZ() name.
-                int appendIndex = appendAfterFields.IndexOf(o[i].ZZ());
+                int appendIndex = appendAfterFields.IndexOf(fields[i].ZZ());
 				if (appendIndex != - 1)
 				{
 					request = System.String.Concat(request, appendAfterValues[appendIndex]);
@@ -338,13 +338,13 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		if (operation == 7 || operation == 8)
 		{
 			i = 0;
-			while (i < L.Count)
+			while (i < unmatchedNames.Count)
 			{
 				System.Object obj = request;
-                request = System.String.Concat(obj, "<", L[i], ">");
-				request = System.String.Concat(request, N[i]);
+                request = System.String.Concat(obj, "<", unmatchedNames[i], ">");
+				request = System.String.Concat(request, unmatchedValues[i]);
                 obj = request;
-                request = System.String.Concat(obj, "</", L[i], ">");
+                request = System.String.Concat(obj, "</", unmatchedNames[i], ">");
 				i++;
 			}
 		}
@@ -376,11 +376,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	    int i = 0;
 		while (i < fieldCount)
 		{
-			if (o[i] != null)
+			if (fields[i] != null)
 			{
-                if (o[i].oM().Equals("Id"))
+                if (fields[i].oM().Equals("Id"))
 				{
-					if (o[i].ZX())
+					if (fields[i].ZX())
 					{
 					    bool found = true;
                         return found;
@@ -396,7 +396,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// <summary>Creates the xml export document based on the set field values. If the primary key/id is 
     /// specified then the fields of an edit request are used.</summary>
 	/// <returns> xml document</returns>
-	public virtual System.String x()
+	public virtual System.String Export()
 	{
 		// h() reports this flag, so fields can see during BuildRequestBody() that the body is being built for
 		// export.
@@ -438,9 +438,9 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	}
 	
 	/// <summary>Launches a browser based client used for exporting.</summary>
-	public void e()
+	public void ExportToBrowser()
 	{
-		System.String export = x();
+		System.String export = Export();
         throw new QbxmlException(862, "There is no HTTP context.");
 	}
 
@@ -453,14 +453,14 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// <summary>Parses a response into the component.</summary>
 	/// <param name="response">plain xml string or HTML encoded string
 	/// </param>
-	public virtual void u(System.String response)
+	public virtual void ParseXml(System.String response)
 	{
 	    LoadResponse(response);
 	}
 	
 	/// <summary>Imports an exported xml document into the component.</summary>
 	/// <param name="document"></param>
-	public virtual void T(System.String document)
+	public virtual void Import(System.String document)
 	{
         ItemList elements;
 		try
@@ -596,7 +596,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// Adds one DataExtRet entry to the custom field lists O and customFieldValues. It needs both a DataExtName
 	/// and a DataExtValue element, and otherwise error 901 is raised.
 	/// </summary>
-	public void i(System.String dataExt)
+	public void AddCustomFieldEntry(System.String dataExt)
 	{
         int nameStart = dataExt.IndexOf("<DataExtName>", System.StringComparison.Ordinal);
         int nameEnd = - 1;
@@ -616,7 +616,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		    // text is taken before it is decoded.
 		    System.String name = ExpandedXmlStreamParser.Decode(StringHelpers.Slice(dataExt, nameStart + 13, nameEnd));
             System.String value = ExpandedXmlStreamParser.Decode(StringHelpers.Slice(dataExt, valueStart + 14, valueEnd));
-			O.Add(name);
+			customFieldNames.Add(name);
 			customFieldValues.Add(value);
 		}
 		else
@@ -630,7 +630,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// field and is not a line element goes into L and N, and every DataExtRet is added to O and
 	/// customFieldValues.
 	/// </summary>
-	protected internal void x(ExpandedXmlStreamParser parser, bool importing)
+	protected internal void ReadFields(ExpandedXmlStreamParser parser, bool importing)
 	{
 		parser.SelectPath("/[1]");
         ItemList elements = parser.GetChildren();
@@ -655,9 +655,9 @@ internal abstract class QbxmlComponent:QbxmlSession {
         bool[] matched = new bool[count];
 		// The unmatched-element and custom-field lists are rebuilt on every parse, so they
 		// describe only the latest response.
-		L = new ItemList();
-		N = new ItemList();
-		O = new ItemList();
+		unmatchedNames = new ItemList();
+		unmatchedValues = new ItemList();
+		customFieldNames = new ItemList();
 		customFieldValues = new ItemList();
 		
         i = 0;
@@ -669,9 +669,9 @@ internal abstract class QbxmlComponent:QbxmlSession {
         i = 0;
         while (i < fieldCount)
 		{
-			if (o[i] != null)
+			if (fields[i] != null)
 			{
-                int index = this.M(o[i], names, values, count, importing);
+                int index = this.MatchField(fields[i], names, values, count, importing);
                 if (index != - 1)
 				{
 					// If two fields share a ZZ() name, both mark the same element. An element is
@@ -687,12 +687,12 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			bool known = matched[i] ? true : IsLineElement(names[i]);
 			if (!known)
 			{
-				L.Add(names[i]);
-				N.Add(values[i]);
+				unmatchedNames.Add(names[i]);
+				unmatchedValues.Add(values[i]);
 			}
             if (names[i].Equals("DataExtRet"))
 			{
-				this.i(values[i]);
+				this.AddCustomFieldEntry(values[i]);
 			}
             i = i + 1;
 		}
@@ -714,11 +714,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
         parser.SetBuildDom(true);
         parser.Parse(response);
         parser.repairEncoding = g;
-		this.x(parser, importing);
+		this.ReadFields(parser, importing);
 		ParseOtherElements(parser);
 	}
 	
-	protected internal System.String s(System.String response, int operation)
+	protected internal System.String CheckResponse(System.String response, int operation)
 	{
         QbxmlException error = null;
 		try
@@ -788,7 +788,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// <summary>Sends the request to QuickBooks and parses the response.</summary>
 	/// <param name="request">The request.</param>
 	/// <param name="operation">The request type.</param>
-	protected internal void y(System.String request, int operation)
+	protected internal void SendAndParse(System.String request, int operation)
 	{
         if (debug)
 		{
@@ -797,14 +797,14 @@ internal abstract class QbxmlComponent:QbxmlSession {
 
         // When the prolog option is off, B records the request with its message set wrapper
         // stripped.
-        B = request;
+        lastRequest = request;
 
         if (!useXmlProlog)
 		{
-			B = h(B);
+			lastRequest = StripMessageSet(lastRequest);
 		}
 		// In async mode nothing is sent and nothing is parsed. Only B is left set.
-		if (H == 1)
+		if (requestMode == 1)
 		{
 			// Async
 			return;
@@ -814,7 +814,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		{
 			base.T("\n\n*** DEBUGGING INFO --- Incoming From QB: \n" + response);
 		}
-		System.String result = s(response, operation);
+		System.String result = CheckResponse(response, operation);
 		// Fields are cleared after the status check and before the parse, so an error response
 		// leaves the previous values untouched.
 		Reset();
@@ -828,7 +828,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	}
 
 	/// <summary>Sets up the <IncludeRetElement> section for conditional Query responses.</summary>
-	protected internal System.String D()
+	protected internal System.String GetIncludeRetElements()
 	{
         System.String elements;
         System.String[] list;
@@ -861,7 +861,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// <summary>Strips the message set wrapper from the outgoing request.</summary>
 	/// <returns> String</returns>
 	/// <param name="request">String</param>
-    protected internal System.String h(System.String request)
+    protected internal System.String StripMessageSet(System.String request)
 	{
         // Drops everything up to and including the ">" of the MsgsRq start tag, then cuts at the
         // base.D() trailer. Either step is skipped if its marker is missing.
@@ -909,14 +909,14 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	}
 
 	/// <summary>Gets the request mode.</summary>
-	public int F()
+	public int GetRequestMode()
 	{
-		int mode = H;
+		int mode = requestMode;
         return mode;
 	}
 	
 	/// <summary>Sets the request mode.</summary>
-	public void y(int mode)
+	public void SetRequestMode(int mode)
 	{
         // Only 0 (sync) and 1 (async) are accepted. H is left unchanged on any other value.
         bool valid = mode == 1 || mode == 0;
@@ -924,35 +924,35 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		{
 			throw new QbxmlException(832, "Invalid request mode.");
 		}
-		H = mode;
+		requestMode = mode;
 	}
 	
 	/// <summary>Any component, on every request, generates a QB xml request. This is stored in
 	/// this read only property.</summary>
-	public System.String M()
+	public System.String GetLastRequest()
 	{
-		System.String request = this.B;
+		System.String request = this.lastRequest;
 		return request;
 	}
 	
 	/// <summary>Any component, on every request, gets a response from before a parse
 	/// of that response takes place. This is stored in this readonly property.</summary>
-	public System.String K()
+	public System.String GetLastResponse()
 	{
 		System.String response = lastResponse;
 		return response;
 	}
 
 	/// <summary>
-	/// Parses a response handed in from outside. A full envelope containing "&lt;" + N() + "&gt;"
-	/// is first checked and unwrapped by s(). An empty result leaves the fields cleared.
+	/// Parses a response handed in from outside. A full envelope containing "&lt;" + unmatchedValues() + "&gt;"
+	/// is first checked and unwrapped by CheckResponse(). An empty result leaves the fields cleared.
 	/// </summary>
 	public virtual void LoadResponse(System.String response)
 	{
 		Reset();
 		if (response.IndexOf("<" + GetXmlRootName() + ">", System.StringComparison.Ordinal) != - 1)
 		{
-			response = s(response, 0);
+			response = CheckResponse(response, 0);
 		}
 		lastResponse = response;
         bool empty = response.Equals("");
@@ -967,7 +967,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	{
         // The check is skipped in async mode, and when base.y() is false. Otherwise U must be
         // non-empty.
-        bool ready = H == 1;
+        bool ready = requestMode == 1;
         if (ready)
         {
             return;
@@ -987,8 +987,8 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	public virtual void Add()
 	{
         EnsureConnectionOpened();
-        System.String request = BuildRequest(0, l(), G());
-		y(request, 0);
+        System.String request = BuildRequest(0, GetAddStart(), GetAddEnd());
+		SendAndParse(request, 0);
 	}
 	
 	/// <summary>Sends an update request built from the set field values.</summary>
@@ -999,8 +999,8 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	    // support stop here before a request is built.
 	    RebuildFromConnectionString(false);
         CheckUpdateSupported();
-        System.String request = BuildRequest(1, u(), T());
-		y(request, 1);
+        System.String request = BuildRequest(1, GetModStart(), GetModEnd());
+		SendAndParse(request, 1);
 	}
 	
 	/// <summary>Sends a delete request.</summary>
@@ -1008,7 +1008,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	{
         EnsureConnectionOpened();
         System.String request = BuildRequest(5, GetDeleteStart(), GetDeleteEnd());
-		y(request, 5);
+		SendAndParse(request, 5);
 	}
 
 	/// <summary>Gets the object with the given Id.</summary>
@@ -1029,7 +1029,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         parts[3] = GetQueryEnd();
         parts[4] = base.GetRequestFooter();
         System.String request = System.String.Concat(parts);
-		y(request, 3);
+		SendAndParse(request, 3);
 	}
 	
 	/// <summary>
@@ -1168,7 +1168,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// Writes one custom field through a separate GMi request. A custom field not yet cached is
 	/// added, and a cached one is modified. The object's Id must already be set.
 	/// </summary>
-	public void J(System.String name, System.String value)
+	public void SetCustomField(System.String name, System.String value)
 	{
 	    System.String existing;
         GMi customField;
@@ -1179,7 +1179,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		{
 			throw new QbxmlException(752, "Setting custom fields requires that QBXMLVersion be at least 3.0.");
 		}
-		existing = D(name);
+		existing = GetCustomField(name);
 		
         customField = new GMi(((ComponentBase)this).ownerObject);
         customField.SetDebugTrace(GetDebugTrace());
@@ -1219,15 +1219,15 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		{
 			customField.Update();
 		}
-		if (O == null || customFieldValues == null)
+		if (customFieldNames == null || customFieldValues == null)
 		{
-			O = new ItemList();
+			customFieldNames = new ItemList();
 			customFieldValues = new ItemList();
 		}
-		position = O.IndexOf(name);
+		position = customFieldNames.IndexOf(name);
 		if (position == - 1)
 		{
-			O.Add(name);
+			customFieldNames.Add(name);
 			customFieldValues.Add(value);
 		}
 		else
@@ -1239,7 +1239,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			}
 			else
 			{
-				O.RemoveAt(position);
+				customFieldNames.RemoveAt(position);
 				customFieldValues.RemoveAt(position);
 			}
 		}
@@ -1249,10 +1249,10 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// Custom field names are compared case-insensitively with the invariant culture. Both an
 	/// unknown name and a null list give "".
 	/// </summary>
-	public System.String D(System.String name)
+	public System.String GetCustomField(System.String name)
 	{
 	    System.String result;
-        if (O == null)
+        if (customFieldNames == null)
 		{
 			result = "";
 		}
@@ -1261,9 +1261,9 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		    int i;
             System.String customName;
             i = 0;
-            while (i < O.Count)
+            while (i < customFieldNames.Count)
 			{
-                customName = (System.String) O[i];
+                customName = (System.String) customFieldNames[i];
                 if (customName.ToLower(System.Globalization.CultureInfo.InvariantCulture).Equals(name.ToLower(System.Globalization.CultureInfo.InvariantCulture)))
 				{
                     result = (System.String) customFieldValues[i];
@@ -1290,8 +1290,8 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	public virtual void Reset()
 	{
 		this.BuildFields();
-		L = new ItemList();
-        N = new ItemList();
+		unmatchedNames = new ItemList();
+        unmatchedValues = new ItemList();
         appendAfterFields = new ItemList();
         appendAfterValues = new ItemList();
 		messageSetCounter = 0;
@@ -1347,25 +1347,25 @@ internal abstract class QbxmlComponent:QbxmlSession {
         {
             if (!setting.IsRead())
             {
-                M(setting.GetValue());
+                SelectPath(setting.GetValue());
             }
             else
             {
-                result = Wu();
+                result = GetCurrentPath();
                 return result;
             }
             return "";
         }
         if (setting.IsNamed("HasXPath"))
         {
-            result = K(setting.GetValue()) ? "True" : "False";
+            result = PathExists(setting.GetValue()) ? "True" : "False";
             return result;
         }
         if (setting.IsNamed("XChildren"))
         {
             if (setting.IsRead())
             {
-                result = System.String.Concat(new System.Object[] { WT() });
+                result = System.String.Concat(new System.Object[] { GetChildCount() });
                 return result;
             }
         }
@@ -1373,7 +1373,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         {
             if (setting.IsRead())
             {
-                result = WV();
+                result = GetElementName();
                 return result;
             }
         }
@@ -1381,7 +1381,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         {
             if (setting.IsRead())
             {
-                result = Wi();
+                result = GetElementText();
                 return result;
             }
         }
@@ -1392,7 +1392,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                 result = "";
                 return result;
             }
-            result = F(setting.GetValue());
+            result = BuildGetRequest(setting.GetValue());
             return result;
         }
         else if (setting.IsNamed("sendername"))
@@ -1473,22 +1473,22 @@ internal abstract class QbxmlComponent:QbxmlSession {
         }
         else if (setting.IsNamed("acctsync-import") && !setting.IsRead())
         {
-            T(setting.GetValue());
+            Import(setting.GetValue());
             return "";
         }
         else if (setting.IsNamed("AXMImport") && !setting.IsRead())
         {
-            T(setting.GetValue());
+            Import(setting.GetValue());
             return "";
         }
         else if (setting.IsNamed("AXMExport"))
         {
-            result = x();
+            result = Export();
             return result;
         }
         else if (setting.IsNamed("WebExport"))
         {
-            e();
+            ExportToBrowser();
             return "";
         }
         else if (setting.IsNamed("forcelineitemupdate"))
@@ -1544,19 +1544,19 @@ internal abstract class QbxmlComponent:QbxmlSession {
             {
                 if (field.q >= 0)
                 {
-                    // J() == 1 marks a write-only field, and J() == 0 marks a read-only field.
-                    if (o[field.q].J() == 1)
+                    // SetCustomField() == 1 marks a write-only field, and SetCustomField() == 0 marks a read-only field.
+                    if (fields[field.q].J() == 1)
                     {
                         throw new QbxmlException(403, "Read access attempted of write only field " + fieldName);
                     }
                     if (field.i == PlainField)
                     {
-                        result = o[field.q].Zq();
+                        result = fields[field.q].Zq();
                         return result;
                     }
                     try
                     {
-                        specialField = (GZn)o[field.q];
+                        specialField = (GZn)fields[field.q];
                     }
                     catch (System.Exception ex)
                     {
@@ -1574,16 +1574,16 @@ internal abstract class QbxmlComponent:QbxmlSession {
                 // Unknown names are read from custom fields, then from unmatched response
                 // elements, then from the base class. A custom value of "" falls through to the
                 // next source.
-                customValue = D(setting.GetName());
+                customValue = GetCustomField(setting.GetName());
                 if (!customValue.Equals(""))
                 {
                     result = customValue;
                     return result;
                 }
-                position = L.IndexOf(setting.GetName());
+                position = unmatchedNames.IndexOf(setting.GetName());
                 if (position != - 1)
                 {
-                    result = (System.String)N[position];
+                    result = (System.String)unmatchedValues[position];
                     return result;
                 }
                 result = base.Config(setting);
@@ -1591,23 +1591,23 @@ internal abstract class QbxmlComponent:QbxmlSession {
             }
             if (field.q >= 0)
             {
-                if (o[field.q].J() == 0 && writable)
+                if (fields[field.q].J() == 0 && writable)
                 {
                     message = "Write access attempted of read only field " + fieldName;
                     throw new QbxmlException(402, message);
                 }
                 // The field is flagged as user-set before the value is stored, so BuildRequestBody() treats it
                 // as specified.
-                o[field.q].u(true);
+                fields[field.q].u(true);
                 if (field.i == PlainField)
                 {
-                    o[field.q].XW(setting.GetValue());
+                    fields[field.q].XW(setting.GetValue());
                 }
                 else 
                 {
                     try
                     {
-                        specialField = (GZn)o[field.q];
+                        specialField = (GZn)fields[field.q];
                     }
                     catch (System.Exception ex)
                     {
@@ -1636,7 +1636,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
     /// Builds the get request string for an Id without sending it. The prolog and trailer are added
     /// only when useXmlProlog is true.
     /// </summary>
-    public System.String F(System.String id)
+    public System.String BuildGetRequest(System.String id)
     {
         id = id.Trim();
         if (id.Equals(""))
@@ -1662,37 +1662,37 @@ internal abstract class QbxmlComponent:QbxmlSession {
         return request;
     }
 
-    public void M(System.String xpath)
+    public void SelectPath(System.String xpath)
     {
         responseParser.SelectPath(xpath);
         return;
     }
 
-    public System.String Wu()
+    public System.String GetCurrentPath()
     {
         System.String xpath = responseParser.GetCurrentPath();
         return xpath;
     }
 
-    public int WT()
+    public int GetChildCount()
     {
         int children = responseParser.GetChildCount();
         return children;
     }
 
-    public System.String WV()
+    public System.String GetElementName()
     {
         System.String element = responseParser.GetElementName();
         return element;
     }
 
-    public System.String Wi()
+    public System.String GetElementText()
     {
         System.String text = responseParser.GetElementText();
         return text;
     }
 
-    public bool K(System.String xpath)
+    public bool PathExists(System.String xpath)
     {
         bool exists = responseParser.PathExists(xpath);
         return exists;

@@ -443,7 +443,7 @@ namespace rqo240H
     protected internal override void BuildFields()
     {
       base.BuildFields();
-      this.o = new GFZ[27];
+      this.fields = new GFZ[27];
       this.fieldCount = 27;
       this.t = new GZV(this, "", "DueDate", "DueDate", 1, 1, 2);
       base.t = new GPF(this, "", "Amount", "AmountDue", 2, 2, 0);
@@ -455,33 +455,33 @@ namespace rqo240H
       this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       this.j.h("4.0");
       this.j.T();
-      this.o[0] = this.L;
-      this.o[1] = fbn;
-      this.o[2] = w;
-      this.o[3] = a;
-      this.o[4] = base.F;
-      this.o[5] = fbv;
-      this.o[7] = fbo;
-      this.o[6] = fbw;
-      this.o[8] = t;
-      this.o[9] = base.t;
-      this.o[10] = fbu;
-      this.o[18] = j;
-      this.o[11] = fbp;
-      this.o[12] = this.F;
-      this.o[13] = E;
-      this.o[14] = fbq;
-      this.o[15] = fbr;
-      this.o[19] = this.fbt;
-      this.o[20] = ((Gqh) this).V;
-      this.o[21] = fbs;
-      this.o[22] = base.j;
-      this.o[23] = fba;
-      this.o[17] = h;
-      this.o[24] = this.q;
-      this.o[25] = ((GqV) this).w;
-      this.o[26] = fbb;
-      this.o[16] = ((GqV) this).V;
+      this.fields[0] = this.L;
+      this.fields[1] = fbn;
+      this.fields[2] = w;
+      this.fields[3] = a;
+      this.fields[4] = base.F;
+      this.fields[5] = fbv;
+      this.fields[7] = fbo;
+      this.fields[6] = fbw;
+      this.fields[8] = t;
+      this.fields[9] = base.t;
+      this.fields[10] = fbu;
+      this.fields[18] = j;
+      this.fields[11] = fbp;
+      this.fields[12] = this.F;
+      this.fields[13] = E;
+      this.fields[14] = fbq;
+      this.fields[15] = fbr;
+      this.fields[19] = this.fbt;
+      this.fields[20] = ((Gqh) this).V;
+      this.fields[21] = fbs;
+      this.fields[22] = base.j;
+      this.fields[23] = fba;
+      this.fields[17] = h;
+      this.fields[24] = this.q;
+      this.fields[25] = ((GqV) this).w;
+      this.fields[26] = fbb;
+      this.fields[16] = ((GqV) this).V;
     }
 
     protected internal override void CheckUpdateSupported()
@@ -609,7 +609,7 @@ namespace rqo240H
 
     protected internal override void BuildFields()
     {
-      this.o = new GFZ[20];
+      this.fields = new GFZ[20];
       this.fieldCount = 20;
       this.txnId = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
       this.timeCreated = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
@@ -637,27 +637,27 @@ namespace rqo240H
       this.currency.T();
       this.amountInHomeCurrency.h("8.0");
       this.fieldCount = 0;
-      this.o[this.fieldCount++] = this.txnId;
-      this.o[this.fieldCount++] = this.timeCreated;
-      this.o[this.fieldCount++] = this.timeModified;
-      this.o[this.fieldCount++] = this.editSequence;
-      this.o[this.fieldCount++] = this.txnNumber;
-      this.o[this.fieldCount++] = this.payeeEntity;
-      this.o[this.fieldCount++] = this.apAccount;
-      this.o[this.fieldCount++] = this.txnDate;
-      this.o[this.fieldCount++] = this.bankAccount;
-      this.o[this.fieldCount++] = this.creditCardAccount;
-      this.o[this.fieldCount++] = this.amount;
-      this.o[this.fieldCount++] = this.currency;
-      this.o[this.fieldCount++] = this.amountInHomeCurrency;
-      this.o[this.fieldCount++] = base.V;
-      this.o[this.fieldCount++] = this.isToBePrinted;
+      this.fields[this.fieldCount++] = this.txnId;
+      this.fields[this.fieldCount++] = this.timeCreated;
+      this.fields[this.fieldCount++] = this.timeModified;
+      this.fields[this.fieldCount++] = this.editSequence;
+      this.fields[this.fieldCount++] = this.txnNumber;
+      this.fields[this.fieldCount++] = this.payeeEntity;
+      this.fields[this.fieldCount++] = this.apAccount;
+      this.fields[this.fieldCount++] = this.txnDate;
+      this.fields[this.fieldCount++] = this.bankAccount;
+      this.fields[this.fieldCount++] = this.creditCardAccount;
+      this.fields[this.fieldCount++] = this.amount;
+      this.fields[this.fieldCount++] = this.currency;
+      this.fields[this.fieldCount++] = this.amountInHomeCurrency;
+      this.fields[this.fieldCount++] = base.V;
+      this.fields[this.fieldCount++] = this.isToBePrinted;
       this.toBePrintedIndex = this.fieldCount - 1;
-      this.o[this.fieldCount++] = this.refNumber;
-      this.o[this.fieldCount++] = this.memo;
-      this.o[this.fieldCount++] = this.appliedToTxn;
-      this.o[this.fieldCount++] = this.address;
-      this.o[this.fieldCount++] = this.addressBlock;
+      this.fields[this.fieldCount++] = this.refNumber;
+      this.fields[this.fieldCount++] = this.memo;
+      this.fields[this.fieldCount++] = this.appliedToTxn;
+      this.fields[this.fieldCount++] = this.address;
+      this.fields[this.fieldCount++] = this.addressBlock;
       // The payment method (Check at first) outlives the reset after each response.
       this.gi(this.paymentMethod);
     }
@@ -975,35 +975,35 @@ namespace rqo240H
 
     protected internal override void BuildFields()
     {
-      this.o = new GFZ[22];
+      this.fields = new GFZ[22];
       this.fieldCount = 22;
       base.BuildFields();
       this.P = new GZn(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
       this.fci = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
       this.fbo = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
       this.t = new GPF(this, "", "Amount", "Amount", 2, 2, 0);
-      this.o[0] = this.L;
-      this.o[4] = F;
-      this.o[6] = P;
-      this.o[5] = this.fci;
-      this.o[10] = this.fbp;
-      this.o[7] = this.fbo;
-      this.o[15] = this.fbt;
-      this.o[16] = ((Gqh) this).V;
-      this.o[17] = this.fbs;
-      this.o[18] = this.j;
-      this.o[8] = t;
-      this.o[9] = fbu;
-      this.o[11] = E;
-      this.o[12] = this.fbq;
-      this.o[13] = this.fbr;
-      this.o[1] = this.fbn;
-      this.o[2] = this.w;
-      this.o[3] = this.a;
-      this.o[19] = this.q;
-      this.o[20] = ((GqV) this).w;
-      this.o[21] = this.fbb;
-      this.o[14] = ((GqV) this).V;
+      this.fields[0] = this.L;
+      this.fields[4] = F;
+      this.fields[6] = P;
+      this.fields[5] = this.fci;
+      this.fields[10] = this.fbp;
+      this.fields[7] = this.fbo;
+      this.fields[15] = this.fbt;
+      this.fields[16] = ((Gqh) this).V;
+      this.fields[17] = this.fbs;
+      this.fields[18] = this.j;
+      this.fields[8] = t;
+      this.fields[9] = fbu;
+      this.fields[11] = E;
+      this.fields[12] = this.fbq;
+      this.fields[13] = this.fbr;
+      this.fields[1] = this.fbn;
+      this.fields[2] = this.w;
+      this.fields[3] = this.a;
+      this.fields[19] = this.q;
+      this.fields[20] = ((GqV) this).w;
+      this.fields[21] = this.fbb;
+      this.fields[14] = ((GqV) this).V;
     }
 
     protected internal override void CheckUpdateSupported()
@@ -1190,7 +1190,7 @@ namespace rqo240H
     protected internal override void BuildFields()
     {
       base.BuildFields();
-      this.o = new GFZ[25];
+      this.fields = new GFZ[25];
       this.fieldCount = 25;
       this.fcj = new GZn(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
       this.fck = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
@@ -1208,31 +1208,31 @@ namespace rqo240H
       this.C.T();
       this.R.T();
       this.Y.T();
-      this.o[0] = this.L;
-      this.o[1] = fbn;
-      this.o[2] = base.w;
-      this.o[3] = a;
-      this.o[4] = base.F;
-      this.o[6] = fcj;
-      this.o[8] = this.fbo;
-      this.o[5] = fck;
-      this.o[9] = t;
-      this.o[10] = fbu;
-      this.o[18] = this.fbt;
-      this.o[19] = ((Gqh) this).V;
-      this.o[20] = this.fbs;
-      this.o[21] = j;
-      this.o[12] = Q;
-      this.o[11] = E;
-      this.o[7] = this.fbp;
-      this.o[14] = this.R;
-      this.o[15] = this.C;
-      this.o[13] = H;
-      this.o[22] = this.q;
-      this.o[23] = ((GqV) this).w;
-      this.o[24] = fbb;
-      this.o[16] = ((GqV) this).V;
-      this.o[17] = this.Y;
+      this.fields[0] = this.L;
+      this.fields[1] = fbn;
+      this.fields[2] = base.w;
+      this.fields[3] = a;
+      this.fields[4] = base.F;
+      this.fields[6] = fcj;
+      this.fields[8] = this.fbo;
+      this.fields[5] = fck;
+      this.fields[9] = t;
+      this.fields[10] = fbu;
+      this.fields[18] = this.fbt;
+      this.fields[19] = ((Gqh) this).V;
+      this.fields[20] = this.fbs;
+      this.fields[21] = j;
+      this.fields[12] = Q;
+      this.fields[11] = E;
+      this.fields[7] = this.fbp;
+      this.fields[14] = this.R;
+      this.fields[15] = this.C;
+      this.fields[13] = H;
+      this.fields[22] = this.q;
+      this.fields[23] = ((GqV) this).w;
+      this.fields[24] = fbb;
+      this.fields[16] = ((GqV) this).V;
+      this.fields[17] = this.Y;
     }
 
     protected internal override void CheckUpdateSupported()

@@ -33,33 +33,33 @@ namespace rqo240H
     protected internal override void BuildFields()
     {
       base.BuildFields();
-      this.o = new GFZ[23];
+      this.fields = new GFZ[23];
       this.fieldCount = 23;
       base.t = new GPF(this, "", "Amount", "CreditAmount", 2, 2, 0);
       this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
-      this.o[0] = this.L;
-      this.o[1] = fbn;
-      this.o[2] = w;
-      this.o[3] = a;
-      this.o[4] = base.F;
-      this.o[5] = fbv;
-      this.o[6] = fbw;
-      this.o[7] = fbo;
-      this.o[8] = base.t;
-      this.o[9] = fbu;
-      this.o[10] = fbp;
-      this.o[11] = E;
-      this.o[12] = fbq;
-      this.o[13] = fbr;
-      this.o[14] = ((GqV) this).V;
-      this.o[15] = fba;
-      this.o[16] = this.fbt;
-      this.o[17] = ((Gqh) this).V;
-      this.o[18] = fbs;
-      this.o[19] = base.j;
-      this.o[20] = this.q;
-      this.o[21] = ((GqV) this).w;
-      this.o[22] = fbb;
+      this.fields[0] = this.L;
+      this.fields[1] = fbn;
+      this.fields[2] = w;
+      this.fields[3] = a;
+      this.fields[4] = base.F;
+      this.fields[5] = fbv;
+      this.fields[6] = fbw;
+      this.fields[7] = fbo;
+      this.fields[8] = base.t;
+      this.fields[9] = fbu;
+      this.fields[10] = fbp;
+      this.fields[11] = E;
+      this.fields[12] = fbq;
+      this.fields[13] = fbr;
+      this.fields[14] = ((GqV) this).V;
+      this.fields[15] = fba;
+      this.fields[16] = this.fbt;
+      this.fields[17] = ((Gqh) this).V;
+      this.fields[18] = fbs;
+      this.fields[19] = base.j;
+      this.fields[20] = this.q;
+      this.fields[21] = ((GqV) this).w;
+      this.fields[22] = fbb;
     }
 
     protected internal override void CheckUpdateSupported()

@@ -21,7 +21,7 @@ namespace rqo240H {
 				client.p("");
 				client.M(0);
 				client.SetConnectionString("");
-				client.y(0);
+				client.SetRequestMode(0);
 			} catch (ComponentException) {
 			}
 
@@ -147,19 +147,19 @@ namespace rqo240H {
 		}
 
 		public String Hq() {
-			return client.M();
+			return client.GetLastRequest();
 		}
 
 		public void Sd(Int32 value) {
 			try {
-				client.y(value);
+				client.SetRequestMode(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String HX() {
-			return client.K();
+			return client.GetLastResponse();
 		}
 
 		public void SB(String value) {

@@ -33,7 +33,7 @@ namespace rqo240H {
                 component.s("");
                 component.G("");
                 component.SetConnectionString("");
-                component.y(0);
+                component.SetRequestMode(0);
                 component.K("");
             } catch (ComponentException) {}
         }
@@ -334,18 +334,18 @@ namespace rqo240H {
         /// Reads M through the QbxmlComponent view of the component, not through GMh's own M.
         /// </summary>
         public string Hq() {
-            string result = ((QbxmlComponent)component).M();
+            string result = ((QbxmlComponent)component).GetLastRequest();
             return result;
         }
         public void Sd(int value) {
             try {
-                component.y(value);
+                component.SetRequestMode(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         public string HX() {
-            string result = component.K();
+            string result = component.GetLastResponse();
             return result;
         }
         public void SB(string value) {
@@ -416,7 +416,7 @@ namespace rqo240H {
         }
         public void RD(string name, string value) {
             try {
-                component.J(name, value);
+                component.SetCustomField(name, value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }

@@ -36,7 +36,7 @@ namespace rqo240H
                 component.ce("");
                 component.N("");
                 component.SetConnectionString("");
-                component.y(0);
+                component.SetRequestMode(0);
                 component.me("");
                 component.Q("");
                 component.cw(0);
@@ -414,7 +414,7 @@ namespace rqo240H
 
         public string Hq()
         {
-            string result = component.M();
+            string result = component.GetLastRequest();
             return result;
         }
 
@@ -422,7 +422,7 @@ namespace rqo240H
         {
             try
             {
-                component.y(value);
+                component.SetRequestMode(value);
             }
             catch (ComponentException ex)
             {
@@ -432,7 +432,7 @@ namespace rqo240H
 
         public string HX()
         {
-            string result = component.K();
+            string result = component.GetLastResponse();
             return result;
         }
 
@@ -836,7 +836,7 @@ namespace rqo240H
         {
             try
             {
-                component.J(name, value);
+                component.SetCustomField(name, value);
             }
             catch (ComponentException ex)
             {

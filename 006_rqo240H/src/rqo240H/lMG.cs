@@ -52,7 +52,7 @@ namespace rqo240H
 				component.G("");
 				component.w("");
 				component.SetConnectionString("");
-				component.y(0);
+				component.SetRequestMode(0);
 				component.O("");
 				((Gqy)component).A("");
 			}
@@ -874,7 +874,7 @@ namespace rqo240H
 
 		public string Hq()
 		{
-			string result = component.M();
+			string result = component.GetLastRequest();
 			return result;
 		}
 
@@ -882,7 +882,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.y(value);
+				component.SetRequestMode(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -892,7 +892,7 @@ namespace rqo240H
 
 		public string HX()
 		{
-			string result = component.K();
+			string result = component.GetLastResponse();
 			return result;
 		}
 
@@ -1023,7 +1023,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.J(name, value);
+				component.SetCustomField(name, value);
 			}
 			catch (ComponentException ex)
 			{

@@ -285,11 +285,11 @@ namespace rqo240H {
 		}
 
 		public String Hq() {
-			return client.M();
+			return client.GetLastRequest();
 		}
 
 		public String HX() {
-			return client.K();
+			return client.GetLastResponse();
 		}
 
 		public void SB(String value) {
@@ -302,7 +302,7 @@ namespace rqo240H {
 
 		public void Sd(Int32 value) {
 			try {
-				client.y(value);
+				client.SetRequestMode(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

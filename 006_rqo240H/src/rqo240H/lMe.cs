@@ -64,7 +64,7 @@ namespace rqo240H {
 		}
 
 		public int ww() {
-			return ((GqB)((QbxmlComponent)client).o[client.UfB()]).A().Count;
+			return ((GqB)((QbxmlComponent)client).fields[client.UfB()]).A().Count;
 		}
 
 		public int wm() {
@@ -73,12 +73,12 @@ namespace rqo240H {
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((GqB)((QbxmlComponent)client).o[client.UfB()]).A();
+			return ((GqB)((QbxmlComponent)client).fields[client.UfB()]).A();
 		}
 
 		public void SetCustomField(string name, string value) {
 			try {
-				client.J(name, value);
+				client.SetCustomField(name, value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -125,11 +125,11 @@ namespace rqo240H {
 		}
 
 		public string Hq() {
-			return ((QbxmlComponent)client).M();
+			return ((QbxmlComponent)client).GetLastRequest();
 		}
 
 		public string HX() {
-			return ((QbxmlComponent)client).K();
+			return ((QbxmlComponent)client).GetLastResponse();
 		}
 
 		public void SB(string response) {
@@ -142,7 +142,7 @@ namespace rqo240H {
 
 		public void Sd(int mode) {
 			try {
-				client.y(mode);
+				client.SetRequestMode(mode);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

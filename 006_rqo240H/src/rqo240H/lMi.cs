@@ -34,7 +34,7 @@ namespace rqo240H
 				component = new GqK(this, (owner == null) ? this : owner);
 				component.T("");
 				component.SetConnectionString("");
-				component.y(0);
+				component.SetRequestMode(0);
 			}
 			catch (ComponentException )
 			{
@@ -137,13 +137,13 @@ namespace rqo240H
 		/// </summary>
 		public string Hq()
 		{
-			string result = ((QbxmlComponent)component).M();
+			string result = ((QbxmlComponent)component).GetLastRequest();
 			return result;
 		}
 
 		public int l()
 		{
-			int result = ((QbxmlComponent)component).F();
+			int result = ((QbxmlComponent)component).GetRequestMode();
 			return result;
 		}
 
@@ -151,7 +151,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.y(value);
+				component.SetRequestMode(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -161,7 +161,7 @@ namespace rqo240H
 
 		public string HX()
 		{
-			string result = component.K();
+			string result = component.GetLastResponse();
 			return result;
 		}
 

@@ -34,7 +34,7 @@ namespace rqo240H
                 // failure skips the calls after it.
                 this.component.V(0);
                 this.component.SetConnectionString("");
-                this.component.y(0);
+                this.component.SetRequestMode(0);
                 this.component.p("");
                 this.component.b("");
             }
@@ -409,7 +409,7 @@ namespace rqo240H
 
         public string Hq()
         {
-            string str = this.component.M();
+            string str = this.component.GetLastRequest();
             return str;
         }
 
@@ -417,7 +417,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.y(newValue);
+                this.component.SetRequestMode(newValue);
             }
             catch (ComponentException ex)
             {
@@ -427,7 +427,7 @@ namespace rqo240H
 
         public string HX()
         {
-            string str = this.component.K();
+            string str = this.component.GetLastResponse();
             return str;
         }
 
@@ -560,7 +560,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.J(tableName, columnName);
+                this.component.SetCustomField(tableName, columnName);
             }
             catch (ComponentException ex)
             {

@@ -48,7 +48,7 @@ namespace rqo240H
                 this.component.gL("");
                 this.component.M("");
                 this.component.SetConnectionString("");
-                this.component.y(0);
+                this.component.SetRequestMode(0);
                 this.component.O("");
                 this.component.A("");
                 this.component.s("");
@@ -928,7 +928,7 @@ namespace rqo240H
 
         public string Hq()
         {
-            string str = this.component.M();
+            string str = this.component.GetLastRequest();
             return str;
         }
 
@@ -936,7 +936,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.y(newValue);
+                this.component.SetRequestMode(newValue);
             }
             catch (ComponentException ex)
             {
@@ -946,7 +946,7 @@ namespace rqo240H
 
         public string HX()
         {
-            string str = this.component.K();
+            string str = this.component.GetLastResponse();
             return str;
         }
 
@@ -1121,7 +1121,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.J(tableName, columnName);
+                this.component.SetCustomField(tableName, columnName);
             }
             catch (ComponentException ex)
             {

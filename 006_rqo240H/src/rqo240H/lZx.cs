@@ -211,11 +211,11 @@ namespace rqo240H {
 		}
 
 		public String Hq() {
-			return ((QbxmlComponent) client).M();
+			return ((QbxmlComponent) client).GetLastRequest();
 		}
 
 		public String HX() {
-			return ((QbxmlComponent) client).K();
+			return ((QbxmlComponent) client).GetLastResponse();
 		}
 
 		public void SB(String value) {
@@ -228,7 +228,7 @@ namespace rqo240H {
 
 		public void Sd(Int32 value) {
 			try {
-				client.y(value);
+				client.SetRequestMode(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

@@ -32,7 +32,7 @@ namespace rqo240H
                 	bodvobj.Q("");
                 	bodvobj.w("");
                 	bodvobj.SetConnectionString("");
-                	bodvobj.y(0);
+                	bodvobj.SetRequestMode(0);
                 	bodvobj.F("");
                 	bodvobj.V("");
                 } catch (ComponentException) {}
@@ -293,20 +293,20 @@ namespace rqo240H
             }            
 
 			public String Hq() {
-				String retobj = ((QbxmlComponent) bodvobj).M();
+				String retobj = ((QbxmlComponent) bodvobj).GetLastRequest();
 				return retobj;
 			}
 
 			public void Sd(Int32 param) {
 				try {
-					bodvobj.y(param);
+					bodvobj.SetRequestMode(param);
 				} catch (ComponentException e) {
 					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public String HX() {
-				String retobj = ((QbxmlComponent) bodvobj).K();
+				String retobj = ((QbxmlComponent) bodvobj).GetLastResponse();
 				return retobj;
 			}
 

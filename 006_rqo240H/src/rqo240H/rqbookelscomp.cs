@@ -39,11 +39,11 @@ namespace rqo240H
       // A slot index of -1 means the subclass has no such collection, so that slot is skipped.
       if(Ufd()!=-1)
       {
-        ((GqB)o[Ufd()]).G(target);
+        ((GqB)fields[Ufd()]).G(target);
       }
       if(UfB()!=-1)
       {
-        ((GqB)o[UfB()]).G(target);
+        ((GqB)fields[UfB()]).G(target);
       }
       if(fba!=null)
       {
@@ -77,7 +77,7 @@ namespace rqo240H
       {
         request+="<IncludeLinkedTxns>true</IncludeLinkedTxns>";
       }
-      request+=D();
+      request+=GetIncludeRetElements();
       // OwnerID 0 is added from qbXML 2.0 on, and only when y() is false.
       if(((QbxmlSession)this).IsVersionAtLeast("2.0")&&!IsOnline())
       {
@@ -184,7 +184,7 @@ namespace rqo240H
     {
       // Thirteen slots match the thirteen assignments below; adding a field means enlarging this
       // array and keeping UfB pointing at the adjustment line collection.
-      o=new GFZ[13];
+      fields=new GFZ[13];
       txnId = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
       timeCreated = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
       timeModified = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
@@ -199,21 +199,21 @@ namespace rqo240H
       memo = new GZu(this, "", "Memo", "Memo", 1, 1, 2, 4095);
       adjustmentLines = new GqT(this, "InventoryAdjustmentLine", "", "InventoryAdjustmentLineRet", "", 0, 1, 2);
       fieldCount=0;
-      o[fieldCount++]=txnId;
-      o[fieldCount++]=timeCreated;
-      o[fieldCount++]=timeModified;
-      o[fieldCount++]=editSequence;
-      o[fieldCount++]=txnNumber;
-      o[fieldCount++]=account;
-      o[fieldCount++]=txnDate;
-      o[fieldCount++]=refNumber;
+      fields[fieldCount++]=txnId;
+      fields[fieldCount++]=timeCreated;
+      fields[fieldCount++]=timeModified;
+      fields[fieldCount++]=editSequence;
+      fields[fieldCount++]=txnNumber;
+      fields[fieldCount++]=account;
+      fields[fieldCount++]=txnDate;
+      fields[fieldCount++]=refNumber;
       // inventorySite sits after refNumber here for add requests; ZW temporarily moves it ahead of
       // txnDate, so changing this order also means changing the indices used there.
-      o[fieldCount++]=inventorySite;
-      o[fieldCount++]=customer;
-      o[fieldCount++]=classRef;
-      o[fieldCount++]=memo;
-      o[fieldCount++]=adjustmentLines;
+      fields[fieldCount++]=inventorySite;
+      fields[fieldCount++]=customer;
+      fields[fieldCount++]=classRef;
+      fields[fieldCount++]=memo;
+      fields[fieldCount++]=adjustmentLines;
       // Recorded after the last assignment, so with thirteen fields this is 12; UfB returns it so
       // Xo and the line-collection lookups can find the adjustment lines.
       adjustmentLinesIndex=fieldCount-1;
@@ -500,18 +500,18 @@ namespace rqo240H
             // The slot array is built in write order (txnDate at 6, refNumber 7, inventorySite 8);
             // an update request needs inventorySite first, so the three slots are rotated here and
             // restored in the finally block even if base.ZW throws.
-            o[7] = this.txnDate;
-            o[8] = this.refNumber;
-            o[6] = this.inventorySite;
+            fields[7] = this.txnDate;
+            fields[8] = this.refNumber;
+            fields[6] = this.inventorySite;
             base.Update();
         }
         finally
         {
             // Restores the write-order layout so later add requests and index-based lookups see
             // the original positions.
-            o[6] = this.txnDate;
-            o[7] = this.refNumber;
-            o[8] = this.inventorySite;
+            fields[6] = this.txnDate;
+            fields[7] = this.refNumber;
+            fields[8] = this.inventorySite;
         }
     }
   }
@@ -1069,7 +1069,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
     {
       // The line collection may be addressed by the generic names or by its own element name; with
       // no collection the name is empty.
-      string lineCollectionName=((UfB()==-1)?"":o[UfB()].oM());
+      string lineCollectionName=((UfB()==-1)?"":fields[UfB()].oM());
       if(!StringHelpers.EqualsIgnoreCase(collection, "LineItem") && !StringHelpers.EqualsIgnoreCase(collection, "LineItems") && !StringHelpers.EqualsIgnoreCase(collection, "Items") && !StringHelpers.EqualsIgnoreCase(collection, "Item") && !StringHelpers.EqualsIgnoreCase(collection, lineCollectionName))
       {
         throw new QbxmlException(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
@@ -1085,7 +1085,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
     }
     internal override void SetIndexedSpecialField(string collection, string field, string value, int index)
     {
-      string lineCollectionName=((UfB()==-1)?"":o[UfB()].oM());
+      string lineCollectionName=((UfB()==-1)?"":fields[UfB()].oM());
       if(!StringHelpers.EqualsIgnoreCase(collection, "LineItem") && !StringHelpers.EqualsIgnoreCase(collection, "LineItems") && !StringHelpers.EqualsIgnoreCase(collection, "Items") && !StringHelpers.EqualsIgnoreCase(collection, "Item") && !StringHelpers.EqualsIgnoreCase(collection, lineCollectionName))
       {
         throw new QbxmlException(401, "The field does not exist: "+collection+"."+field+"["+index+"]");

@@ -627,7 +627,7 @@ namespace rqo240H {
 		/// </summary>
 		protected internal override void BuildFields()
 		{
-			base.o = new GFZ[10];
+			base.fields = new GFZ[10];
 			idField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
 			timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
 			timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
@@ -646,35 +646,35 @@ namespace rqo240H {
 			currencyField.h("8.0");
 			currencyField.T();
 			fieldCount = 0;
-			GFZ[] array = base.o;
+			GFZ[] array = base.fields;
 			int num;
 			fieldCount = (num = fieldCount) + 1;
 			array[num] = idField;
-			GFZ[] array2 = base.o;
+			GFZ[] array2 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array2[num] = timeCreatedField;
-			GFZ[] array3 = base.o;
+			GFZ[] array3 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array3[num] = timeModifiedField;
-			GFZ[] array4 = base.o;
+			GFZ[] array4 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array4[num] = editSequenceField;
-			GFZ[] array5 = base.o;
+			GFZ[] array5 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array5[num] = nameField;
-			GFZ[] array6 = base.o;
+			GFZ[] array6 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array6[num] = isActiveField;
-			GFZ[] array7 = base.o;
+			GFZ[] array7 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array7[num] = priceLevelTypeField;
-			GFZ[] array8 = base.o;
+			GFZ[] array8 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array8[num] = fixedPercentageField;
-			GFZ[] array9 = base.o;
+			GFZ[] array9 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array9[num] = perItemList;
-			GFZ[] array10 = base.o;
+			GFZ[] array10 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array10[num] = currencyField;
 			lastIndex = fieldCount - 1;
@@ -1031,7 +1031,7 @@ namespace rqo240H {
 		
 		protected internal override void BuildFields()
 		{
-			base.o = new GFZ[36];
+			base.fields = new GFZ[36];
 			// The array is filled by explicit index below rather than in sequence, so fieldCount is set
 			// to 36 up front. Every slot from 0 to 35 is assigned exactly once.
 			fieldCount = 36;
@@ -1090,43 +1090,43 @@ namespace rqo240H {
 			// Currency is read-only here: its add and modify usage are 2 and 0, unlike the
 			// writable currency on PriceLevel.
 			B.T();
-			base.o[0] = n;
-			base.o[4] = o;
-			base.o[5] = fjv;
-			base.o[7] = W;
-			base.o[10] = L;
-			base.o[9] = fjw;
-			base.o[15] = fjx;
-			base.o[14] = j;
+			base.fields[0] = n;
+			base.fields[4] = o;
+			base.fields[5] = fjv;
+			base.fields[7] = W;
+			base.fields[10] = L;
+			base.fields[9] = fjw;
+			base.fields[15] = fjx;
+			base.fields[14] = j;
 			// Slot 30 holds the line list, matching the value 30 returned by UfB.
-			base.o[30] = T;
-			base.o[12] = fjy;
-			base.o[11] = fjz;
-			base.o[16] = fka;
-			base.o[19] = fkb;
-			base.o[20] = B;
-			base.o[21] = fkc;
-			base.o[22] = S;
-			base.o[23] = q;
-			base.o[13] = fkd;
-			base.o[1] = fjs;
-			base.o[2] = fjt;
-			base.o[3] = fju;
-			base.o[17] = fke;
-			base.o[6] = fkf;
-			base.o[31] = fba;
-			base.o[32] = base.q;
-			base.o[33] = base.w;
-			base.o[34] = fbb;
-			base.o[8] = t;
-			base.o[18] = fkg;
-			base.o[24] = fkh;
-			base.o[25] = fki;
-			base.o[26] = fkl;
-			base.o[27] = fkj;
-			base.o[28] = fkk;
-			base.o[29] = ((GqV)this).V;
-			base.o[35] = i;
+			base.fields[30] = T;
+			base.fields[12] = fjy;
+			base.fields[11] = fjz;
+			base.fields[16] = fka;
+			base.fields[19] = fkb;
+			base.fields[20] = B;
+			base.fields[21] = fkc;
+			base.fields[22] = S;
+			base.fields[23] = q;
+			base.fields[13] = fkd;
+			base.fields[1] = fjs;
+			base.fields[2] = fjt;
+			base.fields[3] = fju;
+			base.fields[17] = fke;
+			base.fields[6] = fkf;
+			base.fields[31] = fba;
+			base.fields[32] = base.q;
+			base.fields[33] = base.w;
+			base.fields[34] = fbb;
+			base.fields[8] = t;
+			base.fields[18] = fkg;
+			base.fields[24] = fkh;
+			base.fields[25] = fki;
+			base.fields[26] = fkl;
+			base.fields[27] = fkj;
+			base.fields[28] = fkk;
+			base.fields[29] = ((GqV)this).V;
+			base.fields[35] = i;
 		}
 		
 		public GKZ(object owner, object parent) : base(parent)

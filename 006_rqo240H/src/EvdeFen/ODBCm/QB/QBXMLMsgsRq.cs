@@ -80,12 +80,12 @@ namespace EvdeFen.ODBCm.QB
 		public void SetEligibleFor1099(bool value) { client.vy(value); }
 		public void SetDataExtValue(string name, string value) { dataExt.Add(new string[] { name, value }); }
 
-		/// <summary>Writes one custom field of the vendor whose Id is set (QbxmlComponent.J).</summary>
+		/// <summary>Writes one custom field of the vendor whose Id is set (QbxmlComponent.SetCustomField).</summary>
 		internal void WriteDataExt(string name, string value)
 		{
 			try
 			{
-				client.J(name, value);
+				client.SetCustomField(name, value);
 			}
 			catch (ComponentException ex)
 			{
@@ -141,8 +141,8 @@ namespace EvdeFen.ODBCm.QB
 			}
 		}
 
-		public String Hq() { return client.M(); }
-		public String HX() { return client.K(); }
+		public String Hq() { return client.GetLastRequest(); }
+		public String HX() { return client.GetLastResponse(); }
 
 		public void SB(String value)
 		{
@@ -160,7 +160,7 @@ namespace EvdeFen.ODBCm.QB
 		{
 			try
 			{
-				client.y(value);
+				client.SetRequestMode(value);
 			}
 			catch (ComponentException ex)
 			{

@@ -61,7 +61,7 @@ namespace OdbcRuntime
 
 		public int AllocHandle(short handleType, IntPtr outputHandle)
 		{
-			V();
+			BeginCall();
 			DiagnosticsHandle handle;
 			if (handleType == 4)
 			{
@@ -74,13 +74,13 @@ namespace OdbcRuntime
 			{
 				if (!connected)
 				{
-					return F(OdbcError.NotConnected);
+					return EndCall(OdbcError.NotConnected);
 				}
 				handle = new StatementHandle(this);
 			}
 			LogTrace(LogLevel.Trace, "SQLAllocHandle", "handleType: {0}, outputHandle: {1}", new object[] { handleType, outputHandle });
 			HandleError error = HandleManager.Register(handle, outputHandle);
-			return error != null ? error.GetReturnCode() : F(null);
+			return error != null ? error.GetReturnCode() : EndCall(null);
 		}
 
 		/// <summary>Detaches a descriptor that is being freed.</summary>
@@ -91,11 +91,11 @@ namespace OdbcRuntime
 
 		public int Connect(IntPtr serverName, short nameLength1, IntPtr userName, short nameLength2, IntPtr authentication, short nameLength3, int codepage)
 		{
-			V();
+			BeginCall();
 			string dsn, user, password;
-			BufferMarshal.s(serverName, Bytes(nameLength1, codepage), out dsn, codepage);
-			BufferMarshal.s(userName, Bytes(nameLength2, codepage), out user, codepage);
-			BufferMarshal.s(authentication, Bytes(nameLength3, codepage), out password, codepage);
+			BufferMarshal.ReadString(serverName, Bytes(nameLength1, codepage), out dsn, codepage);
+			BufferMarshal.ReadString(userName, Bytes(nameLength2, codepage), out user, codepage);
+			BufferMarshal.ReadString(authentication, Bytes(nameLength3, codepage), out password, codepage);
 			DbConnectionStringBuilder settings = new DbConnectionStringBuilder();
 			settings["DSN"] = dsn;
 			if (!string.IsNullOrEmpty(user))
@@ -106,20 +106,20 @@ namespace OdbcRuntime
 			{
 				settings["Password"] = password;
 			}
-			return F(Open(settings.ConnectionString));
+			return EndCall(Open(settings.ConnectionString));
 		}
 
 		public int DriverConnect(IntPtr hwnd, IntPtr connStrIn, short connStrInLength, IntPtr connStrOut, short connStrOutMax, IntPtr connStrOutLength, ushort driverCompletion, int codepage)
 		{
-			V();
+			BeginCall();
 			string text;
-			BufferMarshal.s(connStrIn, Bytes(connStrInLength, codepage), out text, codepage);
+			BufferMarshal.ReadString(connStrIn, Bytes(connStrInLength, codepage), out text, codepage);
 			OdbcError error = Open(text);
 			if (error == null)
 			{
-				error = BufferMarshal.F(text, connStrOut, connStrOutMax, connStrOutLength, typeof(short), true, codepage);
+				error = BufferMarshal.WriteString(text, connStrOut, connStrOutMax, connStrOutLength, typeof(short), true, codepage);
 			}
-			return F(error);
+			return EndCall(error);
 		}
 
 		/// <summary>Every setting has a default, so one round connects with what is given.</summary>
@@ -130,22 +130,22 @@ namespace OdbcRuntime
 
 		public int Disconnect()
 		{
-			V();
+			BeginCall();
 			if (!connected)
 			{
-				return F(OdbcError.NotConnected);
+				return EndCall(OdbcError.NotConnected);
 			}
 			Close();
 			connected = false;
-			return F(null);
+			return EndCall(null);
 		}
 
 		public int FreeConnect()
 		{
-			V();
+			BeginCall();
 			if (connected)
 			{
-				return F(OdbcError.SequenceError);
+				return EndCall(OdbcError.SequenceError);
 			}
 			return ReleaseHandle();
 		}
@@ -156,13 +156,13 @@ namespace OdbcRuntime
 		/// </summary>
 		public int EndTran(short completionType)
 		{
-			V();
-			return F(completionType == 1 ? OdbcError.NotSupported : null); // SQL_ROLLBACK
+			BeginCall();
+			return EndCall(completionType == 1 ? OdbcError.NotSupported : null); // SQL_ROLLBACK
 		}
 
 		public int GetConnectAttr(int attribute, IntPtr value, int bufferLength, IntPtr stringLength, int codepage)
 		{
-			V();
+			BeginCall();
 			object current;
 			if (attribute == 1209) // SQL_ATTR_CONNECTION_DEAD
 			{
@@ -170,50 +170,50 @@ namespace OdbcRuntime
 			}
 			else if (!attributes.TryGetValue(attribute, out current))
 			{
-				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
+				return EndCall(new OdbcError("HY092", "Invalid attribute/option identifier"));
 			}
 			DescriptorFieldValue field = current is string ? new DescriptorFieldValue(0, DescriptorFieldKind.biY, current) : new DescriptorFieldValue(0, DescriptorFieldKind.tiz, current);
-			return F(BufferMarshal.s(field, value, bufferLength, stringLength, typeof(int), codepage));
+			return EndCall(BufferMarshal.WriteField(field, value, bufferLength, stringLength, typeof(int), codepage));
 		}
 
 		public int SetConnectAttr(int attribute, IntPtr value, int stringLength, int codepage)
 		{
-			V();
+			BeginCall();
 			object current;
 			if (!attributes.TryGetValue(attribute, out current))
 			{
-				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
+				return EndCall(new OdbcError("HY092", "Invalid attribute/option identifier"));
 			}
 			if (current is string)
 			{
 				string text;
-				BufferMarshal.s(value, Bytes(stringLength, codepage), out text, codepage);
+				BufferMarshal.ReadString(value, Bytes(stringLength, codepage), out text, codepage);
 				attributes[attribute] = text;
 			}
 			else
 			{
-				attributes[attribute] = BufferMarshal.G(value);
+				attributes[attribute] = BufferMarshal.ToInt(value);
 			}
-			return F(null);
+			return EndCall(null);
 		}
 
 		public int NativeSql(IntPtr sqlIn, int sqlInLength, IntPtr sqlOut, int sqlOutMax, IntPtr sqlOutLength, int codepage)
 		{
-			V();
+			BeginCall();
 			string text;
-			BufferMarshal.s(sqlIn, Bytes(sqlInLength, codepage), out text, codepage);
-			return F(BufferMarshal.F(text, sqlOut, sqlOutMax, sqlOutLength, typeof(int), true, codepage));
+			BufferMarshal.ReadString(sqlIn, Bytes(sqlInLength, codepage), out text, codepage);
+			return EndCall(BufferMarshal.WriteString(text, sqlOut, sqlOutMax, sqlOutLength, typeof(int), true, codepage));
 		}
 
 		public int GetInfo(ushort infoType, IntPtr infoValue, short bufferLength, IntPtr stringLength, int codepage)
 		{
-			V();
+			BeginCall();
 			DescriptorFieldValue field = Info(infoType);
 			if (field == null)
 			{
-				return F(new OdbcError("HY096", "Information type out of range"));
+				return EndCall(new OdbcError("HY096", "Information type out of range"));
 			}
-			return F(BufferMarshal.s(field, infoValue, bufferLength, stringLength, typeof(short), codepage));
+			return EndCall(BufferMarshal.WriteField(field, infoValue, bufferLength, stringLength, typeof(short), codepage));
 		}
 
 		/// <summary>The SQLGetInfo answers: strings, SQLUSMALLINT (X) and SQLUINTEGER bitmasks (tiz).</summary>

@@ -6,7 +6,7 @@ using rqo240H;
 namespace OdbcRuntime
 {
 	/// <summary>
-	/// What every handle has: its diagnostic records, cleared at the start of each call (V) and read
+	/// What every handle has: its diagnostic records, cleared at the start of each call (BeginCall) and read
 	/// through SQLGetDiagRec/SQLGetDiagField/SQLError, and its trace (Trace).
 	/// </summary>
 	internal abstract class DiagnosticsHandle
@@ -28,18 +28,18 @@ namespace OdbcRuntime
 		{
 			if (Trace != null)
 			{
-				Trace.w(level, fn, format, args);
+				Trace.Write(level, fn, format, args);
 			}
 		}
 
 		/// <summary>Starts a call: the records of the last call go.</summary>
-		internal void V()
+		internal void BeginCall()
 		{
 			errors.Clear();
 		}
 
 		/// <summary>Ends a call: an error gives SQL_ERROR, a warning SQL_SUCCESS_WITH_INFO.</summary>
-		internal int F(OdbcError diagnostic)
+		internal int EndCall(OdbcError diagnostic)
 		{
 			if (diagnostic != null)
 			{
@@ -70,12 +70,12 @@ namespace OdbcRuntime
 				return SQL_NO_DATA;
 			}
 			OdbcError error = errors[recNumber - 1];
-			BufferMarshal.F(error.SqlState, sqlstate, 6, IntPtr.Zero, typeof(short), true, codepage);
+			BufferMarshal.WriteString(error.SqlState, sqlstate, 6, IntPtr.Zero, typeof(short), true, codepage);
 			if (nativeError != IntPtr.Zero)
 			{
 				Marshal.WriteInt32(nativeError, error.NativeError);
 			}
-			return BufferMarshal.F(error.Message, messageText, bufferLength, textLength, typeof(short), true, codepage) == null ? 0 : 1;
+			return BufferMarshal.WriteString(error.Message, messageText, bufferLength, textLength, typeof(short), true, codepage) == null ? 0 : 1;
 		}
 
 		public int GetDiagField(short recNumber, short diagIdentifier, IntPtr diagInfo, short bufferLength, IntPtr stringLength, int codepage)
@@ -84,7 +84,7 @@ namespace OdbcRuntime
 			switch (diagIdentifier)
 			{
 				case 2: // SQL_DIAG_NUMBER
-					BufferMarshal.s(new DescriptorFieldValue(diagIdentifier, DescriptorFieldKind.tiz, errors.Count), diagInfo, bufferLength, stringLength, typeof(short), codepage);
+					BufferMarshal.WriteField(new DescriptorFieldValue(diagIdentifier, DescriptorFieldKind.tiz, errors.Count), diagInfo, bufferLength, stringLength, typeof(short), codepage);
 					return 0;
 				case 4: // SQL_DIAG_SQLSTATE
 				case 5: // SQL_DIAG_NATIVE
@@ -99,7 +99,7 @@ namespace OdbcRuntime
 					}
 					OdbcError error = errors[recNumber - 1];
 					DescriptorFieldValue field = diagIdentifier == 5 ? new DescriptorFieldValue(diagIdentifier, DescriptorFieldKind.tiz, error.NativeError) : new DescriptorFieldValue(diagIdentifier, DescriptorFieldKind.biY, diagIdentifier == 4 ? error.SqlState : error.Message);
-					truncated = BufferMarshal.s(field, diagInfo, bufferLength, stringLength, typeof(short), codepage);
+					truncated = BufferMarshal.WriteField(field, diagInfo, bufferLength, stringLength, typeof(short), codepage);
 					return truncated == null ? 0 : 1;
 			}
 			return -1;

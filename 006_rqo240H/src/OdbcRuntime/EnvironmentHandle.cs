@@ -30,23 +30,23 @@ namespace OdbcRuntime
 
 		public int AllocConnect(IntPtr outputHandle)
 		{
-			V();
+			BeginCall();
 			ConnectionHandle connection = new ConnectionHandle(this);
 			HandleError error = HandleManager.Register(connection, outputHandle);
-			return error != null ? error.GetReturnCode() : F(null);
+			return error != null ? error.GetReturnCode() : EndCall(null);
 		}
 
 		/// <summary>The Driver Manager answers SQLDataSources and SQLDrivers itself.</summary>
 		public int DataSources(ushort direction, IntPtr serverName, short bufferLength1, IntPtr nameLength1, IntPtr description, short bufferLength2, IntPtr nameLength2, int codepage)
 		{
-			V();
-			return F(OdbcError.NotSupported);
+			BeginCall();
+			return EndCall(OdbcError.NotSupported);
 		}
 
 		public int Drivers(ushort direction, IntPtr driverDesc, short driverDescMax, IntPtr driverDescLength, IntPtr driverAttributes, short driverAttributesMax, IntPtr driverAttributesLength, int codepage)
 		{
-			V();
-			return F(OdbcError.NotSupported);
+			BeginCall();
+			return EndCall(OdbcError.NotSupported);
 		}
 
 		/// <summary>
@@ -55,36 +55,36 @@ namespace OdbcRuntime
 		/// </summary>
 		public int EndTran(short completionType)
 		{
-			V();
-			return F(completionType == 1 ? OdbcError.NotSupported : null); // SQL_ROLLBACK
+			BeginCall();
+			return EndCall(completionType == 1 ? OdbcError.NotSupported : null); // SQL_ROLLBACK
 		}
 
 		public int FreeHandle()
 		{
-			V();
+			BeginCall();
 			return ReleaseHandle();
 		}
 
 		public int GetEnvAttr(int attribute, IntPtr value, int bufferLength, IntPtr stringLength, int codepage)
 		{
-			V();
+			BeginCall();
 			int current;
 			if (!attributes.TryGetValue(attribute, out current))
 			{
-				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
+				return EndCall(new OdbcError("HY092", "Invalid attribute/option identifier"));
 			}
-			return F(BufferMarshal.s(new DescriptorFieldValue((short)attribute, DescriptorFieldKind.tiz, current), value, bufferLength, stringLength, typeof(int), codepage));
+			return EndCall(BufferMarshal.WriteField(new DescriptorFieldValue((short)attribute, DescriptorFieldKind.tiz, current), value, bufferLength, stringLength, typeof(int), codepage));
 		}
 
 		public int SetEnvAttr(int attribute, IntPtr value, int stringLength)
 		{
-			V();
+			BeginCall();
 			if (!attributes.ContainsKey(attribute))
 			{
-				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
+				return EndCall(new OdbcError("HY092", "Invalid attribute/option identifier"));
 			}
-			attributes[attribute] = BufferMarshal.G(value);
-			return F(null);
+			attributes[attribute] = BufferMarshal.ToInt(value);
+			return EndCall(null);
 		}
 	}
 }

@@ -12,95 +12,95 @@ namespace OdbcRuntime
 
 		public int Tables(IntPtr catalogName, short nameLength1, IntPtr schemaName, short nameLength2, IntPtr tableName, short nameLength3, IntPtr tableType, short nameLength4, int codepage)
 		{
-			V();
+			BeginCall();
 			string[] names = Names(codepage, catalogName, nameLength1, schemaName, nameLength2, tableName, nameLength3, tableType, nameLength4);
 			SetColumns("TABLE_CAT:s,TABLE_SCHEM:s,TABLE_NAME:s,TABLE_TYPE:s,REMARKS:s");
-			return F(Catalog("tables", names));
+			return EndCall(Catalog("tables", names));
 		}
 
 		public int Columns(IntPtr catalogName, short nameLength1, IntPtr schemaName, short nameLength2, IntPtr tableName, short nameLength3, IntPtr columnName, short nameLength4, int codepage)
 		{
-			V();
+			BeginCall();
 			string[] names = Names(codepage, catalogName, nameLength1, schemaName, nameLength2, tableName, nameLength3, columnName, nameLength4);
 			SetColumns(ColumnsColumns);
-			return F(Catalog("columns", names));
+			return EndCall(Catalog("columns", names));
 		}
 
 		public int Procedures(IntPtr catalogName, short nameLength1, IntPtr schemaName, short nameLength2, IntPtr procName, short nameLength3, int codepage)
 		{
-			V();
+			BeginCall();
 			string[] names = Names(codepage, catalogName, nameLength1, schemaName, nameLength2, procName, nameLength3);
 			SetColumns("PROCEDURE_CAT:s,PROCEDURE_SCHEM:s,PROCEDURE_NAME:s,NUM_INPUT_PARAMS:i,NUM_OUTPUT_PARAMS:i,NUM_RESULT_SETS:i,REMARKS:s,PROCEDURE_TYPE:h");
-			return F(Catalog("procedures", names));
+			return EndCall(Catalog("procedures", names));
 		}
 
 		public int ProcedureColumns(IntPtr catalogName, short nameLength1, IntPtr schemaName, short nameLength2, IntPtr procName, short nameLength3, IntPtr columnName, short nameLength4, int codepage)
 		{
-			V();
+			BeginCall();
 			string[] names = Names(codepage, catalogName, nameLength1, schemaName, nameLength2, procName, nameLength3, columnName, nameLength4);
 			SetColumns("PROCEDURE_CAT:s,PROCEDURE_SCHEM:s,PROCEDURE_NAME:s,COLUMN_NAME:s,COLUMN_TYPE:h,DATA_TYPE:h,TYPE_NAME:s,COLUMN_SIZE:i,BUFFER_LENGTH:i,DECIMAL_DIGITS:h,NUM_PREC_RADIX:h,NULLABLE:h,REMARKS:s,COLUMN_DEF:s,SQL_DATA_TYPE:h,SQL_DATETIME_SUB:h,CHAR_OCTET_LENGTH:i,ORDINAL_POSITION:i,IS_NULLABLE:s");
-			return F(Catalog("procedurecolumns", names));
+			return EndCall(Catalog("procedurecolumns", names));
 		}
 
 		public int PrimaryKeys(IntPtr catalogName, short nameLength1, IntPtr schemaName, short nameLength2, IntPtr tableName, short nameLength3, int codepage)
 		{
-			V();
+			BeginCall();
 			string[] names = Names(codepage, catalogName, nameLength1, schemaName, nameLength2, tableName, nameLength3);
 			SetColumns("TABLE_CAT:s,TABLE_SCHEM:s,TABLE_NAME:s,COLUMN_NAME:s,KEY_SEQ:h,PK_NAME:s");
-			return F(Catalog("primarykeys", names));
+			return EndCall(Catalog("primarykeys", names));
 		}
 
 		public int ForeignKeys(IntPtr pkCatalogName, short nameLength1, IntPtr pkSchemaName, short nameLength2, IntPtr pkTableName, short nameLength3, IntPtr fkCatalogName, short nameLength4, IntPtr fkSchemaName, short nameLength5, IntPtr fkTableName, short nameLength6, int codepage)
 		{
-			V();
+			BeginCall();
 			string[] names = Names(codepage, pkCatalogName, nameLength1, pkSchemaName, nameLength2, pkTableName, nameLength3, fkCatalogName, nameLength4, fkSchemaName, nameLength5, fkTableName, nameLength6);
 			SetColumns("PKTABLE_CAT:s,PKTABLE_SCHEM:s,PKTABLE_NAME:s,PKCOLUMN_NAME:s,FKTABLE_CAT:s,FKTABLE_SCHEM:s,FKTABLE_NAME:s,FKCOLUMN_NAME:s,KEY_SEQ:h,UPDATE_RULE:h,DELETE_RULE:h,FK_NAME:s,PK_NAME:s,DEFERRABILITY:h");
-			return F(Catalog("foreignkeys", names));
+			return EndCall(Catalog("foreignkeys", names));
 		}
 
 		/// <summary>QuickBooks tables have no indexes the driver can name: only the table row.</summary>
 		public int Statistics(IntPtr catalogName, short nameLength1, IntPtr schemaName, short nameLength2, IntPtr tableName, short nameLength3, ushort unique, ushort reserved, int codepage)
 		{
-			V();
+			BeginCall();
 			Names(codepage, catalogName, nameLength1, schemaName, nameLength2, tableName, nameLength3);
 			SetColumns("TABLE_CAT:s,TABLE_SCHEM:s,TABLE_NAME:s,NON_UNIQUE:h,INDEX_QUALIFIER:s,INDEX_NAME:s,TYPE:h,ORDINAL_POSITION:h,COLUMN_NAME:s,ASC_OR_DESC:s,CARDINALITY:i,PAGES:i,FILTER_CONDITION:s");
-			return F(null);
+			return EndCall(null);
 		}
 
 		public int SpecialColumns(ushort identifierType, IntPtr catalogName, short nameLength1, IntPtr schemaName, short nameLength2, IntPtr tableName, short nameLength3, ushort scope, ushort nullable, int codepage)
 		{
-			V();
+			BeginCall();
 			string[] names = Names(codepage, catalogName, nameLength1, schemaName, nameLength2, tableName, nameLength3);
 			SetColumns("SCOPE:h,COLUMN_NAME:s,DATA_TYPE:h,TYPE_NAME:s,COLUMN_SIZE:i,BUFFER_LENGTH:i,DECIMAL_DIGITS:h,PSEUDO_COLUMN:h");
-			return F(identifierType == 1 ? Catalog("specialcolumns", names) : null);
+			return EndCall(identifierType == 1 ? Catalog("specialcolumns", names) : null);
 		}
 
 		/// <summary>QuickBooks has no grants: the privilege results are empty.</summary>
 		public int ColumnPrivileges(IntPtr catalogName, short nameLength1, IntPtr schemaName, short nameLength2, IntPtr tableName, short nameLength3, IntPtr columnName, short nameLength4, int codepage)
 		{
-			V();
+			BeginCall();
 			SetColumns("TABLE_CAT:s,TABLE_SCHEM:s,TABLE_NAME:s,COLUMN_NAME:s,GRANTOR:s,GRANTEE:s,PRIVILEGE:s,IS_GRANTABLE:s");
-			return F(null);
+			return EndCall(null);
 		}
 
 		public int TablePrivileges(IntPtr catalogName, short nameLength1, IntPtr schemaName, short nameLength2, IntPtr tableName, short nameLength3, int codepage)
 		{
-			V();
+			BeginCall();
 			SetColumns("TABLE_CAT:s,TABLE_SCHEM:s,TABLE_NAME:s,GRANTOR:s,GRANTEE:s,PRIVILEGE:s,IS_GRANTABLE:s");
-			return F(null);
+			return EndCall(null);
 		}
 
 		/// <summary>The SQL types of the driver's columns, from its type generator.</summary>
 		public int GetTypeInfo(short dataType, int codepage)
 		{
-			V();
+			BeginCall();
 			if (connection.Session == null)
 			{
-				return F(OdbcError.NotConnected);
+				return EndCall(OdbcError.NotConnected);
 			}
 			SetColumns("TYPE_NAME:s,DATA_TYPE:h,COLUMN_SIZE:i,LITERAL_PREFIX:s,LITERAL_SUFFIX:s,CREATE_PARAMS:s,NULLABLE:h,CASE_SENSITIVE:h,SEARCHABLE:h,UNSIGNED_ATTRIBUTE:h,FIXED_PREC_SCALE:h,AUTO_UNIQUE_VALUE:h,LOCAL_TYPE_NAME:s,MINIMUM_SCALE:h,MAXIMUM_SCALE:h,SQL_DATA_TYPE:h,SQL_DATETIME_SUB:h,NUM_PREC_RADIX:i,INTERVAL_PRECISION:h");
 			rows.AddRange(connection.Session.Yn().TypeInfo(dataType));
-			return F(null);
+			return EndCall(null);
 		}
 
 		/// <summary>Reads the (text, length) pairs of a catalog call; a null pointer gives null.</summary>
@@ -109,7 +109,7 @@ namespace OdbcRuntime
 			string[] names = new string[pairs.Length / 2];
 			for (int i = 0; i < names.Length; i++)
 			{
-				BufferMarshal.s((IntPtr)pairs[2 * i], ConnectionHandle.Bytes((short)pairs[2 * i + 1], codepage), out names[i], codepage);
+				BufferMarshal.ReadString((IntPtr)pairs[2 * i], ConnectionHandle.Bytes((short)pairs[2 * i + 1], codepage), out names[i], codepage);
 			}
 			return names;
 		}

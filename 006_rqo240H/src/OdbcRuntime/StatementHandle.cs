@@ -92,11 +92,11 @@ namespace OdbcRuntime
 
 		public int Prepare(IntPtr statementText, int textLength, int codepage)
 		{
-			V();
+			BeginCall();
 			Close();
-			BufferMarshal.s(statementText, ConnectionHandle.Bytes(textLength, codepage), out sql, codepage);
+			BufferMarshal.ReadString(statementText, ConnectionHandle.Bytes(textLength, codepage), out sql, codepage);
 			prepared = true;
-			return F(null);
+			return EndCall(null);
 		}
 
 		public int ExecDirect(IntPtr statementText, int textLength, int codepage)
@@ -108,10 +108,10 @@ namespace OdbcRuntime
 
 		public int Execute()
 		{
-			V();
+			BeginCall();
 			if (sql == null)
 			{
-				return F(OdbcError.SequenceError);
+				return EndCall(OdbcError.SequenceError);
 			}
 			Close();
 			atExec = null;
@@ -142,7 +142,7 @@ namespace OdbcRuntime
 				IntPtr status = Offset(ipd.ArrayStatusPtr, set * 2);
 				if (error != null || Ignored(set))
 				{
-					BufferMarshal.p(7, status); // SQL_PARAM_UNUSED
+					BufferMarshal.WriteShort(7, status); // SQL_PARAM_UNUSED
 					continue;
 				}
 				object[] parameters = new object[apd.Count];
@@ -151,7 +151,7 @@ namespace OdbcRuntime
 					DescriptorRecord parameter = apd.GetRecord(i, true);
 					parameters[i - 1] = !AtExec(parameter, set) ? ReadParameter(parameter, set) : given != null && i <= markers ? given[set * markers + i - 1] : null;
 				}
-				BufferMarshal.T(set + 1, new IntPtr(attributes[21])); // SQL_ATTR_PARAMS_PROCESSED_PTR
+				BufferMarshal.WriteLen(set + 1, new IntPtr(attributes[21])); // SQL_ATTR_PARAMS_PROCESSED_PTR
 				try
 				{
 					error = Run(sql, parameters);
@@ -161,16 +161,16 @@ namespace OdbcRuntime
 				{
 					error = OdbcError.General.FromMessage(ex.Message);
 				}
-				BufferMarshal.p((short)(error == null ? 0 : 5), status); // SQL_PARAM_SUCCESS, SQL_PARAM_ERROR
+				BufferMarshal.WriteShort((short)(error == null ? 0 : 5), status); // SQL_PARAM_SUCCESS, SQL_PARAM_ERROR
 			}
 			rowCount = rowCount < 0 ? rowCount : affected;
-			return F(error);
+			return EndCall(error);
 		}
 
 		/// <summary>Whether a bound parameter's length in a set that runs is SQL_DATA_AT_EXEC or SQL_LEN_DATA_AT_EXEC(length).</summary>
 		private bool AtExec(DescriptorRecord parameter, int set)
 		{
-			IntPtr indicator = Element(parameter.y(), set, attributes[18], 8, apd.BindOffsetPtr);
+			IntPtr indicator = Element(parameter.GetIndicatorPtr(), set, attributes[18], 8, apd.BindOffsetPtr);
 			long length = indicator != IntPtr.Zero ? Marshal.ReadInt64(indicator) : 0;
 			return !Ignored(set) && (length == SQL_DATA_AT_EXEC || length <= SQL_LEN_DATA_AT_EXEC_OFFSET);
 		}
@@ -189,45 +189,45 @@ namespace OdbcRuntime
 
 		public int BindParameter(ushort parameterNumber, short inputOutputType, short valueType, short parameterType, ulong columnSize, short decimalDigits, IntPtr parameterValue, long bufferLength, IntPtr strLen_or_Ind)
 		{
-			V();
+			BeginCall();
 			if (parameterNumber < 1)
 			{
-				return F(OdbcError.InvalidColumn);
+				return EndCall(OdbcError.InvalidColumn);
 			}
 			DescriptorRecord app = apd.GetRecord(parameterNumber, true);
-			app.A(valueType);
-			app.o = parameterValue;
-			app.j = (int)bufferLength;
+			app.SetConciseType(valueType);
+			app.DataPtr = parameterValue;
+			app.OctetLength = (int)bufferLength;
 			app.OctetLengthPtr = strLen_or_Ind;
-			app.C(strLen_or_Ind);
+			app.SetIndicatorPtr(strLen_or_Ind);
 			DescriptorRecord implementation = ipd.GetRecord(parameterNumber, true);
-			implementation.A(parameterType);
+			implementation.SetConciseType(parameterType);
 			implementation.Length = (int)columnSize;
-			implementation.P = decimalDigits;
-			implementation.a = inputOutputType;
-			return F(null);
+			implementation.Scale = decimalDigits;
+			implementation.ParameterType = inputOutputType;
+			return EndCall(null);
 		}
 
 		public int NumParams(IntPtr parameterCount)
 		{
-			V();
+			BeginCall();
 			int count = sql == null ? 0 : new eP(sql).YY().w().J();
-			return F(BufferMarshal.p((short)count, parameterCount));
+			return EndCall(BufferMarshal.WriteShort((short)count, parameterCount));
 		}
 
 		public int DescribeParam(ushort parameterNumber, IntPtr dataType, IntPtr parameterSize, IntPtr decimalDigits, IntPtr nullable)
 		{
-			V();
-			return F(OdbcError.NotSupported);
+			BeginCall();
+			return EndCall(OdbcError.NotSupported);
 		}
 
 		/// <summary>Takes the data of the parameter before and names the next data-at-execution one (its element of the set); after the last one the statement runs.</summary>
 		public int ParamData(IntPtr value)
 		{
-			V();
+			BeginCall();
 			if (atExec == null)
 			{
-				return F(OdbcError.SequenceError);
+				return EndCall(OdbcError.SequenceError);
 			}
 			if (needData > 0 && piece != null)
 			{
@@ -251,7 +251,7 @@ namespace OdbcRuntime
 					piece = null;
 					if (value != IntPtr.Zero)
 					{
-						Marshal.WriteIntPtr(value, Element(parameter.o, set, attributes[18], Size(parameter.k, parameter.j), apd.BindOffsetPtr));
+						Marshal.WriteIntPtr(value, Element(parameter.DataPtr, set, attributes[18], Size(parameter.ConciseType, parameter.OctetLength), apd.BindOffsetPtr));
 					}
 					return SQL_NEED_DATA;
 				}
@@ -264,23 +264,23 @@ namespace OdbcRuntime
 		/// <summary>A piece of the data of the parameter that SQLParamData named: text and binary pieces are joined.</summary>
 		public int PutData(IntPtr data, long strLen_or_Ind)
 		{
-			V();
+			BeginCall();
 			if (atExec == null || needData < 1 || needData > atExec.Length)
 			{
-				return F(OdbcError.SequenceError);
+				return EndCall(OdbcError.SequenceError);
 			}
-			short type = Marker(needData - 1).k;
+			short type = Marker(needData - 1).ConciseType;
 			if (strLen_or_Ind == SQL_NULL_DATA)
 			{
 				piece = null;
-				return F(null);
+				return EndCall(null);
 			}
 			byte[] bytes;
 			if (strLen_or_Ind == SQL_NTS && (type == 1 || type == -8))
 			{
 				string text;
 				int codepage = type == -8 ? EnvironmentHandle.UnicodeCodePage : EnvironmentHandle.DefaultCodePage;
-				BufferMarshal.s(data, SQL_NTS, out text, codepage);
+				BufferMarshal.ReadString(data, SQL_NTS, out text, codepage);
 				bytes = BufferMarshal.Encoding(codepage).GetBytes(text);
 			}
 			else
@@ -290,71 +290,71 @@ namespace OdbcRuntime
 			}
 			piece = piece ?? new List<byte>();
 			piece.AddRange(bytes);
-			return F(null);
+			return EndCall(null);
 		}
 
 		public int Cancel()
 		{
-			V();
+			BeginCall();
 			atExec = null; // data still owed: the statement is not run
-			return F(null);
+			return EndCall(null);
 		}
 
 		public int MoreResults()
 		{
-			V();
+			BeginCall();
 			Close();
 			return SQL_NO_DATA;
 		}
 
 		public int RowCount(IntPtr count)
 		{
-			V();
-			return F(BufferMarshal.T(rowCount, count));
+			BeginCall();
+			return EndCall(BufferMarshal.WriteLen(rowCount, count));
 		}
 
 		// ---- result columns ----
 
 		public int NumResultCols(IntPtr columnCount)
 		{
-			V();
+			BeginCall();
 			OdbcError error = Describe();
-			return F(error ?? BufferMarshal.p((short)(rows == null && !described ? 0 : ird.Count), columnCount));
+			return EndCall(error ?? BufferMarshal.WriteShort((short)(rows == null && !described ? 0 : ird.Count), columnCount));
 		}
 
 		public int DescribeCol(ushort columnNumber, IntPtr columnName, short bufferLength, IntPtr nameLength, IntPtr dataType, IntPtr columnSize, IntPtr decimalDigits, IntPtr nullable, int codepage)
 		{
-			V();
+			BeginCall();
 			OdbcError error = Describe();
 			if (error != null)
 			{
-				return F(error);
+				return EndCall(error);
 			}
 			DescriptorRecord column = Column(columnNumber);
 			if (column == null)
 			{
-				return F(OdbcError.InvalidColumn);
+				return EndCall(OdbcError.InvalidColumn);
 			}
-			OdbcError truncated = BufferMarshal.F(column.r, columnName, bufferLength, nameLength, typeof(short), true, codepage);
-			BufferMarshal.p(column.k, dataType);
-			BufferMarshal.T(column.Length, columnSize);
-			BufferMarshal.p(column.P, decimalDigits);
-			BufferMarshal.p(column.w, nullable);
-			return F(truncated);
+			OdbcError truncated = BufferMarshal.WriteString(column.Name, columnName, bufferLength, nameLength, typeof(short), true, codepage);
+			BufferMarshal.WriteShort(column.ConciseType, dataType);
+			BufferMarshal.WriteLen(column.Length, columnSize);
+			BufferMarshal.WriteShort(column.Scale, decimalDigits);
+			BufferMarshal.WriteShort(column.Nullable, nullable);
+			return EndCall(truncated);
 		}
 
 		/// <summary>The column's IRD field, read the way SQLGetDescField reads it.</summary>
 		public int ColAttribute(ushort columnNumber, ushort fieldIdentifier, IntPtr characterAttribute, short bufferLength, IntPtr stringLength, IntPtr numericAttribute, int codepage)
 		{
-			V();
+			BeginCall();
 			OdbcError error = Describe();
 			if (error != null)
 			{
-				return F(error);
+				return EndCall(error);
 			}
 			if (fieldIdentifier != 1001 && Column(columnNumber) == null)
 			{
-				return F(OdbcError.InvalidColumn);
+				return EndCall(OdbcError.InvalidColumn);
 			}
 			bool text = fieldIdentifier == 1011 || fieldIdentifier == 18 || fieldIdentifier == 22 || fieldIdentifier == 23 || (fieldIdentifier >= 14 && fieldIdentifier <= 17) || (fieldIdentifier >= 27 && fieldIdentifier <= 29);
 			if (!text && numericAttribute != IntPtr.Zero)
@@ -368,7 +368,7 @@ namespace OdbcRuntime
 				int result = ird.GetDescField((short)columnNumber, (short)fieldIdentifier, text ? characterAttribute : numericAttribute, bufferLength, text ? length : IntPtr.Zero, codepage);
 				if (text)
 				{
-					BufferMarshal.p((short)Marshal.ReadInt32(length), stringLength);
+					BufferMarshal.WriteShort((short)Marshal.ReadInt32(length), stringLength);
 				}
 				else if (numericAttribute != IntPtr.Zero)
 				{
@@ -376,7 +376,7 @@ namespace OdbcRuntime
 					long number = Marshal.ReadInt64(numericAttribute);
 					Marshal.WriteInt64(numericAttribute, Array.IndexOf(SmallFields, fieldIdentifier) >= 0 ? (short)number : Array.IndexOf(IntegerFields, fieldIdentifier) >= 0 ? (int)number : number);
 				}
-				return result == -1 ? F(DescriptorErrors.u) : F(result == 1 ? OdbcError.Truncated : null);
+				return result == -1 ? EndCall(DescriptorErrors.InvalidFieldIdentifier) : EndCall(result == 1 ? OdbcError.Truncated : null);
 			}
 			finally
 			{
@@ -395,19 +395,19 @@ namespace OdbcRuntime
 
 		public int BindCol(ushort columnNumber, short targetType, IntPtr targetValue, long bufferLength, IntPtr strLen_or_Ind)
 		{
-			V();
+			BeginCall();
 			if (targetValue == IntPtr.Zero)
 			{
 				ard.RemoveRecord(columnNumber);
-				return F(null);
+				return EndCall(null);
 			}
 			DescriptorRecord bound = ard.GetRecord(columnNumber, true);
-			bound.A(targetType);
-			bound.o = targetValue;
-			bound.j = (int)bufferLength;
+			bound.SetConciseType(targetType);
+			bound.DataPtr = targetValue;
+			bound.OctetLength = (int)bufferLength;
 			bound.OctetLengthPtr = strLen_or_Ind;
-			bound.C(strLen_or_Ind);
-			return F(null);
+			bound.SetIndicatorPtr(strLen_or_Ind);
+			return EndCall(null);
 		}
 
 		public int Fetch()
@@ -417,10 +417,10 @@ namespace OdbcRuntime
 
 		public int FetchScroll(short fetchOrientation, long fetchOffset)
 		{
-			V();
+			BeginCall();
 			if (rows == null)
 			{
-				return F(OdbcError.InvalidCursorState);
+				return EndCall(OdbcError.InvalidCursorState);
 			}
 			long next;
 			long size = attributes[27]; // SQL_ATTR_ROW_ARRAY_SIZE: the rows of a rowset; position is its first
@@ -432,23 +432,23 @@ namespace OdbcRuntime
 				case 4: next = position > rows.Count ? Math.Max(1, rows.Count - size + 1) : position > 1 ? Math.Max(1, position - size) : 0; break;  // SQL_FETCH_PRIOR
 				case 5: next = fetchOffset < 0 ? rows.Count + fetchOffset + 1 : fetchOffset; break;  // SQL_FETCH_ABSOLUTE
 				case 6: next = position + fetchOffset; break;  // SQL_FETCH_RELATIVE
-				default: return F(new OdbcError("HY106", "Fetch type out of range"));
+				default: return EndCall(new OdbcError("HY106", "Fetch type out of range"));
 			}
 			if (fetchOrientation != 1 && attributes[6] == 0)
 			{
-				return F(new OdbcError("HY106", "Fetch type out of range"));
+				return EndCall(new OdbcError("HY106", "Fetch type out of range"));
 			}
 			dataColumn = 0;
 			IntPtr fetched = new IntPtr(attributes[26]);
 			if (next < 1 || next > rows.Count)
 			{
 				position = next < 1 ? 0 : rows.Count + 1;
-				BufferMarshal.T(0, fetched);
+				BufferMarshal.WriteLen(0, fetched);
 				return SQL_NO_DATA;
 			}
 			position = (int)next;
 			int count = (int)Math.Min(size, rows.Count - position + 1);
-			BufferMarshal.T(count, fetched);
+			BufferMarshal.WriteLen(count, fetched);
 			// SQL_ATTR_ROW_BIND_TYPE: 0 binds column-wise (arrays of values and of lengths), else it is the size of a bound row.
 			long bindType = attributes[5];
 			OdbcError warning = null;
@@ -458,24 +458,24 @@ namespace OdbcRuntime
 				for (int i = 1; row < count && i <= ard.Count; i++)
 				{
 					DescriptorRecord bound = ard.GetRecord(i, false);
-					if (bound != null && bound.o != IntPtr.Zero && i <= ird.Count)
+					if (bound != null && bound.DataPtr != IntPtr.Zero && i <= ird.Count)
 					{
 						dataOffset = 0;
-						OdbcError error = Write(position + row, i, bound.k, Element(bound.o, row, bindType, Size(bound.k, bound.j), ard.BindOffsetPtr), bound.j, Element(bound.y(), row, bindType, 8, ard.BindOffsetPtr), EnvironmentHandle.DefaultCodePage);
+						OdbcError error = Write(position + row, i, bound.ConciseType, Element(bound.DataPtr, row, bindType, Size(bound.ConciseType, bound.OctetLength), ard.BindOffsetPtr), bound.OctetLength, Element(bound.GetIndicatorPtr(), row, bindType, 8, ard.BindOffsetPtr), EnvironmentHandle.DefaultCodePage);
 						if (error != null && !error.IsWarning)
 						{
-							BufferMarshal.p(5, Offset(new IntPtr(attributes[25]), row * 2)); // SQL_ROW_ERROR
-							return F(error);
+							BufferMarshal.WriteShort(5, Offset(new IntPtr(attributes[25]), row * 2)); // SQL_ROW_ERROR
+							return EndCall(error);
 						}
 						rowWarning = rowWarning ?? error;
 					}
 				}
 				// SQL_ATTR_ROW_STATUS_PTR: SQL_ROW_SUCCESS, SQL_ROW_SUCCESS_WITH_INFO, or SQL_ROW_NOROW past the last row.
-				BufferMarshal.p((short)(row >= count ? 3 : rowWarning != null ? 6 : 0), Offset(new IntPtr(attributes[25]), row * 2));
+				BufferMarshal.WriteShort((short)(row >= count ? 3 : rowWarning != null ? 6 : 0), Offset(new IntPtr(attributes[25]), row * 2));
 				warning = warning ?? rowWarning;
 			}
 			dataColumn = 0;
-			return F(warning);
+			return EndCall(warning);
 		}
 
 		/// <summary>SQLExtendedFetch (ODBC 2.0): SQLFetchScroll with the rowset size of SQL_ROWSET_SIZE and its own count and status array.</summary>
@@ -496,14 +496,14 @@ namespace OdbcRuntime
 
 		public int GetData(ushort columnNumber, short targetType, IntPtr targetValue, long bufferLength, IntPtr strLen_or_Ind, int codepage)
 		{
-			V();
+			BeginCall();
 			if (rows == null || position < 1 || position > rows.Count)
 			{
-				return F(OdbcError.InvalidCursorState);
+				return EndCall(OdbcError.InvalidCursorState);
 			}
 			if (Column(columnNumber) == null)
 			{
-				return F(OdbcError.InvalidColumn);
+				return EndCall(OdbcError.InvalidColumn);
 			}
 			if (dataColumn != columnNumber)
 			{
@@ -514,39 +514,39 @@ namespace OdbcRuntime
 			{
 				return SQL_NO_DATA;
 			}
-			return F(Write(position, columnNumber, targetType, targetValue, bufferLength, strLen_or_Ind, codepage));
+			return EndCall(Write(position, columnNumber, targetType, targetValue, bufferLength, strLen_or_Ind, codepage));
 		}
 
 		public int SetPos(ulong rowNumber, ushort operation, ushort lockType)
 		{
-			V();
+			BeginCall();
 			if (operation == 0 && rowNumber <= 1) // SQL_POSITION on the current row
 			{
-				return F(null);
+				return EndCall(null);
 			}
-			return F(OdbcError.NotSupported);
+			return EndCall(OdbcError.NotSupported);
 		}
 
 		public int BulkOperations(short operation)
 		{
-			V();
-			return F(OdbcError.NotSupported);
+			BeginCall();
+			return EndCall(OdbcError.NotSupported);
 		}
 
 		public int CloseCursor()
 		{
-			V();
+			BeginCall();
 			if (rows == null)
 			{
-				return F(OdbcError.InvalidCursorState);
+				return EndCall(OdbcError.InvalidCursorState);
 			}
 			Close();
-			return F(null);
+			return EndCall(null);
 		}
 
 		public int FreeStmt(ushort option)
 		{
-			V();
+			BeginCall();
 			switch (option)
 			{
 				case 0: // SQL_CLOSE
@@ -562,12 +562,12 @@ namespace OdbcRuntime
 					ipd.ClearRecords();
 					break;
 			}
-			return F(null);
+			return EndCall(null);
 		}
 
 		public int FreeHandle()
 		{
-			V();
+			BeginCall();
 			Close();
 			foreach (DescriptorHandle descriptor in new[] { ard, apd, ird, ipd })
 			{
@@ -580,7 +580,7 @@ namespace OdbcRuntime
 
 		public int GetStmtAttr(int attribute, IntPtr value, int bufferLength, IntPtr stringLength, int codepage)
 		{
-			V();
+			BeginCall();
 			long current;
 			if (attribute >= 10010 && attribute <= 10013) // SQL_ATTR_APP_ROW_DESC .. SQL_ATTR_IMP_PARAM_DESC
 			{
@@ -599,65 +599,65 @@ namespace OdbcRuntime
 			}
 			else if (!attributes.TryGetValue(attribute, out current))
 			{
-				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
+				return EndCall(new OdbcError("HY092", "Invalid attribute/option identifier"));
 			}
 			if (attribute == 14)
 			{
 				current = rows != null && position >= 1 && position <= rows.Count ? position : 0;
 			}
-			return F(BufferMarshal.s(new DescriptorFieldValue((short)attribute, DescriptorFieldKind.Kw, current), value, bufferLength, stringLength, typeof(int), codepage));
+			return EndCall(BufferMarshal.WriteField(new DescriptorFieldValue((short)attribute, DescriptorFieldKind.Kw, current), value, bufferLength, stringLength, typeof(int), codepage));
 		}
 
 		public int SetStmtAttr(int attribute, IntPtr value, int stringLength, int codepage)
 		{
-			V();
+			BeginCall();
 			if (attribute == 17 || attribute == 23) // SQL_ATTR_PARAM_BIND_OFFSET_PTR, SQL_ATTR_ROW_BIND_OFFSET_PTR: the APD's and the ARD's SQL_DESC_BIND_OFFSET_PTR
 			{
 				(attribute == 17 ? apd : ard).BindOffsetPtr = value;
-				return F(null);
+				return EndCall(null);
 			}
 			if (attribute == 19 || attribute == 20) // SQL_ATTR_PARAM_OPERATION_PTR, SQL_ATTR_PARAM_STATUS_PTR: the APD's and the IPD's SQL_DESC_ARRAY_STATUS_PTR
 			{
 				(attribute == 19 ? apd : ipd).ArrayStatusPtr = value;
-				return F(null);
+				return EndCall(null);
 			}
 			if (!attributes.ContainsKey(attribute) || attribute == 14)
 			{
-				return F(new OdbcError("HY092", "Invalid attribute/option identifier"));
+				return EndCall(new OdbcError("HY092", "Invalid attribute/option identifier"));
 			}
 			long given = value.ToInt64();
 			if ((attribute == 27 || attribute == 9 || attribute == 22) && given < 1)
 			{
-				return F(new OdbcError("HY024", "Invalid attribute value"));
+				return EndCall(new OdbcError("HY024", "Invalid attribute value"));
 			}
 			if (attribute == 6 && given != 0)
 			{
 				given = 3; // SQL_CURSOR_STATIC: the rows are held by the driver
 			}
 			attributes[attribute] = given;
-			return F(given == value.ToInt64() ? null : new OdbcError("01S02", "Option value changed"));
+			return EndCall(given == value.ToInt64() ? null : new OdbcError("01S02", "Option value changed"));
 		}
 
 		public int SetScrollOptions(ushort concurrency, long keysetSize, ushort rowsetSize, int codepage)
 		{
-			V();
+			BeginCall();
 			attributes[7] = concurrency;
 			attributes[6] = keysetSize == 0 ? 0 : 3;
 			attributes[9] = Math.Max((int)rowsetSize, 1); // SQL_ROWSET_SIZE
-			return F(rowsetSize >= 1 ? null : new OdbcError("01S02", "Option value changed"));
+			return EndCall(rowsetSize >= 1 ? null : new OdbcError("01S02", "Option value changed"));
 		}
 
 		public int GetCursorName(IntPtr name, short bufferLength, IntPtr nameLength, int codepage)
 		{
-			V();
-			return F(BufferMarshal.F(cursorName, name, bufferLength, nameLength, typeof(short), true, codepage));
+			BeginCall();
+			return EndCall(BufferMarshal.WriteString(cursorName, name, bufferLength, nameLength, typeof(short), true, codepage));
 		}
 
 		public int SetCursorName(IntPtr name, short nameLength, int codepage)
 		{
-			V();
-			BufferMarshal.s(name, ConnectionHandle.Bytes(nameLength, codepage), out cursorName, codepage);
-			return F(null);
+			BeginCall();
+			BufferMarshal.ReadString(name, ConnectionHandle.Bytes(nameLength, codepage), out cursorName, codepage);
+			return EndCall(null);
 		}
 
 		// ---- the result ----
@@ -706,20 +706,20 @@ namespace OdbcRuntime
 		private void AddColumn(string name, short sqlType, int size, short scale, short nullable, string table, string typeName)
 		{
 			DescriptorRecord column = ird.GetRecord(ird.Count + 1, true);
-			column.r = name;
-			column.c = name;
+			column.Name = name;
+			column.Label = name;
 			column.BaseColumnName = name;
 			column.TableName = table ?? "";
 			column.BaseTableName = table ?? "";
-			column.A(sqlType);
+			column.SetConciseType(sqlType);
 			column.Length = size;
-			column.j = sqlType >= -10 && sqlType <= -8 ? size * BufferMarshal.UnitSize(EnvironmentHandle.UnicodeCodePage) : size; // wide text: its length in bytes
+			column.OctetLength = sqlType >= -10 && sqlType <= -8 ? size * BufferMarshal.UnitSize(EnvironmentHandle.UnicodeCodePage) : size; // wide text: its length in bytes
 			column.DisplaySize = size;
-			column.y((short)size);
-			column.P = scale;
-			column.w = nullable;
+			column.SetPrecision((short)size);
+			column.Scale = scale;
+			column.Nullable = nullable;
 			column.TypeName = typeName;
-			column.H = 3; // SQL_PRED_SEARCHABLE
+			column.Searchable = 3; // SQL_PRED_SEARCHABLE
 			column.Unnamed = 0; // SQL_NAMED
 		}
 
@@ -730,7 +730,7 @@ namespace OdbcRuntime
 		private OdbcError Write(int row, int columnNumber, short targetType, IntPtr target, long bufferLength, IntPtr indicator, int codepage)
 		{
 			object value = rows[row - 1][columnNumber - 1];
-			short sqlType = ird.GetRecord(columnNumber, false).k;
+			short sqlType = ird.GetRecord(columnNumber, false).ConciseType;
 			bool flag;
 			if (value is string && sqlType != 1 && sqlType != 12 && sqlType != -1 && (sqlType < -10 || sqlType > -8))
 			{
@@ -744,7 +744,7 @@ namespace OdbcRuntime
 				{
 					return new OdbcError("22002", "Indicator variable required but not supplied");
 				}
-				BufferMarshal.T(SQL_NULL_DATA, indicator);
+				BufferMarshal.WriteLen(SQL_NULL_DATA, indicator);
 				return null;
 			}
 			if (targetType == 99) // SQL_C_DEFAULT
@@ -761,7 +761,7 @@ namespace OdbcRuntime
 						int unit = targetType == -8 ? BufferMarshal.UnitSize(EnvironmentHandle.UnicodeCodePage) : targetType == 1 ? BufferMarshal.UnitSize(codepage) : 0;
 						byte[] bytes = value as byte[] ?? BufferMarshal.Encoding(targetType == -8 ? EnvironmentHandle.UnicodeCodePage : codepage).GetBytes(Text(value));
 						int left = bytes.Length - dataOffset;
-						BufferMarshal.T(left, indicator);
+						BufferMarshal.WriteLen(left, indicator);
 						int room = (int)Math.Max(0, bufferLength - unit) / Math.Max(unit, 1) * Math.Max(unit, 1);
 						int count = Math.Min(room, left);
 						if (target != IntPtr.Zero)
@@ -781,27 +781,27 @@ namespace OdbcRuntime
 						return null;
 					case 4: case -16: case -18: // SQL_C_LONG, SLONG, ULONG
 						Marshal.WriteInt32(target, Convert.ToInt32(value, CultureInfo.InvariantCulture));
-						BufferMarshal.T(4, indicator);
+						BufferMarshal.WriteLen(4, indicator);
 						break;
 					case 5: case -15: case -17: // SQL_C_SHORT, SSHORT, USHORT
 						Marshal.WriteInt16(target, Convert.ToInt16(value, CultureInfo.InvariantCulture));
-						BufferMarshal.T(2, indicator);
+						BufferMarshal.WriteLen(2, indicator);
 						break;
 					case -25: case -27: // SQL_C_SBIGINT, UBIGINT
 						Marshal.WriteInt64(target, Convert.ToInt64(value, CultureInfo.InvariantCulture));
-						BufferMarshal.T(8, indicator);
+						BufferMarshal.WriteLen(8, indicator);
 						break;
 					case -7: case -6: case -26: case -28: // SQL_C_BIT, TINYINT
 						Marshal.WriteByte(target, Convert.ToByte(value, CultureInfo.InvariantCulture));
-						BufferMarshal.T(1, indicator);
+						BufferMarshal.WriteLen(1, indicator);
 						break;
 					case 8: // SQL_C_DOUBLE
 						Marshal.Copy(new[] { Convert.ToDouble(value, CultureInfo.InvariantCulture) }, 0, target, 1);
-						BufferMarshal.T(8, indicator);
+						BufferMarshal.WriteLen(8, indicator);
 						break;
 					case 7: // SQL_C_FLOAT
 						Marshal.Copy(new[] { Convert.ToSingle(value, CultureInfo.InvariantCulture) }, 0, target, 1);
-						BufferMarshal.T(4, indicator);
+						BufferMarshal.WriteLen(4, indicator);
 						break;
 					case 9: case 91: case 10: case 92: case 11: case 93: // date, time, timestamp
 						DateTime time = Convert.ToDateTime(value, CultureInfo.InvariantCulture);
@@ -813,7 +813,7 @@ namespace OdbcRuntime
 						{
 							Marshal.WriteInt32(target, 12, (int)(time.Ticks % TimeSpan.TicksPerSecond * 100));
 						}
-						BufferMarshal.T(parts.Length == 6 ? 16 : 6, indicator);
+						BufferMarshal.WriteLen(parts.Length == 6 ? 16 : 6, indicator);
 						break;
 					default:
 						return new OdbcError("07006", "Restricted data type attribute violation");
@@ -855,8 +855,8 @@ namespace OdbcRuntime
 		private object ReadParameter(DescriptorRecord parameter, int set)
 		{
 			long bindType = attributes[18];
-			IntPtr indicator = Element(parameter.y(), set, bindType, 8, apd.BindOffsetPtr);
-			return ReadParameter(parameter, Element(parameter.o, set, bindType, Size(parameter.k, parameter.j), apd.BindOffsetPtr), indicator != IntPtr.Zero ? Marshal.ReadInt64(indicator) : SQL_NTS);
+			IntPtr indicator = Element(parameter.GetIndicatorPtr(), set, bindType, 8, apd.BindOffsetPtr);
+			return ReadParameter(parameter, Element(parameter.DataPtr, set, bindType, Size(parameter.ConciseType, parameter.OctetLength), apd.BindOffsetPtr), indicator != IntPtr.Zero ? Marshal.ReadInt64(indicator) : SQL_NTS);
 		}
 
 		private object ReadParameter(DescriptorRecord parameter, IntPtr data, long length)
@@ -865,13 +865,13 @@ namespace OdbcRuntime
 			{
 				return null;
 			}
-			switch (parameter.k)
+			switch (parameter.ConciseType)
 			{
 				case 1:
 				case -8:
 					string text;
 					int codepage = parameter.Type == -8 ? EnvironmentHandle.UnicodeCodePage : EnvironmentHandle.DefaultCodePage;
-					BufferMarshal.s(data, length == SQL_NTS ? SQL_NTS : (int)length, out text, codepage);
+					BufferMarshal.ReadString(data, length == SQL_NTS ? SQL_NTS : (int)length, out text, codepage);
 					return text;
 				case 4: case -16: case -18: return Marshal.ReadInt32(data);
 				case 5: case -15: case -17: return Marshal.ReadInt16(data);
@@ -888,14 +888,14 @@ namespace OdbcRuntime
 					return (double)single[0];
 				case 9: case 91: case 11: case 93:
 					short[] parts = new short[6];
-					Marshal.Copy(data, parts, 0, parameter.k == 9 || parameter.k == 91 ? 3 : 6);
+					Marshal.Copy(data, parts, 0, parameter.ConciseType == 9 || parameter.ConciseType == 91 ? 3 : 6);
 					return new DateTime(parts[0], parts[1], parts[2], parts[3], parts[4], parts[5]);
 				case -2:
-					byte[] bytes = new byte[length < 0 ? parameter.j : length];
+					byte[] bytes = new byte[length < 0 ? parameter.OctetLength : length];
 					Marshal.Copy(data, bytes, 0, bytes.Length);
 					return bytes;
 			}
-			throw new InvalidOperationException(Messages.Format("Unsupported C type {0} of a parameter.", new object[] { parameter.k }));
+			throw new InvalidOperationException(Messages.Format("Unsupported C type {0} of a parameter.", new object[] { parameter.ConciseType }));
 		}
 
 		/// <summary>The size of a value of a C type in an array: a fixed-size type's own, else the buffer length.</summary>

@@ -81,7 +81,7 @@ namespace rqo240H
 		{
 			get
 			{
-				int result = records != null ? records.T : 0;
+				int result = records != null ? records.HighestRecord : 0;
 				return result;
 			}
 		}
@@ -169,11 +169,11 @@ namespace rqo240H
 			int result;
 			if (Trace != null)
 			{
-				Trace.w(ConnectionTrace.f, "SQLCopyDesc", "targetDescHandle: {0}", target);
+				Trace.Write(ConnectionTrace.DefaultLevel, "SQLCopyDesc", "targetDescHandle: {0}", target);
 			}
-			base.V();
+			base.BeginCall();
 			Copy(this, target);
-			result = base.F(null);
+			result = base.EndCall(null);
 			return result;
 		}
 
@@ -186,9 +186,9 @@ namespace rqo240H
 			int result;
 			if (Trace != null)
 			{
-				Trace.i(ConnectionTrace.f, "SQLFreeHandle", "handleType: SQL_HANDLE_DESC(4)");
+				Trace.i(ConnectionTrace.DefaultLevel, "SQLFreeHandle", "handleType: SQL_HANDLE_DESC(4)");
 			}
-			base.V();
+			base.BeginCall();
 			if (connection != null)
 			{
 				connection.DetachDescriptor(this);
@@ -201,9 +201,9 @@ namespace rqo240H
 		{
 			if (Trace != null)
 			{
-				Trace.V(ConnectionTrace.f, "SQLGetDescField", "recNumber: {0}, fieldIdentifier: {1}, value: {2}, bufferLength: {3}, stringLength: {4}", recNumber, fieldIdentifier, value, bufferLength, stringLength);
+				Trace.V(ConnectionTrace.DefaultLevel, "SQLGetDescField", "recNumber: {0}, fieldIdentifier: {1}, value: {2}, bufferLength: {3}, stringLength: {4}", recNumber, fieldIdentifier, value, bufferLength, stringLength);
 			}
-			base.V();
+			base.BeginCall();
 			TTy diagnostic = null;
 			DescriptorFieldValue field = null;
 			// Passing create = true means reading a field of a record that does not exist yet
@@ -211,11 +211,11 @@ namespace rqo240H
 			DescriptorRecord record = GetRecord(recNumber, true);
 			switch (fieldIdentifier)
 			{
-				// An unknown field identifier returns the diagnostic DescriptorErrors.u and writes nothing to
+				// An unknown field identifier returns the diagnostic DescriptorErrors.InvalidFieldIdentifier and writes nothing to
 				// value or stringLength.
 				default:
 					{
-						diagnostic = DescriptorErrors.u;
+						diagnostic = DescriptorErrors.InvalidFieldIdentifier;
 						break;
 					}
 				case 1099:
@@ -234,13 +234,13 @@ namespace rqo240H
 					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, bindType);
 					break;
 				case 1001:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, records.T);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, records.HighestRecord);
 					break;
 				case 34:
 					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.Kw, rowsProcessedPtr);
 					break;
 				case 11:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, record.G);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, record.AutoUniqueValue);
 					break;
 				case 22:
 					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.BaseColumnName);
@@ -249,34 +249,34 @@ namespace rqo240H
 					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.BaseTableName);
 					break;
 				case 12:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, record.f);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, record.CaseSensitive);
 					break;
 				case 17:
 					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.CatalogName);
 					break;
 				case 2:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.k);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.ConciseType);
 					break;
 				case 1010:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.Kw, record.o);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.Kw, record.DataPtr);
 					break;
 				case 1007:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.u);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.DatetimeIntervalCode);
 					break;
 				case 26:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.K());
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.GetDatetimeIntervalPrecision());
 					break;
 				case 6:
 					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, record.DisplaySize);
 					break;
 				case 9:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.s);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.FixedPrecScale);
 					break;
 				case 1009:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.Kw, record.y());
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.Kw, record.GetIndicatorPtr());
 					break;
 				case 18:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.c);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.Label);
 					break;
 				case 1003:
 					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, record.Length);
@@ -285,43 +285,43 @@ namespace rqo240H
 					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.LiteralPrefix);
 					break;
 				case 28:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.x);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.LiteralSuffix);
 					break;
 				case 29:
 					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.LocalTypeName);
 					break;
 				case 1011:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.r);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.Name);
 					break;
 				case 1008:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.w);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.Nullable);
 					break;
 				case 32:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, record.O());
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, record.GetNumPrecRadix());
 					break;
 				case 1013:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, record.j);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.tiz, record.OctetLength);
 					break;
 				case 1004:
 					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.Kw, record.OctetLengthPtr);
 					break;
 				case 33:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.a);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.ParameterType);
 					break;
 				case 1005:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.N());
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.GetPrecision());
 					break;
 				case 35:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.t);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.Rowver);
 					break;
 				case 1006:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.P);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.Scale);
 					break;
 				case 16:
 					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.SchemaName);
 					break;
 				case 13:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.H);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.Searchable);
 					break;
 				case 15:
 					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.biY, record.TableName);
@@ -336,16 +336,16 @@ namespace rqo240H
 					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.Unnamed);
 					break;
 				case 8:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.K(record.Unsigned, 0));
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.FlagValue(record.Unsigned, 0));
 					break;
 				case 10:
-					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.l);
+					field = new DescriptorFieldValue(fieldIdentifier, DescriptorFieldKind.X, record.Updatable);
 					break;
 			}
 			int result;
 			if (diagnostic != null)
 			{
-				result = F(diagnostic);
+				result = EndCall(diagnostic);
 			}
 			else
 			{
@@ -353,9 +353,9 @@ namespace rqo240H
 				{
 					// bufferLength is cut to short before the call, so values above 32767 wrap
 					// around and become negative.
-					diagnostic = BufferMarshal.s(field, value, (short)bufferLength, stringLength, typeof(int), encoding);
+					diagnostic = BufferMarshal.WriteField(field, value, (short)bufferLength, stringLength, typeof(int), encoding);
 				}
-				result = F(diagnostic);
+				result = EndCall(diagnostic);
 			}
 			return result;
 		}
@@ -364,58 +364,58 @@ namespace rqo240H
 		{
 			if (Trace != null)
 			{
-				Trace.q(ConnectionTrace.f, "SQLGetDescRec", "recNumber: {0}, name: {1}, bufferLength: {2}, stringLength: {3}, type: {4}, subType: {5}, length: {6}, precision: {7}, scale: {8}, nullable: {9}", recNumber, name, bufferLength, stringLength, type, subType, length, precision, scale, nullable);
+				Trace.q(ConnectionTrace.DefaultLevel, "SQLGetDescRec", "recNumber: {0}, name: {1}, bufferLength: {2}, stringLength: {3}, type: {4}, subType: {5}, length: {6}, precision: {7}, scale: {8}, nullable: {9}", recNumber, name, bufferLength, stringLength, type, subType, length, precision, scale, nullable);
 			}
-			base.V();
+			base.BeginCall();
 			TTy diagnostic = null;
 			DescriptorRecord record = GetRecord(recNumber, true);
 			int result;
 			// Fields are written in a fixed order (name, type, subtype, length, precision, scale,
 			// nullable), and the first one that fails stops the rest, so later output pointers are
 			// left as they were.
-			if ((diagnostic = BufferMarshal.F(record.r, name, bufferLength, stringLength, typeof(int), true, encoding)) != null)
+			if ((diagnostic = BufferMarshal.WriteString(record.Name, name, bufferLength, stringLength, typeof(int), true, encoding)) != null)
 			{
-				result = F(diagnostic);
+				result = EndCall(diagnostic);
 			}
 			else
 			{
-				if ((diagnostic = BufferMarshal.p(record.Type, type)) != null)
+				if ((diagnostic = BufferMarshal.WriteShort(record.Type, type)) != null)
 				{
-					result = F(diagnostic);
+					result = EndCall(diagnostic);
 				}
 				else
 				{
-					if ((diagnostic = BufferMarshal.p(record.u, subType)) != null)
+					if ((diagnostic = BufferMarshal.WriteShort(record.DatetimeIntervalCode, subType)) != null)
 					{
-						result = F(diagnostic);
+						result = EndCall(diagnostic);
 					}
 					else
 					{
-						if ((diagnostic = BufferMarshal.T(record.j, length)) != null)
+						if ((diagnostic = BufferMarshal.WriteLen(record.OctetLength, length)) != null)
 						{
-							result = F(diagnostic);
+							result = EndCall(diagnostic);
 						}
 						else
 						{
-							if ((diagnostic = BufferMarshal.p(record.N(), precision)) != null)
+							if ((diagnostic = BufferMarshal.WriteShort(record.GetPrecision(), precision)) != null)
 							{
-								result = F(diagnostic);
+								result = EndCall(diagnostic);
 							}
 							else
 							{
-								if ((diagnostic = BufferMarshal.p(record.P, scale)) != null)
+								if ((diagnostic = BufferMarshal.WriteShort(record.Scale, scale)) != null)
 								{
-									result = F(diagnostic);
+									result = EndCall(diagnostic);
 								}
 								else
 								{
-									if ((diagnostic = BufferMarshal.p(record.w, nullable)) != null)
+									if ((diagnostic = BufferMarshal.WriteShort(record.Nullable, nullable)) != null)
 									{
-										result = F(diagnostic);
+										result = EndCall(diagnostic);
 									}
 									else
 									{
-										result = base.F(null);
+										result = base.EndCall(null);
 									}
 								}
 							}
@@ -430,9 +430,9 @@ namespace rqo240H
 		{
 			if (Trace != null)
 			{
-				Trace.w(ConnectionTrace.f, "SQLSetDescField", "recNumber: {0}, fieldIdentifier: {1}, value: {2}, bufferLength: {3}", recNumber, fieldIdentifier, value, bufferLength);
+				Trace.Write(ConnectionTrace.DefaultLevel, "SQLSetDescField", "recNumber: {0}, fieldIdentifier: {1}, value: {2}, bufferLength: {3}", recNumber, fieldIdentifier, value, bufferLength);
 			}
-			base.V();
+			base.BeginCall();
 			TTy diagnostic = null;
 			DescriptorRecord record = GetRecord(recNumber, true);
 			switch (fieldIdentifier)
@@ -442,7 +442,7 @@ namespace rqo240H
 				case 1099:
 					break;
 				case 20:
-					arraySize = BufferMarshal.G(value);
+					arraySize = BufferMarshal.ToInt(value);
 					break;
 				case 21:
 					arrayStatusPtr = value;
@@ -451,12 +451,12 @@ namespace rqo240H
 					bindOffsetPtr = value;
 					break;
 				case 25:
-					bindType = BufferMarshal.G(value);
+					bindType = BufferMarshal.ToInt(value);
 					break;
 				case 1001:
 					// Writing 1001 changes the record count through records.G; records is touched
 					// directly here, while GetRecord above has already created it.
-					records.G = BufferMarshal.V(value);
+					records.DescCount = BufferMarshal.ToShort(value);
 					break;
 				case 34:
 					rowsProcessedPtr = value;
@@ -468,22 +468,22 @@ namespace rqo240H
 				case 23:
 					break;
 				case 2:
-					record.A(BufferMarshal.V(value));
+					record.SetConciseType(BufferMarshal.ToShort(value));
 					break;
 				case 1010:
-					record.o = value;
+					record.DataPtr = value;
 					break;
 				case 1007:
-					record.u = BufferMarshal.V(value);
+					record.DatetimeIntervalCode = BufferMarshal.ToShort(value);
 					break;
 				case 26:
-					record.N(BufferMarshal.V(value));
+					record.SetDatetimeIntervalPrecision(BufferMarshal.ToShort(value));
 					break;
 				case 6:
 				case 9:
 					break;
 				case 1009:
-					record.C(value);
+					record.SetIndicatorPtr(value);
 					break;
 				case 18:
 				case 27:
@@ -494,38 +494,38 @@ namespace rqo240H
 				case 1011:
 					// Storing a new name also zeroes Unnamed, the value GetDescField reports for field
 					// 1012.
-					diagnostic = BufferMarshal.s(value, (int)bufferLength, out record.r, encoding);
+					diagnostic = BufferMarshal.ReadString(value, (int)bufferLength, out record.Name, encoding);
 					record.Unnamed = 0;
 					break;
 				case 1008:
 					break;
 				case 32:
-					record.e(BufferMarshal.G(value));
+					record.SetNumPrecRadix(BufferMarshal.ToInt(value));
 					break;
 				case 1013:
-					record.j = BufferMarshal.G(value);
+					record.OctetLength = BufferMarshal.ToInt(value);
 					break;
 				case 1004:
 					record.OctetLengthPtr = value;
 					break;
 				case 33:
-					record.a = BufferMarshal.V(value);
+					record.ParameterType = BufferMarshal.ToShort(value);
 					break;
 				case 1005:
-					record.y(BufferMarshal.V(value));
+					record.SetPrecision(BufferMarshal.ToShort(value));
 					break;
 				case 35:
-					record.t = BufferMarshal.V(value);
+					record.Rowver = BufferMarshal.ToShort(value);
 					break;
 				case 1006:
-					record.P = BufferMarshal.V(value);
+					record.Scale = BufferMarshal.ToShort(value);
 					break;
 				case 13:
 				case 15:
 				case 16:
 					break;
 				case 1002:
-					record.b(BufferMarshal.V(value));
+					record.SetType(BufferMarshal.ToShort(value));
 					break;
 				case 14:
 					break;
@@ -547,7 +547,7 @@ namespace rqo240H
 			switch (fieldIdentifier)
 			{
 				default:
-					record.o = IntPtr.Zero;
+					record.DataPtr = IntPtr.Zero;
 					break;
 				case 1004:
 				case 1009:
@@ -560,7 +560,7 @@ namespace rqo240H
 			{
 				listener.n(recNumber);
 			}
-			int result = F(diagnostic);
+			int result = EndCall(diagnostic);
 			return result;
 		}
 
@@ -568,25 +568,25 @@ namespace rqo240H
 		{
 			if (Trace != null)
 			{
-				Trace.T(ConnectionTrace.f, "SQLSetDescRec", "recNumber: {0}, type: {1}, subType: {2}, length: {3}, precision: {4}, scale: {5}, data: {6}, stringLength: {7}, indicator: {8}", recNumber, type, subType, length, precision, scale, data, stringLength, indicator);
+				Trace.T(ConnectionTrace.DefaultLevel, "SQLSetDescRec", "recNumber: {0}, type: {1}, subType: {2}, length: {3}, precision: {4}, scale: {5}, data: {6}, stringLength: {7}, indicator: {8}", recNumber, type, subType, length, precision, scale, data, stringLength, indicator);
 			}
-			base.V();
+			base.BeginCall();
 			// Every record field is overwritten here, including the data, string-length and
 			// indicator pointers, which SetDescField never does in a single call.
 			DescriptorRecord record = GetRecord(recNumber, true);
 			record.Type = type;
-			record.u = subType;
-			record.j = (int)length;
-			record.y(precision);
-			record.P = scale;
-			record.o = data;
+			record.DatetimeIntervalCode = subType;
+			record.OctetLength = (int)length;
+			record.SetPrecision(precision);
+			record.Scale = scale;
+			record.DataPtr = data;
 			record.OctetLengthPtr = stringLength;
-			record.C(indicator);
+			record.SetIndicatorPtr(indicator);
 			if (listener != null)
 			{
 				listener.n(recNumber);
 			}
-			int result = base.F(null);
+			int result = base.EndCall(null);
 			return result;
 		}
 
@@ -594,7 +594,7 @@ namespace rqo240H
 		{
 			if (records != null)
 			{
-				records.p();
+				records.Clear();
 			}
 		}
 
@@ -627,7 +627,7 @@ namespace rqo240H
 		{
 			if (records != null)
 			{
-				records.l(recNumber);
+				records.ResetRecord(recNumber);
 			}
 		}
 
@@ -641,7 +641,7 @@ namespace rqo240H
 			{
 				records = new DescriptorRecordList(this);
 			}
-			DescriptorRecord result = records.l(recNumber, create);
+			DescriptorRecord result = records.Get(recNumber, create);
 			return result;
 		}
 

@@ -36,7 +36,7 @@ namespace rqo240H
 	/// <summary>Diagnostics the descriptor reports.</summary>
 	internal static class DescriptorErrors
 	{
-		public static readonly OdbcError u = new OdbcError("HY091", "Invalid descriptor field identifier");
+		public static readonly OdbcError InvalidFieldIdentifier = new OdbcError("HY091", "Invalid descriptor field identifier");
 	}
 
 	/// <summary>Told of every record a descriptor changes.</summary>
@@ -48,7 +48,7 @@ namespace rqo240H
 	/// <summary>The connection's trace: one line a call into the Logfile setting, when it is set.</summary>
 	internal sealed class ConnectionTrace
 	{
-		public static readonly LogLevel f = LogLevel.Trace;
+		public static readonly LogLevel DefaultLevel = LogLevel.Trace;
 		private readonly string path;
 
 		public ConnectionTrace(string path)
@@ -56,7 +56,7 @@ namespace rqo240H
 			this.path = path;
 		}
 
-		public void w(LogLevel level, string fn, string format, params object[] args)
+		public void Write(LogLevel level, string fn, string format, params object[] args)
 		{
 			if (string.IsNullOrEmpty(path))
 			{
@@ -70,120 +70,120 @@ namespace rqo240H
 
 		public void i(LogLevel level, string fn, string format, params object[] args)
 		{
-			w(level, fn, format, args);
+			Write(level, fn, format, args);
 		}
 
 		public void V(LogLevel level, string fn, string format, params object[] args)
 		{
-			w(level, fn, format, args);
+			Write(level, fn, format, args);
 		}
 
 		public void q(LogLevel level, string fn, string format, params object[] args)
 		{
-			w(level, fn, format, args);
+			Write(level, fn, format, args);
 		}
 
 		public void T(LogLevel level, string fn, string format, params object[] args)
 		{
-			w(level, fn, format, args);
+			Write(level, fn, format, args);
 		}
 	}
 
 	/// <summary>One descriptor record (the SQL_DESC_* record fields).</summary>
 	internal sealed class DescriptorRecord : ICloneable
 	{
-		public int G;
+		public int AutoUniqueValue;
 		public string BaseColumnName;
 		public string BaseTableName;
-		public int f;
+		public int CaseSensitive;
 		public string CatalogName;
-		public short k;
-		public IntPtr o;
-		public short u;
+		public short ConciseType;
+		public IntPtr DataPtr;
+		public short DatetimeIntervalCode;
 		public int DisplaySize;
-		public short s;
-		public string c;
+		public short FixedPrecScale;
+		public string Label;
 		public int Length;
 		public string LiteralPrefix;
-		public string x;
+		public string LiteralSuffix;
 		public string LocalTypeName;
-		public string r;
-		public short w;
-		public int j;
+		public string Name;
+		public short Nullable;
+		public int OctetLength;
 		public IntPtr OctetLengthPtr;
-		public short a;
-		public short t;
-		public short P;
+		public short ParameterType;
+		public short Rowver;
+		public short Scale;
 		public string SchemaName;
-		public short H;
+		public short Searchable;
 		public string TableName;
 		public short Type;
 		public string TypeName;
 		public short Unnamed;
 		public bool Unsigned;
-		public short l;
+		public short Updatable;
 		private short intervalPrecision;
 		private IntPtr indicator;
 		private int radix;
 		private short precision;
 
-		public short K()
+		public short GetDatetimeIntervalPrecision()
 		{
 			return intervalPrecision;
 		}
 
-		public short K(bool value, short otherwise)
+		public short FlagValue(bool value, short otherwise)
 		{
 			return value ? (short)1 : otherwise;
 		}
 
-		public void N(short value)
+		public void SetDatetimeIntervalPrecision(short value)
 		{
 			intervalPrecision = value;
 		}
 
-		public short N()
+		public short GetPrecision()
 		{
 			return precision;
 		}
 
-		public void y(short value)
+		public void SetPrecision(short value)
 		{
 			precision = value;
 		}
 
-		public IntPtr y()
+		public IntPtr GetIndicatorPtr()
 		{
 			return indicator;
 		}
 
-		public void C(IntPtr value)
+		public void SetIndicatorPtr(IntPtr value)
 		{
 			indicator = value;
 		}
 
-		public int O()
+		public int GetNumPrecRadix()
 		{
 			return radix;
 		}
 
-		public void e(int value)
+		public void SetNumPrecRadix(int value)
 		{
 			radix = value;
 		}
 
 		/// <summary>Concise type: for the non-interval types it is the type too; a date, time or timestamp is SQL_DATETIME with its code.</summary>
-		public void A(short value)
+		public void SetConciseType(short value)
 		{
-			k = value;
+			ConciseType = value;
 			Type = value >= 91 && value <= 93 ? (short)9 : value;
-			u = value >= 91 && value <= 93 ? (short)(value - 90) : (short)0;
+			DatetimeIntervalCode = value >= 91 && value <= 93 ? (short)(value - 90) : (short)0;
 		}
 
-		public void b(short value)
+		public void SetType(short value)
 		{
 			Type = value;
-			k = value;
+			ConciseType = value;
 		}
 
 		public object Clone()
@@ -204,28 +204,28 @@ namespace rqo240H
 		}
 
 		/// <summary>SQL_DESC_COUNT: the highest record number.</summary>
-		public int T
+		public int HighestRecord
 		{
 			get { return items.Count == 0 ? 0 : items.Count - 1; }
 		}
 
-		public short G
+		public short DescCount
 		{
-			get { return (short)T; }
+			get { return (short)HighestRecord; }
 			set
 			{
-				if (value < T)
+				if (value < HighestRecord)
 				{
 					items.RemoveRange(value + 1, items.Count - value - 1);
 				}
-				else if (value > T)
+				else if (value > HighestRecord)
 				{
-					l(value, true);
+					Get(value, true);
 				}
 			}
 		}
 
-		public DescriptorRecord l(int recNumber, bool create)
+		public DescriptorRecord Get(int recNumber, bool create)
 		{
 			if (recNumber < 0)
 			{
@@ -238,19 +238,19 @@ namespace rqo240H
 			return recNumber < items.Count ? items[recNumber] : null;
 		}
 
-		public void l(int recNumber)
+		public void ResetRecord(int recNumber)
 		{
 			if (recNumber < items.Count)
 			{
 				items[recNumber] = new DescriptorRecord();
-				while (items.Count > 1 && items[items.Count - 1].o == IntPtr.Zero && items[items.Count - 1].Type == 0)
+				while (items.Count > 1 && items[items.Count - 1].DataPtr == IntPtr.Zero && items[items.Count - 1].Type == 0)
 				{
 					items.RemoveAt(items.Count - 1);
 				}
 			}
 		}
 
-		public void p()
+		public void Clear()
 		{
 			items.Clear();
 		}
@@ -298,17 +298,17 @@ namespace rqo240H
 			return encoding == -2 ? OdbcEncoding.UCS2_SIZE : encoding == -4 ? OdbcEncoding.UCS4_SIZE : 1;
 		}
 
-		public static int G(IntPtr value)
+		public static int ToInt(IntPtr value)
 		{
 			return (int)value.ToInt64();
 		}
 
-		public static short V(IntPtr value)
+		public static short ToShort(IntPtr value)
 		{
 			return (short)value.ToInt64();
 		}
 
-		public static OdbcError p(short value, IntPtr target)
+		public static OdbcError WriteShort(short value, IntPtr target)
 		{
 			if (target != IntPtr.Zero)
 			{
@@ -318,7 +318,7 @@ namespace rqo240H
 		}
 
 		/// <summary>Writes a SQLLEN.</summary>
-		public static OdbcError T(long value, IntPtr target)
+		public static OdbcError WriteLen(long value, IntPtr target)
 		{
 			if (target != IntPtr.Zero)
 			{
@@ -327,11 +327,11 @@ namespace rqo240H
 			return null;
 		}
 
-		public static OdbcError s(DescriptorFieldValue field, IntPtr value, int bufferLength, IntPtr stringLength, Type lengthType, int encoding)
+		public static OdbcError WriteField(DescriptorFieldValue field, IntPtr value, int bufferLength, IntPtr stringLength, Type lengthType, int encoding)
 		{
 			if (field.Kind == DescriptorFieldKind.biY)
 			{
-				return F((string)field.Value, value, bufferLength, stringLength, lengthType, false, encoding);
+				return WriteString((string)field.Value, value, bufferLength, stringLength, lengthType, false, encoding);
 			}
 			if (value == IntPtr.Zero)
 			{
@@ -356,7 +356,7 @@ namespace rqo240H
 		/// Writes a string with its terminator, cut to the buffer; the full length goes to
 		/// stringLength (in characters when inCharacters, else in bytes) and a cut gives 01004.
 		/// </summary>
-		public static OdbcError F(string text, IntPtr buffer, int bufferLength, IntPtr stringLength, Type lengthType, bool inCharacters, int encoding)
+		public static OdbcError WriteString(string text, IntPtr buffer, int bufferLength, IntPtr stringLength, Type lengthType, bool inCharacters, int encoding)
 		{
 			text = text ?? "";
 			int unit = UnitSize(encoding);
@@ -397,7 +397,7 @@ namespace rqo240H
 		}
 
 		/// <summary>Reads a string of the given length (SQL_NTS: -3, up to the terminator).</summary>
-		public static OdbcError s(IntPtr value, int length, out string text, int encoding)
+		public static OdbcError ReadString(IntPtr value, int length, out string text, int encoding)
 		{
 			if (value == IntPtr.Zero)
 			{

@@ -539,7 +539,7 @@ internal class QBPOSQueryItemImpl : Uw {
    if (query.O() > 0) {
    LogMessage(operation.Wo("logfile"), "Closed QuickBooks POS Query [" + id + "]");
    query.Config("StopIterator=True");
-   query.Lr();
+   query.SearchNext();
    }
    LogMessage(operation.Wo("logfile"), "Closed QuickBooks POS Connection [" + id + "]");
    if (QBPOSOperationLogger.Connections.ContainsKey(id)) {

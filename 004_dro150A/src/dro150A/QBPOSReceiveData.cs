@@ -213,16 +213,16 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 
 					try {
 
-						xmlH.me();
-						LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlH.mK(), "GET");
-						LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlH.mO(), "GET");
-						responseXML = xmlH.mO();
+						xmlH.Search();
+						LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlH.GetRequestXml(), "GET");
+						LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlH.GetResponseXml(), "GET");
+						responseXML = xmlH.GetResponseXml();
 
 					} catch (Exception ex) {
 
 						this.hasError = true;
-						LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlH.mK(), "GET");
-						LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlH.mO(), "GET");
+						LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlH.GetRequestXml(), "GET");
+						LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlH.GetResponseXml(), "GET");
 						throwResponseError(ex.Message);
 
 					}
@@ -292,17 +292,17 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 
 								}
 
-								xmlH.Lr();
+								xmlH.SearchNext();
 
-								LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlH.mK(), "GET");
-								LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlH.mO(), "GET");
-								responseXML = xmlH.mO();
+								LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlH.GetRequestXml(), "GET");
+								LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlH.GetResponseXml(), "GET");
+								responseXML = xmlH.GetResponseXml();
 
 							} catch (Exception ex) {
 
 								this.hasError = true;
-								LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlH.mK(), "GET");
-								LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlH.mO(), "GET");
+								LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlH.GetRequestXml(), "GET");
+								LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlH.GetResponseXml(), "GET");
 								throwResponseError(ex.Message);
 
 							}

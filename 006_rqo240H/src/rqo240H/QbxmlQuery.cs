@@ -88,7 +88,7 @@ namespace rqo240H
 		/// <summary>
 		/// Request Criteria: query type
 		/// </summary>
-		internal int fiw;
+		internal int currentQueryType;
 		/// <summary>
 		/// Request Criteria: name of the document type for document searches
 		/// </summary>
@@ -135,7 +135,7 @@ namespace rqo240H
 			refNumberCaseSensitive = false;
 			includeLinkedTxns = false;
 			includeLineItems = true;
-			fiw = QueryTypeNone;
+			currentQueryType = QueryTypeNone;
 			maxResults = 0;
 			documentType = "";
 			findWithChildren = false;
@@ -281,7 +281,7 @@ namespace rqo240H
 		/// <param name="value">new value</param>
 		public void p(int value)
 		{
-			fiw = value;
+			currentQueryType = value;
 		}
 
 		/// <summary>
@@ -434,7 +434,7 @@ namespace rqo240H
 		/// gets the generated request XML
 		/// </summary>
 		/// <returns></returns>
-		public string mK()
+		public string GetRequestXml()
 		{
 			return requestXml;
 		}
@@ -443,7 +443,7 @@ namespace rqo240H
 		/// gets the operating mode for this search
 		/// </summary>
 		/// <returns></returns>
-		public int mN()
+		public int GetMode()
 		{
 			return this.mode;
 		}
@@ -452,7 +452,7 @@ namespace rqo240H
 		/// gets the current result set from the search
 		/// </summary>
 		/// <returns></returns>
-		public string mO()
+		public string GetResponseXml()
 		{
 			return responseXml;
 		}
@@ -462,7 +462,7 @@ namespace rqo240H
 		/// </summary>
 		private void ValidateQueryType()
 		{
-			int queryType = fiw;
+			int queryType = currentQueryType;
 			bool supported;
 
 			// QueryTypeNone fails at once. Each version-gated type checks its minimum qbXML
@@ -556,7 +556,7 @@ namespace rqo240H
 				skip = !IsVersionAtLeast("5.0") || !iterateResults || this.p() <= 0 || !this.n.jl().Equals("");
 				if (!skip)
 				{
-					switch (fiw)
+					switch (currentQueryType)
 					{
 						case QueryTypeEmployee:
 						case QueryTypeAccount:
@@ -597,7 +597,7 @@ namespace rqo240H
 		///  This method builds the qbXML request text
 		/// </summary>
 		/// <returns></returns>
-		public string mD()
+		public string BuildRequest()
 		{
 			// Validation runs first so an unsupported query type fails before any state is
 			// changed. The iterator state is then cleared because a new search always begins from
@@ -645,7 +645,7 @@ namespace rqo240H
 			skip = !(rawSearchCriteriaXml.Length == 0);
 			if (!skip)
 			{
-				skip = !(fiw == QueryTypeTimeTracking);
+				skip = !(currentQueryType == QueryTypeTimeTracking);
 
 				if (!skip)
 				{
@@ -653,7 +653,7 @@ namespace rqo240H
 				}
 				else
 				{
-					skip = !(fiw == QueryTypeVehicleMileage);
+					skip = !(currentQueryType == QueryTypeVehicleMileage);
 					if (!skip)
 					{
 						request += BuildVehicleMileageFilter();
@@ -663,26 +663,26 @@ namespace rqo240H
 						// TimeTracking and VehicleMileage are checked before the list and
 						// transaction tests. Any type outside those groups falls through to NK for
 						// its special criteria.
-						skip = !LN();
+						skip = !IsListQuery();
 						if (!skip)
 						{
 							request += BuildListFilter();
 						}
 						else
 						{
-							skip = !LO();
+							skip = !IsTransactionQuery();
 							if (!skip)
 							{
 								request += BuildTransactionFilter();
 							}
 							else
 							{
-								request += NK();
+								request += BuildSpecialCriteria();
 							}
 						}
 					}
 				}
-				request += Nm();
+				request += BuildIncludeRetElements();
 
 				// OwnerID 0 asks for custom fields and is only added from version 2.0 onward. It
 				// is also left out when base.y() is set or names-only retrieval is on.
@@ -692,7 +692,7 @@ namespace rqo240H
 				{
 					// These query types and the ItemSites item type never receive an OwnerID
 					// element.
-					skip = fiw == QueryTypeTimeTracking || fiw == QueryTypeTxnDocument || fiw == QueryTypeListDocument || fiw == QueryTypePriceLevel || fiw == QueryTypeClass || fiw == QueryTypeCustomerType || fiw == QueryTypeJobType || fiw == QueryTypePaymentMethod || fiw == QueryTypePayrollItemWage || fiw == QueryTypeSalesTaxCode || fiw == QueryTypeShipMethod || fiw == QueryTypeSalesRep || fiw == QueryTypeVendorType || fiw == QueryTypeListDeleted || fiw == QueryTypeTxnDeleted || fiw == QueryTypeBillToPay || fiw == QueryTypeItemAssembliesCanBuild || fiw == QueryTypePreferences || fiw == QueryTypeReceivePaymentToDeposit || fiw == QueryTypeVehicleMileage || e().jG() == ItemTypeSites;
+					skip = currentQueryType == QueryTypeTimeTracking || currentQueryType == QueryTypeTxnDocument || currentQueryType == QueryTypeListDocument || currentQueryType == QueryTypePriceLevel || currentQueryType == QueryTypeClass || currentQueryType == QueryTypeCustomerType || currentQueryType == QueryTypeJobType || currentQueryType == QueryTypePaymentMethod || currentQueryType == QueryTypePayrollItemWage || currentQueryType == QueryTypeSalesTaxCode || currentQueryType == QueryTypeShipMethod || currentQueryType == QueryTypeSalesRep || currentQueryType == QueryTypeVendorType || currentQueryType == QueryTypeListDeleted || currentQueryType == QueryTypeTxnDeleted || currentQueryType == QueryTypeBillToPay || currentQueryType == QueryTypeItemAssembliesCanBuild || currentQueryType == QueryTypePreferences || currentQueryType == QueryTypeReceivePaymentToDeposit || currentQueryType == QueryTypeVehicleMileage || e().jG() == ItemTypeSites;
 
 					if (!skip)
 					{
@@ -721,7 +721,7 @@ namespace rqo240H
 		private bool SupportsIncludeRetElements()
 		{
 			bool result;
-			bool skip = !(fiw == QueryTypeNone);
+			bool skip = !(currentQueryType == QueryTypeNone);
 			if (!skip)
 			{
 				result = false;
@@ -730,7 +730,7 @@ namespace rqo240H
 			{
 				// Types 1 to 43 support it except ItemAssembliesCanBuild. QueryTypeNone has
 				// already been ruled out above.
-				skip = fiw < QueryTypeVendor || fiw > QueryTypeVehicleMileage || fiw == QueryTypeItemAssembliesCanBuild;
+				skip = currentQueryType < QueryTypeVendor || currentQueryType > QueryTypeVehicleMileage || currentQueryType == QueryTypeItemAssembliesCanBuild;
 
 				if (!skip)
 				{
@@ -742,7 +742,7 @@ namespace rqo240H
 					// named and it is not one of the listed report or special types. The
 					// TimeReport test sits outside the parentheses, so it also applies to
 					// non-document query types that reach this branch.
-					skip = fiw != QueryTypeTxnDocument && fiw != QueryTypeListDocument || (documentType.Length <= 0 || documentType.Equals("AgingReport") || documentType.Equals("BarCode") || documentType.Equals("BudgetSummaryReport") || documentType.Equals("CustomDetailReport") || documentType.Equals("CustomSummaryReport") || documentType.Equals("DataEventRecoveryInfo") || documentType.Equals("Form1099CategoryAccountMapping") || documentType.Equals("GeneralSummaryReport") || documentType.Equals("ItemAssembliesCanBuild") || documentType.Equals("JobReport") || documentType.Equals("PayrollDetailReport") || documentType.Equals("PayrollSummaryReport")) || documentType.Equals("TimeReport");
+					skip = currentQueryType != QueryTypeTxnDocument && currentQueryType != QueryTypeListDocument || (documentType.Length <= 0 || documentType.Equals("AgingReport") || documentType.Equals("BarCode") || documentType.Equals("BudgetSummaryReport") || documentType.Equals("CustomDetailReport") || documentType.Equals("CustomSummaryReport") || documentType.Equals("DataEventRecoveryInfo") || documentType.Equals("Form1099CategoryAccountMapping") || documentType.Equals("GeneralSummaryReport") || documentType.Equals("ItemAssembliesCanBuild") || documentType.Equals("JobReport") || documentType.Equals("PayrollDetailReport") || documentType.Equals("PayrollSummaryReport")) || documentType.Equals("TimeReport");
 					if (!skip)
 					{
 						result = true;
@@ -759,7 +759,7 @@ namespace rqo240H
 		/// <summary>
 		/// Executes the QuickBooks search
 		/// </summary>
-		public void me()
+		public void Search()
 		{
 			string response;
 			// The criteria can be null if it is replaced through e() or the field n, and this
@@ -770,7 +770,7 @@ namespace rqo240H
 			{
 				throw new QbxmlException(201, "You must set the SearchCriteria.");
 			}
-			requestXml = mD();
+			requestXml = BuildRequest();
 			// In build-only mode the request is kept in requestXml, but nothing is sent and the
 			// previous response is left as it was.
 			skip = !(this.mode == ModeBuildOnly);
@@ -794,7 +794,7 @@ namespace rqo240H
 		{
 			string result;
 
-			int queryType = fiw;
+			int queryType = currentQueryType;
 
 			switch (queryType)
 			{
@@ -988,7 +988,7 @@ namespace rqo240H
 			string result;
 			// Item queries answer with several Ret element names, so the wildcard is handed to the
 			// parser.
-			bool skip = !(fiw == QueryTypeItem);
+			bool skip = !(currentQueryType == QueryTypeItem);
 			if (!skip)
 			{
 				// The parser expands "Item*Ret" to any element starting with Item and ending with
@@ -1016,9 +1016,9 @@ namespace rqo240H
 		/// Indicates whether or not the current query type is a list query.
 		/// </summary>
 		/// <returns></returns>
-		internal bool LN()
+		internal bool IsListQuery()
 		{
-			bool result = fiw == QueryTypeCustomer || fiw == QueryTypeVendor || fiw == QueryTypeEmployee || fiw == QueryTypeListDocument || fiw == QueryTypeItem || fiw == QueryTypePriceLevel || fiw == QueryTypeClass || fiw == QueryTypeCustomerType || fiw == QueryTypeJobType || fiw == QueryTypePaymentMethod || fiw == QueryTypePayrollItemWage || fiw == QueryTypeSalesTaxCode || fiw == QueryTypeShipMethod || fiw == QueryTypeSalesRep || fiw == QueryTypeVendorType || fiw == QueryTypeAccount;
+			bool result = currentQueryType == QueryTypeCustomer || currentQueryType == QueryTypeVendor || currentQueryType == QueryTypeEmployee || currentQueryType == QueryTypeListDocument || currentQueryType == QueryTypeItem || currentQueryType == QueryTypePriceLevel || currentQueryType == QueryTypeClass || currentQueryType == QueryTypeCustomerType || currentQueryType == QueryTypeJobType || currentQueryType == QueryTypePaymentMethod || currentQueryType == QueryTypePayrollItemWage || currentQueryType == QueryTypeSalesTaxCode || currentQueryType == QueryTypeShipMethod || currentQueryType == QueryTypeSalesRep || currentQueryType == QueryTypeVendorType || currentQueryType == QueryTypeAccount;
 			return result;
 		}
 
@@ -1026,10 +1026,10 @@ namespace rqo240H
 		/// Indicates whether or not the current query type is a transaction query.
 		/// </summary>
 		/// <returns></returns>
-		internal bool LO()
+		internal bool IsTransactionQuery()
 		{
 			bool result;
-			switch (fiw)
+			switch (currentQueryType)
 			{
 				case QueryTypeBill:
 				case QueryTypeInvoice:
@@ -1256,7 +1256,7 @@ namespace rqo240H
 					}
 				}
 			}
-			skip = !(fiw == QueryTypeAccount);
+			skip = !(currentQueryType == QueryTypeAccount);
 			if (!skip)
 			{
 				// The account type is tested through jV but written through jy.
@@ -1287,7 +1287,7 @@ namespace rqo240H
 					}
 				}
 			}
-			skip = fiw != QueryTypeCustomer && !(fiw == QueryTypeVendor);
+			skip = currentQueryType != QueryTypeCustomer && !(currentQueryType == QueryTypeVendor);
 			if (!skip)
 			{
 				// An error is thrown only when all three balance values are given. Any two of them
@@ -1358,7 +1358,7 @@ namespace rqo240H
 				filter += refNumberCaseSensitive ? "</RefNumberCaseSensitive>" : "</RefNumber>";
 
 				// Charge queries never carry IncludeLineItems.
-				skip = fiw == QueryTypeCharge || base.IsOnline() || !y();
+				skip = currentQueryType == QueryTypeCharge || base.IsOnline() || !y();
 
 				if (!skip)
 				{
@@ -1366,13 +1366,13 @@ namespace rqo240H
 				}
 				// IncludeComponentLineItems is written only for BuildAssembly document queries,
 				// and only when line items are not included.
-				skip = y() || fiw != QueryTypeTxnDocument || !documentType.Equals("BuildAssembly");
+				skip = y() || currentQueryType != QueryTypeTxnDocument || !documentType.Equals("BuildAssembly");
 
 				if (!skip)
 				{
 					filter = filter + "<IncludeComponentLineItems>" + (r() ? "true" : "false") + "</IncludeComponentLineItems>";
 				}
-				skip = !NL();
+				skip = !IncludesLinkedTxns();
 				if (!skip)
 				{
 					filter += "<IncludeLinkedTxns>true</IncludeLinkedTxns>";
@@ -1501,7 +1501,7 @@ namespace rqo240H
 				}
 				// PaidStatus applies only to invoices, bills and charges. Any other status value,
 				// including "all", adds no element.
-				skip = fiw != QueryTypeInvoice && fiw != QueryTypeBill && !(fiw == QueryTypeCharge);
+				skip = currentQueryType != QueryTypeInvoice && currentQueryType != QueryTypeBill && !(currentQueryType == QueryTypeCharge);
 
 				if (!skip)
 				{
@@ -1518,13 +1518,13 @@ namespace rqo240H
 						filter += "<PaidStatus>NotPaidOnly</PaidStatus>";
 					}
 				}
-				skip = fiw == QueryTypeCharge || base.IsOnline() || !y();
+				skip = currentQueryType == QueryTypeCharge || base.IsOnline() || !y();
 
 				if (!skip)
 				{
 					filter += "<IncludeLineItems>true</IncludeLineItems>";
 				}
-				skip = y() || fiw != QueryTypeTxnDocument || !documentType.Equals("BuildAssembly");
+				skip = y() || currentQueryType != QueryTypeTxnDocument || !documentType.Equals("BuildAssembly");
 
 				if (!skip)
 				{
@@ -1532,13 +1532,13 @@ namespace rqo240H
 				}
 				// TransactionDetailLevelFilter is sent only for "Transaction" document queries,
 				// and only when the value passes the StringHelpers.IsNullOrEmpty test.
-				skip = StringHelpers.IsNullOrEmpty(transactionDetailLevelFilter) || fiw != QueryTypeTxnDocument || !documentType.Equals("Transaction");
+				skip = StringHelpers.IsNullOrEmpty(transactionDetailLevelFilter) || currentQueryType != QueryTypeTxnDocument || !documentType.Equals("Transaction");
 
 				if (!skip)
 				{
 					filter = filter + "<TransactionDetailLevelFilter>" + transactionDetailLevelFilter + "</TransactionDetailLevelFilter>";
 				}
-				skip = !NL();
+				skip = !IncludesLinkedTxns();
 
 				if (!skip)
 				{
@@ -1632,7 +1632,7 @@ namespace rqo240H
 					skip = !property.IsRead();
 					if (!skip)
 					{
-						return mD();
+						return BuildRequest();
 					}
 				}
 				else
@@ -2103,7 +2103,7 @@ namespace rqo240H
 		/// <summary>
 		/// Executes the QuickBooks search to retrieve the next result set
 		/// </summary>
-		public void Lr()
+		public void SearchNext()
 		{
 			string request, response;
 			bool skip = !(this.n == null);
@@ -2139,7 +2139,7 @@ namespace rqo240H
 			{
 				throw new QbxmlException(201, "You must set the IterateResults configuration setting to True to use this feature.");
 			}
-			skip = !(fiw == QueryTypeNone);
+			skip = !(currentQueryType == QueryTypeNone);
 
 			if (!skip)
 			{
@@ -2147,7 +2147,7 @@ namespace rqo240H
 			}
 			// Employee, Account, TxnDeleted and the types from PriceLevel to
 			// ReceivePaymentToDeposit are refused here.
-			skip = fiw != QueryTypeEmployee && fiw != QueryTypeAccount && fiw != QueryTypeTxnDeleted && (fiw < QueryTypePriceLevel || fiw > QueryTypeReceivePaymentToDeposit);
+			skip = currentQueryType != QueryTypeEmployee && currentQueryType != QueryTypeAccount && currentQueryType != QueryTypeTxnDeleted && (currentQueryType < QueryTypePriceLevel || currentQueryType > QueryTypeReceivePaymentToDeposit);
 
 			if (!skip)
 			{
@@ -2165,7 +2165,7 @@ namespace rqo240H
 			request = request + "<MaxReturned>" + this.p() + "</MaxReturned>";
 			// Continue requests resend only the include flags. The original filters stay attached
 			// to the iterator on the server.
-			skip = !LO();
+			skip = !IsTransactionQuery();
 
 			if (!skip)
 			{
@@ -2175,21 +2175,21 @@ namespace rqo240H
 				{
 					request += "<IncludeLineItems>true</IncludeLineItems>";
 				}
-				skip = !NL();
+				skip = !IncludesLinkedTxns();
 
 				if (!skip)
 				{
 					request += "<IncludeLinkedTxns>true</IncludeLinkedTxns>";
 				}
 			}
-			request += Nm();
+			request += BuildIncludeRetElements();
 
 			// Unlike mD, this OwnerID check does not test for version 2.0.
 			skip = base.IsOnline() || this.i();
 
 			if (!skip)
 			{
-				skip = fiw == QueryTypeTimeTracking || fiw == QueryTypeTxnDocument || fiw == QueryTypeListDocument || fiw == QueryTypePriceLevel || fiw == QueryTypeClass || fiw == QueryTypeCustomerType || fiw == QueryTypeJobType || fiw == QueryTypePaymentMethod || fiw == QueryTypePayrollItemWage || fiw == QueryTypeSalesTaxCode || fiw == QueryTypeShipMethod || fiw == QueryTypeSalesRep || fiw == QueryTypeVendorType || fiw == QueryTypeListDeleted || fiw == QueryTypeTxnDeleted || fiw == QueryTypeBillToPay || fiw == QueryTypeItemAssembliesCanBuild || fiw == QueryTypePreferences || fiw == QueryTypeReceivePaymentToDeposit || fiw == QueryTypeVehicleMileage || e().jG() == ItemTypeSites;
+				skip = currentQueryType == QueryTypeTimeTracking || currentQueryType == QueryTypeTxnDocument || currentQueryType == QueryTypeListDocument || currentQueryType == QueryTypePriceLevel || currentQueryType == QueryTypeClass || currentQueryType == QueryTypeCustomerType || currentQueryType == QueryTypeJobType || currentQueryType == QueryTypePaymentMethod || currentQueryType == QueryTypePayrollItemWage || currentQueryType == QueryTypeSalesTaxCode || currentQueryType == QueryTypeShipMethod || currentQueryType == QueryTypeSalesRep || currentQueryType == QueryTypeVendorType || currentQueryType == QueryTypeListDeleted || currentQueryType == QueryTypeTxnDeleted || currentQueryType == QueryTypeBillToPay || currentQueryType == QueryTypeItemAssembliesCanBuild || currentQueryType == QueryTypePreferences || currentQueryType == QueryTypeReceivePaymentToDeposit || currentQueryType == QueryTypeVehicleMileage || e().jG() == ItemTypeSites;
 				if (!skip)
 				{
 					request += "<OwnerID>0</OwnerID>";
@@ -2277,13 +2277,13 @@ namespace rqo240H
 		///  This method adds more detailed criteria for a specific query type
 		/// </summary>
 		/// <returns></returns>
-		internal string NK()
+		internal string BuildSpecialCriteria()
 		{
 			string criteria = "";
 			string[] deletionTypes;
 			int index;
 			string result;
-			int queryType = fiw;
+			int queryType = currentQueryType;
 			bool flag;
 			switch (queryType)
 			{
@@ -2323,7 +2323,7 @@ namespace rqo240H
 					deletionTypes = StringHelpers.SplitTrimmed(this.n.ju(), ",");
 					for (index = 0; index < deletionTypes.Length; index++)
 					{
-						flag = !(fiw == QueryTypeListDeleted);
+						flag = !(currentQueryType == QueryTypeListDeleted);
 						if (!flag)
 						{
 							criteria = criteria + "<ListDelType>" + deletionTypes[index] + "</ListDelType>";
@@ -2356,7 +2356,7 @@ namespace rqo240H
 		///  This method adds the IncludeRetElement elements that limit the returned data.
 		/// </summary>
 		/// <returns></returns>
-		internal string Nm()
+		internal string BuildIncludeRetElements()
 		{
 			string elements = "";
 			string[] names;
@@ -2405,7 +2405,7 @@ namespace rqo240H
 		///  Indicates whether linked transactions are requested for the current query type.
 		/// </summary>
 		/// <returns></returns>
-		internal bool NL()
+		internal bool IncludesLinkedTxns()
 		{
 			bool result;
 			// Linked transactions are requested only for the transaction types listed here. For
@@ -2413,7 +2413,7 @@ namespace rqo240H
 			bool skip = !includeLinkedTxns;
 			if (!skip)
 			{
-				switch (fiw)
+				switch (currentQueryType)
 				{
 					case QueryTypeBill:
 					case QueryTypeInvoice:

@@ -179,13 +179,13 @@ namespace rqo240H
 
         public string Hq()
         {
-            string str = this.component.mK();
+            string str = this.component.GetRequestXml();
             return str;
         }
 
         public int T()
         {
-            int num = this.component.mN();
+            int num = this.component.GetMode();
             return num;
         }
 
@@ -203,7 +203,7 @@ namespace rqo240H
 
         public string HX()
         {
-            string str = this.component.mO();
+            string str = this.component.GetResponseXml();
             return str;
         }
 
@@ -703,7 +703,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.Lr();
+                this.component.SearchNext();
             }
             catch (ComponentException ex)
             {
@@ -730,7 +730,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.me();
+                this.component.Search();
             }
             catch (ComponentException ex)
             {

@@ -2,19 +2,19 @@ using System.Collections.Generic;
 
 namespace rqo240H {
 /// <summary>
-/// Base of a set of connection properties: reset all (d) or one (L), the names (B), existence (j),
-/// get (R), set (L), display name (I) and export (Y). Names compare ignoring case (v).
+/// Base of a set of connection properties: reset all (ResetAll) or one (L), the names (Names), existence (Exists),
+/// get (TryGet), set (L), display name (GetDisplayName) and export (Export). Names compare ignoring case (NameComparer).
 /// </summary>
 internal abstract class ConnectionPropertiesBase {
-  protected static readonly System.StringComparer v = System.StringComparer.OrdinalIgnoreCase;
+  protected static readonly System.StringComparer NameComparer = System.StringComparer.OrdinalIgnoreCase;
 
-  public abstract void d();
-  public abstract bool L(string propertyName);
-  public abstract List<string> B();
-  public abstract bool j(string propertyName);
-  public abstract bool R(string propertyName, out object value);
-  public abstract bool L(string propertyName, object value);
-  public abstract string I(string propertyName);
-  public abstract void Y(lVj properties);
+  public abstract void ResetAll();
+  public abstract bool Reset(string propertyName);
+  public abstract List<string> Names();
+  public abstract bool Exists(string propertyName);
+  public abstract bool TryGet(string propertyName, out object value);
+  public abstract bool Set(string propertyName, object value);
+  public abstract string GetDisplayName(string propertyName);
+  public abstract void Export(lVj properties);
 }
 }

@@ -13,7 +13,7 @@ namespace rqo240H
 		/// first call and every later call returns the same array instance, so a caller that writes
 		/// into it changes the table for all callers.
 		/// </summary>
-		public string[] f()
+		public string[] GetTable()
 		{
 			string[] array = this.properties;
 			// A null field is the only signal that the table has not been built yet. Nothing in
@@ -3586,10 +3586,10 @@ namespace rqo240H
 		/// This is a single shared instance. Callers that go through it all share one lazily built
 		/// table.
 		/// </summary>
-		public static ConnectionSettingCatalogue q = new ConnectionSettingCatalogue();
+		public static ConnectionSettingCatalogue Instance = new ConnectionSettingCatalogue();
 
 		/// <summary>
-		/// The field stays null until f() first runs and is never cleared afterwards.
+		/// The field stays null until GetTable() first runs and is never cleared afterwards.
 		/// </summary>
 		private string[] properties;
 	}

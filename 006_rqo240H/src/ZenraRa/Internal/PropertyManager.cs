@@ -19,7 +19,7 @@ namespace ZenraRa.Internal
 		private PropertyManager(string platform)
 		{
 			this.platform = platform;
-			properties.d();
+			properties.ResetAll();
 		}
 
 		public static PropertyManager Create(string platform)
@@ -34,20 +34,20 @@ namespace ZenraRa.Internal
 
 		public void Reset()
 		{
-			properties.d();
+			properties.ResetAll();
 			userInput.Clear();
 		}
 
 		/// <summary>The display names of the properties, in catalogue order.</summary>
 		public List<string> getValidKeyWords()
 		{
-			return properties.B();
+			return properties.Names();
 		}
 
 		public bool remove(string key)
 		{
-			string name = properties.I(key);
-			if (name.Length == 0 || !properties.L(name))
+			string name = properties.GetDisplayName(key);
+			if (name.Length == 0 || !properties.Reset(name))
 			{
 				return false;
 			}
@@ -62,12 +62,12 @@ namespace ZenraRa.Internal
 
 		public bool tryGet(string key, out object value)
 		{
-			return properties.R(Normalize(key), out value);
+			return properties.TryGet(Normalize(key), out value);
 		}
 
 		public bool set(string key, object value)
 		{
-			if (!properties.L(Normalize(key), value))
+			if (!properties.Set(Normalize(key), value))
 			{
 				return false;
 			}
@@ -78,13 +78,13 @@ namespace ZenraRa.Internal
 		/// <summary>The key as the connection string writes it (the display name).</summary>
 		public string getConnectionStringKey(string key)
 		{
-			return properties.I(key);
+			return properties.GetDisplayName(key);
 		}
 
 		private object Get(string key)
 		{
 			object value;
-			properties.R(key, out value);
+			properties.TryGet(key, out value);
 			return value;
 		}
 

@@ -102,7 +102,7 @@ namespace Tests
 				input.oq(key, value);
 				llT context = new llT(input);
 				context.Wk("connection", connection);
-				ConnectionAttributes.M(context, input);
+				ConnectionAttributes.Add(context, input);
 				lax.dif.e("qbGetCustomer").mU(context);
 				return context.Rows();
 			};

@@ -371,7 +371,7 @@ namespace OdbcRuntime
 			lua input = new lua();
 			llT context = new llT(input);
 			context.Wk("connection", opened);
-			ConnectionAttributes.M(context, input);
+			ConnectionAttributes.Add(context, input);
 			QbxmlSession client = new QbxmlSession(new object());
 			client.SetConnectionString(input.Wq("conn"));
 			if (pos != null)

@@ -6,21 +6,21 @@ namespace rqo240H
 	internal class ConnectionAttributes
 	{
 		// Methods
-		public static void M(llT b, lua d)
+		public static void Add(llT b, lua d)
 		{
-			ConnectionAttributes.Q(b, d, 0);
+			ConnectionAttributes.Add(b, d, 0);
 		}
 
-		public static void Q(llT b, lua d, int e)
+		public static void Add(llT b, lua d, int e)
 		{
 			OperationConnection connection = (OperationConnection)b.Wk("connection");
-			if (!Ro.bo(connection.GetSetting("url")) && !Ro.bo(connection.GetSetting(ConnectionAttributes.W)))
+			if (!Ro.bo(connection.GetSetting("url")) && !Ro.bo(connection.GetSetting(ConnectionAttributes.CompanyFileSetting)))
 			{
 				throw CodedErrors.F("500", "You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.", new object[0]);
 			}
 			bool noUrl = Ro.bo(connection.GetSetting("url"));
-			bool connectDirectly = connection.GetBoolSetting(ConnectionAttributes.j, false);
-			if (connectDirectly && Ro.uN(connection.GetSetting(ConnectionAttributes.QbxmlVersionName), "QBDEFAULT"))
+			bool connectDirectly = connection.GetBoolSetting(ConnectionAttributes.ConnectDirectlySetting, false);
+			if (connectDirectly && Ro.uN(connection.GetSetting(ConnectionAttributes.QbxmlVersionSetting), "QBDEFAULT"))
 			{
 				throw CodedErrors.F("500", "QBXMLVersion Property needs to be set to a value other than the default value (QBDEFAULT) when ConnectDirectly property is set to True.", new object[0]);
 			}
@@ -40,11 +40,11 @@ namespace rqo240H
 				ConnectionAttributes.AppendOption(options, connection, "user");
 				ConnectionAttributes.AppendOption(options, connection, "password");
 			}
-			ConnectionAttributes.AppendOption(options, connection, ConnectionAttributes.o);
-			ConnectionAttributes.AppendOption(options, connection, ConnectionAttributes.W);
-			ConnectionAttributes.AppendOption(options, connection, ConnectionAttributes.h);
+			ConnectionAttributes.AppendOption(options, connection, ConnectionAttributes.ApplicationNameSetting);
+			ConnectionAttributes.AppendOption(options, connection, ConnectionAttributes.CompanyFileSetting);
+			ConnectionAttributes.AppendOption(options, connection, ConnectionAttributes.UseRdsSetting);
 			ConnectionAttributes.AppendOptionOrDefault(options, connection, "Timeout", "0", "99999");
-			ConnectionAttributes.AppendOption(options, connection, ConnectionAttributes.G);
+			ConnectionAttributes.AppendOption(options, connection, ConnectionAttributes.DelayAfterCloseSetting);
 			ConnectionAttributes.AppendOption(options, connection, "FirewallServer");
 			ConnectionAttributes.AppendOption(options, connection, "FirewallPassword");
 			ConnectionAttributes.AppendOption(options, connection, "FirewallUser");
@@ -152,29 +152,29 @@ namespace rqo240H
 				pageSize = connection.GetSetting("PageSize");
 			}
 			d.oq("pagesize", pageSize);
-			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.B)) && Ro.bo(d.Wq(ConnectionAttributes.B)) && Ro.bo(d.Wq("id")))
+			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.IncludeLineItemsSetting)) && Ro.bo(d.Wq(ConnectionAttributes.IncludeLineItemsSetting)) && Ro.bo(d.Wq("id")))
 			{
-				d.oq("includelineitems", connection.GetSetting(ConnectionAttributes.B).ToLower());
+				d.oq("includelineitems", connection.GetSetting(ConnectionAttributes.IncludeLineItemsSetting).ToLower());
 			}
-			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.T)) && Ro.bo(d.Wq(ConnectionAttributes.T)) && Ro.bo(d.Wq("id")))
+			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.IncludeLinkedTxnsSetting)) && Ro.bo(d.Wq(ConnectionAttributes.IncludeLinkedTxnsSetting)) && Ro.bo(d.Wq("id")))
 			{
-				d.oq("includelinkedtxns", connection.GetSetting(ConnectionAttributes.T).ToLower());
+				d.oq("includelinkedtxns", connection.GetSetting(ConnectionAttributes.IncludeLinkedTxnsSetting).ToLower());
 			}
-			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.y)))
+			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.WriteToFileSetting)))
 			{
-				d.oq("writetofile", connection.GetSetting(ConnectionAttributes.y));
+				d.oq("writetofile", connection.GetSetting(ConnectionAttributes.WriteToFileSetting));
 			}
-			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.u)))
+			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.DelayAfterOpenSetting)))
 			{
-				d.oq("delayafteropen", connection.GetSetting(ConnectionAttributes.u));
+				d.oq("delayafteropen", connection.GetSetting(ConnectionAttributes.DelayAfterOpenSetting));
 			}
-			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.c)))
+			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.UseDefaultAddressSetting)))
 			{
 				d.oq("UseDefaultAddress", connection.GetSetting("UseDefaultAddress"));
 			}
-			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.R)))
+			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.SimplifyAggregatesSetting)))
 			{
-				d.oq("SimplifyAggregates", connection.GetSetting(ConnectionAttributes.R));
+				d.oq("SimplifyAggregates", connection.GetSetting(ConnectionAttributes.SimplifyAggregatesSetting));
 			}
 			if (!Ro.bo(connection.GetSetting("culture")))
 			{
@@ -188,9 +188,9 @@ namespace rqo240H
 			{
 				d.oq("location", connection.GetLocation());
 			}
-			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.V)))
+			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.PreserveAggregateWhitespaceSetting)))
 			{
-				d.oq("PreserveAggregateWhitespace", connection.GetSetting(ConnectionAttributes.V));
+				d.oq("PreserveAggregateWhitespace", connection.GetSetting(ConnectionAttributes.PreserveAggregateWhitespaceSetting));
 			}
 			if (!Ro.bo(connection.GetSetting("_userconnection")))
 			{
@@ -223,34 +223,34 @@ namespace rqo240H
 		}
 
 		// Fields
-		public static string o = "ApplicationName";
+		public static string ApplicationNameSetting = "ApplicationName";
 
-		public static string W = "CompanyFile";
+		public static string CompanyFileSetting = "CompanyFile";
 
-		public static string j = "ConnectDirectly";
+		public static string ConnectDirectlySetting = "ConnectDirectly";
 
-		public static string l = "CustomFieldMode";
+		public static string CustomFieldModeSetting = "CustomFieldMode";
 
-		public static string G = "DelayAfterClose";
+		public static string DelayAfterCloseSetting = "DelayAfterClose";
 
-		public static string u = "DelayAfterOpen";
+		public static string DelayAfterOpenSetting = "DelayAfterOpen";
 
-		public static string B = "IncludeLineItems";
+		public static string IncludeLineItemsSetting = "IncludeLineItems";
 
-		public static string T = "IncludeLinkedTxns";
+		public static string IncludeLinkedTxnsSetting = "IncludeLinkedTxns";
 
-		public static string V = "PreserveAggregateWhitespace";
+		public static string PreserveAggregateWhitespaceSetting = "PreserveAggregateWhitespace";
 
-		public static string QbxmlVersionName = "QBXMLVersion";
+		public static string QbxmlVersionSetting = "QBXMLVersion";
 
-		public static string R = "SimplifyAggregates";
+		public static string SimplifyAggregatesSetting = "SimplifyAggregates";
 
-		public static string c = "UseDefaultAddress";
+		public static string UseDefaultAddressSetting = "UseDefaultAddress";
 
-		public static string h = "UseRDS";
+		public static string UseRdsSetting = "UseRDS";
 
-		public static string y = "WriteToFile";
+		public static string WriteToFileSetting = "WriteToFile";
 
-		public static string x = "XML";
+		public static string XmlSetting = "XML";
 	}
 }

@@ -479,7 +479,7 @@ namespace rqo240H {
 			context.Wk ("statement", fy.w ());
 			context.Wk ("queryid", queryid ?? Guid.NewGuid ().ToString ());
 			if (fy.G () == 1) context.Wk ("table", new Kh (d (null, null, N (fy, 1), null)));
-			else ConnectionAttributes.M (context, input);
+			else ConnectionAttributes.Add (context, input);
 			context.Wk ("language.service", LYB.T (context, this, operation));
 			operation.mU (context);
 			yj wildcard = fy.A () == null ? null : fy.A ().l ("@wildcard") as yj;

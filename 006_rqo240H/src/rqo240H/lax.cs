@@ -64,8 +64,8 @@ namespace rqo240H {
 
 		/// <summary>Adds the connection settings the session needs; the version goes in as the operations' input qbxmlversion (default 6.0, lSy.djp).</summary>
 		protected internal void y (llT c) {
-			ConnectionAttributes.M (c, dib);
-			string version = dic.GetSetting (ConnectionAttributes.QbxmlVersionName);
+			ConnectionAttributes.Add (c, dib);
+			string version = dic.GetSetting (ConnectionAttributes.QbxmlVersionSetting);
 			dib.oq ("qbxmlversion", global::rqo240H.Ro.bo (version) || global::rqo240H.Ro.uN (version, "QBDEFAULT") ? "6.0" : version);
 		}
 

@@ -8,9 +8,9 @@ namespace rqo240H {
 			lSy.oo(client, ticket, item);
 		}
 
-		/// <summary>Gives a request made for a nested operation the connection attributes (conn…), as ConnectionAttributes.M does.</summary>
+		/// <summary>Gives a request made for a nested operation the connection attributes (conn…), as ConnectionAttributes.Add does.</summary>
 		public static void x(llT item, lua request) {
-			ConnectionAttributes.M(item, request);
+			ConnectionAttributes.Add(item, request);
 		}
 	}
 }

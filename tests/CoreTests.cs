@@ -25,17 +25,17 @@ namespace Tests
 		}
 
 		// Runs an operation as the SQL engine does: its inputs, the connection handed on by name; returns its rows.
-		private static lua[] Run(MM operation, string conn, params string[] inputs) => Run(operation, new OperationConnection(), conn, inputs);
+		private static AttributeBag[] Run(MM operation, string conn, params string[] inputs) => Run(operation, new OperationConnection(), conn, inputs);
 
-		private static lua[] Run(MM operation, OperationConnection connection, string conn, params string[] inputs)
+		private static AttributeBag[] Run(MM operation, OperationConnection connection, string conn, params string[] inputs)
 		{
-			var input = new lua();
-			input.oq("conn", conn);
+			var input = new AttributeBag();
+			input.Set("conn", conn);
 			for (int i = 0; i < inputs.Length; i += 2)
-				input.oq(inputs[i], inputs[i + 1]);
-			var context = new llT(input);
-			context.Wk("connection", connection);
-			operation.mU(context);
+				input.Set(inputs[i], inputs[i + 1]);
+			var context = new OperationContext(input);
+			context.SetObject("connection", connection);
+			operation.Run(context);
 			return context.Rows().ToArray();
 		}
 
@@ -54,14 +54,14 @@ namespace Tests
 		{
 			WithStub(conn =>
 			{
-				lua added = Run(new lFP(), conn, "name", "Wholesale", "priceleveltype", "FixedPercentage", "pricelevelfixedpercentage", "-10")[0];
-				string id = added.Wq("id");
+				AttributeBag added = Run(new lFP(), conn, "name", "Wholesale", "priceleveltype", "FixedPercentage", "pricelevelfixedpercentage", "-10")[0];
+				string id = added.Get("id");
 				Assert.False(string.IsNullOrEmpty(id));
-				lua found = Run(new lZj(), conn, "id", id)[0];
-				Assert.Equal("Wholesale", found.Wq("name"));
-				Assert.Equal("-10.00", found.Wq("pricelevelfixedpercentage"));
-				Assert.Equal("true", Run(new lKh(), conn, "id", id)[0].Wq("success"));
-				Assert.True(string.IsNullOrEmpty(Run(new lZj(), conn, "id", id)[0].Wq("name")));
+				AttributeBag found = Run(new lZj(), conn, "id", id)[0];
+				Assert.Equal("Wholesale", found.Get("name"));
+				Assert.Equal("-10.00", found.Get("pricelevelfixedpercentage"));
+				Assert.Equal("true", Run(new lKh(), conn, "id", id)[0].Get("success"));
+				Assert.True(string.IsNullOrEmpty(Run(new lZj(), conn, "id", id)[0].Get("name")));
 			});
 		}
 
@@ -72,15 +72,15 @@ namespace Tests
 		{
 			WithStub(conn =>
 			{
-				lua acme = Run(new QBAddCustomerCmd(), conn, "name", "Acme & Sons", "phone", "555-0100", "billingcity", "Springfield")[0];
+				AttributeBag acme = Run(new QBAddCustomerCmd(), conn, "name", "Acme & Sons", "phone", "555-0100", "billingcity", "Springfield")[0];
 				Run(new QBAddCustomerCmd(), conn, "name", "Globex");
-				lua[] found = Run(new Gll(), conn, "name", "Acme", "connectionguid", "q1");
+				AttributeBag[] found = Run(new Gll(), conn, "name", "Acme", "connectionguid", "q1");
 				Assert.Single(found);
-				Assert.Equal(acme.Wq("id"), found[0].Wq("id"));
-				Assert.Equal("Springfield", found[0].Wq("billingcity"));
-				lua read = Run(new lPe(), conn, "name", "Acme & Sons")[0];
-				Assert.Equal(acme.Wq("id"), read.Wq("id"));
-				Assert.Equal("555-0100", read.Wq("phone"));
+				Assert.Equal(acme.Get("id"), found[0].Get("id"));
+				Assert.Equal("Springfield", found[0].Get("billingcity"));
+				AttributeBag read = Run(new lPe(), conn, "name", "Acme & Sons")[0];
+				Assert.Equal(acme.Get("id"), read.Get("id"));
+				Assert.Equal("555-0100", read.Get("phone"));
 			});
 		}
 
@@ -106,13 +106,13 @@ namespace Tests
 		{
 			WithStub(conn =>
 			{
-				lua[] lines = Run(new QBAddDepositCmd(), conn, "deposittoaccount", "Checking", "itemaccount", "Sales", "itemamount", "100", "outputitem", "lineitem");
+				AttributeBag[] lines = Run(new QBAddDepositCmd(), conn, "deposittoaccount", "Checking", "itemaccount", "Sales", "itemamount", "100", "outputitem", "lineitem");
 				Assert.Single(lines);
-				Assert.Equal("Sales", lines[0].Wq("itemaccount"));
-				Assert.Equal("100.00", lines[0].Wq("itemamount"));
-				string id = lines[0].Wq("id");
-				Assert.Equal("true", Run(new DeleteDeposit(), conn, "id", id)[0].Wq("success"));
-				Assert.True(string.IsNullOrEmpty(Run(new lPD(), conn, "id", id)[0].Wq("id")));
+				Assert.Equal("Sales", lines[0].Get("itemaccount"));
+				Assert.Equal("100.00", lines[0].Get("itemamount"));
+				string id = lines[0].Get("id");
+				Assert.Equal("true", Run(new DeleteDeposit(), conn, "id", id)[0].Get("success"));
+				Assert.True(string.IsNullOrEmpty(Run(new lPD(), conn, "id", id)[0].Get("id")));
 			});
 		}
 
@@ -122,12 +122,12 @@ namespace Tests
 		{
 			WithStub(conn =>
 			{
-				lua[] lines = Run(new QBAddDepositCmd(), conn, "deposittoaccount", "Checking", "itemaccount#", "Sales", "itemamount#", "10",
+				AttributeBag[] lines = Run(new QBAddDepositCmd(), conn, "deposittoaccount", "Checking", "itemaccount#", "Sales", "itemamount#", "10",
 					"itemaccount#", "Rent", "itemamount#", "20", "itemaccount#", "Fees", "itemamount#", "30", "outputitem", "lineitem");
-				string id = lines[0].Wq("id");
-				Run(new GGe(), conn, "id", id, "qbxmlversion", "7.0", "item_behavior#", "DELETE", "itemlineid#", lines[0].Wq("itemlineid"),
-					"item_behavior#", "DELETE", "itemlineid#", lines[1].Wq("itemlineid"));
-				Assert.Equal("Fees", Run(new lPD(), conn, "id", id, "outputitem", "lineitem").Single().Wq("itemaccount"));
+				string id = lines[0].Get("id");
+				Run(new GGe(), conn, "id", id, "qbxmlversion", "7.0", "item_behavior#", "DELETE", "itemlineid#", lines[0].Get("itemlineid"),
+					"item_behavior#", "DELETE", "itemlineid#", lines[1].Get("itemlineid"));
+				Assert.Equal("Fees", Run(new lPD(), conn, "id", id, "outputitem", "lineitem").Single().Get("itemaccount"));
 			});
 		}
 
@@ -137,11 +137,11 @@ namespace Tests
 		{
 			WithStub(conn =>
 			{
-				string id = Run(new lFM(), conn, "firstdebitaccount", "Cash", "firstdebitamount", "50", "firstcreditaccount", "Sales", "firstcreditamount", "50")[0].Wq("id");
-				lua read = Run(new lZW(), conn, "id", id)[0];
-				Assert.Equal("Cash", read.Wq("firstdebitaccount"));
-				Assert.Equal("Sales", read.Wq("firstcreditaccount"));
-				Assert.Equal("50.00", read.Wq("firstcreditamount"));
+				string id = Run(new lFM(), conn, "firstdebitaccount", "Cash", "firstdebitamount", "50", "firstcreditaccount", "Sales", "firstcreditamount", "50")[0].Get("id");
+				AttributeBag read = Run(new lZW(), conn, "id", id)[0];
+				Assert.Equal("Cash", read.Get("firstdebitaccount"));
+				Assert.Equal("Sales", read.Get("firstcreditaccount"));
+				Assert.Equal("50.00", read.Get("firstcreditamount"));
 			});
 		}
 
@@ -163,9 +163,9 @@ namespace Tests
 			{
 				Send(conn, "<VendorAddRq><VendorAdd><Name>Acme Supply</Name></VendorAdd></VendorAddRq>");
 				Send(conn, "<VendorAddRq><VendorAdd><Name>Globex</Name><Phone>555-0101</Phone></VendorAdd></VendorAddRq>");
-				lua byName = Run(new lZR(), conn, "name", "Globex")[0];
-				Assert.Equal("555-0101", byName.Wq("phone"));
-				Assert.Equal("Globex", Run(new lZR(), conn, "id", byName.Wq("id"))[0].Wq("name"));
+				AttributeBag byName = Run(new lZR(), conn, "name", "Globex")[0];
+				Assert.Equal("555-0101", byName.Get("phone"));
+				Assert.Equal("Globex", Run(new lZR(), conn, "id", byName.Get("id"))[0].Get("name"));
 			});
 		}
 
@@ -176,12 +176,12 @@ namespace Tests
 			WithStub(conn =>
 			{
 				Send(conn, "<ItemServiceAddRq><ItemServiceAdd><Name>Consulting</Name><SalesOrPurchase><Desc>Hourly</Desc><Price>90.00</Price></SalesOrPurchase></ItemServiceAdd></ItemServiceAddRq>");
-				string id = Run(new lPM(), conn, "name", "Consulting")[0].Wq("id");
+				string id = Run(new lPM(), conn, "name", "Consulting")[0].Get("id");
 				Run(new GGq(), conn, "id", id, "newname", "Advice");
-				lua read = Run(new lPM(), conn, "id", id)[0];
-				Assert.Equal("Advice", read.Wq("name"));
-				Assert.Equal("Service", read.Wq("type"));
-				Assert.Equal("90.00", read.Wq("price"));
+				AttributeBag read = Run(new lPM(), conn, "id", id)[0];
+				Assert.Equal("Advice", read.Get("name"));
+				Assert.Equal("Service", read.Get("type"));
+				Assert.Equal("90.00", read.Get("price"));
 			});
 		}
 
@@ -214,11 +214,11 @@ namespace Tests
 			WithStub(conn =>
 			{
 				Run(new QBAddCustomerCmd(), conn, "name", "Acme");
-				lua added = Run(new lFe(), conn, "customername", "Acme", "itemname#", "Consulting", "itemquantity#", "2", "itemname#", "Widget")[0];
-				Assert.Equal("Acme", added.Wq("customername"));
-				lua read = Run(new lPq(), conn, "id", added.Wq("id"))[0];
-				Assert.Equal("Widget", read.oE("itemname", 1));
-				Assert.Equal("2", read.Wq("itemquantity"));
+				AttributeBag added = Run(new lFe(), conn, "customername", "Acme", "itemname#", "Consulting", "itemquantity#", "2", "itemname#", "Widget")[0];
+				Assert.Equal("Acme", added.Get("customername"));
+				AttributeBag read = Run(new lPq(), conn, "id", added.Get("id"))[0];
+				Assert.Equal("Widget", read.GetAt("itemname", 1));
+				Assert.Equal("2", read.Get("itemquantity"));
 			});
 		}
 
@@ -228,11 +228,11 @@ namespace Tests
 		{
 			WithStub(conn =>
 			{
-				string id = Run(new lSM(), conn, "payeename", "Acme", "creditcardname", "Visa", "date", "2026-12-04", "referencenumber", "CC-1", "appliedtorefid#", "B-1", "appliedtoamount#", "10")[0].Wq("id");
-				lua read = Run(new lPV(), conn, "id", id)[0];
-				Assert.Equal("Visa", read.Wq("creditcardname"));
-				Assert.Equal("Acme", read.Wq("payeename"));
-				Assert.Equal("10.00", read.Wq("appliedtoamount"));
+				string id = Run(new lSM(), conn, "payeename", "Acme", "creditcardname", "Visa", "date", "2026-12-04", "referencenumber", "CC-1", "appliedtorefid#", "B-1", "appliedtoamount#", "10")[0].Get("id");
+				AttributeBag read = Run(new lPV(), conn, "id", id)[0];
+				Assert.Equal("Visa", read.Get("creditcardname"));
+				Assert.Equal("Acme", read.Get("payeename"));
+				Assert.Equal("10.00", read.Get("appliedtoamount"));
 			});
 		}
 
@@ -242,11 +242,11 @@ namespace Tests
 		{
 			WithStub(conn =>
 			{
-				string id = Run(new lFR(), conn, "name", "Jane Doe", "phone", "555-0107")[0].Wq("id");
-				lua read = Run(new lPa(), conn, "id", id)[0];
-				Assert.Equal("Jane", read.Wq("firstname"));
-				Assert.Equal("Doe", read.Wq("lastname"));
-				Assert.Equal("true", Run(new DeleteEmployee(), conn, "id", id)[0].Wq("success"));
+				string id = Run(new lFR(), conn, "name", "Jane Doe", "phone", "555-0107")[0].Get("id");
+				AttributeBag read = Run(new lPa(), conn, "id", id)[0];
+				Assert.Equal("Jane", read.Get("firstname"));
+				Assert.Equal("Doe", read.Get("lastname"));
+				Assert.Equal("true", Run(new DeleteEmployee(), conn, "id", id)[0].Get("success"));
 			});
 		}
 
@@ -259,13 +259,13 @@ namespace Tests
 				Run(new QBAddCustomerCmd(), conn, "name", "Acme");
 				var missing = Assert.Throws<iG>(() => Run(new lFh(), conn, "customername", "Acme"));
 				Assert.Contains("Required field EstimateLine not specified.", missing.Message);
-				string id = Run(new lFh(), conn, "customername", "Acme", "memo", "spring", "itemname#", "Widget")[0].Wq("id");
-				lua read = Run(new lPS(), conn, "id", id)[0];
-				Assert.Equal("Acme", read.Wq("customername"));
-				Assert.Equal("spring", read.Wq("memo"));
-				Assert.Equal("1", read.Wq("itemcount"));
-				Assert.Equal("true", Run(new DeleteEstimate(), conn, "id", id)[0].Wq("success"));
-				Assert.True(string.IsNullOrEmpty(Run(new lPS(), conn, "id", id)[0].Wq("customername")));
+				string id = Run(new lFh(), conn, "customername", "Acme", "memo", "spring", "itemname#", "Widget")[0].Get("id");
+				AttributeBag read = Run(new lPS(), conn, "id", id)[0];
+				Assert.Equal("Acme", read.Get("customername"));
+				Assert.Equal("spring", read.Get("memo"));
+				Assert.Equal("1", read.Get("itemcount"));
+				Assert.Equal("true", Run(new DeleteEstimate(), conn, "id", id)[0].Get("success"));
+				Assert.True(string.IsNullOrEmpty(Run(new lPS(), conn, "id", id)[0].Get("customername")));
 			});
 		}
 
@@ -275,12 +275,12 @@ namespace Tests
 		{
 			WithStub(conn =>
 			{
-				string check = Run(lax.dif.e("qbAddCheck"), conn, "accountname", "Checking", "payeename", "Acme", "date", "2026-12-02", "expenseaccount#", "Rent", "expenseamount#", "500.00")[0].Wq("id");
-				Assert.Equal("Rent", Run(new lPi(), conn, "id", check)[0].Wq("expenseaccount"));
-				string bill = Run(new lSS(), conn, "vendorname", "Acme", "date", "2026-12-03", "expenseaccount#", "Supplies", "expenseamount#", "42.00")[0].Wq("id");
-				lua read = Run(new lPB(), conn, "id", bill)[0];
-				Assert.Equal("Acme", read.Wq("vendorname"));
-				Assert.Equal("42.00", read.Wq("expenseamount"));
+				string check = Run(lax.dif.e("qbAddCheck"), conn, "accountname", "Checking", "payeename", "Acme", "date", "2026-12-02", "expenseaccount#", "Rent", "expenseamount#", "500.00")[0].Get("id");
+				Assert.Equal("Rent", Run(new lPi(), conn, "id", check)[0].Get("expenseaccount"));
+				string bill = Run(new lSS(), conn, "vendorname", "Acme", "date", "2026-12-03", "expenseaccount#", "Supplies", "expenseamount#", "42.00")[0].Get("id");
+				AttributeBag read = Run(new lPB(), conn, "id", bill)[0];
+				Assert.Equal("Acme", read.Get("vendorname"));
+				Assert.Equal("42.00", read.Get("expenseamount"));
 			});
 		}
 	}

@@ -28,15 +28,15 @@ namespace Tests
 		}
 	
 		// Runs an operation as the driver does: its inputs, the connection handed on by name; returns its rows.
-		private static lua[] Run(MM operation, string conn, params string[] inputs)
+		private static AttributeBag[] Run(MM operation, string conn, params string[] inputs)
 		{
-			lua input = new lua();
-			input.oq("conn", conn);
+			AttributeBag input = new AttributeBag();
+			input.Set("conn", conn);
 			for (int i = 0; i < inputs.Length; i += 2)
-				input.oq(inputs[i], inputs[i + 1]);
-			llT context = new llT(input);
-			context.Wk("connection", new OperationConnection());
-			operation.mU(context);
+				input.Set(inputs[i], inputs[i + 1]);
+			OperationContext context = new OperationContext(input);
+			context.SetObject("connection", new OperationConnection());
+			operation.Run(context);
 			return context.Rows().ToArray();
 		}
 
@@ -56,12 +56,12 @@ namespace Tests
 		{
 			WithStub(connection =>
 			{
-				lua row = Run(new lFj(), connection, "accountname", "Visa", "payeename", "Office Depot", "date", "2026-12-01", "memo", "Returned toner", "expenseaccount#", "Office Supplies", "expenseamount#", "42.50")[0];
-				Assert.False(string.IsNullOrEmpty(row.Wq("id")));
-				lua[] listed = Run(new TransactionQueryHandler(), connection, "qbxmlversion", "13.0", "id", row.Wq("id"));
+				AttributeBag row = Run(new lFj(), connection, "accountname", "Visa", "payeename", "Office Depot", "date", "2026-12-01", "memo", "Returned toner", "expenseaccount#", "Office Supplies", "expenseamount#", "42.50")[0];
+				Assert.False(string.IsNullOrEmpty(row.Get("id")));
+				AttributeBag[] listed = Run(new TransactionQueryHandler(), connection, "qbxmlversion", "13.0", "id", row.Get("id"));
 				Assert.Single(listed);
-				Assert.Equal("CreditCardCredit", listed[0].Wq("type"));
-				Assert.Equal("Returned toner", listed[0].Wq("memo"));
+				Assert.Equal("CreditCardCredit", listed[0].Get("type"));
+				Assert.Equal("Returned toner", listed[0].Get("memo"));
 				Assert.Contains("lowest QBXML version", Assert.ThrowsAny<Exception>(() => Run(new TransactionQueryHandler(), connection, "qbxmlversion", "3.0")).Message);
 			});
 		}
@@ -79,14 +79,14 @@ namespace Tests
 				foreach (string name in new[] { "Acme Paper", "Acme Toner", "Bolt Supply" })
 					session.SendRequest(session.GetRequestHeader(-1) + "<VendorAddRq><VendorAdd><Name>" + name + "</Name></VendorAdd></VendorAddRq>" + session.GetRequestFooter());
 				session.CloseConnection();
-				lua[] exact = Run(new GlK(), connection, "name", "Bolt Supply", "namematchtype", "EXACT");
-				Assert.Equal("Bolt Supply", exact.Single().Wq("name"));
-				lua[] first = Run(new GlK(), connection, "qbxmlversion", "13.0", "name", "Acme", "namematchtype", "CONTAINS", "pagesize", "1", "connectionguid", "g1");
-				Assert.Equal("Acme Paper", first.Single().Wq("name"));
-				Assert.Equal("1", first[0].Wq("rows@next"));
-				lua[] next = Run(new GlK(), connection, "qbxmlversion", "13.0", "pagesize", "1", "connectionguid", "g1", "rows@next", "1");
-				Assert.Equal("Acme Toner", next.Single().Wq("name"));
-				Assert.True(string.IsNullOrEmpty(next[0].Wq("rows@next")));
+				AttributeBag[] exact = Run(new GlK(), connection, "name", "Bolt Supply", "namematchtype", "EXACT");
+				Assert.Equal("Bolt Supply", exact.Single().Get("name"));
+				AttributeBag[] first = Run(new GlK(), connection, "qbxmlversion", "13.0", "name", "Acme", "namematchtype", "CONTAINS", "pagesize", "1", "connectionguid", "g1");
+				Assert.Equal("Acme Paper", first.Single().Get("name"));
+				Assert.Equal("1", first[0].Get("rows@next"));
+				AttributeBag[] next = Run(new GlK(), connection, "qbxmlversion", "13.0", "pagesize", "1", "connectionguid", "g1", "rows@next", "1");
+				Assert.Equal("Acme Toner", next.Single().Get("name"));
+				Assert.True(string.IsNullOrEmpty(next[0].Get("rows@next")));
 			});
 		}
 	
@@ -94,16 +94,16 @@ namespace Tests
 		[Fact]
 		public void ListsATableAndItsColumns()
 		{
-			lua input = new lua();
-			input.oq("connection", "URL=http://127.0.0.1:1;User=alice");
-			input.oq("tablename", "CreditCardCredits");
-			llT tables = new llT(input);
-			((MM)new GetTablesProcedure()).mU(tables);
-			Assert.Equal("CreditCardCredits", tables.Rows()[0].Wq("Name"));
-			input.oq("query:table", "CreditCardCredits");
-			llT columns = new llT(input);
-			((MM)new GetTableColumnsProcedure()).mU(columns);
-			Assert.Contains(columns.Rows(), row => row.Wq("Name") == "ID" && row.Wq("IsPrimaryKey") == "True");
+			AttributeBag input = new AttributeBag();
+			input.Set("connection", "URL=http://127.0.0.1:1;User=alice");
+			input.Set("tablename", "CreditCardCredits");
+			OperationContext tables = new OperationContext(input);
+			((MM)new GetTablesProcedure()).Run(tables);
+			Assert.Equal("CreditCardCredits", tables.Rows()[0].Get("Name"));
+			input.Set("query:table", "CreditCardCredits");
+			OperationContext columns = new OperationContext(input);
+			((MM)new GetTableColumnsProcedure()).Run(columns);
+			Assert.Contains(columns.Rows(), row => row.Get("Name") == "ID" && row.Get("IsPrimaryKey") == "True");
 		}
 	
 		// With writetofile set, an add operation writes the full request there and sends nothing (no conn is given).
@@ -111,15 +111,15 @@ namespace Tests
 		public void WritesTheRequestToTheFileInsteadOfSending()
 		{
 			string file = System.IO.Path.GetTempFileName();
-			lua input = new lua();
-			input.oq("writetofile", file);
-			input.oq("accountname", "Checking");
-			input.oq("payeename", "Office Depot");
-			input.oq("date", "2026-12-01");
-			input.jX("itemname", "Toner", 0);
-			input.jX("itemquantity", "2", 0);
-			llT context = new llT(input);
-			((MM)new AddCheckOperation()).mU(context);
+			AttributeBag input = new AttributeBag();
+			input.Set("writetofile", file);
+			input.Set("accountname", "Checking");
+			input.Set("payeename", "Office Depot");
+			input.Set("date", "2026-12-01");
+			input.SetAt("itemname", "Toner", 0);
+			input.SetAt("itemquantity", "2", 0);
+			OperationContext context = new OperationContext(input);
+			((MM)new AddCheckOperation()).Run(context);
 			string request = System.IO.File.ReadAllText(file);
 			System.IO.File.Delete(file);
 			Assert.Empty(context.Rows());

@@ -11,19 +11,19 @@ namespace Tests
 	public class OlderFoldersTests
 	{
 		// Runs a registered operation as the SQL engine does (lax.dif by name, inputs, the connection handed on with its settings).
-		private static lua[] Run(string operation, string url, params string[] inputs)
+		private static AttributeBag[] Run(string operation, string url, params string[] inputs)
 		{
-			var input = new lua();
-			input.oq("conn", "URL=\"" + url + "\" User=\"alice\" Password=\"secret\"");
+			var input = new AttributeBag();
+			input.Set("conn", "URL=\"" + url + "\" User=\"alice\" Password=\"secret\"");
 			for (int i = 0; i < inputs.Length; i += 2)
-				input.oq(inputs[i], inputs[i + 1]);
-			var context = new llT(input);
+				input.Set(inputs[i], inputs[i + 1]);
+			var context = new OperationContext(input);
 			var connection = new OperationConnection();
 			connection.settings["url"] = url;
 			connection.settings["user"] = "alice";
 			connection.settings["password"] = "secret";
-			context.Wk("connection", connection);
-			lax.dif.e(operation).mU(context);
+			context.SetObject("connection", connection);
+			lax.dif.e(operation).Run(context);
 			return context.Rows().ToArray();
 		}
 
@@ -43,13 +43,13 @@ namespace Tests
 		{
 			WithStub(conn =>
 			{
-				lua row = Run("qbAddVendor", conn, "name", "Acme Supply", "companyname", "Acme", "phone", "555-0100", "addresscity", "Springfield")[0];
-				Assert.False(string.IsNullOrEmpty(row.Wq("id")));
-				Assert.Equal("Acme Supply", row.Wq("name"));
-				Assert.Equal("Acme", row.Wq("companyname"));
-				Assert.Equal("555-0100", row.Wq("phone"));
-				Assert.Equal("Springfield", row.Wq("addresscity"));
-				Assert.Equal("Acme", Run("qbGetVendor", conn, "id", row.Wq("id"))[0].Wq("companyname"));
+				AttributeBag row = Run("qbAddVendor", conn, "name", "Acme Supply", "companyname", "Acme", "phone", "555-0100", "addresscity", "Springfield")[0];
+				Assert.False(string.IsNullOrEmpty(row.Get("id")));
+				Assert.Equal("Acme Supply", row.Get("name"));
+				Assert.Equal("Acme", row.Get("companyname"));
+				Assert.Equal("555-0100", row.Get("phone"));
+				Assert.Equal("Springfield", row.Get("addresscity"));
+				Assert.Equal("Acme", Run("qbGetVendor", conn, "id", row.Get("id"))[0].Get("companyname"));
 				var missing = Assert.Throws<iG>(() => Run("qbAddVendor", conn, "companyname", "Acme"));
 				Assert.Equal("Vendor name is missing.", missing.Message);
 			});
@@ -61,11 +61,11 @@ namespace Tests
 		{
 			WithStub(conn =>
 			{
-				lua row = Run("qbAddItem", conn, "name", "Widget", "type", "Inventory")[0];
-				Assert.False(string.IsNullOrEmpty(row.Wq("id")));
-				Assert.Equal("Widget", row.Wq("name"));
-				Assert.Equal("Inventory", row.Wq("type"));
-				Assert.Equal("Inventory", Run("qbGetItem", conn, "id", row.Wq("id"))[0].Wq("type"));
+				AttributeBag row = Run("qbAddItem", conn, "name", "Widget", "type", "Inventory")[0];
+				Assert.False(string.IsNullOrEmpty(row.Get("id")));
+				Assert.Equal("Widget", row.Get("name"));
+				Assert.Equal("Inventory", row.Get("type"));
+				Assert.Equal("Inventory", Run("qbGetItem", conn, "id", row.Get("id"))[0].Get("type"));
 				var missing = Assert.Throws<iG>(() => Run("qbAddItem", conn, "type", "Inventory"));
 				Assert.Equal("Item name is missing.", missing.Message);
 			});
@@ -78,13 +78,13 @@ namespace Tests
 		{
 			WithStub(conn =>
 			{
-				string from = Run("qbAddCustomer", conn, "name", "Old Acme")[0].Wq("id");
-				string to = Run("qbAddCustomer", conn, "name", "Acme")[0].Wq("id");
+				string from = Run("qbAddCustomer", conn, "name", "Old Acme")[0].Get("id");
+				string to = Run("qbAddCustomer", conn, "name", "Acme")[0].Get("id");
 				var missing = Assert.Throws<OperationException>(() => Run("ListMerge", conn, "Type", "Customer", "MergeToId", to));
 				Assert.Equal("Either the MergeFromId or MergeFromName must be specified.", missing.Message);
-				lua row = Run("ListMerge", conn, "Type", "Customer", "MergeFromId", from, "MergeToName", "Acme", "qbxmlversion", "13.0")[0];
-				Assert.Equal("False", row.Wq("success"));
-				Assert.Contains("ListMergeRq", row.Wq("errormessage"));
+				AttributeBag row = Run("ListMerge", conn, "Type", "Customer", "MergeFromId", from, "MergeToName", "Acme", "qbxmlversion", "13.0")[0];
+				Assert.Equal("False", row.Get("success"));
+				Assert.Contains("ListMergeRq", row.Get("errormessage"));
 			});
 		}
 
@@ -96,7 +96,7 @@ namespace Tests
 		[InlineData("nosuchtype", "<ItemServiceAddRq>")]
 		public void ItemAddBatchSplitsByItemType(string type, string start)
 		{
-			string aggregate = Run("qbAddItem", "http://127.0.0.1:1", "name", "Widget", "type", type, "isBatchRequest", "true")[0].Wq("QBBatchRequestAggregate");
+			string aggregate = Run("qbAddItem", "http://127.0.0.1:1", "name", "Widget", "type", type, "isBatchRequest", "true")[0].Get("QBBatchRequestAggregate");
 			Assert.StartsWith(start, aggregate);
 			Assert.Contains("<Name>Widget</Name>", aggregate);
 			Assert.DoesNotContain("</QBXMLMsgsRq>", aggregate);

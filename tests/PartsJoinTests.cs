@@ -92,15 +92,15 @@ namespace Tests
 					"VALUES ('Checking', 'Office Depot', '2026-12-01', 'supplies', 'Toner', 2, 'Paper', 5)").Single()[0]);
 				Assert.Equal(new[] { "supplies", "Toner", "2" }, Run(dbc, "EXEC ExecuteQuery @query = 'SELECT Memo, ItemName, ItemQuantity FROM Checks'").Single());
 				// Both item lines went to QuickBooks: the check search gives them as itemname values 0 and 1.
-				var search = new lua();
-				search.oq("conn", "URL=\"http://127.0.0.1:" + stub.Port + "\" User=\"u\" Password=\"p\"");
-				search.oq("connectionguid", Guid.NewGuid().ToString());
-				var context = new llT(search);
-				context.Wk("connection", new OperationConnection());
-				lax.dif.e("qbSearchCheck").mU(context);
+				var search = new AttributeBag();
+				search.Set("conn", "URL=\"http://127.0.0.1:" + stub.Port + "\" User=\"u\" Password=\"p\"");
+				search.Set("connectionguid", Guid.NewGuid().ToString());
+				var context = new OperationContext(search);
+				context.SetObject("connection", new OperationConnection());
+				lax.dif.e("qbSearchCheck").Run(context);
 				var check = context.Rows().Single();
-				Assert.Equal(new[] { "Toner", "Paper" }, new[] { check.oE("itemname", 0), check.oE("itemname", 1) });
-				Assert.Equal("5", check.oE("itemquantity", 1));
+				Assert.Equal(new[] { "Toner", "Paper" }, new[] { check.GetAt("itemname", 0), check.GetAt("itemname", 1) });
+				Assert.Equal("5", check.GetAt("itemquantity", 1));
 
 				// Parameters by number (in any order) or repeated; the insert gives back the new record; a query with no rows
 				// still has its columns.

@@ -26,12 +26,12 @@ namespace Tests
 		readonly PosStub stub;
 		public QuickBooksPOSTests(PosStub stub) { this.stub = stub; }
 
-		static llT Run(MM op, params string[] pairs)
+		static OperationContext Run(MM op, params string[] pairs)
 		{
-			var input = new lua();
-			for (int i = 0; i < pairs.Length; i += 2) input.oq(pairs[i], pairs[i + 1]);
-			var c = new llT(input);
-			op.mU(c);
+			var input = new AttributeBag();
+			for (int i = 0; i < pairs.Length; i += 2) input.Set(pairs[i], pairs[i + 1]);
+			var c = new OperationContext(input);
+			op.Run(c);
 			return c;
 		}
 
@@ -61,22 +61,22 @@ namespace Tests
 			Assert.Equal("5", b.UndocumentedProperties["maxprecision"]);
 		}
 
-		static llT TestConnection(string url)
+		static OperationContext TestConnection(string url)
 		{
 			var service = new LYB();
-			service.Fh("_connection").oq("url", url);
-			service.Fh("_connection").oq("user", "u");
-			service.Fh("_connection").oq("password", "p");
-			var c = new llT(new lua());
-			c.Wk("language.service", service);
-			new QBPOSTestConnection().mU(c);
+			service.Fh("_connection").Set("url", url);
+			service.Fh("_connection").Set("user", "u");
+			service.Fh("_connection").Set("password", "p");
+			var c = new OperationContext(new AttributeBag());
+			c.SetObject("language.service", service);
+			new QBPOSTestConnection().Run(c);
 			return c;
 		}
 
 		[Fact]
 		public void TestConnectionSucceedsAndReportsARefusedConnector()
 		{
-			Assert.Equal("true", TestConnection("http://127.0.0.1:" + stub.Port).Rows()[0].Wq("success"));
+			Assert.Equal("true", TestConnection("http://127.0.0.1:" + stub.Port).Rows()[0].Get("success"));
 			var ex = Assert.ThrowsAny<Exception>(() => TestConnection("http://127.0.0.1:" + PosStub.FreePort()));
 			Assert.StartsWith("Could not connect to the Remote Connector.", ex.Message);
 		}
@@ -85,8 +85,8 @@ namespace Tests
 		{
 			var c = Run(new QBPOSSendData(), "ObjectName", "ItemInventory", "ObjectType", "List", "Operation", "INSERT", "Conn", stub.Conn,
 				"RequestFieldName#", "Desc1", "RequestFieldValue#", desc, "RequestFieldName#", "Price", "RequestFieldValue#", "5");
-			Assert.Equal("true", c.Rows()[0].Wq("success"));
-			return Regex.Match(c.Rows()[0].Wq("responseXml"), "<ListID>(.*?)</ListID>").Groups[1].Value;
+			Assert.Equal("true", c.Rows()[0].Get("success"));
+			return Regex.Match(c.Rows()[0].Get("responseXml"), "<ListID>(.*?)</ListID>").Groups[1].Value;
 		}
 
 		[Fact]
@@ -95,7 +95,7 @@ namespace Tests
 			string id = Insert("Widget");
 			var c = Run(new QBPOSReceiveData(), "ObjectName", "ItemInventory", "ObjectType", "List", "ID", id, "Conn", stub.Conn,
 				"XMLResponsePath#", "/ItemInventoryRet/Desc1", "XMLResponseAttrName#", "Desc1");
-			Assert.Equal("Widget", c.Rows().Single().Wq("Desc1"));
+			Assert.Equal("Widget", c.Rows().Single().Get("Desc1"));
 		}
 
 		[Fact]
@@ -106,10 +106,10 @@ namespace Tests
 				"QueryXML", "<Desc1Filter><MatchStringCriterion>StartsWith</MatchStringCriterion><Desc1>Pg</Desc1></Desc1Filter>",
 				"RepeatElement", "/ItemInventoryRet", "XMLResponsePath#", "/ItemInventoryRet/Desc1", "XMLResponseAttrName#", "Desc1" };
 			var first = Run(new QBPOSReceiveData(), query);
-			Assert.Equal(new[] { "PgA", "PgB" }, first.Rows().Select(r => r.Wq("Desc1")));
-			Assert.Equal("2", first.Rows()[1].Wq("rows@next"));
+			Assert.Equal(new[] { "PgA", "PgB" }, first.Rows().Select(r => r.Get("Desc1")));
+			Assert.Equal("2", first.Rows()[1].Get("rows@next"));
 			var next = Run(new QBPOSReceiveData(), query.Concat(new[] { "ItemsPushed", "2" }).ToArray());
-			Assert.Equal(new[] { "PgC" }, next.Rows().Select(r => r.Wq("Desc1")));
+			Assert.Equal(new[] { "PgC" }, next.Rows().Select(r => r.Get("Desc1")));
 			Run(new QBPOSCloseConnections(), "connectionid", "g1");
 			var ex = Assert.ThrowsAny<Exception>(() => Run(new QBPOSReceiveData(), query.Concat(new[] { "ItemsPushed", "3" }).ToArray()));
 			Assert.Equal("Unable to retrieve next page of results from a closed connection.", ex.Message);
@@ -130,15 +130,15 @@ namespace Tests
 
 		static string QueryXml(string where)
 		{
-			var columns = new Wii<lua>();
+			var columns = new Wii<AttributeBag>();
 			foreach (var col in new[] { "ListID,string,single", "Desc1,string,range", "Price,decimal,range", "TimeCreated,datetime,range", "Notes,string,", "ItemLine_Qty,decimal,range,true" })
 			{
 				var parts = col.Split(',');
-				var column = new lua();
-				column.oq("ColumnName", parts[0]);
-				column.oq("DataType", parts[1]);
-				column.oq("other:FilterType", parts[2]);
-				if (parts.Length > 3) column.oq("IsList", parts[3]);
+				var column = new AttributeBag();
+				column.Set("ColumnName", parts[0]);
+				column.Set("DataType", parts[1]);
+				column.Set("other:FilterType", parts[2]);
+				if (parts.Length > 3) column.Set("IsList", parts[3]);
 				columns.Add(column);
 			}
 			return new QBPOSQueryItemImpl().yM("QueryXML", new JU { E = columns, M = WZD.b("SELECT Desc1, Price FROM ItemInventory WHERE " + where) });

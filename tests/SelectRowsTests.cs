@@ -96,17 +96,17 @@ namespace Tests
 		{
 			Run("INSERT INTO Customers (Name) VALUES ('Gone')");
 			string id = (string)Run("SELECT ID FROM Customers WHERE Name = 'Gone'").Rows.Single()[0];
-			Func<string, string, List<lua>> get = (key, value) =>
+			Func<string, string, List<AttributeBag>> get = (key, value) =>
 			{
-				lua input = WVM.T();
-				input.oq(key, value);
-				llT context = new llT(input);
-				context.Wk("connection", connection);
+				AttributeBag input = WVM.T();
+				input.Set(key, value);
+				OperationContext context = new OperationContext(input);
+				context.SetObject("connection", connection);
 				ConnectionAttributes.Add(context, input);
-				lax.dif.e("qbGetCustomer").mU(context);
+				lax.dif.e("qbGetCustomer").Run(context);
 				return context.Rows();
 			};
-			Assert.Equal("Gone", get("id", id).Single().Wq("name"));
+			Assert.Equal("Gone", get("id", id).Single().Get("name"));
 			Run("DELETE FROM Customers WHERE ID = '" + id + "'");
 			Assert.Empty(get("id", id));
 			Assert.Empty(get("id", "NOPE-1"));

@@ -218,7 +218,7 @@ namespace Tests
 		{
 			lSj builder = new lSj();
 			builder.F("Invoice");
-			builder.V(WZD.b(sql).e(), new lua());
+			builder.V(WZD.b(sql).e(), new AttributeBag());
 			return builder;
 		}
 

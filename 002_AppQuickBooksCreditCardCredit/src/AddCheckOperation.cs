@@ -6,7 +6,7 @@ using DescriptionBuilder = System.Text.StringBuilder;
 namespace App.QuickBooks.CreditCardCredit {
     class AddCheckOperation : ConnectorBase, MM {
 
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			// Header fields go on first, then item lines, then expense lines, so lines are added
 			// in that order.
 			RequestBuilder request = new RequestBuilder(new Gqq(null, new object()));

@@ -15,7 +15,7 @@ namespace App.QuickBooks.CreditCardCredit {
     protected internal abstract int GetPriority();
 
     /// <summary>The connection ("conn", as ConnectionAttributes builds it), account, payee, date, reference number and memo.</summary>
-    protected void AddHeaderFields(llT b, RequestBuilder c) {
+    protected void AddHeaderFields(OperationContext b, RequestBuilder c) {
       c.Component.Config("EnforceMaxLength=False");
       if (!Ro.bo(b.Wo("conn"))) c.Component.SetConnectionString(b.Wo("conn"));
       SetField(b, c, "accountid", "AccountId");
@@ -27,37 +27,37 @@ namespace App.QuickBooks.CreditCardCredit {
       SetField(b, c, "memo", "Memo");
     }
 
-    private static void SetField(llT b, RequestBuilder c, string input, string field) {
+    private static void SetField(OperationContext b, RequestBuilder c, string input, string field) {
       if (!Ro.bo(b.Wo(input))) c.Component.Config(field + "=" + b.Wo(input));
     }
 
     /// <summary>One item line for each value of itemname, with its itemquantity, itemamount and itemdescription.</summary>
-    protected void AddBodyFields(llT b, RequestBuilder c) {
+    protected void AddBodyFields(OperationContext b, RequestBuilder c) {
       GqB lines = (GqB)c.Component.fields[c.Component.UfB()];
-      for (int i = 0; i < b.Wa("itemname"); i++) {
+      for (int i = 0; i < b.InputCount("itemname"); i++) {
         Gql line = new Gql();
-        line.o.M(b.ag("itemname", i));
-        if (!Ro.bo(b.ag("itemquantity", i))) line.faf.b(b.ag("itemquantity", i));
-        if (!Ro.bo(b.ag("itemamount", i))) line.fan.x(b.ag("itemamount", i));
-        if (!Ro.bo(b.ag("itemdescription", i))) line.fak.gW(b.ag("itemdescription", i));
+        line.o.M(b.GetInputAt("itemname", i));
+        if (!Ro.bo(b.GetInputAt("itemquantity", i))) line.faf.b(b.GetInputAt("itemquantity", i));
+        if (!Ro.bo(b.GetInputAt("itemamount", i))) line.fan.x(b.GetInputAt("itemamount", i));
+        if (!Ro.bo(b.GetInputAt("itemdescription", i))) line.fak.gW(b.GetInputAt("itemdescription", i));
         lines.T.Add(line);
       }
     }
 
     /// <summary>One expense line for each value of expenseaccount, with its expenseamount and expensememo.</summary>
-    protected void AddLineItems(llT b, RequestBuilder c) {
+    protected void AddLineItems(OperationContext b, RequestBuilder c) {
       GqB lines = (GqB)c.Component.fields[c.Component.Ufd()];
-      for (int i = 0; i < b.Wa("expenseaccount"); i++) {
+      for (int i = 0; i < b.InputCount("expenseaccount"); i++) {
         GMM line = new GMM();
-        line.b(b.ag("expenseaccount", i));
-        if (!Ro.bo(b.ag("expenseamount", i))) line.p(b.ag("expenseamount", i));
-        if (!Ro.bo(b.ag("expensememo", i))) line.s(b.ag("expensememo", i));
+        line.b(b.GetInputAt("expenseaccount", i));
+        if (!Ro.bo(b.GetInputAt("expenseamount", i))) line.p(b.GetInputAt("expenseamount", i));
+        if (!Ro.bo(b.GetInputAt("expensememo", i))) line.s(b.GetInputAt("expensememo", i));
         lines.T.Add(line);
       }
     }
 
     /// <summary>Sends the add request in the session Complete opened, then closes it.</summary>
-    protected void Execute(llT b, RequestBuilder c) {
+    protected void Execute(OperationContext b, RequestBuilder c) {
       try {
         c.Component.Add();
       } finally {
@@ -66,19 +66,19 @@ namespace App.QuickBooks.CreditCardCredit {
     }
 
     /// <summary>One row with the transaction QuickBooks returned.</summary>
-    protected void WriteResults(llT b, RequestBuilder c) {
-      b.aZ("id", c.Component.Config("Id"));
-      b.aZ("editsequence", c.Component.Config("EditSequence"));
-      b.aZ("date", c.Component.Config("TransactionDate"));
-      b.aZ("referencenumber", c.Component.Config("RefNumber"));
-      b.aZ("memo", c.Component.Config("Memo"));
-      b.aZ("accountname", c.Component.Config("AccountName"));
-      b.aZ("payeename", c.Component.Config("PayeeName"));
-      b.SY();
+    protected void WriteResults(OperationContext b, RequestBuilder c) {
+      b.SetValue("id", c.Component.Config("Id"));
+      b.SetValue("editsequence", c.Component.Config("EditSequence"));
+      b.SetValue("date", c.Component.Config("TransactionDate"));
+      b.SetValue("referencenumber", c.Component.Config("RefNumber"));
+      b.SetValue("memo", c.Component.Config("Memo"));
+      b.SetValue("accountname", c.Component.Config("AccountName"));
+      b.SetValue("payeename", c.Component.Config("PayeeName"));
+      b.EndRow();
     }
 
     /// <summary>Writes the request to the file the writetofile input names.</summary>
-    protected void WriteRequestToFile(llT b, string request) {
+    protected void WriteRequestToFile(OperationContext b, string request) {
       File.WriteAllText(b.Wo("writetofile"), request);
     }
 

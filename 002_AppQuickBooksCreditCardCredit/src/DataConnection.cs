@@ -6,7 +6,7 @@ using rqo240H;
 namespace App.QuickBooks.CreditCardCredit {
   /// <summary>
   /// The connection of the SQL operations: the driver's connection (ec) and provider (WVD), opened from
-  /// a connection string. Its listings are rows (lua) named after the driver's descriptor fields (a column's
+  /// a connection string. Its listings are rows (AttributeBag) named after the driver's descriptor fields (a column's
   /// also with its ColumnName, DataType and script properties, jjT.Row).
   /// </summary>
   internal class DataConnection {
@@ -35,8 +35,8 @@ namespace App.QuickBooks.CreditCardCredit {
     }
 
     /// <summary>The tables named table (all when null); hidden ones only with includeHidden.</summary>
-    internal ResultSet<lua> GetTables(TableKind kind, string table, bool systemResults, bool includeHidden) {
-      ResultSet<lua> rows = new ResultSet<lua>();
+    internal ResultSet<AttributeBag> GetTables(TableKind kind, string table, bool systemResults, bool includeHidden) {
+      ResultSet<AttributeBag> rows = new ResultSet<AttributeBag>();
       foreach (jlM descriptor in Provider.v(null, null, table, new string[] { kind.ToString().ToUpper() })) {
         if (includeHidden || !descriptor.Hidden) {
           rows.Add(Row(descriptor));
@@ -46,8 +46,8 @@ namespace App.QuickBooks.CreditCardCredit {
     }
 
     /// <summary>The columns of table.</summary>
-    internal ResultSet<lua> GetColumns(string table, ListingOptions.ListingMode mode, bool systemResults, bool includeHidden) {
-      ResultSet<lua> rows = new ResultSet<lua>();
+    internal ResultSet<AttributeBag> GetColumns(string table, ListingOptions.ListingMode mode, bool systemResults, bool includeHidden) {
+      ResultSet<AttributeBag> rows = new ResultSet<AttributeBag>();
       foreach (jjT column in Provider.d(null, null, table, null)) {
         rows.Add(column.Row());
       }
@@ -55,8 +55,8 @@ namespace App.QuickBooks.CreditCardCredit {
     }
 
     /// <summary>The pseudo columns of table: the inputs its script declares (IsPseudoColumn).</summary>
-    internal ResultSet<lua> GetPseudoColumns(string table) {
-      ResultSet<lua> rows = new ResultSet<lua>();
+    internal ResultSet<AttributeBag> GetPseudoColumns(string table) {
+      ResultSet<AttributeBag> rows = new ResultSet<AttributeBag>();
       foreach (jjT column in Provider.d(null, null, table, null)) {
         if (column.qH()) {
           rows.Add(column.Row());
@@ -70,10 +70,10 @@ namespace App.QuickBooks.CreditCardCredit {
     }
 
     /// <summary>A row holding each public field of a table descriptor under the field's name.</summary>
-    private static lua Row(object descriptor) {
-      lua row = new lua();
+    private static AttributeBag Row(object descriptor) {
+      AttributeBag row = new AttributeBag();
       foreach (System.Reflection.FieldInfo field in descriptor.GetType().GetFields()) {
-        row.oq(field.Name, Convert.ToString(field.GetValue(descriptor)));
+        row.Set(field.Name, Convert.ToString(field.GetValue(descriptor)));
       }
       return row;
     }

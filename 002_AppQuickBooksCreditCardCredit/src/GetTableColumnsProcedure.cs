@@ -1,5 +1,5 @@
 using rqo240H;
-using TableDescriptor = rqo240H.lua;
+using TableDescriptor = rqo240H.AttributeBag;
 
 namespace App.QuickBooks.CreditCardCredit {
 	internal class GetTableColumnsProcedure : MM {
@@ -7,7 +7,7 @@ namespace App.QuickBooks.CreditCardCredit {
 			string info="";
 			return info;
 		}
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			DataConnection connection=new DataConnection();
 			ResultSet<TableDescriptor> columns=null;
 			try {
@@ -66,8 +66,8 @@ namespace App.QuickBooks.CreditCardCredit {
 				using(ResultEnumerator<TableDescriptor> rows=columns.j()) {
 					while(rows.MoveNext()) {
 						// Each descriptor is written and then committed as its own output row.
-						Ro.ai(rows.Current,context.SL(),false);
-						context.SY();
+						Ro.ai(rows.Current,context.CurrentRow(),false);
+						context.EndRow();
 					}
 				}
 			}

@@ -1,5 +1,5 @@
 using rqo240H;
-using TableDescriptor = rqo240H.lua;
+using TableDescriptor = rqo240H.AttributeBag;
 
 namespace App.QuickBooks.CreditCardCredit {
 	internal class GetTablesProcedure : MM {
@@ -9,7 +9,7 @@ namespace App.QuickBooks.CreditCardCredit {
 			string info="<rsb:info desc='Gets the table descriptors. Uses the internal cache if applicable.'><ns prefix='ado' name='http://www.ns-host.example/ns?AdoOps/'/><input name='" + DataConnection.ConnectionInput + "' desc='The connection string used to initialize a connection.' req='true'/><input name='sysresults' desc='Should the listing be as exactly as it is from sys_tables scripts?' value='TRUE, FALSE' def='TRUE'/><input name='tablename' desc='The tablename used to narrow the results.'/><input name='includinghidden' desc='Determines whether to return the hidden tables.' def='true'/><output name='*:*' desc='The table descriptors.'/></rsb:info>";
 			return info;
 		}
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			DataConnection connection=new DataConnection();
 			ResultSet<TableDescriptor> tables=null;
 			try {
@@ -40,8 +40,8 @@ namespace App.QuickBooks.CreditCardCredit {
 			if(tables!=null) {
 				using(ResultEnumerator<TableDescriptor> rows=tables.j()) {
 					while(rows.MoveNext()) {
-						Ro.ai(rows.Current,context.SL(),false);
-						context.SY();
+						Ro.ai(rows.Current,context.CurrentRow(),false);
+						context.EndRow();
 					}
 				}
 			}

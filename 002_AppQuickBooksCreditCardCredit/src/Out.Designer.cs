@@ -7,7 +7,7 @@ using System.Resources;
 using System.Data.Common;
 using rqo240H;
 using ICommand = rqo240H.MM;
-using IRequestContext = rqo240H.llT;
+using IRequestContext = rqo240H.OperationContext;
 using PagedResultSet = rqo240H.Goo;
 using QbxmlRequestMessage = rqo240H.Gui;
 using QbxmlWriter = rqo240H.Goh;
@@ -24,7 +24,7 @@ namespace App.QuickBooks.CreditCardCredit {
 
 		private static String CommandName = "searchtransactions";
 
-		public void mU(IRequestContext t) {
+		public void Run(IRequestContext t) {
 
 			QbxmlWriter cr = new QbxmlWriter();
 
@@ -242,26 +242,26 @@ namespace App.QuickBooks.CreditCardCredit {
 
 			//process the results
 			for (int i = 1; i <= genRq.N(); i++) {
-				t.aZ("id", TryReadValue(genRq, prefix + "[" + i + "]/TxnID"));
-				t.aZ("timecreated", TryReadValue(genRq, prefix + "[" + i + "]/TimeCreated"));
-				t.aZ("timemodified", TryReadValue(genRq, prefix + "[" + i + "]/TimeModified"));
+				t.SetValue("id", TryReadValue(genRq, prefix + "[" + i + "]/TxnID"));
+				t.SetValue("timecreated", TryReadValue(genRq, prefix + "[" + i + "]/TimeCreated"));
+				t.SetValue("timemodified", TryReadValue(genRq, prefix + "[" + i + "]/TimeModified"));
 				String type = TryReadValue(genRq, prefix + "[" + i + "]/TxnType");
-				t.aZ("type", type);
-				t.aZ("entity", TryReadValue(genRq, prefix + "[" + i + "]/EntityRef/FullName"));
-				t.aZ("entityid", TryReadValue(genRq, prefix + "[" + i + "]/EntityRef/ListID"));
-				t.aZ("accountname", TryReadValue(genRq, prefix + "[" + i + "]/AccountRef/FullName"));
-				t.aZ("accountid", TryReadValue(genRq, prefix + "[" + i + "]/AccountRef/ListID"));
-				t.aZ("date", TryReadValue(genRq, prefix + "[" + i + "]/TxnDate"));
+				t.SetValue("type", type);
+				t.SetValue("entity", TryReadValue(genRq, prefix + "[" + i + "]/EntityRef/FullName"));
+				t.SetValue("entityid", TryReadValue(genRq, prefix + "[" + i + "]/EntityRef/ListID"));
+				t.SetValue("accountname", TryReadValue(genRq, prefix + "[" + i + "]/AccountRef/FullName"));
+				t.SetValue("accountid", TryReadValue(genRq, prefix + "[" + i + "]/AccountRef/ListID"));
+				t.SetValue("date", TryReadValue(genRq, prefix + "[" + i + "]/TxnDate"));
 				String refNumber = TryReadValue(genRq, prefix + "[" + i + "]/RefNumber");
-				t.aZ("referencenumber", refNumber);
-				t.aZ("amount", TryReadValue(genRq, prefix + "[" + i + "]/Amount"));
-				t.aZ("currencyname", TryReadValue(genRq, prefix + "[" + i + "]/CurrencyRef/FullName"));
-				t.aZ("currencyid", TryReadValue(genRq, prefix + "[" + i + "]/CurrencyRef/ListID"));
-				t.aZ("exchangerate", TryReadValue(genRq, prefix + "[" + i + "]/ExchangeRate"));
-				t.aZ("memo", TryReadValue(genRq, prefix + "[" + i + "]/Memo"));
+				t.SetValue("referencenumber", refNumber);
+				t.SetValue("amount", TryReadValue(genRq, prefix + "[" + i + "]/Amount"));
+				t.SetValue("currencyname", TryReadValue(genRq, prefix + "[" + i + "]/CurrencyRef/FullName"));
+				t.SetValue("currencyid", TryReadValue(genRq, prefix + "[" + i + "]/CurrencyRef/ListID"));
+				t.SetValue("exchangerate", TryReadValue(genRq, prefix + "[" + i + "]/ExchangeRate"));
+				t.SetValue("memo", TryReadValue(genRq, prefix + "[" + i + "]/Memo"));
 
 				//insert the row
-				t.SY(); 
+				t.EndRow(); 
 			}
 		}
 	}

@@ -7,23 +7,23 @@ namespace App.QuickBooks.CreditCardCredit {
   /// </summary>
   internal static class SqlOperations {
     /// <summary>Runs a SELECT and writes one row for each row it returns.</summary>
-    internal static void RunQuery(ProcedureBase procedure, llT context, string connectionString) {
+    internal static void RunQuery(ProcedureBase procedure, OperationContext context, string connectionString) {
       yj result = Run(procedure, context, connectionString);
       foreach (object[] values in result.Rows) {
         for (int i = 0; i < result.Columns.Count; i++) {
-          context.aZ(result.Columns[i].Name, values[i] == null ? null : values[i].ToString());
+          context.SetValue(result.Columns[i].Name, values[i] == null ? null : values[i].ToString());
         }
-        context.SY();
+        context.EndRow();
       }
       // With no rows the columns are still written, in a row that is not ended.
       if (result.Rows.Count == 0) {
         foreach (jjT column in result.Columns) {
-          context.aZ(column.Name, null);
+          context.SetValue(column.Name, null);
         }
       }
     }
 
-    internal static yj Run(ProcedureBase procedure, llT context, string connectionString) {
+    internal static yj Run(ProcedureBase procedure, OperationContext context, string connectionString) {
       DataConnection connection = new DataConnection();
       connection.h(connectionString);
       procedure.Open(connection);
@@ -32,8 +32,8 @@ namespace App.QuickBooks.CreditCardCredit {
       }
       try {
         eP command = new eP(context.Wo("query"));
-        for (int i = 0; i < context.Wa("paramvalue"); i++) {
-          command.YY().w().L(i, context.ag("paramvalue", i));
+        for (int i = 0; i < context.InputCount("paramvalue"); i++) {
+          command.YY().w().L(i, context.GetInputAt("paramvalue", i));
         }
         return connection.Provider.Ua(command, new jlx(), 0);
       } finally {
@@ -45,23 +45,23 @@ namespace App.QuickBooks.CreditCardCredit {
   /// <summary>Runs the statements (INSERT, UPDATE, DELETE) of the SQL operations.</summary>
   internal static class ProviderCommands {
     /// <summary>Runs the statement and writes one row: the affected rows and any values it returns.</summary>
-    internal static void e(ProcedureBase procedure, llT context, string connectionString) {
+    internal static void e(ProcedureBase procedure, OperationContext context, string connectionString) {
       yj result = SqlOperations.Run(procedure, context, connectionString);
-      context.aZ("rows", result.AffectedRows.ToString());
+      context.SetValue("rows", result.AffectedRows.ToString());
       if (result.Rows.Count > 0) {
         for (int i = 0; i < result.Columns.Count; i++) {
           object value = result.Rows[0][i];
-          context.aZ(result.Columns[i].Name, value == null ? null : value.ToString());
+          context.SetValue(result.Columns[i].Name, value == null ? null : value.ToString());
         }
       }
       if (result.Written != null) {
         foreach (string name in result.Written.Sv()) {
           if (name.IndexOf('@') < 0) {
-            context.aZ(name, result.Written.Wq(name));
+            context.SetValue(name, result.Written.Get(name));
           }
         }
       }
-      context.SY();
+      context.EndRow();
     }
   }
 }

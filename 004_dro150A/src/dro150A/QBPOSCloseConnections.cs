@@ -12,7 +12,7 @@ internal class QBPOSCloseConnections : MM {
 
 	}
 
-	public void mU(llT rb) {
+	public void Run(OperationContext rb) {
 
 		// Closes the connections held under the given connection id.
 		QBPOSConnectionCloser.P(rb.Wo("connectionid"));

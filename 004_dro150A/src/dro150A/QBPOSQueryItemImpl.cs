@@ -23,7 +23,7 @@ internal class QBPOSQueryItemImpl : Uw {
    return (xml == null || xml.Length <= 0) ? base.yM(name, context) : xml;
    }
    private string BuildQueryXml(string name, JU context) {
-   Wii<lua> columns = context.E;
+   Wii<AttributeBag> columns = context.E;
    if (Ro.uN(name, QueryXmlName)) {
    lVn filters = new lVn();
    if (context.M != null && context.M.e() != null && context.M.e().@do() != null) {
@@ -49,15 +49,15 @@ internal class QBPOSQueryItemImpl : Uw {
    request.cP("<OwnerID>0</OwnerID>");
    }
    } else {
-   lVG<lua> enumerator = columns.J();
+   lVG<AttributeBag> enumerator = columns.J();
    try {
    while (enumerator.MoveNext()) {
-   lua column = enumerator.Current;
-   if (selectedNames.ContainsKey(column.Wq("ColumnName").ToLower())) {
-   string includeElement = column.Wq("other:includeElement");
+   AttributeBag column = enumerator.Current;
+   if (selectedNames.ContainsKey(column.Get("ColumnName").ToLower())) {
+   string includeElement = column.Get("other:includeElement");
    if (Ro.bo(includeElement)) {
-   if (request.Y("<IncludeRetElement>" + column.Wq("ColumnName")) < 0) {
-   request.cP("<IncludeRetElement>").cP(column.Wq("ColumnName")).cP("</IncludeRetElement>");
+   if (request.Y("<IncludeRetElement>" + column.Get("ColumnName")) < 0) {
+   request.cP("<IncludeRetElement>").cP(column.Get("ColumnName")).cP("</IncludeRetElement>");
    }
    } else {
    if (includeElement.IndexOf(',') > 0) {
@@ -69,7 +69,7 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    } else {
    if (request.Y("<IncludeRetElement>" + includeElement) < 0) {
-   request.cP("<IncludeRetElement>").cP(column.Wq("other:includeElement")).cP("</IncludeRetElement>");
+   request.cP("<IncludeRetElement>").cP(column.Get("other:includeElement")).cP("</IncludeRetElement>");
    }
    }
    }
@@ -89,7 +89,7 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    return "";
    }
-   private void AppendFilter(WKj condition, lVn output, Wii<joa> parameters, Wii<lua> columns, string pairedColumn) {
+   private void AppendFilter(WKj condition, lVn output, Wii<joa> parameters, Wii<AttributeBag> columns, string pairedColumn) {
    if (condition == null) {
    return;
    }
@@ -118,24 +118,24 @@ internal class QBPOSQueryItemImpl : Uw {
    string xPath = "";
    string dataType = "string";
    string filterType = "";
-   lVG<lua> enumerator = columns.J();
+   lVG<AttributeBag> enumerator = columns.J();
    try {
    while (enumerator.MoveNext()) {
-   lua info = enumerator.Current;
-   string columnName = info.Wq("ColumnName");
+   AttributeBag info = enumerator.Current;
+   string columnName = info.Get("ColumnName");
    if (Ro.uN(columnName, column)) {
-   if (Ro.uE(info.Wq("IsList"), false)) {
+   if (Ro.uE(info.Get("IsList"), false)) {
    throw new OperationException("QBPOSQueryItemImpl", "The QB POS API does not support filtering results on line items.");
    }
-   xPath = Ro.uo(info.Wq("other:xPath"), "");
+   xPath = Ro.uo(info.Get("other:xPath"), "");
    xPath = StringHelpers.SliceFrom(xPath, xPath.IndexOf('/') > 0 ? xPath.LastIndexOf('/') : 0);
    if (xPath.Length > 0) {
    column = xPath;
    } else {
    column = columnName;
    }
-   dataType = info.Wq("DataType").ToLower();
-   filterType = Ro.uo(info.Wq("other:FilterType"), "");
+   dataType = info.Get("DataType").ToLower();
+   filterType = Ro.uo(info.Get("other:FilterType"), "");
    break;
    }
    }
@@ -335,26 +335,26 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    }
    internal class QBPOSInputMapper {
-   public static void CopyInputs(lua source, lua target, string[] names) {
+   public static void CopyInputs(AttributeBag source, AttributeBag target, string[] names) {
    string[] list = names;
    for(int i = 0; i < list.Length; i++ ) {
    string name = list[i];
    if (Ro.uN(name, "limit")) {
-   if (!Ro.bo(source.Wq("Limit"))) {
-   target.oq("MaxResults", Ro.uo(source.Wq("Limit"), "0"));
+   if (!Ro.bo(source.Get("Limit"))) {
+   target.Set("MaxResults", Ro.uo(source.Get("Limit"), "0"));
    }
    }
    else {
-   string value = source.Wq(name);
+   string value = source.Get(name);
    if (!Ro.bo(value)) {
-   target.oq(name, value);
+   target.Set(name, value);
    }
    }
    }
    }
    }
    internal class QBPOSAdoStoredProcedures : MM, Wol {
-   protected internal llT Context = null;
+   protected internal OperationContext Context = null;
    protected internal string Operation = null;
    public string mj() {
    lVn info = new lVn();
@@ -365,24 +365,24 @@ internal class QBPOSQueryItemImpl : Uw {
    info.cP("</rsb:info>");
    return info.ToString();
    }
-   public void mU(llT operation) {
+   public void Run(OperationContext operation) {
    Operation = "";
    Context = operation;
-   lua inputs = operation.SI();
-   Ro.ai(operation.SR(), inputs, false);
+   AttributeBag inputs = operation.NewInput();
+   Ro.ai(operation.Inputs(), inputs, false);
    Operation = operation.Wo("Operation");
    if (Operation.Equals("")) {
    throw new OperationException("QBPOSAdoStoredProcedures", "Please specify an operation.");
    }
    throw new OperationException("QBPOSAdoStoredProcedures", "The operation [" + Operation + "] has not been mapped.");
    }
-   public void aU(lua item) {
+   public void aU(AttributeBag item) {
    ProcessResult(item);
-   Context.SY();
+   Context.EndRow();
    }
-   protected internal virtual void ProcessResult(lua item) {
+   protected internal virtual void ProcessResult(AttributeBag item) {
    }
-   protected internal virtual void ProcessRow(lua item) {
+   protected internal virtual void ProcessRow(AttributeBag item) {
    }
    }
    internal class QBPOSTestConnection : MM {
@@ -393,16 +393,16 @@ internal class QBPOSQueryItemImpl : Uw {
    info.cP("</rsb:info>");
    return info.ToString();
    }
-   public void mU(llT operation) {
-   lua inputs = operation.SI();
+   public void Run(OperationContext operation) {
+   AttributeBag inputs = operation.NewInput();
    QBPOSConnectionStringParser.ApplyConnectionAttributes(operation, inputs);
-   inputs.oq("qbposxmlversion", Ro.uo(operation.Wo(""), "1.0"));
-   operation.oU(new QBPOSVerifyConnection(), inputs);
+   inputs.Set("qbposxmlversion", Ro.uo(operation.Wo(""), "1.0"));
+   operation.RunNested(new QBPOSVerifyConnection(), inputs);
    }
    }
    internal class QBPOSSslValidator {
    protected internal lTF Items = new lTF();
-   protected internal llT Context = null;
+   protected internal OperationContext Context = null;
    protected internal byte[] CertificateBytes = null;
    protected internal lTF ResultItems = new lTF();
    protected internal bool IsEnabled = true;
@@ -418,7 +418,7 @@ internal class QBPOSQueryItemImpl : Uw {
    } catch (System.Exception) {
    }
    }
-   public static bool IsCertificateTrusted(llT operation, byte[] serverCert, bool defaultResult) {
+   public static bool IsCertificateTrusted(OperationContext operation, byte[] serverCert, bool defaultResult) {
    if (operation == null) {
    return defaultResult;
    }
@@ -507,7 +507,7 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    }
    internal class QBPOSConnectionManager : QBPOSOperationLogger {
-   protected internal void OpenConnection(llT operation, GPB connection) {
+   protected internal void OpenConnection(OperationContext operation, GPB connection) {
    connection.Config("QBPOS=True");
    connection.Config("QBPOSVersion=" + Ro.uo(operation.Wo("QBPOSVersion"), "12"));
    connection.SetQbxmlVersion(Ro.uo(operation.Wo(""), "1.0"));
@@ -517,13 +517,13 @@ internal class QBPOSQueryItemImpl : Uw {
    connection.Config("AuthFlags=15");
    connection.OpenConnection();
    }
-   protected internal void CloseConnection(llT operation, GPB connection) {
+   protected internal void CloseConnection(OperationContext operation, GPB connection) {
    try {
    connection.CloseConnection();
    } catch (System.Exception) {
    }
    }
-   protected internal void OpenQuery(llT operation, QbxmlQuery query, string id) {
+   protected internal void OpenQuery(OperationContext operation, QbxmlQuery query, string id) {
    query.Config("QBPOS=True");
    query.Config("QBPOSVersion=" + Ro.uo(operation.Wo("QBPOSVersion"), "11"));
    query.Config("QBPOSPractice=" + (Ro.uE(operation.Wo("QBPOSPractice"), false) ? "True" : "False"));
@@ -534,7 +534,7 @@ internal class QBPOSQueryItemImpl : Uw {
    ((QbxmlSession)query).OpenConnection();
    QBPOSOperationLogger.Connections.y(id, query);
    }
-   protected internal void CloseQuery(llT operation, QbxmlQuery query, string id) {
+   protected internal void CloseQuery(OperationContext operation, QbxmlQuery query, string id) {
    try {
    if (query.O() > 0) {
    LogMessage(operation.Wo("logfile"), "Closed QuickBooks POS Query [" + id + "]");
@@ -553,7 +553,7 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    }
    internal class QBPOSOperationLogger : QBPOSSslValidator {
-   protected internal llT CurrentOperation;
+   protected internal OperationContext CurrentOperation;
    protected internal string EntityName;
    protected internal string TableName;
    protected internal string ActionName;

@@ -61,7 +61,7 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 	/// Supplying ResponseXML skips every request and only the code below it that needs a live
 	/// connection is bypassed; ObjectName and ObjectType are required only when a request is sent.
 	/// </summary>
-	public void mU(llT rb) {
+	public void Run(OperationContext rb) {
 
 		CurrentOperation = rb;
 		string itemsPushedStr = rb.Wo("ItemsPushed");
@@ -350,32 +350,32 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 		lVj xmlArrayPathMapping = new lVj();
 
 		// Path and attribute-name lists are paired by index, so their counts must match.
-		if (CurrentOperation.Wa("XMLResponsePath") != CurrentOperation.Wa("XMLResponseAttrName")) {
+		if (CurrentOperation.InputCount("XMLResponsePath") != CurrentOperation.InputCount("XMLResponseAttrName")) {
 			throw new OperationException("QBPOSOpsReceiveData", "You must specify an XMLResponsePath for each XMLResponseAttrName, and vice versa.");
 		}
 
-		for (int i = 0; i < CurrentOperation.Wa("XMLResponsePath"); i++) {
+		for (int i = 0; i < CurrentOperation.InputCount("XMLResponsePath"); i++) {
 
 			if (parentPath.Length > 0) {
-				xmlPathMapping.y(parentPath + CurrentOperation.ag("XMLResponsePath", i), CurrentOperation.ag("XMLResponseAttrName", i));
+				xmlPathMapping.y(parentPath + CurrentOperation.GetInputAt("XMLResponsePath", i), CurrentOperation.GetInputAt("XMLResponseAttrName", i));
 			} else {
-				xmlPathMapping.y(CurrentOperation.ag("XMLResponsePath", i), CurrentOperation.ag("XMLResponseAttrName", i));
+				xmlPathMapping.y(CurrentOperation.GetInputAt("XMLResponsePath", i), CurrentOperation.GetInputAt("XMLResponseAttrName", i));
 
 			}
 		}
 
 		// This count reads "XMLarrayResponseAttrName" with a lowercase "a", unlike the input name
 		// listed in the info block.
-		if (CurrentOperation.Wa("XMLArrayResponsePath") != CurrentOperation.Wa("XMLarrayResponseAttrName")) {
+		if (CurrentOperation.InputCount("XMLArrayResponsePath") != CurrentOperation.InputCount("XMLarrayResponseAttrName")) {
 			throw new OperationException("QBPOSOpsReceiveData", "You must specify an XMLArrayResponsePath for each XMLArrayResponseAttrName, and vice versa.");
 		}
 
-		for (int i = 0; i < CurrentOperation.Wa("XMLArrayResponsePath"); i++) {
+		for (int i = 0; i < CurrentOperation.InputCount("XMLArrayResponsePath"); i++) {
 
 			if (parentPath.Length > 0) {
-				xmlArrayPathMapping.y(parentPath + CurrentOperation.ag("XMLArrayResponsePath", i), CurrentOperation.ag("XMLArrayResponseAttrName", i));
+				xmlArrayPathMapping.y(parentPath + CurrentOperation.GetInputAt("XMLArrayResponsePath", i), CurrentOperation.GetInputAt("XMLArrayResponseAttrName", i));
 			} else {
-				xmlArrayPathMapping.y(CurrentOperation.ag("XMLArrayResponsePath", i), CurrentOperation.ag("XMLArrayResponseAttrName", i));
+				xmlArrayPathMapping.y(CurrentOperation.GetInputAt("XMLArrayResponsePath", i), CurrentOperation.GetInputAt("XMLArrayResponseAttrName", i));
 			}
 
 		}
@@ -409,12 +409,12 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 
 		}
 
-		if (Ro.bo(this.errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message"))) {
-			throw new OperationException("QBPOSOpsReceiveData", this.errorResponse.Wq("ErrorNumber") + ":" + this.errorResponse.Wq("Message"));
+		if (Ro.bo(this.errorResponse.Get("Elements_DataContractBase_ValidationErrors_ValidationError_Message"))) {
+			throw new OperationException("QBPOSOpsReceiveData", this.errorResponse.Get("ErrorNumber") + ":" + this.errorResponse.Get("Message"));
 		}
 
-		if (!(Ro.bo(this.errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message")))) {
-			throw new OperationException("QBPOSOpsReceiveData", this.errorResponse.Wq("ErrorNumber") + ":" + this.errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message"));
+		if (!(Ro.bo(this.errorResponse.Get("Elements_DataContractBase_ValidationErrors_ValidationError_Message")))) {
+			throw new OperationException("QBPOSOpsReceiveData", this.errorResponse.Get("ErrorNumber") + ":" + this.errorResponse.Get("Elements_DataContractBase_ValidationErrors_ValidationError_Message"));
 		}
 
 		throw new OperationException("QBPOSOpsReceiveData", qb);
@@ -423,10 +423,10 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 	/// <summary>
 	/// While an error is pending the row is kept as the error response rather than output.
 	/// </summary>
-	public void ReceiveRow(llT rb) {
+	public void ReceiveRow(OperationContext rb) {
 
 		if (hasError) {
-			errorResponse = rb.SL();
+			errorResponse = rb.CurrentRow();
 		} else {
 
 			// Rows past MaxResults are counted but not output; a MaxResults of 0 outputs every
@@ -437,9 +437,9 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 				// rows@next is set only for queries, giving the caller the ItemsPushed value to
 				// send with the next page request.
 				if (Ro.bo(this.ActionName)) {
-					rb.aZ("rows@next", Ro.bg(this.itemsPushed));
+					rb.SetValue("rows@next", Ro.bg(this.itemsPushed));
 				}
-				rb.SY();
+				rb.EndRow();
 
 			}
 
@@ -449,7 +449,7 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 
 	protected internal bool hasError = false;
 
-	protected internal lua errorResponse = null;
+	protected internal AttributeBag errorResponse = null;
 
 	protected internal int itemsPushed = 0;
 

@@ -12,27 +12,27 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 	/// first "_" into one XML value, e.g. Addr_City and Addr_Zip become an Addr value with /City
 	/// and /Zip.
 	/// </summary>
-	public static jDh<string, string> u(lua rb) {
+	public static jDh<string, string> u(AttributeBag rb) {
 
 		jDh<string, string> results = new jDh<string, string>();
 		jDh<string, string> flatResults = new jDh<string, string>();
 
 		// Parse out the fields contained in each of the RequestField pairs
-		for (int i = 0; i < rb.WX("RequestFieldName"); i++) {
+		for (int i = 0; i < rb.ValueCount("RequestFieldName"); i++) {
 
-			string currName = rb.oE("RequestFieldName", i);
+			string currName = rb.GetAt("RequestFieldName", i);
 
 			// An index of 0 (a leading "_") keeps the name as a top-level field.
 			if (currName.IndexOf('_') > 0) {
 
 				// This is a "flat" object/list/etc., be careful not to overwrite "real" top level fields.
 				// Use "_" to represent the "/".
-				flatResults.l(currName, rb.oE("RequestFieldValue", i));
+				flatResults.l(currName, rb.GetAt("RequestFieldValue", i));
 
 			} else {
 
 				// Use the top-level add
-				results.l(currName, rb.oE("RequestFieldValue", i));
+				results.l(currName, rb.GetAt("RequestFieldValue", i));
 
 			}
 
@@ -119,7 +119,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 
 	}
 
-	public void mU(llT rb) {
+	public void Run(OperationContext rb) {
 
 		CurrentOperation = rb;
 		this.EntityName = Ro.uo(rb.Wo("ObjectName"), "");
@@ -132,7 +132,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 			throw new OperationException("QBPOSOpsSendData", "ObjectType must be set.");
 		}
 
-		if (rb.Wa("RequestFieldName") != rb.Wa("RequestFieldValue")) {
+		if (rb.InputCount("RequestFieldName") != rb.InputCount("RequestFieldValue")) {
 			throw new OperationException("QBPOSOpsSendData", "You must specify a RequestFieldName for each RequestFieldValue, and vice versa.");
 		}
 
@@ -140,7 +140,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 
 		string op = rb.Wo("Operation");
 
-		jDh<string, string> coll = u(rb.SR());
+		jDh<string, string> coll = u(rb.Inputs());
 
 		// DataExts
 		string ownerID = "0";
@@ -159,7 +159,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 		}
 
 		// Default table
-		lua tableMapping = rb.SI();
+		AttributeBag tableMapping = rb.NewInput();
 
 		// We split this off into a separate table, and execute a query and an additional insert using it
 		if (!(Ro.bo(customFieldName))) {
@@ -180,7 +180,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 				// A custom field with no name is skipped; one with no value is written as an empty
 				// value.
 				if (!(Ro.bo(xmlName))) {
-					tableMapping.oq("customfield_name#", Ro.bY(xmlName));
+					tableMapping.Set("customfield_name#", Ro.bY(xmlName));
 				} else {
 					continue;
 				}
@@ -189,9 +189,9 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 				string xmlValue = xmlG.GetElementText();
 
 				if (Ro.bo(xmlValue)) {
-					tableMapping.oq("customfield_value#", "");
+					tableMapping.Set("customfield_value#", "");
 				} else {
-					tableMapping.oq("customfield_value#", Ro.bY(xmlValue));
+					tableMapping.Set("customfield_value#", Ro.bY(xmlValue));
 				}
 
 			}
@@ -233,7 +233,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 		responseMsg = performOperation(xmlI, op);
 
 		// Inserts, as we cannot write multiple DataExts
-		if (tableMapping.WX("customfield_name") > 0) {
+		if (tableMapping.ValueCount("customfield_name") > 0) {
 
 			string listIDStr = "";
 			ExpandedXmlStreamParser xmlG = new ExpandedXmlStreamParser();
@@ -244,7 +244,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 				listIDStr = xmlG.GetElementText();
 			}
 
-			for (int i = 0; i < tableMapping.WX("customfield_name"); i++) {
+			for (int i = 0; i < tableMapping.ValueCount("customfield_name"); i++) {
 
 				// The same request object is reset and rebuilt for each custom field.
 				xmlI.Reset();
@@ -257,10 +257,10 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 				xmlI.F("DataExt");
 				xmlI.e("List");
 				xmlI.M("OwnerID", ownerID);
-				xmlI.M("DataExtName", tableMapping.oE("customfield_name", i));
+				xmlI.M("DataExtName", tableMapping.GetAt("customfield_name", i));
 				xmlI.M("ListDataExtType", this.EntityName);
 				xmlI.M("ListObjRef", "<ListID>" + listIDStr + "</ListID>");
-				xmlI.M("DataExtValue", tableMapping.oE("customfield_value", i));
+				xmlI.M("DataExtValue", tableMapping.GetAt("customfield_value", i));
 
 				// Each DataExt request uses the caller's Operation, so an UPDATE also updates each
 				// custom field.
@@ -271,9 +271,9 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 		}
 
 		// Finally set it all here.
-		rb.aZ("success", "true");
-		rb.aZ("responseXml", responseMsg);
-		rb.SY();
+		rb.SetValue("success", "true");
+		rb.SetValue("responseXml", responseMsg);
+		rb.EndRow();
 
 	}
 
@@ -323,12 +323,12 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 				throw new OperationException("QBPOSOpsSendData", ex.Message);
 			}
 
-			if (Ro.bo(errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message"))) {
-				throw new OperationException("QBPOSOpsSendData", errorResponse.Wq("ErrorNumber") + ":" + errorResponse.Wq("Message"));
+			if (Ro.bo(errorResponse.Get("Elements_DataContractBase_ValidationErrors_ValidationError_Message"))) {
+				throw new OperationException("QBPOSOpsSendData", errorResponse.Get("ErrorNumber") + ":" + errorResponse.Get("Message"));
 			}
 
-			if (!(Ro.bo(errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message")))) {
-				throw new OperationException("QBPOSOpsSendData", errorResponse.Wq("ErrorNumber") + ":" + errorResponse.Wq("Elements_DataContractBase_ValidationErrors_ValidationError_Message"));
+			if (!(Ro.bo(errorResponse.Get("Elements_DataContractBase_ValidationErrors_ValidationError_Message")))) {
+				throw new OperationException("QBPOSOpsSendData", errorResponse.Get("ErrorNumber") + ":" + errorResponse.Get("Elements_DataContractBase_ValidationErrors_ValidationError_Message"));
 			}
 
 			throw new OperationException("QBPOSOpsSendData", ex.Message);
@@ -347,17 +347,17 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 	/// Rows that arrive after a failure are kept as the error response used by the next error
 	/// message.
 	/// </summary>
-	public void ReceiveRow(llT rb) {
+	public void ReceiveRow(OperationContext rb) {
 
 		if (hasError) {
-			errorResponse = rb.SL();
+			errorResponse = rb.CurrentRow();
 		}
 
 	}
 
 	protected internal bool hasError = false;
 
-	protected internal lua errorResponse = null;
+	protected internal AttributeBag errorResponse = null;
 
 }
 }

@@ -25,15 +25,15 @@ internal class QBPOSVerifyConnection : QBPOSConnectionManager, MM {
 
 	}
 
-	public void mU(llT rb) {
+	public void Run(OperationContext rb) {
 
 		GPB xmlG = new GPB(null, new object());
 
 		try {
 
 			OpenConnection(rb, xmlG);
-			rb.aZ("success", "true");
-			rb.SY();
+			rb.SetValue("success", "true");
+			rb.EndRow();
 
 		} catch (Exception ex) {
 

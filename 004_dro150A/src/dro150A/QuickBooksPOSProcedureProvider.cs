@@ -8,11 +8,11 @@ using ADO.NET;
 
 namespace dro150A {
   internal class QBPOSAdoProcedure : MM, Wol {
-    protected internal llT Context;
+    protected internal OperationContext Context;
     protected internal string ActionName;
     protected internal string r;
     protected internal string P;
-    protected internal lua[] Columns;
+    protected internal AttributeBag[] Columns;
     protected internal string s = "";
     protected internal string g = "";
     protected internal string a = "";
@@ -49,53 +49,53 @@ namespace dro150A {
         return result;
     }
 
-    public void mU(llT context) {
+    public void Run(OperationContext context) {
       Context = context;
-      lua input = Context.SI();
-      Ro.ai(Context.SR(), input, false);
+      AttributeBag input = Context.NewInput();
+      Ro.ai(Context.Inputs(), input, false);
       QBPOSConnectionStringParser.ApplyConnectionAttributes(Context, input);
 
-      ActionName = input.Wq("Action");
-      r = Ro.uo(input.Wq("RepeatElement"), "");
-      P = Ro.uo(input.Wq("SubRepeatElement"), "");
-      a = Ro.uo(input.Wq("ObjectName"), "");
-      ObjectType = Ro.uo(input.Wq("ObjectType"), "");
+      ActionName = input.Get("Action");
+      r = Ro.uo(input.Get("RepeatElement"), "");
+      P = Ro.uo(input.Get("SubRepeatElement"), "");
+      a = Ro.uo(input.Get("ObjectName"), "");
+      ObjectType = Ro.uo(input.Get("ObjectType"), "");
 
-      lua tableQuery = Context.SI();
-      LYB languageService = (LYB)Context.Wk("language.service");
-      lua connection = languageService.Fh("_connection");
-      lua query = languageService.Fh("_query");
-      lua update = languageService.Fh("_update");
-      TableName = Ro.uo(query.Wq("Table"), "");
+      AttributeBag tableQuery = Context.NewInput();
+      LYB languageService = (LYB)Context.GetObject("language.service");
+      AttributeBag connection = languageService.Fh("_connection");
+      AttributeBag query = languageService.Fh("_query");
+      AttributeBag update = languageService.Fh("_update");
+      TableName = Ro.uo(query.Get("Table"), "");
 
-      tableQuery.oq("query:table", TableName);
-      tableQuery.oq(DataConnection.ConnectionInput, Ro.uo(input.Wq("connectionobject"), ""));
-      Columns = Context.ni(new GetTableColumnsProcedure(), tableQuery);
+      tableQuery.Set("query:table", TableName);
+      tableQuery.Set(DataConnection.ConnectionInput, Ro.uo(input.Get("connectionobject"), ""));
+      Columns = Context.RunNestedForRows(new GetTableColumnsProcedure(), tableQuery);
 
       string[] keys = GetKeyColumns();
       s = keys[0];
-      V = Ro.uo(input.Wq(s), "");
+      V = Ro.uo(input.Get(s), "");
       g = keys[1];
-      SecondKeyValue = Ro.uo(input.Wq(g), "");
+      SecondKeyValue = Ro.uo(input.Get(g), "");
 
       CollectColumns(input);
 
       if (ActionName.Equals("Get")) {
         QBPOSInputMapper.CopyInputs(query, input, new string[] { "QueryXML", "Limit" });
-        input.oq("PageSize", input.Wq("PageSize"));
-        input.oq("ItemsPushed", Ro.uo(input.Wq("rows@next"), ""));
+        input.Set("PageSize", input.Get("PageSize"));
+        input.Set("ItemsPushed", Ro.uo(input.Get("rows@next"), ""));
 
         SetUpChildTables(input);
         AddResponsePaths(input);
-        if (!QueryConnections.ContainsKey(query.Wq("_hashcode"))) {
-          QueryConnections.y(query.Wq("_hashcode"), connection.Wq("_hashcode"));
+        if (!QueryConnections.ContainsKey(query.Get("_hashcode"))) {
+          QueryConnections.y(query.Get("_hashcode"), connection.Get("_hashcode"));
         }
-        input.oq("connectionguid", query.Wq("_hashcode"));
+        input.Set("connectionguid", query.Get("_hashcode"));
         if (!Ro.bo(SecondKeyValue))
-          input.oq("ID", SecondKeyValue);
+          input.Set("ID", SecondKeyValue);
         else if (!Ro.bo(V))
-          input.oq("ID", V);
-        Context.jc(new QBPOSReceiveData(), input, this);
+          input.Set("ID", V);
+        Context.RunNestedInto(new QBPOSReceiveData(), input, this);
       } else if (ActionName.Equals("Post")) {
 
         SetUpChildTables(input);
@@ -103,17 +103,17 @@ namespace dro150A {
         // A Post that sets either key value is sent as an UPDATE, and K is changed to "Merge" so
         // that later element naming and checks follow the Merge rules.
         if (!Ro.bo(V) || !Ro.bo(SecondKeyValue)) {
-          input.oq("Operation", "UPDATE");
+          input.Set("Operation", "UPDATE");
           ActionName = "Merge";
         }
         else
-          input.oq("Operation", "INSERT");
+          input.Set("Operation", "INSERT");
 
-        lua[] response = Context.ni(new QBPOSSendData(), input);
-        if (!Ro.bo(response[0].Wq("responseXML")))
-          input.oq("responseXML", response[0].Wq("responseXML"));
+        AttributeBag[] response = Context.RunNestedForRows(new QBPOSSendData(), input);
+        if (!Ro.bo(response[0].Get("responseXML")))
+          input.Set("responseXML", response[0].Get("responseXML"));
         AddResponsePaths(input);
-        Context.jc(new QBPOSReceiveData(), input, this);
+        Context.RunNestedInto(new QBPOSReceiveData(), input, this);
       } else if (ActionName.Equals("Merge")) {
         if (Ro.bo(V))
           throw new OperationException("AdoQBPOS", s + " must be set.");
@@ -122,13 +122,13 @@ namespace dro150A {
 
         SetUpChildTables(input);
         AddRequestFields(update, input);
-        input.oq("Operation", "UPDATE");
+        input.Set("Operation", "UPDATE");
 
-        lua[] response = Context.ni(new QBPOSSendData(), input);
-        if (!Ro.bo(response[0].Wq("responseXML")))
-          input.oq("responseXML", response[0].Wq("responseXML"));
+        AttributeBag[] response = Context.RunNestedForRows(new QBPOSSendData(), input);
+        if (!Ro.bo(response[0].Get("responseXML")))
+          input.Set("responseXML", response[0].Get("responseXML"));
         AddResponsePaths(input);
-        Context.jc(new QBPOSReceiveData(), input, this);
+        Context.RunNestedInto(new QBPOSReceiveData(), input, this);
       } else if (ActionName.Equals("Delete")) {
         if (Ro.bo(V))
           throw new OperationException("AdoQBPOS", s + " must be set.");
@@ -137,45 +137,45 @@ namespace dro150A {
         // otherwise the whole record is deleted by its first key.
         if (!Ro.bo(SecondKeyValue)) {
           AddRequestFields(update, input);
-          input.oq("Operation", "UPDATE");
+          input.Set("Operation", "UPDATE");
         }
         else {
-          input.oq("requestFieldName#", s);
-          input.oq("requestFieldValue#", V);
-          input.oq("Operation", "DELETE");
+          input.Set("requestFieldName#", s);
+          input.Set("requestFieldValue#", V);
+          input.Set("Operation", "DELETE");
         }
 
-        lua[] response = Context.ni(new QBPOSSendData(), input);
+        AttributeBag[] response = Context.RunNestedForRows(new QBPOSSendData(), input);
         // The answer to a delete holds no record: the record the send removed is the one row affected.
-        if (Ro.uE(response[0].Wq("success"), false))
-          Context.Wk("affectedrows", 1);
-        if (!Ro.bo(response[0].Wq("responseXML")))
-          input.oq("responseXML", response[0].Wq("responseXML"));
+        if (Ro.uE(response[0].Get("success"), false))
+          Context.SetObject("affectedrows", 1);
+        if (!Ro.bo(response[0].Get("responseXML")))
+          input.Set("responseXML", response[0].Get("responseXML"));
         AddResponsePaths(input);
-        Context.jc(new QBPOSReceiveData(), input, this);
+        Context.RunNestedInto(new QBPOSReceiveData(), input, this);
       }
       else
         throw new iG("Only Get, Post, Merge, and Delete are valid actions.");
     }
 
-    public void aU(lua row) {
+    public void aU(AttributeBag row) {
       BuildCustomFields(row);
 
       if (a.Equals("DataExtDef")) {
         lVn objects = new lVn();
-        for (int i = 0; i < row.WX("AssignToObject"); i++) {
+        for (int i = 0; i < row.ValueCount("AssignToObject"); i++) {
           if (i > 0)
             objects.cP(",");
-          objects.cP(row.oE("AssignToObject", i));
+          objects.cP(row.GetAt("AssignToObject", i));
         }
-        row.oq("AssignToObject", objects.ToString());
+        row.Set("AssignToObject", objects.ToString());
       }
 
       if (Ro.uN(TableName, "CustomerShipAddresses")) {
         // Ship-address rows with no address name get "BillingAddress", so the billing entry can be
         // told apart.
-        if (Ro.bo(row.Wq("shipaddressaddressname"))) {
-          row.oq("shipaddressaddressname#", "BillingAddress");
+        if (Ro.bo(row.Get("shipaddressaddressname"))) {
+          row.Set("shipaddressaddressname#", "BillingAddress");
         }
       }
 
@@ -184,28 +184,28 @@ namespace dro150A {
       if (ChildTables.h() > 0)
         WriteRowWithAggregates(row);
       else
-        Context.SY();
+        Context.EndRow();
     }
 
-    private void BuildCustomFields(lua row) {
+    private void BuildCustomFields(AttributeBag row) {
       lVn fields = new lVn();
 
-      for (int i = 0; i < row.WX("CustomFieldName"); i++) {
+      for (int i = 0; i < row.ValueCount("CustomFieldName"); i++) {
         // Custom fields with empty values are left out of the built XML.
-        if(!Ro.bo(row.oE("CustomFieldValue", i))){
+        if(!Ro.bo(row.GetAt("CustomFieldValue", i))){
           fields.cP("<CustomField>");
-          fields.cP("<Name>").cP(row.oE("CustomFieldName", i)).cP("</Name>");
-          fields.cP("<Value>").cP(row.oE("CustomFieldValue", i)).cP("</Value>");
+          fields.cP("<Name>").cP(row.GetAt("CustomFieldName", i)).cP("</Name>");
+          fields.cP("<Value>").cP(row.GetAt("CustomFieldValue", i)).cP("</Value>");
           fields.cP("</CustomField>");
         }
       }
 
       if (fields.l() > 0)
-        row.oq("CustomFields", fields.ToString());
+        row.Set("CustomFields", fields.ToString());
     }
 
-    public void WriteRowWithAggregates(lua row) {
-      string[] elements = Ro.ta(row.Wq("ChildXMLElements"), ",");
+    public void WriteRowWithAggregates(AttributeBag row) {
+      string[] elements = Ro.ta(row.Get("ChildXMLElements"), ",");
       int[] maxIndexes = new int[elements.Length];
       string[] attrs = row.Sv();
 
@@ -228,8 +228,8 @@ namespace dro150A {
         }
 
         if (!isChild) {
-          for (int j = 0; j < row.WX(attr); j++)
-            Context.aZ(attr, row.oE(attr, j));
+          for (int j = 0; j < row.ValueCount(attr); j++)
+            Context.SetValue(attr, row.GetAt(attr, j));
         }
       }
 
@@ -244,7 +244,7 @@ namespace dro150A {
 
           for (int n = 0; n < child.ListColumns.tY(); n++) {
             string attr = elements[i] + separator + child.ListColumns.ov(n).Substring(child.Prefix.Length);
-            if (!Ro.bo(row.Wq(attr))) {
+            if (!Ro.bo(row.Get(attr))) {
 
               // Each row is opened only when its first non-empty value is found, so rows with no
               // values add no empty Row element.
@@ -253,7 +253,7 @@ namespace dro150A {
               else if (child.Xml.EndsWith("</Row>"))
                 child.Xml += "<Row>";
 
-              child.Xml += "<" + child.ListColumns.ov(n) + ">" + Ro.bm(row.Wq(attr)) + "</" + child.ListColumns.ov(n) + ">";
+              child.Xml += "<" + child.ListColumns.ov(n) + ">" + Ro.bm(row.Get(attr)) + "</" + child.ListColumns.ov(n) + ">";
             }
           }
 
@@ -266,35 +266,35 @@ namespace dro150A {
         if (!Ro.bo(child.Xml))
           child.Xml = child.Xml + "</" + child.Table + ">";
 
-        Context.aZ(child.h, child.Xml);
+        Context.SetValue(child.h, child.Xml);
         // Q is cleared because child objects are kept in ChildTables and used again for the next row.
         child.Xml = "";
       }
-      Context.SY();
+      Context.EndRow();
     }
 
-    private void AddResponsePaths(lua input) {
-      string listPrefix = Ro.uo(input.Wq("ListPrefix"), "");
+    private void AddResponsePaths(AttributeBag input) {
+      string listPrefix = Ro.uo(input.Get("ListPrefix"), "");
 
-      foreach (lua column in Columns) {
-        string columnName = Ro.uo(column.Wq("columnName"), "");
-        string xPath = Ro.uo(column.Wq("other:xPath"), "");
+      foreach (AttributeBag column in Columns) {
+        string columnName = Ro.uo(column.Get("columnName"), "");
+        string xPath = Ro.uo(column.Get("other:xPath"), "");
 
         if (Ro.uN(columnName, "CustomFields")) {
           // For each CustomFields column, three array response paths are set in order, one each
           // for name, value and owner ID.
-          input.oq("xmlArrayResponsePath#", r + "/DataExtRet/DataExtName");
-          input.oq("xmlArrayResponseAttrName#", "CustomFieldName");
+          input.Set("xmlArrayResponsePath#", r + "/DataExtRet/DataExtName");
+          input.Set("xmlArrayResponseAttrName#", "CustomFieldName");
 
-          input.oq("xmlArrayResponsePath#", r + "/DataExtRet/DataExtValue");
-          input.oq("xmlArrayResponseAttrName#", "CustomFieldValue");
+          input.Set("xmlArrayResponsePath#", r + "/DataExtRet/DataExtValue");
+          input.Set("xmlArrayResponseAttrName#", "CustomFieldValue");
 
-          input.oq("xmlArrayResponsePath#", r + "/DataExtRet/OrderID");
-          input.oq("xmlArrayResponseAttrName#", "CustomFieldsOwnerID");
+          input.Set("xmlArrayResponsePath#", r + "/DataExtRet/OrderID");
+          input.Set("xmlArrayResponseAttrName#", "CustomFieldsOwnerID");
         }
         else if (Ro.uN(columnName, "AssignToObject")) {
-          input.oq("xmlArrayResponsePath#", r + "/AssignToObject");
-          input.oq("xmlArrayResponseAttrName#", "AssignToObject");
+          input.Set("xmlArrayResponsePath#", r + "/AssignToObject");
+          input.Set("xmlArrayResponseAttrName#", "AssignToObject");
         }
         else {
           if (!Ro.bo(xPath)) {
@@ -304,33 +304,33 @@ namespace dro150A {
               xPath = r + "/" + xPath;
 
             if (!v.Contains(columnName)) {
-              input.oq("xmlResponsePath#", xPath);
-              input.oq("xmlResponseAttrName#", columnName);
+              input.Set("xmlResponsePath#", xPath);
+              input.Set("xmlResponseAttrName#", columnName);
             }
             else {
-              input.oq("xmlArrayResponsePath#", xPath);
-              input.oq("xmlArrayResponseAttrName#", columnName);
+              input.Set("xmlArrayResponsePath#", xPath);
+              input.Set("xmlArrayResponseAttrName#", columnName);
             }
           }
-          else if (Ro.uE(column.Wq("isList"), false)) {
-            xPath = Ro.uo(input.Wq("SubRepeatElement"), "");
+          else if (Ro.uE(column.Get("isList"), false)) {
+            xPath = Ro.uo(input.Get("SubRepeatElement"), "");
             if (!xPath.EndsWith("/"))
               xPath += "/";
 
             if (columnName.StartsWith(listPrefix)) {
               xPath += columnName.Remove(0, listPrefix.Length);
-              input.oq("xmlResponsePath#", xPath);
-              input.oq("xmlResponseAttrName#", columnName);
+              input.Set("xmlResponsePath#", xPath);
+              input.Set("xmlResponseAttrName#", columnName);
             }
           }
         }
       }
     }
 
-    private void AddRequestFields(lua values, lua input) {
+    private void AddRequestFields(AttributeBag values, AttributeBag input) {
       jDh < string, int > columnIndexes = new jDh<string, int>();
       for (int i = 0; i < Columns.Length; i++)
-        columnIndexes.l(Columns[i].Wq("columnName").ToLower(), i);
+        columnIndexes.l(Columns[i].Get("columnName").ToLower(), i);
 
       Wii < string > names = new Wii<string>();
       Wii < string > fieldValues = new Wii<string>();
@@ -338,17 +338,17 @@ namespace dro150A {
       int rowNumber = 1;
 
       if ((ActionName.Equals("Post") || ActionName.Equals("Merge") || ActionName.Equals("Delete")) && !Ro.bo(SecondKeyValue)) {
-        string resource = Ro.uo(input.Wq("resource"), "");
+        string resource = Ro.uo(input.Get("resource"), "");
         if(Ro.bo(resource))
           throw new OperationException("AdoQBPOS", "Resource must be set.");
 
         if (Ro.bo(V))
           throw new OperationException("AdoQBPOS", "Missing required column: " + s);
 
-        if(input.Wq("Resource").ToLower().Equals("customershipaddresses")){
+        if(input.Get("Resource").ToLower().Equals("customershipaddresses")){
           if(ActionName.Equals("Delete")){
             foreach(string column in v){
-              if(!Ro.uE(Columns[columnIndexes.l(column.ToLower())].Wq("isreadonly"), true)){
+              if(!Ro.uE(Columns[columnIndexes.l(column.ToLower())].Get("isreadonly"), true)){
                 if(Ro.uN(column, g)){
                   names.Add(g + "#" + rowNumber);
                   fieldValues.Add(SecondKeyValue);
@@ -362,21 +362,21 @@ namespace dro150A {
           }
         }
         else{
-          lua lookup = Context.SI();
+          AttributeBag lookup = Context.NewInput();
           // The resource name is bracket-quoted with "]" doubled and the key value is
           // double-quoted with '"' doubled, so neither can end its quoting early inside the lookup
           // query.
-          lookup.oq("query", "SELECT * FROM [" + resource.Replace("]", "]]") + "] WHERE " + s + "=\"" + V.Replace("\"", "\"\"") + "\"");
-          lookup.oq("connection", input.Wq("connectionobject"));
-          lua[] rows = Context.ni(new ExecuteQueryProcedure(), lookup);
+          lookup.Set("query", "SELECT * FROM [" + resource.Replace("]", "]]") + "] WHERE " + s + "=\"" + V.Replace("\"", "\"\"") + "\"");
+          lookup.Set("connection", input.Get("connectionobject"));
+          AttributeBag[] rows = Context.RunNestedForRows(new ExecuteQueryProcedure(), lookup);
 
           // Every existing row whose second key differs from the one being changed is sent back by
           // its own value under numbered names (#1, #2, ...), so the request carries the sibling
           // lines that are kept.
-          foreach (lua existing in rows) {
-            if (!existing.Wq(g).Equals(SecondKeyValue)) {
+          foreach (AttributeBag existing in rows) {
+            if (!existing.Get(g).Equals(SecondKeyValue)) {
               names.Add(g + "#" + rowNumber);
-              fieldValues.Add(existing.Wq(g));
+              fieldValues.Add(existing.Get(g));
               rowNumber += 1;
             }
           }
@@ -389,10 +389,10 @@ namespace dro150A {
       {
         // A column given more than once cannot be matched to a single line, so the hash form is
         // required.
-        if (values.WX(attrs[i]) > 1)
+        if (values.ValueCount(attrs[i]) > 1)
           throw new OperationException("AdoQBPOS", "If you wish to update multiple line items, you must use the hash notation; for example, LineItem_Description#1 or LineItem_Description#2.");
         names.Add(attrs[i].ToLower());
-        fieldValues.Add(values.Wq(attrs[i]));
+        fieldValues.Add(values.Get(attrs[i]));
 
       }
 
@@ -418,11 +418,11 @@ namespace dro150A {
       }
 
       if (!Ro.bo(V) && columnIndexes.ContainsKey(s.ToLower())) {
-        input.oq("requestFieldName#", s);
-        input.oq("requestFieldValue#", V);
+        input.Set("requestFieldName#", s);
+        input.Set("requestFieldValue#", V);
       }
 
-      string listPrefix = Ro.uo(input.Wq("ListPrefix"), "");
+      string listPrefix = Ro.uo(input.Get("ListPrefix"), "");
       // On Delete the second key is left out here, because AddRequestFields already wrote it into
       // the names list.
       if (!Ro.bo(SecondKeyValue) && columnIndexes.ContainsKey(g.ToLower()) && !ActionName.Equals("Delete")) {
@@ -431,12 +431,12 @@ namespace dro150A {
 
         if (v.Contains(g.ToLower()) && g.StartsWith(listPrefix)) {
           string fieldName = GetListFieldName(Ro.bg(rowNumber), StringHelpers.SliceFrom(g, listPrefix.Length));
-          input.oq("requestFieldName#", fieldName);
+          input.Set("requestFieldName#", fieldName);
         }
         else {
-          input.oq("requestFieldName#", g);
+          input.Set("requestFieldName#", g);
         }
-        input.oq("requestFieldValue#", SecondKeyValue);
+        input.Set("requestFieldValue#", SecondKeyValue);
       }
 
       foreach (string name in names) {
@@ -450,8 +450,8 @@ namespace dro150A {
 
         if (columnIndexes.ContainsKey(column.ToLower())) {
           int columnIndex = columnIndexes.l(column.ToLower());
-          string dataType = Columns[columnIndex].Wq("datatype");
-          string readOnly = Columns[columnIndex].Wq("isreadonly");
+          string dataType = Columns[columnIndex].Get("datatype");
+          string readOnly = Columns[columnIndex].Get("isreadonly");
 
           // Read-only columns are skipped unless they were given with a hash index, which marks
           // them as line-item references.
@@ -464,8 +464,8 @@ namespace dro150A {
           if (childIndexes.ContainsKey(name)) {
             QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.p(childIndexes.l(name));
 
-            lua childRows = Context.SI();
-            ExpandChildXml(childRows, child.Table, child.h, values.Wq(name), child.KeyColumn);
+            AttributeBag childRows = Context.NewInput();
+            ExpandChildXml(childRows, child.Table, child.h, values.Get(name), child.KeyColumn);
             jDh<string, string> childColumns = new jDh<string, string>();
             foreach (string childColumn in child.ListColumns)
               childColumns.l(childColumn.ToLower(), childColumn);
@@ -474,17 +474,17 @@ namespace dro150A {
             for (int i = 0; i < childAttrs.Length; i++) {
               string attr = childAttrs[i];
               if (childColumns.ContainsKey(attr)) {
-                for (int j = 0; j < childRows.WX(attr); j++) {
+                for (int j = 0; j < childRows.ValueCount(attr); j++) {
                   // Cells holding the "~DNA~" marker from back-filling are skipped, so no request
                   // field is written for a column that row never had.
-                  if (!childRows.oE(attr, j).Equals("~DNA~")) {
+                  if (!childRows.GetAt(attr, j).Equals("~DNA~")) {
 
                     string element = child.B;
                     // A "...Ret" element name becomes "...Add" on Post, or on Merge when the row
                     // has no key column, and "...Mod" for other Merge rows; for example "ItemRet"
                     // becomes "ItemAdd" or "ItemMod".
                     if (element.EndsWith("Ret")) {
-                      if (ActionName.Equals("Post") || (ActionName.Equals("Merge") && !Ro.uE(childRows.oE("RowHasKey", j), true)))
+                      if (ActionName.Equals("Post") || (ActionName.Equals("Merge") && !Ro.uE(childRows.GetAt("RowHasKey", j), true)))
                         element = StringHelpers.Slice(element, 0, element.Length - 3) + "Add";
                       else if (ActionName.Equals("Merge"))
                         element = StringHelpers.Slice(element, 0, element.Length - 3) + "Mod";
@@ -494,8 +494,8 @@ namespace dro150A {
                     // removed from the column; row j here is the zero-based position inside the
                     // child XML.
                     string fieldName = element + "#" + Ro.bg(j) + "_" + childColumns.l(attr).Substring(child.Prefix.Length);
-                    input.oq("requestFieldName#", fieldName);
-                    input.oq("requestFieldValue#", childRows.oE(attr, j));
+                    input.Set("requestFieldName#", fieldName);
+                    input.Set("requestFieldValue#", childRows.GetAt(attr, j));
                   }
                 }
               }
@@ -505,13 +505,13 @@ namespace dro150A {
             string rowIndex = index;
             if (rowIndex.Length == 0)
               rowIndex = Ro.bg(rowNumber);
-            string fieldName = GetListFieldName(rowIndex, Columns[columnIndex].Wq("columnName").Substring(listPrefix.Length));
+            string fieldName = GetListFieldName(rowIndex, Columns[columnIndex].Get("columnName").Substring(listPrefix.Length));
 
-            input.oq("requestFieldName#", fieldName);
-            input.oq("requestFieldValue#", fieldValues.ov(names.IndexOf(name)));
+            input.Set("requestFieldName#", fieldName);
+            input.Set("requestFieldValue#", fieldValues.ov(names.IndexOf(name)));
           }
           else {
-            string columnName = Columns[columnIndex].Wq("columnName");
+            string columnName = Columns[columnIndex].Get("columnName");
             // Anything after '#' in the column name is cut off, so the request field uses only the
             // base name.
             if (columnName.IndexOf('#') > 0) {
@@ -521,7 +521,7 @@ namespace dro150A {
             }
 
             string fieldName = "";
-            string xPath = Ro.uo(Columns[columnIndex].Wq("other:xPath"), "");
+            string xPath = Ro.uo(Columns[columnIndex].Get("other:xPath"), "");
             if (xPath.Length > 0) {
               // The first "Ret/" in the xPath becomes "Add/" so that response paths map to request
               // element names; a leading "/" marks a path that is used as it stands.
@@ -537,13 +537,13 @@ namespace dro150A {
             else
               fieldName += Ro.uo(columnName, "");
 
-            input.oq("requestFieldName#", fieldName);
+            input.Set("requestFieldName#", fieldName);
 
             // Boolean values are lowercased because the request expects "true" or "false".
             if (Ro.uN(dataType, "boolean"))
-              input.oq("requestFieldValue#", fieldValues.ov(names.IndexOf(name)).ToLower());
+              input.Set("requestFieldValue#", fieldValues.ov(names.IndexOf(name)).ToLower());
             else
-              input.oq("requestFieldValue#", fieldValues.ov(names.IndexOf(name)));
+              input.Set("requestFieldValue#", fieldValues.ov(names.IndexOf(name)));
           }
         }
       }
@@ -563,7 +563,7 @@ namespace dro150A {
       return fieldName;
     }
 
-    public void SetUpChildTables(lua input) {
+    public void SetUpChildTables(AttributeBag input) {
       // Child tables are set up only when both AggregateColumns and ChildTables are set, and only
       // when their counts match; the prefix and element lists are read at the same index, so they
       // must be at least that long.
@@ -581,18 +581,18 @@ namespace dro150A {
             child.Prefix = prefixes[i];
             child.B = elements[i];
 
-            lua tableQuery = Context.SI();
-            tableQuery.oq("query:table", child.Table);
-            tableQuery.oq(DataConnection.ConnectionInput, QBPOSConnectionStringParser.GetConnectionObject(Context));
-            lua[] columns = Context.ni(new GetTableColumnsProcedure(), tableQuery);
+            AttributeBag tableQuery = Context.NewInput();
+            tableQuery.Set("query:table", child.Table);
+            tableQuery.Set(DataConnection.ConnectionInput, QBPOSConnectionStringParser.GetConnectionObject(Context));
+            AttributeBag[] columns = Context.RunNestedForRows(new GetTableColumnsProcedure(), tableQuery);
 
             for (int j = 0; j < columns.Length; j++) {
-              lua column = columns[j];
-              string columnName = column.Wq("ColumnName");
-              string isList = column.Wq("IsList");
+              AttributeBag column = columns[j];
+              string columnName = column.Get("ColumnName");
+              string isList = column.Get("IsList");
               if (!Ro.bo(isList) && isList.Equals("true")) {
                 child.ListColumns.Add(columnName);
-                if (column.Wq("IsKey").ToLower().Equals("true"))
+                if (column.Get("IsKey").ToLower().Equals("true"))
                   child.KeyColumn = columnName;
               }
             }
@@ -604,16 +604,16 @@ namespace dro150A {
               ExpandChildXml(input, child.Table, child.h, xml, child.KeyColumn);
               // The raw aggregate XML is removed after being expanded into indexed attributes, so
               // it is not also sent as a plain field.
-              input.WZ(child.h);
+              input.Remove(child.h);
             }
           }
         // The names of the child tables that were given (each followed by a comma) go into
         // deleteabsentlines; this is set to an empty string when no child XML was given.
-        input.oq("deleteabsentlines", tables);
+        input.Set("deleteabsentlines", tables);
       }
     }
 
-    protected internal void ExpandChildXml(lua target, string table, string aggregate, string xml, string keyColumn) {
+    protected internal void ExpandChildXml(AttributeBag target, string table, string aggregate, string xml, string keyColumn) {
       ExpandedXmlStreamParser reader = new ExpandedXmlStreamParser();
       reader.Parse(xml);
       keyColumn = keyColumn.ToLower();
@@ -632,7 +632,7 @@ namespace dro150A {
             if (Ro.uN(table, "CustomerShipAddresses") && reader.GetElementName().ToLower().Equals(keyColumn) && reader.GetElementText().ToLower().Equals("billingaddress"))
               throw new OperationException("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
 
-            target.jX(reader.GetElementName(), Ro.bY(reader.GetElementText()), row - 1);
+            target.SetAt(reader.GetElementName(), Ro.bY(reader.GetElementText()), row - 1);
             if (reader.GetElementName().ToLower().Equals(keyColumn))
               hasKey = true;
 
@@ -641,14 +641,14 @@ namespace dro150A {
             // row that has the column.
             for (int previous = row - 1; previous > 0; previous--) {
               if(!reader.PathExists(root + "/Row[" + previous + "]/" + reader.GetElementName()))
-                target.jX(reader.GetElementName(), "~DNA~", previous - 1);
+                target.SetAt(reader.GetElementName(), "~DNA~", previous - 1);
               else
                 break;
             }
           }
           // RowHasKey marks each row as holding the child key column or not; this chooses Add or
           // Mod in AddRequestFields.
-          target.jX("RowHasKey", Ro.bg(hasKey), row - 1);
+          target.SetAt("RowHasKey", Ro.bg(hasKey), row - 1);
         }
       }
       catch (OperationException error) {
@@ -665,9 +665,9 @@ namespace dro150A {
     private string[] GetKeyColumns() {
       string[] keys = new string[2];
       int count = 0;
-      foreach (lua column in Columns) {
-        if (Ro.uE(column.Wq("isKey"), false)) {
-          keys[count] = column.Wq("columnName");
+      foreach (AttributeBag column in Columns) {
+        if (Ro.uE(column.Get("isKey"), false)) {
+          keys[count] = column.Get("columnName");
           count++;
           if (count == 2)
             return keys;
@@ -677,18 +677,18 @@ namespace dro150A {
       return keys;
     }
 
-    private void CollectColumns(lua input) {
-      foreach (lua column in Columns) {
-        bool isList = Ro.uE(column.Wq("IsList"), false);
-        bool required = Ro.uE(column.Wq("Required"), false);
-        string name = column.Wq("ColumnName");
+    private void CollectColumns(AttributeBag input) {
+      foreach (AttributeBag column in Columns) {
+        bool isList = Ro.uE(column.Get("IsList"), false);
+        bool required = Ro.uE(column.Get("Required"), false);
+        string name = column.Get("ColumnName");
 
         if (required)
           RequiredColumns.Add(name.ToLower());
         if (isList) {
           // Only list columns whose names start with ListPrefix are kept in v, so the prefix can
           // later be removed to give the sub-element field name.
-          string listPrefix = Ro.uo(input.Wq("ListPrefix"), "");
+          string listPrefix = Ro.uo(input.Get("ListPrefix"), "");
           if (name.StartsWith(listPrefix))
             v.Add(name.ToLower());
         }

@@ -6,7 +6,7 @@ namespace dro150A {
 /// Receives each row ResponseRowReader reads from a response, the row values set in the context.
 /// </summary>
 internal interface IRowReceiver {
-	void ReceiveRow(llT c);
+	void ReceiveRow(OperationContext c);
 }
 
 /// <summary>
@@ -16,7 +16,7 @@ internal interface IRowReceiver {
 /// </summary>
 internal class ResponseRowReader {
 
-	private llT context;
+	private OperationContext context;
 
 	private IRowReceiver callback;
 
@@ -24,7 +24,7 @@ internal class ResponseRowReader {
 
 	private string subRepeatPath = "";
 
-	public ResponseRowReader(llT context) {
+	public ResponseRowReader(OperationContext context) {
 		this.context = context;
 	}
 
@@ -68,17 +68,17 @@ internal class ResponseRowReader {
 	}
 
 	private void Row(XmlDocument document, XmlNode node, string repeatPath, XmlNode subNode, lVj paths, bool skipEmpty) {
-		context.Wt(null);
+		context.RestartRow(null);
 		foreach (string path in paths.Keys) {
 			XmlNodeList found = Find(document, node, repeatPath, subNode, path);
 			if (found.Count > 0 && !(skipEmpty && Text(found[0]).Length == 0)) {
-				context.aZ((string)paths.D(path), Text(found[0]));
+				context.SetValue((string)paths.D(path), Text(found[0]));
 			}
 		}
 		foreach (string path in arrayPaths.Keys) {
 			XmlNodeList found = Find(document, node, repeatPath, subNode, path);
 			for (int i = 0; i < found.Count; i++) {
-				context.jW((string)arrayPaths.D(path), Text(found[i]), i);
+				context.SetValueAt((string)arrayPaths.D(path), Text(found[i]), i);
 			}
 		}
 		callback.ReceiveRow(context);

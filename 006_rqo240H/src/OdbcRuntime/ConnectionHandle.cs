@@ -368,19 +368,19 @@ namespace OdbcRuntime
 			ec opened = new ec(settings);
 			// ConnectionAttributes turns the settings into the session's connection text; the QbxmlSession session is open
 			// while the connection is.
-			lua input = new lua();
-			llT context = new llT(input);
-			context.Wk("connection", opened);
+			AttributeBag input = new AttributeBag();
+			OperationContext context = new OperationContext(input);
+			context.SetObject("connection", opened);
 			ConnectionAttributes.Add(context, input);
 			QbxmlSession client = new QbxmlSession(new object());
-			client.SetConnectionString(input.Wq("conn"));
+			client.SetConnectionString(input.Get("conn"));
 			if (pos != null)
 			{
 				client.Config("QBPOS=True");
 			}
-			if (!string.IsNullOrEmpty(input.Wq("SSLServerCert")))
+			if (!string.IsNullOrEmpty(input.Get("SSLServerCert")))
 			{
-				client.Config("SSLAcceptServerCert=" + input.Wq("SSLServerCert"));
+				client.Config("SSLAcceptServerCert=" + input.Get("SSLServerCert"));
 			}
 			client.OpenConnection();
 			session = opened;

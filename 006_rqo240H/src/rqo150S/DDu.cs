@@ -9,9 +9,9 @@ namespace rqo150S
   {
 
     // The rows the operation returned, in order.
-    private lTq<lua> u = new lTq<lua>();
+    private lTq<AttributeBag> u = new lTq<AttributeBag>();
 
-    public void mU(llT context)
+    public void Run(OperationContext context)
     {
       // The context and input are kept in fields because V reads them after the call returns.
       D(context);
@@ -20,13 +20,13 @@ namespace rqo150S
       string operation = context.Wo("operationname");
 
       this.u.Clear();
-      context.jc(lax.dif.e(operation), dib, this);
+      context.RunNestedInto(lax.dif.e(operation), dib, this);
 
       // Title rows are pushed unless the input sets pushtitlecolumns explicitly; a value that does
       // not parse falls back to true.
       bool pushTitleColumns = true;
-      if (!Ro.bo(dib.Wq("pushtitlecolumns")))
-        pushTitleColumns = Ro.uE(dib.Wq("pushtitlecolumns"), true);
+      if (!Ro.bo(dib.Get("pushtitlecolumns")))
+        pushTitleColumns = Ro.uE(dib.Get("pushtitlecolumns"), true);
       V(pushTitleColumns);
 
     }
@@ -37,20 +37,20 @@ namespace rqo150S
       // rows 0 and 1 with row 0 skipped give the single id "2".
       for (int i = 0; i < this.u.i(); i++)
       {
-        lua row = this.u.K(i);
-        string rowType = row.Wq("rowtype");
+        AttributeBag row = this.u.K(i);
+        string rowType = row.Get("rowtype");
         if (rowType.Equals("TitleData") && !pushTitleColumns)
           continue;
 
-        o.aZ("id", "" + (i + 1));
-        o.aZ("rowtype", rowType);
+        o.SetValue("id", "" + (i + 1));
+        o.SetValue("rowtype", rowType);
 
         // Column outputs are numbered from 1; the row's values are read from index 0.
-        for (int column = 0; column < row.WX("column_value"); column++)
+        for (int column = 0; column < row.ValueCount("column_value"); column++)
         {
-          o.aZ("ColumnValue" + (column + 1), row.oE("column_value", column));
+          o.SetValue("ColumnValue" + (column + 1), row.GetAt("column_value", column));
         }
-        o.SY();
+        o.EndRow();
       }
     }
 
@@ -67,7 +67,7 @@ namespace rqo150S
       return result;
     }
 
-    public void aU(lua row)
+    public void aU(AttributeBag row)
     {
       this.u.Add(row);
     }

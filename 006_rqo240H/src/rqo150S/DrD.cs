@@ -11,16 +11,16 @@ namespace rqo150S
   {
 
     // The rows the merge request returned.
-    private lTq<lua> u = new lTq<lua>();
+    private lTq<AttributeBag> u = new lTq<AttributeBag>();
 
-    public void mU(llT context)
+    public void Run(OperationContext context)
     {
       D(context);
       y(context);
 
       // The request version is read once, both for the header and to decide which elements are
       // valid.
-      string version = dib.Wq("qbxmlversion");
+      string version = dib.Get("qbxmlversion");
 
       // Required
       string type = context.Wo("Type");
@@ -51,8 +51,8 @@ namespace rqo150S
 
       sb.Append("<QBXML><QBXMLMsgsRq onError=\"stopOnError\"><ListMergeRq>");
       sb.Append("<ListMergeType>" + SecurityElement.Escape(type) + "</ListMergeType>");
-      sb.Append("<MergeFrom><ListID>" + SecurityElement.Escape(mf.Wq("id")) + "</ListID><EditSequence>" + SecurityElement.Escape(mf.Wq("editsequence")) + "</EditSequence></MergeFrom>");
-      sb.Append("<MergeTo><ListID>" + SecurityElement.Escape(mt.Wq("id")) + "</ListID><EditSequence>" + SecurityElement.Escape(mt.Wq("editsequence")) + "</EditSequence></MergeTo>");
+      sb.Append("<MergeFrom><ListID>" + SecurityElement.Escape(mf.Get("id")) + "</ListID><EditSequence>" + SecurityElement.Escape(mf.Get("editsequence")) + "</EditSequence></MergeFrom>");
+      sb.Append("<MergeTo><ListID>" + SecurityElement.Escape(mt.Get("id")) + "</ListID><EditSequence>" + SecurityElement.Escape(mt.Get("editsequence")) + "</EditSequence></MergeTo>");
       // Only the major part of the version counts: "13.0" gives 13 and adds the element, "8.0"
       // gives 8 and leaves it out. A version that does not parse counts as 0.
       if (Ro.um(Ro.ta(version, ".")[0], 0) > 8)
@@ -61,56 +61,56 @@ namespace rqo150S
       }
       sb.Append("</ListMergeRq></QBXMLMsgsRq></QBXML>");
 
-      dib.oq("rawxml", sb.ToString());
+      dib.Set("rawxml", sb.ToString());
 
       this.u.Clear();
       // Failures of the merge itself become a success=False row with the message instead of an
       // exception; lookup failures above still throw.
       try
       {
-        context.jc(new lPG(), dib, this);
-        context.aZ("success", "True");
+        context.RunNestedInto(new lPG(), dib, this);
+        context.SetValue("success", "True");
       }catch(Exception e)
       {
-        context.aZ("success", "False");
-        context.aZ("errormessage", e.GetBaseException().Message);
+        context.SetValue("success", "False");
+        context.SetValue("errormessage", e.GetBaseException().Message);
       }
-      context.SY();
+      context.EndRow();
     }
 
     /// <summary>
     /// Resolves a merge side to its list id and edit sequence; the edit sequence is needed for the
     /// merge to be accepted.
     /// </summary>
-    private lua FindListEntry(String type, String id, String name)
+    private AttributeBag FindListEntry(String type, String id, String name)
     {
-      lua entry = new lua();
-      lua search = o.SI();
+      AttributeBag entry = new AttributeBag();
+      AttributeBag search = o.NewInput();
       Ro.ai(dib, search, false);
 
       if(!Ro.bo(id))
-        search.oq("id", id);
+        search.Set("id", id);
       if (!Ro.bo(name))
-        search.oq("name", name);
+        search.Set("name", name);
 
       String foundId = "";
       String editSequence = "";
 
-      lua[] matches = null;
+      AttributeBag[] matches = null;
 
       // Types other than account, customer or vendor leave matches null and end in the not-found
       // error.
       if (type.ToLower().Equals("account"))
       {
-        matches = o.ni(new lPu(), search);
+        matches = o.RunNestedForRows(new lPu(), search);
       }
       else if (type.ToLower().Equals("customer"))
       {
-        matches = o.ni(new lPe(), search);
+        matches = o.RunNestedForRows(new lPe(), search);
       }
       else if (type.ToLower().Equals("vendor"))
       {
-        matches = o.ni(lax.dif.e("qbGetVendor"), search);
+        matches = o.RunNestedForRows(lax.dif.e("qbGetVendor"), search);
       }
 
       if (matches == null || matches.Length == 0)
@@ -122,12 +122,12 @@ namespace rqo150S
       // When several entries match, the last one wins.
       foreach (var match in matches)
       {
-        foundId = match.Wq("id");
-        editSequence = match.Wq("editsequence");
+        foundId = match.Get("id");
+        editSequence = match.Get("editsequence");
       }
 
-      entry.oq("id", foundId);
-      entry.oq("editsequence", editSequence);
+      entry.Set("id", foundId);
+      entry.Set("editsequence", editSequence);
 
       return entry;
     }
@@ -155,7 +155,7 @@ namespace rqo150S
       return result;
     }
     
-    public void aU(lua row)
+    public void aU(AttributeBag row)
     {
       this.u.Add(row);
     }

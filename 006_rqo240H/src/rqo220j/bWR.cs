@@ -6,7 +6,7 @@ namespace rqo220j
 {
 	internal class bWR : lax, MM, Wol
 	{
-		public virtual void mU(llT context)
+		public virtual void Run(OperationContext context)
 		{
 			D(context);
 			s(context);
@@ -21,7 +21,7 @@ namespace rqo220j
 			}
 		}
 
-		public void c(llT context)
+		public void c(OperationContext context)
 		{
 			string methodName = "";
 			lSj query = this.A(context);
@@ -32,22 +32,22 @@ namespace rqo220j
 				{
 					methodName = "qbUpdate";
 					query.u(true);
-					if (!Ro.bo(dib.Wq("listtype")))
+					if (!Ro.bo(dib.Get("listtype")))
 					{
-						dib.oq("objecttype", dib.Wq("listtype"));
+						dib.Set("objecttype", dib.Get("listtype"));
 					}
 					else
 					{
 						if (this.W.Equals("List"))
 						{
-							dib.oq("objecttype", "List");
+							dib.Set("objecttype", "List");
 						}
 						else
 						{
-							dib.oq("objecttype", "Txn");
+							dib.Set("objecttype", "Txn");
 						}
 					}
-					dib.oq("objectname", did);
+					dib.Set("objectname", did);
 				}
 			}
 			else
@@ -72,7 +72,7 @@ namespace rqo220j
 			string[] columns = Ro.Mh(qB.E((joR)P.e()), true, ",");
 			foreach (string column in columns)
 			{
-				dib.oq(column, "");
+				dib.Set(column, "");
 			}
 			string id = query.b();
 			if (Ro.bo(id))
@@ -90,11 +90,11 @@ namespace rqo220j
 			}
 			else
 			{
-				dib.oq("id", id);
+				dib.Set("id", id);
 			}
-			dib.oq("includeretelements", includeRetElements);
+			dib.Set("includeretelements", includeRetElements);
 			q.Clear();
-			context.jc(lax.dif.e(methodName), dib, this);
+			context.RunNestedInto(lax.dif.e(methodName), dib, this);
 			if (!Ro.bo(die))
 			{
 				die = die.ToLower();
@@ -130,7 +130,7 @@ namespace rqo220j
 			return result;
 		}
 
-		public void aU(lua message)
+		public void aU(AttributeBag message)
 		{
 			lGG row = ((luS)message).V();
 			q.Add(row);

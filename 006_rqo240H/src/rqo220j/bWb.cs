@@ -13,7 +13,7 @@ namespace rqo220j
 	internal class bWb : lax, MM, Wol
 	{
 
-		public virtual void mU(llT context)
+		public virtual void Run(OperationContext context)
 		{
 			D(context);
 			s(context);
@@ -28,7 +28,7 @@ namespace rqo220j
 			}
 		}
 
-		public void X(llT context)
+		public void X(OperationContext context)
 		{
 			string methodName = "";
 			lSj query = this.A(context);
@@ -43,21 +43,21 @@ namespace rqo220j
 				int pageSize = Ro.um(dic.GetSetting("PageSize"), 0);
 				if (pageSize > 0)
 				{
-					dib.oq("pagesize", string.Concat(pageSize));
+					dib.Set("pagesize", string.Concat(pageSize));
 				}
 			}
 			if (selectMode.Equals("CountOnly"))
 			{
 				methodName = "qbGetCount";
-				dib.oq("specialquerytype", did);
-				dib.oq("objectname", did);
+				dib.Set("specialquerytype", did);
+				dib.Set("objectname", did);
 				if (!Ro.bo(context.Wo("querytype")))
 				{
-					dib.oq("querytype", context.Wo("querytype"));
+					dib.Set("querytype", context.Wo("querytype"));
 				}
 				else
 				{
-					dib.oq("querytype", did);
+					dib.Set("querytype", did);
 				}
 				if (P != null && P.e() != null)
 				{
@@ -71,11 +71,11 @@ namespace rqo220j
 					if (!did.Equals("Company") && Ro.bo(id))
 					{
 						methodName = "qbSearch" + did;
-						dib.WZ("id");
+						dib.Remove("id");
 					}
 					else
 					{
-						dib.oq("id", id);
+						dib.Set("id", id);
 						methodName = "qbGet" + did;
 					}
 				}
@@ -84,23 +84,23 @@ namespace rqo220j
 					if (Ro.bo(id))
 					{
 						methodName = "qbSearchEntities";
-						dib.WZ("id");
+						dib.Remove("id");
 					}
 					else
 					{
 						methodName = "qbGet";
-						dib.oq("id", id);
+						dib.Set("id", id);
 					}
 					if (this.W.Equals("Transaction"))
 					{
-						dib.oq("objecttype", "Txn");
+						dib.Set("objecttype", "Txn");
 					}
 					else
 					{
-						dib.oq("objecttype", "List");
+						dib.Set("objecttype", "List");
 					}
-					dib.oq("specialquerytype", did);
-					dib.oq("objectname", did);
+					dib.Set("specialquerytype", did);
+					dib.Set("objectname", did);
 					if (Ro.bo(context.Wo("querytype")))
 					{
 						string code = "500";
@@ -109,7 +109,7 @@ namespace rqo220j
 						args[0] = this.W;
 						throw CodedErrors.F(code, message, args);
 					}
-					dib.oq("querytype", context.Wo("querytype"));
+					dib.Set("querytype", context.Wo("querytype"));
 				}
 				else if (this.W.Equals("LineItem"))
 				{
@@ -118,7 +118,7 @@ namespace rqo220j
 					{
 						methodName = "qbGet" + did;
 						string[] idParts = Ro.ta(id, "|");
-						dib.oq("id", idParts[0]);
+						dib.Set("id", idParts[0]);
 						if (idParts.Length > 1)
 						{
 							a = idParts[1];
@@ -126,14 +126,14 @@ namespace rqo220j
 					}
 					else
 					{
-						dib.WZ("id");
+						dib.Remove("id");
 					}
 				}
 				else if (this.W.Equals("OtherCollection"))
 				{
 					methodName = "qbSearchEntities";
-					dib.oq("specialquerytype", did);
-					dib.oq("objectname", did);
+					dib.Set("specialquerytype", did);
+					dib.Set("objectname", did);
 					if (Ro.bo(context.Wo("querytype")))
 					{
 						string code = "500";
@@ -142,167 +142,167 @@ namespace rqo220j
 						args[0] = this.W;
 						throw CodedErrors.F(code, message, args);
 					}
-					dib.oq("querytype", context.Wo("querytype"));
-					dib.oq("objecttype", context.Wo("listtype"));
+					dib.Set("querytype", context.Wo("querytype"));
+					dib.Set("objecttype", context.Wo("listtype"));
 					if (!Ro.bo(id))
 					{
 						methodName = "qbGet";
 						if (j_yH(query))
 						{
-							dib.oq("id", id);
+							dib.Set("id", id);
 						}
 						else
 						{
 							string[] idParts = Ro.ta(id, "|");
-							dib.oq("id", idParts[0]);
+							dib.Set("id", idParts[0]);
 							if (idParts.Length > 1)
 							{
 								a = idParts[1];
 							}
-							string qbxmlVersion = dib.Wq("qbxmlversion");
-							string rawXml = "<?xml version=\"1.0\" ?><?qbxml version=\"" + qbxmlVersion + "\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\"><" + did + "QueryRq><" + dib.Wq("listtype") + "ID>" + SecurityElement.Escape(idParts[0]) + "</" + dib.Wq("listtype") + "ID></" + did + "QueryRq></QBXMLMsgsRq></QBXML>";
-							dib.oq("rawxml", rawXml);
+							string qbxmlVersion = dib.Get("qbxmlversion");
+							string rawXml = "<?xml version=\"1.0\" ?><?qbxml version=\"" + qbxmlVersion + "\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\"><" + did + "QueryRq><" + dib.Get("listtype") + "ID>" + SecurityElement.Escape(idParts[0]) + "</" + dib.Get("listtype") + "ID></" + did + "QueryRq></QBXMLMsgsRq></QBXML>";
+							dib.Set("rawxml", rawXml);
 						}
 					}
 					else
 					{
-						dib.WZ("id");
+						dib.Remove("id");
 					}
 				}
 			}
-			dib.oq("PaidStatus", query.bX());
-			dib.oq("ActiveStatus", query.bM());
+			dib.Set("PaidStatus", query.bX());
+			dib.Set("ActiveStatus", query.bM());
 			if (P.e().limit > 0)
 			{
-				dib.oq("maxresults", string.Concat(P.e().limit));
+				dib.Set("maxresults", string.Concat(P.e().limit));
 			}
-			dib.oq("includeretelements", includeRetElements);
-			dib.oq("customFieldMode", dic.GetSetting("CustomFieldMode"));
+			dib.Set("includeretelements", includeRetElements);
+			dib.Set("customFieldMode", dic.GetSetting("CustomFieldMode"));
 			string modifiedStart = query.p();
 			string modifiedEnd = query.s();
 			string txnStart = query.l();
 			string txnEnd = query.M();
 			if (Ro.bo(modifiedStart) && Ro.bo(modifiedEnd))
 			{
-				dib.oq("starttxndate", txnStart);
-				dib.oq("endtxndate", txnEnd);
+				dib.Set("starttxndate", txnStart);
+				dib.Set("endtxndate", txnEnd);
 			}
 			else
 			{
-				dib.oq("startmodifieddate", modifiedStart);
-				dib.oq("endmodifieddate", modifiedEnd);
+				dib.Set("startmodifieddate", modifiedStart);
+				dib.Set("endmodifieddate", modifiedEnd);
 			}
 			if (!Ro.bo(query.e()))
 			{
-				dib.oq("totalbalance", query.e());
+				dib.Set("totalbalance", query.e());
 			}
 			else if (!Ro.bo(query.u()))
 			{
-				dib.oq("maxbalance", query.u());
+				dib.Set("maxbalance", query.u());
 			}
 			else
 			{
-				dib.oq("minbalance", query.D());
+				dib.Set("minbalance", query.D());
 			}
 			if (!Ro.bo(query.r()))
 			{
-				dib.oq("name", query.r());
+				dib.Set("name", query.r());
 			}
 			else
 			{
-				dib.WZ("name");
+				dib.Remove("name");
 			}
 			if (!Ro.bo(query.i()))
 			{
-				dib.oq("namematchtype", query.i());
+				dib.Set("namematchtype", query.i());
 			}
 			if (!Ro.bo(query.O()))
 			{
-				dib.oq("referencenumber", query.O());
+				dib.Set("referencenumber", query.O());
 			}
 			else
 			{
-				dib.WZ("referencenumber");
+				dib.Remove("referencenumber");
 			}
 			if (!Ro.bo(query.N()))
 			{
-				dib.oq("referencenumbermatchtype", query.N());
+				dib.Set("referencenumbermatchtype", query.N());
 			}
 			if (!Ro.bo(query.y()))
 			{
-				dib.oq("entity", query.y());
+				dib.Set("entity", query.y());
 			}
 			else
 			{
-				dib.WZ("entity");
+				dib.Remove("entity");
 			}
 			if (!Ro.bo(query.bH()))
 			{
-				dib.oq("entitytype", query.bH());
+				dib.Set("entitytype", query.bH());
 			}
 			if (!Ro.bo(query.z()))
 			{
-				dib.oq("item", query.z());
+				dib.Set("item", query.z());
 			}
 			else
 			{
-				dib.WZ("item");
+				dib.Remove("item");
 			}
 			if (!Ro.bo(query.bj()))
 			{
-				dib.oq("itemtype", query.bj());
+				dib.Set("itemtype", query.bj());
 			}
 			if (!Ro.bo(query.bV()))
 			{
-				dib.oq("account", query.bV());
+				dib.Set("account", query.bV());
 			}
 			else
 			{
-				dib.WZ("account");
+				dib.Remove("account");
 			}
 			if (!Ro.bo(query.bp()))
 			{
-				dib.oq("accounttype", query.bp());
+				dib.Set("accounttype", query.bp());
 			}
 			if (!Ro.bo(query.bb()))
 			{
-				dib.oq("class", query.bb());
+				dib.Set("class", query.bb());
 			}
 			else
 			{
-				dib.WZ("class");
+				dib.Remove("class");
 			}
 			if (!Ro.bo(query.bf()))
 			{
-				dib.oq("classtype", query.bf());
+				dib.Set("classtype", query.bf());
 			}
 			if (!Ro.bo(query.bs()))
 			{
-				dib.oq("deltype", query.bs());
+				dib.Set("deltype", query.bs());
 			}
 			if (!Ro.bo(query.bl()))
 			{
-				dib.oq("txntype", query.bl());
+				dib.Set("txntype", query.bl());
 			}
 			if (!Ro.bo(query.bg()))
 			{
-				dib.oq("detaillevel", query.bg());
+				dib.Set("detaillevel", query.bg());
 			}
 			if (!Ro.bo(query.bk()))
 			{
-				dib.oq("postingstatus", query.bk());
+				dib.Set("postingstatus", query.bk());
 			}
 			string tableName = P.e().b();
 			if (Ro.uN(tableName, "templates"))
 			{
-				dib.WZ("isactive");
-				dib.WZ("name");
-				dib.WZ("startmodifieddate");
-				dib.WZ("endmodifieddate");
+				dib.Remove("isactive");
+				dib.Remove("name");
+				dib.Remove("startmodifieddate");
+				dib.Remove("endmodifieddate");
 			}
-			if (dib.Wq("entityname").ToLower().Equals("transaction"))
+			if (dib.Get("entityname").ToLower().Equals("transaction"))
 			{
-				dib.oq("includelineitems", "false");
+				dib.Set("includelineitems", "false");
 			}
 			if (Ro.bo(methodName))
 			{
@@ -313,14 +313,14 @@ namespace rqo220j
 				errorArgs[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction";
 				throw CodedErrors.F(errorCode, errorMessage, errorArgs);
 			}
-			string queryId = (string)context.Wk("queryid");
+			string queryId = (string)context.GetObject("queryid");
 			if (!lax.n.ContainsKey(queryId))
 			{
-				lax.n[queryId] = dib.Wq("conn");
+				lax.n[queryId] = dib.Get("conn");
 			}
-			dib.oq("connectionguid", queryId);
+			dib.Set("connectionguid", queryId);
 			q.Clear();
-			context.jc(lax.dif.e(methodName), dib, this);
+			context.RunNestedInto(lax.dif.e(methodName), dib, this);
 			if (!Ro.bo(die))
 			{
 				die = die.ToLower();
@@ -329,7 +329,7 @@ namespace rqo220j
 			{
 				lGG countRow = (lGG)q.p(0);
 				qB.u(countColumns, countRow.y("count"), context);
-				context.SY();
+				context.EndRow();
 			}
 			else if (this.W.Equals("List") || this.W.Equals("Transaction") || this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
 			{
@@ -347,9 +347,9 @@ namespace rqo220j
 				string nextPage = b(die, false);
 				while (!Ro.bo(nextPage))
 				{
-					dib.oq("rows@next", nextPage);
+					dib.Set("rows@next", nextPage);
 					q.Clear();
-					context.jc(lax.dif.e(methodName), dib, this);
+					context.RunNestedInto(lax.dif.e(methodName), dib, this);
 					nextPage = b(die, false);
 				}
 			}
@@ -370,7 +370,7 @@ namespace rqo220j
 			return result;
 		}
 
-		public void aU(lua message)
+		public void aU(AttributeBag message)
 		{
 			lGG row = ((luS)message).V();
 			q.Add(row);

@@ -11,7 +11,7 @@ namespace rqo220j
 		/*
 		 * Request: Start response chain.
 		 */
-		public virtual void mU(llT b)
+		public virtual void Run(OperationContext b)
 		{
 			D(b);
 			s(b);
@@ -29,7 +29,7 @@ namespace rqo220j
 		/*
 		 * Request: Delete a record from a QuickBooks list or transaction type.
 		 */
-		public void c(llT b)
+		public void c(OperationContext b)
 		{
 			string text = "";
 			lSj builder = this.A(b);
@@ -44,7 +44,7 @@ namespace rqo220j
 			if (flag)
 			{
 				text = "qbDelete" + this.did;
-				dib.oq("id", text2);
+				dib.Set("id", text2);
 			}
 			else
 			{
@@ -55,14 +55,14 @@ namespace rqo220j
 					flag = this.W.Equals("List");
 					if (flag)
 					{
-						dib.oq("objecttype", "List");
+						dib.Set("objecttype", "List");
 					}
 					else
 					{
-						dib.oq("objecttype", "Txn");
+						dib.Set("objecttype", "Txn");
 					}
-					dib.oq("id", text2);
-					dib.oq("objectname", this.did);
+					dib.Set("id", text2);
+					dib.Set("objectname", this.did);
 				}
 				else
 				{
@@ -72,8 +72,8 @@ namespace rqo220j
 						text = "qbUpdate" + this.did;
 						this.O(text2);
 						this.V(dib, "DELETE");
-						Kh columns = (Kh)b.Wk("table");
-						dib.oq("includeretelements", "EditSequence," + columns.l(0).vY("other:selectcolumnname"));
+						Kh columns = (Kh)b.GetObject("table");
+						dib.Set("includeretelements", "EditSequence," + columns.l(0).vY("other:selectcolumnname"));
 					}
 				}
 			}
@@ -90,7 +90,7 @@ namespace rqo220j
 				throw CodedErrors.F(paramValue, paramValue2, messageObjs);
 			}
 			this.q.Clear();
-			b.jc(lax.dif.e(text), dib, this);
+			b.RunNestedInto(lax.dif.e(text), dib, this);
 			flag = (this.q.h() > 0);
 			if (flag)
 			{
@@ -110,7 +110,7 @@ namespace rqo220j
 		/*
 		 * Response: Save single chunk of results.
 		 */
-		public void aU(lua response)
+		public void aU(AttributeBag response)
 		{
 			lGG value = ((luS)response).V();
 			this.q.Add(value);

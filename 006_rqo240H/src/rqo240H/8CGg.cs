@@ -1041,7 +1041,7 @@ namespace rqo240H
         {
         }
 
-        public lPl(llT request)
+        public lPl(OperationContext request)
         {
             lSy.cU(request, this);
         }

@@ -11,14 +11,14 @@ namespace rqo240H
             return result;
         }
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             lqZ client = new lqZ(request);
             client.Sk("WarningCodes=500");
             Retrieve(request, client);
         }
 
-        private void Retrieve(llT request, lqZ client)
+        private void Retrieve(OperationContext request, lqZ client)
         {
             string id = request.Wo("id");
             bool hasId = !Ro.bo(id);
@@ -54,7 +54,7 @@ namespace rqo240H
             return result;
         }
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             lqZ client = new lqZ(request);
             client.pn(1);
@@ -62,7 +62,7 @@ namespace rqo240H
             Retrieve(request, client);
         }
 
-        private void Retrieve(llT request, lqZ client)
+        private void Retrieve(OperationContext request, lqZ client)
         {
             string id = request.Wo("id");
             bool hasId = !Ro.bo(id);

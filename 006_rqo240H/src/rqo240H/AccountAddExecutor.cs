@@ -9,7 +9,7 @@ namespace rqo240H
 	{
 		///<Summary>Represents the logic for the Insert operation.</Summary>
 		///<Param name=com>The Command that contains the content to perform the operation with.</Param>
-		public void mU(llT com)
+		public void Run(OperationContext com)
 		{
 			lSh account = new lSh(com);
 
@@ -36,7 +36,7 @@ namespace rqo240H
 
 
 
-		private void AddAccount(llT com, lSh account)
+		private void AddAccount(OperationContext com, lSh account)
 		{
 			if (Ro.bo(com.Wo("name")))
 			{
@@ -75,8 +75,8 @@ namespace rqo240H
 					string rawParse = account.Hq();
 					int startIdx = rawParse.IndexOf("<AccountAddRq>");
 					rawParse = rawParse.Substring(startIdx, rawParse.IndexOf("</QBXMLMsgsRq>") - startIdx);
-					com.aZ("QBBatchRequestAggregate", rawParse);
-					com.SY();
+					com.SetValue("QBBatchRequestAggregate", rawParse);
+					com.EndRow();
 				}
 				else
 				{

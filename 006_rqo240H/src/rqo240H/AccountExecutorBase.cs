@@ -13,7 +13,7 @@ namespace rqo240H
 		/// are skipped so the request carries only what the caller set. Any failure is wrapped in
 		/// iG.
 		/// </summary>
-		protected internal void l(llT com, lSh account)
+		protected internal void l(OperationContext com, lSh account)
 		{
 			try
 			{
@@ -165,7 +165,7 @@ namespace rqo240H
 		/// <summary>
 		/// Writes every output column; an empty column list means no filtering.
 		/// </summary>
-		protected internal void G(llT com, lSh account)
+		protected internal void G(OperationContext com, lSh account)
 		{
 			G(com, account, new lTq<string>());
 		}
@@ -175,7 +175,7 @@ namespace rqo240H
 		/// written; otherwise only the listed response names are. editsequence and rss:guid are
 		/// written regardless of the filter.
 		/// </summary>
-		protected internal void G(llT com, lSh account, lTq<string> onlyCols)
+		protected internal void G(OperationContext com, lSh account, lTq<string> onlyCols)
 		{
 			// The response XML is handed over before any column is read from the account.
 			b(com, null, account.HX());
@@ -184,61 +184,61 @@ namespace rqo240H
 			//#region Get out columns
 			if (cnt == 0 || onlyCols.Contains("BankNumber"))
 			{
-				com.aZ("bankaccount", account.C());
+				com.SetValue("bankaccount", account.C());
 			}
 			if (cnt == 0 || onlyCols.Contains("ListID"))
 			{
-				com.aZ("id", account.J());
+				com.SetValue("id", account.J());
 			}
 			if (cnt == 0 || onlyCols.Contains("Name"))
 			{
-				com.aZ("name", account.w());
+				com.SetValue("name", account.w());
 			}
 			if (cnt == 0 || onlyCols.Contains("FullName"))
 			{
-				com.aZ("fullname", account.Sk("FullName"));
+				com.SetValue("fullname", account.Sk("FullName"));
 			}
 			if (cnt == 0 || onlyCols.Contains("AccountNumber"))
 			{
-				com.aZ("number", account.r());
+				com.SetValue("number", account.r());
 			}
 			if (cnt == 0 || onlyCols.Contains("Desc"))
 			{
-				com.aZ("description", account.N());
+				com.SetValue("description", account.N());
 			}
 			if (cnt == 0 || onlyCols.Contains("Sublevel"))
 			{
-				com.aZ("sublevel", account.Sk("Sublevel"));
+				com.SetValue("sublevel", account.Sk("Sublevel"));
 			}
 			// editsequence has no filter check, so it is present even when onlyCols excludes it.
-			com.aZ("editsequence", account.Sk("EditSequence"));
+			com.SetValue("editsequence", account.Sk("EditSequence"));
 			if (cnt == 0 || onlyCols.Contains("TotalBalance"))
 			{
-				com.aZ("balance", account.Q());
+				com.SetValue("balance", account.Q());
 			}
 			if (cnt == 0 || onlyCols.Contains("Balance"))
 			{
-				com.aZ("accountbalance", account.Sk("NonInclusiveBalance"));
+				com.SetValue("accountbalance", account.Sk("NonInclusiveBalance"));
 			}
 			if (cnt == 0 || onlyCols.Contains("IsActive"))
 			{
-				com.aZ("isactive", string.Concat(account.s()));
+				com.SetValue("isactive", string.Concat(account.s()));
 			}
 			if (cnt == 0 || onlyCols.Contains("ParentRef"))
 			{
-				com.aZ("parentid", account.i());
-				com.aZ("parentname", account.D());
+				com.SetValue("parentid", account.i());
+				com.SetValue("parentname", account.D());
 			}
-			com.aZ("rss:guid", "QuickBoooks Account: " + account.w());
+			com.SetValue("rss:guid", "QuickBoooks Account: " + account.w());
 			// Timestamps are skipped when empty, so these columns can be missing from a row
 			// instead of blank.
 			if ((cnt == 0 || onlyCols.Contains("TimeCreated")) && !Ro.bo(account.Sk("TimeCreated")))
 			{
-				com.aZ("timecreated", account.Sk("TimeCreated"));
+				com.SetValue("timecreated", account.Sk("TimeCreated"));
 			}
 			if ((cnt == 0 || onlyCols.Contains("TimeModified")) && !Ro.bo(account.Sk("TimeModified")))
 			{
-				com.aZ("timemodified", account.Sk("TimeModified"));
+				com.SetValue("timemodified", account.Sk("TimeModified"));
 			}
 
 			//#region Get AccountType
@@ -311,20 +311,20 @@ namespace rqo240H
 					aType = "OTHERINCOME";
 				}
 
-				com.aZ("type", aType);
+				com.SetValue("type", aType);
 			}
 			if (cnt == 0 || onlyCols.Contains("SpecialAccountType"))
 			{
-				com.aZ("specialtype", account.Sk("SpecialAccountType"));
+				com.SetValue("specialtype", account.Sk("SpecialAccountType"));
 			}
 			if (cnt == 0 || onlyCols.Contains("CashFlowClassification"))
 			{
-				com.aZ("cashflowclassification", account.Sk("CashFlowClassification"));
+				com.SetValue("cashflowclassification", account.Sk("CashFlowClassification"));
 			}
 			if (cnt == 0 || onlyCols.Contains("CurrencyRef"))
 			{
-				com.aZ("currencyname", account.Sk("CurrencyName"));
-				com.aZ("currencyid", account.Sk("CurrencyId"));
+				com.SetValue("currencyname", account.Sk("CurrencyName"));
+				com.SetValue("currencyid", account.Sk("CurrencyId"));
 			}
 
 			//#region Get TaxLineInfoRet
@@ -338,30 +338,30 @@ namespace rqo240H
 				// its opening tag is searched for.
 				if (taxLineInfo.IndexOf("</TaxLineID>") > -1)
 				{
-					com.aZ("taxlineid", taxLineInfo.Substring(taxLineInfo.IndexOf("<TaxLineID>") + 11, taxLineInfo.IndexOf("</TaxLineID>") - (taxLineInfo.IndexOf("<TaxLineID>") + 11)));
+					com.SetValue("taxlineid", taxLineInfo.Substring(taxLineInfo.IndexOf("<TaxLineID>") + 11, taxLineInfo.IndexOf("</TaxLineID>") - (taxLineInfo.IndexOf("<TaxLineID>") + 11)));
 				}
 				if (taxLineInfo.IndexOf("</TaxLineName>") > -1)
 				{
-					com.aZ("taxlinename", taxLineInfo.Substring(taxLineInfo.IndexOf("<TaxLineName>") + 13, taxLineInfo.IndexOf("</TaxLineName>") - (taxLineInfo.IndexOf("<TaxLineName>") + 13)));
+					com.SetValue("taxlinename", taxLineInfo.Substring(taxLineInfo.IndexOf("<TaxLineName>") + 13, taxLineInfo.IndexOf("</TaxLineName>") - (taxLineInfo.IndexOf("<TaxLineName>") + 13)));
 				}
 			}
 			//#endregion
-			com.SY();
+			com.EndRow();
 		}
 
-		protected internal void SubmitAdd(llT com, lSh account)
+		protected internal void SubmitAdd(OperationContext com, lSh account)
 		{
 			account.p();
 			lay.Ij(account, com, null);
 		}
 
-		protected internal void T(llT com, lSh account)
+		protected internal void T(OperationContext com, lSh account)
 		{
 			account.e();
 			lay.Ij(account, com, null);
 		}
 
-		protected internal void V(llT com, lSh account)
+		protected internal void V(OperationContext com, lSh account)
 		{
 			account.u();
 			lay.Ij(account, com, null);

@@ -11,7 +11,7 @@ namespace rqo240H
 			private String lookupQueryContainer = "";
 			private String lookupPkeyName = "";
 
-			public void mU(llT handlemap)
+			public void Run(OperationContext handlemap)
 			{	
 				//Create a new "Work Request" to generate an xml request string to provider and
 				//record pass through params.				
@@ -86,7 +86,7 @@ namespace rqo240H
 				return _obj;
 			}
 			
-			private void enqueuePacketForRequest(String sb_xml, llT gEnv, Goh gWorkRequest)
+			private void enqueuePacketForRequest(String sb_xml, OperationContext gEnv, Goh gWorkRequest)
 	        {						
 		        Bo wSvcClient = new Bo(gEnv);
 		        wSvcClient.r(this);
@@ -100,13 +100,13 @@ namespace rqo240H
 		        wSvcClient.T(this.T(gEnv, sb_xml, gWorkRequest), "/QBXML");	
 	        }
 
-			public void Uc(llT handlemap)
+			public void Uc(OperationContext handlemap)
 			{
 				//It is appropriate to access the model's http response or okresponse here
 				//if it is important to disambiguate its results from the original request type.
-				lua mME = handlemap.SL();
-				for (int answerpos = 0; answerpos < mME.WX("response"); answerpos++) {
-					string _val = mME.oE("response", answerpos);
+				AttributeBag mME = handlemap.CurrentRow();
+				for (int answerpos = 0; answerpos < mME.ValueCount("response"); answerpos++) {
+					string _val = mME.GetAt("response", answerpos);
 					
 					// The key is the text between the opening and closing key tags. The +2 skips
 					// the "<" and ">" characters, so for ListID the start is IndexOf("<ListID>") +
@@ -118,7 +118,7 @@ namespace rqo240H
 				}
 			}
 
-			public void US(Wii<lua> resp)
+			public void US(Wii<AttributeBag> resp)
 			{
 				//It is appropriate to access the worker's actual destination http response here.
 			}
@@ -137,12 +137,12 @@ namespace rqo240H
         /// </summary>
         internal class lqS : uZ
         {
-			private llT handlemap = null;
+			private OperationContext handlemap = null;
 			private Tul attributes = null;
 			private String currentPath = "";
 			private bool includeInfoMessages = false;
 
-			public lqS(llT handlemap, Tul attributes)
+			public lqS(OperationContext handlemap, Tul attributes)
 			{
 				this.handlemap = handlemap;
 				this.attributes = attributes;
@@ -156,11 +156,11 @@ namespace rqo240H
 				// Any failure while writing a status row is swallowed, so one bad row never
 				// interrupts response parsing.
 				try {
-					handlemap.aZ("severity", severity);
-					handlemap.aZ("requestid", requestId);
-					handlemap.aZ("statusmessage", statusMessage);
-					handlemap.aZ("statuscode", statusCode);
-					handlemap.SY();
+					handlemap.SetValue("severity", severity);
+					handlemap.SetValue("requestid", requestId);
+					handlemap.SetValue("statusmessage", statusMessage);
+					handlemap.SetValue("statuscode", statusCode);
+					handlemap.EndRow();
 				} catch (Exception) {
 				}
 			}

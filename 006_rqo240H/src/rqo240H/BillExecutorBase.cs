@@ -9,7 +9,7 @@ namespace rqo240H {
 	/// </summary>
 	internal class BillExecutorBase : lSy {
 
-		protected internal void F(llT request, lqM bill) {
+		protected internal void F(OperationContext request, lqM bill) {
 			if (w(request.Wo("vendorname"))) {
 				bill.aQ(request.Wo("vendorname"));
 			}
@@ -42,23 +42,23 @@ namespace rqo240H {
 				if (line < 0) {
 					continue;
 				}
-				if (w(request.ag("itemname", n))) {
-					bill.go(line, request.ag("itemname", n));
+				if (w(request.GetInputAt("itemname", n))) {
+					bill.go(line, request.GetInputAt("itemname", n));
 				}
-				if (w(request.ag("itemid", n))) {
-					bill.gr(line, request.ag("itemid", n));
+				if (w(request.GetInputAt("itemid", n))) {
+					bill.gr(line, request.GetInputAt("itemid", n));
 				}
-				if (w(request.ag("itemdescription", n))) {
-					bill.ge(line, request.ag("itemdescription", n));
+				if (w(request.GetInputAt("itemdescription", n))) {
+					bill.ge(line, request.GetInputAt("itemdescription", n));
 				}
-				if (w(request.ag("itemquantity", n))) {
-					bill.gN(line, request.ag("itemquantity", n));
+				if (w(request.GetInputAt("itemquantity", n))) {
+					bill.gN(line, request.GetInputAt("itemquantity", n));
 				}
-				if (w(request.ag("itemcost", n))) {
-					bill.gT(line, request.ag("itemcost", n));
+				if (w(request.GetInputAt("itemcost", n))) {
+					bill.gT(line, request.GetInputAt("itemcost", n));
 				}
-				if (w(request.ag("itemamount", n))) {
-					bill.gg(line, request.ag("itemamount", n));
+				if (w(request.GetInputAt("itemamount", n))) {
+					bill.gg(line, request.GetInputAt("itemamount", n));
 				}
 			}
 			for (int n = 0; n < LineCount(request, "expenseaccount", "expenseaccountid", "expensebehavior"); n++) {
@@ -66,42 +66,42 @@ namespace rqo240H {
 				if (line < 0) {
 					continue;
 				}
-				if (w(request.ag("expenseaccount", n))) {
-					bill.J(line, request.ag("expenseaccount", n));
+				if (w(request.GetInputAt("expenseaccount", n))) {
+					bill.J(line, request.GetInputAt("expenseaccount", n));
 				}
-				if (w(request.ag("expenseaccountid", n))) {
-					bill.i(line, request.ag("expenseaccountid", n));
+				if (w(request.GetInputAt("expenseaccountid", n))) {
+					bill.i(line, request.GetInputAt("expenseaccountid", n));
 				}
-				if (w(request.ag("expenseamount", n))) {
-					bill.T(line, request.ag("expenseamount", n));
+				if (w(request.GetInputAt("expenseamount", n))) {
+					bill.T(line, request.GetInputAt("expenseamount", n));
 				}
-				if (w(request.ag("expensememo", n))) {
-					bill.V(line, request.ag("expensememo", n));
+				if (w(request.GetInputAt("expensememo", n))) {
+					bill.V(line, request.GetInputAt("expensememo", n));
 				}
 			}
 		}
 
-		protected internal void O(llT request, lqM bill) {
+		protected internal void O(OperationContext request, lqM bill) {
 			bill.Dc();
 			lay.Ij(bill, request, null);
 		}
 
-		protected internal void A(llT request, lqM bill) {
+		protected internal void A(OperationContext request, lqM bill) {
 			bill.Dn();
 			lay.Ij(bill, request, null);
 		}
 
-		protected internal void w(llT request, lqM bill) {
+		protected internal void w(OperationContext request, lqM bill) {
 			bill.DQ();
 			lay.Ij(bill, request, null);
 		}
 
-		protected internal void G(llT request, lqM bill, string id) {
+		protected internal void G(OperationContext request, lqM bill, string id) {
 			bill.ap(id);
 			lay.Ij(bill, request, null);
 		}
 
-		protected internal void K(llT request, lqM bill) {
+		protected internal void K(OperationContext request, lqM bill) {
 			F(request, bill.HX());
 		}
 
@@ -109,27 +109,27 @@ namespace rqo240H {
 		/// Writes the bill as one row, its expense lines as expenselineid#, expenseaccount#, expenseaccountid#,
 		/// expenseamount#, expensememo#; a bill QuickBooks answered with no match (no ID) writes no row.
 		/// </summary>
-		protected internal void y(llT request, lqM bill) {
+		protected internal void y(OperationContext request, lqM bill) {
 			if (Ro.bo(bill.Dy())) return;
-			request.aZ("id", bill.Dy());
-			request.aZ("referencenumber", bill.DH());
-			request.aZ("date", bill.Ds());
-			request.aZ("memo", bill.z());
-			request.aZ("vendorname", bill.Dt());
-			request.aZ("vendorid", bill.Do());
-			request.aZ("duedate", bill.s());
-			request.aZ("amountdue", bill.D());
-			request.aZ("ispaid", bill.w() ? "true" : "false");
+			request.SetValue("id", bill.Dy());
+			request.SetValue("referencenumber", bill.DH());
+			request.SetValue("date", bill.Ds());
+			request.SetValue("memo", bill.z());
+			request.SetValue("vendorname", bill.Dt());
+			request.SetValue("vendorid", bill.Do());
+			request.SetValue("duedate", bill.s());
+			request.SetValue("amountdue", bill.D());
+			request.SetValue("ispaid", bill.w() ? "true" : "false");
 			for (int n = 0; n < bill.F(); n++) {
-				request.jW("expenselineid", bill.G(n), n);
-				request.jW("expenseaccount", bill.b(n), n);
-				request.jW("expenseaccountid", bill.h(n), n);
-				request.jW("expenseamount", bill.J(n), n);
-				request.jW("expensememo", bill.D(n), n);
+				request.SetValueAt("expenselineid", bill.G(n), n);
+				request.SetValueAt("expenseaccount", bill.b(n), n);
+				request.SetValueAt("expenseaccountid", bill.h(n), n);
+				request.SetValueAt("expenseamount", bill.J(n), n);
+				request.SetValueAt("expensememo", bill.D(n), n);
 			}
 			WriteRecord(request, bill.HX());
 			Lines(request, bill.HX());
-			request.SY();
+			request.EndRow();
 		}
 	}
 }

@@ -41,10 +41,10 @@ namespace rqo240H {
 		/// </summary>
 		/// <param name="domQuery"></param>
 		/// <param name="icRequest"></param>
-		protected internal void h(llT domQuery, lqZ icRequest) {
+		protected internal void h(OperationContext domQuery, lqZ icRequest) {
 
 			string[] existingRefIds = null;
-			int lineCount = domQuery.Wa("appliedtorefid");
+			int lineCount = domQuery.InputCount("appliedtorefid");
 			int i;
 			string updatedRefIds, refId, creditAmount, creditMemoId, discountAccountId, discountAccountName, discountAmount, amount, behavior;
 			int lineIndex, existingIndex;
@@ -70,14 +70,14 @@ namespace rqo240H {
 
 			updatedRefIds = "";
 			for (i = 0; i < lineCount; i++) {
-				refId = domQuery.ag("appliedtorefid", i);
-				creditAmount = domQuery.ag("appliedtocreditamount", i);
-				creditMemoId = domQuery.ag("appliedtocreditmemoid", i);
-				discountAccountId = domQuery.ag("appliedtodiscountaccountid", i);
-				discountAccountName = domQuery.ag("appliedtodiscountaccountname", i);
-				discountAmount = domQuery.ag("appliedtodiscountamount", i);
-				amount = domQuery.ag("appliedtoamount", i);
-				behavior = domQuery.ag("appliedto_behavior", i);
+				refId = domQuery.GetInputAt("appliedtorefid", i);
+				creditAmount = domQuery.GetInputAt("appliedtocreditamount", i);
+				creditMemoId = domQuery.GetInputAt("appliedtocreditmemoid", i);
+				discountAccountId = domQuery.GetInputAt("appliedtodiscountaccountid", i);
+				discountAccountName = domQuery.GetInputAt("appliedtodiscountaccountname", i);
+				discountAmount = domQuery.GetInputAt("appliedtodiscountamount", i);
+				amount = domQuery.GetInputAt("appliedtoamount", i);
+				behavior = domQuery.GetInputAt("appliedto_behavior", i);
 
 
 				// By default the line written to is the loop position. Update and Delete replace
@@ -200,7 +200,7 @@ namespace rqo240H {
 
 
 
-		protected internal void s(llT domQuery, lqZ icRequest, string paymentMethod) {
+		protected internal void s(OperationContext domQuery, lqZ icRequest, string paymentMethod) {
 
 			string accountsPayableId = domQuery.Wo("accountspayableid");
 			string accountsPayable, bankAccountId, bankAccountName, creditCardId, creditCardName, memo, payeeId, payeeName, referenceNumber, isToBePrinted, date, exchangeRate;
@@ -300,13 +300,13 @@ namespace rqo240H {
 		/// <param name="domQuery"></param>
 		/// <param name="icRequest"></param>
 		/// <param name="attr"></param>
-		protected internal void A(llT domQuery, lqZ icRequest, string attr) {
+		protected internal void A(OperationContext domQuery, lqZ icRequest, string attr) {
 
 			D(domQuery, icRequest, attr, new lTq<string>());
 
 		}
 
-		protected internal void D(llT domQuery, lqZ icRequest, string attr, lTq<string> outputFields) {
+		protected internal void D(OperationContext domQuery, lqZ icRequest, string attr, lTq<string> outputFields) {
 			this.F(domQuery, icRequest, attr, "", outputFields);
 		}
 
@@ -322,7 +322,7 @@ namespace rqo240H {
 		/// <param name="attr"></param>
 		/// <param name="rowsNext"></param>
 		/// <param name="outputFields"></param>
-		protected internal void F(llT domQuery, lqZ icRequest, string attr, string rowsNext, lTq<string> outputFields) {
+		protected internal void F(OperationContext domQuery, lqZ icRequest, string attr, string rowsNext, lTq<string> outputFields) {
 			// The raw response is recorded before any rows are written.
 			b(domQuery, null, icRequest.HX());
 
@@ -341,8 +341,8 @@ namespace rqo240H {
 				WritePaymentFields(domQuery, icRequest, outputFields);
 				WriteAppliedToLines(domQuery, icRequest, false, rowsNext, outputFields);  // extract both payment and each part
 
-				domQuery.aZ("rows@next", rowsNext);
-				domQuery.SY();
+				domQuery.SetValue("rows@next", rowsNext);
+				domQuery.EndRow();
 
 			}
 
@@ -350,22 +350,22 @@ namespace rqo240H {
 
 
 
-		private void WritePaymentFields(llT domQuery, lqZ icRequest, lTq<string> outputFields) {
+		private void WritePaymentFields(OperationContext domQuery, lqZ icRequest, lTq<string> outputFields) {
 
 			int fieldCount = outputFields.i();
 
 			// An empty outputFields list means every field is written. A non-empty list limits the
 			// output to the fields it names.
 			if (fieldCount == 0 || outputFields.Contains("TxnID") ) {
-				domQuery.aZ("id", icRequest.gL());
+				domQuery.SetValue("id", icRequest.gL());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("RefNumber") ) {
-				domQuery.aZ("referencenumber", icRequest.gg());
+				domQuery.SetValue("referencenumber", icRequest.gg());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("TxnNumber") ) {
-				domQuery.aZ("txnnumber", icRequest.Sk("TransactionNumber"));
+				domQuery.SetValue("txnnumber", icRequest.Sk("TransactionNumber"));
 			}
 
 
@@ -377,76 +377,76 @@ namespace rqo240H {
 			// named explicitly, it is written only if it has a value. ExchangeRate and
 			// AmountInHomeCurrency follow the same rule.
 			if (fieldCount == 0 || (outputFields.Contains("Amount") && !Ro.bo(icRequest.x()))) {
-				domQuery.aZ("amount", icRequest.x());
+				domQuery.SetValue("amount", icRequest.x());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("Memo") ) {
-				domQuery.aZ("memo", icRequest.w());
+				domQuery.SetValue("memo", icRequest.w());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("APAccountRef") ) {
-				domQuery.aZ("accountspayableid", icRequest.K());
-				domQuery.aZ("accountspayable", icRequest.V());
+				domQuery.SetValue("accountspayableid", icRequest.K());
+				domQuery.SetValue("accountspayable", icRequest.V());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("BankAccountRef") ) {
-				domQuery.aZ("bankaccountid", icRequest.h());
-				domQuery.aZ("bankaccountname", icRequest.F());
+				domQuery.SetValue("bankaccountid", icRequest.h());
+				domQuery.SetValue("bankaccountname", icRequest.F());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("CreditCardAccountRef") ) {
-				domQuery.aZ("creditcardid", icRequest.b());
-				domQuery.aZ("creditcardname", icRequest.T());
+				domQuery.SetValue("creditcardid", icRequest.b());
+				domQuery.SetValue("creditcardname", icRequest.T());
 			}
 
 			if (fieldCount == 0 || outputFields.Contains("PayeeEntityRef") ) {
-				domQuery.aZ("payeeid", icRequest.y());
-				domQuery.aZ("payeename", icRequest.C());
+				domQuery.SetValue("payeeid", icRequest.y());
+				domQuery.SetValue("payeename", icRequest.C());
 			}
 
 			// These two are written whatever outputFields holds.
-			domQuery.aZ("istobeprinted", icRequest.D() ? "true" : "false");
+			domQuery.SetValue("istobeprinted", icRequest.D() ? "true" : "false");
 
 
 			if (icRequest.z() == 0) {
 				// Check
-				domQuery.aZ("paymentmethod", "Check");
+				domQuery.SetValue("paymentmethod", "Check");
 			}
 			else if (icRequest.z() == 1) {
 				// CC
-				domQuery.aZ("paymentmethod", "CreditCard");
+				domQuery.SetValue("paymentmethod", "CreditCard");
 			}
 
 			if ((fieldCount == 0 || outputFields.Contains("TxnDate")) && !Ro.bo(icRequest.gN())) {
-				domQuery.aZ("date", icRequest.gN());
+				domQuery.SetValue("date", icRequest.gN());
 			}
 
 			if ((fieldCount == 0 || outputFields.Contains("TimeCreated")) && !Ro.bo(icRequest.Sk("TimeCreated"))) {
-				domQuery.aZ("timecreated", icRequest.Sk("TimeCreated"));
+				domQuery.SetValue("timecreated", icRequest.Sk("TimeCreated"));
 			}
 
 			if ((fieldCount == 0 || outputFields.Contains("TimeModified")) && !Ro.bo(icRequest.Sk("TimeModified"))) {
-				domQuery.aZ("timemodified", icRequest.Sk("TimeModified"));
+				domQuery.SetValue("timemodified", icRequest.Sk("TimeModified"));
 			}
 
 			if (fieldCount == 0 || (outputFields.Contains("ExchangeRate") && !Ro.bo(icRequest.Sk("ExchangeRate")))) {
-				domQuery.aZ("exchangerate", icRequest.Sk("ExchangeRate"));
+				domQuery.SetValue("exchangerate", icRequest.Sk("ExchangeRate"));
 			}
 
 			if (fieldCount == 0 || (outputFields.Contains("AmountInHomeCurrency") && !Ro.bo(icRequest.Sk("AmountInHomeCurrency")))) {
-				domQuery.aZ("amountinhomecurrency", icRequest.Sk("AmountInHomeCurrency"));
+				domQuery.SetValue("amountinhomecurrency", icRequest.Sk("AmountInHomeCurrency"));
 			}
 		
 			// The applied-to aggregate is added only when IncludeLineItems is true and the payment
 			// has at least one line.
 			if ((fieldCount == 0 || outputFields.Contains("AppliedToTxnRet")) && Ro.uE(domQuery.Wo("IncludeLineItems"), false) && icRequest.s() > 0) {
-				domQuery.aZ("AppliedToAggregate", cH(icRequest.HX(), "AppliedToTxnRet"));
+				domQuery.SetValue("AppliedToAggregate", cH(icRequest.HX(), "AppliedToTxnRet"));
 			}
 
 			F(domQuery, icRequest.HX());
 		}
 
-		private void WriteAppliedToLines(llT domQuery, lqZ icRequest, bool eachLine, string attr, lTq<string> outputFields) {
+		private void WriteAppliedToLines(OperationContext domQuery, lqZ icRequest, bool eachLine, string attr, lTq<string> outputFields) {
 			// Starts at -1, so the first increment in combined mode gives row 0. In per-line mode
 			// the row stays 0, and each line is flushed with SY before the next one.
 			int row = -1;
@@ -460,41 +460,41 @@ namespace rqo240H {
 				}
 
 				if (!Ro.bo(icRequest.A(i))) {
-					domQuery.jW("appliedtoamount", icRequest.A(i), row);
+					domQuery.SetValueAt("appliedtoamount", icRequest.A(i), row);
 				}
 
 				if (!Ro.bo(icRequest.D(i))) {
-					domQuery.jW("appliedtobalanceremaining", icRequest.D(i), row);
+					domQuery.SetValueAt("appliedtobalanceremaining", icRequest.D(i), row);
 				}
 
 				if (!Ro.bo(icRequest.h(i))) {
-					domQuery.jW("appliedtocreditamount", icRequest.h(i), row);
+					domQuery.SetValueAt("appliedtocreditamount", icRequest.h(i), row);
 				}
 
 				// These values are written even when empty, so every row has the column.
-				domQuery.jW("appliedtocreditmemoid", icRequest.O(i), row);
-				domQuery.jW("appliedtodiscountaccountid", icRequest.r(i), row);
-				domQuery.jW("appliedtodiscountaccountname", icRequest.G(i), row);
+				domQuery.SetValueAt("appliedtocreditmemoid", icRequest.O(i), row);
+				domQuery.SetValueAt("appliedtodiscountaccountid", icRequest.r(i), row);
+				domQuery.SetValueAt("appliedtodiscountaccountname", icRequest.G(i), row);
 
 				if (!Ro.bo(icRequest.F(i))) {
-					domQuery.jW("appliedtodiscountamount", icRequest.F(i), row);
+					domQuery.SetValueAt("appliedtodiscountamount", icRequest.F(i), row);
 				}
 
-				domQuery.jW("appliedtorefid", icRequest.J(i), row);
-				domQuery.jW("appliedtoreferencenumber", icRequest.y(i), row);
+				domQuery.SetValueAt("appliedtorefid", icRequest.J(i), row);
+				domQuery.SetValueAt("appliedtoreferencenumber", icRequest.y(i), row);
 
 				if (!Ro.bo(icRequest.l(i))) {
-					domQuery.jW("appliedtotxndate", icRequest.l(i), row);
+					domQuery.SetValueAt("appliedtotxndate", icRequest.l(i), row);
 				}
 
-				domQuery.jW("appliedtotxntype", icRequest.pT(i), row);
+				domQuery.SetValueAt("appliedtotxntype", icRequest.pT(i), row);
 
 				if (eachLine) {
 					// In per-line mode each row also carries the payment header, so the header is
 					// rewritten for every line.
 					WritePaymentFields(domQuery, icRequest, outputFields);
-					domQuery.aZ("rows@next", attr);
-					domQuery.SY();
+					domQuery.SetValue("rows@next", attr);
+					domQuery.EndRow();
 				}
 			} // end of for
 			
@@ -504,9 +504,9 @@ namespace rqo240H {
 		/// </summary>
 		/// <param name="domQuery"></param>
 		/// <param name="icRequest"></param>
-		protected internal void x(llT domQuery, lqZ icRequest) {
+		protected internal void x(OperationContext domQuery, lqZ icRequest) {
 
-			int fieldCount = domQuery.Wa("customfield_name");
+			int fieldCount = domQuery.InputCount("customfield_name");
 			bool hasCustomFields = false;
 
 
@@ -523,11 +523,11 @@ namespace rqo240H {
 			}
 
 			for (int i = 0; i < fieldCount; i++) {
-				string name = domQuery.ag("customfield_name", i);
+				string name = domQuery.GetInputAt("customfield_name", i);
 				// Rows with an empty custom field name are skipped. A null value is sent as an
 				// empty string.
 				if (!Ro.bo(name)) {
-					string value = domQuery.ag("customfield_value", i);
+					string value = domQuery.GetInputAt("customfield_value", i);
 					value = (value != null ? value : "");
 					icRequest.G(name, value);
 					hasCustomFields = true;
@@ -540,23 +540,23 @@ namespace rqo240H {
 
 		}
 
-		protected internal void T(llT domQuery, lqZ icRequest) {
+		protected internal void T(OperationContext domQuery, lqZ icRequest) {
 			icRequest.gj();
 			lay.Ij(icRequest, domQuery, null);
 
 		}
-		protected internal void Q(llT domQuery, lqZ icRequest, string id) {
+		protected internal void Q(OperationContext domQuery, lqZ icRequest, string id) {
 			icRequest.pv(id);
 			lay.Ij(icRequest, domQuery, null);
 		}
-		protected internal void F(llT domQuery, lqZ icRequest) {
+		protected internal void F(OperationContext domQuery, lqZ icRequest) {
 			icRequest.gx();
 			lay.Ij(icRequest, domQuery, null);
 
 
 		}
 
-		protected internal void M(llT domQuery, lqZ icRequest) {
+		protected internal void M(OperationContext domQuery, lqZ icRequest) {
 			icRequest.go();
 			lay.Ij(icRequest, domQuery, null);
 
@@ -613,7 +613,7 @@ namespace rqo240H {
 	/// </summary>
 	class lSq : lSF, MM {
 		#region ~ GetResults - Generate ResultSet
-		public void mU(llT domQuery) {
+		public void Run(OperationContext domQuery) {
 
 			lqZ icRequest = new lqZ(domQuery);
 
@@ -635,7 +635,7 @@ namespace rqo240H {
 		}
 		#endregion
 
-		private void AddCheckPayment(llT domQuery, lqZ icRequest) {
+		private void AddCheckPayment(OperationContext domQuery, lqZ icRequest) {
 
 			s(domQuery, icRequest, "check");
 
@@ -667,8 +667,8 @@ namespace rqo240H {
 				if (Ro.uN(domQuery.Wo("isBatchRequest"), "true"))  {
 					string batchRequest = icRequest.Hq();
 					batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<BillPaymentCheckAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
-					domQuery.aZ("QBBatchRequestAggregate", batchRequest);
-					domQuery.SY();
+					domQuery.SetValue("QBBatchRequestAggregate", batchRequest);
+					domQuery.EndRow();
 				}
 				else {
 					A(domQuery, icRequest, "Add BillPayment Success.");
@@ -702,7 +702,7 @@ namespace rqo240H {
 	/// </summary>
 	class lSM : lSF, MM {
 		#region ~ GetResults - Generate ResultSet
-		public void mU(llT domQuery) {
+		public void Run(OperationContext domQuery) {
 
 			lqZ icRequest = new lqZ(domQuery);
 
@@ -723,7 +723,7 @@ namespace rqo240H {
 		}
 		#endregion
 
-		private void AddCreditCardPayment(llT domQuery, lqZ icRequest) {
+		private void AddCreditCardPayment(OperationContext domQuery, lqZ icRequest) {
 
 			s(domQuery, icRequest, "creditcard");
 
@@ -753,8 +753,8 @@ namespace rqo240H {
 					string batchRequest = icRequest.Hq();
 					// Same cut as the check request, starting at the credit card add tag.
 					batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<BillPaymentCreditCardAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
-					domQuery.aZ("QBBatchRequestAggregate", batchRequest);
-					domQuery.SY();
+					domQuery.SetValue("QBBatchRequestAggregate", batchRequest);
+					domQuery.EndRow();
 				}
 				else {
 					A(domQuery, icRequest, "Add BillPayment Success.");

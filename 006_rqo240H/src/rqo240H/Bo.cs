@@ -2,7 +2,7 @@ using System.Xml;
 
 namespace rqo240H {
 	/// <summary>
-	/// Reads a qbXML response for an operation (context llT). T(xml, path) makes a row (lua) of each element at path
+	/// Reads a qbXML response for an operation (context OperationContext). T(xml, path) makes a row (AttributeBag) of each element at path
 	/// ("*" stands for any name): its attributes as "_@name", the text of its elements that hold only text by their
 	/// names (the first one of a name). V counts the rows, C gives them; y(true) also writes them to the context as its
 	/// rows. With x(map of paths to names), the XML inside each element at a mapped path becomes a value of that name in
@@ -10,13 +10,13 @@ namespace rqo240H {
 	/// started again.
 	/// </summary>
 	internal class Bo {
-		private readonly llT context;
+		private readonly OperationContext context;
 		private GP handler;
 		private lVj outputs = new lVj();
 		private bool writeRows = false;
-		private readonly Wii<lua> rows = new Wii<lua>();
+		private readonly Wii<AttributeBag> rows = new Wii<AttributeBag>();
 
-		public Bo(llT context) {
+		public Bo(OperationContext context) {
 			this.context = context;
 		}
 
@@ -36,7 +36,7 @@ namespace rqo240H {
 			return rows.Count;
 		}
 
-		public Wii<lua> C() {
+		public Wii<AttributeBag> C() {
 			return rows;
 		}
 
@@ -44,21 +44,21 @@ namespace rqo240H {
 			XmlDocument doc = new XmlDocument();
 			doc.LoadXml(xml);
 			foreach (XmlElement element in Find(doc, path)) {
-				lua row = WVM.T();
+				AttributeBag row = WVM.T();
 				foreach (XmlAttribute attribute in element.Attributes) {
-					row.oq("_@" + attribute.Name, attribute.Value);
+					row.Set("_@" + attribute.Name, attribute.Value);
 				}
 				foreach (XmlNode node in element.GetElementsByTagName("*")) {
-					if (!HasElements(node) && row.Wq(node.Name) == null) {
-						row.oq(node.Name, node.InnerText);
+					if (!HasElements(node) && row.Get(node.Name) == null) {
+						row.Set(node.Name, node.InnerText);
 					}
 				}
 				rows.Add(row);
 				if (writeRows) {
 					foreach (string name in row.Sv()) {
-						context.aZ(name, row.Wq(name));
+						context.SetValue(name, row.Get(name));
 					}
-					context.SY();
+					context.EndRow();
 				}
 			}
 			lTP mapped = outputs.M();
@@ -66,13 +66,13 @@ namespace rqo240H {
 				string mappedPath = (string) mapped.SZ();
 				int index = 0;
 				foreach (XmlElement element in Find(doc, mappedPath)) {
-					context.jW((string) outputs.D(mappedPath), element.InnerXml, index++);
+					context.SetValueAt((string) outputs.D(mappedPath), element.InnerXml, index++);
 				}
 			}
 			if (handler != null) {
 				handler.Uc(context);
 				handler.US(rows);
-				context.Wt(null);
+				context.RestartRow(null);
 			}
 		}
 

@@ -10,7 +10,7 @@ namespace rqo240H {
 	/// </summary>
 	internal class CheckExecutorBase : lSy {
 
-		protected internal void N(llT request, lMu check) {
+		protected internal void N(OperationContext request, lMu check) {
 			if (w(request.Wo("payeename"))) {
 				check.ss(request.Wo("payeename"));
 			}
@@ -32,7 +32,7 @@ namespace rqo240H {
 			if (request.Wo("memo") != null) {
 				check.sn(request.Wo("memo"));
 			}
-			if (request.SR().Wg("address*").Length > 0) {
+			if (request.Inputs().FindNames("address*").Length > 0) {
 				check.r(F(request, "address", check.i()));
 			}
 			if (!Ro.bo(request.Wo("istobeprinted"))) {
@@ -43,23 +43,23 @@ namespace rqo240H {
 				if (line < 0) {
 					continue;
 				}
-				if (w(request.ag("itemname", n))) {
-					check.eU(line, request.ag("itemname", n));
+				if (w(request.GetInputAt("itemname", n))) {
+					check.eU(line, request.GetInputAt("itemname", n));
 				}
-				if (w(request.ag("itemid", n))) {
-					check.ed(line, request.ag("itemid", n));
+				if (w(request.GetInputAt("itemid", n))) {
+					check.ed(line, request.GetInputAt("itemid", n));
 				}
-				if (w(request.ag("itemdescription", n))) {
-					check.ew(line, request.ag("itemdescription", n));
+				if (w(request.GetInputAt("itemdescription", n))) {
+					check.ew(line, request.GetInputAt("itemdescription", n));
 				}
-				if (w(request.ag("itemquantity", n))) {
-					check.eP(line, request.ag("itemquantity", n));
+				if (w(request.GetInputAt("itemquantity", n))) {
+					check.eP(line, request.GetInputAt("itemquantity", n));
 				}
-				if (w(request.ag("itemcost", n))) {
-					check.eq(line, request.ag("itemcost", n));
+				if (w(request.GetInputAt("itemcost", n))) {
+					check.eq(line, request.GetInputAt("itemcost", n));
 				}
-				if (w(request.ag("itemamount", n))) {
-					check.eb(line, request.ag("itemamount", n));
+				if (w(request.GetInputAt("itemamount", n))) {
+					check.eb(line, request.GetInputAt("itemamount", n));
 				}
 			}
 			for (int n = 0; n < LineCount(request, "expenseaccount", "expenseaccountid", "expensebehavior"); n++) {
@@ -67,46 +67,46 @@ namespace rqo240H {
 				if (line < 0) {
 					continue;
 				}
-				if (w(request.ag("expenseaccount", n))) {
-					check.e(line, request.ag("expenseaccount", n));
+				if (w(request.GetInputAt("expenseaccount", n))) {
+					check.e(line, request.GetInputAt("expenseaccount", n));
 				}
-				if (w(request.ag("expenseaccountid", n))) {
-					check.F(line, request.ag("expenseaccountid", n));
+				if (w(request.GetInputAt("expenseaccountid", n))) {
+					check.F(line, request.GetInputAt("expenseaccountid", n));
 				}
-				if (w(request.ag("expenseamount", n))) {
-					check.b(line, request.ag("expenseamount", n));
+				if (w(request.GetInputAt("expenseamount", n))) {
+					check.b(line, request.GetInputAt("expenseamount", n));
 				}
-				if (w(request.ag("expensememo", n))) {
-					check.G(line, request.ag("expensememo", n));
+				if (w(request.GetInputAt("expensememo", n))) {
+					check.G(line, request.GetInputAt("expensememo", n));
 				}
 			}
 		}
 
-		protected internal void V(llT request, lMu check) {
+		protected internal void V(OperationContext request, lMu check) {
 			check.aQ();
 			lay.Ij(check, request, null);
 		}
 
-		protected internal void u(llT request, lMu check) {
+		protected internal void u(OperationContext request, lMu check) {
 			check.ap();
 			lay.Ij(check, request, null);
 		}
 
-		protected internal void i(llT request, lMu check) {
+		protected internal void i(OperationContext request, lMu check) {
 			check.aV();
 			lay.Ij(check, request, null);
 		}
 
-		protected internal void D(llT request, lMu check, string id) {
+		protected internal void D(OperationContext request, lMu check, string id) {
 			check.sr(id);
 			lay.Ij(check, request, null);
 		}
 
-		protected internal void x(llT request, lMu check) {
+		protected internal void x(OperationContext request, lMu check) {
 			F(request, check.HX());
 		}
 
-		protected internal void K(llT request, lMu check) {
+		protected internal void K(OperationContext request, lMu check) {
 			b(request, check, "", new lTq<string>());
 		}
 
@@ -115,37 +115,37 @@ namespace rqo240H {
 		/// itemdescription#, its expense lines as expenselineid#, expenseaccount#, expenseaccountid#, expenseamount#,
 		/// expensememo#. A non-empty next gives rows@next.
 		/// </summary>
-		protected internal void b(llT request, lMu check, string next, lTq<string> columns) {
-			request.aZ("id", check.ai());
-			request.aZ("referencenumber", check.al());
-			request.aZ("date", check.aw());
-			request.aZ("memo", check.N());
-			request.aZ("payeename", check.u());
-			request.aZ("payeeid", check.J());
-			request.aZ("accountname", check.C());
-			request.aZ("accountid", check.e());
-			request.aZ("amount", check.l());
+		protected internal void b(OperationContext request, lMu check, string next, lTq<string> columns) {
+			request.SetValue("id", check.ai());
+			request.SetValue("referencenumber", check.al());
+			request.SetValue("date", check.aw());
+			request.SetValue("memo", check.N());
+			request.SetValue("payeename", check.u());
+			request.SetValue("payeeid", check.J());
+			request.SetValue("accountname", check.C());
+			request.SetValue("accountid", check.e());
+			request.SetValue("amount", check.l());
 			for (int n = 0; n < check.D(); n++) {
-				request.jW("itemlineid", check.pD(n), n);
-				request.jW("itemname", check.pO(n), n);
-				request.jW("itemid", check.pU(n), n);
-				request.jW("itemquantity", check.pK(n), n);
-				request.jW("itemamount", check.pe(n), n);
-				request.jW("itemdescription", check.pY(n), n);
+				request.SetValueAt("itemlineid", check.pD(n), n);
+				request.SetValueAt("itemname", check.pO(n), n);
+				request.SetValueAt("itemid", check.pU(n), n);
+				request.SetValueAt("itemquantity", check.pK(n), n);
+				request.SetValueAt("itemamount", check.pe(n), n);
+				request.SetValueAt("itemdescription", check.pY(n), n);
 			}
 			for (int n = 0; n < check.V(); n++) {
-				request.jW("expenselineid", check.pn(n), n);
-				request.jW("expenseaccount", check.Q(n), n);
-				request.jW("expenseaccountid", check.e(n), n);
-				request.jW("expenseamount", check.O(n), n);
-				request.jW("expensememo", check.pp(n), n);
+				request.SetValueAt("expenselineid", check.pn(n), n);
+				request.SetValueAt("expenseaccount", check.Q(n), n);
+				request.SetValueAt("expenseaccountid", check.e(n), n);
+				request.SetValueAt("expenseamount", check.O(n), n);
+				request.SetValueAt("expensememo", check.pp(n), n);
 			}
 			WriteRecord(request, check.HX());
 			Lines(request, check.HX());
 			if (!Ro.bo(next)) {
-				request.aZ("rows@next", next);
+				request.SetValue("rows@next", next);
 			}
-			request.SY();
+			request.EndRow();
 		}
 	}
 }

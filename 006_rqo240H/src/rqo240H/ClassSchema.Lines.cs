@@ -7,13 +7,13 @@ using System.Xml.Linq;
 
 namespace rqo240H {
 	internal partial class lSy {
-		/// <summary>Writes the lines of a record into the row being written (Lines(lua, string)).</summary>
-		protected internal static void Lines(llT context, string xml) {
-			Lines(context.SL(), xml);
+		/// <summary>Writes the lines of a record into the row being written (Lines(AttributeBag, string)).</summary>
+		protected internal static void Lines(OperationContext context, string xml) {
+			Lines(context.CurrentRow(), xml);
 		}
 
 		/// <summary>
-		/// Writes the lines of a record into a row, named as p(llT, Tul, string) names the lines of a record it reads
+		/// Writes the lines of a record into a row, named as p(OperationContext, Tul, string) names the lines of a record it reads
 		/// (SearchExecutorBase): the values of an element's first line under Element_…, of its line n under Element[n]_…, each line's
 		/// XML under ElementAgg. The lines are the elements p takes as lines and the repeated aggregates p reads as
 		/// one: AppliedToTxnRet, a customer's ShipToAddress, AdditionalNotesRet and ContactsRet, an item group's
@@ -21,7 +21,7 @@ namespace rqo240H {
 		/// holding it. The line item tables read these values (lax.b). A line whose XML the row already holds (written by
 		/// p, which WriteRecord runs first) is not added again.
 		/// </summary>
-		protected internal static void Lines(lua row, string xml) {
+		protected internal static void Lines(AttributeBag row, string xml) {
 			XElement record;
 			try {
 				record = XDocument.Parse(xml).Root.DescendantsAndSelf().FirstOrDefault(e => e.Name.LocalName.EndsWith("Ret"));
@@ -43,19 +43,19 @@ namespace rqo240H {
 				int n;
 				counts[name] = n = (counts.TryGetValue(name, out n) ? n : 0) + 1;
 				string aggregate = (name.Equals("LineRet") ? "LineAggregate" : name) + "Agg";
-				if (row.WX(aggregate) < n) {
-					row.oq(aggregate + "#", line.ToString(SaveOptions.DisableFormatting));
+				if (row.ValueCount(aggregate) < n) {
+					row.Set(aggregate + "#", line.ToString(SaveOptions.DisableFormatting));
 				}
 				string prefix = n == 1 ? name : name + "[" + n + "]";
 				foreach (XElement leaf in line.Descendants().Where(e => !e.HasElements)) {
-					row.oq(prefix + "_" + string.Join("_", leaf.AncestorsAndSelf().TakeWhile(e => e != line).Reverse().Select(e => e.Name.LocalName)) + "#", leaf.Value);
+					row.Set(prefix + "_" + string.Join("_", leaf.AncestorsAndSelf().TakeWhile(e => e != line).Reverse().Select(e => e.Name.LocalName)) + "#", leaf.Value);
 				}
 			}
 		}
 
 		/// <summary>How many line inputs a request holds: the most values one of the inputs named holds.</summary>
-		protected internal static int LineCount(llT request, params string[] inputs) {
-			return inputs.Max(input => request.Wa(input));
+		protected internal static int LineCount(OperationContext request, params string[] inputs) {
+			return inputs.Max(input => request.InputCount(input));
 		}
 
 		/// <summary>
@@ -66,8 +66,8 @@ namespace rqo240H {
 		/// ID that no line has gives 500, and so does deleting the last line of the list (a change that sends no line of
 		/// a list keeps its lines; QBDeposit and lfq refuse it the same way).
 		/// </summary>
-		protected internal int LineAt(llT request, string behavior, string lineId, int n, int count, Func<int, string> id, Action<int> remove, Action add, Action<int, string> setId) {
-			string action = (request.ag(behavior, n) ?? "").ToUpper();
+		protected internal int LineAt(OperationContext request, string behavior, string lineId, int n, int count, Func<int, string> id, Action<int> remove, Action add, Action<int, string> setId) {
+			string action = (request.GetInputAt(behavior, n) ?? "").ToUpper();
 			if (!action.Equals("UPDATE") && !action.Equals("DELETE")) {
 				add();
 				if (Hg() == 1) {
@@ -75,7 +75,7 @@ namespace rqo240H {
 				}
 				return count;
 			}
-			string line = request.ag(lineId, n);
+			string line = request.GetInputAt(lineId, n);
 			int at = count - 1;
 			while (at >= 0 && id(at) != line) {
 				at--;
@@ -94,7 +94,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>LineAt over an entity's list of lines (Gqj), new lines made by create.</summary>
-		protected internal int LineAt(llT request, string behavior, string lineId, int n, IList lines, Func<Gqj> create) {
+		protected internal int LineAt(OperationContext request, string behavior, string lineId, int n, IList lines, Func<Gqj> create) {
 			return LineAt(request, behavior, lineId, n, lines.Count, i => ((Gqj) lines[i]).D(), lines.RemoveAt, () => lines.Add(create()), (i, value) => ((Gqj) lines[i]).N(value));
 		}
 
@@ -103,33 +103,33 @@ namespace rqo240H {
 		/// item_behavior#/itemlineid#: itemname#, itemid#, itemdescription#, itemquantity#, itemrate# (a line with a
 		/// rate), itemcost#, itemamount#, only those given.
 		/// </summary>
-		protected internal void ItemLines(llT request, IList lines, Func<Gql> create) {
+		protected internal void ItemLines(OperationContext request, IList lines, Func<Gql> create) {
 			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
 				int at = LineAt(request, "item_behavior", "itemlineid", n, lines, create);
 				if (at < 0) {
 					continue;
 				}
 				Gql line = (Gql) lines[at];
-				if (w(request.ag("itemname", n))) {
-					line.o.M(request.ag("itemname", n));
+				if (w(request.GetInputAt("itemname", n))) {
+					line.o.M(request.GetInputAt("itemname", n));
 				}
-				if (w(request.ag("itemid", n))) {
-					line.o.i(request.ag("itemid", n));
+				if (w(request.GetInputAt("itemid", n))) {
+					line.o.i(request.GetInputAt("itemid", n));
 				}
-				if (w(request.ag("itemdescription", n))) {
-					line.fak.gW(request.ag("itemdescription", n));
+				if (w(request.GetInputAt("itemdescription", n))) {
+					line.fak.gW(request.GetInputAt("itemdescription", n));
 				}
-				if (w(request.ag("itemquantity", n))) {
-					line.faf.b(request.ag("itemquantity", n));
+				if (w(request.GetInputAt("itemquantity", n))) {
+					line.faf.b(request.GetInputAt("itemquantity", n));
 				}
-				if (w(request.ag("itemrate", n)) && line is GqG) {
-					((GqG) line).P.x(Amount(request.ag("itemrate", n)));
+				if (w(request.GetInputAt("itemrate", n)) && line is GqG) {
+					((GqG) line).P.x(Amount(request.GetInputAt("itemrate", n)));
 				}
-				if (w(request.ag("itemcost", n))) {
-					line.fao.x(Amount(request.ag("itemcost", n)));
+				if (w(request.GetInputAt("itemcost", n))) {
+					line.fao.x(Amount(request.GetInputAt("itemcost", n)));
 				}
-				if (w(request.ag("itemamount", n))) {
-					line.fan.x(Amount(request.ag("itemamount", n)));
+				if (w(request.GetInputAt("itemamount", n))) {
+					line.fan.x(Amount(request.GetInputAt("itemamount", n)));
 				}
 			}
 		}
@@ -138,24 +138,24 @@ namespace rqo240H {
 		/// Changes an entity's expense lines (GMM) by the expense inputs, line by line as LineAt reads expensebehavior#/
 		/// expenselineid#: expenseaccount#, expenseaccountid#, expenseamount#, expensememo#, only those given.
 		/// </summary>
-		protected internal void ExpenseLines(llT request, IList lines) {
+		protected internal void ExpenseLines(OperationContext request, IList lines) {
 			for (int n = 0; n < LineCount(request, "expenseaccount", "expenseaccountid", "expensebehavior"); n++) {
 				int at = LineAt(request, "expensebehavior", "expenselineid", n, lines, () => new GMM());
 				if (at < 0) {
 					continue;
 				}
 				GMM line = (GMM) lines[at];
-				if (w(request.ag("expenseaccount", n))) {
-					line.b(request.ag("expenseaccount", n));
+				if (w(request.GetInputAt("expenseaccount", n))) {
+					line.b(request.GetInputAt("expenseaccount", n));
 				}
-				if (w(request.ag("expenseaccountid", n))) {
-					line.V(request.ag("expenseaccountid", n));
+				if (w(request.GetInputAt("expenseaccountid", n))) {
+					line.V(request.GetInputAt("expenseaccountid", n));
 				}
-				if (w(request.ag("expenseamount", n))) {
-					line.p(Amount(request.ag("expenseamount", n)));
+				if (w(request.GetInputAt("expenseamount", n))) {
+					line.p(Amount(request.GetInputAt("expenseamount", n)));
 				}
-				if (w(request.ag("expensememo", n))) {
-					line.s(request.ag("expensememo", n));
+				if (w(request.GetInputAt("expensememo", n))) {
+					line.s(request.GetInputAt("expensememo", n));
 				}
 			}
 		}

@@ -29,7 +29,7 @@ namespace rqo240H {
       return result;
     }
 
-    protected internal void Q(llT item, string prefix, string xml) {
+    protected internal void Q(OperationContext item, string prefix, string xml) {
       try {
         string full = "";
         string line1 = "";
@@ -122,26 +122,26 @@ namespace rqo240H {
             full = full + " " + note;
           }
         }
-        item.aZ(prefix + "address", full);
-        item.aZ(prefix + "line1", line1);
-        item.aZ(prefix + "line2", line2);
-        item.aZ(prefix + "line3", line3);
-        item.aZ(prefix + "line4", line4);
-        item.aZ(prefix + "line5", line5);
-        item.aZ(prefix + "city", city);
-        item.aZ(prefix + "state", state);
-        item.aZ(prefix + "postalcode", postalCode);
-        item.aZ(prefix + "country", country);
-        item.aZ(prefix + "note", note);
+        item.SetValue(prefix + "address", full);
+        item.SetValue(prefix + "line1", line1);
+        item.SetValue(prefix + "line2", line2);
+        item.SetValue(prefix + "line3", line3);
+        item.SetValue(prefix + "line4", line4);
+        item.SetValue(prefix + "line5", line5);
+        item.SetValue(prefix + "city", city);
+        item.SetValue(prefix + "state", state);
+        item.SetValue(prefix + "postalcode", postalCode);
+        item.SetValue(prefix + "country", country);
+        item.SetValue(prefix + "note", note);
       } catch(System.Exception ex) {
         throw new iG(ex);
       }
     }
 
-    protected internal string F(llT item, string prefix, string defaultAddress) {
+    protected internal string F(OperationContext item, string prefix, string defaultAddress) {
       bool useDefault = Ro.uE(item.Wo("useDefaultAddress"), true);
       bool hasFields = false;
-      if(item.SR().Wg(prefix + "*").Length > 0) {
+      if(item.Inputs().FindNames(prefix + "*").Length > 0) {
         hasFields = true;
       }
       try {
@@ -223,8 +223,8 @@ namespace rqo240H {
         + ".'/>";
     }
 
-    protected internal string BuildDataExt(llT item, string name, int index) {
-      lTq<string[]> fields = ParseNameValuePairs(item.ag(name, index), name, "CustomField");
+    protected internal string BuildDataExt(OperationContext item, string name, int index) {
+      lTq<string[]> fields = ParseNameValuePairs(item.GetInputAt(name, index), name, "CustomField");
       lVn result = new lVn();
       foreach(string[] field in fields) {
         result.cP(string.Format("<DataExt><OwnerID>0</OwnerID><DataExtName>{0}</DataExtName><DataExtValue>{1}</DataExtValue></DataExt>", field[0], field[1]));
@@ -232,11 +232,11 @@ namespace rqo240H {
       return result.ToString();
     }
 
-    protected internal string GetCustomFields(llT item, string xml) {
+    protected internal string GetCustomFields(OperationContext item, string xml) {
       return GetCustomFields(item, xml, false, item.Wo("customFieldMode"));
     }
 
-    protected internal string GetCustomFields(llT item, string xml, bool lineOnly, string mode) {
+    protected internal string GetCustomFields(OperationContext item, string xml, bool lineOnly, string mode) {
       int from = 0;
       if(lineOnly && xml.IndexOf("LineRet>") > -1) {
         from = xml.LastIndexOf("LineRet>");
@@ -281,7 +281,7 @@ namespace rqo240H {
       return result.ToString();
     }
 
-    protected internal void F(llT item, string xml) {
+    protected internal void F(OperationContext item, string xml) {
       int index = 0;
       int from = 0;
       int lineRet = xml.LastIndexOf("LineRet>");
@@ -306,8 +306,8 @@ namespace rqo240H {
         if(nameEnd != -1 && valueEnd != -1) {
           string name = Ro.bY(lVc.i(block, nameStart + 13, nameEnd));
           string value = Ro.bY(lVc.i(block, valueStart + 14, valueEnd));
-          item.jW("customfield_name", name, index);
-          item.jW("customfield_value", value, index);
+          item.SetValueAt("customfield_name", name, index);
+          item.SetValueAt("customfield_value", value, index);
           index++;
         }
         start = xml.IndexOf("<DataExtRet>", start + 12);
@@ -359,13 +359,13 @@ namespace rqo240H {
       return request;
     }
 
-    protected internal string SendRaw(llT item, string request, string connection) {
+    protected internal string SendRaw(OperationContext item, string request, string connection) {
       Goh client = new Goh(item);
       client.Sv(connection);
       return T(item, request, client);
     }
 
-    protected internal string T(llT item, string request, Goh client) {
+    protected internal string T(OperationContext item, string request, Goh client) {
       string response = null;
       if(client.T() == 0) {
         response = client.p(request);
@@ -377,7 +377,7 @@ namespace rqo240H {
       return response;
     }
 
-    protected internal void V(llT item, Goo query, string fromModified, string toModified, string maxResults) {
+    protected internal void V(OperationContext item, Goo query, string fromModified, string toModified, string maxResults) {
       try {
         query.h(true);
         if(!Ro.bo(fromModified)) {
@@ -434,7 +434,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal void o(llT item, Goo query, string refNumber, string filter1, string filter2, string filter3, string filter4, string filter5, string filter6, string fromModified, string toModified, string maxResults) {
+    protected internal void o(OperationContext item, Goo query, string refNumber, string filter1, string filter2, string filter3, string filter4, string filter5, string filter6, string fromModified, string toModified, string maxResults) {
       try {
         string connection = item.Wo("");
         query.SP(connection);
@@ -505,7 +505,7 @@ namespace rqo240H {
       }
     }
 
-    protected internal string mJ(llT item, int maxReturned) {
+    protected internal string mJ(OperationContext item, int maxReturned) {
       lVn filter = new lVn();
       try {
         filter.cP(T("MaxReturned", maxReturned));
@@ -582,7 +582,7 @@ namespace rqo240H {
       return filter.ToString();
     }
 
-    protected internal string BuildRefFilter(llT item, string filterName, string nameKey, string idKey) {
+    protected internal string BuildRefFilter(OperationContext item, string filterName, string nameKey, string idKey) {
       string name = item.Wo(nameKey.ToLower());
       string id = item.Wo(idKey.ToLower());
       if(!Ro.bo(id)) {
@@ -594,7 +594,7 @@ namespace rqo240H {
       return "";
     }
 
-    protected internal void p(llT item, Tul reader, string path) {
+    protected internal void p(OperationContext item, Tul reader, string path) {
       reader.K(path);
       for(int n = 0; n < reader.s(); n++) {
         string element = reader.e(n);
@@ -602,18 +602,18 @@ namespace rqo240H {
             || element.Equals("RelatedUnit") || element.Equals("DefaultUnit") || element.Equals("PriceLevelPerItemRet") || element.Equals("RateHistory")) {
           reader.K(path + "/[" + (n + 1) + "]");
           if(element.Equals("LineRet")) {
-            item.aZ("LineAggregateAgg#", reader.b());
+            item.SetValue("LineAggregateAgg#", reader.b());
           } else {
-            item.aZ(element + "Agg#", reader.b());
+            item.SetValue(element + "Agg#", reader.b());
           }
           p(item, reader, path + "/[" + (n + 1) + "]/");
           reader.K(path);
         } else if(!Ro.bo(reader.M(n))) {
           if(lVc.p(path, 1).IndexOf("/") > -1) {
             string prefix = Ro.Mk(reader.l().Substring(reader.l().Substring(1).IndexOf("/") + 2), "/", "_");
-            item.aZ(prefix + "_" + reader.e(n) + "#", reader.M(n));
+            item.SetValue(prefix + "_" + reader.e(n) + "#", reader.M(n));
           } else {
-            item.aZ(reader.e(n) + "#", reader.M(n));
+            item.SetValue(reader.e(n) + "#", reader.M(n));
           }
         } else {
           p(item, reader, path + "/" + reader.e(n));
@@ -625,7 +625,7 @@ namespace rqo240H {
     }
 
     /// <summary>Writes every element of a returned record (its XML) into the row, as a search writes it (SearchExecutorBase.i, p).</summary>
-    protected internal void WriteRecord(llT item, string xml) {
+    protected internal void WriteRecord(OperationContext item, string xml) {
       if(Ro.bo(xml)) {
         return;
       }
@@ -658,7 +658,7 @@ namespace rqo240H {
       return Ro.bo(value) ? "" : Ty.h(value, false, true).RB("");
     }
 
-    protected internal string mr(llT item, string value) {
+    protected internal string mr(OperationContext item, string value) {
       return A(value);
     }
 
@@ -678,21 +678,21 @@ namespace rqo240H {
       return string.Format("{0:0.00}", amount);
     }
 
-    protected internal void cc(llT item, string xml) {
+    protected internal void cc(OperationContext item, string xml) {
       string file = item.Wo("writetofile");
       if(!Ro.bo(file)) {
         Woi.T(item, file, xml, 2, true);
-        ((OperationConnection) item.Wk("connection")).GetLog().t(3, Vc.Sm, xml, new object[0]);
+        ((OperationConnection) item.GetObject("connection")).GetLog().t(3, Vc.Sm, xml, new object[0]);
         item.of("writetofile", "The request XML aggregate is saved to " + file);
       }
     }
 
-    protected internal void ca(llT item, Goo query) {
+    protected internal void ca(OperationContext item, Goo query) {
       r(item, item.Wo("entityname") + "Query", query.Sk("SearchAggregate"));
     }
 
-    protected internal void r(llT item, string name, string xml) {
-      TV log = ((OperationConnection) item.Wk("connection")).GetLog();
+    protected internal void r(OperationContext item, string name, string xml) {
+      TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
         string connectionId = Ro.uo(item.Wo("connectionId"), "");
         if(!Ro.bo(name)) {
@@ -704,8 +704,8 @@ namespace rqo240H {
       }
     }
 
-    protected internal void b(llT item, string name, string xml) {
-      TV log = ((OperationConnection) item.Wk("connection")).GetLog();
+    protected internal void b(OperationContext item, string name, string xml) {
+      TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
         string connectionId = Ro.uo(item.Wo("connectionId"), "");
         if(!Ro.bo(name)) {
@@ -717,21 +717,21 @@ namespace rqo240H {
       }
     }
 
-    protected internal void x(llT item, string message) {
-      TV log = ((OperationConnection) item.Wk("connection")).GetLog();
+    protected internal void x(OperationContext item, string message) {
+      TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
         string connectionId = Ro.uo(item.Wo("connectionId"), "");
         log.t(3, Vc.g.RW(connectionId), message, new object[0]);
       }
     }
 
-    protected internal void ce(llT item, Goo query) {
+    protected internal void ce(OperationContext item, Goo query) {
       if(Ro.bo(item.Wo("writetofile")) && query.T() == 0) {
         query.V();
       }
     }
 
-    public static void cU(llT item, lSc client) {
+    public static void cU(OperationContext item, lSc client) {
       client.Sk("EnforceMaxLength=False");
       client.Sk("IgnoreQBOEWarnings=True");
       client.Sk("AuthFlags=15");
@@ -768,11 +768,11 @@ namespace rqo240H {
       }
     }
 
-    protected internal void cw(llT item, Goo query) {
+    protected internal void cw(OperationContext item, Goo query) {
       on(item, query, "");
     }
 
-    protected internal void on(llT item, Goo query, string id) {
+    protected internal void on(OperationContext item, Goo query, string id) {
       bool writingToFile = !Ro.bo(item.Wo("writetofile"));
       try {
         if(!writingToFile) {
@@ -827,11 +827,11 @@ namespace rqo240H {
       return result.l() > 0 ? result.ToString() : "";
     }
 
-    public static void cy(lSc client, llT item) {
+    public static void cy(lSc client, OperationContext item) {
       oo(client, null, item);
     }
 
-    public static void oo(lSc client, string ticket, llT item) {
+    public static void oo(lSc client, string ticket, OperationContext item) {
       GoW session = new GoW(item);
       if(session.F()) {
         session.e(Ro.uo(ticket, client.Hq()), client.HX());
@@ -841,47 +841,47 @@ namespace rqo240H {
       }
     }
 
-    protected internal void cN(Goo query, llT item) {
+    protected internal void cN(Goo query, OperationContext item) {
       query.y();
       lay.Ij(query, item, null);
     }
 
-    protected internal void cB(llT item, Goo query) {
+    protected internal void cB(OperationContext item, Goo query) {
       query.N();
       lay.Ij(query, item, null);
     }
 
-    protected internal void oQ(llT item, lMS request, string id) {
+    protected internal void oQ(OperationContext item, lMS request, string id) {
       request.lD(id);
       lay.Ij(request, item, null);
     }
 
-    protected internal void oV(llT item, lMS request, string id) {
+    protected internal void oV(OperationContext item, lMS request, string id) {
       request.lb(id);
       lay.Ij(request, item, null);
     }
 
-    protected internal void oF(llT item, lSh request, string id) {
+    protected internal void oF(OperationContext item, lSh request, string id) {
       request.b(id);
       lay.Ij(request, item, null);
     }
 
-    protected internal void oL(llT item, lSh request, string id) {
+    protected internal void oL(OperationContext item, lSh request, string id) {
       request.r(id);
       lay.Ij(request, item, null);
     }
 
-    protected internal void ow(llT item, Gui request, string id) {
+    protected internal void ow(OperationContext item, Gui request, string id) {
       request.ge(id);
       lay.Ij(request, item, null);
     }
 
-    protected internal void oS(llT item, Gui request, string id) {
+    protected internal void oS(OperationContext item, Gui request, string id) {
       request.gX(id);
       lay.Ij(request, item, null);
     }
 
-    protected internal void cL(llT item, lMR request) {
+    protected internal void cL(OperationContext item, lMR request) {
       if(!Ro.uN(item.Wo("provideroperation"), "reckonaccountshostedadoops")) {
         if(request.l() == 0) {
           request.Ar();
@@ -889,7 +889,7 @@ namespace rqo240H {
         lay.Ij(request, item, null);
       }
     }
-    public void oM(lSc client, llT item, string key) {
+    public void oM(lSc client, OperationContext item, string key) {
       if(!Ro.bo(key)) {
         m = (lVj) qB.eO(qB.xn(item), "lookupresponse");
         if(m.ContainsKey(key)) {

@@ -7,7 +7,7 @@ namespace rqo240H
 {
   internal class CloseConnection:lSy,MM
   {
-		public void mU(llT request)
+		public void Run(OperationContext request)
 		{
 			string guid = request.Wo("connectionguid");
 			// The lookup runs only after ContainsKey succeeds; a guid rejected by Ro.bo is skipped

@@ -11,12 +11,12 @@ namespace rqo240H
 		/// Every connectionguid value in the request is processed in turn; guids not registered in
 		/// lSy.q are skipped without error.
 		/// </summary>
-		public void mU(llT request)
+		public void Run(OperationContext request)
 		{
-			int count = request.Wa("connectionguid");
+			int count = request.InputCount("connectionguid");
 			for (int index = 0; index < count; index++)
 			{
-				string guid = request.ag("connectionguid", index);
+				string guid = request.GetInputAt("connectionguid", index);
 				bool unknown = !lSy.q.ContainsKey(guid);
                 if (!unknown)
 				{

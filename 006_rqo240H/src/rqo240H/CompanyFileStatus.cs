@@ -14,7 +14,7 @@ internal class CompanyFileStatus: lSy, MM
 /// Executes Procedure on Behalf of Connector
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       Goh session = new Goh(query);
       try
@@ -34,9 +34,9 @@ internal class CompanyFileStatus: lSy, MM
          {
             fileStatus = "-1";
          }
-         query.aZ("qbfilestatus", fileStatus);
+         query.SetValue("qbfilestatus", fileStatus);
          //Return OutputValues to the Response
-         query.SY();
+         query.EndRow();
       }
       catch (System.Exception e)
       {

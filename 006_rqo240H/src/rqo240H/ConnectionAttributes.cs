@@ -6,14 +6,14 @@ namespace rqo240H
 	internal class ConnectionAttributes
 	{
 		// Methods
-		public static void Add(llT b, lua d)
+		public static void Add(OperationContext b, AttributeBag d)
 		{
 			ConnectionAttributes.Add(b, d, 0);
 		}
 
-		public static void Add(llT b, lua d, int e)
+		public static void Add(OperationContext b, AttributeBag d, int e)
 		{
-			OperationConnection connection = (OperationConnection)b.Wk("connection");
+			OperationConnection connection = (OperationConnection)b.GetObject("connection");
 			if (!Ro.bo(connection.GetSetting("url")) && !Ro.bo(connection.GetSetting(ConnectionAttributes.CompanyFileSetting)))
 			{
 				throw CodedErrors.F("500", "You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.", new object[0]);
@@ -24,9 +24,9 @@ namespace rqo240H
 			{
 				throw CodedErrors.F("500", "QBXMLVersion Property needs to be set to a value other than the default value (QBDEFAULT) when ConnectDirectly property is set to True.", new object[0]);
 			}
-			if (noUrl && !Ro.uN(d.Wq("provideroperation"), "reckonaccountshostedadoops"))
+			if (noUrl && !Ro.uN(d.Get("provideroperation"), "reckonaccountshostedadoops"))
 			{
-				OperationConnection currentConnection = (OperationConnection)b.Wk("connection");
+				OperationConnection currentConnection = (OperationConnection)b.GetObject("connection");
 				currentConnection.CheckPermission(Pl.bkt, "Connection");
 			}
 			lVn options = new lVn();
@@ -140,45 +140,45 @@ namespace rqo240H
 			ConnectionAttributes.AppendOption(options, connection, "ProxyPort");
 			ConnectionAttributes.AppendOption(options, connection, "ProxyUser");
 			ConnectionAttributes.AppendOption(options, connection, "ProxyPassword");
-			d.oq("conn", options.ToString());
+			d.Set("conn", options.ToString());
 			qB.e(d, connection);
 			if (!Ro.bo(connection.GetSetting("SSLServerCert")))
 			{
-				d.oq("SSLServerCert", connection.GetSetting("SSLServerCert"));
+				d.Set("SSLServerCert", connection.GetSetting("SSLServerCert"));
 			}
 			string pageSize = "500";
 			if (!Ro.bo(connection.GetSetting("PageSize")))
 			{
 				pageSize = connection.GetSetting("PageSize");
 			}
-			d.oq("pagesize", pageSize);
-			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.IncludeLineItemsSetting)) && Ro.bo(d.Wq(ConnectionAttributes.IncludeLineItemsSetting)) && Ro.bo(d.Wq("id")))
+			d.Set("pagesize", pageSize);
+			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.IncludeLineItemsSetting)) && Ro.bo(d.Get(ConnectionAttributes.IncludeLineItemsSetting)) && Ro.bo(d.Get("id")))
 			{
-				d.oq("includelineitems", connection.GetSetting(ConnectionAttributes.IncludeLineItemsSetting).ToLower());
+				d.Set("includelineitems", connection.GetSetting(ConnectionAttributes.IncludeLineItemsSetting).ToLower());
 			}
-			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.IncludeLinkedTxnsSetting)) && Ro.bo(d.Wq(ConnectionAttributes.IncludeLinkedTxnsSetting)) && Ro.bo(d.Wq("id")))
+			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.IncludeLinkedTxnsSetting)) && Ro.bo(d.Get(ConnectionAttributes.IncludeLinkedTxnsSetting)) && Ro.bo(d.Get("id")))
 			{
-				d.oq("includelinkedtxns", connection.GetSetting(ConnectionAttributes.IncludeLinkedTxnsSetting).ToLower());
+				d.Set("includelinkedtxns", connection.GetSetting(ConnectionAttributes.IncludeLinkedTxnsSetting).ToLower());
 			}
 			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.WriteToFileSetting)))
 			{
-				d.oq("writetofile", connection.GetSetting(ConnectionAttributes.WriteToFileSetting));
+				d.Set("writetofile", connection.GetSetting(ConnectionAttributes.WriteToFileSetting));
 			}
 			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.DelayAfterOpenSetting)))
 			{
-				d.oq("delayafteropen", connection.GetSetting(ConnectionAttributes.DelayAfterOpenSetting));
+				d.Set("delayafteropen", connection.GetSetting(ConnectionAttributes.DelayAfterOpenSetting));
 			}
 			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.UseDefaultAddressSetting)))
 			{
-				d.oq("UseDefaultAddress", connection.GetSetting("UseDefaultAddress"));
+				d.Set("UseDefaultAddress", connection.GetSetting("UseDefaultAddress"));
 			}
 			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.SimplifyAggregatesSetting)))
 			{
-				d.oq("SimplifyAggregates", connection.GetSetting(ConnectionAttributes.SimplifyAggregatesSetting));
+				d.Set("SimplifyAggregates", connection.GetSetting(ConnectionAttributes.SimplifyAggregatesSetting));
 			}
 			if (!Ro.bo(connection.GetSetting("culture")))
 			{
-				d.oq("rcculture", connection.GetSetting("culture"));
+				d.Set("rcculture", connection.GetSetting("culture"));
 			}
 			else
 			{
@@ -186,19 +186,19 @@ namespace rqo240H
 			}
 			if (!Ro.bo(connection.GetSetting("Location")))
 			{
-				d.oq("location", connection.GetLocation());
+				d.Set("location", connection.GetLocation());
 			}
 			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.PreserveAggregateWhitespaceSetting)))
 			{
-				d.oq("PreserveAggregateWhitespace", connection.GetSetting(ConnectionAttributes.PreserveAggregateWhitespaceSetting));
+				d.Set("PreserveAggregateWhitespace", connection.GetSetting(ConnectionAttributes.PreserveAggregateWhitespaceSetting));
 			}
 			if (!Ro.bo(connection.GetSetting("_userconnection")))
 			{
-				d.oq("connectionId", connection.GetSetting("_userconnection"));
+				d.Set("connectionId", connection.GetSetting("_userconnection"));
 			}
 			if (!Ro.bo(connection.GetSetting("")))
 			{
-				d.oq("__httptestfile", connection.GetSetting(""));
+				d.Set("__httptestfile", connection.GetSetting(""));
 			}
 		}
 

@@ -12,7 +12,7 @@ namespace rqo240H {
 		/// (expenseaccount#/expenseaccountid#, expenseamount#, expensememo#), each line added, or changed or removed by
 		/// item_behavior#/expensebehavior# (lSy.ItemLines, ExpenseLines).
 		/// </summary>
-		protected internal void V(llT context, lMj charge) {
+		protected internal void V(OperationContext context, lMj charge) {
 			SetField(context, charge, "accountname", "AccountName");
 			SetField(context, charge, "accountid", "AccountId");
 			SetField(context, charge, "payeename", "PayeeName");
@@ -26,35 +26,35 @@ namespace rqo240H {
 			ExpenseLines(context, charge.ExpenseLines());
 		}
 
-		private void SetField(llT context, lMj charge, string input, string field) {
+		private void SetField(OperationContext context, lMj charge, string input, string field) {
 			if (w(context.Wo(input))) {
 				charge.Sk(field + "=" + context.Wo(input));
 			}
 		}
 
-		protected internal void C(llT context, lMj charge) {
+		protected internal void C(OperationContext context, lMj charge) {
 			charge.Add();
 			lay.Ij(charge, context, null);
 		}
 
-		protected internal void M(llT context, lMj charge, string id) {
+		protected internal void M(OperationContext context, lMj charge, string id) {
 			charge.Get(id);
 			lay.Ij(charge, context, null);
 		}
 
-		protected internal void p(llT context, lMj charge) {
+		protected internal void p(OperationContext context, lMj charge) {
 			charge.Update();
 			lay.Ij(charge, context, null);
 		}
 
-		protected internal void M(llT context, lMj charge) {
+		protected internal void M(OperationContext context, lMj charge) {
 			charge.Delete();
 			lay.Ij(charge, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the charge QuickBooks returned.</summary>
-		protected internal void G(llT context, lMj charge) {
-			int count = context.Wa("customfield_name");
+		protected internal void G(OperationContext context, lMj charge) {
+			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			charge.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
 			string id = charge.Sk("Id");
@@ -62,9 +62,9 @@ namespace rqo240H {
 				M(context, charge, id);
 			}
 			for (int i = 0; i < count; i++) {
-				string name = context.ag("customfield_name", i);
+				string name = context.GetInputAt("customfield_name", i);
 				if (!Ro.bo(name)) {
-					string value = context.ag("customfield_value", i);
+					string value = context.GetInputAt("customfield_value", i);
 					charge.SetCustomField(name, value == null ? "" : value);
 					changed = true;
 				}
@@ -74,32 +74,32 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void b(llT context, lMj charge) {
+		protected internal void b(OperationContext context, lMj charge) {
 			p(context, charge, "", new lTq<string>());
 		}
 
 		/// <summary>Writes the charge as one row (the CreditCardCharges columns and its custom fields).</summary>
-		protected internal void p(llT context, lMj charge, string rowsNext, lTq<string> elements) {
+		protected internal void p(OperationContext context, lMj charge, string rowsNext, lTq<string> elements) {
 			b(context, null, charge.HX());
-			context.aZ("id", charge.Sk("Id"));
-			context.aZ("editsequence", charge.Sk("EditSequence"));
-			context.aZ("timecreated", charge.Sk("TimeCreated"));
-			context.aZ("timemodified", charge.Sk("TimeModified"));
-			context.aZ("referencenumber", charge.Sk("RefNumber"));
-			context.aZ("date", charge.Sk("TransactionDate"));
-			context.aZ("memo", charge.Sk("Memo"));
-			context.aZ("payeename", charge.Sk("PayeeName"));
-			context.aZ("payeeid", charge.Sk("PayeeId"));
-			context.aZ("accountname", charge.Sk("AccountName"));
-			context.aZ("accountid", charge.Sk("AccountId"));
-			context.aZ("amount", charge.Sk("Amount"));
-			context.aZ("itemcount", string.Concat(charge.x()));
-			context.aZ("expenseitemcount", string.Concat(charge.K()));
+			context.SetValue("id", charge.Sk("Id"));
+			context.SetValue("editsequence", charge.Sk("EditSequence"));
+			context.SetValue("timecreated", charge.Sk("TimeCreated"));
+			context.SetValue("timemodified", charge.Sk("TimeModified"));
+			context.SetValue("referencenumber", charge.Sk("RefNumber"));
+			context.SetValue("date", charge.Sk("TransactionDate"));
+			context.SetValue("memo", charge.Sk("Memo"));
+			context.SetValue("payeename", charge.Sk("PayeeName"));
+			context.SetValue("payeeid", charge.Sk("PayeeId"));
+			context.SetValue("accountname", charge.Sk("AccountName"));
+			context.SetValue("accountid", charge.Sk("AccountId"));
+			context.SetValue("amount", charge.Sk("Amount"));
+			context.SetValue("itemcount", string.Concat(charge.x()));
+			context.SetValue("expenseitemcount", string.Concat(charge.K()));
 			F(context, charge.HX());
 			WriteRecord(context, charge.HX());
 			Lines(context, charge.HX());
-			context.aZ("rows@next", rowsNext);
-			context.SY();
+			context.SetValue("rows@next", rowsNext);
+			context.EndRow();
 		}
 	}
 }

@@ -7,31 +7,31 @@ namespace rqo240H {
 	/// </summary>
 	internal class CreditCardCreditExecutorBase : CreditCardChargeExecutorBase {
 
-		protected internal void u(llT context, lMy credit) {
+		protected internal void u(OperationContext context, lMy credit) {
 			V(context, (lMj)credit);
 		}
 
-		protected internal void l(llT context, lMy credit) {
+		protected internal void l(OperationContext context, lMy credit) {
 			C(context, credit);
 		}
 
-		protected internal void w(llT context, lMy credit, string id) {
+		protected internal void w(OperationContext context, lMy credit, string id) {
 			M(context, credit, id);
 		}
 
-		protected internal void N(llT context, lMy credit) {
+		protected internal void N(OperationContext context, lMy credit) {
 			p(context, credit);
 		}
 
-		protected internal void F(llT context, lMy credit) {
+		protected internal void F(OperationContext context, lMy credit) {
 			M(context, credit);
 		}
 
-		protected internal void V(llT context, lMy credit) {
+		protected internal void V(OperationContext context, lMy credit) {
 			b(context, credit);
 		}
 
-		protected internal void A(llT context, lMy credit, string rowsNext, lTq<string> elements) {
+		protected internal void A(OperationContext context, lMy credit, string rowsNext, lTq<string> elements) {
 			p(context, credit, rowsNext, elements);
 		}
 	}

@@ -7,7 +7,7 @@ namespace rqo240H {
 	internal class CreditMemoExecutorBase : lSy {
 
 		/// <summary>The inputs referencenumber, date and memo.</summary>
-		protected internal void l(llT context, lMe memo) {
+		protected internal void l(OperationContext context, lMe memo) {
 			if (w(context.Wo("referencenumber"))) {
 				memo.Sk("RefNumber=" + context.Wo("referencenumber"));
 			}
@@ -23,33 +23,33 @@ namespace rqo240H {
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
 		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
 		/// </summary>
-		protected internal void G(llT context, lMe memo) {
+		protected internal void G(OperationContext context, lMe memo) {
 			ItemLines(context, memo.ItemLines(), () => new GMG());
 		}
 
-		protected internal void V(llT context, lMe memo) {
+		protected internal void V(OperationContext context, lMe memo) {
 			memo.Add();
 			lay.Ij(memo, context, null);
 		}
 
-		protected internal void u(llT context, lMe memo, string id) {
+		protected internal void u(OperationContext context, lMe memo, string id) {
 			memo.Get(id);
 			lay.Ij(memo, context, null);
 		}
 
-		protected internal void h(llT context, lMe memo) {
+		protected internal void h(OperationContext context, lMe memo) {
 			memo.Update();
 			lay.Ij(memo, context, null);
 		}
 
-		protected internal void i(llT context, lMe memo) {
+		protected internal void i(OperationContext context, lMe memo) {
 			memo.Delete();
 			lay.Ij(memo, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the credit memo QuickBooks returned.</summary>
-		protected internal void u(llT context, lMe memo) {
-			int count = context.Wa("customfield_name");
+		protected internal void u(OperationContext context, lMe memo) {
+			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			memo.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
 			string id = memo.Sk("Id");
@@ -57,9 +57,9 @@ namespace rqo240H {
 				u(context, memo, id);
 			}
 			for (int i = 0; i < count; i++) {
-				string name = context.ag("customfield_name", i);
+				string name = context.GetInputAt("customfield_name", i);
 				if (!Ro.bo(name)) {
-					string value = context.ag("customfield_value", i);
+					string value = context.GetInputAt("customfield_value", i);
 					memo.SetCustomField(name, value == null ? "" : value);
 					changed = true;
 				}
@@ -69,30 +69,30 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void T(llT context, lMe memo) {
+		protected internal void T(OperationContext context, lMe memo) {
 			l(context, memo, "", new lTq<string>());
 		}
 
 		/// <summary>Writes the memo as one row (the CreditMemos columns and its custom fields).</summary>
-		protected internal void l(llT context, lMe memo, string rowsNext, lTq<string> elements) {
+		protected internal void l(OperationContext context, lMe memo, string rowsNext, lTq<string> elements) {
 			b(context, null, memo.HX());
-			context.aZ("id", memo.Sk("Id"));
-			context.aZ("editsequence", memo.Sk("EditSequence"));
-			context.aZ("timecreated", memo.Sk("TimeCreated"));
-			context.aZ("timemodified", memo.Sk("TimeModified"));
-			context.aZ("referencenumber", memo.Sk("RefNumber"));
-			context.aZ("date", memo.Sk("TransactionDate"));
-			context.aZ("memo", memo.Sk("Memo"));
-			context.aZ("customername", memo.Sk("CustomerName"));
-			context.aZ("customerid", memo.Sk("CustomerId"));
-			context.aZ("totalamount", memo.Sk("TotalAmount"));
-			context.aZ("creditremaining", memo.Sk("CreditRemaining"));
-			context.aZ("itemcount", string.Concat(memo.ww()));
+			context.SetValue("id", memo.Sk("Id"));
+			context.SetValue("editsequence", memo.Sk("EditSequence"));
+			context.SetValue("timecreated", memo.Sk("TimeCreated"));
+			context.SetValue("timemodified", memo.Sk("TimeModified"));
+			context.SetValue("referencenumber", memo.Sk("RefNumber"));
+			context.SetValue("date", memo.Sk("TransactionDate"));
+			context.SetValue("memo", memo.Sk("Memo"));
+			context.SetValue("customername", memo.Sk("CustomerName"));
+			context.SetValue("customerid", memo.Sk("CustomerId"));
+			context.SetValue("totalamount", memo.Sk("TotalAmount"));
+			context.SetValue("creditremaining", memo.Sk("CreditRemaining"));
+			context.SetValue("itemcount", string.Concat(memo.ww()));
 			F(context, memo.HX());
 			WriteRecord(context, memo.HX());
 			Lines(context, memo.HX());
-			context.aZ("rows@next", rowsNext);
-			context.SY();
+			context.SetValue("rows@next", rowsNext);
+			context.EndRow();
 		}
 	}
 }

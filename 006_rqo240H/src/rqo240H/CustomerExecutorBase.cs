@@ -6,7 +6,7 @@ namespace rqo240H {
 	/// </summary>
 	internal class CustomerExecutorBase : lSy {
 
-		protected internal void V(llT request, lMS customer) {
+		protected internal void V(OperationContext request, lMS customer) {
 			if (request.Wo("name") != null) {
 				customer.SetName(request.Wo("name"));
 			}
@@ -21,7 +21,7 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void s(llT request, lMS customer) {
+		protected internal void s(OperationContext request, lMS customer) {
 			if (request.Wo("companyname") != null) {
 				customer.SetCompanyName(request.Wo("companyname"));
 			}
@@ -33,7 +33,7 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void b(llT request, lMS customer) {
+		protected internal void b(OperationContext request, lMS customer) {
 			if (request.Wo("phone") != null) {
 				customer.SetPhone(request.Wo("phone"));
 			}
@@ -42,29 +42,29 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void p(llT request, lMS customer) {
+		protected internal void p(OperationContext request, lMS customer) {
 			if (request.Wo("notes") != null) {
 				customer.SetNotes(request.Wo("notes"));
 			}
 		}
 
-		protected internal void u(llT request, lMS customer) {
+		protected internal void u(OperationContext request, lMS customer) {
 			customer.Add();
 			lay.Ij(customer, request, null);
 		}
 
-		protected internal void O(llT request, lMS customer) {
+		protected internal void O(OperationContext request, lMS customer) {
 			customer.Update();
 			lay.Ij(customer, request, null);
 		}
 
-		protected internal void r(llT request, lMS customer) {
+		protected internal void r(OperationContext request, lMS customer) {
 			customer.Delete();
 			lay.Ij(customer, request, null);
 		}
 
 		/// <summary>The customfields input (CustomField elements of Name and Value) as DataExt requests on the customer.</summary>
-		protected internal void i(llT request, lMS customer) {
+		protected internal void i(OperationContext request, lMS customer) {
 			lTq<string[]> fields = ParseNameValuePairs(request.Wo("customfields"), "CustomFields", "CustomField");
 			for (int n = 0; n < fields.i(); n++) {
 				string[] field = fields.K(n);
@@ -76,7 +76,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>Writes the customer a get returned; a get QuickBooks answered with no match (no ID) writes no row.</summary>
-		protected internal void e(llT request, lMS customer) {
+		protected internal void e(OperationContext request, lMS customer) {
 			if (Ro.bo(customer.GetId())) return;
 			w(request, customer, "", new lTq<string>());
 		}
@@ -85,41 +85,41 @@ namespace rqo240H {
 		/// Writes the customer as one row; an empty column list writes every column, else only those named (by their
 		/// qbXML names). A non-empty next gives rows@next (the row to continue a paged search from).
 		/// </summary>
-		protected internal void w(llT request, lMS customer, string next, lTq<string> columns) {
+		protected internal void w(OperationContext request, lMS customer, string next, lTq<string> columns) {
 			bool all = columns.i() == 0;
 			if (all || columns.Contains("ListID")) {
-				request.aZ("id", customer.GetId());
+				request.SetValue("id", customer.GetId());
 			}
 			if (all || columns.Contains("EditSequence")) {
-				request.aZ("editsequence", customer.GetEditSequence());
+				request.SetValue("editsequence", customer.GetEditSequence());
 			}
 			if (all || columns.Contains("TimeCreated")) {
-				request.aZ("timecreated", customer.GetTimeCreated());
+				request.SetValue("timecreated", customer.GetTimeCreated());
 			}
 			if (all || columns.Contains("TimeModified")) {
-				request.aZ("timemodified", customer.GetTimeModified());
+				request.SetValue("timemodified", customer.GetTimeModified());
 			}
 			if (all || columns.Contains("Name")) {
-				request.aZ("name", customer.GetName());
+				request.SetValue("name", customer.GetName());
 			}
 			if (all || columns.Contains("FullName")) {
-				request.aZ("fullname", customer.GetFullName());
+				request.SetValue("fullname", customer.GetFullName());
 			}
 			if (all || columns.Contains("IsActive")) {
-				request.aZ("isactive", customer.GetIsActive() ? "true" : "false");
+				request.SetValue("isactive", customer.GetIsActive() ? "true" : "false");
 			}
 			if (all || columns.Contains("ParentRef")) {
-				request.aZ("parentname", customer.PO());
-				request.aZ("parentid", customer.GetParentId());
+				request.SetValue("parentname", customer.PO());
+				request.SetValue("parentid", customer.GetParentId());
 			}
 			if (all || columns.Contains("CompanyName")) {
-				request.aZ("companyname", customer.GetCompanyName());
+				request.SetValue("companyname", customer.GetCompanyName());
 			}
 			if (all || columns.Contains("FirstName")) {
-				request.aZ("firstname", customer.GetFirstName());
+				request.SetValue("firstname", customer.GetFirstName());
 			}
 			if (all || columns.Contains("LastName")) {
-				request.aZ("lastname", customer.GetLastName());
+				request.SetValue("lastname", customer.GetLastName());
 			}
 			if (all || columns.Contains("BillAddress")) {
 				Q(request, "billing", customer.b());
@@ -128,22 +128,22 @@ namespace rqo240H {
 				Q(request, "shipping", customer.PJ());
 			}
 			if (all || columns.Contains("Phone")) {
-				request.aZ("phone", customer.GetPhone());
+				request.SetValue("phone", customer.GetPhone());
 			}
 			if (all || columns.Contains("Email")) {
-				request.aZ("email", customer.GetEmail());
+				request.SetValue("email", customer.GetEmail());
 			}
 			if (all || columns.Contains("Balance")) {
-				request.aZ("balance", customer.GetBalance());
+				request.SetValue("balance", customer.GetBalance());
 			}
 			if (all || columns.Contains("Notes")) {
-				request.aZ("notes", customer.GetNotes());
+				request.SetValue("notes", customer.GetNotes());
 			}
 			Lines(request, customer.HX());
 			if (!Ro.bo(next)) {
-				request.aZ("rows@next", next);
+				request.SetValue("rows@next", next);
 			}
-			request.SY();
+			request.EndRow();
 		}
 	}
 }

@@ -3,7 +3,7 @@ using System;
 namespace rqo240H
 {		internal class DeleteAccount : AccountExecutorBase, MM {
 		
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			lSh request = new lSh(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -23,7 +23,7 @@ namespace rqo240H
 		/// bracketed by r with the step name before, r with request.Hq() in finally, and b with
 		/// request.HX() only when the call returned.
 		/// </summary>
-		private void InvokeNonBatch(llT context, lSh request) {
+		private void InvokeNonBatch(OperationContext context, lSh request) {
 			string id = context.Wo("id");
 			// The id check comes before any exchange, so a missing id leaves no recorded traffic.
 			// The error carries code "500", and {0} is filled with the entity name.
@@ -52,9 +52,9 @@ namespace rqo240H
 			b(context, "ListDel", request.HX());
 			// id and success are written only after both steps returned. A caller therefore never
 			// sees success "true" after a failed lookup or delete.
-			context.aZ("id", id);
-			context.aZ("success", "true");
-			context.SY();
+			context.SetValue("id", id);
+			context.SetValue("success", "true");
+			context.EndRow();
 		}
 		
 		public DeleteAccount() {}

@@ -3,7 +3,7 @@ using System;
 namespace rqo240H
 {		internal class DeleteBill : BillExecutorBase, MM {
 		
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			lqM request = new lqM(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(llT context, lqM request) {
+		private void InvokeNonBatch(OperationContext context, lqM request) {
 			string id = context.Wo("id");
 			if(Ro.bo(id)) {
 				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Bill"});
@@ -41,9 +41,9 @@ namespace rqo240H
 			}
 			finally{ r(context, null, request.Hq()); }
 			b(context, "TxnDel", request.HX());
-			context.aZ("id", id);
-			context.aZ("success", "true");
-			context.SY();
+			context.SetValue("id", id);
+			context.SetValue("success", "true");
+			context.EndRow();
 		}
 		
 		public DeleteBill() {}

@@ -3,7 +3,7 @@ using System;
 namespace rqo240H
 {		internal class DeleteBillPayment : lSF, MM {
 		
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			lqZ request = new lqZ(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(llT context, lqZ request) {
+		private void InvokeNonBatch(OperationContext context, lqZ request) {
 			// pn(0) is set before the id check and applies to both steps below.
 			// DeleteBillPaymentCreditCard uses the same request type and calls, but with pn(1) and
 			// a different lookup step name.
@@ -45,9 +45,9 @@ namespace rqo240H
 			}
 			finally{ r(context, null, request.Hq()); }
 			b(context, "TxnDel", request.HX());
-			context.aZ("id", id);
-			context.aZ("success", "true");
-			context.SY();
+			context.SetValue("id", id);
+			context.SetValue("success", "true");
+			context.EndRow();
 		}
 		
 		public DeleteBillPayment() {}

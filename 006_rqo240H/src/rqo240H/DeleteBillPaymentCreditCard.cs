@@ -3,7 +3,7 @@ using System;
 namespace rqo240H
 {		internal class DeleteBillPaymentCreditCard : lSF, MM {
 		
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			lqZ request = new lqZ(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(llT context, lqZ request) {
+		private void InvokeNonBatch(OperationContext context, lqZ request) {
 			// The flow matches DeleteBillPayment except for pn(1) and the lookup step name. The
 			// error message still names "BillPayment".
 			request.pn(1);
@@ -44,9 +44,9 @@ namespace rqo240H
 			}
 			finally{ r(context, null, request.Hq()); }
 			b(context, "TxnDel", request.HX());
-			context.aZ("id", id);
-			context.aZ("success", "true");
-			context.SY();
+			context.SetValue("id", id);
+			context.SetValue("success", "true");
+			context.EndRow();
 		}
 		
 		public DeleteBillPaymentCreditCard() {}

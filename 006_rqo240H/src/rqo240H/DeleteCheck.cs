@@ -3,7 +3,7 @@ using System;
 namespace rqo240H
 {		internal class DeleteCheck : CheckExecutorBase, MM {
 		
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			lMu request = new lMu(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(llT context, lMu request) {
+		private void InvokeNonBatch(OperationContext context, lMu request) {
 			string id = context.Wo("id");
 			if(Ro.bo(id)) {
 				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Check"});
@@ -41,9 +41,9 @@ namespace rqo240H
 			}
 			finally{ r(context, "Check Delete Request:", request.Hq()); }
 			b(context, "TxnDel", request.HX());
-			context.aZ("id", id);
-			context.aZ("success", "true");
-			context.SY();
+			context.SetValue("id", id);
+			context.SetValue("success", "true");
+			context.EndRow();
 		}
 		
 		public DeleteCheck() {}

@@ -3,7 +3,7 @@ using System;
 namespace rqo240H
 {		internal class DeleteCustomer : CustomerExecutorBase, MM {
 		
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			lMS request = new lMS(context);
 			try {
 				InvokeNonBatch(context, request);
@@ -18,7 +18,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(llT context, lMS request) {
+		private void InvokeNonBatch(OperationContext context, lMS request) {
 			string id = context.Wo("id");
 			if(Ro.bo(id)) {
 				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Customer"});
@@ -43,9 +43,9 @@ namespace rqo240H
 			}
 			finally{ r(context, null, request.Hq()); }
 			b(context, "ListDel", request.HX());
-			context.aZ("id", id);
-			context.aZ("success", "true");
-			context.SY();
+			context.SetValue("id", id);
+			context.SetValue("success", "true");
+			context.EndRow();
 		}
 		
 		public DeleteCustomer() {}

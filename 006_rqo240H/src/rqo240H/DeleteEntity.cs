@@ -8,7 +8,7 @@ namespace rqo240H
 		/// path is skipped entirely. Any exception is wrapped in a new iG, including an iG already
 		/// thrown by InvokeNonBatch.
 		/// </summary>
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			p(context);
 			Goh request = new Goh(context);
 			try {
@@ -29,7 +29,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(llT context, Goh request) {
+		private void InvokeNonBatch(OperationContext context, Goh request) {
 			string id = context.Wo("id");
 			if(Ro.bo(id)) {
 				throw CodedErrors.F("500", "The id must be specified.", new object[0]);

@@ -7,7 +7,7 @@ namespace rqo240H {
 	/// </summary>
 	internal class EmployeeExecutorBase : lSy {
 
-		protected internal void N(llT request, lPo employee) {
+		protected internal void N(OperationContext request, lPo employee) {
 			string firstName = request.Wo("firstname");
 			string lastName = request.Wo("lastname");
 			string name = request.Wo("name");
@@ -31,7 +31,7 @@ namespace rqo240H {
 			if (request.Wo("email") != null) {
 				employee.y(request.Wo("email"));
 			}
-			if (request.SR().Wg("address*").Length > 0) {
+			if (request.Inputs().FindNames("address*").Length > 0) {
 				employee.w(F(request, "address", employee.gi()));
 			}
 			if (request.Wo("accountnumber") != null) {
@@ -42,48 +42,48 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void b(llT request, lPo employee) {
+		protected internal void b(OperationContext request, lPo employee) {
 			employee.gV();
 			lay.Ij(employee, request, null);
 		}
 
-		protected internal void C(llT request, lPo employee) {
+		protected internal void C(OperationContext request, lPo employee) {
 			employee.gz();
 			lay.Ij(employee, request, null);
 		}
 
-		protected internal void Q(llT request, lPo employee) {
+		protected internal void Q(OperationContext request, lPo employee) {
 			employee.gD();
 			lay.Ij(employee, request, null);
 		}
 
-		protected internal void IY(llT request, lPo employee, string id) {
+		protected internal void IY(OperationContext request, lPo employee, string id) {
 			employee.Tb(id);
 			lay.Ij(employee, request, null);
 		}
 
-		protected internal void Im(llT request, lPo employee, string name) {
+		protected internal void Im(OperationContext request, lPo employee, string name) {
 			employee.Tl(name);
 			lay.Ij(employee, request, null);
 		}
 
-		protected internal void y(llT request, lPo employee) {
+		protected internal void y(OperationContext request, lPo employee) {
 			F(request, employee.HX());
 		}
 
-		protected internal void O(llT request, lPo employee) {
-			request.aZ("id", employee.gp());
-			request.aZ("name", employee.gT());
-			request.aZ("fullname", employee.gT());
-			request.aZ("isactive", employee.z() ? "true" : "false");
-			request.aZ("firstname", employee.i());
-			request.aZ("lastname", employee.J());
-			request.aZ("phone", employee.T());
-			request.aZ("email", employee.r());
+		protected internal void O(OperationContext request, lPo employee) {
+			request.SetValue("id", employee.gp());
+			request.SetValue("name", employee.gT());
+			request.SetValue("fullname", employee.gT());
+			request.SetValue("isactive", employee.z() ? "true" : "false");
+			request.SetValue("firstname", employee.i());
+			request.SetValue("lastname", employee.J());
+			request.SetValue("phone", employee.T());
+			request.SetValue("email", employee.r());
 			Q(request, "address", employee.gi());
-			request.aZ("accountnumber", employee.gc());
-			request.aZ("notes", employee.gJ());
-			request.SY();
+			request.SetValue("accountnumber", employee.gc());
+			request.SetValue("notes", employee.gJ());
+			request.EndRow();
 		}
 	}
 }

@@ -7,7 +7,7 @@ namespace rqo240H {
 	internal class EstimateExecutorBase : lSy {
 
 		/// <summary>The inputs referencenumber, date, duedate, memo, ponumber and isactive.</summary>
-		protected internal void A(llT context, lPl estimate) {
+		protected internal void A(OperationContext context, lPl estimate) {
 			if (w(context.Wo("referencenumber"))) {
 				estimate.je(context.Wo("referencenumber"));
 			}
@@ -32,18 +32,18 @@ namespace rqo240H {
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
 		/// added, or changed or removed by item_behavior# (lSy.LineAt).
 		/// </summary>
-		protected internal void x(llT context, lPl estimate) {
+		protected internal void x(OperationContext context, lPl estimate) {
 			for (int i = 0; i < LineCount(context, "itemname", "itemid", "item_behavior"); i++) {
 				int line = LineAt(context, "item_behavior", "itemlineid", i, estimate.Q(), estimate.WT, estimate.y, estimate.K, estimate.y);
 				if (line < 0) {
 					continue;
 				}
-				string name = context.ag("itemname", i);
-				string id = context.ag("itemid", i);
-				string quantity = context.ag("itemquantity", i);
-				string rate = context.ag("itemrate", i);
-				string amount = context.ag("itemamount", i);
-				string description = context.ag("itemdescription", i);
+				string name = context.GetInputAt("itemname", i);
+				string id = context.GetInputAt("itemid", i);
+				string quantity = context.GetInputAt("itemquantity", i);
+				string rate = context.GetInputAt("itemrate", i);
+				string amount = context.GetInputAt("itemamount", i);
+				string description = context.GetInputAt("itemdescription", i);
 				if (!Ro.bo(name)) estimate.G(line, name);
 				if (!Ro.bo(id)) estimate.i(line, id);
 				if (!Ro.bo(quantity)) estimate.Ao(line, quantity);
@@ -53,29 +53,29 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void b(llT context, lPl estimate) {
+		protected internal void b(OperationContext context, lPl estimate) {
 			estimate.TJ();
 			lay.Ij(estimate, context, null);
 		}
 
-		protected internal void N(llT context, lPl estimate, string id) {
+		protected internal void N(OperationContext context, lPl estimate, string id) {
 			estimate.ll(id);
 			lay.Ij(estimate, context, null);
 		}
 
-		protected internal void s(llT context, lPl estimate) {
+		protected internal void s(OperationContext context, lPl estimate) {
 			estimate.Th();
 			lay.Ij(estimate, context, null);
 		}
 
-		protected internal void M(llT context, lPl estimate) {
+		protected internal void M(OperationContext context, lPl estimate) {
 			estimate.TV();
 			lay.Ij(estimate, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the estimate QuickBooks returned.</summary>
-		protected internal void y(llT context, lPl estimate) {
-			int count = context.Wa("customfield_name");
+		protected internal void y(OperationContext context, lPl estimate) {
+			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			estimate.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
 			string id = estimate.N();
@@ -83,9 +83,9 @@ namespace rqo240H {
 				N(context, estimate, id);
 			}
 			for (int i = 0; i < count; i++) {
-				string name = context.ag("customfield_name", i);
+				string name = context.GetInputAt("customfield_name", i);
 				if (!Ro.bo(name)) {
-					string value = context.ag("customfield_value", i);
+					string value = context.GetInputAt("customfield_value", i);
 					estimate.AD(name, value == null ? "" : value);
 					changed = true;
 				}
@@ -95,33 +95,33 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void G(llT context, lPl estimate) {
+		protected internal void G(OperationContext context, lPl estimate) {
 			i(context, estimate, "", new lTq<string>());
 		}
 
 		/// <summary>Writes the estimate as one row (the Estimates columns and its custom fields).</summary>
-		protected internal void i(llT context, lPl estimate, string rowsNext, lTq<string> elements) {
+		protected internal void i(OperationContext context, lPl estimate, string rowsNext, lTq<string> elements) {
 			b(context, null, estimate.HX());
-			context.aZ("id", estimate.N());
-			context.aZ("editsequence", estimate.Sk("EditSequence"));
-			context.aZ("timecreated", estimate.Sk("TimeCreated"));
-			context.aZ("timemodified", estimate.Sk("TimeModified"));
-			context.aZ("referencenumber", estimate.z());
-			context.aZ("date", estimate.Sk("TransactionDate"));
-			context.aZ("duedate", estimate.V());
-			context.aZ("memo", estimate.l());
-			context.aZ("ponumber", estimate.M());
-			context.aZ("customername", estimate.J());
-			context.aZ("customerid", estimate.A());
-			context.aZ("subtotal", estimate.TA());
-			context.aZ("totalamount", estimate.T());
-			context.aZ("isactive", estimate.h() ? "true" : "false");
-			context.aZ("itemcount", string.Concat(estimate.Q()));
+			context.SetValue("id", estimate.N());
+			context.SetValue("editsequence", estimate.Sk("EditSequence"));
+			context.SetValue("timecreated", estimate.Sk("TimeCreated"));
+			context.SetValue("timemodified", estimate.Sk("TimeModified"));
+			context.SetValue("referencenumber", estimate.z());
+			context.SetValue("date", estimate.Sk("TransactionDate"));
+			context.SetValue("duedate", estimate.V());
+			context.SetValue("memo", estimate.l());
+			context.SetValue("ponumber", estimate.M());
+			context.SetValue("customername", estimate.J());
+			context.SetValue("customerid", estimate.A());
+			context.SetValue("subtotal", estimate.TA());
+			context.SetValue("totalamount", estimate.T());
+			context.SetValue("isactive", estimate.h() ? "true" : "false");
+			context.SetValue("itemcount", string.Concat(estimate.Q()));
 			F(context, estimate.HX());
 			WriteRecord(context, estimate.HX());
 			Lines(context, estimate.HX());
-			context.aZ("rows@next", rowsNext);
-			context.SY();
+			context.SetValue("rows@next", rowsNext);
+			context.EndRow();
 		}
 	}
 }

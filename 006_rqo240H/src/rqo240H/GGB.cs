@@ -5,7 +5,7 @@ using System.Management;
 
 namespace rqo240H {
 internal class GGB : ObjectExecutorBase,MM {
-public void mU(llT input) {
+public void Run(OperationContext input) {
 this.p(input);
 Goh item=new Goh(input);
 bool handled=this.F(item);
@@ -21,7 +21,7 @@ protected internal override int Hg() {
 int result=1;
 return result;
 }
-protected internal void s(llT input,Goh item) {
+protected internal void s(OperationContext input,Goh item) {
 string id=input.Wo("id");
 bool flag=id!=null&&!id.Equals("");
 if(!flag) {

@@ -5,7 +5,7 @@ using System.Management;
 
 namespace rqo240H {
 internal class GGD : EmployeeExecutorBase,MM {
-public void mU(llT input) {
+public void Run(OperationContext input) {
 lPo item=new lPo(input);
 try {
 this.UpdateEmployee(input,item);
@@ -17,7 +17,7 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateEmployee(llT input,lPo item) {
+private void UpdateEmployee(OperationContext input,lPo item) {
 string id=input.Wo("id");
 bool flag=!Ro.bo(id);
 if(!flag) {

@@ -6,7 +6,7 @@ using System.Management;
 
 namespace rqo240H {
 internal class GGF : InvoiceExecutorBase,MM {
-public void mU(llT input) {
+public void Run(OperationContext input) {
 lZx item=new lZx(input);
 try {
 this.UpdateInvoice(input,item);
@@ -21,7 +21,7 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateInvoice(llT input,lZx item) {
+private void UpdateInvoice(OperationContext input,lZx item) {
 lMS customer=new lMS(input);
 string id=input.Wo("id");
 string billingAddress;

@@ -5,7 +5,7 @@ namespace rqo240H
     {
         #region MM Members
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             lZK record = new lZK(request);
             try
@@ -35,7 +35,7 @@ namespace rqo240H
             int pagenum = 1;
             return pagenum;
         }
-        private void UpdateJournalEntry(llT request, lZK record)
+        private void UpdateJournalEntry(OperationContext request, lZK record)
         {
             string id;
             bool isGreater;

@@ -4,7 +4,7 @@ namespace rqo240H
     class GGM : ItemReceiptExecutorBase, MM
     {
         // this call is used to modify an existing ItemReceipt in the company file.
-        private void UpdateItemReceipt(llT request, lZF record)
+        private void UpdateItemReceipt(OperationContext request, lZF record)
         {
             string id;
             bool isGreater;
@@ -58,7 +58,7 @@ namespace rqo240H
             p(request, record);
         }
 
-    public void mU(llT request) 
+    public void Run(OperationContext request) 
     { 
         lZF record = new lZF(request);
         try 

@@ -6,7 +6,7 @@ namespace rqo240H
 
         #region MM Members
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             GoG record = new GoG(request);
             try
@@ -39,7 +39,7 @@ namespace rqo240H
             return pagenum;
         }
 
-        private void UpdatePriceLevel(llT request, GoG record)
+        private void UpdatePriceLevel(OperationContext request, GoG record)
         {
             string id;
             bool isGreater;

@@ -9,7 +9,7 @@ public string mj() {
 string result="";
 return result;
 }
-public void mU(llT input) {
+public void Run(OperationContext input) {
 lqZ item=new lqZ(input);
 try {
 string setting=input.Wo("qbxmlversion");
@@ -24,7 +24,7 @@ protected internal override int Hg() {
 int result=1;
 return result;
 }
-private void UpdateCreditCardPayment(llT input,lqZ item) {
+private void UpdateCreditCardPayment(OperationContext input,lqZ item) {
 string id=input.Wo("id");
 bool flag=!Ro.bo(id);
 if(!flag) {

@@ -5,7 +5,7 @@ using System.Management;
 
 namespace rqo240H {
 internal class GGS : InventoryAdjustmentExecutorBase,MM {
-public void mU(llT input) {
+public void Run(OperationContext input) {
 lqD item=new lqD(input);
 try {
 this.UpdateInventoryAdjustment(input,item);
@@ -17,7 +17,7 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateInventoryAdjustment(llT input,lqD item) {
+private void UpdateInventoryAdjustment(OperationContext input,lqD item) {
 string id=input.Wo("id");
 bool flag=Ro.bo(input.Wo("includeretelements"));
 if(!flag) {

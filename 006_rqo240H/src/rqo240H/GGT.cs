@@ -5,7 +5,7 @@ using System.Management;
 
 namespace rqo240H {
 internal class GGT : AccountExecutorBase,MM {
-public void mU(llT input) {
+public void Run(OperationContext input) {
 lSh item=new lSh(input);
 try {
 string setting=input.Wo("qbxmlversion");
@@ -23,7 +23,7 @@ protected internal override int Hg() {
 int result=1;
 return result;
 }
-private void UpdateAccount(llT input,lSh item) {
+private void UpdateAccount(OperationContext input,lSh item) {
 bool flag=Ro.bo(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));

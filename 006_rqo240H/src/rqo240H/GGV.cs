@@ -5,7 +5,7 @@ using System.Management;
 
 namespace rqo240H {
 internal class GGV : BillExecutorBase,MM {
-public void mU(llT input) {
+public void Run(OperationContext input) {
 lqM item=new lqM(input);
 try {
 this.UpdateBill(input,item);
@@ -21,7 +21,7 @@ protected internal override int Hg() {
 int result=1;
 return result;
 }
-private void UpdateBill(llT input,lqM item) {
+private void UpdateBill(OperationContext input,lqM item) {
 string id=input.Wo("id");
 bool flag=!Ro.bo(id);
 if(!flag) {

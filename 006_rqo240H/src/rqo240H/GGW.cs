@@ -3,7 +3,7 @@ namespace rqo240H {
     public GGW() {
     }
 
-    public GGW(llT rows) {
+    public GGW(OperationContext rows) {
       /// Subscribe to events
       lSy.cU(rows,this) ;
     }

@@ -6,7 +6,7 @@ namespace rqo240H
     {
         #region MM Members
 
-                public void mU(llT request)
+                public void Run(OperationContext request)
                 {
                     GoT record = new GoT(request);
                     try
@@ -31,7 +31,7 @@ namespace rqo240H
 
         #endregion
 
-        private void UpdatePurchaseOrder(llT request, GoT record)
+        private void UpdatePurchaseOrder(OperationContext request, GoT record)
         {
             #region Begin
             Gui vendor = new Gui(request);

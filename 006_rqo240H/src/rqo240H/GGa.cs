@@ -6,7 +6,7 @@ using System.Management;
 
 namespace rqo240H {
 internal class GGa : EstimateExecutorBase,MM {
-public void mU(llT input) {
+public void Run(OperationContext input) {
 lPl item=new lPl(input);
 try {
 this.UpdateEstimate(input,item);
@@ -18,7 +18,7 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateEstimate(llT input,lPl item) {
+private void UpdateEstimate(OperationContext input,lPl item) {
 lMS customer=new lMS(input);
 string id=input.Wo("id");
 string billingAddress;

@@ -5,7 +5,7 @@ using System.Management;
 
 namespace rqo240H {
 internal class GGc : CheckExecutorBase,MM {
-public void mU(llT input) {
+public void Run(OperationContext input) {
 lMu item=new lMu(input);
 try {
 string setting=input.Wo("qbxmlversion");
@@ -23,7 +23,7 @@ protected internal override int Hg() {
 int result=1;
 return result;
 }
-private void UpdateCheck(llT input,lMu item) {
+private void UpdateCheck(OperationContext input,lMu item) {
 string id=input.Wo("id");
 bool flag=!Ro.bo(id);
 if(!flag) {

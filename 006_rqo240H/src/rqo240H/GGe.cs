@@ -5,7 +5,7 @@ using System.Management;
 
 namespace rqo240H {
 internal class GGe : DepositExecutorBase,MM {
-public void mU(llT input) {
+public void Run(OperationContext input) {
 try {
 lKK item=new lKK(input);
 string setting=input.Wo("qbxmlversion");
@@ -19,7 +19,7 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateDeposit(llT input,lKK item) {
+private void UpdateDeposit(OperationContext input,lKK item) {
 string id=input.Wo("id");
 bool flag=!Ro.bo(id);
 if(!flag) {

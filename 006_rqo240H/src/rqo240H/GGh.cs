@@ -5,7 +5,7 @@ using System.Management;
 
 namespace rqo240H {
 internal class GGh : CreditCardChargeExecutorBase,MM {
-public void mU(llT input) {
+public void Run(OperationContext input) {
 lMj item=new lMj(input);
 try {
 this.UpdateCreditCardCharge(input,item);
@@ -21,7 +21,7 @@ protected internal override int Hg() {
 int result=1;
 return result;
 }
-private void UpdateCreditCardCharge(llT input,lMj item) {
+private void UpdateCreditCardCharge(OperationContext input,lMj item) {
 string id=input.Wo("id");
 bool flag=!Ro.bo(id);
 if(!flag) {

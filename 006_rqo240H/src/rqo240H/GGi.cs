@@ -9,7 +9,7 @@ public string mj() {
 string result="";
 return result;
 }
-public void mU(llT input) {
+public void Run(OperationContext input) {
 lqZ item=new lqZ(input);
 try {
 string setting=input.Wo("qbxmlversion");
@@ -24,7 +24,7 @@ protected internal override int Hg() {
 int result=1;
 return result;
 }
-private void UpdateCheckPayment(llT input,lqZ item) {
+private void UpdateCheckPayment(OperationContext input,lqZ item) {
 string setting=input.Wo("qbxmlversion");
 this.mV(setting,6.0);
 item.pn(0);

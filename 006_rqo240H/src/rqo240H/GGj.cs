@@ -3,7 +3,7 @@ using System.Data.Common;
 
 namespace rqo240H {
   internal class GGj:lSy, MM {
-  public void mU(llT rows) {
+  public void Run(OperationContext rows) {
     /// Create a client instance.
     Goh client=new Goh(rows) ;
 
@@ -26,8 +26,8 @@ namespace rqo240H {
       }
 
       /// Indicate that the process was a success
-      rows.aZ("success","true") ;
-      rows.SY() ;
+      rows.SetValue("success","true") ;
+      rows.EndRow() ;
     } catch (System.Exception ex) {
       message=ex.Message ;
       skip=message.IndexOf("Connection timed out: connect") < 0 && message.IndexOf("Connection failed: A connection attempt failed because the connected party did not properly respond after a period of time") < 0 ;

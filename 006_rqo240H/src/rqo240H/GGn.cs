@@ -5,7 +5,7 @@ using System.Management;
 
 namespace rqo240H {
 internal class GGn : CustomerExecutorBase,MM {
-public void mU(llT input) {
+public void Run(OperationContext input) {
 lMS item=new lMS(input);
 try {
 this.UpdateCustomer(input,item);
@@ -17,7 +17,7 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateCustomer(llT input,lMS item) {
+private void UpdateCustomer(OperationContext input,lMS item) {
 string id=input.Wo("id");
 bool flag=!Ro.bo(id);
 if(!flag) {

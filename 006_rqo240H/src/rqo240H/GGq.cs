@@ -5,7 +5,7 @@ namespace rqo240H
     {
         #region MM Members
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             lZD record = new lZD(request);
             try
@@ -36,7 +36,7 @@ namespace rqo240H
         }
 
         // this call is used to modify an existing item in the company file.
-        private void UpdateItem(llT request, lZD record)
+        private void UpdateItem(OperationContext request, lZD record)
         {
             string id;
             bool isGreater;

@@ -5,7 +5,7 @@ using System.Management;
 namespace rqo240H {
 internal class GGu : GGG,lSc {
 public GGu() {}
-public GGu(llT input) {
+public GGu(OperationContext input) {
 lSy.cU(input,this);
 }
 }

@@ -5,7 +5,7 @@ using System.Management;
 
 namespace rqo240H {
 internal class GGx : CreditMemoExecutorBase,MM {
-public void mU(llT input) {
+public void Run(OperationContext input) {
 lMe item=new lMe(input);
 try {
 this.UpdateCreditMemo(input,item);
@@ -17,7 +17,7 @@ public string mj() {
 string result="";
 return result;
 }
-private void UpdateCreditMemo(llT input,lMe item) {
+private void UpdateCreditMemo(OperationContext input,lMe item) {
 string id=input.Wo("id");
 bool flag=!Ro.bo(id);
 if(!flag) {

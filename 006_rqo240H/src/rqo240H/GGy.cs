@@ -5,7 +5,7 @@ using System.Management;
 
 namespace rqo240H {
 internal class GGy : CreditCardCreditExecutorBase,MM {
-public void mU(llT input) {
+public void Run(OperationContext input) {
 lMy item=new lMy(input);
 try {
 this.UpdateCreditCardCredit(input,item);
@@ -21,7 +21,7 @@ protected internal override int Hg() {
 int result=1;
 return result;
 }
-private void UpdateCreditCardCredit(llT input,lMy item) {
+private void UpdateCreditCardCredit(OperationContext input,lMy item) {
 string id=input.Wo("id");
 bool flag=!Ro.bo(id);
 if(!flag) {

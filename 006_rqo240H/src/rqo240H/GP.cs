@@ -2,8 +2,8 @@ namespace rqo240H {
 	/// <summary>What Bo calls back when it has read a response: Uc with the operation's context (the mapped values in
 	/// its SL()), US with the rows it read.</summary>
 	internal interface GP {
-		void Uc(llT context);
+		void Uc(OperationContext context);
 
-		void US(Wii<lua> rows);
+		void US(Wii<AttributeBag> rows);
 	}
 }

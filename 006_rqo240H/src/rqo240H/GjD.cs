@@ -16,7 +16,7 @@ namespace rqo240H {
 			client = new GPh(this, this);
 		}
 
-		public GjD(llT settings) : this() {
+		public GjD(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 

@@ -16,7 +16,7 @@ namespace rqo240H {
 			client = new GPn(this, this);
 		}
 
-		public GjF(llT settings) : this() {
+		public GjF(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 

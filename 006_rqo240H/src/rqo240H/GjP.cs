@@ -9,7 +9,7 @@ namespace rqo240H {
             string result = "";
             return result;
         }
-        public void mU(llT c) {
+        public void Run(OperationContext c) {
             int rowCount = 0;
             string nextRows = c.Wo("rows@next");
             string connectionGuid = c.Wo("connectionguid");
@@ -115,7 +115,7 @@ namespace rqo240H {
                         lqZ payment = new lqZ();
                         payment.Sk("EnforceMaxLength=False");
                         payment.SB(query.K(i));
-                        c.Wt(null);
+                        c.RestartRow(null);
                         flag = !outputItem.Equals("transaction") && (!outputItem.Equals("applyto") || !(payment.s() > 0));
                         if (!flag) {
                             rowCount++;
@@ -128,8 +128,8 @@ namespace rqo240H {
                         } else {
                             flag = query.M() <= 0;
                             if (!flag) {
-                                c.aZ("rows@next", rowCount.ToString());
-                                c.SY();
+                                c.SetValue("rows@next", rowCount.ToString());
+                                c.EndRow();
                             }
                         }
                     }
@@ -156,7 +156,7 @@ namespace rqo240H {
                                 lqZ payment = new lqZ();
                                 payment.Sk("EnforceMaxLength=False");
                                 payment.SB(query.K(i));
-                                c.Wt(null);
+                                c.RestartRow(null);
                                 flag = !outputItem.Equals("transaction") && (!outputItem.Equals("applyto") || !(payment.s() > 0));
                                 if (!flag) {
                                     rowCount++;
@@ -169,8 +169,8 @@ namespace rqo240H {
                                 } else {
                                     flag = query.M() <= 0;
                                     if (!flag) {
-                                        c.aZ("rows@next", rowCount.ToString());
-                                        c.SY();
+                                        c.SetValue("rows@next", rowCount.ToString());
+                                        c.EndRow();
                                     }
                                 }
                             }

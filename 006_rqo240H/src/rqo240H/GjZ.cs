@@ -5,7 +5,7 @@ using System.Xml.XPath;
 
 namespace rqo240H {
     internal class GjZ : CheckExecutorBase, MM {
-        public void mU(llT c) {
+        public void Run(OperationContext c) {
             int rowCount = 0;
             string nextRows = c.Wo("rows@next");
             string connectionGuid = c.Wo("connectionguid");
@@ -112,7 +112,7 @@ namespace rqo240H {
                         lMu check = new lMu(c);
                         check.Sk("EnforceMaxLength=False");
                         check.SB(query.K(i));
-                        c.Wt(null);
+                        c.RestartRow(null);
                         flag = !outputItem.Equals("transaction") && (!outputItem.Equals("lineitem") || !(check.D() > 0)) && (!outputItem.Equals("expenseitem") || !(check.V() > 0));
                         if (!flag) {
                             rowCount++;
@@ -125,8 +125,8 @@ namespace rqo240H {
                         } else {
                             flag = query.M() <= 0;
                             if (!flag) {
-                                c.aZ("rows@next", rowCount.ToString());
-                                c.SY();
+                                c.SetValue("rows@next", rowCount.ToString());
+                                c.EndRow();
                             }
                         }
                     }
@@ -153,7 +153,7 @@ namespace rqo240H {
                                 lMu check = new lMu(c);
                                 check.Sk("EnforceMaxLength=False");
                                 check.SB(query.K(i));
-                                c.Wt(null);
+                                c.RestartRow(null);
                                 flag = !outputItem.Equals("transaction") && (!outputItem.Equals("lineitem") || !(check.D() > 0)) && (!outputItem.Equals("expenseitem") || !(check.V() > 0));
                                 if (!flag) {
                                     rowCount++;
@@ -166,8 +166,8 @@ namespace rqo240H {
                                 } else {
                                     flag = query.M() <= 0;
                                     if (!flag) {
-                                        c.aZ("rows@next", rowCount.ToString());
-                                        c.SY();
+                                        c.SetValue("rows@next", rowCount.ToString());
+                                        c.EndRow();
                                     }
                                 }
                             }

@@ -12,7 +12,7 @@ namespace rqo240H
 			string rs="";
 			return rs ;
 		}
-		public void mU(llT rsMetaData)
+		public void Run(OperationContext rsMetaData)
 		{
 			Goo rrMD4=new Goo(rsMetaData);
 			try 
@@ -99,7 +99,7 @@ namespace rqo240H
 			}
       		
 		}
-        private void processQuery(llT rsMetaData, Goo rrMD4, String delType, int iPageSize)
+        private void processQuery(OperationContext rsMetaData, Goo rrMD4, String delType, int iPageSize)
         {
             int iEnteredRows = 0;
             rrMD4.Sk("DeletionType=" + delType);

@@ -4,7 +4,7 @@ using System.Data.SqlTypes;
 
 namespace rqo240H {
   internal class GlK:VendorExecutorBase, MM {
-  public void mU(llT rows) {
+  public void Run(OperationContext rows) {
     int rowCount=0 ;
     string nextRow=rows.Wo("rows@next") ;
     string connectionGuid=rows.Wo("connectionguid") ;
@@ -168,14 +168,14 @@ namespace rqo240H {
           // Set the xml...
           handler.SB(query.K(index)) ;
           /// Clear the current buffer.
-          rows.Wt(null) ;
+          rows.RestartRow(null) ;
 
           /// Add the row to the memory structure.
           rowCount++ ;
           skip=maxResults == rowCount || query.M() == 0 ;
           if (!skip) {
             /// Only provide a next link if there are more results to retrieve and the max rows for the table have not been hit.
-            rows.aZ("rows@next",rowCount + "") ;
+            rows.SetValue("rows@next",rowCount + "") ;
           }
 
           /// Add the row to the buffer.
@@ -219,14 +219,14 @@ namespace rqo240H {
               // Set the xml...
               handler.SB(query.K(index)) ;
               /// Clear the current buffer.
-              rows.Wt(null) ;
+              rows.RestartRow(null) ;
 
               /// Add the row to the memory structure.
               rowCount++ ;
               skip=maxResults == rowCount || query.M() == 0 ;
               if (!skip) {
                 /// Only provide a next link if there are more results to retrieve and the max rows for the table have not been hit.
-                rows.aZ("rows@next",rowCount + "") ;
+                rows.SetValue("rows@next",rowCount + "") ;
               }
 
               /// Add the row to the buffer.

@@ -3,7 +3,7 @@ using System.Data.Common;
 
 namespace rqo240H {
   internal class GlM:lSy, MM {
-  public void mU(llT rows) {
+  public void Run(OperationContext rows) {
     Goh client=new Goh(rows) ;
     client.Sk("WarningCodes=500") ;
     string version=rows.Wo("qbxmlversion") ;
@@ -49,7 +49,7 @@ namespace rqo240H {
     u(rows,response) ;
   }
 
-  protected internal string T(llT rows,Goh client,string request) {
+  protected internal string T(OperationContext rows,Goh client,string request) {
     string response=null ;
     bool skip=!(client.T() == 0) ;
     if (!skip) {
@@ -69,7 +69,7 @@ namespace rqo240H {
     return result ;
   }
 
-  internal void u(llT rows,string response) {
+  internal void u(OperationContext rows,string response) {
     Goh reader=new Goh() ;
     reader.Sk("EnforceMaxLength=False") ;
     reader.SB(response) ;
@@ -79,25 +79,25 @@ namespace rqo240H {
     /// Start the counter at '1' to start with the first element in the list.
     for (int index=1 ; index <= count ; index++) {
       string item=path + "[" + index + "]" ;
-      rows.aZ("id",s(reader,item + "/TxnID")) ;
-      rows.aZ("timecreated",s(reader,item + "/TimeCreated")) ;
-      rows.aZ("timemodified",s(reader,item + "/TimeModified")) ;
+      rows.SetValue("id",s(reader,item + "/TxnID")) ;
+      rows.SetValue("timecreated",s(reader,item + "/TimeCreated")) ;
+      rows.SetValue("timemodified",s(reader,item + "/TimeModified")) ;
       string type=s(reader,item + "/TxnType") ;
-      rows.aZ("type",type) ;
-      rows.aZ("entity",s(reader,item + "/EntityRef/FullName")) ;
-      rows.aZ("entityid",s(reader,item + "/EntityRef/ListID")) ;
-      rows.aZ("accountname",s(reader,item + "/AccountRef/FullName")) ;
-      rows.aZ("accountid",s(reader,item + "/AccountRef/ListID")) ;
-      rows.aZ("date",s(reader,item + "/TxnDate")) ;
+      rows.SetValue("type",type) ;
+      rows.SetValue("entity",s(reader,item + "/EntityRef/FullName")) ;
+      rows.SetValue("entityid",s(reader,item + "/EntityRef/ListID")) ;
+      rows.SetValue("accountname",s(reader,item + "/AccountRef/FullName")) ;
+      rows.SetValue("accountid",s(reader,item + "/AccountRef/ListID")) ;
+      rows.SetValue("date",s(reader,item + "/TxnDate")) ;
       string referenceNumber=s(reader,item + "/RefNumber") ;
-      rows.aZ("referencenumber",referenceNumber) ;
-      rows.aZ("amount",s(reader,item + "/Amount")) ;
-      rows.aZ("currencyname",s(reader,item + "/CurrencyRef/FullName")) ;
-      rows.aZ("currencyid",s(reader,item + "/CurrencyRef/ListID")) ;
-      rows.aZ("exchangerate",s(reader,item + "/ExchangeRate")) ;
-      rows.aZ("memo",s(reader,item + "/Memo")) ;
+      rows.SetValue("referencenumber",referenceNumber) ;
+      rows.SetValue("amount",s(reader,item + "/Amount")) ;
+      rows.SetValue("currencyname",s(reader,item + "/CurrencyRef/FullName")) ;
+      rows.SetValue("currencyid",s(reader,item + "/CurrencyRef/ListID")) ;
+      rows.SetValue("exchangerate",s(reader,item + "/ExchangeRate")) ;
+      rows.SetValue("memo",s(reader,item + "/Memo")) ;
       /// Add the row.
-      rows.SY() ;
+      rows.EndRow() ;
     }
   }
 

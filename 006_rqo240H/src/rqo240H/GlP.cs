@@ -4,7 +4,7 @@ using System.Data.SqlTypes;
 
 namespace rqo240H {
   internal class GlP:VendorCreditExecutorBase, MM {
-  public void mU(llT rows) {
+  public void Run(OperationContext rows) {
     int rowCount=0 ;
     string nextRow=rows.Wo("rows@next") ;
     string connectionGuid=rows.Wo("connectionguid") ;
@@ -162,7 +162,7 @@ namespace rqo240H {
           // Set the xml...
           bill.SB(query.K(index)) ;
           /// Clear the current buffer.
-          rows.Wt(null) ;
+          rows.RestartRow(null) ;
 
           /// Add the row to the memory structure, but only according to outputitem
           /// For lines, check for presence of at least one item line, for expanses check for presence of at least one expense line
@@ -187,8 +187,8 @@ namespace rqo240H {
               continue ;
             }
             /// This rowset has no next, but we still have to check of appended child tables in the RowInfoSet have a next link. We add a blank row to make sure this is detected.
-            rows.aZ("rows@next",rowCount + "") ;
-            rows.SY() ;
+            rows.SetValue("rows@next",rowCount + "") ;
+            rows.EndRow() ;
           }
         }
 
@@ -229,7 +229,7 @@ namespace rqo240H {
               // Set the xml...
               bill.SB(query.K(index)) ;
               /// Clear the current buffer.
-              rows.Wt(null) ;
+              rows.RestartRow(null) ;
 
               /// Add the row to the memory structure, but only according to outputitem
               /// For lines, check for presence of at least one item line, for expanses check for presence of at least one expense line
@@ -254,8 +254,8 @@ namespace rqo240H {
                   continue ;
                 }
                 /// This rowset has no next, but we still have to check of appended child tables in the RowInfoSet have a next link. We add a blank row to make sure this is detected.
-                rows.aZ("rows@next",rowCount + "") ;
-                rows.SY() ;
+                rows.SetValue("rows@next",rowCount + "") ;
+                rows.EndRow() ;
               }
             }
 

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace rqo240H {
 internal class GlR : InventoryAdjustmentExecutorBase, MM {
-public void mU(llT context){
+public void Run(OperationContext context){
 int rowCount=0;
 string nextRow=context.Wo("rows@next");
 string connectionId=context.Wo("connectionguid");
@@ -112,7 +112,7 @@ break;
 lqD row=new lqD();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
-context.Wt(null);
+context.RestartRow(null);
 if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.O()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
@@ -121,8 +121,8 @@ h(context,row,rowCount+"", retElements);
 h(context,row,"", retElements);
 }
 }else if (request.M()>0){
-context.aZ("rows@next",Convert.ToString(rowCount));
-context.SY();
+context.SetValue("rows@next",Convert.ToString(rowCount));
+context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
@@ -144,7 +144,7 @@ break;
 lqD row=new lqD();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
-context.Wt(null);
+context.RestartRow(null);
 if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.O()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
@@ -153,8 +153,8 @@ h(context,row,rowCount+"", retElements);
 h(context,row,"", retElements);
 }
 }else if (request.M()>0){
-context.aZ("rows@next",Convert.ToString(rowCount));
-context.SY();
+context.SetValue("rows@next",Convert.ToString(rowCount));
+context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){

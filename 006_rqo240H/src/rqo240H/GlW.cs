@@ -6,7 +6,7 @@ namespace rqo240H
 {
 	internal class GlW: CreditCardCreditExecutorBase,MM
 	{
-		public void mU(llT rsMetaData)
+		public void Run(OperationContext rsMetaData)
 		{
 			int iEnteredRows = 0;
 			string rowsNext=rsMetaData.Wo("rows@next");
@@ -157,7 +157,7 @@ namespace rqo240H
 							lMy rrRow=new lMy();
 							rrRow.Sk("EnforceMaxLength=False");
 							rrRow.SB(rrMD4.K(i));
-							rsMetaData.Wt(null);							
+							rsMetaData.RestartRow(null);							
 							if ((outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && rrRow.b()>0) || (outputItem.Equals("expenseitem") && rrRow.p()>0)))
 							{
 								iEnteredRows++;						
@@ -174,8 +174,8 @@ namespace rqo240H
 							{
 							    if (rrMD4.M()>0)
 							    {
-								    rsMetaData.aZ("rows@next",""+iEnteredRows);											
-								    rsMetaData.SY();
+								    rsMetaData.SetValue("rows@next",""+iEnteredRows);											
+								    rsMetaData.EndRow();
 							    }
 							}
 							i++;
@@ -211,7 +211,7 @@ namespace rqo240H
 									lMy rrRow=new lMy();
 									rrRow.Sk("EnforceMaxLength=False");
 									rrRow.SB(rrMD4.K(i));
-									rsMetaData.Wt(null);							
+									rsMetaData.RestartRow(null);							
 									if ((outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && rrRow.b()>0) || (outputItem.Equals("expenseitem") && rrRow.p()>0)))
 									{
 										iEnteredRows++;				
@@ -228,8 +228,8 @@ namespace rqo240H
 									{
 										if (rrMD4.M()>0)
 										{
-											rsMetaData.aZ("rows@next",""+iEnteredRows);											
-											rsMetaData.SY();
+											rsMetaData.SetValue("rows@next",""+iEnteredRows);											
+											rsMetaData.EndRow();
 										}
 									}
 									i++;

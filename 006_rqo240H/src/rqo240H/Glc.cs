@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace rqo240H {
 internal class Glc : InvoiceExecutorBase, MM {
-public void mU(llT context){
+public void Run(OperationContext context){
 int rowCount=0;
 System.Globalization.CultureInfo culture=System.Globalization.CultureInfo.CurrentCulture;
 if(!Ro.bo(context.Wo("rcculture"))){
@@ -117,7 +117,7 @@ break;
 lZx row=new lZx();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
-context.Wt(null);
+context.RestartRow(null);
 if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.bH()>0)||(outputItem.Equals("linkedtxn")&&row.bp()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
@@ -126,8 +126,8 @@ l(context,row,rowCount+"", retElements,culture);
 l(context,row,"", retElements,culture);
 }
 }else if (request.M()>0){
-context.aZ("rows@next",Convert.ToString(rowCount));
-context.SY();
+context.SetValue("rows@next",Convert.ToString(rowCount));
+context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
@@ -149,7 +149,7 @@ break;
 lZx row=new lZx();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
-context.Wt(null);
+context.RestartRow(null);
 if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.bH()>0)||(outputItem.Equals("linkedtxn")&&row.bp()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
@@ -158,8 +158,8 @@ l(context,row,rowCount+"", retElements,culture);
 l(context,row,"", retElements,culture);
 }
 }else if (request.M()>0){
-context.aZ("rows@next",Convert.ToString(rowCount));
-context.SY();
+context.SetValue("rows@next",Convert.ToString(rowCount));
+context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){

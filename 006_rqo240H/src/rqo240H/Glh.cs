@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace rqo240H {
 internal class Glh : ItemExecutorBase, MM {
-public void mU(llT context){
+public void Run(OperationContext context){
 int rowCount=0;
 string nextRow=context.Wo("rows@next");
 string connectionId=context.Wo("connectionguid");
@@ -123,7 +123,7 @@ break;
 lZD row=new lZD();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
-context.Wt(null);
+context.RestartRow(null);
 if(outputItem.Equals("entity")||(outputItem.Equals("lineitem")&&row.u()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
@@ -132,8 +132,8 @@ Ij(context,row,rowCount+"");
 Ij(context,row,"");
 }
 }else if (request.M()>0 && outputItem.Equals("lineitem")){
-context.aZ("rows@next",Convert.ToString(rowCount));
-context.SY();
+context.SetValue("rows@next",Convert.ToString(rowCount));
+context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
@@ -155,7 +155,7 @@ break;
 lZD row=new lZD(context);
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
-context.Wt(null);
+context.RestartRow(null);
 if(outputItem.Equals("entity")||(outputItem.Equals("lineitem")&&row.u()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
@@ -164,8 +164,8 @@ Ij(context,row,rowCount+"");
 Ij(context,row,"");
 }
 }else if (request.M()>0 && outputItem.Equals("lineitem")){
-context.aZ("rows@next",Convert.ToString(rowCount));
-context.SY();
+context.SetValue("rows@next",Convert.ToString(rowCount));
+context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){

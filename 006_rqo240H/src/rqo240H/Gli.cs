@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 namespace rqo240H {
 internal class Gli : EstimateExecutorBase, MM {
-public void mU(llT context){
+public void Run(OperationContext context){
 int rowCount=0;
 string nextRow=context.Wo("rows@next");
 string connectionId=context.Wo("connectionguid");
@@ -90,7 +90,7 @@ break;
 lPl row=new lPl();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
-context.Wt(null);
+context.RestartRow(null);
 if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.Q()>0)||(outputItem.Equals("linkedtxn")&&row.b()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
@@ -99,8 +99,8 @@ i(context,row,rowCount+"", new lTq<string>());
 i(context,row,"", new lTq<string>());
 }
 }else if (request.M()>0){
-context.aZ("rows@next",Convert.ToString(rowCount));
-context.SY();
+context.SetValue("rows@next",Convert.ToString(rowCount));
+context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){
@@ -122,7 +122,7 @@ break;
 lPl row=new lPl();
 row.Sk("EnforceMaxLength=False");
 row.SB(request.K(index));
-context.Wt(null);
+context.RestartRow(null);
 if(outputItem.Equals("transaction")||(outputItem.Equals("lineitem")&&row.Q()>0)||(outputItem.Equals("linkedtxn")&&row.b()>0)){
 rowCount++;
 if(maxResults!=rowCount&&request.M()!=0){
@@ -131,8 +131,8 @@ i(context,row,rowCount+"", new lTq<string>());
 this.G(context,row);
 }
 }else if (request.M()>0){
-context.aZ("rows@next",Convert.ToString(rowCount));
-context.SY();
+context.SetValue("rows@next",Convert.ToString(rowCount));
+context.EndRow();
 }
 }
 if(maxResults==rowCount&&maxResults!=0 || request.M()==0){

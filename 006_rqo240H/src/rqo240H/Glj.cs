@@ -7,7 +7,7 @@ namespace rqo240H
 	internal class Glj: CreditMemoExecutorBase,MM
 	{
 		private static string searchName="searchcreditmemos";
-		public void mU(llT rsMetaData)
+		public void Run(OperationContext rsMetaData)
 		{
 			int iEnteredRows = 0;
 			string rowsNext=rsMetaData.Wo("rows@next");
@@ -125,7 +125,7 @@ namespace rqo240H
 							lMe rrRow=new lMe();
 							rrRow.Sk("EnforceMaxLength=False");
 							rrRow.SB(rrMD4.K(i));
-							rsMetaData.Wt(null);							
+							rsMetaData.RestartRow(null);							
 							if ((outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && rrRow.ww()>0) || (outputItem.Equals("linkedtxn") && rrRow.wm()>0)))
 							{
 								iEnteredRows++;						
@@ -142,8 +142,8 @@ namespace rqo240H
 							{
 							    if (rrMD4.M()>0)
 							    {
-								    rsMetaData.aZ("rows@next",""+iEnteredRows);											
-								    rsMetaData.SY();
+								    rsMetaData.SetValue("rows@next",""+iEnteredRows);											
+								    rsMetaData.EndRow();
 							    }
 							}
 							i++;
@@ -179,7 +179,7 @@ namespace rqo240H
 									lMe rrRow=new lMe();
 									rrRow.Sk("EnforceMaxLength=False");
 									rrRow.SB(rrMD4.K(i));
-									rsMetaData.Wt(null);							
+									rsMetaData.RestartRow(null);							
 									if ((outputItem.Equals("transaction") || (outputItem.Equals("lineitem") && rrRow.ww()>0) || (outputItem.Equals("linkedtxn") && rrRow.wm()>0)))
 									{
 										iEnteredRows++;				
@@ -196,8 +196,8 @@ namespace rqo240H
 									{
 										if (rrMD4.M()>0)
 										{
-											rsMetaData.aZ("rows@next",""+iEnteredRows);											
-											rsMetaData.SY();
+											rsMetaData.SetValue("rows@next",""+iEnteredRows);											
+											rsMetaData.EndRow();
 										}
 									}
 									i++;

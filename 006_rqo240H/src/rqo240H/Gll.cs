@@ -6,7 +6,7 @@ namespace rqo240H
 	internal class Gll: CustomerExecutorBase,MM
 	{
 		private static string searchName="searchcustomers";
-		public void mU(llT rsMetaData)
+		public void Run(OperationContext rsMetaData)
 		{
 			int iEnteredRows = 0;
 			string rowsNext=rsMetaData.Wo("rows@next");
@@ -151,7 +151,7 @@ namespace rqo240H
 						rrRow.SP(rsMetaData.Wo(""));
 						rrRow.Sk("EnforceMaxLength=False");
 						rrRow.SB(rrMD4.K(i));
-						rsMetaData.Wt(null);					
+						rsMetaData.RestartRow(null);					
 						if (!rrRow.PO().Equals("") && includeJobs==false)
 						{
 							i++;
@@ -173,8 +173,8 @@ namespace rqo240H
 						{
 							if (rrMD4.M()>0)
 							{
-								rsMetaData.aZ("rows@next",""+iEnteredRows);											
-								rsMetaData.SY();
+								rsMetaData.SetValue("rows@next",""+iEnteredRows);											
+								rsMetaData.EndRow();
 							}
 						}
 						i++;
@@ -211,7 +211,7 @@ namespace rqo240H
 									rrRow.SP(rsMetaData.Wo(""));
 									rrRow.Sk("EnforceMaxLength=False");
 									rrRow.SB(rrMD4.K(i));
-									rsMetaData.Wt(null);				
+									rsMetaData.RestartRow(null);				
 							        string outputItem=Ro.uo(rsMetaData.Wo("outputitem"),"entity");
 							        if (!rrRow.PO().Equals("") && includeJobs==false)
 							        {
@@ -234,8 +234,8 @@ namespace rqo240H
 									{
 										if (rrMD4.M()>0)
 										{
-											rsMetaData.aZ("rows@next",""+iEnteredRows);											
-											rsMetaData.SY();
+											rsMetaData.SetValue("rows@next",""+iEnteredRows);											
+											rsMetaData.EndRow();
 										}
 									}
 									i++;

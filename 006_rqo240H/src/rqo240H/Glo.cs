@@ -5,7 +5,7 @@ using System.Xml.XPath;
 
 namespace rqo240H {
     internal class Glo : CreditCardChargeExecutorBase, MM {
-        public void mU(llT c) {
+        public void Run(OperationContext c) {
             int rowCount = 0;
             string nextRows = c.Wo("rows@next");
             string connectionGuid = c.Wo("connectionguid");
@@ -143,7 +143,7 @@ namespace rqo240H {
                         lMj charge = new lMj();
                         charge.Sk("EnforceMaxLength=False");
                         charge.SB(query.K(i));
-                        c.Wt(null);
+                        c.RestartRow(null);
                         flag = !outputItem.Equals("transaction") && (!outputItem.Equals("lineitem") || !(charge.x() > 0)) && (!outputItem.Equals("expenseitem") || !(charge.K() > 0));
                         if (!flag) {
                             rowCount++;
@@ -156,8 +156,8 @@ namespace rqo240H {
                         } else {
                             flag = query.M() <= 0;
                             if (!flag) {
-                                c.aZ("rows@next", rowCount.ToString());
-                                c.SY();
+                                c.SetValue("rows@next", rowCount.ToString());
+                                c.EndRow();
                             }
                         }
                     }
@@ -184,7 +184,7 @@ namespace rqo240H {
                                 lMj charge = new lMj();
                                 charge.Sk("EnforceMaxLength=False");
                                 charge.SB(query.K(i));
-                                c.Wt(null);
+                                c.RestartRow(null);
                                 flag = !outputItem.Equals("transaction") && (!outputItem.Equals("lineitem") || !(charge.x() > 0)) && (!outputItem.Equals("expenseitem") || !(charge.K() > 0));
                                 if (!flag) {
                                     rowCount++;
@@ -197,8 +197,8 @@ namespace rqo240H {
                                 } else {
                                     flag = query.M() <= 0;
                                     if (!flag) {
-                                        c.aZ("rows@next", rowCount.ToString());
-                                        c.SY();
+                                        c.SetValue("rows@next", rowCount.ToString());
+                                        c.EndRow();
                                     }
                                 }
                             }

@@ -17,7 +17,7 @@ namespace rqo240H {
 			client = new GKZ(this, this);
 		}
 
-		public GoT(llT settings) : this() {
+		public GoT(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 

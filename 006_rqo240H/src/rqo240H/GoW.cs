@@ -14,7 +14,7 @@ namespace rqo240H {
         private readonly bool hasFile;
         private bool record;
         private string[] fileLines;
-        private readonly llT config;
+        private readonly OperationContext config;
         private string responseData = "";
         private readonly string newLine = "\n";
         private int requestStart = -1;
@@ -22,7 +22,7 @@ namespace rqo240H {
         private int responseStart = -1;
         private int responseEnd = -1;
 
-        public GoW(llT settings) {
+        public GoW(OperationContext settings) {
             config = settings;
 
             filePath = settings.Wo("");

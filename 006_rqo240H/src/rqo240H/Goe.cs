@@ -14,7 +14,7 @@ namespace rqo240H {
 			client = new GPi(this, this);
 		}
 
-		public Goe(llT settings) : this() {
+		public Goe(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 

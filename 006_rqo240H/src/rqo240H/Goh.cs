@@ -14,7 +14,7 @@ namespace rqo240H {
 			client = new GPB(this, this);
 		}
 
-		public Goh(llT settings) : this() {
+		public Goh(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 

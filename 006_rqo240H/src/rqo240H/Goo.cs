@@ -1,14 +1,14 @@
 namespace rqo240H
 {
     /// <summary>
-    /// There is no parameterless constructor, so an llT argument is always supplied.
+    /// There is no parameterless constructor, so an OperationContext argument is always supplied.
     /// </summary>
     internal class Goo : lZZ, lSc
     {
         /// <summary>
         /// The base runs with no listener, then lSy.cU receives this.
         /// </summary>
-        public Goo(llT accessRestrictedProperties)
+        public Goo(OperationContext accessRestrictedProperties)
         {
             lSy.cU(accessRestrictedProperties, this);
         }

@@ -5,7 +5,7 @@ namespace rqo240H
     {
         #region MM Members
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             Guh record = new Guh(request);
             try
@@ -33,7 +33,7 @@ namespace rqo240H
             return pagenum;
         }
 
-        private void UpdateVendorCredit(llT request, Guh record)
+        private void UpdateVendorCredit(OperationContext request, Guh record)
         {
             string id = request.Wo("id");
             bool isGreater;

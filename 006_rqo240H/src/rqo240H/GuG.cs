@@ -5,7 +5,7 @@ namespace rqo240H
     {
         #region MM Members
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             GGu record = new GGu(request);
             try
@@ -30,7 +30,7 @@ namespace rqo240H
             int pagenum = 1;
             return pagenum;
         }
-        private void UpdateTimeTracking(llT request, GGu record)
+        private void UpdateTimeTracking(OperationContext request, GGu record)
         {
             string id = request.Wo("id");
             bool isGreater;

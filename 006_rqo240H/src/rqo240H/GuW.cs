@@ -4,7 +4,7 @@ namespace rqo240H
     class GuW : SalesOrderExecutorBase, MM
     {
         #region MM Members
-public void mU(llT request)
+public void Run(OperationContext request)
 {
     GjD record = new GjD(request);
     try
@@ -25,7 +25,7 @@ public string mj()
 
         #endregion
 
-private void UpdateSalesOrder(llT request, GjD record)
+private void UpdateSalesOrder(OperationContext request, GjD record)
 {
     lMS customer = new lMS(request);
     string billing, shipping, id;

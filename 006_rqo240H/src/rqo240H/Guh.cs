@@ -16,7 +16,7 @@ namespace rqo240H {
 			client = new VendorCredit(this, this);
 		}
 
-		public Guh(llT settings) : this() {
+		public Guh(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 

@@ -6,7 +6,7 @@ namespace rqo240H
         public Gui()
         {
         }
-        public Gui(llT request)
+        public Gui(OperationContext request)
         {
             lSy.cU(request, this);
         }

@@ -5,7 +5,7 @@ namespace rqo240H
     {
         #region MM Members
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             GjF record = new GjF(request);
             try
@@ -38,7 +38,7 @@ namespace rqo240H
             return pagenum;
         }
 
-        private void UpdateSalesReceipt(llT request, GjF record)
+        private void UpdateSalesReceipt(OperationContext request, GjF record)
         {
             #region Begin
             lMS customer = new lMS(request);

@@ -5,7 +5,7 @@ namespace rqo240H
     {
         #region MM Members
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             GGW record = new GGW(request);
             try
@@ -30,7 +30,7 @@ namespace rqo240H
 
         #endregion
 
-        private void UpdateStatementCharge(llT request, GGW record)
+        private void UpdateStatementCharge(OperationContext request, GGW record)
         {
             string id = request.Wo("id");
             bool isGreater;

@@ -12,7 +12,7 @@ namespace rqo240H
             return s;
         }
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             Goe record = new Goe(request);
             try
@@ -35,7 +35,7 @@ namespace rqo240H
             return pagenum;
         }
 
-        private void UpdateReceivePayment(llT request, Goe record)
+        private void UpdateReceivePayment(OperationContext request, Goe record)
         {
             string id;
             bool isGreater;

@@ -5,7 +5,7 @@ namespace rqo240H
     {
         #region MM Members
 
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             Gui record = new Gui(request);
             try
@@ -30,7 +30,7 @@ namespace rqo240H
             int pagenum = 1;
             return pagenum;
         }
-        private void UpdateVendor(llT request, Gui record)
+        private void UpdateVendor(OperationContext request, Gui record)
         {
             string id = request.Wo("id");
             bool isGreater;

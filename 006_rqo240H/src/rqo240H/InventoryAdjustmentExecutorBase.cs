@@ -61,7 +61,7 @@ namespace rqo240H {
         /// Copies header fields into the request. Only fields that are null are skipped, so an
         /// empty string is still set and sent.
         /// </summary>
-        protected internal void F(llT pi, lqD oRows) {
+        protected internal void F(OperationContext pi, lqD oRows) {
             bool e = pi.Wo("referencenumber") == null;
             if (!e)
             {
@@ -124,7 +124,7 @@ namespace rqo240H {
         /// Fills adjustment lines from the item# inputs. Hg() selects the mode: 0 builds new lines
         /// from scratch, 1 edits the lines already on oRows according to item_behavior.
         /// </summary>
-        protected internal void A(llT pi, lqD oRows)
+        protected internal void A(OperationContext pi, lqD oRows)
         {
 
             String[] itemlineids = null;
@@ -145,21 +145,21 @@ namespace rqo240H {
             if (Hg() == 1)
             {
               // In update mode the number of rows comes from the item_behavior input.
-              numItems = pi.Wa("item_behavior");
+              numItems = pi.InputCount("item_behavior");
             }
             else if (Hg() == 0)
             {
-                    lua macros = pi.SR();
-                    string[] items = macros.Wg("item*");
+                    AttributeBag macros = pi.Inputs();
+                    string[] items = macros.FindNames("item*");
                     numItems = 0;
                     // In add mode the row count is the highest count found among all item* inputs,
                     // so a row is processed when any one of its fields is present, e.g. itemname
                     // given 3 times and itemid 2 times gives 3 rows.
                     for (int iter = 0; iter < items.Length; iter++)
                     {
-                        if (macros.WX(items[iter]) > numItems)
+                        if (macros.ValueCount(items[iter]) > numItems)
                         {
-                          numItems = macros.WX(items[iter]);
+                          numItems = macros.ValueCount(items[iter]);
                         }
                     }
                     // Clears any existing lines so that add mode starts with an empty list.
@@ -169,19 +169,19 @@ namespace rqo240H {
             String updalineids = "";
             for (int i = 0; i < numItems; i++)
             {
-                string itmlnid = pi.ag("itemlineid", i);
-                string itmnme = pi.ag("itemname", i);
-                string itmid = pi.ag("itemid", i);
-                string itmnquty = pi.ag("itemnewquantity", i);
-                string itmnvlue = pi.ag("itemnewvalue", i);
-                string itmquty = pi.ag("itemquantitydiff", i);
-                string itmvlue = pi.ag("itemvaluediff", i);
-                string itmserno = pi.ag("itemserialnumber", i);
-                string itmsnaor = pi.ag("itemserialnumberaddedorremoved", i);
-                string itmlcid  = pi.ag("iteminventorysitelocationid", i);
-                string itmlname  = pi.ag("iteminventorysitelocationname", i);
-                string itmln = pi.ag("itemlotnumber", i);
-                string itmbhvr = pi.ag("item_behavior", i);
+                string itmlnid = pi.GetInputAt("itemlineid", i);
+                string itmnme = pi.GetInputAt("itemname", i);
+                string itmid = pi.GetInputAt("itemid", i);
+                string itmnquty = pi.GetInputAt("itemnewquantity", i);
+                string itmnvlue = pi.GetInputAt("itemnewvalue", i);
+                string itmquty = pi.GetInputAt("itemquantitydiff", i);
+                string itmvlue = pi.GetInputAt("itemvaluediff", i);
+                string itmserno = pi.GetInputAt("itemserialnumber", i);
+                string itmsnaor = pi.GetInputAt("itemserialnumberaddedorremoved", i);
+                string itmlcid  = pi.GetInputAt("iteminventorysitelocationid", i);
+                string itmlname  = pi.GetInputAt("iteminventorysitelocationname", i);
+                string itmln = pi.GetInputAt("itemlotnumber", i);
+                string itmbhvr = pi.GetInputAt("item_behavior", i);
                 if (!oIterKeys.Contains(itmlnid))
                 {
                   oIterKeys.Add(itmlnid);
@@ -355,74 +355,74 @@ namespace rqo240H {
         /// Copies the saved record's header fields to the output. An empty oSet means all fields;
         /// otherwise only the qbXML element names it contains are written.
         /// </summary>
-        private void M(llT pi, lqD oRows, lTq<string> oSet)
+        private void M(OperationContext pi, lqD oRows, lTq<string> oSet)
         {
           int setSize = oSet.i();
           if (setSize == 0  || oSet.Contains("TxnID")){
-            pi.aZ("id", oRows.z());}
+            pi.SetValue("id", oRows.z());}
           
           if (setSize == 0  || oSet.Contains("RefNumber"))
           {
-            pi.aZ("referencenumber", oRows.aD());
+            pi.SetValue("referencenumber", oRows.aD());
           }
           if (setSize == 0  || oSet.Contains("AccountRef"))
           {
-            pi.aZ("accountid", oRows.D());
-            pi.aZ("account", oRows.M());
+            pi.SetValue("accountid", oRows.D());
+            pi.SetValue("account", oRows.M());
           }
           if (setSize == 0  || oSet.Contains("ClassRef"))
           {
-            pi.aZ("classid", oRows.T());
-            pi.aZ("class", oRows.G());
+            pi.SetValue("classid", oRows.T());
+            pi.SetValue("class", oRows.G());
           }
           if (setSize == 0  || oSet.Contains("CustomerRef"))
           {
-            pi.aZ("customerid", oRows.Q());
-            pi.aZ("customername", oRows.F());
+            pi.SetValue("customerid", oRows.Q());
+            pi.SetValue("customername", oRows.F());
           }
           if(setSize == 0 || oSet.Contains("Memo")){
-            pi.aZ("memo", oRows.K());
+            pi.SetValue("memo", oRows.K());
           }
           // Date, time created and time modified are written only when they have a value, so empty
           // values are not output.
           if ((setSize == 0  || oSet.Contains("TxnDate")) && !Ro.bo( oRows.aM()))
           {
-            pi.aZ("date", oRows.aM());
+            pi.SetValue("date", oRows.aM());
           }
           if (setSize == 0  || oSet.Contains("InventorySiteRef"))
           {
-            pi.aZ("inventorysiteid", oRows.Sk("InventorySiteId"));
-            pi.aZ("inventorysite", oRows.Sk("InventorySiteName"));
+            pi.SetValue("inventorysiteid", oRows.Sk("InventorySiteId"));
+            pi.SetValue("inventorysite", oRows.Sk("InventorySiteName"));
           }
           if ((setSize == 0  || oSet.Contains("TimeCreated")) && ! Ro.bo( oRows.Sk("TimeCreated")))
           {
-            pi.aZ("timecreated", oRows.Sk("TimeCreated"));
+            pi.SetValue("timecreated", oRows.Sk("TimeCreated"));
           }
           if ((setSize == 0  || oSet.Contains("TimeModified")) && !Ro.bo( oRows.Sk("TimeModified")))
           {
-            pi.aZ("timemodified", oRows.Sk("TimeModified"));
+            pi.SetValue("timemodified", oRows.Sk("TimeModified"));
           }
           if(setSize == 0  || oSet.Contains("EditSequence"))
           {
-            pi.aZ("editsequence", oRows.Sk("EditSequence"));
+            pi.SetValue("editsequence", oRows.Sk("EditSequence"));
           }
           if (setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet"))
           {
             int temp = oRows.O();
-            pi.aZ("itemcount", "" + temp);
+            pi.SetValue("itemcount", "" + temp);
           }
           // Line details are added as one aggregate only when IncludeLineItems is true and at
           // least one line exists.
           if ((setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet")) && Ro.uE(pi.Wo("IncludeLineItems"), false) && oRows.O() > 0)
           {
-              pi.aZ("ItemAggregate", this.cH(oRows.HX(), "InventoryAdjustmentLineRet"));
+              pi.SetValue("ItemAggregate", this.cH(oRows.HX(), "InventoryAdjustmentLineRet"));
           }
         }
         /// <summary>
         /// Writes line fields. With perLine each line becomes its own output row at index 0 along
         /// with the header; otherwise all lines go into one row at indexes 0, 1, 2 and so on.
         /// </summary>
-        private void y(llT pi, lqD oRows, bool perLine, string nextRow, lTq<string> fieldSet) {
+        private void y(OperationContext pi, lqD oRows, bool perLine, string nextRow, lTq<string> fieldSet) {
 
           int index = -1;
           for (int iter = 0; iter < oRows.O(); iter++)
@@ -435,47 +435,47 @@ namespace rqo240H {
           {
             index ++;
           }
-            pi.jW("itemid", oRows.T(iter), index);
-            pi.jW("itemname", oRows.V(iter), index);
-            pi.jW("itemlineid", oRows.i(iter), index);
+            pi.SetValueAt("itemid", oRows.T(iter), index);
+            pi.SetValueAt("itemname", oRows.V(iter), index);
+            pi.SetValueAt("itemlineid", oRows.i(iter), index);
             if (!Ro.bo(oRows.h(iter)))
             {
-              pi.jW("itemnewquantity", oRows.h(iter), index);
+              pi.SetValueAt("itemnewquantity", oRows.h(iter), index);
             }
             if (!Ro.bo(oRows.y(iter)))
             {
-              pi.jW("itemnewvalue", oRows.y(iter), index);
+              pi.SetValueAt("itemnewvalue", oRows.y(iter), index);
             }
             if (!Ro.bo(oRows.x(iter)))
             {
-              pi.jW("itemquantitydiff", oRows.x(iter), index);
+              pi.SetValueAt("itemquantitydiff", oRows.x(iter), index);
             }
             if (!Ro.bo(oRows.e(iter)))
             {
-              pi.jW("itemvaluediff", oRows.e(iter), index);
+              pi.SetValueAt("itemvaluediff", oRows.e(iter), index);
             }
-            pi.jW("itemlotnumber", oRows.Sk("Adjustments[" + iter + "].LotNumber"), index);
-            pi.jW("itemserialnumber", oRows.Sk("Adjustments[" + iter + "].SerialNumber"), index);
-            pi.jW("itemserialnumberaddedorremoved", oRows.Sk("Adjustments[" + iter + "].SerialNumberAddedOrRemoved"), index);
-            pi.jW("iteminventorysitelocationid", oRows.Sk("Adjustments[" + iter + "].InventorySiteLocationId"), index);
-            pi.jW("iteminventorysitelocationname", oRows.Sk("Adjustments[" + iter + "].InventorySiteLocationName"), index);
+            pi.SetValueAt("itemlotnumber", oRows.Sk("Adjustments[" + iter + "].LotNumber"), index);
+            pi.SetValueAt("itemserialnumber", oRows.Sk("Adjustments[" + iter + "].SerialNumber"), index);
+            pi.SetValueAt("itemserialnumberaddedorremoved", oRows.Sk("Adjustments[" + iter + "].SerialNumberAddedOrRemoved"), index);
+            pi.SetValueAt("iteminventorysitelocationid", oRows.Sk("Adjustments[" + iter + "].InventorySiteLocationId"), index);
+            pi.SetValueAt("iteminventorysitelocationname", oRows.Sk("Adjustments[" + iter + "].InventorySiteLocationName"), index);
             // Line numbers in the output start at 1, while iter starts at 0.
-            pi.jW("itemlinenumber", "" + (iter + 1), index);
+            pi.SetValueAt("itemlinenumber", "" + (iter + 1), index);
 
             if (perLine)
             {
               this.M(pi, oRows, fieldSet);
-              pi.aZ("rows@next", nextRow);
-              pi.SY();
+              pi.SetValue("rows@next", nextRow);
+              pi.EndRow();
             }
           }
         }
 
-        protected internal void r(llT pi, lqD oRows) {
+        protected internal void r(OperationContext pi, lqD oRows) {
             this.V(pi, oRows,new lTq<string>());
         }
 
-        protected internal void V(llT pi, lqD oRows, lTq<string> fieldSet) {
+        protected internal void V(OperationContext pi, lqD oRows, lTq<string> fieldSet) {
             this.h(pi, oRows, "", fieldSet);
         }
 
@@ -483,7 +483,7 @@ namespace rqo240H {
       /// outputitem=lineitem gives one row per line; any other value gives one row that holds the
       /// header and every line.
       /// </summary>
-      protected internal void h(llT pi, lqD oRows, string nextRow, lTq<string> fieldSet)
+      protected internal void h(OperationContext pi, lqD oRows, string nextRow, lTq<string> fieldSet)
       {
             try
             {
@@ -497,8 +497,8 @@ namespace rqo240H {
               {
                 this.M(pi, oRows, fieldSet);
                 this.y(pi, oRows, false, nextRow, fieldSet);
-                pi.aZ("rows@next", nextRow);
-                pi.SY();
+                pi.SetValue("rows@next", nextRow);
+                pi.EndRow();
               }
 
             }
@@ -512,22 +512,22 @@ namespace rqo240H {
         /// <summary>
         /// Each of these sets the operation on the request and then sends it through lay.Ij.
         /// </summary>
-        protected internal void C(llT pi, lqD oRows) {
+        protected internal void C(OperationContext pi, lqD oRows) {
             oRows.ax();
             lay.Ij(oRows, pi, null);
         }
 
-        protected internal void N(llT pi, lqD oRows, string value) {
+        protected internal void N(OperationContext pi, lqD oRows, string value) {
             oRows.WT(value);
             lay.Ij(oRows, pi, null);
         }
 
-        protected internal void b(llT pi, lqD oRows) {
+        protected internal void b(OperationContext pi, lqD oRows) {
             oRows.ai();
             lay.Ij(oRows, pi, null);
         }
 
-        protected internal void e(llT pi, lqD oRows) {
+        protected internal void e(OperationContext pi, lqD oRows) {
             oRows.Sk("UpdateAdjustInventory");
             lay.Ij(oRows, pi, null);
         }

@@ -11,7 +11,7 @@ namespace rqo240H {
 	/// </summary>
 	internal class InvoiceExecutorBase : lSy {
 
-		protected internal void l(llT request, lZx invoice) {
+		protected internal void l(OperationContext request, lZx invoice) {
 			if (request.Wo("referencenumber") != null) {
 				invoice.SetRefNumber(request.Wo("referencenumber"));
 			}
@@ -32,59 +32,59 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void G(llT request, lZx invoice) {
+		protected internal void G(OperationContext request, lZx invoice) {
 			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
 				int at = LineAt(request, "item_behavior", "itemlineid", n, invoice.bH(), i => invoice.Line(i) == null ? null : ((Gqj) invoice.Line(i)).D(), invoice.RemoveLine, () => invoice.AddLine(), (i, value) => invoice.Line(i).N(value));
 				if (at < 0) {
 					continue;
 				}
 				GKo line = invoice.Line(at);
-				if (w(request.ag("itemname", n))) {
-					line.F(request.ag("itemname", n));
+				if (w(request.GetInputAt("itemname", n))) {
+					line.F(request.GetInputAt("itemname", n));
 				}
-				if (w(request.ag("itemid", n))) {
-					line.A(request.ag("itemid", n));
+				if (w(request.GetInputAt("itemid", n))) {
+					line.A(request.GetInputAt("itemid", n));
 				}
-				if (w(request.ag("itemdescription", n))) {
-					line.h(request.ag("itemdescription", n));
+				if (w(request.GetInputAt("itemdescription", n))) {
+					line.h(request.GetInputAt("itemdescription", n));
 				}
-				if (w(request.ag("itemquantity", n))) {
-					line.b(request.ag("itemquantity", n));
+				if (w(request.GetInputAt("itemquantity", n))) {
+					line.b(request.GetInputAt("itemquantity", n));
 				}
-				if (w(request.ag("itemrate", n))) {
-					line.Xg(request.ag("itemrate", n));
+				if (w(request.GetInputAt("itemrate", n))) {
+					line.Xg(request.GetInputAt("itemrate", n));
 				}
-				if (w(request.ag("itemamount", n))) {
-					line.y(request.ag("itemamount", n));
+				if (w(request.GetInputAt("itemamount", n))) {
+					line.y(request.GetInputAt("itemamount", n));
 				}
 			}
 		}
 
-		protected internal void G(llT request, lZx invoice, string id) {
+		protected internal void G(OperationContext request, lZx invoice, string id) {
 			invoice.GetById(id);
 			lay.Ij(invoice, request, null);
 		}
 
-		protected internal void T(llT request, lZx invoice) {
+		protected internal void T(OperationContext request, lZx invoice) {
 			invoice.Add();
 			lay.Ij(invoice, request, null);
 		}
 
-		protected internal void i(llT request, lZx invoice) {
+		protected internal void i(OperationContext request, lZx invoice) {
 			invoice.Update();
 			lay.Ij(invoice, request, null);
 		}
 
-		protected internal void V(llT request, lZx invoice) {
+		protected internal void V(OperationContext request, lZx invoice) {
 			invoice.Delete();
 			lay.Ij(invoice, request, null);
 		}
 
-		protected internal void u(llT request, lZx invoice) {
+		protected internal void u(OperationContext request, lZx invoice) {
 			F(request, invoice.HX());
 		}
 
-		protected internal void l(llT request, lZx invoice, CultureInfo culture) {
+		protected internal void l(OperationContext request, lZx invoice, CultureInfo culture) {
 			l(request, invoice, "", new lTq<string>(), culture);
 		}
 
@@ -92,39 +92,39 @@ namespace rqo240H {
 		/// Writes the invoice as one row, its lines as itemlineid#, itemname#, itemid#, itemdescription#, itemquantity#,
 		/// itemrate#, itemamount#; amounts in the culture given. A non-empty next gives rows@next.
 		/// </summary>
-		protected internal void l(llT request, lZx invoice, string next, lTq<string> columns, CultureInfo culture) {
-			request.aZ("id", invoice.GetId());
-			request.aZ("editsequence", invoice.GetEditSequence());
-			request.aZ("timecreated", invoice.GetTimeCreated());
-			request.aZ("timemodified", invoice.GetTimeModified());
-			request.aZ("referencenumber", invoice.GetRefNumber());
-			request.aZ("date", invoice.GetDate());
-			request.aZ("memo", invoice.GetMemo());
-			request.aZ("customername", invoice.GetCustomerName());
-			request.aZ("customerid", invoice.GetCustomerId());
-			request.aZ("duedate", invoice.GetDueDate());
-			request.aZ("ponumber", invoice.GetPONumber());
-			request.aZ("subtotal", Amount(invoice.GetSubtotal(), culture));
-			request.aZ("balanceremaining", Amount(invoice.GetBalanceRemaining(), culture));
-			request.aZ("ispaid", invoice.GetIsPaid() ? "true" : "false");
+		protected internal void l(OperationContext request, lZx invoice, string next, lTq<string> columns, CultureInfo culture) {
+			request.SetValue("id", invoice.GetId());
+			request.SetValue("editsequence", invoice.GetEditSequence());
+			request.SetValue("timecreated", invoice.GetTimeCreated());
+			request.SetValue("timemodified", invoice.GetTimeModified());
+			request.SetValue("referencenumber", invoice.GetRefNumber());
+			request.SetValue("date", invoice.GetDate());
+			request.SetValue("memo", invoice.GetMemo());
+			request.SetValue("customername", invoice.GetCustomerName());
+			request.SetValue("customerid", invoice.GetCustomerId());
+			request.SetValue("duedate", invoice.GetDueDate());
+			request.SetValue("ponumber", invoice.GetPONumber());
+			request.SetValue("subtotal", Amount(invoice.GetSubtotal(), culture));
+			request.SetValue("balanceremaining", Amount(invoice.GetBalanceRemaining(), culture));
+			request.SetValue("ispaid", invoice.GetIsPaid() ? "true" : "false");
 			for (int n = 0; n < invoice.bH(); n++) {
 				GKo line = invoice.Line(n);
 				if (line == null) {
 					continue;
 				}
-				request.jW("itemlineid", ((Gqj) line).D(), n);
-				request.jW("itemname", ((Gql) line).i(), n);
-				request.jW("itemid", line.N(), n);
-				request.jW("itemdescription", line.A(), n);
-				request.jW("itemquantity", ((Gql) line).y(), n);
-				request.jW("itemrate", line.i(), n);
-				request.jW("itemamount", Amount(line.Q(), culture), n);
+				request.SetValueAt("itemlineid", ((Gqj) line).D(), n);
+				request.SetValueAt("itemname", ((Gql) line).i(), n);
+				request.SetValueAt("itemid", line.N(), n);
+				request.SetValueAt("itemdescription", line.A(), n);
+				request.SetValueAt("itemquantity", ((Gql) line).y(), n);
+				request.SetValueAt("itemrate", line.i(), n);
+				request.SetValueAt("itemamount", Amount(line.Q(), culture), n);
 			}
 			Lines(request, invoice.HX());
 			if (!Ro.bo(next)) {
-				request.aZ("rows@next", next);
+				request.SetValue("rows@next", next);
 			}
-			request.SY();
+			request.EndRow();
 		}
 
 		private static string Amount(string value, CultureInfo culture) {

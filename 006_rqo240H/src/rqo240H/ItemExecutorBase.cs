@@ -6,17 +6,17 @@ namespace rqo240H {
 	/// </summary>
 	internal class ItemExecutorBase : lSy {
 
-		protected internal void II(llT request, lZD item, string id) {
+		protected internal void II(OperationContext request, lZD item, string id) {
 			item.GetById(id);
 			lay.Ij(item, request, null);
 		}
 
-		protected internal void IY(llT request, lZD item, string name) {
+		protected internal void IY(OperationContext request, lZD item, string name) {
 			item.GetByName(name);
 			lay.Ij(item, request, null);
 		}
 
-		protected internal void T(llT request, lZD item) {
+		protected internal void T(OperationContext request, lZD item) {
 			if (!Ro.bo(request.Wo("isactive"))) {
 				item.SetIsActive(GuD.b(request.Wo("isactive")));
 			}
@@ -38,21 +38,21 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void u(llT request, lZD item) {
+		protected internal void u(OperationContext request, lZD item) {
 			item.Update();
 			lay.Ij(item, request, null);
 		}
 
-		protected internal void e(llT request, lZD item) {
+		protected internal void e(OperationContext request, lZD item) {
 			item.Delete();
 			lay.Ij(item, request, null);
 		}
 
-		protected internal void x(llT request, lZD item) {
+		protected internal void x(OperationContext request, lZD item) {
 			F(request, item.HX());
 		}
 
-		protected internal void F(llT request, lZD item) {
+		protected internal void F(OperationContext request, lZD item) {
 			Ij(request, item, "");
 		}
 
@@ -60,29 +60,29 @@ namespace rqo240H {
 		/// Writes the item as one row (description, price and account from SalesOrPurchase, else from the sales
 		/// fields of an inventory item) with its lines as Lines writes them; a non-empty next gives rows@next.
 		/// </summary>
-		protected internal void Ij(llT request, lZD item, string next) {
-			request.aZ("id", item.GetId());
-			request.aZ("editsequence", item.GetEditSequence());
-			request.aZ("timecreated", item.GetTimeCreated());
-			request.aZ("timemodified", item.GetTimeModified());
-			request.aZ("name", item.GetName());
-			request.aZ("fullname", item.GetFullName());
-			request.aZ("isactive", item.GetIsActive() ? "true" : "false");
-			request.aZ("type", item.GetItemType());
+		protected internal void Ij(OperationContext request, lZD item, string next) {
+			request.SetValue("id", item.GetId());
+			request.SetValue("editsequence", item.GetEditSequence());
+			request.SetValue("timecreated", item.GetTimeCreated());
+			request.SetValue("timemodified", item.GetTimeModified());
+			request.SetValue("name", item.GetName());
+			request.SetValue("fullname", item.GetFullName());
+			request.SetValue("isactive", item.GetIsActive() ? "true" : "false");
+			request.SetValue("type", item.GetItemType());
 			string salesOrPurchase = item.GetSalesOrPurchase();
 			if (!Ro.bo(salesOrPurchase)) {
-				request.aZ("description", Element(salesOrPurchase, "Desc"));
-				request.aZ("price", Element(salesOrPurchase, "Price"));
-				request.aZ("accountname", Element(salesOrPurchase, "FullName"));
+				request.SetValue("description", Element(salesOrPurchase, "Desc"));
+				request.SetValue("price", Element(salesOrPurchase, "Price"));
+				request.SetValue("accountname", Element(salesOrPurchase, "FullName"));
 			} else {
-				request.aZ("description", item.GetSalesDesc());
-				request.aZ("price", item.GetSalesPrice());
+				request.SetValue("description", item.GetSalesDesc());
+				request.SetValue("price", item.GetSalesPrice());
 			}
 			Lines(request, item.HX());
 			if (!Ro.bo(next)) {
-				request.aZ("rows@next", next);
+				request.SetValue("rows@next", next);
 			}
-			request.SY();
+			request.EndRow();
 		}
 
 		private static string Element(string xml, string name) {

@@ -11,7 +11,7 @@ namespace rqo240H {
 		/// lines (expenseaccount#, expenseamount#, expensememo#), each line added, or changed or removed by
 		/// item_behavior#/expensebehavior# (lSy.LineAt).
 		/// </summary>
-		protected internal void M(llT context, lZF receipt) {
+		protected internal void M(OperationContext context, lZF receipt) {
 			SetField(context, receipt, "vendorname", "VendorName");
 			SetField(context, receipt, "vendorid", "VendorId");
 			SetField(context, receipt, "accountspayable", "APAccountName");
@@ -27,49 +27,49 @@ namespace rqo240H {
 			for (int i = 0; i < LineCount(context, "itemname", "item_behavior"); i++) {
 				int line = LineAt(context, "item_behavior", "itemlineid", i, receipt.i(), receipt.iJ, receipt.z, receipt.N, receipt.RC);
 				if (line < 0) continue;
-				if (!Ro.bo(context.ag("itemname", i))) receipt.RK(line, context.ag("itemname", i));
-				if (!Ro.bo(context.ag("itemquantity", i))) receipt.Bo(line, context.ag("itemquantity", i));
-				if (!Ro.bo(context.ag("itemamount", i))) receipt.F(line, lSy.cT(context.ag("itemamount", i), 2));
-				if (!Ro.bo(context.ag("itemdescription", i))) receipt.RG(line, context.ag("itemdescription", i));
+				if (!Ro.bo(context.GetInputAt("itemname", i))) receipt.RK(line, context.GetInputAt("itemname", i));
+				if (!Ro.bo(context.GetInputAt("itemquantity", i))) receipt.Bo(line, context.GetInputAt("itemquantity", i));
+				if (!Ro.bo(context.GetInputAt("itemamount", i))) receipt.F(line, lSy.cT(context.GetInputAt("itemamount", i), 2));
+				if (!Ro.bo(context.GetInputAt("itemdescription", i))) receipt.RG(line, context.GetInputAt("itemdescription", i));
 			}
 			for (int i = 0; i < LineCount(context, "expenseaccount", "expensebehavior"); i++) {
 				int line = LineAt(context, "expensebehavior", "expenselineid", i, receipt.C(), receipt.s, receipt.C, receipt.T, receipt.Q);
 				if (line < 0) continue;
-				if (!Ro.bo(context.ag("expenseaccount", i))) receipt.e(line, context.ag("expenseaccount", i));
-				if (!Ro.bo(context.ag("expenseamount", i))) receipt.x(line, lSy.cT(context.ag("expenseamount", i), 2));
-				if (!Ro.bo(context.ag("expensememo", i))) receipt.A(line, context.ag("expensememo", i));
+				if (!Ro.bo(context.GetInputAt("expenseaccount", i))) receipt.e(line, context.GetInputAt("expenseaccount", i));
+				if (!Ro.bo(context.GetInputAt("expenseamount", i))) receipt.x(line, lSy.cT(context.GetInputAt("expenseamount", i), 2));
+				if (!Ro.bo(context.GetInputAt("expensememo", i))) receipt.A(line, context.GetInputAt("expensememo", i));
 			}
 		}
 
-		private void SetField(llT context, lZF receipt, string input, string field) {
+		private void SetField(OperationContext context, lZF receipt, string input, string field) {
 			if (w(context.Wo(input))) {
 				receipt.Sk(field + "=" + context.Wo(input));
 			}
 		}
 
-		protected internal void K(llT context, lZF receipt) {
+		protected internal void K(OperationContext context, lZF receipt) {
 			receipt.kC();
 			lay.Ij(receipt, context, null);
 		}
 
-		protected internal void b(llT context, lZF receipt, string id) {
+		protected internal void b(OperationContext context, lZF receipt, string id) {
 			receipt.RA(id);
 			lay.Ij(receipt, context, null);
 		}
 
-		protected internal void b(llT context, lZF receipt) {
+		protected internal void b(OperationContext context, lZF receipt) {
 			receipt.kb();
 			lay.Ij(receipt, context, null);
 		}
 
-		protected internal void G(llT context, lZF receipt) {
+		protected internal void G(OperationContext context, lZF receipt) {
 			receipt.kF();
 			lay.Ij(receipt, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the receipt QuickBooks returned.</summary>
-		protected internal void s(llT context, lZF receipt) {
-			int count = context.Wa("customfield_name");
+		protected internal void s(OperationContext context, lZF receipt) {
+			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			receipt.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
 			string id = receipt.Sk("Id");
@@ -77,9 +77,9 @@ namespace rqo240H {
 				b(context, receipt, id);
 			}
 			for (int i = 0; i < count; i++) {
-				string name = context.ag("customfield_name", i);
+				string name = context.GetInputAt("customfield_name", i);
 				if (!Ro.bo(name)) {
-					string value = context.ag("customfield_value", i);
+					string value = context.GetInputAt("customfield_value", i);
 					receipt.Be(name, value == null ? "" : value);
 					changed = true;
 				}
@@ -90,24 +90,24 @@ namespace rqo240H {
 		}
 
 		/// <summary>Writes the receipt as one row (the ItemReceipts columns and its custom fields).</summary>
-		protected internal void p(llT context, lZF receipt) {
+		protected internal void p(OperationContext context, lZF receipt) {
 			b(context, (string)null, receipt.HX());
-			context.aZ("id", receipt.Sk("Id"));
-			context.aZ("editsequence", receipt.Sk("EditSequence"));
-			context.aZ("timecreated", receipt.Sk("TimeCreated"));
-			context.aZ("timemodified", receipt.Sk("TimeModified"));
-			context.aZ("referencenumber", receipt.Sk("RefNumber"));
-			context.aZ("date", receipt.Sk("TransactionDate"));
-			context.aZ("memo", receipt.Sk("Memo"));
-			context.aZ("vendorname", receipt.Sk("VendorName"));
-			context.aZ("vendorid", receipt.Sk("VendorId"));
-			context.aZ("totalamount", receipt.Sk("Amount"));
-			context.aZ("itemcount", string.Concat(receipt.i()));
-			context.aZ("expenseitemcount", string.Concat(receipt.C()));
+			context.SetValue("id", receipt.Sk("Id"));
+			context.SetValue("editsequence", receipt.Sk("EditSequence"));
+			context.SetValue("timecreated", receipt.Sk("TimeCreated"));
+			context.SetValue("timemodified", receipt.Sk("TimeModified"));
+			context.SetValue("referencenumber", receipt.Sk("RefNumber"));
+			context.SetValue("date", receipt.Sk("TransactionDate"));
+			context.SetValue("memo", receipt.Sk("Memo"));
+			context.SetValue("vendorname", receipt.Sk("VendorName"));
+			context.SetValue("vendorid", receipt.Sk("VendorId"));
+			context.SetValue("totalamount", receipt.Sk("Amount"));
+			context.SetValue("itemcount", string.Concat(receipt.i()));
+			context.SetValue("expenseitemcount", string.Concat(receipt.C()));
 			F(context, receipt.HX());
 			WriteRecord(context, receipt.HX());
 			Lines(context, receipt.HX());
-			context.SY();
+			context.EndRow();
 		}
 	}
 }

@@ -28,7 +28,7 @@ namespace rqo240H
 		//
 		//	fill Non-Line items in the REQUEST from the values in SQL statement.
 		//
-		protected internal void F(llT paramExecuteInfo, lZK paramObject)
+		protected internal void F(OperationContext paramExecuteInfo, lZK paramObject)
 		{
 			try
 			{
@@ -84,7 +84,7 @@ namespace rqo240H
 		//
 		//	check and fill Line items in the REQUEST from the values in SQL statement.
 		//
-		protected internal void A(llT paramExecuteInfo, lZK paramObject)
+		protected internal void A(OperationContext paramExecuteInfo, lZK paramObject)
 		{
 			String[] oringinalLineIDs = null;
 			int itemLineCounter = 0;
@@ -104,7 +104,7 @@ namespace rqo240H
 						 Ro.bo(paramExecuteInfo.Wo("firstdebitamount")) &&
 						 Ro.bo(paramExecuteInfo.Wo("firstdebitmemo")) &&
 						 Ro.bo(paramExecuteInfo.Wo("firstdebitentityname"));
-			behave = paramExecuteInfo.Wa("linebehavior") <= 0 || noLine;
+			behave = paramExecuteInfo.InputCount("linebehavior") <= 0 || noLine;
 			if (!behave) 
 			{
 						throw CodedErrors.F("500","Unable to process the request. Please specify either the LineAggregate or the FirstCredit and FirstDebit inputs, but not both.");
@@ -113,7 +113,7 @@ namespace rqo240H
 			if (Hg() == 1) 
 			{ 
 			    // Update or Add mode
-			    rowSize = paramExecuteInfo.Wa("linebehavior");
+			    rowSize = paramExecuteInfo.InputCount("linebehavior");
 			    behave = (rowSize == 0);
 			    if (behave) 
 			    { 
@@ -181,10 +181,10 @@ namespace rqo240H
 					}
 					for (int i = 0; i < rowSize; i++) 
 					{ 
-						String linebehavior = paramExecuteInfo.ag("linebehavior",i);
+						String linebehavior = paramExecuteInfo.GetInputAt("linebehavior",i);
 						if (linebehavior.ToUpper().Equals("ADD")) 
 						{ 
-					    	String linetype = paramExecuteInfo.ag("linetype",i);
+					    	String linetype = paramExecuteInfo.GetInputAt("linetype",i);
 							behave = Ro.bo(linetype);
 							if (behave)
 							{ 
@@ -194,7 +194,7 @@ namespace rqo240H
 						}
 						else 
 						{ 
-							String lineid = paramExecuteInfo.ag("lineid",i);
+							String lineid = paramExecuteInfo.GetInputAt("lineid",i);
 							behave = Ro.bo(lineid);
 							if (behave) 
 							{ 
@@ -224,7 +224,7 @@ namespace rqo240H
 			    behave = (Hg() == 0); 
 			    if (behave) 
 			    { 
-			        rowSize = paramExecuteInfo.Wa("linetype");
+			        rowSize = paramExecuteInfo.InputCount("linetype");
 			        // focus only First* without ItemAggregate.
 			        behave = (rowSize == 0 && !noLine);
 			        if (behave) 
@@ -300,14 +300,14 @@ namespace rqo240H
 						rowIndexArray = new int[rowSize];
 						for (int i = 0; i < rowSize; i++) 
 						{
-							String linetype = paramExecuteInfo.ag("linetype",i);
+							String linetype = paramExecuteInfo.GetInputAt("linetype",i);
 							behave = Ro.bo(linetype);
 							if (behave) 
 							{ 
 								throw CodedErrors.F("500","The linetype must be specified to add line items.");
 							}
 							rowIndexArray[itemLineCounter++] = i;
-							behave = !Ro.bo(paramExecuteInfo.ag("lineaccount",i)) || !Ro.bo(paramExecuteInfo.ag("lineaccountid",i));
+							behave = !Ro.bo(paramExecuteInfo.GetInputAt("lineaccount",i)) || !Ro.bo(paramExecuteInfo.GetInputAt("lineaccountid",i));
 							if (!behave) 
 							{
 								throw CodedErrors.F("500","Either the lineaccount or the lineaccountid must be provided.");
@@ -320,11 +320,11 @@ namespace rqo240H
 			for(int i = 0; i < itemLineCounter; i++) 
 			{
 			
-				String lineaccount = paramExecuteInfo.ag("lineaccount",rowIndexArray[i]);
+				String lineaccount = paramExecuteInfo.GetInputAt("lineaccount",rowIndexArray[i]);
 				int optype = 0;
-				if (!Ro.bo(paramExecuteInfo.ag("linetype",rowIndexArray[i]))) 
+				if (!Ro.bo(paramExecuteInfo.GetInputAt("linetype",rowIndexArray[i]))) 
 				{
-					String rowLinetype = paramExecuteInfo.ag("linetype",rowIndexArray[i]);
+					String rowLinetype = paramExecuteInfo.GetInputAt("linetype",rowIndexArray[i]);
 					if (rowLinetype.ToLower().Equals("debit")) 
 					{
 						optype = 0;
@@ -341,18 +341,18 @@ namespace rqo240H
 						optype = -1;
 					}
 				}	
-				String lineaccountid = paramExecuteInfo.ag("lineaccountid",rowIndexArray[i]);
-				String lineamount = paramExecuteInfo.ag("lineamount",rowIndexArray[i]);
-				String linememo = paramExecuteInfo.ag("linememo",rowIndexArray[i]);
-				String lineclass = paramExecuteInfo.ag("lineclass",rowIndexArray[i]);
-				String lineclassid = paramExecuteInfo.ag("lineclassid",rowIndexArray[i]);					
-				String lineentityname = paramExecuteInfo.ag("lineentityname",rowIndexArray[i]);
-				String lineentityid = paramExecuteInfo.ag("lineentityid",rowIndexArray[i]);
-				String linetaxitem = paramExecuteInfo.ag("linetaxitem",rowIndexArray[i]);
-				String linetaxitemid = paramExecuteInfo.ag("linetaxitemid",rowIndexArray[i]);
-				String lineid = paramExecuteInfo.ag("lineid",rowIndexArray[i]);
-				String linestatus = paramExecuteInfo.ag("linestatus",rowIndexArray[i]);
-				String linebehavior = paramExecuteInfo.ag("linebehavior",rowIndexArray[i]);
+				String lineaccountid = paramExecuteInfo.GetInputAt("lineaccountid",rowIndexArray[i]);
+				String lineamount = paramExecuteInfo.GetInputAt("lineamount",rowIndexArray[i]);
+				String linememo = paramExecuteInfo.GetInputAt("linememo",rowIndexArray[i]);
+				String lineclass = paramExecuteInfo.GetInputAt("lineclass",rowIndexArray[i]);
+				String lineclassid = paramExecuteInfo.GetInputAt("lineclassid",rowIndexArray[i]);					
+				String lineentityname = paramExecuteInfo.GetInputAt("lineentityname",rowIndexArray[i]);
+				String lineentityid = paramExecuteInfo.GetInputAt("lineentityid",rowIndexArray[i]);
+				String linetaxitem = paramExecuteInfo.GetInputAt("linetaxitem",rowIndexArray[i]);
+				String linetaxitemid = paramExecuteInfo.GetInputAt("linetaxitemid",rowIndexArray[i]);
+				String lineid = paramExecuteInfo.GetInputAt("lineid",rowIndexArray[i]);
+				String linestatus = paramExecuteInfo.GetInputAt("linestatus",rowIndexArray[i]);
+				String linebehavior = paramExecuteInfo.GetInputAt("linebehavior",rowIndexArray[i]);
 				
 				int lineItemIdx = i;
 				if (Hg() == 1) 
@@ -431,11 +431,11 @@ namespace rqo240H
 			}
 		}
 		
-		protected internal void p (llT paramExecuteInfo, lZK paramObject)
+		protected internal void p (OperationContext paramExecuteInfo, lZK paramObject)
 		{
 			// Constructs the "Name" elements in the request
 			//
-			int rowSize = paramExecuteInfo.Wa("customfield_name");
+			int rowSize = paramExecuteInfo.InputCount("customfield_name");
 			bool hadValue = false;
 
 			
@@ -448,10 +448,10 @@ namespace rqo240H
 			}
 			for (int i = 0; i < rowSize; i++)
 			{
-				String customFieldName	= paramExecuteInfo.ag("customfield_name",i);
+				String customFieldName	= paramExecuteInfo.GetInputAt("customfield_name",i);
 				if (!(Ro.bo(customFieldName))) 
 				{ 
-					String customFieldValue = paramExecuteInfo.ag("customfield_value",i);
+					String customFieldValue = paramExecuteInfo.GetInputAt("customfield_value",i);
 					customFieldValue = (customFieldValue == null) ? "" : customFieldValue;
 					paramObject.y(customFieldName,customFieldValue);
 					hadValue = true;
@@ -465,17 +465,17 @@ namespace rqo240H
 		#endregion GJX
 
     #region fill
-    protected internal void D(llT paramExecuteInfo, lZK paramResponse) 
+    protected internal void D(OperationContext paramExecuteInfo, lZK paramResponse) 
     { 
         h(paramExecuteInfo, paramResponse, new lTq<String>());
     }
 
-    protected internal void h (llT paramExecuteInfo, lZK paramResponse, lTq<String> paramSelectCols) 
+    protected internal void h (OperationContext paramExecuteInfo, lZK paramResponse, lTq<String> paramSelectCols) 
     { 
         D(paramExecuteInfo, paramResponse, "", paramSelectCols);
     }
 
-    protected internal void D (llT paramExecuteInfo, lZK paramResponse, String nextPath, lTq<String> paramSelectCols) 
+    protected internal void D (OperationContext paramExecuteInfo, lZK paramResponse, String nextPath, lTq<String> paramSelectCols) 
 	{
 		try
 		{
@@ -487,8 +487,8 @@ namespace rqo240H
 				// fill a session.
 				fillHeaderAttribute(paramExecuteInfo, paramResponse, paramSelectCols);				
 				fill(paramExecuteInfo, paramResponse, false, nextPath, paramSelectCols);				
-    			paramExecuteInfo.aZ("rows@next", nextPath);
-       	        paramExecuteInfo.SY();
+    			paramExecuteInfo.SetValue("rows@next", nextPath);
+       	        paramExecuteInfo.EndRow();
 			}
 			else
 			{
@@ -501,52 +501,52 @@ namespace rqo240H
 		}
 	}
 	
-	    private void fillHeaderAttribute(llT paramExecuteInfo, lZK paramResponse, lTq<String> paramSelectCols)
+	    private void fillHeaderAttribute(OperationContext paramExecuteInfo, lZK paramResponse, lTq<String> paramSelectCols)
 		{
 		    // fill non-line items
 		    bool isSelectAll = paramSelectCols.i() == 0;
 		    // 1. TxnID,
 		    if (isSelectAll || paramSelectCols.Contains("TxnID"))
 		    {
-		       paramExecuteInfo.aZ("id",paramResponse.i());
+		       paramExecuteInfo.SetValue("id",paramResponse.i());
 		    }
 		    // 2. RefNumber,
 		    if (isSelectAll || paramSelectCols.Contains("RefNumber"))
 		    {
-		       paramExecuteInfo.aZ("referencenumber",paramResponse.J());
+		       paramExecuteInfo.SetValue("referencenumber",paramResponse.J());
 		    }
 		    if (isSelectAll || paramSelectCols.Contains("CurrencyRef"))
 		    { 
-		        paramExecuteInfo.aZ("currencyid", paramResponse.Sk("CurrencyId"));
-		        paramExecuteInfo.aZ("currencyname", paramResponse.Sk("CurrencyName"));
+		        paramExecuteInfo.SetValue("currencyid", paramResponse.Sk("CurrencyId"));
+		        paramExecuteInfo.SetValue("currencyname", paramResponse.Sk("CurrencyName"));
 		    }
 		    if (isSelectAll || paramSelectCols.Contains("ExchangeRate"))
 		    { 
-		        paramExecuteInfo.aZ("exchangerate", paramResponse.Sk("ExchangeRate"));
+		        paramExecuteInfo.SetValue("exchangerate", paramResponse.Sk("ExchangeRate"));
 		    }
 		    if (isSelectAll || paramSelectCols.Contains("IsHomeCurrencyAdjustment"))
 		    { 
-		        paramExecuteInfo.aZ("ishomecurrencyadjustment", paramResponse.Sk("IsHomeCurrencyAdjustment"));
+		        paramExecuteInfo.SetValue("ishomecurrencyadjustment", paramResponse.Sk("IsHomeCurrencyAdjustment"));
 		    }
 		    if (isSelectAll || paramSelectCols.Contains("TxnNumber"))
 		    {
-		       paramExecuteInfo.aZ("txnnumber",paramResponse.Sk("TransactionNumber"));
+		       paramExecuteInfo.SetValue("txnnumber",paramResponse.Sk("TransactionNumber"));
 		    }
 		    if (isSelectAll || paramSelectCols.Contains("EditSequence"))
 		    {
-		       paramExecuteInfo.aZ("editsequence",paramResponse.Sk("EditSequence"));
+		       paramExecuteInfo.SetValue("editsequence",paramResponse.Sk("EditSequence"));
 		    }				
 		    if (paramResponse.T() == 0)
 		    {
-		       paramExecuteInfo.aZ("adjustment","NotSet");
+		       paramExecuteInfo.SetValue("adjustment","NotSet");
 		    }
 		    else if (paramResponse.T() == 1)
 		    {
-		       paramExecuteInfo.aZ("adjustment","IsAdjustment");
+		       paramExecuteInfo.SetValue("adjustment","IsAdjustment");
 		    }
 		    else if (paramResponse.T() == 2)
 		    {
-		       paramExecuteInfo.aZ("adjustment","IsNotAdjustment");
+		       paramExecuteInfo.SetValue("adjustment","IsNotAdjustment");
 		    }
 		    
 		    // line type information.
@@ -566,25 +566,25 @@ namespace rqo240H
 				        creditLineCount++;
 			        }
 			    }
-		    	paramExecuteInfo.aZ("creditlinecount",creditLineCount+"");
-		    	paramExecuteInfo.aZ("debitlinecount",debitLineCount+"");
+		    	paramExecuteInfo.SetValue("creditlinecount",creditLineCount+"");
+		    	paramExecuteInfo.SetValue("debitlinecount",debitLineCount+"");
 		    }
 		    if ((isSelectAll || paramSelectCols.Contains("TxnDate")) && !Ro.bo(paramResponse.V()))
 		    {
-		       paramExecuteInfo.aZ("date",paramResponse.V());
+		       paramExecuteInfo.SetValue("date",paramResponse.V());
 		    }
 		    if ((isSelectAll || paramSelectCols.Contains("TimeCreated")) && !Ro.bo(paramResponse.Sk("TimeCreated")))
 		    {
-		       paramExecuteInfo.aZ("timecreated",paramResponse.Sk("TimeCreated"));
+		       paramExecuteInfo.SetValue("timecreated",paramResponse.Sk("TimeCreated"));
 		    }
 		    if ((isSelectAll || paramSelectCols.Contains("TimeModified")) && !Ro.bo(paramResponse.Sk("TimeModified")))
 		    {
-		       paramExecuteInfo.aZ("timemodified",paramResponse.Sk("TimeModified"));
+		       paramExecuteInfo.SetValue("timemodified",paramResponse.Sk("TimeModified"));
 		    }
 		    F(paramExecuteInfo, paramResponse.HX());
 		}
 		
-	    private void fill(llT paramExecuteInfo, lZK paramResponse, bool notUpdateRsFramework, String nextPath, lTq<String> paramSelectCols)
+	    private void fill(OperationContext paramExecuteInfo, lZK paramResponse, bool notUpdateRsFramework, String nextPath, lTq<String> paramSelectCols)
 		{ 
 			bool isFirstRowValid = true;
 			bool isSecondRowValid = true;
@@ -603,49 +603,49 @@ namespace rqo240H
 				}
 				if (paramResponse.w(i) == 0 && isFirstRowValid) 
 				{
-				    paramExecuteInfo.aZ("firstdebitaccount",paramResponse.l(i));
+				    paramExecuteInfo.SetValue("firstdebitaccount",paramResponse.l(i));
 				    if (!Ro.bo(paramResponse.r(i))) 
 				    { 
-				        paramExecuteInfo.aZ("firstdebitamount",paramResponse.r(i));
+				        paramExecuteInfo.SetValue("firstdebitamount",paramResponse.r(i));
 				    }
-				    paramExecuteInfo.aZ("firstdebitmemo",paramResponse.z(i));
-				    paramExecuteInfo.aZ("firstdebitentityname",paramResponse.s(i));
-				    paramExecuteInfo.aZ("firstdebitentityid",paramResponse.N(i));
+				    paramExecuteInfo.SetValue("firstdebitmemo",paramResponse.z(i));
+				    paramExecuteInfo.SetValue("firstdebitentityname",paramResponse.s(i));
+				    paramExecuteInfo.SetValue("firstdebitentityid",paramResponse.N(i));
 					isFirstRowValid = false;
 				} 
 				else if (paramResponse.w(i) == 1 && isSecondRowValid) 
 				{
-				    paramExecuteInfo.aZ("firstcreditaccount",paramResponse.l(i));
+				    paramExecuteInfo.SetValue("firstcreditaccount",paramResponse.l(i));
 				    if (!Ro.bo(paramResponse.r(i))) 
 				    { 
-				        paramExecuteInfo.aZ("firstcreditamount",paramResponse.r(i));
+				        paramExecuteInfo.SetValue("firstcreditamount",paramResponse.r(i));
 				    }
-				    paramExecuteInfo.aZ("firstcreditmemo",paramResponse.z(i));
-				    paramExecuteInfo.aZ("firstcreditentityname",paramResponse.s(i));
-				    paramExecuteInfo.aZ("firstcreditentityid",paramResponse.N(i));
+				    paramExecuteInfo.SetValue("firstcreditmemo",paramResponse.z(i));
+				    paramExecuteInfo.SetValue("firstcreditentityname",paramResponse.s(i));
+				    paramExecuteInfo.SetValue("firstcreditentityid",paramResponse.N(i));
 					isSecondRowValid = false;
 				}
-				paramExecuteInfo.jW("linetype",V(paramResponse.w(i)),lineItemIndex);
-				paramExecuteInfo.jW("lineid",paramResponse.b(i),lineItemIndex);
-				paramExecuteInfo.jW("lineentityname",paramResponse.s(i),lineItemIndex);
-				paramExecuteInfo.jW("lineentityid",paramResponse.N(i),lineItemIndex);
-				paramExecuteInfo.jW("linememo",paramResponse.z(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("linetype",V(paramResponse.w(i)),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineid",paramResponse.b(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineentityname",paramResponse.s(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineentityid",paramResponse.N(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("linememo",paramResponse.z(i),lineItemIndex);
 				if (!Ro.bo(paramResponse.r(i))) 
 				{ 
-    				paramExecuteInfo.jW("lineamount",paramResponse.r(i),lineItemIndex);
+    				paramExecuteInfo.SetValueAt("lineamount",paramResponse.r(i),lineItemIndex);
     			}
-				paramExecuteInfo.jW("lineaccount",paramResponse.l(i),lineItemIndex);
-				paramExecuteInfo.jW("lineaccountid",paramResponse.x(i),lineItemIndex);
-				paramExecuteInfo.jW("lineclass",paramResponse.G(i),lineItemIndex);
-				paramExecuteInfo.jW("lineclassid",paramResponse.J(i),lineItemIndex);
-				paramExecuteInfo.jW("linetaxitem",paramResponse.vy(i),lineItemIndex);
-				paramExecuteInfo.jW("linetaxitemid",paramResponse.vp(i),lineItemIndex);
-				paramExecuteInfo.jW("linestatus",GoV.SW(paramResponse.Q(i)),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineaccount",paramResponse.l(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineaccountid",paramResponse.x(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineclass",paramResponse.G(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("lineclassid",paramResponse.J(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("linetaxitem",paramResponse.vy(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("linetaxitemid",paramResponse.vp(i),lineItemIndex);
+				paramExecuteInfo.SetValueAt("linestatus",GoV.SW(paramResponse.Q(i)),lineItemIndex);
 				if (notUpdateRsFramework)
 				{
 					fillHeaderAttribute(paramExecuteInfo, paramResponse, paramSelectCols);
-	    			paramExecuteInfo.aZ("rows@next", nextPath);
-	       	        paramExecuteInfo.SY();
+	    			paramExecuteInfo.SetValue("rows@next", nextPath);
+	       	        paramExecuteInfo.EndRow();
 				}
 			}
 		}
@@ -666,24 +666,24 @@ namespace rqo240H
     #endregion
 
     #region call QBObjectSchemaHelpers methods
-    protected internal void h (llT paramExecuteInfo, lZK paramEditObject)
+    protected internal void h (OperationContext paramExecuteInfo, lZK paramEditObject)
     {
         paramEditObject.h();
         lay.Ij(paramEditObject,paramExecuteInfo,null);
     }
     
-    protected internal void T (llT paramExecuteInfo, lZK paramDeleteObject, String p2)
+    protected internal void T (OperationContext paramExecuteInfo, lZK paramDeleteObject, String p2)
     {
         paramDeleteObject.vr(p2);
 		lay.Ij(paramDeleteObject,paramExecuteInfo,null);
     }
     
-    protected internal void b (llT paramExecuteInfo, lZK paramQueryObject)
+    protected internal void b (OperationContext paramExecuteInfo, lZK paramQueryObject)
     {
         paramQueryObject.y();
 		lay.Ij(paramQueryObject,paramExecuteInfo,null);
     }
-    protected internal void V (llT paramExecuteInfo, lZK paramVoidObject)
+    protected internal void V (OperationContext paramExecuteInfo, lZK paramVoidObject)
     {
         paramVoidObject.K();
 		lay.Ij(paramVoidObject,paramExecuteInfo,null);

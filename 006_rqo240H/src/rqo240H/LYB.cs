@@ -7,13 +7,13 @@ namespace rqo240H {
 /// </summary>
 internal class LYB {
 
-	private jDh<string, lua> items = new jDh<string, lua>();
+	private jDh<string, AttributeBag> items = new jDh<string, AttributeBag>();
 
 	/// <summary>The item of that name; a new, empty one when none was set.</summary>
-	public lua Fh(string name) {
-		lua item = items.l(name);
+	public AttributeBag Fh(string name) {
+		AttributeBag item = items.l(name);
 		if (item == null) {
-			item = new lua();
+			item = new AttributeBag();
 			items.l(name, item);
 		}
 		return item;
@@ -27,33 +27,33 @@ internal class LYB {
 	/// the column values an INSERT or UPDATE sets. The connection string is also the operation's input "connection"
 	/// (002's SQL procedures open it) when none is given.
 	/// </summary>
-	internal static LYB T(llT context, Pq provider, MM operation) {
-		ec connection = (ec)context.Wk("connection");
-		WZD statement = (WZD)context.Wk("statement");
+	internal static LYB T(OperationContext context, Pq provider, MM operation) {
+		ec connection = (ec)context.GetObject("connection");
+		WZD statement = (WZD)context.GetObject("statement");
 		WMZ parsed = statement.e();
 		LYB service = new LYB();
-		lua settings = service.Fh("_connection");
+		AttributeBag settings = service.Fh("_connection");
 		DbConnectionStringBuilder text = new DbConnectionStringBuilder();
 		foreach (var setting in connection.settings) {
-			settings.oq(setting.Key, setting.Value);
+			settings.Set(setting.Key, setting.Value);
 			text[setting.Key] = setting.Value;
 		}
-		settings.oq("ConnectionObject", text.ConnectionString);
-		settings.oq("_hashcode", connection.GetHashCode().ToString());
-		lua query = service.Fh("_query");
-		query.oq("Table", parsed.b());
-		if (parsed.limit >= 0) query.oq("Limit", parsed.limit.ToString());
-		query.oq("_hashcode", (string)context.Wk("queryid"));
+		settings.Set("ConnectionObject", text.ConnectionString);
+		settings.Set("_hashcode", connection.GetHashCode().ToString());
+		AttributeBag query = service.Fh("_query");
+		query.Set("Table", parsed.b());
+		if (parsed.limit >= 0) query.Set("Limit", parsed.limit.ToString());
+		query.Set("_hashcode", (string)context.GetObject("queryid"));
 		UG item = lax.dif.f(operation);
 		if (item != null && !statement.y() && !(parsed is WPe || parsed is joR || parsed is WPx)) {
-			JU read = new JU { E = new Wii<lua>(), M = statement };
+			JU read = new JU { E = new Wii<AttributeBag>(), M = statement };
 			foreach (jjT column in provider.d(null, null, parsed.b(), null)) read.E.Add(column.Row());
-			foreach (string name in item.SL()) query.oq(name, item.yM(name, read));
+			foreach (string name in item.SL()) query.Set(name, item.yM(name, read));
 		}
-		lua update = service.Fh("_update");
+		AttributeBag update = service.Fh("_update");
 		foreach (WKl value in parsed.da().G())
-			if (value.value != null && value.r() != null) update.oq(value.r(), value.h().e(""));
-		if (context.Wo("connection") == null) context.SR().oq("connection", text.ConnectionString);
+			if (value.value != null && value.r() != null) update.Set(value.r(), value.h().e(""));
+		if (context.Wo("connection") == null) context.Inputs().Set("connection", text.ConnectionString);
 		return service;
 	}
 

@@ -4,7 +4,7 @@ namespace rqo240H {
   /// writing its rows there; mj gives its display text.
   /// </summary>
   internal interface MM {
-    void mU(llT c);
+    void Run(OperationContext c);
     string mj();
   }
 }

@@ -10,7 +10,7 @@ namespace rqo240H
 	{
 		///<Summary>Represents the logic for the Insert operation.</Summary>
 		///<Param name=com>The Command that contains the content to perform the operation with.</Param>
-		public void mU(llT com)
+		public void Run(OperationContext com)
 		{
 			p(com);
 			Goh qbResult = new Goh(com);
@@ -38,7 +38,7 @@ namespace rqo240H
 			return pipeList;
 		}
 
-		private void AddObject(llT com, Goh qbResult) {
+		private void AddObject(OperationContext com, Goh qbResult) {
 			A(qbResult);
 
 			// The batch flag must be set before the add is logged and submitted.
@@ -72,8 +72,8 @@ namespace rqo240H
 					string rawParse = qbResult.Hq();
 					int startIdx = rawParse.IndexOf("<" + qbResult.M() + "AddRq>");
 					rawParse = rawParse.Substring(startIdx, rawParse.IndexOf("</QBXMLMsgsRq>") - startIdx);
-					com.aZ("QBBatchRequestAggregate", rawParse);
-					com.SY();
+					com.SetValue("QBBatchRequestAggregate", rawParse);
+					com.EndRow();
 				}
 			}
 			else

@@ -9,7 +9,7 @@ namespace rqo240H
 	internal class ObjectExecutorBase : lSy
 	{
 
-		protected internal llT command = null;
+		protected internal OperationContext command = null;
 
 		protected internal new bool q = false;
 
@@ -48,7 +48,7 @@ namespace rqo240H
 		/// <summary>
 		/// Raw text is stored on the result only when T() is 0, before the request is submitted.
 		/// </summary>
-		protected internal void ExecuteRequest(llT com, Goh qbResult, string rawResponce)
+		protected internal void ExecuteRequest(OperationContext com, Goh qbResult, string rawResponce)
 		{
 			if (qbResult.T() == 0)
 			{
@@ -64,9 +64,9 @@ namespace rqo240H
 		/// </summary>
 		protected internal void A(Goh qbResult)
 		{
-			int propCount = command.Wa("property");
-			int propValCount = command.Wa("propertyvalue");
-			int propTypeCount = command.Wa("propertytype");
+			int propCount = command.InputCount("property");
+			int propValCount = command.InputCount("propertyvalue");
+			int propTypeCount = command.InputCount("propertytype");
 			//#region Validate that property count and propertyvalue count match
 			if (propCount != propValCount)
 			{
@@ -77,12 +77,12 @@ namespace rqo240H
 			xmlRoot.Add("Root");
 			for (int i = 0; i < propCount; i++)
 			{
-				String currProp = command.ag("property", i);
-				String currPropVal = Ro.bm(command.ag("propertyvalue", i));
+				String currProp = command.GetInputAt("property", i);
+				String currPropVal = Ro.bm(command.GetInputAt("propertyvalue", i));
 				//#region PropertyType
 				if (i < propTypeCount)
 				{
-					currPropVal = FormatPropertyValue(currProp, currPropVal, command.ag("propertytype", i));
+					currPropVal = FormatPropertyValue(currProp, currPropVal, command.GetInputAt("propertytype", i));
 				}
 				//#endregion
 				//#region Replace 'Ret" at the end of currProp with 'Add'/'Mod'
@@ -365,13 +365,13 @@ namespace rqo240H
 			return nodeIdx;
 		}
 
-		protected internal void G(llT com, Goh qbResult, bool outputRawResponse, string aggregateType)
+		protected internal void G(OperationContext com, Goh qbResult, bool outputRawResponse, string aggregateType)
 		{
 			b(com, qbResult.O() + aggregateType, qbResult.HX());
 			if (outputRawResponse)
 			{
-				com.aZ("RawXMLResponse", qbResult.HX());
-				com.SY();
+				com.SetValue("RawXMLResponse", qbResult.HX());
+				com.EndRow();
 			}
 			else
 			{
@@ -397,7 +397,7 @@ namespace rqo240H
 							responseNode.WT(qbResult.u(i));
 							responseNode.K("/");
 							p(com, responseNode, "/" + responseNode.D());
-							com.SY();
+							com.EndRow();
 							//#endregion
 						}
 					}
@@ -408,7 +408,7 @@ namespace rqo240H
 		///<param name='com'>The command Collection from command builder</param>
 		/// <param name='file'>file path from request or null</param>
 		/// <returns>A string.</returns>
-		private static string ReadRequest(llT com, string file, bool stream)
+		private static string ReadRequest(OperationContext com, string file, bool stream)
 		{
 			string requestXml = "";
 			if (!Ro.bo(file))
@@ -417,7 +417,7 @@ namespace rqo240H
 			}
 			else if (stream)
 			{
-				ljh tmpStream = (ljh)com.Wk("stream:Content");
+				ljh tmpStream = (ljh)com.GetObject("stream:Content");
 				requestXml = Woi.h(tmpStream, null);
 			}
 			if (!Ro.bo(com.Wo("continueOnError")))
@@ -458,30 +458,30 @@ namespace rqo240H
 			return requestXml;
 		}
 
-		protected internal void p(llT com)
+		protected internal void p(OperationContext com)
 		{
 			command = com;
 		}
 
-		protected internal void SubmitAdd(llT com, Goh qbResult)
+		protected internal void SubmitAdd(OperationContext com, Goh qbResult)
 		{
 			qbResult.w();
 			lay.Ij(qbResult, com, null);
 		}
 
-		protected internal void u(llT com, Goh qbResult)
+		protected internal void u(OperationContext com, Goh qbResult)
 		{
 			qbResult.l();
 			lay.Ij(qbResult, com, null);
 		}
 
-		protected internal void V(llT com, Goh qbResult, string id)
+		protected internal void V(OperationContext com, Goh qbResult, string id)
 		{
 			qbResult.b(id);
 			lay.Ij(qbResult, com, null);
 		}
 
-		protected internal void T(llT com, Goh qbResult)
+		protected internal void T(OperationContext com, Goh qbResult)
 		{
 			qbResult.s();
 			lay.Ij(qbResult, com, null);

@@ -49,7 +49,7 @@ namespace rqo240H
 	internal static partial class qB
 	{
 		/// <summary>The connection's Other setting ("name=value;name=value") goes into the request attributes.</summary>
-		public static void e(lua attributes, OperationConnection connection)
+		public static void e(AttributeBag attributes, OperationConnection connection)
 		{
 			string other = connection.GetSetting("Other");
 			if (Ro.bo(other))
@@ -61,7 +61,7 @@ namespace rqo240H
 				int equals = pair.IndexOf('=');
 				if (equals > 0)
 				{
-					attributes.oq(pair.Substring(0, equals).Trim(), pair.Substring(equals + 1).Trim());
+					attributes.Set(pair.Substring(0, equals).Trim(), pair.Substring(equals + 1).Trim());
 				}
 			}
 		}

@@ -118,7 +118,7 @@ namespace rqo240H {
 		public List<object[]> Rows = new List<object[]> ();
 		public int AffectedRows = -1;
 		/// <summary>The record an INSERT wrote (its new Id and values), or null.</summary>
-		public lua Written;
+		public AttributeBag Written;
 	}
 
 	/// <summary>Turns a table statement into script inputs: the values it names (its column values and its col = value criteria).</summary>
@@ -154,7 +154,7 @@ namespace rqo240H {
 
 	/// <summary>The output rows of a script run outside a statement.</summary>
 	internal class WoG {
-		internal List<lua> rows = new List<lua> ();
+		internal List<AttributeBag> rows = new List<AttributeBag> ();
 	}
 
 	/// <summary>The columns of a table, by name, as lSj reads them.</summary>
@@ -226,7 +226,7 @@ namespace rqo240H {
 		public string ma (string dataType) { return WuM.Canonical (dataType); }
 
 		/// <summary>The statement type a script serves: 1 a table script, 4 a procedure script.</summary>
-		public int mo (lua scriptInfo) { return "rsd".Equals (scriptInfo.Wq ("info:scripttype")) ? 1 : 4; }
+		public int mo (AttributeBag scriptInfo) { return "rsd".Equals (scriptInfo.Get ("info:scripttype")) ? 1 : 4; }
 
 		/// <summary>Checks the statement fits the script: a procedure script takes only a procedure call.</summary>
 		public void p (WZD statement, int type) {
@@ -278,16 +278,16 @@ namespace rqo240H {
 			llM block = script.Method (method);
 			if (block == null)
 				throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("The {0} method is not supported by <{1}>.", method, name));
-			lua input = WVM.T ();
+			AttributeBag input = WVM.T ();
 			llM info = script.Info ();
 			if (info != null)
 				foreach (llM e in info.children)
-					if (e.Tag == "input" && e.Attr ("default") != null) input.oq (e.Attr ("name"), e.Attr ("default"));
+					if (e.Tag == "input" && e.Attr ("default") != null) input.Set (e.Attr ("name"), e.Attr ("default"));
 			foreach (llM e in script.cyp.O (0).children)
-				if (e.F is lTW) input.oq (e.Attr ("attr"), Value (e.Attr ("value"), input, input));
+				if (e.F is lTW) input.Set (e.Attr ("attr"), Value (e.Attr ("value"), input, input));
 			if (inputs != null)
 				foreach (string key in inputs.Keys)
-					foreach (string value in inputs.D (key) as List<string> ?? new List<string> { inputs.D (key) as string }) input.oq (key, value);
+					foreach (string value in inputs.D (key) as List<string> ?? new List<string> { inputs.D (key) as string }) input.Set (key, value);
 			yj result = new yj ();
 			Kh filterColumns = null;
 			if (fy.G () == 4) {
@@ -317,7 +317,7 @@ namespace rqo240H {
 			}
 			// Option 2 (schema only): the columns of the result, nothing is run.
 			if ((options & 2) != 0) return result;
-			List<lua> rows = new List<lua> ();
+			List<AttributeBag> rows = new List<AttributeBag> ();
 			affected = -1;
 			// The limit goes to QuickBooks (maxresults) only when no condition or order is left to apply to the rows.
 			int limit = statement.limit;
@@ -329,10 +329,10 @@ namespace rqo240H {
 			}
 			// A COUNT that no operation wrote (a POS query gives its records) is the number of rows they gave.
 			Wii<string> counts = fy.G () != 4 && method == "GET" ? qB.F ("count", statement) : new Wii<string> ();
-			if (counts.Count > 0 && !rows.Exists (row => row.Wq (counts [0]) != null)) {
-				lua total = WVM.T ();
-				foreach (string count in counts) total.oq (count, rows.Count.ToString ());
-				rows = new List<lua> { total };
+			if (counts.Count > 0 && !rows.Exists (row => row.Get (counts [0]) != null)) {
+				AttributeBag total = WVM.T ();
+				foreach (string count in counts) total.Set (count, rows.Count.ToString ());
+				rows = new List<AttributeBag> { total };
 			}
 			if (fy.G () != 4 && method != "GET") {
 				result.AffectedRows = affected >= 0 ? affected : rows.Count;
@@ -340,28 +340,28 @@ namespace rqo240H {
 				return result;
 			}
 			if (filterColumns != null) rows = Order (rows.FindAll (row => Matches (statement.@do (), row, filterColumns) != false), statement.order);
-			foreach (lua row in rows) {
+			foreach (AttributeBag row in rows) {
 				object[] values = new object[result.Columns.Count];
-				for (int i = 0; i < values.Length; i++) values [i] = row.Wq (result.Columns [i].Name);
+				for (int i = 0; i < values.Length; i++) values [i] = row.Get (result.Columns [i].Name);
 				result.Rows.Add (values);
 			}
 			if (statement.limit >= 0 && result.Rows.Count > statement.limit) result.Rows.RemoveRange (statement.limit, result.Rows.Count - statement.limit);
 			return result;
 		}
 
-		private void Run (llM block, lua input, lua item, List<lua> rows, jlF fy) {
+		private void Run (llM block, AttributeBag input, AttributeBag item, List<AttributeBag> rows, jlF fy) {
 			foreach (llM e in block.children) {
 				if (e.F is lTW) {
-					item.oq (e.Attr ("attr"), Value (e.Attr ("value"), item, input));
+					item.Set (e.Attr ("attr"), Value (e.Attr ("value"), item, input));
 				} else if (e.Tag == "api:push") {
 					rows.Add (item);
 				} else if (e.Tag == "api:call") {
 					string op = e.Attr ("op");
 					MM operation = lax.dif.e (op);
-					lua callInput = WVM.T ();
+					AttributeBag callInput = WVM.T ();
 					global::rqo240H.Ro.ai (item, callInput, false);
 					llM body = e;
-					foreach (lua row in Call (operation, callInput, fy)) {
+					foreach (AttributeBag row in Call (operation, callInput, fy)) {
 						Run (body, input, row, rows, fy);
 					}
 				}
@@ -370,7 +370,7 @@ namespace rqo240H {
 
 		/// <summary>Whether a row meets a condition: true, false, or null when it can't tell (a name that is not a column
 		/// of the table, an expression other than a column or a value); a comparison with NULL is false.</summary>
-		internal static bool? Matches (WKj e, lua row, Kh table) {
+		internal static bool? Matches (WKj e, AttributeBag row, Kh table) {
 			if (e == null) return true;
 			WKM logical = e as WKM;
 			if (logical != null) {
@@ -410,10 +410,10 @@ namespace rqo240H {
 
 		/// <summary>The value of a column of the row or of a literal (in a one-element array), or null when it is neither (a
 		/// pseudo column is an input of the request, not a value of the row).</summary>
-		private static string[] Operand (WKj e, lua row, Kh table) {
+		private static string[] Operand (WKj e, AttributeBag row, Kh table) {
 			if (e is joa) return new string[] { e.dB ().e ("") };
 			jjT column = e is WPy ? table.G (((WPy) e).r ()) : null;
-			if (column != null && !column.qH ()) return new string[] { row.Wq (column.Name) };
+			if (column != null && !column.qH ()) return new string[] { row.Get (column.Name) };
 			return null;
 		}
 
@@ -441,13 +441,13 @@ namespace rqo240H {
 		}
 
 		/// <summary>The rows sorted by the ORDER BY columns (a stable sort; NULL first).</summary>
-		private static List<lua> Order (List<lua> rows, List<KeyValuePair<string, bool>> order) {
+		private static List<AttributeBag> Order (List<AttributeBag> rows, List<KeyValuePair<string, bool>> order) {
 			if (order.Count == 0) return rows;
-			IOrderedEnumerable<lua> sorted = null;
+			IOrderedEnumerable<AttributeBag> sorted = null;
 			IComparer<string> comparer = Comparer<string>.Create (Compare);
 			foreach (var column in order) {
 				string name = column.Key;
-				Func<lua, string> key = row => row.Wq (name);
+				Func<AttributeBag, string> key = row => row.Get (name);
 				sorted = sorted == null ? (column.Value ? rows.OrderByDescending (key, comparer) : rows.OrderBy (key, comparer))
 					: (column.Value ? sorted.ThenByDescending (key, comparer) : sorted.ThenBy (key, comparer));
 			}
@@ -455,12 +455,12 @@ namespace rqo240H {
 		}
 
 		/// <summary>A script value: text, or [name | def(x)] for an attribute of the row (or the input) with a default.</summary>
-		internal static string Value (string text, lua item, lua input) {
+		internal static string Value (string text, AttributeBag item, AttributeBag input) {
 			if (text == null || !text.StartsWith ("[") || !text.EndsWith ("]")) return text;
 			string[] parts = text.Substring (1, text.Length - 2).Split ('|');
 			string name = parts [0].Trim ();
-			string value = item.Wq (name);
-			if (value == null && input != item) value = input.Wq (name);
+			string value = item.Get (name);
+			if (value == null && input != item) value = input.Get (name);
 			for (int i = 1; i < parts.Length && value == null; i++) {
 				string formatter = parts [i].Trim ();
 				if (formatter.StartsWith ("def(") && formatter.EndsWith (")")) value = formatter.Substring (4, formatter.Length - 5).Trim ('\'', '"');
@@ -473,28 +473,28 @@ namespace rqo240H {
 
 		/// <summary>Runs an operation with its input and gives the rows it writes. An operation that pages the rows of a query
 		/// marks them with rows@next: it runs again from there (a new instance, the same query id) until a page has none.</summary>
-		internal List<lua> Call (MM operation, lua input, jlF fy, string queryid = null) {
-			llT context = new llT (input);
-			context.Wk ("connection", blz);
-			context.Wk ("statement", fy.w ());
-			context.Wk ("queryid", queryid ?? Guid.NewGuid ().ToString ());
-			if (fy.G () == 1) context.Wk ("table", new Kh (d (null, null, N (fy, 1), null)));
+		internal List<AttributeBag> Call (MM operation, AttributeBag input, jlF fy, string queryid = null) {
+			OperationContext context = new OperationContext (input);
+			context.SetObject ("connection", blz);
+			context.SetObject ("statement", fy.w ());
+			context.SetObject ("queryid", queryid ?? Guid.NewGuid ().ToString ());
+			if (fy.G () == 1) context.SetObject ("table", new Kh (d (null, null, N (fy, 1), null)));
 			else ConnectionAttributes.Add (context, input);
-			context.Wk ("language.service", LYB.T (context, this, operation));
-			operation.mU (context);
+			context.SetObject ("language.service", LYB.T (context, this, operation));
+			operation.Run (context);
 			yj wildcard = fy.A () == null ? null : fy.A ().l ("@wildcard") as yj;
 			// A value written in a row not ended (a query with no rows writes its columns so) names a column too.
-			foreach (lua row in wildcard == null ? new List<lua> () : context.Rows ().Concat (new[] { context.SL () }))
+			foreach (AttributeBag row in wildcard == null ? new List<AttributeBag> () : context.Rows ().Concat (new[] { context.CurrentRow () }))
 				foreach (string column in row.Sv ())
 					if (!wildcard.Columns.Exists (c => string.Equals (c.Name, column, StringComparison.OrdinalIgnoreCase)))
 						wildcard.Columns.Add (new jjT (wildcard.Columns.Count, blz.jZ (), blz.If (), N (fy, 4), column, 16, 16, 2000, 0, 0, false, false, false, true, true, false, false, column, null, null));
-			if (context.Wk ("affectedrows") is int) affected = Math.Max (affected, 0) + (int) context.Wk ("affectedrows");
-			List<lua> rows = context.Rows ();
-			string next = rows.Count == 0 ? null : rows [rows.Count - 1].Wq ("rows@next");
+			if (context.GetObject ("affectedrows") is int) affected = Math.Max (affected, 0) + (int) context.GetObject ("affectedrows");
+			List<AttributeBag> rows = context.Rows ();
+			string next = rows.Count == 0 ? null : rows [rows.Count - 1].Get ("rows@next");
 			WMZ statement = fy.w ().e ();
 			if (string.IsNullOrEmpty (next) || fy.G () != 1 || statement is WPe || statement is joR || statement is WPx) return rows;
-			input.oq ("rows@next", next);
-			rows.AddRange (Call ((MM) Activator.CreateInstance (operation.GetType (), true), input, fy, (string) context.Wk ("queryid")));
+			input.Set ("rows@next", next);
+			rows.AddRange (Call ((MM) Activator.CreateInstance (operation.GetType (), true), input, fy, (string) context.GetObject ("queryid")));
 			return rows;
 		}
 	}

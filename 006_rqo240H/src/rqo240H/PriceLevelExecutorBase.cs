@@ -19,7 +19,7 @@ namespace rqo240H
 
     // Methods
 
-    protected internal void b(llT row, GoG priceLevel)
+    protected internal void b(OperationContext row, GoG priceLevel)
     {
       // Any failure, including an unknown type, reaches the caller wrapped in iG.
       try
@@ -80,35 +80,35 @@ namespace rqo240H
     /// when Hg is 1. When Hg is 0 it is the highest count WX reports across the
     /// pricelevelperitemret_itemref* keys.
     /// </summary>
-    protected internal void i(llT row, GoG priceLevel)
+    protected internal void i(OperationContext row, GoG priceLevel)
     {
       int num = 0;
       if (this.Hg() == 1)
       {
-        num = row.Wa("item_behavior");
+        num = row.InputCount("item_behavior");
       }
       else
       {
         if (this.Hg() == 0)
         {
-          lua rowAttributes = row.SR();
-          string[] itemRefKeys = rowAttributes.Wg("pricelevelperitemret_itemref*");
+          AttributeBag rowAttributes = row.Inputs();
+          string[] itemRefKeys = rowAttributes.FindNames("pricelevelperitemret_itemref*");
           num = 0;
           for (int i = 0; i < itemRefKeys.Length; i++)
           {
-            if (rowAttributes.WX(itemRefKeys[i]) > num)
+            if (rowAttributes.ValueCount(itemRefKeys[i]) > num)
             {
-              num = rowAttributes.WX(itemRefKeys[i]);
+              num = rowAttributes.ValueCount(itemRefKeys[i]);
             }
           }
         }
       }
       for (int i = 0; i < num; i++)
       {
-        string text = row.ag("pricelevelperitemret_itemref_listId", i);
-        string text2 = row.ag("pricelevelperitemret_itemref_fullname", i);
-        string text3 = row.ag("pricelevelperitemret_customprice", i);
-        string text4 = row.ag("pricelevelperitemret_custompricepercent", i);
+        string text = row.GetInputAt("pricelevelperitemret_itemref_listId", i);
+        string text2 = row.GetInputAt("pricelevelperitemret_itemref_fullname", i);
+        string text3 = row.GetInputAt("pricelevelperitemret_customprice", i);
+        string text4 = row.GetInputAt("pricelevelperitemret_custompricepercent", i);
         string action = "ADD";
         // Defaults to Q(), the slot just past the last entry, so a new item is appended.
         int num2 = priceLevel.Q();
@@ -174,7 +174,7 @@ namespace rqo240H
       }
     }
 
-    protected internal void M(llT row, GoG priceLevel, string text)
+    protected internal void M(OperationContext row, GoG priceLevel, string text)
     {
       this.s(row, priceLevel, text, new lTq<string>());
     }
@@ -184,7 +184,7 @@ namespace rqo240H
     /// level with no items gives no row. Otherwise one row holds the header and every item under
     /// indexes 0, 1, 2 and so on.
     /// </summary>
-    protected internal void s(llT row, GoG priceLevel, string text, lTq<string> columns)
+    protected internal void s(OperationContext row, GoG priceLevel, string text, lTq<string> columns)
     {
       this.b(row, null, priceLevel.HX());
       string text2 = row.Wo("outputitem");
@@ -199,7 +199,7 @@ namespace rqo240H
       {
         this.T(row, priceLevel, false, "", columns);
         this.N(row, priceLevel, columns);
-        row.SY();
+        row.EndRow();
       }
     }
 
@@ -207,58 +207,58 @@ namespace rqo240H
     /// An empty column list means every column is output. The timestamps and the type are written
     /// whenever they have a value, whatever the list says.
     /// </summary>
-    private void N(llT row, GoG priceLevel, lTq<string> columns)
+    private void N(OperationContext row, GoG priceLevel, lTq<string> columns)
     {
       int num = columns.i();
       if (num == 0 || columns.Contains("ListID"))
       {
-        row.aZ("id", priceLevel.p());
+        row.SetValue("id", priceLevel.p());
       }
       if (num == 0 || columns.Contains("Name"))
       {
-        row.aZ("name", priceLevel.b());
+        row.SetValue("name", priceLevel.b());
       }
       if (num == 0 || columns.Contains("IsActive"))
       {
-        row.aZ("isactive", priceLevel.A() + "");
+        row.SetValue("isactive", priceLevel.A() + "");
       }
       if (num == 0 || columns.Contains("EditSequence"))
       {
-        row.aZ("editsequence", priceLevel.Sk("EditSequence"));
+        row.SetValue("editsequence", priceLevel.Sk("EditSequence"));
       }
       // When the list is empty the percentage is written even if it is blank. When the list names
       // it, it is written only if it is non-empty.
       if (num == 0 || (columns.Contains("PriceLevelFixedPercentage") && !Ro.bo(priceLevel.s())))
       {
-        row.aZ("pricelevelfixedpercentage", priceLevel.s());
+        row.SetValue("pricelevelfixedpercentage", priceLevel.s());
       }
       if (num == 0 || columns.Contains("CurrencyRef"))
       {
-        row.aZ("pricelevelperitemret_currencyref_fullname", priceLevel.Sk("CurrencyName"));
+        row.SetValue("pricelevelperitemret_currencyref_fullname", priceLevel.Sk("CurrencyName"));
       }
       if (num == 0 || columns.Contains("Currency.ListId"))
       {
-        row.aZ("pricelevelperitemret_currencyref_listid", priceLevel.Sk("CurrencyId"));
+        row.SetValue("pricelevelperitemret_currencyref_listid", priceLevel.Sk("CurrencyId"));
       }
       if (!Ro.bo(priceLevel.Sk("TimeCreated")))
       {
-        row.aZ("timecreated", priceLevel.Sk("TimeCreated"));
+        row.SetValue("timecreated", priceLevel.Sk("TimeCreated"));
       }
       if (!Ro.bo(priceLevel.Sk("TimeModified")))
       {
-        row.aZ("timemodified", priceLevel.Sk("TimeModified"));
+        row.SetValue("timemodified", priceLevel.Sk("TimeModified"));
       }
       // Codes 1 and 2 mirror the ones set in b. Any other value leaves priceleveltype unset.
       int num2 = priceLevel.V();
       if (num2 == 1)
       {
-        row.aZ("priceleveltype", "FixedPercentage");
+        row.SetValue("priceleveltype", "FixedPercentage");
       }
       else
       {
         if (num2 == 2)
         {
-          row.aZ("priceleveltype", "PerItem");
+          row.SetValue("priceleveltype", "PerItem");
         }
       }
     }
@@ -267,7 +267,7 @@ namespace rqo240H
     /// With flag true, every item uses index 0 and is flushed as its own row. With flag false,
     /// indexes run 0..n-1 in one row, e.g. three items give indexes 0, 1 and 2.
     /// </summary>
-    private void T(llT row, GoG priceLevel, bool flag, string text, lTq<string> columns)
+    private void T(OperationContext row, GoG priceLevel, bool flag, string text, lTq<string> columns)
     {
       int num = -1;
       for (int i = 0; i < priceLevel.Q(); i++)
@@ -280,47 +280,47 @@ namespace rqo240H
         {
           num++;
         }
-        row.jW("pricelevelperitemret_itemref_listId", priceLevel.V(i), num);
-        row.jW("pricelevelperitemret_itemref_fullname", priceLevel.C(i), num);
+        row.SetValueAt("pricelevelperitemret_itemref_listId", priceLevel.V(i), num);
+        row.SetValueAt("pricelevelperitemret_itemref_fullname", priceLevel.C(i), num);
         // An empty custom price is not written, but the percent is always copied.
         if (!Ro.bo(priceLevel.A(i)))
         {
-          row.jW("pricelevelperitemret_customprice", priceLevel.A(i), num);
+          row.SetValueAt("pricelevelperitemret_customprice", priceLevel.A(i), num);
         }
-        row.jW("pricelevelperitemret_custompricepercent", priceLevel.G(i), num);
+        row.SetValueAt("pricelevelperitemret_custompricepercent", priceLevel.G(i), num);
         if (flag)
         {
           N(row, priceLevel, columns);
-          row.SY();
+          row.EndRow();
         }
       }
     }
 
-    protected internal void F(llT row, GoG priceLevel)
+    protected internal void F(OperationContext row, GoG priceLevel)
     {
       priceLevel.M();
       lay.Ij(priceLevel, row, null);
     }
 
-    protected internal void y(llT row, GoG priceLevel, string value)
+    protected internal void y(OperationContext row, GoG priceLevel, string value)
     {
       priceLevel.y(value);
       lay.Ij(priceLevel, row, null);
     }
 
-    protected internal void O(llT row, GoG priceLevel, string value)
+    protected internal void O(OperationContext row, GoG priceLevel, string value)
     {
       priceLevel.z(value);
       lay.Ij(priceLevel, row, null);
     }
 
-    protected internal void e(llT row, GoG priceLevel)
+    protected internal void e(OperationContext row, GoG priceLevel)
     {
       priceLevel.w();
       lay.Ij(priceLevel, row, null);
     }
 
-    protected internal void C(llT row, GoG priceLevel)
+    protected internal void C(OperationContext row, GoG priceLevel)
     {
       priceLevel.z();
       lay.Ij(priceLevel, row, null);

@@ -122,19 +122,19 @@ namespace rqo240H {
 		}
 
 		/// <summary>Every script of every place.</summary>
-		public Wii<lua> e () { return G (f | U | R); }
+		public Wii<AttributeBag> e () { return G (f | U | R); }
 
 		/// <summary>The scripts of the places the flags name: one entry each, with rsb:filename.</summary>
-		public Wii<lua> G (int flags) {
-			Wii<lua> list = new Wii<lua> ();
+		public Wii<AttributeBag> G (int flags) {
+			Wii<AttributeBag> list = new Wii<AttributeBag> ();
 			List<string> seen = new List<string> ();
 			if ((flags & f) != 0 && !string.IsNullOrEmpty (location) && Directory.Exists (location)) {
 				foreach (string path in Directory.GetFiles (location)) {
 					string name = Path.GetFileName (path);
 					if (!name.EndsWith (".rsd", StringComparison.OrdinalIgnoreCase) && !name.EndsWith (".rsb", StringComparison.OrdinalIgnoreCase)) continue;
 					seen.Add (name.ToLowerInvariant ());
-					lua item = WVM.T ();
-					item.oq ("rsb:filename", name);
+					AttributeBag item = WVM.T ();
+					item.Set ("rsb:filename", name);
 					list.Add (item);
 				}
 			}
@@ -143,8 +143,8 @@ namespace rqo240H {
 					if (!res.StartsWith (ResourcePrefix, StringComparison.Ordinal)) continue;
 					string name = res.Substring (ResourcePrefix.Length);
 					if (seen.Contains (name.ToLowerInvariant ())) continue;
-					lua item = WVM.T ();
-					item.oq ("rsb:filename", name);
+					AttributeBag item = WVM.T ();
+					item.Set ("rsb:filename", name);
 					list.Add (item);
 				}
 			}
@@ -152,18 +152,18 @@ namespace rqo240H {
 		}
 
 		/// <summary>A context for a named call outside a statement: its inputs; its rows go to the output.</summary>
-		public llT h (PT call, WoG output) {
-			lua input = WVM.T ();
+		public OperationContext h (PT call, WoG output) {
+			AttributeBag input = WVM.T ();
 			if (call.inputs != null)
-				foreach (string key in call.inputs.Keys) input.oq (key, call.inputs.D (key) as string);
-			return new llT (input);
+				foreach (string key in call.inputs.Keys) input.Set (key, call.inputs.D (key) as string);
+			return new OperationContext (input);
 		}
 
 		/// <summary>Runs each operation the script calls, in the context given.</summary>
-		public void T (llT context, PB fs) {
+		public void T (OperationContext context, PB fs) {
 			foreach (llM e in D (fs).cyp.O (0).children)
 				if (e.Tag == "api:call") {
-					context.oU (lax.dif.e (e.Attr ("op")), context.SR ());
+					context.RunNested (lax.dif.e (e.Attr ("op")), context.Inputs ());
 				}
 		}
 
@@ -184,29 +184,29 @@ namespace rqo240H {
 		/// &lt;output&gt; (OUTPUT), with their attributes as info:name, info:datatype (xs:type), info:isreadonly,
 		/// info:iskey, info:description (desc), other:… and info:….
 		/// </summary>
-		public Wii<lua> s (PB fs) {
+		public Wii<AttributeBag> s (PB fs) {
 			lGq script = D (fs);
 			llM info = script.Info ();
 			if (info == null) return null;
-			Wii<lua> list = new Wii<lua> ();
-			lua summary = WVM.T ();
-			summary.oq ("info:type", "SUMMARY");
-			foreach (llS a in info.cxh) summary.oq (InfoKey (a.T ()), a.A ());
+			Wii<AttributeBag> list = new Wii<AttributeBag> ();
+			AttributeBag summary = WVM.T ();
+			summary.Set ("info:type", "SUMMARY");
+			foreach (llS a in info.cxh) summary.Set (InfoKey (a.T ()), a.A ());
 			list.Add (summary);
 			foreach (llM e in info.children) {
 				string type = e.Tag == "attr" ? "DATA" : e.Tag == "input" ? "INPUT" : e.Tag == "output" ? "OUTPUT" : null;
 				if (type == null) continue;
-				lua item = WVM.T ();
-				item.oq ("info:type", type);
+				AttributeBag item = WVM.T ();
+				item.Set ("info:type", type);
 				foreach (llS a in e.cxh) {
 					string key = a.T ();
 					if (key == "values") {
 						string[] values = a.A ().Split (',');
-						for (int i = 0; i < values.Length; i++) item.oq ("info:value#" + (i + 1), values [i].Trim ());
-						item.oq ("info:value", values.Length.ToString ());
+						for (int i = 0; i < values.Length; i++) item.Set ("info:value#" + (i + 1), values [i].Trim ());
+						item.Set ("info:value", values.Length.ToString ());
 						continue;
 					}
-					item.oq (InfoKey (key), a.A ());
+					item.Set (InfoKey (key), a.A ());
 				}
 				list.Add (item);
 			}

@@ -7,7 +7,7 @@ namespace rqo240H {
 	internal class PurchaseOrderExecutorBase : lSy {
 
 		/// <summary>The inputs referencenumber, date and memo (mode is "add" or "update").</summary>
-		protected internal void x(llT context, GoT order, string mode) {
+		protected internal void x(OperationContext context, GoT order, string mode) {
 			if (w(context.Wo("referencenumber"))) {
 				order.Sk("RefNumber=" + context.Wo("referencenumber"));
 			}
@@ -23,40 +23,40 @@ namespace rqo240H {
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
 		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
 		/// </summary>
-		protected internal void b(llT context, GoT order) {
+		protected internal void b(OperationContext context, GoT order) {
 			ItemLines(context, order.ItemLines(), () => new GPo());
 		}
 
 		/// <summary>The ship-to address from the shipping inputs (shippingline1…, shippingcity…).</summary>
-		protected internal void h(llT context, GoT order) {
-			if (context.SR().Wg("shipping*").Length > 0) {
+		protected internal void h(OperationContext context, GoT order) {
+			if (context.Inputs().FindNames("shipping*").Length > 0) {
 				order.ShipAddress(F(context, "shipping", ""));
 			}
 		}
 
-		protected internal void D(llT context, GoT order) {
+		protected internal void D(OperationContext context, GoT order) {
 			order.Add();
 			lay.Ij(order, context, null);
 		}
 
-		protected internal void b(llT context, GoT order, string id) {
+		protected internal void b(OperationContext context, GoT order, string id) {
 			order.Get(id);
 			lay.Ij(order, context, null);
 		}
 
-		protected internal void C(llT context, GoT order) {
+		protected internal void C(OperationContext context, GoT order) {
 			order.Update();
 			lay.Ij(order, context, null);
 		}
 
-		protected internal void i(llT context, GoT order) {
+		protected internal void i(OperationContext context, GoT order) {
 			order.Delete();
 			lay.Ij(order, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the order QuickBooks returned.</summary>
-		protected internal void x(llT context, GoT order) {
-			int count = context.Wa("customfield_name");
+		protected internal void x(OperationContext context, GoT order) {
+			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			order.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
 			string id = order.Sk("Id");
@@ -64,9 +64,9 @@ namespace rqo240H {
 				b(context, order, id);
 			}
 			for (int i = 0; i < count; i++) {
-				string name = context.ag("customfield_name", i);
+				string name = context.GetInputAt("customfield_name", i);
 				if (!Ro.bo(name)) {
-					string value = context.ag("customfield_value", i);
+					string value = context.GetInputAt("customfield_value", i);
 					order.SetCustomField(name, value == null ? "" : value);
 					changed = true;
 				}
@@ -77,24 +77,24 @@ namespace rqo240H {
 		}
 
 		/// <summary>Writes the order as one row (the PurchaseOrders columns and its custom fields).</summary>
-		protected internal void e(llT context, GoT order) {
+		protected internal void e(OperationContext context, GoT order) {
 			b(context, (string)null, order.HX());
-			context.aZ("id", order.Sk("Id"));
-			context.aZ("editsequence", order.Sk("EditSequence"));
-			context.aZ("timecreated", order.Sk("TimeCreated"));
-			context.aZ("timemodified", order.Sk("TimeModified"));
-			context.aZ("referencenumber", order.Sk("RefNumber"));
-			context.aZ("date", order.Sk("TransactionDate"));
-			context.aZ("memo", order.Sk("Memo"));
-			context.aZ("vendorname", order.Sk("VendorName"));
-			context.aZ("vendorid", order.Sk("VendorId"));
-			context.aZ("totalamount", order.Sk("TotalAmount"));
-			context.aZ("isfullyreceived", order.Sk("IsFullyReceived"));
-			context.aZ("itemcount", string.Concat(order.N()));
+			context.SetValue("id", order.Sk("Id"));
+			context.SetValue("editsequence", order.Sk("EditSequence"));
+			context.SetValue("timecreated", order.Sk("TimeCreated"));
+			context.SetValue("timemodified", order.Sk("TimeModified"));
+			context.SetValue("referencenumber", order.Sk("RefNumber"));
+			context.SetValue("date", order.Sk("TransactionDate"));
+			context.SetValue("memo", order.Sk("Memo"));
+			context.SetValue("vendorname", order.Sk("VendorName"));
+			context.SetValue("vendorid", order.Sk("VendorId"));
+			context.SetValue("totalamount", order.Sk("TotalAmount"));
+			context.SetValue("isfullyreceived", order.Sk("IsFullyReceived"));
+			context.SetValue("itemcount", string.Concat(order.N()));
 			F(context, order.HX());
 			WriteRecord(context, order.HX());
 			Lines(context, order.HX());
-			context.SY();
+			context.EndRow();
 		}
 	}
 }

@@ -4,7 +4,7 @@ namespace rqo240H {
     /// exception type.
     /// </summary>
     internal class QBAddCustomerCmd : CustomerExecutorBase, MM {
-        public void mU(llT request) {
+        public void Run(OperationContext request) {
             lMS customer = new lMS(request);
             customer.ce(null);
             try {
@@ -17,7 +17,7 @@ namespace rqo240H {
             string description = "";
             return description;
         }
-        private void AddCustomer(llT request, lMS customer) {
+        private void AddCustomer(OperationContext request, lMS customer) {
             string batchRequest;
             // A customer name is required; an empty or missing name fails before any field is
             // mapped.
@@ -60,8 +60,8 @@ namespace rqo240H {
                     // Keeps only the text from <CustomerAddRq> up to </QBXMLMsgsRq>, so several
                     // adds can be joined into one batch aggregate.
                     batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<CustomerAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
-                    request.aZ("QBBatchRequestAggregate", batchRequest);
-                    request.SY();
+                    request.SetValue("QBBatchRequestAggregate", batchRequest);
+                    request.EndRow();
                 } else {
                     e(request, customer);
                 }

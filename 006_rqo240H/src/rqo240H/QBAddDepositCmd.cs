@@ -3,7 +3,7 @@ namespace rqo240H {
     /// Command that adds a deposit. Mode 0 means the line items are always built fresh.
     /// </summary>
     internal class QBAddDepositCmd : DepositExecutorBase, MM {
-        public void mU(llT request) {
+        public void Run(OperationContext request) {
             lKK deposit = new lKK(request);
             try {
                 this.AddDeposit(request, deposit);
@@ -15,7 +15,7 @@ namespace rqo240H {
             string description = "";
             return description;
         }
-        private void AddDeposit(llT request, lKK deposit) {
+        private void AddDeposit(OperationContext request, lKK deposit) {
             h(request, deposit);
             if (Ro.uN(request.Wo("isBatchRequest"), "true")) {
                 deposit.Sd(1);
@@ -45,8 +45,8 @@ namespace rqo240H {
                     // Cuts from <DepositAddRq> up to </QBXMLMsgsRq> so the request can be merged
                     // into a batch.
                     batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<DepositAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
-                    request.aZ("QBBatchRequestAggregate", batchRequest);
-                    request.SY();
+                    request.SetValue("QBBatchRequestAggregate", batchRequest);
+                    request.EndRow();
                 } else {
                     this.T(request, deposit);
                 }

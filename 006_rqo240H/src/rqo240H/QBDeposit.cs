@@ -48,7 +48,7 @@ namespace rqo240H {
         /// Each header input is copied only when w accepts it, so an absent input leaves the
         /// deposit field unset rather than cleared.
         /// </summary>
-        protected internal void h(llT request, lKK deposit) {
+        protected internal void h(OperationContext request, lKK deposit) {
             string cashBackAccount = request.Wo("cashbackaccount");
             if (this.w(cashBackAccount)) {
                 deposit.e(cashBackAccount);
@@ -102,7 +102,7 @@ namespace rqo240H {
         /// <summary>
         /// Builds or edits the deposit's line items from the numbered item inputs.
         /// </summary>
-        private void SetLineItems(llT request, lKK deposit) {
+        private void SetLineItems(OperationContext request, lKK deposit) {
             string[] existingLineIds = null;
             int itemCount = 0;
             // Line count before any change, used at the end to tell an emptied transaction from
@@ -117,16 +117,16 @@ namespace rqo240H {
                 }
                 // In mode 1, one line is processed per item_behavior value, so every line to touch
                 // needs a behavior.
-                itemCount = request.Wa("item_behavior");
+                itemCount = request.InputCount("item_behavior");
             } else if (Hg() == 0) {
-                lua inputs = request.SR();
+                AttributeBag inputs = request.Inputs();
                 // In mode 0 the line count is the largest count among all item* inputs, so a line
                 // given only one field still gets a line.
-                string[] itemInputs = inputs.Wg("item*");
+                string[] itemInputs = inputs.FindNames("item*");
                 itemCount = 0;
                 for (int i = 0; i < itemInputs.Length; i++) {
-                    if (inputs.WX(itemInputs[i]) > itemCount) {
-                        itemCount = inputs.WX(itemInputs[i]);
+                    if (inputs.ValueCount(itemInputs[i]) > itemCount) {
+                        itemCount = inputs.ValueCount(itemInputs[i]);
                     }
                 }
                 // Existing lines are cleared so mode 0 always starts from an empty list.
@@ -134,21 +134,21 @@ namespace rqo240H {
             }
             string updatedLineIds = "";
             for (int i = 0; i < itemCount; i++) {
-                string account = request.ag("itemaccount", i);
-                string accountId = request.ag("itemaccountid", i);
-                string amount = request.ag("itemamount", i);
-                string checkNumber = request.ag("itemchecknumber", i);
-                string itemClass = request.ag("itemclass", i);
-                string itemClassId = request.ag("itemclassid", i);
-                string entityName = request.ag("itementityname", i);
-                string entityId = request.ag("itementityid", i);
-                string memo = request.ag("itemmemo", i);
-                string paymentId = request.ag("itempaymentid", i);
-                string paymentLineId = request.ag("itempaymentlineid", i);
-                string paymentMethod = request.ag("itempaymentmethod", i);
-                string paymentMethodId = request.ag("itempaymentmethodid", i);
-                string lineId = request.ag("itemlineid", i);
-                string behavior = request.ag("item_behavior", i);
+                string account = request.GetInputAt("itemaccount", i);
+                string accountId = request.GetInputAt("itemaccountid", i);
+                string amount = request.GetInputAt("itemamount", i);
+                string checkNumber = request.GetInputAt("itemchecknumber", i);
+                string itemClass = request.GetInputAt("itemclass", i);
+                string itemClassId = request.GetInputAt("itemclassid", i);
+                string entityName = request.GetInputAt("itementityname", i);
+                string entityId = request.GetInputAt("itementityid", i);
+                string memo = request.GetInputAt("itemmemo", i);
+                string paymentId = request.GetInputAt("itempaymentid", i);
+                string paymentLineId = request.GetInputAt("itempaymentlineid", i);
+                string paymentMethod = request.GetInputAt("itempaymentmethod", i);
+                string paymentMethodId = request.GetInputAt("itempaymentmethodid", i);
+                string lineId = request.GetInputAt("itemlineid", i);
+                string behavior = request.GetInputAt("item_behavior", i);
                 // By default, input i writes to line i. Mode 1 moves this to the matching or new
                 // line.
                 int index = i;
@@ -276,81 +276,81 @@ namespace rqo240H {
                 throw CodedErrors.F("500", "You may not delete the last Line Item in a Transaction. If you need to delete the transaction, perform a delete using the Transaction Id.", new object[0]);
             }
         }
-        protected internal void T(llT request, lKK deposit) {
+        protected internal void T(OperationContext request, lKK deposit) {
             OutputDeposit(request, deposit, new lTq<string>());
         }
-        protected internal void OutputDeposit(llT request, lKK deposit, lTq<string> elements) {
+        protected internal void OutputDeposit(OperationContext request, lKK deposit, lTq<string> elements) {
             OutputDeposit(request, deposit, "", elements);
         }
         /// <summary>
         /// With outputitem=lineitem, one row is written per line item, each repeating the header
         /// fields. Otherwise one row holds the header and all lines numbered.
         /// </summary>
-        protected internal void OutputDeposit(llT request, lKK deposit, string rowsNext, lTq<string> elements) {
+        protected internal void OutputDeposit(OperationContext request, lKK deposit, string rowsNext, lTq<string> elements) {
             b(request, null, deposit.HX());
             string outputItem = request.Wo("outputitem");
             if (Ro.bo(outputItem) || !outputItem.Equals("lineitem")) {
                 WriteDepositFields(request, deposit, elements);
                 this.WriteLineItems(request, deposit, false, rowsNext, elements);
                 WriteRecord(request, deposit.HX());
-                request.aZ("rows@next", rowsNext);
-                request.SY();
+                request.SetValue("rows@next", rowsNext);
+                request.EndRow();
             } else {
                 this.WriteLineItems(request, deposit, true, rowsNext, elements);
             }
         }
-        private void WriteDepositFields(llT request, lKK deposit, lTq<string> elements) {
+        private void WriteDepositFields(OperationContext request, lKK deposit, lTq<string> elements) {
             // An empty elements list means all fields. Otherwise only the fields whose return
             // element was requested are written.
             if (elements.i() == 0 || elements.Contains("CashBackInfoRet")) {
-                request.aZ("cashbackaccount", deposit.G());
-                request.aZ("cashbackaccountid", deposit.l());
+                request.SetValue("cashbackaccount", deposit.G());
+                request.SetValue("cashbackaccountid", deposit.l());
                 if (!Ro.bo(deposit.u())) {
-                    request.aZ("cashbackamount", deposit.u());
+                    request.SetValue("cashbackamount", deposit.u());
                 }
-                request.aZ("cashbackid", deposit.T());
-                request.aZ("cashbackmemo", deposit.V());
+                request.SetValue("cashbackid", deposit.T());
+                request.SetValue("cashbackmemo", deposit.V());
             }
             if (elements.i() == 0 || elements.Contains("DepositToAccountRef")) {
-                request.aZ("deposittoaccountid", deposit.x());
-                request.aZ("deposittoaccount", deposit.e());
+                request.SetValue("deposittoaccountid", deposit.x());
+                request.SetValue("deposittoaccount", deposit.e());
             }
             if (elements.i() == 0 || elements.Contains("CurrencyRef")) {
-                request.aZ("currencyid", deposit.Sk("CurrencyId"));
-                request.aZ("currencyname", deposit.Sk("CurrencyName"));
+                request.SetValue("currencyid", deposit.Sk("CurrencyId"));
+                request.SetValue("currencyname", deposit.Sk("CurrencyName"));
             }
             if (elements.i() == 0 || elements.Contains("TxnID")) {
-                request.aZ("id", deposit.F());
+                request.SetValue("id", deposit.F());
             }
             if (elements.i() == 0 || elements.Contains("Memo")) {
-                request.aZ("memo", deposit.D());
+                request.SetValue("memo", deposit.D());
             }
             // The && binds before the ||, so with no element filter totaldeposit is written even
             // when empty. Only the filtered case checks for a value.
             if (elements.i() == 0 || elements.Contains("DepositTotal") && !Ro.bo(deposit.M())) {
-                request.aZ("totaldeposit", deposit.M());
+                request.SetValue("totaldeposit", deposit.M());
             }
             if (elements.i() == 0 || elements.Contains("TxnNumber")) {
-                request.aZ("txnnumber", deposit.Sk("TransactionNumber"));
+                request.SetValue("txnnumber", deposit.Sk("TransactionNumber"));
             }
             if (elements.i() == 0 || elements.Contains("ExchangeRate") && !Ro.bo(deposit.Sk("ExchangeRate"))) {
-                request.aZ("exchangerate", deposit.Sk("ExchangeRate") ?? "");
+                request.SetValue("exchangerate", deposit.Sk("ExchangeRate") ?? "");
             }
             if (elements.i() == 0 || elements.Contains("DepositLineRet")) {
-                request.aZ("itemcount", string.Concat(deposit.y()));
+                request.SetValue("itemcount", string.Concat(deposit.y()));
             }
             if ((elements.i() == 0 || elements.Contains("TxnDate")) && !Ro.bo(deposit.K())) {
-                request.aZ("date", deposit.K());
+                request.SetValue("date", deposit.K());
             }
             if ((elements.i() == 0 || elements.Contains("TimeCreated")) && !Ro.bo(deposit.Sk("TimeCreated"))) {
-                request.aZ("timecreated", deposit.Sk("TimeCreated"));
+                request.SetValue("timecreated", deposit.Sk("TimeCreated"));
             }
             if ((elements.i() == 0 || elements.Contains("TimeModified")) && !Ro.bo(deposit.Sk("TimeModified"))) {
-                request.aZ("timemodified", deposit.Sk("TimeModified"));
+                request.SetValue("timemodified", deposit.Sk("TimeModified"));
             }
             // The raw line XML is attached only when IncludeLineItems is true and lines exist.
             if ((elements.i() == 0 || elements.Contains("DepositLineRet")) && Ro.uE(request.Wo("IncludeLineItems"), false) && deposit.y() > 0) {
-                request.aZ("ItemAggregate", cH(deposit.HX(), "DepositLineRet"));
+                request.SetValue("ItemAggregate", cH(deposit.HX(), "DepositLineRet"));
             }
             this.F(request, deposit.HX());
         }
@@ -358,7 +358,7 @@ namespace rqo240H {
         /// In single-row mode outputIndex counts 1, 2, 3 across lines. In row-per-line mode it
         /// stays 0, so every row uses unnumbered columns.
         /// </summary>
-        private void WriteLineItems(llT request, lKK deposit, bool rowPerLineItem, string rowsNext, lTq<string> elements) {
+        private void WriteLineItems(OperationContext request, lKK deposit, bool rowPerLineItem, string rowsNext, lTq<string> elements) {
             int outputIndex = 0;
             for (int i = 0; i < deposit.y(); i++) {
                 if (rowPerLineItem) {
@@ -366,28 +366,28 @@ namespace rqo240H {
                 } else {
                     outputIndex++;
                 }
-                request.jW("itemaccount", deposit.w(i), outputIndex);
-                request.jW("itemaccountid", deposit.O(i), outputIndex);
-                request.jW("itemlineid", deposit.eb(i), outputIndex);
+                request.SetValueAt("itemaccount", deposit.w(i), outputIndex);
+                request.SetValueAt("itemaccountid", deposit.O(i), outputIndex);
+                request.SetValueAt("itemlineid", deposit.eb(i), outputIndex);
                 if (!Ro.bo(deposit.A(i))) {
-                    request.jW("itemamount", deposit.A(i), outputIndex);
+                    request.SetValueAt("itemamount", deposit.A(i), outputIndex);
                 }
-                request.jW("itemchecknumber", deposit.h(i), outputIndex);
-                request.jW("itemclass", deposit.s(i), outputIndex);
-                request.jW("itemclassid", deposit.G(i), outputIndex);
-                request.jW("itementityname", deposit.ee(i), outputIndex);
-                request.jW("itementityid", deposit.eF(i), outputIndex);
-                request.jW("itemmemo", deposit.eK(i), outputIndex);
-                request.jW("itempaymentid", deposit.ey(i), outputIndex);
-                request.jW("itempaymentlineid", deposit.ec(i), outputIndex);
-                request.jW("itempaymentmethod", deposit.et(i), outputIndex);
-                request.jW("itempaymentmethodid", deposit.eq(i), outputIndex);
-                request.jW("itemrefid", deposit.eO(i), outputIndex);
-                request.jW("itemtxntype", deposit.Sk(string.Concat("TxnType[", i, "]")), outputIndex);
+                request.SetValueAt("itemchecknumber", deposit.h(i), outputIndex);
+                request.SetValueAt("itemclass", deposit.s(i), outputIndex);
+                request.SetValueAt("itemclassid", deposit.G(i), outputIndex);
+                request.SetValueAt("itementityname", deposit.ee(i), outputIndex);
+                request.SetValueAt("itementityid", deposit.eF(i), outputIndex);
+                request.SetValueAt("itemmemo", deposit.eK(i), outputIndex);
+                request.SetValueAt("itempaymentid", deposit.ey(i), outputIndex);
+                request.SetValueAt("itempaymentlineid", deposit.ec(i), outputIndex);
+                request.SetValueAt("itempaymentmethod", deposit.et(i), outputIndex);
+                request.SetValueAt("itempaymentmethodid", deposit.eq(i), outputIndex);
+                request.SetValueAt("itemrefid", deposit.eO(i), outputIndex);
+                request.SetValueAt("itemtxntype", deposit.Sk(string.Concat("TxnType[", i, "]")), outputIndex);
                 if (rowPerLineItem) {
                     WriteDepositFields(request, deposit, elements);
-                    request.aZ("rows@next", rowsNext);
-                    request.SY();
+                    request.SetValue("rows@next", rowsNext);
+                    request.EndRow();
                 }
             }
         }
@@ -395,8 +395,8 @@ namespace rqo240H {
         /// Writes custom fields after the deposit exists. It reads the record first, then reads it
         /// again after setting values, so the output reflects what was stored.
         /// </summary>
-        protected internal void F(llT request, lKK deposit) {
-            int count = request.Wa("customfield_name");
+        protected internal void F(OperationContext request, lKK deposit) {
+            int count = request.InputCount("customfield_name");
             bool changed = false;
             // Limits the read reply to the ID, edit sequence and custom data needed for the
             // update.
@@ -406,9 +406,9 @@ namespace rqo240H {
                 u(request, deposit, txnId);
             }
             for (int i = 0; i < count; i++) {
-                string name = request.ag("customfield_name", i);
+                string name = request.GetInputAt("customfield_name", i);
                 if (!Ro.bo(name)) {
-                    string value = request.ag("customfield_value", i);
+                    string value = request.GetInputAt("customfield_value", i);
                     // A missing value is sent as an empty string so the field is still set.
                     value = value != null ? value : "";
                     deposit.RD(name, value);
@@ -423,19 +423,19 @@ namespace rqo240H {
         /// Each Execute method sets the request type on the deposit before the shared call sends
         /// it.
         /// </summary>
-        protected internal void ExecuteAdd(llT request, lKK deposit) {
+        protected internal void ExecuteAdd(OperationContext request, lKK deposit) {
             deposit.Wl();
             lay.Ij(deposit, request, null);
         }
-        protected internal void u(llT request, lKK deposit, string id) {
+        protected internal void u(OperationContext request, lKK deposit, string id) {
             deposit.eU(id);
             lay.Ij(deposit, request, null);
         }
-        protected internal void C(llT request, lKK deposit) {
+        protected internal void C(OperationContext request, lKK deposit) {
             deposit.Wu();
             lay.Ij(deposit, request, null);
         }
-        protected internal void K(llT request, lKK deposit) {
+        protected internal void K(OperationContext request, lKK deposit) {
             deposit.WG();
             lay.Ij(deposit, request, null);
         }

@@ -1006,7 +1006,7 @@ namespace rqo240H
             /// This constructor passes the new instance to lSy.cU together with the handle map, in
             /// the same way as the vendor-credit subclass.
             /// </summary>
-            public lqM(llT handlemap) : base()
+            public lqM(OperationContext handlemap) : base()
             {
                 lSy.cU(handlemap,this);
             }

@@ -76,9 +76,9 @@ namespace rqo240H {
         /// cleared and each input becomes a new line. In update mode each input line carries a
         /// behavior of ADD, DELETE or UPDATE.
         /// </summary>
-        protected internal void T(llT c, Goe jobj) {
+        protected internal void T(OperationContext c, Goe jobj) {
             string[] i = null;
-            int u = c.Wa("appliedtorefid");
+            int u = c.InputCount("appliedtorefid");
             //0 add
             //1 update
             int any = 0;
@@ -100,14 +100,14 @@ namespace rqo240H {
             }
             System.String details = "";
             for (int z = 0; z < u; z++) {
-                System.String appliedtorefid = c.ag("appliedtorefid", z);
-                System.String appliedtocreditappliedamount = c.ag("appliedtocreditappliedamount", z);
-                System.String appliedtocreditmemoid = c.ag("appliedtocreditmemoid", z);
-                System.String appliedtodiscountaccountid = c.ag("appliedtodiscountaccountid", z);
-                System.String appliedtodiscountaccountname = c.ag("appliedtodiscountaccountname", z);
-                System.String appliedtodiscountamount = c.ag("appliedtodiscountamount", z);
-                System.String appliedtopaymentamount = c.ag("appliedtopaymentamount", z);
-                System.String appliedtobehavior = c.ag("appliedto_behavior", z);
+                System.String appliedtorefid = c.GetInputAt("appliedtorefid", z);
+                System.String appliedtocreditappliedamount = c.GetInputAt("appliedtocreditappliedamount", z);
+                System.String appliedtocreditmemoid = c.GetInputAt("appliedtocreditmemoid", z);
+                System.String appliedtodiscountaccountid = c.GetInputAt("appliedtodiscountaccountid", z);
+                System.String appliedtodiscountaccountname = c.GetInputAt("appliedtodiscountaccountname", z);
+                System.String appliedtodiscountamount = c.GetInputAt("appliedtodiscountamount", z);
+                System.String appliedtopaymentamount = c.GetInputAt("appliedtopaymentamount", z);
+                System.String appliedtobehavior = c.GetInputAt("appliedto_behavior", z);
 
                 int index = z;
                 if (any == 1) {
@@ -201,7 +201,7 @@ namespace rqo240H {
             }
 
         }
-        protected internal void K(llT c, Goe jobj) {
+        protected internal void K(OperationContext c, Goe jobj) {
             System.String v = c.Wo("customername");
             if (this.w(v)) {
                 jobj.PM(v);
@@ -285,9 +285,9 @@ namespace rqo240H {
         /// again after the name/value pairs have been added. Entries with an empty name are
         /// skipped, and a null value is sent as empty.
         /// </summary>
-        protected internal void C(llT c, Goe jobj) {
+        protected internal void C(OperationContext c, Goe jobj) {
             // Lastly, the custom field name/value pairs as an aggregate.
-            int v = c.Wa("customfield_name");
+            int v = c.InputCount("customfield_name");
             bool add = false;
             jobj.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
             System.String txnId = jobj.uu();
@@ -295,9 +295,9 @@ namespace rqo240H {
                 this.r(c, jobj, txnId);
             }
             for (int i = 0; i < v; i++) {
-                System.String name = c.ag("customfield_name", i);
+                System.String name = c.GetInputAt("customfield_name", i);
                 if (!Ro.bo(name)) {
-                    System.String value = c.ag("customfield_value", i);
+                    System.String value = c.GetInputAt("customfield_value", i);
                     value = ((value != null)) ? value : "";
                     jobj.b(name, value);
                     add = true;
@@ -307,17 +307,17 @@ namespace rqo240H {
                 this.r(c, jobj, txnId);
             }
         }
-        protected internal void F(llT c, Goe jobj, System.String name) {
+        protected internal void F(OperationContext c, Goe jobj, System.String name) {
             this.A(c, jobj, "", new lTq<string>());
         }
-        protected internal void A(llT c, Goe jobj, System.String value, lTq<System.String> key) {
+        protected internal void A(OperationContext c, Goe jobj, System.String value, lTq<System.String> key) {
             this.h(c, jobj, "", "", key);
         }
         /// <summary>
         /// When outputitem is applyto, one result row is produced per applied-to line. Otherwise a
         /// single row holds the header fields and the lines indexed from 0.
         /// </summary>
-        protected internal void h(llT c, Goe jobj, System.String value, System.String output, lTq<System.String> key) {
+        protected internal void h(OperationContext c, Goe jobj, System.String value, System.String output, lTq<System.String> key) {
             b(c, null, jobj.HX());
             this.djn = true;
 
@@ -329,7 +329,7 @@ namespace rqo240H {
                 this.A(c, jobj, key);
                 this.e(c, jobj, false, output, key);
                 WriteRecord(c, jobj.HX());
-                c.aZ("rows@next", output);
+                c.SetValue("rows@next", output);
                 c.of(value, null);
             }
         }
@@ -337,68 +337,68 @@ namespace rqo240H {
         /// An empty vs returns every field. Otherwise only the listed elements are returned.
         /// autoapply is always returned whenever its code is 1, 2 or 3.
         /// </summary>
-        private void A(llT c, Goe jobj, lTq<System.String> vs) {
+        private void A(OperationContext c, Goe jobj, lTq<System.String> vs) {
             int size = vs.i();
             if (size == 0 || vs.Contains("TxnID")) {
-                c.aZ("id", jobj.uu());
+                c.SetValue("id", jobj.uu());
             }
             if (size == 0 || vs.Contains("RefNumber")) {
-                c.aZ("referencenumber", jobj.ut());
+                c.SetValue("referencenumber", jobj.ut());
             }
             if (size == 0 || vs.Contains("UnusedPayment")) {
-                c.aZ("unusedpayment", jobj.uW());
+                c.SetValue("unusedpayment", jobj.uW());
             }
             if (size == 0 || vs.Contains("TotalAmount")) {
-                c.aZ("amount", jobj.i());
+                c.SetValue("amount", jobj.i());
             }
             if (size == 0 || vs.Contains("TxnNumber")) {
-                c.aZ("txnnumber", jobj.Sk("TransactionNumber"));
+                c.SetValue("txnnumber", jobj.Sk("TransactionNumber"));
             }
             if (size == 0 || vs.Contains("Memo")) {
-                c.aZ("memo", jobj.b());
+                c.SetValue("memo", jobj.b());
             }
             if (jobj.V() == 2) {
-                c.aZ("autoapply", "ExistingTransactions");
+                c.SetValue("autoapply", "ExistingTransactions");
             } else {
                 if (jobj.V() == 1) {
-                    c.aZ("autoapply", "FutureTransactions");
+                    c.SetValue("autoapply", "FutureTransactions");
                 }
                 else {
                     if (jobj.V() == 3) {
-                        c.aZ("autoapply", "Custom");
+                        c.SetValue("autoapply", "Custom");
                     }
                 }
             }
             if (size == 0 || vs.Contains("ARAccountRef")) {
-                c.aZ("accountsreceivablename", jobj.C());
-                c.aZ("accountsreceivableid", jobj.N());
+                c.SetValue("accountsreceivablename", jobj.C());
+                c.SetValue("accountsreceivableid", jobj.N());
             }
             if (size == 0 || vs.Contains("CustomerRef")) {
-                c.aZ("customername", jobj.r());
-                c.aZ("customerid", jobj.F());
+                c.SetValue("customername", jobj.r());
+                c.SetValue("customerid", jobj.F());
             }
             if (size == 0 || vs.Contains("DepositToAccountRef")) {
-                c.aZ("deposittoaccountname", jobj.l());
-                c.aZ("deposittoaccountid", jobj.D());
+                c.SetValue("deposittoaccountname", jobj.l());
+                c.SetValue("deposittoaccountid", jobj.D());
             }
             if (size == 0 || vs.Contains("PaymentMethodRef")) {
-                c.aZ("paymentmethodname", jobj.ui());
-                c.aZ("paymentmethodid", jobj.z());
+                c.SetValue("paymentmethodname", jobj.ui());
+                c.SetValue("paymentmethodid", jobj.z());
             }
             if ((size == 0 || vs.Contains("ExchangeRate")) && !Ro.bo(jobj.Sk("ExchangeRate"))) {
-                c.aZ("exchangerate", jobj.Sk("ExchangeRate"));
+                c.SetValue("exchangerate", jobj.Sk("ExchangeRate"));
             }
             if ((size == 0 || vs.Contains("TotalAmountInHomeCurrency")) && !Ro.bo(jobj.Sk("TotalAmountInHomeCurrency"))) {
-                c.aZ("totalamountinhomecurrency", jobj.Sk("TotalAmountInHomeCurrency"));
+                c.SetValue("totalamountinhomecurrency", jobj.Sk("TotalAmountInHomeCurrency"));
             }
             if ((size == 0 || vs.Contains("TimeCreated")) && !Ro.bo(jobj.Sk("TimeCreated"))) {
-                c.aZ("timecreated", jobj.Sk("TimeCreated"));
+                c.SetValue("timecreated", jobj.Sk("TimeCreated"));
             }
             if ((size == 0 || vs.Contains("TimeModified")) && !Ro.bo(jobj.Sk("TimeModified"))) {
-                c.aZ("timemodified", jobj.Sk("TimeModified"));
+                c.SetValue("timemodified", jobj.Sk("TimeModified"));
             }
             if ((size == 0 || vs.Contains("TxnDate")) && !Ro.bo(jobj.um())) {
-                c.aZ("date", jobj.um());
+                c.SetValue("date", jobj.um());
             }
 
             this.F(c, jobj.HX());
@@ -408,7 +408,7 @@ namespace rqo240H {
         /// repeating the header fields. Otherwise size counts up from -1, so the lines land at
         /// indexes 0, 1, 2 and so on of one row.
         /// </summary>
-        private void e(llT c, Goe jobj, bool b, System.String output, lTq<System.String> key) {
+        private void e(OperationContext c, Goe jobj, bool b, System.String output, lTq<System.String> key) {
             int size = -1;
             int count = jobj.K();
 
@@ -420,49 +420,49 @@ namespace rqo240H {
                     size++;
                 }
                 if (!(Ro.bo(jobj.y(i)))) {
-                    c.jW("appliedtoamount", jobj.y(i), size);
+                    c.SetValueAt("appliedtoamount", jobj.y(i), size);
                 }
                 if (!(Ro.bo(jobj.O(i)))) {
-                    c.jW("appliedtobalanceremaining", jobj.O(i), size);
+                    c.SetValueAt("appliedtobalanceremaining", jobj.O(i), size);
                 }
                 if (!(Ro.bo(jobj.b(i)))) {
-                    c.jW("appliedtocreditappliedamount", jobj.b(i), size);
+                    c.SetValueAt("appliedtocreditappliedamount", jobj.b(i), size);
                 }
-                c.jW("appliedtocreditmemoid", jobj.Q(i), size);
-                c.jW("appliedtodiscountaccountid", jobj.C(i), size);
-                c.jW("appliedtodiscountaccountname", jobj.i(i), size);
+                c.SetValueAt("appliedtocreditmemoid", jobj.Q(i), size);
+                c.SetValueAt("appliedtodiscountaccountid", jobj.C(i), size);
+                c.SetValueAt("appliedtodiscountaccountname", jobj.i(i), size);
                 if (!(Ro.bo(jobj.e(i)))) {
-                    c.jW("appliedtodiscountamount", jobj.e(i), size);
+                    c.SetValueAt("appliedtodiscountamount", jobj.e(i), size);
                 }
                 if (!(Ro.bo(jobj.V(i)))) {
-                    c.jW("appliedtopaymentamount", jobj.V(i), size);
+                    c.SetValueAt("appliedtopaymentamount", jobj.V(i), size);
                 }
-                c.jW("appliedtorefid", jobj.r(i), size);
-                c.jW("appliedtoreferencenumber", jobj.J(i), size);
+                c.SetValueAt("appliedtorefid", jobj.r(i), size);
+                c.SetValueAt("appliedtoreferencenumber", jobj.J(i), size);
                 if (!(Ro.bo(jobj.F(i)))) {
-                    c.jW("appliedtotxndate", jobj.F(i), size);
+                    c.SetValueAt("appliedtotxndate", jobj.F(i), size);
                 }
-                c.jW("appliedtotxntype", jobj.l(i), size);
+                c.SetValueAt("appliedtotxntype", jobj.l(i), size);
                 if (b) {
                     this.A(c, jobj, key);
-                    c.aZ("rows@next", output);
-                    c.SY();
+                    c.SetValue("rows@next", output);
+                    c.EndRow();
                 }
             }
         }
-        protected internal void O(llT c, Goe jobj) {
+        protected internal void O(OperationContext c, Goe jobj) {
             jobj.ua();
             lay.Ij(jobj, c, null);
         }
-        protected internal void r(llT c, Goe jobj, System.String u) {
+        protected internal void r(OperationContext c, Goe jobj, System.String u) {
             jobj.Pe(u);
             lay.Ij(jobj, c, null);
         }
-        protected internal void G(llT c, Goe jobj) {
+        protected internal void G(OperationContext c, Goe jobj) {
             jobj.uj();
             lay.Ij(jobj, c, null);
         }
-        protected internal void w(llT c, Goe jobj) {
+        protected internal void w(OperationContext c, Goe jobj) {
             jobj.uE();
             lay.Ij(jobj, c, null);
         }

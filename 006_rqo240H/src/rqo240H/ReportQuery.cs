@@ -31,7 +31,7 @@ namespace rqo240H
 		/// <summary>The filter elements the report families share, in qbXML order.</summary>
 		protected const string Filters = "ReportPeriod ReportAccountFilter ReportEntityFilter ReportItemFilter ReportClassFilter ReportTxnTypeFilter ReportModifiedDateRangeFilter ReportDetailLevelFilter ReportPostingStatusFilter ";
 
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			Goo component = new Goo(context);
 			try
@@ -61,7 +61,7 @@ namespace rqo240H
 		}
 
 		/// <summary>The report type, then each element of the family whose input is given.</summary>
-		internal string Criteria(llT context)
+		internal string Criteria(OperationContext context)
 		{
 			string type = context.Wo("reporttype");
 			// The only custom detail report type qbXML knows is CustomTxnDetail (laF's list names it CustomDetail).
@@ -77,7 +77,7 @@ namespace rqo240H
 			return xml;
 		}
 
-		private string Element(llT context, string element)
+		private string Element(OperationContext context, string element)
 		{
 			switch (element)
 			{
@@ -209,7 +209,7 @@ namespace rqo240H
 		}
 
 		/// <summary>One row a title row (ColTitle values by titleRow) and one a ReportData row (ColData values by colID).</summary>
-		private static void Rows(llT context, string response)
+		private static void Rows(OperationContext context, string response)
 		{
 			XmlDocument document = new XmlDocument();
 			document.LoadXml(response);
@@ -262,18 +262,18 @@ namespace rqo240H
 			}
 		}
 
-		private static void Row(llT context, string rowType, string[] values, string[] types)
+		private static void Row(OperationContext context, string rowType, string[] values, string[] types)
 		{
-			context.aZ("rowtype", rowType);
+			context.SetValue("rowtype", rowType);
 			for (int n = 0; n < values.Length; n++)
 			{
-				context.aZ("column_value#", values[n] ?? "");
+				context.SetValue("column_value#", values[n] ?? "");
 				if (types != null)
 				{
-					context.aZ("datatype#", types[n]);
+					context.SetValue("datatype#", types[n]);
 				}
 			}
-			context.SY();
+			context.EndRow();
 		}
 	}
 

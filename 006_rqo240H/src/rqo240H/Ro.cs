@@ -239,14 +239,14 @@ namespace rqo240H {
     }
 
     /// <summary>Copies every attribute of source into target; with keepExisting, names target holds stay.</summary>
-    public static void ai(lua source, lua target, bool keepExisting) {
+    public static void ai(AttributeBag source, AttributeBag target, bool keepExisting) {
       foreach (string name in source.Sv()) {
-        if (keepExisting && target.WX(name) > 0) {
+        if (keepExisting && target.ValueCount(name) > 0) {
           continue;
         }
-        target.WZ(name);
-        for (int i = 0; i < source.WX(name); i++) {
-          target.jX(name, source.oE(name, i), i);
+        target.Remove(name);
+        for (int i = 0; i < source.ValueCount(name); i++) {
+          target.SetAt(name, source.GetAt(name, i), i);
         }
       }
     }

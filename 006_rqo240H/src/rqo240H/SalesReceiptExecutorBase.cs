@@ -7,7 +7,7 @@ namespace rqo240H {
 	internal class SalesReceiptExecutorBase : lSy {
 
 		/// <summary>The inputs referencenumber, date and memo.</summary>
-		protected internal void F(llT context, GjF receipt) {
+		protected internal void F(OperationContext context, GjF receipt) {
 			if (w(context.Wo("referencenumber"))) {
 				receipt.Sk("RefNumber=" + context.Wo("referencenumber"));
 			}
@@ -23,33 +23,33 @@ namespace rqo240H {
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
 		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
 		/// </summary>
-		protected internal void r(llT context, GjF receipt) {
+		protected internal void r(OperationContext context, GjF receipt) {
 			ItemLines(context, receipt.ItemLines(), () => new GPe());
 		}
 
-		protected internal void p(llT context, GjF receipt) {
+		protected internal void p(OperationContext context, GjF receipt) {
 			receipt.Add();
 			lay.Ij(receipt, context, null);
 		}
 
-		protected internal void F(llT context, GjF receipt, string id) {
+		protected internal void F(OperationContext context, GjF receipt, string id) {
 			receipt.Get(id);
 			lay.Ij(receipt, context, null);
 		}
 
-		protected internal void u(llT context, GjF receipt) {
+		protected internal void u(OperationContext context, GjF receipt) {
 			receipt.Update();
 			lay.Ij(receipt, context, null);
 		}
 
-		protected internal void e(llT context, GjF receipt) {
+		protected internal void e(OperationContext context, GjF receipt) {
 			receipt.Delete();
 			lay.Ij(receipt, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the receipt QuickBooks returned.</summary>
-		protected internal void T(llT context, GjF receipt) {
-			int count = context.Wa("customfield_name");
+		protected internal void T(OperationContext context, GjF receipt) {
+			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			receipt.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
 			string id = receipt.Sk("Id");
@@ -57,9 +57,9 @@ namespace rqo240H {
 				F(context, receipt, id);
 			}
 			for (int i = 0; i < count; i++) {
-				string name = context.ag("customfield_name", i);
+				string name = context.GetInputAt("customfield_name", i);
 				if (!Ro.bo(name)) {
-					string value = context.ag("customfield_value", i);
+					string value = context.GetInputAt("customfield_value", i);
 					receipt.SetCustomField(name, value == null ? "" : value);
 					changed = true;
 				}
@@ -70,23 +70,23 @@ namespace rqo240H {
 		}
 
 		/// <summary>Writes the receipt as one row (the SalesReceipts columns and its custom fields).</summary>
-		protected internal void x(llT context, GjF receipt) {
+		protected internal void x(OperationContext context, GjF receipt) {
 			b(context, null, receipt.HX());
-			context.aZ("id", receipt.Sk("Id"));
-			context.aZ("editsequence", receipt.Sk("EditSequence"));
-			context.aZ("timecreated", receipt.Sk("TimeCreated"));
-			context.aZ("timemodified", receipt.Sk("TimeModified"));
-			context.aZ("referencenumber", receipt.Sk("RefNumber"));
-			context.aZ("date", receipt.Sk("TransactionDate"));
-			context.aZ("memo", receipt.Sk("Memo"));
-			context.aZ("customername", receipt.Sk("CustomerName"));
-			context.aZ("customerid", receipt.Sk("CustomerId"));
-			context.aZ("totalamount", receipt.Sk("TotalAmount"));
-			context.aZ("itemcount", string.Concat(receipt.LineCount()));
+			context.SetValue("id", receipt.Sk("Id"));
+			context.SetValue("editsequence", receipt.Sk("EditSequence"));
+			context.SetValue("timecreated", receipt.Sk("TimeCreated"));
+			context.SetValue("timemodified", receipt.Sk("TimeModified"));
+			context.SetValue("referencenumber", receipt.Sk("RefNumber"));
+			context.SetValue("date", receipt.Sk("TransactionDate"));
+			context.SetValue("memo", receipt.Sk("Memo"));
+			context.SetValue("customername", receipt.Sk("CustomerName"));
+			context.SetValue("customerid", receipt.Sk("CustomerId"));
+			context.SetValue("totalamount", receipt.Sk("TotalAmount"));
+			context.SetValue("itemcount", string.Concat(receipt.LineCount()));
 			F(context, receipt.HX());
 			WriteRecord(context, receipt.HX());
 			Lines(context, receipt.HX());
-			context.SY();
+			context.EndRow();
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace rqo240H
 	/// </summary>
 	internal class SearchEntities : SearchExecutorBase, MM
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			Goo component = new Goo(context);
 			try

@@ -4,15 +4,15 @@ namespace rqo240H
 
 	internal class SearchExecutorBase : lSy
 	{
-		public void WriteRecord(llT context, string xml)
+		public void WriteRecord(OperationContext context, string xml)
 		{
 			this.i(context, xml, "", true);
 		}
 
-		public void i(llT context, string xml, string next, bool parse)
+		public void i(OperationContext context, string xml, string next, bool parse)
 		{
 			b(context, null, xml);
-			context.aZ("xmlentry", xml);
+			context.SetValue("xmlentry", xml);
 			Tul parser;
 			bool flag = !parse;
 			if (!flag)
@@ -26,13 +26,13 @@ namespace rqo240H
 			flag = !Ro.uE(context.Wo("IncludeLineItems"), false) || !(xml.Length > 0);
 			if (!flag)
 			{
-				context.aZ("BuildAssemblyLineAggregate", cH(xml, "ComponentItemLineRet"));
+				context.SetValue("BuildAssemblyLineAggregate", cH(xml, "ComponentItemLineRet"));
 			}
-			context.aZ("rows@next", next);
-			context.SY();
+			context.SetValue("rows@next", next);
+			context.EndRow();
 		}
 
-		public static void SetNameFilter(llT context, lZZ component)
+		public static void SetNameFilter(OperationContext context, lZZ component)
 		{
 			string value = context.Wo("name");
 			string value2 = context.Wo("namematch");
@@ -244,7 +244,7 @@ namespace rqo240H
 			return -1;
 		}
 
-		public static void SetSearchFilters(llT context, lZZ component)
+		public static void SetSearchFilters(OperationContext context, lZZ component)
 		{
 			bool flag = Ro.bo(context.Wo("includelineitems"));
 			if (!flag)
@@ -525,7 +525,7 @@ namespace rqo240H
 			}
 		}
 
-		public static string x(llT context)
+		public static string x(OperationContext context)
 		{
 			string result = "";
 			string text = "";
@@ -573,7 +573,7 @@ namespace rqo240H
 			return result2;
 		}
 
-		public static string T(llT context)
+		public static string T(OperationContext context)
 		{
 			string[] array = Ro.Mh(context.Wo("includeretelements"), true, ",");
 			string text = "";

@@ -4,7 +4,7 @@ namespace rqo240H {
 		internal class SalesReceiptAdd : SalesReceiptExecutorBase, MM {
 			/// Adds a Sales Receipt to the QuickBooks Application
 			/// <param name="Arguments"> Parameters for the stored procedure.</param>
-			public void mU(llT Arguments) {
+			public void Run(OperationContext Arguments) {
 
 				// The request object is built from the arguments before the try block. A failure
 				// here is not wrapped in iG, unlike failures inside InternalExecute.
@@ -27,7 +27,7 @@ namespace rqo240H {
 
 			/// <param name="Arguments"> Parameters for the stored procedure.</param>
 			/// <param name="rq"> The sales receipt request.</param>
-			private void InternalExecute(llT Arguments, GjF rq) {
+			private void InternalExecute(OperationContext Arguments, GjF rq) {
 
 				lMS customerRq = new lMS(Arguments);
 				string customerName = Arguments.Wo("customername");
@@ -113,8 +113,8 @@ namespace rqo240H {
 						string parsedAggXml = lVc.i(xml, startIndex, endIndex);
 						// In batch mode the caller gets this aggregate text instead of the result
 						// fields that x writes in the non-batch branch.
-						Arguments.aZ("QBBatchRequestAggregate", parsedAggXml);
-						Arguments.SY();
+						Arguments.SetValue("QBBatchRequestAggregate", parsedAggXml);
+						Arguments.EndRow();
 					}
 					else
 					{

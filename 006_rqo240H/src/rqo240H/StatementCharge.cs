@@ -16,7 +16,7 @@ namespace rqo240H {
 			/// Sets the request fields from the stored procedure parameters.
 			/// <param name="Arguments"> Parameters for the stored procedure.</param>
 			/// <param name="rq"> Used for building the request.</param>
-		protected internal void V(llT Arguments, GGW rq) {
+		protected internal void V(OperationContext Arguments, GGW rq) {
 
 			// An argument that is absent (null) leaves its request field untouched. An empty
 			// string is still passed on.
@@ -106,8 +106,8 @@ namespace rqo240H {
 		
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> Used for building the request.</param>
-		protected internal void b(llT Arguments, GGW rq) {
-			int count = Arguments.Wa("customfield_name");
+		protected internal void b(OperationContext Arguments, GGW rq) {
+			int count = Arguments.InputCount("customfield_name");
 			
 			bool AddOrUp = false;
 			
@@ -123,12 +123,12 @@ namespace rqo240H {
 			}
 			
 			for(int i = 0;i < count;i++) {
-				string DataExtName = Arguments.ag("customfield_name", i);
+				string DataExtName = Arguments.GetInputAt("customfield_name", i);
 
 				// Entries with an empty name are skipped. Their values are ignored even if
 				// present.
 				if(!Ro.bo(DataExtName)) {
-					string DataExtValue = Arguments.ag("customfield_value", i);
+					string DataExtValue = Arguments.GetInputAt("customfield_value", i);
 					// A missing value becomes an empty string, so the named field is still
 					// written.
 					DataExtValue = DataExtValue == null ? "" : DataExtValue;
@@ -144,7 +144,7 @@ namespace rqo240H {
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq">The request holding the response.</param>
-		protected internal void p(llT Arguments, GGW rq) {
+		protected internal void p(OperationContext Arguments, GGW rq) {
 			// An empty selection list means every field is written.
 			this.GetFields(Arguments, rq, new lTq<string>());
 		}
@@ -153,7 +153,7 @@ namespace rqo240H {
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq">The request holding the response.</param>
 		/// <param name="fieldsToRetrieve">A list of desired fields.</param>
-		protected internal void GetFields(llT Arguments, GGW rq, lTq<string> fieldsToRetrieve) {
+		protected internal void GetFields(OperationContext Arguments, GGW rq, lTq<string> fieldsToRetrieve) {
 			this.GetFields(Arguments, rq, "", fieldsToRetrieve);
 		}
 		
@@ -161,13 +161,13 @@ namespace rqo240H {
 		/// <param name="rq">The request holding the response.</param>
 		/// <param name="nextRequest">The value returned as the next rows request.</param>
 		/// <param name="fieldsToRetrieve">A list of desired fields.</param>
-		protected internal void GetFields(llT Arguments, GGW rq, string nextRequest, lTq<string> fieldsToRetrieve) {
+		protected internal void GetFields(OperationContext Arguments, GGW rq, string nextRequest, lTq<string> fieldsToRetrieve) {
 			try {
 				WriteFields(Arguments, rq, fieldsToRetrieve);
 
 				// If there are more outputs to be returned from another request, send AdditionalRequests
-				Arguments.aZ("rows@next", nextRequest);
-				Arguments.SY();
+				Arguments.SetValue("rows@next", nextRequest);
+				Arguments.EndRow();
 
 			}
 			catch(Exception ex) {
@@ -178,7 +178,7 @@ namespace rqo240H {
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rs"> The request holding the response.</param>
 		/// <param name="fieldsToRetrieve">A list of selected fields to retrieve.</param>
-		protected internal void WriteFields(llT Arguments, GGW rs, lTq<string> fieldsToRetrieve) {
+		protected internal void WriteFields(OperationContext Arguments, GGW rs, lTq<string> fieldsToRetrieve) {
 			int fieldCount = fieldsToRetrieve.i();
 
 			b(Arguments, null, rs.HX());
@@ -188,109 +188,109 @@ namespace rqo240H {
 						// field below.
 						fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnID");
 						if(!fieldOption) {
-				Arguments.aZ("id", rs.WT());
+				Arguments.SetValue("id", rs.WT());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnNumber");
 						if(!fieldOption) {
-				Arguments.aZ("txnnumber", rs.Sk("TransactionNumber"));
+				Arguments.SetValue("txnnumber", rs.Sk("TransactionNumber"));
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("RefNumber");
 						if(!fieldOption) {
-				Arguments.aZ("referencenumber", rs.WV());
+				Arguments.SetValue("referencenumber", rs.WV());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("CustomerRef");
 						if(!fieldOption) {
-				Arguments.aZ("customerid", rs.y());
-				Arguments.aZ("customername", rs.x());
+				Arguments.SetValue("customerid", rs.y());
+				Arguments.SetValue("customername", rs.x());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnDate");
 						if(!fieldOption) {
-				Arguments.aZ("date", rs.Wi());
+				Arguments.SetValue("date", rs.Wi());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ItemRef");
 						if(!fieldOption) {
-				Arguments.aZ("itemid", rs.M());
-				Arguments.aZ("itemname", rs.K());
+				Arguments.SetValue("itemid", rs.M());
+				Arguments.SetValue("itemname", rs.K());
 				}
 
 			// With a selection list present, quantity is also left out when its response value
 			// fails the Ro.bo check. Rate, amount and balance follow the same rule.
 			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Quantity") || Ro.bo(rs.WG()));
 						if(!fieldOption) {
-				Arguments.aZ("quantity", rs.WG());
+				Arguments.SetValue("quantity", rs.WG());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("UnitOfMeasure");
 						if(!fieldOption) {
-				Arguments.aZ("unitofmeasure", rs.Sk("UnitOfMeasure"));
+				Arguments.SetValue("unitofmeasure", rs.Sk("UnitOfMeasure"));
 				}
 
 			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Rate") || Ro.bo(rs.Wu()));
 						if(!fieldOption) {
-				Arguments.aZ("rate", rs.Wu());
+				Arguments.SetValue("rate", rs.Wu());
 				}
 
 			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Amount") || Ro.bo(rs.l()));
 						if(!fieldOption) {
-				Arguments.aZ("amount", rs.l());
+				Arguments.SetValue("amount", rs.l());
 				}
 
 			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("BalanceRemaining") || Ro.bo(rs.T()));
 						if(!fieldOption) {
-				Arguments.aZ("balance", rs.T());
+				Arguments.SetValue("balance", rs.T());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("Desc");
 						if(!fieldOption) {
-				Arguments.aZ("description", rs.e());
+				Arguments.SetValue("description", rs.e());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ARAccountRef");
 						if(!fieldOption) {
-				Arguments.aZ("accountsreceivableid", rs.G());
-				Arguments.aZ("accountsreceivable", rs.u());
+				Arguments.SetValue("accountsreceivableid", rs.G());
+				Arguments.SetValue("accountsreceivable", rs.u());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ClassRef");
 						if(!fieldOption) {
-				Arguments.aZ("classid", rs.i());
-				Arguments.aZ("class", rs.h());
+				Arguments.SetValue("classid", rs.i());
+				Arguments.SetValue("class", rs.h());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("BilledDate");
 						if(!fieldOption) {
-				Arguments.aZ("billeddate", rs.V());
+				Arguments.SetValue("billeddate", rs.V());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("DueDate");
 						if(!fieldOption) {
-				Arguments.aZ("duedate", rs.D());
+				Arguments.SetValue("duedate", rs.D());
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("IsPaid");
 						if(!fieldOption) {
 				// Concatenating the bool with "" turns it into its text form, "True" or "False".
-				Arguments.aZ("ispaid", rs.F() + "");
+				Arguments.SetValue("ispaid", rs.F() + "");
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("EditSequence");
 						if(!fieldOption) {
-				Arguments.aZ("editsequence", rs.Sk("EditSequence"));
+				Arguments.SetValue("editsequence", rs.Sk("EditSequence"));
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeCreated");
 						if(!fieldOption) {
-				Arguments.aZ("timecreated", rs.Sk("TimeCreated"));
+				Arguments.SetValue("timecreated", rs.Sk("TimeCreated"));
 				}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeModified");
 						if(!fieldOption) {
-				Arguments.aZ("timemodified", rs.Sk("TimeModified"));
+				Arguments.SetValue("timemodified", rs.Sk("TimeModified"));
 				}
 
 			
@@ -301,7 +301,7 @@ namespace rqo240H {
 		#endregion
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
-		protected internal void SendRequest(llT Arguments, GGW rq) {
+		protected internal void SendRequest(OperationContext Arguments, GGW rq) {
 			// Each send helper first prepares the request for its own kind of call and then hands
 			// it to lay.Ij: Wh for the add, Rp with a transaction id for the get (i), Wy for the delete (l)
 			// and Wx for the update (M).
@@ -312,21 +312,21 @@ namespace rqo240H {
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
 		/// <param name="txnId"> The transaction identifier.</param>
-		protected internal void i(llT Arguments, GGW rq, string txnId) {
+		protected internal void i(OperationContext Arguments, GGW rq, string txnId) {
 			rq.Rp(txnId);
 			lay.Ij(rq, Arguments, null);
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
-		protected internal void l(llT Arguments, GGW rq) {
+		protected internal void l(OperationContext Arguments, GGW rq) {
 			rq.Wy();
 			lay.Ij(rq, Arguments, null);
 		}
 				 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
-		protected internal void M(llT Arguments, GGW rq) {
+		protected internal void M(OperationContext Arguments, GGW rq) {
 			rq.Wx();
 			lay.Ij(rq, Arguments, null);
 		}
@@ -343,7 +343,7 @@ namespace rqo240H {
 	internal class StatementChargeAdd : StatementChargeExecutorBase, MM {
 		/// Adds a Statement Charge (Charge) to the QuickBooks Application
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
-		public void mU(llT Arguments) {
+		public void Run(OperationContext Arguments) {
 			// The request is built outside the try block, so a failure while building it is not
 			// wrapped in iG.
 			GGW rq = new GGW(Arguments);
@@ -363,7 +363,7 @@ namespace rqo240H {
 
 			/// <param name="Arguments"> Parameters for the stored procedure.</param>
 			/// <param name="requestProcessor"> The statement charge request.</param>
-			private void InternalExecute(llT Arguments, GGW requestProcessor) {
+			private void InternalExecute(OperationContext Arguments, GGW requestProcessor) {
 
 				string customerName = Arguments.Wo("customername");
 				string customerId   = Arguments.Wo("customerid");
@@ -414,8 +414,8 @@ namespace rqo240H {
 						int startIndex = xml.IndexOf("<ChargeAddRq>");
 						int endIndex = xml.IndexOf("</QBXMLMsgsRq>");
 						string parsedAggXml = lVc.i(xml, startIndex, endIndex);
-						Arguments.aZ("QBBatchRequestAggregate", parsedAggXml);
-						Arguments.SY();
+						Arguments.SetValue("QBBatchRequestAggregate", parsedAggXml);
+						Arguments.EndRow();
 					}
 					else
 					{

@@ -6,7 +6,7 @@ namespace rqo240H {
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> Used for building the request.</param>
-		protected internal void T(llT Arguments, GGu rq) {
+		protected internal void T(OperationContext Arguments, GGu rq) {
 			// The status is matched after ToLower, so case does not matter. Each bs-prefixed
 			// spelling maps to the same code as its plain form: empty 0, billable 1, notbillable
 			// 2, hasbeenbilled 3. An empty value sets no status at all.
@@ -103,8 +103,8 @@ namespace rqo240H {
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> Used for building the request.</param>
-		protected internal void p(llT Arguments, GGu rq) {
-			int count = Arguments.Wa("customfield_name");
+		protected internal void p(OperationContext Arguments, GGu rq) {
+			int count = Arguments.InputCount("customfield_name");
 			bool AddOrUp = false;
 			
           	// Only TxnID, EditSequence and DataExtRet are asked back. The id read next keys the
@@ -118,10 +118,10 @@ namespace rqo240H {
 			}
 			
           	for(int i = 0; i<count; i++) {
-    			string DataExtName = Arguments.ag("customfield_name", i);
+    			string DataExtName = Arguments.GetInputAt("customfield_name", i);
     			
 				if(!Ro.bo(DataExtName)) {
-      				string DataExtValue = Arguments.ag("customfield_value", i);
+      				string DataExtValue = Arguments.GetInputAt("customfield_value", i);
       				// A null value becomes an empty string, so the named field is still written.
       				DataExtValue = (DataExtValue == null) ? "" : DataExtValue;
       				rq.V(DataExtName, DataExtValue);
@@ -136,7 +136,7 @@ namespace rqo240H {
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq">The request holding the response.</param>
-		protected internal void C(llT Arguments, GGu rq) {
+		protected internal void C(OperationContext Arguments, GGu rq) {
 			// An empty selection list means every field is written.
 			this.WriteFields(Arguments, rq, new lTq<string>());
 		}
@@ -144,7 +144,7 @@ namespace rqo240H {
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rs"> The request holding the response.</param>
 		/// <param name="fieldsToRetrieve">A list of selected fields to retrieve.</param>
-		protected internal void WriteFields(llT Arguments, GGu rs, lTq<string> fieldsToRetrieve) {
+		protected internal void WriteFields(OperationContext Arguments, GGu rs, lTq<string> fieldsToRetrieve) {
 			int fieldCount = fieldsToRetrieve.i();
 			b(Arguments, null, rs.HX());
 
@@ -155,16 +155,16 @@ namespace rqo240H {
 				// unset.
 				switch(rs.i()) {
 					case 0:
-						Arguments.aZ("billablestatus", "Empty");
+						Arguments.SetValue("billablestatus", "Empty");
 					break;
 					case 1:
-						Arguments.aZ("billablestatus", "Billable");
+						Arguments.SetValue("billablestatus", "Billable");
 					break;
 					case 2:
-						Arguments.aZ("billablestatus", "NotBillable");
+						Arguments.SetValue("billablestatus", "NotBillable");
 					break;
 					case 3:
-						Arguments.aZ("billablestatus", "HasBeenBilled");
+						Arguments.SetValue("billablestatus", "HasBeenBilled");
 					break;
 				}
 					}
@@ -172,78 +172,78 @@ namespace rqo240H {
 							fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("CustomerRef");
 						if(!fieldOption) {
 				// The customer id is written under customerId, matching the key T (set fields) reads.
-				Arguments.aZ("customerId", rs.J());
-				Arguments.aZ("customername", rs.T());
+				Arguments.SetValue("customerId", rs.J());
+				Arguments.SetValue("customername", rs.T());
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("EntityRef");
 						if(!fieldOption) {
-				Arguments.aZ("employeename", rs.e());
-				Arguments.aZ("employeeid", rs.u());
+				Arguments.SetValue("employeename", rs.e());
+				Arguments.SetValue("employeeid", rs.u());
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ClassRef");
 						if(!fieldOption) {
-				Arguments.aZ("classid", rs.Sk("ClassId"));
-				Arguments.aZ("class", rs.Sk("ClassName"));
+				Arguments.SetValue("classid", rs.Sk("ClassId"));
+				Arguments.SetValue("class", rs.Sk("ClassName"));
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("PayrollItemWageRef");
 						if(!fieldOption) {
-				Arguments.aZ("payrollwageitemname", rs.y());
-				Arguments.aZ("payrollwageitemid", rs.N());
+				Arguments.SetValue("payrollwageitemname", rs.y());
+				Arguments.SetValue("payrollwageitemid", rs.N());
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("ItemServiceRef");
 						if(!fieldOption) {
-				Arguments.aZ("serviceitemname", rs.z());
-				Arguments.aZ("serviceitemid", rs.D());
+				Arguments.SetValue("serviceitemname", rs.z());
+				Arguments.SetValue("serviceitemid", rs.D());
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("Duration");
 						if(!fieldOption) {
-				Arguments.aZ("duration", rs.p());
+				Arguments.SetValue("duration", rs.p());
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("Notes");
 						if(!fieldOption) {
-				Arguments.aZ("notes", rs.r());
+				Arguments.SetValue("notes", rs.r());
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnID");
 						if(!fieldOption) {
-				Arguments.aZ("id", rs.V());
+				Arguments.SetValue("id", rs.V());
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnDate") || Ro.bo(rs.gi());
 						if(!fieldOption) {
-				Arguments.aZ("date", rs.gi());
+				Arguments.SetValue("date", rs.gi());
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeCreated") || Ro.bo(rs.Sk("TimeCreated"));
 						if(!fieldOption) {
-				Arguments.aZ("timecreated", rs.Sk("TimeCreated"));
+				Arguments.SetValue("timecreated", rs.Sk("TimeCreated"));
 					}
 
 				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeModified") || Ro.bo(rs.Sk("TimeModified"));
 						if(!fieldOption) {
-				Arguments.aZ("timemodified", rs.Sk("TimeModified"));
+				Arguments.SetValue("timemodified", rs.Sk("TimeModified"));
 					}
 
 			fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("EditSequence");
 						if(!fieldOption) {
 				// The edit sequence is read under the lower-case name "editsequence".
-				Arguments.aZ("editsequence", rs.Sk("editsequence"));
+				Arguments.SetValue("editsequence", rs.Sk("editsequence"));
 					}
 					
 			// Custom field values are written last, and then the row is finished with SY.
 			this.F(Arguments, rs.HX());
-			Arguments.SY();
+			Arguments.EndRow();
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
-		protected internal void SendRequest(llT Arguments, GGu rq) {
+		protected internal void SendRequest(OperationContext Arguments, GGu rq) {
 			// The send helpers each prepare the request for their own kind of call before lay.Ij:
 			// gg for the main send, M with the transaction id for custom fields, and gS and gc for
 			// the secondary and tertiary requests.
@@ -254,21 +254,21 @@ namespace rqo240H {
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
 		/// <param name="txnId"> The transaction identifier.</param>
-		protected internal void A(llT Arguments, GGu rq, string txnId) {
+		protected internal void A(OperationContext Arguments, GGu rq, string txnId) {
 			rq.M(txnId);
 			lay.Ij(rq, Arguments, null);
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
-		protected internal void D(llT Arguments, GGu rq) {
+		protected internal void D(OperationContext Arguments, GGu rq) {
 			rq.gS();
 			lay.Ij(rq, Arguments, null);
 		}
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="rq"> The request to send.</param>
-		protected internal void h(llT Arguments, GGu rq) {
+		protected internal void h(OperationContext Arguments, GGu rq) {
 			rq.gc();
 			lay.Ij(rq, Arguments, null);
 		}
@@ -289,7 +289,7 @@ namespace rqo240H {
 		#region Public member functions
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
-		public void mU(llT Arguments) {
+		public void Run(OperationContext Arguments) {
 
 			GGu rq = new GGu(Arguments);
 
@@ -315,7 +315,7 @@ namespace rqo240H {
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		/// <param name="requestProcessor"> The time tracking request.</param>
-		private void InternalExecute(llT Arguments, GGu requestProcessor) {
+		private void InternalExecute(OperationContext Arguments, GGu requestProcessor) {
 			// All fields, including the billable status check that may throw, are set before batch
 			// mode is flagged and before anything is sent.
 			this.T(Arguments, requestProcessor);
@@ -352,8 +352,8 @@ namespace rqo240H {
 					int startIndex = xml.IndexOf("<TimeTrackingAddRq>");
 					int endIndex = xml.IndexOf("</QBXMLMsgsRq>");
 					string parsedAggXml = lVc.i(xml, startIndex, endIndex);
-					Arguments.aZ("QBBatchRequestAggregate", parsedAggXml);					
-					Arguments.SY();
+					Arguments.SetValue("QBBatchRequestAggregate", parsedAggXml);					
+					Arguments.EndRow();
 				}
 				else
 				{

@@ -31,7 +31,7 @@ internal abstract class Bf {
 /// parameters (k).
 /// </summary>
 internal class JU {
-	public Wii<lua> E;
+	public Wii<AttributeBag> E;
 	public WZD M;
 	public Wii<joa> k;
 }

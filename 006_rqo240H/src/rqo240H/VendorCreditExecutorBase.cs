@@ -12,7 +12,7 @@ namespace rqo240H {
 		/// (expenseaccount#/expenseaccountid#, expenseamount#, expensememo#), each line added, or changed or removed by
 		/// item_behavior#/expensebehavior# (lSy.ItemLines, ExpenseLines).
 		/// </summary>
-		protected internal void G(llT context, Guh credit) {
+		protected internal void G(OperationContext context, Guh credit) {
 			SetField(context, credit, "vendorname", "VendorName");
 			SetField(context, credit, "vendorid", "VendorId");
 			SetField(context, credit, "accountspayable", "APAccountName");
@@ -26,35 +26,35 @@ namespace rqo240H {
 			ExpenseLines(context, credit.ExpenseLines());
 		}
 
-		private void SetField(llT context, Guh credit, string input, string field) {
+		private void SetField(OperationContext context, Guh credit, string input, string field) {
 			if (w(context.Wo(input))) {
 				credit.Sk(field + "=" + context.Wo(input));
 			}
 		}
 
-		protected internal void J(llT context, Guh credit) {
+		protected internal void J(OperationContext context, Guh credit) {
 			credit.Add();
 			lay.Ij(credit, context, null);
 		}
 
-		protected internal void x(llT context, Guh credit, string id) {
+		protected internal void x(OperationContext context, Guh credit, string id) {
 			credit.Get(id);
 			lay.Ij(credit, context, null);
 		}
 
-		protected internal void h(llT context, Guh credit) {
+		protected internal void h(OperationContext context, Guh credit) {
 			credit.Update();
 			lay.Ij(credit, context, null);
 		}
 
-		protected internal void b(llT context, Guh credit) {
+		protected internal void b(OperationContext context, Guh credit) {
 			credit.Delete();
 			lay.Ij(credit, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the credit QuickBooks returned.</summary>
-		protected internal void A(llT context, Guh credit) {
-			int count = context.Wa("customfield_name");
+		protected internal void A(OperationContext context, Guh credit) {
+			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			credit.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
 			string id = credit.Sk("Id");
@@ -62,9 +62,9 @@ namespace rqo240H {
 				x(context, credit, id);
 			}
 			for (int i = 0; i < count; i++) {
-				string name = context.ag("customfield_name", i);
+				string name = context.GetInputAt("customfield_name", i);
 				if (!Ro.bo(name)) {
-					string value = context.ag("customfield_value", i);
+					string value = context.GetInputAt("customfield_value", i);
 					credit.SetCustomField(name, value == null ? "" : value);
 					changed = true;
 				}
@@ -74,30 +74,30 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void C(llT context, Guh credit) {
+		protected internal void C(OperationContext context, Guh credit) {
 			i(context, credit, "", new lTq<string>());
 		}
 
 		/// <summary>Writes the credit as one row (the VendorCredits columns and its custom fields).</summary>
-		protected internal void i(llT context, Guh credit, string rowsNext, lTq<string> elements) {
+		protected internal void i(OperationContext context, Guh credit, string rowsNext, lTq<string> elements) {
 			b(context, null, credit.HX());
-			context.aZ("id", credit.Sk("Id"));
-			context.aZ("editsequence", credit.Sk("EditSequence"));
-			context.aZ("timecreated", credit.Sk("TimeCreated"));
-			context.aZ("timemodified", credit.Sk("TimeModified"));
-			context.aZ("referencenumber", credit.Sk("RefNumber"));
-			context.aZ("date", credit.Sk("TransactionDate"));
-			context.aZ("memo", credit.Sk("Memo"));
-			context.aZ("vendorname", credit.Sk("VendorName"));
-			context.aZ("vendorid", credit.Sk("VendorId"));
-			context.aZ("creditamount", credit.Sk("Amount"));
-			context.aZ("itemcount", string.Concat(credit.h()));
-			context.aZ("expenseitemcount", string.Concat(credit.y()));
+			context.SetValue("id", credit.Sk("Id"));
+			context.SetValue("editsequence", credit.Sk("EditSequence"));
+			context.SetValue("timecreated", credit.Sk("TimeCreated"));
+			context.SetValue("timemodified", credit.Sk("TimeModified"));
+			context.SetValue("referencenumber", credit.Sk("RefNumber"));
+			context.SetValue("date", credit.Sk("TransactionDate"));
+			context.SetValue("memo", credit.Sk("Memo"));
+			context.SetValue("vendorname", credit.Sk("VendorName"));
+			context.SetValue("vendorid", credit.Sk("VendorId"));
+			context.SetValue("creditamount", credit.Sk("Amount"));
+			context.SetValue("itemcount", string.Concat(credit.h()));
+			context.SetValue("expenseitemcount", string.Concat(credit.y()));
 			F(context, credit.HX());
 			WriteRecord(context, credit.HX());
 			Lines(context, credit.HX());
-			context.aZ("rows@next", rowsNext);
-			context.SY();
+			context.SetValue("rows@next", rowsNext);
+			context.EndRow();
 		}
 	}
 }

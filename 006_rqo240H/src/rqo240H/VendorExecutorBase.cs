@@ -6,7 +6,7 @@ namespace rqo240H {
 	/// </summary>
 	internal class VendorExecutorBase : lSy {
 
-		protected internal void Q(llT request, Gui vendor) {
+		protected internal void Q(OperationContext request, Gui vendor) {
 			if (request.Wo("name") != null) {
 				vendor.i(request.Wo("name"));
 			}
@@ -34,22 +34,22 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void O(llT request, Gui vendor) {
+		protected internal void O(OperationContext request, Gui vendor) {
 			vendor.HM();
 			lay.Ij(vendor, request, null);
 		}
 
-		protected internal void e(llT request, Gui vendor) {
+		protected internal void e(OperationContext request, Gui vendor) {
 			vendor.Hb();
 			lay.Ij(vendor, request, null);
 		}
 
-		protected internal void w(llT request, Gui vendor) {
+		protected internal void w(OperationContext request, Gui vendor) {
 			F(request, vendor.HX());
 		}
 
 		/// <summary>Writes the vendor QuickBooks returned; one it answered with no match (no ID) writes no row.</summary>
-		protected internal void y(llT request, Gui vendor) {
+		protected internal void y(OperationContext request, Gui vendor) {
 			if (Ro.bo(vendor.Hx())) return;
 			i(request, vendor, new lTq<string>());
 		}
@@ -58,43 +58,43 @@ namespace rqo240H {
 		/// Writes the vendor as one row; an empty column list writes every column, else only those named (by their
 		/// qbXML names).
 		/// </summary>
-		protected internal void i(llT request, Gui vendor, lTq<string> columns) {
+		protected internal void i(OperationContext request, Gui vendor, lTq<string> columns) {
 			bool all = columns.i() == 0;
 			if (all || columns.Contains("ListID")) {
-				request.aZ("id", vendor.Hx());
+				request.SetValue("id", vendor.Hx());
 			}
 			if (all || columns.Contains("Name")) {
-				request.aZ("name", vendor.T());
+				request.SetValue("name", vendor.T());
 			}
 			if (all || columns.Contains("IsActive")) {
-				request.aZ("isactive", vendor.M() ? "true" : "false");
+				request.SetValue("isactive", vendor.M() ? "true" : "false");
 			}
 			if (all || columns.Contains("CompanyName")) {
-				request.aZ("companyname", vendor.x());
+				request.SetValue("companyname", vendor.x());
 			}
 			if (all || columns.Contains("FirstName")) {
-				request.aZ("firstname", vendor.F());
+				request.SetValue("firstname", vendor.F());
 			}
 			if (all || columns.Contains("LastName")) {
-				request.aZ("lastname", vendor.r());
+				request.SetValue("lastname", vendor.r());
 			}
 			if (all || columns.Contains("Phone")) {
-				request.aZ("phone", vendor.e());
+				request.SetValue("phone", vendor.e());
 			}
 			if (all || columns.Contains("Email")) {
-				request.aZ("email", vendor.b());
+				request.SetValue("email", vendor.b());
 			}
 			if (all || columns.Contains("Balance")) {
-				request.aZ("balance", vendor.p());
+				request.SetValue("balance", vendor.p());
 			}
 			if (all || columns.Contains("VendorAddress")) {
 				Q(request, "address", vendor.HT());
 			}
 			if (all || columns.Contains("AccountNumber")) {
-				request.aZ("accountnumber", vendor.A());
+				request.SetValue("accountnumber", vendor.A());
 			}
 			WriteRecord(request, vendor.HX());
-			request.SY();
+			request.EndRow();
 		}
 	}
 }

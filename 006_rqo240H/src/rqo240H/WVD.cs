@@ -106,9 +106,9 @@ namespace rqo240H {
 					if (rqo240H.Ro.uq ((string[]) blz.IY (jjS.GeneratedSchemaTypes), "Columns") > -1) {
 						Pu series = F ();
 						schemaCols = new Wii<jjT> ();
-						Wii <lua> infos = series.e ();
-						foreach (lua info in infos.J ()) {
-							string name = info.Wq ("rsb:filename");
+						Wii <AttributeBag> infos = series.e ();
+						foreach (AttributeBag info in infos.J ()) {
+							string name = info.Get ("rsb:filename");
 							// Only .rsd files describe tables. Other files in the listing are
 							// skipped here.
 							if (!rqo240H.Ro.C (name, ".rsd", true))
@@ -118,15 +118,15 @@ namespace rqo240H {
 							// marks it as internal.
 							if (fs == null || IsInternal (fs))
 								continue;
-							Wii <lua> infos2 = series.s (fs);
+							Wii <AttributeBag> infos2 = series.s (fs);
 							if (infos2 == null || infos2.tY () <= 0)
 								continue;
-							lua info2 = infos2.ov (0);
-							if (rqo240H.Ro.uE (info2.Wq ("other:isinternal"), false))
+							AttributeBag info2 = infos2.ov (0);
+							if (rqo240H.Ro.uE (info2.Get ("other:isinternal"), false))
 								continue;
-							catalog2 = info2.Wq ("other:catalog");
-							schema2 = info2.Wq ("other:schema");
-							string scriptTable = info2.Wq ("info:name");
+							catalog2 = info2.Get ("other:catalog");
+							schema2 = info2.Get ("other:schema");
+							string scriptTable = info2.Get ("info:name");
 							// A script is kept only when both catalogs match, or when either side
 							// is empty, and the same rule holds for the schema. An empty requested
 							// value therefore matches any script.
@@ -151,12 +151,12 @@ namespace rqo240H {
 					Pu series = F ();
 					PB fs = series.x (scriptName.ToString (), flag);
 					if (fs != null && (!IsInternal (fs))) {
-						Wii <lua> infos = series.s (fs);
+						Wii <AttributeBag> infos = series.s (fs);
 						if (infos != null && infos.tY () > 0) {
-							lua info = infos.ov (0);
-							if (!rqo240H.Ro.uE (info.Wq ("other:isinternal"), false)) {
-								catalog2 = info.Wq ("other:catalog");
-								schema2 = info.Wq ("other:schema");
+							AttributeBag info = infos.ov (0);
+							if (!rqo240H.Ro.uE (info.Get ("other:isinternal"), false)) {
+								catalog2 = info.Get ("other:catalog");
+								schema2 = info.Get ("other:schema");
 								// A script with no schema of its own takes the requested schema.
 								// It then always passes the schema check below.
 								if (rqo240H.Ro.bo (schema2))
@@ -229,11 +229,11 @@ namespace rqo240H {
 			if (!bly.IH ().y ()) {
 				// Get a list of all procedures in the schema.
 				Pu series = this.F();
-				Wii <lua> infos = series.e ();
+				Wii <AttributeBag> infos = series.e ();
 				int flag = GetScriptFlags ();
 				bool useRequested = blz.LL (jjS.ProceduresInRequestedSchema, false);
-				foreach (lua info in infos.J ()) {
-					string name = info.Wq ("rsb:filename");
+				foreach (AttributeBag info in infos.J ()) {
+					string name = info.Get ("rsb:filename");
 					if (!rqo240H.Ro.C (name, ".rsb", true))
 						continue;
 					PB fs = series.x (name, flag);
@@ -258,14 +258,14 @@ namespace rqo240H {
 					string storedProcType = GetProperty (csd, "StoredProcedureType");
 					if (!rqo240H.Ro.bo (storedProcType))
 						Pq.T (properties, "StoredProcedureType", storedProcType);
-					Wii <lua> infos2 = series.s (fs);
-					foreach (lua info2 in infos2.J ()) {
-						string type2 = info2.Wq ("info:type");
+					Wii <AttributeBag> infos2 = series.s (fs);
+					foreach (AttributeBag info2 in infos2.J ()) {
+						string type2 = info2.Get ("info:type");
 						if (type2 != null && lVc.s (type2, "summary")) 
 							continue;
 						// Any "*" output column, outside the summary entry, marks the procedure as
 						// having wildcard output. Scanning stops at the first one found.
-						if ("*".Equals (info2.Wq ("info:name"))) {
+						if ("*".Equals (info2.Get ("info:name"))) {
 							Pq.T (properties, "WildcardOutput", "true");
 							break;
 						}
@@ -313,7 +313,7 @@ namespace rqo240H {
 
 		public override jlS[] UI (string catalog,
 				string schema, string procName) {
-			Wii <lua> spList = null;
+			Wii <AttributeBag> spList = null;
 			Wii <jlS> params_ = new Wii <jlS> ();
 			Pu series = this.F ();
 			// Names that WuM.D accepts are looked up among the built-in scripts first. A match
@@ -334,9 +334,9 @@ namespace rqo240H {
 			// A null procName collects the parameters of every visible .rsb script, repeated once
 			// for each catalog/schema pair that GetSchemas returns.
 			if (procName == null) {
-				Wii <lua> infos = series.e ();
-				foreach (lua info in infos.J ()) {
-					string name = info.Wq ("rsb:filename");
+				Wii <AttributeBag> infos = series.e ();
+				foreach (AttributeBag info in infos.J ()) {
+					string name = info.Get ("rsb:filename");
 					if (!rqo240H.Ro.C (name, ".rsb", true))
 						continue;
 					PB fs = series.x (name, flag);
@@ -416,34 +416,34 @@ namespace rqo240H {
 			// AllowUserVariables is off.
 			if (!MV.F (options) && !blz.GetBoolSetting ("AllowUserVariables", false))
 				qB.A (cs, args, blz.Io ());
-			lua sb = GetScriptInfo (fy);
+			AttributeBag sb = GetScriptInfo (fy);
 	 		if (sb != null) {
 				int type = mo (sb);
 				p (cs, type);
-				string mtype = sb.Wq ("info:scripttype");
+				string mtype = sb.Get ("info:scripttype");
 				bool getDS = true;
 				// An .rsd script with no methods is not executed. Its "set:" entries are copied
 				// into the command's values, and the driver, if present, then runs the command.
 				if (rqo240H.Ro.uN ("rsd", mtype)) {
-					if (rqo240H.Ro.bo (sb.Wq ("rsb:methods"))) {
+					if (rqo240H.Ro.bo (sb.Get ("rsb:methods"))) {
 						try {
 							jDh<string, object> invokeVals = fy.A ();
-							foreach (string prop in sb.Wg ("set:*")) {
+							foreach (string prop in sb.FindNames ("set:*")) {
 								string propName = prop;
 								int idx = prop.IndexOf (":");
 								if (idx != -1)
 									propName = lVc.p (prop, idx + 1);
 								object objPropVal = null;
-								int mulcnt = sb.WX (prop);
+								int mulcnt = sb.ValueCount (prop);
 								// A repeated set attribute is passed as a string array with every
 								// value. A single one is passed as a plain string.
 								if (mulcnt > 1) {
 									string[] values = new string [mulcnt];
 									for (int k = 0; k < mulcnt; k++)
-										values [k] = sb.oE (prop, k);
+										values [k] = sb.GetAt (prop, k);
 									objPropVal = values;
 								} else {
-									objPropVal = sb.Wq (prop);
+									objPropVal = sb.Get (prop);
 								}
 								invokeVals.l (propName, objPropVal);
 							}
@@ -479,7 +479,7 @@ namespace rqo240H {
 						}
 						result = gm.T (fy, args);
 					}
-					return base.Y (command, fy, args, options, sb.Wq ("info:scriptname"), result);
+					return base.Y (command, fy, args, options, sb.Get ("info:scriptname"), result);
 				}
 			}
 			if (f != null)
@@ -521,9 +521,9 @@ namespace rqo240H {
 		}
 		
 		public WjV aI (eP command) {
-			lua sb = GetScriptInfo (command.YY ());
+			AttributeBag sb = GetScriptInfo (command.YY ());
 			// Scripts marked as pseudo tables get the default table type without asking blz.IB().
-			if (sb != null && rqo240H.Ro.uE (sb.Wq ("other:ispseudotable"), false))
+			if (sb != null && rqo240H.Ro.uE (sb.Get ("other:ispseudotable"), false))
 				return new Wji (jln.Default);
 			WjB myIC = blz.IB ();
 			WjV table_type = myIC.aI (command);
@@ -563,7 +563,7 @@ namespace rqo240H {
 			if (fs != null) {
 				lVj h = new lVj ();
 				WoG vM = new WoG ();
-				llT acA = series.h (PT.y ("ClearCache", h), vM);
+				OperationContext acA = series.h (PT.y ("ClearCache", h), vM);
 				series.T (acA, fs);
 			}
 		}
@@ -585,11 +585,11 @@ namespace rqo240H {
 			return rqo240H.Ro.bo (pd.d) ? false : pd.d.Contains ("other:isinternal=\"true\"");
 		}
 
-		private lua GetScriptInfo (jlF cs) {
-			lua result = null;
+		private AttributeBag GetScriptInfo (jlF cs) {
+			AttributeBag result = null;
 			jDh<string, object> csf = cs.A ();
 			if (csf != null && csf.ContainsKey ("@scriptinfo")) {
-				result = (lua) csf.l ("@scriptinfo");
+				result = (AttributeBag) csf.l ("@scriptinfo");
 			}
 			else{
 				WZD fyf = cs.w ();
@@ -621,8 +621,8 @@ namespace rqo240H {
 				// A null result is not cached, so a missing script is looked up again on the next
 				// call.
 				if (result != null) {
-					result.oq ("info:scriptname", scriptFile);
-					result.oq ("info:scripttype", rsd ? "rsd" : "rsb");
+					result.Set ("info:scriptname", scriptFile);
+					result.Set ("info:scripttype", rsd ? "rsd" : "rsb");
 					if (csf == null) {
 						csf = new jDh<string, object> ();
 						cs.G (csf);
@@ -634,21 +634,21 @@ namespace rqo240H {
 		}
 
 	
-		private void AddColumns (string catalog, string schema, string table, Wii<lua> infos, Wii <jjT> cols) {
+		private void AddColumns (string catalog, string schema, string table, Wii<AttributeBag> infos, Wii <jjT> cols) {
 			int colocno = 0;
 			int version = -1;
 			bool normalize = blz.GetBoolSetting ("Normalizeschema", false);
 			Sa dtg = blz.Yn ();
 			for (int i = 0; i < infos.tY (); i++) {
 				string isArray = "false";
-				lua info = infos.ov (i);
+				AttributeBag info = infos.ov (i);
 				bool pseudoCol = false;
-				string type = info.Wq ("info:type").ToUpper ();
+				string type = info.Get ("info:type").ToUpper ();
 				if (type.Equals ("SUMMARY")) {
 					// The summary entry sets the version that picks the type descriptor call.
 					// Versions 20 and above use dtg.P, and older or missing versions (-1) use
 					// dtg.n.
-					version = rqo240H.Ro.um (infos.ov (0).Wq ("other:version"), -1);
+					version = rqo240H.Ro.um (infos.ov (0).Get ("other:version"), -1);
 					continue;
 				}
 				// Only OUTPUT, DATA and INPUT entries become columns. INPUT entries are listed as
@@ -659,7 +659,7 @@ namespace rqo240H {
 					else
 						continue;
 				}
-				string colName = info.Wq ("info:name");
+				string colName = info.Get ("info:name");
 				if (lVc.s (colName, "rows@next"))
 					continue;
 				// A trailing '#' marks an array column and is removed from the name. For example,
@@ -668,22 +668,22 @@ namespace rqo240H {
 					colName = lVc.i (colName, 0, colName.Length - 1);
 					isArray = "true";
 				}
-				string dataType = info.Wq ("info:datatype");
+				string dataType = info.Get ("info:datatype");
 				if (rqo240H.Ro.bo (dataType)) {
 					dataType = "string";
 				}
-				string references = info.Wq ("info:references");
+				string references = info.Get ("info:references");
 				bool hasReferences = !rqo240H.Ro.bo (references);
-				bool isKey = rqo240H.Ro.uE (info.Wq ("info:iskey"), false);
-				bool isReadOnly = rqo240H.Ro.uE (info.Wq ("info:isreadonly"), false);
+				bool isKey = rqo240H.Ro.uE (info.Get ("info:iskey"), false);
+				bool isReadOnly = rqo240H.Ro.uE (info.Get ("info:isreadonly"), false);
 				// A column is nullable by default unless it is a key.
-				bool isNullable = rqo240H.Ro.uE (info.Wq ("info:isnullable"), !isKey);
-				bool isGenerated = rqo240H.Ro.uE (info.Wq ("info:isdbgenerated"), false);
-				string description = info.Wq ("info:description");
+				bool isNullable = rqo240H.Ro.uE (info.Get ("info:isnullable"), !isKey);
+				bool isGenerated = rqo240H.Ro.uE (info.Get ("info:isdbgenerated"), false);
+				string description = info.Get ("info:description");
 				if (description == null || description.Length <= 0)
 					description = colName;
 				string mappedType = ma (dataType);
-				string columnSize = info.Wq ("info:columnsize");
+				string columnSize = info.Get ("info:columnsize");
 				// A longvarchar column always uses bma as its size. Otherwise a missing or
 				// unparsable size becomes -1.
 				int colSize = rqo240H.Ro.uN ("longvarchar", dataType) ? bma : (columnSize == null ? -1 : rqo240H.Ro.um (columnSize, -1));
@@ -698,11 +698,11 @@ namespace rqo240H {
 					sqlType = WuM.p (dataType);
 					try {
 						if (version >= 20) {
-							typeDesc = dtg.P (sqlType, colSize, info.Wq ("info:precision"),
-									info.Wq ("info:scale"), isKey || hasReferences);
+							typeDesc = dtg.P (sqlType, colSize, info.Get ("info:precision"),
+									info.Get ("info:scale"), isKey || hasReferences);
 						} else {
-							typeDesc = dtg.n (sqlType, colSize, info.Wq ("info:precision"),
-									info.Wq ("info:scale"), isKey || hasReferences);
+							typeDesc = dtg.n (sqlType, colSize, info.Get ("info:precision"),
+									info.Get ("info:scale"), isKey || hasReferences);
 						}
 					} catch (Exception ex) {
 						throw new OperationException ("DataTypeDescriptor", rqo240H.Ro.qj (ex), ex);
@@ -716,11 +716,11 @@ namespace rqo240H {
 					sqlType = WuM.p (mappedType);
 					try {
 						if (version >= 20) {
-							typeDesc = dtg.P (sqlType, colSize, info.Wq ("info:precision"),
-									info.Wq ("info:scale"), isKey || hasReferences);
+							typeDesc = dtg.P (sqlType, colSize, info.Get ("info:precision"),
+									info.Get ("info:scale"), isKey || hasReferences);
 						} else {
-							typeDesc = dtg.n (sqlType, colSize, info.Wq ("info:precision"),
-									info.Wq ("info:scale"), isKey || hasReferences);
+							typeDesc = dtg.n (sqlType, colSize, info.Get ("info:precision"),
+									info.Get ("info:scale"), isKey || hasReferences);
 						}
 					} catch (Exception ex) {
 						throw new OperationException ("DataTypeDescriptor", rqo240H.Ro.qj (ex), ex);
@@ -730,7 +730,7 @@ namespace rqo240H {
 					scale = typeDesc.S;
 				}
 				if (normalize) {
-					string normalized = info.Wq ("info:normalized");
+					string normalized = info.Get ("info:normalized");
 					// With Normalizeschema on, a column is dropped only when its normalized value
 					// is present and not true.
 					if (!rqo240H.Ro.bo (normalized) && !rqo240H.Ro.uE (normalized, true)) {
@@ -744,15 +744,15 @@ namespace rqo240H {
 				Pq.T (otherProps, "info:type", type);
 				if (pseudoCol)
 					Pq.T (otherProps, "IsPseudoColumn", "true");
-				string other = info.Wq ("info:other");
+				string other = info.Get ("info:other");
 				if (other != null) {
 					Pq.T (otherProps, "other", other);
 				}
-				string alias = info.Wq ("info:alias");
+				string alias = info.Get ("info:alias");
 				if (alias != null) {
 					Pq.T (otherProps, "alias", alias);
 				}
-				string required = info.Wq ("info:required");
+				string required = info.Get ("info:required");
 				if (required != null) {
 					Pq.T (otherProps, "required", required);
 				}
@@ -760,28 +760,28 @@ namespace rqo240H {
 				// "info:" key is copied into the extra properties, with repeated values joined by
 				// commas.
 				InitInfoKeys ();
-				string[] colKeys = info.Wg ("info:*");
+				string[] colKeys = info.FindNames ("info:*");
 				for (int k = 0; k < colKeys.Length; k++) {
 					if (IsInfoKey (colKeys [k]))
 						continue;
-					int mulcnt = info.WX (colKeys [k]);
+					int mulcnt = info.ValueCount (colKeys [k]);
 					string val;
 					if (mulcnt > 1) {
 						lVn joined = new lVn ();
 						for (int csi = 0; csi < mulcnt; csi++) {
 							if (joined.l () > 0)
 								joined.cP (",");
-							joined.cP (info.oE (colKeys [k], csi));
+							joined.cP (info.GetAt (colKeys [k], csi));
 						}
 						val = joined.ToString ();
 					} else {
-						val = info.Wq (colKeys [k]);
+						val = info.Get (colKeys [k]);
 					}
 					Pq.T (otherProps, colKeys [k], val);
 				}
-				string[] otherKeys = info.Wg ("other:*");
+				string[] otherKeys = info.FindNames ("other:*");
 				for (int k = 0; k < otherKeys.Length; k++) {
-					Pq.T (otherProps, otherKeys [k], info.Wq (otherKeys [k]));
+					Pq.T (otherProps, otherKeys [k], info.Get (otherKeys [k]));
 				}
 				// An empty catalog or schema is replaced by the connection default on the first
 				// column. The value then stays the same for the rest of the loop.
@@ -841,24 +841,24 @@ namespace rqo240H {
 		}		
 
 		private void AddParameters (string catalog, string schema, string procName,
-				Wii<lua> infos, Wii <jlS> parms) {
+				Wii<AttributeBag> infos, Wii <jlS> parms) {
 			string tableName = procName;
 			int colocno = 0;
-			foreach (lua info in infos.J ()) {
-				string colType = info.Wq ("info:type");
+			foreach (AttributeBag info in infos.J ()) {
+				string colType = info.Get ("info:type");
 				if (colType != null && lVc.s (colType, "summary")) {
 					// The summary title, with spaces removed, becomes the procedure name for the
 					// parameters that follow it. Entries before the summary use procName.
-					tableName = rqo240H.Ro.Mk (info.Wq ("info:title"), " ", "");
+					tableName = rqo240H.Ro.Mk (info.Get ("info:title"), " ", "");
 					continue;
 				}
 
-				string name = info.Wq ("info:name");
-				string dataType = info.Wq ("info:datatype");
-				string descr = info.Wq ("info:description");
+				string name = info.Get ("info:name");
+				string dataType = info.Get ("info:datatype");
+				string descr = info.Get ("info:description");
 				string isArray = "false";
-				bool isNullable = rqo240H.Ro.uE (info.Wq ("info:isnullable"), true);
-				bool required = rqo240H.Ro.uE (info.Wq ("info:required"), false);
+				bool isNullable = rqo240H.Ro.uE (info.Get ("info:isnullable"), true);
+				bool required = rqo240H.Ro.uE (info.Get ("info:required"), false);
 				if (name.Equals ("*")) {
 					continue;
 				}
@@ -866,7 +866,7 @@ namespace rqo240H {
 					name = lVc.i (name, 0, name.Length - 1);
 					isArray = "true";
 				}
-				string colsize = info.Wq ("info:columnsize");
+				string colsize = info.Get ("info:columnsize");
 				if (colsize == null || colsize.Length <= 0)
 					colsize = "2000";
 				string paramT = colType == null ? null : colType.ToUpper ();
@@ -875,17 +875,17 @@ namespace rqo240H {
 				if (lVc.s (paramT, "input")) {
 					paramT = "IN";
 				} else {
-					string paramType = info.Wq ("other:paramType");
+					string paramType = info.Get ("other:paramType");
 					paramT = rqo240H.Ro.bo (paramType) ? "RESULT_COLUMN" : paramType;
 				}
 				Wii<string> otherProps = new Wii<string> ();
 				Pq.T (otherProps, "IsArray", isArray);
 				Pq.T (otherProps, "IsEvdeFenProvided", "true");
-				string stream = info.Wq ("info:streaminput");
+				string stream = info.Get ("info:streaminput");
 				if (!rqo240H.Ro.bo (stream)) {
 					Pq.T (otherProps, "StreamInput", stream);
 				}
-				string soutput = info.Wq ("info:streamoutput");
+				string soutput = info.Get ("info:streamoutput");
 				if (!rqo240H.Ro.bo (soutput)) {
 					Pq.T (otherProps, "StreamOutput", soutput);
 				}
@@ -893,7 +893,7 @@ namespace rqo240H {
 					Pq.T (otherProps, "IsResultOutput", "true");
 				}
 
-				int valuesCnt = info.WX ("info:value");
+				int valuesCnt = info.ValueCount ("info:value");
 				if (valuesCnt > 0) {
 					lVn valStr = new lVn ();
 					valStr.T (0);
@@ -902,16 +902,16 @@ namespace rqo240H {
 					for (int n = 1; n <= valuesCnt; n++) {
 						if (n > 1)
 							valStr.cP (",");
-						valStr.cP (info.Wq ("info:value#" + n));
+						valStr.cP (info.Get ("info:value#" + n));
 					}
 					Pq.T (otherProps, "values", valStr.ToString ());
 				}
-				string defVal = info.Wq ("info:default");
+				string defVal = info.Get ("info:default");
 				if (defVal != null)
 					Pq.T (otherProps, "default", defVal);
-				string[] props = info.Wg ("other:*");
+				string[] props = info.FindNames ("other:*");
 				for (int k = 0; k < props.Length; k++) {
-					Pq.T (otherProps, props [k], info.Wq (props [k]));
+					Pq.T (otherProps, props [k], info.Get (props [k]));
 				}
 				// When the driver lacks catalog or schema support, the connection defaults replace
 				// whatever was requested.
@@ -933,12 +933,12 @@ namespace rqo240H {
 			// GetBuiltInTables, only when enabled, and only for names a script has not already
 			// claimed.
 			int flag_ = flag & ~Pu.U; // except buildin
-			Wii<lua> infos = series.G (flag_);
+			Wii<AttributeBag> infos = series.G (flag_);
 			jDh<string, jlM> inDataModels = new jDh<string, jlM> ();
 			Wii <jlM> outDataModels;
 			Win css = new Win ();
-			foreach (lua info in infos.J ()) {
-				string fname = info.Wq ("rsb:filename");
+			foreach (AttributeBag info in infos.J ()) {
+				string fname = info.Get ("rsb:filename");
 				if (!rqo240H.Ro.C (fname, ".rsd", true))
 					continue;
 				PB fs = series.x (fname, flag_);
@@ -1256,19 +1256,19 @@ namespace rqo240H {
 			}
 		}
 
-		private static lua ReadScriptInfo (lGq script) {
-			lua result_ = WVM.T ();
+		private static AttributeBag ReadScriptInfo (lGq script) {
+			AttributeBag result_ = WVM.T ();
 			luR scriptDesc = script.V.G ();
 			if (scriptDesc != null) {
-				result_.oq ("rsb:opname", scriptDesc.W);
-				result_.oq ("rsb:methods", scriptDesc.czi);
-				result_.oq ("rsb:properties", scriptDesc.K);
-				result_.oq ("rsb:description", scriptDesc.E);
+				result_.Set ("rsb:opname", scriptDesc.W);
+				result_.Set ("rsb:methods", scriptDesc.czi);
+				result_.Set ("rsb:properties", scriptDesc.K);
+				result_.Set ("rsb:description", scriptDesc.E);
 				if (scriptDesc.M != null && scriptDesc.M.A () > 0) {
 					lTP meta = scriptDesc.M.M ();
 					for (; meta.Hf ();) {
 						string k = (string) meta.SZ ();
-						result_.oq ("other:" + k, (string) scriptDesc.M.D (k));
+						result_.Set ("other:" + k, (string) scriptDesc.M.D (k));
 					}
 				}
 			}
@@ -1293,7 +1293,7 @@ namespace rqo240H {
 								// A set element needs a non-empty attr and a value to be recorded.
 								// An empty value string is still kept.
 								if (!rqo240H.Ro.bo (setName) && setVal != null) {
-									result_.oq ("set:" + setName, setVal);
+									result_.Set ("set:" + setName, setVal);
 								}
 							}
 						}

@@ -6,8 +6,8 @@ namespace rqo240H {
 	/// <summary>Writes text files: T(context, text, path, mode, append); a relative path is taken in the connection's Location.</summary>
 	internal static class Woi {
 		public static void T (object context, string text, string path, int mode, bool append) {
-			llT c = context as llT;
-			OperationConnection connection = c == null ? null : c.Wk ("connection") as OperationConnection;
+			OperationContext c = context as OperationContext;
+			OperationConnection connection = c == null ? null : c.GetObject ("connection") as OperationConnection;
 			if (!Path.IsPathRooted (path) && connection != null && !string.IsNullOrEmpty (connection.GetLocation ()))
 				path = Path.Combine (connection.GetLocation (), path);
 			if (append) File.AppendAllText (path, text, Encoding.UTF8);
@@ -16,8 +16,8 @@ namespace rqo240H {
 
 		/// <summary>y(context, path, mode, encoding) reads a text file, a relative path taken like T's.</summary>
 		public static string y (object context, string path, int mode, string encoding) {
-			llT c = context as llT;
-			OperationConnection connection = c == null ? null : c.Wk ("connection") as OperationConnection;
+			OperationContext c = context as OperationContext;
+			OperationConnection connection = c == null ? null : c.GetObject ("connection") as OperationConnection;
 			if (!Path.IsPathRooted (path) && connection != null && !string.IsNullOrEmpty (connection.GetLocation ()))
 				path = Path.Combine (connection.GetLocation (), path);
 			return File.ReadAllText (path, Encoding.GetEncoding (encoding));

@@ -1,8 +1,8 @@
 namespace rqo240H {
   /// <summary>
-  /// Receives the rows of an operation run through llT.jc, one call a row.
+  /// Receives the rows of an operation run through OperationContext.jc, one call a row.
   /// </summary>
   internal interface Wol {
-    void aU(lua row);
+    void aU(AttributeBag row);
   }
 }

@@ -269,7 +269,7 @@ namespace rqo240H {
 		public GoG() {
 		}
 
-		public GoG(llT settings) {
+		public GoG(OperationContext settings) {
 			lSy.cU(settings, this);
 		}
 

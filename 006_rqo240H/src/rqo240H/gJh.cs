@@ -10,13 +10,13 @@ namespace rqo240H
 	internal static partial class qB
 	{
 		/// <summary>The shared parameter map of the run c belongs to (made on first use).</summary>
-		public static gJh xn(llT c)
+		public static gJh xn(OperationContext c)
 		{
-			gJh map = c.Wk("xparammap") as gJh;
+			gJh map = c.GetObject("xparammap") as gJh;
 			if (map == null)
 			{
 				map = new gJh();
-				c.Wk("xparammap", map);
+				c.SetObject("xparammap", map);
 			}
 			return map;
 		}

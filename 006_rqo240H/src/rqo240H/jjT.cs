@@ -54,13 +54,13 @@ namespace rqo240H {
 		/// The column as a descriptor row (GetTableColumns, a query item): its fields by name, ColumnName, DataType (the
 		/// script type name) and its other properties, script attributes without their info: prefix (IsList, Required…).
 		/// </summary>
-		public lua Row () {
-			lua row = new lua ();
-			foreach (System.Reflection.FieldInfo field in GetType ().GetFields ()) row.oq (field.Name, Convert.ToString (field.GetValue (this)));
-			row.oq ("ColumnName", Name);
-			row.oq ("DataType", (string) WuM.Types.First (t => (int) t [1] == MetaType) [0]);
+		public AttributeBag Row () {
+			AttributeBag row = new AttributeBag ();
+			foreach (System.Reflection.FieldInfo field in GetType ().GetFields ()) row.Set (field.Name, Convert.ToString (field.GetValue (this)));
+			row.Set ("ColumnName", Name);
+			row.Set ("DataType", (string) WuM.Types.First (t => (int) t [1] == MetaType) [0]);
 			for (int i = 0; other != null && i + 1 < other.Count; i += 2)
-				row.oq (other [i].StartsWith ("info:") ? other [i].Substring (5) : other [i], other [i + 1]);
+				row.Set (other [i].StartsWith ("info:") ? other [i].Substring (5) : other [i], other [i + 1]);
 			return row;
 		}
 	}

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H {
     internal class lFG : CreditMemoExecutorBase, MM {
-        public void mU(llT context) {
+        public void Run(OperationContext context) {
             lMe creditMemo = new lMe(context);
             try {
                 AddCreditMemo(context, creditMemo);
@@ -18,7 +18,7 @@ namespace rqo240H {
         /// Customer lookup runs first so its billing and shipping addresses can be copied onto the
         /// credit memo before it is built.
         /// </summary>
-        private void AddCreditMemo(llT context, lMe creditMemo) {
+        private void AddCreditMemo(OperationContext context, lMe creditMemo) {
             lMS customerQuery = new lMS(context);
             string customerName = context.Wo("customername");
             string customerId = context.Wo("customerid");
@@ -71,8 +71,8 @@ namespace rqo240H {
                     // In batch mode only the span from <CreditMemoAddRq> up to </QBXMLMsgsRq> is
                     // kept, so several requests can be joined under one envelope.
                     requestXml = lVc.i(requestXml, requestXml.IndexOf("<CreditMemoAddRq>"), requestXml.IndexOf("</QBXMLMsgsRq>"));
-                    context.aZ("QBBatchRequestAggregate", requestXml);
-                    context.SY();
+                    context.SetValue("QBBatchRequestAggregate", requestXml);
+                    context.EndRow();
                 } else {
                     base.T(context, creditMemo);
                 }

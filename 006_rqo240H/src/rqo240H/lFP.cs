@@ -17,7 +17,7 @@ namespace rqo240H
 
     // Methods
 
-    public void mU(llT row)
+    public void Run(OperationContext row)
     {
       GoG priceLevel = new GoG(row);
       try
@@ -40,7 +40,7 @@ namespace rqo240H
     /// A name is required. Header fields are filled before items, and the batch flag is set before
     /// any request is built.
     /// </summary>
-    private void e(llT row, GoG priceLevel)
+    private void e(OperationContext row, GoG priceLevel)
     {
       string text;
       if (Ro.bo(row.Wo("name")))
@@ -78,8 +78,8 @@ namespace rqo240H
           // In batch mode only the part from <PriceLevelAddRq> up to </QBXMLMsgsRq> is kept, so
           // several adds can be joined into one message.
           text = lVc.i(text, text.IndexOf("<PriceLevelAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
-          row.aZ("QBBatchRequestAggregate", text);
-          row.SY();
+          row.SetValue("QBBatchRequestAggregate", text);
+          row.EndRow();
         }
         else
         {

@@ -10,7 +10,7 @@ namespace rqo240H
         /// Validate and generate the request depending on the StatementType : INSERT.
         /// </summary>
         /// <param name="c">The request needs to be sent to quickbook server and response needs to be captured.</param>
-        public void mU(llT c)
+        public void Run(OperationContext c)
         {
             lPo requestinfo = new lPo(c);
             try
@@ -39,7 +39,7 @@ namespace rqo240H
 
         #endregion
 
-        private void GenerateAddRequest(llT request, lPo requestinfo)
+        private void GenerateAddRequest(OperationContext request, lPo requestinfo)
         {
             bool hasErrors;
             string innerStr;
@@ -89,9 +89,9 @@ namespace rqo240H
                     // "</QBXMLMsgsRq>" is kept and added to the shared batch aggregate, so the
                     // envelope is not repeated per item.
                     innerStr = lVc.i(innerStr, innerStr.IndexOf("<EmployeeAddRq>"), innerStr.IndexOf("</QBXMLMsgsRq>"));
-                    request.aZ("QBBatchRequestAggregate", innerStr);
+                    request.SetValue("QBBatchRequestAggregate", innerStr);
                     // The batch item is finished here; O is not called for batch items.
-                    request.SY();
+                    request.EndRow();
                 }
                 else
                 {

@@ -8,7 +8,7 @@ namespace rqo240H
 	internal class lFe : InvoiceExecutorBase, MM
 	{
 		
-		public void mU(llT request)
+		public void Run(OperationContext request)
 		{
 			lZx invoice = new lZx(request);
 
@@ -32,7 +32,7 @@ namespace rqo240H
 		/// Requires a customer name or id; when both are given, the name is used for the lookup and
 		/// the id is ignored.
 		/// </summary>
-		private void AddInvoice(llT request, lZx invoice)
+		private void AddInvoice(OperationContext request, lZx invoice)
 		{
 			lMS customerQuery = new lMS(request);
 			string customerName = request.Wo("customername");
@@ -114,8 +114,8 @@ namespace rqo240H
 					// message-set tag, so just the invoice request itself is added to the batch
 					// aggregate.
 					batchXml = lVc.i(batchXml, batchXml.IndexOf("<InvoiceAddRq>"),batchXml.IndexOf("</QBXMLMsgsRq>"));
-					request.aZ("QBBatchRequestAggregate", batchXml);
-					request.SY();
+					request.SetValue("QBBatchRequestAggregate", batchXml);
+					request.EndRow();
 				} else {
 					this.l(request, invoice, culture);
 				}

@@ -10,7 +10,7 @@ namespace rqo240H {
     /// Handles the data event of the addestimate command.
     /// </summary>
     /// <param name="pi">a reference to the row pipeline instance. </param>
-    public void mU(llT pi)
+    public void Run(OperationContext pi)
     {
         lPl oRows = new lPl(pi);
         try
@@ -35,7 +35,7 @@ namespace rqo240H {
     /// <param name="pi">a pointer to row pipeline instance</param>
     /// <param name="oRows">Request instance where the values needs to
     /// bet set</param>
-    private void V(llT pi, lPl oRows)
+    private void V(OperationContext pi, lPl oRows)
     {
       lMS customerQuery = new lMS(pi);
       string name = pi.Wo("customername");
@@ -129,8 +129,8 @@ namespace rqo240H {
           // For a batch only the slice from the EstimateAddRq element up to the closing messages
           // tag is kept, so the caller can merge it with other requests.
           res = lVc.i(res, res.IndexOf("<EstimateAddRq>"), res.IndexOf("</QBXMLMsgsRq>"));
-          pi.aZ("QBBatchRequestAggregate", res);
-          pi.SY();
+          pi.SetValue("QBBatchRequestAggregate", res);
+          pi.EndRow();
         }
         else
         {

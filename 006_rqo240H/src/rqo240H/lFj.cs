@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H {
 	internal class lFj : CreditCardCreditExecutorBase, MM {
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			lMy request = new lMy(context);
 			try {
 				this.ProcessRequest(context, request);
@@ -16,7 +16,7 @@ namespace rqo240H {
 			return result;
 		}
 
-		private void ProcessRequest(llT context, lMy request) {
+		private void ProcessRequest(OperationContext context, lMy request) {
 			this.u(context, request);
 			string requestXml;
 			bool condition = !Ro.uN(context.Wo("isBatchRequest"), "true");
@@ -45,8 +45,8 @@ namespace rqo240H {
 					// QBXMLMsgsRq tag, so only the request element goes into the batch aggregate.
 					// IndexOf returns -1 if a tag is absent.
 					requestXml = lVc.i(requestXml, requestXml.IndexOf("<CreditCardCreditAddRq>"), requestXml.IndexOf("</QBXMLMsgsRq>"));
-					context.aZ("QBBatchRequestAggregate", requestXml);
-					context.SY();
+					context.SetValue("QBBatchRequestAggregate", requestXml);
+					context.EndRow();
 				} else {
 					this.V(context, request);
 				}

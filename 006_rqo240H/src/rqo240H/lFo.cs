@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H {
 	internal class lFo : CreditCardChargeExecutorBase, MM {
-		public void mU(llT context) {
+		public void Run(OperationContext context) {
 			lMj request = new lMj(context);
 			try {
 				ExecuteAdd(context, request);
@@ -15,7 +15,7 @@ namespace rqo240H {
 			return result;
 		}
 		
-		private void ExecuteAdd(llT context, lMj request) {
+		private void ExecuteAdd(OperationContext context, lMj request) {
 			V(context, request);
 			string text;
 			if (Ro.uN(context.Wo("isBatchRequest"), "true")) {
@@ -45,8 +45,8 @@ namespace rqo240H {
 				// closing QBXMLMsgsRq tag is added to the aggregate, so the message wrapper is
 				// left out.
 				text = lVc.i(text, text.IndexOf("<CreditCardChargeAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
-				context.aZ("QBBatchRequestAggregate", text);
-				context.SY();
+				context.SetValue("QBBatchRequestAggregate", text);
+				context.EndRow();
 				return;
 			}
 			b(context, request);

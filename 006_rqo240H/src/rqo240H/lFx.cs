@@ -16,7 +16,7 @@ namespace rqo240H
         /// Handles the data event of the addinventoryadjustment command.
         /// </summary>
         /// <param name="pi">a reference to the row pipeline instance. </param>
-        public void mU(llT pi)
+        public void Run(OperationContext pi)
         {
           lqD oRows = new lqD(pi);
           try
@@ -41,7 +41,7 @@ namespace rqo240H
         /// <param name="pi">a pointer to row pipeline instance</param>
         /// <param name="oRows">Request instance where the values needs to
         /// bet set</param>
-        private void u(llT pi, lqD oRows)
+        private void u(OperationContext pi, lqD oRows)
         {
           lSh accountQuery = new lSh(pi);
           string name = pi.Wo("account");
@@ -122,8 +122,8 @@ namespace rqo240H
               // For a batch, the text from the InventoryAdjustmentAddRq element up to the closing
               // messages tag is kept for the caller to combine with other requests.
               res = lVc.i(res, res.IndexOf("<InventoryAdjustmentAddRq>"), res.IndexOf("</QBXMLMsgsRq>"));
-              pi.aZ("QBBatchRequestAggregate", res);
-              pi.SY();
+              pi.SetValue("QBBatchRequestAggregate", res);
+              pi.EndRow();
             }
             else
             {

@@ -10,7 +10,7 @@ namespace rqo240H {
         /// Passes the request and this wrapper to lSy.cU once the base constructor has set up the
         /// component with no listener.
         /// </summary>
-        public lKK(llT request) {
+        public lKK(OperationContext request) {
             lSy.cU(request, this);
         }
     }

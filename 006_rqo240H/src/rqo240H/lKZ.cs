@@ -903,7 +903,7 @@ namespace rqo240H
         {
         }
 
-        public lPo(llT request)
+        public lPo(OperationContext request)
         {
             lSy.cU(request, this);
         }

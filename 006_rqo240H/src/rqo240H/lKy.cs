@@ -6,7 +6,7 @@ namespace rqo240H {
         /// Entry point. Any exception escaping the delete is wrapped in iG, so callers only ever
         /// see that one type.
         /// </summary>
-        public void mU(llT request) {
+        public void Run(OperationContext request) {
             GoT operation = new GoT(request);
             try {
                 DeleteRecord(request, operation);
@@ -22,7 +22,7 @@ namespace rqo240H {
         /// The steps run in a fixed order: ID check, lookup, delete, then the result fields. A
         /// failure at any step throws before "success" is written.
         /// </summary>
-        private void DeleteRecord(llT request, GoT operation) {
+        private void DeleteRecord(OperationContext request, GoT operation) {
             string id = request.Wo("id");
             // A missing or empty id stops here with code 500, before any lookup runs.
             bool hasId = !Ro.bo(id);
@@ -52,9 +52,9 @@ namespace rqo240H {
             }
             b(request, "TxnDel", operation.HX());
             // Reached only if both the lookup and the delete returned normally.
-            request.aZ("id", id);
-            request.aZ("success", "true");
-            request.SY();
+            request.SetValue("id", id);
+            request.SetValue("success", "true");
+            request.EndRow();
         }
     }
 }

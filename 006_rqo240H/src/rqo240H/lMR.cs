@@ -7,7 +7,7 @@ namespace rqo240H
 {
   internal class lMR:lMi,lSc
   {
-		public lMR(llT settings)
+		public lMR(OperationContext settings)
 		{
 			// The base lMi() constructor runs first, so the component exists when lSy.cU applies
 			// the settings.

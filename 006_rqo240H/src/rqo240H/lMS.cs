@@ -14,7 +14,7 @@ namespace rqo240H {
 			client = new GMV(this, this);
 		}
 
-		public lMS(llT settings) : this() {
+		public lMS(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 

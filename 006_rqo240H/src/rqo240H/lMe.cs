@@ -16,7 +16,7 @@ namespace rqo240H {
 			client = new GMl(this, this);
 		}
 
-		public lMe(llT settings) : this() {
+		public lMe(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 

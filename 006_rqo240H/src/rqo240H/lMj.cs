@@ -20,7 +20,7 @@ namespace rqo240H {
 			return new Gqa(this, this);
 		}
 
-		public lMj(llT settings) : this() {
+		public lMj(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 

@@ -11,7 +11,7 @@ namespace rqo240H
 		/// The base lMG() constructor runs first, so the component exists before lSy.cU applies the
 		/// settings.
 		/// </summary>
-		public lMu(llT settings)
+		public lMu(OperationContext settings)
 		{
 			lSy.cU(settings, this);
 		}

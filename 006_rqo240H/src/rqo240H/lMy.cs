@@ -10,7 +10,7 @@ namespace rqo240H {
 		public lMy() {
 		}
 
-		public lMy(llT settings) {
+		public lMy(OperationContext settings) {
 			lSy.cU(settings, this);
 		}
 

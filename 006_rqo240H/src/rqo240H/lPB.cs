@@ -4,7 +4,7 @@ namespace rqo240H
 {
     internal class lPB : BillExecutorBase, MM
     {
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             lqM client = new lqM(request);
             client.Sk("WarningCodes=500");
@@ -18,7 +18,7 @@ namespace rqo240H
             return result;
         }
 
-        private void Retrieve(llT request, lqM client)
+        private void Retrieve(OperationContext request, lqM client)
         {
             string id = request.Wo("id");
             bool hasId = !Ro.bo(id);

@@ -5,7 +5,7 @@ namespace rqo240H
 
 	internal class lPD : DepositExecutorBase, MM
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			lKK component = new lKK(context);
 			component.Sk("WarningCodes=500");
@@ -18,7 +18,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(llT context, lKK component)
+		private void RunQuery(OperationContext context, lKK component)
 		{
 			string value = context.Wo("id");
 			bool flag = !Ro.bo(value);

@@ -5,7 +5,7 @@ namespace rqo240H
 
 	internal class lPF : InventoryAdjustmentExecutorBase, MM
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			lqD component = new lqD(context);
 			component.Sk("WarningCodes=500");
@@ -18,7 +18,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(llT context, lqD component)
+		private void RunQuery(OperationContext context, lqD component)
 		{
 			string value = context.Wo("id");
 			bool flag = !Ro.bo(value);

@@ -4,14 +4,14 @@ namespace rqo240H
 {
     internal class lPG : ObjectExecutorBase, MM
     {
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             Goh client = new Goh(request);
             client.Sk("WarningCodes=500");
             try
             {
                 p(request);
-                this.q = request.Wk("stream:Content") != null;
+                this.q = request.GetObject("stream:Content") != null;
                 bool handled = this.F(client);
                 if (!handled)
                 {
@@ -24,8 +24,8 @@ namespace rqo240H
                 if (isBatch)
                 {
                     lay.Ij(client, request, this.command.Wo("rawxml"));
-                    command.aZ("RawXMLResponse", client.HX());
-                    this.command.SY();
+                    command.SetValue("RawXMLResponse", client.HX());
+                    this.command.EndRow();
                 }
                 else
                 {
@@ -40,7 +40,7 @@ namespace rqo240H
             return result;
         }
 
-        private void Retrieve(llT request, Goh client)
+        private void Retrieve(OperationContext request, Goh client)
         {
             string id = request.Wo("id");
             bool hasId = id != null && !id.Equals("");

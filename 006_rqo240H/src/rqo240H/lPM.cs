@@ -9,7 +9,7 @@ internal class lPM: ItemExecutorBase, MM
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       // The warning code is set on the request before the read, so it applies to the whole item
       // query.
@@ -37,7 +37,7 @@ internal class lPM: ItemExecutorBase, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, lZD request)
+   private void ExecuteRead(OperationContext query, lZD request)
    {
       string id = query.Wo("id");
       string name = query.Wo("name");

@@ -4,7 +4,7 @@ namespace rqo240H
 
 	internal class lPR : lSy, MM
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			lMR company = new lMR(context);
 			company.Sk("WarningCodes=500");
@@ -17,7 +17,7 @@ namespace rqo240H
 			this.RunQuery(context, company);
 		}
 
-		private void RunQuery(llT context, lMR company)
+		private void RunQuery(OperationContext context, lMR company)
 		{
 			r(context, "CompanyQuery", null);
 			try
@@ -38,28 +38,28 @@ namespace rqo240H
 			}
 			b(context, "CompanyQuery", company.HX());
 			Q(context, "", company.F());
-			context.aZ("name", company.A());
-			context.aZ("type", company.r());
-			context.aZ("ein", company.C());
-			context.aZ("email", company.b());
-			context.aZ("fax", company.e());
-			context.aZ("firstmonthfiscal", company.x());
-			context.aZ("firsmonthtax", company.p());
+			context.SetValue("name", company.A());
+			context.SetValue("type", company.r());
+			context.SetValue("ein", company.C());
+			context.SetValue("email", company.b());
+			context.SetValue("fax", company.e());
+			context.SetValue("firstmonthfiscal", company.x());
+			context.SetValue("firsmonthtax", company.p());
 			Q(context, "legal", company.s());
-			context.aZ("legalname", company.G());
-			context.aZ("phone", company.D());
-			context.aZ("openedcompanyfile", company.Sk("QBOpenCompanyFile"));
+			context.SetValue("legalname", company.G());
+			context.SetValue("phone", company.D());
+			context.SetValue("openedcompanyfile", company.Sk("QBOpenCompanyFile"));
 			for (int index = 0; index < company.i(); index++)
 			{
-				context.jW("services_domain", company.l(index), index);
-				context.jW("services_status", company.u(index), index);
-				context.jW("services_name", company.G(index), index);
+				context.SetValueAt("services_domain", company.l(index), index);
+				context.SetValueAt("services_status", company.u(index), index);
+				context.SetValueAt("services_name", company.G(index), index);
 			}
 			Q(context, "shipping", company.u());
-			context.aZ("ssn", company.M());
-			context.aZ("taxform", company.AF());
-			context.aZ("website", company.AA());
-			context.SY();
+			context.SetValue("ssn", company.M());
+			context.SetValue("taxform", company.AF());
+			context.SetValue("website", company.AA());
+			context.EndRow();
 		}
 
 		public string mj()

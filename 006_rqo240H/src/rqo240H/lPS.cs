@@ -5,7 +5,7 @@ namespace rqo240H
 
 	internal class lPS : EstimateExecutorBase, MM
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			lPl component = new lPl(context);
 			component.Sk("WarningCodes=500");
@@ -19,7 +19,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(llT context, lPl component)
+		private void RunQuery(OperationContext context, lPl component)
 		{
 			string value = context.Wo("id");
 			bool flag = !Ro.bo(value);

@@ -5,7 +5,7 @@ namespace rqo240H
 
 	internal class lPa : EmployeeExecutorBase, MM
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			lPo component = new lPo(context);
 			component.Sk("WarningCodes=500");
@@ -18,7 +18,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(llT context, lPo component)
+		private void RunQuery(OperationContext context, lPo component)
 		{
 			string value = context.Wo("id");
 			string value2 = context.Wo("name");

@@ -5,7 +5,7 @@ namespace rqo240H
 
 	internal class lPe : CustomerExecutorBase, MM
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			lMS component = new lMS(context);
 			component.Sk("WarningCodes=500");
@@ -18,7 +18,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(llT context, lMS component)
+		private void RunQuery(OperationContext context, lMS component)
 		{
 			string value = context.Wo("id");
 			string value2 = context.Wo("name");

@@ -5,7 +5,7 @@ namespace rqo240H
 
 	internal class lPh : SearchExecutorBase, MM
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			Exception ex = null;
 			Goo component = new Goo(context);
@@ -27,8 +27,8 @@ namespace rqo240H
 				this.ca(context, component);
 				this.cB(context, component);
 				b(context, context.Wo("entityname") + "Query", component.HX());
-				context.aZ("count", string.Concat(component.K() + component.M()));
-				context.SY();
+				context.SetValue("count", string.Concat(component.K() + component.M()));
+				context.EndRow();
 				cw(context, component);
 			}
 			catch (Exception ex2)

@@ -4,7 +4,7 @@ namespace rqo240H
 {
     internal class lPi : CheckExecutorBase, MM
     {
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             lMu client = new lMu(request);
             client.Sk("WarningCodes=500");
@@ -17,7 +17,7 @@ namespace rqo240H
             return result;
         }
 
-        private void Retrieve(llT request, lMu client)
+        private void Retrieve(OperationContext request, lMu client)
         {
             string id = request.Wo("id");
             bool hasId = !Ro.bo(id);

@@ -5,7 +5,7 @@ namespace rqo240H
 
 	internal class lPn : CreditMemoExecutorBase, MM
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			lMe component = new lMe(context);
 			component.Sk("WarningCodes=500");
@@ -19,7 +19,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(llT context, lMe component)
+		private void RunQuery(OperationContext context, lMe component)
 		{
 			string value = context.Wo("id");
 			bool flag = !Ro.bo(value);

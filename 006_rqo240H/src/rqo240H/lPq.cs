@@ -6,7 +6,7 @@ namespace rqo240H
 
 	internal class lPq : InvoiceExecutorBase, MM
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			lZx component = new lZx(context);
 			component.Sk("WarningCodes=500");
@@ -26,7 +26,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(llT context, lZx component, System.Globalization.CultureInfo culture)
+		private void RunQuery(OperationContext context, lZx component, System.Globalization.CultureInfo culture)
 		{
 			string value = context.Wo("id");
 			bool flag = !Ro.bo(value);

@@ -4,7 +4,7 @@ namespace rqo240H
 {
     internal class lPu : AccountExecutorBase, MM
     {
-        public void mU(llT request)
+        public void Run(OperationContext request)
         {
             lSh client = new lSh(request);
             client.Sk("WarningCodes=500");
@@ -17,7 +17,7 @@ namespace rqo240H
             return result;
         }
 
-        private void Retrieve(llT request, lSh client)
+        private void Retrieve(OperationContext request, lSh client)
         {
             string id = request.Wo("id");
             string name = request.Wo("name");

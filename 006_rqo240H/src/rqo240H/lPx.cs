@@ -5,7 +5,7 @@ namespace rqo240H
 
 	internal class lPx : CreditCardCreditExecutorBase, MM
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			lMy component = new lMy(context);
 			component.Sk("WarningCodes=500");
@@ -18,7 +18,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(llT context, lMy component)
+		private void RunQuery(OperationContext context, lMy component)
 		{
 			string value = context.Wo("id");
 			bool flag = !Ro.bo(value);

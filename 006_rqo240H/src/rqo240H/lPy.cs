@@ -5,7 +5,7 @@ namespace rqo240H
 
 	internal class lPy : CreditCardChargeExecutorBase, MM
 	{
-		public void mU(llT context)
+		public void Run(OperationContext context)
 		{
 			lMj component = new lMj(context);
 			component.Sk("WarningCodes=500");
@@ -18,7 +18,7 @@ namespace rqo240H
 			return result;
 		}
 
-		private void RunQuery(llT context, lMj component)
+		private void RunQuery(OperationContext context, lMj component)
 		{
 			string value = context.Wo("id");
 			bool flag = !Ro.bo(value);

@@ -4,7 +4,7 @@ using System;
 namespace rqo240H {
 	class lSS : BillExecutorBase, MM {
 
-		public void mU(llT idTable) {
+		public void Run(OperationContext idTable) {
 
 			lqM icRequest = new lqM(idTable);
 
@@ -28,7 +28,7 @@ namespace rqo240H {
 		#endregion
 
 
-		private void AddBill(llT idTable, lqM icRequest) {
+		private void AddBill(OperationContext idTable, lqM icRequest) {
 
 			base.F(idTable, icRequest);
 			string aReturn;
@@ -65,8 +65,8 @@ namespace rqo240H {
 					// the closing messages tag, so the request can be joined into a batch
 					// aggregate. If either tag is missing, IndexOf returns -1.
 					aReturn = lVc.i(aReturn, aReturn.IndexOf("<BillAddRq>"), aReturn.IndexOf("</QBXMLMsgsRq>"));
-					idTable.aZ("QBBatchRequestAggregate", aReturn);
-					idTable.SY();
+					idTable.SetValue("QBBatchRequestAggregate", aReturn);
+					idTable.EndRow();
 				}
 				else {
 					y(idTable, icRequest);

@@ -14,7 +14,7 @@ namespace rqo240H {
 			client = new QbAccount(this, this);
 		}
 
-		public lSh(llT settings) : this() {
+		public lSh(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 

@@ -45,14 +45,14 @@ namespace rqo240H {
 		private lVn types = new lVn();
 		private string postingStatus = "Either";
 
-		public void V(WMZ query, lua request) {
+		public void V(WMZ query, AttributeBag request) {
 			selectColumns = BuildSelectColumns(query);
 			ApplyCriteria(query, false, request);
 			DetectCountMode(query);
 			AddChildTables(query, request);
 		}
 
-		public void b(WPe query, lua request) {
+		public void b(WPe query, AttributeBag request) {
 			selectColumns = BuildSelectColumns(query);
 			AppendKeyColumns(aggregateColumns);
 			AddPropertyValues(query, request);
@@ -61,7 +61,7 @@ namespace rqo240H {
 			AddChildTables(query, request);
 		}
 
-		public void p(joR query, lua request) {
+		public void p(joR query, AttributeBag request) {
 			selectColumns = BuildSelectColumns(query);
 			AppendKeyColumns(aggregateColumns);
 			AddPropertyValues(query, request);
@@ -79,7 +79,7 @@ namespace rqo240H {
 			ApplyCriteria(query, false, null);
 		}
 
-		public void s(WMZ query, lua request) {
+		public void s(WMZ query, AttributeBag request) {
 			ApplyCriteria(query, true, request);
 		}
 
@@ -318,7 +318,7 @@ namespace rqo240H {
 			}
 		}
 
-		private void AddPropertyValues(WMZ query, lua request) {
+		private void AddPropertyValues(WMZ query, AttributeBag request) {
 			string[] aggregates = new string[1] {
 				""
 			}
@@ -395,7 +395,7 @@ namespace rqo240H {
 				}
 
 				if (!propertyMode) {
-					request.jX(Ro.bh(columnName), value, index);
+					request.SetAt(Ro.bh(columnName), value, index);
 
 					continue;
 				}
@@ -423,15 +423,15 @@ namespace rqo240H {
 					}
 				}
 
-				request.oq("property#", property);
-				request.oq("propertytype#", propertyType);
+				request.Set("property#", property);
+				request.Set("propertytype#", propertyType);
 
 				if (propertyType.Equals("date")) {
-					request.oq("propertyvalue#", lax.u(value));
+					request.Set("propertyvalue#", lax.u(value));
 				} else if (propertyType.Equals("datetime")) {
-					request.oq("propertyvalue#", lax.G(value));
+					request.Set("propertyvalue#", lax.G(value));
 				} else {
-					request.oq("propertyvalue#", value);
+					request.Set("propertyvalue#", value);
 				}
 			}
 		}
@@ -563,13 +563,13 @@ namespace rqo240H {
 			}
 		}
 
-		private void ApplyCriteria(WMZ query, bool passThrough, lua request) {
+		private void ApplyCriteria(WMZ query, bool passThrough, AttributeBag request) {
 			if (query.@do() != null) {
 				ApplyCriterion(query.@do(), passThrough, request);
 			}
 		}
 
-		private void ApplyCriterion(WKj expression, bool passThrough, lua request) {
+		private void ApplyCriterion(WKj expression, bool passThrough, AttributeBag request) {
 			if (expression is WKM) {
 				WKM logical = (WKM)expression;
 				WPZ logicalOp = logical.N();
@@ -607,7 +607,7 @@ namespace rqo240H {
 					}
 
 					if (passThrough || ((Ro.uN(column, "classname") || Ro.uN(column, "classid")) && op == WMj.EQUAL_TO)) {
-						request.oq(column, value);
+						request.Set(column, value);
 					} else if ((lVc.s(column, "id") || lVc.s(column, tableName + "id")) && op == WMj.EQUAL_TO) {
 						if (!Ro.uN(tableName, "ReceivePaymentToDeposit")) {
 							recordId = value;
@@ -712,7 +712,7 @@ namespace rqo240H {
 						types.cP((types.l() > 0) ? ("," + value) : value);
 					} else if (lVc.s(column, "DetailLevel") && op == WMj.EQUAL_TO) {
 						detailLevel = value;
-					} else if (Ro.uN(request.Wq("objecttype"), "transaction") && lVc.s(column, "PostingStatus") && op == WMj.EQUAL_TO) {
+					} else if (Ro.uN(request.Get("objecttype"), "transaction") && lVc.s(column, "PostingStatus") && op == WMj.EQUAL_TO) {
 						postingStatus = value;
 					}
 				}
@@ -791,7 +791,7 @@ namespace rqo240H {
 			return result;
 		}
 
-		private void AddNameValuePairs(lua request, WMZ query, string columnName, string elementName, string nameKey, string valueKey, string format) {
+		private void AddNameValuePairs(AttributeBag request, WMZ query, string columnName, string elementName, string nameKey, string valueKey, string format) {
 			string content = qB.eF(query.da(), columnName);
 
 			if (!Ro.bo(content)) {
@@ -809,15 +809,15 @@ namespace rqo240H {
 						string name = json.x();
 
 						if (!Ro.bo(name)) {
-							request.oq(nameKey + "#", Unquote(Ro.bD(name)));
+							request.Set(nameKey + "#", Unquote(Ro.bD(name)));
 						}
 
 						string value = json.M();
 
 						if (Ro.bo(value)) {
-							request.oq(valueKey + "#", "");
+							request.Set(valueKey + "#", "");
 						} else {
-							request.oq(valueKey + "#", Unquote(Ro.bD(value)));
+							request.Set(valueKey + "#", Unquote(Ro.bD(value)));
 						}
 					}
 
@@ -835,7 +835,7 @@ namespace rqo240H {
 						string name = xml.x();
 
 						if (!Ro.bo(name)) {
-							request.oq(nameKey + "#", Ro.bY(name));
+							request.Set(nameKey + "#", Ro.bY(name));
 						} else {
 							continue;
 						}
@@ -844,9 +844,9 @@ namespace rqo240H {
 						string value = xml.x();
 
 						if (Ro.bo(value)) {
-							request.oq(valueKey + "#", "");
+							request.Set(valueKey + "#", "");
 						} else {
-							request.oq(valueKey + "#", Ro.bY(value));
+							request.Set(valueKey + "#", Ro.bY(value));
 						}
 					}
 				} catch (Exception) {
@@ -868,7 +868,7 @@ namespace rqo240H {
 			return result;
 		}
 
-		private void AddChildTables(WMZ query, lua request) {
+		private void AddChildTables(WMZ query, AttributeBag request) {
 			if (Ro.bo(aggregateColumns) || Ro.bo(childTables)) {
 				return;
 			}
@@ -899,22 +899,22 @@ namespace rqo240H {
 					if (!Ro.bo(content)) {
 						deleteAbsentLines = deleteAbsentLines + child.o + ",";
 						AddChildRows(request, child.o, child.W, content, child.j);
-						request.WZ(child.W);
+						request.Remove(child.W);
 					}
 
 					childTableList.Add(child);
 				}
 			}
 
-			request.oq("deleteabsentlines", deleteAbsentLines);
+			request.Set("deleteabsentlines", deleteAbsentLines);
 		}
 
-		private void AddChildRows(lua request, string childTable, string columnName, string content, string keyColumn) {
+		private void AddChildRows(AttributeBag request, string childTable, string columnName, string content, string keyColumn) {
 			string referenceNumber = "";
-			bool isParentBulk = Ro.uE(request.Wq("isParentBulk"), false);
+			bool isParentBulk = Ro.uE(request.Get("isParentBulk"), false);
 
 			if (isParentBulk) {
-				referenceNumber = Ro.uo(request.Wq("referencenumber"), "");
+				referenceNumber = Ro.uo(request.Get("referencenumber"), "");
 			}
 
 			Tul xml = new Tul();
@@ -955,7 +955,7 @@ namespace rqo240H {
 						xml.K(root + "/Row[" + i + "]/[" + j + "]");
 
 						if (!isParentBulk || (isParentBulk && !Ro.uN("referencenumber", xml.D()))) {
-							request.jX(xml.D(), Ro.bY(xml.x()), i - 1);
+							request.SetAt(xml.D(), Ro.bY(xml.x()), i - 1);
 						}
 
 						if (xml.D().ToLower().Equals(keyColumn)) {
@@ -965,9 +965,9 @@ namespace rqo240H {
 
 					if (!actionColumn.Equals("")) {
 						if (hasKey) {
-							request.jX(actionColumn, "UPDATE", i - 1);
+							request.SetAt(actionColumn, "UPDATE", i - 1);
 						} else {
-							request.jX(actionColumn, "ADD", i - 1);
+							request.SetAt(actionColumn, "ADD", i - 1);
 						}
 					}
 				}
@@ -979,16 +979,16 @@ namespace rqo240H {
 		private string LoadTempTable(string childTable, string tempTable) {
 			Bj builder = new Bj();
 			builder.Q(false);
-			lua[] rows;
+			AttributeBag[] rows;
 
 			try {
 				rows = WGy.F(djd.GetSession(), tempTable, tempTable, "", true, true);
 
 				for (int i = 0; i < rows.Length; i++) {
-					lua row = rows[i];
+					AttributeBag row = rows[i];
 
 					foreach (string name in row.Sv()) {
-						builder.b("/" + childTable + "/Row[" + i + "]/" + name, row.Wq(name));
+						builder.b("/" + childTable + "/Row[" + i + "]/" + name, row.Get(name));
 					}
 				}
 			} catch (Exception ex) {

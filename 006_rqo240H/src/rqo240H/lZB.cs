@@ -13,7 +13,7 @@ internal class lZB: SalesOrderExecutorBase, MM
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       GjD request = new GjD(query);
       request.Sk("WarningCodes=500");
@@ -41,7 +41,7 @@ internal class lZB: SalesOrderExecutorBase, MM
 /// </summary>
 /// <param name="query">QueryImpl data</param>
 /// <param name="request">RecordSetWriter class</param>
-   private void ExecuteRead(llT query, GjD request)
+   private void ExecuteRead(OperationContext query, GjD request)
    {
       //Get the query parameters from the connector specification
       string id = query.Wo("id");

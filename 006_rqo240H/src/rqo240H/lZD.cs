@@ -13,7 +13,7 @@ namespace rqo240H {
 			client = new QbItem(this, this);
 		}
 
-		public lZD(llT settings) : this() {
+		public lZD(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 

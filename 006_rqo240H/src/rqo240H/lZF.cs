@@ -9,7 +9,7 @@ namespace rqo240H
         /// <summary>
         /// Base setup runs first without a listener, then lSy.cU receives this.
         /// </summary>
-        public lZF(llT accessRestrictedProperties)
+        public lZF(OperationContext accessRestrictedProperties)
         {
             lSy.cU(accessRestrictedProperties, this);
         }

@@ -13,7 +13,7 @@ internal class lZR: VendorExecutorBase, MM
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       Gui request = new Gui(query);
       request.Sk("WarningCodes=500");
@@ -39,7 +39,7 @@ internal class lZR: VendorExecutorBase, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, Gui request)
+   private void ExecuteRead(OperationContext query, Gui request)
    {
       //Get the query parameters from the connector specification
 

@@ -13,7 +13,7 @@ internal class lZW: JournalEntryExecutorBase, MM
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       lZK request = new lZK(query);
       request.Sk("WarningCodes=500");
@@ -39,7 +39,7 @@ internal class lZW: JournalEntryExecutorBase, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, lZK request)
+   private void ExecuteRead(OperationContext query, lZK request)
    {
       //Get the query parameters from the connector specification
       string id = query.Wo("id");

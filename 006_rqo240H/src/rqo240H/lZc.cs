@@ -13,7 +13,7 @@ internal class lZc: VendorCreditExecutorBase, MM
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       //CREATE A NEW MODULE
       Guh request = new Guh(query);
@@ -42,7 +42,7 @@ internal class lZc: VendorCreditExecutorBase, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, Guh request)
+   private void ExecuteRead(OperationContext query, Guh request)
    {
       //Get the query parameters from the connector specification
       string id = query.Wo("id");

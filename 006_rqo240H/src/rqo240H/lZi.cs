@@ -13,7 +13,7 @@ internal class lZi: TimeTrackingExecutorBase, MM
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       //CREATE A NEW MODULE
       GGu request = new GGu(query);
@@ -40,7 +40,7 @@ internal class lZi: TimeTrackingExecutorBase, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, GGu request)
+   private void ExecuteRead(OperationContext query, GGu request)
    {
       //Get the query parameters from the connector specification
       string id = query.Wo("id");

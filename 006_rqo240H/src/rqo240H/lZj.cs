@@ -13,7 +13,7 @@ internal class lZj: PriceLevelExecutorBase, MM
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       GoG request = new GoG(query);
       request.Sk("WarningCodes=500");
@@ -39,7 +39,7 @@ internal class lZj: PriceLevelExecutorBase, MM
 /// </summary>
 ///	<param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, GoG request)
+   private void ExecuteRead(OperationContext query, GoG request)
    {
       //Get the query parameters from the connector specification
       string id = query.Wo("id");

@@ -13,7 +13,7 @@ internal class lZl: PurchaseOrderExecutorBase, MM
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       GoT request = new GoT(query);
       request.Sk("WarningCodes=500");
@@ -41,7 +41,7 @@ internal class lZl: PurchaseOrderExecutorBase, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, GoT request)
+   private void ExecuteRead(OperationContext query, GoT request)
    {
       //Get the query parameters from the connector specification
       string id = query.Wo("id");

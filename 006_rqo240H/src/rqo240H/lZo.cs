@@ -13,7 +13,7 @@ internal class lZo: ItemReceiptExecutorBase, MM
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       lZF request = new lZF(query);
       request.Sk("WarningCodes=500");
@@ -41,7 +41,7 @@ internal class lZo: ItemReceiptExecutorBase, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, lZF request)
+   private void ExecuteRead(OperationContext query, lZF request)
    {
       //Get the query parameters from the connector specification
       string id = query.Wo("id");

@@ -25,7 +25,7 @@ internal class lZu: ReceivePaymentExecutorBase, MM
 /// Executes Query
 /// </summary>
 /// <param name="query">QueryImpl data</param>
-   public void mU(llT query)
+   public void Run(OperationContext query)
    {
       //CREATE A NEW MODULE
       Goe request = new Goe(query);
@@ -40,7 +40,7 @@ internal class lZu: ReceivePaymentExecutorBase, MM
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(llT query, Goe request)
+   private void ExecuteRead(OperationContext query, Goe request)
    {
       //Get the query parameters from the connector specification
       string id = query.Wo("id");

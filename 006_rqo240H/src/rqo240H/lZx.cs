@@ -14,7 +14,7 @@ namespace rqo240H {
 			client = new GMZ(this, this);
 		}
 
-		public lZx(llT settings) : this() {
+		public lZx(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 

@@ -17,7 +17,7 @@ namespace rqo240H
         /// <summary>
         /// Runs the schema build, and errors of type Tc are passed to lax.e instead of propagating.
         /// </summary>
-        public virtual void mU(llT v1)
+        public virtual void Run(OperationContext v1)
         {
             D(v1);
             dic.CheckPermission(Pl.a, "CreateReportSchema");
@@ -36,18 +36,18 @@ namespace rqo240H
         /// Checks the inputs, runs the report to read its title rows, and writes the .rsd schema
         /// for it. Errors raised here stop the run before any file is written.
         /// </summary>
-        public void i(llT v1)
+        public void i(OperationContext v1)
         {
             string report_name  = v1.Wo("ReportName");
             string report_type  = v1.Wo("ReportType");
         
             // if FileStream is set this get Set
-            ljh fs = (ljh)v1.Wk("stream:FileStream");
+            ljh fs = (ljh)v1.GetObject("stream:FileStream");
             String rsdFilename = "";
                         
             lTF columnCaptions   = new lTF();
             lTF columns          = new lTF();
-            lua message; 
+            AttributeBag message; 
             string col_caption;
             ReportColumn col;
       
@@ -127,8 +127,8 @@ namespace rqo240H
         
             // These settings go into the request used by the report run below. Including data
             // types lets each header cell carry the "datatype" that GetSchemaType maps.
-            dib.oq("reporttype", report_type);
-            dib.oq("includedatatypes", "true");
+            dib.Set("reporttype", report_type);
+            dib.Set("includedatatypes", "true");
             
             grandFatherParentName = "";
             
@@ -283,238 +283,238 @@ namespace rqo240H
                     "qbReportPayrollSummary") || grandFatherParentName.Equals(
                         "qbReportTime") || grandFatherParentName.Equals("qbReportCustomSummary")) {
               if (!(Ro.bo(reportPeriod))) {
-                dib.oq("ReportPeriod", reportPeriod);
+                dib.Set("ReportPeriod", reportPeriod);
               }
 
               // Time reports take neither account filters nor, further down, transaction type,
               // modified date, detail level or posting status.
               if (!(grandFatherParentName.Equals("qbReportTime"))) {
                 if (!(Ro.bo(accountType))) {
-                  dib.oq("AccountType", accountType);
+                  dib.Set("AccountType", accountType);
                 }
                 if (!(Ro.bo(accountList))) {
-                  dib.oq("AccountList", accountList);
+                  dib.Set("AccountList", accountList);
                 }
                 if (!(Ro.bo(accountListType))) {
-                  dib.oq("AccountListType", accountListType);
+                  dib.Set("AccountListType", accountListType);
                 }
               }
               if (!(Ro.bo(entityType))) {
-                dib.oq("EntityType", entityType);
+                dib.Set("EntityType", entityType);
               }
               if (!(Ro.bo(entityList))) {
-                dib.oq("EntityList", entityList);
+                dib.Set("EntityList", entityList);
               }
               if (!(Ro.bo(entityListType))) {
-                dib.oq("EntityListType", entityListType);
+                dib.Set("EntityListType", entityListType);
               }
               if (!(Ro.bo(itemType))) {
-                dib.oq("ItemType", itemType);
+                dib.Set("ItemType", itemType);
               }
               if (!(Ro.bo(itemList))) {
-                dib.oq("ItemList", itemList);
+                dib.Set("ItemList", itemList);
               }
               if (!(Ro.bo(itemListType))) {
-                dib.oq("ItemListType", itemListType);
+                dib.Set("ItemListType", itemListType);
               }
               if (!(Ro.bo(classList))) {
-                dib.oq("ClassList", classList);
+                dib.Set("ClassList", classList);
               }
               if (!(Ro.bo(classListType))) {
-                dib.oq("ClassListType", classListType);
+                dib.Set("ClassListType", classListType);
               }
               if (!(grandFatherParentName.Equals("qbReportTime"))) {
                 if (!(Ro.bo(transactionTypes))) {
-                  dib.oq("TransactionTypes", transactionTypes);
+                  dib.Set("TransactionTypes", transactionTypes);
                 }
                 if (!(Ro.bo(modifiedDateRange))) {
-                  dib.oq("ModifiedDateRange", modifiedDateRange);
+                  dib.Set("ModifiedDateRange", modifiedDateRange);
                 }
                 if (!(Ro.bo(detailLevel))) {
-                  dib.oq("DetailLevel", detailLevel);
+                  dib.Set("DetailLevel", detailLevel);
                 }
                 if (!(Ro.bo(postingStatus))) {
-                  dib.oq("PostingStatus", postingStatus);
+                  dib.Set("PostingStatus", postingStatus);
                 }
               }
               // ReportAsOf is not sent for payroll summary or time reports.
               if (!(grandFatherParentName.Equals("qbReportPayrollSummary") || grandFatherParentName.Equals(
                   "qbReportTime")) && !(Ro.bo(reportAsOf))) {
-                dib.oq("ReportAsOf", reportAsOf);
+                dib.Set("ReportAsOf", reportAsOf);
               }
 
               if (grandFatherParentName.Equals("qbReportGeneralSummary") || grandFatherParentName.Equals(
                   "qbReportCustomSummary")) {
                 if (!(Ro.bo(summarizeColumnsBy))) {
-                  dib.oq("SummarizeColumnsBy", summarizeColumnsBy);
+                  dib.Set("SummarizeColumnsBy", summarizeColumnsBy);
                 }
                 if (!(Ro.bo(includeSubColumns))) {
-                  dib.oq("IncludeSubColumns", includeSubColumns);
+                  dib.Set("IncludeSubColumns", includeSubColumns);
                 }
                 if (!(Ro.bo(reportBasis))) {
-                  dib.oq("ReportBasis", reportBasis);
+                  dib.Set("ReportBasis", reportBasis);
                 }
                 if (!(Ro.bo(returnColumns))) {
-                  dib.oq("ReturnColumns", returnColumns);
+                  dib.Set("ReturnColumns", returnColumns);
                 }
                 if (!(Ro.bo(returnRows))) {
-                  dib.oq("ReturnRows", returnRows);
+                  dib.Set("ReturnRows", returnRows);
                 }
                 if (!(Ro.bo(reportCalendar))) {
-                  dib.oq("ReportCalendar", reportCalendar);
+                  dib.Set("ReportCalendar", reportCalendar);
                 }
                 // SummarizeRowsBy is sent only for custom summary reports in this shared summary
                 // branch.
                 if ((grandFatherParentName.Equals("qbReportCustomSummary") && !(
                     Ro.bo(summarizeRowsBy)))) {
-                  dib.oq("SummarizeRowsBy", summarizeRowsBy);
+                  dib.Set("SummarizeRowsBy", summarizeRowsBy);
                 }
               } else if (grandFatherParentName.Equals("qbReportGeneralDetail")) {
                 if (!(Ro.bo(includeAccounts))) {
-                  dib.oq("IncludeAccounts", includeAccounts);
+                  dib.Set("IncludeAccounts", includeAccounts);
                 }
                 if (!(Ro.bo(reportBasis))) {
-                  dib.oq("ReportBasis", reportBasis);
+                  dib.Set("ReportBasis", reportBasis);
                 }
                 if (!(Ro.bo(includeColumns))) {
-                  dib.oq("IncludeColumns", includeColumns);
+                  dib.Set("IncludeColumns", includeColumns);
                 }
                 if (!(Ro.bo(summarizeRowsBy))) {
-                  dib.oq("SummarizeRowsBy", summarizeRowsBy);
+                  dib.Set("SummarizeRowsBy", summarizeRowsBy);
                 }
               } else if (grandFatherParentName.Equals("qbReportJob")) {
                 if (!(Ro.bo(summarizeColumnsBy))) {
-                  dib.oq("SummarizeColumnsBy", summarizeColumnsBy);
+                  dib.Set("SummarizeColumnsBy", summarizeColumnsBy);
                 }
                 if (!(Ro.bo(includeSubColumns))) {
-                  dib.oq("IncludeSubColumns", includeSubColumns);
+                  dib.Set("IncludeSubColumns", includeSubColumns);
                 }
               } else if ((grandFatherParentName.Equals("qbReportAging"))) {
                 if (!(Ro.bo(includeColumns))) {
-                  dib.oq("IncludeColumns", includeColumns);
+                  dib.Set("IncludeColumns", includeColumns);
                 }
               } else if (grandFatherParentName.Equals("qbReportPayrollDetail")) {
                 if (!(Ro.bo(summarizeColumnsBy))) {
-                  dib.oq("SummarizeColumnsBy", summarizeColumnsBy);
+                  dib.Set("SummarizeColumnsBy", summarizeColumnsBy);
                 }
                 if (!(Ro.bo(includeColumns))) {
-                  dib.oq("IncludeColumns", includeColumns);
+                  dib.Set("IncludeColumns", includeColumns);
                 }
                 if (!(Ro.bo(includeAccounts))) {
-                  dib.oq("IncludeAccounts", includeAccounts);
+                  dib.Set("IncludeAccounts", includeAccounts);
                 }
                 if (!(Ro.bo(summarizeRowsBy))) {
-                  dib.oq("SummarizeRowsBy", summarizeRowsBy);
+                  dib.Set("SummarizeRowsBy", summarizeRowsBy);
                 }
               } else if (grandFatherParentName.Equals("qbReportPayrollSummary") || grandFatherParentName.Equals(
                   "qbReportTime")) {
                 if (!(Ro.bo(summarizeColumnsBy))) {
-                  dib.oq("SummarizeColumnsBy", summarizeColumnsBy);
+                  dib.Set("SummarizeColumnsBy", summarizeColumnsBy);
                 }
                 if (!(Ro.bo(includeSubColumns))) {
-                  dib.oq("IncludeSubColumns", includeSubColumns);
+                  dib.Set("IncludeSubColumns", includeSubColumns);
                 }
                 if (!(Ro.bo(reportCalendar))) {
-                  dib.oq("ReportCalendar", reportCalendar);
+                  dib.Set("ReportCalendar", reportCalendar);
                 }
                 if (!(Ro.bo(returnRows))) {
-                  dib.oq("ReturnRows", returnRows);
+                  dib.Set("ReturnRows", returnRows);
                 }
                 if (!(Ro.bo(returnColumns))) {
-                  dib.oq("ReturnColumns", returnColumns);
+                  dib.Set("ReturnColumns", returnColumns);
                 }
               }
             } else if (grandFatherParentName.Equals("qbReportBudgetSummary")) {
               if (!(Ro.bo(fiscalYear))) {
-                dib.oq("FiscalYear", fiscalYear);
+                dib.Set("FiscalYear", fiscalYear);
               }
               if (!(Ro.bo(reportPeriod))) {
-                dib.oq("ReportPeriod", reportPeriod);
+                dib.Set("ReportPeriod", reportPeriod);
               }
               if (!(Ro.bo(budgetCriterion))) {
-                dib.oq("BudgetCriterion", budgetCriterion);
+                dib.Set("BudgetCriterion", budgetCriterion);
               }
               if (!(Ro.bo(summarizeBudgetColumnsBy))) {
-                dib.oq("SummarizeBudgetColumnsBy", summarizeBudgetColumnsBy);
+                dib.Set("SummarizeBudgetColumnsBy", summarizeBudgetColumnsBy);
               }
               if (!(Ro.bo(summarizeBudgetRowsBy))) {
-                dib.oq("SummarizeBudgetRowsBy", summarizeBudgetRowsBy);
+                dib.Set("SummarizeBudgetRowsBy", summarizeBudgetRowsBy);
               }
               if (!(Ro.bo(classList))) {
-                dib.oq("ClassList", classList);
+                dib.Set("ClassList", classList);
               }
               if (!(Ro.bo(classListType))) {
-                dib.oq("ClassListType", classListType);
+                dib.Set("ClassListType", classListType);
               }
             } else if (grandFatherParentName.Equals("qbReportCustomDetail")) {
               if (!(Ro.bo(reportPeriod))) {
-                dib.oq("ReportPeriod", reportPeriod);
+                dib.Set("ReportPeriod", reportPeriod);
               }
               if (!(Ro.bo(accountType))) {
-                dib.oq("AccountType", accountType);
+                dib.Set("AccountType", accountType);
               }
               if (!(Ro.bo(accountListType))) {
-                dib.oq("AccountListType", accountListType);
+                dib.Set("AccountListType", accountListType);
               }
               if (!(Ro.bo(accountList))) {
-                dib.oq("AccountList", accountList);
+                dib.Set("AccountList", accountList);
               }
               if (!(Ro.bo(entityType))) {
-                dib.oq("EntityType", entityType);
+                dib.Set("EntityType", entityType);
               }
               if (!(Ro.bo(entityListType))) {
-                dib.oq("EntityListType", entityListType);
+                dib.Set("EntityListType", entityListType);
               }
               if (!(Ro.bo(entityList))) {
-                dib.oq("EntityList", entityList);
+                dib.Set("EntityList", entityList);
               }
               if (!(Ro.bo(itemType))) {
-                dib.oq("ItemType", itemType);
+                dib.Set("ItemType", itemType);
               }
               if (!(Ro.bo(itemListType))) {
-                dib.oq("ItemListType", itemListType);
+                dib.Set("ItemListType", itemListType);
               }
               if (!(Ro.bo(itemList))) {
-                dib.oq("ItemList", itemList);
+                dib.Set("ItemList", itemList);
               }
               if (!(Ro.bo(classListType))) {
-                dib.oq("ClassListType", classListType);
+                dib.Set("ClassListType", classListType);
               }
               if (!(Ro.bo(transactionTypes))) {
-                dib.oq("TransactionTypes", transactionTypes);
+                dib.Set("TransactionTypes", transactionTypes);
               }
               if (!(Ro.bo(detailLevel))) {
-                dib.oq("DetailLevel", detailLevel);
+                dib.Set("DetailLevel", detailLevel);
               }
               if (!(Ro.bo(postingStatus))) {
-                dib.oq("PostingStatus", postingStatus);
+                dib.Set("PostingStatus", postingStatus);
               }
               if (!(Ro.bo(summarizeRowsBy))) {
-                dib.oq("SummarizeRowsBy", summarizeRowsBy);
+                dib.Set("SummarizeRowsBy", summarizeRowsBy);
               }
               if (!(Ro.bo(includeColumns))) {
-                dib.oq("IncludeColumns", includeColumns);
+                dib.Set("IncludeColumns", includeColumns);
               }
               if (!(Ro.bo(includeAccounts))) {
-                dib.oq("IncludeAccounts", includeAccounts);
+                dib.Set("IncludeAccounts", includeAccounts);
               }
               if (!(Ro.bo(reportAsOf))) {
-                dib.oq("ReportAsOf", reportAsOf);
+                dib.Set("ReportAsOf", reportAsOf);
               }
               if (!(Ro.bo(reportBasis))) {
-                dib.oq("ReportBasis", reportBasis);
+                dib.Set("ReportBasis", reportBasis);
               }
             }
         
             //- GetReportOpPackage call to get the operation package based on the report category
-            v1.jc(lax.dif.e(grandFatherParentName), dib, this);
+            v1.RunNestedInto(lax.dif.e(grandFatherParentName), dib, this);
             
           //Building Schema XML
           columnCaptions = new lTF();
           columns = new lTF();
           for (i = 0; i < base.q.h(); i++) {
-            message = (lua)(base.q.r(i));
-            String tableName = message.Wq("rowtype");
+            message = (AttributeBag)(base.q.r(i));
+            String tableName = message.Get("rowtype");
             // Only the leading run of "TitleData" rows feeds the column headers. Scanning stops at
             // the first row of any other type, so title rows that come after data rows are
             // ignored.
@@ -522,19 +522,19 @@ namespace rqo240H
               break;
             }
             // Get Column Names for the report
-            for (j = 0; j < message.WX("column_value"); j++) {
+            for (j = 0; j < message.ValueCount("column_value"); j++) {
               col_caption = "";
               // Only rows after the first are merged. A caption from a later title row is prefixed
               // with the caption already stored at the same index, so stacked headers become one
               // name: "Jan" over "Amount" gives "Jan_Amount". An empty cell in a later row leaves
               // col_caption empty, and that cell then goes to the Label branch below.
               if (i != 0 && columns.h() > j && !((ReportColumn)(columns.r(j))).T.StartsWith("Label")) {
-                if (!Ro.bo(message.oE("column_value", j))) {
+                if (!Ro.bo(message.GetAt("column_value", j))) {
                   col_caption = ((ReportColumn)(columns.r(j))).T
-                      + "_" + message.oE("column_value", j);
+                      + "_" + message.GetAt("column_value", j);
                 }
               } else {
-                col_caption = message.oE("column_value", j);
+                col_caption = message.GetAt("column_value", j);
               }
               if ((!(col_caption.Equals("")))) {
                 col = new ReportColumn();
@@ -567,7 +567,7 @@ namespace rqo240H
                 }
                 col_caption = modifiedCoulumn;
                 col.T = col_caption;
-                col.q = message.oE("datatype", j);
+                col.q = message.GetAt("datatype", j);
                 col.S = GetSchemaType(col.q);
                 // The position is 1-based and matches the report's value index. It is written out
                 // as ColumnValue{f} in the call section, so the first header cell maps to
@@ -598,7 +598,7 @@ namespace rqo240H
                 }
                 col_caption = modifiedCoulumn;
                 col.T = col_caption;
-                col.q = message.oE("datatype", j);
+                col.q = message.GetAt("datatype", j);
                 col.S = GetSchemaType(col.q);
                 col.f = j + 1;
                 // This has the same overwrite-or-append rule as the named-caption branch, so both
@@ -780,7 +780,7 @@ namespace rqo240H
 
           // The provider operation value chooses the name of the execute call. When it is empty,
           // the QuickBooks desktop call is written.
-          String plOperation = dib.Wq("provideroperation");
+          String plOperation = dib.Get("provideroperation");
           if (!(Ro.bo(plOperation))) {
             if (plOperation.Equals("reckonadoops")) {
               XMLBufferToBeSet1_2
@@ -819,11 +819,11 @@ namespace rqo240H
           // Without a stream, the file is written under the name "<name>.rsd", and its full path
           // is reported back as schemafile.
           Woi.T(v1, XMLBufferToBeSet1_2.ToString(), rsdFilename, 2, false);
-          v1.aZ("schemafile", filePath);
+          v1.SetValue("schemafile", filePath);
           }
-          v1.aZ("result", "success");
+          v1.SetValue("result", "success");
           // The count is one more than the number of header-derived columns.
-          v1.aZ("columns", (columns.h() + 1) + "");
+          v1.SetValue("columns", (columns.h() + 1) + "");
           v1.of("Schema: " + report_name + ".rsd", "The schema " + filePath + " was created.");
           
         }
@@ -863,7 +863,7 @@ namespace rqo240H
         /// Collects each message returned by the report run. The header scan reads them in arrival
         /// order, so title rows must arrive first.
         /// </summary>
-        public void aU(lua v1)
+        public void aU(AttributeBag v1)
         {
           base.q.Add(v1);
         }

@@ -7,7 +7,7 @@ namespace rqo240H
 {
   internal class lan : lax, MM, Wol
   {
-    public virtual void mU(llT c)
+    public virtual void Run(OperationContext c)
     {
       base.o = c;
       this.D(c);
@@ -22,7 +22,7 @@ namespace rqo240H
         return;
       }
     }
-    public void h(llT c)
+    public void h(OperationContext c)
     {
         string requestName = "";
         bool isBulk = false;
@@ -44,7 +44,7 @@ namespace rqo240H
                 if (!Ro.bo(existingId))
                 {
                     requestName = "qbUpdate" + this.did;
-                    this.dib.oq("id", existingId);
+                    this.dib.Set("id", existingId);
                 }
             }
         }
@@ -52,19 +52,19 @@ namespace rqo240H
         {
             requestName = "qbAdd";
             builder.u(true);
-            if (!Ro.bo(this.dib.Wq("listtype")))
+            if (!Ro.bo(this.dib.Get("listtype")))
             {
-                this.dib.oq("objecttype", this.dib.Wq("listtype"));
+                this.dib.Set("objecttype", this.dib.Get("listtype"));
             }
             else if (!this.W.Equals("List"))
             {
-                this.dib.oq("objecttype", "Txn");
+                this.dib.Set("objecttype", "Txn");
             }
             else
             {
-                this.dib.oq("objecttype", "List");
+                this.dib.Set("objecttype", "List");
             }
-            this.dib.oq("objectname", this.did);
+            this.dib.Set("objectname", this.did);
         }
         if (Ro.bo(requestName))
         {
@@ -94,7 +94,7 @@ namespace rqo240H
             {
                 batchSize = 500;
             }
-            this.dib.oq("batchsize", string.Concat(batchSize));
+            this.dib.Set("batchsize", string.Concat(batchSize));
             session = this.dic.GetSession();
             string sourceQuery = this.P.my().p().dm().M();
             qF rows = null;
@@ -116,7 +116,7 @@ namespace rqo240H
                 qS schema = new qS(rows, this.P.my().p().da(), this.P.my().da(), this.P.my().dm(), this.dic);
                 while (rows.YZ())
                 {
-                    lua row = base.o.SI();
+                    AttributeBag row = base.o.NewInput();
                     Ro.ai(this.dib, row, false);
                     if (Ro.uN(this.W, "LineItem"))
                     {
@@ -142,13 +142,13 @@ namespace rqo240H
                                 }
                                 else
                                 {
-                                    row.oq(columnName, value);
+                                    row.Set(columnName, value);
                                     singleValues.y(columnName, value);
                                 }
                             }
                             else
                             {
-                                row.oq(string.Concat(new object[]
+                                row.Set(string.Concat(new object[]
                                 {
                                         columnName,
                                         "#",
@@ -156,7 +156,7 @@ namespace rqo240H
                                 }), value);
                             }
                         }
-                        row.oq(string.Concat(new object[]
+                        row.Set(string.Concat(new object[]
                         {
                                 lineItemName,
                                 "#",
@@ -188,18 +188,18 @@ namespace rqo240H
                         }
                         string sql = "INSERT INTO " + this.P.my().dm().M() + " (" + columns.ToString() + ") VALUES (" + values.ToString() + ")";
                         WZD statement = WZD.b(sql);
-                        row.oq("isParentBulk", "true");
+                        row.Set("isParentBulk", "true");
                         try
                         {
                             this.ExecuteRequest(isBulk, builder, statement.my(), requestName, session, row);
                         }
                         catch (OperationException ex)
                         {
-                            lua errorRow = WVM.T();
-                            errorRow.oq("Success", "false");
-                            errorRow.oq("ErrorStatusCode", "500");
-                            errorRow.oq("ErrorMessage", Ro.qj(ex));
-                            errorRow.oq("ErrorDescription", "Insert Values: " + values.ToString());
+                            AttributeBag errorRow = WVM.T();
+                            errorRow.Set("Success", "false");
+                            errorRow.Set("ErrorStatusCode", "500");
+                            errorRow.Set("ErrorMessage", Ro.qj(ex));
+                            errorRow.Set("ErrorDescription", "Insert Values: " + values.ToString());
                             this.batchResults.Add(errorRow);
                         }
                     }
@@ -217,7 +217,7 @@ namespace rqo240H
                     if (singleValues.ContainsKey(this.did.ToLower() + "id"))
                     {
                         requestName = "qbUpdate" + this.did;
-                        this.dib.oq("id", (string)singleValues.D(this.did.ToLower() + "id"));
+                        this.dib.Set("id", (string)singleValues.D(this.did.ToLower() + "id"));
                     }
                     this.RunRequest(isBulk, requestName, lineNumber, session, this.dib);
                 }
@@ -228,30 +228,30 @@ namespace rqo240H
             this.ExecuteRequest(isBulk, builder, this.P.my(), requestName, session, this.dib);
         }
     }
-    private void ExecuteRequest(bool isBulk, lSj builder, WPe statement, string requestName, qK session, lua input)
+    private void ExecuteRequest(bool isBulk, lSj builder, WPe statement, string requestName, qK session, AttributeBag input)
     {
         builder.djd = this.dic;
         if (isBulk)
         {
-            input.WZ("property");
-            input.WZ("propertyvalue");
-            input.WZ("propertytype");
+            input.Remove("property");
+            input.Remove("propertyvalue");
+            input.Remove("propertytype");
         }
         builder.b(statement, input);
         if (Ro.D(requestName, "qbUpdate", false))
         {
             this.V(input, "ADD");
-            input.oq("includeretelements", builder.V());
+            input.Set("includeretelements", builder.V());
         }
         this.i = builder.bi();
-        if (isBulk && Ro.uE(input.Wq("SupportsBatch"), false))
+        if (isBulk && Ro.uE(input.Get("SupportsBatch"), false))
         {
             isBulk = false;
-            input.oq("isBatchRequest", "true");
+            input.Set("isBatchRequest", "true");
         }
         this.RunRequest(isBulk, requestName, 2, session, input);
     }
-    private void RunRequest(bool isBulk, string requestName, int rowCount, qK session, lua input)
+    private void RunRequest(bool isBulk, string requestName, int rowCount, qK session, AttributeBag input)
     {
         if (isBulk)
         {
@@ -260,7 +260,7 @@ namespace rqo240H
             string errorCode = "";
             try
             {
-                base.o.jc(lax.dif.e(requestName), input, this);
+                base.o.RunNestedInto(lax.dif.e(requestName), input, this);
             }
             catch (Exception ex)
             {
@@ -284,7 +284,7 @@ namespace rqo240H
                 {
                     id = ((lGG)base.q.p(rowIndex - 1)).y("id");
                 }
-                lua result = base.o.SI();
+                AttributeBag result = base.o.NewInput();
                 result.cU(true);
                 lTF resultValues = new lTF();
                 resultValues.Add(Ro.uo(id, ""));
@@ -307,7 +307,7 @@ namespace rqo240H
             }
             return;
         }
-        base.o.jc(lax.dif.e(requestName), input, this);
+        base.o.RunNestedInto(lax.dif.e(requestName), input, this);
         if (!Ro.bo(this.die))
         {
             this.die = this.die.ToLower();
@@ -342,16 +342,16 @@ namespace rqo240H
         string arg_21_0 = "";
         return arg_21_0;
     }
-    public void aU(lua c)
+    public void aU(AttributeBag c)
     {
         if (this.collectingRawResponse)
         {
-            this.rawResponse.cP(c.Wq("RawXMLResponse"));
+            this.rawResponse.cP(c.Get("RawXMLResponse"));
             return;
         }
-        if (!Ro.bo(c.Wq("QBBatchRequestAggregate")))
+        if (!Ro.bo(c.Get("QBBatchRequestAggregate")))
         {
-            this.batchRequests.Add(c.Wq("QBBatchRequestAggregate"));
+            this.batchRequests.Add(c.Get("QBBatchRequestAggregate"));
             return;
         }
         lGG result = ((luS)c).V();
@@ -360,13 +360,13 @@ namespace rqo240H
     private void SendBatch()
     {
         this.collectingRawResponse = true;
-        lua request = WVM.T();
-        Ro.ai(base.o.SR(), request, false);
+        AttributeBag request = WVM.T();
+        Ro.ai(base.o.Inputs(), request, false);
         lay.x(base.o, request);
-        request.oq("qbxmlversion", this.dib.Wq("qbxmlversion"));
-        request.oq("OutputRawResponse", "true");
-        request.oq("isBatchRequest", "true");
-        lVn xml = new lVn(Ro.tg("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n<QBXML><QBXMLMsgsRq onError=\"continueOnError\">", Ro.C(this.dib.Wq("qbxmlversion"), ".0", false) ? this.dib.Wq("qbxmlversion") : (this.dib.Wq("qbxmlversion") + ".0")));
+        request.Set("qbxmlversion", this.dib.Get("qbxmlversion"));
+        request.Set("OutputRawResponse", "true");
+        request.Set("isBatchRequest", "true");
+        lVn xml = new lVn(Ro.tg("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n<QBXML><QBXMLMsgsRq onError=\"continueOnError\">", Ro.C(this.dib.Get("qbxmlversion"), ".0", false) ? this.dib.Get("qbxmlversion") : (this.dib.Get("qbxmlversion") + ".0")));
         lVG<string> requests = this.batchRequests.J();
         try
         {
@@ -383,30 +383,30 @@ namespace rqo240H
             }
         }
         xml.cP("</QBXMLMsgsRq></QBXML>");
-        request.oq("RawXML", xml.ToString());
-        base.o.jc(new lPG(), request, this);
+        request.Set("RawXML", xml.ToString());
+        base.o.RunNestedInto(new lPG(), request, this);
         Bo parser = new Bo(base.o);
         parser.y(false);
         parser.T(this.rawResponse.ToString(), "/QBXML/QBXMLMsgsRs/*");
         if (parser.V() > 0)
         {
-            lVG<lua> responses = parser.C().J();
+            lVG<AttributeBag> responses = parser.C().J();
             try
             {
                 while (responses.MoveNext())
                 {
-                    lua response = responses.Current;
-                    lua result = WVM.T();
-                    if (Ro.uN(response.Wq("_@statusseverity"), "error"))
+                    AttributeBag response = responses.Current;
+                    AttributeBag result = WVM.T();
+                    if (Ro.uN(response.Get("_@statusseverity"), "error"))
                     {
-                        result.oq("Success", "false");
-                        result.oq("ErrorStatusCode", response.Wq("_@statuscode"));
-                        result.oq("ErrorMessage", response.Wq("_@statusmessage"));
+                        result.Set("Success", "false");
+                        result.Set("ErrorStatusCode", response.Get("_@statuscode"));
+                        result.Set("ErrorMessage", response.Get("_@statusmessage"));
                     }
                     else
                     {
-                        result.oq("Id", response.Wq(this.dib.Wq("batchIdcolumn")));
-                        result.oq("Success", "true");
+                        result.Set("Id", response.Get(this.dib.Get("batchIdcolumn")));
+                        result.Set("Success", "true");
                     }
                     this.batchResults.Add(result);
                 }
@@ -471,7 +471,7 @@ namespace rqo240H
                 }
             }
             qB.x(qB.xn(base.o), "lookupcolumns", this.lookupColumns);
-            base.o.oU(new BatchListLookup(), this.dib);
+            base.o.RunNested(new BatchListLookup(), this.dib);
         }
     }
     // Fields
@@ -480,7 +480,7 @@ namespace rqo240H
 
 	    private bool collectingRawResponse = false;
 
-	    private lTq<lua> batchResults = new lTq<lua>();
+	    private lTq<AttributeBag> batchResults = new lTq<AttributeBag>();
 
 	    private lVn rawResponse = new lVn();
 

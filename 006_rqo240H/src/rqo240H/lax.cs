@@ -19,8 +19,8 @@ namespace rqo240H {
 	/// registry (dif) names and writes back the records it returns.
 	/// </summary>
 	internal partial class lax {
-		protected internal llT o;
-		protected internal lua dib;
+		protected internal OperationContext o;
+		protected internal AttributeBag dib;
 		protected internal OperationConnection dic;
 		protected internal WZD P;
 		protected internal string W = "";
@@ -47,39 +47,39 @@ namespace rqo240H {
 		}
 
 		/// <summary>Reads the connection and a copy of the input.</summary>
-		protected internal void D (llT c) {
+		protected internal void D (OperationContext c) {
 			o = c;
-			dic = (OperationConnection) c.Wk ("connection");
-			dib = c.SI ();
-			global::rqo240H.Ro.ai (c.SR (), dib, false);
+			dic = (OperationConnection) c.GetObject ("connection");
+			dib = c.NewInput ();
+			global::rqo240H.Ro.ai (c.Inputs (), dib, false);
 		}
 
 		/// <summary>Reads the statement and the object the script names.</summary>
-		protected internal void s (llT c) {
-			P = (WZD) c.Wk ("statement");
-			W = global::rqo240H.Ro.uo (dib.Wq ("objecttype"), "");
-			did = global::rqo240H.Ro.uo (dib.Wq ("objectname"), "");
-			die = global::rqo240H.Ro.uo (dib.Wq ("lineitemname"), "");
+		protected internal void s (OperationContext c) {
+			P = (WZD) c.GetObject ("statement");
+			W = global::rqo240H.Ro.uo (dib.Get ("objecttype"), "");
+			did = global::rqo240H.Ro.uo (dib.Get ("objectname"), "");
+			die = global::rqo240H.Ro.uo (dib.Get ("lineitemname"), "");
 		}
 
 		/// <summary>Adds the connection settings the session needs; the version goes in as the operations' input qbxmlversion (default 6.0, lSy.djp).</summary>
-		protected internal void y (llT c) {
+		protected internal void y (OperationContext c) {
 			ConnectionAttributes.Add (c, dib);
 			string version = dic.GetSetting (ConnectionAttributes.QbxmlVersionSetting);
-			dib.oq ("qbxmlversion", global::rqo240H.Ro.bo (version) || global::rqo240H.Ro.uN (version, "QBDEFAULT") ? "6.0" : version);
+			dib.Set ("qbxmlversion", global::rqo240H.Ro.bo (version) || global::rqo240H.Ro.uN (version, "QBDEFAULT") ? "6.0" : version);
 		}
 
 		/// <summary>A request builder for the statement's table.</summary>
-		protected internal lSj A (llT c) {
+		protected internal lSj A (OperationContext c) {
 			lSj builder = new lSj ();
 			builder.djd = dic;
-			builder.r ((Kh) c.Wk ("table"));
+			builder.r ((Kh) c.GetObject ("table"));
 			builder.F (P.e ().b ());
-			builder.y (dib.Wq ("customfieldformat"));
-			builder.K (global::rqo240H.Ro.uo (dib.Wq ("aggregatecolumns"), ""));
-			builder.b (global::rqo240H.Ro.uo (dib.Wq ("childtables"), ""));
-			builder.l (global::rqo240H.Ro.uo (dib.Wq ("childkeys"), ""));
-			builder.A (global::rqo240H.Ro.uo (dib.Wq ("indexedprefixes"), ""));
+			builder.y (dib.Get ("customfieldformat"));
+			builder.K (global::rqo240H.Ro.uo (dib.Get ("aggregatecolumns"), ""));
+			builder.b (global::rqo240H.Ro.uo (dib.Get ("childtables"), ""));
+			builder.l (global::rqo240H.Ro.uo (dib.Get ("childkeys"), ""));
+			builder.A (global::rqo240H.Ro.uo (dib.Get ("indexedprefixes"), ""));
 			return builder;
 		}
 
@@ -87,22 +87,22 @@ namespace rqo240H {
 		/// column names (itemlineid).</summary>
 		protected internal void O (string id) {
 			string[] parts = id.Split ('|');
-			dib.oq ("id", parts [0]);
+			dib.Set ("id", parts [0]);
 			if (parts.Length > 1) {
 				a = parts [1];
-				if (!global::rqo240H.Ro.bo (die)) dib.oq (die.ToLowerInvariant (), a);
+				if (!global::rqo240H.Ro.bo (die)) dib.Set (die.ToLowerInvariant (), a);
 			}
 		}
 
 		/// <summary>Sets the action of the line item rows of the input.</summary>
-		protected internal void V (lua input, string action) {
-			if (l (die).Length > 0) input.jX (l (die), action, 0);
+		protected internal void V (AttributeBag input, string action) {
+			if (l (die).Length > 0) input.SetAt (l (die), action, 0);
 		}
 
 		/// <summary>Keeps the number of records the statement changed, for the statement's caller (Wk("affectedrows")).</summary>
 		protected internal void V (int count) {
 			affected = count;
-			o.Wk ("affectedrows", count);
+			o.SetObject ("affectedrows", count);
 		}
 
 		/// <summary>
@@ -112,20 +112,20 @@ namespace rqo240H {
 		/// else the value of its own name.
 		/// </summary>
 		protected internal void K () {
-			Kh table = o.Wk ("table") as Kh;
+			Kh table = o.GetObject ("table") as Kh;
 			foreach (object item in q) {
 				lGG record = (lGG) item;
 				if (table == null) {
-					foreach (var kv in record.values) o.aZ (kv.Key, kv.Value);
+					foreach (var kv in record.values) o.SetValue (kv.Key, kv.Value);
 				} else {
 					for (int n = 0; n < table.mj (); n++) {
 						jjT column = table.l (n);
 						string property = table.y (column.Name);
 						string key = property.IndexOf ('_') > 0 && property.Substring (0, property.IndexOf ('_')).EndsWith ("Ret") ? property.Substring (property.IndexOf ('_') + 1) : property;
-						o.aZ (column.Name, record.y (property) ?? record.y (key) ?? record.y (key + "#") ?? record.y (column.Name));
+						o.SetValue (column.Name, record.y (property) ?? record.y (key) ?? record.y (key + "#") ?? record.y (column.Name));
 					}
 				}
-				o.SY ();
+				o.EndRow ();
 			}
 		}
 
@@ -143,7 +143,7 @@ namespace rqo240H {
 		/// the next page mark (rows@next) of the last record.
 		/// </summary>
 		protected internal string b (string lineItem, bool all) {
-			Kh table = o.Wk ("table") as Kh;
+			Kh table = o.GetObject ("table") as Kh;
 			jjT lineColumn = table == null || global::rqo240H.Ro.bo (lineItem) ? null : table.G (lineItem);
 			if (lineColumn == null) {
 				K ();
@@ -155,12 +155,12 @@ namespace rqo240H {
 			foreach (object item in q) {
 				lGG record = (lGG) item;
 				string id = null;
-				if (element != null && record.all.WX (element + "Agg") == 0 && record.all.Wq ("xmlentry") != null)
-					lSy.Lines (record.all, record.all.Wq ("xmlentry"));
+				if (element != null && record.all.ValueCount (element + "Agg") == 0 && record.all.Get ("xmlentry") != null)
+					lSy.Lines (record.all, record.all.Get ("xmlentry"));
 				foreach (string lines in elements) {
-					bool numbered = element != null && record.all.WX (lines + "Agg") > 0;
+					bool numbered = element != null && record.all.ValueCount (lines + "Agg") > 0;
 					string held = Held (record, table, lineColumn);
-					int count = numbered ? record.all.WX (lines + "Agg") : held == null || lines != element ? 0 : record.all.WX (held);
+					int count = numbered ? record.all.ValueCount (lines + "Agg") : held == null || lines != element ? 0 : record.all.ValueCount (held);
 					for (int n = 0; n < count; n++) {
 						string line = Value (record, table, lineColumn, n, element, lines, numbered);
 						if (!all && !global::rqo240H.Ro.bo (a) && line != a) continue;
@@ -175,9 +175,9 @@ namespace rqo240H {
 							} else if (value == null && numbered && column.Name == "LineType" && lines.StartsWith ("Journal")) {
 								value = lines.Substring (7, lines.Length - 11);
 							}
-							o.aZ (column.Name, value);
+							o.SetValue (column.Name, value);
 						}
-						o.SY ();
+						o.EndRow ();
 					}
 				}
 			}
@@ -194,7 +194,7 @@ namespace rqo240H {
 		private static string Held (lGG record, Kh table, jjT column) {
 			string key = Key (table, column);
 			foreach (string name in new string[] { table.y (column.Name), key, key + "#", column.Name })
-				if (record.all.WX (name) > 0) return name;
+				if (record.all.ValueCount (name) > 0) return name;
 			return null;
 		}
 
@@ -204,9 +204,9 @@ namespace rqo240H {
 			string key = Key (table, column);
 			bool inLine = element != null && key.StartsWith (element + "_");
 			if (inLine && numbered)
-				return record.all.Wq ((n == 0 ? lines : lines + "[" + (n + 1) + "]") + key.Substring (element.Length));
+				return record.all.Get ((n == 0 ? lines : lines + "[" + (n + 1) + "]") + key.Substring (element.Length));
 			string name = Held (record, table, column);
-			return name == null ? null : record.all.oE (name, inLine ? n : 0);
+			return name == null ? null : record.all.GetAt (name, inLine ? n : 0);
 		}
 
 		/// <summary>Writes the returned records of a collection: one row a line when the collection names a line column (b).</summary>

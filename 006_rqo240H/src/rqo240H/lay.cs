@@ -4,12 +4,12 @@ namespace rqo240H {
 	/// recorded to, or replayed from, the stubbing file (lSy.oo, GoW).
 	/// </summary>
 	internal static class lay {
-		public static void Ij(lSc client, llT item, string ticket) {
+		public static void Ij(lSc client, OperationContext item, string ticket) {
 			lSy.oo(client, ticket, item);
 		}
 
 		/// <summary>Gives a request made for a nested operation the connection attributes (conn…), as ConnectionAttributes.Add does.</summary>
-		public static void x(llT item, lua request) {
+		public static void x(OperationContext item, AttributeBag request) {
 			ConnectionAttributes.Add(item, request);
 		}
 	}

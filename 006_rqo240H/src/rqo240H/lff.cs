@@ -9,7 +9,7 @@ namespace rqo240H
 	internal class lFF : ItemReceiptExecutorBase, MM
 	{
 		#region QBObjectSchemaHelpers impl
-		public void mU(llT c) 
+		public void Run(OperationContext c) 
 		{
 			lZF requestObject = new lZF(c);
 			try
@@ -32,7 +32,7 @@ namespace rqo240H
 		//
 		//	@ param	QBSchemaExecuteInfo			current request info such as name, connction etc.
 		//	@param	QBItemReceiptAddObject	class contains request data.
-		private void request(llT paramExecuteInfo,lZF paramObject)
+		private void request(OperationContext paramExecuteInfo,lZF paramObject)
 		{
             base.M(paramExecuteInfo, paramObject);
 			bool isLogMode;
@@ -74,8 +74,8 @@ namespace rqo240H
 				{ 
 				    string strQBXML = paramObject.Hq();
 				    strQBXML = lVc.i(strQBXML,strQBXML.IndexOf("<ItemReceiptAddRq>"),strQBXML.IndexOf("</QBXMLMsgsRq>"));
-					paramExecuteInfo.aZ("QBBatchRequestAggregate",strQBXML);
-                    paramExecuteInfo.SY();
+					paramExecuteInfo.SetValue("QBBatchRequestAggregate",strQBXML);
+                    paramExecuteInfo.EndRow();
 				}				
 				else 
 				{ 

@@ -9,7 +9,7 @@ namespace rqo240H
 	internal class lFM : JournalEntryExecutorBase, MM
 	{
 		#region QBObjectSchemaHelpers impl
-		public void mU(llT c) 
+		public void Run(OperationContext c) 
 		{
 			lZK requestObject = new lZK(c);
 			try
@@ -32,7 +32,7 @@ namespace rqo240H
 		//
 		//	@ param	QBSchemaExecuteInfo			current request info such as name, connction etc.
 		//	@param	QBJournalEntryAddObject	class contains request data.
-		private void request(llT paramExecuteInfo,lZK paramObject)
+		private void request(OperationContext paramExecuteInfo,lZK paramObject)
 		{
 			// the order of following call is very important.
 			F(paramExecuteInfo, paramObject);
@@ -76,8 +76,8 @@ namespace rqo240H
 				{ 
 				    string strQBXML = paramObject.Hq();
 				    strQBXML = lVc.i(strQBXML,strQBXML.IndexOf("<JournalEntryAddRq>"),strQBXML.IndexOf("</QBXMLMsgsRq>"));
-					paramExecuteInfo.aZ("QBBatchRequestAggregate",strQBXML);
-                    paramExecuteInfo.SY();
+					paramExecuteInfo.SetValue("QBBatchRequestAggregate",strQBXML);
+                    paramExecuteInfo.EndRow();
 				}				
 				else 
 				{ 

@@ -4,7 +4,7 @@ namespace rqo240H
 {
 	internal class lqG : SalesOrderExecutorBase, MM
 	{
-		public void mU(llT request)
+		public void Run(OperationContext request)
 		{
 			GjD salesOrder = new GjD(request);
 			try
@@ -21,7 +21,7 @@ namespace rqo240H
 			string str = "";
 			return str;
 		}
-		private void AddSalesOrder(llT request, GjD salesOrder)
+		private void AddSalesOrder(OperationContext request, GjD salesOrder)
 		{
 			lMS customerQuery = new lMS(request);
 			string customerName = request.Wo("customername");
@@ -103,8 +103,8 @@ namespace rqo240H
 				// Keeps the text from the SalesOrderAddRq start tag up to the closing QBXMLMsgsRq
 				// tag, so that fragment can be added to the batch aggregate.
 				text = lVc.i(text, text.IndexOf("<SalesOrderAddRq>"), text.IndexOf("</QBXMLMsgsRq>"));
-				request.aZ("QBBatchRequestAggregate", text);
-				request.SY();
+				request.SetValue("QBBatchRequestAggregate", text);
+				request.EndRow();
 				return;
 			}
 			this.G(request, salesOrder);

@@ -15,7 +15,7 @@ namespace rqo240H {
 			client = new Gqe(this, this);
 		}
 
-		public lqZ(llT settings) : this() {
+		public lqZ(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 

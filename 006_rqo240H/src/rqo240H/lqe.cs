@@ -455,7 +455,7 @@ namespace rqo240H
             /// <summary>
             /// This constructor passes the new instance to lSy.cU together with the handle map.
             /// </summary>
-            public lqD(llT handlemap) : base()
+            public lqD(OperationContext handlemap) : base()
             {
                 lSy.cU(handlemap,this);
             }

@@ -8,7 +8,7 @@ namespace rqo240H {
 	/// </summary>
 	internal class lqj : ReceivePaymentExecutorBase, MM {
 		// Add
-        public void mU(llT c) {
+        public void Run(OperationContext c) {
             // Create a new ReceivePayment request.
             Goe jobj = new Goe(c);
             try {
@@ -21,7 +21,7 @@ namespace rqo240H {
             string s = "";
             return s;
         }
-        private void F(llT c, Goe jobj) {
+        private void F(OperationContext c, Goe jobj) {
             this.K(c, jobj);
             if (((
             Ro.uN(c.Wo("isBatchRequest"), "true")))) {
@@ -49,8 +49,8 @@ namespace rqo240H {
                     // Keeps only the ReceivePaymentAddRq section up to the closing QBXMLMsgsRq
                     // tag, for merging into the batch.
                     s_ = lVc.i(s_, s_.IndexOf("<ReceivePaymentAddRq>"), s_.IndexOf("</QBXMLMsgsRq>"));
-                    c.aZ("QBBatchRequestAggregate", s_);
-                    c.SY();
+                    c.SetValue("QBBatchRequestAggregate", s_);
+                    c.EndRow();
                 } else {
                     this.F(c, jobj, "Add ReceivePayment Success.");
                 }

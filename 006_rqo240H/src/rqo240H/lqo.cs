@@ -8,7 +8,7 @@ namespace rqo240H {
 	/// </summary>
 	internal class lqo : PurchaseOrderExecutorBase, MM {
 		// Add
-        public void mU(llT c) {
+        public void Run(OperationContext c) {
             // Create a new PurchaseOrder request
             GoT t = new GoT(c);
             try {
@@ -23,7 +23,7 @@ namespace rqo240H {
             return s;
         }
 
-        private void Q(llT c, GoT t) {
+        private void Q(OperationContext c, GoT t) {
             // Setup the base message.
             Gui p = new Gui(c);
             string name = c.Wo("vendorname");
@@ -88,8 +88,8 @@ namespace rqo240H {
                     // the closing QBXMLMsgsRq tag is kept, so it can be merged with the other
                     // batched requests.
                     e_ = lVc.i(e_, e_.IndexOf("<PurchaseOrderAddRq>"), e_.IndexOf("</QBXMLMsgsRq>"));
-                    c.aZ("QBBatchRequestAggregate", e_);
-                    c.SY();
+                    c.SetValue("QBBatchRequestAggregate", e_);
+                    c.EndRow();
                 } else {
                     this.e(c, t);
                 }

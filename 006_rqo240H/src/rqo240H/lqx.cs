@@ -8,7 +8,7 @@ namespace rqo240H
         /// </summary>
         internal class lqx : VendorCreditExecutorBase, MM
         {
-			public void mU(llT c)
+			public void Run(OperationContext c)
 			{
 				Guh workrequest = new Guh(c);
 				try {
@@ -25,7 +25,7 @@ namespace rqo240H
 				return s;
 			}
 				
-			private void addRowsToWorkRequest(llT handlemap, Guh workrequest)
+			private void addRowsToWorkRequest(OperationContext handlemap, Guh workrequest)
 			{
 				G(handlemap, workrequest);
 				
@@ -71,8 +71,8 @@ namespace rqo240H
 						aggregateRequest = lVc.i(aggregateRequest, aggregateRequest.IndexOf("<VendorCreditAddRq>"), aggregateRequest.IndexOf("</QBXMLMsgsRq>"));
 						// The extracted fragment is stored under QBBatchRequestAggregate and the
 						// row is committed with SY. In batch mode nothing is sent from here.
-						handlemap.aZ("QBBatchRequestAggregate", aggregateRequest);
-						handlemap.SY();
+						handlemap.SetValue("QBBatchRequestAggregate", aggregateRequest);
+						handlemap.EndRow();
 					} else {
 						C(handlemap, workrequest);
 					} 

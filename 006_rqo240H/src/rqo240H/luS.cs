@@ -5,7 +5,7 @@ namespace rqo240H {
 	/// <summary>A result record: its values by name (y); all holds each value of a name that holds several (a line's).</summary>
 	internal class lGG {
 		internal List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>> ();
-		internal lua all = new lua ();
+		internal AttributeBag all = new AttributeBag ();
 		public string y (string name) {
 			foreach (var kv in values) if (string.Equals (kv.Key, name, StringComparison.OrdinalIgnoreCase)) return kv.Value;
 			return null;
@@ -13,10 +13,10 @@ namespace rqo240H {
 	}
 
 	/// <summary>A row an operation writes, as another operation's Wol gets it: V() gives its values as a record.</summary>
-	internal class luS : lua {
+	internal class luS : AttributeBag {
 		public lGG V () {
 			lGG record = new lGG ();
-			foreach (string name in Sv ()) record.values.Add (new KeyValuePair<string, string> (name, Wq (name)));
+			foreach (string name in Sv ()) record.values.Add (new KeyValuePair<string, string> (name, Get (name)));
 			record.all = this;
 			return record;
 		}

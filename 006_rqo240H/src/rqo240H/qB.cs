@@ -30,13 +30,13 @@ namespace rqo240H {
 		}
 
 		/// <summary>Writes the count under each count column of the current row.</summary>
-		public static void u (Wii<string> columns, string count, llT context) {
-			foreach (string name in columns) context.aZ (name, count);
+		public static void u (Wii<string> columns, string count, OperationContext context) {
+			foreach (string name in columns) context.SetValue (name, count);
 		}
 
 		/// <summary>Keeps the result records of a batch in the session, each as its LastResultInfo.</summary>
-		public static void V (object statement, qK session, lTq<lua> results) {
-			foreach (lua result in results) session.LE ("LastResultInfo", result);
+		public static void V (object statement, qK session, lTq<AttributeBag> results) {
+			foreach (AttributeBag result in results) session.LE ("LastResultInfo", result);
 		}
 
 		/// <summary>Binds the parameter values to the statement's parameter markers, in order.</summary>

@@ -13,11 +13,11 @@ namespace rqo240H {
 	/// <summary>The query session of a connection: runs a SELECT on the connection's provider.</summary>
 	internal class qK {
 		private Rq provider;
-		private Dictionary<string, lua> info = new Dictionary<string, lua> ();
+		private Dictionary<string, AttributeBag> info = new Dictionary<string, AttributeBag> ();
 		public qK (Rq provider) { this.provider = provider; }
 		public qF mR (string sql) { return new qF (provider.Ua (new eP (sql), new jlx (), 0)); }
 		/// <summary>Keeps a result record under a name (e.g. LastResultInfo).</summary>
-		public void LE (string name, lua value) { info [name] = value; }
+		public void LE (string name, AttributeBag value) { info [name] = value; }
 	}
 
 	/// <summary>The rows of a query, read forward: YZ moves to the next, Yq(i) reads a value, mf names the columns.</summary>
@@ -47,9 +47,9 @@ namespace rqo240H {
 
 	/// <summary>Temporary tables (name#TEMP): rows kept by the connection's session.</summary>
 	internal static class WGy {
-		private static Dictionary<string, List<lua>> tables = new Dictionary<string, List<lua>> (StringComparer.OrdinalIgnoreCase);
-		public static lua[] F (qK session, string table, string alias, string filter, bool all, bool remove) {
-			List<lua> rows;
+		private static Dictionary<string, List<AttributeBag>> tables = new Dictionary<string, List<AttributeBag>> (StringComparer.OrdinalIgnoreCase);
+		public static AttributeBag[] F (qK session, string table, string alias, string filter, bool all, bool remove) {
+			List<AttributeBag> rows;
 			if (!tables.TryGetValue (table, out rows)) throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("<{0}> is not a valid table.", table));
 			if (remove) tables.Remove (table);
 			return rows.ToArray ();

@@ -10,73 +10,73 @@ namespace ADO.NET
 { 
 internal class QBPOSConnectionStringParser
 {
-  public static void ApplyConnectionAttributes(llT context, lua output)
+  public static void ApplyConnectionAttributes(OperationContext context, AttributeBag output)
   {
-    LYB service = (LYB)context.Wk("language.service");
-    lua connection = service.Fh("_connection");
+    LYB service = (LYB)context.GetObject("language.service");
+    AttributeBag connection = service.Fh("_connection");
     string pageSize;
     string conn;
     string option;
     string proxySsl;
     int verbosity;
-    bool skip = Ro.bo(connection.Wq("ConnectionObject"));
+    bool skip = Ro.bo(connection.Get("ConnectionObject"));
     if (!skip)
     {
-      output.oq("connectionobject", connection.Wq("ConnectionObject"));
+      output.Set("connectionobject", connection.Get("ConnectionObject"));
     }
-    skip = Ro.bo(connection.Wq("ObjectName"));
+    skip = Ro.bo(connection.Get("ObjectName"));
     if (!skip)
     {
-      output.oq("objectname", connection.Wq("ObjectName"));
+      output.Set("objectname", connection.Get("ObjectName"));
     }
-    skip = Ro.bo(connection.Wq("ObjectType"));
+    skip = Ro.bo(connection.Get("ObjectType"));
     if (!skip)
     {
-      output.oq("objecttype", connection.Wq("ObjectType"));
+      output.Set("objecttype", connection.Get("ObjectType"));
     }
-    skip = Ro.bo(connection.Wq("RefId"));
+    skip = Ro.bo(connection.Get("RefId"));
     if (!skip)
     {
-      output.oq("refid", connection.Wq("RefId"));
+      output.Set("refid", connection.Get("RefId"));
     }
-    skip = Ro.bo(connection.Wq("RepeatElement"));
+    skip = Ro.bo(connection.Get("RepeatElement"));
     if (!skip)
     {
-      output.oq("repeatelement", connection.Wq("RepeatElement"));
+      output.Set("repeatelement", connection.Get("RepeatElement"));
     }
-    skip = Ro.bo(connection.Wq("SubRepeatElement"));
+    skip = Ro.bo(connection.Get("SubRepeatElement"));
     if (!skip)
     {
-      output.oq("subrepeatelement", connection.Wq("SubRepeatElement"));
+      output.Set("subrepeatelement", connection.Get("SubRepeatElement"));
     }
-    skip = Ro.bo(connection.Wq("QBPOSXMLVersion"));
+    skip = Ro.bo(connection.Get("QBPOSXMLVersion"));
     if (!skip)
     {
-      output.oq("qbposxmlversion", connection.Wq("QBPOSXMLVersion"));
+      output.Set("qbposxmlversion", connection.Get("QBPOSXMLVersion"));
     }
-    skip = Ro.bo(connection.Wq("QBPOSVersion"));
+    skip = Ro.bo(connection.Get("QBPOSVersion"));
     if (!skip)
     {
-      output.oq("qbposversion", connection.Wq("QBPOSVersion"));
+      output.Set("qbposversion", connection.Get("QBPOSVersion"));
     }
-    skip = Ro.bo(connection.Wq("QBPOSPractice"));
+    skip = Ro.bo(connection.Get("QBPOSPractice"));
     if (!skip)
     {
-      output.oq("qbpospractice", connection.Wq("QBPOSPractice"));
+      output.Set("qbpospractice", connection.Get("QBPOSPractice"));
     }
     // With no PageSize supplied the output always gets "500".
     pageSize = "500";
-    skip = Ro.bo(connection.Wq("PageSize"));
+    skip = Ro.bo(connection.Get("PageSize"));
     if (!skip)
     {
       // The presence check uses "PageSize" but the value is read as "pagesize", so both spellings
       // must resolve to the same attribute for a supplied page size to be used.
-      pageSize = connection.Wq("pagesize");
+      pageSize = connection.Get("pagesize");
     }
-    output.oq("pagesize", pageSize);
+    output.Set("pagesize", pageSize);
     // This throws only when both url and companyfile are non-empty; either one alone, or neither,
     // passes.
-    skip = Ro.bo(connection.Wq("url")) || Ro.bo(connection.Wq("companyfile"));
+    skip = Ro.bo(connection.Get("url")) || Ro.bo(connection.Get("companyfile"));
     if (!skip)
     {
       throw new iG("You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.");
@@ -85,72 +85,72 @@ internal class QBPOSConnectionStringParser
     // Auto-start applies only when no URL is given and autostartremoteconnector is "true" in any
     // case; otherwise the URL, user, password, application name and company file are copied as
     // given.
-    skip = !Ro.bo(connection.Wq("url")) || Ro.bo(connection.Wq("autostartremoteconnector")) || !connection.Wq("autostartremoteconnector").ToLower().Equals("true");
+    skip = !Ro.bo(connection.Get("url")) || Ro.bo(connection.Get("autostartremoteconnector")) || !connection.Get("autostartremoteconnector").ToLower().Equals("true");
     if (!skip)
     {
       conn = conn + BuildRemoteConnectorConnection(connection);
     }
     else
     {
-      skip = Ro.bo(connection.Wq("url"));
+      skip = Ro.bo(connection.Get("url"));
       if (!skip)
       {
         // Values are wrapped in double quotes unescaped, so a value that holds a double quote
         // changes how the string is split.
-        conn = conn + "URL=\"" + connection.Wq("url") + "\" ";
+        conn = conn + "URL=\"" + connection.Get("url") + "\" ";
       }
-      skip = Ro.bo(connection.Wq("user"));
+      skip = Ro.bo(connection.Get("user"));
       if (!skip)
       {
-        conn = conn + "User=\"" + connection.Wq("user") + "\" ";
+        conn = conn + "User=\"" + connection.Get("user") + "\" ";
       }
-      skip = Ro.bo(connection.Wq("password"));
+      skip = Ro.bo(connection.Get("password"));
       if (!skip)
       {
-        conn = conn + "Password=\"" + connection.Wq("password") + "\" ";
+        conn = conn + "Password=\"" + connection.Get("password") + "\" ";
       }
-      skip = Ro.bo(connection.Wq("applicationname"));
+      skip = Ro.bo(connection.Get("applicationname"));
       if (!skip)
       {
-        conn = conn + "ApplicationName=\"" + connection.Wq("applicationname") + "\" ";
+        conn = conn + "ApplicationName=\"" + connection.Get("applicationname") + "\" ";
       }
-      skip = Ro.bo(connection.Wq("companyfile"));
+      skip = Ro.bo(connection.Get("companyfile"));
       if (!skip)
       {
-        conn = conn + "CompanyFile=\"" + connection.Wq("companyfile") + "\" ";
+        conn = conn + "CompanyFile=\"" + connection.Get("companyfile") + "\" ";
       }
     }
-    skip = Ro.bo(connection.Wq("timeout"));
+    skip = Ro.bo(connection.Get("timeout"));
     if (!skip)
     {
-      conn = conn + "Timeout=\"" + connection.Wq("timeout") + "\" ";
+      conn = conn + "Timeout=\"" + connection.Get("timeout") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("delayafterclose"));
+    skip = Ro.bo(connection.Get("delayafterclose"));
     if (!skip)
     {
-      conn = conn + "DelayAfterClose=\"" + connection.Wq("delayafterclose") + "\" ";
+      conn = conn + "DelayAfterClose=\"" + connection.Get("delayafterclose") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("firewallhost"));
+    skip = Ro.bo(connection.Get("firewallhost"));
     if (!skip)
     {
-      conn = conn + "FirewallHost=\"" + connection.Wq("firewallhost") + "\" ";
+      conn = conn + "FirewallHost=\"" + connection.Get("firewallhost") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("firewallpassword"));
+    skip = Ro.bo(connection.Get("firewallpassword"));
     if (!skip)
     {
-      conn = conn + "FirewallPassword=\"" + connection.Wq("firewallpassword") + "\" ";
+      conn = conn + "FirewallPassword=\"" + connection.Get("firewallpassword") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("firewallport"));
+    skip = Ro.bo(connection.Get("firewallport"));
     if (!skip)
     {
-      conn = conn + "FirewallPort=\"" + connection.Wq("firewallport") + "\" ";
+      conn = conn + "FirewallPort=\"" + connection.Get("firewallport") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("firewalltype"));
+    skip = Ro.bo(connection.Get("firewalltype"));
     if (!skip)
     {
       // Firewall types map TUNNEL to 1, SOCKS4 to 2 and SOCKS5 to 3; any other value adds nothing
       // to the connection string.
-      option = connection.Wq("firewalltype").ToUpper();
+      option = connection.Get("firewalltype").ToUpper();
       skip = !option.Equals("TUNNEL");
       if (!skip)
       {
@@ -173,17 +173,17 @@ internal class QBPOSConnectionStringParser
         }
       }
     }
-    skip = Ro.bo(connection.Wq("firewalluser"));
+    skip = Ro.bo(connection.Get("firewalluser"));
     if (!skip)
     {
-      conn = conn + "FirewallUser=\"" + connection.Wq("firewalluser") + "\" ";
+      conn = conn + "FirewallUser=\"" + connection.Get("firewalluser") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("proxyauthorization"));
+    skip = Ro.bo(connection.Get("proxyauthorization"));
     if (!skip)
     {
       // Proxy authorization maps BASIC to 0, DIGEST to 1, NONE to 3 and NTLM to 4; unknown values
       // are dropped without error.
-      option = connection.Wq("proxyauthorization").ToUpper();
+      option = connection.Get("proxyauthorization").ToUpper();
       skip = !option.Equals("BASIC");
       if (!skip)
       {
@@ -214,22 +214,22 @@ internal class QBPOSConnectionStringParser
         }
       }
     }
-    skip = Ro.bo(connection.Wq("proxypassword"));
+    skip = Ro.bo(connection.Get("proxypassword"));
     if (!skip)
     {
-      conn = conn + "ProxyPassword=\"" + connection.Wq("proxypassword") + "\" ";
+      conn = conn + "ProxyPassword=\"" + connection.Get("proxypassword") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("proxyport"));
+    skip = Ro.bo(connection.Get("proxyport"));
     if (!skip)
     {
-      conn = conn + "ProxyPort=\"" + connection.Wq("proxyport") + "\" ";
+      conn = conn + "ProxyPort=\"" + connection.Get("proxyport") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("proxyssl"));
+    skip = Ro.bo(connection.Get("proxyssl"));
     if (!skip)
     {
       // ProxySSL maps AUTO to 0, ALWAYS to 1, NEVER to 2 and TUNNEL to 3; unknown values are
       // dropped.
-      proxySsl = connection.Wq("proxyssl").ToUpper();
+      proxySsl = connection.Get("proxyssl").ToUpper();
       skip = !proxySsl.Equals("AUTO");
       if (!skip)
       {
@@ -260,53 +260,53 @@ internal class QBPOSConnectionStringParser
         }
       }
     }
-    skip = Ro.bo(connection.Wq("proxyserver"));
+    skip = Ro.bo(connection.Get("proxyserver"));
     if (!skip)
     {
-      conn = conn + "ProxyServer=\"" + connection.Wq("proxyserver") + "\" ";
+      conn = conn + "ProxyServer=\"" + connection.Get("proxyserver") + "\" ";
     }
-    skip = Ro.bo(connection.Wq("proxyuser"));
+    skip = Ro.bo(connection.Get("proxyuser"));
     if (!skip)
     {
-      conn = conn + "ProxyUser=\"" + connection.Wq("proxyuser") + "\" ";
+      conn = conn + "ProxyUser=\"" + connection.Get("proxyuser") + "\" ";
     }
-    output.oq("conn", conn);
-    skip = Ro.bo(connection.Wq("sslacceptservercert"));
+    output.Set("conn", conn);
+    skip = Ro.bo(connection.Get("sslacceptservercert"));
     if (!skip)
     {
-      output.oq("SSLServerCert", connection.Wq("sslacceptservercert"));
+      output.Set("SSLServerCert", connection.Get("sslacceptservercert"));
     }
     // Verbosity defaults to 1, and a log file is passed on only when verbosity is above 1; with
     // "3" and a logfile both are set, with "1" the logfile is ignored.
     verbosity = 1;
-    skip = Ro.bo(connection.Wq("verbosity"));
+    skip = Ro.bo(connection.Get("verbosity"));
     if (!skip)
     {
-      verbosity = Ro.gf(connection.Wq("verbosity"));
+      verbosity = Ro.gf(connection.Get("verbosity"));
     }
-    output.oq("Verbosity", "" + verbosity);
-    skip = Ro.bo(connection.Wq("logfile")) || !(verbosity > 1);
+    output.Set("Verbosity", "" + verbosity);
+    skip = Ro.bo(connection.Get("logfile")) || !(verbosity > 1);
     if (!skip)
     {
-      output.oq("Logfile", connection.Wq("logfile"));
+      output.Set("Logfile", connection.Get("logfile"));
     }
-    skip = Ro.bo(connection.Wq("Timeout"));
+    skip = Ro.bo(connection.Get("Timeout"));
     if (!skip)
     {
-      output.oq("timeout", connection.Wq("Timeout"));
+      output.Set("timeout", connection.Get("Timeout"));
     }
   }
-  public static string GetConnectionObject(llT context)
+  public static string GetConnectionObject(OperationContext context)
   {
-    LYB service = (LYB)context.Wk("language.service");
-    lua connection = service.Fh("_connection");
-    string connectionObject = connection.Wq("connectionobject");
+    LYB service = (LYB)context.GetObject("language.service");
+    AttributeBag connection = service.Fh("_connection");
+    string connectionObject = connection.Get("connectionobject");
     return connectionObject;
   }
-  private static string BuildRemoteConnectorConnection(lua attributes)
+  private static string BuildRemoteConnectorConnection(AttributeBag attributes)
   {
     string conn = "";
-    string location = attributes.Wq("remoteconnectorlocation");
+    string location = attributes.Get("remoteconnectorlocation");
     location = LocateRemoteConnector(location);
     string result;
     // The remote-connector path is taken only when the located executable exists; otherwise this
@@ -332,11 +332,11 @@ internal class QBPOSConnectionStringParser
       {
         ini = new IniFile();
       }
-      string port = attributes.Wq("port");
-      string user = attributes.Wq("user");
-      string password = attributes.Wq("password");
-      string companyFile = attributes.Wq("companyfile");
-      string appName = attributes.Wq("applicationname");
+      string port = attributes.Get("port");
+      string user = attributes.Get("user");
+      string password = attributes.Get("password");
+      string companyFile = attributes.Get("companyfile");
+      string appName = attributes.Get("applicationname");
       IniSection options = null;
       IniSection userSection = null;
       // One pass finds the "options" section and the user section: with no user given the first

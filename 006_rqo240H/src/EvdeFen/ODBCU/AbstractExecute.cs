@@ -14,7 +14,7 @@ namespace EvdeFen.ODBCU {
     private static readonly string[] Types = { "Group", "Inventory", "InventoryAssembly", "NonInventory", "OtherCharge", "SubTotal", "Payment", "SalesTax", "SalesTaxGroup", "Discount", "FixedAsset", "Receipt", "Service" };
     private static readonly string[] Kinds = { "Group", "Inventory", "InventoryAssembly", "NonInventory", "OtherCharge", "Subtotal", "Payment", "SalesTax", "SalesTaxGroup", "Discount", "FixedAsset", "Receipt", "Service" };
 
-    protected internal void Initialize(llT Row, lZD qbWriter) {
+    protected internal void Initialize(OperationContext Row, lZD qbWriter) {
       int type = Ro.uq(Types, Row.Wo("type"));
       qbWriter.SetItemType(type < 0 ? "Service" : Kinds[type]);
       qbWriter.y(Row.Wo("name"));
@@ -28,13 +28,13 @@ namespace EvdeFen.ODBCU {
       }
     }
 
-    protected internal void StartupSavePassThroughHeader(llT Row, lZD qbWriter) {
+    protected internal void StartupSavePassThroughHeader(OperationContext Row, lZD qbWriter) {
       qbWriter.Add();
       lay.Ij(qbWriter, Row, null);
     }
 
     /// <summary>The customfields input (CustomField elements of Name and Value) as DataExtAdd requests on the item.</summary>
-    protected internal void EndAddWrite(llT Row, lZD qbWriter) {
+    protected internal void EndAddWrite(OperationContext Row, lZD qbWriter) {
       lTq<string[]> fields = ParseNameValuePairs(Row.Wo("customfields"), "CustomFields", "CustomField");
       for (int n = 0; n < fields.i(); n++) {
         string[] field = fields.K(n);
@@ -44,16 +44,16 @@ namespace EvdeFen.ODBCU {
       }
     }
 
-    protected internal void SavePassthroughResults(llT Row, lZD qbWriter) {
-      Row.aZ("id", qbWriter.GetId());
-      Row.aZ("name", qbWriter.GetName());
-      Row.aZ("fullname", qbWriter.GetFullName());
-      Row.aZ("type", qbWriter.GetItemType());
-      Row.aZ("isactive", qbWriter.GetIsActive() ? "true" : "false");
-      Row.aZ("editsequence", qbWriter.GetEditSequence());
-      Row.aZ("timecreated", qbWriter.GetTimeCreated());
-      Row.aZ("timemodified", qbWriter.GetTimeModified());
-      Row.SY();
+    protected internal void SavePassthroughResults(OperationContext Row, lZD qbWriter) {
+      Row.SetValue("id", qbWriter.GetId());
+      Row.SetValue("name", qbWriter.GetName());
+      Row.SetValue("fullname", qbWriter.GetFullName());
+      Row.SetValue("type", qbWriter.GetItemType());
+      Row.SetValue("isactive", qbWriter.GetIsActive() ? "true" : "false");
+      Row.SetValue("editsequence", qbWriter.GetEditSequence());
+      Row.SetValue("timecreated", qbWriter.GetTimeCreated());
+      Row.SetValue("timemodified", qbWriter.GetTimeModified());
+      Row.EndRow();
     }
   }
 }

@@ -3,7 +3,7 @@ using rqo240H;
 
 namespace EvdeFen.ODBCU {
   class ItemAdd : AbstractExecute, MM {
-    public void mU(llT Row){
+    public void Run(OperationContext Row){
       lZD qbWriter = new lZD(Row);
       try {
         InternalExecute(Row, qbWriter);  
@@ -21,7 +21,7 @@ namespace EvdeFen.ODBCU {
       return Value;
     }
 
-    private void InternalExecute(llT Row, lZD qbWriter) {
+    private void InternalExecute(OperationContext Row, lZD qbWriter) {
       // A missing name fails here with code "500", before any writer setup or request state is
       // touched.
       if (Ro.bo(Row.Wo("name"))) {
@@ -89,8 +89,8 @@ namespace EvdeFen.ODBCU {
             result = lVc.i(result, result.IndexOf("<ItemServiceAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           }
 
-          Row.aZ("QBBatchRequestAggregate", result);
-          Row.SY();
+          Row.SetValue("QBBatchRequestAggregate", result);
+          Row.EndRow();
         } else {
           // write the added item as the result row
           SavePassthroughResults(Row, qbWriter);

@@ -19,7 +19,7 @@ namespace EvdeFen.ODBCm.QB
 			client = new GPK(this, this);
 		}
 
-		public QBXMLMsgsRq(llT settings) : this()
+		public QBXMLMsgsRq(OperationContext settings) : this()
 		{
 			lSy.cU(settings, this);
 		}

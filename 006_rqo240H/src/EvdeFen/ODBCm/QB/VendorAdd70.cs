@@ -7,7 +7,7 @@ namespace EvdeFen.ODBCm.QB
 
     internal class VendorAdd70 : VendorDefs, MM
     {
-        public void mU( llT w )
+        public void Run( OperationContext w )
         {
             QBXMLMsgsRq qbxmlMsgHandler = new QBXMLMsgsRq(w);
             // The credit limit is cleared on this new handler before the vendor columns are
@@ -30,7 +30,7 @@ namespace EvdeFen.ODBCm.QB
 			return aliases;
 		}
 
-		private void AddVendor(llT w, QBXMLMsgsRq qbxmlMsgHandler)
+		private void AddVendor(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
 			// A vendor name is required for an add, so the request fails before anything is built
 			// when it is missing.
@@ -74,8 +74,8 @@ namespace EvdeFen.ODBCm.QB
 					// In batch mode the result row holds the text from <VendorAddRq> up to, but
 					// not including, </QBXMLMsgsRq>, so that requests can be combined later.
 					sRq = lVc.i(sRq, sRq.IndexOf("<VendorAddRq>"), sRq.IndexOf("</QBXMLMsgsRq>"));
-					w.aZ("QBBatchRequestAggregate", sRq);
-					w.SY();
+					w.SetValue("QBBatchRequestAggregate", sRq);
+					w.EndRow();
 				}
 				else
 				{

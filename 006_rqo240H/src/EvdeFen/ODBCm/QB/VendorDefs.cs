@@ -95,7 +95,7 @@ namespace EvdeFen.ODBCm.QB
 		/// Copies every supplied input column onto the handler. A null column is skipped so the
 		/// element stays out of the request, but an empty string is still sent for most fields.
 		/// </summary>
-		protected internal void BuildVendorLead(llT w, QBXMLMsgsRq qbxmlMsgHandler)
+		protected internal void BuildVendorLead(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
             try
             {
@@ -244,7 +244,7 @@ namespace EvdeFen.ODBCm.QB
 		/// Fills up to three prefill account slots. For each slot, a ListID column wins over a name
 		/// column, and the saved value is used only when neither column is given.
 		/// </summary>
-		private void BuildPrefillAccountRef(llT w, QBXMLMsgsRq qbxmlMsgHandler, string prefillAccount)
+		private void BuildPrefillAccountRef(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler, string prefillAccount)
         {
 			//prefillaccountid1, prefillaccountid2, prefillaccountid3, prefillaccountname1, prefillaccountname2, prefillaccountname3
 			try
@@ -281,9 +281,9 @@ namespace EvdeFen.ODBCm.QB
         /// Writes custom field values as data extensions for the vendor whose ListID is in the
         /// handler, and asks the reply to include ListID, EditSequence and DataExtRet.
         /// </summary>
-        protected internal void BuildCustomFields( llT w, QBXMLMsgsRq qbxmlMsgHandler)
+        protected internal void BuildCustomFields( OperationContext w, QBXMLMsgsRq qbxmlMsgHandler)
         {
-            int cfCols = w.Wa("customfield_name");
+            int cfCols = w.InputCount("customfield_name");
             bool useHandler = false;
 
             qbxmlMsgHandler.Sk("IncludeRetElements=ListID,EditSequence,DataExtRet");
@@ -296,13 +296,13 @@ namespace EvdeFen.ODBCm.QB
 
             for (int i = 0; i < cfCols; i++)
             {
-                string varName = w.ag("customfield_name", i);
+                string varName = w.GetInputAt("customfield_name", i);
                 // Entries with a blank name are skipped, and a null value is sent as an empty
                 // string.
                 if (!Ro.bo(varName))
                 {
                     // Set value on handler object
-                    String varvalue = w.ag("customfield_value", i);
+                    String varvalue = w.GetInputAt("customfield_value", i);
                     varvalue = (varvalue != null) ? varvalue : "";
                     qbxmlMsgHandler.SetDataExtValue(varName, varvalue);
 
@@ -314,7 +314,7 @@ namespace EvdeFen.ODBCm.QB
                 UpdateDataExt(w, qbxmlMsgHandler, prevVal);
         }
 
-		protected internal void BuildVendorLeadOutput(llT w, QBXMLMsgsRq qbxmlMsgHandler)
+		protected internal void BuildVendorLeadOutput(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler)
         {
 			BuildVendorLeadOutput(w, qbxmlMsgHandler, new lTq<string>());
         }
@@ -323,126 +323,126 @@ namespace EvdeFen.ODBCm.QB
 		/// An empty selectFields list means every column is returned; otherwise only the listed
 		/// qbXML elements are mapped.
 		/// </summary>
-		protected internal void BuildVendorLeadOutput(llT w, QBXMLMsgsRq qbxmlMsgHandler, lTq<string> selectFields)
+		protected internal void BuildVendorLeadOutput(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler, lTq<string> selectFields)
         {
 			base.BuildVendorLeadOutput(w, null, qbxmlMsgHandler.HX());
 			int selectFieldsCount = selectFields.i();
 			if (selectFieldsCount == 0 || selectFields.Contains("ListID"))
-				w.aZ("id", qbxmlMsgHandler.GetId());
+				w.SetValue("id", qbxmlMsgHandler.GetId());
 			if (selectFieldsCount == 0 || selectFields.Contains("AccountNumber"))
-				w.aZ("accountnumber", qbxmlMsgHandler.GetAccountNumber());
+				w.SetValue("accountnumber", qbxmlMsgHandler.GetAccountNumber());
 			if (selectFieldsCount == 0 || selectFields.Contains("CompanyName"))
-				w.aZ("companyname", qbxmlMsgHandler.GetCompanyName());
+				w.SetValue("companyname", qbxmlMsgHandler.GetCompanyName());
             if (selectFieldsCount == 0 || selectFields.Contains("Contact"))
-				w.aZ("contact", qbxmlMsgHandler.GetContact());
+				w.SetValue("contact", qbxmlMsgHandler.GetContact());
 			// When fields are selected, creditlimit and balance are also left out if the reply
 			// value is blank.
 			if (selectFieldsCount == 0 || (selectFields.Contains("CreditLimit") && !Ro.bo(qbxmlMsgHandler.GetCreditLimit())))
-				w.aZ("creditlimit", qbxmlMsgHandler.GetCreditLimit());
+				w.SetValue("creditlimit", qbxmlMsgHandler.GetCreditLimit());
             if (selectFieldsCount == 0 || selectFields.Contains("AltContact"))
-				w.aZ("alternatecontact", qbxmlMsgHandler.GetAltContact());
+				w.SetValue("alternatecontact", qbxmlMsgHandler.GetAltContact());
             if (selectFieldsCount == 0 || selectFields.Contains("Phone"))
-				w.aZ("phone", qbxmlMsgHandler.GetPhone());
+				w.SetValue("phone", qbxmlMsgHandler.GetPhone());
             if (selectFieldsCount == 0 || selectFields.Contains("Fax"))
-				w.aZ("fax", qbxmlMsgHandler.GetFax());
+				w.SetValue("fax", qbxmlMsgHandler.GetFax());
             if (selectFieldsCount == 0 || selectFields.Contains("IsActive"))
-				w.aZ("isactive", Ro.bg(qbxmlMsgHandler.GetIsActive()));
+				w.SetValue("isactive", Ro.bg(qbxmlMsgHandler.GetIsActive()));
             if (selectFieldsCount == 0 || selectFields.Contains("AltPhone"))
-				w.aZ("alternatephone", qbxmlMsgHandler.GetAltPhone());
+				w.SetValue("alternatephone", qbxmlMsgHandler.GetAltPhone());
             if (selectFieldsCount == 0 || selectFields.Contains("FirstName"))	//no generated functions for FirstName, MiddleName, LastName, Salutation
-				w.aZ("firstname", qbxmlMsgHandler.Sk("FirstName"));
+				w.SetValue("firstname", qbxmlMsgHandler.Sk("FirstName"));
             if (selectFieldsCount == 0 || selectFields.Contains("MiddleName"))
-				w.aZ("middleinitial", qbxmlMsgHandler.Sk("MiddleInitial"));
+				w.SetValue("middleinitial", qbxmlMsgHandler.Sk("MiddleInitial"));
             if (selectFieldsCount == 0 || selectFields.Contains("LastName"))
-				w.aZ("lastname", qbxmlMsgHandler.Sk("LastName"));
+				w.SetValue("lastname", qbxmlMsgHandler.Sk("LastName"));
             if (selectFieldsCount == 0 || selectFields.Contains("Salutation"))
-				w.aZ("salutation", qbxmlMsgHandler.Sk("Salutation"));
+				w.SetValue("salutation", qbxmlMsgHandler.Sk("Salutation"));
 			if (selectFieldsCount == 0 || selectFields.Contains("Note"))
-				w.aZ("notes", qbxmlMsgHandler.GetNote());
+				w.SetValue("notes", qbxmlMsgHandler.GetNote());
             if (selectFieldsCount == 0 || selectFields.Contains("Email"))
-				w.aZ("email", qbxmlMsgHandler.GetEmail());
+				w.SetValue("email", qbxmlMsgHandler.GetEmail());
             if (selectFieldsCount == 0 || selectFields.Contains("Cc"))
-				w.aZ("cc", qbxmlMsgHandler.Sk("Cc"));
+				w.SetValue("cc", qbxmlMsgHandler.Sk("Cc"));
             if (selectFieldsCount == 0 || (selectFields.Contains("Balance") && !Ro.bo(qbxmlMsgHandler.GetBalance())))
-				w.aZ("balance", qbxmlMsgHandler.GetBalance() ?? "");
+				w.SetValue("balance", qbxmlMsgHandler.GetBalance() ?? "");
             if (selectFieldsCount == 0 || selectFields.Contains("NameOnCheck"))
-				w.aZ("nameoncheck", qbxmlMsgHandler.GetNameOnCheck());
+				w.SetValue("nameoncheck", qbxmlMsgHandler.GetNameOnCheck());
             if (selectFieldsCount == 0 || selectFields.Contains("VendorTaxIdent"))
-				w.aZ("taxidentity", qbxmlMsgHandler.GetVendorTaxIdent());
+				w.SetValue("taxidentity", qbxmlMsgHandler.GetVendorTaxIdent());
             if (selectFieldsCount == 0 || selectFields.Contains("SalesTaxCountry"))
-				w.aZ("salestaxcountry", qbxmlMsgHandler.Sk("SalesTaxCountry"));
+				w.SetValue("salestaxcountry", qbxmlMsgHandler.Sk("SalesTaxCountry"));
 			if (selectFieldsCount == 0 || selectFields.Contains("VendorAddress"))
 				Q(w, "address", qbxmlMsgHandler.GetVendorAddress());
 			if (selectFieldsCount == 0 || selectFields.Contains("ShipAddress"))
 				Q(w, "Shipping", qbxmlMsgHandler.Sk("ShipAddress"));
 			if (selectFieldsCount == 0 || selectFields.Contains("Name"))
-				w.aZ("name", qbxmlMsgHandler.GetElementName());
+				w.SetValue("name", qbxmlMsgHandler.GetElementName());
             if (selectFieldsCount == 0 || selectFields.Contains("EditSequence"))
-				w.aZ("editsequence", qbxmlMsgHandler.Sk("EditSequence"));
+				w.SetValue("editsequence", qbxmlMsgHandler.Sk("EditSequence"));
 			// eligiblefor1099 is written whatever fields are selected, and defaults to False
 			// whenever the getter reports false.
 			if (qbxmlMsgHandler.GetEligibleFor1099())
 			{
-				w.aZ("eligiblefor1099", "True");
+				w.SetValue("eligiblefor1099", "True");
 			}
 			else
 			{
-				w.aZ("eligiblefor1099", "False");
+				w.SetValue("eligiblefor1099", "False");
 			}
             if (selectFieldsCount == 0 || selectFields.Contains("VendorTypeRef"))
             {
-				w.aZ("type", qbxmlMsgHandler.GetVendorType());
-				w.aZ("typeid", qbxmlMsgHandler.GetVendorTypeId());
+				w.SetValue("type", qbxmlMsgHandler.GetVendorType());
+				w.SetValue("typeid", qbxmlMsgHandler.GetVendorTypeId());
 			}
             if (selectFieldsCount == 0 || selectFields.Contains("TermsRef"))
             {
-				w.aZ("terms", qbxmlMsgHandler.GetTerms());
-				w.aZ("termsid", qbxmlMsgHandler.GetTermsId());
+				w.SetValue("terms", qbxmlMsgHandler.GetTerms());
+				w.SetValue("termsid", qbxmlMsgHandler.GetTermsId());
 			}
             if (selectFieldsCount == 0 || selectFields.Contains("CurrencyRef"))
             {
-				w.aZ("currencyname", qbxmlMsgHandler.Sk("CurrencyName"));
-				w.aZ("currencyid", qbxmlMsgHandler.Sk("CurrencyId"));
+				w.SetValue("currencyname", qbxmlMsgHandler.Sk("CurrencyName"));
+				w.SetValue("currencyid", qbxmlMsgHandler.Sk("CurrencyId"));
 			}
             // Each of the three prefill slots is read by index, from 0 to 2, and output as columns
             // 1 to 3.
             if (selectFieldsCount == 0 || selectFields.Contains("PrefillAccountRef"))
             {
 				//NOTE: No getter methods for PrefillAccountId and PrefillAccountName, they both get 3 values.
-				w.aZ("prefillaccountid1", qbxmlMsgHandler.Sk("PrefillAccountId[0]"));
-				w.aZ("prefillaccountname1", qbxmlMsgHandler.Sk("PrefillAccountName[0]"));
-				w.aZ("prefillaccountid2", qbxmlMsgHandler.Sk("PrefillAccountId[1]"));
-				w.aZ("prefillaccountname2", qbxmlMsgHandler.Sk("PrefillAccountName[1]"));
-				w.aZ("prefillaccountid3", qbxmlMsgHandler.Sk("PrefillAccountId[2]"));
-				w.aZ("prefillaccountname3", qbxmlMsgHandler.Sk("PrefillAccountName[2]"));
+				w.SetValue("prefillaccountid1", qbxmlMsgHandler.Sk("PrefillAccountId[0]"));
+				w.SetValue("prefillaccountname1", qbxmlMsgHandler.Sk("PrefillAccountName[0]"));
+				w.SetValue("prefillaccountid2", qbxmlMsgHandler.Sk("PrefillAccountId[1]"));
+				w.SetValue("prefillaccountname2", qbxmlMsgHandler.Sk("PrefillAccountName[1]"));
+				w.SetValue("prefillaccountid3", qbxmlMsgHandler.Sk("PrefillAccountId[2]"));
+				w.SetValue("prefillaccountname3", qbxmlMsgHandler.Sk("PrefillAccountName[2]"));
 			}
 			// Time columns are only written when the reply holds a non-blank value.
 			if ((selectFieldsCount == 0 || selectFields.Contains("TimeCreated")) && !Ro.bo(qbxmlMsgHandler.Sk("TimeCreated")))
-				w.aZ("timecreated", qbxmlMsgHandler.Sk("TimeCreated"));
+				w.SetValue("timecreated", qbxmlMsgHandler.Sk("TimeCreated"));
 			if ((selectFieldsCount == 0 || selectFields.Contains("TimeModified")) && !Ro.bo(qbxmlMsgHandler.Sk("TimeModified")))
-				w.aZ("timemodified", qbxmlMsgHandler.Sk("TimeModified"));
+				w.SetValue("timemodified", qbxmlMsgHandler.Sk("TimeModified"));
 
 			// Custom fields are added last, just before the row is sent to results.
 			F(w, qbxmlMsgHandler.HX());
-			w.SY();
+			w.EndRow();
         }
 
 		/// <summary>
 		/// Builds the add request on the handler, then has lay.Ij record it.
 		/// </summary>
-		protected internal void BuildVendorAddRequest(llT w, QBXMLMsgsRq qbxmlMsgHandler)
+		protected internal void BuildVendorAddRequest(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
 			qbxmlMsgHandler.CreateVendorAddRq();
 			lay.Ij(qbxmlMsgHandler, w, null);
 		}
 
-		protected internal void BuildVendorModRequest(llT w, QBXMLMsgsRq qbxmlMsgHandler)
+		protected internal void BuildVendorModRequest(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
 			qbxmlMsgHandler.CreateVendorModRq();
 			lay.Ij(qbxmlMsgHandler, w, null);
 		}
 
-		protected internal void BuildVendorQueryRequest(llT w, QBXMLMsgsRq qbxmlMsgHandler)
+		protected internal void BuildVendorQueryRequest(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler)
 		{
 			qbxmlMsgHandler.CreateVendorQueryRq();
 			lay.Ij(qbxmlMsgHandler, w, null);

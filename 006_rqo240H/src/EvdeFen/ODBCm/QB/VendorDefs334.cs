@@ -13,12 +13,12 @@ namespace EvdeFen.ODBCm.QB
 		protected internal static string Debug_PostOutputParams = "";
 
 		/// <summary>The output of the object before the vendor's columns; with no handler there is nothing to write.</summary>
-		protected internal void BuildVendorLeadOutput(llT w, QBXMLMsgsRq qbxmlMsgHandler, string response)
+		protected internal void BuildVendorLeadOutput(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler, string response)
 		{
 		}
 
 		/// <summary>Writes the custom field values kept on the handler to the vendor with the given id.</summary>
-		protected internal void UpdateDataExt(llT w, QBXMLMsgsRq qbxmlMsgHandler, string id)
+		protected internal void UpdateDataExt(OperationContext w, QBXMLMsgsRq qbxmlMsgHandler, string id)
 		{
 			foreach (string[] field in qbxmlMsgHandler.dataExt)
 			{

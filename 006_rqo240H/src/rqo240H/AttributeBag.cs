@@ -7,7 +7,7 @@ namespace rqo240H {
   /// An ordered bag of named attributes; a name may hold several values (index 0, 1, ...). Names
   /// are matched ignoring case. Used for operation inputs and for the rows operations write.
   /// </summary>
-  internal class lua {
+  internal class AttributeBag {
     private readonly List<string> names = new List<string>();
     private readonly Dictionary<string, List<string>> values = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
 
@@ -22,18 +22,18 @@ namespace rqo240H {
     }
 
     /// <summary>The first value of name, or null when it is not set.</summary>
-    public string Wq(string name) {
-      return oE(name, 0);
+    public string Get(string name) {
+      return GetAt(name, 0);
     }
 
     /// <summary>The value of name at index, or null.</summary>
-    public string oE(string name, int index) {
+    public string GetAt(string name, int index) {
       List<string> list = Values(name, false);
       return list == null || index < 0 || index >= list.Count ? null : list[index];
     }
 
     /// <summary>Sets name to the one value given; a name ending in "#" adds the value after those name holds.</summary>
-    public void oq(string name, string value) {
+    public void Set(string name, string value) {
       if (name != null && name.EndsWith("#")) {
         Values(name.Substring(0, name.Length - 1), true).Add(value);
         return;
@@ -44,7 +44,7 @@ namespace rqo240H {
     }
 
     /// <summary>Sets the value of name at index, filling the gap with nulls.</summary>
-    public void jX(string name, string value, int index) {
+    public void SetAt(string name, string value, int index) {
       List<string> list = Values(name, true);
       while (list.Count <= index) {
         list.Add(null);
@@ -53,19 +53,19 @@ namespace rqo240H {
     }
 
     /// <summary>How many values name holds.</summary>
-    public int WX(string name) {
+    public int ValueCount(string name) {
       List<string> list = Values(name, false);
       return list == null ? 0 : list.Count;
     }
 
     /// <summary>The names that match a pattern with * and ? wildcards.</summary>
-    public string[] Wg(string pattern) {
+    public string[] FindNames(string pattern) {
       Regex regex = new Regex("^" + Regex.Escape(pattern).Replace("\\*", ".*").Replace("\\?", ".") + "$", RegexOptions.IgnoreCase);
       return names.FindAll(n => regex.IsMatch(n)).ToArray();
     }
 
     /// <summary>Removes name and its values.</summary>
-    public void WZ(string name) {
+    public void Remove(string name) {
       if (values.Remove(name ?? "")) {
         names.RemoveAll(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase));
       }
@@ -93,7 +93,7 @@ namespace rqo240H {
     public void cL(lTF list) {
       foreach (System.Collections.DictionaryEntry entry in columns) {
         int index = (int)entry.Value;
-        oq((string)entry.Key, index < list.Count ? (string)list[index] : null);
+        Set((string)entry.Key, index < list.Count ? (string)list[index] : null);
       }
     }
   }

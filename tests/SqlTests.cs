@@ -11,32 +11,32 @@ namespace Tests
 		[Fact]
 		public void ParsesEachStatementKind()
 		{
-			WMZ select = WZD.b("SELECT c.Name, COUNT(*) FROM [Customers] AS c WHERE c.ID = 'A1' AND Balance >= 10 ORDER BY Name LIMIT 5").e();
+			SelectStatement select = ParsedStatement.b("SELECT c.Name, COUNT(*) FROM [Customers] AS c WHERE c.ID = 'A1' AND Balance >= 10 ORDER BY Name LIMIT 5").e();
 			Assert.Equal("Customers", select.b());
-			Assert.IsType<WPy>(select.da().s(0));
-			Assert.IsType<WKG>(select.da().s(1));
+			Assert.IsType<ColumnReference>(select.Columns().s(0));
+			Assert.IsType<FunctionCall>(select.Columns().s(1));
 			Assert.Equal(5, select.limit);
-			WKM and = Assert.IsType<WKM>(select.@do());
-			Assert.Equal(WPZ.AND, and.N());
-			Assert.Equal(WMj.GREATER_THAN_OR_EQUAL_TO, ((WKP)and.V()).h());
+			LogicalExpression and = Assert.IsType<LogicalExpression>(select.@do());
+			Assert.Equal(LogicalOperator.AND, and.N());
+			Assert.Equal(ComparisonOperator.GREATER_THAN_OR_EQUAL_TO, ((ComparisonExpression)and.V()).h());
 
-			WZD insert = WZD.b("INSERT INTO Customers (Name, Phone) VALUES (?, 'it''s')");
-			Assert.NotNull(insert.my());
+			ParsedStatement insert = ParsedStatement.b("INSERT INTO Customers (Name, Phone) VALUES (?, 'it''s')");
+			Assert.NotNull(insert.AsInsert());
 			Assert.Equal(1, insert.J());
 			insert.L(0, "Acme");
-			Assert.Equal("Acme", qB.eF(insert.my().da(), "name"));
-			Assert.Equal("it's", qB.eF(insert.my().da(), "Phone"));
+			Assert.Equal("Acme", qB.eF(insert.AsInsert().Columns(), "name"));
+			Assert.Equal("it's", qB.eF(insert.AsInsert().Columns(), "Phone"));
 
-			joR update = Assert.IsType<joR>(WZD.b("UPDATE Customers SET Phone = NULL WHERE ID = '5'").e());
+			UpdateStatement update = Assert.IsType<UpdateStatement>(ParsedStatement.b("UPDATE Customers SET Phone = NULL WHERE ID = '5'").e());
 			Assert.Equal("Phone", qB.E(update));
-			Assert.IsType<WPx>(WZD.b("DELETE FROM Customers WHERE ID IN ('1', '2')").e());
+			Assert.IsType<DeleteStatement>(ParsedStatement.b("DELETE FROM Customers WHERE ID IN ('1', '2')").e());
 
-			WZD call = WZD.b("{CALL CreateReportSchema(@ReportName = 'GL', @ReportType = 'GeneralLedger')}");
+			ParsedStatement call = ParsedStatement.b("{CALL CreateReportSchema(@ReportName = 'GL', @ReportType = 'GeneralLedger')}");
 			Assert.True(call.y());
-			Assert.Equal("GeneralLedger", qB.eF(call.e().da(), "ReportType"));
+			Assert.Equal("GeneralLedger", qB.eF(call.e().Columns(), "ReportType"));
 
-			WPe copy = WZD.b("INSERT INTO Customers (Name) SELECT Name FROM Vendors").my();
-			Assert.Equal("SELECT Name FROM Vendors", copy.p().dm().M());
+			InsertStatement copy = ParsedStatement.b("INSERT INTO Customers (Name) SELECT Name FROM Vendors").AsInsert();
+			Assert.Equal("SELECT Name FROM Vendors", copy.p().Table().M());
 		}
 
 		[Theory]
@@ -46,7 +46,7 @@ namespace Tests
 		[InlineData("MERGE Customers")]
 		public void RejectsMalformedStatements(string sql)
 		{
-			Assert.Throws<FormatException>(() => WZD.b(sql));
+			Assert.Throws<FormatException>(() => ParsedStatement.b(sql));
 		}
 
 		private static WVD Provider()
@@ -218,7 +218,7 @@ namespace Tests
 		{
 			lSj builder = new lSj();
 			builder.F("Invoice");
-			builder.V(WZD.b(sql).e(), new AttributeBag());
+			builder.V(ParsedStatement.b(sql).e(), new AttributeBag());
 			return builder;
 		}
 

@@ -31,8 +31,8 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    lVn request = new lVn();
    request.cP(filters.ToString());
-   if (context.M != null && context.M.e() != null && context.M.e().da() != null) {
-   WKh<WKl> selected = context.M.e().da();
+   if (context.M != null && context.M.e() != null && context.M.e().Columns() != null) {
+   SqlList<ColumnItem> selected = context.M.e().Columns();
    jDh<string, int> selectedNames = new jDh<string, int>();
    for (int i = 0; i < selected.u(); i++) {
    selectedNames.l(selected.s(i).r().ToLower(), i);
@@ -89,32 +89,32 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    return "";
    }
-   private void AppendFilter(WKj condition, lVn output, Wii<joa> parameters, Wii<AttributeBag> columns, string pairedColumn) {
+   private void AppendFilter(SqlExpression condition, lVn output, Wii<Literal> parameters, Wii<AttributeBag> columns, string pairedColumn) {
    if (condition == null) {
    return;
    }
-   if (condition is WKM) {
-   WKM logical = (WKM) condition;
+   if (condition is LogicalExpression) {
+   LogicalExpression logical = (LogicalExpression) condition;
    int length = output.l();
-   if (logical.V() is WKP) {
-   AppendFilter(logical.M(), output, parameters, columns, ((WKl) ((WKP) logical.V()).l()).r());
+   if (logical.V() is ComparisonExpression) {
+   AppendFilter(logical.M(), output, parameters, columns, ((ColumnItem) ((ComparisonExpression) logical.V()).l()).r());
    } else {
-   if (((WKM) logical.V()).M() is WKP) {
-   AppendFilter(logical.M(), output, parameters, columns, ((WKl) ((WKP) ((WKM) logical.V()).M()).l()).r());
+   if (((LogicalExpression) logical.V()).M() is ComparisonExpression) {
+   AppendFilter(logical.M(), output, parameters, columns, ((ColumnItem) ((ComparisonExpression) ((LogicalExpression) logical.V()).M()).l()).r());
    } else {
    AppendFilter(logical.M(), output, parameters, columns, "");
    }
    }
    if (length != output.l()) {
-   if (logical.N() == WPZ.AND) {
+   if (logical.N() == LogicalOperator.AND) {
    AppendFilter(logical.V(), output, parameters, columns, "");
    } else {
    throw new OperationException("QBPOSQueryItemImpl", "Invalid logical operator.  Only the AND operator is supported.");
    }
    }
    } else {
-   WKP comparison = (WKP) condition;
-   string column = ((WKl) comparison.l()).r();
+   ComparisonExpression comparison = (ComparisonExpression) condition;
+   string column = ((ColumnItem) comparison.l()).r();
    string xPath = "";
    string dataType = "string";
    string filterType = "";
@@ -235,7 +235,7 @@ internal class QBPOSQueryItemImpl : Uw {
    output.cP(filter.ToString());
    }
    }
-   private static string FormatDateTime(WKP comparison, Wii<joa> parameters) {
+   private static string FormatDateTime(ComparisonExpression comparison, Wii<Literal> parameters) {
    string value = BP.a(comparison, parameters);
    LRh date = null;
    try {
@@ -245,7 +245,7 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    return date.Format("");
    }
-   private static string BuildNumericFilter(WKP comparison, Wii<joa> parameters, string column) {
+   private static string BuildNumericFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
    string value = BP.a(comparison, parameters);
    string op = comparison.n();
    string criterion = "<MatchNumericCriterion>";
@@ -266,7 +266,7 @@ internal class QBPOSQueryItemImpl : Uw {
    string result = criterion + "<" + column + ">" + value + "</" + column + ">";
    return result;
    }
-   private static string BuildStringFilter(WKP comparison, Wii<joa> parameters, string column) {
+   private static string BuildStringFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
    string value = BP.a(comparison, parameters);
    string op = comparison.n();
    string criterion = "";
@@ -298,7 +298,7 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type String: " + column);
    }
-   private static string BuildDateTimeFilter(WKP comparison, Wii<joa> parameters, string column) {
+   private static string BuildDateTimeFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
    string value = BP.a(comparison, parameters);
    string op = comparison.n();
    string criterion = "<MatchNumericCriterion>";

@@ -252,7 +252,7 @@ namespace OdbcRuntime
 				return OdbcError.NotConnected;
 			}
 			eP command = new eP(text);
-			WZD statement = command.YY().w();
+			ParsedStatement statement = command.YY().w();
 			for (int i = 0; i < statement.J() && i < parameters.Length; i++)
 			{
 				statement.L(i, parameters[i]);

@@ -679,7 +679,7 @@ namespace OdbcRuntime
 		/// <summary>The result columns of a prepared SELECT that has not run: the engine gives them without running it.</summary>
 		private OdbcError Describe()
 		{
-			if (rows != null || described || !prepared || new eP(sql).YY().w().e().GetType() != typeof(WMZ))
+			if (rows != null || described || !prepared || new eP(sql).YY().w().e().GetType() != typeof(SelectStatement))
 			{
 				return null;
 			}

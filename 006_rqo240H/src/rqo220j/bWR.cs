@@ -63,13 +63,13 @@ namespace rqo220j
 				args[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction.";
 				throw CodedErrors.F(errorCode, errorMessage, args);
 			}
-			query.p((joR)P.e(), dib);
+			query.p((UpdateStatement)P.e(), dib);
 			string includeRetElements = query.V();
-			if (P.e() is joR && ((joR)P.e()).F() != null)
+			if (P.e() is UpdateStatement && ((UpdateStatement)P.e()).F() != null)
 			{
 				throw CodedErrors.F("500", "Bulk updates are not allowed at this time.");
 			}
-			string[] columns = Ro.Mh(qB.E((joR)P.e()), true, ",");
+			string[] columns = Ro.Mh(qB.E((UpdateStatement)P.e()), true, ",");
 			foreach (string column in columns)
 			{
 				dib.Set(column, "");

@@ -33,7 +33,7 @@ namespace rqo220j
 		{
 			string text = "";
 			lSj builder = this.A(b);
-			builder.T((WPx)P.e());
+			builder.T((DeleteStatement)P.e());
 			string text2 = builder.b();
 			bool flag = Ro.bo(text2);
 			if (flag)

@@ -29,8 +29,8 @@ internal class LYB {
 	/// </summary>
 	internal static LYB T(OperationContext context, Pq provider, MM operation) {
 		ec connection = (ec)context.GetObject("connection");
-		WZD statement = (WZD)context.GetObject("statement");
-		WMZ parsed = statement.e();
+		ParsedStatement statement = (ParsedStatement)context.GetObject("statement");
+		SelectStatement parsed = statement.e();
 		LYB service = new LYB();
 		AttributeBag settings = service.Fh("_connection");
 		DbConnectionStringBuilder text = new DbConnectionStringBuilder();
@@ -45,13 +45,13 @@ internal class LYB {
 		if (parsed.limit >= 0) query.Set("Limit", parsed.limit.ToString());
 		query.Set("_hashcode", (string)context.GetObject("queryid"));
 		UG item = lax.dif.f(operation);
-		if (item != null && !statement.y() && !(parsed is WPe || parsed is joR || parsed is WPx)) {
+		if (item != null && !statement.y() && !(parsed is InsertStatement || parsed is UpdateStatement || parsed is DeleteStatement)) {
 			JU read = new JU { E = new Wii<AttributeBag>(), M = statement };
 			foreach (jjT column in provider.d(null, null, parsed.b(), null)) read.E.Add(column.Row());
 			foreach (string name in item.SL()) query.Set(name, item.yM(name, read));
 		}
 		AttributeBag update = service.Fh("_update");
-		foreach (WKl value in parsed.da().G())
+		foreach (ColumnItem value in parsed.Columns().G())
 			if (value.value != null && value.r() != null) update.Set(value.r(), value.h().e(""));
 		if (context.Wo("connection") == null) context.Inputs().Set("connection", text.ConnectionString);
 		return service;

@@ -67,18 +67,18 @@ namespace rqo240H {
 	/// <summary>What a command runs: its values (A), its kind (G: 1 a table statement, 4 a procedure call) and its statement (w).</summary>
 	internal class jlF {
 		private jDh<string, object> values;
-		private WZD statement;
-		public jlF (WZD statement) { this.statement = statement; }
+		private ParsedStatement statement;
+		public jlF (ParsedStatement statement) { this.statement = statement; }
 		public jDh<string, object> A () { return values; }
 		public void G (jDh<string, object> values) { this.values = values; }
 		public int G () { return statement.y () ? 4 : 1; }
-		public WZD w () { return statement; }
+		public ParsedStatement w () { return statement; }
 	}
 
 	/// <summary>A command: SQL text made into a statement.</summary>
 	internal class eP {
 		private jlF fy;
-		public eP (string sql) { fy = new jlF (WZD.b (sql)); }
+		public eP (string sql) { fy = new jlF (ParsedStatement.b (sql)); }
 		public jlF YY () { return fy; }
 	}
 
@@ -130,18 +130,18 @@ namespace rqo240H {
 
 		public lVj T (jlF fy, jlx args) {
 			lVj inputs = new lVj ();
-			WMZ statement = fy.w ().e ();
-			foreach (WKl item in statement.da ().G ())
+			SelectStatement statement = fy.w ().e ();
+			foreach (ColumnItem item in statement.Columns ().G ())
 				if (item.value != null && item.r () != null) inputs.y (item.r (), item.h ().e (""));
 			AddCriteria (statement.@do (), inputs);
 			return inputs;
 		}
 
-		private static void AddCriteria (WKj e, lVj inputs) {
-			if (e is WKM && ((WKM) e).N () == WPZ.AND) { AddCriteria (((WKM) e).M (), inputs); AddCriteria (((WKM) e).V (), inputs); }
-			WKP c = e as WKP;
-			if (c != null && c.h () == WMj.EQUAL_TO && c.l () is WPy && c.G () is joa)
-				inputs.y (((WPy) c.l ()).r (), c.G ().dB ().e (""));
+		private static void AddCriteria (SqlExpression e, lVj inputs) {
+			if (e is LogicalExpression && ((LogicalExpression) e).N () == LogicalOperator.AND) { AddCriteria (((LogicalExpression) e).M (), inputs); AddCriteria (((LogicalExpression) e).V (), inputs); }
+			ComparisonExpression c = e as ComparisonExpression;
+			if (c != null && c.h () == ComparisonOperator.EQUAL_TO && c.l () is ColumnReference && c.G () is Literal)
+				inputs.y (((ColumnReference) c.l ()).r (), c.G ().Value ().e (""));
 		}
 	}
 
@@ -229,7 +229,7 @@ namespace rqo240H {
 		public int mo (AttributeBag scriptInfo) { return "rsd".Equals (scriptInfo.Get ("info:scripttype")) ? 1 : 4; }
 
 		/// <summary>Checks the statement fits the script: a procedure script takes only a procedure call.</summary>
-		public void p (WZD statement, int type) {
+		public void p (ParsedStatement statement, int type) {
 			if (type == 4 && !statement.y ())
 				throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("<{0}> is not a valid table.", statement.e ().b ()));
 		}
@@ -240,7 +240,7 @@ namespace rqo240H {
 			lVj inputs = new lVj ();
 			List<string> names = null;
 			int position = 0;
-			foreach (WKl item in fy.w ().e ().da ().G ()) {
+			foreach (ColumnItem item in fy.w ().e ().Columns ().G ()) {
 				string name = item.r ();
 				if (name.StartsWith ("@")) {
 					if (names == null) {
@@ -272,9 +272,9 @@ namespace rqo240H {
 			Pu scripts = F ();
 			PB fs = scripts.x (scriptName, Pu.f | Pu.U | Pu.R);
 			lGq script = scripts.D (fs);
-			WMZ statement = fy.w ().e ();
+			SelectStatement statement = fy.w ().e ();
 			string name = N (fy, fy.G ());
-			string method = statement is WPe ? "POST" : statement is joR ? "MERGE" : statement is WPx ? "DELETE" : "GET";
+			string method = statement is InsertStatement ? "POST" : statement is UpdateStatement ? "MERGE" : statement is DeleteStatement ? "DELETE" : "GET";
 			llM block = script.Method (method);
 			if (block == null)
 				throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("The {0} method is not supported by <{1}>.", method, name));
@@ -298,10 +298,10 @@ namespace rqo240H {
 			} else if (method == "GET") {
 				jjT[] columns = d (null, null, name, null);
 				filterColumns = new Kh (columns);
-				foreach (WKl item in statement.da ().G ()) {
-					if (item is joF) {
+				foreach (ColumnItem item in statement.Columns ().G ()) {
+					if (item is AllColumns) {
 						foreach (jjT c in columns) if (!c.qH ()) result.Columns.Add (c);
-					} else if (item is WKG) {
+					} else if (item is FunctionCall) {
 						filterColumns = null;
 						result.Columns.Add (new jjT (result.Columns.Count, blz.jZ (), blz.If (), name, item.r (), 11, 11, 10, 10, 0, false, false, false, false, true, false, false, item.r (), null, null));
 					} else {
@@ -312,7 +312,7 @@ namespace rqo240H {
 				}
 			} else if (method != "DELETE") {
 				Kh table = new Kh (d (null, null, name, null));
-				foreach (WKl item in statement.da ().G ())
+				foreach (ColumnItem item in statement.Columns ().G ())
 					if (!table.i (item.r ().Split ('#') [0])) throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("Invalid column name: {0}.", item.r ()));
 			}
 			// Option 2 (schema only): the columns of the result, nothing is run.
@@ -370,38 +370,38 @@ namespace rqo240H {
 
 		/// <summary>Whether a row meets a condition: true, false, or null when it can't tell (a name that is not a column
 		/// of the table, an expression other than a column or a value); a comparison with NULL is false.</summary>
-		internal static bool? Matches (WKj e, AttributeBag row, Kh table) {
+		internal static bool? Matches (SqlExpression e, AttributeBag row, Kh table) {
 			if (e == null) return true;
-			WKM logical = e as WKM;
+			LogicalExpression logical = e as LogicalExpression;
 			if (logical != null) {
 				bool? left = Matches (logical.M (), row, table);
-				if (logical.N () == WPZ.NOT) return !left;
+				if (logical.N () == LogicalOperator.NOT) return !left;
 				bool? right = Matches (logical.V (), row, table);
-				if (logical.N () == WPZ.AND) return left == false || right == false ? false : left == null || right == null ? null : true;
+				if (logical.N () == LogicalOperator.AND) return left == false || right == false ? false : left == null || right == null ? null : true;
 				return left == true || right == true ? true : left == null || right == null ? null : false;
 			}
-			WKP c = e as WKP;
+			ComparisonExpression c = e as ComparisonExpression;
 			if (c == null) return null;
 			string[] value = Operand (c.l (), row, table);
 			if (value == null) return null;
-			if (c.h () == WMj.IS || c.h () == WMj.IS_NOT) return (value [0] == null) == (c.h () == WMj.IS);
-			WKj[] items = c.G () is WPc ? ((WPc) c.G ()).T () : new WKj[] { c.G () };
+			if (c.h () == ComparisonOperator.IS || c.h () == ComparisonOperator.IS_NOT) return (value [0] == null) == (c.h () == ComparisonOperator.IS);
+			SqlExpression[] items = c.G () is ValueList ? ((ValueList) c.G ()).T () : new SqlExpression[] { c.G () };
 			bool found = false;
-			foreach (WKj item in items) {
+			foreach (SqlExpression item in items) {
 				string[] other = Operand (item, row, table);
 				if (other == null) return null;
 				if (value [0] == null || other [0] == null) continue;
-				if (c.h () == WMj.LIKE) {
+				if (c.h () == ComparisonOperator.LIKE) {
 					string pattern = "^" + Regex.Escape (other [0]).Replace ("%", ".*").Replace ("_", ".") + "$";
 					return Regex.IsMatch (value [0], pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
 				}
 				int order = Compare (value [0], other [0]);
 				switch (c.h ()) {
-				case WMj.NOT_EQUAL_TO: return order != 0;
-				case WMj.LESS_THAN: return order < 0;
-				case WMj.GREATER_THAN: return order > 0;
-				case WMj.LESS_THAN_OR_EQUAL_TO: return order <= 0;
-				case WMj.GREATER_THAN_OR_EQUAL_TO: return order >= 0;
+				case ComparisonOperator.NOT_EQUAL_TO: return order != 0;
+				case ComparisonOperator.LESS_THAN: return order < 0;
+				case ComparisonOperator.GREATER_THAN: return order > 0;
+				case ComparisonOperator.LESS_THAN_OR_EQUAL_TO: return order <= 0;
+				case ComparisonOperator.GREATER_THAN_OR_EQUAL_TO: return order >= 0;
 				default: found |= order == 0; break;
 				}
 			}
@@ -410,9 +410,9 @@ namespace rqo240H {
 
 		/// <summary>The value of a column of the row or of a literal (in a one-element array), or null when it is neither (a
 		/// pseudo column is an input of the request, not a value of the row).</summary>
-		private static string[] Operand (WKj e, AttributeBag row, Kh table) {
-			if (e is joa) return new string[] { e.dB ().e ("") };
-			jjT column = e is WPy ? table.G (((WPy) e).r ()) : null;
+		private static string[] Operand (SqlExpression e, AttributeBag row, Kh table) {
+			if (e is Literal) return new string[] { e.Value ().e ("") };
+			jjT column = e is ColumnReference ? table.G (((ColumnReference) e).r ()) : null;
 			if (column != null && !column.qH ()) return new string[] { row.Get (column.Name) };
 			return null;
 		}
@@ -491,8 +491,8 @@ namespace rqo240H {
 			if (context.GetObject ("affectedrows") is int) affected = Math.Max (affected, 0) + (int) context.GetObject ("affectedrows");
 			List<AttributeBag> rows = context.Rows ();
 			string next = rows.Count == 0 ? null : rows [rows.Count - 1].Get ("rows@next");
-			WMZ statement = fy.w ().e ();
-			if (string.IsNullOrEmpty (next) || fy.G () != 1 || statement is WPe || statement is joR || statement is WPx) return rows;
+			SelectStatement statement = fy.w ().e ();
+			if (string.IsNullOrEmpty (next) || fy.G () != 1 || statement is InsertStatement || statement is UpdateStatement || statement is DeleteStatement) return rows;
 			input.Set ("rows@next", next);
 			rows.AddRange (Call ((MM) Activator.CreateInstance (operation.GetType (), true), input, fy, (string) context.GetObject ("queryid")));
 			return rows;

@@ -32,16 +32,16 @@ internal abstract class Bf {
 /// </summary>
 internal class JU {
 	public Wii<AttributeBag> E;
-	public WZD M;
-	public Wii<joa> k;
+	public ParsedStatement M;
+	public Wii<Literal> k;
 }
 
 /// <summary>
 /// The value a comparison of the WHERE clause compares with, as text (parameters are bound in the statement).
 /// </summary>
 internal static class BP {
-	public static string a(WKP comparison, Wii<joa> parameters) {
-		return comparison.G().dB().e("");
+	public static string a(ComparisonExpression comparison, Wii<Literal> parameters) {
+		return comparison.G().Value().e("");
 	}
 }
 }

@@ -411,7 +411,7 @@ namespace rqo240H {
 	 	public override yj Ua (eP command,
 	 			jlx args, int options) {
 			jlF fy = command.YY ();
-			WZD cs = fy.w ();
+			ParsedStatement cs = fy.w ();
 			// User variables are passed through qB.A only when MV.F(options) is false and
 			// AllowUserVariables is off.
 			if (!MV.F (options) && !blz.GetBoolSetting ("AllowUserVariables", false))
@@ -552,7 +552,7 @@ namespace rqo240H {
 		public void Yt (jlM table) {
 		}
 
-		public void Lt (jou parm, jjT [] cols) {
+		public void Lt (TableReference parm, jjT [] cols) {
 		}
 
 		public void YW () {
@@ -571,10 +571,10 @@ namespace rqo240H {
 		public void Yc () {
 		}
 
-		public void Yv (jou table) {
+		public void Yv (TableReference table) {
 		}
 
-		protected internal virtual string l (jou table) {
+		protected internal virtual string l (TableReference table) {
 			string schema_ = null;
 			return schema_;
 		}
@@ -592,11 +592,11 @@ namespace rqo240H {
 				result = (AttributeBag) csf.l ("@scriptinfo");
 			}
 			else{
-				WZD fyf = cs.w ();
+				ParsedStatement fyf = cs.w ();
 				int type = cs.G ();
 				string scriptBase = null;
 				if (fyf.e () != null) {
-					scriptBase = l (fyf.e ().dm ());
+					scriptBase = l (fyf.e ().Table ());
 				}
 				string scriptName = (scriptBase == null) ? Pq.N (cs, type) : scriptBase;
 				// Only type 1 statements for which fyf.y() is false resolve to an .rsd script.

@@ -141,10 +141,10 @@ namespace rqo240H {
 		yj Ya (string name);
 		void Yo (string name);
 		void Yt (jlM table);
-		void Lt (jou parm, jjT[] cols);
+		void Lt (TableReference parm, jjT[] cols);
 		void YW ();
 		void Yc ();
-		void Yv (jou table);
+		void Yv (TableReference table);
 	}
 
 	/// <summary>Marks a provider that serves scripts.</summary>

@@ -45,14 +45,14 @@ namespace rqo240H {
 		private lVn types = new lVn();
 		private string postingStatus = "Either";
 
-		public void V(WMZ query, AttributeBag request) {
+		public void V(SelectStatement query, AttributeBag request) {
 			selectColumns = BuildSelectColumns(query);
 			ApplyCriteria(query, false, request);
 			DetectCountMode(query);
 			AddChildTables(query, request);
 		}
 
-		public void b(WPe query, AttributeBag request) {
+		public void b(InsertStatement query, AttributeBag request) {
 			selectColumns = BuildSelectColumns(query);
 			AppendKeyColumns(aggregateColumns);
 			AddPropertyValues(query, request);
@@ -61,7 +61,7 @@ namespace rqo240H {
 			AddChildTables(query, request);
 		}
 
-		public void p(joR query, AttributeBag request) {
+		public void p(UpdateStatement query, AttributeBag request) {
 			selectColumns = BuildSelectColumns(query);
 			AppendKeyColumns(aggregateColumns);
 			AddPropertyValues(query, request);
@@ -71,15 +71,15 @@ namespace rqo240H {
 			ApplyCriteria(query, false, request);
 		}
 
-		public void T(WPx query) {
+		public void T(DeleteStatement query) {
 			ApplyCriteria(query, false, null);
 		}
 
-		public void x(WPT query) {
+		public void x(ExecStatement query) {
 			ApplyCriteria(query, false, null);
 		}
 
-		public void s(WMZ query, AttributeBag request) {
+		public void s(SelectStatement query, AttributeBag request) {
 			ApplyCriteria(query, true, request);
 		}
 
@@ -299,12 +299,12 @@ namespace rqo240H {
 			}
 		}
 
-		private void DetectCountMode(WMZ query) {
+		private void DetectCountMode(SelectStatement query) {
 			bool hasCount = false;
 			bool hasOther = false;
 
-			foreach (WKl column in query.da().G()) {
-				if (column is WKG && Ro.uN(column.r(), "count")) {
+			foreach (ColumnItem column in query.Columns().G()) {
+				if (column is FunctionCall && Ro.uN(column.r(), "count")) {
 					hasCount = true;
 				} else {
 					hasOther = true;
@@ -318,7 +318,7 @@ namespace rqo240H {
 			}
 		}
 
-		private void AddPropertyValues(WMZ query, AttributeBag request) {
+		private void AddPropertyValues(SelectStatement query, AttributeBag request) {
 			string[] aggregates = new string[1] {
 				""
 			}
@@ -337,11 +337,11 @@ namespace rqo240H {
 				prefixes = Ro.ta(indexedPrefixes, ",");
 			}
 
-			WKh<WKl> ordered = new WKh<WKl>();
+			SqlList<ColumnItem> ordered = new SqlList<ColumnItem>();
 			lVn positions = new lVn();
 
-			for (int i = 0; i < query.da().u(); i++) {
-				WKl column = query.da().s(i);
+			for (int i = 0; i < query.Columns().u(); i++) {
+				ColumnItem column = query.Columns().s(i);
 				string name = column.r();
 				name = ((name.IndexOf('#') > 0) ? lVc.i(name, 0, name.IndexOf('#')) : name);
 				positions.cP(table.G(name).M()).cP(':').cP(i)
@@ -364,10 +364,10 @@ namespace rqo240H {
 			string[] sorted = entries;
 
 			foreach (string entry in sorted) {
-				ordered.Add(query.da().s(Ro.gf(Ro.ta(entry, ":")[1])));
+				ordered.Add(query.Columns().s(Ro.gf(Ro.ta(entry, ":")[1])));
 			}
 
-			foreach (WKl item in ordered.G()) {
+			foreach (ColumnItem item in ordered.G()) {
 				string columnName = item.r();
 				int index = 0;
 
@@ -386,9 +386,9 @@ namespace rqo240H {
 
 				string value = "";
 				try {
-					joD literal = item.h();
+					SqlValue literal = item.h();
 
-					if (literal.u() != joS.NULL) {
+					if (literal.u() != ValueKind.NULL) {
 						value = literal.V("", System.Globalization.CultureInfo.InvariantCulture);
 					}
 				} catch (Exception) {
@@ -436,14 +436,14 @@ namespace rqo240H {
 			}
 		}
 
-		private string BuildSelectColumns(WMZ query) {
+		private string BuildSelectColumns(SelectStatement query) {
 			Wii<string> names = new Wii<string>();
 			bool selectAll = false;
 			string result = "";
 
 			if (table != null) {
-				foreach (WKl item in query.da().G()) {
-					if (item is joF) {
+				foreach (ColumnItem item in query.Columns().G()) {
+					if (item is AllColumns) {
 						names.Clear();
 						selectAll = true;
 
@@ -456,7 +456,7 @@ namespace rqo240H {
 				if (!selectAll) {
 					foreach (string name in query.FilterColumns()) {
 						if (FindColumn(name) != null) {
-							CollectColumnNames(names, new WPy(name));
+							CollectColumnNames(names, new ColumnReference(name));
 						}
 					}
 				}
@@ -467,27 +467,27 @@ namespace rqo240H {
 			return result;
 		}
 
-		private void CollectColumnNames(Wii<string> names, WKj expression) {
-			if (!(expression is joF)) {
-				if (expression is WPy) {
-					WPy column = (WPy)expression;
+		private void CollectColumnNames(Wii<string> names, SqlExpression expression) {
+			if (!(expression is AllColumns)) {
+				if (expression is ColumnReference) {
+					ColumnReference column = (ColumnReference)expression;
 
 					if (!names.Contains(column.r().ToLower())) {
 						names.Add(column.r().ToLower());
 					}
-				} else if (expression is WKG) {
-					WKG function = (WKG)expression;
+				} else if (expression is FunctionCall) {
+					FunctionCall function = (FunctionCall)expression;
 
-					foreach (WKj item in function.i().G()) {
+					foreach (SqlExpression item in function.i().G()) {
 						CollectColumnNames(names, item);
 					}
-				} else if (expression is WZc || expression is WZh) {
-					WZh operation = null;
+				} else if (expression is NegatedExpression || expression is ArithmeticExpression) {
+					ArithmeticExpression operation = null;
 
-					if (expression is WZh) {
-						operation = (WZh)expression;
-					} else if (expression is WZc) {
-						operation = (WZh)((WZc)expression).dc();
+					if (expression is ArithmeticExpression) {
+						operation = (ArithmeticExpression)expression;
+					} else if (expression is NegatedExpression) {
+						operation = (ArithmeticExpression)((NegatedExpression)expression).dc();
 					}
 
 					CollectColumnNames(names, operation.u());
@@ -496,7 +496,7 @@ namespace rqo240H {
 			}
 		}
 
-		private string ResolveSelectColumns(WMZ query, Wii<string> names, bool selectAll) {
+		private string ResolveSelectColumns(SelectStatement query, Wii<string> names, bool selectAll) {
 			Wii<string> selected = new Wii<string>();
 
 			if (selectMode.Equals("")) {
@@ -563,67 +563,67 @@ namespace rqo240H {
 			}
 		}
 
-		private void ApplyCriteria(WMZ query, bool passThrough, AttributeBag request) {
+		private void ApplyCriteria(SelectStatement query, bool passThrough, AttributeBag request) {
 			if (query.@do() != null) {
 				ApplyCriterion(query.@do(), passThrough, request);
 			}
 		}
 
-		private void ApplyCriterion(WKj expression, bool passThrough, AttributeBag request) {
-			if (expression is WKM) {
-				WKM logical = (WKM)expression;
-				WPZ logicalOp = logical.N();
+		private void ApplyCriterion(SqlExpression expression, bool passThrough, AttributeBag request) {
+			if (expression is LogicalExpression) {
+				LogicalExpression logical = (LogicalExpression)expression;
+				LogicalOperator logicalOp = logical.N();
 
-				if (logicalOp == WPZ.AND) {
+				if (logicalOp == LogicalOperator.AND) {
 					ApplyCriterion(logical.M(), passThrough, request);
 					ApplyCriterion(logical.V(), passThrough, request);
 
 					return;
 				}
-			} else if (expression is WKP) {
-				WKP comparison = (WKP)expression;
+			} else if (expression is ComparisonExpression) {
+				ComparisonExpression comparison = (ComparisonExpression)expression;
 
-				if ((comparison.l() is WPy && (comparison.G() is joa || (comparison.h() == WMj.IN && comparison.G() is WPc))) || ((comparison.l() is joa || (comparison.h() == WMj.IN && comparison.l() is WPc)) && comparison.G() is WPy)) {
+				if ((comparison.l() is ColumnReference && (comparison.G() is Literal || (comparison.h() == ComparisonOperator.IN && comparison.G() is ValueList))) || ((comparison.l() is Literal || (comparison.h() == ComparisonOperator.IN && comparison.l() is ValueList)) && comparison.G() is ColumnReference)) {
 					string column = "";
 					string value = "";
-					WMj op = comparison.h();
+					ComparisonOperator op = comparison.h();
 
-					if (comparison.l() is WPy) {
-						column = ((WPy)comparison.l()).r();
-						value = ((comparison.G() is WPc) ? JoinValues(((WPc)comparison.G()).T()) : ((joa)comparison.G()).dB().e(""));
+					if (comparison.l() is ColumnReference) {
+						column = ((ColumnReference)comparison.l()).r();
+						value = ((comparison.G() is ValueList) ? JoinValues(((ValueList)comparison.G()).T()) : ((Literal)comparison.G()).Value().e(""));
 					} else {
-						column = ((WPy)comparison.G()).r();
-						value = ((comparison.l() is WPc) ? JoinValues(((WPc)comparison.l()).T()) : ((joa)comparison.l()).dB().e(""));
+						column = ((ColumnReference)comparison.G()).r();
+						value = ((comparison.l() is ValueList) ? JoinValues(((ValueList)comparison.l()).T()) : ((Literal)comparison.l()).Value().e(""));
 
-						if (op == WMj.LESS_THAN) {
-							op = WMj.GREATER_THAN;
-						} else if (op == WMj.GREATER_THAN) {
-							op = WMj.LESS_THAN;
-						} else if (op == WMj.LESS_THAN_OR_EQUAL_TO) {
-							op = WMj.GREATER_THAN_OR_EQUAL_TO;
-						} else if (op == WMj.GREATER_THAN_OR_EQUAL_TO) {
-							op = WMj.LESS_THAN_OR_EQUAL_TO;
+						if (op == ComparisonOperator.LESS_THAN) {
+							op = ComparisonOperator.GREATER_THAN;
+						} else if (op == ComparisonOperator.GREATER_THAN) {
+							op = ComparisonOperator.LESS_THAN;
+						} else if (op == ComparisonOperator.LESS_THAN_OR_EQUAL_TO) {
+							op = ComparisonOperator.GREATER_THAN_OR_EQUAL_TO;
+						} else if (op == ComparisonOperator.GREATER_THAN_OR_EQUAL_TO) {
+							op = ComparisonOperator.LESS_THAN_OR_EQUAL_TO;
 						}
 					}
 
-					if (passThrough || ((Ro.uN(column, "classname") || Ro.uN(column, "classid")) && op == WMj.EQUAL_TO)) {
+					if (passThrough || ((Ro.uN(column, "classname") || Ro.uN(column, "classid")) && op == ComparisonOperator.EQUAL_TO)) {
 						request.Set(column, value);
-					} else if ((lVc.s(column, "id") || lVc.s(column, tableName + "id")) && op == WMj.EQUAL_TO) {
+					} else if ((lVc.s(column, "id") || lVc.s(column, tableName + "id")) && op == ComparisonOperator.EQUAL_TO) {
 						if (!Ro.uN(tableName, "ReceivePaymentToDeposit")) {
 							recordId = value;
 							isTableId = lVc.s(column, tableName + "id");
 						}
 					} else if (lVc.s(column, "timemodified")) {
-						if (op == WMj.GREATER_THAN_OR_EQUAL_TO || op == WMj.GREATER_THAN) {
-							if (op == WMj.GREATER_THAN) {
+						if (op == ComparisonOperator.GREATER_THAN_OR_EQUAL_TO || op == ComparisonOperator.GREATER_THAN) {
+							if (op == ComparisonOperator.GREATER_THAN) {
 								Ty time = Ty.Q(value);
 								time.rQ(1);
 								value = time.RB("");
 							}
 
 							modifiedFrom = value;
-						} else if (op == WMj.LESS_THAN_OR_EQUAL_TO || op == WMj.LESS_THAN) {
-							if (op == WMj.LESS_THAN) {
+						} else if (op == ComparisonOperator.LESS_THAN_OR_EQUAL_TO || op == ComparisonOperator.LESS_THAN) {
+							if (op == ComparisonOperator.LESS_THAN) {
 								Ty time = Ty.Q(value);
 								time.rQ(-1);
 								value = time.RB("");
@@ -632,15 +632,15 @@ namespace rqo240H {
 							modifiedTo = value;
 						}
 					} else if (lVc.s(column, "date") || lVc.s(column, "txndate")) {
-						if (op == WMj.GREATER_THAN_OR_EQUAL_TO) {
+						if (op == ComparisonOperator.GREATER_THAN_OR_EQUAL_TO) {
 							dateFrom = value;
-						} else if (op == WMj.GREATER_THAN) {
+						} else if (op == ComparisonOperator.GREATER_THAN) {
 							Ty date = Ty.Q(value);
 							date.F(1);
 							dateFrom = date.RB("yyyy-MM-dd");
-						} else if (op == WMj.LESS_THAN_OR_EQUAL_TO) {
+						} else if (op == ComparisonOperator.LESS_THAN_OR_EQUAL_TO) {
 							dateTo = value;
-						} else if (op == WMj.LESS_THAN) {
+						} else if (op == ComparisonOperator.LESS_THAN) {
 							Ty date = Ty.Q(value);
 							date.F(-1);
 							dateTo = date.RB("yyyy-MM-dd");
@@ -648,71 +648,71 @@ namespace rqo240H {
 							dateFrom = value;
 							dateTo = value;
 						}
-					} else if ((lVc.s(column, "name") || lVc.s(column, "fullname") || lVc.s(column, "parentname") || lVc.s(column, "Initial")) && (op == WMj.EQUAL_TO || op == WMj.LIKE)) {
+					} else if ((lVc.s(column, "name") || lVc.s(column, "fullname") || lVc.s(column, "parentname") || lVc.s(column, "Initial")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
 						if (lVc.s(column, "parentname")) {
-							if (op == WMj.EQUAL_TO) {
+							if (op == ComparisonOperator.EQUAL_TO) {
 								nameMatch = "STARTSWITH";
 
 								if (!value.EndsWith(":")) {
 									value += ":";
 								}
 							}
-						} else if (op == WMj.EQUAL_TO) {
+						} else if (op == ComparisonOperator.EQUAL_TO) {
 							nameMatch = "EXACT";
-						} else if (op == WMj.LIKE) {
+						} else if (op == ComparisonOperator.LIKE) {
 							nameMatch = GetMatchCriterion(value);
 							value = StripWildcards(value);
 						}
 
 						nameValue = value;
-					} else if ((lVc.s(column, "referencenumber") || lVc.s(column, "refnumber")) && (op == WMj.EQUAL_TO || op == WMj.LIKE)) {
-						if (op == WMj.EQUAL_TO) {
+					} else if ((lVc.s(column, "referencenumber") || lVc.s(column, "refnumber")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
+						if (op == ComparisonOperator.EQUAL_TO) {
 							refNumberMatch = "EXACT";
-						} else if (op == WMj.LIKE) {
+						} else if (op == ComparisonOperator.LIKE) {
 							refNumberMatch = GetMatchCriterion(value);
 							value = StripWildcards(value);
 						}
 
 						refNumberValue = value;
 					} else if (lVc.s(column, "balance")) {
-						if (op == WMj.EQUAL_TO) {
+						if (op == ComparisonOperator.EQUAL_TO) {
 							balanceExact = value;
-						} else if (op == WMj.GREATER_THAN || op == WMj.GREATER_THAN_OR_EQUAL_TO) {
+						} else if (op == ComparisonOperator.GREATER_THAN || op == ComparisonOperator.GREATER_THAN_OR_EQUAL_TO) {
 							balanceFrom = value;
-						} else if (op == WMj.LESS_THAN || op == WMj.LESS_THAN_OR_EQUAL_TO) {
+						} else if (op == ComparisonOperator.LESS_THAN || op == ComparisonOperator.LESS_THAN_OR_EQUAL_TO) {
 							balanceTo = value;
 						}
-					} else if ((lVc.s(column, "entity") || lVc.s(column, "entityid")) && (op == WMj.EQUAL_TO || op == WMj.LIKE)) {
+					} else if ((lVc.s(column, "entity") || lVc.s(column, "entityid")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
 						entityValue = GetFilterValue(column, value, "entity", "entityid", op);
 						entityFilterType = GetFilterType(column, value, "entity", "entityid", op);
-					} else if ((lVc.s(column, "item") || lVc.s(column, "itemid")) && (op == WMj.EQUAL_TO || op == WMj.LIKE)) {
+					} else if ((lVc.s(column, "item") || lVc.s(column, "itemid")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
 						itemValue = GetFilterValue(column, value, "item", "itemid", op);
 						itemFilterType = GetFilterType(column, value, "item", "itemid", op);
-					} else if ((lVc.s(column, "account") || lVc.s(column, "accountid")) && (op == WMj.EQUAL_TO || op == WMj.LIKE)) {
+					} else if ((lVc.s(column, "account") || lVc.s(column, "accountid")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
 						accountValue = GetFilterValue(column, value, "account", "accountid", op);
 						accountFilterType = GetFilterType(column, value, "account", "accountid", op);
-					} else if ((lVc.s(column, "class") || lVc.s(column, "classid")) && (op == WMj.EQUAL_TO || op == WMj.LIKE)) {
+					} else if ((lVc.s(column, "class") || lVc.s(column, "classid")) && (op == ComparisonOperator.EQUAL_TO || op == ComparisonOperator.LIKE)) {
 						classValue = GetFilterValue(column, value, "class", "classid", op);
 						classFilterType = GetFilterType(column, value, "class", "classid", op);
-					} else if (lVc.s(column, "PaidStatus") && op == WMj.EQUAL_TO) {
+					} else if (lVc.s(column, "PaidStatus") && op == ComparisonOperator.EQUAL_TO) {
 						if (value.Equals("1") || Ro.uN(value, "true") || Ro.uN(value, "t")) {
 							paidStatus = "PAID";
 						} else if (value.Equals("0") || Ro.uN(value, "false") || Ro.uN(value, "f")) {
 							paidStatus = "UNPAID";
 						}
-					} else if (lVc.s(column, "ActiveStatus") && op == WMj.EQUAL_TO) {
+					} else if (lVc.s(column, "ActiveStatus") && op == ComparisonOperator.EQUAL_TO) {
 						if (value.Equals("1") || Ro.uN(value, "true") || Ro.uN(value, "t")) {
 							activeStatus = "ACTIVE";
 						} else if (value.Equals("0") || Ro.uN(value, "false") || Ro.uN(value, "f")) {
 							activeStatus = "INACTIVE";
 						}
-					} else if ((lVc.s(column, "TxnDelType") || lVc.s(column, "ListDelType")) && op == WMj.EQUAL_TO) {
+					} else if ((lVc.s(column, "TxnDelType") || lVc.s(column, "ListDelType")) && op == ComparisonOperator.EQUAL_TO) {
 						deletedTypes.cP((deletedTypes.l() > 0) ? ("," + value) : value);
-					} else if (lVc.s(column, "Type") && op == WMj.EQUAL_TO) {
+					} else if (lVc.s(column, "Type") && op == ComparisonOperator.EQUAL_TO) {
 						types.cP((types.l() > 0) ? ("," + value) : value);
-					} else if (lVc.s(column, "DetailLevel") && op == WMj.EQUAL_TO) {
+					} else if (lVc.s(column, "DetailLevel") && op == ComparisonOperator.EQUAL_TO) {
 						detailLevel = value;
-					} else if (Ro.uN(request.Get("objecttype"), "transaction") && lVc.s(column, "PostingStatus") && op == WMj.EQUAL_TO) {
+					} else if (Ro.uN(request.Get("objecttype"), "transaction") && lVc.s(column, "PostingStatus") && op == ComparisonOperator.EQUAL_TO) {
 						postingStatus = value;
 					}
 				}
@@ -751,28 +751,28 @@ namespace rqo240H {
 			return result;
 		}
 
-		private string GetFilterValue(string column, string value, string nameColumn, string idColumn, WMj op) {
+		private string GetFilterValue(string column, string value, string nameColumn, string idColumn, ComparisonOperator op) {
 			string result = "";
 
-			if (lVc.s(column, nameColumn) && op == WMj.EQUAL_TO) {
+			if (lVc.s(column, nameColumn) && op == ComparisonOperator.EQUAL_TO) {
 				result = value;
-			} else if (lVc.s(column, nameColumn) && op == WMj.LIKE && value.EndsWith(":%")) {
+			} else if (lVc.s(column, nameColumn) && op == ComparisonOperator.LIKE && value.EndsWith(":%")) {
 				result = lVc.i(value, 0, value.Length - 2);
-			} else if (lVc.s(column, idColumn) && op == WMj.EQUAL_TO) {
+			} else if (lVc.s(column, idColumn) && op == ComparisonOperator.EQUAL_TO) {
 				result = value;
 			}
 
 			return result;
 		}
 
-		private string GetFilterType(string column, string value, string nameColumn, string idColumn, WMj op) {
+		private string GetFilterType(string column, string value, string nameColumn, string idColumn, ComparisonOperator op) {
 			string result = "";
 
-			if (lVc.s(column, nameColumn) && op == WMj.EQUAL_TO) {
+			if (lVc.s(column, nameColumn) && op == ComparisonOperator.EQUAL_TO) {
 				result = "Name";
-			} else if (lVc.s(column, nameColumn) && op == WMj.LIKE && value.EndsWith(":%")) {
+			} else if (lVc.s(column, nameColumn) && op == ComparisonOperator.LIKE && value.EndsWith(":%")) {
 				result = "NameWithChildren";
-			} else if (lVc.s(column, idColumn) && op == WMj.EQUAL_TO) {
+			} else if (lVc.s(column, idColumn) && op == ComparisonOperator.EQUAL_TO) {
 				result = "ID";
 			}
 
@@ -791,8 +791,8 @@ namespace rqo240H {
 			return result;
 		}
 
-		private void AddNameValuePairs(AttributeBag request, WMZ query, string columnName, string elementName, string nameKey, string valueKey, string format) {
-			string content = qB.eF(query.da(), columnName);
+		private void AddNameValuePairs(AttributeBag request, SelectStatement query, string columnName, string elementName, string nameKey, string valueKey, string format) {
+			string content = qB.eF(query.Columns(), columnName);
 
 			if (!Ro.bo(content)) {
 				int count;
@@ -868,7 +868,7 @@ namespace rqo240H {
 			return result;
 		}
 
-		private void AddChildTables(WMZ query, AttributeBag request) {
+		private void AddChildTables(SelectStatement query, AttributeBag request) {
 			if (Ro.bo(aggregateColumns) || Ro.bo(childTables)) {
 				return;
 			}
@@ -894,7 +894,7 @@ namespace rqo240H {
 						}
 					}
 
-					string content = qB.eF(query.da(), child.W);
+					string content = qB.eF(query.Columns(), child.W);
 
 					if (!Ro.bo(content)) {
 						deleteAbsentLines = deleteAbsentLines + child.o + ",";
@@ -1026,11 +1026,11 @@ namespace rqo240H {
 			return result;
 		}
 
-		private string JoinValues(WKj[] values) {
+		private string JoinValues(SqlExpression[] values) {
 			lVn builder = new lVn();
 
 			for (int i = 0; i < values.Length; i++) {
-				builder.cP(values[i].dB().e("")).cP(",");
+				builder.cP(values[i].Value().e("")).cP(",");
 			}
 
 			if (builder.l() > 0) {

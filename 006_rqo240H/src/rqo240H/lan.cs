@@ -40,7 +40,7 @@ namespace rqo240H
             {
                 requestName = "qbAdd" + this.did;
                 string objectPrefix = lax.x(this.did);
-                string existingId = qB.eF(this.P.e().da(), objectPrefix + "id");
+                string existingId = qB.eF(this.P.e().Columns(), objectPrefix + "id");
                 if (!Ro.bo(existingId))
                 {
                     requestName = "qbUpdate" + this.did;
@@ -76,7 +76,7 @@ namespace rqo240H
             throw CodedErrors.F(statusCode, arg, array);
         }
         base.q.Clear();
-        if (this.P.my() != null && this.P.my().p() != null)
+        if (this.P.AsInsert() != null && this.P.AsInsert().p() != null)
         {
             isBulk = true;
             bool loadsLookups = Ro.Mi(new string[]
@@ -88,7 +88,7 @@ namespace rqo240H
                     "SalesReceipts",
                     "InventoryAdjustments",
                     "PurchaseOrders"
-            }, this.P.my().b(), true);
+            }, this.P.AsInsert().b(), true);
             int batchSize = Ro.um(this.dic.GetSetting("batchsize"), 0);
             if (batchSize == 0 || batchSize > 500)
             {
@@ -96,15 +96,15 @@ namespace rqo240H
             }
             this.dib.Set("batchsize", string.Concat(batchSize));
             session = this.dic.GetSession();
-            string sourceQuery = this.P.my().p().dm().M();
+            string sourceQuery = this.P.AsInsert().p().Table().M();
             qF rows = null;
             try
             {
                 if (loadsLookups)
                 {
-                    this.AddLookupColumns(session.mR(jou.p(sourceQuery).y()), this.P.my().b());
+                    this.AddLookupColumns(session.mR(TableReference.p(sourceQuery).y()), this.P.AsInsert().b());
                 }
-                rows = session.mR(jou.p(sourceQuery).y());
+                rows = session.mR(TableReference.p(sourceQuery).y());
             }
             catch (Exception ex)
             {
@@ -113,7 +113,7 @@ namespace rqo240H
             if (rows != null && rows.mR() > 0)
             {
                 lVj singleValues = new lVj();
-                qS schema = new qS(rows, this.P.my().p().da(), this.P.my().da(), this.P.my().dm(), this.dic);
+                qS schema = new qS(rows, this.P.AsInsert().p().Columns(), this.P.AsInsert().Columns(), this.P.AsInsert().Table(), this.dic);
                 while (rows.YZ())
                 {
                     AttributeBag row = base.o.NewInput();
@@ -186,12 +186,12 @@ namespace rqo240H
                         {
                             values.T(values.l() - 2);
                         }
-                        string sql = "INSERT INTO " + this.P.my().dm().M() + " (" + columns.ToString() + ") VALUES (" + values.ToString() + ")";
-                        WZD statement = WZD.b(sql);
+                        string sql = "INSERT INTO " + this.P.AsInsert().Table().M() + " (" + columns.ToString() + ") VALUES (" + values.ToString() + ")";
+                        ParsedStatement statement = ParsedStatement.b(sql);
                         row.Set("isParentBulk", "true");
                         try
                         {
-                            this.ExecuteRequest(isBulk, builder, statement.my(), requestName, session, row);
+                            this.ExecuteRequest(isBulk, builder, statement.AsInsert(), requestName, session, row);
                         }
                         catch (OperationException ex)
                         {
@@ -225,10 +225,10 @@ namespace rqo240H
         }
         else
         {
-            this.ExecuteRequest(isBulk, builder, this.P.my(), requestName, session, this.dib);
+            this.ExecuteRequest(isBulk, builder, this.P.AsInsert(), requestName, session, this.dib);
         }
     }
-    private void ExecuteRequest(bool isBulk, lSj builder, WPe statement, string requestName, qK session, AttributeBag input)
+    private void ExecuteRequest(bool isBulk, lSj builder, InsertStatement statement, string requestName, qK session, AttributeBag input)
     {
         builder.djd = this.dic;
         if (isBulk)

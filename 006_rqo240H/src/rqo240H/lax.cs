@@ -22,7 +22,7 @@ namespace rqo240H {
 		protected internal OperationContext o;
 		protected internal AttributeBag dib;
 		protected internal OperationConnection dic;
-		protected internal WZD P;
+		protected internal ParsedStatement P;
 		protected internal string W = "";
 		protected internal string did = "";
 		protected internal string die = "";
@@ -56,7 +56,7 @@ namespace rqo240H {
 
 		/// <summary>Reads the statement and the object the script names.</summary>
 		protected internal void s (OperationContext c) {
-			P = (WZD) c.GetObject ("statement");
+			P = (ParsedStatement) c.GetObject ("statement");
 			W = global::rqo240H.Ro.uo (dib.Get ("objecttype"), "");
 			did = global::rqo240H.Ro.uo (dib.Get ("objectname"), "");
 			die = global::rqo240H.Ro.uo (dib.Get ("lineitemname"), "");

@@ -7,25 +7,25 @@ namespace rqo240H {
 		public static jjT s (string name, Kh table) { return table.G (name); }
 
 		/// <summary>The value a column list gives the named column, or null.</summary>
-		public static string eF (WKh<WKl> columns, string name) {
-			foreach (WKl item in columns.G ())
+		public static string eF (SqlList<ColumnItem> columns, string name) {
+			foreach (ColumnItem item in columns.G ())
 				if (string.Equals (item.r (), name, StringComparison.OrdinalIgnoreCase)) return item.h ().e ("");
 			return null;
 		}
 
 		/// <summary>The columns an UPDATE sets to NULL, comma separated.</summary>
-		public static string E (joR statement) {
+		public static string E (UpdateStatement statement) {
 			string names = "";
-			foreach (WKl item in statement.da ().G ())
-				if (item.h ().u () == joS.NULL) names += (names.Length > 0 ? "," : "") + item.r ();
+			foreach (ColumnItem item in statement.Columns ().G ())
+				if (item.h ().u () == ValueKind.NULL) names += (names.Length > 0 ? "," : "") + item.r ();
 			return names;
 		}
 
 		/// <summary>The select columns that call the function (e.g. COUNT).</summary>
-		public static Wii<string> F (string function, WMZ statement) {
+		public static Wii<string> F (string function, SelectStatement statement) {
 			Wii<string> names = new Wii<string> ();
-			foreach (WKl item in statement.da ().G ())
-				if (item is WKG && string.Equals (item.r (), function, StringComparison.OrdinalIgnoreCase)) names.Add (item.r ());
+			foreach (ColumnItem item in statement.Columns ().G ())
+				if (item is FunctionCall && string.Equals (item.r (), function, StringComparison.OrdinalIgnoreCase)) names.Add (item.r ());
 			return names;
 		}
 
@@ -40,7 +40,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>Binds the parameter values to the statement's parameter markers, in order.</summary>
-		public static void A (WZD statement, jlx args, object variables) {
+		public static void A (ParsedStatement statement, jlx args, object variables) {
 			if (args == null) return;
 			for (int i = 0; i < statement.J () && i < args.values.Length; i++) statement.L (i, args.values [i]);
 		}

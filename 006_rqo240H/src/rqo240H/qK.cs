@@ -33,10 +33,10 @@ namespace rqo240H {
 
 	/// <summary>INSERT ... SELECT: the target columns (biz) the source columns (bja) go to, by position.</summary>
 	internal class qS {
-		public WKl[] bja;
+		public ColumnItem[] bja;
 		public jjT[] biz;
-		public qS (qF rows, WKh<WKl> sourceColumns, WKh<WKl> targetColumns, jou table, OperationConnection connection) {
-			bja = new WKl[targetColumns.u ()];
+		public qS (qF rows, SqlList<ColumnItem> sourceColumns, SqlList<ColumnItem> targetColumns, TableReference table, OperationConnection connection) {
+			bja = new ColumnItem[targetColumns.u ()];
 			biz = new jjT[targetColumns.u ()];
 			for (int i = 0; i < bja.Length; i++) {
 				bja [i] = targetColumns.s (i);

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	// The SQL engine of 006: statements parsed into the tree lSj/lan/WVD read, WHERE rules, catalog and execution.
+	// The SQL engine of 006: statements parsed into the tree SqlRequestBuilder/lan/WVD read, WHERE rules, catalog and execution.
 	public class SqlTests
 	{
 		[Fact]
@@ -214,9 +214,9 @@ namespace Tests
 			Assert.Throws<System.Data.Common.DialectException>(() => new rqo200N.SqliteDialect().ReadAlterAction(new System.Data.Common.Parser("DROP COLUMN x")));
 		}
 
-		private static lSj Where(string sql)
+		private static SqlRequestBuilder Where(string sql)
 		{
-			lSj builder = new lSj();
+			SqlRequestBuilder builder = new SqlRequestBuilder();
 			builder.F("Invoice");
 			builder.V(ParsedStatement.b(sql).e(), new AttributeBag());
 			return builder;
@@ -226,33 +226,33 @@ namespace Tests
 		public void WhereCriteriaBecomeQueryFilters()
 		{
 			Assert.Equal("A1", Where("SELECT * FROM Invoices WHERE ID = 'A1'").b());
-			Assert.True(Where("SELECT * FROM Invoices WHERE InvoiceId = 'A1'").ba());
-			lSj name = Where("SELECT * FROM Invoices WHERE Name LIKE 'Ac%' AND ReferenceNumber = 'R-7'");
+			Assert.True(Where("SELECT * FROM Invoices WHERE InvoiceId = 'A1'").IsTableId());
+			SqlRequestBuilder name = Where("SELECT * FROM Invoices WHERE Name LIKE 'Ac%' AND ReferenceNumber = 'R-7'");
 			Assert.Equal("STARTSWITH", name.i());
 			Assert.Equal("Ac", name.r());
 			Assert.Equal("EXACT", name.N());
 			Assert.Equal("R-7", name.O());
 			// What OR joins narrows no request: the rows are filtered afterwards.
-			lSj either = Where("SELECT * FROM Invoices WHERE Name = 'Ac' OR ReferenceNumber = 'R-7' OR ID = 'A1'");
+			SqlRequestBuilder either = Where("SELECT * FROM Invoices WHERE Name = 'Ac' OR ReferenceNumber = 'R-7' OR ID = 'A1'");
 			Assert.Null(either.r());
 			Assert.Null(either.O());
 			Assert.Empty(either.b());
-			lSj dates = Where("SELECT * FROM Invoices WHERE '2020-01-01' < TxnDate AND Date <= '2020-02-01' AND TimeModified > '2020-03-01T10:00:00'");
+			SqlRequestBuilder dates = Where("SELECT * FROM Invoices WHERE '2020-01-01' < TxnDate AND Date <= '2020-02-01' AND TimeModified > '2020-03-01T10:00:00'");
 			Assert.Equal("2020-01-02", dates.l());
 			Assert.Equal("2020-02-01", dates.M());
 			Assert.Equal("2020-03-01T10:00:01", dates.p());
-			lSj balance = Where("SELECT * FROM Invoices WHERE Balance >= 10 AND Balance < 100 AND ActiveStatus = 'false' AND Type = 'A' AND Type = 'B'");
+			SqlRequestBuilder balance = Where("SELECT * FROM Invoices WHERE Balance >= 10 AND Balance < 100 AND ActiveStatus = 'false' AND Type = 'A' AND Type = 'B'");
 			Assert.Equal("10", balance.D());
 			Assert.Equal("100", balance.u());
-			Assert.Equal("INACTIVE", balance.bM());
-			Assert.Equal("A,B", balance.bl());
-			lSj entity = Where("SELECT * FROM Invoices WHERE Entity LIKE 'Acme:%' AND ItemId = '8' AND NOT Name = 'x'");
+			Assert.Equal("INACTIVE", balance.ActiveStatus());
+			Assert.Equal("A,B", balance.Types());
+			SqlRequestBuilder entity = Where("SELECT * FROM Invoices WHERE Entity LIKE 'Acme:%' AND ItemId = '8' AND NOT Name = 'x'");
 			Assert.Equal("Acme", entity.y());
 			Assert.Equal("NameWithChildren", entity.bH());
 			Assert.Equal("ID", entity.bj());
 			Assert.Null(entity.r());
-			Assert.Equal("CountOnly", Where("SELECT COUNT(*) FROM Invoices").bW());
-			Assert.Equal("InlineCount", Where("SELECT Name, COUNT(*) FROM Invoices").bW());
+			Assert.Equal("CountOnly", Where("SELECT COUNT(*) FROM Invoices").CountModeName());
+			Assert.Equal("InlineCount", Where("SELECT Name, COUNT(*) FROM Invoices").CountModeName());
 		}
 	}
 }

@@ -24,7 +24,7 @@ namespace rqo220j
 		public void c(OperationContext context)
 		{
 			string methodName = "";
-			lSj query = this.A(context);
+			SqlRequestBuilder query = this.A(context);
 			query.p("selectindividualcolumns");
 			if (!this.W.Equals("KnownList") && !this.W.Equals("KnownTransaction") && !this.W.Equals("LineItem"))
 			{

@@ -31,9 +31,9 @@ namespace rqo220j
 		public void X(OperationContext context)
 		{
 			string methodName = "";
-			lSj query = this.A(context);
+			SqlRequestBuilder query = this.A(context);
 			query.V(P.e(), dib);
-			string selectMode = query.bW();
+			string selectMode = query.CountModeName();
 			Wii<string> countColumns = new Wii<string>();
 			string includeRetElements = query.V();
 			string id = query.b();
@@ -170,8 +170,8 @@ namespace rqo220j
 					}
 				}
 			}
-			dib.Set("PaidStatus", query.bX());
-			dib.Set("ActiveStatus", query.bM());
+			dib.Set("PaidStatus", query.PaidStatus());
+			dib.Set("ActiveStatus", query.ActiveStatus());
 			if (P.e().limit > 0)
 			{
 				dib.Set("maxresults", string.Concat(P.e().limit));
@@ -252,9 +252,9 @@ namespace rqo220j
 			{
 				dib.Set("itemtype", query.bj());
 			}
-			if (!Ro.bo(query.bV()))
+			if (!Ro.bo(query.AccountValue()))
 			{
-				dib.Set("account", query.bV());
+				dib.Set("account", query.AccountValue());
 			}
 			else
 			{
@@ -264,33 +264,33 @@ namespace rqo220j
 			{
 				dib.Set("accounttype", query.bp());
 			}
-			if (!Ro.bo(query.bb()))
+			if (!Ro.bo(query.ClassValue()))
 			{
-				dib.Set("class", query.bb());
+				dib.Set("class", query.ClassValue());
 			}
 			else
 			{
 				dib.Remove("class");
 			}
-			if (!Ro.bo(query.bf()))
+			if (!Ro.bo(query.ClassFilterType()))
 			{
-				dib.Set("classtype", query.bf());
+				dib.Set("classtype", query.ClassFilterType());
 			}
 			if (!Ro.bo(query.bs()))
 			{
 				dib.Set("deltype", query.bs());
 			}
-			if (!Ro.bo(query.bl()))
+			if (!Ro.bo(query.Types()))
 			{
-				dib.Set("txntype", query.bl());
+				dib.Set("txntype", query.Types());
 			}
 			if (!Ro.bo(query.bg()))
 			{
 				dib.Set("detaillevel", query.bg());
 			}
-			if (!Ro.bo(query.bk()))
+			if (!Ro.bo(query.PostingStatus()))
 			{
-				dib.Set("postingstatus", query.bk());
+				dib.Set("postingstatus", query.PostingStatus());
 			}
 			string tableName = P.e().b();
 			if (Ro.uN(tableName, "templates"))
@@ -359,9 +359,9 @@ namespace rqo220j
 			}
 		}
 
-		private static bool j_yH(lSj query)
+		private static bool j_yH(SqlRequestBuilder query)
 		{
-			return !query.ba();
+			return !query.IsTableId();
 		}
 
 		public string mj()

@@ -32,7 +32,7 @@ namespace rqo220j
 		public void c(OperationContext b)
 		{
 			string text = "";
-			lSj builder = this.A(b);
+			SqlRequestBuilder builder = this.A(b);
 			builder.T((DeleteStatement)P.e());
 			string text2 = builder.b();
 			bool flag = Ro.bo(text2);

@@ -157,7 +157,7 @@ namespace rqo240H {
 		internal List<AttributeBag> rows = new List<AttributeBag> ();
 	}
 
-	/// <summary>The columns of a table, by name, as lSj reads them.</summary>
+	/// <summary>The columns of a table, by name, as SqlRequestBuilder reads them.</summary>
 	internal class Kh {
 		private jjT[] columns;
 		public Kh (jjT[] columns) { this.columns = columns; }

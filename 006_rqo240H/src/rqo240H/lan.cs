@@ -28,7 +28,7 @@ namespace rqo240H
         bool isBulk = false;
         int lineNumber = 1;
         qK session = null;
-        lSj builder = this.A(c);
+        SqlRequestBuilder builder = this.A(c);
         builder.p("selectindividualcolumns");
         if (this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
         {
@@ -228,9 +228,9 @@ namespace rqo240H
             this.ExecuteRequest(isBulk, builder, this.P.AsInsert(), requestName, session, this.dib);
         }
     }
-    private void ExecuteRequest(bool isBulk, lSj builder, InsertStatement statement, string requestName, qK session, AttributeBag input)
+    private void ExecuteRequest(bool isBulk, SqlRequestBuilder builder, InsertStatement statement, string requestName, qK session, AttributeBag input)
     {
-        builder.djd = this.dic;
+        builder.connection = this.dic;
         if (isBulk)
         {
             input.Remove("property");

@@ -15,7 +15,7 @@ namespace rqo240H {
 	/// <summary>
 	/// The base of the SQL statement executors (INSERT lan, SELECT, UPDATE, DELETE) and of the schema procedures:
 	/// reads the operation's input (dib), the connection (dic), the statement (P) and the object it works on (W the
-	/// object type, did the object name, die the line item), builds the request with lSj, runs the qb… operation the
+	/// object type, did the object name, die the line item), builds the request with SqlRequestBuilder, runs the qb… operation the
 	/// registry (dif) names and writes back the records it returns.
 	/// </summary>
 	internal partial class lax {
@@ -70,9 +70,9 @@ namespace rqo240H {
 		}
 
 		/// <summary>A request builder for the statement's table.</summary>
-		protected internal lSj A (OperationContext c) {
-			lSj builder = new lSj ();
-			builder.djd = dic;
+		protected internal SqlRequestBuilder A (OperationContext c) {
+			SqlRequestBuilder builder = new SqlRequestBuilder ();
+			builder.connection = dic;
 			builder.r ((Kh) c.GetObject ("table"));
 			builder.F (P.e ().b ());
 			builder.y (dib.Get ("customfieldformat"));
@@ -240,7 +240,7 @@ namespace rqo240H {
 			}
 		}
 
-		/// <summary>Replaces the first occurrence of a text; an empty text to find (lSj's default prefix list) changes nothing.</summary>
+		/// <summary>Replaces the first occurrence of a text; an empty text to find (SqlRequestBuilder's default prefix list) changes nothing.</summary>
 		protected internal static string A (string text, string find, string replacement) {
 			int at = find.Length == 0 ? -1 : text.IndexOf (find, StringComparison.Ordinal);
 			return at < 0 ? text : text.Substring (0, at) + replacement + text.Substring (at + find.Length);

@@ -7,8 +7,8 @@ namespace rqo240H {
 	/// <summary>How a query counts its rows: Page = rows and their count, InlinePage = the count only.</summary>
 	internal enum Hj { None, Page, InlinePage }
 
-	/// <summary>The base of the statement-to-request builders (lSj).</summary>
-	internal abstract class qh { }
+	/// <summary>The base of the statement-to-request builders (SqlRequestBuilder).</summary>
+	internal abstract class RequestBuilderBase { }
 
 	/// <summary>The query session of a connection: runs a SELECT on the connection's provider.</summary>
 	internal class qK {

@@ -1,8 +1,8 @@
 using System;
 
 namespace rqo240H {
-	internal partial class lSj : qh {
-		protected internal OperationConnection djd;
+	internal partial class SqlRequestBuilder : RequestBuilderBase {
+		protected internal OperationConnection connection;
 		private Kh table = null;
 		private string selectColumns = "";
 		private string selectMode = "";
@@ -158,12 +158,12 @@ namespace rqo240H {
 			return result;
 		}
 
-		public string bV() {
+		public string AccountValue() {
 			string result = accountValue;
 			return result;
 		}
 
-		public string bb() {
+		public string ClassValue() {
 			string result = classValue;
 			return result;
 		}
@@ -183,7 +183,7 @@ namespace rqo240H {
 			return result;
 		}
 
-		public string bf() {
+		public string ClassFilterType() {
 			string result = classFilterType;
 			return result;
 		}
@@ -193,17 +193,17 @@ namespace rqo240H {
 			return result;
 		}
 
-		public string bl() {
+		public string Types() {
 			string result = types.ToString();
 			return result;
 		}
 
-		public string bX() {
+		public string PaidStatus() {
 			string result = paidStatus;
 			return result;
 		}
 
-		public string bM() {
+		public string ActiveStatus() {
 			string result = activeStatus;
 			return result;
 		}
@@ -213,17 +213,17 @@ namespace rqo240H {
 			return result;
 		}
 
-		public string bk() {
+		public string PostingStatus() {
 			string result = postingStatus;
 			return result;
 		}
 
-		public bool ba() {
+		public bool IsTableId() {
 			bool result = isTableId;
 			return result;
 		}
 
-		public string bW() {
+		public string CountModeName() {
 			string result;
 			if (countMode == Hj.Page) {
 				result = "InlineCount";
@@ -982,7 +982,7 @@ namespace rqo240H {
 			AttributeBag[] rows;
 
 			try {
-				rows = WGy.F(djd.GetSession(), tempTable, tempTable, "", true, true);
+				rows = WGy.F(connection.GetSession(), tempTable, tempTable, "", true, true);
 
 				for (int i = 0; i < rows.Length; i++) {
 					AttributeBag row = rows[i];

@@ -49,9 +49,9 @@ namespace Tests
 				Assert.Equal(MornitorService.STATE_STARTED, service.GetState());
 
 				// The service's copy listens on the saved port and takes the saved user.
-				var connection = new ec(new Dictionary<string, string> { { "URL", "http://127.0.0.1:" + port }, { "User", "alice" }, { "Password", "secret" } });
+				var connection = new ProviderConnection(new Dictionary<string, string> { { "URL", "http://127.0.0.1:" + port }, { "User", "alice" }, { "Password", "secret" } });
 				WVD provider = new WVD(connection, null);
-				Func<string, yj> run = sql => provider.Ua(new eP(sql), new jlx(), 0);
+				Func<string, StatementResult> run = sql => provider.Ua(new StatementCommand(sql), new ParameterValues(), 0);
 				Assert.Equal(1, run("INSERT INTO Customers (Name) VALUES ('Acme')").AffectedRows);
 				Assert.Equal(1, run("INSERT INTO Customers (Name) VALUES ('Bolt')").AffectedRows);
 				Assert.Equal(new[] { "Acme", "Bolt" }, run("SELECT Name FROM Customers").Rows.Select(r => (string)r[0]));

@@ -14,18 +14,18 @@ namespace Tests
 
 		public LineActionTests(OdbcTests.StandIn quickBooks)
 		{
-			provider = new WVD(new ec(quickBooks.Values()), null);
+			provider = new WVD(new ProviderConnection(quickBooks.Values()), null);
 		}
 
-		yj Run(string sql)
+		StatementResult Run(string sql)
 		{
-			return provider.Ua(new eP(sql), new jlx(), 0);
+			return provider.Ua(new StatementCommand(sql), new ParameterValues(), 0);
 		}
 
 		// The rows of a table whose ID starts with the record's id, as column name → value.
 		List<Dictionary<string, object>> Lines(string table, string record)
 		{
-			yj result = Run("SELECT * FROM " + table);
+			StatementResult result = Run("SELECT * FROM " + table);
 			return result.Rows.Select(r => result.Columns.Select((c, i) => new { c.Name, Value = r[i] }).ToDictionary(v => v.Name, v => v.Value))
 				.Where(r => ((string)r["ID"]).StartsWith(record + "|")).ToList();
 		}

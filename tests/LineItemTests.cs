@@ -13,18 +13,18 @@ namespace Tests
 
 		public LineItemTests(OdbcTests.StandIn quickBooks)
 		{
-			provider = new WVD(new ec(quickBooks.Values()), null);
+			provider = new WVD(new ProviderConnection(quickBooks.Values()), null);
 		}
 
-		yj Run(string sql)
+		StatementResult Run(string sql)
 		{
-			return provider.Ua(new eP(sql), new jlx(), 0);
+			return provider.Ua(new StatementCommand(sql), new ParameterValues(), 0);
 		}
 
 		// The rows of a result as column name → value.
 		System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>> Rows(string sql)
 		{
-			yj result = Run(sql);
+			StatementResult result = Run(sql);
 			return result.Rows.Select(r => result.Columns.Select((c, i) => new { c.Name, Value = r[i] }).ToDictionary(v => v.Name, v => v.Value)).ToList();
 		}
 

@@ -33,20 +33,20 @@ namespace Tests
 				Directory.CreateDirectory(Folder);
 				var values = quickBooks.Values();
 				values["Location"] = Folder;
-				Provider = new WVD(new ec(values), null);
+				Provider = new WVD(new ProviderConnection(values), null);
 				Run("INSERT INTO Invoices (CustomerName, Date, DueDate, ItemName, ItemQuantity, ItemRate, ItemAmount) VALUES ('Acme', '2024-03-05', '2024-04-04', 'Consulting', 2, 50, 100)");
 				Run("INSERT INTO Invoices (CustomerName, Date, DueDate, ItemName, ItemQuantity, ItemRate, ItemAmount) VALUES ('Bolt Ltd', '2024-05-10', '2024-06-09', 'Consulting', 5, 50, 250)");
 				Run("INSERT INTO Bills (VendorName, Date, DueDate, ExpenseAccount, ExpenseAmount) VALUES ('Paper Co', '2024-03-06', '2024-04-05', 'Supplies', 42)");
 				Run("INSERT INTO Bills (VendorName, Date, DueDate, ExpenseAccount, ExpenseAmount) VALUES ('Paper Co', '2024-06-01', '2024-07-01', 'Rent', 300)");
 			}
 
-			internal yj Run(string sql)
+			internal StatementResult Run(string sql)
 			{
-				return Provider.Ua(new eP(sql), new jlx(), 0);
+				return Provider.Ua(new StatementCommand(sql), new ParameterValues(), 0);
 			}
 
 			// The values of the first row whose first column is label.
-			internal string[] Row(yj result, string label)
+			internal string[] Row(StatementResult result, string label)
 			{
 				return result.Rows.First(r => Convert.ToString(r[0]) == label).Select(Convert.ToString).ToArray();
 			}
@@ -63,14 +63,14 @@ namespace Tests
 		[Fact]
 		public void GeneralSummaryReportSumsTheAccountsOfThePeriod()
 		{
-			yj created = company.Run("EXEC CreateReportSchema @ReportName='PL', @ReportType='ProfitAndLossStandard', @ReportPeriod='2024-01-01:2024-12-31'");
+			StatementResult created = company.Run("EXEC CreateReportSchema @ReportName='PL', @ReportType='ProfitAndLossStandard', @ReportPeriod='2024-01-01:2024-12-31'");
 			Assert.Equal(Path.Combine(company.Folder, "PL.rsd"), Convert.ToString(created.Rows.Single()[1]));
-			yj report = company.Run("SELECT * FROM PL");
+			StatementResult report = company.Run("SELECT * FROM PL");
 			Assert.Equal(new[] { "Label", "TOTAL" }, report.Columns.Select(c => c.Name));
 			Assert.Equal(new[] { "Total Income", "350.00" }, company.Row(report, "Total Income"));
 			Assert.Equal(new[] { "Rent", "300.00" }, company.Row(report, "Rent"));
 			Assert.Equal(new[] { "Net Income", "8.00" }, company.Row(report, "Net Income"));
-			yj spring = company.Run("SELECT * FROM ProfitAndLossStandard WHERE ReportPeriod = '2024-01-01:2024-04-30'");
+			StatementResult spring = company.Run("SELECT * FROM ProfitAndLossStandard WHERE ReportPeriod = '2024-01-01:2024-04-30'");
 			Assert.Equal(new[] { "Net Income", "58.00" }, company.Row(spring, "Net Income"));
 			// A period macro: ALL takes in the 2024 records, THISYEAR none of them.
 			company.Run("EXEC CreateReportSchema @ReportName='PLAll', @ReportType='ProfitAndLossStandard', @ReportPeriod='ALL'");
@@ -87,7 +87,7 @@ namespace Tests
 		public void GeneralDetailReportListsTheTransactionsOfEachAccount()
 		{
 			company.Run("EXEC CreateReportSchema @ReportName='PLDetail', @ReportType='ProfitAndLossDetail'");
-			yj report = company.Run("SELECT * FROM PLDetail");
+			StatementResult report = company.Run("SELECT * FROM PLDetail");
 			Assert.Equal(new[] { "Label", "Type", "Date", "Num", "Name", "Memo", "Split", "Amount", "Balance" }, report.Columns.Select(c => c.Name));
 			var income = report.Rows.Select(r => r.Select(Convert.ToString).ToArray()).Where(r => r[1] == "Invoice").ToList();
 			Assert.Equal(new[] { "Acme", "Bolt Ltd" }, income.Select(r => r[4]));
@@ -104,7 +104,7 @@ namespace Tests
 		{
 			company.Run("EXEC CreateReportSchema @ReportName='ARAging', @ReportType='ARAgingSummary', @ReportPeriod='2024-06-30:2024-06-30'");
 			Assert.Contains("default=\"2024-06-30:2024-06-30\"", File.ReadAllText(Path.Combine(company.Folder, "ARAging.rsd")));
-			yj report = company.Run("SELECT * FROM ARAging");
+			StatementResult report = company.Run("SELECT * FROM ARAging");
 			Assert.Equal(new[] { "Label", "Current", "1___30", "31___60", "61___90", "__90", "TOTAL" }, report.Columns.Select(c => c.Name));
 			Assert.Equal(new[] { "Acme", "0.00", "0.00", "0.00", "100.00", "0.00", "100.00" }, company.Row(report, "Acme"));
 			Assert.Equal(new[] { "Bolt Ltd", "0.00", "250.00", "0.00", "0.00", "0.00", "250.00" }, company.Row(report, "Bolt Ltd"));
@@ -122,7 +122,7 @@ namespace Tests
 			Assert.Contains("<attr name=\"Jan_24___Dec_24_Actual\" xs:type=\"double\"", script);
 			Assert.Contains("<api:set attr=\"Budget\" value=\"[ColumnValue3 | def()]\" />", script);
 			Assert.Contains("<api:set attr=\"Percent_of_Budget\" value=\"[ColumnValue5 | def()]\" />", script);
-			yj report = company.Run("SELECT * FROM Budget");
+			StatementResult report = company.Run("SELECT * FROM Budget");
 			Assert.Equal(new[] { "Label", "Jan_24___Dec_24_Actual", "Budget", "__Over_Budget", "Percent_of_Budget" }, report.Columns.Select(c => c.Name));
 			Assert.Equal(new[] { "Net Income", "8.00", "0.00", "8.00", "" }, company.Row(report, "Net Income"));
 		}

@@ -10,21 +10,21 @@ namespace Tests
 	// their own values.
 	public class SelectRowsTests : IClassFixture<OdbcTests.StandIn>
 	{
-		readonly ec connection;
+		readonly ProviderConnection connection;
 		readonly WVD provider;
 
 		public SelectRowsTests(OdbcTests.StandIn quickBooks)
 		{
-			connection = new ec(quickBooks.Values());
+			connection = new ProviderConnection(quickBooks.Values());
 			provider = new WVD(connection, null);
 		}
 
-		yj Run(string sql)
+		StatementResult Run(string sql)
 		{
-			return provider.Ua(new eP(sql), new jlx(), 0);
+			return provider.Ua(new StatementCommand(sql), new ParameterValues(), 0);
 		}
 
-		static string[][] Values(yj result)
+		static string[][] Values(StatementResult result)
 		{
 			return result.Rows.Select(r => r.Select(v => (string)v).ToArray()).ToArray();
 		}

@@ -51,7 +51,7 @@ namespace Tests
 
 		private static WVD Provider()
 		{
-			return new WVD(new ec(new System.Collections.Generic.Dictionary<string, string> { { "Location", "/nonexistent" } }), null);
+			return new WVD(new ProviderConnection(new System.Collections.Generic.Dictionary<string, string> { { "Location", "/nonexistent" } }), null);
 		}
 
 		[Fact]
@@ -89,21 +89,21 @@ namespace Tests
 					"<attr name=\"ID\" xs:type=\"int\" key=\"true\" readonly=\"true\"/><attr name=\"Text\" xs:type=\"string\"/>" +
 					"<input name=\"Who\" default=\"World\"/></api:info>" +
 					"<api:script method=\"GET\"><api:set attr=\"ID\" value=\"1\"/><api:set attr=\"Text\" value=\"[Who | def('nobody')]\"/><api:push/></api:script></api:script>");
-				WVD provider = new WVD(new ec(new System.Collections.Generic.Dictionary<string, string> { { "Location", folder } }), null);
+				WVD provider = new WVD(new ProviderConnection(new System.Collections.Generic.Dictionary<string, string> { { "Location", folder } }), null);
 				jlM table = provider.v(null, null, "Greeting", null).Single();
 				Assert.Equal("VIEW", table.Type);
-				yj result = provider.Ua(new eP("SELECT Text, ID FROM Greeting"), new jlx(), 0);
+				StatementResult result = provider.Ua(new StatementCommand("SELECT Text, ID FROM Greeting"), new ParameterValues(), 0);
 				Assert.Equal(new[] { "Text", "ID" }, result.Columns.Select(c => c.Name));
 				Assert.Equal(new object[] { "World", "1" }, result.Rows.Single());
-				Assert.Equal("Ann", provider.Ua(new eP("SELECT * FROM Greeting WHERE Who = 'Ann'"), new jlx(), 0).Rows.Single()[1]);
-				Assert.Throws<OperationException>(() => provider.Ua(new eP("DELETE FROM Greeting WHERE ID = 1"), new jlx(), 0));
+				Assert.Equal("Ann", provider.Ua(new StatementCommand("SELECT * FROM Greeting WHERE Who = 'Ann'"), new ParameterValues(), 0).Rows.Single()[1]);
+				Assert.Throws<OperationException>(() => provider.Ua(new StatementCommand("DELETE FROM Greeting WHERE ID = 1"), new ParameterValues(), 0));
 
 				System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Echo.rsb"),
 					"<api:script xmlns:api=\"http://apiscript.com/ns?v1\"><api:info title=\"Echo\"><input name=\"Text\"/><output name=\"Result\"/></api:info>" +
 					"<api:set attr=\"Result\" value=\"[Text]\"/><api:push/></api:script>");
-				eP call = new eP("{CALL Echo(?)}");
+				StatementCommand call = new StatementCommand("{CALL Echo(?)}");
 				call.YY().w().L(0, "hi");
-				yj echo = provider.Ua(call, new jlx(), 0);
+				StatementResult echo = provider.Ua(call, new ParameterValues(), 0);
 				Assert.Equal("Result", echo.Columns.Single().Name);
 				Assert.Equal("hi", echo.Rows.Single()[0]);
 			}
@@ -128,8 +128,8 @@ namespace Tests
 					"<attr name=\"Text\" xs:type=\"string\"/></api:info><api:script method=\"GET\"><api:push/></api:script>" +
 					"<api:script method=\"POST\"><api:push/><api:push/></api:script><api:script method=\"MERGE\"><api:push/></api:script>" +
 					"<api:script method=\"DELETE\"></api:script></api:script>");
-				WVD provider = new WVD(new ec(new System.Collections.Generic.Dictionary<string, string> { { "Location", folder } }), null);
-				yj result = provider.Ua(new eP(sql), new jlx(), 0);
+				WVD provider = new WVD(new ProviderConnection(new System.Collections.Generic.Dictionary<string, string> { { "Location", folder } }), null);
+				StatementResult result = provider.Ua(new StatementCommand(sql), new ParameterValues(), 0);
 				Assert.Equal(affected, result.AffectedRows);
 				Assert.Empty(result.Columns);
 			}
@@ -146,22 +146,22 @@ namespace Tests
 		{
 			using (var quickBooks = new OdbcTests.StandIn("alice", "secret"))
 			{
-				var connection = new ec(quickBooks.Values());
+				var connection = new ProviderConnection(quickBooks.Values());
 				WVD provider = new WVD(connection, null);
-				Func<string, yj> run = sql => provider.Ua(new eP(sql), new jlx(), 0);
-				eP insert = new eP("INSERT INTO Customers (Name, Phone) VALUES (?, '555')");
+				Func<string, StatementResult> run = sql => provider.Ua(new StatementCommand(sql), new ParameterValues(), 0);
+				StatementCommand insert = new StatementCommand("INSERT INTO Customers (Name, Phone) VALUES (?, '555')");
 				insert.YY().w().L(0, "Acme");
-				Assert.Equal(1, provider.Ua(insert, new jlx(), 0).AffectedRows);
+				Assert.Equal(1, provider.Ua(insert, new ParameterValues(), 0).AffectedRows);
 				Assert.Equal(1, run("INSERT INTO Customers (Name, Phone, BillingCity) VALUES ('Bolt', '1', 'Oslo')").AffectedRows);
 				Assert.Equal("2", run("SELECT COUNT(*) FROM Customers").Rows.Single()[0]);
-				yj all = run("SELECT ID, Name, BillingCity FROM Customers");
+				StatementResult all = run("SELECT ID, Name, BillingCity FROM Customers");
 				Assert.Equal(new[] { "Acme", "Bolt" }, all.Rows.Select(r => (string)r[1]));
 				Assert.Equal("Oslo", all.Rows[1][2]);
 				string[] ids = all.Rows.Select(r => (string)r[0]).ToArray();
 				Assert.Equal("1", run("SELECT Phone FROM Customers WHERE Name = 'Bolt'").Rows.Single()[0]);
-				eP select = new eP("SELECT Name, Phone FROM Customers WHERE ID = ?");
+				StatementCommand select = new StatementCommand("SELECT Name, Phone FROM Customers WHERE ID = ?");
 				select.YY().w().L(0, ids[0]);
-				Assert.Equal(new object[] { "Acme", "555" }, provider.Ua(select, new jlx(), 0).Rows.Single());
+				Assert.Equal(new object[] { "Acme", "555" }, provider.Ua(select, new ParameterValues(), 0).Rows.Single());
 				Assert.Equal(1, run("UPDATE Customers SET Phone = '999' WHERE ID = '" + ids[0] + "'").AffectedRows);
 				Assert.Equal("999", run("SELECT Phone FROM Customers WHERE ID = '" + ids[0] + "'").Rows.Single()[0]);
 				Assert.Equal(1, run("DELETE FROM Customers WHERE ID = '" + ids[1] + "'").AffectedRows);
@@ -182,17 +182,17 @@ namespace Tests
 		[Fact]
 		public void UnknownTableFailsWithTheDriversMessage()
 		{
-			Exception error = Assert.Throws<OperationException>(() => Provider().Ua(new eP("SELECT * FROM Nowhere WHERE ID = '1'"), new jlx(), 0));
+			Exception error = Assert.Throws<OperationException>(() => Provider().Ua(new StatementCommand("SELECT * FROM Nowhere WHERE ID = '1'"), new ParameterValues(), 0));
 			Assert.Equal("<Nowhere> is not a valid table.", error.Message);
 		}
 
 		[Fact]
 		public void TypeInfoListsEachTypeOnceInDataTypeOrder()
 		{
-			var rows = new ec(null).Yn().TypeInfo(0);
+			var rows = new ProviderConnection(null).Yn().TypeInfo(0);
 			Assert.Equal(rows.Count, rows.Select(r => (string)r[0]).Distinct().Count());
 			Assert.True(rows.Select(r => (short)r[1]).SequenceEqual(rows.Select(r => (short)r[1]).OrderBy(x => x)));
-			Assert.Single(new ec(null).Yn().TypeInfo(-9));
+			Assert.Single(new ProviderConnection(null).Yn().TypeInfo(-9));
 		}
 
 		[Fact]

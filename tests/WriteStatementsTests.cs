@@ -13,12 +13,12 @@ namespace Tests
 
 		public WriteStatementsTests(OdbcTests.StandIn quickBooks)
 		{
-			provider = new WVD(new ec(quickBooks.Values()), null);
+			provider = new WVD(new ProviderConnection(quickBooks.Values()), null);
 		}
 
-		yj Run(string sql)
+		StatementResult Run(string sql)
 		{
-			return provider.Ua(new eP(sql), new jlx(), 0);
+			return provider.Ua(new StatementCommand(sql), new ParameterValues(), 0);
 		}
 
 		object[] Row(string columns, string table, string id)

@@ -31,7 +31,7 @@ namespace App.QuickBooks.CreditCardCredit {
       foreach (string key in parsed.Keys) {
         settings[key] = Convert.ToString(parsed[key]);
       }
-      Provider = new WVD(new ec(settings), null);
+      Provider = new WVD(new ProviderConnection(settings), null);
     }
 
     /// <summary>The tables named table (all when null); hidden ones only with includeHidden.</summary>

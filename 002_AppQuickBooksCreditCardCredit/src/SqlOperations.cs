@@ -8,7 +8,7 @@ namespace App.QuickBooks.CreditCardCredit {
   internal static class SqlOperations {
     /// <summary>Runs a SELECT and writes one row for each row it returns.</summary>
     internal static void RunQuery(ProcedureBase procedure, OperationContext context, string connectionString) {
-      yj result = Run(procedure, context, connectionString);
+      StatementResult result = Run(procedure, context, connectionString);
       foreach (object[] values in result.Rows) {
         for (int i = 0; i < result.Columns.Count; i++) {
           context.SetValue(result.Columns[i].Name, values[i] == null ? null : values[i].ToString());
@@ -23,7 +23,7 @@ namespace App.QuickBooks.CreditCardCredit {
       }
     }
 
-    internal static yj Run(ProcedureBase procedure, OperationContext context, string connectionString) {
+    internal static StatementResult Run(ProcedureBase procedure, OperationContext context, string connectionString) {
       DataConnection connection = new DataConnection();
       connection.h(connectionString);
       procedure.Open(connection);
@@ -31,11 +31,11 @@ namespace App.QuickBooks.CreditCardCredit {
         connection.Open();
       }
       try {
-        eP command = new eP(context.Wo("query"));
+        StatementCommand command = new StatementCommand(context.Wo("query"));
         for (int i = 0; i < context.InputCount("paramvalue"); i++) {
           command.YY().w().L(i, context.GetInputAt("paramvalue", i));
         }
-        return connection.Provider.Ua(command, new jlx(), 0);
+        return connection.Provider.Ua(command, new ParameterValues(), 0);
       } finally {
         connection.Close();
       }
@@ -46,7 +46,7 @@ namespace App.QuickBooks.CreditCardCredit {
   internal static class ProviderCommands {
     /// <summary>Runs the statement and writes one row: the affected rows and any values it returns.</summary>
     internal static void e(ProcedureBase procedure, OperationContext context, string connectionString) {
-      yj result = SqlOperations.Run(procedure, context, connectionString);
+      StatementResult result = SqlOperations.Run(procedure, context, connectionString);
       context.SetValue("rows", result.AffectedRows.ToString());
       if (result.Rows.Count > 0) {
         for (int i = 0; i < result.Columns.Count; i++) {

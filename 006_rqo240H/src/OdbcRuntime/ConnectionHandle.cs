@@ -19,7 +19,7 @@ namespace OdbcRuntime
 		private ConnectionTrace trace;
 		private string connectionString;
 		private bool connected;
-		private ec session;
+		private ProviderConnection session;
 		private WVD provider;
 		private QbxmlSession quickBooks;
 
@@ -43,7 +43,7 @@ namespace OdbcRuntime
 		}
 
 		/// <summary>The driver's connection (its settings) and its metadata and statement provider.</summary>
-		internal ec Session
+		internal ProviderConnection Session
 		{
 			get { return session; }
 		}
@@ -365,7 +365,7 @@ namespace OdbcRuntime
 					settings["Location"] = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(new Uri(pos.Assembly.CodeBase).LocalPath), "QBPOS");
 				settings["EnabledScriptTypes"] = "FILE";
 			}
-			ec opened = new ec(settings);
+			ProviderConnection opened = new ProviderConnection(settings);
 			// ConnectionAttributes turns the settings into the session's connection text; the QbxmlSession session is open
 			// while the connection is.
 			AttributeBag input = new AttributeBag();

@@ -251,13 +251,13 @@ namespace OdbcRuntime
 			{
 				return OdbcError.NotConnected;
 			}
-			eP command = new eP(text);
+			StatementCommand command = new StatementCommand(text);
 			ParsedStatement statement = command.YY().w();
 			for (int i = 0; i < statement.J() && i < parameters.Length; i++)
 			{
 				statement.L(i, parameters[i]);
 			}
-			yj result = connection.Provider.Ua(command, new jlx(), options);
+			StatementResult result = connection.Provider.Ua(command, new ParameterValues(), options);
 			rowCount = result.AffectedRows;
 			if (result.Columns.Count > 0)
 			{

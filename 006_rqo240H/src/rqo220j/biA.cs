@@ -72,7 +72,7 @@ namespace rqo220j
 						text = "qbUpdate" + this.did;
 						this.O(text2);
 						this.V(dib, "DELETE");
-						Kh columns = (Kh)b.GetObject("table");
+						TableColumns columns = (TableColumns)b.GetObject("table");
 						dib.Set("includeretelements", "EditSequence," + columns.l(0).vY("other:selectcolumnname"));
 					}
 				}

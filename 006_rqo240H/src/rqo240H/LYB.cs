@@ -27,8 +27,8 @@ internal class LYB {
 	/// the column values an INSERT or UPDATE sets. The connection string is also the operation's input "connection"
 	/// (002's SQL procedures open it) when none is given.
 	/// </summary>
-	internal static LYB T(OperationContext context, Pq provider, MM operation) {
-		ec connection = (ec)context.GetObject("connection");
+	internal static LYB T(OperationContext context, ScriptProviderBase provider, MM operation) {
+		ProviderConnection connection = (ProviderConnection)context.GetObject("connection");
 		ParsedStatement statement = (ParsedStatement)context.GetObject("statement");
 		SelectStatement parsed = statement.e();
 		LYB service = new LYB();

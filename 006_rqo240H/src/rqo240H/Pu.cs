@@ -152,7 +152,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>A context for a named call outside a statement: its inputs; its rows go to the output.</summary>
-		public OperationContext h (PT call, WoG output) {
+		public OperationContext h (ScriptCall call, ScriptOutput output) {
 			AttributeBag input = WVM.T ();
 			if (call.inputs != null)
 				foreach (string key in call.inputs.Keys) input.Set (key, call.inputs.D (key) as string);

@@ -3,7 +3,7 @@ using System;
 namespace rqo240H {
 	internal partial class SqlRequestBuilder : RequestBuilderBase {
 		protected internal OperationConnection connection;
-		private Kh table = null;
+		private TableColumns table = null;
 		private string selectColumns = "";
 		private string selectMode = "";
 		private string tableName = "";
@@ -244,7 +244,7 @@ namespace rqo240H {
 			tableName = name;
 		}
 
-		public void r(Kh tableDefinition) {
+		public void r(TableColumns tableDefinition) {
 			table = tableDefinition;
 		}
 

@@ -1,14 +1,14 @@
 using System;
 
 namespace rqo240H {
-	class WVD : Pq, FF, WjB, Fq {
+	class WVD : ScriptProviderBase, FF, WjB, Fq {
 
 		private static string[] infoKeys;
 
 		private bool useCatalog;
 		private bool useSchema;
 
-		public WVD (ec connection, Rq inner) :
+		public WVD (ProviderConnection connection, Rq inner) :
 		base (connection, inner) {
 			useCatalog = connection.LL (jjS.SupportsCatalogs, false);
 			useSchema = connection.LL (jjS.SupportsSchemas, false);
@@ -68,21 +68,21 @@ namespace rqo240H {
 
 		public override jlM[] v (string catalog, 
 				string schema, string tableName, string[] types) {
-			return blz.eb ().i () ? 
+			return providerConnection.eb ().i () ? 
 				(f == null) ? GetScriptTables (catalog, schema, tableName, types) : f.v (catalog, schema, tableName, types) :
 				GetScriptTables (catalog, schema, tableName, types);
 		}
 
 		public override jjT[] d (string catalog, 
 				string schema, string tableName, string columnName) {
-			// Driver columns come first only when blz.eb().i() is set and a driver exists.
+			// Driver columns come first only when providerConnection.eb().i() is set and a driver exists.
 			// Otherwise columns come from the .rsd scripts, and the driver's columns are merged in
 			// afterwards.
-			if (blz.eb ().i () && f != null)
+			if (providerConnection.eb ().i () && f != null)
 				return f.d (catalog, schema, tableName, columnName);
 				
-			string mode = blz.GetSetting ("GenerateSchemaFiles");
-			bool ignoreGenerate = blz.GetBoolSetting ("_ignore_generateschemafiles", false);
+			string mode = providerConnection.GetSetting ("GenerateSchemaFiles");
+			bool ignoreGenerate = providerConnection.GetBoolSetting ("_ignore_generateschemafiles", false);
 			// An empty GenerateSchemaFiles setting, or the _ignore_generateschemafiles flag, is
 			// treated as "Never", so no generation step runs.
 			if (rqo240H.Ro.bo (mode) || ignoreGenerate)
@@ -103,7 +103,7 @@ namespace rqo240H {
 				if (tableName == null) {
 					// With no table name, columns are gathered from every .rsd script. This only
 					// happens when "Columns" appears in the GeneratedSchemaTypes setting.
-					if (rqo240H.Ro.uq ((string[]) blz.IY (jjS.GeneratedSchemaTypes), "Columns") > -1) {
+					if (rqo240H.Ro.uq ((string[]) providerConnection.IY (jjS.GeneratedSchemaTypes), "Columns") > -1) {
 						Pu series = F ();
 						schemaCols = new Wii<jjT> ();
 						Wii <AttributeBag> infos = series.e ();
@@ -231,7 +231,7 @@ namespace rqo240H {
 				Pu series = this.F();
 				Wii <AttributeBag> infos = series.e ();
 				int flag = GetScriptFlags ();
-				bool useRequested = blz.LL (jjS.ProceduresInRequestedSchema, false);
+				bool useRequested = providerConnection.LL (jjS.ProceduresInRequestedSchema, false);
 				foreach (AttributeBag info in infos.J ()) {
 					string name = info.Get ("rsb:filename");
 					if (!rqo240H.Ro.C (name, ".rsb", true))
@@ -254,10 +254,10 @@ namespace rqo240H {
 					Wii<string> properties = new Wii<string> ();
 					// This property marks every procedure in this list as coming from a script,
 					// not from the driver.
-					Pq.T (properties, "IsEvdeFenProvided", "true");
+					ScriptProviderBase.T (properties, "IsEvdeFenProvided", "true");
 					string storedProcType = GetProperty (csd, "StoredProcedureType");
 					if (!rqo240H.Ro.bo (storedProcType))
-						Pq.T (properties, "StoredProcedureType", storedProcType);
+						ScriptProviderBase.T (properties, "StoredProcedureType", storedProcType);
 					Wii <AttributeBag> infos2 = series.s (fs);
 					foreach (AttributeBag info2 in infos2.J ()) {
 						string type2 = info2.Get ("info:type");
@@ -266,7 +266,7 @@ namespace rqo240H {
 						// Any "*" output column, outside the summary entry, marks the procedure as
 						// having wildcard output. Scanning stops at the first one found.
 						if ("*".Equals (info2.Get ("info:name"))) {
-							Pq.T (properties, "WildcardOutput", "true");
+							ScriptProviderBase.T (properties, "WildcardOutput", "true");
 							break;
 						}
 					}
@@ -408,17 +408,17 @@ namespace rqo240H {
 			return new jlS [0];
 		}
 
-	 	public override yj Ua (eP command,
-	 			jlx args, int options) {
+	 	public override StatementResult Ua (StatementCommand command,
+	 			ParameterValues args, int options) {
 			jlF fy = command.YY ();
 			ParsedStatement cs = fy.w ();
 			// User variables are passed through qB.A only when MV.F(options) is false and
 			// AllowUserVariables is off.
-			if (!MV.F (options) && !blz.GetBoolSetting ("AllowUserVariables", false))
-				qB.A (cs, args, blz.Io ());
+			if (!MV.F (options) && !providerConnection.GetBoolSetting ("AllowUserVariables", false))
+				qB.A (cs, args, providerConnection.Io ());
 			AttributeBag sb = GetScriptInfo (fy);
 	 		if (sb != null) {
-				int type = mo (sb);
+				int type = ScriptStatementType (sb);
 				p (cs, type);
 				string mtype = sb.Get ("info:scripttype");
 				bool getDS = true;
@@ -456,26 +456,26 @@ namespace rqo240H {
 					lVj result;
 					// When qB.eb holds and qB.ee does not, the script runs with an empty input set
 					// instead of the command's arguments.
-					if (qB.eb (blz, fy) && !qB.ee (fy, blz)) {
+					if (qB.eb (providerConnection, fy) && !qB.ee (fy, providerConnection)) {
 						result = new lVj ();
 					} else if (fy.G () == 4 || cs.y ()) {
-						Wil parameters = null;
-						if (command is eZ) {
-							WaK source = ((eZ) command).G ();
-							if (source != null && source is Wqh) {
-								parameters = ((Wqh) source).w ();
+						NamedParameters parameters = null;
+						if (command is ParameterizedCommand) {
+							ParameterSource source = ((ParameterizedCommand) command).G ();
+							if (source != null && source is NamedParameterSource) {
+								parameters = ((NamedParameterSource) source).w ();
 							}
 						}
 						result = l (fy, args, parameters);
 					} else {
-						WjF gm;
+						ScriptInputBuilder gm;
 						// The PlainExecution setting decides whether gm.aP(true) is applied. The
 						// executor is created the same way in both cases.
-						if (blz.LL (jjS.PlainExecution, false)) {
-							gm = new WjF (blz);
+						if (providerConnection.LL (jjS.PlainExecution, false)) {
+							gm = new ScriptInputBuilder (providerConnection);
 						} else {
-							gm = new WjF (blz);
-							gm.aP (true);
+							gm = new ScriptInputBuilder (providerConnection);
+							gm.SetPlain (true);
 						}
 						result = gm.T (fy, args);
 					}
@@ -486,16 +486,16 @@ namespace rqo240H {
 				return f.Ua (command, args, options);
 			// With no driver, a procedure call is rejected when ValidateStoredProcedureParameters
 			// is on. The connection setting's default comes from the property of the same name.
-			if (qB.ee (fy, blz) && blz.LL (jjS.ValidateStoredProcedureParameters, blz.GetBoolSetting ("ValidateStoredProcedureParameters", false))) {
+			if (qB.ee (fy, providerConnection) && providerConnection.LL (jjS.ValidateStoredProcedureParameters, providerConnection.GetBoolSetting ("ValidateStoredProcedureParameters", false))) {
 				int procType = fy.G ();
-				string spName = Pq.N (fy, procType);
+				string spName = ScriptProviderBase.N (fy, procType);
 				throw new OperationException ("CoreException",
 						rqo240H.Ro.tg ("<{0}> is not a valid stored procedure.", spName));
 			}
 			// When no script matches and there is no driver, the name is reported as an invalid
 			// table. An empty name gets the generic message instead.
 			if (sb == null) {
-				string spName = Pq.N (fy, fy.G ());
+				string spName = ScriptProviderBase.N (fy, fy.G ());
 				if (rqo240H.Ro.bo (spName)) {
 					throw new OperationException ("CoreException", "The table is invalid.");
 				}
@@ -520,27 +520,27 @@ namespace rqo240H {
 				f.RP ();
 		}
 		
-		public WjV aI (eP command) {
+		public WjV aI (StatementCommand command) {
 			AttributeBag sb = GetScriptInfo (command.YY ());
-			// Scripts marked as pseudo tables get the default table type without asking blz.IB().
+			// Scripts marked as pseudo tables get the default table type without asking providerConnection.IB().
 			if (sb != null && rqo240H.Ro.uE (sb.Get ("other:ispseudotable"), false))
 				return new Wji (jln.Default);
-			WjB myIC = blz.IB ();
+			WjB myIC = providerConnection.IB ();
 			WjV table_type = myIC.aI (command);
 			return table_type;
 		}
 		
 		public WjV aY (jlF fy) {
-			WjB myIC = blz.IB ();
+			WjB myIC = providerConnection.IB ();
 			WjV table_type = myIC != null ? myIC.aY (fy) : new Wji (jln.Default);
 			return table_type;
 		}
 		
-		public yj Ym (string name) {
+		public StatementResult Ym (string name) {
 			return (f is FF) ? ((FF) f).Ym (name) : null;
 		}
 
-		public yj Ya (string name) {
+		public StatementResult Ya (string name) {
 			return (f is FF) ? ((FF) f).Ya (name) : null;
 		}
 
@@ -562,8 +562,8 @@ namespace rqo240H {
 			PB fs = series.x ("ClearCache.rsb", Pu.U);
 			if (fs != null) {
 				lVj h = new lVj ();
-				WoG vM = new WoG ();
-				OperationContext acA = series.h (PT.y ("ClearCache", h), vM);
+				ScriptOutput vM = new ScriptOutput ();
+				OperationContext acA = series.h (ScriptCall.y ("ClearCache", h), vM);
 				series.T (acA, fs);
 			}
 		}
@@ -598,7 +598,7 @@ namespace rqo240H {
 				if (fyf.e () != null) {
 					scriptBase = l (fyf.e ().Table ());
 				}
-				string scriptName = (scriptBase == null) ? Pq.N (cs, type) : scriptBase;
+				string scriptName = (scriptBase == null) ? ScriptProviderBase.N (cs, type) : scriptBase;
 				// Only type 1 statements for which fyf.y() is false resolve to an .rsd script.
 				// Everything else resolves to an .rsb script.
 				bool rsd = (type == 1 && !fyf.y ());
@@ -637,8 +637,8 @@ namespace rqo240H {
 		private void AddColumns (string catalog, string schema, string table, Wii<AttributeBag> infos, Wii <jjT> cols) {
 			int colocno = 0;
 			int version = -1;
-			bool normalize = blz.GetBoolSetting ("Normalizeschema", false);
-			Sa dtg = blz.Yn ();
+			bool normalize = providerConnection.GetBoolSetting ("Normalizeschema", false);
+			Sa dtg = providerConnection.Yn ();
 			for (int i = 0; i < infos.tY (); i++) {
 				string isArray = "false";
 				AttributeBag info = infos.ov (i);
@@ -684,9 +684,9 @@ namespace rqo240H {
 					description = colName;
 				string mappedType = ma (dataType);
 				string columnSize = info.Get ("info:columnsize");
-				// A longvarchar column always uses bma as its size. Otherwise a missing or
+				// A longvarchar column always uses longVarcharSize as its size. Otherwise a missing or
 				// unparsable size becomes -1.
-				int colSize = rqo240H.Ro.uN ("longvarchar", dataType) ? bma : (columnSize == null ? -1 : rqo240H.Ro.um (columnSize, -1));
+				int colSize = rqo240H.Ro.uN ("longvarchar", dataType) ? longVarcharSize : (columnSize == null ? -1 : rqo240H.Ro.um (columnSize, -1));
 				int sqlType;
 				int size;
 				int precision;
@@ -737,24 +737,24 @@ namespace rqo240H {
 						continue;
 					}
 				}
-				if (blz.bK ())
+				if (providerConnection.bK ())
 					colName = colName.ToUpper ();
 				Wii<string> otherProps = new Wii<string> ();
-				Pq.T (otherProps, "IsArray", isArray);
-				Pq.T (otherProps, "info:type", type);
+				ScriptProviderBase.T (otherProps, "IsArray", isArray);
+				ScriptProviderBase.T (otherProps, "info:type", type);
 				if (pseudoCol)
-					Pq.T (otherProps, "IsPseudoColumn", "true");
+					ScriptProviderBase.T (otherProps, "IsPseudoColumn", "true");
 				string other = info.Get ("info:other");
 				if (other != null) {
-					Pq.T (otherProps, "other", other);
+					ScriptProviderBase.T (otherProps, "other", other);
 				}
 				string alias = info.Get ("info:alias");
 				if (alias != null) {
-					Pq.T (otherProps, "alias", alias);
+					ScriptProviderBase.T (otherProps, "alias", alias);
 				}
 				string required = info.Get ("info:required");
 				if (required != null) {
-					Pq.T (otherProps, "required", required);
+					ScriptProviderBase.T (otherProps, "required", required);
 				}
 				// Info keys that are already turned into column fields are left out. Every other
 				// "info:" key is copied into the extra properties, with repeated values joined by
@@ -777,18 +777,18 @@ namespace rqo240H {
 					} else {
 						val = info.Get (colKeys [k]);
 					}
-					Pq.T (otherProps, colKeys [k], val);
+					ScriptProviderBase.T (otherProps, colKeys [k], val);
 				}
 				string[] otherKeys = info.FindNames ("other:*");
 				for (int k = 0; k < otherKeys.Length; k++) {
-					Pq.T (otherProps, otherKeys [k], info.Get (otherKeys [k]));
+					ScriptProviderBase.T (otherProps, otherKeys [k], info.Get (otherKeys [k]));
 				}
 				// An empty catalog or schema is replaced by the connection default on the first
 				// column. The value then stays the same for the rest of the loop.
 				if (rqo240H.Ro.bo (catalog))
-					catalog = blz.jZ (); 
+					catalog = providerConnection.jZ (); 
 				if (rqo240H.Ro.bo (schema))
-					schema = blz.If ();
+					schema = providerConnection.If ();
 				int metaType = WuM.b (mappedType);
 				// A key column is reported as a primary key only when it is also marked read-only.
 				bool pk = isKey ? isReadOnly : false;
@@ -879,18 +879,18 @@ namespace rqo240H {
 					paramT = rqo240H.Ro.bo (paramType) ? "RESULT_COLUMN" : paramType;
 				}
 				Wii<string> otherProps = new Wii<string> ();
-				Pq.T (otherProps, "IsArray", isArray);
-				Pq.T (otherProps, "IsEvdeFenProvided", "true");
+				ScriptProviderBase.T (otherProps, "IsArray", isArray);
+				ScriptProviderBase.T (otherProps, "IsEvdeFenProvided", "true");
 				string stream = info.Get ("info:streaminput");
 				if (!rqo240H.Ro.bo (stream)) {
-					Pq.T (otherProps, "StreamInput", stream);
+					ScriptProviderBase.T (otherProps, "StreamInput", stream);
 				}
 				string soutput = info.Get ("info:streamoutput");
 				if (!rqo240H.Ro.bo (soutput)) {
-					Pq.T (otherProps, "StreamOutput", soutput);
+					ScriptProviderBase.T (otherProps, "StreamOutput", soutput);
 				}
 				if (rqo240H.Ro.uN ("output", colType)) {
-					Pq.T (otherProps, "IsResultOutput", "true");
+					ScriptProviderBase.T (otherProps, "IsResultOutput", "true");
 				}
 
 				int valuesCnt = info.ValueCount ("info:value");
@@ -904,21 +904,21 @@ namespace rqo240H {
 							valStr.cP (",");
 						valStr.cP (info.Get ("info:value#" + n));
 					}
-					Pq.T (otherProps, "values", valStr.ToString ());
+					ScriptProviderBase.T (otherProps, "values", valStr.ToString ());
 				}
 				string defVal = info.Get ("info:default");
 				if (defVal != null)
-					Pq.T (otherProps, "default", defVal);
+					ScriptProviderBase.T (otherProps, "default", defVal);
 				string[] props = info.FindNames ("other:*");
 				for (int k = 0; k < props.Length; k++) {
-					Pq.T (otherProps, props [k], info.Get (props [k]));
+					ScriptProviderBase.T (otherProps, props [k], info.Get (props [k]));
 				}
 				// When the driver lacks catalog or schema support, the connection defaults replace
 				// whatever was requested.
-				if (rqo240H.Ro.bo (catalog) || !blz.LL (jjS.SupportsCatalogs, false))
-					catalog = blz.jZ (); 
-				if (rqo240H.Ro.bo (schema) || !blz.LL (jjS.SupportsSchemas, false))
-					schema = blz.If ();
+				if (rqo240H.Ro.bo (catalog) || !providerConnection.LL (jjS.SupportsCatalogs, false))
+					catalog = providerConnection.jZ (); 
+				if (rqo240H.Ro.bo (schema) || !providerConnection.LL (jjS.SupportsSchemas, false))
+					schema = providerConnection.If ();
 				parms.Add (WuM.i (catalog, schema, tableName, name,
 					paramT, isNullable, required, dataType, colsize, null, descr, colocno++,
 					otherProps));
@@ -975,13 +975,13 @@ namespace rqo240H {
 						} else if (rqo240H.Ro.uN ("tabletype", k)) {
 							inDMTableType = val;
 						} else {
-							Pq.T (propsr, "other:" + k, val);
+							ScriptProviderBase.T (propsr, "other:" + k, val);
 						}
 					}
 				}
 				// Tables from script files carry the file location as a Location property.
 				if (fs.h == Pu.f) {
-					Pq.T (propsr, "Location", fs.m);
+					ScriptProviderBase.T (propsr, "Location", fs.m);
 				}
 				if (rqo240H.Ro.bo (inDMTableType)) {
 					inDMTableType = GetTableType (scriptDesc.czi);
@@ -997,8 +997,8 @@ namespace rqo240H {
 				string desc = rqo240H.Ro.bo (scriptDesc.E) ? "" : scriptDesc.E;
 				string cat = null;
 				string sch = null;
-				string defCatalog = blz.jZ ();
-				string defSchema = blz.If ();
+				string defCatalog = providerConnection.jZ ();
+				string defSchema = providerConnection.If ();
 				// The catalog comes from the script's own value first. Next comes the requested
 				// catalog when catalogs are supported. Otherwise the connection default is used.
 				// The schema follows the same order.
@@ -1061,8 +1061,8 @@ namespace rqo240H {
 		
 		private jlM[] GetBuiltInTables (string catalog, string schema, string tableName, string [] types) {
 			Win dataModels = new Win ();
-			string defCatalog = blz.jZ ();
-			string defSchema = blz.If ();
+			string defCatalog = providerConnection.jZ ();
+			string defSchema = providerConnection.If ();
 			using (var enumObj = i().i().GetEnumerator()) {
 				while (enumObj.MoveNext()) {
 					string[] props = enumObj.Current;
@@ -1218,7 +1218,7 @@ namespace rqo240H {
 		private int GetScriptFlags () {
 			// No EnabledScriptTypes setting enables file, built-in and customized scripts.
 			// MetadataSources set to "User" overrides this with file and customized scripts only.
-			string f_ = blz.GetSetting ("EnabledScriptTypes");
+			string f_ = providerConnection.GetSetting ("EnabledScriptTypes");
 			int flag;
 			if (rqo240H.Ro.bo (f_)) {
 				flag = Pu.f | Pu.U | Pu.R;
@@ -1232,7 +1232,7 @@ namespace rqo240H {
 				if (rqo240H.Ro.uV (scriptTypes, "CUSTOMIZED") > -1)
 					flag |= Pu.R;
 			}
-			String sm = blz.GetSetting ("MetadataSources");
+			String sm = providerConnection.GetSetting ("MetadataSources");
 			if (rqo240H.Ro.uN (sm, "User"))
 				flag=Pu.R | Pu.f;
 			int result_ = flag;
@@ -1305,10 +1305,10 @@ namespace rqo240H {
 
 		private jle[] GetSchemas (string catalog, string schema) {
 			Wii <jle> dss_ = new Wii<jle>();
-			string defCatalog = blz.jZ ();
-			string defSchema = blz.If ();
-			if (blz.bs (jjS.SupportsCatalogs) && blz.bs (jjS.SupportsSchemas)) {
-				jjB[] cats = blz.IR ();
+			string defCatalog = providerConnection.jZ ();
+			string defSchema = providerConnection.If ();
+			if (providerConnection.bs (jjS.SupportsCatalogs) && providerConnection.bs (jjS.SupportsSchemas)) {
+				jjB[] cats = providerConnection.IR ();
 				// A driver that returns no catalogs still gets one pass, with a null catalog name.
 				int size = cats == null ? 1 : cats.Length;
 				for(int n = 0; n < size; n++) {
@@ -1319,7 +1319,7 @@ namespace rqo240H {
 							continue;
 						}
 					}
-					jle[] goals = blz.II (name);
+					jle[] goals = providerConnection.II (name);
 					for(int j = 0; goals != null && j < goals.Length; j ++) {
 						jle purp = goals [j];
 						if (schema != null && !rqo240H.Ro.uN (schema, purp.e ())) {
@@ -1333,8 +1333,8 @@ namespace rqo240H {
 						dss_.Add (purp);
 					}
 				}
-			} else if (blz.bs (jjS.SupportsCatalogs)) {
-				jjB[] cats = blz.IR ();
+			} else if (providerConnection.bs (jjS.SupportsCatalogs)) {
+				jjB[] cats = providerConnection.IR ();
 				if (cats != null && cats.Length > 0) {
 					foreach(jjB cat in cats) {
 						if (catalog == null || rqo240H.Ro.uN (catalog, cat.Bj ())) {
@@ -1345,8 +1345,8 @@ namespace rqo240H {
 						}
 					}
 				}
-			} else if (blz.bs (jjS.SupportsSchemas)) {
-				jle[] schs = blz.II (defCatalog);
+			} else if (providerConnection.bs (jjS.SupportsSchemas)) {
+				jle[] schs = providerConnection.II (defCatalog);
 				for(int j = 0; schs != null && j < schs.Length; j ++) {
 					jle sch = schs [j];
 					if (catalog == null || rqo240H.Ro.uN (catalog, defCatalog)) {

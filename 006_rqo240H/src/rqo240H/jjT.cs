@@ -131,14 +131,14 @@ namespace rqo240H {
 
 	/// <summary>Tells the table kind of a command.</summary>
 	internal interface WjB {
-		WjV aI (eP command);
+		WjV aI (StatementCommand command);
 		WjV aY (jlF fy);
 	}
 
 	/// <summary>Cache calls of a provider.</summary>
 	internal interface FF {
-		yj Ym (string name);
-		yj Ya (string name);
+		StatementResult Ym (string name);
+		StatementResult Ya (string name);
 		void Yo (string name);
 		void Yt (jlM table);
 		void Lt (TableReference parm, jjT[] cols);

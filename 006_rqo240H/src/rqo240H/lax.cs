@@ -73,7 +73,7 @@ namespace rqo240H {
 		protected internal SqlRequestBuilder A (OperationContext c) {
 			SqlRequestBuilder builder = new SqlRequestBuilder ();
 			builder.connection = dic;
-			builder.r ((Kh) c.GetObject ("table"));
+			builder.r ((TableColumns) c.GetObject ("table"));
 			builder.F (P.e ().b ());
 			builder.y (dib.Get ("customfieldformat"));
 			builder.K (global::rqo240H.Ro.uo (dib.Get ("aggregatecolumns"), ""));
@@ -112,7 +112,7 @@ namespace rqo240H {
 		/// else the value of its own name.
 		/// </summary>
 		protected internal void K () {
-			Kh table = o.GetObject ("table") as Kh;
+			TableColumns table = o.GetObject ("table") as TableColumns;
 			foreach (object item in q) {
 				lGG record = (lGG) item;
 				if (table == null) {
@@ -143,7 +143,7 @@ namespace rqo240H {
 		/// the next page mark (rows@next) of the last record.
 		/// </summary>
 		protected internal string b (string lineItem, bool all) {
-			Kh table = o.GetObject ("table") as Kh;
+			TableColumns table = o.GetObject ("table") as TableColumns;
 			jjT lineColumn = table == null || global::rqo240H.Ro.bo (lineItem) ? null : table.G (lineItem);
 			if (lineColumn == null) {
 				K ();
@@ -185,13 +185,13 @@ namespace rqo240H {
 		}
 
 		/// <summary>A column's qbXML property without the object part (InvoiceRet_RefNumber gives RefNumber).</summary>
-		private static string Key (Kh table, jjT column) {
+		private static string Key (TableColumns table, jjT column) {
 			string property = table.y (column.Name);
 			return property.IndexOf ('_') > 0 ? property.Substring (property.IndexOf ('_') + 1) : property;
 		}
 
 		/// <summary>The name under which a record holds a column's values, as K reads them, or null.</summary>
-		private static string Held (lGG record, Kh table, jjT column) {
+		private static string Held (lGG record, TableColumns table, jjT column) {
 			string key = Key (table, column);
 			foreach (string name in new string[] { table.y (column.Name), key, key + "#", column.Name })
 				if (record.all.ValueCount (name) > 0) return name;
@@ -200,7 +200,7 @@ namespace rqo240H {
 
 		/// <summary>A column's value at line n of a record whose lines stand under element (numbered: read from its XML,
 		/// the line under lines, element's twin or itself).</summary>
-		private static string Value (lGG record, Kh table, jjT column, int n, string element, string lines, bool numbered) {
+		private static string Value (lGG record, TableColumns table, jjT column, int n, string element, string lines, bool numbered) {
 			string key = Key (table, column);
 			bool inLine = element != null && key.StartsWith (element + "_");
 			if (inLine && numbered)

@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// <summary>Statement helpers of the SQL engine (other parts add their own members in their partial file).</summary>
 	internal static partial class qB {
 		/// <summary>The column of a table, or null.</summary>
-		public static jjT s (string name, Kh table) { return table.G (name); }
+		public static jjT s (string name, TableColumns table) { return table.G (name); }
 
 		/// <summary>The value a column list gives the named column, or null.</summary>
 		public static string eF (SqlList<ColumnItem> columns, string name) {
@@ -40,16 +40,16 @@ namespace rqo240H {
 		}
 
 		/// <summary>Binds the parameter values to the statement's parameter markers, in order.</summary>
-		public static void A (ParsedStatement statement, jlx args, object variables) {
+		public static void A (ParsedStatement statement, ParameterValues args, object variables) {
 			if (args == null) return;
 			for (int i = 0; i < statement.J () && i < args.values.Length; i++) statement.L (i, args.values [i]);
 		}
 
 		/// <summary>True when the command carries no statement values (a script run on its own).</summary>
-		public static bool eb (ec connection, jlF fy) { return fy.w () == null; }
+		public static bool eb (ProviderConnection connection, jlF fy) { return fy.w () == null; }
 
 		/// <summary>True for a stored procedure call.</summary>
-		public static bool ee (jlF fy, ec connection) { return fy.w ().y (); }
+		public static bool ee (jlF fy, ProviderConnection connection) { return fy.w ().y (); }
 
 		/// <summary>The size attributes a schema file writes for a type: columnsize, or precision and scale.</summary>
 		public static string G (int type, int size, int precision, int scale) {

@@ -15,16 +15,16 @@ namespace rqo240H {
 		private Rq provider;
 		private Dictionary<string, AttributeBag> info = new Dictionary<string, AttributeBag> ();
 		public qK (Rq provider) { this.provider = provider; }
-		public qF mR (string sql) { return new qF (provider.Ua (new eP (sql), new jlx (), 0)); }
+		public qF mR (string sql) { return new qF (provider.Ua (new StatementCommand (sql), new ParameterValues (), 0)); }
 		/// <summary>Keeps a result record under a name (e.g. LastResultInfo).</summary>
 		public void LE (string name, AttributeBag value) { info [name] = value; }
 	}
 
 	/// <summary>The rows of a query, read forward: YZ moves to the next, Yq(i) reads a value, mf names the columns.</summary>
 	internal class qF {
-		private yj result;
+		private StatementResult result;
 		private int row = -1;
-		public qF (yj result) { this.result = result; }
+		public qF (StatementResult result) { this.result = result; }
 		public int mR () { return result.Rows.Count; }
 		public bool YZ () { return ++row < result.Rows.Count; }
 		public string Yq (int i) { object v = result.Rows [row] [i]; return v == null ? null : Convert.ToString (v, System.Globalization.CultureInfo.InvariantCulture); }

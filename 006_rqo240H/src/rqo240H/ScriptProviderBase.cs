@@ -26,7 +26,7 @@ namespace rqo240H {
 		public abstract jlS[] UI (string catalog, string schema, string procName);
 		public abstract jla[] UY (string catalog, string schema, string procName);
 		public abstract jlS[] Um (string catalog, string schema, string procName);
-		public abstract yj Ua (eP command, jlx args, int options);
+		public abstract StatementResult Ua (StatementCommand command, ParameterValues args, int options);
 		public abstract void Rd ();
 		public abstract void RB ();
 		public abstract void RP ();
@@ -36,10 +36,10 @@ namespace rqo240H {
 	/// The connection a provider works for: its settings (the connection string's name/value pairs, names compared
 	/// ignoring case), the capabilities it reports and the default catalog and schema.
 	/// </summary>
-	internal class ec : OperationConnection, WjB {
+	internal class ProviderConnection : OperationConnection, WjB {
 		private Sa types = new Sa ();
 
-		public ec (IDictionary<string, string> settings) {
+		public ProviderConnection (IDictionary<string, string> settings) {
 			if (settings != null) foreach (var kv in settings) this.settings [kv.Key] = kv.Value;
 		}
 
@@ -48,7 +48,7 @@ namespace rqo240H {
 		public bool bs (jjS what) { return LL (what, false); }
 		public object IY (jjS what) { return what == jjS.GeneratedSchemaTypes ? (GetSetting ("GeneratedSchemaTypes") ?? "").Split (',') : null; }
 		/// <summary>Whether the inner provider answers catalog calls first (never here).</summary>
-		public ec eb () { return this; }
+		public ProviderConnection eb () { return this; }
 		public bool i () { return false; }
 		public Sa Yn () { return types; }
 		/// <summary>Whether names are upper-cased.</summary>
@@ -60,7 +60,7 @@ namespace rqo240H {
 		public WjB IB () { return this; }
 		public jjB[] IR () { return new jjB[] { new jjB (jZ ()) }; }
 		public jle[] II (string catalog) { return new jle[] { new jle (catalog, If (), null) }; }
-		public WjV aI (eP command) { return new Wji (jln.Default); }
+		public WjV aI (StatementCommand command) { return new Wji (jln.Default); }
 		public WjV aY (jlF fy) { return new Wji (jln.Default); }
 	}
 
@@ -76,44 +76,44 @@ namespace rqo240H {
 	}
 
 	/// <summary>A command: SQL text made into a statement.</summary>
-	internal class eP {
+	internal class StatementCommand {
 		private jlF fy;
-		public eP (string sql) { fy = new jlF (ParsedStatement.b (sql)); }
+		public StatementCommand (string sql) { fy = new jlF (ParsedStatement.b (sql)); }
 		public jlF YY () { return fy; }
 	}
 
 	/// <summary>A command with a parameter source.</summary>
-	internal class eZ : eP {
-		private WaK source;
-		public eZ (string sql, WaK source) : base (sql) { this.source = source; }
-		public WaK G () { return source; }
+	internal class ParameterizedCommand : StatementCommand {
+		private ParameterSource source;
+		public ParameterizedCommand (string sql, ParameterSource source) : base (sql) { this.source = source; }
+		public ParameterSource G () { return source; }
 	}
 
-	internal abstract class WaK { }
+	internal abstract class ParameterSource { }
 
 	/// <summary>A parameter source holding named parameters.</summary>
-	internal class Wqh : WaK {
-		private Wil parameters;
-		public Wqh (Wil parameters) { this.parameters = parameters; }
-		public Wil w () { return parameters; }
+	internal class NamedParameterSource : ParameterSource {
+		private NamedParameters parameters;
+		public NamedParameterSource (NamedParameters parameters) { this.parameters = parameters; }
+		public NamedParameters w () { return parameters; }
 	}
 
 	/// <summary>Named parameters of a procedure call.</summary>
-	internal class Wil : Dictionary<string, object> {
-		public Wil () : base (StringComparer.OrdinalIgnoreCase) { }
+	internal class NamedParameters : Dictionary<string, object> {
+		public NamedParameters () : base (StringComparer.OrdinalIgnoreCase) { }
 	}
 
 	/// <summary>The values of a statement's parameter markers, in order.</summary>
-	internal class jlx {
+	internal class ParameterValues {
 		internal object[] values;
-		public jlx (params object[] values) { this.values = values ?? new object[0]; }
+		public ParameterValues (params object[] values) { this.values = values ?? new object[0]; }
 	}
 
 	/// <summary>
 	/// A statement's result: the columns (empty for INSERT/UPDATE/DELETE), the rows (values in column order, null for
 	/// SQL NULL) and the number of rows the statement changed (-1 for a query).
 	/// </summary>
-	internal class yj {
+	internal class StatementResult {
 		public List<jjT> Columns = new List<jjT> ();
 		public List<object[]> Rows = new List<object[]> ();
 		public int AffectedRows = -1;
@@ -122,13 +122,13 @@ namespace rqo240H {
 	}
 
 	/// <summary>Turns a table statement into script inputs: the values it names (its column values and its col = value criteria).</summary>
-	internal class WjF {
-		private ec connection;
+	internal class ScriptInputBuilder {
+		private ProviderConnection connection;
 		private bool plain;
-		public WjF (ec connection) { this.connection = connection; }
-		public void aP (bool value) { plain = value; }
+		public ScriptInputBuilder (ProviderConnection connection) { this.connection = connection; }
+		public void SetPlain (bool value) { plain = value; }
 
-		public lVj T (jlF fy, jlx args) {
+		public lVj T (jlF fy, ParameterValues args) {
 			lVj inputs = new lVj ();
 			SelectStatement statement = fy.w ().e ();
 			foreach (ColumnItem item in statement.Columns ().G ())
@@ -146,21 +146,21 @@ namespace rqo240H {
 	}
 
 	/// <summary>A named call with its inputs (a script run outside a statement).</summary>
-	internal class PT {
+	internal class ScriptCall {
 		internal string name;
 		internal lVj inputs;
-		public static PT y (string name, lVj inputs) { return new PT { name = name, inputs = inputs }; }
+		public static ScriptCall y (string name, lVj inputs) { return new ScriptCall { name = name, inputs = inputs }; }
 	}
 
 	/// <summary>The output rows of a script run outside a statement.</summary>
-	internal class WoG {
+	internal class ScriptOutput {
 		internal List<AttributeBag> rows = new List<AttributeBag> ();
 	}
 
 	/// <summary>The columns of a table, by name, as SqlRequestBuilder reads them.</summary>
-	internal class Kh {
+	internal class TableColumns {
 		private jjT[] columns;
-		public Kh (jjT[] columns) { this.columns = columns; }
+		public TableColumns (jjT[] columns) { this.columns = columns; }
 		public int mj () { return columns.Length; }
 		public jjT l (int i) { return columns [i]; }
 		public bool i (string name) { return Find (name) != null; }
@@ -178,26 +178,26 @@ namespace rqo240H {
 
 namespace rqo240H {
 	/// <summary>
-	/// The base of the script provider: the connection (blz), the inner provider (f), the script series (F) and the
+	/// The base of the script provider: the connection (providerConnection), the inner provider (f), the script series (F) and the
 	/// script runner (Y), which runs a method block of a script: &lt;api:set attr value&gt; sets an input,
 	/// &lt;api:call op&gt; runs the operation the registry names and runs its body for each row the operation gives,
 	/// &lt;api:push/&gt; adds the current row to the result.
 	/// </summary>
-	internal abstract class Pq : Rq {
+	internal abstract class ScriptProviderBase : Rq {
 		protected internal Rq f;
-		protected internal ec blz;
+		protected internal ProviderConnection providerConnection;
 		/// <summary>The size of a longvarchar column.</summary>
-		protected internal int bma = 2147483647;
+		protected internal int longVarcharSize = 2147483647;
 		private Pu series;
 
-		protected Pq (ec connection, Rq inner) {
-			blz = connection;
+		protected ScriptProviderBase (ProviderConnection connection, Rq inner) {
+			providerConnection = connection;
 			f = inner;
 			connection.session = new qK (this);
 		}
 
 		public Pu F () {
-			if (series == null) series = new Pu (blz.GetSetting ("Location") ?? Pu.DefaultLocation ());
+			if (series == null) series = new Pu (providerConnection.GetSetting ("Location") ?? Pu.DefaultLocation ());
 			return series;
 		}
 
@@ -205,9 +205,9 @@ namespace rqo240H {
 		public WT i () { return WT.S (); }
 
 		/// <summary>The schema generator (none: GenerateSchemaFiles is Never).</summary>
-		public Generator b () { return generator; }
-		private Generator generator = new Generator ();
-		internal class Generator {
+		public SchemaGenerator b () { return generator; }
+		private SchemaGenerator generator = new SchemaGenerator ();
+		internal class SchemaGenerator {
 			public object y () { return null; }
 			public void T () { }
 			public void e () { }
@@ -226,7 +226,7 @@ namespace rqo240H {
 		public string ma (string dataType) { return WuM.Canonical (dataType); }
 
 		/// <summary>The statement type a script serves: 1 a table script, 4 a procedure script.</summary>
-		public int mo (AttributeBag scriptInfo) { return "rsd".Equals (scriptInfo.Get ("info:scripttype")) ? 1 : 4; }
+		public int ScriptStatementType (AttributeBag scriptInfo) { return "rsd".Equals (scriptInfo.Get ("info:scripttype")) ? 1 : 4; }
 
 		/// <summary>Checks the statement fits the script: a procedure script takes only a procedure call.</summary>
 		public void p (ParsedStatement statement, int type) {
@@ -236,7 +236,7 @@ namespace rqo240H {
 
 		/// <summary>The inputs of a procedure call: its named values (a value given by position takes the name of the
 		/// procedure's input at that position), then its parameters.</summary>
-		public lVj l (jlF fy, jlx args, Wil parameters) {
+		public lVj l (jlF fy, ParameterValues args, NamedParameters parameters) {
 			lVj inputs = new lVj ();
 			List<string> names = null;
 			int position = 0;
@@ -268,7 +268,7 @@ namespace rqo240H {
 
 		/// <summary>Runs the method of the script the statement needs and makes its result: of a query, the rows its WHERE
 		/// condition matches (conditions on the table's columns), in its ORDER BY order, up to its TOP/LIMIT.</summary>
-		protected internal yj Y (eP command, jlF fy, jlx args, int options, string scriptName, lVj inputs) {
+		protected internal StatementResult Y (StatementCommand command, jlF fy, ParameterValues args, int options, string scriptName, lVj inputs) {
 			Pu scripts = F ();
 			PB fs = scripts.x (scriptName, Pu.f | Pu.U | Pu.R);
 			lGq script = scripts.D (fs);
@@ -288,30 +288,30 @@ namespace rqo240H {
 			if (inputs != null)
 				foreach (string key in inputs.Keys)
 					foreach (string value in inputs.D (key) as List<string> ?? new List<string> { inputs.D (key) as string }) input.Set (key, value);
-			yj result = new yj ();
-			Kh filterColumns = null;
+			StatementResult result = new StatementResult ();
+			TableColumns filterColumns = null;
 			if (fy.G () == 4) {
 				foreach (jlS p in UI (null, null, name))
-					if (p.ParamType != "IN") result.Columns.Add (new jjT (result.Columns.Count, blz.jZ (), blz.If (), name, p.Name, WuM.p (p.DataType), WuM.p (p.DataType), 2000, 0, 0, false, false, false, true, true, false, false, p.Description, null, null));
+					if (p.ParamType != "IN") result.Columns.Add (new jjT (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, p.Name, WuM.p (p.DataType), WuM.p (p.DataType), 2000, 0, 0, false, false, false, true, true, false, false, p.Description, null, null));
 				// A procedure whose outputs are "*" gets a column for each value its operations write (Call).
 				if (info != null && fy.A () != null && info.children.Exists (e => e.Tag == "output" && e.Attr ("name") == "*")) fy.A ().l ("@wildcard", result);
 			} else if (method == "GET") {
 				jjT[] columns = d (null, null, name, null);
-				filterColumns = new Kh (columns);
+				filterColumns = new TableColumns (columns);
 				foreach (ColumnItem item in statement.Columns ().G ()) {
 					if (item is AllColumns) {
 						foreach (jjT c in columns) if (!c.qH ()) result.Columns.Add (c);
 					} else if (item is FunctionCall) {
 						filterColumns = null;
-						result.Columns.Add (new jjT (result.Columns.Count, blz.jZ (), blz.If (), name, item.r (), 11, 11, 10, 10, 0, false, false, false, false, true, false, false, item.r (), null, null));
+						result.Columns.Add (new jjT (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, item.r (), 11, 11, 10, 10, 0, false, false, false, false, true, false, false, item.r (), null, null));
 					} else {
-						jjT found = new Kh (columns).G (item.r ());
+						jjT found = new TableColumns (columns).G (item.r ());
 						if (found == null) throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("Invalid column name: {0}.", item.r ()));
 						result.Columns.Add (found);
 					}
 				}
 			} else if (method != "DELETE") {
-				Kh table = new Kh (d (null, null, name, null));
+				TableColumns table = new TableColumns (d (null, null, name, null));
 				foreach (ColumnItem item in statement.Columns ().G ())
 					if (!table.i (item.r ().Split ('#') [0])) throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("Invalid column name: {0}.", item.r ()));
 			}
@@ -370,7 +370,7 @@ namespace rqo240H {
 
 		/// <summary>Whether a row meets a condition: true, false, or null when it can't tell (a name that is not a column
 		/// of the table, an expression other than a column or a value); a comparison with NULL is false.</summary>
-		internal static bool? Matches (SqlExpression e, AttributeBag row, Kh table) {
+		internal static bool? Matches (SqlExpression e, AttributeBag row, TableColumns table) {
 			if (e == null) return true;
 			LogicalExpression logical = e as LogicalExpression;
 			if (logical != null) {
@@ -410,7 +410,7 @@ namespace rqo240H {
 
 		/// <summary>The value of a column of the row or of a literal (in a one-element array), or null when it is neither (a
 		/// pseudo column is an input of the request, not a value of the row).</summary>
-		private static string[] Operand (SqlExpression e, AttributeBag row, Kh table) {
+		private static string[] Operand (SqlExpression e, AttributeBag row, TableColumns table) {
 			if (e is Literal) return new string[] { e.Value ().e ("") };
 			jjT column = e is ColumnReference ? table.G (((ColumnReference) e).r ()) : null;
 			if (column != null && !column.qH ()) return new string[] { row.Get (column.Name) };
@@ -475,19 +475,19 @@ namespace rqo240H {
 		/// marks them with rows@next: it runs again from there (a new instance, the same query id) until a page has none.</summary>
 		internal List<AttributeBag> Call (MM operation, AttributeBag input, jlF fy, string queryid = null) {
 			OperationContext context = new OperationContext (input);
-			context.SetObject ("connection", blz);
+			context.SetObject ("connection", providerConnection);
 			context.SetObject ("statement", fy.w ());
 			context.SetObject ("queryid", queryid ?? Guid.NewGuid ().ToString ());
-			if (fy.G () == 1) context.SetObject ("table", new Kh (d (null, null, N (fy, 1), null)));
+			if (fy.G () == 1) context.SetObject ("table", new TableColumns (d (null, null, N (fy, 1), null)));
 			else ConnectionAttributes.Add (context, input);
 			context.SetObject ("language.service", LYB.T (context, this, operation));
 			operation.Run (context);
-			yj wildcard = fy.A () == null ? null : fy.A ().l ("@wildcard") as yj;
+			StatementResult wildcard = fy.A () == null ? null : fy.A ().l ("@wildcard") as StatementResult;
 			// A value written in a row not ended (a query with no rows writes its columns so) names a column too.
 			foreach (AttributeBag row in wildcard == null ? new List<AttributeBag> () : context.Rows ().Concat (new[] { context.CurrentRow () }))
 				foreach (string column in row.Sv ())
 					if (!wildcard.Columns.Exists (c => string.Equals (c.Name, column, StringComparison.OrdinalIgnoreCase)))
-						wildcard.Columns.Add (new jjT (wildcard.Columns.Count, blz.jZ (), blz.If (), N (fy, 4), column, 16, 16, 2000, 0, 0, false, false, false, true, true, false, false, column, null, null));
+						wildcard.Columns.Add (new jjT (wildcard.Columns.Count, providerConnection.jZ (), providerConnection.If (), N (fy, 4), column, 16, 16, 2000, 0, 0, false, false, false, true, true, false, false, column, null, null));
 			if (context.GetObject ("affectedrows") is int) affected = Math.Max (affected, 0) + (int) context.GetObject ("affectedrows");
 			List<AttributeBag> rows = context.Rows ();
 			string next = rows.Count == 0 ? null : rows [rows.Count - 1].Get ("rows@next");

@@ -50,8 +50,8 @@ namespace Tests
 
 				// The service's copy listens on the saved port and takes the saved user.
 				var connection = new ProviderConnection(new Dictionary<string, string> { { "URL", "http://127.0.0.1:" + port }, { "User", "alice" }, { "Password", "secret" } });
-				WVD provider = new WVD(connection, null);
-				Func<string, StatementResult> run = sql => provider.Ua(new StatementCommand(sql), new ParameterValues(), 0);
+				ScriptProvider provider = new ScriptProvider(connection, null);
+				Func<string, StatementResult> run = sql => provider.Execute(new StatementCommand(sql), new ParameterValues(), 0);
 				Assert.Equal(1, run("INSERT INTO Customers (Name) VALUES ('Acme')").AffectedRows);
 				Assert.Equal(1, run("INSERT INTO Customers (Name) VALUES ('Bolt')").AffectedRows);
 				Assert.Equal(new[] { "Acme", "Bolt" }, run("SELECT Name FROM Customers").Rows.Select(r => (string)r[0]));

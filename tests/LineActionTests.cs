@@ -6,20 +6,20 @@ using Xunit;
 namespace Tests
 {
 	// UPDATE and DELETE of one line in the line item and expense item tables whose parents' operations read the line
-	// actions through lSy.LineAt (item_behavior/itemlineid, expensebehavior/expenselineid), through WVD and the
+	// actions through lSy.LineAt (item_behavior/itemlineid, expensebehavior/expenselineid), through ScriptProvider and the
 	// executors against stubs/QuickBooks.
 	public class LineActionTests : IClassFixture<OdbcTests.StandIn>
 	{
-		readonly WVD provider;
+		readonly ScriptProvider provider;
 
 		public LineActionTests(OdbcTests.StandIn quickBooks)
 		{
-			provider = new WVD(new ProviderConnection(quickBooks.Values()), null);
+			provider = new ScriptProvider(new ProviderConnection(quickBooks.Values()), null);
 		}
 
 		StatementResult Run(string sql)
 		{
-			return provider.Ua(new StatementCommand(sql), new ParameterValues(), 0);
+			return provider.Execute(new StatementCommand(sql), new ParameterValues(), 0);
 		}
 
 		// The rows of a table whose ID starts with the record's id, as column name → value.

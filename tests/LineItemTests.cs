@@ -5,20 +5,20 @@ using Xunit;
 
 namespace Tests
 {
-	// The line item tables and views of 006 (scripts with object type LineItem, lax.b) run through WVD, the executors and
+	// The line item tables and views of 006 (scripts with object type LineItem, lax.b) run through ScriptProvider, the executors and
 	// the parents' operations against stubs/QuickBooks.
 	public class LineItemTests : IClassFixture<OdbcTests.StandIn>
 	{
-		readonly WVD provider;
+		readonly ScriptProvider provider;
 
 		public LineItemTests(OdbcTests.StandIn quickBooks)
 		{
-			provider = new WVD(new ProviderConnection(quickBooks.Values()), null);
+			provider = new ScriptProvider(new ProviderConnection(quickBooks.Values()), null);
 		}
 
 		StatementResult Run(string sql)
 		{
-			return provider.Ua(new StatementCommand(sql), new ParameterValues(), 0);
+			return provider.Execute(new StatementCommand(sql), new ParameterValues(), 0);
 		}
 
 		// The rows of a result as column name → value.

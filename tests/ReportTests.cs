@@ -26,14 +26,14 @@ namespace Tests
 		{
 			readonly OdbcTests.StandIn quickBooks = new OdbcTests.StandIn();
 			public readonly string Folder = Path.Combine(Path.GetTempPath(), "reporttests-" + Guid.NewGuid().ToString("N"));
-			internal readonly WVD Provider;
+			internal readonly ScriptProvider Provider;
 
 			public Company()
 			{
 				Directory.CreateDirectory(Folder);
 				var values = quickBooks.Values();
 				values["Location"] = Folder;
-				Provider = new WVD(new ProviderConnection(values), null);
+				Provider = new ScriptProvider(new ProviderConnection(values), null);
 				Run("INSERT INTO Invoices (CustomerName, Date, DueDate, ItemName, ItemQuantity, ItemRate, ItemAmount) VALUES ('Acme', '2024-03-05', '2024-04-04', 'Consulting', 2, 50, 100)");
 				Run("INSERT INTO Invoices (CustomerName, Date, DueDate, ItemName, ItemQuantity, ItemRate, ItemAmount) VALUES ('Bolt Ltd', '2024-05-10', '2024-06-09', 'Consulting', 5, 50, 250)");
 				Run("INSERT INTO Bills (VendorName, Date, DueDate, ExpenseAccount, ExpenseAmount) VALUES ('Paper Co', '2024-03-06', '2024-04-05', 'Supplies', 42)");
@@ -42,7 +42,7 @@ namespace Tests
 
 			internal StatementResult Run(string sql)
 			{
-				return Provider.Ua(new StatementCommand(sql), new ParameterValues(), 0);
+				return Provider.Execute(new StatementCommand(sql), new ParameterValues(), 0);
 			}
 
 			// The values of the first row whose first column is label.

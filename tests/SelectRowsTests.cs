@@ -6,22 +6,22 @@ using Xunit;
 
 namespace Tests
 {
-	// SELECT through WVD, the scripts, bWb and the operations against stubs/QuickBooks: just the rows that match, with
+	// SELECT through ScriptProvider, the scripts, bWb and the operations against stubs/QuickBooks: just the rows that match, with
 	// their own values.
 	public class SelectRowsTests : IClassFixture<OdbcTests.StandIn>
 	{
 		readonly ProviderConnection connection;
-		readonly WVD provider;
+		readonly ScriptProvider provider;
 
 		public SelectRowsTests(OdbcTests.StandIn quickBooks)
 		{
 			connection = new ProviderConnection(quickBooks.Values());
-			provider = new WVD(connection, null);
+			provider = new ScriptProvider(connection, null);
 		}
 
 		StatementResult Run(string sql)
 		{
-			return provider.Ua(new StatementCommand(sql), new ParameterValues(), 0);
+			return provider.Execute(new StatementCommand(sql), new ParameterValues(), 0);
 		}
 
 		static string[][] Values(StatementResult result)

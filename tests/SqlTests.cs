@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	// The SQL engine of 006: statements parsed into the tree SqlRequestBuilder/lan/WVD read, WHERE rules, catalog and execution.
+	// The SQL engine of 006: statements parsed into the tree SqlRequestBuilder/lan/ScriptProvider read, WHERE rules, catalog and execution.
 	public class SqlTests
 	{
 		[Fact]
@@ -49,29 +49,29 @@ namespace Tests
 			Assert.Throws<FormatException>(() => ParsedStatement.b(sql));
 		}
 
-		private static WVD Provider()
+		private static ScriptProvider Provider()
 		{
-			return new WVD(new ProviderConnection(new System.Collections.Generic.Dictionary<string, string> { { "Location", "/nonexistent" } }), null);
+			return new ScriptProvider(new ProviderConnection(new System.Collections.Generic.Dictionary<string, string> { { "Location", "/nonexistent" } }), null);
 		}
 
 		[Fact]
 		public void CatalogServesTablesColumnsAndProceduresFromTheScripts()
 		{
-			WVD provider = Provider();
-			jlM[] tables = provider.v(null, null, null, null);
+			ScriptProvider provider = Provider();
+			TableInfo[] tables = provider.v(null, null, null, null);
 			Assert.Contains(tables, t => t.Name == "Customers" && t.Type == "TABLE");
 			Assert.Contains(tables, t => t.Name == "BalanceSheetDetail" && t.Type == "VIEW");
 			Assert.Empty(provider.v(null, null, "Customers", new[] { "VIEW" }));
 
-			jjT[] columns = provider.d(null, null, "Customers", null);
-			jjT id = columns.Single(c => c.Name == "ID");
+			ColumnInfo[] columns = provider.d(null, null, "Customers", null);
+			ColumnInfo id = columns.Single(c => c.Name == "ID");
 			Assert.True(id.IsKey && id.IsPrimaryKey && !id.IsNullable);
 			Assert.Equal(41, columns.Single(c => c.Name == "Name").Size);
 			Assert.Equal(3, WuM.O(columns.Single(c => c.Name == "Balance").SqlType));
-			Assert.Equal("CustomerRet_Name", columns.Single(c => c.Name == "Name").vY("other:property"));
+			Assert.Equal("CustomerRet_Name", columns.Single(c => c.Name == "Name").OtherValue("other:property"));
 
 			Assert.Contains(provider.Uj(null, null, null), p => p.Name == "CreateReportSchema");
-			jlS[] parameters = provider.UI(null, null, "CreateReportSchema");
+			ProcedureColumnInfo[] parameters = provider.UI(null, null, "CreateReportSchema");
 			Assert.Equal("IN", parameters.Single(p => p.Name == "ReportName").ParamType);
 			Assert.Equal("RESULT_COLUMN", parameters.Single(p => p.Name == "Result").ParamType);
 			Assert.Equal("IN", parameters.Single(p => p.Name == "FiscalYear").ParamType);
@@ -89,21 +89,21 @@ namespace Tests
 					"<attr name=\"ID\" xs:type=\"int\" key=\"true\" readonly=\"true\"/><attr name=\"Text\" xs:type=\"string\"/>" +
 					"<input name=\"Who\" default=\"World\"/></api:info>" +
 					"<api:script method=\"GET\"><api:set attr=\"ID\" value=\"1\"/><api:set attr=\"Text\" value=\"[Who | def('nobody')]\"/><api:push/></api:script></api:script>");
-				WVD provider = new WVD(new ProviderConnection(new System.Collections.Generic.Dictionary<string, string> { { "Location", folder } }), null);
-				jlM table = provider.v(null, null, "Greeting", null).Single();
+				ScriptProvider provider = new ScriptProvider(new ProviderConnection(new System.Collections.Generic.Dictionary<string, string> { { "Location", folder } }), null);
+				TableInfo table = provider.v(null, null, "Greeting", null).Single();
 				Assert.Equal("VIEW", table.Type);
-				StatementResult result = provider.Ua(new StatementCommand("SELECT Text, ID FROM Greeting"), new ParameterValues(), 0);
+				StatementResult result = provider.Execute(new StatementCommand("SELECT Text, ID FROM Greeting"), new ParameterValues(), 0);
 				Assert.Equal(new[] { "Text", "ID" }, result.Columns.Select(c => c.Name));
 				Assert.Equal(new object[] { "World", "1" }, result.Rows.Single());
-				Assert.Equal("Ann", provider.Ua(new StatementCommand("SELECT * FROM Greeting WHERE Who = 'Ann'"), new ParameterValues(), 0).Rows.Single()[1]);
-				Assert.Throws<OperationException>(() => provider.Ua(new StatementCommand("DELETE FROM Greeting WHERE ID = 1"), new ParameterValues(), 0));
+				Assert.Equal("Ann", provider.Execute(new StatementCommand("SELECT * FROM Greeting WHERE Who = 'Ann'"), new ParameterValues(), 0).Rows.Single()[1]);
+				Assert.Throws<OperationException>(() => provider.Execute(new StatementCommand("DELETE FROM Greeting WHERE ID = 1"), new ParameterValues(), 0));
 
 				System.IO.File.WriteAllText(System.IO.Path.Combine(folder, "Echo.rsb"),
 					"<api:script xmlns:api=\"http://apiscript.com/ns?v1\"><api:info title=\"Echo\"><input name=\"Text\"/><output name=\"Result\"/></api:info>" +
 					"<api:set attr=\"Result\" value=\"[Text]\"/><api:push/></api:script>");
 				StatementCommand call = new StatementCommand("{CALL Echo(?)}");
 				call.YY().w().L(0, "hi");
-				StatementResult echo = provider.Ua(call, new ParameterValues(), 0);
+				StatementResult echo = provider.Execute(call, new ParameterValues(), 0);
 				Assert.Equal("Result", echo.Columns.Single().Name);
 				Assert.Equal("hi", echo.Rows.Single()[0]);
 			}
@@ -128,8 +128,8 @@ namespace Tests
 					"<attr name=\"Text\" xs:type=\"string\"/></api:info><api:script method=\"GET\"><api:push/></api:script>" +
 					"<api:script method=\"POST\"><api:push/><api:push/></api:script><api:script method=\"MERGE\"><api:push/></api:script>" +
 					"<api:script method=\"DELETE\"></api:script></api:script>");
-				WVD provider = new WVD(new ProviderConnection(new System.Collections.Generic.Dictionary<string, string> { { "Location", folder } }), null);
-				StatementResult result = provider.Ua(new StatementCommand(sql), new ParameterValues(), 0);
+				ScriptProvider provider = new ScriptProvider(new ProviderConnection(new System.Collections.Generic.Dictionary<string, string> { { "Location", folder } }), null);
+				StatementResult result = provider.Execute(new StatementCommand(sql), new ParameterValues(), 0);
 				Assert.Equal(affected, result.AffectedRows);
 				Assert.Empty(result.Columns);
 			}
@@ -139,7 +139,7 @@ namespace Tests
 			}
 		}
 
-		// INSERT, SELECT (COUNT(*) too: lPh counts the page and the iterator's remaining count), UPDATE and DELETE on Customers run through WVD, the script, the executors (lan, bWb, bWR, biA),
+		// INSERT, SELECT (COUNT(*) too: lPh counts the page and the iterator's remaining count), UPDATE and DELETE on Customers run through ScriptProvider, the script, the executors (lan, bWb, bWR, biA),
 		// the registry and the Customer operations to stubs/QuickBooks.
 		[Fact]
 		public void StatementsReachTheOperations()
@@ -147,11 +147,11 @@ namespace Tests
 			using (var quickBooks = new OdbcTests.StandIn("alice", "secret"))
 			{
 				var connection = new ProviderConnection(quickBooks.Values());
-				WVD provider = new WVD(connection, null);
-				Func<string, StatementResult> run = sql => provider.Ua(new StatementCommand(sql), new ParameterValues(), 0);
+				ScriptProvider provider = new ScriptProvider(connection, null);
+				Func<string, StatementResult> run = sql => provider.Execute(new StatementCommand(sql), new ParameterValues(), 0);
 				StatementCommand insert = new StatementCommand("INSERT INTO Customers (Name, Phone) VALUES (?, '555')");
 				insert.YY().w().L(0, "Acme");
-				Assert.Equal(1, provider.Ua(insert, new ParameterValues(), 0).AffectedRows);
+				Assert.Equal(1, provider.Execute(insert, new ParameterValues(), 0).AffectedRows);
 				Assert.Equal(1, run("INSERT INTO Customers (Name, Phone, BillingCity) VALUES ('Bolt', '1', 'Oslo')").AffectedRows);
 				Assert.Equal("2", run("SELECT COUNT(*) FROM Customers").Rows.Single()[0]);
 				StatementResult all = run("SELECT ID, Name, BillingCity FROM Customers");
@@ -161,7 +161,7 @@ namespace Tests
 				Assert.Equal("1", run("SELECT Phone FROM Customers WHERE Name = 'Bolt'").Rows.Single()[0]);
 				StatementCommand select = new StatementCommand("SELECT Name, Phone FROM Customers WHERE ID = ?");
 				select.YY().w().L(0, ids[0]);
-				Assert.Equal(new object[] { "Acme", "555" }, provider.Ua(select, new ParameterValues(), 0).Rows.Single());
+				Assert.Equal(new object[] { "Acme", "555" }, provider.Execute(select, new ParameterValues(), 0).Rows.Single());
 				Assert.Equal(1, run("UPDATE Customers SET Phone = '999' WHERE ID = '" + ids[0] + "'").AffectedRows);
 				Assert.Equal("999", run("SELECT Phone FROM Customers WHERE ID = '" + ids[0] + "'").Rows.Single()[0]);
 				Assert.Equal(1, run("DELETE FROM Customers WHERE ID = '" + ids[1] + "'").AffectedRows);
@@ -182,7 +182,7 @@ namespace Tests
 		[Fact]
 		public void UnknownTableFailsWithTheDriversMessage()
 		{
-			Exception error = Assert.Throws<OperationException>(() => Provider().Ua(new StatementCommand("SELECT * FROM Nowhere WHERE ID = '1'"), new ParameterValues(), 0));
+			Exception error = Assert.Throws<OperationException>(() => Provider().Execute(new StatementCommand("SELECT * FROM Nowhere WHERE ID = '1'"), new ParameterValues(), 0));
 			Assert.Equal("<Nowhere> is not a valid table.", error.Message);
 		}
 

@@ -5,20 +5,20 @@ using Xunit;
 
 namespace Tests
 {
-	// INSERT, UPDATE and DELETE through the SQL engine (WVD, the table scripts, the executors, the registry) to each
+	// INSERT, UPDATE and DELETE through the SQL engine (ScriptProvider, the table scripts, the executors, the registry) to each
 	// table's operation and stubs/QuickBooks, read back by ID.
 	public class WriteStatementsTests : IClassFixture<OdbcTests.StandIn>
 	{
-		readonly WVD provider;
+		readonly ScriptProvider provider;
 
 		public WriteStatementsTests(OdbcTests.StandIn quickBooks)
 		{
-			provider = new WVD(new ProviderConnection(quickBooks.Values()), null);
+			provider = new ScriptProvider(new ProviderConnection(quickBooks.Values()), null);
 		}
 
 		StatementResult Run(string sql)
 		{
-			return provider.Ua(new StatementCommand(sql), new ParameterValues(), 0);
+			return provider.Execute(new StatementCommand(sql), new ParameterValues(), 0);
 		}
 
 		object[] Row(string columns, string table, string id)

@@ -5,16 +5,16 @@ using rqo240H;
 
 namespace App.QuickBooks.CreditCardCredit {
   /// <summary>
-  /// The connection of the SQL operations: the driver's connection (ec) and provider (WVD), opened from
+  /// The connection of the SQL operations: the driver's connection (ec) and provider (ScriptProvider), opened from
   /// a connection string. Its listings are rows (AttributeBag) named after the driver's descriptor fields (a column's
-  /// also with its ColumnName, DataType and script properties, jjT.Row).
+  /// also with its ColumnName, DataType and script properties, ColumnInfo.Row).
   /// </summary>
   internal class DataConnection {
     /// <summary>The input that holds the connection string.</summary>
     internal static readonly string ConnectionInput = "connection";
 
     private string connectionString;
-    internal WVD Provider;
+    internal ScriptProvider Provider;
 
     internal void h(string text) {
       connectionString = text;
@@ -31,13 +31,13 @@ namespace App.QuickBooks.CreditCardCredit {
       foreach (string key in parsed.Keys) {
         settings[key] = Convert.ToString(parsed[key]);
       }
-      Provider = new WVD(new ProviderConnection(settings), null);
+      Provider = new ScriptProvider(new ProviderConnection(settings), null);
     }
 
     /// <summary>The tables named table (all when null); hidden ones only with includeHidden.</summary>
     internal ResultSet<AttributeBag> GetTables(TableKind kind, string table, bool systemResults, bool includeHidden) {
       ResultSet<AttributeBag> rows = new ResultSet<AttributeBag>();
-      foreach (jlM descriptor in Provider.v(null, null, table, new string[] { kind.ToString().ToUpper() })) {
+      foreach (TableInfo descriptor in Provider.v(null, null, table, new string[] { kind.ToString().ToUpper() })) {
         if (includeHidden || !descriptor.Hidden) {
           rows.Add(Row(descriptor));
         }
@@ -48,7 +48,7 @@ namespace App.QuickBooks.CreditCardCredit {
     /// <summary>The columns of table.</summary>
     internal ResultSet<AttributeBag> GetColumns(string table, ListingOptions.ListingMode mode, bool systemResults, bool includeHidden) {
       ResultSet<AttributeBag> rows = new ResultSet<AttributeBag>();
-      foreach (jjT column in Provider.d(null, null, table, null)) {
+      foreach (ColumnInfo column in Provider.d(null, null, table, null)) {
         rows.Add(column.Row());
       }
       return rows;
@@ -57,8 +57,8 @@ namespace App.QuickBooks.CreditCardCredit {
     /// <summary>The pseudo columns of table: the inputs its script declares (IsPseudoColumn).</summary>
     internal ResultSet<AttributeBag> GetPseudoColumns(string table) {
       ResultSet<AttributeBag> rows = new ResultSet<AttributeBag>();
-      foreach (jjT column in Provider.d(null, null, table, null)) {
-        if (column.qH()) {
+      foreach (ColumnInfo column in Provider.d(null, null, table, null)) {
+        if (column.IsPseudoColumn()) {
           rows.Add(column.Row());
         }
       }

@@ -17,7 +17,7 @@ namespace App.QuickBooks.CreditCardCredit {
       }
       // With no rows the columns are still written, in a row that is not ended.
       if (result.Rows.Count == 0) {
-        foreach (jjT column in result.Columns) {
+        foreach (ColumnInfo column in result.Columns) {
           context.SetValue(column.Name, null);
         }
       }
@@ -35,7 +35,7 @@ namespace App.QuickBooks.CreditCardCredit {
         for (int i = 0; i < context.InputCount("paramvalue"); i++) {
           command.YY().w().L(i, context.GetInputAt("paramvalue", i));
         }
-        return connection.Provider.Ua(command, new ParameterValues(), 0);
+        return connection.Provider.Execute(command, new ParameterValues(), 0);
       } finally {
         connection.Close();
       }

@@ -20,7 +20,7 @@ namespace OdbcRuntime
 		private string connectionString;
 		private bool connected;
 		private ProviderConnection session;
-		private WVD provider;
+		private ScriptProvider provider;
 		private QbxmlSession quickBooks;
 
 		public ConnectionHandle(EnvironmentHandle environment)
@@ -48,7 +48,7 @@ namespace OdbcRuntime
 			get { return session; }
 		}
 
-		internal WVD Provider
+		internal ScriptProvider Provider
 		{
 			get { return provider; }
 		}
@@ -386,7 +386,7 @@ namespace OdbcRuntime
 			session = opened;
 			quickBooks = client;
 			trace = new ConnectionTrace(session.GetSetting("Logfile"));
-			provider = new WVD(session, null);
+			provider = new ScriptProvider(session, null);
 			connected = true;
 			return null;
 		}

@@ -114,10 +114,10 @@ namespace OdbcRuntime
 			return names;
 		}
 
-		/// <summary>Fills the result of a catalog call from the driver's metadata (WVD).</summary>
+		/// <summary>Fills the result of a catalog call from the driver's metadata (ScriptProvider).</summary>
 		private OdbcError Catalog(string call, string[] names)
 		{
-			WVD provider = connection.Provider;
+			ScriptProvider provider = connection.Provider;
 			if (provider == null)
 			{
 				Close();
@@ -131,7 +131,7 @@ namespace OdbcRuntime
 					{
 						types[i] = types[i].Trim();
 					}
-					foreach (jlM table in Tables(provider, names, types))
+					foreach (TableInfo table in Tables(provider, names, types))
 					{
 						rows.Add(new object[] { table.Catalog, table.Schema, table.Name, table.Type, table.Description });
 					}
@@ -140,10 +140,10 @@ namespace OdbcRuntime
 				case "primarykeys":
 				case "specialcolumns":
 					short key = 0;
-					List<jjT> columns = new List<jjT>();
+					List<ColumnInfo> columns = new List<ColumnInfo>();
 					if (call == "columns")
 					{
-						foreach (jlM table in Tables(provider, names, null))
+						foreach (TableInfo table in Tables(provider, names, null))
 						{
 							columns.AddRange(Array.FindAll(provider.d(names[0], Given(names[1]), table.Name, null), column => Matches(names[3], column.Name)));
 						}
@@ -152,7 +152,7 @@ namespace OdbcRuntime
 					{
 						columns.AddRange(provider.d(names[0], names[1], names[2], null));
 					}
-					foreach (jjT column in columns)
+					foreach (ColumnInfo column in columns)
 					{
 						short type = (short)WuM.O(column.SqlType);
 						short verbose = type >= 91 && type <= 93 ? (short)9 : type;
@@ -172,13 +172,13 @@ namespace OdbcRuntime
 					}
 					break;
 				case "procedures":
-					foreach (jla procedure in Array.FindAll(provider.Uj(names[0], Given(names[1]), Given(names[2])), procedure => Matches(names[1], procedure.Schema) && Matches(names[2], procedure.Name)))
+					foreach (ProcedureInfo procedure in Array.FindAll(provider.Uj(names[0], Given(names[1]), Given(names[2])), procedure => Matches(names[1], procedure.Schema) && Matches(names[2], procedure.Name)))
 					{
 						rows.Add(new object[] { procedure.Catalog, procedure.Schema, procedure.Name, null, null, null, procedure.Description, (short)1 });
 					}
 					break;
 				case "procedurecolumns":
-					foreach (jlS parameter in Array.FindAll(provider.UI(names[0], Given(names[1]), Given(names[2])), parameter => Matches(names[1], parameter.Schema) && Matches(names[2], parameter.Procedure) && Matches(names[3], parameter.Name)))
+					foreach (ProcedureColumnInfo parameter in Array.FindAll(provider.UI(names[0], Given(names[1]), Given(names[2])), parameter => Matches(names[1], parameter.Schema) && Matches(names[2], parameter.Procedure) && Matches(names[3], parameter.Name)))
 					{
 						int code = WuM.p(parameter.DataType);
 						short type = (short)WuM.O(code);
@@ -194,10 +194,10 @@ namespace OdbcRuntime
 		}
 
 		/// <summary>The tables whose schema and name match the schema and table arguments of SQLTables or SQLColumns.</summary>
-		private List<jlM> Tables(WVD provider, string[] names, string[] types)
+		private List<TableInfo> Tables(ScriptProvider provider, string[] names, string[] types)
 		{
-			List<jlM> tables = new List<jlM>();
-			foreach (jlM table in provider.v(names[0], Given(names[1]), Given(names[2]), types))
+			List<TableInfo> tables = new List<TableInfo>();
+			foreach (TableInfo table in provider.v(names[0], Given(names[1]), Given(names[2]), types))
 			{
 				if (Matches(names[1], table.Schema) && Matches(names[2], table.Name))
 				{
@@ -244,7 +244,7 @@ namespace OdbcRuntime
 			return "string";
 		}
 
-		/// <summary>Runs a statement with its parameters (the engine's eP, run by WVD): a result set, or a count of rows.</summary>
+		/// <summary>Runs a statement with its parameters (the engine's eP, run by ScriptProvider): a result set, or a count of rows.</summary>
 		private OdbcError Run(string text, object[] parameters, int options = 0)
 		{
 			if (connection.Provider == null)
@@ -257,12 +257,12 @@ namespace OdbcRuntime
 			{
 				statement.L(i, parameters[i]);
 			}
-			StatementResult result = connection.Provider.Ua(command, new ParameterValues(), options);
+			StatementResult result = connection.Provider.Execute(command, new ParameterValues(), options);
 			rowCount = result.AffectedRows;
 			if (result.Columns.Count > 0)
 			{
 				SetColumns(null);
-				foreach (jjT column in result.Columns)
+				foreach (ColumnInfo column in result.Columns)
 				{
 					AddColumn(column.Name, (short)WuM.O(column.SqlType), column.Size, (short)column.Scale, (short)(column.IsNullable ? 1 : 0), column.Table, TypeName(column.SqlType));
 				}

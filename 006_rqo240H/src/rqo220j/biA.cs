@@ -73,7 +73,7 @@ namespace rqo220j
 						this.O(text2);
 						this.V(dib, "DELETE");
 						TableColumns columns = (TableColumns)b.GetObject("table");
-						dib.Set("includeretelements", "EditSequence," + columns.l(0).vY("other:selectcolumnname"));
+						dib.Set("includeretelements", "EditSequence," + columns.l(0).OtherValue("other:selectcolumnname"));
 					}
 				}
 			}

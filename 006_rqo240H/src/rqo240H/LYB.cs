@@ -47,7 +47,7 @@ internal class LYB {
 		UG item = lax.dif.f(operation);
 		if (item != null && !statement.y() && !(parsed is InsertStatement || parsed is UpdateStatement || parsed is DeleteStatement)) {
 			JU read = new JU { E = new Wii<AttributeBag>(), M = statement };
-			foreach (jjT column in provider.d(null, null, parsed.b(), null)) read.E.Add(column.Row());
+			foreach (ColumnInfo column in provider.d(null, null, parsed.b(), null)) read.E.Add(column.Row());
 			foreach (string name in item.SL()) query.Set(name, item.yM(name, read));
 		}
 		AttributeBag update = service.Fh("_update");

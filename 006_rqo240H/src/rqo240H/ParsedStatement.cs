@@ -4,7 +4,7 @@ using System.Data.Common;
 using System.Globalization;
 
 namespace rqo240H {
-	// The parsed SQL statement tree that SqlRequestBuilder, lan and WVD read, and the parser that makes it.
+	// The parsed SQL statement tree that SqlRequestBuilder, lan and ScriptProvider read, and the parser that makes it.
 
 	internal enum ComparisonOperator { EQUAL_TO, NOT_EQUAL_TO, LESS_THAN, GREATER_THAN, LESS_THAN_OR_EQUAL_TO, GREATER_THAN_OR_EQUAL_TO, LIKE, IN, IS, IS_NOT }
 

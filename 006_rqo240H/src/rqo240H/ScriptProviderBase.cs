@@ -5,7 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace rqo240H {
-	/// <summary>A data provider: catalog calls and statement execution. WVD serves them from scripts; f is an inner provider.</summary>
+	/// <summary>A data provider: catalog calls and statement execution. ScriptProvider serves them from scripts; f is an inner provider.</summary>
 	internal abstract class Rq {
 		public abstract bool Rt ();
 		public abstract void LL (bool flag);
@@ -15,18 +15,18 @@ namespace rqo240H {
 		public abstract int Ro ();
 		public abstract void Lj (int i);
 		public abstract void Rk ();
-		public abstract jjB[] Rv ();
-		public abstract jle[] Lf (string name);
-		public abstract jlM[] v (string catalog, string schema, string tableName, string[] types);
-		public abstract jjT[] d (string catalog, string schema, string tableName, string columnName);
+		public abstract CatalogInfo[] GetCatalogs ();
+		public abstract SchemaInfo[] GetSchemas (string name);
+		public abstract TableInfo[] v (string catalog, string schema, string tableName, string[] types);
+		public abstract ColumnInfo[] d (string catalog, string schema, string tableName, string columnName);
 		public abstract jlh[] UR (string catalog, string schema, string table);
 		public abstract jjP[] B (string catalog, string schema, string table, int type);
 		public abstract jlj[] UL (string catalog, string schema, string table);
-		public abstract jla[] Uj (string catalog, string schema, string procName);
-		public abstract jlS[] UI (string catalog, string schema, string procName);
-		public abstract jla[] UY (string catalog, string schema, string procName);
-		public abstract jlS[] Um (string catalog, string schema, string procName);
-		public abstract StatementResult Ua (StatementCommand command, ParameterValues args, int options);
+		public abstract ProcedureInfo[] Uj (string catalog, string schema, string procName);
+		public abstract ProcedureColumnInfo[] UI (string catalog, string schema, string procName);
+		public abstract ProcedureInfo[] UY (string catalog, string schema, string procName);
+		public abstract ProcedureColumnInfo[] Um (string catalog, string schema, string procName);
+		public abstract StatementResult Execute (StatementCommand command, ParameterValues args, int options);
 		public abstract void Rd ();
 		public abstract void RB ();
 		public abstract void RP ();
@@ -44,9 +44,9 @@ namespace rqo240H {
 		}
 
 		/// <summary>A capability; the QuickBooks provider has neither catalogs nor schemas.</summary>
-		public bool LL (jjS what, bool defaultValue) { return what == jjS.SupportsCatalogs || what == jjS.SupportsSchemas ? false : defaultValue; }
-		public bool bs (jjS what) { return LL (what, false); }
-		public object IY (jjS what) { return what == jjS.GeneratedSchemaTypes ? (GetSetting ("GeneratedSchemaTypes") ?? "").Split (',') : null; }
+		public bool LL (ProviderCapability what, bool defaultValue) { return what == ProviderCapability.SupportsCatalogs || what == ProviderCapability.SupportsSchemas ? false : defaultValue; }
+		public bool bs (ProviderCapability what) { return LL (what, false); }
+		public object IY (ProviderCapability what) { return what == ProviderCapability.GeneratedSchemaTypes ? (GetSetting ("GeneratedSchemaTypes") ?? "").Split (',') : null; }
 		/// <summary>Whether the inner provider answers catalog calls first (never here).</summary>
 		public ProviderConnection eb () { return this; }
 		public bool i () { return false; }
@@ -58,8 +58,8 @@ namespace rqo240H {
 		public string If () { return "QuickBooks"; }
 		public object Io () { return null; }
 		public WjB IB () { return this; }
-		public jjB[] IR () { return new jjB[] { new jjB (jZ ()) }; }
-		public jle[] II (string catalog) { return new jle[] { new jle (catalog, If (), null) }; }
+		public CatalogInfo[] IR () { return new CatalogInfo[] { new CatalogInfo (jZ ()) }; }
+		public SchemaInfo[] II (string catalog) { return new SchemaInfo[] { new SchemaInfo (catalog, If (), null) }; }
 		public WjV aI (StatementCommand command) { return new Wji (jln.Default); }
 		public WjV aY (jlF fy) { return new Wji (jln.Default); }
 	}
@@ -114,7 +114,7 @@ namespace rqo240H {
 	/// SQL NULL) and the number of rows the statement changed (-1 for a query).
 	/// </summary>
 	internal class StatementResult {
-		public List<jjT> Columns = new List<jjT> ();
+		public List<ColumnInfo> Columns = new List<ColumnInfo> ();
 		public List<object[]> Rows = new List<object[]> ();
 		public int AffectedRows = -1;
 		/// <summary>The record an INSERT wrote (its new Id and values), or null.</summary>
@@ -159,18 +159,18 @@ namespace rqo240H {
 
 	/// <summary>The columns of a table, by name, as SqlRequestBuilder reads them.</summary>
 	internal class TableColumns {
-		private jjT[] columns;
-		public TableColumns (jjT[] columns) { this.columns = columns; }
+		private ColumnInfo[] columns;
+		public TableColumns (ColumnInfo[] columns) { this.columns = columns; }
 		public int mj () { return columns.Length; }
-		public jjT l (int i) { return columns [i]; }
+		public ColumnInfo l (int i) { return columns [i]; }
 		public bool i (string name) { return Find (name) != null; }
-		public jjT G (string name) { return Find (name); }
+		public ColumnInfo G (string name) { return Find (name); }
 		/// <summary>The qbXML property a column stands for (other:property, else its name).</summary>
-		public string y (string name) { jjT c = Find (name); return c == null ? name : (c.vY ("other:property") ?? c.Name); }
+		public string y (string name) { ColumnInfo c = Find (name); return c == null ? name : (c.OtherValue ("other:property") ?? c.Name); }
 		/// <summary>The data type code of a column.</summary>
-		public int D (string name) { jjT c = Find (name); return c == null ? 16 : c.MetaType; }
-		internal jjT Find (string name) {
-			foreach (jjT c in columns) if (string.Equals (c.Name, name, StringComparison.OrdinalIgnoreCase)) return c;
+		public int D (string name) { ColumnInfo c = Find (name); return c == null ? 16 : c.MetaType; }
+		internal ColumnInfo Find (string name) {
+			foreach (ColumnInfo c in columns) if (string.Equals (c.Name, name, StringComparison.OrdinalIgnoreCase)) return c;
 			return null;
 		}
 	}
@@ -245,7 +245,7 @@ namespace rqo240H {
 				if (name.StartsWith ("@")) {
 					if (names == null) {
 						names = new List<string> ();
-						foreach (jlS p in UI (null, null, N (fy, 4))) if (p.ParamType == "IN") names.Add (p.Name);
+						foreach (ProcedureColumnInfo p in UI (null, null, N (fy, 4))) if (p.ParamType == "IN") names.Add (p.Name);
 					}
 					name = position < names.Count ? names [position] : name;
 				}
@@ -291,21 +291,21 @@ namespace rqo240H {
 			StatementResult result = new StatementResult ();
 			TableColumns filterColumns = null;
 			if (fy.G () == 4) {
-				foreach (jlS p in UI (null, null, name))
-					if (p.ParamType != "IN") result.Columns.Add (new jjT (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, p.Name, WuM.p (p.DataType), WuM.p (p.DataType), 2000, 0, 0, false, false, false, true, true, false, false, p.Description, null, null));
+				foreach (ProcedureColumnInfo p in UI (null, null, name))
+					if (p.ParamType != "IN") result.Columns.Add (new ColumnInfo (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, p.Name, WuM.p (p.DataType), WuM.p (p.DataType), 2000, 0, 0, false, false, false, true, true, false, false, p.Description, null, null));
 				// A procedure whose outputs are "*" gets a column for each value its operations write (Call).
 				if (info != null && fy.A () != null && info.children.Exists (e => e.Tag == "output" && e.Attr ("name") == "*")) fy.A ().l ("@wildcard", result);
 			} else if (method == "GET") {
-				jjT[] columns = d (null, null, name, null);
+				ColumnInfo[] columns = d (null, null, name, null);
 				filterColumns = new TableColumns (columns);
 				foreach (ColumnItem item in statement.Columns ().G ()) {
 					if (item is AllColumns) {
-						foreach (jjT c in columns) if (!c.qH ()) result.Columns.Add (c);
+						foreach (ColumnInfo c in columns) if (!c.IsPseudoColumn ()) result.Columns.Add (c);
 					} else if (item is FunctionCall) {
 						filterColumns = null;
-						result.Columns.Add (new jjT (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, item.r (), 11, 11, 10, 10, 0, false, false, false, false, true, false, false, item.r (), null, null));
+						result.Columns.Add (new ColumnInfo (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, item.r (), 11, 11, 10, 10, 0, false, false, false, false, true, false, false, item.r (), null, null));
 					} else {
-						jjT found = new TableColumns (columns).G (item.r ());
+						ColumnInfo found = new TableColumns (columns).G (item.r ());
 						if (found == null) throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("Invalid column name: {0}.", item.r ()));
 						result.Columns.Add (found);
 					}
@@ -412,8 +412,8 @@ namespace rqo240H {
 		/// pseudo column is an input of the request, not a value of the row).</summary>
 		private static string[] Operand (SqlExpression e, AttributeBag row, TableColumns table) {
 			if (e is Literal) return new string[] { e.Value ().e ("") };
-			jjT column = e is ColumnReference ? table.G (((ColumnReference) e).r ()) : null;
-			if (column != null && !column.qH ()) return new string[] { row.Get (column.Name) };
+			ColumnInfo column = e is ColumnReference ? table.G (((ColumnReference) e).r ()) : null;
+			if (column != null && !column.IsPseudoColumn ()) return new string[] { row.Get (column.Name) };
 			return null;
 		}
 
@@ -487,7 +487,7 @@ namespace rqo240H {
 			foreach (AttributeBag row in wildcard == null ? new List<AttributeBag> () : context.Rows ().Concat (new[] { context.CurrentRow () }))
 				foreach (string column in row.Sv ())
 					if (!wildcard.Columns.Exists (c => string.Equals (c.Name, column, StringComparison.OrdinalIgnoreCase)))
-						wildcard.Columns.Add (new jjT (wildcard.Columns.Count, providerConnection.jZ (), providerConnection.If (), N (fy, 4), column, 16, 16, 2000, 0, 0, false, false, false, true, true, false, false, column, null, null));
+						wildcard.Columns.Add (new ColumnInfo (wildcard.Columns.Count, providerConnection.jZ (), providerConnection.If (), N (fy, 4), column, 16, 16, 2000, 0, 0, false, false, false, true, true, false, false, column, null, null));
 			if (context.GetObject ("affectedrows") is int) affected = Math.Max (affected, 0) + (int) context.GetObject ("affectedrows");
 			List<AttributeBag> rows = context.Rows ();
 			string next = rows.Count == 0 ? null : rows [rows.Count - 1].Get ("rows@next");

@@ -294,7 +294,7 @@ namespace rqo240H {
 				string[] names = Ro.tE(columns, true);
 
 				foreach (string name in names) {
-					selectColumns += "," + table.G(name).vY("other:selectcolumnname");
+					selectColumns += "," + table.G(name).OtherValue("other:selectcolumnname");
 				}
 			}
 		}
@@ -509,17 +509,17 @@ namespace rqo240H {
 
 			if (!selectAll) {
 				foreach (string item in names.J()) {
-					jjT column = FindColumn(item);
+					ColumnInfo column = FindColumn(item);
 
-					if (!column.qH()) {
+					if (!column.IsPseudoColumn()) {
 						AddSelectColumn(column, version, selected);
 					}
 				}
 			} else if (selectAll && lVc.s(selectMode, "selectindividualcolumns")) {
 				for (int i = 0; i < table.mj(); i++) {
-					jjT column = table.l(i);
+					ColumnInfo column = table.l(i);
 
-					if (!column.qH()) {
+					if (!column.IsPseudoColumn()) {
 						AddSelectColumn(column, version, selected);
 					}
 				}
@@ -536,12 +536,12 @@ namespace rqo240H {
 			return result;
 		}
 
-		private void AddSelectColumn(jjT column, double currentVersion, Wii<string> selected) {
-			string text = column.vY("other:selectcolumnname");
+		private void AddSelectColumn(ColumnInfo column, double currentVersion, Wii<string> selected) {
+			string text = column.OtherValue("other:selectcolumnname");
 			double requiredVersion = 1.0;
 
-			if (!Ro.bo(column.vY(""))) {
-				requiredVersion = Ro.b(column.vY(""), 1.0, System.Globalization.CultureInfo.InvariantCulture);
+			if (!Ro.bo(column.OtherValue(""))) {
+				requiredVersion = Ro.b(column.OtherValue(""), 1.0, System.Globalization.CultureInfo.InvariantCulture);
 			}
 
 			if (!(currentVersion >= requiredVersion)) {
@@ -779,8 +779,8 @@ namespace rqo240H {
 			return result;
 		}
 
-		private jjT FindColumn(string name) {
-			jjT result;
+		private ColumnInfo FindColumn(string name) {
+			ColumnInfo result;
 
 			if (name.IndexOf('#') > 0) {
 				name = lVc.i(name, 0, name.IndexOf('#'));
@@ -886,10 +886,10 @@ namespace rqo240H {
 					child.j = keys[i];
 
 					for (int j = 0; j < table.mj(); j++) {
-						jjT column = table.l(j);
+						ColumnInfo column = table.l(j);
 						string name = column.e();
 
-						if (Ro.uE(column.vY("IsArray"), false)) {
+						if (Ro.uE(column.OtherValue("IsArray"), false)) {
 							child.dii.y(name.ToLower(), name);
 						}
 					}

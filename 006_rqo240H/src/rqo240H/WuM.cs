@@ -70,9 +70,9 @@ namespace rqo240H {
 			return new int[] { m.H, m.q, m.S };
 		}
 
-		public static jlS i (string catalog, string schema, string procedure, string name, string paramType, bool isNullable, bool required,
+		public static ProcedureColumnInfo i (string catalog, string schema, string procedure, string name, string paramType, bool isNullable, bool required,
 				string dataType, string columnSize, string defaultValue, string description, int ordinal, Wii<string> other) {
-			jlS p = new jlS ();
+			ProcedureColumnInfo p = new ProcedureColumnInfo ();
 			p.Catalog = catalog; p.Schema = schema; p.Procedure = procedure; p.Name = name; p.ParamType = paramType; p.IsNullable = isNullable;
 			p.Required = required; p.DataType = dataType ?? "string"; p.ColumnSize = columnSize; p.DefaultValue = defaultValue; p.Description = description;
 			p.Ordinal = ordinal; p.other = other;

@@ -123,10 +123,10 @@ namespace rqo240H
                         string lineItemName = lax.l(this.die);
                         for (int i = 0; i < schema.bja.Length; i++)
                         {
-                            jjT column = schema.biz[i];
+                            ColumnInfo column = schema.biz[i];
                             string columnName = column.e();
                             string value = rows.Yq(i);
-                            bool isArray = Ro.uE(column.vY("other:isArray"), false);
+                            bool isArray = Ro.uE(column.OtherValue("other:isArray"), false);
                             if (!isArray)
                             {
                                 if (singleValues.ContainsKey(columnName))
@@ -174,7 +174,7 @@ namespace rqo240H
                         lVn values = new lVn();
                         for (int j = 0; j < schema.bja.Length; j++)
                         {
-                            jjT column = schema.biz[j];
+                            ColumnInfo column = schema.biz[j];
                             columns.cP(column.e()).cP(", ");
                             values.cP("'").cP(Ro.Mk(rows.Yq(j), "'", "''")).cP("'").cP(", ");
                         }

@@ -119,7 +119,7 @@ namespace rqo240H {
 					foreach (var kv in record.values) o.SetValue (kv.Key, kv.Value);
 				} else {
 					for (int n = 0; n < table.mj (); n++) {
-						jjT column = table.l (n);
+						ColumnInfo column = table.l (n);
 						string property = table.y (column.Name);
 						string key = property.IndexOf ('_') > 0 && property.Substring (0, property.IndexOf ('_')).EndsWith ("Ret") ? property.Substring (property.IndexOf ('_') + 1) : property;
 						o.SetValue (column.Name, record.y (property) ?? record.y (key) ?? record.y (key + "#") ?? record.y (column.Name));
@@ -144,7 +144,7 @@ namespace rqo240H {
 		/// </summary>
 		protected internal string b (string lineItem, bool all) {
 			TableColumns table = o.GetObject ("table") as TableColumns;
-			jjT lineColumn = table == null || global::rqo240H.Ro.bo (lineItem) ? null : table.G (lineItem);
+			ColumnInfo lineColumn = table == null || global::rqo240H.Ro.bo (lineItem) ? null : table.G (lineItem);
 			if (lineColumn == null) {
 				K ();
 				return q.Count == 0 ? null : ((lGG) q [q.Count - 1]).y ("rows@next");
@@ -165,7 +165,7 @@ namespace rqo240H {
 						string line = Value (record, table, lineColumn, n, element, lines, numbered);
 						if (!all && !global::rqo240H.Ro.bo (a) && line != a) continue;
 						for (int c = 0; c < table.mj (); c++) {
-							jjT column = table.l (c);
+							ColumnInfo column = table.l (c);
 							string value = Value (record, table, column, n, element, lines, numbered);
 							if (c == 0) {
 								id = value;
@@ -185,13 +185,13 @@ namespace rqo240H {
 		}
 
 		/// <summary>A column's qbXML property without the object part (InvoiceRet_RefNumber gives RefNumber).</summary>
-		private static string Key (TableColumns table, jjT column) {
+		private static string Key (TableColumns table, ColumnInfo column) {
 			string property = table.y (column.Name);
 			return property.IndexOf ('_') > 0 ? property.Substring (property.IndexOf ('_') + 1) : property;
 		}
 
 		/// <summary>The name under which a record holds a column's values, as K reads them, or null.</summary>
-		private static string Held (lGG record, TableColumns table, jjT column) {
+		private static string Held (lGG record, TableColumns table, ColumnInfo column) {
 			string key = Key (table, column);
 			foreach (string name in new string[] { table.y (column.Name), key, key + "#", column.Name })
 				if (record.all.ValueCount (name) > 0) return name;
@@ -200,7 +200,7 @@ namespace rqo240H {
 
 		/// <summary>A column's value at line n of a record whose lines stand under element (numbered: read from its XML,
 		/// the line under lines, element's twin or itself).</summary>
-		private static string Value (lGG record, TableColumns table, jjT column, int n, string element, string lines, bool numbered) {
+		private static string Value (lGG record, TableColumns table, ColumnInfo column, int n, string element, string lines, bool numbered) {
 			string key = Key (table, column);
 			bool inLine = element != null && key.StartsWith (element + "_");
 			if (inLine && numbered)

@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// <summary>Statement helpers of the SQL engine (other parts add their own members in their partial file).</summary>
 	internal static partial class qB {
 		/// <summary>The column of a table, or null.</summary>
-		public static jjT s (string name, TableColumns table) { return table.G (name); }
+		public static ColumnInfo s (string name, TableColumns table) { return table.G (name); }
 
 		/// <summary>The value a column list gives the named column, or null.</summary>
 		public static string eF (SqlList<ColumnItem> columns, string name) {

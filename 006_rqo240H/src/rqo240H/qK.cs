@@ -15,7 +15,7 @@ namespace rqo240H {
 		private Rq provider;
 		private Dictionary<string, AttributeBag> info = new Dictionary<string, AttributeBag> ();
 		public qK (Rq provider) { this.provider = provider; }
-		public qF mR (string sql) { return new qF (provider.Ua (new StatementCommand (sql), new ParameterValues (), 0)); }
+		public qF mR (string sql) { return new qF (provider.Execute (new StatementCommand (sql), new ParameterValues (), 0)); }
 		/// <summary>Keeps a result record under a name (e.g. LastResultInfo).</summary>
 		public void LE (string name, AttributeBag value) { info [name] = value; }
 	}
@@ -34,13 +34,13 @@ namespace rqo240H {
 	/// <summary>INSERT ... SELECT: the target columns (biz) the source columns (bja) go to, by position.</summary>
 	internal class qS {
 		public ColumnItem[] bja;
-		public jjT[] biz;
+		public ColumnInfo[] biz;
 		public qS (qF rows, SqlList<ColumnItem> sourceColumns, SqlList<ColumnItem> targetColumns, TableReference table, OperationConnection connection) {
 			bja = new ColumnItem[targetColumns.u ()];
-			biz = new jjT[targetColumns.u ()];
+			biz = new ColumnInfo[targetColumns.u ()];
 			for (int i = 0; i < bja.Length; i++) {
 				bja [i] = targetColumns.s (i);
-				biz [i] = new jjT (i, null, null, table.M (), targetColumns.s (i).r (), 16, 16, 2000, 0, 0, false, false, false, true, false, false, false, null, null, null);
+				biz [i] = new ColumnInfo (i, null, null, table.M (), targetColumns.s (i).r (), 16, 16, 2000, 0, 0, false, false, false, true, false, false, false, null, null, null);
 			}
 		}
 	}

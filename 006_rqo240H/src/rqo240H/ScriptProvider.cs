@@ -1,17 +1,17 @@
 using System;
 
 namespace rqo240H {
-	class WVD : ScriptProviderBase, FF, WjB, Fq {
+	class ScriptProvider : ScriptProviderBase, FF, WjB, Fq {
 
 		private static string[] infoKeys;
 
 		private bool useCatalog;
 		private bool useSchema;
 
-		public WVD (ProviderConnection connection, Rq inner) :
+		public ScriptProvider (ProviderConnection connection, Rq inner) :
 		base (connection, inner) {
-			useCatalog = connection.LL (jjS.SupportsCatalogs, false);
-			useSchema = connection.LL (jjS.SupportsSchemas, false);
+			useCatalog = connection.LL (ProviderCapability.SupportsCatalogs, false);
+			useSchema = connection.LL (ProviderCapability.SupportsSchemas, false);
 		}
 	
 		public override bool Rt () {
@@ -52,28 +52,28 @@ namespace rqo240H {
 		public override void Rk () {
 		}
 
-		public override jjB[] Rv () {
+		public override CatalogInfo[] GetCatalogs () {
 			if (f != null)
-				return f.Rv ();
+				return f.GetCatalogs ();
 			else
 				throw Pn.M ("ConnectionException", "Invalid object name '{0}'.", new object[] { "Catalog" });
 		}
 
-		public override jle[] Lf (string name) {
+		public override SchemaInfo[] GetSchemas (string name) {
 			if (f != null)
-				return f.Lf (name);
+				return f.GetSchemas (name);
 			else
 				throw Pn.M ("ConnectionException", "Invalid object name '{0}'.", new object[] { "Schema" });
 		}
 
-		public override jlM[] v (string catalog, 
+		public override TableInfo[] v (string catalog, 
 				string schema, string tableName, string[] types) {
 			return providerConnection.eb ().i () ? 
 				(f == null) ? GetScriptTables (catalog, schema, tableName, types) : f.v (catalog, schema, tableName, types) :
 				GetScriptTables (catalog, schema, tableName, types);
 		}
 
-		public override jjT[] d (string catalog, 
+		public override ColumnInfo[] d (string catalog, 
 				string schema, string tableName, string columnName) {
 			// Driver columns come first only when providerConnection.eb().i() is set and a driver exists.
 			// Otherwise columns come from the .rsd scripts, and the driver's columns are merged in
@@ -96,16 +96,16 @@ namespace rqo240H {
 				generated = true;
 			}
 			string catalog2 = null, schema2 = null;
-			Wii<jjT> schemaCols = null;
-			jDh<string, jjT> inDataModelCols = null;
+			Wii<ColumnInfo> schemaCols = null;
+			jDh<string, ColumnInfo> inDataModelCols = null;
 			try {
 				int flag = GetScriptFlags ();
 				if (tableName == null) {
 					// With no table name, columns are gathered from every .rsd script. This only
 					// happens when "Columns" appears in the GeneratedSchemaTypes setting.
-					if (rqo240H.Ro.uq ((string[]) providerConnection.IY (jjS.GeneratedSchemaTypes), "Columns") > -1) {
+					if (rqo240H.Ro.uq ((string[]) providerConnection.IY (ProviderCapability.GeneratedSchemaTypes), "Columns") > -1) {
 						Pu series = F ();
-						schemaCols = new Wii<jjT> ();
+						schemaCols = new Wii<ColumnInfo> ();
 						Wii <AttributeBag> infos = series.e ();
 						foreach (AttributeBag info in infos.J ()) {
 							string name = info.Get ("rsb:filename");
@@ -139,9 +139,9 @@ namespace rqo240H {
 						// the driver columns merged below do not duplicate columns defined by a
 						// script.
 						if (schemaCols.tY () > 0) {
-							inDataModelCols = new jDh<string, jjT> ();
-							lVG<jjT> ide = schemaCols.J ();
-							foreach (jjT col in ide)
+							inDataModelCols = new jDh<string, ColumnInfo> ();
+							lVG<ColumnInfo> ide = schemaCols.J ();
+							foreach (ColumnInfo col in ide)
 								inDataModelCols.l (ColumnKey (col), col);
 						}
 					}
@@ -163,7 +163,7 @@ namespace rqo240H {
 									schema2 = schema;
 								if (!((!rqo240H.Ro.bo (catalog) && !rqo240H.Ro.bo (catalog2) && !rqo240H.Ro.uN (catalog, catalog2)) ||
 								    (!rqo240H.Ro.bo (schema) && !rqo240H.Ro.bo (schema2) && !rqo240H.Ro.uN (schema, schema2)))) {
-									Wii <jjT> cols = new Wii <jjT> ();
+									Wii <ColumnInfo> cols = new Wii <ColumnInfo> ();
 									AddColumns (catalog2, schema2, tableName, infos, cols);
 									// A single table that a script defines is answered from the
 									// script alone, without asking the driver.
@@ -177,14 +177,14 @@ namespace rqo240H {
 				if (generated)
 					b ().e ();
 			}
-			jjT[] result = null;
+			ColumnInfo[] result = null;
 			if (f != null)
 				result = f.d (catalog, schema, tableName, columnName);
 			// When script columns exist, driver columns are appended to them unless their key is
 			// already present. Otherwise only the driver result is returned, or an empty array.
 			if (schemaCols != null && schemaCols.tY () > 0) {
 				if (result != null && result.Length > 0) {	
-					foreach (jjT col1 in result) {
+					foreach (ColumnInfo col1 in result) {
 						if (inDataModelCols != null) {
 							if (!inDataModelCols.ContainsKey (ColumnKey (col1)))				
 								schemaCols.Add (col1);
@@ -195,7 +195,7 @@ namespace rqo240H {
 				}
 				return schemaCols.p ();
 			}
-			return result == null ? new jjT[0] : result;
+			return result == null ? new ColumnInfo[0] : result;
 		}
 		
 		public override jlh[] UR (string catalog,
@@ -219,11 +219,11 @@ namespace rqo240H {
 			return new jlj [0];
 		}
 
-		public override jla[] Uj (string catalog,
+		public override ProcedureInfo[] Uj (string catalog,
 				string schema, string procName) {
-			Wii <jla> procs;
-			WiW procsSet = new WiW ();
-			jle [] cats = null;
+			Wii <ProcedureInfo> procs;
+			ProcedureSet procsSet = new ProcedureSet ();
+			SchemaInfo [] cats = null;
 			// Procedures from the .rsb scripts are skipped entirely when bly.IH().y() is true. In
 			// that case only the driver's procedures are listed.
 			if (!bly.IH ().y ()) {
@@ -231,7 +231,7 @@ namespace rqo240H {
 				Pu series = this.F();
 				Wii <AttributeBag> infos = series.e ();
 				int flag = GetScriptFlags ();
-				bool useRequested = providerConnection.LL (jjS.ProceduresInRequestedSchema, false);
+				bool useRequested = providerConnection.LL (ProviderCapability.ProceduresInRequestedSchema, false);
 				foreach (AttributeBag info in infos.J ()) {
 					string name = info.Get ("rsb:filename");
 					if (!rqo240H.Ro.C (name, ".rsb", true))
@@ -279,42 +279,42 @@ namespace rqo240H {
 						match = false;
 					string other = rqo240H.Ro.bo (csd.E) ? null : csd.E;
 					if (useRequested && !rqo240H.Ro.bo (catalog) && !rqo240H.Ro.bo (schema)) {
-						procsSet.T (new jla (catalog, schema, proName, "PROCEDURE", isHidden, other, properties));
+						procsSet.T (new ProcedureInfo (catalog, schema, proName, "PROCEDURE", isHidden, other, properties));
 					} else {
 						// The schema list is built on first use and then shared by all later
 						// scripts in this call.
 						if (cats == null)
 							cats = GetSchemas (catalog, schema);
-						foreach (jle ses in cats) {
+						foreach (SchemaInfo ses in cats) {
 							string catalog2 = ses.r ();
 							string schema2 = ses.e ();
 							if (match) {
-								procsSet.T (new jla (catalog2, schema2, proName, "PROCEDURE", isHidden, other, properties));
+								procsSet.T (new ProcedureInfo (catalog2, schema2, proName, "PROCEDURE", isHidden, other, properties));
 							}
 						}
 					}
 				}
 				// procsSet.mI() runs before the set is turned into a list. The driver's procedures
 				// are appended after that step, so they come last in the result.
-				procsSet.mI ();
+				procsSet.SortByName ();
 			}
 			procs = procsSet.ma ();
 			if (f != null) {
-				jla[] result = f.Uj (catalog, schema, procName);
+				ProcedureInfo[] result = f.Uj (catalog, schema, procName);
 				if (result != null) {
-					foreach (jla p in result) {
+					foreach (ProcedureInfo p in result) {
 						procs.Add (p);
 					}
 				}
 			}
-			jla[] pList = procs.A (typeof(jla));
+			ProcedureInfo[] pList = procs.A (typeof(ProcedureInfo));
 			return pList;
 		}
 
-		public override jlS[] UI (string catalog,
+		public override ProcedureColumnInfo[] UI (string catalog,
 				string schema, string procName) {
 			Wii <AttributeBag> spList = null;
-			Wii <jlS> params_ = new Wii <jlS> ();
+			Wii <ProcedureColumnInfo> params_ = new Wii <ProcedureColumnInfo> ();
 			Pu series = this.F ();
 			// Names that WuM.D accepts are looked up among the built-in scripts first. A match
 			// returns at once, without the driver's parameters.
@@ -326,7 +326,7 @@ namespace rqo240H {
 					spList = series.s (fs);
 					if (spList != null) {
 						AddParameters (catalog, schema, procName, spList, params_);
-						return params_.A (typeof(jlS));
+						return params_.A (typeof(ProcedureColumnInfo));
 					}
 				}
 			}
@@ -354,9 +354,9 @@ namespace rqo240H {
 					if (csd != null && IsHidden (csd))
 						continue;
 					spList = series.s (fs);
-					jle[] schemas = GetSchemas (catalog, schema);
+					SchemaInfo[] schemas = GetSchemas (catalog, schema);
 					if (spList != null) {
-						foreach (jle ses in schemas) {
+						foreach (SchemaInfo ses in schemas) {
 							string catalog2 = ses.r ();
 							string schema2 = ses.e ();
 							AddParameters (catalog2, schema2, proName, spList, params_);
@@ -378,43 +378,43 @@ namespace rqo240H {
 					}
 				}
 			}
-			jlS[] parentParams = null;
+			ProcedureColumnInfo[] parentParams = null;
 			if (f != null) {
 				parentParams = f.UI (catalog, schema, procName);
 			}
 			if (params_ != null && params_.tY () > 0) {
 				if (parentParams != null && parentParams.Length > 0) {
-					foreach (jlS ss in parentParams) {
+					foreach (ProcedureColumnInfo ss in parentParams) {
 						params_.Add (ss);
 					}
 				}
-				return params_.A (typeof(jlS));
+				return params_.A (typeof(ProcedureColumnInfo));
 			}
-			return parentParams == null ? new jlS[0] : parentParams;
+			return parentParams == null ? new ProcedureColumnInfo[0] : parentParams;
 		}
 
-		public override jla [] UY (string catalog,
+		public override ProcedureInfo [] UY (string catalog,
 				string schema, string procName) {
 			
 			if (f != null)
 				return f.UY (catalog, schema, procName);
-			return new jla [0];
+			return new ProcedureInfo [0];
 		}
 
-		public override jlS [] Um (string catalog,
+		public override ProcedureColumnInfo [] Um (string catalog,
 				string schema, string procName) {
 			if (f != null)
 				return f.Um (catalog, schema, procName);
-			return new jlS [0];
+			return new ProcedureColumnInfo [0];
 		}
 
-	 	public override StatementResult Ua (StatementCommand command,
+	 	public override StatementResult Execute (StatementCommand command,
 	 			ParameterValues args, int options) {
 			jlF fy = command.YY ();
 			ParsedStatement cs = fy.w ();
 			// User variables are passed through qB.A only when MV.F(options) is false and
 			// AllowUserVariables is off.
-			if (!MV.F (options) && !providerConnection.GetBoolSetting ("AllowUserVariables", false))
+			if (!ExecuteOptions.F (options) && !providerConnection.GetBoolSetting ("AllowUserVariables", false))
 				qB.A (cs, args, providerConnection.Io ());
 			AttributeBag sb = GetScriptInfo (fy);
 	 		if (sb != null) {
@@ -471,7 +471,7 @@ namespace rqo240H {
 						ScriptInputBuilder gm;
 						// The PlainExecution setting decides whether gm.aP(true) is applied. The
 						// executor is created the same way in both cases.
-						if (providerConnection.LL (jjS.PlainExecution, false)) {
+						if (providerConnection.LL (ProviderCapability.PlainExecution, false)) {
 							gm = new ScriptInputBuilder (providerConnection);
 						} else {
 							gm = new ScriptInputBuilder (providerConnection);
@@ -483,10 +483,10 @@ namespace rqo240H {
 				}
 			}
 			if (f != null)
-				return f.Ua (command, args, options);
+				return f.Execute (command, args, options);
 			// With no driver, a procedure call is rejected when ValidateStoredProcedureParameters
 			// is on. The connection setting's default comes from the property of the same name.
-			if (qB.ee (fy, providerConnection) && providerConnection.LL (jjS.ValidateStoredProcedureParameters, providerConnection.GetBoolSetting ("ValidateStoredProcedureParameters", false))) {
+			if (qB.ee (fy, providerConnection) && providerConnection.LL (ProviderCapability.ValidateStoredProcedureParameters, providerConnection.GetBoolSetting ("ValidateStoredProcedureParameters", false))) {
 				int procType = fy.G ();
 				string spName = ScriptProviderBase.N (fy, procType);
 				throw new OperationException ("CoreException",
@@ -549,10 +549,10 @@ namespace rqo240H {
 				((FF) f).Yo (name);
 		}
 
-		public void Yt (jlM table) {
+		public void Yt (TableInfo table) {
 		}
 
-		public void Lt (TableReference parm, jjT [] cols) {
+		public void Lt (TableReference parm, ColumnInfo [] cols) {
 		}
 
 		public void YW () {
@@ -634,7 +634,7 @@ namespace rqo240H {
 		}
 
 	
-		private void AddColumns (string catalog, string schema, string table, Wii<AttributeBag> infos, Wii <jjT> cols) {
+		private void AddColumns (string catalog, string schema, string table, Wii<AttributeBag> infos, Wii <ColumnInfo> cols) {
 			int colocno = 0;
 			int version = -1;
 			bool normalize = providerConnection.GetBoolSetting ("Normalizeschema", false);
@@ -792,7 +792,7 @@ namespace rqo240H {
 				int metaType = WuM.b (mappedType);
 				// A key column is reported as a primary key only when it is also marked read-only.
 				bool pk = isKey ? isReadOnly : false;
-				cols.Add (new jjT (colocno++, catalog, schema, table, colName,
+				cols.Add (new ColumnInfo (colocno++, catalog, schema, table, colName,
 					sqlType, metaType, size, precision, scale, isGenerated,
 					pk, false, isNullable, isReadOnly, isKey, false, description, references, otherProps));
 			}
@@ -841,7 +841,7 @@ namespace rqo240H {
 		}		
 
 		private void AddParameters (string catalog, string schema, string procName,
-				Wii<AttributeBag> infos, Wii <jlS> parms) {
+				Wii<AttributeBag> infos, Wii <ProcedureColumnInfo> parms) {
 			string tableName = procName;
 			int colocno = 0;
 			foreach (AttributeBag info in infos.J ()) {
@@ -915,9 +915,9 @@ namespace rqo240H {
 				}
 				// When the driver lacks catalog or schema support, the connection defaults replace
 				// whatever was requested.
-				if (rqo240H.Ro.bo (catalog) || !providerConnection.LL (jjS.SupportsCatalogs, false))
+				if (rqo240H.Ro.bo (catalog) || !providerConnection.LL (ProviderCapability.SupportsCatalogs, false))
 					catalog = providerConnection.jZ (); 
-				if (rqo240H.Ro.bo (schema) || !providerConnection.LL (jjS.SupportsSchemas, false))
+				if (rqo240H.Ro.bo (schema) || !providerConnection.LL (ProviderCapability.SupportsSchemas, false))
 					schema = providerConnection.If ();
 				parms.Add (WuM.i (catalog, schema, tableName, name,
 					paramT, isNullable, required, dataType, colsize, null, descr, colocno++,
@@ -925,7 +925,7 @@ namespace rqo240H {
 			}
 		}
 	
-		private jlM[] GetScriptTables (string catalog,
+		private TableInfo[] GetScriptTables (string catalog,
 				string schema, string tableName, string [] types) {
 			Pu series = this.F ();
 			int flag = GetScriptFlags ();
@@ -934,9 +934,9 @@ namespace rqo240H {
 			// claimed.
 			int flag_ = flag & ~Pu.U; // except buildin
 			Wii<AttributeBag> infos = series.G (flag_);
-			jDh<string, jlM> inDataModels = new jDh<string, jlM> ();
-			Wii <jlM> outDataModels;
-			Win css = new Win ();
+			jDh<string, TableInfo> inDataModels = new jDh<string, TableInfo> ();
+			Wii <TableInfo> outDataModels;
+			TableSet css = new TableSet ();
 			foreach (AttributeBag info in infos.J ()) {
 				string fname = info.Get ("rsb:filename");
 				if (!rqo240H.Ro.C (fname, ".rsd", true))
@@ -1022,16 +1022,16 @@ namespace rqo240H {
 					continue;
 				if (!rqo240H.Ro.bo (schema) && !rqo240H.Ro.uN (sch, schema))
 					continue;
-				jlM fs_ = new jlM (cat, sch,
+				TableInfo fs_ = new TableInfo (cat, sch,
 						dmTableName, inDMTableType, iProps,
 						desc, isHidden, propsr);
 				inDataModels.l (TableKey (fs_), fs_);
 				css.T (fs_);
 			}
 			if ((flag & Pu.U) != 0) {
-				jlM[] builtIn = GetBuiltInTables (catalog, schema, tableName, types);
+				TableInfo[] builtIn = GetBuiltInTables (catalog, schema, tableName, types);
 				if (builtIn != null) {
-					foreach (jlM dm3 in builtIn) {
+					foreach (TableInfo dm3 in builtIn) {
 						if (!inDataModels.ContainsKey (TableKey (dm3))) {
 							css.T (dm3);
 							inDataModels.l (TableKey (dm3), dm3);
@@ -1040,14 +1040,14 @@ namespace rqo240H {
 				}
 			}
 
-			css.mI ();
+			css.SortByName ();
 			outDataModels = css.ma ();
 			// Driver tables are appended last, and only when no script or built-in table has the
 			// same key.
 			if (f != null) {
-				jlM[] parent = f.v (catalog, schema, tableName, types);
+				TableInfo[] parent = f.v (catalog, schema, tableName, types);
 				if (parent != null) {
-					foreach (jlM dm3 in parent) {
+					foreach (TableInfo dm3 in parent) {
 						if (!inDataModels.ContainsKey (TableKey (dm3))) {
 							outDataModels.Add (dm3);
 							inDataModels.l (TableKey (dm3), dm3);
@@ -1055,12 +1055,12 @@ namespace rqo240H {
 					}
 				}
 			}
-			jlM[] tables = outDataModels.A (typeof(jlM));
+			TableInfo[] tables = outDataModels.A (typeof(TableInfo));
 			return tables;
 		}
 		
-		private jlM[] GetBuiltInTables (string catalog, string schema, string tableName, string [] types) {
-			Win dataModels = new Win ();
+		private TableInfo[] GetBuiltInTables (string catalog, string schema, string tableName, string [] types) {
+			TableSet dataModels = new TableSet ();
 			string defCatalog = providerConnection.jZ ();
 			string defSchema = providerConnection.If ();
 			using (var enumObj = i().i().GetEnumerator()) {
@@ -1129,17 +1129,17 @@ namespace rqo240H {
 						continue;
 					if (types != null && !rqo240H.Ro.uK (types, tableType))
 						continue;
-					dataModels.T (new jlM (inDMCatalog, inDMSchema, title,
+					dataModels.T (new TableInfo (inDMCatalog, inDMSchema, title,
 						tableType, prop, desc, isHidden, otherProps));
 				}
 			}
-			jlM[] ds = dataModels.h ();
+			TableInfo[] ds = dataModels.h ();
 			return ds;
 		}
 		
 		// The format is: catalog.schema.table.column
 		
-		private static string ColumnKey (jjT p) {
+		private static string ColumnKey (ColumnInfo p) {
 			lVn key = new lVn ();
 			if (!rqo240H.Ro.bo (p.V ()))
 				key.cP (p.V () + ".");
@@ -1154,7 +1154,7 @@ namespace rqo240H {
 		}
 		// The format is: catalog.schema.table
 	
-		private static string TableKey (jlM dm) {
+		private static string TableKey (TableInfo dm) {
 			lVn key = new lVn ();
 			if (!rqo240H.Ro.bo (dm.F()))
 				key.cP (dm.F () + ".");
@@ -1162,7 +1162,7 @@ namespace rqo240H {
 				key.cP (dm.e () + ".");
 			// The key uses InternalTableName when it is set, so a renamed table still collides
 			// with the entry it overrides.
-			string table = dm.vY ("InternalTableName");
+			string table = dm.OtherValue ("InternalTableName");
 			if (table == null)
 				table = dm.b ();
 			key.cP (table);
@@ -1303,12 +1303,12 @@ namespace rqo240H {
 			return result_;
 		}
 
-		private jle[] GetSchemas (string catalog, string schema) {
-			Wii <jle> dss_ = new Wii<jle>();
+		private SchemaInfo[] GetSchemas (string catalog, string schema) {
+			Wii <SchemaInfo> dss_ = new Wii<SchemaInfo>();
 			string defCatalog = providerConnection.jZ ();
 			string defSchema = providerConnection.If ();
-			if (providerConnection.bs (jjS.SupportsCatalogs) && providerConnection.bs (jjS.SupportsSchemas)) {
-				jjB[] cats = providerConnection.IR ();
+			if (providerConnection.bs (ProviderCapability.SupportsCatalogs) && providerConnection.bs (ProviderCapability.SupportsSchemas)) {
+				CatalogInfo[] cats = providerConnection.IR ();
 				// A driver that returns no catalogs still gets one pass, with a null catalog name.
 				int size = cats == null ? 1 : cats.Length;
 				for(int n = 0; n < size; n++) {
@@ -1319,39 +1319,39 @@ namespace rqo240H {
 							continue;
 						}
 					}
-					jle[] goals = providerConnection.II (name);
+					SchemaInfo[] goals = providerConnection.II (name);
 					for(int j = 0; goals != null && j < goals.Length; j ++) {
-						jle purp = goals [j];
+						SchemaInfo purp = goals [j];
 						if (schema != null && !rqo240H.Ro.uN (schema, purp.e ())) {
 							continue;
 						}
 						if (purp.r () == null) {
 							// Schemas with no catalog are given the catalog they were listed
 							// under.
-							purp = jle.u (purp, name, purp.e ());
+							purp = SchemaInfo.u (purp, name, purp.e ());
 						}
 						dss_.Add (purp);
 					}
 				}
-			} else if (providerConnection.bs (jjS.SupportsCatalogs)) {
-				jjB[] cats = providerConnection.IR ();
+			} else if (providerConnection.bs (ProviderCapability.SupportsCatalogs)) {
+				CatalogInfo[] cats = providerConnection.IR ();
 				if (cats != null && cats.Length > 0) {
-					foreach(jjB cat in cats) {
+					foreach(CatalogInfo cat in cats) {
 						if (catalog == null || rqo240H.Ro.uN (catalog, cat.Bj ())) {
 							if (schema != null && (!rqo240H.Ro.uN (schema, defSchema))) {
 								continue;
 							}
-							dss_.Add (new jle (cat.Bj (), defSchema, null));
+							dss_.Add (new SchemaInfo (cat.Bj (), defSchema, null));
 						}
 					}
 				}
-			} else if (providerConnection.bs (jjS.SupportsSchemas)) {
-				jle[] schs = providerConnection.II (defCatalog);
+			} else if (providerConnection.bs (ProviderCapability.SupportsSchemas)) {
+				SchemaInfo[] schs = providerConnection.II (defCatalog);
 				for(int j = 0; schs != null && j < schs.Length; j ++) {
-					jle sch = schs [j];
+					SchemaInfo sch = schs [j];
 					if (catalog == null || rqo240H.Ro.uN (catalog, defCatalog)) {
 						if (sch.r () == null) {
-							sch = jle.u (sch, defCatalog, sch.e ());
+							sch = SchemaInfo.u (sch, defCatalog, sch.e ());
 						}
 						if (schema != null && (!rqo240H.Ro.uN (schema, sch.e ()))) {
 							continue;
@@ -1364,10 +1364,10 @@ namespace rqo240H {
 				// returned, and only when the request matches it or leaves it null.
 				if ((catalog == null || rqo240H.Ro.uN (catalog, defCatalog)) 
 						&& (schema == null || rqo240H.Ro.uN (schema, defSchema))) {
-					dss_.Add (new jle (defCatalog, defSchema, null));
+					dss_.Add (new SchemaInfo (defCatalog, defSchema, null));
 				}
 			}
-			jle[] dss = dss_.p ();
+			SchemaInfo[] dss = dss_.p ();
 			return dss;
 		}
 	}

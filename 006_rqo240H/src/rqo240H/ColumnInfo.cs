@@ -3,15 +3,15 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace rqo240H {
-	// Catalog rows that WVD returns (tables, columns, procedures, parameters, catalogs, schemas)
+	// Catalog rows that ScriptProvider returns (tables, columns, procedures, parameters, catalogs, schemas)
 	// and the provider capabilities it asks about.
 
-	internal enum jjS { SupportsCatalogs, SupportsSchemas, GeneratedSchemaTypes, ProceduresInRequestedSchema, PlainExecution, ValidateStoredProcedureParameters }
+	internal enum ProviderCapability { SupportsCatalogs, SupportsSchemas, GeneratedSchemaTypes, ProceduresInRequestedSchema, PlainExecution, ValidateStoredProcedureParameters }
 
 	/// <summary>Extra name/value properties, kept as a flat name, value, name, value list.</summary>
-	internal abstract class jjA {
+	internal abstract class CatalogRow {
 		internal Wii<string> other;
-		public string vY (string key) {
+		public string OtherValue (string key) {
 			if (other != null)
 				for (int i = 0; i + 1 < other.Count; i += 2)
 					if (string.Equals (other [i], key, StringComparison.OrdinalIgnoreCase)) return other [i + 1];
@@ -20,10 +20,10 @@ namespace rqo240H {
 	}
 
 	/// <summary>A table (SQLTables row).</summary>
-	internal class jlM : jjA {
+	internal class TableInfo : CatalogRow {
 		public string Catalog, Schema, Name, Type, Properties, Description;
 		public bool Hidden;
-		public jlM (string catalog, string schema, string name, string type, string properties, string description, bool hidden, Wii<string> other) {
+		public TableInfo (string catalog, string schema, string name, string type, string properties, string description, bool hidden, Wii<string> other) {
 			Catalog = catalog; Schema = schema; Name = name; Type = type; Properties = properties; Description = description; Hidden = hidden; this.other = other;
 		}
 		public string F () { return Catalog; }
@@ -32,11 +32,11 @@ namespace rqo240H {
 	}
 
 	/// <summary>A column (SQLColumns row). SqlType and MetaType are WuM codes; WuM.O gives the ODBC type.</summary>
-	internal class jjT : jjA {
+	internal class ColumnInfo : CatalogRow {
 		public int Ordinal, SqlType, MetaType, Size, Precision, Scale;
 		public string Catalog, Schema, Table, Name, Description, References;
 		public bool IsGenerated, IsPrimaryKey, IsNullable, IsReadOnly, IsKey;
-		public jjT (int ordinal, string catalog, string schema, string table, string name, int sqlType, int metaType, int size, int precision, int scale,
+		public ColumnInfo (int ordinal, string catalog, string schema, string table, string name, int sqlType, int metaType, int size, int precision, int scale,
 				bool isGenerated, bool isPrimaryKey, bool unused1, bool isNullable, bool isReadOnly, bool isKey, bool unused2, string description, string references, Wii<string> other) {
 			Ordinal = ordinal; Catalog = catalog; Schema = schema; Table = table; Name = name; SqlType = sqlType; MetaType = metaType; Size = size;
 			Precision = precision; Scale = scale; IsGenerated = isGenerated; IsPrimaryKey = isPrimaryKey; IsNullable = isNullable; IsReadOnly = isReadOnly;
@@ -48,7 +48,7 @@ namespace rqo240H {
 		public string e () { return Name; }
 		public int M () { return Ordinal; }
 		/// <summary>True for a pseudo column (a script input that is not sent back as data).</summary>
-		public bool qH () { return "true".Equals (vY ("IsPseudoColumn")); }
+		public bool IsPseudoColumn () { return "true".Equals (OtherValue ("IsPseudoColumn")); }
 
 		/// <summary>
 		/// The column as a descriptor row (GetTableColumns, a query item): its fields by name, ColumnName, DataType (the
@@ -66,35 +66,35 @@ namespace rqo240H {
 	}
 
 	/// <summary>A stored procedure (SQLProcedures row).</summary>
-	internal class jla : jjA {
+	internal class ProcedureInfo : CatalogRow {
 		public string Catalog, Schema, Name, Type, Description;
 		public bool Hidden;
-		public jla (string catalog, string schema, string name, string type, bool hidden, string description, Wii<string> other) {
+		public ProcedureInfo (string catalog, string schema, string name, string type, bool hidden, string description, Wii<string> other) {
 			Catalog = catalog; Schema = schema; Name = name; Type = type; Hidden = hidden; Description = description; this.other = other;
 		}
 	}
 
 	/// <summary>A procedure parameter or result column (SQLProcedureColumns row).</summary>
-	internal class jlS : jjA {
+	internal class ProcedureColumnInfo : CatalogRow {
 		public string Catalog, Schema, Procedure, Name, ParamType, DataType, ColumnSize, DefaultValue, Description;
 		public bool IsNullable, Required;
 		public int Ordinal;
 	}
 
 	/// <summary>A catalog.</summary>
-	internal class jjB {
+	internal class CatalogInfo {
 		private string name;
-		public jjB (string name) { this.name = name; }
+		public CatalogInfo (string name) { this.name = name; }
 		public string Bj () { return name; }
 	}
 
 	/// <summary>A schema of a catalog.</summary>
-	internal class jle {
+	internal class SchemaInfo {
 		private string catalog, schema, description;
-		public jle (string catalog, string schema, string description) { this.catalog = catalog; this.schema = schema; this.description = description; }
+		public SchemaInfo (string catalog, string schema, string description) { this.catalog = catalog; this.schema = schema; this.description = description; }
 		public string r () { return catalog; }
 		public string e () { return schema; }
-		public static jle u (jle source, string catalog, string schema) { return new jle (catalog, schema, source.description); }
+		public static SchemaInfo u (SchemaInfo source, string catalog, string schema) { return new SchemaInfo (catalog, schema, source.description); }
 	}
 
 	/// <summary>Key, index and privilege rows, served only by an inner provider.</summary>
@@ -103,20 +103,20 @@ namespace rqo240H {
 	internal class jlj { }
 
 	/// <summary>A set of procedures: T adds, mI sorts by name, ma lists.</summary>
-	internal class WiW {
-		private List<jla> items = new List<jla> ();
-		public void T (jla item) { items.Add (item); }
-		public void mI () { items.Sort ((a, b) => string.Compare (a.Name, b.Name, StringComparison.OrdinalIgnoreCase)); }
-		public Wii<jla> ma () { Wii<jla> list = new Wii<jla> (); list.AddRange (items); return list; }
+	internal class ProcedureSet {
+		private List<ProcedureInfo> items = new List<ProcedureInfo> ();
+		public void T (ProcedureInfo item) { items.Add (item); }
+		public void SortByName () { items.Sort ((a, b) => string.Compare (a.Name, b.Name, StringComparison.OrdinalIgnoreCase)); }
+		public Wii<ProcedureInfo> ma () { Wii<ProcedureInfo> list = new Wii<ProcedureInfo> (); list.AddRange (items); return list; }
 	}
 
 	/// <summary>A set of tables: T adds, mI sorts by name, ma lists, h gives an array.</summary>
-	internal class Win {
-		private List<jlM> items = new List<jlM> ();
-		public void T (jlM item) { items.Add (item); }
-		public void mI () { items.Sort ((a, b) => string.Compare (a.Name, b.Name, StringComparison.OrdinalIgnoreCase)); }
-		public Wii<jlM> ma () { Wii<jlM> list = new Wii<jlM> (); list.AddRange (items); return list; }
-		public jlM[] h () { return items.ToArray (); }
+	internal class TableSet {
+		private List<TableInfo> items = new List<TableInfo> ();
+		public void T (TableInfo item) { items.Add (item); }
+		public void SortByName () { items.Sort ((a, b) => string.Compare (a.Name, b.Name, StringComparison.OrdinalIgnoreCase)); }
+		public Wii<TableInfo> ma () { Wii<TableInfo> list = new Wii<TableInfo> (); list.AddRange (items); return list; }
+		public TableInfo[] h () { return items.ToArray (); }
 	}
 
 	internal enum jln { Default }
@@ -140,8 +140,8 @@ namespace rqo240H {
 		StatementResult Ym (string name);
 		StatementResult Ya (string name);
 		void Yo (string name);
-		void Yt (jlM table);
-		void Lt (TableReference parm, jjT[] cols);
+		void Yt (TableInfo table);
+		void Lt (TableReference parm, ColumnInfo[] cols);
 		void YW ();
 		void Yc ();
 		void Yv (TableReference table);
@@ -151,7 +151,7 @@ namespace rqo240H {
 	internal interface Fq { }
 
 	/// <summary>Execute option bits.</summary>
-	internal static class MV {
+	internal static class ExecuteOptions {
 		/// <summary>True when the options ask for the user variables to stay unresolved.</summary>
 		public static bool F (int options) { return (options & 1) != 0; }
 	}

@@ -1448,7 +1448,7 @@ namespace App.QuickBooks.CreditCardCredit
         private Exception KeywordNotSupported(string keyword)
         {
             object[] args = new object[] { keyword };
-            return new ArgumentException(rqo240H.Ro.tg("Keyword not supported: '{0}'", args));
+            return new ArgumentException(rqo240H.TextHelper.Format("Keyword not supported: '{0}'", args));
         }
 
         /// <summary>
@@ -1485,7 +1485,7 @@ namespace App.QuickBooks.CreditCardCredit
                 string undocumentedProps = ProviderSettings.Current.GetValue("UndocumentedProperties");
                 if(!string.IsNullOrEmpty(undocumentedProps))
                 {
-                    foreach(string p in rqo240H.Ro.Mh(undocumentedProps, true, ","))
+                    foreach(string p in rqo240H.TextHelper.Mh(undocumentedProps, true, ","))
                     {
                         // Lowercases each name and strips all whitespace so it has the same form
                         // as the built-in entries. For example, " Max Log Size" becomes

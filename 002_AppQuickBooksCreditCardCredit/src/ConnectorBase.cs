@@ -17,7 +17,7 @@ namespace App.QuickBooks.CreditCardCredit {
     /// <summary>The connection ("conn", as ConnectionAttributes builds it), account, payee, date, reference number and memo.</summary>
     protected void AddHeaderFields(OperationContext b, RequestBuilder c) {
       c.Component.Config("EnforceMaxLength=False");
-      if (!Ro.bo(b.Wo("conn"))) c.Component.SetConnectionString(b.Wo("conn"));
+      if (!TextHelper.IsEmpty(b.Wo("conn"))) c.Component.SetConnectionString(b.Wo("conn"));
       SetField(b, c, "accountid", "AccountId");
       SetField(b, c, "accountname", "AccountName");
       SetField(b, c, "payeeid", "PayeeId");
@@ -28,7 +28,7 @@ namespace App.QuickBooks.CreditCardCredit {
     }
 
     private static void SetField(OperationContext b, RequestBuilder c, string input, string field) {
-      if (!Ro.bo(b.Wo(input))) c.Component.Config(field + "=" + b.Wo(input));
+      if (!TextHelper.IsEmpty(b.Wo(input))) c.Component.Config(field + "=" + b.Wo(input));
     }
 
     /// <summary>One item line for each value of itemname, with its itemquantity, itemamount and itemdescription.</summary>
@@ -37,9 +37,9 @@ namespace App.QuickBooks.CreditCardCredit {
       for (int i = 0; i < b.InputCount("itemname"); i++) {
         Gql line = new Gql();
         line.o.M(b.GetInputAt("itemname", i));
-        if (!Ro.bo(b.GetInputAt("itemquantity", i))) line.faf.b(b.GetInputAt("itemquantity", i));
-        if (!Ro.bo(b.GetInputAt("itemamount", i))) line.fan.x(b.GetInputAt("itemamount", i));
-        if (!Ro.bo(b.GetInputAt("itemdescription", i))) line.fak.gW(b.GetInputAt("itemdescription", i));
+        if (!TextHelper.IsEmpty(b.GetInputAt("itemquantity", i))) line.faf.b(b.GetInputAt("itemquantity", i));
+        if (!TextHelper.IsEmpty(b.GetInputAt("itemamount", i))) line.fan.x(b.GetInputAt("itemamount", i));
+        if (!TextHelper.IsEmpty(b.GetInputAt("itemdescription", i))) line.fak.gW(b.GetInputAt("itemdescription", i));
         lines.T.Add(line);
       }
     }
@@ -50,8 +50,8 @@ namespace App.QuickBooks.CreditCardCredit {
       for (int i = 0; i < b.InputCount("expenseaccount"); i++) {
         GMM line = new GMM();
         line.b(b.GetInputAt("expenseaccount", i));
-        if (!Ro.bo(b.GetInputAt("expenseamount", i))) line.p(b.GetInputAt("expenseamount", i));
-        if (!Ro.bo(b.GetInputAt("expensememo", i))) line.s(b.GetInputAt("expensememo", i));
+        if (!TextHelper.IsEmpty(b.GetInputAt("expenseamount", i))) line.p(b.GetInputAt("expenseamount", i));
+        if (!TextHelper.IsEmpty(b.GetInputAt("expensememo", i))) line.s(b.GetInputAt("expensememo", i));
         lines.T.Add(line);
       }
     }

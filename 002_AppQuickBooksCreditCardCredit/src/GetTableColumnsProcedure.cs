@@ -29,7 +29,7 @@ namespace App.QuickBooks.CreditCardCredit {
 					connection.Open();
 				}
 				if(context.Wo("listpseudocolumns")!=null) {
-					listPseudoColumns=Ro.uE(context.Wo("listpseudocolumns"),false);
+					listPseudoColumns=TextHelper.uE(context.Wo("listpseudocolumns"),false);
 				}
 				// Pseudo-column listing takes priority and skips the sysresults check entirely.
 				if(listPseudoColumns) {
@@ -37,7 +37,7 @@ namespace App.QuickBooks.CreditCardCredit {
 				}
 				else {
 					if(context.Wo("sysresults")!=null) {
-						systemResults=Ro.uE(context.Wo("sysresults"),false);
+						systemResults=TextHelper.uE(context.Wo("sysresults"),false);
 					}
 					// sysresults defaults to true; asking for false is rejected rather than
 					// ignored.
@@ -50,7 +50,7 @@ namespace App.QuickBooks.CreditCardCredit {
 			catch(System.Exception ex) {
 				// Every failure, including the validation errors above, is rethrown wrapped with
 				// the adoGetTableColumns code.
-				throw CodedErrors.F("adoGetTableColumns","Unable to get table columns. {0}",new object[] { Ro.qj(ex) });
+				throw CodedErrors.F("adoGetTableColumns","Unable to get table columns. {0}",new object[] { TextHelper.ErrorMessage(ex) });
 			}
 			finally {
 				try {
@@ -66,7 +66,7 @@ namespace App.QuickBooks.CreditCardCredit {
 				using(ResultEnumerator<TableDescriptor> rows=columns.j()) {
 					while(rows.MoveNext()) {
 						// Each descriptor is written and then committed as its own output row.
-						Ro.ai(rows.Current,context.CurrentRow(),false);
+						TextHelper.ai(rows.Current,context.CurrentRow(),false);
 						context.EndRow();
 					}
 				}

@@ -19,14 +19,14 @@ namespace App.QuickBooks.CreditCardCredit {
 				}
 				// Both flags are parsed without a null check, unlike GetTableColumnsProcedure, so
 				// their handling when absent rests on the fallback given to Ro.uE.
-				bool systemResults=Ro.uE(context.Wo("sysresults"),false);
-				bool includeHidden=Ro.uE(context.Wo("includinghidden"),false);
+				bool systemResults=TextHelper.uE(context.Wo("sysresults"),false);
+				bool includeHidden=TextHelper.uE(context.Wo("includinghidden"),false);
 				tables=connection.GetTables(TableKind.Table,context.Wo("tablename"),systemResults,includeHidden);
 			}
 			catch(System.Exception ex) {
 				// Failures are wrapped with the adoGetTables code; a failure on close replaces any
 				// earlier error.
-				throw CodedErrors.F("adoGetTables","Unable to get table metadata. Error: {0}",new object[] { Ro.qj(ex) });
+				throw CodedErrors.F("adoGetTables","Unable to get table metadata. Error: {0}",new object[] { TextHelper.ErrorMessage(ex) });
 			}
 			finally {
 				try {
@@ -40,7 +40,7 @@ namespace App.QuickBooks.CreditCardCredit {
 			if(tables!=null) {
 				using(ResultEnumerator<TableDescriptor> rows=tables.j()) {
 					while(rows.MoveNext()) {
-						Ro.ai(rows.Current,context.CurrentRow(),false);
+						TextHelper.ai(rows.Current,context.CurrentRow(),false);
 						context.EndRow();
 					}
 				}

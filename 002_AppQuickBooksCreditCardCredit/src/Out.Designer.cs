@@ -33,7 +33,7 @@ namespace App.QuickBooks.CreditCardCredit {
 			// set the qbversion in the utility
 			this.mV(qbversion, 4.0);
 
-			string qry = "<?xml version=\"1.0\" ?><?qbxml version=\"" + Ro.bm(qbversion) + "\"?>";
+			string qry = "<?xml version=\"1.0\" ?><?qbxml version=\"" + TextHelper.bm(qbversion) + "\"?>";
 			qry += "<QBXML><QBXMLMsgsRq onError=\"stopOnError\"><TransactionQueryRq>";
 
 			try {
@@ -42,35 +42,35 @@ namespace App.QuickBooks.CreditCardCredit {
 				
 				// filters
 				string idFilter = t.Wo("id");
-				if (!Ro.bo(idFilter)) {
-					qry += this.T("TxnID", Ro.bm(idFilter));
+				if (!TextHelper.IsEmpty(idFilter)) {
+					qry += this.T("TxnID", TextHelper.bm(idFilter));
 				} else {
 
 					//get maxresults
 					string maxResults = t.Wo("maxresults");
-					if (!Ro.bo(maxResults)) {
-						qry += this.T("MaxReturned", Ro.bm(maxResults));
+					if (!TextHelper.IsEmpty(maxResults)) {
+						qry += this.T("MaxReturned", TextHelper.bm(maxResults));
 					}
 
 					// gets the reference number filter 
 					string refNumberFilter = t.Wo("referencenumber");
-					if (!Ro.bo(refNumberFilter)) {
+					if (!TextHelper.IsEmpty(refNumberFilter)) {
 						string refNumberCaseFilter = t.Wo("referencenumbermatchtype");
-						if (!Ro.bo(refNumberCaseFilter)) {
+						if (!TextHelper.IsEmpty(refNumberCaseFilter)) {
 							refNumberCaseFilter = refNumberCaseFilter.ToUpper();
 							if (refNumberCaseFilter.Equals("EXACT"))
-								qry += this.T("RefNumberCaseSensitive", Ro.bm(refNumberFilter));
+								qry += this.T("RefNumberCaseSensitive", TextHelper.bm(refNumberFilter));
 							else if (refNumberCaseFilter.Equals("STARTSWITH"))
-								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "StartsWith"), this.T("RefNumber", Ro.bm(refNumberFilter)));
+								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "StartsWith"), this.T("RefNumber", TextHelper.bm(refNumberFilter)));
 							else if (refNumberCaseFilter.Equals("ENDSWITH"))
-								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "EndsWith"), this.T("RefNumber", Ro.bm(refNumberFilter)));
+								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "EndsWith"), this.T("RefNumber", TextHelper.bm(refNumberFilter)));
 							else if (refNumberCaseFilter.Equals("CONTAINS"))
-								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "Contains"), this.T("RefNumber", Ro.bm(refNumberFilter)));
+								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "Contains"), this.T("RefNumber", TextHelper.bm(refNumberFilter)));
 							else if (refNumberCaseFilter.Equals("RANGE")) {
 								// split it by ':'
 								try {
 									string[] range = refNumberFilter.Split(':');
-									qry += this.Wrap("RefNumberRangeFilter", this.T("FromRefNumber", Ro.bm(range[0])), this.T("ToRefNumber", Ro.bm(range[1])));
+									qry += this.Wrap("RefNumberRangeFilter", this.T("FromRefNumber", TextHelper.bm(range[0])), this.T("ToRefNumber", TextHelper.bm(range[1])));
 								} catch (Exception e) {
 									throw new RequestException("A matchtype of RANGE was specified, but an invalid range was specified in referencenumber: " + refNumberFilter);
 								}
@@ -84,16 +84,16 @@ namespace App.QuickBooks.CreditCardCredit {
 					string modDateStart = this.mr(t, t.Wo("startmodifieddate"));
 					string modDateEnd = this.mr(t, t.Wo("endmodifieddate"));
 
-					if (!(Ro.bo(modDateStart) && Ro.bo(modDateEnd)) && Ro.uN(modDateMacroFilter, "All")) {
-						if (!Ro.bo(modDateStart) && !Ro.bo(modDateEnd))
-							qry += this.Wrap("TransactionModifiedDateRangeFilter", this.T("FromModifiedDate", Ro.bm(modDateStart)), this.T("ToModifiedDate", Ro.bm(modDateEnd)));
-						else if ( !Ro.bo(modDateStart) )
-							qry += this.T("TransactionModifiedDateRangeFilter", this.T("FromModifiedDate", Ro.bm(modDateStart)));
+					if (!(TextHelper.IsEmpty(modDateStart) && TextHelper.IsEmpty(modDateEnd)) && TextHelper.EqualsIgnoreCase(modDateMacroFilter, "All")) {
+						if (!TextHelper.IsEmpty(modDateStart) && !TextHelper.IsEmpty(modDateEnd))
+							qry += this.Wrap("TransactionModifiedDateRangeFilter", this.T("FromModifiedDate", TextHelper.bm(modDateStart)), this.T("ToModifiedDate", TextHelper.bm(modDateEnd)));
+						else if ( !TextHelper.IsEmpty(modDateStart) )
+							qry += this.T("TransactionModifiedDateRangeFilter", this.T("FromModifiedDate", TextHelper.bm(modDateStart)));
 						else
-							qry += this.T("TransactionModifiedDateRangeFilter", this.T("ToModifiedDate", Ro.bm(modDateEnd)));
+							qry += this.T("TransactionModifiedDateRangeFilter", this.T("ToModifiedDate", TextHelper.bm(modDateEnd)));
 					}
 					else {
-						qry += this.T("TransactionModifiedDateRangeFilter", this.T("DateMacro", Ro.bm(modDateMacroFilter)));
+						qry += this.T("TransactionModifiedDateRangeFilter", this.T("DateMacro", TextHelper.bm(modDateMacroFilter)));
 					}
 
 
@@ -102,16 +102,16 @@ namespace App.QuickBooks.CreditCardCredit {
 					string txnDateStart =  y(t.Wo("starttxndate"));
 					string txnDateEnd = y(t.Wo("endtxndate"));
 					string daterange = (txnDateStart == null ? "" : txnDateStart) + ":" + (txnDateEnd == null ? "" : txnDateEnd);
-					if (!(Ro.bo(daterange) || daterange.Equals(":")) && Ro.uN(txnDateMacroFilter, "All")) {
+					if (!(TextHelper.IsEmpty(daterange) || daterange.Equals(":")) && TextHelper.EqualsIgnoreCase(txnDateMacroFilter, "All")) {
 						 //split daterange into a string[]
 						try {
-							string[] date = Ro.Mh(daterange, false, ":");
-							qry += this.Wrap("TransactionDateRangeFilter", this.T("FromTxnDate", Ro.bm(date[0])), this.T("ToTxnDate", Ro.bm(date[1])));
+							string[] date = TextHelper.Mh(daterange, false, ":");
+							qry += this.Wrap("TransactionDateRangeFilter", this.T("FromTxnDate", TextHelper.bm(date[0])), this.T("ToTxnDate", TextHelper.bm(date[1])));
 						} catch (Exception ex) {
 							throw new RequestException("A daterange was specified, but an invalid range was specified: " + daterange);
 						}
 					} else {
-						qry += this.T("TransactionDateRangeFilter", this.T("DateMacro", Ro.bm(txnDateMacroFilter)));
+						qry += this.T("TransactionDateRangeFilter", this.T("DateMacro", TextHelper.bm(txnDateMacroFilter)));
 					}
 
 					//gets the remaining filters
@@ -120,17 +120,17 @@ namespace App.QuickBooks.CreditCardCredit {
 					qry += this.BuildNameFilter(t, "Item");
 					qry += this.BuildNameFilter(t, "Class");
 					string typeFilter = t.Wo("type");
-					if (!Ro.bo(typeFilter)) {
-						qry += this.T("TransactionTypeFilter", this.T("TxnTypeFilter", Ro.bm(typeFilter)));
+					if (!TextHelper.IsEmpty(typeFilter)) {
+						qry += this.T("TransactionTypeFilter", this.T("TxnTypeFilter", TextHelper.bm(typeFilter)));
 					}
 
 					string postingFilter = t.Wo("postingstatus");
-					if (!Ro.bo(postingFilter)) {
-						qry += this.T("TransactionPostingStatusFilter", Ro.bm(postingFilter));
+					if (!TextHelper.IsEmpty(postingFilter)) {
+						qry += this.T("TransactionPostingStatusFilter", TextHelper.bm(postingFilter));
 					}
 
 					string paidFilter = t.Wo("paidstatus");
-					if (!Ro.bo(paidFilter)) {
+					if (!TextHelper.IsEmpty(paidFilter)) {
 						if (paidFilter.ToUpper().Equals("ALL")) {
 							qry += this.T("TransactionPaidStatusFilter", "Either");
 						} else if (paidFilter.ToUpper().Equals("PAID")) {
@@ -199,10 +199,10 @@ namespace App.QuickBooks.CreditCardCredit {
 		internal string BuildNameFilter(IRequestContext t, string name) {
 			string nameFilter = t.Wo(name.ToLower());
 			string toReturn = "";
-			if (!Ro.bo(nameFilter)) {
-				nameFilter = Ro.bm(nameFilter);
+			if (!TextHelper.IsEmpty(nameFilter)) {
+				nameFilter = TextHelper.bm(nameFilter);
 				String nameType = t.Wo(name.ToLower() + "type");
-				if (!Ro.bo(nameType)) {
+				if (!TextHelper.IsEmpty(nameType)) {
 					nameType = nameType.ToUpper();
 					if (nameType.Equals("ID")) {
 						toReturn = this.T("Transaction" + name + "Filter", this.T("ListID", nameFilter));

@@ -24,7 +24,7 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    private string BuildQueryXml(string name, JU context) {
    Wii<AttributeBag> columns = context.E;
-   if (Ro.uN(name, QueryXmlName)) {
+   if (TextHelper.EqualsIgnoreCase(name, QueryXmlName)) {
    lVn filters = new lVn();
    if (context.M != null && context.M.e() != null && context.M.e().@do() != null) {
    AppendFilter(context.M.e().@do(), filters, context.k, columns, "");
@@ -55,13 +55,13 @@ internal class QBPOSQueryItemImpl : Uw {
    AttributeBag column = enumerator.Current;
    if (selectedNames.ContainsKey(column.Get("ColumnName").ToLower())) {
    string includeElement = column.Get("other:includeElement");
-   if (Ro.bo(includeElement)) {
+   if (TextHelper.IsEmpty(includeElement)) {
    if (request.Y("<IncludeRetElement>" + column.Get("ColumnName")) < 0) {
    request.cP("<IncludeRetElement>").cP(column.Get("ColumnName")).cP("</IncludeRetElement>");
    }
    } else {
    if (includeElement.IndexOf(',') > 0) {
-   string[] elements = Ro.ta(includeElement, ",");
+   string[] elements = TextHelper.Split(includeElement, ",");
    foreach (string element in elements) {
    if (request.Y("<IncludeRetElement>" + element) < 0) {
    request.cP("<IncludeRetElement>").cP(element).cP("</IncludeRetElement>");
@@ -123,11 +123,11 @@ internal class QBPOSQueryItemImpl : Uw {
    while (enumerator.MoveNext()) {
    AttributeBag info = enumerator.Current;
    string columnName = info.Get("ColumnName");
-   if (Ro.uN(columnName, column)) {
-   if (Ro.uE(info.Get("IsList"), false)) {
+   if (TextHelper.EqualsIgnoreCase(columnName, column)) {
+   if (TextHelper.uE(info.Get("IsList"), false)) {
    throw new OperationException("QBPOSQueryItemImpl", "The QB POS API does not support filtering results on line items.");
    }
-   xPath = Ro.uo(info.Get("other:xPath"), "");
+   xPath = TextHelper.OrFallback(info.Get("other:xPath"), "");
    xPath = StringHelpers.SliceFrom(xPath, xPath.IndexOf('/') > 0 ? xPath.LastIndexOf('/') : 0);
    if (xPath.Length > 0) {
    column = xPath;
@@ -135,7 +135,7 @@ internal class QBPOSQueryItemImpl : Uw {
    column = columnName;
    }
    dataType = info.Get("DataType").ToLower();
-   filterType = Ro.uo(info.Get("other:FilterType"), "");
+   filterType = TextHelper.OrFallback(info.Get("other:FilterType"), "");
    break;
    }
    }
@@ -147,7 +147,7 @@ internal class QBPOSQueryItemImpl : Uw {
    lVn filter = new lVn();
    string op = comparison.n();
    if (filterType.ToLower().Equals("single")) {
-   if (!Ro.uN(op, "=")) {
+   if (!TextHelper.EqualsIgnoreCase(op, "=")) {
    throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for: " + column);
    }
    filter.cP("<").cP(column).cP(">");
@@ -223,7 +223,7 @@ internal class QBPOSQueryItemImpl : Uw {
    filter.cP("</").cP(column).cP("Filter>");
    }
    } else if (filterType.ToLower().Equals("multi")) {
-   string[] values = Ro.ta(BP.a(comparison, parameters), ",");
+   string[] values = TextHelper.Split(BP.a(comparison, parameters), ",");
    foreach (string value in values) {
    filter.cP("<").cP(column).cP(">");
    filter.cP(value);
@@ -249,15 +249,15 @@ internal class QBPOSQueryItemImpl : Uw {
    string value = BP.a(comparison, parameters);
    string op = comparison.n();
    string criterion = "<MatchNumericCriterion>";
-   if (Ro.uN(op, "=")) {
+   if (TextHelper.EqualsIgnoreCase(op, "=")) {
    criterion += "Equal";
-   } else if (Ro.uN(op, ">")) {
+   } else if (TextHelper.EqualsIgnoreCase(op, ">")) {
    criterion += "GreaterThan";
-   } else if (Ro.uN(op, "<")) {
+   } else if (TextHelper.EqualsIgnoreCase(op, "<")) {
    criterion += "LessThan";
-   } else if (Ro.uN(op, ">=")) {
+   } else if (TextHelper.EqualsIgnoreCase(op, ">=")) {
    criterion += "GreaterThanEqual";
-   } else if (Ro.uN(op, "<=")) {
+   } else if (TextHelper.EqualsIgnoreCase(op, "<=")) {
    criterion += "LessThanEqual";
    } else {
    throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type Numeric: " + column);
@@ -270,7 +270,7 @@ internal class QBPOSQueryItemImpl : Uw {
    string value = BP.a(comparison, parameters);
    string op = comparison.n();
    string criterion = "";
-   if (Ro.uN(op, "LIKE")) {
+   if (TextHelper.EqualsIgnoreCase(op, "LIKE")) {
    bool leadingWildcard = value.StartsWith("%");
    bool trailingWildcard = value.EndsWith("%");
    value = value.Replace("%", "");
@@ -288,12 +288,12 @@ internal class QBPOSQueryItemImpl : Uw {
    string result = criterion + "<" + column + ">" + value + "</" + column + ">";
    return result;
    }
-   if (Ro.uN(op, "=")) {
+   if (TextHelper.EqualsIgnoreCase(op, "=")) {
    criterion = "<MatchStringCriterion>Equal</MatchStringCriterion>";
    string result1 = criterion + "<" + column + ">" + value + "</" + column + ">";
    return result1;
    }
-   if (Ro.uN(op, ">=") || Ro.uN(op, "<")) {
+   if (TextHelper.EqualsIgnoreCase(op, ">=") || TextHelper.EqualsIgnoreCase(op, "<")) {
    throw new OperationException("QBPOSQueryItemImpl", "Invalid condition (" + op + ") for: " + column + ". When specifying an alphabetic range, you must set the lower bound with >= and the upper bound with <.");
    }
    throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type String: " + column);
@@ -302,15 +302,15 @@ internal class QBPOSQueryItemImpl : Uw {
    string value = BP.a(comparison, parameters);
    string op = comparison.n();
    string criterion = "<MatchNumericCriterion>";
-   if (Ro.uN(op, "=")) {
+   if (TextHelper.EqualsIgnoreCase(op, "=")) {
    criterion += "Equal";
-   } else if (Ro.uN(op, ">")) {
+   } else if (TextHelper.EqualsIgnoreCase(op, ">")) {
    criterion += "GreaterThan";
-   } else if (Ro.uN(op, "<")) {
+   } else if (TextHelper.EqualsIgnoreCase(op, "<")) {
    criterion += "LessThan";
-   } else if (Ro.uN(op, ">=")) {
+   } else if (TextHelper.EqualsIgnoreCase(op, ">=")) {
    criterion += "GreaterThanEqual";
-   } else if (Ro.uN(op, "<=")) {
+   } else if (TextHelper.EqualsIgnoreCase(op, "<=")) {
    criterion += "LessThanEqual";
    } else {
    throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type Numeric: " + column);
@@ -339,14 +339,14 @@ internal class QBPOSQueryItemImpl : Uw {
    string[] list = names;
    for(int i = 0; i < list.Length; i++ ) {
    string name = list[i];
-   if (Ro.uN(name, "limit")) {
-   if (!Ro.bo(source.Get("Limit"))) {
-   target.Set("MaxResults", Ro.uo(source.Get("Limit"), "0"));
+   if (TextHelper.EqualsIgnoreCase(name, "limit")) {
+   if (!TextHelper.IsEmpty(source.Get("Limit"))) {
+   target.Set("MaxResults", TextHelper.OrFallback(source.Get("Limit"), "0"));
    }
    }
    else {
    string value = source.Get(name);
-   if (!Ro.bo(value)) {
+   if (!TextHelper.IsEmpty(value)) {
    target.Set(name, value);
    }
    }
@@ -369,7 +369,7 @@ internal class QBPOSQueryItemImpl : Uw {
    Operation = "";
    Context = operation;
    AttributeBag inputs = operation.NewInput();
-   Ro.ai(operation.Inputs(), inputs, false);
+   TextHelper.ai(operation.Inputs(), inputs, false);
    Operation = operation.Wo("Operation");
    if (Operation.Equals("")) {
    throw new OperationException("QBPOSAdoStoredProcedures", "Please specify an operation.");
@@ -396,7 +396,7 @@ internal class QBPOSQueryItemImpl : Uw {
    public void Run(OperationContext operation) {
    AttributeBag inputs = operation.NewInput();
    QBPOSConnectionStringParser.ApplyConnectionAttributes(operation, inputs);
-   inputs.Set("qbposxmlversion", Ro.uo(operation.Wo(""), "1.0"));
+   inputs.Set("qbposxmlversion", TextHelper.OrFallback(operation.Wo(""), "1.0"));
    operation.RunNested(new QBPOSVerifyConnection(), inputs);
    }
    }
@@ -408,12 +408,12 @@ internal class QBPOSQueryItemImpl : Uw {
    protected internal bool IsEnabled = true;
    public static void LogCertificateCheck(string logFile, string configured, byte[] serverCert, bool accepted) {
    try {
-   if (Ro.bo(logFile)) {
+   if (TextHelper.IsEmpty(logFile)) {
    return;
    }
    LogWriter log = LogWriter.u(logFile);
    if (log != null) {
-   log.WriteFormat(4, "User Authorized SSL Cert: [{0}] Server Cert: [{1}] Accepted: {2}", new string[] { configured, StringHelpers.FromUtf8Bytes(serverCert), Ro.bg(accepted) });
+   log.WriteFormat(4, "User Authorized SSL Cert: [{0}] Server Cert: [{1}] Accepted: {2}", new string[] { configured, StringHelpers.FromUtf8Bytes(serverCert), TextHelper.bg(accepted) });
    }
    } catch (System.Exception) {
    }
@@ -441,9 +441,9 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    SslCertificate cert = new SslCertificate();
    cert.LoadEncoded(serverCert);
-   if (Ro.uN(configured, cert.GetSha1Fingerprint())) {
+   if (TextHelper.EqualsIgnoreCase(configured, cert.GetSha1Fingerprint())) {
    accepted = true;
-   } else if (Ro.uN(configured, cert.GetSha256Fingerprint())) {
+   } else if (TextHelper.EqualsIgnoreCase(configured, cert.GetSha256Fingerprint())) {
    accepted = true;
    } else if (configured.StartsWith("-----BEGIN RSA PUBLIC KEY-----")) {
    string pem = configured.Replace(" ", "\r\n");
@@ -509,9 +509,9 @@ internal class QBPOSQueryItemImpl : Uw {
    internal class QBPOSConnectionManager : QBPOSOperationLogger {
    protected internal void OpenConnection(OperationContext operation, GPB connection) {
    connection.Config("QBPOS=True");
-   connection.Config("QBPOSVersion=" + Ro.uo(operation.Wo("QBPOSVersion"), "12"));
-   connection.SetQbxmlVersion(Ro.uo(operation.Wo(""), "1.0"));
-   connection.SetConnectionString(Ro.uo(operation.Wo("conn"), ""));
+   connection.Config("QBPOSVersion=" + TextHelper.OrFallback(operation.Wo("QBPOSVersion"), "12"));
+   connection.SetQbxmlVersion(TextHelper.OrFallback(operation.Wo(""), "1.0"));
+   connection.SetConnectionString(TextHelper.OrFallback(operation.Wo("conn"), ""));
    connection.Config("EnforceMaxLength=False");
    connection.Config("IgnoreQBOEWarnings=True");
    connection.Config("AuthFlags=15");
@@ -525,10 +525,10 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    protected internal void OpenQuery(OperationContext operation, QbxmlQuery query, string id) {
    query.Config("QBPOS=True");
-   query.Config("QBPOSVersion=" + Ro.uo(operation.Wo("QBPOSVersion"), "11"));
-   query.Config("QBPOSPractice=" + (Ro.uE(operation.Wo("QBPOSPractice"), false) ? "True" : "False"));
-   query.SetQbxmlVersion(Ro.uo(operation.Wo(""), "1.0"));
-   query.SetConnectionString(Ro.uo(operation.Wo("conn"), ""));
+   query.Config("QBPOSVersion=" + TextHelper.OrFallback(operation.Wo("QBPOSVersion"), "11"));
+   query.Config("QBPOSPractice=" + (TextHelper.uE(operation.Wo("QBPOSPractice"), false) ? "True" : "False"));
+   query.SetQbxmlVersion(TextHelper.OrFallback(operation.Wo(""), "1.0"));
+   query.SetConnectionString(TextHelper.OrFallback(operation.Wo("conn"), ""));
    query.Config("EnforceMaxLength=False");
    query.Config("IgnoreQBOEWarnings=True");
    ((QbxmlSession)query).OpenConnection();
@@ -558,7 +558,7 @@ internal class QBPOSQueryItemImpl : Uw {
    protected internal string TableName;
    protected internal string ActionName;
    protected internal void LogExchange(int direction, string logFile, string message, string action) {
-   if (Ro.bo(logFile)) {
+   if (TextHelper.IsEmpty(logFile)) {
    return;
    }
    string header = "[" + EntityName + " ";
@@ -580,7 +580,7 @@ internal class QBPOSQueryItemImpl : Uw {
    LogWriter.u(logFile).Write(3, message, null, false);
    }
    protected internal void LogMessage(string logFile, string message) {
-   if (Ro.bo(logFile)) {
+   if (TextHelper.IsEmpty(logFile)) {
    return;
    }
    LogWriter.u(logFile).Write(3, message, null, true);

@@ -68,25 +68,25 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 		string connGUID = rb.Wo("ConnectionGUID");
 
 		// Determine the type of request being made
-		string openOp = Ro.uo(rb.Wo("QueryXML"), "");
-		string responseXML = Ro.uo(rb.Wo("ResponseXML"), "");
+		string openOp = TextHelper.OrFallback(rb.Wo("QueryXML"), "");
+		string responseXML = TextHelper.OrFallback(rb.Wo("ResponseXML"), "");
 
 		// A request is only sent when no ResponseXML has been provided.
-		if (Ro.bo(responseXML)) {
+		if (TextHelper.IsEmpty(responseXML)) {
 
 			// Setup for a new request (acts like an "Open")
-			this.ActionName = Ro.uo(rb.Wo("ID"), "");
-			this.EntityName = Ro.uo(rb.Wo("ObjectName"), "");
-			if (Ro.bo(this.EntityName)) {
+			this.ActionName = TextHelper.OrFallback(rb.Wo("ID"), "");
+			this.EntityName = TextHelper.OrFallback(rb.Wo("ObjectName"), "");
+			if (TextHelper.IsEmpty(this.EntityName)) {
 				throw new OperationException("QBPOSOpsReceiveData", "ObjectName must be set.");
 			}
-			base.TableName = Ro.uo(rb.Wo("ObjectType"), "");
-			if (Ro.bo(base.TableName)) {
+			base.TableName = TextHelper.OrFallback(rb.Wo("ObjectType"), "");
+			if (TextHelper.IsEmpty(base.TableName)) {
 				throw new OperationException("QBPOSOpsReceiveData", "ObjectType must be set.");
 			}
 
 			// A non-empty ID always wins over QueryXML, so QueryXML is ignored whenever ID is set.
-			if (!Ro.bo(this.ActionName)) {
+			if (!TextHelper.IsEmpty(this.ActionName)) {
 
 				// Perform a Get request here, as we were given an ID.
 				GPB xmlG = new GPB(null, new object());
@@ -94,10 +94,10 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 				xmlG.Config("QBPOS=True");
 				// QBPOSVersion defaults to "12" here, while the send operation defaults it to
 				// "11".
-				xmlG.Config("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "12"));
-				xmlG.Config("QBPOSPractice=" + (Ro.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
-				xmlG.SetQbxmlVersion(Ro.uo(rb.Wo("QBPOSXMLVersion"), "1.0"));
-				xmlG.SetConnectionString(Ro.uo(rb.Wo("Conn"), ""));
+				xmlG.Config("QBPOSVersion=" + TextHelper.OrFallback(rb.Wo("QBPOSVersion"), "12"));
+				xmlG.Config("QBPOSPractice=" + (TextHelper.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
+				xmlG.SetQbxmlVersion(TextHelper.OrFallback(rb.Wo("QBPOSXMLVersion"), "1.0"));
+				xmlG.SetConnectionString(TextHelper.OrFallback(rb.Wo("Conn"), ""));
 				xmlG.F(this.EntityName);
 				xmlG.e(base.TableName);
 
@@ -132,19 +132,19 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 				// The stored query is resumed only when ItemsPushed and ConnectionGUID are both
 				// present and the GUID is still held in the open-connection table; otherwise a new
 				// query is sent.
-				if (!(Ro.bo(itemsPushedStr) || Ro.bo(connGUID) || !QBPOSOperationLogger.Connections.ContainsKey(connGUID))) {
+				if (!(TextHelper.IsEmpty(itemsPushedStr) || TextHelper.IsEmpty(connGUID) || !QBPOSOperationLogger.Connections.ContainsKey(connGUID))) {
 
 					perfNewReq = false;
 
 				} else {
 
-					if (!Ro.bo(itemsPushedStr)) {
+					if (!TextHelper.IsEmpty(itemsPushedStr)) {
 
 						throw new OperationException("QBPOSOpsReceiveData", "Unable to retrieve next page of results from a closed connection.");
 
 					}
 
-					if (!(Ro.bo(connGUID) || !QBPOSOperationLogger.Connections.ContainsKey(connGUID))) {
+					if (!(TextHelper.IsEmpty(connGUID) || !QBPOSOperationLogger.Connections.ContainsKey(connGUID))) {
 
 						throw new OperationException("QBPOSOpsReceiveData", "Attempted to retrieve next page of results without a starting point.");
 
@@ -153,13 +153,13 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 				}
 
 				// MaxResults of 0 or less means no overall limit.
-				this.maxResults = Ro.um(rb.Wo("maxresults"), 0);
+				this.maxResults = TextHelper.ToInt(rb.Wo("maxresults"), 0);
 
 				int tmpPageSize = 0;
 				// Only a non-integral PageSize is turned into this message; a missing value
 				// becomes 0, meaning a single query.
 				try {
-					tmpPageSize = Ro.um(rb.Wo("pagesize"), 0);
+					tmpPageSize = TextHelper.ToInt(rb.Wo("pagesize"), 0);
 				} catch (Exception ex) {
 					throw new OperationException("QBPOSOpsReceiveData", "A non-integral value was specified for PageSize, which must be an integer.");
 				}
@@ -236,7 +236,7 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 
 					// ItemsPushed counts rows already returned, so the remaining allowance is
 					// MaxResults minus this value.
-					this.itemsPushed = Ro.um(itemsPushedStr, 0);
+					this.itemsPushed = TextHelper.ToInt(itemsPushedStr, 0);
 
 					// Paging continues only while PageSize is set and the stored query still
 					// reports a positive count; otherwise the connection is closed.
@@ -343,7 +343,7 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 		}
 
 		// This is fine since the parentPath defaults to nothing
-		string xmlPath = parentPath + Ro.uo(CurrentOperation.Wo("RepeatElement"), "");
+		string xmlPath = parentPath + TextHelper.OrFallback(CurrentOperation.Wo("RepeatElement"), "");
 		string subRepeatPath = "";
 
 		lVj xmlPathMapping = new lVj();
@@ -384,7 +384,7 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 		lr.SetReceiver(this);
 		lr.P(xmlArrayPathMapping);
 
-		if (!(Ro.bo(CurrentOperation.Wo("SubRepeatElement")))) {
+		if (!(TextHelper.IsEmpty(CurrentOperation.Wo("SubRepeatElement")))) {
 
 			if (parentPath.Length > 0) {
 				subRepeatPath = parentPath;
@@ -409,11 +409,11 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 
 		}
 
-		if (Ro.bo(this.errorResponse.Get("Elements_DataContractBase_ValidationErrors_ValidationError_Message"))) {
+		if (TextHelper.IsEmpty(this.errorResponse.Get("Elements_DataContractBase_ValidationErrors_ValidationError_Message"))) {
 			throw new OperationException("QBPOSOpsReceiveData", this.errorResponse.Get("ErrorNumber") + ":" + this.errorResponse.Get("Message"));
 		}
 
-		if (!(Ro.bo(this.errorResponse.Get("Elements_DataContractBase_ValidationErrors_ValidationError_Message")))) {
+		if (!(TextHelper.IsEmpty(this.errorResponse.Get("Elements_DataContractBase_ValidationErrors_ValidationError_Message")))) {
 			throw new OperationException("QBPOSOpsReceiveData", this.errorResponse.Get("ErrorNumber") + ":" + this.errorResponse.Get("Elements_DataContractBase_ValidationErrors_ValidationError_Message"));
 		}
 
@@ -436,8 +436,8 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
 
 				// rows@next is set only for queries, giving the caller the ItemsPushed value to
 				// send with the next page request.
-				if (Ro.bo(this.ActionName)) {
-					rb.SetValue("rows@next", Ro.bg(this.itemsPushed));
+				if (TextHelper.IsEmpty(this.ActionName)) {
+					rb.SetValue("rows@next", TextHelper.bg(this.itemsPushed));
 				}
 				rb.EndRow();
 

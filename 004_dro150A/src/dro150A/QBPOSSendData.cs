@@ -122,13 +122,13 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 	public void Run(OperationContext rb) {
 
 		CurrentOperation = rb;
-		this.EntityName = Ro.uo(rb.Wo("ObjectName"), "");
-		if (Ro.bo(this.EntityName)) {
+		this.EntityName = TextHelper.OrFallback(rb.Wo("ObjectName"), "");
+		if (TextHelper.IsEmpty(this.EntityName)) {
 			throw new OperationException("QBPOSOpsSendData", "ObjectName must be set.");
 		}
 
-		base.TableName = Ro.uo(rb.Wo("ObjectType"), "");
-		if (Ro.bo(base.TableName)) {
+		base.TableName = TextHelper.OrFallback(rb.Wo("ObjectType"), "");
+		if (TextHelper.IsEmpty(base.TableName)) {
 			throw new OperationException("QBPOSOpsSendData", "ObjectType must be set.");
 		}
 
@@ -162,7 +162,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 		AttributeBag tableMapping = rb.NewInput();
 
 		// We split this off into a separate table, and execute a query and an additional insert using it
-		if (!(Ro.bo(customFieldName))) {
+		if (!(TextHelper.IsEmpty(customFieldName))) {
 
 			try {
 				ExpandedXmlStreamParser xmlG = new ExpandedXmlStreamParser();
@@ -179,8 +179,8 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 
 				// A custom field with no name is skipped; one with no value is written as an empty
 				// value.
-				if (!(Ro.bo(xmlName))) {
-					tableMapping.Set("customfield_name#", Ro.bY(xmlName));
+				if (!(TextHelper.IsEmpty(xmlName))) {
+					tableMapping.Set("customfield_name#", TextHelper.XmlUnescape(xmlName));
 				} else {
 					continue;
 				}
@@ -188,10 +188,10 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 				xmlG.SelectPath("/Item/CustomField[" + i + "]/Value");
 				string xmlValue = xmlG.GetElementText();
 
-				if (Ro.bo(xmlValue)) {
+				if (TextHelper.IsEmpty(xmlValue)) {
 					tableMapping.Set("customfield_value#", "");
 				} else {
-					tableMapping.Set("customfield_value#", Ro.bY(xmlValue));
+					tableMapping.Set("customfield_value#", TextHelper.XmlUnescape(xmlValue));
 				}
 
 			}
@@ -206,10 +206,10 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 		GPB xmlI = new GPB(null, new object());
 
 		xmlI.Config("QBPOS=True");
-		xmlI.Config("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "11"));
-		xmlI.Config("QBPOSPractice=" + (Ro.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
-		xmlI.SetQbxmlVersion(Ro.uo(rb.Wo("QBPOSXMLVersion"), "1.0"));
-		xmlI.SetConnectionString(Ro.uo(rb.Wo("Conn"), ""));
+		xmlI.Config("QBPOSVersion=" + TextHelper.OrFallback(rb.Wo("QBPOSVersion"), "11"));
+		xmlI.Config("QBPOSPractice=" + (TextHelper.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
+		xmlI.SetQbxmlVersion(TextHelper.OrFallback(rb.Wo("QBPOSXMLVersion"), "1.0"));
+		xmlI.SetConnectionString(TextHelper.OrFallback(rb.Wo("Conn"), ""));
 		xmlI.F(this.EntityName);
 		xmlI.e(base.TableName);
 
@@ -250,10 +250,10 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 				xmlI.Reset();
 
 				xmlI.Config("QBPOS=True");
-				xmlI.Config("QBPOSVersion=" + Ro.uo(rb.Wo("QBPOSVersion"), "11"));
-				xmlI.Config("QBPOSPractice=" + (Ro.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
-				xmlI.SetQbxmlVersion(Ro.uo(rb.Wo("QBPOSXMLVersion"), "1.0"));
-				xmlI.SetConnectionString(Ro.uo(rb.Wo("Conn"), ""));
+				xmlI.Config("QBPOSVersion=" + TextHelper.OrFallback(rb.Wo("QBPOSVersion"), "11"));
+				xmlI.Config("QBPOSPractice=" + (TextHelper.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
+				xmlI.SetQbxmlVersion(TextHelper.OrFallback(rb.Wo("QBPOSXMLVersion"), "1.0"));
+				xmlI.SetConnectionString(TextHelper.OrFallback(rb.Wo("Conn"), ""));
 				xmlI.F("DataExt");
 				xmlI.e("List");
 				xmlI.M("OwnerID", ownerID);
@@ -285,21 +285,21 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 
 		try {
 
-			if (Ro.uN(o, "INSERT")) {
+			if (TextHelper.EqualsIgnoreCase(o, "INSERT")) {
 
 				n.Add();
 				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.GetLastRequest(), o);
 				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.GetLastResponse(), o);
 				return n.GetLastResponse();
 
-			} else if (Ro.uN(o, "UPDATE")) {
+			} else if (TextHelper.EqualsIgnoreCase(o, "UPDATE")) {
 
 				n.Update();
 				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.GetLastRequest(), o);
 				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.GetLastResponse(), o);
 				return n.GetLastResponse();
 
-			} else if (Ro.uN(o, "DELETE")) {
+			} else if (TextHelper.EqualsIgnoreCase(o, "DELETE")) {
 
 				n.WG();
 				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.GetLastRequest(), o);
@@ -323,11 +323,11 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 				throw new OperationException("QBPOSOpsSendData", ex.Message);
 			}
 
-			if (Ro.bo(errorResponse.Get("Elements_DataContractBase_ValidationErrors_ValidationError_Message"))) {
+			if (TextHelper.IsEmpty(errorResponse.Get("Elements_DataContractBase_ValidationErrors_ValidationError_Message"))) {
 				throw new OperationException("QBPOSOpsSendData", errorResponse.Get("ErrorNumber") + ":" + errorResponse.Get("Message"));
 			}
 
-			if (!(Ro.bo(errorResponse.Get("Elements_DataContractBase_ValidationErrors_ValidationError_Message")))) {
+			if (!(TextHelper.IsEmpty(errorResponse.Get("Elements_DataContractBase_ValidationErrors_ValidationError_Message")))) {
 				throw new OperationException("QBPOSOpsSendData", errorResponse.Get("ErrorNumber") + ":" + errorResponse.Get("Elements_DataContractBase_ValidationErrors_ValidationError_Message"));
 			}
 

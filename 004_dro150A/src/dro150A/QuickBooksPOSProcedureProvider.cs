@@ -52,38 +52,38 @@ namespace dro150A {
     public void Run(OperationContext context) {
       Context = context;
       AttributeBag input = Context.NewInput();
-      Ro.ai(Context.Inputs(), input, false);
+      TextHelper.ai(Context.Inputs(), input, false);
       QBPOSConnectionStringParser.ApplyConnectionAttributes(Context, input);
 
       ActionName = input.Get("Action");
-      r = Ro.uo(input.Get("RepeatElement"), "");
-      P = Ro.uo(input.Get("SubRepeatElement"), "");
-      a = Ro.uo(input.Get("ObjectName"), "");
-      ObjectType = Ro.uo(input.Get("ObjectType"), "");
+      r = TextHelper.OrFallback(input.Get("RepeatElement"), "");
+      P = TextHelper.OrFallback(input.Get("SubRepeatElement"), "");
+      a = TextHelper.OrFallback(input.Get("ObjectName"), "");
+      ObjectType = TextHelper.OrFallback(input.Get("ObjectType"), "");
 
       AttributeBag tableQuery = Context.NewInput();
       LYB languageService = (LYB)Context.GetObject("language.service");
       AttributeBag connection = languageService.Fh("_connection");
       AttributeBag query = languageService.Fh("_query");
       AttributeBag update = languageService.Fh("_update");
-      TableName = Ro.uo(query.Get("Table"), "");
+      TableName = TextHelper.OrFallback(query.Get("Table"), "");
 
       tableQuery.Set("query:table", TableName);
-      tableQuery.Set(DataConnection.ConnectionInput, Ro.uo(input.Get("connectionobject"), ""));
+      tableQuery.Set(DataConnection.ConnectionInput, TextHelper.OrFallback(input.Get("connectionobject"), ""));
       Columns = Context.RunNestedForRows(new GetTableColumnsProcedure(), tableQuery);
 
       string[] keys = GetKeyColumns();
       s = keys[0];
-      V = Ro.uo(input.Get(s), "");
+      V = TextHelper.OrFallback(input.Get(s), "");
       g = keys[1];
-      SecondKeyValue = Ro.uo(input.Get(g), "");
+      SecondKeyValue = TextHelper.OrFallback(input.Get(g), "");
 
       CollectColumns(input);
 
       if (ActionName.Equals("Get")) {
         QBPOSInputMapper.CopyInputs(query, input, new string[] { "QueryXML", "Limit" });
         input.Set("PageSize", input.Get("PageSize"));
-        input.Set("ItemsPushed", Ro.uo(input.Get("rows@next"), ""));
+        input.Set("ItemsPushed", TextHelper.OrFallback(input.Get("rows@next"), ""));
 
         SetUpChildTables(input);
         AddResponsePaths(input);
@@ -91,9 +91,9 @@ namespace dro150A {
           QueryConnections.y(query.Get("_hashcode"), connection.Get("_hashcode"));
         }
         input.Set("connectionguid", query.Get("_hashcode"));
-        if (!Ro.bo(SecondKeyValue))
+        if (!TextHelper.IsEmpty(SecondKeyValue))
           input.Set("ID", SecondKeyValue);
-        else if (!Ro.bo(V))
+        else if (!TextHelper.IsEmpty(V))
           input.Set("ID", V);
         Context.RunNestedInto(new QBPOSReceiveData(), input, this);
       } else if (ActionName.Equals("Post")) {
@@ -102,7 +102,7 @@ namespace dro150A {
         AddRequestFields(update, input);
         // A Post that sets either key value is sent as an UPDATE, and K is changed to "Merge" so
         // that later element naming and checks follow the Merge rules.
-        if (!Ro.bo(V) || !Ro.bo(SecondKeyValue)) {
+        if (!TextHelper.IsEmpty(V) || !TextHelper.IsEmpty(SecondKeyValue)) {
           input.Set("Operation", "UPDATE");
           ActionName = "Merge";
         }
@@ -110,14 +110,14 @@ namespace dro150A {
           input.Set("Operation", "INSERT");
 
         AttributeBag[] response = Context.RunNestedForRows(new QBPOSSendData(), input);
-        if (!Ro.bo(response[0].Get("responseXML")))
+        if (!TextHelper.IsEmpty(response[0].Get("responseXML")))
           input.Set("responseXML", response[0].Get("responseXML"));
         AddResponsePaths(input);
         Context.RunNestedInto(new QBPOSReceiveData(), input, this);
       } else if (ActionName.Equals("Merge")) {
-        if (Ro.bo(V))
+        if (TextHelper.IsEmpty(V))
           throw new OperationException("AdoQBPOS", s + " must be set.");
-        else if (!Ro.bo(g) && Ro.bo(SecondKeyValue))
+        else if (!TextHelper.IsEmpty(g) && TextHelper.IsEmpty(SecondKeyValue))
           throw new OperationException("AdoQBPOS", g + " must be set.");
 
         SetUpChildTables(input);
@@ -125,17 +125,17 @@ namespace dro150A {
         input.Set("Operation", "UPDATE");
 
         AttributeBag[] response = Context.RunNestedForRows(new QBPOSSendData(), input);
-        if (!Ro.bo(response[0].Get("responseXML")))
+        if (!TextHelper.IsEmpty(response[0].Get("responseXML")))
           input.Set("responseXML", response[0].Get("responseXML"));
         AddResponsePaths(input);
         Context.RunNestedInto(new QBPOSReceiveData(), input, this);
       } else if (ActionName.Equals("Delete")) {
-        if (Ro.bo(V))
+        if (TextHelper.IsEmpty(V))
           throw new OperationException("AdoQBPOS", s + " must be set.");
 
         // When the second key is set, only the line-item fields are written as an UPDATE;
         // otherwise the whole record is deleted by its first key.
-        if (!Ro.bo(SecondKeyValue)) {
+        if (!TextHelper.IsEmpty(SecondKeyValue)) {
           AddRequestFields(update, input);
           input.Set("Operation", "UPDATE");
         }
@@ -147,9 +147,9 @@ namespace dro150A {
 
         AttributeBag[] response = Context.RunNestedForRows(new QBPOSSendData(), input);
         // The answer to a delete holds no record: the record the send removed is the one row affected.
-        if (Ro.uE(response[0].Get("success"), false))
+        if (TextHelper.uE(response[0].Get("success"), false))
           Context.SetObject("affectedrows", 1);
-        if (!Ro.bo(response[0].Get("responseXML")))
+        if (!TextHelper.IsEmpty(response[0].Get("responseXML")))
           input.Set("responseXML", response[0].Get("responseXML"));
         AddResponsePaths(input);
         Context.RunNestedInto(new QBPOSReceiveData(), input, this);
@@ -171,10 +171,10 @@ namespace dro150A {
         row.Set("AssignToObject", objects.ToString());
       }
 
-      if (Ro.uN(TableName, "CustomerShipAddresses")) {
+      if (TextHelper.EqualsIgnoreCase(TableName, "CustomerShipAddresses")) {
         // Ship-address rows with no address name get "BillingAddress", so the billing entry can be
         // told apart.
-        if (Ro.bo(row.Get("shipaddressaddressname"))) {
+        if (TextHelper.IsEmpty(row.Get("shipaddressaddressname"))) {
           row.Set("shipaddressaddressname#", "BillingAddress");
         }
       }
@@ -192,7 +192,7 @@ namespace dro150A {
 
       for (int i = 0; i < row.ValueCount("CustomFieldName"); i++) {
         // Custom fields with empty values are left out of the built XML.
-        if(!Ro.bo(row.GetAt("CustomFieldValue", i))){
+        if(!TextHelper.IsEmpty(row.GetAt("CustomFieldValue", i))){
           fields.cP("<CustomField>");
           fields.cP("<Name>").cP(row.GetAt("CustomFieldName", i)).cP("</Name>");
           fields.cP("<Value>").cP(row.GetAt("CustomFieldValue", i)).cP("</Value>");
@@ -205,7 +205,7 @@ namespace dro150A {
     }
 
     public void WriteRowWithAggregates(AttributeBag row) {
-      string[] elements = Ro.ta(row.Get("ChildXMLElements"), ",");
+      string[] elements = TextHelper.Split(row.Get("ChildXMLElements"), ",");
       int[] maxIndexes = new int[elements.Length];
       string[] attrs = row.Sv();
 
@@ -220,7 +220,7 @@ namespace dro150A {
             isChild = true;
             int end = attr.IndexOf('_', elements[j].Length + 1);
             if (end > 0) {
-              int index = Ro.um(StringHelpers.Slice(attr, elements[j].Length + 1, end), 0);
+              int index = TextHelper.ToInt(StringHelpers.Slice(attr, elements[j].Length + 1, end), 0);
               if (index > maxIndexes[j])
                 maxIndexes[j] = index;
             }
@@ -240,30 +240,30 @@ namespace dro150A {
         for (int j = 0; j <= maxIndexes[i]; j++) {
           string separator = "_";
           if (j > 0)
-            separator = separator + Ro.bg(j) + "_";
+            separator = separator + TextHelper.bg(j) + "_";
 
           for (int n = 0; n < child.ListColumns.tY(); n++) {
             string attr = elements[i] + separator + child.ListColumns.ov(n).Substring(child.Prefix.Length);
-            if (!Ro.bo(row.Get(attr))) {
+            if (!TextHelper.IsEmpty(row.Get(attr))) {
 
               // Each row is opened only when its first non-empty value is found, so rows with no
               // values add no empty Row element.
-              if (Ro.bo(child.Xml))
+              if (TextHelper.IsEmpty(child.Xml))
                 child.Xml = "<" + child.Table + "><Row>";
               else if (child.Xml.EndsWith("</Row>"))
                 child.Xml += "<Row>";
 
-              child.Xml += "<" + child.ListColumns.ov(n) + ">" + Ro.bm(row.Get(attr)) + "</" + child.ListColumns.ov(n) + ">";
+              child.Xml += "<" + child.ListColumns.ov(n) + ">" + TextHelper.bm(row.Get(attr)) + "</" + child.ListColumns.ov(n) + ">";
             }
           }
 
-          if (!Ro.bo(child.Xml) && !child.Xml.EndsWith("</Row>"))
+          if (!TextHelper.IsEmpty(child.Xml) && !child.Xml.EndsWith("</Row>"))
             child.Xml += "</Row>";
         }
 
         // The outer element is closed only when at least one row was written; otherwise an empty
         // value is emitted for the aggregate column.
-        if (!Ro.bo(child.Xml))
+        if (!TextHelper.IsEmpty(child.Xml))
           child.Xml = child.Xml + "</" + child.Table + ">";
 
         Context.SetValue(child.h, child.Xml);
@@ -274,13 +274,13 @@ namespace dro150A {
     }
 
     private void AddResponsePaths(AttributeBag input) {
-      string listPrefix = Ro.uo(input.Get("ListPrefix"), "");
+      string listPrefix = TextHelper.OrFallback(input.Get("ListPrefix"), "");
 
       foreach (AttributeBag column in Columns) {
-        string columnName = Ro.uo(column.Get("columnName"), "");
-        string xPath = Ro.uo(column.Get("other:xPath"), "");
+        string columnName = TextHelper.OrFallback(column.Get("columnName"), "");
+        string xPath = TextHelper.OrFallback(column.Get("other:xPath"), "");
 
-        if (Ro.uN(columnName, "CustomFields")) {
+        if (TextHelper.EqualsIgnoreCase(columnName, "CustomFields")) {
           // For each CustomFields column, three array response paths are set in order, one each
           // for name, value and owner ID.
           input.Set("xmlArrayResponsePath#", r + "/DataExtRet/DataExtName");
@@ -292,12 +292,12 @@ namespace dro150A {
           input.Set("xmlArrayResponsePath#", r + "/DataExtRet/OrderID");
           input.Set("xmlArrayResponseAttrName#", "CustomFieldsOwnerID");
         }
-        else if (Ro.uN(columnName, "AssignToObject")) {
+        else if (TextHelper.EqualsIgnoreCase(columnName, "AssignToObject")) {
           input.Set("xmlArrayResponsePath#", r + "/AssignToObject");
           input.Set("xmlArrayResponseAttrName#", "AssignToObject");
         }
         else {
-          if (!Ro.bo(xPath)) {
+          if (!TextHelper.IsEmpty(xPath)) {
             // A relative xPath is resolved against the repeat element unless that element already
             // ends in "/".
             if (!xPath.StartsWith("/") && !r.EndsWith("/"))
@@ -312,8 +312,8 @@ namespace dro150A {
               input.Set("xmlArrayResponseAttrName#", columnName);
             }
           }
-          else if (Ro.uE(column.Get("isList"), false)) {
-            xPath = Ro.uo(input.Get("SubRepeatElement"), "");
+          else if (TextHelper.uE(column.Get("isList"), false)) {
+            xPath = TextHelper.OrFallback(input.Get("SubRepeatElement"), "");
             if (!xPath.EndsWith("/"))
               xPath += "/";
 
@@ -337,19 +337,19 @@ namespace dro150A {
 
       int rowNumber = 1;
 
-      if ((ActionName.Equals("Post") || ActionName.Equals("Merge") || ActionName.Equals("Delete")) && !Ro.bo(SecondKeyValue)) {
-        string resource = Ro.uo(input.Get("resource"), "");
-        if(Ro.bo(resource))
+      if ((ActionName.Equals("Post") || ActionName.Equals("Merge") || ActionName.Equals("Delete")) && !TextHelper.IsEmpty(SecondKeyValue)) {
+        string resource = TextHelper.OrFallback(input.Get("resource"), "");
+        if(TextHelper.IsEmpty(resource))
           throw new OperationException("AdoQBPOS", "Resource must be set.");
 
-        if (Ro.bo(V))
+        if (TextHelper.IsEmpty(V))
           throw new OperationException("AdoQBPOS", "Missing required column: " + s);
 
         if(input.Get("Resource").ToLower().Equals("customershipaddresses")){
           if(ActionName.Equals("Delete")){
             foreach(string column in v){
-              if(!Ro.uE(Columns[columnIndexes.l(column.ToLower())].Get("isreadonly"), true)){
-                if(Ro.uN(column, g)){
+              if(!TextHelper.uE(Columns[columnIndexes.l(column.ToLower())].Get("isreadonly"), true)){
+                if(TextHelper.EqualsIgnoreCase(column, g)){
                   names.Add(g + "#" + rowNumber);
                   fieldValues.Add(SecondKeyValue);
                 }
@@ -398,8 +398,8 @@ namespace dro150A {
 
       // On Post without the first key, every required column must be present, either plain or as
       // its "#1" form; when the first key is set, only that key is checked if it is required.
-      if (Ro.uN(ActionName, "Post")) {
-        if (Ro.bo(V)) {
+      if (TextHelper.EqualsIgnoreCase(ActionName, "Post")) {
+        if (TextHelper.IsEmpty(V)) {
           foreach (string required in RequiredColumns)
             if (!names.Contains(required.ToLower()) && !names.Contains(required.ToLower() + "#1"))
               throw new OperationException("AdoQBPOS", "Missing required column: " + required);
@@ -417,20 +417,20 @@ namespace dro150A {
         childIndexes.l(child.h.ToLower(), i);
       }
 
-      if (!Ro.bo(V) && columnIndexes.ContainsKey(s.ToLower())) {
+      if (!TextHelper.IsEmpty(V) && columnIndexes.ContainsKey(s.ToLower())) {
         input.Set("requestFieldName#", s);
         input.Set("requestFieldValue#", V);
       }
 
-      string listPrefix = Ro.uo(input.Get("ListPrefix"), "");
+      string listPrefix = TextHelper.OrFallback(input.Get("ListPrefix"), "");
       // On Delete the second key is left out here, because AddRequestFields already wrote it into
       // the names list.
-      if (!Ro.bo(SecondKeyValue) && columnIndexes.ContainsKey(g.ToLower()) && !ActionName.Equals("Delete")) {
-        if(Ro.uN(TableName, "CustomerShipAddresses") && Ro.uN(SecondKeyValue, "BillingAddress"))
+      if (!TextHelper.IsEmpty(SecondKeyValue) && columnIndexes.ContainsKey(g.ToLower()) && !ActionName.Equals("Delete")) {
+        if(TextHelper.EqualsIgnoreCase(TableName, "CustomerShipAddresses") && TextHelper.EqualsIgnoreCase(SecondKeyValue, "BillingAddress"))
           throw new OperationException("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
 
         if (v.Contains(g.ToLower()) && g.StartsWith(listPrefix)) {
-          string fieldName = GetListFieldName(Ro.bg(rowNumber), StringHelpers.SliceFrom(g, listPrefix.Length));
+          string fieldName = GetListFieldName(TextHelper.bg(rowNumber), StringHelpers.SliceFrom(g, listPrefix.Length));
           input.Set("requestFieldName#", fieldName);
         }
         else {
@@ -455,10 +455,10 @@ namespace dro150A {
 
           // Read-only columns are skipped unless they were given with a hash index, which marks
           // them as line-item references.
-          if (Ro.uE(readOnly, false) && name.IndexOf('#') <= 0)
+          if (TextHelper.uE(readOnly, false) && name.IndexOf('#') <= 0)
             continue;
 
-          if (Ro.uN(name, g))
+          if (TextHelper.EqualsIgnoreCase(name, g))
             continue;
 
           if (childIndexes.ContainsKey(name)) {
@@ -484,7 +484,7 @@ namespace dro150A {
                     // has no key column, and "...Mod" for other Merge rows; for example "ItemRet"
                     // becomes "ItemAdd" or "ItemMod".
                     if (element.EndsWith("Ret")) {
-                      if (ActionName.Equals("Post") || (ActionName.Equals("Merge") && !Ro.uE(childRows.GetAt("RowHasKey", j), true)))
+                      if (ActionName.Equals("Post") || (ActionName.Equals("Merge") && !TextHelper.uE(childRows.GetAt("RowHasKey", j), true)))
                         element = StringHelpers.Slice(element, 0, element.Length - 3) + "Add";
                       else if (ActionName.Equals("Merge"))
                         element = StringHelpers.Slice(element, 0, element.Length - 3) + "Mod";
@@ -493,7 +493,7 @@ namespace dro150A {
                     // The built name takes the form element#row_column, with the child prefix
                     // removed from the column; row j here is the zero-based position inside the
                     // child XML.
-                    string fieldName = element + "#" + Ro.bg(j) + "_" + childColumns.l(attr).Substring(child.Prefix.Length);
+                    string fieldName = element + "#" + TextHelper.bg(j) + "_" + childColumns.l(attr).Substring(child.Prefix.Length);
                     input.Set("requestFieldName#", fieldName);
                     input.Set("requestFieldValue#", childRows.GetAt(attr, j));
                   }
@@ -504,7 +504,7 @@ namespace dro150A {
           else if (v.Contains(column.ToLower())) {
             string rowIndex = index;
             if (rowIndex.Length == 0)
-              rowIndex = Ro.bg(rowNumber);
+              rowIndex = TextHelper.bg(rowNumber);
             string fieldName = GetListFieldName(rowIndex, Columns[columnIndex].Get("columnName").Substring(listPrefix.Length));
 
             input.Set("requestFieldName#", fieldName);
@@ -521,26 +521,26 @@ namespace dro150A {
             }
 
             string fieldName = "";
-            string xPath = Ro.uo(Columns[columnIndex].Get("other:xPath"), "");
+            string xPath = TextHelper.OrFallback(Columns[columnIndex].Get("other:xPath"), "");
             if (xPath.Length > 0) {
               // The first "Ret/" in the xPath becomes "Add/" so that response paths map to request
               // element names; a leading "/" marks a path that is used as it stands.
               if (xPath.IndexOf("Ret/") > 0)
-                xPath = Ro.Mk(xPath, "Ret/", "Add/");
+                xPath = TextHelper.ReplaceAll(xPath, "Ret/", "Add/");
               if (xPath.StartsWith("/"))
                 fieldName = StringHelpers.SliceFrom(xPath, 1);
               else {
                 fieldName += xPath.Replace('/', '_');
-                fieldName = Ro.Mk(fieldName, "__", "_");
+                fieldName = TextHelper.ReplaceAll(fieldName, "__", "_");
               }
             }
             else
-              fieldName += Ro.uo(columnName, "");
+              fieldName += TextHelper.OrFallback(columnName, "");
 
             input.Set("requestFieldName#", fieldName);
 
             // Boolean values are lowercased because the request expects "true" or "false".
-            if (Ro.uN(dataType, "boolean"))
+            if (TextHelper.EqualsIgnoreCase(dataType, "boolean"))
               input.Set("requestFieldValue#", fieldValues.ov(names.IndexOf(name)).ToLower());
             else
               input.Set("requestFieldValue#", fieldValues.ov(names.IndexOf(name)));
@@ -567,12 +567,12 @@ namespace dro150A {
       // Child tables are set up only when both AggregateColumns and ChildTables are set, and only
       // when their counts match; the prefix and element lists are read at the same index, so they
       // must be at least that long.
-      if (!Ro.bo(Context.Wo("AggregateColumns")) && !Ro.bo(Context.Wo("ChildTables"))) {
+      if (!TextHelper.IsEmpty(Context.Wo("AggregateColumns")) && !TextHelper.IsEmpty(Context.Wo("ChildTables"))) {
         string tables = "";
-        string[] aggregates = Ro.ta(Context.Wo("AggregateColumns"), ",");
-        string[] childTables = Ro.ta(Context.Wo("ChildTables"), ",");
-        string[] prefixes = Ro.ta(Context.Wo("ChildPrefixes"), ",");
-        string[] elements = Ro.ta(Context.Wo("ChildXMLElements"), ",");
+        string[] aggregates = TextHelper.Split(Context.Wo("AggregateColumns"), ",");
+        string[] childTables = TextHelper.Split(Context.Wo("ChildTables"), ",");
+        string[] prefixes = TextHelper.Split(Context.Wo("ChildPrefixes"), ",");
+        string[] elements = TextHelper.Split(Context.Wo("ChildXMLElements"), ",");
         if (aggregates.Length >= 1 && aggregates.Length == childTables.Length)
           for (int i = 0; i < childTables.Length; i++) {
             QBPOSAdoProcedure.ChildTable child = new QBPOSAdoProcedure.ChildTable();
@@ -590,7 +590,7 @@ namespace dro150A {
               AttributeBag column = columns[j];
               string columnName = column.Get("ColumnName");
               string isList = column.Get("IsList");
-              if (!Ro.bo(isList) && isList.Equals("true")) {
+              if (!TextHelper.IsEmpty(isList) && isList.Equals("true")) {
                 child.ListColumns.Add(columnName);
                 if (column.Get("IsKey").ToLower().Equals("true"))
                   child.KeyColumn = columnName;
@@ -599,7 +599,7 @@ namespace dro150A {
 
             ChildTables.Add(child);
             string xml = Context.Wo(child.h);
-            if (!Ro.bo(xml)) {
+            if (!TextHelper.IsEmpty(xml)) {
               tables = tables + child.Table + ",";
               ExpandChildXml(input, child.Table, child.h, xml, child.KeyColumn);
               // The raw aggregate XML is removed after being expanded into indexed attributes, so
@@ -629,10 +629,10 @@ namespace dro150A {
           for (int column = 1; column < columnEnd; column++) {
             reader.SelectPath(root + "/Row[" + row + "]/[" + column + "]");
 
-            if (Ro.uN(table, "CustomerShipAddresses") && reader.GetElementName().ToLower().Equals(keyColumn) && reader.GetElementText().ToLower().Equals("billingaddress"))
+            if (TextHelper.EqualsIgnoreCase(table, "CustomerShipAddresses") && reader.GetElementName().ToLower().Equals(keyColumn) && reader.GetElementText().ToLower().Equals("billingaddress"))
               throw new OperationException("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
 
-            target.SetAt(reader.GetElementName(), Ro.bY(reader.GetElementText()), row - 1);
+            target.SetAt(reader.GetElementName(), TextHelper.XmlUnescape(reader.GetElementText()), row - 1);
             if (reader.GetElementName().ToLower().Equals(keyColumn))
               hasKey = true;
 
@@ -648,7 +648,7 @@ namespace dro150A {
           }
           // RowHasKey marks each row as holding the child key column or not; this chooses Add or
           // Mod in AddRequestFields.
-          target.SetAt("RowHasKey", Ro.bg(hasKey), row - 1);
+          target.SetAt("RowHasKey", TextHelper.bg(hasKey), row - 1);
         }
       }
       catch (OperationException error) {
@@ -666,7 +666,7 @@ namespace dro150A {
       string[] keys = new string[2];
       int count = 0;
       foreach (AttributeBag column in Columns) {
-        if (Ro.uE(column.Get("isKey"), false)) {
+        if (TextHelper.uE(column.Get("isKey"), false)) {
           keys[count] = column.Get("columnName");
           count++;
           if (count == 2)
@@ -679,8 +679,8 @@ namespace dro150A {
 
     private void CollectColumns(AttributeBag input) {
       foreach (AttributeBag column in Columns) {
-        bool isList = Ro.uE(column.Get("IsList"), false);
-        bool required = Ro.uE(column.Get("Required"), false);
+        bool isList = TextHelper.uE(column.Get("IsList"), false);
+        bool required = TextHelper.uE(column.Get("Required"), false);
         string name = column.Get("ColumnName");
 
         if (required)
@@ -688,7 +688,7 @@ namespace dro150A {
         if (isList) {
           // Only list columns whose names start with ListPrefix are kept in v, so the prefix can
           // later be removed to give the sub-element field name.
-          string listPrefix = Ro.uo(input.Get("ListPrefix"), "");
+          string listPrefix = TextHelper.OrFallback(input.Get("ListPrefix"), "");
           if (name.StartsWith(listPrefix))
             v.Add(name.ToLower());
         }

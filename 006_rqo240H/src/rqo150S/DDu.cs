@@ -25,8 +25,8 @@ namespace rqo150S
       // Title rows are pushed unless the input sets pushtitlecolumns explicitly; a value that does
       // not parse falls back to true.
       bool pushTitleColumns = true;
-      if (!Ro.bo(dib.Get("pushtitlecolumns")))
-        pushTitleColumns = Ro.uE(dib.Get("pushtitlecolumns"), true);
+      if (!TextHelper.IsEmpty(dib.Get("pushtitlecolumns")))
+        pushTitleColumns = TextHelper.uE(dib.Get("pushtitlecolumns"), true);
       V(pushTitleColumns);
 
     }

@@ -30,13 +30,13 @@ namespace rqo150S
       string mergeToId = context.Wo("MergeToId");
       string mergeToName = context.Wo("MergeToName");
 
-      bool overwrite = Ro.uE(context.Wo("OverwriteDuplicateShipToAddr"), false);
+      bool overwrite = TextHelper.uE(context.Wo("OverwriteDuplicateShipToAddr"), false);
 
       // Each side of the merge needs an id or a name; both may be given.
-      if (Ro.bo(mergeFromId) && Ro.bo(mergeFromName))
+      if (TextHelper.IsEmpty(mergeFromId) && TextHelper.IsEmpty(mergeFromName))
         throw CodedErrors.F("500", "Either the MergeFromId or MergeFromName must be specified.");
 
-      if (Ro.bo(mergeToId) && Ro.bo(mergeToName))
+      if (TextHelper.IsEmpty(mergeToId) && TextHelper.IsEmpty(mergeToName))
         throw CodedErrors.F("500", "Either the MergeToId or MergeToName must be specified.");
 
       // Both entries are looked up before any XML is built, so a missing entry throws and nothing
@@ -55,7 +55,7 @@ namespace rqo150S
       sb.Append("<MergeTo><ListID>" + SecurityElement.Escape(mt.Get("id")) + "</ListID><EditSequence>" + SecurityElement.Escape(mt.Get("editsequence")) + "</EditSequence></MergeTo>");
       // Only the major part of the version counts: "13.0" gives 13 and adds the element, "8.0"
       // gives 8 and leaves it out. A version that does not parse counts as 0.
-      if (Ro.um(Ro.ta(version, ".")[0], 0) > 8)
+      if (TextHelper.ToInt(TextHelper.Split(version, ".")[0], 0) > 8)
       {
         sb.Append("<SameShipAddrOk>" + (overwrite ? "1" : "0") + "</SameShipAddrOk>");
       }
@@ -86,11 +86,11 @@ namespace rqo150S
     {
       AttributeBag entry = new AttributeBag();
       AttributeBag search = o.NewInput();
-      Ro.ai(dib, search, false);
+      TextHelper.ai(dib, search, false);
 
-      if(!Ro.bo(id))
+      if(!TextHelper.IsEmpty(id))
         search.Set("id", id);
-      if (!Ro.bo(name))
+      if (!TextHelper.IsEmpty(name))
         search.Set("name", name);
 
       String foundId = "";
@@ -116,7 +116,7 @@ namespace rqo150S
       if (matches == null || matches.Length == 0)
       {
         // The message names the id when one is given and the name otherwise.
-        throw CodedErrors.F("500", "Could not find " + type + " with " + (Ro.bo(id) ? "Name '" + name + "'." : "Id '" + id + "'."));
+        throw CodedErrors.F("500", "Could not find " + type + " with " + (TextHelper.IsEmpty(id) ? "Name '" + name + "'." : "Id '" + id + "'."));
       }
 
       // When several entries match, the last one wins.

@@ -32,7 +32,7 @@ namespace rqo220j
 				{
 					methodName = "qbUpdate";
 					query.u(true);
-					if (!Ro.bo(dib.Get("listtype")))
+					if (!TextHelper.IsEmpty(dib.Get("listtype")))
 					{
 						dib.Set("objecttype", dib.Get("listtype"));
 					}
@@ -54,7 +54,7 @@ namespace rqo220j
 			{
 				methodName = "qbUpdate" + did;
 			}
-			if (Ro.bo(methodName))
+			if (TextHelper.IsEmpty(methodName))
 			{
 				string errorCode = "500";
 				string errorMessage = "Unknown {0}. Please set one of the following: {1}.";
@@ -69,13 +69,13 @@ namespace rqo220j
 			{
 				throw CodedErrors.F("500", "Bulk updates are not allowed at this time.");
 			}
-			string[] columns = Ro.Mh(qB.E((UpdateStatement)P.e()), true, ",");
+			string[] columns = TextHelper.Mh(qB.E((UpdateStatement)P.e()), true, ",");
 			foreach (string column in columns)
 			{
 				dib.Set(column, "");
 			}
 			string id = query.b();
-			if (Ro.bo(id))
+			if (TextHelper.IsEmpty(id))
 			{
 				throw CodedErrors.F("500", "The Id must be specified to perform an update.");
 			}
@@ -95,7 +95,7 @@ namespace rqo220j
 			dib.Set("includeretelements", includeRetElements);
 			q.Clear();
 			context.RunNestedInto(lax.dif.e(methodName), dib, this);
-			if (!Ro.bo(die))
+			if (!TextHelper.IsEmpty(die))
 			{
 				die = die.ToLower();
 			}

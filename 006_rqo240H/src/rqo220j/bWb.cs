@@ -38,9 +38,9 @@ namespace rqo220j
 			string includeRetElements = query.V();
 			string id = query.b();
 			i = query.bi();
-			if (!Ro.bo(dic.GetSetting("PageSize")))
+			if (!TextHelper.IsEmpty(dic.GetSetting("PageSize")))
 			{
-				int pageSize = Ro.um(dic.GetSetting("PageSize"), 0);
+				int pageSize = TextHelper.ToInt(dic.GetSetting("PageSize"), 0);
 				if (pageSize > 0)
 				{
 					dib.Set("pagesize", string.Concat(pageSize));
@@ -51,7 +51,7 @@ namespace rqo220j
 				methodName = "qbGetCount";
 				dib.Set("specialquerytype", did);
 				dib.Set("objectname", did);
-				if (!Ro.bo(context.Wo("querytype")))
+				if (!TextHelper.IsEmpty(context.Wo("querytype")))
 				{
 					dib.Set("querytype", context.Wo("querytype"));
 				}
@@ -68,7 +68,7 @@ namespace rqo220j
 			{
 				if (this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
 				{
-					if (!did.Equals("Company") && Ro.bo(id))
+					if (!did.Equals("Company") && TextHelper.IsEmpty(id))
 					{
 						methodName = "qbSearch" + did;
 						dib.Remove("id");
@@ -81,7 +81,7 @@ namespace rqo220j
 				}
 				else if (this.W.Equals("List") || this.W.Equals("Transaction"))
 				{
-					if (Ro.bo(id))
+					if (TextHelper.IsEmpty(id))
 					{
 						methodName = "qbSearchEntities";
 						dib.Remove("id");
@@ -101,7 +101,7 @@ namespace rqo220j
 					}
 					dib.Set("specialquerytype", did);
 					dib.Set("objectname", did);
-					if (Ro.bo(context.Wo("querytype")))
+					if (TextHelper.IsEmpty(context.Wo("querytype")))
 					{
 						string code = "500";
 						string message = "A querytype must be specified if the object type is {0}.";
@@ -114,10 +114,10 @@ namespace rqo220j
 				else if (this.W.Equals("LineItem"))
 				{
 					methodName = "qbSearch" + did;
-					if (!Ro.bo(id))
+					if (!TextHelper.IsEmpty(id))
 					{
 						methodName = "qbGet" + did;
-						string[] idParts = Ro.ta(id, "|");
+						string[] idParts = TextHelper.Split(id, "|");
 						dib.Set("id", idParts[0]);
 						if (idParts.Length > 1)
 						{
@@ -134,7 +134,7 @@ namespace rqo220j
 					methodName = "qbSearchEntities";
 					dib.Set("specialquerytype", did);
 					dib.Set("objectname", did);
-					if (Ro.bo(context.Wo("querytype")))
+					if (TextHelper.IsEmpty(context.Wo("querytype")))
 					{
 						string code = "500";
 						string message = "A querytype must be specified if the object type is {0}.";
@@ -144,7 +144,7 @@ namespace rqo220j
 					}
 					dib.Set("querytype", context.Wo("querytype"));
 					dib.Set("objecttype", context.Wo("listtype"));
-					if (!Ro.bo(id))
+					if (!TextHelper.IsEmpty(id))
 					{
 						methodName = "qbGet";
 						if (j_yH(query))
@@ -153,7 +153,7 @@ namespace rqo220j
 						}
 						else
 						{
-							string[] idParts = Ro.ta(id, "|");
+							string[] idParts = TextHelper.Split(id, "|");
 							dib.Set("id", idParts[0]);
 							if (idParts.Length > 1)
 							{
@@ -182,7 +182,7 @@ namespace rqo220j
 			string modifiedEnd = query.s();
 			string txnStart = query.l();
 			string txnEnd = query.M();
-			if (Ro.bo(modifiedStart) && Ro.bo(modifiedEnd))
+			if (TextHelper.IsEmpty(modifiedStart) && TextHelper.IsEmpty(modifiedEnd))
 			{
 				dib.Set("starttxndate", txnStart);
 				dib.Set("endtxndate", txnEnd);
@@ -192,11 +192,11 @@ namespace rqo220j
 				dib.Set("startmodifieddate", modifiedStart);
 				dib.Set("endmodifieddate", modifiedEnd);
 			}
-			if (!Ro.bo(query.e()))
+			if (!TextHelper.IsEmpty(query.e()))
 			{
 				dib.Set("totalbalance", query.e());
 			}
-			else if (!Ro.bo(query.u()))
+			else if (!TextHelper.IsEmpty(query.u()))
 			{
 				dib.Set("maxbalance", query.u());
 			}
@@ -204,7 +204,7 @@ namespace rqo220j
 			{
 				dib.Set("minbalance", query.D());
 			}
-			if (!Ro.bo(query.r()))
+			if (!TextHelper.IsEmpty(query.r()))
 			{
 				dib.Set("name", query.r());
 			}
@@ -212,11 +212,11 @@ namespace rqo220j
 			{
 				dib.Remove("name");
 			}
-			if (!Ro.bo(query.i()))
+			if (!TextHelper.IsEmpty(query.i()))
 			{
 				dib.Set("namematchtype", query.i());
 			}
-			if (!Ro.bo(query.O()))
+			if (!TextHelper.IsEmpty(query.O()))
 			{
 				dib.Set("referencenumber", query.O());
 			}
@@ -224,11 +224,11 @@ namespace rqo220j
 			{
 				dib.Remove("referencenumber");
 			}
-			if (!Ro.bo(query.N()))
+			if (!TextHelper.IsEmpty(query.N()))
 			{
 				dib.Set("referencenumbermatchtype", query.N());
 			}
-			if (!Ro.bo(query.y()))
+			if (!TextHelper.IsEmpty(query.y()))
 			{
 				dib.Set("entity", query.y());
 			}
@@ -236,11 +236,11 @@ namespace rqo220j
 			{
 				dib.Remove("entity");
 			}
-			if (!Ro.bo(query.bH()))
+			if (!TextHelper.IsEmpty(query.bH()))
 			{
 				dib.Set("entitytype", query.bH());
 			}
-			if (!Ro.bo(query.z()))
+			if (!TextHelper.IsEmpty(query.z()))
 			{
 				dib.Set("item", query.z());
 			}
@@ -248,11 +248,11 @@ namespace rqo220j
 			{
 				dib.Remove("item");
 			}
-			if (!Ro.bo(query.bj()))
+			if (!TextHelper.IsEmpty(query.bj()))
 			{
 				dib.Set("itemtype", query.bj());
 			}
-			if (!Ro.bo(query.AccountValue()))
+			if (!TextHelper.IsEmpty(query.AccountValue()))
 			{
 				dib.Set("account", query.AccountValue());
 			}
@@ -260,11 +260,11 @@ namespace rqo220j
 			{
 				dib.Remove("account");
 			}
-			if (!Ro.bo(query.bp()))
+			if (!TextHelper.IsEmpty(query.bp()))
 			{
 				dib.Set("accounttype", query.bp());
 			}
-			if (!Ro.bo(query.ClassValue()))
+			if (!TextHelper.IsEmpty(query.ClassValue()))
 			{
 				dib.Set("class", query.ClassValue());
 			}
@@ -272,28 +272,28 @@ namespace rqo220j
 			{
 				dib.Remove("class");
 			}
-			if (!Ro.bo(query.ClassFilterType()))
+			if (!TextHelper.IsEmpty(query.ClassFilterType()))
 			{
 				dib.Set("classtype", query.ClassFilterType());
 			}
-			if (!Ro.bo(query.bs()))
+			if (!TextHelper.IsEmpty(query.bs()))
 			{
 				dib.Set("deltype", query.bs());
 			}
-			if (!Ro.bo(query.Types()))
+			if (!TextHelper.IsEmpty(query.Types()))
 			{
 				dib.Set("txntype", query.Types());
 			}
-			if (!Ro.bo(query.bg()))
+			if (!TextHelper.IsEmpty(query.bg()))
 			{
 				dib.Set("detaillevel", query.bg());
 			}
-			if (!Ro.bo(query.PostingStatus()))
+			if (!TextHelper.IsEmpty(query.PostingStatus()))
 			{
 				dib.Set("postingstatus", query.PostingStatus());
 			}
 			string tableName = P.e().b();
-			if (Ro.uN(tableName, "templates"))
+			if (TextHelper.EqualsIgnoreCase(tableName, "templates"))
 			{
 				dib.Remove("isactive");
 				dib.Remove("name");
@@ -304,7 +304,7 @@ namespace rqo220j
 			{
 				dib.Set("includelineitems", "false");
 			}
-			if (Ro.bo(methodName))
+			if (TextHelper.IsEmpty(methodName))
 			{
 				string errorCode = "500";
 				string errorMessage = "Unknown {0}. Please set one of the following: {1}.";
@@ -321,7 +321,7 @@ namespace rqo220j
 			dib.Set("connectionguid", queryId);
 			q.Clear();
 			context.RunNestedInto(lax.dif.e(methodName), dib, this);
-			if (!Ro.bo(die))
+			if (!TextHelper.IsEmpty(die))
 			{
 				die = die.ToLower();
 			}
@@ -345,7 +345,7 @@ namespace rqo220j
 			else if (this.W.Equals("LineItem"))
 			{
 				string nextPage = b(die, false);
-				while (!Ro.bo(nextPage))
+				while (!TextHelper.IsEmpty(nextPage))
 				{
 					dib.Set("rows@next", nextPage);
 					q.Clear();

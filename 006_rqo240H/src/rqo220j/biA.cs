@@ -35,7 +35,7 @@ namespace rqo220j
 			SqlRequestBuilder builder = this.A(b);
 			builder.T((DeleteStatement)P.e());
 			string text2 = builder.b();
-			bool flag = Ro.bo(text2);
+			bool flag = TextHelper.IsEmpty(text2);
 			if (flag)
 			{
 				throw CodedErrors.F("500", "The Id must be specified to perform a delete.", new object[0]);
@@ -77,7 +77,7 @@ namespace rqo220j
 					}
 				}
 			}
-			flag = Ro.bo(text);
+			flag = TextHelper.IsEmpty(text);
 			if (flag)
 			{
 				string paramValue = "500";

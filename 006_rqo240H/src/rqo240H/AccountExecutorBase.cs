@@ -34,9 +34,9 @@ namespace rqo240H
 				{
 					account.M(com.Wo("description"));
 				}
-				// isactive is checked with Ro.bo rather than a null test, so a value that check
+				// isactive is checked with Ro.IsEmpty rather than a null test, so a value that check
 				// rejects leaves the active flag unset instead of being parsed.
-				if (!Ro.bo(com.Wo("isactive")))
+				if (!TextHelper.IsEmpty(com.Wo("isactive")))
 				{
 					account.y(GuD.b(com.Wo("isactive")));
 				}
@@ -62,7 +62,7 @@ namespace rqo240H
 
 				//#region Set AccountType
 				string aType = com.Wo("type");
-				if (!Ro.bo(aType))
+				if (!TextHelper.IsEmpty(aType))
 				{
 					aType = aType.ToLower();
 					if (aType.Equals("accountspayable"))
@@ -232,11 +232,11 @@ namespace rqo240H
 			com.SetValue("rss:guid", "QuickBoooks Account: " + account.w());
 			// Timestamps are skipped when empty, so these columns can be missing from a row
 			// instead of blank.
-			if ((cnt == 0 || onlyCols.Contains("TimeCreated")) && !Ro.bo(account.Sk("TimeCreated")))
+			if ((cnt == 0 || onlyCols.Contains("TimeCreated")) && !TextHelper.IsEmpty(account.Sk("TimeCreated")))
 			{
 				com.SetValue("timecreated", account.Sk("TimeCreated"));
 			}
-			if ((cnt == 0 || onlyCols.Contains("TimeModified")) && !Ro.bo(account.Sk("TimeModified")))
+			if ((cnt == 0 || onlyCols.Contains("TimeModified")) && !TextHelper.IsEmpty(account.Sk("TimeModified")))
 			{
 				com.SetValue("timemodified", account.Sk("TimeModified"));
 			}
@@ -328,7 +328,7 @@ namespace rqo240H
 			}
 
 			//#region Get TaxLineInfoRet
-			if (!Ro.bo(account.Sk("TaxLineInfo")) &&
+			if (!TextHelper.IsEmpty(account.Sk("TaxLineInfo")) &&
 			(cnt == 0 || onlyCols.Contains("TaxLineInfoRet")))
 			{
 				string taxLineInfo = account.Sk("TaxLineInfo");

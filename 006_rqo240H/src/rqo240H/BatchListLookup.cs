@@ -31,13 +31,13 @@ namespace rqo240H
 
 				// query for each
 		        int inlimit = 0;
-		        lTP colmapkeys = Ro.oR(colmap);
+		        lTP colmapkeys = TextHelper.Keys(colmap);
 		        while (colmapkeys.Hf()) 
 		        {
 			        // When the batchsize setting is missing, each packet defaults to 500 lookups.
 			        // Once the packet is full it is sent, and a fresh decoration object is started
 			        // with the index reset to 0.
-			        if (inlimit == Ro.um(handlemap.Wo("batchsize"), 500)) {
+			        if (inlimit == TextHelper.ToInt(handlemap.Wo("batchsize"), 500)) {
 				        enqueuePacketForRequest(sbuilder.ToString() + _obj.ToString(), handlemap, workrequest);
 				        _obj = createSBXmlRqDecoration();
 				        inlimit = 0;
@@ -47,10 +47,10 @@ namespace rqo240H
 			        // Each lookup column value has the form "container;kind", and kind "id"
 			        // selects ListID. For example, "Vendor;id" for key K adds
 			        // /QBXML/QBXMLMsgsRq/VendorQueryRq/ListID[0] = K.
-			        string[] _objarr = Ro.ta((String) colmap.D(pkey), ";");
+			        string[] _objarr = TextHelper.Split((String) colmap.D(pkey), ";");
 			        // The index inlimit numbers the query elements within the current packet, from
 			        // 0 up to batchsize - 1.
-			        _obj.b("/QBXML/QBXMLMsgsRq/" + _objarr[0] + "QueryRq/" + (Ro.uN("id", _objarr[1]) ? "ListID" : "FullName") + "[" + inlimit + "]", pkey);
+			        _obj.b("/QBXML/QBXMLMsgsRq/" + _objarr[0] + "QueryRq/" + (TextHelper.EqualsIgnoreCase("id", _objarr[1]) ? "ListID" : "FullName") + "[" + inlimit + "]", pkey);
 
 					// The container and key name are taken from the first entry of each packet.
 					// Response parsing for the whole packet uses them, so every entry in one
@@ -60,7 +60,7 @@ namespace rqo240H
 						// This compares in the opposite argument order from the path built above.
 						// Both comparisons must agree for the key element to be found in
 						// responses.
-						lookupPkeyName = Ro.uN(_objarr[1], "id") ? "ListID" : "FullName";
+						lookupPkeyName = TextHelper.EqualsIgnoreCase(_objarr[1], "id") ? "ListID" : "FullName";
 					} 			        			        
 			        inlimit++;
 		        }
@@ -94,7 +94,7 @@ namespace rqo240H
 		        lVj outParamMego = new lVj();
 		        // This maps each returned record to the "response" output. {0} is replaced with
 		        // the current container, for example /QBXML/QBXMLMsgsRs/VendorQueryRs/VendorRet.
-		        outParamMego.y(Ro.tg("/QBXML/QBXMLMsgsRs/{0}QueryRs/{0}Ret", lookupQueryContainer), "response");
+		        outParamMego.y(TextHelper.Format("/QBXML/QBXMLMsgsRs/{0}QueryRs/{0}Ret", lookupQueryContainer), "response");
 		        wSvcClient.x(outParamMego);
 		        
 		        wSvcClient.T(this.T(gEnv, sb_xml, gWorkRequest), "/QBXML");	
@@ -148,7 +148,7 @@ namespace rqo240H
 				this.attributes = attributes;
 				// Info-severity messages are dropped unless the includeinfomessages setting turns
 				// them on. The default is false.
-				includeInfoMessages = Ro.uE(handlemap.Wo("includeinfomessages"), includeInfoMessages);
+				includeInfoMessages = TextHelper.uE(handlemap.Wo("includeinfomessages"), includeInfoMessages);
 			}
 
 			private void writeStatusRow(String severity, String requestId, String statusMessage, String statusCode)
@@ -210,10 +210,10 @@ namespace rqo240H
 							statusCode = attributes.x(attrpos);
 						}
 					}
-					// No row is written when severity fails Ro.bo's test, or when severity is Info
+					// No row is written when severity fails Ro.IsEmpty's test, or when severity is Info
 					// and info messages are off. Otherwise severity, request ID, message and code
 					// are recorded together.
-					if (!(Ro.bo(severity) || severity.Equals("Info") && !includeInfoMessages)) {
+					if (!(TextHelper.IsEmpty(severity) || severity.Equals("Info") && !includeInfoMessages)) {
 						writeStatusRow(severity, requestId, statusMessage, statusCode);
 					}
 				}

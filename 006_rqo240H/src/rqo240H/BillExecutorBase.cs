@@ -110,7 +110,7 @@ namespace rqo240H {
 		/// expenseamount#, expensememo#; a bill QuickBooks answered with no match (no ID) writes no row.
 		/// </summary>
 		protected internal void y(OperationContext request, lqM bill) {
-			if (Ro.bo(bill.Dy())) return;
+			if (TextHelper.IsEmpty(bill.Dy())) return;
 			request.SetValue("id", bill.Dy());
 			request.SetValue("referencenumber", bill.DH());
 			request.SetValue("date", bill.Ds());

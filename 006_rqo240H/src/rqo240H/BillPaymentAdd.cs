@@ -88,7 +88,7 @@ namespace rqo240H {
 
 					// In update mode every line must name its behavior. An empty value stops the
 					// whole request with a 500 error.
-					if (Ro.bo(behavior)) {
+					if (TextHelper.IsEmpty(behavior)) {
 					
 						throw CodedErrors.F("500", "The {0} must be specified for Update items.",  "appliedto_behavior");
 					}
@@ -176,7 +176,7 @@ namespace rqo240H {
 				// Pruning happens only in update mode and only when "deleteabsentlines" names a
 				// check or credit card applied-to list. Existing lines whose ref id was not listed
 				// are then removed.
-				if (!Ro.bo(domQuery.Wo("deleteabsentlines"))) {
+				if (!TextHelper.IsEmpty(domQuery.Wo("deleteabsentlines"))) {
 
 					deleteAbsentLines = domQuery.Wo("deleteabsentlines").ToLower();
 					if (deleteAbsentLines.Contains("billpaymentchecksappliedto") || deleteAbsentLines.Contains("" + "billpaymentcreditcardsappliedto")) {
@@ -267,17 +267,17 @@ namespace rqo240H {
 			isToBePrinted = domQuery.Wo("istobeprinted");
 			// This test reads z(), which is the method set just above, so it must stay after pn.
 			// For a check, a reference number and istobeprinted=true together are rejected.
-			if (icRequest.z() == 0 && Ro.uE(isToBePrinted, false) && !Ro.bo(referenceNumber)) {
+			if (icRequest.z() == 0 && TextHelper.uE(isToBePrinted, false) && !TextHelper.IsEmpty(referenceNumber)) {
 				throw CodedErrors.F("500", "Can not specify the referencenumber and set the istobeprinted to true for check payment at same time.");
 			}
 
 			// A reference number takes precedence. The to-be-printed flag is sent only when no
 			// reference number is given.
-			if (!Ro.bo(referenceNumber)) {
+			if (!TextHelper.IsEmpty(referenceNumber)) {
 				icRequest.pk(referenceNumber);
 			}
 			else {
-				icRequest.pD(Ro.uE(isToBePrinted, false));
+				icRequest.pD(TextHelper.uE(isToBePrinted, false));
 			}
 
 			///*** Date
@@ -333,7 +333,7 @@ namespace rqo240H {
 			// True only when "outputitem" is exactly "applyto", which is case-sensitive. Then each
 			// applied-to line becomes its own row carrying the payment fields. Otherwise one row
 			// holds the payment with all its lines.
-			if (!(Ro.bo(outputItem) || !outputItem.Equals("applyto"))) {
+			if (!(TextHelper.IsEmpty(outputItem) || !outputItem.Equals("applyto"))) {
 				WriteAppliedToLines(domQuery, icRequest, true, rowsNext, outputFields);   // only extract each applyto
 			}
 			else {
@@ -376,7 +376,7 @@ namespace rqo240H {
 			// When all fields are requested, amount is written even if it is empty. When it is
 			// named explicitly, it is written only if it has a value. ExchangeRate and
 			// AmountInHomeCurrency follow the same rule.
-			if (fieldCount == 0 || (outputFields.Contains("Amount") && !Ro.bo(icRequest.x()))) {
+			if (fieldCount == 0 || (outputFields.Contains("Amount") && !TextHelper.IsEmpty(icRequest.x()))) {
 				domQuery.SetValue("amount", icRequest.x());
 			}
 
@@ -417,29 +417,29 @@ namespace rqo240H {
 				domQuery.SetValue("paymentmethod", "CreditCard");
 			}
 
-			if ((fieldCount == 0 || outputFields.Contains("TxnDate")) && !Ro.bo(icRequest.gN())) {
+			if ((fieldCount == 0 || outputFields.Contains("TxnDate")) && !TextHelper.IsEmpty(icRequest.gN())) {
 				domQuery.SetValue("date", icRequest.gN());
 			}
 
-			if ((fieldCount == 0 || outputFields.Contains("TimeCreated")) && !Ro.bo(icRequest.Sk("TimeCreated"))) {
+			if ((fieldCount == 0 || outputFields.Contains("TimeCreated")) && !TextHelper.IsEmpty(icRequest.Sk("TimeCreated"))) {
 				domQuery.SetValue("timecreated", icRequest.Sk("TimeCreated"));
 			}
 
-			if ((fieldCount == 0 || outputFields.Contains("TimeModified")) && !Ro.bo(icRequest.Sk("TimeModified"))) {
+			if ((fieldCount == 0 || outputFields.Contains("TimeModified")) && !TextHelper.IsEmpty(icRequest.Sk("TimeModified"))) {
 				domQuery.SetValue("timemodified", icRequest.Sk("TimeModified"));
 			}
 
-			if (fieldCount == 0 || (outputFields.Contains("ExchangeRate") && !Ro.bo(icRequest.Sk("ExchangeRate")))) {
+			if (fieldCount == 0 || (outputFields.Contains("ExchangeRate") && !TextHelper.IsEmpty(icRequest.Sk("ExchangeRate")))) {
 				domQuery.SetValue("exchangerate", icRequest.Sk("ExchangeRate"));
 			}
 
-			if (fieldCount == 0 || (outputFields.Contains("AmountInHomeCurrency") && !Ro.bo(icRequest.Sk("AmountInHomeCurrency")))) {
+			if (fieldCount == 0 || (outputFields.Contains("AmountInHomeCurrency") && !TextHelper.IsEmpty(icRequest.Sk("AmountInHomeCurrency")))) {
 				domQuery.SetValue("amountinhomecurrency", icRequest.Sk("AmountInHomeCurrency"));
 			}
 		
 			// The applied-to aggregate is added only when IncludeLineItems is true and the payment
 			// has at least one line.
-			if ((fieldCount == 0 || outputFields.Contains("AppliedToTxnRet")) && Ro.uE(domQuery.Wo("IncludeLineItems"), false) && icRequest.s() > 0) {
+			if ((fieldCount == 0 || outputFields.Contains("AppliedToTxnRet")) && TextHelper.uE(domQuery.Wo("IncludeLineItems"), false) && icRequest.s() > 0) {
 				domQuery.SetValue("AppliedToAggregate", cH(icRequest.HX(), "AppliedToTxnRet"));
 			}
 
@@ -459,15 +459,15 @@ namespace rqo240H {
 					row++;
 				}
 
-				if (!Ro.bo(icRequest.A(i))) {
+				if (!TextHelper.IsEmpty(icRequest.A(i))) {
 					domQuery.SetValueAt("appliedtoamount", icRequest.A(i), row);
 				}
 
-				if (!Ro.bo(icRequest.D(i))) {
+				if (!TextHelper.IsEmpty(icRequest.D(i))) {
 					domQuery.SetValueAt("appliedtobalanceremaining", icRequest.D(i), row);
 				}
 
-				if (!Ro.bo(icRequest.h(i))) {
+				if (!TextHelper.IsEmpty(icRequest.h(i))) {
 					domQuery.SetValueAt("appliedtocreditamount", icRequest.h(i), row);
 				}
 
@@ -476,14 +476,14 @@ namespace rqo240H {
 				domQuery.SetValueAt("appliedtodiscountaccountid", icRequest.r(i), row);
 				domQuery.SetValueAt("appliedtodiscountaccountname", icRequest.G(i), row);
 
-				if (!Ro.bo(icRequest.F(i))) {
+				if (!TextHelper.IsEmpty(icRequest.F(i))) {
 					domQuery.SetValueAt("appliedtodiscountamount", icRequest.F(i), row);
 				}
 
 				domQuery.SetValueAt("appliedtorefid", icRequest.J(i), row);
 				domQuery.SetValueAt("appliedtoreferencenumber", icRequest.y(i), row);
 
-				if (!Ro.bo(icRequest.l(i))) {
+				if (!TextHelper.IsEmpty(icRequest.l(i))) {
 					domQuery.SetValueAt("appliedtotxndate", icRequest.l(i), row);
 				}
 
@@ -526,7 +526,7 @@ namespace rqo240H {
 				string name = domQuery.GetInputAt("customfield_name", i);
 				// Rows with an empty custom field name are skipped. A null value is sent as an
 				// empty string.
-				if (!Ro.bo(name)) {
+				if (!TextHelper.IsEmpty(name)) {
 					string value = domQuery.GetInputAt("customfield_value", i);
 					value = (value != null ? value : "");
 					icRequest.G(name, value);
@@ -640,14 +640,14 @@ namespace rqo240H {
 			s(domQuery, icRequest, "check");
 
 			// As in AddBill, batch mode must be set before the request text is generated.
-			if (Ro.uN(domQuery.Wo("isBatchRequest"), "true"))  {
+			if (TextHelper.EqualsIgnoreCase(domQuery.Wo("isBatchRequest"), "true"))  {
 				icRequest.Sd(1);
 			}
 
 	
 			r(domQuery, "BillPaymentCheckAdd", null);
 
-			if (Ro.bo(domQuery.Wo("writetofile")))  {
+			if (TextHelper.IsEmpty(domQuery.Wo("writetofile")))  {
 				try {
 					try {
 						T(domQuery, icRequest);
@@ -664,7 +664,7 @@ namespace rqo240H {
 				// transaction id returned by it.
 				x(domQuery, icRequest);
 
-				if (Ro.uN(domQuery.Wo("isBatchRequest"), "true"))  {
+				if (TextHelper.EqualsIgnoreCase(domQuery.Wo("isBatchRequest"), "true"))  {
 					string batchRequest = icRequest.Hq();
 					batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<BillPaymentCheckAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
 					domQuery.SetValue("QBBatchRequestAggregate", batchRequest);
@@ -727,14 +727,14 @@ namespace rqo240H {
 
 			s(domQuery, icRequest, "creditcard");
 
-			if (Ro.uN(domQuery.Wo("isBatchRequest"), "true"))  {
+			if (TextHelper.EqualsIgnoreCase(domQuery.Wo("isBatchRequest"), "true"))  {
 				icRequest.Sd(1);
 			}
 
 	
 			r(domQuery, "BillPaymentCreditCardAdd", null);
 
-			if (Ro.bo(domQuery.Wo("writetofile")))  {
+			if (TextHelper.IsEmpty(domQuery.Wo("writetofile")))  {
 				try {
 					try {
 						T(domQuery, icRequest);
@@ -749,7 +749,7 @@ namespace rqo240H {
 				b(domQuery, "BillPaymentCreditCardAdd", null);
 				x(domQuery, icRequest);
 
-				if (Ro.uN(domQuery.Wo("isBatchRequest"), "true"))  {
+				if (TextHelper.EqualsIgnoreCase(domQuery.Wo("isBatchRequest"), "true"))  {
 					string batchRequest = icRequest.Hq();
 					// Same cut as the check request, starting at the credit card add tag.
 					batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<BillPaymentCreditCardAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));

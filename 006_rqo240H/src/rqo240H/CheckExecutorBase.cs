@@ -35,7 +35,7 @@ namespace rqo240H {
 			if (request.Inputs().FindNames("address*").Length > 0) {
 				check.r(F(request, "address", check.i()));
 			}
-			if (!Ro.bo(request.Wo("istobeprinted"))) {
+			if (!TextHelper.IsEmpty(request.Wo("istobeprinted"))) {
 				check.pX(GuD.b(request.Wo("istobeprinted")));
 			}
 			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
@@ -142,7 +142,7 @@ namespace rqo240H {
 			}
 			WriteRecord(request, check.HX());
 			Lines(request, check.HX());
-			if (!Ro.bo(next)) {
+			if (!TextHelper.IsEmpty(next)) {
 				request.SetValue("rows@next", next);
 			}
 			request.EndRow();

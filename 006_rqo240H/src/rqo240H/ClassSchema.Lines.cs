@@ -162,7 +162,7 @@ namespace rqo240H {
 
 		/// <summary>An amount given as two decimals (cT); an empty one as it is.</summary>
 		private static string Amount(string value) {
-			return Ro.bo(value) ? value : cT(value, 2);
+			return TextHelper.IsEmpty(value) ? value : cT(value, 2);
 		}
 	}
 }

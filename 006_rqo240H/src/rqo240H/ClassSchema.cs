@@ -6,7 +6,7 @@ namespace rqo240H {
   internal partial class lSy {
 
     protected internal string T(string name, string value) {
-      if(Ro.bo(value)) {
+      if(TextHelper.IsEmpty(value)) {
         return "";
       }
       return "<" + name + ">" + value + "</" + name + ">";
@@ -37,7 +37,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr1>", start);
           if(end != -1) {
-            line1 = Ro.bY(lVc.i(xml, start + 7, end));
+            line1 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
             full = line1;
           }
         }
@@ -46,7 +46,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr2>", start);
           if(end != -1) {
-            line2 = Ro.bY(lVc.i(xml, start + 7, end));
+            line2 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
             full = full + (full.Equals("") ? "" : ", ") + line2;
           }
         }
@@ -55,7 +55,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr3>", start);
           if(end != -1) {
-            line3 = Ro.bY(lVc.i(xml, start + 7, end));
+            line3 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
             full = full + "\r\n" + line3;
           }
         }
@@ -64,7 +64,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr4>", start);
           if(end != -1) {
-            line4 = Ro.bY(lVc.i(xml, start + 7, end));
+            line4 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
             full = full + "\r\n" + line4;
           }
         }
@@ -73,7 +73,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Addr5>", start);
           if(end != -1) {
-            line5 = Ro.bY(lVc.i(xml, start + 7, end));
+            line5 = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
             full = full + "\r\n" + line5;
           }
         }
@@ -82,7 +82,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</City>", start);
           if(end != -1) {
-            city = Ro.bY(lVc.i(xml, start + 6, end));
+            city = TextHelper.XmlUnescape(lVc.i(xml, start + 6, end));
             full = full + "\r\n" + city;
           }
         }
@@ -91,7 +91,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</State>", start);
           if(end != -1) {
-            state = Ro.bY(lVc.i(xml, start + 7, end));
+            state = TextHelper.XmlUnescape(lVc.i(xml, start + 7, end));
             full = full + (city.Equals("") ? "\r\n" : ", ") + state;
           }
         }
@@ -100,7 +100,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</PostalCode>", start);
           if(end != -1) {
-            postalCode = Ro.bY(lVc.i(xml, start + 12, end));
+            postalCode = TextHelper.XmlUnescape(lVc.i(xml, start + 12, end));
             full = full + " " + postalCode;
           }
         }
@@ -109,7 +109,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Country>", start);
           if(end != -1) {
-            country = Ro.bY(lVc.i(xml, start + 9, end));
+            country = TextHelper.XmlUnescape(lVc.i(xml, start + 9, end));
             full = full + " " + country;
           }
         }
@@ -118,7 +118,7 @@ namespace rqo240H {
         if(start != -1) {
           int end = xml.IndexOf("</Note>", start);
           if(end != -1) {
-            note = Ro.bY(lVc.i(xml, start + 6, end));
+            note = TextHelper.XmlUnescape(lVc.i(xml, start + 6, end));
             full = full + " " + note;
           }
         }
@@ -139,14 +139,14 @@ namespace rqo240H {
     }
 
     protected internal string F(OperationContext item, string prefix, string defaultAddress) {
-      bool useDefault = Ro.uE(item.Wo("useDefaultAddress"), true);
+      bool useDefault = TextHelper.uE(item.Wo("useDefaultAddress"), true);
       bool hasFields = false;
       if(item.Inputs().FindNames(prefix + "*").Length > 0) {
         hasFields = true;
       }
       try {
         BqK address = new BqK();
-        if(!Ro.bo(defaultAddress) && useDefault && !hasFields) {
+        if(!TextHelper.IsEmpty(defaultAddress) && useDefault && !hasFields) {
           address.l(defaultAddress);
         } else {
           if(item.Wo(prefix + "line1") != null) {
@@ -269,9 +269,9 @@ namespace rqo240H {
             if(n > 1) {
               result.cP(", ");
             }
-            result.cP(string.Format("{0}:{1}", Ro.bv(name), Ro.bv(value)));
+            result.cP(string.Format("{0}:{1}", TextHelper.EscapeListSeparators(name), TextHelper.EscapeListSeparators(value)));
           } else {
-            result.cP("<CustomField><Name>").cP(name).cP("</Name><Value>").cP(Ro.bm(value)).cP("</Value></CustomField>");
+            result.cP("<CustomField><Name>").cP(name).cP("</Name><Value>").cP(TextHelper.bm(value)).cP("</Value></CustomField>");
           }
         }
       }
@@ -304,8 +304,8 @@ namespace rqo240H {
           valueEnd = block.IndexOf("</DataExtValue>", valueStart);
         }
         if(nameEnd != -1 && valueEnd != -1) {
-          string name = Ro.bY(lVc.i(block, nameStart + 13, nameEnd));
-          string value = Ro.bY(lVc.i(block, valueStart + 14, valueEnd));
+          string name = TextHelper.XmlUnescape(lVc.i(block, nameStart + 13, nameEnd));
+          string value = TextHelper.XmlUnescape(lVc.i(block, valueStart + 14, valueEnd));
           item.SetValueAt("customfield_name", name, index);
           item.SetValueAt("customfield_value", value, index);
           index++;
@@ -317,7 +317,7 @@ namespace rqo240H {
 
     protected internal lTq<string[]> ParseNameValuePairs(string xml, string inputName, string element) {
       lTq<string[]> pairs = new lTq<string[]>();
-      if(!Ro.bo(xml)) {
+      if(!TextHelper.IsEmpty(xml)) {
         Tul reader = new Tul();
         reader.WT("<Item>" + xml + "</Item>");
         reader.K("/Item");
@@ -327,14 +327,14 @@ namespace rqo240H {
             string[] pair = new string[2];
             reader.K("/Item/" + element + "[" + n + "]/Name");
             pair[0] = reader.x();
-            if(Ro.bo(pair[0])) {
+            if(TextHelper.IsEmpty(pair[0])) {
               continue;
             }
-            pair[0] = Ro.bY(pair[0]);
+            pair[0] = TextHelper.XmlUnescape(pair[0]);
             reader.K("/Item/" + element + "[" + n + "]/Value");
             pair[1] = reader.x();
-            if(!Ro.bo(pair[1])) {
-              pair[1] = Ro.bY(pair[1]);
+            if(!TextHelper.IsEmpty(pair[1])) {
+              pair[1] = TextHelper.XmlUnescape(pair[1]);
             }
             pairs.Add(pair);
           }
@@ -350,7 +350,7 @@ namespace rqo240H {
       if(!isTxn) {
         request += string.Format("<ListDataExtType>{0}</ListDataExtType><ListObjRef><ListID>{1}</ListID></ListObjRef>", type, ownerId);
       } else {
-        request += string.Format("<TxnDataExtType>{0}</TxnDataExtType><TxnID>{1}</TxnID>{2}", type, ownerId, Ro.bo(lineId) ? "" : "<TxnLineID>" + lineId + "</TxnLineID>", action);
+        request += string.Format("<TxnDataExtType>{0}</TxnDataExtType><TxnID>{1}</TxnID>{2}", type, ownerId, TextHelper.IsEmpty(lineId) ? "" : "<TxnLineID>" + lineId + "</TxnLineID>", action);
       }
       if(!action.Equals("Del")) {
         request = request + "<DataExtValue>" + value + "</DataExtValue>";
@@ -380,16 +380,16 @@ namespace rqo240H {
     protected internal void V(OperationContext item, Goo query, string fromModified, string toModified, string maxResults) {
       try {
         query.h(true);
-        if(!Ro.bo(fromModified)) {
+        if(!TextHelper.IsEmpty(fromModified)) {
           query.xF(fromModified);
         }
-        if(!Ro.bo(toModified)) {
+        if(!TextHelper.IsEmpty(toModified)) {
           query.xT(toModified);
         }
         string name = item.Wo("name");
-        if(!Ro.bo(item.Wo("name"))) {
+        if(!TextHelper.IsEmpty(item.Wo("name"))) {
           string matchType;
-          if(!Ro.bo(item.Wo("namematchtype"))) {
+          if(!TextHelper.IsEmpty(item.Wo("namematchtype"))) {
             matchType = item.Wo("namematchtype").ToUpper();
           } else {
             matchType = "CONTAINS";
@@ -405,7 +405,7 @@ namespace rqo240H {
           }
         }
         string activeStatus = item.Wo("activestatus");
-        if(Ro.bo(activeStatus)) {
+        if(TextHelper.IsEmpty(activeStatus)) {
           query.N(0);
         } else if(activeStatus.Equals("ALL")) {
           query.N(3);
@@ -414,7 +414,7 @@ namespace rqo240H {
         } else if(activeStatus.Equals("INACTIVE")) {
           query.N(2);
         }
-        if(!Ro.bo(item.Wo("isactive"))) {
+        if(!TextHelper.IsEmpty(item.Wo("isactive"))) {
           string isActive = item.Wo("isactive").ToLower();
           if(isActive.Equals("true") || isActive.Equals("t") || isActive.Equals("1")) {
             query.N(1);
@@ -422,7 +422,7 @@ namespace rqo240H {
             query.N(2);
           }
         }
-        if(!Ro.bo(maxResults)) {
+        if(!TextHelper.IsEmpty(maxResults)) {
           try {
             query.F((int) GuD.r(maxResults));
           } catch(System.Exception) {
@@ -440,19 +440,19 @@ namespace rqo240H {
         query.SP(connection);
         query.x(true);
         query.h(true);
-        if(!Ro.bo(item.Wo(""))) {
+        if(!TextHelper.IsEmpty(item.Wo(""))) {
           if(item.Wo("").ToLower().Equals("false")) {
             query.x(false);
           }
         }
-        if(!Ro.bo(item.Wo("includelineitems"))) {
+        if(!TextHelper.IsEmpty(item.Wo("includelineitems"))) {
           if(item.Wo("includelineitems").ToLower().Equals("false")) {
             query.h(false);
           }
         }
-        if(!Ro.bo(refNumber)) {
+        if(!TextHelper.IsEmpty(refNumber)) {
           string matchType;
-          if(!Ro.bo(item.Wo("referencenumbermatchtype"))) {
+          if(!TextHelper.IsEmpty(item.Wo("referencenumbermatchtype"))) {
             matchType = item.Wo("referencenumbermatchtype").ToUpper();
           } else {
             matchType = "CONTAINS";
@@ -469,31 +469,31 @@ namespace rqo240H {
             throw CodedErrors.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
           }
         }
-        if(!Ro.bo(filter1)) {
+        if(!TextHelper.IsEmpty(filter1)) {
           query.r(filter1);
         }
-        if(!Ro.bo(filter2)) {
+        if(!TextHelper.IsEmpty(filter2)) {
           query.O(filter2);
         }
-        if(!Ro.bo(filter3)) {
+        if(!TextHelper.IsEmpty(filter3)) {
           query.y(filter3);
         }
-        if(!Ro.bo(filter4)) {
+        if(!TextHelper.IsEmpty(filter4)) {
           query.C(filter4);
         }
-        if(!Ro.bo(filter5)) {
+        if(!TextHelper.IsEmpty(filter5)) {
           query.xW(filter5);
         }
-        if(!Ro.bo(filter6)) {
+        if(!TextHelper.IsEmpty(filter6)) {
           query.xa(filter6);
         }
-        if(!Ro.bo(fromModified)) {
+        if(!TextHelper.IsEmpty(fromModified)) {
           query.xF(fromModified);
         }
-        if(!Ro.bo(toModified)) {
+        if(!TextHelper.IsEmpty(toModified)) {
           query.xT(toModified);
         }
-        if(!Ro.bo(maxResults)) {
+        if(!TextHelper.IsEmpty(maxResults)) {
           try {
             query.F((int) GuD.r(maxResults));
           } catch(System.Exception) {
@@ -510,9 +510,9 @@ namespace rqo240H {
       try {
         filter.cP(T("MaxReturned", maxReturned));
         string refNumber = item.Wo("referencenumber");
-        if(!Ro.bo(refNumber)) {
+        if(!TextHelper.IsEmpty(refNumber)) {
           string matchType = item.Wo("referencenumbermatchtype");
-          if(!Ro.bo(matchType)) {
+          if(!TextHelper.IsEmpty(matchType)) {
             matchType = matchType.ToUpper();
             if(matchType.Equals("EXACT")) {
               filter.cP(T("RefNumberCaseSensitive", refNumber));
@@ -529,29 +529,29 @@ namespace rqo240H {
         }
         string fromModified = mr(item, item.Wo("startmodifieddate"));
         string toModified = mr(item, item.Wo("endmodifieddate"));
-        if(!Ro.bo(fromModified) && !Ro.bo(toModified)) {
+        if(!TextHelper.IsEmpty(fromModified) && !TextHelper.IsEmpty(toModified)) {
           filter.cP(Wrap("TransactionModifiedDateRangeFilter", T("FromModifiedDate", fromModified), T("ToModifiedDate", toModified)));
-        } else if(!Ro.bo(fromModified)) {
+        } else if(!TextHelper.IsEmpty(fromModified)) {
           filter.cP(T("TransactionModifiedDateRangeFilter", T("FromModifiedDate", fromModified)));
-        } else if(!Ro.bo(toModified)) {
+        } else if(!TextHelper.IsEmpty(toModified)) {
           filter.cP(T("TransactionModifiedDateRangeFilter", T("ToModifiedDate", toModified)));
         }
         string date = y(item.Wo("date"));
-        string fromDate = Ro.bo(date) ? y(item.Wo("starttxndate")) : date;
-        string toDate = Ro.bo(date) ? y(item.Wo("endtxndate")) : date;
-        if(!Ro.bo(fromDate) && !Ro.bo(toDate)) {
+        string fromDate = TextHelper.IsEmpty(date) ? y(item.Wo("starttxndate")) : date;
+        string toDate = TextHelper.IsEmpty(date) ? y(item.Wo("endtxndate")) : date;
+        if(!TextHelper.IsEmpty(fromDate) && !TextHelper.IsEmpty(toDate)) {
           filter.cP(Wrap("TransactionDateRangeFilter", T("FromTxnDate", fromDate), T("ToTxnDate", toDate)));
-        } else if(!Ro.bo(fromDate)) {
+        } else if(!TextHelper.IsEmpty(fromDate)) {
           filter.cP(T("TransactionDateRangeFilter", T("FromTxnDate", fromDate)));
-        } else if(!Ro.bo(toDate)) {
+        } else if(!TextHelper.IsEmpty(toDate)) {
           filter.cP(T("TransactionDateRangeFilter", T("ToTxnDate", toDate)));
         }
         filter.cP(BuildRefFilter(item, "TransactionEntityFilter", "Entity", "EntityId"));
         filter.cP(BuildRefFilter(item, "TransactionAccountFilter", "AccountName", "AccountId"));
         filter.cP(BuildRefFilter(item, "TransactionItemFilter", "ItemName", "ItemId"));
         filter.cP(BuildRefFilter(item, "TransactionClassFilter", "ClassName", "ClassId"));
-        if(!Ro.bo(item.Wo("txntype"))) {
-          string[] types = Ro.ta(item.Wo("txntype"), ",");
+        if(!TextHelper.IsEmpty(item.Wo("txntype"))) {
+          string[] types = TextHelper.Split(item.Wo("txntype"), ",");
           lVn typeFilter = new lVn();
           for(int n = 0; n < types.Length; n++) {
             typeFilter.cP(T("TxnTypeFilter", types[n]));
@@ -559,15 +559,15 @@ namespace rqo240H {
           filter.cP(T("TransactionTypeFilter", typeFilter.ToString()));
         }
         string detailLevel = item.Wo("detaillevel");
-        if(!Ro.bo(detailLevel)) {
+        if(!TextHelper.IsEmpty(detailLevel)) {
           filter.cP(T("TransactionDetailLevelFilter", detailLevel));
         }
         string postingStatus = item.Wo("postingstatus");
-        if(!Ro.bo(postingStatus)) {
+        if(!TextHelper.IsEmpty(postingStatus)) {
           filter.cP(T("TransactionPostingStatusFilter", postingStatus));
         }
         string paidStatus = item.Wo("paidstatus");
-        if(!Ro.bo(paidStatus)) {
+        if(!TextHelper.IsEmpty(paidStatus)) {
           if(paidStatus.ToUpper().Equals("ALL")) {
             filter.cP(T("TransactionPaidStatusFilter", "Either"));
           } else if(paidStatus.ToUpper().Equals("PAID")) {
@@ -585,10 +585,10 @@ namespace rqo240H {
     protected internal string BuildRefFilter(OperationContext item, string filterName, string nameKey, string idKey) {
       string name = item.Wo(nameKey.ToLower());
       string id = item.Wo(idKey.ToLower());
-      if(!Ro.bo(id)) {
+      if(!TextHelper.IsEmpty(id)) {
         return T(filterName, T("ListID", id));
       }
-      if(!Ro.bo(name)) {
+      if(!TextHelper.IsEmpty(name)) {
         return T(filterName, T("FullName", name));
       }
       return "";
@@ -608,9 +608,9 @@ namespace rqo240H {
           }
           p(item, reader, path + "/[" + (n + 1) + "]/");
           reader.K(path);
-        } else if(!Ro.bo(reader.M(n))) {
+        } else if(!TextHelper.IsEmpty(reader.M(n))) {
           if(lVc.p(path, 1).IndexOf("/") > -1) {
-            string prefix = Ro.Mk(reader.l().Substring(reader.l().Substring(1).IndexOf("/") + 2), "/", "_");
+            string prefix = TextHelper.ReplaceAll(reader.l().Substring(reader.l().Substring(1).IndexOf("/") + 2), "/", "_");
             item.SetValue(prefix + "_" + reader.e(n) + "#", reader.M(n));
           } else {
             item.SetValue(reader.e(n) + "#", reader.M(n));
@@ -626,7 +626,7 @@ namespace rqo240H {
 
     /// <summary>Writes every element of a returned record (its XML) into the row, as a search writes it (SearchExecutorBase.i, p).</summary>
     protected internal void WriteRecord(OperationContext item, string xml) {
-      if(Ro.bo(xml)) {
+      if(TextHelper.IsEmpty(xml)) {
         return;
       }
       Tul reader = new Tul();
@@ -651,11 +651,11 @@ namespace rqo240H {
     }
 
     protected internal static string y(string value) {
-      return Ro.bo(value) ? "" : Ty.h(value, false, true).RB("yyyy-MM-dd");
+      return TextHelper.IsEmpty(value) ? "" : Ty.h(value, false, true).RB("yyyy-MM-dd");
     }
 
     protected internal string A(string value) {
-      return Ro.bo(value) ? "" : Ty.h(value, false, true).RB("");
+      return TextHelper.IsEmpty(value) ? "" : Ty.h(value, false, true).RB("");
     }
 
     protected internal string mr(OperationContext item, string value) {
@@ -663,7 +663,7 @@ namespace rqo240H {
     }
 
     protected internal static string cT(string value, int digits) {
-      if(!Ro.bo(value)) {
+      if(!TextHelper.IsEmpty(value)) {
         int point = value.IndexOf('.');
         if(point > -1 && value.Length > point + digits + 1) {
           value = lVc.i(value, 0, point + digits + 1);
@@ -680,7 +680,7 @@ namespace rqo240H {
 
     protected internal void cc(OperationContext item, string xml) {
       string file = item.Wo("writetofile");
-      if(!Ro.bo(file)) {
+      if(!TextHelper.IsEmpty(file)) {
         Woi.T(item, file, xml, 2, true);
         ((OperationConnection) item.GetObject("connection")).GetLog().t(3, Vc.Sm, xml, new object[0]);
         item.of("writetofile", "The request XML aggregate is saved to " + file);
@@ -694,11 +694,11 @@ namespace rqo240H {
     protected internal void r(OperationContext item, string name, string xml) {
       TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
-        string connectionId = Ro.uo(item.Wo("connectionId"), "");
-        if(!Ro.bo(name)) {
+        string connectionId = TextHelper.OrFallback(item.Wo("connectionId"), "");
+        if(!TextHelper.IsEmpty(name)) {
           log.t(2, Vc.k.RW(connectionId), " {0}Rq", new object[] { name });
         }
-        if(!Ro.bo(xml)) {
+        if(!TextHelper.IsEmpty(xml)) {
           log.t(3, Vc.k.RW(connectionId), xml, new object[0]);
         }
       }
@@ -707,11 +707,11 @@ namespace rqo240H {
     protected internal void b(OperationContext item, string name, string xml) {
       TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
-        string connectionId = Ro.uo(item.Wo("connectionId"), "");
-        if(!Ro.bo(name)) {
+        string connectionId = TextHelper.OrFallback(item.Wo("connectionId"), "");
+        if(!TextHelper.IsEmpty(name)) {
           log.t(2, Vc.f.RW(connectionId), "{0}Rs", new object[] { name });
         }
-        if(!Ro.bo(xml)) {
+        if(!TextHelper.IsEmpty(xml)) {
           log.t(3, Vc.f.RW(connectionId), xml, new object[0]);
         }
       }
@@ -720,13 +720,13 @@ namespace rqo240H {
     protected internal void x(OperationContext item, string message) {
       TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
-        string connectionId = Ro.uo(item.Wo("connectionId"), "");
+        string connectionId = TextHelper.OrFallback(item.Wo("connectionId"), "");
         log.t(3, Vc.g.RW(connectionId), message, new object[0]);
       }
     }
 
     protected internal void ce(OperationContext item, Goo query) {
-      if(Ro.bo(item.Wo("writetofile")) && query.T() == 0) {
+      if(TextHelper.IsEmpty(item.Wo("writetofile")) && query.T() == 0) {
         query.V();
       }
     }
@@ -736,31 +736,31 @@ namespace rqo240H {
       client.Sk("IgnoreQBOEWarnings=True");
       client.Sk("AuthFlags=15");
       client.Sk("UserAgent=EvdeFen Data Provider Engine - www.evdefen.example - Accepts: gzip");
-      if(!Ro.bo(item.Wo("delayafteropen"))) {
+      if(!TextHelper.IsEmpty(item.Wo("delayafteropen"))) {
         client.Sk("DelayAfterOpen=" + item.Wo("delayafteropen"));
       }
       string recordFile = item.Wo("recordtofile");
-      if(!Ro.bo(recordFile)) {
+      if(!TextHelper.IsEmpty(recordFile)) {
         client.Sk("RecordToFile=\"" + recordFile + "\"");
       }
       // The version input is qbxmlversion (djp); with no version the session keeps its own (QbxmlSession.k).
-      if(!Ro.bo(item.Wo("qbxmlversion"))) {
+      if(!TextHelper.IsEmpty(item.Wo("qbxmlversion"))) {
         client.SP(item.Wo("qbxmlversion"));
       }
       string conn = item.Wo("conn");
-      if(!Ro.bo(conn)) {
+      if(!TextHelper.IsEmpty(conn)) {
         client.Sv(conn);
       }
       int mode;
-      if(Ro.uN(item.Wo("provideroperation"), "reckonaccountshostedadoops")) {
+      if(TextHelper.EqualsIgnoreCase(item.Wo("provideroperation"), "reckonaccountshostedadoops")) {
         mode = 1;
       } else {
-        mode = Ro.bo(item.Wo("")) ? 0 : 1;
+        mode = TextHelper.IsEmpty(item.Wo("")) ? 0 : 1;
       }
       client.Sd(mode);
       try {
         string serverCert = item.Wo("SSLServerCert");
-        if(!Ro.bo(serverCert)) {
+        if(!TextHelper.IsEmpty(serverCert)) {
           client.Sk("SSLAcceptServerCert=" + serverCert);
         }
       } catch(System.Exception ex) {
@@ -773,7 +773,7 @@ namespace rqo240H {
     }
 
     protected internal void on(OperationContext item, Goo query, string id) {
-      bool writingToFile = !Ro.bo(item.Wo("writetofile"));
+      bool writingToFile = !TextHelper.IsEmpty(item.Wo("writetofile"));
       try {
         if(!writingToFile) {
           if(query.M() > 0) {
@@ -794,8 +794,8 @@ namespace rqo240H {
     }
 
     protected internal static void cp(string list, lTq<string> values) {
-      if(!Ro.bo(list)) {
-        foreach(string value in Ro.tj(list, ',')) {
+      if(!TextHelper.IsEmpty(list)) {
+        foreach(string value in TextHelper.Split(list, ',')) {
           values.Add(value);
         }
       }
@@ -803,7 +803,7 @@ namespace rqo240H {
 
     public static CultureInfo e(string name) {
       CultureInfo invariant = CultureInfo.InvariantCulture;
-      if(Ro.bo(name)) {
+      if(TextHelper.IsEmpty(name)) {
         return invariant;
       }
       if(name.ToLowerInvariant().Equals("invariant")) {
@@ -814,7 +814,7 @@ namespace rqo240H {
 
     protected internal string cH(string xml, string element) {
       lVn result = new lVn();
-      while(Ro.z(xml, "<" + element + ">", true)) {
+      while(TextHelper.z(xml, "<" + element + ">", true)) {
         int start = xml.IndexOf("<" + element + ">");
         int end = xml.IndexOf("</" + element + ">") + element.Length + 3;
         result.jZ(xml, start, end);
@@ -834,9 +834,9 @@ namespace rqo240H {
     public static void oo(lSc client, string ticket, OperationContext item) {
       GoW session = new GoW(item);
       if(session.F()) {
-        session.e(Ro.uo(ticket, client.Hq()), client.HX());
+        session.e(TextHelper.OrFallback(ticket, client.Hq()), client.HX());
       } else if(session.O()) {
-        session.V(Ro.uo(ticket, client.Hq()));
+        session.V(TextHelper.OrFallback(ticket, client.Hq()));
         client.SB(session.K());
       }
     }
@@ -882,7 +882,7 @@ namespace rqo240H {
     }
 
     protected internal void cL(OperationContext item, lMR request) {
-      if(!Ro.uN(item.Wo("provideroperation"), "reckonaccountshostedadoops")) {
+      if(!TextHelper.EqualsIgnoreCase(item.Wo("provideroperation"), "reckonaccountshostedadoops")) {
         if(request.l() == 0) {
           request.Ar();
         }
@@ -890,7 +890,7 @@ namespace rqo240H {
       }
     }
     public void oM(lSc client, OperationContext item, string key) {
-      if(!Ro.bo(key)) {
+      if(!TextHelper.IsEmpty(key)) {
         m = (lVj) qB.eO(qB.xn(item), "lookupresponse");
         if(m.ContainsKey(key)) {
           client.Sd(1);

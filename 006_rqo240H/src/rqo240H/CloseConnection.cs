@@ -10,9 +10,9 @@ namespace rqo240H
 		public void Run(OperationContext request)
 		{
 			string guid = request.Wo("connectionguid");
-			// The lookup runs only after ContainsKey succeeds; a guid rejected by Ro.bo is skipped
+			// The lookup runs only after ContainsKey succeeds; a guid rejected by Ro.IsEmpty is skipped
 			// silently.
-			bool skip = Ro.bo(guid) || !lSy.q.ContainsKey(guid);
+			bool skip = TextHelper.IsEmpty(guid) || !lSy.q.ContainsKey(guid);
 			if (!skip)
 			{
 				Goo connection = (Goo)lSy.q.D(guid);

@@ -22,7 +22,7 @@ internal class CompanyFileStatus: lSy, MM
          string connection = query.Wo("conn");
          // The connection value is applied only when one was given. Otherwise the session is used
          // as constructed.
-         if (!Ro.bo(connection))
+         if (!TextHelper.IsEmpty(connection))
          {
             session.Sv(connection);
          }
@@ -30,7 +30,7 @@ internal class CompanyFileStatus: lSy, MM
          //
          string fileStatus = session.Sk("QBFileStatus");
          // An empty status is reported as "-1", so the output value is never left empty.
-         if (Ro.bo(fileStatus))
+         if (TextHelper.IsEmpty(fileStatus))
          {
             fileStatus = "-1";
          }

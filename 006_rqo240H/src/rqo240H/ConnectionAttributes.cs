@@ -14,17 +14,17 @@ namespace rqo240H
 		public static void Add(OperationContext b, AttributeBag d, int e)
 		{
 			OperationConnection connection = (OperationConnection)b.GetObject("connection");
-			if (!Ro.bo(connection.GetSetting("url")) && !Ro.bo(connection.GetSetting(ConnectionAttributes.CompanyFileSetting)))
+			if (!TextHelper.IsEmpty(connection.GetSetting("url")) && !TextHelper.IsEmpty(connection.GetSetting(ConnectionAttributes.CompanyFileSetting)))
 			{
 				throw CodedErrors.F("500", "You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.", new object[0]);
 			}
-			bool noUrl = Ro.bo(connection.GetSetting("url"));
+			bool noUrl = TextHelper.IsEmpty(connection.GetSetting("url"));
 			bool connectDirectly = connection.GetBoolSetting(ConnectionAttributes.ConnectDirectlySetting, false);
-			if (connectDirectly && Ro.uN(connection.GetSetting(ConnectionAttributes.QbxmlVersionSetting), "QBDEFAULT"))
+			if (connectDirectly && TextHelper.EqualsIgnoreCase(connection.GetSetting(ConnectionAttributes.QbxmlVersionSetting), "QBDEFAULT"))
 			{
 				throw CodedErrors.F("500", "QBXMLVersion Property needs to be set to a value other than the default value (QBDEFAULT) when ConnectDirectly property is set to True.", new object[0]);
 			}
-			if (noUrl && !Ro.uN(d.Get("provideroperation"), "reckonaccountshostedadoops"))
+			if (noUrl && !TextHelper.EqualsIgnoreCase(d.Get("provideroperation"), "reckonaccountshostedadoops"))
 			{
 				OperationConnection currentConnection = (OperationConnection)b.GetObject("connection");
 				currentConnection.CheckPermission(Pl.bkt, "Connection");
@@ -49,7 +49,7 @@ namespace rqo240H
 			ConnectionAttributes.AppendOption(options, connection, "FirewallPassword");
 			ConnectionAttributes.AppendOption(options, connection, "FirewallUser");
 			ConnectionAttributes.AppendOption(options, connection, "FirewallPort");
-			if (!Ro.bo(connection.GetSetting("FirewallType")))
+			if (!TextHelper.IsEmpty(connection.GetSetting("FirewallType")))
 			{
 				string firewallType = connection.GetSetting("FirewallType").ToUpper();
 				if (firewallType.Equals("TUNNEL"))
@@ -71,7 +71,7 @@ namespace rqo240H
 					}
 				}
 			}
-			if (!Ro.bo(connection.GetSetting("ProxyAuthScheme")))
+			if (!TextHelper.IsEmpty(connection.GetSetting("ProxyAuthScheme")))
 			{
 				string authScheme = connection.GetSetting("ProxyAuthScheme").ToUpper();
 				if (authScheme.Equals("BASIC"))
@@ -107,7 +107,7 @@ namespace rqo240H
 					}
 				}
 			}
-			if (!Ro.bo(connection.GetSetting("ProxySSLType")))
+			if (!TextHelper.IsEmpty(connection.GetSetting("ProxySSLType")))
 			{
 				string sslType = connection.GetSetting("ProxySSLType").ToUpper();
 				if (sslType.Equals("AUTO"))
@@ -142,41 +142,41 @@ namespace rqo240H
 			ConnectionAttributes.AppendOption(options, connection, "ProxyPassword");
 			d.Set("conn", options.ToString());
 			qB.e(d, connection);
-			if (!Ro.bo(connection.GetSetting("SSLServerCert")))
+			if (!TextHelper.IsEmpty(connection.GetSetting("SSLServerCert")))
 			{
 				d.Set("SSLServerCert", connection.GetSetting("SSLServerCert"));
 			}
 			string pageSize = "500";
-			if (!Ro.bo(connection.GetSetting("PageSize")))
+			if (!TextHelper.IsEmpty(connection.GetSetting("PageSize")))
 			{
 				pageSize = connection.GetSetting("PageSize");
 			}
 			d.Set("pagesize", pageSize);
-			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.IncludeLineItemsSetting)) && Ro.bo(d.Get(ConnectionAttributes.IncludeLineItemsSetting)) && Ro.bo(d.Get("id")))
+			if (!TextHelper.IsEmpty(connection.GetSetting(ConnectionAttributes.IncludeLineItemsSetting)) && TextHelper.IsEmpty(d.Get(ConnectionAttributes.IncludeLineItemsSetting)) && TextHelper.IsEmpty(d.Get("id")))
 			{
 				d.Set("includelineitems", connection.GetSetting(ConnectionAttributes.IncludeLineItemsSetting).ToLower());
 			}
-			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.IncludeLinkedTxnsSetting)) && Ro.bo(d.Get(ConnectionAttributes.IncludeLinkedTxnsSetting)) && Ro.bo(d.Get("id")))
+			if (!TextHelper.IsEmpty(connection.GetSetting(ConnectionAttributes.IncludeLinkedTxnsSetting)) && TextHelper.IsEmpty(d.Get(ConnectionAttributes.IncludeLinkedTxnsSetting)) && TextHelper.IsEmpty(d.Get("id")))
 			{
 				d.Set("includelinkedtxns", connection.GetSetting(ConnectionAttributes.IncludeLinkedTxnsSetting).ToLower());
 			}
-			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.WriteToFileSetting)))
+			if (!TextHelper.IsEmpty(connection.GetSetting(ConnectionAttributes.WriteToFileSetting)))
 			{
 				d.Set("writetofile", connection.GetSetting(ConnectionAttributes.WriteToFileSetting));
 			}
-			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.DelayAfterOpenSetting)))
+			if (!TextHelper.IsEmpty(connection.GetSetting(ConnectionAttributes.DelayAfterOpenSetting)))
 			{
 				d.Set("delayafteropen", connection.GetSetting(ConnectionAttributes.DelayAfterOpenSetting));
 			}
-			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.UseDefaultAddressSetting)))
+			if (!TextHelper.IsEmpty(connection.GetSetting(ConnectionAttributes.UseDefaultAddressSetting)))
 			{
 				d.Set("UseDefaultAddress", connection.GetSetting("UseDefaultAddress"));
 			}
-			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.SimplifyAggregatesSetting)))
+			if (!TextHelper.IsEmpty(connection.GetSetting(ConnectionAttributes.SimplifyAggregatesSetting)))
 			{
 				d.Set("SimplifyAggregates", connection.GetSetting(ConnectionAttributes.SimplifyAggregatesSetting));
 			}
-			if (!Ro.bo(connection.GetSetting("culture")))
+			if (!TextHelper.IsEmpty(connection.GetSetting("culture")))
 			{
 				d.Set("rcculture", connection.GetSetting("culture"));
 			}
@@ -184,19 +184,19 @@ namespace rqo240H
 			{
 				connection.GetFormats().SetCulture(CultureInfo.CurrentCulture);
 			}
-			if (!Ro.bo(connection.GetSetting("Location")))
+			if (!TextHelper.IsEmpty(connection.GetSetting("Location")))
 			{
 				d.Set("location", connection.GetLocation());
 			}
-			if (!Ro.bo(connection.GetSetting(ConnectionAttributes.PreserveAggregateWhitespaceSetting)))
+			if (!TextHelper.IsEmpty(connection.GetSetting(ConnectionAttributes.PreserveAggregateWhitespaceSetting)))
 			{
 				d.Set("PreserveAggregateWhitespace", connection.GetSetting(ConnectionAttributes.PreserveAggregateWhitespaceSetting));
 			}
-			if (!Ro.bo(connection.GetSetting("_userconnection")))
+			if (!TextHelper.IsEmpty(connection.GetSetting("_userconnection")))
 			{
 				d.Set("connectionId", connection.GetSetting("_userconnection"));
 			}
-			if (!Ro.bo(connection.GetSetting("")))
+			if (!TextHelper.IsEmpty(connection.GetSetting("")))
 			{
 				d.Set("__httptestfile", connection.GetSetting(""));
 			}
@@ -205,7 +205,7 @@ namespace rqo240H
 		// Method
 		private static void AppendOption(lVn options, OperationConnection connection, string name)
 		{
-			if (!Ro.bo(connection.GetSetting(name)))
+			if (!TextHelper.IsEmpty(connection.GetSetting(name)))
 			{
 				options.cP(name).cP("=\"").cP(connection.GetSetting(name)).cP("\" ");
 			}
@@ -214,7 +214,7 @@ namespace rqo240H
 		// Method
 		private static void AppendOptionOrDefault(lVn options, OperationConnection connection, string name, string match, string replacement)
 		{
-			if (Ro.uN(connection.GetSetting(name), match))
+			if (TextHelper.EqualsIgnoreCase(connection.GetSetting(name), match))
 			{
 				options.cP(name).cP("=\"").cP(replacement).cP("\" ");
 				return;

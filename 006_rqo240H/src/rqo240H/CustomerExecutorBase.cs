@@ -10,7 +10,7 @@ namespace rqo240H {
 			if (request.Wo("name") != null) {
 				customer.SetName(request.Wo("name"));
 			}
-			if (!Ro.bo(request.Wo("isactive"))) {
+			if (!TextHelper.IsEmpty(request.Wo("isactive"))) {
 				customer.SetIsActive(GuD.b(request.Wo("isactive")));
 			}
 			if (w(request.Wo("parentname"))) {
@@ -68,7 +68,7 @@ namespace rqo240H {
 			lTq<string[]> fields = ParseNameValuePairs(request.Wo("customfields"), "CustomFields", "CustomField");
 			for (int n = 0; n < fields.i(); n++) {
 				string[] field = fields.K(n);
-				string action = Hg() == 0 ? "Add" : Ro.bo(field[1]) ? "Del" : "Mod";
+				string action = Hg() == 0 ? "Add" : TextHelper.IsEmpty(field[1]) ? "Del" : "Mod";
 				string xml = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", customer.GetQBXMLVersion(), BuildDataExtRequest(action, false, "Customer", customer.GetId(), "", field[0], field[1]));
 				r(request, "DataExt" + action, xml);
 				b(request, "DataExt" + action, SendRaw(request, xml, customer.GetConnectionString()));
@@ -77,7 +77,7 @@ namespace rqo240H {
 
 		/// <summary>Writes the customer a get returned; a get QuickBooks answered with no match (no ID) writes no row.</summary>
 		protected internal void e(OperationContext request, lMS customer) {
-			if (Ro.bo(customer.GetId())) return;
+			if (TextHelper.IsEmpty(customer.GetId())) return;
 			w(request, customer, "", new lTq<string>());
 		}
 
@@ -140,7 +140,7 @@ namespace rqo240H {
 				request.SetValue("notes", customer.GetNotes());
 			}
 			Lines(request, customer.HX());
-			if (!Ro.bo(next)) {
+			if (!TextHelper.IsEmpty(next)) {
 				request.SetValue("rows@next", next);
 			}
 			request.EndRow();

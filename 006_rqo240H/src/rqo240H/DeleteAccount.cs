@@ -27,7 +27,7 @@ namespace rqo240H
 			string id = context.Wo("id");
 			// The id check comes before any exchange, so a missing id leaves no recorded traffic.
 			// The error carries code "500", and {0} is filled with the entity name.
-			if(Ro.bo(id)) {
+			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Account"});
 			}
 			r(context, "AccountQuery", null);

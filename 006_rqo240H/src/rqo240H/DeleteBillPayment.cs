@@ -24,7 +24,7 @@ namespace rqo240H
 			// a different lookup step name.
 			request.pn(0);
 			string id = context.Wo("id");
-			if(Ro.bo(id)) {
+			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});
 			}
 			r(context, "BillPaymentCheckQuery", null);

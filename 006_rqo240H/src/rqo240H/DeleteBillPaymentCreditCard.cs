@@ -23,7 +23,7 @@ namespace rqo240H
 			// error message still names "BillPayment".
 			request.pn(1);
 			string id = context.Wo("id");
-			if(Ro.bo(id)) {
+			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});
 			}
 			r(context, "BillPaymentCreditCardQuery", null);

@@ -20,7 +20,7 @@ namespace rqo240H
 		
 		private void InvokeNonBatch(OperationContext context, lMj request) {
 			string id = context.Wo("id");
-			if(Ro.bo(id)) {
+			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"CreditCardCharge"});
 			}
 			r(context, "CreditCardChargeQuery", null);

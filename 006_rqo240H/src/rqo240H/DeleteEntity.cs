@@ -31,7 +31,7 @@ namespace rqo240H
 		
 		private void InvokeNonBatch(OperationContext context, Goh request) {
 			string id = context.Wo("id");
-			if(Ro.bo(id)) {
+			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.F("500", "The id must be specified.", new object[0]);
 			}
 			// Step names come from the request. If M() returns "Invoice", this step is

@@ -11,7 +11,7 @@ namespace rqo240H {
 			string firstName = request.Wo("firstname");
 			string lastName = request.Wo("lastname");
 			string name = request.Wo("name");
-			if (firstName == null && lastName == null && Hg() == 0 && !Ro.bo(name)) {
+			if (firstName == null && lastName == null && Hg() == 0 && !TextHelper.IsEmpty(name)) {
 				int space = name.Trim().LastIndexOf(' ');
 				firstName = space == -1 ? null : name.Trim().Substring(0, space);
 				lastName = space == -1 ? name.Trim() : name.Trim().Substring(space + 1);
@@ -22,7 +22,7 @@ namespace rqo240H {
 			if (lastName != null) {
 				employee.D(lastName);
 			}
-			if (!Ro.bo(request.Wo("isactive"))) {
+			if (!TextHelper.IsEmpty(request.Wo("isactive"))) {
 				employee.M(GuD.b(request.Wo("isactive")));
 			}
 			if (request.Wo("phone") != null) {

@@ -24,7 +24,7 @@ namespace rqo240H {
 				estimate.jx(context.Wo("ponumber"));
 			}
 			if (w(context.Wo("isactive"))) {
-				estimate.h(Ro.uN(context.Wo("isactive"), "true"));
+				estimate.h(TextHelper.EqualsIgnoreCase(context.Wo("isactive"), "true"));
 			}
 		}
 
@@ -44,12 +44,12 @@ namespace rqo240H {
 				string rate = context.GetInputAt("itemrate", i);
 				string amount = context.GetInputAt("itemamount", i);
 				string description = context.GetInputAt("itemdescription", i);
-				if (!Ro.bo(name)) estimate.G(line, name);
-				if (!Ro.bo(id)) estimate.i(line, id);
-				if (!Ro.bo(quantity)) estimate.Ao(line, quantity);
-				if (!Ro.bo(rate)) estimate.AS(line, lSy.cT(rate, 2));
-				if (!Ro.bo(amount)) estimate.A(line, lSy.cT(amount, 2));
-				if (!Ro.bo(description)) estimate.h(line, description);
+				if (!TextHelper.IsEmpty(name)) estimate.G(line, name);
+				if (!TextHelper.IsEmpty(id)) estimate.i(line, id);
+				if (!TextHelper.IsEmpty(quantity)) estimate.Ao(line, quantity);
+				if (!TextHelper.IsEmpty(rate)) estimate.AS(line, lSy.cT(rate, 2));
+				if (!TextHelper.IsEmpty(amount)) estimate.A(line, lSy.cT(amount, 2));
+				if (!TextHelper.IsEmpty(description)) estimate.h(line, description);
 			}
 		}
 
@@ -84,7 +84,7 @@ namespace rqo240H {
 			}
 			for (int i = 0; i < count; i++) {
 				string name = context.GetInputAt("customfield_name", i);
-				if (!Ro.bo(name)) {
+				if (!TextHelper.IsEmpty(name)) {
 					string value = context.GetInputAt("customfield_value", i);
 					estimate.AD(name, value == null ? "" : value);
 					changed = true;

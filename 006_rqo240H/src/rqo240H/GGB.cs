@@ -28,7 +28,7 @@ if(!flag) {
 throw CodedErrors.F("500","The id must be specified.",new object[0]);
 }
 this.r(input,item.M()+"Query",null);
-flag=Ro.bo(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
 }

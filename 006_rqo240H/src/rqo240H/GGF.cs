@@ -26,11 +26,11 @@ lMS customer=new lMS(input);
 string id=input.Wo("id");
 string billingAddress;
 string shippingAddress;
-bool flag=Ro.bo(input.Wo("includeretelements"));
+bool flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
 }
-flag=!Ro.bo(id);
+flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
@@ -45,11 +45,11 @@ throw new iG(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"InvoiceQuery",item.HX());
 string customerName=input.Wo("customername");
 string customerId=input.Wo("customerid");
-flag=Ro.bo(customerName)&&Ro.bo(customerId);
+flag=TextHelper.IsEmpty(customerName)&&TextHelper.IsEmpty(customerId);
 if(!flag) {
 this.r(input,"CustomerQuery",null);
 try {
-flag=Ro.bo(customerName);
+flag=TextHelper.IsEmpty(customerName);
 if(!flag) {
 this.oV(input,customer,customerName);
 item.h(customerName);
@@ -66,12 +66,12 @@ shippingAddress=customer.PJ();
 billingAddress=item.l();
 shippingAddress=item.be();
 }
-flag=Ro.bo(input.Wo("template"));
+flag=TextHelper.IsEmpty(input.Wo("template"));
 if(!flag) {
 item.lc(input.Wo("template"));
 }
 System.Globalization.CultureInfo culture=CultureInfo.CurrentCulture;
-flag=Ro.bo(input.Wo("rcculture"));
+flag=TextHelper.IsEmpty(input.Wo("rcculture"));
 if(!flag) {
 culture=lSy.e(input.Wo("rcculture"));
 }

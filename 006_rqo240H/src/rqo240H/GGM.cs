@@ -8,14 +8,14 @@ namespace rqo240H
         {
             string id;
             bool isGreater;
-            isGreater = Ro.bo(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.Wo("includeretelements"));
             if (!isGreater)
             {
                 record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
             }
             id = request.Wo("id");
             // check for id
-            isGreater = !Ro.bo(id);
+            isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
                 throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "ItemReceipt" });

@@ -24,12 +24,12 @@ int result=1;
 return result;
 }
 private void UpdateAccount(OperationContext input,lSh item) {
-bool flag=Ro.bo(input.Wo("includeretelements"));
+bool flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
 }
 string id=input.Wo("id");
-flag=!Ro.bo(id);
+flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";

@@ -37,14 +37,14 @@ namespace rqo240H
             Gui vendor = new Gui(request);
             int k;
             string id, vendorId, vendorName;
-            bool isGreater = Ro.bo(request.Wo("includeretelements"));
+            bool isGreater = TextHelper.IsEmpty(request.Wo("includeretelements"));
             if (!isGreater)
             {
                 record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
             }
             id = request.Wo("id");
             // check for id
-            isGreater = !Ro.bo(id);
+            isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
                 throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "PurchaseOrder" });
@@ -77,14 +77,14 @@ namespace rqo240H
             }
             vendorId = request.Wo("vendorid");
             vendorName = request.Wo("vendorname");
-            isGreater = Ro.bo(vendorName) && Ro.bo(vendorId);
+            isGreater = TextHelper.IsEmpty(vendorName) && TextHelper.IsEmpty(vendorId);
            
             if (!isGreater)
             {
                 r(request, "VendorQuery", null);
                 try
                 {
-                    isGreater = Ro.bo(vendorName);
+                    isGreater = TextHelper.IsEmpty(vendorName);
                     if (!isGreater)
                     {
                         oS(request, vendor, vendorName);
@@ -119,7 +119,7 @@ namespace rqo240H
                 {
                     for (k = 0; k < record.N(); k++)
                     {
-                        isGreater = !Ro.bo(request.Wo("ismanuallyclosed"));
+                        isGreater = !TextHelper.IsEmpty(request.Wo("ismanuallyclosed"));
                         if (!isGreater)
                             record.RG(k, 0);
                     }

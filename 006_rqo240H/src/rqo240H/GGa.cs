@@ -23,11 +23,11 @@ lMS customer=new lMS(input);
 string id=input.Wo("id");
 string billingAddress;
 string shippingAddress;
-bool flag=Ro.bo(input.Wo("includeretelements"));
+bool flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
 }
-flag=!Ro.bo(id);
+flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
@@ -42,11 +42,11 @@ throw new iG(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"EstimateQuery",item.HX());
 string customerName=input.Wo("customername");
 string customerId=input.Wo("customerid");
-flag=Ro.bo(customerName)&&Ro.bo(customerId);
+flag=TextHelper.IsEmpty(customerName)&&TextHelper.IsEmpty(customerId);
 if(!flag) {
 this.r(input,"CustomerQuery",null);
 try {
-flag=Ro.bo(customerName);
+flag=TextHelper.IsEmpty(customerName);
 if(!flag) {
 this.oV(input,customer,customerName);
 item.V(customerName);
@@ -64,7 +64,7 @@ billingAddress=item.D();
 shippingAddress=item.Sk("ShippingAddress");
 }
 item.l(this.F(input,"billing",billingAddress));
-flag=!item.r().Equals("CA2.0")&&!item.r().Equals("CA3.0")&&!item.r().Equals("UK2.0")&&!item.r().Equals("UK3.0")&&!item.r().Equals("OZ2.0")&&!item.r().Equals("AU3.0")&&!(Ro.b(item.r(),8.0,CultureInfo.InvariantCulture)<7.0);
+flag=!item.r().Equals("CA2.0")&&!item.r().Equals("CA3.0")&&!item.r().Equals("UK2.0")&&!item.r().Equals("UK3.0")&&!item.r().Equals("OZ2.0")&&!item.r().Equals("AU3.0")&&!(TextHelper.b(item.r(),8.0,CultureInfo.InvariantCulture)<7.0);
 if(flag) {
 item.Sk("ShippingAddress="+this.F(input,"shipping",shippingAddress));
 }

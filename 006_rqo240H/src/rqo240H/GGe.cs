@@ -21,14 +21,14 @@ return result;
 }
 private void UpdateDeposit(OperationContext input,lKK item) {
 string id=input.Wo("id");
-bool flag=!Ro.bo(id);
+bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Deposit"};
 throw CodedErrors.F(code,message,args);
 }
-flag=Ro.bo(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
 }

@@ -29,7 +29,7 @@ string setting=input.Wo("qbxmlversion");
 this.mV(setting,6.0);
 item.pn(0);
 string id=input.Wo("id");
-bool flag=!Ro.bo(id);
+bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
 string message="Please enter the ID of the {0} you want to update.";
@@ -37,7 +37,7 @@ object[] args=new object[1] { "BillPayment"};
 throw CodedErrors.F(code,message,args);
 }
 this.r(input,"BillPaymentCheckQuery",null);
-flag=Ro.bo(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
 if(!flag) {
 item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
 }

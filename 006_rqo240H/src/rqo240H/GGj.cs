@@ -12,7 +12,7 @@ namespace rqo240H {
     bool skip ;
     try {
       connection=rows.Wo("conn") ;
-      skip=Ro.bo(connection) ;
+      skip=TextHelper.IsEmpty(connection) ;
       if (!skip) {
         client.Sv(connection) ;
       }

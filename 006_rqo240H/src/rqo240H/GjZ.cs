@@ -9,7 +9,7 @@ namespace rqo240H {
             int rowCount = 0;
             string nextRows = c.Wo("rows@next");
             string connectionGuid = c.Wo("connectionguid");
-            string outputItem = Ro.uo(c.Wo("outputitem"), "transaction");
+            string outputItem = TextHelper.OrFallback(c.Wo("outputitem"), "transaction");
             Exception error = null;
             Goo query = new Goo(c);
             query.Sk("WarningCodes=500");
@@ -22,7 +22,7 @@ namespace rqo240H {
                 string versionText = c.Wo("");
                 string maxResultsText = c.Wo("maxresults");
                 string pageSizeText = c.Wo("pagesize");
-                bool flag = Ro.bo(pageSizeText);
+                bool flag = TextHelper.IsEmpty(pageSizeText);
                 if (!flag) {
                     try {
                         pageSize = (int)GuD.r(pageSizeText);
@@ -38,7 +38,7 @@ namespace rqo240H {
                 }
                 flag = pageSize <= 0;
                 if (!flag) {
-                    flag = Ro.bo(maxResultsText);
+                    flag = TextHelper.IsEmpty(maxResultsText);
                     if (!flag) {
                         maxResults = (int)GuD.r(maxResultsText);
                     }
@@ -48,15 +48,15 @@ namespace rqo240H {
                     }
                 }
                 bool newQuery = true;
-                flag = Ro.bo(nextRows) || Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid);
+                flag = TextHelper.IsEmpty(nextRows) || TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid);
                 if (!flag) {
                     newQuery = false;
                 } else {
-                    flag = Ro.bo(nextRows);
+                    flag = TextHelper.IsEmpty(nextRows);
                     if (!flag) {
                         throw CodedErrors.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
                     }
-                    flag = Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid);
+                    flag = TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid);
                     if (!flag) {
                         throw CodedErrors.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
                     }
@@ -73,22 +73,22 @@ namespace rqo240H {
                     string accountId = c.Wo("accountid");
                     string startDate = lSy.y(c.Wo("startdate"));
                     string endDate = lSy.y(c.Wo("enddate"));
-                    flag = Ro.bo(c.Wo("starttxndate"));
+                    flag = TextHelper.IsEmpty(c.Wo("starttxndate"));
                     if (!flag) {
                         startDate = lSy.y(c.Wo("starttxndate"));
                     }
-                    flag = Ro.bo(c.Wo("endtxndate"));
+                    flag = TextHelper.IsEmpty(c.Wo("endtxndate"));
                     if (!flag) {
                         endDate = lSy.y(c.Wo("endtxndate"));
                     }
-                    flag = Ro.bo(c.Wo("date")) || !Ro.bo(startDate) || !Ro.bo(endDate);
+                    flag = TextHelper.IsEmpty(c.Wo("date")) || !TextHelper.IsEmpty(startDate) || !TextHelper.IsEmpty(endDate);
                     if (!flag) {
                         startDate = lSy.y(c.Wo("date"));
                         endDate = lSy.y(c.Wo("date"));
                     }
                     string startModifiedDate = mr(c, c.Wo("startmodifieddate"));
                     string endModifiedDate = mr(c, c.Wo("endmodifieddate"));
-                    flag = Ro.bo(includeRetElements);
+                    flag = TextHelper.IsEmpty(includeRetElements);
                     if (!flag) {
                         query.Sk("IncludeRetElements=" + includeRetElements);
                     }
@@ -186,7 +186,7 @@ namespace rqo240H {
                 bool succeeded = error == null;
                 if (!succeeded) {
                     on(c, query, connectionGuid);
-                    throw new iG(Ro.qj(error));
+                    throw new iG(TextHelper.ErrorMessage(error));
                 }
             }
         }

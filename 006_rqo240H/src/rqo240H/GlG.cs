@@ -20,7 +20,7 @@ namespace rqo240H
 				rrMD4.Sk("WarningCodes=500");
 				rrMD4.h(true);
 				string maxResults=rsMetaData.Wo("maxresults");
-				if (Ro.bo(maxResults))
+				if (TextHelper.IsEmpty(maxResults))
 				{
 					maxResultsLimit=0;
 				}
@@ -40,17 +40,17 @@ namespace rqo240H
 				rrMD4.M(34);
 				string sStartModifiedDate=A(rsMetaData.Wo("startmodifieddate"));
 				string sEndModifiedDate=A(rsMetaData.Wo("endmodifieddate"));
-				if (!Ro.bo(sStartModifiedDate))
+				if (!TextHelper.IsEmpty(sStartModifiedDate))
 				{
 					rrMD4.Sk("TransactionDateStart="+sStartModifiedDate);
 				}
-				if (!Ro.bo(sEndModifiedDate))
+				if (!TextHelper.IsEmpty(sEndModifiedDate))
 				{
 					rrMD4.Sk("TransactionDateEnd="+sEndModifiedDate);
 				}
 				int iPageSize=0;
 				string pageSize=rsMetaData.Wo("pagesize");
-				if (!Ro.bo(pageSize))
+				if (!TextHelper.IsEmpty(pageSize))
 				{
 					try
 					{
@@ -76,7 +76,7 @@ namespace rqo240H
 				}
 				this.ce(rsMetaData,rrMD4);
                 string delType = rsMetaData.Wo("deltype");
-                if (Ro.bo(delType))
+                if (TextHelper.IsEmpty(delType))
                 {
                     throw new iG("The ListDelType must be specified to query DeletedEntities.  Valid values are Account, BillingRate, Class, Currency, Customer, CustomerMsg, CustomerType, DateDrivenTerms, Employee, InventorySite, ItemDiscount, ItemFixedAsset, ItemGroup, ItemInventory, ItemInventoryAssembly, ItemNonInventory, ItemOtherCharge, ItemPayment, ItemSalesTax, ItemSalesTaxGroup, ItemService, ItemSubtotal, JobType, OtherName, PaymentMethod, PayrollItemNonWage, PayrollItemWage, PriceLevel, SalesRep, SalesTaxCode, ShipMethod, StandardTerms, ToDo, UnitOfMeasureSet, Vehicle, Vendor, VendorType, WorkersCompCode");
                 }

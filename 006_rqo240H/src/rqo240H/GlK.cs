@@ -24,7 +24,7 @@ namespace rqo240H {
       string version=rows.Wo("qbxmlversion") ;
       string maxResultsText=rows.Wo("maxresults") ;
       string pageSizeText=rows.Wo("pagesize") ;
-      bool skip=Ro.bo(pageSizeText) ;
+      bool skip=TextHelper.IsEmpty(pageSizeText) ;
       if (!skip) {
         /// The page size is compared with the max results once those are known below.
         try {
@@ -43,7 +43,7 @@ namespace rqo240H {
 
       skip=pageSize <= 0 ;
       if (!skip) {
-        skip=Ro.bo(maxResultsText) ;
+        skip=TextHelper.IsEmpty(maxResultsText) ;
         if (!skip) {
           maxResults=(int)GuD.r(maxResultsText) ;
         }
@@ -55,16 +55,16 @@ namespace rqo240H {
       }
 
       bool newQuery=true ;
-      skip=Ro.bo(nextRow) || Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+      skip=TextHelper.IsEmpty(nextRow) || TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
       if (!skip) {
         /// Next Page clicked - continue the stored query
         newQuery=false ;
       } else {
-        skip=Ro.bo(nextRow) ;
+        skip=TextHelper.IsEmpty(nextRow) ;
         if (!skip) {
           throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.") ;
         }
-        skip=Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+        skip=TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
         if (!skip) {
           throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.") ;
         }
@@ -72,13 +72,13 @@ namespace rqo240H {
       skip=!newQuery ;
       if (!skip) {
         handler=new Gui(rows) ;
-        string nameMatchType=Ro.uo(rows.Wo("namematchtype"),"") ;
+        string nameMatchType=TextHelper.OrFallback(rows.Wo("namematchtype"),"") ;
         handler.Sk("WarningCodes=500") ;
         /// An exact name match looks the vendor up by its full name
         skip=!nameMatchType.Equals("EXACT") ;
         if (!skip) {
           string name=rows.Wo("name") ;
-          skip=!Ro.bo(name) ;
+          skip=!TextHelper.IsEmpty(name) ;
           if (!skip) {
             throw CodedErrors.F("500","Please enter the {0} fullname to search for in QuickBooks.","Vendor") ;
           }
@@ -104,11 +104,11 @@ namespace rqo240H {
         /// Use Query methods to set the relevant search arguments.
         string startDate=A(rows.Wo("startdate")) ;
         string endDate=A(rows.Wo("enddate")) ;
-        skip=Ro.bo(rows.Wo("startmodifieddate")) ;
+        skip=TextHelper.IsEmpty(rows.Wo("startmodifieddate")) ;
         if (!skip) {
           startDate=A(rows.Wo("startmodifieddate")) ;
         }
-        skip=Ro.bo(rows.Wo("endmodifieddate")) ;
+        skip=TextHelper.IsEmpty(rows.Wo("endmodifieddate")) ;
         if (!skip) {
           endDate=A(rows.Wo("endmodifieddate")) ;
         }
@@ -117,19 +117,19 @@ namespace rqo240H {
         string minBalance=rows.Wo("minbalance") ;
         string maxBalance=rows.Wo("maxbalance") ;
         string totalBalance=rows.Wo("totalbalance") ;
-        skip=Ro.bo(totalBalance) ;
+        skip=TextHelper.IsEmpty(totalBalance) ;
         if (!skip) {
           query.Sk("TotalBalance=" + totalBalance) ;
         }
-        skip=Ro.bo(maxBalance) ;
+        skip=TextHelper.IsEmpty(maxBalance) ;
         if (!skip) {
           query.xE(maxBalance) ;
         }
-        skip=Ro.bo(minBalance) ;
+        skip=TextHelper.IsEmpty(minBalance) ;
         if (!skip) {
           query.xB(minBalance) ;
         }
-        skip=Ro.bo(retElements) ;
+        skip=TextHelper.IsEmpty(retElements) ;
         if (!skip) {
           query.Sk("IncludeRetElements=" + retElements) ;
         }
@@ -254,7 +254,7 @@ namespace rqo240H {
         /// Fixed this to prevent error the next time the query is executed
         on(rows,query,connectionGuid) ;
         /// Rethrow
-        throw new iG(Ro.qj(failure)) ;
+        throw new iG(TextHelper.ErrorMessage(failure)) ;
       }
     }
   }

@@ -21,14 +21,14 @@ namespace rqo240H {
     try {
       /// Get Txn ID
       string id=rows.Wo("id") ;
-      bool isEmpty=Ro.bo(id) ;
+      bool isEmpty=TextHelper.IsEmpty(id) ;
       /// If Txn ID is not null add it to filter
       if (!isEmpty) {
         request+=this.T("TxnID",id) ;
       } else {
         /// Otherwise return all transactions filtered by max results
         int maxResults=0 ;
-        isEmpty=Ro.bo(rows.Wo("maxresults")) ;
+        isEmpty=TextHelper.IsEmpty(rows.Wo("maxresults")) ;
         if (!isEmpty) {
           maxResults=(int)GuD.r(rows.Wo("maxresults")) ;
         }

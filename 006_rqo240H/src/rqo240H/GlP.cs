@@ -8,7 +8,7 @@ namespace rqo240H {
     int rowCount=0 ;
     string nextRow=rows.Wo("rows@next") ;
     string connectionGuid=rows.Wo("connectionguid") ;
-    string outputItem=Ro.uo(rows.Wo("outputitem"),"transaction") ;
+    string outputItem=TextHelper.OrFallback(rows.Wo("outputitem"),"transaction") ;
     System.Exception failure=null ;
     Goo query=new Goo(rows) ;
     query.Sk("WarningCodes=500") ;
@@ -25,7 +25,7 @@ namespace rqo240H {
       string version=rows.Wo("") ;
       string maxResultsText=rows.Wo("maxresults") ;
       string pageSizeText=rows.Wo("pagesize") ;
-      bool skip=Ro.bo(pageSizeText) ;
+      bool skip=TextHelper.IsEmpty(pageSizeText) ;
       if (!skip) {
         /// The page size is compared with the max results once those are known below.
         try {
@@ -44,7 +44,7 @@ namespace rqo240H {
 
       skip=pageSize <= 0 ;
       if (!skip) {
-        skip=Ro.bo(maxResultsText) ;
+        skip=TextHelper.IsEmpty(maxResultsText) ;
         if (!skip) {
           maxResults=(int)GuD.r(maxResultsText) ;
         }
@@ -56,16 +56,16 @@ namespace rqo240H {
       }
 
       bool newQuery=true ;
-      skip=Ro.bo(nextRow) || Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+      skip=TextHelper.IsEmpty(nextRow) || TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
       if (!skip) {
         /// Next Page clicked - continue the stored query
         newQuery=false ;
       } else {
-        skip=Ro.bo(nextRow) ;
+        skip=TextHelper.IsEmpty(nextRow) ;
         if (!skip) {
           throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.") ;
         }
-        skip=Ro.bo(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
+        skip=TextHelper.IsEmpty(connectionGuid) || !lSy.q.ContainsKey(connectionGuid) ;
         if (!skip) {
           throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.") ;
         }
@@ -89,15 +89,15 @@ namespace rqo240H {
         string accountsPayableId=rows.Wo("accountspayableid") ;
         string startDate=lSy.y(rows.Wo("startdate")) ;
         string endDate=lSy.y(rows.Wo("enddate")) ;
-        skip=Ro.bo(rows.Wo("starttxndate")) ;
+        skip=TextHelper.IsEmpty(rows.Wo("starttxndate")) ;
         if (!skip) {
           startDate=lSy.y(rows.Wo("starttxndate")) ;
         }
-        skip=Ro.bo(rows.Wo("endtxndate")) ;
+        skip=TextHelper.IsEmpty(rows.Wo("endtxndate")) ;
         if (!skip) {
           endDate=lSy.y(rows.Wo("endtxndate")) ;
         }
-        skip=Ro.bo(rows.Wo("date")) || !Ro.bo(startDate) || !Ro.bo(endDate) ;
+        skip=TextHelper.IsEmpty(rows.Wo("date")) || !TextHelper.IsEmpty(startDate) || !TextHelper.IsEmpty(endDate) ;
         if (!skip) {
           startDate=lSy.y(rows.Wo("date")) ;
           endDate=lSy.y(rows.Wo("date")) ;
@@ -107,7 +107,7 @@ namespace rqo240H {
         string endModifiedDate=mr(rows,rows.Wo("endmodifieddate")) ;
 
         /// Table specific arguments
-        skip=Ro.bo(retElements) ;
+        skip=TextHelper.IsEmpty(retElements) ;
         if (!skip) {
           query.Sk("IncludeRetElements=" + retElements) ;
         }
@@ -280,7 +280,7 @@ namespace rqo240H {
         /// Fixed this to prevent error the next time the query is executed
         on(rows,query,connectionGuid) ;
         /// Rethrow
-        throw new iG(Ro.qj(failure)) ;
+        throw new iG(TextHelper.ErrorMessage(failure)) ;
       }
     }
   }

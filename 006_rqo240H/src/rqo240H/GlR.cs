@@ -10,7 +10,7 @@ public void Run(OperationContext context){
 int rowCount=0;
 string nextRow=context.Wo("rows@next");
 string connectionId=context.Wo("connectionguid");
-string outputItem=Ro.uo(context.Wo("outputitem"), "transaction");
+string outputItem=TextHelper.OrFallback(context.Wo("outputitem"), "transaction");
 System.Exception error=null;
 Goo request = new Goo (context); request.Sk("WarningCodes=500");
 string includeRetElements=context.Wo("includeretelements");
@@ -22,7 +22,7 @@ int pageSize = 0;
 string versionText=context.Wo("");
 string maxResultsText=context.Wo("maxresults");
 string pageSizeText=context.Wo("pagesize");
-if(!Ro.bo(pageSizeText)){
+if(!TextHelper.IsEmpty(pageSizeText)){
 try{
 pageSize=(int)GuD.r(pageSizeText);
 }catch(System.Exception){
@@ -34,7 +34,7 @@ if(version<5){
 pageSize=0;
 }
 if(pageSize>0){
-if(!Ro.bo(maxResultsText)){
+if(!TextHelper.IsEmpty(maxResultsText)){
 maxResults=(int)GuD.r(maxResultsText);
 }
 if(maxResults<=0||maxResults>pageSize){
@@ -42,13 +42,13 @@ request.F(pageSize);
 }
 }
 bool isFirstPage=true;
-if(!Ro.bo(nextRow)&&!Ro.bo(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
 isFirstPage=false;
 }else{
-if(!Ro.bo(nextRow)){
+if(!TextHelper.IsEmpty(nextRow)){
 throw CodedErrors.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
 }
-if(!Ro.bo(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
 throw CodedErrors.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
 }
 }
@@ -62,19 +62,19 @@ string account=context.Wo("account");
 string accountId=context.Wo("accountid");
 string startDate=lSy.y(context.Wo("startdate"));
 string endDate=lSy.y(context.Wo("enddate"));
-if(!Ro.bo(context.Wo("starttxndate"))){
+if(!TextHelper.IsEmpty(context.Wo("starttxndate"))){
 startDate=lSy.y(context.Wo("starttxndate"));
 }
-if(!Ro.bo(context.Wo("endtxndate"))){
+if(!TextHelper.IsEmpty(context.Wo("endtxndate"))){
 endDate=lSy.y(context.Wo("endtxndate"));
 }
-if(!Ro.bo(context.Wo("date"))&&Ro.bo(startDate)&&Ro.bo(endDate)){
+if(!TextHelper.IsEmpty(context.Wo("date"))&&TextHelper.IsEmpty(startDate)&&TextHelper.IsEmpty(endDate)){
 startDate=lSy.y(context.Wo("date"));
 endDate=lSy.y(context.Wo("date"));
 }
 string startModifiedDate=mr(context,context.Wo("startmodifieddate"));
 string endModifiedDate=mr(context,context.Wo("endmodifieddate"));
-if(!Ro.bo(includeRetElements)){
+if(!TextHelper.IsEmpty(includeRetElements)){
 request.Sk("IncludeRetElements="+includeRetElements);
 }
 this.o(context, request, referenceNumber, customerName, customerId, account, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
@@ -88,7 +88,7 @@ request.xy(3);
 }else{
 request.xy(0);
 }
-if(!Ro.bo(context.Wo("ispaid"))){
+if(!TextHelper.IsEmpty(context.Wo("ispaid"))){
 string isPaid=context.Wo("ispaid");
 if(isPaid.Equals("true")||isPaid.Equals("t")||isPaid.Equals("1")){
 request.xy(2);
@@ -170,7 +170,7 @@ error=exception;
 }finally{
 if(error!=null){
 on(context,request,connectionId);
-throw new iG(Ro.qj(error));
+throw new iG(TextHelper.ErrorMessage(error));
 }
 }
 }

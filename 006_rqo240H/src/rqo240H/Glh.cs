@@ -10,7 +10,7 @@ public void Run(OperationContext context){
 int rowCount=0;
 string nextRow=context.Wo("rows@next");
 string connectionId=context.Wo("connectionguid");
-string outputItem=Ro.uo(context.Wo("outputitem"), "entity");
+string outputItem=TextHelper.OrFallback(context.Wo("outputitem"), "entity");
 System.Exception error=null;
 Goo request = new Goo (context); request.Sk("WarningCodes=500");
 try{
@@ -19,7 +19,7 @@ int pageSize = 0;
 string versionText=context.Wo("");
 string maxResultsText=context.Wo("maxresults");
 string pageSizeText=context.Wo("pagesize");
-if(!Ro.bo(pageSizeText)){
+if(!TextHelper.IsEmpty(pageSizeText)){
 try{
 pageSize=(int)GuD.r(pageSizeText);
 }catch(System.Exception){
@@ -31,7 +31,7 @@ if(version<5){
 pageSize=0;
 }
 if(pageSize>0){
-if(!Ro.bo(maxResultsText)){
+if(!TextHelper.IsEmpty(maxResultsText)){
 maxResults=(int)GuD.r(maxResultsText);
 }
 if(maxResults<=0||maxResults>pageSize){
@@ -39,23 +39,23 @@ request.F(pageSize);
 }
 }
 bool isFirstPage=true;
-if(!Ro.bo(nextRow)&&!Ro.bo(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
 isFirstPage=false;
 }else{
-if(!Ro.bo(nextRow)){
+if(!TextHelper.IsEmpty(nextRow)){
 throw CodedErrors.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
 }
-if(!Ro.bo(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
 throw CodedErrors.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
 }
 }
 if(isFirstPage){
-string nameMatchType=Ro.uo(context.Wo("namematchtype"), "");
+string nameMatchType=TextHelper.OrFallback(context.Wo("namematchtype"), "");
 if(nameMatchType.Equals("EXACT")){
 lZD getRequest = new lZD(context);
 getRequest.Sk("WarningCodes=500");
 string name=context.Wo("name");
-if (Ro.bo(name)){
+if (TextHelper.IsEmpty(name)){
 throw CodedErrors.F("500", "Please enter the {0} fullname to search for in QuickBooks.", new object[] { "Item" });
 }
 try{
@@ -70,18 +70,18 @@ lSy.q.y(connectionId,request);
 ce(context,request);request.M(18);
 string startModifiedDate=mr(context,context.Wo("startdate"));
 string endModifiedDate=mr(context,context.Wo("enddate"));
-if(!Ro.bo(context.Wo("startmodifieddate"))){
+if(!TextHelper.IsEmpty(context.Wo("startmodifieddate"))){
 startModifiedDate=mr(context,context.Wo("startmodifieddate"));
 }
-if(!Ro.bo(context.Wo("endmodifieddate"))){
+if(!TextHelper.IsEmpty(context.Wo("endmodifieddate"))){
 endModifiedDate=mr(context,context.Wo("endmodifieddate"));
 }
 string includeRetElements=context.Wo("includeretelements");
-if(!Ro.bo(includeRetElements)){
+if(!TextHelper.IsEmpty(includeRetElements)){
 request.Sk("IncludeRetElements="+includeRetElements);
 }
 V(context, request, startModifiedDate, endModifiedDate, maxResultsText);
-string itemType=Ro.uo(context.Wo("type"), "all").ToLower();
+string itemType=TextHelper.OrFallback(context.Wo("type"), "all").ToLower();
 if(itemType.Equals("all")){
 request.xh(0);
 }else if(itemType.Equals("discount")){
@@ -179,7 +179,7 @@ on(context,request,connectionId);
 }catch(System.Exception exception){ error = exception; }finally{
 if(error!=null){
 on(context,request,connectionId);
-throw new iG(Ro.qj(error));
+throw new iG(TextHelper.ErrorMessage(error));
 }
 }
 }

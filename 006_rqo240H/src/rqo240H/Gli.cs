@@ -10,7 +10,7 @@ public void Run(OperationContext context){
 int rowCount=0;
 string nextRow=context.Wo("rows@next");
 string connectionId=context.Wo("connectionguid");
-string outputItem=Ro.uo(context.Wo("outputitem"), "transaction");
+string outputItem=TextHelper.OrFallback(context.Wo("outputitem"), "transaction");
 System.Exception error=null;
 Goo request = new Goo (context); request.Sk("WarningCodes=500");
 try{
@@ -19,7 +19,7 @@ int pageSize = 0;
 string versionText=context.Wo("qbxmlversion");
 string maxResultsText=context.Wo("maxresults");
 string pageSizeText=context.Wo("pagesize");
-if(!Ro.bo(pageSizeText)){
+if(!TextHelper.IsEmpty(pageSizeText)){
 try{
 pageSize=(int)GuD.r(pageSizeText);
 }catch(System.Exception){
@@ -31,7 +31,7 @@ if(version<5){
 pageSize=0;
 }
 if(pageSize>0){
-if(!Ro.bo(maxResultsText)){
+if(!TextHelper.IsEmpty(maxResultsText)){
 maxResults=(int)GuD.r(maxResultsText);
 }
 if(maxResults<=0||maxResults>pageSize){
@@ -39,13 +39,13 @@ request.F(pageSize);
 }
 }
 bool isFirstPage=true;
-if(!Ro.bo(nextRow)&&!Ro.bo(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(nextRow)&&!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
 isFirstPage=false;
 }else{
-if(!Ro.bo(nextRow)){
+if(!TextHelper.IsEmpty(nextRow)){
 throw CodedErrors.F("500", "Unable to retrieve next page of results from a closed connection.", new object[0]);
 }
-if(!Ro.bo(connectionId)&&lSy.q.ContainsKey(connectionId)){
+if(!TextHelper.IsEmpty(connectionId)&&lSy.q.ContainsKey(connectionId)){
 throw CodedErrors.F("500", "Attempted to retrieve next page of results without a starting point.", new object[0]);
 }
 }
@@ -57,20 +57,20 @@ string customerName=context.Wo("customername");
 string customerId=context.Wo("customerid");
 string startDate=lSy.y(context.Wo("startdate"));
 string endDate=lSy.y(context.Wo("enddate"));
-if(!Ro.bo(context.Wo("starttxndate"))){
+if(!TextHelper.IsEmpty(context.Wo("starttxndate"))){
 startDate=lSy.y(context.Wo("starttxndate"));
 }
-if(!Ro.bo(context.Wo("endtxndate"))){
+if(!TextHelper.IsEmpty(context.Wo("endtxndate"))){
 endDate=lSy.y(context.Wo("endtxndate"));
 }
-if(!Ro.bo(context.Wo("date"))&&Ro.bo(startDate)&&Ro.bo(endDate)){
+if(!TextHelper.IsEmpty(context.Wo("date"))&&TextHelper.IsEmpty(startDate)&&TextHelper.IsEmpty(endDate)){
 startDate=lSy.y(context.Wo("date"));
 endDate=lSy.y(context.Wo("date"));
 }
 string startModifiedDate=mr(context,context.Wo("startmodifieddate"));
 string endModifiedDate=mr(context,context.Wo("endmodifieddate"));
 string includeRetElements=context.Wo("includeretelements");
-if(!Ro.bo(includeRetElements)){
+if(!TextHelper.IsEmpty(includeRetElements)){
 request.Sk("IncludeRetElements="+includeRetElements);
 }
 this.o(context, request, referenceNumber, customerName, customerId, "", "", startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
@@ -146,7 +146,7 @@ on(context,request,connectionId);
 }catch(System.Exception exception){ error = exception; }finally{
 if(error!=null){
 on(context,request,connectionId);
-throw new iG(Ro.qj(error));
+throw new iG(TextHelper.ErrorMessage(error));
 }
 }
 }

@@ -12,7 +12,7 @@ namespace rqo240H
 			int iEnteredRows = 0;
 			string rowsNext=rsMetaData.Wo("rows@next");
 			string connectionGuid=rsMetaData.Wo("connectionguid");
-			string outputItem=Ro.uo(rsMetaData.Wo("outputitem"),"transaction");
+			string outputItem=TextHelper.OrFallback(rsMetaData.Wo("outputitem"),"transaction");
 			System.Exception caughtError=null;
 			Goo rrMD4=new Goo(rsMetaData);
 			rrMD4.Sk("WarningCodes=500");
@@ -26,7 +26,7 @@ namespace rqo240H
 				string sFromModifiedDate=rsMetaData.Wo("");				
 				string maxResults=rsMetaData.Wo("maxresults");
 				string pageSize=rsMetaData.Wo("pagesize");
-				if (!Ro.bo(pageSize))
+				if (!TextHelper.IsEmpty(pageSize))
 				{
 					try
 					{
@@ -44,7 +44,7 @@ namespace rqo240H
 				}
 				if (iPageSize>0)
 				{
-					if (!Ro.bo(maxResults))
+					if (!TextHelper.IsEmpty(maxResults))
 					{
 						iMaxResults=(int)GuD.r(maxResults);
 					}
@@ -54,17 +54,17 @@ namespace rqo240H
 					}
 				}
 				bool bExecute=true;
-				if (!Ro.bo(rowsNext) && !Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+				if (!TextHelper.IsEmpty(rowsNext) && !TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
 				{
 					bExecute=false;
 				}
 				else
 				{
-					if (!Ro.bo(rowsNext))
+					if (!TextHelper.IsEmpty(rowsNext))
 					{
 						throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.");
 					}
-					if (!Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+					if (!TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
 					{
 						throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.");
 					}
@@ -82,15 +82,15 @@ namespace rqo240H
 						string accountsreceivableid=rsMetaData.Wo("accountsreceivableid");
 						string dStartDate=lSy.y(rsMetaData.Wo("startdate"));
 						string dEndDate=lSy.y(rsMetaData.Wo("enddate"));
-						if (!Ro.bo(rsMetaData.Wo("starttxndate")))
+						if (!TextHelper.IsEmpty(rsMetaData.Wo("starttxndate")))
 						{
 							dStartDate=lSy.y(rsMetaData.Wo("starttxndate"));
 						}
-						if (!Ro.bo(rsMetaData.Wo("endtxndate")))
+						if (!TextHelper.IsEmpty(rsMetaData.Wo("endtxndate")))
 						{
 							dEndDate=lSy.y(rsMetaData.Wo("endtxndate"));
 						}
-					    if (!Ro.bo(rsMetaData.Wo("date")) && Ro.bo(dStartDate) && Ro.bo(dEndDate))
+					    if (!TextHelper.IsEmpty(rsMetaData.Wo("date")) && TextHelper.IsEmpty(dStartDate) && TextHelper.IsEmpty(dEndDate))
 					    {
 						    dStartDate = lSy.y(rsMetaData.Wo("date"));
 						    dEndDate   = lSy.y(rsMetaData.Wo("date"));
@@ -98,7 +98,7 @@ namespace rqo240H
 						string startModifiedDate=mr(rsMetaData,rsMetaData.Wo("startmodifieddate"));
 						string endModifiedDate=mr(rsMetaData,rsMetaData.Wo("endmodifieddate"));
 					    // Set include RetElements
-					    if (!Ro.bo(includeRetElements))
+					    if (!TextHelper.IsEmpty(includeRetElements))
 					    {
 						    rrMD4.Sk("IncludeRetElements="+includeRetElements);
 					    }
@@ -223,7 +223,7 @@ namespace rqo240H
 				if (caughtError!=null)
 				{
 					on(rsMetaData,rrMD4,connectionGuid);
-					throw new iG(Ro.qj(caughtError));
+					throw new iG(TextHelper.ErrorMessage(caughtError));
 				}
 			}   		
 		}

@@ -24,7 +24,7 @@ namespace rqo240H
 				string sFromModifiedDate=rsMetaData.Wo("");				
 				string maxResults=rsMetaData.Wo("maxresults");
 				string pageSize=rsMetaData.Wo("pagesize");
-				if (!Ro.bo(pageSize))
+				if (!TextHelper.IsEmpty(pageSize))
 				{
 					try
 					{
@@ -42,7 +42,7 @@ namespace rqo240H
 				}
 				if (iPageSize>0)
 				{
-					if (!Ro.bo(maxResults))
+					if (!TextHelper.IsEmpty(maxResults))
 					{
 						iMaxResults=(int)GuD.r(maxResults);
 					}
@@ -52,17 +52,17 @@ namespace rqo240H
 					}
 				}
 				bool bExecute=true;
-				if (!Ro.bo(rowsNext) && !Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+				if (!TextHelper.IsEmpty(rowsNext) && !TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
 				{
 					bExecute=false;
 				}
 				else
 				{
-					if (!Ro.bo(rowsNext))
+					if (!TextHelper.IsEmpty(rowsNext))
 					{
 						throw CodedErrors.F("500","Unable to retrieve next page of results from a closed connection.");
 					}
-					if (!Ro.bo(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
+					if (!TextHelper.IsEmpty(connectionGuid) && lSy.q.ContainsKey(connectionGuid))
 					{
 						throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.");
 					}
@@ -70,7 +70,7 @@ namespace rqo240H
 				bool includeJobs=GuD.b(rsMetaData.Wo("includeJobs"));
 				if (bExecute)
 				{
-					string tpmt=Ro.uo(rsMetaData.Wo("namematchtype"),"");
+					string tpmt=TextHelper.OrFallback(rsMetaData.Wo("namematchtype"),"");
 					lMS rrMD5=new lMS(rsMetaData);
 					// Set warning codes
 					rrMD5.Sk("WarningCodes=500");
@@ -78,7 +78,7 @@ namespace rqo240H
 					if (tpmt.Equals("EXACT"))
 					{
 						string entityFullName=rsMetaData.Wo("name");
-						if (Ro.bo(entityFullName))
+						if (TextHelper.IsEmpty(entityFullName))
 						{
 							throw CodedErrors.F("500","Please enter the {0} fullname to search for in QuickBooks.","Customer");
 						}
@@ -98,32 +98,32 @@ namespace rqo240H
 					// Set the Modified Qualifiers
 					rrMD4.M(12);
 					// Set include RetElements
-					if (!Ro.bo(includeRetElements))
+					if (!TextHelper.IsEmpty(includeRetElements))
 					{
 						rrMD4.Sk("IncludeRetElements="+includeRetElements);
 					}
 					string dStartDate=A(rsMetaData.Wo("startdate"));
 					string dEndDate=A(rsMetaData.Wo("enddate"));
-					if (!Ro.bo(rsMetaData.Wo("startmodifieddate")))
+					if (!TextHelper.IsEmpty(rsMetaData.Wo("startmodifieddate")))
 					{
 						dStartDate=A(rsMetaData.Wo("startmodifieddate"));
 					}
-					if (!Ro.bo(rsMetaData.Wo("endmodifieddate")))
+					if (!TextHelper.IsEmpty(rsMetaData.Wo("endmodifieddate")))
 					{
 						dEndDate=A(rsMetaData.Wo("endmodifieddate"));
 					}
 					string smint=rsMetaData.Wo("minbalance");
 					string smaxt=rsMetaData.Wo("maxbalance");
 					string stbt=rsMetaData.Wo("totalbalance");
-					if (!Ro.bo(stbt))
+					if (!TextHelper.IsEmpty(stbt))
 					{
 						rrMD4.Sk("TotalBalance="+stbt);
 					}
-					if (!Ro.bo(smaxt))
+					if (!TextHelper.IsEmpty(smaxt))
 					{
 						rrMD4.xE(smaxt);
 					}
-					if (!Ro.bo(smint))
+					if (!TextHelper.IsEmpty(smint))
 					{
 						rrMD4.xB(smint);
 					}
@@ -139,7 +139,7 @@ namespace rqo240H
 					this.ca(rsMetaData,rrMD4);
 					this.cB(rsMetaData,rrMD4);
 					b(rsMetaData,"CustomerQuery",null);
-					string outputItem=Ro.uo(rsMetaData.Wo("outputitem"),"entity");
+					string outputItem=TextHelper.OrFallback(rsMetaData.Wo("outputitem"),"entity");
 					int i=0;
 					while (i< rrMD4.K())
 					{
@@ -157,7 +157,7 @@ namespace rqo240H
 							i++;
 							continue;
 						}
-						if (outputItem.Equals("entity") || (outputItem.Equals("shipto") && Ro.gf(rrRow.Sk("ShipToAddressCount"))>0) || (outputItem.Equals("note") && Ro.gf(rrRow.Sk("AdditionalNotesCount"))>0) || (outputItem.Equals("contact") && Ro.gf(rrRow.Sk("ContactsRetCount"))>0))
+						if (outputItem.Equals("entity") || (outputItem.Equals("shipto") && TextHelper.ToInt(rrRow.Sk("ShipToAddressCount"))>0) || (outputItem.Equals("note") && TextHelper.ToInt(rrRow.Sk("AdditionalNotesCount"))>0) || (outputItem.Equals("contact") && TextHelper.ToInt(rrRow.Sk("ContactsRetCount"))>0))
 						{
 							iEnteredRows++;						
 							if (iMaxResults==iEnteredRows || rrMD4.M()==0)
@@ -212,13 +212,13 @@ namespace rqo240H
 									rrRow.Sk("EnforceMaxLength=False");
 									rrRow.SB(rrMD4.K(i));
 									rsMetaData.RestartRow(null);				
-							        string outputItem=Ro.uo(rsMetaData.Wo("outputitem"),"entity");
+							        string outputItem=TextHelper.OrFallback(rsMetaData.Wo("outputitem"),"entity");
 							        if (!rrRow.PO().Equals("") && includeJobs==false)
 							        {
 								        i++;
 								        continue;
 							        }				
-									if (outputItem.Equals("entity") || (outputItem.Equals("shipto") && Ro.gf(rrRow.Sk("ShipToAddressCount"))>0) || (outputItem.Equals("note") && Ro.gf(rrRow.Sk("AdditionalNotesCount"))>0) || (outputItem.Equals("contact") && Ro.gf(rrRow.Sk("ContactsRetCount"))>0))
+									if (outputItem.Equals("entity") || (outputItem.Equals("shipto") && TextHelper.ToInt(rrRow.Sk("ShipToAddressCount"))>0) || (outputItem.Equals("note") && TextHelper.ToInt(rrRow.Sk("AdditionalNotesCount"))>0) || (outputItem.Equals("contact") && TextHelper.ToInt(rrRow.Sk("ContactsRetCount"))>0))
 									{
 										iEnteredRows++;				
 										if (iMaxResults==iEnteredRows || rrMD4.M()==0)
@@ -261,7 +261,7 @@ namespace rqo240H
 				if (caughtError!=null)
 				{
 					on(rsMetaData,rrMD4,connectionGuid);
-					throw new iG(Ro.qj(caughtError));
+					throw new iG(TextHelper.ErrorMessage(caughtError));
 				}
 			}   		
 		}

@@ -6,15 +6,15 @@ namespace rqo240H
 		/// <summary>The value of a BillableStatus name (ignoring case); 0 when empty or unknown.</summary>
 		public static int Sn(string name)
 		{
-			if (Ro.uN(name, "Billable"))
+			if (TextHelper.EqualsIgnoreCase(name, "Billable"))
 			{
 				return 1;
 			}
-			if (Ro.uN(name, "NotBillable"))
+			if (TextHelper.EqualsIgnoreCase(name, "NotBillable"))
 			{
 				return 2;
 			}
-			if (Ro.uN(name, "HasBeenBilled"))
+			if (TextHelper.EqualsIgnoreCase(name, "HasBeenBilled"))
 			{
 				return 3;
 			}

@@ -28,17 +28,17 @@ namespace rqo240H {
             filePath = settings.Wo("");
             lineOptions = settings.Wo("");
 
-            hasFile = !Ro.bo(filePath);
+            hasFile = !TextHelper.IsEmpty(filePath);
 
             if (hasFile == false) {
                 filePath = settings.Wo("");
 
-                if (!(Ro.bo(filePath) && Ro.bo(lineOptions))) {
+                if (!(TextHelper.IsEmpty(filePath) && TextHelper.IsEmpty(lineOptions))) {
                     record = true;
                 }
             }
 
-            if (Ro.uN(currentFile, filePath) == false) {
+            if (TextHelper.EqualsIgnoreCase(currentFile, filePath) == false) {
                 currentFile = filePath;
                 workingLine = 0;
             }
@@ -59,12 +59,12 @@ namespace rqo240H {
             bool wantRequest = false;
             bool wantResponse = false;
 
-            string[] options = Ro.ta(lineOptions, ",");
+            string[] options = TextHelper.Split(lineOptions, ",");
 
             foreach (var option in options) {
-                if (Ro.uN(option, "requestlines")) {
+                if (TextHelper.EqualsIgnoreCase(option, "requestlines")) {
                     wantRequest = true;
-                } else if (Ro.uN(option, "responselines")) {
+                } else if (TextHelper.EqualsIgnoreCase(option, "responselines")) {
                     wantResponse = true;
                 }
             }
@@ -73,22 +73,22 @@ namespace rqo240H {
                 header.cP(" | ");
             }
 
-            if (wantRequest && Ro.bo(request) == false) {
+            if (wantRequest && TextHelper.IsEmpty(request) == false) {
                 firstLine += 2;
-                lineCount = Ro.ta(request, newLine).Length;
+                lineCount = TextHelper.Split(request, newLine).Length;
                 lastLine = firstLine + lineCount - 1;
                 header.cP("RequestLines=").cP(firstLine).cP(",").cP(lastLine);
-                body.cP(Ro.bn(request)).cP(newLine).cP(newLine);
+                body.cP(TextHelper.StubFileText(request)).cP(newLine).cP(newLine);
             } else {
                 header.cP("RequestLines=-1,-1");
             }
 
-            if (wantResponse && Ro.bo(response) == false) {
+            if (wantResponse && TextHelper.IsEmpty(response) == false) {
                 firstLine = lastLine + 2;
-                lineCount = Ro.ta(response, newLine).Length;
+                lineCount = TextHelper.Split(response, newLine).Length;
                 lastLine = firstLine + lineCount - 1;
                 header.cP(" | ").cP("ResponseLines=").cP(firstLine).cP(",").cP(lastLine);
-                body.cP(Ro.bn(response)).cP(newLine).cP(newLine);
+                body.cP(TextHelper.StubFileText(response)).cP(newLine).cP(newLine);
             } else {
                 header.cP(" | ").cP("ResponseLines=-1,-1");
             }
@@ -109,7 +109,7 @@ namespace rqo240H {
         public void V(string request) {
             string data = ReadStubFile();
 
-            fileLines = Ro.G(data, false, newLine, false);
+            fileLines = TextHelper.G(data, false, newLine, false);
 
             string expected = null;
 
@@ -128,7 +128,7 @@ namespace rqo240H {
                 responseData = CollectResponseLines();
             }
 
-            if (Ro.bo(expected) == false && Ro.bo(request) == false) {
+            if (TextHelper.IsEmpty(expected) == false && TextHelper.IsEmpty(request) == false) {
                 CompareXml(expected, request);
             }
         }
@@ -157,7 +157,7 @@ namespace rqo240H {
             try {
                 CompareElements(actualXml, expectedXml, false, false);
             } catch (OperationException ex) {
-                throw new OperationException("400", Ro.qj(ex) + " Lines: " + requestStart + "-" + responseStart + ".");
+                throw new OperationException("400", TextHelper.ErrorMessage(ex) + " Lines: " + requestStart + "-" + responseStart + ".");
             }
         }
 
@@ -166,11 +166,11 @@ namespace rqo240H {
                 throw new iG("The working line: " + workingLine + " is greater than file lines.");
             }
 
-            string[] fields = Ro.be(Ro.ta(lines[workingLine], "|"));
+            string[] fields = TextHelper.be(TextHelper.Split(lines[workingLine], "|"));
 
             foreach (var field in fields) {
-                if (Ro.D(field, "nextdata=", true)) {
-                    workingLine = Ro.um(Ro.ta(field, "=")[1], 0);
+                if (TextHelper.D(field, "nextdata=", true)) {
+                    workingLine = TextHelper.ToInt(TextHelper.Split(field, "=")[1], 0);
                     if (workingLine > 0)
                         --workingLine;
 
@@ -178,7 +178,7 @@ namespace rqo240H {
                 }
             }
 
-            if (Ro.bo(lines[workingLine])) {
+            if (TextHelper.IsEmpty(lines[workingLine])) {
                 workingLine = 0;
             }
 
@@ -198,14 +198,14 @@ namespace rqo240H {
                 if (lower.StartsWith("requestlines=")) {
                     text = lVc.p(text, 13);
                     if (text.IndexOf(",") > 0) {
-                        requestStart = Ro.gf(lVc.i(text, 0, text.IndexOf(",")).Trim());
-                        requestEnd = Ro.gf(lVc.p(text, text.IndexOf(",") + 1).Trim());
+                        requestStart = TextHelper.ToInt(lVc.i(text, 0, text.IndexOf(",")).Trim());
+                        requestEnd = TextHelper.ToInt(lVc.p(text, text.IndexOf(",") + 1).Trim());
                     }
                 } else if (lower.StartsWith("responselines=")) {
                     text = lVc.p(text, 14);
                     if (text.IndexOf(",") > 0) {
-                        responseStart = Ro.gf(lVc.i(text, 0, text.IndexOf(",")).Trim());
-                        responseEnd = Ro.gf(lVc.p(text, text.IndexOf(",") + 1).Trim());
+                        responseStart = TextHelper.ToInt(lVc.i(text, 0, text.IndexOf(",")).Trim());
+                        responseEnd = TextHelper.ToInt(lVc.p(text, text.IndexOf(",") + 1).Trim());
                     }
                 }
             }
@@ -271,9 +271,9 @@ namespace rqo240H {
         private int GetNextLineNumber() {
             string data = ReadStubFile();
 
-            return Ro.bo(data)
+            return TextHelper.IsEmpty(data)
                 ? 1
-                : Ro.ta(data, newLine).Length + 3;
+                : TextHelper.Split(data, newLine).Length + 3;
         }
 
         /**
@@ -319,10 +319,10 @@ namespace rqo240H {
                 string foundValue = null;
 
                 for (int k = 0; k < actual.G(); k++) {
-                    if (Ro.uN(name, actual.i(k)) && Ro.uN(prefix, actual.y(k))) {
+                    if (TextHelper.EqualsIgnoreCase(name, actual.i(k)) && TextHelper.EqualsIgnoreCase(prefix, actual.y(k))) {
                         foundName = actual.i(k);
                         foundPrefix = actual.y(k);
-                        foundValue = Ro.uN(name, "newMessageSetID") ? value : actual.x(k);
+                        foundValue = TextHelper.EqualsIgnoreCase(name, "newMessageSetID") ? value : actual.x(k);
 
                         break;
                     }
@@ -338,7 +338,7 @@ namespace rqo240H {
                 }
 
                 if ((strict && !prefix.Equals(foundPrefix)) ||
-                    (strict == false && !Ro.uN(prefix, foundPrefix))) {
+                    (strict == false && !TextHelper.EqualsIgnoreCase(prefix, foundPrefix))) {
 
                     throw new iG("Attribute prefixes do not match for element " + expected.D() + " attribute " + expected.i(i) + ". Expected prefix " + expected.y(i) + " but instead found " + actual.y(i) + ".");
                 }
@@ -361,11 +361,11 @@ namespace rqo240H {
                 expected.K(expectedPath + "/[" + (i + 1) + "]");
                 int actualCount = actual.s();
                 actual.K(actualPath + "/[" + (i + 1) + "]");
-                if (unordered && !Ro.uN(actual.D(), expected.D())) {
+                if (unordered && !TextHelper.EqualsIgnoreCase(actual.D(), expected.D())) {
                     bool found = false;
                     for (var k = 0; k < actualCount; k++) {
                         actual.K(actualPath + "/[" + (k + 1) + "]");
-                        if (Ro.uN(actual.D(), expected.D())) {
+                        if (TextHelper.EqualsIgnoreCase(actual.D(), expected.D())) {
                             found = true;
                             break;
                         }

@@ -31,14 +31,14 @@ private void UpdateSalesOrder(OperationContext request, GjD record)
     string billing, shipping, id;
     string customerName, customerId;
     bool isGreater;
-    isGreater = Ro.bo(request.Wo("includeretelements"));
+    isGreater = TextHelper.IsEmpty(request.Wo("includeretelements"));
     if (!isGreater)
     {
         record.Sk("IncludeRetElements=" + request.Wo("includeretelements") + ",SalesOrderLineRet,SalesOrderLineGroupRet");
     }
     id = request.Wo("id");
     // check for id
-    isGreater = !Ro.bo(id);
+    isGreater = !TextHelper.IsEmpty(id);
     if (!isGreater)
     {
         throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesOrder" });
@@ -61,13 +61,13 @@ private void UpdateSalesOrder(OperationContext request, GjD record)
     b(request, "SalesOrderQuery", record.HX());
     customerName = request.Wo("customername");
     customerId = request.Wo("customerid");
-    isGreater = Ro.bo(customerName) && Ro.bo(customerId);
+    isGreater = TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId);
     if (!isGreater)
     {
         r(request, "CustomerQuery", null);
         try
         {
-            isGreater = Ro.bo(customerName);
+            isGreater = TextHelper.IsEmpty(customerName);
             if (!isGreater)
             {
                 oV(request, customer, customerName);

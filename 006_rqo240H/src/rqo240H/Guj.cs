@@ -11,7 +11,7 @@ namespace rqo240H
             try
             {
                 string id = request.Wo("id");
-                if (!Ro.bo(id))
+                if (!TextHelper.IsEmpty(id))
                     UpdateSalesReceipt(request, record);
                 else
                 {
@@ -45,14 +45,14 @@ namespace rqo240H
             string billing, shipping, id;
             string customerName, customerId;
             bool isGreater;
-            isGreater = Ro.bo(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.Wo("includeretelements"));
             if (!isGreater)
             {
                 record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
             }
             id = request.Wo("id");
             // check for id
-            isGreater = !Ro.bo(id);
+            isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
                 throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "SalesReceipt" });
@@ -75,13 +75,13 @@ namespace rqo240H
             b(request, "SalesReceiptQuery", record.HX());
             customerName = request.Wo("customername");
             customerId = request.Wo("customerid");
-            isGreater = Ro.bo(customerName) && Ro.bo(customerId);
+            isGreater = TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId);
             if (!isGreater)
             {
                 r(request, "CustomerQuery", null);
                 try
                 {
-                    isGreater = Ro.bo(customerName);
+                    isGreater = TextHelper.IsEmpty(customerName);
                     if (!isGreater)
                     {
                         oV(request, customer, customerName);
@@ -89,7 +89,7 @@ namespace rqo240H
                     }
                     else
                     {
-                        isGreater = Ro.bo(customerId);
+                        isGreater = TextHelper.IsEmpty(customerId);
                         if (!isGreater)
                         {
                             oQ(request, customer, customerId);

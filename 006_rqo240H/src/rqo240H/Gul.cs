@@ -34,12 +34,12 @@ namespace rqo240H
         {
             string id = request.Wo("id");
             bool isGreater;
-            isGreater = Ro.bo(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.Wo("includeretelements"));
             if (!isGreater)
             {
                 record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
             }
-            isGreater = !Ro.bo(id);
+            isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
             {
                 throw CodedErrors.F("500", "Please enter the ID of the {0} you want to update.", new object[] { "StatementCharge" });

@@ -191,7 +191,7 @@ namespace rqo240H {
                 int lineIndex = i; 
                 if (Hg() == 1)
                 {
-                    if (Ro.bo(itmbhvr))
+                    if (TextHelper.IsEmpty(itmbhvr))
                     {
                         throw CodedErrors.F("500", "The {0} must be specified for " +
               "Update items.", new object[1] { "item_behavior" });
@@ -207,7 +207,7 @@ namespace rqo240H {
                     {
                         // Update and delete need a line id that matches one from the snapshot;
                         // otherwise the command fails.
-                        if (!Ro.bo(itmlnid))
+                        if (!TextHelper.IsEmpty(itmlnid))
                         {
                           updalineids = updalineids + itmlnid + ",";
                           int j = 0;
@@ -261,7 +261,7 @@ namespace rqo240H {
                     oRows.i();
                 }
 
-                if (!Ro.bo(itmnquty))
+                if (!TextHelper.IsEmpty(itmnquty))
                 {
                     // Quantities are formatted with 5 decimal places and money values with 2.
                     oRows.s(lineIndex, lSy.cT(itmnquty, 5));
@@ -323,7 +323,7 @@ namespace rqo240H {
                 // deleteabsentlines containing "invoicelineitems" removes every original line
                 // whose id was not named in the input. The check is a substring match on a comma
                 // list, so an id contained in a longer named id counts as present.
-                if(!Ro.bo(pi.Wo("deleteabsentlines"))){
+                if(!TextHelper.IsEmpty(pi.Wo("deleteabsentlines"))){
                   string deleteAbsentVal = pi.Wo("deleteabsentlines").ToLower();
                   if(deleteAbsentVal.Contains("invoicelineitems")){
                       for(int i = 0 ; i< itemlineids.Length ; i++ ){
@@ -385,7 +385,7 @@ namespace rqo240H {
           }
           // Date, time created and time modified are written only when they have a value, so empty
           // values are not output.
-          if ((setSize == 0  || oSet.Contains("TxnDate")) && !Ro.bo( oRows.aM()))
+          if ((setSize == 0  || oSet.Contains("TxnDate")) && !TextHelper.IsEmpty( oRows.aM()))
           {
             pi.SetValue("date", oRows.aM());
           }
@@ -394,11 +394,11 @@ namespace rqo240H {
             pi.SetValue("inventorysiteid", oRows.Sk("InventorySiteId"));
             pi.SetValue("inventorysite", oRows.Sk("InventorySiteName"));
           }
-          if ((setSize == 0  || oSet.Contains("TimeCreated")) && ! Ro.bo( oRows.Sk("TimeCreated")))
+          if ((setSize == 0  || oSet.Contains("TimeCreated")) && ! TextHelper.IsEmpty( oRows.Sk("TimeCreated")))
           {
             pi.SetValue("timecreated", oRows.Sk("TimeCreated"));
           }
-          if ((setSize == 0  || oSet.Contains("TimeModified")) && !Ro.bo( oRows.Sk("TimeModified")))
+          if ((setSize == 0  || oSet.Contains("TimeModified")) && !TextHelper.IsEmpty( oRows.Sk("TimeModified")))
           {
             pi.SetValue("timemodified", oRows.Sk("TimeModified"));
           }
@@ -413,7 +413,7 @@ namespace rqo240H {
           }
           // Line details are added as one aggregate only when IncludeLineItems is true and at
           // least one line exists.
-          if ((setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet")) && Ro.uE(pi.Wo("IncludeLineItems"), false) && oRows.O() > 0)
+          if ((setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet")) && TextHelper.uE(pi.Wo("IncludeLineItems"), false) && oRows.O() > 0)
           {
               pi.SetValue("ItemAggregate", this.cH(oRows.HX(), "InventoryAdjustmentLineRet"));
           }
@@ -438,19 +438,19 @@ namespace rqo240H {
             pi.SetValueAt("itemid", oRows.T(iter), index);
             pi.SetValueAt("itemname", oRows.V(iter), index);
             pi.SetValueAt("itemlineid", oRows.i(iter), index);
-            if (!Ro.bo(oRows.h(iter)))
+            if (!TextHelper.IsEmpty(oRows.h(iter)))
             {
               pi.SetValueAt("itemnewquantity", oRows.h(iter), index);
             }
-            if (!Ro.bo(oRows.y(iter)))
+            if (!TextHelper.IsEmpty(oRows.y(iter)))
             {
               pi.SetValueAt("itemnewvalue", oRows.y(iter), index);
             }
-            if (!Ro.bo(oRows.x(iter)))
+            if (!TextHelper.IsEmpty(oRows.x(iter)))
             {
               pi.SetValueAt("itemquantitydiff", oRows.x(iter), index);
             }
-            if (!Ro.bo(oRows.e(iter)))
+            if (!TextHelper.IsEmpty(oRows.e(iter)))
             {
               pi.SetValueAt("itemvaluediff", oRows.e(iter), index);
             }
@@ -490,7 +490,7 @@ namespace rqo240H {
               this.b(pi, null, oRows.HX());
 
               string v = pi.Wo("outputitem");
-              if (!Ro.bo(v) && v.Equals("lineitem")) {
+              if (!TextHelper.IsEmpty(v) && v.Equals("lineitem")) {
                 this.y(pi, oRows, true, nextRow, fieldSet);
               }
               else

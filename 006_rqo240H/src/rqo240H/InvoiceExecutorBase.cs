@@ -121,7 +121,7 @@ namespace rqo240H {
 				request.SetValueAt("itemamount", Amount(line.Q(), culture), n);
 			}
 			Lines(request, invoice.HX());
-			if (!Ro.bo(next)) {
+			if (!TextHelper.IsEmpty(next)) {
 				request.SetValue("rows@next", next);
 			}
 			request.EndRow();

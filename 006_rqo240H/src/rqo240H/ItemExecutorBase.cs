@@ -17,7 +17,7 @@ namespace rqo240H {
 		}
 
 		protected internal void T(OperationContext request, lZD item) {
-			if (!Ro.bo(request.Wo("isactive"))) {
+			if (!TextHelper.IsEmpty(request.Wo("isactive"))) {
 				item.SetIsActive(GuD.b(request.Wo("isactive")));
 			}
 			string description = request.Wo("description");
@@ -70,7 +70,7 @@ namespace rqo240H {
 			request.SetValue("isactive", item.GetIsActive() ? "true" : "false");
 			request.SetValue("type", item.GetItemType());
 			string salesOrPurchase = item.GetSalesOrPurchase();
-			if (!Ro.bo(salesOrPurchase)) {
+			if (!TextHelper.IsEmpty(salesOrPurchase)) {
 				request.SetValue("description", Element(salesOrPurchase, "Desc"));
 				request.SetValue("price", Element(salesOrPurchase, "Price"));
 				request.SetValue("accountname", Element(salesOrPurchase, "FullName"));
@@ -79,7 +79,7 @@ namespace rqo240H {
 				request.SetValue("price", item.GetSalesPrice());
 			}
 			Lines(request, item.HX());
-			if (!Ro.bo(next)) {
+			if (!TextHelper.IsEmpty(next)) {
 				request.SetValue("rows@next", next);
 			}
 			request.EndRow();

@@ -27,17 +27,17 @@ namespace rqo240H {
 			for (int i = 0; i < LineCount(context, "itemname", "item_behavior"); i++) {
 				int line = LineAt(context, "item_behavior", "itemlineid", i, receipt.i(), receipt.iJ, receipt.z, receipt.N, receipt.RC);
 				if (line < 0) continue;
-				if (!Ro.bo(context.GetInputAt("itemname", i))) receipt.RK(line, context.GetInputAt("itemname", i));
-				if (!Ro.bo(context.GetInputAt("itemquantity", i))) receipt.Bo(line, context.GetInputAt("itemquantity", i));
-				if (!Ro.bo(context.GetInputAt("itemamount", i))) receipt.F(line, lSy.cT(context.GetInputAt("itemamount", i), 2));
-				if (!Ro.bo(context.GetInputAt("itemdescription", i))) receipt.RG(line, context.GetInputAt("itemdescription", i));
+				if (!TextHelper.IsEmpty(context.GetInputAt("itemname", i))) receipt.RK(line, context.GetInputAt("itemname", i));
+				if (!TextHelper.IsEmpty(context.GetInputAt("itemquantity", i))) receipt.Bo(line, context.GetInputAt("itemquantity", i));
+				if (!TextHelper.IsEmpty(context.GetInputAt("itemamount", i))) receipt.F(line, lSy.cT(context.GetInputAt("itemamount", i), 2));
+				if (!TextHelper.IsEmpty(context.GetInputAt("itemdescription", i))) receipt.RG(line, context.GetInputAt("itemdescription", i));
 			}
 			for (int i = 0; i < LineCount(context, "expenseaccount", "expensebehavior"); i++) {
 				int line = LineAt(context, "expensebehavior", "expenselineid", i, receipt.C(), receipt.s, receipt.C, receipt.T, receipt.Q);
 				if (line < 0) continue;
-				if (!Ro.bo(context.GetInputAt("expenseaccount", i))) receipt.e(line, context.GetInputAt("expenseaccount", i));
-				if (!Ro.bo(context.GetInputAt("expenseamount", i))) receipt.x(line, lSy.cT(context.GetInputAt("expenseamount", i), 2));
-				if (!Ro.bo(context.GetInputAt("expensememo", i))) receipt.A(line, context.GetInputAt("expensememo", i));
+				if (!TextHelper.IsEmpty(context.GetInputAt("expenseaccount", i))) receipt.e(line, context.GetInputAt("expenseaccount", i));
+				if (!TextHelper.IsEmpty(context.GetInputAt("expenseamount", i))) receipt.x(line, lSy.cT(context.GetInputAt("expenseamount", i), 2));
+				if (!TextHelper.IsEmpty(context.GetInputAt("expensememo", i))) receipt.A(line, context.GetInputAt("expensememo", i));
 			}
 		}
 
@@ -78,7 +78,7 @@ namespace rqo240H {
 			}
 			for (int i = 0; i < count; i++) {
 				string name = context.GetInputAt("customfield_name", i);
-				if (!Ro.bo(name)) {
+				if (!TextHelper.IsEmpty(name)) {
 					string value = context.GetInputAt("customfield_value", i);
 					receipt.Be(name, value == null ? "" : value);
 					changed = true;

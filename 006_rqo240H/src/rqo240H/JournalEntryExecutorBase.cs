@@ -94,16 +94,16 @@ namespace rqo240H
 		
 			// Check the amount of the firstdebitXXX and firstcreditXXX.
 			bool behave;
-			bool noLine = Ro.bo(paramExecuteInfo.Wo("firstcreditaccount")) &&
-						 Ro.bo(paramExecuteInfo.Wo("firstcreditamount")) &&
-						 Ro.bo(paramExecuteInfo.Wo("firstcreditmemo")) &&
-						 Ro.bo(paramExecuteInfo.Wo("firstcreditentityname")) &&
-						 Ro.bo(paramExecuteInfo.Wo("firstcreditentityid")) &&
-						 Ro.bo(paramExecuteInfo.Wo("firstdebitentityid")) &&
-						 Ro.bo(paramExecuteInfo.Wo("firstdebitaccount")) &&
-						 Ro.bo(paramExecuteInfo.Wo("firstdebitamount")) &&
-						 Ro.bo(paramExecuteInfo.Wo("firstdebitmemo")) &&
-						 Ro.bo(paramExecuteInfo.Wo("firstdebitentityname"));
+			bool noLine = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditaccount")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditamount")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditmemo")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditentityname")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditentityid")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitentityid")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitaccount")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitamount")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitmemo")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitentityname"));
 			behave = paramExecuteInfo.InputCount("linebehavior") <= 0 || noLine;
 			if (!behave) 
 			{
@@ -136,34 +136,34 @@ namespace rqo240H
 			            }
 			        }
 			        // the first added
-					behave = !Ro.bo(paramExecuteInfo.Wo("lineaccount")) && (addedRowIdx > -1);
+					behave = !TextHelper.IsEmpty(paramExecuteInfo.Wo("lineaccount")) && (addedRowIdx > -1);
 					if (behave) 
 					{
 						paramObject.b(addedRowIdx,paramExecuteInfo.Wo("lineaccount"));
 					}
-					behave = !Ro.bo(paramExecuteInfo.Wo("lineamount")) && (addedRowIdx > -1);
+					behave = !TextHelper.IsEmpty(paramExecuteInfo.Wo("lineamount")) && (addedRowIdx > -1);
 					if (behave) 
 					{
 						paramObject.p(addedRowIdx,cT(paramExecuteInfo.Wo("lineamount"),2));
 					}
-					behave = !Ro.bo(paramExecuteInfo.Wo("linememo")) && (addedRowIdx > -1);
+					behave = !TextHelper.IsEmpty(paramExecuteInfo.Wo("linememo")) && (addedRowIdx > -1);
 					if (behave) 
 					{				
 						paramObject.u(addedRowIdx,paramExecuteInfo.Wo("linememo"));
 					}
 
 			        // the first deleted
-					behave = !Ro.bo(paramExecuteInfo.Wo("firstdebitaccount")) && (deletedRowIdx > -1);
+					behave = !TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitaccount")) && (deletedRowIdx > -1);
 					if (behave) 
 					{
 						paramObject.b(deletedRowIdx,paramExecuteInfo.Wo("firstdebitaccount"));
 					}
-					behave = !Ro.bo(paramExecuteInfo.Wo("firstdebitamount")) && (deletedRowIdx > -1);
+					behave = !TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitamount")) && (deletedRowIdx > -1);
 					if (behave) 
 					{
 						paramObject.p(deletedRowIdx,cT(paramExecuteInfo.Wo("firstdebitamount"),2));
 					}
-					behave = !Ro.bo(paramExecuteInfo.Wo("firstdebitmemo")) && (deletedRowIdx > -1);
+					behave = !TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitmemo")) && (deletedRowIdx > -1);
 					if (behave) 
 					{				
 						paramObject.u(deletedRowIdx,paramExecuteInfo.Wo("firstdebitmemo"));
@@ -185,7 +185,7 @@ namespace rqo240H
 						if (linebehavior.ToUpper().Equals("ADD")) 
 						{ 
 					    	String linetype = paramExecuteInfo.GetInputAt("linetype",i);
-							behave = Ro.bo(linetype);
+							behave = TextHelper.IsEmpty(linetype);
 							if (behave)
 							{ 
 								throw CodedErrors.F("500","The linetype must be specified to add line items.");
@@ -195,7 +195,7 @@ namespace rqo240H
 						else 
 						{ 
 							String lineid = paramExecuteInfo.GetInputAt("lineid",i);
-							behave = Ro.bo(lineid);
+							behave = TextHelper.IsEmpty(lineid);
 							if (behave) 
 							{ 
 								throw CodedErrors.F("500","The {0} must be specified for update or delete line items.","lineid");
@@ -233,52 +233,52 @@ namespace rqo240H
 						paramObject.A();
 						paramObject.D(0,1); // linetype
 						paramObject.D(1,0); // linetype
-						behave = Ro.bo(paramExecuteInfo.Wo("firstcreditaccount"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditaccount"));
 						if (!behave) 
 						{
 							paramObject.b(0,paramExecuteInfo.Wo("firstcreditaccount"));
 						}
-						behave = Ro.bo(paramExecuteInfo.Wo("firstcreditmemo"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditmemo"));
 						if (!behave) 
 						{				
 							paramObject.u(0,paramExecuteInfo.Wo("firstcreditmemo"));
 						}
-						behave = Ro.bo(paramExecuteInfo.Wo("firstcreditentityid"));				
+						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditentityid"));				
 						if (!behave) 
 						{								
 							paramObject.i(0,paramExecuteInfo.Wo("firstcreditentityid"));
 						}
-						behave = Ro.bo(paramExecuteInfo.Wo("firstcreditentityname"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditentityname"));
 						if (!behave) 
 						{				
 							paramObject.N(0,paramExecuteInfo.Wo("firstcreditentityname"));
 						}
-						behave = Ro.bo(paramExecuteInfo.Wo("firstcreditamount"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditamount"));
 						if (!behave) 
 						{
 							paramObject.p(0,cT(paramExecuteInfo.Wo("firstcreditamount"),2));
 						}
-						behave = Ro.bo(paramExecuteInfo.Wo("firstdebitaccount"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitaccount"));
 						if (!behave) 
 						{
 							paramObject.b(1,paramExecuteInfo.Wo("firstdebitaccount"));
 						}
-						behave = Ro.bo(paramExecuteInfo.Wo("firstdebitmemo"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitmemo"));
 						if (!behave) 
 						{				
 							paramObject.u(1,paramExecuteInfo.Wo("firstdebitmemo"));
 						}
-						behave = Ro.bo(paramExecuteInfo.Wo("firstdebitentityid"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitentityid"));
 						if (!behave) 
 						{
 							paramObject.i(1,paramExecuteInfo.Wo("firstdebitentityid"));
 						}
-						behave = Ro.bo(paramExecuteInfo.Wo("firstdebitentityname"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitentityname"));
 						if (!behave) 
 						{			
 							paramObject.N(1,paramExecuteInfo.Wo("firstdebitentityname"));
 						}
-						behave = Ro.bo(paramExecuteInfo.Wo("firstdebitamount"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitamount"));
 						if (!behave) 
 						{
 							paramObject.p(1,cT(paramExecuteInfo.Wo("firstdebitamount"),2));
@@ -301,13 +301,13 @@ namespace rqo240H
 						for (int i = 0; i < rowSize; i++) 
 						{
 							String linetype = paramExecuteInfo.GetInputAt("linetype",i);
-							behave = Ro.bo(linetype);
+							behave = TextHelper.IsEmpty(linetype);
 							if (behave) 
 							{ 
 								throw CodedErrors.F("500","The linetype must be specified to add line items.");
 							}
 							rowIndexArray[itemLineCounter++] = i;
-							behave = !Ro.bo(paramExecuteInfo.GetInputAt("lineaccount",i)) || !Ro.bo(paramExecuteInfo.GetInputAt("lineaccountid",i));
+							behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInputAt("lineaccount",i)) || !TextHelper.IsEmpty(paramExecuteInfo.GetInputAt("lineaccountid",i));
 							if (!behave) 
 							{
 								throw CodedErrors.F("500","Either the lineaccount or the lineaccountid must be provided.");
@@ -322,7 +322,7 @@ namespace rqo240H
 			
 				String lineaccount = paramExecuteInfo.GetInputAt("lineaccount",rowIndexArray[i]);
 				int optype = 0;
-				if (!Ro.bo(paramExecuteInfo.GetInputAt("linetype",rowIndexArray[i]))) 
+				if (!TextHelper.IsEmpty(paramExecuteInfo.GetInputAt("linetype",rowIndexArray[i]))) 
 				{
 					String rowLinetype = paramExecuteInfo.GetInputAt("linetype",rowIndexArray[i]);
 					if (rowLinetype.ToLower().Equals("debit")) 
@@ -366,7 +366,7 @@ namespace rqo240H
 					}
 					else 
 					{ 
-						behave = Ro.bo(lineid);
+						behave = TextHelper.IsEmpty(lineid);
 						if (!behave) 
 						{ 
 							for(int searchIndex = 0; searchIndex < oringinalLineIDs.Length; searchIndex++) 
@@ -399,15 +399,15 @@ namespace rqo240H
 						paramObject.A();
 					}
 				}
-				behave = Ro.bo(lineaccount);
+				behave = TextHelper.IsEmpty(lineaccount);
 				if (!behave)		{ paramObject.b(lineItemIdx,lineaccount); }
-				behave = Ro.bo(lineaccountid);
+				behave = TextHelper.IsEmpty(lineaccountid);
 				if (!behave)		{ paramObject.V(lineItemIdx,lineaccountid); }
 				behave = !w(linememo);
 				if (!behave)		{ paramObject.u(lineItemIdx,linememo); }
-				behave = Ro.bo(lineamount);
+				behave = TextHelper.IsEmpty(lineamount);
 				if (!behave)		{ paramObject.p(lineItemIdx,cT(lineamount,2)); }
-				behave = Ro.bo(linestatus);
+				behave = TextHelper.IsEmpty(linestatus);
 				if (!behave)		{ paramObject.s(lineItemIdx,GoV.Sn(linestatus)); }
 				behave = !w(lineentityname);
 				if (!behave)		{ paramObject.N(lineItemIdx,lineentityname); }
@@ -449,7 +449,7 @@ namespace rqo240H
 			for (int i = 0; i < rowSize; i++)
 			{
 				String customFieldName	= paramExecuteInfo.GetInputAt("customfield_name",i);
-				if (!(Ro.bo(customFieldName))) 
+				if (!(TextHelper.IsEmpty(customFieldName))) 
 				{ 
 					String customFieldValue = paramExecuteInfo.GetInputAt("customfield_value",i);
 					customFieldValue = (customFieldValue == null) ? "" : customFieldValue;
@@ -482,7 +482,7 @@ namespace rqo240H
             // add a pseudo row for header info.
 			b(paramExecuteInfo,null,paramResponse.HX());			
 			String outputItem = paramExecuteInfo.Wo("outputitem");
-			if (Ro.bo(outputItem) || (!outputItem.Equals("lineitem")))
+			if (TextHelper.IsEmpty(outputItem) || (!outputItem.Equals("lineitem")))
 			{			
 				// fill a session.
 				fillHeaderAttribute(paramExecuteInfo, paramResponse, paramSelectCols);				
@@ -569,15 +569,15 @@ namespace rqo240H
 		    	paramExecuteInfo.SetValue("creditlinecount",creditLineCount+"");
 		    	paramExecuteInfo.SetValue("debitlinecount",debitLineCount+"");
 		    }
-		    if ((isSelectAll || paramSelectCols.Contains("TxnDate")) && !Ro.bo(paramResponse.V()))
+		    if ((isSelectAll || paramSelectCols.Contains("TxnDate")) && !TextHelper.IsEmpty(paramResponse.V()))
 		    {
 		       paramExecuteInfo.SetValue("date",paramResponse.V());
 		    }
-		    if ((isSelectAll || paramSelectCols.Contains("TimeCreated")) && !Ro.bo(paramResponse.Sk("TimeCreated")))
+		    if ((isSelectAll || paramSelectCols.Contains("TimeCreated")) && !TextHelper.IsEmpty(paramResponse.Sk("TimeCreated")))
 		    {
 		       paramExecuteInfo.SetValue("timecreated",paramResponse.Sk("TimeCreated"));
 		    }
-		    if ((isSelectAll || paramSelectCols.Contains("TimeModified")) && !Ro.bo(paramResponse.Sk("TimeModified")))
+		    if ((isSelectAll || paramSelectCols.Contains("TimeModified")) && !TextHelper.IsEmpty(paramResponse.Sk("TimeModified")))
 		    {
 		       paramExecuteInfo.SetValue("timemodified",paramResponse.Sk("TimeModified"));
 		    }
@@ -604,7 +604,7 @@ namespace rqo240H
 				if (paramResponse.w(i) == 0 && isFirstRowValid) 
 				{
 				    paramExecuteInfo.SetValue("firstdebitaccount",paramResponse.l(i));
-				    if (!Ro.bo(paramResponse.r(i))) 
+				    if (!TextHelper.IsEmpty(paramResponse.r(i))) 
 				    { 
 				        paramExecuteInfo.SetValue("firstdebitamount",paramResponse.r(i));
 				    }
@@ -616,7 +616,7 @@ namespace rqo240H
 				else if (paramResponse.w(i) == 1 && isSecondRowValid) 
 				{
 				    paramExecuteInfo.SetValue("firstcreditaccount",paramResponse.l(i));
-				    if (!Ro.bo(paramResponse.r(i))) 
+				    if (!TextHelper.IsEmpty(paramResponse.r(i))) 
 				    { 
 				        paramExecuteInfo.SetValue("firstcreditamount",paramResponse.r(i));
 				    }
@@ -630,7 +630,7 @@ namespace rqo240H
 				paramExecuteInfo.SetValueAt("lineentityname",paramResponse.s(i),lineItemIndex);
 				paramExecuteInfo.SetValueAt("lineentityid",paramResponse.N(i),lineItemIndex);
 				paramExecuteInfo.SetValueAt("linememo",paramResponse.z(i),lineItemIndex);
-				if (!Ro.bo(paramResponse.r(i))) 
+				if (!TextHelper.IsEmpty(paramResponse.r(i))) 
 				{ 
     				paramExecuteInfo.SetValueAt("lineamount",paramResponse.r(i),lineItemIndex);
     			}

@@ -28,7 +28,7 @@ namespace rqo240H
 			string aggregateType = "Query";
 			// A file is read only when rawxml is empty; streaming overrides both. Batch responses
 			// accept every warning code.
-			if ((Ro.bo(rawResponce) && !Ro.bo(file)) || q)
+			if ((TextHelper.IsEmpty(rawResponce) && !TextHelper.IsEmpty(file)) || q)
 			{
 				rawResponce = ReadRequest(command, file, q);
 				aggregateType = "Batch";
@@ -38,7 +38,7 @@ namespace rqo240H
 			{
 				r(command, qbResult.M() + "Query", rawResponce);
 				ExecuteRequest(command, qbResult, rawResponce);
-				G(command, qbResult, Ro.uE(command.Wo("OutputRawResponse"), false), aggregateType);
+				G(command, qbResult, TextHelper.uE(command.Wo("OutputRawResponse"), false), aggregateType);
 				return true;
 			}
 			return false;
@@ -78,7 +78,7 @@ namespace rqo240H
 			for (int i = 0; i < propCount; i++)
 			{
 				String currProp = command.GetInputAt("property", i);
-				String currPropVal = Ro.bm(command.GetInputAt("propertyvalue", i));
+				String currPropVal = TextHelper.bm(command.GetInputAt("propertyvalue", i));
 				//#region PropertyType
 				if (i < propTypeCount)
 				{
@@ -89,7 +89,7 @@ namespace rqo240H
 				if (Hg() == 0)
 				{
 					//#region Add
-					if (Ro.bo(currPropVal))
+					if (TextHelper.IsEmpty(currPropVal))
 					{
 						continue;
 					}
@@ -130,7 +130,7 @@ namespace rqo240H
 					}
 				}
 				//#endregion
-				string[] propParts = Ro.ta(currProp, "_");
+				string[] propParts = TextHelper.Split(currProp, "_");
 				AddNode(xmlRoot, propParts, 0, currPropVal);
 
 			}
@@ -147,7 +147,7 @@ namespace rqo240H
 			if (proptype.ToUpper().Equals("DATE"))
 			{
 				//already formatted as yyyy-MM-dd when non-empty with dashes at positions 4 and 7
-				if (!Ro.bo(val) && !(val.Length == 10 && val.IndexOf('-') == 4 && val.LastIndexOf('-') == 7))
+				if (!TextHelper.IsEmpty(val) && !(val.Length == 10 && val.IndexOf('-') == 4 && val.LastIndexOf('-') == 7))
 				{
 					//#region Fix the date
 					try
@@ -170,7 +170,7 @@ namespace rqo240H
 				{
 					if (proptype.ToUpper().Equals("BOOLEAN"))
 					{
-						if (Ro.uE(val, false))
+						if (TextHelper.uE(val, false))
 						{
 							val = "true";
 						}
@@ -377,7 +377,7 @@ namespace rqo240H
 			{
 				// Batch responses are streamed row by row by the lqS handler. Other responses emit
 				// one row per non-empty aggregate.
-				if (!Ro.bo(aggregateType) && aggregateType.Equals("Batch"))
+				if (!TextHelper.IsEmpty(aggregateType) && aggregateType.Equals("Batch"))
 				{
 					Tul responseNode = new Tul();
 					responseNode.G(false);
@@ -391,7 +391,7 @@ namespace rqo240H
 					responseNode.WG("CacheContent=true");
 					for (int i = 0; i < qbResult.b(); i++)
 					{
-						if (!Ro.bo(qbResult.u(i)))
+						if (!TextHelper.IsEmpty(qbResult.u(i)))
 						{
 							//#region Write aggregates
 							responseNode.WT(qbResult.u(i));
@@ -411,7 +411,7 @@ namespace rqo240H
 		private static string ReadRequest(OperationContext com, string file, bool stream)
 		{
 			string requestXml = "";
-			if (!Ro.bo(file))
+			if (!TextHelper.IsEmpty(file))
 			{
 				requestXml = Woi.K(com, file, 2);
 			}
@@ -420,9 +420,9 @@ namespace rqo240H
 				ljh tmpStream = (ljh)com.GetObject("stream:Content");
 				requestXml = Woi.h(tmpStream, null);
 			}
-			if (!Ro.bo(com.Wo("continueOnError")))
+			if (!TextHelper.IsEmpty(com.Wo("continueOnError")))
 			{
-				bool continueOnError = Ro.uE(com.Wo("continueOnError"), true);
+				bool continueOnError = TextHelper.uE(com.Wo("continueOnError"), true);
 				int starterIdx = requestXml.IndexOf("<QBXMLMsgsRq");
 				//#region Find default onError of request
 				int defIdx = requestXml.IndexOf("onError=");

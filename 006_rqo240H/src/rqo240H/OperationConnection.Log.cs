@@ -5,7 +5,7 @@ namespace rqo240H
 		/// <summary>The log of this connection.</summary>
 		public TV GetLog()
 		{
-			return new TV(GetSetting("Logfile"), Ro.um(GetSetting("Verbosity"), 1));
+			return new TV(GetSetting("Logfile"), TextHelper.ToInt(GetSetting("Verbosity"), 1));
 		}
 	}
 }

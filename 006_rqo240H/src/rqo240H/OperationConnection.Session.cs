@@ -31,13 +31,13 @@ namespace rqo240H
 		public void CheckPermission(Pl permission, string operation)
 		{
 			string allowed = GetSetting("ProviderPermissions");
-			if (Ro.bo(allowed) || Ro.uN(allowed.Trim(), "All"))
+			if (TextHelper.IsEmpty(allowed) || TextHelper.EqualsIgnoreCase(allowed.Trim(), "All"))
 			{
 				return;
 			}
 			foreach (string name in allowed.Split(','))
 			{
-				if (Ro.uN(name.Trim(), permission.ToString()))
+				if (TextHelper.EqualsIgnoreCase(name.Trim(), permission.ToString()))
 				{
 					return;
 				}
@@ -52,7 +52,7 @@ namespace rqo240H
 		public static void e(AttributeBag attributes, OperationConnection connection)
 		{
 			string other = connection.GetSetting("Other");
-			if (Ro.bo(other))
+			if (TextHelper.IsEmpty(other))
 			{
 				return;
 			}

@@ -52,7 +52,7 @@ namespace rqo240H
         }
         // isactive is applied only when it has a value, so an empty cell leaves the flag unset
         // rather than false.
-        if (!Ro.bo(row.Wo("isactive")))
+        if (!TextHelper.IsEmpty(row.Wo("isactive")))
         {
           priceLevel.K(GuD.b(row.Wo("isactive")));
         }
@@ -163,11 +163,11 @@ namespace rqo240H
           priceLevel.s(num2, text2);
         }
         // Empty price cells are skipped, so they never overwrite a stored price with nothing.
-        if (!Ro.bo(text3))
+        if (!TextHelper.IsEmpty(text3))
         {
           priceLevel.M(num2, lSy.cT(text3, 5));
         }
-        if (!Ro.bo(text4))
+        if (!TextHelper.IsEmpty(text4))
         {
           priceLevel.w(num2, lSy.cT(text4, 5));
         }
@@ -188,7 +188,7 @@ namespace rqo240H
     {
       this.b(row, null, priceLevel.HX());
       string text2 = row.Wo("outputitem");
-      if (!Ro.bo(text2) && text2.Equals("lineitem"))
+      if (!TextHelper.IsEmpty(text2) && text2.Equals("lineitem"))
       {
         if (priceLevel.Q() > 0)
         {
@@ -228,7 +228,7 @@ namespace rqo240H
       }
       // When the list is empty the percentage is written even if it is blank. When the list names
       // it, it is written only if it is non-empty.
-      if (num == 0 || (columns.Contains("PriceLevelFixedPercentage") && !Ro.bo(priceLevel.s())))
+      if (num == 0 || (columns.Contains("PriceLevelFixedPercentage") && !TextHelper.IsEmpty(priceLevel.s())))
       {
         row.SetValue("pricelevelfixedpercentage", priceLevel.s());
       }
@@ -240,11 +240,11 @@ namespace rqo240H
       {
         row.SetValue("pricelevelperitemret_currencyref_listid", priceLevel.Sk("CurrencyId"));
       }
-      if (!Ro.bo(priceLevel.Sk("TimeCreated")))
+      if (!TextHelper.IsEmpty(priceLevel.Sk("TimeCreated")))
       {
         row.SetValue("timecreated", priceLevel.Sk("TimeCreated"));
       }
-      if (!Ro.bo(priceLevel.Sk("TimeModified")))
+      if (!TextHelper.IsEmpty(priceLevel.Sk("TimeModified")))
       {
         row.SetValue("timemodified", priceLevel.Sk("TimeModified"));
       }
@@ -283,7 +283,7 @@ namespace rqo240H
         row.SetValueAt("pricelevelperitemret_itemref_listId", priceLevel.V(i), num);
         row.SetValueAt("pricelevelperitemret_itemref_fullname", priceLevel.C(i), num);
         // An empty custom price is not written, but the percent is always copied.
-        if (!Ro.bo(priceLevel.A(i)))
+        if (!TextHelper.IsEmpty(priceLevel.A(i)))
         {
           row.SetValueAt("pricelevelperitemret_customprice", priceLevel.A(i), num);
         }

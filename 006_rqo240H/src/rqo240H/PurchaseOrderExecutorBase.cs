@@ -65,7 +65,7 @@ namespace rqo240H {
 			}
 			for (int i = 0; i < count; i++) {
 				string name = context.GetInputAt("customfield_name", i);
-				if (!Ro.bo(name)) {
+				if (!TextHelper.IsEmpty(name)) {
 					string value = context.GetInputAt("customfield_value", i);
 					order.SetCustomField(name, value == null ? "" : value);
 					changed = true;

@@ -153,7 +153,7 @@ namespace rqo240H {
                 // line.
                 int index = i;
                 if (Hg() == 1) {
-                    if (Ro.bo(behavior)) {
+                    if (TextHelper.IsEmpty(behavior)) {
                         throw CodedErrors.F("500", "The {0} must be specified for Update items.", new object[] {
                             "item_behavior"
                         });
@@ -164,7 +164,7 @@ namespace rqo240H {
                         index = deposit.y();
                         deposit.h();
                     } else {
-                        if (!Ro.bo(lineId)) {
+                        if (!TextHelper.IsEmpty(lineId)) {
                             // Every id named by an update or delete is remembered, so
                             // deleteabsentlines skips it.
                             updatedLineIds = updatedLineIds + lineId + ",";
@@ -207,19 +207,19 @@ namespace rqo240H {
                 }
                 // Empty per-line inputs are skipped, so an update keeps the line's current values
                 // for those fields.
-                if (!Ro.bo(account)) {
+                if (!TextHelper.IsEmpty(account)) {
                     deposit.G(index, account);
                 }
-                if (!Ro.bo(accountId)) {
+                if (!TextHelper.IsEmpty(accountId)) {
                     deposit.K(index, accountId);
                 }
-                if (!Ro.bo(amount)) {
+                if (!TextHelper.IsEmpty(amount)) {
                     deposit.s(index, lSy.cT(amount, 2));
                 }
-                if (!Ro.bo(entityName)) {
+                if (!TextHelper.IsEmpty(entityName)) {
                     deposit.u(index, entityName);
                 }
-                if (!Ro.bo(entityId)) {
+                if (!TextHelper.IsEmpty(entityId)) {
                     deposit.l(index, entityId);
                 }
                 if (this.w(checkNumber)) {
@@ -249,7 +249,7 @@ namespace rqo240H {
             }
             // With deleteabsentlines containing depositlineitems, every earlier line not named in
             // this request is removed.
-            if (Hg() == 1 && !Ro.bo(request.Wo("deleteabsentlines"))) {
+            if (Hg() == 1 && !TextHelper.IsEmpty(request.Wo("deleteabsentlines"))) {
                 string deleteAbsentLines = request.Wo("deleteabsentlines").ToLower();
                 if (deleteAbsentLines.Contains("depositlineitems")) {
                     for (int i = 0; i < existingLineIds.Length; i++) {
@@ -289,7 +289,7 @@ namespace rqo240H {
         protected internal void OutputDeposit(OperationContext request, lKK deposit, string rowsNext, lTq<string> elements) {
             b(request, null, deposit.HX());
             string outputItem = request.Wo("outputitem");
-            if (Ro.bo(outputItem) || !outputItem.Equals("lineitem")) {
+            if (TextHelper.IsEmpty(outputItem) || !outputItem.Equals("lineitem")) {
                 WriteDepositFields(request, deposit, elements);
                 this.WriteLineItems(request, deposit, false, rowsNext, elements);
                 WriteRecord(request, deposit.HX());
@@ -305,7 +305,7 @@ namespace rqo240H {
             if (elements.i() == 0 || elements.Contains("CashBackInfoRet")) {
                 request.SetValue("cashbackaccount", deposit.G());
                 request.SetValue("cashbackaccountid", deposit.l());
-                if (!Ro.bo(deposit.u())) {
+                if (!TextHelper.IsEmpty(deposit.u())) {
                     request.SetValue("cashbackamount", deposit.u());
                 }
                 request.SetValue("cashbackid", deposit.T());
@@ -327,29 +327,29 @@ namespace rqo240H {
             }
             // The && binds before the ||, so with no element filter totaldeposit is written even
             // when empty. Only the filtered case checks for a value.
-            if (elements.i() == 0 || elements.Contains("DepositTotal") && !Ro.bo(deposit.M())) {
+            if (elements.i() == 0 || elements.Contains("DepositTotal") && !TextHelper.IsEmpty(deposit.M())) {
                 request.SetValue("totaldeposit", deposit.M());
             }
             if (elements.i() == 0 || elements.Contains("TxnNumber")) {
                 request.SetValue("txnnumber", deposit.Sk("TransactionNumber"));
             }
-            if (elements.i() == 0 || elements.Contains("ExchangeRate") && !Ro.bo(deposit.Sk("ExchangeRate"))) {
+            if (elements.i() == 0 || elements.Contains("ExchangeRate") && !TextHelper.IsEmpty(deposit.Sk("ExchangeRate"))) {
                 request.SetValue("exchangerate", deposit.Sk("ExchangeRate") ?? "");
             }
             if (elements.i() == 0 || elements.Contains("DepositLineRet")) {
                 request.SetValue("itemcount", string.Concat(deposit.y()));
             }
-            if ((elements.i() == 0 || elements.Contains("TxnDate")) && !Ro.bo(deposit.K())) {
+            if ((elements.i() == 0 || elements.Contains("TxnDate")) && !TextHelper.IsEmpty(deposit.K())) {
                 request.SetValue("date", deposit.K());
             }
-            if ((elements.i() == 0 || elements.Contains("TimeCreated")) && !Ro.bo(deposit.Sk("TimeCreated"))) {
+            if ((elements.i() == 0 || elements.Contains("TimeCreated")) && !TextHelper.IsEmpty(deposit.Sk("TimeCreated"))) {
                 request.SetValue("timecreated", deposit.Sk("TimeCreated"));
             }
-            if ((elements.i() == 0 || elements.Contains("TimeModified")) && !Ro.bo(deposit.Sk("TimeModified"))) {
+            if ((elements.i() == 0 || elements.Contains("TimeModified")) && !TextHelper.IsEmpty(deposit.Sk("TimeModified"))) {
                 request.SetValue("timemodified", deposit.Sk("TimeModified"));
             }
             // The raw line XML is attached only when IncludeLineItems is true and lines exist.
-            if ((elements.i() == 0 || elements.Contains("DepositLineRet")) && Ro.uE(request.Wo("IncludeLineItems"), false) && deposit.y() > 0) {
+            if ((elements.i() == 0 || elements.Contains("DepositLineRet")) && TextHelper.uE(request.Wo("IncludeLineItems"), false) && deposit.y() > 0) {
                 request.SetValue("ItemAggregate", cH(deposit.HX(), "DepositLineRet"));
             }
             this.F(request, deposit.HX());
@@ -369,7 +369,7 @@ namespace rqo240H {
                 request.SetValueAt("itemaccount", deposit.w(i), outputIndex);
                 request.SetValueAt("itemaccountid", deposit.O(i), outputIndex);
                 request.SetValueAt("itemlineid", deposit.eb(i), outputIndex);
-                if (!Ro.bo(deposit.A(i))) {
+                if (!TextHelper.IsEmpty(deposit.A(i))) {
                     request.SetValueAt("itemamount", deposit.A(i), outputIndex);
                 }
                 request.SetValueAt("itemchecknumber", deposit.h(i), outputIndex);
@@ -407,7 +407,7 @@ namespace rqo240H {
             }
             for (int i = 0; i < count; i++) {
                 string name = request.GetInputAt("customfield_name", i);
-                if (!Ro.bo(name)) {
+                if (!TextHelper.IsEmpty(name)) {
                     string value = request.GetInputAt("customfield_value", i);
                     // A missing value is sent as an empty string so the field is still set.
                     value = value != null ? value : "";

@@ -1053,7 +1053,7 @@ namespace rqo240H
 		public virtual void SetQbxmlVersion(string version)
 		{
 			// An operation whose version input is empty keeps the session's version (3.0 unless set).
-			if (!Ro.bo(version))
+			if (!TextHelper.IsEmpty(version))
 				qbxmlVersion = version;
 		}
 

@@ -1340,193 +1340,193 @@ internal sealed partial class QuickBooksConnectionProperties : ConnectionPropert
     // A key is added only if the collection does not already hold it, so values the caller put
     // there first are kept. Each value is passed as text: booleans become "True" or "False", and
     // integers use the current culture's format.
-    if (!properties.ContainsKey(Ro.gj("ApplicationName"))) {
+    if (!properties.ContainsKey(TextHelper.gj("ApplicationName"))) {
       // ToString is called on every string field. The setter stores Convert.ToString results,
       // which are never null, so it does not throw for values that came in through it.
-      properties.y(Ro.gw("ApplicationName"), this.applicationName.ToString());
+      properties.y(TextHelper.gw("ApplicationName"), this.applicationName.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("AutoCache"))) {
-      properties.y(Ro.gw("AutoCache"), this.autoCache.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("AutoCache"))) {
+      properties.y(TextHelper.gw("AutoCache"), this.autoCache.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("BatchSize"))) {
-      properties.y(Ro.gw("BatchSize"), this.batchSize.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("BatchSize"))) {
+      properties.y(TextHelper.gw("BatchSize"), this.batchSize.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("BrowsableSchemas"))) {
-      properties.y(Ro.gw("BrowsableSchemas"), this.browsableSchemas.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("BrowsableSchemas"))) {
+      properties.y(TextHelper.gw("BrowsableSchemas"), this.browsableSchemas.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("CacheConnection"))) {
-      properties.y(Ro.gw("CacheConnection"), this.cacheConnection.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("CacheConnection"))) {
+      properties.y(TextHelper.gw("CacheConnection"), this.cacheConnection.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("CacheDriver"))) {
-      properties.y(Ro.gw("CacheDriver"), this.cacheDriver.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("CacheDriver"))) {
+      properties.y(TextHelper.gw("CacheDriver"), this.cacheDriver.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("CacheLocation"))) {
-      properties.y(Ro.gw("CacheLocation"), this.cacheLocation.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("CacheLocation"))) {
+      properties.y(TextHelper.gw("CacheLocation"), this.cacheLocation.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("CacheMetadata"))) {
-      properties.y(Ro.gw("CacheMetadata"), this.cacheMetadata.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("CacheMetadata"))) {
+      properties.y(TextHelper.gw("CacheMetadata"), this.cacheMetadata.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("CacheProvider"))) {
-      properties.y(Ro.gw("CacheProvider"), this.cacheProvider.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("CacheProvider"))) {
+      properties.y(TextHelper.gw("CacheProvider"), this.cacheProvider.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("CacheTolerance"))) {
-      properties.y(Ro.gw("CacheTolerance"), this.cacheTolerance.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("CacheTolerance"))) {
+      properties.y(TextHelper.gw("CacheTolerance"), this.cacheTolerance.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("CompanyFile"))) {
-      properties.y(Ro.gw("CompanyFile"), this.companyFile.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("CompanyFile"))) {
+      properties.y(TextHelper.gw("CompanyFile"), this.companyFile.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("ConnectDirectly"))) {
-      properties.y(Ro.gw("ConnectDirectly"), this.connectDirectly.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("ConnectDirectly"))) {
+      properties.y(TextHelper.gw("ConnectDirectly"), this.connectDirectly.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("CustomFieldMode"))) {
-      properties.y(Ro.gw("CustomFieldMode"), this.customFieldMode.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("CustomFieldMode"))) {
+      properties.y(TextHelper.gw("CustomFieldMode"), this.customFieldMode.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("DefaultDomain"))) {
-      properties.y(Ro.gw("DefaultDomain"), this.defaultDomain.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("DefaultDomain"))) {
+      properties.y(TextHelper.gw("DefaultDomain"), this.defaultDomain.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("DelayAfterClose"))) {
-      properties.y(Ro.gw("DelayAfterClose"), this.delayAfterClose.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("DelayAfterClose"))) {
+      properties.y(TextHelper.gw("DelayAfterClose"), this.delayAfterClose.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("EnableForeignKeyDetection"))) {
-      properties.y(Ro.gw("EnableForeignKeyDetection"), this.enableForeignKeyDetection.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("EnableForeignKeyDetection"))) {
+      properties.y(TextHelper.gw("EnableForeignKeyDetection"), this.enableForeignKeyDetection.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("FirewallPassword"))) {
-      properties.y(Ro.gw("FirewallPassword"), this.firewallPassword.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("FirewallPassword"))) {
+      properties.y(TextHelper.gw("FirewallPassword"), this.firewallPassword.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("FirewallPort"))) {
-      properties.y(Ro.gw("FirewallPort"), this.firewallPort.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("FirewallPort"))) {
+      properties.y(TextHelper.gw("FirewallPort"), this.firewallPort.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("FirewallServer"))) {
-      properties.y(Ro.gw("FirewallServer"), this.firewallServer.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("FirewallServer"))) {
+      properties.y(TextHelper.gw("FirewallServer"), this.firewallServer.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("FirewallType"))) {
-      properties.y(Ro.gw("FirewallType"), this.firewallType.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("FirewallType"))) {
+      properties.y(TextHelper.gw("FirewallType"), this.firewallType.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("FirewallUser"))) {
-      properties.y(Ro.gw("FirewallUser"), this.firewallUser.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("FirewallUser"))) {
+      properties.y(TextHelper.gw("FirewallUser"), this.firewallUser.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("IncludeDualTable"))) {
-      properties.y(Ro.gw("IncludeDualTable"), this.includeDualTable.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("IncludeDualTable"))) {
+      properties.y(TextHelper.gw("IncludeDualTable"), this.includeDualTable.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("IncludeLineItems"))) {
-      properties.y(Ro.gw("IncludeLineItems"), this.includeLineItems.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("IncludeLineItems"))) {
+      properties.y(TextHelper.gw("IncludeLineItems"), this.includeLineItems.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("IncludeLinkedTxns"))) {
-      properties.y(Ro.gw("IncludeLinkedTxns"), this.includeLinkedTxns.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("IncludeLinkedTxns"))) {
+      properties.y(TextHelper.gw("IncludeLinkedTxns"), this.includeLinkedTxns.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("LimitKeySize"))) {
-      properties.y(Ro.gw("LimitKeySize"), this.limitKeySize.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("LimitKeySize"))) {
+      properties.y(TextHelper.gw("LimitKeySize"), this.limitKeySize.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("Location"))) {
-      properties.y(Ro.gw("Location"), this.location.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("Location"))) {
+      properties.y(TextHelper.gw("Location"), this.location.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("Logfile"))) {
-      properties.y(Ro.gw("Logfile"), this.logfile.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("Logfile"))) {
+      properties.y(TextHelper.gw("Logfile"), this.logfile.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("LogModules"))) {
-      properties.y(Ro.gw("LogModules"), this.logModules.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("LogModules"))) {
+      properties.y(TextHelper.gw("LogModules"), this.logModules.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("MapBigintToVarchar"))) {
-      properties.y(Ro.gw("MapBigintToVarchar"), this.mapBigintToVarchar.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("MapBigintToVarchar"))) {
+      properties.y(TextHelper.gw("MapBigintToVarchar"), this.mapBigintToVarchar.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("MapToInt"))) {
-      properties.y(Ro.gw("MapToInt"), this.mapToInt.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("MapToInt"))) {
+      properties.y(TextHelper.gw("MapToInt"), this.mapToInt.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("MapToLongVarchar"))) {
-      properties.y(Ro.gw("MapToLongVarchar"), this.mapToLongVarchar.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("MapToLongVarchar"))) {
+      properties.y(TextHelper.gw("MapToLongVarchar"), this.mapToLongVarchar.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("MapToWVarchar"))) {
-      properties.y(Ro.gw("MapToWVarchar"), this.mapToWVarchar.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("MapToWVarchar"))) {
+      properties.y(TextHelper.gw("MapToWVarchar"), this.mapToWVarchar.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("MaximumColumnSize"))) {
-      properties.y(Ro.gw("MaximumColumnSize"), this.maximumColumnSize.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("MaximumColumnSize"))) {
+      properties.y(TextHelper.gw("MaximumColumnSize"), this.maximumColumnSize.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("MaxLogFileCount"))) {
-      properties.y(Ro.gw("MaxLogFileCount"), this.maxLogFileCount.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("MaxLogFileCount"))) {
+      properties.y(TextHelper.gw("MaxLogFileCount"), this.maxLogFileCount.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("MaxLogFileSize"))) {
-      properties.y(Ro.gw("MaxLogFileSize"), this.maxLogFileSize.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("MaxLogFileSize"))) {
+      properties.y(TextHelper.gw("MaxLogFileSize"), this.maxLogFileSize.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("MaxRows"))) {
-      properties.y(Ro.gw("MaxRows"), this.maxRows.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("MaxRows"))) {
+      properties.y(TextHelper.gw("MaxRows"), this.maxRows.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("Offline"))) {
-      properties.y(Ro.gw("Offline"), this.offline.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("Offline"))) {
+      properties.y(TextHelper.gw("Offline"), this.offline.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("Other"))) {
-      properties.y(Ro.gw("Other"), this.other.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("Other"))) {
+      properties.y(TextHelper.gw("Other"), this.other.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("Pagesize"))) {
-      properties.y(Ro.gw("Pagesize"), this.pagesize.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("Pagesize"))) {
+      properties.y(TextHelper.gw("Pagesize"), this.pagesize.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("Password"))) {
-      properties.y(Ro.gw("Password"), this.password.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("Password"))) {
+      properties.y(TextHelper.gw("Password"), this.password.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("ProxyAuthScheme"))) {
-      properties.y(Ro.gw("ProxyAuthScheme"), this.proxyAuthScheme.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("ProxyAuthScheme"))) {
+      properties.y(TextHelper.gw("ProxyAuthScheme"), this.proxyAuthScheme.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("ProxyAutoDetect"))) {
-      properties.y(Ro.gw("ProxyAutoDetect"), this.proxyAutoDetect.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("ProxyAutoDetect"))) {
+      properties.y(TextHelper.gw("ProxyAutoDetect"), this.proxyAutoDetect.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("ProxyExceptions"))) {
-      properties.y(Ro.gw("ProxyExceptions"), this.proxyExceptions.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("ProxyExceptions"))) {
+      properties.y(TextHelper.gw("ProxyExceptions"), this.proxyExceptions.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("ProxyPassword"))) {
-      properties.y(Ro.gw("ProxyPassword"), this.proxyPassword.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("ProxyPassword"))) {
+      properties.y(TextHelper.gw("ProxyPassword"), this.proxyPassword.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("ProxyPort"))) {
-      properties.y(Ro.gw("ProxyPort"), this.proxyPort.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("ProxyPort"))) {
+      properties.y(TextHelper.gw("ProxyPort"), this.proxyPort.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("ProxyServer"))) {
-      properties.y(Ro.gw("ProxyServer"), this.proxyServer.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("ProxyServer"))) {
+      properties.y(TextHelper.gw("ProxyServer"), this.proxyServer.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("ProxySSLType"))) {
-      properties.y(Ro.gw("ProxySSLType"), this.proxySslType.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("ProxySSLType"))) {
+      properties.y(TextHelper.gw("ProxySSLType"), this.proxySslType.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("ProxyUser"))) {
-      properties.y(Ro.gw("ProxyUser"), this.proxyUser.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("ProxyUser"))) {
+      properties.y(TextHelper.gw("ProxyUser"), this.proxyUser.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("PseudoColumns"))) {
-      properties.y(Ro.gw("PseudoColumns"), this.pseudoColumns.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("PseudoColumns"))) {
+      properties.y(TextHelper.gw("PseudoColumns"), this.pseudoColumns.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("QBXMLVersion"))) {
-      properties.y(Ro.gw("QBXMLVersion"), this.qbxmlVersion.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("QBXMLVersion"))) {
+      properties.y(TextHelper.gw("QBXMLVersion"), this.qbxmlVersion.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("Readonly"))) {
-      properties.y(Ro.gw("Readonly"), this.readOnly.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("Readonly"))) {
+      properties.y(TextHelper.gw("Readonly"), this.readOnly.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("RTK"))) {
-      properties.y(Ro.gw("RTK"), this.DH.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("RTK"))) {
+      properties.y(TextHelper.gw("RTK"), this.DH.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("SSLServerCert"))) {
-      properties.y(Ro.gw("SSLServerCert"), this.sslServerCert.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("SSLServerCert"))) {
+      properties.y(TextHelper.gw("SSLServerCert"), this.sslServerCert.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("Tables"))) {
-      properties.y(Ro.gw("Tables"), this.tables.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("Tables"))) {
+      properties.y(TextHelper.gw("Tables"), this.tables.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("Timeout"))) {
-      properties.y(Ro.gw("Timeout"), this.timeout.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("Timeout"))) {
+      properties.y(TextHelper.gw("Timeout"), this.timeout.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("UpperCaseIdentifiers"))) {
-      properties.y(Ro.gw("UpperCaseIdentifiers"), this.upperCaseIdentifiers.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("UpperCaseIdentifiers"))) {
+      properties.y(TextHelper.gw("UpperCaseIdentifiers"), this.upperCaseIdentifiers.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("URL"))) {
-      properties.y(Ro.gw("URL"), this.url.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("URL"))) {
+      properties.y(TextHelper.gw("URL"), this.url.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("User"))) {
-      properties.y(Ro.gw("User"), this.user.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("User"))) {
+      properties.y(TextHelper.gw("User"), this.user.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("UserDefinedViews"))) {
-      properties.y(Ro.gw("UserDefinedViews"), this.userDefinedViews.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("UserDefinedViews"))) {
+      properties.y(TextHelper.gw("UserDefinedViews"), this.userDefinedViews.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("UseRDS"))) {
-      properties.y(Ro.gw("UseRDS"), this.useRds.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("UseRDS"))) {
+      properties.y(TextHelper.gw("UseRDS"), this.useRds.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("Verbosity"))) {
-      properties.y(Ro.gw("Verbosity"), this.verbosity.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("Verbosity"))) {
+      properties.y(TextHelper.gw("Verbosity"), this.verbosity.ToString());
     }
-    if (!properties.ContainsKey(Ro.gj("Views"))) {
-      properties.y(Ro.gw("Views"), this.views.ToString());
+    if (!properties.ContainsKey(TextHelper.gj("Views"))) {
+      properties.y(TextHelper.gw("Views"), this.views.ToString());
     }
   }
 

@@ -111,7 +111,7 @@ namespace rqo240H {
 
                 int index = z;
                 if (any == 1) {
-                    if (Ro.bo(appliedtobehavior)) {
+                    if (TextHelper.IsEmpty(appliedtobehavior)) {
                         throw CodedErrors.F("500", "The {0} must be specified for Update items.", "appliedto_behavior");
                     }
                     if (appliedtobehavior.ToUpper().Equals("ADD")) {
@@ -145,7 +145,7 @@ namespace rqo240H {
                 } else if (any == 0) {
                     // In add mode, an autoapply value other than Custom cannot be combined with
                     // explicit applied-to lines.
-                    if (!Ro.bo(c.Wo("autoapply")) && !c.Wo("autoapply").Equals("Custom")) {
+                    if (!TextHelper.IsEmpty(c.Wo("autoapply")) && !c.Wo("autoapply").Equals("Custom")) {
                         throw CodedErrors.F("500", "AutoApply must be set to Custom if ApplyTo level details are specified when inserting a ReceivePayment!");
                     }
                     jobj.p();
@@ -177,7 +177,7 @@ namespace rqo240H {
             // ref id was not named in an UPDATE or DELETE is removed. The check is a substring
             // search on the comma-joined list, so an id that sits inside another named id counts
             // as present.
-            if (any == 1 && !(Ro.bo(c.Wo("deleteabsentlines")))) {
+            if (any == 1 && !(TextHelper.IsEmpty(c.Wo("deleteabsentlines")))) {
                 System.String deleteLines = c.Wo("deleteabsentlines").ToLower();
 
                 if (deleteLines.Contains("receivepaymentlineitems")) {
@@ -215,7 +215,7 @@ namespace rqo240H {
                 jobj.M(lSy.cT(formattedAmount, 2));
             }
             System.String autoapply = c.Wo("autoapply");
-            if (!Ro.bo(autoapply)) {
+            if (!TextHelper.IsEmpty(autoapply)) {
                 // Each autoapply name maps to a code: ExistingTransactions 2, FutureTransactions
                 // 1, Custom 3. Any other value is ignored. A maps the codes back to names in the
                 // same way.
@@ -296,7 +296,7 @@ namespace rqo240H {
             }
             for (int i = 0; i < v; i++) {
                 System.String name = c.GetInputAt("customfield_name", i);
-                if (!Ro.bo(name)) {
+                if (!TextHelper.IsEmpty(name)) {
                     System.String value = c.GetInputAt("customfield_value", i);
                     value = ((value != null)) ? value : "";
                     jobj.b(name, value);
@@ -322,7 +322,7 @@ namespace rqo240H {
             this.djn = true;
 
             System.String outputaggregate = c.Wo("outputitem");
-            if (!Ro.bo(outputaggregate) && outputaggregate.Equals("applyto")) {
+            if (!TextHelper.IsEmpty(outputaggregate) && outputaggregate.Equals("applyto")) {
                 this.e(c, jobj, true, output, key);
             }
             else {
@@ -385,19 +385,19 @@ namespace rqo240H {
                 c.SetValue("paymentmethodname", jobj.ui());
                 c.SetValue("paymentmethodid", jobj.z());
             }
-            if ((size == 0 || vs.Contains("ExchangeRate")) && !Ro.bo(jobj.Sk("ExchangeRate"))) {
+            if ((size == 0 || vs.Contains("ExchangeRate")) && !TextHelper.IsEmpty(jobj.Sk("ExchangeRate"))) {
                 c.SetValue("exchangerate", jobj.Sk("ExchangeRate"));
             }
-            if ((size == 0 || vs.Contains("TotalAmountInHomeCurrency")) && !Ro.bo(jobj.Sk("TotalAmountInHomeCurrency"))) {
+            if ((size == 0 || vs.Contains("TotalAmountInHomeCurrency")) && !TextHelper.IsEmpty(jobj.Sk("TotalAmountInHomeCurrency"))) {
                 c.SetValue("totalamountinhomecurrency", jobj.Sk("TotalAmountInHomeCurrency"));
             }
-            if ((size == 0 || vs.Contains("TimeCreated")) && !Ro.bo(jobj.Sk("TimeCreated"))) {
+            if ((size == 0 || vs.Contains("TimeCreated")) && !TextHelper.IsEmpty(jobj.Sk("TimeCreated"))) {
                 c.SetValue("timecreated", jobj.Sk("TimeCreated"));
             }
-            if ((size == 0 || vs.Contains("TimeModified")) && !Ro.bo(jobj.Sk("TimeModified"))) {
+            if ((size == 0 || vs.Contains("TimeModified")) && !TextHelper.IsEmpty(jobj.Sk("TimeModified"))) {
                 c.SetValue("timemodified", jobj.Sk("TimeModified"));
             }
-            if ((size == 0 || vs.Contains("TxnDate")) && !Ro.bo(jobj.um())) {
+            if ((size == 0 || vs.Contains("TxnDate")) && !TextHelper.IsEmpty(jobj.um())) {
                 c.SetValue("date", jobj.um());
             }
 
@@ -419,27 +419,27 @@ namespace rqo240H {
                 else {
                     size++;
                 }
-                if (!(Ro.bo(jobj.y(i)))) {
+                if (!(TextHelper.IsEmpty(jobj.y(i)))) {
                     c.SetValueAt("appliedtoamount", jobj.y(i), size);
                 }
-                if (!(Ro.bo(jobj.O(i)))) {
+                if (!(TextHelper.IsEmpty(jobj.O(i)))) {
                     c.SetValueAt("appliedtobalanceremaining", jobj.O(i), size);
                 }
-                if (!(Ro.bo(jobj.b(i)))) {
+                if (!(TextHelper.IsEmpty(jobj.b(i)))) {
                     c.SetValueAt("appliedtocreditappliedamount", jobj.b(i), size);
                 }
                 c.SetValueAt("appliedtocreditmemoid", jobj.Q(i), size);
                 c.SetValueAt("appliedtodiscountaccountid", jobj.C(i), size);
                 c.SetValueAt("appliedtodiscountaccountname", jobj.i(i), size);
-                if (!(Ro.bo(jobj.e(i)))) {
+                if (!(TextHelper.IsEmpty(jobj.e(i)))) {
                     c.SetValueAt("appliedtodiscountamount", jobj.e(i), size);
                 }
-                if (!(Ro.bo(jobj.V(i)))) {
+                if (!(TextHelper.IsEmpty(jobj.V(i)))) {
                     c.SetValueAt("appliedtopaymentamount", jobj.V(i), size);
                 }
                 c.SetValueAt("appliedtorefid", jobj.r(i), size);
                 c.SetValueAt("appliedtoreferencenumber", jobj.J(i), size);
-                if (!(Ro.bo(jobj.F(i)))) {
+                if (!(TextHelper.IsEmpty(jobj.F(i)))) {
                     c.SetValueAt("appliedtotxndate", jobj.F(i), size);
                 }
                 c.SetValueAt("appliedtotxntype", jobj.l(i), size);

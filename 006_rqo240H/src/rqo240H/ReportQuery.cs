@@ -47,7 +47,7 @@ namespace rqo240H
 			}
 			catch (Exception ex)
 			{
-				throw new iG(Ro.qj(ex));
+				throw new iG(TextHelper.ErrorMessage(ex));
 			}
 			finally
 			{
@@ -65,11 +65,11 @@ namespace rqo240H
 		{
 			string type = context.Wo("reporttype");
 			// The only custom detail report type qbXML knows is CustomTxnDetail (laF's list names it CustomDetail).
-			if (family == "CustomDetail" && Ro.uN(type, "CustomDetail"))
+			if (family == "CustomDetail" && TextHelper.EqualsIgnoreCase(type, "CustomDetail"))
 			{
 				type = "CustomTxnDetail";
 			}
-			string xml = T(family + "ReportType", Ro.bm(type));
+			string xml = T(family + "ReportType", TextHelper.bm(type));
 			foreach (string element in elements)
 			{
 				xml += Element(context, element);
@@ -98,7 +98,7 @@ namespace rqo240H
 				case "IncludeColumn":
 					return List(null, element, context.Wo("IncludeColumns"));
 				case "IncludeSubcolumns":
-					return Ro.bo(context.Wo("IncludeSubColumns")) ? "" : T(element, Ro.uE(context.Wo("IncludeSubColumns"), false) ? "true" : "false");
+					return TextHelper.IsEmpty(context.Wo("IncludeSubColumns")) ? "" : T(element, TextHelper.uE(context.Wo("IncludeSubColumns"), false) ? "true" : "false");
 				case "ReportOpenBalanceAsOf":
 				case "ReportAgingAsOf":
 					return Single(element, context.Wo("ReportAsOf"));
@@ -115,36 +115,36 @@ namespace rqo240H
 
 		private string Single(string element, string value)
 		{
-			return T(element, Ro.bm(Value(value)));
+			return T(element, TextHelper.bm(Value(value)));
 		}
 
 		/// <summary>A period "from:to" (either may be empty) as its two dates, else a macro (THISYEAR gives ThisYear).</summary>
 		private string Range(string value, string element, string from, string to, string macro)
 		{
-			if (Ro.bo(value))
+			if (TextHelper.IsEmpty(value))
 			{
 				return "";
 			}
 			int colon = value.IndexOf(':');
 			if (colon < 0)
 			{
-				return T(macro, Ro.bm(Value(value.Trim())));
+				return T(macro, TextHelper.bm(Value(value.Trim())));
 			}
 			string first = value.Substring(0, colon).Trim(), last = value.Substring(colon + 1).Trim();
-			return Wrap(element, T(from, Ro.bm(first)), T(to, Ro.bm(last)));
+			return Wrap(element, T(from, TextHelper.bm(first)), T(to, TextHelper.bm(last)));
 		}
 
 		/// <summary>A list of names or ids (one element each, named by the list type: ListID, FullName…), else the type.</summary>
 		private string Filter(string element, string typeElement, string type, string list, string listType)
 		{
 			string inner;
-			if (!Ro.bo(list))
+			if (!TextHelper.IsEmpty(list))
 			{
-				inner = List(null, Value(Ro.uo(listType, "FULLNAME")), list);
+				inner = List(null, Value(TextHelper.OrFallback(listType, "FULLNAME")), list);
 			}
-			else if (typeElement != null && !Ro.bo(type))
+			else if (typeElement != null && !TextHelper.IsEmpty(type))
 			{
-				inner = T(typeElement, Ro.bm(Value(type)));
+				inner = T(typeElement, TextHelper.bm(Value(type)));
 			}
 			else
 			{
@@ -156,14 +156,14 @@ namespace rqo240H
 		/// <summary>One element a value of a comma separated list, inside the element given (if any).</summary>
 		private string List(string element, string itemElement, string list)
 		{
-			if (Ro.bo(list))
+			if (TextHelper.IsEmpty(list))
 			{
 				return "";
 			}
 			string inner = "";
 			foreach (string value in list.Split(','))
 			{
-				inner += T(itemElement, Ro.bm(Value(value.Trim())));
+				inner += T(itemElement, TextHelper.bm(Value(value.Trim())));
 			}
 			return element == null ? inner : Wrap(element, inner, "");
 		}
@@ -224,8 +224,8 @@ namespace rqo240H
 			{
 				types[n] = ((XmlElement)columns[n]).GetAttribute("dataType");
 			}
-			bool withTypes = Ro.uE(context.Wo("includedatatypes"), false);
-			int titleRows = Ro.um(report.SelectSingleNode("NumColTitleRows")?.InnerText, 1);
+			bool withTypes = TextHelper.uE(context.Wo("includedatatypes"), false);
+			int titleRows = TextHelper.ToInt(report.SelectSingleNode("NumColTitleRows")?.InnerText, 1);
 			for (int row = 1; row <= titleRows; row++)
 			{
 				string[] values = new string[columns.Count];
@@ -251,7 +251,7 @@ namespace rqo240H
 				}
 				foreach (XmlElement cell in line.SelectNodes("ColData"))
 				{
-					int column = Ro.um(cell.GetAttribute("colID"), 0) - 1;
+					int column = TextHelper.ToInt(cell.GetAttribute("colID"), 0) - 1;
 					if (column >= 0 && column < values.Length)
 					{
 						values[column] = cell.GetAttribute("value");

@@ -85,13 +85,13 @@ namespace rqo240H {
 			bool ignoreGenerate = providerConnection.GetBoolSetting ("_ignore_generateschemafiles", false);
 			// An empty GenerateSchemaFiles setting, or the _ignore_generateschemafiles flag, is
 			// treated as "Never", so no generation step runs.
-			if (rqo240H.Ro.bo (mode) || ignoreGenerate)
+			if (rqo240H.TextHelper.IsEmpty (mode) || ignoreGenerate)
 				mode = "Never";
 
 			bool generated = false;
 			// When generation is turned on, b().T() runs before the scripts are read. The finally
 			// block calls b().e() after it, even when a lookup throws or returns early.
-			if (!rqo240H.Ro.uH ("Never", mode) && b ().y () != null) {
+			if (!rqo240H.TextHelper.uH ("Never", mode) && b ().y () != null) {
 				b ().T ();
 				generated = true;
 			}
@@ -103,7 +103,7 @@ namespace rqo240H {
 				if (tableName == null) {
 					// With no table name, columns are gathered from every .rsd script. This only
 					// happens when "Columns" appears in the GeneratedSchemaTypes setting.
-					if (rqo240H.Ro.uq ((string[]) providerConnection.IY (ProviderCapability.GeneratedSchemaTypes), "Columns") > -1) {
+					if (rqo240H.TextHelper.IndexOf ((string[]) providerConnection.IY (ProviderCapability.GeneratedSchemaTypes), "Columns") > -1) {
 						Pu series = F ();
 						schemaCols = new Wii<ColumnInfo> ();
 						Wii <AttributeBag> infos = series.e ();
@@ -111,7 +111,7 @@ namespace rqo240H {
 							string name = info.Get ("rsb:filename");
 							// Only .rsd files describe tables. Other files in the listing are
 							// skipped here.
-							if (!rqo240H.Ro.C (name, ".rsd", true))
+							if (!rqo240H.TextHelper.C (name, ".rsd", true))
 								continue;
 							PB fs = series.x (name, flag);
 							// A script is skipped when its source text or its first info entry
@@ -122,7 +122,7 @@ namespace rqo240H {
 							if (infos2 == null || infos2.tY () <= 0)
 								continue;
 							AttributeBag info2 = infos2.ov (0);
-							if (rqo240H.Ro.uE (info2.Get ("other:isinternal"), false))
+							if (rqo240H.TextHelper.uE (info2.Get ("other:isinternal"), false))
 								continue;
 							catalog2 = info2.Get ("other:catalog");
 							schema2 = info2.Get ("other:schema");
@@ -130,8 +130,8 @@ namespace rqo240H {
 							// A script is kept only when both catalogs match, or when either side
 							// is empty, and the same rule holds for the schema. An empty requested
 							// value therefore matches any script.
-							if ((!rqo240H.Ro.bo (catalog) && !rqo240H.Ro.bo (catalog2) && !rqo240H.Ro.uN (catalog, catalog2)) ||
-							    (!rqo240H.Ro.bo (schema) && !rqo240H.Ro.bo (schema2) && !rqo240H.Ro.uN (schema, schema2)))
+							if ((!rqo240H.TextHelper.IsEmpty (catalog) && !rqo240H.TextHelper.IsEmpty (catalog2) && !rqo240H.TextHelper.EqualsIgnoreCase (catalog, catalog2)) ||
+							    (!rqo240H.TextHelper.IsEmpty (schema) && !rqo240H.TextHelper.IsEmpty (schema2) && !rqo240H.TextHelper.EqualsIgnoreCase (schema, schema2)))
 								continue;
 							AddColumns (catalog2, schema2, scriptTable, infos2, schemaCols);
 						}
@@ -154,15 +154,15 @@ namespace rqo240H {
 						Wii <AttributeBag> infos = series.s (fs);
 						if (infos != null && infos.tY () > 0) {
 							AttributeBag info = infos.ov (0);
-							if (!rqo240H.Ro.uE (info.Get ("other:isinternal"), false)) {
+							if (!rqo240H.TextHelper.uE (info.Get ("other:isinternal"), false)) {
 								catalog2 = info.Get ("other:catalog");
 								schema2 = info.Get ("other:schema");
 								// A script with no schema of its own takes the requested schema.
 								// It then always passes the schema check below.
-								if (rqo240H.Ro.bo (schema2))
+								if (rqo240H.TextHelper.IsEmpty (schema2))
 									schema2 = schema;
-								if (!((!rqo240H.Ro.bo (catalog) && !rqo240H.Ro.bo (catalog2) && !rqo240H.Ro.uN (catalog, catalog2)) ||
-								    (!rqo240H.Ro.bo (schema) && !rqo240H.Ro.bo (schema2) && !rqo240H.Ro.uN (schema, schema2)))) {
+								if (!((!rqo240H.TextHelper.IsEmpty (catalog) && !rqo240H.TextHelper.IsEmpty (catalog2) && !rqo240H.TextHelper.EqualsIgnoreCase (catalog, catalog2)) ||
+								    (!rqo240H.TextHelper.IsEmpty (schema) && !rqo240H.TextHelper.IsEmpty (schema2) && !rqo240H.TextHelper.EqualsIgnoreCase (schema, schema2)))) {
 									Wii <ColumnInfo> cols = new Wii <ColumnInfo> ();
 									AddColumns (catalog2, schema2, tableName, infos, cols);
 									// A single table that a script defines is answered from the
@@ -234,7 +234,7 @@ namespace rqo240H {
 				bool useRequested = providerConnection.LL (ProviderCapability.ProceduresInRequestedSchema, false);
 				foreach (AttributeBag info in infos.J ()) {
 					string name = info.Get ("rsb:filename");
-					if (!rqo240H.Ro.C (name, ".rsb", true))
+					if (!rqo240H.TextHelper.C (name, ".rsb", true))
 						continue;
 					PB fs = series.x (name, flag);
 					if (fs == null)
@@ -256,7 +256,7 @@ namespace rqo240H {
 					// not from the driver.
 					ScriptProviderBase.T (properties, "IsEvdeFenProvided", "true");
 					string storedProcType = GetProperty (csd, "StoredProcedureType");
-					if (!rqo240H.Ro.bo (storedProcType))
+					if (!rqo240H.TextHelper.IsEmpty (storedProcType))
 						ScriptProviderBase.T (properties, "StoredProcedureType", storedProcType);
 					Wii <AttributeBag> infos2 = series.s (fs);
 					foreach (AttributeBag info2 in infos2.J ()) {
@@ -275,10 +275,10 @@ namespace rqo240H {
 					// ProceduresInRequestedSchema set and both catalog and schema given, every
 					// script procedure is added under that catalog and schema, whatever its name.
 					bool match = true;
-					if (procName != null && !rqo240H.Ro.uN (procName, proName))
+					if (procName != null && !rqo240H.TextHelper.EqualsIgnoreCase (procName, proName))
 						match = false;
-					string other = rqo240H.Ro.bo (csd.E) ? null : csd.E;
-					if (useRequested && !rqo240H.Ro.bo (catalog) && !rqo240H.Ro.bo (schema)) {
+					string other = rqo240H.TextHelper.IsEmpty (csd.E) ? null : csd.E;
+					if (useRequested && !rqo240H.TextHelper.IsEmpty (catalog) && !rqo240H.TextHelper.IsEmpty (schema)) {
 						procsSet.T (new ProcedureInfo (catalog, schema, proName, "PROCEDURE", isHidden, other, properties));
 					} else {
 						// The schema list is built on first use and then shared by all later
@@ -337,7 +337,7 @@ namespace rqo240H {
 				Wii <AttributeBag> infos = series.e ();
 				foreach (AttributeBag info in infos.J ()) {
 					string name = info.Get ("rsb:filename");
-					if (!rqo240H.Ro.C (name, ".rsb", true))
+					if (!rqo240H.TextHelper.C (name, ".rsb", true))
 						continue;
 					PB fs = series.x (name, flag);
 					if (fs == null)
@@ -424,8 +424,8 @@ namespace rqo240H {
 				bool getDS = true;
 				// An .rsd script with no methods is not executed. Its "set:" entries are copied
 				// into the command's values, and the driver, if present, then runs the command.
-				if (rqo240H.Ro.uN ("rsd", mtype)) {
-					if (rqo240H.Ro.bo (sb.Get ("rsb:methods"))) {
+				if (rqo240H.TextHelper.EqualsIgnoreCase ("rsd", mtype)) {
+					if (rqo240H.TextHelper.IsEmpty (sb.Get ("rsb:methods"))) {
 						try {
 							jDh<string, object> invokeVals = fy.A ();
 							foreach (string prop in sb.FindNames ("set:*")) {
@@ -490,17 +490,17 @@ namespace rqo240H {
 				int procType = fy.G ();
 				string spName = ScriptProviderBase.N (fy, procType);
 				throw new OperationException ("CoreException",
-						rqo240H.Ro.tg ("<{0}> is not a valid stored procedure.", spName));
+						rqo240H.TextHelper.Format ("<{0}> is not a valid stored procedure.", spName));
 			}
 			// When no script matches and there is no driver, the name is reported as an invalid
 			// table. An empty name gets the generic message instead.
 			if (sb == null) {
 				string spName = ScriptProviderBase.N (fy, fy.G ());
-				if (rqo240H.Ro.bo (spName)) {
+				if (rqo240H.TextHelper.IsEmpty (spName)) {
 					throw new OperationException ("CoreException", "The table is invalid.");
 				}
 				throw new OperationException ("CoreException",
-						rqo240H.Ro.tg ("<{0}> is not a valid table.", spName));
+						rqo240H.TextHelper.Format ("<{0}> is not a valid table.", spName));
 			}
 			return null;
 		}
@@ -523,7 +523,7 @@ namespace rqo240H {
 		public WjV aI (StatementCommand command) {
 			AttributeBag sb = GetScriptInfo (command.YY ());
 			// Scripts marked as pseudo tables get the default table type without asking providerConnection.IB().
-			if (sb != null && rqo240H.Ro.uE (sb.Get ("other:ispseudotable"), false))
+			if (sb != null && rqo240H.TextHelper.uE (sb.Get ("other:ispseudotable"), false))
 				return new Wji (jln.Default);
 			WjB myIC = providerConnection.IB ();
 			WjV table_type = myIC.aI (command);
@@ -582,7 +582,7 @@ namespace rqo240H {
 		private bool IsInternal (PB pd) { 
 			// This check is a plain text search of the script source for the exact attribute
 			// spelling other:isinternal="true".
-			return rqo240H.Ro.bo (pd.d) ? false : pd.d.Contains ("other:isinternal=\"true\"");
+			return rqo240H.TextHelper.IsEmpty (pd.d) ? false : pd.d.Contains ("other:isinternal=\"true\"");
 		}
 
 		private AttributeBag GetScriptInfo (jlF cs) {
@@ -648,7 +648,7 @@ namespace rqo240H {
 					// The summary entry sets the version that picks the type descriptor call.
 					// Versions 20 and above use dtg.P, and older or missing versions (-1) use
 					// dtg.n.
-					version = rqo240H.Ro.um (infos.ov (0).Get ("other:version"), -1);
+					version = rqo240H.TextHelper.ToInt (infos.ov (0).Get ("other:version"), -1);
 					continue;
 				}
 				// Only OUTPUT, DATA and INPUT entries become columns. INPUT entries are listed as
@@ -669,16 +669,16 @@ namespace rqo240H {
 					isArray = "true";
 				}
 				string dataType = info.Get ("info:datatype");
-				if (rqo240H.Ro.bo (dataType)) {
+				if (rqo240H.TextHelper.IsEmpty (dataType)) {
 					dataType = "string";
 				}
 				string references = info.Get ("info:references");
-				bool hasReferences = !rqo240H.Ro.bo (references);
-				bool isKey = rqo240H.Ro.uE (info.Get ("info:iskey"), false);
-				bool isReadOnly = rqo240H.Ro.uE (info.Get ("info:isreadonly"), false);
+				bool hasReferences = !rqo240H.TextHelper.IsEmpty (references);
+				bool isKey = rqo240H.TextHelper.uE (info.Get ("info:iskey"), false);
+				bool isReadOnly = rqo240H.TextHelper.uE (info.Get ("info:isreadonly"), false);
 				// A column is nullable by default unless it is a key.
-				bool isNullable = rqo240H.Ro.uE (info.Get ("info:isnullable"), !isKey);
-				bool isGenerated = rqo240H.Ro.uE (info.Get ("info:isdbgenerated"), false);
+				bool isNullable = rqo240H.TextHelper.uE (info.Get ("info:isnullable"), !isKey);
+				bool isGenerated = rqo240H.TextHelper.uE (info.Get ("info:isdbgenerated"), false);
 				string description = info.Get ("info:description");
 				if (description == null || description.Length <= 0)
 					description = colName;
@@ -686,7 +686,7 @@ namespace rqo240H {
 				string columnSize = info.Get ("info:columnsize");
 				// A longvarchar column always uses longVarcharSize as its size. Otherwise a missing or
 				// unparsable size becomes -1.
-				int colSize = rqo240H.Ro.uN ("longvarchar", dataType) ? longVarcharSize : (columnSize == null ? -1 : rqo240H.Ro.um (columnSize, -1));
+				int colSize = rqo240H.TextHelper.EqualsIgnoreCase ("longvarchar", dataType) ? longVarcharSize : (columnSize == null ? -1 : rqo240H.TextHelper.ToInt (columnSize, -1));
 				int sqlType;
 				int size;
 				int precision;
@@ -705,7 +705,7 @@ namespace rqo240H {
 									info.Get ("info:scale"), isKey || hasReferences);
 						}
 					} catch (Exception ex) {
-						throw new OperationException ("DataTypeDescriptor", rqo240H.Ro.qj (ex), ex);
+						throw new OperationException ("DataTypeDescriptor", rqo240H.TextHelper.ErrorMessage (ex), ex);
 					}
 					size = dtg.Rv (sqlType, typeDesc.H, isKey || hasReferences);
 					precision = 0;
@@ -723,7 +723,7 @@ namespace rqo240H {
 									info.Get ("info:scale"), isKey || hasReferences);
 						}
 					} catch (Exception ex) {
-						throw new OperationException ("DataTypeDescriptor", rqo240H.Ro.qj (ex), ex);
+						throw new OperationException ("DataTypeDescriptor", rqo240H.TextHelper.ErrorMessage (ex), ex);
 					}
 					size = typeDesc.H;
 					precision = typeDesc.q;
@@ -733,7 +733,7 @@ namespace rqo240H {
 					string normalized = info.Get ("info:normalized");
 					// With Normalizeschema on, a column is dropped only when its normalized value
 					// is present and not true.
-					if (!rqo240H.Ro.bo (normalized) && !rqo240H.Ro.uE (normalized, true)) {
+					if (!rqo240H.TextHelper.IsEmpty (normalized) && !rqo240H.TextHelper.uE (normalized, true)) {
 						continue;
 					}
 				}
@@ -785,9 +785,9 @@ namespace rqo240H {
 				}
 				// An empty catalog or schema is replaced by the connection default on the first
 				// column. The value then stays the same for the rest of the loop.
-				if (rqo240H.Ro.bo (catalog))
+				if (rqo240H.TextHelper.IsEmpty (catalog))
 					catalog = providerConnection.jZ (); 
-				if (rqo240H.Ro.bo (schema))
+				if (rqo240H.TextHelper.IsEmpty (schema))
 					schema = providerConnection.If ();
 				int metaType = WuM.b (mappedType);
 				// A key column is reported as a primary key only when it is also marked read-only.
@@ -811,9 +811,9 @@ namespace rqo240H {
 					string k = (string) it.SZ ();
 					string val = (string) csd.M.D (k);
 
-					if (rqo240H.Ro.uN ("IsHidden", k)) {
+					if (rqo240H.TextHelper.EqualsIgnoreCase ("IsHidden", k)) {
 						// When IsHidden appears more than once, the last value wins.
-						isHidden = rqo240H.Ro.uE (val, false);
+						isHidden = rqo240H.TextHelper.uE (val, false);
 					}
 				}
 			}
@@ -829,7 +829,7 @@ namespace rqo240H {
 				lTP it = csd.M.M ();
 				for (; it.Hf ();) {
 					string k = (string) it.SZ ();
-					if (rqo240H.Ro.uN (propName, k)) {
+					if (rqo240H.TextHelper.EqualsIgnoreCase (propName, k)) {
 						string val = (string) csd.M.D (k);
 						storeProcType = val;
 						break;
@@ -849,7 +849,7 @@ namespace rqo240H {
 				if (colType != null && lVc.s (colType, "summary")) {
 					// The summary title, with spaces removed, becomes the procedure name for the
 					// parameters that follow it. Entries before the summary use procName.
-					tableName = rqo240H.Ro.Mk (info.Get ("info:title"), " ", "");
+					tableName = rqo240H.TextHelper.ReplaceAll (info.Get ("info:title"), " ", "");
 					continue;
 				}
 
@@ -857,8 +857,8 @@ namespace rqo240H {
 				string dataType = info.Get ("info:datatype");
 				string descr = info.Get ("info:description");
 				string isArray = "false";
-				bool isNullable = rqo240H.Ro.uE (info.Get ("info:isnullable"), true);
-				bool required = rqo240H.Ro.uE (info.Get ("info:required"), false);
+				bool isNullable = rqo240H.TextHelper.uE (info.Get ("info:isnullable"), true);
+				bool required = rqo240H.TextHelper.uE (info.Get ("info:required"), false);
 				if (name.Equals ("*")) {
 					continue;
 				}
@@ -876,20 +876,20 @@ namespace rqo240H {
 					paramT = "IN";
 				} else {
 					string paramType = info.Get ("other:paramType");
-					paramT = rqo240H.Ro.bo (paramType) ? "RESULT_COLUMN" : paramType;
+					paramT = rqo240H.TextHelper.IsEmpty (paramType) ? "RESULT_COLUMN" : paramType;
 				}
 				Wii<string> otherProps = new Wii<string> ();
 				ScriptProviderBase.T (otherProps, "IsArray", isArray);
 				ScriptProviderBase.T (otherProps, "IsEvdeFenProvided", "true");
 				string stream = info.Get ("info:streaminput");
-				if (!rqo240H.Ro.bo (stream)) {
+				if (!rqo240H.TextHelper.IsEmpty (stream)) {
 					ScriptProviderBase.T (otherProps, "StreamInput", stream);
 				}
 				string soutput = info.Get ("info:streamoutput");
-				if (!rqo240H.Ro.bo (soutput)) {
+				if (!rqo240H.TextHelper.IsEmpty (soutput)) {
 					ScriptProviderBase.T (otherProps, "StreamOutput", soutput);
 				}
-				if (rqo240H.Ro.uN ("output", colType)) {
+				if (rqo240H.TextHelper.EqualsIgnoreCase ("output", colType)) {
 					ScriptProviderBase.T (otherProps, "IsResultOutput", "true");
 				}
 
@@ -915,9 +915,9 @@ namespace rqo240H {
 				}
 				// When the driver lacks catalog or schema support, the connection defaults replace
 				// whatever was requested.
-				if (rqo240H.Ro.bo (catalog) || !providerConnection.LL (ProviderCapability.SupportsCatalogs, false))
+				if (rqo240H.TextHelper.IsEmpty (catalog) || !providerConnection.LL (ProviderCapability.SupportsCatalogs, false))
 					catalog = providerConnection.jZ (); 
-				if (rqo240H.Ro.bo (schema) || !providerConnection.LL (ProviderCapability.SupportsSchemas, false))
+				if (rqo240H.TextHelper.IsEmpty (schema) || !providerConnection.LL (ProviderCapability.SupportsSchemas, false))
 					schema = providerConnection.If ();
 				parms.Add (WuM.i (catalog, schema, tableName, name,
 					paramT, isNullable, required, dataType, colsize, null, descr, colocno++,
@@ -939,7 +939,7 @@ namespace rqo240H {
 			TableSet css = new TableSet ();
 			foreach (AttributeBag info in infos.J ()) {
 				string fname = info.Get ("rsb:filename");
-				if (!rqo240H.Ro.C (fname, ".rsd", true))
+				if (!rqo240H.TextHelper.C (fname, ".rsd", true))
 					continue;
 				PB fs = series.x (fname, flag_);
 				if (fs == null || IsInternal (fs))
@@ -966,13 +966,13 @@ namespace rqo240H {
 					for (; it.Hf ();) {
 						string k = (string) it.SZ ();
 						string val = (string) scriptDesc.M.D (k);
-						if (rqo240H.Ro.uN ("IsHidden", k)) {
-							isHidden = rqo240H.Ro.uE (val, false);
-						} else if (rqo240H.Ro.uN ("catalog", k)) {
+						if (rqo240H.TextHelper.EqualsIgnoreCase ("IsHidden", k)) {
+							isHidden = rqo240H.TextHelper.uE (val, false);
+						} else if (rqo240H.TextHelper.EqualsIgnoreCase ("catalog", k)) {
 							inDMCatalog = val;
-						} else if (rqo240H.Ro.uN ("schema", k)) {
+						} else if (rqo240H.TextHelper.EqualsIgnoreCase ("schema", k)) {
 							inDMSchema = val;
-						} else if (rqo240H.Ro.uN ("tabletype", k)) {
+						} else if (rqo240H.TextHelper.EqualsIgnoreCase ("tabletype", k)) {
 							inDMTableType = val;
 						} else {
 							ScriptProviderBase.T (propsr, "other:" + k, val);
@@ -983,18 +983,18 @@ namespace rqo240H {
 				if (fs.h == Pu.f) {
 					ScriptProviderBase.T (propsr, "Location", fs.m);
 				}
-				if (rqo240H.Ro.bo (inDMTableType)) {
+				if (rqo240H.TextHelper.IsEmpty (inDMTableType)) {
 					inDMTableType = GetTableType (scriptDesc.czi);
 				}
 				if (types != null) {
-					if (!rqo240H.Ro.uK (types, inDMTableType))
+					if (!rqo240H.TextHelper.ContainsIgnoreCase (types, inDMTableType))
 						continue;
 				}
-				if (tableName != null && !rqo240H.Ro.uN (tableName, dmTableName)) {
+				if (tableName != null && !rqo240H.TextHelper.EqualsIgnoreCase (tableName, dmTableName)) {
 					continue;
 				}
-				string iProps = rqo240H.Ro.bo (scriptDesc.K) ? null : scriptDesc.K;
-				string desc = rqo240H.Ro.bo (scriptDesc.E) ? "" : scriptDesc.E;
+				string iProps = rqo240H.TextHelper.IsEmpty (scriptDesc.K) ? null : scriptDesc.K;
+				string desc = rqo240H.TextHelper.IsEmpty (scriptDesc.E) ? "" : scriptDesc.E;
 				string cat = null;
 				string sch = null;
 				string defCatalog = providerConnection.jZ ();
@@ -1002,25 +1002,25 @@ namespace rqo240H {
 				// The catalog comes from the script's own value first. Next comes the requested
 				// catalog when catalogs are supported. Otherwise the connection default is used.
 				// The schema follows the same order.
-				if (!rqo240H.Ro.bo (inDMCatalog)) {
+				if (!rqo240H.TextHelper.IsEmpty (inDMCatalog)) {
 					cat = inDMCatalog;
-				} else if (this.useCatalog && !rqo240H.Ro.bo (catalog)) {
+				} else if (this.useCatalog && !rqo240H.TextHelper.IsEmpty (catalog)) {
 					cat = catalog;
 				} else {
 					cat = defCatalog;
 				}
-				if (!rqo240H.Ro.bo (inDMSchema)) {
+				if (!rqo240H.TextHelper.IsEmpty (inDMSchema)) {
 					sch = inDMSchema;
-				} else if (this.useSchema && !rqo240H.Ro.bo (schema)) {
+				} else if (this.useSchema && !rqo240H.TextHelper.IsEmpty (schema)) {
 					sch = schema;
 				} else {
 					sch = defSchema;
 				}
 				// A table whose resolved catalog or schema differs from a non-empty requested
 				// value is dropped.
-				if (!rqo240H.Ro.bo (catalog) && !rqo240H.Ro.uN (cat, catalog))
+				if (!rqo240H.TextHelper.IsEmpty (catalog) && !rqo240H.TextHelper.EqualsIgnoreCase (cat, catalog))
 					continue;
-				if (!rqo240H.Ro.bo (schema) && !rqo240H.Ro.uN (sch, schema))
+				if (!rqo240H.TextHelper.IsEmpty (schema) && !rqo240H.TextHelper.EqualsIgnoreCase (sch, schema))
 					continue;
 				TableInfo fs_ = new TableInfo (cat, sch,
 						dmTableName, inDMTableType, iProps,
@@ -1081,53 +1081,53 @@ namespace rqo240H {
 					for (int i = 1; i < props.Length; i += 2) {
 						string attr = props [i];
 						string val = props [i + 1];
-						if (rqo240H.Ro.uN (attr, "title")) {
+						if (rqo240H.TextHelper.EqualsIgnoreCase (attr, "title")) {
 							title = val;
-						} else if (rqo240H.Ro.uN (attr, "prop")) {
+						} else if (rqo240H.TextHelper.EqualsIgnoreCase (attr, "prop")) {
 							prop = val;				
-						} else if (rqo240H.Ro.uN (attr, "desc")) {
+						} else if (rqo240H.TextHelper.EqualsIgnoreCase (attr, "desc")) {
 							desc = val;
-						} else if (rqo240H.Ro.uN (attr, "description")) {
+						} else if (rqo240H.TextHelper.EqualsIgnoreCase (attr, "description")) {
 							desc = val;
-						} else if (rqo240H.Ro.uN (attr, "other:catalog")) {
+						} else if (rqo240H.TextHelper.EqualsIgnoreCase (attr, "other:catalog")) {
 							inDMCatalog = val;
-						} else if (rqo240H.Ro.uN (attr, "other:schema")) {
+						} else if (rqo240H.TextHelper.EqualsIgnoreCase (attr, "other:schema")) {
 							inDMSchema = val;
-						} else if (rqo240H.Ro.uN (attr, "other:ishidden")) {
-							isHidden = rqo240H.Ro.uj (val, false);
-						} else if (rqo240H.Ro.uN (attr, "other:isinternal")) {
+						} else if (rqo240H.TextHelper.EqualsIgnoreCase (attr, "other:ishidden")) {
+							isHidden = rqo240H.TextHelper.uj (val, false);
+						} else if (rqo240H.TextHelper.EqualsIgnoreCase (attr, "other:isinternal")) {
 							// Reading stops at the internal flag, and the table is then skipped.
-							isInternal = rqo240H.Ro.uj (val, false);
+							isInternal = rqo240H.TextHelper.uj (val, false);
 							break;
 						}
-						if (rqo240H.Ro.D (attr, "other:", true)) {
+						if (rqo240H.TextHelper.D (attr, "other:", true)) {
 							otherProps.Add (attr);
 							otherProps.Add (val);
 						}
 					}
 					if (isInternal)
 						continue;
-					if (rqo240H.Ro.bo (inDMCatalog)) {
-						if (this.useCatalog && !rqo240H.Ro.bo (catalog)) {
+					if (rqo240H.TextHelper.IsEmpty (inDMCatalog)) {
+						if (this.useCatalog && !rqo240H.TextHelper.IsEmpty (catalog)) {
 							inDMCatalog = catalog;
 						} else {
 							inDMCatalog = defCatalog;
 						}
 					}
-					if (rqo240H.Ro.bo (inDMSchema)) {
-						if (this.useSchema && !rqo240H.Ro.bo (schema)) {
+					if (rqo240H.TextHelper.IsEmpty (inDMSchema)) {
+						if (this.useSchema && !rqo240H.TextHelper.IsEmpty (schema)) {
 							inDMSchema = schema;
 						} else {
 							inDMSchema = defSchema;
 						}
 					}
-					if (!rqo240H.Ro.bo (catalog) && !rqo240H.Ro.uN (inDMCatalog, catalog))
+					if (!rqo240H.TextHelper.IsEmpty (catalog) && !rqo240H.TextHelper.EqualsIgnoreCase (inDMCatalog, catalog))
 						continue;
-					if (!rqo240H.Ro.bo (schema) && !rqo240H.Ro.uN (inDMSchema, schema))
+					if (!rqo240H.TextHelper.IsEmpty (schema) && !rqo240H.TextHelper.EqualsIgnoreCase (inDMSchema, schema))
 						continue;
-					if (tableName != null && !rqo240H.Ro.uN (title, tableName))
+					if (tableName != null && !rqo240H.TextHelper.EqualsIgnoreCase (title, tableName))
 						continue;
-					if (types != null && !rqo240H.Ro.uK (types, tableType))
+					if (types != null && !rqo240H.TextHelper.ContainsIgnoreCase (types, tableType))
 						continue;
 					dataModels.T (new TableInfo (inDMCatalog, inDMSchema, title,
 						tableType, prop, desc, isHidden, otherProps));
@@ -1141,13 +1141,13 @@ namespace rqo240H {
 		
 		private static string ColumnKey (ColumnInfo p) {
 			lVn key = new lVn ();
-			if (!rqo240H.Ro.bo (p.V ()))
+			if (!rqo240H.TextHelper.IsEmpty (p.V ()))
 				key.cP (p.V () + ".");
-			if (!rqo240H.Ro.bo (p.N ()))
+			if (!rqo240H.TextHelper.IsEmpty (p.N ()))
 				key.cP (p.N () + ".");
-			if (!rqo240H.Ro.bo (p.y ()))
+			if (!rqo240H.TextHelper.IsEmpty (p.y ()))
 				key.cP (p.y () + ".");
-			if (!rqo240H.Ro.bo (p.e ()))
+			if (!rqo240H.TextHelper.IsEmpty (p.e ()))
 				key.cP (p.e ());
 			string key_ = key.ToString ().ToLower ();
 			return key_;
@@ -1156,9 +1156,9 @@ namespace rqo240H {
 	
 		private static string TableKey (TableInfo dm) {
 			lVn key = new lVn ();
-			if (!rqo240H.Ro.bo (dm.F()))
+			if (!rqo240H.TextHelper.IsEmpty (dm.F()))
 				key.cP (dm.F () + ".");
-			if (!rqo240H.Ro.bo (dm.e()))
+			if (!rqo240H.TextHelper.IsEmpty (dm.e()))
 				key.cP (dm.e () + ".");
 			// The key uses InternalTableName when it is set, so a renamed table still collides
 			// with the entry it overrides.
@@ -1176,7 +1176,7 @@ namespace rqo240H {
 		/// </summary>
 		private static string GetTableType (string till) {
 			string performs = null;
-			if (rqo240H.Ro.bo (till)) {
+			if (rqo240H.TextHelper.IsEmpty (till)) {
 				performs = "TABLE";
 			} else {
 				if (till.Contains (",")) {
@@ -1185,7 +1185,7 @@ namespace rqo240H {
 					bool postSet = false;
 					bool merge = false;
 					bool delete = false;
-					string [] tills = rqo240H.Ro.Mh (till, true, ", ");
+					string [] tills = rqo240H.TextHelper.Mh (till, true, ", ");
 					for (int i = 0; i < tills.Length; i++) {
 						string perf = tills [i];
 						if (lVc.s (perf, "GET"))
@@ -1220,20 +1220,20 @@ namespace rqo240H {
 			// MetadataSources set to "User" overrides this with file and customized scripts only.
 			string f_ = providerConnection.GetSetting ("EnabledScriptTypes");
 			int flag;
-			if (rqo240H.Ro.bo (f_)) {
+			if (rqo240H.TextHelper.IsEmpty (f_)) {
 				flag = Pu.f | Pu.U | Pu.R;
 			} else {
-				string [] scriptTypes = rqo240H.Ro.ta (f_, ",");
+				string [] scriptTypes = rqo240H.TextHelper.Split (f_, ",");
 				flag = 0;
-				if (rqo240H.Ro.uV (scriptTypes, "FILE") > -1)
+				if (rqo240H.TextHelper.IndexOfIgnoreCase (scriptTypes, "FILE") > -1)
 					flag |= Pu.f;
-				if (rqo240H.Ro.uV (scriptTypes, "BUILDIN") > -1)
+				if (rqo240H.TextHelper.IndexOfIgnoreCase (scriptTypes, "BUILDIN") > -1)
 					flag |= Pu.U;
-				if (rqo240H.Ro.uV (scriptTypes, "CUSTOMIZED") > -1)
+				if (rqo240H.TextHelper.IndexOfIgnoreCase (scriptTypes, "CUSTOMIZED") > -1)
 					flag |= Pu.R;
 			}
 			String sm = providerConnection.GetSetting ("MetadataSources");
-			if (rqo240H.Ro.uN (sm, "User"))
+			if (rqo240H.TextHelper.EqualsIgnoreCase (sm, "User"))
 				flag=Pu.R | Pu.f;
 			int result_ = flag;
 			return result_;
@@ -1241,7 +1241,7 @@ namespace rqo240H {
 		
 		private static bool IsInfoKey (string key) {
 			for (int i = 0; i < infoKeys.Length; i++) {
-				if (rqo240H.Ro.uN (infoKeys [i], key))
+				if (rqo240H.TextHelper.EqualsIgnoreCase (infoKeys [i], key))
 					return true;
 			}
 			return false;
@@ -1284,15 +1284,15 @@ namespace rqo240H {
 								foreach (object attr in elem.cxh) {
 									if (attr is llS) {
 										llS setAttr = (llS) attr;
-										if (rqo240H.Ro.uN ("attr", setAttr.T ()))
+										if (rqo240H.TextHelper.EqualsIgnoreCase ("attr", setAttr.T ()))
 											setName = setAttr.A ();
-										else if (rqo240H.Ro.uN ("value", setAttr.T ()))
+										else if (rqo240H.TextHelper.EqualsIgnoreCase ("value", setAttr.T ()))
 											setVal = setAttr.A ();
 									}
 								}
 								// A set element needs a non-empty attr and a value to be recorded.
 								// An empty value string is still kept.
-								if (!rqo240H.Ro.bo (setName) && setVal != null) {
+								if (!rqo240H.TextHelper.IsEmpty (setName) && setVal != null) {
 									result_.Set ("set:" + setName, setVal);
 								}
 							}
@@ -1315,14 +1315,14 @@ namespace rqo240H {
 					string name = null;
 					if (cats != null) {
 						name = cats [n].Bj ();
-						if (catalog != null && !rqo240H.Ro.uN (catalog, name)) {
+						if (catalog != null && !rqo240H.TextHelper.EqualsIgnoreCase (catalog, name)) {
 							continue;
 						}
 					}
 					SchemaInfo[] goals = providerConnection.II (name);
 					for(int j = 0; goals != null && j < goals.Length; j ++) {
 						SchemaInfo purp = goals [j];
-						if (schema != null && !rqo240H.Ro.uN (schema, purp.e ())) {
+						if (schema != null && !rqo240H.TextHelper.EqualsIgnoreCase (schema, purp.e ())) {
 							continue;
 						}
 						if (purp.r () == null) {
@@ -1337,8 +1337,8 @@ namespace rqo240H {
 				CatalogInfo[] cats = providerConnection.IR ();
 				if (cats != null && cats.Length > 0) {
 					foreach(CatalogInfo cat in cats) {
-						if (catalog == null || rqo240H.Ro.uN (catalog, cat.Bj ())) {
-							if (schema != null && (!rqo240H.Ro.uN (schema, defSchema))) {
+						if (catalog == null || rqo240H.TextHelper.EqualsIgnoreCase (catalog, cat.Bj ())) {
+							if (schema != null && (!rqo240H.TextHelper.EqualsIgnoreCase (schema, defSchema))) {
 								continue;
 							}
 							dss_.Add (new SchemaInfo (cat.Bj (), defSchema, null));
@@ -1349,11 +1349,11 @@ namespace rqo240H {
 				SchemaInfo[] schs = providerConnection.II (defCatalog);
 				for(int j = 0; schs != null && j < schs.Length; j ++) {
 					SchemaInfo sch = schs [j];
-					if (catalog == null || rqo240H.Ro.uN (catalog, defCatalog)) {
+					if (catalog == null || rqo240H.TextHelper.EqualsIgnoreCase (catalog, defCatalog)) {
 						if (sch.r () == null) {
 							sch = SchemaInfo.u (sch, defCatalog, sch.e ());
 						}
-						if (schema != null && (!rqo240H.Ro.uN (schema, sch.e ()))) {
+						if (schema != null && (!rqo240H.TextHelper.EqualsIgnoreCase (schema, sch.e ()))) {
 							continue;
 						}
 						dss_.Add (sch);
@@ -1362,8 +1362,8 @@ namespace rqo240H {
 			} else {
 				// When neither catalogs nor schemas are supported, only the default pair is
 				// returned, and only when the request matches it or leaves it null.
-				if ((catalog == null || rqo240H.Ro.uN (catalog, defCatalog)) 
-						&& (schema == null || rqo240H.Ro.uN (schema, defSchema))) {
+				if ((catalog == null || rqo240H.TextHelper.EqualsIgnoreCase (catalog, defCatalog)) 
+						&& (schema == null || rqo240H.TextHelper.EqualsIgnoreCase (schema, defSchema))) {
 					dss_.Add (new SchemaInfo (defCatalog, defSchema, null));
 				}
 			}

@@ -231,7 +231,7 @@ namespace rqo240H {
 		/// <summary>Checks the statement fits the script: a procedure script takes only a procedure call.</summary>
 		public void p (ParsedStatement statement, int type) {
 			if (type == 4 && !statement.y ())
-				throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("<{0}> is not a valid table.", statement.e ().b ()));
+				throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("<{0}> is not a valid table.", statement.e ().b ()));
 		}
 
 		/// <summary>The inputs of a procedure call: its named values (a value given by position takes the name of the
@@ -277,7 +277,7 @@ namespace rqo240H {
 			string method = statement is InsertStatement ? "POST" : statement is UpdateStatement ? "MERGE" : statement is DeleteStatement ? "DELETE" : "GET";
 			llM block = script.Method (method);
 			if (block == null)
-				throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("The {0} method is not supported by <{1}>.", method, name));
+				throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("The {0} method is not supported by <{1}>.", method, name));
 			AttributeBag input = WVM.T ();
 			llM info = script.Info ();
 			if (info != null)
@@ -306,14 +306,14 @@ namespace rqo240H {
 						result.Columns.Add (new ColumnInfo (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, item.r (), 11, 11, 10, 10, 0, false, false, false, false, true, false, false, item.r (), null, null));
 					} else {
 						ColumnInfo found = new TableColumns (columns).G (item.r ());
-						if (found == null) throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("Invalid column name: {0}.", item.r ()));
+						if (found == null) throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("Invalid column name: {0}.", item.r ()));
 						result.Columns.Add (found);
 					}
 				}
 			} else if (method != "DELETE") {
 				TableColumns table = new TableColumns (d (null, null, name, null));
 				foreach (ColumnItem item in statement.Columns ().G ())
-					if (!table.i (item.r ().Split ('#') [0])) throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("Invalid column name: {0}.", item.r ()));
+					if (!table.i (item.r ().Split ('#') [0])) throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("Invalid column name: {0}.", item.r ()));
 			}
 			// Option 2 (schema only): the columns of the result, nothing is run.
 			if ((options & 2) != 0) return result;
@@ -359,7 +359,7 @@ namespace rqo240H {
 					string op = e.Attr ("op");
 					MM operation = lax.dif.e (op);
 					AttributeBag callInput = WVM.T ();
-					global::rqo240H.Ro.ai (item, callInput, false);
+					global::rqo240H.TextHelper.ai (item, callInput, false);
 					llM body = e;
 					foreach (AttributeBag row in Call (operation, callInput, fy)) {
 						Run (body, input, row, rows, fy);

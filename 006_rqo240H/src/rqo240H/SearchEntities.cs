@@ -21,12 +21,12 @@ namespace rqo240H
 					component.SP(context.Wo("qbxmlversion"));
 				}
 				component.h(true);
-				if (Ro.uE(context.Wo("includelinkedtxns"), false))
+				if (TextHelper.uE(context.Wo("includelinkedtxns"), false))
 				{
 					component.x(true);
 				}
 				SearchExecutorBase.SetSearchFilters(context, component);
-				int pageSize = Ro.um(context.Wo("pagesize"), 0);
+				int pageSize = TextHelper.ToInt(context.Wo("pagesize"), 0);
 				if (pageSize > 0)
 				{
 					component.F(pageSize);
@@ -51,7 +51,7 @@ namespace rqo240H
 			}
 			catch (Exception ex)
 			{
-				throw new iG(Ro.qj(ex));
+				throw new iG(TextHelper.ErrorMessage(ex));
 			}
 			finally
 			{

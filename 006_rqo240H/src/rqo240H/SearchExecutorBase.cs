@@ -23,7 +23,7 @@ namespace rqo240H
 				parser.K("/");
 				this.p(context, parser, "/" + parser.D());
 			}
-			flag = !Ro.uE(context.Wo("IncludeLineItems"), false) || !(xml.Length > 0);
+			flag = !TextHelper.uE(context.Wo("IncludeLineItems"), false) || !(xml.Length > 0);
 			if (!flag)
 			{
 				context.SetValue("BuildAssemblyLineAggregate", cH(xml, "ComponentItemLineRet"));
@@ -36,24 +36,24 @@ namespace rqo240H
 		{
 			string value = context.Wo("name");
 			string value2 = context.Wo("namematch");
-			if (!Ro.bo(value))
+			if (!TextHelper.IsEmpty(value))
 			{
-				if (!Ro.bo(value2) && value2.Equals("ENDSWITH"))
+				if (!TextHelper.IsEmpty(value2) && value2.Equals("ENDSWITH"))
 				{
 					component.xM(value);
 					return;
 				}
-				if (!Ro.bo(value2) && value2.Equals("RANGEEND"))
+				if (!TextHelper.IsEmpty(value2) && value2.Equals("RANGEEND"))
 				{
 					component.xK(value);
 					return;
 				}
-				if (!Ro.bo(value2) && value2.Equals("STARTSWITH"))
+				if (!TextHelper.IsEmpty(value2) && value2.Equals("STARTSWITH"))
 				{
 					component.xP(value);
 					return;
 				}
-				if (!Ro.bo(value2) && value2.Equals("RANGESTART"))
+				if (!TextHelper.IsEmpty(value2) && value2.Equals("RANGESTART"))
 				{
 					component.xC(value);
 					return;
@@ -246,7 +246,7 @@ namespace rqo240H
 
 		public static void SetSearchFilters(OperationContext context, lZZ component)
 		{
-			bool flag = Ro.bo(context.Wo("includelineitems"));
+			bool flag = TextHelper.IsEmpty(context.Wo("includelineitems"));
 			if (!flag)
 			{
 				flag = !context.Wo("includelineitems").ToLower().Equals("false");
@@ -260,7 +260,7 @@ namespace rqo240H
 				}
 			}
 			string value = context.Wo("activestatus");
-			flag = !Ro.bo(value);
+			flag = !TextHelper.IsEmpty(value);
 			if (!flag)
 			{
 				component.N(0);
@@ -289,7 +289,7 @@ namespace rqo240H
 					}
 				}
 			}
-			flag = Ro.bo(context.Wo("isactive"));
+			flag = TextHelper.IsEmpty(context.Wo("isactive"));
 			if (!flag)
 			{
 				string text = context.Wo("isactive").ToLower();
@@ -308,11 +308,11 @@ namespace rqo240H
 				}
 			}
 			string value2 = context.Wo("referencenumber");
-			flag = Ro.bo(value2);
+			flag = TextHelper.IsEmpty(value2);
 			if (!flag)
 			{
 				string text2 = context.Wo("referencenumbermatchtype");
-				flag = Ro.bo(text2);
+				flag = TextHelper.IsEmpty(text2);
 				if (!flag)
 				{
 					text2 = text2.ToUpper();
@@ -379,7 +379,7 @@ namespace rqo240H
 				}
 			}
 			string value3 = context.Wo("querytype");
-			flag = Ro.bo(value3);
+			flag = TextHelper.IsEmpty(value3);
 			if (!flag)
 			{
 				int num = h(value3);
@@ -402,64 +402,64 @@ namespace rqo240H
 			string value11 = lSy.y(context.Wo("date"));
 			string value12 = context.Wo("accountid");
 			string value13 = context.Wo("accountname");
-			flag = Ro.uN(value10, "ItemSites");
+			flag = TextHelper.EqualsIgnoreCase(value10, "ItemSites");
 			if (!flag)
 			{
-				flag = (Ro.bo(value11) || !Ro.bo(value6) || !Ro.bo(value7));
+				flag = (TextHelper.IsEmpty(value11) || !TextHelper.IsEmpty(value6) || !TextHelper.IsEmpty(value7));
 				if (!flag)
 				{
 					component.xW(value11);
 					component.xa(value11);
 				}
-				flag = Ro.bo(value5);
+				flag = TextHelper.IsEmpty(value5);
 				if (!flag)
 				{
 					component.xF(value5);
 				}
-				flag = Ro.bo(value4);
+				flag = TextHelper.IsEmpty(value4);
 				if (!flag)
 				{
 					component.xT(value4);
 				}
-				flag = Ro.bo(value6);
+				flag = TextHelper.IsEmpty(value6);
 				if (!flag)
 				{
 					component.xW(value6);
 				}
-				flag = Ro.bo(value7);
+				flag = TextHelper.IsEmpty(value7);
 				if (!flag)
 				{
 					component.xa(value7);
 				}
-				flag = Ro.bo(value8);
+				flag = TextHelper.IsEmpty(value8);
 				if (!flag)
 				{
 					component.xE(value8);
 				}
-				flag = Ro.bo(value9);
+				flag = TextHelper.IsEmpty(value9);
 				if (!flag)
 				{
 					component.xB(value9);
 				}
-				flag = Ro.bo(value12);
+				flag = TextHelper.IsEmpty(value12);
 				if (!flag)
 				{
 					component.C(value12);
 				}
-				flag = Ro.bo(value13);
+				flag = TextHelper.IsEmpty(value13);
 				if (!flag)
 				{
 					component.y(value13);
 				}
 			}
 			SetNameFilter(context, component);
-			flag = Ro.bo(value10);
+			flag = TextHelper.IsEmpty(value10);
 			if (!flag)
 			{
 				component.xr(value10);
 			}
 			string text3 = context.Wo("specialquerytype");
-			flag = Ro.bo(text3);
+			flag = TextHelper.IsEmpty(text3);
 			if (!flag)
 			{
 				text3 = text3.ToLower();
@@ -470,7 +470,7 @@ namespace rqo240H
 					component.F(0);
 				}
 				string value14 = context.Wo("includeretelements");
-				flag = Ro.bo(value14);
+				flag = TextHelper.IsEmpty(value14);
 				if (!flag)
 				{
 					component.Sk("IncludeRetElements=" + value14);
@@ -479,7 +479,7 @@ namespace rqo240H
 				if (!flag)
 				{
 					component.h(false);
-					flag = Ro.bo(context.Wo("includelineitems"));
+					flag = TextHelper.IsEmpty(context.Wo("includelineitems"));
 					if (!flag)
 					{
 						flag = !context.Wo("includelineitems").ToLower().Equals("false");
@@ -517,7 +517,7 @@ namespace rqo240H
 				{
 					component.Sk("DeletionType=" + context.Wo("TxnDelType"));
 				}
-				flag = (!text3.Equals("transaction") || Ro.bo(context.Wo("DetailLevel")));
+				flag = (!text3.Equals("transaction") || TextHelper.IsEmpty(context.Wo("DetailLevel")));
 				if (!flag)
 				{
 					component.Sk("TransactionDetailLevelFilter=" + context.Wo("DetailLevel"));
@@ -529,7 +529,7 @@ namespace rqo240H
 		{
 			string result = "";
 			string text = "";
-			bool flag = Ro.bo(context.Wo("ItemType"));
+			bool flag = TextHelper.IsEmpty(context.Wo("ItemType"));
 			string result2;
 			if (!flag)
 			{
@@ -537,33 +537,33 @@ namespace rqo240H
 			}
 			else
 			{
-				flag = Ro.bo(context.Wo("ItemInventoryRef_ListID"));
+				flag = TextHelper.IsEmpty(context.Wo("ItemInventoryRef_ListID"));
 				if (!flag)
 				{
 					text = text + "<ItemFilter><ListID>" + context.Wo("ItemInventoryRef_ListID") + "</ListID></ItemFilter>";
 				}
 				else
 				{
-					flag = Ro.bo(context.Wo("ItemInventoryRef_FullName"));
+					flag = TextHelper.IsEmpty(context.Wo("ItemInventoryRef_FullName"));
 					if (!flag)
 					{
 						text = text + "<ItemFilter><FullName>" + context.Wo("ItemInventoryRef_FullName") + "</FullName></ItemFilter>";
 					}
 				}
-				flag = Ro.bo(context.Wo("InventorySiteRef_ListID"));
+				flag = TextHelper.IsEmpty(context.Wo("InventorySiteRef_ListID"));
 				if (!flag)
 				{
 					text = text + "<SiteFilter><ListID>" + context.Wo("InventorySiteRef_ListID") + "</ListID></SiteFilter>";
 				}
 				else
 				{
-					flag = Ro.bo(context.Wo("InventorySiteRef_FullName"));
+					flag = TextHelper.IsEmpty(context.Wo("InventorySiteRef_FullName"));
 					if (!flag)
 					{
 						text = text + "<SiteFilter><FullName>" + context.Wo("InventorySiteRef_FullName") + "</FullName></SiteFilter>";
 					}
 				}
-				flag = Ro.bo(text);
+				flag = TextHelper.IsEmpty(text);
 				if (!flag)
 				{
 					result = result + "<ItemSiteFilter>" + text + "</ItemSiteFilter>";
@@ -575,7 +575,7 @@ namespace rqo240H
 
 		public static string T(OperationContext context)
 		{
-			string[] array = Ro.Mh(context.Wo("includeretelements"), true, ",");
+			string[] array = TextHelper.Mh(context.Wo("includeretelements"), true, ",");
 			string text = "";
 			bool flag = array != null && array.Length > 0;
 			string result;

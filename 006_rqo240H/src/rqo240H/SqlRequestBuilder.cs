@@ -264,7 +264,7 @@ namespace rqo240H {
 		}
 
 		public void y(string format) {
-			customFieldFormat = (Ro.bo(format) ? "XML" : format);
+			customFieldFormat = (TextHelper.IsEmpty(format) ? "XML" : format);
 		}
 
 		public void K(string columns) {
@@ -290,8 +290,8 @@ namespace rqo240H {
 		private void AppendKeyColumns(string columns) {
 			selectColumns += ",ListID,TxnID,EditSequence,";
 
-			if (!Ro.bo(columns)) {
-				string[] names = Ro.tE(columns, true);
+			if (!TextHelper.IsEmpty(columns)) {
+				string[] names = TextHelper.SplitCommaList(columns, true);
 
 				foreach (string name in names) {
 					selectColumns += "," + table.G(name).OtherValue("other:selectcolumnname");
@@ -304,7 +304,7 @@ namespace rqo240H {
 			bool hasOther = false;
 
 			foreach (ColumnItem column in query.Columns().G()) {
-				if (column is FunctionCall && Ro.uN(column.r(), "count")) {
+				if (column is FunctionCall && TextHelper.EqualsIgnoreCase(column.r(), "count")) {
 					hasCount = true;
 				} else {
 					hasOther = true;
@@ -324,8 +324,8 @@ namespace rqo240H {
 			}
 			;
 
-			if (!Ro.bo(aggregateColumns)) {
-				aggregates = Ro.ta(aggregateColumns, ",");
+			if (!TextHelper.IsEmpty(aggregateColumns)) {
+				aggregates = TextHelper.Split(aggregateColumns, ",");
 			}
 
 			string[] prefixes = new string[1] {
@@ -333,8 +333,8 @@ namespace rqo240H {
 			}
 			;
 
-			if (!Ro.bo(indexedPrefixes)) {
-				prefixes = Ro.ta(indexedPrefixes, ",");
+			if (!TextHelper.IsEmpty(indexedPrefixes)) {
+				prefixes = TextHelper.Split(indexedPrefixes, ",");
 			}
 
 			SqlList<ColumnItem> ordered = new SqlList<ColumnItem>();
@@ -349,11 +349,11 @@ namespace rqo240H {
 			}
 
 			positions.T(positions.l() - 1);
-			string[] entries = Ro.tj(positions.ToString(), ',');
+			string[] entries = TextHelper.Split(positions.ToString(), ',');
 
 			for (int i = 0; i < entries.Length; i++) {
 				for (int j = i + 1; j < entries.Length; j++) {
-					if (Ro.gf(entries[i].Substring(0, entries[i].IndexOf(':'))) > Ro.gf(entries[j].Substring(0, entries[j].IndexOf(':')))) {
+					if (TextHelper.ToInt(entries[i].Substring(0, entries[i].IndexOf(':'))) > TextHelper.ToInt(entries[j].Substring(0, entries[j].IndexOf(':')))) {
 						string swap = entries[i];
 						entries[i] = entries[j];
 						entries[j] = swap;
@@ -364,7 +364,7 @@ namespace rqo240H {
 			string[] sorted = entries;
 
 			foreach (string entry in sorted) {
-				ordered.Add(query.Columns().s(Ro.gf(Ro.ta(entry, ":")[1])));
+				ordered.Add(query.Columns().s(TextHelper.ToInt(TextHelper.Split(entry, ":")[1])));
 			}
 
 			foreach (ColumnItem item in ordered.G()) {
@@ -374,8 +374,8 @@ namespace rqo240H {
 				if (columnName.IndexOf('#') > 0 && columnName.IndexOf('#') < columnName.Length - 1) {
 					string suffix = lVc.p(columnName, columnName.IndexOf('#') + 1);
 
-					if (Ro.qZ(suffix)) {
-						index = Ro.gf(suffix) - 1;
+					if (TextHelper.IsInteger(suffix)) {
+						index = TextHelper.ToInt(suffix) - 1;
 						columnName = lVc.i(columnName, 0, columnName.IndexOf('#'));
 					}
 				}
@@ -395,7 +395,7 @@ namespace rqo240H {
 				}
 
 				if (!propertyMode) {
-					request.SetAt(Ro.bh(columnName), value, index);
+					request.SetAt(TextHelper.bh(columnName), value, index);
 
 					continue;
 				}
@@ -540,17 +540,17 @@ namespace rqo240H {
 			string text = column.OtherValue("other:selectcolumnname");
 			double requiredVersion = 1.0;
 
-			if (!Ro.bo(column.OtherValue(""))) {
-				requiredVersion = Ro.b(column.OtherValue(""), 1.0, System.Globalization.CultureInfo.InvariantCulture);
+			if (!TextHelper.IsEmpty(column.OtherValue(""))) {
+				requiredVersion = TextHelper.b(column.OtherValue(""), 1.0, System.Globalization.CultureInfo.InvariantCulture);
 			}
 
 			if (!(currentVersion >= requiredVersion)) {
 				return;
 			}
 
-			if (!Ro.bo(text)) {
+			if (!TextHelper.IsEmpty(text)) {
 				if (text.IndexOf(',') > 0) {
-					string[] parts = Ro.tE(text, true);
+					string[] parts = TextHelper.SplitCommaList(text, true);
 
 					foreach (string part in parts) {
 						if (!selected.Contains(part)) {
@@ -606,10 +606,10 @@ namespace rqo240H {
 						}
 					}
 
-					if (passThrough || ((Ro.uN(column, "classname") || Ro.uN(column, "classid")) && op == ComparisonOperator.EQUAL_TO)) {
+					if (passThrough || ((TextHelper.EqualsIgnoreCase(column, "classname") || TextHelper.EqualsIgnoreCase(column, "classid")) && op == ComparisonOperator.EQUAL_TO)) {
 						request.Set(column, value);
 					} else if ((lVc.s(column, "id") || lVc.s(column, tableName + "id")) && op == ComparisonOperator.EQUAL_TO) {
-						if (!Ro.uN(tableName, "ReceivePaymentToDeposit")) {
+						if (!TextHelper.EqualsIgnoreCase(tableName, "ReceivePaymentToDeposit")) {
 							recordId = value;
 							isTableId = lVc.s(column, tableName + "id");
 						}
@@ -695,15 +695,15 @@ namespace rqo240H {
 						classValue = GetFilterValue(column, value, "class", "classid", op);
 						classFilterType = GetFilterType(column, value, "class", "classid", op);
 					} else if (lVc.s(column, "PaidStatus") && op == ComparisonOperator.EQUAL_TO) {
-						if (value.Equals("1") || Ro.uN(value, "true") || Ro.uN(value, "t")) {
+						if (value.Equals("1") || TextHelper.EqualsIgnoreCase(value, "true") || TextHelper.EqualsIgnoreCase(value, "t")) {
 							paidStatus = "PAID";
-						} else if (value.Equals("0") || Ro.uN(value, "false") || Ro.uN(value, "f")) {
+						} else if (value.Equals("0") || TextHelper.EqualsIgnoreCase(value, "false") || TextHelper.EqualsIgnoreCase(value, "f")) {
 							paidStatus = "UNPAID";
 						}
 					} else if (lVc.s(column, "ActiveStatus") && op == ComparisonOperator.EQUAL_TO) {
-						if (value.Equals("1") || Ro.uN(value, "true") || Ro.uN(value, "t")) {
+						if (value.Equals("1") || TextHelper.EqualsIgnoreCase(value, "true") || TextHelper.EqualsIgnoreCase(value, "t")) {
 							activeStatus = "ACTIVE";
-						} else if (value.Equals("0") || Ro.uN(value, "false") || Ro.uN(value, "f")) {
+						} else if (value.Equals("0") || TextHelper.EqualsIgnoreCase(value, "false") || TextHelper.EqualsIgnoreCase(value, "f")) {
 							activeStatus = "INACTIVE";
 						}
 					} else if ((lVc.s(column, "TxnDelType") || lVc.s(column, "ListDelType")) && op == ComparisonOperator.EQUAL_TO) {
@@ -712,7 +712,7 @@ namespace rqo240H {
 						types.cP((types.l() > 0) ? ("," + value) : value);
 					} else if (lVc.s(column, "DetailLevel") && op == ComparisonOperator.EQUAL_TO) {
 						detailLevel = value;
-					} else if (Ro.uN(request.Get("objecttype"), "transaction") && lVc.s(column, "PostingStatus") && op == ComparisonOperator.EQUAL_TO) {
+					} else if (TextHelper.EqualsIgnoreCase(request.Get("objecttype"), "transaction") && lVc.s(column, "PostingStatus") && op == ComparisonOperator.EQUAL_TO) {
 						postingStatus = value;
 					}
 				}
@@ -794,7 +794,7 @@ namespace rqo240H {
 		private void AddNameValuePairs(AttributeBag request, SelectStatement query, string columnName, string elementName, string nameKey, string valueKey, string format) {
 			string content = qB.eF(query.Columns(), columnName);
 
-			if (!Ro.bo(content)) {
+			if (!TextHelper.IsEmpty(content)) {
 				int count;
 				int index;
 
@@ -808,16 +808,16 @@ namespace rqo240H {
 						json.G("/json/[" + index + "]");
 						string name = json.x();
 
-						if (!Ro.bo(name)) {
-							request.Set(nameKey + "#", Unquote(Ro.bD(name)));
+						if (!TextHelper.IsEmpty(name)) {
+							request.Set(nameKey + "#", Unquote(TextHelper.Trim(name)));
 						}
 
 						string value = json.M();
 
-						if (Ro.bo(value)) {
+						if (TextHelper.IsEmpty(value)) {
 							request.Set(valueKey + "#", "");
 						} else {
-							request.Set(valueKey + "#", Unquote(Ro.bD(value)));
+							request.Set(valueKey + "#", Unquote(TextHelper.Trim(value)));
 						}
 					}
 
@@ -834,8 +834,8 @@ namespace rqo240H {
 						xml.K("/Item/" + elementName + "[" + index + "]/Name");
 						string name = xml.x();
 
-						if (!Ro.bo(name)) {
-							request.Set(nameKey + "#", Ro.bY(name));
+						if (!TextHelper.IsEmpty(name)) {
+							request.Set(nameKey + "#", TextHelper.XmlUnescape(name));
 						} else {
 							continue;
 						}
@@ -843,10 +843,10 @@ namespace rqo240H {
 						xml.K("/Item/" + elementName + "[" + index + "]/Value");
 						string value = xml.x();
 
-						if (Ro.bo(value)) {
+						if (TextHelper.IsEmpty(value)) {
 							request.Set(valueKey + "#", "");
 						} else {
-							request.Set(valueKey + "#", Ro.bY(value));
+							request.Set(valueKey + "#", TextHelper.XmlUnescape(value));
 						}
 					}
 				} catch (Exception) {
@@ -858,7 +858,7 @@ namespace rqo240H {
 		private string Unquote(string text) {
 			string result;
 
-			if (Ro.bo(text) || text.IndexOf('"') != 0 || text.LastIndexOf('"') != text.Length - 1) {
+			if (TextHelper.IsEmpty(text) || text.IndexOf('"') != 0 || text.LastIndexOf('"') != text.Length - 1) {
 				result = text;
 			} else {
 				text = lVc.i(text, 1, text.Length - 1);
@@ -869,14 +869,14 @@ namespace rqo240H {
 		}
 
 		private void AddChildTables(SelectStatement query, AttributeBag request) {
-			if (Ro.bo(aggregateColumns) || Ro.bo(childTables)) {
+			if (TextHelper.IsEmpty(aggregateColumns) || TextHelper.IsEmpty(childTables)) {
 				return;
 			}
 
 			string deleteAbsentLines = "";
-			string[] columns = Ro.ta(aggregateColumns, ",");
-			string[] tables = Ro.ta(childTables, ",");
-			string[] keys = Ro.ta(childKeys, ",");
+			string[] columns = TextHelper.Split(aggregateColumns, ",");
+			string[] tables = TextHelper.Split(childTables, ",");
+			string[] keys = TextHelper.Split(childKeys, ",");
 
 			if (columns.Length >= 1 && columns.Length == tables.Length) {
 				for (int i = 0; i < tables.Length; i++) {
@@ -889,14 +889,14 @@ namespace rqo240H {
 						ColumnInfo column = table.l(j);
 						string name = column.e();
 
-						if (Ro.uE(column.OtherValue("IsArray"), false)) {
+						if (TextHelper.uE(column.OtherValue("IsArray"), false)) {
 							child.dii.y(name.ToLower(), name);
 						}
 					}
 
 					string content = qB.eF(query.Columns(), child.W);
 
-					if (!Ro.bo(content)) {
+					if (!TextHelper.IsEmpty(content)) {
 						deleteAbsentLines = deleteAbsentLines + child.o + ",";
 						AddChildRows(request, child.o, child.W, content, child.j);
 						request.Remove(child.W);
@@ -911,10 +911,10 @@ namespace rqo240H {
 
 		private void AddChildRows(AttributeBag request, string childTable, string columnName, string content, string keyColumn) {
 			string referenceNumber = "";
-			bool isParentBulk = Ro.uE(request.Get("isParentBulk"), false);
+			bool isParentBulk = TextHelper.uE(request.Get("isParentBulk"), false);
 
 			if (isParentBulk) {
-				referenceNumber = Ro.uo(request.Get("referencenumber"), "");
+				referenceNumber = TextHelper.OrFallback(request.Get("referencenumber"), "");
 			}
 
 			Tul xml = new Tul();
@@ -923,7 +923,7 @@ namespace rqo240H {
 				xml.WG("PreserveWhitespace=true");
 			}
 
-			if (Ro.C(content, "#TEMP", true)) {
+			if (TextHelper.C(content, "#TEMP", true)) {
 				content = LoadTempTable(childTable, content);
 			}
 
@@ -944,18 +944,18 @@ namespace rqo240H {
 
 					if (xml.Wu(root + "/Row[" + i + "]/referencenumber")) {
 						xml.K(root + "/Row[" + i + "]/referencenumber");
-						rowReference = Ro.bY(xml.x());
+						rowReference = TextHelper.XmlUnescape(xml.x());
 					}
 
-					if (!Ro.bo(referenceNumber) && !Ro.bo(rowReference) && !Ro.uN(rowReference, referenceNumber)) {
+					if (!TextHelper.IsEmpty(referenceNumber) && !TextHelper.IsEmpty(rowReference) && !TextHelper.EqualsIgnoreCase(rowReference, referenceNumber)) {
 						continue;
 					}
 
 					for (int j = 1; j < fieldCount; j++) {
 						xml.K(root + "/Row[" + i + "]/[" + j + "]");
 
-						if (!isParentBulk || (isParentBulk && !Ro.uN("referencenumber", xml.D()))) {
-							request.SetAt(xml.D(), Ro.bY(xml.x()), i - 1);
+						if (!isParentBulk || (isParentBulk && !TextHelper.EqualsIgnoreCase("referencenumber", xml.D()))) {
+							request.SetAt(xml.D(), TextHelper.XmlUnescape(xml.x()), i - 1);
 						}
 
 						if (xml.D().ToLower().Equals(keyColumn)) {

@@ -33,25 +33,25 @@ namespace rqo240H {
 				string customerName = Arguments.Wo("customername");
 				string customerId = Arguments.Wo("customerid");
 
-				// The batch flag is compared as text with "true" through Ro.uN. The same flag
+				// The batch flag is compared as text with "true" through Ro.EqualsIgnoreCase. The same flag
 				// picks both the extra customer step and the aggregate output further on.
-				bool isBatchRequest = Ro.uN(Arguments.Wo("isBatchRequest"), "true");
+				bool isBatchRequest = TextHelper.EqualsIgnoreCase(Arguments.Wo("isBatchRequest"), "true");
 
 				if(isBatchRequest) {
 					// This customer step runs only for batch requests, before the customer query
-					// below. It receives the id and the name through Ro.uo.
-					oM(customerRq, Arguments, Ro.uo(customerId, customerName));
+					// below. It receives the id and the name through Ro.OrFallback.
+					oM(customerRq, Arguments, TextHelper.OrFallback(customerId, customerName));
 				}
 
 				r(Arguments, "CustomerQuery", null);
 				try {
 					// A customer name takes precedence: the id is used only when the name check
 					// fails. Only one of the two ends up on the receipt.
-					if(!Ro.bo(customerName)) {
+					if(!TextHelper.IsEmpty(customerName)) {
 						oV(Arguments, customerRq, customerName);
 						rq.s(customerName);
 					}
-					else if(!Ro.bo(customerId)) {
+					else if(!TextHelper.IsEmpty(customerId)) {
 						oQ(Arguments, customerRq, customerId);
 						rq.h(customerId);
 					}
@@ -87,7 +87,7 @@ namespace rqo240H {
 				// When this check on writetofile holds, the request is sent and its response is
 				// read back. Otherwise the request is only marked FullRequest=True and its text is
 				// handed to cc, so nothing reaches the accounting program.
-				if(Ro.bo(Arguments.Wo("writetofile"))) {
+				if(TextHelper.IsEmpty(Arguments.Wo("writetofile"))) {
 					try {
 						p(Arguments, rq);
 					}

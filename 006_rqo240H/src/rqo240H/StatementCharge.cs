@@ -127,7 +127,7 @@ namespace rqo240H {
 
 				// Entries with an empty name are skipped. Their values are ignored even if
 				// present.
-				if(!Ro.bo(DataExtName)) {
+				if(!TextHelper.IsEmpty(DataExtName)) {
 					string DataExtValue = Arguments.GetInputAt("customfield_value", i);
 					// A missing value becomes an empty string, so the named field is still
 					// written.
@@ -219,8 +219,8 @@ namespace rqo240H {
 				}
 
 			// With a selection list present, quantity is also left out when its response value
-			// fails the Ro.bo check. Rate, amount and balance follow the same rule.
-			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Quantity") || Ro.bo(rs.WG()));
+			// fails the Ro.IsEmpty check. Rate, amount and balance follow the same rule.
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Quantity") || TextHelper.IsEmpty(rs.WG()));
 						if(!fieldOption) {
 				Arguments.SetValue("quantity", rs.WG());
 				}
@@ -230,17 +230,17 @@ namespace rqo240H {
 				Arguments.SetValue("unitofmeasure", rs.Sk("UnitOfMeasure"));
 				}
 
-			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Rate") || Ro.bo(rs.Wu()));
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Rate") || TextHelper.IsEmpty(rs.Wu()));
 						if(!fieldOption) {
 				Arguments.SetValue("rate", rs.Wu());
 				}
 
-			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Amount") || Ro.bo(rs.l()));
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Amount") || TextHelper.IsEmpty(rs.l()));
 						if(!fieldOption) {
 				Arguments.SetValue("amount", rs.l());
 				}
 
-			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("BalanceRemaining") || Ro.bo(rs.T()));
+			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("BalanceRemaining") || TextHelper.IsEmpty(rs.T()));
 						if(!fieldOption) {
 				Arguments.SetValue("balance", rs.T());
 				}
@@ -382,14 +382,14 @@ namespace rqo240H {
 				
 				// Batch mode is flagged before sending, so the aggregate slice below can find its
 				// markers.
-				if(Ro.uN(Arguments.Wo("isBatchRequest"), "true"))
+				if(TextHelper.EqualsIgnoreCase(Arguments.Wo("isBatchRequest"), "true"))
 				{
 					requestProcessor.Sd(1);
 				}					
 				
 				r(Arguments, "ChargeAdd", null);
 				
-				if(Ro.bo(Arguments.Wo("writetofile"))) {
+				if(TextHelper.IsEmpty(Arguments.Wo("writetofile"))) {
 					try {
 						SendRequest(Arguments, requestProcessor);
 					}
@@ -405,7 +405,7 @@ namespace rqo240H {
 					// Custom fields are handled after the charge is added, because their requests
 					// need the new transaction id.
 					b(Arguments, requestProcessor);
-					if(Ro.uN(Arguments.Wo("isBatchRequest"), "true"))
+					if(TextHelper.EqualsIgnoreCase(Arguments.Wo("isBatchRequest"), "true"))
 					{
 						// Update Aggregate return value
 						string xml = requestProcessor.Hq();

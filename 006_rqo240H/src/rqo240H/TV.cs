@@ -20,7 +20,7 @@ namespace rqo240H
 
 		public void t(int level, Vc category, string format, object[] args)
 		{
-			if (Ro.bo(file) || level > verbosity)
+			if (TextHelper.IsEmpty(file) || level > verbosity)
 			{
 				return;
 			}

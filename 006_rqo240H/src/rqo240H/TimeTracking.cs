@@ -10,7 +10,7 @@ namespace rqo240H {
 			// The status is matched after ToLower, so case does not matter. Each bs-prefixed
 			// spelling maps to the same code as its plain form: empty 0, billable 1, notbillable
 			// 2, hasbeenbilled 3. An empty value sets no status at all.
-			if(!Ro.bo(Arguments.Wo("billablestatus"))) {
+			if(!TextHelper.IsEmpty(Arguments.Wo("billablestatus"))) {
 				string stat = Arguments.Wo("billablestatus").ToLower();
 
 				if(stat.Equals("empty")) {
@@ -120,7 +120,7 @@ namespace rqo240H {
           	for(int i = 0; i<count; i++) {
     			string DataExtName = Arguments.GetInputAt("customfield_name", i);
     			
-				if(!Ro.bo(DataExtName)) {
+				if(!TextHelper.IsEmpty(DataExtName)) {
       				string DataExtValue = Arguments.GetInputAt("customfield_value", i);
       				// A null value becomes an empty string, so the named field is still written.
       				DataExtValue = (DataExtValue == null) ? "" : DataExtValue;
@@ -215,17 +215,17 @@ namespace rqo240H {
 				Arguments.SetValue("id", rs.V());
 					}
 
-				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnDate") || Ro.bo(rs.gi());
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TxnDate") || TextHelper.IsEmpty(rs.gi());
 						if(!fieldOption) {
 				Arguments.SetValue("date", rs.gi());
 					}
 
-				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeCreated") || Ro.bo(rs.Sk("TimeCreated"));
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeCreated") || TextHelper.IsEmpty(rs.Sk("TimeCreated"));
 						if(!fieldOption) {
 				Arguments.SetValue("timecreated", rs.Sk("TimeCreated"));
 					}
 
-				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeModified") || Ro.bo(rs.Sk("TimeModified"));
+				fieldOption = (fieldCount != 0) && !fieldsToRetrieve.Contains("TimeModified") || TextHelper.IsEmpty(rs.Sk("TimeModified"));
 						if(!fieldOption) {
 				Arguments.SetValue("timemodified", rs.Sk("TimeModified"));
 					}
@@ -320,14 +320,14 @@ namespace rqo240H {
 			// mode is flagged and before anything is sent.
 			this.T(Arguments, requestProcessor);
 			
-			if(Ro.uN(Arguments.Wo("isBatchRequest"), "true"))
+			if(TextHelper.EqualsIgnoreCase(Arguments.Wo("isBatchRequest"), "true"))
 			{
 				requestProcessor.Sd(1);
 			}					
 			
 			r(Arguments, "TimeTrackingAdd", null);
 			
-			if(Ro.bo(Arguments.Wo("writetofile"))) {
+			if(TextHelper.IsEmpty(Arguments.Wo("writetofile"))) {
 				try {
 					SendRequest(Arguments, requestProcessor);
 				}
@@ -343,7 +343,7 @@ namespace rqo240H {
 				// Custom fields follow the add, since their requests use the returned transaction
 				// id.
 				p(Arguments, requestProcessor);
-				if(Ro.uN(Arguments.Wo("isBatchRequest"), "true"))
+				if(TextHelper.EqualsIgnoreCase(Arguments.Wo("isBatchRequest"), "true"))
 				{
 					// Update Aggregate return value
 					string xml = requestProcessor.Hq();

@@ -19,7 +19,7 @@ namespace rqo240H
 		/// <summary>This category for the connection given.</summary>
 		public Vc RW(string connectionId)
 		{
-			return Ro.bo(connectionId) ? this : new Vc(name + " " + connectionId);
+			return TextHelper.IsEmpty(connectionId) ? this : new Vc(name + " " + connectionId);
 		}
 
 		public override string ToString()

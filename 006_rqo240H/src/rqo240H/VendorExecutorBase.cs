@@ -10,7 +10,7 @@ namespace rqo240H {
 			if (request.Wo("name") != null) {
 				vendor.i(request.Wo("name"));
 			}
-			if (!Ro.bo(request.Wo("isactive"))) {
+			if (!TextHelper.IsEmpty(request.Wo("isactive"))) {
 				vendor.D(GuD.b(request.Wo("isactive")));
 			}
 			if (request.Wo("companyname") != null) {
@@ -50,7 +50,7 @@ namespace rqo240H {
 
 		/// <summary>Writes the vendor QuickBooks returned; one it answered with no match (no ID) writes no row.</summary>
 		protected internal void y(OperationContext request, Gui vendor) {
-			if (Ro.bo(vendor.Hx())) return;
+			if (TextHelper.IsEmpty(vendor.Hx())) return;
 			i(request, vendor, new lTq<string>());
 		}
 

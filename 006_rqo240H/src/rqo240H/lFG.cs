@@ -23,17 +23,17 @@ namespace rqo240H {
             string customerName = context.Wo("customername");
             string customerId = context.Wo("customerid");
             // At least one of name or id must be given; if both are present, the name wins below.
-            if (Ro.bo(customerName) && Ro.bo(customerId)) {
+            if (TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId)) {
                 throw CodedErrors.F("500", "Customer name or id is missing.");
             }
-            if (Ro.uN(context.Wo("isBatchRequest"), "true")) {
-                oM(customerQuery, context, Ro.uo(customerId, customerName));
+            if (TextHelper.EqualsIgnoreCase(context.Wo("isBatchRequest"), "true")) {
+                oM(customerQuery, context, TextHelper.OrFallback(customerId, customerName));
             }
             // The lookup request and its XML are logged through r even when the lookup throws,
             // because the finally block records customerQuery.Hq().
             r(context, "CustomerQuery", null);
             try {
-                if (!Ro.bo(customerName)) {
+                if (!TextHelper.IsEmpty(customerName)) {
                     oV(context, customerQuery, customerName);
                     creditMemo.C(customerName);
                 } else {
@@ -50,13 +50,13 @@ namespace rqo240H {
             creditMemo.Ne(F(context, "shipping", customerQuery.PJ()));
             l(context, creditMemo);
             G(context, creditMemo);
-            if (Ro.uN(context.Wo("isBatchRequest"), "true")) {
+            if (TextHelper.EqualsIgnoreCase(context.Wo("isBatchRequest"), "true")) {
                 creditMemo.Sd(1);
             }
             r(context, "CreditMemoAdd", null);
             // Only an empty writetofile value sends or batches the request; any other value
             // returns the full request text without sending.
-            if (Ro.bo(context.Wo("writetofile"))) {
+            if (TextHelper.IsEmpty(context.Wo("writetofile"))) {
                 try {
                     V(context, creditMemo);
                 } catch (Exception E) {
@@ -66,7 +66,7 @@ namespace rqo240H {
                 }
                 b(context, "CreditMemoAdd", null);
                 u(context, creditMemo);
-                if (Ro.uN(context.Wo("isBatchRequest"), "true")) {
+                if (TextHelper.EqualsIgnoreCase(context.Wo("isBatchRequest"), "true")) {
                     string requestXml = creditMemo.Hq();
                     // In batch mode only the span from <CreditMemoAddRq> up to </QBXMLMsgsRq> is
                     // kept, so several requests can be joined under one envelope.

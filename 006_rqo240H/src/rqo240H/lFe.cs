@@ -43,8 +43,8 @@ namespace rqo240H
 				throw CodedErrors.F("500", "Customer name or id is missing.");
 			}
 
-			if(Ro.uN(request.Wo("isBatchRequest"), "true")){
-				oM(customerQuery, request, Ro.uo(customerId, customerName));
+			if(TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true")){
+				oM(customerQuery, request, TextHelper.OrFallback(customerId, customerName));
 			}
 
 			this.r(request, "CustomerQuery", null);
@@ -71,7 +71,7 @@ namespace rqo240H
 			invoice.u(this.F(request, "billing", customerQuery.b()));
 			invoice.lT(this.F(request, "shipping", customerQuery.PJ()));
 
-			if(!Ro.bo(request.Wo("template"))){
+			if(!TextHelper.IsEmpty(request.Wo("template"))){
 				invoice.lc(request.Wo("template"));
 			}
 			
@@ -81,18 +81,18 @@ namespace rqo240H
 
 			// Falls back to the current culture unless rcculture is given.
 			CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture; 
-			if (!Ro.bo(request.Wo("rcculture"))) {
+			if (!TextHelper.IsEmpty(request.Wo("rcculture"))) {
 				culture = lSy.e(request.Wo("rcculture"));
 			}
 			
-			if(Ro.uN(request.Wo("isBatchRequest"), "true")){
+			if(TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true")){
 				invoice.Sd(1);
 			}
 			
 			r(request, "InvoiceAdd", null);
 			// Only when writetofile is empty is the request actually sent; otherwise the full
 			// request is written out instead.
-			if (Ro.bo(request.Wo("writetofile")))
+			if (TextHelper.IsEmpty(request.Wo("writetofile")))
 			{
 				try
 				{
@@ -108,7 +108,7 @@ namespace rqo240H
 				this.b(request, "InvoiceAdd", null);
 				
 				u(request, invoice);
-				if(Ro.uN(request.Wo("isBatchRequest"), "true")){
+				if(TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true")){
 					string batchXml = invoice.Hq();
 					// Keeps only the text from the opening InvoiceAdd request up to the closing
 					// message-set tag, so just the invoice request itself is added to the batch

@@ -43,7 +43,7 @@ namespace rqo240H {
 
       // Either the customer name or the id is enough; only when both are empty does the command
       // fail.
-      if (Ro.bo(name) && Ro.bo(id))
+      if (TextHelper.IsEmpty(name) && TextHelper.IsEmpty(id))
       {
         throw CodedErrors.F("500",
                           "Customer name or id is missing."
@@ -51,9 +51,9 @@ namespace rqo240H {
       }
       // In a batch the customer lookup is passed to oM with the id preferred over the name as the
       // key, before the query itself runs.
-      if (Ro.uN(pi.Wo("isBatchRequest"), "true"))
+      if (TextHelper.EqualsIgnoreCase(pi.Wo("isBatchRequest"), "true"))
       {
-        oM(customerQuery, pi, Ro.uo(id, name));
+        oM(customerQuery, pi, TextHelper.OrFallback(id, name));
       }
 
       this.r(pi, "CustomerQuery", null);
@@ -61,7 +61,7 @@ namespace rqo240H {
       try
       {
         // The name wins when both are given, so the id is ignored whenever a name is present.
-        if (!Ro.bo(name))
+        if (!TextHelper.IsEmpty(name))
         {
           this.oV(pi, customerQuery, name);
           oRows.V(name);
@@ -90,14 +90,14 @@ namespace rqo240H {
       // the listed regional versions and parses to 7 or more; for example "CA3.0" or "6.0" skips
       // it, "13.0" keeps it.
       if (!((customerQuery.PC().Equals("CA2.0")) || (customerQuery.PC().Equals("CA3.0")) || (customerQuery.PC().Equals("UK2.0")) || (customerQuery.PC().Equals("UK3.0"))
-        || (customerQuery.PC().Equals("OZ2.0")) || (customerQuery.PC().Equals("AU3.0")) || (Ro.b(customerQuery.PC(), 8, CultureInfo.InvariantCulture) < 7)))
+        || (customerQuery.PC().Equals("OZ2.0")) || (customerQuery.PC().Equals("AU3.0")) || (TextHelper.b(customerQuery.PC(), 8, CultureInfo.InvariantCulture) < 7)))
       {
         oRows.Sk("ShippingAddress=" + this.F(pi, "shipping", customerQuery.PJ()));
       }
 
       this.A(pi, oRows);
       this.x(pi, oRows);
-      if (Ro.uN(pi.Wo("isBatchRequest"), "true"))
+      if (TextHelper.EqualsIgnoreCase(pi.Wo("isBatchRequest"), "true"))
       {
         oRows.Sd(1);
       }
@@ -105,7 +105,7 @@ namespace rqo240H {
 
       // With writetofile empty the request is sent now; otherwise the full request text goes to cc
       // instead.
-      if (Ro.bo(pi.Wo("writetofile")))
+      if (TextHelper.IsEmpty(pi.Wo("writetofile")))
       {
         try
         {
@@ -123,7 +123,7 @@ namespace rqo240H {
         this.b(pi, "EstimateAdd", null);
 
         this.y(pi, oRows);
-        if (Ro.uN(pi.Wo("isBatchRequest"), "true"))
+        if (TextHelper.EqualsIgnoreCase(pi.Wo("isBatchRequest"), "true"))
         {
           string res = oRows.Hq();
           // For a batch only the slice from the EstimateAddRq element up to the closing messages

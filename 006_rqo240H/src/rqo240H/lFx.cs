@@ -57,9 +57,9 @@ namespace rqo240H
           }
           // In a batch the account lookup is passed to oM, keyed by the id first and then the
           // name.
-          if (Ro.uN(pi.Wo("isBatchRequest"), "true"))
+          if (TextHelper.EqualsIgnoreCase(pi.Wo("isBatchRequest"), "true"))
           {
-            oM(accountQuery, pi, Ro.uo(id, name));
+            oM(accountQuery, pi, TextHelper.OrFallback(id, name));
           }
 
             this.r(pi, "AccountQuery", null);
@@ -93,13 +93,13 @@ namespace rqo240H
             // is set.
             this.F(pi, oRows);
             this.A(pi, oRows);
-          if (Ro.uN(pi.Wo("isBatchRequest"), "true"))
+          if (TextHelper.EqualsIgnoreCase(pi.Wo("isBatchRequest"), "true"))
           {
             oRows.Sd(1);
           }
             this.r(pi, "InventoryAdjustmentAdd", null);
 
-          if (Ro.bo(pi.Wo("writetofile")))
+          if (TextHelper.IsEmpty(pi.Wo("writetofile")))
           {
                 try
                 {
@@ -116,7 +116,7 @@ namespace rqo240H
 
                 this.b(pi,"InventoryAdjustmentAdd",null);
 
-            if (Ro.uN(pi.Wo("isBatchRequest"), "true"))
+            if (TextHelper.EqualsIgnoreCase(pi.Wo("isBatchRequest"), "true"))
             {
               string res = oRows.Hq();
               // For a batch, the text from the InventoryAdjustmentAddRq element up to the closing

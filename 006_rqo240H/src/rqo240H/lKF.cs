@@ -25,7 +25,7 @@ namespace rqo240H {
         private void DeleteRecord(OperationContext request, Guh operation) {
             string id = request.Wo("id");
             // A missing or empty id stops here with code 500, before any lookup runs.
-            bool hasId = !Ro.bo(id);
+            bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId) {
                 string code = "500";
                 string message = "Please enter the ID of the {0} you want to delete.";

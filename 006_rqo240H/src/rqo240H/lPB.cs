@@ -21,7 +21,7 @@ namespace rqo240H
         private void Retrieve(OperationContext request, lqM client)
         {
             string id = request.Wo("id");
-            bool hasId = !Ro.bo(id);
+            bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId)
             {
                 throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", "Bill");

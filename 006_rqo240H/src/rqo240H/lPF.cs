@@ -21,7 +21,7 @@ namespace rqo240H
 		private void RunQuery(OperationContext context, lqD component)
 		{
 			string value = context.Wo("id");
-			bool flag = !Ro.bo(value);
+			bool flag = !TextHelper.IsEmpty(value);
 			if (!flag)
 			{
 				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]

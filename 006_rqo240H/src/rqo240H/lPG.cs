@@ -20,7 +20,7 @@ namespace rqo240H
             }
             catch (Exception ex)
             {
-                bool isBatch = Ro.uN(this.command.Wo("isbatchrequest"), "true");
+                bool isBatch = TextHelper.EqualsIgnoreCase(this.command.Wo("isbatchrequest"), "true");
                 if (isBatch)
                 {
                     lay.Ij(client, request, this.command.Wo("rawxml"));
@@ -48,12 +48,12 @@ namespace rqo240H
             {
                 throw CodedErrors.F("500", "The id must be specified.");
             }
-            bool enabled = Ro.uE(request.Wo("includelineitems"), false);
+            bool enabled = TextHelper.uE(request.Wo("includelineitems"), false);
             if (enabled)
             {
                 client.Sk("IncludeLineItems=True");
             }
-            enabled = Ro.uE(request.Wo(""), false);
+            enabled = TextHelper.uE(request.Wo(""), false);
             if (enabled)
             {
                 client.Sk("IncludeLinkedTxns=True");

@@ -44,7 +44,7 @@ internal class lPM: ItemExecutorBase, MM
 
       // The query fails only when both id and name are missing. If either one is given, the read
       // goes ahead.
-      bool missing = (Ro.bo(id) && Ro.bo(name));
+      bool missing = (TextHelper.IsEmpty(id) && TextHelper.IsEmpty(name));
       if (missing)
       {
          throw CodedErrors.F("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
@@ -56,7 +56,7 @@ internal class lPM: ItemExecutorBase, MM
       {
          //Execute Read Request
          //
-         missing = !Ro.bo(id);
+         missing = !TextHelper.IsEmpty(id);
          // The id wins when both are given, so the name is used only when the id is missing.
          if (missing)
          {

@@ -9,7 +9,7 @@ namespace rqo240H
 			lMR company = new lMR(context);
 			company.Sk("WarningCodes=500");
 			string serverCert = context.Wo("SSLServerCert");
-			bool noCert = Ro.bo(serverCert);
+			bool noCert = TextHelper.IsEmpty(serverCert);
 			if (!noCert)
 			{
 				company.Sk("SSLAcceptServerCert=" + serverCert);

@@ -22,7 +22,7 @@ namespace rqo240H
 		{
 			string value = context.Wo("id");
 			string value2 = context.Wo("name");
-			bool flag = !Ro.bo(value) || !Ro.bo(value2);
+			bool flag = !TextHelper.IsEmpty(value) || !TextHelper.IsEmpty(value2);
 			if (!flag)
 			{
 				throw CodedErrors.F("500", "Either id or name must be provided.", new object[0]);
@@ -32,7 +32,7 @@ namespace rqo240H
 			{
 				try
 				{
-					flag = Ro.bo(value);
+					flag = TextHelper.IsEmpty(value);
 					if (!flag)
 					{
 						this.IY(context, component, value);

@@ -18,7 +18,7 @@ namespace rqo240H
 					component.SP(context.Wo("qbxmlversion"));
 				}
 				SearchExecutorBase.SetSearchFilters(context, component);
-				flag = Ro.Mi(SupportedEntities, context.Wo("entityname"), true);
+				flag = TextHelper.Mi(SupportedEntities, context.Wo("entityname"), true);
 				if (!flag)
 				{
 					component.F(1);
@@ -41,7 +41,7 @@ namespace rqo240H
 				if (flag)
 				{
 					cw(context, component);
-					throw new iG(Ro.qj(ex));
+					throw new iG(TextHelper.ErrorMessage(ex));
 				}
 			}
 		}

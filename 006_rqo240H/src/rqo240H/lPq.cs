@@ -11,7 +11,7 @@ namespace rqo240H
 			lZx component = new lZx(context);
 			component.Sk("WarningCodes=500");
 			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
-			bool flag = Ro.bo(context.Wo("rcculture"));
+			bool flag = TextHelper.IsEmpty(context.Wo("rcculture"));
 			if (!flag)
 			{
 				culture = lSy.e(context.Wo("rcculture"));
@@ -29,7 +29,7 @@ namespace rqo240H
 		private void RunQuery(OperationContext context, lZx component, System.Globalization.CultureInfo culture)
 		{
 			string value = context.Wo("id");
-			bool flag = !Ro.bo(value);
+			bool flag = !TextHelper.IsEmpty(value);
 			if (!flag)
 			{
 				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to retrieve.", new object[]

@@ -21,7 +21,7 @@ namespace rqo240H
         {
             string id = request.Wo("id");
             string name = request.Wo("name");
-            bool hasKey = !Ro.bo(id) || !Ro.bo(name);
+            bool hasKey = !TextHelper.IsEmpty(id) || !TextHelper.IsEmpty(name);
             if (!hasKey)
             {
                 throw CodedErrors.F("500", "Either id or name must be provided.");
@@ -30,7 +30,7 @@ namespace rqo240H
             r(request, "AccountQuery", null);
             try
             {
-                bool idMissing = Ro.bo(id);
+                bool idMissing = TextHelper.IsEmpty(id);
                 if (!idMissing)
                 {
                     oF(request, client, id);

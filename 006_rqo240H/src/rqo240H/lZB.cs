@@ -47,7 +47,7 @@ internal class lZB: SalesOrderExecutorBase, MM
       string id = query.Wo("id");
 
       // Only an id is accepted. A missing id throws before any request is made.
-      bool missing = Ro.bo(id);
+      bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
          throw CodedErrors.F("500",

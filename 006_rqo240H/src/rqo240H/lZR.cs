@@ -47,7 +47,7 @@ internal class lZR: VendorExecutorBase, MM
       string name = query.Wo("name");
 
       // The query fails only when both id and name are missing. Either one alone is enough.
-      bool missing = (Ro.bo(id) && Ro.bo(name));
+      bool missing = (TextHelper.IsEmpty(id) && TextHelper.IsEmpty(name));
       if (missing)
       {
          throw CodedErrors.F("500", "Either id or name must be provided.", new object[0]);   //CR# 10386
@@ -59,7 +59,7 @@ internal class lZR: VendorExecutorBase, MM
       {
          //Execute Read Request
          //
-         missing = !Ro.bo(id);
+         missing = !TextHelper.IsEmpty(id);
          // The id takes precedence, so the name is used only when no id was given.
          if (missing)
          {

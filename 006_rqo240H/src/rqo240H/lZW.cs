@@ -45,7 +45,7 @@ internal class lZW: JournalEntryExecutorBase, MM
       string id = query.Wo("id");
 
       // Only an id is accepted here. A missing id throws before any request is made.
-      bool missing = Ro.bo(id);
+      bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
          throw CodedErrors.F("500",

@@ -48,7 +48,7 @@ internal class lZc: VendorCreditExecutorBase, MM
       string id = query.Wo("id");
 
       // Only an id is accepted. A missing id throws before any request is made.
-      bool missing = Ro.bo(id);
+      bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
          throw CodedErrors.F("500",

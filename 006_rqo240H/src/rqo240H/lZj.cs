@@ -47,7 +47,7 @@ internal class lZj: PriceLevelExecutorBase, MM
 
       // Either id or name is enough. The error message mentions only the id even though a name is
       // also accepted.
-      bool missing = (Ro.bo(id) && Ro.bo(name));
+      bool missing = (TextHelper.IsEmpty(id) && TextHelper.IsEmpty(name));
       if (missing)
       {
          throw CodedErrors.F("500",
@@ -61,7 +61,7 @@ internal class lZj: PriceLevelExecutorBase, MM
       {
          //Execute Read Request
          //
-         missing = !Ro.bo(id);
+         missing = !TextHelper.IsEmpty(id);
          // The id takes precedence, so the name is used only when no id was given.
          if (missing)
          {

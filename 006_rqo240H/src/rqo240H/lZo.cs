@@ -47,7 +47,7 @@ internal class lZo: ItemReceiptExecutorBase, MM
       string id = query.Wo("id");
 
       // Only an id is accepted here, and a missing id fails before anything is sent.
-      bool missing = Ro.bo(id);
+      bool missing = TextHelper.IsEmpty(id);
       if (missing)
       {
          throw CodedErrors.F("500",

@@ -67,7 +67,7 @@ namespace rqo240H
                   
             // A missing type is rejected first, because every later step (validation, grouping,
             // the report run and the file text) depends on it.
-            if (Ro.bo(report_type))
+            if (TextHelper.IsEmpty(report_type))
             {
                 throw CodedErrors.F("500", "The ReportType is missing", new Object[0]);
             }
@@ -78,8 +78,8 @@ namespace rqo240H
             // becomes operationName, and it also forms the default name, so "generalledger" with
             // no ReportName yields the name "ReportGeneralLedger".
             for (j = 0; j < reportTypes.Length; j++) {
-              if (Ro.uN(report_type, reportTypes[j])) {
-                if (Ro.bo(report_name)) {
+              if (TextHelper.EqualsIgnoreCase(report_type, reportTypes[j])) {
+                if (TextHelper.IsEmpty(report_name)) {
                   report_name = "Report" + reportTypes[j];
                 }
                 operationName = reportTypes[j];
@@ -89,7 +89,7 @@ namespace rqo240H
               
             // operationName stays empty when no list entry matched, which makes an unknown type
             // fail here before any file or report work.
-            if (Ro.bo(operationName)) {
+            if (TextHelper.IsEmpty(operationName)) {
               throw CodedErrors.F("500", "The ReportType is not valid", new Object[0]);
             }
             
@@ -102,17 +102,17 @@ namespace rqo240H
             }
             
             //Checked for illegal chars in the ReportName
-            report_name = Ro.bh(report_name);
+            report_name = TextHelper.bh(report_name);
         
             String filePath = dic.GetLocation();
             // With no FileStream, a Location must be set. The file then goes to Location plus a
             // separator plus "<name>.rsd", for example "C:\schemas" gives
             // "C:\schemas\ReportGeneralLedger.rsd".
-            if (fs == null && !Ro.bo(filePath)) {
+            if (fs == null && !TextHelper.IsEmpty(filePath)) {
               dic.CheckPermission(Pl.bkt, "CreateReportSchema");
             }
         
-            if (Ro.bo(filePath) && fs == null) {
+            if (TextHelper.IsEmpty(filePath) && fs == null) {
               throw CodedErrors.F("500", "Please set the Location connection string property. "
                   + "The Location is the folder where schema files are created and it must be specified to define new schemas or set FileStream.", new Object[0]);
             }else {
@@ -136,47 +136,47 @@ namespace rqo240H
             // filter inputs are sent, which inputs are declared in the file, and the operationname
             // written into the file. Any type not named in these branches falls into the general
             // detail group.
-            if (Ro.uN(report_type, "APAGINGDETAIL") || Ro.uN(report_type, "APAGINGSUMMARY")
-                  || Ro.uN(report_type, "ARAGINGDETAIL") || Ro.uN(report_type, "ARAGINGSUMMARY")
-                  || Ro.uN(report_type, "COLLECTIONSREPORT")) {
+            if (TextHelper.EqualsIgnoreCase(report_type, "APAGINGDETAIL") || TextHelper.EqualsIgnoreCase(report_type, "APAGINGSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "ARAGINGDETAIL") || TextHelper.EqualsIgnoreCase(report_type, "ARAGINGSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "COLLECTIONSREPORT")) {
                   grandFatherParentName = "qbReportAging";
-                } else if (Ro.uN(report_type, "BALANCESHEETBUDGETOVERVIEW") || Ro.uN(report_type, "BALANCESHEETBUDGETVSACTUAL")
-                  || Ro.uN(report_type, "PROFITANDLOSSBUDGETOVERVIEW")
-                  || Ro.uN(report_type, "PROFITANDLOSSBUDGETPERFORMANCE")
-                  || Ro.uN(report_type, "PROFITANDLOSSBUDGETVSACTUAL")) {
+                } else if (TextHelper.EqualsIgnoreCase(report_type, "BALANCESHEETBUDGETOVERVIEW") || TextHelper.EqualsIgnoreCase(report_type, "BALANCESHEETBUDGETVSACTUAL")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PROFITANDLOSSBUDGETOVERVIEW")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PROFITANDLOSSBUDGETPERFORMANCE")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PROFITANDLOSSBUDGETVSACTUAL")) {
                   grandFatherParentName = "qbReportBudgetSummary";
-                } else if (Ro.uN(report_type, "TIMEBYITEM") || Ro.uN(report_type, "TIMEBYJOBDETAIL")
-                  || Ro.uN(report_type, "TIMEBYJOBSUMMARY") || Ro.uN(report_type, "TIMEBYNAME")) {
+                } else if (TextHelper.EqualsIgnoreCase(report_type, "TIMEBYITEM") || TextHelper.EqualsIgnoreCase(report_type, "TIMEBYJOBDETAIL")
+                  || TextHelper.EqualsIgnoreCase(report_type, "TIMEBYJOBSUMMARY") || TextHelper.EqualsIgnoreCase(report_type, "TIMEBYNAME")) {
                   grandFatherParentName = "qbReportTime";
-                } else if (Ro.uN(report_type, "ITEMESTIMATESVSACTUALS")
-                  || Ro.uN(report_type, "ITEMPROFITABILITY") || Ro.uN(report_type, "JOBESTIMATESVSACTUALSDETAIL")
-                  || Ro.uN(report_type, "JOBESTIMATESVSACTUALSSUMMARY") || Ro.uN(report_type, "JOBPROFITABILITYDETAIL")
-                  || Ro.uN(report_type, "JOBPROFITABILITYSUMMARY")) {
+                } else if (TextHelper.EqualsIgnoreCase(report_type, "ITEMESTIMATESVSACTUALS")
+                  || TextHelper.EqualsIgnoreCase(report_type, "ITEMPROFITABILITY") || TextHelper.EqualsIgnoreCase(report_type, "JOBESTIMATESVSACTUALSDETAIL")
+                  || TextHelper.EqualsIgnoreCase(report_type, "JOBESTIMATESVSACTUALSSUMMARY") || TextHelper.EqualsIgnoreCase(report_type, "JOBPROFITABILITYDETAIL")
+                  || TextHelper.EqualsIgnoreCase(report_type, "JOBPROFITABILITYSUMMARY")) {
                   grandFatherParentName = "qbReportJob";
-                } else if (Ro.uN(report_type, "EMPLOYEESTATETAXESDETAIL")
-                  || Ro.uN(report_type, "PAYROLLITEMDETAIL") || Ro.uN(report_type, "PAYROLLREVIEWDETAIL")
-                  || Ro.uN(report_type, "PAYROLLTRANSACTIONDETAIL") || Ro.uN(report_type, "PAYROLLTRANSACTIONSBYPAYEE")) {
+                } else if (TextHelper.EqualsIgnoreCase(report_type, "EMPLOYEESTATETAXESDETAIL")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PAYROLLITEMDETAIL") || TextHelper.EqualsIgnoreCase(report_type, "PAYROLLREVIEWDETAIL")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PAYROLLTRANSACTIONDETAIL") || TextHelper.EqualsIgnoreCase(report_type, "PAYROLLTRANSACTIONSBYPAYEE")) {
                   grandFatherParentName = "qbReportPayrollDetail";
-                } else if (Ro.uN(report_type, "EMPLOYEEEARNINGSSUMMARY")
-                  || Ro.uN(report_type, "PAYROLLLIABILITYBALANCES") || Ro.uN(report_type, "PAYROLLSUMMARY")) {
+                } else if (TextHelper.EqualsIgnoreCase(report_type, "EMPLOYEEEARNINGSSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PAYROLLLIABILITYBALANCES") || TextHelper.EqualsIgnoreCase(report_type, "PAYROLLSUMMARY")) {
                   grandFatherParentName = "qbReportPayrollSummary";
-                } else if (Ro.uN(report_type, "BALANCESHEETPREVYEARCOMP")
-                  || Ro.uN(report_type, "BALANCESHEETSTANDARD") || Ro.uN(report_type, "BALANCESHEETSUMMARY")
-                  || Ro.uN(report_type, "CUSTOMERBALANCESUMMARY") || Ro.uN(report_type, "EXPENSEBYVENDORSUMMARY")
-                  || Ro.uN(report_type, "INCOMEBYCUSTOMERSUMMARY") || Ro.uN(report_type, "INVENTORYSTOCKSTATUSBYITEM")
-                  || Ro.uN(report_type, "INVENTORYSTOCKSTATUSBYVENDOR") || Ro.uN(report_type, "INCOMETAXSUMMARY")
-                  || Ro.uN(report_type, "INVENTORYVALUATIONSUMMARY") || Ro.uN(report_type, "PHYSICALINVENTORYWORKSHEET")
-                  || Ro.uN(report_type, "PROFITANDLOSSBYCLASS") || Ro.uN(report_type, "PROFITANDLOSSBYJOB")
-                  || Ro.uN(report_type, "PROFITANDLOSSPREVYEARCOMP") || Ro.uN(report_type, "PROFITANDLOSSSTANDARD")
-                  || Ro.uN(report_type, "PROFITANDLOSSYTDCOMP") || Ro.uN(report_type, "PURCHASEBYITEMSUMMARY")
-                  || Ro.uN(report_type, "PURCHASEBYVENDORSUMMARY") || Ro.uN(report_type, "SALESBYCUSTOMERSUMMARY")
-                  || Ro.uN(report_type, "SALESBYITEMSUMMARY") || Ro.uN(report_type, "SALESBYREPSUMMARY")
-                  || Ro.uN(report_type, "SALESTAXLIABILITY") || Ro.uN(report_type, "SALESTAXREVENUESUMMARY")
-                  || Ro.uN(report_type, "TRIALBALANCE") || Ro.uN(report_type, "VENDORBALANCESUMMARY")) {
+                } else if (TextHelper.EqualsIgnoreCase(report_type, "BALANCESHEETPREVYEARCOMP")
+                  || TextHelper.EqualsIgnoreCase(report_type, "BALANCESHEETSTANDARD") || TextHelper.EqualsIgnoreCase(report_type, "BALANCESHEETSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "CUSTOMERBALANCESUMMARY") || TextHelper.EqualsIgnoreCase(report_type, "EXPENSEBYVENDORSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "INCOMEBYCUSTOMERSUMMARY") || TextHelper.EqualsIgnoreCase(report_type, "INVENTORYSTOCKSTATUSBYITEM")
+                  || TextHelper.EqualsIgnoreCase(report_type, "INVENTORYSTOCKSTATUSBYVENDOR") || TextHelper.EqualsIgnoreCase(report_type, "INCOMETAXSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "INVENTORYVALUATIONSUMMARY") || TextHelper.EqualsIgnoreCase(report_type, "PHYSICALINVENTORYWORKSHEET")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PROFITANDLOSSBYCLASS") || TextHelper.EqualsIgnoreCase(report_type, "PROFITANDLOSSBYJOB")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PROFITANDLOSSPREVYEARCOMP") || TextHelper.EqualsIgnoreCase(report_type, "PROFITANDLOSSSTANDARD")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PROFITANDLOSSYTDCOMP") || TextHelper.EqualsIgnoreCase(report_type, "PURCHASEBYITEMSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "PURCHASEBYVENDORSUMMARY") || TextHelper.EqualsIgnoreCase(report_type, "SALESBYCUSTOMERSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "SALESBYITEMSUMMARY") || TextHelper.EqualsIgnoreCase(report_type, "SALESBYREPSUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "SALESTAXLIABILITY") || TextHelper.EqualsIgnoreCase(report_type, "SALESTAXREVENUESUMMARY")
+                  || TextHelper.EqualsIgnoreCase(report_type, "TRIALBALANCE") || TextHelper.EqualsIgnoreCase(report_type, "VENDORBALANCESUMMARY")) {
                   grandFatherParentName = "qbReportGeneralSummary";
-                } else if (Ro.uN(report_type, "CUSTOMDETAIL")) {
+                } else if (TextHelper.EqualsIgnoreCase(report_type, "CUSTOMDETAIL")) {
                   grandFatherParentName = "qbReportCustomDetail";
-                } else if (Ro.uN(report_type, "CUSTOMSUMMARY")) {
+                } else if (TextHelper.EqualsIgnoreCase(report_type, "CUSTOMSUMMARY")) {
                   grandFatherParentName = "qbReportCustomSummary";
                 } else {
                   // This covers every listed type not named above, for example GeneralLedger,
@@ -184,10 +184,10 @@ namespace rqo240H
                   grandFatherParentName = "qbReportGeneralDetail";
                 }
             
-            reportPeriod = (Ro.bo(v1.Wo("ReportPeriod"))) ? "" : v1.Wo("ReportPeriod");
-            if (!(Ro.bo(reportPeriod))) {
-              String[] reportPeriodArray = Ro.ta(reportPeriod, ":");
-              String[] macroValuesArray = Ro.ta(ReportPeriodMacros, ",");
+            reportPeriod = (TextHelper.IsEmpty(v1.Wo("ReportPeriod"))) ? "" : v1.Wo("ReportPeriod");
+            if (!(TextHelper.IsEmpty(reportPeriod))) {
+              String[] reportPeriodArray = TextHelper.Split(reportPeriod, ":");
+              String[] macroValuesArray = TextHelper.Split(ReportPeriodMacros, ",");
               foreach (string value in reportPeriodArray)
               {
                 try
@@ -208,7 +208,7 @@ namespace rqo240H
                 catch (iG) {
                   // The check runs against the comma list of macros. The value is kept as entered;
                   // only the parse failure decides whether it is treated as a macro.
-                  if (!(Ro.Mi(macroValuesArray, value, true))) {
+                  if (!(TextHelper.Mi(macroValuesArray, value, true))) {
                     throw new iG(
                         "The operation CreateReportSchema.rsb expects one of the following as a value for the attribute ReportPeriod. "
                             + "Supported date format: yyyy-MM-dd OR Supported Macro values are " + ReportPeriodMacros);
@@ -220,55 +220,55 @@ namespace rqo240H
         
             // Every optional input is set to "" when it is absent, so later code tests only for
             // emptiness and AddDefaultValue writes no default for it.
-            transactionTypes = (Ro.bo(v1.Wo("TransactionTypes"))) ? "" : v1.Wo("TransactionTypes");
-            summarizeColumnsBy = (Ro.bo(v1.Wo("SummarizeColumnsBy"))) ? "" : v1.Wo("SummarizeColumnsBy");
-            accountType = (Ro.bo(v1.Wo("AccountType"))) ? "" : v1.Wo("AccountType");
-            accountList = (Ro.bo(v1.Wo("AccountList"))) ? "" : v1.Wo("AccountList");
-            accountListType = (Ro.bo(v1.Wo("AccountListType"))) ? "" : v1.Wo("AccountListType");
-            entityType = (Ro.bo(v1.Wo("EntityType"))) ? "" : v1.Wo("EntityType");
-            entityList = (Ro.bo(v1.Wo("EntityList"))) ? "" : v1.Wo("EntityList");
-            entityListType = (Ro.bo(v1.Wo("EntityListType"))) ? "" : v1.Wo("EntityListType");
-            itemType = (Ro.bo(v1.Wo("ItemType"))) ? "" : v1.Wo("ItemType");
-            itemList = (Ro.bo(v1.Wo("ItemList"))) ? "" : v1.Wo("ItemList");
-            itemListType = (Ro.bo(v1.Wo("ItemListType"))) ? "" : v1.Wo("ItemListType");
-            classList = (Ro.bo(v1.Wo("ClassList"))) ? "" : v1.Wo("ClassList");
-            classListType = (Ro.bo(v1.Wo("ClassListType"))) ? "" : v1.Wo("ClassListType");
-            modifiedDateRange = (Ro.bo(v1.Wo("ModifiedDateRange"))) ? "" : v1.Wo("ModifiedDateRange");
-            detailLevel = (Ro.bo(v1.Wo("DetailLevel"))) ? "" : v1.Wo("DetailLevel");
-            includeSubColumns = (Ro.bo(v1.Wo("IncludeSubColumns"))) ? "" : v1.Wo("IncludeSubColumns");
-            includeColumns = (Ro.bo(v1.Wo("IncludeColumns"))) ? "" : v1.Wo("IncludeColumns");
-            includeAccounts = (Ro.bo(v1.Wo("IncludeAccounts"))) ? "" : v1.Wo("IncludeAccounts");
-            summarizeRowsBy = (Ro.bo(v1.Wo("SummarizeRowsBy"))) ? "" : v1.Wo("SummarizeRowsBy");
-            reportCalendar = (Ro.bo(v1.Wo("ReportCalendar"))) ? "" : v1.Wo("ReportCalendar");
-            returnRows = (Ro.bo(v1.Wo("ReturnRows"))) ? "" : v1.Wo("ReturnRows");
-            returnColumns = (Ro.bo(v1.Wo("ReturnColumns"))) ? "" : v1.Wo("ReturnColumns");
-            postingStatus = (Ro.bo(v1.Wo("PostingStatus"))) ? "" : v1.Wo("PostingStatus");
-            reportAsOf = (Ro.bo(v1.Wo("ReportAsOf"))) ? "" : v1.Wo("ReportAsOf");
-            reportBasis = (Ro.bo(v1.Wo("ReportBasis"))) ? "" : v1.Wo("ReportBasis");
-            fiscalYear = (Ro.bo(v1.Wo("FiscalYear"))) ? "" : v1.Wo("FiscalYear");
-            budgetCriterion = (Ro.bo(v1.Wo("BudgetCriterion"))) ? "" : v1.Wo("BudgetCriterion");
-            summarizeBudgetColumnsBy = (Ro.bo(v1.Wo("SummarizeBudgetColumnsBy"))) ? "" : v1.Wo("SummarizeBudgetColumnsBy");
-            summarizeBudgetRowsBy = (Ro.bo(v1.Wo("SummarizeBudgetRowsBy"))) ? "" : v1.Wo("SummarizeBudgetRowsBy");
+            transactionTypes = (TextHelper.IsEmpty(v1.Wo("TransactionTypes"))) ? "" : v1.Wo("TransactionTypes");
+            summarizeColumnsBy = (TextHelper.IsEmpty(v1.Wo("SummarizeColumnsBy"))) ? "" : v1.Wo("SummarizeColumnsBy");
+            accountType = (TextHelper.IsEmpty(v1.Wo("AccountType"))) ? "" : v1.Wo("AccountType");
+            accountList = (TextHelper.IsEmpty(v1.Wo("AccountList"))) ? "" : v1.Wo("AccountList");
+            accountListType = (TextHelper.IsEmpty(v1.Wo("AccountListType"))) ? "" : v1.Wo("AccountListType");
+            entityType = (TextHelper.IsEmpty(v1.Wo("EntityType"))) ? "" : v1.Wo("EntityType");
+            entityList = (TextHelper.IsEmpty(v1.Wo("EntityList"))) ? "" : v1.Wo("EntityList");
+            entityListType = (TextHelper.IsEmpty(v1.Wo("EntityListType"))) ? "" : v1.Wo("EntityListType");
+            itemType = (TextHelper.IsEmpty(v1.Wo("ItemType"))) ? "" : v1.Wo("ItemType");
+            itemList = (TextHelper.IsEmpty(v1.Wo("ItemList"))) ? "" : v1.Wo("ItemList");
+            itemListType = (TextHelper.IsEmpty(v1.Wo("ItemListType"))) ? "" : v1.Wo("ItemListType");
+            classList = (TextHelper.IsEmpty(v1.Wo("ClassList"))) ? "" : v1.Wo("ClassList");
+            classListType = (TextHelper.IsEmpty(v1.Wo("ClassListType"))) ? "" : v1.Wo("ClassListType");
+            modifiedDateRange = (TextHelper.IsEmpty(v1.Wo("ModifiedDateRange"))) ? "" : v1.Wo("ModifiedDateRange");
+            detailLevel = (TextHelper.IsEmpty(v1.Wo("DetailLevel"))) ? "" : v1.Wo("DetailLevel");
+            includeSubColumns = (TextHelper.IsEmpty(v1.Wo("IncludeSubColumns"))) ? "" : v1.Wo("IncludeSubColumns");
+            includeColumns = (TextHelper.IsEmpty(v1.Wo("IncludeColumns"))) ? "" : v1.Wo("IncludeColumns");
+            includeAccounts = (TextHelper.IsEmpty(v1.Wo("IncludeAccounts"))) ? "" : v1.Wo("IncludeAccounts");
+            summarizeRowsBy = (TextHelper.IsEmpty(v1.Wo("SummarizeRowsBy"))) ? "" : v1.Wo("SummarizeRowsBy");
+            reportCalendar = (TextHelper.IsEmpty(v1.Wo("ReportCalendar"))) ? "" : v1.Wo("ReportCalendar");
+            returnRows = (TextHelper.IsEmpty(v1.Wo("ReturnRows"))) ? "" : v1.Wo("ReturnRows");
+            returnColumns = (TextHelper.IsEmpty(v1.Wo("ReturnColumns"))) ? "" : v1.Wo("ReturnColumns");
+            postingStatus = (TextHelper.IsEmpty(v1.Wo("PostingStatus"))) ? "" : v1.Wo("PostingStatus");
+            reportAsOf = (TextHelper.IsEmpty(v1.Wo("ReportAsOf"))) ? "" : v1.Wo("ReportAsOf");
+            reportBasis = (TextHelper.IsEmpty(v1.Wo("ReportBasis"))) ? "" : v1.Wo("ReportBasis");
+            fiscalYear = (TextHelper.IsEmpty(v1.Wo("FiscalYear"))) ? "" : v1.Wo("FiscalYear");
+            budgetCriterion = (TextHelper.IsEmpty(v1.Wo("BudgetCriterion"))) ? "" : v1.Wo("BudgetCriterion");
+            summarizeBudgetColumnsBy = (TextHelper.IsEmpty(v1.Wo("SummarizeBudgetColumnsBy"))) ? "" : v1.Wo("SummarizeBudgetColumnsBy");
+            summarizeBudgetRowsBy = (TextHelper.IsEmpty(v1.Wo("SummarizeBudgetRowsBy"))) ? "" : v1.Wo("SummarizeBudgetRowsBy");
 
             //- Parameter validation based on Report Type/report_name
-            if (Ro.uN(report_type, "JOBESTIMATESVSACTUALSDETAIL") || Ro.uN(report_type, "JOBPROFITABILITYDETAIL")) {
-              if (Ro.bo(v1.Wo("EntityList")) && Ro.bo(v1.Wo("EntityListType"))) {
+            if (TextHelper.EqualsIgnoreCase(report_type, "JOBESTIMATESVSACTUALSDETAIL") || TextHelper.EqualsIgnoreCase(report_type, "JOBPROFITABILITYDETAIL")) {
+              if (TextHelper.IsEmpty(v1.Wo("EntityList")) && TextHelper.IsEmpty(v1.Wo("EntityListType"))) {
                 throw CodedErrors.F("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"EntityList", "EntityListType",
                   report_type});
               }
-            } else if (Ro.uN(report_type, "MISSINGCHECKS") && Ro.bo(v1.Wo("AccountList"))
-                && Ro.bo(v1.Wo("AccountListType"))) {
+            } else if (TextHelper.EqualsIgnoreCase(report_type, "MISSINGCHECKS") && TextHelper.IsEmpty(v1.Wo("AccountList"))
+                && TextHelper.IsEmpty(v1.Wo("AccountListType"))) {
               throw CodedErrors.F("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"AccountList", "AccountListType",
                   report_type});
             } else if (grandFatherParentName.Equals("qbReportBudgetSummary")
-                && Ro.bo(fiscalYear)) {
+                && TextHelper.IsEmpty(fiscalYear)) {
               throw CodedErrors.F("500", "A default fiscal year must be specified for the report {0}.", new Object[] {report_type});
             }
 
             //- qbReportAging, qbReportGeneralDetail, qbReportBudgetSummary and
             //qbReportCustomDetail do not support the SummarizeColumnsBy input.
-            if ((Ro.uN(grandFatherParentName, "qbReportGeneralDetail") || Ro.uN(grandFatherParentName, "qbReportAging")
-                || Ro.uN(grandFatherParentName, "qbReportBudgetSummary") || Ro.uN(grandFatherParentName, "qbReportCustomDetail")) && !(Ro.bo(summarizeColumnsBy))) {
+            if ((TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportGeneralDetail") || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportAging")
+                || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportBudgetSummary") || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportCustomDetail")) && !(TextHelper.IsEmpty(summarizeColumnsBy))) {
               throw CodedErrors.F("500", "QuickBooks does not support SummarizeColumnsBy input in the Report Type: " + report_type, new Object[0]);
             }
 
@@ -282,226 +282,226 @@ namespace rqo240H
                 || grandFatherParentName.Equals("qbReportPayrollDetail") || grandFatherParentName.Equals(
                     "qbReportPayrollSummary") || grandFatherParentName.Equals(
                         "qbReportTime") || grandFatherParentName.Equals("qbReportCustomSummary")) {
-              if (!(Ro.bo(reportPeriod))) {
+              if (!(TextHelper.IsEmpty(reportPeriod))) {
                 dib.Set("ReportPeriod", reportPeriod);
               }
 
               // Time reports take neither account filters nor, further down, transaction type,
               // modified date, detail level or posting status.
               if (!(grandFatherParentName.Equals("qbReportTime"))) {
-                if (!(Ro.bo(accountType))) {
+                if (!(TextHelper.IsEmpty(accountType))) {
                   dib.Set("AccountType", accountType);
                 }
-                if (!(Ro.bo(accountList))) {
+                if (!(TextHelper.IsEmpty(accountList))) {
                   dib.Set("AccountList", accountList);
                 }
-                if (!(Ro.bo(accountListType))) {
+                if (!(TextHelper.IsEmpty(accountListType))) {
                   dib.Set("AccountListType", accountListType);
                 }
               }
-              if (!(Ro.bo(entityType))) {
+              if (!(TextHelper.IsEmpty(entityType))) {
                 dib.Set("EntityType", entityType);
               }
-              if (!(Ro.bo(entityList))) {
+              if (!(TextHelper.IsEmpty(entityList))) {
                 dib.Set("EntityList", entityList);
               }
-              if (!(Ro.bo(entityListType))) {
+              if (!(TextHelper.IsEmpty(entityListType))) {
                 dib.Set("EntityListType", entityListType);
               }
-              if (!(Ro.bo(itemType))) {
+              if (!(TextHelper.IsEmpty(itemType))) {
                 dib.Set("ItemType", itemType);
               }
-              if (!(Ro.bo(itemList))) {
+              if (!(TextHelper.IsEmpty(itemList))) {
                 dib.Set("ItemList", itemList);
               }
-              if (!(Ro.bo(itemListType))) {
+              if (!(TextHelper.IsEmpty(itemListType))) {
                 dib.Set("ItemListType", itemListType);
               }
-              if (!(Ro.bo(classList))) {
+              if (!(TextHelper.IsEmpty(classList))) {
                 dib.Set("ClassList", classList);
               }
-              if (!(Ro.bo(classListType))) {
+              if (!(TextHelper.IsEmpty(classListType))) {
                 dib.Set("ClassListType", classListType);
               }
               if (!(grandFatherParentName.Equals("qbReportTime"))) {
-                if (!(Ro.bo(transactionTypes))) {
+                if (!(TextHelper.IsEmpty(transactionTypes))) {
                   dib.Set("TransactionTypes", transactionTypes);
                 }
-                if (!(Ro.bo(modifiedDateRange))) {
+                if (!(TextHelper.IsEmpty(modifiedDateRange))) {
                   dib.Set("ModifiedDateRange", modifiedDateRange);
                 }
-                if (!(Ro.bo(detailLevel))) {
+                if (!(TextHelper.IsEmpty(detailLevel))) {
                   dib.Set("DetailLevel", detailLevel);
                 }
-                if (!(Ro.bo(postingStatus))) {
+                if (!(TextHelper.IsEmpty(postingStatus))) {
                   dib.Set("PostingStatus", postingStatus);
                 }
               }
               // ReportAsOf is not sent for payroll summary or time reports.
               if (!(grandFatherParentName.Equals("qbReportPayrollSummary") || grandFatherParentName.Equals(
-                  "qbReportTime")) && !(Ro.bo(reportAsOf))) {
+                  "qbReportTime")) && !(TextHelper.IsEmpty(reportAsOf))) {
                 dib.Set("ReportAsOf", reportAsOf);
               }
 
               if (grandFatherParentName.Equals("qbReportGeneralSummary") || grandFatherParentName.Equals(
                   "qbReportCustomSummary")) {
-                if (!(Ro.bo(summarizeColumnsBy))) {
+                if (!(TextHelper.IsEmpty(summarizeColumnsBy))) {
                   dib.Set("SummarizeColumnsBy", summarizeColumnsBy);
                 }
-                if (!(Ro.bo(includeSubColumns))) {
+                if (!(TextHelper.IsEmpty(includeSubColumns))) {
                   dib.Set("IncludeSubColumns", includeSubColumns);
                 }
-                if (!(Ro.bo(reportBasis))) {
+                if (!(TextHelper.IsEmpty(reportBasis))) {
                   dib.Set("ReportBasis", reportBasis);
                 }
-                if (!(Ro.bo(returnColumns))) {
+                if (!(TextHelper.IsEmpty(returnColumns))) {
                   dib.Set("ReturnColumns", returnColumns);
                 }
-                if (!(Ro.bo(returnRows))) {
+                if (!(TextHelper.IsEmpty(returnRows))) {
                   dib.Set("ReturnRows", returnRows);
                 }
-                if (!(Ro.bo(reportCalendar))) {
+                if (!(TextHelper.IsEmpty(reportCalendar))) {
                   dib.Set("ReportCalendar", reportCalendar);
                 }
                 // SummarizeRowsBy is sent only for custom summary reports in this shared summary
                 // branch.
                 if ((grandFatherParentName.Equals("qbReportCustomSummary") && !(
-                    Ro.bo(summarizeRowsBy)))) {
+                    TextHelper.IsEmpty(summarizeRowsBy)))) {
                   dib.Set("SummarizeRowsBy", summarizeRowsBy);
                 }
               } else if (grandFatherParentName.Equals("qbReportGeneralDetail")) {
-                if (!(Ro.bo(includeAccounts))) {
+                if (!(TextHelper.IsEmpty(includeAccounts))) {
                   dib.Set("IncludeAccounts", includeAccounts);
                 }
-                if (!(Ro.bo(reportBasis))) {
+                if (!(TextHelper.IsEmpty(reportBasis))) {
                   dib.Set("ReportBasis", reportBasis);
                 }
-                if (!(Ro.bo(includeColumns))) {
+                if (!(TextHelper.IsEmpty(includeColumns))) {
                   dib.Set("IncludeColumns", includeColumns);
                 }
-                if (!(Ro.bo(summarizeRowsBy))) {
+                if (!(TextHelper.IsEmpty(summarizeRowsBy))) {
                   dib.Set("SummarizeRowsBy", summarizeRowsBy);
                 }
               } else if (grandFatherParentName.Equals("qbReportJob")) {
-                if (!(Ro.bo(summarizeColumnsBy))) {
+                if (!(TextHelper.IsEmpty(summarizeColumnsBy))) {
                   dib.Set("SummarizeColumnsBy", summarizeColumnsBy);
                 }
-                if (!(Ro.bo(includeSubColumns))) {
+                if (!(TextHelper.IsEmpty(includeSubColumns))) {
                   dib.Set("IncludeSubColumns", includeSubColumns);
                 }
               } else if ((grandFatherParentName.Equals("qbReportAging"))) {
-                if (!(Ro.bo(includeColumns))) {
+                if (!(TextHelper.IsEmpty(includeColumns))) {
                   dib.Set("IncludeColumns", includeColumns);
                 }
               } else if (grandFatherParentName.Equals("qbReportPayrollDetail")) {
-                if (!(Ro.bo(summarizeColumnsBy))) {
+                if (!(TextHelper.IsEmpty(summarizeColumnsBy))) {
                   dib.Set("SummarizeColumnsBy", summarizeColumnsBy);
                 }
-                if (!(Ro.bo(includeColumns))) {
+                if (!(TextHelper.IsEmpty(includeColumns))) {
                   dib.Set("IncludeColumns", includeColumns);
                 }
-                if (!(Ro.bo(includeAccounts))) {
+                if (!(TextHelper.IsEmpty(includeAccounts))) {
                   dib.Set("IncludeAccounts", includeAccounts);
                 }
-                if (!(Ro.bo(summarizeRowsBy))) {
+                if (!(TextHelper.IsEmpty(summarizeRowsBy))) {
                   dib.Set("SummarizeRowsBy", summarizeRowsBy);
                 }
               } else if (grandFatherParentName.Equals("qbReportPayrollSummary") || grandFatherParentName.Equals(
                   "qbReportTime")) {
-                if (!(Ro.bo(summarizeColumnsBy))) {
+                if (!(TextHelper.IsEmpty(summarizeColumnsBy))) {
                   dib.Set("SummarizeColumnsBy", summarizeColumnsBy);
                 }
-                if (!(Ro.bo(includeSubColumns))) {
+                if (!(TextHelper.IsEmpty(includeSubColumns))) {
                   dib.Set("IncludeSubColumns", includeSubColumns);
                 }
-                if (!(Ro.bo(reportCalendar))) {
+                if (!(TextHelper.IsEmpty(reportCalendar))) {
                   dib.Set("ReportCalendar", reportCalendar);
                 }
-                if (!(Ro.bo(returnRows))) {
+                if (!(TextHelper.IsEmpty(returnRows))) {
                   dib.Set("ReturnRows", returnRows);
                 }
-                if (!(Ro.bo(returnColumns))) {
+                if (!(TextHelper.IsEmpty(returnColumns))) {
                   dib.Set("ReturnColumns", returnColumns);
                 }
               }
             } else if (grandFatherParentName.Equals("qbReportBudgetSummary")) {
-              if (!(Ro.bo(fiscalYear))) {
+              if (!(TextHelper.IsEmpty(fiscalYear))) {
                 dib.Set("FiscalYear", fiscalYear);
               }
-              if (!(Ro.bo(reportPeriod))) {
+              if (!(TextHelper.IsEmpty(reportPeriod))) {
                 dib.Set("ReportPeriod", reportPeriod);
               }
-              if (!(Ro.bo(budgetCriterion))) {
+              if (!(TextHelper.IsEmpty(budgetCriterion))) {
                 dib.Set("BudgetCriterion", budgetCriterion);
               }
-              if (!(Ro.bo(summarizeBudgetColumnsBy))) {
+              if (!(TextHelper.IsEmpty(summarizeBudgetColumnsBy))) {
                 dib.Set("SummarizeBudgetColumnsBy", summarizeBudgetColumnsBy);
               }
-              if (!(Ro.bo(summarizeBudgetRowsBy))) {
+              if (!(TextHelper.IsEmpty(summarizeBudgetRowsBy))) {
                 dib.Set("SummarizeBudgetRowsBy", summarizeBudgetRowsBy);
               }
-              if (!(Ro.bo(classList))) {
+              if (!(TextHelper.IsEmpty(classList))) {
                 dib.Set("ClassList", classList);
               }
-              if (!(Ro.bo(classListType))) {
+              if (!(TextHelper.IsEmpty(classListType))) {
                 dib.Set("ClassListType", classListType);
               }
             } else if (grandFatherParentName.Equals("qbReportCustomDetail")) {
-              if (!(Ro.bo(reportPeriod))) {
+              if (!(TextHelper.IsEmpty(reportPeriod))) {
                 dib.Set("ReportPeriod", reportPeriod);
               }
-              if (!(Ro.bo(accountType))) {
+              if (!(TextHelper.IsEmpty(accountType))) {
                 dib.Set("AccountType", accountType);
               }
-              if (!(Ro.bo(accountListType))) {
+              if (!(TextHelper.IsEmpty(accountListType))) {
                 dib.Set("AccountListType", accountListType);
               }
-              if (!(Ro.bo(accountList))) {
+              if (!(TextHelper.IsEmpty(accountList))) {
                 dib.Set("AccountList", accountList);
               }
-              if (!(Ro.bo(entityType))) {
+              if (!(TextHelper.IsEmpty(entityType))) {
                 dib.Set("EntityType", entityType);
               }
-              if (!(Ro.bo(entityListType))) {
+              if (!(TextHelper.IsEmpty(entityListType))) {
                 dib.Set("EntityListType", entityListType);
               }
-              if (!(Ro.bo(entityList))) {
+              if (!(TextHelper.IsEmpty(entityList))) {
                 dib.Set("EntityList", entityList);
               }
-              if (!(Ro.bo(itemType))) {
+              if (!(TextHelper.IsEmpty(itemType))) {
                 dib.Set("ItemType", itemType);
               }
-              if (!(Ro.bo(itemListType))) {
+              if (!(TextHelper.IsEmpty(itemListType))) {
                 dib.Set("ItemListType", itemListType);
               }
-              if (!(Ro.bo(itemList))) {
+              if (!(TextHelper.IsEmpty(itemList))) {
                 dib.Set("ItemList", itemList);
               }
-              if (!(Ro.bo(classListType))) {
+              if (!(TextHelper.IsEmpty(classListType))) {
                 dib.Set("ClassListType", classListType);
               }
-              if (!(Ro.bo(transactionTypes))) {
+              if (!(TextHelper.IsEmpty(transactionTypes))) {
                 dib.Set("TransactionTypes", transactionTypes);
               }
-              if (!(Ro.bo(detailLevel))) {
+              if (!(TextHelper.IsEmpty(detailLevel))) {
                 dib.Set("DetailLevel", detailLevel);
               }
-              if (!(Ro.bo(postingStatus))) {
+              if (!(TextHelper.IsEmpty(postingStatus))) {
                 dib.Set("PostingStatus", postingStatus);
               }
-              if (!(Ro.bo(summarizeRowsBy))) {
+              if (!(TextHelper.IsEmpty(summarizeRowsBy))) {
                 dib.Set("SummarizeRowsBy", summarizeRowsBy);
               }
-              if (!(Ro.bo(includeColumns))) {
+              if (!(TextHelper.IsEmpty(includeColumns))) {
                 dib.Set("IncludeColumns", includeColumns);
               }
-              if (!(Ro.bo(includeAccounts))) {
+              if (!(TextHelper.IsEmpty(includeAccounts))) {
                 dib.Set("IncludeAccounts", includeAccounts);
               }
-              if (!(Ro.bo(reportAsOf))) {
+              if (!(TextHelper.IsEmpty(reportAsOf))) {
                 dib.Set("ReportAsOf", reportAsOf);
               }
-              if (!(Ro.bo(reportBasis))) {
+              if (!(TextHelper.IsEmpty(reportBasis))) {
                 dib.Set("ReportBasis", reportBasis);
               }
             }
@@ -529,7 +529,7 @@ namespace rqo240H
               // name: "Jan" over "Amount" gives "Jan_Amount". An empty cell in a later row leaves
               // col_caption empty, and that cell then goes to the Label branch below.
               if (i != 0 && columns.h() > j && !((ReportColumn)(columns.r(j))).T.StartsWith("Label")) {
-                if (!Ro.bo(message.GetAt("column_value", j))) {
+                if (!TextHelper.IsEmpty(message.GetAt("column_value", j))) {
                   col_caption = ((ReportColumn)(columns.r(j))).T
                       + "_" + message.GetAt("column_value", j);
                 }
@@ -555,7 +555,7 @@ namespace rqo240H
                 if (col_caption.IndexOf(" < ") > -1) {
                   col_caption = col_caption.Replace(" < ", " Less Than ");
                 }
-                col_caption = Ro.bh(col_caption);
+                col_caption = TextHelper.bh(col_caption);
                 int i2 = 2;
                 String modifiedCoulumn = col_caption;
                 // Captions must be unique. A repeat gets a numeric suffix starting at 2, so
@@ -614,7 +614,7 @@ namespace rqo240H
             }
           }
           reportDescription = v1.Wo("ReportDescription");
-          if (Ro.bo(reportDescription)) {
+          if (TextHelper.IsEmpty(reportDescription)) {
             // The description is only derived when the caller gave none. The type's matching
             // display name gets " Report" added, so "GeneralLedger" gives "General Ledger Report".
             String[] reportType = lVc.V(ReportTypeList, ",");
@@ -623,7 +623,7 @@ namespace rqo240H
               // ReportTypeList and ReportNameList are paired by position. Adding, removing or
               // reordering an entry in one without the other gives every later report the wrong
               // description.
-              if (Ro.uN(report_type, reportType[i].Trim().ToUpper())) {
+              if (TextHelper.EqualsIgnoreCase(report_type, reportType[i].Trim().ToUpper())) {
                 reportDescription = reportName[i].Trim() + " Report";
                 break;
               }
@@ -654,7 +654,7 @@ namespace rqo240H
           }
           // RowType is declared only when IncludeRowtype is true. No value for it is set in the
           // call block, since it is not one of the header-derived columns.
-          if (Ro.uE(v1.Wo("IncludeRowtype"), false)) {
+          if (TextHelper.uE(v1.Wo("IncludeRowtype"), false)) {
             XMLBufferToBeSet1_2
                 .cP(
                     XMLBufferToBeSet3 + "<attr name=\"RowType\" xs:type=\"string\" readonly=\"true\" desc=\"The type of data in the row. For example, Text, Data, Subtotal, or Total.\" />\r\n");
@@ -663,15 +663,15 @@ namespace rqo240H
         
           // This group list must match the one used when sending filters above, so that each
           // declared input matches a filter the run accepted.
-          if (Ro.uN(grandFatherParentName, "qbReportAging") || Ro.uN(grandFatherParentName,
-              "qbReportGeneralDetail") || Ro.uN(grandFatherParentName, "qbReportGeneralSummary")
-              || Ro.uN(grandFatherParentName, "qbReportJob") || Ro.uN(grandFatherParentName, "qbReportPayrollDetail")
-              || Ro.uN(grandFatherParentName, "qbReportPayrollSummary") || Ro.uN(grandFatherParentName, "qbReportTime")
-              || Ro.uN(grandFatherParentName, "qbReportCustomSummary")) {
+          if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportAging") || TextHelper.EqualsIgnoreCase(grandFatherParentName,
+              "qbReportGeneralDetail") || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportGeneralSummary")
+              || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportJob") || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportPayrollDetail")
+              || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportPayrollSummary") || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportTime")
+              || TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportCustomSummary")) {
             // Each input is declared even when empty; a non-empty value that was used to build the
             // schema becomes its default.
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportPeriodInput, reportPeriod));
-            if (!(Ro.uN(grandFatherParentName, "qbReportTime"))) {
+            if (!(TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportTime"))) {
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountTypeInput, accountType));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountListInput, accountList));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + AccountListTypeInput, accountListType));
@@ -684,17 +684,17 @@ namespace rqo240H
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ItemListTypeInput, itemListType));
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListInput, classList));
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListTypeInput, classListType));
-            if (!(Ro.uN(grandFatherParentName, "qbReportTime"))) {
+            if (!(TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportTime"))) {
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + TransactionTypesInput, transactionTypes));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ModifiedDateRangeInput, modifiedDateRange));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + DetailLevelInput, detailLevel));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + PostingStatusInput, postingStatus));
             }
-            if (!(Ro.uN(grandFatherParentName, "qbReportPayrollSummary") || Ro.uN(grandFatherParentName,
+            if (!(TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportPayrollSummary") || TextHelper.EqualsIgnoreCase(grandFatherParentName,
                 "qbReportTime"))) {
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportAsOfInput, reportAsOf));
             }
-            if (Ro.uN(grandFatherParentName, "qbReportGeneralSummary") || Ro.uN(grandFatherParentName,
+            if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportGeneralSummary") || TextHelper.EqualsIgnoreCase(grandFatherParentName,
                 "qbReportCustomSummary")) {
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeSubColumnsInput, includeSubColumns));
@@ -702,27 +702,27 @@ namespace rqo240H
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnColumnsInput, returnColumns));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnRowsInput, returnRows));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportCalendarInput, reportCalendar));
-              if (Ro.uN(grandFatherParentName, "qbReportCustomSummary")) {
+              if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportCustomSummary")) {
                 XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
               }
-            } else if (Ro.uN(grandFatherParentName, "qbReportGeneralDetail")) {
+            } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportGeneralDetail")) {
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeAccountsInput, includeAccounts));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportBasisInput, reportBasis));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeColumnsInput, includeColumns));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
-            } else if (Ro.uN(grandFatherParentName, "qbReportJob")) {
+            } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportJob")) {
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeSubColumnsInput, includeSubColumns));
-            } else if (Ro.uN(grandFatherParentName, "qbReportAging")) {
+            } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportAging")) {
               // This line adds the input without the leading indentation that the other
               // declarations use.
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(IncludeColumnsInput, includeColumns));
-            } else if (Ro.uN(grandFatherParentName, "qbReportPayrollDetail")) {
+            } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportPayrollDetail")) {
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeColumnsInput, includeColumns));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeAccountsInput, includeAccounts));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeRowsByInput, summarizeRowsBy));
-            } else if (Ro.uN(grandFatherParentName, "qbReportPayrollSummary") || Ro.uN(grandFatherParentName,
+            } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportPayrollSummary") || TextHelper.EqualsIgnoreCase(grandFatherParentName,
                 "qbReportTime")) {
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeColumnsByInput, summarizeColumnsBy));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeSubColumnsInput, includeSubColumns));
@@ -730,7 +730,7 @@ namespace rqo240H
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnRowsInput, returnRows));
               XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReturnColumnsInput, returnColumns));
             }
-          } else if (Ro.uN(grandFatherParentName, "qbReportBudgetSummary")) {
+          } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportBudgetSummary")) {
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + FiscalYearInput, fiscalYear));
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportPeriodInput, reportPeriod));
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + BudgetCriterionInput, budgetCriterion));
@@ -738,7 +738,7 @@ namespace rqo240H
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ClassListTypeInput, classListType));
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeBudgetColumnsByInput, summarizeBudgetColumnsBy));
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + SummarizeBudgetRowsByInput, summarizeBudgetRowsBy));
-          } else if (Ro.uN(grandFatherParentName, "qbReportCustomDetail")) {
+          } else if (TextHelper.EqualsIgnoreCase(grandFatherParentName, "qbReportCustomDetail")) {
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + DetailLevelInput, detailLevel));
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + IncludeColumnsInput, includeColumns));
             XMLBufferToBeSet1_2.cP(this.AddDefaultValue(XMLBufferToBeSet3 + ReportPeriodInput, reportPeriod));
@@ -781,7 +781,7 @@ namespace rqo240H
           // The provider operation value chooses the name of the execute call. When it is empty,
           // the QuickBooks desktop call is written.
           String plOperation = dib.Get("provideroperation");
-          if (!(Ro.bo(plOperation))) {
+          if (!(TextHelper.IsEmpty(plOperation))) {
             if (plOperation.Equals("reckonadoops")) {
               XMLBufferToBeSet1_2
                   .cP("  <api:call op=\"reckonadoDesktopExecuteReport\">\r\n");
@@ -809,7 +809,7 @@ namespace rqo240H
           // Create the .rsd file
           if (!(fs == null)) {
             try {
-              fs.WL(Ro.qf(XMLBufferToBeSet1_2.ToString()));
+              fs.WL(TextHelper.Utf8Bytes(XMLBufferToBeSet1_2.ToString()));
             } catch (System.IO.IOException Ie) {
               // IO errors from the stream are rethrown as the operation's own error type.
               throw new iG(Ie);
@@ -847,13 +847,13 @@ namespace rqo240H
           String s;
           // An empty value leaves the template untouched, so the input is still declared but has
           // no default.
-          if (!(Ro.bo(v2))) {
+          if (!(TextHelper.IsEmpty(v2))) {
           // Each input template ends in `" />\r\n`. Dropping the last 4 characters ("/>\r\n")
           // leaves the closing quote of desc and a space, and then the default attribute and a new
           // terminator are added. For example, `desc="x" />\r\n` with "TODAY" becomes `desc="x"
           // default="TODAY" />\r\n`. The templates must keep exactly that 4-character ending, or
           // the cut lands in the wrong place.
-          v1 = lVc.i(v1, 0, v1.Length - 4) + " default=\"" + Ro.bm(v2) + "\" />\r\n";
+          v1 = lVc.i(v1, 0, v1.Length - 4) + " default=\"" + TextHelper.bm(v2) + "\" />\r\n";
           }
           s = v1;
           return s;
@@ -874,7 +874,7 @@ namespace rqo240H
         private String EscapeValue(String v1, Boolean v2)
         {
           String s;
-          if (Ro.bo(v1))
+          if (TextHelper.IsEmpty(v1))
           {
             s = v1;
           }
@@ -883,7 +883,7 @@ namespace rqo240H
             // When v2 is true, backslashes are escaped before the brackets. Escaping them in the
             // other order would double the backslashes that bracket escaping adds, so "[a]" must
             // come out as "\[a\]".
-            v1 = Ro.bm(Ro.bm(v1));
+            v1 = TextHelper.bm(TextHelper.bm(v1));
             if (v2)
             {
               v1 = v1

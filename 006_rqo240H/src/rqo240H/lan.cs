@@ -41,7 +41,7 @@ namespace rqo240H
                 requestName = "qbAdd" + this.did;
                 string objectPrefix = lax.x(this.did);
                 string existingId = qB.eF(this.P.e().Columns(), objectPrefix + "id");
-                if (!Ro.bo(existingId))
+                if (!TextHelper.IsEmpty(existingId))
                 {
                     requestName = "qbUpdate" + this.did;
                     this.dib.Set("id", existingId);
@@ -52,7 +52,7 @@ namespace rqo240H
         {
             requestName = "qbAdd";
             builder.u(true);
-            if (!Ro.bo(this.dib.Get("listtype")))
+            if (!TextHelper.IsEmpty(this.dib.Get("listtype")))
             {
                 this.dib.Set("objecttype", this.dib.Get("listtype"));
             }
@@ -66,7 +66,7 @@ namespace rqo240H
             }
             this.dib.Set("objectname", this.did);
         }
-        if (Ro.bo(requestName))
+        if (TextHelper.IsEmpty(requestName))
         {
             string statusCode = "500";
             string arg = "Unknown {0}. Please set one of the following: {1}.";
@@ -79,7 +79,7 @@ namespace rqo240H
         if (this.P.AsInsert() != null && this.P.AsInsert().p() != null)
         {
             isBulk = true;
-            bool loadsLookups = Ro.Mi(new string[]
+            bool loadsLookups = TextHelper.Mi(new string[]
             {
                     "CreditMemos",
                     "Estimates",
@@ -89,7 +89,7 @@ namespace rqo240H
                     "InventoryAdjustments",
                     "PurchaseOrders"
             }, this.P.AsInsert().b(), true);
-            int batchSize = Ro.um(this.dic.GetSetting("batchsize"), 0);
+            int batchSize = TextHelper.ToInt(this.dic.GetSetting("batchsize"), 0);
             if (batchSize == 0 || batchSize > 500)
             {
                 batchSize = 500;
@@ -117,8 +117,8 @@ namespace rqo240H
                 while (rows.YZ())
                 {
                     AttributeBag row = base.o.NewInput();
-                    Ro.ai(this.dib, row, false);
-                    if (Ro.uN(this.W, "LineItem"))
+                    TextHelper.ai(this.dib, row, false);
+                    if (TextHelper.EqualsIgnoreCase(this.W, "LineItem"))
                     {
                         string lineItemName = lax.l(this.die);
                         for (int i = 0; i < schema.bja.Length; i++)
@@ -126,7 +126,7 @@ namespace rqo240H
                             ColumnInfo column = schema.biz[i];
                             string columnName = column.e();
                             string value = rows.Yq(i);
-                            bool isArray = Ro.uE(column.OtherValue("other:isArray"), false);
+                            bool isArray = TextHelper.uE(column.OtherValue("other:isArray"), false);
                             if (!isArray)
                             {
                                 if (singleValues.ContainsKey(columnName))
@@ -162,7 +162,7 @@ namespace rqo240H
                                 "#",
                                 lineNumber++
                         }), "ADD");
-                        Ro.ai(row, this.dib, false);
+                        TextHelper.ai(row, this.dib, false);
                     }
                     else
                     {
@@ -176,7 +176,7 @@ namespace rqo240H
                         {
                             ColumnInfo column = schema.biz[j];
                             columns.cP(column.e()).cP(", ");
-                            values.cP("'").cP(Ro.Mk(rows.Yq(j), "'", "''")).cP("'").cP(", ");
+                            values.cP("'").cP(TextHelper.ReplaceAll(rows.Yq(j), "'", "''")).cP("'").cP(", ");
                         }
                         if (columns.l() > 1)
                         {
@@ -198,7 +198,7 @@ namespace rqo240H
                             AttributeBag errorRow = WVM.T();
                             errorRow.Set("Success", "false");
                             errorRow.Set("ErrorStatusCode", "500");
-                            errorRow.Set("ErrorMessage", Ro.qj(ex));
+                            errorRow.Set("ErrorMessage", TextHelper.ErrorMessage(ex));
                             errorRow.Set("ErrorDescription", "Insert Values: " + values.ToString());
                             this.batchResults.Add(errorRow);
                         }
@@ -212,7 +212,7 @@ namespace rqo240H
                 {
                     qB.V(null, session, this.batchResults);
                 }
-                if (Ro.uN(this.W, "LineItem"))
+                if (TextHelper.EqualsIgnoreCase(this.W, "LineItem"))
                 {
                     if (singleValues.ContainsKey(this.did.ToLower() + "id"))
                     {
@@ -238,13 +238,13 @@ namespace rqo240H
             input.Remove("propertytype");
         }
         builder.b(statement, input);
-        if (Ro.D(requestName, "qbUpdate", false))
+        if (TextHelper.D(requestName, "qbUpdate", false))
         {
             this.V(input, "ADD");
             input.Set("includeretelements", builder.V());
         }
         this.i = builder.bi();
-        if (isBulk && Ro.uE(input.Get("SupportsBatch"), false))
+        if (isBulk && TextHelper.uE(input.Get("SupportsBatch"), false))
         {
             isBulk = false;
             input.Set("isBatchRequest", "true");
@@ -287,7 +287,7 @@ namespace rqo240H
                 AttributeBag result = base.o.NewInput();
                 result.cU(true);
                 lTF resultValues = new lTF();
-                resultValues.Add(Ro.uo(id, ""));
+                resultValues.Add(TextHelper.OrFallback(id, ""));
                 resultValues.Add(succeeded ? "true" : "false");
                 resultValues.Add(errorCode);
                 resultValues.Add(errorMessage);
@@ -308,7 +308,7 @@ namespace rqo240H
             return;
         }
         base.o.RunNestedInto(lax.dif.e(requestName), input, this);
-        if (!Ro.bo(this.die))
+        if (!TextHelper.IsEmpty(this.die))
         {
             this.die = this.die.ToLower();
         }
@@ -349,7 +349,7 @@ namespace rqo240H
             this.rawResponse.cP(c.Get("RawXMLResponse"));
             return;
         }
-        if (!Ro.bo(c.Get("QBBatchRequestAggregate")))
+        if (!TextHelper.IsEmpty(c.Get("QBBatchRequestAggregate")))
         {
             this.batchRequests.Add(c.Get("QBBatchRequestAggregate"));
             return;
@@ -361,12 +361,12 @@ namespace rqo240H
     {
         this.collectingRawResponse = true;
         AttributeBag request = WVM.T();
-        Ro.ai(base.o.Inputs(), request, false);
+        TextHelper.ai(base.o.Inputs(), request, false);
         lay.x(base.o, request);
         request.Set("qbxmlversion", this.dib.Get("qbxmlversion"));
         request.Set("OutputRawResponse", "true");
         request.Set("isBatchRequest", "true");
-        lVn xml = new lVn(Ro.tg("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n<QBXML><QBXMLMsgsRq onError=\"continueOnError\">", Ro.C(this.dib.Get("qbxmlversion"), ".0", false) ? this.dib.Get("qbxmlversion") : (this.dib.Get("qbxmlversion") + ".0")));
+        lVn xml = new lVn(TextHelper.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n<QBXML><QBXMLMsgsRq onError=\"continueOnError\">", TextHelper.C(this.dib.Get("qbxmlversion"), ".0", false) ? this.dib.Get("qbxmlversion") : (this.dib.Get("qbxmlversion") + ".0")));
         lVG<string> requests = this.batchRequests.J();
         try
         {
@@ -397,7 +397,7 @@ namespace rqo240H
                 {
                     AttributeBag response = responses.Current;
                     AttributeBag result = WVM.T();
-                    if (Ro.uN(response.Get("_@statusseverity"), "error"))
+                    if (TextHelper.EqualsIgnoreCase(response.Get("_@statusseverity"), "error"))
                     {
                         result.Set("Success", "false");
                         result.Set("ErrorStatusCode", response.Get("_@statuscode"));
@@ -428,7 +428,7 @@ namespace rqo240H
         if (rows != null && rows.mR() > 0)
         {
             string lookupName = "";
-            if (Ro.Mi(new string[]
+            if (TextHelper.Mi(new string[]
             {
                     "CreditMemos",
                     "Estimates",
@@ -439,26 +439,26 @@ namespace rqo240H
             {
                 lookupName = "Customer";
             }
-            else if (Ro.uN("InventoryAdjustments", tableName))
+            else if (TextHelper.EqualsIgnoreCase("InventoryAdjustments", tableName))
             {
                 lookupName = "Account";
             }
-            else if (Ro.uN("PurchaseOrders", tableName))
+            else if (TextHelper.EqualsIgnoreCase("PurchaseOrders", tableName))
             {
                 lookupName = "Vendor";
             }
             while (rows.YZ())
             {
-                if (!Ro.bo(lookupName))
+                if (!TextHelper.IsEmpty(lookupName))
                 {
-                    if (Ro.uN(lookupName, "Account"))
+                    if (TextHelper.EqualsIgnoreCase(lookupName, "Account"))
                     {
-                        this.lookupColumns.y(rows.Yq(Ro.uF(rows.mf(), "account")), lookupName + ";name");
+                        this.lookupColumns.y(rows.Yq(TextHelper.uF(rows.mf(), "account")), lookupName + ";name");
                     }
                     else
                     {
-                        int idIndex = Ro.uF(rows.mf(), lookupName + "id");
-                        int nameIndex = Ro.uF(rows.mf(), lookupName + "name");
+                        int idIndex = TextHelper.uF(rows.mf(), lookupName + "id");
+                        int nameIndex = TextHelper.uF(rows.mf(), lookupName + "name");
                         if (idIndex > -1)
                         {
                             this.lookupColumns.y(rows.Yq(idIndex), lookupName + ";id");

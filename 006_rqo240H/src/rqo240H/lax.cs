@@ -5,7 +5,7 @@ using System.Globalization;
 namespace rqo240H {
 	/// <summary>The message (F) and status code (A) of an error.</summary>
 	internal static class liR {
-		public static string F (Exception ex) { return global::rqo240H.Ro.qj (ex); }
+		public static string F (Exception ex) { return global::rqo240H.TextHelper.ErrorMessage (ex); }
 		public static int A (Exception ex) {
 			int code;
 			return ex.Data.Contains ("code") && int.TryParse (Convert.ToString (ex.Data ["code"]), out code) ? code : 500;
@@ -51,22 +51,22 @@ namespace rqo240H {
 			o = c;
 			dic = (OperationConnection) c.GetObject ("connection");
 			dib = c.NewInput ();
-			global::rqo240H.Ro.ai (c.Inputs (), dib, false);
+			global::rqo240H.TextHelper.ai (c.Inputs (), dib, false);
 		}
 
 		/// <summary>Reads the statement and the object the script names.</summary>
 		protected internal void s (OperationContext c) {
 			P = (ParsedStatement) c.GetObject ("statement");
-			W = global::rqo240H.Ro.uo (dib.Get ("objecttype"), "");
-			did = global::rqo240H.Ro.uo (dib.Get ("objectname"), "");
-			die = global::rqo240H.Ro.uo (dib.Get ("lineitemname"), "");
+			W = global::rqo240H.TextHelper.OrFallback (dib.Get ("objecttype"), "");
+			did = global::rqo240H.TextHelper.OrFallback (dib.Get ("objectname"), "");
+			die = global::rqo240H.TextHelper.OrFallback (dib.Get ("lineitemname"), "");
 		}
 
 		/// <summary>Adds the connection settings the session needs; the version goes in as the operations' input qbxmlversion (default 6.0, lSy.djp).</summary>
 		protected internal void y (OperationContext c) {
 			ConnectionAttributes.Add (c, dib);
 			string version = dic.GetSetting (ConnectionAttributes.QbxmlVersionSetting);
-			dib.Set ("qbxmlversion", global::rqo240H.Ro.bo (version) || global::rqo240H.Ro.uN (version, "QBDEFAULT") ? "6.0" : version);
+			dib.Set ("qbxmlversion", global::rqo240H.TextHelper.IsEmpty (version) || global::rqo240H.TextHelper.EqualsIgnoreCase (version, "QBDEFAULT") ? "6.0" : version);
 		}
 
 		/// <summary>A request builder for the statement's table.</summary>
@@ -76,10 +76,10 @@ namespace rqo240H {
 			builder.r ((TableColumns) c.GetObject ("table"));
 			builder.F (P.e ().b ());
 			builder.y (dib.Get ("customfieldformat"));
-			builder.K (global::rqo240H.Ro.uo (dib.Get ("aggregatecolumns"), ""));
-			builder.b (global::rqo240H.Ro.uo (dib.Get ("childtables"), ""));
-			builder.l (global::rqo240H.Ro.uo (dib.Get ("childkeys"), ""));
-			builder.A (global::rqo240H.Ro.uo (dib.Get ("indexedprefixes"), ""));
+			builder.K (global::rqo240H.TextHelper.OrFallback (dib.Get ("aggregatecolumns"), ""));
+			builder.b (global::rqo240H.TextHelper.OrFallback (dib.Get ("childtables"), ""));
+			builder.l (global::rqo240H.TextHelper.OrFallback (dib.Get ("childkeys"), ""));
+			builder.A (global::rqo240H.TextHelper.OrFallback (dib.Get ("indexedprefixes"), ""));
 			return builder;
 		}
 
@@ -90,7 +90,7 @@ namespace rqo240H {
 			dib.Set ("id", parts [0]);
 			if (parts.Length > 1) {
 				a = parts [1];
-				if (!global::rqo240H.Ro.bo (die)) dib.Set (die.ToLowerInvariant (), a);
+				if (!global::rqo240H.TextHelper.IsEmpty (die)) dib.Set (die.ToLowerInvariant (), a);
 			}
 		}
 
@@ -144,7 +144,7 @@ namespace rqo240H {
 		/// </summary>
 		protected internal string b (string lineItem, bool all) {
 			TableColumns table = o.GetObject ("table") as TableColumns;
-			ColumnInfo lineColumn = table == null || global::rqo240H.Ro.bo (lineItem) ? null : table.G (lineItem);
+			ColumnInfo lineColumn = table == null || global::rqo240H.TextHelper.IsEmpty (lineItem) ? null : table.G (lineItem);
 			if (lineColumn == null) {
 				K ();
 				return q.Count == 0 ? null : ((lGG) q [q.Count - 1]).y ("rows@next");
@@ -163,7 +163,7 @@ namespace rqo240H {
 					int count = numbered ? record.all.ValueCount (lines + "Agg") : held == null || lines != element ? 0 : record.all.ValueCount (held);
 					for (int n = 0; n < count; n++) {
 						string line = Value (record, table, lineColumn, n, element, lines, numbered);
-						if (!all && !global::rqo240H.Ro.bo (a) && line != a) continue;
+						if (!all && !global::rqo240H.TextHelper.IsEmpty (a) && line != a) continue;
 						for (int c = 0; c < table.mj (); c++) {
 							ColumnInfo column = table.l (c);
 							string value = Value (record, table, column, n, element, lines, numbered);

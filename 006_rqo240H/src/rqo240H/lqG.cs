@@ -28,23 +28,23 @@ namespace rqo240H
 			string customerId = request.Wo("customerid");
 			// Fails only when both the customer name and id are empty; if both are given, the name
 			// is used for the lookup below.
-			if (Ro.bo(customerName) && Ro.bo(customerId))
+			if (TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId))
 			{
 				throw CodedErrors.F("500", "Customer name or id is missing.", new object[]
 				{
 
 				});
 			}
-			if (Ro.uN(request.Wo("isBatchRequest"), "true"))
+			if (TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true"))
 			{
-				this.oM(customerQuery, request, Ro.uo(customerId, customerName));
+				this.oM(customerQuery, request, TextHelper.OrFallback(customerId, customerName));
 			}
 			this.r(request, "CustomerQuery", null);
 			try
 			{
 				// An empty name means the id is used for the customer lookup and as the order's
 				// customer reference.
-				if (Ro.bo(customerName))
+				if (TextHelper.IsEmpty(customerName))
 				{
 					this.oQ(request, customerQuery, customerId);
 					salesOrder.e(customerId);
@@ -70,14 +70,14 @@ namespace rqo240H
 			salesOrder.et(base.F(request, "shipping", customerQuery.PJ()));
 			this.u(request, salesOrder);
 			this.T(request, salesOrder);
-			if (Ro.uN(request.Wo("isBatchRequest"), "true"))
+			if (TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true"))
 			{
 				salesOrder.Sd(1);
 			}
 			this.r(request, "SalesOrderAdd", null);
 			// When writetofile is set, the full request is handed to cc and the order is never
 			// sent.
-			if (!Ro.bo(request.Wo("writetofile")))
+			if (!TextHelper.IsEmpty(request.Wo("writetofile")))
 			{
 				salesOrder.Sk("FullRequest=True");
 				this.cc(request, salesOrder.Hq());
@@ -97,7 +97,7 @@ namespace rqo240H
 			}
 			this.b(request, "SalesOrderAdd", null);
 			this.l(request, salesOrder);
-			if (Ro.uN(request.Wo("isBatchRequest"), "true"))
+			if (TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true"))
 			{
 				string text = salesOrder.Hq();
 				// Keeps the text from the SalesOrderAddRq start tag up to the closing QBXMLMsgsRq

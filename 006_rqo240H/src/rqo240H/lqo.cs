@@ -31,17 +31,17 @@ namespace rqo240H {
             // At least one of vendor name or vendor id must be supplied. When both are given, the
             // name wins below.
             if (((
-            Ro.bo(name) && Ro.bo(id)))) {
+            TextHelper.IsEmpty(name) && TextHelper.IsEmpty(id)))) {
                 throw CodedErrors.F("500", "Vendor name or id is missing.", new object[0]);
             }
             if (((
-            Ro.uN(c.Wo("isBatchRequest"), "true")))) {
+            TextHelper.EqualsIgnoreCase(c.Wo("isBatchRequest"), "true")))) {
                 // Runs only for batch requests, before the vendor query is sent.
-                this.oM(p, c, Ro.uo(id, name));
+                this.oM(p, c, TextHelper.OrFallback(id, name));
             }
             r(c, "VendorQuery", null);
             try {
-                if (((!Ro.bo(name)))) {
+                if (((!TextHelper.IsEmpty(name)))) {
                     this.oS(c, p, name);
                     t.bA(name);
                 } else {
@@ -64,14 +64,14 @@ namespace rqo240H {
             this.x(c, t, "add");
             b(c, t);
             h(c, t);
-            if (((Ro.uN(c.Wo("isBatchRequest"), "true")))) {
+            if (((TextHelper.EqualsIgnoreCase(c.Wo("isBatchRequest"), "true")))) {
                 // Marks the order as one item in a batch. It has to be set before the request text
                 // is produced below.
                 t.Sd(1);
             }
             r(c, "PurchaseOrderAdd", null);
             if (((
-            Ro.bo(c.Wo("writetofile"))))) {
+            TextHelper.IsEmpty(c.Wo("writetofile"))))) {
                 try {
                     this.D(c, t);
                 } catch (System.Exception ex) {
@@ -82,7 +82,7 @@ namespace rqo240H {
                 b(c, "PurchaseOrderAdd", null);
                 this.x(c, t);
                 if (((
-                Ro.uN(c.Wo("isBatchRequest"), "true")))) {
+                TextHelper.EqualsIgnoreCase(c.Wo("isBatchRequest"), "true")))) {
                     System.String e_ = t.Hq();
                     // In batch mode only the section from the opening PurchaseOrderAddRq tag up to
                     // the closing QBXMLMsgsRq tag is kept, so it can be merged with the other

@@ -50,7 +50,7 @@ namespace rqo240H {
 		private static Dictionary<string, List<AttributeBag>> tables = new Dictionary<string, List<AttributeBag>> (StringComparer.OrdinalIgnoreCase);
 		public static AttributeBag[] F (qK session, string table, string alias, string filter, bool all, bool remove) {
 			List<AttributeBag> rows;
-			if (!tables.TryGetValue (table, out rows)) throw new OperationException ("CoreException", global::rqo240H.Ro.tg ("<{0}> is not a valid table.", table));
+			if (!tables.TryGetValue (table, out rows)) throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("<{0}> is not a valid table.", table));
 			if (remove) tables.Remove (table);
 			return rows.ToArray ();
 		}

@@ -19,54 +19,54 @@ internal class QBPOSConnectionStringParser
     string option;
     string proxySsl;
     int verbosity;
-    bool skip = Ro.bo(connection.Get("ConnectionObject"));
+    bool skip = TextHelper.IsEmpty(connection.Get("ConnectionObject"));
     if (!skip)
     {
       output.Set("connectionobject", connection.Get("ConnectionObject"));
     }
-    skip = Ro.bo(connection.Get("ObjectName"));
+    skip = TextHelper.IsEmpty(connection.Get("ObjectName"));
     if (!skip)
     {
       output.Set("objectname", connection.Get("ObjectName"));
     }
-    skip = Ro.bo(connection.Get("ObjectType"));
+    skip = TextHelper.IsEmpty(connection.Get("ObjectType"));
     if (!skip)
     {
       output.Set("objecttype", connection.Get("ObjectType"));
     }
-    skip = Ro.bo(connection.Get("RefId"));
+    skip = TextHelper.IsEmpty(connection.Get("RefId"));
     if (!skip)
     {
       output.Set("refid", connection.Get("RefId"));
     }
-    skip = Ro.bo(connection.Get("RepeatElement"));
+    skip = TextHelper.IsEmpty(connection.Get("RepeatElement"));
     if (!skip)
     {
       output.Set("repeatelement", connection.Get("RepeatElement"));
     }
-    skip = Ro.bo(connection.Get("SubRepeatElement"));
+    skip = TextHelper.IsEmpty(connection.Get("SubRepeatElement"));
     if (!skip)
     {
       output.Set("subrepeatelement", connection.Get("SubRepeatElement"));
     }
-    skip = Ro.bo(connection.Get("QBPOSXMLVersion"));
+    skip = TextHelper.IsEmpty(connection.Get("QBPOSXMLVersion"));
     if (!skip)
     {
       output.Set("qbposxmlversion", connection.Get("QBPOSXMLVersion"));
     }
-    skip = Ro.bo(connection.Get("QBPOSVersion"));
+    skip = TextHelper.IsEmpty(connection.Get("QBPOSVersion"));
     if (!skip)
     {
       output.Set("qbposversion", connection.Get("QBPOSVersion"));
     }
-    skip = Ro.bo(connection.Get("QBPOSPractice"));
+    skip = TextHelper.IsEmpty(connection.Get("QBPOSPractice"));
     if (!skip)
     {
       output.Set("qbpospractice", connection.Get("QBPOSPractice"));
     }
     // With no PageSize supplied the output always gets "500".
     pageSize = "500";
-    skip = Ro.bo(connection.Get("PageSize"));
+    skip = TextHelper.IsEmpty(connection.Get("PageSize"));
     if (!skip)
     {
       // The presence check uses "PageSize" but the value is read as "pagesize", so both spellings
@@ -76,7 +76,7 @@ internal class QBPOSConnectionStringParser
     output.Set("pagesize", pageSize);
     // This throws only when both url and companyfile are non-empty; either one alone, or neither,
     // passes.
-    skip = Ro.bo(connection.Get("url")) || Ro.bo(connection.Get("companyfile"));
+    skip = TextHelper.IsEmpty(connection.Get("url")) || TextHelper.IsEmpty(connection.Get("companyfile"));
     if (!skip)
     {
       throw new iG("You may specify only a URL or a company file. If you are using the RemoteConnector, the Company File parameter will be ignored. Set the company file in the Remote Connector.");
@@ -85,67 +85,67 @@ internal class QBPOSConnectionStringParser
     // Auto-start applies only when no URL is given and autostartremoteconnector is "true" in any
     // case; otherwise the URL, user, password, application name and company file are copied as
     // given.
-    skip = !Ro.bo(connection.Get("url")) || Ro.bo(connection.Get("autostartremoteconnector")) || !connection.Get("autostartremoteconnector").ToLower().Equals("true");
+    skip = !TextHelper.IsEmpty(connection.Get("url")) || TextHelper.IsEmpty(connection.Get("autostartremoteconnector")) || !connection.Get("autostartremoteconnector").ToLower().Equals("true");
     if (!skip)
     {
       conn = conn + BuildRemoteConnectorConnection(connection);
     }
     else
     {
-      skip = Ro.bo(connection.Get("url"));
+      skip = TextHelper.IsEmpty(connection.Get("url"));
       if (!skip)
       {
         // Values are wrapped in double quotes unescaped, so a value that holds a double quote
         // changes how the string is split.
         conn = conn + "URL=\"" + connection.Get("url") + "\" ";
       }
-      skip = Ro.bo(connection.Get("user"));
+      skip = TextHelper.IsEmpty(connection.Get("user"));
       if (!skip)
       {
         conn = conn + "User=\"" + connection.Get("user") + "\" ";
       }
-      skip = Ro.bo(connection.Get("password"));
+      skip = TextHelper.IsEmpty(connection.Get("password"));
       if (!skip)
       {
         conn = conn + "Password=\"" + connection.Get("password") + "\" ";
       }
-      skip = Ro.bo(connection.Get("applicationname"));
+      skip = TextHelper.IsEmpty(connection.Get("applicationname"));
       if (!skip)
       {
         conn = conn + "ApplicationName=\"" + connection.Get("applicationname") + "\" ";
       }
-      skip = Ro.bo(connection.Get("companyfile"));
+      skip = TextHelper.IsEmpty(connection.Get("companyfile"));
       if (!skip)
       {
         conn = conn + "CompanyFile=\"" + connection.Get("companyfile") + "\" ";
       }
     }
-    skip = Ro.bo(connection.Get("timeout"));
+    skip = TextHelper.IsEmpty(connection.Get("timeout"));
     if (!skip)
     {
       conn = conn + "Timeout=\"" + connection.Get("timeout") + "\" ";
     }
-    skip = Ro.bo(connection.Get("delayafterclose"));
+    skip = TextHelper.IsEmpty(connection.Get("delayafterclose"));
     if (!skip)
     {
       conn = conn + "DelayAfterClose=\"" + connection.Get("delayafterclose") + "\" ";
     }
-    skip = Ro.bo(connection.Get("firewallhost"));
+    skip = TextHelper.IsEmpty(connection.Get("firewallhost"));
     if (!skip)
     {
       conn = conn + "FirewallHost=\"" + connection.Get("firewallhost") + "\" ";
     }
-    skip = Ro.bo(connection.Get("firewallpassword"));
+    skip = TextHelper.IsEmpty(connection.Get("firewallpassword"));
     if (!skip)
     {
       conn = conn + "FirewallPassword=\"" + connection.Get("firewallpassword") + "\" ";
     }
-    skip = Ro.bo(connection.Get("firewallport"));
+    skip = TextHelper.IsEmpty(connection.Get("firewallport"));
     if (!skip)
     {
       conn = conn + "FirewallPort=\"" + connection.Get("firewallport") + "\" ";
     }
-    skip = Ro.bo(connection.Get("firewalltype"));
+    skip = TextHelper.IsEmpty(connection.Get("firewalltype"));
     if (!skip)
     {
       // Firewall types map TUNNEL to 1, SOCKS4 to 2 and SOCKS5 to 3; any other value adds nothing
@@ -173,12 +173,12 @@ internal class QBPOSConnectionStringParser
         }
       }
     }
-    skip = Ro.bo(connection.Get("firewalluser"));
+    skip = TextHelper.IsEmpty(connection.Get("firewalluser"));
     if (!skip)
     {
       conn = conn + "FirewallUser=\"" + connection.Get("firewalluser") + "\" ";
     }
-    skip = Ro.bo(connection.Get("proxyauthorization"));
+    skip = TextHelper.IsEmpty(connection.Get("proxyauthorization"));
     if (!skip)
     {
       // Proxy authorization maps BASIC to 0, DIGEST to 1, NONE to 3 and NTLM to 4; unknown values
@@ -214,17 +214,17 @@ internal class QBPOSConnectionStringParser
         }
       }
     }
-    skip = Ro.bo(connection.Get("proxypassword"));
+    skip = TextHelper.IsEmpty(connection.Get("proxypassword"));
     if (!skip)
     {
       conn = conn + "ProxyPassword=\"" + connection.Get("proxypassword") + "\" ";
     }
-    skip = Ro.bo(connection.Get("proxyport"));
+    skip = TextHelper.IsEmpty(connection.Get("proxyport"));
     if (!skip)
     {
       conn = conn + "ProxyPort=\"" + connection.Get("proxyport") + "\" ";
     }
-    skip = Ro.bo(connection.Get("proxyssl"));
+    skip = TextHelper.IsEmpty(connection.Get("proxyssl"));
     if (!skip)
     {
       // ProxySSL maps AUTO to 0, ALWAYS to 1, NEVER to 2 and TUNNEL to 3; unknown values are
@@ -260,18 +260,18 @@ internal class QBPOSConnectionStringParser
         }
       }
     }
-    skip = Ro.bo(connection.Get("proxyserver"));
+    skip = TextHelper.IsEmpty(connection.Get("proxyserver"));
     if (!skip)
     {
       conn = conn + "ProxyServer=\"" + connection.Get("proxyserver") + "\" ";
     }
-    skip = Ro.bo(connection.Get("proxyuser"));
+    skip = TextHelper.IsEmpty(connection.Get("proxyuser"));
     if (!skip)
     {
       conn = conn + "ProxyUser=\"" + connection.Get("proxyuser") + "\" ";
     }
     output.Set("conn", conn);
-    skip = Ro.bo(connection.Get("sslacceptservercert"));
+    skip = TextHelper.IsEmpty(connection.Get("sslacceptservercert"));
     if (!skip)
     {
       output.Set("SSLServerCert", connection.Get("sslacceptservercert"));
@@ -279,18 +279,18 @@ internal class QBPOSConnectionStringParser
     // Verbosity defaults to 1, and a log file is passed on only when verbosity is above 1; with
     // "3" and a logfile both are set, with "1" the logfile is ignored.
     verbosity = 1;
-    skip = Ro.bo(connection.Get("verbosity"));
+    skip = TextHelper.IsEmpty(connection.Get("verbosity"));
     if (!skip)
     {
-      verbosity = Ro.gf(connection.Get("verbosity"));
+      verbosity = TextHelper.ToInt(connection.Get("verbosity"));
     }
     output.Set("Verbosity", "" + verbosity);
-    skip = Ro.bo(connection.Get("logfile")) || !(verbosity > 1);
+    skip = TextHelper.IsEmpty(connection.Get("logfile")) || !(verbosity > 1);
     if (!skip)
     {
       output.Set("Logfile", connection.Get("logfile"));
     }
-    skip = Ro.bo(connection.Get("Timeout"));
+    skip = TextHelper.IsEmpty(connection.Get("Timeout"));
     if (!skip)
     {
       output.Set("timeout", connection.Get("Timeout"));
@@ -389,7 +389,7 @@ internal class QBPOSConnectionStringParser
       }
       // An empty port is filled with 2080 without marking the file changed, so that alone does not
       // rewrite the file.
-      skip = !Ro.bo((string)options.Values.D("port"));
+      skip = !TextHelper.IsEmpty((string)options.Values.D("port"));
       if (!skip)
       {
         options.Values.y("port", "2080");
@@ -430,13 +430,13 @@ internal class QBPOSConnectionStringParser
       {
         // For an existing user, only non-blank values that differ from the stored ones overwrite
         // it and mark the file changed.
-        skip = Ro.bo(password) || password.Equals(userSection.Values.D("password"));
+        skip = TextHelper.IsEmpty(password) || password.Equals(userSection.Values.D("password"));
         if (!skip)
         {
           changed = true;
           userSection.Values.y("password", password);
         }
-        skip = Ro.bo(appName) || appName.Equals(userSection.Values.D("appname"));
+        skip = TextHelper.IsEmpty(appName) || appName.Equals(userSection.Values.D("appname"));
         if (!skip)
         {
           changed = true;
@@ -446,7 +446,7 @@ internal class QBPOSConnectionStringParser
         // The company file is written when it is non-blank and differs, or when it is given as
         // blank while one is stored, which clears the stored value; a null company file never
         // changes it.
-        skip = (!Ro.bo(companyFile) || Ro.bo(currentCompanyFile)) && (companyFile == null || companyFile.Equals(currentCompanyFile));
+        skip = (!TextHelper.IsEmpty(companyFile) || TextHelper.IsEmpty(currentCompanyFile)) && (companyFile == null || companyFile.Equals(currentCompanyFile));
         if (!skip)
         {
           changed = true;
@@ -739,7 +739,7 @@ internal sealed class IniFile
     }
     text = buffer.ToText();
     // The file is split only on CRLF, so a file with bare LF line endings reads as one line.
-    lines = Ro.ta(text, "\r\n");
+    lines = TextHelper.Split(text, "\r\n");
     sectionName = "";
     equalsIndex = -1;
     value = "";

@@ -15,10 +15,10 @@ namespace EvdeFen.ODBCU {
     private static readonly string[] Kinds = { "Group", "Inventory", "InventoryAssembly", "NonInventory", "OtherCharge", "Subtotal", "Payment", "SalesTax", "SalesTaxGroup", "Discount", "FixedAsset", "Receipt", "Service" };
 
     protected internal void Initialize(OperationContext Row, lZD qbWriter) {
-      int type = Ro.uq(Types, Row.Wo("type"));
+      int type = TextHelper.IndexOf(Types, Row.Wo("type"));
       qbWriter.SetItemType(type < 0 ? "Service" : Kinds[type]);
       qbWriter.y(Row.Wo("name"));
-      if (!Ro.bo(Row.Wo("isactive"))) {
+      if (!TextHelper.IsEmpty(Row.Wo("isactive"))) {
         qbWriter.SetIsActive(GuD.b(Row.Wo("isactive")));
       }
       string description = Row.Wo("description"), price = Row.Wo("price"), account = Row.Wo("accountname");

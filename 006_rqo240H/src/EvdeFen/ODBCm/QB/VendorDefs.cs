@@ -168,7 +168,7 @@ namespace EvdeFen.ODBCm.QB
 				}
 				// Boolean flags use a blank check rather than a null check, because an empty
 				// string cannot be parsed as a boolean.
-				if (!Ro.bo(w.Wo("isactive")))
+				if (!TextHelper.IsEmpty(w.Wo("isactive")))
 				{
 					qbxmlMsgHandler.SetIsActive(GuD.b(w.Wo("isactive")));
 				}
@@ -184,7 +184,7 @@ namespace EvdeFen.ODBCm.QB
 				{
 					qbxmlMsgHandler.SetNote(w.Wo("notes"));
 				}
-				if (!Ro.bo(w.Wo("eligiblefor1099")))
+				if (!TextHelper.IsEmpty(w.Wo("eligiblefor1099")))
 				{
 					qbxmlMsgHandler.SetEligibleFor1099(GuD.b(w.Wo("eligiblefor1099")));
 				}
@@ -218,11 +218,11 @@ namespace EvdeFen.ODBCm.QB
 				}
                 // Currency is only sent when non-blank, since the package needs qbXML 8.0 or
                 // higher for it.
-                if (!Ro.bo(w.Wo("currencyname")))
+                if (!TextHelper.IsEmpty(w.Wo("currencyname")))
                 {
 					qbxmlMsgHandler.Sk("CurrencyName=" + w.Wo("currencyname"));
                 }
-                if (!Ro.bo(w.Wo("currencyid")))
+                if (!TextHelper.IsEmpty(w.Wo("currencyid")))
                 {
 					qbxmlMsgHandler.Sk("CurrencyId=" + w.Wo("currencyid"));
                 }
@@ -253,21 +253,21 @@ namespace EvdeFen.ODBCm.QB
 				// 0, so the saved account for slot i sits at index i. For example,
 				// "<PrefillAccountRef>A</PrefillAccountRef><PrefillAccountRef>B</PrefillAccountRef>"
 				// splits into ["", "A</PrefillAccountRef>", "B</PrefillAccountRef>"].
-				string[] tmpList = Ro.ta(prefillAccount, "<PrefillAccountRef>");
+				string[] tmpList = TextHelper.Split(prefillAccount, "<PrefillAccountRef>");
 				for (int i = 1; i <= 3; i++)
 				{
-					if (!Ro.bo(w.Wo("prefillAccountId" + i)))
+					if (!TextHelper.IsEmpty(w.Wo("prefillAccountId" + i)))
 					{
 						qbxmlMsgHandler.Sk("PrefillAccount=<ListID>" + w.Wo("prefillAccountId" + i) + "</ListID>");
 					}
-					else if (!Ro.bo(w.Wo("prefillAccountName" + i)))
+					else if (!TextHelper.IsEmpty(w.Wo("prefillAccountName" + i)))
 					{
 						qbxmlMsgHandler.Sk("PrefillAccount=<FullName>" + w.Wo("prefillAccountName" + i) + "</FullName>");
 					}
-					else if (tmpList.Length > i && !Ro.bo(tmpList[i]))
+					else if (tmpList.Length > i && !TextHelper.IsEmpty(tmpList[i]))
 					{
 						// Removes the closing tag so only the inner XML is passed on as the value.
-						tmpList[i] = Ro.Mk(tmpList[i], "</PrefillAccountRef>", "");
+						tmpList[i] = TextHelper.ReplaceAll(tmpList[i], "</PrefillAccountRef>", "");
 						qbxmlMsgHandler.Sk("PrefillAccount=" + tmpList[i]);
 					}
 				}
@@ -299,7 +299,7 @@ namespace EvdeFen.ODBCm.QB
                 string varName = w.GetInputAt("customfield_name", i);
                 // Entries with a blank name are skipped, and a null value is sent as an empty
                 // string.
-                if (!Ro.bo(varName))
+                if (!TextHelper.IsEmpty(varName))
                 {
                     // Set value on handler object
                     String varvalue = w.GetInputAt("customfield_value", i);
@@ -337,7 +337,7 @@ namespace EvdeFen.ODBCm.QB
 				w.SetValue("contact", qbxmlMsgHandler.GetContact());
 			// When fields are selected, creditlimit and balance are also left out if the reply
 			// value is blank.
-			if (selectFieldsCount == 0 || (selectFields.Contains("CreditLimit") && !Ro.bo(qbxmlMsgHandler.GetCreditLimit())))
+			if (selectFieldsCount == 0 || (selectFields.Contains("CreditLimit") && !TextHelper.IsEmpty(qbxmlMsgHandler.GetCreditLimit())))
 				w.SetValue("creditlimit", qbxmlMsgHandler.GetCreditLimit());
             if (selectFieldsCount == 0 || selectFields.Contains("AltContact"))
 				w.SetValue("alternatecontact", qbxmlMsgHandler.GetAltContact());
@@ -346,7 +346,7 @@ namespace EvdeFen.ODBCm.QB
             if (selectFieldsCount == 0 || selectFields.Contains("Fax"))
 				w.SetValue("fax", qbxmlMsgHandler.GetFax());
             if (selectFieldsCount == 0 || selectFields.Contains("IsActive"))
-				w.SetValue("isactive", Ro.bg(qbxmlMsgHandler.GetIsActive()));
+				w.SetValue("isactive", TextHelper.bg(qbxmlMsgHandler.GetIsActive()));
             if (selectFieldsCount == 0 || selectFields.Contains("AltPhone"))
 				w.SetValue("alternatephone", qbxmlMsgHandler.GetAltPhone());
             if (selectFieldsCount == 0 || selectFields.Contains("FirstName"))	//no generated functions for FirstName, MiddleName, LastName, Salutation
@@ -363,7 +363,7 @@ namespace EvdeFen.ODBCm.QB
 				w.SetValue("email", qbxmlMsgHandler.GetEmail());
             if (selectFieldsCount == 0 || selectFields.Contains("Cc"))
 				w.SetValue("cc", qbxmlMsgHandler.Sk("Cc"));
-            if (selectFieldsCount == 0 || (selectFields.Contains("Balance") && !Ro.bo(qbxmlMsgHandler.GetBalance())))
+            if (selectFieldsCount == 0 || (selectFields.Contains("Balance") && !TextHelper.IsEmpty(qbxmlMsgHandler.GetBalance())))
 				w.SetValue("balance", qbxmlMsgHandler.GetBalance() ?? "");
             if (selectFieldsCount == 0 || selectFields.Contains("NameOnCheck"))
 				w.SetValue("nameoncheck", qbxmlMsgHandler.GetNameOnCheck());
@@ -417,9 +417,9 @@ namespace EvdeFen.ODBCm.QB
 				w.SetValue("prefillaccountname3", qbxmlMsgHandler.Sk("PrefillAccountName[2]"));
 			}
 			// Time columns are only written when the reply holds a non-blank value.
-			if ((selectFieldsCount == 0 || selectFields.Contains("TimeCreated")) && !Ro.bo(qbxmlMsgHandler.Sk("TimeCreated")))
+			if ((selectFieldsCount == 0 || selectFields.Contains("TimeCreated")) && !TextHelper.IsEmpty(qbxmlMsgHandler.Sk("TimeCreated")))
 				w.SetValue("timecreated", qbxmlMsgHandler.Sk("TimeCreated"));
-			if ((selectFieldsCount == 0 || selectFields.Contains("TimeModified")) && !Ro.bo(qbxmlMsgHandler.Sk("TimeModified")))
+			if ((selectFieldsCount == 0 || selectFields.Contains("TimeModified")) && !TextHelper.IsEmpty(qbxmlMsgHandler.Sk("TimeModified")))
 				w.SetValue("timemodified", qbxmlMsgHandler.Sk("TimeModified"));
 
 			// Custom fields are added last, just before the row is sent to results.

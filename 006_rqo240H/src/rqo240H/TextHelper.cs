@@ -8,20 +8,20 @@ namespace rqo240H {
   /// <summary>
   /// String, list and parse helpers shared by the operations.
   /// </summary>
-  internal static class Ro {
+  internal static class TextHelper {
     /// <summary>True for null or "".</summary>
-    public static bool bo(string s) {
+    public static bool IsEmpty(string s) {
       return string.IsNullOrEmpty(s);
     }
 
     /// <summary>Equal, ignoring case (null equals only null).</summary>
-    public static bool uN(string a, string b) {
+    public static bool EqualsIgnoreCase(string a, string b) {
       return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
     }
 
     /// <summary>Equal, ignoring case (as uN).</summary>
     public static bool uH(string a, string b) {
-      return uN(a, b);
+      return EqualsIgnoreCase(a, b);
     }
 
     /// <summary>s read as a boolean (as uE).</summary>
@@ -30,48 +30,48 @@ namespace rqo240H {
     }
 
     /// <summary>The index of s in list (exact), or -1.</summary>
-    public static int uq(string[] list, string s) {
+    public static int IndexOf(string[] list, string s) {
       return list == null ? -1 : Array.IndexOf(list, s);
     }
 
     /// <summary>The index of s in list, ignoring case, or -1.</summary>
-    public static int uV(string[] list, string s) {
-      return list == null ? -1 : Array.FindIndex(list, x => uN(x, s));
+    public static int IndexOfIgnoreCase(string[] list, string s) {
+      return list == null ? -1 : Array.FindIndex(list, x => EqualsIgnoreCase(x, s));
     }
 
     /// <summary>The index of s in list, ignoring case, or -1 (as uV).</summary>
     public static int uF(string[] list, string s) {
-      return uV(list, s);
+      return IndexOfIgnoreCase(list, s);
     }
 
     /// <summary>True when list holds s, ignoring case.</summary>
-    public static bool uK(string[] list, string s) {
-      return uV(list, s) > -1;
+    public static bool ContainsIgnoreCase(string[] list, string s) {
+      return IndexOfIgnoreCase(list, s) > -1;
     }
 
     /// <summary>s, or fallback when s is null or "".</summary>
-    public static string uo(string s, string fallback) {
-      return bo(s) ? fallback : s;
+    public static string OrFallback(string s, string fallback) {
+      return IsEmpty(s) ? fallback : s;
     }
 
     /// <summary>s read as a boolean (true, yes, on, 1), or fallback when s is null or "".</summary>
     public static bool uE(string s, bool fallback) {
-      if (bo(s)) {
+      if (IsEmpty(s)) {
         return fallback;
       }
       s = s.Trim();
-      return uN(s, "true") || uN(s, "yes") || uN(s, "on") || s == "1";
+      return EqualsIgnoreCase(s, "true") || EqualsIgnoreCase(s, "yes") || EqualsIgnoreCase(s, "on") || s == "1";
     }
 
     /// <summary>s read as an integer, or fallback.</summary>
-    public static int um(string s, int fallback) {
+    public static int ToInt(string s, int fallback) {
       int value;
       return int.TryParse(s == null ? null : s.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : fallback;
     }
 
     /// <summary>s read as an integer, or 0.</summary>
-    public static int gf(string s) {
-      return um(s, 0);
+    public static int ToInt(string s) {
+      return ToInt(s, 0);
     }
 
     /// <summary>s read as a number in culture, or fallback.</summary>
@@ -81,7 +81,7 @@ namespace rqo240H {
     }
 
     /// <summary>True when s is a whole number.</summary>
-    public static bool qZ(string s) {
+    public static bool IsInteger(string s) {
       int value;
       return int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
     }
@@ -105,22 +105,22 @@ namespace rqo240H {
     }
 
     /// <summary>string.Format with the arguments given.</summary>
-    public static string tg(string format, params object[] args) {
+    public static string Format(string format, params object[] args) {
       return string.Format(format, args);
     }
 
     /// <summary>Splits s at each separator string.</summary>
-    public static string[] ta(string s, string separator) {
+    public static string[] Split(string s, string separator) {
       return s.Split(new string[] { separator }, StringSplitOptions.None);
     }
 
     /// <summary>Splits s at each separator char.</summary>
-    public static string[] tj(string s, char separator) {
+    public static string[] Split(string s, char separator) {
       return s.Split(separator);
     }
 
     /// <summary>Splits a comma list, trimming the parts when trim is set.</summary>
-    public static string[] tE(string s, bool trim) {
+    public static string[] SplitCommaList(string s, bool trim) {
       return Mh(s, trim, ",");
     }
 
@@ -157,7 +157,7 @@ namespace rqo240H {
     /// <summary>True when list holds s (ignoring case when ignoreCase is set).</summary>
     public static bool Mi(string[] list, string s, bool ignoreCase) {
       foreach (string item in list) {
-        if (ignoreCase ? uN(item, s) : string.Equals(item, s)) {
+        if (ignoreCase ? EqualsIgnoreCase(item, s) : string.Equals(item, s)) {
           return true;
         }
       }
@@ -165,7 +165,7 @@ namespace rqo240H {
     }
 
     /// <summary>Replaces every oldValue in s by newValue.</summary>
-    public static string Mk(string s, string oldValue, string newValue) {
+    public static string ReplaceAll(string s, string oldValue, string newValue) {
       return s.Replace(oldValue, newValue);
     }
 
@@ -186,16 +186,16 @@ namespace rqo240H {
 
     /// <summary>The message of an error.</summary>
     /// <summary>The UTF-8 bytes of s.</summary>
-    public static byte[] qf(string s) {
+    public static byte[] Utf8Bytes(string s) {
       return Encoding.UTF8.GetBytes(s);
     }
 
-    public static string qj(Exception ex) {
+    public static string ErrorMessage(Exception ex) {
       return ex.Message;
     }
 
     /// <summary>The name a formatter function goes by, for its errors.</summary>
-    public static string oq(object formatter) {
+    public static string FormatterName(object formatter) {
       return formatter.GetType().Name;
     }
 
@@ -205,22 +205,22 @@ namespace rqo240H {
     }
 
     /// <summary>Turns the XML escapes of s back into characters.</summary>
-    public static string bY(string s) {
+    public static string XmlUnescape(string s) {
       return s == null ? null : s.Replace("&lt;", "<").Replace("&gt;", ">").Replace("&quot;", "\"").Replace("&apos;", "'").Replace("&amp;", "&");
     }
 
     /// <summary>The keys of a map, to walk.</summary>
-    public static lTP oR(lVj map) {
+    public static lTP Keys(lVj map) {
       return map.M();
     }
 
     /// <summary>Text as it is written to a stubbing file: line ends made "\n".</summary>
-    public static string bn(string s) {
+    public static string StubFileText(string s) {
       return s == null ? null : s.Replace("\r\n", "\n");
     }
 
     /// <summary>Escapes the separators of a name:value list.</summary>
-    public static string bv(string s) {
+    public static string EscapeListSeparators(string s) {
       return s == null ? null : s.Replace("\\", "\\\\").Replace(":", "\\:").Replace(",", "\\,");
     }
 
@@ -234,7 +234,7 @@ namespace rqo240H {
     }
 
     /// <summary>s without surrounding white space.</summary>
-    public static string bD(string s) {
+    public static string Trim(string s) {
       return s == null ? null : s.Trim();
     }
 

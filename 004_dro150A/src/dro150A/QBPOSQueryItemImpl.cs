@@ -10,19 +10,19 @@ using System.Management;
 using System.Security.Cryptography;
 
 namespace dro150A {
-internal class QBPOSQueryItemImpl : Uw {
+internal class QBPOSQueryItemImpl : BaseQueryItem {
    public QBPOSQueryItemImpl() {
    }
-   public override Wii<string> SL() {
-   Wii<string> names = base.SL();
+   public override Wii<string> Names() {
+   Wii<string> names = base.Names();
    names.Add(QueryXmlName);
    return names;
    }
-   public override string yM(string name, JU context) {
+   public override string ValueOf(string name, QueryItemContext context) {
    string xml = BuildQueryXml(name, context);
-   return (xml == null || xml.Length <= 0) ? base.yM(name, context) : xml;
+   return (xml == null || xml.Length <= 0) ? base.ValueOf(name, context) : xml;
    }
-   private string BuildQueryXml(string name, JU context) {
+   private string BuildQueryXml(string name, QueryItemContext context) {
    Wii<AttributeBag> columns = context.E;
    if (TextHelper.EqualsIgnoreCase(name, QueryXmlName)) {
    lVn filters = new lVn();
@@ -33,7 +33,7 @@ internal class QBPOSQueryItemImpl : Uw {
    request.cP(filters.ToString());
    if (context.M != null && context.M.e() != null && context.M.e().Columns() != null) {
    SqlList<ColumnItem> selected = context.M.e().Columns();
-   jDh<string, int> selectedNames = new jDh<string, int>();
+   ValueMap<string, int> selectedNames = new ValueMap<string, int>();
    for (int i = 0; i < selected.u(); i++) {
    selectedNames.l(selected.s(i).r().ToLower(), i);
    }
@@ -154,7 +154,7 @@ internal class QBPOSQueryItemImpl : Uw {
    if (dataType.Equals("datetime")) {
    filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(BP.a(comparison, parameters));
+   filter.cP(ComparisonValues.a(comparison, parameters));
    }
    filter.cP("</").cP(column).cP(">");
    } else if (filterType.ToLower().Equals("range")) {
@@ -166,7 +166,7 @@ internal class QBPOSQueryItemImpl : Uw {
    if (dataType.Equals("datetime")) {
    filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(BP.a(comparison, parameters));
+   filter.cP(ComparisonValues.a(comparison, parameters));
    }
    filter.cP("</To").cP(column).cP(">");
    } else if (op.Equals(">=")) {
@@ -174,7 +174,7 @@ internal class QBPOSQueryItemImpl : Uw {
    if (dataType.Equals("datetime")) {
    filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(BP.a(comparison, parameters));
+   filter.cP(ComparisonValues.a(comparison, parameters));
    }
    filter.cP("</From").cP(column).cP(">");
    } else {
@@ -186,7 +186,7 @@ internal class QBPOSQueryItemImpl : Uw {
    if (dataType.Equals("datetime")) {
    filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(BP.a(comparison, parameters));
+   filter.cP(ComparisonValues.a(comparison, parameters));
    }
    filter.cP("</To").cP(column).cP(">");
    } else if (op.Equals(">=")) {
@@ -201,7 +201,7 @@ internal class QBPOSQueryItemImpl : Uw {
    if (dataType.Equals("datetime")) {
    filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(BP.a(comparison, parameters));
+   filter.cP(ComparisonValues.a(comparison, parameters));
    }
    filter.cP("</From").cP(column).cP(">");
    } else if (op.Equals("<")) {
@@ -223,7 +223,7 @@ internal class QBPOSQueryItemImpl : Uw {
    filter.cP("</").cP(column).cP("Filter>");
    }
    } else if (filterType.ToLower().Equals("multi")) {
-   string[] values = TextHelper.Split(BP.a(comparison, parameters), ",");
+   string[] values = TextHelper.Split(ComparisonValues.a(comparison, parameters), ",");
    foreach (string value in values) {
    filter.cP("<").cP(column).cP(">");
    filter.cP(value);
@@ -236,7 +236,7 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    }
    private static string FormatDateTime(ComparisonExpression comparison, Wii<Literal> parameters) {
-   string value = BP.a(comparison, parameters);
+   string value = ComparisonValues.a(comparison, parameters);
    LRh date = null;
    try {
    date = LRh.u(value);
@@ -246,7 +246,7 @@ internal class QBPOSQueryItemImpl : Uw {
    return date.Format("");
    }
    private static string BuildNumericFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
-   string value = BP.a(comparison, parameters);
+   string value = ComparisonValues.a(comparison, parameters);
    string op = comparison.n();
    string criterion = "<MatchNumericCriterion>";
    if (TextHelper.EqualsIgnoreCase(op, "=")) {
@@ -267,7 +267,7 @@ internal class QBPOSQueryItemImpl : Uw {
    return result;
    }
    private static string BuildStringFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
-   string value = BP.a(comparison, parameters);
+   string value = ComparisonValues.a(comparison, parameters);
    string op = comparison.n();
    string criterion = "";
    if (TextHelper.EqualsIgnoreCase(op, "LIKE")) {
@@ -299,7 +299,7 @@ internal class QBPOSQueryItemImpl : Uw {
    throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type String: " + column);
    }
    private static string BuildDateTimeFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
-   string value = BP.a(comparison, parameters);
+   string value = ComparisonValues.a(comparison, parameters);
    string op = comparison.n();
    string criterion = "<MatchNumericCriterion>";
    if (TextHelper.EqualsIgnoreCase(op, "=")) {
@@ -327,8 +327,8 @@ internal class QBPOSQueryItemImpl : Uw {
    }
    private static string QueryXmlName = "QueryXML";
    }
-   internal sealed class QBPOSQueryItemFactory : Bf {
-   public override UG SU() {
+   internal sealed class QBPOSQueryItemFactory : QueryItemFactory {
+   public override QueryItem Create() {
    return new QBPOSQueryItem();
    }
    public QBPOSQueryItemFactory() {

@@ -12,10 +12,10 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 	/// first "_" into one XML value, e.g. Addr_City and Addr_Zip become an Addr value with /City
 	/// and /Zip.
 	/// </summary>
-	public static jDh<string, string> u(AttributeBag rb) {
+	public static ValueMap<string, string> u(AttributeBag rb) {
 
-		jDh<string, string> results = new jDh<string, string>();
-		jDh<string, string> flatResults = new jDh<string, string>();
+		ValueMap<string, string> results = new ValueMap<string, string>();
+		ValueMap<string, string> flatResults = new ValueMap<string, string>();
 
 		// Parse out the fields contained in each of the RequestField pairs
 		for (int i = 0; i < rb.ValueCount("RequestFieldName"); i++) {
@@ -140,7 +140,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 
 		string op = rb.Wo("Operation");
 
-		jDh<string, string> coll = u(rb.Inputs());
+		ValueMap<string, string> coll = u(rb.Inputs());
 
 		// DataExts
 		string ownerID = "0";

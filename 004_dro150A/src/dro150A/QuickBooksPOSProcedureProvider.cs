@@ -328,7 +328,7 @@ namespace dro150A {
     }
 
     private void AddRequestFields(AttributeBag values, AttributeBag input) {
-      jDh < string, int > columnIndexes = new jDh<string, int>();
+      ValueMap < string, int > columnIndexes = new ValueMap<string, int>();
       for (int i = 0; i < Columns.Length; i++)
         columnIndexes.l(Columns[i].Get("columnName").ToLower(), i);
 
@@ -411,7 +411,7 @@ namespace dro150A {
       }
 
 
-      jDh<string, int> childIndexes = new jDh<string, int>();
+      ValueMap<string, int> childIndexes = new ValueMap<string, int>();
       for (int i = 0; i < ChildTables.h(); i++) {
         QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.p(i);
         childIndexes.l(child.h.ToLower(), i);
@@ -466,7 +466,7 @@ namespace dro150A {
 
             AttributeBag childRows = Context.NewInput();
             ExpandChildXml(childRows, child.Table, child.h, values.Get(name), child.KeyColumn);
-            jDh<string, string> childColumns = new jDh<string, string>();
+            ValueMap<string, string> childColumns = new ValueMap<string, string>();
             foreach (string childColumn in child.ListColumns)
               childColumns.l(childColumn.ToLower(), childColumn);
             
@@ -696,16 +696,16 @@ namespace dro150A {
     }
   }
 
-  internal class QBPOSQueryItem : UG {
+  internal class QBPOSQueryItem : QueryItem {
     private QBPOSQueryItemImpl inner = new QBPOSQueryItemImpl();
 
-    public override Wii<string> SL() {
-      Wii<string> result = inner.SL();
+    public override Wii<string> Names() {
+      Wii<string> result = inner.Names();
       return result;
     }
 
-    public override string yM(string name, JU context) {
-      string result = inner.yM(name, context);
+    public override string ValueOf(string name, QueryItemContext context) {
+      string result = inner.ValueOf(name, context);
       return result;
     }
   }

@@ -7,7 +7,7 @@ namespace rqo240H {
 /// </summary>
 internal class LYB {
 
-	private jDh<string, AttributeBag> items = new jDh<string, AttributeBag>();
+	private ValueMap<string, AttributeBag> items = new ValueMap<string, AttributeBag>();
 
 	/// <summary>The item of that name; a new, empty one when none was set.</summary>
 	public AttributeBag Fh(string name) {
@@ -44,11 +44,11 @@ internal class LYB {
 		query.Set("Table", parsed.b());
 		if (parsed.limit >= 0) query.Set("Limit", parsed.limit.ToString());
 		query.Set("_hashcode", (string)context.GetObject("queryid"));
-		UG item = lax.dif.f(operation);
+		QueryItem item = lax.dif.f(operation);
 		if (item != null && !statement.y() && !(parsed is InsertStatement || parsed is UpdateStatement || parsed is DeleteStatement)) {
-			JU read = new JU { E = new Wii<AttributeBag>(), M = statement };
+			QueryItemContext read = new QueryItemContext { E = new Wii<AttributeBag>(), M = statement };
 			foreach (ColumnInfo column in provider.d(null, null, parsed.b(), null)) read.E.Add(column.Row());
-			foreach (string name in item.SL()) query.Set(name, item.yM(name, read));
+			foreach (string name in item.Names()) query.Set(name, item.ValueOf(name, read));
 		}
 		AttributeBag update = service.Fh("_update");
 		foreach (ColumnItem value in parsed.Columns().G())

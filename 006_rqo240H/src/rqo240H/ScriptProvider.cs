@@ -97,7 +97,7 @@ namespace rqo240H {
 			}
 			string catalog2 = null, schema2 = null;
 			Wii<ColumnInfo> schemaCols = null;
-			jDh<string, ColumnInfo> inDataModelCols = null;
+			ValueMap<string, ColumnInfo> inDataModelCols = null;
 			try {
 				int flag = GetScriptFlags ();
 				if (tableName == null) {
@@ -139,7 +139,7 @@ namespace rqo240H {
 						// the driver columns merged below do not duplicate columns defined by a
 						// script.
 						if (schemaCols.tY () > 0) {
-							inDataModelCols = new jDh<string, ColumnInfo> ();
+							inDataModelCols = new ValueMap<string, ColumnInfo> ();
 							lVG<ColumnInfo> ide = schemaCols.J ();
 							foreach (ColumnInfo col in ide)
 								inDataModelCols.l (ColumnKey (col), col);
@@ -427,7 +427,7 @@ namespace rqo240H {
 				if (rqo240H.TextHelper.EqualsIgnoreCase ("rsd", mtype)) {
 					if (rqo240H.TextHelper.IsEmpty (sb.Get ("rsb:methods"))) {
 						try {
-							jDh<string, object> invokeVals = fy.A ();
+							ValueMap<string, object> invokeVals = fy.A ();
 							foreach (string prop in sb.FindNames ("set:*")) {
 								string propName = prop;
 								int idx = prop.IndexOf (":");
@@ -587,7 +587,7 @@ namespace rqo240H {
 
 		private AttributeBag GetScriptInfo (jlF cs) {
 			AttributeBag result = null;
-			jDh<string, object> csf = cs.A ();
+			ValueMap<string, object> csf = cs.A ();
 			if (csf != null && csf.ContainsKey ("@scriptinfo")) {
 				result = (AttributeBag) csf.l ("@scriptinfo");
 			}
@@ -624,7 +624,7 @@ namespace rqo240H {
 					result.Set ("info:scriptname", scriptFile);
 					result.Set ("info:scripttype", rsd ? "rsd" : "rsb");
 					if (csf == null) {
-						csf = new jDh<string, object> ();
+						csf = new ValueMap<string, object> ();
 						cs.G (csf);
 					}
 					csf.l ("@scriptinfo", result);
@@ -934,7 +934,7 @@ namespace rqo240H {
 			// claimed.
 			int flag_ = flag & ~Pu.U; // except buildin
 			Wii<AttributeBag> infos = series.G (flag_);
-			jDh<string, TableInfo> inDataModels = new jDh<string, TableInfo> ();
+			ValueMap<string, TableInfo> inDataModels = new ValueMap<string, TableInfo> ();
 			Wii <TableInfo> outDataModels;
 			TableSet css = new TableSet ();
 			foreach (AttributeBag info in infos.J ()) {

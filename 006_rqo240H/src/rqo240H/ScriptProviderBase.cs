@@ -66,11 +66,11 @@ namespace rqo240H {
 
 	/// <summary>What a command runs: its values (A), its kind (G: 1 a table statement, 4 a procedure call) and its statement (w).</summary>
 	internal class jlF {
-		private jDh<string, object> values;
+		private ValueMap<string, object> values;
 		private ParsedStatement statement;
 		public jlF (ParsedStatement statement) { this.statement = statement; }
-		public jDh<string, object> A () { return values; }
-		public void G (jDh<string, object> values) { this.values = values; }
+		public ValueMap<string, object> A () { return values; }
+		public void G (ValueMap<string, object> values) { this.values = values; }
 		public int G () { return statement.y () ? 4 : 1; }
 		public ParsedStatement w () { return statement; }
 	}

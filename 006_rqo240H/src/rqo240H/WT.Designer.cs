@@ -4,9 +4,9 @@ namespace rqo240H
 {
     internal partial class WT
     {
-        private static jDh<string, jDh<string, string>> s_valueMaps;
-        private static jDh<string, System.Collections.Generic.List<string[]>> s_rowLists;
-        private jDh<string, string> _values = new jDh<string, string>();
+        private static ValueMap<string, ValueMap<string, string>> s_valueMaps;
+        private static ValueMap<string, System.Collections.Generic.List<string[]>> s_rowLists;
+        private ValueMap<string, string> _values = new ValueMap<string, string>();
         private System.Collections.Generic.List<string[]> _rows =
             new Wii<string[]>();
 

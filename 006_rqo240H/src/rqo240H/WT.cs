@@ -3,11 +3,11 @@ using System.Collections.Generic;
 
 namespace rqo240H {
 internal partial class WT {
-  private static jDh<string, jDh<string, string>> keywordMaps;
+  private static ValueMap<string, ValueMap<string, string>> keywordMaps;
 
-  private static jDh<string, List<string[]>> statementLists;
+  private static ValueMap<string, List<string[]>> statementLists;
 
-  private jDh<string, string> keywordMap;
+  private ValueMap<string, string> keywordMap;
   private List<string[]> statements;
 
   /// <summary>
@@ -68,8 +68,8 @@ internal partial class WT {
 
 
   static WT() {
-    keywordMaps = new jDh<string, jDh<string, string>>();
-    statementLists = new jDh<string, List<string[]>>();
+    keywordMaps = new ValueMap<string, ValueMap<string, string>>();
+    statementLists = new ValueMap<string, List<string[]>>();
     initQuickBooks();
   }
 
@@ -77,7 +77,7 @@ internal partial class WT {
     List<string[]> ct = new Wii<string[]>();
     // The key is upper-cased to match the lookups in L and R.
     statementLists.l("QuickBooks".ToUpper(), ct);
-    keywordMaps.l("QuickBooks".ToUpper(), new jDh<string, string>());
+    keywordMaps.l("QuickBooks".ToUpper(), new ValueMap<string, string>());
     AddTables(ct);
   }
 

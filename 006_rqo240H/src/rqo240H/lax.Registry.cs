@@ -180,17 +180,17 @@ namespace rqo240H {
 			/// <summary>The settings classes of the providers shipped beside the driver; loading one registers the provider.</summary>
 			private static readonly string[] Providers = { "ADO.NET.QBPOSProviderSettings, dro150A" };
 			private bool providersLoaded;
-			private List<KeyValuePair<jDh<string, Type>, Bf>> provided = new List<KeyValuePair<jDh<string, Type>, Bf>> ();
+			private List<KeyValuePair<ValueMap<string, Type>, QueryItemFactory>> provided = new List<KeyValuePair<ValueMap<string, Type>, QueryItemFactory>> ();
 
 			/// <summary>Registers a provider: its operations by (upper-case) name and the factory of its query item.</summary>
-			public void Register (jDh<string, Type> operations, Bf queryItems) {
-				provided.Add (new KeyValuePair<jDh<string, Type>, Bf> (operations, queryItems));
+			public void Register (ValueMap<string, Type> operations, QueryItemFactory queryItems) {
+				provided.Add (new KeyValuePair<ValueMap<string, Type>, QueryItemFactory> (operations, queryItems));
 			}
 
 			/// <summary>The query item of the provider an operation belongs to, or null.</summary>
-			public UG f (MM operation) {
+			public QueryItem f (MM operation) {
 				foreach (var provider in provided)
-					if (provider.Key.ContainsValue (operation.GetType ())) return provider.Value == null ? null : provider.Value.SU ();
+					if (provider.Key.ContainsValue (operation.GetType ())) return provider.Value == null ? null : provider.Value.Create ();
 				return null;
 			}
 

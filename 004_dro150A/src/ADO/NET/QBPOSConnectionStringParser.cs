@@ -816,8 +816,8 @@ internal sealed class IniEntry
   public static bool Loaded;
   public static string[] ParameterNames;
   public static string[] ReservedWords;
-  public static jDh<string, System.Type> Operations;
-  public static jDh<string, System.Type> CustomOperations;
+  public static ValueMap<string, System.Type> Operations;
+  public static ValueMap<string, System.Type> CustomOperations;
   public static lTq<string> Settings;
    /// <summary>
    /// Loading this type registers the provider and maps the two operation names, written in upper
@@ -829,7 +829,7 @@ internal sealed class IniEntry
     Loaded = false;
     ParameterNames = null;
     ReservedWords = null;
-    Operations = new jDh<string, System.Type>();
+    Operations = new ValueMap<string, System.Type>();
     CustomOperations = null;
     Settings = new lTq<string>();
     ProviderRegistry.Register(new QBPOSProviderItem());

@@ -76,7 +76,7 @@ internal static class ProviderRegistry
 /// </summary>
 internal sealed class QBPOSProviderItem
 {
-  public jDh<string, Type> Operations = QBPOSProviderSettings.Operations;
-  public Bf QueryItems = new dro150A.QBPOSQueryItemFactory();
+  public ValueMap<string, Type> Operations = QBPOSProviderSettings.Operations;
+  public QueryItemFactory QueryItems = new dro150A.QBPOSQueryItemFactory();
 }
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace rqo240H {
   /// <summary>A map: l(key) gets (default when absent), l(key, value) puts, h counts, T walks the keys.</summary>
-  internal class jDh<K, V> : Dictionary<K, V> {
+  internal class ValueMap<K, V> : Dictionary<K, V> {
     public V l(K key) {
       V value;
       TryGetValue(key, out value);

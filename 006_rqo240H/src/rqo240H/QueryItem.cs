@@ -2,19 +2,19 @@ namespace rqo240H {
 /// <summary>
 /// A query item: the values (such as "QueryXML") it works out from a SQL statement, by name.
 /// </summary>
-internal abstract class UG {
-	public abstract Wii<string> SL();
-	public abstract string yM(string name, JU context);
+internal abstract class QueryItem {
+	public abstract Wii<string> Names();
+	public abstract string ValueOf(string name, QueryItemContext context);
 }
 
 /// <summary>
 /// The base query item: no names of its own, and "" for any name.
 /// </summary>
-internal class Uw : UG {
-	public override Wii<string> SL() {
+internal class BaseQueryItem : QueryItem {
+	public override Wii<string> Names() {
 		return new Wii<string>();
 	}
-	public override string yM(string name, JU context) {
+	public override string ValueOf(string name, QueryItemContext context) {
 		return "";
 	}
 }
@@ -22,15 +22,15 @@ internal class Uw : UG {
 /// <summary>
 /// Makes the query item of a provider.
 /// </summary>
-internal abstract class Bf {
-	public abstract UG SU();
+internal abstract class QueryItemFactory {
+	public abstract QueryItem Create();
 }
 
 /// <summary>
 /// What a query item reads: the columns of the table (E), the parsed statement (M) and its
 /// parameters (k).
 /// </summary>
-internal class JU {
+internal class QueryItemContext {
 	public Wii<AttributeBag> E;
 	public ParsedStatement M;
 	public Wii<Literal> k;
@@ -39,7 +39,7 @@ internal class JU {
 /// <summary>
 /// The value a comparison of the WHERE clause compares with, as text (parameters are bound in the statement).
 /// </summary>
-internal static class BP {
+internal static class ComparisonValues {
 	public static string a(ComparisonExpression comparison, Wii<Literal> parameters) {
 		return comparison.G().Value().e("");
 	}

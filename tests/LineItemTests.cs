@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Tests
 {
-	// The line item tables and views of 006 (scripts with object type LineItem, lax.b) run through ScriptProvider, the executors and
+	// The line item tables and views of 006 (scripts with object type LineItem, ExecutorBase.b) run through ScriptProvider, the executors and
 	// the parents' operations against stubs/QuickBooks.
 	public class LineItemTests : IClassFixture<OdbcTests.StandIn>
 	{

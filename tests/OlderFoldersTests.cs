@@ -10,7 +10,7 @@ namespace Tests
 {
 	public class OlderFoldersTests
 	{
-		// Runs a registered operation as the SQL engine does (lax.dif by name, inputs, the connection handed on with its settings).
+		// Runs a registered operation as the SQL engine does (ExecutorBase.registry by name, inputs, the connection handed on with its settings).
 		private static AttributeBag[] Run(string operation, string url, params string[] inputs)
 		{
 			var input = new AttributeBag();
@@ -23,7 +23,7 @@ namespace Tests
 			connection.settings["user"] = "alice";
 			connection.settings["password"] = "secret";
 			context.SetObject("connection", connection);
-			lax.dif.e(operation).Run(context);
+			ExecutorBase.registry.e(operation).Run(context);
 			return context.Rows().ToArray();
 		}
 

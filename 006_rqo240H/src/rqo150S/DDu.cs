@@ -5,7 +5,7 @@ namespace rqo150S
   using rqo240H;
 
 
-  internal class DDu : lax, MM, Wol
+  internal class DDu : ExecutorBase, MM, Wol
   {
 
     // The rows the operation returned, in order.
@@ -20,13 +20,13 @@ namespace rqo150S
       string operation = context.Wo("operationname");
 
       this.u.Clear();
-      context.RunNestedInto(lax.dif.e(operation), dib, this);
+      context.RunNestedInto(ExecutorBase.registry.e(operation), operationInput, this);
 
       // Title rows are pushed unless the input sets pushtitlecolumns explicitly; a value that does
       // not parse falls back to true.
       bool pushTitleColumns = true;
-      if (!TextHelper.IsEmpty(dib.Get("pushtitlecolumns")))
-        pushTitleColumns = TextHelper.uE(dib.Get("pushtitlecolumns"), true);
+      if (!TextHelper.IsEmpty(operationInput.Get("pushtitlecolumns")))
+        pushTitleColumns = TextHelper.uE(operationInput.Get("pushtitlecolumns"), true);
       V(pushTitleColumns);
 
     }

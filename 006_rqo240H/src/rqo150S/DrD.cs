@@ -7,7 +7,7 @@ namespace rqo150S
   using rqo240H;
   
 
-  internal class DrD : lax, MM, Wol
+  internal class DrD : ExecutorBase, MM, Wol
   {
 
     // The rows the merge request returned.
@@ -20,7 +20,7 @@ namespace rqo150S
 
       // The request version is read once, both for the header and to decide which elements are
       // valid.
-      string version = dib.Get("qbxmlversion");
+      string version = operationInput.Get("qbxmlversion");
 
       // Required
       string type = context.Wo("Type");
@@ -61,14 +61,14 @@ namespace rqo150S
       }
       sb.Append("</ListMergeRq></QBXMLMsgsRq></QBXML>");
 
-      dib.Set("rawxml", sb.ToString());
+      operationInput.Set("rawxml", sb.ToString());
 
       this.u.Clear();
       // Failures of the merge itself become a success=False row with the message instead of an
       // exception; lookup failures above still throw.
       try
       {
-        context.RunNestedInto(new lPG(), dib, this);
+        context.RunNestedInto(new lPG(), operationInput, this);
         context.SetValue("success", "True");
       }catch(Exception e)
       {
@@ -86,7 +86,7 @@ namespace rqo150S
     {
       AttributeBag entry = new AttributeBag();
       AttributeBag search = o.NewInput();
-      TextHelper.ai(dib, search, false);
+      TextHelper.ai(operationInput, search, false);
 
       if(!TextHelper.IsEmpty(id))
         search.Set("id", id);
@@ -110,7 +110,7 @@ namespace rqo150S
       }
       else if (type.ToLower().Equals("vendor"))
       {
-        matches = o.RunNestedForRows(lax.dif.e("qbGetVendor"), search);
+        matches = o.RunNestedForRows(ExecutorBase.registry.e("qbGetVendor"), search);
       }
 
       if (matches == null || matches.Length == 0)

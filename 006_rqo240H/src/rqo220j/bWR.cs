@@ -4,7 +4,7 @@ using rqo240H;
 
 namespace rqo220j
 {
-	internal class bWR : lax, MM, Wol
+	internal class bWR : ExecutorBase, MM, Wol
 	{
 		public virtual void Run(OperationContext context)
 		{
@@ -17,7 +17,7 @@ namespace rqo220j
 			}
 			catch (OperationException ex)
 			{
-				lax.e(ex);
+				ExecutorBase.e(ex);
 			}
 		}
 
@@ -32,22 +32,22 @@ namespace rqo220j
 				{
 					methodName = "qbUpdate";
 					query.u(true);
-					if (!TextHelper.IsEmpty(dib.Get("listtype")))
+					if (!TextHelper.IsEmpty(operationInput.Get("listtype")))
 					{
-						dib.Set("objecttype", dib.Get("listtype"));
+						operationInput.Set("objecttype", operationInput.Get("listtype"));
 					}
 					else
 					{
 						if (this.W.Equals("List"))
 						{
-							dib.Set("objecttype", "List");
+							operationInput.Set("objecttype", "List");
 						}
 						else
 						{
-							dib.Set("objecttype", "Txn");
+							operationInput.Set("objecttype", "Txn");
 						}
 					}
-					dib.Set("objectname", did);
+					operationInput.Set("objectname", did);
 				}
 			}
 			else
@@ -63,7 +63,7 @@ namespace rqo220j
 				args[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction.";
 				throw CodedErrors.F(errorCode, errorMessage, args);
 			}
-			query.p((UpdateStatement)P.e(), dib);
+			query.p((UpdateStatement)P.e(), operationInput);
 			string includeRetElements = query.V();
 			if (P.e() is UpdateStatement && ((UpdateStatement)P.e()).F() != null)
 			{
@@ -72,7 +72,7 @@ namespace rqo220j
 			string[] columns = TextHelper.Mh(qB.E((UpdateStatement)P.e()), true, ",");
 			foreach (string column in columns)
 			{
-				dib.Set(column, "");
+				operationInput.Set(column, "");
 			}
 			string id = query.b();
 			if (TextHelper.IsEmpty(id))
@@ -81,7 +81,7 @@ namespace rqo220j
 			}
 			if (this.W.Equals("LineItem"))
 			{
-				this.V(dib, "UPDATE");
+				this.V(operationInput, "UPDATE");
 				this.O(id);
 			}
 			else if (this.W.Equals("OtherCollection"))
@@ -90,11 +90,11 @@ namespace rqo220j
 			}
 			else
 			{
-				dib.Set("id", id);
+				operationInput.Set("id", id);
 			}
-			dib.Set("includeretelements", includeRetElements);
+			operationInput.Set("includeretelements", includeRetElements);
 			q.Clear();
-			context.RunNestedInto(lax.dif.e(methodName), dib, this);
+			context.RunNestedInto(ExecutorBase.registry.e(methodName), operationInput, this);
 			if (!TextHelper.IsEmpty(die))
 			{
 				die = die.ToLower();

@@ -10,7 +10,7 @@ using System.Transactions;
 
 namespace rqo220j
 {
-	internal class bWb : lax, MM, Wol
+	internal class bWb : ExecutorBase, MM, Wol
 	{
 
 		public virtual void Run(OperationContext context)
@@ -24,7 +24,7 @@ namespace rqo220j
 			}
 			catch (OperationException ex)
 			{
-				lax.e(ex);
+				ExecutorBase.e(ex);
 			}
 		}
 
@@ -32,32 +32,32 @@ namespace rqo220j
 		{
 			string methodName = "";
 			SqlRequestBuilder query = this.A(context);
-			query.V(P.e(), dib);
+			query.V(P.e(), operationInput);
 			string selectMode = query.CountModeName();
 			Wii<string> countColumns = new Wii<string>();
 			string includeRetElements = query.V();
 			string id = query.b();
 			i = query.bi();
-			if (!TextHelper.IsEmpty(dic.GetSetting("PageSize")))
+			if (!TextHelper.IsEmpty(driverConnection.GetSetting("PageSize")))
 			{
-				int pageSize = TextHelper.ToInt(dic.GetSetting("PageSize"), 0);
+				int pageSize = TextHelper.ToInt(driverConnection.GetSetting("PageSize"), 0);
 				if (pageSize > 0)
 				{
-					dib.Set("pagesize", string.Concat(pageSize));
+					operationInput.Set("pagesize", string.Concat(pageSize));
 				}
 			}
 			if (selectMode.Equals("CountOnly"))
 			{
 				methodName = "qbGetCount";
-				dib.Set("specialquerytype", did);
-				dib.Set("objectname", did);
+				operationInput.Set("specialquerytype", did);
+				operationInput.Set("objectname", did);
 				if (!TextHelper.IsEmpty(context.Wo("querytype")))
 				{
-					dib.Set("querytype", context.Wo("querytype"));
+					operationInput.Set("querytype", context.Wo("querytype"));
 				}
 				else
 				{
-					dib.Set("querytype", did);
+					operationInput.Set("querytype", did);
 				}
 				if (P != null && P.e() != null)
 				{
@@ -71,11 +71,11 @@ namespace rqo220j
 					if (!did.Equals("Company") && TextHelper.IsEmpty(id))
 					{
 						methodName = "qbSearch" + did;
-						dib.Remove("id");
+						operationInput.Remove("id");
 					}
 					else
 					{
-						dib.Set("id", id);
+						operationInput.Set("id", id);
 						methodName = "qbGet" + did;
 					}
 				}
@@ -84,23 +84,23 @@ namespace rqo220j
 					if (TextHelper.IsEmpty(id))
 					{
 						methodName = "qbSearchEntities";
-						dib.Remove("id");
+						operationInput.Remove("id");
 					}
 					else
 					{
 						methodName = "qbGet";
-						dib.Set("id", id);
+						operationInput.Set("id", id);
 					}
 					if (this.W.Equals("Transaction"))
 					{
-						dib.Set("objecttype", "Txn");
+						operationInput.Set("objecttype", "Txn");
 					}
 					else
 					{
-						dib.Set("objecttype", "List");
+						operationInput.Set("objecttype", "List");
 					}
-					dib.Set("specialquerytype", did);
-					dib.Set("objectname", did);
+					operationInput.Set("specialquerytype", did);
+					operationInput.Set("objectname", did);
 					if (TextHelper.IsEmpty(context.Wo("querytype")))
 					{
 						string code = "500";
@@ -109,7 +109,7 @@ namespace rqo220j
 						args[0] = this.W;
 						throw CodedErrors.F(code, message, args);
 					}
-					dib.Set("querytype", context.Wo("querytype"));
+					operationInput.Set("querytype", context.Wo("querytype"));
 				}
 				else if (this.W.Equals("LineItem"))
 				{
@@ -118,7 +118,7 @@ namespace rqo220j
 					{
 						methodName = "qbGet" + did;
 						string[] idParts = TextHelper.Split(id, "|");
-						dib.Set("id", idParts[0]);
+						operationInput.Set("id", idParts[0]);
 						if (idParts.Length > 1)
 						{
 							a = idParts[1];
@@ -126,14 +126,14 @@ namespace rqo220j
 					}
 					else
 					{
-						dib.Remove("id");
+						operationInput.Remove("id");
 					}
 				}
 				else if (this.W.Equals("OtherCollection"))
 				{
 					methodName = "qbSearchEntities";
-					dib.Set("specialquerytype", did);
-					dib.Set("objectname", did);
+					operationInput.Set("specialquerytype", did);
+					operationInput.Set("objectname", did);
 					if (TextHelper.IsEmpty(context.Wo("querytype")))
 					{
 						string code = "500";
@@ -142,167 +142,167 @@ namespace rqo220j
 						args[0] = this.W;
 						throw CodedErrors.F(code, message, args);
 					}
-					dib.Set("querytype", context.Wo("querytype"));
-					dib.Set("objecttype", context.Wo("listtype"));
+					operationInput.Set("querytype", context.Wo("querytype"));
+					operationInput.Set("objecttype", context.Wo("listtype"));
 					if (!TextHelper.IsEmpty(id))
 					{
 						methodName = "qbGet";
 						if (j_yH(query))
 						{
-							dib.Set("id", id);
+							operationInput.Set("id", id);
 						}
 						else
 						{
 							string[] idParts = TextHelper.Split(id, "|");
-							dib.Set("id", idParts[0]);
+							operationInput.Set("id", idParts[0]);
 							if (idParts.Length > 1)
 							{
 								a = idParts[1];
 							}
-							string qbxmlVersion = dib.Get("qbxmlversion");
-							string rawXml = "<?xml version=\"1.0\" ?><?qbxml version=\"" + qbxmlVersion + "\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\"><" + did + "QueryRq><" + dib.Get("listtype") + "ID>" + SecurityElement.Escape(idParts[0]) + "</" + dib.Get("listtype") + "ID></" + did + "QueryRq></QBXMLMsgsRq></QBXML>";
-							dib.Set("rawxml", rawXml);
+							string qbxmlVersion = operationInput.Get("qbxmlversion");
+							string rawXml = "<?xml version=\"1.0\" ?><?qbxml version=\"" + qbxmlVersion + "\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\"><" + did + "QueryRq><" + operationInput.Get("listtype") + "ID>" + SecurityElement.Escape(idParts[0]) + "</" + operationInput.Get("listtype") + "ID></" + did + "QueryRq></QBXMLMsgsRq></QBXML>";
+							operationInput.Set("rawxml", rawXml);
 						}
 					}
 					else
 					{
-						dib.Remove("id");
+						operationInput.Remove("id");
 					}
 				}
 			}
-			dib.Set("PaidStatus", query.PaidStatus());
-			dib.Set("ActiveStatus", query.ActiveStatus());
+			operationInput.Set("PaidStatus", query.PaidStatus());
+			operationInput.Set("ActiveStatus", query.ActiveStatus());
 			if (P.e().limit > 0)
 			{
-				dib.Set("maxresults", string.Concat(P.e().limit));
+				operationInput.Set("maxresults", string.Concat(P.e().limit));
 			}
-			dib.Set("includeretelements", includeRetElements);
-			dib.Set("customFieldMode", dic.GetSetting("CustomFieldMode"));
+			operationInput.Set("includeretelements", includeRetElements);
+			operationInput.Set("customFieldMode", driverConnection.GetSetting("CustomFieldMode"));
 			string modifiedStart = query.p();
 			string modifiedEnd = query.s();
 			string txnStart = query.l();
 			string txnEnd = query.M();
 			if (TextHelper.IsEmpty(modifiedStart) && TextHelper.IsEmpty(modifiedEnd))
 			{
-				dib.Set("starttxndate", txnStart);
-				dib.Set("endtxndate", txnEnd);
+				operationInput.Set("starttxndate", txnStart);
+				operationInput.Set("endtxndate", txnEnd);
 			}
 			else
 			{
-				dib.Set("startmodifieddate", modifiedStart);
-				dib.Set("endmodifieddate", modifiedEnd);
+				operationInput.Set("startmodifieddate", modifiedStart);
+				operationInput.Set("endmodifieddate", modifiedEnd);
 			}
 			if (!TextHelper.IsEmpty(query.e()))
 			{
-				dib.Set("totalbalance", query.e());
+				operationInput.Set("totalbalance", query.e());
 			}
 			else if (!TextHelper.IsEmpty(query.u()))
 			{
-				dib.Set("maxbalance", query.u());
+				operationInput.Set("maxbalance", query.u());
 			}
 			else
 			{
-				dib.Set("minbalance", query.D());
+				operationInput.Set("minbalance", query.D());
 			}
 			if (!TextHelper.IsEmpty(query.r()))
 			{
-				dib.Set("name", query.r());
+				operationInput.Set("name", query.r());
 			}
 			else
 			{
-				dib.Remove("name");
+				operationInput.Remove("name");
 			}
 			if (!TextHelper.IsEmpty(query.i()))
 			{
-				dib.Set("namematchtype", query.i());
+				operationInput.Set("namematchtype", query.i());
 			}
 			if (!TextHelper.IsEmpty(query.O()))
 			{
-				dib.Set("referencenumber", query.O());
+				operationInput.Set("referencenumber", query.O());
 			}
 			else
 			{
-				dib.Remove("referencenumber");
+				operationInput.Remove("referencenumber");
 			}
 			if (!TextHelper.IsEmpty(query.N()))
 			{
-				dib.Set("referencenumbermatchtype", query.N());
+				operationInput.Set("referencenumbermatchtype", query.N());
 			}
 			if (!TextHelper.IsEmpty(query.y()))
 			{
-				dib.Set("entity", query.y());
+				operationInput.Set("entity", query.y());
 			}
 			else
 			{
-				dib.Remove("entity");
+				operationInput.Remove("entity");
 			}
 			if (!TextHelper.IsEmpty(query.bH()))
 			{
-				dib.Set("entitytype", query.bH());
+				operationInput.Set("entitytype", query.bH());
 			}
 			if (!TextHelper.IsEmpty(query.z()))
 			{
-				dib.Set("item", query.z());
+				operationInput.Set("item", query.z());
 			}
 			else
 			{
-				dib.Remove("item");
+				operationInput.Remove("item");
 			}
 			if (!TextHelper.IsEmpty(query.bj()))
 			{
-				dib.Set("itemtype", query.bj());
+				operationInput.Set("itemtype", query.bj());
 			}
 			if (!TextHelper.IsEmpty(query.AccountValue()))
 			{
-				dib.Set("account", query.AccountValue());
+				operationInput.Set("account", query.AccountValue());
 			}
 			else
 			{
-				dib.Remove("account");
+				operationInput.Remove("account");
 			}
 			if (!TextHelper.IsEmpty(query.bp()))
 			{
-				dib.Set("accounttype", query.bp());
+				operationInput.Set("accounttype", query.bp());
 			}
 			if (!TextHelper.IsEmpty(query.ClassValue()))
 			{
-				dib.Set("class", query.ClassValue());
+				operationInput.Set("class", query.ClassValue());
 			}
 			else
 			{
-				dib.Remove("class");
+				operationInput.Remove("class");
 			}
 			if (!TextHelper.IsEmpty(query.ClassFilterType()))
 			{
-				dib.Set("classtype", query.ClassFilterType());
+				operationInput.Set("classtype", query.ClassFilterType());
 			}
 			if (!TextHelper.IsEmpty(query.bs()))
 			{
-				dib.Set("deltype", query.bs());
+				operationInput.Set("deltype", query.bs());
 			}
 			if (!TextHelper.IsEmpty(query.Types()))
 			{
-				dib.Set("txntype", query.Types());
+				operationInput.Set("txntype", query.Types());
 			}
 			if (!TextHelper.IsEmpty(query.bg()))
 			{
-				dib.Set("detaillevel", query.bg());
+				operationInput.Set("detaillevel", query.bg());
 			}
 			if (!TextHelper.IsEmpty(query.PostingStatus()))
 			{
-				dib.Set("postingstatus", query.PostingStatus());
+				operationInput.Set("postingstatus", query.PostingStatus());
 			}
 			string tableName = P.e().b();
 			if (TextHelper.EqualsIgnoreCase(tableName, "templates"))
 			{
-				dib.Remove("isactive");
-				dib.Remove("name");
-				dib.Remove("startmodifieddate");
-				dib.Remove("endmodifieddate");
+				operationInput.Remove("isactive");
+				operationInput.Remove("name");
+				operationInput.Remove("startmodifieddate");
+				operationInput.Remove("endmodifieddate");
 			}
-			if (dib.Get("entityname").ToLower().Equals("transaction"))
+			if (operationInput.Get("entityname").ToLower().Equals("transaction"))
 			{
-				dib.Set("includelineitems", "false");
+				operationInput.Set("includelineitems", "false");
 			}
 			if (TextHelper.IsEmpty(methodName))
 			{
@@ -314,13 +314,13 @@ namespace rqo220j
 				throw CodedErrors.F(errorCode, errorMessage, errorArgs);
 			}
 			string queryId = (string)context.GetObject("queryid");
-			if (!lax.n.ContainsKey(queryId))
+			if (!ExecutorBase.n.ContainsKey(queryId))
 			{
-				lax.n[queryId] = dib.Get("conn");
+				ExecutorBase.n[queryId] = operationInput.Get("conn");
 			}
-			dib.Set("connectionguid", queryId);
+			operationInput.Set("connectionguid", queryId);
 			q.Clear();
-			context.RunNestedInto(lax.dif.e(methodName), dib, this);
+			context.RunNestedInto(ExecutorBase.registry.e(methodName), operationInput, this);
 			if (!TextHelper.IsEmpty(die))
 			{
 				die = die.ToLower();
@@ -347,9 +347,9 @@ namespace rqo220j
 				string nextPage = b(die, false);
 				while (!TextHelper.IsEmpty(nextPage))
 				{
-					dib.Set("rows@next", nextPage);
+					operationInput.Set("rows@next", nextPage);
 					q.Clear();
-					context.RunNestedInto(lax.dif.e(methodName), dib, this);
+					context.RunNestedInto(ExecutorBase.registry.e(methodName), operationInput, this);
 					nextPage = b(die, false);
 				}
 			}

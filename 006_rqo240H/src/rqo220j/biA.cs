@@ -6,7 +6,7 @@ namespace rqo220j
 	/*
 	 * This class provides methods for executing DELETE statements.
 	 */
-	internal class biA : lax, MM, Wol
+	internal class biA : ExecutorBase, MM, Wol
 	{
 		/*
 		 * Request: Start response chain.
@@ -22,7 +22,7 @@ namespace rqo220j
 			}
 			catch (OperationException e)
 			{
-				lax.e(e);
+				ExecutorBase.e(e);
 			}
 		}
 
@@ -44,7 +44,7 @@ namespace rqo220j
 			if (flag)
 			{
 				text = "qbDelete" + this.did;
-				dib.Set("id", text2);
+				operationInput.Set("id", text2);
 			}
 			else
 			{
@@ -55,14 +55,14 @@ namespace rqo220j
 					flag = this.W.Equals("List");
 					if (flag)
 					{
-						dib.Set("objecttype", "List");
+						operationInput.Set("objecttype", "List");
 					}
 					else
 					{
-						dib.Set("objecttype", "Txn");
+						operationInput.Set("objecttype", "Txn");
 					}
-					dib.Set("id", text2);
-					dib.Set("objectname", this.did);
+					operationInput.Set("id", text2);
+					operationInput.Set("objectname", this.did);
 				}
 				else
 				{
@@ -71,9 +71,9 @@ namespace rqo220j
 					{
 						text = "qbUpdate" + this.did;
 						this.O(text2);
-						this.V(dib, "DELETE");
+						this.V(operationInput, "DELETE");
 						TableColumns columns = (TableColumns)b.GetObject("table");
-						dib.Set("includeretelements", "EditSequence," + columns.l(0).OtherValue("other:selectcolumnname"));
+						operationInput.Set("includeretelements", "EditSequence," + columns.l(0).OtherValue("other:selectcolumnname"));
 					}
 				}
 			}
@@ -90,7 +90,7 @@ namespace rqo220j
 				throw CodedErrors.F(paramValue, paramValue2, messageObjs);
 			}
 			this.q.Clear();
-			b.RunNestedInto(lax.dif.e(text), dib, this);
+			b.RunNestedInto(ExecutorBase.registry.e(text), operationInput, this);
 			flag = (this.q.h() > 0);
 			if (flag)
 			{

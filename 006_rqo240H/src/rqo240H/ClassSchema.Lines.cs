@@ -18,7 +18,7 @@ namespace rqo240H {
 		/// XML under ElementAgg. The lines are the elements p takes as lines and the repeated aggregates p reads as
 		/// one: AppliedToTxnRet, a customer's ShipToAddress, AdditionalNotesRet and ContactsRet, an item group's
 		/// ItemGroupLine and an employee's Earnings (in EmployeePayrollInfo). xml is the record (XRet) or a response
-		/// holding it. The line item tables read these values (lax.b). A line whose XML the row already holds (written by
+		/// holding it. The line item tables read these values (ExecutorBase.b). A line whose XML the row already holds (written by
 		/// p, which WriteRecord runs first) is not added again.
 		/// </summary>
 		protected internal static void Lines(AttributeBag row, string xml) {
@@ -60,7 +60,7 @@ namespace rqo240H {
 
 		/// <summary>
 		/// The line that line input n stands for among a transaction's count lines, read as InvoiceExecutorBase reads item_behavior and
-		/// itemlineid (the inputs lax.l names: behavior, e.g. expensebehavior, and lineId, e.g. expenselineid): UPDATE
+		/// itemlineid (the inputs ExecutorBase.l names: behavior, e.g. expensebehavior, and lineId, e.g. expenselineid): UPDATE
 		/// gives the index of the line whose TxnLineID (id) lineId# names, DELETE removes that line (remove) and gives
 		/// -1, another action adds a line (add) and gives its index, on a change (Hg() 1) a new one (setId -1). A line
 		/// ID that no line has gives 500, and so does deleting the last line of the list (a change that sends no line of

@@ -44,7 +44,7 @@ internal class LYB {
 		query.Set("Table", parsed.b());
 		if (parsed.limit >= 0) query.Set("Limit", parsed.limit.ToString());
 		query.Set("_hashcode", (string)context.GetObject("queryid"));
-		QueryItem item = lax.dif.f(operation);
+		QueryItem item = ExecutorBase.registry.f(operation);
 		if (item != null && !statement.y() && !(parsed is InsertStatement || parsed is UpdateStatement || parsed is DeleteStatement)) {
 			QueryItemContext read = new QueryItemContext { E = new Wii<AttributeBag>(), M = statement };
 			foreach (ColumnInfo column in provider.d(null, null, parsed.b(), null)) read.E.Add(column.Row());

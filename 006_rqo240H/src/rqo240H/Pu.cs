@@ -163,7 +163,7 @@ namespace rqo240H {
 		public void T (OperationContext context, PB fs) {
 			foreach (llM e in D (fs).cyp.O (0).children)
 				if (e.Tag == "api:call") {
-					context.RunNested (lax.dif.e (e.Attr ("op")), context.Inputs ());
+					context.RunNested (ExecutorBase.registry.e (e.Attr ("op")), context.Inputs ());
 				}
 		}
 

@@ -357,7 +357,7 @@ namespace rqo240H {
 					rows.Add (item);
 				} else if (e.Tag == "api:call") {
 					string op = e.Attr ("op");
-					MM operation = lax.dif.e (op);
+					MM operation = ExecutorBase.registry.e (op);
 					AttributeBag callInput = WVM.T ();
 					global::rqo240H.TextHelper.ai (item, callInput, false);
 					llM body = e;

@@ -3,7 +3,7 @@ using System.IO;
 
 namespace rqo240H
 {
-    internal class laF : lax, MM, Wol
+    internal class laF : ExecutorBase, MM, Wol
     {
         /// <summary>
         /// Always returns an empty string.
@@ -15,12 +15,12 @@ namespace rqo240H
         }
     
         /// <summary>
-        /// Runs the schema build, and errors of type Tc are passed to lax.e instead of propagating.
+        /// Runs the schema build, and errors of type Tc are passed to ExecutorBase.e instead of propagating.
         /// </summary>
         public virtual void Run(OperationContext v1)
         {
             D(v1);
-            dic.CheckPermission(Pl.a, "CreateReportSchema");
+            driverConnection.CheckPermission(Pl.a, "CreateReportSchema");
             s(v1);
 
             try
@@ -28,7 +28,7 @@ namespace rqo240H
                 i(v1);
             }
             catch (OperationException E) {
-              lax.e(E);
+              ExecutorBase.e(E);
             }
         }
     
@@ -104,12 +104,12 @@ namespace rqo240H
             //Checked for illegal chars in the ReportName
             report_name = TextHelper.bh(report_name);
         
-            String filePath = dic.GetLocation();
+            String filePath = driverConnection.GetLocation();
             // With no FileStream, a Location must be set. The file then goes to Location plus a
             // separator plus "<name>.rsd", for example "C:\schemas" gives
             // "C:\schemas\ReportGeneralLedger.rsd".
             if (fs == null && !TextHelper.IsEmpty(filePath)) {
-              dic.CheckPermission(Pl.bkt, "CreateReportSchema");
+              driverConnection.CheckPermission(Pl.bkt, "CreateReportSchema");
             }
         
             if (TextHelper.IsEmpty(filePath) && fs == null) {
@@ -127,8 +127,8 @@ namespace rqo240H
         
             // These settings go into the request used by the report run below. Including data
             // types lets each header cell carry the "datatype" that GetSchemaType maps.
-            dib.Set("reporttype", report_type);
-            dib.Set("includedatatypes", "true");
+            operationInput.Set("reporttype", report_type);
+            operationInput.Set("includedatatypes", "true");
             
             grandFatherParentName = "";
             
@@ -283,231 +283,231 @@ namespace rqo240H
                     "qbReportPayrollSummary") || grandFatherParentName.Equals(
                         "qbReportTime") || grandFatherParentName.Equals("qbReportCustomSummary")) {
               if (!(TextHelper.IsEmpty(reportPeriod))) {
-                dib.Set("ReportPeriod", reportPeriod);
+                operationInput.Set("ReportPeriod", reportPeriod);
               }
 
               // Time reports take neither account filters nor, further down, transaction type,
               // modified date, detail level or posting status.
               if (!(grandFatherParentName.Equals("qbReportTime"))) {
                 if (!(TextHelper.IsEmpty(accountType))) {
-                  dib.Set("AccountType", accountType);
+                  operationInput.Set("AccountType", accountType);
                 }
                 if (!(TextHelper.IsEmpty(accountList))) {
-                  dib.Set("AccountList", accountList);
+                  operationInput.Set("AccountList", accountList);
                 }
                 if (!(TextHelper.IsEmpty(accountListType))) {
-                  dib.Set("AccountListType", accountListType);
+                  operationInput.Set("AccountListType", accountListType);
                 }
               }
               if (!(TextHelper.IsEmpty(entityType))) {
-                dib.Set("EntityType", entityType);
+                operationInput.Set("EntityType", entityType);
               }
               if (!(TextHelper.IsEmpty(entityList))) {
-                dib.Set("EntityList", entityList);
+                operationInput.Set("EntityList", entityList);
               }
               if (!(TextHelper.IsEmpty(entityListType))) {
-                dib.Set("EntityListType", entityListType);
+                operationInput.Set("EntityListType", entityListType);
               }
               if (!(TextHelper.IsEmpty(itemType))) {
-                dib.Set("ItemType", itemType);
+                operationInput.Set("ItemType", itemType);
               }
               if (!(TextHelper.IsEmpty(itemList))) {
-                dib.Set("ItemList", itemList);
+                operationInput.Set("ItemList", itemList);
               }
               if (!(TextHelper.IsEmpty(itemListType))) {
-                dib.Set("ItemListType", itemListType);
+                operationInput.Set("ItemListType", itemListType);
               }
               if (!(TextHelper.IsEmpty(classList))) {
-                dib.Set("ClassList", classList);
+                operationInput.Set("ClassList", classList);
               }
               if (!(TextHelper.IsEmpty(classListType))) {
-                dib.Set("ClassListType", classListType);
+                operationInput.Set("ClassListType", classListType);
               }
               if (!(grandFatherParentName.Equals("qbReportTime"))) {
                 if (!(TextHelper.IsEmpty(transactionTypes))) {
-                  dib.Set("TransactionTypes", transactionTypes);
+                  operationInput.Set("TransactionTypes", transactionTypes);
                 }
                 if (!(TextHelper.IsEmpty(modifiedDateRange))) {
-                  dib.Set("ModifiedDateRange", modifiedDateRange);
+                  operationInput.Set("ModifiedDateRange", modifiedDateRange);
                 }
                 if (!(TextHelper.IsEmpty(detailLevel))) {
-                  dib.Set("DetailLevel", detailLevel);
+                  operationInput.Set("DetailLevel", detailLevel);
                 }
                 if (!(TextHelper.IsEmpty(postingStatus))) {
-                  dib.Set("PostingStatus", postingStatus);
+                  operationInput.Set("PostingStatus", postingStatus);
                 }
               }
               // ReportAsOf is not sent for payroll summary or time reports.
               if (!(grandFatherParentName.Equals("qbReportPayrollSummary") || grandFatherParentName.Equals(
                   "qbReportTime")) && !(TextHelper.IsEmpty(reportAsOf))) {
-                dib.Set("ReportAsOf", reportAsOf);
+                operationInput.Set("ReportAsOf", reportAsOf);
               }
 
               if (grandFatherParentName.Equals("qbReportGeneralSummary") || grandFatherParentName.Equals(
                   "qbReportCustomSummary")) {
                 if (!(TextHelper.IsEmpty(summarizeColumnsBy))) {
-                  dib.Set("SummarizeColumnsBy", summarizeColumnsBy);
+                  operationInput.Set("SummarizeColumnsBy", summarizeColumnsBy);
                 }
                 if (!(TextHelper.IsEmpty(includeSubColumns))) {
-                  dib.Set("IncludeSubColumns", includeSubColumns);
+                  operationInput.Set("IncludeSubColumns", includeSubColumns);
                 }
                 if (!(TextHelper.IsEmpty(reportBasis))) {
-                  dib.Set("ReportBasis", reportBasis);
+                  operationInput.Set("ReportBasis", reportBasis);
                 }
                 if (!(TextHelper.IsEmpty(returnColumns))) {
-                  dib.Set("ReturnColumns", returnColumns);
+                  operationInput.Set("ReturnColumns", returnColumns);
                 }
                 if (!(TextHelper.IsEmpty(returnRows))) {
-                  dib.Set("ReturnRows", returnRows);
+                  operationInput.Set("ReturnRows", returnRows);
                 }
                 if (!(TextHelper.IsEmpty(reportCalendar))) {
-                  dib.Set("ReportCalendar", reportCalendar);
+                  operationInput.Set("ReportCalendar", reportCalendar);
                 }
                 // SummarizeRowsBy is sent only for custom summary reports in this shared summary
                 // branch.
                 if ((grandFatherParentName.Equals("qbReportCustomSummary") && !(
                     TextHelper.IsEmpty(summarizeRowsBy)))) {
-                  dib.Set("SummarizeRowsBy", summarizeRowsBy);
+                  operationInput.Set("SummarizeRowsBy", summarizeRowsBy);
                 }
               } else if (grandFatherParentName.Equals("qbReportGeneralDetail")) {
                 if (!(TextHelper.IsEmpty(includeAccounts))) {
-                  dib.Set("IncludeAccounts", includeAccounts);
+                  operationInput.Set("IncludeAccounts", includeAccounts);
                 }
                 if (!(TextHelper.IsEmpty(reportBasis))) {
-                  dib.Set("ReportBasis", reportBasis);
+                  operationInput.Set("ReportBasis", reportBasis);
                 }
                 if (!(TextHelper.IsEmpty(includeColumns))) {
-                  dib.Set("IncludeColumns", includeColumns);
+                  operationInput.Set("IncludeColumns", includeColumns);
                 }
                 if (!(TextHelper.IsEmpty(summarizeRowsBy))) {
-                  dib.Set("SummarizeRowsBy", summarizeRowsBy);
+                  operationInput.Set("SummarizeRowsBy", summarizeRowsBy);
                 }
               } else if (grandFatherParentName.Equals("qbReportJob")) {
                 if (!(TextHelper.IsEmpty(summarizeColumnsBy))) {
-                  dib.Set("SummarizeColumnsBy", summarizeColumnsBy);
+                  operationInput.Set("SummarizeColumnsBy", summarizeColumnsBy);
                 }
                 if (!(TextHelper.IsEmpty(includeSubColumns))) {
-                  dib.Set("IncludeSubColumns", includeSubColumns);
+                  operationInput.Set("IncludeSubColumns", includeSubColumns);
                 }
               } else if ((grandFatherParentName.Equals("qbReportAging"))) {
                 if (!(TextHelper.IsEmpty(includeColumns))) {
-                  dib.Set("IncludeColumns", includeColumns);
+                  operationInput.Set("IncludeColumns", includeColumns);
                 }
               } else if (grandFatherParentName.Equals("qbReportPayrollDetail")) {
                 if (!(TextHelper.IsEmpty(summarizeColumnsBy))) {
-                  dib.Set("SummarizeColumnsBy", summarizeColumnsBy);
+                  operationInput.Set("SummarizeColumnsBy", summarizeColumnsBy);
                 }
                 if (!(TextHelper.IsEmpty(includeColumns))) {
-                  dib.Set("IncludeColumns", includeColumns);
+                  operationInput.Set("IncludeColumns", includeColumns);
                 }
                 if (!(TextHelper.IsEmpty(includeAccounts))) {
-                  dib.Set("IncludeAccounts", includeAccounts);
+                  operationInput.Set("IncludeAccounts", includeAccounts);
                 }
                 if (!(TextHelper.IsEmpty(summarizeRowsBy))) {
-                  dib.Set("SummarizeRowsBy", summarizeRowsBy);
+                  operationInput.Set("SummarizeRowsBy", summarizeRowsBy);
                 }
               } else if (grandFatherParentName.Equals("qbReportPayrollSummary") || grandFatherParentName.Equals(
                   "qbReportTime")) {
                 if (!(TextHelper.IsEmpty(summarizeColumnsBy))) {
-                  dib.Set("SummarizeColumnsBy", summarizeColumnsBy);
+                  operationInput.Set("SummarizeColumnsBy", summarizeColumnsBy);
                 }
                 if (!(TextHelper.IsEmpty(includeSubColumns))) {
-                  dib.Set("IncludeSubColumns", includeSubColumns);
+                  operationInput.Set("IncludeSubColumns", includeSubColumns);
                 }
                 if (!(TextHelper.IsEmpty(reportCalendar))) {
-                  dib.Set("ReportCalendar", reportCalendar);
+                  operationInput.Set("ReportCalendar", reportCalendar);
                 }
                 if (!(TextHelper.IsEmpty(returnRows))) {
-                  dib.Set("ReturnRows", returnRows);
+                  operationInput.Set("ReturnRows", returnRows);
                 }
                 if (!(TextHelper.IsEmpty(returnColumns))) {
-                  dib.Set("ReturnColumns", returnColumns);
+                  operationInput.Set("ReturnColumns", returnColumns);
                 }
               }
             } else if (grandFatherParentName.Equals("qbReportBudgetSummary")) {
               if (!(TextHelper.IsEmpty(fiscalYear))) {
-                dib.Set("FiscalYear", fiscalYear);
+                operationInput.Set("FiscalYear", fiscalYear);
               }
               if (!(TextHelper.IsEmpty(reportPeriod))) {
-                dib.Set("ReportPeriod", reportPeriod);
+                operationInput.Set("ReportPeriod", reportPeriod);
               }
               if (!(TextHelper.IsEmpty(budgetCriterion))) {
-                dib.Set("BudgetCriterion", budgetCriterion);
+                operationInput.Set("BudgetCriterion", budgetCriterion);
               }
               if (!(TextHelper.IsEmpty(summarizeBudgetColumnsBy))) {
-                dib.Set("SummarizeBudgetColumnsBy", summarizeBudgetColumnsBy);
+                operationInput.Set("SummarizeBudgetColumnsBy", summarizeBudgetColumnsBy);
               }
               if (!(TextHelper.IsEmpty(summarizeBudgetRowsBy))) {
-                dib.Set("SummarizeBudgetRowsBy", summarizeBudgetRowsBy);
+                operationInput.Set("SummarizeBudgetRowsBy", summarizeBudgetRowsBy);
               }
               if (!(TextHelper.IsEmpty(classList))) {
-                dib.Set("ClassList", classList);
+                operationInput.Set("ClassList", classList);
               }
               if (!(TextHelper.IsEmpty(classListType))) {
-                dib.Set("ClassListType", classListType);
+                operationInput.Set("ClassListType", classListType);
               }
             } else if (grandFatherParentName.Equals("qbReportCustomDetail")) {
               if (!(TextHelper.IsEmpty(reportPeriod))) {
-                dib.Set("ReportPeriod", reportPeriod);
+                operationInput.Set("ReportPeriod", reportPeriod);
               }
               if (!(TextHelper.IsEmpty(accountType))) {
-                dib.Set("AccountType", accountType);
+                operationInput.Set("AccountType", accountType);
               }
               if (!(TextHelper.IsEmpty(accountListType))) {
-                dib.Set("AccountListType", accountListType);
+                operationInput.Set("AccountListType", accountListType);
               }
               if (!(TextHelper.IsEmpty(accountList))) {
-                dib.Set("AccountList", accountList);
+                operationInput.Set("AccountList", accountList);
               }
               if (!(TextHelper.IsEmpty(entityType))) {
-                dib.Set("EntityType", entityType);
+                operationInput.Set("EntityType", entityType);
               }
               if (!(TextHelper.IsEmpty(entityListType))) {
-                dib.Set("EntityListType", entityListType);
+                operationInput.Set("EntityListType", entityListType);
               }
               if (!(TextHelper.IsEmpty(entityList))) {
-                dib.Set("EntityList", entityList);
+                operationInput.Set("EntityList", entityList);
               }
               if (!(TextHelper.IsEmpty(itemType))) {
-                dib.Set("ItemType", itemType);
+                operationInput.Set("ItemType", itemType);
               }
               if (!(TextHelper.IsEmpty(itemListType))) {
-                dib.Set("ItemListType", itemListType);
+                operationInput.Set("ItemListType", itemListType);
               }
               if (!(TextHelper.IsEmpty(itemList))) {
-                dib.Set("ItemList", itemList);
+                operationInput.Set("ItemList", itemList);
               }
               if (!(TextHelper.IsEmpty(classListType))) {
-                dib.Set("ClassListType", classListType);
+                operationInput.Set("ClassListType", classListType);
               }
               if (!(TextHelper.IsEmpty(transactionTypes))) {
-                dib.Set("TransactionTypes", transactionTypes);
+                operationInput.Set("TransactionTypes", transactionTypes);
               }
               if (!(TextHelper.IsEmpty(detailLevel))) {
-                dib.Set("DetailLevel", detailLevel);
+                operationInput.Set("DetailLevel", detailLevel);
               }
               if (!(TextHelper.IsEmpty(postingStatus))) {
-                dib.Set("PostingStatus", postingStatus);
+                operationInput.Set("PostingStatus", postingStatus);
               }
               if (!(TextHelper.IsEmpty(summarizeRowsBy))) {
-                dib.Set("SummarizeRowsBy", summarizeRowsBy);
+                operationInput.Set("SummarizeRowsBy", summarizeRowsBy);
               }
               if (!(TextHelper.IsEmpty(includeColumns))) {
-                dib.Set("IncludeColumns", includeColumns);
+                operationInput.Set("IncludeColumns", includeColumns);
               }
               if (!(TextHelper.IsEmpty(includeAccounts))) {
-                dib.Set("IncludeAccounts", includeAccounts);
+                operationInput.Set("IncludeAccounts", includeAccounts);
               }
               if (!(TextHelper.IsEmpty(reportAsOf))) {
-                dib.Set("ReportAsOf", reportAsOf);
+                operationInput.Set("ReportAsOf", reportAsOf);
               }
               if (!(TextHelper.IsEmpty(reportBasis))) {
-                dib.Set("ReportBasis", reportBasis);
+                operationInput.Set("ReportBasis", reportBasis);
               }
             }
         
             //- GetReportOpPackage call to get the operation package based on the report category
-            v1.RunNestedInto(lax.dif.e(grandFatherParentName), dib, this);
+            v1.RunNestedInto(ExecutorBase.registry.e(grandFatherParentName), operationInput, this);
             
           //Building Schema XML
           columnCaptions = new lTF();
@@ -646,7 +646,7 @@ namespace rqo240H
             // Each column's schema type decides the extra attributes written between the type and
             // readonly.
             int typeI = WuM.p(col.S);
-            int[] nameRel1 = WuM.q(dic, typeI, null, null, null, false);
+            int[] nameRel1 = WuM.q(driverConnection, typeI, null, null, null, false);
             XMLBufferToBeSet1_2.cP(XMLBufferToBeSet3 + "<attr name=\"" + EscapeValue(col.T, true)
                 + "\" xs:type=\"" + EscapeValue(col.S, true)
                 + "\""
@@ -780,7 +780,7 @@ namespace rqo240H
 
           // The provider operation value chooses the name of the execute call. When it is empty,
           // the QuickBooks desktop call is written.
-          String plOperation = dib.Get("provideroperation");
+          String plOperation = operationInput.Get("provideroperation");
           if (!(TextHelper.IsEmpty(plOperation))) {
             if (plOperation.Equals("reckonadoops")) {
               XMLBufferToBeSet1_2

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace rqo240H
 {
-  internal class lan : lax, MM, Wol
+  internal class lan : ExecutorBase, MM, Wol
   {
     public virtual void Run(OperationContext c)
     {
@@ -18,7 +18,7 @@ namespace rqo240H
         this.h(c);
         return;
       } catch (OperationException ex) {
-        lax.e(ex);
+        ExecutorBase.e(ex);
         return;
       }
     }
@@ -39,12 +39,12 @@ namespace rqo240H
             if (this.W.Equals("LineItem"))
             {
                 requestName = "qbAdd" + this.did;
-                string objectPrefix = lax.x(this.did);
+                string objectPrefix = ExecutorBase.x(this.did);
                 string existingId = qB.eF(this.P.e().Columns(), objectPrefix + "id");
                 if (!TextHelper.IsEmpty(existingId))
                 {
                     requestName = "qbUpdate" + this.did;
-                    this.dib.Set("id", existingId);
+                    this.operationInput.Set("id", existingId);
                 }
             }
         }
@@ -52,19 +52,19 @@ namespace rqo240H
         {
             requestName = "qbAdd";
             builder.u(true);
-            if (!TextHelper.IsEmpty(this.dib.Get("listtype")))
+            if (!TextHelper.IsEmpty(this.operationInput.Get("listtype")))
             {
-                this.dib.Set("objecttype", this.dib.Get("listtype"));
+                this.operationInput.Set("objecttype", this.operationInput.Get("listtype"));
             }
             else if (!this.W.Equals("List"))
             {
-                this.dib.Set("objecttype", "Txn");
+                this.operationInput.Set("objecttype", "Txn");
             }
             else
             {
-                this.dib.Set("objecttype", "List");
+                this.operationInput.Set("objecttype", "List");
             }
-            this.dib.Set("objectname", this.did);
+            this.operationInput.Set("objectname", this.did);
         }
         if (TextHelper.IsEmpty(requestName))
         {
@@ -89,13 +89,13 @@ namespace rqo240H
                     "InventoryAdjustments",
                     "PurchaseOrders"
             }, this.P.AsInsert().b(), true);
-            int batchSize = TextHelper.ToInt(this.dic.GetSetting("batchsize"), 0);
+            int batchSize = TextHelper.ToInt(this.driverConnection.GetSetting("batchsize"), 0);
             if (batchSize == 0 || batchSize > 500)
             {
                 batchSize = 500;
             }
-            this.dib.Set("batchsize", string.Concat(batchSize));
-            session = this.dic.GetSession();
+            this.operationInput.Set("batchsize", string.Concat(batchSize));
+            session = this.driverConnection.GetSession();
             string sourceQuery = this.P.AsInsert().p().Table().M();
             qF rows = null;
             try
@@ -108,19 +108,19 @@ namespace rqo240H
             }
             catch (Exception ex)
             {
-                throw new iG(liR.F(ex));
+                throw new iG(ErrorDetails.F(ex));
             }
             if (rows != null && rows.mR() > 0)
             {
                 lVj singleValues = new lVj();
-                qS schema = new qS(rows, this.P.AsInsert().p().Columns(), this.P.AsInsert().Columns(), this.P.AsInsert().Table(), this.dic);
+                qS schema = new qS(rows, this.P.AsInsert().p().Columns(), this.P.AsInsert().Columns(), this.P.AsInsert().Table(), this.driverConnection);
                 while (rows.YZ())
                 {
                     AttributeBag row = base.o.NewInput();
-                    TextHelper.ai(this.dib, row, false);
+                    TextHelper.ai(this.operationInput, row, false);
                     if (TextHelper.EqualsIgnoreCase(this.W, "LineItem"))
                     {
-                        string lineItemName = lax.l(this.die);
+                        string lineItemName = ExecutorBase.l(this.die);
                         for (int i = 0; i < schema.bja.Length; i++)
                         {
                             ColumnInfo column = schema.biz[i];
@@ -162,7 +162,7 @@ namespace rqo240H
                                 "#",
                                 lineNumber++
                         }), "ADD");
-                        TextHelper.ai(row, this.dib, false);
+                        TextHelper.ai(row, this.operationInput, false);
                     }
                     else
                     {
@@ -217,20 +217,20 @@ namespace rqo240H
                     if (singleValues.ContainsKey(this.did.ToLower() + "id"))
                     {
                         requestName = "qbUpdate" + this.did;
-                        this.dib.Set("id", (string)singleValues.D(this.did.ToLower() + "id"));
+                        this.operationInput.Set("id", (string)singleValues.D(this.did.ToLower() + "id"));
                     }
-                    this.RunRequest(isBulk, requestName, lineNumber, session, this.dib);
+                    this.RunRequest(isBulk, requestName, lineNumber, session, this.operationInput);
                 }
             }
         }
         else
         {
-            this.ExecuteRequest(isBulk, builder, this.P.AsInsert(), requestName, session, this.dib);
+            this.ExecuteRequest(isBulk, builder, this.P.AsInsert(), requestName, session, this.operationInput);
         }
     }
     private void ExecuteRequest(bool isBulk, SqlRequestBuilder builder, InsertStatement statement, string requestName, qK session, AttributeBag input)
     {
-        builder.connection = this.dic;
+        builder.connection = this.driverConnection;
         if (isBulk)
         {
             input.Remove("property");
@@ -260,12 +260,12 @@ namespace rqo240H
             string errorCode = "";
             try
             {
-                base.o.RunNestedInto(lax.dif.e(requestName), input, this);
+                base.o.RunNestedInto(ExecutorBase.registry.e(requestName), input, this);
             }
             catch (Exception ex)
             {
-                errorMessage = liR.F(ex);
-                errorCode = string.Concat(liR.A(ex));
+                errorMessage = ErrorDetails.F(ex);
+                errorCode = string.Concat(ErrorDetails.A(ex));
                 succeeded = false;
             }
             lVj resultColumns = new lVj();
@@ -301,13 +301,13 @@ namespace rqo240H
                 }
                 catch (Exception ex)
                 {
-                    throw new OperationException("", liR.F(ex));
+                    throw new OperationException("", ErrorDetails.F(ex));
                 }
                 rowIndex++;
             }
             return;
         }
-        base.o.RunNestedInto(lax.dif.e(requestName), input, this);
+        base.o.RunNestedInto(ExecutorBase.registry.e(requestName), input, this);
         if (!TextHelper.IsEmpty(this.die))
         {
             this.die = this.die.ToLower();
@@ -363,10 +363,10 @@ namespace rqo240H
         AttributeBag request = WVM.T();
         TextHelper.ai(base.o.Inputs(), request, false);
         lay.x(base.o, request);
-        request.Set("qbxmlversion", this.dib.Get("qbxmlversion"));
+        request.Set("qbxmlversion", this.operationInput.Get("qbxmlversion"));
         request.Set("OutputRawResponse", "true");
         request.Set("isBatchRequest", "true");
-        lVn xml = new lVn(TextHelper.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n<QBXML><QBXMLMsgsRq onError=\"continueOnError\">", TextHelper.C(this.dib.Get("qbxmlversion"), ".0", false) ? this.dib.Get("qbxmlversion") : (this.dib.Get("qbxmlversion") + ".0")));
+        lVn xml = new lVn(TextHelper.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n<QBXML><QBXMLMsgsRq onError=\"continueOnError\">", TextHelper.C(this.operationInput.Get("qbxmlversion"), ".0", false) ? this.operationInput.Get("qbxmlversion") : (this.operationInput.Get("qbxmlversion") + ".0")));
         lVG<string> requests = this.batchRequests.J();
         try
         {
@@ -405,7 +405,7 @@ namespace rqo240H
                     }
                     else
                     {
-                        result.Set("Id", response.Get(this.dib.Get("batchIdcolumn")));
+                        result.Set("Id", response.Get(this.operationInput.Get("batchIdcolumn")));
                         result.Set("Success", "true");
                     }
                     this.batchResults.Add(result);
@@ -471,7 +471,7 @@ namespace rqo240H
                 }
             }
             qB.x(qB.xn(base.o), "lookupcolumns", this.lookupColumns);
-            base.o.RunNested(new BatchListLookup(), this.dib);
+            base.o.RunNested(new BatchListLookup(), this.operationInput);
         }
     }
     // Fields

@@ -61,14 +61,14 @@ internal static class RandomUtil
   }
 }
 /// <summary>
-/// The providers registered when their settings load: the driver's operation lookup (lax.dif) finds their
+/// The providers registered when their settings load: the driver's operation lookup (ExecutorBase.registry) finds their
 /// operations, and the language service it hands on carries what their query item works out.
 /// </summary>
 internal static class ProviderRegistry
 {
   public static void Register(QBPOSProviderItem provider)
   {
-    lax.dif.Register(provider.Operations, provider.QueryItems);
+    ExecutorBase.registry.Register(provider.Operations, provider.QueryItems);
   }
 }
 /// <summary>

@@ -4,7 +4,7 @@ using System.Globalization;
 
 namespace rqo240H {
 	/// <summary>The message (F) and status code (A) of an error.</summary>
-	internal static class liR {
+	internal static class ErrorDetails {
 		public static string F (Exception ex) { return global::rqo240H.TextHelper.ErrorMessage (ex); }
 		public static int A (Exception ex) {
 			int code;
@@ -14,14 +14,14 @@ namespace rqo240H {
 
 	/// <summary>
 	/// The base of the SQL statement executors (INSERT lan, SELECT, UPDATE, DELETE) and of the schema procedures:
-	/// reads the operation's input (dib), the connection (dic), the statement (P) and the object it works on (W the
+	/// reads the operation's input (operationInput), the connection (driverConnection), the statement (P) and the object it works on (W the
 	/// object type, did the object name, die the line item), builds the request with SqlRequestBuilder, runs the qb… operation the
-	/// registry (dif) names and writes back the records it returns.
+	/// registry (registry) names and writes back the records it returns.
 	/// </summary>
-	internal partial class lax {
+	internal partial class ExecutorBase {
 		protected internal OperationContext o;
-		protected internal AttributeBag dib;
-		protected internal OperationConnection dic;
+		protected internal AttributeBag operationInput;
+		protected internal OperationConnection driverConnection;
 		protected internal ParsedStatement P;
 		protected internal string W = "";
 		protected internal string did = "";
@@ -49,37 +49,37 @@ namespace rqo240H {
 		/// <summary>Reads the connection and a copy of the input.</summary>
 		protected internal void D (OperationContext c) {
 			o = c;
-			dic = (OperationConnection) c.GetObject ("connection");
-			dib = c.NewInput ();
-			global::rqo240H.TextHelper.ai (c.Inputs (), dib, false);
+			driverConnection = (OperationConnection) c.GetObject ("connection");
+			operationInput = c.NewInput ();
+			global::rqo240H.TextHelper.ai (c.Inputs (), operationInput, false);
 		}
 
 		/// <summary>Reads the statement and the object the script names.</summary>
 		protected internal void s (OperationContext c) {
 			P = (ParsedStatement) c.GetObject ("statement");
-			W = global::rqo240H.TextHelper.OrFallback (dib.Get ("objecttype"), "");
-			did = global::rqo240H.TextHelper.OrFallback (dib.Get ("objectname"), "");
-			die = global::rqo240H.TextHelper.OrFallback (dib.Get ("lineitemname"), "");
+			W = global::rqo240H.TextHelper.OrFallback (operationInput.Get ("objecttype"), "");
+			did = global::rqo240H.TextHelper.OrFallback (operationInput.Get ("objectname"), "");
+			die = global::rqo240H.TextHelper.OrFallback (operationInput.Get ("lineitemname"), "");
 		}
 
 		/// <summary>Adds the connection settings the session needs; the version goes in as the operations' input qbxmlversion (default 6.0, lSy.djp).</summary>
 		protected internal void y (OperationContext c) {
-			ConnectionAttributes.Add (c, dib);
-			string version = dic.GetSetting (ConnectionAttributes.QbxmlVersionSetting);
-			dib.Set ("qbxmlversion", global::rqo240H.TextHelper.IsEmpty (version) || global::rqo240H.TextHelper.EqualsIgnoreCase (version, "QBDEFAULT") ? "6.0" : version);
+			ConnectionAttributes.Add (c, operationInput);
+			string version = driverConnection.GetSetting (ConnectionAttributes.QbxmlVersionSetting);
+			operationInput.Set ("qbxmlversion", global::rqo240H.TextHelper.IsEmpty (version) || global::rqo240H.TextHelper.EqualsIgnoreCase (version, "QBDEFAULT") ? "6.0" : version);
 		}
 
 		/// <summary>A request builder for the statement's table.</summary>
 		protected internal SqlRequestBuilder A (OperationContext c) {
 			SqlRequestBuilder builder = new SqlRequestBuilder ();
-			builder.connection = dic;
+			builder.connection = driverConnection;
 			builder.r ((TableColumns) c.GetObject ("table"));
 			builder.F (P.e ().b ());
-			builder.y (dib.Get ("customfieldformat"));
-			builder.K (global::rqo240H.TextHelper.OrFallback (dib.Get ("aggregatecolumns"), ""));
-			builder.b (global::rqo240H.TextHelper.OrFallback (dib.Get ("childtables"), ""));
-			builder.l (global::rqo240H.TextHelper.OrFallback (dib.Get ("childkeys"), ""));
-			builder.A (global::rqo240H.TextHelper.OrFallback (dib.Get ("indexedprefixes"), ""));
+			builder.y (operationInput.Get ("customfieldformat"));
+			builder.K (global::rqo240H.TextHelper.OrFallback (operationInput.Get ("aggregatecolumns"), ""));
+			builder.b (global::rqo240H.TextHelper.OrFallback (operationInput.Get ("childtables"), ""));
+			builder.l (global::rqo240H.TextHelper.OrFallback (operationInput.Get ("childkeys"), ""));
+			builder.A (global::rqo240H.TextHelper.OrFallback (operationInput.Get ("indexedprefixes"), ""));
 			return builder;
 		}
 
@@ -87,10 +87,10 @@ namespace rqo240H {
 		/// column names (itemlineid).</summary>
 		protected internal void O (string id) {
 			string[] parts = id.Split ('|');
-			dib.Set ("id", parts [0]);
+			operationInput.Set ("id", parts [0]);
 			if (parts.Length > 1) {
 				a = parts [1];
-				if (!global::rqo240H.TextHelper.IsEmpty (die)) dib.Set (die.ToLowerInvariant (), a);
+				if (!global::rqo240H.TextHelper.IsEmpty (die)) operationInput.Set (die.ToLowerInvariant (), a);
 			}
 		}
 

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
 namespace rqo240H {
-	internal partial class lax {
+	internal partial class ExecutorBase {
 		/// <summary>The operations by the name a script or an executor calls them.</summary>
-		internal static Registry dif = new Registry ();
+		internal static Registry registry = new Registry ();
 
 		/// <summary>
 		/// The operations by name: the statement executors the .rsd scripts call, the procedures the .rsb scripts call

@@ -48,7 +48,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 				XmlPathBuilder sb = new XmlPathBuilder();
 				sb.SetDeclaration(false);
 
-				lTP enumer = flatResults.T();
+				ItemWalker enumer = flatResults.T();
 				string tempVal = (string)enumer.SZ();
 				string tempPrefix = StringHelpers.Slice(tempVal, 0, tempVal.IndexOf('_'));
 
@@ -213,7 +213,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
 		xmlI.F(this.EntityName);
 		xmlI.e(base.TableName);
 
-		lTP enumer = coll.T();
+		ItemWalker enumer = coll.T();
 
 		while (enumer.Hf()) {
 

@@ -27,11 +27,11 @@ namespace rqo240H
 				// of every packet that is enqueued.
 				lVn sbuilder = new lVn("<?xml version=\"1.0\" ?>\r\n" + "<?qbxml version=\"");
 				sbuilder.cP(workrequest.y()).cP("\"?>\r\n");				
-				Bj _obj = createSBXmlRqDecoration();
+				XmlPathBuilder _obj = createSBXmlRqDecoration();
 
 				// query for each
 		        int inlimit = 0;
-		        lTP colmapkeys = TextHelper.Keys(colmap);
+		        ItemWalker colmapkeys = TextHelper.Keys(colmap);
 		        while (colmapkeys.Hf()) 
 		        {
 			        // When the batchsize setting is missing, each packet defaults to 500 lookups.
@@ -76,9 +76,9 @@ namespace rqo240H
 				qB.x(xParamMap, "lookupresponse", m);
 			}
 
-			private Bj createSBXmlRqDecoration()
+			private XmlPathBuilder createSBXmlRqDecoration()
 			{
-				Bj _obj = new Bj();
+				XmlPathBuilder _obj = new XmlPathBuilder();
 				_obj.Q(false);
 				// With onError set to continueOnError, one failed query does not stop the rest of
 				// the queries in the same packet.

@@ -61,7 +61,7 @@ namespace rqo240H {
 					context.EndRow();
 				}
 			}
-			lTP mapped = outputs.M();
+			ItemWalker mapped = outputs.M();
 			while (mapped.Hf()) {
 				string mappedPath = (string) mapped.SZ();
 				int index = 0;

@@ -42,7 +42,7 @@ namespace rqo240H {
 		}
 
 		internal class Queries : Dictionary<string, string> {
-			public lTP M () { List<object> keys = new List<object> (); foreach (string k in Keys) keys.Add (k); return new lTP (keys); }
+			public ItemWalker M () { List<object> keys = new List<object> (); foreach (string k in Keys) keys.Add (k); return new ItemWalker (keys); }
 			public string D (string key) { string v; return TryGetValue (key, out v) ? v : null; }
 		}
 

@@ -49,7 +49,7 @@ namespace rqo240H {
 		internal class Meta {
 			internal List<KeyValuePair<string, string>> items = new List<KeyValuePair<string, string>> ();
 			public int A () { return items.Count; }
-			public lTP M () { List<object> keys = new List<object> (); foreach (var kv in items) keys.Add (kv.Key); return new lTP (keys); }
+			public ItemWalker M () { List<object> keys = new List<object> (); foreach (var kv in items) keys.Add (kv.Key); return new ItemWalker (keys); }
 			public object D (string key) { foreach (var kv in items) if (kv.Key == key) return kv.Value; return null; }
 			public bool ContainsKey (string key) { foreach (var kv in items) if (kv.Key == key) return true; return false; }
 		}

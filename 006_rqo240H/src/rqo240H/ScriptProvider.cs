@@ -806,7 +806,7 @@ namespace rqo240H {
 		private bool IsHidden (luR csd) {
 			bool isHidden = false;
 			if (csd.M != null && csd.M.A () > 0) {
-				lTP it = csd.M.M ();
+				ItemWalker it = csd.M.M ();
 				for (; it.Hf ();) {
 					string k = (string) it.SZ ();
 					string val = (string) csd.M.D (k);
@@ -826,7 +826,7 @@ namespace rqo240H {
 		private string GetProperty (luR csd, string propName) {
 			string storeProcType = null;
 			if (csd.M != null && csd.M.A () > 0) {
-				lTP it = csd.M.M ();
+				ItemWalker it = csd.M.M ();
 				for (; it.Hf ();) {
 					string k = (string) it.SZ ();
 					if (rqo240H.TextHelper.EqualsIgnoreCase (propName, k)) {
@@ -962,7 +962,7 @@ namespace rqo240H {
 					if (scriptDesc.M.ContainsKey ("isinternal")) {
 						continue;
 					}
-					lTP it = scriptDesc.M.M ();
+					ItemWalker it = scriptDesc.M.M ();
 					for (; it.Hf ();) {
 						string k = (string) it.SZ ();
 						string val = (string) scriptDesc.M.D (k);
@@ -1265,7 +1265,7 @@ namespace rqo240H {
 				result_.Set ("rsb:properties", scriptDesc.K);
 				result_.Set ("rsb:description", scriptDesc.E);
 				if (scriptDesc.M != null && scriptDesc.M.A () > 0) {
-					lTP meta = scriptDesc.M.M ();
+					ItemWalker meta = scriptDesc.M.M ();
 					for (; meta.Hf ();) {
 						string k = (string) meta.SZ ();
 						result_.Set ("other:" + k, (string) scriptDesc.M.D (k));

@@ -193,7 +193,7 @@ namespace rqo240H {
 		protected ScriptProviderBase (ProviderConnection connection, Rq inner) {
 			providerConnection = connection;
 			f = inner;
-			connection.session = new qK (this);
+			connection.session = new QuerySession (this);
 		}
 
 		public Pu F () {

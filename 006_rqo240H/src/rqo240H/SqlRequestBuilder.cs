@@ -977,12 +977,12 @@ namespace rqo240H {
 		}
 
 		private string LoadTempTable(string childTable, string tempTable) {
-			Bj builder = new Bj();
+			XmlPathBuilder builder = new XmlPathBuilder();
 			builder.Q(false);
 			AttributeBag[] rows;
 
 			try {
-				rows = WGy.F(connection.GetSession(), tempTable, tempTable, "", true, true);
+				rows = TempTables.F(connection.GetSession(), tempTable, tempTable, "", true, true);
 
 				for (int i = 0; i < rows.Length; i++) {
 					AttributeBag row = rows[i];

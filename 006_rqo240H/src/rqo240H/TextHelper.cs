@@ -210,7 +210,7 @@ namespace rqo240H {
     }
 
     /// <summary>The keys of a map, to walk.</summary>
-    public static lTP Keys(lVj map) {
+    public static ItemWalker Keys(lVj map) {
       return map.M();
     }
 

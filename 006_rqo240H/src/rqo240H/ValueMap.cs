@@ -17,8 +17,8 @@ namespace rqo240H {
       return Count;
     }
 
-    public lTP T() {
-      return new lTP(new List<K>(Keys));
+    public ItemWalker T() {
+      return new ItemWalker(new List<K>(Keys));
     }
   }
 }

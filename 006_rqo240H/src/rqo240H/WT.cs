@@ -35,7 +35,7 @@ internal partial class WT {
   }
 
   public string[] g() {
-    lTP e = keywordMap.T();
+    ItemWalker e = keywordMap.T();
     String[] names = new String[keywordMap.h()];
     int i = 0;
     while (e.Hf()) {

@@ -18,8 +18,8 @@ namespace rqo240H {
     }
 
     /// <summary>The keys, to walk.</summary>
-    public lTP M() {
-      return new lTP(new ArrayList(Keys));
+    public ItemWalker M() {
+      return new ItemWalker(new ArrayList(Keys));
     }
   }
 }

@@ -27,7 +27,7 @@ namespace rqo240H
         string requestName = "";
         bool isBulk = false;
         int lineNumber = 1;
-        qK session = null;
+        QuerySession session = null;
         SqlRequestBuilder builder = this.A(c);
         builder.p("selectindividualcolumns");
         if (this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
@@ -97,24 +97,24 @@ namespace rqo240H
             this.operationInput.Set("batchsize", string.Concat(batchSize));
             session = this.driverConnection.GetSession();
             string sourceQuery = this.P.AsInsert().p().Table().M();
-            qF rows = null;
+            QueryRows rows = null;
             try
             {
                 if (loadsLookups)
                 {
-                    this.AddLookupColumns(session.mR(TableReference.p(sourceQuery).y()), this.P.AsInsert().b());
+                    this.AddLookupColumns(session.Query(TableReference.p(sourceQuery).y()), this.P.AsInsert().b());
                 }
-                rows = session.mR(TableReference.p(sourceQuery).y());
+                rows = session.Query(TableReference.p(sourceQuery).y());
             }
             catch (Exception ex)
             {
                 throw new iG(ErrorDetails.F(ex));
             }
-            if (rows != null && rows.mR() > 0)
+            if (rows != null && rows.RowCount() > 0)
             {
                 lVj singleValues = new lVj();
                 qS schema = new qS(rows, this.P.AsInsert().p().Columns(), this.P.AsInsert().Columns(), this.P.AsInsert().Table(), this.driverConnection);
-                while (rows.YZ())
+                while (rows.Next())
                 {
                     AttributeBag row = base.o.NewInput();
                     TextHelper.ai(this.operationInput, row, false);
@@ -125,7 +125,7 @@ namespace rqo240H
                         {
                             ColumnInfo column = schema.biz[i];
                             string columnName = column.e();
-                            string value = rows.Yq(i);
+                            string value = rows.ValueAt(i);
                             bool isArray = TextHelper.uE(column.OtherValue("other:isArray"), false);
                             if (!isArray)
                             {
@@ -176,7 +176,7 @@ namespace rqo240H
                         {
                             ColumnInfo column = schema.biz[j];
                             columns.cP(column.e()).cP(", ");
-                            values.cP("'").cP(TextHelper.ReplaceAll(rows.Yq(j), "'", "''")).cP("'").cP(", ");
+                            values.cP("'").cP(TextHelper.ReplaceAll(rows.ValueAt(j), "'", "''")).cP("'").cP(", ");
                         }
                         if (columns.l() > 1)
                         {
@@ -228,7 +228,7 @@ namespace rqo240H
             this.ExecuteRequest(isBulk, builder, this.P.AsInsert(), requestName, session, this.operationInput);
         }
     }
-    private void ExecuteRequest(bool isBulk, SqlRequestBuilder builder, InsertStatement statement, string requestName, qK session, AttributeBag input)
+    private void ExecuteRequest(bool isBulk, SqlRequestBuilder builder, InsertStatement statement, string requestName, QuerySession session, AttributeBag input)
     {
         builder.connection = this.driverConnection;
         if (isBulk)
@@ -251,7 +251,7 @@ namespace rqo240H
         }
         this.RunRequest(isBulk, requestName, 2, session, input);
     }
-    private void RunRequest(bool isBulk, string requestName, int rowCount, qK session, AttributeBag input)
+    private void RunRequest(bool isBulk, string requestName, int rowCount, QuerySession session, AttributeBag input)
     {
         if (isBulk)
         {
@@ -423,9 +423,9 @@ namespace rqo240H
         this.rawResponse = new lVn();
         this.collectingRawResponse = false;
     }
-    private void AddLookupColumns(qF rows, string tableName)
+    private void AddLookupColumns(QueryRows rows, string tableName)
     {
-        if (rows != null && rows.mR() > 0)
+        if (rows != null && rows.RowCount() > 0)
         {
             string lookupName = "";
             if (TextHelper.Mi(new string[]
@@ -447,25 +447,25 @@ namespace rqo240H
             {
                 lookupName = "Vendor";
             }
-            while (rows.YZ())
+            while (rows.Next())
             {
                 if (!TextHelper.IsEmpty(lookupName))
                 {
                     if (TextHelper.EqualsIgnoreCase(lookupName, "Account"))
                     {
-                        this.lookupColumns.y(rows.Yq(TextHelper.uF(rows.mf(), "account")), lookupName + ";name");
+                        this.lookupColumns.y(rows.ValueAt(TextHelper.uF(rows.ColumnNames(), "account")), lookupName + ";name");
                     }
                     else
                     {
-                        int idIndex = TextHelper.uF(rows.mf(), lookupName + "id");
-                        int nameIndex = TextHelper.uF(rows.mf(), lookupName + "name");
+                        int idIndex = TextHelper.uF(rows.ColumnNames(), lookupName + "id");
+                        int nameIndex = TextHelper.uF(rows.ColumnNames(), lookupName + "name");
                         if (idIndex > -1)
                         {
-                            this.lookupColumns.y(rows.Yq(idIndex), lookupName + ";id");
+                            this.lookupColumns.y(rows.ValueAt(idIndex), lookupName + ";id");
                         }
                         else if (nameIndex > -1)
                         {
-                            this.lookupColumns.y(rows.Yq(nameIndex), lookupName + ";name");
+                            this.lookupColumns.y(rows.ValueAt(nameIndex), lookupName + ";name");
                         }
                     }
                 }

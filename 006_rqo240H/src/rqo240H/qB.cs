@@ -35,7 +35,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>Keeps the result records of a batch in the session, each as its LastResultInfo.</summary>
-		public static void V (object statement, qK session, lTq<AttributeBag> results) {
+		public static void V (object statement, QuerySession session, lTq<AttributeBag> results) {
 			foreach (AttributeBag result in results) session.LE ("LastResultInfo", result);
 		}
 
@@ -63,13 +63,13 @@ namespace rqo240H {
 	internal partial class OperationConnection {
 		internal System.Collections.Generic.Dictionary<string, string> settings = new System.Collections.Generic.Dictionary<string, string> (StringComparer.OrdinalIgnoreCase);
 
-		internal qK session;
+		internal QuerySession session;
 
 		/// <summary>The schema folder (the Location setting).</summary>
 		public string GetLocation () { return GetSetting ("Location"); }
 
 		/// <summary>The query session of the connection.</summary>
-		public qK GetSession () { return session; }
+		public QuerySession GetSession () { return session; }
 
 		/// <summary>A setting, or null.</summary>
 		public string GetSetting (string name) { string v; return settings.TryGetValue (name, out v) ? v : null; }

@@ -556,7 +556,7 @@ internal class QBPOSConnectionStringParser
       // Each section starts with a blank line, and lines end in CRLF to match how the reader
       // splits the file.
       output.Write(StringHelpers.ToUtf8Bytes("\r\n[" + section.Name + "]\r\n"));
-      lTP keys = section.Values.M();
+      ItemWalker keys = section.Values.M();
       while (keys.Hf())
       {
         string key = (string)keys.SZ();

@@ -11,31 +11,31 @@ namespace rqo240H {
 	internal abstract class RequestBuilderBase { }
 
 	/// <summary>The query session of a connection: runs a SELECT on the connection's provider.</summary>
-	internal class qK {
+	internal class QuerySession {
 		private Rq provider;
 		private Dictionary<string, AttributeBag> info = new Dictionary<string, AttributeBag> ();
-		public qK (Rq provider) { this.provider = provider; }
-		public qF mR (string sql) { return new qF (provider.Execute (new StatementCommand (sql), new ParameterValues (), 0)); }
+		public QuerySession (Rq provider) { this.provider = provider; }
+		public QueryRows Query (string sql) { return new QueryRows (provider.Execute (new StatementCommand (sql), new ParameterValues (), 0)); }
 		/// <summary>Keeps a result record under a name (e.g. LastResultInfo).</summary>
 		public void LE (string name, AttributeBag value) { info [name] = value; }
 	}
 
-	/// <summary>The rows of a query, read forward: YZ moves to the next, Yq(i) reads a value, mf names the columns.</summary>
-	internal class qF {
+	/// <summary>The rows of a query, read forward: YZ moves to the next, ValueAt(i) reads a value, mf names the columns.</summary>
+	internal class QueryRows {
 		private StatementResult result;
 		private int row = -1;
-		public qF (StatementResult result) { this.result = result; }
-		public int mR () { return result.Rows.Count; }
-		public bool YZ () { return ++row < result.Rows.Count; }
-		public string Yq (int i) { object v = result.Rows [row] [i]; return v == null ? null : Convert.ToString (v, System.Globalization.CultureInfo.InvariantCulture); }
-		public string[] mf () { string[] names = new string[result.Columns.Count]; for (int i = 0; i < names.Length; i++) names [i] = result.Columns [i].Name; return names; }
+		public QueryRows (StatementResult result) { this.result = result; }
+		public int RowCount () { return result.Rows.Count; }
+		public bool Next () { return ++row < result.Rows.Count; }
+		public string ValueAt (int i) { object v = result.Rows [row] [i]; return v == null ? null : Convert.ToString (v, System.Globalization.CultureInfo.InvariantCulture); }
+		public string[] ColumnNames () { string[] names = new string[result.Columns.Count]; for (int i = 0; i < names.Length; i++) names [i] = result.Columns [i].Name; return names; }
 	}
 
 	/// <summary>INSERT ... SELECT: the target columns (biz) the source columns (bja) go to, by position.</summary>
 	internal class qS {
 		public ColumnItem[] bja;
 		public ColumnInfo[] biz;
-		public qS (qF rows, SqlList<ColumnItem> sourceColumns, SqlList<ColumnItem> targetColumns, TableReference table, OperationConnection connection) {
+		public qS (QueryRows rows, SqlList<ColumnItem> sourceColumns, SqlList<ColumnItem> targetColumns, TableReference table, OperationConnection connection) {
 			bja = new ColumnItem[targetColumns.u ()];
 			biz = new ColumnInfo[targetColumns.u ()];
 			for (int i = 0; i < bja.Length; i++) {
@@ -46,9 +46,9 @@ namespace rqo240H {
 	}
 
 	/// <summary>Temporary tables (name#TEMP): rows kept by the connection's session.</summary>
-	internal static class WGy {
+	internal static class TempTables {
 		private static Dictionary<string, List<AttributeBag>> tables = new Dictionary<string, List<AttributeBag>> (StringComparer.OrdinalIgnoreCase);
-		public static AttributeBag[] F (qK session, string table, string alias, string filter, bool all, bool remove) {
+		public static AttributeBag[] F (QuerySession session, string table, string alias, string filter, bool all, bool remove) {
 			List<AttributeBag> rows;
 			if (!tables.TryGetValue (table, out rows)) throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("<{0}> is not a valid table.", table));
 			if (remove) tables.Remove (table);
@@ -57,7 +57,7 @@ namespace rqo240H {
 	}
 
 	/// <summary>Builds XML from element paths such as /Lines/Row[0]/Name ([n] counts from 0); Q(false) leaves the XML declaration out.</summary>
-	internal class Bj {
+	internal class XmlPathBuilder {
 		private XmlDocument doc = new XmlDocument ();
 		private bool declaration = true;
 		public void Q (bool value) { declaration = value; }

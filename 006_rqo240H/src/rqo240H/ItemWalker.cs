@@ -2,12 +2,12 @@ using System.Collections;
 
 namespace rqo240H {
   /// <summary>Walks a collection: Hf tells whether an item is left, SZ gives it.</summary>
-  internal class lTP {
+  internal class ItemWalker {
     private readonly IEnumerator e;
     private bool ready;
     private bool more;
 
-    public lTP(IEnumerable items) {
+    public ItemWalker(IEnumerable items) {
       e = items.GetEnumerator();
     }
 

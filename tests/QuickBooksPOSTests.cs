@@ -63,10 +63,10 @@ namespace Tests
 
 		static OperationContext TestConnection(string url)
 		{
-			var service = new LYB();
-			service.Fh("_connection").Set("url", url);
-			service.Fh("_connection").Set("user", "u");
-			service.Fh("_connection").Set("password", "p");
+			var service = new LanguageService();
+			service.Item("_connection").Set("url", url);
+			service.Item("_connection").Set("user", "u");
+			service.Item("_connection").Set("password", "p");
 			var c = new OperationContext(new AttributeBag());
 			c.SetObject("language.service", service);
 			new QBPOSTestConnection().Run(c);

@@ -67,7 +67,7 @@ namespace Tests
 			ColumnInfo id = columns.Single(c => c.Name == "ID");
 			Assert.True(id.IsKey && id.IsPrimaryKey && !id.IsNullable);
 			Assert.Equal(41, columns.Single(c => c.Name == "Name").Size);
-			Assert.Equal(3, WuM.O(columns.Single(c => c.Name == "Balance").SqlType));
+			Assert.Equal(3, ScriptDataTypes.O(columns.Single(c => c.Name == "Balance").SqlType));
 			Assert.Equal("CustomerRet_Name", columns.Single(c => c.Name == "Name").OtherValue("other:property"));
 
 			Assert.Contains(provider.Uj(null, null, null), p => p.Name == "CreateReportSchema");

@@ -62,10 +62,10 @@ namespace dro150A {
       ObjectType = TextHelper.OrFallback(input.Get("ObjectType"), "");
 
       AttributeBag tableQuery = Context.NewInput();
-      LYB languageService = (LYB)Context.GetObject("language.service");
-      AttributeBag connection = languageService.Fh("_connection");
-      AttributeBag query = languageService.Fh("_query");
-      AttributeBag update = languageService.Fh("_update");
+      LanguageService languageService = (LanguageService)Context.GetObject("language.service");
+      AttributeBag connection = languageService.Item("_connection");
+      AttributeBag query = languageService.Item("_query");
+      AttributeBag update = languageService.Item("_update");
       TableName = TextHelper.OrFallback(query.Get("Table"), "");
 
       tableQuery.Set("query:table", TableName);

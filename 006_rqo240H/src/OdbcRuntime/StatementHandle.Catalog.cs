@@ -154,7 +154,7 @@ namespace OdbcRuntime
 					}
 					foreach (ColumnInfo column in columns)
 					{
-						short type = (short)WuM.O(column.SqlType);
+						short type = (short)ScriptDataTypes.O(column.SqlType);
 						short verbose = type >= 91 && type <= 93 ? (short)9 : type;
 						if (call == "columns")
 						{
@@ -180,8 +180,8 @@ namespace OdbcRuntime
 				case "procedurecolumns":
 					foreach (ProcedureColumnInfo parameter in Array.FindAll(provider.UI(names[0], Given(names[1]), Given(names[2])), parameter => Matches(names[1], parameter.Schema) && Matches(names[2], parameter.Procedure) && Matches(names[3], parameter.Name)))
 					{
-						int code = WuM.p(parameter.DataType);
-						short type = (short)WuM.O(code);
+						int code = ScriptDataTypes.p(parameter.DataType);
+						short type = (short)ScriptDataTypes.O(code);
 						int size;
 						int.TryParse(parameter.ColumnSize, out size);
 						short kind = parameter.ParamType == "IN" ? (short)1 : parameter.ParamType == "INOUT" ? (short)2 : parameter.ParamType == "OUT" ? (short)4 : (short)3;
@@ -231,10 +231,10 @@ namespace OdbcRuntime
 			return Regex.IsMatch(name ?? "", "^" + pattern + "$", RegexOptions.IgnoreCase | RegexOptions.Singleline);
 		}
 
-		/// <summary>The driver's name of a type code (WuM), as SQLGetTypeInfo lists it.</summary>
+		/// <summary>The driver's name of a type code (ScriptDataTypes), as SQLGetTypeInfo lists it.</summary>
 		private static string TypeName(int code)
 		{
-			foreach (object[] type in WuM.Types)
+			foreach (object[] type in ScriptDataTypes.Types)
 			{
 				if ((int)type[1] == code)
 				{
@@ -264,7 +264,7 @@ namespace OdbcRuntime
 				SetColumns(null);
 				foreach (ColumnInfo column in result.Columns)
 				{
-					AddColumn(column.Name, (short)WuM.O(column.SqlType), column.Size, (short)column.Scale, (short)(column.IsNullable ? 1 : 0), column.Table, TypeName(column.SqlType));
+					AddColumn(column.Name, (short)ScriptDataTypes.O(column.SqlType), column.Size, (short)column.Scale, (short)(column.IsNullable ? 1 : 0), column.Table, TypeName(column.SqlType));
 				}
 				rows = result.Rows;
 				long maxRows = attributes[1]; // SQL_ATTR_MAX_ROWS: 0 is all

@@ -31,7 +31,7 @@ namespace rqo240H {
 		public string b () { return Name; }
 	}
 
-	/// <summary>A column (SQLColumns row). SqlType and MetaType are WuM codes; WuM.O gives the ODBC type.</summary>
+	/// <summary>A column (SQLColumns row). SqlType and MetaType are ScriptDataTypes codes; ScriptDataTypes.O gives the ODBC type.</summary>
 	internal class ColumnInfo : CatalogRow {
 		public int Ordinal, SqlType, MetaType, Size, Precision, Scale;
 		public string Catalog, Schema, Table, Name, Description, References;
@@ -58,7 +58,7 @@ namespace rqo240H {
 			AttributeBag row = new AttributeBag ();
 			foreach (System.Reflection.FieldInfo field in GetType ().GetFields ()) row.Set (field.Name, Convert.ToString (field.GetValue (this)));
 			row.Set ("ColumnName", Name);
-			row.Set ("DataType", (string) WuM.Types.First (t => (int) t [1] == MetaType) [0]);
+			row.Set ("DataType", (string) ScriptDataTypes.Types.First (t => (int) t [1] == MetaType) [0]);
 			for (int i = 0; other != null && i + 1 < other.Count; i += 2)
 				row.Set (other [i].StartsWith ("info:") ? other [i].Substring (5) : other [i], other [i + 1]);
 			return row;

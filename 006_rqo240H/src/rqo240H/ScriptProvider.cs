@@ -104,7 +104,7 @@ namespace rqo240H {
 					// With no table name, columns are gathered from every .rsd script. This only
 					// happens when "Columns" appears in the GeneratedSchemaTypes setting.
 					if (rqo240H.TextHelper.IndexOf ((string[]) providerConnection.IY (ProviderCapability.GeneratedSchemaTypes), "Columns") > -1) {
-						Pu series = F ();
+						ScriptSeries series = F ();
 						schemaCols = new Wii<ColumnInfo> ();
 						Wii <AttributeBag> infos = series.e ();
 						foreach (AttributeBag info in infos.J ()) {
@@ -113,7 +113,7 @@ namespace rqo240H {
 							// skipped here.
 							if (!rqo240H.TextHelper.C (name, ".rsd", true))
 								continue;
-							PB fs = series.x (name, flag);
+							ScriptFile fs = series.x (name, flag);
 							// A script is skipped when its source text or its first info entry
 							// marks it as internal.
 							if (fs == null || IsInternal (fs))
@@ -148,8 +148,8 @@ namespace rqo240H {
 				} else {
 					lVn scriptName = new lVn ();
 					scriptName.cP (tableName).cP (".").cP ("rsd");
-					Pu series = F ();
-					PB fs = series.x (scriptName.ToString (), flag);
+					ScriptSeries series = F ();
+					ScriptFile fs = series.x (scriptName.ToString (), flag);
 					if (fs != null && (!IsInternal (fs))) {
 						Wii <AttributeBag> infos = series.s (fs);
 						if (infos != null && infos.tY () > 0) {
@@ -228,7 +228,7 @@ namespace rqo240H {
 			// that case only the driver's procedures are listed.
 			if (!bly.IH ().y ()) {
 				// Get a list of all procedures in the schema.
-				Pu series = this.F();
+				ScriptSeries series = this.F();
 				Wii <AttributeBag> infos = series.e ();
 				int flag = GetScriptFlags ();
 				bool useRequested = providerConnection.LL (ProviderCapability.ProceduresInRequestedSchema, false);
@@ -236,17 +236,17 @@ namespace rqo240H {
 					string name = info.Get ("rsb:filename");
 					if (!rqo240H.TextHelper.C (name, ".rsb", true))
 						continue;
-					PB fs = series.x (name, flag);
+					ScriptFile fs = series.x (name, flag);
 					if (fs == null)
 						continue;
-					lGq csb = series.D (fs);
-					luR csd = csb.V.G ();
+					ParsedScript csb = series.D (fs);
+					ScriptHead csd = csb.V.G ();
 					if (csd == null)
 						continue;
 					string proName;
 					// Built-in scripts are named by their title with spaces removed. File and
 					// customized scripts are named by their file name without the extension.
-					if (Pu.U == fs.h)
+					if (ScriptSeries.U == fs.h)
 						proName = csd.t.Replace (" ", "");
 					else
 						proName = GetName (name);
@@ -315,13 +315,13 @@ namespace rqo240H {
 				string schema, string procName) {
 			Wii <AttributeBag> spList = null;
 			Wii <ProcedureColumnInfo> params_ = new Wii <ProcedureColumnInfo> ();
-			Pu series = this.F ();
-			// Names that WuM.D accepts are looked up among the built-in scripts first. A match
+			ScriptSeries series = this.F ();
+			// Names that ScriptDataTypes.D accepts are looked up among the built-in scripts first. A match
 			// returns at once, without the driver's parameters.
-			if (WuM.D (procName)) {
+			if (ScriptDataTypes.D (procName)) {
 				lVn scriptName = new lVn ();
 				scriptName.cP (procName).cP (".").cP ("rsb");
-				PB fs = series.x (scriptName.ToString (), Pu.U);
+				ScriptFile fs = series.x (scriptName.ToString (), ScriptSeries.U);
 				if (fs != null) {
 					spList = series.s (fs);
 					if (spList != null) {
@@ -339,15 +339,15 @@ namespace rqo240H {
 					string name = info.Get ("rsb:filename");
 					if (!rqo240H.TextHelper.C (name, ".rsb", true))
 						continue;
-					PB fs = series.x (name, flag);
+					ScriptFile fs = series.x (name, flag);
 					if (fs == null)
 						continue;
-					lGq csb = series.D (fs);
-					luR csd = csb.V.G ();
+					ParsedScript csb = series.D (fs);
+					ScriptHead csd = csb.V.G ();
 					// A script with no descriptor falls back to an empty title, so the Replace
 					// below never runs on null.
 					string proName = csd != null ? csd.t : "";
-					if (Pu.U == fs.h)
+					if (ScriptSeries.U == fs.h)
 						proName = proName.Replace (" ", "");
 					else
 						proName = GetName (name);		
@@ -366,7 +366,7 @@ namespace rqo240H {
 			} else {
 				lVn scriptName = new lVn ();
 				scriptName.cP (procName).cP (".").cP ("rsb");
-				PB fs = series.x (scriptName.ToString (), flag);
+				ScriptFile fs = series.x (scriptName.ToString (), flag);
 				if (fs != null) {
 					spList = series.s (fs);
 					if (spList != null) {
@@ -556,10 +556,10 @@ namespace rqo240H {
 		}
 
 		public void YW () {
-			Pu series = this.F ();
+			ScriptSeries series = this.F ();
 			// Only the built-in ClearCache.rsb script is used to clear the cache. Nothing happens
 			// when it is absent.
-			PB fs = series.x ("ClearCache.rsb", Pu.U);
+			ScriptFile fs = series.x ("ClearCache.rsb", ScriptSeries.U);
 			if (fs != null) {
 				lVj h = new lVj ();
 				ScriptOutput vM = new ScriptOutput ();
@@ -579,7 +579,7 @@ namespace rqo240H {
 			return schema_;
 		}
 	
-		private bool IsInternal (PB pd) { 
+		private bool IsInternal (ScriptFile pd) { 
 			// This check is a plain text search of the script source for the exact attribute
 			// spelling other:isinternal="true".
 			return rqo240H.TextHelper.IsEmpty (pd.d) ? false : pd.d.Contains ("other:isinternal=\"true\"");
@@ -605,11 +605,11 @@ namespace rqo240H {
 
 				string scriptFile = scriptName + "." +
 						(rsd ? "rsd" : "rsb");
-				Pu series = this.F ();
-				PB fs = series.x (scriptFile, GetScriptFlags ());
+				ScriptSeries series = this.F ();
+				ScriptFile fs = series.x (scriptFile, GetScriptFlags ());
 				if (fs != null) {
 					if (rsd) {
-						lGq csb = series.D (fs);
+						ParsedScript csb = series.D (fs);
 						if (csb != null)
 							result = ReadScriptInfo (csb);
 					} else {
@@ -691,11 +691,11 @@ namespace rqo240H {
 				int size;
 				int precision;
 				int scale;
-				WMM typeDesc;
+				TypeSize typeDesc;
 				// Data types that ma() cannot map are reported as string columns with SQL type 16.
 				// Their size still comes from the original type, and precision and scale are 0.
 				if (mappedType == null) {
-					sqlType = WuM.p (dataType);
+					sqlType = ScriptDataTypes.p (dataType);
 					try {
 						if (version >= 20) {
 							typeDesc = dtg.P (sqlType, colSize, info.Get ("info:precision"),
@@ -713,7 +713,7 @@ namespace rqo240H {
 					mappedType = "string";
 					sqlType = 16;
 				} else {
-					sqlType = WuM.p (mappedType);
+					sqlType = ScriptDataTypes.p (mappedType);
 					try {
 						if (version >= 20) {
 							typeDesc = dtg.P (sqlType, colSize, info.Get ("info:precision"),
@@ -789,7 +789,7 @@ namespace rqo240H {
 					catalog = providerConnection.jZ (); 
 				if (rqo240H.TextHelper.IsEmpty (schema))
 					schema = providerConnection.If ();
-				int metaType = WuM.b (mappedType);
+				int metaType = ScriptDataTypes.b (mappedType);
 				// A key column is reported as a primary key only when it is also marked read-only.
 				bool pk = isKey ? isReadOnly : false;
 				cols.Add (new ColumnInfo (colocno++, catalog, schema, table, colName,
@@ -803,7 +803,7 @@ namespace rqo240H {
 			return schema;
 		}
 	
-		private bool IsHidden (luR csd) {
+		private bool IsHidden (ScriptHead csd) {
 			bool isHidden = false;
 			if (csd.M != null && csd.M.A () > 0) {
 				ItemWalker it = csd.M.M ();
@@ -823,7 +823,7 @@ namespace rqo240H {
 		/**
 		 * get a props value by its key name.
 		 */
-		private string GetProperty (luR csd, string propName) {
+		private string GetProperty (ScriptHead csd, string propName) {
 			string storeProcType = null;
 			if (csd.M != null && csd.M.A () > 0) {
 				ItemWalker it = csd.M.M ();
@@ -919,7 +919,7 @@ namespace rqo240H {
 					catalog = providerConnection.jZ (); 
 				if (rqo240H.TextHelper.IsEmpty (schema) || !providerConnection.LL (ProviderCapability.SupportsSchemas, false))
 					schema = providerConnection.If ();
-				parms.Add (WuM.i (catalog, schema, tableName, name,
+				parms.Add (ScriptDataTypes.i (catalog, schema, tableName, name,
 					paramT, isNullable, required, dataType, colsize, null, descr, colocno++,
 					otherProps));
 			}
@@ -927,12 +927,12 @@ namespace rqo240H {
 	
 		private TableInfo[] GetScriptTables (string catalog,
 				string schema, string tableName, string [] types) {
-			Pu series = this.F ();
+			ScriptSeries series = this.F ();
 			int flag = GetScriptFlags ();
 			// Built-in scripts are left out of the file scan here. They are added afterwards by
 			// GetBuiltInTables, only when enabled, and only for names a script has not already
 			// claimed.
-			int flag_ = flag & ~Pu.U; // except buildin
+			int flag_ = flag & ~ScriptSeries.U; // except buildin
 			Wii<AttributeBag> infos = series.G (flag_);
 			ValueMap<string, TableInfo> inDataModels = new ValueMap<string, TableInfo> ();
 			Wii <TableInfo> outDataModels;
@@ -941,15 +941,15 @@ namespace rqo240H {
 				string fname = info.Get ("rsb:filename");
 				if (!rqo240H.TextHelper.C (fname, ".rsd", true))
 					continue;
-				PB fs = series.x (fname, flag_);
+				ScriptFile fs = series.x (fname, flag_);
 				if (fs == null || IsInternal (fs))
 					continue;
-				lGq script = series.D (fs);
-				luR scriptDesc = script.V.G ();
+				ParsedScript script = series.D (fs);
+				ScriptHead scriptDesc = script.V.G ();
 				if (scriptDesc == null)
 					continue;
 				string dmTableName;
-				if (Pu.U == fs.h)
+				if (ScriptSeries.U == fs.h)
 					dmTableName = scriptDesc.t.Replace (" ", "");
 				else
 					dmTableName = GetName (fname);
@@ -980,7 +980,7 @@ namespace rqo240H {
 					}
 				}
 				// Tables from script files carry the file location as a Location property.
-				if (fs.h == Pu.f) {
+				if (fs.h == ScriptSeries.f) {
 					ScriptProviderBase.T (propsr, "Location", fs.m);
 				}
 				if (rqo240H.TextHelper.IsEmpty (inDMTableType)) {
@@ -1028,7 +1028,7 @@ namespace rqo240H {
 				inDataModels.l (TableKey (fs_), fs_);
 				css.T (fs_);
 			}
-			if ((flag & Pu.U) != 0) {
+			if ((flag & ScriptSeries.U) != 0) {
 				TableInfo[] builtIn = GetBuiltInTables (catalog, schema, tableName, types);
 				if (builtIn != null) {
 					foreach (TableInfo dm3 in builtIn) {
@@ -1221,20 +1221,20 @@ namespace rqo240H {
 			string f_ = providerConnection.GetSetting ("EnabledScriptTypes");
 			int flag;
 			if (rqo240H.TextHelper.IsEmpty (f_)) {
-				flag = Pu.f | Pu.U | Pu.R;
+				flag = ScriptSeries.f | ScriptSeries.U | ScriptSeries.R;
 			} else {
 				string [] scriptTypes = rqo240H.TextHelper.Split (f_, ",");
 				flag = 0;
 				if (rqo240H.TextHelper.IndexOfIgnoreCase (scriptTypes, "FILE") > -1)
-					flag |= Pu.f;
+					flag |= ScriptSeries.f;
 				if (rqo240H.TextHelper.IndexOfIgnoreCase (scriptTypes, "BUILDIN") > -1)
-					flag |= Pu.U;
+					flag |= ScriptSeries.U;
 				if (rqo240H.TextHelper.IndexOfIgnoreCase (scriptTypes, "CUSTOMIZED") > -1)
-					flag |= Pu.R;
+					flag |= ScriptSeries.R;
 			}
 			String sm = providerConnection.GetSetting ("MetadataSources");
 			if (rqo240H.TextHelper.EqualsIgnoreCase (sm, "User"))
-				flag=Pu.R | Pu.f;
+				flag=ScriptSeries.R | ScriptSeries.f;
 			int result_ = flag;
 			return result_;
 		}
@@ -1256,9 +1256,9 @@ namespace rqo240H {
 			}
 		}
 
-		private static AttributeBag ReadScriptInfo (lGq script) {
+		private static AttributeBag ReadScriptInfo (ParsedScript script) {
 			AttributeBag result_ = WVM.T ();
-			luR scriptDesc = script.V.G ();
+			ScriptHead scriptDesc = script.V.G ();
 			if (scriptDesc != null) {
 				result_.Set ("rsb:opname", scriptDesc.W);
 				result_.Set ("rsb:methods", scriptDesc.czi);

@@ -188,7 +188,7 @@ namespace rqo240H {
 		protected internal ProviderConnection providerConnection;
 		/// <summary>The size of a longvarchar column.</summary>
 		protected internal int longVarcharSize = 2147483647;
-		private Pu series;
+		private ScriptSeries series;
 
 		protected ScriptProviderBase (ProviderConnection connection, Rq inner) {
 			providerConnection = connection;
@@ -196,8 +196,8 @@ namespace rqo240H {
 			connection.session = new QuerySession (this);
 		}
 
-		public Pu F () {
-			if (series == null) series = new Pu (providerConnection.GetSetting ("Location") ?? Pu.DefaultLocation ());
+		public ScriptSeries F () {
+			if (series == null) series = new ScriptSeries (providerConnection.GetSetting ("Location") ?? ScriptSeries.DefaultLocation ());
 			return series;
 		}
 
@@ -223,7 +223,7 @@ namespace rqo240H {
 		public static string N (jlF fy, int type) { return fy.w ().e ().b (); }
 
 		/// <summary>The canonical name of a script data type, or null when it has none.</summary>
-		public string ma (string dataType) { return WuM.Canonical (dataType); }
+		public string ma (string dataType) { return ScriptDataTypes.Canonical (dataType); }
 
 		/// <summary>The statement type a script serves: 1 a table script, 4 a procedure script.</summary>
 		public int ScriptStatementType (AttributeBag scriptInfo) { return "rsd".Equals (scriptInfo.Get ("info:scripttype")) ? 1 : 4; }
@@ -269,9 +269,9 @@ namespace rqo240H {
 		/// <summary>Runs the method of the script the statement needs and makes its result: of a query, the rows its WHERE
 		/// condition matches (conditions on the table's columns), in its ORDER BY order, up to its TOP/LIMIT.</summary>
 		protected internal StatementResult Y (StatementCommand command, jlF fy, ParameterValues args, int options, string scriptName, lVj inputs) {
-			Pu scripts = F ();
-			PB fs = scripts.x (scriptName, Pu.f | Pu.U | Pu.R);
-			lGq script = scripts.D (fs);
+			ScriptSeries scripts = F ();
+			ScriptFile fs = scripts.x (scriptName, ScriptSeries.f | ScriptSeries.U | ScriptSeries.R);
+			ParsedScript script = scripts.D (fs);
 			SelectStatement statement = fy.w ().e ();
 			string name = N (fy, fy.G ());
 			string method = statement is InsertStatement ? "POST" : statement is UpdateStatement ? "MERGE" : statement is DeleteStatement ? "DELETE" : "GET";
@@ -292,7 +292,7 @@ namespace rqo240H {
 			TableColumns filterColumns = null;
 			if (fy.G () == 4) {
 				foreach (ProcedureColumnInfo p in UI (null, null, name))
-					if (p.ParamType != "IN") result.Columns.Add (new ColumnInfo (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, p.Name, WuM.p (p.DataType), WuM.p (p.DataType), 2000, 0, 0, false, false, false, true, true, false, false, p.Description, null, null));
+					if (p.ParamType != "IN") result.Columns.Add (new ColumnInfo (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, p.Name, ScriptDataTypes.p (p.DataType), ScriptDataTypes.p (p.DataType), 2000, 0, 0, false, false, false, true, true, false, false, p.Description, null, null));
 				// A procedure whose outputs are "*" gets a column for each value its operations write (Call).
 				if (info != null && fy.A () != null && info.children.Exists (e => e.Tag == "output" && e.Attr ("name") == "*")) fy.A ().l ("@wildcard", result);
 			} else if (method == "GET") {
@@ -480,7 +480,7 @@ namespace rqo240H {
 			context.SetObject ("queryid", queryid ?? Guid.NewGuid ().ToString ());
 			if (fy.G () == 1) context.SetObject ("table", new TableColumns (d (null, null, N (fy, 1), null)));
 			else ConnectionAttributes.Add (context, input);
-			context.SetObject ("language.service", LYB.T (context, this, operation));
+			context.SetObject ("language.service", LanguageService.T (context, this, operation));
 			operation.Run (context);
 			StatementResult wildcard = fy.A () == null ? null : fy.A ().l ("@wildcard") as StatementResult;
 			// A value written in a row not ended (a query with no rows writes its columns so) names a column too.

@@ -645,8 +645,8 @@ namespace rqo240H
             col = (ReportColumn)(columns.r(i));
             // Each column's schema type decides the extra attributes written between the type and
             // readonly.
-            int typeI = WuM.p(col.S);
-            int[] nameRel1 = WuM.q(driverConnection, typeI, null, null, null, false);
+            int typeI = ScriptDataTypes.p(col.S);
+            int[] nameRel1 = ScriptDataTypes.q(driverConnection, typeI, null, null, null, false);
             XMLBufferToBeSet1_2.cP(XMLBufferToBeSet3 + "<attr name=\"" + EscapeValue(col.T, true)
                 + "\" xs:type=\"" + EscapeValue(col.S, true)
                 + "\""

@@ -12,8 +12,8 @@ internal class QBPOSConnectionStringParser
 {
   public static void ApplyConnectionAttributes(OperationContext context, AttributeBag output)
   {
-    LYB service = (LYB)context.GetObject("language.service");
-    AttributeBag connection = service.Fh("_connection");
+    LanguageService service = (LanguageService)context.GetObject("language.service");
+    AttributeBag connection = service.Item("_connection");
     string pageSize;
     string conn;
     string option;
@@ -298,8 +298,8 @@ internal class QBPOSConnectionStringParser
   }
   public static string GetConnectionObject(OperationContext context)
   {
-    LYB service = (LYB)context.GetObject("language.service");
-    AttributeBag connection = service.Fh("_connection");
+    LanguageService service = (LanguageService)context.GetObject("language.service");
+    AttributeBag connection = service.Item("_connection");
     string connectionObject = connection.Get("connectionobject");
     return connectionObject;
   }

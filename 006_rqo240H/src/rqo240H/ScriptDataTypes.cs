@@ -2,16 +2,16 @@ using System;
 
 namespace rqo240H {
 	/// <summary>Size, precision and scale of a column type.</summary>
-	internal class WMM {
+	internal class TypeSize {
 		public int H, q, S;
-		public WMM (int size, int precision, int scale) { H = size; q = precision; S = scale; }
+		public TypeSize (int size, int precision, int scale) { H = size; q = precision; S = scale; }
 	}
 
 	/// <summary>
 	/// The data types of the scripts: the type code of a type name (p), the ODBC SQL type of a code (O),
 	/// procedure parameter rows (i) and the size attributes a schema writes for a type (q).
 	/// </summary>
-	internal static class WuM {
+	internal static class ScriptDataTypes {
 		// name, code, ODBC SQL type, default size, precision, scale, literal prefix/suffix
 		internal static readonly object[][] Types = {
 			new object[] { "string", 16, -9, 2000, 0, 0, "'" },
@@ -66,7 +66,7 @@ namespace rqo240H {
 
 		/// <summary>Size, precision and scale of a type code, as a schema file writes them.</summary>
 		public static int[] q (object connection, int code, string size, string precision, string scale, bool isKey) {
-			WMM m = Sa.Describe (code, -1, precision, scale, isKey);
+			TypeSize m = Sa.Describe (code, -1, precision, scale, isKey);
 			return new int[] { m.H, m.q, m.S };
 		}
 
@@ -82,22 +82,22 @@ namespace rqo240H {
 
 	/// <summary>The data type generator: size, precision and scale of a column, and the SQLGetTypeInfo rows.</summary>
 	internal class Sa {
-		internal static WMM Describe (int code, int size, string precision, string scale, bool isKey) {
+		internal static TypeSize Describe (int code, int size, string precision, string scale, bool isKey) {
 			object[] row = null;
-			foreach (object[] r in WuM.Types) if ((int) r [1] == code) row = r;
-			if (row == null) row = WuM.Types [0];
+			foreach (object[] r in ScriptDataTypes.Types) if ((int) r [1] == code) row = r;
+			if (row == null) row = ScriptDataTypes.Types [0];
 			int defSize = (int) row [3];
 			if (code == 16 && isKey) defSize = 255;
 			int prec = string.IsNullOrEmpty (precision) ? (int) row [4] : int.Parse (precision);
 			int sc = string.IsNullOrEmpty (scale) ? (int) row [5] : int.Parse (scale);
-			return new WMM (size > 0 ? size : defSize, prec, sc);
+			return new TypeSize (size > 0 ? size : defSize, prec, sc);
 		}
 
 		/// <summary>The type of a version 20 or later script.</summary>
-		public WMM P (int code, int size, string precision, string scale, bool isKey) { return Describe (code, size, precision, scale, isKey); }
+		public TypeSize P (int code, int size, string precision, string scale, bool isKey) { return Describe (code, size, precision, scale, isKey); }
 
 		/// <summary>The type of an older script.</summary>
-		public WMM n (int code, int size, string precision, string scale, bool isKey) { return Describe (code, size, precision, scale, isKey); }
+		public TypeSize n (int code, int size, string precision, string scale, bool isKey) { return Describe (code, size, precision, scale, isKey); }
 
 		/// <summary>The size of a string column that stands for a type that can't be mapped.</summary>
 		public int Rv (int code, int size, bool isKey) { return size > 0 ? size : (isKey ? 255 : 2000); }
@@ -110,7 +110,7 @@ namespace rqo240H {
 		/// </summary>
 		public System.Collections.Generic.List<object[]> TypeInfo (int sqlType) {
 			var rows = new System.Collections.Generic.List<object[]> ();
-			foreach (object[] r in WuM.Types) {
+			foreach (object[] r in ScriptDataTypes.Types) {
 				int odbc = (int) r [2];
 				if (sqlType != 0 && sqlType != odbc) continue;
 				bool text = r [6] != null;

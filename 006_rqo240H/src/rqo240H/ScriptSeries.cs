@@ -6,7 +6,7 @@ using System.Xml;
 
 namespace rqo240H {
 	/// <summary>A script file: its source text (d), where it came from (h: Pu.f, Pu.U or Pu.R) and its path (m).</summary>
-	internal class PB {
+	internal class ScriptFile {
 		public string d;
 		public int h;
 		public string m;
@@ -42,7 +42,7 @@ namespace rqo240H {
 	}
 
 	/// <summary>The head of a script: title (t), description (E), operation (W), methods (czi), properties (K), other: meta (M).</summary>
-	internal class luR {
+	internal class ScriptHead {
 		public string t, E, W, czi, K;
 		public Meta M = new Meta ();
 
@@ -56,13 +56,13 @@ namespace rqo240H {
 	}
 
 	/// <summary>A parsed script: its head (V.G()) and its element tree (cyp, whose child is the &lt;api:script&gt; document).</summary>
-	internal class lGq {
+	internal class ParsedScript {
 		public Head V = new Head ();
 		public llM cyp = new llM ();
 
 		internal class Head {
-			internal luR desc;
-			public luR G () { return desc; }
+			internal ScriptHead desc;
+			public ScriptHead G () { return desc; }
 		}
 
 		/// <summary>The &lt;api:info&gt; element, or null.</summary>
@@ -88,16 +88,16 @@ namespace rqo240H {
 	/// (the Location setting, Pu.f) and among the scripts shipped in the driver (embedded resources, Pu.U),
 	/// reads their heads and column entries.
 	/// </summary>
-	internal class Pu {
+	internal class ScriptSeries {
 		public const int f = 1;
 		public const int U = 2;
 		public const int R = 4;
 		private const string ResourcePrefix = "rqo240H.schema.";
 
 		private string location;
-		private Dictionary<string, lGq> parsed = new Dictionary<string, lGq> ();
+		private Dictionary<string, ParsedScript> parsed = new Dictionary<string, ParsedScript> ();
 
-		public Pu (string location) { this.location = location; }
+		public ScriptSeries (string location) { this.location = location; }
 
 		/// <summary>The default schema folder: %APPDATA%\EvdeFen\QuickBooks Data Provider\Schema.</summary>
 		public static string DefaultLocation () {
@@ -105,17 +105,17 @@ namespace rqo240H {
 		}
 
 		/// <summary>The script of that file name, looked up in the enabled places, or null.</summary>
-		public PB x (string name, int flags) {
+		public ScriptFile x (string name, int flags) {
 			if ((flags & f) != 0 && !string.IsNullOrEmpty (location)) {
 				string path = Path.Combine (location, name);
-				if (File.Exists (path)) return new PB { d = File.ReadAllText (path), h = f, m = path, Name = name };
+				if (File.Exists (path)) return new ScriptFile { d = File.ReadAllText (path), h = f, m = path, Name = name };
 			}
 			if ((flags & U) != 0) {
-				Assembly asm = typeof (Pu).Assembly;
+				Assembly asm = typeof (ScriptSeries).Assembly;
 				foreach (string res in asm.GetManifestResourceNames ()) {
 					if (!string.Equals (res, ResourcePrefix + name, StringComparison.OrdinalIgnoreCase)) continue;
 					using (StreamReader r = new StreamReader (asm.GetManifestResourceStream (res)))
-						return new PB { d = r.ReadToEnd (), h = U, m = res, Name = res.Substring (ResourcePrefix.Length) };
+						return new ScriptFile { d = r.ReadToEnd (), h = U, m = res, Name = res.Substring (ResourcePrefix.Length) };
 				}
 			}
 			return null;
@@ -139,7 +139,7 @@ namespace rqo240H {
 				}
 			}
 			if ((flags & U) != 0) {
-				foreach (string res in typeof (Pu).Assembly.GetManifestResourceNames ()) {
+				foreach (string res in typeof (ScriptSeries).Assembly.GetManifestResourceNames ()) {
 					if (!res.StartsWith (ResourcePrefix, StringComparison.Ordinal)) continue;
 					string name = res.Substring (ResourcePrefix.Length);
 					if (seen.Contains (name.ToLowerInvariant ())) continue;
@@ -160,7 +160,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>Runs each operation the script calls, in the context given.</summary>
-		public void T (OperationContext context, PB fs) {
+		public void T (OperationContext context, ScriptFile fs) {
 			foreach (llM e in D (fs).cyp.O (0).children)
 				if (e.Tag == "api:call") {
 					context.RunNested (ExecutorBase.registry.e (e.Attr ("op")), context.Inputs ());
@@ -168,9 +168,9 @@ namespace rqo240H {
 		}
 
 		/// <summary>The parsed script.</summary>
-		public lGq D (PB fs) {
+		public ParsedScript D (ScriptFile fs) {
 			string key = fs.h + ":" + fs.m;
-			lGq script;
+			ParsedScript script;
 			if (!parsed.TryGetValue (key, out script)) {
 				script = Parse (fs.d);
 				parsed [key] = script;
@@ -184,8 +184,8 @@ namespace rqo240H {
 		/// &lt;output&gt; (OUTPUT), with their attributes as info:name, info:datatype (xs:type), info:isreadonly,
 		/// info:iskey, info:description (desc), other:… and info:….
 		/// </summary>
-		public Wii<AttributeBag> s (PB fs) {
-			lGq script = D (fs);
+		public Wii<AttributeBag> s (ScriptFile fs) {
+			ParsedScript script = D (fs);
 			llM info = script.Info ();
 			if (info == null) return null;
 			Wii<AttributeBag> list = new Wii<AttributeBag> ();
@@ -229,7 +229,7 @@ namespace rqo240H {
 		/// Reads a script. The format is XML whose attribute prefixes (xs:, other:, info:) may be undeclared; they are
 		/// declared here before the text is read.
 		/// </summary>
-		internal static lGq Parse (string text) {
+		internal static ParsedScript Parse (string text) {
 			int root = text.IndexOf ("<api:script", StringComparison.Ordinal);
 			if (root >= 0) {
 				int at = root + "<api:script".Length;
@@ -240,9 +240,9 @@ namespace rqo240H {
 			}
 			XmlDocument doc = new XmlDocument ();
 			doc.LoadXml (text);
-			lGq script = new lGq ();
+			ParsedScript script = new ParsedScript ();
 			script.cyp.children.Add (Read (doc.DocumentElement));
-			luR desc = new luR ();
+			ScriptHead desc = new ScriptHead ();
 			llM info = script.Info ();
 			if (info != null) {
 				desc.t = info.Attr ("title");

@@ -5,12 +5,12 @@ namespace rqo240H {
 /// The language service a script hands on under "language.service": the named items of the
 /// statement being run ("_connection", "_query", "_update").
 /// </summary>
-internal class LYB {
+internal class LanguageService {
 
 	private ValueMap<string, AttributeBag> items = new ValueMap<string, AttributeBag>();
 
 	/// <summary>The item of that name; a new, empty one when none was set.</summary>
-	public AttributeBag Fh(string name) {
+	public AttributeBag Item(string name) {
 		AttributeBag item = items.l(name);
 		if (item == null) {
 			item = new AttributeBag();
@@ -27,12 +27,12 @@ internal class LYB {
 	/// the column values an INSERT or UPDATE sets. The connection string is also the operation's input "connection"
 	/// (002's SQL procedures open it) when none is given.
 	/// </summary>
-	internal static LYB T(OperationContext context, ScriptProviderBase provider, MM operation) {
+	internal static LanguageService T(OperationContext context, ScriptProviderBase provider, MM operation) {
 		ProviderConnection connection = (ProviderConnection)context.GetObject("connection");
 		ParsedStatement statement = (ParsedStatement)context.GetObject("statement");
 		SelectStatement parsed = statement.e();
-		LYB service = new LYB();
-		AttributeBag settings = service.Fh("_connection");
+		LanguageService service = new LanguageService();
+		AttributeBag settings = service.Item("_connection");
 		DbConnectionStringBuilder text = new DbConnectionStringBuilder();
 		foreach (var setting in connection.settings) {
 			settings.Set(setting.Key, setting.Value);
@@ -40,7 +40,7 @@ internal class LYB {
 		}
 		settings.Set("ConnectionObject", text.ConnectionString);
 		settings.Set("_hashcode", connection.GetHashCode().ToString());
-		AttributeBag query = service.Fh("_query");
+		AttributeBag query = service.Item("_query");
 		query.Set("Table", parsed.b());
 		if (parsed.limit >= 0) query.Set("Limit", parsed.limit.ToString());
 		query.Set("_hashcode", (string)context.GetObject("queryid"));
@@ -50,7 +50,7 @@ internal class LYB {
 			foreach (ColumnInfo column in provider.d(null, null, parsed.b(), null)) read.E.Add(column.Row());
 			foreach (string name in item.Names()) query.Set(name, item.ValueOf(name, read));
 		}
-		AttributeBag update = service.Fh("_update");
+		AttributeBag update = service.Item("_update");
 		foreach (ColumnItem value in parsed.Columns().G())
 			if (value.value != null && value.r() != null) update.Set(value.r(), value.h().e(""));
 		if (context.Wo("connection") == null) context.Inputs().Set("connection", text.ConnectionString);

@@ -25,9 +25,9 @@ namespace Tests
 		}
 
 		// Runs an operation as the SQL engine does: its inputs, the connection handed on by name; returns its rows.
-		private static AttributeBag[] Run(MM operation, string conn, params string[] inputs) => Run(operation, new OperationConnection(), conn, inputs);
+		private static AttributeBag[] Run(Operation operation, string conn, params string[] inputs) => Run(operation, new OperationConnection(), conn, inputs);
 
-		private static AttributeBag[] Run(MM operation, OperationConnection connection, string conn, params string[] inputs)
+		private static AttributeBag[] Run(Operation operation, OperationConnection connection, string conn, params string[] inputs)
 		{
 			var input = new AttributeBag();
 			input.Set("conn", conn);

@@ -28,7 +28,7 @@ namespace Tests
 		}
 	
 		// Runs an operation as the driver does: its inputs, the connection handed on by name; returns its rows.
-		private static AttributeBag[] Run(MM operation, string conn, params string[] inputs)
+		private static AttributeBag[] Run(Operation operation, string conn, params string[] inputs)
 		{
 			AttributeBag input = new AttributeBag();
 			input.Set("conn", conn);
@@ -98,11 +98,11 @@ namespace Tests
 			input.Set("connection", "URL=http://127.0.0.1:1;User=alice");
 			input.Set("tablename", "CreditCardCredits");
 			OperationContext tables = new OperationContext(input);
-			((MM)new GetTablesProcedure()).Run(tables);
+			((Operation)new GetTablesProcedure()).Run(tables);
 			Assert.Equal("CreditCardCredits", tables.Rows()[0].Get("Name"));
 			input.Set("query:table", "CreditCardCredits");
 			OperationContext columns = new OperationContext(input);
-			((MM)new GetTableColumnsProcedure()).Run(columns);
+			((Operation)new GetTableColumnsProcedure()).Run(columns);
 			Assert.Contains(columns.Rows(), row => row.Get("Name") == "ID" && row.Get("IsPrimaryKey") == "True");
 		}
 	
@@ -119,7 +119,7 @@ namespace Tests
 			input.SetAt("itemname", "Toner", 0);
 			input.SetAt("itemquantity", "2", 0);
 			OperationContext context = new OperationContext(input);
-			((MM)new AddCheckOperation()).Run(context);
+			((Operation)new AddCheckOperation()).Run(context);
 			string request = System.IO.File.ReadAllText(file);
 			System.IO.File.Delete(file);
 			Assert.Empty(context.Rows());

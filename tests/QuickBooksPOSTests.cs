@@ -26,7 +26,7 @@ namespace Tests
 		readonly PosStub stub;
 		public QuickBooksPOSTests(PosStub stub) { this.stub = stub; }
 
-		static OperationContext Run(MM op, params string[] pairs)
+		static OperationContext Run(Operation op, params string[] pairs)
 		{
 			var input = new AttributeBag();
 			for (int i = 0; i < pairs.Length; i += 2) input.Set(pairs[i], pairs[i + 1]);

@@ -4,7 +4,7 @@ using rqo240H;
 using DescriptionBuilder = System.Text.StringBuilder;
 
 namespace App.QuickBooks.CreditCardCredit {
-    class AddCheckOperation : ConnectorBase, MM {
+    class AddCheckOperation : ConnectorBase, Operation {
 
 		public void Run(OperationContext context) {
 			// Header fields go on first, then item lines, then expense lines, so lines are added

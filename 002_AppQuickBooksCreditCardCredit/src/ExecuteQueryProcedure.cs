@@ -4,7 +4,7 @@ namespace App.QuickBooks.CreditCardCredit {
 	/// <summary>
 	/// Runs a SELECT query; the connection string and query come from the request inputs.
 	/// </summary>
-	internal class ExecuteQueryProcedure : ProcedureBase , MM {
+	internal class ExecuteQueryProcedure : ProcedureBase , Operation {
 		public string mj() {
 			// Parameters can be given either as param:* names or as numbered
 			// paramname#/paramvalue#/paramtype# triples.

@@ -2,7 +2,7 @@ using rqo240H;
 using TableDescriptor = rqo240H.AttributeBag;
 
 namespace App.QuickBooks.CreditCardCredit {
-	internal class GetTableColumnsProcedure : MM {
+	internal class GetTableColumnsProcedure : Operation {
 		public string mj() {
 			string info="";
 			return info;

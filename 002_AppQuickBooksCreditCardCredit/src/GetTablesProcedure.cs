@@ -2,7 +2,7 @@ using rqo240H;
 using TableDescriptor = rqo240H.AttributeBag;
 
 namespace App.QuickBooks.CreditCardCredit {
-	internal class GetTablesProcedure : MM {
+	internal class GetTablesProcedure : Operation {
 		public string mj() {
 			// Describes the inputs: a required connection, sysresults defaulting to TRUE, an
 			// optional table-name filter and includinghidden defaulting to true.

@@ -6,7 +6,7 @@ using Microsoft.Win32;
 using System.Resources;
 using System.Data.Common;
 using rqo240H;
-using ICommand = rqo240H.MM;
+using ICommand = rqo240H.Operation;
 using IRequestContext = rqo240H.OperationContext;
 using PagedResultSet = rqo240H.Goo;
 using QbxmlRequestMessage = rqo240H.Gui;

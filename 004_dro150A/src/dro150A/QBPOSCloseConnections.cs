@@ -1,7 +1,7 @@
 using rqo240H;
 
 namespace dro150A {
-internal class QBPOSCloseConnections : MM {
+internal class QBPOSCloseConnections : Operation {
 
 	public string mj() {
 

@@ -353,7 +353,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    }
    }
    }
-   internal class QBPOSAdoStoredProcedures : MM, Wol {
+   internal class QBPOSAdoStoredProcedures : Operation, RowReceiver {
    protected internal OperationContext Context = null;
    protected internal string Operation = null;
    public string mj() {
@@ -376,7 +376,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    }
    throw new OperationException("QBPOSAdoStoredProcedures", "The operation [" + Operation + "] has not been mapped.");
    }
-   public void aU(AttributeBag item) {
+   public void ReceiveRow(AttributeBag item) {
    ProcessResult(item);
    Context.EndRow();
    }
@@ -385,7 +385,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    protected internal virtual void ProcessRow(AttributeBag item) {
    }
    }
-   internal class QBPOSTestConnection : MM {
+   internal class QBPOSTestConnection : Operation {
    public string mj() {
    lVn info = new lVn();
    info.cP("<rsb:info                     desc='Test the connection to see if we can communicate with QuickBooks.'>");

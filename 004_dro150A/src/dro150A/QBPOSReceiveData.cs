@@ -6,7 +6,7 @@ namespace dro150A {
 /// Reads QBPOS records either by ID or by query, one page at a time, and pushes each parsed record
 /// as an output row.
 /// </summary>
-internal class QBPOSReceiveData : QBPOSConnectionManager, MM, IRowReceiver {
+internal class QBPOSReceiveData : QBPOSConnectionManager, Operation, IRowReceiver {
 
 
 	public string mj() {

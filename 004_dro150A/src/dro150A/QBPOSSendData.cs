@@ -6,7 +6,7 @@ namespace dro150A {
 /// Inserts, updates or deletes a QBPOS record, then writes each custom field as a separate DataExt
 /// request.
 /// </summary>
-internal class QBPOSSendData : QBPOSOperationLogger, MM, IRowReceiver {
+internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 	/// <summary>
 	/// Field names containing "_" after the first character are grouped by the text before the
 	/// first "_" into one XML value, e.g. Addr_City and Addr_Zip become an Addr value with /City

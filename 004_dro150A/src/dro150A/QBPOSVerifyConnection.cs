@@ -5,7 +5,7 @@ namespace dro150A {
 /// <summary>
 /// Tests the connection by opening it and reporting success, then always releases it.
 /// </summary>
-internal class QBPOSVerifyConnection : QBPOSConnectionManager, MM {
+internal class QBPOSVerifyConnection : QBPOSConnectionManager, Operation {
 
 	public string mj() {
 

@@ -7,7 +7,7 @@ using rqo240H;
 using ADO.NET;
 
 namespace dro150A {
-  internal class QBPOSAdoProcedure : MM, Wol {
+  internal class QBPOSAdoProcedure : Operation, RowReceiver {
     protected internal OperationContext Context;
     protected internal string ActionName;
     protected internal string r;
@@ -158,7 +158,7 @@ namespace dro150A {
         throw new iG("Only Get, Post, Merge, and Delete are valid actions.");
     }
 
-    public void aU(AttributeBag row) {
+    public void ReceiveRow(AttributeBag row) {
       BuildCustomFields(row);
 
       if (a.Equals("DataExtDef")) {

@@ -5,7 +5,7 @@ namespace rqo150S
   using rqo240H;
 
 
-  internal class DDu : ExecutorBase, MM, Wol
+  internal class DDu : ExecutorBase, Operation, RowReceiver
   {
 
     // The rows the operation returned, in order.
@@ -67,7 +67,7 @@ namespace rqo150S
       return result;
     }
 
-    public void aU(AttributeBag row)
+    public void ReceiveRow(AttributeBag row)
     {
       this.u.Add(row);
     }

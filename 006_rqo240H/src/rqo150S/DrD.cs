@@ -7,7 +7,7 @@ namespace rqo150S
   using rqo240H;
   
 
-  internal class DrD : ExecutorBase, MM, Wol
+  internal class DrD : ExecutorBase, Operation, RowReceiver
   {
 
     // The rows the merge request returned.
@@ -155,7 +155,7 @@ namespace rqo150S
       return result;
     }
     
-    public void aU(AttributeBag row)
+    public void ReceiveRow(AttributeBag row)
     {
       this.u.Add(row);
     }

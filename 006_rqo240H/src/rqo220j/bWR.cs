@@ -4,7 +4,7 @@ using rqo240H;
 
 namespace rqo220j
 {
-	internal class bWR : ExecutorBase, MM, Wol
+	internal class bWR : ExecutorBase, Operation, RowReceiver
 	{
 		public virtual void Run(OperationContext context)
 		{
@@ -130,9 +130,9 @@ namespace rqo220j
 			return result;
 		}
 
-		public void aU(AttributeBag message)
+		public void ReceiveRow(AttributeBag message)
 		{
-			lGG row = ((luS)message).V();
+			ResultRecord row = ((ReceivedRow)message).V();
 			q.Add(row);
 		}
 	}

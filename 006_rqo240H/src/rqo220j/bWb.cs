@@ -10,7 +10,7 @@ using System.Transactions;
 
 namespace rqo220j
 {
-	internal class bWb : ExecutorBase, MM, Wol
+	internal class bWb : ExecutorBase, Operation, RowReceiver
 	{
 
 		public virtual void Run(OperationContext context)
@@ -327,7 +327,7 @@ namespace rqo220j
 			}
 			if (methodName.Equals("qbGetCount"))
 			{
-				lGG countRow = (lGG)q.p(0);
+				ResultRecord countRow = (ResultRecord)q.p(0);
 				qB.u(countColumns, countRow.y("count"), context);
 				context.EndRow();
 			}
@@ -370,9 +370,9 @@ namespace rqo220j
 			return result;
 		}
 
-		public void aU(AttributeBag message)
+		public void ReceiveRow(AttributeBag message)
 		{
-			lGG row = ((luS)message).V();
+			ResultRecord row = ((ReceivedRow)message).V();
 			q.Add(row);
 		}
 	}

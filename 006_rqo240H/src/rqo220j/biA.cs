@@ -6,7 +6,7 @@ namespace rqo220j
 	/*
 	 * This class provides methods for executing DELETE statements.
 	 */
-	internal class biA : ExecutorBase, MM, Wol
+	internal class biA : ExecutorBase, Operation, RowReceiver
 	{
 		/*
 		 * Request: Start response chain.
@@ -110,9 +110,9 @@ namespace rqo220j
 		/*
 		 * Response: Save single chunk of results.
 		 */
-		public void aU(AttributeBag response)
+		public void ReceiveRow(AttributeBag response)
 		{
-			lGG value = ((luS)response).V();
+			ResultRecord value = ((ReceivedRow)response).V();
 			this.q.Add(value);
 		}
 	}

@@ -1035,7 +1035,7 @@ namespace rqo240H
         }
     }
 
-    internal class lPl : lPj, lSc
+    internal class lPl : lPj, ComponentWrapper
     {
         public lPl() : base()
         {

@@ -3,7 +3,7 @@ using System;
 namespace rqo240H
 {
 
-    internal class lPT : lSF, MM
+    internal class lPT : lSF, Operation
     {
         public string mj()
         {
@@ -46,7 +46,7 @@ namespace rqo240H
         }
     }
 
-    internal class lPV : lSF, MM
+    internal class lPV : lSF, Operation
     {
         public string mj()
         {

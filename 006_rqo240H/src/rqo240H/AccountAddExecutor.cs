@@ -5,7 +5,7 @@ namespace rqo240H
 	/// <summary>
 	/// Insert executor for accounts. A name is required, and every other input is optional.
 	/// </summary>
-	internal class AccountAddExecutor : AccountExecutorBase, MM
+	internal class AccountAddExecutor : AccountExecutorBase, Operation
 	{
 		///<Summary>Represents the logic for the Insert operation.</Summary>
 		///<Param name=com>The Command that contains the content to perform the operation with.</Param>

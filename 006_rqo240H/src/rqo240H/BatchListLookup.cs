@@ -6,7 +6,7 @@ namespace rqo240H
         /// This type runs the lookups for list records by ID or full name in batches and gathers
         /// the returned records by key.
         /// </summary>
-        internal class BatchListLookup : lSy, MM, GP
+        internal class BatchListLookup : lSy, Operation, GP
         {
 			private String lookupQueryContainer = "";
 			private String lookupPkeyName = "";

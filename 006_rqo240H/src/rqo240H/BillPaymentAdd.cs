@@ -611,7 +611,7 @@ namespace rqo240H {
 	/// <summary>
 	/// for check payment.
 	/// </summary>
-	class lSq : lSF, MM {
+	class lSq : lSF, Operation {
 		#region ~ GetResults - Generate ResultSet
 		public void Run(OperationContext domQuery) {
 
@@ -700,7 +700,7 @@ namespace rqo240H {
 	/// <summary>
 	/// for Credit Card payment.
 	/// </summary>
-	class lSM : lSF, MM {
+	class lSM : lSF, Operation {
 		#region ~ GetResults - Generate ResultSet
 		public void Run(OperationContext domQuery) {
 

@@ -731,7 +731,7 @@ namespace rqo240H {
       }
     }
 
-    public static void cU(OperationContext item, lSc client) {
+    public static void cU(OperationContext item, ComponentWrapper client) {
       client.Sk("EnforceMaxLength=False");
       client.Sk("IgnoreQBOEWarnings=True");
       client.Sk("AuthFlags=15");
@@ -827,11 +827,11 @@ namespace rqo240H {
       return result.l() > 0 ? result.ToString() : "";
     }
 
-    public static void cy(lSc client, OperationContext item) {
+    public static void cy(ComponentWrapper client, OperationContext item) {
       oo(client, null, item);
     }
 
-    public static void oo(lSc client, string ticket, OperationContext item) {
+    public static void oo(ComponentWrapper client, string ticket, OperationContext item) {
       GoW session = new GoW(item);
       if(session.F()) {
         session.e(TextHelper.OrFallback(ticket, client.Hq()), client.HX());
@@ -889,7 +889,7 @@ namespace rqo240H {
         lay.Ij(request, item, null);
       }
     }
-    public void oM(lSc client, OperationContext item, string key) {
+    public void oM(ComponentWrapper client, OperationContext item, string key) {
       if(!TextHelper.IsEmpty(key)) {
         m = (lVj) qB.eO(qB.xn(item), "lookupresponse");
         if(m.ContainsKey(key)) {

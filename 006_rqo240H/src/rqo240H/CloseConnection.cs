@@ -5,7 +5,7 @@ using System.Runtime;
 
 namespace rqo240H
 {
-  internal class CloseConnection:lSy,MM
+  internal class CloseConnection:lSy,Operation
   {
 		public void Run(OperationContext request)
 		{

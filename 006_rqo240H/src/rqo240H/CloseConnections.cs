@@ -5,7 +5,7 @@ using System.Runtime;
 
 namespace rqo240H
 {
-  internal class CloseConnections:lSy,MM
+  internal class CloseConnections:lSy,Operation
   {
 		/// <summary>
 		/// Every connectionguid value in the request is processed in turn; guids not registered in

@@ -136,19 +136,19 @@ namespace rqo240H {
 	}
 
 	/// <summary>Cache calls of a provider.</summary>
-	internal interface FF {
+	internal interface ProviderCache {
 		StatementResult Ym (string name);
 		StatementResult Ya (string name);
 		void Yo (string name);
 		void Yt (TableInfo table);
 		void Lt (TableReference parm, ColumnInfo[] cols);
-		void YW ();
+		void ClearCache ();
 		void Yc ();
 		void Yv (TableReference table);
 	}
 
 	/// <summary>Marks a provider that serves scripts.</summary>
-	internal interface Fq { }
+	internal interface ScriptServingProvider { }
 
 	/// <summary>Execute option bits.</summary>
 	internal static class ExecuteOptions {

@@ -7,7 +7,7 @@ namespace rqo240H
 ///
 /// A stored procedure that returns the status of the company file.
 /// </summary>
-internal class CompanyFileStatus: lSy, MM
+internal class CompanyFileStatus: lSy, Operation
 {
    #region " mU() "
    /// <summary>

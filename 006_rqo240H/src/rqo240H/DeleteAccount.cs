@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteAccount : AccountExecutorBase, MM {
+{		internal class DeleteAccount : AccountExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
 			lSh request = new lSh(context);

@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteBill : BillExecutorBase, MM {
+{		internal class DeleteBill : BillExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
 			lqM request = new lqM(context);

@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteBillPayment : lSF, MM {
+{		internal class DeleteBillPayment : lSF, Operation {
 		
 		public void Run(OperationContext context) {
 			lqZ request = new lqZ(context);

@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteBillPaymentCreditCard : lSF, MM {
+{		internal class DeleteBillPaymentCreditCard : lSF, Operation {
 		
 		public void Run(OperationContext context) {
 			lqZ request = new lqZ(context);

@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteCheck : CheckExecutorBase, MM {
+{		internal class DeleteCheck : CheckExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
 			lMu request = new lMu(context);

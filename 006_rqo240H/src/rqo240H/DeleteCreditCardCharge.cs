@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteCreditCardCharge : CreditCardChargeExecutorBase, MM {
+{		internal class DeleteCreditCardCharge : CreditCardChargeExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
 			lMj request = new lMj(context);

@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteCreditCardCredit : CreditCardCreditExecutorBase, MM {
+{		internal class DeleteCreditCardCredit : CreditCardCreditExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
 			lMy request = new lMy(context);

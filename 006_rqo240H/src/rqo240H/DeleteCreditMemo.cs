@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteCreditMemo : CreditMemoExecutorBase, MM {
+{		internal class DeleteCreditMemo : CreditMemoExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
 			lMe request = new lMe(context);

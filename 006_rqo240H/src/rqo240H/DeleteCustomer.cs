@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteCustomer : CustomerExecutorBase, MM {
+{		internal class DeleteCustomer : CustomerExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
 			lMS request = new lMS(context);

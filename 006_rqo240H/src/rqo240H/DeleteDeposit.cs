@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteDeposit : DepositExecutorBase, MM {
+{		internal class DeleteDeposit : DepositExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
 			lKK request = new lKK(context);

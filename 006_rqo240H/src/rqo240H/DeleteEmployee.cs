@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteEmployee : EmployeeExecutorBase, MM {
+{		internal class DeleteEmployee : EmployeeExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
 			lPo request = new lPo(context);

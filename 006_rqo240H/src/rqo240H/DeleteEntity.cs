@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{	internal class DeleteEntity : ObjectExecutorBase, MM {
+{	internal class DeleteEntity : ObjectExecutorBase, Operation {
 		
 		/// <summary>
 		/// p runs before the request object is built. When F(request) returns true, the non-batch

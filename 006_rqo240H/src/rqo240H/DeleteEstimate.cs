@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteEstimate : EstimateExecutorBase, MM {
+{		internal class DeleteEstimate : EstimateExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
 			lPl request = new lPl(context);

@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteInventoryAdjustment : InventoryAdjustmentExecutorBase, MM {
+{		internal class DeleteInventoryAdjustment : InventoryAdjustmentExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
 			lqD request = new lqD(context);

@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteInvoice : InvoiceExecutorBase, MM {
+{		internal class DeleteInvoice : InvoiceExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
 			lZx request = new lZx(context);

@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H
-{		internal class DeleteItem : ItemExecutorBase, MM {
+{		internal class DeleteItem : ItemExecutorBase, Operation {
 		
 		public void Run(OperationContext context) {
 			lZD request = new lZD(context);

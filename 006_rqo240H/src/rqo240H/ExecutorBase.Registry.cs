@@ -188,7 +188,7 @@ namespace rqo240H {
 			}
 
 			/// <summary>The query item of the provider an operation belongs to, or null.</summary>
-			public QueryItem f (MM operation) {
+			public QueryItem f (Operation operation) {
 				foreach (var provider in provided)
 					if (provider.Key.ContainsValue (operation.GetType ())) return provider.Value == null ? null : provider.Value.Create ();
 				return null;
@@ -216,11 +216,11 @@ namespace rqo240H {
 			}
 
 			/// <summary>A new instance of the named operation; a name or class not known is an error.</summary>
-			public MM e (string name) {
+			public Operation e (string name) {
 				string typeName;
 				Type type = name == null ? null : classes.TryGetValue (name, out typeName) ? Type.GetType (typeName) : Provided (name);
 				if (type == null) throw CodedErrors.F ("500", "The operation {0} is not known.", name);
-				return (MM) Activator.CreateInstance (type, true);
+				return (Operation) Activator.CreateInstance (type, true);
 			}
 		}
 	}

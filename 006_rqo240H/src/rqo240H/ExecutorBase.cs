@@ -114,7 +114,7 @@ namespace rqo240H {
 		protected internal void K () {
 			TableColumns table = o.GetObject ("table") as TableColumns;
 			foreach (object item in q) {
-				lGG record = (lGG) item;
+				ResultRecord record = (ResultRecord) item;
 				if (table == null) {
 					foreach (var kv in record.values) o.SetValue (kv.Key, kv.Value);
 				} else {
@@ -147,13 +147,13 @@ namespace rqo240H {
 			ColumnInfo lineColumn = table == null || global::rqo240H.TextHelper.IsEmpty (lineItem) ? null : table.G (lineItem);
 			if (lineColumn == null) {
 				K ();
-				return q.Count == 0 ? null : ((lGG) q [q.Count - 1]).y ("rows@next");
+				return q.Count == 0 ? null : ((ResultRecord) q [q.Count - 1]).y ("rows@next");
 			}
 			string lineKey = Key (table, lineColumn);
 			string element = lineKey.IndexOf ('_') > 0 ? lineKey.Substring (0, lineKey.IndexOf ('_')) : null;
 			string[] elements = element == "JournalDebitLine" ? new string[] { element, "JournalCreditLine" } : new string[] { element };
 			foreach (object item in q) {
-				lGG record = (lGG) item;
+				ResultRecord record = (ResultRecord) item;
 				string id = null;
 				if (element != null && record.all.ValueCount (element + "Agg") == 0 && record.all.Get ("xmlentry") != null)
 					lSy.Lines (record.all, record.all.Get ("xmlentry"));
@@ -181,7 +181,7 @@ namespace rqo240H {
 					}
 				}
 			}
-			return q.Count == 0 ? null : ((lGG) q [q.Count - 1]).y ("rows@next");
+			return q.Count == 0 ? null : ((ResultRecord) q [q.Count - 1]).y ("rows@next");
 		}
 
 		/// <summary>A column's qbXML property without the object part (InvoiceRet_RefNumber gives RefNumber).</summary>
@@ -191,7 +191,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>The name under which a record holds a column's values, as K reads them, or null.</summary>
-		private static string Held (lGG record, TableColumns table, ColumnInfo column) {
+		private static string Held (ResultRecord record, TableColumns table, ColumnInfo column) {
 			string key = Key (table, column);
 			foreach (string name in new string[] { table.y (column.Name), key, key + "#", column.Name })
 				if (record.all.ValueCount (name) > 0) return name;
@@ -200,7 +200,7 @@ namespace rqo240H {
 
 		/// <summary>A column's value at line n of a record whose lines stand under element (numbered: read from its XML,
 		/// the line under lines, element's twin or itself).</summary>
-		private static string Value (lGG record, TableColumns table, ColumnInfo column, int n, string element, string lines, bool numbered) {
+		private static string Value (ResultRecord record, TableColumns table, ColumnInfo column, int n, string element, string lines, bool numbered) {
 			string key = Key (table, column);
 			bool inLine = element != null && key.StartsWith (element + "_");
 			if (inLine && numbered)

@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGB : ObjectExecutorBase,MM {
+internal class GGB : ObjectExecutorBase,Operation {
 public void Run(OperationContext input) {
 this.p(input);
 Goh item=new Goh(input);

@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGD : EmployeeExecutorBase,MM {
+internal class GGD : EmployeeExecutorBase,Operation {
 public void Run(OperationContext input) {
 lPo item=new lPo(input);
 try {

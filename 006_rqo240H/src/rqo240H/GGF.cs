@@ -5,7 +5,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGF : InvoiceExecutorBase,MM {
+internal class GGF : InvoiceExecutorBase,Operation {
 public void Run(OperationContext input) {
 lZx item=new lZx(input);
 try {

@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class GGK : JournalEntryExecutorBase, MM
+    class GGK : JournalEntryExecutorBase, Operation
     {
         #region MM Members
 

@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class GGM : ItemReceiptExecutorBase, MM
+    class GGM : ItemReceiptExecutorBase, Operation
     {
         // this call is used to modify an existing ItemReceipt in the company file.
         private void UpdateItemReceipt(OperationContext request, lZF record)

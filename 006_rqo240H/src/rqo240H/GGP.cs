@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class GGP : PriceLevelExecutorBase, MM
+    class GGP : PriceLevelExecutorBase, Operation
     {
 
         #region MM Members

@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGR : lSF,MM {
+internal class GGR : lSF,Operation {
 public string mj() {
 string result="";
 return result;

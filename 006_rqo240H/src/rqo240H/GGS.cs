@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGS : InventoryAdjustmentExecutorBase,MM {
+internal class GGS : InventoryAdjustmentExecutorBase,Operation {
 public void Run(OperationContext input) {
 lqD item=new lqD(input);
 try {

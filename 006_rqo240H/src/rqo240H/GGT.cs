@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGT : AccountExecutorBase,MM {
+internal class GGT : AccountExecutorBase,Operation {
 public void Run(OperationContext input) {
 lSh item=new lSh(input);
 try {

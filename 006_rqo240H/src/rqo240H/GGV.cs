@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGV : BillExecutorBase,MM {
+internal class GGV : BillExecutorBase,Operation {
 public void Run(OperationContext input) {
 lqM item=new lqM(input);
 try {

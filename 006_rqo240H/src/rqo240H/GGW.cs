@@ -1,5 +1,5 @@
 namespace rqo240H {
-  internal class GGW:GGo, lSc {
+  internal class GGW:GGo, ComponentWrapper {
     public GGW() {
     }
 

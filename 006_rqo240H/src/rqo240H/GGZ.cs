@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    class GGZ : PurchaseOrderExecutorBase, MM 
+    class GGZ : PurchaseOrderExecutorBase, Operation 
     {
         #region MM Members
 

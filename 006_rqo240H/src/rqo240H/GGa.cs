@@ -5,7 +5,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGa : EstimateExecutorBase,MM {
+internal class GGa : EstimateExecutorBase,Operation {
 public void Run(OperationContext input) {
 lPl item=new lPl(input);
 try {

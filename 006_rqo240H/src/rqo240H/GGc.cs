@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGc : CheckExecutorBase,MM {
+internal class GGc : CheckExecutorBase,Operation {
 public void Run(OperationContext input) {
 lMu item=new lMu(input);
 try {

@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGe : DepositExecutorBase,MM {
+internal class GGe : DepositExecutorBase,Operation {
 public void Run(OperationContext input) {
 try {
 lKK item=new lKK(input);

@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGh : CreditCardChargeExecutorBase,MM {
+internal class GGh : CreditCardChargeExecutorBase,Operation {
 public void Run(OperationContext input) {
 lMj item=new lMj(input);
 try {

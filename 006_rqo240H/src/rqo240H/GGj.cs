@@ -2,7 +2,7 @@ using System;
 using System.Data.Common;
 
 namespace rqo240H {
-  internal class GGj:lSy, MM {
+  internal class GGj:lSy, Operation {
   public void Run(OperationContext rows) {
     /// Create a client instance.
     Goh client=new Goh(rows) ;

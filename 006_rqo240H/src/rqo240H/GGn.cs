@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGn : CustomerExecutorBase,MM {
+internal class GGn : CustomerExecutorBase,Operation {
 public void Run(OperationContext input) {
 lMS item=new lMS(input);
 try {

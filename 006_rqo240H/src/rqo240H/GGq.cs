@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class GGq : ItemExecutorBase, MM
+    class GGq : ItemExecutorBase, Operation
     {
         #region MM Members
 

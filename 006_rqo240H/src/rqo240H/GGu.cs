@@ -3,7 +3,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGu : GGG,lSc {
+internal class GGu : GGG,ComponentWrapper {
 public GGu() {}
 public GGu(OperationContext input) {
 lSy.cU(input,this);

@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGx : CreditMemoExecutorBase,MM {
+internal class GGx : CreditMemoExecutorBase,Operation {
 public void Run(OperationContext input) {
 lMe item=new lMe(input);
 try {

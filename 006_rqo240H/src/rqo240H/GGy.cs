@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGy : CreditCardCreditExecutorBase,MM {
+internal class GGy : CreditCardCreditExecutorBase,Operation {
 public void Run(OperationContext input) {
 lMy item=new lMy(input);
 try {

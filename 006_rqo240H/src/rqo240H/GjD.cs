@@ -8,7 +8,7 @@ namespace rqo240H {
 	/// address (qbXML fragments, read back by y/Dl), V(true) asks for the lines; other fields go through Sk
 	/// ("Name=value"), lines through ItemLines (LineCount counts them); Add, Get, Update, Delete send.
 	/// </summary>
-	internal class GjD : lSc, IDisposable {
+	internal class GjD : ComponentWrapper, IDisposable {
 
 		private GPh client = null;
 

@@ -8,7 +8,7 @@ namespace rqo240H {
 	/// address (qbXML fragments, read back by F/AW); other fields go through Sk
 	/// ("Name=value"), lines through ItemLines (LineCount counts them); Add, Get, Update, Delete send.
 	/// </summary>
-	internal class GjF : lSc, IDisposable {
+	internal class GjF : ComponentWrapper, IDisposable {
 
 		private GPn client = null;
 

@@ -4,7 +4,7 @@ using System.Security;
 using System.Xml.XPath;
 
 namespace rqo240H {
-    internal class GjP : lSF, MM {
+    internal class GjP : lSF, Operation {
         public string mj() {
             string result = "";
             return result;

@@ -4,7 +4,7 @@ using System.Security;
 using System.Xml.XPath;
 
 namespace rqo240H {
-    internal class GjZ : CheckExecutorBase, MM {
+    internal class GjZ : CheckExecutorBase, Operation {
         public void Run(OperationContext c) {
             int rowCount = 0;
             string nextRows = c.Wo("rows@next");

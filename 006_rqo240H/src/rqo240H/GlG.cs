@@ -3,7 +3,7 @@ using System.Data.Odbc;
 
 namespace rqo240H
 {
-	internal class GlG: SearchExecutorBase,MM
+	internal class GlG: SearchExecutorBase,Operation
 	{
         private string [] itemDeletionTypes = new string[]{"ItemDiscount", "ItemFixedAsset", "ItemGroup", "ItemInventory", "ItemInventoryAssembly", "ItemNonInventory", "ItemOtherCharge", "ItemPayment", "ItemSalesTax", "ItemSalesTaxGroup", "ItemService", "ItemSubtotal"};
 		internal int maxResultsLimit;

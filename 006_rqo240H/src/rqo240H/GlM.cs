@@ -2,7 +2,7 @@ using System;
 using System.Data.Common;
 
 namespace rqo240H {
-  internal class GlM:lSy, MM {
+  internal class GlM:lSy, Operation {
   public void Run(OperationContext rows) {
     Goh client=new Goh(rows) ;
     client.Sk("WarningCodes=500") ;

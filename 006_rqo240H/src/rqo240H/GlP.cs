@@ -3,7 +3,7 @@ using System.Data.Common;
 using System.Data.SqlTypes;
 
 namespace rqo240H {
-  internal class GlP:VendorCreditExecutorBase, MM {
+  internal class GlP:VendorCreditExecutorBase, Operation {
   public void Run(OperationContext rows) {
     int rowCount=0 ;
     string nextRow=rows.Wo("rows@next") ;

@@ -5,7 +5,7 @@ using System.Security.Authentication;
 using System.Windows.Forms;
 
 namespace rqo240H {
-internal class GlR : InventoryAdjustmentExecutorBase, MM {
+internal class GlR : InventoryAdjustmentExecutorBase, Operation {
 public void Run(OperationContext context){
 int rowCount=0;
 string nextRow=context.Wo("rows@next");

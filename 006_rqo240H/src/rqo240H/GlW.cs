@@ -4,7 +4,7 @@ using EvdeFen.ODBCm;
 
 namespace rqo240H
 {
-	internal class GlW: CreditCardCreditExecutorBase,MM
+	internal class GlW: CreditCardCreditExecutorBase,Operation
 	{
 		public void Run(OperationContext rsMetaData)
 		{

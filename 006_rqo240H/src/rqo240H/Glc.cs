@@ -6,7 +6,7 @@ using System.Security.Authentication;
 using System.Windows.Forms;
 
 namespace rqo240H {
-internal class Glc : InvoiceExecutorBase, MM {
+internal class Glc : InvoiceExecutorBase, Operation {
 public void Run(OperationContext context){
 int rowCount=0;
 System.Globalization.CultureInfo culture=System.Globalization.CultureInfo.CurrentCulture;

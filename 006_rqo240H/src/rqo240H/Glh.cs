@@ -5,7 +5,7 @@ using System.Security.Authentication;
 using System.Windows.Forms;
 
 namespace rqo240H {
-internal class Glh : ItemExecutorBase, MM {
+internal class Glh : ItemExecutorBase, Operation {
 public void Run(OperationContext context){
 int rowCount=0;
 string nextRow=context.Wo("rows@next");

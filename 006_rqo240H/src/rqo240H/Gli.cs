@@ -5,7 +5,7 @@ using System.Security.Authentication;
 using System.Windows.Forms;
 
 namespace rqo240H {
-internal class Gli : EstimateExecutorBase, MM {
+internal class Gli : EstimateExecutorBase, Operation {
 public void Run(OperationContext context){
 int rowCount=0;
 string nextRow=context.Wo("rows@next");

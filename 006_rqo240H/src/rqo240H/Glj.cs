@@ -4,7 +4,7 @@ using EvdeFen.ODBCm;
 
 namespace rqo240H
 {
-	internal class Glj: CreditMemoExecutorBase,MM
+	internal class Glj: CreditMemoExecutorBase,Operation
 	{
 		private static string searchName="searchcreditmemos";
 		public void Run(OperationContext rsMetaData)

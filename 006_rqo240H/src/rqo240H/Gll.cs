@@ -3,7 +3,7 @@ using System.Data.Odbc;
 
 namespace rqo240H
 {
-	internal class Gll: CustomerExecutorBase,MM
+	internal class Gll: CustomerExecutorBase,Operation
 	{
 		private static string searchName="searchcustomers";
 		public void Run(OperationContext rsMetaData)

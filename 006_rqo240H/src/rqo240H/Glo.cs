@@ -4,7 +4,7 @@ using System.Security;
 using System.Xml.XPath;
 
 namespace rqo240H {
-    internal class Glo : CreditCardChargeExecutorBase, MM {
+    internal class Glo : CreditCardChargeExecutorBase, Operation {
         public void Run(OperationContext c) {
             int rowCount = 0;
             string nextRows = c.Wo("rows@next");

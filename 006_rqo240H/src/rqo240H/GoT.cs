@@ -9,7 +9,7 @@ namespace rqo240H {
 	/// y(k) removes it, b(true) asks for the lines, RG(k, state) sets its IsManuallyClosed; other fields go through Sk ("Name=value"), lines
 	/// through ItemLines; Add, Get, Update, Delete send.
 	/// </summary>
-	internal class GoT : lSc, IDisposable {
+	internal class GoT : ComponentWrapper, IDisposable {
 
 		private GKZ client = null;
 

@@ -4,9 +4,9 @@ namespace rqo240H {
 	/// <summary>
 	/// The ReceivePayment wrapper (entity GPi) bound to an operation context, in the form of the other wrappers: ComponentException
 	/// from the entity becomes ComponentWrapperException. The payment's fields, its applied-to lines (Gqc) by index, a custom field, add, get,
-	/// update, delete, and the lSc members.
+	/// update, delete, and the ComponentWrapper members.
 	/// </summary>
-	internal class Goe : Gox, lSc, IDisposable {
+	internal class Goe : Gox, ComponentWrapper, IDisposable {
 
 		private GPi client = null;
 

@@ -4,9 +4,9 @@ namespace rqo240H {
 	/// <summary>
 	/// The raw request wrapper (entity GPB) bound to an operation context: T() the request mode, p(request) sends a
 	/// request as it is and gives the response; the object name and kind, fields, results, add/get/update/delete; the
-	/// lSc members as in the other wrappers.
+	/// ComponentWrapper members as in the other wrappers.
 	/// </summary>
-	internal class Goh : GoR, lSc, IDisposable {
+	internal class Goh : GoR, ComponentWrapper, IDisposable {
 
 		private GPB client = null;
 

@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class GuB : VendorCreditExecutorBase, MM
+    class GuB : VendorCreditExecutorBase, Operation
     {
         #region MM Members
 

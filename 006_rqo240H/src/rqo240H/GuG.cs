@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class GuG : TimeTrackingExecutorBase, MM
+    class GuG : TimeTrackingExecutorBase, Operation
     {
         #region MM Members
 

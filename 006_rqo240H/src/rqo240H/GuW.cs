@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class GuW : SalesOrderExecutorBase, MM
+    class GuW : SalesOrderExecutorBase, Operation
     {
         #region MM Members
 public void Run(OperationContext request)

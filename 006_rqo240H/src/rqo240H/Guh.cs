@@ -8,7 +8,7 @@ namespace rqo240H {
 	/// ItemLines and ExpenseLines; h/y/z count the item lines, expense lines and linked transactions, AA(true)
 	/// asks for the lines; Add, Get, Update, Delete send.
 	/// </summary>
-	internal class Guh : lSc, IDisposable {
+	internal class Guh : ComponentWrapper, IDisposable {
 
 		private VendorCredit client = null;
 

@@ -1,7 +1,7 @@
 using rqo240H;
 namespace rqo240H
 {
-    internal class Gui : GuV, lSc
+    internal class Gui : GuV, ComponentWrapper
     {
         public Gui()
         {

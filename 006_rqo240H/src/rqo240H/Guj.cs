@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class Guj : SalesReceiptExecutorBase, MM
+    class Guj : SalesReceiptExecutorBase, Operation
     {
         #region MM Members
 

@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class Gul : StatementChargeExecutorBase, MM
+    class Gul : StatementChargeExecutorBase, Operation
     {
         #region MM Members
 

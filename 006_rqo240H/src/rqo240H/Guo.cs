@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    class Guo : ReceivePaymentExecutorBase, MM
+    class Guo : ReceivePaymentExecutorBase, Operation
     {
         #region MM Members
 

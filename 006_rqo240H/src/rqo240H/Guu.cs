@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class Guu : VendorExecutorBase, MM
+    class Guu : VendorExecutorBase, Operation
     {
         #region MM Members
 

@@ -27,7 +27,7 @@ internal class LanguageService {
 	/// the column values an INSERT or UPDATE sets. The connection string is also the operation's input "connection"
 	/// (002's SQL procedures open it) when none is given.
 	/// </summary>
-	internal static LanguageService T(OperationContext context, ScriptProviderBase provider, MM operation) {
+	internal static LanguageService T(OperationContext context, ScriptProviderBase provider, Operation operation) {
 		ProviderConnection connection = (ProviderConnection)context.GetObject("connection");
 		ParsedStatement statement = (ParsedStatement)context.GetObject("statement");
 		SelectStatement parsed = statement.e();

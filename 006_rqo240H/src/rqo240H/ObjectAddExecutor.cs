@@ -6,7 +6,7 @@ namespace rqo240H
 	/// Insert executor for generic objects. It tries a raw or file request first and builds one
 	/// from properties only when none was given.
 	/// </summary>
-	internal class ObjectAddExecutor : ObjectExecutorBase, MM
+	internal class ObjectAddExecutor : ObjectExecutorBase, Operation
 	{
 		///<Summary>Represents the logic for the Insert operation.</Summary>
 		///<Param name=com>The Command that contains the content to perform the operation with.</Param>

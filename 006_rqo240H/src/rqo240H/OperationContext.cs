@@ -6,11 +6,11 @@ namespace rqo240H {
   /// <summary>
   /// The context an operation (MM.Run) runs in. It holds the inputs (a AttributeBag), the objects the
   /// caller hands on by name (such as "connection"), and the row sink: aZ/jW set values of the
-  /// current row, SY ends it. Ended rows go to the Wol given, else to the list Rows().
+  /// current row, SY ends it. Ended rows go to the RowReceiver given, else to the list Rows().
   /// </summary>
   internal class OperationContext {
     private readonly AttributeBag input;
-    private readonly Wol sink;
+    private readonly RowReceiver sink;
     private readonly List<AttributeBag> rows;
     private readonly Hashtable objects;
     private readonly List<string[]> messages;
@@ -19,7 +19,7 @@ namespace rqo240H {
     public OperationContext(AttributeBag input) : this(input, null, new List<AttributeBag>(), new Hashtable(), new List<string[]>()) {
     }
 
-    private OperationContext(AttributeBag input, Wol sink, List<AttributeBag> rows, Hashtable objects, List<string[]> messages) {
+    private OperationContext(AttributeBag input, RowReceiver sink, List<AttributeBag> rows, Hashtable objects, List<string[]> messages) {
       this.input = input ?? new AttributeBag();
       this.sink = sink;
       this.rows = rows;
@@ -86,12 +86,12 @@ namespace rqo240H {
         // the target can change it and end it there with SY.
         AttributeBag previous = parent.row;
         parent.row = done;
-        sink.aU(done);
+        sink.ReceiveRow(done);
         if (parent.row == done) {
           parent.row = previous;
         }
       } else if (sink != null) {
-        sink.aU(done);
+        sink.ReceiveRow(done);
       } else {
         rows.Add(done);
       }
@@ -109,12 +109,12 @@ namespace rqo240H {
     }
 
     /// <summary>Runs another operation with the input given; its rows join these.</summary>
-    public void RunNested(MM operation, AttributeBag input) {
+    public void RunNested(Operation operation, AttributeBag input) {
       operation.Run(new OperationContext(input, sink, rows, objects, messages));
     }
 
     /// <summary>Runs another operation with the input given; its rows go to target.</summary>
-    public void RunNestedInto(MM operation, AttributeBag input, Wol target) {
+    public void RunNestedInto(Operation operation, AttributeBag input, RowReceiver target) {
       OperationContext nested = new OperationContext(input, target, rows, objects, messages);
       nested.parent = this;
       operation.Run(nested);
@@ -123,13 +123,13 @@ namespace rqo240H {
     private OperationContext parent;
 
     /// <summary>Runs another operation with the input given and returns its rows.</summary>
-    public AttributeBag[] RunNestedForRows(MM operation, AttributeBag input) {
+    public AttributeBag[] RunNestedForRows(Operation operation, AttributeBag input) {
       List<AttributeBag> found = new List<AttributeBag>();
       operation.Run(new OperationContext(input, null, found, objects, messages));
       return found.ToArray();
     }
 
-    /// <summary>The rows ended so far (when no Wol was given).</summary>
+    /// <summary>The rows ended so far (when no RowReceiver was given).</summary>
     public List<AttributeBag> Rows() {
       return rows;
     }

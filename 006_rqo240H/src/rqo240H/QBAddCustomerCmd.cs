@@ -3,7 +3,7 @@ namespace rqo240H {
     /// Command that adds a customer. Errors from the add are wrapped in iG so callers see one
     /// exception type.
     /// </summary>
-    internal class QBAddCustomerCmd : CustomerExecutorBase, MM {
+    internal class QBAddCustomerCmd : CustomerExecutorBase, Operation {
         public void Run(OperationContext request) {
             lMS customer = new lMS(request);
             customer.ce(null);

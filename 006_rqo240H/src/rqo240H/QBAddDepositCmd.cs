@@ -2,7 +2,7 @@ namespace rqo240H {
     /// <summary>
     /// Command that adds a deposit. Mode 0 means the line items are always built fresh.
     /// </summary>
-    internal class QBAddDepositCmd : DepositExecutorBase, MM {
+    internal class QBAddDepositCmd : DepositExecutorBase, Operation {
         public void Run(OperationContext request) {
             lKK deposit = new lKK(request);
             try {

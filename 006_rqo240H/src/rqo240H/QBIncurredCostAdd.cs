@@ -998,7 +998,7 @@ namespace rqo240H
 			
         }      
 
-        internal class lqM : lqq, lSc
+        internal class lqM : lqq, ComponentWrapper
         {
             public lqM() : base() {}
 

@@ -15,7 +15,7 @@ namespace rqo240H
 	/// of its ReportData is one row: rowtype (TitleData, then Text, Data, Subtotal or Total), column_value (one value a
 	/// column) and, when includedatatypes is true, datatype (the ColDesc dataType of each column).
 	/// </summary>
-	internal abstract class ReportQuery : lSy, MM
+	internal abstract class ReportQuery : lSy, Operation
 	{
 		private readonly string family;
 		private readonly string[] elements;

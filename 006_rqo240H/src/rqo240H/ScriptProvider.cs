@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H {
-	class ScriptProvider : ScriptProviderBase, FF, WjB, Fq {
+	class ScriptProvider : ScriptProviderBase, ProviderCache, WjB, ScriptServingProvider {
 
 		private static string[] infoKeys;
 
@@ -537,16 +537,16 @@ namespace rqo240H {
 		}
 		
 		public StatementResult Ym (string name) {
-			return (f is FF) ? ((FF) f).Ym (name) : null;
+			return (f is ProviderCache) ? ((ProviderCache) f).Ym (name) : null;
 		}
 
 		public StatementResult Ya (string name) {
-			return (f is FF) ? ((FF) f).Ya (name) : null;
+			return (f is ProviderCache) ? ((ProviderCache) f).Ya (name) : null;
 		}
 
 		public void Yo (string name) {
-			if (f is FF)
-				((FF) f).Yo (name);
+			if (f is ProviderCache)
+				((ProviderCache) f).Yo (name);
 		}
 
 		public void Yt (TableInfo table) {
@@ -555,7 +555,7 @@ namespace rqo240H {
 		public void Lt (TableReference parm, ColumnInfo [] cols) {
 		}
 
-		public void YW () {
+		public void ClearCache () {
 			ScriptSeries series = this.F ();
 			// Only the built-in ClearCache.rsb script is used to clear the cache. Nothing happens
 			// when it is absent.

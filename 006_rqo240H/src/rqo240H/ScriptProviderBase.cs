@@ -357,7 +357,7 @@ namespace rqo240H {
 					rows.Add (item);
 				} else if (e.Tag == "api:call") {
 					string op = e.Attr ("op");
-					MM operation = ExecutorBase.registry.e (op);
+					Operation operation = ExecutorBase.registry.e (op);
 					AttributeBag callInput = WVM.T ();
 					global::rqo240H.TextHelper.ai (item, callInput, false);
 					llM body = e;
@@ -473,7 +473,7 @@ namespace rqo240H {
 
 		/// <summary>Runs an operation with its input and gives the rows it writes. An operation that pages the rows of a query
 		/// marks them with rows@next: it runs again from there (a new instance, the same query id) until a page has none.</summary>
-		internal List<AttributeBag> Call (MM operation, AttributeBag input, jlF fy, string queryid = null) {
+		internal List<AttributeBag> Call (Operation operation, AttributeBag input, jlF fy, string queryid = null) {
 			OperationContext context = new OperationContext (input);
 			context.SetObject ("connection", providerConnection);
 			context.SetObject ("statement", fy.w ());
@@ -494,7 +494,7 @@ namespace rqo240H {
 			SelectStatement statement = fy.w ().e ();
 			if (string.IsNullOrEmpty (next) || fy.G () != 1 || statement is InsertStatement || statement is UpdateStatement || statement is DeleteStatement) return rows;
 			input.Set ("rows@next", next);
-			rows.AddRange (Call ((MM) Activator.CreateInstance (operation.GetType (), true), input, fy, (string) context.GetObject ("queryid")));
+			rows.AddRange (Call ((Operation) Activator.CreateInstance (operation.GetType (), true), input, fy, (string) context.GetObject ("queryid")));
 			return rows;
 		}
 	}

@@ -8,7 +8,7 @@ namespace rqo240H
 	/// from its siblings GlG (search of deleted entities) and lPh (count): the SearchExecutorBase query (with the linked transactions
 	/// when includelinkedtxns is true), one row a returned record (SearchExecutorBase.tv), the further pages of the iterator (lSy.cN).
 	/// </summary>
-	internal class SearchEntities : SearchExecutorBase, MM
+	internal class SearchEntities : SearchExecutorBase, Operation
 	{
 		public void Run(OperationContext context)
 		{

@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H {
 		/// Stored procedure that adds sales receipts.
-		internal class SalesReceiptAdd : SalesReceiptExecutorBase, MM {
+		internal class SalesReceiptAdd : SalesReceiptExecutorBase, Operation {
 			/// Adds a Sales Receipt to the QuickBooks Application
 			/// <param name="Arguments"> Parameters for the stored procedure.</param>
 			public void Run(OperationContext Arguments) {

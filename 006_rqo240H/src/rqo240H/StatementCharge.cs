@@ -340,7 +340,7 @@ namespace rqo240H {
 
 
 	/// <summary>Stored procedure that adds statement charges.</summary>
-	internal class StatementChargeAdd : StatementChargeExecutorBase, MM {
+	internal class StatementChargeAdd : StatementChargeExecutorBase, Operation {
 		/// Adds a Statement Charge (Charge) to the QuickBooks Application
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>
 		public void Run(OperationContext Arguments) {

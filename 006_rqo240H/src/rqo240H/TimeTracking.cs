@@ -285,7 +285,7 @@ namespace rqo240H {
 	}
 
 	/// Stored procedure that adds time tracking entries.
-	internal class TimeTrackingAdd : TimeTrackingExecutorBase, MM {
+	internal class TimeTrackingAdd : TimeTrackingExecutorBase, Operation {
 		#region Public member functions
 
 		/// <param name="Arguments"> Parameters for the stored procedure.</param>

@@ -2,7 +2,7 @@ namespace rqo240H {
   /// <summary>Makes the attribute bags (operation inputs and rows).</summary>
   internal static class WVM {
     public static AttributeBag T() {
-      return new luS();
+      return new ReceivedRow();
     }
   }
 }

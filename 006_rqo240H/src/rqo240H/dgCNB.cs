@@ -264,7 +264,7 @@ namespace rqo240H {
 	/// <summary>
 	///   Connection Class
 	/// </summary>
-	internal class GoG : Gol, lSc {
+	internal class GoG : Gol, ComponentWrapper {
 
 		public GoG() {
 		}

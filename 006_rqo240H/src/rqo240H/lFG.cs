@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H {
-    internal class lFG : CreditMemoExecutorBase, MM {
+    internal class lFG : CreditMemoExecutorBase, Operation {
         public void Run(OperationContext context) {
             lMe creditMemo = new lMe(context);
             try {

@@ -12,7 +12,7 @@ namespace rqo240H
   /// <summary>
   /// Add operation for price levels.
   /// </summary>
-  internal class lFP : PriceLevelExecutorBase, MM
+  internal class lFP : PriceLevelExecutorBase, Operation
   {
 
     // Methods

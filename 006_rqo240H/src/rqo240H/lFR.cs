@@ -3,7 +3,7 @@ using System.Data;
 using rqo240H;
 namespace rqo240H
 {
-    class lFR : EmployeeExecutorBase, MM
+    class lFR : EmployeeExecutorBase, Operation
     {
         #region MM Members
         /// <summary>

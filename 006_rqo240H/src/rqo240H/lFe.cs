@@ -5,7 +5,7 @@ using rqo240H;
 
 namespace rqo240H
 {
-	internal class lFe : InvoiceExecutorBase, MM
+	internal class lFe : InvoiceExecutorBase, Operation
 	{
 		
 		public void Run(OperationContext request)

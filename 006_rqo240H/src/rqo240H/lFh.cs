@@ -4,7 +4,7 @@ namespace rqo240H {
   using System.Data.Odbc;
   using System.Resources;
   using System.Web;
-  internal class lFh : EstimateExecutorBase, MM
+  internal class lFh : EstimateExecutorBase, Operation
   {
     /// <summary>
     /// Handles the data event of the addestimate command.

@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H {
-	internal class lFj : CreditCardCreditExecutorBase, MM {
+	internal class lFj : CreditCardCreditExecutorBase, Operation {
 		public void Run(OperationContext context) {
 			lMy request = new lMy(context);
 			try {

@@ -1,6 +1,6 @@
 using System;
 namespace rqo240H {
-	internal class lFo : CreditCardChargeExecutorBase, MM {
+	internal class lFo : CreditCardChargeExecutorBase, Operation {
 		public void Run(OperationContext context) {
 			lMj request = new lMj(context);
 			try {

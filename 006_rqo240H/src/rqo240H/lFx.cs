@@ -9,7 +9,7 @@ namespace rqo240H
   /// Handler for addinventoryadjustment. Hg() returns 0, so inherited line handling builds new
   /// lines.
   /// </summary>
-  internal class lFx: InventoryAdjustmentExecutorBase ,MM
+  internal class lFx: InventoryAdjustmentExecutorBase ,Operation
     {
 
         /// <summary>

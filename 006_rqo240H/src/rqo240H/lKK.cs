@@ -3,7 +3,7 @@ namespace rqo240H {
     /// <summary>
     /// A wrapper bound to a request.
     /// </summary>
-    internal class lKK : lKM, lSc {
+    internal class lKK : lKM, ComponentWrapper {
         public lKK() {
         }
         /// <summary>

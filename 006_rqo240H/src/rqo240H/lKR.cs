@@ -1,7 +1,7 @@
 using System;
 using System.Data.Common;
 namespace rqo240H {
-    internal class lKR : ItemReceiptExecutorBase, MM {
+    internal class lKR : ItemReceiptExecutorBase, Operation {
         /// <summary>
         /// Entry point. Any exception escaping the delete is wrapped in iG, so callers only ever
         /// see that one type.

@@ -897,7 +897,7 @@ namespace rqo240H
         }
     }
 
-    internal class lPo : lKZ, lSc
+    internal class lPo : lKZ, ComponentWrapper
     {
         public lPo() : base()
         {

@@ -1,7 +1,7 @@
 using System;
 using System.Data.Common;
 namespace rqo240H {
-    internal class lKn : SalesOrderExecutorBase, MM {
+    internal class lKn : SalesOrderExecutorBase, Operation {
         /// <summary>
         /// Entry point. Any exception escaping the delete is wrapped in iG, so callers only ever
         /// see that one type.

@@ -5,7 +5,7 @@ using System.Runtime;
 
 namespace rqo240H
 {
-  internal class lMR:lMi,lSc
+  internal class lMR:lMi,ComponentWrapper
   {
 		public lMR(OperationContext settings)
 		{

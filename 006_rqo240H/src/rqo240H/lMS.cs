@@ -6,7 +6,7 @@ namespace rqo240H {
 	/// ComponentException from the entity becomes ComponentWrapperException; ce sets the ID, b/ll the billing/shipping address (qbXML fragments), PO is the
 	/// parent's full name (set for a job), lD/lb get a customer by ID/full name; Add, Update and Delete send.
 	/// </summary>
-	internal class lMS : lMD, lSc, IDisposable {
+	internal class lMS : lMD, ComponentWrapper, IDisposable {
 
 		private GMV client = null;
 

@@ -8,7 +8,7 @@ namespace rqo240H {
 	/// address (qbXML fragments), e(true) asks for the lines, wm counts the linked transactions; other fields go through Sk
 	/// ("Name=value"), lines through ItemLines (ww counts them); Add, Get, Update, Delete send.
 	/// </summary>
-	internal class lMe : lSc, IDisposable {
+	internal class lMe : ComponentWrapper, IDisposable {
 
 		private GMl client = null;
 

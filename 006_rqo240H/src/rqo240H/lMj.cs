@@ -8,7 +8,7 @@ namespace rqo240H {
 	/// ExpenseLines; x/K count the item and expense lines; Add, Get, Update, Delete send. lMy is the same wrapper over
 	/// CreditCardCredit.
 	/// </summary>
-	internal class lMj : lSc, IDisposable {
+	internal class lMj : ComponentWrapper, IDisposable {
 
 		private GqD client = null;
 

@@ -5,7 +5,7 @@ using System.Runtime;
 
 namespace rqo240H
 {
-  internal class lMu:lMG,lSc
+  internal class lMu:lMG,ComponentWrapper
   {
 		/// <summary>
 		/// The base lMG() constructor runs first, so the component exists before lSy.cU applies the

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    internal class lPB : BillExecutorBase, MM
+    internal class lPB : BillExecutorBase, Operation
     {
         public void Run(OperationContext request)
         {

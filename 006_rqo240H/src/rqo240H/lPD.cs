@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPD : DepositExecutorBase, MM
+	internal class lPD : DepositExecutorBase, Operation
 	{
 		public void Run(OperationContext context)
 		{

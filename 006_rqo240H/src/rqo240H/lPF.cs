@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPF : InventoryAdjustmentExecutorBase, MM
+	internal class lPF : InventoryAdjustmentExecutorBase, Operation
 	{
 		public void Run(OperationContext context)
 		{

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    internal class lPG : ObjectExecutorBase, MM
+    internal class lPG : ObjectExecutorBase, Operation
     {
         public void Run(OperationContext request)
         {

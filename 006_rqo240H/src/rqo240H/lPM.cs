@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-internal class lPM: ItemExecutorBase, MM
+internal class lPM: ItemExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>

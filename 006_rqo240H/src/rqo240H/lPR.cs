@@ -2,7 +2,7 @@ namespace rqo240H
 {
 	using System;
 
-	internal class lPR : lSy, MM
+	internal class lPR : lSy, Operation
 	{
 		public void Run(OperationContext context)
 		{

@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPS : EstimateExecutorBase, MM
+	internal class lPS : EstimateExecutorBase, Operation
 	{
 		public void Run(OperationContext context)
 		{

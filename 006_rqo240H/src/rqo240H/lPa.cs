@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPa : EmployeeExecutorBase, MM
+	internal class lPa : EmployeeExecutorBase, Operation
 	{
 		public void Run(OperationContext context)
 		{

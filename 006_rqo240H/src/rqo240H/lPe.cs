@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPe : CustomerExecutorBase, MM
+	internal class lPe : CustomerExecutorBase, Operation
 	{
 		public void Run(OperationContext context)
 		{

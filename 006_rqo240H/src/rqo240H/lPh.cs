@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPh : SearchExecutorBase, MM
+	internal class lPh : SearchExecutorBase, Operation
 	{
 		public void Run(OperationContext context)
 		{

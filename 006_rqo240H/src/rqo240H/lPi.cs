@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    internal class lPi : CheckExecutorBase, MM
+    internal class lPi : CheckExecutorBase, Operation
     {
         public void Run(OperationContext request)
         {

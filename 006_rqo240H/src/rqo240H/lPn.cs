@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPn : CreditMemoExecutorBase, MM
+	internal class lPn : CreditMemoExecutorBase, Operation
 	{
 		public void Run(OperationContext context)
 		{

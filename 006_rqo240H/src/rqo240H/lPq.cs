@@ -4,7 +4,7 @@ namespace rqo240H
 	using System.Globalization;
 	using System.Xml.XPath;
 
-	internal class lPq : InvoiceExecutorBase, MM
+	internal class lPq : InvoiceExecutorBase, Operation
 	{
 		public void Run(OperationContext context)
 		{

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-    internal class lPu : AccountExecutorBase, MM
+    internal class lPu : AccountExecutorBase, Operation
     {
         public void Run(OperationContext request)
         {

@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPx : CreditCardCreditExecutorBase, MM
+	internal class lPx : CreditCardCreditExecutorBase, Operation
 	{
 		public void Run(OperationContext context)
 		{

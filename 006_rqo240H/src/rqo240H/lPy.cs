@@ -3,7 +3,7 @@ namespace rqo240H
 	using System;
 	using System.Xml.XPath;
 
-	internal class lPy : CreditCardChargeExecutorBase, MM
+	internal class lPy : CreditCardChargeExecutorBase, Operation
 	{
 		public void Run(OperationContext context)
 		{

@@ -2,7 +2,7 @@ using System;
 
 
 namespace rqo240H {
-	class lSS : BillExecutorBase, MM {
+	class lSS : BillExecutorBase, Operation {
 
 		public void Run(OperationContext idTable) {
 

@@ -4,9 +4,9 @@ namespace rqo240H {
 	/// <summary>
 	/// The Account wrapper (entity QbAccount) bound to an operation context, in the form of the other wrappers: ComponentException
 	/// from the entity becomes ComponentWrapperException. Getters and setters of the account's fields, add (p), update (u), delete (e), get by
-	/// ID (b) or full name (r), and the lSc members.
+	/// ID (b) or full name (r), and the ComponentWrapper members.
 	/// </summary>
-	internal class lSh : lSi, lSc, IDisposable {
+	internal class lSh : lSi, ComponentWrapper, IDisposable {
 
 		private QbAccount client = null;
 

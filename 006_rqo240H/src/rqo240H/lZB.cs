@@ -6,7 +6,7 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE CONSUMER OF THE CONNECTOR
 /// </summary>
-internal class lZB: SalesOrderExecutorBase, MM
+internal class lZB: SalesOrderExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>

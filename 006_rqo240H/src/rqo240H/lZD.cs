@@ -5,7 +5,7 @@ namespace rqo240H {
 	/// The Item wrapper (entity QbItem) bound to an operation context, in the form of lMS: ComponentException from the entity becomes
 	/// ComponentWrapperException; y sets a new name, u is the number of group lines; GetById/GetByName get an item, Update and Delete send.
 	/// </summary>
-	internal class lZD : lMD, lSc, IDisposable {
+	internal class lZD : lMD, ComponentWrapper, IDisposable {
 
 		private QbItem client = null;
 

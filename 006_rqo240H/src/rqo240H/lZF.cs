@@ -1,6 +1,6 @@
 namespace rqo240H
 {
-    internal class lZF : lZS, lSc
+    internal class lZF : lZS, ComponentWrapper
     {
         public lZF()
         {

@@ -1,6 +1,6 @@
 namespace rqo240H
 {
-    internal class lZK : lZM, lSc
+    internal class lZK : lZM, ComponentWrapper
     {
         public lZK()
         {

@@ -6,7 +6,7 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE CONSUMER OF THE CONNECTOR
 /// </summary>
-internal class lZT: SalesReceiptExecutorBase, MM
+internal class lZT: SalesReceiptExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>

@@ -6,7 +6,7 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE CONSUMER OF THE CONNECTOR
 /// </summary>
-internal class lZW: JournalEntryExecutorBase, MM
+internal class lZW: JournalEntryExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>

@@ -6,7 +6,7 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE PROVIDER OF THE CONNECTOR
 /// </summary>
-internal class lZj: PriceLevelExecutorBase, MM
+internal class lZj: PriceLevelExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>

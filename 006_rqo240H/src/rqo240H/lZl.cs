@@ -6,7 +6,7 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE PROVIDER OF THE CONNECTOR
 /// </summary>
-internal class lZl: PurchaseOrderExecutorBase, MM
+internal class lZl: PurchaseOrderExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>

@@ -6,7 +6,7 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE CONSUMER OF THE CONNECTOR
 /// </summary>
-internal class lZo: ItemReceiptExecutorBase, MM
+internal class lZo: ItemReceiptExecutorBase, Operation
 {
    #region " mU() "
    /// <summary>

@@ -6,7 +6,7 @@ namespace rqo240H
 /// HANDLES ALL BUSINESS OBJECT FUNCTIONS 
 /// EXPECTED BY THE CONSUMER OF THE CONNECTOR
 /// </summary>
-internal class lZu: ReceivePaymentExecutorBase, MM
+internal class lZu: ReceivePaymentExecutorBase, Operation
 {
    #region " mj() "
    /// <summary>

@@ -3,7 +3,7 @@ using System.IO;
 
 namespace rqo240H
 {
-    internal class laF : ExecutorBase, MM, Wol
+    internal class laF : ExecutorBase, Operation, RowReceiver
     {
         /// <summary>
         /// Always returns an empty string.
@@ -863,7 +863,7 @@ namespace rqo240H
         /// Collects each message returned by the report run. The header scan reads them in arrival
         /// order, so title rows must arrive first.
         /// </summary>
-        public void aU(AttributeBag v1)
+        public void ReceiveRow(AttributeBag v1)
         {
           base.q.Add(v1);
         }

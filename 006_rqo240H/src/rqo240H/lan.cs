@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace rqo240H
 {
-  internal class lan : ExecutorBase, MM, Wol
+  internal class lan : ExecutorBase, Operation, RowReceiver
   {
     public virtual void Run(OperationContext c)
     {
@@ -282,7 +282,7 @@ namespace rqo240H
                 string id = "";
                 if (base.q.h() < rowCount && rowIndex <= base.q.h())
                 {
-                    id = ((lGG)base.q.p(rowIndex - 1)).y("id");
+                    id = ((ResultRecord)base.q.p(rowIndex - 1)).y("id");
                 }
                 AttributeBag result = base.o.NewInput();
                 result.cU(true);
@@ -342,7 +342,7 @@ namespace rqo240H
         string arg_21_0 = "";
         return arg_21_0;
     }
-    public void aU(AttributeBag c)
+    public void ReceiveRow(AttributeBag c)
     {
         if (this.collectingRawResponse)
         {
@@ -354,7 +354,7 @@ namespace rqo240H
             this.batchRequests.Add(c.Get("QBBatchRequestAggregate"));
             return;
         }
-        lGG result = ((luS)c).V();
+        ResultRecord result = ((ReceivedRow)c).V();
         base.q.Add(result);
     }
     private void SendBatch()

@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// recorded to, or replayed from, the stubbing file (lSy.oo, GoW).
 	/// </summary>
 	internal static class lay {
-		public static void Ij(lSc client, OperationContext item, string ticket) {
+		public static void Ij(ComponentWrapper client, OperationContext item, string ticket) {
 			lSy.oo(client, ticket, item);
 		}
 

@@ -6,7 +6,7 @@ namespace rqo240H
 	 /// <summary>
 	 ///  Helper class for table RQO240H.QBItemReceiptAdd. 
 	 /// </summary>
-	internal class lFF : ItemReceiptExecutorBase, MM
+	internal class lFF : ItemReceiptExecutorBase, Operation
 	{
 		#region QBObjectSchemaHelpers impl
 		public void Run(OperationContext c) 

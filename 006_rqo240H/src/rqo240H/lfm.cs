@@ -6,7 +6,7 @@ namespace rqo240H
 	 /// <summary>
 	 ///  Helper class for JournalEntryAdd. 
 	 /// </summary>
-	internal class lFM : JournalEntryExecutorBase, MM
+	internal class lFM : JournalEntryExecutorBase, Operation
 	{
 		#region QBObjectSchemaHelpers impl
 		public void Run(OperationContext c) 

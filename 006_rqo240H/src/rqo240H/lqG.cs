@@ -2,7 +2,7 @@ using rqo240H;
 using System;
 namespace rqo240H
 {
-	internal class lqG : SalesOrderExecutorBase, MM
+	internal class lqG : SalesOrderExecutorBase, Operation
 	{
 		public void Run(OperationContext request)
 		{

@@ -7,7 +7,7 @@ namespace rqo240H {
 	/// accounts, payee, memo, reference number, date, to-be-printed), the applied-to lines by index (Gqc), and the
 	/// add (gj), delete (gx), update (go) and get by ID (pv).
 	/// </summary>
-	internal class lqZ : lqK, lSc, IDisposable {
+	internal class lqZ : lqK, ComponentWrapper, IDisposable {
 
 		private Gqe client = null;
 

@@ -448,7 +448,7 @@ namespace rqo240H
 			
         }      
 
-        internal class lqD : lqe, lSc
+        internal class lqD : lqe, ComponentWrapper
         {
             public lqD() : base() {}
 

@@ -6,7 +6,7 @@ namespace rqo240H {
 	/// Handler for adding a received payment. It builds the payment, sends it, then applies custom
 	/// fields and returns the results.
 	/// </summary>
-	internal class lqj : ReceivePaymentExecutorBase, MM {
+	internal class lqj : ReceivePaymentExecutorBase, Operation {
 		// Add
         public void Run(OperationContext c) {
             // Create a new ReceivePayment request.

@@ -6,7 +6,7 @@ namespace rqo240H {
 	/// Handler for adding a purchase order. The vendor is looked up first so the order can carry
 	/// the vendor reference returned by that query.
 	/// </summary>
-	internal class lqo : PurchaseOrderExecutorBase, MM {
+	internal class lqo : PurchaseOrderExecutorBase, Operation {
 		// Add
         public void Run(OperationContext c) {
             // Create a new PurchaseOrder request

@@ -6,7 +6,7 @@ namespace rqo240H
         /// This type turns input rows into a vendor-credit add request. It can write the request
         /// out, add it to a batch aggregate, or send it.
         /// </summary>
-        internal class lqx : VendorCreditExecutorBase, MM
+        internal class lqx : VendorCreditExecutorBase, Operation
         {
 			public void Run(OperationContext c)
 			{

@@ -2,7 +2,7 @@ using System;
 using rqo240H;
 
 namespace EvdeFen.ODBCU {
-  class ItemAdd : AbstractExecute, MM {
+  class ItemAdd : AbstractExecute, Operation {
     public void Run(OperationContext Row){
       lZD qbWriter = new lZD(Row);
       try {

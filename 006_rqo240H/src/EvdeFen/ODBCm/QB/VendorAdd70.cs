@@ -5,7 +5,7 @@ namespace EvdeFen.ODBCm.QB
     using EvdeFen.ODBCm.QB;
     using rqo240H;
 
-    internal class VendorAdd70 : VendorDefs, MM
+    internal class VendorAdd70 : VendorDefs, Operation
     {
         public void Run( OperationContext w )
         {

@@ -2,7 +2,7 @@ namespace rqo240H {
   /// <summary>
   /// Receives the rows of an operation run through OperationContext.jc, one call a row.
   /// </summary>
-  internal interface Wol {
-    void aU(AttributeBag row);
+  internal interface RowReceiver {
+    void ReceiveRow(AttributeBag row);
   }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace rqo240H {
 	/// <summary>A result record: its values by name (y); all holds each value of a name that holds several (a line's).</summary>
-	internal class lGG {
+	internal class ResultRecord {
 		internal List<KeyValuePair<string, string>> values = new List<KeyValuePair<string, string>> ();
 		internal AttributeBag all = new AttributeBag ();
 		public string y (string name) {
@@ -12,10 +12,10 @@ namespace rqo240H {
 		}
 	}
 
-	/// <summary>A row an operation writes, as another operation's Wol gets it: V() gives its values as a record.</summary>
-	internal class luS : AttributeBag {
-		public lGG V () {
-			lGG record = new lGG ();
+	/// <summary>A row an operation writes, as another operation's RowReceiver gets it: V() gives its values as a record.</summary>
+	internal class ReceivedRow : AttributeBag {
+		public ResultRecord V () {
+			ResultRecord record = new ResultRecord ();
 			foreach (string name in Sv ()) record.values.Add (new KeyValuePair<string, string> (name, Get (name)));
 			record.all = this;
 			return record;

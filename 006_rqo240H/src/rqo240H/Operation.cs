@@ -3,7 +3,7 @@ namespace rqo240H {
   /// One operation (stored procedure): mU runs it against the context, reading its inputs and
   /// writing its rows there; mj gives its display text.
   /// </summary>
-  internal interface MM {
+  internal interface Operation {
     void Run(OperationContext c);
     string mj();
   }

@@ -5,7 +5,7 @@ namespace rqo240H
 	/// response text (Hq, HX), a response to load instead of sending (SB), the send mode (Sd), the
 	/// connection string (SP) and the connection to share (Sv).
 	/// </summary>
-	internal interface lSc
+	internal interface ComponentWrapper
 	{
 		string Sk(string config);
 

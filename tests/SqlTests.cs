@@ -248,8 +248,8 @@ namespace Tests
 			Assert.Equal("A,B", balance.Types());
 			SqlRequestBuilder entity = Where("SELECT * FROM Invoices WHERE Entity LIKE 'Acme:%' AND ItemId = '8' AND NOT Name = 'x'");
 			Assert.Equal("Acme", entity.y());
-			Assert.Equal("NameWithChildren", entity.bH());
-			Assert.Equal("ID", entity.bj());
+			Assert.Equal("NameWithChildren", entity.EntityFilterType());
+			Assert.Equal("ID", entity.ItemFilterType());
 			Assert.Null(entity.r());
 			Assert.Equal("CountOnly", Where("SELECT COUNT(*) FROM Invoices").CountModeName());
 			Assert.Equal("InlineCount", Where("SELECT Name, COUNT(*) FROM Invoices").CountModeName());

@@ -37,7 +37,7 @@ namespace rqo220j
 			Wii<string> countColumns = new Wii<string>();
 			string includeRetElements = query.V();
 			string id = query.b();
-			i = query.bi();
+			i = query.ChildTableList();
 			if (!TextHelper.IsEmpty(driverConnection.GetSetting("PageSize")))
 			{
 				int pageSize = TextHelper.ToInt(driverConnection.GetSetting("PageSize"), 0);
@@ -236,9 +236,9 @@ namespace rqo220j
 			{
 				operationInput.Remove("entity");
 			}
-			if (!TextHelper.IsEmpty(query.bH()))
+			if (!TextHelper.IsEmpty(query.EntityFilterType()))
 			{
-				operationInput.Set("entitytype", query.bH());
+				operationInput.Set("entitytype", query.EntityFilterType());
 			}
 			if (!TextHelper.IsEmpty(query.z()))
 			{
@@ -248,9 +248,9 @@ namespace rqo220j
 			{
 				operationInput.Remove("item");
 			}
-			if (!TextHelper.IsEmpty(query.bj()))
+			if (!TextHelper.IsEmpty(query.ItemFilterType()))
 			{
-				operationInput.Set("itemtype", query.bj());
+				operationInput.Set("itemtype", query.ItemFilterType());
 			}
 			if (!TextHelper.IsEmpty(query.AccountValue()))
 			{
@@ -260,9 +260,9 @@ namespace rqo220j
 			{
 				operationInput.Remove("account");
 			}
-			if (!TextHelper.IsEmpty(query.bp()))
+			if (!TextHelper.IsEmpty(query.AccountFilterType()))
 			{
-				operationInput.Set("accounttype", query.bp());
+				operationInput.Set("accounttype", query.AccountFilterType());
 			}
 			if (!TextHelper.IsEmpty(query.ClassValue()))
 			{
@@ -276,17 +276,17 @@ namespace rqo220j
 			{
 				operationInput.Set("classtype", query.ClassFilterType());
 			}
-			if (!TextHelper.IsEmpty(query.bs()))
+			if (!TextHelper.IsEmpty(query.DeletedTypes()))
 			{
-				operationInput.Set("deltype", query.bs());
+				operationInput.Set("deltype", query.DeletedTypes());
 			}
 			if (!TextHelper.IsEmpty(query.Types()))
 			{
 				operationInput.Set("txntype", query.Types());
 			}
-			if (!TextHelper.IsEmpty(query.bg()))
+			if (!TextHelper.IsEmpty(query.DetailLevel()))
 			{
-				operationInput.Set("detaillevel", query.bg());
+				operationInput.Set("detaillevel", query.DetailLevel());
 			}
 			if (!TextHelper.IsEmpty(query.PostingStatus()))
 			{

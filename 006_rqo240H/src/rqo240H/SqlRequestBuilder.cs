@@ -168,17 +168,17 @@ namespace rqo240H {
 			return result;
 		}
 
-		public string bH() {
+		public string EntityFilterType() {
 			string result = entityFilterType;
 			return result;
 		}
 
-		public string bp() {
+		public string AccountFilterType() {
 			string result = accountFilterType;
 			return result;
 		}
 
-		public string bj() {
+		public string ItemFilterType() {
 			string result = itemFilterType;
 			return result;
 		}
@@ -188,7 +188,7 @@ namespace rqo240H {
 			return result;
 		}
 
-		public string bs() {
+		public string DeletedTypes() {
 			string result = deletedTypes.ToString();
 			return result;
 		}
@@ -208,7 +208,7 @@ namespace rqo240H {
 			return result;
 		}
 
-		public string bg() {
+		public string DetailLevel() {
 			string result = detailLevel;
 			return result;
 		}
@@ -235,7 +235,7 @@ namespace rqo240H {
 			return result;
 		}
 
-		public lTF bi() {
+		public lTF ChildTableList() {
 			lTF result = childTableList;
 			return result;
 		}

@@ -243,7 +243,7 @@ namespace rqo240H
             this.V(input, "ADD");
             input.Set("includeretelements", builder.V());
         }
-        this.i = builder.bi();
+        this.i = builder.ChildTableList();
         if (isBulk && TextHelper.uE(input.Get("SupportsBatch"), false))
         {
             isBulk = false;

@@ -11,32 +11,32 @@ namespace Tests
 		[Fact]
 		public void ParsesEachStatementKind()
 		{
-			SelectStatement select = ParsedStatement.b("SELECT c.Name, COUNT(*) FROM [Customers] AS c WHERE c.ID = 'A1' AND Balance >= 10 ORDER BY Name LIMIT 5").e();
-			Assert.Equal("Customers", select.b());
-			Assert.IsType<ColumnReference>(select.Columns().s(0));
-			Assert.IsType<FunctionCall>(select.Columns().s(1));
+			SelectStatement select = ParsedStatement.Parse("SELECT c.Name, COUNT(*) FROM [Customers] AS c WHERE c.ID = 'A1' AND Balance >= 10 ORDER BY Name LIMIT 5").Statement();
+			Assert.Equal("Customers", select.TableName());
+			Assert.IsType<ColumnReference>(select.Columns().ItemAt(0));
+			Assert.IsType<FunctionCall>(select.Columns().ItemAt(1));
 			Assert.Equal(5, select.limit);
-			LogicalExpression and = Assert.IsType<LogicalExpression>(select.@do());
-			Assert.Equal(LogicalOperator.AND, and.N());
-			Assert.Equal(ComparisonOperator.GREATER_THAN_OR_EQUAL_TO, ((ComparisonExpression)and.V()).h());
+			LogicalExpression and = Assert.IsType<LogicalExpression>(select.Where());
+			Assert.Equal(LogicalOperator.AND, and.Operator());
+			Assert.Equal(ComparisonOperator.GREATER_THAN_OR_EQUAL_TO, ((ComparisonExpression)and.Right()).Operator());
 
-			ParsedStatement insert = ParsedStatement.b("INSERT INTO Customers (Name, Phone) VALUES (?, 'it''s')");
+			ParsedStatement insert = ParsedStatement.Parse("INSERT INTO Customers (Name, Phone) VALUES (?, 'it''s')");
 			Assert.NotNull(insert.AsInsert());
-			Assert.Equal(1, insert.J());
-			insert.L(0, "Acme");
+			Assert.Equal(1, insert.ParameterCount());
+			insert.BindParameter(0, "Acme");
 			Assert.Equal("Acme", qB.eF(insert.AsInsert().Columns(), "name"));
 			Assert.Equal("it's", qB.eF(insert.AsInsert().Columns(), "Phone"));
 
-			UpdateStatement update = Assert.IsType<UpdateStatement>(ParsedStatement.b("UPDATE Customers SET Phone = NULL WHERE ID = '5'").e());
+			UpdateStatement update = Assert.IsType<UpdateStatement>(ParsedStatement.Parse("UPDATE Customers SET Phone = NULL WHERE ID = '5'").Statement());
 			Assert.Equal("Phone", qB.E(update));
-			Assert.IsType<DeleteStatement>(ParsedStatement.b("DELETE FROM Customers WHERE ID IN ('1', '2')").e());
+			Assert.IsType<DeleteStatement>(ParsedStatement.Parse("DELETE FROM Customers WHERE ID IN ('1', '2')").Statement());
 
-			ParsedStatement call = ParsedStatement.b("{CALL CreateReportSchema(@ReportName = 'GL', @ReportType = 'GeneralLedger')}");
-			Assert.True(call.y());
-			Assert.Equal("GeneralLedger", qB.eF(call.e().Columns(), "ReportType"));
+			ParsedStatement call = ParsedStatement.Parse("{CALL CreateReportSchema(@ReportName = 'GL', @ReportType = 'GeneralLedger')}");
+			Assert.True(call.IsProcedureCall());
+			Assert.Equal("GeneralLedger", qB.eF(call.Statement().Columns(), "ReportType"));
 
-			InsertStatement copy = ParsedStatement.b("INSERT INTO Customers (Name) SELECT Name FROM Vendors").AsInsert();
-			Assert.Equal("SELECT Name FROM Vendors", copy.p().Table().M());
+			InsertStatement copy = ParsedStatement.Parse("INSERT INTO Customers (Name) SELECT Name FROM Vendors").AsInsert();
+			Assert.Equal("SELECT Name FROM Vendors", copy.Source().Table().Name());
 		}
 
 		[Theory]
@@ -46,7 +46,7 @@ namespace Tests
 		[InlineData("MERGE Customers")]
 		public void RejectsMalformedStatements(string sql)
 		{
-			Assert.Throws<FormatException>(() => ParsedStatement.b(sql));
+			Assert.Throws<FormatException>(() => ParsedStatement.Parse(sql));
 		}
 
 		private static ScriptProvider Provider()
@@ -102,7 +102,7 @@ namespace Tests
 					"<api:script xmlns:api=\"http://apiscript.com/ns?v1\"><api:info title=\"Echo\"><input name=\"Text\"/><output name=\"Result\"/></api:info>" +
 					"<api:set attr=\"Result\" value=\"[Text]\"/><api:push/></api:script>");
 				StatementCommand call = new StatementCommand("{CALL Echo(?)}");
-				call.YY().w().L(0, "hi");
+				call.YY().w().BindParameter(0, "hi");
 				StatementResult echo = provider.Execute(call, new ParameterValues(), 0);
 				Assert.Equal("Result", echo.Columns.Single().Name);
 				Assert.Equal("hi", echo.Rows.Single()[0]);
@@ -150,7 +150,7 @@ namespace Tests
 				ScriptProvider provider = new ScriptProvider(connection, null);
 				Func<string, StatementResult> run = sql => provider.Execute(new StatementCommand(sql), new ParameterValues(), 0);
 				StatementCommand insert = new StatementCommand("INSERT INTO Customers (Name, Phone) VALUES (?, '555')");
-				insert.YY().w().L(0, "Acme");
+				insert.YY().w().BindParameter(0, "Acme");
 				Assert.Equal(1, provider.Execute(insert, new ParameterValues(), 0).AffectedRows);
 				Assert.Equal(1, run("INSERT INTO Customers (Name, Phone, BillingCity) VALUES ('Bolt', '1', 'Oslo')").AffectedRows);
 				Assert.Equal("2", run("SELECT COUNT(*) FROM Customers").Rows.Single()[0]);
@@ -160,7 +160,7 @@ namespace Tests
 				string[] ids = all.Rows.Select(r => (string)r[0]).ToArray();
 				Assert.Equal("1", run("SELECT Phone FROM Customers WHERE Name = 'Bolt'").Rows.Single()[0]);
 				StatementCommand select = new StatementCommand("SELECT Name, Phone FROM Customers WHERE ID = ?");
-				select.YY().w().L(0, ids[0]);
+				select.YY().w().BindParameter(0, ids[0]);
 				Assert.Equal(new object[] { "Acme", "555" }, provider.Execute(select, new ParameterValues(), 0).Rows.Single());
 				Assert.Equal(1, run("UPDATE Customers SET Phone = '999' WHERE ID = '" + ids[0] + "'").AffectedRows);
 				Assert.Equal("999", run("SELECT Phone FROM Customers WHERE ID = '" + ids[0] + "'").Rows.Single()[0]);
@@ -218,7 +218,7 @@ namespace Tests
 		{
 			SqlRequestBuilder builder = new SqlRequestBuilder();
 			builder.F("Invoice");
-			builder.V(ParsedStatement.b(sql).e(), new AttributeBag());
+			builder.V(ParsedStatement.Parse(sql).Statement(), new AttributeBag());
 			return builder;
 		}
 

@@ -26,26 +26,26 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    Wii<AttributeBag> columns = context.E;
    if (TextHelper.EqualsIgnoreCase(name, QueryXmlName)) {
    lVn filters = new lVn();
-   if (context.M != null && context.M.e() != null && context.M.e().@do() != null) {
-   AppendFilter(context.M.e().@do(), filters, context.k, columns, "");
+   if (context.M != null && context.M.Statement() != null && context.M.Statement().Where() != null) {
+   AppendFilter(context.M.Statement().Where(), filters, context.k, columns, "");
    }
    lVn request = new lVn();
    request.cP(filters.ToString());
-   if (context.M != null && context.M.e() != null && context.M.e().Columns() != null) {
-   SqlList<ColumnItem> selected = context.M.e().Columns();
+   if (context.M != null && context.M.Statement() != null && context.M.Statement().Columns() != null) {
+   SqlList<ColumnItem> selected = context.M.Statement().Columns();
    ValueMap<string, int> selectedNames = new ValueMap<string, int>();
-   for (int i = 0; i < selected.u(); i++) {
-   selectedNames.l(selected.s(i).r().ToLower(), i);
+   for (int i = 0; i < selected.Count(); i++) {
+   selectedNames.l(selected.ItemAt(i).Name().ToLower(), i);
    }
    if (!selectedNames.ContainsKey("*")) {
-   foreach (string filterName in context.M.e().FilterColumns()) {
+   foreach (string filterName in context.M.Statement().FilterColumns()) {
    if (!selectedNames.ContainsKey(filterName.ToLower())) {
    selectedNames.l(filterName.ToLower(), selectedNames.h());
    }
    }
    }
    if (selectedNames.h() == 1 && selectedNames.ContainsKey("*")) {
-   if (request.Y("<OwnerID>") < 0 && (!context.M.e().b().ToLower().Equals("pricediscounts") && !context.M.e().b().ToLower().Equals("pricediscountitems"))) {
+   if (request.Y("<OwnerID>") < 0 && (!context.M.Statement().TableName().ToLower().Equals("pricediscounts") && !context.M.Statement().TableName().ToLower().Equals("pricediscountitems"))) {
    request.cP("<OwnerID>0</OwnerID>");
    }
    } else {
@@ -96,25 +96,25 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    if (condition is LogicalExpression) {
    LogicalExpression logical = (LogicalExpression) condition;
    int length = output.l();
-   if (logical.V() is ComparisonExpression) {
-   AppendFilter(logical.M(), output, parameters, columns, ((ColumnItem) ((ComparisonExpression) logical.V()).l()).r());
+   if (logical.Right() is ComparisonExpression) {
+   AppendFilter(logical.Left(), output, parameters, columns, ((ColumnItem) ((ComparisonExpression) logical.Right()).Left()).Name());
    } else {
-   if (((LogicalExpression) logical.V()).M() is ComparisonExpression) {
-   AppendFilter(logical.M(), output, parameters, columns, ((ColumnItem) ((ComparisonExpression) ((LogicalExpression) logical.V()).M()).l()).r());
+   if (((LogicalExpression) logical.Right()).Left() is ComparisonExpression) {
+   AppendFilter(logical.Left(), output, parameters, columns, ((ColumnItem) ((ComparisonExpression) ((LogicalExpression) logical.Right()).Left()).Left()).Name());
    } else {
-   AppendFilter(logical.M(), output, parameters, columns, "");
+   AppendFilter(logical.Left(), output, parameters, columns, "");
    }
    }
    if (length != output.l()) {
-   if (logical.N() == LogicalOperator.AND) {
-   AppendFilter(logical.V(), output, parameters, columns, "");
+   if (logical.Operator() == LogicalOperator.AND) {
+   AppendFilter(logical.Right(), output, parameters, columns, "");
    } else {
    throw new OperationException("QBPOSQueryItemImpl", "Invalid logical operator.  Only the AND operator is supported.");
    }
    }
    } else {
    ComparisonExpression comparison = (ComparisonExpression) condition;
-   string column = ((ColumnItem) comparison.l()).r();
+   string column = ((ColumnItem) comparison.Left()).Name();
    string xPath = "";
    string dataType = "string";
    string filterType = "";
@@ -145,7 +145,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    }
    }
    lVn filter = new lVn();
-   string op = comparison.n();
+   string op = comparison.OperatorText();
    if (filterType.ToLower().Equals("single")) {
    if (!TextHelper.EqualsIgnoreCase(op, "=")) {
    throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for: " + column);
@@ -247,7 +247,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    }
    private static string BuildNumericFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
    string value = ComparisonValues.a(comparison, parameters);
-   string op = comparison.n();
+   string op = comparison.OperatorText();
    string criterion = "<MatchNumericCriterion>";
    if (TextHelper.EqualsIgnoreCase(op, "=")) {
    criterion += "Equal";
@@ -268,7 +268,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    }
    private static string BuildStringFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
    string value = ComparisonValues.a(comparison, parameters);
-   string op = comparison.n();
+   string op = comparison.OperatorText();
    string criterion = "";
    if (TextHelper.EqualsIgnoreCase(op, "LIKE")) {
    bool leadingWildcard = value.StartsWith("%");
@@ -300,7 +300,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    }
    private static string BuildDateTimeFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
    string value = ComparisonValues.a(comparison, parameters);
-   string op = comparison.n();
+   string op = comparison.OperatorText();
    string criterion = "<MatchNumericCriterion>";
    if (TextHelper.EqualsIgnoreCase(op, "=")) {
    criterion += "Equal";

@@ -253,9 +253,9 @@ namespace OdbcRuntime
 			}
 			StatementCommand command = new StatementCommand(text);
 			ParsedStatement statement = command.YY().w();
-			for (int i = 0; i < statement.J() && i < parameters.Length; i++)
+			for (int i = 0; i < statement.ParameterCount() && i < parameters.Length; i++)
 			{
-				statement.L(i, parameters[i]);
+				statement.BindParameter(i, parameters[i]);
 			}
 			StatementResult result = connection.Provider.Execute(command, new ParameterValues(), options);
 			rowCount = result.AffectedRows;

@@ -63,13 +63,13 @@ namespace rqo220j
 				args[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction.";
 				throw CodedErrors.F(errorCode, errorMessage, args);
 			}
-			query.p((UpdateStatement)P.e(), operationInput);
+			query.p((UpdateStatement)P.Statement(), operationInput);
 			string includeRetElements = query.V();
-			if (P.e() is UpdateStatement && ((UpdateStatement)P.e()).F() != null)
+			if (P.Statement() is UpdateStatement && ((UpdateStatement)P.Statement()).Source() != null)
 			{
 				throw CodedErrors.F("500", "Bulk updates are not allowed at this time.");
 			}
-			string[] columns = TextHelper.Mh(qB.E((UpdateStatement)P.e()), true, ",");
+			string[] columns = TextHelper.Mh(qB.E((UpdateStatement)P.Statement()), true, ",");
 			foreach (string column in columns)
 			{
 				operationInput.Set(column, "");

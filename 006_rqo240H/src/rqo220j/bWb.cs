@@ -32,7 +32,7 @@ namespace rqo220j
 		{
 			string methodName = "";
 			SqlRequestBuilder query = this.A(context);
-			query.V(P.e(), operationInput);
+			query.V(P.Statement(), operationInput);
 			string selectMode = query.CountModeName();
 			Wii<string> countColumns = new Wii<string>();
 			string includeRetElements = query.V();
@@ -59,9 +59,9 @@ namespace rqo220j
 				{
 					operationInput.Set("querytype", did);
 				}
-				if (P != null && P.e() != null)
+				if (P != null && P.Statement() != null)
 				{
-					countColumns = qB.F("count", P.e());
+					countColumns = qB.F("count", P.Statement());
 				}
 			}
 			else
@@ -172,9 +172,9 @@ namespace rqo220j
 			}
 			operationInput.Set("PaidStatus", query.PaidStatus());
 			operationInput.Set("ActiveStatus", query.ActiveStatus());
-			if (P.e().limit > 0)
+			if (P.Statement().limit > 0)
 			{
-				operationInput.Set("maxresults", string.Concat(P.e().limit));
+				operationInput.Set("maxresults", string.Concat(P.Statement().limit));
 			}
 			operationInput.Set("includeretelements", includeRetElements);
 			operationInput.Set("customFieldMode", driverConnection.GetSetting("CustomFieldMode"));
@@ -292,7 +292,7 @@ namespace rqo220j
 			{
 				operationInput.Set("postingstatus", query.PostingStatus());
 			}
-			string tableName = P.e().b();
+			string tableName = P.Statement().TableName();
 			if (TextHelper.EqualsIgnoreCase(tableName, "templates"))
 			{
 				operationInput.Remove("isactive");

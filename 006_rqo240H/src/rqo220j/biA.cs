@@ -33,7 +33,7 @@ namespace rqo220j
 		{
 			string text = "";
 			SqlRequestBuilder builder = this.A(b);
-			builder.T((DeleteStatement)P.e());
+			builder.T((DeleteStatement)P.Statement());
 			string text2 = builder.b();
 			bool flag = TextHelper.IsEmpty(text2);
 			if (flag)

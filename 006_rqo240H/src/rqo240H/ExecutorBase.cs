@@ -74,7 +74,7 @@ namespace rqo240H {
 			SqlRequestBuilder builder = new SqlRequestBuilder ();
 			builder.connection = driverConnection;
 			builder.r ((TableColumns) c.GetObject ("table"));
-			builder.F (P.e ().b ());
+			builder.F (P.Statement ().TableName ());
 			builder.y (operationInput.Get ("customfieldformat"));
 			builder.K (global::rqo240H.TextHelper.OrFallback (operationInput.Get ("aggregatecolumns"), ""));
 			builder.b (global::rqo240H.TextHelper.OrFallback (operationInput.Get ("childtables"), ""));

@@ -30,7 +30,7 @@ internal class LanguageService {
 	internal static LanguageService T(OperationContext context, ScriptProviderBase provider, Operation operation) {
 		ProviderConnection connection = (ProviderConnection)context.GetObject("connection");
 		ParsedStatement statement = (ParsedStatement)context.GetObject("statement");
-		SelectStatement parsed = statement.e();
+		SelectStatement parsed = statement.Statement();
 		LanguageService service = new LanguageService();
 		AttributeBag settings = service.Item("_connection");
 		DbConnectionStringBuilder text = new DbConnectionStringBuilder();
@@ -41,18 +41,18 @@ internal class LanguageService {
 		settings.Set("ConnectionObject", text.ConnectionString);
 		settings.Set("_hashcode", connection.GetHashCode().ToString());
 		AttributeBag query = service.Item("_query");
-		query.Set("Table", parsed.b());
+		query.Set("Table", parsed.TableName());
 		if (parsed.limit >= 0) query.Set("Limit", parsed.limit.ToString());
 		query.Set("_hashcode", (string)context.GetObject("queryid"));
 		QueryItem item = ExecutorBase.registry.f(operation);
-		if (item != null && !statement.y() && !(parsed is InsertStatement || parsed is UpdateStatement || parsed is DeleteStatement)) {
+		if (item != null && !statement.IsProcedureCall() && !(parsed is InsertStatement || parsed is UpdateStatement || parsed is DeleteStatement)) {
 			QueryItemContext read = new QueryItemContext { E = new Wii<AttributeBag>(), M = statement };
-			foreach (ColumnInfo column in provider.d(null, null, parsed.b(), null)) read.E.Add(column.Row());
+			foreach (ColumnInfo column in provider.d(null, null, parsed.TableName(), null)) read.E.Add(column.Row());
 			foreach (string name in item.Names()) query.Set(name, item.ValueOf(name, read));
 		}
 		AttributeBag update = service.Item("_update");
-		foreach (ColumnItem value in parsed.Columns().G())
-			if (value.value != null && value.r() != null) update.Set(value.r(), value.h().e(""));
+		foreach (ColumnItem value in parsed.Columns().Items())
+			if (value.value != null && value.Name() != null) update.Set(value.Name(), value.AssignedValue().Format(""));
 		if (context.Wo("connection") == null) context.Inputs().Set("connection", text.ConnectionString);
 		return service;
 	}

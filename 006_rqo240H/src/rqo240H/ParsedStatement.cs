@@ -16,14 +16,14 @@ namespace rqo240H {
 	internal class SqlValue {
 		internal object value;
 		public SqlValue (object value) { this.value = value; }
-		public ValueKind u () { return value == null || value is DBNull ? ValueKind.NULL : value is bool ? ValueKind.BOOLEAN : value is string ? ValueKind.STRING : ValueKind.NUMBER; }
-		public string V (string format, IFormatProvider provider) {
-			if (u () == ValueKind.NULL) return null;
+		public ValueKind Kind () { return value == null || value is DBNull ? ValueKind.NULL : value is bool ? ValueKind.BOOLEAN : value is string ? ValueKind.STRING : ValueKind.NUMBER; }
+		public string Format (string format, IFormatProvider provider) {
+			if (Kind () == ValueKind.NULL) return null;
 			if (value is bool) return (bool) value ? "true" : "false";
 			if (value is DateTime) return ((DateTime) value).ToString (string.IsNullOrEmpty (format) ? "yyyy-MM-ddTHH:mm:ss" : format, provider);
 			return Convert.ToString (value, provider);
 		}
-		public string e (string format) { return V (format, CultureInfo.InvariantCulture); }
+		public string Format (string format) { return Format (format, CultureInfo.InvariantCulture); }
 	}
 
 	/// <summary>An expression.</summary>
@@ -36,8 +36,8 @@ namespace rqo240H {
 		internal string name;
 		internal SqlExpression value;
 		public ColumnItem (string name, SqlExpression value) { this.name = name; this.value = value; }
-		public string r () { return name; }
-		public SqlValue h () { return value == null ? new SqlValue (null) : value.Value (); }
+		public string Name () { return name; }
+		public SqlValue AssignedValue () { return value == null ? new SqlValue (null) : value.Value (); }
 	}
 
 	/// <summary>A column reference.</summary>
@@ -54,7 +54,7 @@ namespace rqo240H {
 	internal class FunctionCall : ColumnItem {
 		private SqlList<SqlExpression> args;
 		public FunctionCall (string name, SqlList<SqlExpression> args) : base (name, null) { this.args = args; }
-		public SqlList<SqlExpression> i () { return args; }
+		public SqlList<SqlExpression> Arguments () { return args; }
 	}
 
 	/// <summary>A literal or a parameter marker.</summary>
@@ -68,59 +68,59 @@ namespace rqo240H {
 	internal class ValueList : SqlExpression {
 		private SqlExpression[] items;
 		public ValueList (SqlExpression[] items) { this.items = items; }
-		public SqlExpression[] T () { return items; }
+		public SqlExpression[] Items () { return items; }
 	}
 
 	/// <summary>AND, OR or NOT.</summary>
 	internal class LogicalExpression : SqlExpression {
 		private LogicalOperator op; private SqlExpression left, right;
 		public LogicalExpression (LogicalOperator op, SqlExpression left, SqlExpression right) { this.op = op; this.left = left; this.right = right; }
-		public LogicalOperator N () { return op; }
-		public SqlExpression M () { return left; }
-		public SqlExpression V () { return right; }
+		public LogicalOperator Operator () { return op; }
+		public SqlExpression Left () { return left; }
+		public SqlExpression Right () { return right; }
 	}
 
 	/// <summary>A comparison.</summary>
 	internal class ComparisonExpression : SqlExpression {
 		private ComparisonOperator op; private SqlExpression left, right;
 		public ComparisonExpression (SqlExpression left, ComparisonOperator op, SqlExpression right) { this.op = op; this.left = left; this.right = right; }
-		public SqlExpression l () { return left; }
-		public SqlExpression G () { return right; }
-		public ComparisonOperator h () { return op; }
+		public SqlExpression Left () { return left; }
+		public SqlExpression Right () { return right; }
+		public ComparisonOperator Operator () { return op; }
 		/// <summary>The operator as SQL writes it.</summary>
-		public string n () { return new string [] { "=", "<>", "<", ">", "<=", ">=", "LIKE", "IN", "IS", "IS NOT" } [(int) op]; }
+		public string OperatorText () { return new string [] { "=", "<>", "<", ">", "<=", ">=", "LIKE", "IN", "IS", "IS NOT" } [(int) op]; }
 	}
 
 	/// <summary>An arithmetic operation.</summary>
 	internal class ArithmeticExpression : SqlExpression {
 		internal string op; private SqlExpression left, right;
 		public ArithmeticExpression (SqlExpression left, string op, SqlExpression right) { this.op = op; this.left = left; this.right = right; }
-		public SqlExpression u () { return left; }
-		public SqlExpression T () { return right; }
+		public SqlExpression Left () { return left; }
+		public SqlExpression Right () { return right; }
 	}
 
 	/// <summary>A negated operation: -(a op b).</summary>
 	internal class NegatedExpression : SqlExpression {
 		private SqlExpression inner;
 		public NegatedExpression (SqlExpression inner) { this.inner = inner; }
-		public SqlExpression dc () { return inner; }
+		public SqlExpression Inner () { return inner; }
 	}
 
 	internal class SqlList<T> {
 		private List<T> items = new List<T> ();
 		public void Add (T item) { items.Add (item); }
-		public IEnumerable<T> G () { return items; }
-		public int u () { return items.Count; }
-		public T s (int i) { return items [i]; }
+		public IEnumerable<T> Items () { return items; }
+		public int Count () { return items.Count; }
+		public T ItemAt (int i) { return items [i]; }
 	}
 
 	/// <summary>The table a statement names (for the source query of INSERT ... SELECT, its SQL text).</summary>
 	internal class TableReference {
 		private string name;
 		public TableReference (string name) { this.name = name; }
-		public string M () { return name; }
-		public static TableReference p (string text) { return new TableReference (text); }
-		public string y () { return name; }
+		public string Name () { return name; }
+		public static TableReference FromText (string text) { return new TableReference (text); }
+		public string Text () { return name; }
 	}
 
 	/// <summary>SELECT; the base of the other statements.</summary>
@@ -132,29 +132,29 @@ namespace rqo240H {
 		/// <summary>The ORDER BY columns, each with true when it sorts DESC.</summary>
 		internal List<KeyValuePair<string, bool>> order = new List<KeyValuePair<string, bool>> ();
 		public SqlList<ColumnItem> Columns () { return columns; }
-		public SqlExpression @do () { return where; }
-		public string b () { return table == null ? null : table.M (); }
+		public SqlExpression Where () { return where; }
+		public string TableName () { return table == null ? null : table.Name (); }
 		public TableReference Table () { return table; }
 		/// <summary>The names of the columns the WHERE condition and the ORDER BY read.</summary>
 		public List<string> FilterColumns () { List<string> names = new List<string> (); FilterColumns (where, names); foreach (var o in order) names.Add (o.Key); return names; }
 		private static void FilterColumns (SqlExpression e, List<string> names) {
-			if (e is ColumnReference) names.Add (((ColumnReference) e).r ());
-			else if (e is LogicalExpression) { FilterColumns (((LogicalExpression) e).M (), names); FilterColumns (((LogicalExpression) e).V (), names); }
-			else if (e is ComparisonExpression) { FilterColumns (((ComparisonExpression) e).l (), names); FilterColumns (((ComparisonExpression) e).G (), names); }
+			if (e is ColumnReference) names.Add (((ColumnReference) e).Name ());
+			else if (e is LogicalExpression) { FilterColumns (((LogicalExpression) e).Left (), names); FilterColumns (((LogicalExpression) e).Right (), names); }
+			else if (e is ComparisonExpression) { FilterColumns (((ComparisonExpression) e).Left (), names); FilterColumns (((ComparisonExpression) e).Right (), names); }
 		}
 	}
 
 	/// <summary>INSERT INTO t (a, b) VALUES (1, 2) or INSERT INTO t (a, b) SELECT ...</summary>
 	internal class InsertStatement : SelectStatement {
 		internal SelectStatement source;
-		public SelectStatement p () { return source; }
+		public SelectStatement Source () { return source; }
 	}
 
 	/// <summary>UPDATE t SET a = 1 WHERE ...</summary>
 	internal class UpdateStatement : SelectStatement {
 		internal SelectStatement source;
 		/// <summary>The query an UPDATE takes its rows from (UPDATE ... SELECT, which this parser does not read: always null).</summary>
-		public SelectStatement F () { return source; }
+		public SelectStatement Source () { return source; }
 	}
 
 	/// <summary>DELETE FROM t WHERE ...</summary>
@@ -169,20 +169,20 @@ namespace rqo240H {
 		private List<Literal> parameters = new List<Literal> ();
 		private string text;
 
-		public static ParsedStatement b (string sql) {
+		public static ParsedStatement Parse (string sql) {
 			ParsedStatement result = new ParsedStatement ();
 			result.text = sql;
 			result.statement = new SqlReader (sql, result.parameters).Statement ();
 			return result;
 		}
 
-		public SelectStatement e () { return statement; }
+		public SelectStatement Statement () { return statement; }
 		public InsertStatement AsInsert () { return statement as InsertStatement; }
 		/// <summary>True for a stored procedure call.</summary>
-		public bool y () { return statement is ExecStatement; }
-		public int J () { return parameters.Count; }
+		public bool IsProcedureCall () { return statement is ExecStatement; }
+		public int ParameterCount () { return parameters.Count; }
 		/// <summary>Binds the value of the parameter marker at the index.</summary>
-		public void L (int index, object value) { parameters [index].val = new SqlValue (value); }
+		public void BindParameter (int index, object value) { parameters [index].val = new SqlValue (value); }
 		public override string ToString () { return text; }
 
 		private class SqlReader {

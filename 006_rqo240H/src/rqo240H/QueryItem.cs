@@ -41,7 +41,7 @@ internal class QueryItemContext {
 /// </summary>
 internal static class ComparisonValues {
 	public static string a(ComparisonExpression comparison, Wii<Literal> parameters) {
-		return comparison.G().Value().e("");
+		return comparison.Right().Value().Format("");
 	}
 }
 }

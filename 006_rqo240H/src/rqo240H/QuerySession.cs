@@ -36,11 +36,11 @@ namespace rqo240H {
 		public ColumnItem[] bja;
 		public ColumnInfo[] biz;
 		public qS (QueryRows rows, SqlList<ColumnItem> sourceColumns, SqlList<ColumnItem> targetColumns, TableReference table, OperationConnection connection) {
-			bja = new ColumnItem[targetColumns.u ()];
-			biz = new ColumnInfo[targetColumns.u ()];
+			bja = new ColumnItem[targetColumns.Count ()];
+			biz = new ColumnInfo[targetColumns.Count ()];
 			for (int i = 0; i < bja.Length; i++) {
-				bja [i] = targetColumns.s (i);
-				biz [i] = new ColumnInfo (i, null, null, table.M (), targetColumns.s (i).r (), 16, 16, 2000, 0, 0, false, false, false, true, false, false, false, null, null, null);
+				bja [i] = targetColumns.ItemAt (i);
+				biz [i] = new ColumnInfo (i, null, null, table.Name (), targetColumns.ItemAt (i).Name (), 16, 16, 2000, 0, 0, false, false, false, true, false, false, false, null, null, null);
 			}
 		}
 	}

@@ -458,7 +458,7 @@ namespace rqo240H {
 					// instead of the command's arguments.
 					if (qB.eb (providerConnection, fy) && !qB.ee (fy, providerConnection)) {
 						result = new lVj ();
-					} else if (fy.G () == 4 || cs.y ()) {
+					} else if (fy.G () == 4 || cs.IsProcedureCall ()) {
 						NamedParameters parameters = null;
 						if (command is ParameterizedCommand) {
 							ParameterSource source = ((ParameterizedCommand) command).G ();
@@ -595,13 +595,13 @@ namespace rqo240H {
 				ParsedStatement fyf = cs.w ();
 				int type = cs.G ();
 				string scriptBase = null;
-				if (fyf.e () != null) {
-					scriptBase = l (fyf.e ().Table ());
+				if (fyf.Statement () != null) {
+					scriptBase = l (fyf.Statement ().Table ());
 				}
 				string scriptName = (scriptBase == null) ? ScriptProviderBase.N (cs, type) : scriptBase;
 				// Only type 1 statements for which fyf.y() is false resolve to an .rsd script.
 				// Everything else resolves to an .rsb script.
-				bool rsd = (type == 1 && !fyf.y ());
+				bool rsd = (type == 1 && !fyf.IsProcedureCall ());
 
 				string scriptFile = scriptName + "." +
 						(rsd ? "rsd" : "rsb");

@@ -71,14 +71,14 @@ namespace rqo240H {
 		public jlF (ParsedStatement statement) { this.statement = statement; }
 		public ValueMap<string, object> A () { return values; }
 		public void G (ValueMap<string, object> values) { this.values = values; }
-		public int G () { return statement.y () ? 4 : 1; }
+		public int G () { return statement.IsProcedureCall () ? 4 : 1; }
 		public ParsedStatement w () { return statement; }
 	}
 
 	/// <summary>A command: SQL text made into a statement.</summary>
 	internal class StatementCommand {
 		private jlF fy;
-		public StatementCommand (string sql) { fy = new jlF (ParsedStatement.b (sql)); }
+		public StatementCommand (string sql) { fy = new jlF (ParsedStatement.Parse (sql)); }
 		public jlF YY () { return fy; }
 	}
 
@@ -130,18 +130,18 @@ namespace rqo240H {
 
 		public lVj T (jlF fy, ParameterValues args) {
 			lVj inputs = new lVj ();
-			SelectStatement statement = fy.w ().e ();
-			foreach (ColumnItem item in statement.Columns ().G ())
-				if (item.value != null && item.r () != null) inputs.y (item.r (), item.h ().e (""));
-			AddCriteria (statement.@do (), inputs);
+			SelectStatement statement = fy.w ().Statement ();
+			foreach (ColumnItem item in statement.Columns ().Items ())
+				if (item.value != null && item.Name () != null) inputs.y (item.Name (), item.AssignedValue ().Format (""));
+			AddCriteria (statement.Where (), inputs);
 			return inputs;
 		}
 
 		private static void AddCriteria (SqlExpression e, lVj inputs) {
-			if (e is LogicalExpression && ((LogicalExpression) e).N () == LogicalOperator.AND) { AddCriteria (((LogicalExpression) e).M (), inputs); AddCriteria (((LogicalExpression) e).V (), inputs); }
+			if (e is LogicalExpression && ((LogicalExpression) e).Operator () == LogicalOperator.AND) { AddCriteria (((LogicalExpression) e).Left (), inputs); AddCriteria (((LogicalExpression) e).Right (), inputs); }
 			ComparisonExpression c = e as ComparisonExpression;
-			if (c != null && c.h () == ComparisonOperator.EQUAL_TO && c.l () is ColumnReference && c.G () is Literal)
-				inputs.y (((ColumnReference) c.l ()).r (), c.G ().Value ().e (""));
+			if (c != null && c.Operator () == ComparisonOperator.EQUAL_TO && c.Left () is ColumnReference && c.Right () is Literal)
+				inputs.y (((ColumnReference) c.Left ()).Name (), c.Right ().Value ().Format (""));
 		}
 	}
 
@@ -220,7 +220,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>The table or procedure a command names.</summary>
-		public static string N (jlF fy, int type) { return fy.w ().e ().b (); }
+		public static string N (jlF fy, int type) { return fy.w ().Statement ().TableName (); }
 
 		/// <summary>The canonical name of a script data type, or null when it has none.</summary>
 		public string ma (string dataType) { return ScriptDataTypes.Canonical (dataType); }
@@ -230,8 +230,8 @@ namespace rqo240H {
 
 		/// <summary>Checks the statement fits the script: a procedure script takes only a procedure call.</summary>
 		public void p (ParsedStatement statement, int type) {
-			if (type == 4 && !statement.y ())
-				throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("<{0}> is not a valid table.", statement.e ().b ()));
+			if (type == 4 && !statement.IsProcedureCall ())
+				throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("<{0}> is not a valid table.", statement.Statement ().TableName ()));
 		}
 
 		/// <summary>The inputs of a procedure call: its named values (a value given by position takes the name of the
@@ -240,8 +240,8 @@ namespace rqo240H {
 			lVj inputs = new lVj ();
 			List<string> names = null;
 			int position = 0;
-			foreach (ColumnItem item in fy.w ().e ().Columns ().G ()) {
-				string name = item.r ();
+			foreach (ColumnItem item in fy.w ().Statement ().Columns ().Items ()) {
+				string name = item.Name ();
 				if (name.StartsWith ("@")) {
 					if (names == null) {
 						names = new List<string> ();
@@ -250,7 +250,7 @@ namespace rqo240H {
 					name = position < names.Count ? names [position] : name;
 				}
 				position++;
-				string value = item.h ().e ("");
+				string value = item.AssignedValue ().Format ("");
 				if (value == null) continue;
 				// A name given more than once, or as name# or name#n (1-based), holds each of its values (the input name#).
 				int hash = name.IndexOf ('#'), n;
@@ -272,7 +272,7 @@ namespace rqo240H {
 			ScriptSeries scripts = F ();
 			ScriptFile fs = scripts.x (scriptName, ScriptSeries.f | ScriptSeries.U | ScriptSeries.R);
 			ParsedScript script = scripts.D (fs);
-			SelectStatement statement = fy.w ().e ();
+			SelectStatement statement = fy.w ().Statement ();
 			string name = N (fy, fy.G ());
 			string method = statement is InsertStatement ? "POST" : statement is UpdateStatement ? "MERGE" : statement is DeleteStatement ? "DELETE" : "GET";
 			llM block = script.Method (method);
@@ -298,22 +298,22 @@ namespace rqo240H {
 			} else if (method == "GET") {
 				ColumnInfo[] columns = d (null, null, name, null);
 				filterColumns = new TableColumns (columns);
-				foreach (ColumnItem item in statement.Columns ().G ()) {
+				foreach (ColumnItem item in statement.Columns ().Items ()) {
 					if (item is AllColumns) {
 						foreach (ColumnInfo c in columns) if (!c.IsPseudoColumn ()) result.Columns.Add (c);
 					} else if (item is FunctionCall) {
 						filterColumns = null;
-						result.Columns.Add (new ColumnInfo (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, item.r (), 11, 11, 10, 10, 0, false, false, false, false, true, false, false, item.r (), null, null));
+						result.Columns.Add (new ColumnInfo (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, item.Name (), 11, 11, 10, 10, 0, false, false, false, false, true, false, false, item.Name (), null, null));
 					} else {
-						ColumnInfo found = new TableColumns (columns).G (item.r ());
-						if (found == null) throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("Invalid column name: {0}.", item.r ()));
+						ColumnInfo found = new TableColumns (columns).G (item.Name ());
+						if (found == null) throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("Invalid column name: {0}.", item.Name ()));
 						result.Columns.Add (found);
 					}
 				}
 			} else if (method != "DELETE") {
 				TableColumns table = new TableColumns (d (null, null, name, null));
-				foreach (ColumnItem item in statement.Columns ().G ())
-					if (!table.i (item.r ().Split ('#') [0])) throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("Invalid column name: {0}.", item.r ()));
+				foreach (ColumnItem item in statement.Columns ().Items ())
+					if (!table.i (item.Name ().Split ('#') [0])) throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("Invalid column name: {0}.", item.Name ()));
 			}
 			// Option 2 (schema only): the columns of the result, nothing is run.
 			if ((options & 2) != 0) return result;
@@ -321,7 +321,7 @@ namespace rqo240H {
 			affected = -1;
 			// The limit goes to QuickBooks (maxresults) only when no condition or order is left to apply to the rows.
 			int limit = statement.limit;
-			if (filterColumns != null && (statement.@do () != null || statement.order.Count > 0)) statement.limit = -1;
+			if (filterColumns != null && (statement.Where () != null || statement.order.Count > 0)) statement.limit = -1;
 			try {
 				Run (block, input, input, rows, fy);
 			} finally {
@@ -339,7 +339,7 @@ namespace rqo240H {
 				result.Written = method == "POST" && rows.Count > 0 ? rows [0] : null;
 				return result;
 			}
-			if (filterColumns != null) rows = Order (rows.FindAll (row => Matches (statement.@do (), row, filterColumns) != false), statement.order);
+			if (filterColumns != null) rows = Order (rows.FindAll (row => Matches (statement.Where (), row, filterColumns) != false), statement.order);
 			foreach (AttributeBag row in rows) {
 				object[] values = new object[result.Columns.Count];
 				for (int i = 0; i < values.Length; i++) values [i] = row.Get (result.Columns [i].Name);
@@ -374,29 +374,29 @@ namespace rqo240H {
 			if (e == null) return true;
 			LogicalExpression logical = e as LogicalExpression;
 			if (logical != null) {
-				bool? left = Matches (logical.M (), row, table);
-				if (logical.N () == LogicalOperator.NOT) return !left;
-				bool? right = Matches (logical.V (), row, table);
-				if (logical.N () == LogicalOperator.AND) return left == false || right == false ? false : left == null || right == null ? null : true;
+				bool? left = Matches (logical.Left (), row, table);
+				if (logical.Operator () == LogicalOperator.NOT) return !left;
+				bool? right = Matches (logical.Right (), row, table);
+				if (logical.Operator () == LogicalOperator.AND) return left == false || right == false ? false : left == null || right == null ? null : true;
 				return left == true || right == true ? true : left == null || right == null ? null : false;
 			}
 			ComparisonExpression c = e as ComparisonExpression;
 			if (c == null) return null;
-			string[] value = Operand (c.l (), row, table);
+			string[] value = Operand (c.Left (), row, table);
 			if (value == null) return null;
-			if (c.h () == ComparisonOperator.IS || c.h () == ComparisonOperator.IS_NOT) return (value [0] == null) == (c.h () == ComparisonOperator.IS);
-			SqlExpression[] items = c.G () is ValueList ? ((ValueList) c.G ()).T () : new SqlExpression[] { c.G () };
+			if (c.Operator () == ComparisonOperator.IS || c.Operator () == ComparisonOperator.IS_NOT) return (value [0] == null) == (c.Operator () == ComparisonOperator.IS);
+			SqlExpression[] items = c.Right () is ValueList ? ((ValueList) c.Right ()).Items () : new SqlExpression[] { c.Right () };
 			bool found = false;
 			foreach (SqlExpression item in items) {
 				string[] other = Operand (item, row, table);
 				if (other == null) return null;
 				if (value [0] == null || other [0] == null) continue;
-				if (c.h () == ComparisonOperator.LIKE) {
+				if (c.Operator () == ComparisonOperator.LIKE) {
 					string pattern = "^" + Regex.Escape (other [0]).Replace ("%", ".*").Replace ("_", ".") + "$";
 					return Regex.IsMatch (value [0], pattern, RegexOptions.IgnoreCase | RegexOptions.Singleline);
 				}
 				int order = Compare (value [0], other [0]);
-				switch (c.h ()) {
+				switch (c.Operator ()) {
 				case ComparisonOperator.NOT_EQUAL_TO: return order != 0;
 				case ComparisonOperator.LESS_THAN: return order < 0;
 				case ComparisonOperator.GREATER_THAN: return order > 0;
@@ -411,8 +411,8 @@ namespace rqo240H {
 		/// <summary>The value of a column of the row or of a literal (in a one-element array), or null when it is neither (a
 		/// pseudo column is an input of the request, not a value of the row).</summary>
 		private static string[] Operand (SqlExpression e, AttributeBag row, TableColumns table) {
-			if (e is Literal) return new string[] { e.Value ().e ("") };
-			ColumnInfo column = e is ColumnReference ? table.G (((ColumnReference) e).r ()) : null;
+			if (e is Literal) return new string[] { e.Value ().Format ("") };
+			ColumnInfo column = e is ColumnReference ? table.G (((ColumnReference) e).Name ()) : null;
 			if (column != null && !column.IsPseudoColumn ()) return new string[] { row.Get (column.Name) };
 			return null;
 		}
@@ -491,7 +491,7 @@ namespace rqo240H {
 			if (context.GetObject ("affectedrows") is int) affected = Math.Max (affected, 0) + (int) context.GetObject ("affectedrows");
 			List<AttributeBag> rows = context.Rows ();
 			string next = rows.Count == 0 ? null : rows [rows.Count - 1].Get ("rows@next");
-			SelectStatement statement = fy.w ().e ();
+			SelectStatement statement = fy.w ().Statement ();
 			if (string.IsNullOrEmpty (next) || fy.G () != 1 || statement is InsertStatement || statement is UpdateStatement || statement is DeleteStatement) return rows;
 			input.Set ("rows@next", next);
 			rows.AddRange (Call ((Operation) Activator.CreateInstance (operation.GetType (), true), input, fy, (string) context.GetObject ("queryid")));

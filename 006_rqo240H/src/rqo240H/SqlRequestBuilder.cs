@@ -303,8 +303,8 @@ namespace rqo240H {
 			bool hasCount = false;
 			bool hasOther = false;
 
-			foreach (ColumnItem column in query.Columns().G()) {
-				if (column is FunctionCall && TextHelper.EqualsIgnoreCase(column.r(), "count")) {
+			foreach (ColumnItem column in query.Columns().Items()) {
+				if (column is FunctionCall && TextHelper.EqualsIgnoreCase(column.Name(), "count")) {
 					hasCount = true;
 				} else {
 					hasOther = true;
@@ -340,9 +340,9 @@ namespace rqo240H {
 			SqlList<ColumnItem> ordered = new SqlList<ColumnItem>();
 			lVn positions = new lVn();
 
-			for (int i = 0; i < query.Columns().u(); i++) {
-				ColumnItem column = query.Columns().s(i);
-				string name = column.r();
+			for (int i = 0; i < query.Columns().Count(); i++) {
+				ColumnItem column = query.Columns().ItemAt(i);
+				string name = column.Name();
 				name = ((name.IndexOf('#') > 0) ? lVc.i(name, 0, name.IndexOf('#')) : name);
 				positions.cP(table.G(name).M()).cP(':').cP(i)
 					.cP(',');
@@ -364,11 +364,11 @@ namespace rqo240H {
 			string[] sorted = entries;
 
 			foreach (string entry in sorted) {
-				ordered.Add(query.Columns().s(TextHelper.ToInt(TextHelper.Split(entry, ":")[1])));
+				ordered.Add(query.Columns().ItemAt(TextHelper.ToInt(TextHelper.Split(entry, ":")[1])));
 			}
 
-			foreach (ColumnItem item in ordered.G()) {
-				string columnName = item.r();
+			foreach (ColumnItem item in ordered.Items()) {
+				string columnName = item.Name();
 				int index = 0;
 
 				if (columnName.IndexOf('#') > 0 && columnName.IndexOf('#') < columnName.Length - 1) {
@@ -386,10 +386,10 @@ namespace rqo240H {
 
 				string value = "";
 				try {
-					SqlValue literal = item.h();
+					SqlValue literal = item.AssignedValue();
 
-					if (literal.u() != ValueKind.NULL) {
-						value = literal.V("", System.Globalization.CultureInfo.InvariantCulture);
+					if (literal.Kind() != ValueKind.NULL) {
+						value = literal.Format("", System.Globalization.CultureInfo.InvariantCulture);
 					}
 				} catch (Exception) {
 				}
@@ -442,7 +442,7 @@ namespace rqo240H {
 			string result = "";
 
 			if (table != null) {
-				foreach (ColumnItem item in query.Columns().G()) {
+				foreach (ColumnItem item in query.Columns().Items()) {
 					if (item is AllColumns) {
 						names.Clear();
 						selectAll = true;
@@ -472,13 +472,13 @@ namespace rqo240H {
 				if (expression is ColumnReference) {
 					ColumnReference column = (ColumnReference)expression;
 
-					if (!names.Contains(column.r().ToLower())) {
-						names.Add(column.r().ToLower());
+					if (!names.Contains(column.Name().ToLower())) {
+						names.Add(column.Name().ToLower());
 					}
 				} else if (expression is FunctionCall) {
 					FunctionCall function = (FunctionCall)expression;
 
-					foreach (SqlExpression item in function.i().G()) {
+					foreach (SqlExpression item in function.Arguments().Items()) {
 						CollectColumnNames(names, item);
 					}
 				} else if (expression is NegatedExpression || expression is ArithmeticExpression) {
@@ -487,11 +487,11 @@ namespace rqo240H {
 					if (expression is ArithmeticExpression) {
 						operation = (ArithmeticExpression)expression;
 					} else if (expression is NegatedExpression) {
-						operation = (ArithmeticExpression)((NegatedExpression)expression).dc();
+						operation = (ArithmeticExpression)((NegatedExpression)expression).Inner();
 					}
 
-					CollectColumnNames(names, operation.u());
-					CollectColumnNames(names, operation.T());
+					CollectColumnNames(names, operation.Left());
+					CollectColumnNames(names, operation.Right());
 				}
 			}
 		}
@@ -500,7 +500,7 @@ namespace rqo240H {
 			Wii<string> selected = new Wii<string>();
 
 			if (selectMode.Equals("")) {
-				string queryTable = query.b();
+				string queryTable = query.TableName();
 
 				if (queryTable.EndsWith("shippingaddresses")) {
 					selectMode = "selectindividualcolumns";
@@ -564,36 +564,36 @@ namespace rqo240H {
 		}
 
 		private void ApplyCriteria(SelectStatement query, bool passThrough, AttributeBag request) {
-			if (query.@do() != null) {
-				ApplyCriterion(query.@do(), passThrough, request);
+			if (query.Where() != null) {
+				ApplyCriterion(query.Where(), passThrough, request);
 			}
 		}
 
 		private void ApplyCriterion(SqlExpression expression, bool passThrough, AttributeBag request) {
 			if (expression is LogicalExpression) {
 				LogicalExpression logical = (LogicalExpression)expression;
-				LogicalOperator logicalOp = logical.N();
+				LogicalOperator logicalOp = logical.Operator();
 
 				if (logicalOp == LogicalOperator.AND) {
-					ApplyCriterion(logical.M(), passThrough, request);
-					ApplyCriterion(logical.V(), passThrough, request);
+					ApplyCriterion(logical.Left(), passThrough, request);
+					ApplyCriterion(logical.Right(), passThrough, request);
 
 					return;
 				}
 			} else if (expression is ComparisonExpression) {
 				ComparisonExpression comparison = (ComparisonExpression)expression;
 
-				if ((comparison.l() is ColumnReference && (comparison.G() is Literal || (comparison.h() == ComparisonOperator.IN && comparison.G() is ValueList))) || ((comparison.l() is Literal || (comparison.h() == ComparisonOperator.IN && comparison.l() is ValueList)) && comparison.G() is ColumnReference)) {
+				if ((comparison.Left() is ColumnReference && (comparison.Right() is Literal || (comparison.Operator() == ComparisonOperator.IN && comparison.Right() is ValueList))) || ((comparison.Left() is Literal || (comparison.Operator() == ComparisonOperator.IN && comparison.Left() is ValueList)) && comparison.Right() is ColumnReference)) {
 					string column = "";
 					string value = "";
-					ComparisonOperator op = comparison.h();
+					ComparisonOperator op = comparison.Operator();
 
-					if (comparison.l() is ColumnReference) {
-						column = ((ColumnReference)comparison.l()).r();
-						value = ((comparison.G() is ValueList) ? JoinValues(((ValueList)comparison.G()).T()) : ((Literal)comparison.G()).Value().e(""));
+					if (comparison.Left() is ColumnReference) {
+						column = ((ColumnReference)comparison.Left()).Name();
+						value = ((comparison.Right() is ValueList) ? JoinValues(((ValueList)comparison.Right()).Items()) : ((Literal)comparison.Right()).Value().Format(""));
 					} else {
-						column = ((ColumnReference)comparison.G()).r();
-						value = ((comparison.l() is ValueList) ? JoinValues(((ValueList)comparison.l()).T()) : ((Literal)comparison.l()).Value().e(""));
+						column = ((ColumnReference)comparison.Right()).Name();
+						value = ((comparison.Left() is ValueList) ? JoinValues(((ValueList)comparison.Left()).Items()) : ((Literal)comparison.Left()).Value().Format(""));
 
 						if (op == ComparisonOperator.LESS_THAN) {
 							op = ComparisonOperator.GREATER_THAN;
@@ -1030,7 +1030,7 @@ namespace rqo240H {
 			lVn builder = new lVn();
 
 			for (int i = 0; i < values.Length; i++) {
-				builder.cP(values[i].Value().e("")).cP(",");
+				builder.cP(values[i].Value().Format("")).cP(",");
 			}
 
 			if (builder.l() > 0) {

@@ -119,7 +119,7 @@ namespace rqo240H {
 			// sent before the fields are staged. A second request is sent after the loop only if
 			// at least one non-empty name was staged.
 			if(count > 0) {
-				i(Arguments, rq, TxnID);
+                i(Arguments, rq, TxnID);
 			}
 			
 			for(int i = 0;i < count;i++) {
@@ -138,7 +138,7 @@ namespace rqo240H {
 			}
 			
 			if(AddOrUp) {
-				i(Arguments, rq, TxnID);
+                i(Arguments, rq, TxnID);
 			}
 		}
 

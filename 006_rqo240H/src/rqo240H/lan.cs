@@ -40,7 +40,7 @@ namespace rqo240H
             {
                 requestName = "qbAdd" + this.did;
                 string objectPrefix = ExecutorBase.x(this.did);
-                string existingId = qB.eF(this.P.e().Columns(), objectPrefix + "id");
+                string existingId = qB.eF(this.P.Statement().Columns(), objectPrefix + "id");
                 if (!TextHelper.IsEmpty(existingId))
                 {
                     requestName = "qbUpdate" + this.did;
@@ -76,7 +76,7 @@ namespace rqo240H
             throw CodedErrors.F(statusCode, arg, array);
         }
         base.q.Clear();
-        if (this.P.AsInsert() != null && this.P.AsInsert().p() != null)
+        if (this.P.AsInsert() != null && this.P.AsInsert().Source() != null)
         {
             isBulk = true;
             bool loadsLookups = TextHelper.Mi(new string[]
@@ -88,7 +88,7 @@ namespace rqo240H
                     "SalesReceipts",
                     "InventoryAdjustments",
                     "PurchaseOrders"
-            }, this.P.AsInsert().b(), true);
+            }, this.P.AsInsert().TableName(), true);
             int batchSize = TextHelper.ToInt(this.driverConnection.GetSetting("batchsize"), 0);
             if (batchSize == 0 || batchSize > 500)
             {
@@ -96,15 +96,15 @@ namespace rqo240H
             }
             this.operationInput.Set("batchsize", string.Concat(batchSize));
             session = this.driverConnection.GetSession();
-            string sourceQuery = this.P.AsInsert().p().Table().M();
+            string sourceQuery = this.P.AsInsert().Source().Table().Name();
             QueryRows rows = null;
             try
             {
                 if (loadsLookups)
                 {
-                    this.AddLookupColumns(session.Query(TableReference.p(sourceQuery).y()), this.P.AsInsert().b());
+                    this.AddLookupColumns(session.Query(TableReference.FromText(sourceQuery).Text()), this.P.AsInsert().TableName());
                 }
-                rows = session.Query(TableReference.p(sourceQuery).y());
+                rows = session.Query(TableReference.FromText(sourceQuery).Text());
             }
             catch (Exception ex)
             {
@@ -113,7 +113,7 @@ namespace rqo240H
             if (rows != null && rows.RowCount() > 0)
             {
                 lVj singleValues = new lVj();
-                qS schema = new qS(rows, this.P.AsInsert().p().Columns(), this.P.AsInsert().Columns(), this.P.AsInsert().Table(), this.driverConnection);
+                qS schema = new qS(rows, this.P.AsInsert().Source().Columns(), this.P.AsInsert().Columns(), this.P.AsInsert().Table(), this.driverConnection);
                 while (rows.Next())
                 {
                     AttributeBag row = base.o.NewInput();
@@ -186,8 +186,8 @@ namespace rqo240H
                         {
                             values.T(values.l() - 2);
                         }
-                        string sql = "INSERT INTO " + this.P.AsInsert().Table().M() + " (" + columns.ToString() + ") VALUES (" + values.ToString() + ")";
-                        ParsedStatement statement = ParsedStatement.b(sql);
+                        string sql = "INSERT INTO " + this.P.AsInsert().Table().Name() + " (" + columns.ToString() + ") VALUES (" + values.ToString() + ")";
+                        ParsedStatement statement = ParsedStatement.Parse(sql);
                         row.Set("isParentBulk", "true");
                         try
                         {

@@ -8,24 +8,24 @@ namespace rqo240H {
 
 		/// <summary>The value a column list gives the named column, or null.</summary>
 		public static string eF (SqlList<ColumnItem> columns, string name) {
-			foreach (ColumnItem item in columns.G ())
-				if (string.Equals (item.r (), name, StringComparison.OrdinalIgnoreCase)) return item.h ().e ("");
+			foreach (ColumnItem item in columns.Items ())
+				if (string.Equals (item.Name (), name, StringComparison.OrdinalIgnoreCase)) return item.AssignedValue ().Format ("");
 			return null;
 		}
 
 		/// <summary>The columns an UPDATE sets to NULL, comma separated.</summary>
 		public static string E (UpdateStatement statement) {
 			string names = "";
-			foreach (ColumnItem item in statement.Columns ().G ())
-				if (item.h ().u () == ValueKind.NULL) names += (names.Length > 0 ? "," : "") + item.r ();
+			foreach (ColumnItem item in statement.Columns ().Items ())
+				if (item.AssignedValue ().Kind () == ValueKind.NULL) names += (names.Length > 0 ? "," : "") + item.Name ();
 			return names;
 		}
 
 		/// <summary>The select columns that call the function (e.g. COUNT).</summary>
 		public static Wii<string> F (string function, SelectStatement statement) {
 			Wii<string> names = new Wii<string> ();
-			foreach (ColumnItem item in statement.Columns ().G ())
-				if (item is FunctionCall && string.Equals (item.r (), function, StringComparison.OrdinalIgnoreCase)) names.Add (item.r ());
+			foreach (ColumnItem item in statement.Columns ().Items ())
+				if (item is FunctionCall && string.Equals (item.Name (), function, StringComparison.OrdinalIgnoreCase)) names.Add (item.Name ());
 			return names;
 		}
 
@@ -42,14 +42,14 @@ namespace rqo240H {
 		/// <summary>Binds the parameter values to the statement's parameter markers, in order.</summary>
 		public static void A (ParsedStatement statement, ParameterValues args, object variables) {
 			if (args == null) return;
-			for (int i = 0; i < statement.J () && i < args.values.Length; i++) statement.L (i, args.values [i]);
+			for (int i = 0; i < statement.ParameterCount () && i < args.values.Length; i++) statement.BindParameter (i, args.values [i]);
 		}
 
 		/// <summary>True when the command carries no statement values (a script run on its own).</summary>
 		public static bool eb (ProviderConnection connection, jlF fy) { return fy.w () == null; }
 
 		/// <summary>True for a stored procedure call.</summary>
-		public static bool ee (jlF fy, ProviderConnection connection) { return fy.w ().y (); }
+		public static bool ee (jlF fy, ProviderConnection connection) { return fy.w ().IsProcedureCall (); }
 
 		/// <summary>The size attributes a schema file writes for a type: columnsize, or precision and scale.</summary>
 		public static string G (int type, int size, int precision, int scale) {

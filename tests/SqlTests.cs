@@ -217,40 +217,40 @@ namespace Tests
 		private static SqlRequestBuilder Where(string sql)
 		{
 			SqlRequestBuilder builder = new SqlRequestBuilder();
-			builder.F("Invoice");
-			builder.V(ParsedStatement.Parse(sql).Statement(), new AttributeBag());
+			builder.SetTableName("Invoice");
+			builder.ReadSelect(ParsedStatement.Parse(sql).Statement(), new AttributeBag());
 			return builder;
 		}
 
 		[Fact]
 		public void WhereCriteriaBecomeQueryFilters()
 		{
-			Assert.Equal("A1", Where("SELECT * FROM Invoices WHERE ID = 'A1'").b());
+			Assert.Equal("A1", Where("SELECT * FROM Invoices WHERE ID = 'A1'").RecordId());
 			Assert.True(Where("SELECT * FROM Invoices WHERE InvoiceId = 'A1'").IsTableId());
 			SqlRequestBuilder name = Where("SELECT * FROM Invoices WHERE Name LIKE 'Ac%' AND ReferenceNumber = 'R-7'");
-			Assert.Equal("STARTSWITH", name.i());
-			Assert.Equal("Ac", name.r());
-			Assert.Equal("EXACT", name.N());
-			Assert.Equal("R-7", name.O());
+			Assert.Equal("STARTSWITH", name.NameMatch());
+			Assert.Equal("Ac", name.NameValue());
+			Assert.Equal("EXACT", name.RefNumberMatch());
+			Assert.Equal("R-7", name.RefNumberValue());
 			// What OR joins narrows no request: the rows are filtered afterwards.
 			SqlRequestBuilder either = Where("SELECT * FROM Invoices WHERE Name = 'Ac' OR ReferenceNumber = 'R-7' OR ID = 'A1'");
-			Assert.Null(either.r());
-			Assert.Null(either.O());
-			Assert.Empty(either.b());
+			Assert.Null(either.NameValue());
+			Assert.Null(either.RefNumberValue());
+			Assert.Empty(either.RecordId());
 			SqlRequestBuilder dates = Where("SELECT * FROM Invoices WHERE '2020-01-01' < TxnDate AND Date <= '2020-02-01' AND TimeModified > '2020-03-01T10:00:00'");
-			Assert.Equal("2020-01-02", dates.l());
-			Assert.Equal("2020-02-01", dates.M());
-			Assert.Equal("2020-03-01T10:00:01", dates.p());
+			Assert.Equal("2020-01-02", dates.DateFrom());
+			Assert.Equal("2020-02-01", dates.DateTo());
+			Assert.Equal("2020-03-01T10:00:01", dates.ModifiedFrom());
 			SqlRequestBuilder balance = Where("SELECT * FROM Invoices WHERE Balance >= 10 AND Balance < 100 AND ActiveStatus = 'false' AND Type = 'A' AND Type = 'B'");
-			Assert.Equal("10", balance.D());
-			Assert.Equal("100", balance.u());
+			Assert.Equal("10", balance.BalanceFrom());
+			Assert.Equal("100", balance.BalanceTo());
 			Assert.Equal("INACTIVE", balance.ActiveStatus());
 			Assert.Equal("A,B", balance.Types());
 			SqlRequestBuilder entity = Where("SELECT * FROM Invoices WHERE Entity LIKE 'Acme:%' AND ItemId = '8' AND NOT Name = 'x'");
-			Assert.Equal("Acme", entity.y());
+			Assert.Equal("Acme", entity.EntityValue());
 			Assert.Equal("NameWithChildren", entity.EntityFilterType());
 			Assert.Equal("ID", entity.ItemFilterType());
-			Assert.Null(entity.r());
+			Assert.Null(entity.NameValue());
 			Assert.Equal("CountOnly", Where("SELECT COUNT(*) FROM Invoices").CountModeName());
 			Assert.Equal("InlineCount", Where("SELECT Name, COUNT(*) FROM Invoices").CountModeName());
 		}

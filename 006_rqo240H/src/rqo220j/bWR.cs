@@ -25,13 +25,13 @@ namespace rqo220j
 		{
 			string methodName = "";
 			SqlRequestBuilder query = this.A(context);
-			query.p("selectindividualcolumns");
+			query.SetSelectMode("selectindividualcolumns");
 			if (!this.W.Equals("KnownList") && !this.W.Equals("KnownTransaction") && !this.W.Equals("LineItem"))
 			{
 				if (this.W.Equals("List") || this.W.Equals("Transaction") || this.W.Equals("OtherCollection"))
 				{
 					methodName = "qbUpdate";
-					query.u(true);
+					query.SetPropertyMode(true);
 					if (!TextHelper.IsEmpty(operationInput.Get("listtype")))
 					{
 						operationInput.Set("objecttype", operationInput.Get("listtype"));
@@ -63,8 +63,8 @@ namespace rqo220j
 				args[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction.";
 				throw CodedErrors.F(errorCode, errorMessage, args);
 			}
-			query.p((UpdateStatement)P.Statement(), operationInput);
-			string includeRetElements = query.V();
+			query.ReadUpdate((UpdateStatement)P.Statement(), operationInput);
+			string includeRetElements = query.SelectColumns();
 			if (P.Statement() is UpdateStatement && ((UpdateStatement)P.Statement()).Source() != null)
 			{
 				throw CodedErrors.F("500", "Bulk updates are not allowed at this time.");
@@ -74,7 +74,7 @@ namespace rqo220j
 			{
 				operationInput.Set(column, "");
 			}
-			string id = query.b();
+			string id = query.RecordId();
 			if (TextHelper.IsEmpty(id))
 			{
 				throw CodedErrors.F("500", "The Id must be specified to perform an update.");

@@ -32,11 +32,11 @@ namespace rqo220j
 		{
 			string methodName = "";
 			SqlRequestBuilder query = this.A(context);
-			query.V(P.Statement(), operationInput);
+			query.ReadSelect(P.Statement(), operationInput);
 			string selectMode = query.CountModeName();
 			Wii<string> countColumns = new Wii<string>();
-			string includeRetElements = query.V();
-			string id = query.b();
+			string includeRetElements = query.SelectColumns();
+			string id = query.RecordId();
 			i = query.ChildTableList();
 			if (!TextHelper.IsEmpty(driverConnection.GetSetting("PageSize")))
 			{
@@ -178,10 +178,10 @@ namespace rqo220j
 			}
 			operationInput.Set("includeretelements", includeRetElements);
 			operationInput.Set("customFieldMode", driverConnection.GetSetting("CustomFieldMode"));
-			string modifiedStart = query.p();
-			string modifiedEnd = query.s();
-			string txnStart = query.l();
-			string txnEnd = query.M();
+			string modifiedStart = query.ModifiedFrom();
+			string modifiedEnd = query.ModifiedTo();
+			string txnStart = query.DateFrom();
+			string txnEnd = query.DateTo();
 			if (TextHelper.IsEmpty(modifiedStart) && TextHelper.IsEmpty(modifiedEnd))
 			{
 				operationInput.Set("starttxndate", txnStart);
@@ -192,45 +192,45 @@ namespace rqo220j
 				operationInput.Set("startmodifieddate", modifiedStart);
 				operationInput.Set("endmodifieddate", modifiedEnd);
 			}
-			if (!TextHelper.IsEmpty(query.e()))
+			if (!TextHelper.IsEmpty(query.BalanceExact()))
 			{
-				operationInput.Set("totalbalance", query.e());
+				operationInput.Set("totalbalance", query.BalanceExact());
 			}
-			else if (!TextHelper.IsEmpty(query.u()))
+			else if (!TextHelper.IsEmpty(query.BalanceTo()))
 			{
-				operationInput.Set("maxbalance", query.u());
+				operationInput.Set("maxbalance", query.BalanceTo());
 			}
 			else
 			{
-				operationInput.Set("minbalance", query.D());
+				operationInput.Set("minbalance", query.BalanceFrom());
 			}
-			if (!TextHelper.IsEmpty(query.r()))
+			if (!TextHelper.IsEmpty(query.NameValue()))
 			{
-				operationInput.Set("name", query.r());
+				operationInput.Set("name", query.NameValue());
 			}
 			else
 			{
 				operationInput.Remove("name");
 			}
-			if (!TextHelper.IsEmpty(query.i()))
+			if (!TextHelper.IsEmpty(query.NameMatch()))
 			{
-				operationInput.Set("namematchtype", query.i());
+				operationInput.Set("namematchtype", query.NameMatch());
 			}
-			if (!TextHelper.IsEmpty(query.O()))
+			if (!TextHelper.IsEmpty(query.RefNumberValue()))
 			{
-				operationInput.Set("referencenumber", query.O());
+				operationInput.Set("referencenumber", query.RefNumberValue());
 			}
 			else
 			{
 				operationInput.Remove("referencenumber");
 			}
-			if (!TextHelper.IsEmpty(query.N()))
+			if (!TextHelper.IsEmpty(query.RefNumberMatch()))
 			{
-				operationInput.Set("referencenumbermatchtype", query.N());
+				operationInput.Set("referencenumbermatchtype", query.RefNumberMatch());
 			}
-			if (!TextHelper.IsEmpty(query.y()))
+			if (!TextHelper.IsEmpty(query.EntityValue()))
 			{
-				operationInput.Set("entity", query.y());
+				operationInput.Set("entity", query.EntityValue());
 			}
 			else
 			{
@@ -240,9 +240,9 @@ namespace rqo220j
 			{
 				operationInput.Set("entitytype", query.EntityFilterType());
 			}
-			if (!TextHelper.IsEmpty(query.z()))
+			if (!TextHelper.IsEmpty(query.ItemValue()))
 			{
-				operationInput.Set("item", query.z());
+				operationInput.Set("item", query.ItemValue());
 			}
 			else
 			{

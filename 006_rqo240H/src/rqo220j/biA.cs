@@ -33,8 +33,8 @@ namespace rqo220j
 		{
 			string text = "";
 			SqlRequestBuilder builder = this.A(b);
-			builder.T((DeleteStatement)P.Statement());
-			string text2 = builder.b();
+			builder.ReadDelete((DeleteStatement)P.Statement());
+			string text2 = builder.RecordId();
 			bool flag = TextHelper.IsEmpty(text2);
 			if (flag)
 			{

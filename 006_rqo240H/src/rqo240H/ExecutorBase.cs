@@ -73,13 +73,13 @@ namespace rqo240H {
 		protected internal SqlRequestBuilder A (OperationContext c) {
 			SqlRequestBuilder builder = new SqlRequestBuilder ();
 			builder.connection = driverConnection;
-			builder.r ((TableColumns) c.GetObject ("table"));
-			builder.F (P.Statement ().TableName ());
-			builder.y (operationInput.Get ("customfieldformat"));
-			builder.K (global::rqo240H.TextHelper.OrFallback (operationInput.Get ("aggregatecolumns"), ""));
-			builder.b (global::rqo240H.TextHelper.OrFallback (operationInput.Get ("childtables"), ""));
-			builder.l (global::rqo240H.TextHelper.OrFallback (operationInput.Get ("childkeys"), ""));
-			builder.A (global::rqo240H.TextHelper.OrFallback (operationInput.Get ("indexedprefixes"), ""));
+			builder.SetTable ((TableColumns) c.GetObject ("table"));
+			builder.SetTableName (P.Statement ().TableName ());
+			builder.SetCustomFieldFormat (operationInput.Get ("customfieldformat"));
+			builder.SetAggregateColumns (global::rqo240H.TextHelper.OrFallback (operationInput.Get ("aggregatecolumns"), ""));
+			builder.SetChildTables (global::rqo240H.TextHelper.OrFallback (operationInput.Get ("childtables"), ""));
+			builder.SetChildKeys (global::rqo240H.TextHelper.OrFallback (operationInput.Get ("childkeys"), ""));
+			builder.SetIndexedPrefixes (global::rqo240H.TextHelper.OrFallback (operationInput.Get ("indexedprefixes"), ""));
 			return builder;
 		}
 

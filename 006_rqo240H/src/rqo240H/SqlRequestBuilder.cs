@@ -45,14 +45,14 @@ namespace rqo240H {
 		private lVn types = new lVn();
 		private string postingStatus = "Either";
 
-		public void V(SelectStatement query, AttributeBag request) {
+		public void ReadSelect(SelectStatement query, AttributeBag request) {
 			selectColumns = BuildSelectColumns(query);
 			ApplyCriteria(query, false, request);
 			DetectCountMode(query);
 			AddChildTables(query, request);
 		}
 
-		public void b(InsertStatement query, AttributeBag request) {
+		public void ReadInsert(InsertStatement query, AttributeBag request) {
 			selectColumns = BuildSelectColumns(query);
 			AppendKeyColumns(aggregateColumns);
 			AddPropertyValues(query, request);
@@ -61,7 +61,7 @@ namespace rqo240H {
 			AddChildTables(query, request);
 		}
 
-		public void p(UpdateStatement query, AttributeBag request) {
+		public void ReadUpdate(UpdateStatement query, AttributeBag request) {
 			selectColumns = BuildSelectColumns(query);
 			AppendKeyColumns(aggregateColumns);
 			AddPropertyValues(query, request);
@@ -71,89 +71,89 @@ namespace rqo240H {
 			ApplyCriteria(query, false, request);
 		}
 
-		public void T(DeleteStatement query) {
+		public void ReadDelete(DeleteStatement query) {
 			ApplyCriteria(query, false, null);
 		}
 
-		public void x(ExecStatement query) {
+		public void ReadExec(ExecStatement query) {
 			ApplyCriteria(query, false, null);
 		}
 
-		public void s(SelectStatement query, AttributeBag request) {
+		public void ReadPassThroughCriteria(SelectStatement query, AttributeBag request) {
 			ApplyCriteria(query, true, request);
 		}
 
-		public string V() {
+		public string SelectColumns() {
 			string result = selectColumns;
 			return result;
 		}
 
-		public string b() {
+		public string RecordId() {
 			string result = recordId;
 			return result;
 		}
 
-		public string p() {
+		public string ModifiedFrom() {
 			string result = modifiedFrom;
 			return result;
 		}
 
-		public string s() {
+		public string ModifiedTo() {
 			string result = modifiedTo;
 			return result;
 		}
 
-		public string l() {
+		public string DateFrom() {
 			string result = dateFrom;
 			return result;
 		}
 
-		public string M() {
+		public string DateTo() {
 			string result = dateTo;
 			return result;
 		}
 
-		public string i() {
+		public string NameMatch() {
 			string result = nameMatch;
 			return result;
 		}
 
-		public string N() {
+		public string RefNumberMatch() {
 			string result = refNumberMatch;
 			return result;
 		}
 
-		public string e() {
+		public string BalanceExact() {
 			string result = balanceExact;
 			return result;
 		}
 
-		public string D() {
+		public string BalanceFrom() {
 			string result = balanceFrom;
 			return result;
 		}
 
-		public string u() {
+		public string BalanceTo() {
 			string result = balanceTo;
 			return result;
 		}
 
-		public string r() {
+		public string NameValue() {
 			string result = nameValue;
 			return result;
 		}
 
-		public string O() {
+		public string RefNumberValue() {
 			string result = refNumberValue;
 			return result;
 		}
 
-		public string y() {
+		public string EntityValue() {
 			string result = entityValue;
 			return result;
 		}
 
-		public string z() {
+		public string ItemValue() {
 			string result = itemValue;
 			return result;
 		}
@@ -240,50 +240,50 @@ namespace rqo240H {
 			return result;
 		}
 
-		public void F(string name) {
+		public void SetTableName(string name) {
 			tableName = name;
 		}
 
-		public void r(TableColumns tableDefinition) {
+		public void SetTable(TableColumns tableDefinition) {
 			table = tableDefinition;
 		}
 
-		public void p(string mode) {
+		public void SetSelectMode(string mode) {
 			if (mode != null) {
 				selectMode = mode;
 				return;
 			}
 		}
 
-		public void e(double value) {
+		public void SetVersion(double value) {
 			version = value;
 		}
 
-		public void u(bool value) {
+		public void SetPropertyMode(bool value) {
 			propertyMode = value;
 		}
 
-		public void y(string format) {
+		public void SetCustomFieldFormat(string format) {
 			customFieldFormat = (TextHelper.IsEmpty(format) ? "XML" : format);
 		}
 
-		public void K(string columns) {
+		public void SetAggregateColumns(string columns) {
 			aggregateColumns = columns;
 		}
 
-		public void b(string tables) {
+		public void SetChildTables(string tables) {
 			childTables = tables;
 		}
 
-		public void l(string keys) {
+		public void SetChildKeys(string keys) {
 			childKeys = keys;
 		}
 
-		public void M(bool value) {
+		public void SetPreserveWhitespace(bool value) {
 			preserveWhitespace = value;
 		}
 
-		public void A(string prefixes) {
+		public void SetIndexedPrefixes(string prefixes) {
 			indexedPrefixes = prefixes;
 		}
 

@@ -29,7 +29,7 @@ namespace rqo240H
         int lineNumber = 1;
         QuerySession session = null;
         SqlRequestBuilder builder = this.A(c);
-        builder.p("selectindividualcolumns");
+        builder.SetSelectMode("selectindividualcolumns");
         if (this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
         {
             requestName = "qbAdd" + this.did;
@@ -51,7 +51,7 @@ namespace rqo240H
         else
         {
             requestName = "qbAdd";
-            builder.u(true);
+            builder.SetPropertyMode(true);
             if (!TextHelper.IsEmpty(this.operationInput.Get("listtype")))
             {
                 this.operationInput.Set("objecttype", this.operationInput.Get("listtype"));
@@ -237,11 +237,11 @@ namespace rqo240H
             input.Remove("propertyvalue");
             input.Remove("propertytype");
         }
-        builder.b(statement, input);
+        builder.ReadInsert(statement, input);
         if (TextHelper.D(requestName, "qbUpdate", false))
         {
             this.V(input, "ADD");
-            input.Set("includeretelements", builder.V());
+            input.Set("includeretelements", builder.SelectColumns());
         }
         this.i = builder.ChildTableList();
         if (isBulk && TextHelper.uE(input.Get("SupportsBatch"), false))

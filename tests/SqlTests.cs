@@ -102,7 +102,7 @@ namespace Tests
 					"<api:script xmlns:api=\"http://apiscript.com/ns?v1\"><api:info title=\"Echo\"><input name=\"Text\"/><output name=\"Result\"/></api:info>" +
 					"<api:set attr=\"Result\" value=\"[Text]\"/><api:push/></api:script>");
 				StatementCommand call = new StatementCommand("{CALL Echo(?)}");
-				call.YY().w().BindParameter(0, "hi");
+				call.YY().Statement().BindParameter(0, "hi");
 				StatementResult echo = provider.Execute(call, new ParameterValues(), 0);
 				Assert.Equal("Result", echo.Columns.Single().Name);
 				Assert.Equal("hi", echo.Rows.Single()[0]);
@@ -150,7 +150,7 @@ namespace Tests
 				ScriptProvider provider = new ScriptProvider(connection, null);
 				Func<string, StatementResult> run = sql => provider.Execute(new StatementCommand(sql), new ParameterValues(), 0);
 				StatementCommand insert = new StatementCommand("INSERT INTO Customers (Name, Phone) VALUES (?, '555')");
-				insert.YY().w().BindParameter(0, "Acme");
+				insert.YY().Statement().BindParameter(0, "Acme");
 				Assert.Equal(1, provider.Execute(insert, new ParameterValues(), 0).AffectedRows);
 				Assert.Equal(1, run("INSERT INTO Customers (Name, Phone, BillingCity) VALUES ('Bolt', '1', 'Oslo')").AffectedRows);
 				Assert.Equal("2", run("SELECT COUNT(*) FROM Customers").Rows.Single()[0]);
@@ -160,7 +160,7 @@ namespace Tests
 				string[] ids = all.Rows.Select(r => (string)r[0]).ToArray();
 				Assert.Equal("1", run("SELECT Phone FROM Customers WHERE Name = 'Bolt'").Rows.Single()[0]);
 				StatementCommand select = new StatementCommand("SELECT Name, Phone FROM Customers WHERE ID = ?");
-				select.YY().w().BindParameter(0, ids[0]);
+				select.YY().Statement().BindParameter(0, ids[0]);
 				Assert.Equal(new object[] { "Acme", "555" }, provider.Execute(select, new ParameterValues(), 0).Rows.Single());
 				Assert.Equal(1, run("UPDATE Customers SET Phone = '999' WHERE ID = '" + ids[0] + "'").AffectedRows);
 				Assert.Equal("999", run("SELECT Phone FROM Customers WHERE ID = '" + ids[0] + "'").Rows.Single()[0]);

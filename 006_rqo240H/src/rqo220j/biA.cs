@@ -73,7 +73,7 @@ namespace rqo220j
 						this.O(text2);
 						this.V(operationInput, "DELETE");
 						TableColumns columns = (TableColumns)b.GetObject("table");
-						operationInput.Set("includeretelements", "EditSequence," + columns.l(0).OtherValue("other:selectcolumnname"));
+						operationInput.Set("includeretelements", "EditSequence," + columns.ColumnAt(0).OtherValue("other:selectcolumnname"));
 					}
 				}
 			}

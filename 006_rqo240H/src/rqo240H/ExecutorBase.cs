@@ -118,9 +118,9 @@ namespace rqo240H {
 				if (table == null) {
 					foreach (var kv in record.values) o.SetValue (kv.Key, kv.Value);
 				} else {
-					for (int n = 0; n < table.mj (); n++) {
-						ColumnInfo column = table.l (n);
-						string property = table.y (column.Name);
+					for (int n = 0; n < table.Count (); n++) {
+						ColumnInfo column = table.ColumnAt (n);
+						string property = table.PropertyOf (column.Name);
 						string key = property.IndexOf ('_') > 0 && property.Substring (0, property.IndexOf ('_')).EndsWith ("Ret") ? property.Substring (property.IndexOf ('_') + 1) : property;
 						o.SetValue (column.Name, record.y (property) ?? record.y (key) ?? record.y (key + "#") ?? record.y (column.Name));
 					}
@@ -144,7 +144,7 @@ namespace rqo240H {
 		/// </summary>
 		protected internal string b (string lineItem, bool all) {
 			TableColumns table = o.GetObject ("table") as TableColumns;
-			ColumnInfo lineColumn = table == null || global::rqo240H.TextHelper.IsEmpty (lineItem) ? null : table.G (lineItem);
+			ColumnInfo lineColumn = table == null || global::rqo240H.TextHelper.IsEmpty (lineItem) ? null : table.Column (lineItem);
 			if (lineColumn == null) {
 				K ();
 				return q.Count == 0 ? null : ((ResultRecord) q [q.Count - 1]).y ("rows@next");
@@ -164,8 +164,8 @@ namespace rqo240H {
 					for (int n = 0; n < count; n++) {
 						string line = Value (record, table, lineColumn, n, element, lines, numbered);
 						if (!all && !global::rqo240H.TextHelper.IsEmpty (a) && line != a) continue;
-						for (int c = 0; c < table.mj (); c++) {
-							ColumnInfo column = table.l (c);
+						for (int c = 0; c < table.Count (); c++) {
+							ColumnInfo column = table.ColumnAt (c);
 							string value = Value (record, table, column, n, element, lines, numbered);
 							if (c == 0) {
 								id = value;
@@ -186,14 +186,14 @@ namespace rqo240H {
 
 		/// <summary>A column's qbXML property without the object part (InvoiceRet_RefNumber gives RefNumber).</summary>
 		private static string Key (TableColumns table, ColumnInfo column) {
-			string property = table.y (column.Name);
+			string property = table.PropertyOf (column.Name);
 			return property.IndexOf ('_') > 0 ? property.Substring (property.IndexOf ('_') + 1) : property;
 		}
 
 		/// <summary>The name under which a record holds a column's values, as K reads them, or null.</summary>
 		private static string Held (ResultRecord record, TableColumns table, ColumnInfo column) {
 			string key = Key (table, column);
-			foreach (string name in new string[] { table.y (column.Name), key, key + "#", column.Name })
+			foreach (string name in new string[] { table.PropertyOf (column.Name), key, key + "#", column.Name })
 				if (record.all.ValueCount (name) > 0) return name;
 			return null;
 		}

@@ -15,53 +15,53 @@ namespace rqo240H {
 		}
 	
 		public override bool Rt () {
-			return f == null ? true : f.Rt ();
+			return innerProvider == null ? true : innerProvider.Rt ();
 		}
 		
 		public override void LL (bool flag) {
-			if (f != null)
-				f.LL (flag);
+			if (innerProvider != null)
+				innerProvider.LL (flag);
 		}
 
 		public override void Rn () {
-			if (f != null)
-				f.Rn ();
+			if (innerProvider != null)
+				innerProvider.Rn ();
 		}
 
 		public override void RW () {
-			if (f != null)
-				f.RW ();
+			if (innerProvider != null)
+				innerProvider.RW ();
 		}
 
 		public override void Rc () {
-			if (f != null)
-				f.Rc ();
+			if (innerProvider != null)
+				innerProvider.Rc ();
 		}
 
 		public override int Ro () {
-			if (f != null)
-				return f.Ro ();
+			if (innerProvider != null)
+				return innerProvider.Ro ();
 			return -1;
 		}
 
 		public override void Lj (int i) {
-			if (f != null)
-				f.Lj (i);
+			if (innerProvider != null)
+				innerProvider.Lj (i);
 		}
 
 		public override void Rk () {
 		}
 
 		public override CatalogInfo[] GetCatalogs () {
-			if (f != null)
-				return f.GetCatalogs ();
+			if (innerProvider != null)
+				return innerProvider.GetCatalogs ();
 			else
 				throw Pn.M ("ConnectionException", "Invalid object name '{0}'.", new object[] { "Catalog" });
 		}
 
 		public override SchemaInfo[] GetSchemas (string name) {
-			if (f != null)
-				return f.GetSchemas (name);
+			if (innerProvider != null)
+				return innerProvider.GetSchemas (name);
 			else
 				throw Pn.M ("ConnectionException", "Invalid object name '{0}'.", new object[] { "Schema" });
 		}
@@ -69,7 +69,7 @@ namespace rqo240H {
 		public override TableInfo[] v (string catalog, 
 				string schema, string tableName, string[] types) {
 			return providerConnection.eb ().i () ? 
-				(f == null) ? GetScriptTables (catalog, schema, tableName, types) : f.v (catalog, schema, tableName, types) :
+				(innerProvider == null) ? GetScriptTables (catalog, schema, tableName, types) : innerProvider.v (catalog, schema, tableName, types) :
 				GetScriptTables (catalog, schema, tableName, types);
 		}
 
@@ -78,8 +78,8 @@ namespace rqo240H {
 			// Driver columns come first only when providerConnection.eb().i() is set and a driver exists.
 			// Otherwise columns come from the .rsd scripts, and the driver's columns are merged in
 			// afterwards.
-			if (providerConnection.eb ().i () && f != null)
-				return f.d (catalog, schema, tableName, columnName);
+			if (providerConnection.eb ().i () && innerProvider != null)
+				return innerProvider.d (catalog, schema, tableName, columnName);
 				
 			string mode = providerConnection.GetSetting ("GenerateSchemaFiles");
 			bool ignoreGenerate = providerConnection.GetBoolSetting ("_ignore_generateschemafiles", false);
@@ -104,7 +104,7 @@ namespace rqo240H {
 					// With no table name, columns are gathered from every .rsd script. This only
 					// happens when "Columns" appears in the GeneratedSchemaTypes setting.
 					if (rqo240H.TextHelper.IndexOf ((string[]) providerConnection.IY (ProviderCapability.GeneratedSchemaTypes), "Columns") > -1) {
-						ScriptSeries series = F ();
+						ScriptSeries series = Scripts ();
 						schemaCols = new Wii<ColumnInfo> ();
 						Wii <AttributeBag> infos = series.e ();
 						foreach (AttributeBag info in infos.J ()) {
@@ -148,7 +148,7 @@ namespace rqo240H {
 				} else {
 					lVn scriptName = new lVn ();
 					scriptName.cP (tableName).cP (".").cP ("rsd");
-					ScriptSeries series = F ();
+					ScriptSeries series = Scripts ();
 					ScriptFile fs = series.x (scriptName.ToString (), flag);
 					if (fs != null && (!IsInternal (fs))) {
 						Wii <AttributeBag> infos = series.s (fs);
@@ -178,8 +178,8 @@ namespace rqo240H {
 					b ().e ();
 			}
 			ColumnInfo[] result = null;
-			if (f != null)
-				result = f.d (catalog, schema, tableName, columnName);
+			if (innerProvider != null)
+				result = innerProvider.d (catalog, schema, tableName, columnName);
 			// When script columns exist, driver columns are appended to them unless their key is
 			// already present. Otherwise only the driver result is returned, or an empty array.
 			if (schemaCols != null && schemaCols.tY () > 0) {
@@ -200,22 +200,22 @@ namespace rqo240H {
 		
 		public override jlh[] UR (string catalog,
 				string schema, string table) {
-			if (f != null)
-				return f.UR (catalog, schema, table);
+			if (innerProvider != null)
+				return innerProvider.UR (catalog, schema, table);
 			return null;
 		}
 
 		public override jjP[] B (string catalog,
 				string schema, string table, int type) {
-			if (f != null)
-				return f.B (catalog, schema, table, type);
+			if (innerProvider != null)
+				return innerProvider.B (catalog, schema, table, type);
 			return null;
 		}
 
 		public override jlj[] UL (string catalog,
 				string schema, string table) {
-			if (f != null)
-				return f.UL (catalog, schema, table);
+			if (innerProvider != null)
+				return innerProvider.UL (catalog, schema, table);
 			return new jlj [0];
 		}
 
@@ -228,7 +228,7 @@ namespace rqo240H {
 			// that case only the driver's procedures are listed.
 			if (!bly.IH ().y ()) {
 				// Get a list of all procedures in the schema.
-				ScriptSeries series = this.F();
+				ScriptSeries series = this.Scripts();
 				Wii <AttributeBag> infos = series.e ();
 				int flag = GetScriptFlags ();
 				bool useRequested = providerConnection.LL (ProviderCapability.ProceduresInRequestedSchema, false);
@@ -254,10 +254,10 @@ namespace rqo240H {
 					Wii<string> properties = new Wii<string> ();
 					// This property marks every procedure in this list as coming from a script,
 					// not from the driver.
-					ScriptProviderBase.T (properties, "IsEvdeFenProvided", "true");
+					ScriptProviderBase.AddProperty (properties, "IsEvdeFenProvided", "true");
 					string storedProcType = GetProperty (csd, "StoredProcedureType");
 					if (!rqo240H.TextHelper.IsEmpty (storedProcType))
-						ScriptProviderBase.T (properties, "StoredProcedureType", storedProcType);
+						ScriptProviderBase.AddProperty (properties, "StoredProcedureType", storedProcType);
 					Wii <AttributeBag> infos2 = series.s (fs);
 					foreach (AttributeBag info2 in infos2.J ()) {
 						string type2 = info2.Get ("info:type");
@@ -266,7 +266,7 @@ namespace rqo240H {
 						// Any "*" output column, outside the summary entry, marks the procedure as
 						// having wildcard output. Scanning stops at the first one found.
 						if ("*".Equals (info2.Get ("info:name"))) {
-							ScriptProviderBase.T (properties, "WildcardOutput", "true");
+							ScriptProviderBase.AddProperty (properties, "WildcardOutput", "true");
 							break;
 						}
 					}
@@ -299,8 +299,8 @@ namespace rqo240H {
 				procsSet.SortByName ();
 			}
 			procs = procsSet.ma ();
-			if (f != null) {
-				ProcedureInfo[] result = f.Uj (catalog, schema, procName);
+			if (innerProvider != null) {
+				ProcedureInfo[] result = innerProvider.Uj (catalog, schema, procName);
 				if (result != null) {
 					foreach (ProcedureInfo p in result) {
 						procs.Add (p);
@@ -315,7 +315,7 @@ namespace rqo240H {
 				string schema, string procName) {
 			Wii <AttributeBag> spList = null;
 			Wii <ProcedureColumnInfo> params_ = new Wii <ProcedureColumnInfo> ();
-			ScriptSeries series = this.F ();
+			ScriptSeries series = this.Scripts ();
 			// Names that ScriptDataTypes.D accepts are looked up among the built-in scripts first. A match
 			// returns at once, without the driver's parameters.
 			if (ScriptDataTypes.D (procName)) {
@@ -379,8 +379,8 @@ namespace rqo240H {
 				}
 			}
 			ProcedureColumnInfo[] parentParams = null;
-			if (f != null) {
-				parentParams = f.UI (catalog, schema, procName);
+			if (innerProvider != null) {
+				parentParams = innerProvider.UI (catalog, schema, procName);
 			}
 			if (params_ != null && params_.tY () > 0) {
 				if (parentParams != null && parentParams.Length > 0) {
@@ -396,22 +396,22 @@ namespace rqo240H {
 		public override ProcedureInfo [] UY (string catalog,
 				string schema, string procName) {
 			
-			if (f != null)
-				return f.UY (catalog, schema, procName);
+			if (innerProvider != null)
+				return innerProvider.UY (catalog, schema, procName);
 			return new ProcedureInfo [0];
 		}
 
 		public override ProcedureColumnInfo [] Um (string catalog,
 				string schema, string procName) {
-			if (f != null)
-				return f.Um (catalog, schema, procName);
+			if (innerProvider != null)
+				return innerProvider.Um (catalog, schema, procName);
 			return new ProcedureColumnInfo [0];
 		}
 
 	 	public override StatementResult Execute (StatementCommand command,
 	 			ParameterValues args, int options) {
 			jlF fy = command.YY ();
-			ParsedStatement cs = fy.w ();
+			ParsedStatement cs = fy.Statement ();
 			// User variables are passed through qB.A only when MV.F(options) is false and
 			// AllowUserVariables is off.
 			if (!ExecuteOptions.F (options) && !providerConnection.GetBoolSetting ("AllowUserVariables", false))
@@ -419,7 +419,7 @@ namespace rqo240H {
 			AttributeBag sb = GetScriptInfo (fy);
 	 		if (sb != null) {
 				int type = ScriptStatementType (sb);
-				p (cs, type);
+				CheckStatementFits (cs, type);
 				string mtype = sb.Get ("info:scripttype");
 				bool getDS = true;
 				// An .rsd script with no methods is not executed. Its "set:" entries are copied
@@ -427,7 +427,7 @@ namespace rqo240H {
 				if (rqo240H.TextHelper.EqualsIgnoreCase ("rsd", mtype)) {
 					if (rqo240H.TextHelper.IsEmpty (sb.Get ("rsb:methods"))) {
 						try {
-							ValueMap<string, object> invokeVals = fy.A ();
+							ValueMap<string, object> invokeVals = fy.Values ();
 							foreach (string prop in sb.FindNames ("set:*")) {
 								string propName = prop;
 								int idx = prop.IndexOf (":");
@@ -458,7 +458,7 @@ namespace rqo240H {
 					// instead of the command's arguments.
 					if (qB.eb (providerConnection, fy) && !qB.ee (fy, providerConnection)) {
 						result = new lVj ();
-					} else if (fy.G () == 4 || cs.IsProcedureCall ()) {
+					} else if (fy.Kind () == 4 || cs.IsProcedureCall ()) {
 						NamedParameters parameters = null;
 						if (command is ParameterizedCommand) {
 							ParameterSource source = ((ParameterizedCommand) command).G ();
@@ -466,7 +466,7 @@ namespace rqo240H {
 								parameters = ((NamedParameterSource) source).w ();
 							}
 						}
-						result = l (fy, args, parameters);
+						result = ProcedureInputs (fy, args, parameters);
 					} else {
 						ScriptInputBuilder gm;
 						// The PlainExecution setting decides whether gm.aP(true) is applied. The
@@ -477,25 +477,25 @@ namespace rqo240H {
 							gm = new ScriptInputBuilder (providerConnection);
 							gm.SetPlain (true);
 						}
-						result = gm.T (fy, args);
+						result = gm.Inputs (fy, args);
 					}
-					return base.Y (command, fy, args, options, sb.Get ("info:scriptname"), result);
+					return base.RunScript (command, fy, args, options, sb.Get ("info:scriptname"), result);
 				}
 			}
-			if (f != null)
-				return f.Execute (command, args, options);
+			if (innerProvider != null)
+				return innerProvider.Execute (command, args, options);
 			// With no driver, a procedure call is rejected when ValidateStoredProcedureParameters
 			// is on. The connection setting's default comes from the property of the same name.
 			if (qB.ee (fy, providerConnection) && providerConnection.LL (ProviderCapability.ValidateStoredProcedureParameters, providerConnection.GetBoolSetting ("ValidateStoredProcedureParameters", false))) {
-				int procType = fy.G ();
-				string spName = ScriptProviderBase.N (fy, procType);
+				int procType = fy.Kind ();
+				string spName = ScriptProviderBase.TargetName (fy, procType);
 				throw new OperationException ("CoreException",
 						rqo240H.TextHelper.Format ("<{0}> is not a valid stored procedure.", spName));
 			}
 			// When no script matches and there is no driver, the name is reported as an invalid
 			// table. An empty name gets the generic message instead.
 			if (sb == null) {
-				string spName = ScriptProviderBase.N (fy, fy.G ());
+				string spName = ScriptProviderBase.TargetName (fy, fy.Kind ());
 				if (rqo240H.TextHelper.IsEmpty (spName)) {
 					throw new OperationException ("CoreException", "The table is invalid.");
 				}
@@ -506,18 +506,18 @@ namespace rqo240H {
 		}
 		
 		public override void Rd () {
-			if (f != null)
-				f.Rd ();
+			if (innerProvider != null)
+				innerProvider.Rd ();
 		}
 
 		public override void RB () {
-			if (f != null)
-				f.RB ();
+			if (innerProvider != null)
+				innerProvider.RB ();
 		}
 
 		public override void RP () {
-			if (f != null)
-				f.RP ();
+			if (innerProvider != null)
+				innerProvider.RP ();
 		}
 		
 		public WjV aI (StatementCommand command) {
@@ -537,16 +537,16 @@ namespace rqo240H {
 		}
 		
 		public StatementResult Ym (string name) {
-			return (f is ProviderCache) ? ((ProviderCache) f).Ym (name) : null;
+			return (innerProvider is ProviderCache) ? ((ProviderCache) innerProvider).Ym (name) : null;
 		}
 
 		public StatementResult Ya (string name) {
-			return (f is ProviderCache) ? ((ProviderCache) f).Ya (name) : null;
+			return (innerProvider is ProviderCache) ? ((ProviderCache) innerProvider).Ya (name) : null;
 		}
 
 		public void Yo (string name) {
-			if (f is ProviderCache)
-				((ProviderCache) f).Yo (name);
+			if (innerProvider is ProviderCache)
+				((ProviderCache) innerProvider).Yo (name);
 		}
 
 		public void Yt (TableInfo table) {
@@ -556,14 +556,14 @@ namespace rqo240H {
 		}
 
 		public void ClearCache () {
-			ScriptSeries series = this.F ();
+			ScriptSeries series = this.Scripts ();
 			// Only the built-in ClearCache.rsb script is used to clear the cache. Nothing happens
 			// when it is absent.
 			ScriptFile fs = series.x ("ClearCache.rsb", ScriptSeries.U);
 			if (fs != null) {
 				lVj h = new lVj ();
 				ScriptOutput vM = new ScriptOutput ();
-				OperationContext acA = series.h (ScriptCall.y ("ClearCache", h), vM);
+				OperationContext acA = series.h (ScriptCall.Create ("ClearCache", h), vM);
 				series.T (acA, fs);
 			}
 		}
@@ -587,25 +587,25 @@ namespace rqo240H {
 
 		private AttributeBag GetScriptInfo (jlF cs) {
 			AttributeBag result = null;
-			ValueMap<string, object> csf = cs.A ();
+			ValueMap<string, object> csf = cs.Values ();
 			if (csf != null && csf.ContainsKey ("@scriptinfo")) {
 				result = (AttributeBag) csf.l ("@scriptinfo");
 			}
 			else{
-				ParsedStatement fyf = cs.w ();
-				int type = cs.G ();
+				ParsedStatement fyf = cs.Statement ();
+				int type = cs.Kind ();
 				string scriptBase = null;
 				if (fyf.Statement () != null) {
 					scriptBase = l (fyf.Statement ().Table ());
 				}
-				string scriptName = (scriptBase == null) ? ScriptProviderBase.N (cs, type) : scriptBase;
+				string scriptName = (scriptBase == null) ? ScriptProviderBase.TargetName (cs, type) : scriptBase;
 				// Only type 1 statements for which fyf.y() is false resolve to an .rsd script.
 				// Everything else resolves to an .rsb script.
 				bool rsd = (type == 1 && !fyf.IsProcedureCall ());
 
 				string scriptFile = scriptName + "." +
 						(rsd ? "rsd" : "rsb");
-				ScriptSeries series = this.F ();
+				ScriptSeries series = this.Scripts ();
 				ScriptFile fs = series.x (scriptFile, GetScriptFlags ());
 				if (fs != null) {
 					if (rsd) {
@@ -625,7 +625,7 @@ namespace rqo240H {
 					result.Set ("info:scripttype", rsd ? "rsd" : "rsb");
 					if (csf == null) {
 						csf = new ValueMap<string, object> ();
-						cs.G (csf);
+						cs.SetValues (csf);
 					}
 					csf.l ("@scriptinfo", result);
 				}
@@ -682,7 +682,7 @@ namespace rqo240H {
 				string description = info.Get ("info:description");
 				if (description == null || description.Length <= 0)
 					description = colName;
-				string mappedType = ma (dataType);
+				string mappedType = CanonicalTypeName (dataType);
 				string columnSize = info.Get ("info:columnsize");
 				// A longvarchar column always uses longVarcharSize as its size. Otherwise a missing or
 				// unparsable size becomes -1.
@@ -740,21 +740,21 @@ namespace rqo240H {
 				if (providerConnection.bK ())
 					colName = colName.ToUpper ();
 				Wii<string> otherProps = new Wii<string> ();
-				ScriptProviderBase.T (otherProps, "IsArray", isArray);
-				ScriptProviderBase.T (otherProps, "info:type", type);
+				ScriptProviderBase.AddProperty (otherProps, "IsArray", isArray);
+				ScriptProviderBase.AddProperty (otherProps, "info:type", type);
 				if (pseudoCol)
-					ScriptProviderBase.T (otherProps, "IsPseudoColumn", "true");
+					ScriptProviderBase.AddProperty (otherProps, "IsPseudoColumn", "true");
 				string other = info.Get ("info:other");
 				if (other != null) {
-					ScriptProviderBase.T (otherProps, "other", other);
+					ScriptProviderBase.AddProperty (otherProps, "other", other);
 				}
 				string alias = info.Get ("info:alias");
 				if (alias != null) {
-					ScriptProviderBase.T (otherProps, "alias", alias);
+					ScriptProviderBase.AddProperty (otherProps, "alias", alias);
 				}
 				string required = info.Get ("info:required");
 				if (required != null) {
-					ScriptProviderBase.T (otherProps, "required", required);
+					ScriptProviderBase.AddProperty (otherProps, "required", required);
 				}
 				// Info keys that are already turned into column fields are left out. Every other
 				// "info:" key is copied into the extra properties, with repeated values joined by
@@ -777,11 +777,11 @@ namespace rqo240H {
 					} else {
 						val = info.Get (colKeys [k]);
 					}
-					ScriptProviderBase.T (otherProps, colKeys [k], val);
+					ScriptProviderBase.AddProperty (otherProps, colKeys [k], val);
 				}
 				string[] otherKeys = info.FindNames ("other:*");
 				for (int k = 0; k < otherKeys.Length; k++) {
-					ScriptProviderBase.T (otherProps, otherKeys [k], info.Get (otherKeys [k]));
+					ScriptProviderBase.AddProperty (otherProps, otherKeys [k], info.Get (otherKeys [k]));
 				}
 				// An empty catalog or schema is replaced by the connection default on the first
 				// column. The value then stays the same for the rest of the loop.
@@ -879,18 +879,18 @@ namespace rqo240H {
 					paramT = rqo240H.TextHelper.IsEmpty (paramType) ? "RESULT_COLUMN" : paramType;
 				}
 				Wii<string> otherProps = new Wii<string> ();
-				ScriptProviderBase.T (otherProps, "IsArray", isArray);
-				ScriptProviderBase.T (otherProps, "IsEvdeFenProvided", "true");
+				ScriptProviderBase.AddProperty (otherProps, "IsArray", isArray);
+				ScriptProviderBase.AddProperty (otherProps, "IsEvdeFenProvided", "true");
 				string stream = info.Get ("info:streaminput");
 				if (!rqo240H.TextHelper.IsEmpty (stream)) {
-					ScriptProviderBase.T (otherProps, "StreamInput", stream);
+					ScriptProviderBase.AddProperty (otherProps, "StreamInput", stream);
 				}
 				string soutput = info.Get ("info:streamoutput");
 				if (!rqo240H.TextHelper.IsEmpty (soutput)) {
-					ScriptProviderBase.T (otherProps, "StreamOutput", soutput);
+					ScriptProviderBase.AddProperty (otherProps, "StreamOutput", soutput);
 				}
 				if (rqo240H.TextHelper.EqualsIgnoreCase ("output", colType)) {
-					ScriptProviderBase.T (otherProps, "IsResultOutput", "true");
+					ScriptProviderBase.AddProperty (otherProps, "IsResultOutput", "true");
 				}
 
 				int valuesCnt = info.ValueCount ("info:value");
@@ -904,14 +904,14 @@ namespace rqo240H {
 							valStr.cP (",");
 						valStr.cP (info.Get ("info:value#" + n));
 					}
-					ScriptProviderBase.T (otherProps, "values", valStr.ToString ());
+					ScriptProviderBase.AddProperty (otherProps, "values", valStr.ToString ());
 				}
 				string defVal = info.Get ("info:default");
 				if (defVal != null)
-					ScriptProviderBase.T (otherProps, "default", defVal);
+					ScriptProviderBase.AddProperty (otherProps, "default", defVal);
 				string[] props = info.FindNames ("other:*");
 				for (int k = 0; k < props.Length; k++) {
-					ScriptProviderBase.T (otherProps, props [k], info.Get (props [k]));
+					ScriptProviderBase.AddProperty (otherProps, props [k], info.Get (props [k]));
 				}
 				// When the driver lacks catalog or schema support, the connection defaults replace
 				// whatever was requested.
@@ -927,7 +927,7 @@ namespace rqo240H {
 	
 		private TableInfo[] GetScriptTables (string catalog,
 				string schema, string tableName, string [] types) {
-			ScriptSeries series = this.F ();
+			ScriptSeries series = this.Scripts ();
 			int flag = GetScriptFlags ();
 			// Built-in scripts are left out of the file scan here. They are added afterwards by
 			// GetBuiltInTables, only when enabled, and only for names a script has not already
@@ -975,13 +975,13 @@ namespace rqo240H {
 						} else if (rqo240H.TextHelper.EqualsIgnoreCase ("tabletype", k)) {
 							inDMTableType = val;
 						} else {
-							ScriptProviderBase.T (propsr, "other:" + k, val);
+							ScriptProviderBase.AddProperty (propsr, "other:" + k, val);
 						}
 					}
 				}
 				// Tables from script files carry the file location as a Location property.
 				if (fs.h == ScriptSeries.f) {
-					ScriptProviderBase.T (propsr, "Location", fs.m);
+					ScriptProviderBase.AddProperty (propsr, "Location", fs.m);
 				}
 				if (rqo240H.TextHelper.IsEmpty (inDMTableType)) {
 					inDMTableType = GetTableType (scriptDesc.czi);
@@ -1044,8 +1044,8 @@ namespace rqo240H {
 			outDataModels = css.ma ();
 			// Driver tables are appended last, and only when no script or built-in table has the
 			// same key.
-			if (f != null) {
-				TableInfo[] parent = f.v (catalog, schema, tableName, types);
+			if (innerProvider != null) {
+				TableInfo[] parent = innerProvider.v (catalog, schema, tableName, types);
 				if (parent != null) {
 					foreach (TableInfo dm3 in parent) {
 						if (!inDataModels.ContainsKey (TableKey (dm3))) {
@@ -1063,7 +1063,7 @@ namespace rqo240H {
 			TableSet dataModels = new TableSet ();
 			string defCatalog = providerConnection.jZ ();
 			string defSchema = providerConnection.If ();
-			using (var enumObj = i().i().GetEnumerator()) {
+			using (var enumObj = BuiltInTables().i().GetEnumerator()) {
 				while (enumObj.MoveNext()) {
 					string[] props = enumObj.Current;
 					string tableType = props [0];
@@ -1075,7 +1075,7 @@ namespace rqo240H {
 					string inDMSchema = null;
 					bool isHidden = false;
 					bool isInternal = false;
-					Wii <string> otherProps = new Wii <string> ();
+                    Wii<string> otherProps = new Wii<string>();
 					// After the table type, the entries come in attribute/value pairs. An odd
 					// count would read past the end of the array.
 					for (int i = 1; i < props.Length; i += 2) {
@@ -1129,7 +1129,7 @@ namespace rqo240H {
 						continue;
 					if (types != null && !rqo240H.TextHelper.ContainsIgnoreCase (types, tableType))
 						continue;
-					dataModels.T (new TableInfo (inDMCatalog, inDMSchema, title,
+					dataModels.T (new TableInfo(inDMCatalog, inDMSchema, title,
 						tableType, prop, desc, isHidden, otherProps));
 				}
 			}

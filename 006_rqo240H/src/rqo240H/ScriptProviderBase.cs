@@ -64,15 +64,15 @@ namespace rqo240H {
 		public WjV aY (jlF fy) { return new Wji (jln.Default); }
 	}
 
-	/// <summary>What a command runs: its values (A), its kind (G: 1 a table statement, 4 a procedure call) and its statement (w).</summary>
+	/// <summary>What a command runs: its values (Values), its kind (G: 1 a table statement, 4 a procedure call) and its statement (Statement).</summary>
 	internal class jlF {
 		private ValueMap<string, object> values;
 		private ParsedStatement statement;
 		public jlF (ParsedStatement statement) { this.statement = statement; }
-		public ValueMap<string, object> A () { return values; }
-		public void G (ValueMap<string, object> values) { this.values = values; }
-		public int G () { return statement.IsProcedureCall () ? 4 : 1; }
-		public ParsedStatement w () { return statement; }
+		public ValueMap<string, object> Values () { return values; }
+		public void SetValues (ValueMap<string, object> values) { this.values = values; }
+		public int Kind () { return statement.IsProcedureCall () ? 4 : 1; }
+		public ParsedStatement Statement () { return statement; }
 	}
 
 	/// <summary>A command: SQL text made into a statement.</summary>
@@ -128,9 +128,9 @@ namespace rqo240H {
 		public ScriptInputBuilder (ProviderConnection connection) { this.connection = connection; }
 		public void SetPlain (bool value) { plain = value; }
 
-		public lVj T (jlF fy, ParameterValues args) {
+		public lVj Inputs (jlF fy, ParameterValues args) {
 			lVj inputs = new lVj ();
-			SelectStatement statement = fy.w ().Statement ();
+			SelectStatement statement = fy.Statement ().Statement ();
 			foreach (ColumnItem item in statement.Columns ().Items ())
 				if (item.value != null && item.Name () != null) inputs.y (item.Name (), item.AssignedValue ().Format (""));
 			AddCriteria (statement.Where (), inputs);
@@ -149,7 +149,7 @@ namespace rqo240H {
 	internal class ScriptCall {
 		internal string name;
 		internal lVj inputs;
-		public static ScriptCall y (string name, lVj inputs) { return new ScriptCall { name = name, inputs = inputs }; }
+		public static ScriptCall Create (string name, lVj inputs) { return new ScriptCall { name = name, inputs = inputs }; }
 	}
 
 	/// <summary>The output rows of a script run outside a statement.</summary>
@@ -161,14 +161,14 @@ namespace rqo240H {
 	internal class TableColumns {
 		private ColumnInfo[] columns;
 		public TableColumns (ColumnInfo[] columns) { this.columns = columns; }
-		public int mj () { return columns.Length; }
-		public ColumnInfo l (int i) { return columns [i]; }
-		public bool i (string name) { return Find (name) != null; }
-		public ColumnInfo G (string name) { return Find (name); }
+		public int Count () { return columns.Length; }
+		public ColumnInfo ColumnAt (int i) { return columns [i]; }
+		public bool Contains (string name) { return Find (name) != null; }
+		public ColumnInfo Column (string name) { return Find (name); }
 		/// <summary>The qbXML property a column stands for (other:property, else its name).</summary>
-		public string y (string name) { ColumnInfo c = Find (name); return c == null ? name : (c.OtherValue ("other:property") ?? c.Name); }
+		public string PropertyOf (string name) { ColumnInfo c = Find (name); return c == null ? name : (c.OtherValue ("other:property") ?? c.Name); }
 		/// <summary>The data type code of a column.</summary>
-		public int D (string name) { ColumnInfo c = Find (name); return c == null ? 16 : c.MetaType; }
+		public int DataTypeOf (string name) { ColumnInfo c = Find (name); return c == null ? 16 : c.MetaType; }
 		internal ColumnInfo Find (string name) {
 			foreach (ColumnInfo c in columns) if (string.Equals (c.Name, name, StringComparison.OrdinalIgnoreCase)) return c;
 			return null;
@@ -178,13 +178,13 @@ namespace rqo240H {
 
 namespace rqo240H {
 	/// <summary>
-	/// The base of the script provider: the connection (providerConnection), the inner provider (f), the script series (F) and the
-	/// script runner (Y), which runs a method block of a script: &lt;api:set attr value&gt; sets an input,
+	/// The base of the script provider: the connection (providerConnection), the inner provider (innerProvider), the script series (Scripts) and the
+	/// script runner (RunScript), which runs a method block of a script: &lt;api:set attr value&gt; sets an input,
 	/// &lt;api:call op&gt; runs the operation the registry names and runs its body for each row the operation gives,
 	/// &lt;api:push/&gt; adds the current row to the result.
 	/// </summary>
 	internal abstract class ScriptProviderBase : Rq {
-		protected internal Rq f;
+		protected internal Rq innerProvider;
 		protected internal ProviderConnection providerConnection;
 		/// <summary>The size of a longvarchar column.</summary>
 		protected internal int longVarcharSize = 2147483647;
@@ -192,17 +192,17 @@ namespace rqo240H {
 
 		protected ScriptProviderBase (ProviderConnection connection, Rq inner) {
 			providerConnection = connection;
-			f = inner;
+			innerProvider = inner;
 			connection.session = new QuerySession (this);
 		}
 
-		public ScriptSeries F () {
+		public ScriptSeries Scripts () {
 			if (series == null) series = new ScriptSeries (providerConnection.GetSetting ("Location") ?? ScriptSeries.DefaultLocation ());
 			return series;
 		}
 
 		/// <summary>The built-in tables.</summary>
-		public WT i () { return WT.S (); }
+		public WT BuiltInTables () { return WT.S (); }
 
 		/// <summary>The schema generator (none: GenerateSchemaFiles is Never).</summary>
 		public SchemaGenerator b () { return generator; }
@@ -214,38 +214,38 @@ namespace rqo240H {
 		}
 
 		/// <summary>Adds a name and its value to a property list.</summary>
-		public static void T (Wii<string> properties, string name, string value) {
+		public static void AddProperty (Wii<string> properties, string name, string value) {
 			properties.Add (name);
 			properties.Add (value);
 		}
 
 		/// <summary>The table or procedure a command names.</summary>
-		public static string N (jlF fy, int type) { return fy.w ().Statement ().TableName (); }
+		public static string TargetName (jlF fy, int type) { return fy.Statement ().Statement ().TableName (); }
 
 		/// <summary>The canonical name of a script data type, or null when it has none.</summary>
-		public string ma (string dataType) { return ScriptDataTypes.Canonical (dataType); }
+		public string CanonicalTypeName (string dataType) { return ScriptDataTypes.Canonical (dataType); }
 
 		/// <summary>The statement type a script serves: 1 a table script, 4 a procedure script.</summary>
 		public int ScriptStatementType (AttributeBag scriptInfo) { return "rsd".Equals (scriptInfo.Get ("info:scripttype")) ? 1 : 4; }
 
 		/// <summary>Checks the statement fits the script: a procedure script takes only a procedure call.</summary>
-		public void p (ParsedStatement statement, int type) {
+		public void CheckStatementFits (ParsedStatement statement, int type) {
 			if (type == 4 && !statement.IsProcedureCall ())
 				throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("<{0}> is not a valid table.", statement.Statement ().TableName ()));
 		}
 
 		/// <summary>The inputs of a procedure call: its named values (a value given by position takes the name of the
 		/// procedure's input at that position), then its parameters.</summary>
-		public lVj l (jlF fy, ParameterValues args, NamedParameters parameters) {
+		public lVj ProcedureInputs (jlF fy, ParameterValues args, NamedParameters parameters) {
 			lVj inputs = new lVj ();
 			List<string> names = null;
 			int position = 0;
-			foreach (ColumnItem item in fy.w ().Statement ().Columns ().Items ()) {
+			foreach (ColumnItem item in fy.Statement ().Statement ().Columns ().Items ()) {
 				string name = item.Name ();
 				if (name.StartsWith ("@")) {
 					if (names == null) {
 						names = new List<string> ();
-						foreach (ProcedureColumnInfo p in UI (null, null, N (fy, 4))) if (p.ParamType == "IN") names.Add (p.Name);
+						foreach (ProcedureColumnInfo p in UI (null, null, TargetName (fy, 4))) if (p.ParamType == "IN") names.Add (p.Name);
 					}
 					name = position < names.Count ? names [position] : name;
 				}
@@ -268,12 +268,12 @@ namespace rqo240H {
 
 		/// <summary>Runs the method of the script the statement needs and makes its result: of a query, the rows its WHERE
 		/// condition matches (conditions on the table's columns), in its ORDER BY order, up to its TOP/LIMIT.</summary>
-		protected internal StatementResult Y (StatementCommand command, jlF fy, ParameterValues args, int options, string scriptName, lVj inputs) {
-			ScriptSeries scripts = F ();
+		protected internal StatementResult RunScript (StatementCommand command, jlF fy, ParameterValues args, int options, string scriptName, lVj inputs) {
+			ScriptSeries scripts = Scripts ();
 			ScriptFile fs = scripts.x (scriptName, ScriptSeries.f | ScriptSeries.U | ScriptSeries.R);
 			ParsedScript script = scripts.D (fs);
-			SelectStatement statement = fy.w ().Statement ();
-			string name = N (fy, fy.G ());
+			SelectStatement statement = fy.Statement ().Statement ();
+			string name = TargetName (fy, fy.Kind ());
 			string method = statement is InsertStatement ? "POST" : statement is UpdateStatement ? "MERGE" : statement is DeleteStatement ? "DELETE" : "GET";
 			llM block = script.Method (method);
 			if (block == null)
@@ -290,11 +290,11 @@ namespace rqo240H {
 					foreach (string value in inputs.D (key) as List<string> ?? new List<string> { inputs.D (key) as string }) input.Set (key, value);
 			StatementResult result = new StatementResult ();
 			TableColumns filterColumns = null;
-			if (fy.G () == 4) {
+			if (fy.Kind () == 4) {
 				foreach (ProcedureColumnInfo p in UI (null, null, name))
 					if (p.ParamType != "IN") result.Columns.Add (new ColumnInfo (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, p.Name, ScriptDataTypes.p (p.DataType), ScriptDataTypes.p (p.DataType), 2000, 0, 0, false, false, false, true, true, false, false, p.Description, null, null));
 				// A procedure whose outputs are "*" gets a column for each value its operations write (Call).
-				if (info != null && fy.A () != null && info.children.Exists (e => e.Tag == "output" && e.Attr ("name") == "*")) fy.A ().l ("@wildcard", result);
+				if (info != null && fy.Values () != null && info.children.Exists (e => e.Tag == "output" && e.Attr ("name") == "*")) fy.Values ().l ("@wildcard", result);
 			} else if (method == "GET") {
 				ColumnInfo[] columns = d (null, null, name, null);
 				filterColumns = new TableColumns (columns);
@@ -305,7 +305,7 @@ namespace rqo240H {
 						filterColumns = null;
 						result.Columns.Add (new ColumnInfo (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, item.Name (), 11, 11, 10, 10, 0, false, false, false, false, true, false, false, item.Name (), null, null));
 					} else {
-						ColumnInfo found = new TableColumns (columns).G (item.Name ());
+						ColumnInfo found = new TableColumns (columns).Column (item.Name ());
 						if (found == null) throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("Invalid column name: {0}.", item.Name ()));
 						result.Columns.Add (found);
 					}
@@ -313,7 +313,7 @@ namespace rqo240H {
 			} else if (method != "DELETE") {
 				TableColumns table = new TableColumns (d (null, null, name, null));
 				foreach (ColumnItem item in statement.Columns ().Items ())
-					if (!table.i (item.Name ().Split ('#') [0])) throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("Invalid column name: {0}.", item.Name ()));
+					if (!table.Contains (item.Name ().Split ('#') [0])) throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("Invalid column name: {0}.", item.Name ()));
 			}
 			// Option 2 (schema only): the columns of the result, nothing is run.
 			if ((options & 2) != 0) return result;
@@ -328,13 +328,13 @@ namespace rqo240H {
 				statement.limit = limit;
 			}
 			// A COUNT that no operation wrote (a POS query gives its records) is the number of rows they gave.
-			Wii<string> counts = fy.G () != 4 && method == "GET" ? qB.F ("count", statement) : new Wii<string> ();
+			Wii<string> counts = fy.Kind () != 4 && method == "GET" ? qB.F ("count", statement) : new Wii<string> ();
 			if (counts.Count > 0 && !rows.Exists (row => row.Get (counts [0]) != null)) {
 				AttributeBag total = WVM.T ();
 				foreach (string count in counts) total.Set (count, rows.Count.ToString ());
 				rows = new List<AttributeBag> { total };
 			}
-			if (fy.G () != 4 && method != "GET") {
+			if (fy.Kind () != 4 && method != "GET") {
 				result.AffectedRows = affected >= 0 ? affected : rows.Count;
 				result.Written = method == "POST" && rows.Count > 0 ? rows [0] : null;
 				return result;
@@ -412,7 +412,7 @@ namespace rqo240H {
 		/// pseudo column is an input of the request, not a value of the row).</summary>
 		private static string[] Operand (SqlExpression e, AttributeBag row, TableColumns table) {
 			if (e is Literal) return new string[] { e.Value ().Format ("") };
-			ColumnInfo column = e is ColumnReference ? table.G (((ColumnReference) e).Name ()) : null;
+			ColumnInfo column = e is ColumnReference ? table.Column (((ColumnReference) e).Name ()) : null;
 			if (column != null && !column.IsPseudoColumn ()) return new string[] { row.Get (column.Name) };
 			return null;
 		}
@@ -476,23 +476,23 @@ namespace rqo240H {
 		internal List<AttributeBag> Call (Operation operation, AttributeBag input, jlF fy, string queryid = null) {
 			OperationContext context = new OperationContext (input);
 			context.SetObject ("connection", providerConnection);
-			context.SetObject ("statement", fy.w ());
+			context.SetObject ("statement", fy.Statement ());
 			context.SetObject ("queryid", queryid ?? Guid.NewGuid ().ToString ());
-			if (fy.G () == 1) context.SetObject ("table", new TableColumns (d (null, null, N (fy, 1), null)));
+			if (fy.Kind () == 1) context.SetObject ("table", new TableColumns (d (null, null, TargetName (fy, 1), null)));
 			else ConnectionAttributes.Add (context, input);
 			context.SetObject ("language.service", LanguageService.T (context, this, operation));
 			operation.Run (context);
-			StatementResult wildcard = fy.A () == null ? null : fy.A ().l ("@wildcard") as StatementResult;
+			StatementResult wildcard = fy.Values () == null ? null : fy.Values ().l ("@wildcard") as StatementResult;
 			// A value written in a row not ended (a query with no rows writes its columns so) names a column too.
 			foreach (AttributeBag row in wildcard == null ? new List<AttributeBag> () : context.Rows ().Concat (new[] { context.CurrentRow () }))
 				foreach (string column in row.Sv ())
 					if (!wildcard.Columns.Exists (c => string.Equals (c.Name, column, StringComparison.OrdinalIgnoreCase)))
-						wildcard.Columns.Add (new ColumnInfo (wildcard.Columns.Count, providerConnection.jZ (), providerConnection.If (), N (fy, 4), column, 16, 16, 2000, 0, 0, false, false, false, true, true, false, false, column, null, null));
+						wildcard.Columns.Add (new ColumnInfo (wildcard.Columns.Count, providerConnection.jZ (), providerConnection.If (), TargetName (fy, 4), column, 16, 16, 2000, 0, 0, false, false, false, true, true, false, false, column, null, null));
 			if (context.GetObject ("affectedrows") is int) affected = Math.Max (affected, 0) + (int) context.GetObject ("affectedrows");
 			List<AttributeBag> rows = context.Rows ();
 			string next = rows.Count == 0 ? null : rows [rows.Count - 1].Get ("rows@next");
-			SelectStatement statement = fy.w ().Statement ();
-			if (string.IsNullOrEmpty (next) || fy.G () != 1 || statement is InsertStatement || statement is UpdateStatement || statement is DeleteStatement) return rows;
+			SelectStatement statement = fy.Statement ().Statement ();
+			if (string.IsNullOrEmpty (next) || fy.Kind () != 1 || statement is InsertStatement || statement is UpdateStatement || statement is DeleteStatement) return rows;
 			input.Set ("rows@next", next);
 			rows.AddRange (Call ((Operation) Activator.CreateInstance (operation.GetType (), true), input, fy, (string) context.GetObject ("queryid")));
 			return rows;

@@ -294,7 +294,7 @@ namespace rqo240H {
 				string[] names = TextHelper.SplitCommaList(columns, true);
 
 				foreach (string name in names) {
-					selectColumns += "," + table.G(name).OtherValue("other:selectcolumnname");
+					selectColumns += "," + table.Column(name).OtherValue("other:selectcolumnname");
 				}
 			}
 		}
@@ -344,7 +344,7 @@ namespace rqo240H {
 				ColumnItem column = query.Columns().ItemAt(i);
 				string name = column.Name();
 				name = ((name.IndexOf('#') > 0) ? lVc.i(name, 0, name.IndexOf('#')) : name);
-				positions.cP(table.G(name).M()).cP(':').cP(i)
+				positions.cP(table.Column(name).M()).cP(':').cP(i)
 					.cP(',');
 			}
 
@@ -380,7 +380,7 @@ namespace rqo240H {
 					}
 				}
 
-				if (!table.i(columnName)) {
+				if (!table.Contains(columnName)) {
 					continue;
 				}
 
@@ -400,8 +400,8 @@ namespace rqo240H {
 					continue;
 				}
 
-				string property = table.y(columnName);
-				string propertyType = GetPropertyType(table.D(columnName));
+				string property = table.PropertyOf(columnName);
+				string propertyType = GetPropertyType(table.DataTypeOf(columnName));
 
 				for (int i = 0; i < aggregates.Length; i++) {
 					if (aggregates[i].Equals(columnName)) {
@@ -516,8 +516,8 @@ namespace rqo240H {
 					}
 				}
 			} else if (selectAll && lVc.s(selectMode, "selectindividualcolumns")) {
-				for (int i = 0; i < table.mj(); i++) {
-					ColumnInfo column = table.l(i);
+				for (int i = 0; i < table.Count(); i++) {
+					ColumnInfo column = table.ColumnAt(i);
 
 					if (!column.IsPseudoColumn()) {
 						AddSelectColumn(column, version, selected);
@@ -885,8 +885,8 @@ namespace rqo240H {
 					child.W = columns[i];
 					child.j = keys[i];
 
-					for (int j = 0; j < table.mj(); j++) {
-						ColumnInfo column = table.l(j);
+					for (int j = 0; j < table.Count(); j++) {
+						ColumnInfo column = table.ColumnAt(j);
 						string name = column.e();
 
 						if (TextHelper.uE(column.OtherValue("IsArray"), false)) {

@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// <summary>Statement helpers of the SQL engine (other parts add their own members in their partial file).</summary>
 	internal static partial class qB {
 		/// <summary>The column of a table, or null.</summary>
-		public static ColumnInfo s (string name, TableColumns table) { return table.G (name); }
+		public static ColumnInfo s (string name, TableColumns table) { return table.Column (name); }
 
 		/// <summary>The value a column list gives the named column, or null.</summary>
 		public static string eF (SqlList<ColumnItem> columns, string name) {
@@ -46,10 +46,10 @@ namespace rqo240H {
 		}
 
 		/// <summary>True when the command carries no statement values (a script run on its own).</summary>
-		public static bool eb (ProviderConnection connection, jlF fy) { return fy.w () == null; }
+		public static bool eb (ProviderConnection connection, jlF fy) { return fy.Statement () == null; }
 
 		/// <summary>True for a stored procedure call.</summary>
-		public static bool ee (jlF fy, ProviderConnection connection) { return fy.w ().IsProcedureCall (); }
+		public static bool ee (jlF fy, ProviderConnection connection) { return fy.Statement ().IsProcedureCall (); }
 
 		/// <summary>The size attributes a schema file writes for a type: columnsize, or precision and scale.</summary>
 		public static string G (int type, int size, int precision, int scale) {

@@ -141,7 +141,7 @@ namespace Tests
 				if (parts.Length > 3) column.Set("IsList", parts[3]);
 				columns.Add(column);
 			}
-			return new QBPOSQueryItemImpl().ValueOf("QueryXML", new QueryItemContext { E = columns, M = ParsedStatement.Parse("SELECT Desc1, Price FROM ItemInventory WHERE " + where) });
+			return new QBPOSQueryItemImpl().ValueOf("QueryXML", new QueryItemContext { Columns = columns, Statement = ParsedStatement.Parse("SELECT Desc1, Price FROM ItemInventory WHERE " + where) });
 		}
 
 		[Fact]

@@ -16,7 +16,7 @@ namespace App.QuickBooks.CreditCardCredit {
 
 			// skipWrite is true when writetofile names a file: the send branch is skipped and the full
 			// request is written out instead.
-			bool skipWrite = !TextHelper.IsEmpty(context.Wo("writetofile"));
+			bool skipWrite = !TextHelper.IsEmpty(context.GetInput("writetofile"));
       if (!skipWrite) {
 				request.Complete();
 				Execute(context, request);

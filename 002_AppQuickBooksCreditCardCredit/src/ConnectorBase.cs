@@ -17,7 +17,7 @@ namespace App.QuickBooks.CreditCardCredit {
     /// <summary>The connection ("conn", as ConnectionAttributes builds it), account, payee, date, reference number and memo.</summary>
     protected void AddHeaderFields(OperationContext b, RequestBuilder c) {
       c.Component.Config("EnforceMaxLength=False");
-      if (!TextHelper.IsEmpty(b.Wo("conn"))) c.Component.SetConnectionString(b.Wo("conn"));
+      if (!TextHelper.IsEmpty(b.GetInput("conn"))) c.Component.SetConnectionString(b.GetInput("conn"));
       SetField(b, c, "accountid", "AccountId");
       SetField(b, c, "accountname", "AccountName");
       SetField(b, c, "payeeid", "PayeeId");
@@ -28,7 +28,7 @@ namespace App.QuickBooks.CreditCardCredit {
     }
 
     private static void SetField(OperationContext b, RequestBuilder c, string input, string field) {
-      if (!TextHelper.IsEmpty(b.Wo(input))) c.Component.Config(field + "=" + b.Wo(input));
+      if (!TextHelper.IsEmpty(b.GetInput(input))) c.Component.Config(field + "=" + b.GetInput(input));
     }
 
     /// <summary>One item line for each value of itemname, with its itemquantity, itemamount and itemdescription.</summary>
@@ -79,7 +79,7 @@ namespace App.QuickBooks.CreditCardCredit {
 
     /// <summary>Writes the request to the file the writetofile input names.</summary>
     protected void WriteRequestToFile(OperationContext b, string request) {
-      File.WriteAllText(b.Wo("writetofile"), request);
+      File.WriteAllText(b.GetInput("writetofile"), request);
     }
 
     /// <summary>The description fragment of the operation's extra inputs; its text is not in the tree.</summary>

@@ -13,7 +13,7 @@ namespace App.QuickBooks.CreditCardCredit {
 		}
 		public void Run(OperationContext context) {
 			// Passing this object lets SqlOperations.q call the Open hook.
-			SqlOperations.RunQuery(this,context,context.Wo("connection"));
+			SqlOperations.RunQuery(this,context,context.GetInput("connection"));
 		}
 	}
 	internal class ExecuteQueryRunner : ExecuteQueryProcedure {

@@ -13,7 +13,7 @@ namespace App.QuickBooks.CreditCardCredit {
 		public void Run(OperationContext context) {
 			// The work is delegated to ProviderCommands.e, with this instance supplying the Open
 			// hook.
-			ProviderCommands.e(this,context,context.Wo("connection"));
+			ProviderCommands.e(this,context,context.GetInput("connection"));
 		}
 	}
 	/// <summary>

@@ -15,8 +15,8 @@ namespace App.QuickBooks.CreditCardCredit {
 				bool systemResults=true;
 				// Both the connection id and the table name are required; a missing one fails
 				// before any connection is opened.
-				string connectionId=context.Wo(DataConnection.ConnectionInput);
-				string table=context.Wo("query:table");
+				string connectionId=context.GetInput(DataConnection.ConnectionInput);
+				string table=context.GetInput("query:table");
 				if(connectionId==null) {
 					throw new System.Exception("Connection ID must be specified to get table columns.");
 				}
@@ -28,16 +28,16 @@ namespace App.QuickBooks.CreditCardCredit {
 				if(!connection.In()) {
 					connection.Open();
 				}
-				if(context.Wo("listpseudocolumns")!=null) {
-					listPseudoColumns=TextHelper.uE(context.Wo("listpseudocolumns"),false);
+				if(context.GetInput("listpseudocolumns")!=null) {
+					listPseudoColumns=TextHelper.uE(context.GetInput("listpseudocolumns"),false);
 				}
 				// Pseudo-column listing takes priority and skips the sysresults check entirely.
 				if(listPseudoColumns) {
 					columns=connection.GetPseudoColumns(table);
 				}
 				else {
-					if(context.Wo("sysresults")!=null) {
-						systemResults=TextHelper.uE(context.Wo("sysresults"),false);
+					if(context.GetInput("sysresults")!=null) {
+						systemResults=TextHelper.uE(context.GetInput("sysresults"),false);
 					}
 					// sysresults defaults to true; asking for false is rejected rather than
 					// ignored.

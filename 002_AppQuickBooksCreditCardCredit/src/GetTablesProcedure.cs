@@ -13,15 +13,15 @@ namespace App.QuickBooks.CreditCardCredit {
 			DataConnection connection=new DataConnection();
 			ResultSet<TableDescriptor> tables=null;
 			try {
-				connection.h(context.Wo(DataConnection.ConnectionInput));
+				connection.h(context.GetInput(DataConnection.ConnectionInput));
 				if(!connection.In()) {
 					connection.Open();
 				}
 				// Both flags are parsed without a null check, unlike GetTableColumnsProcedure, so
 				// their handling when absent rests on the fallback given to Ro.uE.
-				bool systemResults=TextHelper.uE(context.Wo("sysresults"),false);
-				bool includeHidden=TextHelper.uE(context.Wo("includinghidden"),false);
-				tables=connection.GetTables(TableKind.Table,context.Wo("tablename"),systemResults,includeHidden);
+				bool systemResults=TextHelper.uE(context.GetInput("sysresults"),false);
+				bool includeHidden=TextHelper.uE(context.GetInput("includinghidden"),false);
+				tables=connection.GetTables(TableKind.Table,context.GetInput("tablename"),systemResults,includeHidden);
 			}
 			catch(System.Exception ex) {
 				// Failures are wrapped with the adoGetTables code; a failure on close replaces any

@@ -28,7 +28,7 @@ namespace App.QuickBooks.CreditCardCredit {
 
 			QbxmlWriter cr = new QbxmlWriter();
 
-			string qbversion = t.Wo("qbxmlversion");
+			string qbversion = t.GetInput("qbxmlversion");
 
 			// set the qbversion in the utility
 			this.mV(qbversion, 4.0);
@@ -41,21 +41,21 @@ namespace App.QuickBooks.CreditCardCredit {
 				cU(t, cr);
 				
 				// filters
-				string idFilter = t.Wo("id");
+				string idFilter = t.GetInput("id");
 				if (!TextHelper.IsEmpty(idFilter)) {
 					qry += this.T("TxnID", TextHelper.bm(idFilter));
 				} else {
 
 					//get maxresults
-					string maxResults = t.Wo("maxresults");
+					string maxResults = t.GetInput("maxresults");
 					if (!TextHelper.IsEmpty(maxResults)) {
 						qry += this.T("MaxReturned", TextHelper.bm(maxResults));
 					}
 
 					// gets the reference number filter 
-					string refNumberFilter = t.Wo("referencenumber");
+					string refNumberFilter = t.GetInput("referencenumber");
 					if (!TextHelper.IsEmpty(refNumberFilter)) {
-						string refNumberCaseFilter = t.Wo("referencenumbermatchtype");
+						string refNumberCaseFilter = t.GetInput("referencenumbermatchtype");
 						if (!TextHelper.IsEmpty(refNumberCaseFilter)) {
 							refNumberCaseFilter = refNumberCaseFilter.ToUpper();
 							if (refNumberCaseFilter.Equals("EXACT"))
@@ -80,9 +80,9 @@ namespace App.QuickBooks.CreditCardCredit {
 					}
 
 					//gets the modified date filter
-					string modDateMacroFilter = t.Wo("modifieddatemacro");
-					string modDateStart = this.mr(t, t.Wo("startmodifieddate"));
-					string modDateEnd = this.mr(t, t.Wo("endmodifieddate"));
+					string modDateMacroFilter = t.GetInput("modifieddatemacro");
+					string modDateStart = this.mr(t, t.GetInput("startmodifieddate"));
+					string modDateEnd = this.mr(t, t.GetInput("endmodifieddate"));
 
 					if (!(TextHelper.IsEmpty(modDateStart) && TextHelper.IsEmpty(modDateEnd)) && TextHelper.EqualsIgnoreCase(modDateMacroFilter, "All")) {
 						if (!TextHelper.IsEmpty(modDateStart) && !TextHelper.IsEmpty(modDateEnd))
@@ -98,9 +98,9 @@ namespace App.QuickBooks.CreditCardCredit {
 
 
 					//gets the txndate filter
-					string txnDateMacroFilter = t.Wo("transactiondatemacro");
-					string txnDateStart =  y(t.Wo("starttxndate"));
-					string txnDateEnd = y(t.Wo("endtxndate"));
+					string txnDateMacroFilter = t.GetInput("transactiondatemacro");
+					string txnDateStart =  y(t.GetInput("starttxndate"));
+					string txnDateEnd = y(t.GetInput("endtxndate"));
 					string daterange = (txnDateStart == null ? "" : txnDateStart) + ":" + (txnDateEnd == null ? "" : txnDateEnd);
 					if (!(TextHelper.IsEmpty(daterange) || daterange.Equals(":")) && TextHelper.EqualsIgnoreCase(txnDateMacroFilter, "All")) {
 						 //split daterange into a string[]
@@ -119,17 +119,17 @@ namespace App.QuickBooks.CreditCardCredit {
 					qry += this.BuildNameFilter(t, "Account");
 					qry += this.BuildNameFilter(t, "Item");
 					qry += this.BuildNameFilter(t, "Class");
-					string typeFilter = t.Wo("type");
+					string typeFilter = t.GetInput("type");
 					if (!TextHelper.IsEmpty(typeFilter)) {
 						qry += this.T("TransactionTypeFilter", this.T("TxnTypeFilter", TextHelper.bm(typeFilter)));
 					}
 
-					string postingFilter = t.Wo("postingstatus");
+					string postingFilter = t.GetInput("postingstatus");
 					if (!TextHelper.IsEmpty(postingFilter)) {
 						qry += this.T("TransactionPostingStatusFilter", TextHelper.bm(postingFilter));
 					}
 
-					string paidFilter = t.Wo("paidstatus");
+					string paidFilter = t.GetInput("paidstatus");
 					if (!TextHelper.IsEmpty(paidFilter)) {
 						if (paidFilter.ToUpper().Equals("ALL")) {
 							qry += this.T("TransactionPaidStatusFilter", "Either");
@@ -197,11 +197,11 @@ namespace App.QuickBooks.CreditCardCredit {
 		}
 
 		internal string BuildNameFilter(IRequestContext t, string name) {
-			string nameFilter = t.Wo(name.ToLower());
+			string nameFilter = t.GetInput(name.ToLower());
 			string toReturn = "";
 			if (!TextHelper.IsEmpty(nameFilter)) {
 				nameFilter = TextHelper.bm(nameFilter);
-				String nameType = t.Wo(name.ToLower() + "type");
+				String nameType = t.GetInput(name.ToLower() + "type");
 				if (!TextHelper.IsEmpty(nameType)) {
 					nameType = nameType.ToUpper();
 					if (nameType.Equals("ID")) {

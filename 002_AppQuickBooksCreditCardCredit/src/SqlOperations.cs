@@ -31,7 +31,7 @@ namespace App.QuickBooks.CreditCardCredit {
         connection.Open();
       }
       try {
-        StatementCommand command = new StatementCommand(context.Wo("query"));
+        StatementCommand command = new StatementCommand(context.GetInput("query"));
         for (int i = 0; i < context.InputCount("paramvalue"); i++) {
           command.YY().Statement().BindParameter(i, context.GetInputAt("paramvalue", i));
         }
@@ -55,7 +55,7 @@ namespace App.QuickBooks.CreditCardCredit {
         }
       }
       if (result.Written != null) {
-        foreach (string name in result.Written.Sv()) {
+        foreach (string name in result.Written.Names()) {
           if (name.IndexOf('@') < 0) {
             context.SetValue(name, result.Written.Get(name));
           }

@@ -15,7 +15,7 @@ internal class QBPOSCloseConnections : Operation {
 	public void Run(OperationContext rb) {
 
 		// Closes the connections held under the given connection id.
-		QBPOSConnectionCloser.P(rb.Wo("connectionid"));
+		QBPOSConnectionCloser.P(rb.GetInput("connectionid"));
 
 	}
 

@@ -23,29 +23,29 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    return (xml == null || xml.Length <= 0) ? base.ValueOf(name, context) : xml;
    }
    private string BuildQueryXml(string name, QueryItemContext context) {
-   Wii<AttributeBag> columns = context.E;
+   Wii<AttributeBag> columns = context.Columns;
    if (TextHelper.EqualsIgnoreCase(name, QueryXmlName)) {
    lVn filters = new lVn();
-   if (context.M != null && context.M.Statement() != null && context.M.Statement().Where() != null) {
-   AppendFilter(context.M.Statement().Where(), filters, context.k, columns, "");
+   if (context.Statement != null && context.Statement.Statement() != null && context.Statement.Statement().Where() != null) {
+   AppendFilter(context.Statement.Statement().Where(), filters, context.Parameters, columns, "");
    }
    lVn request = new lVn();
    request.cP(filters.ToString());
-   if (context.M != null && context.M.Statement() != null && context.M.Statement().Columns() != null) {
-   SqlList<ColumnItem> selected = context.M.Statement().Columns();
+   if (context.Statement != null && context.Statement.Statement() != null && context.Statement.Statement().Columns() != null) {
+   SqlList<ColumnItem> selected = context.Statement.Statement().Columns();
    ValueMap<string, int> selectedNames = new ValueMap<string, int>();
    for (int i = 0; i < selected.Count(); i++) {
-   selectedNames.l(selected.ItemAt(i).Name().ToLower(), i);
+   selectedNames.Set(selected.ItemAt(i).Name().ToLower(), i);
    }
    if (!selectedNames.ContainsKey("*")) {
-   foreach (string filterName in context.M.Statement().FilterColumns()) {
+   foreach (string filterName in context.Statement.Statement().FilterColumns()) {
    if (!selectedNames.ContainsKey(filterName.ToLower())) {
-   selectedNames.l(filterName.ToLower(), selectedNames.h());
+   selectedNames.Set(filterName.ToLower(), selectedNames.h());
    }
    }
    }
    if (selectedNames.h() == 1 && selectedNames.ContainsKey("*")) {
-   if (request.Y("<OwnerID>") < 0 && (!context.M.Statement().TableName().ToLower().Equals("pricediscounts") && !context.M.Statement().TableName().ToLower().Equals("pricediscountitems"))) {
+   if (request.Y("<OwnerID>") < 0 && (!context.Statement.Statement().TableName().ToLower().Equals("pricediscounts") && !context.Statement.Statement().TableName().ToLower().Equals("pricediscountitems"))) {
    request.cP("<OwnerID>0</OwnerID>");
    }
    } else {
@@ -154,7 +154,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    if (dataType.Equals("datetime")) {
    filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(ComparisonValues.a(comparison, parameters));
+   filter.cP(ComparisonValues.ValueText(comparison, parameters));
    }
    filter.cP("</").cP(column).cP(">");
    } else if (filterType.ToLower().Equals("range")) {
@@ -166,7 +166,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    if (dataType.Equals("datetime")) {
    filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(ComparisonValues.a(comparison, parameters));
+   filter.cP(ComparisonValues.ValueText(comparison, parameters));
    }
    filter.cP("</To").cP(column).cP(">");
    } else if (op.Equals(">=")) {
@@ -174,7 +174,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    if (dataType.Equals("datetime")) {
    filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(ComparisonValues.a(comparison, parameters));
+   filter.cP(ComparisonValues.ValueText(comparison, parameters));
    }
    filter.cP("</From").cP(column).cP(">");
    } else {
@@ -186,7 +186,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    if (dataType.Equals("datetime")) {
    filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(ComparisonValues.a(comparison, parameters));
+   filter.cP(ComparisonValues.ValueText(comparison, parameters));
    }
    filter.cP("</To").cP(column).cP(">");
    } else if (op.Equals(">=")) {
@@ -201,7 +201,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    if (dataType.Equals("datetime")) {
    filter.cP(FormatDateTime(comparison, parameters));
    } else {
-   filter.cP(ComparisonValues.a(comparison, parameters));
+   filter.cP(ComparisonValues.ValueText(comparison, parameters));
    }
    filter.cP("</From").cP(column).cP(">");
    } else if (op.Equals("<")) {
@@ -223,7 +223,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    filter.cP("</").cP(column).cP("Filter>");
    }
    } else if (filterType.ToLower().Equals("multi")) {
-   string[] values = TextHelper.Split(ComparisonValues.a(comparison, parameters), ",");
+   string[] values = TextHelper.Split(ComparisonValues.ValueText(comparison, parameters), ",");
    foreach (string value in values) {
    filter.cP("<").cP(column).cP(">");
    filter.cP(value);
@@ -236,7 +236,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    }
    }
    private static string FormatDateTime(ComparisonExpression comparison, Wii<Literal> parameters) {
-   string value = ComparisonValues.a(comparison, parameters);
+   string value = ComparisonValues.ValueText(comparison, parameters);
    LRh date = null;
    try {
    date = LRh.u(value);
@@ -246,7 +246,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    return date.Format("");
    }
    private static string BuildNumericFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
-   string value = ComparisonValues.a(comparison, parameters);
+   string value = ComparisonValues.ValueText(comparison, parameters);
    string op = comparison.OperatorText();
    string criterion = "<MatchNumericCriterion>";
    if (TextHelper.EqualsIgnoreCase(op, "=")) {
@@ -267,7 +267,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    return result;
    }
    private static string BuildStringFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
-   string value = ComparisonValues.a(comparison, parameters);
+   string value = ComparisonValues.ValueText(comparison, parameters);
    string op = comparison.OperatorText();
    string criterion = "";
    if (TextHelper.EqualsIgnoreCase(op, "LIKE")) {
@@ -299,7 +299,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    throw new OperationException("QBPOSQueryItemImpl", "Invalid operator (" + op + ") for type String: " + column);
    }
    private static string BuildDateTimeFilter(ComparisonExpression comparison, Wii<Literal> parameters, string column) {
-   string value = ComparisonValues.a(comparison, parameters);
+   string value = ComparisonValues.ValueText(comparison, parameters);
    string op = comparison.OperatorText();
    string criterion = "<MatchNumericCriterion>";
    if (TextHelper.EqualsIgnoreCase(op, "=")) {
@@ -370,7 +370,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    Context = operation;
    AttributeBag inputs = operation.NewInput();
    TextHelper.ai(operation.Inputs(), inputs, false);
-   Operation = operation.Wo("Operation");
+   Operation = operation.GetInput("Operation");
    if (Operation.Equals("")) {
    throw new OperationException("QBPOSAdoStoredProcedures", "Please specify an operation.");
    }
@@ -396,7 +396,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    public void Run(OperationContext operation) {
    AttributeBag inputs = operation.NewInput();
    QBPOSConnectionStringParser.ApplyConnectionAttributes(operation, inputs);
-   inputs.Set("qbposxmlversion", TextHelper.OrFallback(operation.Wo(""), "1.0"));
+   inputs.Set("qbposxmlversion", TextHelper.OrFallback(operation.GetInput(""), "1.0"));
    operation.RunNested(new QBPOSVerifyConnection(), inputs);
    }
    }
@@ -422,8 +422,8 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    if (operation == null) {
    return defaultResult;
    }
-   string expected = operation.Wo("sslcert");
-   string logFile = operation.Wo("logfile");
+   string expected = operation.GetInput("sslcert");
+   string logFile = operation.GetInput("logfile");
    return CheckCertificate(expected, logFile, serverCert, defaultResult);
    }
    public static bool CheckCertificate(string expected, string logFile, byte[] serverCert, bool defaultResult) {
@@ -509,9 +509,9 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    internal class QBPOSConnectionManager : QBPOSOperationLogger {
    protected internal void OpenConnection(OperationContext operation, GPB connection) {
    connection.Config("QBPOS=True");
-   connection.Config("QBPOSVersion=" + TextHelper.OrFallback(operation.Wo("QBPOSVersion"), "12"));
-   connection.SetQbxmlVersion(TextHelper.OrFallback(operation.Wo(""), "1.0"));
-   connection.SetConnectionString(TextHelper.OrFallback(operation.Wo("conn"), ""));
+   connection.Config("QBPOSVersion=" + TextHelper.OrFallback(operation.GetInput("QBPOSVersion"), "12"));
+   connection.SetQbxmlVersion(TextHelper.OrFallback(operation.GetInput(""), "1.0"));
+   connection.SetConnectionString(TextHelper.OrFallback(operation.GetInput("conn"), ""));
    connection.Config("EnforceMaxLength=False");
    connection.Config("IgnoreQBOEWarnings=True");
    connection.Config("AuthFlags=15");
@@ -525,10 +525,10 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    }
    protected internal void OpenQuery(OperationContext operation, QbxmlQuery query, string id) {
    query.Config("QBPOS=True");
-   query.Config("QBPOSVersion=" + TextHelper.OrFallback(operation.Wo("QBPOSVersion"), "11"));
-   query.Config("QBPOSPractice=" + (TextHelper.uE(operation.Wo("QBPOSPractice"), false) ? "True" : "False"));
-   query.SetQbxmlVersion(TextHelper.OrFallback(operation.Wo(""), "1.0"));
-   query.SetConnectionString(TextHelper.OrFallback(operation.Wo("conn"), ""));
+   query.Config("QBPOSVersion=" + TextHelper.OrFallback(operation.GetInput("QBPOSVersion"), "11"));
+   query.Config("QBPOSPractice=" + (TextHelper.uE(operation.GetInput("QBPOSPractice"), false) ? "True" : "False"));
+   query.SetQbxmlVersion(TextHelper.OrFallback(operation.GetInput(""), "1.0"));
+   query.SetConnectionString(TextHelper.OrFallback(operation.GetInput("conn"), ""));
    query.Config("EnforceMaxLength=False");
    query.Config("IgnoreQBOEWarnings=True");
    ((QbxmlSession)query).OpenConnection();
@@ -537,11 +537,11 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    protected internal void CloseQuery(OperationContext operation, QbxmlQuery query, string id) {
    try {
    if (query.O() > 0) {
-   LogMessage(operation.Wo("logfile"), "Closed QuickBooks POS Query [" + id + "]");
+   LogMessage(operation.GetInput("logfile"), "Closed QuickBooks POS Query [" + id + "]");
    query.Config("StopIterator=True");
    query.SearchNext();
    }
-   LogMessage(operation.Wo("logfile"), "Closed QuickBooks POS Connection [" + id + "]");
+   LogMessage(operation.GetInput("logfile"), "Closed QuickBooks POS Connection [" + id + "]");
    if (QBPOSOperationLogger.Connections.ContainsKey(id)) {
    QBPOSOperationLogger.Connections.Remove(id);
    }

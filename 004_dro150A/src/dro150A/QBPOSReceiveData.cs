@@ -64,23 +64,23 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, Operation, IRowReceive
 	public void Run(OperationContext rb) {
 
 		CurrentOperation = rb;
-		string itemsPushedStr = rb.Wo("ItemsPushed");
-		string connGUID = rb.Wo("ConnectionGUID");
+		string itemsPushedStr = rb.GetInput("ItemsPushed");
+		string connGUID = rb.GetInput("ConnectionGUID");
 
 		// Determine the type of request being made
-		string openOp = TextHelper.OrFallback(rb.Wo("QueryXML"), "");
-		string responseXML = TextHelper.OrFallback(rb.Wo("ResponseXML"), "");
+		string openOp = TextHelper.OrFallback(rb.GetInput("QueryXML"), "");
+		string responseXML = TextHelper.OrFallback(rb.GetInput("ResponseXML"), "");
 
 		// A request is only sent when no ResponseXML has been provided.
 		if (TextHelper.IsEmpty(responseXML)) {
 
 			// Setup for a new request (acts like an "Open")
-			this.ActionName = TextHelper.OrFallback(rb.Wo("ID"), "");
-			this.EntityName = TextHelper.OrFallback(rb.Wo("ObjectName"), "");
+			this.ActionName = TextHelper.OrFallback(rb.GetInput("ID"), "");
+			this.EntityName = TextHelper.OrFallback(rb.GetInput("ObjectName"), "");
 			if (TextHelper.IsEmpty(this.EntityName)) {
 				throw new OperationException("QBPOSOpsReceiveData", "ObjectName must be set.");
 			}
-			base.TableName = TextHelper.OrFallback(rb.Wo("ObjectType"), "");
+			base.TableName = TextHelper.OrFallback(rb.GetInput("ObjectType"), "");
 			if (TextHelper.IsEmpty(base.TableName)) {
 				throw new OperationException("QBPOSOpsReceiveData", "ObjectType must be set.");
 			}
@@ -94,10 +94,10 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, Operation, IRowReceive
 				xmlG.Config("QBPOS=True");
 				// QBPOSVersion defaults to "12" here, while the send operation defaults it to
 				// "11".
-				xmlG.Config("QBPOSVersion=" + TextHelper.OrFallback(rb.Wo("QBPOSVersion"), "12"));
-				xmlG.Config("QBPOSPractice=" + (TextHelper.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
-				xmlG.SetQbxmlVersion(TextHelper.OrFallback(rb.Wo("QBPOSXMLVersion"), "1.0"));
-				xmlG.SetConnectionString(TextHelper.OrFallback(rb.Wo("Conn"), ""));
+				xmlG.Config("QBPOSVersion=" + TextHelper.OrFallback(rb.GetInput("QBPOSVersion"), "12"));
+				xmlG.Config("QBPOSPractice=" + (TextHelper.uE(rb.GetInput("QBPOSPractice"), false) ? "True" : "False"));
+				xmlG.SetQbxmlVersion(TextHelper.OrFallback(rb.GetInput("QBPOSXMLVersion"), "1.0"));
+				xmlG.SetConnectionString(TextHelper.OrFallback(rb.GetInput("Conn"), ""));
 				xmlG.F(this.EntityName);
 				xmlG.e(base.TableName);
 
@@ -106,15 +106,15 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, Operation, IRowReceive
 					xmlG.Get(this.ActionName);
 					// Both the request and the response are logged before the response is used,
 					// and again on failure, so a failed call still leaves a trace in the log file.
-					LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlG.GetLastRequest(), "GET");
-					LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlG.GetLastResponse(), "GET");
+					LogExchange(QBPOSOperationLogger.RequestSent, rb.GetInput("logfile"), xmlG.GetLastRequest(), "GET");
+					LogExchange(QBPOSOperationLogger.ResponseReceived, rb.GetInput("logfile"), xmlG.GetLastResponse(), "GET");
 					responseXML = xmlG.GetLastResponse();
 
 				} catch (Exception ex) {
 
 					this.hasError = true;
-					LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlG.GetLastRequest(), "GET");
-					LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlG.GetLastResponse(), "GET");
+					LogExchange(QBPOSOperationLogger.RequestSent, rb.GetInput("logfile"), xmlG.GetLastRequest(), "GET");
+					LogExchange(QBPOSOperationLogger.ResponseReceived, rb.GetInput("logfile"), xmlG.GetLastResponse(), "GET");
 					throwResponseError(ex.Message);
 
 				}
@@ -153,13 +153,13 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, Operation, IRowReceive
 				}
 
 				// MaxResults of 0 or less means no overall limit.
-				this.maxResults = TextHelper.ToInt(rb.Wo("maxresults"), 0);
+				this.maxResults = TextHelper.ToInt(rb.GetInput("maxresults"), 0);
 
 				int tmpPageSize = 0;
 				// Only a non-integral PageSize is turned into this message; a missing value
 				// becomes 0, meaning a single query.
 				try {
-					tmpPageSize = TextHelper.ToInt(rb.Wo("pagesize"), 0);
+					tmpPageSize = TextHelper.ToInt(rb.GetInput("pagesize"), 0);
 				} catch (Exception ex) {
 					throw new OperationException("QBPOSOpsReceiveData", "A non-integral value was specified for PageSize, which must be an integer.");
 				}
@@ -214,15 +214,15 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, Operation, IRowReceive
 					try {
 
 						xmlH.Search();
-						LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlH.GetRequestXml(), "GET");
-						LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlH.GetResponseXml(), "GET");
+						LogExchange(QBPOSOperationLogger.RequestSent, rb.GetInput("logfile"), xmlH.GetRequestXml(), "GET");
+						LogExchange(QBPOSOperationLogger.ResponseReceived, rb.GetInput("logfile"), xmlH.GetResponseXml(), "GET");
 						responseXML = xmlH.GetResponseXml();
 
 					} catch (Exception ex) {
 
 						this.hasError = true;
-						LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlH.GetRequestXml(), "GET");
-						LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlH.GetResponseXml(), "GET");
+						LogExchange(QBPOSOperationLogger.RequestSent, rb.GetInput("logfile"), xmlH.GetRequestXml(), "GET");
+						LogExchange(QBPOSOperationLogger.ResponseReceived, rb.GetInput("logfile"), xmlH.GetResponseXml(), "GET");
 						throwResponseError(ex.Message);
 
 					}
@@ -294,15 +294,15 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, Operation, IRowReceive
 
 								xmlH.SearchNext();
 
-								LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlH.GetRequestXml(), "GET");
-								LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlH.GetResponseXml(), "GET");
+								LogExchange(QBPOSOperationLogger.RequestSent, rb.GetInput("logfile"), xmlH.GetRequestXml(), "GET");
+								LogExchange(QBPOSOperationLogger.ResponseReceived, rb.GetInput("logfile"), xmlH.GetResponseXml(), "GET");
 								responseXML = xmlH.GetResponseXml();
 
 							} catch (Exception ex) {
 
 								this.hasError = true;
-								LogExchange(QBPOSOperationLogger.RequestSent, rb.Wo("logfile"), xmlH.GetRequestXml(), "GET");
-								LogExchange(QBPOSOperationLogger.ResponseReceived, rb.Wo("logfile"), xmlH.GetResponseXml(), "GET");
+								LogExchange(QBPOSOperationLogger.RequestSent, rb.GetInput("logfile"), xmlH.GetRequestXml(), "GET");
+								LogExchange(QBPOSOperationLogger.ResponseReceived, rb.GetInput("logfile"), xmlH.GetResponseXml(), "GET");
 								throwResponseError(ex.Message);
 
 							}
@@ -343,7 +343,7 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, Operation, IRowReceive
 		}
 
 		// This is fine since the parentPath defaults to nothing
-		string xmlPath = parentPath + TextHelper.OrFallback(CurrentOperation.Wo("RepeatElement"), "");
+		string xmlPath = parentPath + TextHelper.OrFallback(CurrentOperation.GetInput("RepeatElement"), "");
 		string subRepeatPath = "";
 
 		lVj xmlPathMapping = new lVj();
@@ -384,12 +384,12 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, Operation, IRowReceive
 		lr.SetReceiver(this);
 		lr.P(xmlArrayPathMapping);
 
-		if (!(TextHelper.IsEmpty(CurrentOperation.Wo("SubRepeatElement")))) {
+		if (!(TextHelper.IsEmpty(CurrentOperation.GetInput("SubRepeatElement")))) {
 
 			if (parentPath.Length > 0) {
 				subRepeatPath = parentPath;
 			}
-			subRepeatPath += CurrentOperation.Wo("SubRepeatElement");
+			subRepeatPath += CurrentOperation.GetInput("SubRepeatElement");
 			lr.V(subRepeatPath);
 
 		}

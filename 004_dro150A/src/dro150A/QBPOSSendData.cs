@@ -27,12 +27,12 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 
 				// This is a "flat" object/list/etc., be careful not to overwrite "real" top level fields.
 				// Use "_" to represent the "/".
-				flatResults.l(currName, rb.GetAt("RequestFieldValue", i));
+				flatResults.Set(currName, rb.GetAt("RequestFieldValue", i));
 
 			} else {
 
 				// Use the top-level add
-				results.l(currName, rb.GetAt("RequestFieldValue", i));
+				results.Set(currName, rb.GetAt("RequestFieldValue", i));
 
 			}
 
@@ -48,28 +48,28 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 				XmlPathBuilder sb = new XmlPathBuilder();
 				sb.SetDeclaration(false);
 
-				ItemWalker enumer = flatResults.T();
-				string tempVal = (string)enumer.SZ();
+				ItemWalker enumer = flatResults.WalkKeys();
+				string tempVal = (string)enumer.Next();
 				string tempPrefix = StringHelpers.Slice(tempVal, 0, tempVal.IndexOf('_'));
 
 				// The part after the first _ becomes the XML path of the value.
 				string xmlPath = "/" + StringHelpers.SliceFrom(tempVal, tempVal.IndexOf('_') + 1);
 
-				sb.Add(xmlPath, flatResults.l(tempVal));
+				sb.Add(xmlPath, flatResults.Get(tempVal));
 
 				// We need to make sure we remove the val, or we'll end up in an infinite loop
 				flatResults.Remove(tempVal);
 
 				// Find all fields that have the same prefix and add them to the same XML group
-				while (enumer.Hf()) {
+				while (enumer.HasNext()) {
 
-					tempVal = (string)enumer.SZ();
+					tempVal = (string)enumer.Next();
 					string prefix = StringHelpers.Slice(tempVal, 0, tempVal.IndexOf('_'));
 					if (prefix == tempPrefix) {
 
 						xmlPath = "/" + StringHelpers.SliceFrom(tempVal, tempVal.IndexOf('_') + 1);
 						
-						sb.Add(xmlPath, flatResults.l(tempVal));
+						sb.Add(xmlPath, flatResults.Get(tempVal));
 
 						flatResults.Remove(tempVal);
 
@@ -77,7 +77,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 
 				}
 
-				results.l(tempPrefix, sb.ToString());
+				results.Set(tempPrefix, sb.ToString());
 			
 			}
 
@@ -122,12 +122,12 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 	public void Run(OperationContext rb) {
 
 		CurrentOperation = rb;
-		this.EntityName = TextHelper.OrFallback(rb.Wo("ObjectName"), "");
+		this.EntityName = TextHelper.OrFallback(rb.GetInput("ObjectName"), "");
 		if (TextHelper.IsEmpty(this.EntityName)) {
 			throw new OperationException("QBPOSOpsSendData", "ObjectName must be set.");
 		}
 
-		base.TableName = TextHelper.OrFallback(rb.Wo("ObjectType"), "");
+		base.TableName = TextHelper.OrFallback(rb.GetInput("ObjectType"), "");
 		if (TextHelper.IsEmpty(base.TableName)) {
 			throw new OperationException("QBPOSOpsSendData", "ObjectType must be set.");
 		}
@@ -138,7 +138,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 
 		string responseMsg = "";
 
-		string op = rb.Wo("Operation");
+		string op = rb.GetInput("Operation");
 
 		ValueMap<string, string> coll = u(rb.Inputs());
 
@@ -148,13 +148,13 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 		// OwnerID is taken out of the record fields and used only for the DataExt requests; for
 		// DataExtDef it stays as an ordinary field.
 		if (coll.ContainsKey("OwnerID") && !(this.EntityName.Equals("DataExtDef"))) {
-			ownerID = coll.l("OwnerID");
+			ownerID = coll.Get("OwnerID");
 			coll.Remove("OwnerID");
 		}
 
 		// The CustomFields XML is taken out so it is not sent as part of the main record.
 		if (coll.ContainsKey("CustomFields")) {
-			customFieldName = coll.l("CustomFields");
+			customFieldName = coll.Get("CustomFields");
 			coll.Remove("CustomFields");
 		}
 
@@ -206,18 +206,18 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 		GPB xmlI = new GPB(null, new object());
 
 		xmlI.Config("QBPOS=True");
-		xmlI.Config("QBPOSVersion=" + TextHelper.OrFallback(rb.Wo("QBPOSVersion"), "11"));
-		xmlI.Config("QBPOSPractice=" + (TextHelper.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
-		xmlI.SetQbxmlVersion(TextHelper.OrFallback(rb.Wo("QBPOSXMLVersion"), "1.0"));
-		xmlI.SetConnectionString(TextHelper.OrFallback(rb.Wo("Conn"), ""));
+		xmlI.Config("QBPOSVersion=" + TextHelper.OrFallback(rb.GetInput("QBPOSVersion"), "11"));
+		xmlI.Config("QBPOSPractice=" + (TextHelper.uE(rb.GetInput("QBPOSPractice"), false) ? "True" : "False"));
+		xmlI.SetQbxmlVersion(TextHelper.OrFallback(rb.GetInput("QBPOSXMLVersion"), "1.0"));
+		xmlI.SetConnectionString(TextHelper.OrFallback(rb.GetInput("Conn"), ""));
 		xmlI.F(this.EntityName);
 		xmlI.e(base.TableName);
 
-		ItemWalker enumer = coll.T();
+		ItemWalker enumer = coll.WalkKeys();
 
-		while (enumer.Hf()) {
+		while (enumer.HasNext()) {
 
-			string tempKey = (string)enumer.SZ();
+			string tempKey = (string)enumer.Next();
 
 			string finalKey = tempKey;
 			// A "#" suffix lets the same field name be given more than once; only the text before
@@ -226,7 +226,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 				finalKey = StringHelpers.Slice(finalKey, 0, finalKey.IndexOf('#'));
 			}
 
-			xmlI.M(finalKey, coll.l(tempKey));
+			xmlI.M(finalKey, coll.Get(tempKey));
 
 		}
 
@@ -250,10 +250,10 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 				xmlI.Reset();
 
 				xmlI.Config("QBPOS=True");
-				xmlI.Config("QBPOSVersion=" + TextHelper.OrFallback(rb.Wo("QBPOSVersion"), "11"));
-				xmlI.Config("QBPOSPractice=" + (TextHelper.uE(rb.Wo("QBPOSPractice"), false) ? "True" : "False"));
-				xmlI.SetQbxmlVersion(TextHelper.OrFallback(rb.Wo("QBPOSXMLVersion"), "1.0"));
-				xmlI.SetConnectionString(TextHelper.OrFallback(rb.Wo("Conn"), ""));
+				xmlI.Config("QBPOSVersion=" + TextHelper.OrFallback(rb.GetInput("QBPOSVersion"), "11"));
+				xmlI.Config("QBPOSPractice=" + (TextHelper.uE(rb.GetInput("QBPOSPractice"), false) ? "True" : "False"));
+				xmlI.SetQbxmlVersion(TextHelper.OrFallback(rb.GetInput("QBPOSXMLVersion"), "1.0"));
+				xmlI.SetConnectionString(TextHelper.OrFallback(rb.GetInput("Conn"), ""));
 				xmlI.F("DataExt");
 				xmlI.e("List");
 				xmlI.M("OwnerID", ownerID);
@@ -288,22 +288,22 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 			if (TextHelper.EqualsIgnoreCase(o, "INSERT")) {
 
 				n.Add();
-				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.GetLastRequest(), o);
-				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.GetLastResponse(), o);
+				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.GetInput("logfile"), n.GetLastRequest(), o);
+				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.GetInput("logfile"), n.GetLastResponse(), o);
 				return n.GetLastResponse();
 
 			} else if (TextHelper.EqualsIgnoreCase(o, "UPDATE")) {
 
 				n.Update();
-				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.GetLastRequest(), o);
-				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.GetLastResponse(), o);
+				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.GetInput("logfile"), n.GetLastRequest(), o);
+				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.GetInput("logfile"), n.GetLastResponse(), o);
 				return n.GetLastResponse();
 
 			} else if (TextHelper.EqualsIgnoreCase(o, "DELETE")) {
 
 				n.WG();
-				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.GetLastRequest(), o);
-				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.GetLastResponse(), o);
+				LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.GetInput("logfile"), n.GetLastRequest(), o);
+				LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.GetInput("logfile"), n.GetLastResponse(), o);
 				return n.GetLastResponse();
 
 			} else {
@@ -315,9 +315,9 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 		} catch (OperationException ex) {
 
 			this.hasError = true;
-			LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.GetLastRequest(), o);
+			LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.GetInput("logfile"), n.GetLastRequest(), o);
 
-			LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.Wo("logfile"), n.GetLastResponse(), o);
+			LogExchange(QBPOSOperationLogger.ResponseReceived, CurrentOperation.GetInput("logfile"), n.GetLastResponse(), o);
 
 			if (errorResponse == null) {
 				throw new OperationException("QBPOSOpsSendData", ex.Message);
@@ -336,7 +336,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 		} catch (Exception ex) {
 
 			this.hasError = true;
-			LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.Wo("logfile"), n.GetLastRequest(), o);
+			LogExchange(QBPOSOperationLogger.RequestSent, CurrentOperation.GetInput("logfile"), n.GetLastRequest(), o);
 			throw new OperationException("QBPOSOpsSendData", ex.Message);
 
 		}

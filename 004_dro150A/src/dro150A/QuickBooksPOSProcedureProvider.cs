@@ -207,7 +207,7 @@ namespace dro150A {
     public void WriteRowWithAggregates(AttributeBag row) {
       string[] elements = TextHelper.Split(row.Get("ChildXMLElements"), ",");
       int[] maxIndexes = new int[elements.Length];
-      string[] attrs = row.Sv();
+      string[] attrs = row.Names();
 
       for (int i = 0; i < attrs.Length; i++) {
         string attr = attrs[i];
@@ -330,7 +330,7 @@ namespace dro150A {
     private void AddRequestFields(AttributeBag values, AttributeBag input) {
       ValueMap < string, int > columnIndexes = new ValueMap<string, int>();
       for (int i = 0; i < Columns.Length; i++)
-        columnIndexes.l(Columns[i].Get("columnName").ToLower(), i);
+        columnIndexes.Set(Columns[i].Get("columnName").ToLower(), i);
 
       Wii < string > names = new Wii<string>();
       Wii < string > fieldValues = new Wii<string>();
@@ -348,7 +348,7 @@ namespace dro150A {
         if(input.Get("Resource").ToLower().Equals("customershipaddresses")){
           if(ActionName.Equals("Delete")){
             foreach(string column in v){
-              if(!TextHelper.uE(Columns[columnIndexes.l(column.ToLower())].Get("isreadonly"), true)){
+              if(!TextHelper.uE(Columns[columnIndexes.Get(column.ToLower())].Get("isreadonly"), true)){
                 if(TextHelper.EqualsIgnoreCase(column, g)){
                   names.Add(g + "#" + rowNumber);
                   fieldValues.Add(SecondKeyValue);
@@ -383,7 +383,7 @@ namespace dro150A {
         }
       }
 
-      string[] attrs = values.Sv();
+      string[] attrs = values.Names();
 
       for (int i = 0; i < attrs.Length; i++)
       {
@@ -414,7 +414,7 @@ namespace dro150A {
       ValueMap<string, int> childIndexes = new ValueMap<string, int>();
       for (int i = 0; i < ChildTables.h(); i++) {
         QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.p(i);
-        childIndexes.l(child.h.ToLower(), i);
+        childIndexes.Set(child.h.ToLower(), i);
       }
 
       if (!TextHelper.IsEmpty(V) && columnIndexes.ContainsKey(s.ToLower())) {
@@ -449,7 +449,7 @@ namespace dro150A {
         }
 
         if (columnIndexes.ContainsKey(column.ToLower())) {
-          int columnIndex = columnIndexes.l(column.ToLower());
+          int columnIndex = columnIndexes.Get(column.ToLower());
           string dataType = Columns[columnIndex].Get("datatype");
           string readOnly = Columns[columnIndex].Get("isreadonly");
 
@@ -462,15 +462,15 @@ namespace dro150A {
             continue;
 
           if (childIndexes.ContainsKey(name)) {
-            QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.p(childIndexes.l(name));
+            QBPOSAdoProcedure.ChildTable child = (QBPOSAdoProcedure.ChildTable)ChildTables.p(childIndexes.Get(name));
 
             AttributeBag childRows = Context.NewInput();
             ExpandChildXml(childRows, child.Table, child.h, values.Get(name), child.KeyColumn);
             ValueMap<string, string> childColumns = new ValueMap<string, string>();
             foreach (string childColumn in child.ListColumns)
-              childColumns.l(childColumn.ToLower(), childColumn);
+              childColumns.Set(childColumn.ToLower(), childColumn);
             
-            string[] childAttrs = childRows.Sv();
+            string[] childAttrs = childRows.Names();
             for (int i = 0; i < childAttrs.Length; i++) {
               string attr = childAttrs[i];
               if (childColumns.ContainsKey(attr)) {
@@ -493,7 +493,7 @@ namespace dro150A {
                     // The built name takes the form element#row_column, with the child prefix
                     // removed from the column; row j here is the zero-based position inside the
                     // child XML.
-                    string fieldName = element + "#" + TextHelper.bg(j) + "_" + childColumns.l(attr).Substring(child.Prefix.Length);
+                    string fieldName = element + "#" + TextHelper.bg(j) + "_" + childColumns.Get(attr).Substring(child.Prefix.Length);
                     input.Set("requestFieldName#", fieldName);
                     input.Set("requestFieldValue#", childRows.GetAt(attr, j));
                   }
@@ -567,12 +567,12 @@ namespace dro150A {
       // Child tables are set up only when both AggregateColumns and ChildTables are set, and only
       // when their counts match; the prefix and element lists are read at the same index, so they
       // must be at least that long.
-      if (!TextHelper.IsEmpty(Context.Wo("AggregateColumns")) && !TextHelper.IsEmpty(Context.Wo("ChildTables"))) {
+      if (!TextHelper.IsEmpty(Context.GetInput("AggregateColumns")) && !TextHelper.IsEmpty(Context.GetInput("ChildTables"))) {
         string tables = "";
-        string[] aggregates = TextHelper.Split(Context.Wo("AggregateColumns"), ",");
-        string[] childTables = TextHelper.Split(Context.Wo("ChildTables"), ",");
-        string[] prefixes = TextHelper.Split(Context.Wo("ChildPrefixes"), ",");
-        string[] elements = TextHelper.Split(Context.Wo("ChildXMLElements"), ",");
+        string[] aggregates = TextHelper.Split(Context.GetInput("AggregateColumns"), ",");
+        string[] childTables = TextHelper.Split(Context.GetInput("ChildTables"), ",");
+        string[] prefixes = TextHelper.Split(Context.GetInput("ChildPrefixes"), ",");
+        string[] elements = TextHelper.Split(Context.GetInput("ChildXMLElements"), ",");
         if (aggregates.Length >= 1 && aggregates.Length == childTables.Length)
           for (int i = 0; i < childTables.Length; i++) {
             QBPOSAdoProcedure.ChildTable child = new QBPOSAdoProcedure.ChildTable();
@@ -598,7 +598,7 @@ namespace dro150A {
             }
 
             ChildTables.Add(child);
-            string xml = Context.Wo(child.h);
+            string xml = Context.GetInput(child.h);
             if (!TextHelper.IsEmpty(xml)) {
               tables = tables + child.Table + ",";
               ExpandChildXml(input, child.Table, child.h, xml, child.KeyColumn);

@@ -17,7 +17,7 @@ namespace rqo150S
       D(context);
       y(context);
 
-      string operation = context.Wo("operationname");
+      string operation = context.GetInput("operationname");
 
       this.u.Clear();
       context.RunNestedInto(ExecutorBase.registry.e(operation), operationInput, this);

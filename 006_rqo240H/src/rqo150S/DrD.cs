@@ -23,14 +23,14 @@ namespace rqo150S
       string version = operationInput.Get("qbxmlversion");
 
       // Required
-      string type = context.Wo("Type");
-      string mergeFromId = context.Wo("MergeFromId");
-      string mergeFromName = context.Wo("MergeFromName");
+      string type = context.GetInput("Type");
+      string mergeFromId = context.GetInput("MergeFromId");
+      string mergeFromName = context.GetInput("MergeFromName");
 
-      string mergeToId = context.Wo("MergeToId");
-      string mergeToName = context.Wo("MergeToName");
+      string mergeToId = context.GetInput("MergeToId");
+      string mergeToName = context.GetInput("MergeToName");
 
-      bool overwrite = TextHelper.uE(context.Wo("OverwriteDuplicateShipToAddr"), false);
+      bool overwrite = TextHelper.uE(context.GetInput("OverwriteDuplicateShipToAddr"), false);
 
       // Each side of the merge needs an id or a name; both may be given.
       if (TextHelper.IsEmpty(mergeFromId) && TextHelper.IsEmpty(mergeFromName))

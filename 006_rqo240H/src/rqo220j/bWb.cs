@@ -51,9 +51,9 @@ namespace rqo220j
 				methodName = "qbGetCount";
 				operationInput.Set("specialquerytype", did);
 				operationInput.Set("objectname", did);
-				if (!TextHelper.IsEmpty(context.Wo("querytype")))
+				if (!TextHelper.IsEmpty(context.GetInput("querytype")))
 				{
-					operationInput.Set("querytype", context.Wo("querytype"));
+					operationInput.Set("querytype", context.GetInput("querytype"));
 				}
 				else
 				{
@@ -101,7 +101,7 @@ namespace rqo220j
 					}
 					operationInput.Set("specialquerytype", did);
 					operationInput.Set("objectname", did);
-					if (TextHelper.IsEmpty(context.Wo("querytype")))
+					if (TextHelper.IsEmpty(context.GetInput("querytype")))
 					{
 						string code = "500";
 						string message = "A querytype must be specified if the object type is {0}.";
@@ -109,7 +109,7 @@ namespace rqo220j
 						args[0] = this.W;
 						throw CodedErrors.F(code, message, args);
 					}
-					operationInput.Set("querytype", context.Wo("querytype"));
+					operationInput.Set("querytype", context.GetInput("querytype"));
 				}
 				else if (this.W.Equals("LineItem"))
 				{
@@ -134,7 +134,7 @@ namespace rqo220j
 					methodName = "qbSearchEntities";
 					operationInput.Set("specialquerytype", did);
 					operationInput.Set("objectname", did);
-					if (TextHelper.IsEmpty(context.Wo("querytype")))
+					if (TextHelper.IsEmpty(context.GetInput("querytype")))
 					{
 						string code = "500";
 						string message = "A querytype must be specified if the object type is {0}.";
@@ -142,8 +142,8 @@ namespace rqo220j
 						args[0] = this.W;
 						throw CodedErrors.F(code, message, args);
 					}
-					operationInput.Set("querytype", context.Wo("querytype"));
-					operationInput.Set("objecttype", context.Wo("listtype"));
+					operationInput.Set("querytype", context.GetInput("querytype"));
+					operationInput.Set("objecttype", context.GetInput("listtype"));
 					if (!TextHelper.IsEmpty(id))
 					{
 						methodName = "qbGet";

@@ -38,21 +38,21 @@ namespace rqo240H
 
 		private void AddAccount(OperationContext com, lSh account)
 		{
-			if (TextHelper.IsEmpty(com.Wo("name")))
+			if (TextHelper.IsEmpty(com.GetInput("name")))
 			{
 				//#region Mandatory Fields
 				throw CodedErrors.F("500", "Account name is missing.");
 			}
 			l(com, account);
 
-			if (TextHelper.EqualsIgnoreCase(com.Wo("isBatchRequest"), "true"))
+			if (TextHelper.EqualsIgnoreCase(com.GetInput("isBatchRequest"), "true"))
 			{
 				account.Sd(1);
 			}
 			r(com, "AccountAdd", null);
 
 			//#region Submit unless WriteToFile was specified
-			if (TextHelper.IsEmpty(com.Wo("writetofile")))
+			if (TextHelper.IsEmpty(com.GetInput("writetofile")))
 			{
 				try
 				{
@@ -70,7 +70,7 @@ namespace rqo240H
 				b(com, "AccountAdd", null);
 				// Batch mode returns the AccountAddRq fragment for later combining, so no account
 				// columns are written.
-				if (TextHelper.EqualsIgnoreCase(com.Wo("isBatchRequest"), "true"))
+				if (TextHelper.EqualsIgnoreCase(com.GetInput("isBatchRequest"), "true"))
 				{
 					string rawParse = account.Hq();
 					int startIdx = rawParse.IndexOf("<AccountAddRq>");

@@ -18,50 +18,50 @@ namespace rqo240H
 			try
 			{
 
-				if (com.Wo("bankaccount") != null)
+				if (com.GetInput("bankaccount") != null)
 				{
-					account.w(com.Wo("bankaccount"));
+					account.w(com.GetInput("bankaccount"));
 				}
-				if (com.Wo("name") != null)
+				if (com.GetInput("name") != null)
 				{
-					account.V(com.Wo("name"));
+					account.V(com.GetInput("name"));
 				}
-				if (com.Wo("number") != null)
+				if (com.GetInput("number") != null)
 				{
-					account.Q(com.Wo("number"));
+					account.Q(com.GetInput("number"));
 				}
-				if (com.Wo("description") != null)
+				if (com.GetInput("description") != null)
 				{
-					account.M(com.Wo("description"));
+					account.M(com.GetInput("description"));
 				}
 				// isactive is checked with Ro.IsEmpty rather than a null test, so a value that check
 				// rejects leaves the active flag unset instead of being parsed.
-				if (!TextHelper.IsEmpty(com.Wo("isactive")))
+				if (!TextHelper.IsEmpty(com.GetInput("isactive")))
 				{
-					account.y(GuD.b(com.Wo("isactive")));
+					account.y(GuD.b(com.GetInput("isactive")));
 				}
 
-				if (com.Wo("openingbalance") != null)
+				if (com.GetInput("openingbalance") != null)
 				{
 					// The opening balance is passed through cT with 2, the same helper the DOUBLE
 					// property type uses with 5.
-					account.A(lSy.cT(com.Wo("openingbalance"), 2));
+					account.A(lSy.cT(com.GetInput("openingbalance"), 2));
 				}
-				if (com.Wo("openingdate") != null)
+				if (com.GetInput("openingdate") != null)
 				{
-					account.J(lSy.y(com.Wo("openingdate")));
+					account.J(lSy.y(com.GetInput("openingdate")));
 				}
-				if (com.Wo("parentid") != null)
+				if (com.GetInput("parentid") != null)
 				{
-					account.T(com.Wo("parentid"));
+					account.T(com.GetInput("parentid"));
 				}
-				if (com.Wo("parentname") != null)
+				if (com.GetInput("parentname") != null)
 				{
-					account.p(com.Wo("parentname"));
+					account.p(com.GetInput("parentname"));
 				}
 
 				//#region Set AccountType
-				string aType = com.Wo("type");
+				string aType = com.GetInput("type");
 				if (!TextHelper.IsEmpty(aType))
 				{
 					aType = aType.ToLower();
@@ -135,25 +135,25 @@ namespace rqo240H
 
 					// A special account type is only sent when a non-empty type was also given,
 					// because this check sits inside the type block.
-					if (com.Wo("specialaccounttype") != null)
+					if (com.GetInput("specialaccounttype") != null)
 					{
 						// These fields have no dedicated setter and go through Sk as "Name=value"
 						// strings, the same form FullRequest=True uses.
-						account.Sk("SpecialAccountType=" + com.Wo("specialaccounttype"));
+						account.Sk("SpecialAccountType=" + com.GetInput("specialaccounttype"));
 					}
 				}
 
-				if (com.Wo("currencyname") != null)
+				if (com.GetInput("currencyname") != null)
 				{
-					account.Sk("CurrencyName=" + com.Wo("currencyname"));
+					account.Sk("CurrencyName=" + com.GetInput("currencyname"));
 				}
-				if (com.Wo("currencyid") != null)
+				if (com.GetInput("currencyid") != null)
 				{
-					account.Sk("CurrencyId=" + com.Wo("currencyid"));
+					account.Sk("CurrencyId=" + com.GetInput("currencyid"));
 				}
-				if (com.Wo("taxlineid") != null)
+				if (com.GetInput("taxlineid") != null)
 				{
-					account.Sk("TaxLineID=" + com.Wo("taxlineid"));
+					account.Sk("TaxLineID=" + com.GetInput("taxlineid"));
 				}
 			}
 			catch (Exception e)

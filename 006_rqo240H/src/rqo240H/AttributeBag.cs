@@ -72,7 +72,7 @@ namespace rqo240H {
     }
 
     /// <summary>The names, in the order they were first set.</summary>
-    public string[] Sv() {
+    public string[] Names() {
       return names.ToArray();
     }
 

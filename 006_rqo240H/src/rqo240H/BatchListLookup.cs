@@ -32,25 +32,25 @@ namespace rqo240H
 				// query for each
 		        int inlimit = 0;
 		        ItemWalker colmapkeys = TextHelper.Keys(colmap);
-		        while (colmapkeys.Hf()) 
+		        while (colmapkeys.HasNext()) 
 		        {
 			        // When the batchsize setting is missing, each packet defaults to 500 lookups.
 			        // Once the packet is full it is sent, and a fresh decoration object is started
 			        // with the index reset to 0.
-			        if (inlimit == TextHelper.ToInt(handlemap.Wo("batchsize"), 500)) {
+			        if (inlimit == TextHelper.ToInt(handlemap.GetInput("batchsize"), 500)) {
 				        enqueuePacketForRequest(sbuilder.ToString() + _obj.ToString(), handlemap, workrequest);
 				        _obj = createSBXmlRqDecoration();
 				        inlimit = 0;
 			        }				
 					
-			        string pkey = (string) colmapkeys.SZ();
+			        string pkey = (string) colmapkeys.Next();
 			        // Each lookup column value has the form "container;kind", and kind "id"
 			        // selects ListID. For example, "Vendor;id" for key K adds
 			        // /QBXML/QBXMLMsgsRq/VendorQueryRq/ListID[0] = K.
 			        string[] _objarr = TextHelper.Split((String) colmap.D(pkey), ";");
 			        // The index inlimit numbers the query elements within the current packet, from
 			        // 0 up to batchsize - 1.
-			        _obj.b("/QBXML/QBXMLMsgsRq/" + _objarr[0] + "QueryRq/" + (TextHelper.EqualsIgnoreCase("id", _objarr[1]) ? "ListID" : "FullName") + "[" + inlimit + "]", pkey);
+			        _obj.Set("/QBXML/QBXMLMsgsRq/" + _objarr[0] + "QueryRq/" + (TextHelper.EqualsIgnoreCase("id", _objarr[1]) ? "ListID" : "FullName") + "[" + inlimit + "]", pkey);
 
 					// The container and key name are taken from the first entry of each packet.
 					// Response parsing for the whole packet uses them, so every entry in one
@@ -79,10 +79,10 @@ namespace rqo240H
 			private XmlPathBuilder createSBXmlRqDecoration()
 			{
 				XmlPathBuilder _obj = new XmlPathBuilder();
-				_obj.Q(false);
+				_obj.SetDeclaration(false);
 				// With onError set to continueOnError, one failed query does not stop the rest of
 				// the queries in the same packet.
-				_obj.b("/QBXML/QBXMLMsgsRq@onError", "continueOnError");
+				_obj.Set("/QBXML/QBXMLMsgsRq@onError", "continueOnError");
 				return _obj;
 			}
 			
@@ -148,7 +148,7 @@ namespace rqo240H
 				this.attributes = attributes;
 				// Info-severity messages are dropped unless the includeinfomessages setting turns
 				// them on. The default is false.
-				includeInfoMessages = TextHelper.uE(handlemap.Wo("includeinfomessages"), includeInfoMessages);
+				includeInfoMessages = TextHelper.uE(handlemap.GetInput("includeinfomessages"), includeInfoMessages);
 			}
 
 			private void writeStatusRow(String severity, String requestId, String statusMessage, String statusCode)

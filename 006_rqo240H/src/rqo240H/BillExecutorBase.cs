@@ -10,32 +10,32 @@ namespace rqo240H {
 	internal class BillExecutorBase : lSy {
 
 		protected internal void F(OperationContext request, lqM bill) {
-			if (w(request.Wo("vendorname"))) {
-				bill.aQ(request.Wo("vendorname"));
+			if (w(request.GetInput("vendorname"))) {
+				bill.aQ(request.GetInput("vendorname"));
 			}
-			if (w(request.Wo("vendorid"))) {
-				bill.aJ(request.Wo("vendorid"));
+			if (w(request.GetInput("vendorid"))) {
+				bill.aJ(request.GetInput("vendorid"));
 			}
-			if (w(request.Wo("apaccountname"))) {
-				bill.M(request.Wo("apaccountname"));
+			if (w(request.GetInput("apaccountname"))) {
+				bill.M(request.GetInput("apaccountname"));
 			}
-			if (w(request.Wo("apaccountid"))) {
-				bill.i(request.Wo("apaccountid"));
+			if (w(request.GetInput("apaccountid"))) {
+				bill.i(request.GetInput("apaccountid"));
 			}
-			if (w(request.Wo("date"))) {
-				bill.ab(y(request.Wo("date")));
+			if (w(request.GetInput("date"))) {
+				bill.ab(y(request.GetInput("date")));
 			}
-			if (w(request.Wo("duedate"))) {
-				bill.e(y(request.Wo("duedate")));
+			if (w(request.GetInput("duedate"))) {
+				bill.e(y(request.GetInput("duedate")));
 			}
-			if (request.Wo("referencenumber") != null) {
-				bill.ae(request.Wo("referencenumber"));
+			if (request.GetInput("referencenumber") != null) {
+				bill.ae(request.GetInput("referencenumber"));
 			}
-			if (request.Wo("memo") != null) {
-				bill.aM(request.Wo("memo"));
+			if (request.GetInput("memo") != null) {
+				bill.aM(request.GetInput("memo"));
 			}
-			if (w(request.Wo("terms"))) {
-				bill.ah(request.Wo("terms"));
+			if (w(request.GetInput("terms"))) {
+				bill.ah(request.GetInput("terms"));
 			}
 			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
 				int line = LineAt(request, "item_behavior", "itemlineid", n, bill.G(), bill.Mk, bill.MM, bill.u, bill.gf);

@@ -176,9 +176,9 @@ namespace rqo240H {
 				// Pruning happens only in update mode and only when "deleteabsentlines" names a
 				// check or credit card applied-to list. Existing lines whose ref id was not listed
 				// are then removed.
-				if (!TextHelper.IsEmpty(domQuery.Wo("deleteabsentlines"))) {
+				if (!TextHelper.IsEmpty(domQuery.GetInput("deleteabsentlines"))) {
 
-					deleteAbsentLines = domQuery.Wo("deleteabsentlines").ToLower();
+					deleteAbsentLines = domQuery.GetInput("deleteabsentlines").ToLower();
 					if (deleteAbsentLines.Contains("billpaymentchecksappliedto") || deleteAbsentLines.Contains("" + "billpaymentcreditcardsappliedto")) {
 						for (i = 0; i < existingRefIds.Length; i++) {
 							existingRefId = existingRefIds[i];
@@ -202,50 +202,50 @@ namespace rqo240H {
 
 		protected internal void s(OperationContext domQuery, lqZ icRequest, string paymentMethod) {
 
-			string accountsPayableId = domQuery.Wo("accountspayableid");
+			string accountsPayableId = domQuery.GetInput("accountspayableid");
 			string accountsPayable, bankAccountId, bankAccountName, creditCardId, creditCardName, memo, payeeId, payeeName, referenceNumber, isToBePrinted, date, exchangeRate;
 			///*** Accounts Payable ID
 			if (w(accountsPayableId))  {
 				icRequest.T(accountsPayableId);
 			}
 			///*** Accounts Payable
-			accountsPayable = domQuery.Wo("accountspayable");
+			accountsPayable = domQuery.GetInput("accountspayable");
 			if (w(accountsPayable))  {
 				icRequest.p(accountsPayable);
 			}
 
 			///*** Bank Account ID
-			bankAccountId = domQuery.Wo("bankaccountid");
+			bankAccountId = domQuery.GetInput("bankaccountid");
 			if (w(bankAccountId))  {
 				icRequest.pp(bankAccountId);
 			}
 			///*** Bank Account Name
-			bankAccountName = domQuery.Wo("bankaccountname");
+			bankAccountName = domQuery.GetInput("bankaccountname");
 			if (w(bankAccountName))  {
 				icRequest.pC(bankAccountName);
 			}
 			///*** Credit Card ID
-			creditCardId = domQuery.Wo("creditcardid");
+			creditCardId = domQuery.GetInput("creditcardid");
 			if (w(creditCardId))  {
 				icRequest.pA(creditCardId);
 			}
 			///*** Credit Card Name
-			creditCardName = domQuery.Wo("creditcardname");
+			creditCardName = domQuery.GetInput("creditcardname");
 			if (w(creditCardName))  {
 				icRequest.pm(creditCardName);
 			}
 			///*** Memo
-			memo = domQuery.Wo("memo");
+			memo = domQuery.GetInput("memo");
 			if (w(memo))  {
 				icRequest.pq(memo);
 			}
 			///*** Payee ID
-			payeeId = domQuery.Wo("payeeid");
+			payeeId = domQuery.GetInput("payeeid");
 			if (w(payeeId))  {
 				icRequest.ph(payeeId);
 			}
 			///*** Payee Name
-			payeeName = domQuery.Wo("payeename");
+			payeeName = domQuery.GetInput("payeename");
 			if (w(payeeName))  {
 				icRequest.pO(payeeName);
 			}
@@ -263,8 +263,8 @@ namespace rqo240H {
 				}
 			}
 			///*** To Be Printed
-			referenceNumber = domQuery.Wo("referencenumber");
-			isToBePrinted = domQuery.Wo("istobeprinted");
+			referenceNumber = domQuery.GetInput("referencenumber");
+			isToBePrinted = domQuery.GetInput("istobeprinted");
 			// This test reads z(), which is the method set just above, so it must stay after pn.
 			// For a check, a reference number and istobeprinted=true together are rejected.
 			if (icRequest.z() == 0 && TextHelper.uE(isToBePrinted, false) && !TextHelper.IsEmpty(referenceNumber)) {
@@ -281,12 +281,12 @@ namespace rqo240H {
 			}
 
 			///*** Date
-			date = domQuery.Wo("date");
+			date = domQuery.GetInput("date");
 			if (w(date))  {
 				icRequest.pE(lSy.y(date));
 			}
 			///*** Exchange Rate
-			exchangeRate = domQuery.Wo("exchangerate");
+			exchangeRate = domQuery.GetInput("exchangerate");
 			if (w(exchangeRate))  {
 				icRequest.Sk("ExchangeRate=" + exchangeRate);
 			}
@@ -328,7 +328,7 @@ namespace rqo240H {
 
 			djn = true;
 
-			string outputItem = domQuery.Wo("outputitem");
+			string outputItem = domQuery.GetInput("outputitem");
 
 			// True only when "outputitem" is exactly "applyto", which is case-sensitive. Then each
 			// applied-to line becomes its own row carrying the payment fields. Otherwise one row
@@ -439,7 +439,7 @@ namespace rqo240H {
 		
 			// The applied-to aggregate is added only when IncludeLineItems is true and the payment
 			// has at least one line.
-			if ((fieldCount == 0 || outputFields.Contains("AppliedToTxnRet")) && TextHelper.uE(domQuery.Wo("IncludeLineItems"), false) && icRequest.s() > 0) {
+			if ((fieldCount == 0 || outputFields.Contains("AppliedToTxnRet")) && TextHelper.uE(domQuery.GetInput("IncludeLineItems"), false) && icRequest.s() > 0) {
 				domQuery.SetValue("AppliedToAggregate", cH(icRequest.HX(), "AppliedToTxnRet"));
 			}
 
@@ -640,14 +640,14 @@ namespace rqo240H {
 			s(domQuery, icRequest, "check");
 
 			// As in AddBill, batch mode must be set before the request text is generated.
-			if (TextHelper.EqualsIgnoreCase(domQuery.Wo("isBatchRequest"), "true"))  {
+			if (TextHelper.EqualsIgnoreCase(domQuery.GetInput("isBatchRequest"), "true"))  {
 				icRequest.Sd(1);
 			}
 
 	
 			r(domQuery, "BillPaymentCheckAdd", null);
 
-			if (TextHelper.IsEmpty(domQuery.Wo("writetofile")))  {
+			if (TextHelper.IsEmpty(domQuery.GetInput("writetofile")))  {
 				try {
 					try {
 						T(domQuery, icRequest);
@@ -664,7 +664,7 @@ namespace rqo240H {
 				// transaction id returned by it.
 				x(domQuery, icRequest);
 
-				if (TextHelper.EqualsIgnoreCase(domQuery.Wo("isBatchRequest"), "true"))  {
+				if (TextHelper.EqualsIgnoreCase(domQuery.GetInput("isBatchRequest"), "true"))  {
 					string batchRequest = icRequest.Hq();
 					batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<BillPaymentCheckAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));
 					domQuery.SetValue("QBBatchRequestAggregate", batchRequest);
@@ -727,14 +727,14 @@ namespace rqo240H {
 
 			s(domQuery, icRequest, "creditcard");
 
-			if (TextHelper.EqualsIgnoreCase(domQuery.Wo("isBatchRequest"), "true"))  {
+			if (TextHelper.EqualsIgnoreCase(domQuery.GetInput("isBatchRequest"), "true"))  {
 				icRequest.Sd(1);
 			}
 
 	
 			r(domQuery, "BillPaymentCreditCardAdd", null);
 
-			if (TextHelper.IsEmpty(domQuery.Wo("writetofile")))  {
+			if (TextHelper.IsEmpty(domQuery.GetInput("writetofile")))  {
 				try {
 					try {
 						T(domQuery, icRequest);
@@ -749,7 +749,7 @@ namespace rqo240H {
 				b(domQuery, "BillPaymentCreditCardAdd", null);
 				x(domQuery, icRequest);
 
-				if (TextHelper.EqualsIgnoreCase(domQuery.Wo("isBatchRequest"), "true"))  {
+				if (TextHelper.EqualsIgnoreCase(domQuery.GetInput("isBatchRequest"), "true"))  {
 					string batchRequest = icRequest.Hq();
 					// Same cut as the check request, starting at the credit card add tag.
 					batchRequest = lVc.i(batchRequest, batchRequest.IndexOf("<BillPaymentCreditCardAddRq>"), batchRequest.IndexOf("</QBXMLMsgsRq>"));

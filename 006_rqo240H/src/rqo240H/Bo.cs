@@ -55,15 +55,15 @@ namespace rqo240H {
 				}
 				rows.Add(row);
 				if (writeRows) {
-					foreach (string name in row.Sv()) {
+					foreach (string name in row.Names()) {
 						context.SetValue(name, row.Get(name));
 					}
 					context.EndRow();
 				}
 			}
 			ItemWalker mapped = outputs.M();
-			while (mapped.Hf()) {
-				string mappedPath = (string) mapped.SZ();
+			while (mapped.HasNext()) {
+				string mappedPath = (string) mapped.Next();
 				int index = 0;
 				foreach (XmlElement element in Find(doc, mappedPath)) {
 					context.SetValueAt((string) outputs.D(mappedPath), element.InnerXml, index++);

@@ -11,32 +11,32 @@ namespace rqo240H {
 	internal class CheckExecutorBase : lSy {
 
 		protected internal void N(OperationContext request, lMu check) {
-			if (w(request.Wo("payeename"))) {
-				check.ss(request.Wo("payeename"));
+			if (w(request.GetInput("payeename"))) {
+				check.ss(request.GetInput("payeename"));
 			}
-			if (w(request.Wo("payeeid"))) {
-				check.sp(request.Wo("payeeid"));
+			if (w(request.GetInput("payeeid"))) {
+				check.sp(request.GetInput("payeeid"));
 			}
-			if (w(request.Wo("accountname"))) {
-				check.s(request.Wo("accountname"));
+			if (w(request.GetInput("accountname"))) {
+				check.s(request.GetInput("accountname"));
 			}
-			if (w(request.Wo("accountid"))) {
-				check.p(request.Wo("accountid"));
+			if (w(request.GetInput("accountid"))) {
+				check.p(request.GetInput("accountid"));
 			}
-			if (w(request.Wo("date"))) {
-				check.sX(y(request.Wo("date")));
+			if (w(request.GetInput("date"))) {
+				check.sX(y(request.GetInput("date")));
 			}
-			if (request.Wo("referencenumber") != null) {
-				check.sH(request.Wo("referencenumber"));
+			if (request.GetInput("referencenumber") != null) {
+				check.sH(request.GetInput("referencenumber"));
 			}
-			if (request.Wo("memo") != null) {
-				check.sn(request.Wo("memo"));
+			if (request.GetInput("memo") != null) {
+				check.sn(request.GetInput("memo"));
 			}
 			if (request.Inputs().FindNames("address*").Length > 0) {
 				check.r(F(request, "address", check.i()));
 			}
-			if (!TextHelper.IsEmpty(request.Wo("istobeprinted"))) {
-				check.pX(GuD.b(request.Wo("istobeprinted")));
+			if (!TextHelper.IsEmpty(request.GetInput("istobeprinted"))) {
+				check.pX(GuD.b(request.GetInput("istobeprinted")));
 			}
 			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
 				int line = LineAt(request, "item_behavior", "itemlineid", n, check.D(), check.pL, check.pr, check.s, check.en);

@@ -139,7 +139,7 @@ namespace rqo240H {
     }
 
     protected internal string F(OperationContext item, string prefix, string defaultAddress) {
-      bool useDefault = TextHelper.uE(item.Wo("useDefaultAddress"), true);
+      bool useDefault = TextHelper.uE(item.GetInput("useDefaultAddress"), true);
       bool hasFields = false;
       if(item.Inputs().FindNames(prefix + "*").Length > 0) {
         hasFields = true;
@@ -149,35 +149,35 @@ namespace rqo240H {
         if(!TextHelper.IsEmpty(defaultAddress) && useDefault && !hasFields) {
           address.l(defaultAddress);
         } else {
-          if(item.Wo(prefix + "line1") != null) {
-            address.T(item.Wo(prefix + "line1"));
+          if(item.GetInput(prefix + "line1") != null) {
+            address.T(item.GetInput(prefix + "line1"));
           }
-          if(item.Wo(prefix + "line2") != null) {
-            address.V(item.Wo(prefix + "line2"));
+          if(item.GetInput(prefix + "line2") != null) {
+            address.V(item.GetInput(prefix + "line2"));
           }
-          if(item.Wo(prefix + "line3") != null) {
-            address.i(item.Wo(prefix + "line3"));
+          if(item.GetInput(prefix + "line3") != null) {
+            address.i(item.GetInput(prefix + "line3"));
           }
-          if(item.Wo(prefix + "line4") != null) {
-            address.h(item.Wo(prefix + "line4"));
+          if(item.GetInput(prefix + "line4") != null) {
+            address.h(item.GetInput(prefix + "line4"));
           }
-          if(item.Wo(prefix + "line5") != null) {
-            address.y(item.Wo(prefix + "line5"));
+          if(item.GetInput(prefix + "line5") != null) {
+            address.y(item.GetInput(prefix + "line5"));
           }
-          if(item.Wo(prefix + "city") != null) {
-            address.G(item.Wo(prefix + "city"));
+          if(item.GetInput(prefix + "city") != null) {
+            address.G(item.GetInput(prefix + "city"));
           }
-          if(item.Wo(prefix + "state") != null) {
-            address.D(item.Wo(prefix + "state"));
+          if(item.GetInput(prefix + "state") != null) {
+            address.D(item.GetInput(prefix + "state"));
           }
-          if(item.Wo(prefix + "postalcode") != null) {
-            address.e(item.Wo(prefix + "postalcode"));
+          if(item.GetInput(prefix + "postalcode") != null) {
+            address.e(item.GetInput(prefix + "postalcode"));
           }
-          if(item.Wo(prefix + "country") != null) {
-            address.u(item.Wo(prefix + "country"));
+          if(item.GetInput(prefix + "country") != null) {
+            address.u(item.GetInput(prefix + "country"));
           }
-          if(item.Wo(prefix + "note") != null) {
-            address.x(item.Wo(prefix + "note"));
+          if(item.GetInput(prefix + "note") != null) {
+            address.x(item.GetInput(prefix + "note"));
           }
         }
         return address.l();
@@ -233,7 +233,7 @@ namespace rqo240H {
     }
 
     protected internal string GetCustomFields(OperationContext item, string xml) {
-      return GetCustomFields(item, xml, false, item.Wo("customFieldMode"));
+      return GetCustomFields(item, xml, false, item.GetInput("customFieldMode"));
     }
 
     protected internal string GetCustomFields(OperationContext item, string xml, bool lineOnly, string mode) {
@@ -386,11 +386,11 @@ namespace rqo240H {
         if(!TextHelper.IsEmpty(toModified)) {
           query.xT(toModified);
         }
-        string name = item.Wo("name");
-        if(!TextHelper.IsEmpty(item.Wo("name"))) {
+        string name = item.GetInput("name");
+        if(!TextHelper.IsEmpty(item.GetInput("name"))) {
           string matchType;
-          if(!TextHelper.IsEmpty(item.Wo("namematchtype"))) {
-            matchType = item.Wo("namematchtype").ToUpper();
+          if(!TextHelper.IsEmpty(item.GetInput("namematchtype"))) {
+            matchType = item.GetInput("namematchtype").ToUpper();
           } else {
             matchType = "CONTAINS";
           }
@@ -404,7 +404,7 @@ namespace rqo240H {
             throw CodedErrors.F("500", "An unknown matchtype was specified: {0}.", new object[] { matchType });
           }
         }
-        string activeStatus = item.Wo("activestatus");
+        string activeStatus = item.GetInput("activestatus");
         if(TextHelper.IsEmpty(activeStatus)) {
           query.N(0);
         } else if(activeStatus.Equals("ALL")) {
@@ -414,8 +414,8 @@ namespace rqo240H {
         } else if(activeStatus.Equals("INACTIVE")) {
           query.N(2);
         }
-        if(!TextHelper.IsEmpty(item.Wo("isactive"))) {
-          string isActive = item.Wo("isactive").ToLower();
+        if(!TextHelper.IsEmpty(item.GetInput("isactive"))) {
+          string isActive = item.GetInput("isactive").ToLower();
           if(isActive.Equals("true") || isActive.Equals("t") || isActive.Equals("1")) {
             query.N(1);
           } else if(isActive.Equals("false") || isActive.Equals("f") || isActive.Equals("0")) {
@@ -436,24 +436,24 @@ namespace rqo240H {
 
     protected internal void o(OperationContext item, Goo query, string refNumber, string filter1, string filter2, string filter3, string filter4, string filter5, string filter6, string fromModified, string toModified, string maxResults) {
       try {
-        string connection = item.Wo("");
+        string connection = item.GetInput("");
         query.SP(connection);
         query.x(true);
         query.h(true);
-        if(!TextHelper.IsEmpty(item.Wo(""))) {
-          if(item.Wo("").ToLower().Equals("false")) {
+        if(!TextHelper.IsEmpty(item.GetInput(""))) {
+          if(item.GetInput("").ToLower().Equals("false")) {
             query.x(false);
           }
         }
-        if(!TextHelper.IsEmpty(item.Wo("includelineitems"))) {
-          if(item.Wo("includelineitems").ToLower().Equals("false")) {
+        if(!TextHelper.IsEmpty(item.GetInput("includelineitems"))) {
+          if(item.GetInput("includelineitems").ToLower().Equals("false")) {
             query.h(false);
           }
         }
         if(!TextHelper.IsEmpty(refNumber)) {
           string matchType;
-          if(!TextHelper.IsEmpty(item.Wo("referencenumbermatchtype"))) {
-            matchType = item.Wo("referencenumbermatchtype").ToUpper();
+          if(!TextHelper.IsEmpty(item.GetInput("referencenumbermatchtype"))) {
+            matchType = item.GetInput("referencenumbermatchtype").ToUpper();
           } else {
             matchType = "CONTAINS";
           }
@@ -509,9 +509,9 @@ namespace rqo240H {
       lVn filter = new lVn();
       try {
         filter.cP(T("MaxReturned", maxReturned));
-        string refNumber = item.Wo("referencenumber");
+        string refNumber = item.GetInput("referencenumber");
         if(!TextHelper.IsEmpty(refNumber)) {
-          string matchType = item.Wo("referencenumbermatchtype");
+          string matchType = item.GetInput("referencenumbermatchtype");
           if(!TextHelper.IsEmpty(matchType)) {
             matchType = matchType.ToUpper();
             if(matchType.Equals("EXACT")) {
@@ -527,8 +527,8 @@ namespace rqo240H {
             }
           }
         }
-        string fromModified = mr(item, item.Wo("startmodifieddate"));
-        string toModified = mr(item, item.Wo("endmodifieddate"));
+        string fromModified = mr(item, item.GetInput("startmodifieddate"));
+        string toModified = mr(item, item.GetInput("endmodifieddate"));
         if(!TextHelper.IsEmpty(fromModified) && !TextHelper.IsEmpty(toModified)) {
           filter.cP(Wrap("TransactionModifiedDateRangeFilter", T("FromModifiedDate", fromModified), T("ToModifiedDate", toModified)));
         } else if(!TextHelper.IsEmpty(fromModified)) {
@@ -536,9 +536,9 @@ namespace rqo240H {
         } else if(!TextHelper.IsEmpty(toModified)) {
           filter.cP(T("TransactionModifiedDateRangeFilter", T("ToModifiedDate", toModified)));
         }
-        string date = y(item.Wo("date"));
-        string fromDate = TextHelper.IsEmpty(date) ? y(item.Wo("starttxndate")) : date;
-        string toDate = TextHelper.IsEmpty(date) ? y(item.Wo("endtxndate")) : date;
+        string date = y(item.GetInput("date"));
+        string fromDate = TextHelper.IsEmpty(date) ? y(item.GetInput("starttxndate")) : date;
+        string toDate = TextHelper.IsEmpty(date) ? y(item.GetInput("endtxndate")) : date;
         if(!TextHelper.IsEmpty(fromDate) && !TextHelper.IsEmpty(toDate)) {
           filter.cP(Wrap("TransactionDateRangeFilter", T("FromTxnDate", fromDate), T("ToTxnDate", toDate)));
         } else if(!TextHelper.IsEmpty(fromDate)) {
@@ -550,23 +550,23 @@ namespace rqo240H {
         filter.cP(BuildRefFilter(item, "TransactionAccountFilter", "AccountName", "AccountId"));
         filter.cP(BuildRefFilter(item, "TransactionItemFilter", "ItemName", "ItemId"));
         filter.cP(BuildRefFilter(item, "TransactionClassFilter", "ClassName", "ClassId"));
-        if(!TextHelper.IsEmpty(item.Wo("txntype"))) {
-          string[] types = TextHelper.Split(item.Wo("txntype"), ",");
+        if(!TextHelper.IsEmpty(item.GetInput("txntype"))) {
+          string[] types = TextHelper.Split(item.GetInput("txntype"), ",");
           lVn typeFilter = new lVn();
           for(int n = 0; n < types.Length; n++) {
             typeFilter.cP(T("TxnTypeFilter", types[n]));
           }
           filter.cP(T("TransactionTypeFilter", typeFilter.ToString()));
         }
-        string detailLevel = item.Wo("detaillevel");
+        string detailLevel = item.GetInput("detaillevel");
         if(!TextHelper.IsEmpty(detailLevel)) {
           filter.cP(T("TransactionDetailLevelFilter", detailLevel));
         }
-        string postingStatus = item.Wo("postingstatus");
+        string postingStatus = item.GetInput("postingstatus");
         if(!TextHelper.IsEmpty(postingStatus)) {
           filter.cP(T("TransactionPostingStatusFilter", postingStatus));
         }
-        string paidStatus = item.Wo("paidstatus");
+        string paidStatus = item.GetInput("paidstatus");
         if(!TextHelper.IsEmpty(paidStatus)) {
           if(paidStatus.ToUpper().Equals("ALL")) {
             filter.cP(T("TransactionPaidStatusFilter", "Either"));
@@ -583,8 +583,8 @@ namespace rqo240H {
     }
 
     protected internal string BuildRefFilter(OperationContext item, string filterName, string nameKey, string idKey) {
-      string name = item.Wo(nameKey.ToLower());
-      string id = item.Wo(idKey.ToLower());
+      string name = item.GetInput(nameKey.ToLower());
+      string id = item.GetInput(idKey.ToLower());
       if(!TextHelper.IsEmpty(id)) {
         return T(filterName, T("ListID", id));
       }
@@ -679,7 +679,7 @@ namespace rqo240H {
     }
 
     protected internal void cc(OperationContext item, string xml) {
-      string file = item.Wo("writetofile");
+      string file = item.GetInput("writetofile");
       if(!TextHelper.IsEmpty(file)) {
         Woi.T(item, file, xml, 2, true);
         ((OperationConnection) item.GetObject("connection")).GetLog().t(3, Vc.Sm, xml, new object[0]);
@@ -688,13 +688,13 @@ namespace rqo240H {
     }
 
     protected internal void ca(OperationContext item, Goo query) {
-      r(item, item.Wo("entityname") + "Query", query.Sk("SearchAggregate"));
+      r(item, item.GetInput("entityname") + "Query", query.Sk("SearchAggregate"));
     }
 
     protected internal void r(OperationContext item, string name, string xml) {
       TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
-        string connectionId = TextHelper.OrFallback(item.Wo("connectionId"), "");
+        string connectionId = TextHelper.OrFallback(item.GetInput("connectionId"), "");
         if(!TextHelper.IsEmpty(name)) {
           log.t(2, Vc.k.RW(connectionId), " {0}Rq", new object[] { name });
         }
@@ -707,7 +707,7 @@ namespace rqo240H {
     protected internal void b(OperationContext item, string name, string xml) {
       TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
-        string connectionId = TextHelper.OrFallback(item.Wo("connectionId"), "");
+        string connectionId = TextHelper.OrFallback(item.GetInput("connectionId"), "");
         if(!TextHelper.IsEmpty(name)) {
           log.t(2, Vc.f.RW(connectionId), "{0}Rs", new object[] { name });
         }
@@ -720,13 +720,13 @@ namespace rqo240H {
     protected internal void x(OperationContext item, string message) {
       TV log = ((OperationConnection) item.GetObject("connection")).GetLog();
       if(log != null) {
-        string connectionId = TextHelper.OrFallback(item.Wo("connectionId"), "");
+        string connectionId = TextHelper.OrFallback(item.GetInput("connectionId"), "");
         log.t(3, Vc.g.RW(connectionId), message, new object[0]);
       }
     }
 
     protected internal void ce(OperationContext item, Goo query) {
-      if(TextHelper.IsEmpty(item.Wo("writetofile")) && query.T() == 0) {
+      if(TextHelper.IsEmpty(item.GetInput("writetofile")) && query.T() == 0) {
         query.V();
       }
     }
@@ -736,30 +736,30 @@ namespace rqo240H {
       client.Sk("IgnoreQBOEWarnings=True");
       client.Sk("AuthFlags=15");
       client.Sk("UserAgent=EvdeFen Data Provider Engine - www.evdefen.example - Accepts: gzip");
-      if(!TextHelper.IsEmpty(item.Wo("delayafteropen"))) {
-        client.Sk("DelayAfterOpen=" + item.Wo("delayafteropen"));
+      if(!TextHelper.IsEmpty(item.GetInput("delayafteropen"))) {
+        client.Sk("DelayAfterOpen=" + item.GetInput("delayafteropen"));
       }
-      string recordFile = item.Wo("recordtofile");
+      string recordFile = item.GetInput("recordtofile");
       if(!TextHelper.IsEmpty(recordFile)) {
         client.Sk("RecordToFile=\"" + recordFile + "\"");
       }
       // The version input is qbxmlversion (djp); with no version the session keeps its own (QbxmlSession.k).
-      if(!TextHelper.IsEmpty(item.Wo("qbxmlversion"))) {
-        client.SP(item.Wo("qbxmlversion"));
+      if(!TextHelper.IsEmpty(item.GetInput("qbxmlversion"))) {
+        client.SP(item.GetInput("qbxmlversion"));
       }
-      string conn = item.Wo("conn");
+      string conn = item.GetInput("conn");
       if(!TextHelper.IsEmpty(conn)) {
         client.Sv(conn);
       }
       int mode;
-      if(TextHelper.EqualsIgnoreCase(item.Wo("provideroperation"), "reckonaccountshostedadoops")) {
+      if(TextHelper.EqualsIgnoreCase(item.GetInput("provideroperation"), "reckonaccountshostedadoops")) {
         mode = 1;
       } else {
-        mode = TextHelper.IsEmpty(item.Wo("")) ? 0 : 1;
+        mode = TextHelper.IsEmpty(item.GetInput("")) ? 0 : 1;
       }
       client.Sd(mode);
       try {
-        string serverCert = item.Wo("SSLServerCert");
+        string serverCert = item.GetInput("SSLServerCert");
         if(!TextHelper.IsEmpty(serverCert)) {
           client.Sk("SSLAcceptServerCert=" + serverCert);
         }
@@ -773,7 +773,7 @@ namespace rqo240H {
     }
 
     protected internal void on(OperationContext item, Goo query, string id) {
-      bool writingToFile = !TextHelper.IsEmpty(item.Wo("writetofile"));
+      bool writingToFile = !TextHelper.IsEmpty(item.GetInput("writetofile"));
       try {
         if(!writingToFile) {
           if(query.M() > 0) {
@@ -882,7 +882,7 @@ namespace rqo240H {
     }
 
     protected internal void cL(OperationContext item, lMR request) {
-      if(!TextHelper.EqualsIgnoreCase(item.Wo("provideroperation"), "reckonaccountshostedadoops")) {
+      if(!TextHelper.EqualsIgnoreCase(item.GetInput("provideroperation"), "reckonaccountshostedadoops")) {
         if(request.l() == 0) {
           request.Ar();
         }

@@ -9,7 +9,7 @@ namespace rqo240H
   {
 		public void Run(OperationContext request)
 		{
-			string guid = request.Wo("connectionguid");
+			string guid = request.GetInput("connectionguid");
 			// The lookup runs only after ContainsKey succeeds; a guid rejected by Ro.IsEmpty is skipped
 			// silently.
 			bool skip = TextHelper.IsEmpty(guid) || !lSy.q.ContainsKey(guid);

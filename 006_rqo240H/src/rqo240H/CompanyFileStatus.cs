@@ -19,7 +19,7 @@ internal class CompanyFileStatus: lSy, Operation
       Goh session = new Goh(query);
       try
       {
-         string connection = query.Wo("conn");
+         string connection = query.GetInput("conn");
          // The connection value is applied only when one was given. Otherwise the session is used
          // as constructed.
          if (!TextHelper.IsEmpty(connection))

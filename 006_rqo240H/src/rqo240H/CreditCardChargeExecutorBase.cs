@@ -17,8 +17,8 @@ namespace rqo240H {
 			SetField(context, charge, "accountid", "AccountId");
 			SetField(context, charge, "payeename", "PayeeName");
 			SetField(context, charge, "payeeid", "PayeeId");
-			if (w(context.Wo("date"))) {
-				charge.Sk("TransactionDate=" + lSy.y(context.Wo("date")));
+			if (w(context.GetInput("date"))) {
+				charge.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
 			}
 			SetField(context, charge, "referencenumber", "RefNumber");
 			SetField(context, charge, "memo", "Memo");
@@ -27,8 +27,8 @@ namespace rqo240H {
 		}
 
 		private void SetField(OperationContext context, lMj charge, string input, string field) {
-			if (w(context.Wo(input))) {
-				charge.Sk(field + "=" + context.Wo(input));
+			if (w(context.GetInput(input))) {
+				charge.Sk(field + "=" + context.GetInput(input));
 			}
 		}
 

@@ -8,14 +8,14 @@ namespace rqo240H {
 
 		/// <summary>The inputs referencenumber, date and memo.</summary>
 		protected internal void l(OperationContext context, lMe memo) {
-			if (w(context.Wo("referencenumber"))) {
-				memo.Sk("RefNumber=" + context.Wo("referencenumber"));
+			if (w(context.GetInput("referencenumber"))) {
+				memo.Sk("RefNumber=" + context.GetInput("referencenumber"));
 			}
-			if (w(context.Wo("date"))) {
-				memo.Sk("TransactionDate=" + lSy.y(context.Wo("date")));
+			if (w(context.GetInput("date"))) {
+				memo.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
 			}
-			if (w(context.Wo("memo"))) {
-				memo.Sk("Memo=" + context.Wo("memo"));
+			if (w(context.GetInput("memo"))) {
+				memo.Sk("Memo=" + context.GetInput("memo"));
 			}
 		}
 

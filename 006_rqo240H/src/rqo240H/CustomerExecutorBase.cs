@@ -7,44 +7,44 @@ namespace rqo240H {
 	internal class CustomerExecutorBase : lSy {
 
 		protected internal void V(OperationContext request, lMS customer) {
-			if (request.Wo("name") != null) {
-				customer.SetName(request.Wo("name"));
+			if (request.GetInput("name") != null) {
+				customer.SetName(request.GetInput("name"));
 			}
-			if (!TextHelper.IsEmpty(request.Wo("isactive"))) {
-				customer.SetIsActive(GuD.b(request.Wo("isactive")));
+			if (!TextHelper.IsEmpty(request.GetInput("isactive"))) {
+				customer.SetIsActive(GuD.b(request.GetInput("isactive")));
 			}
-			if (w(request.Wo("parentname"))) {
-				customer.SetParentName(request.Wo("parentname"));
+			if (w(request.GetInput("parentname"))) {
+				customer.SetParentName(request.GetInput("parentname"));
 			}
-			if (w(request.Wo("parentid"))) {
-				customer.SetParentId(request.Wo("parentid"));
+			if (w(request.GetInput("parentid"))) {
+				customer.SetParentId(request.GetInput("parentid"));
 			}
 		}
 
 		protected internal void s(OperationContext request, lMS customer) {
-			if (request.Wo("companyname") != null) {
-				customer.SetCompanyName(request.Wo("companyname"));
+			if (request.GetInput("companyname") != null) {
+				customer.SetCompanyName(request.GetInput("companyname"));
 			}
-			if (request.Wo("firstname") != null) {
-				customer.SetFirstName(request.Wo("firstname"));
+			if (request.GetInput("firstname") != null) {
+				customer.SetFirstName(request.GetInput("firstname"));
 			}
-			if (request.Wo("lastname") != null) {
-				customer.SetLastName(request.Wo("lastname"));
+			if (request.GetInput("lastname") != null) {
+				customer.SetLastName(request.GetInput("lastname"));
 			}
 		}
 
 		protected internal void b(OperationContext request, lMS customer) {
-			if (request.Wo("phone") != null) {
-				customer.SetPhone(request.Wo("phone"));
+			if (request.GetInput("phone") != null) {
+				customer.SetPhone(request.GetInput("phone"));
 			}
-			if (request.Wo("email") != null) {
-				customer.SetEmail(request.Wo("email"));
+			if (request.GetInput("email") != null) {
+				customer.SetEmail(request.GetInput("email"));
 			}
 		}
 
 		protected internal void p(OperationContext request, lMS customer) {
-			if (request.Wo("notes") != null) {
-				customer.SetNotes(request.Wo("notes"));
+			if (request.GetInput("notes") != null) {
+				customer.SetNotes(request.GetInput("notes"));
 			}
 		}
 
@@ -65,7 +65,7 @@ namespace rqo240H {
 
 		/// <summary>The customfields input (CustomField elements of Name and Value) as DataExt requests on the customer.</summary>
 		protected internal void i(OperationContext request, lMS customer) {
-			lTq<string[]> fields = ParseNameValuePairs(request.Wo("customfields"), "CustomFields", "CustomField");
+			lTq<string[]> fields = ParseNameValuePairs(request.GetInput("customfields"), "CustomFields", "CustomField");
 			for (int n = 0; n < fields.i(); n++) {
 				string[] field = fields.K(n);
 				string action = Hg() == 0 ? "Add" : TextHelper.IsEmpty(field[1]) ? "Del" : "Mod";

@@ -24,7 +24,7 @@ namespace rqo240H
 		/// request.HX() only when the call returned.
 		/// </summary>
 		private void InvokeNonBatch(OperationContext context, lSh request) {
-			string id = context.Wo("id");
+			string id = context.GetInput("id");
 			// The id check comes before any exchange, so a missing id leaves no recorded traffic.
 			// The error carries code "500", and {0} is filled with the entity name.
 			if(TextHelper.IsEmpty(id)) {

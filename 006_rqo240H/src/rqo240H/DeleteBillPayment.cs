@@ -23,7 +23,7 @@ namespace rqo240H
 			// DeleteBillPaymentCreditCard uses the same request type and calls, but with pn(1) and
 			// a different lookup step name.
 			request.pn(0);
-			string id = context.Wo("id");
+			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});
 			}

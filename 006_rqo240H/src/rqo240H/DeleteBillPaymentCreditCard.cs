@@ -22,7 +22,7 @@ namespace rqo240H
 			// The flow matches DeleteBillPayment except for pn(1) and the lookup step name. The
 			// error message still names "BillPayment".
 			request.pn(1);
-			string id = context.Wo("id");
+			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"BillPayment"});
 			}

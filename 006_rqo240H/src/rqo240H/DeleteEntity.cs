@@ -30,7 +30,7 @@ namespace rqo240H
 		}
 		
 		private void InvokeNonBatch(OperationContext context, Goh request) {
-			string id = context.Wo("id");
+			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.F("500", "The id must be specified.", new object[0]);
 			}

@@ -19,7 +19,7 @@ namespace rqo240H
 		}
 		
 		private void InvokeNonBatch(OperationContext context, lZx request) {
-			string id = context.Wo("id");
+			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.F("500", "Please enter the ID of the {0} you want to delete.", new object[]{"Invoice"});
 			}

@@ -8,9 +8,9 @@ namespace rqo240H {
 	internal class EmployeeExecutorBase : lSy {
 
 		protected internal void N(OperationContext request, lPo employee) {
-			string firstName = request.Wo("firstname");
-			string lastName = request.Wo("lastname");
-			string name = request.Wo("name");
+			string firstName = request.GetInput("firstname");
+			string lastName = request.GetInput("lastname");
+			string name = request.GetInput("name");
 			if (firstName == null && lastName == null && Hg() == 0 && !TextHelper.IsEmpty(name)) {
 				int space = name.Trim().LastIndexOf(' ');
 				firstName = space == -1 ? null : name.Trim().Substring(0, space);
@@ -22,23 +22,23 @@ namespace rqo240H {
 			if (lastName != null) {
 				employee.D(lastName);
 			}
-			if (!TextHelper.IsEmpty(request.Wo("isactive"))) {
-				employee.M(GuD.b(request.Wo("isactive")));
+			if (!TextHelper.IsEmpty(request.GetInput("isactive"))) {
+				employee.M(GuD.b(request.GetInput("isactive")));
 			}
-			if (request.Wo("phone") != null) {
-				employee.A(request.Wo("phone"));
+			if (request.GetInput("phone") != null) {
+				employee.A(request.GetInput("phone"));
 			}
-			if (request.Wo("email") != null) {
-				employee.y(request.Wo("email"));
+			if (request.GetInput("email") != null) {
+				employee.y(request.GetInput("email"));
 			}
 			if (request.Inputs().FindNames("address*").Length > 0) {
 				employee.w(F(request, "address", employee.gi()));
 			}
-			if (request.Wo("accountnumber") != null) {
-				employee.z(request.Wo("accountnumber"));
+			if (request.GetInput("accountnumber") != null) {
+				employee.z(request.GetInput("accountnumber"));
 			}
-			if (request.Wo("notes") != null) {
-				employee.TP(request.Wo("notes"));
+			if (request.GetInput("notes") != null) {
+				employee.TP(request.GetInput("notes"));
 			}
 		}
 

@@ -8,23 +8,23 @@ namespace rqo240H {
 
 		/// <summary>The inputs referencenumber, date, duedate, memo, ponumber and isactive.</summary>
 		protected internal void A(OperationContext context, lPl estimate) {
-			if (w(context.Wo("referencenumber"))) {
-				estimate.je(context.Wo("referencenumber"));
+			if (w(context.GetInput("referencenumber"))) {
+				estimate.je(context.GetInput("referencenumber"));
 			}
-			if (w(context.Wo("date"))) {
-				estimate.lj(lSy.y(context.Wo("date")));
+			if (w(context.GetInput("date"))) {
+				estimate.lj(lSy.y(context.GetInput("date")));
 			}
-			if (w(context.Wo("duedate"))) {
-				estimate.i(lSy.y(context.Wo("duedate")));
+			if (w(context.GetInput("duedate"))) {
+				estimate.i(lSy.y(context.GetInput("duedate")));
 			}
-			if (w(context.Wo("memo"))) {
-				estimate.jy(context.Wo("memo"));
+			if (w(context.GetInput("memo"))) {
+				estimate.jy(context.GetInput("memo"));
 			}
-			if (w(context.Wo("ponumber"))) {
-				estimate.jx(context.Wo("ponumber"));
+			if (w(context.GetInput("ponumber"))) {
+				estimate.jx(context.GetInput("ponumber"));
 			}
-			if (w(context.Wo("isactive"))) {
-				estimate.h(TextHelper.EqualsIgnoreCase(context.Wo("isactive"), "true"));
+			if (w(context.GetInput("isactive"))) {
+				estimate.h(TextHelper.EqualsIgnoreCase(context.GetInput("isactive"), "true"));
 			}
 		}
 

@@ -203,7 +203,7 @@ namespace rqo240H {
 					}
 				}
 				foreach (var provider in provided) {
-					Type type = provider.Key.l (name.ToUpperInvariant ());
+					Type type = provider.Key.Get (name.ToUpperInvariant ());
 					if (type != null) return type;
 				}
 				return null;

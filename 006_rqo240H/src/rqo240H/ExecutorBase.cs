@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using System.Globalization;
 
 namespace rqo240H {
-	/// <summary>The message (F) and status code (A) of an error.</summary>
+	/// <summary>The message (Message) and status code (StatusCode) of an error.</summary>
 	internal static class ErrorDetails {
-		public static string F (Exception ex) { return global::rqo240H.TextHelper.ErrorMessage (ex); }
-		public static int A (Exception ex) {
+		public static string Message (Exception ex) { return global::rqo240H.TextHelper.ErrorMessage (ex); }
+		public static int StatusCode (Exception ex) {
 			int code;
 			return ex.Data.Contains ("code") && int.TryParse (Convert.ToString (ex.Data ["code"]), out code) ? code : 500;
 		}

@@ -22,15 +22,15 @@ int result=1;
 return result;
 }
 protected internal void s(OperationContext input,Goh item) {
-string id=input.Wo("id");
+string id=input.GetInput("id");
 bool flag=id!=null&&!id.Equals("");
 if(!flag) {
 throw CodedErrors.F("500","The id must be specified.",new object[0]);
 }
 this.r(input,item.M()+"Query",null);
-flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
 try {
 this.V(input,item,id);
@@ -39,9 +39,9 @@ throw new iG(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,item.M()+"Query",item.HX());
 string editSequence=item.V("EditSequence");
 item.p();
-item.s(input.Wo("objectname"));
-item.A(input.Wo("objecttype"));
-item.p(input.Wo("objecttype")+"ID",id);
+item.s(input.GetInput("objectname"));
+item.A(input.GetInput("objecttype"));
+item.p(input.GetInput("objecttype")+"ID",id);
 item.p("EditSequence",editSequence);
 this.A(item);
 this.r(input,item.M()+"Mod",null);

@@ -23,12 +23,12 @@ return result;
 }
 private void UpdateInvoice(OperationContext input,lZx item) {
 lMS customer=new lMS(input);
-string id=input.Wo("id");
+string id=input.GetInput("id");
 string billingAddress;
 string shippingAddress;
-bool flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
+bool flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
 flag=!TextHelper.IsEmpty(id);
 if(!flag) {
@@ -43,8 +43,8 @@ this.G(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"InvoiceQuery",item.HX());
-string customerName=input.Wo("customername");
-string customerId=input.Wo("customerid");
+string customerName=input.GetInput("customername");
+string customerId=input.GetInput("customerid");
 flag=TextHelper.IsEmpty(customerName)&&TextHelper.IsEmpty(customerId);
 if(!flag) {
 this.r(input,"CustomerQuery",null);
@@ -66,14 +66,14 @@ shippingAddress=customer.PJ();
 billingAddress=item.l();
 shippingAddress=item.be();
 }
-flag=TextHelper.IsEmpty(input.Wo("template"));
+flag=TextHelper.IsEmpty(input.GetInput("template"));
 if(!flag) {
-item.lc(input.Wo("template"));
+item.lc(input.GetInput("template"));
 }
 System.Globalization.CultureInfo culture=CultureInfo.CurrentCulture;
-flag=TextHelper.IsEmpty(input.Wo("rcculture"));
+flag=TextHelper.IsEmpty(input.GetInput("rcculture"));
 if(!flag) {
-culture=lSy.e(input.Wo("rcculture"));
+culture=lSy.e(input.GetInput("rcculture"));
 }
 item.u(this.F(input,"billing",billingAddress));
 item.lT(this.F(input,"shipping",shippingAddress));

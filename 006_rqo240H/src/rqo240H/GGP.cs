@@ -11,7 +11,7 @@ namespace rqo240H
             GoG record = new GoG(request);
             try
             {
-                string value = request.Wo("qbxmlversion");
+                string value = request.GetInput("qbxmlversion");
                 mV(value, 4d);
                 UpdatePriceLevel(request, record);
             }
@@ -43,12 +43,12 @@ namespace rqo240H
         {
             string id;
             bool isGreater;
-            isGreater = TextHelper.IsEmpty(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
             if (!isGreater)
             {
-                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+                record.Sk("IncludeRetElements=" + request.GetInput("includeretelements"));
             }
-            id = request.Wo("id");
+            id = request.GetInput("id");
             // check for id
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)

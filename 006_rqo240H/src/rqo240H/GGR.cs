@@ -12,7 +12,7 @@ return result;
 public void Run(OperationContext input) {
 lqZ item=new lqZ(input);
 try {
-string setting=input.Wo("qbxmlversion");
+string setting=input.GetInput("qbxmlversion");
 this.mV(setting,6.0);
 item.pn(1);
 this.UpdateCreditCardPayment(input,item);
@@ -25,7 +25,7 @@ int result=1;
 return result;
 }
 private void UpdateCreditCardPayment(OperationContext input,lqZ item) {
-string id=input.Wo("id");
+string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
@@ -33,9 +33,9 @@ string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "BillPayment"};
 throw CodedErrors.F(code,message,args);
 }
-flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
 this.r(input,"BillPaymentCreditCardQuery",null);
 try {

@@ -18,10 +18,10 @@ string result="";
 return result;
 }
 private void UpdateInventoryAdjustment(OperationContext input,lqD item) {
-string id=input.Wo("id");
-bool flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
+string id=input.GetInput("id");
+bool flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
 flag=!TextHelper.IsEmpty(id);
 if(!flag) {

@@ -8,7 +8,7 @@ internal class GGT : AccountExecutorBase,Operation {
 public void Run(OperationContext input) {
 lSh item=new lSh(input);
 try {
-string setting=input.Wo("qbxmlversion");
+string setting=input.GetInput("qbxmlversion");
 this.mV(setting,6.0);
 this.UpdateAccount(input,item);
 } catch(System.Exception ex) {
@@ -24,11 +24,11 @@ int result=1;
 return result;
 }
 private void UpdateAccount(OperationContext input,lSh item) {
-bool flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
+bool flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
-string id=input.Wo("id");
+string id=input.GetInput("id");
 flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";

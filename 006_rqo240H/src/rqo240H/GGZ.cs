@@ -37,12 +37,12 @@ namespace rqo240H
             Gui vendor = new Gui(request);
             int k;
             string id, vendorId, vendorName;
-            bool isGreater = TextHelper.IsEmpty(request.Wo("includeretelements"));
+            bool isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
             if (!isGreater)
             {
-                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+                record.Sk("IncludeRetElements=" + request.GetInput("includeretelements"));
             }
-            id = request.Wo("id");
+            id = request.GetInput("id");
             // check for id
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
@@ -75,8 +75,8 @@ namespace rqo240H
                     k--;
                 }
             }
-            vendorId = request.Wo("vendorid");
-            vendorName = request.Wo("vendorname");
+            vendorId = request.GetInput("vendorid");
+            vendorName = request.GetInput("vendorname");
             isGreater = TextHelper.IsEmpty(vendorName) && TextHelper.IsEmpty(vendorId);
            
             if (!isGreater)
@@ -119,7 +119,7 @@ namespace rqo240H
                 {
                     for (k = 0; k < record.N(); k++)
                     {
-                        isGreater = !TextHelper.IsEmpty(request.Wo("ismanuallyclosed"));
+                        isGreater = !TextHelper.IsEmpty(request.GetInput("ismanuallyclosed"));
                         if (!isGreater)
                             record.RG(k, 0);
                     }

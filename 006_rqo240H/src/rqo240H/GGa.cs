@@ -20,12 +20,12 @@ return result;
 }
 private void UpdateEstimate(OperationContext input,lPl item) {
 lMS customer=new lMS(input);
-string id=input.Wo("id");
+string id=input.GetInput("id");
 string billingAddress;
 string shippingAddress;
-bool flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
+bool flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
 flag=!TextHelper.IsEmpty(id);
 if(!flag) {
@@ -40,8 +40,8 @@ this.N(input,item,id);
 } catch(System.Exception ex) {
 throw new iG(ex);
 } finally {this.r(input,null,item.Hq());}this.b(input,"EstimateQuery",item.HX());
-string customerName=input.Wo("customername");
-string customerId=input.Wo("customerid");
+string customerName=input.GetInput("customername");
+string customerId=input.GetInput("customerid");
 flag=TextHelper.IsEmpty(customerName)&&TextHelper.IsEmpty(customerId);
 if(!flag) {
 this.r(input,"CustomerQuery",null);

@@ -8,7 +8,7 @@ internal class GGc : CheckExecutorBase,Operation {
 public void Run(OperationContext input) {
 lMu item=new lMu(input);
 try {
-string setting=input.Wo("qbxmlversion");
+string setting=input.GetInput("qbxmlversion");
 this.mV(setting,6.0);
 this.UpdateCheck(input,item);
 } catch(System.Exception ex) {
@@ -24,7 +24,7 @@ int result=1;
 return result;
 }
 private void UpdateCheck(OperationContext input,lMu item) {
-string id=input.Wo("id");
+string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
@@ -32,9 +32,9 @@ string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Check"};
 throw CodedErrors.F(code,message,args);
 }
-flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
 this.r(input,"CheckQuery",null);
 try {

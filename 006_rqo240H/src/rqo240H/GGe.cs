@@ -8,7 +8,7 @@ internal class GGe : DepositExecutorBase,Operation {
 public void Run(OperationContext input) {
 try {
 lKK item=new lKK(input);
-string setting=input.Wo("qbxmlversion");
+string setting=input.GetInput("qbxmlversion");
 this.mV(setting,7.0);
 this.UpdateDeposit(input,item);
 } catch(System.Exception ex) {
@@ -20,7 +20,7 @@ string result="";
 return result;
 }
 private void UpdateDeposit(OperationContext input,lKK item) {
-string id=input.Wo("id");
+string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
@@ -28,9 +28,9 @@ string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "Deposit"};
 throw CodedErrors.F(code,message,args);
 }
-flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
 this.r(input,"DepositQuery",null);
 try {

@@ -12,7 +12,7 @@ return result;
 public void Run(OperationContext input) {
 lqZ item=new lqZ(input);
 try {
-string setting=input.Wo("qbxmlversion");
+string setting=input.GetInput("qbxmlversion");
 this.mV(setting,6.0);
 item.pn(1);
 this.UpdateCheckPayment(input,item);
@@ -25,10 +25,10 @@ int result=1;
 return result;
 }
 private void UpdateCheckPayment(OperationContext input,lqZ item) {
-string setting=input.Wo("qbxmlversion");
+string setting=input.GetInput("qbxmlversion");
 this.mV(setting,6.0);
 item.pn(0);
-string id=input.Wo("id");
+string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
@@ -37,9 +37,9 @@ object[] args=new object[1] { "BillPayment"};
 throw CodedErrors.F(code,message,args);
 }
 this.r(input,"BillPaymentCheckQuery",null);
-flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
 try {
 this.Q(input,item,id);

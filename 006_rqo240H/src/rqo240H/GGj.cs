@@ -11,7 +11,7 @@ namespace rqo240H {
     string connection, message ;
     bool skip ;
     try {
-      connection=rows.Wo("conn") ;
+      connection=rows.GetInput("conn") ;
       skip=TextHelper.IsEmpty(connection) ;
       if (!skip) {
         client.Sv(connection) ;

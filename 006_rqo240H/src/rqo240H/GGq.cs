@@ -40,12 +40,12 @@ namespace rqo240H
         {
             string id;
             bool isGreater;
-            isGreater = TextHelper.IsEmpty(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
             if (!isGreater)
             {
-                record.Sk("IncludeRetElements=" + request.Wo("includeretelements") + ",IncomeAccountRef,ExpenseAccount,SalesOrPurchase,SalesAndPurchase");
+                record.Sk("IncludeRetElements=" + request.GetInput("includeretelements") + ",IncomeAccountRef,ExpenseAccount,SalesOrPurchase,SalesAndPurchase");
             }
-            id = request.Wo("id");
+            id = request.GetInput("id");
             // check for id
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
@@ -68,10 +68,10 @@ namespace rqo240H
             }
 
             b(request, "ItemQuery", record.HX());
-            isGreater = request.Wo("newname") == null;
+            isGreater = request.GetInput("newname") == null;
             if (!isGreater)
             {
-                record.y(request.Wo("newname"));
+                record.y(request.GetInput("newname"));
             }
             this.T(request, record);
             // do the modification

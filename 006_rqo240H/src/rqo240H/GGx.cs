@@ -18,7 +18,7 @@ string result="";
 return result;
 }
 private void UpdateCreditMemo(OperationContext input,lMe item) {
-string id=input.Wo("id");
+string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
@@ -26,9 +26,9 @@ string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "CreditMemo"};
 throw CodedErrors.F(code,message,args);
 }
-flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
 this.r(input,"CreditMemoQuery",id);
 try {

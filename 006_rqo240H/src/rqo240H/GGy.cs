@@ -22,7 +22,7 @@ int result=1;
 return result;
 }
 private void UpdateCreditCardCredit(OperationContext input,lMy item) {
-string id=input.Wo("id");
+string id=input.GetInput("id");
 bool flag=!TextHelper.IsEmpty(id);
 if(!flag) {
 string code="500";
@@ -30,9 +30,9 @@ string message="Please enter the ID of the {0} you want to update.";
 object[] args=new object[1] { "CreditCardCredit"};
 throw CodedErrors.F(code,message,args);
 }
-flag=TextHelper.IsEmpty(input.Wo("includeretelements"));
+flag=TextHelper.IsEmpty(input.GetInput("includeretelements"));
 if(!flag) {
-item.Sk("IncludeRetElements="+input.Wo("includeretelements"));
+item.Sk("IncludeRetElements="+input.GetInput("includeretelements"));
 }
 this.r(input,"CreditCardCreditQuery",null);
 try {

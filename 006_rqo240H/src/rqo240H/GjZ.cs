@@ -7,21 +7,21 @@ namespace rqo240H {
     internal class GjZ : CheckExecutorBase, Operation {
         public void Run(OperationContext c) {
             int rowCount = 0;
-            string nextRows = c.Wo("rows@next");
-            string connectionGuid = c.Wo("connectionguid");
-            string outputItem = TextHelper.OrFallback(c.Wo("outputitem"), "transaction");
+            string nextRows = c.GetInput("rows@next");
+            string connectionGuid = c.GetInput("connectionguid");
+            string outputItem = TextHelper.OrFallback(c.GetInput("outputitem"), "transaction");
             Exception error = null;
             Goo query = new Goo(c);
             query.Sk("WarningCodes=500");
-            string includeRetElements = c.Wo("includeretelements");
+            string includeRetElements = c.GetInput("includeretelements");
             lTq<string> retElements = new lTq<string>();
             lSy.cp(includeRetElements, retElements);
             try {
                 int maxResults = 0;
                 int pageSize = 0;
-                string versionText = c.Wo("");
-                string maxResultsText = c.Wo("maxresults");
-                string pageSizeText = c.Wo("pagesize");
+                string versionText = c.GetInput("");
+                string maxResultsText = c.GetInput("maxresults");
+                string pageSizeText = c.GetInput("pagesize");
                 bool flag = TextHelper.IsEmpty(pageSizeText);
                 if (!flag) {
                     try {
@@ -66,28 +66,28 @@ namespace rqo240H {
                     lSy.q.y(connectionGuid, query);
                     ce(c, query);
                     query.M(9);
-                    string referenceNumber = c.Wo("referencenumber");
-                    string payee = c.Wo("payee");
-                    string payeeId = c.Wo("payeeid");
-                    string account = c.Wo("account");
-                    string accountId = c.Wo("accountid");
-                    string startDate = lSy.y(c.Wo("startdate"));
-                    string endDate = lSy.y(c.Wo("enddate"));
-                    flag = TextHelper.IsEmpty(c.Wo("starttxndate"));
+                    string referenceNumber = c.GetInput("referencenumber");
+                    string payee = c.GetInput("payee");
+                    string payeeId = c.GetInput("payeeid");
+                    string account = c.GetInput("account");
+                    string accountId = c.GetInput("accountid");
+                    string startDate = lSy.y(c.GetInput("startdate"));
+                    string endDate = lSy.y(c.GetInput("enddate"));
+                    flag = TextHelper.IsEmpty(c.GetInput("starttxndate"));
                     if (!flag) {
-                        startDate = lSy.y(c.Wo("starttxndate"));
+                        startDate = lSy.y(c.GetInput("starttxndate"));
                     }
-                    flag = TextHelper.IsEmpty(c.Wo("endtxndate"));
+                    flag = TextHelper.IsEmpty(c.GetInput("endtxndate"));
                     if (!flag) {
-                        endDate = lSy.y(c.Wo("endtxndate"));
+                        endDate = lSy.y(c.GetInput("endtxndate"));
                     }
-                    flag = TextHelper.IsEmpty(c.Wo("date")) || !TextHelper.IsEmpty(startDate) || !TextHelper.IsEmpty(endDate);
+                    flag = TextHelper.IsEmpty(c.GetInput("date")) || !TextHelper.IsEmpty(startDate) || !TextHelper.IsEmpty(endDate);
                     if (!flag) {
-                        startDate = lSy.y(c.Wo("date"));
-                        endDate = lSy.y(c.Wo("date"));
+                        startDate = lSy.y(c.GetInput("date"));
+                        endDate = lSy.y(c.GetInput("date"));
                     }
-                    string startModifiedDate = mr(c, c.Wo("startmodifieddate"));
-                    string endModifiedDate = mr(c, c.Wo("endmodifieddate"));
+                    string startModifiedDate = mr(c, c.GetInput("startmodifieddate"));
+                    string endModifiedDate = mr(c, c.GetInput("endmodifieddate"));
                     flag = TextHelper.IsEmpty(includeRetElements);
                     if (!flag) {
                         query.Sk("IncludeRetElements=" + includeRetElements);
@@ -142,7 +142,7 @@ namespace rqo240H {
                         if (!flag) {
                             on(c, query, connectionGuid);
                         } else {
-                            string nextRowsText = c.Wo("rows@next");
+                            string nextRowsText = c.GetInput("rows@next");
                             rowCount = int.Parse(nextRowsText);
                             cN(query, c);
                             for (int i = 0; i < query.K(); i++) {

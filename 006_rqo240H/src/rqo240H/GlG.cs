@@ -19,7 +19,7 @@ namespace rqo240H
 			{
 				rrMD4.Sk("WarningCodes=500");
 				rrMD4.h(true);
-				string maxResults=rsMetaData.Wo("maxresults");
+				string maxResults=rsMetaData.GetInput("maxresults");
 				if (TextHelper.IsEmpty(maxResults))
 				{
 					maxResultsLimit=0;
@@ -38,8 +38,8 @@ namespace rqo240H
 				rrMD4.F(maxResultsLimit);
 				// Set the Modified Qualifiers
 				rrMD4.M(34);
-				string sStartModifiedDate=A(rsMetaData.Wo("startmodifieddate"));
-				string sEndModifiedDate=A(rsMetaData.Wo("endmodifieddate"));
+				string sStartModifiedDate=A(rsMetaData.GetInput("startmodifieddate"));
+				string sEndModifiedDate=A(rsMetaData.GetInput("endmodifieddate"));
 				if (!TextHelper.IsEmpty(sStartModifiedDate))
 				{
 					rrMD4.Sk("TransactionDateStart="+sStartModifiedDate);
@@ -49,7 +49,7 @@ namespace rqo240H
 					rrMD4.Sk("TransactionDateEnd="+sEndModifiedDate);
 				}
 				int iPageSize=0;
-				string pageSize=rsMetaData.Wo("pagesize");
+				string pageSize=rsMetaData.GetInput("pagesize");
 				if (!TextHelper.IsEmpty(pageSize))
 				{
 					try
@@ -75,7 +75,7 @@ namespace rqo240H
 					}
 				}
 				this.ce(rsMetaData,rrMD4);
-                string delType = rsMetaData.Wo("deltype");
+                string delType = rsMetaData.GetInput("deltype");
                 if (TextHelper.IsEmpty(delType))
                 {
                     throw new iG("The ListDelType must be specified to query DeletedEntities.  Valid values are Account, BillingRate, Class, Currency, Customer, CustomerMsg, CustomerType, DateDrivenTerms, Employee, InventorySite, ItemDiscount, ItemFixedAsset, ItemGroup, ItemInventory, ItemInventoryAssembly, ItemNonInventory, ItemOtherCharge, ItemPayment, ItemSalesTax, ItemSalesTaxGroup, ItemService, ItemSubtotal, JobType, OtherName, PaymentMethod, PayrollItemNonWage, PayrollItemWage, PriceLevel, SalesRep, SalesTaxCode, ShipMethod, StandardTerms, ToDo, UnitOfMeasureSet, Vehicle, Vendor, VendorType, WorkersCompCode");
@@ -105,7 +105,7 @@ namespace rqo240H
             rrMD4.Sk("DeletionType=" + delType);
             this.ca(rsMetaData, rrMD4);
             this.cB(rsMetaData, rrMD4);
-            b(rsMetaData, rsMetaData.Wo("entityname") + "Query", null);
+            b(rsMetaData, rsMetaData.GetInput("entityname") + "Query", null);
             int i = 0;
             while (i < rrMD4.K())
             {

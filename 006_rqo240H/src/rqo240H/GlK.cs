@@ -6,12 +6,12 @@ namespace rqo240H {
   internal class GlK:VendorExecutorBase, Operation {
   public void Run(OperationContext rows) {
     int rowCount=0 ;
-    string nextRow=rows.Wo("rows@next") ;
-    string connectionGuid=rows.Wo("connectionguid") ;
+    string nextRow=rows.GetInput("rows@next") ;
+    string connectionGuid=rows.GetInput("connectionguid") ;
     System.Exception failure=null ;
     Goo query=new Goo(rows) ;
     query.Sk("WarningCodes=500") ;
-    string retElements=rows.Wo("includeretelements") ;
+    string retElements=rows.GetInput("includeretelements") ;
     lTq<string> retElementList=new lTq<string>() ;
     lSy.cp(retElements,retElementList) ;
     int maxResults, pageSize ;
@@ -21,9 +21,9 @@ namespace rqo240H {
       /// Get the max results set by the user
       maxResults=0 ;
       pageSize=0 ;
-      string version=rows.Wo("qbxmlversion") ;
-      string maxResultsText=rows.Wo("maxresults") ;
-      string pageSizeText=rows.Wo("pagesize") ;
+      string version=rows.GetInput("qbxmlversion") ;
+      string maxResultsText=rows.GetInput("maxresults") ;
+      string pageSizeText=rows.GetInput("pagesize") ;
       bool skip=TextHelper.IsEmpty(pageSizeText) ;
       if (!skip) {
         /// The page size is compared with the max results once those are known below.
@@ -72,12 +72,12 @@ namespace rqo240H {
       skip=!newQuery ;
       if (!skip) {
         handler=new Gui(rows) ;
-        string nameMatchType=TextHelper.OrFallback(rows.Wo("namematchtype"),"") ;
+        string nameMatchType=TextHelper.OrFallback(rows.GetInput("namematchtype"),"") ;
         handler.Sk("WarningCodes=500") ;
         /// An exact name match looks the vendor up by its full name
         skip=!nameMatchType.Equals("EXACT") ;
         if (!skip) {
-          string name=rows.Wo("name") ;
+          string name=rows.GetInput("name") ;
           skip=!TextHelper.IsEmpty(name) ;
           if (!skip) {
             throw CodedErrors.F("500","Please enter the {0} fullname to search for in QuickBooks.","Vendor") ;
@@ -102,21 +102,21 @@ namespace rqo240H {
         query.M(1) ;
 
         /// Use Query methods to set the relevant search arguments.
-        string startDate=A(rows.Wo("startdate")) ;
-        string endDate=A(rows.Wo("enddate")) ;
-        skip=TextHelper.IsEmpty(rows.Wo("startmodifieddate")) ;
+        string startDate=A(rows.GetInput("startdate")) ;
+        string endDate=A(rows.GetInput("enddate")) ;
+        skip=TextHelper.IsEmpty(rows.GetInput("startmodifieddate")) ;
         if (!skip) {
-          startDate=A(rows.Wo("startmodifieddate")) ;
+          startDate=A(rows.GetInput("startmodifieddate")) ;
         }
-        skip=TextHelper.IsEmpty(rows.Wo("endmodifieddate")) ;
+        skip=TextHelper.IsEmpty(rows.GetInput("endmodifieddate")) ;
         if (!skip) {
-          endDate=A(rows.Wo("endmodifieddate")) ;
+          endDate=A(rows.GetInput("endmodifieddate")) ;
         }
 
         /// Table specific...
-        string minBalance=rows.Wo("minbalance") ;
-        string maxBalance=rows.Wo("maxbalance") ;
-        string totalBalance=rows.Wo("totalbalance") ;
+        string minBalance=rows.GetInput("minbalance") ;
+        string maxBalance=rows.GetInput("maxbalance") ;
+        string totalBalance=rows.GetInput("totalbalance") ;
         skip=TextHelper.IsEmpty(totalBalance) ;
         if (!skip) {
           query.Sk("TotalBalance=" + totalBalance) ;
@@ -152,7 +152,7 @@ namespace rqo240H {
         this.cB(rows,query) ;
 
         /// Loop for each row in the results collection and place it into the buffer.
-        b(rows,rows.Wo("entityname") + "Query",null) ;
+        b(rows,rows.GetInput("entityname") + "Query",null) ;
         /// Start the counter at '0' to start with the first element in the list.
         for (int index=0 ; index < query.K() ; index++) {
           skip=maxResults <= 0 || rowCount < maxResults ;
@@ -199,7 +199,7 @@ namespace rqo240H {
             on(rows,query,connectionGuid) ;
           } else {
             /// Move the cursor to the next row of the obect to retrieve...
-            string nextRowText=rows.Wo("rows@next") ;
+            string nextRowText=rows.GetInput("rows@next") ;
             rowCount=int.Parse(nextRowText) ;
             cN(query,rows) ;
 

@@ -6,7 +6,7 @@ namespace rqo240H {
   public void Run(OperationContext rows) {
     Goh client=new Goh(rows) ;
     client.Sk("WarningCodes=500") ;
-    string version=rows.Wo("qbxmlversion") ;
+    string version=rows.GetInput("qbxmlversion") ;
     mV(version,4.0) ;
 
     /// Build qbXML query
@@ -20,7 +20,7 @@ namespace rqo240H {
     request+="<TransactionQueryRq>" ;
     try {
       /// Get Txn ID
-      string id=rows.Wo("id") ;
+      string id=rows.GetInput("id") ;
       bool isEmpty=TextHelper.IsEmpty(id) ;
       /// If Txn ID is not null add it to filter
       if (!isEmpty) {
@@ -28,9 +28,9 @@ namespace rqo240H {
       } else {
         /// Otherwise return all transactions filtered by max results
         int maxResults=0 ;
-        isEmpty=TextHelper.IsEmpty(rows.Wo("maxresults")) ;
+        isEmpty=TextHelper.IsEmpty(rows.GetInput("maxresults")) ;
         if (!isEmpty) {
-          maxResults=(int)GuD.r(rows.Wo("maxresults")) ;
+          maxResults=(int)GuD.r(rows.GetInput("maxresults")) ;
         }
         request+=mJ(rows,maxResults) ;
       }

@@ -6,13 +6,13 @@ namespace rqo240H {
   internal class GlP:VendorCreditExecutorBase, Operation {
   public void Run(OperationContext rows) {
     int rowCount=0 ;
-    string nextRow=rows.Wo("rows@next") ;
-    string connectionGuid=rows.Wo("connectionguid") ;
-    string outputItem=TextHelper.OrFallback(rows.Wo("outputitem"),"transaction") ;
+    string nextRow=rows.GetInput("rows@next") ;
+    string connectionGuid=rows.GetInput("connectionguid") ;
+    string outputItem=TextHelper.OrFallback(rows.GetInput("outputitem"),"transaction") ;
     System.Exception failure=null ;
     Goo query=new Goo(rows) ;
     query.Sk("WarningCodes=500") ;
-    string retElements=rows.Wo("includeretelements") ;
+    string retElements=rows.GetInput("includeretelements") ;
     lTq<string> retElementList=new lTq<string>() ;
     lSy.cp(retElements,retElementList) ;
     int maxResults, pageSize ;
@@ -22,9 +22,9 @@ namespace rqo240H {
       /// Get the max results set by the user
       maxResults=0 ;
       pageSize=0 ;
-      string version=rows.Wo("") ;
-      string maxResultsText=rows.Wo("maxresults") ;
-      string pageSizeText=rows.Wo("pagesize") ;
+      string version=rows.GetInput("") ;
+      string maxResultsText=rows.GetInput("maxresults") ;
+      string pageSizeText=rows.GetInput("pagesize") ;
       bool skip=TextHelper.IsEmpty(pageSizeText) ;
       if (!skip) {
         /// The page size is compared with the max results once those are known below.
@@ -82,29 +82,29 @@ namespace rqo240H {
         query.M(6) ;
 
         /// Read the search arguments
-        string referenceNumber=rows.Wo("referencenumber") ;
-        string vendorName=rows.Wo("vendorname") ;
-        string vendorId=rows.Wo("vendorid") ;
-        string accountsPayable=rows.Wo("accountspayable") ;
-        string accountsPayableId=rows.Wo("accountspayableid") ;
-        string startDate=lSy.y(rows.Wo("startdate")) ;
-        string endDate=lSy.y(rows.Wo("enddate")) ;
-        skip=TextHelper.IsEmpty(rows.Wo("starttxndate")) ;
+        string referenceNumber=rows.GetInput("referencenumber") ;
+        string vendorName=rows.GetInput("vendorname") ;
+        string vendorId=rows.GetInput("vendorid") ;
+        string accountsPayable=rows.GetInput("accountspayable") ;
+        string accountsPayableId=rows.GetInput("accountspayableid") ;
+        string startDate=lSy.y(rows.GetInput("startdate")) ;
+        string endDate=lSy.y(rows.GetInput("enddate")) ;
+        skip=TextHelper.IsEmpty(rows.GetInput("starttxndate")) ;
         if (!skip) {
-          startDate=lSy.y(rows.Wo("starttxndate")) ;
+          startDate=lSy.y(rows.GetInput("starttxndate")) ;
         }
-        skip=TextHelper.IsEmpty(rows.Wo("endtxndate")) ;
+        skip=TextHelper.IsEmpty(rows.GetInput("endtxndate")) ;
         if (!skip) {
-          endDate=lSy.y(rows.Wo("endtxndate")) ;
+          endDate=lSy.y(rows.GetInput("endtxndate")) ;
         }
-        skip=TextHelper.IsEmpty(rows.Wo("date")) || !TextHelper.IsEmpty(startDate) || !TextHelper.IsEmpty(endDate) ;
+        skip=TextHelper.IsEmpty(rows.GetInput("date")) || !TextHelper.IsEmpty(startDate) || !TextHelper.IsEmpty(endDate) ;
         if (!skip) {
-          startDate=lSy.y(rows.Wo("date")) ;
-          endDate=lSy.y(rows.Wo("date")) ;
+          startDate=lSy.y(rows.GetInput("date")) ;
+          endDate=lSy.y(rows.GetInput("date")) ;
         }
 
-        string startModifiedDate=mr(rows,rows.Wo("startmodifieddate")) ;
-        string endModifiedDate=mr(rows,rows.Wo("endmodifieddate")) ;
+        string startModifiedDate=mr(rows,rows.GetInput("startmodifieddate")) ;
+        string endModifiedDate=mr(rows,rows.GetInput("endmodifieddate")) ;
 
         /// Table specific arguments
         skip=TextHelper.IsEmpty(retElements) ;
@@ -113,7 +113,7 @@ namespace rqo240H {
         }
 
         this.o(rows,query,referenceNumber,vendorName,vendorId,accountsPayable,accountsPayableId,startDate,endDate,startModifiedDate,endModifiedDate,maxResultsText) ;
-        string paidStatus=rows.Wo("paidstatus").ToLower() ;
+        string paidStatus=rows.GetInput("paidstatus").ToLower() ;
         skip=!paidStatus.Equals("all") ;
         if (!skip) {
           query.xy(1) ;
@@ -146,7 +146,7 @@ namespace rqo240H {
         this.cB(rows,query) ;
 
         /// Loop for each row in the results collection and place it into the buffer.
-        b(rows,rows.Wo("entityname") + "Query",null) ;
+        b(rows,rows.GetInput("entityname") + "Query",null) ;
         /// Start the counter at '0' to start with the first element in the list.
         for (int index=0 ; index < query.K() ; index++) {
           skip=maxResults <= 0 || rowCount < maxResults ;
@@ -209,7 +209,7 @@ namespace rqo240H {
             on(rows,query,connectionGuid) ;
           } else {
             /// Move the cursor to the next row of the obect to retrieve...
-            string nextRowText=rows.Wo("rows@next") ;
+            string nextRowText=rows.GetInput("rows@next") ;
             rowCount=int.Parse(nextRowText) ;
             cN(query,rows) ;
 

@@ -9,22 +9,22 @@ namespace rqo240H
 		public void Run(OperationContext rsMetaData)
 		{
 			int iEnteredRows = 0;
-			string rowsNext=rsMetaData.Wo("rows@next");
-			string connectionGuid=rsMetaData.Wo("connectionguid");
-			string outputItem=TextHelper.OrFallback(rsMetaData.Wo("outputitem"),"transaction");
+			string rowsNext=rsMetaData.GetInput("rows@next");
+			string connectionGuid=rsMetaData.GetInput("connectionguid");
+			string outputItem=TextHelper.OrFallback(rsMetaData.GetInput("outputitem"),"transaction");
 			System.Exception caughtError=null;
 			Goo rrMD4=new Goo(rsMetaData);
 			rrMD4.Sk("WarningCodes=500");
-			string includeRetElements = rsMetaData.Wo("includeretelements");
+			string includeRetElements = rsMetaData.GetInput("includeretelements");
 			lTq<string> listIncludeRetElements = new lTq<string>();
 			lSy.cp(includeRetElements,listIncludeRetElements);			
 			try
 			{
 				int iMaxResults=0;
 				int iPageSize=0;
-				string sFromModifiedDate=rsMetaData.Wo("");				
-				string maxResults=rsMetaData.Wo("maxresults");
-				string pageSize=rsMetaData.Wo("pagesize");
+				string sFromModifiedDate=rsMetaData.GetInput("");				
+				string maxResults=rsMetaData.GetInput("maxresults");
+				string pageSize=rsMetaData.GetInput("pagesize");
 				if (!TextHelper.IsEmpty(pageSize))
 				{
 					try
@@ -74,28 +74,28 @@ namespace rqo240H
 					ce(rsMetaData,rrMD4);							
 					// Set the Modified Qualifiers
 					rrMD4.M(10);
-						string referencenumber=rsMetaData.Wo("referencenumber");
-						string payeename=rsMetaData.Wo("payeename");
-						string payeeid=rsMetaData.Wo("payeeid");
-						string accountname=rsMetaData.Wo("accountname");
-						string accountid=rsMetaData.Wo("accountid");
-						string dStartDate=lSy.y(rsMetaData.Wo("startdate"));
-						string dEndDate=lSy.y(rsMetaData.Wo("enddate"));
-						if (!TextHelper.IsEmpty(rsMetaData.Wo("starttxndate")))
+						string referencenumber=rsMetaData.GetInput("referencenumber");
+						string payeename=rsMetaData.GetInput("payeename");
+						string payeeid=rsMetaData.GetInput("payeeid");
+						string accountname=rsMetaData.GetInput("accountname");
+						string accountid=rsMetaData.GetInput("accountid");
+						string dStartDate=lSy.y(rsMetaData.GetInput("startdate"));
+						string dEndDate=lSy.y(rsMetaData.GetInput("enddate"));
+						if (!TextHelper.IsEmpty(rsMetaData.GetInput("starttxndate")))
 						{
-							dStartDate=lSy.y(rsMetaData.Wo("starttxndate"));
+							dStartDate=lSy.y(rsMetaData.GetInput("starttxndate"));
 						}
-						if (!TextHelper.IsEmpty(rsMetaData.Wo("endtxndate")))
+						if (!TextHelper.IsEmpty(rsMetaData.GetInput("endtxndate")))
 						{
-							dEndDate=lSy.y(rsMetaData.Wo("endtxndate"));
+							dEndDate=lSy.y(rsMetaData.GetInput("endtxndate"));
 						}
-					    if (!TextHelper.IsEmpty(rsMetaData.Wo("date")) && TextHelper.IsEmpty(dStartDate) && TextHelper.IsEmpty(dEndDate))
+					    if (!TextHelper.IsEmpty(rsMetaData.GetInput("date")) && TextHelper.IsEmpty(dStartDate) && TextHelper.IsEmpty(dEndDate))
 					    {
-						    dStartDate = lSy.y(rsMetaData.Wo("date"));
-						    dEndDate   = lSy.y(rsMetaData.Wo("date"));
+						    dStartDate = lSy.y(rsMetaData.GetInput("date"));
+						    dEndDate   = lSy.y(rsMetaData.GetInput("date"));
 					    }
-						string startModifiedDate=mr(rsMetaData,rsMetaData.Wo("startmodifieddate"));
-						string endModifiedDate=mr(rsMetaData,rsMetaData.Wo("endmodifieddate"));
+						string startModifiedDate=mr(rsMetaData,rsMetaData.GetInput("startmodifieddate"));
+						string endModifiedDate=mr(rsMetaData,rsMetaData.GetInput("endmodifieddate"));
 					    // Set include RetElements
 					    if (!TextHelper.IsEmpty(includeRetElements))
 					    {
@@ -105,7 +105,7 @@ namespace rqo240H
 						endModifiedDate,maxResults);
 						rrMD4.x(false);			
 						// Take a look at IsPaid/PaidStatus - PaidStatus normal, IsPaid is backwards compatible
-						string tpilpaid=rsMetaData.Wo("paidstatus").ToLower();	
+						string tpilpaid=rsMetaData.GetInput("paidstatus").ToLower();	
 						rrMD4.xy(0);
 						if (tpilpaid.Equals("all"))
 						{
@@ -123,9 +123,9 @@ namespace rqo240H
 					    {
 							rrMD4.xy(0);
 						}
-						if (!TextHelper.IsEmpty(rsMetaData.Wo("ispaid")))
+						if (!TextHelper.IsEmpty(rsMetaData.GetInput("ispaid")))
 						{
-							string tpilpaid2=rsMetaData.Wo("ispaid");
+							string tpilpaid2=rsMetaData.GetInput("ispaid");
 							if (tpilpaid2.Equals("true") || tpilpaid2.Equals("t") || tpilpaid2.Equals("1") )
 							{
 							   rrMD4.xy(2);
@@ -197,7 +197,7 @@ namespace rqo240H
 							}
 							else
 							{
-								string srwn=rsMetaData.Wo("rows@next");
+								string srwn=rsMetaData.GetInput("rows@next");
 								// Pick up where the start of our last querystring ended
 								iEnteredRows=int.Parse(srwn);
 								cN(rrMD4,rsMetaData);

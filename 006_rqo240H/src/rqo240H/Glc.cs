@@ -10,23 +10,23 @@ internal class Glc : InvoiceExecutorBase, Operation {
 public void Run(OperationContext context){
 int rowCount=0;
 System.Globalization.CultureInfo culture=System.Globalization.CultureInfo.CurrentCulture;
-if(!TextHelper.IsEmpty(context.Wo("rcculture"))){
-culture=lSy.e(context.Wo("rcculture"));
+if(!TextHelper.IsEmpty(context.GetInput("rcculture"))){
+culture=lSy.e(context.GetInput("rcculture"));
 }
-string nextRow=context.Wo("rows@next");
-string connectionId=context.Wo("connectionguid");
-string outputItem=TextHelper.OrFallback(context.Wo("outputitem"), "transaction");
+string nextRow=context.GetInput("rows@next");
+string connectionId=context.GetInput("connectionguid");
+string outputItem=TextHelper.OrFallback(context.GetInput("outputitem"), "transaction");
 System.Exception error=null;
 Goo request = new Goo (context); request.Sk("WarningCodes=500");
-string includeRetElements=context.Wo("includeretelements");
+string includeRetElements=context.GetInput("includeretelements");
 lTq<string> retElements=new lTq<string>();
 lSy.cp(includeRetElements,retElements);
 try{
 int maxResults=0;
 int pageSize = 0;
-string versionText=context.Wo("");
-string maxResultsText=context.Wo("maxresults");
-string pageSizeText=context.Wo("pagesize");
+string versionText=context.GetInput("");
+string maxResultsText=context.GetInput("maxresults");
+string pageSizeText=context.GetInput("pagesize");
 if(!TextHelper.IsEmpty(pageSizeText)){
 try{
 pageSize=(int)GuD.r(pageSizeText);
@@ -60,30 +60,30 @@ throw CodedErrors.F("500", "Attempted to retrieve next page of results without a
 if(isFirstPage){
 lSy.q.y(connectionId,request);
 ce(context,request);request.M(4);
-string referenceNumber=context.Wo("referencenumber");
-string customerName=context.Wo("customername");
-string customerId=context.Wo("customerid");
-string account=context.Wo("account");
-string accountId=context.Wo("accountid");
-string startDate=lSy.y(context.Wo("startdate"));
-string endDate=lSy.y(context.Wo("enddate"));
-if(!TextHelper.IsEmpty(context.Wo("starttxndate"))){
-startDate=lSy.y(context.Wo("starttxndate"));
+string referenceNumber=context.GetInput("referencenumber");
+string customerName=context.GetInput("customername");
+string customerId=context.GetInput("customerid");
+string account=context.GetInput("account");
+string accountId=context.GetInput("accountid");
+string startDate=lSy.y(context.GetInput("startdate"));
+string endDate=lSy.y(context.GetInput("enddate"));
+if(!TextHelper.IsEmpty(context.GetInput("starttxndate"))){
+startDate=lSy.y(context.GetInput("starttxndate"));
 }
-if(!TextHelper.IsEmpty(context.Wo("endtxndate"))){
-endDate=lSy.y(context.Wo("endtxndate"));
+if(!TextHelper.IsEmpty(context.GetInput("endtxndate"))){
+endDate=lSy.y(context.GetInput("endtxndate"));
 }
-if(!TextHelper.IsEmpty(context.Wo("date"))&&TextHelper.IsEmpty(startDate)&&TextHelper.IsEmpty(endDate)){
-startDate=lSy.y(context.Wo("date"));
-endDate=lSy.y(context.Wo("date"));
+if(!TextHelper.IsEmpty(context.GetInput("date"))&&TextHelper.IsEmpty(startDate)&&TextHelper.IsEmpty(endDate)){
+startDate=lSy.y(context.GetInput("date"));
+endDate=lSy.y(context.GetInput("date"));
 }
-string startModifiedDate=mr(context,context.Wo("startmodifieddate"));
-string endModifiedDate=mr(context,context.Wo("endmodifieddate"));
+string startModifiedDate=mr(context,context.GetInput("startmodifieddate"));
+string endModifiedDate=mr(context,context.GetInput("endmodifieddate"));
 if(!TextHelper.IsEmpty(includeRetElements)){
 request.Sk("IncludeRetElements="+includeRetElements);
 }
 o(context, request, referenceNumber, customerName, customerId, account, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
-string paidStatus=context.Wo("paidstatus").ToLower();
+string paidStatus=context.GetInput("paidstatus").ToLower();
 if(paidStatus.Equals("all")){
 request.xy(1);
 }else if(paidStatus.Equals("paid")){
@@ -93,8 +93,8 @@ request.xy(3);
 }else{
 request.xy(0);
 }
-if(!TextHelper.IsEmpty(context.Wo("ispaid"))){
-string isPaid=context.Wo("ispaid");
+if(!TextHelper.IsEmpty(context.GetInput("ispaid"))){
+string isPaid=context.GetInput("ispaid");
 if(isPaid.Equals("true")||isPaid.Equals("t")||isPaid.Equals("1")){
 request.xy(2);
 }else if(isPaid.Equals("false")||isPaid.Equals("f")||isPaid.Equals("0")){
@@ -108,7 +108,7 @@ request.F(pageSize);
 }
 this.ca(context,request);
 this.cB(context,request);
-b(context,context.Wo("entityname")+"Query",null);
+b(context,context.GetInput("entityname")+"Query",null);
 
 for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
@@ -139,7 +139,7 @@ if(pageSize>0&&request.M()>0){
 if(maxResults>0&&rowCount>=maxResults){
 on(context,request,connectionId);
 }else{
-string nextRowText=context.Wo("rows@next");
+string nextRowText=context.GetInput("rows@next");
 rowCount=int.Parse(nextRowText);
 cN(request,context);
 for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){

@@ -8,17 +8,17 @@ namespace rqo240H {
 internal class Glh : ItemExecutorBase, Operation {
 public void Run(OperationContext context){
 int rowCount=0;
-string nextRow=context.Wo("rows@next");
-string connectionId=context.Wo("connectionguid");
-string outputItem=TextHelper.OrFallback(context.Wo("outputitem"), "entity");
+string nextRow=context.GetInput("rows@next");
+string connectionId=context.GetInput("connectionguid");
+string outputItem=TextHelper.OrFallback(context.GetInput("outputitem"), "entity");
 System.Exception error=null;
 Goo request = new Goo (context); request.Sk("WarningCodes=500");
 try{
 int maxResults=0;
 int pageSize = 0;
-string versionText=context.Wo("");
-string maxResultsText=context.Wo("maxresults");
-string pageSizeText=context.Wo("pagesize");
+string versionText=context.GetInput("");
+string maxResultsText=context.GetInput("maxresults");
+string pageSizeText=context.GetInput("pagesize");
 if(!TextHelper.IsEmpty(pageSizeText)){
 try{
 pageSize=(int)GuD.r(pageSizeText);
@@ -50,11 +50,11 @@ throw CodedErrors.F("500", "Attempted to retrieve next page of results without a
 }
 }
 if(isFirstPage){
-string nameMatchType=TextHelper.OrFallback(context.Wo("namematchtype"), "");
+string nameMatchType=TextHelper.OrFallback(context.GetInput("namematchtype"), "");
 if(nameMatchType.Equals("EXACT")){
 lZD getRequest = new lZD(context);
 getRequest.Sk("WarningCodes=500");
-string name=context.Wo("name");
+string name=context.GetInput("name");
 if (TextHelper.IsEmpty(name)){
 throw CodedErrors.F("500", "Please enter the {0} fullname to search for in QuickBooks.", new object[] { "Item" });
 }
@@ -68,20 +68,20 @@ return;
 }
 lSy.q.y(connectionId,request);
 ce(context,request);request.M(18);
-string startModifiedDate=mr(context,context.Wo("startdate"));
-string endModifiedDate=mr(context,context.Wo("enddate"));
-if(!TextHelper.IsEmpty(context.Wo("startmodifieddate"))){
-startModifiedDate=mr(context,context.Wo("startmodifieddate"));
+string startModifiedDate=mr(context,context.GetInput("startdate"));
+string endModifiedDate=mr(context,context.GetInput("enddate"));
+if(!TextHelper.IsEmpty(context.GetInput("startmodifieddate"))){
+startModifiedDate=mr(context,context.GetInput("startmodifieddate"));
 }
-if(!TextHelper.IsEmpty(context.Wo("endmodifieddate"))){
-endModifiedDate=mr(context,context.Wo("endmodifieddate"));
+if(!TextHelper.IsEmpty(context.GetInput("endmodifieddate"))){
+endModifiedDate=mr(context,context.GetInput("endmodifieddate"));
 }
-string includeRetElements=context.Wo("includeretelements");
+string includeRetElements=context.GetInput("includeretelements");
 if(!TextHelper.IsEmpty(includeRetElements)){
 request.Sk("IncludeRetElements="+includeRetElements);
 }
 V(context, request, startModifiedDate, endModifiedDate, maxResultsText);
-string itemType=TextHelper.OrFallback(context.Wo("type"), "all").ToLower();
+string itemType=TextHelper.OrFallback(context.GetInput("type"), "all").ToLower();
 if(itemType.Equals("all")){
 request.xh(0);
 }else if(itemType.Equals("discount")){
@@ -114,7 +114,7 @@ request.F(pageSize);
 }
 this.ca(context,request);
 this.cB(context,request);
-b(context,context.Wo("entityname")+"Query",null);
+b(context,context.GetInput("entityname")+"Query",null);
 
 for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
@@ -145,7 +145,7 @@ if(pageSize>0&&request.M()>0){
 if(maxResults>0&&rowCount>=maxResults){
 on(context,request,connectionId);
 }else{
-string nextRowText=context.Wo("rows@next");
+string nextRowText=context.GetInput("rows@next");
 rowCount=int.Parse(nextRowText);
 cN(request,context);
 for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){

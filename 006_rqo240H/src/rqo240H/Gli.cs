@@ -8,17 +8,17 @@ namespace rqo240H {
 internal class Gli : EstimateExecutorBase, Operation {
 public void Run(OperationContext context){
 int rowCount=0;
-string nextRow=context.Wo("rows@next");
-string connectionId=context.Wo("connectionguid");
-string outputItem=TextHelper.OrFallback(context.Wo("outputitem"), "transaction");
+string nextRow=context.GetInput("rows@next");
+string connectionId=context.GetInput("connectionguid");
+string outputItem=TextHelper.OrFallback(context.GetInput("outputitem"), "transaction");
 System.Exception error=null;
 Goo request = new Goo (context); request.Sk("WarningCodes=500");
 try{
 int maxResults=0;
 int pageSize = 0;
-string versionText=context.Wo("qbxmlversion");
-string maxResultsText=context.Wo("maxresults");
-string pageSizeText=context.Wo("pagesize");
+string versionText=context.GetInput("qbxmlversion");
+string maxResultsText=context.GetInput("maxresults");
+string pageSizeText=context.GetInput("pagesize");
 if(!TextHelper.IsEmpty(pageSizeText)){
 try{
 pageSize=(int)GuD.r(pageSizeText);
@@ -52,24 +52,24 @@ throw CodedErrors.F("500", "Attempted to retrieve next page of results without a
 if(isFirstPage){
 lSy.q.y(connectionId,request);
 ce(context,request);request.M(13);
-string referenceNumber=context.Wo("referencenumber");
-string customerName=context.Wo("customername");
-string customerId=context.Wo("customerid");
-string startDate=lSy.y(context.Wo("startdate"));
-string endDate=lSy.y(context.Wo("enddate"));
-if(!TextHelper.IsEmpty(context.Wo("starttxndate"))){
-startDate=lSy.y(context.Wo("starttxndate"));
+string referenceNumber=context.GetInput("referencenumber");
+string customerName=context.GetInput("customername");
+string customerId=context.GetInput("customerid");
+string startDate=lSy.y(context.GetInput("startdate"));
+string endDate=lSy.y(context.GetInput("enddate"));
+if(!TextHelper.IsEmpty(context.GetInput("starttxndate"))){
+startDate=lSy.y(context.GetInput("starttxndate"));
 }
-if(!TextHelper.IsEmpty(context.Wo("endtxndate"))){
-endDate=lSy.y(context.Wo("endtxndate"));
+if(!TextHelper.IsEmpty(context.GetInput("endtxndate"))){
+endDate=lSy.y(context.GetInput("endtxndate"));
 }
-if(!TextHelper.IsEmpty(context.Wo("date"))&&TextHelper.IsEmpty(startDate)&&TextHelper.IsEmpty(endDate)){
-startDate=lSy.y(context.Wo("date"));
-endDate=lSy.y(context.Wo("date"));
+if(!TextHelper.IsEmpty(context.GetInput("date"))&&TextHelper.IsEmpty(startDate)&&TextHelper.IsEmpty(endDate)){
+startDate=lSy.y(context.GetInput("date"));
+endDate=lSy.y(context.GetInput("date"));
 }
-string startModifiedDate=mr(context,context.Wo("startmodifieddate"));
-string endModifiedDate=mr(context,context.Wo("endmodifieddate"));
-string includeRetElements=context.Wo("includeretelements");
+string startModifiedDate=mr(context,context.GetInput("startmodifieddate"));
+string endModifiedDate=mr(context,context.GetInput("endmodifieddate"));
+string includeRetElements=context.GetInput("includeretelements");
 if(!TextHelper.IsEmpty(includeRetElements)){
 request.Sk("IncludeRetElements="+includeRetElements);
 }
@@ -81,7 +81,7 @@ request.F(pageSize);
 }
 this.ca(context,request);
 this.cB(context,request);
-b(context,context.Wo("entityname")+"Query",null);
+b(context,context.GetInput("entityname")+"Query",null);
 
 for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){
 if(!(index<request.K())){
@@ -112,7 +112,7 @@ if(pageSize>0&&request.M()>0){
 if(maxResults>0&&rowCount>=maxResults){
 on(context,request,connectionId);
 }else{
-string nextRowText=context.Wo("rows@next");
+string nextRowText=context.GetInput("rows@next");
 rowCount=int.Parse(nextRowText);
 cN(request,context);
 for(int index=0;(((maxResults<=0||rowCount<maxResults)));++index){

@@ -10,22 +10,22 @@ namespace rqo240H
 		public void Run(OperationContext rsMetaData)
 		{
 			int iEnteredRows = 0;
-			string rowsNext=rsMetaData.Wo("rows@next");
-			string connectionGuid=rsMetaData.Wo("connectionguid");
-			string outputItem=TextHelper.OrFallback(rsMetaData.Wo("outputitem"),"transaction");
+			string rowsNext=rsMetaData.GetInput("rows@next");
+			string connectionGuid=rsMetaData.GetInput("connectionguid");
+			string outputItem=TextHelper.OrFallback(rsMetaData.GetInput("outputitem"),"transaction");
 			System.Exception caughtError=null;
 			Goo rrMD4=new Goo(rsMetaData);
 			rrMD4.Sk("WarningCodes=500");
-			string includeRetElements = rsMetaData.Wo("includeretelements");
+			string includeRetElements = rsMetaData.GetInput("includeretelements");
 			lTq<string> listIncludeRetElements = new lTq<string>();
 			lSy.cp(includeRetElements,listIncludeRetElements);			
 			try
 			{
 				int iMaxResults=0;
 				int iPageSize=0;
-				string sFromModifiedDate=rsMetaData.Wo("");				
-				string maxResults=rsMetaData.Wo("maxresults");
-				string pageSize=rsMetaData.Wo("pagesize");
+				string sFromModifiedDate=rsMetaData.GetInput("");				
+				string maxResults=rsMetaData.GetInput("maxresults");
+				string pageSize=rsMetaData.GetInput("pagesize");
 				if (!TextHelper.IsEmpty(pageSize))
 				{
 					try
@@ -75,28 +75,28 @@ namespace rqo240H
 					ce(rsMetaData,rrMD4);							
 					// Set the Modified Qualifiers
 					rrMD4.M(5);
-						string referencenumber=rsMetaData.Wo("referencenumber");
-						string customername=rsMetaData.Wo("customername");
-						string customerid=rsMetaData.Wo("customerid");
-						string accountsreceivable=rsMetaData.Wo("accountsreceivable");
-						string accountsreceivableid=rsMetaData.Wo("accountsreceivableid");
-						string dStartDate=lSy.y(rsMetaData.Wo("startdate"));
-						string dEndDate=lSy.y(rsMetaData.Wo("enddate"));
-						if (!TextHelper.IsEmpty(rsMetaData.Wo("starttxndate")))
+						string referencenumber=rsMetaData.GetInput("referencenumber");
+						string customername=rsMetaData.GetInput("customername");
+						string customerid=rsMetaData.GetInput("customerid");
+						string accountsreceivable=rsMetaData.GetInput("accountsreceivable");
+						string accountsreceivableid=rsMetaData.GetInput("accountsreceivableid");
+						string dStartDate=lSy.y(rsMetaData.GetInput("startdate"));
+						string dEndDate=lSy.y(rsMetaData.GetInput("enddate"));
+						if (!TextHelper.IsEmpty(rsMetaData.GetInput("starttxndate")))
 						{
-							dStartDate=lSy.y(rsMetaData.Wo("starttxndate"));
+							dStartDate=lSy.y(rsMetaData.GetInput("starttxndate"));
 						}
-						if (!TextHelper.IsEmpty(rsMetaData.Wo("endtxndate")))
+						if (!TextHelper.IsEmpty(rsMetaData.GetInput("endtxndate")))
 						{
-							dEndDate=lSy.y(rsMetaData.Wo("endtxndate"));
+							dEndDate=lSy.y(rsMetaData.GetInput("endtxndate"));
 						}
-					    if (!TextHelper.IsEmpty(rsMetaData.Wo("date")) && TextHelper.IsEmpty(dStartDate) && TextHelper.IsEmpty(dEndDate))
+					    if (!TextHelper.IsEmpty(rsMetaData.GetInput("date")) && TextHelper.IsEmpty(dStartDate) && TextHelper.IsEmpty(dEndDate))
 					    {
-						    dStartDate = lSy.y(rsMetaData.Wo("date"));
-						    dEndDate   = lSy.y(rsMetaData.Wo("date"));
+						    dStartDate = lSy.y(rsMetaData.GetInput("date"));
+						    dEndDate   = lSy.y(rsMetaData.GetInput("date"));
 					    }
-						string startModifiedDate=mr(rsMetaData,rsMetaData.Wo("startmodifieddate"));
-						string endModifiedDate=mr(rsMetaData,rsMetaData.Wo("endmodifieddate"));
+						string startModifiedDate=mr(rsMetaData,rsMetaData.GetInput("startmodifieddate"));
+						string endModifiedDate=mr(rsMetaData,rsMetaData.GetInput("endmodifieddate"));
 					    // Set include RetElements
 					    if (!TextHelper.IsEmpty(includeRetElements))
 					    {
@@ -165,7 +165,7 @@ namespace rqo240H
 							}
 							else
 							{
-								string srwn=rsMetaData.Wo("rows@next");
+								string srwn=rsMetaData.GetInput("rows@next");
 								// Pick up where the start of our last querystring ended
 								iEnteredRows=int.Parse(srwn);
 								cN(rrMD4,rsMetaData);

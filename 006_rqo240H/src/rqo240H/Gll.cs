@@ -9,21 +9,21 @@ namespace rqo240H
 		public void Run(OperationContext rsMetaData)
 		{
 			int iEnteredRows = 0;
-			string rowsNext=rsMetaData.Wo("rows@next");
-			string connectionGuid=rsMetaData.Wo("connectionguid");
+			string rowsNext=rsMetaData.GetInput("rows@next");
+			string connectionGuid=rsMetaData.GetInput("connectionguid");
 			System.Exception caughtError=null;
 			Goo rrMD4=new Goo(rsMetaData);
 			rrMD4.Sk("WarningCodes=500");
-			string includeRetElements = rsMetaData.Wo("includeretelements");
+			string includeRetElements = rsMetaData.GetInput("includeretelements");
 			lTq<string> listIncludeRetElements = new lTq<string>();
 			lSy.cp(includeRetElements,listIncludeRetElements);			
 			try
 			{
 				int iMaxResults=0;
 				int iPageSize=0;
-				string sFromModifiedDate=rsMetaData.Wo("");				
-				string maxResults=rsMetaData.Wo("maxresults");
-				string pageSize=rsMetaData.Wo("pagesize");
+				string sFromModifiedDate=rsMetaData.GetInput("");				
+				string maxResults=rsMetaData.GetInput("maxresults");
+				string pageSize=rsMetaData.GetInput("pagesize");
 				if (!TextHelper.IsEmpty(pageSize))
 				{
 					try
@@ -67,17 +67,17 @@ namespace rqo240H
 						throw CodedErrors.F("500","Attempted to retrieve next page of results without a starting point.");
 					}
 				}		
-				bool includeJobs=GuD.b(rsMetaData.Wo("includeJobs"));
+				bool includeJobs=GuD.b(rsMetaData.GetInput("includeJobs"));
 				if (bExecute)
 				{
-					string tpmt=TextHelper.OrFallback(rsMetaData.Wo("namematchtype"),"");
+					string tpmt=TextHelper.OrFallback(rsMetaData.GetInput("namematchtype"),"");
 					lMS rrMD5=new lMS(rsMetaData);
 					// Set warning codes
 					rrMD5.Sk("WarningCodes=500");
-					rrMD5.SP(rsMetaData.Wo(""));
+					rrMD5.SP(rsMetaData.GetInput(""));
 					if (tpmt.Equals("EXACT"))
 					{
-						string entityFullName=rsMetaData.Wo("name");
+						string entityFullName=rsMetaData.GetInput("name");
 						if (TextHelper.IsEmpty(entityFullName))
 						{
 							throw CodedErrors.F("500","Please enter the {0} fullname to search for in QuickBooks.","Customer");
@@ -102,19 +102,19 @@ namespace rqo240H
 					{
 						rrMD4.Sk("IncludeRetElements="+includeRetElements);
 					}
-					string dStartDate=A(rsMetaData.Wo("startdate"));
-					string dEndDate=A(rsMetaData.Wo("enddate"));
-					if (!TextHelper.IsEmpty(rsMetaData.Wo("startmodifieddate")))
+					string dStartDate=A(rsMetaData.GetInput("startdate"));
+					string dEndDate=A(rsMetaData.GetInput("enddate"));
+					if (!TextHelper.IsEmpty(rsMetaData.GetInput("startmodifieddate")))
 					{
-						dStartDate=A(rsMetaData.Wo("startmodifieddate"));
+						dStartDate=A(rsMetaData.GetInput("startmodifieddate"));
 					}
-					if (!TextHelper.IsEmpty(rsMetaData.Wo("endmodifieddate")))
+					if (!TextHelper.IsEmpty(rsMetaData.GetInput("endmodifieddate")))
 					{
-						dEndDate=A(rsMetaData.Wo("endmodifieddate"));
+						dEndDate=A(rsMetaData.GetInput("endmodifieddate"));
 					}
-					string smint=rsMetaData.Wo("minbalance");
-					string smaxt=rsMetaData.Wo("maxbalance");
-					string stbt=rsMetaData.Wo("totalbalance");
+					string smint=rsMetaData.GetInput("minbalance");
+					string smaxt=rsMetaData.GetInput("maxbalance");
+					string stbt=rsMetaData.GetInput("totalbalance");
 					if (!TextHelper.IsEmpty(stbt))
 					{
 						rrMD4.Sk("TotalBalance="+stbt);
@@ -139,7 +139,7 @@ namespace rqo240H
 					this.ca(rsMetaData,rrMD4);
 					this.cB(rsMetaData,rrMD4);
 					b(rsMetaData,"CustomerQuery",null);
-					string outputItem=TextHelper.OrFallback(rsMetaData.Wo("outputitem"),"entity");
+					string outputItem=TextHelper.OrFallback(rsMetaData.GetInput("outputitem"),"entity");
 					int i=0;
 					while (i< rrMD4.K())
 					{
@@ -148,7 +148,7 @@ namespace rqo240H
 							break;
 						}
 						lMS rrRow=new lMS();
-						rrRow.SP(rsMetaData.Wo(""));
+						rrRow.SP(rsMetaData.GetInput(""));
 						rrRow.Sk("EnforceMaxLength=False");
 						rrRow.SB(rrMD4.K(i));
 						rsMetaData.RestartRow(null);					
@@ -196,7 +196,7 @@ namespace rqo240H
 							}
 							else
 							{
-								string srwn=rsMetaData.Wo("rows@next");
+								string srwn=rsMetaData.GetInput("rows@next");
 								// Pick up where the start of our last querystring ended
 								iEnteredRows=int.Parse(srwn);
 								cN(rrMD4,rsMetaData);
@@ -208,11 +208,11 @@ namespace rqo240H
 										break;
 									}
 									lMS rrRow=new lMS();
-									rrRow.SP(rsMetaData.Wo(""));
+									rrRow.SP(rsMetaData.GetInput(""));
 									rrRow.Sk("EnforceMaxLength=False");
 									rrRow.SB(rrMD4.K(i));
 									rsMetaData.RestartRow(null);				
-							        string outputItem=TextHelper.OrFallback(rsMetaData.Wo("outputitem"),"entity");
+							        string outputItem=TextHelper.OrFallback(rsMetaData.GetInput("outputitem"),"entity");
 							        if (!rrRow.PO().Equals("") && includeJobs==false)
 							        {
 								        i++;

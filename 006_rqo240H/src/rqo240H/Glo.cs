@@ -7,21 +7,21 @@ namespace rqo240H {
     internal class Glo : CreditCardChargeExecutorBase, Operation {
         public void Run(OperationContext c) {
             int rowCount = 0;
-            string nextRows = c.Wo("rows@next");
-            string connectionGuid = c.Wo("connectionguid");
-            string outputItem = TextHelper.OrFallback(c.Wo("outputitem"), "transaction");
+            string nextRows = c.GetInput("rows@next");
+            string connectionGuid = c.GetInput("connectionguid");
+            string outputItem = TextHelper.OrFallback(c.GetInput("outputitem"), "transaction");
             Exception error = null;
             Goo query = new Goo(c);
             query.Sk("WarningCodes=500");
-            string includeRetElements = c.Wo("includeretelements");
+            string includeRetElements = c.GetInput("includeretelements");
             lTq<string> retElements = new lTq<string>();
             lSy.cp(includeRetElements, retElements);
             try {
                 int maxResults = 0;
                 int pageSize = 0;
-                string versionText = c.Wo("");
-                string maxResultsText = c.Wo("maxresults");
-                string pageSizeText = c.Wo("pagesize");
+                string versionText = c.GetInput("");
+                string maxResultsText = c.GetInput("maxresults");
+                string pageSizeText = c.GetInput("pagesize");
                 bool flag = TextHelper.IsEmpty(pageSizeText);
                 if (!flag) {
                     try {
@@ -66,35 +66,35 @@ namespace rqo240H {
                     lSy.q.y(connectionGuid, query);
                     ce(c, query);
                     query.M(11);
-                    string referenceNumber = c.Wo("referencenumber");
-                    string payeeName = c.Wo("payeename");
-                    string payeeId = c.Wo("payeeid");
-                    string accountName = c.Wo("accountname");
-                    string accountId = c.Wo("accountid");
-                    string startDate = lSy.y(c.Wo("startdate"));
-                    string endDate = lSy.y(c.Wo("enddate"));
-                    flag = TextHelper.IsEmpty(c.Wo("starttxndate"));
+                    string referenceNumber = c.GetInput("referencenumber");
+                    string payeeName = c.GetInput("payeename");
+                    string payeeId = c.GetInput("payeeid");
+                    string accountName = c.GetInput("accountname");
+                    string accountId = c.GetInput("accountid");
+                    string startDate = lSy.y(c.GetInput("startdate"));
+                    string endDate = lSy.y(c.GetInput("enddate"));
+                    flag = TextHelper.IsEmpty(c.GetInput("starttxndate"));
                     if (!flag) {
-                        startDate = lSy.y(c.Wo("starttxndate"));
+                        startDate = lSy.y(c.GetInput("starttxndate"));
                     }
-                    flag = TextHelper.IsEmpty(c.Wo("endtxndate"));
+                    flag = TextHelper.IsEmpty(c.GetInput("endtxndate"));
                     if (!flag) {
-                        endDate = lSy.y(c.Wo("endtxndate"));
+                        endDate = lSy.y(c.GetInput("endtxndate"));
                     }
-                    flag = TextHelper.IsEmpty(c.Wo("date")) || !TextHelper.IsEmpty(startDate) || !TextHelper.IsEmpty(endDate);
+                    flag = TextHelper.IsEmpty(c.GetInput("date")) || !TextHelper.IsEmpty(startDate) || !TextHelper.IsEmpty(endDate);
                     if (!flag) {
-                        startDate = lSy.y(c.Wo("date"));
-                        endDate = lSy.y(c.Wo("date"));
+                        startDate = lSy.y(c.GetInput("date"));
+                        endDate = lSy.y(c.GetInput("date"));
                     }
-                    string startModifiedDate = mr(c, c.Wo("startmodifieddate"));
-                    string endModifiedDate = mr(c, c.Wo("endmodifieddate"));
+                    string startModifiedDate = mr(c, c.GetInput("startmodifieddate"));
+                    string endModifiedDate = mr(c, c.GetInput("endmodifieddate"));
                     flag = TextHelper.IsEmpty(includeRetElements);
                     if (!flag) {
                         query.Sk("IncludeRetElements=" + includeRetElements);
                     }
                     this.o(c, query, referenceNumber, payeeName, payeeId, accountName, accountId, startDate, endDate, startModifiedDate, endModifiedDate, maxResultsText);
                     query.x(false);
-                    string paidStatus = c.Wo("paidstatus").ToLower();
+                    string paidStatus = c.GetInput("paidstatus").ToLower();
                     query.xy(0);
                     flag = !paidStatus.Equals("all");
                     if (!flag) {
@@ -112,9 +112,9 @@ namespace rqo240H {
                             }
                         }
                     }
-                    flag = TextHelper.IsEmpty(c.Wo("ispaid"));
+                    flag = TextHelper.IsEmpty(c.GetInput("ispaid"));
                     if (!flag) {
-                        string isPaid = c.Wo("ispaid");
+                        string isPaid = c.GetInput("ispaid");
                         flag = !isPaid.Equals("true") && !isPaid.Equals("t") && !isPaid.Equals("1");
                         if (!flag) {
                             query.xy(2);
@@ -173,7 +173,7 @@ namespace rqo240H {
                         if (!flag) {
                             on(c, query, connectionGuid);
                         } else {
-                            string nextRowsText = c.Wo("rows@next");
+                            string nextRowsText = c.GetInput("rows@next");
                             rowCount = int.Parse(nextRowsText);
                             cN(query, c);
                             for (int i = 0; i < query.K(); i++) {

@@ -25,13 +25,13 @@ namespace rqo240H {
         public GoW(OperationContext settings) {
             config = settings;
 
-            filePath = settings.Wo("");
-            lineOptions = settings.Wo("");
+            filePath = settings.GetInput("");
+            lineOptions = settings.GetInput("");
 
             hasFile = !TextHelper.IsEmpty(filePath);
 
             if (hasFile == false) {
-                filePath = settings.Wo("");
+                filePath = settings.GetInput("");
 
                 if (!(TextHelper.IsEmpty(filePath) && TextHelper.IsEmpty(lineOptions))) {
                     record = true;

@@ -32,12 +32,12 @@ namespace rqo240H
         }
         private void UpdateTimeTracking(OperationContext request, GGu record)
         {
-            string id = request.Wo("id");
+            string id = request.GetInput("id");
             bool isGreater;
-            isGreater = TextHelper.IsEmpty(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
             if (!isGreater)
             {
-                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+                record.Sk("IncludeRetElements=" + request.GetInput("includeretelements"));
             }
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)

@@ -31,12 +31,12 @@ private void UpdateSalesOrder(OperationContext request, GjD record)
     string billing, shipping, id;
     string customerName, customerId;
     bool isGreater;
-    isGreater = TextHelper.IsEmpty(request.Wo("includeretelements"));
+    isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
     if (!isGreater)
     {
-        record.Sk("IncludeRetElements=" + request.Wo("includeretelements") + ",SalesOrderLineRet,SalesOrderLineGroupRet");
+        record.Sk("IncludeRetElements=" + request.GetInput("includeretelements") + ",SalesOrderLineRet,SalesOrderLineGroupRet");
     }
-    id = request.Wo("id");
+    id = request.GetInput("id");
     // check for id
     isGreater = !TextHelper.IsEmpty(id);
     if (!isGreater)
@@ -59,8 +59,8 @@ private void UpdateSalesOrder(OperationContext request, GjD record)
     }
 
     b(request, "SalesOrderQuery", record.HX());
-    customerName = request.Wo("customername");
-    customerId = request.Wo("customerid");
+    customerName = request.GetInput("customername");
+    customerId = request.GetInput("customerid");
     isGreater = TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId);
     if (!isGreater)
     {

@@ -10,7 +10,7 @@ namespace rqo240H
             GjF record = new GjF(request);
             try
             {
-                string id = request.Wo("id");
+                string id = request.GetInput("id");
                 if (!TextHelper.IsEmpty(id))
                     UpdateSalesReceipt(request, record);
                 else
@@ -45,12 +45,12 @@ namespace rqo240H
             string billing, shipping, id;
             string customerName, customerId;
             bool isGreater;
-            isGreater = TextHelper.IsEmpty(request.Wo("includeretelements"));
+            isGreater = TextHelper.IsEmpty(request.GetInput("includeretelements"));
             if (!isGreater)
             {
-                record.Sk("IncludeRetElements=" + request.Wo("includeretelements"));
+                record.Sk("IncludeRetElements=" + request.GetInput("includeretelements"));
             }
-            id = request.Wo("id");
+            id = request.GetInput("id");
             // check for id
             isGreater = !TextHelper.IsEmpty(id);
             if (!isGreater)
@@ -73,8 +73,8 @@ namespace rqo240H
             }
 
             b(request, "SalesReceiptQuery", record.HX());
-            customerName = request.Wo("customername");
-            customerId = request.Wo("customerid");
+            customerName = request.GetInput("customername");
+            customerId = request.GetInput("customerid");
             isGreater = TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId);
             if (!isGreater)
             {

@@ -62,60 +62,60 @@ namespace rqo240H {
         /// empty string is still set and sent.
         /// </summary>
         protected internal void F(OperationContext pi, lqD oRows) {
-            bool e = pi.Wo("referencenumber") == null;
+            bool e = pi.GetInput("referencenumber") == null;
             if (!e)
             {
-              oRows.WG(pi.Wo("referencenumber"));
+              oRows.WG(pi.GetInput("referencenumber"));
             }
 
-            e = pi.Wo("class") == null;
+            e = pi.GetInput("class") == null;
             if (!e)
             {
-              oRows.F(pi.Wo("class"));
+              oRows.F(pi.GetInput("class"));
             }
 
 
-            e = pi.Wo("classid") == null;
+            e = pi.GetInput("classid") == null;
             if (!e)
             {
-              oRows.D(pi.Wo("classid"));
+              oRows.D(pi.GetInput("classid"));
             }
 
-            e = pi.Wo("customername") == null;
+            e = pi.GetInput("customername") == null;
             if (!e)
             {
-              oRows.K(pi.Wo("customername"));
+              oRows.K(pi.GetInput("customername"));
             }
 
-            e = pi.Wo("customerid") == null;
+            e = pi.GetInput("customerid") == null;
             if (!e)
             {
-              oRows.M(pi.Wo("customerid"));
+              oRows.M(pi.GetInput("customerid"));
             }
 
-            e = pi.Wo("memo") == null;
+            e = pi.GetInput("memo") == null;
             if (!e)
             {
-              oRows.Wl(pi.Wo("memo"));
+              oRows.Wl(pi.GetInput("memo"));
             }
 
-            e = pi.Wo("inventorysite") == null;
+            e = pi.GetInput("inventorysite") == null;
             if (!e)
             {
-              oRows.Sk("InventorySiteName=" + pi.Wo("inventorysite"));
+              oRows.Sk("InventorySiteName=" + pi.GetInput("inventorysite"));
             }
 
-            e = pi.Wo("inventorysiteid") == null;
+            e = pi.GetInput("inventorysiteid") == null;
             if (!e)
             {
-              oRows.Sk("InventorySiteId=" + pi.Wo("inventorysiteid"));
+              oRows.Sk("InventorySiteId=" + pi.GetInput("inventorysiteid"));
             }
 
-            e = pi.Wo("date") == null;
+            e = pi.GetInput("date") == null;
             if (!e)
             {
               // The date passes through lSy.y before it is set on the request.
-              oRows.Wu(lSy.y(pi.Wo("date")));
+              oRows.Wu(lSy.y(pi.GetInput("date")));
             }
         }
 
@@ -323,8 +323,8 @@ namespace rqo240H {
                 // deleteabsentlines containing "invoicelineitems" removes every original line
                 // whose id was not named in the input. The check is a substring match on a comma
                 // list, so an id contained in a longer named id counts as present.
-                if(!TextHelper.IsEmpty(pi.Wo("deleteabsentlines"))){
-                  string deleteAbsentVal = pi.Wo("deleteabsentlines").ToLower();
+                if(!TextHelper.IsEmpty(pi.GetInput("deleteabsentlines"))){
+                  string deleteAbsentVal = pi.GetInput("deleteabsentlines").ToLower();
                   if(deleteAbsentVal.Contains("invoicelineitems")){
                       for(int i = 0 ; i< itemlineids.Length ; i++ ){
                         string itm = itemlineids[i];
@@ -413,7 +413,7 @@ namespace rqo240H {
           }
           // Line details are added as one aggregate only when IncludeLineItems is true and at
           // least one line exists.
-          if ((setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet")) && TextHelper.uE(pi.Wo("IncludeLineItems"), false) && oRows.O() > 0)
+          if ((setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet")) && TextHelper.uE(pi.GetInput("IncludeLineItems"), false) && oRows.O() > 0)
           {
               pi.SetValue("ItemAggregate", this.cH(oRows.HX(), "InventoryAdjustmentLineRet"));
           }
@@ -489,7 +489,7 @@ namespace rqo240H {
             {
               this.b(pi, null, oRows.HX());
 
-              string v = pi.Wo("outputitem");
+              string v = pi.GetInput("outputitem");
               if (!TextHelper.IsEmpty(v) && v.Equals("lineitem")) {
                 this.y(pi, oRows, true, nextRow, fieldSet);
               }

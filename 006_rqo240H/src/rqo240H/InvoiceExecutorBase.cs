@@ -12,23 +12,23 @@ namespace rqo240H {
 	internal class InvoiceExecutorBase : lSy {
 
 		protected internal void l(OperationContext request, lZx invoice) {
-			if (request.Wo("referencenumber") != null) {
-				invoice.SetRefNumber(request.Wo("referencenumber"));
+			if (request.GetInput("referencenumber") != null) {
+				invoice.SetRefNumber(request.GetInput("referencenumber"));
 			}
-			if (w(request.Wo("date"))) {
-				invoice.SetDate(y(request.Wo("date")));
+			if (w(request.GetInput("date"))) {
+				invoice.SetDate(y(request.GetInput("date")));
 			}
-			if (w(request.Wo("duedate"))) {
-				invoice.SetDueDate(y(request.Wo("duedate")));
+			if (w(request.GetInput("duedate"))) {
+				invoice.SetDueDate(y(request.GetInput("duedate")));
 			}
-			if (request.Wo("memo") != null) {
-				invoice.SetMemo(request.Wo("memo"));
+			if (request.GetInput("memo") != null) {
+				invoice.SetMemo(request.GetInput("memo"));
 			}
-			if (request.Wo("ponumber") != null) {
-				invoice.SetPONumber(request.Wo("ponumber"));
+			if (request.GetInput("ponumber") != null) {
+				invoice.SetPONumber(request.GetInput("ponumber"));
 			}
-			if (w(request.Wo("terms"))) {
-				invoice.SetTerms(request.Wo("terms"));
+			if (w(request.GetInput("terms"))) {
+				invoice.SetTerms(request.GetInput("terms"));
 			}
 		}
 

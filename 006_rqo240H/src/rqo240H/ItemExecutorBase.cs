@@ -17,12 +17,12 @@ namespace rqo240H {
 		}
 
 		protected internal void T(OperationContext request, lZD item) {
-			if (!TextHelper.IsEmpty(request.Wo("isactive"))) {
-				item.SetIsActive(GuD.b(request.Wo("isactive")));
+			if (!TextHelper.IsEmpty(request.GetInput("isactive"))) {
+				item.SetIsActive(GuD.b(request.GetInput("isactive")));
 			}
-			string description = request.Wo("description");
-			string price = request.Wo("price");
-			string account = request.Wo("accountname");
+			string description = request.GetInput("description");
+			string price = request.GetInput("price");
+			string account = request.GetInput("accountname");
 			if (description != null || price != null || account != null) {
 				string xml = "<SalesOrPurchaseMod>";
 				if (description != null) {

@@ -16,13 +16,13 @@ namespace rqo240H {
 			SetField(context, receipt, "vendorid", "VendorId");
 			SetField(context, receipt, "accountspayable", "APAccountName");
 			SetField(context, receipt, "accountspayableid", "APAccountId");
-			if (w(context.Wo("date"))) {
-				receipt.Sk("TransactionDate=" + lSy.y(context.Wo("date")));
+			if (w(context.GetInput("date"))) {
+				receipt.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
 			}
 			SetField(context, receipt, "referencenumber", "RefNumber");
 			SetField(context, receipt, "memo", "Memo");
-			if (w(context.Wo("linktotxnid"))) {
-				receipt.iL(context.Wo("linktotxnid"));
+			if (w(context.GetInput("linktotxnid"))) {
+				receipt.iL(context.GetInput("linktotxnid"));
 			}
 			for (int i = 0; i < LineCount(context, "itemname", "item_behavior"); i++) {
 				int line = LineAt(context, "item_behavior", "itemlineid", i, receipt.i(), receipt.iJ, receipt.z, receipt.N, receipt.RC);
@@ -42,8 +42,8 @@ namespace rqo240H {
 		}
 
 		private void SetField(OperationContext context, lZF receipt, string input, string field) {
-			if (w(context.Wo(input))) {
-				receipt.Sk(field + "=" + context.Wo(input));
+			if (w(context.GetInput(input))) {
+				receipt.Sk(field + "=" + context.GetInput(input));
 			}
 		}
 

@@ -11,7 +11,7 @@ namespace rqo240H {
       e = items.GetEnumerator();
     }
 
-    public bool Hf() {
+    public bool HasNext() {
       if (!ready) {
         more = e.MoveNext();
         ready = true;
@@ -19,8 +19,8 @@ namespace rqo240H {
       return more;
     }
 
-    public object SZ() {
-      Hf();
+    public object Next() {
+      HasNext();
       ready = false;
       return e.Current;
     }

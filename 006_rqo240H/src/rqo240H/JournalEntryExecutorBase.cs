@@ -32,46 +32,46 @@ namespace rqo240H
 		{
 			try
 			{
-				if (paramExecuteInfo.Wo("referencenumber") != null)
+				if (paramExecuteInfo.GetInput("referencenumber") != null)
 				{
-					paramObject.vx(paramExecuteInfo.Wo("referencenumber"));
+					paramObject.vx(paramExecuteInfo.GetInput("referencenumber"));
 				}
-				if (paramExecuteInfo.Wo("date") != null)
+				if (paramExecuteInfo.GetInput("date") != null)
 				{
-					paramObject.vl(y(paramExecuteInfo.Wo("date")));
+					paramObject.vl(y(paramExecuteInfo.GetInput("date")));
 				}
-				if (paramExecuteInfo.Wo("adjustment") != null)
+				if (paramExecuteInfo.GetInput("adjustment") != null)
 				{
-					if (paramExecuteInfo.Wo("adjustment").Equals("NotSet"))
+					if (paramExecuteInfo.GetInput("adjustment").Equals("NotSet"))
 					{
 						paramObject.p(0);
 					}
-					else if (paramExecuteInfo.Wo("adjustment").Equals("IsAdjustment"))
+					else if (paramExecuteInfo.GetInput("adjustment").Equals("IsAdjustment"))
 					{
 						paramObject.p(1);
 					}
-					else if (paramExecuteInfo.Wo("adjustment").Equals("IsNotAdjustment"))
+					else if (paramExecuteInfo.GetInput("adjustment").Equals("IsNotAdjustment"))
 					{
 						paramObject.p(2);
 					}
 				}
-				if (paramExecuteInfo.Wo("ishomecurrencyadjustment") != null)
+				if (paramExecuteInfo.GetInput("ishomecurrencyadjustment") != null)
 				{
-					paramObject.Sk("IsHomeCurrencyAdjustment="+paramExecuteInfo.Wo("ishomecurrencyadjustment"));
+					paramObject.Sk("IsHomeCurrencyAdjustment="+paramExecuteInfo.GetInput("ishomecurrencyadjustment"));
 				}
 				else
 				{
-					if (paramExecuteInfo.Wo("currencyid") != null)
+					if (paramExecuteInfo.GetInput("currencyid") != null)
 					{
-						paramObject.Sk("CurrencyId="+paramExecuteInfo.Wo("currencyid"));								
+						paramObject.Sk("CurrencyId="+paramExecuteInfo.GetInput("currencyid"));								
 					}
-					if (paramExecuteInfo.Wo("currencyname") != null)
+					if (paramExecuteInfo.GetInput("currencyname") != null)
 					{
-						paramObject.Sk("CurrencyName="+paramExecuteInfo.Wo("currencyname"));						
+						paramObject.Sk("CurrencyName="+paramExecuteInfo.GetInput("currencyname"));						
 					}
-					if (paramExecuteInfo.Wo("exchangerate") != null)
+					if (paramExecuteInfo.GetInput("exchangerate") != null)
 					{
-						paramObject.Sk("ExchangeRate="+paramExecuteInfo.Wo("exchangerate"));	
+						paramObject.Sk("ExchangeRate="+paramExecuteInfo.GetInput("exchangerate"));	
 					}
 				}			
 			}
@@ -94,16 +94,16 @@ namespace rqo240H
 		
 			// Check the amount of the firstdebitXXX and firstcreditXXX.
 			bool behave;
-			bool noLine = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditaccount")) &&
-						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditamount")) &&
-						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditmemo")) &&
-						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditentityname")) &&
-						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditentityid")) &&
-						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitentityid")) &&
-						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitaccount")) &&
-						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitamount")) &&
-						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitmemo")) &&
-						 TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitentityname"));
+			bool noLine = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditaccount")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditamount")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditmemo")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditentityname")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditentityid")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitentityid")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitaccount")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitamount")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitmemo")) &&
+						 TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitentityname"));
 			behave = paramExecuteInfo.InputCount("linebehavior") <= 0 || noLine;
 			if (!behave) 
 			{
@@ -136,37 +136,37 @@ namespace rqo240H
 			            }
 			        }
 			        // the first added
-					behave = !TextHelper.IsEmpty(paramExecuteInfo.Wo("lineaccount")) && (addedRowIdx > -1);
+					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("lineaccount")) && (addedRowIdx > -1);
 					if (behave) 
 					{
-						paramObject.b(addedRowIdx,paramExecuteInfo.Wo("lineaccount"));
+						paramObject.b(addedRowIdx,paramExecuteInfo.GetInput("lineaccount"));
 					}
-					behave = !TextHelper.IsEmpty(paramExecuteInfo.Wo("lineamount")) && (addedRowIdx > -1);
+					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("lineamount")) && (addedRowIdx > -1);
 					if (behave) 
 					{
-						paramObject.p(addedRowIdx,cT(paramExecuteInfo.Wo("lineamount"),2));
+						paramObject.p(addedRowIdx,cT(paramExecuteInfo.GetInput("lineamount"),2));
 					}
-					behave = !TextHelper.IsEmpty(paramExecuteInfo.Wo("linememo")) && (addedRowIdx > -1);
+					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("linememo")) && (addedRowIdx > -1);
 					if (behave) 
 					{				
-						paramObject.u(addedRowIdx,paramExecuteInfo.Wo("linememo"));
+						paramObject.u(addedRowIdx,paramExecuteInfo.GetInput("linememo"));
 					}
 
 			        // the first deleted
-					behave = !TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitaccount")) && (deletedRowIdx > -1);
+					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitaccount")) && (deletedRowIdx > -1);
 					if (behave) 
 					{
-						paramObject.b(deletedRowIdx,paramExecuteInfo.Wo("firstdebitaccount"));
+						paramObject.b(deletedRowIdx,paramExecuteInfo.GetInput("firstdebitaccount"));
 					}
-					behave = !TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitamount")) && (deletedRowIdx > -1);
+					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitamount")) && (deletedRowIdx > -1);
 					if (behave) 
 					{
-						paramObject.p(deletedRowIdx,cT(paramExecuteInfo.Wo("firstdebitamount"),2));
+						paramObject.p(deletedRowIdx,cT(paramExecuteInfo.GetInput("firstdebitamount"),2));
 					}
-					behave = !TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitmemo")) && (deletedRowIdx > -1);
+					behave = !TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitmemo")) && (deletedRowIdx > -1);
 					if (behave) 
 					{				
-						paramObject.u(deletedRowIdx,paramExecuteInfo.Wo("firstdebitmemo"));
+						paramObject.u(deletedRowIdx,paramExecuteInfo.GetInput("firstdebitmemo"));
 					}
 			    }
 			    else 
@@ -233,55 +233,55 @@ namespace rqo240H
 						paramObject.A();
 						paramObject.D(0,1); // linetype
 						paramObject.D(1,0); // linetype
-						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditaccount"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditaccount"));
 						if (!behave) 
 						{
-							paramObject.b(0,paramExecuteInfo.Wo("firstcreditaccount"));
+							paramObject.b(0,paramExecuteInfo.GetInput("firstcreditaccount"));
 						}
-						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditmemo"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditmemo"));
 						if (!behave) 
 						{				
-							paramObject.u(0,paramExecuteInfo.Wo("firstcreditmemo"));
+							paramObject.u(0,paramExecuteInfo.GetInput("firstcreditmemo"));
 						}
-						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditentityid"));				
+						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditentityid"));				
 						if (!behave) 
 						{								
-							paramObject.i(0,paramExecuteInfo.Wo("firstcreditentityid"));
+							paramObject.i(0,paramExecuteInfo.GetInput("firstcreditentityid"));
 						}
-						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditentityname"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditentityname"));
 						if (!behave) 
 						{				
-							paramObject.N(0,paramExecuteInfo.Wo("firstcreditentityname"));
+							paramObject.N(0,paramExecuteInfo.GetInput("firstcreditentityname"));
 						}
-						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstcreditamount"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstcreditamount"));
 						if (!behave) 
 						{
-							paramObject.p(0,cT(paramExecuteInfo.Wo("firstcreditamount"),2));
+							paramObject.p(0,cT(paramExecuteInfo.GetInput("firstcreditamount"),2));
 						}
-						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitaccount"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitaccount"));
 						if (!behave) 
 						{
-							paramObject.b(1,paramExecuteInfo.Wo("firstdebitaccount"));
+							paramObject.b(1,paramExecuteInfo.GetInput("firstdebitaccount"));
 						}
-						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitmemo"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitmemo"));
 						if (!behave) 
 						{				
-							paramObject.u(1,paramExecuteInfo.Wo("firstdebitmemo"));
+							paramObject.u(1,paramExecuteInfo.GetInput("firstdebitmemo"));
 						}
-						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitentityid"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitentityid"));
 						if (!behave) 
 						{
-							paramObject.i(1,paramExecuteInfo.Wo("firstdebitentityid"));
+							paramObject.i(1,paramExecuteInfo.GetInput("firstdebitentityid"));
 						}
-						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitentityname"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitentityname"));
 						if (!behave) 
 						{			
-							paramObject.N(1,paramExecuteInfo.Wo("firstdebitentityname"));
+							paramObject.N(1,paramExecuteInfo.GetInput("firstdebitentityname"));
 						}
-						behave = TextHelper.IsEmpty(paramExecuteInfo.Wo("firstdebitamount"));
+						behave = TextHelper.IsEmpty(paramExecuteInfo.GetInput("firstdebitamount"));
 						if (!behave) 
 						{
-							paramObject.p(1,cT(paramExecuteInfo.Wo("firstdebitamount"),2));
+							paramObject.p(1,cT(paramExecuteInfo.GetInput("firstdebitamount"),2));
 						}
 			        } 
 			        else 
@@ -481,7 +481,7 @@ namespace rqo240H
 		{
             // add a pseudo row for header info.
 			b(paramExecuteInfo,null,paramResponse.HX());			
-			String outputItem = paramExecuteInfo.Wo("outputitem");
+			String outputItem = paramExecuteInfo.GetInput("outputitem");
 			if (TextHelper.IsEmpty(outputItem) || (!outputItem.Equals("lineitem")))
 			{			
 				// fill a session.

@@ -11,10 +11,10 @@ internal class LanguageService {
 
 	/// <summary>The item of that name; a new, empty one when none was set.</summary>
 	public AttributeBag Item(string name) {
-		AttributeBag item = items.l(name);
+		AttributeBag item = items.Get(name);
 		if (item == null) {
 			item = new AttributeBag();
-			items.l(name, item);
+			items.Set(name, item);
 		}
 		return item;
 	}
@@ -27,7 +27,7 @@ internal class LanguageService {
 	/// the column values an INSERT or UPDATE sets. The connection string is also the operation's input "connection"
 	/// (002's SQL procedures open it) when none is given.
 	/// </summary>
-	internal static LanguageService T(OperationContext context, ScriptProviderBase provider, Operation operation) {
+	internal static LanguageService Create(OperationContext context, ScriptProviderBase provider, Operation operation) {
 		ProviderConnection connection = (ProviderConnection)context.GetObject("connection");
 		ParsedStatement statement = (ParsedStatement)context.GetObject("statement");
 		SelectStatement parsed = statement.Statement();
@@ -46,14 +46,14 @@ internal class LanguageService {
 		query.Set("_hashcode", (string)context.GetObject("queryid"));
 		QueryItem item = ExecutorBase.registry.f(operation);
 		if (item != null && !statement.IsProcedureCall() && !(parsed is InsertStatement || parsed is UpdateStatement || parsed is DeleteStatement)) {
-			QueryItemContext read = new QueryItemContext { E = new Wii<AttributeBag>(), M = statement };
-			foreach (ColumnInfo column in provider.d(null, null, parsed.TableName(), null)) read.E.Add(column.Row());
+			QueryItemContext read = new QueryItemContext { Columns = new Wii<AttributeBag>(), Statement = statement };
+			foreach (ColumnInfo column in provider.d(null, null, parsed.TableName(), null)) read.Columns.Add(column.Row());
 			foreach (string name in item.Names()) query.Set(name, item.ValueOf(name, read));
 		}
 		AttributeBag update = service.Item("_update");
 		foreach (ColumnItem value in parsed.Columns().Items())
 			if (value.value != null && value.Name() != null) update.Set(value.Name(), value.AssignedValue().Format(""));
-		if (context.Wo("connection") == null) context.Inputs().Set("connection", text.ConnectionString);
+		if (context.GetInput("connection") == null) context.Inputs().Set("connection", text.ConnectionString);
 		return service;
 	}
 

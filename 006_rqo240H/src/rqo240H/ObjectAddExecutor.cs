@@ -42,14 +42,14 @@ namespace rqo240H
 			A(qbResult);
 
 			// The batch flag must be set before the add is logged and submitted.
-			if (TextHelper.EqualsIgnoreCase(com.Wo("isBatchRequest"), "true"))
+			if (TextHelper.EqualsIgnoreCase(com.GetInput("isBatchRequest"), "true"))
 			{
 				qbResult.Sd(1);
 			}
 			r(com, qbResult.M() + "Add", null);
 
 			//#region Submit unless WriteToFile was specified
-			if (TextHelper.IsEmpty(com.Wo("writetofile")))
+			if (TextHelper.IsEmpty(com.GetInput("writetofile")))
 			{
 				try
 				{
@@ -65,7 +65,7 @@ namespace rqo240H
 					r(com, null, qbResult.Hq());
 				}
 				G(com, qbResult, false, "Add");
-				if (TextHelper.EqualsIgnoreCase(com.Wo("isBatchRequest"), "true"))
+				if (TextHelper.EqualsIgnoreCase(com.GetInput("isBatchRequest"), "true"))
 				{
 					// Reports the part of the request from the AddRq element up to the end of the
 					// message block. The substring assumes both tags are present.

@@ -19,12 +19,12 @@ namespace rqo240H
 		/// </summary>
 		protected internal bool F(Goh qbResult)
 		{
-			qbResult.s(command.Wo("objectname"));
+			qbResult.s(command.GetInput("objectname"));
 
-			qbResult.A(command.Wo("objecttype"));
+			qbResult.A(command.GetInput("objecttype"));
 
-			string rawResponce = command.Wo("rawxml");
-			string file = command.Wo("file");
+			string rawResponce = command.GetInput("rawxml");
+			string file = command.GetInput("file");
 			string aggregateType = "Query";
 			// A file is read only when rawxml is empty; streaming overrides both. Batch responses
 			// accept every warning code.
@@ -38,7 +38,7 @@ namespace rqo240H
 			{
 				r(command, qbResult.M() + "Query", rawResponce);
 				ExecuteRequest(command, qbResult, rawResponce);
-				G(command, qbResult, TextHelper.uE(command.Wo("OutputRawResponse"), false), aggregateType);
+				G(command, qbResult, TextHelper.uE(command.GetInput("OutputRawResponse"), false), aggregateType);
 				return true;
 			}
 			return false;
@@ -420,9 +420,9 @@ namespace rqo240H
 				ljh tmpStream = (ljh)com.GetObject("stream:Content");
 				requestXml = Woi.h(tmpStream, null);
 			}
-			if (!TextHelper.IsEmpty(com.Wo("continueOnError")))
+			if (!TextHelper.IsEmpty(com.GetInput("continueOnError")))
 			{
-				bool continueOnError = TextHelper.uE(com.Wo("continueOnError"), true);
+				bool continueOnError = TextHelper.uE(com.GetInput("continueOnError"), true);
 				int starterIdx = requestXml.IndexOf("<QBXMLMsgsRq");
 				//#region Find default onError of request
 				int defIdx = requestXml.IndexOf("onError=");

@@ -28,7 +28,7 @@ namespace rqo240H {
     }
 
     /// <summary>The first value of input name, or null.</summary>
-    public string Wo(string name) {
+    public string GetInput(string name) {
       return input.Get(name);
     }
 

@@ -25,13 +25,13 @@ namespace rqo240H
       try
       {
         string text;
-        if (row.Wo("name") != null)
+        if (row.GetInput("name") != null)
         {
-          priceLevel.b(row.Wo("name"));
+          priceLevel.b(row.GetInput("name"));
         }
-        if (row.Wo("priceleveltype") != null)
+        if (row.GetInput("priceleveltype") != null)
         {
-          text = row.Wo("priceleveltype").ToLower();
+          text = row.GetInput("priceleveltype").ToLower();
           // The type is matched case-insensitively. FixedPercentage is stored as 1 and PerItem as
           // 2, the same codes N turns back into text.
           if (text.Equals("fixedpercentage"))
@@ -52,21 +52,21 @@ namespace rqo240H
         }
         // isactive is applied only when it has a value, so an empty cell leaves the flag unset
         // rather than false.
-        if (!TextHelper.IsEmpty(row.Wo("isactive")))
+        if (!TextHelper.IsEmpty(row.GetInput("isactive")))
         {
-          priceLevel.K(GuD.b(row.Wo("isactive")));
+          priceLevel.K(GuD.b(row.GetInput("isactive")));
         }
-        if (row.Wo("pricelevelfixedpercentage") != null)
+        if (row.GetInput("pricelevelfixedpercentage") != null)
         {
-          priceLevel.N(lSy.cT(row.Wo("pricelevelfixedpercentage"), 5));
+          priceLevel.N(lSy.cT(row.GetInput("pricelevelfixedpercentage"), 5));
         }
-        if (row.Wo("pricelevelperitemret_currencyref_fullname") != null)
+        if (row.GetInput("pricelevelperitemret_currencyref_fullname") != null)
         {
-          priceLevel.Sk("CurrencyName=" + row.Wo("pricelevelperitemret_currencyref_fullname"));
+          priceLevel.Sk("CurrencyName=" + row.GetInput("pricelevelperitemret_currencyref_fullname"));
         }
-        if (row.Wo("pricelevelperitemret_currencyref_listid") != null)
+        if (row.GetInput("pricelevelperitemret_currencyref_listid") != null)
         {
-          priceLevel.Sk("CurrencyId=" + row.Wo("pricelevelperitemret_currencyref_listid"));
+          priceLevel.Sk("CurrencyId=" + row.GetInput("pricelevelperitemret_currencyref_listid"));
         }
       }
       catch (Exception ex)
@@ -187,7 +187,7 @@ namespace rqo240H
     protected internal void s(OperationContext row, GoG priceLevel, string text, lTq<string> columns)
     {
       this.b(row, null, priceLevel.HX());
-      string text2 = row.Wo("outputitem");
+      string text2 = row.GetInput("outputitem");
       if (!TextHelper.IsEmpty(text2) && text2.Equals("lineitem"))
       {
         if (priceLevel.Q() > 0)

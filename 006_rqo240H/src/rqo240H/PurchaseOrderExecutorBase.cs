@@ -8,14 +8,14 @@ namespace rqo240H {
 
 		/// <summary>The inputs referencenumber, date and memo (mode is "add" or "update").</summary>
 		protected internal void x(OperationContext context, GoT order, string mode) {
-			if (w(context.Wo("referencenumber"))) {
-				order.Sk("RefNumber=" + context.Wo("referencenumber"));
+			if (w(context.GetInput("referencenumber"))) {
+				order.Sk("RefNumber=" + context.GetInput("referencenumber"));
 			}
-			if (w(context.Wo("date"))) {
-				order.Sk("TransactionDate=" + lSy.y(context.Wo("date")));
+			if (w(context.GetInput("date"))) {
+				order.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
 			}
-			if (w(context.Wo("memo"))) {
-				order.Sk("Memo=" + context.Wo("memo"));
+			if (w(context.GetInput("memo"))) {
+				order.Sk("Memo=" + context.GetInput("memo"));
 			}
 		}
 

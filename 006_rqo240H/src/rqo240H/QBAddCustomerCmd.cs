@@ -21,7 +21,7 @@ namespace rqo240H {
             string batchRequest;
             // A customer name is required; an empty or missing name fails before any field is
             // mapped.
-            bool check = !TextHelper.IsEmpty(request.Wo("name"));
+            bool check = !TextHelper.IsEmpty(request.GetInput("name"));
             if (!check) {
                 throw CodedErrors.F("500", "Customer name is missing.", new object[0]);
             }
@@ -33,14 +33,14 @@ namespace rqo240H {
             customer.ll(this.F(request, "shipping", ""));
             // For a batch request the message is marked with Sd(1) before it is built, so the
             // request text can be cut out later.
-            check = !TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true");
+            check = !TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true");
             if (!check) {
                 customer.Sd(1);
             }
             r(request, "CustomerAdd", null);
             // If writetofile is empty the request is sent; otherwise it is only serialized with
             // FullRequest=True and handed to cc.
-            check = !TextHelper.IsEmpty(request.Wo("writetofile"));
+            check = !TextHelper.IsEmpty(request.GetInput("writetofile"));
             if (!check) {
                 try {
                     try {
@@ -54,7 +54,7 @@ namespace rqo240H {
                 }
                 b(request, "CustomerAdd", null);
                 this.i(request, customer);
-                check = !TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true");
+                check = !TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true");
                 if (!check) {
                     batchRequest = customer.Hq();
                     // Keeps only the text from <CustomerAddRq> up to </QBXMLMsgsRq>, so several

@@ -17,13 +17,13 @@ namespace rqo240H {
         }
         private void AddDeposit(OperationContext request, lKK deposit) {
             h(request, deposit);
-            if (TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true")) {
+            if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")) {
                 deposit.Sd(1);
             }
             r(request, "DepositAdd", null);
             // This branch order is the reverse of the customer command: a non-empty writetofile
             // writes the request to a file, and an empty one sends it.
-            if (!TextHelper.IsEmpty(request.Wo("writetofile"))) {
+            if (!TextHelper.IsEmpty(request.GetInput("writetofile"))) {
                 deposit.Sk("FullRequest=True");
                 cc(request, deposit.Hq());
             } else {
@@ -40,7 +40,7 @@ namespace rqo240H {
                 // Custom fields need the new transaction id, so they are set only after the add
                 // succeeds.
                 this.F(request, deposit);
-                if (TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true")) {
+                if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")) {
                     string batchRequest = deposit.Hq();
                     // Cuts from <DepositAddRq> up to </QBXMLMsgsRq> so the request can be merged
                     // into a batch.

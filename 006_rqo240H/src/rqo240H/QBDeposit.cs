@@ -49,50 +49,50 @@ namespace rqo240H {
         /// deposit field unset rather than cleared.
         /// </summary>
         protected internal void h(OperationContext request, lKK deposit) {
-            string cashBackAccount = request.Wo("cashbackaccount");
+            string cashBackAccount = request.GetInput("cashbackaccount");
             if (this.w(cashBackAccount)) {
                 deposit.e(cashBackAccount);
             }
-            string cashBackAccountId = request.Wo("cashbackaccountid");
+            string cashBackAccountId = request.GetInput("cashbackaccountid");
             if (this.w(cashBackAccountId)) {
                 deposit.F(cashBackAccountId);
             }
-            string cashBackAmount = request.Wo("cashbackamount");
+            string cashBackAmount = request.GetInput("cashbackamount");
             if (this.w(cashBackAmount)) {
                 // Amounts pass through cT with 2, so they are sent with two decimal places.
                 deposit.b(lSy.cT(cashBackAmount, 2));
             }
-            string cashBackMemo = request.Wo("cashbackmemo");
+            string cashBackMemo = request.GetInput("cashbackmemo");
             if (this.w(cashBackMemo)) {
                 deposit.K(cashBackMemo);
             }
-            string depositToAccount = request.Wo("deposittoaccount");
+            string depositToAccount = request.GetInput("deposittoaccount");
             if (this.w(depositToAccount)) {
                 deposit.eL(depositToAccount);
             }
-            string depositToAccountId = request.Wo("deposittoaccountid");
+            string depositToAccountId = request.GetInput("deposittoaccountid");
             if (this.w(depositToAccountId)) {
                 deposit.ew(depositToAccountId);
             }
-            string memo = request.Wo("memo");
+            string memo = request.GetInput("memo");
             if (this.w(memo)) {
                 deposit.eA(memo);
             }
-            string date = request.Wo("date");
+            string date = request.GetInput("date");
             if (this.w(date)) {
                 deposit.ed(lSy.y(date));
             }
-            string currencyName = request.Wo("currencyname");
+            string currencyName = request.GetInput("currencyname");
             if (this.w(currencyName)) {
                 // Currency and exchange rate are passed as Name=value strings through Sk rather
                 // than through dedicated setters.
                 deposit.Sk("CurrencyName=" + currencyName);
             }
-            string currencyId = request.Wo("currencyid");
+            string currencyId = request.GetInput("currencyid");
             if (this.w(currencyId)) {
                 deposit.Sk("CurrencyId=" + currencyId);
             }
-            string exchangeRate = request.Wo("exchangerate");
+            string exchangeRate = request.GetInput("exchangerate");
             if (this.w(exchangeRate)) {
                 deposit.Sk("ExchangeRate=" + exchangeRate);
             }
@@ -249,8 +249,8 @@ namespace rqo240H {
             }
             // With deleteabsentlines containing depositlineitems, every earlier line not named in
             // this request is removed.
-            if (Hg() == 1 && !TextHelper.IsEmpty(request.Wo("deleteabsentlines"))) {
-                string deleteAbsentLines = request.Wo("deleteabsentlines").ToLower();
+            if (Hg() == 1 && !TextHelper.IsEmpty(request.GetInput("deleteabsentlines"))) {
+                string deleteAbsentLines = request.GetInput("deleteabsentlines").ToLower();
                 if (deleteAbsentLines.Contains("depositlineitems")) {
                     for (int i = 0; i < existingLineIds.Length; i++) {
                         string existingLineId = existingLineIds[i];
@@ -288,7 +288,7 @@ namespace rqo240H {
         /// </summary>
         protected internal void OutputDeposit(OperationContext request, lKK deposit, string rowsNext, lTq<string> elements) {
             b(request, null, deposit.HX());
-            string outputItem = request.Wo("outputitem");
+            string outputItem = request.GetInput("outputitem");
             if (TextHelper.IsEmpty(outputItem) || !outputItem.Equals("lineitem")) {
                 WriteDepositFields(request, deposit, elements);
                 this.WriteLineItems(request, deposit, false, rowsNext, elements);
@@ -349,7 +349,7 @@ namespace rqo240H {
                 request.SetValue("timemodified", deposit.Sk("TimeModified"));
             }
             // The raw line XML is attached only when IncludeLineItems is true and lines exist.
-            if ((elements.i() == 0 || elements.Contains("DepositLineRet")) && TextHelper.uE(request.Wo("IncludeLineItems"), false) && deposit.y() > 0) {
+            if ((elements.i() == 0 || elements.Contains("DepositLineRet")) && TextHelper.uE(request.GetInput("IncludeLineItems"), false) && deposit.y() > 0) {
                 request.SetValue("ItemAggregate", cH(deposit.HX(), "DepositLineRet"));
             }
             this.F(request, deposit.HX());

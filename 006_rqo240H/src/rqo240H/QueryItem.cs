@@ -27,20 +27,20 @@ internal abstract class QueryItemFactory {
 }
 
 /// <summary>
-/// What a query item reads: the columns of the table (E), the parsed statement (M) and its
-/// parameters (k).
+/// What a query item reads: the columns of the table (Columns), the parsed statement (Statement) and its
+/// parameters (Parameters).
 /// </summary>
 internal class QueryItemContext {
-	public Wii<AttributeBag> E;
-	public ParsedStatement M;
-	public Wii<Literal> k;
+	public Wii<AttributeBag> Columns;
+	public ParsedStatement Statement;
+	public Wii<Literal> Parameters;
 }
 
 /// <summary>
 /// The value a comparison of the WHERE clause compares with, as text (parameters are bound in the statement).
 /// </summary>
 internal static class ComparisonValues {
-	public static string a(ComparisonExpression comparison, Wii<Literal> parameters) {
+	public static string ValueText(ComparisonExpression comparison, Wii<Literal> parameters) {
 		return comparison.Right().Value().Format("");
 	}
 }

@@ -17,7 +17,7 @@ namespace rqo240H {
 		public QuerySession (Rq provider) { this.provider = provider; }
 		public QueryRows Query (string sql) { return new QueryRows (provider.Execute (new StatementCommand (sql), new ParameterValues (), 0)); }
 		/// <summary>Keeps a result record under a name (e.g. LastResultInfo).</summary>
-		public void LE (string name, AttributeBag value) { info [name] = value; }
+		public void KeepResult (string name, AttributeBag value) { info [name] = value; }
 	}
 
 	/// <summary>The rows of a query, read forward: YZ moves to the next, ValueAt(i) reads a value, mf names the columns.</summary>
@@ -48,7 +48,7 @@ namespace rqo240H {
 	/// <summary>Temporary tables (name#TEMP): rows kept by the connection's session.</summary>
 	internal static class TempTables {
 		private static Dictionary<string, List<AttributeBag>> tables = new Dictionary<string, List<AttributeBag>> (StringComparer.OrdinalIgnoreCase);
-		public static AttributeBag[] F (QuerySession session, string table, string alias, string filter, bool all, bool remove) {
+		public static AttributeBag[] Rows (QuerySession session, string table, string alias, string filter, bool all, bool remove) {
 			List<AttributeBag> rows;
 			if (!tables.TryGetValue (table, out rows)) throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("<{0}> is not a valid table.", table));
 			if (remove) tables.Remove (table);
@@ -56,12 +56,12 @@ namespace rqo240H {
 		}
 	}
 
-	/// <summary>Builds XML from element paths such as /Lines/Row[0]/Name ([n] counts from 0); Q(false) leaves the XML declaration out.</summary>
+	/// <summary>Builds XML from element paths such as /Lines/Row[0]/Name ([n] counts from 0); SetDeclaration(false) leaves the XML declaration out.</summary>
 	internal class XmlPathBuilder {
 		private XmlDocument doc = new XmlDocument ();
 		private bool declaration = true;
-		public void Q (bool value) { declaration = value; }
-		public void b (string path, string value) {
+		public void SetDeclaration (bool value) { declaration = value; }
+		public void Set (string path, string value) {
 			XmlNode node = doc;
 			foreach (string part in path.Trim ('/').Split ('/')) {
 				string name = part;

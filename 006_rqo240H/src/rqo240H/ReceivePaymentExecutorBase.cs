@@ -145,7 +145,7 @@ namespace rqo240H {
                 } else if (any == 0) {
                     // In add mode, an autoapply value other than Custom cannot be combined with
                     // explicit applied-to lines.
-                    if (!TextHelper.IsEmpty(c.Wo("autoapply")) && !c.Wo("autoapply").Equals("Custom")) {
+                    if (!TextHelper.IsEmpty(c.GetInput("autoapply")) && !c.GetInput("autoapply").Equals("Custom")) {
                         throw CodedErrors.F("500", "AutoApply must be set to Custom if ApplyTo level details are specified when inserting a ReceivePayment!");
                     }
                     jobj.p();
@@ -177,8 +177,8 @@ namespace rqo240H {
             // ref id was not named in an UPDATE or DELETE is removed. The check is a substring
             // search on the comma-joined list, so an id that sits inside another named id counts
             // as present.
-            if (any == 1 && !(TextHelper.IsEmpty(c.Wo("deleteabsentlines")))) {
-                System.String deleteLines = c.Wo("deleteabsentlines").ToLower();
+            if (any == 1 && !(TextHelper.IsEmpty(c.GetInput("deleteabsentlines")))) {
+                System.String deleteLines = c.GetInput("deleteabsentlines").ToLower();
 
                 if (deleteLines.Contains("receivepaymentlineitems")) {
                     for (int i1 = 0; i1 < i.Length; i1++) {
@@ -202,19 +202,19 @@ namespace rqo240H {
 
         }
         protected internal void K(OperationContext c, Goe jobj) {
-            System.String v = c.Wo("customername");
+            System.String v = c.GetInput("customername");
             if (this.w(v)) {
                 jobj.PM(v);
             }
-            System.String w = c.Wo("customerid");
+            System.String w = c.GetInput("customerid");
             if (this.w(w)) {
                 jobj.u(w);
             }
-            System.String formattedAmount = c.Wo("amount");
+            System.String formattedAmount = c.GetInput("amount");
             if (this.w(formattedAmount)) {
                 jobj.M(lSy.cT(formattedAmount, 2));
             }
-            System.String autoapply = c.Wo("autoapply");
+            System.String autoapply = c.GetInput("autoapply");
             if (!TextHelper.IsEmpty(autoapply)) {
                 // Each autoapply name maps to a code: ExistingTransactions 2, FutureTransactions
                 // 1, Custom 3. Any other value is ignored. A maps the codes back to names in the
@@ -233,45 +233,45 @@ namespace rqo240H {
                     }
                 }
             }
-            System.String ar_acc_id = c.Wo("accountsreceivableid");
+            System.String ar_acc_id = c.GetInput("accountsreceivableid");
             if (this.w(ar_acc_id)) {
                 jobj.K(ar_acc_id);
             }
 
             // This reads the input accountsreceivablename, as the schema lists, and falls back
             // to accountsreceivable.
-            System.String ar_acc_name = c.Wo("accountsreceivablename");
+            System.String ar_acc_name = c.GetInput("accountsreceivablename");
             if (!this.w(ar_acc_name)) {
-                ar_acc_name = c.Wo("accountsreceivable");
+                ar_acc_name = c.GetInput("accountsreceivable");
             }
             if (this.w(ar_acc_name)) {
                 jobj.D(ar_acc_name);
             }
-            System.String dt_acc_id = c.Wo("deposittoaccountid");
+            System.String dt_acc_id = c.GetInput("deposittoaccountid");
             if (this.w(dt_acc_id)) {
                 jobj.PN(dt_acc_id);
             }
-            System.String dt_acc_name = c.Wo("deposittoaccountname");
+            System.String dt_acc_name = c.GetInput("deposittoaccountname");
             if (this.w(dt_acc_name)) {
                 jobj.Py(dt_acc_name);
             }
-            System.String memo = c.Wo("memo");
+            System.String memo = c.GetInput("memo");
             if (this.w(memo)) {
                 jobj.PO(memo);
             }
-            System.String referencenumber = c.Wo("referencenumber");
+            System.String referencenumber = c.GetInput("referencenumber");
             if (this.w(referencenumber)) {
                 jobj.PC(referencenumber);
             }
-            System.String paymentmethodname = c.Wo("paymentmethodname");
+            System.String paymentmethodname = c.GetInput("paymentmethodname");
             if (this.w(paymentmethodname)) {
                 jobj.PQ(paymentmethodname);
             }
-            System.String paymentmethodid = c.Wo("paymentmethodid");
+            System.String paymentmethodid = c.GetInput("paymentmethodid");
             if (this.w(paymentmethodid)) {
                 jobj.Pb(paymentmethodid);
             }
-            System.String txndate = c.Wo("date");
+            System.String txndate = c.GetInput("date");
             if (this.w(txndate)) {
                 jobj.Pi(lSy.y(txndate));
             }
@@ -321,7 +321,7 @@ namespace rqo240H {
             b(c, null, jobj.HX());
             this.djn = true;
 
-            System.String outputaggregate = c.Wo("outputitem");
+            System.String outputaggregate = c.GetInput("outputitem");
             if (!TextHelper.IsEmpty(outputaggregate) && outputaggregate.Equals("applyto")) {
                 this.e(c, jobj, true, output, key);
             }

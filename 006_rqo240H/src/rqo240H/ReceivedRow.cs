@@ -16,7 +16,7 @@ namespace rqo240H {
 	internal class ReceivedRow : AttributeBag {
 		public ResultRecord V () {
 			ResultRecord record = new ResultRecord ();
-			foreach (string name in Sv ()) record.values.Add (new KeyValuePair<string, string> (name, Get (name)));
+			foreach (string name in Names ()) record.values.Add (new KeyValuePair<string, string> (name, Get (name)));
 			record.all = this;
 			return record;
 		}

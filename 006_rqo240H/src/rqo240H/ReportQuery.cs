@@ -63,7 +63,7 @@ namespace rqo240H
 		/// <summary>The report type, then each element of the family whose input is given.</summary>
 		internal string Criteria(OperationContext context)
 		{
-			string type = context.Wo("reporttype");
+			string type = context.GetInput("reporttype");
 			// The only custom detail report type qbXML knows is CustomTxnDetail (laF's list names it CustomDetail).
 			if (family == "CustomDetail" && TextHelper.EqualsIgnoreCase(type, "CustomDetail"))
 			{
@@ -82,34 +82,34 @@ namespace rqo240H
 			switch (element)
 			{
 				case "ReportPeriod":
-					return Range(context.Wo("ReportPeriod"), "ReportPeriod", "FromReportDate", "ToReportDate", "ReportDateMacro");
+					return Range(context.GetInput("ReportPeriod"), "ReportPeriod", "FromReportDate", "ToReportDate", "ReportDateMacro");
 				case "ReportModifiedDateRangeFilter":
-					return Range(context.Wo("ModifiedDateRange"), element, "FromReportModifiedDate", "ToReportModifiedDate", "ReportModifiedDateRangeMacro");
+					return Range(context.GetInput("ModifiedDateRange"), element, "FromReportModifiedDate", "ToReportModifiedDate", "ReportModifiedDateRangeMacro");
 				case "ReportAccountFilter":
-					return Filter(element, "AccountTypeFilter", context.Wo("AccountType"), context.Wo("AccountList"), context.Wo("AccountListType"));
+					return Filter(element, "AccountTypeFilter", context.GetInput("AccountType"), context.GetInput("AccountList"), context.GetInput("AccountListType"));
 				case "ReportEntityFilter":
-					return Filter(element, "EntityTypeFilter", context.Wo("EntityType"), context.Wo("EntityList"), context.Wo("EntityListType"));
+					return Filter(element, "EntityTypeFilter", context.GetInput("EntityType"), context.GetInput("EntityList"), context.GetInput("EntityListType"));
 				case "ReportItemFilter":
-					return Filter(element, "ItemTypeFilter", context.Wo("ItemType"), context.Wo("ItemList"), context.Wo("ItemListType"));
+					return Filter(element, "ItemTypeFilter", context.GetInput("ItemType"), context.GetInput("ItemList"), context.GetInput("ItemListType"));
 				case "ReportClassFilter":
-					return Filter(element, null, null, context.Wo("ClassList"), context.Wo("ClassListType"));
+					return Filter(element, null, null, context.GetInput("ClassList"), context.GetInput("ClassListType"));
 				case "ReportTxnTypeFilter":
-					return List(element, "TxnTypeFilter", context.Wo("TransactionTypes"));
+					return List(element, "TxnTypeFilter", context.GetInput("TransactionTypes"));
 				case "IncludeColumn":
-					return List(null, element, context.Wo("IncludeColumns"));
+					return List(null, element, context.GetInput("IncludeColumns"));
 				case "IncludeSubcolumns":
-					return TextHelper.IsEmpty(context.Wo("IncludeSubColumns")) ? "" : T(element, TextHelper.uE(context.Wo("IncludeSubColumns"), false) ? "true" : "false");
+					return TextHelper.IsEmpty(context.GetInput("IncludeSubColumns")) ? "" : T(element, TextHelper.uE(context.GetInput("IncludeSubColumns"), false) ? "true" : "false");
 				case "ReportOpenBalanceAsOf":
 				case "ReportAgingAsOf":
-					return Single(element, context.Wo("ReportAsOf"));
+					return Single(element, context.GetInput("ReportAsOf"));
 				case "ReportDetailLevelFilter":
-					return Single(element, context.Wo("DetailLevel"));
+					return Single(element, context.GetInput("DetailLevel"));
 				case "ReportPostingStatusFilter":
-					return Single(element, context.Wo("PostingStatus"));
+					return Single(element, context.GetInput("PostingStatus"));
 				default:
 					// SummarizeColumnsBy, SummarizeRowsBy, ReportCalendar, ReturnRows, ReturnColumns, ReportBasis,
 					// IncludeAccounts, FiscalYear, BudgetCriterion, SummarizeBudget…By: the input of the element's name.
-					return Single(element, context.Wo(element));
+					return Single(element, context.GetInput(element));
 			}
 		}
 
@@ -224,7 +224,7 @@ namespace rqo240H
 			{
 				types[n] = ((XmlElement)columns[n]).GetAttribute("dataType");
 			}
-			bool withTypes = TextHelper.uE(context.Wo("includedatatypes"), false);
+			bool withTypes = TextHelper.uE(context.GetInput("includedatatypes"), false);
 			int titleRows = TextHelper.ToInt(report.SelectSingleNode("NumColTitleRows")?.InnerText, 1);
 			for (int row = 1; row <= titleRows; row++)
 			{

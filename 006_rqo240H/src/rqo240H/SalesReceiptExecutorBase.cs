@@ -8,14 +8,14 @@ namespace rqo240H {
 
 		/// <summary>The inputs referencenumber, date and memo.</summary>
 		protected internal void F(OperationContext context, GjF receipt) {
-			if (w(context.Wo("referencenumber"))) {
-				receipt.Sk("RefNumber=" + context.Wo("referencenumber"));
+			if (w(context.GetInput("referencenumber"))) {
+				receipt.Sk("RefNumber=" + context.GetInput("referencenumber"));
 			}
-			if (w(context.Wo("date"))) {
-				receipt.Sk("TransactionDate=" + lSy.y(context.Wo("date")));
+			if (w(context.GetInput("date"))) {
+				receipt.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
 			}
-			if (w(context.Wo("memo"))) {
-				receipt.Sk("Memo=" + context.Wo("memo"));
+			if (w(context.GetInput("memo"))) {
+				receipt.Sk("Memo=" + context.GetInput("memo"));
 			}
 		}
 

@@ -142,7 +142,7 @@ namespace rqo240H {
 							inDataModelCols = new ValueMap<string, ColumnInfo> ();
 							lVG<ColumnInfo> ide = schemaCols.J ();
 							foreach (ColumnInfo col in ide)
-								inDataModelCols.l (ColumnKey (col), col);
+								inDataModelCols.Set (ColumnKey (col), col);
 						}
 					}
 				} else {
@@ -445,7 +445,7 @@ namespace rqo240H {
 								} else {
 									objPropVal = sb.Get (prop);
 								}
-								invokeVals.l (propName, objPropVal);
+								invokeVals.Set (propName, objPropVal);
 							}
 						} catch (Exception) {
 						}
@@ -589,7 +589,7 @@ namespace rqo240H {
 			AttributeBag result = null;
 			ValueMap<string, object> csf = cs.Values ();
 			if (csf != null && csf.ContainsKey ("@scriptinfo")) {
-				result = (AttributeBag) csf.l ("@scriptinfo");
+				result = (AttributeBag) csf.Get ("@scriptinfo");
 			}
 			else{
 				ParsedStatement fyf = cs.Statement ();
@@ -627,7 +627,7 @@ namespace rqo240H {
 						csf = new ValueMap<string, object> ();
 						cs.SetValues (csf);
 					}
-					csf.l ("@scriptinfo", result);
+					csf.Set ("@scriptinfo", result);
 				}
 			}
 			return result;
@@ -807,8 +807,8 @@ namespace rqo240H {
 			bool isHidden = false;
 			if (csd.M != null && csd.M.A () > 0) {
 				ItemWalker it = csd.M.M ();
-				for (; it.Hf ();) {
-					string k = (string) it.SZ ();
+				for (; it.HasNext ();) {
+					string k = (string) it.Next ();
 					string val = (string) csd.M.D (k);
 
 					if (rqo240H.TextHelper.EqualsIgnoreCase ("IsHidden", k)) {
@@ -827,8 +827,8 @@ namespace rqo240H {
 			string storeProcType = null;
 			if (csd.M != null && csd.M.A () > 0) {
 				ItemWalker it = csd.M.M ();
-				for (; it.Hf ();) {
-					string k = (string) it.SZ ();
+				for (; it.HasNext ();) {
+					string k = (string) it.Next ();
 					if (rqo240H.TextHelper.EqualsIgnoreCase (propName, k)) {
 						string val = (string) csd.M.D (k);
 						storeProcType = val;
@@ -963,8 +963,8 @@ namespace rqo240H {
 						continue;
 					}
 					ItemWalker it = scriptDesc.M.M ();
-					for (; it.Hf ();) {
-						string k = (string) it.SZ ();
+					for (; it.HasNext ();) {
+						string k = (string) it.Next ();
 						string val = (string) scriptDesc.M.D (k);
 						if (rqo240H.TextHelper.EqualsIgnoreCase ("IsHidden", k)) {
 							isHidden = rqo240H.TextHelper.uE (val, false);
@@ -1025,7 +1025,7 @@ namespace rqo240H {
 				TableInfo fs_ = new TableInfo (cat, sch,
 						dmTableName, inDMTableType, iProps,
 						desc, isHidden, propsr);
-				inDataModels.l (TableKey (fs_), fs_);
+				inDataModels.Set (TableKey (fs_), fs_);
 				css.T (fs_);
 			}
 			if ((flag & ScriptSeries.U) != 0) {
@@ -1034,7 +1034,7 @@ namespace rqo240H {
 					foreach (TableInfo dm3 in builtIn) {
 						if (!inDataModels.ContainsKey (TableKey (dm3))) {
 							css.T (dm3);
-							inDataModels.l (TableKey (dm3), dm3);
+							inDataModels.Set (TableKey (dm3), dm3);
 						}
 					}
 				}
@@ -1050,7 +1050,7 @@ namespace rqo240H {
 					foreach (TableInfo dm3 in parent) {
 						if (!inDataModels.ContainsKey (TableKey (dm3))) {
 							outDataModels.Add (dm3);
-							inDataModels.l (TableKey (dm3), dm3);
+							inDataModels.Set (TableKey (dm3), dm3);
 						}
 					}
 				}
@@ -1266,8 +1266,8 @@ namespace rqo240H {
 				result_.Set ("rsb:description", scriptDesc.E);
 				if (scriptDesc.M != null && scriptDesc.M.A () > 0) {
 					ItemWalker meta = scriptDesc.M.M ();
-					for (; meta.Hf ();) {
-						string k = (string) meta.SZ ();
+					for (; meta.HasNext ();) {
+						string k = (string) meta.Next ();
 						result_.Set ("other:" + k, (string) scriptDesc.M.D (k));
 					}
 				}

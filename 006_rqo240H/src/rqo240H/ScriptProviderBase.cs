@@ -294,7 +294,7 @@ namespace rqo240H {
 				foreach (ProcedureColumnInfo p in UI (null, null, name))
 					if (p.ParamType != "IN") result.Columns.Add (new ColumnInfo (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, p.Name, ScriptDataTypes.p (p.DataType), ScriptDataTypes.p (p.DataType), 2000, 0, 0, false, false, false, true, true, false, false, p.Description, null, null));
 				// A procedure whose outputs are "*" gets a column for each value its operations write (Call).
-				if (info != null && fy.Values () != null && info.children.Exists (e => e.Tag == "output" && e.Attr ("name") == "*")) fy.Values ().l ("@wildcard", result);
+				if (info != null && fy.Values () != null && info.children.Exists (e => e.Tag == "output" && e.Attr ("name") == "*")) fy.Values ().Set ("@wildcard", result);
 			} else if (method == "GET") {
 				ColumnInfo[] columns = d (null, null, name, null);
 				filterColumns = new TableColumns (columns);
@@ -480,12 +480,12 @@ namespace rqo240H {
 			context.SetObject ("queryid", queryid ?? Guid.NewGuid ().ToString ());
 			if (fy.Kind () == 1) context.SetObject ("table", new TableColumns (d (null, null, TargetName (fy, 1), null)));
 			else ConnectionAttributes.Add (context, input);
-			context.SetObject ("language.service", LanguageService.T (context, this, operation));
+			context.SetObject ("language.service", LanguageService.Create (context, this, operation));
 			operation.Run (context);
-			StatementResult wildcard = fy.Values () == null ? null : fy.Values ().l ("@wildcard") as StatementResult;
+			StatementResult wildcard = fy.Values () == null ? null : fy.Values ().Get ("@wildcard") as StatementResult;
 			// A value written in a row not ended (a query with no rows writes its columns so) names a column too.
 			foreach (AttributeBag row in wildcard == null ? new List<AttributeBag> () : context.Rows ().Concat (new[] { context.CurrentRow () }))
-				foreach (string column in row.Sv ())
+				foreach (string column in row.Names ())
 					if (!wildcard.Columns.Exists (c => string.Equals (c.Name, column, StringComparison.OrdinalIgnoreCase)))
 						wildcard.Columns.Add (new ColumnInfo (wildcard.Columns.Count, providerConnection.jZ (), providerConnection.If (), TargetName (fy, 4), column, 16, 16, 2000, 0, 0, false, false, false, true, true, false, false, column, null, null));
 			if (context.GetObject ("affectedrows") is int) affected = Math.Max (affected, 0) + (int) context.GetObject ("affectedrows");

@@ -16,17 +16,17 @@ namespace rqo240H
 			try
 			{
 				component.Sk("WarningCodes=500");
-				if (context.Wo("qbxmlversion") != null)
+				if (context.GetInput("qbxmlversion") != null)
 				{
-					component.SP(context.Wo("qbxmlversion"));
+					component.SP(context.GetInput("qbxmlversion"));
 				}
 				component.h(true);
-				if (TextHelper.uE(context.Wo("includelinkedtxns"), false))
+				if (TextHelper.uE(context.GetInput("includelinkedtxns"), false))
 				{
 					component.x(true);
 				}
 				SearchExecutorBase.SetSearchFilters(context, component);
-				int pageSize = TextHelper.ToInt(context.Wo("pagesize"), 0);
+				int pageSize = TextHelper.ToInt(context.GetInput("pagesize"), 0);
 				if (pageSize > 0)
 				{
 					component.F(pageSize);
@@ -34,7 +34,7 @@ namespace rqo240H
 				ce(context, component);
 				ca(context, component);
 				cB(context, component);
-				b(context, context.Wo("entityname") + "Query", null);
+				b(context, context.GetInput("entityname") + "Query", null);
 				do
 				{
 					for (int i = 0; i < component.K(); i++)

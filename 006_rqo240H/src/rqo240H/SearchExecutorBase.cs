@@ -23,7 +23,7 @@ namespace rqo240H
 				parser.K("/");
 				this.p(context, parser, "/" + parser.D());
 			}
-			flag = !TextHelper.uE(context.Wo("IncludeLineItems"), false) || !(xml.Length > 0);
+			flag = !TextHelper.uE(context.GetInput("IncludeLineItems"), false) || !(xml.Length > 0);
 			if (!flag)
 			{
 				context.SetValue("BuildAssemblyLineAggregate", cH(xml, "ComponentItemLineRet"));
@@ -34,8 +34,8 @@ namespace rqo240H
 
 		public static void SetNameFilter(OperationContext context, lZZ component)
 		{
-			string value = context.Wo("name");
-			string value2 = context.Wo("namematch");
+			string value = context.GetInput("name");
+			string value2 = context.GetInput("namematch");
 			if (!TextHelper.IsEmpty(value))
 			{
 				if (!TextHelper.IsEmpty(value2) && value2.Equals("ENDSWITH"))
@@ -246,10 +246,10 @@ namespace rqo240H
 
 		public static void SetSearchFilters(OperationContext context, lZZ component)
 		{
-			bool flag = TextHelper.IsEmpty(context.Wo("includelineitems"));
+			bool flag = TextHelper.IsEmpty(context.GetInput("includelineitems"));
 			if (!flag)
 			{
-				flag = !context.Wo("includelineitems").ToLower().Equals("false");
+				flag = !context.GetInput("includelineitems").ToLower().Equals("false");
 				if (!flag)
 				{
 					component.h(false);
@@ -259,7 +259,7 @@ namespace rqo240H
 					component.h(true);
 				}
 			}
-			string value = context.Wo("activestatus");
+			string value = context.GetInput("activestatus");
 			flag = !TextHelper.IsEmpty(value);
 			if (!flag)
 			{
@@ -289,10 +289,10 @@ namespace rqo240H
 					}
 				}
 			}
-			flag = TextHelper.IsEmpty(context.Wo("isactive"));
+			flag = TextHelper.IsEmpty(context.GetInput("isactive"));
 			if (!flag)
 			{
-				string text = context.Wo("isactive").ToLower();
+				string text = context.GetInput("isactive").ToLower();
 				flag = !text.Equals("true") && !text.Equals("t") && !text.Equals("1");
 				if (!flag)
 				{
@@ -307,11 +307,11 @@ namespace rqo240H
 					}
 				}
 			}
-			string value2 = context.Wo("referencenumber");
+			string value2 = context.GetInput("referencenumber");
 			flag = TextHelper.IsEmpty(value2);
 			if (!flag)
 			{
-				string text2 = context.Wo("referencenumbermatchtype");
+				string text2 = context.GetInput("referencenumbermatchtype");
 				flag = TextHelper.IsEmpty(text2);
 				if (!flag)
 				{
@@ -378,13 +378,13 @@ namespace rqo240H
 					}
 				}
 			}
-			string value3 = context.Wo("querytype");
+			string value3 = context.GetInput("querytype");
 			flag = TextHelper.IsEmpty(value3);
 			if (!flag)
 			{
 				int num = h(value3);
 				component.M(num);
-				flag = (num != 100 || context.Wo("objectname").Equals("BuildAssembly") || context.Wo("objectname").Equals("Transfer"));
+				flag = (num != 100 || context.GetInput("objectname").Equals("BuildAssembly") || context.GetInput("objectname").Equals("Transfer"));
 				if (!flag)
 				{
 					component.Sk("ModifiedDateRangeFilterName=TransactionModifiedDateRangeFilter");
@@ -392,16 +392,16 @@ namespace rqo240H
 					component.Sk("AccountFilter=TransactionAccountFilter");
 				}
 			}
-			string value4 = lSy.y(context.Wo("endmodifieddate"));
-			string value5 = lSy.y(context.Wo("startmodifieddate"));
-			string value6 = lSy.y(context.Wo("starttxndate"));
-			string value7 = lSy.y(context.Wo("endtxndate"));
-			string value8 = context.Wo("maxtotalbalance");
-			string value9 = context.Wo("mintotalbalance");
-			string value10 = context.Wo("specialquerytype");
-			string value11 = lSy.y(context.Wo("date"));
-			string value12 = context.Wo("accountid");
-			string value13 = context.Wo("accountname");
+			string value4 = lSy.y(context.GetInput("endmodifieddate"));
+			string value5 = lSy.y(context.GetInput("startmodifieddate"));
+			string value6 = lSy.y(context.GetInput("starttxndate"));
+			string value7 = lSy.y(context.GetInput("endtxndate"));
+			string value8 = context.GetInput("maxtotalbalance");
+			string value9 = context.GetInput("mintotalbalance");
+			string value10 = context.GetInput("specialquerytype");
+			string value11 = lSy.y(context.GetInput("date"));
+			string value12 = context.GetInput("accountid");
+			string value13 = context.GetInput("accountname");
 			flag = TextHelper.EqualsIgnoreCase(value10, "ItemSites");
 			if (!flag)
 			{
@@ -458,7 +458,7 @@ namespace rqo240H
 			{
 				component.xr(value10);
 			}
-			string text3 = context.Wo("specialquerytype");
+			string text3 = context.GetInput("specialquerytype");
 			flag = TextHelper.IsEmpty(text3);
 			if (!flag)
 			{
@@ -469,7 +469,7 @@ namespace rqo240H
 					component.T(false);
 					component.F(0);
 				}
-				string value14 = context.Wo("includeretelements");
+				string value14 = context.GetInput("includeretelements");
 				flag = TextHelper.IsEmpty(value14);
 				if (!flag)
 				{
@@ -479,17 +479,17 @@ namespace rqo240H
 				if (!flag)
 				{
 					component.h(false);
-					flag = TextHelper.IsEmpty(context.Wo("includelineitems"));
+					flag = TextHelper.IsEmpty(context.GetInput("includelineitems"));
 					if (!flag)
 					{
-						flag = !context.Wo("includelineitems").ToLower().Equals("false");
+						flag = !context.GetInput("includelineitems").ToLower().Equals("false");
 						if (!flag)
 						{
 							component.Sk("IncludeComponentLineItems=False");
 						}
 						else
 						{
-							flag = !context.Wo("includelineitems").ToLower().Equals("true");
+							flag = !context.GetInput("includelineitems").ToLower().Equals("true");
 							if (!flag)
 							{
 								component.Sk("IncludeComponentLineItems=True");
@@ -510,17 +510,17 @@ namespace rqo240H
 				flag = !text3.Equals("listdeleted");
 				if (!flag)
 				{
-					component.Sk("DeletionType=" + context.Wo("ListDelType"));
+					component.Sk("DeletionType=" + context.GetInput("ListDelType"));
 				}
 				flag = !text3.Equals("txndeleted");
 				if (!flag)
 				{
-					component.Sk("DeletionType=" + context.Wo("TxnDelType"));
+					component.Sk("DeletionType=" + context.GetInput("TxnDelType"));
 				}
-				flag = (!text3.Equals("transaction") || TextHelper.IsEmpty(context.Wo("DetailLevel")));
+				flag = (!text3.Equals("transaction") || TextHelper.IsEmpty(context.GetInput("DetailLevel")));
 				if (!flag)
 				{
-					component.Sk("TransactionDetailLevelFilter=" + context.Wo("DetailLevel"));
+					component.Sk("TransactionDetailLevelFilter=" + context.GetInput("DetailLevel"));
 				}
 			}
 		}
@@ -529,38 +529,38 @@ namespace rqo240H
 		{
 			string result = "";
 			string text = "";
-			bool flag = TextHelper.IsEmpty(context.Wo("ItemType"));
+			bool flag = TextHelper.IsEmpty(context.GetInput("ItemType"));
 			string result2;
 			if (!flag)
 			{
-				result = result + "<ItemTypeFilter>" + context.Wo("ItemType") + "</ItemTypeFilter>";
+				result = result + "<ItemTypeFilter>" + context.GetInput("ItemType") + "</ItemTypeFilter>";
 			}
 			else
 			{
-				flag = TextHelper.IsEmpty(context.Wo("ItemInventoryRef_ListID"));
+				flag = TextHelper.IsEmpty(context.GetInput("ItemInventoryRef_ListID"));
 				if (!flag)
 				{
-					text = text + "<ItemFilter><ListID>" + context.Wo("ItemInventoryRef_ListID") + "</ListID></ItemFilter>";
+					text = text + "<ItemFilter><ListID>" + context.GetInput("ItemInventoryRef_ListID") + "</ListID></ItemFilter>";
 				}
 				else
 				{
-					flag = TextHelper.IsEmpty(context.Wo("ItemInventoryRef_FullName"));
+					flag = TextHelper.IsEmpty(context.GetInput("ItemInventoryRef_FullName"));
 					if (!flag)
 					{
-						text = text + "<ItemFilter><FullName>" + context.Wo("ItemInventoryRef_FullName") + "</FullName></ItemFilter>";
+						text = text + "<ItemFilter><FullName>" + context.GetInput("ItemInventoryRef_FullName") + "</FullName></ItemFilter>";
 					}
 				}
-				flag = TextHelper.IsEmpty(context.Wo("InventorySiteRef_ListID"));
+				flag = TextHelper.IsEmpty(context.GetInput("InventorySiteRef_ListID"));
 				if (!flag)
 				{
-					text = text + "<SiteFilter><ListID>" + context.Wo("InventorySiteRef_ListID") + "</ListID></SiteFilter>";
+					text = text + "<SiteFilter><ListID>" + context.GetInput("InventorySiteRef_ListID") + "</ListID></SiteFilter>";
 				}
 				else
 				{
-					flag = TextHelper.IsEmpty(context.Wo("InventorySiteRef_FullName"));
+					flag = TextHelper.IsEmpty(context.GetInput("InventorySiteRef_FullName"));
 					if (!flag)
 					{
-						text = text + "<SiteFilter><FullName>" + context.Wo("InventorySiteRef_FullName") + "</FullName></SiteFilter>";
+						text = text + "<SiteFilter><FullName>" + context.GetInput("InventorySiteRef_FullName") + "</FullName></SiteFilter>";
 					}
 				}
 				flag = TextHelper.IsEmpty(text);
@@ -575,7 +575,7 @@ namespace rqo240H
 
 		public static string T(OperationContext context)
 		{
-			string[] array = TextHelper.Mh(context.Wo("includeretelements"), true, ",");
+			string[] array = TextHelper.Mh(context.GetInput("includeretelements"), true, ",");
 			string text = "";
 			bool flag = array != null && array.Length > 0;
 			string result;

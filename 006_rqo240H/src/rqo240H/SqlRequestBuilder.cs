@@ -978,17 +978,17 @@ namespace rqo240H {
 
 		private string LoadTempTable(string childTable, string tempTable) {
 			XmlPathBuilder builder = new XmlPathBuilder();
-			builder.Q(false);
+			builder.SetDeclaration(false);
 			AttributeBag[] rows;
 
 			try {
-				rows = TempTables.F(connection.GetSession(), tempTable, tempTable, "", true, true);
+				rows = TempTables.Rows(connection.GetSession(), tempTable, tempTable, "", true, true);
 
 				for (int i = 0; i < rows.Length; i++) {
 					AttributeBag row = rows[i];
 
-					foreach (string name in row.Sv()) {
-						builder.b("/" + childTable + "/Row[" + i + "]/" + name, row.Get(name));
+					foreach (string name in row.Names()) {
+						builder.Set("/" + childTable + "/Row[" + i + "]/" + name, row.Get(name));
 					}
 				}
 			} catch (Exception ex) {

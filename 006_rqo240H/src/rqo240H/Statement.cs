@@ -30,12 +30,12 @@ namespace rqo240H {
 			private void InternalExecute(OperationContext Arguments, GjF rq) {
 
 				lMS customerRq = new lMS(Arguments);
-				string customerName = Arguments.Wo("customername");
-				string customerId = Arguments.Wo("customerid");
+				string customerName = Arguments.GetInput("customername");
+				string customerId = Arguments.GetInput("customerid");
 
 				// The batch flag is compared as text with "true" through Ro.EqualsIgnoreCase. The same flag
 				// picks both the extra customer step and the aggregate output further on.
-				bool isBatchRequest = TextHelper.EqualsIgnoreCase(Arguments.Wo("isBatchRequest"), "true");
+				bool isBatchRequest = TextHelper.EqualsIgnoreCase(Arguments.GetInput("isBatchRequest"), "true");
 
 				if(isBatchRequest) {
 					// This customer step runs only for batch requests, before the customer query
@@ -87,7 +87,7 @@ namespace rqo240H {
 				// When this check on writetofile holds, the request is sent and its response is
 				// read back. Otherwise the request is only marked FullRequest=True and its text is
 				// handed to cc, so nothing reaches the accounting program.
-				if(TextHelper.IsEmpty(Arguments.Wo("writetofile"))) {
+				if(TextHelper.IsEmpty(Arguments.GetInput("writetofile"))) {
 					try {
 						p(Arguments, rq);
 					}

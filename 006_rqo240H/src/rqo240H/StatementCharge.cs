@@ -21,79 +21,79 @@ namespace rqo240H {
 			// An argument that is absent (null) leaves its request field untouched. An empty
 			// string is still passed on.
 			try {
-				if(Arguments.Wo("referencenumber") != null) {
-					rq.RD(Arguments.Wo("referencenumber"));
+				if(Arguments.GetInput("referencenumber") != null) {
+					rq.RD(Arguments.GetInput("referencenumber"));
 				}
 
-				if(Arguments.Wo("customername") != null) {
-					rq.u(Arguments.Wo("customername"));
+				if(Arguments.GetInput("customername") != null) {
+					rq.u(Arguments.GetInput("customername"));
 				}
 
-				if(Arguments.Wo("customerid") != null) {
-					rq.l(Arguments.Wo("customerid"));
+				if(Arguments.GetInput("customerid") != null) {
+					rq.l(Arguments.GetInput("customerid"));
 				}
 
-				if(Arguments.Wo("date") != null) {
-					rq.RV(lSy.y(Arguments.Wo("date")));
+				if(Arguments.GetInput("date") != null) {
+					rq.RV(lSy.y(Arguments.GetInput("date")));
 				}
 
-				if(Arguments.Wo("itemname") != null) {
-					rq.RK(Arguments.Wo("itemname"));
+				if(Arguments.GetInput("itemname") != null) {
+					rq.RK(Arguments.GetInput("itemname"));
 				}
 
-				if(Arguments.Wo("itemid") != null) {
-					rq.y(Arguments.Wo("itemid"));
+				if(Arguments.GetInput("itemid") != null) {
+					rq.y(Arguments.GetInput("itemid"));
 				}
 
-				if(Arguments.Wo("quantity") != null) {
+				if(Arguments.GetInput("quantity") != null) {
 					// Quantity and rate are converted with 5 as the second argument of cT, and
 					// amount with 2.
-					rq.RG(lSy.cT(Arguments.Wo("quantity"), 5));
+					rq.RG(lSy.cT(Arguments.GetInput("quantity"), 5));
 				}
 
-				if(Arguments.Wo("customerid") != null) {
-					rq.l(Arguments.Wo("customerid"));
+				if(Arguments.GetInput("customerid") != null) {
+					rq.l(Arguments.GetInput("customerid"));
 				}
 
-				if(Arguments.Wo("unitofmeasure") != null) {
+				if(Arguments.GetInput("unitofmeasure") != null) {
 					// Unit of measure is set through the generic Sk setter as a "name=value" pair.
-					rq.Sk("UnitOfMeasure=" + Arguments.Wo("unitofmeasure"));
+					rq.Sk("UnitOfMeasure=" + Arguments.GetInput("unitofmeasure"));
 				}
 
-				if(Arguments.Wo("rate") != null) {
-					rq.Rs(lSy.cT(Arguments.Wo("rate"), 5));
+				if(Arguments.GetInput("rate") != null) {
+					rq.Rs(lSy.cT(Arguments.GetInput("rate"), 5));
 				}
 
-				if(Arguments.Wo("amount") != null) {
-					rq.K(lSy.cT(Arguments.Wo("amount"), 2));
+				if(Arguments.GetInput("amount") != null) {
+					rq.K(lSy.cT(Arguments.GetInput("amount"), 2));
 				}
 
-				if(Arguments.Wo("description") != null) {
-					rq.b(Arguments.Wo("description"));
+				if(Arguments.GetInput("description") != null) {
+					rq.b(Arguments.GetInput("description"));
 				}
 
-				if(Arguments.Wo("accountsreceivable") != null) {
-					rq.s(Arguments.Wo("accountsreceivable"));
+				if(Arguments.GetInput("accountsreceivable") != null) {
+					rq.s(Arguments.GetInput("accountsreceivable"));
 				}
 
-				if(Arguments.Wo("accountsreceivableid") != null) {
-					rq.G(Arguments.Wo("accountsreceivableid"));
+				if(Arguments.GetInput("accountsreceivableid") != null) {
+					rq.G(Arguments.GetInput("accountsreceivableid"));
 				}
 
-				if(Arguments.Wo("class") != null) {
-					rq.p(Arguments.Wo("class"));
+				if(Arguments.GetInput("class") != null) {
+					rq.p(Arguments.GetInput("class"));
 				}
 
-				if(Arguments.Wo("classid") != null) {
-					rq.V(Arguments.Wo("classid"));
+				if(Arguments.GetInput("classid") != null) {
+					rq.V(Arguments.GetInput("classid"));
 				}
 
-				if(Arguments.Wo("billeddate") != null) {
-					rq.D(Arguments.Wo("billeddate"));
+				if(Arguments.GetInput("billeddate") != null) {
+					rq.D(Arguments.GetInput("billeddate"));
 				}
 
-				if(Arguments.Wo("duedate") != null) {
-					rq.x(Arguments.Wo("duedate"));
+				if(Arguments.GetInput("duedate") != null) {
+					rq.x(Arguments.GetInput("duedate"));
 				}
 			}
 			catch(Exception ex) {
@@ -365,10 +365,10 @@ namespace rqo240H {
 			/// <param name="requestProcessor"> The statement charge request.</param>
 			private void InternalExecute(OperationContext Arguments, GGW requestProcessor) {
 
-				string customerName = Arguments.Wo("customername");
-				string customerId   = Arguments.Wo("customerid");
-				string itemName     = Arguments.Wo("itemname");
-				string itemId       = Arguments.Wo("itemid");
+				string customerName = Arguments.GetInput("customername");
+				string customerId   = Arguments.GetInput("customerid");
+				string itemName     = Arguments.GetInput("itemname");
+				string itemId       = Arguments.GetInput("itemid");
 
 				// Each charge needs either a customer name or id, and either an item name or id.
 				// The check runs before any request field is set.
@@ -382,14 +382,14 @@ namespace rqo240H {
 				
 				// Batch mode is flagged before sending, so the aggregate slice below can find its
 				// markers.
-				if(TextHelper.EqualsIgnoreCase(Arguments.Wo("isBatchRequest"), "true"))
+				if(TextHelper.EqualsIgnoreCase(Arguments.GetInput("isBatchRequest"), "true"))
 				{
 					requestProcessor.Sd(1);
 				}					
 				
 				r(Arguments, "ChargeAdd", null);
 				
-				if(TextHelper.IsEmpty(Arguments.Wo("writetofile"))) {
+				if(TextHelper.IsEmpty(Arguments.GetInput("writetofile"))) {
 					try {
 						SendRequest(Arguments, requestProcessor);
 					}
@@ -405,7 +405,7 @@ namespace rqo240H {
 					// Custom fields are handled after the charge is added, because their requests
 					// need the new transaction id.
 					b(Arguments, requestProcessor);
-					if(TextHelper.EqualsIgnoreCase(Arguments.Wo("isBatchRequest"), "true"))
+					if(TextHelper.EqualsIgnoreCase(Arguments.GetInput("isBatchRequest"), "true"))
 					{
 						// Update Aggregate return value
 						string xml = requestProcessor.Hq();

@@ -240,7 +240,7 @@ namespace rqo240H {
 
     /// <summary>Copies every attribute of source into target; with keepExisting, names target holds stay.</summary>
     public static void ai(AttributeBag source, AttributeBag target, bool keepExisting) {
-      foreach (string name in source.Sv()) {
+      foreach (string name in source.Names()) {
         if (keepExisting && target.ValueCount(name) > 0) {
           continue;
         }

@@ -10,8 +10,8 @@ namespace rqo240H {
 			// The status is matched after ToLower, so case does not matter. Each bs-prefixed
 			// spelling maps to the same code as its plain form: empty 0, billable 1, notbillable
 			// 2, hasbeenbilled 3. An empty value sets no status at all.
-			if(!TextHelper.IsEmpty(Arguments.Wo("billablestatus"))) {
-				string stat = Arguments.Wo("billablestatus").ToLower();
+			if(!TextHelper.IsEmpty(Arguments.GetInput("billablestatus"))) {
+				string stat = Arguments.GetInput("billablestatus").ToLower();
 
 				if(stat.Equals("empty")) {
 					rq.l(0);
@@ -43,61 +43,61 @@ namespace rqo240H {
 				}
 			}
 
-			if(this.w(Arguments.Wo("customername"))) {
-				rq.u(Arguments.Wo("customername"));
+			if(this.w(Arguments.GetInput("customername"))) {
+				rq.u(Arguments.GetInput("customername"));
 			}
 
 			// The key is spelled customerId here, in InputParams and in WriteFields. Changing one
 			// spelling means changing all of them.
-			if(this.w(Arguments.Wo("customerId"))) {
-				rq.G(Arguments.Wo("customerId"));
+			if(this.w(Arguments.GetInput("customerId"))) {
+				rq.G(Arguments.GetInput("customerId"));
 			}
 
-			if(this.w(Arguments.Wo("duration"))) {
-				rq.T(Arguments.Wo("duration"));
+			if(this.w(Arguments.GetInput("duration"))) {
+				rq.T(Arguments.GetInput("duration"));
 			}
 
-			if(this.w(Arguments.Wo("employeeid"))) {
-				rq.V(Arguments.Wo("employeeid"));
+			if(this.w(Arguments.GetInput("employeeid"))) {
+				rq.V(Arguments.GetInput("employeeid"));
 			}
 
-			if(this.w(Arguments.Wo("employeename"))) {
-				rq.i(Arguments.Wo("employeename"));
+			if(this.w(Arguments.GetInput("employeename"))) {
+				rq.i(Arguments.GetInput("employeename"));
 			}
 
-			if(this.w(Arguments.Wo("notes"))) {
-				rq.h(Arguments.Wo("notes"));
+			if(this.w(Arguments.GetInput("notes"))) {
+				rq.h(Arguments.GetInput("notes"));
 			}
 
-			if(this.w(Arguments.Wo("class"))) {
+			if(this.w(Arguments.GetInput("class"))) {
 				// Class name and class id go through the generic Sk setter as "name=value" pairs.
 				// WriteFields reads them back under the same names.
-				rq.Sk("ClassName=" + Arguments.Wo("class"));
+				rq.Sk("ClassName=" + Arguments.GetInput("class"));
 			}
 
-			if(this.w(Arguments.Wo("classid"))) {
-				rq.Sk("ClassId=" + Arguments.Wo("classid"));
+			if(this.w(Arguments.GetInput("classid"))) {
+				rq.Sk("ClassId=" + Arguments.GetInput("classid"));
 			}
 
-			if(this.w(Arguments.Wo("payrollwageitemid"))) {
-				rq.y(Arguments.Wo("payrollwageitemid"));
+			if(this.w(Arguments.GetInput("payrollwageitemid"))) {
+				rq.y(Arguments.GetInput("payrollwageitemid"));
 			}
 
-			if(this.w(Arguments.Wo("payrollwageitemname"))) {
-				rq.x(Arguments.Wo("payrollwageitemname"));
+			if(this.w(Arguments.GetInput("payrollwageitemname"))) {
+				rq.x(Arguments.GetInput("payrollwageitemname"));
 			}
 
-			if(this.w(Arguments.Wo("serviceitemid"))) {
-				rq.e(Arguments.Wo("serviceitemid"));
+			if(this.w(Arguments.GetInput("serviceitemid"))) {
+				rq.e(Arguments.GetInput("serviceitemid"));
 			}
 
-			if(this.w(Arguments.Wo("serviceitemname"))) {
-				rq.D(Arguments.Wo("serviceitemname"));
+			if(this.w(Arguments.GetInput("serviceitemname"))) {
+				rq.D(Arguments.GetInput("serviceitemname"));
 			}
 
-			if(this.w(Arguments.Wo("date"))) {
+			if(this.w(Arguments.GetInput("date"))) {
 				// The date is converted by lSy.y before being set.
-				rq.F(lSy.y(Arguments.Wo("date")));
+				rq.F(lSy.y(Arguments.GetInput("date")));
 			}
 		}
 
@@ -320,14 +320,14 @@ namespace rqo240H {
 			// mode is flagged and before anything is sent.
 			this.T(Arguments, requestProcessor);
 			
-			if(TextHelper.EqualsIgnoreCase(Arguments.Wo("isBatchRequest"), "true"))
+			if(TextHelper.EqualsIgnoreCase(Arguments.GetInput("isBatchRequest"), "true"))
 			{
 				requestProcessor.Sd(1);
 			}					
 			
 			r(Arguments, "TimeTrackingAdd", null);
 			
-			if(TextHelper.IsEmpty(Arguments.Wo("writetofile"))) {
+			if(TextHelper.IsEmpty(Arguments.GetInput("writetofile"))) {
 				try {
 					SendRequest(Arguments, requestProcessor);
 				}
@@ -343,7 +343,7 @@ namespace rqo240H {
 				// Custom fields follow the add, since their requests use the returned transaction
 				// id.
 				p(Arguments, requestProcessor);
-				if(TextHelper.EqualsIgnoreCase(Arguments.Wo("isBatchRequest"), "true"))
+				if(TextHelper.EqualsIgnoreCase(Arguments.GetInput("isBatchRequest"), "true"))
 				{
 					// Update Aggregate return value
 					string xml = requestProcessor.Hq();

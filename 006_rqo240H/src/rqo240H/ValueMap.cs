@@ -3,13 +3,13 @@ using System.Collections.Generic;
 namespace rqo240H {
   /// <summary>A map: l(key) gets (default when absent), l(key, value) puts, h counts, T walks the keys.</summary>
   internal class ValueMap<K, V> : Dictionary<K, V> {
-    public V l(K key) {
+    public V Get(K key) {
       V value;
       TryGetValue(key, out value);
       return value;
     }
 
-    public void l(K key, V value) {
+    public void Set(K key, V value) {
       this[key] = value;
     }
 
@@ -17,7 +17,7 @@ namespace rqo240H {
       return Count;
     }
 
-    public ItemWalker T() {
+    public ItemWalker WalkKeys() {
       return new ItemWalker(new List<K>(Keys));
     }
   }

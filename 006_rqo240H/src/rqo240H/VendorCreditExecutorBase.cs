@@ -17,8 +17,8 @@ namespace rqo240H {
 			SetField(context, credit, "vendorid", "VendorId");
 			SetField(context, credit, "accountspayable", "APAccountName");
 			SetField(context, credit, "accountspayableid", "APAccountId");
-			if (w(context.Wo("date"))) {
-				credit.Sk("TransactionDate=" + lSy.y(context.Wo("date")));
+			if (w(context.GetInput("date"))) {
+				credit.Sk("TransactionDate=" + lSy.y(context.GetInput("date")));
 			}
 			SetField(context, credit, "referencenumber", "RefNumber");
 			SetField(context, credit, "memo", "Memo");
@@ -27,8 +27,8 @@ namespace rqo240H {
 		}
 
 		private void SetField(OperationContext context, Guh credit, string input, string field) {
-			if (w(context.Wo(input))) {
-				credit.Sk(field + "=" + context.Wo(input));
+			if (w(context.GetInput(input))) {
+				credit.Sk(field + "=" + context.GetInput(input));
 			}
 		}
 

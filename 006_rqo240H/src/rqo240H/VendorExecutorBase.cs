@@ -7,30 +7,30 @@ namespace rqo240H {
 	internal class VendorExecutorBase : lSy {
 
 		protected internal void Q(OperationContext request, Gui vendor) {
-			if (request.Wo("name") != null) {
-				vendor.i(request.Wo("name"));
+			if (request.GetInput("name") != null) {
+				vendor.i(request.GetInput("name"));
 			}
-			if (!TextHelper.IsEmpty(request.Wo("isactive"))) {
-				vendor.D(GuD.b(request.Wo("isactive")));
+			if (!TextHelper.IsEmpty(request.GetInput("isactive"))) {
+				vendor.D(GuD.b(request.GetInput("isactive")));
 			}
-			if (request.Wo("companyname") != null) {
-				vendor.J(request.Wo("companyname"));
+			if (request.GetInput("companyname") != null) {
+				vendor.J(request.GetInput("companyname"));
 			}
-			if (request.Wo("firstname") != null) {
-				vendor.T(request.Wo("firstname"));
+			if (request.GetInput("firstname") != null) {
+				vendor.T(request.GetInput("firstname"));
 			}
-			if (request.Wo("lastname") != null) {
-				vendor.p(request.Wo("lastname"));
+			if (request.GetInput("lastname") != null) {
+				vendor.p(request.GetInput("lastname"));
 			}
 			vendor.gg(F(request, "address", vendor.HT()));
-			if (request.Wo("phone") != null) {
-				vendor.u(request.Wo("phone"));
+			if (request.GetInput("phone") != null) {
+				vendor.u(request.GetInput("phone"));
 			}
-			if (request.Wo("email") != null) {
-				vendor.y(request.Wo("email"));
+			if (request.GetInput("email") != null) {
+				vendor.y(request.GetInput("email"));
 			}
-			if (request.Wo("accountnumber") != null) {
-				vendor.z(request.Wo("accountnumber"));
+			if (request.GetInput("accountnumber") != null) {
+				vendor.z(request.GetInput("accountnumber"));
 			}
 		}
 

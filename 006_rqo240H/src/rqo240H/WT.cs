@@ -19,7 +19,7 @@ internal partial class WT {
     } else {
       String upKey = messageKey.ToUpper();
       if (keywordMap.ContainsKey(upKey)) {
-        statement = keywordMap.l(upKey);
+        statement = keywordMap.Get(upKey);
       }
     }
     return statement;
@@ -35,11 +35,11 @@ internal partial class WT {
   }
 
   public string[] g() {
-    ItemWalker e = keywordMap.T();
+    ItemWalker e = keywordMap.WalkKeys();
     String[] names = new String[keywordMap.h()];
     int i = 0;
-    while (e.Hf()) {
-      names[i++] = (String) e.SZ();
+    while (e.HasNext()) {
+      names[i++] = (String) e.Next();
     }
     return names;
   }
@@ -60,8 +60,8 @@ internal partial class WT {
     string key = maprec.ToUpper();
     WT mRecord = new WT();
     if (keywordMaps.ContainsKey(key)) {
-      mRecord.keywordMap = keywordMaps.l(key);
-      mRecord.statements = statementLists.l(key);
+      mRecord.keywordMap = keywordMaps.Get(key);
+      mRecord.statements = statementLists.Get(key);
     } 
     return mRecord;
   }
@@ -76,8 +76,8 @@ internal partial class WT {
   private static void initQuickBooks() {
     List<string[]> ct = new Wii<string[]>();
     // The key is upper-cased to match the lookups in L and R.
-    statementLists.l("QuickBooks".ToUpper(), ct);
-    keywordMaps.l("QuickBooks".ToUpper(), new ValueMap<string, string>());
+    statementLists.Set("QuickBooks".ToUpper(), ct);
+    keywordMaps.Set("QuickBooks".ToUpper(), new ValueMap<string, string>());
     AddTables(ct);
   }
 

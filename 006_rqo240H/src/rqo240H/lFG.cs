@@ -20,13 +20,13 @@ namespace rqo240H {
         /// </summary>
         private void AddCreditMemo(OperationContext context, lMe creditMemo) {
             lMS customerQuery = new lMS(context);
-            string customerName = context.Wo("customername");
-            string customerId = context.Wo("customerid");
+            string customerName = context.GetInput("customername");
+            string customerId = context.GetInput("customerid");
             // At least one of name or id must be given; if both are present, the name wins below.
             if (TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId)) {
                 throw CodedErrors.F("500", "Customer name or id is missing.");
             }
-            if (TextHelper.EqualsIgnoreCase(context.Wo("isBatchRequest"), "true")) {
+            if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
                 oM(customerQuery, context, TextHelper.OrFallback(customerId, customerName));
             }
             // The lookup request and its XML are logged through r even when the lookup throws,
@@ -50,13 +50,13 @@ namespace rqo240H {
             creditMemo.Ne(F(context, "shipping", customerQuery.PJ()));
             l(context, creditMemo);
             G(context, creditMemo);
-            if (TextHelper.EqualsIgnoreCase(context.Wo("isBatchRequest"), "true")) {
+            if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
                 creditMemo.Sd(1);
             }
             r(context, "CreditMemoAdd", null);
             // Only an empty writetofile value sends or batches the request; any other value
             // returns the full request text without sending.
-            if (TextHelper.IsEmpty(context.Wo("writetofile"))) {
+            if (TextHelper.IsEmpty(context.GetInput("writetofile"))) {
                 try {
                     V(context, creditMemo);
                 } catch (Exception E) {
@@ -66,7 +66,7 @@ namespace rqo240H {
                 }
                 b(context, "CreditMemoAdd", null);
                 u(context, creditMemo);
-                if (TextHelper.EqualsIgnoreCase(context.Wo("isBatchRequest"), "true")) {
+                if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
                     string requestXml = creditMemo.Hq();
                     // In batch mode only the span from <CreditMemoAddRq> up to </QBXMLMsgsRq> is
                     // kept, so several requests can be joined under one envelope.

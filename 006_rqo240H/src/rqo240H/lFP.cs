@@ -43,20 +43,20 @@ namespace rqo240H
     private void e(OperationContext row, GoG priceLevel)
     {
       string text;
-      if (TextHelper.IsEmpty(row.Wo("name")))
+      if (TextHelper.IsEmpty(row.GetInput("name")))
       {
         throw CodedErrors.F("500", "PriceLevel name is missing.", new object[0]);
       }
       this.b(row, priceLevel);
       this.i(row, priceLevel);
-      if (TextHelper.EqualsIgnoreCase(row.Wo("isBatchRequest"), "true"))
+      if (TextHelper.EqualsIgnoreCase(row.GetInput("isBatchRequest"), "true"))
       {
         priceLevel.Sd(1);
       }
       // When writetofile is set, FullRequest is set and the whole request goes to cc without
       // being sent.
       this.r(row, "PriceLevelAdd", null);
-      if (TextHelper.IsEmpty(row.Wo("writetofile")))
+      if (TextHelper.IsEmpty(row.GetInput("writetofile")))
       {
         try
         {
@@ -72,7 +72,7 @@ namespace rqo240H
           this.r(row, null, priceLevel.Hq());
         }
         this.b(row, "PriceLevelAdd", null);
-        if (TextHelper.EqualsIgnoreCase(row.Wo("isBatchRequest"), "true"))
+        if (TextHelper.EqualsIgnoreCase(row.GetInput("isBatchRequest"), "true"))
         {
           text = priceLevel.Hq();
           // In batch mode only the part from <PriceLevelAddRq> up to </QBXMLMsgsRq> is kept, so

@@ -44,7 +44,7 @@ namespace rqo240H
             bool hasErrors;
             string innerStr;
             // A request without a name is rejected before any request text is built.
-            hasErrors = !TextHelper.IsEmpty(request.Wo("name"));
+            hasErrors = !TextHelper.IsEmpty(request.GetInput("name"));
             if (hasErrors == false)
             {
                 throw CodedErrors.F("500", "Employee name is missing.", new object[] { });
@@ -53,7 +53,7 @@ namespace rqo240H
             base.N(request, requestinfo);
             // Batch requests are marked on requestinfo before the "EmployeeAdd" body is started,
             // so the marking is in place for everything built after it.
-            hasErrors = !TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true");
+            hasErrors = !TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true");
             if (hasErrors == false)
             {
                 requestinfo.Sd(1);
@@ -62,7 +62,7 @@ namespace rqo240H
             r(request, "EmployeeAdd", null);
             // Without "writetofile" the request is sent; with it, the whole request is marked as a
             // full request and written to that file.
-            hasErrors = !TextHelper.IsEmpty(request.Wo("writetofile"));
+            hasErrors = !TextHelper.IsEmpty(request.GetInput("writetofile"));
             if (hasErrors == false)
             {
                 try
@@ -81,7 +81,7 @@ namespace rqo240H
                 }
                 b(request, "EmployeeAdd", null);
                 y(request, requestinfo);
-                hasErrors = !TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true");
+                hasErrors = !TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true");
                 if (hasErrors == false)
                 {
                     innerStr = requestinfo.Hq();

@@ -35,15 +35,15 @@ namespace rqo240H
 		private void AddInvoice(OperationContext request, lZx invoice)
 		{
 			lMS customerQuery = new lMS(request);
-			string customerName = request.Wo("customername");
-			string customerId = request.Wo("customerid");
+			string customerName = request.GetInput("customername");
+			string customerId = request.GetInput("customerid");
 
 			if (!this.w(customerName) && !this.w(customerId)) {
 				
 				throw CodedErrors.F("500", "Customer name or id is missing.");
 			}
 
-			if(TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true")){
+			if(TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")){
 				oM(customerQuery, request, TextHelper.OrFallback(customerId, customerName));
 			}
 
@@ -71,8 +71,8 @@ namespace rqo240H
 			invoice.u(this.F(request, "billing", customerQuery.b()));
 			invoice.lT(this.F(request, "shipping", customerQuery.PJ()));
 
-			if(!TextHelper.IsEmpty(request.Wo("template"))){
-				invoice.lc(request.Wo("template"));
+			if(!TextHelper.IsEmpty(request.GetInput("template"))){
+				invoice.lc(request.GetInput("template"));
 			}
 			
 			base.l(request, invoice);
@@ -81,18 +81,18 @@ namespace rqo240H
 
 			// Falls back to the current culture unless rcculture is given.
 			CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture; 
-			if (!TextHelper.IsEmpty(request.Wo("rcculture"))) {
-				culture = lSy.e(request.Wo("rcculture"));
+			if (!TextHelper.IsEmpty(request.GetInput("rcculture"))) {
+				culture = lSy.e(request.GetInput("rcculture"));
 			}
 			
-			if(TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true")){
+			if(TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")){
 				invoice.Sd(1);
 			}
 			
 			r(request, "InvoiceAdd", null);
 			// Only when writetofile is empty is the request actually sent; otherwise the full
 			// request is written out instead.
-			if (TextHelper.IsEmpty(request.Wo("writetofile")))
+			if (TextHelper.IsEmpty(request.GetInput("writetofile")))
 			{
 				try
 				{
@@ -108,7 +108,7 @@ namespace rqo240H
 				this.b(request, "InvoiceAdd", null);
 				
 				u(request, invoice);
-				if(TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true")){
+				if(TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true")){
 					string batchXml = invoice.Hq();
 					// Keeps only the text from the opening InvoiceAdd request up to the closing
 					// message-set tag, so just the invoice request itself is added to the batch

@@ -38,8 +38,8 @@ namespace rqo240H {
     private void V(OperationContext pi, lPl oRows)
     {
       lMS customerQuery = new lMS(pi);
-      string name = pi.Wo("customername");
-      string id = pi.Wo("customerid");
+      string name = pi.GetInput("customername");
+      string id = pi.GetInput("customerid");
 
       // Either the customer name or the id is enough; only when both are empty does the command
       // fail.
@@ -51,7 +51,7 @@ namespace rqo240H {
       }
       // In a batch the customer lookup is passed to oM with the id preferred over the name as the
       // key, before the query itself runs.
-      if (TextHelper.EqualsIgnoreCase(pi.Wo("isBatchRequest"), "true"))
+      if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
       {
         oM(customerQuery, pi, TextHelper.OrFallback(id, name));
       }
@@ -97,7 +97,7 @@ namespace rqo240H {
 
       this.A(pi, oRows);
       this.x(pi, oRows);
-      if (TextHelper.EqualsIgnoreCase(pi.Wo("isBatchRequest"), "true"))
+      if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
       {
         oRows.Sd(1);
       }
@@ -105,7 +105,7 @@ namespace rqo240H {
 
       // With writetofile empty the request is sent now; otherwise the full request text goes to cc
       // instead.
-      if (TextHelper.IsEmpty(pi.Wo("writetofile")))
+      if (TextHelper.IsEmpty(pi.GetInput("writetofile")))
       {
         try
         {
@@ -123,7 +123,7 @@ namespace rqo240H {
         this.b(pi, "EstimateAdd", null);
 
         this.y(pi, oRows);
-        if (TextHelper.EqualsIgnoreCase(pi.Wo("isBatchRequest"), "true"))
+        if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
         {
           string res = oRows.Hq();
           // For a batch only the slice from the EstimateAddRq element up to the closing messages

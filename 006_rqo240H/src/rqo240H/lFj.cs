@@ -19,12 +19,12 @@ namespace rqo240H {
 		private void ProcessRequest(OperationContext context, lMy request) {
 			this.u(context, request);
 			string requestXml;
-			bool condition = !TextHelper.EqualsIgnoreCase(context.Wo("isBatchRequest"), "true");
+			bool condition = !TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true");
 			if (!condition) {
 				request.Sd(1);
 			}
 			this.r(context, "CreditCardCreditAdd", null);
-			condition = !TextHelper.IsEmpty(context.Wo("writetofile"));
+			condition = !TextHelper.IsEmpty(context.GetInput("writetofile"));
 			if (!condition) {
 				try {
 					try {
@@ -38,7 +38,7 @@ namespace rqo240H {
 				}
 				this.b(context, "CreditCardCreditAdd", null);
 				this.G(context, request);
-				condition = !TextHelper.EqualsIgnoreCase(context.Wo("isBatchRequest"), "true");
+				condition = !TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true");
 				if (!condition) {
 					requestXml = request.Hq();
 					// The offsets run from the opening CreditCardCreditAddRq tag to the closing

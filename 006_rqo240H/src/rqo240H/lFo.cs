@@ -18,13 +18,13 @@ namespace rqo240H {
 		private void ExecuteAdd(OperationContext context, lMj request) {
 			V(context, request);
 			string text;
-			if (TextHelper.EqualsIgnoreCase(context.Wo("isBatchRequest"), "true")) {
+			if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
 				request.Sd(1);
 			}
 			r(context, "CreditCardChargeAdd", null);
 			// Unless writetofile is true, the full request text is handed back and nothing is
 			// sent.
-			if (!TextHelper.IsEmpty(context.Wo("writetofile"))) {
+			if (!TextHelper.IsEmpty(context.GetInput("writetofile"))) {
 				request.Sk("FullRequest=True");
 				cc(context, request.Hq());
 				return;
@@ -39,7 +39,7 @@ namespace rqo240H {
 			}
 			b(context, "CreditCardChargeAdd", null);
 			G(context, request);
-			if (TextHelper.EqualsIgnoreCase(context.Wo("isBatchRequest"), "true")) {
+			if (TextHelper.EqualsIgnoreCase(context.GetInput("isBatchRequest"), "true")) {
 				text = request.Hq();
 				// For batches, only the span from the opening CreditCardChargeAddRq tag up to the
 				// closing QBXMLMsgsRq tag is added to the aggregate, so the message wrapper is

@@ -44,8 +44,8 @@ namespace rqo240H
         private void u(OperationContext pi, lqD oRows)
         {
           lSh accountQuery = new lSh(pi);
-          string name = pi.Wo("account");
-          string id = pi.Wo("accountid");
+          string name = pi.GetInput("account");
+          string id = pi.GetInput("accountid");
 
           // The account is required; either a non-empty name or an id is enough, and the name is
           // used when both are given.
@@ -57,7 +57,7 @@ namespace rqo240H
           }
           // In a batch the account lookup is passed to oM, keyed by the id first and then the
           // name.
-          if (TextHelper.EqualsIgnoreCase(pi.Wo("isBatchRequest"), "true"))
+          if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
           {
             oM(accountQuery, pi, TextHelper.OrFallback(id, name));
           }
@@ -93,13 +93,13 @@ namespace rqo240H
             // is set.
             this.F(pi, oRows);
             this.A(pi, oRows);
-          if (TextHelper.EqualsIgnoreCase(pi.Wo("isBatchRequest"), "true"))
+          if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
           {
             oRows.Sd(1);
           }
             this.r(pi, "InventoryAdjustmentAdd", null);
 
-          if (TextHelper.IsEmpty(pi.Wo("writetofile")))
+          if (TextHelper.IsEmpty(pi.GetInput("writetofile")))
           {
                 try
                 {
@@ -116,7 +116,7 @@ namespace rqo240H
 
                 this.b(pi,"InventoryAdjustmentAdd",null);
 
-            if (TextHelper.EqualsIgnoreCase(pi.Wo("isBatchRequest"), "true"))
+            if (TextHelper.EqualsIgnoreCase(pi.GetInput("isBatchRequest"), "true"))
             {
               string res = oRows.Hq();
               // For a batch, the text from the InventoryAdjustmentAddRq element up to the closing

@@ -23,7 +23,7 @@ namespace rqo240H {
         /// failure at any step throws before "success" is written.
         /// </summary>
         private void DeleteRecord(OperationContext request, GGu operation) {
-            string id = request.Wo("id");
+            string id = request.GetInput("id");
             // A missing or empty id stops here with code 500, before any lookup runs.
             bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId) {

@@ -20,10 +20,10 @@ namespace rqo240H
             }
             catch (Exception ex)
             {
-                bool isBatch = TextHelper.EqualsIgnoreCase(this.command.Wo("isbatchrequest"), "true");
+                bool isBatch = TextHelper.EqualsIgnoreCase(this.command.GetInput("isbatchrequest"), "true");
                 if (isBatch)
                 {
-                    lay.Ij(client, request, this.command.Wo("rawxml"));
+                    lay.Ij(client, request, this.command.GetInput("rawxml"));
                     command.SetValue("RawXMLResponse", client.HX());
                     this.command.EndRow();
                 }
@@ -42,18 +42,18 @@ namespace rqo240H
 
         private void Retrieve(OperationContext request, Goh client)
         {
-            string id = request.Wo("id");
+            string id = request.GetInput("id");
             bool hasId = id != null && !id.Equals("");
             if (!hasId)
             {
                 throw CodedErrors.F("500", "The id must be specified.");
             }
-            bool enabled = TextHelper.uE(request.Wo("includelineitems"), false);
+            bool enabled = TextHelper.uE(request.GetInput("includelineitems"), false);
             if (enabled)
             {
                 client.Sk("IncludeLineItems=True");
             }
-            enabled = TextHelper.uE(request.Wo(""), false);
+            enabled = TextHelper.uE(request.GetInput(""), false);
             if (enabled)
             {
                 client.Sk("IncludeLinkedTxns=True");

@@ -39,8 +39,8 @@ internal class lPM: ItemExecutorBase, Operation
 /// <param name="request"></param>
    private void ExecuteRead(OperationContext query, lZD request)
    {
-      string id = query.Wo("id");
-      string name = query.Wo("name");
+      string id = query.GetInput("id");
+      string name = query.GetInput("name");
 
       // The query fails only when both id and name are missing. If either one is given, the read
       // goes ahead.

@@ -8,7 +8,7 @@ namespace rqo240H
 		{
 			lMR company = new lMR(context);
 			company.Sk("WarningCodes=500");
-			string serverCert = context.Wo("SSLServerCert");
+			string serverCert = context.GetInput("SSLServerCert");
 			bool noCert = TextHelper.IsEmpty(serverCert);
 			if (!noCert)
 			{

@@ -20,8 +20,8 @@ namespace rqo240H
 
 		private void RunQuery(OperationContext context, lPo component)
 		{
-			string value = context.Wo("id");
-			string value2 = context.Wo("name");
+			string value = context.GetInput("id");
+			string value2 = context.GetInput("name");
 			bool flag = !TextHelper.IsEmpty(value) || !TextHelper.IsEmpty(value2);
 			if (!flag)
 			{

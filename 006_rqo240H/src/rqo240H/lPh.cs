@@ -12,13 +12,13 @@ namespace rqo240H
 			component.Sk("WarningCodes=500");
 			try
 			{
-				bool flag = context.Wo("qbxmlversion") != null;
+				bool flag = context.GetInput("qbxmlversion") != null;
 				if (flag)
 				{
-					component.SP(context.Wo("qbxmlversion"));
+					component.SP(context.GetInput("qbxmlversion"));
 				}
 				SearchExecutorBase.SetSearchFilters(context, component);
-				flag = TextHelper.Mi(SupportedEntities, context.Wo("entityname"), true);
+				flag = TextHelper.Mi(SupportedEntities, context.GetInput("entityname"), true);
 				if (!flag)
 				{
 					component.F(1);
@@ -26,7 +26,7 @@ namespace rqo240H
 				ce(context, component);
 				this.ca(context, component);
 				this.cB(context, component);
-				b(context, context.Wo("entityname") + "Query", component.HX());
+				b(context, context.GetInput("entityname") + "Query", component.HX());
 				context.SetValue("count", string.Concat(component.K() + component.M()));
 				context.EndRow();
 				cw(context, component);

@@ -19,7 +19,7 @@ namespace rqo240H
 
         private void Retrieve(OperationContext request, lMu client)
         {
-            string id = request.Wo("id");
+            string id = request.GetInput("id");
             bool hasId = !TextHelper.IsEmpty(id);
             if (!hasId)
             {

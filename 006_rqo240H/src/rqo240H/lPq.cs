@@ -11,10 +11,10 @@ namespace rqo240H
 			lZx component = new lZx(context);
 			component.Sk("WarningCodes=500");
 			System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
-			bool flag = TextHelper.IsEmpty(context.Wo("rcculture"));
+			bool flag = TextHelper.IsEmpty(context.GetInput("rcculture"));
 			if (!flag)
 			{
-				culture = lSy.e(context.Wo("rcculture"));
+				culture = lSy.e(context.GetInput("rcculture"));
 			}
 			component.e(true);
 			RunQuery(context, component, culture);
@@ -28,7 +28,7 @@ namespace rqo240H
 
 		private void RunQuery(OperationContext context, lZx component, System.Globalization.CultureInfo culture)
 		{
-			string value = context.Wo("id");
+			string value = context.GetInput("id");
 			bool flag = !TextHelper.IsEmpty(value);
 			if (!flag)
 			{

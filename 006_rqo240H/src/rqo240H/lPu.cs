@@ -19,8 +19,8 @@ namespace rqo240H
 
         private void Retrieve(OperationContext request, lSh client)
         {
-            string id = request.Wo("id");
-            string name = request.Wo("name");
+            string id = request.GetInput("id");
+            string name = request.GetInput("name");
             bool hasKey = !TextHelper.IsEmpty(id) || !TextHelper.IsEmpty(name);
             if (!hasKey)
             {

@@ -20,7 +20,7 @@ namespace rqo240H
 
 		private void RunQuery(OperationContext context, lMy component)
 		{
-			string value = context.Wo("id");
+			string value = context.GetInput("id");
 			bool flag = !TextHelper.IsEmpty(value);
 			if (!flag)
 			{

@@ -34,7 +34,7 @@ namespace rqo240H {
 			string aReturn;
 
 			//*** Generic Insert Code END
-			if ((TextHelper.EqualsIgnoreCase(idTable.Wo("isBatchRequest"), "true"))) {
+			if ((TextHelper.EqualsIgnoreCase(idTable.GetInput("isBatchRequest"), "true"))) {
 				// Batch mode is switched on before the request is built, so the generated text
 				// takes the batched form that is cut apart further down.
 				icRequest.Sd(1);
@@ -43,7 +43,7 @@ namespace rqo240H {
 
 			// When Ro.IsEmpty holds for "writetofile", the request is built, sent and its results
 			// returned. Otherwise the full request text is only written out and nothing is sent.
-			if (TextHelper.IsEmpty(idTable.Wo("writetofile"))) {
+			if (TextHelper.IsEmpty(idTable.GetInput("writetofile"))) {
 				try {
 					try {
 						O(idTable, icRequest);
@@ -59,7 +59,7 @@ namespace rqo240H {
 				//execute request
 				b(idTable, "BillAdd", null);
 				K(idTable, icRequest);
-				if (TextHelper.EqualsIgnoreCase(idTable.Wo("isBatchRequest"), "true")) {
+				if (TextHelper.EqualsIgnoreCase(idTable.GetInput("isBatchRequest"), "true")) {
 					aReturn = icRequest.Hq();
 					// Keeps only the text from the opening request tag up to, but not including,
 					// the closing messages tag, so the request can be joined into a batch

@@ -43,8 +43,8 @@ internal class lZR: VendorExecutorBase, Operation
    {
       //Get the query parameters from the connector specification
 
-      string id = query.Wo("id");
-      string name = query.Wo("name");
+      string id = query.GetInput("id");
+      string name = query.GetInput("name");
 
       // The query fails only when both id and name are missing. Either one alone is enough.
       bool missing = (TextHelper.IsEmpty(id) && TextHelper.IsEmpty(name));

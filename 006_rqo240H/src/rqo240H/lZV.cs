@@ -42,7 +42,7 @@ internal class lZV: StatementChargeExecutorBase, Operation
    private void ExecuteRead(OperationContext query, GGW request)
    {
       //Get the query parameters from the connector specification
-      string id = query.Wo("id");
+      string id = query.GetInput("id");
 
       // Only an id is accepted. A missing id throws before any request is made.
       bool missing = TextHelper.IsEmpty(id);

@@ -42,7 +42,7 @@ internal class lZW: JournalEntryExecutorBase, Operation
    private void ExecuteRead(OperationContext query, lZK request)
    {
       //Get the query parameters from the connector specification
-      string id = query.Wo("id");
+      string id = query.GetInput("id");
 
       // Only an id is accepted here. A missing id throws before any request is made.
       bool missing = TextHelper.IsEmpty(id);

@@ -42,8 +42,8 @@ internal class lZj: PriceLevelExecutorBase, Operation
    private void ExecuteRead(OperationContext query, GoG request)
    {
       //Get the query parameters from the connector specification
-      string id = query.Wo("id");
-      string name = query.Wo("name");
+      string id = query.GetInput("id");
+      string name = query.GetInput("name");
 
       // Either id or name is enough. The error message mentions only the id even though a name is
       // also accepted.

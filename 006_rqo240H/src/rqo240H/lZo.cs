@@ -44,7 +44,7 @@ internal class lZo: ItemReceiptExecutorBase, Operation
    private void ExecuteRead(OperationContext query, lZF request)
    {
       //Get the query parameters from the connector specification
-      string id = query.Wo("id");
+      string id = query.GetInput("id");
 
       // Only an id is accepted here, and a missing id fails before anything is sent.
       bool missing = TextHelper.IsEmpty(id);

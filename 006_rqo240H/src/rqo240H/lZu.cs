@@ -43,7 +43,7 @@ internal class lZu: ReceivePaymentExecutorBase, Operation
    private void ExecuteRead(OperationContext query, Goe request)
    {
       //Get the query parameters from the connector specification
-      string id = query.Wo("id");
+      string id = query.GetInput("id");
 
       // Only an id is accepted. A missing id throws before any request is made.
       bool missing = TextHelper.IsEmpty(id);

@@ -38,8 +38,8 @@ namespace rqo240H
         /// </summary>
         public void i(OperationContext v1)
         {
-            string report_name  = v1.Wo("ReportName");
-            string report_type  = v1.Wo("ReportType");
+            string report_name  = v1.GetInput("ReportName");
+            string report_type  = v1.GetInput("ReportType");
         
             // if FileStream is set this get Set
             ljh fs = (ljh)v1.GetObject("stream:FileStream");
@@ -184,7 +184,7 @@ namespace rqo240H
                   grandFatherParentName = "qbReportGeneralDetail";
                 }
             
-            reportPeriod = (TextHelper.IsEmpty(v1.Wo("ReportPeriod"))) ? "" : v1.Wo("ReportPeriod");
+            reportPeriod = (TextHelper.IsEmpty(v1.GetInput("ReportPeriod"))) ? "" : v1.GetInput("ReportPeriod");
             if (!(TextHelper.IsEmpty(reportPeriod))) {
               String[] reportPeriodArray = TextHelper.Split(reportPeriod, ":");
               String[] macroValuesArray = TextHelper.Split(ReportPeriodMacros, ",");
@@ -220,44 +220,44 @@ namespace rqo240H
         
             // Every optional input is set to "" when it is absent, so later code tests only for
             // emptiness and AddDefaultValue writes no default for it.
-            transactionTypes = (TextHelper.IsEmpty(v1.Wo("TransactionTypes"))) ? "" : v1.Wo("TransactionTypes");
-            summarizeColumnsBy = (TextHelper.IsEmpty(v1.Wo("SummarizeColumnsBy"))) ? "" : v1.Wo("SummarizeColumnsBy");
-            accountType = (TextHelper.IsEmpty(v1.Wo("AccountType"))) ? "" : v1.Wo("AccountType");
-            accountList = (TextHelper.IsEmpty(v1.Wo("AccountList"))) ? "" : v1.Wo("AccountList");
-            accountListType = (TextHelper.IsEmpty(v1.Wo("AccountListType"))) ? "" : v1.Wo("AccountListType");
-            entityType = (TextHelper.IsEmpty(v1.Wo("EntityType"))) ? "" : v1.Wo("EntityType");
-            entityList = (TextHelper.IsEmpty(v1.Wo("EntityList"))) ? "" : v1.Wo("EntityList");
-            entityListType = (TextHelper.IsEmpty(v1.Wo("EntityListType"))) ? "" : v1.Wo("EntityListType");
-            itemType = (TextHelper.IsEmpty(v1.Wo("ItemType"))) ? "" : v1.Wo("ItemType");
-            itemList = (TextHelper.IsEmpty(v1.Wo("ItemList"))) ? "" : v1.Wo("ItemList");
-            itemListType = (TextHelper.IsEmpty(v1.Wo("ItemListType"))) ? "" : v1.Wo("ItemListType");
-            classList = (TextHelper.IsEmpty(v1.Wo("ClassList"))) ? "" : v1.Wo("ClassList");
-            classListType = (TextHelper.IsEmpty(v1.Wo("ClassListType"))) ? "" : v1.Wo("ClassListType");
-            modifiedDateRange = (TextHelper.IsEmpty(v1.Wo("ModifiedDateRange"))) ? "" : v1.Wo("ModifiedDateRange");
-            detailLevel = (TextHelper.IsEmpty(v1.Wo("DetailLevel"))) ? "" : v1.Wo("DetailLevel");
-            includeSubColumns = (TextHelper.IsEmpty(v1.Wo("IncludeSubColumns"))) ? "" : v1.Wo("IncludeSubColumns");
-            includeColumns = (TextHelper.IsEmpty(v1.Wo("IncludeColumns"))) ? "" : v1.Wo("IncludeColumns");
-            includeAccounts = (TextHelper.IsEmpty(v1.Wo("IncludeAccounts"))) ? "" : v1.Wo("IncludeAccounts");
-            summarizeRowsBy = (TextHelper.IsEmpty(v1.Wo("SummarizeRowsBy"))) ? "" : v1.Wo("SummarizeRowsBy");
-            reportCalendar = (TextHelper.IsEmpty(v1.Wo("ReportCalendar"))) ? "" : v1.Wo("ReportCalendar");
-            returnRows = (TextHelper.IsEmpty(v1.Wo("ReturnRows"))) ? "" : v1.Wo("ReturnRows");
-            returnColumns = (TextHelper.IsEmpty(v1.Wo("ReturnColumns"))) ? "" : v1.Wo("ReturnColumns");
-            postingStatus = (TextHelper.IsEmpty(v1.Wo("PostingStatus"))) ? "" : v1.Wo("PostingStatus");
-            reportAsOf = (TextHelper.IsEmpty(v1.Wo("ReportAsOf"))) ? "" : v1.Wo("ReportAsOf");
-            reportBasis = (TextHelper.IsEmpty(v1.Wo("ReportBasis"))) ? "" : v1.Wo("ReportBasis");
-            fiscalYear = (TextHelper.IsEmpty(v1.Wo("FiscalYear"))) ? "" : v1.Wo("FiscalYear");
-            budgetCriterion = (TextHelper.IsEmpty(v1.Wo("BudgetCriterion"))) ? "" : v1.Wo("BudgetCriterion");
-            summarizeBudgetColumnsBy = (TextHelper.IsEmpty(v1.Wo("SummarizeBudgetColumnsBy"))) ? "" : v1.Wo("SummarizeBudgetColumnsBy");
-            summarizeBudgetRowsBy = (TextHelper.IsEmpty(v1.Wo("SummarizeBudgetRowsBy"))) ? "" : v1.Wo("SummarizeBudgetRowsBy");
+            transactionTypes = (TextHelper.IsEmpty(v1.GetInput("TransactionTypes"))) ? "" : v1.GetInput("TransactionTypes");
+            summarizeColumnsBy = (TextHelper.IsEmpty(v1.GetInput("SummarizeColumnsBy"))) ? "" : v1.GetInput("SummarizeColumnsBy");
+            accountType = (TextHelper.IsEmpty(v1.GetInput("AccountType"))) ? "" : v1.GetInput("AccountType");
+            accountList = (TextHelper.IsEmpty(v1.GetInput("AccountList"))) ? "" : v1.GetInput("AccountList");
+            accountListType = (TextHelper.IsEmpty(v1.GetInput("AccountListType"))) ? "" : v1.GetInput("AccountListType");
+            entityType = (TextHelper.IsEmpty(v1.GetInput("EntityType"))) ? "" : v1.GetInput("EntityType");
+            entityList = (TextHelper.IsEmpty(v1.GetInput("EntityList"))) ? "" : v1.GetInput("EntityList");
+            entityListType = (TextHelper.IsEmpty(v1.GetInput("EntityListType"))) ? "" : v1.GetInput("EntityListType");
+            itemType = (TextHelper.IsEmpty(v1.GetInput("ItemType"))) ? "" : v1.GetInput("ItemType");
+            itemList = (TextHelper.IsEmpty(v1.GetInput("ItemList"))) ? "" : v1.GetInput("ItemList");
+            itemListType = (TextHelper.IsEmpty(v1.GetInput("ItemListType"))) ? "" : v1.GetInput("ItemListType");
+            classList = (TextHelper.IsEmpty(v1.GetInput("ClassList"))) ? "" : v1.GetInput("ClassList");
+            classListType = (TextHelper.IsEmpty(v1.GetInput("ClassListType"))) ? "" : v1.GetInput("ClassListType");
+            modifiedDateRange = (TextHelper.IsEmpty(v1.GetInput("ModifiedDateRange"))) ? "" : v1.GetInput("ModifiedDateRange");
+            detailLevel = (TextHelper.IsEmpty(v1.GetInput("DetailLevel"))) ? "" : v1.GetInput("DetailLevel");
+            includeSubColumns = (TextHelper.IsEmpty(v1.GetInput("IncludeSubColumns"))) ? "" : v1.GetInput("IncludeSubColumns");
+            includeColumns = (TextHelper.IsEmpty(v1.GetInput("IncludeColumns"))) ? "" : v1.GetInput("IncludeColumns");
+            includeAccounts = (TextHelper.IsEmpty(v1.GetInput("IncludeAccounts"))) ? "" : v1.GetInput("IncludeAccounts");
+            summarizeRowsBy = (TextHelper.IsEmpty(v1.GetInput("SummarizeRowsBy"))) ? "" : v1.GetInput("SummarizeRowsBy");
+            reportCalendar = (TextHelper.IsEmpty(v1.GetInput("ReportCalendar"))) ? "" : v1.GetInput("ReportCalendar");
+            returnRows = (TextHelper.IsEmpty(v1.GetInput("ReturnRows"))) ? "" : v1.GetInput("ReturnRows");
+            returnColumns = (TextHelper.IsEmpty(v1.GetInput("ReturnColumns"))) ? "" : v1.GetInput("ReturnColumns");
+            postingStatus = (TextHelper.IsEmpty(v1.GetInput("PostingStatus"))) ? "" : v1.GetInput("PostingStatus");
+            reportAsOf = (TextHelper.IsEmpty(v1.GetInput("ReportAsOf"))) ? "" : v1.GetInput("ReportAsOf");
+            reportBasis = (TextHelper.IsEmpty(v1.GetInput("ReportBasis"))) ? "" : v1.GetInput("ReportBasis");
+            fiscalYear = (TextHelper.IsEmpty(v1.GetInput("FiscalYear"))) ? "" : v1.GetInput("FiscalYear");
+            budgetCriterion = (TextHelper.IsEmpty(v1.GetInput("BudgetCriterion"))) ? "" : v1.GetInput("BudgetCriterion");
+            summarizeBudgetColumnsBy = (TextHelper.IsEmpty(v1.GetInput("SummarizeBudgetColumnsBy"))) ? "" : v1.GetInput("SummarizeBudgetColumnsBy");
+            summarizeBudgetRowsBy = (TextHelper.IsEmpty(v1.GetInput("SummarizeBudgetRowsBy"))) ? "" : v1.GetInput("SummarizeBudgetRowsBy");
 
             //- Parameter validation based on Report Type/report_name
             if (TextHelper.EqualsIgnoreCase(report_type, "JOBESTIMATESVSACTUALSDETAIL") || TextHelper.EqualsIgnoreCase(report_type, "JOBPROFITABILITYDETAIL")) {
-              if (TextHelper.IsEmpty(v1.Wo("EntityList")) && TextHelper.IsEmpty(v1.Wo("EntityListType"))) {
+              if (TextHelper.IsEmpty(v1.GetInput("EntityList")) && TextHelper.IsEmpty(v1.GetInput("EntityListType"))) {
                 throw CodedErrors.F("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"EntityList", "EntityListType",
                   report_type});
               }
-            } else if (TextHelper.EqualsIgnoreCase(report_type, "MISSINGCHECKS") && TextHelper.IsEmpty(v1.Wo("AccountList"))
-                && TextHelper.IsEmpty(v1.Wo("AccountListType"))) {
+            } else if (TextHelper.EqualsIgnoreCase(report_type, "MISSINGCHECKS") && TextHelper.IsEmpty(v1.GetInput("AccountList"))
+                && TextHelper.IsEmpty(v1.GetInput("AccountListType"))) {
               throw CodedErrors.F("500", "The {0} and {1} inputs must be specified to execute the report {2}.", new Object[] {"AccountList", "AccountListType",
                   report_type});
             } else if (grandFatherParentName.Equals("qbReportBudgetSummary")
@@ -613,7 +613,7 @@ namespace rqo240H
               }
             }
           }
-          reportDescription = v1.Wo("ReportDescription");
+          reportDescription = v1.GetInput("ReportDescription");
           if (TextHelper.IsEmpty(reportDescription)) {
             // The description is only derived when the caller gave none. The type's matching
             // display name gets " Report" added, so "GeneralLedger" gives "General Ledger Report".
@@ -654,7 +654,7 @@ namespace rqo240H
           }
           // RowType is declared only when IncludeRowtype is true. No value for it is set in the
           // call block, since it is not one of the header-derived columns.
-          if (TextHelper.uE(v1.Wo("IncludeRowtype"), false)) {
+          if (TextHelper.uE(v1.GetInput("IncludeRowtype"), false)) {
             XMLBufferToBeSet1_2
                 .cP(
                     XMLBufferToBeSet3 + "<attr name=\"RowType\" xs:type=\"string\" readonly=\"true\" desc=\"The type of data in the row. For example, Text, Data, Subtotal, or Total.\" />\r\n");

@@ -108,7 +108,7 @@ namespace rqo240H
             }
             catch (Exception ex)
             {
-                throw new iG(ErrorDetails.F(ex));
+                throw new iG(ErrorDetails.Message(ex));
             }
             if (rows != null && rows.RowCount() > 0)
             {
@@ -264,8 +264,8 @@ namespace rqo240H
             }
             catch (Exception ex)
             {
-                errorMessage = ErrorDetails.F(ex);
-                errorCode = string.Concat(ErrorDetails.A(ex));
+                errorMessage = ErrorDetails.Message(ex);
+                errorCode = string.Concat(ErrorDetails.StatusCode(ex));
                 succeeded = false;
             }
             lVj resultColumns = new lVj();
@@ -297,11 +297,11 @@ namespace rqo240H
                 result.cL(resultValues);
                 try
                 {
-                    session.LE("LastResultInfo", result);
+                    session.KeepResult("LastResultInfo", result);
                 }
                 catch (Exception ex)
                 {
-                    throw new OperationException("", ErrorDetails.F(ex));
+                    throw new OperationException("", ErrorDetails.Message(ex));
                 }
                 rowIndex++;
             }

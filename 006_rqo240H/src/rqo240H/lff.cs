@@ -37,7 +37,7 @@ namespace rqo240H
             base.M(paramExecuteInfo, paramObject);
 			bool isLogMode;
 
-			isLogMode = (!TextHelper.EqualsIgnoreCase (paramExecuteInfo.Wo("isBatchRequest"),"true"));
+			isLogMode = (!TextHelper.EqualsIgnoreCase (paramExecuteInfo.GetInput("isBatchRequest"),"true"));
 			if (!isLogMode)
 			{
 			    paramObject.Sd(1);
@@ -46,7 +46,7 @@ namespace rqo240H
 			r(paramExecuteInfo, "ItemReceiptAdd", null);
 			
 			// check writeToFile before routing the request.
-			isLogMode = TextHelper.IsEmpty(paramExecuteInfo.Wo("writetofile"));
+			isLogMode = TextHelper.IsEmpty(paramExecuteInfo.GetInput("writetofile"));
 			if (isLogMode)
 			{
 				// file only mode
@@ -69,7 +69,7 @@ namespace rqo240H
 				s(paramExecuteInfo,paramObject);
 				
 				//add aggregate for QBXML in case of batch request
-				isLogMode = (!TextHelper.EqualsIgnoreCase(paramExecuteInfo.Wo("isBatchRequest"),"true"));
+				isLogMode = (!TextHelper.EqualsIgnoreCase(paramExecuteInfo.GetInput("isBatchRequest"),"true"));
 				if (!isLogMode) 
 				{ 
 				    string strQBXML = paramObject.Hq();

@@ -39,7 +39,7 @@ namespace rqo240H
 			A(paramExecuteInfo, paramObject);
 			bool isLogMode;
 
-			isLogMode = (!TextHelper.EqualsIgnoreCase(paramExecuteInfo.Wo("isBatchRequest"),"true"));
+			isLogMode = (!TextHelper.EqualsIgnoreCase(paramExecuteInfo.GetInput("isBatchRequest"),"true"));
 			if (!isLogMode)
 			{
 			    paramObject.Sd(1);
@@ -48,7 +48,7 @@ namespace rqo240H
 			r(paramExecuteInfo, "JournalEntryAdd", null);
 	
 			// check writeToFile before routing the request.
-			isLogMode = TextHelper.IsEmpty(paramExecuteInfo.Wo("writetofile"));
+			isLogMode = TextHelper.IsEmpty(paramExecuteInfo.GetInput("writetofile"));
 			if (isLogMode)
 			{
 				// file only mode
@@ -71,7 +71,7 @@ namespace rqo240H
 				p(paramExecuteInfo,paramObject);
 				
 				//add aggregate for QBXML in case of batch request
-				isLogMode = (!TextHelper.EqualsIgnoreCase(paramExecuteInfo.Wo("isBatchRequest"),"true"));
+				isLogMode = (!TextHelper.EqualsIgnoreCase(paramExecuteInfo.GetInput("isBatchRequest"),"true"));
 				if (!isLogMode) 
 				{ 
 				    string strQBXML = paramObject.Hq();

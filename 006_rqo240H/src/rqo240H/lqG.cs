@@ -24,8 +24,8 @@ namespace rqo240H
 		private void AddSalesOrder(OperationContext request, GjD salesOrder)
 		{
 			lMS customerQuery = new lMS(request);
-			string customerName = request.Wo("customername");
-			string customerId = request.Wo("customerid");
+			string customerName = request.GetInput("customername");
+			string customerId = request.GetInput("customerid");
 			// Fails only when both the customer name and id are empty; if both are given, the name
 			// is used for the lookup below.
 			if (TextHelper.IsEmpty(customerName) && TextHelper.IsEmpty(customerId))
@@ -35,7 +35,7 @@ namespace rqo240H
 
 				});
 			}
-			if (TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true"))
+			if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true"))
 			{
 				this.oM(customerQuery, request, TextHelper.OrFallback(customerId, customerName));
 			}
@@ -70,14 +70,14 @@ namespace rqo240H
 			salesOrder.et(base.F(request, "shipping", customerQuery.PJ()));
 			this.u(request, salesOrder);
 			this.T(request, salesOrder);
-			if (TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true"))
+			if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true"))
 			{
 				salesOrder.Sd(1);
 			}
 			this.r(request, "SalesOrderAdd", null);
 			// When writetofile is set, the full request is handed to cc and the order is never
 			// sent.
-			if (!TextHelper.IsEmpty(request.Wo("writetofile")))
+			if (!TextHelper.IsEmpty(request.GetInput("writetofile")))
 			{
 				salesOrder.Sk("FullRequest=True");
 				this.cc(request, salesOrder.Hq());
@@ -97,7 +97,7 @@ namespace rqo240H
 			}
 			this.b(request, "SalesOrderAdd", null);
 			this.l(request, salesOrder);
-			if (TextHelper.EqualsIgnoreCase(request.Wo("isBatchRequest"), "true"))
+			if (TextHelper.EqualsIgnoreCase(request.GetInput("isBatchRequest"), "true"))
 			{
 				string text = salesOrder.Hq();
 				// Keeps the text from the SalesOrderAddRq start tag up to the closing QBXMLMsgsRq

@@ -24,13 +24,13 @@ namespace rqo240H {
         private void F(OperationContext c, Goe jobj) {
             this.K(c, jobj);
             if (((
-            TextHelper.EqualsIgnoreCase(c.Wo("isBatchRequest"), "true")))) {
+            TextHelper.EqualsIgnoreCase(c.GetInput("isBatchRequest"), "true")))) {
                 // The batch flag must be set before the request text is produced.
                 jobj.Sd(1);
             }
             r(c, "ReceivePaymentAdd", null);
             if (((
-            TextHelper.IsEmpty(c.Wo("writetofile"))))) {
+            TextHelper.IsEmpty(c.GetInput("writetofile"))))) {
                 try {
                     this.O(c, jobj);
                 } catch (System.Exception e) {
@@ -44,7 +44,7 @@ namespace rqo240H {
                 // returned transaction id.
                 this.C(c, jobj);
 
-                if (((TextHelper.EqualsIgnoreCase(c.Wo("isBatchRequest"), "true")))) {
+                if (((TextHelper.EqualsIgnoreCase(c.GetInput("isBatchRequest"), "true")))) {
                     System.String s_ = jobj.Hq();
                     // Keeps only the ReceivePaymentAddRq section up to the closing QBXMLMsgsRq
                     // tag, for merging into the batch.

@@ -26,8 +26,8 @@ namespace rqo240H {
         private void Q(OperationContext c, GoT t) {
             // Setup the base message.
             Gui p = new Gui(c);
-            string name = c.Wo("vendorname");
-            System.String id = c.Wo("vendorid");
+            string name = c.GetInput("vendorname");
+            System.String id = c.GetInput("vendorid");
             // At least one of vendor name or vendor id must be supplied. When both are given, the
             // name wins below.
             if (((
@@ -35,7 +35,7 @@ namespace rqo240H {
                 throw CodedErrors.F("500", "Vendor name or id is missing.", new object[0]);
             }
             if (((
-            TextHelper.EqualsIgnoreCase(c.Wo("isBatchRequest"), "true")))) {
+            TextHelper.EqualsIgnoreCase(c.GetInput("isBatchRequest"), "true")))) {
                 // Runs only for batch requests, before the vendor query is sent.
                 this.oM(p, c, TextHelper.OrFallback(id, name));
             }
@@ -64,14 +64,14 @@ namespace rqo240H {
             this.x(c, t, "add");
             b(c, t);
             h(c, t);
-            if (((TextHelper.EqualsIgnoreCase(c.Wo("isBatchRequest"), "true")))) {
+            if (((TextHelper.EqualsIgnoreCase(c.GetInput("isBatchRequest"), "true")))) {
                 // Marks the order as one item in a batch. It has to be set before the request text
                 // is produced below.
                 t.Sd(1);
             }
             r(c, "PurchaseOrderAdd", null);
             if (((
-            TextHelper.IsEmpty(c.Wo("writetofile"))))) {
+            TextHelper.IsEmpty(c.GetInput("writetofile"))))) {
                 try {
                     this.D(c, t);
                 } catch (System.Exception ex) {
@@ -82,7 +82,7 @@ namespace rqo240H {
                 b(c, "PurchaseOrderAdd", null);
                 this.x(c, t);
                 if (((
-                TextHelper.EqualsIgnoreCase(c.Wo("isBatchRequest"), "true")))) {
+                TextHelper.EqualsIgnoreCase(c.GetInput("isBatchRequest"), "true")))) {
                     System.String e_ = t.Hq();
                     // In batch mode only the section from the opening PurchaseOrderAddRq tag up to
                     // the closing QBXMLMsgsRq tag is kept, so it can be merged with the other

@@ -31,7 +31,7 @@ namespace rqo240H
 				
 				// The batch flag is compared against the literal "true", so any other value,
 				// including a different case or an empty string, leaves the request unbatched.
-				if (TextHelper.EqualsIgnoreCase(handlemap.Wo("isBatchRequest"), "true")) {
+				if (TextHelper.EqualsIgnoreCase(handlemap.GetInput("isBatchRequest"), "true")) {
 					// Sd(1) has to run before any request text is produced, because the aggregate
 					// extracted below is read from the text that Hq() returns.
 					workrequest.Sd(1);
@@ -45,7 +45,7 @@ namespace rqo240H
 				// The writetofile setting decides between two paths. The first builds the request
 				// here and either stores or sends it. The other path asks the work request for the
 				// full request text and passes that text on.
-				if (TextHelper.IsEmpty(handlemap.Wo("writetofile"))) {
+				if (TextHelper.IsEmpty(handlemap.GetInput("writetofile"))) {
 					try {
 						J(handlemap, workrequest);
 					} catch (Exception e) {
@@ -62,7 +62,7 @@ namespace rqo240H
 					// complete request.
 					A(handlemap, workrequest);
 					
-					if (TextHelper.EqualsIgnoreCase(handlemap.Wo("isBatchRequest"), "true")) {
+					if (TextHelper.EqualsIgnoreCase(handlemap.GetInput("isBatchRequest"), "true")) {
 						String aggregateRequest = workrequest.Hq();
 						// This keeps only the text from "<VendorCreditAddRq>" up to just before
 						// "</QBXMLMsgsRq>", so many requests can be joined inside one envelope. If

@@ -36,7 +36,7 @@ namespace rqo240H {
 
 		/// <summary>Keeps the result records of a batch in the session, each as its LastResultInfo.</summary>
 		public static void V (object statement, QuerySession session, lTq<AttributeBag> results) {
-			foreach (AttributeBag result in results) session.LE ("LastResultInfo", result);
+			foreach (AttributeBag result in results) session.KeepResult ("LastResultInfo", result);
 		}
 
 		/// <summary>Binds the parameter values to the statement's parameter markers, in order.</summary>

@@ -557,9 +557,9 @@ internal class QBPOSConnectionStringParser
       // splits the file.
       output.Write(StringHelpers.ToUtf8Bytes("\r\n[" + section.Name + "]\r\n"));
       ItemWalker keys = section.Values.M();
-      while (keys.Hf())
+      while (keys.HasNext())
       {
-        string key = (string)keys.SZ();
+        string key = (string)keys.Next();
         output.Write(StringHelpers.ToUtf8Bytes(key + "=" + section.Values.D(key) + "\r\n"));
       }
     }
@@ -834,8 +834,8 @@ internal sealed class IniEntry
     Settings = new lTq<string>();
     ProviderRegistry.Register(new QBPOSProviderItem());
     Settings.Add("ReplicationTimeCheckColumn=TimeModified");
-    Operations.l("MELMETRO.QUICKBOOKSPOSADOOPS.QBPOS", typeof(QBPOSAdoProcedure));
-    Operations.l("MELMETRO.QUICKBOOKSPOSADOOPS.TESTCONNECTION", typeof(QBPOSTestConnection));
+    Operations.Set("MELMETRO.QUICKBOOKSPOSADOOPS.QBPOS", typeof(QBPOSAdoProcedure));
+    Operations.Set("MELMETRO.QUICKBOOKSPOSADOOPS.TESTCONNECTION", typeof(QBPOSTestConnection));
   }
 }
 }

@@ -15,13 +15,13 @@ namespace EvdeFen.ODBCU {
     private static readonly string[] Kinds = { "Group", "Inventory", "InventoryAssembly", "NonInventory", "OtherCharge", "Subtotal", "Payment", "SalesTax", "SalesTaxGroup", "Discount", "FixedAsset", "Receipt", "Service" };
 
     protected internal void Initialize(OperationContext Row, lZD qbWriter) {
-      int type = TextHelper.IndexOf(Types, Row.Wo("type"));
+      int type = TextHelper.IndexOf(Types, Row.GetInput("type"));
       qbWriter.SetItemType(type < 0 ? "Service" : Kinds[type]);
-      qbWriter.y(Row.Wo("name"));
-      if (!TextHelper.IsEmpty(Row.Wo("isactive"))) {
-        qbWriter.SetIsActive(GuD.b(Row.Wo("isactive")));
+      qbWriter.y(Row.GetInput("name"));
+      if (!TextHelper.IsEmpty(Row.GetInput("isactive"))) {
+        qbWriter.SetIsActive(GuD.b(Row.GetInput("isactive")));
       }
-      string description = Row.Wo("description"), price = Row.Wo("price"), account = Row.Wo("accountname");
+      string description = Row.GetInput("description"), price = Row.GetInput("price"), account = Row.GetInput("accountname");
       if (description != null || price != null || account != null) {
         qbWriter.SetSalesOrPurchase("<SalesOrPurchase>" + (description != null ? "<Desc>" + ExpandedXmlStreamParser.b(description) + "</Desc>" : "") + (price != null ? "<Price>" + ExpandedXmlStreamParser.b(price) + "</Price>" : "")
           + (account != null ? "<AccountRef><FullName>" + ExpandedXmlStreamParser.b(account) + "</FullName></AccountRef>" : "") + "</SalesOrPurchase>");
@@ -35,7 +35,7 @@ namespace EvdeFen.ODBCU {
 
     /// <summary>The customfields input (CustomField elements of Name and Value) as DataExtAdd requests on the item.</summary>
     protected internal void EndAddWrite(OperationContext Row, lZD qbWriter) {
-      lTq<string[]> fields = ParseNameValuePairs(Row.Wo("customfields"), "CustomFields", "CustomField");
+      lTq<string[]> fields = ParseNameValuePairs(Row.GetInput("customfields"), "CustomFields", "CustomField");
       for (int n = 0; n < fields.i(); n++) {
         string[] field = fields.K(n);
         string xml = string.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n{1}", qbWriter.GetQBXMLVersion(), BuildDataExtRequest("Add", false, "Item", qbWriter.GetId(), "", field[0], field[1]));

@@ -24,7 +24,7 @@ namespace EvdeFen.ODBCU {
     private void InternalExecute(OperationContext Row, lZD qbWriter) {
       // A missing name fails here with code "500", before any writer setup or request state is
       // touched.
-      if (TextHelper.IsEmpty(Row.Wo("name"))) {
+      if (TextHelper.IsEmpty(Row.GetInput("name"))) {
         throw CodedErrors.F("500", "Item name is missing.");
       }
 
@@ -32,14 +32,14 @@ namespace EvdeFen.ODBCU {
 
       // Batch requests are indented one level, since they are later nested inside a combined batch
       // request.
-      if (TextHelper.EqualsIgnoreCase(Row.Wo("isBatchRequest"), "true")){
+      if (TextHelper.EqualsIgnoreCase(Row.GetInput("isBatchRequest"), "true")){
         qbWriter.Sd(1);  
       }
 
       r(Row, "ItemAdd", null);
 
       // Without "writetofile" the request is sent (or batched); with it, the full request is saved to that file.
-      if (TextHelper.IsEmpty(Row.Wo("writetofile"))) {
+      if (TextHelper.IsEmpty(Row.GetInput("writetofile"))) {
         try {
           StartupSavePassThroughHeader(Row, qbWriter);
         }
@@ -56,34 +56,34 @@ namespace EvdeFen.ODBCU {
       
         EndAddWrite(Row, qbWriter);
       
-        if (TextHelper.EqualsIgnoreCase(Row.Wo("isBatchRequest"), "true")){
+        if (TextHelper.EqualsIgnoreCase(Row.GetInput("isBatchRequest"), "true")){
           String result = qbWriter.Hq();
-          if (TextHelper.EqualsIgnoreCase(Row.Wo("type"), "Group")) {
+          if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "Group")) {
             // In batch mode only the slice from this type's request element up to the closing
             // messages tag is kept, so it can be joined into a shared aggregate; the start marker
             // must match the request name the writer emits for this type.
             result = lVc.i(result, result.IndexOf("<ItemGroupAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
-          } else if (TextHelper.EqualsIgnoreCase(Row.Wo("type"), "Inventory")) {
+          } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "Inventory")) {
             result = lVc.i(result, result.IndexOf("<ItemInventoryAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
-          } else if (TextHelper.EqualsIgnoreCase(Row.Wo("type"), "InventoryAssembly")) {
+          } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "InventoryAssembly")) {
             result = lVc.i(result, result.IndexOf("<ItemInventoryAssemblyAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));  
-          } else if (TextHelper.EqualsIgnoreCase(Row.Wo("type"), "NonInventory")) {
+          } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "NonInventory")) {
             result = lVc.i(result, result.IndexOf("<ItemNonInventoryAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
-          } else if (TextHelper.EqualsIgnoreCase(Row.Wo("type"), "OtherCharge")) {
+          } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "OtherCharge")) {
             result = lVc.i(result, result.IndexOf("<ItemOtherChargeAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
-          } else if (TextHelper.EqualsIgnoreCase(Row.Wo("type"), "SubTotal")) {
+          } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "SubTotal")) {
             result = lVc.i(result, result.IndexOf("<ItemSubtotalAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));  
-          } else if (TextHelper.EqualsIgnoreCase(Row.Wo("type"), "Payment")) {
+          } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "Payment")) {
             result = lVc.i(result, result.IndexOf("<ItemPaymentAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
-          } else if (TextHelper.EqualsIgnoreCase(Row.Wo("type"), "SalesTax")) {
+          } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "SalesTax")) {
             result = lVc.i(result, result.IndexOf("<ItemSalesTaxAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
-          } else if (TextHelper.EqualsIgnoreCase(Row.Wo("type"), "SalesTaxGroup")) {
+          } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "SalesTaxGroup")) {
             result = lVc.i(result, result.IndexOf("<ItemSalesTaxGroupAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
-          } else if (TextHelper.EqualsIgnoreCase(Row.Wo("type"), "Discount")) {
+          } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "Discount")) {
             result = lVc.i(result, result.IndexOf("<ItemDiscountAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
-          } else if (TextHelper.EqualsIgnoreCase(Row.Wo("type"), "FixedAsset")) {
+          } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "FixedAsset")) {
             result = lVc.i(result, result.IndexOf("<ItemFixedAssetAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
-          } else if (TextHelper.EqualsIgnoreCase(Row.Wo("type"), "Receipt")) {
+          } else if (TextHelper.EqualsIgnoreCase(Row.GetInput("type"), "Receipt")) {
             result = lVc.i(result, result.IndexOf("<ItemReceiptAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));
           } else {
             result = lVc.i(result, result.IndexOf("<ItemServiceAddRq>"), result.IndexOf("</QBXMLMsgsRq>"));

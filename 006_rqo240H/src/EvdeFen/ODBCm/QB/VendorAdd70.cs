@@ -34,7 +34,7 @@ namespace EvdeFen.ODBCm.QB
 		{
 			// A vendor name is required for an add, so the request fails before anything is built
 			// when it is missing.
-			if (TextHelper.IsEmpty(w.Wo("name")))
+			if (TextHelper.IsEmpty(w.GetInput("name")))
 			{
 				throw CodedErrors.F("500", "Vendor name is missing.", new object[0]);
 			}
@@ -42,14 +42,14 @@ namespace EvdeFen.ODBCm.QB
 			BuildVendorLead(w, qbxmlMsgHandler);
 
 			// Batch mode is only turned on when isBatchRequest equals "true", ignoring case.
-			if (TextHelper.EqualsIgnoreCase(w.Wo("isBatchRequest"), "true"))
+			if (TextHelper.EqualsIgnoreCase(w.GetInput("isBatchRequest"), "true"))
 			{
 				qbxmlMsgHandler.Sd(1);
 			}
 
 			r(w, "VendorAdd", null);
 
-			if (TextHelper.IsEmpty(w.Wo("writetofile")))
+			if (TextHelper.IsEmpty(w.GetInput("writetofile")))
 			{
 				try
 				{
@@ -68,7 +68,7 @@ namespace EvdeFen.ODBCm.QB
 				b(w, "VendorAdd", null);
 				BuildCustomFields(w, qbxmlMsgHandler);
 
-				if (TextHelper.EqualsIgnoreCase(w.Wo("isBatchRequest"), "true"))
+				if (TextHelper.EqualsIgnoreCase(w.GetInput("isBatchRequest"), "true"))
 				{
 					string sRq = qbxmlMsgHandler.Hq();
 					// In batch mode the result row holds the text from <VendorAddRq> up to, but

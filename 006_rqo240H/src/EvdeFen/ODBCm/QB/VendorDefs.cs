@@ -113,118 +113,118 @@ namespace EvdeFen.ODBCm.QB
 				// other field.
 				BuildPrefillAccountRef(w, qbxmlMsgHandler, prefillAccount);
 
-				if (w.Wo("name") != null)
+				if (w.GetInput("name") != null)
 				{
-					qbxmlMsgHandler.SetElementName(w.Wo("name"));
+					qbxmlMsgHandler.SetElementName(w.GetInput("name"));
 				}
-				if (w.Wo("accountnumber") != null)
+				if (w.GetInput("accountnumber") != null)
 				{
-					qbxmlMsgHandler.SetAccountNumber(w.Wo("accountnumber"));
+					qbxmlMsgHandler.SetAccountNumber(w.GetInput("accountnumber"));
 				}
-				if (w.Wo("companyname") != null)
+				if (w.GetInput("companyname") != null)
 				{
-					qbxmlMsgHandler.SetCompanyName(w.Wo("companyname"));
+					qbxmlMsgHandler.SetCompanyName(w.GetInput("companyname"));
 				}
-				if (w.Wo("contact") != null)
+				if (w.GetInput("contact") != null)
 				{
-					qbxmlMsgHandler.SetContact(w.Wo("contact"));
+					qbxmlMsgHandler.SetContact(w.GetInput("contact"));
 				}
-				if (w.Wo("creditlimit") != null)
+				if (w.GetInput("creditlimit") != null)
 				{
 					// The credit limit is formatted to two decimal places before it is stored.
-					qbxmlMsgHandler.SetCreditLimit(cT(w.Wo("creditlimit"), 2));
+					qbxmlMsgHandler.SetCreditLimit(cT(w.GetInput("creditlimit"), 2));
 				}
-				if (w.Wo("alternatecontact") != null)
+				if (w.GetInput("alternatecontact") != null)
 				{
-					qbxmlMsgHandler.SetAltContact(w.Wo("alternatecontact"));
+					qbxmlMsgHandler.SetAltContact(w.GetInput("alternatecontact"));
 				}
-				if (w.Wo("phone") != null)
+				if (w.GetInput("phone") != null)
 				{
-					qbxmlMsgHandler.SetPhone(w.Wo("phone"));
+					qbxmlMsgHandler.SetPhone(w.GetInput("phone"));
 				}
-				if (w.Wo("alternatephone") != null)
+				if (w.GetInput("alternatephone") != null)
 				{
-					qbxmlMsgHandler.SetAltPhone(w.Wo("alternatephone"));
+					qbxmlMsgHandler.SetAltPhone(w.GetInput("alternatephone"));
 				}
-				if (w.Wo("firstname") != null)
+				if (w.GetInput("firstname") != null)
 				{
-					qbxmlMsgHandler.Sk("FirstName=" + w.Wo("firstname"));
+					qbxmlMsgHandler.Sk("FirstName=" + w.GetInput("firstname"));
 				}
-				if (w.Wo("middleinitial") != null)
+				if (w.GetInput("middleinitial") != null)
 				{
-					qbxmlMsgHandler.Sk("MiddleInitial=" + w.Wo("middleinitial"));
+					qbxmlMsgHandler.Sk("MiddleInitial=" + w.GetInput("middleinitial"));
 				}
-				if (w.Wo("lastname") != null)
+				if (w.GetInput("lastname") != null)
 				{
-					qbxmlMsgHandler.Sk("LastName=" + w.Wo("lastname"));
+					qbxmlMsgHandler.Sk("LastName=" + w.GetInput("lastname"));
 				}
-				if (w.Wo("salutation") != null)
+				if (w.GetInput("salutation") != null)
 				{
-					qbxmlMsgHandler.Sk("Salutation=" + w.Wo("salutation"));
+					qbxmlMsgHandler.Sk("Salutation=" + w.GetInput("salutation"));
 				}
-				if (w.Wo("fax") != null)
+				if (w.GetInput("fax") != null)
 				{
-					qbxmlMsgHandler.SetFax(w.Wo("fax"));
+					qbxmlMsgHandler.SetFax(w.GetInput("fax"));
 				}
 				// Boolean flags use a blank check rather than a null check, because an empty
 				// string cannot be parsed as a boolean.
-				if (!TextHelper.IsEmpty(w.Wo("isactive")))
+				if (!TextHelper.IsEmpty(w.GetInput("isactive")))
 				{
-					qbxmlMsgHandler.SetIsActive(GuD.b(w.Wo("isactive")));
+					qbxmlMsgHandler.SetIsActive(GuD.b(w.GetInput("isactive")));
 				}
-				if (w.Wo("email") != null)
+				if (w.GetInput("email") != null)
 				{
-					qbxmlMsgHandler.SetEmail(w.Wo("email"));
+					qbxmlMsgHandler.SetEmail(w.GetInput("email"));
 				}
-				if (w.Wo("Cc") != null)
+				if (w.GetInput("Cc") != null)
 				{
-					qbxmlMsgHandler.Sk("Cc=" + w.Wo("Cc"));
+					qbxmlMsgHandler.Sk("Cc=" + w.GetInput("Cc"));
 				}
-				if (w.Wo("notes") != null)
+				if (w.GetInput("notes") != null)
 				{
-					qbxmlMsgHandler.SetNote(w.Wo("notes"));
+					qbxmlMsgHandler.SetNote(w.GetInput("notes"));
 				}
-				if (!TextHelper.IsEmpty(w.Wo("eligiblefor1099")))
+				if (!TextHelper.IsEmpty(w.GetInput("eligiblefor1099")))
 				{
-					qbxmlMsgHandler.SetEligibleFor1099(GuD.b(w.Wo("eligiblefor1099")));
+					qbxmlMsgHandler.SetEligibleFor1099(GuD.b(w.GetInput("eligiblefor1099")));
 				}
-				if (w.Wo("type") != null)
+				if (w.GetInput("type") != null)
 				{
-					qbxmlMsgHandler.SetVendorType(w.Wo("type"));
+					qbxmlMsgHandler.SetVendorType(w.GetInput("type"));
 				}
-				if (w.Wo("typeid") != null)
+				if (w.GetInput("typeid") != null)
 				{
-					qbxmlMsgHandler.SetVendorTypeId(w.Wo("typeid"));
+					qbxmlMsgHandler.SetVendorTypeId(w.GetInput("typeid"));
 				}
-				if (w.Wo("taxidentity") != null)
+				if (w.GetInput("taxidentity") != null)
 				{
-					qbxmlMsgHandler.SetVendorTaxIdent(w.Wo("taxidentity"));
+					qbxmlMsgHandler.SetVendorTaxIdent(w.GetInput("taxidentity"));
 				}
-				if (w.Wo("salestaxcountry") != null)
+				if (w.GetInput("salestaxcountry") != null)
 				{
-					qbxmlMsgHandler.Sk("SalesTaxCountry=" + w.Wo("salestaxcountry"));
+					qbxmlMsgHandler.Sk("SalesTaxCountry=" + w.GetInput("salestaxcountry"));
 				}
-				if (w.Wo("terms") != null)
+				if (w.GetInput("terms") != null)
 				{
-					qbxmlMsgHandler.SetTerms(w.Wo("terms"));
+					qbxmlMsgHandler.SetTerms(w.GetInput("terms"));
 				}
-				if (w.Wo("termsid") != null)
+				if (w.GetInput("termsid") != null)
 				{
-					qbxmlMsgHandler.SetTermsId(w.Wo("termsid"));
+					qbxmlMsgHandler.SetTermsId(w.GetInput("termsid"));
 				}
-				if (w.Wo("nameoncheck") != null)
+				if (w.GetInput("nameoncheck") != null)
 				{
-					qbxmlMsgHandler.SetNameOnCheck(w.Wo("nameoncheck"));
+					qbxmlMsgHandler.SetNameOnCheck(w.GetInput("nameoncheck"));
 				}
                 // Currency is only sent when non-blank, since the package needs qbXML 8.0 or
                 // higher for it.
-                if (!TextHelper.IsEmpty(w.Wo("currencyname")))
+                if (!TextHelper.IsEmpty(w.GetInput("currencyname")))
                 {
-					qbxmlMsgHandler.Sk("CurrencyName=" + w.Wo("currencyname"));
+					qbxmlMsgHandler.Sk("CurrencyName=" + w.GetInput("currencyname"));
                 }
-                if (!TextHelper.IsEmpty(w.Wo("currencyid")))
+                if (!TextHelper.IsEmpty(w.GetInput("currencyid")))
                 {
-					qbxmlMsgHandler.Sk("CurrencyId=" + w.Wo("currencyid"));
+					qbxmlMsgHandler.Sk("CurrencyId=" + w.GetInput("currencyid"));
                 }
 
 				// Both addresses are merged into the address value the handler already holds, so
@@ -256,13 +256,13 @@ namespace EvdeFen.ODBCm.QB
 				string[] tmpList = TextHelper.Split(prefillAccount, "<PrefillAccountRef>");
 				for (int i = 1; i <= 3; i++)
 				{
-					if (!TextHelper.IsEmpty(w.Wo("prefillAccountId" + i)))
+					if (!TextHelper.IsEmpty(w.GetInput("prefillAccountId" + i)))
 					{
-						qbxmlMsgHandler.Sk("PrefillAccount=<ListID>" + w.Wo("prefillAccountId" + i) + "</ListID>");
+						qbxmlMsgHandler.Sk("PrefillAccount=<ListID>" + w.GetInput("prefillAccountId" + i) + "</ListID>");
 					}
-					else if (!TextHelper.IsEmpty(w.Wo("prefillAccountName" + i)))
+					else if (!TextHelper.IsEmpty(w.GetInput("prefillAccountName" + i)))
 					{
-						qbxmlMsgHandler.Sk("PrefillAccount=<FullName>" + w.Wo("prefillAccountName" + i) + "</FullName>");
+						qbxmlMsgHandler.Sk("PrefillAccount=<FullName>" + w.GetInput("prefillAccountName" + i) + "</FullName>");
 					}
 					else if (tmpList.Length > i && !TextHelper.IsEmpty(tmpList[i]))
 					{

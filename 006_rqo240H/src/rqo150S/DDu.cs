@@ -14,8 +14,8 @@ namespace rqo150S
     public void Run(OperationContext context)
     {
       // The context and input are kept in fields because V reads them after the call returns.
-      D(context);
-      y(context);
+      ReadConnection(context);
+      AddConnectionSettings(context);
 
       string operation = context.GetInput("operationname");
 
@@ -42,15 +42,15 @@ namespace rqo150S
         if (rowType.Equals("TitleData") && !pushTitleColumns)
           continue;
 
-        o.SetValue("id", "" + (i + 1));
-        o.SetValue("rowtype", rowType);
+        operationContext.SetValue("id", "" + (i + 1));
+        operationContext.SetValue("rowtype", rowType);
 
         // Column outputs are numbered from 1; the row's values are read from index 0.
         for (int column = 0; column < row.ValueCount("column_value"); column++)
         {
-          o.SetValue("ColumnValue" + (column + 1), row.GetAt("column_value", column));
+          operationContext.SetValue("ColumnValue" + (column + 1), row.GetAt("column_value", column));
         }
-        o.EndRow();
+        operationContext.EndRow();
       }
     }
 

@@ -15,8 +15,8 @@ namespace rqo150S
 
     public void Run(OperationContext context)
     {
-      D(context);
-      y(context);
+      ReadConnection(context);
+      AddConnectionSettings(context);
 
       // The request version is read once, both for the header and to decide which elements are
       // valid.
@@ -85,7 +85,7 @@ namespace rqo150S
     private AttributeBag FindListEntry(String type, String id, String name)
     {
       AttributeBag entry = new AttributeBag();
-      AttributeBag search = o.NewInput();
+      AttributeBag search = operationContext.NewInput();
       TextHelper.ai(operationInput, search, false);
 
       if(!TextHelper.IsEmpty(id))
@@ -102,15 +102,15 @@ namespace rqo150S
       // error.
       if (type.ToLower().Equals("account"))
       {
-        matches = o.RunNestedForRows(new lPu(), search);
+        matches = operationContext.RunNestedForRows(new lPu(), search);
       }
       else if (type.ToLower().Equals("customer"))
       {
-        matches = o.RunNestedForRows(new lPe(), search);
+        matches = operationContext.RunNestedForRows(new lPe(), search);
       }
       else if (type.ToLower().Equals("vendor"))
       {
-        matches = o.RunNestedForRows(ExecutorBase.registry.e("qbGetVendor"), search);
+        matches = operationContext.RunNestedForRows(ExecutorBase.registry.e("qbGetVendor"), search);
       }
 
       if (matches == null || matches.Length == 0)

@@ -8,27 +8,27 @@ namespace rqo220j
 	{
 		public virtual void Run(OperationContext context)
 		{
-			D(context);
-			s(context);
-			y(context);
+			ReadConnection(context);
+			ReadStatement(context);
+			AddConnectionSettings(context);
 			try
 			{
 				c(context);
 			}
 			catch (OperationException ex)
 			{
-				ExecutorBase.e(ex);
+				ExecutorBase.PassError(ex);
 			}
 		}
 
 		public void c(OperationContext context)
 		{
 			string methodName = "";
-			SqlRequestBuilder query = this.A(context);
+			SqlRequestBuilder query = this.NewRequestBuilder(context);
 			query.SetSelectMode("selectindividualcolumns");
-			if (!this.W.Equals("KnownList") && !this.W.Equals("KnownTransaction") && !this.W.Equals("LineItem"))
+			if (!this.objectType.Equals("KnownList") && !this.objectType.Equals("KnownTransaction") && !this.objectType.Equals("LineItem"))
 			{
-				if (this.W.Equals("List") || this.W.Equals("Transaction") || this.W.Equals("OtherCollection"))
+				if (this.objectType.Equals("List") || this.objectType.Equals("Transaction") || this.objectType.Equals("OtherCollection"))
 				{
 					methodName = "qbUpdate";
 					query.SetPropertyMode(true);
@@ -38,7 +38,7 @@ namespace rqo220j
 					}
 					else
 					{
-						if (this.W.Equals("List"))
+						if (this.objectType.Equals("List"))
 						{
 							operationInput.Set("objecttype", "List");
 						}
@@ -63,13 +63,13 @@ namespace rqo220j
 				args[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction.";
 				throw CodedErrors.F(errorCode, errorMessage, args);
 			}
-			query.ReadUpdate((UpdateStatement)P.Statement(), operationInput);
+			query.ReadUpdate((UpdateStatement)parsedStatement.Statement(), operationInput);
 			string includeRetElements = query.SelectColumns();
-			if (P.Statement() is UpdateStatement && ((UpdateStatement)P.Statement()).Source() != null)
+			if (parsedStatement.Statement() is UpdateStatement && ((UpdateStatement)parsedStatement.Statement()).Source() != null)
 			{
 				throw CodedErrors.F("500", "Bulk updates are not allowed at this time.");
 			}
-			string[] columns = TextHelper.Mh(qB.E((UpdateStatement)P.Statement()), true, ",");
+			string[] columns = TextHelper.Mh(qB.E((UpdateStatement)parsedStatement.Statement()), true, ",");
 			foreach (string column in columns)
 			{
 				operationInput.Set(column, "");
@@ -79,47 +79,47 @@ namespace rqo220j
 			{
 				throw CodedErrors.F("500", "The Id must be specified to perform an update.");
 			}
-			if (this.W.Equals("LineItem"))
+			if (this.objectType.Equals("LineItem"))
 			{
-				this.V(operationInput, "UPDATE");
-				this.O(id);
+				this.SetLineAction(operationInput, "UPDATE");
+				this.SetRecordId(id);
 			}
-			else if (this.W.Equals("OtherCollection"))
+			else if (this.objectType.Equals("OtherCollection"))
 			{
-				this.O(id);
+				this.SetRecordId(id);
 			}
 			else
 			{
 				operationInput.Set("id", id);
 			}
 			operationInput.Set("includeretelements", includeRetElements);
-			q.Clear();
+			returnedRecords.Clear();
 			context.RunNestedInto(ExecutorBase.registry.e(methodName), operationInput, this);
-			if (!TextHelper.IsEmpty(die))
+			if (!TextHelper.IsEmpty(lineItemObjectName))
 			{
-				die = die.ToLower();
+				lineItemObjectName = lineItemObjectName.ToLower();
 			}
-			V(1);
-			if (!this.W.Equals("List") && !this.W.Equals("Transaction") && !this.W.Equals("KnownList") && !this.W.Equals("KnownTransaction"))
+			SetAffectedRows(1);
+			if (!this.objectType.Equals("List") && !this.objectType.Equals("Transaction") && !this.objectType.Equals("KnownList") && !this.objectType.Equals("KnownTransaction"))
 			{
-				if (this.W.Equals("LineItem"))
+				if (this.objectType.Equals("LineItem"))
 				{
-					b(die, true);
+					WriteLineItemRecords(lineItemObjectName, true);
 				}
-				else if (this.W.Equals("OtherCollection"))
+				else if (this.objectType.Equals("OtherCollection"))
 				{
-					w(die);
+					WriteCollectionRecords(lineItemObjectName);
 				}
 			}
 			else
 			{
 				if (i.h() < 1)
 				{
-					K();
+					WriteRecords();
 				}
 				else
 				{
-					this.w();
+					this.WriteRecordsWithChildTables();
 				}
 			}
 		}
@@ -133,7 +133,7 @@ namespace rqo220j
 		public void ReceiveRow(AttributeBag message)
 		{
 			ResultRecord row = ((ReceivedRow)message).V();
-			q.Add(row);
+			returnedRecords.Add(row);
 		}
 	}
 

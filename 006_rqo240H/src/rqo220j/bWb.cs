@@ -15,24 +15,24 @@ namespace rqo220j
 
 		public virtual void Run(OperationContext context)
 		{
-			D(context);
-			s(context);
-			y(context);
+			ReadConnection(context);
+			ReadStatement(context);
+			AddConnectionSettings(context);
 			try
 			{
 				X(context);
 			}
 			catch (OperationException ex)
 			{
-				ExecutorBase.e(ex);
+				ExecutorBase.PassError(ex);
 			}
 		}
 
 		public void X(OperationContext context)
 		{
 			string methodName = "";
-			SqlRequestBuilder query = this.A(context);
-			query.ReadSelect(P.Statement(), operationInput);
+			SqlRequestBuilder query = this.NewRequestBuilder(context);
+			query.ReadSelect(parsedStatement.Statement(), operationInput);
 			string selectMode = query.CountModeName();
 			Wii<string> countColumns = new Wii<string>();
 			string includeRetElements = query.SelectColumns();
@@ -59,14 +59,14 @@ namespace rqo220j
 				{
 					operationInput.Set("querytype", did);
 				}
-				if (P != null && P.Statement() != null)
+				if (parsedStatement != null && parsedStatement.Statement() != null)
 				{
-					countColumns = qB.F("count", P.Statement());
+					countColumns = qB.F("count", parsedStatement.Statement());
 				}
 			}
 			else
 			{
-				if (this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
+				if (this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"))
 				{
 					if (!did.Equals("Company") && TextHelper.IsEmpty(id))
 					{
@@ -79,7 +79,7 @@ namespace rqo220j
 						methodName = "qbGet" + did;
 					}
 				}
-				else if (this.W.Equals("List") || this.W.Equals("Transaction"))
+				else if (this.objectType.Equals("List") || this.objectType.Equals("Transaction"))
 				{
 					if (TextHelper.IsEmpty(id))
 					{
@@ -91,7 +91,7 @@ namespace rqo220j
 						methodName = "qbGet";
 						operationInput.Set("id", id);
 					}
-					if (this.W.Equals("Transaction"))
+					if (this.objectType.Equals("Transaction"))
 					{
 						operationInput.Set("objecttype", "Txn");
 					}
@@ -106,12 +106,12 @@ namespace rqo220j
 						string code = "500";
 						string message = "A querytype must be specified if the object type is {0}.";
 						object[] args = new object[1];
-						args[0] = this.W;
+						args[0] = this.objectType;
 						throw CodedErrors.F(code, message, args);
 					}
 					operationInput.Set("querytype", context.GetInput("querytype"));
 				}
-				else if (this.W.Equals("LineItem"))
+				else if (this.objectType.Equals("LineItem"))
 				{
 					methodName = "qbSearch" + did;
 					if (!TextHelper.IsEmpty(id))
@@ -129,7 +129,7 @@ namespace rqo220j
 						operationInput.Remove("id");
 					}
 				}
-				else if (this.W.Equals("OtherCollection"))
+				else if (this.objectType.Equals("OtherCollection"))
 				{
 					methodName = "qbSearchEntities";
 					operationInput.Set("specialquerytype", did);
@@ -139,7 +139,7 @@ namespace rqo220j
 						string code = "500";
 						string message = "A querytype must be specified if the object type is {0}.";
 						object[] args = new object[1];
-						args[0] = this.W;
+						args[0] = this.objectType;
 						throw CodedErrors.F(code, message, args);
 					}
 					operationInput.Set("querytype", context.GetInput("querytype"));
@@ -172,9 +172,9 @@ namespace rqo220j
 			}
 			operationInput.Set("PaidStatus", query.PaidStatus());
 			operationInput.Set("ActiveStatus", query.ActiveStatus());
-			if (P.Statement().limit > 0)
+			if (parsedStatement.Statement().limit > 0)
 			{
-				operationInput.Set("maxresults", string.Concat(P.Statement().limit));
+				operationInput.Set("maxresults", string.Concat(parsedStatement.Statement().limit));
 			}
 			operationInput.Set("includeretelements", includeRetElements);
 			operationInput.Set("customFieldMode", driverConnection.GetSetting("CustomFieldMode"));
@@ -292,7 +292,7 @@ namespace rqo220j
 			{
 				operationInput.Set("postingstatus", query.PostingStatus());
 			}
-			string tableName = P.Statement().TableName();
+			string tableName = parsedStatement.Statement().TableName();
 			if (TextHelper.EqualsIgnoreCase(tableName, "templates"))
 			{
 				operationInput.Remove("isactive");
@@ -314,48 +314,48 @@ namespace rqo220j
 				throw CodedErrors.F(errorCode, errorMessage, errorArgs);
 			}
 			string queryId = (string)context.GetObject("queryid");
-			if (!ExecutorBase.n.ContainsKey(queryId))
+			if (!ExecutorBase.openQueries.ContainsKey(queryId))
 			{
-				ExecutorBase.n[queryId] = operationInput.Get("conn");
+				ExecutorBase.openQueries[queryId] = operationInput.Get("conn");
 			}
 			operationInput.Set("connectionguid", queryId);
-			q.Clear();
+			returnedRecords.Clear();
 			context.RunNestedInto(ExecutorBase.registry.e(methodName), operationInput, this);
-			if (!TextHelper.IsEmpty(die))
+			if (!TextHelper.IsEmpty(lineItemObjectName))
 			{
-				die = die.ToLower();
+				lineItemObjectName = lineItemObjectName.ToLower();
 			}
 			if (methodName.Equals("qbGetCount"))
 			{
-				ResultRecord countRow = (ResultRecord)q.p(0);
+				ResultRecord countRow = (ResultRecord)returnedRecords.p(0);
 				qB.u(countColumns, countRow.y("count"), context);
 				context.EndRow();
 			}
-			else if (this.W.Equals("List") || this.W.Equals("Transaction") || this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
+			else if (this.objectType.Equals("List") || this.objectType.Equals("Transaction") || this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"))
 			{
 				if (i.h() < 1)
 				{
-					K();
+					WriteRecords();
 				}
 				else
 				{
-					this.w();
+					this.WriteRecordsWithChildTables();
 				}
 			}
-			else if (this.W.Equals("LineItem"))
+			else if (this.objectType.Equals("LineItem"))
 			{
-				string nextPage = b(die, false);
+				string nextPage = WriteLineItemRecords(lineItemObjectName, false);
 				while (!TextHelper.IsEmpty(nextPage))
 				{
 					operationInput.Set("rows@next", nextPage);
-					q.Clear();
+					returnedRecords.Clear();
 					context.RunNestedInto(ExecutorBase.registry.e(methodName), operationInput, this);
-					nextPage = b(die, false);
+					nextPage = WriteLineItemRecords(lineItemObjectName, false);
 				}
 			}
-			else if (this.W.Equals("OtherCollection"))
+			else if (this.objectType.Equals("OtherCollection"))
 			{
-				w(die);
+				WriteCollectionRecords(lineItemObjectName);
 			}
 		}
 
@@ -373,7 +373,7 @@ namespace rqo220j
 		public void ReceiveRow(AttributeBag message)
 		{
 			ResultRecord row = ((ReceivedRow)message).V();
-			q.Add(row);
+			returnedRecords.Add(row);
 		}
 	}
 

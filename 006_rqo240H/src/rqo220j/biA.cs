@@ -13,16 +13,16 @@ namespace rqo220j
 		 */
 		public virtual void Run(OperationContext b)
 		{
-			D(b);
-			s(b);
-			y(b);
+			ReadConnection(b);
+			ReadStatement(b);
+			AddConnectionSettings(b);
 			try
 			{
 				this.c(b);
 			}
 			catch (OperationException e)
 			{
-				ExecutorBase.e(e);
+				ExecutorBase.PassError(e);
 			}
 		}
 
@@ -32,15 +32,15 @@ namespace rqo220j
 		public void c(OperationContext b)
 		{
 			string text = "";
-			SqlRequestBuilder builder = this.A(b);
-			builder.ReadDelete((DeleteStatement)P.Statement());
+			SqlRequestBuilder builder = this.NewRequestBuilder(b);
+			builder.ReadDelete((DeleteStatement)parsedStatement.Statement());
 			string text2 = builder.RecordId();
 			bool flag = TextHelper.IsEmpty(text2);
 			if (flag)
 			{
 				throw CodedErrors.F("500", "The Id must be specified to perform a delete.", new object[0]);
 			}
-			flag = (this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"));
+			flag = (this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"));
 			if (flag)
 			{
 				text = "qbDelete" + this.did;
@@ -48,11 +48,11 @@ namespace rqo220j
 			}
 			else
 			{
-				flag = (this.W.Equals("List") || this.W.Equals("Transaction"));
+				flag = (this.objectType.Equals("List") || this.objectType.Equals("Transaction"));
 				if (flag)
 				{
 					text = "qbDelete";
-					flag = this.W.Equals("List");
+					flag = this.objectType.Equals("List");
 					if (flag)
 					{
 						operationInput.Set("objecttype", "List");
@@ -66,12 +66,12 @@ namespace rqo220j
 				}
 				else
 				{
-					flag = this.W.Equals("LineItem");
+					flag = this.objectType.Equals("LineItem");
 					if (flag)
 					{
 						text = "qbUpdate" + this.did;
-						this.O(text2);
-						this.V(operationInput, "DELETE");
+						this.SetRecordId(text2);
+						this.SetLineAction(operationInput, "DELETE");
 						TableColumns columns = (TableColumns)b.GetObject("table");
 						operationInput.Set("includeretelements", "EditSequence," + columns.ColumnAt(0).OtherValue("other:selectcolumnname"));
 					}
@@ -89,12 +89,12 @@ namespace rqo220j
 				};
 				throw CodedErrors.F(paramValue, paramValue2, messageObjs);
 			}
-			this.q.Clear();
+			this.returnedRecords.Clear();
 			b.RunNestedInto(ExecutorBase.registry.e(text), operationInput, this);
-			flag = (this.q.h() > 0);
+			flag = (this.returnedRecords.h() > 0);
 			if (flag)
 			{
-				V(1);
+				SetAffectedRows(1);
 			}
 		}
 
@@ -113,7 +113,7 @@ namespace rqo220j
 		public void ReceiveRow(AttributeBag response)
 		{
 			ResultRecord value = ((ReceivedRow)response).V();
-			this.q.Add(value);
+			this.returnedRecords.Add(value);
 		}
 	}
 }

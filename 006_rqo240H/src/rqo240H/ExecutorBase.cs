@@ -14,26 +14,26 @@ namespace rqo240H {
 
 	/// <summary>
 	/// The base of the SQL statement executors (INSERT lan, SELECT, UPDATE, DELETE) and of the schema procedures:
-	/// reads the operation's input (operationInput), the connection (driverConnection), the statement (P) and the object it works on (W the
-	/// object type, did the object name, die the line item), builds the request with SqlRequestBuilder, runs the qb… operation the
+	/// reads the operation's input (operationInput), the connection (driverConnection), the statement (parsedStatement) and the object it works on (W the
+	/// object type, did the object name, lineItemObjectName the line item), builds the request with SqlRequestBuilder, runs the qb… operation the
 	/// registry (registry) names and writes back the records it returns.
 	/// </summary>
 	internal partial class ExecutorBase {
-		protected internal OperationContext o;
+		protected internal OperationContext operationContext;
 		protected internal AttributeBag operationInput;
 		protected internal OperationConnection driverConnection;
-		protected internal ParsedStatement P;
-		protected internal string W = "";
+		protected internal ParsedStatement parsedStatement;
+		protected internal string objectType = "";
 		protected internal string did = "";
-		protected internal string die = "";
+		protected internal string lineItemObjectName = "";
 		protected internal lTF i = new lTF ();
-		protected internal Records q = new Records ();
+		protected internal Records returnedRecords = new Records ();
 		protected internal int affected;
 		/// <summary>The line of a line item id (the part after |).</summary>
 		protected internal string a;
 
 		/// <summary>The open queries (query id → connection string).</summary>
-		internal static Queries n = new Queries ();
+		internal static Queries openQueries = new Queries ();
 
 		internal class Records : List<object> {
 			public int h () { return Count; }
@@ -47,34 +47,34 @@ namespace rqo240H {
 		}
 
 		/// <summary>Reads the connection and a copy of the input.</summary>
-		protected internal void D (OperationContext c) {
-			o = c;
+		protected internal void ReadConnection (OperationContext c) {
+			operationContext = c;
 			driverConnection = (OperationConnection) c.GetObject ("connection");
 			operationInput = c.NewInput ();
 			global::rqo240H.TextHelper.ai (c.Inputs (), operationInput, false);
 		}
 
 		/// <summary>Reads the statement and the object the script names.</summary>
-		protected internal void s (OperationContext c) {
-			P = (ParsedStatement) c.GetObject ("statement");
-			W = global::rqo240H.TextHelper.OrFallback (operationInput.Get ("objecttype"), "");
+		protected internal void ReadStatement (OperationContext c) {
+			parsedStatement = (ParsedStatement) c.GetObject ("statement");
+			objectType = global::rqo240H.TextHelper.OrFallback (operationInput.Get ("objecttype"), "");
 			did = global::rqo240H.TextHelper.OrFallback (operationInput.Get ("objectname"), "");
-			die = global::rqo240H.TextHelper.OrFallback (operationInput.Get ("lineitemname"), "");
+			lineItemObjectName = global::rqo240H.TextHelper.OrFallback (operationInput.Get ("lineitemname"), "");
 		}
 
 		/// <summary>Adds the connection settings the session needs; the version goes in as the operations' input qbxmlversion (default 6.0, lSy.djp).</summary>
-		protected internal void y (OperationContext c) {
+		protected internal void AddConnectionSettings (OperationContext c) {
 			ConnectionAttributes.Add (c, operationInput);
 			string version = driverConnection.GetSetting (ConnectionAttributes.QbxmlVersionSetting);
 			operationInput.Set ("qbxmlversion", global::rqo240H.TextHelper.IsEmpty (version) || global::rqo240H.TextHelper.EqualsIgnoreCase (version, "QBDEFAULT") ? "6.0" : version);
 		}
 
 		/// <summary>A request builder for the statement's table.</summary>
-		protected internal SqlRequestBuilder A (OperationContext c) {
+		protected internal SqlRequestBuilder NewRequestBuilder (OperationContext c) {
 			SqlRequestBuilder builder = new SqlRequestBuilder ();
 			builder.connection = driverConnection;
 			builder.SetTable ((TableColumns) c.GetObject ("table"));
-			builder.SetTableName (P.Statement ().TableName ());
+			builder.SetTableName (parsedStatement.Statement ().TableName ());
 			builder.SetCustomFieldFormat (operationInput.Get ("customfieldformat"));
 			builder.SetAggregateColumns (global::rqo240H.TextHelper.OrFallback (operationInput.Get ("aggregatecolumns"), ""));
 			builder.SetChildTables (global::rqo240H.TextHelper.OrFallback (operationInput.Get ("childtables"), ""));
@@ -85,24 +85,24 @@ namespace rqo240H {
 
 		/// <summary>Sets the id of the record and, for an id of the form record|line, the line, also as the input the line
 		/// column names (itemlineid).</summary>
-		protected internal void O (string id) {
+		protected internal void SetRecordId (string id) {
 			string[] parts = id.Split ('|');
 			operationInput.Set ("id", parts [0]);
 			if (parts.Length > 1) {
 				a = parts [1];
-				if (!global::rqo240H.TextHelper.IsEmpty (die)) operationInput.Set (die.ToLowerInvariant (), a);
+				if (!global::rqo240H.TextHelper.IsEmpty (lineItemObjectName)) operationInput.Set (lineItemObjectName.ToLowerInvariant (), a);
 			}
 		}
 
 		/// <summary>Sets the action of the line item rows of the input.</summary>
-		protected internal void V (AttributeBag input, string action) {
-			if (l (die).Length > 0) input.SetAt (l (die), action, 0);
+		protected internal void SetLineAction (AttributeBag input, string action) {
+			if (LineBehaviorInput (lineItemObjectName).Length > 0) input.SetAt (LineBehaviorInput (lineItemObjectName), action, 0);
 		}
 
 		/// <summary>Keeps the number of records the statement changed, for the statement's caller (Wk("affectedrows")).</summary>
-		protected internal void V (int count) {
+		protected internal void SetAffectedRows (int count) {
 			affected = count;
-			o.SetObject ("affectedrows", count);
+			operationContext.SetObject ("affectedrows", count);
 		}
 
 		/// <summary>
@@ -111,26 +111,26 @@ namespace rqo240H {
 		/// BillAddress_City; a property whose first part is not an object's XRet, such as ParentRef_FullName, has none),
 		/// else the value of its own name.
 		/// </summary>
-		protected internal void K () {
-			TableColumns table = o.GetObject ("table") as TableColumns;
-			foreach (object item in q) {
+		protected internal void WriteRecords () {
+			TableColumns table = operationContext.GetObject ("table") as TableColumns;
+			foreach (object item in returnedRecords) {
 				ResultRecord record = (ResultRecord) item;
 				if (table == null) {
-					foreach (var kv in record.values) o.SetValue (kv.Key, kv.Value);
+					foreach (var kv in record.values) operationContext.SetValue (kv.Key, kv.Value);
 				} else {
 					for (int n = 0; n < table.Count (); n++) {
 						ColumnInfo column = table.ColumnAt (n);
 						string property = table.PropertyOf (column.Name);
 						string key = property.IndexOf ('_') > 0 && property.Substring (0, property.IndexOf ('_')).EndsWith ("Ret") ? property.Substring (property.IndexOf ('_') + 1) : property;
-						o.SetValue (column.Name, record.y (property) ?? record.y (key) ?? record.y (key + "#") ?? record.y (column.Name));
+						operationContext.SetValue (column.Name, record.y (property) ?? record.y (key) ?? record.y (key + "#") ?? record.y (column.Name));
 					}
 				}
-				o.EndRow ();
+				operationContext.EndRow ();
 			}
 		}
 
 		/// <summary>Writes the returned records of an object with child tables.</summary>
-		protected internal void w () { K (); }
+		protected internal void WriteRecordsWithChildTables () { WriteRecords (); }
 
 		/// <summary>
 		/// Writes the returned records of a line item: one row a line, the line column (lineItem) naming the lines. A
@@ -142,17 +142,17 @@ namespace rqo240H {
 		/// the object's id column (InvoiceId) the record's id. Unless all, a line asked for (a) is written alone. Gives
 		/// the next page mark (rows@next) of the last record.
 		/// </summary>
-		protected internal string b (string lineItem, bool all) {
-			TableColumns table = o.GetObject ("table") as TableColumns;
+		protected internal string WriteLineItemRecords (string lineItem, bool all) {
+			TableColumns table = operationContext.GetObject ("table") as TableColumns;
 			ColumnInfo lineColumn = table == null || global::rqo240H.TextHelper.IsEmpty (lineItem) ? null : table.Column (lineItem);
 			if (lineColumn == null) {
-				K ();
-				return q.Count == 0 ? null : ((ResultRecord) q [q.Count - 1]).y ("rows@next");
+				WriteRecords ();
+				return returnedRecords.Count == 0 ? null : ((ResultRecord) returnedRecords [returnedRecords.Count - 1]).y ("rows@next");
 			}
 			string lineKey = Key (table, lineColumn);
 			string element = lineKey.IndexOf ('_') > 0 ? lineKey.Substring (0, lineKey.IndexOf ('_')) : null;
 			string[] elements = element == "JournalDebitLine" ? new string[] { element, "JournalCreditLine" } : new string[] { element };
-			foreach (object item in q) {
+			foreach (object item in returnedRecords) {
 				ResultRecord record = (ResultRecord) item;
 				string id = null;
 				if (element != null && record.all.ValueCount (element + "Agg") == 0 && record.all.Get ("xmlentry") != null)
@@ -170,18 +170,18 @@ namespace rqo240H {
 							if (c == 0) {
 								id = value;
 								value = value + "|" + line;
-							} else if (value == null && string.Equals (column.Name, x (did) + "id", StringComparison.OrdinalIgnoreCase)) {
+							} else if (value == null && string.Equals (column.Name, ColumnPrefix (did) + "id", StringComparison.OrdinalIgnoreCase)) {
 								value = id;
 							} else if (value == null && numbered && column.Name == "LineType" && lines.StartsWith ("Journal")) {
 								value = lines.Substring (7, lines.Length - 11);
 							}
-							o.SetValue (column.Name, value);
+							operationContext.SetValue (column.Name, value);
 						}
-						o.EndRow ();
+						operationContext.EndRow ();
 					}
 				}
 			}
-			return q.Count == 0 ? null : ((ResultRecord) q [q.Count - 1]).y ("rows@next");
+			return returnedRecords.Count == 0 ? null : ((ResultRecord) returnedRecords [returnedRecords.Count - 1]).y ("rows@next");
 		}
 
 		/// <summary>A column's qbXML property without the object part (InvoiceRet_RefNumber gives RefNumber).</summary>
@@ -209,16 +209,16 @@ namespace rqo240H {
 			return name == null ? null : record.all.GetAt (name, inLine ? n : 0);
 		}
 
-		/// <summary>Writes the returned records of a collection: one row a line when the collection names a line column (b).</summary>
-		protected internal void w (string collection) { b (collection, false); }
+		/// <summary>Writes the returned records of a collection: one row a line when the collection names a line column (WriteLineItemRecords).</summary>
+		protected internal void WriteCollectionRecords (string collection) { WriteLineItemRecords (collection, false); }
 
 		/// <summary>Passes an error of the statement on to the caller.</summary>
-		protected internal static void e (OperationException ex) {
+		protected internal static void PassError (OperationException ex) {
 			throw new iG (ex);
 		}
 
 		/// <summary>The column prefix of an object name: Customer gives customer.</summary>
-		protected internal static string x (string objectName) {
+		protected internal static string ColumnPrefix (string objectName) {
 			return (objectName ?? "").ToLowerInvariant ();
 		}
 
@@ -227,7 +227,7 @@ namespace rqo240H {
 		/// ItemLineId gives item_behavior, ExpenseLineId expensebehavior, AppliedToRefId appliedto_behavior, EarningsId
 		/// earningsbehavior, LineId linebehavior, ShipToName shiptobehavior, NoteId notebehavior; another key none ("").
 		/// </summary>
-		protected internal static string l (string key) {
+		protected internal static string LineBehaviorInput (string key) {
 			switch ((key ?? "").ToLowerInvariant ()) {
 			case "itemlineid": case "lineitemid": return "item_behavior";
 			case "expenselineid": return "expensebehavior";
@@ -241,19 +241,19 @@ namespace rqo240H {
 		}
 
 		/// <summary>Replaces the first occurrence of a text; an empty text to find (SqlRequestBuilder's default prefix list) changes nothing.</summary>
-		protected internal static string A (string text, string find, string replacement) {
+		protected internal static string ReplaceFirst (string text, string find, string replacement) {
 			int at = find.Length == 0 ? -1 : text.IndexOf (find, StringComparison.Ordinal);
 			return at < 0 ? text : text.Substring (0, at) + replacement + text.Substring (at + find.Length);
 		}
 
 		/// <summary>A date value as qbXML writes it (yyyy-MM-dd).</summary>
-		protected internal static string u (string value) {
+		protected internal static string QbxmlDate (string value) {
 			DateTime d;
 			return DateTime.TryParse (value, CultureInfo.InvariantCulture, DateTimeStyles.None, out d) ? d.ToString ("yyyy-MM-dd", CultureInfo.InvariantCulture) : value;
 		}
 
 		/// <summary>A date and time value as qbXML writes it (yyyy-MM-ddTHH:mm:ss).</summary>
-		protected internal static string G (string value) {
+		protected internal static string QbxmlDateTime (string value) {
 			DateTime d;
 			return DateTime.TryParse (value, CultureInfo.InvariantCulture, DateTimeStyles.None, out d) ? d.ToString ("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) : value;
 		}

@@ -408,7 +408,7 @@ namespace rqo240H {
 						propertyType = "aggregate";
 
 						if (columnName.EndsWith("Aggregate")) {
-							property = ExecutorBase.A(property, "Aggregate", "Ret");
+							property = ExecutorBase.ReplaceFirst(property, "Aggregate", "Ret");
 						}
 					}
 				}
@@ -417,7 +417,7 @@ namespace rqo240H {
 					string prefix = prefixes[i];
 
 					if (columnName.StartsWith(prefix)) {
-						property = ExecutorBase.A(property, prefix, prefix + "#" + (index + 1).ToString());
+						property = ExecutorBase.ReplaceFirst(property, prefix, prefix + "#" + (index + 1).ToString());
 
 						break;
 					}
@@ -427,9 +427,9 @@ namespace rqo240H {
 				request.Set("propertytype#", propertyType);
 
 				if (propertyType.Equals("date")) {
-					request.Set("propertyvalue#", ExecutorBase.u(value));
+					request.Set("propertyvalue#", ExecutorBase.QbxmlDate(value));
 				} else if (propertyType.Equals("datetime")) {
-					request.Set("propertyvalue#", ExecutorBase.G(value));
+					request.Set("propertyvalue#", ExecutorBase.QbxmlDateTime(value));
 				} else {
 					request.Set("propertyvalue#", value);
 				}
@@ -929,7 +929,7 @@ namespace rqo240H {
 
 			xml.WT(content);
 			keyColumn = keyColumn.ToLower();
-			string actionColumn = ExecutorBase.l(keyColumn);
+			string actionColumn = ExecutorBase.LineBehaviorInput(keyColumn);
 
 			try {
 				string root = "/" + childTable;

@@ -15,20 +15,20 @@ namespace rqo240H
         }
     
         /// <summary>
-        /// Runs the schema build, and errors of type Tc are passed to ExecutorBase.e instead of propagating.
+        /// Runs the schema build, and errors of type Tc are passed to ExecutorBase.PassError instead of propagating.
         /// </summary>
         public virtual void Run(OperationContext v1)
         {
-            D(v1);
+            ReadConnection(v1);
             driverConnection.CheckPermission(Pl.a, "CreateReportSchema");
-            s(v1);
+            ReadStatement(v1);
 
             try
             {
                 i(v1);
             }
             catch (OperationException E) {
-              ExecutorBase.e(E);
+              ExecutorBase.PassError(E);
             }
         }
     
@@ -512,8 +512,8 @@ namespace rqo240H
           //Building Schema XML
           columnCaptions = new lTF();
           columns = new lTF();
-          for (i = 0; i < base.q.h(); i++) {
-            message = (AttributeBag)(base.q.r(i));
+          for (i = 0; i < base.returnedRecords.h(); i++) {
+            message = (AttributeBag)(base.returnedRecords.r(i));
             String tableName = message.Get("rowtype");
             // Only the leading run of "TitleData" rows feeds the column headers. Scanning stops at
             // the first row of any other type, so title rows that come after data rows are
@@ -865,7 +865,7 @@ namespace rqo240H
         /// </summary>
         public void ReceiveRow(AttributeBag v1)
         {
-          base.q.Add(v1);
+          base.returnedRecords.Add(v1);
         }
     
         /// <summary>

@@ -9,16 +9,16 @@ namespace rqo240H
   {
     public virtual void Run(OperationContext c)
     {
-      base.o = c;
-      this.D(c);
-      this.s(c);
-      this.y(c);
+      base.operationContext = c;
+      this.ReadConnection(c);
+      this.ReadStatement(c);
+      this.AddConnectionSettings(c);
       try
       {
         this.h(c);
         return;
       } catch (OperationException ex) {
-        ExecutorBase.e(ex);
+        ExecutorBase.PassError(ex);
         return;
       }
     }
@@ -28,19 +28,19 @@ namespace rqo240H
         bool isBulk = false;
         int lineNumber = 1;
         QuerySession session = null;
-        SqlRequestBuilder builder = this.A(c);
+        SqlRequestBuilder builder = this.NewRequestBuilder(c);
         builder.SetSelectMode("selectindividualcolumns");
-        if (this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
+        if (this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"))
         {
             requestName = "qbAdd" + this.did;
         }
-        else if (!this.W.Equals("List") && !this.W.Equals("Transaction") && !this.W.Equals("OtherCollection"))
+        else if (!this.objectType.Equals("List") && !this.objectType.Equals("Transaction") && !this.objectType.Equals("OtherCollection"))
         {
-            if (this.W.Equals("LineItem"))
+            if (this.objectType.Equals("LineItem"))
             {
                 requestName = "qbAdd" + this.did;
-                string objectPrefix = ExecutorBase.x(this.did);
-                string existingId = qB.eF(this.P.Statement().Columns(), objectPrefix + "id");
+                string objectPrefix = ExecutorBase.ColumnPrefix(this.did);
+                string existingId = qB.eF(this.parsedStatement.Statement().Columns(), objectPrefix + "id");
                 if (!TextHelper.IsEmpty(existingId))
                 {
                     requestName = "qbUpdate" + this.did;
@@ -56,7 +56,7 @@ namespace rqo240H
             {
                 this.operationInput.Set("objecttype", this.operationInput.Get("listtype"));
             }
-            else if (!this.W.Equals("List"))
+            else if (!this.objectType.Equals("List"))
             {
                 this.operationInput.Set("objecttype", "Txn");
             }
@@ -75,8 +75,8 @@ namespace rqo240H
             array[1] = "KnownList, KnownTransaction, LineItem, List, or Transaction.";
             throw CodedErrors.F(statusCode, arg, array);
         }
-        base.q.Clear();
-        if (this.P.AsInsert() != null && this.P.AsInsert().Source() != null)
+        base.returnedRecords.Clear();
+        if (this.parsedStatement.AsInsert() != null && this.parsedStatement.AsInsert().Source() != null)
         {
             isBulk = true;
             bool loadsLookups = TextHelper.Mi(new string[]
@@ -88,7 +88,7 @@ namespace rqo240H
                     "SalesReceipts",
                     "InventoryAdjustments",
                     "PurchaseOrders"
-            }, this.P.AsInsert().TableName(), true);
+            }, this.parsedStatement.AsInsert().TableName(), true);
             int batchSize = TextHelper.ToInt(this.driverConnection.GetSetting("batchsize"), 0);
             if (batchSize == 0 || batchSize > 500)
             {
@@ -96,13 +96,13 @@ namespace rqo240H
             }
             this.operationInput.Set("batchsize", string.Concat(batchSize));
             session = this.driverConnection.GetSession();
-            string sourceQuery = this.P.AsInsert().Source().Table().Name();
+            string sourceQuery = this.parsedStatement.AsInsert().Source().Table().Name();
             QueryRows rows = null;
             try
             {
                 if (loadsLookups)
                 {
-                    this.AddLookupColumns(session.Query(TableReference.FromText(sourceQuery).Text()), this.P.AsInsert().TableName());
+                    this.AddLookupColumns(session.Query(TableReference.FromText(sourceQuery).Text()), this.parsedStatement.AsInsert().TableName());
                 }
                 rows = session.Query(TableReference.FromText(sourceQuery).Text());
             }
@@ -113,14 +113,14 @@ namespace rqo240H
             if (rows != null && rows.RowCount() > 0)
             {
                 lVj singleValues = new lVj();
-                qS schema = new qS(rows, this.P.AsInsert().Source().Columns(), this.P.AsInsert().Columns(), this.P.AsInsert().Table(), this.driverConnection);
+                qS schema = new qS(rows, this.parsedStatement.AsInsert().Source().Columns(), this.parsedStatement.AsInsert().Columns(), this.parsedStatement.AsInsert().Table(), this.driverConnection);
                 while (rows.Next())
                 {
-                    AttributeBag row = base.o.NewInput();
+                    AttributeBag row = base.operationContext.NewInput();
                     TextHelper.ai(this.operationInput, row, false);
-                    if (TextHelper.EqualsIgnoreCase(this.W, "LineItem"))
+                    if (TextHelper.EqualsIgnoreCase(this.objectType, "LineItem"))
                     {
-                        string lineItemName = ExecutorBase.l(this.die);
+                        string lineItemName = ExecutorBase.LineBehaviorInput(this.lineItemObjectName);
                         for (int i = 0; i < schema.bja.Length; i++)
                         {
                             ColumnInfo column = schema.biz[i];
@@ -186,7 +186,7 @@ namespace rqo240H
                         {
                             values.T(values.l() - 2);
                         }
-                        string sql = "INSERT INTO " + this.P.AsInsert().Table().Name() + " (" + columns.ToString() + ") VALUES (" + values.ToString() + ")";
+                        string sql = "INSERT INTO " + this.parsedStatement.AsInsert().Table().Name() + " (" + columns.ToString() + ") VALUES (" + values.ToString() + ")";
                         ParsedStatement statement = ParsedStatement.Parse(sql);
                         row.Set("isParentBulk", "true");
                         try
@@ -212,7 +212,7 @@ namespace rqo240H
                 {
                     qB.V(null, session, this.batchResults);
                 }
-                if (TextHelper.EqualsIgnoreCase(this.W, "LineItem"))
+                if (TextHelper.EqualsIgnoreCase(this.objectType, "LineItem"))
                 {
                     if (singleValues.ContainsKey(this.did.ToLower() + "id"))
                     {
@@ -225,7 +225,7 @@ namespace rqo240H
         }
         else
         {
-            this.ExecuteRequest(isBulk, builder, this.P.AsInsert(), requestName, session, this.operationInput);
+            this.ExecuteRequest(isBulk, builder, this.parsedStatement.AsInsert(), requestName, session, this.operationInput);
         }
     }
     private void ExecuteRequest(bool isBulk, SqlRequestBuilder builder, InsertStatement statement, string requestName, QuerySession session, AttributeBag input)
@@ -240,7 +240,7 @@ namespace rqo240H
         builder.ReadInsert(statement, input);
         if (TextHelper.D(requestName, "qbUpdate", false))
         {
-            this.V(input, "ADD");
+            this.SetLineAction(input, "ADD");
             input.Set("includeretelements", builder.SelectColumns());
         }
         this.i = builder.ChildTableList();
@@ -260,7 +260,7 @@ namespace rqo240H
             string errorCode = "";
             try
             {
-                base.o.RunNestedInto(ExecutorBase.registry.e(requestName), input, this);
+                base.operationContext.RunNestedInto(ExecutorBase.registry.e(requestName), input, this);
             }
             catch (Exception ex)
             {
@@ -280,11 +280,11 @@ namespace rqo240H
             while (rowIndex < rowCount)
             {
                 string id = "";
-                if (base.q.h() < rowCount && rowIndex <= base.q.h())
+                if (base.returnedRecords.h() < rowCount && rowIndex <= base.returnedRecords.h())
                 {
-                    id = ((ResultRecord)base.q.p(rowIndex - 1)).y("id");
+                    id = ((ResultRecord)base.returnedRecords.p(rowIndex - 1)).y("id");
                 }
-                AttributeBag result = base.o.NewInput();
+                AttributeBag result = base.operationContext.NewInput();
                 result.cU(true);
                 lTF resultValues = new lTF();
                 resultValues.Add(TextHelper.OrFallback(id, ""));
@@ -307,32 +307,32 @@ namespace rqo240H
             }
             return;
         }
-        base.o.RunNestedInto(ExecutorBase.registry.e(requestName), input, this);
-        if (!TextHelper.IsEmpty(this.die))
+        base.operationContext.RunNestedInto(ExecutorBase.registry.e(requestName), input, this);
+        if (!TextHelper.IsEmpty(this.lineItemObjectName))
         {
-            this.die = this.die.ToLower();
+            this.lineItemObjectName = this.lineItemObjectName.ToLower();
         }
-        this.V(1);
-        if (this.W.Equals("List") || this.W.Equals("Transaction") || this.W.Equals("KnownList") || this.W.Equals("KnownTransaction"))
+        this.SetAffectedRows(1);
+        if (this.objectType.Equals("List") || this.objectType.Equals("Transaction") || this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"))
         {
             if (this.i.h() >= 1)
             {
-                this.w();
+                this.WriteRecordsWithChildTables();
                 return;
             }
-            this.K();
+            this.WriteRecords();
             return;
         }
-        else if (this.W.Equals("LineItem"))
+        else if (this.objectType.Equals("LineItem"))
         {
-            this.b(this.die, true);
+            this.WriteLineItemRecords(this.lineItemObjectName, true);
             return;
         }
         else
         {
-            if (this.W.Equals("OtherCollection"))
+            if (this.objectType.Equals("OtherCollection"))
             {
-                this.w(this.die);
+                this.WriteCollectionRecords(this.lineItemObjectName);
             }
             return;
         }
@@ -355,14 +355,14 @@ namespace rqo240H
             return;
         }
         ResultRecord result = ((ReceivedRow)c).V();
-        base.q.Add(result);
+        base.returnedRecords.Add(result);
     }
     private void SendBatch()
     {
         this.collectingRawResponse = true;
         AttributeBag request = WVM.T();
-        TextHelper.ai(base.o.Inputs(), request, false);
-        lay.x(base.o, request);
+        TextHelper.ai(base.operationContext.Inputs(), request, false);
+        lay.x(base.operationContext, request);
         request.Set("qbxmlversion", this.operationInput.Get("qbxmlversion"));
         request.Set("OutputRawResponse", "true");
         request.Set("isBatchRequest", "true");
@@ -384,8 +384,8 @@ namespace rqo240H
         }
         xml.cP("</QBXMLMsgsRq></QBXML>");
         request.Set("RawXML", xml.ToString());
-        base.o.RunNestedInto(new lPG(), request, this);
-        Bo parser = new Bo(base.o);
+        base.operationContext.RunNestedInto(new lPG(), request, this);
+        Bo parser = new Bo(base.operationContext);
         parser.y(false);
         parser.T(this.rawResponse.ToString(), "/QBXML/QBXMLMsgsRs/*");
         if (parser.V() > 0)
@@ -470,8 +470,8 @@ namespace rqo240H
                     }
                 }
             }
-            qB.x(qB.xn(base.o), "lookupcolumns", this.lookupColumns);
-            base.o.RunNested(new BatchListLookup(), this.operationInput);
+            qB.x(qB.xn(base.operationContext), "lookupcolumns", this.lookupColumns);
+            base.operationContext.RunNested(new BatchListLookup(), this.operationInput);
         }
     }
     // Fields

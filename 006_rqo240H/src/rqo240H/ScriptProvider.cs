@@ -106,19 +106,19 @@ namespace rqo240H {
 					if (rqo240H.TextHelper.IndexOf ((string[]) providerConnection.IY (ProviderCapability.GeneratedSchemaTypes), "Columns") > -1) {
 						ScriptSeries series = Scripts ();
 						schemaCols = new Wii<ColumnInfo> ();
-						Wii <AttributeBag> infos = series.e ();
+						Wii <AttributeBag> infos = series.AllScripts ();
 						foreach (AttributeBag info in infos.J ()) {
 							string name = info.Get ("rsb:filename");
 							// Only .rsd files describe tables. Other files in the listing are
 							// skipped here.
 							if (!rqo240H.TextHelper.C (name, ".rsd", true))
 								continue;
-							ScriptFile fs = series.x (name, flag);
+							ScriptFile fs = series.Find (name, flag);
 							// A script is skipped when its source text or its first info entry
 							// marks it as internal.
 							if (fs == null || IsInternal (fs))
 								continue;
-							Wii <AttributeBag> infos2 = series.s (fs);
+							Wii <AttributeBag> infos2 = series.InfoEntries (fs);
 							if (infos2 == null || infos2.tY () <= 0)
 								continue;
 							AttributeBag info2 = infos2.ov (0);
@@ -149,9 +149,9 @@ namespace rqo240H {
 					lVn scriptName = new lVn ();
 					scriptName.cP (tableName).cP (".").cP ("rsd");
 					ScriptSeries series = Scripts ();
-					ScriptFile fs = series.x (scriptName.ToString (), flag);
+					ScriptFile fs = series.Find (scriptName.ToString (), flag);
 					if (fs != null && (!IsInternal (fs))) {
-						Wii <AttributeBag> infos = series.s (fs);
+						Wii <AttributeBag> infos = series.InfoEntries (fs);
 						if (infos != null && infos.tY () > 0) {
 							AttributeBag info = infos.ov (0);
 							if (!rqo240H.TextHelper.uE (info.Get ("other:isinternal"), false)) {
@@ -229,25 +229,25 @@ namespace rqo240H {
 			if (!bly.IH ().y ()) {
 				// Get a list of all procedures in the schema.
 				ScriptSeries series = this.Scripts();
-				Wii <AttributeBag> infos = series.e ();
+				Wii <AttributeBag> infos = series.AllScripts ();
 				int flag = GetScriptFlags ();
 				bool useRequested = providerConnection.LL (ProviderCapability.ProceduresInRequestedSchema, false);
 				foreach (AttributeBag info in infos.J ()) {
 					string name = info.Get ("rsb:filename");
 					if (!rqo240H.TextHelper.C (name, ".rsb", true))
 						continue;
-					ScriptFile fs = series.x (name, flag);
+					ScriptFile fs = series.Find (name, flag);
 					if (fs == null)
 						continue;
-					ParsedScript csb = series.D (fs);
+					ParsedScript csb = series.ParseScript (fs);
 					ScriptHead csd = csb.V.G ();
 					if (csd == null)
 						continue;
 					string proName;
 					// Built-in scripts are named by their title with spaces removed. File and
 					// customized scripts are named by their file name without the extension.
-					if (ScriptSeries.U == fs.h)
-						proName = csd.t.Replace (" ", "");
+					if (ScriptSeries.Resources == fs.Origin)
+						proName = csd.Title.Replace (" ", "");
 					else
 						proName = GetName (name);
 					bool isHidden = IsHidden (csd);
@@ -258,7 +258,7 @@ namespace rqo240H {
 					string storedProcType = GetProperty (csd, "StoredProcedureType");
 					if (!rqo240H.TextHelper.IsEmpty (storedProcType))
 						ScriptProviderBase.AddProperty (properties, "StoredProcedureType", storedProcType);
-					Wii <AttributeBag> infos2 = series.s (fs);
+					Wii <AttributeBag> infos2 = series.InfoEntries (fs);
 					foreach (AttributeBag info2 in infos2.J ()) {
 						string type2 = info2.Get ("info:type");
 						if (type2 != null && lVc.s (type2, "summary")) 
@@ -277,7 +277,7 @@ namespace rqo240H {
 					bool match = true;
 					if (procName != null && !rqo240H.TextHelper.EqualsIgnoreCase (procName, proName))
 						match = false;
-					string other = rqo240H.TextHelper.IsEmpty (csd.E) ? null : csd.E;
+					string other = rqo240H.TextHelper.IsEmpty (csd.Description) ? null : csd.Description;
 					if (useRequested && !rqo240H.TextHelper.IsEmpty (catalog) && !rqo240H.TextHelper.IsEmpty (schema)) {
 						procsSet.T (new ProcedureInfo (catalog, schema, proName, "PROCEDURE", isHidden, other, properties));
 					} else {
@@ -321,9 +321,9 @@ namespace rqo240H {
 			if (ScriptDataTypes.D (procName)) {
 				lVn scriptName = new lVn ();
 				scriptName.cP (procName).cP (".").cP ("rsb");
-				ScriptFile fs = series.x (scriptName.ToString (), ScriptSeries.U);
+				ScriptFile fs = series.Find (scriptName.ToString (), ScriptSeries.Resources);
 				if (fs != null) {
-					spList = series.s (fs);
+					spList = series.InfoEntries (fs);
 					if (spList != null) {
 						AddParameters (catalog, schema, procName, spList, params_);
 						return params_.A (typeof(ProcedureColumnInfo));
@@ -334,26 +334,26 @@ namespace rqo240H {
 			// A null procName collects the parameters of every visible .rsb script, repeated once
 			// for each catalog/schema pair that GetSchemas returns.
 			if (procName == null) {
-				Wii <AttributeBag> infos = series.e ();
+				Wii <AttributeBag> infos = series.AllScripts ();
 				foreach (AttributeBag info in infos.J ()) {
 					string name = info.Get ("rsb:filename");
 					if (!rqo240H.TextHelper.C (name, ".rsb", true))
 						continue;
-					ScriptFile fs = series.x (name, flag);
+					ScriptFile fs = series.Find (name, flag);
 					if (fs == null)
 						continue;
-					ParsedScript csb = series.D (fs);
+					ParsedScript csb = series.ParseScript (fs);
 					ScriptHead csd = csb.V.G ();
 					// A script with no descriptor falls back to an empty title, so the Replace
 					// below never runs on null.
-					string proName = csd != null ? csd.t : "";
-					if (ScriptSeries.U == fs.h)
+					string proName = csd != null ? csd.Title : "";
+					if (ScriptSeries.Resources == fs.Origin)
 						proName = proName.Replace (" ", "");
 					else
 						proName = GetName (name);		
 					if (csd != null && IsHidden (csd))
 						continue;
-					spList = series.s (fs);
+					spList = series.InfoEntries (fs);
 					SchemaInfo[] schemas = GetSchemas (catalog, schema);
 					if (spList != null) {
 						foreach (SchemaInfo ses in schemas) {
@@ -366,9 +366,9 @@ namespace rqo240H {
 			} else {
 				lVn scriptName = new lVn ();
 				scriptName.cP (procName).cP (".").cP ("rsb");
-				ScriptFile fs = series.x (scriptName.ToString (), flag);
+				ScriptFile fs = series.Find (scriptName.ToString (), flag);
 				if (fs != null) {
-					spList = series.s (fs);
+					spList = series.InfoEntries (fs);
 					if (spList != null) {
 						AddParameters (catalog, schema, procName, spList, params_);
 						// A named script with parameters is answered from the script alone.
@@ -559,12 +559,12 @@ namespace rqo240H {
 			ScriptSeries series = this.Scripts ();
 			// Only the built-in ClearCache.rsb script is used to clear the cache. Nothing happens
 			// when it is absent.
-			ScriptFile fs = series.x ("ClearCache.rsb", ScriptSeries.U);
+			ScriptFile fs = series.Find ("ClearCache.rsb", ScriptSeries.Resources);
 			if (fs != null) {
 				lVj h = new lVj ();
 				ScriptOutput vM = new ScriptOutput ();
-				OperationContext acA = series.h (ScriptCall.Create ("ClearCache", h), vM);
-				series.T (acA, fs);
+				OperationContext acA = series.NewCallContext (ScriptCall.Create ("ClearCache", h), vM);
+				series.Run (acA, fs);
 			}
 		}
 
@@ -582,7 +582,7 @@ namespace rqo240H {
 		private bool IsInternal (ScriptFile pd) { 
 			// This check is a plain text search of the script source for the exact attribute
 			// spelling other:isinternal="true".
-			return rqo240H.TextHelper.IsEmpty (pd.d) ? false : pd.d.Contains ("other:isinternal=\"true\"");
+			return rqo240H.TextHelper.IsEmpty (pd.Source) ? false : pd.Source.Contains ("other:isinternal=\"true\"");
 		}
 
 		private AttributeBag GetScriptInfo (jlF cs) {
@@ -606,10 +606,10 @@ namespace rqo240H {
 				string scriptFile = scriptName + "." +
 						(rsd ? "rsd" : "rsb");
 				ScriptSeries series = this.Scripts ();
-				ScriptFile fs = series.x (scriptFile, GetScriptFlags ());
+				ScriptFile fs = series.Find (scriptFile, GetScriptFlags ());
 				if (fs != null) {
 					if (rsd) {
-						ParsedScript csb = series.D (fs);
+						ParsedScript csb = series.ParseScript (fs);
 						if (csb != null)
 							result = ReadScriptInfo (csb);
 					} else {
@@ -932,8 +932,8 @@ namespace rqo240H {
 			// Built-in scripts are left out of the file scan here. They are added afterwards by
 			// GetBuiltInTables, only when enabled, and only for names a script has not already
 			// claimed.
-			int flag_ = flag & ~ScriptSeries.U; // except buildin
-			Wii<AttributeBag> infos = series.G (flag_);
+			int flag_ = flag & ~ScriptSeries.Resources; // except buildin
+			Wii<AttributeBag> infos = series.Scripts (flag_);
 			ValueMap<string, TableInfo> inDataModels = new ValueMap<string, TableInfo> ();
 			Wii <TableInfo> outDataModels;
 			TableSet css = new TableSet ();
@@ -941,16 +941,16 @@ namespace rqo240H {
 				string fname = info.Get ("rsb:filename");
 				if (!rqo240H.TextHelper.C (fname, ".rsd", true))
 					continue;
-				ScriptFile fs = series.x (fname, flag_);
+				ScriptFile fs = series.Find (fname, flag_);
 				if (fs == null || IsInternal (fs))
 					continue;
-				ParsedScript script = series.D (fs);
+				ParsedScript script = series.ParseScript (fs);
 				ScriptHead scriptDesc = script.V.G ();
 				if (scriptDesc == null)
 					continue;
 				string dmTableName;
-				if (ScriptSeries.U == fs.h)
-					dmTableName = scriptDesc.t.Replace (" ", "");
+				if (ScriptSeries.Resources == fs.Origin)
+					dmTableName = scriptDesc.Title.Replace (" ", "");
 				else
 					dmTableName = GetName (fname);
 				bool isHidden = false;
@@ -980,11 +980,11 @@ namespace rqo240H {
 					}
 				}
 				// Tables from script files carry the file location as a Location property.
-				if (fs.h == ScriptSeries.f) {
-					ScriptProviderBase.AddProperty (propsr, "Location", fs.m);
+				if (fs.Origin == ScriptSeries.Folder) {
+					ScriptProviderBase.AddProperty (propsr, "Location", fs.FilePath);
 				}
 				if (rqo240H.TextHelper.IsEmpty (inDMTableType)) {
-					inDMTableType = GetTableType (scriptDesc.czi);
+					inDMTableType = GetTableType (scriptDesc.Methods);
 				}
 				if (types != null) {
 					if (!rqo240H.TextHelper.ContainsIgnoreCase (types, inDMTableType))
@@ -993,8 +993,8 @@ namespace rqo240H {
 				if (tableName != null && !rqo240H.TextHelper.EqualsIgnoreCase (tableName, dmTableName)) {
 					continue;
 				}
-				string iProps = rqo240H.TextHelper.IsEmpty (scriptDesc.K) ? null : scriptDesc.K;
-				string desc = rqo240H.TextHelper.IsEmpty (scriptDesc.E) ? "" : scriptDesc.E;
+				string iProps = rqo240H.TextHelper.IsEmpty (scriptDesc.Properties) ? null : scriptDesc.Properties;
+				string desc = rqo240H.TextHelper.IsEmpty (scriptDesc.Description) ? "" : scriptDesc.Description;
 				string cat = null;
 				string sch = null;
 				string defCatalog = providerConnection.jZ ();
@@ -1028,7 +1028,7 @@ namespace rqo240H {
 				inDataModels.Set (TableKey (fs_), fs_);
 				css.T (fs_);
 			}
-			if ((flag & ScriptSeries.U) != 0) {
+			if ((flag & ScriptSeries.Resources) != 0) {
 				TableInfo[] builtIn = GetBuiltInTables (catalog, schema, tableName, types);
 				if (builtIn != null) {
 					foreach (TableInfo dm3 in builtIn) {
@@ -1221,20 +1221,20 @@ namespace rqo240H {
 			string f_ = providerConnection.GetSetting ("EnabledScriptTypes");
 			int flag;
 			if (rqo240H.TextHelper.IsEmpty (f_)) {
-				flag = ScriptSeries.f | ScriptSeries.U | ScriptSeries.R;
+				flag = ScriptSeries.Folder | ScriptSeries.Resources | ScriptSeries.R;
 			} else {
 				string [] scriptTypes = rqo240H.TextHelper.Split (f_, ",");
 				flag = 0;
 				if (rqo240H.TextHelper.IndexOfIgnoreCase (scriptTypes, "FILE") > -1)
-					flag |= ScriptSeries.f;
+					flag |= ScriptSeries.Folder;
 				if (rqo240H.TextHelper.IndexOfIgnoreCase (scriptTypes, "BUILDIN") > -1)
-					flag |= ScriptSeries.U;
+					flag |= ScriptSeries.Resources;
 				if (rqo240H.TextHelper.IndexOfIgnoreCase (scriptTypes, "CUSTOMIZED") > -1)
 					flag |= ScriptSeries.R;
 			}
 			String sm = providerConnection.GetSetting ("MetadataSources");
 			if (rqo240H.TextHelper.EqualsIgnoreCase (sm, "User"))
-				flag=ScriptSeries.R | ScriptSeries.f;
+				flag=ScriptSeries.R | ScriptSeries.Folder;
 			int result_ = flag;
 			return result_;
 		}
@@ -1260,10 +1260,10 @@ namespace rqo240H {
 			AttributeBag result_ = WVM.T ();
 			ScriptHead scriptDesc = script.V.G ();
 			if (scriptDesc != null) {
-				result_.Set ("rsb:opname", scriptDesc.W);
-				result_.Set ("rsb:methods", scriptDesc.czi);
-				result_.Set ("rsb:properties", scriptDesc.K);
-				result_.Set ("rsb:description", scriptDesc.E);
+				result_.Set ("rsb:opname", scriptDesc.OperationName);
+				result_.Set ("rsb:methods", scriptDesc.Methods);
+				result_.Set ("rsb:properties", scriptDesc.Properties);
+				result_.Set ("rsb:description", scriptDesc.Description);
 				if (scriptDesc.M != null && scriptDesc.M.A () > 0) {
 					ItemWalker meta = scriptDesc.M.M ();
 					for (; meta.HasNext ();) {
@@ -1272,22 +1272,22 @@ namespace rqo240H {
 					}
 				}
 			}
-			if (script.cyp != null) {
-				for (int i = 0; i < script.cyp.r (); i++) {
-					llM item = script.cyp.O (i);
-					if (item != null && item.F is lBP) {
-						for (int j = 0; j < item.r (); j++) {
-							llM elem = item.O (j);
-							if (elem != null && elem.F is lTW) {
+			if (script.Root != null) {
+				for (int i = 0; i < script.Root.ChildCount (); i++) {
+					ScriptElement item = script.Root.Child (i);
+					if (item != null && item.Kind is lBP) {
+						for (int j = 0; j < item.ChildCount (); j++) {
+							ScriptElement elem = item.Child (j);
+							if (elem != null && elem.Kind is lTW) {
 								string setName = null;
 								string setVal = null;
-								foreach (object attr in elem.cxh) {
-									if (attr is llS) {
-										llS setAttr = (llS) attr;
-										if (rqo240H.TextHelper.EqualsIgnoreCase ("attr", setAttr.T ()))
-											setName = setAttr.A ();
-										else if (rqo240H.TextHelper.EqualsIgnoreCase ("value", setAttr.T ()))
-											setVal = setAttr.A ();
+								foreach (object attr in elem.Attributes) {
+									if (attr is ScriptAttribute) {
+										ScriptAttribute setAttr = (ScriptAttribute) attr;
+										if (rqo240H.TextHelper.EqualsIgnoreCase ("attr", setAttr.Name ()))
+											setName = setAttr.Value ();
+										else if (rqo240H.TextHelper.EqualsIgnoreCase ("value", setAttr.Name ()))
+											setVal = setAttr.Value ();
 									}
 								}
 								// A set element needs a non-empty attr and a value to be recorded.

@@ -270,21 +270,21 @@ namespace rqo240H {
 		/// condition matches (conditions on the table's columns), in its ORDER BY order, up to its TOP/LIMIT.</summary>
 		protected internal StatementResult RunScript (StatementCommand command, jlF fy, ParameterValues args, int options, string scriptName, lVj inputs) {
 			ScriptSeries scripts = Scripts ();
-			ScriptFile fs = scripts.x (scriptName, ScriptSeries.f | ScriptSeries.U | ScriptSeries.R);
-			ParsedScript script = scripts.D (fs);
+			ScriptFile fs = scripts.Find (scriptName, ScriptSeries.Folder | ScriptSeries.Resources | ScriptSeries.R);
+			ParsedScript script = scripts.ParseScript (fs);
 			SelectStatement statement = fy.Statement ().Statement ();
 			string name = TargetName (fy, fy.Kind ());
 			string method = statement is InsertStatement ? "POST" : statement is UpdateStatement ? "MERGE" : statement is DeleteStatement ? "DELETE" : "GET";
-			llM block = script.Method (method);
+			ScriptElement block = script.Method (method);
 			if (block == null)
 				throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("The {0} method is not supported by <{1}>.", method, name));
 			AttributeBag input = WVM.T ();
-			llM info = script.Info ();
+			ScriptElement info = script.Info ();
 			if (info != null)
-				foreach (llM e in info.children)
+				foreach (ScriptElement e in info.children)
 					if (e.Tag == "input" && e.Attr ("default") != null) input.Set (e.Attr ("name"), e.Attr ("default"));
-			foreach (llM e in script.cyp.O (0).children)
-				if (e.F is lTW) input.Set (e.Attr ("attr"), Value (e.Attr ("value"), input, input));
+			foreach (ScriptElement e in script.Root.Child (0).children)
+				if (e.Kind is lTW) input.Set (e.Attr ("attr"), Value (e.Attr ("value"), input, input));
 			if (inputs != null)
 				foreach (string key in inputs.Keys)
 					foreach (string value in inputs.D (key) as List<string> ?? new List<string> { inputs.D (key) as string }) input.Set (key, value);
@@ -349,9 +349,9 @@ namespace rqo240H {
 			return result;
 		}
 
-		private void Run (llM block, AttributeBag input, AttributeBag item, List<AttributeBag> rows, jlF fy) {
-			foreach (llM e in block.children) {
-				if (e.F is lTW) {
+		private void Run (ScriptElement block, AttributeBag input, AttributeBag item, List<AttributeBag> rows, jlF fy) {
+			foreach (ScriptElement e in block.children) {
+				if (e.Kind is lTW) {
 					item.Set (e.Attr ("attr"), Value (e.Attr ("value"), item, input));
 				} else if (e.Tag == "api:push") {
 					rows.Add (item);
@@ -360,7 +360,7 @@ namespace rqo240H {
 					Operation operation = ExecutorBase.registry.e (op);
 					AttributeBag callInput = WVM.T ();
 					global::rqo240H.TextHelper.ai (item, callInput, false);
-					llM body = e;
+					ScriptElement body = e;
 					foreach (AttributeBag row in Call (operation, callInput, fy)) {
 						Run (body, input, row, rows, fy);
 					}

@@ -5,20 +5,20 @@ using System.Reflection;
 using System.Xml;
 
 namespace rqo240H {
-	/// <summary>A script file: its source text (d), where it came from (h: Pu.f, Pu.U or Pu.R) and its path (m).</summary>
+	/// <summary>A script file: its source text (Source), where it came from (h: Pu.Folder, Pu.Resources or Pu.R) and its path (FilePath).</summary>
 	internal class ScriptFile {
-		public string d;
-		public int h;
-		public string m;
+		public string Source;
+		public int Origin;
+		public string FilePath;
 		public string Name;
 	}
 
-	/// <summary>An attribute of a script element: T() its name, A() its value.</summary>
-	internal class llS {
+	/// <summary>An attribute of a script element: Run() its name, Value() its value.</summary>
+	internal class ScriptAttribute {
 		private string name, value;
-		public llS (string name, string value) { this.name = name; this.value = value; }
-		public string T () { return name; }
-		public string A () { return value; }
+		public ScriptAttribute (string name, string value) { this.name = name; this.value = value; }
+		public string Name () { return name; }
+		public string Value () { return value; }
 	}
 
 	/// <summary>The kind of an &lt;api:script&gt; element (the document or a method block).</summary>
@@ -27,23 +27,23 @@ namespace rqo240H {
 	/// <summary>The kind of an &lt;api:set&gt; element.</summary>
 	internal class lTW { }
 
-	/// <summary>A script element: F its kind (lBP, lTW or its tag name), cxh its attributes, r()/O(i) its children.</summary>
-	internal class llM {
-		public object F;
+	/// <summary>A script element: F its kind (lBP, lTW or its tag name), Attributes its attributes, ChildCount()/Child(i) its children.</summary>
+	internal class ScriptElement {
+		public object Kind;
 		public string Tag;
-		public List<llS> cxh = new List<llS> ();
-		internal List<llM> children = new List<llM> ();
-		public int r () { return children.Count; }
-		public llM O (int i) { return children [i]; }
+		public List<ScriptAttribute> Attributes = new List<ScriptAttribute> ();
+		internal List<ScriptElement> children = new List<ScriptElement> ();
+		public int ChildCount () { return children.Count; }
+		public ScriptElement Child (int i) { return children [i]; }
 		public string Attr (string name) {
-			foreach (llS a in cxh) if (string.Equals (a.T (), name, StringComparison.OrdinalIgnoreCase)) return a.A ();
+			foreach (ScriptAttribute a in Attributes) if (string.Equals (a.Name (), name, StringComparison.OrdinalIgnoreCase)) return a.Value ();
 			return null;
 		}
 	}
 
-	/// <summary>The head of a script: title (t), description (E), operation (W), methods (czi), properties (K), other: meta (M).</summary>
+	/// <summary>The head of a script: title (Title), description (Description), operation (OperationName), methods (Methods), properties (Properties), other: meta (M).</summary>
 	internal class ScriptHead {
-		public string t, E, W, czi, K;
+		public string Title, Description, OperationName, Methods, Properties;
 		public Meta M = new Meta ();
 
 		internal class Meta {
@@ -55,10 +55,10 @@ namespace rqo240H {
 		}
 	}
 
-	/// <summary>A parsed script: its head (V.G()) and its element tree (cyp, whose child is the &lt;api:script&gt; document).</summary>
+	/// <summary>A parsed script: its head (V.G()) and its element tree (Root, whose child is the &lt;api:script&gt; document).</summary>
 	internal class ParsedScript {
 		public Head V = new Head ();
-		public llM cyp = new llM ();
+		public ScriptElement Root = new ScriptElement ();
 
 		internal class Head {
 			internal ScriptHead desc;
@@ -66,16 +66,16 @@ namespace rqo240H {
 		}
 
 		/// <summary>The &lt;api:info&gt; element, or null.</summary>
-		internal llM Info () {
-			foreach (llM e in cyp.O (0).children) if (e.Tag == "api:info" || e.Tag == "rsb:info") return e;
+		internal ScriptElement Info () {
+			foreach (ScriptElement e in Root.Child (0).children) if (e.Tag == "api:info" || e.Tag == "rsb:info") return e;
 			return null;
 		}
 
 		/// <summary>The method block for a method (GET, POST, MERGE, DELETE): an inner &lt;api:script method=…&gt;, else the document.</summary>
-		internal llM Method (string method) {
-			llM doc = cyp.O (0);
-			foreach (llM e in doc.children) {
-				if (!(e.F is lBP)) continue;
+		internal ScriptElement Method (string method) {
+			ScriptElement doc = Root.Child (0);
+			foreach (ScriptElement e in doc.children) {
+				if (!(e.Kind is lBP)) continue;
 				string m = e.Attr ("method");
 				if (m != null && Array.Exists (m.Split (','), x => string.Equals (x.Trim (), method, StringComparison.OrdinalIgnoreCase))) return e;
 			}
@@ -85,12 +85,12 @@ namespace rqo240H {
 
 	/// <summary>
 	/// The script series: finds the .rsd (table) and .rsb (procedure) scripts by name in the schema folder
-	/// (the Location setting, Pu.f) and among the scripts shipped in the driver (embedded resources, Pu.U),
+	/// (the Location setting, Pu.Folder) and among the scripts shipped in the driver (embedded resources, Pu.Resources),
 	/// reads their heads and column entries.
 	/// </summary>
 	internal class ScriptSeries {
-		public const int f = 1;
-		public const int U = 2;
+		public const int Folder = 1;
+		public const int Resources = 2;
 		public const int R = 4;
 		private const string ResourcePrefix = "rqo240H.schema.";
 
@@ -105,30 +105,30 @@ namespace rqo240H {
 		}
 
 		/// <summary>The script of that file name, looked up in the enabled places, or null.</summary>
-		public ScriptFile x (string name, int flags) {
-			if ((flags & f) != 0 && !string.IsNullOrEmpty (location)) {
+		public ScriptFile Find (string name, int flags) {
+			if ((flags & Folder) != 0 && !string.IsNullOrEmpty (location)) {
 				string path = Path.Combine (location, name);
-				if (File.Exists (path)) return new ScriptFile { d = File.ReadAllText (path), h = f, m = path, Name = name };
+				if (File.Exists (path)) return new ScriptFile { Source = File.ReadAllText (path), Origin = Folder, FilePath = path, Name = name };
 			}
-			if ((flags & U) != 0) {
+			if ((flags & Resources) != 0) {
 				Assembly asm = typeof (ScriptSeries).Assembly;
 				foreach (string res in asm.GetManifestResourceNames ()) {
 					if (!string.Equals (res, ResourcePrefix + name, StringComparison.OrdinalIgnoreCase)) continue;
 					using (StreamReader r = new StreamReader (asm.GetManifestResourceStream (res)))
-						return new ScriptFile { d = r.ReadToEnd (), h = U, m = res, Name = res.Substring (ResourcePrefix.Length) };
+						return new ScriptFile { Source = r.ReadToEnd (), Origin = Resources, FilePath = res, Name = res.Substring (ResourcePrefix.Length) };
 				}
 			}
 			return null;
 		}
 
 		/// <summary>Every script of every place.</summary>
-		public Wii<AttributeBag> e () { return G (f | U | R); }
+		public Wii<AttributeBag> AllScripts () { return Scripts (Folder | Resources | R); }
 
 		/// <summary>The scripts of the places the flags name: one entry each, with rsb:filename.</summary>
-		public Wii<AttributeBag> G (int flags) {
+		public Wii<AttributeBag> Scripts (int flags) {
 			Wii<AttributeBag> list = new Wii<AttributeBag> ();
 			List<string> seen = new List<string> ();
-			if ((flags & f) != 0 && !string.IsNullOrEmpty (location) && Directory.Exists (location)) {
+			if ((flags & Folder) != 0 && !string.IsNullOrEmpty (location) && Directory.Exists (location)) {
 				foreach (string path in Directory.GetFiles (location)) {
 					string name = Path.GetFileName (path);
 					if (!name.EndsWith (".rsd", StringComparison.OrdinalIgnoreCase) && !name.EndsWith (".rsb", StringComparison.OrdinalIgnoreCase)) continue;
@@ -138,7 +138,7 @@ namespace rqo240H {
 					list.Add (item);
 				}
 			}
-			if ((flags & U) != 0) {
+			if ((flags & Resources) != 0) {
 				foreach (string res in typeof (ScriptSeries).Assembly.GetManifestResourceNames ()) {
 					if (!res.StartsWith (ResourcePrefix, StringComparison.Ordinal)) continue;
 					string name = res.Substring (ResourcePrefix.Length);
@@ -152,7 +152,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>A context for a named call outside a statement: its inputs; its rows go to the output.</summary>
-		public OperationContext h (ScriptCall call, ScriptOutput output) {
+		public OperationContext NewCallContext (ScriptCall call, ScriptOutput output) {
 			AttributeBag input = WVM.T ();
 			if (call.inputs != null)
 				foreach (string key in call.inputs.Keys) input.Set (key, call.inputs.D (key) as string);
@@ -160,19 +160,19 @@ namespace rqo240H {
 		}
 
 		/// <summary>Runs each operation the script calls, in the context given.</summary>
-		public void T (OperationContext context, ScriptFile fs) {
-			foreach (llM e in D (fs).cyp.O (0).children)
+		public void Run (OperationContext context, ScriptFile fs) {
+			foreach (ScriptElement e in ParseScript (fs).Root.Child (0).children)
 				if (e.Tag == "api:call") {
 					context.RunNested (ExecutorBase.registry.e (e.Attr ("op")), context.Inputs ());
 				}
 		}
 
 		/// <summary>The parsed script.</summary>
-		public ParsedScript D (ScriptFile fs) {
-			string key = fs.h + ":" + fs.m;
+		public ParsedScript ParseScript (ScriptFile fs) {
+			string key = fs.Origin + ":" + fs.FilePath;
 			ParsedScript script;
 			if (!parsed.TryGetValue (key, out script)) {
-				script = Parse (fs.d);
+				script = Parse (fs.Source);
 				parsed [key] = script;
 			}
 			return script;
@@ -184,29 +184,29 @@ namespace rqo240H {
 		/// &lt;output&gt; (OUTPUT), with their attributes as info:name, info:datatype (xs:type), info:isreadonly,
 		/// info:iskey, info:description (desc), other:… and info:….
 		/// </summary>
-		public Wii<AttributeBag> s (ScriptFile fs) {
-			ParsedScript script = D (fs);
-			llM info = script.Info ();
+		public Wii<AttributeBag> InfoEntries (ScriptFile fs) {
+			ParsedScript script = ParseScript (fs);
+			ScriptElement info = script.Info ();
 			if (info == null) return null;
 			Wii<AttributeBag> list = new Wii<AttributeBag> ();
 			AttributeBag summary = WVM.T ();
 			summary.Set ("info:type", "SUMMARY");
-			foreach (llS a in info.cxh) summary.Set (InfoKey (a.T ()), a.A ());
+			foreach (ScriptAttribute a in info.Attributes) summary.Set (InfoKey (a.Name ()), a.Value ());
 			list.Add (summary);
-			foreach (llM e in info.children) {
+			foreach (ScriptElement e in info.children) {
 				string type = e.Tag == "attr" ? "DATA" : e.Tag == "input" ? "INPUT" : e.Tag == "output" ? "OUTPUT" : null;
 				if (type == null) continue;
 				AttributeBag item = WVM.T ();
 				item.Set ("info:type", type);
-				foreach (llS a in e.cxh) {
-					string key = a.T ();
+				foreach (ScriptAttribute a in e.Attributes) {
+					string key = a.Name ();
 					if (key == "values") {
-						string[] values = a.A ().Split (',');
+						string[] values = a.Value ().Split (',');
 						for (int i = 0; i < values.Length; i++) item.Set ("info:value#" + (i + 1), values [i].Trim ());
 						item.Set ("info:value", values.Length.ToString ());
 						continue;
 					}
-					item.Set (InfoKey (key), a.A ());
+					item.Set (InfoKey (key), a.Value ());
 				}
 				list.Add (item);
 			}
@@ -241,33 +241,33 @@ namespace rqo240H {
 			XmlDocument doc = new XmlDocument ();
 			doc.LoadXml (text);
 			ParsedScript script = new ParsedScript ();
-			script.cyp.children.Add (Read (doc.DocumentElement));
+			script.Root.children.Add (Read (doc.DocumentElement));
 			ScriptHead desc = new ScriptHead ();
-			llM info = script.Info ();
+			ScriptElement info = script.Info ();
 			if (info != null) {
-				desc.t = info.Attr ("title");
-				desc.E = info.Attr ("description") ?? info.Attr ("desc");
-				desc.K = info.Attr ("properties");
-				foreach (llS a in info.cxh)
-					if (a.T ().StartsWith ("other:", StringComparison.Ordinal)) desc.M.items.Add (new KeyValuePair<string, string> (a.T ().Substring (6), a.A ()));
+				desc.Title = info.Attr ("title");
+				desc.Description = info.Attr ("description") ?? info.Attr ("desc");
+				desc.Properties = info.Attr ("properties");
+				foreach (ScriptAttribute a in info.Attributes)
+					if (a.Name ().StartsWith ("other:", StringComparison.Ordinal)) desc.M.items.Add (new KeyValuePair<string, string> (a.Name ().Substring (6), a.Value ()));
 			}
 			List<string> methods = new List<string> ();
-			foreach (llM e in script.cyp.O (0).children) {
-				if (e.F is lBP && e.Attr ("method") != null)
+			foreach (ScriptElement e in script.Root.Child (0).children) {
+				if (e.Kind is lBP && e.Attr ("method") != null)
 					foreach (string m in e.Attr ("method").Split (',')) methods.Add (m.Trim ().ToUpperInvariant ());
-				if (e.Tag == "api:call" && desc.W == null) desc.W = e.Attr ("op");
+				if (e.Tag == "api:call" && desc.OperationName == null) desc.OperationName = e.Attr ("op");
 			}
-			desc.czi = string.Join (",", methods.ToArray ());
+			desc.Methods = string.Join (",", methods.ToArray ());
 			script.V.desc = desc;
 			return script;
 		}
 
-		private static llM Read (XmlElement element) {
-			llM node = new llM ();
+		private static ScriptElement Read (XmlElement element) {
+			ScriptElement node = new ScriptElement ();
 			node.Tag = element.Name;
-			node.F = element.Name == "api:script" || element.Name == "rsb:script" ? new lBP () : element.Name == "api:set" || element.Name == "rsb:set" ? new lTW () : element.Name;
+			node.Kind = element.Name == "api:script" || element.Name == "rsb:script" ? new lBP () : element.Name == "api:set" || element.Name == "rsb:set" ? new lTW () : element.Name;
 			foreach (XmlAttribute a in element.Attributes)
-				if (a.Prefix != "xmlns" && a.Name != "xmlns") node.cxh.Add (new llS (a.Name, a.Value));
+				if (a.Prefix != "xmlns" && a.Name != "xmlns") node.Attributes.Add (new ScriptAttribute (a.Name, a.Value));
 			foreach (XmlNode child in element.ChildNodes)
 				if (child is XmlElement) node.children.Add (Read ((XmlElement) child));
 			return node;

@@ -275,7 +275,7 @@ namespace Tests
 		{
 			WithStub(conn =>
 			{
-				string check = Run(ExecutorBase.registry.e("qbAddCheck"), conn, "accountname", "Checking", "payeename", "Acme", "date", "2026-12-02", "expenseaccount#", "Rent", "expenseamount#", "500.00")[0].Get("id");
+				string check = Run(ExecutorBase.registry.Create("qbAddCheck"), conn, "accountname", "Checking", "payeename", "Acme", "date", "2026-12-02", "expenseaccount#", "Rent", "expenseamount#", "500.00")[0].Get("id");
 				Assert.Equal("Rent", Run(new lPi(), conn, "id", check)[0].Get("expenseaccount"));
 				string bill = Run(new lSS(), conn, "vendorname", "Acme", "date", "2026-12-03", "expenseaccount#", "Supplies", "expenseamount#", "42.00")[0].Get("id");
 				AttributeBag read = Run(new lPB(), conn, "id", bill)[0];

@@ -23,7 +23,7 @@ namespace Tests
 			connection.settings["user"] = "alice";
 			connection.settings["password"] = "secret";
 			context.SetObject("connection", connection);
-			ExecutorBase.registry.e(operation).Run(context);
+			ExecutorBase.registry.Create(operation).Run(context);
 			return context.Rows().ToArray();
 		}
 

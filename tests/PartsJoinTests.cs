@@ -97,7 +97,7 @@ namespace Tests
 				search.Set("connectionguid", Guid.NewGuid().ToString());
 				var context = new OperationContext(search);
 				context.SetObject("connection", new OperationConnection());
-				ExecutorBase.registry.e("qbSearchCheck").Run(context);
+				ExecutorBase.registry.Create("qbSearchCheck").Run(context);
 				var check = context.Rows().Single();
 				Assert.Equal(new[] { "Toner", "Paper" }, new[] { check.GetAt("itemname", 0), check.GetAt("itemname", 1) });
 				Assert.Equal("5", check.GetAt("itemquantity", 1));

@@ -103,7 +103,7 @@ namespace Tests
 				OperationContext context = new OperationContext(input);
 				context.SetObject("connection", connection);
 				ConnectionAttributes.Add(context, input);
-				ExecutorBase.registry.e("qbGetCustomer").Run(context);
+				ExecutorBase.registry.Create("qbGetCustomer").Run(context);
 				return context.Rows();
 			};
 			Assert.Equal("Gone", get("id", id).Single().Get("name"));

@@ -20,7 +20,7 @@ namespace rqo150S
       string operation = context.GetInput("operationname");
 
       this.u.Clear();
-      context.RunNestedInto(ExecutorBase.registry.e(operation), operationInput, this);
+      context.RunNestedInto(ExecutorBase.registry.Create(operation), operationInput, this);
 
       // Title rows are pushed unless the input sets pushtitlecolumns explicitly; a value that does
       // not parse falls back to true.

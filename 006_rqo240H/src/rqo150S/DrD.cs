@@ -110,7 +110,7 @@ namespace rqo150S
       }
       else if (type.ToLower().Equals("vendor"))
       {
-        matches = operationContext.RunNestedForRows(ExecutorBase.registry.e("qbGetVendor"), search);
+        matches = operationContext.RunNestedForRows(ExecutorBase.registry.Create("qbGetVendor"), search);
       }
 
       if (matches == null || matches.Length == 0)

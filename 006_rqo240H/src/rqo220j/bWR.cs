@@ -94,7 +94,7 @@ namespace rqo220j
 			}
 			operationInput.Set("includeretelements", includeRetElements);
 			returnedRecords.Clear();
-			context.RunNestedInto(ExecutorBase.registry.e(methodName), operationInput, this);
+			context.RunNestedInto(ExecutorBase.registry.Create(methodName), operationInput, this);
 			if (!TextHelper.IsEmpty(lineItemObjectName))
 			{
 				lineItemObjectName = lineItemObjectName.ToLower();

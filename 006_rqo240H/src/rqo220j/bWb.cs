@@ -320,7 +320,7 @@ namespace rqo220j
 			}
 			operationInput.Set("connectionguid", queryId);
 			returnedRecords.Clear();
-			context.RunNestedInto(ExecutorBase.registry.e(methodName), operationInput, this);
+			context.RunNestedInto(ExecutorBase.registry.Create(methodName), operationInput, this);
 			if (!TextHelper.IsEmpty(lineItemObjectName))
 			{
 				lineItemObjectName = lineItemObjectName.ToLower();
@@ -349,7 +349,7 @@ namespace rqo220j
 				{
 					operationInput.Set("rows@next", nextPage);
 					returnedRecords.Clear();
-					context.RunNestedInto(ExecutorBase.registry.e(methodName), operationInput, this);
+					context.RunNestedInto(ExecutorBase.registry.Create(methodName), operationInput, this);
 					nextPage = WriteLineItemRecords(lineItemObjectName, false);
 				}
 			}

@@ -90,7 +90,7 @@ namespace rqo220j
 				throw CodedErrors.F(paramValue, paramValue2, messageObjs);
 			}
 			this.returnedRecords.Clear();
-			b.RunNestedInto(ExecutorBase.registry.e(text), operationInput, this);
+			b.RunNestedInto(ExecutorBase.registry.Create(text), operationInput, this);
 			flag = (this.returnedRecords.h() > 0);
 			if (flag)
 			{

@@ -26,9 +26,9 @@ namespace rqo240H {
 		public TableInfo (string catalog, string schema, string name, string type, string properties, string description, bool hidden, Wii<string> other) {
 			Catalog = catalog; Schema = schema; Name = name; Type = type; Properties = properties; Description = description; Hidden = hidden; this.other = other;
 		}
-		public string F () { return Catalog; }
-		public string e () { return Schema; }
-		public string b () { return Name; }
+		public string CatalogName () { return Catalog; }
+		public string SchemaName () { return Schema; }
+		public string TableName () { return Name; }
 	}
 
 	/// <summary>A column (SQLColumns row). SqlType and MetaType are ScriptDataTypes codes; ScriptDataTypes.O gives the ODBC type.</summary>
@@ -42,11 +42,11 @@ namespace rqo240H {
 			Precision = precision; Scale = scale; IsGenerated = isGenerated; IsPrimaryKey = isPrimaryKey; IsNullable = isNullable; IsReadOnly = isReadOnly;
 			IsKey = isKey; Description = description; References = references; this.other = other;
 		}
-		public string V () { return Catalog; }
-		public string N () { return Schema; }
-		public string y () { return Table; }
-		public string e () { return Name; }
-		public int M () { return Ordinal; }
+		public string CatalogName () { return Catalog; }
+		public string SchemaName () { return Schema; }
+		public string TableName () { return Table; }
+		public string ColumnName () { return Name; }
+		public int OrdinalPosition () { return Ordinal; }
 		/// <summary>True for a pseudo column (a script input that is not sent back as data).</summary>
 		public bool IsPseudoColumn () { return "true".Equals (OtherValue ("IsPseudoColumn")); }
 
@@ -85,16 +85,16 @@ namespace rqo240H {
 	internal class CatalogInfo {
 		private string name;
 		public CatalogInfo (string name) { this.name = name; }
-		public string Bj () { return name; }
+		public string Name () { return name; }
 	}
 
 	/// <summary>A schema of a catalog.</summary>
 	internal class SchemaInfo {
 		private string catalog, schema, description;
 		public SchemaInfo (string catalog, string schema, string description) { this.catalog = catalog; this.schema = schema; this.description = description; }
-		public string r () { return catalog; }
-		public string e () { return schema; }
-		public static SchemaInfo u (SchemaInfo source, string catalog, string schema) { return new SchemaInfo (catalog, schema, source.description); }
+		public string CatalogName () { return catalog; }
+		public string SchemaName () { return schema; }
+		public static SchemaInfo CopyWith (SchemaInfo source, string catalog, string schema) { return new SchemaInfo (catalog, schema, source.description); }
 	}
 
 	/// <summary>Key, index and privilege rows, served only by an inner provider.</summary>
@@ -105,18 +105,18 @@ namespace rqo240H {
 	/// <summary>A set of procedures: T adds, mI sorts by name, ma lists.</summary>
 	internal class ProcedureSet {
 		private List<ProcedureInfo> items = new List<ProcedureInfo> ();
-		public void T (ProcedureInfo item) { items.Add (item); }
+		public void Add (ProcedureInfo item) { items.Add (item); }
 		public void SortByName () { items.Sort ((a, b) => string.Compare (a.Name, b.Name, StringComparison.OrdinalIgnoreCase)); }
-		public Wii<ProcedureInfo> ma () { Wii<ProcedureInfo> list = new Wii<ProcedureInfo> (); list.AddRange (items); return list; }
+		public Wii<ProcedureInfo> ToList () { Wii<ProcedureInfo> list = new Wii<ProcedureInfo> (); list.AddRange (items); return list; }
 	}
 
 	/// <summary>A set of tables: T adds, mI sorts by name, ma lists, h gives an array.</summary>
 	internal class TableSet {
 		private List<TableInfo> items = new List<TableInfo> ();
-		public void T (TableInfo item) { items.Add (item); }
+		public void Add (TableInfo item) { items.Add (item); }
 		public void SortByName () { items.Sort ((a, b) => string.Compare (a.Name, b.Name, StringComparison.OrdinalIgnoreCase)); }
-		public Wii<TableInfo> ma () { Wii<TableInfo> list = new Wii<TableInfo> (); list.AddRange (items); return list; }
-		public TableInfo[] h () { return items.ToArray (); }
+		public Wii<TableInfo> ToList () { Wii<TableInfo> list = new Wii<TableInfo> (); list.AddRange (items); return list; }
+		public TableInfo[] ToArray () { return items.ToArray (); }
 	}
 
 	internal enum jln { Default }
@@ -153,14 +153,14 @@ namespace rqo240H {
 	/// <summary>Execute option bits.</summary>
 	internal static class ExecuteOptions {
 		/// <summary>True when the options ask for the user variables to stay unresolved.</summary>
-		public static bool F (int options) { return (options & 1) != 0; }
+		public static bool KeepsUserVariables (int options) { return (options & 1) != 0; }
 	}
 
 	/// <summary>Script-listing switches.</summary>
-	internal class bly {
-		private static bly instance = new bly ();
-		public static bly IH () { return instance; }
+	internal class ScriptListing {
+		private static ScriptListing instance = new ScriptListing ();
+		public static ScriptListing Instance () { return instance; }
 		/// <summary>True when .rsb procedures are not listed.</summary>
-		public bool y () { return false; }
+		public bool SkipsProcedures () { return false; }
 	}
 }

@@ -188,7 +188,7 @@ namespace rqo240H {
 			}
 
 			/// <summary>The query item of the provider an operation belongs to, or null.</summary>
-			public QueryItem f (Operation operation) {
+			public QueryItem QueryItemFor (Operation operation) {
 				foreach (var provider in provided)
 					if (provider.Key.ContainsValue (operation.GetType ())) return provider.Value == null ? null : provider.Value.Create ();
 				return null;
@@ -216,7 +216,7 @@ namespace rqo240H {
 			}
 
 			/// <summary>A new instance of the named operation; a name or class not known is an error.</summary>
-			public Operation e (string name) {
+			public Operation Create (string name) {
 				string typeName;
 				Type type = name == null ? null : classes.TryGetValue (name, out typeName) ? Type.GetType (typeName) : Provided (name);
 				if (type == null) throw CodedErrors.F ("500", "The operation {0} is not known.", name);

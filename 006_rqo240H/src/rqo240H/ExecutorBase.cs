@@ -42,8 +42,8 @@ namespace rqo240H {
 		}
 
 		internal class Queries : Dictionary<string, string> {
-			public ItemWalker M () { List<object> keys = new List<object> (); foreach (string k in Keys) keys.Add (k); return new ItemWalker (keys); }
-			public string D (string key) { string v; return TryGetValue (key, out v) ? v : null; }
+			public ItemWalker WalkKeys () { List<object> keys = new List<object> (); foreach (string k in Keys) keys.Add (k); return new ItemWalker (keys); }
+			public string Get (string key) { string v; return TryGetValue (key, out v) ? v : null; }
 		}
 
 		/// <summary>Reads the connection and a copy of the input.</summary>

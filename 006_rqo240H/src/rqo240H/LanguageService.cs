@@ -44,7 +44,7 @@ internal class LanguageService {
 		query.Set("Table", parsed.TableName());
 		if (parsed.limit >= 0) query.Set("Limit", parsed.limit.ToString());
 		query.Set("_hashcode", (string)context.GetObject("queryid"));
-		QueryItem item = ExecutorBase.registry.f(operation);
+		QueryItem item = ExecutorBase.registry.QueryItemFor(operation);
 		if (item != null && !statement.IsProcedureCall() && !(parsed is InsertStatement || parsed is UpdateStatement || parsed is DeleteStatement)) {
 			QueryItemContext read = new QueryItemContext { Columns = new Wii<AttributeBag>(), Statement = statement };
 			foreach (ColumnInfo column in provider.d(null, null, parsed.TableName(), null)) read.Columns.Add(column.Row());

@@ -224,9 +224,9 @@ namespace rqo240H {
 			Wii <ProcedureInfo> procs;
 			ProcedureSet procsSet = new ProcedureSet ();
 			SchemaInfo [] cats = null;
-			// Procedures from the .rsb scripts are skipped entirely when bly.IH().y() is true. In
+			// Procedures from the .rsb scripts are skipped entirely when ScriptListing.Instance().y() is true. In
 			// that case only the driver's procedures are listed.
-			if (!bly.IH ().y ()) {
+			if (!ScriptListing.Instance ().SkipsProcedures ()) {
 				// Get a list of all procedures in the schema.
 				ScriptSeries series = this.Scripts();
 				Wii <AttributeBag> infos = series.AllScripts ();
@@ -279,17 +279,17 @@ namespace rqo240H {
 						match = false;
 					string other = rqo240H.TextHelper.IsEmpty (csd.Description) ? null : csd.Description;
 					if (useRequested && !rqo240H.TextHelper.IsEmpty (catalog) && !rqo240H.TextHelper.IsEmpty (schema)) {
-						procsSet.T (new ProcedureInfo (catalog, schema, proName, "PROCEDURE", isHidden, other, properties));
+						procsSet.Add (new ProcedureInfo (catalog, schema, proName, "PROCEDURE", isHidden, other, properties));
 					} else {
 						// The schema list is built on first use and then shared by all later
 						// scripts in this call.
 						if (cats == null)
 							cats = GetSchemas (catalog, schema);
 						foreach (SchemaInfo ses in cats) {
-							string catalog2 = ses.r ();
-							string schema2 = ses.e ();
+							string catalog2 = ses.CatalogName ();
+							string schema2 = ses.SchemaName ();
 							if (match) {
-								procsSet.T (new ProcedureInfo (catalog2, schema2, proName, "PROCEDURE", isHidden, other, properties));
+								procsSet.Add (new ProcedureInfo (catalog2, schema2, proName, "PROCEDURE", isHidden, other, properties));
 							}
 						}
 					}
@@ -298,7 +298,7 @@ namespace rqo240H {
 				// are appended after that step, so they come last in the result.
 				procsSet.SortByName ();
 			}
-			procs = procsSet.ma ();
+			procs = procsSet.ToList ();
 			if (innerProvider != null) {
 				ProcedureInfo[] result = innerProvider.Uj (catalog, schema, procName);
 				if (result != null) {
@@ -357,8 +357,8 @@ namespace rqo240H {
 					SchemaInfo[] schemas = GetSchemas (catalog, schema);
 					if (spList != null) {
 						foreach (SchemaInfo ses in schemas) {
-							string catalog2 = ses.r ();
-							string schema2 = ses.e ();
+							string catalog2 = ses.CatalogName ();
+							string schema2 = ses.SchemaName ();
 							AddParameters (catalog2, schema2, proName, spList, params_);
 						}
 					}
@@ -412,9 +412,9 @@ namespace rqo240H {
 	 			ParameterValues args, int options) {
 			jlF fy = command.YY ();
 			ParsedStatement cs = fy.Statement ();
-			// User variables are passed through qB.A only when MV.F(options) is false and
+			// User variables are passed through qB.A only when MV.KeepsUserVariables(options) is false and
 			// AllowUserVariables is off.
-			if (!ExecuteOptions.F (options) && !providerConnection.GetBoolSetting ("AllowUserVariables", false))
+			if (!ExecuteOptions.KeepsUserVariables (options) && !providerConnection.GetBoolSetting ("AllowUserVariables", false))
 				qB.A (cs, args, providerConnection.Io ());
 			AttributeBag sb = GetScriptInfo (fy);
 	 		if (sb != null) {
@@ -1026,14 +1026,14 @@ namespace rqo240H {
 						dmTableName, inDMTableType, iProps,
 						desc, isHidden, propsr);
 				inDataModels.Set (TableKey (fs_), fs_);
-				css.T (fs_);
+				css.Add (fs_);
 			}
 			if ((flag & ScriptSeries.Resources) != 0) {
 				TableInfo[] builtIn = GetBuiltInTables (catalog, schema, tableName, types);
 				if (builtIn != null) {
 					foreach (TableInfo dm3 in builtIn) {
 						if (!inDataModels.ContainsKey (TableKey (dm3))) {
-							css.T (dm3);
+							css.Add (dm3);
 							inDataModels.Set (TableKey (dm3), dm3);
 						}
 					}
@@ -1041,7 +1041,7 @@ namespace rqo240H {
 			}
 
 			css.SortByName ();
-			outDataModels = css.ma ();
+			outDataModels = css.ToList ();
 			// Driver tables are appended last, and only when no script or built-in table has the
 			// same key.
 			if (innerProvider != null) {
@@ -1129,11 +1129,11 @@ namespace rqo240H {
 						continue;
 					if (types != null && !rqo240H.TextHelper.ContainsIgnoreCase (types, tableType))
 						continue;
-					dataModels.T (new TableInfo(inDMCatalog, inDMSchema, title,
+					dataModels.Add (new TableInfo(inDMCatalog, inDMSchema, title,
 						tableType, prop, desc, isHidden, otherProps));
 				}
 			}
-			TableInfo[] ds = dataModels.h ();
+			TableInfo[] ds = dataModels.ToArray ();
 			return ds;
 		}
 		
@@ -1141,14 +1141,14 @@ namespace rqo240H {
 		
 		private static string ColumnKey (ColumnInfo p) {
 			lVn key = new lVn ();
-			if (!rqo240H.TextHelper.IsEmpty (p.V ()))
-				key.cP (p.V () + ".");
-			if (!rqo240H.TextHelper.IsEmpty (p.N ()))
-				key.cP (p.N () + ".");
-			if (!rqo240H.TextHelper.IsEmpty (p.y ()))
-				key.cP (p.y () + ".");
-			if (!rqo240H.TextHelper.IsEmpty (p.e ()))
-				key.cP (p.e ());
+			if (!rqo240H.TextHelper.IsEmpty (p.CatalogName ()))
+				key.cP (p.CatalogName () + ".");
+			if (!rqo240H.TextHelper.IsEmpty (p.SchemaName ()))
+				key.cP (p.SchemaName () + ".");
+			if (!rqo240H.TextHelper.IsEmpty (p.TableName ()))
+				key.cP (p.TableName () + ".");
+			if (!rqo240H.TextHelper.IsEmpty (p.ColumnName ()))
+				key.cP (p.ColumnName ());
 			string key_ = key.ToString ().ToLower ();
 			return key_;
 		}
@@ -1156,15 +1156,15 @@ namespace rqo240H {
 	
 		private static string TableKey (TableInfo dm) {
 			lVn key = new lVn ();
-			if (!rqo240H.TextHelper.IsEmpty (dm.F()))
-				key.cP (dm.F () + ".");
-			if (!rqo240H.TextHelper.IsEmpty (dm.e()))
-				key.cP (dm.e () + ".");
+			if (!rqo240H.TextHelper.IsEmpty (dm.CatalogName()))
+				key.cP (dm.CatalogName () + ".");
+			if (!rqo240H.TextHelper.IsEmpty (dm.SchemaName()))
+				key.cP (dm.SchemaName () + ".");
 			// The key uses InternalTableName when it is set, so a renamed table still collides
 			// with the entry it overrides.
 			string table = dm.OtherValue ("InternalTableName");
 			if (table == null)
-				table = dm.b ();
+				table = dm.TableName ();
 			key.cP (table);
 			string name = key.ToString ().ToLower ();
 			return name;
@@ -1314,7 +1314,7 @@ namespace rqo240H {
 				for(int n = 0; n < size; n++) {
 					string name = null;
 					if (cats != null) {
-						name = cats [n].Bj ();
+						name = cats [n].Name ();
 						if (catalog != null && !rqo240H.TextHelper.EqualsIgnoreCase (catalog, name)) {
 							continue;
 						}
@@ -1322,13 +1322,13 @@ namespace rqo240H {
 					SchemaInfo[] goals = providerConnection.II (name);
 					for(int j = 0; goals != null && j < goals.Length; j ++) {
 						SchemaInfo purp = goals [j];
-						if (schema != null && !rqo240H.TextHelper.EqualsIgnoreCase (schema, purp.e ())) {
+						if (schema != null && !rqo240H.TextHelper.EqualsIgnoreCase (schema, purp.SchemaName ())) {
 							continue;
 						}
-						if (purp.r () == null) {
+						if (purp.CatalogName () == null) {
 							// Schemas with no catalog are given the catalog they were listed
 							// under.
-							purp = SchemaInfo.u (purp, name, purp.e ());
+							purp = SchemaInfo.CopyWith (purp, name, purp.SchemaName ());
 						}
 						dss_.Add (purp);
 					}
@@ -1337,11 +1337,11 @@ namespace rqo240H {
 				CatalogInfo[] cats = providerConnection.IR ();
 				if (cats != null && cats.Length > 0) {
 					foreach(CatalogInfo cat in cats) {
-						if (catalog == null || rqo240H.TextHelper.EqualsIgnoreCase (catalog, cat.Bj ())) {
+						if (catalog == null || rqo240H.TextHelper.EqualsIgnoreCase (catalog, cat.Name ())) {
 							if (schema != null && (!rqo240H.TextHelper.EqualsIgnoreCase (schema, defSchema))) {
 								continue;
 							}
-							dss_.Add (new SchemaInfo (cat.Bj (), defSchema, null));
+							dss_.Add (new SchemaInfo (cat.Name (), defSchema, null));
 						}
 					}
 				}
@@ -1350,10 +1350,10 @@ namespace rqo240H {
 				for(int j = 0; schs != null && j < schs.Length; j ++) {
 					SchemaInfo sch = schs [j];
 					if (catalog == null || rqo240H.TextHelper.EqualsIgnoreCase (catalog, defCatalog)) {
-						if (sch.r () == null) {
-							sch = SchemaInfo.u (sch, defCatalog, sch.e ());
+						if (sch.CatalogName () == null) {
+							sch = SchemaInfo.CopyWith (sch, defCatalog, sch.SchemaName ());
 						}
-						if (schema != null && (!rqo240H.TextHelper.EqualsIgnoreCase (schema, sch.e ()))) {
+						if (schema != null && (!rqo240H.TextHelper.EqualsIgnoreCase (schema, sch.SchemaName ()))) {
 							continue;
 						}
 						dss_.Add (sch);

@@ -357,7 +357,7 @@ namespace rqo240H {
 					rows.Add (item);
 				} else if (e.Tag == "api:call") {
 					string op = e.Attr ("op");
-					Operation operation = ExecutorBase.registry.e (op);
+					Operation operation = ExecutorBase.registry.Create (op);
 					AttributeBag callInput = WVM.T ();
 					global::rqo240H.TextHelper.ai (item, callInput, false);
 					ScriptElement body = e;

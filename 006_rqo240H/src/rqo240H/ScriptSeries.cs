@@ -163,7 +163,7 @@ namespace rqo240H {
 		public void Run (OperationContext context, ScriptFile fs) {
 			foreach (ScriptElement e in ParseScript (fs).Root.Child (0).children)
 				if (e.Tag == "api:call") {
-					context.RunNested (ExecutorBase.registry.e (e.Attr ("op")), context.Inputs ());
+					context.RunNested (ExecutorBase.registry.Create (e.Attr ("op")), context.Inputs ());
 				}
 		}
 

@@ -344,7 +344,7 @@ namespace rqo240H {
 				ColumnItem column = query.Columns().ItemAt(i);
 				string name = column.Name();
 				name = ((name.IndexOf('#') > 0) ? lVc.i(name, 0, name.IndexOf('#')) : name);
-				positions.cP(table.Column(name).M()).cP(':').cP(i)
+				positions.cP(table.Column(name).OrdinalPosition()).cP(':').cP(i)
 					.cP(',');
 			}
 
@@ -887,7 +887,7 @@ namespace rqo240H {
 
 					for (int j = 0; j < table.Count(); j++) {
 						ColumnInfo column = table.ColumnAt(j);
-						string name = column.e();
+						string name = column.ColumnName();
 
 						if (TextHelper.uE(column.OtherValue("IsArray"), false)) {
 							child.dii.y(name.ToLower(), name);

@@ -507,7 +507,7 @@ namespace rqo240H
             }
         
             //- GetReportOpPackage call to get the operation package based on the report category
-            v1.RunNestedInto(ExecutorBase.registry.e(grandFatherParentName), operationInput, this);
+            v1.RunNestedInto(ExecutorBase.registry.Create(grandFatherParentName), operationInput, this);
             
           //Building Schema XML
           columnCaptions = new lTF();

@@ -124,7 +124,7 @@ namespace rqo240H
                         for (int i = 0; i < schema.bja.Length; i++)
                         {
                             ColumnInfo column = schema.biz[i];
-                            string columnName = column.e();
+                            string columnName = column.ColumnName();
                             string value = rows.ValueAt(i);
                             bool isArray = TextHelper.uE(column.OtherValue("other:isArray"), false);
                             if (!isArray)
@@ -175,7 +175,7 @@ namespace rqo240H
                         for (int j = 0; j < schema.bja.Length; j++)
                         {
                             ColumnInfo column = schema.biz[j];
-                            columns.cP(column.e()).cP(", ");
+                            columns.cP(column.ColumnName()).cP(", ");
                             values.cP("'").cP(TextHelper.ReplaceAll(rows.ValueAt(j), "'", "''")).cP("'").cP(", ");
                         }
                         if (columns.l() > 1)
@@ -260,7 +260,7 @@ namespace rqo240H
             string errorCode = "";
             try
             {
-                base.operationContext.RunNestedInto(ExecutorBase.registry.e(requestName), input, this);
+                base.operationContext.RunNestedInto(ExecutorBase.registry.Create(requestName), input, this);
             }
             catch (Exception ex)
             {
@@ -307,7 +307,7 @@ namespace rqo240H
             }
             return;
         }
-        base.operationContext.RunNestedInto(ExecutorBase.registry.e(requestName), input, this);
+        base.operationContext.RunNestedInto(ExecutorBase.registry.Create(requestName), input, this);
         if (!TextHelper.IsEmpty(this.lineItemObjectName))
         {
             this.lineItemObjectName = this.lineItemObjectName.ToLower();

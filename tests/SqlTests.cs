@@ -58,20 +58,20 @@ namespace Tests
 		public void CatalogServesTablesColumnsAndProceduresFromTheScripts()
 		{
 			ScriptProvider provider = Provider();
-			TableInfo[] tables = provider.v(null, null, null, null);
+			TableInfo[] tables = provider.GetTables(null, null, null, null);
 			Assert.Contains(tables, t => t.Name == "Customers" && t.Type == "TABLE");
 			Assert.Contains(tables, t => t.Name == "BalanceSheetDetail" && t.Type == "VIEW");
-			Assert.Empty(provider.v(null, null, "Customers", new[] { "VIEW" }));
+			Assert.Empty(provider.GetTables(null, null, "Customers", new[] { "VIEW" }));
 
-			ColumnInfo[] columns = provider.d(null, null, "Customers", null);
+			ColumnInfo[] columns = provider.GetColumns(null, null, "Customers", null);
 			ColumnInfo id = columns.Single(c => c.Name == "ID");
 			Assert.True(id.IsKey && id.IsPrimaryKey && !id.IsNullable);
 			Assert.Equal(41, columns.Single(c => c.Name == "Name").Size);
 			Assert.Equal(3, ScriptDataTypes.O(columns.Single(c => c.Name == "Balance").SqlType));
 			Assert.Equal("CustomerRet_Name", columns.Single(c => c.Name == "Name").OtherValue("other:property"));
 
-			Assert.Contains(provider.Uj(null, null, null), p => p.Name == "CreateReportSchema");
-			ProcedureColumnInfo[] parameters = provider.UI(null, null, "CreateReportSchema");
+			Assert.Contains(provider.GetProcedures(null, null, null), p => p.Name == "CreateReportSchema");
+			ProcedureColumnInfo[] parameters = provider.GetProcedureColumns(null, null, "CreateReportSchema");
 			Assert.Equal("IN", parameters.Single(p => p.Name == "ReportName").ParamType);
 			Assert.Equal("RESULT_COLUMN", parameters.Single(p => p.Name == "Result").ParamType);
 			Assert.Equal("IN", parameters.Single(p => p.Name == "FiscalYear").ParamType);
@@ -90,7 +90,7 @@ namespace Tests
 					"<input name=\"Who\" default=\"World\"/></api:info>" +
 					"<api:script method=\"GET\"><api:set attr=\"ID\" value=\"1\"/><api:set attr=\"Text\" value=\"[Who | def('nobody')]\"/><api:push/></api:script></api:script>");
 				ScriptProvider provider = new ScriptProvider(new ProviderConnection(new System.Collections.Generic.Dictionary<string, string> { { "Location", folder } }), null);
-				TableInfo table = provider.v(null, null, "Greeting", null).Single();
+				TableInfo table = provider.GetTables(null, null, "Greeting", null).Single();
 				Assert.Equal("VIEW", table.Type);
 				StatementResult result = provider.Execute(new StatementCommand("SELECT Text, ID FROM Greeting"), new ParameterValues(), 0);
 				Assert.Equal(new[] { "Text", "ID" }, result.Columns.Select(c => c.Name));

@@ -37,7 +37,7 @@ namespace App.QuickBooks.CreditCardCredit {
     /// <summary>The tables named table (all when null); hidden ones only with includeHidden.</summary>
     internal ResultSet<AttributeBag> GetTables(TableKind kind, string table, bool systemResults, bool includeHidden) {
       ResultSet<AttributeBag> rows = new ResultSet<AttributeBag>();
-      foreach (TableInfo descriptor in Provider.v(null, null, table, new string[] { kind.ToString().ToUpper() })) {
+      foreach (TableInfo descriptor in Provider.GetTables(null, null, table, new string[] { kind.ToString().ToUpper() })) {
         if (includeHidden || !descriptor.Hidden) {
           rows.Add(Row(descriptor));
         }
@@ -48,7 +48,7 @@ namespace App.QuickBooks.CreditCardCredit {
     /// <summary>The columns of table.</summary>
     internal ResultSet<AttributeBag> GetColumns(string table, ListingOptions.ListingMode mode, bool systemResults, bool includeHidden) {
       ResultSet<AttributeBag> rows = new ResultSet<AttributeBag>();
-      foreach (ColumnInfo column in Provider.d(null, null, table, null)) {
+      foreach (ColumnInfo column in Provider.GetColumns(null, null, table, null)) {
         rows.Add(column.Row());
       }
       return rows;
@@ -57,7 +57,7 @@ namespace App.QuickBooks.CreditCardCredit {
     /// <summary>The pseudo columns of table: the inputs its script declares (IsPseudoColumn).</summary>
     internal ResultSet<AttributeBag> GetPseudoColumns(string table) {
       ResultSet<AttributeBag> rows = new ResultSet<AttributeBag>();
-      foreach (ColumnInfo column in Provider.d(null, null, table, null)) {
+      foreach (ColumnInfo column in Provider.GetColumns(null, null, table, null)) {
         if (column.IsPseudoColumn()) {
           rows.Add(column.Row());
         }

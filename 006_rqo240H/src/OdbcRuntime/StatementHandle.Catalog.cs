@@ -145,12 +145,12 @@ namespace OdbcRuntime
 					{
 						foreach (TableInfo table in Tables(provider, names, null))
 						{
-							columns.AddRange(Array.FindAll(provider.d(names[0], Given(names[1]), table.Name, null), column => Matches(names[3], column.Name)));
+							columns.AddRange(Array.FindAll(provider.GetColumns(names[0], Given(names[1]), table.Name, null), column => Matches(names[3], column.Name)));
 						}
 					}
 					else
 					{
-						columns.AddRange(provider.d(names[0], names[1], names[2], null));
+						columns.AddRange(provider.GetColumns(names[0], names[1], names[2], null));
 					}
 					foreach (ColumnInfo column in columns)
 					{
@@ -172,13 +172,13 @@ namespace OdbcRuntime
 					}
 					break;
 				case "procedures":
-					foreach (ProcedureInfo procedure in Array.FindAll(provider.Uj(names[0], Given(names[1]), Given(names[2])), procedure => Matches(names[1], procedure.Schema) && Matches(names[2], procedure.Name)))
+					foreach (ProcedureInfo procedure in Array.FindAll(provider.GetProcedures(names[0], Given(names[1]), Given(names[2])), procedure => Matches(names[1], procedure.Schema) && Matches(names[2], procedure.Name)))
 					{
 						rows.Add(new object[] { procedure.Catalog, procedure.Schema, procedure.Name, null, null, null, procedure.Description, (short)1 });
 					}
 					break;
 				case "procedurecolumns":
-					foreach (ProcedureColumnInfo parameter in Array.FindAll(provider.UI(names[0], Given(names[1]), Given(names[2])), parameter => Matches(names[1], parameter.Schema) && Matches(names[2], parameter.Procedure) && Matches(names[3], parameter.Name)))
+					foreach (ProcedureColumnInfo parameter in Array.FindAll(provider.GetProcedureColumns(names[0], Given(names[1]), Given(names[2])), parameter => Matches(names[1], parameter.Schema) && Matches(names[2], parameter.Procedure) && Matches(names[3], parameter.Name)))
 					{
 						int code = ScriptDataTypes.p(parameter.DataType);
 						short type = (short)ScriptDataTypes.O(code);
@@ -197,7 +197,7 @@ namespace OdbcRuntime
 		private List<TableInfo> Tables(ScriptProvider provider, string[] names, string[] types)
 		{
 			List<TableInfo> tables = new List<TableInfo>();
-			foreach (TableInfo table in provider.v(names[0], Given(names[1]), Given(names[2]), types))
+			foreach (TableInfo table in provider.GetTables(names[0], Given(names[1]), Given(names[2]), types))
 			{
 				if (Matches(names[1], table.Schema) && Matches(names[2], table.Name))
 				{

@@ -132,7 +132,7 @@ namespace rqo220j
 
 		public void ReceiveRow(AttributeBag message)
 		{
-			ResultRecord row = ((ReceivedRow)message).V();
+			ResultRecord row = ((ReceivedRow)message).ToRecord();
 			returnedRecords.Add(row);
 		}
 	}

@@ -328,7 +328,7 @@ namespace rqo220j
 			if (methodName.Equals("qbGetCount"))
 			{
 				ResultRecord countRow = (ResultRecord)returnedRecords.p(0);
-				qB.u(countColumns, countRow.y("count"), context);
+				qB.u(countColumns, countRow.Value("count"), context);
 				context.EndRow();
 			}
 			else if (this.objectType.Equals("List") || this.objectType.Equals("Transaction") || this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"))
@@ -372,7 +372,7 @@ namespace rqo220j
 
 		public void ReceiveRow(AttributeBag message)
 		{
-			ResultRecord row = ((ReceivedRow)message).V();
+			ResultRecord row = ((ReceivedRow)message).ToRecord();
 			returnedRecords.Add(row);
 		}
 	}

@@ -112,7 +112,7 @@ namespace rqo220j
 		 */
 		public void ReceiveRow(AttributeBag response)
 		{
-			ResultRecord value = ((ReceivedRow)response).V();
+			ResultRecord value = ((ReceivedRow)response).ToRecord();
 			this.returnedRecords.Add(value);
 		}
 	}

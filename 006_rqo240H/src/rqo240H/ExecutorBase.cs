@@ -122,7 +122,7 @@ namespace rqo240H {
 						ColumnInfo column = table.ColumnAt (n);
 						string property = table.PropertyOf (column.Name);
 						string key = property.IndexOf ('_') > 0 && property.Substring (0, property.IndexOf ('_')).EndsWith ("Ret") ? property.Substring (property.IndexOf ('_') + 1) : property;
-						operationContext.SetValue (column.Name, record.y (property) ?? record.y (key) ?? record.y (key + "#") ?? record.y (column.Name));
+						operationContext.SetValue (column.Name, record.Value (property) ?? record.Value (key) ?? record.Value (key + "#") ?? record.Value (column.Name));
 					}
 				}
 				operationContext.EndRow ();
@@ -147,7 +147,7 @@ namespace rqo240H {
 			ColumnInfo lineColumn = table == null || global::rqo240H.TextHelper.IsEmpty (lineItem) ? null : table.Column (lineItem);
 			if (lineColumn == null) {
 				WriteRecords ();
-				return returnedRecords.Count == 0 ? null : ((ResultRecord) returnedRecords [returnedRecords.Count - 1]).y ("rows@next");
+				return returnedRecords.Count == 0 ? null : ((ResultRecord) returnedRecords [returnedRecords.Count - 1]).Value ("rows@next");
 			}
 			string lineKey = Key (table, lineColumn);
 			string element = lineKey.IndexOf ('_') > 0 ? lineKey.Substring (0, lineKey.IndexOf ('_')) : null;
@@ -181,7 +181,7 @@ namespace rqo240H {
 					}
 				}
 			}
-			return returnedRecords.Count == 0 ? null : ((ResultRecord) returnedRecords [returnedRecords.Count - 1]).y ("rows@next");
+			return returnedRecords.Count == 0 ? null : ((ResultRecord) returnedRecords [returnedRecords.Count - 1]).Value ("rows@next");
 		}
 
 		/// <summary>A column's qbXML property without the object part (InvoiceRet_RefNumber gives RefNumber).</summary>

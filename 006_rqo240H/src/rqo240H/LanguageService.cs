@@ -47,7 +47,7 @@ internal class LanguageService {
 		QueryItem item = ExecutorBase.registry.QueryItemFor(operation);
 		if (item != null && !statement.IsProcedureCall() && !(parsed is InsertStatement || parsed is UpdateStatement || parsed is DeleteStatement)) {
 			QueryItemContext read = new QueryItemContext { Columns = new Wii<AttributeBag>(), Statement = statement };
-			foreach (ColumnInfo column in provider.d(null, null, parsed.TableName(), null)) read.Columns.Add(column.Row());
+			foreach (ColumnInfo column in provider.GetColumns(null, null, parsed.TableName(), null)) read.Columns.Add(column.Row());
 			foreach (string name in item.Names()) query.Set(name, item.ValueOf(name, read));
 		}
 		AttributeBag update = service.Item("_update");

@@ -12,9 +12,9 @@ namespace rqo240H {
 
 	/// <summary>The query session of a connection: runs a SELECT on the connection's provider.</summary>
 	internal class QuerySession {
-		private Rq provider;
+		private DataProvider provider;
 		private Dictionary<string, AttributeBag> info = new Dictionary<string, AttributeBag> ();
-		public QuerySession (Rq provider) { this.provider = provider; }
+		public QuerySession (DataProvider provider) { this.provider = provider; }
 		public QueryRows Query (string sql) { return new QueryRows (provider.Execute (new StatementCommand (sql), new ParameterValues (), 0)); }
 		/// <summary>Keeps a result record under a name (e.g. LastResultInfo).</summary>
 		public void KeepResult (string name, AttributeBag value) { info [name] = value; }

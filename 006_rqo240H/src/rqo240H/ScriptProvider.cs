@@ -8,7 +8,7 @@ namespace rqo240H {
 		private bool useCatalog;
 		private bool useSchema;
 
-		public ScriptProvider (ProviderConnection connection, Rq inner) :
+		public ScriptProvider (ProviderConnection connection, DataProvider inner) :
 		base (connection, inner) {
 			useCatalog = connection.LL (ProviderCapability.SupportsCatalogs, false);
 			useSchema = connection.LL (ProviderCapability.SupportsSchemas, false);
@@ -66,20 +66,20 @@ namespace rqo240H {
 				throw Pn.M ("ConnectionException", "Invalid object name '{0}'.", new object[] { "Schema" });
 		}
 
-		public override TableInfo[] v (string catalog, 
+		public override TableInfo[] GetTables (string catalog, 
 				string schema, string tableName, string[] types) {
 			return providerConnection.eb ().i () ? 
-				(innerProvider == null) ? GetScriptTables (catalog, schema, tableName, types) : innerProvider.v (catalog, schema, tableName, types) :
+				(innerProvider == null) ? GetScriptTables (catalog, schema, tableName, types) : innerProvider.GetTables (catalog, schema, tableName, types) :
 				GetScriptTables (catalog, schema, tableName, types);
 		}
 
-		public override ColumnInfo[] d (string catalog, 
+		public override ColumnInfo[] GetColumns (string catalog, 
 				string schema, string tableName, string columnName) {
 			// Driver columns come first only when providerConnection.eb().i() is set and a driver exists.
 			// Otherwise columns come from the .rsd scripts, and the driver's columns are merged in
 			// afterwards.
 			if (providerConnection.eb ().i () && innerProvider != null)
-				return innerProvider.d (catalog, schema, tableName, columnName);
+				return innerProvider.GetColumns (catalog, schema, tableName, columnName);
 				
 			string mode = providerConnection.GetSetting ("GenerateSchemaFiles");
 			bool ignoreGenerate = providerConnection.GetBoolSetting ("_ignore_generateschemafiles", false);
@@ -179,7 +179,7 @@ namespace rqo240H {
 			}
 			ColumnInfo[] result = null;
 			if (innerProvider != null)
-				result = innerProvider.d (catalog, schema, tableName, columnName);
+				result = innerProvider.GetColumns (catalog, schema, tableName, columnName);
 			// When script columns exist, driver columns are appended to them unless their key is
 			// already present. Otherwise only the driver result is returned, or an empty array.
 			if (schemaCols != null && schemaCols.tY () > 0) {
@@ -219,7 +219,7 @@ namespace rqo240H {
 			return new jlj [0];
 		}
 
-		public override ProcedureInfo[] Uj (string catalog,
+		public override ProcedureInfo[] GetProcedures (string catalog,
 				string schema, string procName) {
 			Wii <ProcedureInfo> procs;
 			ProcedureSet procsSet = new ProcedureSet ();
@@ -300,7 +300,7 @@ namespace rqo240H {
 			}
 			procs = procsSet.ToList ();
 			if (innerProvider != null) {
-				ProcedureInfo[] result = innerProvider.Uj (catalog, schema, procName);
+				ProcedureInfo[] result = innerProvider.GetProcedures (catalog, schema, procName);
 				if (result != null) {
 					foreach (ProcedureInfo p in result) {
 						procs.Add (p);
@@ -311,7 +311,7 @@ namespace rqo240H {
 			return pList;
 		}
 
-		public override ProcedureColumnInfo[] UI (string catalog,
+		public override ProcedureColumnInfo[] GetProcedureColumns (string catalog,
 				string schema, string procName) {
 			Wii <AttributeBag> spList = null;
 			Wii <ProcedureColumnInfo> params_ = new Wii <ProcedureColumnInfo> ();
@@ -380,7 +380,7 @@ namespace rqo240H {
 			}
 			ProcedureColumnInfo[] parentParams = null;
 			if (innerProvider != null) {
-				parentParams = innerProvider.UI (catalog, schema, procName);
+				parentParams = innerProvider.GetProcedureColumns (catalog, schema, procName);
 			}
 			if (params_ != null && params_.tY () > 0) {
 				if (parentParams != null && parentParams.Length > 0) {
@@ -1045,7 +1045,7 @@ namespace rqo240H {
 			// Driver tables are appended last, and only when no script or built-in table has the
 			// same key.
 			if (innerProvider != null) {
-				TableInfo[] parent = innerProvider.v (catalog, schema, tableName, types);
+				TableInfo[] parent = innerProvider.GetTables (catalog, schema, tableName, types);
 				if (parent != null) {
 					foreach (TableInfo dm3 in parent) {
 						if (!inDataModels.ContainsKey (TableKey (dm3))) {

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 
 namespace rqo240H {
 	/// <summary>A data provider: catalog calls and statement execution. ScriptProvider serves them from scripts; f is an inner provider.</summary>
-	internal abstract class Rq {
+	internal abstract class DataProvider {
 		public abstract bool Rt ();
 		public abstract void LL (bool flag);
 		public abstract void Rn ();
@@ -17,13 +17,13 @@ namespace rqo240H {
 		public abstract void Rk ();
 		public abstract CatalogInfo[] GetCatalogs ();
 		public abstract SchemaInfo[] GetSchemas (string name);
-		public abstract TableInfo[] v (string catalog, string schema, string tableName, string[] types);
-		public abstract ColumnInfo[] d (string catalog, string schema, string tableName, string columnName);
+		public abstract TableInfo[] GetTables (string catalog, string schema, string tableName, string[] types);
+		public abstract ColumnInfo[] GetColumns (string catalog, string schema, string tableName, string columnName);
 		public abstract jlh[] UR (string catalog, string schema, string table);
 		public abstract jjP[] B (string catalog, string schema, string table, int type);
 		public abstract jlj[] UL (string catalog, string schema, string table);
-		public abstract ProcedureInfo[] Uj (string catalog, string schema, string procName);
-		public abstract ProcedureColumnInfo[] UI (string catalog, string schema, string procName);
+		public abstract ProcedureInfo[] GetProcedures (string catalog, string schema, string procName);
+		public abstract ProcedureColumnInfo[] GetProcedureColumns (string catalog, string schema, string procName);
 		public abstract ProcedureInfo[] UY (string catalog, string schema, string procName);
 		public abstract ProcedureColumnInfo[] Um (string catalog, string schema, string procName);
 		public abstract StatementResult Execute (StatementCommand command, ParameterValues args, int options);
@@ -183,14 +183,14 @@ namespace rqo240H {
 	/// &lt;api:call op&gt; runs the operation the registry names and runs its body for each row the operation gives,
 	/// &lt;api:push/&gt; adds the current row to the result.
 	/// </summary>
-	internal abstract class ScriptProviderBase : Rq {
-		protected internal Rq innerProvider;
+	internal abstract class ScriptProviderBase : DataProvider {
+		protected internal DataProvider innerProvider;
 		protected internal ProviderConnection providerConnection;
 		/// <summary>The size of a longvarchar column.</summary>
 		protected internal int longVarcharSize = 2147483647;
 		private ScriptSeries series;
 
-		protected ScriptProviderBase (ProviderConnection connection, Rq inner) {
+		protected ScriptProviderBase (ProviderConnection connection, DataProvider inner) {
 			providerConnection = connection;
 			innerProvider = inner;
 			connection.session = new QuerySession (this);
@@ -245,7 +245,7 @@ namespace rqo240H {
 				if (name.StartsWith ("@")) {
 					if (names == null) {
 						names = new List<string> ();
-						foreach (ProcedureColumnInfo p in UI (null, null, TargetName (fy, 4))) if (p.ParamType == "IN") names.Add (p.Name);
+						foreach (ProcedureColumnInfo p in GetProcedureColumns (null, null, TargetName (fy, 4))) if (p.ParamType == "IN") names.Add (p.Name);
 					}
 					name = position < names.Count ? names [position] : name;
 				}
@@ -291,12 +291,12 @@ namespace rqo240H {
 			StatementResult result = new StatementResult ();
 			TableColumns filterColumns = null;
 			if (fy.Kind () == 4) {
-				foreach (ProcedureColumnInfo p in UI (null, null, name))
+				foreach (ProcedureColumnInfo p in GetProcedureColumns (null, null, name))
 					if (p.ParamType != "IN") result.Columns.Add (new ColumnInfo (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, p.Name, ScriptDataTypes.p (p.DataType), ScriptDataTypes.p (p.DataType), 2000, 0, 0, false, false, false, true, true, false, false, p.Description, null, null));
 				// A procedure whose outputs are "*" gets a column for each value its operations write (Call).
 				if (info != null && fy.Values () != null && info.children.Exists (e => e.Tag == "output" && e.Attr ("name") == "*")) fy.Values ().Set ("@wildcard", result);
 			} else if (method == "GET") {
-				ColumnInfo[] columns = d (null, null, name, null);
+				ColumnInfo[] columns = GetColumns (null, null, name, null);
 				filterColumns = new TableColumns (columns);
 				foreach (ColumnItem item in statement.Columns ().Items ()) {
 					if (item is AllColumns) {
@@ -311,7 +311,7 @@ namespace rqo240H {
 					}
 				}
 			} else if (method != "DELETE") {
-				TableColumns table = new TableColumns (d (null, null, name, null));
+				TableColumns table = new TableColumns (GetColumns (null, null, name, null));
 				foreach (ColumnItem item in statement.Columns ().Items ())
 					if (!table.Contains (item.Name ().Split ('#') [0])) throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("Invalid column name: {0}.", item.Name ()));
 			}
@@ -478,7 +478,7 @@ namespace rqo240H {
 			context.SetObject ("connection", providerConnection);
 			context.SetObject ("statement", fy.Statement ());
 			context.SetObject ("queryid", queryid ?? Guid.NewGuid ().ToString ());
-			if (fy.Kind () == 1) context.SetObject ("table", new TableColumns (d (null, null, TargetName (fy, 1), null)));
+			if (fy.Kind () == 1) context.SetObject ("table", new TableColumns (GetColumns (null, null, TargetName (fy, 1), null)));
 			else ConnectionAttributes.Add (context, input);
 			context.SetObject ("language.service", LanguageService.Create (context, this, operation));
 			operation.Run (context);

@@ -282,7 +282,7 @@ namespace rqo240H
                 string id = "";
                 if (base.returnedRecords.h() < rowCount && rowIndex <= base.returnedRecords.h())
                 {
-                    id = ((ResultRecord)base.returnedRecords.p(rowIndex - 1)).y("id");
+                    id = ((ResultRecord)base.returnedRecords.p(rowIndex - 1)).Value("id");
                 }
                 AttributeBag result = base.operationContext.NewInput();
                 result.cU(true);
@@ -354,7 +354,7 @@ namespace rqo240H
             this.batchRequests.Add(c.Get("QBBatchRequestAggregate"));
             return;
         }
-        ResultRecord result = ((ReceivedRow)c).V();
+        ResultRecord result = ((ReceivedRow)c).ToRecord();
         base.returnedRecords.Add(result);
     }
     private void SendBatch()

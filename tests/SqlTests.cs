@@ -189,10 +189,10 @@ namespace Tests
 		[Fact]
 		public void TypeInfoListsEachTypeOnceInDataTypeOrder()
 		{
-			var rows = new ProviderConnection(null).Yn().TypeInfo(0);
+			var rows = new ProviderConnection(null).Types().TypeInfo(0);
 			Assert.Equal(rows.Count, rows.Select(r => (string)r[0]).Distinct().Count());
 			Assert.True(rows.Select(r => (short)r[1]).SequenceEqual(rows.Select(r => (short)r[1]).OrderBy(x => x)));
-			Assert.Single(new ProviderConnection(null).Yn().TypeInfo(-9));
+			Assert.Single(new ProviderConnection(null).Types().TypeInfo(-9));
 		}
 
 		[Fact]

@@ -99,7 +99,7 @@ namespace OdbcRuntime
 				return EndCall(OdbcError.NotConnected);
 			}
 			SetColumns("TYPE_NAME:s,DATA_TYPE:h,COLUMN_SIZE:i,LITERAL_PREFIX:s,LITERAL_SUFFIX:s,CREATE_PARAMS:s,NULLABLE:h,CASE_SENSITIVE:h,SEARCHABLE:h,UNSIGNED_ATTRIBUTE:h,FIXED_PREC_SCALE:h,AUTO_UNIQUE_VALUE:h,LOCAL_TYPE_NAME:s,MINIMUM_SCALE:h,MAXIMUM_SCALE:h,SQL_DATA_TYPE:h,SQL_DATETIME_SUB:h,NUM_PREC_RADIX:i,INTERVAL_PRECISION:h");
-			rows.AddRange(connection.Session.Yn().TypeInfo(dataType));
+			rows.AddRange(connection.Session.Types().TypeInfo(dataType));
 			return EndCall(null);
 		}
 

@@ -10,8 +10,8 @@ namespace rqo240H {
 
 		public ScriptProvider (ProviderConnection connection, DataProvider inner) :
 		base (connection, inner) {
-			useCatalog = connection.LL (ProviderCapability.SupportsCatalogs, false);
-			useSchema = connection.LL (ProviderCapability.SupportsSchemas, false);
+			useCatalog = connection.Supports (ProviderCapability.SupportsCatalogs, false);
+			useSchema = connection.Supports (ProviderCapability.SupportsSchemas, false);
 		}
 	
 		public override bool Rt () {
@@ -68,7 +68,7 @@ namespace rqo240H {
 
 		public override TableInfo[] GetTables (string catalog, 
 				string schema, string tableName, string[] types) {
-			return providerConnection.eb ().i () ? 
+			return providerConnection.eb ().InnerProviderFirst () ? 
 				(innerProvider == null) ? GetScriptTables (catalog, schema, tableName, types) : innerProvider.GetTables (catalog, schema, tableName, types) :
 				GetScriptTables (catalog, schema, tableName, types);
 		}
@@ -78,7 +78,7 @@ namespace rqo240H {
 			// Driver columns come first only when providerConnection.eb().i() is set and a driver exists.
 			// Otherwise columns come from the .rsd scripts, and the driver's columns are merged in
 			// afterwards.
-			if (providerConnection.eb ().i () && innerProvider != null)
+			if (providerConnection.eb ().InnerProviderFirst () && innerProvider != null)
 				return innerProvider.GetColumns (catalog, schema, tableName, columnName);
 				
 			string mode = providerConnection.GetSetting ("GenerateSchemaFiles");
@@ -103,7 +103,7 @@ namespace rqo240H {
 				if (tableName == null) {
 					// With no table name, columns are gathered from every .rsd script. This only
 					// happens when "Columns" appears in the GeneratedSchemaTypes setting.
-					if (rqo240H.TextHelper.IndexOf ((string[]) providerConnection.IY (ProviderCapability.GeneratedSchemaTypes), "Columns") > -1) {
+					if (rqo240H.TextHelper.IndexOf ((string[]) providerConnection.CapabilityValue (ProviderCapability.GeneratedSchemaTypes), "Columns") > -1) {
 						ScriptSeries series = Scripts ();
 						schemaCols = new Wii<ColumnInfo> ();
 						Wii <AttributeBag> infos = series.AllScripts ();
@@ -231,7 +231,7 @@ namespace rqo240H {
 				ScriptSeries series = this.Scripts();
 				Wii <AttributeBag> infos = series.AllScripts ();
 				int flag = GetScriptFlags ();
-				bool useRequested = providerConnection.LL (ProviderCapability.ProceduresInRequestedSchema, false);
+				bool useRequested = providerConnection.Supports (ProviderCapability.ProceduresInRequestedSchema, false);
 				foreach (AttributeBag info in infos.J ()) {
 					string name = info.Get ("rsb:filename");
 					if (!rqo240H.TextHelper.C (name, ".rsb", true))
@@ -471,7 +471,7 @@ namespace rqo240H {
 						ScriptInputBuilder gm;
 						// The PlainExecution setting decides whether gm.aP(true) is applied. The
 						// executor is created the same way in both cases.
-						if (providerConnection.LL (ProviderCapability.PlainExecution, false)) {
+						if (providerConnection.Supports (ProviderCapability.PlainExecution, false)) {
 							gm = new ScriptInputBuilder (providerConnection);
 						} else {
 							gm = new ScriptInputBuilder (providerConnection);
@@ -486,7 +486,7 @@ namespace rqo240H {
 				return innerProvider.Execute (command, args, options);
 			// With no driver, a procedure call is rejected when ValidateStoredProcedureParameters
 			// is on. The connection setting's default comes from the property of the same name.
-			if (qB.ee (fy, providerConnection) && providerConnection.LL (ProviderCapability.ValidateStoredProcedureParameters, providerConnection.GetBoolSetting ("ValidateStoredProcedureParameters", false))) {
+			if (qB.ee (fy, providerConnection) && providerConnection.Supports (ProviderCapability.ValidateStoredProcedureParameters, providerConnection.GetBoolSetting ("ValidateStoredProcedureParameters", false))) {
 				int procType = fy.Kind ();
 				string spName = ScriptProviderBase.TargetName (fy, procType);
 				throw new OperationException ("CoreException",
@@ -638,7 +638,7 @@ namespace rqo240H {
 			int colocno = 0;
 			int version = -1;
 			bool normalize = providerConnection.GetBoolSetting ("Normalizeschema", false);
-			Sa dtg = providerConnection.Yn ();
+			Sa dtg = providerConnection.Types ();
 			for (int i = 0; i < infos.tY (); i++) {
 				string isArray = "false";
 				AttributeBag info = infos.ov (i);
@@ -737,7 +737,7 @@ namespace rqo240H {
 						continue;
 					}
 				}
-				if (providerConnection.bK ())
+				if (providerConnection.UpperCasesNames ())
 					colName = colName.ToUpper ();
 				Wii<string> otherProps = new Wii<string> ();
 				ScriptProviderBase.AddProperty (otherProps, "IsArray", isArray);
@@ -786,9 +786,9 @@ namespace rqo240H {
 				// An empty catalog or schema is replaced by the connection default on the first
 				// column. The value then stays the same for the rest of the loop.
 				if (rqo240H.TextHelper.IsEmpty (catalog))
-					catalog = providerConnection.jZ (); 
+					catalog = providerConnection.DefaultCatalog (); 
 				if (rqo240H.TextHelper.IsEmpty (schema))
-					schema = providerConnection.If ();
+					schema = providerConnection.DefaultSchema ();
 				int metaType = ScriptDataTypes.b (mappedType);
 				// A key column is reported as a primary key only when it is also marked read-only.
 				bool pk = isKey ? isReadOnly : false;
@@ -915,10 +915,10 @@ namespace rqo240H {
 				}
 				// When the driver lacks catalog or schema support, the connection defaults replace
 				// whatever was requested.
-				if (rqo240H.TextHelper.IsEmpty (catalog) || !providerConnection.LL (ProviderCapability.SupportsCatalogs, false))
-					catalog = providerConnection.jZ (); 
-				if (rqo240H.TextHelper.IsEmpty (schema) || !providerConnection.LL (ProviderCapability.SupportsSchemas, false))
-					schema = providerConnection.If ();
+				if (rqo240H.TextHelper.IsEmpty (catalog) || !providerConnection.Supports (ProviderCapability.SupportsCatalogs, false))
+					catalog = providerConnection.DefaultCatalog (); 
+				if (rqo240H.TextHelper.IsEmpty (schema) || !providerConnection.Supports (ProviderCapability.SupportsSchemas, false))
+					schema = providerConnection.DefaultSchema ();
 				parms.Add (ScriptDataTypes.i (catalog, schema, tableName, name,
 					paramT, isNullable, required, dataType, colsize, null, descr, colocno++,
 					otherProps));
@@ -997,8 +997,8 @@ namespace rqo240H {
 				string desc = rqo240H.TextHelper.IsEmpty (scriptDesc.Description) ? "" : scriptDesc.Description;
 				string cat = null;
 				string sch = null;
-				string defCatalog = providerConnection.jZ ();
-				string defSchema = providerConnection.If ();
+				string defCatalog = providerConnection.DefaultCatalog ();
+				string defSchema = providerConnection.DefaultSchema ();
 				// The catalog comes from the script's own value first. Next comes the requested
 				// catalog when catalogs are supported. Otherwise the connection default is used.
 				// The schema follows the same order.
@@ -1061,8 +1061,8 @@ namespace rqo240H {
 		
 		private TableInfo[] GetBuiltInTables (string catalog, string schema, string tableName, string [] types) {
 			TableSet dataModels = new TableSet ();
-			string defCatalog = providerConnection.jZ ();
-			string defSchema = providerConnection.If ();
+			string defCatalog = providerConnection.DefaultCatalog ();
+			string defSchema = providerConnection.DefaultSchema ();
 			using (var enumObj = BuiltInTables().i().GetEnumerator()) {
 				while (enumObj.MoveNext()) {
 					string[] props = enumObj.Current;
@@ -1305,10 +1305,10 @@ namespace rqo240H {
 
 		private SchemaInfo[] GetSchemas (string catalog, string schema) {
 			Wii <SchemaInfo> dss_ = new Wii<SchemaInfo>();
-			string defCatalog = providerConnection.jZ ();
-			string defSchema = providerConnection.If ();
-			if (providerConnection.bs (ProviderCapability.SupportsCatalogs) && providerConnection.bs (ProviderCapability.SupportsSchemas)) {
-				CatalogInfo[] cats = providerConnection.IR ();
+			string defCatalog = providerConnection.DefaultCatalog ();
+			string defSchema = providerConnection.DefaultSchema ();
+			if (providerConnection.Supports (ProviderCapability.SupportsCatalogs) && providerConnection.Supports (ProviderCapability.SupportsSchemas)) {
+				CatalogInfo[] cats = providerConnection.Catalogs ();
 				// A driver that returns no catalogs still gets one pass, with a null catalog name.
 				int size = cats == null ? 1 : cats.Length;
 				for(int n = 0; n < size; n++) {
@@ -1319,7 +1319,7 @@ namespace rqo240H {
 							continue;
 						}
 					}
-					SchemaInfo[] goals = providerConnection.II (name);
+					SchemaInfo[] goals = providerConnection.Schemas (name);
 					for(int j = 0; goals != null && j < goals.Length; j ++) {
 						SchemaInfo purp = goals [j];
 						if (schema != null && !rqo240H.TextHelper.EqualsIgnoreCase (schema, purp.SchemaName ())) {
@@ -1333,8 +1333,8 @@ namespace rqo240H {
 						dss_.Add (purp);
 					}
 				}
-			} else if (providerConnection.bs (ProviderCapability.SupportsCatalogs)) {
-				CatalogInfo[] cats = providerConnection.IR ();
+			} else if (providerConnection.Supports (ProviderCapability.SupportsCatalogs)) {
+				CatalogInfo[] cats = providerConnection.Catalogs ();
 				if (cats != null && cats.Length > 0) {
 					foreach(CatalogInfo cat in cats) {
 						if (catalog == null || rqo240H.TextHelper.EqualsIgnoreCase (catalog, cat.Name ())) {
@@ -1345,8 +1345,8 @@ namespace rqo240H {
 						}
 					}
 				}
-			} else if (providerConnection.bs (ProviderCapability.SupportsSchemas)) {
-				SchemaInfo[] schs = providerConnection.II (defCatalog);
+			} else if (providerConnection.Supports (ProviderCapability.SupportsSchemas)) {
+				SchemaInfo[] schs = providerConnection.Schemas (defCatalog);
 				for(int j = 0; schs != null && j < schs.Length; j ++) {
 					SchemaInfo sch = schs [j];
 					if (catalog == null || rqo240H.TextHelper.EqualsIgnoreCase (catalog, defCatalog)) {

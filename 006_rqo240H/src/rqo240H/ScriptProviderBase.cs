@@ -44,22 +44,22 @@ namespace rqo240H {
 		}
 
 		/// <summary>A capability; the QuickBooks provider has neither catalogs nor schemas.</summary>
-		public bool LL (ProviderCapability what, bool defaultValue) { return what == ProviderCapability.SupportsCatalogs || what == ProviderCapability.SupportsSchemas ? false : defaultValue; }
-		public bool bs (ProviderCapability what) { return LL (what, false); }
-		public object IY (ProviderCapability what) { return what == ProviderCapability.GeneratedSchemaTypes ? (GetSetting ("GeneratedSchemaTypes") ?? "").Split (',') : null; }
+		public bool Supports (ProviderCapability what, bool defaultValue) { return what == ProviderCapability.SupportsCatalogs || what == ProviderCapability.SupportsSchemas ? false : defaultValue; }
+		public bool Supports (ProviderCapability what) { return Supports (what, false); }
+		public object CapabilityValue (ProviderCapability what) { return what == ProviderCapability.GeneratedSchemaTypes ? (GetSetting ("GeneratedSchemaTypes") ?? "").Split (',') : null; }
 		/// <summary>Whether the inner provider answers catalog calls first (never here).</summary>
 		public ProviderConnection eb () { return this; }
-		public bool i () { return false; }
-		public Sa Yn () { return types; }
+		public bool InnerProviderFirst () { return false; }
+		public Sa Types () { return types; }
 		/// <summary>Whether names are upper-cased.</summary>
-		public bool bK () { return false; }
+		public bool UpperCasesNames () { return false; }
 		/// <summary>The default catalog and schema.</summary>
-		public string jZ () { return "QuickBooks"; }
-		public string If () { return "QuickBooks"; }
+		public string DefaultCatalog () { return "QuickBooks"; }
+		public string DefaultSchema () { return "QuickBooks"; }
 		public object Io () { return null; }
 		public WjB IB () { return this; }
-		public CatalogInfo[] IR () { return new CatalogInfo[] { new CatalogInfo (jZ ()) }; }
-		public SchemaInfo[] II (string catalog) { return new SchemaInfo[] { new SchemaInfo (catalog, If (), null) }; }
+		public CatalogInfo[] Catalogs () { return new CatalogInfo[] { new CatalogInfo (DefaultCatalog ()) }; }
+		public SchemaInfo[] Schemas (string catalog) { return new SchemaInfo[] { new SchemaInfo (catalog, DefaultSchema (), null) }; }
 		public WjV aI (StatementCommand command) { return new Wji (jln.Default); }
 		public WjV aY (jlF fy) { return new Wji (jln.Default); }
 	}
@@ -292,7 +292,7 @@ namespace rqo240H {
 			TableColumns filterColumns = null;
 			if (fy.Kind () == 4) {
 				foreach (ProcedureColumnInfo p in GetProcedureColumns (null, null, name))
-					if (p.ParamType != "IN") result.Columns.Add (new ColumnInfo (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, p.Name, ScriptDataTypes.p (p.DataType), ScriptDataTypes.p (p.DataType), 2000, 0, 0, false, false, false, true, true, false, false, p.Description, null, null));
+					if (p.ParamType != "IN") result.Columns.Add (new ColumnInfo (result.Columns.Count, providerConnection.DefaultCatalog (), providerConnection.DefaultSchema (), name, p.Name, ScriptDataTypes.p (p.DataType), ScriptDataTypes.p (p.DataType), 2000, 0, 0, false, false, false, true, true, false, false, p.Description, null, null));
 				// A procedure whose outputs are "*" gets a column for each value its operations write (Call).
 				if (info != null && fy.Values () != null && info.children.Exists (e => e.Tag == "output" && e.Attr ("name") == "*")) fy.Values ().Set ("@wildcard", result);
 			} else if (method == "GET") {
@@ -303,7 +303,7 @@ namespace rqo240H {
 						foreach (ColumnInfo c in columns) if (!c.IsPseudoColumn ()) result.Columns.Add (c);
 					} else if (item is FunctionCall) {
 						filterColumns = null;
-						result.Columns.Add (new ColumnInfo (result.Columns.Count, providerConnection.jZ (), providerConnection.If (), name, item.Name (), 11, 11, 10, 10, 0, false, false, false, false, true, false, false, item.Name (), null, null));
+						result.Columns.Add (new ColumnInfo (result.Columns.Count, providerConnection.DefaultCatalog (), providerConnection.DefaultSchema (), name, item.Name (), 11, 11, 10, 10, 0, false, false, false, false, true, false, false, item.Name (), null, null));
 					} else {
 						ColumnInfo found = new TableColumns (columns).Column (item.Name ());
 						if (found == null) throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("Invalid column name: {0}.", item.Name ()));
@@ -487,7 +487,7 @@ namespace rqo240H {
 			foreach (AttributeBag row in wildcard == null ? new List<AttributeBag> () : context.Rows ().Concat (new[] { context.CurrentRow () }))
 				foreach (string column in row.Names ())
 					if (!wildcard.Columns.Exists (c => string.Equals (c.Name, column, StringComparison.OrdinalIgnoreCase)))
-						wildcard.Columns.Add (new ColumnInfo (wildcard.Columns.Count, providerConnection.jZ (), providerConnection.If (), TargetName (fy, 4), column, 16, 16, 2000, 0, 0, false, false, false, true, true, false, false, column, null, null));
+						wildcard.Columns.Add (new ColumnInfo (wildcard.Columns.Count, providerConnection.DefaultCatalog (), providerConnection.DefaultSchema (), TargetName (fy, 4), column, 16, 16, 2000, 0, 0, false, false, false, true, true, false, false, column, null, null));
 			if (context.GetObject ("affectedrows") is int) affected = Math.Max (affected, 0) + (int) context.GetObject ("affectedrows");
 			List<AttributeBag> rows = context.Rows ();
 			string next = rows.Count == 0 ? null : rows [rows.Count - 1].Get ("rows@next");

@@ -24,16 +24,16 @@ namespace Tests
 			Assert.NotNull(insert.AsInsert());
 			Assert.Equal(1, insert.ParameterCount());
 			insert.BindParameter(0, "Acme");
-			Assert.Equal("Acme", qB.eF(insert.AsInsert().Columns(), "name"));
-			Assert.Equal("it's", qB.eF(insert.AsInsert().Columns(), "Phone"));
+			Assert.Equal("Acme", qB.ColumnValue(insert.AsInsert().Columns(), "name"));
+			Assert.Equal("it's", qB.ColumnValue(insert.AsInsert().Columns(), "Phone"));
 
 			UpdateStatement update = Assert.IsType<UpdateStatement>(ParsedStatement.Parse("UPDATE Customers SET Phone = NULL WHERE ID = '5'").Statement());
-			Assert.Equal("Phone", qB.E(update));
+			Assert.Equal("Phone", qB.NullColumns(update));
 			Assert.IsType<DeleteStatement>(ParsedStatement.Parse("DELETE FROM Customers WHERE ID IN ('1', '2')").Statement());
 
 			ParsedStatement call = ParsedStatement.Parse("{CALL CreateReportSchema(@ReportName = 'GL', @ReportType = 'GeneralLedger')}");
 			Assert.True(call.IsProcedureCall());
-			Assert.Equal("GeneralLedger", qB.eF(call.Statement().Columns(), "ReportType"));
+			Assert.Equal("GeneralLedger", qB.ColumnValue(call.Statement().Columns(), "ReportType"));
 
 			InsertStatement copy = ParsedStatement.Parse("INSERT INTO Customers (Name) SELECT Name FROM Vendors").AsInsert();
 			Assert.Equal("SELECT Name FROM Vendors", copy.Source().Table().Name());
@@ -102,7 +102,7 @@ namespace Tests
 					"<api:script xmlns:api=\"http://apiscript.com/ns?v1\"><api:info title=\"Echo\"><input name=\"Text\"/><output name=\"Result\"/></api:info>" +
 					"<api:set attr=\"Result\" value=\"[Text]\"/><api:push/></api:script>");
 				StatementCommand call = new StatementCommand("{CALL Echo(?)}");
-				call.YY().Statement().BindParameter(0, "hi");
+				call.Content().Statement().BindParameter(0, "hi");
 				StatementResult echo = provider.Execute(call, new ParameterValues(), 0);
 				Assert.Equal("Result", echo.Columns.Single().Name);
 				Assert.Equal("hi", echo.Rows.Single()[0]);
@@ -150,7 +150,7 @@ namespace Tests
 				ScriptProvider provider = new ScriptProvider(connection, null);
 				Func<string, StatementResult> run = sql => provider.Execute(new StatementCommand(sql), new ParameterValues(), 0);
 				StatementCommand insert = new StatementCommand("INSERT INTO Customers (Name, Phone) VALUES (?, '555')");
-				insert.YY().Statement().BindParameter(0, "Acme");
+				insert.Content().Statement().BindParameter(0, "Acme");
 				Assert.Equal(1, provider.Execute(insert, new ParameterValues(), 0).AffectedRows);
 				Assert.Equal(1, run("INSERT INTO Customers (Name, Phone, BillingCity) VALUES ('Bolt', '1', 'Oslo')").AffectedRows);
 				Assert.Equal("2", run("SELECT COUNT(*) FROM Customers").Rows.Single()[0]);
@@ -160,7 +160,7 @@ namespace Tests
 				string[] ids = all.Rows.Select(r => (string)r[0]).ToArray();
 				Assert.Equal("1", run("SELECT Phone FROM Customers WHERE Name = 'Bolt'").Rows.Single()[0]);
 				StatementCommand select = new StatementCommand("SELECT Name, Phone FROM Customers WHERE ID = ?");
-				select.YY().Statement().BindParameter(0, ids[0]);
+				select.Content().Statement().BindParameter(0, ids[0]);
 				Assert.Equal(new object[] { "Acme", "555" }, provider.Execute(select, new ParameterValues(), 0).Rows.Single());
 				Assert.Equal(1, run("UPDATE Customers SET Phone = '999' WHERE ID = '" + ids[0] + "'").AffectedRows);
 				Assert.Equal("999", run("SELECT Phone FROM Customers WHERE ID = '" + ids[0] + "'").Rows.Single()[0]);

@@ -33,7 +33,7 @@ namespace App.QuickBooks.CreditCardCredit {
       try {
         StatementCommand command = new StatementCommand(context.GetInput("query"));
         for (int i = 0; i < context.InputCount("paramvalue"); i++) {
-          command.YY().Statement().BindParameter(i, context.GetInputAt("paramvalue", i));
+          command.Content().Statement().BindParameter(i, context.GetInputAt("paramvalue", i));
         }
         return connection.Provider.Execute(command, new ParameterValues(), 0);
       } finally {

@@ -252,7 +252,7 @@ namespace OdbcRuntime
 				return OdbcError.NotConnected;
 			}
 			StatementCommand command = new StatementCommand(text);
-			ParsedStatement statement = command.YY().Statement();
+			ParsedStatement statement = command.Content().Statement();
 			for (int i = 0; i < statement.ParameterCount() && i < parameters.Length; i++)
 			{
 				statement.BindParameter(i, parameters[i]);

@@ -115,7 +115,7 @@ namespace OdbcRuntime
 			}
 			Close();
 			atExec = null;
-			markers = Math.Min(apd.Count, new StatementCommand(sql).YY().Statement().ParameterCount());
+			markers = Math.Min(apd.Count, new StatementCommand(sql).Content().Statement().ParameterCount());
 			for (int i = 0; i < markers * attributes[22]; i++)
 			{
 				if (AtExec(Marker(i), i / markers))
@@ -211,7 +211,7 @@ namespace OdbcRuntime
 		public int NumParams(IntPtr parameterCount)
 		{
 			BeginCall();
-			int count = sql == null ? 0 : new StatementCommand(sql).YY().Statement().ParameterCount();
+			int count = sql == null ? 0 : new StatementCommand(sql).Content().Statement().ParameterCount();
 			return EndCall(BufferMarshal.WriteShort((short)count, parameterCount));
 		}
 
@@ -679,7 +679,7 @@ namespace OdbcRuntime
 		/// <summary>The result columns of a prepared SELECT that has not run: the engine gives them without running it.</summary>
 		private OdbcError Describe()
 		{
-			if (rows != null || described || !prepared || new StatementCommand(sql).YY().Statement().Statement().GetType() != typeof(SelectStatement))
+			if (rows != null || described || !prepared || new StatementCommand(sql).Content().Statement().Statement().GetType() != typeof(SelectStatement))
 			{
 				return null;
 			}

@@ -61,7 +61,7 @@ namespace rqo220j
 				}
 				if (parsedStatement != null && parsedStatement.Statement() != null)
 				{
-					countColumns = qB.F("count", parsedStatement.Statement());
+					countColumns = qB.FunctionColumns("count", parsedStatement.Statement());
 				}
 			}
 			else
@@ -328,7 +328,7 @@ namespace rqo220j
 			if (methodName.Equals("qbGetCount"))
 			{
 				ResultRecord countRow = (ResultRecord)returnedRecords.p(0);
-				qB.u(countColumns, countRow.Value("count"), context);
+				qB.WriteCount(countColumns, countRow.Value("count"), context);
 				context.EndRow();
 			}
 			else if (this.objectType.Equals("List") || this.objectType.Equals("Transaction") || this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"))

@@ -132,7 +132,7 @@ namespace rqo240H {
 	/// <summary>Tells the table kind of a command.</summary>
 	internal interface WjB {
 		WjV aI (StatementCommand command);
-		WjV aY (jlF fy);
+		WjV aY (CommandContent fy);
 	}
 
 	/// <summary>Cache calls of a provider.</summary>

@@ -410,12 +410,12 @@ namespace rqo240H {
 
 	 	public override StatementResult Execute (StatementCommand command,
 	 			ParameterValues args, int options) {
-			jlF fy = command.YY ();
+			CommandContent fy = command.Content ();
 			ParsedStatement cs = fy.Statement ();
-			// User variables are passed through qB.A only when MV.KeepsUserVariables(options) is false and
+			// User variables are passed through qB.BindParameters only when MV.KeepsUserVariables(options) is false and
 			// AllowUserVariables is off.
 			if (!ExecuteOptions.KeepsUserVariables (options) && !providerConnection.GetBoolSetting ("AllowUserVariables", false))
-				qB.A (cs, args, providerConnection.Io ());
+				qB.BindParameters (cs, args, providerConnection.Io ());
 			AttributeBag sb = GetScriptInfo (fy);
 	 		if (sb != null) {
 				int type = ScriptStatementType (sb);
@@ -454,16 +454,16 @@ namespace rqo240H {
 				}
 				if (getDS) {
 					lVj result;
-					// When qB.eb holds and qB.ee does not, the script runs with an empty input set
+					// When qB.HasNoStatementValues holds and qB.IsProcedureCall does not, the script runs with an empty input set
 					// instead of the command's arguments.
-					if (qB.eb (providerConnection, fy) && !qB.ee (fy, providerConnection)) {
+					if (qB.HasNoStatementValues (providerConnection, fy) && !qB.IsProcedureCall (fy, providerConnection)) {
 						result = new lVj ();
 					} else if (fy.Kind () == 4 || cs.IsProcedureCall ()) {
 						NamedParameters parameters = null;
 						if (command is ParameterizedCommand) {
-							ParameterSource source = ((ParameterizedCommand) command).G ();
+							ParameterSource source = ((ParameterizedCommand) command).Source ();
 							if (source != null && source is NamedParameterSource) {
-								parameters = ((NamedParameterSource) source).w ();
+								parameters = ((NamedParameterSource) source).Parameters ();
 							}
 						}
 						result = ProcedureInputs (fy, args, parameters);
@@ -486,7 +486,7 @@ namespace rqo240H {
 				return innerProvider.Execute (command, args, options);
 			// With no driver, a procedure call is rejected when ValidateStoredProcedureParameters
 			// is on. The connection setting's default comes from the property of the same name.
-			if (qB.ee (fy, providerConnection) && providerConnection.Supports (ProviderCapability.ValidateStoredProcedureParameters, providerConnection.GetBoolSetting ("ValidateStoredProcedureParameters", false))) {
+			if (qB.IsProcedureCall (fy, providerConnection) && providerConnection.Supports (ProviderCapability.ValidateStoredProcedureParameters, providerConnection.GetBoolSetting ("ValidateStoredProcedureParameters", false))) {
 				int procType = fy.Kind ();
 				string spName = ScriptProviderBase.TargetName (fy, procType);
 				throw new OperationException ("CoreException",
@@ -521,7 +521,7 @@ namespace rqo240H {
 		}
 		
 		public WjV aI (StatementCommand command) {
-			AttributeBag sb = GetScriptInfo (command.YY ());
+			AttributeBag sb = GetScriptInfo (command.Content ());
 			// Scripts marked as pseudo tables get the default table type without asking providerConnection.IB().
 			if (sb != null && rqo240H.TextHelper.uE (sb.Get ("other:ispseudotable"), false))
 				return new Wji (jln.Default);
@@ -530,7 +530,7 @@ namespace rqo240H {
 			return table_type;
 		}
 		
-		public WjV aY (jlF fy) {
+		public WjV aY (CommandContent fy) {
 			WjB myIC = providerConnection.IB ();
 			WjV table_type = myIC != null ? myIC.aY (fy) : new Wji (jln.Default);
 			return table_type;
@@ -585,7 +585,7 @@ namespace rqo240H {
 			return rqo240H.TextHelper.IsEmpty (pd.Source) ? false : pd.Source.Contains ("other:isinternal=\"true\"");
 		}
 
-		private AttributeBag GetScriptInfo (jlF cs) {
+		private AttributeBag GetScriptInfo (CommandContent cs) {
 			AttributeBag result = null;
 			ValueMap<string, object> csf = cs.Values ();
 			if (csf != null && csf.ContainsKey ("@scriptinfo")) {

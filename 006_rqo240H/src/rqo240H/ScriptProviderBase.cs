@@ -61,14 +61,14 @@ namespace rqo240H {
 		public CatalogInfo[] Catalogs () { return new CatalogInfo[] { new CatalogInfo (DefaultCatalog ()) }; }
 		public SchemaInfo[] Schemas (string catalog) { return new SchemaInfo[] { new SchemaInfo (catalog, DefaultSchema (), null) }; }
 		public WjV aI (StatementCommand command) { return new Wji (jln.Default); }
-		public WjV aY (jlF fy) { return new Wji (jln.Default); }
+		public WjV aY (CommandContent fy) { return new Wji (jln.Default); }
 	}
 
 	/// <summary>What a command runs: its values (Values), its kind (G: 1 a table statement, 4 a procedure call) and its statement (Statement).</summary>
-	internal class jlF {
+	internal class CommandContent {
 		private ValueMap<string, object> values;
 		private ParsedStatement statement;
-		public jlF (ParsedStatement statement) { this.statement = statement; }
+		public CommandContent (ParsedStatement statement) { this.statement = statement; }
 		public ValueMap<string, object> Values () { return values; }
 		public void SetValues (ValueMap<string, object> values) { this.values = values; }
 		public int Kind () { return statement.IsProcedureCall () ? 4 : 1; }
@@ -77,16 +77,16 @@ namespace rqo240H {
 
 	/// <summary>A command: SQL text made into a statement.</summary>
 	internal class StatementCommand {
-		private jlF fy;
-		public StatementCommand (string sql) { fy = new jlF (ParsedStatement.Parse (sql)); }
-		public jlF YY () { return fy; }
+		private CommandContent fy;
+		public StatementCommand (string sql) { fy = new CommandContent (ParsedStatement.Parse (sql)); }
+		public CommandContent Content () { return fy; }
 	}
 
 	/// <summary>A command with a parameter source.</summary>
 	internal class ParameterizedCommand : StatementCommand {
 		private ParameterSource source;
 		public ParameterizedCommand (string sql, ParameterSource source) : base (sql) { this.source = source; }
-		public ParameterSource G () { return source; }
+		public ParameterSource Source () { return source; }
 	}
 
 	internal abstract class ParameterSource { }
@@ -95,7 +95,7 @@ namespace rqo240H {
 	internal class NamedParameterSource : ParameterSource {
 		private NamedParameters parameters;
 		public NamedParameterSource (NamedParameters parameters) { this.parameters = parameters; }
-		public NamedParameters w () { return parameters; }
+		public NamedParameters Parameters () { return parameters; }
 	}
 
 	/// <summary>Named parameters of a procedure call.</summary>
@@ -128,7 +128,7 @@ namespace rqo240H {
 		public ScriptInputBuilder (ProviderConnection connection) { this.connection = connection; }
 		public void SetPlain (bool value) { plain = value; }
 
-		public lVj Inputs (jlF fy, ParameterValues args) {
+		public lVj Inputs (CommandContent fy, ParameterValues args) {
 			lVj inputs = new lVj ();
 			SelectStatement statement = fy.Statement ().Statement ();
 			foreach (ColumnItem item in statement.Columns ().Items ())
@@ -220,7 +220,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>The table or procedure a command names.</summary>
-		public static string TargetName (jlF fy, int type) { return fy.Statement ().Statement ().TableName (); }
+		public static string TargetName (CommandContent fy, int type) { return fy.Statement ().Statement ().TableName (); }
 
 		/// <summary>The canonical name of a script data type, or null when it has none.</summary>
 		public string CanonicalTypeName (string dataType) { return ScriptDataTypes.Canonical (dataType); }
@@ -236,7 +236,7 @@ namespace rqo240H {
 
 		/// <summary>The inputs of a procedure call: its named values (a value given by position takes the name of the
 		/// procedure's input at that position), then its parameters.</summary>
-		public lVj ProcedureInputs (jlF fy, ParameterValues args, NamedParameters parameters) {
+		public lVj ProcedureInputs (CommandContent fy, ParameterValues args, NamedParameters parameters) {
 			lVj inputs = new lVj ();
 			List<string> names = null;
 			int position = 0;
@@ -268,7 +268,7 @@ namespace rqo240H {
 
 		/// <summary>Runs the method of the script the statement needs and makes its result: of a query, the rows its WHERE
 		/// condition matches (conditions on the table's columns), in its ORDER BY order, up to its TOP/LIMIT.</summary>
-		protected internal StatementResult RunScript (StatementCommand command, jlF fy, ParameterValues args, int options, string scriptName, lVj inputs) {
+		protected internal StatementResult RunScript (StatementCommand command, CommandContent fy, ParameterValues args, int options, string scriptName, lVj inputs) {
 			ScriptSeries scripts = Scripts ();
 			ScriptFile fs = scripts.Find (scriptName, ScriptSeries.Folder | ScriptSeries.Resources | ScriptSeries.R);
 			ParsedScript script = scripts.ParseScript (fs);
@@ -328,7 +328,7 @@ namespace rqo240H {
 				statement.limit = limit;
 			}
 			// A COUNT that no operation wrote (a POS query gives its records) is the number of rows they gave.
-			Wii<string> counts = fy.Kind () != 4 && method == "GET" ? qB.F ("count", statement) : new Wii<string> ();
+			Wii<string> counts = fy.Kind () != 4 && method == "GET" ? qB.FunctionColumns ("count", statement) : new Wii<string> ();
 			if (counts.Count > 0 && !rows.Exists (row => row.Get (counts [0]) != null)) {
 				AttributeBag total = WVM.T ();
 				foreach (string count in counts) total.Set (count, rows.Count.ToString ());
@@ -349,7 +349,7 @@ namespace rqo240H {
 			return result;
 		}
 
-		private void Run (ScriptElement block, AttributeBag input, AttributeBag item, List<AttributeBag> rows, jlF fy) {
+		private void Run (ScriptElement block, AttributeBag input, AttributeBag item, List<AttributeBag> rows, CommandContent fy) {
 			foreach (ScriptElement e in block.children) {
 				if (e.Kind is lTW) {
 					item.Set (e.Attr ("attr"), Value (e.Attr ("value"), item, input));
@@ -473,7 +473,7 @@ namespace rqo240H {
 
 		/// <summary>Runs an operation with its input and gives the rows it writes. An operation that pages the rows of a query
 		/// marks them with rows@next: it runs again from there (a new instance, the same query id) until a page has none.</summary>
-		internal List<AttributeBag> Call (Operation operation, AttributeBag input, jlF fy, string queryid = null) {
+		internal List<AttributeBag> Call (Operation operation, AttributeBag input, CommandContent fy, string queryid = null) {
 			OperationContext context = new OperationContext (input);
 			context.SetObject ("connection", providerConnection);
 			context.SetObject ("statement", fy.Statement ());

@@ -786,13 +786,13 @@ namespace rqo240H {
 				name = lVc.i(name, 0, name.IndexOf('#'));
 			}
 
-			result = qB.s(name, table);
+			result = qB.ColumnOf(name, table);
 
 			return result;
 		}
 
 		private void AddNameValuePairs(AttributeBag request, SelectStatement query, string columnName, string elementName, string nameKey, string valueKey, string format) {
-			string content = qB.eF(query.Columns(), columnName);
+			string content = qB.ColumnValue(query.Columns(), columnName);
 
 			if (!TextHelper.IsEmpty(content)) {
 				int count;
@@ -894,7 +894,7 @@ namespace rqo240H {
 						}
 					}
 
-					string content = qB.eF(query.Columns(), child.W);
+					string content = qB.ColumnValue(query.Columns(), child.W);
 
 					if (!TextHelper.IsEmpty(content)) {
 						deleteAbsentLines = deleteAbsentLines + child.o + ",";

@@ -650,7 +650,7 @@ namespace rqo240H
             XMLBufferToBeSet1_2.cP(XMLBufferToBeSet3 + "<attr name=\"" + EscapeValue(col.T, true)
                 + "\" xs:type=\"" + EscapeValue(col.S, true)
                 + "\""
-                + qB.G(typeI, nameRel1[0], nameRel1[1], nameRel1[2]) + "readonly=\"true\" desc=\"The " + EscapeValue(col.T, true) + " column of the " +  EscapeValue(operationName, true) + " report.\" />\r\n");
+                + qB.SizeAttributes(typeI, nameRel1[0], nameRel1[1], nameRel1[2]) + "readonly=\"true\" desc=\"The " + EscapeValue(col.T, true) + " column of the " +  EscapeValue(operationName, true) + " report.\" />\r\n");
           }
           // RowType is declared only when IncludeRowtype is true. No value for it is set in the
           // call block, since it is not one of the header-derived columns.

@@ -40,7 +40,7 @@ namespace rqo240H
             {
                 requestName = "qbAdd" + this.did;
                 string objectPrefix = ExecutorBase.ColumnPrefix(this.did);
-                string existingId = qB.eF(this.parsedStatement.Statement().Columns(), objectPrefix + "id");
+                string existingId = qB.ColumnValue(this.parsedStatement.Statement().Columns(), objectPrefix + "id");
                 if (!TextHelper.IsEmpty(existingId))
                 {
                     requestName = "qbUpdate" + this.did;
@@ -210,7 +210,7 @@ namespace rqo240H
                 }
                 if (this.batchResults.i() > 0)
                 {
-                    qB.V(null, session, this.batchResults);
+                    qB.KeepBatchResults(null, session, this.batchResults);
                 }
                 if (TextHelper.EqualsIgnoreCase(this.objectType, "LineItem"))
                 {

@@ -113,7 +113,7 @@ namespace rqo220j
 			}
 			else
 			{
-				if (i.h() < 1)
+				if (childTableList.h() < 1)
 				{
 					WriteRecords();
 				}

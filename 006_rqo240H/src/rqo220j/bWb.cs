@@ -37,7 +37,7 @@ namespace rqo220j
 			Wii<string> countColumns = new Wii<string>();
 			string includeRetElements = query.SelectColumns();
 			string id = query.RecordId();
-			i = query.ChildTableList();
+			childTableList = query.ChildTableList();
 			if (!TextHelper.IsEmpty(driverConnection.GetSetting("PageSize")))
 			{
 				int pageSize = TextHelper.ToInt(driverConnection.GetSetting("PageSize"), 0);
@@ -121,7 +121,7 @@ namespace rqo220j
 						operationInput.Set("id", idParts[0]);
 						if (idParts.Length > 1)
 						{
-							a = idParts[1];
+							idLinePart = idParts[1];
 						}
 					}
 					else
@@ -157,7 +157,7 @@ namespace rqo220j
 							operationInput.Set("id", idParts[0]);
 							if (idParts.Length > 1)
 							{
-								a = idParts[1];
+								idLinePart = idParts[1];
 							}
 							string qbxmlVersion = operationInput.Get("qbxmlversion");
 							string rawXml = "<?xml version=\"1.0\" ?><?qbxml version=\"" + qbxmlVersion + "\"?><QBXML><QBXMLMsgsRq onError=\"stopOnError\"><" + did + "QueryRq><" + operationInput.Get("listtype") + "ID>" + SecurityElement.Escape(idParts[0]) + "</" + operationInput.Get("listtype") + "ID></" + did + "QueryRq></QBXMLMsgsRq></QBXML>";
@@ -333,7 +333,7 @@ namespace rqo220j
 			}
 			else if (this.objectType.Equals("List") || this.objectType.Equals("Transaction") || this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"))
 			{
-				if (i.h() < 1)
+				if (childTableList.h() < 1)
 				{
 					WriteRecords();
 				}

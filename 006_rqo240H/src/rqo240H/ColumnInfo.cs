@@ -119,20 +119,20 @@ namespace rqo240H {
 		public TableInfo[] ToArray () { return items.ToArray (); }
 	}
 
-	internal enum jln { Default }
+	internal enum TableKindCode { Default }
 
 	/// <summary>The kind of table a statement is on.</summary>
-	internal abstract class WjV { }
+	internal abstract class StatementTableKind { }
 
-	internal class Wji : WjV {
-		internal jln kind;
-		public Wji (jln kind) { this.kind = kind; }
+	internal class TableKindValue : StatementTableKind {
+		internal TableKindCode kind;
+		public TableKindValue (TableKindCode kind) { this.kind = kind; }
 	}
 
 	/// <summary>Tells the table kind of a command.</summary>
-	internal interface WjB {
-		WjV aI (StatementCommand command);
-		WjV aY (CommandContent fy);
+	internal interface TableKindSource {
+		StatementTableKind TableKindOf (StatementCommand command);
+		StatementTableKind TableKindOf (CommandContent fy);
 	}
 
 	/// <summary>Cache calls of a provider.</summary>

@@ -26,11 +26,11 @@ namespace rqo240H {
 		protected internal string objectType = "";
 		protected internal string did = "";
 		protected internal string lineItemObjectName = "";
-		protected internal lTF i = new lTF ();
+		protected internal lTF childTableList = new lTF ();
 		protected internal Records returnedRecords = new Records ();
 		protected internal int affected;
 		/// <summary>The line of a line item id (the part after |).</summary>
-		protected internal string a;
+		protected internal string idLinePart;
 
 		/// <summary>The open queries (query id → connection string).</summary>
 		internal static Queries openQueries = new Queries ();
@@ -89,8 +89,8 @@ namespace rqo240H {
 			string[] parts = id.Split ('|');
 			operationInput.Set ("id", parts [0]);
 			if (parts.Length > 1) {
-				a = parts [1];
-				if (!global::rqo240H.TextHelper.IsEmpty (lineItemObjectName)) operationInput.Set (lineItemObjectName.ToLowerInvariant (), a);
+				idLinePart = parts [1];
+				if (!global::rqo240H.TextHelper.IsEmpty (lineItemObjectName)) operationInput.Set (lineItemObjectName.ToLowerInvariant (), idLinePart);
 			}
 		}
 
@@ -139,7 +139,7 @@ namespace rqo240H {
 		/// an element under Element[n+1]_ and each line's XML under ElementAgg when its operation wrote them so (SearchExecutorBase.tv:
 		/// p; lSy.Lines, which b also applies to the XML SearchExecutorBase hands on, xmlentry); the credit lines of a journal entry
 		/// (JournalCreditLine) follow its debit lines, LineType telling them apart. The key column gets record|line and
-		/// the object's id column (InvoiceId) the record's id. Unless all, a line asked for (a) is written alone. Gives
+		/// the object's id column (InvoiceId) the record's id. Unless all, a line asked for (idLinePart) is written alone. Gives
 		/// the next page mark (rows@next) of the last record.
 		/// </summary>
 		protected internal string WriteLineItemRecords (string lineItem, bool all) {
@@ -163,7 +163,7 @@ namespace rqo240H {
 					int count = numbered ? record.all.ValueCount (lines + "Agg") : held == null || lines != element ? 0 : record.all.ValueCount (held);
 					for (int n = 0; n < count; n++) {
 						string line = Value (record, table, lineColumn, n, element, lines, numbered);
-						if (!all && !global::rqo240H.TextHelper.IsEmpty (a) && line != a) continue;
+						if (!all && !global::rqo240H.TextHelper.IsEmpty (idLinePart) && line != idLinePart) continue;
 						for (int c = 0; c < table.Count (); c++) {
 							ColumnInfo column = table.ColumnAt (c);
 							string value = Value (record, table, column, n, element, lines, numbered);

@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H {
-	class ScriptProvider : ScriptProviderBase, ProviderCache, WjB, ScriptServingProvider {
+	class ScriptProvider : ScriptProviderBase, ProviderCache, TableKindSource, ScriptServingProvider {
 
 		private static string[] infoKeys;
 
@@ -520,19 +520,19 @@ namespace rqo240H {
 				innerProvider.RP ();
 		}
 		
-		public WjV aI (StatementCommand command) {
+		public StatementTableKind TableKindOf (StatementCommand command) {
 			AttributeBag sb = GetScriptInfo (command.Content ());
 			// Scripts marked as pseudo tables get the default table type without asking providerConnection.IB().
 			if (sb != null && rqo240H.TextHelper.uE (sb.Get ("other:ispseudotable"), false))
-				return new Wji (jln.Default);
-			WjB myIC = providerConnection.IB ();
-			WjV table_type = myIC.aI (command);
+				return new TableKindValue (TableKindCode.Default);
+			TableKindSource myIC = providerConnection.TableKinds ();
+			StatementTableKind table_type = myIC.TableKindOf (command);
 			return table_type;
 		}
 		
-		public WjV aY (CommandContent fy) {
-			WjB myIC = providerConnection.IB ();
-			WjV table_type = myIC != null ? myIC.aY (fy) : new Wji (jln.Default);
+		public StatementTableKind TableKindOf (CommandContent fy) {
+			TableKindSource myIC = providerConnection.TableKinds ();
+			StatementTableKind table_type = myIC != null ? myIC.TableKindOf (fy) : new TableKindValue (TableKindCode.Default);
 			return table_type;
 		}
 		

@@ -36,7 +36,7 @@ namespace rqo240H {
 	/// The connection a provider works for: its settings (the connection string's name/value pairs, names compared
 	/// ignoring case), the capabilities it reports and the default catalog and schema.
 	/// </summary>
-	internal class ProviderConnection : OperationConnection, WjB {
+	internal class ProviderConnection : OperationConnection, TableKindSource {
 		private Sa types = new Sa ();
 
 		public ProviderConnection (IDictionary<string, string> settings) {
@@ -57,11 +57,11 @@ namespace rqo240H {
 		public string DefaultCatalog () { return "QuickBooks"; }
 		public string DefaultSchema () { return "QuickBooks"; }
 		public object Io () { return null; }
-		public WjB IB () { return this; }
+		public TableKindSource TableKinds () { return this; }
 		public CatalogInfo[] Catalogs () { return new CatalogInfo[] { new CatalogInfo (DefaultCatalog ()) }; }
 		public SchemaInfo[] Schemas (string catalog) { return new SchemaInfo[] { new SchemaInfo (catalog, DefaultSchema (), null) }; }
-		public WjV aI (StatementCommand command) { return new Wji (jln.Default); }
-		public WjV aY (CommandContent fy) { return new Wji (jln.Default); }
+		public StatementTableKind TableKindOf (StatementCommand command) { return new TableKindValue (TableKindCode.Default); }
+		public StatementTableKind TableKindOf (CommandContent fy) { return new TableKindValue (TableKindCode.Default); }
 	}
 
 	/// <summary>What a command runs: its values (Values), its kind (G: 1 a table statement, 4 a procedure call) and its statement (Statement).</summary>

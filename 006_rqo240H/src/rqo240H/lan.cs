@@ -243,7 +243,7 @@ namespace rqo240H
             this.SetLineAction(input, "ADD");
             input.Set("includeretelements", builder.SelectColumns());
         }
-        this.i = builder.ChildTableList();
+        this.childTableList = builder.ChildTableList();
         if (isBulk && TextHelper.uE(input.Get("SupportsBatch"), false))
         {
             isBulk = false;
@@ -315,7 +315,7 @@ namespace rqo240H
         this.SetAffectedRows(1);
         if (this.objectType.Equals("List") || this.objectType.Equals("Transaction") || this.objectType.Equals("KnownList") || this.objectType.Equals("KnownTransaction"))
         {
-            if (this.i.h() >= 1)
+            if (this.childTableList.h() >= 1)
             {
                 this.WriteRecordsWithChildTables();
                 return;

@@ -98,7 +98,7 @@ namespace Tests
 			string id = (string)Run("SELECT ID FROM Customers WHERE Name = 'Gone'").Rows.Single()[0];
 			Func<string, string, List<AttributeBag>> get = (key, value) =>
 			{
-				AttributeBag input = WVM.T();
+				AttributeBag input = RowFactory.NewRow();
 				input.Set(key, value);
 				OperationContext context = new OperationContext(input);
 				context.SetObject("connection", connection);

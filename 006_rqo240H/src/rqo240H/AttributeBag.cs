@@ -80,17 +80,17 @@ namespace rqo240H {
     private lVj columns;
 
     /// <summary>Marks the bag as a row given by a column map and a value list.</summary>
-    public void cU(bool value) {
+    public void SetColumnForm(bool value) {
       columnForm = value;
     }
 
     /// <summary>The column map: name to index in the value list.</summary>
-    public void cR(lVj map) {
+    public void SetColumnMap(lVj map) {
       columns = map;
     }
 
     /// <summary>Sets each column of the map to its value in the list.</summary>
-    public void cL(lTF list) {
+    public void SetColumnValues(lTF list) {
       foreach (System.Collections.DictionaryEntry entry in columns) {
         int index = (int)entry.Value;
         Set((string)entry.Key, index < list.Count ? (string)list[index] : null);

@@ -44,7 +44,7 @@ namespace rqo240H {
 			XmlDocument doc = new XmlDocument();
 			doc.LoadXml(xml);
 			foreach (XmlElement element in Find(doc, path)) {
-				AttributeBag row = WVM.T();
+				AttributeBag row = RowFactory.NewRow();
 				foreach (XmlAttribute attribute in element.Attributes) {
 					row.Set("_@" + attribute.Name, attribute.Value);
 				}

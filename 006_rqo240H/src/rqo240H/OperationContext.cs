@@ -14,7 +14,7 @@ namespace rqo240H {
     private readonly List<AttributeBag> rows;
     private readonly Hashtable objects;
     private readonly List<string[]> messages;
-    private AttributeBag row = WVM.T();
+    private AttributeBag row = RowFactory.NewRow();
 
     public OperationContext(AttributeBag input) : this(input, null, new List<AttributeBag>(), new Hashtable(), new List<string[]>()) {
     }
@@ -80,7 +80,7 @@ namespace rqo240H {
     /// <summary>Ends the current row and starts a new one.</summary>
     public void EndRow() {
       AttributeBag done = row;
-      row = WVM.T();
+      row = RowFactory.NewRow();
       if (sink != null && parent != null) {
         // While target.aU handles the row, it is the current row of the context that ran jc, so
         // the target can change it and end it there with SY.
@@ -99,7 +99,7 @@ namespace rqo240H {
 
     /// <summary>Starts the current row afresh (values not ended by SY are dropped).</summary>
     public void RestartRow(object item) {
-      row = WVM.T();
+      row = RowFactory.NewRow();
     }
 
     /// <summary>Ends the current row (as SY) with an information message of the operation.</summary>

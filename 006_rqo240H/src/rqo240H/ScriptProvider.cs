@@ -615,7 +615,7 @@ namespace rqo240H {
 					} else {
 						// An .rsb script gets an empty info object. Only its name and type are
 						// filled in below.
-						result = WVM.T ();
+						result = RowFactory.NewRow ();
 					}
 				}
 				// A null result is not cached, so a missing script is looked up again on the next
@@ -1257,7 +1257,7 @@ namespace rqo240H {
 		}
 
 		private static AttributeBag ReadScriptInfo (ParsedScript script) {
-			AttributeBag result_ = WVM.T ();
+			AttributeBag result_ = RowFactory.NewRow ();
 			ScriptHead scriptDesc = script.V.G ();
 			if (scriptDesc != null) {
 				result_.Set ("rsb:opname", scriptDesc.OperationName);

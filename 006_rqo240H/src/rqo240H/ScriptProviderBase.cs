@@ -278,7 +278,7 @@ namespace rqo240H {
 			ScriptElement block = script.Method (method);
 			if (block == null)
 				throw new OperationException ("CoreException", global::rqo240H.TextHelper.Format ("The {0} method is not supported by <{1}>.", method, name));
-			AttributeBag input = WVM.T ();
+			AttributeBag input = RowFactory.NewRow ();
 			ScriptElement info = script.Info ();
 			if (info != null)
 				foreach (ScriptElement e in info.children)
@@ -330,7 +330,7 @@ namespace rqo240H {
 			// A COUNT that no operation wrote (a POS query gives its records) is the number of rows they gave.
 			Wii<string> counts = fy.Kind () != 4 && method == "GET" ? qB.FunctionColumns ("count", statement) : new Wii<string> ();
 			if (counts.Count > 0 && !rows.Exists (row => row.Get (counts [0]) != null)) {
-				AttributeBag total = WVM.T ();
+				AttributeBag total = RowFactory.NewRow ();
 				foreach (string count in counts) total.Set (count, rows.Count.ToString ());
 				rows = new List<AttributeBag> { total };
 			}
@@ -358,7 +358,7 @@ namespace rqo240H {
 				} else if (e.Tag == "api:call") {
 					string op = e.Attr ("op");
 					Operation operation = ExecutorBase.registry.Create (op);
-					AttributeBag callInput = WVM.T ();
+					AttributeBag callInput = RowFactory.NewRow ();
 					global::rqo240H.TextHelper.ai (item, callInput, false);
 					ScriptElement body = e;
 					foreach (AttributeBag row in Call (operation, callInput, fy)) {

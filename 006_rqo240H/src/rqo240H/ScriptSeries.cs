@@ -133,7 +133,7 @@ namespace rqo240H {
 					string name = Path.GetFileName (path);
 					if (!name.EndsWith (".rsd", StringComparison.OrdinalIgnoreCase) && !name.EndsWith (".rsb", StringComparison.OrdinalIgnoreCase)) continue;
 					seen.Add (name.ToLowerInvariant ());
-					AttributeBag item = WVM.T ();
+					AttributeBag item = RowFactory.NewRow ();
 					item.Set ("rsb:filename", name);
 					list.Add (item);
 				}
@@ -143,7 +143,7 @@ namespace rqo240H {
 					if (!res.StartsWith (ResourcePrefix, StringComparison.Ordinal)) continue;
 					string name = res.Substring (ResourcePrefix.Length);
 					if (seen.Contains (name.ToLowerInvariant ())) continue;
-					AttributeBag item = WVM.T ();
+					AttributeBag item = RowFactory.NewRow ();
 					item.Set ("rsb:filename", name);
 					list.Add (item);
 				}
@@ -153,7 +153,7 @@ namespace rqo240H {
 
 		/// <summary>A context for a named call outside a statement: its inputs; its rows go to the output.</summary>
 		public OperationContext NewCallContext (ScriptCall call, ScriptOutput output) {
-			AttributeBag input = WVM.T ();
+			AttributeBag input = RowFactory.NewRow ();
 			if (call.inputs != null)
 				foreach (string key in call.inputs.Keys) input.Set (key, call.inputs.D (key) as string);
 			return new OperationContext (input);
@@ -189,14 +189,14 @@ namespace rqo240H {
 			ScriptElement info = script.Info ();
 			if (info == null) return null;
 			Wii<AttributeBag> list = new Wii<AttributeBag> ();
-			AttributeBag summary = WVM.T ();
+			AttributeBag summary = RowFactory.NewRow ();
 			summary.Set ("info:type", "SUMMARY");
 			foreach (ScriptAttribute a in info.Attributes) summary.Set (InfoKey (a.Name ()), a.Value ());
 			list.Add (summary);
 			foreach (ScriptElement e in info.children) {
 				string type = e.Tag == "attr" ? "DATA" : e.Tag == "input" ? "INPUT" : e.Tag == "output" ? "OUTPUT" : null;
 				if (type == null) continue;
-				AttributeBag item = WVM.T ();
+				AttributeBag item = RowFactory.NewRow ();
 				item.Set ("info:type", type);
 				foreach (ScriptAttribute a in e.Attributes) {
 					string key = a.Name ();

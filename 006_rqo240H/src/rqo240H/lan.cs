@@ -195,7 +195,7 @@ namespace rqo240H
                         }
                         catch (OperationException ex)
                         {
-                            AttributeBag errorRow = WVM.T();
+                            AttributeBag errorRow = RowFactory.NewRow();
                             errorRow.Set("Success", "false");
                             errorRow.Set("ErrorStatusCode", "500");
                             errorRow.Set("ErrorMessage", TextHelper.ErrorMessage(ex));
@@ -285,7 +285,7 @@ namespace rqo240H
                     id = ((ResultRecord)base.returnedRecords.p(rowIndex - 1)).Value("id");
                 }
                 AttributeBag result = base.operationContext.NewInput();
-                result.cU(true);
+                result.SetColumnForm(true);
                 lTF resultValues = new lTF();
                 resultValues.Add(TextHelper.OrFallback(id, ""));
                 resultValues.Add(succeeded ? "true" : "false");
@@ -293,8 +293,8 @@ namespace rqo240H
                 resultValues.Add(errorMessage);
                 resultValues.Add("");
                 resultValues.Add(succeeded ? "1" : "0");
-                result.cR(resultColumns);
-                result.cL(resultValues);
+                result.SetColumnMap(resultColumns);
+                result.SetColumnValues(resultValues);
                 try
                 {
                     session.KeepResult("LastResultInfo", result);
@@ -360,7 +360,7 @@ namespace rqo240H
     private void SendBatch()
     {
         this.collectingRawResponse = true;
-        AttributeBag request = WVM.T();
+        AttributeBag request = RowFactory.NewRow();
         TextHelper.ai(base.operationContext.Inputs(), request, false);
         lay.x(base.operationContext, request);
         request.Set("qbxmlversion", this.operationInput.Get("qbxmlversion"));
@@ -396,7 +396,7 @@ namespace rqo240H
                 while (responses.MoveNext())
                 {
                     AttributeBag response = responses.Current;
-                    AttributeBag result = WVM.T();
+                    AttributeBag result = RowFactory.NewRow();
                     if (TextHelper.EqualsIgnoreCase(response.Get("_@statusseverity"), "error"))
                     {
                         result.Set("Success", "false");

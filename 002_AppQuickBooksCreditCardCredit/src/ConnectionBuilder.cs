@@ -1485,7 +1485,7 @@ namespace App.QuickBooks.CreditCardCredit
                 string undocumentedProps = ProviderSettings.Current.GetValue("UndocumentedProperties");
                 if(!string.IsNullOrEmpty(undocumentedProps))
                 {
-                    foreach(string p in rqo240H.TextHelper.Mh(undocumentedProps, true, ","))
+                    foreach(string p in rqo240H.TextHelper.SplitAny(undocumentedProps, true, ","))
                     {
                         // Lowercases each name and strips all whitespace so it has the same form
                         // as the built-in entries. For example, " Max Log Size" becomes

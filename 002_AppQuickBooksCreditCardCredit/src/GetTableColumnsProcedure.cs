@@ -29,7 +29,7 @@ namespace App.QuickBooks.CreditCardCredit {
 					connection.Open();
 				}
 				if(context.GetInput("listpseudocolumns")!=null) {
-					listPseudoColumns=TextHelper.uE(context.GetInput("listpseudocolumns"),false);
+					listPseudoColumns=TextHelper.ToBoolean(context.GetInput("listpseudocolumns"),false);
 				}
 				// Pseudo-column listing takes priority and skips the sysresults check entirely.
 				if(listPseudoColumns) {
@@ -37,7 +37,7 @@ namespace App.QuickBooks.CreditCardCredit {
 				}
 				else {
 					if(context.GetInput("sysresults")!=null) {
-						systemResults=TextHelper.uE(context.GetInput("sysresults"),false);
+						systemResults=TextHelper.ToBoolean(context.GetInput("sysresults"),false);
 					}
 					// sysresults defaults to true; asking for false is rejected rather than
 					// ignored.
@@ -66,7 +66,7 @@ namespace App.QuickBooks.CreditCardCredit {
 				using(ResultEnumerator<TableDescriptor> rows=columns.j()) {
 					while(rows.MoveNext()) {
 						// Each descriptor is written and then committed as its own output row.
-						TextHelper.ai(rows.Current,context.CurrentRow(),false);
+						TextHelper.CopyAttributes(rows.Current,context.CurrentRow(),false);
 						context.EndRow();
 					}
 				}

@@ -18,9 +18,9 @@ namespace App.QuickBooks.CreditCardCredit {
 					connection.Open();
 				}
 				// Both flags are parsed without a null check, unlike GetTableColumnsProcedure, so
-				// their handling when absent rests on the fallback given to Ro.uE.
-				bool systemResults=TextHelper.uE(context.GetInput("sysresults"),false);
-				bool includeHidden=TextHelper.uE(context.GetInput("includinghidden"),false);
+				// their handling when absent rests on the fallback given to Ro.ToBoolean.
+				bool systemResults=TextHelper.ToBoolean(context.GetInput("sysresults"),false);
+				bool includeHidden=TextHelper.ToBoolean(context.GetInput("includinghidden"),false);
 				tables=connection.GetTables(TableKind.Table,context.GetInput("tablename"),systemResults,includeHidden);
 			}
 			catch(System.Exception ex) {
@@ -40,7 +40,7 @@ namespace App.QuickBooks.CreditCardCredit {
 			if(tables!=null) {
 				using(ResultEnumerator<TableDescriptor> rows=tables.j()) {
 					while(rows.MoveNext()) {
-						TextHelper.ai(rows.Current,context.CurrentRow(),false);
+						TextHelper.CopyAttributes(rows.Current,context.CurrentRow(),false);
 						context.EndRow();
 					}
 				}

@@ -33,7 +33,7 @@ namespace App.QuickBooks.CreditCardCredit {
 			// set the qbversion in the utility
 			this.mV(qbversion, 4.0);
 
-			string qry = "<?xml version=\"1.0\" ?><?qbxml version=\"" + TextHelper.bm(qbversion) + "\"?>";
+			string qry = "<?xml version=\"1.0\" ?><?qbxml version=\"" + TextHelper.XmlEscape(qbversion) + "\"?>";
 			qry += "<QBXML><QBXMLMsgsRq onError=\"stopOnError\"><TransactionQueryRq>";
 
 			try {
@@ -43,13 +43,13 @@ namespace App.QuickBooks.CreditCardCredit {
 				// filters
 				string idFilter = t.GetInput("id");
 				if (!TextHelper.IsEmpty(idFilter)) {
-					qry += this.T("TxnID", TextHelper.bm(idFilter));
+					qry += this.T("TxnID", TextHelper.XmlEscape(idFilter));
 				} else {
 
 					//get maxresults
 					string maxResults = t.GetInput("maxresults");
 					if (!TextHelper.IsEmpty(maxResults)) {
-						qry += this.T("MaxReturned", TextHelper.bm(maxResults));
+						qry += this.T("MaxReturned", TextHelper.XmlEscape(maxResults));
 					}
 
 					// gets the reference number filter 
@@ -59,18 +59,18 @@ namespace App.QuickBooks.CreditCardCredit {
 						if (!TextHelper.IsEmpty(refNumberCaseFilter)) {
 							refNumberCaseFilter = refNumberCaseFilter.ToUpper();
 							if (refNumberCaseFilter.Equals("EXACT"))
-								qry += this.T("RefNumberCaseSensitive", TextHelper.bm(refNumberFilter));
+								qry += this.T("RefNumberCaseSensitive", TextHelper.XmlEscape(refNumberFilter));
 							else if (refNumberCaseFilter.Equals("STARTSWITH"))
-								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "StartsWith"), this.T("RefNumber", TextHelper.bm(refNumberFilter)));
+								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "StartsWith"), this.T("RefNumber", TextHelper.XmlEscape(refNumberFilter)));
 							else if (refNumberCaseFilter.Equals("ENDSWITH"))
-								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "EndsWith"), this.T("RefNumber", TextHelper.bm(refNumberFilter)));
+								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "EndsWith"), this.T("RefNumber", TextHelper.XmlEscape(refNumberFilter)));
 							else if (refNumberCaseFilter.Equals("CONTAINS"))
-								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "Contains"), this.T("RefNumber", TextHelper.bm(refNumberFilter)));
+								qry += this.Wrap("RefNumberFilter", this.T("MatchCriterion", "Contains"), this.T("RefNumber", TextHelper.XmlEscape(refNumberFilter)));
 							else if (refNumberCaseFilter.Equals("RANGE")) {
 								// split it by ':'
 								try {
 									string[] range = refNumberFilter.Split(':');
-									qry += this.Wrap("RefNumberRangeFilter", this.T("FromRefNumber", TextHelper.bm(range[0])), this.T("ToRefNumber", TextHelper.bm(range[1])));
+									qry += this.Wrap("RefNumberRangeFilter", this.T("FromRefNumber", TextHelper.XmlEscape(range[0])), this.T("ToRefNumber", TextHelper.XmlEscape(range[1])));
 								} catch (Exception e) {
 									throw new RequestException("A matchtype of RANGE was specified, but an invalid range was specified in referencenumber: " + refNumberFilter);
 								}
@@ -86,14 +86,14 @@ namespace App.QuickBooks.CreditCardCredit {
 
 					if (!(TextHelper.IsEmpty(modDateStart) && TextHelper.IsEmpty(modDateEnd)) && TextHelper.EqualsIgnoreCase(modDateMacroFilter, "All")) {
 						if (!TextHelper.IsEmpty(modDateStart) && !TextHelper.IsEmpty(modDateEnd))
-							qry += this.Wrap("TransactionModifiedDateRangeFilter", this.T("FromModifiedDate", TextHelper.bm(modDateStart)), this.T("ToModifiedDate", TextHelper.bm(modDateEnd)));
+							qry += this.Wrap("TransactionModifiedDateRangeFilter", this.T("FromModifiedDate", TextHelper.XmlEscape(modDateStart)), this.T("ToModifiedDate", TextHelper.XmlEscape(modDateEnd)));
 						else if ( !TextHelper.IsEmpty(modDateStart) )
-							qry += this.T("TransactionModifiedDateRangeFilter", this.T("FromModifiedDate", TextHelper.bm(modDateStart)));
+							qry += this.T("TransactionModifiedDateRangeFilter", this.T("FromModifiedDate", TextHelper.XmlEscape(modDateStart)));
 						else
-							qry += this.T("TransactionModifiedDateRangeFilter", this.T("ToModifiedDate", TextHelper.bm(modDateEnd)));
+							qry += this.T("TransactionModifiedDateRangeFilter", this.T("ToModifiedDate", TextHelper.XmlEscape(modDateEnd)));
 					}
 					else {
-						qry += this.T("TransactionModifiedDateRangeFilter", this.T("DateMacro", TextHelper.bm(modDateMacroFilter)));
+						qry += this.T("TransactionModifiedDateRangeFilter", this.T("DateMacro", TextHelper.XmlEscape(modDateMacroFilter)));
 					}
 
 
@@ -105,13 +105,13 @@ namespace App.QuickBooks.CreditCardCredit {
 					if (!(TextHelper.IsEmpty(daterange) || daterange.Equals(":")) && TextHelper.EqualsIgnoreCase(txnDateMacroFilter, "All")) {
 						 //split daterange into a string[]
 						try {
-							string[] date = TextHelper.Mh(daterange, false, ":");
-							qry += this.Wrap("TransactionDateRangeFilter", this.T("FromTxnDate", TextHelper.bm(date[0])), this.T("ToTxnDate", TextHelper.bm(date[1])));
+							string[] date = TextHelper.SplitAny(daterange, false, ":");
+							qry += this.Wrap("TransactionDateRangeFilter", this.T("FromTxnDate", TextHelper.XmlEscape(date[0])), this.T("ToTxnDate", TextHelper.XmlEscape(date[1])));
 						} catch (Exception ex) {
 							throw new RequestException("A daterange was specified, but an invalid range was specified: " + daterange);
 						}
 					} else {
-						qry += this.T("TransactionDateRangeFilter", this.T("DateMacro", TextHelper.bm(txnDateMacroFilter)));
+						qry += this.T("TransactionDateRangeFilter", this.T("DateMacro", TextHelper.XmlEscape(txnDateMacroFilter)));
 					}
 
 					//gets the remaining filters
@@ -121,12 +121,12 @@ namespace App.QuickBooks.CreditCardCredit {
 					qry += this.BuildNameFilter(t, "Class");
 					string typeFilter = t.GetInput("type");
 					if (!TextHelper.IsEmpty(typeFilter)) {
-						qry += this.T("TransactionTypeFilter", this.T("TxnTypeFilter", TextHelper.bm(typeFilter)));
+						qry += this.T("TransactionTypeFilter", this.T("TxnTypeFilter", TextHelper.XmlEscape(typeFilter)));
 					}
 
 					string postingFilter = t.GetInput("postingstatus");
 					if (!TextHelper.IsEmpty(postingFilter)) {
-						qry += this.T("TransactionPostingStatusFilter", TextHelper.bm(postingFilter));
+						qry += this.T("TransactionPostingStatusFilter", TextHelper.XmlEscape(postingFilter));
 					}
 
 					string paidFilter = t.GetInput("paidstatus");
@@ -200,7 +200,7 @@ namespace App.QuickBooks.CreditCardCredit {
 			string nameFilter = t.GetInput(name.ToLower());
 			string toReturn = "";
 			if (!TextHelper.IsEmpty(nameFilter)) {
-				nameFilter = TextHelper.bm(nameFilter);
+				nameFilter = TextHelper.XmlEscape(nameFilter);
 				String nameType = t.GetInput(name.ToLower() + "type");
 				if (!TextHelper.IsEmpty(nameType)) {
 					nameType = nameType.ToUpper();

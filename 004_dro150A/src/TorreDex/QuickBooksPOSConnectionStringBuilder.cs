@@ -1317,7 +1317,7 @@ namespace TorreDex {
                     // An empty or missing value leaves only the built-in default names.
                     var undocList = ProviderSettings.Current.GetValue("UndocumentedProperties");
                     if (!string.IsNullOrEmpty(undocList)) {
-                        foreach (var item in TextHelper.Mh(undocList, true,",")) {
+                        foreach (var item in TextHelper.SplitAny(undocList, true,",")) {
                             // An item is lowercased and its spaces are removed, so "Max Precision"
                             // is stored as "maxprecision".
                             _providerUndocumentedPropertyList.Add(Regex.Replace(item.ToLower(), "\\s+", string.Empty));

@@ -124,7 +124,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    AttributeBag info = enumerator.Current;
    string columnName = info.Get("ColumnName");
    if (TextHelper.EqualsIgnoreCase(columnName, column)) {
-   if (TextHelper.uE(info.Get("IsList"), false)) {
+   if (TextHelper.ToBoolean(info.Get("IsList"), false)) {
    throw new OperationException("QBPOSQueryItemImpl", "The QB POS API does not support filtering results on line items.");
    }
    xPath = TextHelper.OrFallback(info.Get("other:xPath"), "");
@@ -369,7 +369,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    Operation = "";
    Context = operation;
    AttributeBag inputs = operation.NewInput();
-   TextHelper.ai(operation.Inputs(), inputs, false);
+   TextHelper.CopyAttributes(operation.Inputs(), inputs, false);
    Operation = operation.GetInput("Operation");
    if (Operation.Equals("")) {
    throw new OperationException("QBPOSAdoStoredProcedures", "Please specify an operation.");
@@ -413,7 +413,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    }
    LogWriter log = LogWriter.u(logFile);
    if (log != null) {
-   log.WriteFormat(4, "User Authorized SSL Cert: [{0}] Server Cert: [{1}] Accepted: {2}", new string[] { configured, StringHelpers.FromUtf8Bytes(serverCert), TextHelper.bg(accepted) });
+   log.WriteFormat(4, "User Authorized SSL Cert: [{0}] Server Cert: [{1}] Accepted: {2}", new string[] { configured, StringHelpers.FromUtf8Bytes(serverCert), TextHelper.ToText(accepted) });
    }
    } catch (System.Exception) {
    }
@@ -526,7 +526,7 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    protected internal void OpenQuery(OperationContext operation, QbxmlQuery query, string id) {
    query.Config("QBPOS=True");
    query.Config("QBPOSVersion=" + TextHelper.OrFallback(operation.GetInput("QBPOSVersion"), "11"));
-   query.Config("QBPOSPractice=" + (TextHelper.uE(operation.GetInput("QBPOSPractice"), false) ? "True" : "False"));
+   query.Config("QBPOSPractice=" + (TextHelper.ToBoolean(operation.GetInput("QBPOSPractice"), false) ? "True" : "False"));
    query.SetQbxmlVersion(TextHelper.OrFallback(operation.GetInput(""), "1.0"));
    query.SetConnectionString(TextHelper.OrFallback(operation.GetInput("conn"), ""));
    query.Config("EnforceMaxLength=False");

@@ -95,7 +95,7 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, Operation, IRowReceive
 				// QBPOSVersion defaults to "12" here, while the send operation defaults it to
 				// "11".
 				xmlG.Config("QBPOSVersion=" + TextHelper.OrFallback(rb.GetInput("QBPOSVersion"), "12"));
-				xmlG.Config("QBPOSPractice=" + (TextHelper.uE(rb.GetInput("QBPOSPractice"), false) ? "True" : "False"));
+				xmlG.Config("QBPOSPractice=" + (TextHelper.ToBoolean(rb.GetInput("QBPOSPractice"), false) ? "True" : "False"));
 				xmlG.SetQbxmlVersion(TextHelper.OrFallback(rb.GetInput("QBPOSXMLVersion"), "1.0"));
 				xmlG.SetConnectionString(TextHelper.OrFallback(rb.GetInput("Conn"), ""));
 				xmlG.F(this.EntityName);
@@ -437,7 +437,7 @@ internal class QBPOSReceiveData : QBPOSConnectionManager, Operation, IRowReceive
 				// rows@next is set only for queries, giving the caller the ItemsPushed value to
 				// send with the next page request.
 				if (TextHelper.IsEmpty(this.ActionName)) {
-					rb.SetValue("rows@next", TextHelper.bg(this.itemsPushed));
+					rb.SetValue("rows@next", TextHelper.ToText(this.itemsPushed));
 				}
 				rb.EndRow();
 

@@ -207,7 +207,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 
 		xmlI.Config("QBPOS=True");
 		xmlI.Config("QBPOSVersion=" + TextHelper.OrFallback(rb.GetInput("QBPOSVersion"), "11"));
-		xmlI.Config("QBPOSPractice=" + (TextHelper.uE(rb.GetInput("QBPOSPractice"), false) ? "True" : "False"));
+		xmlI.Config("QBPOSPractice=" + (TextHelper.ToBoolean(rb.GetInput("QBPOSPractice"), false) ? "True" : "False"));
 		xmlI.SetQbxmlVersion(TextHelper.OrFallback(rb.GetInput("QBPOSXMLVersion"), "1.0"));
 		xmlI.SetConnectionString(TextHelper.OrFallback(rb.GetInput("Conn"), ""));
 		xmlI.F(this.EntityName);
@@ -251,7 +251,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 
 				xmlI.Config("QBPOS=True");
 				xmlI.Config("QBPOSVersion=" + TextHelper.OrFallback(rb.GetInput("QBPOSVersion"), "11"));
-				xmlI.Config("QBPOSPractice=" + (TextHelper.uE(rb.GetInput("QBPOSPractice"), false) ? "True" : "False"));
+				xmlI.Config("QBPOSPractice=" + (TextHelper.ToBoolean(rb.GetInput("QBPOSPractice"), false) ? "True" : "False"));
 				xmlI.SetQbxmlVersion(TextHelper.OrFallback(rb.GetInput("QBPOSXMLVersion"), "1.0"));
 				xmlI.SetConnectionString(TextHelper.OrFallback(rb.GetInput("Conn"), ""));
 				xmlI.F("DataExt");

@@ -52,7 +52,7 @@ namespace dro150A {
     public void Run(OperationContext context) {
       Context = context;
       AttributeBag input = Context.NewInput();
-      TextHelper.ai(Context.Inputs(), input, false);
+      TextHelper.CopyAttributes(Context.Inputs(), input, false);
       QBPOSConnectionStringParser.ApplyConnectionAttributes(Context, input);
 
       ActionName = input.Get("Action");
@@ -147,7 +147,7 @@ namespace dro150A {
 
         AttributeBag[] response = Context.RunNestedForRows(new QBPOSSendData(), input);
         // The answer to a delete holds no record: the record the send removed is the one row affected.
-        if (TextHelper.uE(response[0].Get("success"), false))
+        if (TextHelper.ToBoolean(response[0].Get("success"), false))
           Context.SetObject("affectedrows", 1);
         if (!TextHelper.IsEmpty(response[0].Get("responseXML")))
           input.Set("responseXML", response[0].Get("responseXML"));
@@ -240,7 +240,7 @@ namespace dro150A {
         for (int j = 0; j <= maxIndexes[i]; j++) {
           string separator = "_";
           if (j > 0)
-            separator = separator + TextHelper.bg(j) + "_";
+            separator = separator + TextHelper.ToText(j) + "_";
 
           for (int n = 0; n < child.ListColumns.tY(); n++) {
             string attr = elements[i] + separator + child.ListColumns.ov(n).Substring(child.Prefix.Length);
@@ -253,7 +253,7 @@ namespace dro150A {
               else if (child.Xml.EndsWith("</Row>"))
                 child.Xml += "<Row>";
 
-              child.Xml += "<" + child.ListColumns.ov(n) + ">" + TextHelper.bm(row.Get(attr)) + "</" + child.ListColumns.ov(n) + ">";
+              child.Xml += "<" + child.ListColumns.ov(n) + ">" + TextHelper.XmlEscape(row.Get(attr)) + "</" + child.ListColumns.ov(n) + ">";
             }
           }
 
@@ -312,7 +312,7 @@ namespace dro150A {
               input.Set("xmlArrayResponseAttrName#", columnName);
             }
           }
-          else if (TextHelper.uE(column.Get("isList"), false)) {
+          else if (TextHelper.ToBoolean(column.Get("isList"), false)) {
             xPath = TextHelper.OrFallback(input.Get("SubRepeatElement"), "");
             if (!xPath.EndsWith("/"))
               xPath += "/";
@@ -348,7 +348,7 @@ namespace dro150A {
         if(input.Get("Resource").ToLower().Equals("customershipaddresses")){
           if(ActionName.Equals("Delete")){
             foreach(string column in v){
-              if(!TextHelper.uE(Columns[columnIndexes.Get(column.ToLower())].Get("isreadonly"), true)){
+              if(!TextHelper.ToBoolean(Columns[columnIndexes.Get(column.ToLower())].Get("isreadonly"), true)){
                 if(TextHelper.EqualsIgnoreCase(column, g)){
                   names.Add(g + "#" + rowNumber);
                   fieldValues.Add(SecondKeyValue);
@@ -430,7 +430,7 @@ namespace dro150A {
           throw new OperationException("AdoQBPOS", "Cannot update a Billing Address using the ShipAddress fields.");
 
         if (v.Contains(g.ToLower()) && g.StartsWith(listPrefix)) {
-          string fieldName = GetListFieldName(TextHelper.bg(rowNumber), StringHelpers.SliceFrom(g, listPrefix.Length));
+          string fieldName = GetListFieldName(TextHelper.ToText(rowNumber), StringHelpers.SliceFrom(g, listPrefix.Length));
           input.Set("requestFieldName#", fieldName);
         }
         else {
@@ -455,7 +455,7 @@ namespace dro150A {
 
           // Read-only columns are skipped unless they were given with a hash index, which marks
           // them as line-item references.
-          if (TextHelper.uE(readOnly, false) && name.IndexOf('#') <= 0)
+          if (TextHelper.ToBoolean(readOnly, false) && name.IndexOf('#') <= 0)
             continue;
 
           if (TextHelper.EqualsIgnoreCase(name, g))
@@ -484,7 +484,7 @@ namespace dro150A {
                     // has no key column, and "...Mod" for other Merge rows; for example "ItemRet"
                     // becomes "ItemAdd" or "ItemMod".
                     if (element.EndsWith("Ret")) {
-                      if (ActionName.Equals("Post") || (ActionName.Equals("Merge") && !TextHelper.uE(childRows.GetAt("RowHasKey", j), true)))
+                      if (ActionName.Equals("Post") || (ActionName.Equals("Merge") && !TextHelper.ToBoolean(childRows.GetAt("RowHasKey", j), true)))
                         element = StringHelpers.Slice(element, 0, element.Length - 3) + "Add";
                       else if (ActionName.Equals("Merge"))
                         element = StringHelpers.Slice(element, 0, element.Length - 3) + "Mod";
@@ -493,7 +493,7 @@ namespace dro150A {
                     // The built name takes the form element#row_column, with the child prefix
                     // removed from the column; row j here is the zero-based position inside the
                     // child XML.
-                    string fieldName = element + "#" + TextHelper.bg(j) + "_" + childColumns.Get(attr).Substring(child.Prefix.Length);
+                    string fieldName = element + "#" + TextHelper.ToText(j) + "_" + childColumns.Get(attr).Substring(child.Prefix.Length);
                     input.Set("requestFieldName#", fieldName);
                     input.Set("requestFieldValue#", childRows.GetAt(attr, j));
                   }
@@ -504,7 +504,7 @@ namespace dro150A {
           else if (v.Contains(column.ToLower())) {
             string rowIndex = index;
             if (rowIndex.Length == 0)
-              rowIndex = TextHelper.bg(rowNumber);
+              rowIndex = TextHelper.ToText(rowNumber);
             string fieldName = GetListFieldName(rowIndex, Columns[columnIndex].Get("columnName").Substring(listPrefix.Length));
 
             input.Set("requestFieldName#", fieldName);
@@ -648,7 +648,7 @@ namespace dro150A {
           }
           // RowHasKey marks each row as holding the child key column or not; this chooses Add or
           // Mod in AddRequestFields.
-          target.SetAt("RowHasKey", TextHelper.bg(hasKey), row - 1);
+          target.SetAt("RowHasKey", TextHelper.ToText(hasKey), row - 1);
         }
       }
       catch (OperationException error) {
@@ -666,7 +666,7 @@ namespace dro150A {
       string[] keys = new string[2];
       int count = 0;
       foreach (AttributeBag column in Columns) {
-        if (TextHelper.uE(column.Get("isKey"), false)) {
+        if (TextHelper.ToBoolean(column.Get("isKey"), false)) {
           keys[count] = column.Get("columnName");
           count++;
           if (count == 2)
@@ -679,8 +679,8 @@ namespace dro150A {
 
     private void CollectColumns(AttributeBag input) {
       foreach (AttributeBag column in Columns) {
-        bool isList = TextHelper.uE(column.Get("IsList"), false);
-        bool required = TextHelper.uE(column.Get("Required"), false);
+        bool isList = TextHelper.ToBoolean(column.Get("IsList"), false);
+        bool required = TextHelper.ToBoolean(column.Get("Required"), false);
         string name = column.Get("ColumnName");
 
         if (required)

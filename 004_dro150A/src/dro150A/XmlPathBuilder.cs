@@ -40,7 +40,7 @@ internal class XmlPathBuilder {
 				open.Add(names[i]);
 			}
 			string leaf = names[names.Length - 1];
-			xml.Append("<").Append(leaf).Append(">").Append(TextHelper.bm(item[1])).Append("</").Append(leaf).Append(">");
+			xml.Append("<").Append(leaf).Append(">").Append(TextHelper.XmlEscape(item[1])).Append("</").Append(leaf).Append(">");
 		}
 		for (int i = open.Count - 1; i >= 0; i--) {
 			xml.Append("</").Append(open[i]).Append(">");

@@ -26,7 +26,7 @@ namespace rqo150S
       // not parse falls back to true.
       bool pushTitleColumns = true;
       if (!TextHelper.IsEmpty(operationInput.Get("pushtitlecolumns")))
-        pushTitleColumns = TextHelper.uE(operationInput.Get("pushtitlecolumns"), true);
+        pushTitleColumns = TextHelper.ToBoolean(operationInput.Get("pushtitlecolumns"), true);
       V(pushTitleColumns);
 
     }

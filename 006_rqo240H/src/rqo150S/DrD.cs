@@ -30,7 +30,7 @@ namespace rqo150S
       string mergeToId = context.GetInput("MergeToId");
       string mergeToName = context.GetInput("MergeToName");
 
-      bool overwrite = TextHelper.uE(context.GetInput("OverwriteDuplicateShipToAddr"), false);
+      bool overwrite = TextHelper.ToBoolean(context.GetInput("OverwriteDuplicateShipToAddr"), false);
 
       // Each side of the merge needs an id or a name; both may be given.
       if (TextHelper.IsEmpty(mergeFromId) && TextHelper.IsEmpty(mergeFromName))
@@ -86,7 +86,7 @@ namespace rqo150S
     {
       AttributeBag entry = new AttributeBag();
       AttributeBag search = operationContext.NewInput();
-      TextHelper.ai(operationInput, search, false);
+      TextHelper.CopyAttributes(operationInput, search, false);
 
       if(!TextHelper.IsEmpty(id))
         search.Set("id", id);

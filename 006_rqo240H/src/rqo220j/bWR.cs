@@ -69,7 +69,7 @@ namespace rqo220j
 			{
 				throw CodedErrors.F("500", "Bulk updates are not allowed at this time.");
 			}
-			string[] columns = TextHelper.Mh(qB.NullColumns((UpdateStatement)parsedStatement.Statement()), true, ",");
+			string[] columns = TextHelper.SplitAny(qB.NullColumns((UpdateStatement)parsedStatement.Statement()), true, ",");
 			foreach (string column in columns)
 			{
 				operationInput.Set(column, "");

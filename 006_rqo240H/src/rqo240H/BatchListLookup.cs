@@ -148,7 +148,7 @@ namespace rqo240H
 				this.attributes = attributes;
 				// Info-severity messages are dropped unless the includeinfomessages setting turns
 				// them on. The default is false.
-				includeInfoMessages = TextHelper.uE(handlemap.GetInput("includeinfomessages"), includeInfoMessages);
+				includeInfoMessages = TextHelper.ToBoolean(handlemap.GetInput("includeinfomessages"), includeInfoMessages);
 			}
 
 			private void writeStatusRow(String severity, String requestId, String statusMessage, String statusCode)

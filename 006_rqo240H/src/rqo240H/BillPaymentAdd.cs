@@ -267,7 +267,7 @@ namespace rqo240H {
 			isToBePrinted = domQuery.GetInput("istobeprinted");
 			// This test reads z(), which is the method set just above, so it must stay after pn.
 			// For a check, a reference number and istobeprinted=true together are rejected.
-			if (icRequest.z() == 0 && TextHelper.uE(isToBePrinted, false) && !TextHelper.IsEmpty(referenceNumber)) {
+			if (icRequest.z() == 0 && TextHelper.ToBoolean(isToBePrinted, false) && !TextHelper.IsEmpty(referenceNumber)) {
 				throw CodedErrors.F("500", "Can not specify the referencenumber and set the istobeprinted to true for check payment at same time.");
 			}
 
@@ -277,7 +277,7 @@ namespace rqo240H {
 				icRequest.pk(referenceNumber);
 			}
 			else {
-				icRequest.pD(TextHelper.uE(isToBePrinted, false));
+				icRequest.pD(TextHelper.ToBoolean(isToBePrinted, false));
 			}
 
 			///*** Date
@@ -439,7 +439,7 @@ namespace rqo240H {
 		
 			// The applied-to aggregate is added only when IncludeLineItems is true and the payment
 			// has at least one line.
-			if ((fieldCount == 0 || outputFields.Contains("AppliedToTxnRet")) && TextHelper.uE(domQuery.GetInput("IncludeLineItems"), false) && icRequest.s() > 0) {
+			if ((fieldCount == 0 || outputFields.Contains("AppliedToTxnRet")) && TextHelper.ToBoolean(domQuery.GetInput("IncludeLineItems"), false) && icRequest.s() > 0) {
 				domQuery.SetValue("AppliedToAggregate", cH(icRequest.HX(), "AppliedToTxnRet"));
 			}
 

@@ -139,7 +139,7 @@ namespace rqo240H {
     }
 
     protected internal string F(OperationContext item, string prefix, string defaultAddress) {
-      bool useDefault = TextHelper.uE(item.GetInput("useDefaultAddress"), true);
+      bool useDefault = TextHelper.ToBoolean(item.GetInput("useDefaultAddress"), true);
       bool hasFields = false;
       if(item.Inputs().FindNames(prefix + "*").Length > 0) {
         hasFields = true;
@@ -271,7 +271,7 @@ namespace rqo240H {
             }
             result.cP(string.Format("{0}:{1}", TextHelper.EscapeListSeparators(name), TextHelper.EscapeListSeparators(value)));
           } else {
-            result.cP("<CustomField><Name>").cP(name).cP("</Name><Value>").cP(TextHelper.bm(value)).cP("</Value></CustomField>");
+            result.cP("<CustomField><Name>").cP(name).cP("</Name><Value>").cP(TextHelper.XmlEscape(value)).cP("</Value></CustomField>");
           }
         }
       }
@@ -814,7 +814,7 @@ namespace rqo240H {
 
     protected internal string cH(string xml, string element) {
       lVn result = new lVn();
-      while(TextHelper.z(xml, "<" + element + ">", true)) {
+      while(TextHelper.Contains(xml, "<" + element + ">", true)) {
         int start = xml.IndexOf("<" + element + ">");
         int end = xml.IndexOf("</" + element + ">") + element.Length + 3;
         result.jZ(xml, start, end);

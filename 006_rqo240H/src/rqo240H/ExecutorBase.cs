@@ -51,7 +51,7 @@ namespace rqo240H {
 			operationContext = c;
 			driverConnection = (OperationConnection) c.GetObject ("connection");
 			operationInput = c.NewInput ();
-			global::rqo240H.TextHelper.ai (c.Inputs (), operationInput, false);
+			global::rqo240H.TextHelper.CopyAttributes (c.Inputs (), operationInput, false);
 		}
 
 		/// <summary>Reads the statement and the object the script names.</summary>

@@ -64,7 +64,7 @@ billingAddress=item.D();
 shippingAddress=item.Sk("ShippingAddress");
 }
 item.l(this.F(input,"billing",billingAddress));
-flag=!item.r().Equals("CA2.0")&&!item.r().Equals("CA3.0")&&!item.r().Equals("UK2.0")&&!item.r().Equals("UK3.0")&&!item.r().Equals("OZ2.0")&&!item.r().Equals("AU3.0")&&!(TextHelper.b(item.r(),8.0,CultureInfo.InvariantCulture)<7.0);
+flag=!item.r().Equals("CA2.0")&&!item.r().Equals("CA3.0")&&!item.r().Equals("UK2.0")&&!item.r().Equals("UK3.0")&&!item.r().Equals("OZ2.0")&&!item.r().Equals("AU3.0")&&!(TextHelper.ToDouble(item.r(),8.0,CultureInfo.InvariantCulture)<7.0);
 if(flag) {
 item.Sk("ShippingAddress="+this.F(input,"shipping",shippingAddress));
 }

@@ -109,7 +109,7 @@ namespace rqo240H {
         public void V(string request) {
             string data = ReadStubFile();
 
-            fileLines = TextHelper.G(data, false, newLine, false);
+            fileLines = TextHelper.SplitLines(data, false, newLine, false);
 
             string expected = null;
 
@@ -166,10 +166,10 @@ namespace rqo240H {
                 throw new iG("The working line: " + workingLine + " is greater than file lines.");
             }
 
-            string[] fields = TextHelper.be(TextHelper.Split(lines[workingLine], "|"));
+            string[] fields = TextHelper.TrimAll(TextHelper.Split(lines[workingLine], "|"));
 
             foreach (var field in fields) {
-                if (TextHelper.D(field, "nextdata=", true)) {
+                if (TextHelper.StartsWith(field, "nextdata=", true)) {
                     workingLine = TextHelper.ToInt(TextHelper.Split(field, "=")[1], 0);
                     if (workingLine > 0)
                         --workingLine;

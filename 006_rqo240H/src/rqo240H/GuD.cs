@@ -14,7 +14,7 @@ namespace rqo240H
 		/// <summary>text read as a boolean (true, yes, on, 1).</summary>
 		public static bool b(string text)
 		{
-			return TextHelper.uE(text, false);
+			return TextHelper.ToBoolean(text, false);
 		}
 	}
 }

@@ -413,7 +413,7 @@ namespace rqo240H {
           }
           // Line details are added as one aggregate only when IncludeLineItems is true and at
           // least one line exists.
-          if ((setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet")) && TextHelper.uE(pi.GetInput("IncludeLineItems"), false) && oRows.O() > 0)
+          if ((setSize == 0  || oSet.Contains("InventoryAdjustmentLineRet")) && TextHelper.ToBoolean(pi.GetInput("IncludeLineItems"), false) && oRows.O() > 0)
           {
               pi.SetValue("ItemAggregate", this.cH(oRows.HX(), "InventoryAdjustmentLineRet"));
           }

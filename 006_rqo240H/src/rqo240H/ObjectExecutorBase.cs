@@ -38,7 +38,7 @@ namespace rqo240H
 			{
 				r(command, qbResult.M() + "Query", rawResponce);
 				ExecuteRequest(command, qbResult, rawResponce);
-				G(command, qbResult, TextHelper.uE(command.GetInput("OutputRawResponse"), false), aggregateType);
+				G(command, qbResult, TextHelper.ToBoolean(command.GetInput("OutputRawResponse"), false), aggregateType);
 				return true;
 			}
 			return false;
@@ -78,7 +78,7 @@ namespace rqo240H
 			for (int i = 0; i < propCount; i++)
 			{
 				String currProp = command.GetInputAt("property", i);
-				String currPropVal = TextHelper.bm(command.GetInputAt("propertyvalue", i));
+				String currPropVal = TextHelper.XmlEscape(command.GetInputAt("propertyvalue", i));
 				//#region PropertyType
 				if (i < propTypeCount)
 				{
@@ -170,7 +170,7 @@ namespace rqo240H
 				{
 					if (proptype.ToUpper().Equals("BOOLEAN"))
 					{
-						if (TextHelper.uE(val, false))
+						if (TextHelper.ToBoolean(val, false))
 						{
 							val = "true";
 						}
@@ -422,7 +422,7 @@ namespace rqo240H
 			}
 			if (!TextHelper.IsEmpty(com.GetInput("continueOnError")))
 			{
-				bool continueOnError = TextHelper.uE(com.GetInput("continueOnError"), true);
+				bool continueOnError = TextHelper.ToBoolean(com.GetInput("continueOnError"), true);
 				int starterIdx = requestXml.IndexOf("<QBXMLMsgsRq");
 				//#region Find default onError of request
 				int defIdx = requestXml.IndexOf("onError=");

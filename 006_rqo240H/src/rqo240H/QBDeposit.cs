@@ -349,7 +349,7 @@ namespace rqo240H {
                 request.SetValue("timemodified", deposit.Sk("TimeModified"));
             }
             // The raw line XML is attached only when IncludeLineItems is true and lines exist.
-            if ((elements.i() == 0 || elements.Contains("DepositLineRet")) && TextHelper.uE(request.GetInput("IncludeLineItems"), false) && deposit.y() > 0) {
+            if ((elements.i() == 0 || elements.Contains("DepositLineRet")) && TextHelper.ToBoolean(request.GetInput("IncludeLineItems"), false) && deposit.y() > 0) {
                 request.SetValue("ItemAggregate", cH(deposit.HX(), "DepositLineRet"));
             }
             this.F(request, deposit.HX());

@@ -69,7 +69,7 @@ namespace rqo240H
 			{
 				type = "CustomTxnDetail";
 			}
-			string xml = T(family + "ReportType", TextHelper.bm(type));
+			string xml = T(family + "ReportType", TextHelper.XmlEscape(type));
 			foreach (string element in elements)
 			{
 				xml += Element(context, element);
@@ -98,7 +98,7 @@ namespace rqo240H
 				case "IncludeColumn":
 					return List(null, element, context.GetInput("IncludeColumns"));
 				case "IncludeSubcolumns":
-					return TextHelper.IsEmpty(context.GetInput("IncludeSubColumns")) ? "" : T(element, TextHelper.uE(context.GetInput("IncludeSubColumns"), false) ? "true" : "false");
+					return TextHelper.IsEmpty(context.GetInput("IncludeSubColumns")) ? "" : T(element, TextHelper.ToBoolean(context.GetInput("IncludeSubColumns"), false) ? "true" : "false");
 				case "ReportOpenBalanceAsOf":
 				case "ReportAgingAsOf":
 					return Single(element, context.GetInput("ReportAsOf"));
@@ -115,7 +115,7 @@ namespace rqo240H
 
 		private string Single(string element, string value)
 		{
-			return T(element, TextHelper.bm(Value(value)));
+			return T(element, TextHelper.XmlEscape(Value(value)));
 		}
 
 		/// <summary>A period "from:to" (either may be empty) as its two dates, else a macro (THISYEAR gives ThisYear).</summary>
@@ -128,10 +128,10 @@ namespace rqo240H
 			int colon = value.IndexOf(':');
 			if (colon < 0)
 			{
-				return T(macro, TextHelper.bm(Value(value.Trim())));
+				return T(macro, TextHelper.XmlEscape(Value(value.Trim())));
 			}
 			string first = value.Substring(0, colon).Trim(), last = value.Substring(colon + 1).Trim();
-			return Wrap(element, T(from, TextHelper.bm(first)), T(to, TextHelper.bm(last)));
+			return Wrap(element, T(from, TextHelper.XmlEscape(first)), T(to, TextHelper.XmlEscape(last)));
 		}
 
 		/// <summary>A list of names or ids (one element each, named by the list type: ListID, FullName…), else the type.</summary>
@@ -144,7 +144,7 @@ namespace rqo240H
 			}
 			else if (typeElement != null && !TextHelper.IsEmpty(type))
 			{
-				inner = T(typeElement, TextHelper.bm(Value(type)));
+				inner = T(typeElement, TextHelper.XmlEscape(Value(type)));
 			}
 			else
 			{
@@ -163,7 +163,7 @@ namespace rqo240H
 			string inner = "";
 			foreach (string value in list.Split(','))
 			{
-				inner += T(itemElement, TextHelper.bm(Value(value.Trim())));
+				inner += T(itemElement, TextHelper.XmlEscape(Value(value.Trim())));
 			}
 			return element == null ? inner : Wrap(element, inner, "");
 		}
@@ -224,7 +224,7 @@ namespace rqo240H
 			{
 				types[n] = ((XmlElement)columns[n]).GetAttribute("dataType");
 			}
-			bool withTypes = TextHelper.uE(context.GetInput("includedatatypes"), false);
+			bool withTypes = TextHelper.ToBoolean(context.GetInput("includedatatypes"), false);
 			int titleRows = TextHelper.ToInt(report.SelectSingleNode("NumColTitleRows")?.InnerText, 1);
 			for (int row = 1; row <= titleRows; row++)
 			{

@@ -111,7 +111,7 @@ namespace rqo240H {
 							string name = info.Get ("rsb:filename");
 							// Only .rsd files describe tables. Other files in the listing are
 							// skipped here.
-							if (!rqo240H.TextHelper.C (name, ".rsd", true))
+							if (!rqo240H.TextHelper.EndsWith (name, ".rsd", true))
 								continue;
 							ScriptFile fs = series.Find (name, flag);
 							// A script is skipped when its source text or its first info entry
@@ -122,7 +122,7 @@ namespace rqo240H {
 							if (infos2 == null || infos2.tY () <= 0)
 								continue;
 							AttributeBag info2 = infos2.ov (0);
-							if (rqo240H.TextHelper.uE (info2.Get ("other:isinternal"), false))
+							if (rqo240H.TextHelper.ToBoolean (info2.Get ("other:isinternal"), false))
 								continue;
 							catalog2 = info2.Get ("other:catalog");
 							schema2 = info2.Get ("other:schema");
@@ -154,7 +154,7 @@ namespace rqo240H {
 						Wii <AttributeBag> infos = series.InfoEntries (fs);
 						if (infos != null && infos.tY () > 0) {
 							AttributeBag info = infos.ov (0);
-							if (!rqo240H.TextHelper.uE (info.Get ("other:isinternal"), false)) {
+							if (!rqo240H.TextHelper.ToBoolean (info.Get ("other:isinternal"), false)) {
 								catalog2 = info.Get ("other:catalog");
 								schema2 = info.Get ("other:schema");
 								// A script with no schema of its own takes the requested schema.
@@ -234,7 +234,7 @@ namespace rqo240H {
 				bool useRequested = providerConnection.Supports (ProviderCapability.ProceduresInRequestedSchema, false);
 				foreach (AttributeBag info in infos.J ()) {
 					string name = info.Get ("rsb:filename");
-					if (!rqo240H.TextHelper.C (name, ".rsb", true))
+					if (!rqo240H.TextHelper.EndsWith (name, ".rsb", true))
 						continue;
 					ScriptFile fs = series.Find (name, flag);
 					if (fs == null)
@@ -337,7 +337,7 @@ namespace rqo240H {
 				Wii <AttributeBag> infos = series.AllScripts ();
 				foreach (AttributeBag info in infos.J ()) {
 					string name = info.Get ("rsb:filename");
-					if (!rqo240H.TextHelper.C (name, ".rsb", true))
+					if (!rqo240H.TextHelper.EndsWith (name, ".rsb", true))
 						continue;
 					ScriptFile fs = series.Find (name, flag);
 					if (fs == null)
@@ -523,7 +523,7 @@ namespace rqo240H {
 		public StatementTableKind TableKindOf (StatementCommand command) {
 			AttributeBag sb = GetScriptInfo (command.Content ());
 			// Scripts marked as pseudo tables get the default table type without asking providerConnection.IB().
-			if (sb != null && rqo240H.TextHelper.uE (sb.Get ("other:ispseudotable"), false))
+			if (sb != null && rqo240H.TextHelper.ToBoolean (sb.Get ("other:ispseudotable"), false))
 				return new TableKindValue (TableKindCode.Default);
 			TableKindSource myIC = providerConnection.TableKinds ();
 			StatementTableKind table_type = myIC.TableKindOf (command);
@@ -674,11 +674,11 @@ namespace rqo240H {
 				}
 				string references = info.Get ("info:references");
 				bool hasReferences = !rqo240H.TextHelper.IsEmpty (references);
-				bool isKey = rqo240H.TextHelper.uE (info.Get ("info:iskey"), false);
-				bool isReadOnly = rqo240H.TextHelper.uE (info.Get ("info:isreadonly"), false);
+				bool isKey = rqo240H.TextHelper.ToBoolean (info.Get ("info:iskey"), false);
+				bool isReadOnly = rqo240H.TextHelper.ToBoolean (info.Get ("info:isreadonly"), false);
 				// A column is nullable by default unless it is a key.
-				bool isNullable = rqo240H.TextHelper.uE (info.Get ("info:isnullable"), !isKey);
-				bool isGenerated = rqo240H.TextHelper.uE (info.Get ("info:isdbgenerated"), false);
+				bool isNullable = rqo240H.TextHelper.ToBoolean (info.Get ("info:isnullable"), !isKey);
+				bool isGenerated = rqo240H.TextHelper.ToBoolean (info.Get ("info:isdbgenerated"), false);
 				string description = info.Get ("info:description");
 				if (description == null || description.Length <= 0)
 					description = colName;
@@ -733,7 +733,7 @@ namespace rqo240H {
 					string normalized = info.Get ("info:normalized");
 					// With Normalizeschema on, a column is dropped only when its normalized value
 					// is present and not true.
-					if (!rqo240H.TextHelper.IsEmpty (normalized) && !rqo240H.TextHelper.uE (normalized, true)) {
+					if (!rqo240H.TextHelper.IsEmpty (normalized) && !rqo240H.TextHelper.ToBoolean (normalized, true)) {
 						continue;
 					}
 				}
@@ -813,7 +813,7 @@ namespace rqo240H {
 
 					if (rqo240H.TextHelper.EqualsIgnoreCase ("IsHidden", k)) {
 						// When IsHidden appears more than once, the last value wins.
-						isHidden = rqo240H.TextHelper.uE (val, false);
+						isHidden = rqo240H.TextHelper.ToBoolean (val, false);
 					}
 				}
 			}
@@ -857,8 +857,8 @@ namespace rqo240H {
 				string dataType = info.Get ("info:datatype");
 				string descr = info.Get ("info:description");
 				string isArray = "false";
-				bool isNullable = rqo240H.TextHelper.uE (info.Get ("info:isnullable"), true);
-				bool required = rqo240H.TextHelper.uE (info.Get ("info:required"), false);
+				bool isNullable = rqo240H.TextHelper.ToBoolean (info.Get ("info:isnullable"), true);
+				bool required = rqo240H.TextHelper.ToBoolean (info.Get ("info:required"), false);
 				if (name.Equals ("*")) {
 					continue;
 				}
@@ -939,7 +939,7 @@ namespace rqo240H {
 			TableSet css = new TableSet ();
 			foreach (AttributeBag info in infos.J ()) {
 				string fname = info.Get ("rsb:filename");
-				if (!rqo240H.TextHelper.C (fname, ".rsd", true))
+				if (!rqo240H.TextHelper.EndsWith (fname, ".rsd", true))
 					continue;
 				ScriptFile fs = series.Find (fname, flag_);
 				if (fs == null || IsInternal (fs))
@@ -967,7 +967,7 @@ namespace rqo240H {
 						string k = (string) it.Next ();
 						string val = (string) scriptDesc.M.D (k);
 						if (rqo240H.TextHelper.EqualsIgnoreCase ("IsHidden", k)) {
-							isHidden = rqo240H.TextHelper.uE (val, false);
+							isHidden = rqo240H.TextHelper.ToBoolean (val, false);
 						} else if (rqo240H.TextHelper.EqualsIgnoreCase ("catalog", k)) {
 							inDMCatalog = val;
 						} else if (rqo240H.TextHelper.EqualsIgnoreCase ("schema", k)) {
@@ -1100,7 +1100,7 @@ namespace rqo240H {
 							isInternal = rqo240H.TextHelper.uj (val, false);
 							break;
 						}
-						if (rqo240H.TextHelper.D (attr, "other:", true)) {
+						if (rqo240H.TextHelper.StartsWith (attr, "other:", true)) {
 							otherProps.Add (attr);
 							otherProps.Add (val);
 						}
@@ -1185,7 +1185,7 @@ namespace rqo240H {
 					bool postSet = false;
 					bool merge = false;
 					bool delete = false;
-					string [] tills = rqo240H.TextHelper.Mh (till, true, ", ");
+					string [] tills = rqo240H.TextHelper.SplitAny (till, true, ", ");
 					for (int i = 0; i < tills.Length; i++) {
 						string perf = tills [i];
 						if (lVc.s (perf, "GET"))

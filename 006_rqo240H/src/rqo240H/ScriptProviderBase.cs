@@ -359,7 +359,7 @@ namespace rqo240H {
 					string op = e.Attr ("op");
 					Operation operation = ExecutorBase.registry.Create (op);
 					AttributeBag callInput = RowFactory.NewRow ();
-					global::rqo240H.TextHelper.ai (item, callInput, false);
+					global::rqo240H.TextHelper.CopyAttributes (item, callInput, false);
 					ScriptElement body = e;
 					foreach (AttributeBag row in Call (operation, callInput, fy)) {
 						Run (body, input, row, rows, fy);

@@ -21,7 +21,7 @@ namespace rqo240H
 					component.SP(context.GetInput("qbxmlversion"));
 				}
 				component.h(true);
-				if (TextHelper.uE(context.GetInput("includelinkedtxns"), false))
+				if (TextHelper.ToBoolean(context.GetInput("includelinkedtxns"), false))
 				{
 					component.x(true);
 				}

@@ -23,7 +23,7 @@ namespace rqo240H
 				parser.K("/");
 				this.p(context, parser, "/" + parser.D());
 			}
-			flag = !TextHelper.uE(context.GetInput("IncludeLineItems"), false) || !(xml.Length > 0);
+			flag = !TextHelper.ToBoolean(context.GetInput("IncludeLineItems"), false) || !(xml.Length > 0);
 			if (!flag)
 			{
 				context.SetValue("BuildAssemblyLineAggregate", cH(xml, "ComponentItemLineRet"));
@@ -575,7 +575,7 @@ namespace rqo240H
 
 		public static string T(OperationContext context)
 		{
-			string[] array = TextHelper.Mh(context.GetInput("includeretelements"), true, ",");
+			string[] array = TextHelper.SplitAny(context.GetInput("includeretelements"), true, ",");
 			string text = "";
 			bool flag = array != null && array.Length > 0;
 			string result;

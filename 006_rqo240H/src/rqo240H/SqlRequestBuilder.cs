@@ -395,7 +395,7 @@ namespace rqo240H {
 				}
 
 				if (!propertyMode) {
-					request.SetAt(TextHelper.bh(columnName), value, index);
+					request.SetAt(TextHelper.ToIdentifier(columnName), value, index);
 
 					continue;
 				}
@@ -541,7 +541,7 @@ namespace rqo240H {
 			double requiredVersion = 1.0;
 
 			if (!TextHelper.IsEmpty(column.OtherValue(""))) {
-				requiredVersion = TextHelper.b(column.OtherValue(""), 1.0, System.Globalization.CultureInfo.InvariantCulture);
+				requiredVersion = TextHelper.ToDouble(column.OtherValue(""), 1.0, System.Globalization.CultureInfo.InvariantCulture);
 			}
 
 			if (!(currentVersion >= requiredVersion)) {
@@ -889,7 +889,7 @@ namespace rqo240H {
 						ColumnInfo column = table.ColumnAt(j);
 						string name = column.ColumnName();
 
-						if (TextHelper.uE(column.OtherValue("IsArray"), false)) {
+						if (TextHelper.ToBoolean(column.OtherValue("IsArray"), false)) {
 							child.dii.y(name.ToLower(), name);
 						}
 					}
@@ -911,7 +911,7 @@ namespace rqo240H {
 
 		private void AddChildRows(AttributeBag request, string childTable, string columnName, string content, string keyColumn) {
 			string referenceNumber = "";
-			bool isParentBulk = TextHelper.uE(request.Get("isParentBulk"), false);
+			bool isParentBulk = TextHelper.ToBoolean(request.Get("isParentBulk"), false);
 
 			if (isParentBulk) {
 				referenceNumber = TextHelper.OrFallback(request.Get("referencenumber"), "");
@@ -923,7 +923,7 @@ namespace rqo240H {
 				xml.WG("PreserveWhitespace=true");
 			}
 
-			if (TextHelper.C(content, "#TEMP", true)) {
+			if (TextHelper.EndsWith(content, "#TEMP", true)) {
 				content = LoadTempTable(childTable, content);
 			}
 

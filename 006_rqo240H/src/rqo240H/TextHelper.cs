@@ -26,7 +26,7 @@ namespace rqo240H {
 
     /// <summary>s read as a boolean (as uE).</summary>
     public static bool uj(string s, bool fallback) {
-      return uE(s, fallback);
+      return ToBoolean(s, fallback);
     }
 
     /// <summary>The index of s in list (exact), or -1.</summary>
@@ -55,7 +55,7 @@ namespace rqo240H {
     }
 
     /// <summary>s read as a boolean (true, yes, on, 1), or fallback when s is null or "".</summary>
-    public static bool uE(string s, bool fallback) {
+    public static bool ToBoolean(string s, bool fallback) {
       if (IsEmpty(s)) {
         return fallback;
       }
@@ -75,7 +75,7 @@ namespace rqo240H {
     }
 
     /// <summary>s read as a number in culture, or fallback.</summary>
-    public static double b(string s, double fallback, CultureInfo culture) {
+    public static double ToDouble(string s, double fallback, CultureInfo culture) {
       double value;
       return double.TryParse(s, NumberStyles.Float, culture, out value) ? value : fallback;
     }
@@ -86,11 +86,11 @@ namespace rqo240H {
       return int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
     }
 
-    public static string bg(bool b) {
+    public static string ToText(bool b) {
       return b ? "true" : "false";
     }
 
-    public static string bg(int n) {
+    public static string ToText(int n) {
       return n.ToString(CultureInfo.InvariantCulture);
     }
 
@@ -121,11 +121,11 @@ namespace rqo240H {
 
     /// <summary>Splits a comma list, trimming the parts when trim is set.</summary>
     public static string[] SplitCommaList(string s, bool trim) {
-      return Mh(s, trim, ",");
+      return SplitAny(s, trim, ",");
     }
 
     /// <summary>Splits s at any of the separator chars, trimming the parts when trim is set.</summary>
-    public static string[] Mh(string s, bool trim, string separators) {
+    public static string[] SplitAny(string s, bool trim, string separators) {
       string[] parts = s.Split(separators.ToCharArray());
       if (trim) {
         for (int i = 0; i < parts.Length; i++) {
@@ -136,7 +136,7 @@ namespace rqo240H {
     }
 
     /// <summary>Splits data into lines at newLine, dropping empty lines when skipEmpty is set.</summary>
-    public static string[] G(string data, bool skipEmpty, string newLine, bool trim) {
+    public static string[] SplitLines(string data, bool skipEmpty, string newLine, bool trim) {
       string[] lines = data.Split(new string[] { newLine }, skipEmpty ? StringSplitOptions.RemoveEmptyEntries : StringSplitOptions.None);
       if (trim) {
         for (int i = 0; i < lines.Length; i++) {
@@ -147,7 +147,7 @@ namespace rqo240H {
     }
 
     /// <summary>The parts, trimmed.</summary>
-    public static string[] be(string[] parts) {
+    public static string[] TrimAll(string[] parts) {
       for (int i = 0; i < parts.Length; i++) {
         parts[i] = parts[i].Trim();
       }
@@ -155,7 +155,7 @@ namespace rqo240H {
     }
 
     /// <summary>True when list holds s (ignoring case when ignoreCase is set).</summary>
-    public static bool Mi(string[] list, string s, bool ignoreCase) {
+    public static bool ListContains(string[] list, string s, bool ignoreCase) {
       foreach (string item in list) {
         if (ignoreCase ? EqualsIgnoreCase(item, s) : string.Equals(item, s)) {
           return true;
@@ -170,17 +170,17 @@ namespace rqo240H {
     }
 
     /// <summary>True when s ends with suffix.</summary>
-    public static bool C(string s, string suffix, bool ignoreCase) {
+    public static bool EndsWith(string s, string suffix, bool ignoreCase) {
       return s != null && s.EndsWith(suffix, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal);
     }
 
     /// <summary>True when s starts with prefix.</summary>
-    public static bool D(string s, string prefix, bool ignoreCase) {
+    public static bool StartsWith(string s, string prefix, bool ignoreCase) {
       return s != null && s.StartsWith(prefix, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal);
     }
 
     /// <summary>True when s contains part.</summary>
-    public static bool z(string s, string part, bool ignoreCase) {
+    public static bool Contains(string s, string part, bool ignoreCase) {
       return s != null && s.IndexOf(part, ignoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal) >= 0;
     }
 
@@ -200,7 +200,7 @@ namespace rqo240H {
     }
 
     /// <summary>Escapes s for XML text or attribute values.</summary>
-    public static string bm(string s) {
+    public static string XmlEscape(string s) {
       return s == null ? null : s.Replace("&", "&amp;").Replace("<", "&lt;").Replace(">", "&gt;").Replace("\"", "&quot;").Replace("'", "&apos;");
     }
 
@@ -225,7 +225,7 @@ namespace rqo240H {
     }
 
     /// <summary>s with every character that is not a letter, digit or underscore made an underscore.</summary>
-    public static string bh(string s) {
+    public static string ToIdentifier(string s) {
       StringBuilder sb = new StringBuilder(s.Length);
       foreach (char ch in s) {
         sb.Append(char.IsLetterOrDigit(ch) || ch == '_' ? ch : '_');
@@ -239,7 +239,7 @@ namespace rqo240H {
     }
 
     /// <summary>Copies every attribute of source into target; with keepExisting, names target holds stay.</summary>
-    public static void ai(AttributeBag source, AttributeBag target, bool keepExisting) {
+    public static void CopyAttributes(AttributeBag source, AttributeBag target, bool keepExisting) {
       foreach (string name in source.Names()) {
         if (keepExisting && target.ValueCount(name) > 0) {
           continue;

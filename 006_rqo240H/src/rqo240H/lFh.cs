@@ -90,7 +90,7 @@ namespace rqo240H {
       // the listed regional versions and parses to 7 or more; for example "CA3.0" or "6.0" skips
       // it, "13.0" keeps it.
       if (!((customerQuery.PC().Equals("CA2.0")) || (customerQuery.PC().Equals("CA3.0")) || (customerQuery.PC().Equals("UK2.0")) || (customerQuery.PC().Equals("UK3.0"))
-        || (customerQuery.PC().Equals("OZ2.0")) || (customerQuery.PC().Equals("AU3.0")) || (TextHelper.b(customerQuery.PC(), 8, CultureInfo.InvariantCulture) < 7)))
+        || (customerQuery.PC().Equals("OZ2.0")) || (customerQuery.PC().Equals("AU3.0")) || (TextHelper.ToDouble(customerQuery.PC(), 8, CultureInfo.InvariantCulture) < 7)))
       {
         oRows.Sk("ShippingAddress=" + this.F(pi, "shipping", customerQuery.PJ()));
       }

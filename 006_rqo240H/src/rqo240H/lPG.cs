@@ -48,12 +48,12 @@ namespace rqo240H
             {
                 throw CodedErrors.F("500", "The id must be specified.");
             }
-            bool enabled = TextHelper.uE(request.GetInput("includelineitems"), false);
+            bool enabled = TextHelper.ToBoolean(request.GetInput("includelineitems"), false);
             if (enabled)
             {
                 client.Sk("IncludeLineItems=True");
             }
-            enabled = TextHelper.uE(request.GetInput(""), false);
+            enabled = TextHelper.ToBoolean(request.GetInput(""), false);
             if (enabled)
             {
                 client.Sk("IncludeLinkedTxns=True");

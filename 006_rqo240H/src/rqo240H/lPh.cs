@@ -18,7 +18,7 @@ namespace rqo240H
 					component.SP(context.GetInput("qbxmlversion"));
 				}
 				SearchExecutorBase.SetSearchFilters(context, component);
-				flag = TextHelper.Mi(SupportedEntities, context.GetInput("entityname"), true);
+				flag = TextHelper.ListContains(SupportedEntities, context.GetInput("entityname"), true);
 				if (!flag)
 				{
 					component.F(1);

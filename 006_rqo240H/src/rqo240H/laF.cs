@@ -102,7 +102,7 @@ namespace rqo240H
             }
             
             //Checked for illegal chars in the ReportName
-            report_name = TextHelper.bh(report_name);
+            report_name = TextHelper.ToIdentifier(report_name);
         
             String filePath = driverConnection.GetLocation();
             // With no FileStream, a Location must be set. The file then goes to Location plus a
@@ -208,7 +208,7 @@ namespace rqo240H
                 catch (iG) {
                   // The check runs against the comma list of macros. The value is kept as entered;
                   // only the parse failure decides whether it is treated as a macro.
-                  if (!(TextHelper.Mi(macroValuesArray, value, true))) {
+                  if (!(TextHelper.ListContains(macroValuesArray, value, true))) {
                     throw new iG(
                         "The operation CreateReportSchema.rsb expects one of the following as a value for the attribute ReportPeriod. "
                             + "Supported date format: yyyy-MM-dd OR Supported Macro values are " + ReportPeriodMacros);
@@ -555,7 +555,7 @@ namespace rqo240H
                 if (col_caption.IndexOf(" < ") > -1) {
                   col_caption = col_caption.Replace(" < ", " Less Than ");
                 }
-                col_caption = TextHelper.bh(col_caption);
+                col_caption = TextHelper.ToIdentifier(col_caption);
                 int i2 = 2;
                 String modifiedCoulumn = col_caption;
                 // Captions must be unique. A repeat gets a numeric suffix starting at 2, so
@@ -654,7 +654,7 @@ namespace rqo240H
           }
           // RowType is declared only when IncludeRowtype is true. No value for it is set in the
           // call block, since it is not one of the header-derived columns.
-          if (TextHelper.uE(v1.GetInput("IncludeRowtype"), false)) {
+          if (TextHelper.ToBoolean(v1.GetInput("IncludeRowtype"), false)) {
             XMLBufferToBeSet1_2
                 .cP(
                     XMLBufferToBeSet3 + "<attr name=\"RowType\" xs:type=\"string\" readonly=\"true\" desc=\"The type of data in the row. For example, Text, Data, Subtotal, or Total.\" />\r\n");
@@ -853,7 +853,7 @@ namespace rqo240H
           // terminator are added. For example, `desc="x" />\r\n` with "TODAY" becomes `desc="x"
           // default="TODAY" />\r\n`. The templates must keep exactly that 4-character ending, or
           // the cut lands in the wrong place.
-          v1 = lVc.i(v1, 0, v1.Length - 4) + " default=\"" + TextHelper.bm(v2) + "\" />\r\n";
+          v1 = lVc.i(v1, 0, v1.Length - 4) + " default=\"" + TextHelper.XmlEscape(v2) + "\" />\r\n";
           }
           s = v1;
           return s;
@@ -883,7 +883,7 @@ namespace rqo240H
             // When v2 is true, backslashes are escaped before the brackets. Escaping them in the
             // other order would double the backslashes that bracket escaping adds, so "[a]" must
             // come out as "\[a\]".
-            v1 = TextHelper.bm(TextHelper.bm(v1));
+            v1 = TextHelper.XmlEscape(TextHelper.XmlEscape(v1));
             if (v2)
             {
               v1 = v1

@@ -79,7 +79,7 @@ namespace rqo240H
         if (this.parsedStatement.AsInsert() != null && this.parsedStatement.AsInsert().Source() != null)
         {
             isBulk = true;
-            bool loadsLookups = TextHelper.Mi(new string[]
+            bool loadsLookups = TextHelper.ListContains(new string[]
             {
                     "CreditMemos",
                     "Estimates",
@@ -117,7 +117,7 @@ namespace rqo240H
                 while (rows.Next())
                 {
                     AttributeBag row = base.operationContext.NewInput();
-                    TextHelper.ai(this.operationInput, row, false);
+                    TextHelper.CopyAttributes(this.operationInput, row, false);
                     if (TextHelper.EqualsIgnoreCase(this.objectType, "LineItem"))
                     {
                         string lineItemName = ExecutorBase.LineBehaviorInput(this.lineItemObjectName);
@@ -126,7 +126,7 @@ namespace rqo240H
                             ColumnInfo column = schema.biz[i];
                             string columnName = column.ColumnName();
                             string value = rows.ValueAt(i);
-                            bool isArray = TextHelper.uE(column.OtherValue("other:isArray"), false);
+                            bool isArray = TextHelper.ToBoolean(column.OtherValue("other:isArray"), false);
                             if (!isArray)
                             {
                                 if (singleValues.ContainsKey(columnName))
@@ -162,7 +162,7 @@ namespace rqo240H
                                 "#",
                                 lineNumber++
                         }), "ADD");
-                        TextHelper.ai(row, this.operationInput, false);
+                        TextHelper.CopyAttributes(row, this.operationInput, false);
                     }
                     else
                     {
@@ -238,13 +238,13 @@ namespace rqo240H
             input.Remove("propertytype");
         }
         builder.ReadInsert(statement, input);
-        if (TextHelper.D(requestName, "qbUpdate", false))
+        if (TextHelper.StartsWith(requestName, "qbUpdate", false))
         {
             this.SetLineAction(input, "ADD");
             input.Set("includeretelements", builder.SelectColumns());
         }
         this.childTableList = builder.ChildTableList();
-        if (isBulk && TextHelper.uE(input.Get("SupportsBatch"), false))
+        if (isBulk && TextHelper.ToBoolean(input.Get("SupportsBatch"), false))
         {
             isBulk = false;
             input.Set("isBatchRequest", "true");
@@ -361,12 +361,12 @@ namespace rqo240H
     {
         this.collectingRawResponse = true;
         AttributeBag request = RowFactory.NewRow();
-        TextHelper.ai(base.operationContext.Inputs(), request, false);
+        TextHelper.CopyAttributes(base.operationContext.Inputs(), request, false);
         lay.x(base.operationContext, request);
         request.Set("qbxmlversion", this.operationInput.Get("qbxmlversion"));
         request.Set("OutputRawResponse", "true");
         request.Set("isBatchRequest", "true");
-        lVn xml = new lVn(TextHelper.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n<QBXML><QBXMLMsgsRq onError=\"continueOnError\">", TextHelper.C(this.operationInput.Get("qbxmlversion"), ".0", false) ? this.operationInput.Get("qbxmlversion") : (this.operationInput.Get("qbxmlversion") + ".0")));
+        lVn xml = new lVn(TextHelper.Format("<?xml version=\"1.0\" ?>\r\n<?qbxml version=\"{0}\"?>\r\n<QBXML><QBXMLMsgsRq onError=\"continueOnError\">", TextHelper.EndsWith(this.operationInput.Get("qbxmlversion"), ".0", false) ? this.operationInput.Get("qbxmlversion") : (this.operationInput.Get("qbxmlversion") + ".0")));
         lVG<string> requests = this.batchRequests.J();
         try
         {
@@ -428,7 +428,7 @@ namespace rqo240H
         if (rows != null && rows.RowCount() > 0)
         {
             string lookupName = "";
-            if (TextHelper.Mi(new string[]
+            if (TextHelper.ListContains(new string[]
             {
                     "CreditMemos",
                     "Estimates",

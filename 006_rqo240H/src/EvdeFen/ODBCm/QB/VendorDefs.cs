@@ -346,7 +346,7 @@ namespace EvdeFen.ODBCm.QB
             if (selectFieldsCount == 0 || selectFields.Contains("Fax"))
 				w.SetValue("fax", qbxmlMsgHandler.GetFax());
             if (selectFieldsCount == 0 || selectFields.Contains("IsActive"))
-				w.SetValue("isactive", TextHelper.bg(qbxmlMsgHandler.GetIsActive()));
+				w.SetValue("isactive", TextHelper.ToText(qbxmlMsgHandler.GetIsActive()));
             if (selectFieldsCount == 0 || selectFields.Contains("AltPhone"))
 				w.SetValue("alternatephone", qbxmlMsgHandler.GetAltPhone());
             if (selectFieldsCount == 0 || selectFields.Contains("FirstName"))	//no generated functions for FirstName, MiddleName, LastName, Salutation

@@ -40,11 +40,11 @@ internal class QBPOSQueryItemImpl : BaseQueryItem {
    if (!selectedNames.ContainsKey("*")) {
    foreach (string filterName in context.Statement.Statement().FilterColumns()) {
    if (!selectedNames.ContainsKey(filterName.ToLower())) {
-   selectedNames.Set(filterName.ToLower(), selectedNames.h());
+   selectedNames.Set(filterName.ToLower(), selectedNames.Size());
    }
    }
    }
-   if (selectedNames.h() == 1 && selectedNames.ContainsKey("*")) {
+   if (selectedNames.Size() == 1 && selectedNames.ContainsKey("*")) {
    if (request.Y("<OwnerID>") < 0 && (!context.Statement.Statement().TableName().ToLower().Equals("pricediscounts") && !context.Statement.Statement().TableName().ToLower().Equals("pricediscountitems"))) {
    request.cP("<OwnerID>0</OwnerID>");
    }

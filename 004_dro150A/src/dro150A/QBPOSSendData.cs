@@ -39,9 +39,9 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 		}
 
 		// Handle any "flat" fields
-		if (flatResults.h() > 0) {
+		if (flatResults.Size() > 0) {
 
-			while (flatResults.h() > 0) {
+			while (flatResults.Size() > 0) {
 
 				// Get the prefix from the first entry, which is what we use to group other matching "flat" 
 				// results into a proper XML structure for processing it.

@@ -327,7 +327,7 @@ namespace rqo220j
 			}
 			if (methodName.Equals("qbGetCount"))
 			{
-				ResultRecord countRow = (ResultRecord)returnedRecords.p(0);
+				ResultRecord countRow = (ResultRecord)returnedRecords.At(0);
 				qB.WriteCount(countColumns, countRow.Value("count"), context);
 				context.EndRow();
 			}

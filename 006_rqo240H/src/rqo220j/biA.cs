@@ -91,7 +91,7 @@ namespace rqo220j
 			}
 			this.returnedRecords.Clear();
 			b.RunNestedInto(ExecutorBase.registry.Create(text), operationInput, this);
-			flag = (this.returnedRecords.h() > 0);
+			flag = (this.returnedRecords.Size() > 0);
 			if (flag)
 			{
 				SetAffectedRows(1);

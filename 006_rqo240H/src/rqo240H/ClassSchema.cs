@@ -683,7 +683,7 @@ namespace rqo240H {
       if(!TextHelper.IsEmpty(file)) {
         Woi.T(item, file, xml, 2, true);
         ((OperationConnection) item.GetObject("connection")).GetLog().t(3, Vc.Sm, xml, new object[0]);
-        item.of("writetofile", "The request XML aggregate is saved to " + file);
+        item.EndRowWithMessage("writetofile", "The request XML aggregate is saved to " + file);
       }
     }
 

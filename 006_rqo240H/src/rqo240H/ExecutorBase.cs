@@ -36,9 +36,9 @@ namespace rqo240H {
 		internal static Queries openQueries = new Queries ();
 
 		internal class Records : List<object> {
-			public int h () { return Count; }
-			public object p (int index) { return this [index]; }
-			public object r (int index) { return this [index]; }
+			public int Size () { return Count; }
+			public object At (int index) { return this [index]; }
+			public object ItemAt (int index) { return this [index]; }
 		}
 
 		internal class Queries : Dictionary<string, string> {

@@ -103,7 +103,7 @@ namespace rqo240H {
     }
 
     /// <summary>Ends the current row (as SY) with an information message of the operation.</summary>
-    public void of(string name, string message) {
+    public void EndRowWithMessage(string name, string message) {
       messages.Add(new string[] { name, message });
       EndRow();
     }

@@ -330,7 +330,7 @@ namespace rqo240H {
                 this.e(c, jobj, false, output, key);
                 WriteRecord(c, jobj.HX());
                 c.SetValue("rows@next", output);
-                c.of(value, null);
+                c.EndRowWithMessage(value, null);
             }
         }
         /// <summary>

@@ -91,8 +91,8 @@ namespace rqo240H {
 			bool generated = false;
 			// When generation is turned on, b().T() runs before the scripts are read. The finally
 			// block calls b().e() after it, even when a lookup throws or returns early.
-			if (!rqo240H.TextHelper.uH ("Never", mode) && b ().y () != null) {
-				b ().T ();
+			if (!rqo240H.TextHelper.uH ("Never", mode) && Generator ().y () != null) {
+				Generator ().T ();
 				generated = true;
 			}
 			string catalog2 = null, schema2 = null;
@@ -175,7 +175,7 @@ namespace rqo240H {
 				}
 			} finally {
 				if (generated)
-					b ().e ();
+					Generator ().e ();
 			}
 			ColumnInfo[] result = null;
 			if (innerProvider != null)

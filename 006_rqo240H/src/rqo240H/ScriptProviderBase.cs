@@ -205,7 +205,7 @@ namespace rqo240H {
 		public WT BuiltInTables () { return WT.S (); }
 
 		/// <summary>The schema generator (none: GenerateSchemaFiles is Never).</summary>
-		public SchemaGenerator b () { return generator; }
+		public SchemaGenerator Generator () { return generator; }
 		private SchemaGenerator generator = new SchemaGenerator ();
 		internal class SchemaGenerator {
 			public object y () { return null; }

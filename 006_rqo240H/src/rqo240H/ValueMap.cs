@@ -13,7 +13,7 @@ namespace rqo240H {
       this[key] = value;
     }
 
-    public int h() {
+    public int Size() {
       return Count;
     }
 

@@ -36,7 +36,7 @@ internal partial class WT {
 
   public string[] g() {
     ItemWalker e = keywordMap.WalkKeys();
-    String[] names = new String[keywordMap.h()];
+    String[] names = new String[keywordMap.Size()];
     int i = 0;
     while (e.HasNext()) {
       names[i++] = (String) e.Next();

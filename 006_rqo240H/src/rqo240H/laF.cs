@@ -512,8 +512,8 @@ namespace rqo240H
           //Building Schema XML
           columnCaptions = new lTF();
           columns = new lTF();
-          for (i = 0; i < base.returnedRecords.h(); i++) {
-            message = (AttributeBag)(base.returnedRecords.r(i));
+          for (i = 0; i < base.returnedRecords.Size(); i++) {
+            message = (AttributeBag)(base.returnedRecords.ItemAt(i));
             String tableName = message.Get("rowtype");
             // Only the leading run of "TitleData" rows feeds the column headers. Scanning stops at
             // the first row of any other type, so title rows that come after data rows are
@@ -824,7 +824,7 @@ namespace rqo240H
           v1.SetValue("result", "success");
           // The count is one more than the number of header-derived columns.
           v1.SetValue("columns", (columns.h() + 1) + "");
-          v1.of("Schema: " + report_name + ".rsd", "The schema " + filePath + " was created.");
+          v1.EndRowWithMessage("Schema: " + report_name + ".rsd", "The schema " + filePath + " was created.");
           
         }
         

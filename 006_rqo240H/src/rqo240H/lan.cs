@@ -280,9 +280,9 @@ namespace rqo240H
             while (rowIndex < rowCount)
             {
                 string id = "";
-                if (base.returnedRecords.h() < rowCount && rowIndex <= base.returnedRecords.h())
+                if (base.returnedRecords.Size() < rowCount && rowIndex <= base.returnedRecords.Size())
                 {
-                    id = ((ResultRecord)base.returnedRecords.p(rowIndex - 1)).Value("id");
+                    id = ((ResultRecord)base.returnedRecords.At(rowIndex - 1)).Value("id");
                 }
                 AttributeBag result = base.operationContext.NewInput();
                 result.SetColumnForm(true);

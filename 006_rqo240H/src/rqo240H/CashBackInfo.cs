@@ -25,7 +25,7 @@ namespace rqo240H
 			memo = new GZu(null, "", "Memo", "Memo", 1, 1, 2);
 			amount = new GPF(null, "", "Amount", "Amount", 1, 1, 2);
 			fad = 0;
-			((Gqo)this).o = new GFZ[4];
+			((Gqo)this).o = new QbField[4];
 			((Gqo)this).o[fad++] = fae;
 			((Gqo)this).o[fad++] = account;
 			((Gqo)this).o[fad++] = memo;
@@ -33,9 +33,9 @@ namespace rqo240H
 		}
 
 		/// <summary>The returned element holds the children only: they are parsed under a root of this name.</summary>
-		internal override void XW(string value)
+		internal override void SetText(string value)
 		{
-			base.XW(value.Length == 0 ? value : "<" + ZZ() + ">" + value + "</" + ZZ() + ">");
+			base.SetText(value.Length == 0 ? value : "<" + GetXmlName() + ">" + value + "</" + GetXmlName() + ">");
 		}
 
 		public string AccountId() { return account.F(); }

@@ -30,7 +30,7 @@ namespace rqo240H
 		public GKR(string data)
 		{
 			V("JournalLine", 1, 1, 2);
-			XW(data);
+			SetText(data);
 			((GqW)this).W = data;
 			lineType.p(data.StartsWith("<JournalCreditLine", StringComparison.Ordinal) ? 1 : 0);
 		}
@@ -59,7 +59,7 @@ namespace rqo240H
 			billableStatus.F("NotBillable", 2);
 			billableStatus.F("HasBeenBilled", 3);
 			fad = 0;
-			((Gqo)this).o = new GFZ[9];
+			((Gqo)this).o = new QbField[9];
 			((Gqo)this).o[fad++] = fae;
 			((Gqo)this).o[fad++] = lineType;
 			((Gqo)this).o[fad++] = account;

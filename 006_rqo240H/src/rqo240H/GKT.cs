@@ -39,7 +39,7 @@ namespace rqo240H
     protected internal override void BuildFields()
     {
       base.BuildFields();
-      this.fields = new GFZ[22];
+      this.fields = new QbField[22];
       this.fieldCount = 22;
       base.t = new GPF(this, "", "Amount", "TotalAmount", 2, 2, 0);
       this.fbo = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);

@@ -21,7 +21,7 @@ namespace rqo240H
 			t = new GZx ( this, false, "AssignEvenIfUsed", "AssignEvenIfUsed", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			x = new GZx ( this, false, "AllowOverride", "AllowOverride", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			// Three slots, one per field, filled in order through fad.
-			o = new GFZ[3];
+			o = new QbField[3];
 			o[fad++] = fhe;
 			o[fad++] = t;
 			o[fad++] = x;

@@ -61,10 +61,10 @@ namespace rqo240H
             fnl = new JournalLineList(this, "JournalLine", "", "JournalDebitLine", "JournalCreditLine", 1, 1, 2);
             fnm.h("8.0");
             fnn.h("8.0");
-            ((GFZ)((GqV)this).V).h("8.0");
+            ((QbField)((GqV)this).V).h("8.0");
             t.h("8.0");
             fnk.h("3.0");
-            base.fields = new GFZ[] { fno, W, a, j, E, fnp, fnr, fnk, fnm, fnn, t, ((GqV)this).V, fnl };
+            base.fields = new QbField[] { fno, W, a, j, E, fnp, fnr, fnk, fnm, fnn, t, ((GqV)this).V, fnl };
             fieldCount = 13;
         }
 

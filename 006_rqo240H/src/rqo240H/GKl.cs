@@ -21,7 +21,7 @@ namespace rqo240H
 		/// The output is only the lines' XML joined in order, with no wrapping element; it is empty
 		/// when there are no lines.
 		/// </summary>
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			string xml = "";
 			for ( int index = 0; index < T.Count; index++ )

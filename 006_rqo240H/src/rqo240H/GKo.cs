@@ -25,7 +25,7 @@ namespace rqo240H
 		{
 			V ( "InvoiceLine", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			// The id is passed to XW and also kept in W, so both hold the same value.
-			XW ( id );
+			SetText ( id );
 			((GqW)this).W = id;
 		} //GKo
 
@@ -37,7 +37,7 @@ namespace rqo240H
 			// The slot counter starts at zero so that the 23 fields fill the array in the order
 			// they are serialised.
 			fad = 0;
-			((Gqo)this).o = new GFZ[23];
+			((Gqo)this).o = new QbField[23];
 			((Gqo)this).o[fad++] = fae;
 			((Gqo)this).o[fad++] = ((Gql)this).o;
 			((Gqo)this).o[fad++] = ((Gqj)this).o;

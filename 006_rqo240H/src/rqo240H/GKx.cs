@@ -35,7 +35,7 @@ namespace rqo240H
 		{
 			V( "LinkedTxn",
 				1, 1, 2 );
-			XW( xml );
+			SetText( xml );
 		}	//LinkedTxn
 
 
@@ -73,7 +73,7 @@ namespace rqo240H
 
 			// add nodes into array
 			this.fad = 0;
-			( ( Gqo )this ).o = new GFZ[ 6 ];
+			( ( Gqo )this ).o = new QbField[ 6 ];
 
 			( ( Gqo )this ).o[ this.fad++ ] = fiv;
 			( ( Gqo )this ).o[ this.fad++ ] = c;

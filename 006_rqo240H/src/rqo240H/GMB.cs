@@ -19,7 +19,7 @@ namespace rqo240H {
       date = new GZV(null, "", "Date", "Date", 2, 2, 0);
       note = new GZu(null, "", "Note", "Note", 0, 0, 2);
       fad = 0;
-      ((Gqo)this).o = new GFZ[3];
+      ((Gqo)this).o = new QbField[3];
       ((Gqo)this).o[fad++] = noteId;
       ((Gqo)this).o[fad++] = date;
       ((Gqo)this).o[fad++] = note;
@@ -43,9 +43,9 @@ namespace rqo240H {
     /// </summary>
     public override string UfY() {
       string s = "";
-      if (noteId.Q() != -1) s += noteId.Zg();
-      if (date.Zq().Length != 0) s += date.Zg();
-      if (note.Zq().Length != 0) s += note.Zg();
+      if (noteId.Q() != -1) s += noteId.ToXml();
+      if (date.GetText().Length != 0) s += date.ToXml();
+      if (note.GetText().Length != 0) s += note.ToXml();
       string s1;
       s1 = s;
       return s1;
@@ -53,7 +53,7 @@ namespace rqo240H {
 
     public string T() {
       string s;
-      if (noteId.Q() != -1) s = noteId.Zg();
+      if (noteId.Q() != -1) s = noteId.ToXml();
       else s = "";
       return s;
     }

@@ -68,7 +68,7 @@ namespace rqo240H
 
 		protected internal override void BuildFields()
 		{
-			base.fields = new GFZ[37];
+			base.fields = new QbField[37];
 			fieldCount = 37;
 			txnId = new GZu(this, "", "Id", "TxnID", 2, 0, 2);
 			timeCreated = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
@@ -115,10 +115,10 @@ namespace rqo240H
 			isToBeEmailed.h("6.0");
 			isTaxIncluded.h("6.0");
 			other.h("6.0");
-			((GFZ)base.q).x("CA3.0");
-			((GFZ)base.w).x("CA3.0");
+			((QbField)base.q).x("CA3.0");
+			((QbField)base.w).x("CA3.0");
 			fbb.x("CA3.0");
-			((GFZ)((GqV)this).V).h("8.0");
+			((QbField)((GqV)this).V).h("8.0");
 			itemSalesTax.T("EXCLUDE");
 			salesTaxTotal.T("EXCLUDE");
 			customerSalesTaxCode.T("CustomerTaxCodeRef");

@@ -11,7 +11,7 @@ namespace rqo240H {
     /// </summary>
     public GMG(string source) {
       V("CreditMemoLine", 1, 1, 2);
-      XW(source);
+      SetText(source);
       ((GqW)this).W = source;
     }
 

@@ -27,7 +27,7 @@ namespace rqo240H
 		public GMM(string data)
 		{
 			V("ExpenseLine", 1, 1, 2);
-			XW(data);
+			SetText(data);
 			((GqW)this).W = data;
 		}
 
@@ -53,7 +53,7 @@ namespace rqo240H
 			billableStatus.F("NotBillable", 2);
 			billableStatus.F("HasBeenBilled", 3);
 			fad = 0;
-			((Gqo)this).o = new GFZ[8];
+			((Gqo)this).o = new QbField[8];
 			((Gqo)this).o[fad++] = fae;
 			((Gqo)this).o[fad++] = account;
 			((Gqo)this).o[fad++] = amount;

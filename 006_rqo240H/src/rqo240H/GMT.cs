@@ -13,10 +13,10 @@ namespace rqo240H {
       note = new GMB();
       note.h("12.0");
       note.y("12.0");
-      note.XW(source);
+      note.SetText(source);
       T.Add(note);
     }
-    internal override string Zg() {
+    internal override string ToXml() {
       string s;
       int i;
       GMB note;
@@ -26,15 +26,15 @@ namespace rqo240H {
         s = "";
         for (i = 0; i < T.Count; i++) {
           note = (GMB)T[i];
-          if (!note.ezx) continue;
-          string s2 = note.Zg();
-          // In modify mode (ezw == 1) the NoteID is put first when the body lacks it.
-          if (ezw == 1 && s2.IndexOf("<NoteID>", System.StringComparison.Ordinal) < 0) s2 = note.T() + s2;
+          if (!note.modified) continue;
+          string s2 = note.ToXml();
+          // In modify mode (renderMode == 1) the NoteID is put first when the body lacks it.
+          if (renderMode == 1 && s2.IndexOf("<NoteID>", System.StringComparison.Ordinal) < 0) s2 = note.T() + s2;
           // Wrapping is skipped if the body already starts with either the add or the modify tag,
           // so no double wrapping.
           if (!s2.StartsWith(note.UfU(), System.StringComparison.Ordinal) &&
-             !s2.StartsWith(note.UfL(), System.StringComparison.Ordinal)) s2 = (ezw == 0 ? note.UfU() : note.UfL()) + s2
-                                                                                                        + (ezw == 0 ? note.UfR() : note.Ufj());
+             !s2.StartsWith(note.UfL(), System.StringComparison.Ordinal)) s2 = (renderMode == 0 ? note.UfU() : note.UfL()) + s2
+                                                                                                        + (renderMode == 0 ? note.UfR() : note.Ufj());
           s += s2;
         }// end For
         s1 = s;

@@ -73,7 +73,7 @@ namespace rqo240H
 			emailField = new GZu(this, "", "Email", "Email", 1, 1, 2, 1023);
 			balanceField = new GPF(this, "", "Balance", "Balance", 2, 2, 0);
 			notesField = new GZu(this, "", "Notes", "Notes", 1, 1, 2, 4095);
-			base.fields = new GFZ[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, fullNameField,
+			base.fields = new QbField[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, fullNameField,
 				isActiveField, parentField, companyNameField, firstNameField, lastNameField, billAddressField, shipAddressField,
 				phoneField, emailField, balanceField, notesField };
 			fieldCount = base.fields.Length;

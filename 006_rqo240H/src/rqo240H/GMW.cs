@@ -78,7 +78,7 @@ namespace rqo240H {
       fdh = new Gqu(this, "", "ShippingAddressBlock", "ShipAddressBlock", 2, 2, 2);
       fdg = new Gqu(this, "", "BillingAddressBlock", "BillAddressBlock", 2, 2, 2);
       C = new GZu(this, "", "Other", "Other", 2, 2, 0);
-      ((GFZ)((GqV)this).V).h("8.0");
+      ((QbField)((GqV)this).V).h("8.0");
       fdh.h("6.0");
       fdg.h("6.0");
       // this.q here is IsToBeEmailed, distinct from base.q (Tax1Total) set just above; keep the
@@ -90,8 +90,8 @@ namespace rqo240H {
       w.h("CA2.0");
       fbb.h("CA2.0");
       n.h("8.0");
-      ((GFZ)base.q).x("CA3.0");
-      ((GFZ)w).x("CA3.0");
+      ((QbField)base.q).x("CA3.0");
+      ((QbField)w).x("CA3.0");
       fbb.x("CA3.0");
       q.T();
       fdi.T();
@@ -261,7 +261,7 @@ namespace rqo240H {
         else pH(field.GetBool());
       }
       else if (field.IsNamed("TaxItem.AlteredByUser")) {
-        if (field.IsRead()) s = fcz.ZE() ? "True" : "False";
+        if (field.IsRead()) s = fcz.IsModified() ? "True" : "False";
         else fcz.u(field.GetBool());
       }
       else s = base.Config(field);

@@ -35,7 +35,7 @@ namespace rqo240H
 		protected internal override void BuildFields()
 		{
 			base.BuildFields();
-			((QbxmlComponent)this).fields = new GFZ[50];
+			((QbxmlComponent)this).fields = new QbField[50];
 			// This count must match the size of the column array; a larger count would read empty
 			// slots.
 			fieldCount = 50;
@@ -71,7 +71,7 @@ namespace rqo240H
 			q.h ( "6.0" );
 			fdi.h ( "6.0" );
 			financeCharge.h ( "8.0" );
-			((GFZ)((GqV)this).V).h ( "8.0" );
+			((QbField)((GqV)this).V).h ( "8.0" );
 			balanceInHomeCurrency.h ( "8.0" );
 			setCreditAggregate.h ( "10.0" );
 

@@ -97,7 +97,7 @@ namespace rqo240H
 			notesField = new GZu(this, "", "Notes", "Notes", 1, 1, 2, 4095);
 			ssnField = new GZu(this, "", "SSN", "SSN", 1, 1, 2, 11);
 			payrollField = new EmployeePayrollInfo(this);
-			base.fields = new GFZ[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, isActiveField,
+			base.fields = new QbField[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, isActiveField,
 				salutationField, firstNameField, lastNameField, addressField, printAsField, phoneField, mobileField, emailField,
 				employeeTypeField, genderField, hiredDateField, accountNumberField, notesField, ssnField, payrollField };
 			fieldCount = base.fields.Length;
@@ -332,23 +332,23 @@ namespace rqo240H
 			return xml + Sick.Xml("SickHours") + Vacation.Xml("VacationHours");
 		}
 
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			return Body().Length > 0;
 		}
 
-		internal override string Zq()
+		internal override string GetText()
 		{
 			return Body();
 		}
 
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			string body = Body();
 			return body.Length == 0 ? "" : "<EmployeePayrollInfo>" + body + "</EmployeePayrollInfo>";
 		}
 
-		internal override void XW(string value)
+		internal override void SetText(string value)
 		{
 			XmlDocument document = new XmlDocument();
 			document.LoadXml("<EmployeePayrollInfo>" + value + "</EmployeePayrollInfo>");

@@ -60,9 +60,9 @@ namespace rqo240H
             ((GqV)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
             t = new GZn(this, "", "Currency", "CurrencyRef", 1, 1, 2);
             // ExchangeRate and Currency are sent from qbXML 8.0 on.
-            ((GFZ)((GqV)this).V).h("8.0");
+            ((QbField)((GqV)this).V).h("8.0");
             t.h("8.0");
-            base.fields = new GFZ[] { fno, W, a, j, E, fnp, S, fnr, fnn, fnk, t, ((GqV)this).V, fnl };
+            base.fields = new QbField[] { fno, W, a, j, E, fnp, S, fnr, fnn, fnk, t, ((GqV)this).V, fnl };
             fieldCount = 13;
         }
 

@@ -22,7 +22,7 @@ namespace rqo240H
 
 		protected internal override void BuildFields()
 		{
-			fields = new GFZ[7];
+			fields = new QbField[7];
 			fieldCount = 0;
 			ownerId = new GZu(this, "", "OwnerID", "OwnerID", 0, 0, 2);
 			dataExtName = new GZu(this, "", "DataExtName", "DataExtName", 0, 0, 2);

@@ -36,7 +36,7 @@ namespace rqo240H {
     /// </summary>
     protected override internal void BuildFields() {
       base.BuildFields();
-      ((QbxmlComponent)this).fields = new GFZ[43];
+      ((QbxmlComponent)this).fields = new QbField[43];
       fieldCount = 43;
       q = new GPF(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
       G = new GPF(this, "", "CreditRemaining", "CreditRemaining", 2, 2, 0);

@@ -18,7 +18,7 @@ namespace rqo240H
 		public GMq(string data) : base()
 		{
 			V("EstimateLine", 1, 1, 2);
-			XW(data);
+			SetText(data);
 			((GqW)this).W = data;
 		}
 
@@ -27,7 +27,7 @@ namespace rqo240H
 			base.UfI();
 			markupRate = new GPF(null, "", "MarkupRate", "MarkupRate", 1, 1, 2);
 			markupRatePercent = new GZy(null, "", "MarkupRatePercent", "MarkupRatePercent", 1, 1, 2);
-			GFZ[] fields = new GFZ[fad + 2];
+			QbField[] fields = new QbField[fad + 2];
 			System.Array.Copy(((Gqo)this).o, fields, fad);
 			fields[fad++] = markupRate;
 			fields[fad++] = markupRatePercent;

@@ -21,11 +21,11 @@ namespace rqo240H {
       address = new Gqu(V(), "", "ShipToAddress", "ShipToAddress", 1, 1, 2);
       address.p(enabled);
       address.h("12.0");
-      ((GFZ)address).y("12.0");
+      ((QbField)address).y("12.0");
       address.i(source, false);
       T.Add(address);
     }
-    internal override string Zg() {
+    internal override string ToXml() {
       string s;
       int i;
       Gqu address;
@@ -37,8 +37,8 @@ namespace rqo240H {
           address = (Gqu)T[i];
           // The flag is reapplied on output so addresses added earlier follow later calls to C.
           address.p(enabled);
-          if (!address.ZX()) continue;
-          s += address.Zg();
+          if (!address.HasValue()) continue;
+          s += address.ToXml();
         }// end For
         s1 = s;
       }
@@ -63,7 +63,7 @@ namespace rqo240H {
       while (i > 0) {
         address = new Gqu(V(), "", "ShipToAddress", "ShipToAddress", 1, 1, 2);
         address.h("12.0");
-        ((GFZ)address).y("12.0");
+        ((QbField)address).y("12.0");
         T.Add(address);
         i--;
       }// end while

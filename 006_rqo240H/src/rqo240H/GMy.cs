@@ -32,7 +32,7 @@ namespace rqo240H
 		public GMy(string data)
 		{
 			V("DepositLine", 1, 1, 2);
-			XW(data);
+			SetText(data);
 			((GqW)this).W = data;
 		}
 
@@ -56,7 +56,7 @@ namespace rqo240H
 			classRef = new GZn(null, "", "Class", "ClassRef", 1, 1, 2);
 			amount = new GPF(null, "", "Amount", "Amount", 1, 1, 2);
 			fad = 0;
-			((Gqo)this).o = new GFZ[12];
+			((Gqo)this).o = new QbField[12];
 			((Gqo)this).o[fad++] = fae;
 			((Gqo)this).o[fad++] = txnType;
 			((Gqo)this).o[fad++] = refTxnId;

@@ -17,7 +17,7 @@ namespace rqo240H
         public GPD(string exceptionPrefix)
             : this()
         {
-            salesTaxItem.XW(exceptionPrefix);
+            salesTaxItem.SetText(exceptionPrefix);
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace rqo240H
 
         public string y()
         {
-            string result = salesTaxItem.Zg();
+            string result = salesTaxItem.ToXml();
             return result;
         }
     }

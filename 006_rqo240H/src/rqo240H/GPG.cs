@@ -35,7 +35,7 @@ namespace rqo240H {
 			postalCodeField = new GZu(null, "", "CreditCardPostalCode", "CreditCardPostalCode", 1, 1, 2);
 			// The slot order sets the order of child elements in the XML, so it must follow the
 			// CreditCardInfo schema sequence. The count in fad must match the array length.
-			((Gqo)this).o = new GFZ[6];
+			((Gqo)this).o = new QbField[6];
 			this.fad = 6;
 			((Gqo)this).o[0] = this.cardNumberField;
 			((Gqo)this).o[1] = this.expirationMonthField;

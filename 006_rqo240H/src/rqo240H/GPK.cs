@@ -100,7 +100,7 @@ namespace rqo240H
 			balanceField = new GPF(this, "", "Balance", "Balance", 2, 2, 0);
 			// Salutation, MiddleInitial, ShipAddress, Cc, SalesTaxCountry, PrefillAccount and Currency are read and written by
 			// name only (VendorDefs, through QBXMLMsgsRq's config).
-			base.fields = new GFZ[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, isActiveField,
+			base.fields = new QbField[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, isActiveField,
 				companyNameField, new GZu(this, "", "Salutation", "Salutation", 1, 1, 2, 15), firstNameField,
 				new GZu(this, "", "MiddleInitial", "MiddleName", 1, 1, 2, 5), lastNameField, addressField,
 				new Gqu(this, "", "ShipAddress", "ShipAddress", 1, 1, 2), phoneField, altPhoneField, faxField, emailField,

@@ -73,7 +73,7 @@ namespace rqo240H
             v.h("6.0");
             fnl.x("5.0");
             fnm.x("5.0");
-            base.fields = new GFZ[] { fno, W, a, j, b, E, fnk, A, fnq, k, S, t, fnr, v, fnl, fnm };
+            base.fields = new QbField[] { fno, W, a, j, b, E, fnk, A, fnq, k, S, t, fnr, v, fnl, fnm };
             fieldCount = 16;
         }
 

@@ -4,17 +4,17 @@ namespace rqo240H
 /// Pseudo-field that writes the IsAutoApply element; it takes part only in Add (mode 0), and has no
 /// value of its own to read or parse.
 /// </summary>
-internal sealed class GPR : GFZ
+internal sealed class GPR : QbField
 {
 public GPR(GPi owner) {
 this.payment = owner;
-this.ezx = true;
-this.ezu = 1;
-this.ezs = 0;
-this.ezt = 2;
-this.ezr = "bar";
+this.modified = true;
+this.filterMode = 1;
+this.addMode = 0;
+this.modMode = 2;
+this.fieldName = "bar";
 }
-internal override int Xn(int mode) {
+internal override int GetUsage(int mode) {
 int result;
 if (0 == mode) {
 result = 0;
@@ -24,17 +24,17 @@ result = 2;
 }
 return result;
 }
-internal override void XW(string value) {
+internal override void SetText(string value) {
 }
-internal override string Zq() {
+internal override string GetText() {
 string value = "";
 return value;
 }
-internal override bool ZX() {
+internal override bool HasValue() {
 bool value = true;
 return value;
 }
-internal override bool Xc(int mode) {
+internal override bool IsIncluded(int mode) {
 bool result = mode == 0;
 return result;
 }
@@ -42,7 +42,7 @@ return result;
 /// Value 1 writes 0 and value 2 writes 1; value 3 writes nothing and relies on the AppliedTo
 /// entries being set.
 /// </summary>
-internal override string Zg() {
+internal override string ToXml() {
 string xml;
 switch (this.payment.W) {
 case 0:
@@ -54,7 +54,7 @@ case 2:
 xml = "<IsAutoApply>1</IsAutoApply>";
 break;
 case 3:
-if (!this.payment.a.ZX()) {
+if (!this.payment.a.HasValue()) {
 throw new QbxmlException (141, "You must set the AppliedTo collection to do a custom ReceivePayment.");
 }
 xml = "";

@@ -602,7 +602,7 @@ namespace rqo240H
         private string ve(string value)
         {
             GZV date = new GZV();
-            date.XW(value);
+            date.SetText(value);
             string result = date.r();
             return result;
         }

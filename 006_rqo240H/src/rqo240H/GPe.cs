@@ -18,7 +18,7 @@ namespace rqo240H
             : base()
         {
             V("SalesReceiptLine", 1, 1, 2);
-            XW(exceptionprefix);
+            SetText(exceptionprefix);
             ((GqW)this).W = exceptionprefix;
         }
 

@@ -8,7 +8,7 @@ internal sealed class GPh : GMW
 {
 protected internal override void BuildFields() {
 base.BuildFields ();
-((QbxmlComponent)this).fields = new GFZ[41];
+((QbxmlComponent)this).fields = new QbField[41];
 this.fieldCount = 41;
 base.L = new GZn (this, "", "Customer", "CustomerRef", 0, 1, 2);
 this.V = new GZh (this, 0, "IsManuallyClosed", "IsManuallyClosed", 1, 1, 2);
@@ -29,7 +29,7 @@ this.D = new GPF (this, "", "TotalAmountInHomeCurrency", "TotalAmountInHomeCurre
 this.q.h ("6.0");
 this.fdi.h ("6.0");
 this.C.h ("6.0");
-((GFZ)((GqV)this).V).h ("8.0");
+((QbField)((GqV)this).V).h ("8.0");
 base.t.h ("3.0");
 this.D.h ("8.0");
 this.fbb.x ("CA3.0");

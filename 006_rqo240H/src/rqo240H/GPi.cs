@@ -84,7 +84,7 @@ return "";
 }
 Gqc appliedTo = (Gqc)this.a.A () [index];
 if (property.IsRead ()) {
-return appliedTo.Zq ();
+return appliedTo.GetText ();
 }
 appliedTo.N (property.GetValue ());
 }
@@ -98,7 +98,7 @@ this.a.G (parser);
 base.ParseOtherElements (parser);
 }
 protected internal override void BuildFields() {
-base.fields = new GFZ[20];
+base.fields = new QbField[20];
 this.fieldCount = 20;
 this.fml = new GZu (this, "", "Id", "TxnID", 2, 0, 0);
 this.j = new GZi (this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
@@ -126,7 +126,7 @@ this.k.T ("EXCLUDE");
 this.L = new GPR (this);
 this.o.h ("8.0");
 this.o.T ();
-((GFZ)this.V).h ("8.0");
+((QbField)this.V).h ("8.0");
 // AutoApply starts at 2, so a new payment sends IsAutoApply 1 unless this is changed.
 this.W = 2;
 base.fields [0] = this.fml;
@@ -230,7 +230,7 @@ string value = this.fms.T ();
 return value;
 }
 public string ib() {
-string value = this.k.Zq ();
+string value = this.k.GetText ();
 return value;
 }
 public ItemList iW() {

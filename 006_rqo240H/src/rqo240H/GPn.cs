@@ -47,7 +47,7 @@ namespace rqo240H
             // The base call must come first: it creates the inherited fields that are read below.
             base.BuildFields();
 
-            ((QbxmlComponent)this).fields = new GFZ[40];
+            ((QbxmlComponent)this).fields = new QbField[40];
             fieldCount = 40;
 
             //  Initialize these first....
@@ -165,7 +165,7 @@ namespace rqo240H
 
         public string UfZ()
         {
-            string result = F.Zq();
+            string result = F.GetText();
             return result;
         }
 

@@ -56,7 +56,7 @@ namespace rqo240H {
 		protected internal override void BuildFields() {
 			// The array holds exactly 19 slots, one per field below. Adding a field without
 			// growing the array throws IndexOutOfRangeException.
-			this.fields = new GFZ[19];
+			this.fields = new QbField[19];
 			this.listIdField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
 			this.timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
 			this.timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
@@ -113,46 +113,46 @@ namespace rqo240H {
 		// **********************************
 		internal void w() {
 			// Initially require the name and omit everything else
-			nameField.ezs = 0;
+			nameField.addMode = 0;
 			// Name
-			initialField.ezs = 2;
+			initialField.addMode = 2;
 			// Initial
-			parentField.ezs = 2;
+			parentField.addMode = 2;
 			// Parent
-			isTaxableField.ezs = 2;
+			isTaxableField.addMode = 2;
 			// IsTaxable
-			descriptionField.ezs = 2;
+			descriptionField.addMode = 2;
 			// Desc
-			salesRepEntityField.ezs = 2;
+			salesRepEntityField.addMode = 2;
 			// SalesRepEntity
-			wageTypeField.ezs = 2;
+			wageTypeField.addMode = 2;
 			// WageType
-			expenseAccountField.ezs = 2;
+			expenseAccountField.addMode = 2;
 			// ExpenseAccountRef
-			dueDayField.ezs = 2;
+			dueDayField.addMode = 2;
 			// DueDay
-			dueNextMonthDaysField.ezs = 2;
+			dueNextMonthDaysField.addMode = 2;
 			// DueNextMonthDays
-			discountDayField.ezs = 2;
+			discountDayField.addMode = 2;
 			// DiscountDayOfMonth
-			discountPercentField.ezs = 2;
+			discountPercentField.addMode = 2;
 			// Discount %
 			// Set one ordering
-			nameField.ezt = 1;
+			nameField.modMode = 1;
 			// Name
-			initialField.ezt = 2;
+			initialField.modMode = 2;
 			// Initial
-			parentField.ezt = 2;
+			parentField.modMode = 2;
 			// Parent
-			isTaxableField.ezt = 2;
+			isTaxableField.modMode = 2;
 			// IsTaxable
-			descriptionField.ezt = 2;
+			descriptionField.modMode = 2;
 			// Desc
-			salesRepEntityField.ezt = 2;
+			salesRepEntityField.modMode = 2;
 			// SalesRepEntity
-			wageTypeField.ezt = 2;
+			wageTypeField.modMode = 2;
 			// WageType
-			expenseAccountField.ezt = 2;
+			expenseAccountField.modMode = 2;
 			// ExpenseAccountRef
 			// Set the ordering based on the list type
 			switch (this.G()) {
@@ -168,49 +168,49 @@ namespace rqo240H {
 				case 2:  
 				case 3:  
 				case 9:  
-				parentField.ezs = 1;
+				parentField.addMode = 1;
 				// Parent is optional
 				break;
 				// Payroll Item (wage only)
 				case 5:
-				this.wageTypeField.ezs = 0;
+				this.wageTypeField.addMode = 0;
 				// WageType
-				this.expenseAccountField.ezs = 0;
+				this.expenseAccountField.addMode = 0;
 				// ExpenseAccountRef
 				break;
 				// SalesTaxCode
 				case 6:
-				this.isTaxableField.ezs = 0;
+				this.isTaxableField.addMode = 0;
 				// IsTaxable
-				this.descriptionField.ezs = 1;
+				this.descriptionField.addMode = 1;
 				// Desc
 				break;
 				// SalesRep
 				case 8:
 				// SalesRep records have no Name element; the Initial field together with
 				// SalesRepEntityRef identifies them.
-				this.nameField.ezs = 2;
+				this.nameField.addMode = 2;
 				// No name
-				this.initialField.ezs = 0;
+				this.initialField.addMode = 0;
 				// Initial required
-				this.salesRepEntityField.ezs = 0;
+				this.salesRepEntityField.addMode = 0;
 				// SalesRepEntity required
-				this.nameField.ezt = 2;
-				this.initialField.ezt = 1;
-				this.salesRepEntityField.ezt = 1;
+				this.nameField.modMode = 2;
+				this.initialField.modMode = 1;
+				this.salesRepEntityField.modMode = 1;
 				break;
 				// Vehicle
 				case 10:
-				this.descriptionField.ezs = 1;
+				this.descriptionField.addMode = 1;
 				// Desc
-				this.descriptionField.ezt = 1;
+				this.descriptionField.modMode = 1;
 				break;
 				// Date Driven Terms
 				case 12:
-				this.dueDayField.ezs = 0;
-				this.dueNextMonthDaysField.ezs = 1;
-				this.discountDayField.ezs = 1;
-				this.discountPercentField.ezs = 1;
+				this.dueDayField.addMode = 0;
+				this.dueNextMonthDaysField.addMode = 1;
+				this.discountDayField.addMode = 1;
+				this.discountPercentField.addMode = 1;
 				// Date-driven terms and standard terms share these two fields but need different
 				// qbXML element names, so the names are set here every time.
 				this.dueDayField.F("DayOfMonthDue");
@@ -218,9 +218,9 @@ namespace rqo240H {
 				break;
 				// Standard Terms
 				case 11:
-				this.dueDayField.ezs = 0;
-				this.discountDayField.ezs = 1;
-				this.discountPercentField.ezs = 1;
+				this.dueDayField.addMode = 0;
+				this.discountDayField.addMode = 1;
+				this.discountPercentField.addMode = 1;
 				this.dueDayField.F("StdDueDays");
 				this.discountDayField.F("StdDiscountDays");
 				break;

@@ -10,7 +10,7 @@ namespace rqo240H
 		{
 		}
 
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			return currentValue;
 		}

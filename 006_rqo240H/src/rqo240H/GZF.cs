@@ -26,7 +26,7 @@ namespace rqo240H
 			T.Add(contact);
 		}
 
-		internal override String Zg()
+		internal override String ToXml()
 		{
 			String result;
 			if (T == null)
@@ -41,7 +41,7 @@ namespace rqo240H
 					GZS contact = (GZS)T[index];
 					// Unlike the other lists, contacts are not filtered by ZX; each decides for
 					// itself in its own Zg.
-					xml = xml + contact.Zg();
+					xml = xml + contact.ToXml();
 				}
 				result = xml;
 			}
@@ -51,7 +51,7 @@ namespace rqo240H
 		/// <summary>
 		/// Always false, so a parent that checks ZX treats this list as having no value.
 		/// </summary>
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			bool hasValue = false;
 			return hasValue;

@@ -13,7 +13,7 @@ namespace rqo240H
 		{
 			txnId = new GZu(owner, "", "TxnID", "TxnID", 0, 2, 2);
 			txnLineId = new GZu(owner, "", "TxnLineID", "TxnLineID", 1, 2, 2);
-			o = new GFZ[] { txnId, txnLineId };
+			o = new QbField[] { txnId, txnLineId };
 			fad = 2;
 		}
 

@@ -23,12 +23,12 @@ namespace rqo240H
 			return name;
 		}
 
-		internal override String Zg()
+		internal override String ToXml()
 		{
 			String result;
 			// Emits the raw text only when it is non-empty and ZE() is false; otherwise the
 			// contact is left out.
-			if (((GqW)this).o.Length > 0 && ZE() == false)
+			if (((GqW)this).o.Length > 0 && IsModified() == false)
 			{
 				result = ((GqW)this).o;
 			}

@@ -16,7 +16,7 @@ namespace rqo240H
 			T = new ItemList();
 		}
 
-		internal override String Zg()
+		internal override String ToXml()
 		{
 			String result;
 			if (T == null)
@@ -29,14 +29,14 @@ namespace rqo240H
 				for (int index = 0; index < T.Count; index++)
 				{
 					GZu field = (GZu)T[index];
-					if (field.ZX() == false)
+					if (field.HasValue() == false)
 					{
 						continue;
 					}
-					// Each field takes the list's current ezw just before rendering, so changes to
-					// ezw carry through.
-					field.ezw = ezw;
-					xml = xml + field.Zg();
+					// Each field takes the list's current renderMode just before rendering, so changes to
+					// renderMode carry through.
+					field.renderMode = renderMode;
+					xml = xml + field.ToXml();
 				}
 				result = xml;
 			}
@@ -50,14 +50,14 @@ namespace rqo240H
 			{
 				T = new ItemList();
 			}
-			GZu field = new GZu(base.V(), "", "LinkToTxnID", "LinkToTxnID", y(), ((GFZ)this).A(), J());
-			String openTag = "<" + field.ZZ() + ">";
-			String closeTag = "</" + field.ZZ() + ">";
+			GZu field = new GZu(base.V(), "", "LinkToTxnID", "LinkToTxnID", y(), ((QbField)this).A(), J());
+			String openTag = "<" + field.GetXmlName() + ">";
+			String closeTag = "</" + field.GetXmlName() + ">";
 			// If the open tag is missing, IndexOf gives -1 and start becomes the tag length minus
 			// one; no check guards this.
 			int start = nodeXML.IndexOf(openTag, System.StringComparison.Ordinal) + openTag.Length;
 			int end = nodeXML.IndexOf(closeTag, System.StringComparison.Ordinal);
-			field.XW(StringHelpers.Slice(nodeXML, start, end));
+			field.SetText(StringHelpers.Slice(nodeXML, start, end));
 			T.Add(field);
 		}
 
@@ -110,7 +110,7 @@ namespace rqo240H
 				// count matches.
 				for (; T.Count < newCount;)
 				{
-					GZu field = new GZu(base.V(), "", "LinkToTxnID", "LinkToTxnID", y(), ((GFZ)this).A(), J());
+					GZu field = new GZu(base.V(), "", "LinkToTxnID", "LinkToTxnID", y(), ((QbField)this).A(), J());
 					T.Add(field);
 				}
 			}

@@ -7,7 +7,7 @@ namespace rqo240H
 	/// A quantity field: the number is kept as the text given (checked to parse), like GPF.
 	/// b(text) sets it as user-set, h(text) sets it, C() gives it.
 	/// </summary>
-	internal sealed class GZy : GFZ
+	internal sealed class GZy : QbField
 	{
 		private string value;
 		private string originalValue;
@@ -26,10 +26,10 @@ namespace rqo240H
 
 		internal new void h(string text)
 		{
-			this.XW(text);
+			this.SetText(text);
 		}
 
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			if (text == null || text.Equals(""))
 			{
@@ -49,19 +49,19 @@ namespace rqo240H
 			return this.value;
 		}
 
-		internal override string Zq()
+		internal override string GetText()
 		{
 			return this.value;
 		}
 
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			return !this.value.Equals(this.originalValue);
 		}
 
-		internal override string Zg()
+		internal override string ToXml()
 		{
-			return "<" + this.ZZ() + ">" + this.value + "</" + this.ZZ() + ">";
+			return "<" + this.GetXmlName() + ">" + this.value + "</" + this.GetXmlName() + ">";
 		}
 	}
 }

@@ -5,7 +5,7 @@ namespace rqo240H
 	/// <summary>
 	/// The .NET ADO.NET MSQBooks data component: line item collection component.
 	/// </summary>
-	internal class GqB : GFZ
+	internal class GqB : QbField
 	{
 		protected internal ItemList T;
 		internal string i;
@@ -28,7 +28,7 @@ namespace rqo240H
 		
 
 		//our utils
-		internal override string Zg()            //for qbxml generation
+		internal override string ToXml()            //for qbxml generation
 		{
 			string retS;
 			int index;
@@ -45,14 +45,14 @@ namespace rqo240H
 					Gqj item = (Gqj) this.T[index];					
 					
 					// An item that holds raw text is written as it is. Otherwise an empty item is
-					// skipped, and a filled one gets this collection's names and ezw before it is
+					// skipped, and a filled one gets this collection's names and renderMode before it is
 					// serialized.
 					check = ((GqW)item).o.Length > 0;
 					if(check)
 						retS += ((GqW)item).o;
 					else 
                     {						
-						check = item.ZX() == false;
+						check = item.HasValue() == false;
 						if(check)
 							continue;
 
@@ -61,14 +61,14 @@ namespace rqo240H
 						item.u(this.S);
 						item.K(this.c);
 
-						item.ezw = this.ezw;
+						item.renderMode = this.renderMode;
 						retS += item.XS(this.V());
 					}
 				}
 			}
 			return retS;
 		}
-		internal override bool ZX()              //returns true if the collection has items
+		internal override bool HasValue()              //returns true if the collection has items
 		{
 			bool retB;
 
@@ -85,12 +85,12 @@ namespace rqo240H
 			}
 			return retB;
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
-			string retS = this.Zg();
+			string retS = this.ToXml();
 			return retS;
 		}
-		internal override void XW(string value)    //adds an item from a string
+		internal override void SetText(string value)    //adds an item from a string
 		{
 			gR(value);		
 		}        
@@ -117,7 +117,7 @@ namespace rqo240H
 				ParsedElement node = (ParsedElement)nodes[index];
 				bool check = node.GetName().Equals(this.S) || node.GetName().Equals(this.c);
 				if(check)
-					XW(parser.GetOuterXml(node));
+					SetText(parser.GetOuterXml(node));
 			}
 		}
 		public void b(string value)

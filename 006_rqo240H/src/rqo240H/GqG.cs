@@ -29,7 +29,7 @@ namespace rqo240H
 		public GqG(string text): base()
 		{
 			V("Items Undefined", 1, 1, 2); 
-			XW(text);
+			SetText(text);
 			((GqW)this).W = text;
 		}
 
@@ -70,7 +70,7 @@ namespace rqo240H
             faj.V("TaxCodeRef");
 			// fad ends at 22, the array length.
 			fad = 0;
-			((Gqo)this).o = new GFZ[22];
+			((Gqo)this).o = new QbField[22];
 			((Gqo)this).o[fad++] = fae;
 			((Gqo)this).o[fad++] = base.o;
 			((Gqo)this).o[fad++] = ((Gqj)this).o;
@@ -199,7 +199,7 @@ namespace rqo240H
             T.u(false);        
             this.T.h("");
             o.u(false);        
-            o.XW("");
+            o.SetText("");
         }            
         public virtual void XZ(string value)                    //set item rate percent
         {
@@ -208,7 +208,7 @@ namespace rqo240H
             P.u(false);
             P.A("");
             o.u(false);        
-            o.XW("");
+            o.SetText("");
         } 
         public virtual void gf(string value) {//set item price level
 
@@ -245,11 +245,11 @@ namespace rqo240H
 		protected internal override string Uff()
 		{
 			string retS;
-			// When ezw is 1 and the item reference matches "subtotal", only the line ID and the
+			// When renderMode is 1 and the item reference matches "subtotal", only the line ID and the
 			// item group fields are written; every other case uses the full base output.
-			bool useBase = ezw != 1 || !StringHelpers.EqualsIgnoreCase(base.i(), "subtotal");
+			bool useBase = renderMode != 1 || !StringHelpers.EqualsIgnoreCase(base.i(), "subtotal");
 			if(!useBase)
-				retS = fae.e(ezw) + base.o.e(ezw);
+				retS = fae.e(renderMode) + base.o.e(renderMode);
 			else
 				retS = base.Uff();
 			return retS; 

@@ -57,7 +57,7 @@ internal sealed class GqK : QbxmlComponent {
   protected override internal void BuildFields() {
     // The slot array holds exactly 19 fields; adding a field without growing this size overflows
     // the fill below.
-    fields = new GFZ[19];
+    fields = new QbField[19];
     f = new GZx(this, false, "IsSampleCompany", "IsSampleCompany", 2, 2, 0);
     fcl = new GZu(this, "", "CompanyName", "CompanyName", 2, 2, 0);
     P = new GZu(this, "", "LegalName", "LegalCompanyName", 2, 2, 0);

@@ -39,7 +39,7 @@ namespace rqo240H
 		{
 			V("StandardItem", 1, 1, 2); 
 			// The text is parsed first, and only then is the raw text kept in GqW.W.
-			XW(text);
+			SetText(text);
 			((GqW)this).W = text;
 		}
 
@@ -97,7 +97,7 @@ namespace rqo240H
 			// fad counts the entries as they are added and ends at 18, the array length; a new
 			// field needs a larger array as well as a new entry.
 			fad = 0;
-			((Gqo)this).o = new GFZ[18];
+			((Gqo)this).o = new QbField[18];
 			((Gqo)this).o[fad++] = fae;
 			((Gqo)this).o[fad++] = o;
 			((Gqo)this).o[fad++] = base.o;

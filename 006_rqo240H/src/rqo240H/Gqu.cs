@@ -6,7 +6,7 @@ namespace rqo240H
 	/// <summary>
 	/// The .NET ADO.NET MSQBooks data component: Address component.
 	/// </summary>
-	internal sealed class Gqu : GFZ
+	internal sealed class Gqu : QbField
 	{
 		private string   addr1;
 		private string   addr2;
@@ -203,11 +203,11 @@ namespace rqo240H
 				return "";
 			}
 		}
-		internal override void XW(string value)		//parse address string
+		internal override void SetText(string value)		//parse address string
 		{
 			z(value);
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			string retS = h();
 			return retS;
@@ -286,7 +286,7 @@ namespace rqo240H
 		/// <summary>
 		/// True if any text field is non-empty or either ship-to flag was ever set.
 		/// </summary>
-		internal override bool ZX() {//check address has any value
+		internal override bool HasValue() {//check address has any value
 			bool retB;
 			bool check = !addr1.Equals("");
 			if(check)
@@ -506,9 +506,9 @@ namespace rqo240H
 			}
 			return retS;
 		}
-		internal override string Zg()                               //for qbxml generation
+		internal override string ToXml()                               //for qbxml generation
 		{
-			string retS = "<" + this.ZZ() + ">" + this.xG() + "</" + this.ZZ() + ">";
+			string retS = "<" + this.GetXmlName() + ">" + this.xG() + "</" + this.GetXmlName() + ">";
 			return retS;
 		}
 		/// <summary>

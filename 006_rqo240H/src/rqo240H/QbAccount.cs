@@ -25,7 +25,7 @@ namespace rqo240H
 		/// </summary>
 		protected internal override void BuildFields()
 		{
-			base.fields = new GFZ[30];
+			base.fields = new QbField[30];
 			this.fieldCount = 0;
 			this.idField = new GZu(this, "", "Id", "ListID", 2, 0, 0);
 			this.timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);

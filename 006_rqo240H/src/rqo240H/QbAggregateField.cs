@@ -18,17 +18,17 @@ namespace rqo240H
 
 		public void V(string name, int addMode, int modMode, int filterMode)
 		{
-			this.ezv = 1;
+			this.inclusion = 1;
 			this.alternateName = "";
 			this.secondaryName = "";
 			this.minVersion = "";
 			this.maxVersion = "";
 			this.F(name);
-			this.ezr = name;
-			this.ezs = addMode;
-			this.ezt = modMode;
-			this.ezu = filterMode;
-			this.ezx = false;
+			this.fieldName = name;
+			this.addMode = addMode;
+			this.modMode = modMode;
+			this.filterMode = filterMode;
+			this.modified = false;
 			this.UfI();
 		}
 
@@ -46,7 +46,7 @@ namespace rqo240H
 			string str = "";
 			try
 			{
-				str = this.Zg();
+				str = this.ToXml();
 			}
 			finally
 			{
@@ -64,12 +64,12 @@ namespace rqo240H
 		{
 		}
 
-		internal override bool ZE()
+		internal override bool IsModified()
 		{
 			int i = 0;
 			while (i < this.fad)
 			{
-				if (!((Gqo)this).o[i].ZE())
+				if (!((Gqo)this).o[i].IsModified())
 				{
 					i++;
 				}
@@ -90,12 +90,12 @@ namespace rqo240H
 		public virtual string UfY()
 		{
 			string str;
-			if (this.o.Length <= 0 || this.ZE())
+			if (this.o.Length <= 0 || this.IsModified())
 			{
-				if (this.W.Length <= 0 || this.ZE())
+				if (this.W.Length <= 0 || this.IsModified())
 				{
-					this.ezw = 7;
-					str = this.Zg();
+					this.renderMode = 7;
+					str = this.ToXml();
 				}
 				else
 				{
@@ -112,11 +112,11 @@ namespace rqo240H
 		public string M(object owner)
 		{
 			string str;
-			if (this.o.Length <= 0 || this.ZE())
+			if (this.o.Length <= 0 || this.IsModified())
 			{
-				if (this.W.Length <= 0 || this.ZE())
+				if (this.W.Length <= 0 || this.IsModified())
 				{
-					this.ezw = 7;
+					this.renderMode = 7;
 					str = this.XS(owner);
 				}
 				else
@@ -137,7 +137,7 @@ namespace rqo240H
 		/// </summary>
 		public virtual void O(string xml)
 		{
-			this.XW(xml);
+			this.SetText(xml);
 			this.o = xml;
 			this.W = "";
 		}

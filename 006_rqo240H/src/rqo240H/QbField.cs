@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-	internal abstract class GFZ : OwnedNode
+	internal abstract class QbField : OwnedNode
 	{
 		public QbxmlComponent V()
 		{
@@ -80,60 +80,60 @@ namespace rqo240H
 
 		internal void G(int addMode)
 		{
-			this.ezs = addMode;
+			this.addMode = addMode;
 		}
 
 		internal int y()
 		{
-			int num = this.ezs;
+			int num = this.addMode;
 			return num;
 		}
 
 		internal int A()
 		{
-			int num = this.ezt;
+			int num = this.modMode;
 			return num;
 		}
 
-		internal GFZ() : base(new object())
+		internal QbField() : base(new object())
 		{
 		}
 
-		internal GFZ(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner)
+		internal QbField(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner)
 		{
 			this.owner = null;
 			if (owner is QbxmlComponent)
 			{
 				this.owner = (QbxmlComponent)owner;
 			}
-			this.ezv = 1;
+			this.inclusion = 1;
 			this.alternateName = "";
 			this.secondaryName = "";
 			this.minVersion = "";
 			this.maxVersion = "";
 			this.xmlName = xmlName;
-			this.ezr = fieldName;
-			this.ezs = addMode;
-			this.ezt = modMode;
-			this.ezu = filterMode;
-			this.ezx = false;
+			this.fieldName = fieldName;
+			this.addMode = addMode;
+			this.modMode = modMode;
+			this.filterMode = filterMode;
+			this.modified = false;
 		}
 
 		internal int J()
 		{
-			int num = this.ezu;
+			int num = this.filterMode;
 			return num;
 		}
 
-		internal virtual bool ZE()
+		internal virtual bool IsModified()
 		{
-			bool flag = this.ezx;
+			bool flag = this.modified;
 			return flag;
 		}
 
 		internal void u(bool modified)
 		{
-			this.ezx = modified;
+			this.modified = modified;
 		}
 
 		public void T(string name)
@@ -190,7 +190,7 @@ namespace rqo240H
 			this.isLocked = true;
 		}
 
-		public bool oF()
+		public bool IsLocked()
 		{
 			bool flag = this.isLocked;
 			return flag;
@@ -198,21 +198,21 @@ namespace rqo240H
 
 		internal int GetInclusion()
 		{
-			int num = this.ezv;
+			int num = this.inclusion;
 			return num;
 		}
 
 		internal void SetInclusion(int inclusion)
 		{
-			this.ezv = inclusion;
+			this.inclusion = inclusion;
 		}
 
 		/// <summary>
 		/// Any of the EXCLUDE alternate names forces usage 2 (never sent) under alternate naming
-		/// when its version condition holds. Modes 7 and 8 use ezs; modes 5 and 6 send only Id;
-		/// mode 2 is always optional; mode 0 uses ezs and any other mode uses ezt.
+		/// when its version condition holds. Modes 7 and 8 use addMode; modes 5 and 6 send only Id;
+		/// mode 2 is always optional; mode 0 uses addMode and any other mode uses modMode.
 		/// </summary>
-		internal virtual int Xn(int mode)
+		internal virtual int GetUsage(int mode)
 		{
 			int num;
 			if (!this.alternateName.Equals("EXCLUDEALL") || !this.F())
@@ -229,7 +229,7 @@ namespace rqo240H
 								{
 									if (mode != 2)
 									{
-										num = (mode == 0 ? this.ezs : this.ezt);
+										num = (mode == 0 ? this.addMode : this.modMode);
 									}
 									else
 									{
@@ -238,12 +238,12 @@ namespace rqo240H
 								}
 								else
 								{
-									num = (this.ezr.Equals("Id") ? 0 : 2);
+									num = (this.fieldName.Equals("Id") ? 0 : 2);
 								}
 							}
 							else
 							{
-								num = this.ezs;
+								num = this.addMode;
 							}
 						}
 						else
@@ -274,7 +274,7 @@ namespace rqo240H
 		/// a value, or in modes 1 and 7 also when it was modified, so a cleared value can still be
 		/// sent.
 		/// </summary>
-		internal virtual bool Xc(int mode)
+		internal virtual bool IsIncluded(int mode)
 		{
 			bool flag;
 			try
@@ -302,11 +302,11 @@ namespace rqo240H
 			{
 				return false;
 			}
-			if (this.ezv == 0)
+			if (this.inclusion == 0)
 			{
 				flag = false;
 			}
-			else if (this.ezv == 2)
+			else if (this.inclusion == 2)
 			{
 				flag = true;
 			}
@@ -314,20 +314,20 @@ namespace rqo240H
 			{
 				if (mode == 7)
 				{
-					flag = this.ZX() || this.ezx;
+					flag = this.HasValue() || this.modified;
 				}
 				else if (mode == 1)
 				{
-					flag = this.ZX() || this.ezx;
+					flag = this.HasValue() || this.modified;
 				}
 				else
 				{
-					flag = this.ZX();
+					flag = this.HasValue();
 				}
 			}
 			else
 			{
-				flag = this.ZX();
+				flag = this.HasValue();
 			}
 			return flag;
 		}
@@ -348,25 +348,25 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// ezw is set only for the duration of Zg and is then reset to -1. It is not
+		/// renderMode is set only for the duration of Zg and is then reset to -1. It is not
 		/// restored if Zg throws.
 		/// </summary>
 		internal string e(int mode)
 		{
-			this.ezw = mode;
-			string str = this.Zg();
-			this.ezw = -1;
+			this.renderMode = mode;
+			string str = this.ToXml();
+			this.renderMode = -1;
 			string str1 = str;
 			return str1;
 		}
 
 		internal string D(int mode)
 		{
-			int num = this.Xn(mode);
+			int num = this.GetUsage(mode);
 			string str;
 			if (num != 2)
 			{
-				if (!this.Xc(mode))
+				if (!this.IsIncluded(mode))
 				{
 					str = "";
 				}
@@ -389,7 +389,7 @@ namespace rqo240H
 		internal string RenderRequired(int mode, int requiredMode)
 		{
 			string str;
-			if (mode == requiredMode && !this.Xc(mode))
+			if (mode == requiredMode && !this.IsIncluded(mode))
 			{
 				throw new QbxmlException(201, string.Concat("Required field ", this.oM(), " not specified."));
 			}
@@ -397,17 +397,17 @@ namespace rqo240H
 			return str;
 		}
 
-		internal abstract void XW(string value);
+		internal abstract void SetText(string value);
 
-		internal abstract bool ZX();
+		internal abstract bool HasValue();
 
-		internal abstract string Zq();
+		internal abstract string GetText();
 
 		/// <summary>
 		/// From version 7.0 on, the plain xmlName always wins. Below that, a non-empty secondary
 		/// name takes priority over the alternate name.
 		/// </summary>
-		internal virtual string ZZ()
+		internal virtual string GetXmlName()
 		{
 			string str;
 			if (this.V() == null)
@@ -436,7 +436,7 @@ namespace rqo240H
 			return str;
 		}
 
-		internal abstract string Zg();
+		internal abstract string ToXml();
 
 		internal void F(string xmlName)
 		{
@@ -445,7 +445,7 @@ namespace rqo240H
 
 		internal virtual string oM()
 		{
-			string str = this.ezr;
+			string str = this.fieldName;
 			return str;
 		}
 
@@ -457,19 +457,19 @@ namespace rqo240H
 
 		protected internal string secondaryName;
 
-		protected internal string ezr;
+		protected internal string fieldName;
 
-		protected internal int ezs;
+		protected internal int addMode;
 
-		protected internal int ezt;
+		protected internal int modMode;
 
-		protected internal int ezu;
+		protected internal int filterMode;
 
-		protected internal int ezv;
+		protected internal int inclusion;
 
-		protected internal int ezw = -1;
+		protected internal int renderMode = -1;
 
-		protected internal bool ezx;
+		protected internal bool modified;
 
 		internal string minVersion;
 

@@ -2,9 +2,9 @@ using System;
 
 namespace rqo240H
 {
-	internal class Gqo : GFZ
+	internal class Gqo : QbField
 	{
-		public GFZ[] o = null;
+		public QbField[] o = null;
 
 		public int fad = 0;
 
@@ -16,12 +16,12 @@ namespace rqo240H
 		{
 		}
 
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			int i = 0;
 			while (i < this.fad)
 			{
-				if (!this.o[i].ZX())
+				if (!this.o[i].HasValue())
 				{
 					i++;
 				}
@@ -35,12 +35,12 @@ namespace rqo240H
 			return flag1;
 		}
 
-		internal override string Zq()
+		internal override string GetText()
 		{
 			string empty;
 			try
 			{
-				empty = this.Zg();
+				empty = this.ToXml();
 			}
 			catch (ComponentException)
 			{
@@ -56,7 +56,7 @@ namespace rqo240H
 			{
 				if (name.Equals(this.o[index].oM()))
 				{
-					string str = this.o[index].Zq();
+					string str = this.o[index].GetText();
 					return str;
 				}
 				index++;
@@ -72,7 +72,7 @@ namespace rqo240H
 			{
 				if (name.Equals(this.o[index].oM()))
 				{
-					this.o[index].XW(value);
+					this.o[index].SetText(value);
 					return;
 				}
 				index++;
@@ -88,16 +88,16 @@ namespace rqo240H
 			{
 				if (this.o[i] != null)
 				{
-					// Children are rendered with the group's own ezw. A required child
+					// Children are rendered with the group's own renderMode. A required child
 					// (usage 0) with no value aborts the whole group with error 201.
-					int num = this.o[i].Xn(this.ezw);
-					if (num == 0 && !this.o[i].ZX())
+					int num = this.o[i].GetUsage(this.renderMode);
+					if (num == 0 && !this.o[i].HasValue())
 					{
 						throw new QbxmlException(201, string.Concat("Required field ", this.o[i].oM(), " not specified."));
 					}
-					if ((num == 1 || num == 0) && this.o[i].Xc(this.ezw))
+					if ((num == 1 || num == 0) && this.o[i].IsIncluded(this.renderMode))
 					{
-						empty = string.Concat(empty, this.o[i].e(this.ezw));
+						empty = string.Concat(empty, this.o[i].e(this.renderMode));
 					}
 				}
 				i++;
@@ -106,11 +106,11 @@ namespace rqo240H
 			return str;
 		}
 
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			TextBuffer bqh = new TextBuffer();
 			// Modes other than 0, 1, 7 and 8 emit the children with no wrapping element.
-			switch (this.ezw)
+			switch (this.renderMode)
 			{
 				case 0:
 				{
@@ -125,12 +125,12 @@ namespace rqo240H
 				case 7:
 				case 8:
 				{
-					bqh.Append(string.Concat("<", this.ZZ(), ">"));
+					bqh.Append(string.Concat("<", this.GetXmlName(), ">"));
 					break;
 				}
 			}
 			bqh.Append(this.Uff());
-			switch (this.ezw)
+			switch (this.renderMode)
 			{
 				case 0:
 				{
@@ -145,7 +145,7 @@ namespace rqo240H
 				case 7:
 				case 8:
 				{
-					bqh.Append(string.Concat("</", this.ZZ(), ">"));
+					bqh.Append(string.Concat("</", this.GetXmlName(), ">"));
 					break;
 				}
 			}
@@ -155,13 +155,13 @@ namespace rqo240H
 
 		public virtual string UfU()
 		{
-			string str = string.Concat("<", this.ZZ(), ">");
+			string str = string.Concat("<", this.GetXmlName(), ">");
 			return str;
 		}
 
 		public virtual string UfR()
 		{
-			string str = string.Concat("</", this.ZZ(), ">");
+			string str = string.Concat("</", this.GetXmlName(), ">");
 			return str;
 		}
 
@@ -182,7 +182,7 @@ namespace rqo240H
 		/// Unknown element names are ignored. An empty string clears every child instead of
 		/// parsing.
 		/// </summary>
-		internal override void XW(string value)
+		internal override void SetText(string value)
 		{
 			if (value.Length != 0)
 			{
@@ -205,15 +205,15 @@ namespace rqo240H
 						ParsedElement item = (ParsedElement)nodes[i];
 						for (int j = 0; j < this.fad; j++)
 						{
-							if (item.GetName().Equals(this.o[j].ZZ()))
+							if (item.GetName().Equals(this.o[j].GetXmlName()))
 							{
 								if (item.GetChildCount() == 0)
 								{
-									this.o[j].XW(item.GetText());
+									this.o[j].SetText(item.GetText());
 								}
 								else
 								{
-									this.o[j].XW(parser.GetContent(item));
+									this.o[j].SetText(parser.GetContent(item));
 								}
 								break;
 							}
@@ -225,7 +225,7 @@ namespace rqo240H
 			{
 				for (int i = 0; i < this.fad; i++)
 				{
-					this.o[i].XW("");
+					this.o[i].SetText("");
 				}
 			}
 		}

@@ -61,7 +61,7 @@ namespace rqo240H
 			salesOrPurchaseModField.SetAlwaysWritten(false);
 			salesDescField = new GZu(this, "", "SalesDesc", "SalesDesc", 2, 2, 0);
 			salesPriceField = new GPF(this, "", "SalesPrice", "SalesPrice", 2, 2, 0);
-			base.fields = new GFZ[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, fullNameField,
+			base.fields = new QbField[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, fullNameField,
 				isActiveField, salesOrPurchaseField, salesOrPurchaseModField, salesDescField, salesPriceField };
 			fieldCount = base.fields.Length;
 		}

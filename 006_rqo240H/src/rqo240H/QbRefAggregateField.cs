@@ -32,7 +32,7 @@ namespace rqo240H
 			return str;
 		}
 
-		internal override string ZZ()
+		internal override string GetXmlName()
 		{
 			string str = this.Ufm();
 			return str;
@@ -65,7 +65,7 @@ namespace rqo240H
 			{
 				flag = false;
 			}
-			else if (!this.o.ZX())
+			else if (!this.o.HasValue())
 			{
 				flag = false;
 			}
@@ -109,15 +109,15 @@ namespace rqo240H
 		/// Once any child is modified, the assigned XML is discarded for good and the output is
 		/// rebuilt.
 		/// </summary>
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			string str;
-			if (((GqW)this).o.Length <= 0 || this.ZE())
+			if (((GqW)this).o.Length <= 0 || this.IsModified())
 			{
 				((GqW)this).o = "";
 				if (!this.C())
 				{
-					str = base.Zg();
+					str = base.ToXml();
 				}
 				else
 				{
@@ -138,24 +138,24 @@ namespace rqo240H
 		protected internal string RenderReference()
 		{
 			string str = "";
-			str = (this.ezw == 0 ? string.Concat(str, this.UfU()) : string.Concat(str, this.UfL()));
-			if (this.fae.ZX() && this.fae.Xc(this.ezw))
+			str = (this.renderMode == 0 ? string.Concat(str, this.UfU()) : string.Concat(str, this.UfL()));
+			if (this.fae.HasValue() && this.fae.IsIncluded(this.renderMode))
 			{
-				str = string.Concat(str, this.fae.Zg());
+				str = string.Concat(str, this.fae.ToXml());
 			}
-			if (this.o.ZX())
+			if (this.o.HasValue())
 			{
-				str = string.Concat(str, this.o.Zg());
+				str = string.Concat(str, this.o.ToXml());
 			}
-			if (this.faf.ZX())
+			if (this.faf.HasValue())
 			{
-				str = string.Concat(str, this.faf.Zg());
+				str = string.Concat(str, this.faf.ToXml());
 			}
-			if (this.W.ZX() && this.W.Xc(this.ezw))
+			if (this.W.HasValue() && this.W.IsIncluded(this.renderMode))
 			{
-				str = string.Concat(str, this.W.Zg());
+				str = string.Concat(str, this.W.ToXml());
 			}
-			str = (this.ezw == 0 ? string.Concat(str, this.UfR()) : string.Concat(str, this.Ufj()));
+			str = (this.renderMode == 0 ? string.Concat(str, this.UfR()) : string.Concat(str, this.Ufj()));
 			string str1 = str;
 			return str1;
 		}
@@ -165,7 +165,7 @@ namespace rqo240H
 		/// children of its root. Each matched field is then marked unmodified, so loading returned
 		/// data does not count as an edit.
 		/// </summary>
-		internal override void XW(string value)
+		internal override void SetText(string value)
 		{
 			if (value.Length != 0)
 			{
@@ -188,15 +188,15 @@ namespace rqo240H
 						ParsedElement item = (ParsedElement)nodes[i];
 						for (int j = 0; j < this.fad; j++)
 						{
-							if (item.GetName().Equals(((Gqo)this).o[j].ZZ()))
+							if (item.GetName().Equals(((Gqo)this).o[j].GetXmlName()))
 							{
 								if (item.GetChildCount() == 0)
 								{
-									((Gqo)this).o[j].XW(item.GetText());
+									((Gqo)this).o[j].SetText(item.GetText());
 								}
 								else
 								{
-									((Gqo)this).o[j].XW(parser.GetContent(item));
+									((Gqo)this).o[j].SetText(parser.GetContent(item));
 								}
 								((Gqo)this).o[j].u(false);
 								break;
@@ -209,7 +209,7 @@ namespace rqo240H
 			{
 				for (int i = 0; i < this.fad; i++)
 				{
-					((Gqo)this).o[i].XW("");
+					((Gqo)this).o[i].SetText("");
 				}
 			}
 		}

@@ -52,7 +52,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
     private ItemList appendAfterValues;
 
     /// <summary>Database fields of the component</summary>
-    protected internal GFZ[] fields;
+    protected internal QbField[] fields;
     protected internal int fieldCount;
     
     /// <summary>Global request mode - 0 => Synchronous , 1 => Async </summary>
@@ -262,13 +262,13 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	/// markSet is true, as during import, the field is also flagged as user-set. Returns the
 	/// matched position, or -1.
 	/// </summary>
-	protected internal int MatchField(GFZ field, System.String[] names, System.String[] values, int count, bool markSet)
+	protected internal int MatchField(QbField field, System.String[] names, System.String[] values, int count, bool markSet)
 	{
-        int index = IndexOfName(names, field.ZZ(), count);
+        int index = IndexOfName(names, field.GetXmlName(), count);
         if (index != - 1)
 		{
-			field.XW(values[index]);
-            if (markSet && !field.ZX())
+			field.SetText(values[index]);
+            if (markSet && !field.HasValue())
 			{
 				field.u(true);
 			}
@@ -294,9 +294,9 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			// b() otherwise. On an update (operation 1) in that mode, fields with oF() set are
 			// left out.
 			if (fields[i] != null && ((base.IsOnline() && fields[i].p()) || (!base.IsOnline() && fields[i].b()))
-			    && !(operation == 1 && base.IsOnline() && fields[i].oF()))
+			    && !(operation == 1 && base.IsOnline() && fields[i].IsLocked()))
 			{
-			    status = fields[i].Xn(operation);
+			    status = fields[i].GetUsage(operation);
 				// Status 3 hands the decision to the subclass through GetSpecialUsage(). Status 2 means the
 				// field is not emitted, and status 0 means the field is required.
 				special = status == 3;
@@ -304,28 +304,28 @@ internal abstract class QbxmlComponent:QbxmlSession {
 				{
 					status = GetSpecialUsage(i, operation);
 				}
-				if (status == 2 && fields[i].ZE() && operation == 1)
+				if (status == 2 && fields[i].IsModified() && operation == 1)
 				{
-					ReportWarning(801, "User-set value of " + fields[i].oM() + ": " + fields[i].Zq() + " cannot be set for this operation. Ignoring.");
+					ReportWarning(801, "User-set value of " + fields[i].oM() + ": " + fields[i].GetText() + " cannot be set for this operation. Ignoring.");
 				}
 				// Fields delegated through GetSpecialUsage() get their own message, so the two required-field
 				// errors can be told apart.
-				if (status == 0 && !fields[i].ZX() && special)
+				if (status == 0 && !fields[i].HasValue() && special)
 				{
 					throw new QbxmlException(201, "Field " + fields[i].oM() + " is required in this context.");
 				}
-				if (status == 0 && !fields[i].ZX())
+				if (status == 0 && !fields[i].HasValue())
 				{
 					throw new QbxmlException(201, "Required field " + fields[i].oM() + " not specified.");
 				}
-				if (status != 2 && fields[i].Xc(operation))
+				if (status != 2 && fields[i].IsIncluded(operation))
 				{
 					request += fields[i].e(operation);
 				}
                 // Raw text registered through "appendafter:<field>" goes straight after that
                 // field's element, whether or not the field itself was written. It is matched by
                 // the field's ZZ() name.
-                int appendIndex = appendAfterFields.IndexOf(fields[i].ZZ());
+                int appendIndex = appendAfterFields.IndexOf(fields[i].GetXmlName());
 				if (appendIndex != - 1)
 				{
 					request = System.String.Concat(request, appendAfterValues[appendIndex]);
@@ -380,7 +380,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			{
                 if (fields[i].oM().Equals("Id"))
 				{
-					if (fields[i].ZX())
+					if (fields[i].HasValue())
 					{
 					    bool found = true;
                         return found;
@@ -1143,7 +1143,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			// The raw reference XML is loaded into a temporary GZn, and A() or F() then picks out
 			// the requested part.
 			reference = new GZn(null, "", "", "", 0, 0, 2);
-			reference.XW(value);
+			reference.SetText(value);
             if (suffix.Equals("Name"))
 			{
 				result = reference.A();
@@ -1551,7 +1551,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                     }
                     if (field.i == PlainField)
                     {
-                        result = fields[field.q].Zq();
+                        result = fields[field.q].GetText();
                         return result;
                     }
                     try
@@ -1601,7 +1601,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                 fields[field.q].u(true);
                 if (field.i == PlainField)
                 {
-                    fields[field.q].XW(setting.GetValue());
+                    fields[field.q].SetText(setting.GetValue());
                 }
                 else 
                 {

@@ -49,10 +49,10 @@ namespace rqo240H
       this.q.h("CA2.0");
       base.w.h("CA2.0");
       fbb.h("CA2.0");
-      ((GFZ) this.q).x("6.0");
-      ((GFZ) base.w).x("CA3.0");
+      ((QbField) this.q).x("6.0");
+      ((QbField) base.w).x("CA3.0");
       fbb.x("CA3.0");
-      ((GFZ) ((GqV) this).V).h("8.0");
+      ((QbField) ((GqV) this).V).h("8.0");
       fbu.h("8.0");
       fbq = new GZx(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
       fbr = new GZn(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
@@ -443,7 +443,7 @@ namespace rqo240H
     protected internal override void BuildFields()
     {
       base.BuildFields();
-      this.fields = new GFZ[27];
+      this.fields = new QbField[27];
       this.fieldCount = 27;
       this.t = new GZV(this, "", "DueDate", "DueDate", 1, 1, 2);
       base.t = new GPF(this, "", "Amount", "AmountDue", 2, 2, 0);
@@ -609,7 +609,7 @@ namespace rqo240H
 
     protected internal override void BuildFields()
     {
-      this.fields = new GFZ[20];
+      this.fields = new QbField[20];
       this.fieldCount = 20;
       this.txnId = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
       this.timeCreated = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
@@ -632,7 +632,7 @@ namespace rqo240H
       this.addressBlock = new Gqu(this, "", "AddressBlock", "AddressBlock", 2, 2, 0);
       this.appliedToTxn = new GZP(this, "AppliedToTxn", "", "AppliedToTxnRet", "", 0, 1, 2);
       this.addressBlock.V(true);
-      ((GFZ) base.V).h("8.0");
+      ((QbField) base.V).h("8.0");
       this.currency.h("8.0");
       this.currency.T();
       this.amountInHomeCurrency.h("8.0");
@@ -687,7 +687,7 @@ namespace rqo240H
     {
       if (this.l() == 0)
       {
-        if (!(this.isToBePrinted.ZX() || this.refNumber.ZX()))
+        if (!(this.isToBePrinted.HasValue() || this.refNumber.HasValue()))
         {
           throw new QbxmlException(201, "You must set IsToBePrinted or RefNumber when adding Bill Payment Check transactions.");
         }
@@ -700,7 +700,7 @@ namespace rqo240H
       int result;
       if (index == this.toBePrintedIndex)
       {
-        if (mode == 1 && this.refNumber.ZX())
+        if (mode == 1 && this.refNumber.HasValue())
         {
           result = 2;
         }
@@ -853,7 +853,7 @@ namespace rqo240H
       this.isToBePrinted.F(value);
       if (this.paymentMethod == 0)
       {
-        this.refNumber.XW(this.refNumber.e());
+        this.refNumber.SetText(this.refNumber.e());
       }
     }
 
@@ -932,7 +932,7 @@ namespace rqo240H
         Gqc applied = (Gqc) this.appliedToTxn.A()[index];
         if (request.IsRead())
         {
-          return applied.Zq();
+          return applied.GetText();
         }
         applied.N(request.GetValue());
         return "";
@@ -975,7 +975,7 @@ namespace rqo240H
 
     protected internal override void BuildFields()
     {
-      this.fields = new GFZ[22];
+      this.fields = new QbField[22];
       this.fieldCount = 22;
       base.BuildFields();
       this.P = new GZn(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
@@ -1109,7 +1109,7 @@ namespace rqo240H
     {
       this.h = new GZu(this, "", "TxnID", "TxnID", 0, 0, 2);
       this.M = new GPF(this, "", "Amount", "Amount", 1, 1, 2);
-      this.o = new GFZ[2];
+      this.o = new QbField[2];
       this.o[this.fad++] = h;
       this.o[this.fad++] = this.M;
       this.h("7.0");
@@ -1190,7 +1190,7 @@ namespace rqo240H
     protected internal override void BuildFields()
     {
       base.BuildFields();
-      this.fields = new GFZ[25];
+      this.fields = new QbField[25];
       this.fieldCount = 25;
       this.fcj = new GZn(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
       this.fck = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
@@ -1347,7 +1347,7 @@ namespace rqo240H
     }
     #endregion
   }
-  internal sealed class GqM : GFZ
+  internal sealed class GqM : QbField
   {
     private ItemList subscribedServices = new ItemList();
 
@@ -1361,25 +1361,25 @@ namespace rqo240H
 
     #region methods
 
-    internal override string Zg()
+    internal override string ToXml()
     {
       string result = "";
       return result;
     }
 
-    internal override bool ZX()
+    internal override bool HasValue()
     {
       bool result = false;
       return result;
     }
 
-    internal override string Zq()
+    internal override string GetText()
     {
       string result = "";
       return result;
     }
 
-    internal override void XW(string value)
+    internal override void SetText(string value)
     {
       this.subscribedServices = new ItemList();
       try

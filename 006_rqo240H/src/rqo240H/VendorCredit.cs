@@ -33,7 +33,7 @@ namespace rqo240H
     protected internal override void BuildFields()
     {
       base.BuildFields();
-      this.fields = new GFZ[23];
+      this.fields = new QbField[23];
       this.fieldCount = 23;
       base.t = new GPF(this, "", "Amount", "CreditAmount", 2, 2, 0);
       this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-	internal class GZu : GFZ
+	internal class GZu : QbField
 	{
 		protected internal string currentValue;
 		protected internal string originalValue;
@@ -60,7 +60,7 @@ namespace rqo240H
 			this.u(true);
 			this.V(value);
 		}
-		internal override void XW(string value)
+		internal override void SetText(string value)
 		{
 			this.V(value);
 		}
@@ -69,7 +69,7 @@ namespace rqo240H
 			string result = this.currentValue;
 			return result;
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			string result = this.currentValue;
 			return result;
@@ -79,12 +79,12 @@ namespace rqo240H
 			string result = this.originalValue;
 			return result;
 		}
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			bool result = !this.currentValue.Equals(this.originalValue);
 			return result;
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			// An empty value is left out of the XML unless alwaysWrite is set; the constructors
 			// turn it on by default.
@@ -95,11 +95,11 @@ namespace rqo240H
 				result = string.Concat(new string[]
 				{
 					"<",
-					this.ZZ(),
+					this.GetXmlName(),
 					">",
 					ExpandedXmlStreamParser.b(this.currentValue),
 					"</",
-					this.ZZ(),
+					this.GetXmlName(),
 					">"
 				});
 			}
@@ -124,7 +124,7 @@ namespace rqo240H
 		internal RawStringField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
 		{
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			bool flag = this.IsAlwaysWritten() || this.currentValue.Length != 0;
 			string result;
@@ -147,7 +147,7 @@ namespace rqo240H
 		{
 			this.maxLength = 0;
 		}
-		internal override void XW(string value)
+		internal override void SetText(string value)
 		{
 			// Values read from XML are stored exactly as given, with no checking.
 			this.currentValue = value;
@@ -389,7 +389,7 @@ namespace rqo240H
 			this.currentValue = value;
 		}
 	}
-	internal class GZi : GFZ
+	internal class GZi : QbField
 	{
 		protected internal int value;
 		protected internal int originalValue;
@@ -410,7 +410,7 @@ namespace rqo240H
 			this.u(true);
 			this.p(value);
 		}
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			// Empty text leaves the current value unchanged; it is not reset to 0.
 			bool flag = !text.Equals("");
@@ -429,7 +429,7 @@ namespace rqo240H
 				this.value = parsed;
 			}
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			return this.value.ToString();
 		}
@@ -438,21 +438,21 @@ namespace rqo240H
 			int result = this.value;
 			return result;
 		}
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			bool result = this.value != this.originalValue;
 			return result;
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			return string.Concat(new object[]
 			{
 				"<",
-				this.ZZ(),
+				this.GetXmlName(),
 				">",
 				this.value,
 				"</",
-				this.ZZ(),
+				this.GetXmlName(),
 				">"
 			});
 		}
@@ -474,7 +474,7 @@ namespace rqo240H
 		{
 			this.names[index] = name;
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			string result;
 			bool flag = this.value < 0 || this.value > this.maxIndex;
@@ -493,12 +493,12 @@ namespace rqo240H
 			bool flag = value < 0 || value > this.maxIndex;
 			if (flag)
 			{
-				throw new QbxmlException(104, "Illegal value " + value + " for enumerated field " + this.ZZ());
+				throw new QbxmlException(104, "Illegal value " + value + " for enumerated field " + this.GetXmlName());
 			}
 			this.u(true);
 			this.p(value);
 		}
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			bool flag = !text.Equals("");
 			if (flag)
@@ -530,30 +530,30 @@ namespace rqo240H
 						this.value = 0;
 						// The value is reset to 0 before the error is thrown, so a failed parse
 						// leaves the field empty.
-						throw new QbxmlException(104, "Unrecognized value " + text + " in enumerated field " + this.ZZ());
+						throw new QbxmlException(104, "Unrecognized value " + text + " in enumerated field " + this.GetXmlName());
 					}
 				}
 				flag = (this.value < 0 || this.value > this.maxIndex);
 				if (flag)
 				{
-					throw new QbxmlException(104, "Illegal value " + text + " for enumerated field " + this.ZZ());
+					throw new QbxmlException(104, "Illegal value " + text + " for enumerated field " + this.GetXmlName());
 				}
 			}
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
-			bool flag = this.IsAlwaysWritten() || this.Zq().Length != 0;
+			bool flag = this.IsAlwaysWritten() || this.GetText().Length != 0;
 			string result;
 			if (flag)
 			{
 				result = string.Concat(new string[]
 				{
 					"<",
-					this.ZZ(),
+					this.GetXmlName(),
 					">",
-					this.Zq(),
+					this.GetText(),
 					"</",
-					this.ZZ(),
+					this.GetXmlName(),
 					">"
 				});
 			}
@@ -583,7 +583,7 @@ namespace rqo240H
 		{
 			this.isSet = false;
 		}
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			bool flag = !text.Equals("");
 			if (!flag)
@@ -645,7 +645,7 @@ namespace rqo240H
 				}
 			}
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			// The division happens before Math.Abs, so -90 gives hours 1 and minutes 30, which is
 			// written as "-PT1H30M".
@@ -661,16 +661,16 @@ namespace rqo240H
 				"M"
 			});
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			return string.Concat(new object[]
 			{
 				"<",
-				this.ZZ(),
+				this.GetXmlName(),
 				">",
-				this.Zq(),
+				this.GetText(),
 				"</",
-				this.ZZ(),
+				this.GetXmlName(),
 				">"
 			});
 		}
@@ -805,13 +805,13 @@ namespace rqo240H
 		/// A duration counts as changed only once it has been set by parsing or by SetHoursMinutes;
 		/// gc does not set isSet.
 		/// </summary>
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			bool result = this.isSet;
 			return result;
 		}
 	}
-	internal sealed class GZh : GFZ
+	internal sealed class GZh : QbField
 	{
 		/// <summary>
 		/// State 0 means unset, 1 means true and 2 means false; only states 1 and 2 count as
@@ -832,13 +832,13 @@ namespace rqo240H
 			bool flag = value < 0 || value >= 3;
 			if (flag)
 			{
-				throw new QbxmlException(104, "Illegal value " + value + " for enumerated field " + this.ZZ());
+				throw new QbxmlException(104, "Illegal value " + value + " for enumerated field " + this.GetXmlName());
 			}
 			this.state = value;
 			// The change mark follows the new state, so setting state 0 clears it.
-			this.u(this.ZX());
+			this.u(this.HasValue());
 		}
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			bool flag = text == null || text.Length == 0;
 			if (flag)
@@ -865,7 +865,7 @@ namespace rqo240H
 				}
 			}
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			string result;
 			switch (this.state)
@@ -890,26 +890,26 @@ namespace rqo240H
 			int result = this.state;
 			return result;
 		}
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			bool result = this.state > 0;
 			return result;
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			return string.Concat(new string[]
 			{
 				"<",
-				this.ZZ(),
+				this.GetXmlName(),
 				">",
-				this.Zq(),
+				this.GetText(),
 				"</",
-				this.ZZ(),
+				this.GetXmlName(),
 				">"
 			});
 		}
 	}
-	internal sealed class GPF : GFZ
+	internal sealed class GPF : QbField
 	{
 		protected internal string value;
 		protected internal string originalValue;
@@ -926,7 +926,7 @@ namespace rqo240H
 			this.u(true);
 			this.A(text);
 		}
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			bool flag = text == null || text.Equals("");
 			if (flag)
@@ -952,7 +952,7 @@ namespace rqo240H
 		}
 		internal void A(string text)
 		{
-			this.XW(text);
+			this.SetText(text);
 		}
 		internal string T()
 		{
@@ -964,31 +964,31 @@ namespace rqo240H
 			string result = this.originalValue;
 			return result;
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			string result = this.value;
 			return result;
 		}
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			bool result = !this.value.Equals(this.originalValue);
 			return result;
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			return string.Concat(new string[]
 			{
 				"<",
-				this.ZZ(),
+				this.GetXmlName(),
 				">",
 				this.value,
 				"</",
-				this.ZZ(),
+				this.GetXmlName(),
 				">"
 			});
 		}
 	}
-	internal sealed class GZx : GFZ
+	internal sealed class GZx : QbField
 	{
 		private bool value;
 		private bool originalValue;
@@ -1008,7 +1008,7 @@ namespace rqo240H
 			this.u(true);
 			this.M(value);
 		}
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			bool flag = !text.Equals("");
 			if (flag)
@@ -1046,7 +1046,7 @@ namespace rqo240H
 				this.changed = true;
 			}
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			string result;
 			bool flag = this.value;
@@ -1066,21 +1066,21 @@ namespace rqo240H
 			bool result = this.value;
 			return result;
 		}
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			bool result = this.changed;
 			return result;
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			return string.Concat(new string[]
 			{
 				"<",
-				this.ZZ(),
+				this.GetXmlName(),
 				">",
-				this.Zq(),
+				this.GetText(),
 				"</",
-				this.ZZ(),
+				this.GetXmlName(),
 				">"
 			});
 		}
@@ -1089,7 +1089,7 @@ namespace rqo240H
 			this.changed = false;
 		}
 	}
-	internal sealed class GZn : GFZ
+	internal sealed class GZn : QbField
 	{
 		private string listId;
 		private string fullName;
@@ -1134,7 +1134,7 @@ namespace rqo240H
 			string result = this.fullName;
 			return result;
 		}
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			this.listId = this.emptyValue;
 			this.fullName = this.emptyValue;
@@ -1169,12 +1169,12 @@ namespace rqo240H
 				}
 			}
 		}
-		internal override string Zq()
+		internal override string GetText()
 		{
 			string result;
 			try
 			{
-				result = this.Zg();
+				result = this.ToXml();
 			}
 			catch (ComponentException)
 			{
@@ -1182,14 +1182,14 @@ namespace rqo240H
 			}
 			return result;
 		}
-		internal override bool ZX()
+		internal override bool HasValue()
 		{
 			bool result = !this.listId.Equals(this.emptyValue) || !this.fullName.Equals(this.emptyValue);
 			return result;
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
-			string text = "<" + this.ZZ() + ">";
+			string text = "<" + this.GetXmlName() + ">";
 			// When w() is true the full name is preferred over the ID; otherwise the ID wins.
 			// Whichever is chosen is written even if empty.
 			bool flag = this.w();
@@ -1230,7 +1230,7 @@ namespace rqo240H
 					});
 				}
 			}
-			text = text + "</" + this.ZZ() + ">";
+			text = text + "</" + this.GetXmlName() + ">";
 			result = text;
 			return result;
 		}
@@ -1278,7 +1278,7 @@ namespace rqo240H
 			this.paymentStatus = new GZu(owner, "", "PaymentStatus", "PaymentStatus", 0, 2, 2, 0);
 			this.txnAuthorizationTime = new GZu(owner, "", "TxnAuthorizationTime", "TxnAuthorizationTime", 0, 2, 2, 0);
 			this.txnAuthorizationStamp = new GZu(owner, "", "TxnAuthorizationStamp", "TxnAuthorizationStamp", 0, 2, 2, 0);
-			this.o = new GFZ[19];
+			this.o = new QbField[19];
 			this.o[0] = this.creditCardNumber;
 			this.o[1] = this.expirationMonth;
 			this.o[2] = this.expirationYear;
@@ -1305,10 +1305,10 @@ namespace rqo240H
 			this.h("4.1");
 			this.T();
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
 			TextBuffer builder = new TextBuffer();
-			builder.Append("<" + this.ZZ() + ">");
+			builder.Append("<" + this.GetXmlName() + ">");
 			builder.Append("<CreditCardTxnInputInfo>");
 			for (int i = 0; i < this.fad; i++)
 			{
@@ -1323,22 +1323,22 @@ namespace rqo240H
 				}
 				// A missing field is an error only when it is unchanged and its requirement level
 				// is 0; unchanged optional fields are skipped, not written empty.
-				flag = (!this.o[i].ZX() && this.o[i].Xn(ezw) == 0);
+				flag = (!this.o[i].HasValue() && this.o[i].GetUsage(renderMode) == 0);
 				if (flag)
 				{
 					throw new QbxmlException(201, "Required property '" + this.o[i].oM() + "' missing.");
 				}
-				flag = this.o[i].ZX();
+				flag = this.o[i].HasValue();
 				if (flag)
 				{
-					builder.Append(this.o[i].Zg());
+					builder.Append(this.o[i].ToXml());
 				}
 			}
 			builder.Append("</CreditCardTxnResultInfo>");
-			builder.Append("</" + this.ZZ() + ">");
+			builder.Append("</" + this.GetXmlName() + ">");
 			return builder.GetText();
 		}
-		internal override void XW(string text)
+		internal override void SetText(string text)
 		{
 			// The fragment is wrapped in a CreditCardTxnInfo root so that the absolute paths used
 			// in K resolve.
@@ -1356,7 +1356,7 @@ namespace rqo240H
 				// in place.
 				for (int i = 0; i < 19; i++)
 				{
-					this.o[i].XW("");
+					this.o[i].SetText("");
 				}
 			}
 			else
@@ -1383,16 +1383,16 @@ namespace rqo240H
 					bool found = inputInfo != null;
 					if (found)
 					{
-						node = inputInfo.FindChild(this.o[i].ZZ());
+						node = inputInfo.FindChild(this.o[i].GetXmlName());
 					}
 					found = (node != null);
 					if (found)
 					{
-						this.o[i].XW(node.GetText());
+						this.o[i].SetText(node.GetText());
 					}
 					else
 					{
-						this.o[i].XW("");
+						this.o[i].SetText("");
 					}
 				}
 				ParsedElement resultInfo = parser.FindElement("/CreditCardTxnInfo/CreditCardTxnResultInfo");
@@ -1402,16 +1402,16 @@ namespace rqo240H
 					bool found = resultInfo != null;
 					if (found)
 					{
-						node = resultInfo.FindChild(this.o[i].ZZ());
+						node = resultInfo.FindChild(this.o[i].GetXmlName());
 					}
 					found = (node != null);
 					if (found)
 					{
-						this.o[i].XW(node.GetText());
+						this.o[i].SetText(node.GetText());
 					}
 					else
 					{
-						this.o[i].XW("");
+						this.o[i].SetText("");
 					}
 				}
 			}
@@ -1442,7 +1442,7 @@ namespace rqo240H
 			this.contactName = new GZu(null, "", "ContactName", "ContactName", 0, 0, 2);
 			this.contactValue = new GZu(null, "", "ContactValue", "ContactValue", 0, 1, 2);
 			this.fad = 0;
-			((Gqo)this).o = new GFZ[2];
+			((Gqo)this).o = new QbField[2];
 			// The order here fixes the index used above: index 1 must stay contactValue.
 			((Gqo)this).o[this.fad++] = this.contactName;
 			((Gqo)this).o[this.fad++] = this.contactValue;
@@ -1473,26 +1473,26 @@ namespace rqo240H
 				bool flag = ((Gqo)this).o[i] != null;
 				if (flag)
 				{
-					int requirement = ((Gqo)this).o[i].Xn(ezw);
-					flag = (requirement == 0 && !((Gqo)this).o[i].ZX());
+					int requirement = ((Gqo)this).o[i].GetUsage(renderMode);
+					flag = (requirement == 0 && !((Gqo)this).o[i].HasValue());
 					if (flag)
 					{
 						throw new QbxmlException(201, "Required field " + ((Gqo)this).o[i].oM() + " not specified.");
 					}
 					// The field at index 1 (contactValue) is also written when the object's ZE()
 					// is true, even if Xc does not select it.
-					flag = ((requirement == 1 || requirement == 0) && (((Gqo)this).o[i].Xc(ezw) || (i == 1 && ((Gqo)this).o[i].ZE())));
+					flag = ((requirement == 1 || requirement == 0) && (((Gqo)this).o[i].IsIncluded(renderMode) || (i == 1 && ((Gqo)this).o[i].IsModified())));
 					if (flag)
 					{
-						text += ((Gqo)this).o[i].e(ezw);
+						text += ((Gqo)this).o[i].e(renderMode);
 					}
 				}
 			}
 			return text;
 		}
-		internal override string Zg()
+		internal override string ToXml()
 		{
-			bool flag = ((GqW)this).o.Length <= 0 || this.ZE();
+			bool flag = ((GqW)this).o.Length <= 0 || this.IsModified();
 			string result;
 			if (!flag)
 			{
@@ -1506,7 +1506,7 @@ namespace rqo240H
 					"<",
 					this.Ufm(),
 					">",
-					base.Zg(),
+					base.ToXml(),
 					"</",
 					this.Ufm(),
 					">"

@@ -184,7 +184,7 @@ namespace rqo240H
     {
       // Thirteen slots match the thirteen assignments below; adding a field means enlarging this
       // array and keeping UfB pointing at the adjustment line collection.
-      fields=new GFZ[13];
+      fields=new QbField[13];
       txnId = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
       timeCreated = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
       timeModified = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
@@ -529,7 +529,7 @@ internal sealed class GqR :Gqj, System.ICloneable
     private GPF newValue;
     private GPF valueDifference;
     public GqR() { V("AdjustmentLine",1,1,2); }
-    public GqR(string xml){ V("AdjustmentLine",1,1,2); XW(xml);}
+    public GqR(string xml){ V("AdjustmentLine",1,1,2); SetText(xml);}
     public object Clone()
     {
         object copy=MemberwiseClone();
@@ -554,7 +554,7 @@ internal sealed class GqR :Gqj, System.ICloneable
       addSerialNumber = new GZu(null, "", "AddSerialNumber", "AddSerialNumber", 1, 2, 1);
       removeSerialNumber = new GZu(null, "", "RemoveSerialNumber", "RemoveSerialNumber", 1, 2, 1);
       serialNumberAddedOrRemoved = new GZu(null, "", "SerialNumberAddedOrRemoved", "SerialNumberAddedOrRemoved", 1, 1, 0);
-      ((Gqo)this).o=new GFZ[12];
+      ((Gqo)this).o=new QbField[12];
       fad=0;
       ((Gqo)this).o[fad++]=fae;
       ((Gqo)this).o[fad++]=item;
@@ -568,7 +568,7 @@ internal sealed class GqR :Gqj, System.ICloneable
       ((Gqo)this).o[fad++]=addSerialNumber;
       ((Gqo)this).o[fad++]=removeSerialNumber;
       ((Gqo)this).o[fad++]=serialNumberAddedOrRemoved;
-      ((GFZ)quantityDifference).h("10.0");
+      ((QbField)quantityDifference).h("10.0");
       valueDifference.h("10.0");
       inventorySiteLocation.h("12.0");
       lotNumber.h("11.0");
@@ -690,134 +690,134 @@ internal sealed class GqR :Gqj, System.ICloneable
       quantityDifference.h("");
       newQuantity.h(value);
     }
-    internal override string Zg()
+    internal override string ToXml()
     {
       TextBuffer builder=new TextBuffer();
-      // ezw 1 builds the modify form: only the line id, serial or lot, site location and
+      // renderMode 1 builds the modify form: only the line id, serial or lot, site location and
       // differences are sent, and the line id is required.
-      if(ezw==1)
+      if(renderMode==1)
       {
         builder.Append(UfL());
-        if(!fae.ZX())
+        if(!fae.HasValue())
         {
           throw new QbxmlException(201, "Required field Adjustment LineId not specified.");
         }
-        builder.Append(fae.Zg());
+        builder.Append(fae.ToXml());
         // A serial number takes precedence; the lot number is sent only when no serial number
         // applies.
-        if(serialNumber.Xc(ezw))
+        if(serialNumber.IsIncluded(renderMode))
         {
-          builder.Append(serialNumber.Zg());
+          builder.Append(serialNumber.ToXml());
         }
-        else if(lotNumber.ZX())
+        else if(lotNumber.HasValue())
         {
-          builder.Append(lotNumber.Zg());
+          builder.Append(lotNumber.ToXml());
         }
-        if(inventorySiteLocation.Xc(ezw))
+        if(inventorySiteLocation.IsIncluded(renderMode))
         {
-          builder.Append(inventorySiteLocation.Zg());
+          builder.Append(inventorySiteLocation.ToXml());
         }
-        if(quantityDifference.ZX())
+        if(quantityDifference.HasValue())
         {
-          builder.Append(quantityDifference.Zg());
+          builder.Append(quantityDifference.ToXml());
         }
-        if(valueDifference.ZX())
+        if(valueDifference.HasValue())
         {
-          builder.Append(valueDifference.Zg());
+          builder.Append(valueDifference.ToXml());
         }
         builder.Append(Ufj());
       }
       else
       {
         builder.Append(UfU());
-        if(!item.ZX())
+        if(!item.HasValue())
         {
           throw new QbxmlException(201, "Required field Adjustment ItemRef not specified.");
         }
-        builder.Append(item.Zg());
+        builder.Append(item.ToXml());
         // On add, the first matching kind wins: value adjustment, then serial number adjustment,
         // then quantity adjustment, then lot number adjustment. A line with none of these emits
         // only the item reference.
-        if(valueDifference.Xc(ezw) || newValue.ZX())
+        if(valueDifference.IsIncluded(renderMode) || newValue.HasValue())
         {
           builder.Append("<ValueAdjustment>");
           // A value adjustment may carry a quantity too; the new quantity is preferred over the
           // difference.
-          if(newQuantity.ZX())
+          if(newQuantity.HasValue())
           {
-            builder.Append(newQuantity.Zg());
+            builder.Append(newQuantity.ToXml());
           }
-          else if(quantityDifference.Xc(ezw))
+          else if(quantityDifference.IsIncluded(renderMode))
           {
-            builder.Append(quantityDifference.Zg());
+            builder.Append(quantityDifference.ToXml());
           }
-          if(valueDifference.Xc(ezw))
+          if(valueDifference.IsIncluded(renderMode))
           {
-            builder.Append(valueDifference.Zg());
+            builder.Append(valueDifference.ToXml());
           }
           else
           {
             // Reached only when newValue is set, because the enclosing condition required either
             // it or an applicable valueDifference.
-            builder.Append(newValue.Zg());
+            builder.Append(newValue.ToXml());
           }
           builder.Append("</ValueAdjustment>");
         }
-        else if(addSerialNumber.Xc(ezw) || removeSerialNumber.Xc(ezw))
+        else if(addSerialNumber.IsIncluded(renderMode) || removeSerialNumber.IsIncluded(renderMode))
         {
           builder.Append("<SerialNumberAdjustment>");
           // Only one serial number is sent; an add takes precedence over a remove.
-          if(addSerialNumber.ZX())
+          if(addSerialNumber.HasValue())
           {
-            builder.Append(addSerialNumber.Zg());
+            builder.Append(addSerialNumber.ToXml());
           }
           else
           {
-            builder.Append(removeSerialNumber.Zg());
+            builder.Append(removeSerialNumber.ToXml());
           }
-          if(inventorySiteLocation.Xc(ezw))
+          if(inventorySiteLocation.IsIncluded(renderMode))
           {
-            builder.Append(inventorySiteLocation.Zg());
+            builder.Append(inventorySiteLocation.ToXml());
           }
           builder.Append("</SerialNumberAdjustment>");
         }
-        else if(newQuantity.ZX() || quantityDifference.ZX())
+        else if(newQuantity.HasValue() || quantityDifference.HasValue())
         {
           builder.Append("<QuantityAdjustment>");
           // Never true here, since the branch is entered only when one of the quantities is set.
-          if(!newQuantity.ZX() && !quantityDifference.ZX())
+          if(!newQuantity.HasValue() && !quantityDifference.HasValue())
           {
             throw new QbxmlException(201, "You must set a NewValue, ValueDifference, NewQuantity, or QuantityDifference for each adjustment line.");
           }
-          if(newQuantity.ZX())
+          if(newQuantity.HasValue())
           {
-            builder.Append(newQuantity.Zg());
+            builder.Append(newQuantity.ToXml());
           }
-          else if(quantityDifference.ZX())
+          else if(quantityDifference.HasValue())
           {
-            builder.Append(quantityDifference.Zg());
+            builder.Append(quantityDifference.ToXml());
           }
-          if(serialNumber.Xc(ezw))
+          if(serialNumber.IsIncluded(renderMode))
           {
-            builder.Append(serialNumber.Zg());
+            builder.Append(serialNumber.ToXml());
           }
-          else if(lotNumber.Xc(ezw))
+          else if(lotNumber.IsIncluded(renderMode))
           {
-            builder.Append(lotNumber.Zg());
+            builder.Append(lotNumber.ToXml());
           }
-          if(inventorySiteLocation.Xc(ezw))
+          if(inventorySiteLocation.IsIncluded(renderMode))
           {
-            builder.Append(inventorySiteLocation.Zg());
+            builder.Append(inventorySiteLocation.ToXml());
           }
           builder.Append("</QuantityAdjustment>");
         }
-        else if(lotNumber.ZX())
+        else if(lotNumber.HasValue())
         {
           builder.Append("<LotNumberAdjustment>");
-          builder.Append(lotNumber.Zg());
-          if(inventorySiteLocation.Xc(ezw))
+          builder.Append(lotNumber.ToXml());
+          if(inventorySiteLocation.IsIncluded(renderMode))
           {
-            builder.Append(inventorySiteLocation.Zg());
+            builder.Append(inventorySiteLocation.ToXml());
           }
           builder.Append("</LotNumberAdjustment>");
         }
@@ -842,7 +842,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
     private GPF amount;
     private string rawXml;
     public Gqc() { V("AppliedToTxn",0,1,2);}
-    public Gqc(string xml){ V("AppliedToTxn",0,1,2); XW(xml);}
+    public Gqc(string xml){ V("AppliedToTxn",0,1,2); SetText(xml);}
     public object Clone()
     {
         object copy=MemberwiseClone();
@@ -867,7 +867,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
       balanceRemaining = new GPF(null, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
       amount = new GPF(null, "", "Amount", "Amount", 2, 2, 0);
       fad=0;
-      ((Gqo)this).o=new GFZ[11];
+      ((Gqo)this).o=new QbField[11];
       ((Gqo)this).o[fad++]=txnId;
       ((Gqo)this).o[fad++]=paymentAmount;
       ((Gqo)this).o[fad++]=creditMemoId;
@@ -884,12 +884,12 @@ internal sealed class Gqc: Gqj, System.ICloneable
     /// <summary>
     /// A line given raw XML counts as present even if none of its fields are set.
     /// </summary>
-    internal override bool ZX()
+    internal override bool HasValue()
     {
       if(rawXml.Length>0){return true;}
-      return base.ZX();
+      return base.HasValue();
     }
-    internal override string Zg()
+    internal override string ToXml()
     {
       TextBuffer builder=new TextBuffer();
       // Raw XML is emitted verbatim and bypasses all validation and field ordering below.
@@ -899,7 +899,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
       }
       else
       {
-        if(ezw==1)
+        if(renderMode==1)
         {
           builder.Append(UfL());
         }
@@ -907,39 +907,39 @@ internal sealed class Gqc: Gqj, System.ICloneable
         {
           builder.Append(UfU());
         }
-        if(!txnId.ZX())
+        if(!txnId.HasValue())
         {
           throw new QbxmlException(201, "You must set a RefId for each AppliedTo line.");
         }
-        builder.Append(txnId.Zg());
+        builder.Append(txnId.ToXml());
         // On modify, when no payment amount was set, the returned Amount is sent in its place so
         // the applied amount is kept.
-        if(ezw==1 && !paymentAmount.ZX())
+        if(renderMode==1 && !paymentAmount.HasValue())
         {
-          if(amount.ZX())
+          if(amount.HasValue())
           {
-            builder.Append("<PaymentAmount>"+amount.Zq()+"</PaymentAmount>");
+            builder.Append("<PaymentAmount>"+amount.GetText()+"</PaymentAmount>");
           }
         }
         else
         {
-          builder.Append(paymentAmount.D(ezw));
+          builder.Append(paymentAmount.D(renderMode));
         }
         // A credit is applied only as a pair; one of the two set without the other is rejected.
-        if(creditMemoId.ZX() || creditMemoAppliedAmount.ZX())
+        if(creditMemoId.HasValue() || creditMemoAppliedAmount.HasValue())
         {
-          if(!creditMemoId.ZX() || !creditMemoAppliedAmount.ZX())
+          if(!creditMemoId.HasValue() || !creditMemoAppliedAmount.HasValue())
           {
             throw new QbxmlException(201, "CreditMemoId and CreditMemoAppliedAmount must either both be present, or neither be present in an AppliedTo line.");
           }
           builder.Append("<SetCredit>");
-          builder.Append(creditMemoId.Zg());
-          builder.Append(creditMemoAppliedAmount.Zg());
+          builder.Append(creditMemoId.ToXml());
+          builder.Append(creditMemoAppliedAmount.ToXml());
           builder.Append("</SetCredit>");
         }
-        builder.Append(discountAmount.D(ezw));
-        builder.Append(discountAccount.D(ezw));
-        if(ezw==1)
+        builder.Append(discountAmount.D(renderMode));
+        builder.Append(discountAccount.D(renderMode));
+        if(renderMode==1)
         {
           builder.Append(Ufj());
         }

@@ -627,7 +627,7 @@ namespace rqo240H {
 		/// </summary>
 		protected internal override void BuildFields()
 		{
-			base.fields = new GFZ[10];
+			base.fields = new QbField[10];
 			idField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
 			timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
 			timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
@@ -646,35 +646,35 @@ namespace rqo240H {
 			currencyField.h("8.0");
 			currencyField.T();
 			fieldCount = 0;
-			GFZ[] array = base.fields;
+			QbField[] array = base.fields;
 			int num;
 			fieldCount = (num = fieldCount) + 1;
 			array[num] = idField;
-			GFZ[] array2 = base.fields;
+			QbField[] array2 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array2[num] = timeCreatedField;
-			GFZ[] array3 = base.fields;
+			QbField[] array3 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array3[num] = timeModifiedField;
-			GFZ[] array4 = base.fields;
+			QbField[] array4 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array4[num] = editSequenceField;
-			GFZ[] array5 = base.fields;
+			QbField[] array5 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array5[num] = nameField;
-			GFZ[] array6 = base.fields;
+			QbField[] array6 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array6[num] = isActiveField;
-			GFZ[] array7 = base.fields;
+			QbField[] array7 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array7[num] = priceLevelTypeField;
-			GFZ[] array8 = base.fields;
+			QbField[] array8 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array8[num] = fixedPercentageField;
-			GFZ[] array9 = base.fields;
+			QbField[] array9 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array9[num] = perItemList;
-			GFZ[] array10 = base.fields;
+			QbField[] array10 = base.fields;
 			fieldCount = (num = fieldCount) + 1;
 			array10[num] = currencyField;
 			lastIndex = fieldCount - 1;
@@ -796,7 +796,7 @@ namespace rqo240H {
 		public GKK(string data)
 		{
 			V("PriceLevelPerItem", 1, 1, 2);
-			XW(data);
+			SetText(data);
 		}
 		
 		public object Clone()
@@ -841,21 +841,21 @@ namespace rqo240H {
 			j.F("Cost", 2);
 			j.F("CurrentCustomPrice", 3);
 			fad = 0;
-			((Gqo)this).o = new GFZ[5];
-			GFZ[] array = ((Gqo)this).o;
+			((Gqo)this).o = new QbField[5];
+			QbField[] array = ((Gqo)this).o;
 			int num;
 			fad = (num = fad) + 1;
 			array[num] = f;
-			GFZ[] array2 = ((Gqo)this).o;
+			QbField[] array2 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array2[num] = F;
-			GFZ[] array3 = ((Gqo)this).o;
+			QbField[] array3 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array3[num] = D;
-			GFZ[] array4 = ((Gqo)this).o;
+			QbField[] array4 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array4[num] = k;
-			GFZ[] array5 = ((Gqo)this).o;
+			QbField[] array5 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array5[num] = j;
 		}
@@ -864,7 +864,7 @@ namespace rqo240H {
 		{
 			// Each per-item line must have either CustomPrice or CustomPricePercent set before it
 			// is written out. Otherwise it throws QbxmlException 201.
-			if (!F.ZX() && !D.ZX())
+			if (!F.HasValue() && !D.HasValue())
 			{
 				throw new QbxmlException(201, "You must set either the CustomPrice or CustomPricePercent for each PriceLevel item.");
 			}
@@ -1031,7 +1031,7 @@ namespace rqo240H {
 		
 		protected internal override void BuildFields()
 		{
-			base.fields = new GFZ[36];
+			base.fields = new QbField[36];
 			// The array is filled by explicit index below rather than in sequence, so fieldCount is set
 			// to 36 up front. Every slot from 0 to 35 is assigned exactly once.
 			fieldCount = 36;
@@ -1077,14 +1077,14 @@ namespace rqo240H {
 			base.w.h("CA2.0");
 			fbb.h("CA2.0");
 			t.h("3.0");
-			((GFZ)((GqV)this).V).h("8.0");
+			((QbField)((GqV)this).V).h("8.0");
 			fkj.h("6.0");
 			fkk.h("6.0");
 			fkh.h("6.0");
 			fki.h("6.0");
 			fkl.h("6.0");
-			((GFZ)base.q).x("CA3.0");
-			((GFZ)base.w).x("CA3.0");
+			((QbField)base.q).x("CA3.0");
+			((QbField)base.w).x("CA3.0");
 			fbb.x("CA3.0");
 			B.h("8.0");
 			// Currency is read-only here: its add and modify usage are 2 and 0, unlike the
@@ -1476,7 +1476,7 @@ namespace rqo240H {
 		public GPo(string data)
 		{
 			V("PurchaseOrderLine", 1, 1, 2);
-			XW(data);
+			SetText(data);
 			((GqW)this).W = data;
 		}
 		
@@ -1495,72 +1495,72 @@ namespace rqo240H {
 			// ManufacturerPartNumber requires QBXMLVersion 7.0.
 			partNumberField.h("7.0");
 			fad = 0;
-			((Gqo)this).o = new GFZ[22];
-			GFZ[] array = ((Gqo)this).o;
+			((Gqo)this).o = new QbField[22];
+			QbField[] array = ((Gqo)this).o;
 			int num;
 			fad = (num = fad) + 1;
 			array[num] = fae;
-			GFZ[] array2 = ((Gqo)this).o;
+			QbField[] array2 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array2[num] = ((Gql)this).o;
-			GFZ[] array3 = ((Gqo)this).o;
+			QbField[] array3 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array3[num] = ((Gqj)this).o;
-			GFZ[] array4 = ((Gqo)this).o;
+			QbField[] array4 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array4[num] = partNumberField;
-			GFZ[] array5 = ((Gqo)this).o;
+			QbField[] array5 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array5[num] = fak;
-			GFZ[] array6 = ((Gqo)this).o;
+			QbField[] array6 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array6[num] = faf;
-			GFZ[] array7 = ((Gqo)this).o;
+			QbField[] array7 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array7[num] = ((Gqj)this).W;
-			GFZ[] array8 = ((Gqo)this).o;
+			QbField[] array8 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array8[num] = j;
-			GFZ[] array9 = ((Gqo)this).o;
+			QbField[] array9 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array9[num] = isPrintItemsInGroupField;
-			GFZ[] array10 = ((Gqo)this).o;
+			QbField[] array10 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array10[num] = totalAmountField;
-			GFZ[] array11 = ((Gqo)this).o;
+			QbField[] array11 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array11[num] = P;
-			GFZ[] array12 = ((Gqo)this).o;
+			QbField[] array12 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array12[num] = fai;
-			GFZ[] array13 = ((Gqo)this).o;
+			QbField[] array13 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array13[num] = fan;
-			GFZ[] array14 = ((Gqo)this).o;
+			QbField[] array14 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array14[num] = ((Gql)this).j;
-			GFZ[] array15 = ((Gqo)this).o;
+			QbField[] array15 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array15[num] = ((Gql)this).l;
-			GFZ[] array16 = ((Gqo)this).o;
+			QbField[] array16 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array16[num] = far;
-			GFZ[] array17 = ((Gqo)this).o;
+			QbField[] array17 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array17[num] = faj;
-			GFZ[] array18 = ((Gqo)this).o;
+			QbField[] array18 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array18[num] = receivedQuantityField;
-			GFZ[] array19 = ((Gqo)this).o;
+			QbField[] array19 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array19[num] = isManuallyClosedField;
-			GFZ[] array20 = ((Gqo)this).o;
+			QbField[] array20 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array20[num] = B;
-			GFZ[] array21 = ((Gqo)this).o;
+			QbField[] array21 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array21[num] = fas;
-			GFZ[] array22 = ((Gqo)this).o;
+			QbField[] array22 = ((Gqo)this).o;
 			fad = (num = fad) + 1;
 			array22[num] = H;
 		}

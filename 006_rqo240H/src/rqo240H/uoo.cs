@@ -3,7 +3,7 @@ using System;
 namespace rqo240H
 {
 	/// <summary>
-	/// Line collection named by objectName; rendering copies ezw onto each line and skips lines
+	/// Line collection named by objectName; rendering copies renderMode onto each line and skips lines
 	/// without a value.
 	/// </summary>
 	internal sealed class uoo : GqB
@@ -12,11 +12,11 @@ namespace rqo240H
 							String parentName, int type, int mode, int flags)
 			 : base(owner, prefix, columnName, xmlName, parentName, type, mode, flags)
 		{
-			ezr = objectName;
+			fieldName = objectName;
 			base.T = new ItemList();
 		}
 
-		internal override String Zg()
+		internal override String ToXml()
 		{
 			String result;
 			if (base.T == null)
@@ -29,12 +29,12 @@ namespace rqo240H
 				for (int index = 0; index < base.T.Count; index++)
 				{
 					GZn line = (GZn)base.T[index];
-					if (line.ZX() == false)
+					if (line.HasValue() == false)
 					{
 						continue;
 					}
-					line.ezw = ezw;
-					xml = xml + line.Zg();
+					line.renderMode = renderMode;
+					xml = xml + line.ToXml();
 				}
 				result = xml;
 			}
@@ -44,8 +44,8 @@ namespace rqo240H
 		public override void gR(String nodeXML)
 		{
 			// Parsed lines are named after S, while padding lines in T are named after i.
-			GZn line = new GZn(V(), "", this.S, this.S, y(), ((GFZ)this).A(), J());
-			line.XW(nodeXML);
+			GZn line = new GZn(V(), "", this.S, this.S, y(), ((QbField)this).A(), J());
+			line.SetText(nodeXML);
 			base.T.Add(line);
 		}
 
@@ -111,7 +111,7 @@ namespace rqo240H
 			{
 				for (; base.T.Count < newCount;)
 				{
-					GZn line = new GZn(V(), "", this.i, this.i, y(), ((GFZ)this).A(), J());
+					GZn line = new GZn(V(), "", this.i, this.i, y(), ((QbField)this).A(), J());
 					base.T.Add(line);
 				}
 			}

@@ -8,9 +8,9 @@ namespace rqo240H
 	/// </summary>
 	internal sealed class CashBackInfo : Gqj
 	{
-		private GZn account;
-		private GZu memo;
-		private GPF amount;
+		private ReferenceField account;
+		private StringField memo;
+		private AmountField amount;
 
 		internal CashBackInfo(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
 		{
@@ -20,10 +20,10 @@ namespace rqo240H
 
 		protected internal override void UfI()
 		{
-			fae = new GZu(null, "", "LineId", "TxnLineID", 2, 0, 2);
-			account = new GZn(null, "", "Account", "AccountRef", 1, 1, 2);
-			memo = new GZu(null, "", "Memo", "Memo", 1, 1, 2);
-			amount = new GPF(null, "", "Amount", "Amount", 1, 1, 2);
+			fae = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 2);
+			account = new ReferenceField(null, "", "Account", "AccountRef", 1, 1, 2);
+			memo = new StringField(null, "", "Memo", "Memo", 1, 1, 2);
+			amount = new AmountField(null, "", "Amount", "Amount", 1, 1, 2);
 			fad = 0;
 			((Gqo)this).o = new QbField[4];
 			((Gqo)this).o[fad++] = fae;
@@ -43,7 +43,7 @@ namespace rqo240H
 		public string AccountName() { return account.A(); }
 		public void AccountName(string value) { account.M(value); }
 		public string Memo() { return memo.r(); }
-		public void Memo(string value) { memo.gW(value); }
+		public void Memo(string value) { memo.ChangeValue(value); }
 		public string Amount() { return amount.T(); }
 		public void Amount(string value) { amount.x(value); }
 	}

@@ -117,7 +117,7 @@ namespace rqo240H {
 					line.o.i(request.GetInputAt("itemid", n));
 				}
 				if (w(request.GetInputAt("itemdescription", n))) {
-					line.fak.gW(request.GetInputAt("itemdescription", n));
+					line.fak.ChangeValue(request.GetInputAt("itemdescription", n));
 				}
 				if (w(request.GetInputAt("itemquantity", n))) {
 					line.faf.b(request.GetInputAt("itemquantity", n));

@@ -10,14 +10,14 @@ namespace rqo240H
 	/// </summary>
 	internal sealed class GKR : Gqj, ICloneable
 	{
-		private GZR lineType;
-		private GZn account;
-		private GPF amount;
-		private GZu memo;
-		private GZn entity;
-		private GZn classRef;
-		private GZn salesTaxItem;
-		private GZR billableStatus;
+		private EnumField lineType;
+		private ReferenceField account;
+		private AmountField amount;
+		private StringField memo;
+		private ReferenceField entity;
+		private ReferenceField classRef;
+		private ReferenceField salesTaxItem;
+		private EnumField billableStatus;
 
 		public GKR()
 		{
@@ -42,17 +42,17 @@ namespace rqo240H
 
 		protected internal override void UfI()
 		{
-			fae = new GZu(null, "", "LineId", "TxnLineID", 2, 0, 2);
-			lineType = new GZR(null, -1, "JournalLineType", "JournalLineType", 2, 1, 2, 1);
+			fae = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 2);
+			lineType = new EnumField(null, -1, "JournalLineType", "JournalLineType", 2, 1, 2, 1);
 			lineType.F("Debit", 0);
 			lineType.F("Credit", 1);
-			account = new GZn(null, "", "Account", "AccountRef", 1, 1, 2);
-			amount = new GPF(null, "", "Amount", "Amount", 1, 1, 2);
-			memo = new GZu(null, "", "Memo", "Memo", 1, 1, 2);
-			entity = new GZn(null, "", "Entity", "EntityRef", 1, 1, 2);
-			classRef = new GZn(null, "", "Class", "ClassRef", 1, 1, 2);
-			salesTaxItem = new GZn(null, "", "ItemSalesTax", "ItemSalesTaxRef", 1, 1, 2);
-			billableStatus = new GZR(null, 0, "BillableStatus", "BillableStatus", 1, 1, 2, 3);
+			account = new ReferenceField(null, "", "Account", "AccountRef", 1, 1, 2);
+			amount = new AmountField(null, "", "Amount", "Amount", 1, 1, 2);
+			memo = new StringField(null, "", "Memo", "Memo", 1, 1, 2);
+			entity = new ReferenceField(null, "", "Entity", "EntityRef", 1, 1, 2);
+			classRef = new ReferenceField(null, "", "Class", "ClassRef", 1, 1, 2);
+			salesTaxItem = new ReferenceField(null, "", "ItemSalesTax", "ItemSalesTaxRef", 1, 1, 2);
+			billableStatus = new EnumField(null, 0, "BillableStatus", "BillableStatus", 1, 1, 2, 3);
 			billableStatus.h("2.0");
 			billableStatus.e(false);
 			billableStatus.F("Billable", 1);
@@ -101,7 +101,7 @@ namespace rqo240H
 		public int eF() { return lineType.Q(); }
 		public void G(int value) { lineType.gc(value); }
 		public string K() { return memo.r(); }
-		public void s(string value) { memo.gW(value); }
+		public void s(string value) { memo.ChangeValue(value); }
 		public string G() { return salesTaxItem.F(); }
 		public void x(string value) { salesTaxItem.i(value); }
 		public string s() { return salesTaxItem.A(); }

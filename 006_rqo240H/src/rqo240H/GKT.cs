@@ -7,7 +7,7 @@ namespace rqo240H
   /// </summary>
   internal sealed class GKT : Gqx
   {
-    internal GZu fbx;
+    internal StringField fbx;
 
     public GKT(object component, object parent) : base(parent)
     {
@@ -41,9 +41,9 @@ namespace rqo240H
       base.BuildFields();
       this.fields = new QbField[22];
       this.fieldCount = 22;
-      base.t = new GPF(this, "", "Amount", "TotalAmount", 2, 2, 0);
-      this.fbo = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-      this.fbx = new GZu(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
+      base.t = new AmountField(this, "", "Amount", "TotalAmount", 2, 2, 0);
+      this.fbo = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+      this.fbx = new StringField(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
       this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       this.fields[0] = this.L;
       this.fields[1] = fbn;

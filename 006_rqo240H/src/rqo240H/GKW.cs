@@ -10,16 +10,16 @@ namespace rqo240H
 
 		#region Fields
 
-		internal GZu fhe; // BarCodeValue
-		internal GZx t; // AssignEvenIfUsed
-		internal GZx x; // AllowOverride
+		internal StringField fhe; // BarCodeValue
+		internal BoolField t; // AssignEvenIfUsed
+		internal BoolField x; // AllowOverride
 		#endregion
 		public GKW ( object owner, string name, string retName, int minVersion, int maxVersion, int side ) 
 			: base ( owner, name, retName, minVersion, maxVersion, side )
 		{ 
-			fhe = new GZu ( this, "", "BarCodeValue", "BarCodeValue", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
-			t = new GZx ( this, false, "AssignEvenIfUsed", "AssignEvenIfUsed", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
-			x = new GZx ( this, false, "AllowOverride", "AllowOverride", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			fhe = new StringField ( this, "", "BarCodeValue", "BarCodeValue", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			t = new BoolField ( this, false, "AssignEvenIfUsed", "AssignEvenIfUsed", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			x = new BoolField ( this, false, "AllowOverride", "AllowOverride", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			// Three slots, one per field, filled in order through fad.
 			o = new QbField[3];
 			o[fad++] = fhe;

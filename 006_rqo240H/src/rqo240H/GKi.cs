@@ -6,17 +6,17 @@ namespace rqo240H
     /// </summary>
     internal sealed class GKi : GqV
     {
-        internal GZu fno;
-        internal GZu W;
-        internal GZu a;
-        internal GZu j;
-        internal GZi E;
-        internal GZV fnp;
-        internal GZu fnr;
-        internal GZh fnk;
-        internal GZx fnm;
-        internal GZx fnn;
-        internal GZn t;
+        internal StringField fno;
+        internal StringField W;
+        internal StringField a;
+        internal StringField j;
+        internal NumberField E;
+        internal DateField fnp;
+        internal StringField fnr;
+        internal BoolFlagField fnk;
+        internal BoolField fnm;
+        internal BoolField fnn;
+        internal ReferenceField t;
         internal JournalLineList fnl;
 
         internal override int Ufd()
@@ -45,18 +45,18 @@ namespace rqo240H
 
         protected internal override void BuildFields()
         {
-            fno = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
-            W = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-            a = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-            j = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 0);
-            E = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+            fno = new StringField(this, "", "Id", "TxnID", 2, 0, 0);
+            W = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+            a = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+            j = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 0);
+            E = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
             // The date takes usage 3: vj makes it optional from qbXML 2.0 on.
-            fnp = new GZV(this, "", "TransactionDate", "TxnDate", 3, 2, 2);
-            fnr = new GZu(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
-            fnk = new GZh(this, 0, "Adjustment", "IsAdjustment", 1, 1, 2);
-            fnm = new GZx(this, false, "IsHomeCurrencyAdjustment", "IsHomeCurrencyAdjustment", 1, 2, 2);
-            fnn = new GZx(this, false, "IsAmountsEnteredInHomeCurrency", "IsAmountsEnteredInHomeCurrency", 1, 1, 2);
-            t = new GZn(this, "", "Currency", "CurrencyRef", 1, 1, 2);
+            fnp = new DateField(this, "", "TransactionDate", "TxnDate", 3, 2, 2);
+            fnr = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+            fnk = new BoolFlagField(this, 0, "Adjustment", "IsAdjustment", 1, 1, 2);
+            fnm = new BoolField(this, false, "IsHomeCurrencyAdjustment", "IsHomeCurrencyAdjustment", 1, 2, 2);
+            fnn = new BoolField(this, false, "IsAmountsEnteredInHomeCurrency", "IsAmountsEnteredInHomeCurrency", 1, 1, 2);
+            t = new ReferenceField(this, "", "Currency", "CurrencyRef", 1, 1, 2);
             ((GqV)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
             fnl = new JournalLineList(this, "JournalLine", "", "JournalDebitLine", "JournalCreditLine", 1, 1, 2);
             fnm.h("8.0");
@@ -94,8 +94,8 @@ namespace rqo240H
         public ItemList p() { return fnl.A(); }
         public new string T() { return fno.r(); }
         public new string x() { return fnr.r(); }
-        public void p(string value) { fnr.gW(value); }
+        public void p(string value) { fnr.ChangeValue(value); }
         public new string F() { return fnp.r(); }
-        public void b(string value) { fnp.gW(value); }
+        public void b(string value) { fnp.ChangeValue(value); }
     }
 }

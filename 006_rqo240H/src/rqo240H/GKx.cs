@@ -8,17 +8,17 @@ namespace rqo240H
 	internal sealed class GKx : Gqj, ICloneable
 	{
 		// LinkedTxn.TxnId(TxnID)
-		internal GZu fiv;
+		internal StringField fiv;
 		// LinkedTxn.TxnType(TxnType)
-		internal GZu c;
+		internal StringField c;
 		// LinkedTxn.TxnDate(TxnDate)
-		internal GZV b;
+		internal DateField b;
 		// LinkedTxn.RefNumber(RefNumber)
-		internal GZu l;
+		internal StringField l;
 		// LinkedTxn.LinkType(LinkType)
-		internal GZu A;
+		internal StringField A;
 		// LinkedTxn.Amount(Amount)
-		internal GPF k;
+		internal AmountField k;
 
 		//--------------- Constructors
 
@@ -58,17 +58,17 @@ namespace rqo240H
 		{
 			base.UfI();
 
-			fiv = new GZu( null, "", "TxnId", "TxnID",
+			fiv = new StringField( null, "", "TxnId", "TxnID",
 				2, 2, 0 );
-			c = new GZu( null, "", "TxnType", "TxnType",
+			c = new StringField( null, "", "TxnType", "TxnType",
 				2, 2, 0 );
-			b = new GZV( null, "", "TxnDate", "TxnDate",
+			b = new DateField( null, "", "TxnDate", "TxnDate",
 				2, 2, 0 );
-			l = new GZu( null, "", "RefNumber", "RefNumber",
+			l = new StringField( null, "", "RefNumber", "RefNumber",
 				2, 2, 0 );
-			A = new GZu( null, "", "LinkType", "LinkType",
+			A = new StringField( null, "", "LinkType", "LinkType",
 				2, 2, 0 );
-			k = new GPF( null, "", "Amount", "Amount",
+			k = new AmountField( null, "", "Amount", "Amount",
 				2, 2, 0 );
 
 			// add nodes into array
@@ -112,7 +112,7 @@ namespace rqo240H
 			return value;
 		}	//p
 		/// <summary>
-		/// The amount is read through GPF's T() rather than r(), which the other accessors use.
+		/// The amount is read through AmountField's T() rather than r(), which the other accessors use.
 		/// </summary>
 		public string e()
 		{

@@ -15,9 +15,9 @@ namespace rqo240H {
     }
     protected override internal void UfI() {
       // NoteID defaults to -1, meaning unset; it and Date are not written in requests unless set.
-      noteId = new GZi(null, -1, "NoteID", "NoteID", 2, 0, 2);
-      date = new GZV(null, "", "Date", "Date", 2, 2, 0);
-      note = new GZu(null, "", "Note", "Note", 0, 0, 2);
+      noteId = new NumberField(null, -1, "NoteID", "NoteID", 2, 0, 2);
+      date = new DateField(null, "", "Date", "Date", 2, 2, 0);
+      note = new StringField(null, "", "Note", "Note", 0, 0, 2);
       fad = 0;
       ((Gqo)this).o = new QbField[3];
       ((Gqo)this).o[fad++] = noteId;
@@ -35,9 +35,9 @@ namespace rqo240H {
       s = "</AdditionalNotes>";
       return s;
     }
-    private GZi noteId;
-    private GZV date;
-    private GZu note;
+    private NumberField noteId;
+    private DateField date;
+    private StringField note;
     /// <summary>
     /// Only parts with a value are emitted, so an empty note produces an empty body.
     /// </summary>

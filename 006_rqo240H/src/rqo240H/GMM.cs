@@ -8,13 +8,13 @@ namespace rqo240H
 	/// </summary>
 	internal sealed class GMM : Gqj, ICloneable
 	{
-		private GZn account;
-		private GPF amount;
-		private GZu memo;
-		private GZn customer;
-		private GZn classRef;
-		private GZn salesTaxCode;
-		private GZR billableStatus;
+		private ReferenceField account;
+		private AmountField amount;
+		private StringField memo;
+		private ReferenceField customer;
+		private ReferenceField classRef;
+		private ReferenceField salesTaxCode;
+		private EnumField billableStatus;
 
 		public GMM()
 		{
@@ -38,14 +38,14 @@ namespace rqo240H
 
 		protected internal override void UfI()
 		{
-			fae = new GZu(null, "", "LineId", "TxnLineID", 2, 0, 2);
-			account = new GZn(null, "", "Account", "AccountRef", 1, 1, 2);
-			amount = new GPF(null, "", "Amount", "Amount", 1, 1, 2);
-			memo = new GZu(null, "", "Memo", "Memo", 1, 1, 2);
-			customer = new GZn(null, "", "Customer", "CustomerRef", 1, 1, 2);
-			classRef = new GZn(null, "", "Class", "ClassRef", 1, 1, 2);
-			salesTaxCode = new GZn(null, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
-			billableStatus = new GZR(null, 0, "BillableStatus", "BillableStatus", 1, 1, 2, 3);
+			fae = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 2);
+			account = new ReferenceField(null, "", "Account", "AccountRef", 1, 1, 2);
+			amount = new AmountField(null, "", "Amount", "Amount", 1, 1, 2);
+			memo = new StringField(null, "", "Memo", "Memo", 1, 1, 2);
+			customer = new ReferenceField(null, "", "Customer", "CustomerRef", 1, 1, 2);
+			classRef = new ReferenceField(null, "", "Class", "ClassRef", 1, 1, 2);
+			salesTaxCode = new ReferenceField(null, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+			billableStatus = new EnumField(null, 0, "BillableStatus", "BillableStatus", 1, 1, 2, 3);
 			salesTaxCode.h("6.0");
 			billableStatus.h("2.0");
 			billableStatus.e(false);
@@ -81,7 +81,7 @@ namespace rqo240H
 		public string y() { return customer.A(); }
 		public void M(string value) { customer.M(value); }
 		public new string V() { return memo.r(); }
-		public void s(string value) { memo.gW(value); }
+		public void s(string value) { memo.ChangeValue(value); }
 		public string h() { return salesTaxCode.F(); }
 		public void e(string value) { salesTaxCode.i(value); }
 		public string z() { return salesTaxCode.A(); }

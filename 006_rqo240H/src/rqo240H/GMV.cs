@@ -6,39 +6,39 @@ namespace rqo240H
 	/// </summary>
 	internal sealed class GMV : GFM
 	{
-		private GZu idField;
+		private StringField idField;
 
-		private GZu timeCreatedField;
+		private StringField timeCreatedField;
 
-		private GZu timeModifiedField;
+		private StringField timeModifiedField;
 
-		private GZu editSequenceField;
+		private StringField editSequenceField;
 
-		private GZu nameField;
+		private StringField nameField;
 
-		private GZu fullNameField;
+		private StringField fullNameField;
 
-		private GZx isActiveField;
+		private BoolField isActiveField;
 
-		private GZn parentField;
+		private ReferenceField parentField;
 
-		private GZu companyNameField;
+		private StringField companyNameField;
 
-		private GZu firstNameField;
+		private StringField firstNameField;
 
-		private GZu lastNameField;
+		private StringField lastNameField;
 
 		private Gqu billAddressField;
 
 		private Gqu shipAddressField;
 
-		private GZu phoneField;
+		private StringField phoneField;
 
-		private GZu emailField;
+		private StringField emailField;
 
-		private GPF balanceField;
+		private AmountField balanceField;
 
-		private GZu notesField;
+		private StringField notesField;
 
 		internal override string GetObjectName()
 		{
@@ -56,23 +56,23 @@ namespace rqo240H
 
 		protected internal override void BuildFields()
 		{
-			idField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
-			timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-			timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-			editSequenceField = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2);
-			nameField = new GZu(this, "", "Name", "Name", 0, 1, 2, 41);
-			fullNameField = new GZu(this, "", "FullName", "FullName", 2, 2, 0);
-			isActiveField = new GZx(this, true, "IsActive", "IsActive", 1, 1, 2);
-			parentField = new GZn(this, "", "Parent", "ParentRef", 1, 1, 2);
-			companyNameField = new GZu(this, "", "CompanyName", "CompanyName", 1, 1, 2, 41);
-			firstNameField = new GZu(this, "", "FirstName", "FirstName", 1, 1, 2, 25);
-			lastNameField = new GZu(this, "", "LastName", "LastName", 1, 1, 2, 25);
+			idField = new StringField(this, "", "Id", "ListID", 2, 0, 2);
+			timeCreatedField = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			timeModifiedField = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			editSequenceField = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2);
+			nameField = new StringField(this, "", "Name", "Name", 0, 1, 2, 41);
+			fullNameField = new StringField(this, "", "FullName", "FullName", 2, 2, 0);
+			isActiveField = new BoolField(this, true, "IsActive", "IsActive", 1, 1, 2);
+			parentField = new ReferenceField(this, "", "Parent", "ParentRef", 1, 1, 2);
+			companyNameField = new StringField(this, "", "CompanyName", "CompanyName", 1, 1, 2, 41);
+			firstNameField = new StringField(this, "", "FirstName", "FirstName", 1, 1, 2, 25);
+			lastNameField = new StringField(this, "", "LastName", "LastName", 1, 1, 2, 25);
 			billAddressField = new Gqu(this, "", "BillingAddress", "BillAddress", 1, 1, 2);
 			shipAddressField = new Gqu(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
-			phoneField = new GZu(this, "", "Phone", "Phone", 1, 1, 2, 21);
-			emailField = new GZu(this, "", "Email", "Email", 1, 1, 2, 1023);
-			balanceField = new GPF(this, "", "Balance", "Balance", 2, 2, 0);
-			notesField = new GZu(this, "", "Notes", "Notes", 1, 1, 2, 4095);
+			phoneField = new StringField(this, "", "Phone", "Phone", 1, 1, 2, 21);
+			emailField = new StringField(this, "", "Email", "Email", 1, 1, 2, 1023);
+			balanceField = new AmountField(this, "", "Balance", "Balance", 2, 2, 0);
+			notesField = new StringField(this, "", "Notes", "Notes", 1, 1, 2, 4095);
 			base.fields = new QbField[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, fullNameField,
 				isActiveField, parentField, companyNameField, firstNameField, lastNameField, billAddressField, shipAddressField,
 				phoneField, emailField, balanceField, notesField };
@@ -86,7 +86,7 @@ namespace rqo240H
 
 		public void SetId(string id)
 		{
-			idField.gW(id);
+			idField.ChangeValue(id);
 		}
 
 		public string GetName()
@@ -96,7 +96,7 @@ namespace rqo240H
 
 		public void SetName(string name)
 		{
-			nameField.gW(name);
+			nameField.ChangeValue(name);
 		}
 
 		public string GetFullName()
@@ -141,7 +141,7 @@ namespace rqo240H
 
 		public void SetCompanyName(string companyName)
 		{
-			companyNameField.gW(companyName);
+			companyNameField.ChangeValue(companyName);
 		}
 
 		public string GetFirstName()
@@ -151,7 +151,7 @@ namespace rqo240H
 
 		public void SetFirstName(string firstName)
 		{
-			firstNameField.gW(firstName);
+			firstNameField.ChangeValue(firstName);
 		}
 
 		public string GetLastName()
@@ -161,7 +161,7 @@ namespace rqo240H
 
 		public void SetLastName(string lastName)
 		{
-			lastNameField.gW(lastName);
+			lastNameField.ChangeValue(lastName);
 		}
 
 		public string GetBillAddress()
@@ -191,7 +191,7 @@ namespace rqo240H
 
 		public void SetPhone(string phone)
 		{
-			phoneField.gW(phone);
+			phoneField.ChangeValue(phone);
 		}
 
 		public string GetEmail()
@@ -201,7 +201,7 @@ namespace rqo240H
 
 		public void SetEmail(string email)
 		{
-			emailField.gW(email);
+			emailField.ChangeValue(email);
 		}
 
 		public string GetBalance()
@@ -216,7 +216,7 @@ namespace rqo240H
 
 		public void SetNotes(string notes)
 		{
-			notesField.gW(notes);
+			notesField.ChangeValue(notes);
 		}
 
 		public string GetEditSequence()

@@ -6,78 +6,78 @@ namespace rqo240H {
   /// because this ZP never does.
   /// </summary>
   internal abstract class GMW : Gqh {
-    internal GZu H;
-    internal GZi fcv;
-    internal GZu fcw;
-    internal GZu R;
-    internal GZu E;
-    internal GZn L;
-    internal GZu W;
-    internal GZV fcx;
-    internal GZV g;
-    internal GZV N;
+    internal StringField H;
+    internal NumberField fcv;
+    internal StringField fcw;
+    internal StringField R;
+    internal StringField E;
+    internal ReferenceField L;
+    internal StringField W;
+    internal DateField fcx;
+    internal DateField g;
+    internal DateField N;
     internal Gqu b;
     internal Gqu m;
-    internal GZn f;
-    internal GPF fcy;
-    internal GZn fcz;
-    internal GPF j;
-    internal GZu o;
-    internal GZn fda;
-    internal GZx a;
-    internal GZn fdb;
-    internal GZn fdc;
+    internal ReferenceField f;
+    internal AmountField fcy;
+    internal ReferenceField fcz;
+    internal AmountField j;
+    internal StringField o;
+    internal ReferenceField fda;
+    internal BoolField a;
+    internal ReferenceField fdb;
+    internal ReferenceField fdc;
     internal GZy fdd;
-    internal GZu fde;
-    internal GZn fdf;
+    internal StringField fde;
+    internal ReferenceField fdf;
     internal Gqu fdg;
     internal Gqu fdh;
-    internal GZx q;
-    internal GZx fdi;
-    internal GZu C;
-    internal GZn n;
+    internal BoolField q;
+    internal BoolField fdi;
+    internal StringField C;
+    internal ReferenceField n;
 
     public GMW(object parent): base(parent) {
     }
 
     protected override internal void BuildFields() {
-      H = new GZu(this, "", "Id", "TxnID", 2, 0, 2);
-      fcw = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-      R = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+      H = new StringField(this, "", "Id", "TxnID", 2, 0, 2);
+      fcw = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+      R = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
       // EditSequence is capped at 16 characters, RefNumber at 20, Memo at 4095 and FOB at 13, per
       // the trailing argument.
-      E = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2,16);
-      fcv = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-      W = new GZu(this, "", "RefNumber", "RefNumber", 1, 1, 2,20);
-      fcx = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-      g = new GZV(this, "", "ShipDate", "ShipDate", 1, 1, 2);
-      N = new GZV(this, "", "DueDate", "DueDate", 1, 1, 2);
+      E = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2,16);
+      fcv = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+      W = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2,20);
+      fcx = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+      g = new DateField(this, "", "ShipDate", "ShipDate", 1, 1, 2);
+      N = new DateField(this, "", "DueDate", "DueDate", 1, 1, 2);
       b = new Gqu(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
       m = new Gqu(this, "", "BillingAddress", "BillAddress", 1, 1, 2);
-      f = new GZn(this, "", "ShipMethod", "ShipMethodRef", 1, 1, 2);
-      fcy = new GPF(this, "", "Subtotal", "Subtotal", 2, 2, 0);
-      j = new GPF(this, "", "SalesTaxTotal", "SalesTaxTotal", 2, 2, 0);
-      fcz = new GZn(this, "", "TaxItem", "ItemSalesTaxRef", 1, 1, 2);
-      o = new GZu(this, "", "Memo", "Memo", 1, 1, 2,4095);
-      fda = new GZn(this, "", "CustomerMessage", "CustomerMsgRef", 1, 1, 2);
-      a = new GZx(this,false, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
-      q = new GZx(this,false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
-      fdi = new GZx(this,false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-      fdb = new GZn(this, "", "SalesRep", "SalesRepRef", 1, 1, 2);
-      fdc = new GZn(this, "", "CustomerSalesTax", "CustomerSalesTaxCodeRef", 1, 1, 2);
+      f = new ReferenceField(this, "", "ShipMethod", "ShipMethodRef", 1, 1, 2);
+      fcy = new AmountField(this, "", "Subtotal", "Subtotal", 2, 2, 0);
+      j = new AmountField(this, "", "SalesTaxTotal", "SalesTaxTotal", 2, 2, 0);
+      fcz = new ReferenceField(this, "", "TaxItem", "ItemSalesTaxRef", 1, 1, 2);
+      o = new StringField(this, "", "Memo", "Memo", 1, 1, 2,4095);
+      fda = new ReferenceField(this, "", "CustomerMessage", "CustomerMsgRef", 1, 1, 2);
+      a = new BoolField(this,false, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
+      q = new BoolField(this,false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
+      fdi = new BoolField(this,false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+      fdb = new ReferenceField(this, "", "SalesRep", "SalesRepRef", 1, 1, 2);
+      fdc = new ReferenceField(this, "", "CustomerSalesTax", "CustomerSalesTaxCodeRef", 1, 1, 2);
       fdd = new GZy(this, "", "SalesTaxPercentage", "SalesTaxPercentage", 2, 2,2);
-      fde = new GZu(this, "", "FOB", "FOB", 1, 1, 2,13);
-      fdf = new GZn(this, "", "Class", "ClassRef", 1, 1, 2);
+      fde = new StringField(this, "", "FOB", "FOB", 1, 1, 2,13);
+      fdf = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
       // Tax1Total, Tax2Total and ExchangeRate exist in two places: base fields and this class's V,
       // so both must be kept in step.
-      base.q = new GPF(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
-      w = new GPF(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
-      fbb = new GZu(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      base.q = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
+      w = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
+      fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
       ((GqV)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-      n = new GZn(this, "", "Currency", "CurrencyRef", 2, 2, 0);
+      n = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
       fdh = new Gqu(this, "", "ShippingAddressBlock", "ShipAddressBlock", 2, 2, 2);
       fdg = new Gqu(this, "", "BillingAddressBlock", "BillAddressBlock", 2, 2, 2);
-      C = new GZu(this, "", "Other", "Other", 2, 2, 0);
+      C = new StringField(this, "", "Other", "Other", 2, 2, 0);
       ((QbField)((GqV)this).V).h("8.0");
       fdh.h("6.0");
       fdg.h("6.0");

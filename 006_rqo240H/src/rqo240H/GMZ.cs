@@ -10,15 +10,15 @@ namespace rqo240H
 
 		#region Fields
 
-		internal GPF L; // AppliedAmount
-		internal GPF fha; // BalanceRemaining
-		internal GPF w; // SuggestedDiscountAmount
-		internal GZV fhb; // SuggestedDiscountDate
-		internal GZx j; // IsPaid
+		internal AmountField L; // AppliedAmount
+		internal AmountField fha; // BalanceRemaining
+		internal AmountField w; // SuggestedDiscountAmount
+		internal DateField fhb; // SuggestedDiscountDate
+		internal BoolField j; // IsPaid
 		internal GMP t; // InvoiceLine
 		internal GZZ T; // LinkToTxn
-		private GZh financeCharge; // FinanceCharge
-		private GPF balanceInHomeCurrency; // BalanceInHomeCurrency
+		private BoolFlagField financeCharge; // FinanceCharge
+		private AmountField balanceInHomeCurrency; // BalanceInHomeCurrency
 		private GZB setCreditAggregate; // SetCreditAggregate
 		#endregion
 		internal override string GetObjectName() { string name; name = "Invoice"; return name; }
@@ -41,25 +41,25 @@ namespace rqo240H
 			fieldCount = 50;
 			// Output-only fields (SIDE_OUT) are read from responses and never sent in add or
 			// modify requests.
-			L = new GPF ( this, "", "AppliedAmount", "AppliedAmount", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
-			fha = new GPF ( this, "", "BalanceRemaining", "BalanceRemaining", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
-			w = new GPF ( this, "", "SuggestedDiscountAmount", "SuggestedDiscountAmount", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
-			fhb = new GZV ( this, "", "SuggestedDiscountDate", "SuggestedDiscountDate", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			L = new AmountField ( this, "", "AppliedAmount", "AppliedAmount", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			fha = new AmountField ( this, "", "BalanceRemaining", "BalanceRemaining", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			w = new AmountField ( this, "", "SuggestedDiscountAmount", "SuggestedDiscountAmount", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			fhb = new DateField ( this, "", "SuggestedDiscountDate", "SuggestedDiscountDate", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
 			fba = new GZq ( this, "LinkedTxn", "", "LinkedTxn", "", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
-			j = new GZx ( this, false, "IsPaid", "IsPaid", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			j = new BoolField ( this, false, "IsPaid", "IsPaid", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
 			// The template reference takes both sides but needs request version 3.0, as set
 			// further down.
-			base.t = new GZn ( this, "", "Template", "TemplateRef", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			base.t = new ReferenceField ( this, "", "Template", "TemplateRef", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			T = new GZZ ( this, "LinkToTxnID", "", "", "", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.BOTH_SIDES );
-			C = new GZu ( this, "", "Other", "Other", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
-			q = new GZx ( this, false, "IsToBeEmailed", "IsToBeEmailed", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
-			fdi = new GZx ( this, false, "IsTaxIncluded", "IsTaxIncluded", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			C = new StringField ( this, "", "Other", "Other", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			q = new BoolField ( this, false, "IsToBeEmailed", "IsToBeEmailed", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			fdi = new BoolField ( this, false, "IsTaxIncluded", "IsTaxIncluded", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			// Invoice lines use separate element names for plain lines, groups and their response
 			// forms, so lines and line groups can be told apart when parsed.
 			t = new GMP ( this, "InvoiceLine", "InvoiceLineGroup", "InvoiceLineRet", "InvoiceLineGroupRet", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
-			financeCharge = new GZh ( this, 0, "FinanceCharge", "IsFinanceCharge", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.BOTH_SIDES );
+			financeCharge = new BoolFlagField ( this, 0, "FinanceCharge", "IsFinanceCharge", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.BOTH_SIDES );
 			((GqV)this).V = new GZy ( this, "", "ExchangeRate", "ExchangeRate", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
-			balanceInHomeCurrency = new GPF ( this, "", "BalanceInHomeCurrency", "BalanceRemainingInHomeCurrency", 
+			balanceInHomeCurrency = new AmountField ( this, "", "BalanceInHomeCurrency", "BalanceRemainingInHomeCurrency", 
 										(int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
 			// Set-credit data is input only, so it is written to requests but never read back.
 			setCreditAggregate = new GZB ( this, "", "", "", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.SIDE_IN );
@@ -378,7 +378,7 @@ namespace rqo240H
 				}
 				else
 				{
-					C.gW ( column.GetValue () );
+					C.ChangeValue ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LinkToTxnIdCount" ) )
@@ -405,7 +405,7 @@ namespace rqo240H
 			}
 			else if ( column.IsNamed ( "SetCreditAggregate" ) && !column.IsRead () )
 			{
-				setCreditAggregate.gW ( column.GetValue () );
+				setCreditAggregate.ChangeValue ( column.GetValue () );
 			}
 			else
 			{

@@ -10,45 +10,45 @@ namespace rqo240H
 	/// </summary>
 	internal sealed class GMe : GFM
 	{
-		private GZu idField;
+		private StringField idField;
 
-		private GZu timeCreatedField;
+		private StringField timeCreatedField;
 
-		private GZu timeModifiedField;
+		private StringField timeModifiedField;
 
-		private GZu editSequenceField;
+		private StringField editSequenceField;
 
-		private GZu nameField;
+		private StringField nameField;
 
-		private GZx isActiveField;
+		private BoolField isActiveField;
 
-		private GZu salutationField;
+		private StringField salutationField;
 
-		private GZu firstNameField;
+		private StringField firstNameField;
 
-		private GZu lastNameField;
+		private StringField lastNameField;
 
 		private Gqu addressField;
 
-		private GZu printAsField;
+		private StringField printAsField;
 
-		private GZu phoneField;
+		private StringField phoneField;
 
-		private GZu mobileField;
+		private StringField mobileField;
 
-		private GZu emailField;
+		private StringField emailField;
 
-		private GZR employeeTypeField;
+		private EnumField employeeTypeField;
 
-		private GZR genderField;
+		private EnumField genderField;
 
-		private GZV hiredDateField;
+		private DateField hiredDateField;
 
-		private GZu accountNumberField;
+		private StringField accountNumberField;
 
-		private GZu notesField;
+		private StringField notesField;
 
-		private GZu ssnField;
+		private StringField ssnField;
 
 		private EmployeePayrollInfo payrollField;
 
@@ -68,34 +68,34 @@ namespace rqo240H
 
 		protected internal override void BuildFields()
 		{
-			idField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
-			timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-			timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-			editSequenceField = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2);
-			nameField = new GZu(this, "", "Name", "Name", 2, 2, 0);
-			isActiveField = new GZx(this, true, "IsActive", "IsActive", 1, 1, 2);
-			salutationField = new GZu(this, "", "Salutation", "Salutation", 1, 1, 2, 15);
-			firstNameField = new GZu(this, "", "FirstName", "FirstName", 1, 1, 2, 25);
-			lastNameField = new GZu(this, "", "LastName", "LastName", 1, 1, 2, 25);
+			idField = new StringField(this, "", "Id", "ListID", 2, 0, 2);
+			timeCreatedField = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			timeModifiedField = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			editSequenceField = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2);
+			nameField = new StringField(this, "", "Name", "Name", 2, 2, 0);
+			isActiveField = new BoolField(this, true, "IsActive", "IsActive", 1, 1, 2);
+			salutationField = new StringField(this, "", "Salutation", "Salutation", 1, 1, 2, 15);
+			firstNameField = new StringField(this, "", "FirstName", "FirstName", 1, 1, 2, 25);
+			lastNameField = new StringField(this, "", "LastName", "LastName", 1, 1, 2, 25);
 			addressField = new Gqu(this, "", "Address", "EmployeeAddress", 1, 1, 2);
-			printAsField = new GZu(this, "", "PrintAs", "PrintAs", 1, 1, 2, 41);
-			phoneField = new GZu(this, "", "Phone", "Phone", 1, 1, 2, 21);
-			mobileField = new GZu(this, "", "Mobile", "Mobile", 1, 1, 2, 21);
-			emailField = new GZu(this, "", "Email", "Email", 1, 1, 2, 1023);
-			employeeTypeField = new GZR(this, 0, "EmployeeType", "EmployeeType", 1, 1, 2, 4);
+			printAsField = new StringField(this, "", "PrintAs", "PrintAs", 1, 1, 2, 41);
+			phoneField = new StringField(this, "", "Phone", "Phone", 1, 1, 2, 21);
+			mobileField = new StringField(this, "", "Mobile", "Mobile", 1, 1, 2, 21);
+			emailField = new StringField(this, "", "Email", "Email", 1, 1, 2, 1023);
+			employeeTypeField = new EnumField(this, 0, "EmployeeType", "EmployeeType", 1, 1, 2, 4);
 			employeeTypeField.e(false);
 			employeeTypeField.F("Officer", 1);
 			employeeTypeField.F("Owner", 2);
 			employeeTypeField.F("Regular", 3);
 			employeeTypeField.F("Statutory", 4);
-			genderField = new GZR(this, 0, "Gender", "Gender", 1, 1, 2, 2);
+			genderField = new EnumField(this, 0, "Gender", "Gender", 1, 1, 2, 2);
 			genderField.e(false);
 			genderField.F("Male", 1);
 			genderField.F("Female", 2);
-			hiredDateField = new GZV(this, "", "HiredDate", "HiredDate", 1, 1, 2);
-			accountNumberField = new GZu(this, "", "AccountNumber", "AccountNumber", 1, 1, 2, 99);
-			notesField = new GZu(this, "", "Notes", "Notes", 1, 1, 2, 4095);
-			ssnField = new GZu(this, "", "SSN", "SSN", 1, 1, 2, 11);
+			hiredDateField = new DateField(this, "", "HiredDate", "HiredDate", 1, 1, 2);
+			accountNumberField = new StringField(this, "", "AccountNumber", "AccountNumber", 1, 1, 2, 99);
+			notesField = new StringField(this, "", "Notes", "Notes", 1, 1, 2, 4095);
+			ssnField = new StringField(this, "", "SSN", "SSN", 1, 1, 2, 11);
 			payrollField = new EmployeePayrollInfo(this);
 			base.fields = new QbField[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, isActiveField,
 				salutationField, firstNameField, lastNameField, addressField, printAsField, phoneField, mobileField, emailField,
@@ -111,15 +111,15 @@ namespace rqo240H
 
 		public void T(bool value) { isActiveField.F(value); }
 
-		public void me(string value) { salutationField.gW(value); }
+		public void me(string value) { salutationField.ChangeValue(value); }
 
 		public string oF() { return firstNameField.r(); }
 
-		public void mw(string value) { firstNameField.gW(value); }
+		public void mw(string value) { firstNameField.ChangeValue(value); }
 
 		public new string y() { return lastNameField.r(); }
 
-		public void y(string value) { lastNameField.gW(value); }
+		public void y(string value) { lastNameField.ChangeValue(value); }
 
 		public new string F() { return addressField.h(); }
 
@@ -127,19 +127,19 @@ namespace rqo240H
 
 		public new string T() { return printAsField.r(); }
 
-		public void Q(string value) { printAsField.gW(value); }
+		public void Q(string value) { printAsField.ChangeValue(value); }
 
 		public string J() { return phoneField.r(); }
 
-		public new void F(string value) { phoneField.gW(value); }
+		public new void F(string value) { phoneField.ChangeValue(value); }
 
 		public string w() { return mobileField.r(); }
 
-		public void w(string value) { mobileField.gW(value); }
+		public void w(string value) { mobileField.ChangeValue(value); }
 
 		public string p() { return emailField.r(); }
 
-		public void J(string value) { emailField.gW(value); }
+		public void J(string value) { emailField.ChangeValue(value); }
 
 		public int b() { return employeeTypeField.Q(); }
 
@@ -151,19 +151,19 @@ namespace rqo240H
 
 		public string oV() { return hiredDateField.r(); }
 
-		public void mT(string value) { hiredDateField.gW(value); }
+		public void mT(string value) { hiredDateField.ChangeValue(value); }
 
 		public string Vn() { return accountNumberField.r(); }
 
-		public void ce(string value) { accountNumberField.gW(value); }
+		public void ce(string value) { accountNumberField.ChangeValue(value); }
 
 		public string A() { return notesField.r(); }
 
-		public void N(string value) { notesField.gW(value); }
+		public void N(string value) { notesField.ChangeValue(value); }
 
 		public string ob() { return ssnField.r(); }
 
-		public void cT(string value) { ssnField.gW(value); }
+		public void cT(string value) { ssnField.ChangeValue(value); }
 
 		public int @or() { return payrollField.PayPeriod; }
 
@@ -301,7 +301,7 @@ namespace rqo240H
 	/// (1 NotSet, 2 UseTimeData, 3 DoNotUseTimeData), sick and vacation hours; written when any part is set, read back
 	/// from a response.
 	/// </summary>
-	internal sealed class EmployeePayrollInfo : GZu
+	internal sealed class EmployeePayrollInfo : StringField
 	{
 		private static readonly string[] PayPeriods = { "", "Daily", "Weekly", "Biweekly", "Semimonthly", "Monthly", "Quarterly", "Yearly" };
 

@@ -6,18 +6,18 @@ namespace rqo240H
     /// </summary>
     internal sealed class GMh : GqV
     {
-        internal GZu fno;
-        internal GZu W;
-        internal GZu a;
-        internal GZu j;
-        internal GZi E;
-        internal GZV fnp;
-        internal GZu fnr;
-        internal GPF fnn;
-        internal GZn S;
+        internal StringField fno;
+        internal StringField W;
+        internal StringField a;
+        internal StringField j;
+        internal NumberField E;
+        internal DateField fnp;
+        internal StringField fnr;
+        internal AmountField fnn;
+        internal ReferenceField S;
         internal CashBackInfo fnk;
         internal DepositLineList fnl;
-        internal GZn t;
+        internal ReferenceField t;
 
         internal override int Ufd()
         {
@@ -46,19 +46,19 @@ namespace rqo240H
         /// <summary>Thirteen fields; the deposit lines go last (Ufd).</summary>
         protected internal override void BuildFields()
         {
-            fno = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
-            W = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-            a = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-            j = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
-            E = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-            fnp = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-            fnr = new GZu(this, "", "Memo", "Memo", 1, 1, 2, 4095);
-            fnn = new GPF(this, "", "DepositTotal", "DepositTotal", 2, 2, 0);
-            S = new GZn(this, "", "DepositToAccount", "DepositToAccountRef", 0, 1, 2);
+            fno = new StringField(this, "", "Id", "TxnID", 2, 0, 0);
+            W = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+            a = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+            j = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+            E = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+            fnp = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+            fnr = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
+            fnn = new AmountField(this, "", "DepositTotal", "DepositTotal", 2, 2, 0);
+            S = new ReferenceField(this, "", "DepositToAccount", "DepositToAccountRef", 0, 1, 2);
             fnk = new CashBackInfo(this, "CashBackInfo", "CashBackInfoRet", 1, 1, 2);
             fnl = new DepositLineList(this, "DepositLine", "", "DepositLineRet", "", 1, 1, 2);
             ((GqV)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-            t = new GZn(this, "", "Currency", "CurrencyRef", 1, 1, 2);
+            t = new ReferenceField(this, "", "Currency", "CurrencyRef", 1, 1, 2);
             // ExchangeRate and Currency are sent from qbXML 8.0 on.
             ((QbField)((GqV)this).V).h("8.0");
             t.h("8.0");
@@ -108,10 +108,10 @@ namespace rqo240H
         public new string M() { return S.A(); }
         public void s(string value) { S.M(value); }
         public string Q() { return fnr.r(); }
-        public new void G(string value) { fnr.gW(value); }
+        public new void G(string value) { fnr.ChangeValue(value); }
         public new string V() { return fno.r(); }
         public string w() { return fnn.T(); }
         public new string F() { return fnp.r(); }
-        public new void K(string value) { fnp.gW(value); }
+        public new void K(string value) { fnp.ChangeValue(value); }
     }
 }

@@ -6,13 +6,13 @@ namespace rqo240H
 	/// </summary>
 	internal sealed class GMi : QbxmlComponent
 	{
-		private GZu ownerId;
-		private GZu dataExtName;
-		private GZu listDataExtType;
-		private GZn listObjRef;
-		private GZu txnDataExtType;
-		private GZu txnId;
-		private GZu dataExtValue;
+		private StringField ownerId;
+		private StringField dataExtName;
+		private StringField listDataExtType;
+		private ReferenceField listObjRef;
+		private StringField txnDataExtType;
+		private StringField txnId;
+		private StringField dataExtValue;
 		private int kind;
 
 		public GMi(object parent) : base(parent)
@@ -24,14 +24,14 @@ namespace rqo240H
 		{
 			fields = new QbField[7];
 			fieldCount = 0;
-			ownerId = new GZu(this, "", "OwnerID", "OwnerID", 0, 0, 2);
-			dataExtName = new GZu(this, "", "DataExtName", "DataExtName", 0, 0, 2);
-			listDataExtType = new GZu(this, "", "ListDataExtType", "ListDataExtType", 1, 1, 2);
-			listObjRef = new GZn(this, "", "ListObj", "ListObjRef", 1, 1, 2);
-			txnDataExtType = new GZu(this, "", "TxnDataExtType", "TxnDataExtType", 1, 1, 2);
-			txnId = new GZu(this, "", "TxnID", "TxnID", 1, 1, 2);
-			dataExtValue = new GZu(this, "", "DataExtValue", "DataExtValue", 0, 0, 2);
-			ownerId.gW("0");
+			ownerId = new StringField(this, "", "OwnerID", "OwnerID", 0, 0, 2);
+			dataExtName = new StringField(this, "", "DataExtName", "DataExtName", 0, 0, 2);
+			listDataExtType = new StringField(this, "", "ListDataExtType", "ListDataExtType", 1, 1, 2);
+			listObjRef = new ReferenceField(this, "", "ListObj", "ListObjRef", 1, 1, 2);
+			txnDataExtType = new StringField(this, "", "TxnDataExtType", "TxnDataExtType", 1, 1, 2);
+			txnId = new StringField(this, "", "TxnID", "TxnID", 1, 1, 2);
+			dataExtValue = new StringField(this, "", "DataExtValue", "DataExtValue", 0, 0, 2);
+			ownerId.ChangeValue("0");
 			fields[fieldCount++] = ownerId;
 			fields[fieldCount++] = dataExtName;
 			fields[fieldCount++] = listDataExtType;
@@ -69,13 +69,13 @@ namespace rqo240H
 		/// <summary>The custom field name.</summary>
 		public void i(string name)
 		{
-			dataExtName.gW(name);
+			dataExtName.ChangeValue(name);
 		}
 
 		/// <summary>The custom field value.</summary>
 		public new void J(string value)
 		{
-			dataExtValue.gW(value);
+			dataExtValue.ChangeValue(value);
 		}
 
 		/// <summary>1: the owner is a list object; 2: a transaction.</summary>
@@ -89,11 +89,11 @@ namespace rqo240H
 		{
 			if (kind == 2)
 			{
-				txnDataExtType.gW(objectType);
+				txnDataExtType.ChangeValue(objectType);
 			}
 			else
 			{
-				listDataExtType.gW(objectType);
+				listDataExtType.ChangeValue(objectType);
 			}
 		}
 
@@ -102,7 +102,7 @@ namespace rqo240H
 		{
 			if (kind == 2)
 			{
-				txnId.gW(id);
+				txnId.ChangeValue(id);
 			}
 			else
 			{

@@ -2,10 +2,10 @@ using System.Xml.XPath;
 
 namespace rqo240H {
   internal abstract class GMj : GMW {
-    internal GZn M;
-    internal GZu W;
-    internal GZn j;
-    internal GZx k;
+    internal ReferenceField M;
+    internal StringField W;
+    internal ReferenceField j;
+    internal BoolField k;
 
     public GMj(object parent) : base(parent) {
     }
@@ -14,12 +14,12 @@ namespace rqo240H {
       base.BuildFields();
       // Customer is the one required field (first access value 0) and fills the L slot the base
       // expects.
-      L = new GZn(this, "", "Customer", "CustomerRef", 0, 1, 2);
-      M = new GZn(this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
+      L = new ReferenceField(this, "", "Customer", "CustomerRef", 0, 1, 2);
+      M = new ReferenceField(this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
       // PONumber is capped at 25 characters and hides the base W (RefNumber) within this class.
-      W = new GZu(this, "", "PONumber", "PONumber", 1, 1, 2,25);
-      j = new GZn(this, "", "Terms", "TermsRef", 1, 1, 2);
-      k = new GZx(this,false, "IsPending", "IsPending", 1, 1, 2);
+      W = new StringField(this, "", "PONumber", "PONumber", 1, 1, 2,25);
+      j = new ReferenceField(this, "", "Terms", "TermsRef", 1, 1, 2);
+      k = new BoolField(this,false, "IsPending", "IsPending", 1, 1, 2);
     }
     public string l() {
       string s = M.A();

@@ -3,8 +3,8 @@ using System.Xml.XPath;
 namespace rqo240H {
   internal sealed class GMl : GMj {
     internal GMo s;
-    internal GPF q;
-    internal GPF G;
+    internal AmountField q;
+    internal AmountField G;
     public GMl(object parent, object context) : base(context) {
       if (parent is lMx) {
         events = (lMx)parent;
@@ -38,9 +38,9 @@ namespace rqo240H {
       base.BuildFields();
       ((QbxmlComponent)this).fields = new QbField[43];
       fieldCount = 43;
-      q = new GPF(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
-      G = new GPF(this, "", "CreditRemaining", "CreditRemaining", 2, 2, 0);
-      t = new GZn(this, "", "Template", "TemplateRef", 1, 1, 2);
+      q = new AmountField(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
+      G = new AmountField(this, "", "CreditRemaining", "CreditRemaining", 2, 2, 0);
+      t = new ReferenceField(this, "", "Template", "TemplateRef", 1, 1, 2);
       fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       // Credit memo lines are held in a GMo so each parsed line becomes a GMG.
       s = new GMo(this, "CreditMemoLine", "CreditMemoLineGroup", "CreditMemoLineRet","CreditMemoLineGroupRet", 1, 1, 2);

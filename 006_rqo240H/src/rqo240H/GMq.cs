@@ -7,7 +7,7 @@ namespace rqo240H
 	/// </summary>
 	internal sealed class GMq : GqG
 	{
-		private GPF markupRate;
+		private AmountField markupRate;
 		private GZy markupRatePercent;
 
 		public GMq() : base()
@@ -25,7 +25,7 @@ namespace rqo240H
 		protected internal override void UfI()
 		{
 			base.UfI();
-			markupRate = new GPF(null, "", "MarkupRate", "MarkupRate", 1, 1, 2);
+			markupRate = new AmountField(null, "", "MarkupRate", "MarkupRate", 1, 1, 2);
 			markupRatePercent = new GZy(null, "", "MarkupRatePercent", "MarkupRatePercent", 1, 1, 2);
 			QbField[] fields = new QbField[fad + 2];
 			System.Array.Copy(((Gqo)this).o, fields, fad);

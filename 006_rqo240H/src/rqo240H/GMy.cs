@@ -9,17 +9,17 @@ namespace rqo240H
 	/// </summary>
 	internal sealed class GMy : Gqj, ICloneable
 	{
-		private GZu txnType;
-		private GZu refTxnId;
-		private GZu paymentTxnId;
-		private GZu paymentTxnLineId;
-		private GZn entity;
-		private GZn account;
-		private GZu memo;
-		private GZu checkNumber;
-		private GZn paymentMethod;
-		private GZn classRef;
-		private GPF amount;
+		private StringField txnType;
+		private StringField refTxnId;
+		private StringField paymentTxnId;
+		private StringField paymentTxnLineId;
+		private ReferenceField entity;
+		private ReferenceField account;
+		private StringField memo;
+		private StringField checkNumber;
+		private ReferenceField paymentMethod;
+		private ReferenceField classRef;
+		private AmountField amount;
 
 		public GMy()
 		{
@@ -43,18 +43,18 @@ namespace rqo240H
 
 		protected internal override void UfI()
 		{
-			fae = new GZu(null, "", "LineId", "TxnLineID", 2, 0, 2);
-			txnType = new GZu(null, "", "TxnType", "TxnType", 2, 2, 0);
-			refTxnId = new GZu(null, "", "RefTxnId", "TxnID", 2, 2, 0);
-			paymentTxnId = new GZu(null, "", "PaymentTxnId", "PaymentTxnID", 1, 1, 2);
-			paymentTxnLineId = new GZu(null, "", "PaymentTxnLineId", "PaymentTxnLineID", 1, 1, 2);
-			entity = new GZn(null, "", "Entity", "EntityRef", 1, 1, 2);
-			account = new GZn(null, "", "Account", "AccountRef", 1, 1, 2);
-			memo = new GZu(null, "", "Memo", "Memo", 1, 1, 2);
-			checkNumber = new GZu(null, "", "CheckNumber", "CheckNumber", 1, 1, 2);
-			paymentMethod = new GZn(null, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
-			classRef = new GZn(null, "", "Class", "ClassRef", 1, 1, 2);
-			amount = new GPF(null, "", "Amount", "Amount", 1, 1, 2);
+			fae = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 2);
+			txnType = new StringField(null, "", "TxnType", "TxnType", 2, 2, 0);
+			refTxnId = new StringField(null, "", "RefTxnId", "TxnID", 2, 2, 0);
+			paymentTxnId = new StringField(null, "", "PaymentTxnId", "PaymentTxnID", 1, 1, 2);
+			paymentTxnLineId = new StringField(null, "", "PaymentTxnLineId", "PaymentTxnLineID", 1, 1, 2);
+			entity = new ReferenceField(null, "", "Entity", "EntityRef", 1, 1, 2);
+			account = new ReferenceField(null, "", "Account", "AccountRef", 1, 1, 2);
+			memo = new StringField(null, "", "Memo", "Memo", 1, 1, 2);
+			checkNumber = new StringField(null, "", "CheckNumber", "CheckNumber", 1, 1, 2);
+			paymentMethod = new ReferenceField(null, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
+			classRef = new ReferenceField(null, "", "Class", "ClassRef", 1, 1, 2);
+			amount = new AmountField(null, "", "Amount", "Amount", 1, 1, 2);
 			fad = 0;
 			((Gqo)this).o = new QbField[12];
 			((Gqo)this).o[fad++] = fae;
@@ -80,7 +80,7 @@ namespace rqo240H
 		public string aM() { return amount.T(); }
 		public void b(string value) { amount.x(value); }
 		public string Q() { return checkNumber.r(); }
-		public void Q(string value) { checkNumber.gW(value); }
+		public void Q(string value) { checkNumber.ChangeValue(value); }
 		public string z() { return classRef.F(); }
 		public new void N(string value) { classRef.i(value); }
 		public string aD() { return classRef.A(); }
@@ -90,11 +90,11 @@ namespace rqo240H
 		public string i() { return entity.A(); }
 		public void y(string value) { entity.M(value); }
 		public string G() { return memo.r(); }
-		public void r(string value) { memo.gW(value); }
+		public void r(string value) { memo.ChangeValue(value); }
 		public string ax() { return paymentTxnId.r(); }
-		public void w(string value) { paymentTxnId.gW(value); }
+		public void w(string value) { paymentTxnId.ChangeValue(value); }
 		public string ai() { return paymentTxnLineId.r(); }
-		public void z(string value) { paymentTxnLineId.gW(value); }
+		public void z(string value) { paymentTxnLineId.ChangeValue(value); }
 		public string F() { return paymentMethod.F(); }
 		public void J(string value) { paymentMethod.i(value); }
 		public string K() { return paymentMethod.A(); }

@@ -7,11 +7,11 @@ namespace rqo240H
     /// </summary>
     internal sealed class GPD : ICloneable
     {
-        private GZn salesTaxItem;
+        private ReferenceField salesTaxItem;
 
         public GPD()
         {
-            salesTaxItem = new GZn(null, "", "ItemSalesTax", "ItemSalesTaxRef", 0, 0, 2);
+            salesTaxItem = new ReferenceField(null, "", "ItemSalesTax", "ItemSalesTaxRef", 0, 0, 2);
         }
 
         public GPD(string exceptionPrefix)

@@ -3,17 +3,17 @@ namespace rqo240H {
 	
 	
 	sealed class GPG : GqW, System.ICloneable {
-		private GZu cardNumberField;
+		private StringField cardNumberField;
 		
-		private GZi expirationMonthField;
+		private NumberField expirationMonthField;
 		
-		private GZi expirationYearField;
+		private NumberField expirationYearField;
 		
-		private GZu nameOnCardField;
+		private StringField nameOnCardField;
 		
-		private GZu cardAddressField;
+		private StringField cardAddressField;
 		
-		private GZu postalCodeField;
+		private StringField postalCodeField;
 		
 		// Constructor
 		public GPG() {
@@ -27,12 +27,12 @@ namespace rqo240H {
 		}
 		
 		protected internal override void UfI() {
-			cardNumberField = new GZu(null, "", "CreditCardNumber", "CreditCardNumber", 1, 1, 2);
-			expirationMonthField = new GZi(null, 0, "ExpirationMonth", "ExpirationMonth", 1, 1, 2);
-			expirationYearField = new GZi(null, 0, "ExpirationYear", "ExpirationYear", 1, 1, 2);
-			nameOnCardField = new GZu(null, "", "NameOnCard", "NameOnCard", 1, 1, 2);
-			cardAddressField = new GZu(null, "", "CreditCardAddress", "CreditCardAddress", 1, 1, 2);
-			postalCodeField = new GZu(null, "", "CreditCardPostalCode", "CreditCardPostalCode", 1, 1, 2);
+			cardNumberField = new StringField(null, "", "CreditCardNumber", "CreditCardNumber", 1, 1, 2);
+			expirationMonthField = new NumberField(null, 0, "ExpirationMonth", "ExpirationMonth", 1, 1, 2);
+			expirationYearField = new NumberField(null, 0, "ExpirationYear", "ExpirationYear", 1, 1, 2);
+			nameOnCardField = new StringField(null, "", "NameOnCard", "NameOnCard", 1, 1, 2);
+			cardAddressField = new StringField(null, "", "CreditCardAddress", "CreditCardAddress", 1, 1, 2);
+			postalCodeField = new StringField(null, "", "CreditCardPostalCode", "CreditCardPostalCode", 1, 1, 2);
 			// The slot order sets the order of child elements in the XML, so it must follow the
 			// CreditCardInfo schema sequence. The count in fad must match the array length.
 			((Gqo)this).o = new QbField[6];

@@ -7,55 +7,55 @@ namespace rqo240H
 	/// </summary>
 	internal sealed class GPK : GFM
 	{
-		private GZu idField;
+		private StringField idField;
 
-		private GZu timeCreatedField;
+		private StringField timeCreatedField;
 
-		private GZu timeModifiedField;
+		private StringField timeModifiedField;
 
-		private GZu editSequenceField;
+		private StringField editSequenceField;
 
-		private GZu nameField;
+		private StringField nameField;
 
-		private GZx isActiveField;
+		private BoolField isActiveField;
 
-		private GZu companyNameField;
+		private StringField companyNameField;
 
-		private GZu firstNameField;
+		private StringField firstNameField;
 
-		private GZu lastNameField;
+		private StringField lastNameField;
 
 		private Gqu addressField;
 
-		private GZu phoneField;
+		private StringField phoneField;
 
-		private GZu altPhoneField;
+		private StringField altPhoneField;
 
-		private GZu faxField;
+		private StringField faxField;
 
-		private GZu emailField;
+		private StringField emailField;
 
-		private GZu contactField;
+		private StringField contactField;
 
-		private GZu altContactField;
+		private StringField altContactField;
 
-		private GZu nameOnCheckField;
+		private StringField nameOnCheckField;
 
-		private GZu accountNumberField;
+		private StringField accountNumberField;
 
-		private GZu notesField;
+		private StringField notesField;
 
-		private GZn vendorTypeField;
+		private ReferenceField vendorTypeField;
 
-		private GZn termsField;
+		private ReferenceField termsField;
 
-		private GPF creditLimitField;
+		private AmountField creditLimitField;
 
-		private GZu taxIdentField;
+		private StringField taxIdentField;
 
-		private GZx eligibleFor1099Field;
+		private BoolField eligibleFor1099Field;
 
-		private GPF balanceField;
+		private AmountField balanceField;
 
 		internal override string GetObjectName()
 		{
@@ -73,41 +73,41 @@ namespace rqo240H
 
 		protected internal override void BuildFields()
 		{
-			idField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
-			timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-			timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-			editSequenceField = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2);
-			nameField = new GZu(this, "", "Name", "Name", 0, 1, 2, 41);
-			isActiveField = new GZx(this, true, "IsActive", "IsActive", 1, 1, 2);
-			companyNameField = new GZu(this, "", "CompanyName", "CompanyName", 1, 1, 2, 41);
-			firstNameField = new GZu(this, "", "FirstName", "FirstName", 1, 1, 2, 25);
-			lastNameField = new GZu(this, "", "LastName", "LastName", 1, 1, 2, 25);
+			idField = new StringField(this, "", "Id", "ListID", 2, 0, 2);
+			timeCreatedField = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			timeModifiedField = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			editSequenceField = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2);
+			nameField = new StringField(this, "", "Name", "Name", 0, 1, 2, 41);
+			isActiveField = new BoolField(this, true, "IsActive", "IsActive", 1, 1, 2);
+			companyNameField = new StringField(this, "", "CompanyName", "CompanyName", 1, 1, 2, 41);
+			firstNameField = new StringField(this, "", "FirstName", "FirstName", 1, 1, 2, 25);
+			lastNameField = new StringField(this, "", "LastName", "LastName", 1, 1, 2, 25);
 			addressField = new Gqu(this, "", "Address", "VendorAddress", 1, 1, 2);
-			phoneField = new GZu(this, "", "Phone", "Phone", 1, 1, 2, 21);
-			altPhoneField = new GZu(this, "", "AltPhone", "AltPhone", 1, 1, 2, 21);
-			faxField = new GZu(this, "", "Fax", "Fax", 1, 1, 2, 21);
-			emailField = new GZu(this, "", "Email", "Email", 1, 1, 2, 1023);
-			contactField = new GZu(this, "", "Contact", "Contact", 1, 1, 2, 41);
-			altContactField = new GZu(this, "", "AltContact", "AltContact", 1, 1, 2, 41);
-			nameOnCheckField = new GZu(this, "", "NameOnCheck", "NameOnCheck", 1, 1, 2, 41);
-			accountNumberField = new GZu(this, "", "AccountNumber", "AccountNumber", 1, 1, 2, 99);
-			notesField = new GZu(this, "", "Notes", "Notes", 1, 1, 2, 4095);
-			vendorTypeField = new GZn(this, "", "VendorType", "VendorTypeRef", 1, 1, 2);
-			termsField = new GZn(this, "", "Terms", "TermsRef", 1, 1, 2);
-			creditLimitField = new GPF(this, "0", "CreditLimit", "CreditLimit", 1, 1, 2);
-			taxIdentField = new GZu(this, "", "VendorTaxIdent", "VendorTaxIdent", 1, 1, 2, 15);
-			eligibleFor1099Field = new GZx(this, false, "IsVendorEligibleFor1099", "IsVendorEligibleFor1099", 1, 1, 2);
-			balanceField = new GPF(this, "", "Balance", "Balance", 2, 2, 0);
+			phoneField = new StringField(this, "", "Phone", "Phone", 1, 1, 2, 21);
+			altPhoneField = new StringField(this, "", "AltPhone", "AltPhone", 1, 1, 2, 21);
+			faxField = new StringField(this, "", "Fax", "Fax", 1, 1, 2, 21);
+			emailField = new StringField(this, "", "Email", "Email", 1, 1, 2, 1023);
+			contactField = new StringField(this, "", "Contact", "Contact", 1, 1, 2, 41);
+			altContactField = new StringField(this, "", "AltContact", "AltContact", 1, 1, 2, 41);
+			nameOnCheckField = new StringField(this, "", "NameOnCheck", "NameOnCheck", 1, 1, 2, 41);
+			accountNumberField = new StringField(this, "", "AccountNumber", "AccountNumber", 1, 1, 2, 99);
+			notesField = new StringField(this, "", "Notes", "Notes", 1, 1, 2, 4095);
+			vendorTypeField = new ReferenceField(this, "", "VendorType", "VendorTypeRef", 1, 1, 2);
+			termsField = new ReferenceField(this, "", "Terms", "TermsRef", 1, 1, 2);
+			creditLimitField = new AmountField(this, "0", "CreditLimit", "CreditLimit", 1, 1, 2);
+			taxIdentField = new StringField(this, "", "VendorTaxIdent", "VendorTaxIdent", 1, 1, 2, 15);
+			eligibleFor1099Field = new BoolField(this, false, "IsVendorEligibleFor1099", "IsVendorEligibleFor1099", 1, 1, 2);
+			balanceField = new AmountField(this, "", "Balance", "Balance", 2, 2, 0);
 			// Salutation, MiddleInitial, ShipAddress, Cc, SalesTaxCountry, PrefillAccount and Currency are read and written by
 			// name only (VendorDefs, through QBXMLMsgsRq's config).
 			base.fields = new QbField[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, isActiveField,
-				companyNameField, new GZu(this, "", "Salutation", "Salutation", 1, 1, 2, 15), firstNameField,
-				new GZu(this, "", "MiddleInitial", "MiddleName", 1, 1, 2, 5), lastNameField, addressField,
+				companyNameField, new StringField(this, "", "Salutation", "Salutation", 1, 1, 2, 15), firstNameField,
+				new StringField(this, "", "MiddleInitial", "MiddleName", 1, 1, 2, 5), lastNameField, addressField,
 				new Gqu(this, "", "ShipAddress", "ShipAddress", 1, 1, 2), phoneField, altPhoneField, faxField, emailField,
-				new GZu(this, "", "Cc", "Cc", 1, 1, 2, 1023), contactField, altContactField, nameOnCheckField, accountNumberField,
+				new StringField(this, "", "Cc", "Cc", 1, 1, 2, 1023), contactField, altContactField, nameOnCheckField, accountNumberField,
 				notesField, vendorTypeField, termsField, creditLimitField, taxIdentField, eligibleFor1099Field, balanceField,
-				new GZu(this, "", "SalesTaxCountry", "SalesTaxCountry", 1, 1, 2), new GZn(this, "", "PrefillAccount", "PrefillAccountRef", 1, 1, 2),
-				new GZn(this, "", "Currency", "CurrencyRef", 1, 1, 2) };
+				new StringField(this, "", "SalesTaxCountry", "SalesTaxCountry", 1, 1, 2), new ReferenceField(this, "", "PrefillAccount", "PrefillAccountRef", 1, 1, 2),
+				new ReferenceField(this, "", "Currency", "CurrencyRef", 1, 1, 2) };
 			fieldCount = base.fields.Length;
 		}
 
@@ -115,7 +115,7 @@ namespace rqo240H
 
 		public string gu() { return nameField.r(); }
 
-		public void vs(string value) { nameField.gW(value); }
+		public void vs(string value) { nameField.ChangeValue(value); }
 
 		public new bool T() { return isActiveField.F(); }
 
@@ -123,15 +123,15 @@ namespace rqo240H
 
 		public string N() { return companyNameField.r(); }
 
-		public void vK(string value) { companyNameField.gW(value); }
+		public void vK(string value) { companyNameField.ChangeValue(value); }
 
 		public new string e() { return firstNameField.r(); }
 
-		public void y(string value) { firstNameField.gW(value); }
+		public void y(string value) { firstNameField.ChangeValue(value); }
 
 		public new string D() { return lastNameField.r(); }
 
-		public void vQ(string value) { lastNameField.gW(value); }
+		public void vQ(string value) { lastNameField.ChangeValue(value); }
 
 		public new string V() { return addressField.h(); }
 
@@ -139,39 +139,39 @@ namespace rqo240H
 
 		public string p() { return phoneField.r(); }
 
-		public new void T(string value) { phoneField.gW(value); }
+		public new void T(string value) { phoneField.ChangeValue(value); }
 
 		public string gT() { return altPhoneField.r(); }
 
-		public void vC(string value) { altPhoneField.gW(value); }
+		public void vC(string value) { altPhoneField.ChangeValue(value); }
 
 		public new string u() { return faxField.r(); }
 
-		public void C(string value) { faxField.gW(value); }
+		public void C(string value) { faxField.ChangeValue(value); }
 
 		public string gi() { return emailField.r(); }
 
-		public void vT(string value) { emailField.gW(value); }
+		public void vT(string value) { emailField.ChangeValue(value); }
 
 		public string z() { return contactField.r(); }
 
-		public void vD(string value) { contactField.gW(value); }
+		public void vD(string value) { contactField.ChangeValue(value); }
 
 		public string gr() { return altContactField.r(); }
 
-		public void Hw(string value) { altContactField.gW(value); }
+		public void Hw(string value) { altContactField.ChangeValue(value); }
 
 		public string gV() { return nameOnCheckField.r(); }
 
-		public void HD(string value) { nameOnCheckField.gW(value); }
+		public void HD(string value) { nameOnCheckField.ChangeValue(value); }
 
 		public new string r() { return accountNumberField.r(); }
 
-		public void s(string value) { accountNumberField.gW(value); }
+		public void s(string value) { accountNumberField.ChangeValue(value); }
 
 		public string gD() { return notesField.r(); }
 
-		public void HT(string value) { notesField.gW(value); }
+		public void HT(string value) { notesField.ChangeValue(value); }
 
 		public string J() { return vendorTypeField.A(); }
 
@@ -187,7 +187,7 @@ namespace rqo240H
 
 		public string gN() { return taxIdentField.r(); }
 
-		public void HA(string value) { taxIdentField.gW(value); }
+		public void HA(string value) { taxIdentField.ChangeValue(value); }
 
 		public bool gp() { return eligibleFor1099Field.F(); }
 

@@ -6,22 +6,22 @@ namespace rqo240H
     /// </summary>
     internal sealed class GPM : GqV
     {
-        internal GZu fno;
-        internal GZu W;
-        internal GZu a;
-        internal GZu j;
-        internal GZV b;
-        internal GZn E;
-        internal GZn fnk;
-        internal GZn A;
-        internal GPF fnq;
+        internal StringField fno;
+        internal StringField W;
+        internal StringField a;
+        internal StringField j;
+        internal DateField b;
+        internal ReferenceField E;
+        internal ReferenceField fnk;
+        internal ReferenceField A;
+        internal AmountField fnq;
         internal DurationField k;
-        internal GZn S;
-        internal GZn t;
-        internal GZu fnr;
-        internal GZh fnl;
-        internal GZh fnm;
-        internal GZR v;
+        internal ReferenceField S;
+        internal ReferenceField t;
+        internal StringField fnr;
+        internal BoolFlagField fnl;
+        internal BoolFlagField fnm;
+        internal EnumField v;
 
         internal override int Ufd()
         {
@@ -49,24 +49,24 @@ namespace rqo240H
 
         protected internal override void BuildFields()
         {
-            fno = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
-            W = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-            a = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-            j = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 0, 16);
-            b = new GZV(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
-            E = new GZn(this, "", "Employee", "EntityRef", 0, 0, 2);
+            fno = new StringField(this, "", "Id", "TxnID", 2, 0, 0);
+            W = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+            a = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+            j = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 0, 16);
+            b = new DateField(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
+            E = new ReferenceField(this, "", "Employee", "EntityRef", 0, 0, 2);
             // Customer and service item take usage 3: vj decides from IsBillable.
-            fnk = new GZn(this, "", "Customer", "CustomerRef", 3, 1, 2);
-            A = new GZn(this, "", "ServiceItem", "ItemServiceRef", 3, 1, 2);
-            fnq = new GPF(this, "", "Rate", "Rate", 1, 2, 2);
+            fnk = new ReferenceField(this, "", "Customer", "CustomerRef", 3, 1, 2);
+            A = new ReferenceField(this, "", "ServiceItem", "ItemServiceRef", 3, 1, 2);
+            fnq = new AmountField(this, "", "Rate", "Rate", 1, 2, 2);
             k = new DurationField(this, 0, "Duration", "Duration", 0, 0, 2);
-            S = new GZn(this, "", "Class", "ClassRef", 1, 1, 2);
-            t = new GZn(this, "", "PayrollWageItem", "PayrollItemWageRef", 1, 1, 2);
-            fnr = new GZu(this, "", "Notes", "Notes", 1, 1, 2, 4095);
-            fnl = new GZh(this, 0, "IsBillable", "IsBillable", 1, 1, 2);
-            fnm = new GZh(this, 0, "IsBilled", "IsBilled", 2, 1, 0);
+            S = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
+            t = new ReferenceField(this, "", "PayrollWageItem", "PayrollItemWageRef", 1, 1, 2);
+            fnr = new StringField(this, "", "Notes", "Notes", 1, 1, 2, 4095);
+            fnl = new BoolFlagField(this, 0, "IsBillable", "IsBillable", 1, 1, 2);
+            fnm = new BoolFlagField(this, 0, "IsBilled", "IsBilled", 2, 1, 0);
             // Codes 1 Billable, 2 NotBillable, 3 HasBeenBilled; the status needs qbXML 6.0.
-            v = new GZR(this, 0, "BillableStatus", "BillableStatus", 1, 1, 2, 3);
+            v = new EnumField(this, 0, "BillableStatus", "BillableStatus", 1, 1, 2, 3);
             v.F("Billable", 1);
             v.F("NotBillable", 2);
             v.F("HasBeenBilled", 3);
@@ -131,7 +131,7 @@ namespace rqo240H
         public string Q() { return E.A(); }
         public new void M(string value) { E.M(value); }
         public new string N() { return fnr.r(); }
-        public void z(string value) { fnr.gW(value); }
+        public void z(string value) { fnr.ChangeValue(value); }
         public new string u() { return t.F(); }
         public new void F(string value) { t.i(value); }
         public new string D() { return t.A(); }
@@ -142,6 +142,6 @@ namespace rqo240H
         public new string V() { return A.A(); }
         public new void T(string value) { A.M(value); }
         public string O() { return b.r(); }
-        public new void D(string value) { b.gW(value); }
+        public new void D(string value) { b.ChangeValue(value); }
     }
 }

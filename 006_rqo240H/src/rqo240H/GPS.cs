@@ -8,28 +8,28 @@ namespace rqo240H
     // ****************************************************
     internal sealed class GPS : GqV
     {
-        internal GZn fnk;
-        internal GZV b;
-        internal GZu i;
-        internal GZn A;
+        internal ReferenceField fnk;
+        internal DateField b;
+        internal StringField i;
+        internal ReferenceField A;
         internal GZy k;
-        internal GZu u;
-        internal GZn o;
-        internal GZn S;
-        internal GZV m;
-        internal GZV fnl;
-        internal GZn fnm;
-        internal GZu t;
-        internal GPF q;
-        internal GPF fnn;
-        internal GPF M;
-        internal GZu fno;
-        internal GZu W;
-        internal GZu a;
-        internal GZu j;
-        internal GZu E;
-        internal GZn fnp;
-        internal GZx v;
+        internal StringField u;
+        internal ReferenceField o;
+        internal ReferenceField S;
+        internal DateField m;
+        internal DateField fnl;
+        internal ReferenceField fnm;
+        internal StringField t;
+        internal AmountField q;
+        internal AmountField fnn;
+        internal AmountField M;
+        internal StringField fno;
+        internal StringField W;
+        internal StringField a;
+        internal StringField j;
+        internal StringField E;
+        internal ReferenceField fnp;
+        internal BoolField v;
 
         /// <summary>
         /// Neither override gives this record a real value, unlike the sales receipt, which returns
@@ -69,32 +69,32 @@ namespace rqo240H
         /// </summary>
         protected internal override void BuildFields()
         {
-            W = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-            a = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+            W = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+            a = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
             // j is assigned here and again lower down; the second assignment, which has no length
             // argument, is the one that stays.
-            j = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
-            fnk = new GZn(this, "", "Customer", "CustomerRef", 0, 1, 2);
-            b = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-            i = new GZu(this, "", "RefNumber", "RefNumber", 1, 1, 2);
-            A = new GZn(this, "", "Item", "ItemRef", 0, 1, 2);
+            j = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+            fnk = new ReferenceField(this, "", "Customer", "CustomerRef", 0, 1, 2);
+            b = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+            i = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2);
+            A = new ReferenceField(this, "", "Item", "ItemRef", 0, 1, 2);
             k = new GZy(this, "", "Quantity", "Quantity", 1, 1, 2);
-            M = new GPF(this, "", "Rate", "Rate", 1, 1, 2);
-            u = new GZu(this, "", "Desc", "Desc", 1, 1, 2);
-            o = new GZn(this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
-            S = new GZn(this, "", "Class", "ClassRef", 1, 1, 2);
-            m = new GZV(this, "", "BilledDate", "BilledDate", 1, 1, 2);
-            fnl = new GZV(this, "", "DueDate", "DueDate", 1, 1, 2);
-            fnm = new GZn(this, "", "OverrideItemAccount", "OverrideItemAccountRef", 1, 1, 2);
-            t = new GZu(this, "", "UnitOfMeasure", "UnitOfMeasure", 1, 1, 2);
-            fno = new GZu(this, "", "Id", "TxnID", 2, 0, 2);
-            j = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2);
-            fnp = new GZn(this, "", "OverrideUOMSet", "OverrideUOMSetRef", 2, 1, 2);
-            fnn = new GPF(this, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
-            E = new GZu(this, "", "TransactionNumber", "TxnNumber", 2, 2, 0);
-            v = new GZx(this, false, "IsPaid", "IsPaid", 2, 2, 0);
+            M = new AmountField(this, "", "Rate", "Rate", 1, 1, 2);
+            u = new StringField(this, "", "Desc", "Desc", 1, 1, 2);
+            o = new ReferenceField(this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
+            S = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
+            m = new DateField(this, "", "BilledDate", "BilledDate", 1, 1, 2);
+            fnl = new DateField(this, "", "DueDate", "DueDate", 1, 1, 2);
+            fnm = new ReferenceField(this, "", "OverrideItemAccount", "OverrideItemAccountRef", 1, 1, 2);
+            t = new StringField(this, "", "UnitOfMeasure", "UnitOfMeasure", 1, 1, 2);
+            fno = new StringField(this, "", "Id", "TxnID", 2, 0, 2);
+            j = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2);
+            fnp = new ReferenceField(this, "", "OverrideUOMSet", "OverrideUOMSetRef", 2, 1, 2);
+            fnn = new AmountField(this, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
+            E = new StringField(this, "", "TransactionNumber", "TxnNumber", 2, 2, 0);
+            v = new BoolField(this, false, "IsPaid", "IsPaid", 2, 2, 0);
             this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
-            q = new GPF(this, "", "Amount", "Amount", 1, 1, 2);
+            q = new AmountField(this, "", "Amount", "Amount", 1, 1, 2);
             // Version tags are set after creation. Unit of measure and the override unit set get
             // 7.0, and the override item account gets 3.0.
             t.h("7.0");
@@ -382,8 +382,8 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Amount is set through GPF.A, whereas the query filter class normalises its amounts
-        /// through GPF.x.
+        /// Amount is set through AmountField.A, whereas the query filter class normalises its amounts
+        /// through AmountField.x.
         /// </summary>
         public void e(string value)
         {
@@ -392,7 +392,7 @@ namespace rqo240H
 
         public void Q(string value)
         {
-            m.gW(value);
+            m.ChangeValue(value);
         }
 
         public void O(string value)
@@ -407,12 +407,12 @@ namespace rqo240H
 
         public void K(string value)
         {
-            u.gW(value);
+            u.ChangeValue(value);
         }
 
         public void G(string value)
         {
-            fnl.gW(value);
+            fnl.ChangeValue(value);
         }
 
         /// <summary>
@@ -440,12 +440,12 @@ namespace rqo240H
 
         public void ps(string value)
         {
-            i.gW(value);
+            i.ChangeValue(value);
         }
 
         public void pH(string value)
         {
-            b.gW(value);
+            b.ChangeValue(value);
         }
     }
 }

@@ -248,7 +248,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Amounts are normalised through vC, so what is stored is GPF's formatted form of the
+        /// Amounts are normalised through vC, so what is stored is AmountField's formatted form of the
         /// input rather than the raw text.
         /// </summary>
         public void de(string value)
@@ -597,11 +597,11 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Runs the value through GZV's date handling and returns that object's text form.
+        /// Runs the value through DateField's date handling and returns that object's text form.
         /// </summary>
         private string ve(string value)
         {
-            GZV date = new GZV();
+            DateField date = new DateField();
             date.SetText(value);
             string result = date.r();
             return result;
@@ -609,7 +609,7 @@ namespace rqo240H
 
         private string vC(string value)
         {
-            GPF amount = new GPF();
+            AmountField amount = new AmountField();
             amount.x(value);
             string result = amount.T();
             return result;

@@ -10,22 +10,22 @@ protected internal override void BuildFields() {
 base.BuildFields ();
 ((QbxmlComponent)this).fields = new QbField[41];
 this.fieldCount = 41;
-base.L = new GZn (this, "", "Customer", "CustomerRef", 0, 1, 2);
-this.V = new GZh (this, 0, "IsManuallyClosed", "IsManuallyClosed", 1, 1, 2);
-this.L = new GZx (this, false, "IsFullyInvoiced", "IsFullyInvoiced", 2, 2, 0);
-this.fmu = new GZu (this, "", "PONumber", "PONumber", 1, 1, 2);
-this.t = new GZn (this, "", "Terms", "TermsRef", 1, 1, 2);
-this.j = new GPF (this, "", "Amount", "TotalAmount", 2, 2, 0);
+base.L = new ReferenceField (this, "", "Customer", "CustomerRef", 0, 1, 2);
+this.V = new BoolFlagField (this, 0, "IsManuallyClosed", "IsManuallyClosed", 1, 1, 2);
+this.L = new BoolField (this, false, "IsFullyInvoiced", "IsFullyInvoiced", 2, 2, 0);
+this.fmu = new StringField (this, "", "PONumber", "PONumber", 1, 1, 2);
+this.t = new ReferenceField (this, "", "Terms", "TermsRef", 1, 1, 2);
+this.j = new AmountField (this, "", "Amount", "TotalAmount", 2, 2, 0);
 this.fba = new GZq (this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
 // Add and modify mode 0 together with query mode 2; UfB returns 35, which is this collection's
 // slot.
 this.fmv = new GPc (this, "SalesOrderLine", "SalesOrderLineGroup", "SalesOrderLineRet", "SalesOrderLineGroupRet", 0, 0, 2);
-base.t = new GZn (this, "", "Template", "TemplateRef", 1, 1, 2);
-this.q = new GZx (this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
-this.fdi = new GZx (this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-this.C = new GZu (this, "", "Other", "Other", 1, 1, 2);
+base.t = new ReferenceField (this, "", "Template", "TemplateRef", 1, 1, 2);
+this.q = new BoolField (this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
+this.fdi = new BoolField (this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+this.C = new StringField (this, "", "Other", "Other", 1, 1, 2);
 ((GqV)this).V = new GZy (this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-this.D = new GPF (this, "", "TotalAmountInHomeCurrency", "TotalAmountInHomeCurrency", 2, 2, 0);
+this.D = new AmountField (this, "", "TotalAmountInHomeCurrency", "TotalAmountInHomeCurrency", 2, 2, 0);
 this.q.h ("6.0");
 this.fdi.h ("6.0");
 this.C.h ("6.0");
@@ -222,13 +222,13 @@ return base.Config (property);
 }
 return "";
 }
-internal GZh V;
-internal GZx L;
-internal GZu fmu;
-internal GZn t;
-internal GPF j;
+internal BoolFlagField V;
+internal BoolField L;
+internal StringField fmu;
+internal ReferenceField t;
+internal AmountField j;
 internal GPc fmv;
-internal GPF D;
+internal AmountField D;
 internal override string GetObjectName() {
 string name = "SalesOrder";
 return name;

@@ -7,25 +7,25 @@ namespace rqo240H
 /// </summary>
 internal sealed class GPi : GqV
 {
-internal GZu fml;
-internal GZi j;
-internal GZu fmm;
-internal GZu fmn;
-internal GZu fmo;
-internal GZn H;
-internal GZn R;
-internal GZV P;
-internal GZu fmp;
-internal GPF fmq;
-internal GZn fmr;
-internal GZu c;
-internal GZn E;
-internal GPF fms;
-internal GPF fmt;
+internal StringField fml;
+internal NumberField j;
+internal StringField fmm;
+internal StringField fmn;
+internal StringField fmo;
+internal ReferenceField H;
+internal ReferenceField R;
+internal DateField P;
+internal StringField fmp;
+internal AmountField fmq;
+internal ReferenceField fmr;
+internal StringField c;
+internal ReferenceField E;
+internal AmountField fms;
+internal AmountField fmt;
 internal GPR L;
 internal GZP a;
-internal GZe k;
-internal GZn o;
+internal CreditCardInfoField k;
+internal ReferenceField o;
 internal int W;
 internal override string GetObjectName() {
 string name = "ReceivePayment";
@@ -100,24 +100,24 @@ base.ParseOtherElements (parser);
 protected internal override void BuildFields() {
 base.fields = new QbField[20];
 this.fieldCount = 20;
-this.fml = new GZu (this, "", "Id", "TxnID", 2, 0, 0);
-this.j = new GZi (this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-this.fmp = new GZu (this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
-this.P = new GZV (this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-this.fmm = new GZu (this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-this.fmn = new GZu (this, "", "TimeModified", "TimeModified", 2, 2, 0);
-this.fmo = new GZu (this, "", "EditSequence", "EditSequence", 2, 0, 0, 16);
-this.H = new GZn (this, "", "Customer", "CustomerRef", 0, 1, 2);
-this.R = new GZn (this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
-this.fmr = new GZn (this, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
-this.c = new GZu (this, "", "Memo", "Memo", 1, 1, 2, 4095);
-this.E = new GZn (this, "", "DepositToAccount", "DepositToAccountRef", 1, 1, 2);
-this.fmq = new GPF (this, "", "Amount", "TotalAmount", 1, 1, 2);
-this.fms = new GPF (this, "", "UnusedPayment", "UnusedPayment", 2, 2, 0);
-this.fmt = new GPF (this, "", "UnusedCredits", "UnusedCredits", 2, 2, 0);
-this.k = new GZe (this, "CreditCardTxnInfo", "CreditCardTxnInfo", 1, 2, 2);
+this.fml = new StringField (this, "", "Id", "TxnID", 2, 0, 0);
+this.j = new NumberField (this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+this.fmp = new StringField (this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+this.P = new DateField (this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+this.fmm = new StringField (this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+this.fmn = new StringField (this, "", "TimeModified", "TimeModified", 2, 2, 0);
+this.fmo = new StringField (this, "", "EditSequence", "EditSequence", 2, 0, 0, 16);
+this.H = new ReferenceField (this, "", "Customer", "CustomerRef", 0, 1, 2);
+this.R = new ReferenceField (this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
+this.fmr = new ReferenceField (this, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
+this.c = new StringField (this, "", "Memo", "Memo", 1, 1, 2, 4095);
+this.E = new ReferenceField (this, "", "DepositToAccount", "DepositToAccountRef", 1, 1, 2);
+this.fmq = new AmountField (this, "", "Amount", "TotalAmount", 1, 1, 2);
+this.fms = new AmountField (this, "", "UnusedPayment", "UnusedPayment", 2, 2, 0);
+this.fmt = new AmountField (this, "", "UnusedCredits", "UnusedCredits", 2, 2, 0);
+this.k = new CreditCardInfoField (this, "CreditCardTxnInfo", "CreditCardTxnInfo", 1, 2, 2);
 this.a = new GZP (this, "AppliedToTxn", "", "AppliedToTxnRet", "", 1, 1, 2);
-this.o = new GZn (this, "", "Currency", "CurrencyRef", 2, 2, 0);
+this.o = new ReferenceField (this, "", "Currency", "CurrencyRef", 2, 2, 0);
 this.V = new GZy (this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 // Credit card details need version 4.1, and currency needs 8.0.
 this.k.h ("4.1");
@@ -238,10 +238,10 @@ ItemList list = this.a.A ();
 return list;
 }
 public void r(string value) {
-this.fmp.gW (value);
+this.fmp.ChangeValue (value);
 }
 public void b(string value) {
-this.P.gW (value);
+this.P.ChangeValue (value);
 }
 public void Q(string value) {
 this.H.M (value);

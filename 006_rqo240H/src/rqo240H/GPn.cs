@@ -8,16 +8,16 @@ namespace rqo240H
     // ****************************************************
     internal sealed class GPn : GMW
     {
-        internal GPF L;
-        internal GZn t;
+        internal AmountField L;
+        internal ReferenceField t;
 
-        internal GZu j;
+        internal StringField j;
 
-        internal GZn x;
+        internal ReferenceField x;
 
-        internal GZx fmw;
+        internal BoolField fmw;
 
-        internal GZe F;
+        internal CreditCardInfoField F;
         internal GPx M;
 
         /// <summary>
@@ -51,17 +51,17 @@ namespace rqo240H
             fieldCount = 40;
 
             //  Initialize these first....
-            base.L = new GZn(this, "", "Customer", "CustomerRef", 1, 1, 2);
+            base.L = new ReferenceField(this, "", "Customer", "CustomerRef", 1, 1, 2);
             // The fields are created before any property is set on them, because F and base.t are
             // configured just below.
-            L = new GPF(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
-            t = new GZn(this, "", "DepositToAccount", "DepositToAccountRef", 1, 1, 2);
-            j = new GZu(this, "", "CheckNumber", "CheckNumber", 1, 1, 2, 25);
-            x = new GZn(this, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
-            fmw = new GZx(this, false, "IsPending", "IsPending", 1, 1, 2);
+            L = new AmountField(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
+            t = new ReferenceField(this, "", "DepositToAccount", "DepositToAccountRef", 1, 1, 2);
+            j = new StringField(this, "", "CheckNumber", "CheckNumber", 1, 1, 2, 25);
+            x = new ReferenceField(this, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
+            fmw = new BoolField(this, false, "IsPending", "IsPending", 1, 1, 2);
             M = new GPx(this, "SalesReceiptLine", "SalesReceiptLineGroup", "SalesReceiptLineRet", "SalesReceiptLineGroupRet", 1, 1, 2);
-            F = new GZe(this, "CreditCardTxnInfo", "CreditCardTxnInfo", 1, 2, 2);
-            base.t = new GZn(this, "", "Template", "TemplateRef", 1, 1, 2);
+            F = new CreditCardInfoField(this, "CreditCardTxnInfo", "CreditCardTxnInfo", 1, 2, 2);
+            base.t = new ReferenceField(this, "", "Template", "TemplateRef", 1, 1, 2);
 
             //  ...Then set the properties
             F.h("4.1");

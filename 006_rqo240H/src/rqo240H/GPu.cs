@@ -5,41 +5,41 @@ namespace rqo240H {
 	sealed class GPu : GFM {
 		private int listType = 0;
 		
-		private GZu listIdField;
+		private StringField listIdField;
 		
-		private GZu timeCreatedField;
+		private StringField timeCreatedField;
 		
-		private GZu timeModifiedField;
+		private StringField timeModifiedField;
 		
-		private GZu editSequenceField;
+		private StringField editSequenceField;
 		
-		private GZu nameField;
+		private StringField nameField;
 		
-		private GZu fullNameField;
+		private StringField fullNameField;
 		
-		private GZx isActiveField;
+		private BoolField isActiveField;
 		
-		private GZi sublevelField;
+		private NumberField sublevelField;
 		
-		private GZn parentField;
+		private ReferenceField parentField;
 		
-		private GZx isTaxableField;
+		private BoolField isTaxableField;
 		
-		private GZu descriptionField;
+		private StringField descriptionField;
 		
-		private GZn salesRepEntityField;
+		private ReferenceField salesRepEntityField;
 		
-		private GZu initialField;
+		private StringField initialField;
 		
-		private GZu wageTypeField;
+		private StringField wageTypeField;
 		
-		private GZn expenseAccountField;
+		private ReferenceField expenseAccountField;
 		
-		private GZi dueDayField;
+		private NumberField dueDayField;
 		
-		private GZi dueNextMonthDaysField;
+		private NumberField dueNextMonthDaysField;
 		
-		private GZi discountDayField;
+		private NumberField discountDayField;
 		
 		private GZy discountPercentField;
 		
@@ -57,27 +57,27 @@ namespace rqo240H {
 			// The array holds exactly 19 slots, one per field below. Adding a field without
 			// growing the array throws IndexOutOfRangeException.
 			this.fields = new QbField[19];
-			this.listIdField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
-			this.timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-			this.timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-			this.editSequenceField = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2);
-			this.nameField = new GZu(this, "", "Name", "Name", 0, 2, 2);
-			this.fullNameField = new GZu(this, "", "FullName", "FullName", 2, 2, 0);
-			this.isActiveField = new GZx(this, true, "IsActive", "IsActive", 1, 1, 2);
-			this.parentField = new GZn(this, "", "Parent", "ParentRef", 2, 2, 2);
-			this.sublevelField = new GZi(this, 0, "Sublevel", "Sublevel", 2, 2, 0);
-			this.isTaxableField = new GZx(this, false, "IsTaxable", "IsTaxable", 2, 2, 2);
-			this.descriptionField = new GZu(this, "", "Description", "Desc", 2, 2, 2);
-			this.salesRepEntityField = new GZn(this, "", "SalesRepEntity", "SalesRepEntityRef", 2, 1, 2);
-			this.initialField = new GZu(this, "", "Initial", "Initial", 2, 1, 2);
-			this.wageTypeField = new GZu(this, "", "WageType", "WageType", 2, 2, 2);
-			this.expenseAccountField = new GZn(this, "", "ExpenseAccount", "ExpenseAccountRef", 2, 2, 2);
-			this.dueNextMonthDaysField = new GZi(this, 0, "DueNextMonthDays", "DueNextMonthDays", 2, 2, 2);
+			this.listIdField = new StringField(this, "", "Id", "ListID", 2, 0, 2);
+			this.timeCreatedField = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			this.timeModifiedField = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			this.editSequenceField = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2);
+			this.nameField = new StringField(this, "", "Name", "Name", 0, 2, 2);
+			this.fullNameField = new StringField(this, "", "FullName", "FullName", 2, 2, 0);
+			this.isActiveField = new BoolField(this, true, "IsActive", "IsActive", 1, 1, 2);
+			this.parentField = new ReferenceField(this, "", "Parent", "ParentRef", 2, 2, 2);
+			this.sublevelField = new NumberField(this, 0, "Sublevel", "Sublevel", 2, 2, 0);
+			this.isTaxableField = new BoolField(this, false, "IsTaxable", "IsTaxable", 2, 2, 2);
+			this.descriptionField = new StringField(this, "", "Description", "Desc", 2, 2, 2);
+			this.salesRepEntityField = new ReferenceField(this, "", "SalesRepEntity", "SalesRepEntityRef", 2, 1, 2);
+			this.initialField = new StringField(this, "", "Initial", "Initial", 2, 1, 2);
+			this.wageTypeField = new StringField(this, "", "WageType", "WageType", 2, 2, 2);
+			this.expenseAccountField = new ReferenceField(this, "", "ExpenseAccount", "ExpenseAccountRef", 2, 2, 2);
+			this.dueNextMonthDaysField = new NumberField(this, 0, "DueNextMonthDays", "DueNextMonthDays", 2, 2, 2);
 			this.discountPercentField = new GZy(this, "", "DiscountPercent", "DiscountPct", 2, 2, 2);
 			// The XML names of DueDay and DiscountDay are placeholders. w renames them per terms
 			// type before any request is built.
-			this.dueDayField = new GZi(this, -1, "DueDay ", "not set yet", 2, 2, 2);
-			this.discountDayField = new GZi(this, 0, "DiscountDay", "not set yet", 2, 2, 2);
+			this.dueDayField = new NumberField(this, -1, "DueDay ", "not set yet", 2, 2, 2);
+			this.discountDayField = new NumberField(this, 0, "DiscountDay", "not set yet", 2, 2, 2);
 			this.fieldCount = 0;
 			// Registration order sets the emitted element order, so it must follow the qbXML
 			// schema sequence for these records.
@@ -250,8 +250,8 @@ namespace rqo240H {
 		/// Initial, and the other list types, which use Name.
 		/// </summary>
 		public void e(string value) {
-			this.initialField.gW(value);
-			this.nameField.gW(value);
+			this.initialField.ChangeValue(value);
+			this.nameField.ChangeValue(value);
 		}
 		
 		public void i(string value) {
@@ -267,11 +267,11 @@ namespace rqo240H {
 		}
 		
 		public void N(string value) {
-			this.descriptionField.gW(value);
+			this.descriptionField.ChangeValue(value);
 		}
 		
 		public void O(string value) {
-			this.wageTypeField.gW(value);
+			this.wageTypeField.ChangeValue(value);
 		}
 		
 		public void V(string value) {

@@ -11,8 +11,8 @@ namespace rqo240H
         /// Fields added on top of the shared line fields; both are created in UfI, not the
         /// constructor, so they stay null until UfI has run.
         /// </summary>
-        private GPF invoicedAmount;
-        private GZh manuallyClosed;
+        private AmountField invoicedAmount;
+        private BoolFlagField manuallyClosed;
         public GPy() : base()
         {
             V("SalesOrderLine", 1, 1, 2);
@@ -35,8 +35,8 @@ namespace rqo240H
             // The base call comes first so the inherited fields exist before they are copied into
             // the table below.
             base.UfI();
-            manuallyClosed = new GZh(null, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
-            invoicedAmount = new GPF(null, "", "InvoicedAmount", "Invoiced", 2, 2, 0);
+            manuallyClosed = new BoolFlagField(null, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
+            invoicedAmount = new AmountField(null, "", "InvoicedAmount", "Invoiced", 2, 2, 0);
 
             fad = 0;
             ((Gqo)this).o = new QbField[20];

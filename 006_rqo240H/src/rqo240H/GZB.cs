@@ -4,7 +4,7 @@ namespace rqo240H
 	/// A request-only aggregate given as qbXML text (the invoice's SetCreditAggregate): the value is written as it is,
 	/// with no element wrapper and no escaping; an empty value writes nothing.
 	/// </summary>
-	internal sealed class GZB : GZu
+	internal sealed class GZB : StringField
 	{
 		internal GZB(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
 		{

@@ -6,13 +6,13 @@ namespace rqo240H
 	/// </summary>
 	internal sealed class GZM : Gqo
 	{
-		private GZu txnId;
-		private GZu txnLineId;
+		private StringField txnId;
+		private StringField txnLineId;
 
 		internal GZM(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
 		{
-			txnId = new GZu(owner, "", "TxnID", "TxnID", 0, 2, 2);
-			txnLineId = new GZu(owner, "", "TxnLineID", "TxnLineID", 1, 2, 2);
+			txnId = new StringField(owner, "", "TxnID", "TxnID", 0, 2, 2);
+			txnLineId = new StringField(owner, "", "TxnLineID", "TxnLineID", 1, 2, 2);
 			o = new QbField[] { txnId, txnLineId };
 			fad = 2;
 		}
@@ -29,12 +29,12 @@ namespace rqo240H
 
 		internal new void x(string value)
 		{
-			txnId.gW(value);
+			txnId.ChangeValue(value);
 		}
 
 		internal void s(string value)
 		{
-			txnLineId.gW(value);
+			txnLineId.ChangeValue(value);
 		}
 	}
 }

@@ -28,7 +28,7 @@ namespace rqo240H
 				String xml = "";
 				for (int index = 0; index < T.Count; index++)
 				{
-					GZu field = (GZu)T[index];
+					StringField field = (StringField)T[index];
 					if (field.HasValue() == false)
 					{
 						continue;
@@ -50,7 +50,7 @@ namespace rqo240H
 			{
 				T = new ItemList();
 			}
-			GZu field = new GZu(base.V(), "", "LinkToTxnID", "LinkToTxnID", y(), ((QbField)this).A(), J());
+			StringField field = new StringField(base.V(), "", "LinkToTxnID", "LinkToTxnID", y(), ((QbField)this).A(), J());
 			String openTag = "<" + field.GetXmlName() + ">";
 			String closeTag = "</" + field.GetXmlName() + ">";
 			// If the open tag is missing, IndexOf gives -1 and start becomes the tag length minus
@@ -73,7 +73,7 @@ namespace rqo240H
 			// Negative indexes are not caught here and would fail on T.
 			if (index < T.Count)
 			{
-				value = ((GZu)T[index]).r();
+				value = ((StringField)T[index]).r();
 			}
 			else
 			{
@@ -95,7 +95,7 @@ namespace rqo240H
 			{
 				x(index + 1);
 			}
-			((GZu)T[index]).V(value);
+			((StringField)T[index]).V(value);
 		}
 
 		public void x(int newCount)
@@ -110,7 +110,7 @@ namespace rqo240H
 				// count matches.
 				for (; T.Count < newCount;)
 				{
-					GZu field = new GZu(base.V(), "", "LinkToTxnID", "LinkToTxnID", y(), ((QbField)this).A(), J());
+					StringField field = new StringField(base.V(), "", "LinkToTxnID", "LinkToTxnID", y(), ((QbField)this).A(), J());
 					T.Add(field);
 				}
 			}

@@ -4,7 +4,7 @@ using System.Globalization;
 namespace rqo240H
 {
 	/// <summary>
-	/// A quantity field: the number is kept as the text given (checked to parse), like GPF.
+	/// A quantity field: the number is kept as the text given (checked to parse), like AmountField.
 	/// b(text) sets it as user-set, h(text) sets it, C() gives it.
 	/// </summary>
 	internal sealed class GZy : QbField

@@ -80,7 +80,7 @@ namespace rqo240H {
 			Gqo line = (Gqo)client.UfP()[index];
 			for (int i = 0; i < line.fad; i++) {
 				if (line.o[i].oM().Equals("IsManuallyClosed")) {
-					((GZh)line.o[i]).i(state);
+					((BoolFlagField)line.o[i]).i(state);
 				}
 			}
 		}

@@ -6,19 +6,19 @@ namespace rqo240H
 	internal class GqG: Gql
 	{
 		//user-accessible variables		
-        protected internal GZn      o;          //ref     0 PriceLevelRef
+        protected internal ReferenceField      o;          //ref     0 PriceLevelRef
         /// <summary>
         /// W hides Gql.W, and j hides Gql.j. In this class j is the OverrideUOMSet reference, while
         /// base.j is still the site location reference used in the array.
         /// </summary>
-        protected internal GZn      W;          //ref     0 InventorySiteRef
-        protected internal GZn      j;          //ref     0 OverrideUOMSetRef
-        protected internal GZh		q;          //bool    0 IsTaxable
-		protected internal GPF	    P;          //double  0 Rate
+        protected internal ReferenceField      W;          //ref     0 InventorySiteRef
+        protected internal ReferenceField      j;          //ref     0 OverrideUOMSetRef
+        protected internal BoolFlagField		q;          //bool    0 IsTaxable
+		protected internal AmountField	    P;          //double  0 Rate
         protected internal GZy      T;          //double  0 RatePercent        
-		protected internal GZV	    far;        //time    0 ServiceDate
-		protected internal GZu      fas;        //string  0 OtherField1
-		protected internal GZu      H;          //string  0 OtherField2
+		protected internal DateField	    far;        //time    0 ServiceDate
+		protected internal StringField      fas;        //string  0 OtherField1
+		protected internal StringField      H;          //string  0 OtherField2
 		
 		public GqG() 
 		    : base() 
@@ -41,18 +41,18 @@ namespace rqo240H
 			// 22-entry layout.
 			base.UfI();			
     	
-			j  = new GZn(null, "", "OverrideUOMSet", "OverrideUOMSetRef", 1, 1, 2);			
-			o  = new GZn(null, "", "PriceLevel"		, "PriceLevelRef"  , 1, 1, 2);
-			W  = new GZn(null, "", "InventorySite", "InventorySiteRef"  , 1, 1, 2);
-			q = new GZh(null, 0, "IsTaxable", "IsTaxable", 1, 1, 2);
-			P = new GPF(null, "", "Rate"					, "Rate"         , 1, 1, 2);
+			j  = new ReferenceField(null, "", "OverrideUOMSet", "OverrideUOMSetRef", 1, 1, 2);			
+			o  = new ReferenceField(null, "", "PriceLevel"		, "PriceLevelRef"  , 1, 1, 2);
+			W  = new ReferenceField(null, "", "InventorySite", "InventorySiteRef"  , 1, 1, 2);
+			q = new BoolFlagField(null, 0, "IsTaxable", "IsTaxable", 1, 1, 2);
+			P = new AmountField(null, "", "Rate"					, "Rate"         , 1, 1, 2);
             T = new GZy(null, "", "RatePercent"				, "RatePercent"  , 1, 1, 2);
-			far = new GZV(null, "", "ServiceDate"			, "ServiceDate"  , 1, 1, 2);
-			fas = new GZu(null, "", "Other1"				, "Other1"       , 1, 1, 2);
-			H = new GZu(null, "", "Other2"					, "Other2"       , 1, 1, 2);
+			far = new DateField(null, "", "ServiceDate"			, "ServiceDate"  , 1, 1, 2);
+			fas = new StringField(null, "", "Other1"				, "Other1"       , 1, 1, 2);
+			H = new StringField(null, "", "Other2"					, "Other2"       , 1, 1, 2);
 			// fal and fam are created again, so they replace the base instances.
-			fal = new GZu(null, "", "SerialNumber"			, "SerialNumber" , 1, 1, 2);
-			fam = new GZu(null, "", "LotNumber"				, "LotNumber"    , 1, 1, 2);
+			fal = new StringField(null, "", "SerialNumber"			, "SerialNumber" , 1, 1, 2);
+			fam = new StringField(null, "", "LotNumber"				, "LotNumber"    , 1, 1, 2);
 
             j.h("7.0");
             o.h("4.0");

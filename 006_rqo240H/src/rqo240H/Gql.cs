@@ -12,19 +12,19 @@ namespace rqo240H
 		/// inventory site, while base.o is the item group and base.W the unit of measure; pick the
 		/// qualifier with care.
 		/// </summary>
-		protected internal GZn      o;          //ref    0 ItemRef
-		protected internal GZu	    fak;        //string 0 Desc
-		protected internal GZu	    fal;        //string 0 SerialNumber
-		protected internal GZu	    fam;        //string 0 LotNumber
-		protected internal GZn      W;          //ref    0 InventorySiteRef
-		protected internal GZn      j;          //ref    0 InventorySiteLocationRef
-		protected internal GZn		l;          //ref    0 CustomerRef
-		protected internal GZn		fai;        //ref    0 ClassRef
-		protected internal GZn	    faj;        //ref    0 SalesTaxCodeRef
-		protected internal GZn		B;          //ref    0 OverrideItemAccountRef
-		protected internal GPF	    fan;        //double 0 Amount
-		protected internal GPF		fao;        //double 0 Cost
-		protected internal GZR	    fap;        //enum   0 BillableStatus
+		protected internal ReferenceField      o;          //ref    0 ItemRef
+		protected internal StringField	    fak;        //string 0 Desc
+		protected internal StringField	    fal;        //string 0 SerialNumber
+		protected internal StringField	    fam;        //string 0 LotNumber
+		protected internal ReferenceField      W;          //ref    0 InventorySiteRef
+		protected internal ReferenceField      j;          //ref    0 InventorySiteLocationRef
+		protected internal ReferenceField		l;          //ref    0 CustomerRef
+		protected internal ReferenceField		fai;        //ref    0 ClassRef
+		protected internal ReferenceField	    faj;        //ref    0 SalesTaxCodeRef
+		protected internal ReferenceField		B;          //ref    0 OverrideItemAccountRef
+		protected internal AmountField	    fan;        //double 0 Amount
+		protected internal AmountField		fao;        //double 0 Cost
+		protected internal EnumField	    fap;        //enum   0 BillableStatus
 		protected internal GZM		faq;        //complex 0 LinkToTxn
 	
 		public Gql() 
@@ -57,23 +57,23 @@ namespace rqo240H
 		/// </summary>
 		protected internal override void UfI()
 		{
-			fae  = new GZu  (null, "", "LineId"					, "TxnLineID"     , 2, 0, 2);
-			o    = new GZn    (null, "", "Item"						, "ItemRef"       , 1, 1, 2);
-			base.o	= new GZn    (null, "", "ItemGroup"				, "ItemGroupRef"  , 1, 1, 2);
-			W    = new GZn    (null, "", "InventorySiteRef"     , "InventorySiteRef"    , 1, 1, 2);
-			j    = new GZn    (null, "", "InventorySiteLocationRef" , "InventorySiteLocationRef"      , 1, 1, 2);
-			fal   = new GZu (null, "", "SerialNumber"				, "SerialNumber"  , 1, 1, 2);
-			fam   = new GZu (null, "", "LotNumber"				, "LotNumber"     , 1, 1, 2);
-			fak   = new GZu (null, "", "Desc"						, "Desc"          , 1, 1, 2);
+			fae  = new StringField  (null, "", "LineId"					, "TxnLineID"     , 2, 0, 2);
+			o    = new ReferenceField    (null, "", "Item"						, "ItemRef"       , 1, 1, 2);
+			base.o	= new ReferenceField    (null, "", "ItemGroup"				, "ItemGroupRef"  , 1, 1, 2);
+			W    = new ReferenceField    (null, "", "InventorySiteRef"     , "InventorySiteRef"    , 1, 1, 2);
+			j    = new ReferenceField    (null, "", "InventorySiteLocationRef" , "InventorySiteLocationRef"      , 1, 1, 2);
+			fal   = new StringField (null, "", "SerialNumber"				, "SerialNumber"  , 1, 1, 2);
+			fam   = new StringField (null, "", "LotNumber"				, "LotNumber"     , 1, 1, 2);
+			fak   = new StringField (null, "", "Desc"						, "Desc"          , 1, 1, 2);
 			faf   = new GZy (null, "", "Quantity"					, "Quantity"      , 1, 1, 2);		
-			base.W	= new GZu (null, "", "UnitOfMeasure"            , "UnitOfMeasure" , 1, 1, 2);
-			fao	 = new GPF (null, "", "Cost"					, "Cost"          , 1, 1, 2);
-			fan	 = new GPF (null, "", "Amount"				, "Amount"        , 1, 1, 2);
-			l	 = new GZn    (null, "", "Customer"				, "CustomerRef"   , 1, 1, 2);
-			fai	 = new GZn    (null, "", "Class"					, "ClassRef"      , 1, 1, 2);
-			faj	 = new GZn    (null, "", "SalesTaxCode"			, "SalesTaxCodeRef" , 1, 1, 2);
-			fap	 = new GZR  (null, 0, "BillableStatus"			, "BillableStatus", 1, 1, 2, 3);
-            this.B = new GZn(null, "", "OverrideItemAccount"			, "OverrideItemAccountRef" , 1, 1, 2);
+			base.W	= new StringField (null, "", "UnitOfMeasure"            , "UnitOfMeasure" , 1, 1, 2);
+			fao	 = new AmountField (null, "", "Cost"					, "Cost"          , 1, 1, 2);
+			fan	 = new AmountField (null, "", "Amount"				, "Amount"        , 1, 1, 2);
+			l	 = new ReferenceField    (null, "", "Customer"				, "CustomerRef"   , 1, 1, 2);
+			fai	 = new ReferenceField    (null, "", "Class"					, "ClassRef"      , 1, 1, 2);
+			faj	 = new ReferenceField    (null, "", "SalesTaxCode"			, "SalesTaxCodeRef" , 1, 1, 2);
+			fap	 = new EnumField  (null, 0, "BillableStatus"			, "BillableStatus", 1, 1, 2, 3);
+            this.B = new ReferenceField(null, "", "OverrideItemAccount"			, "OverrideItemAccountRef" , 1, 1, 2);
             faq  = new GZM(null, "LinkToTxn", "LinkToTxn"		, 1, 2, 2);
 			
 			// A field with no h call keeps its constructor default; these lines attach the version
@@ -380,7 +380,7 @@ namespace rqo240H
 		{
 			io();
 			this.fam.u(false);
-			this.fam.gW("");
+			this.fam.ChangeValue("");
 			this.fal.V(value);
 		}
 		/// <summary>
@@ -390,7 +390,7 @@ namespace rqo240H
 		{
 			io();
 			this.fal.u(false);
-			this.fal.gW("");
+			this.fal.ChangeValue("");
 			this.fam.V(value);
 		}
 

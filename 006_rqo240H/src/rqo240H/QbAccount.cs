@@ -27,33 +27,33 @@ namespace rqo240H
 		{
 			base.fields = new QbField[30];
 			this.fieldCount = 0;
-			this.idField = new GZu(this, "", "Id", "ListID", 2, 0, 0);
-			this.timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-			this.timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-			this.editSequenceField = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 0, 16);
-			this.nameField = new GZu(this, "", "AccountName", "Name", 0, 1, 2, 31);
-			this.fullNameField = new GZu(this, "", "FullName", "FullName", 2, 2, 0, 159);
+			this.idField = new StringField(this, "", "Id", "ListID", 2, 0, 0);
+			this.timeCreatedField = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			this.timeModifiedField = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			this.editSequenceField = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 0, 16);
+			this.nameField = new StringField(this, "", "AccountName", "Name", 0, 1, 2, 31);
+			this.fullNameField = new StringField(this, "", "FullName", "FullName", 2, 2, 0, 159);
 			// Only isActive, bankNumber, salesTaxCode, taxLineId and currency are marked; the
 			// field list and constructor arguments show nothing else that sets these apart from
 			// the other fields.
-			this.isActiveField = new GZx(this, true, "IsActive", "IsActive", 1, 1, 2);
-			this.parentField = new GZn(this, "", "Parent", "ParentRef", 1, 1, 2);
-			this.sublevelField = new GZi(this, 0, "Sublevel", "Sublevel", 2, 2, 0);
-			this.accountTypeField = new GZR(this, 0, "AccountType", "AccountType", 0, 1, 2, 18);
-			this.specialAccountTypeField = new GZu(this, "", "SpecialAccountType", "SpecialAccountType", 2, 2, 2);
-			this.accountNumberField = new GZu(this, "", "AccountNumber", "AccountNumber", 1, 1, 2, 7);
-			this.bankNumberField = new GZu(this, "", "BankNumber", "BankNumber", 1, 1, 2, 25);
-			this.descriptionField = new GZu(this, "", "Description", "Desc", 1, 1, 2, 200);
-			this.nonInclusiveBalanceField = new GPF(this, "", "NonInclusiveBalance", "Balance", 2, 2, 0);
-			this.balanceField = new GPF(this, "", "Balance", "TotalBalance", 2, 2, 0);
-			this.taxLineInfoField = new GZu(this, "", "TaxLineInfo", "TaxLineInfoRet", 2, 2, 0);
-			this.cashFlowClassificationField = new GZu(this, "", "CashFlowClassification", "CashFlowClassification", 2, 2, 0);
-			this.openingBalanceField = new GPF(this, "", "OpeningBalance", "OpenBalance", 1, 1, 2);
-			this.openingBalanceDateField = new GZV(this, "", "OpeningBalanceDate", "OpenBalanceDate", 1, 1, 2);
-			this.salesTaxCodeField = new GZn(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
-			this.taxLineIdField = new GZu(this, "", "TaxLineId", "TaxLineID", 1, 1, 2);
-			this.isTaxAccountField = new GZx(this, false, "IsTaxAccount", "IsTaxAccount", 2, 2, 0);
-			this.currencyField = new GZn(this, "", "Currency", "CurrencyRef", 1, 1, 2);
+			this.isActiveField = new BoolField(this, true, "IsActive", "IsActive", 1, 1, 2);
+			this.parentField = new ReferenceField(this, "", "Parent", "ParentRef", 1, 1, 2);
+			this.sublevelField = new NumberField(this, 0, "Sublevel", "Sublevel", 2, 2, 0);
+			this.accountTypeField = new EnumField(this, 0, "AccountType", "AccountType", 0, 1, 2, 18);
+			this.specialAccountTypeField = new StringField(this, "", "SpecialAccountType", "SpecialAccountType", 2, 2, 2);
+			this.accountNumberField = new StringField(this, "", "AccountNumber", "AccountNumber", 1, 1, 2, 7);
+			this.bankNumberField = new StringField(this, "", "BankNumber", "BankNumber", 1, 1, 2, 25);
+			this.descriptionField = new StringField(this, "", "Description", "Desc", 1, 1, 2, 200);
+			this.nonInclusiveBalanceField = new AmountField(this, "", "NonInclusiveBalance", "Balance", 2, 2, 0);
+			this.balanceField = new AmountField(this, "", "Balance", "TotalBalance", 2, 2, 0);
+			this.taxLineInfoField = new StringField(this, "", "TaxLineInfo", "TaxLineInfoRet", 2, 2, 0);
+			this.cashFlowClassificationField = new StringField(this, "", "CashFlowClassification", "CashFlowClassification", 2, 2, 0);
+			this.openingBalanceField = new AmountField(this, "", "OpeningBalance", "OpenBalance", 1, 1, 2);
+			this.openingBalanceDateField = new DateField(this, "", "OpeningBalanceDate", "OpenBalanceDate", 1, 1, 2);
+			this.salesTaxCodeField = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+			this.taxLineIdField = new StringField(this, "", "TaxLineId", "TaxLineID", 1, 1, 2);
+			this.isTaxAccountField = new BoolField(this, false, "IsTaxAccount", "IsTaxAccount", 2, 2, 0);
+			this.currencyField = new ReferenceField(this, "", "Currency", "CurrencyRef", 1, 1, 2);
 			// These three fields are left out of every request when the owner's version check
 			// fails for the given minimum, so older qbXML versions never see SalesTaxCodeRef,
 			// TaxLineID or CurrencyRef.
@@ -251,52 +251,52 @@ namespace rqo240H
 			return num;
 		}
 
-		internal GZu idField;
+		internal StringField idField;
 
-		internal GZu timeCreatedField;
+		internal StringField timeCreatedField;
 
-		internal GZu timeModifiedField;
+		internal StringField timeModifiedField;
 
-		internal GZu editSequenceField;
+		internal StringField editSequenceField;
 
-		internal GZu nameField;
+		internal StringField nameField;
 
-		internal GZu fullNameField;
+		internal StringField fullNameField;
 
-		internal GZu accountNumberField;
+		internal StringField accountNumberField;
 
-		internal GZu bankNumberField;
+		internal StringField bankNumberField;
 
-		internal GZu descriptionField;
+		internal StringField descriptionField;
 
-		internal GZu taxLineInfoField;
+		internal StringField taxLineInfoField;
 
-		internal GZu cashFlowClassificationField;
+		internal StringField cashFlowClassificationField;
 
-		internal GZu taxLineIdField;
+		internal StringField taxLineIdField;
 
-		internal GPF nonInclusiveBalanceField;
+		internal AmountField nonInclusiveBalanceField;
 
-		internal GPF balanceField;
+		internal AmountField balanceField;
 
-		internal GPF openingBalanceField;
+		internal AmountField openingBalanceField;
 
-		internal GZx isActiveField;
+		internal BoolField isActiveField;
 
-		internal GZx isTaxAccountField;
+		internal BoolField isTaxAccountField;
 
-		internal GZn parentField;
+		internal ReferenceField parentField;
 
-		internal GZn salesTaxCodeField;
+		internal ReferenceField salesTaxCodeField;
 
-		internal GZi sublevelField;
+		internal NumberField sublevelField;
 
-		internal GZR accountTypeField;
+		internal EnumField accountTypeField;
 
-		internal GZV openingBalanceDateField;
+		internal DateField openingBalanceDateField;
 
-		internal GZu specialAccountTypeField;
+		internal StringField specialAccountTypeField;
 
-		internal GZn currencyField;
+		internal ReferenceField currencyField;
 	}
 }

@@ -10,27 +10,27 @@ namespace rqo240H
 	{
 		private string itemType = "";
 
-		private GZu idField;
+		private StringField idField;
 
-		private GZu timeCreatedField;
+		private StringField timeCreatedField;
 
-		private GZu timeModifiedField;
+		private StringField timeModifiedField;
 
-		private GZu editSequenceField;
+		private StringField editSequenceField;
 
-		private GZu nameField;
+		private StringField nameField;
 
-		private GZu fullNameField;
+		private StringField fullNameField;
 
-		private GZx isActiveField;
+		private BoolField isActiveField;
 
 		private RawStringField salesOrPurchaseField;
 
 		private RawStringField salesOrPurchaseModField;
 
-		private GZu salesDescField;
+		private StringField salesDescField;
 
-		private GPF salesPriceField;
+		private AmountField salesPriceField;
 
 		internal override string GetObjectName()
 		{
@@ -49,18 +49,18 @@ namespace rqo240H
 		protected internal override void BuildFields()
 		{
 			itemType = "";
-			idField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
-			timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-			timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-			editSequenceField = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2);
-			nameField = new GZu(this, "", "Name", "Name", 0, 1, 2, 31);
-			fullNameField = new GZu(this, "", "FullName", "FullName", 2, 2, 0);
-			isActiveField = new GZx(this, true, "IsActive", "IsActive", 1, 1, 2);
+			idField = new StringField(this, "", "Id", "ListID", 2, 0, 2);
+			timeCreatedField = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			timeModifiedField = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			editSequenceField = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2);
+			nameField = new StringField(this, "", "Name", "Name", 0, 1, 2, 31);
+			fullNameField = new StringField(this, "", "FullName", "FullName", 2, 2, 0);
+			isActiveField = new BoolField(this, true, "IsActive", "IsActive", 1, 1, 2);
 			salesOrPurchaseField = new RawStringField(this, "", "SalesOrPurchase", "SalesOrPurchase", 1, 2, 0);
 			salesOrPurchaseModField = new RawStringField(this, "", "SalesOrPurchaseMod", "SalesOrPurchaseMod", 2, 1, 2);
 			salesOrPurchaseModField.SetAlwaysWritten(false);
-			salesDescField = new GZu(this, "", "SalesDesc", "SalesDesc", 2, 2, 0);
-			salesPriceField = new GPF(this, "", "SalesPrice", "SalesPrice", 2, 2, 0);
+			salesDescField = new StringField(this, "", "SalesDesc", "SalesDesc", 2, 2, 0);
+			salesPriceField = new AmountField(this, "", "SalesPrice", "SalesPrice", 2, 2, 0);
 			base.fields = new QbField[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, fullNameField,
 				isActiveField, salesOrPurchaseField, salesOrPurchaseModField, salesDescField, salesPriceField };
 			fieldCount = base.fields.Length;
@@ -119,7 +119,7 @@ namespace rqo240H
 
 		public void SetName(string name)
 		{
-			nameField.gW(name);
+			nameField.ChangeValue(name);
 		}
 
 		public string GetFullName()
@@ -145,12 +145,12 @@ namespace rqo240H
 		/// <summary>Sets the SalesOrPurchase element an add sends (the element and its content, as written).</summary>
 		public void SetSalesOrPurchase(string xml)
 		{
-			salesOrPurchaseField.gW(xml);
+			salesOrPurchaseField.ChangeValue(xml);
 		}
 
 		public void SetSalesOrPurchaseMod(string xml)
 		{
-			salesOrPurchaseModField.gW(xml);
+			salesOrPurchaseModField.ChangeValue(xml);
 		}
 
 		public string GetSalesDesc()

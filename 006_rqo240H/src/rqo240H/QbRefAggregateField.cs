@@ -225,11 +225,11 @@ namespace rqo240H
 			this.fae.V(value);
 		}
 
-		protected internal GZn o;
+		protected internal ReferenceField o;
 
-		protected internal GZu fae;
+		protected internal StringField fae;
 
-		protected internal GZu W;
+		protected internal StringField W;
 
 		protected internal GZy faf;
 

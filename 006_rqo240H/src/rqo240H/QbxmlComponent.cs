@@ -1111,7 +1111,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 
 		int dot;
 		System.String suffix, value;
-        GZn reference;
+        ReferenceField reference;
         System.String result;
 		try
 		{
@@ -1140,9 +1140,9 @@ internal abstract class QbxmlComponent:QbxmlSession {
 				result = value;
                 return result;
 			}
-			// The raw reference XML is loaded into a temporary GZn, and A() or F() then picks out
+			// The raw reference XML is loaded into a temporary ReferenceField, and A() or F() then picks out
 			// the requested part.
-			reference = new GZn(null, "", "", "", 0, 0, 2);
+			reference = new ReferenceField(null, "", "", "", 0, 0, 2);
 			reference.SetText(value);
             if (suffix.Equals("Name"))
 			{
@@ -1311,7 +1311,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         int i;
         System.String appendField, fieldName;
         GPl field;
-        GZn specialField;
+        ReferenceField specialField;
         System.Exception error;
         System.String customValue;
         int position;
@@ -1556,7 +1556,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                     }
                     try
                     {
-                        specialField = (GZn)fields[field.q];
+                        specialField = (ReferenceField)fields[field.q];
                     }
                     catch (System.Exception ex)
                     {
@@ -1607,7 +1607,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                 {
                     try
                     {
-                        specialField = (GZn)fields[field.q];
+                        specialField = (ReferenceField)fields[field.q];
                     }
                     catch (System.Exception ex)
                     {

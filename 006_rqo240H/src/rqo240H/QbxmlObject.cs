@@ -4,21 +4,21 @@ namespace rqo240H
 {
   internal abstract class Gqy : Gqh
   {
-    internal GZu L;
-    internal GZi F;
-    internal GZu fbn;
-    internal GZu w;
-    internal GZu a;
-    internal GZV fbo;
-    internal GZu E;
-    internal GPF t;
-    internal GZu fbp;
-    internal GZx fbq;
-    internal GZn fbr;
+    internal StringField L;
+    internal NumberField F;
+    internal StringField fbn;
+    internal StringField w;
+    internal StringField a;
+    internal DateField fbo;
+    internal StringField E;
+    internal AmountField t;
+    internal StringField fbp;
+    internal BoolField fbq;
+    internal ReferenceField fbr;
     internal GZK j;
-    internal GZx fbs;
-    internal GZx fbt;
-    internal GZn fbu;
+    internal BoolField fbs;
+    internal BoolField fbt;
+    internal ReferenceField fbu;
 
     #region constructor
 
@@ -32,20 +32,20 @@ namespace rqo240H
 
     protected internal override void BuildFields()
     {
-      L = new GZu(this, "", "Id", "TxnID", 2, 0, 2);
-      fbn = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-      w = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-      this.a = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
-      this.F = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-      fbp = new GZu(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+      L = new StringField(this, "", "Id", "TxnID", 2, 0, 2);
+      fbn = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+      w = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+      this.a = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+      this.F = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+      fbp = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
       j = new GZK(this, "ItemLine", "ItemGroupLine", "ItemLineRet", "ItemGroupLineRet", 1, 1, 2);
       base.V = new GKF(this, "ExpenseLine", "", "ExpenseLineRet", "", 1, 1, 2);
-      E = new GZu(this, "", "Memo", "Memo", 1, 1, 2, 4095);
-      this.q = new GPF(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
-      base.w = new GPF(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
-      fbb = new GZu(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      E = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
+      this.q = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
+      base.w = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
+      fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
       ((GqV) this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-      fbu = new GZn(this, "", "Currency", "CurrencyRef", 2, 2, 0);
+      fbu = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
       this.q.h("CA2.0");
       base.w.h("CA2.0");
       fbb.h("CA2.0");
@@ -54,15 +54,15 @@ namespace rqo240H
       fbb.x("CA3.0");
       ((QbField) ((GqV) this).V).h("8.0");
       fbu.h("8.0");
-      fbq = new GZx(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-      fbr = new GZn(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+      fbq = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+      fbr = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
       fbq.h("6.0");
       fbr.h("6.0");
       fbq.T();
       fbr.T();
       fbu.T();
-      fbs = new GZx(this, false, "ClearItemLines", "ClearItemLines", 2, 1, 2);
-      fbt = new GZx(this, false, "ClearExpenseLines", "ClearExpenseLines", 2, 1, 2);
+      fbs = new BoolField(this, false, "ClearItemLines", "ClearItemLines", 2, 1, 2);
+      fbt = new BoolField(this, false, "ClearExpenseLines", "ClearExpenseLines", 2, 1, 2);
     }
 
     public string l()
@@ -333,8 +333,8 @@ namespace rqo240H
 
   internal abstract class Gqx : Gqy
   {
-    internal GZn fbv;
-    internal GZn fbw;
+    internal ReferenceField fbv;
+    internal ReferenceField fbw;
 
     #region constructor
 
@@ -349,9 +349,9 @@ namespace rqo240H
     protected internal override void BuildFields()
     {
       base.BuildFields();
-      this.fbv = new GZn(this, "", "Vendor", "VendorRef", 0, 1, 2);
-      this.fbw = new GZn(this, "", "APAccount", "APAccountRef", 1, 1, 2);
-      this.fbo = new GZV(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
+      this.fbv = new ReferenceField(this, "", "Vendor", "VendorRef", 0, 1, 2);
+      this.fbw = new ReferenceField(this, "", "APAccount", "APAccountRef", 1, 1, 2);
+      this.fbo = new DateField(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
       this.fbw.h("2.0");
     }
 
@@ -403,10 +403,10 @@ namespace rqo240H
 
   internal sealed class Gqn : Gqx
   {
-    internal GZV t;
-    internal GZn F;
-    internal GZu j;
-    internal GZx h;
+    internal DateField t;
+    internal ReferenceField F;
+    internal StringField j;
+    internal BoolField h;
 
     #region constructor
 
@@ -445,13 +445,13 @@ namespace rqo240H
       base.BuildFields();
       this.fields = new QbField[27];
       this.fieldCount = 27;
-      this.t = new GZV(this, "", "DueDate", "DueDate", 1, 1, 2);
-      base.t = new GPF(this, "", "Amount", "AmountDue", 2, 2, 0);
-      this.j = new GZu(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
-      this.F = new GZn(this, "", "Terms", "TermsRef", 1, 1, 2);
-      this.h = new GZx(this, false, "IsPaid", "IsPaid", 2, 2, 0);
-      this.fbq = new GZx(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-      this.fbr = new GZn(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+      this.t = new DateField(this, "", "DueDate", "DueDate", 1, 1, 2);
+      base.t = new AmountField(this, "", "Amount", "AmountDue", 2, 2, 0);
+      this.j = new StringField(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
+      this.F = new ReferenceField(this, "", "Terms", "TermsRef", 1, 1, 2);
+      this.h = new BoolField(this, false, "IsPaid", "IsPaid", 2, 2, 0);
+      this.fbq = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+      this.fbr = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
       this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       this.j.h("4.0");
       this.j.T();
@@ -552,22 +552,22 @@ namespace rqo240H
 
   internal sealed class Gqe : GqV
   {
-    private GZu txnId;
-    private GZu timeCreated;
-    private GZu timeModified;
-    private GZu editSequence;
-    private GZi txnNumber;
-    private GZn payeeEntity;
-    private GZn apAccount;
-    private GZV txnDate;
-    private GZn bankAccount;
-    private GZn creditCardAccount;
-    private GPF amount;
-    private GZn currency;
-    private GPF amountInHomeCurrency;
-    private GZx isToBePrinted;
-    private GZu refNumber;
-    private GZu memo;
+    private StringField txnId;
+    private StringField timeCreated;
+    private StringField timeModified;
+    private StringField editSequence;
+    private NumberField txnNumber;
+    private ReferenceField payeeEntity;
+    private ReferenceField apAccount;
+    private DateField txnDate;
+    private ReferenceField bankAccount;
+    private ReferenceField creditCardAccount;
+    private AmountField amount;
+    private ReferenceField currency;
+    private AmountField amountInHomeCurrency;
+    private BoolField isToBePrinted;
+    private StringField refNumber;
+    private StringField memo;
     private GZP appliedToTxn;
     private Gqu address;
     private Gqu addressBlock;
@@ -611,23 +611,23 @@ namespace rqo240H
     {
       this.fields = new QbField[20];
       this.fieldCount = 20;
-      this.txnId = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
-      this.timeCreated = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-      this.timeModified = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-      this.editSequence = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 0);
-      this.txnNumber = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-      this.payeeEntity = new GZn(this, "", "PayeeEntity", "PayeeEntityRef", 0, 2, 2);
-      this.apAccount = new GZn(this, "", "APAccount", "APAccountRef", 1, 2, 2);
-      this.txnDate = new GZV(this, "", "TxnDate", "TxnDate", 1, 1, 2);
-      this.bankAccount = new GZn(this, "", "BankAccount", "BankAccountRef", 0, 1, 0);
-      this.creditCardAccount = new GZn(this, "", "CreditCardAccount", "CreditCardAccountRef", 0, 2, 2);
-      this.amount = new GPF(this, "", "Amount", "Amount", 2, 1, 2);
-      this.currency = new GZn(this, "", "Currency", "CurrencyRef", 2, 2, 0);
-      this.amountInHomeCurrency = new GPF(this, "", "AmountInHomeCurrency", "AmountInHomeCurrency", 2, 2, 0);
+      this.txnId = new StringField(this, "", "Id", "TxnID", 2, 0, 0);
+      this.timeCreated = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+      this.timeModified = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+      this.editSequence = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 0);
+      this.txnNumber = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+      this.payeeEntity = new ReferenceField(this, "", "PayeeEntity", "PayeeEntityRef", 0, 2, 2);
+      this.apAccount = new ReferenceField(this, "", "APAccount", "APAccountRef", 1, 2, 2);
+      this.txnDate = new DateField(this, "", "TxnDate", "TxnDate", 1, 1, 2);
+      this.bankAccount = new ReferenceField(this, "", "BankAccount", "BankAccountRef", 0, 1, 0);
+      this.creditCardAccount = new ReferenceField(this, "", "CreditCardAccount", "CreditCardAccountRef", 0, 2, 2);
+      this.amount = new AmountField(this, "", "Amount", "Amount", 2, 1, 2);
+      this.currency = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
+      this.amountInHomeCurrency = new AmountField(this, "", "AmountInHomeCurrency", "AmountInHomeCurrency", 2, 2, 0);
       base.V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-      this.isToBePrinted = new GZx(this, false, "IsToBePrinted", "IsToBePrinted", 1, 3, 2);
-      this.refNumber = new GZu(this, "", "RefNumber", "RefNumber", 1, 1, 2);
-      this.memo = new GZu(this, "", "Memo", "Memo", 1, 1, 2);
+      this.isToBePrinted = new BoolField(this, false, "IsToBePrinted", "IsToBePrinted", 1, 3, 2);
+      this.refNumber = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2);
+      this.memo = new StringField(this, "", "Memo", "Memo", 1, 1, 2);
       this.address = new Gqu(this, "", "Address", "Address", 2, 2, 0);
       this.addressBlock = new Gqu(this, "", "AddressBlock", "AddressBlock", 2, 2, 0);
       this.appliedToTxn = new GZP(this, "AppliedToTxn", "", "AppliedToTxnRet", "", 0, 1, 2);
@@ -859,7 +859,7 @@ namespace rqo240H
 
     public void N(string value)
     {
-      this.memo.gW(value);
+      this.memo.ChangeValue(value);
     }
 
     public void y(string value)
@@ -874,7 +874,7 @@ namespace rqo240H
 
     public void D(string value)
     {
-      this.refNumber.gW(value);
+      this.refNumber.ChangeValue(value);
       if (this.paymentMethod == 0)
       {
         this.isToBePrinted.h();
@@ -883,7 +883,7 @@ namespace rqo240H
 
     public void z(string value)
     {
-      this.txnDate.gW(value);
+      this.txnDate.ChangeValue(value);
     }
 
     public void gi(int method)
@@ -948,8 +948,8 @@ namespace rqo240H
 
   internal abstract class GqD : Gqy
   {
-    internal GZn P;
-    internal GZn fci;
+    internal ReferenceField P;
+    internal ReferenceField fci;
 
     #region constructor
 
@@ -978,10 +978,10 @@ namespace rqo240H
       this.fields = new QbField[22];
       this.fieldCount = 22;
       base.BuildFields();
-      this.P = new GZn(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
-      this.fci = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
-      this.fbo = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-      this.t = new GPF(this, "", "Amount", "Amount", 2, 2, 0);
+      this.P = new ReferenceField(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
+      this.fci = new ReferenceField(this, "", "Account", "AccountRef", 0, 1, 2);
+      this.fbo = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+      this.t = new AmountField(this, "", "Amount", "Amount", 2, 2, 0);
       this.fields[0] = this.L;
       this.fields[4] = F;
       this.fields[6] = P;
@@ -1100,15 +1100,15 @@ namespace rqo240H
 
   internal sealed class GqF : Gqo
   {
-    internal GPF M;
-    internal GZu h;
+    internal AmountField M;
+    internal StringField h;
 
     #region constructor
 
     public GqF(object owner, string name, string xmlName, int access, int addUsage, int modUsage) : base(owner, name, xmlName, access, addUsage, modUsage)
     {
-      this.h = new GZu(this, "", "TxnID", "TxnID", 0, 0, 2);
-      this.M = new GPF(this, "", "Amount", "Amount", 1, 1, 2);
+      this.h = new StringField(this, "", "TxnID", "TxnID", 0, 0, 2);
+      this.M = new AmountField(this, "", "Amount", "Amount", 1, 1, 2);
       this.o = new QbField[2];
       this.o[this.fad++] = h;
       this.o[this.fad++] = this.M;
@@ -1147,12 +1147,12 @@ namespace rqo240H
 
   internal sealed class Gqq : Gqy
   {
-    internal GZn fcj;
-    internal GZn fck;
+    internal ReferenceField fcj;
+    internal ReferenceField fck;
     internal Gqu Q;
-    internal GZx H;
-    internal GZx R;
-    internal GZn C;
+    internal BoolField H;
+    internal BoolField R;
+    internal ReferenceField C;
     internal GqF Y;
 
     #region constructor
@@ -1192,14 +1192,14 @@ namespace rqo240H
       base.BuildFields();
       this.fields = new QbField[25];
       this.fieldCount = 25;
-      this.fcj = new GZn(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
-      this.fck = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
-      t = new GPF(this, "", "Amount", "Amount", 2, 2, 0);
+      this.fcj = new ReferenceField(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
+      this.fck = new ReferenceField(this, "", "Account", "AccountRef", 0, 1, 2);
+      t = new AmountField(this, "", "Amount", "Amount", 2, 2, 0);
       this.Q = new Gqu(this, "", "Address", "Address", 1, 1, 2);
-      this.H = new GZx(this, false, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
-      this.fbo = new GZV(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
-      this.C = new GZn(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
-      this.R = new GZx(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+      this.H = new BoolField(this, false, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
+      this.fbo = new DateField(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
+      this.C = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+      this.R = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
       this.Y = new GqF(this, "ApplyCheckToTxn", "ApplyCheckToTxn", 1, 1, 2);
       this.R.h("6.0");
       this.C.h("6.0");

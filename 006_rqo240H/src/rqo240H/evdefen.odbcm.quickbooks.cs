@@ -2,23 +2,23 @@ using System;
 
 namespace rqo240H
 {
-	internal class GZu : QbField
+	internal class StringField : QbField
 	{
 		protected internal string currentValue;
 		protected internal string originalValue;
 		protected internal int maxLength;
 		internal bool alwaysWrite;
-		internal GZu()
+		internal StringField()
 		{
 		}
-		internal GZu(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal StringField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.currentValue = defaultValue;
 			this.originalValue = defaultValue;
 			this.maxLength = 0;
 			this.alwaysWrite = true;
 		}
-		internal GZu(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access, int maxLength) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal StringField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access, int maxLength) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.currentValue = defaultValue;
 			this.originalValue = defaultValue;
@@ -55,7 +55,7 @@ namespace rqo240H
 				}
 			}
 		}
-		internal void gW(string value)
+		internal void ChangeValue(string value)
 		{
 			this.u(true);
 			this.V(value);
@@ -119,7 +119,7 @@ namespace rqo240H
 			this.alwaysWrite = value;
 		}
 	}
-	internal sealed class RawStringField : GZu
+	internal sealed class RawStringField : StringField
 	{
 		internal RawStringField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
 		{
@@ -141,7 +141,7 @@ namespace rqo240H
 			return result;
 		}
 	}
-	internal sealed class TaxIdField : GZu
+	internal sealed class TaxIdField : StringField
 	{
 		internal TaxIdField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
 		{
@@ -244,13 +244,13 @@ namespace rqo240H
 			}
 		}
 	}
-	internal sealed class GZV : GZu
+	internal sealed class DateField : StringField
 	{
-		internal GZV()
+		internal DateField()
 		{
 			this.originalValue = "";
 		}
-		internal GZV(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
+		internal DateField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.maxLength = 0;
 		}
@@ -389,14 +389,14 @@ namespace rqo240H
 			this.currentValue = value;
 		}
 	}
-	internal class GZi : QbField
+	internal class NumberField : QbField
 	{
 		protected internal int value;
 		protected internal int originalValue;
-		internal GZi()
+		internal NumberField()
 		{
 		}
-		internal GZi(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal NumberField(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.value = defaultValue;
 			this.originalValue = defaultValue;
@@ -457,12 +457,12 @@ namespace rqo240H
 			});
 		}
 	}
-	internal sealed class GZR : GZi
+	internal sealed class EnumField : NumberField
 	{
 		internal string[] names;
 		internal int maxIndex;
 		internal bool alwaysWrite;
-		internal GZR(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access, int maxIndex) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
+		internal EnumField(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access, int maxIndex) : base(owner, defaultValue, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.names = new string[maxIndex + 1];
 			// Index 0 is the empty name, so a value of 0 writes nothing when alwaysWrite is off.
@@ -573,7 +573,7 @@ namespace rqo240H
 			this.alwaysWrite = value;
 		}
 	}
-	internal sealed class DurationField : GZi
+	internal sealed class DurationField : NumberField
 	{
 		internal bool isSet = false;
 		internal DurationField()
@@ -811,7 +811,7 @@ namespace rqo240H
 			return result;
 		}
 	}
-	internal sealed class GZh : QbField
+	internal sealed class BoolFlagField : QbField
 	{
 		/// <summary>
 		/// State 0 means unset, 1 means true and 2 means false; only states 1 and 2 count as
@@ -819,10 +819,10 @@ namespace rqo240H
 		/// </summary>
 		private int state = 0;
 		private int originalState = 0;
-		internal GZh()
+		internal BoolFlagField()
 		{
 		}
-		internal GZh(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal BoolFlagField(object owner, int defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.state = defaultValue;
 			this.originalState = defaultValue;
@@ -909,14 +909,14 @@ namespace rqo240H
 			});
 		}
 	}
-	internal sealed class GPF : QbField
+	internal sealed class AmountField : QbField
 	{
 		protected internal string value;
 		protected internal string originalValue;
-		internal GPF()
+		internal AmountField()
 		{
 		}
-		internal GPF(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal AmountField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.value = defaultValue;
 			this.originalValue = defaultValue;
@@ -988,12 +988,12 @@ namespace rqo240H
 			});
 		}
 	}
-	internal sealed class GZx : QbField
+	internal sealed class BoolField : QbField
 	{
 		private bool value;
 		private bool originalValue;
 		private bool changed;
-		internal GZx(object owner, bool defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal BoolField(object owner, bool defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.value = defaultValue;
 			this.originalValue = defaultValue;
@@ -1089,12 +1089,12 @@ namespace rqo240H
 			this.changed = false;
 		}
 	}
-	internal sealed class GZn : QbField
+	internal sealed class ReferenceField : QbField
 	{
 		private string listId;
 		private string fullName;
 		private string emptyValue;
-		internal GZn(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal ReferenceField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.listId = defaultValue;
 			this.fullName = defaultValue;
@@ -1235,49 +1235,49 @@ namespace rqo240H
 			return result;
 		}
 	}
-	internal sealed class GZe : Gqo
+	internal sealed class CreditCardInfoField : Gqo
 	{
-		private GZu creditCardNumber;
-		private GZu expirationMonth;
-		private GZu expirationYear;
-		private GZu nameOnCard;
-		private GZu creditCardAddress;
-		private GZu creditCardPostalCode;
-		private GZu commercialCardCode;
-		private GZu resultCode;
-		private GZu resultMessage;
-		private GZu creditCardTransId;
-		private GZu merchantAccountNumber;
-		private GZu authorizationCode;
-		private GZu avsStreet;
-		private GZu avsZip;
-		private GZu reconBatchId;
-		private GZu paymentGroupingCode;
-		private GZu paymentStatus;
-		private GZu txnAuthorizationTime;
-		private GZu txnAuthorizationStamp;
+		private StringField creditCardNumber;
+		private StringField expirationMonth;
+		private StringField expirationYear;
+		private StringField nameOnCard;
+		private StringField creditCardAddress;
+		private StringField creditCardPostalCode;
+		private StringField commercialCardCode;
+		private StringField resultCode;
+		private StringField resultMessage;
+		private StringField creditCardTransId;
+		private StringField merchantAccountNumber;
+		private StringField authorizationCode;
+		private StringField avsStreet;
+		private StringField avsZip;
+		private StringField reconBatchId;
+		private StringField paymentGroupingCode;
+		private StringField paymentStatus;
+		private StringField txnAuthorizationTime;
+		private StringField txnAuthorizationStamp;
 		private int resultStartIndex = 0;
-		internal GZe(object owner, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal CreditCardInfoField(object owner, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
-			this.creditCardNumber = new GZu(owner, "", "CreditCardNumber", "CreditCardNumber", 0, 2, 2, 0);
-			this.expirationMonth = new GZu(owner, "", "ExpirationMonth", "ExpirationMonth", 0, 2, 2, 0);
-			this.expirationYear = new GZu(owner, "", "ExpirationYear", "ExpirationYear", 0, 2, 2, 0);
-			this.nameOnCard = new GZu(owner, "", "NameOnCard", "NameOnCard", 0, 2, 2, 0);
-			this.creditCardAddress = new GZu(owner, "", "CreditCardAddress", "CreditCardAddress", 1, 2, 2, 0);
-			this.creditCardPostalCode = new GZu(owner, "", "CreditCardPostalCode", "CreditCardPostalCode", 0, 2, 2, 0);
-			this.commercialCardCode = new GZu(owner, "", "CommercialCardCode", "CommercialCardCode", 1, 2, 2, 0);
-			this.resultCode = new GZu(owner, "", "ResultCode", "ResultCode", 0, 2, 2, 0);
-			this.resultMessage = new GZu(owner, "", "ResultMessage", "ResultMessage", 0, 2, 2, 0);
-			this.creditCardTransId = new GZu(owner, "", "CreditCardTransID", "CreditCardTransID", 0, 2, 2, 0);
-			this.merchantAccountNumber = new GZu(owner, "", "MerchantAccountNumber", "MerchantAccountNumber", 0, 2, 2, 0);
-			this.authorizationCode = new GZu(owner, "", "AuthorizationCode", "AuthorizationCode", 0, 2, 2, 0);
-			this.avsStreet = new GZu(owner, "", "AVSStreet", "AVSStreet", 0, 2, 2, 0);
-			this.avsZip = new GZu(owner, "", "AVSZip", "AVSZip", 0, 2, 2, 0);
-			this.reconBatchId = new GZu(owner, "", "ReconBatchID", "ReconBatchID", 0, 2, 2, 0);
-			this.paymentGroupingCode = new GZu(owner, "", "PaymentGroupingCode", "PaymentGroupingCode", 0, 2, 2, 0);
-			this.paymentStatus = new GZu(owner, "", "PaymentStatus", "PaymentStatus", 0, 2, 2, 0);
-			this.txnAuthorizationTime = new GZu(owner, "", "TxnAuthorizationTime", "TxnAuthorizationTime", 0, 2, 2, 0);
-			this.txnAuthorizationStamp = new GZu(owner, "", "TxnAuthorizationStamp", "TxnAuthorizationStamp", 0, 2, 2, 0);
+			this.creditCardNumber = new StringField(owner, "", "CreditCardNumber", "CreditCardNumber", 0, 2, 2, 0);
+			this.expirationMonth = new StringField(owner, "", "ExpirationMonth", "ExpirationMonth", 0, 2, 2, 0);
+			this.expirationYear = new StringField(owner, "", "ExpirationYear", "ExpirationYear", 0, 2, 2, 0);
+			this.nameOnCard = new StringField(owner, "", "NameOnCard", "NameOnCard", 0, 2, 2, 0);
+			this.creditCardAddress = new StringField(owner, "", "CreditCardAddress", "CreditCardAddress", 1, 2, 2, 0);
+			this.creditCardPostalCode = new StringField(owner, "", "CreditCardPostalCode", "CreditCardPostalCode", 0, 2, 2, 0);
+			this.commercialCardCode = new StringField(owner, "", "CommercialCardCode", "CommercialCardCode", 1, 2, 2, 0);
+			this.resultCode = new StringField(owner, "", "ResultCode", "ResultCode", 0, 2, 2, 0);
+			this.resultMessage = new StringField(owner, "", "ResultMessage", "ResultMessage", 0, 2, 2, 0);
+			this.creditCardTransId = new StringField(owner, "", "CreditCardTransID", "CreditCardTransID", 0, 2, 2, 0);
+			this.merchantAccountNumber = new StringField(owner, "", "MerchantAccountNumber", "MerchantAccountNumber", 0, 2, 2, 0);
+			this.authorizationCode = new StringField(owner, "", "AuthorizationCode", "AuthorizationCode", 0, 2, 2, 0);
+			this.avsStreet = new StringField(owner, "", "AVSStreet", "AVSStreet", 0, 2, 2, 0);
+			this.avsZip = new StringField(owner, "", "AVSZip", "AVSZip", 0, 2, 2, 0);
+			this.reconBatchId = new StringField(owner, "", "ReconBatchID", "ReconBatchID", 0, 2, 2, 0);
+			this.paymentGroupingCode = new StringField(owner, "", "PaymentGroupingCode", "PaymentGroupingCode", 0, 2, 2, 0);
+			this.paymentStatus = new StringField(owner, "", "PaymentStatus", "PaymentStatus", 0, 2, 2, 0);
+			this.txnAuthorizationTime = new StringField(owner, "", "TxnAuthorizationTime", "TxnAuthorizationTime", 0, 2, 2, 0);
+			this.txnAuthorizationStamp = new StringField(owner, "", "TxnAuthorizationStamp", "TxnAuthorizationStamp", 0, 2, 2, 0);
 			this.o = new QbField[19];
 			this.o[0] = this.creditCardNumber;
 			this.o[1] = this.expirationMonth;
@@ -1419,15 +1419,15 @@ namespace rqo240H
 	}
 	internal sealed class AdditionalContactRef : Gqj, ICloneable
 	{
-		private GZu contactName;
-		private GZu contactValue;
+		private StringField contactName;
+		private StringField contactValue;
 		public AdditionalContactRef()
 		{
 			this.V("AdditionalContactRef", 1, 1, 2);
 		}
 		public object Clone()
 		{
-			// This is a shallow copy, so the clone shares its GZu instances with the
+			// This is a shallow copy, so the clone shares its StringField instances with the
 			// original.
 			object result = this.MemberwiseClone();
 			return result;
@@ -1439,8 +1439,8 @@ namespace rqo240H
 		}
 		protected internal override void UfI()
 		{
-			this.contactName = new GZu(null, "", "ContactName", "ContactName", 0, 0, 2);
-			this.contactValue = new GZu(null, "", "ContactValue", "ContactValue", 0, 1, 2);
+			this.contactName = new StringField(null, "", "ContactName", "ContactName", 0, 0, 2);
+			this.contactValue = new StringField(null, "", "ContactValue", "ContactValue", 0, 1, 2);
 			this.fad = 0;
 			((Gqo)this).o = new QbField[2];
 			// The order here fixes the index used above: index 1 must stay contactValue.
@@ -1454,7 +1454,7 @@ namespace rqo240H
 		}
 		public void SetContactName(string value)
 		{
-			this.contactName.gW(value);
+			this.contactName.ChangeValue(value);
 		}
 		public string GetContactValue()
 		{
@@ -1463,7 +1463,7 @@ namespace rqo240H
 		}
 		public void SetContactValue(string value)
 		{
-			this.contactValue.gW(value);
+			this.contactValue.ChangeValue(value);
 		}
 		protected internal override string Uff()
 		{

@@ -25,9 +25,9 @@ namespace rqo240H {
 			}
 		}
 
-		private void Set(GZu field, String value) {
+		private void Set(StringField field, String value) {
 			try {
-				field.gW(value);
+				field.ChangeValue(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

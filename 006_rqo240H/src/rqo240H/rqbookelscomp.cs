@@ -5,9 +5,9 @@ namespace rqo240H
   internal abstract class GqV: QbxmlComponent
   {
     protected internal GZq fba=null;
-    public GPF q;
-    public GPF w;
-    public GZu fbb;
+    public AmountField q;
+    public AmountField w;
+    public StringField fbb;
     public GZy V;
     public bool f=false;
     public bool U=true;
@@ -153,18 +153,18 @@ namespace rqo240H
   }
   internal sealed class Gqi: GqV
   {
-    private GZu txnId;
-    private GZu timeCreated;
-    private GZu timeModified;
-    private GZu editSequence;
-    private GZi txnNumber;
-    private GZn account;
-    private GZn inventorySite;
-    private GZV txnDate;
-    private GZu refNumber;
-    private GZn customer;
-    private GZn classRef;
-    private GZu memo;
+    private StringField txnId;
+    private StringField timeCreated;
+    private StringField timeModified;
+    private StringField editSequence;
+    private NumberField txnNumber;
+    private ReferenceField account;
+    private ReferenceField inventorySite;
+    private DateField txnDate;
+    private StringField refNumber;
+    private ReferenceField customer;
+    private ReferenceField classRef;
+    private StringField memo;
     private GqT adjustmentLines;
     private int adjustmentLinesIndex;
     internal override string GetObjectName()
@@ -185,18 +185,18 @@ namespace rqo240H
       // Thirteen slots match the thirteen assignments below; adding a field means enlarging this
       // array and keeping UfB pointing at the adjustment line collection.
       fields=new QbField[13];
-      txnId = new GZu(this, "", "Id", "TxnID", 2, 0, 0);
-      timeCreated = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-      timeModified = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-      editSequence = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
-      txnNumber = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-      account = new GZn(this, "", "Account", "AccountRef", 0, 1, 2);
-      inventorySite = new GZn(this, "", "InventorySite", "InventorySiteRef", 1, 1, 2);
-      txnDate = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-      refNumber = new GZu(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
-      customer = new GZn(this, "", "Customer", "CustomerRef", 1, 1, 2);
-      classRef = new GZn(this, "", "Class", "ClassRef", 1, 1, 2);
-      memo = new GZu(this, "", "Memo", "Memo", 1, 1, 2, 4095);
+      txnId = new StringField(this, "", "Id", "TxnID", 2, 0, 0);
+      timeCreated = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+      timeModified = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+      editSequence = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+      txnNumber = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+      account = new ReferenceField(this, "", "Account", "AccountRef", 0, 1, 2);
+      inventorySite = new ReferenceField(this, "", "InventorySite", "InventorySiteRef", 1, 1, 2);
+      txnDate = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+      refNumber = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+      customer = new ReferenceField(this, "", "Customer", "CustomerRef", 1, 1, 2);
+      classRef = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
+      memo = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
       adjustmentLines = new GqT(this, "InventoryAdjustmentLine", "", "InventoryAdjustmentLineRet", "", 0, 1, 2);
       fieldCount=0;
       fields[fieldCount++]=txnId;
@@ -517,17 +517,17 @@ namespace rqo240H
   }
 internal sealed class GqR :Gqj, System.ICloneable
 {
-    private GZu lotNumber;
-    private GZu serialNumber;
-    private GZu addSerialNumber;
-    private GZu removeSerialNumber;
-    private GZu serialNumberAddedOrRemoved;
-    private GZn item;
-    private GZn inventorySiteLocation;
+    private StringField lotNumber;
+    private StringField serialNumber;
+    private StringField addSerialNumber;
+    private StringField removeSerialNumber;
+    private StringField serialNumberAddedOrRemoved;
+    private ReferenceField item;
+    private ReferenceField inventorySiteLocation;
     private GZy newQuantity;
     private GZy quantityDifference;
-    private GPF newValue;
-    private GPF valueDifference;
+    private AmountField newValue;
+    private AmountField valueDifference;
     public GqR() { V("AdjustmentLine",1,1,2); }
     public GqR(string xml){ V("AdjustmentLine",1,1,2); SetText(xml);}
     public object Clone()
@@ -542,18 +542,18 @@ internal sealed class GqR :Gqj, System.ICloneable
     }
     protected internal override void UfI()
     {
-      fae = new GZu(null, "", "LineId", "TxnLineID", 2, 0, 0);
-      item = new GZn(null, "", "Item", "ItemRef", 0, 1, 2);
-      inventorySiteLocation = new GZn(null, "", "InventorySiteLocation", "InventorySiteLocationRef", 1, 1, 2);
+      fae = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 0);
+      item = new ReferenceField(null, "", "Item", "ItemRef", 0, 1, 2);
+      inventorySiteLocation = new ReferenceField(null, "", "InventorySiteLocation", "InventorySiteLocationRef", 1, 1, 2);
       newQuantity = new GZy(null, "", "NewQuantity", "NewQuantity", 1, 2, 1);
-      newValue = new GPF(null, "", "NewValue", "NewValue", 1, 2, 1);
-      lotNumber = new GZu(null, "", "LotNumber", "LotNumber", 1, 1, 2);
+      newValue = new AmountField(null, "", "NewValue", "NewValue", 1, 2, 1);
+      lotNumber = new StringField(null, "", "LotNumber", "LotNumber", 1, 1, 2);
       quantityDifference = new GZy(null, "", "QuantityDifference", "QuantityDifference", 1, 1, 2);
-      valueDifference = new GPF(null, "", "ValueDifference", "ValueDifference", 1, 1, 2);
-      serialNumber = new GZu(null, "", "SerialNumber", "SerialNumber", 1, 1, 2);
-      addSerialNumber = new GZu(null, "", "AddSerialNumber", "AddSerialNumber", 1, 2, 1);
-      removeSerialNumber = new GZu(null, "", "RemoveSerialNumber", "RemoveSerialNumber", 1, 2, 1);
-      serialNumberAddedOrRemoved = new GZu(null, "", "SerialNumberAddedOrRemoved", "SerialNumberAddedOrRemoved", 1, 1, 0);
+      valueDifference = new AmountField(null, "", "ValueDifference", "ValueDifference", 1, 1, 2);
+      serialNumber = new StringField(null, "", "SerialNumber", "SerialNumber", 1, 1, 2);
+      addSerialNumber = new StringField(null, "", "AddSerialNumber", "AddSerialNumber", 1, 2, 1);
+      removeSerialNumber = new StringField(null, "", "RemoveSerialNumber", "RemoveSerialNumber", 1, 2, 1);
+      serialNumberAddedOrRemoved = new StringField(null, "", "SerialNumberAddedOrRemoved", "SerialNumberAddedOrRemoved", 1, 1, 0);
       ((Gqo)this).o=new QbField[12];
       fad=0;
       ((Gqo)this).o[fad++]=fae;
@@ -650,19 +650,19 @@ internal sealed class GqR :Gqj, System.ICloneable
     }
     public void gm(string value)
     {
-        lotNumber.gW(value);
+        lotNumber.ChangeValue(value);
     }
     public void ga(string value)
     {
-        addSerialNumber.gW(value);
+        addSerialNumber.ChangeValue(value);
     }
     public void go(string value)
     {
-        removeSerialNumber.gW(value);
+        removeSerialNumber.ChangeValue(value);
     }
     public void gt(string value)
     {
-        serialNumber.gW(value);
+        serialNumber.ChangeValue(value);
     }
     public void gv(string value)
     {
@@ -829,17 +829,17 @@ internal sealed class GqR :Gqj, System.ICloneable
 }
 internal sealed class Gqc: Gqj, System.ICloneable
 {
-    private GZu txnId;
-    private GZu txnType;
-    private GZu refNumber;
-    private GZu creditMemoId;
-    private GPF paymentAmount;
-    private GPF creditMemoAppliedAmount;
-    private GPF discountAmount;
-    private GZn discountAccount;
-    private GZV txnDate;
-    private GPF balanceRemaining;
-    private GPF amount;
+    private StringField txnId;
+    private StringField txnType;
+    private StringField refNumber;
+    private StringField creditMemoId;
+    private AmountField paymentAmount;
+    private AmountField creditMemoAppliedAmount;
+    private AmountField discountAmount;
+    private ReferenceField discountAccount;
+    private DateField txnDate;
+    private AmountField balanceRemaining;
+    private AmountField amount;
     private string rawXml;
     public Gqc() { V("AppliedToTxn",0,1,2);}
     public Gqc(string xml){ V("AppliedToTxn",0,1,2); SetText(xml);}
@@ -855,17 +855,17 @@ internal sealed class Gqc: Gqj, System.ICloneable
     }
     protected internal override void UfI()
     {
-      txnId = new GZu(null, "", "Id", "TxnID", 0, 0, 2);
-      paymentAmount = new GPF(null, "", "PaymentAmount", "PaymentAmount", 1, 1, 2);
-      creditMemoId = new GZu(null, "", "CreditMemoId", "CreditTxnID", 1, 1, 2);
-      creditMemoAppliedAmount = new GPF(null, "", "CreditMemoAppliedAmount", "AppliedAmount", 1, 1, 2);
-      discountAmount = new GPF(null, "", "DiscountAmount", "DiscountAmount", 1, 1, 0);
-      discountAccount = new GZn(null, "", "DiscountAccount", "DiscountAccountRef", 1, 1, 0);
-      txnType = new GZu(null, "", "TransactionType", "TxnType", 2, 2, 0);
-      txnDate = new GZV(null, "", "TransactionDate", "TxnDate", 2, 2, 0);
-      refNumber = new GZu(null, "", "RefNumber", "RefNumber", 2, 2, 0);
-      balanceRemaining = new GPF(null, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
-      amount = new GPF(null, "", "Amount", "Amount", 2, 2, 0);
+      txnId = new StringField(null, "", "Id", "TxnID", 0, 0, 2);
+      paymentAmount = new AmountField(null, "", "PaymentAmount", "PaymentAmount", 1, 1, 2);
+      creditMemoId = new StringField(null, "", "CreditMemoId", "CreditTxnID", 1, 1, 2);
+      creditMemoAppliedAmount = new AmountField(null, "", "CreditMemoAppliedAmount", "AppliedAmount", 1, 1, 2);
+      discountAmount = new AmountField(null, "", "DiscountAmount", "DiscountAmount", 1, 1, 0);
+      discountAccount = new ReferenceField(null, "", "DiscountAccount", "DiscountAccountRef", 1, 1, 0);
+      txnType = new StringField(null, "", "TransactionType", "TxnType", 2, 2, 0);
+      txnDate = new DateField(null, "", "TransactionDate", "TxnDate", 2, 2, 0);
+      refNumber = new StringField(null, "", "RefNumber", "RefNumber", 2, 2, 0);
+      balanceRemaining = new AmountField(null, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
+      amount = new AmountField(null, "", "Amount", "Amount", 2, 2, 0);
       fad=0;
       ((Gqo)this).o=new QbField[11];
       ((Gqo)this).o[fad++]=txnId;
@@ -1017,7 +1017,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
     }
     public void b(string value)
     {
-        creditMemoId.gW(value);
+        creditMemoId.ChangeValue(value);
     }
     public void p(string value)
     {
@@ -1037,7 +1037,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
     }
     public void i(string value)
     {
-        txnId.gW(value);
+        txnId.ChangeValue(value);
     }
     public void N(string value)
     {
@@ -1047,7 +1047,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
   internal abstract class Gqh: GqV
   {
     protected internal GKF V;
-    public GZn t;
+    public ReferenceField t;
     public ItemList l()
     {
         ItemList result=(V.A());

@@ -583,25 +583,25 @@ namespace rqo240H {
 	internal sealed class GKM : GFM
 	{
 		
-		private GZu idField;
+		private StringField idField;
 
-		private GZu timeCreatedField;
+		private StringField timeCreatedField;
 
-		private GZu timeModifiedField;
+		private StringField timeModifiedField;
 
-		private GZu editSequenceField;
+		private StringField editSequenceField;
 
-		private GZu nameField;
+		private StringField nameField;
 
-		private GZx isActiveField;
+		private BoolField isActiveField;
 
-		private GZR priceLevelTypeField;
+		private EnumField priceLevelTypeField;
 
-		private GZu fixedPercentageField;
+		private StringField fixedPercentageField;
 
 		private GKq perItemList;
 
-		private GZn currencyField;
+		private ReferenceField currencyField;
 
 		private int lastIndex;
 		
@@ -628,16 +628,16 @@ namespace rqo240H {
 		protected internal override void BuildFields()
 		{
 			base.fields = new QbField[10];
-			idField = new GZu(this, "", "Id", "ListID", 2, 0, 2);
-			timeCreatedField = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-			timeModifiedField = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-			editSequenceField = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2);
-			nameField = new GZu(this, "", "Name", "Name", 0, 1, 2);
-			isActiveField = new GZx(this, true, "IsActive", "IsActive", 1, 1, 2);
-			priceLevelTypeField = new GZR(this, 0, "PriceLevelType", "PriceLevelType", 2, 2, 0, 2);
-			fixedPercentageField = new GZu(this, "", "FixedPercentage", "PriceLevelFixedPercentage", 1, 1, 2);
+			idField = new StringField(this, "", "Id", "ListID", 2, 0, 2);
+			timeCreatedField = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			timeModifiedField = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			editSequenceField = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2);
+			nameField = new StringField(this, "", "Name", "Name", 0, 1, 2);
+			isActiveField = new BoolField(this, true, "IsActive", "IsActive", 1, 1, 2);
+			priceLevelTypeField = new EnumField(this, 0, "PriceLevelType", "PriceLevelType", 2, 2, 0, 2);
+			fixedPercentageField = new StringField(this, "", "FixedPercentage", "PriceLevelFixedPercentage", 1, 1, 2);
 			perItemList = new GKq(this, "PriceLevelPerItem", "", "PriceLevelPerItemRet", "", 1, 1, 2);
-			currencyField = new GZn(this, "", "Currency", "CurrencyRef", 1, 1, 2);
+			currencyField = new ReferenceField(this, "", "Currency", "CurrencyRef", 1, 1, 2);
 			// Entry 0 is the empty name, so a value of 0 here means no price level type is set.
 			priceLevelTypeField.F("", 0);
 			priceLevelTypeField.F("FixedPercentage", 1);
@@ -741,12 +741,12 @@ namespace rqo240H {
 		public void A(string percentage)
 		{
 			perItemList.A().Clear();
-			fixedPercentageField.gW(percentage);
+			fixedPercentageField.ChangeValue(percentage);
 		}
 		
 		public void p(string name)
 		{
-			nameField.gW(name);
+			nameField.ChangeValue(name);
 		}
 		
 		public ItemList UfH()
@@ -778,15 +778,15 @@ namespace rqo240H {
 	internal sealed class GKK : Gqj, ICloneable
 	{
 		
-		internal GZn f;
+		internal ReferenceField f;
 
-		internal GPF F;
+		internal AmountField F;
 
 		internal GZy D;
 
 		internal GZy k;
 
-		internal GZR j;
+		internal EnumField j;
 		
 		public GKK()
 		{
@@ -831,11 +831,11 @@ namespace rqo240H {
 		
 		protected internal override void UfI()
 		{
-			f = new GZn(null, "", "Item", "ItemRef", 1, 0, 2);
-			F = new GPF(null, "", "CustomPrice", "CustomPrice", 1, 1, 2);
+			f = new ReferenceField(null, "", "Item", "ItemRef", 1, 0, 2);
+			F = new AmountField(null, "", "CustomPrice", "CustomPrice", 1, 1, 2);
 			D = new GZy(null, "", "CustomPricePercent", "CustomPricePercent", 1, 1, 2);
 			k = new GZy(null, "", "AdjustPercentage", "AdjustPercentage", 2, 1, 1);
-			j = new GZR(null, 0, "AdjustRelativeTo", "AdjustRelativeTo", 2, 1, 1, 3);
+			j = new EnumField(null, 0, "AdjustRelativeTo", "AdjustRelativeTo", 2, 1, 1, 3);
 			j.F("", 0);
 			j.F("StandardPrice", 1);
 			j.F("Cost", 2);
@@ -951,65 +951,65 @@ namespace rqo240H {
 	internal sealed class GKZ : Gqh
 	{
 		
-		internal GZu n;
+		internal StringField n;
 
-		internal GZi o;
+		internal NumberField o;
 
-		internal GZu fjs;
+		internal StringField fjs;
 
-		internal GZu fjt;
+		internal StringField fjt;
 
-		internal GZu fju;
+		internal StringField fju;
 
-		internal GZn fjv;
+		internal ReferenceField fjv;
 
-		internal GZn W;
+		internal ReferenceField W;
 
-		internal GZu L;
+		internal StringField L;
 
-		internal GZV fjw;
+		internal DateField fjw;
 
-		internal GZV fjx;
+		internal DateField fjx;
 
-		internal GZV j;
+		internal DateField j;
 
 		internal Gqu fjy;
 
 		internal Gqu fjz;
 
-		internal GZn fka;
+		internal ReferenceField fka;
 
-		internal GPF fkb;
+		internal AmountField fkb;
 
-		internal GZu fkc;
+		internal StringField fkc;
 
-		internal GZu S;
+		internal StringField S;
 
-		internal GZx q;
+		internal BoolField q;
 
-		internal GZn fkd;
+		internal ReferenceField fkd;
 
-		internal GZu fke;
+		internal StringField fke;
 
-		internal GZn fkf;
+		internal ReferenceField fkf;
 
 		internal GKP T;
 
-		internal GZh fkg;
+		internal BoolFlagField fkg;
 
-		internal GZx i;
+		internal BoolField i;
 
-		internal GZx fkh;
+		internal BoolField fkh;
 
-		internal GZx fki;
+		internal BoolField fki;
 
-		internal GZu fkj;
+		internal StringField fkj;
 
-		internal GZu fkk;
+		internal StringField fkk;
 
-		internal GZn fkl;
+		internal ReferenceField fkl;
 
-		internal GZn B;
+		internal ReferenceField B;
 		
 		internal override string GetObjectName()
 		{
@@ -1035,42 +1035,42 @@ namespace rqo240H {
 			// The array is filled by explicit index below rather than in sequence, so fieldCount is set
 			// to 36 up front. Every slot from 0 to 35 is assigned exactly once.
 			fieldCount = 36;
-			n = new GZu(this, "", "Id", "TxnID", 2, 0, 2);
-			o = new GZi(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-			fjv = new GZn(this, "", "Vendor", "VendorRef", 1, 1, 2);
-			W = new GZn(this, "", "ShipTo", "ShipToEntityRef", 1, 1, 2);
-			L = new GZu(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
-			fjw = new GZV(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-			fjx = new GZV(this, "", "ExpectedDate", "ExpectedDate", 1, 1, 2);
-			j = new GZV(this, "", "DueDate", "DueDate", 1, 1, 2);
+			n = new StringField(this, "", "Id", "TxnID", 2, 0, 2);
+			o = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+			fjv = new ReferenceField(this, "", "Vendor", "VendorRef", 1, 1, 2);
+			W = new ReferenceField(this, "", "ShipTo", "ShipToEntityRef", 1, 1, 2);
+			L = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+			fjw = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+			fjx = new DateField(this, "", "ExpectedDate", "ExpectedDate", 1, 1, 2);
+			j = new DateField(this, "", "DueDate", "DueDate", 1, 1, 2);
 			T = new GKP(this, "PurchaseOrderLine", "PurchaseOrderLineGroup", "PurchaseOrderLineRet", "PurchaseOrderLineGroupRet", 0, 1, 2);
 			fjy = new Gqu(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
 			fjz = new Gqu(this, "", "VendorAddress", "VendorAddress", 1, 1, 2);
-			fka = new GZn(this, "", "ShipMethod", "ShipMethodRef", 1, 1, 2);
-			fkb = new GPF(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
-			fkc = new GZu(this, "", "Memo", "Memo", 1, 1, 2, 4095);
-			S = new GZu(this, "", "VendorMessage", "VendorMsg", 1, 1, 2, 99);
-			q = new GZx(this, true, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
-			fkd = new GZn(this, "", "Terms", "TermsRef", 1, 1, 2);
-			fjs = new GZu(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-			fjt = new GZu(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-			fju = new GZu(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
-			fke = new GZu(this, "", "FOB", "FOB", 1, 1, 2, 13);
-			fkf = new GZn(this, "", "Class", "ClassRef", 1, 1, 2);
+			fka = new ReferenceField(this, "", "ShipMethod", "ShipMethodRef", 1, 1, 2);
+			fkb = new AmountField(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
+			fkc = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
+			S = new StringField(this, "", "VendorMessage", "VendorMsg", 1, 1, 2, 99);
+			q = new BoolField(this, true, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
+			fkd = new ReferenceField(this, "", "Terms", "TermsRef", 1, 1, 2);
+			fjs = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			fjt = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			fju = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+			fke = new StringField(this, "", "FOB", "FOB", 1, 1, 2, 13);
+			fkf = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
 			fba = new GZq(this, "LinkedTxnList", "", "LinkedTxn", "", 2, 2, 0);
-			base.q = new GPF(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
-			base.w = new GPF(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
-			fbb = new GZu(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-			t = new GZn(this, "", "Template", "TemplateRef", 1, 1, 2);
-			fkg = new GZh(this, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
-			i = new GZx(this, false, "IsFullyReceived", "IsFullyReceived", 2, 2, 0);
-			fkh = new GZx(this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
-			fki = new GZx(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-			fkl = new GZn(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+			base.q = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
+			base.w = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
+			fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+			t = new ReferenceField(this, "", "Template", "TemplateRef", 1, 1, 2);
+			fkg = new BoolFlagField(this, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
+			i = new BoolField(this, false, "IsFullyReceived", "IsFullyReceived", 2, 2, 0);
+			fkh = new BoolField(this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
+			fki = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+			fkl = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
 			((GqV)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-			fkj = new GZu(this, "", "Other1", "Other1", 1, 1, 2);
-			fkk = new GZu(this, "", "Other2", "Other2", 1, 1, 2);
-			B = new GZn(this, "", "Currency", "CurrencyRef", 2, 2, 0);
+			fkj = new StringField(this, "", "Other1", "Other1", 1, 1, 2);
+			fkk = new StringField(this, "", "Other2", "Other2", 1, 1, 2);
+			B = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
 			// Tax totals and the first exchange rate start at CA2.0. The x calls further down
 			// attach CA3.0 to the same three fields.
 			base.q.h("CA2.0");
@@ -1310,22 +1310,22 @@ namespace rqo240H {
 		
 		public void e(string value)
 		{
-			L.gW(value);
+			L.ChangeValue(value);
 		}
 		
 		public void C(string value)
 		{
-			fjw.gW(value);
+			fjw.ChangeValue(value);
 		}
 		
 		public void A(string value)
 		{
-			fjx.gW(value);
+			fjx.ChangeValue(value);
 		}
 		
 		public void b(string value)
 		{
-			j.gW(value);
+			j.ChangeValue(value);
 		}
 		
 		public void qM(string value)
@@ -1350,12 +1350,12 @@ namespace rqo240H {
 		
 		public void qe(string value)
 		{
-			fkc.gW(value);
+			fkc.ChangeValue(value);
 		}
 		
 		public void qC(string value)
 		{
-			S.gW(value);
+			S.ChangeValue(value);
 		}
 		
 		public void qA(bool value)
@@ -1455,15 +1455,15 @@ namespace rqo240H {
 	internal sealed class GPo : GqG
 	{
 		
-		private GZh isManuallyClosedField;
+		private BoolFlagField isManuallyClosedField;
 
-		private GZu partNumberField;
+		private StringField partNumberField;
 
 		private GZy receivedQuantityField;
 
-		private GZx isPrintItemsInGroupField;
+		private BoolField isPrintItemsInGroupField;
 
-		private GPF totalAmountField;
+		private AmountField totalAmountField;
 		
 		public GPo()
 		{
@@ -1487,11 +1487,11 @@ namespace rqo240H {
 		protected internal override void UfI()
 		{
 			base.UfI();
-			isManuallyClosedField = new GZh(null, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
-			partNumberField = new GZu(null, "", "PartNumber", "ManufacturerPartNumber", 1, 1, 2);
+			isManuallyClosedField = new BoolFlagField(null, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
+			partNumberField = new StringField(null, "", "PartNumber", "ManufacturerPartNumber", 1, 1, 2);
 			receivedQuantityField = new GZy(null, "", "ReceivedQuantity", "ReceivedQuantity", 2, 2, 0);
-			totalAmountField = new GPF(null, "", "TotalAmount", "TotalAmount", 1, 1, 0);
-			isPrintItemsInGroupField = new GZx(null, false, "IsPrintItemsInGroup", "IsPrintItemsInGroup", 1, 1, 0);
+			totalAmountField = new AmountField(null, "", "TotalAmount", "TotalAmount", 1, 1, 0);
+			isPrintItemsInGroupField = new BoolField(null, false, "IsPrintItemsInGroup", "IsPrintItemsInGroup", 1, 1, 0);
 			// ManufacturerPartNumber requires QBXMLVersion 7.0.
 			partNumberField.h("7.0");
 			fad = 0;

@@ -28,7 +28,7 @@ namespace rqo240H
 				String xml = "";
 				for (int index = 0; index < base.T.Count; index++)
 				{
-					GZn line = (GZn)base.T[index];
+					ReferenceField line = (ReferenceField)base.T[index];
 					if (line.HasValue() == false)
 					{
 						continue;
@@ -44,7 +44,7 @@ namespace rqo240H
 		public override void gR(String nodeXML)
 		{
 			// Parsed lines are named after S, while padding lines in T are named after i.
-			GZn line = new GZn(V(), "", this.S, this.S, y(), ((QbField)this).A(), J());
+			ReferenceField line = new ReferenceField(V(), "", this.S, this.S, y(), ((QbField)this).A(), J());
 			line.SetText(nodeXML);
 			base.T.Add(line);
 		}
@@ -60,7 +60,7 @@ namespace rqo240H
 			}
 			else
 			{
-				value = ((GZn)base.T[index]).F();
+				value = ((ReferenceField)base.T[index]).F();
 			}
 			return value;
 		}
@@ -74,7 +74,7 @@ namespace rqo240H
 			}
 			else
 			{
-				value = ((GZn)base.T[index]).A();
+				value = ((ReferenceField)base.T[index]).A();
 			}
 			return value;
 		}
@@ -86,7 +86,7 @@ namespace rqo240H
 			{
 				this.T(index + 1);
 			}
-			((GZn)base.T[index]).i(value);
+			((ReferenceField)base.T[index]).i(value);
 		}
 
 		public void vk(int index, String value)
@@ -95,7 +95,7 @@ namespace rqo240H
 			{
 				this.T(index + 1);
 			}
-			((GZn)base.T[index]).M(value);
+			((ReferenceField)base.T[index]).M(value);
 		}
 
 		/// <summary>
@@ -111,7 +111,7 @@ namespace rqo240H
 			{
 				for (; base.T.Count < newCount;)
 				{
-					GZn line = new GZn(V(), "", this.i, this.i, y(), ((QbField)this).A(), J());
+					ReferenceField line = new ReferenceField(V(), "", this.i, this.i, y(), ((QbField)this).A(), J());
 					base.T.Add(line);
 				}
 			}

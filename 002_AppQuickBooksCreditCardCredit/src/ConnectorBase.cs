@@ -37,7 +37,7 @@ namespace App.QuickBooks.CreditCardCredit {
       for (int i = 0; i < b.InputCount("itemname"); i++) {
         Gql line = new Gql();
         line.o.M(b.GetInputAt("itemname", i));
-        if (!TextHelper.IsEmpty(b.GetInputAt("itemquantity", i))) line.faf.b(b.GetInputAt("itemquantity", i));
+        if (!TextHelper.IsEmpty(b.GetInputAt("itemquantity", i))) line.quantity.b(b.GetInputAt("itemquantity", i));
         if (!TextHelper.IsEmpty(b.GetInputAt("itemamount", i))) line.fan.x(b.GetInputAt("itemamount", i));
         if (!TextHelper.IsEmpty(b.GetInputAt("itemdescription", i))) line.fak.ChangeValue(b.GetInputAt("itemdescription", i));
         lines.T.Add(line);

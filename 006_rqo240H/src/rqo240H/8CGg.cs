@@ -210,7 +210,7 @@ namespace rqo240H
 
         public string x(int index)
         {
-            string value = ((GMq)component.UfP()[index]).UfY();
+            string value = ((GMq)component.UfP()[index]).GetXml();
             return value;
         }
 
@@ -372,7 +372,7 @@ namespace rqo240H
 
         public string WT(int index)
         {
-            string value = ((Gqj)(GMq)component.UfP()[index]).D();
+            string value = ((QbRefAggregateField)(GMq)component.UfP()[index]).D();
             return value;
         }
 
@@ -380,7 +380,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gqj)(GMq)component.UfP()[index]).N(value);
+                ((QbRefAggregateField)(GMq)component.UfP()[index]).N(value);
             }
             catch (ComponentException ex)
             {

@@ -4,9 +4,9 @@ namespace rqo240H
 {
 	/// <summary>
 	/// The cash back part of a deposit (CashBackInfoAdd/Mod, CashBackInfoRet): account, memo and
-	/// amount; its TxnLineID is the lead field of Gqj.
+	/// amount; its TxnLineID is the lead field of QbRefAggregateField.
 	/// </summary>
-	internal sealed class CashBackInfo : Gqj
+	internal sealed class CashBackInfo : QbRefAggregateField
 	{
 		private ReferenceField account;
 		private StringField memo;
@@ -18,18 +18,18 @@ namespace rqo240H
 			u(xmlName);
 		}
 
-		protected internal override void UfI()
+		protected internal override void InitializeFields()
 		{
-			fae = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 2);
+			lineId = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 2);
 			account = new ReferenceField(null, "", "Account", "AccountRef", 1, 1, 2);
 			memo = new StringField(null, "", "Memo", "Memo", 1, 1, 2);
 			amount = new AmountField(null, "", "Amount", "Amount", 1, 1, 2);
-			fad = 0;
-			((Gqo)this).o = new QbField[4];
-			((Gqo)this).o[fad++] = fae;
-			((Gqo)this).o[fad++] = account;
-			((Gqo)this).o[fad++] = memo;
-			((Gqo)this).o[fad++] = amount;
+			fieldCount = 0;
+			((QbFieldGroup)this).o = new QbField[4];
+			((QbFieldGroup)this).o[fieldCount++] = lineId;
+			((QbFieldGroup)this).o[fieldCount++] = account;
+			((QbFieldGroup)this).o[fieldCount++] = memo;
+			((QbFieldGroup)this).o[fieldCount++] = amount;
 		}
 
 		/// <summary>The returned element holds the children only: they are parsed under a root of this name.</summary>

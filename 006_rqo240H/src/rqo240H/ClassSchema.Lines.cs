@@ -93,9 +93,9 @@ namespace rqo240H {
 			return at;
 		}
 
-		/// <summary>LineAt over an entity's list of lines (Gqj), new lines made by create.</summary>
-		protected internal int LineAt(OperationContext request, string behavior, string lineId, int n, IList lines, Func<Gqj> create) {
-			return LineAt(request, behavior, lineId, n, lines.Count, i => ((Gqj) lines[i]).D(), lines.RemoveAt, () => lines.Add(create()), (i, value) => ((Gqj) lines[i]).N(value));
+		/// <summary>LineAt over an entity's list of lines (QbRefAggregateField), new lines made by create.</summary>
+		protected internal int LineAt(OperationContext request, string behavior, string lineId, int n, IList lines, Func<QbRefAggregateField> create) {
+			return LineAt(request, behavior, lineId, n, lines.Count, i => ((QbRefAggregateField) lines[i]).D(), lines.RemoveAt, () => lines.Add(create()), (i, value) => ((QbRefAggregateField) lines[i]).N(value));
 		}
 
 		/// <summary>
@@ -120,7 +120,7 @@ namespace rqo240H {
 					line.fak.ChangeValue(request.GetInputAt("itemdescription", n));
 				}
 				if (w(request.GetInputAt("itemquantity", n))) {
-					line.faf.b(request.GetInputAt("itemquantity", n));
+					line.quantity.b(request.GetInputAt("itemquantity", n));
 				}
 				if (w(request.GetInputAt("itemrate", n)) && line is GqG) {
 					((GqG) line).P.x(Amount(request.GetInputAt("itemrate", n)));

@@ -5,10 +5,10 @@ namespace rqo240H
 	/// <summary>
 	/// One line of a journal entry (written from its wrapper lZM): a debit (type 0) or credit (type 1)
 	/// line with account, amount, memo, entity, class, sales tax item and billable status; its
-	/// TxnLineID is the lead field of Gqj. Added as JournalDebitLine/JournalCreditLine, changed as
+	/// TxnLineID is the lead field of QbRefAggregateField. Added as JournalDebitLine/JournalCreditLine, changed as
 	/// JournalLineMod with its JournalLineType.
 	/// </summary>
-	internal sealed class GKR : Gqj, ICloneable
+	internal sealed class GKR : QbRefAggregateField, ICloneable
 	{
 		private EnumField lineType;
 		private ReferenceField account;
@@ -31,7 +31,7 @@ namespace rqo240H
 		{
 			V("JournalLine", 1, 1, 2);
 			SetText(data);
-			((GqW)this).W = data;
+			((QbAggregateField)this).W = data;
 			lineType.p(data.StartsWith("<JournalCreditLine", StringComparison.Ordinal) ? 1 : 0);
 		}
 
@@ -40,9 +40,9 @@ namespace rqo240H
 			return MemberwiseClone();
 		}
 
-		protected internal override void UfI()
+		protected internal override void InitializeFields()
 		{
-			fae = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 2);
+			lineId = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 2);
 			lineType = new EnumField(null, -1, "JournalLineType", "JournalLineType", 2, 1, 2, 1);
 			lineType.F("Debit", 0);
 			lineType.F("Credit", 1);
@@ -58,26 +58,26 @@ namespace rqo240H
 			billableStatus.F("Billable", 1);
 			billableStatus.F("NotBillable", 2);
 			billableStatus.F("HasBeenBilled", 3);
-			fad = 0;
-			((Gqo)this).o = new QbField[9];
-			((Gqo)this).o[fad++] = fae;
-			((Gqo)this).o[fad++] = lineType;
-			((Gqo)this).o[fad++] = account;
-			((Gqo)this).o[fad++] = amount;
-			((Gqo)this).o[fad++] = memo;
-			((Gqo)this).o[fad++] = entity;
-			((Gqo)this).o[fad++] = classRef;
-			((Gqo)this).o[fad++] = salesTaxItem;
-			((Gqo)this).o[fad++] = billableStatus;
+			fieldCount = 0;
+			((QbFieldGroup)this).o = new QbField[9];
+			((QbFieldGroup)this).o[fieldCount++] = lineId;
+			((QbFieldGroup)this).o[fieldCount++] = lineType;
+			((QbFieldGroup)this).o[fieldCount++] = account;
+			((QbFieldGroup)this).o[fieldCount++] = amount;
+			((QbFieldGroup)this).o[fieldCount++] = memo;
+			((QbFieldGroup)this).o[fieldCount++] = entity;
+			((QbFieldGroup)this).o[fieldCount++] = classRef;
+			((QbFieldGroup)this).o[fieldCount++] = salesTaxItem;
+			((QbFieldGroup)this).o[fieldCount++] = billableStatus;
 		}
 
 		/// <summary>An added line is a JournalDebitLine or JournalCreditLine element.</summary>
-		public override string UfU()
+		public override string GetAddOpenTag()
 		{
 			return "<Journal" + (lineType.Q() == 1 ? "Credit" : "Debit") + "Line>";
 		}
 
-		public override string UfR()
+		public override string GetAddCloseTag()
 		{
 			return "</Journal" + (lineType.Q() == 1 ? "Credit" : "Debit") + "Line>";
 		}

@@ -5,7 +5,7 @@ namespace rqo240H
     ///<summary>
     /// A record wrapper for the BarCode object.
     ///</summary>
-	internal sealed class GKW : Gqo 
+	internal sealed class GKW : QbFieldGroup 
 	{
 
 		#region Fields
@@ -20,11 +20,11 @@ namespace rqo240H
 			fhe = new StringField ( this, "", "BarCodeValue", "BarCodeValue", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			t = new BoolField ( this, false, "AssignEvenIfUsed", "AssignEvenIfUsed", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			x = new BoolField ( this, false, "AllowOverride", "AllowOverride", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
-			// Three slots, one per field, filled in order through fad.
+			// Three slots, one per field, filled in order through fieldCount.
 			o = new QbField[3];
-			o[fad++] = fhe;
-			o[fad++] = t;
-			o[fad++] = x;
+			o[fieldCount++] = fhe;
+			o[fieldCount++] = t;
+			o[fieldCount++] = x;
 			// Bar codes need request version 12.0.
 			h ( "12.0" );
 			// T() runs only after the fields and version are set, because it may depend on them.
@@ -35,33 +35,33 @@ namespace rqo240H
 		/// The request and response tags are the same element name, so one tag serves for writing
 		/// and for parsing.
 		/// </summary>
-		public override string UfU()
+		public override string GetAddOpenTag()
 		{
 			string tag;
 			tag = "<BarCode>";
 			return tag;
-		} //UfU
+		} //GetAddOpenTag
 	
-		public override string UfR()
+		public override string GetAddCloseTag()
 		{
 			string tag;
 			tag = "</BarCode>";
 			return tag;
-		} //UfR
+		} //GetAddCloseTag
 	
-		public override string UfL()
+		public override string GetModOpenTag()
 		{
 			string tag;
 			tag = "<BarCode>";
 			return tag;
-		} //UfL
+		} //GetModOpenTag
 	
-		public override string Ufj()
+		public override string GetModCloseTag()
 		{
 			string tag;
 			tag = "</BarCode>";
 			return tag;
-		} //Ufj
+		} //GetModCloseTag
 	
 		public void y ( string value )
 		{

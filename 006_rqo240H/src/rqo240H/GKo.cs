@@ -26,46 +26,46 @@ namespace rqo240H
 			V ( "InvoiceLine", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			// The id is passed to XW and also kept in W, so both hold the same value.
 			SetText ( id );
-			((GqW)this).W = id;
+			((QbAggregateField)this).W = id;
 		} //GKo
 
-		protected internal override void UfI()
+		protected internal override void InitializeFields()
 		{
-			base.UfI ();
+			base.InitializeFields ();
 			linkToTxn = new GZM ( null, "LinkToTxn", "LinkToTxn", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_IN );
 			linkToTxn.h ( "6.0" );
 			// The slot counter starts at zero so that the 23 fields fill the array in the order
 			// they are serialised.
-			fad = 0;
-			((Gqo)this).o = new QbField[23];
-			((Gqo)this).o[fad++] = fae;
-			((Gqo)this).o[fad++] = ((Gql)this).o;
-			((Gqo)this).o[fad++] = ((Gqj)this).o;
-			((Gqo)this).o[fad++] = fak;
-			((Gqo)this).o[fad++] = faf;
-			((Gqo)this).o[fad++] = ((Gqj)this).W;
-			((Gqo)this).o[fad++] = j;
-			((Gqo)this).o[fad++] = P;
-			((Gqo)this).o[fad++] = this.T;
-			((Gqo)this).o[fad++] = o;
-			((Gqo)this).o[fad++] = fai;
-			((Gqo)this).o[fad++] = fan;
-			((Gqo)this).o[fad++] = W;
-			((Gqo)this).o[fad++] = ((Gql)this).j;
-			((Gqo)this).o[fad++] = fal;
-			((Gqo)this).o[fad++] = fam;
-			((Gqo)this).o[fad++] = far;
-			((Gqo)this).o[fad++] = faj;
-			((Gqo)this).o[fad++] = q;
-			((Gqo)this).o[fad++] = B;
-			((Gqo)this).o[fad++] = fas;
-			((Gqo)this).o[fad++] = H;
-			((Gqo)this).o[fad++] = linkToTxn;
-			((Gqj)this).i ( "InvoiceLine" );
-			((Gqj)this).p ( "InvoiceLineGroup" );
+			fieldCount = 0;
+			((QbFieldGroup)this).o = new QbField[23];
+			((QbFieldGroup)this).o[fieldCount++] = lineId;
+			((QbFieldGroup)this).o[fieldCount++] = ((Gql)this).o;
+			((QbFieldGroup)this).o[fieldCount++] = ((QbRefAggregateField)this).o;
+			((QbFieldGroup)this).o[fieldCount++] = fak;
+			((QbFieldGroup)this).o[fieldCount++] = quantity;
+			((QbFieldGroup)this).o[fieldCount++] = ((QbRefAggregateField)this).W;
+			((QbFieldGroup)this).o[fieldCount++] = j;
+			((QbFieldGroup)this).o[fieldCount++] = P;
+			((QbFieldGroup)this).o[fieldCount++] = this.T;
+			((QbFieldGroup)this).o[fieldCount++] = o;
+			((QbFieldGroup)this).o[fieldCount++] = fai;
+			((QbFieldGroup)this).o[fieldCount++] = fan;
+			((QbFieldGroup)this).o[fieldCount++] = W;
+			((QbFieldGroup)this).o[fieldCount++] = ((Gql)this).j;
+			((QbFieldGroup)this).o[fieldCount++] = fal;
+			((QbFieldGroup)this).o[fieldCount++] = fam;
+			((QbFieldGroup)this).o[fieldCount++] = far;
+			((QbFieldGroup)this).o[fieldCount++] = faj;
+			((QbFieldGroup)this).o[fieldCount++] = q;
+			((QbFieldGroup)this).o[fieldCount++] = B;
+			((QbFieldGroup)this).o[fieldCount++] = fas;
+			((QbFieldGroup)this).o[fieldCount++] = H;
+			((QbFieldGroup)this).o[fieldCount++] = linkToTxn;
+			((QbRefAggregateField)this).i ( "InvoiceLine" );
+			((QbRefAggregateField)this).p ( "InvoiceLineGroup" );
 			u ( "InvoiceLineRet" );
 			K ( "InvoiceLineGroupRet" );
-		} //UfI
+		} //InitializeFields
 	
 		public override string Uft()
 		{

@@ -5,7 +5,7 @@ namespace rqo240H
 	/// <summary>
 	/// Class for field LinkedTxn
 	/// </summary>
-	internal sealed class GKx : Gqj, ICloneable
+	internal sealed class GKx : QbRefAggregateField, ICloneable
 	{
 		// LinkedTxn.TxnId(TxnID)
 		internal StringField fiv;
@@ -51,12 +51,12 @@ namespace rqo240H
 
 		/// <summary>
 		/// Creates the six LinkedTxn fields and records them in o in the same order they are
-		/// declared. fad ends at 6, matching the array length, so adding a field means enlarging
+		/// declared. fieldCount ends at 6, matching the array length, so adding a field means enlarging
 		/// the array too.
 		/// </summary>
-		protected internal override void UfI()
+		protected internal override void InitializeFields()
 		{
-			base.UfI();
+			base.InitializeFields();
 
 			fiv = new StringField( null, "", "TxnId", "TxnID",
 				2, 2, 0 );
@@ -72,16 +72,16 @@ namespace rqo240H
 				2, 2, 0 );
 
 			// add nodes into array
-			this.fad = 0;
-			( ( Gqo )this ).o = new QbField[ 6 ];
+			this.fieldCount = 0;
+			( ( QbFieldGroup )this ).o = new QbField[ 6 ];
 
-			( ( Gqo )this ).o[ this.fad++ ] = fiv;
-			( ( Gqo )this ).o[ this.fad++ ] = c;
-			( ( Gqo )this ).o[ this.fad++ ] = b;
-			( ( Gqo )this ).o[ this.fad++ ] = l;
-			( ( Gqo )this ).o[ this.fad++ ] = A;
-			( ( Gqo )this ).o[ this.fad++ ] = k;
-		}	//UfI
+			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = fiv;
+			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = c;
+			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = b;
+			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = l;
+			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = A;
+			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = k;
+		}	//InitializeFields
 
 
 		//--------------- Functions

@@ -1,6 +1,6 @@
 using System;
 namespace rqo240H {
-  internal sealed class GMB : Gqj, System.ICloneable {
+  internal sealed class GMB : QbRefAggregateField, System.ICloneable {
     public GMB() : this(null, "AdditionalNotes", "AdditionalNotes", 1, 1, 2) {
     }
 
@@ -13,24 +13,24 @@ namespace rqo240H {
       o = MemberwiseClone();
       return o;
     }
-    protected override internal void UfI() {
+    protected override internal void InitializeFields() {
       // NoteID defaults to -1, meaning unset; it and Date are not written in requests unless set.
       noteId = new NumberField(null, -1, "NoteID", "NoteID", 2, 0, 2);
       date = new DateField(null, "", "Date", "Date", 2, 2, 0);
       note = new StringField(null, "", "Note", "Note", 0, 0, 2);
-      fad = 0;
-      ((Gqo)this).o = new QbField[3];
-      ((Gqo)this).o[fad++] = noteId;
-      ((Gqo)this).o[fad++] = date;
-      ((Gqo)this).o[fad++] = note;
+      fieldCount = 0;
+      ((QbFieldGroup)this).o = new QbField[3];
+      ((QbFieldGroup)this).o[fieldCount++] = noteId;
+      ((QbFieldGroup)this).o[fieldCount++] = date;
+      ((QbFieldGroup)this).o[fieldCount++] = note;
     }
-    public override string UfU() {
+    public override string GetAddOpenTag() {
       string s;
       s = "<AdditionalNotes>";
       return s;
     }
 
-    public override string UfR() {
+    public override string GetAddCloseTag() {
       string s;
       s = "</AdditionalNotes>";
       return s;
@@ -41,7 +41,7 @@ namespace rqo240H {
     /// <summary>
     /// Only parts with a value are emitted, so an empty note produces an empty body.
     /// </summary>
-    public override string UfY() {
+    public override string GetXml() {
       string s = "";
       if (noteId.Q() != -1) s += noteId.ToXml();
       if (date.GetText().Length != 0) s += date.ToXml();

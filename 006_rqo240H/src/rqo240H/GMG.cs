@@ -12,13 +12,13 @@ namespace rqo240H {
     public GMG(string source) {
       V("CreditMemoLine", 1, 1, 2);
       SetText(source);
-      ((GqW)this).W = source;
+      ((QbAggregateField)this).W = source;
     }
 
-    protected override internal void UfI() {
-      base.UfI();
-      ((Gqj)this).i("CreditMemoLine");
-      ((Gqj)this).p("CreditMemoLineGroup");
+    protected override internal void InitializeFields() {
+      base.InitializeFields();
+      ((QbRefAggregateField)this).i("CreditMemoLine");
+      ((QbRefAggregateField)this).p("CreditMemoLineGroup");
       u("CreditMemoLineRet");
       K("CreditMemoLineGroupRet");
     }

@@ -4,9 +4,9 @@ namespace rqo240H
 {
 	/// <summary>
 	/// One expense line of a transaction (ExpenseLine): account, amount, memo, customer, class,
-	/// sales tax code and billable status; its TxnLineID is the lead field of Gqj.
+	/// sales tax code and billable status; its TxnLineID is the lead field of QbRefAggregateField.
 	/// </summary>
-	internal sealed class GMM : Gqj, ICloneable
+	internal sealed class GMM : QbRefAggregateField, ICloneable
 	{
 		private ReferenceField account;
 		private AmountField amount;
@@ -28,7 +28,7 @@ namespace rqo240H
 		{
 			V("ExpenseLine", 1, 1, 2);
 			SetText(data);
-			((GqW)this).W = data;
+			((QbAggregateField)this).W = data;
 		}
 
 		public object Clone()
@@ -36,9 +36,9 @@ namespace rqo240H
 			return MemberwiseClone();
 		}
 
-		protected internal override void UfI()
+		protected internal override void InitializeFields()
 		{
-			fae = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 2);
+			lineId = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 2);
 			account = new ReferenceField(null, "", "Account", "AccountRef", 1, 1, 2);
 			amount = new AmountField(null, "", "Amount", "Amount", 1, 1, 2);
 			memo = new StringField(null, "", "Memo", "Memo", 1, 1, 2);
@@ -52,16 +52,16 @@ namespace rqo240H
 			billableStatus.F("Billable", 1);
 			billableStatus.F("NotBillable", 2);
 			billableStatus.F("HasBeenBilled", 3);
-			fad = 0;
-			((Gqo)this).o = new QbField[8];
-			((Gqo)this).o[fad++] = fae;
-			((Gqo)this).o[fad++] = account;
-			((Gqo)this).o[fad++] = amount;
-			((Gqo)this).o[fad++] = memo;
-			((Gqo)this).o[fad++] = customer;
-			((Gqo)this).o[fad++] = classRef;
-			((Gqo)this).o[fad++] = salesTaxCode;
-			((Gqo)this).o[fad++] = billableStatus;
+			fieldCount = 0;
+			((QbFieldGroup)this).o = new QbField[8];
+			((QbFieldGroup)this).o[fieldCount++] = lineId;
+			((QbFieldGroup)this).o[fieldCount++] = account;
+			((QbFieldGroup)this).o[fieldCount++] = amount;
+			((QbFieldGroup)this).o[fieldCount++] = memo;
+			((QbFieldGroup)this).o[fieldCount++] = customer;
+			((QbFieldGroup)this).o[fieldCount++] = classRef;
+			((QbFieldGroup)this).o[fieldCount++] = salesTaxCode;
+			((QbFieldGroup)this).o[fieldCount++] = billableStatus;
 		}
 
 		public string x() { return account.F(); }

@@ -32,9 +32,9 @@ namespace rqo240H {
           if (renderMode == 1 && s2.IndexOf("<NoteID>", System.StringComparison.Ordinal) < 0) s2 = note.T() + s2;
           // Wrapping is skipped if the body already starts with either the add or the modify tag,
           // so no double wrapping.
-          if (!s2.StartsWith(note.UfU(), System.StringComparison.Ordinal) &&
-             !s2.StartsWith(note.UfL(), System.StringComparison.Ordinal)) s2 = (renderMode == 0 ? note.UfU() : note.UfL()) + s2
-                                                                                                        + (renderMode == 0 ? note.UfR() : note.Ufj());
+          if (!s2.StartsWith(note.GetAddOpenTag(), System.StringComparison.Ordinal) &&
+             !s2.StartsWith(note.GetModOpenTag(), System.StringComparison.Ordinal)) s2 = (renderMode == 0 ? note.GetAddOpenTag() : note.GetModOpenTag()) + s2
+                                                                                                        + (renderMode == 0 ? note.GetAddCloseTag() : note.GetModCloseTag());
           s += s2;
         }// end For
         s1 = s;

@@ -3,7 +3,7 @@ namespace rqo240H
 	/// <summary>
 	/// An EstimateLine (the Estimate wrapper lPj reads and writes its lines as GMq): the sales line fields of GqG
 	/// and the estimate's own MarkupRate (F/M) and MarkupRatePercent (e/N), which the wrapper reads and sets on
-	/// GMq itself (its GqG/Gqj members it reaches through casts).
+	/// GMq itself (its GqG/QbRefAggregateField members it reaches through casts).
 	/// </summary>
 	internal sealed class GMq : GqG
 	{
@@ -19,19 +19,19 @@ namespace rqo240H
 		{
 			V("EstimateLine", 1, 1, 2);
 			SetText(data);
-			((GqW)this).W = data;
+			((QbAggregateField)this).W = data;
 		}
 
-		protected internal override void UfI()
+		protected internal override void InitializeFields()
 		{
-			base.UfI();
+			base.InitializeFields();
 			markupRate = new AmountField(null, "", "MarkupRate", "MarkupRate", 1, 1, 2);
 			markupRatePercent = new GZy(null, "", "MarkupRatePercent", "MarkupRatePercent", 1, 1, 2);
-			QbField[] fields = new QbField[fad + 2];
-			System.Array.Copy(((Gqo)this).o, fields, fad);
-			fields[fad++] = markupRate;
-			fields[fad++] = markupRatePercent;
-			((Gqo)this).o = fields;
+			QbField[] fields = new QbField[fieldCount + 2];
+			System.Array.Copy(((QbFieldGroup)this).o, fields, fieldCount);
+			fields[fieldCount++] = markupRate;
+			fields[fieldCount++] = markupRatePercent;
+			((QbFieldGroup)this).o = fields;
 		}
 
 		public new string F()

@@ -5,9 +5,9 @@ namespace rqo240H
 	/// <summary>
 	/// One line of a deposit (DepositLine), written from its wrapper lKM: a received payment (its
 	/// TxnID and line) or an entity, account, memo, check number, payment method, class and amount;
-	/// its TxnLineID is the lead field of Gqj.
+	/// its TxnLineID is the lead field of QbRefAggregateField.
 	/// </summary>
-	internal sealed class GMy : Gqj, ICloneable
+	internal sealed class GMy : QbRefAggregateField, ICloneable
 	{
 		private StringField txnType;
 		private StringField refTxnId;
@@ -33,7 +33,7 @@ namespace rqo240H
 		{
 			V("DepositLine", 1, 1, 2);
 			SetText(data);
-			((GqW)this).W = data;
+			((QbAggregateField)this).W = data;
 		}
 
 		public object Clone()
@@ -41,9 +41,9 @@ namespace rqo240H
 			return MemberwiseClone();
 		}
 
-		protected internal override void UfI()
+		protected internal override void InitializeFields()
 		{
-			fae = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 2);
+			lineId = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 2);
 			txnType = new StringField(null, "", "TxnType", "TxnType", 2, 2, 0);
 			refTxnId = new StringField(null, "", "RefTxnId", "TxnID", 2, 2, 0);
 			paymentTxnId = new StringField(null, "", "PaymentTxnId", "PaymentTxnID", 1, 1, 2);
@@ -55,20 +55,20 @@ namespace rqo240H
 			paymentMethod = new ReferenceField(null, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
 			classRef = new ReferenceField(null, "", "Class", "ClassRef", 1, 1, 2);
 			amount = new AmountField(null, "", "Amount", "Amount", 1, 1, 2);
-			fad = 0;
-			((Gqo)this).o = new QbField[12];
-			((Gqo)this).o[fad++] = fae;
-			((Gqo)this).o[fad++] = txnType;
-			((Gqo)this).o[fad++] = refTxnId;
-			((Gqo)this).o[fad++] = paymentTxnId;
-			((Gqo)this).o[fad++] = paymentTxnLineId;
-			((Gqo)this).o[fad++] = entity;
-			((Gqo)this).o[fad++] = account;
-			((Gqo)this).o[fad++] = memo;
-			((Gqo)this).o[fad++] = checkNumber;
-			((Gqo)this).o[fad++] = paymentMethod;
-			((Gqo)this).o[fad++] = classRef;
-			((Gqo)this).o[fad++] = amount;
+			fieldCount = 0;
+			((QbFieldGroup)this).o = new QbField[12];
+			((QbFieldGroup)this).o[fieldCount++] = lineId;
+			((QbFieldGroup)this).o[fieldCount++] = txnType;
+			((QbFieldGroup)this).o[fieldCount++] = refTxnId;
+			((QbFieldGroup)this).o[fieldCount++] = paymentTxnId;
+			((QbFieldGroup)this).o[fieldCount++] = paymentTxnLineId;
+			((QbFieldGroup)this).o[fieldCount++] = entity;
+			((QbFieldGroup)this).o[fieldCount++] = account;
+			((QbFieldGroup)this).o[fieldCount++] = memo;
+			((QbFieldGroup)this).o[fieldCount++] = checkNumber;
+			((QbFieldGroup)this).o[fieldCount++] = paymentMethod;
+			((QbFieldGroup)this).o[fieldCount++] = classRef;
+			((QbFieldGroup)this).o[fieldCount++] = amount;
 		}
 
 		/// <summary>The type of the transaction the line refers to (read only).</summary>

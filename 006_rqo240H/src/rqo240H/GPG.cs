@@ -2,7 +2,7 @@ namespace rqo240H {
 	using System;
 	
 	
-	sealed class GPG : GqW, System.ICloneable {
+	sealed class GPG : QbAggregateField, System.ICloneable {
 		private StringField cardNumberField;
 		
 		private NumberField expirationMonthField;
@@ -26,7 +26,7 @@ namespace rqo240H {
 			return copy;
 		}
 		
-		protected internal override void UfI() {
+		protected internal override void InitializeFields() {
 			cardNumberField = new StringField(null, "", "CreditCardNumber", "CreditCardNumber", 1, 1, 2);
 			expirationMonthField = new NumberField(null, 0, "ExpirationMonth", "ExpirationMonth", 1, 1, 2);
 			expirationYearField = new NumberField(null, 0, "ExpirationYear", "ExpirationYear", 1, 1, 2);
@@ -34,15 +34,15 @@ namespace rqo240H {
 			cardAddressField = new StringField(null, "", "CreditCardAddress", "CreditCardAddress", 1, 1, 2);
 			postalCodeField = new StringField(null, "", "CreditCardPostalCode", "CreditCardPostalCode", 1, 1, 2);
 			// The slot order sets the order of child elements in the XML, so it must follow the
-			// CreditCardInfo schema sequence. The count in fad must match the array length.
-			((Gqo)this).o = new QbField[6];
-			this.fad = 6;
-			((Gqo)this).o[0] = this.cardNumberField;
-			((Gqo)this).o[1] = this.expirationMonthField;
-			((Gqo)this).o[2] = this.expirationYearField;
-			((Gqo)this).o[3] = this.nameOnCardField;
-			((Gqo)this).o[4] = this.cardAddressField;
-			((Gqo)this).o[5] = this.postalCodeField;
+			// CreditCardInfo schema sequence. The count in fieldCount must match the array length.
+			((QbFieldGroup)this).o = new QbField[6];
+			this.fieldCount = 6;
+			((QbFieldGroup)this).o[0] = this.cardNumberField;
+			((QbFieldGroup)this).o[1] = this.expirationMonthField;
+			((QbFieldGroup)this).o[2] = this.expirationYearField;
+			((QbFieldGroup)this).o[3] = this.nameOnCardField;
+			((QbFieldGroup)this).o[4] = this.cardAddressField;
+			((QbFieldGroup)this).o[5] = this.postalCodeField;
 			// The block is tied to qbXML 3.0 and is only valid in requests of that version or
 			// later.
 			h("3.0");

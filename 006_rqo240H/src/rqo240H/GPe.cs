@@ -19,18 +19,18 @@ namespace rqo240H
         {
             V("SalesReceiptLine", 1, 1, 2);
             SetText(exceptionprefix);
-            ((GqW)this).W = exceptionprefix;
+            ((QbAggregateField)this).W = exceptionprefix;
         }
 
         /// <summary>
         /// Reuses the shared line setup and renames the request and response elements for sales
         /// receipt lines.
         /// </summary>
-        protected internal override void UfI()
+        protected internal override void InitializeFields()
         {
-            base.UfI();
-            ((Gqj)this).i("SalesReceiptLine");
-            ((Gqj)this).p("SalesReceiptLineGroup");
+            base.InitializeFields();
+            ((QbRefAggregateField)this).i("SalesReceiptLine");
+            ((QbRefAggregateField)this).p("SalesReceiptLineGroup");
             u("SalesReceiptLineRet");
             K("SalesReceiptLineGroupRet");
         }

@@ -8,8 +8,8 @@ namespace rqo240H
     internal sealed class GPy : GqG
     {
         /// <summary>
-        /// Fields added on top of the shared line fields; both are created in UfI, not the
-        /// constructor, so they stay null until UfI has run.
+        /// Fields added on top of the shared line fields; both are created in InitializeFields, not the
+        /// constructor, so they stay null until InitializeFields has run.
         /// </summary>
         private AmountField invoicedAmount;
         private BoolFlagField manuallyClosed;
@@ -22,84 +22,84 @@ namespace rqo240H
         {
             V("SalesOrderLine", 1, 1, 2);
             SetText(strExceptionPrefix);
-            ((GqW)this).W = strExceptionPrefix;
+            ((QbAggregateField)this).W = strExceptionPrefix;
         }
 
         /// <summary>
-        /// Builds the ordered field table: fad counts the slots filled, 20 here, matching the array
+        /// Builds the ordered field table: fieldCount counts the slots filled, 20 here, matching the array
         /// length. Adding a field means growing the array too, or the next store throws
         /// IndexOutOfRangeException.
         /// </summary>
-        protected internal override void UfI()
+        protected internal override void InitializeFields()
         {
             // The base call comes first so the inherited fields exist before they are copied into
             // the table below.
-            base.UfI();
+            base.InitializeFields();
             manuallyClosed = new BoolFlagField(null, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
             invoicedAmount = new AmountField(null, "", "InvoicedAmount", "Invoiced", 2, 2, 0);
 
-            fad = 0;
-            ((Gqo)this).o = new QbField[20];
-            QbField[] array2 = ((Gqo)this).o;
+            fieldCount = 0;
+            ((QbFieldGroup)this).o = new QbField[20];
+            QbField[] array2 = ((QbFieldGroup)this).o;
             int num2;
-            fad = (num2 = fad) + 1;
-            array2[num2] = fae;
-            QbField[] array3 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
+            fieldCount = (num2 = fieldCount) + 1;
+            array2[num2] = lineId;
+            QbField[] array3 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
             array3[num2] = ((Gql)this).o;
-            QbField[] array4 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
-            array4[num2] = ((Gqj)this).o;
-            QbField[] array5 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
+            QbField[] array4 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
+            array4[num2] = ((QbRefAggregateField)this).o;
+            QbField[] array5 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
             array5[num2] = fak;
-            QbField[] array6 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
-            array6[num2] = faf;
-            QbField[] array7 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
-            array7[num2] = ((Gqj)this).W;
-            QbField[] array8 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
+            QbField[] array6 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
+            array6[num2] = quantity;
+            QbField[] array7 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
+            array7[num2] = ((QbRefAggregateField)this).W;
+            QbField[] array8 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
             array8[num2] = j;
-            QbField[] array9 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
+            QbField[] array9 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
             array9[num2] = P;
-            QbField[] array10 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
+            QbField[] array10 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
             array10[num2] = base.T;
-            QbField[] array11 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
+            QbField[] array11 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
             array11[num2] = o;
-            QbField[] array12 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
+            QbField[] array12 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
             array12[num2] = fai;
-            QbField[] array13 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
+            QbField[] array13 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
             array13[num2] = fan;
-            QbField[] array14 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
+            QbField[] array14 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
             array14[num2] = W;
-            QbField[] array15 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
+            QbField[] array15 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
             array15[num2] = fal;
-            QbField[] array16 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
+            QbField[] array16 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
             array16[num2] = fam;
-            QbField[] array17 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
+            QbField[] array17 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
             array17[num2] = faj;
-            QbField[] array18 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
+            QbField[] array18 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
             array18[num2] = invoicedAmount;
-            QbField[] array19 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
+            QbField[] array19 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
             array19[num2] = manuallyClosed;
-            QbField[] array22 = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
+            QbField[] array22 = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
             array22[num2] = fas;
-            QbField[] arrayg = ((Gqo)this).o;
-            fad = (num2 = fad) + 1;
+            QbField[] arrayg = ((QbFieldGroup)this).o;
+            fieldCount = (num2 = fieldCount) + 1;
             arrayg[num2] = H;
         }
 

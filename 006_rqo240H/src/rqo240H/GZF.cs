@@ -111,7 +111,7 @@ namespace rqo240H
 			}
 			else
 			{
-				value = ((GqW)contact).o;
+				value = ((QbAggregateField)contact).o;
 			}
 			return value;
 		}
@@ -122,7 +122,7 @@ namespace rqo240H
 			// Index out of range is ignored rather than growing the list.
 			if (contact != null)
 			{
-				((GqW)contact).o = value;
+				((QbAggregateField)contact).o = value;
 			}
 		}
 

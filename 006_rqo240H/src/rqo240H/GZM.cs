@@ -4,7 +4,7 @@ namespace rqo240H
 	/// The LinkToTxn aggregate of a line: the TxnID of the transaction linked to and, optionally,
 	/// its TxnLineID.
 	/// </summary>
-	internal sealed class GZM : Gqo
+	internal sealed class GZM : QbFieldGroup
 	{
 		private StringField txnId;
 		private StringField txnLineId;
@@ -14,7 +14,7 @@ namespace rqo240H
 			txnId = new StringField(owner, "", "TxnID", "TxnID", 0, 2, 2);
 			txnLineId = new StringField(owner, "", "TxnLineID", "TxnLineID", 1, 2, 2);
 			o = new QbField[] { txnId, txnLineId };
-			fad = 2;
+			fieldCount = 2;
 		}
 
 		internal string D()

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-	internal sealed class GZS : Gqj, System.ICloneable
+	internal sealed class GZS : QbRefAggregateField, System.ICloneable
 	{
 		public GZS()
 		{
@@ -17,7 +17,7 @@ namespace rqo240H
 			return copy;
 		}
 
-		public override String Ufm()
+		public override String GetElementName()
 		{
 			String name = "ContactsRet";
 			return name;
@@ -28,9 +28,9 @@ namespace rqo240H
 			String result;
 			// Emits the raw text only when it is non-empty and ZE() is false; otherwise the
 			// contact is left out.
-			if (((GqW)this).o.Length > 0 && IsModified() == false)
+			if (((QbAggregateField)this).o.Length > 0 && IsModified() == false)
 			{
-				result = ((GqW)this).o;
+				result = ((QbAggregateField)this).o;
 			}
 			else
 			{

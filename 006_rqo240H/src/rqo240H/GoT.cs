@@ -77,8 +77,8 @@ namespace rqo240H {
 		}
 
 		public void RG(int index, int state) {
-			Gqo line = (Gqo)client.UfP()[index];
-			for (int i = 0; i < line.fad; i++) {
+			QbFieldGroup line = (QbFieldGroup)client.UfP()[index];
+			for (int i = 0; i < line.fieldCount; i++) {
 				if (line.o[i].oM().Equals("IsManuallyClosed")) {
 					((BoolFlagField)line.o[i]).i(state);
 				}

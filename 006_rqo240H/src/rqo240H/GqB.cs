@@ -42,14 +42,14 @@ namespace rqo240H
 
 				for(index = 0; index < this.T.Count; index++) 
                 {
-					Gqj item = (Gqj) this.T[index];					
+					QbRefAggregateField item = (QbRefAggregateField) this.T[index];					
 					
 					// An item that holds raw text is written as it is. Otherwise an empty item is
 					// skipped, and a filled one gets this collection's names and renderMode before it is
 					// serialized.
-					check = ((GqW)item).o.Length > 0;
+					check = ((QbAggregateField)item).o.Length > 0;
 					if(check)
-						retS += ((GqW)item).o;
+						retS += ((QbAggregateField)item).o;
 					else 
                     {						
 						check = item.HasValue() == false;
@@ -62,7 +62,7 @@ namespace rqo240H
 						item.K(this.c);
 
 						item.renderMode = this.renderMode;
-						retS += item.XS(this.V());
+						retS += item.RenderWithOwner(this.V());
 					}
 				}
 			}

@@ -30,16 +30,16 @@ namespace rqo240H
 		{
 			V("Items Undefined", 1, 1, 2); 
 			SetText(text);
-			((GqW)this).W = text;
+			((QbAggregateField)this).W = text;
 		}
 
 		//Internal functions
 
-		protected internal override void UfI()
+		protected internal override void InitializeFields()
 		{
 			// The base fields are built first, and then the array is replaced with this class's
 			// 22-entry layout.
-			base.UfI();			
+			base.InitializeFields();			
     	
 			j  = new ReferenceField(null, "", "OverrideUOMSet", "OverrideUOMSetRef", 1, 1, 2);			
 			o  = new ReferenceField(null, "", "PriceLevel"		, "PriceLevelRef"  , 1, 1, 2);
@@ -68,31 +68,31 @@ namespace rqo240H
 			
 			faj.T("TaxCodeRef");
             faj.V("TaxCodeRef");
-			// fad ends at 22, the array length.
-			fad = 0;
-			((Gqo)this).o = new QbField[22];
-			((Gqo)this).o[fad++] = fae;
-			((Gqo)this).o[fad++] = base.o;
-			((Gqo)this).o[fad++] = ((Gqj)this).o;
-			((Gqo)this).o[fad++] = fak;
-			((Gqo)this).o[fad++] = faf;
-			((Gqo)this).o[fad++] = ((Gqj)this).W;
-			((Gqo)this).o[fad++] = j;
-			((Gqo)this).o[fad++] = P;
-			((Gqo)this).o[fad++] = T;			
-			((Gqo)this).o[fad++] = o;
-			((Gqo)this).o[fad++] = fai;
-			((Gqo)this).o[fad++] = fan;
-			((Gqo)this).o[fad++] = W;
-			((Gqo)this).o[fad++] = base.j;
-            ((Gqo)this).o[fad++] = fal;
-            ((Gqo)this).o[fad++] = fam;
-			((Gqo)this).o[fad++] = far;
-			((Gqo)this).o[fad++] = faj;
-			((Gqo)this).o[fad++] = q;
-			((Gqo)this).o[fad++] = B;
-			((Gqo)this).o[fad++] = fas;
-			((Gqo)this).o[fad++] = H;
+			// fieldCount ends at 22, the array length.
+			fieldCount = 0;
+			((QbFieldGroup)this).o = new QbField[22];
+			((QbFieldGroup)this).o[fieldCount++] = lineId;
+			((QbFieldGroup)this).o[fieldCount++] = base.o;
+			((QbFieldGroup)this).o[fieldCount++] = ((QbRefAggregateField)this).o;
+			((QbFieldGroup)this).o[fieldCount++] = fak;
+			((QbFieldGroup)this).o[fieldCount++] = quantity;
+			((QbFieldGroup)this).o[fieldCount++] = ((QbRefAggregateField)this).W;
+			((QbFieldGroup)this).o[fieldCount++] = j;
+			((QbFieldGroup)this).o[fieldCount++] = P;
+			((QbFieldGroup)this).o[fieldCount++] = T;			
+			((QbFieldGroup)this).o[fieldCount++] = o;
+			((QbFieldGroup)this).o[fieldCount++] = fai;
+			((QbFieldGroup)this).o[fieldCount++] = fan;
+			((QbFieldGroup)this).o[fieldCount++] = W;
+			((QbFieldGroup)this).o[fieldCount++] = base.j;
+            ((QbFieldGroup)this).o[fieldCount++] = fal;
+            ((QbFieldGroup)this).o[fieldCount++] = fam;
+			((QbFieldGroup)this).o[fieldCount++] = far;
+			((QbFieldGroup)this).o[fieldCount++] = faj;
+			((QbFieldGroup)this).o[fieldCount++] = q;
+			((QbFieldGroup)this).o[fieldCount++] = B;
+			((QbFieldGroup)this).o[fieldCount++] = fas;
+			((QbFieldGroup)this).o[fieldCount++] = H;
 		}
 
         public string i()						//get item rate
@@ -242,16 +242,16 @@ namespace rqo240H
             this.T.h("");        
         }		
 		//  utility functions
-		protected internal override string Uff()
+		protected internal override string RenderFields()
 		{
 			string retS;
 			// When renderMode is 1 and the item reference matches "subtotal", only the line ID and the
 			// item group fields are written; every other case uses the full base output.
 			bool useBase = renderMode != 1 || !StringHelpers.EqualsIgnoreCase(base.i(), "subtotal");
 			if(!useBase)
-				retS = fae.e(renderMode) + base.o.e(renderMode);
+				retS = lineId.e(renderMode) + base.o.e(renderMode);
 			else
-				retS = base.Uff();
+				retS = base.RenderFields();
 			return retS; 
 		}
 		 		

@@ -12,9 +12,9 @@ namespace rqo240H {
       if (T == null) T = new ItemList();
       T.Add(new GqG(source));
 
-      ((Gqj)(GqG)Bqi.y(T)).i(i);
+      ((QbRefAggregateField)(GqG)Bqi.y(T)).i(i);
       ((GqG)Bqi.y(T)).u(S);
-      ((Gqj)(GqG)Bqi.y(T)).p(g);
+      ((QbRefAggregateField)(GqG)Bqi.y(T)).p(g);
       ((GqG)Bqi.y(T)).K(c);
     }
   }// GqZ

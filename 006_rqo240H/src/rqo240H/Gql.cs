@@ -5,7 +5,7 @@ namespace rqo240H
 	/// <summary>
 	/// The .NET ADO.NET MSQBooks data component: StandardItem component.
 	/// </summary>
-	internal class Gql : Gqj, ICloneable
+	internal class Gql : QbRefAggregateField, ICloneable
 	{
 		/// <summary>
 		/// These fields hide the base class's o and W. Here o is the item reference and W the
@@ -38,9 +38,9 @@ namespace rqo240H
 		public Gql(string text): base()
 		{
 			V("StandardItem", 1, 1, 2); 
-			// The text is parsed first, and only then is the raw text kept in GqW.W.
+			// The text is parsed first, and only then is the raw text kept in QbAggregateField.W.
 			SetText(text);
-			((GqW)this).W = text;
+			((QbAggregateField)this).W = text;
 		}
 
 		public object Clone()
@@ -55,9 +55,9 @@ namespace rqo240H
 		/// Builds every field, attaches its request version, and lists the fields in the array that
 		/// the base class walks.
 		/// </summary>
-		protected internal override void UfI()
+		protected internal override void InitializeFields()
 		{
-			fae  = new StringField  (null, "", "LineId"					, "TxnLineID"     , 2, 0, 2);
+			lineId  = new StringField  (null, "", "LineId"					, "TxnLineID"     , 2, 0, 2);
 			o    = new ReferenceField    (null, "", "Item"						, "ItemRef"       , 1, 1, 2);
 			base.o	= new ReferenceField    (null, "", "ItemGroup"				, "ItemGroupRef"  , 1, 1, 2);
 			W    = new ReferenceField    (null, "", "InventorySiteRef"     , "InventorySiteRef"    , 1, 1, 2);
@@ -65,7 +65,7 @@ namespace rqo240H
 			fal   = new StringField (null, "", "SerialNumber"				, "SerialNumber"  , 1, 1, 2);
 			fam   = new StringField (null, "", "LotNumber"				, "LotNumber"     , 1, 1, 2);
 			fak   = new StringField (null, "", "Desc"						, "Desc"          , 1, 1, 2);
-			faf   = new GZy (null, "", "Quantity"					, "Quantity"      , 1, 1, 2);		
+			quantity   = new GZy (null, "", "Quantity"					, "Quantity"      , 1, 1, 2);		
 			base.W	= new StringField (null, "", "UnitOfMeasure"            , "UnitOfMeasure" , 1, 1, 2);
 			fao	 = new AmountField (null, "", "Cost"					, "Cost"          , 1, 1, 2);
 			fan	 = new AmountField (null, "", "Amount"				, "Amount"        , 1, 1, 2);
@@ -94,28 +94,28 @@ namespace rqo240H
 			fap.F("NotBillable", 2);
 			fap.F("HasBeenBilled", 3);
 
-			// fad counts the entries as they are added and ends at 18, the array length; a new
+			// fieldCount counts the entries as they are added and ends at 18, the array length; a new
 			// field needs a larger array as well as a new entry.
-			fad = 0;
-			((Gqo)this).o = new QbField[18];
-			((Gqo)this).o[fad++] = fae;
-			((Gqo)this).o[fad++] = o;
-			((Gqo)this).o[fad++] = base.o;
-			((Gqo)this).o[fad++] = W;
-			((Gqo)this).o[fad++] = j;
-            ((Gqo)this).o[fad++] = fal;
-            ((Gqo)this).o[fad++] = fam;
-			((Gqo)this).o[fad++] = fak;
-			((Gqo)this).o[fad++] = faf;
-			((Gqo)this).o[fad++] = base.W;
-            ((Gqo)this).o[fad++] = fao;
-            ((Gqo)this).o[fad++] = fan;
-			((Gqo)this).o[fad++] = l;
-			((Gqo)this).o[fad++] = fai;
-			((Gqo)this).o[fad++] = faj;
-			((Gqo)this).o[fad++] = fap;
-            ((Gqo)this).o[fad++] = this.B;
-			((Gqo)this).o[fad++] = faq;
+			fieldCount = 0;
+			((QbFieldGroup)this).o = new QbField[18];
+			((QbFieldGroup)this).o[fieldCount++] = lineId;
+			((QbFieldGroup)this).o[fieldCount++] = o;
+			((QbFieldGroup)this).o[fieldCount++] = base.o;
+			((QbFieldGroup)this).o[fieldCount++] = W;
+			((QbFieldGroup)this).o[fieldCount++] = j;
+            ((QbFieldGroup)this).o[fieldCount++] = fal;
+            ((QbFieldGroup)this).o[fieldCount++] = fam;
+			((QbFieldGroup)this).o[fieldCount++] = fak;
+			((QbFieldGroup)this).o[fieldCount++] = quantity;
+			((QbFieldGroup)this).o[fieldCount++] = base.W;
+            ((QbFieldGroup)this).o[fieldCount++] = fao;
+            ((QbFieldGroup)this).o[fieldCount++] = fan;
+			((QbFieldGroup)this).o[fieldCount++] = l;
+			((QbFieldGroup)this).o[fieldCount++] = fai;
+			((QbFieldGroup)this).o[fieldCount++] = faj;
+			((QbFieldGroup)this).o[fieldCount++] = fap;
+            ((QbFieldGroup)this).o[fieldCount++] = this.B;
+			((QbFieldGroup)this).o[fieldCount++] = faq;
 		}
 
 		public string i()
@@ -156,7 +156,7 @@ namespace rqo240H
 		}
 		public string y()						//get item quantity
 		{
-		    string retS = this.faf.C();
+		    string retS = this.quantity.C();
 			return retS;
 		}
 		public string b()						//get item unit of measure name
@@ -296,7 +296,7 @@ namespace rqo240H
 		}
 		public void b(string value)				//set item quantity
 		{
-		    this.faf.b(value);
+		    this.quantity.b(value);
 		}
 		public void V(string value)				//set item unit of measure name
 		{

@@ -270,7 +270,7 @@ namespace rqo240H
             public void y(int row, String param)
             {
                 try {
-                    ((Gqj) (GMM) ((Gqh) byzvobj).l()[row]).N(param);
+                    ((QbRefAggregateField) (GMM) ((Gqh) byzvobj).l()[row]).N(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -375,7 +375,7 @@ namespace rqo240H
 
             public String Ma(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).UfY();
+                String retobj = ((Gql) byzvobj.UfP()[row]).GetXml();
                 return retobj;
             }
 
@@ -570,7 +570,7 @@ namespace rqo240H
 
             public String Mk(int row)
             {
-                String retobj = ((Gqj) (Gql) byzvobj.UfP()[row]).D();
+                String retobj = ((QbRefAggregateField) (Gql) byzvobj.UfP()[row]).D();
                 return retobj;
             }
 

@@ -1,17 +1,17 @@
 namespace rqo240H
 {
-	internal class GqW : Gqo
+	internal class QbAggregateField : QbFieldGroup
 	{
 		protected internal string o = "";
 
 		protected internal string W = "";
 
-		internal GqW(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
+		internal QbAggregateField(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
 		{
-			this.UfI();
+			this.InitializeFields();
 		}
 
-		internal GqW()
+		internal QbAggregateField()
 		{
 			this.V("", 1, 1, 2);
 		}
@@ -29,19 +29,19 @@ namespace rqo240H
 			this.modMode = modMode;
 			this.filterMode = filterMode;
 			this.modified = false;
-			this.UfI();
+			this.InitializeFields();
 		}
 
 		/// <summary>
 		/// The owner is attached to the group and its children only for this render. The finally
 		/// block detaches them again even when Zg throws.
 		/// </summary>
-		public virtual string XS(object owner)
+		public virtual string RenderWithOwner(object owner)
 		{
 			this.SetOwner(owner);
-			for (int i = 0; i < this.fad; i++)
+			for (int i = 0; i < this.fieldCount; i++)
 			{
-				((Gqo)this).o[i].SetOwner(owner);
+				((QbFieldGroup)this).o[i].SetOwner(owner);
 			}
 			string str = "";
 			try
@@ -50,9 +50,9 @@ namespace rqo240H
 			}
 			finally
 			{
-				for (int j = 0; j < this.fad; j++)
+				for (int j = 0; j < this.fieldCount; j++)
 				{
-					((Gqo)this).o[j].SetOwner(null);
+					((QbFieldGroup)this).o[j].SetOwner(null);
 				}
 				this.SetOwner(null);
 			}
@@ -60,16 +60,16 @@ namespace rqo240H
 			return str1;
 		}
 
-		protected internal virtual void UfI()
+		protected internal virtual void InitializeFields()
 		{
 		}
 
 		internal override bool IsModified()
 		{
 			int i = 0;
-			while (i < this.fad)
+			while (i < this.fieldCount)
 			{
-				if (!((Gqo)this).o[i].IsModified())
+				if (!((QbFieldGroup)this).o[i].IsModified())
 				{
 					i++;
 				}
@@ -87,7 +87,7 @@ namespace rqo240H
 		/// Assigned XML wins until any child is modified, then the default XML is used, then the
 		/// XML is rebuilt in mode 7.
 		/// </summary>
-		public virtual string UfY()
+		public virtual string GetXml()
 		{
 			string str;
 			if (this.o.Length <= 0 || this.IsModified())
@@ -117,7 +117,7 @@ namespace rqo240H
 				if (this.W.Length <= 0 || this.IsModified())
 				{
 					this.renderMode = 7;
-					str = this.XS(owner);
+					str = this.RenderWithOwner(owner);
 				}
 				else
 				{
@@ -132,7 +132,7 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// The raw XML is kept, so UfY returns it verbatim until a child is changed. Any default
+		/// The raw XML is kept, so GetXml returns it verbatim until a child is changed. Any default
 		/// XML is dropped.
 		/// </summary>
 		public virtual void O(string xml)

@@ -2,24 +2,24 @@ using System;
 
 namespace rqo240H
 {
-	internal class Gqo : QbField
+	internal class QbFieldGroup : QbField
 	{
 		public QbField[] o = null;
 
-		public int fad = 0;
+		public int fieldCount = 0;
 
-		internal Gqo()
+		internal QbFieldGroup()
 		{
 		}
 
-		internal Gqo(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
+		internal QbFieldGroup(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
 		{
 		}
 
 		internal override bool HasValue()
 		{
 			int i = 0;
-			while (i < this.fad)
+			while (i < this.fieldCount)
 			{
 				if (!this.o[i].HasValue())
 				{
@@ -52,7 +52,7 @@ namespace rqo240H
 		public string x(string name)
 		{
 			int index = 0;
-			while (index < this.fad)
+			while (index < this.fieldCount)
 			{
 				if (name.Equals(this.o[index].oM()))
 				{
@@ -68,7 +68,7 @@ namespace rqo240H
 		public void T(string name, string value)
 		{
 			int index = 0;
-			while (index < this.fad)
+			while (index < this.fieldCount)
 			{
 				if (name.Equals(this.o[index].oM()))
 				{
@@ -80,11 +80,11 @@ namespace rqo240H
 			throw new QbxmlException(211, "Unsupported field: ", name);
 		}
 
-		protected internal virtual string Uff()
+		protected internal virtual string RenderFields()
 		{
 			string empty = "";
 			int i = 0;
-			while (i < this.fad)
+			while (i < this.fieldCount)
 			{
 				if (this.o[i] != null)
 				{
@@ -114,12 +114,12 @@ namespace rqo240H
 			{
 				case 0:
 				{
-					bqh.Append(this.UfU());
+					bqh.Append(this.GetAddOpenTag());
 					break;
 				}
 				case 1:
 				{
-					bqh.Append(this.UfL());
+					bqh.Append(this.GetModOpenTag());
 					break;
 				}
 				case 7:
@@ -129,17 +129,17 @@ namespace rqo240H
 					break;
 				}
 			}
-			bqh.Append(this.Uff());
+			bqh.Append(this.RenderFields());
 			switch (this.renderMode)
 			{
 				case 0:
 				{
-					bqh.Append(this.UfR());
+					bqh.Append(this.GetAddCloseTag());
 					break;
 				}
 				case 1:
 				{
-					bqh.Append(this.Ufj());
+					bqh.Append(this.GetModCloseTag());
 					break;
 				}
 				case 7:
@@ -153,27 +153,27 @@ namespace rqo240H
 			return str;
 		}
 
-		public virtual string UfU()
+		public virtual string GetAddOpenTag()
 		{
 			string str = string.Concat("<", this.GetXmlName(), ">");
 			return str;
 		}
 
-		public virtual string UfR()
+		public virtual string GetAddCloseTag()
 		{
 			string str = string.Concat("</", this.GetXmlName(), ">");
 			return str;
 		}
 
-		public virtual string UfL()
+		public virtual string GetModOpenTag()
 		{
-			string str = this.UfU();
+			string str = this.GetAddOpenTag();
 			return str;
 		}
 
-		public virtual string Ufj()
+		public virtual string GetModCloseTag()
 		{
-			string str = this.UfR();
+			string str = this.GetAddCloseTag();
 			return str;
 		}
 
@@ -203,7 +203,7 @@ namespace rqo240H
 					for (int i = 0; i < nodes.Count; i++)
 					{
 						ParsedElement item = (ParsedElement)nodes[i];
-						for (int j = 0; j < this.fad; j++)
+						for (int j = 0; j < this.fieldCount; j++)
 						{
 							if (item.GetName().Equals(this.o[j].GetXmlName()))
 							{
@@ -223,7 +223,7 @@ namespace rqo240H
 			}
 			else
 			{
-				for (int i = 0; i < this.fad; i++)
+				for (int i = 0; i < this.fieldCount; i++)
 				{
 					this.o[i].SetText("");
 				}

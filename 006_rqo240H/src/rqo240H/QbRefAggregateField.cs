@@ -2,14 +2,14 @@ using System;
 
 namespace rqo240H
 {
-	internal class Gqj : GqW
+	internal class QbRefAggregateField : QbAggregateField
 	{
-		internal Gqj(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
+		internal QbRefAggregateField(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
 		{
-			this.UfI();
+			this.InitializeFields();
 		}
 
-		internal Gqj()
+		internal QbRefAggregateField()
 		{
 			this.V("", 1, 1, 2);
 		}
@@ -20,7 +20,7 @@ namespace rqo240H
 			return str;
 		}
 
-		public virtual string Ufm()
+		public virtual string GetElementName()
 		{
 			string str = this.elementName;
 			return str;
@@ -34,7 +34,7 @@ namespace rqo240H
 
 		internal override string GetXmlName()
 		{
-			string str = this.Ufm();
+			string str = this.GetElementName();
 			return str;
 		}
 
@@ -81,25 +81,25 @@ namespace rqo240H
 		/// with baseName "X" and a set reference, the tag is built from referenceName plus "Add"
 		/// rather than "XAdd".
 		/// </summary>
-		public override string UfU()
+		public override string GetAddOpenTag()
 		{
 			string str = string.Concat("<", (this.C() ? this.GetReferenceName() : this.T()), "Add>");
 			return str;
 		}
 
-		public override string UfR()
+		public override string GetAddCloseTag()
 		{
 			string str = string.Concat("</", (this.C() ? this.GetReferenceName() : this.T()), "Add>");
 			return str;
 		}
 
-		public override string UfL()
+		public override string GetModOpenTag()
 		{
 			string str = string.Concat("<", (this.C() ? this.GetReferenceName() : this.T()), "Mod>");
 			return str;
 		}
 
-		public override string Ufj()
+		public override string GetModCloseTag()
 		{
 			string str = string.Concat("</", (this.C() ? this.GetReferenceName() : this.T()), "Mod>");
 			return str;
@@ -112,9 +112,9 @@ namespace rqo240H
 		internal override string ToXml()
 		{
 			string str;
-			if (((GqW)this).o.Length <= 0 || this.IsModified())
+			if (((QbAggregateField)this).o.Length <= 0 || this.IsModified())
 			{
-				((GqW)this).o = "";
+				((QbAggregateField)this).o = "";
 				if (!this.C())
 				{
 					str = base.ToXml();
@@ -126,7 +126,7 @@ namespace rqo240H
 			}
 			else
 			{
-				str = ((GqW)this).o;
+				str = ((QbAggregateField)this).o;
 			}
 			return str;
 		}
@@ -138,24 +138,24 @@ namespace rqo240H
 		protected internal string RenderReference()
 		{
 			string str = "";
-			str = (this.renderMode == 0 ? string.Concat(str, this.UfU()) : string.Concat(str, this.UfL()));
-			if (this.fae.HasValue() && this.fae.IsIncluded(this.renderMode))
+			str = (this.renderMode == 0 ? string.Concat(str, this.GetAddOpenTag()) : string.Concat(str, this.GetModOpenTag()));
+			if (this.lineId.HasValue() && this.lineId.IsIncluded(this.renderMode))
 			{
-				str = string.Concat(str, this.fae.ToXml());
+				str = string.Concat(str, this.lineId.ToXml());
 			}
 			if (this.o.HasValue())
 			{
 				str = string.Concat(str, this.o.ToXml());
 			}
-			if (this.faf.HasValue())
+			if (this.quantity.HasValue())
 			{
-				str = string.Concat(str, this.faf.ToXml());
+				str = string.Concat(str, this.quantity.ToXml());
 			}
 			if (this.W.HasValue() && this.W.IsIncluded(this.renderMode))
 			{
 				str = string.Concat(str, this.W.ToXml());
 			}
-			str = (this.renderMode == 0 ? string.Concat(str, this.UfR()) : string.Concat(str, this.Ufj()));
+			str = (this.renderMode == 0 ? string.Concat(str, this.GetAddCloseTag()) : string.Concat(str, this.GetModCloseTag()));
 			string str1 = str;
 			return str1;
 		}
@@ -186,19 +186,19 @@ namespace rqo240H
 					for (int i = 0; i < nodes.Count; i++)
 					{
 						ParsedElement item = (ParsedElement)nodes[i];
-						for (int j = 0; j < this.fad; j++)
+						for (int j = 0; j < this.fieldCount; j++)
 						{
-							if (item.GetName().Equals(((Gqo)this).o[j].GetXmlName()))
+							if (item.GetName().Equals(((QbFieldGroup)this).o[j].GetXmlName()))
 							{
 								if (item.GetChildCount() == 0)
 								{
-									((Gqo)this).o[j].SetText(item.GetText());
+									((QbFieldGroup)this).o[j].SetText(item.GetText());
 								}
 								else
 								{
-									((Gqo)this).o[j].SetText(parser.GetContent(item));
+									((QbFieldGroup)this).o[j].SetText(parser.GetContent(item));
 								}
-								((Gqo)this).o[j].u(false);
+								((QbFieldGroup)this).o[j].u(false);
 								break;
 							}
 						}
@@ -207,31 +207,31 @@ namespace rqo240H
 			}
 			else
 			{
-				for (int i = 0; i < this.fad; i++)
+				for (int i = 0; i < this.fieldCount; i++)
 				{
-					((Gqo)this).o[i].SetText("");
+					((QbFieldGroup)this).o[i].SetText("");
 				}
 			}
 		}
 
 		public string D()
 		{
-			string str = this.fae.r();
+			string str = this.lineId.r();
 			return str;
 		}
 
 		public void N(string value)
 		{
-			this.fae.V(value);
+			this.lineId.V(value);
 		}
 
 		protected internal ReferenceField o;
 
-		protected internal StringField fae;
+		protected internal StringField lineId;
 
 		protected internal StringField W;
 
-		protected internal GZy faf;
+		protected internal GZy quantity;
 
 		internal string baseName;
 

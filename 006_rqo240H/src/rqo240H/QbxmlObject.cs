@@ -1098,7 +1098,7 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class GqF : Gqo
+  internal sealed class GqF : QbFieldGroup
   {
     internal AmountField M;
     internal StringField h;
@@ -1110,8 +1110,8 @@ namespace rqo240H
       this.h = new StringField(this, "", "TxnID", "TxnID", 0, 0, 2);
       this.M = new AmountField(this, "", "Amount", "Amount", 1, 1, 2);
       this.o = new QbField[2];
-      this.o[this.fad++] = h;
-      this.o[this.fad++] = this.M;
+      this.o[this.fieldCount++] = h;
+      this.o[this.fieldCount++] = this.M;
       this.h("7.0");
       this.T();
     }
@@ -1119,25 +1119,25 @@ namespace rqo240H
 
     #region methods
 
-    public override string UfU()
+    public override string GetAddOpenTag()
     {
       string result = "<ApplyCheckToTxnAdd>";
       return result;
     }
 
-    public override string UfR()
+    public override string GetAddCloseTag()
     {
       string result = "</ApplyCheckToTxnAdd>";
       return result;
     }
 
-    public override string UfL()
+    public override string GetModOpenTag()
     {
       string result = "<ApplyCheckToTxnMod>";
       return result;
     }
 
-    public override string Ufj()
+    public override string GetModCloseTag()
     {
       string result = "</ApplyCheckToTxnMod>";
       return result;

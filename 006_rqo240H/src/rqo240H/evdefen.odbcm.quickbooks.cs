@@ -1235,7 +1235,7 @@ namespace rqo240H
 			return result;
 		}
 	}
-	internal sealed class CreditCardInfoField : Gqo
+	internal sealed class CreditCardInfoField : QbFieldGroup
 	{
 		private StringField creditCardNumber;
 		private StringField expirationMonth;
@@ -1301,7 +1301,7 @@ namespace rqo240H
 			this.o[16] = this.paymentStatus;
 			this.o[17] = this.txnAuthorizationTime;
 			this.o[18] = this.txnAuthorizationStamp;
-			this.fad = 19;
+			this.fieldCount = 19;
 			this.h("4.1");
 			this.T();
 		}
@@ -1310,7 +1310,7 @@ namespace rqo240H
 			TextBuffer builder = new TextBuffer();
 			builder.Append("<" + this.GetXmlName() + ">");
 			builder.Append("<CreditCardTxnInputInfo>");
-			for (int i = 0; i < this.fad; i++)
+			for (int i = 0; i < this.fieldCount; i++)
 			{
 				// The input block is closed and the result block opened exactly once, at
 				// resultStartIndex, so the first seven entries of o always land in
@@ -1396,7 +1396,7 @@ namespace rqo240H
 					}
 				}
 				ParsedElement resultInfo = parser.FindElement("/CreditCardTxnInfo/CreditCardTxnResultInfo");
-				for (int i = this.resultStartIndex; i < this.fad; i++)
+				for (int i = this.resultStartIndex; i < this.fieldCount; i++)
 				{
 					ParsedElement node = null;
 					bool found = resultInfo != null;
@@ -1417,7 +1417,7 @@ namespace rqo240H
 			}
 		}
 	}
-	internal sealed class AdditionalContactRef : Gqj, ICloneable
+	internal sealed class AdditionalContactRef : QbRefAggregateField, ICloneable
 	{
 		private StringField contactName;
 		private StringField contactValue;
@@ -1432,20 +1432,20 @@ namespace rqo240H
 			object result = this.MemberwiseClone();
 			return result;
 		}
-		public override string Ufm()
+		public override string GetElementName()
 		{
 			string result = "AdditionalContactRef";
 			return result;
 		}
-		protected internal override void UfI()
+		protected internal override void InitializeFields()
 		{
 			this.contactName = new StringField(null, "", "ContactName", "ContactName", 0, 0, 2);
 			this.contactValue = new StringField(null, "", "ContactValue", "ContactValue", 0, 1, 2);
-			this.fad = 0;
-			((Gqo)this).o = new QbField[2];
+			this.fieldCount = 0;
+			((QbFieldGroup)this).o = new QbField[2];
 			// The order here fixes the index used above: index 1 must stay contactValue.
-			((Gqo)this).o[this.fad++] = this.contactName;
-			((Gqo)this).o[this.fad++] = this.contactValue;
+			((QbFieldGroup)this).o[this.fieldCount++] = this.contactName;
+			((QbFieldGroup)this).o[this.fieldCount++] = this.contactValue;
 		}
 		public string GetContactName()
 		{
@@ -1465,26 +1465,26 @@ namespace rqo240H
 		{
 			this.contactValue.ChangeValue(value);
 		}
-		protected internal override string Uff()
+		protected internal override string RenderFields()
 		{
 			string text = "";
-			for (int i = 0; i < this.fad; i++)
+			for (int i = 0; i < this.fieldCount; i++)
 			{
-				bool flag = ((Gqo)this).o[i] != null;
+				bool flag = ((QbFieldGroup)this).o[i] != null;
 				if (flag)
 				{
-					int requirement = ((Gqo)this).o[i].GetUsage(renderMode);
-					flag = (requirement == 0 && !((Gqo)this).o[i].HasValue());
+					int requirement = ((QbFieldGroup)this).o[i].GetUsage(renderMode);
+					flag = (requirement == 0 && !((QbFieldGroup)this).o[i].HasValue());
 					if (flag)
 					{
-						throw new QbxmlException(201, "Required field " + ((Gqo)this).o[i].oM() + " not specified.");
+						throw new QbxmlException(201, "Required field " + ((QbFieldGroup)this).o[i].oM() + " not specified.");
 					}
 					// The field at index 1 (contactValue) is also written when the object's ZE()
 					// is true, even if Xc does not select it.
-					flag = ((requirement == 1 || requirement == 0) && (((Gqo)this).o[i].IsIncluded(renderMode) || (i == 1 && ((Gqo)this).o[i].IsModified())));
+					flag = ((requirement == 1 || requirement == 0) && (((QbFieldGroup)this).o[i].IsIncluded(renderMode) || (i == 1 && ((QbFieldGroup)this).o[i].IsModified())));
 					if (flag)
 					{
-						text += ((Gqo)this).o[i].e(renderMode);
+						text += ((QbFieldGroup)this).o[i].e(renderMode);
 					}
 				}
 			}
@@ -1492,23 +1492,23 @@ namespace rqo240H
 		}
 		internal override string ToXml()
 		{
-			bool flag = ((GqW)this).o.Length <= 0 || this.IsModified();
+			bool flag = ((QbAggregateField)this).o.Length <= 0 || this.IsModified();
 			string result;
 			if (!flag)
 			{
-				result = ((GqW)this).o;
+				result = ((QbAggregateField)this).o;
 			}
 			else
 			{
-				((GqW)this).o = "";
+				((QbAggregateField)this).o = "";
 				result = string.Concat(new string[]
 				{
 					"<",
-					this.Ufm(),
+					this.GetElementName(),
 					">",
 					base.ToXml(),
 					"</",
-					this.Ufm(),
+					this.GetElementName(),
 					">"
 				});
 			}

@@ -217,16 +217,16 @@ namespace rqo240H {
             }
         }
         /// <summary>
-        /// This pair casts the entry to Gqj instead of GMy, so an entry must be a Gqj for these two
+        /// This pair casts the entry to QbRefAggregateField instead of GMy, so an entry must be a QbRefAggregateField for these two
         /// calls to work.
         /// </summary>
         public string eb(int index) {
-            string result = ((Gqj)component.b()[index]).D();
+            string result = ((QbRefAggregateField)component.b()[index]).D();
             return result;
         }
         public void b(int index, string value) {
             try {
-                ((Gqj)component.b()[index]).N(value);
+                ((QbRefAggregateField)component.b()[index]).N(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }

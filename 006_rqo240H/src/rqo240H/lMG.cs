@@ -325,14 +325,14 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// This setter goes through the Gqj view of the entry, while the paired getter pn reads D
+		/// This setter goes through the QbRefAggregateField view of the entry, while the paired getter pn reads D
 		/// from GMM directly.
 		/// </summary>
 		public void h(int index, string value)
 		{
 			try
 			{
-				((Gqj)((GMM)((Gqh)component).l()[index])).N(value);
+				((QbRefAggregateField)((GMM)((Gqh)component).l()[index])).N(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -440,7 +440,7 @@ namespace rqo240H
 		{
 			// index must lie within 0..D()-1 for this and every indexed accessor on the second
 			// list.
-			string result = ((Gql)component.UfP()[index]).UfY();
+			string result = ((Gql)component.UfP()[index]).GetXml();
 			return result;
 		}
 
@@ -673,11 +673,11 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// The getter reads through the Gqj view, while its setter en calls N on Gql directly.
+		/// The getter reads through the QbRefAggregateField view, while its setter en calls N on Gql directly.
 		/// </summary>
 		public string pL(int index)
 		{
-			string result = ((Gqj)((Gql)component.UfP()[index])).D();
+			string result = ((QbRefAggregateField)((Gql)component.UfP()[index])).D();
 			return result;
 		}
 

@@ -361,13 +361,13 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Same element, but N is called through the Gqj view, so the call binds to Gqj's N.
+        /// Same element, but N is called through the QbRefAggregateField view, so the call binds to QbRefAggregateField's N.
         /// </summary>
         public void Q(int index, string newValue)
         {
             try
             {
-                ((Gqj) (GMM) ((Gqh) this.component).l()[index]).N(newValue);
+                ((QbRefAggregateField) (GMM) ((Gqh) this.component).l()[index]).N(newValue);
             }
             catch (ComponentException ex)
             {
@@ -480,7 +480,7 @@ namespace rqo240H
 
         public string iH(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).UfY();
+            string str = ((Gql) this.component.UfP()[index]).GetXml();
             return str;
         }
 
@@ -713,11 +713,11 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Reads through the Gqj view, while RC(int, string) writes through Gql itself.
+        /// Reads through the QbRefAggregateField view, while RC(int, string) writes through Gql itself.
         /// </summary>
         public string iJ(int index)
         {
-            string str = ((Gqj) (Gql) this.component.UfP()[index]).D();
+            string str = ((QbRefAggregateField) (Gql) this.component.UfP()[index]).D();
             return str;
         }
 

@@ -515,7 +515,7 @@ namespace rqo240H
         }
     }
   }
-internal sealed class GqR :Gqj, System.ICloneable
+internal sealed class GqR :QbRefAggregateField, System.ICloneable
 {
     private StringField lotNumber;
     private StringField serialNumber;
@@ -535,14 +535,14 @@ internal sealed class GqR :Gqj, System.ICloneable
         object copy=MemberwiseClone();
         return copy;
     }
-    public override string Ufm()
+    public override string GetElementName()
     {
         string result="AdjustmentLineRet";
         return result;
     }
-    protected internal override void UfI()
+    protected internal override void InitializeFields()
     {
-      fae = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 0);
+      lineId = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 0);
       item = new ReferenceField(null, "", "Item", "ItemRef", 0, 1, 2);
       inventorySiteLocation = new ReferenceField(null, "", "InventorySiteLocation", "InventorySiteLocationRef", 1, 1, 2);
       newQuantity = new GZy(null, "", "NewQuantity", "NewQuantity", 1, 2, 1);
@@ -554,20 +554,20 @@ internal sealed class GqR :Gqj, System.ICloneable
       addSerialNumber = new StringField(null, "", "AddSerialNumber", "AddSerialNumber", 1, 2, 1);
       removeSerialNumber = new StringField(null, "", "RemoveSerialNumber", "RemoveSerialNumber", 1, 2, 1);
       serialNumberAddedOrRemoved = new StringField(null, "", "SerialNumberAddedOrRemoved", "SerialNumberAddedOrRemoved", 1, 1, 0);
-      ((Gqo)this).o=new QbField[12];
-      fad=0;
-      ((Gqo)this).o[fad++]=fae;
-      ((Gqo)this).o[fad++]=item;
-      ((Gqo)this).o[fad++]=inventorySiteLocation;
-      ((Gqo)this).o[fad++]=newQuantity;
-      ((Gqo)this).o[fad++]=newValue;
-      ((Gqo)this).o[fad++]=lotNumber;
-      ((Gqo)this).o[fad++]=quantityDifference;
-      ((Gqo)this).o[fad++]=valueDifference;
-      ((Gqo)this).o[fad++]=serialNumber;
-      ((Gqo)this).o[fad++]=addSerialNumber;
-      ((Gqo)this).o[fad++]=removeSerialNumber;
-      ((Gqo)this).o[fad++]=serialNumberAddedOrRemoved;
+      ((QbFieldGroup)this).o=new QbField[12];
+      fieldCount=0;
+      ((QbFieldGroup)this).o[fieldCount++]=lineId;
+      ((QbFieldGroup)this).o[fieldCount++]=item;
+      ((QbFieldGroup)this).o[fieldCount++]=inventorySiteLocation;
+      ((QbFieldGroup)this).o[fieldCount++]=newQuantity;
+      ((QbFieldGroup)this).o[fieldCount++]=newValue;
+      ((QbFieldGroup)this).o[fieldCount++]=lotNumber;
+      ((QbFieldGroup)this).o[fieldCount++]=quantityDifference;
+      ((QbFieldGroup)this).o[fieldCount++]=valueDifference;
+      ((QbFieldGroup)this).o[fieldCount++]=serialNumber;
+      ((QbFieldGroup)this).o[fieldCount++]=addSerialNumber;
+      ((QbFieldGroup)this).o[fieldCount++]=removeSerialNumber;
+      ((QbFieldGroup)this).o[fieldCount++]=serialNumberAddedOrRemoved;
       ((QbField)quantityDifference).h("10.0");
       valueDifference.h("10.0");
       inventorySiteLocation.h("12.0");
@@ -697,12 +697,12 @@ internal sealed class GqR :Gqj, System.ICloneable
       // differences are sent, and the line id is required.
       if(renderMode==1)
       {
-        builder.Append(UfL());
-        if(!fae.HasValue())
+        builder.Append(GetModOpenTag());
+        if(!lineId.HasValue())
         {
           throw new QbxmlException(201, "Required field Adjustment LineId not specified.");
         }
-        builder.Append(fae.ToXml());
+        builder.Append(lineId.ToXml());
         // A serial number takes precedence; the lot number is sent only when no serial number
         // applies.
         if(serialNumber.IsIncluded(renderMode))
@@ -725,11 +725,11 @@ internal sealed class GqR :Gqj, System.ICloneable
         {
           builder.Append(valueDifference.ToXml());
         }
-        builder.Append(Ufj());
+        builder.Append(GetModCloseTag());
       }
       else
       {
-        builder.Append(UfU());
+        builder.Append(GetAddOpenTag());
         if(!item.HasValue())
         {
           throw new QbxmlException(201, "Required field Adjustment ItemRef not specified.");
@@ -821,13 +821,13 @@ internal sealed class GqR :Gqj, System.ICloneable
           }
           builder.Append("</LotNumberAdjustment>");
         }
-        builder.Append(UfR());
+        builder.Append(GetAddCloseTag());
       }
       string result=(builder.GetText());
       return result;
     }
 }
-internal sealed class Gqc: Gqj, System.ICloneable
+internal sealed class Gqc: QbRefAggregateField, System.ICloneable
 {
     private StringField txnId;
     private StringField txnType;
@@ -848,12 +848,12 @@ internal sealed class Gqc: Gqj, System.ICloneable
         object copy=MemberwiseClone();
         return copy;
     }
-    public override string Ufm()
+    public override string GetElementName()
     {
         string result="AppliedToTxnRet";
         return result;
     }
-    protected internal override void UfI()
+    protected internal override void InitializeFields()
     {
       txnId = new StringField(null, "", "Id", "TxnID", 0, 0, 2);
       paymentAmount = new AmountField(null, "", "PaymentAmount", "PaymentAmount", 1, 1, 2);
@@ -866,19 +866,19 @@ internal sealed class Gqc: Gqj, System.ICloneable
       refNumber = new StringField(null, "", "RefNumber", "RefNumber", 2, 2, 0);
       balanceRemaining = new AmountField(null, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
       amount = new AmountField(null, "", "Amount", "Amount", 2, 2, 0);
-      fad=0;
-      ((Gqo)this).o=new QbField[11];
-      ((Gqo)this).o[fad++]=txnId;
-      ((Gqo)this).o[fad++]=paymentAmount;
-      ((Gqo)this).o[fad++]=creditMemoId;
-      ((Gqo)this).o[fad++]=creditMemoAppliedAmount;
-      ((Gqo)this).o[fad++]=discountAmount;
-      ((Gqo)this).o[fad++]=discountAccount;
-      ((Gqo)this).o[fad++]=txnType;
-      ((Gqo)this).o[fad++]=txnDate;
-      ((Gqo)this).o[fad++]=refNumber;
-      ((Gqo)this).o[fad++]=balanceRemaining;
-      ((Gqo)this).o[fad++]=amount;
+      fieldCount=0;
+      ((QbFieldGroup)this).o=new QbField[11];
+      ((QbFieldGroup)this).o[fieldCount++]=txnId;
+      ((QbFieldGroup)this).o[fieldCount++]=paymentAmount;
+      ((QbFieldGroup)this).o[fieldCount++]=creditMemoId;
+      ((QbFieldGroup)this).o[fieldCount++]=creditMemoAppliedAmount;
+      ((QbFieldGroup)this).o[fieldCount++]=discountAmount;
+      ((QbFieldGroup)this).o[fieldCount++]=discountAccount;
+      ((QbFieldGroup)this).o[fieldCount++]=txnType;
+      ((QbFieldGroup)this).o[fieldCount++]=txnDate;
+      ((QbFieldGroup)this).o[fieldCount++]=refNumber;
+      ((QbFieldGroup)this).o[fieldCount++]=balanceRemaining;
+      ((QbFieldGroup)this).o[fieldCount++]=amount;
       rawXml="";
     }
     /// <summary>
@@ -901,11 +901,11 @@ internal sealed class Gqc: Gqj, System.ICloneable
       {
         if(renderMode==1)
         {
-          builder.Append(UfL());
+          builder.Append(GetModOpenTag());
         }
         else
         {
-          builder.Append(UfU());
+          builder.Append(GetAddOpenTag());
         }
         if(!txnId.HasValue())
         {
@@ -941,11 +941,11 @@ internal sealed class Gqc: Gqj, System.ICloneable
         builder.Append(discountAccount.D(renderMode));
         if(renderMode==1)
         {
-          builder.Append(Ufj());
+          builder.Append(GetModCloseTag());
         }
         else
         {
-          builder.Append(UfR());
+          builder.Append(GetAddCloseTag());
         }
       }
       string result=(builder.GetText());
@@ -1080,7 +1080,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
       {
         throw new QbxmlException(303, "No LineItems collection present.");
       }
-      string result=(((Gqo)UfP()[index]).x(field));
+      string result=(((QbFieldGroup)UfP()[index]).x(field));
       return result;
     }
     internal override void SetIndexedSpecialField(string collection, string field, string value, int index)
@@ -1094,7 +1094,7 @@ internal sealed class Gqc: Gqj, System.ICloneable
       {
         throw new QbxmlException(303, "No LineItems collection present.");
       }
-      ((Gqo)UfP()[index]).T(field, value);
+      ((QbFieldGroup)UfP()[index]).T(field, value);
     }
     protected internal override string Config(ConfigLine field)
     {

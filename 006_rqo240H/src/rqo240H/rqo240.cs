@@ -775,7 +775,7 @@ namespace rqo240H {
 		}
 	}
 
-	internal sealed class GKK : Gqj, ICloneable
+	internal sealed class GKK : QbRefAggregateField, ICloneable
 	{
 		
 		internal ReferenceField f;
@@ -805,31 +805,31 @@ namespace rqo240H {
 			return clone;
 		}
 		
-		public override string UfU()
+		public override string GetAddOpenTag()
 		{
 			string result = "<" + T() + ">";
 			return result;
 		}
 		
-		public override string UfR()
+		public override string GetAddCloseTag()
 		{
 			string result = "</" + T() + ">";
 			return result;
 		}
 		
-		public override string UfL()
+		public override string GetModOpenTag()
 		{
-			string result = UfU();
+			string result = GetAddOpenTag();
 			return result;
 		}
 		
-		public override string Ufj()
+		public override string GetModCloseTag()
 		{
-			string result = UfR();
+			string result = GetAddCloseTag();
 			return result;
 		}
 		
-		protected internal override void UfI()
+		protected internal override void InitializeFields()
 		{
 			f = new ReferenceField(null, "", "Item", "ItemRef", 1, 0, 2);
 			F = new AmountField(null, "", "CustomPrice", "CustomPrice", 1, 1, 2);
@@ -840,27 +840,27 @@ namespace rqo240H {
 			j.F("StandardPrice", 1);
 			j.F("Cost", 2);
 			j.F("CurrentCustomPrice", 3);
-			fad = 0;
-			((Gqo)this).o = new QbField[5];
-			QbField[] array = ((Gqo)this).o;
+			fieldCount = 0;
+			((QbFieldGroup)this).o = new QbField[5];
+			QbField[] array = ((QbFieldGroup)this).o;
 			int num;
-			fad = (num = fad) + 1;
+			fieldCount = (num = fieldCount) + 1;
 			array[num] = f;
-			QbField[] array2 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array2 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array2[num] = F;
-			QbField[] array3 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array3 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array3[num] = D;
-			QbField[] array4 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array4 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array4[num] = k;
-			QbField[] array5 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array5 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array5[num] = j;
 		}
 		
-		public override string XS(object context)
+		public override string RenderWithOwner(object context)
 		{
 			// Each per-item line must have either CustomPrice or CustomPricePercent set before it
 			// is written out. Otherwise it throws QbxmlException 201.
@@ -868,7 +868,7 @@ namespace rqo240H {
 			{
 				throw new QbxmlException(201, "You must set either the CustomPrice or CustomPricePercent for each PriceLevel item.");
 			}
-			string result = base.XS(context);
+			string result = base.RenderWithOwner(context);
 			return result;
 		}
 		
@@ -1477,16 +1477,16 @@ namespace rqo240H {
 		{
 			V("PurchaseOrderLine", 1, 1, 2);
 			SetText(data);
-			((GqW)this).W = data;
+			((QbAggregateField)this).W = data;
 		}
 		
 		/// <summary>
 		/// The base fields are created first, and this list then orders all 22 fields. That order
-		/// sets their index positions, and fad ends at 22.
+		/// sets their index positions, and fieldCount ends at 22.
 		/// </summary>
-		protected internal override void UfI()
+		protected internal override void InitializeFields()
 		{
-			base.UfI();
+			base.InitializeFields();
 			isManuallyClosedField = new BoolFlagField(null, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
 			partNumberField = new StringField(null, "", "PartNumber", "ManufacturerPartNumber", 1, 1, 2);
 			receivedQuantityField = new GZy(null, "", "ReceivedQuantity", "ReceivedQuantity", 2, 2, 0);
@@ -1494,74 +1494,74 @@ namespace rqo240H {
 			isPrintItemsInGroupField = new BoolField(null, false, "IsPrintItemsInGroup", "IsPrintItemsInGroup", 1, 1, 0);
 			// ManufacturerPartNumber requires QBXMLVersion 7.0.
 			partNumberField.h("7.0");
-			fad = 0;
-			((Gqo)this).o = new QbField[22];
-			QbField[] array = ((Gqo)this).o;
+			fieldCount = 0;
+			((QbFieldGroup)this).o = new QbField[22];
+			QbField[] array = ((QbFieldGroup)this).o;
 			int num;
-			fad = (num = fad) + 1;
-			array[num] = fae;
-			QbField[] array2 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			fieldCount = (num = fieldCount) + 1;
+			array[num] = lineId;
+			QbField[] array2 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array2[num] = ((Gql)this).o;
-			QbField[] array3 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array3[num] = ((Gqj)this).o;
-			QbField[] array4 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array3 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array3[num] = ((QbRefAggregateField)this).o;
+			QbField[] array4 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array4[num] = partNumberField;
-			QbField[] array5 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array5 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array5[num] = fak;
-			QbField[] array6 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array6[num] = faf;
-			QbField[] array7 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
-			array7[num] = ((Gqj)this).W;
-			QbField[] array8 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array6 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array6[num] = quantity;
+			QbField[] array7 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
+			array7[num] = ((QbRefAggregateField)this).W;
+			QbField[] array8 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array8[num] = j;
-			QbField[] array9 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array9 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array9[num] = isPrintItemsInGroupField;
-			QbField[] array10 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array10 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array10[num] = totalAmountField;
-			QbField[] array11 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array11 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array11[num] = P;
-			QbField[] array12 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array12 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array12[num] = fai;
-			QbField[] array13 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array13 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array13[num] = fan;
-			QbField[] array14 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array14 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array14[num] = ((Gql)this).j;
-			QbField[] array15 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array15 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array15[num] = ((Gql)this).l;
-			QbField[] array16 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array16 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array16[num] = far;
-			QbField[] array17 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array17 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array17[num] = faj;
-			QbField[] array18 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array18 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array18[num] = receivedQuantityField;
-			QbField[] array19 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array19 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array19[num] = isManuallyClosedField;
-			QbField[] array20 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array20 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array20[num] = B;
-			QbField[] array21 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array21 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array21[num] = fas;
-			QbField[] array22 = ((Gqo)this).o;
-			fad = (num = fad) + 1;
+			QbField[] array22 = ((QbFieldGroup)this).o;
+			fieldCount = (num = fieldCount) + 1;
 			array22[num] = H;
 		}
 		

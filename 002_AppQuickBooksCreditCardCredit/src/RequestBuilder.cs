@@ -5,9 +5,9 @@ namespace App.QuickBooks.CreditCardCredit {
   /// The request of the check add operation: the driver's Check (Gqq) component with the steps the operation calls on it.
   /// </summary>
   internal class RequestBuilder {
-    internal readonly Gqh Component;
+    internal readonly LineTransactionBase Component;
 
-    internal RequestBuilder(Gqh component) {
+    internal RequestBuilder(LineTransactionBase component) {
       Component = component;
     }
 

@@ -2,10 +2,10 @@ namespace rqo240H
 {
   /// <summary>
   /// An ItemReceipt transaction (written from its wrapper lZS and the readable qbXML model; the fields of the
-  /// vendor transaction base Gqx, as the Bill Gqn): vendor, AP account, date, reference number, memo, total,
+  /// vendor transaction base ReceiptBase, as the Bill Gqn): vendor, AP account, date, reference number, memo, total,
   /// the transaction it links to (gL), item and expense lines and linked transactions (i).
   /// </summary>
-  internal sealed class GKT : Gqx
+  internal sealed class GKT : ReceiptBase
   {
     internal StringField fbx;
 
@@ -57,15 +57,15 @@ namespace rqo240H
       this.fields[9] = fbp;
       this.fields[10] = E;
       this.fields[11] = fbu;
-      this.fields[12] = ((GqV) this).V;
+      this.fields[12] = ((TransactionBase) this).V;
       this.fields[13] = fbx;
       this.fields[14] = fba;
       this.fields[15] = this.fbt;
-      this.fields[16] = ((Gqh) this).V;
+      this.fields[16] = ((LineTransactionBase) this).V;
       this.fields[17] = fbs;
       this.fields[18] = base.j;
       this.fields[19] = this.q;
-      this.fields[20] = ((GqV) this).w;
+      this.fields[20] = ((TransactionBase) this).w;
       this.fields[21] = fbb;
     }
 

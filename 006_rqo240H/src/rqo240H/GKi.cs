@@ -4,7 +4,7 @@ namespace rqo240H
     /// A JournalEntry transaction (written from its wrapper lZM and the readable qbXML model): date,
     /// reference number, adjustment flag, currency and the debit/credit lines (GKR).
     /// </summary>
-    internal sealed class GKi : GqV
+    internal sealed class GKi : TransactionBase
     {
         internal StringField fno;
         internal StringField W;
@@ -57,14 +57,14 @@ namespace rqo240H
             fnm = new BoolField(this, false, "IsHomeCurrencyAdjustment", "IsHomeCurrencyAdjustment", 1, 2, 2);
             fnn = new BoolField(this, false, "IsAmountsEnteredInHomeCurrency", "IsAmountsEnteredInHomeCurrency", 1, 1, 2);
             t = new ReferenceField(this, "", "Currency", "CurrencyRef", 1, 1, 2);
-            ((GqV)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+            ((TransactionBase)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
             fnl = new JournalLineList(this, "JournalLine", "", "JournalDebitLine", "JournalCreditLine", 1, 1, 2);
             fnm.h("8.0");
             fnn.h("8.0");
-            ((QbField)((GqV)this).V).h("8.0");
+            ((QbField)((TransactionBase)this).V).h("8.0");
             t.h("8.0");
             fnk.h("3.0");
-            base.fields = new QbField[] { fno, W, a, j, E, fnp, fnr, fnk, fnm, fnn, t, ((GqV)this).V, fnl };
+            base.fields = new QbField[] { fno, W, a, j, E, fnp, fnr, fnk, fnm, fnn, t, ((TransactionBase)this).V, fnl };
             fieldCount = 13;
         }
 

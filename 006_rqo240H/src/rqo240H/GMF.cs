@@ -5,7 +5,7 @@ namespace rqo240H
 	/// fields, slots and version limits, in the form of GKZ). ShippingAddress (slot 36) is added for the callers
 	/// (lFh, GGa set and read it by name).
 	/// </summary>
-	internal sealed class GMF : Gqh
+	internal sealed class GMF : LineTransactionBase
 	{
 		internal StringField txnId;
 		internal StringField timeCreated;
@@ -97,7 +97,7 @@ namespace rqo240H
 			base.q = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
 			base.w = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
 			fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-			((GqV)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+			((TransactionBase)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 			t = new ReferenceField(this, "", "Template", "TemplateRef", 1, 1, 2);
 			lineItems = new EstimateLineList(this, "EstimateLine", "EstimateLineGroup", "EstimateLineRet", "EstimateLineGroupRet", 0, 1, 2);
 			fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
@@ -118,7 +118,7 @@ namespace rqo240H
 			((QbField)base.q).x("CA3.0");
 			((QbField)base.w).x("CA3.0");
 			fbb.x("CA3.0");
-			((QbField)((GqV)this).V).h("8.0");
+			((QbField)((TransactionBase)this).V).h("8.0");
 			itemSalesTax.T("EXCLUDE");
 			salesTaxTotal.T("EXCLUDE");
 			customerSalesTaxCode.T("CustomerTaxCodeRef");
@@ -155,7 +155,7 @@ namespace rqo240H
 			base.fields[11] = isActive;
 			base.fields[24] = isToBeEmailed;
 			base.fields[25] = isTaxIncluded;
-			base.fields[28] = ((GqV)this).V;
+			base.fields[28] = ((TransactionBase)this).V;
 			base.fields[27] = other;
 			base.fields[34] = billAddressBlock;
 			base.fields[35] = shipAddressBlock;
@@ -178,7 +178,7 @@ namespace rqo240H
 			{
 				if (property.IsRead())
 				{
-					return ((GqV)this).l() ? "True" : "False";
+					return ((TransactionBase)this).l() ? "True" : "False";
 				}
 				this.i(property.GetBool());
 				return "";

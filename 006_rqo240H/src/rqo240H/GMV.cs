@@ -4,7 +4,7 @@ namespace rqo240H
 	/// The Customer list entity (qbXML CustomerAdd/CustomerMod/CustomerQuery, ListDel): the fields the customer
 	/// operations (CustomerExecutorBase and the operations on it) read and write, in qbXML order. It is wrapped by lMS.
 	/// </summary>
-	internal sealed class GMV : GFM
+	internal sealed class GMV : QbListEntity
 	{
 		private StringField idField;
 

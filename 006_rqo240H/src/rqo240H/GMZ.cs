@@ -5,7 +5,7 @@ namespace rqo240H
     ///<summary>
     /// A record wrapper for the Invoice object.
     ///</summary>
-	internal sealed class GMZ : GMj 
+	internal sealed class GMZ : CreditTxnBase 
 	{
 
 		#region Fields
@@ -58,7 +58,7 @@ namespace rqo240H
 			// forms, so lines and line groups can be told apart when parsed.
 			t = new GMP ( this, "InvoiceLine", "InvoiceLineGroup", "InvoiceLineRet", "InvoiceLineGroupRet", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			financeCharge = new BoolFlagField ( this, 0, "FinanceCharge", "IsFinanceCharge", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.BOTH_SIDES );
-			((GqV)this).V = new GZy ( this, "", "ExchangeRate", "ExchangeRate", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			((TransactionBase)this).V = new GZy ( this, "", "ExchangeRate", "ExchangeRate", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			balanceInHomeCurrency = new AmountField ( this, "", "BalanceInHomeCurrency", "BalanceRemainingInHomeCurrency", 
 										(int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
 			// Set-credit data is input only, so it is written to requests but never read back.
@@ -71,7 +71,7 @@ namespace rqo240H
 			q.h ( "6.0" );
 			fdi.h ( "6.0" );
 			financeCharge.h ( "8.0" );
-			((QbField)((GqV)this).V).h ( "8.0" );
+			((QbField)((TransactionBase)this).V).h ( "8.0" );
 			balanceInHomeCurrency.h ( "8.0" );
 			setCreditAggregate.h ( "10.0" );
 
@@ -82,7 +82,7 @@ namespace rqo240H
 			((QbxmlComponent)this).fields[4] = fcv;
 			((QbxmlComponent)this).fields[5] = base.L;
 			((QbxmlComponent)this).fields[7] = base.M;
-			((QbxmlComponent)this).fields[10] = ((GMW)this).W;
+			((QbxmlComponent)this).fields[10] = ((SalesTxnBase)this).W;
 			((QbxmlComponent)this).fields[9] = fcx;
 			((QbxmlComponent)this).fields[20] = g;
 			((QbxmlComponent)this).fields[17] = N;
@@ -92,7 +92,7 @@ namespace rqo240H
 			((QbxmlComponent)this).fields[21] = f;
 			((QbxmlComponent)this).fields[22] = fcy;
 			((QbxmlComponent)this).fields[23] = fcz;
-			((QbxmlComponent)this).fields[25] = ((GMW)this).j;
+			((QbxmlComponent)this).fields[25] = ((SalesTxnBase)this).j;
 			((QbxmlComponent)this).fields[26] = L;
 			((QbxmlComponent)this).fields[27] = fha;
 			((QbxmlComponent)this).fields[28] = o;
@@ -111,7 +111,7 @@ namespace rqo240H
 			((QbxmlComponent)this).fields[6] = fdf;
 			((QbxmlComponent)this).fields[41] = fba;
 			((QbxmlComponent)this).fields[42] = j;
-			((QbxmlComponent)this).fields[43] = ((GqV)this).q;
+			((QbxmlComponent)this).fields[43] = ((TransactionBase)this).q;
 			((QbxmlComponent)this).fields[44] = base.w;
 			((QbxmlComponent)this).fields[45] = fbb;
 			((QbxmlComponent)this).fields[8] = base.t;
@@ -121,7 +121,7 @@ namespace rqo240H
 			((QbxmlComponent)this).fields[38] = T;
 			((QbxmlComponent)this).fields[46] = fdg;
 			((QbxmlComponent)this).fields[47] = fdh;
-			((QbxmlComponent)this).fields[37] = ((GqV)this).V;
+			((QbxmlComponent)this).fields[37] = ((TransactionBase)this).V;
 			((QbxmlComponent)this).fields[48] = n;
 			((QbxmlComponent)this).fields[49] = balanceInHomeCurrency;
 			((QbxmlComponent)this).fields[39] = setCreditAggregate;

@@ -8,7 +8,7 @@ namespace rqo240H
 	/// hired date, account number, notes, SSN and the payroll info: pay period, earnings lines (GMD), time data use,
 	/// sick (VQ) and vacation (VL) hours).
 	/// </summary>
-	internal sealed class GMe : GFM
+	internal sealed class GMe : QbListEntity
 	{
 		private StringField idField;
 

@@ -4,7 +4,7 @@ namespace rqo240H
     /// A Deposit transaction (written from its wrapper lKM and the readable qbXML model): deposit-to
     /// account, memo, date, cash back and the deposit lines (GMy).
     /// </summary>
-    internal sealed class GMh : GqV
+    internal sealed class GMh : TransactionBase
     {
         internal StringField fno;
         internal StringField W;
@@ -57,12 +57,12 @@ namespace rqo240H
             S = new ReferenceField(this, "", "DepositToAccount", "DepositToAccountRef", 0, 1, 2);
             fnk = new CashBackInfo(this, "CashBackInfo", "CashBackInfoRet", 1, 1, 2);
             fnl = new DepositLineList(this, "DepositLine", "", "DepositLineRet", "", 1, 1, 2);
-            ((GqV)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+            ((TransactionBase)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
             t = new ReferenceField(this, "", "Currency", "CurrencyRef", 1, 1, 2);
             // ExchangeRate and Currency are sent from qbXML 8.0 on.
-            ((QbField)((GqV)this).V).h("8.0");
+            ((QbField)((TransactionBase)this).V).h("8.0");
             t.h("8.0");
-            base.fields = new QbField[] { fno, W, a, j, E, fnp, S, fnr, fnn, fnk, t, ((GqV)this).V, fnl };
+            base.fields = new QbField[] { fno, W, a, j, E, fnp, S, fnr, fnn, fnk, t, ((TransactionBase)this).V, fnl };
             fieldCount = 13;
         }
 

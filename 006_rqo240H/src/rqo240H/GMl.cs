@@ -1,7 +1,7 @@
 using System.Xml.XPath;
 
 namespace rqo240H {
-  internal sealed class GMl : GMj {
+  internal sealed class GMl : CreditTxnBase {
     internal GMo s;
     internal AmountField q;
     internal AmountField G;
@@ -52,7 +52,7 @@ namespace rqo240H {
       ((QbxmlComponent)this).fields[4] = fcv;
       ((QbxmlComponent)this).fields[5] = L;
       ((QbxmlComponent)this).fields[7] = M;
-      ((QbxmlComponent)this).fields[10] = ((GMW)this).W;
+      ((QbxmlComponent)this).fields[10] = ((SalesTxnBase)this).W;
       ((QbxmlComponent)this).fields[9] = fcx;
       ((QbxmlComponent)this).fields[19] = g;
       ((QbxmlComponent)this).fields[16] = N;
@@ -62,7 +62,7 @@ namespace rqo240H {
       ((QbxmlComponent)this).fields[20] = f;
       ((QbxmlComponent)this).fields[21] = fcy;
       ((QbxmlComponent)this).fields[22] = fcz;
-      ((QbxmlComponent)this).fields[24] = ((GMW)this).j;
+      ((QbxmlComponent)this).fields[24] = ((SalesTxnBase)this).j;
       ((QbxmlComponent)this).fields[25] = q;
       ((QbxmlComponent)this).fields[26] = o;
       ((QbxmlComponent)this).fields[27] = fda;
@@ -79,7 +79,7 @@ namespace rqo240H {
       ((QbxmlComponent)this).fields[18] = fde;
       ((QbxmlComponent)this).fields[6] = fdf;
       ((QbxmlComponent)this).fields[35] = fba;
-      ((QbxmlComponent)this).fields[36] = ((GqV)this).q;
+      ((QbxmlComponent)this).fields[36] = ((TransactionBase)this).q;
       ((QbxmlComponent)this).fields[37] = w;
       ((QbxmlComponent)this).fields[38] = fbb;
       ((QbxmlComponent)this).fields[8] = t;
@@ -87,7 +87,7 @@ namespace rqo240H {
       ((QbxmlComponent)this).fields[40] = n;
       ((QbxmlComponent)this).fields[41] = fdg;
       ((QbxmlComponent)this).fields[42] = fdh;
-      ((QbxmlComponent)this).fields[33] = ((GqV)this).V;
+      ((QbxmlComponent)this).fields[33] = ((TransactionBase)this).V;
     }
     public string Q() {
       string s = q.T();

@@ -4,7 +4,7 @@ namespace rqo240H
     /// A TimeTracking transaction (written from its wrapper GGG and the readable qbXML model): the
     /// employee, customer, service item, payroll wage item, duration, notes and billable status.
     /// </summary>
-    internal sealed class GPM : GqV
+    internal sealed class GPM : TransactionBase
     {
         internal StringField fno;
         internal StringField W;

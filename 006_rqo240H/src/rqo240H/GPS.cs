@@ -6,7 +6,7 @@ namespace rqo240H
     // class GPS
     // Description: Indicates an Charge object.
     // ****************************************************
-    internal sealed class GPS : GqV
+    internal sealed class GPS : TransactionBase
     {
         internal ReferenceField fnk;
         internal DateField b;

@@ -4,7 +4,7 @@ namespace rqo240H
 /// SalesOrder transaction; it widens the base field array to 41 slots and maps each slot
 /// explicitly.
 /// </summary>
-internal sealed class GPh : GMW
+internal sealed class GPh : SalesTxnBase
 {
 protected internal override void BuildFields() {
 base.BuildFields ();
@@ -24,12 +24,12 @@ base.t = new ReferenceField (this, "", "Template", "TemplateRef", 1, 1, 2);
 this.q = new BoolField (this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
 this.fdi = new BoolField (this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
 this.C = new StringField (this, "", "Other", "Other", 1, 1, 2);
-((GqV)this).V = new GZy (this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+((TransactionBase)this).V = new GZy (this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 this.D = new AmountField (this, "", "TotalAmountInHomeCurrency", "TotalAmountInHomeCurrency", 2, 2, 0);
 this.q.h ("6.0");
 this.fdi.h ("6.0");
 this.C.h ("6.0");
-((QbField)((GqV)this).V).h ("8.0");
+((QbField)((TransactionBase)this).V).h ("8.0");
 base.t.h ("3.0");
 this.D.h ("8.0");
 this.fbb.x ("CA3.0");
@@ -64,14 +64,14 @@ this.fbb.x ("CA3.0");
 ((QbxmlComponent)this).fields [16] = this.fde;
 ((QbxmlComponent)this).fields [6] = this.fdf;
 ((QbxmlComponent)this).fields [36] = this.fba;
-((QbxmlComponent)this).fields [37] = ((GqV)this).q;
+((QbxmlComponent)this).fields [37] = ((TransactionBase)this).q;
 ((QbxmlComponent)this).fields [38] = this.w;
 ((QbxmlComponent)this).fields [39] = this.fbb;
 ((QbxmlComponent)this).fields [7] = base.t;
 ((QbxmlComponent)this).fields [30] = this.q;
 ((QbxmlComponent)this).fields [31] = this.fdi;
 ((QbxmlComponent)this).fields [33] = this.C;
-((QbxmlComponent)this).fields [34] = ((GqV)this).V;
+((QbxmlComponent)this).fields [34] = ((TransactionBase)this).V;
 ((QbxmlComponent)this).fields [40] = this.D;
 ((QbxmlComponent)this).fields [24] = this.n;
 }

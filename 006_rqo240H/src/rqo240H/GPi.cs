@@ -5,7 +5,7 @@ namespace rqo240H
 /// <summary>
 /// ReceivePayment transaction; base.o holds 20 field slots, and ZP fills every index from 0 to 19.
 /// </summary>
-internal sealed class GPi : GqV
+internal sealed class GPi : TransactionBase
 {
 internal StringField fml;
 internal NumberField j;

@@ -6,7 +6,7 @@ namespace rqo240H
     // class GPn
     // Description: Describes a SalesReceipt.
     // ****************************************************
-    internal sealed class GPn : GMW
+    internal sealed class GPn : SalesTxnBase
     {
         internal AmountField L;
         internal ReferenceField t;
@@ -102,11 +102,11 @@ namespace rqo240H
             ((QbxmlComponent)this).fields[19] = fde;
             ((QbxmlComponent)this).fields[6] = fdf;
             ((QbxmlComponent)this).fields[33] = F;
-            ((QbxmlComponent)this).fields[37] = ((GqV)this).q;
+            ((QbxmlComponent)this).fields[37] = ((TransactionBase)this).q;
             ((QbxmlComponent)this).fields[38] = w;
             ((QbxmlComponent)this).fields[39] = fbb;
             ((QbxmlComponent)this).fields[7] = base.t;
-            ((QbxmlComponent)this).fields[35] = ((GqV)this).V;
+            ((QbxmlComponent)this).fields[35] = ((TransactionBase)this).V;
             ((QbxmlComponent)this).fields[34] = C;
             ((QbxmlComponent)this).fields[29] = this.q;
             ((QbxmlComponent)this).fields[30] = fdi;

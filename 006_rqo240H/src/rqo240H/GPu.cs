@@ -2,7 +2,7 @@ namespace rqo240H {
 	using System;
 	
 	
-	sealed class GPu : GFM {
+	sealed class GPu : QbListEntity {
 		private int listType = 0;
 		
 		private StringField listIdField;

@@ -56,7 +56,7 @@ namespace rqo240H {
 		}
 
 		public string Dl() {
-			return ((GMW)client).e();
+			return ((SalesTxnBase)client).e();
 		}
 
 		public void et(string value) {

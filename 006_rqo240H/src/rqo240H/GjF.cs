@@ -37,7 +37,7 @@ namespace rqo240H {
 
 		public void s(string value) {
 			try {
-				((GMW)client).p(value);
+				((SalesTxnBase)client).p(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

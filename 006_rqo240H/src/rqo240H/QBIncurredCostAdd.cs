@@ -11,7 +11,7 @@ namespace rqo240H
 	
 
         /// <summary>
-        /// This type wraps the incurred-cost request. It exposes two row lists, the one from Gqh's
+        /// This type wraps the incurred-cost request. It exposes two row lists, the one from LineTransactionBase's
         /// l() and the one from UfP(), plus a read-only collection from x(). Each setter rethrows
         /// ComponentException as ComponentWrapperException.
         /// </summary>
@@ -31,14 +31,14 @@ namespace rqo240H
                	 	// As with the vendor-credit wrapper, the parent defaults to this instance when
                	 	// none is given.
                	 	byzvobj = new Gqn(this, parent == null ? this : parent);
-                	// Every field is cleared, the flag reached through the GqV view is set to
+                	// Every field is cleared, the flag reached through the TransactionBase view is set to
                 	// false, and the numeric setting is set to 0. Some fields are reached through
-                	// the GqV, Gqy and Gqx views of the same object. A ComponentException raised here is
+                	// the TransactionBase, AmountTxnBase and ReceiptBase views of the same object. A ComponentException raised here is
                 	// swallowed.
                 	byzvobj.b("");
                 	byzvobj.V("");
                 	byzvobj.s("");
-                	((GqV)byzvobj).i(false);
+                	((TransactionBase)byzvobj).i(false);
                 	byzvobj.Q("");
                 	byzvobj.M("");
                 	byzvobj.SetConnectionString("");
@@ -46,8 +46,8 @@ namespace rqo240H
                 	byzvobj.O("");
                 	byzvobj.A("");
                 	byzvobj.u("");
-                	((Gqy)byzvobj).A("");
-                	((Gqx)byzvobj).s("");
+                	((AmountTxnBase)byzvobj).A("");
+                	((ReceiptBase)byzvobj).s("");
                 	byzvobj.p("");
                 }catch (ComponentException) {}
             }
@@ -86,7 +86,7 @@ namespace rqo240H
 
             public String A()
 			{
-			    String retobj = ((Gqx)byzvobj).l();
+			    String retobj = ((ReceiptBase)byzvobj).l();
 			    return retobj;            	
 			}
 
@@ -115,17 +115,17 @@ namespace rqo240H
             }
 
             /// <summary>
-            /// Row methods index the list from Gqh's l() directly, so an index outside 0 to F() - 1
+            /// Row methods index the list from LineTransactionBase's l() directly, so an index outside 0 to F() - 1
             /// throws from the indexer.
             /// </summary>
             public void y(int row)
             {
-                ((Gqh) byzvobj).l().RemoveAt(row);
+                ((LineTransactionBase) byzvobj).l().RemoveAt(row);
             }
 
             public void Q()
             {
-                 ((Gqh) byzvobj).l().Clear();
+                 ((LineTransactionBase) byzvobj).l().Clear();
             }
 
             /// <summary>
@@ -133,24 +133,24 @@ namespace rqo240H
             /// </summary>
             public void l()
             { 
-                ((Gqh) byzvobj).l().Add(new GMM());
+                ((LineTransactionBase) byzvobj).l().Add(new GMM());
             }             
 
             public int F() {
-				int size = ((Gqh) byzvobj).l().Count;
+				int size = ((LineTransactionBase) byzvobj).l().Count;
 				return size;
 			}
 
             public String h(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).x();
+                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).x();
                 return retobj;
             }
 
             public void i(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).V(param);
+                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).V(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -158,14 +158,14 @@ namespace rqo240H
 
             public String b(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).s();
+                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).s();
                 return retobj;
             }
 
             public void J(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).b(param);
+                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).b(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -173,14 +173,14 @@ namespace rqo240H
 
             public String J(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).G();
+                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).G();
                 return retobj;
             }
 
             public void T(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).p(param);
+                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).p(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -188,14 +188,14 @@ namespace rqo240H
 
             public int Q(int row)
             {
-                int retobj = ((GMM) ((Gqh) byzvobj).l()[row]).F();
+                int retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).F();
                 return retobj;
             }
 
             public void p(int row, int param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).u(param);
+                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).u(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -203,14 +203,14 @@ namespace rqo240H
 
             public String p(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).b();
+                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).b();
                 return retobj;
             }
 
             public void u(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).i(param);
+                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).i(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -218,14 +218,14 @@ namespace rqo240H
 
             public String O(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).O();
+                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).O();
                 return retobj;
             }
 
             public void e(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).N(param);
+                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).N(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -233,14 +233,14 @@ namespace rqo240H
 
             public String x(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).J();
+                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).J();
                 return retobj;
             }
 
             public void r(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).l(param);
+                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).l(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -248,14 +248,14 @@ namespace rqo240H
 
             public String l(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).y();
+                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).y();
                 return retobj;
             }
 
             public void N(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).M(param);
+                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).M(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -263,14 +263,14 @@ namespace rqo240H
 
             public String G(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).D();
+                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).D();
                 return retobj;
             }
 
             public void y(int row, String param)
             {
                 try {
-                    ((QbRefAggregateField) (GMM) ((Gqh) byzvobj).l()[row]).N(param);
+                    ((QbRefAggregateField) (GMM) ((LineTransactionBase) byzvobj).l()[row]).N(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -278,14 +278,14 @@ namespace rqo240H
 
             public String D(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).V();
+                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).V();
                 return retobj;
             }
 
             public void V(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).s(param);
+                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).s(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -293,14 +293,14 @@ namespace rqo240H
 
             public String C(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).h();
+                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).h();
                 return retobj;
             }
 
             public void D(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).e(param);
+                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).e(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -308,33 +308,33 @@ namespace rqo240H
 
             public String z(int row)
             {
-                String retobj = ((GMM) ((Gqh) byzvobj).l()[row]).z();
+                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).z();
                 return retobj;
             }
 
             public void z(int row, String param)
             {
                 try {
-                    ((GMM) ((Gqh) byzvobj).l()[row]).D(param);
+                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).D(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
             }
 
             /// <summary>
-            /// This reads the same flag that the constructor clears through the GqV view. Mi writes
+            /// This reads the same flag that the constructor clears through the TransactionBase view. Mi writes
             /// that flag.
             /// </summary>
             public bool V()
 			{
-			    bool retobj = ((GqV)byzvobj).l();
+			    bool retobj = ((TransactionBase)byzvobj).l();
 			    return retobj;            	
 			}
 
              public void Mi(bool param) 
             {
                 try {
-                    ((GqV)byzvobj).i(param);
+                    ((TransactionBase)byzvobj).i(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }        
@@ -707,7 +707,7 @@ namespace rqo240H
 			}
 
              /// <summary>
-             /// K reads the field through the main object, but z and Dy read through the Gqy view.
+             /// K reads the field through the main object, but z and Dy read through the AmountTxnBase view.
              /// Setter and getter pairs do not always use the same view.
              /// </summary>
              public String K()
@@ -727,7 +727,7 @@ namespace rqo240H
 
             public String z()
 			{
-			    String retobj = ((Gqy)byzvobj).u();
+			    String retobj = ((AmountTxnBase)byzvobj).u();
 			    return retobj;            	
 			}
 
@@ -802,12 +802,12 @@ namespace rqo240H
 			}
 
 			public String Dy() {
-				String retobj = ((Gqy)byzvobj).l();
+				String retobj = ((AmountTxnBase)byzvobj).l();
 				return retobj;
 			}
 
 			public String DH() {
-				String retobj = ((Gqy)byzvobj).T();
+				String retobj = ((AmountTxnBase)byzvobj).T();
 				return retobj;
 			}
 
@@ -846,13 +846,13 @@ namespace rqo240H
 			}
 
 			public String Ds() {
-				String retobj = ((Gqy)byzvobj).G();
+				String retobj = ((AmountTxnBase)byzvobj).G();
 				return retobj;
 			}
 
 			public void ab(String param) {
 				try {
-					((Gqy)byzvobj).A(param);
+					((AmountTxnBase)byzvobj).A(param);
 				} catch (ComponentException e) {
 					throw new ComponentWrapperException(e);
 				}
@@ -865,7 +865,7 @@ namespace rqo240H
 
 			public void aJ(String param) {
 				try {
-					((Gqx)byzvobj).s(param);
+					((ReceiptBase)byzvobj).s(param);
 				} catch (ComponentException e) {
 					throw new ComponentWrapperException(e);
 				}

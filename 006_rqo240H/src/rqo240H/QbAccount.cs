@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-	internal sealed class QbAccount : GFM
+	internal sealed class QbAccount : QbListEntity
 	{
 		internal override string GetObjectName()
 		{

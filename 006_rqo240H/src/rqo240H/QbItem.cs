@@ -6,7 +6,7 @@ namespace rqo240H
 	/// response holds (ItemServiceRet gives "Service") and names the Mod and ListDel requests that follow; a query
 	/// asks for "Item". It is wrapped by lZD.
 	/// </summary>
-	internal sealed class QbItem : GFM
+	internal sealed class QbItem : QbListEntity
 	{
 		private string itemType = "";
 

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-	internal abstract class GFM : QbxmlComponent
+	internal abstract class QbListEntity : QbxmlComponent
 	{
 		internal override string GetQueryStart()
 		{
@@ -62,7 +62,7 @@ namespace rqo240H
 			return fullName;
 		}
 
-		public GFM(object owner) : base(owner)
+		public QbListEntity(object owner) : base(owner)
 		{
 		}
 

@@ -1186,11 +1186,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		customField.events = events;
 		customField.i(name);
 		customField.J(value);
-		if (this is GFM)
+		if (this is QbListEntity)
 		{
 		    customField.T(1);
 		}
-		else if (this is GqV)
+		else if (this is TransactionBase)
 		{
 		    customField.T(2);
 		}

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-  internal abstract class Gqy : Gqh
+  internal abstract class AmountTxnBase : LineTransactionBase
   {
     internal StringField L;
     internal NumberField F;
@@ -22,7 +22,7 @@ namespace rqo240H
 
     #region constructor
 
-    public Gqy(object parent) : base(parent)
+    public AmountTxnBase(object parent) : base(parent)
     {
 
     }
@@ -44,7 +44,7 @@ namespace rqo240H
       this.q = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
       base.w = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
       fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-      ((GqV) this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      ((TransactionBase) this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
       fbu = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
       this.q.h("CA2.0");
       base.w.h("CA2.0");
@@ -52,7 +52,7 @@ namespace rqo240H
       ((QbField) this.q).x("6.0");
       ((QbField) base.w).x("CA3.0");
       fbb.x("CA3.0");
-      ((QbField) ((GqV) this).V).h("8.0");
+      ((QbField) ((TransactionBase) this).V).h("8.0");
       fbu.h("8.0");
       fbq = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
       fbr = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
@@ -331,14 +331,14 @@ namespace rqo240H
     #endregion
   }
 
-  internal abstract class Gqx : Gqy
+  internal abstract class ReceiptBase : AmountTxnBase
   {
     internal ReferenceField fbv;
     internal ReferenceField fbw;
 
     #region constructor
 
-    public Gqx(object parent) : base(parent)
+    public ReceiptBase(object parent) : base(parent)
     {
 
     }
@@ -401,7 +401,7 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class Gqn : Gqx
+  internal sealed class Gqn : ReceiptBase
   {
     internal DateField t;
     internal ReferenceField F;
@@ -473,15 +473,15 @@ namespace rqo240H
       this.fields[14] = fbq;
       this.fields[15] = fbr;
       this.fields[19] = this.fbt;
-      this.fields[20] = ((Gqh) this).V;
+      this.fields[20] = ((LineTransactionBase) this).V;
       this.fields[21] = fbs;
       this.fields[22] = base.j;
       this.fields[23] = fba;
       this.fields[17] = h;
       this.fields[24] = this.q;
-      this.fields[25] = ((GqV) this).w;
+      this.fields[25] = ((TransactionBase) this).w;
       this.fields[26] = fbb;
-      this.fields[16] = ((GqV) this).V;
+      this.fields[16] = ((TransactionBase) this).V;
     }
 
     protected internal override void CheckUpdateSupported()
@@ -550,7 +550,7 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class Gqe : GqV
+  internal sealed class Gqe : TransactionBase
   {
     private StringField txnId;
     private StringField timeCreated;
@@ -946,14 +946,14 @@ namespace rqo240H
     #endregion
   }
 
-  internal abstract class GqD : Gqy
+  internal abstract class CardTxnBase : AmountTxnBase
   {
     internal ReferenceField P;
     internal ReferenceField fci;
 
     #region constructor
 
-    public GqD(object parent) : base(parent)
+    public CardTxnBase(object parent) : base(parent)
     {
       this.BuildFields();
     }
@@ -989,7 +989,7 @@ namespace rqo240H
       this.fields[10] = this.fbp;
       this.fields[7] = this.fbo;
       this.fields[15] = this.fbt;
-      this.fields[16] = ((Gqh) this).V;
+      this.fields[16] = ((LineTransactionBase) this).V;
       this.fields[17] = this.fbs;
       this.fields[18] = this.j;
       this.fields[8] = t;
@@ -1001,9 +1001,9 @@ namespace rqo240H
       this.fields[2] = this.w;
       this.fields[3] = this.a;
       this.fields[19] = this.q;
-      this.fields[20] = ((GqV) this).w;
+      this.fields[20] = ((TransactionBase) this).w;
       this.fields[21] = this.fbb;
-      this.fields[14] = ((GqV) this).V;
+      this.fields[14] = ((TransactionBase) this).V;
     }
 
     protected internal override void CheckUpdateSupported()
@@ -1060,7 +1060,7 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class Gqa : GqD
+  internal sealed class Gqa : CardTxnBase
   {
     #region constructor
 
@@ -1079,7 +1079,7 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class GqS : GqD
+  internal sealed class GqS : CardTxnBase
   {
     #region constructor
 
@@ -1145,7 +1145,7 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class Gqq : Gqy
+  internal sealed class Gqq : AmountTxnBase
   {
     internal ReferenceField fcj;
     internal ReferenceField fck;
@@ -1219,7 +1219,7 @@ namespace rqo240H
       this.fields[9] = t;
       this.fields[10] = fbu;
       this.fields[18] = this.fbt;
-      this.fields[19] = ((Gqh) this).V;
+      this.fields[19] = ((LineTransactionBase) this).V;
       this.fields[20] = this.fbs;
       this.fields[21] = j;
       this.fields[12] = Q;
@@ -1229,9 +1229,9 @@ namespace rqo240H
       this.fields[15] = this.C;
       this.fields[13] = H;
       this.fields[22] = this.q;
-      this.fields[23] = ((GqV) this).w;
+      this.fields[23] = ((TransactionBase) this).w;
       this.fields[24] = fbb;
-      this.fields[16] = ((GqV) this).V;
+      this.fields[16] = ((TransactionBase) this).V;
       this.fields[17] = this.Y;
     }
 

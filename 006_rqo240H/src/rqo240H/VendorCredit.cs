@@ -2,10 +2,10 @@ namespace rqo240H
 {
   /// <summary>
   /// A VendorCredit transaction (written from its wrapper Guh and the readable qbXML model; the fields of
-  /// the vendor transaction base Gqx, as the Bill Gqn): vendor, AP account, date, reference number, memo,
+  /// the vendor transaction base ReceiptBase, as the Bill Gqn): vendor, AP account, date, reference number, memo,
   /// credit amount, item and expense lines and linked transactions.
   /// </summary>
-  internal sealed class VendorCredit : Gqx
+  internal sealed class VendorCredit : ReceiptBase
   {
     public VendorCredit(object component, object parent) : base(parent)
     {
@@ -51,14 +51,14 @@ namespace rqo240H
       this.fields[11] = E;
       this.fields[12] = fbq;
       this.fields[13] = fbr;
-      this.fields[14] = ((GqV) this).V;
+      this.fields[14] = ((TransactionBase) this).V;
       this.fields[15] = fba;
       this.fields[16] = this.fbt;
-      this.fields[17] = ((Gqh) this).V;
+      this.fields[17] = ((LineTransactionBase) this).V;
       this.fields[18] = fbs;
       this.fields[19] = base.j;
       this.fields[20] = this.q;
-      this.fields[21] = ((GqV) this).w;
+      this.fields[21] = ((TransactionBase) this).w;
       this.fields[22] = fbb;
     }
 

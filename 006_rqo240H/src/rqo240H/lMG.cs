@@ -54,7 +54,7 @@ namespace rqo240H
 				component.SetConnectionString("");
 				component.SetRequestMode(0);
 				component.O("");
-				((Gqy)component).A("");
+				((AmountTxnBase)component).A("");
 			}
 			catch (ComponentException )
 			{
@@ -150,12 +150,12 @@ namespace rqo240H
 		/// </summary>
 		public void D(int index)
 		{
-			((Gqh)component).l().RemoveAt(index);
+			((LineTransactionBase)component).l().RemoveAt(index);
 		}
 
 		public void w()
 		{
-			((Gqh)component).l().Clear();
+			((LineTransactionBase)component).l().Clear();
 		}
 
 		/// <summary>
@@ -164,12 +164,12 @@ namespace rqo240H
 		/// </summary>
 		public void Q()
 		{
-			((Gqh)component).l().Add(new GMM());
+			((LineTransactionBase)component).l().Add(new GMM());
 		}
 
 		public int V()
 		{
-			int count = ((Gqh)component).l().Count;
+			int count = ((LineTransactionBase)component).l().Count;
 			return count;
 		}
 
@@ -177,7 +177,7 @@ namespace rqo240H
 		{
 			// index must lie within 0..V()-1. The indexed pairs below follow the same rule, each
 			// getter reading and each setter writing one field of the same entry.
-			string result = ((GMM)((Gqh)component).l()[index]).x();
+			string result = ((GMM)((LineTransactionBase)component).l()[index]).x();
 			return result;
 		}
 
@@ -185,7 +185,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).V(value);
+				((GMM)((LineTransactionBase)component).l()[index]).V(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -195,7 +195,7 @@ namespace rqo240H
 
 		public string Q(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).s();
+			string result = ((GMM)((LineTransactionBase)component).l()[index]).s();
 			return result;
 		}
 
@@ -203,7 +203,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).b(value);
+				((GMM)((LineTransactionBase)component).l()[index]).b(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -213,7 +213,7 @@ namespace rqo240H
 
 		public string O(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).G();
+			string result = ((GMM)((LineTransactionBase)component).l()[index]).G();
 			return result;
 		}
 
@@ -221,7 +221,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).p(value);
+				((GMM)((LineTransactionBase)component).l()[index]).p(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -231,7 +231,7 @@ namespace rqo240H
 
 		public int F(int index)
 		{
-			int result = ((GMM)((Gqh)component).l()[index]).F();
+			int result = ((GMM)((LineTransactionBase)component).l()[index]).F();
 			return result;
 		}
 
@@ -239,7 +239,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).u(value);
+				((GMM)((LineTransactionBase)component).l()[index]).u(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -248,7 +248,7 @@ namespace rqo240H
 		}
 		public string K(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).b();
+			string result = ((GMM)((LineTransactionBase)component).l()[index]).b();
 			return result;
 		}
 
@@ -256,7 +256,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).i(value);
+				((GMM)((LineTransactionBase)component).l()[index]).i(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -266,7 +266,7 @@ namespace rqo240H
 
 		public string G(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).O();
+			string result = ((GMM)((LineTransactionBase)component).l()[index]).O();
 			return result;
 		}
 
@@ -274,7 +274,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).N(value);
+				((GMM)((LineTransactionBase)component).l()[index]).N(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -284,7 +284,7 @@ namespace rqo240H
 
 		public string T(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).J();
+			string result = ((GMM)((LineTransactionBase)component).l()[index]).J();
 			return result;
 		}
 
@@ -292,7 +292,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).l(value);
+				((GMM)((LineTransactionBase)component).l()[index]).l(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -302,7 +302,7 @@ namespace rqo240H
 
 		public string z(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).y();
+			string result = ((GMM)((LineTransactionBase)component).l()[index]).y();
 			return result;
 		}
 
@@ -310,7 +310,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).M(value);
+				((GMM)((LineTransactionBase)component).l()[index]).M(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -320,7 +320,7 @@ namespace rqo240H
 
 		public string pn(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).D();
+			string result = ((GMM)((LineTransactionBase)component).l()[index]).D();
 			return result;
 		}
 
@@ -332,7 +332,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((QbRefAggregateField)((GMM)((Gqh)component).l()[index])).N(value);
+				((QbRefAggregateField)((GMM)((LineTransactionBase)component).l()[index])).N(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -342,7 +342,7 @@ namespace rqo240H
 
 		public string pp(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).V();
+			string result = ((GMM)((LineTransactionBase)component).l()[index]).V();
 			return result;
 		}
 
@@ -350,7 +350,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).s(value);
+				((GMM)((LineTransactionBase)component).l()[index]).s(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -360,7 +360,7 @@ namespace rqo240H
 
 		public string ps(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).h();
+			string result = ((GMM)((LineTransactionBase)component).l()[index]).h();
 			return result;
 		}
 
@@ -368,7 +368,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).e(value);
+				((GMM)((LineTransactionBase)component).l()[index]).e(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -378,7 +378,7 @@ namespace rqo240H
 
 		public string pH(int index)
 		{
-			string result = ((GMM)((Gqh)component).l()[index]).z();
+			string result = ((GMM)((LineTransactionBase)component).l()[index]).z();
 			return result;
 		}
 
@@ -386,7 +386,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((Gqh)component).l()[index]).D(value);
+				((GMM)((LineTransactionBase)component).l()[index]).D(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -934,7 +934,7 @@ namespace rqo240H
 
 		public string al()
 		{
-			string result = ((Gqy)component).T();
+			string result = ((AmountTxnBase)component).T();
 			return result;
 		}
 
@@ -960,7 +960,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gqy)component).A(value);
+				((AmountTxnBase)component).A(value);
 			}
 			catch (ComponentException ex)
 			{

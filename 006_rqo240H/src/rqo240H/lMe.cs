@@ -45,7 +45,7 @@ namespace rqo240H {
 
 		public void y(string value) {
 			try {
-				((GMW)client).G(value);
+				((SalesTxnBase)client).G(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

@@ -10,13 +10,13 @@ namespace rqo240H {
 	/// </summary>
 	internal class lMj : ComponentWrapper, IDisposable {
 
-		private GqD client = null;
+		private CardTxnBase client = null;
 
 		public lMj() {
 			client = Create();
 		}
 
-		protected virtual GqD Create() {
+		protected virtual CardTxnBase Create() {
 			return new Gqa(this, this);
 		}
 

@@ -14,7 +14,7 @@ namespace rqo240H {
 			lSy.cU(settings, this);
 		}
 
-		protected override GqD Create() {
+		protected override CardTxnBase Create() {
 			return new GqS(this, this);
 		}
 

@@ -40,11 +40,11 @@ namespace rqo240H
             try
             {
                 this.component = new GKT(this, (owner == null) ? this : owner);
-                // Defaults: every text setting empty, the GqV flag false and the y setting 0. They
+                // Defaults: every text setting empty, the TransactionBase flag false and the y setting 0. They
                 // are applied in this order, and a failure stops at the failing call.
                 this.component.b("");
                 this.component.V("");
-                ((GqV) this.component).i(false);
+                ((TransactionBase) this.component).i(false);
                 this.component.gL("");
                 this.component.M("");
                 this.component.SetConnectionString("");
@@ -177,17 +177,17 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// List operations on the Gqh list run outside any try, so whatever the list throws for a
+        /// List operations on the LineTransactionBase list run outside any try, so whatever the list throws for a
         /// bad index reaches the caller unchanged.
         /// </summary>
         public void C(int index)
         {
-            ((Gqh) this.component).l().RemoveAt(index);
+            ((LineTransactionBase) this.component).l().RemoveAt(index);
         }
 
         public void y()
         {
-            ((Gqh) this.component).l().Clear();
+            ((LineTransactionBase) this.component).l().Clear();
         }
 
         /// <summary>
@@ -196,7 +196,7 @@ namespace rqo240H
         /// </summary>
         public void T()
         {
-            ((Gqh) this.component).l().Add(new GMM());
+            ((LineTransactionBase) this.component).l().Add(new GMM());
         }
 
         /// <summary>
@@ -204,7 +204,7 @@ namespace rqo240H
         /// </summary>
         public int C()
         {
-            int num = ((Gqh) this.component).l().Count;
+            int num = ((LineTransactionBase) this.component).l().Count;
             return num;
         }
 
@@ -212,7 +212,7 @@ namespace rqo240H
         {
             // Each accessor fetches the element again by index and casts it to GMM, so an element
             // of any other type throws InvalidCastException.
-            string str = ((GMM) ((Gqh) this.component).l()[index]).x();
+            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).x();
             return str;
         }
 
@@ -220,7 +220,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).V(newValue);
+                ((GMM) ((LineTransactionBase) this.component).l()[index]).V(newValue);
             }
             catch (ComponentException ex)
             {
@@ -230,7 +230,7 @@ namespace rqo240H
 
         public string A(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).s();
+            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).s();
             return str;
         }
 
@@ -238,7 +238,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).b(newValue);
+                ((GMM) ((LineTransactionBase) this.component).l()[index]).b(newValue);
             }
             catch (ComponentException ex)
             {
@@ -248,7 +248,7 @@ namespace rqo240H
 
         public string y(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).G();
+            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).G();
             return str;
         }
 
@@ -256,7 +256,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).p(newValue);
+                ((GMM) ((LineTransactionBase) this.component).l()[index]).p(newValue);
             }
             catch (ComponentException ex)
             {
@@ -266,7 +266,7 @@ namespace rqo240H
 
         public int b(int index)
         {
-            int num = ((GMM) ((Gqh) this.component).l()[index]).F();
+            int num = ((GMM) ((LineTransactionBase) this.component).l()[index]).F();
             return num;
         }
 
@@ -274,7 +274,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).u(newValue);
+                ((GMM) ((LineTransactionBase) this.component).l()[index]).u(newValue);
             }
             catch (ComponentException ex)
             {
@@ -284,7 +284,7 @@ namespace rqo240H
 
         public string K(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).b();
+            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).b();
             return str;
         }
 
@@ -292,7 +292,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).i(newValue);
+                ((GMM) ((LineTransactionBase) this.component).l()[index]).i(newValue);
             }
             catch (ComponentException ex)
             {
@@ -302,7 +302,7 @@ namespace rqo240H
 
         public string J(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).O();
+            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).O();
             return str;
         }
 
@@ -310,7 +310,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).N(newValue);
+                ((GMM) ((LineTransactionBase) this.component).l()[index]).N(newValue);
             }
             catch (ComponentException ex)
             {
@@ -320,7 +320,7 @@ namespace rqo240H
 
         public string Q(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).J();
+            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).J();
             return str;
         }
 
@@ -328,7 +328,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).l(newValue);
+                ((GMM) ((LineTransactionBase) this.component).l()[index]).l(newValue);
             }
             catch (ComponentException ex)
             {
@@ -338,7 +338,7 @@ namespace rqo240H
 
         public string D(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).y();
+            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).y();
             return str;
         }
 
@@ -346,7 +346,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).M(newValue);
+                ((GMM) ((LineTransactionBase) this.component).l()[index]).M(newValue);
             }
             catch (ComponentException ex)
             {
@@ -356,7 +356,7 @@ namespace rqo240H
 
         public string s(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).D();
+            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).D();
             return str;
         }
 
@@ -367,7 +367,7 @@ namespace rqo240H
         {
             try
             {
-                ((QbRefAggregateField) (GMM) ((Gqh) this.component).l()[index]).N(newValue);
+                ((QbRefAggregateField) (GMM) ((LineTransactionBase) this.component).l()[index]).N(newValue);
             }
             catch (ComponentException ex)
             {
@@ -377,7 +377,7 @@ namespace rqo240H
 
         public string V(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).V();
+            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).V();
             return str;
         }
 
@@ -385,7 +385,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).s(newValue);
+                ((GMM) ((LineTransactionBase) this.component).l()[index]).s(newValue);
             }
             catch (ComponentException ex)
             {
@@ -395,7 +395,7 @@ namespace rqo240H
 
         public string M(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).h();
+            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).h();
             return str;
         }
 
@@ -403,7 +403,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).e(newValue);
+                ((GMM) ((LineTransactionBase) this.component).l()[index]).e(newValue);
             }
             catch (ComponentException ex)
             {
@@ -413,7 +413,7 @@ namespace rqo240H
 
         public string G(int index)
         {
-            string str = ((GMM) ((Gqh) this.component).l()[index]).z();
+            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).z();
             return str;
         }
 
@@ -421,7 +421,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((Gqh) this.component).l()[index]).D(newValue);
+                ((GMM) ((LineTransactionBase) this.component).l()[index]).D(newValue);
             }
             catch (ComponentException ex)
             {
@@ -430,11 +430,11 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Reads the GqV flag that the constructor sets to false and that p(bool) writes.
+        /// Reads the TransactionBase flag that the constructor sets to false and that p(bool) writes.
         /// </summary>
         public bool F()
         {
-            bool flag = ((GqV) this.component).l();
+            bool flag = ((TransactionBase) this.component).l();
             return flag;
         }
 
@@ -442,7 +442,7 @@ namespace rqo240H
         {
             try
             {
-                ((GqV) this.component).i(newValue);
+                ((TransactionBase) this.component).i(newValue);
             }
             catch (ComponentException ex)
             {
@@ -888,11 +888,11 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Reads through the Gqy view of the component.
+        /// Reads through the AmountTxnBase view of the component.
         /// </summary>
         public string w()
         {
-            string str = ((Gqy) this.component).u();
+            string str = ((AmountTxnBase) this.component).u();
             return str;
         }
 
@@ -982,13 +982,13 @@ namespace rqo240H
 
         public string kD()
         {
-            string str = ((Gqy) this.component).l();
+            string str = ((AmountTxnBase) this.component).l();
             return str;
         }
 
         public string kM()
         {
-            string str = ((Gqy) this.component).T();
+            string str = ((AmountTxnBase) this.component).T();
             return str;
         }
 
@@ -1006,7 +1006,7 @@ namespace rqo240H
 
         public string kr()
         {
-            string str = ((Gqy) this.component).G();
+            string str = ((AmountTxnBase) this.component).G();
             return str;
         }
 

@@ -34,11 +34,11 @@ namespace rqo240H {
 		}
 
 		public void h(String value) {
-			((GMW) client).L.M(value);
+			((SalesTxnBase) client).L.M(value);
 		}
 
 		public void T(String value) {
-			((GMW) client).L.i(value);
+			((SalesTxnBase) client).L.i(value);
 		}
 
 		public String l() {
@@ -90,19 +90,19 @@ namespace rqo240H {
 		}
 
 		public String GetCustomerName() {
-			return ((GMW) client).L.A();
+			return ((SalesTxnBase) client).L.A();
 		}
 
 		public String GetCustomerId() {
-			return ((GMW) client).L.F();
+			return ((SalesTxnBase) client).L.F();
 		}
 
 		public String GetRefNumber() {
-			return ((GMW) client).W.r();
+			return ((SalesTxnBase) client).W.r();
 		}
 
 		public void SetRefNumber(String value) {
-			Set(((GMW) client).W, value);
+			Set(((SalesTxnBase) client).W, value);
 		}
 
 		public String GetDate() {
@@ -138,7 +138,7 @@ namespace rqo240H {
 		}
 
 		public void SetTerms(String value) {
-			((GMj) client).j.M(value);
+			((CreditTxnBase) client).j.M(value);
 		}
 
 		public String GetSubtotal() {

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-  internal abstract class GqV: QbxmlComponent
+  internal abstract class TransactionBase: QbxmlComponent
   {
     protected internal GZq fba=null;
     public AmountField q;
@@ -13,7 +13,7 @@ namespace rqo240H
     public bool U=true;
     internal abstract int Ufd();
     internal abstract int UfB();
-    public GqV(object owner): base(owner)
+    public TransactionBase(object owner): base(owner)
     {
     }
     public void i(bool value)
@@ -151,7 +151,7 @@ namespace rqo240H
       return baseResult;
     }
   }
-  internal sealed class Gqi: GqV
+  internal sealed class Gqi: TransactionBase
   {
     private StringField txnId;
     private StringField timeCreated;
@@ -1044,7 +1044,7 @@ internal sealed class Gqc: QbRefAggregateField, System.ICloneable
         rawXml=value;
     }
 }
-  internal abstract class Gqh: GqV
+  internal abstract class LineTransactionBase: TransactionBase
   {
     protected internal GKF V;
     public ReferenceField t;
@@ -1058,7 +1058,7 @@ internal sealed class Gqc: QbRefAggregateField, System.ICloneable
       ItemList result=(null);
       return result;
     }
-    public Gqh(object owner): base(owner)
+    public LineTransactionBase(object owner): base(owner)
     {
     }
     protected internal override void ParseOtherElements(ExpandedXmlStreamParser target)

@@ -580,7 +580,7 @@ namespace rqo240H {
 		}
 	}
 	
-	internal sealed class GKM : GFM
+	internal sealed class GKM : QbListEntity
 	{
 		
 		private StringField idField;
@@ -948,7 +948,7 @@ namespace rqo240H {
 		}
 	}
 
-	internal sealed class GKZ : Gqh
+	internal sealed class GKZ : LineTransactionBase
 	{
 		
 		internal StringField n;
@@ -1067,7 +1067,7 @@ namespace rqo240H {
 			fkh = new BoolField(this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
 			fki = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
 			fkl = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
-			((GqV)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+			((TransactionBase)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 			fkj = new StringField(this, "", "Other1", "Other1", 1, 1, 2);
 			fkk = new StringField(this, "", "Other2", "Other2", 1, 1, 2);
 			B = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
@@ -1077,7 +1077,7 @@ namespace rqo240H {
 			base.w.h("CA2.0");
 			fbb.h("CA2.0");
 			t.h("3.0");
-			((QbField)((GqV)this).V).h("8.0");
+			((QbField)((TransactionBase)this).V).h("8.0");
 			fkj.h("6.0");
 			fkk.h("6.0");
 			fkh.h("6.0");
@@ -1125,7 +1125,7 @@ namespace rqo240H {
 			base.fields[26] = fkl;
 			base.fields[27] = fkj;
 			base.fields[28] = fkk;
-			base.fields[29] = ((GqV)this).V;
+			base.fields[29] = ((TransactionBase)this).V;
 			base.fields[35] = i;
 		}
 		

@@ -1,13 +1,13 @@
 using System.Xml.XPath;
 
 namespace rqo240H {
-  internal abstract class GMj : GMW {
+  internal abstract class CreditTxnBase : SalesTxnBase {
     internal ReferenceField M;
     internal StringField W;
     internal ReferenceField j;
     internal BoolField k;
 
-    public GMj(object parent) : base(parent) {
+    public CreditTxnBase(object parent) : base(parent) {
     }
 
     protected override internal void BuildFields() {

@@ -5,7 +5,7 @@ namespace rqo240H {
   /// Shared header and total fields for sales transactions; subclasses must assign L (the customer)
   /// because this ZP never does.
   /// </summary>
-  internal abstract class GMW : Gqh {
+  internal abstract class SalesTxnBase : LineTransactionBase {
     internal StringField H;
     internal NumberField fcv;
     internal StringField fcw;
@@ -37,7 +37,7 @@ namespace rqo240H {
     internal StringField C;
     internal ReferenceField n;
 
-    public GMW(object parent): base(parent) {
+    public SalesTxnBase(object parent): base(parent) {
     }
 
     protected override internal void BuildFields() {
@@ -73,12 +73,12 @@ namespace rqo240H {
       base.q = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
       w = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
       fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-      ((GqV)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      ((TransactionBase)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
       n = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
       fdh = new Gqu(this, "", "ShippingAddressBlock", "ShipAddressBlock", 2, 2, 2);
       fdg = new Gqu(this, "", "BillingAddressBlock", "BillAddressBlock", 2, 2, 2);
       C = new StringField(this, "", "Other", "Other", 2, 2, 0);
-      ((QbField)((GqV)this).V).h("8.0");
+      ((QbField)((TransactionBase)this).V).h("8.0");
       fdh.h("6.0");
       fdg.h("6.0");
       // this.q here is IsToBeEmailed, distinct from base.q (Tax1Total) set just above; keep the

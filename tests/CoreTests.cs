@@ -14,7 +14,7 @@ namespace Tests
 		[Fact]
 		public void EntityExportKeepsFieldOrderAndRequiresItsFields()
 		{
-			var payment = new GPi(null, new object());
+			var payment = new ReceivePayment(null, new object());
 			var missing = Assert.Throws<QbxmlException>(() => payment.Export());
 			Assert.Contains("Required field Customer not specified.", missing.Message);
 			payment.Config("CustomerName=Acme & Sons");

@@ -9,7 +9,7 @@ namespace App.QuickBooks.CreditCardCredit {
 		public void Run(OperationContext context) {
 			// Header fields go on first, then item lines, then expense lines, so lines are added
 			// in that order.
-			RequestBuilder request = new RequestBuilder(new Gqq(null, new object()));
+			RequestBuilder request = new RequestBuilder(new Check(null, new object()));
 			AddHeaderFields(context, request);
 			AddBodyFields(context, request);
 			AddLineItems(context, request);

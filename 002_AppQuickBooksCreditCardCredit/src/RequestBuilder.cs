@@ -2,7 +2,7 @@ using rqo240H;
 
 namespace App.QuickBooks.CreditCardCredit {
   /// <summary>
-  /// The request of the check add operation: the driver's Check (Gqq) component with the steps the operation calls on it.
+  /// The request of the check add operation: the driver's Check (Check) component with the steps the operation calls on it.
   /// </summary>
   internal class RequestBuilder {
     internal readonly LineTransactionBase Component;

@@ -12,7 +12,7 @@ namespace rqo240H
         {
         }
 
-        private GMF component = null;
+        private Estimate component = null;
         private BMK listener = null;
 
         public lPj(BMK owner, object source)
@@ -20,7 +20,7 @@ namespace rqo240H
             listener = owner;
             try
             {
-                component = new GMF(this, source == null ? this : source);
+                component = new Estimate(this, source == null ? this : source);
                 component.e("");
                 component.x("");
                 component.M("");

@@ -3,7 +3,7 @@ using System;
 namespace rqo240H
 {
 	/// <summary>
-	/// The deposit lines of a deposit (GMh): each DepositLineRet node becomes a GMy.
+	/// The deposit lines of a deposit (Deposit): each DepositLineRet node becomes a GMy.
 	/// </summary>
 	internal sealed class DepositLineList : GqB
 	{

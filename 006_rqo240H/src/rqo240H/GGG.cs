@@ -7,9 +7,9 @@ namespace rqo240H {
 internal class GGG : GGl,QbxmlSessionEvents,TransportEvents,System.IDisposable {
 public GGG():this(null){}
 public GGG(BPB handler):this(handler,null){}
-private GPM component=null;
+private TimeTracking component=null;
 private BPB handler=null;
-public GGG(BPB handler,object sender) {this.handler=handler;try {this.component=new GPM(this,sender==null?this:sender);this.component.aD(0);this.component.O("");this.component.i("");this.component.K("");this.component.x("");this.component.M("");this.component.z("");this.component.F("");this.component.Q("");this.component.SetConnectionString("");this.component.SetRequestMode(0);this.component.G("");this.component.T("");this.component.D("");} catch (ComponentException) { }}
+public GGG(BPB handler,object sender) {this.handler=handler;try {this.component=new TimeTracking(this,sender==null?this:sender);this.component.aD(0);this.component.O("");this.component.i("");this.component.K("");this.component.x("");this.component.M("");this.component.z("");this.component.F("");this.component.Q("");this.component.SetConnectionString("");this.component.SetRequestMode(0);this.component.G("");this.component.T("");this.component.D("");} catch (ComponentException) { }}
 public void Dispose() {
 bool disposed=this.component==null;
 if(!disposed) {

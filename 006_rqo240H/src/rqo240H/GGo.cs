@@ -43,7 +43,7 @@ namespace rqo240H {
   public GGo():this(null) {
   }
 
-  private GPS component=null ;
+  private Charge component=null ;
   private BPG listener=null ;
   public GGo(BPG eventListener):this(eventListener,null) {
   }
@@ -51,7 +51,7 @@ namespace rqo240H {
   public GGo(BPG eventListener,object owner) {
     listener=eventListener ;
     try {
-      component=new GPS(this,owner == null ? this : owner) ;
+      component=new Charge(this,owner == null ? this : owner) ;
       component.e("") ;
       component.D("") ;
       component.r("") ;

@@ -4,7 +4,7 @@ namespace rqo240H
     /// A TimeTracking transaction (written from its wrapper GGG and the readable qbXML model): the
     /// employee, customer, service item, payroll wage item, duration, notes and billable status.
     /// </summary>
-    internal sealed class GPM : TransactionBase
+    internal sealed class TimeTracking : TransactionBase
     {
         internal StringField fno;
         internal StringField W;
@@ -38,7 +38,7 @@ namespace rqo240H
             return "TimeTracking";
         }
 
-        public GPM(object parent, object owner) : base(owner)
+        public TimeTracking(object parent, object owner) : base(owner)
         {
             BuildFields();
             if (parent is GGl)

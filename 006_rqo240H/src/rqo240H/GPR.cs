@@ -6,7 +6,7 @@ namespace rqo240H
 /// </summary>
 internal sealed class GPR : QbField
 {
-public GPR(GPi owner) {
+public GPR(ReceivePayment owner) {
 this.payment = owner;
 this.modified = true;
 this.filterMode = 1;
@@ -64,6 +64,6 @@ throw new QbxmlException (999, "Bad value for AutoApply.");
 }
 return xml;
 }
-private GPi payment;
+private ReceivePayment payment;
 }
 }

@@ -3,17 +3,17 @@ using System.Collections;
 
 namespace rqo240H {
 	/// <summary>
-	/// The SalesReceipt wrapper (entity GPn) bound to an operation context, in the form of the other wrappers
+	/// The SalesReceipt wrapper (entity SalesReceipt) bound to an operation context, in the form of the other wrappers
 	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; h/s set the customer by ID/full name, C/Cd the billing/shipping
 	/// address (qbXML fragments, read back by F/AW); other fields go through Sk
 	/// ("Name=value"), lines through ItemLines (LineCount counts them); Add, Get, Update, Delete send.
 	/// </summary>
 	internal class GjF : ComponentWrapper, IDisposable {
 
-		private GPn client = null;
+		private SalesReceipt client = null;
 
 		public GjF() {
-			client = new GPn(this, this);
+			client = new SalesReceipt(this, this);
 		}
 
 		public GjF(OperationContext settings) : this() {

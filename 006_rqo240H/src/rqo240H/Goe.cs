@@ -2,16 +2,16 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The ReceivePayment wrapper (entity GPi) bound to an operation context, in the form of the other wrappers: ComponentException
+	/// The ReceivePayment wrapper (entity ReceivePayment) bound to an operation context, in the form of the other wrappers: ComponentException
 	/// from the entity becomes ComponentWrapperException. The payment's fields, its applied-to lines (Gqc) by index, a custom field, add, get,
 	/// update, delete, and the ComponentWrapper members.
 	/// </summary>
 	internal class Goe : Gox, ComponentWrapper, IDisposable {
 
-		private GPi client = null;
+		private ReceivePayment client = null;
 
 		public Goe() {
-			client = new GPi(this, this);
+			client = new ReceivePayment(this, this);
 		}
 
 		public Goe(OperationContext settings) : this() {

@@ -3,7 +3,7 @@ using System;
 namespace rqo240H
 {
 	/// <summary>
-	/// The lines of a journal entry (GKi): each JournalDebitLine or JournalCreditLine node becomes a GKR.
+	/// The lines of a journal entry (JournalEntry): each JournalDebitLine or JournalCreditLine node becomes a GKR.
 	/// </summary>
 	internal sealed class JournalLineList : GqB
 	{

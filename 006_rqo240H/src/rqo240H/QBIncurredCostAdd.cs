@@ -21,7 +21,7 @@ namespace rqo240H
 
             public lqq(BMo pluginif) : this(pluginif, null) {}
 
-            private Gqn byzvobj = null;
+            private Bill byzvobj = null;
             private BMo plugin = null; 
 
             public lqq(BMo pluginif, Object parent)
@@ -30,7 +30,7 @@ namespace rqo240H
 				try {
                	 	// As with the vendor-credit wrapper, the parent defaults to this instance when
                	 	// none is given.
-               	 	byzvobj = new Gqn(this, parent == null ? this : parent);
+               	 	byzvobj = new Bill(this, parent == null ? this : parent);
                 	// Every field is cleared, the flag reached through the TransactionBase view is set to
                 	// false, and the numeric setting is set to 0. Some fields are reached through
                 	// the TransactionBase, AmountTxnBase and ReceiptBase views of the same object. A ComponentException raised here is

@@ -401,7 +401,7 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class Gqn : ReceiptBase
+  internal sealed class Bill : ReceiptBase
   {
     internal DateField t;
     internal ReferenceField F;
@@ -410,7 +410,7 @@ namespace rqo240H
 
     #region constructor
 
-    public Gqn(object component, object parent) : base(parent)
+    public Bill(object component, object parent) : base(parent)
     {
       if (component is lqF)
       {
@@ -550,7 +550,7 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class Gqe : TransactionBase
+  internal sealed class BillPayment : TransactionBase
   {
     private StringField txnId;
     private StringField timeCreated;
@@ -577,7 +577,7 @@ namespace rqo240H
     
     #region constructor
 
-    public Gqe(object component, object parent) : base(parent)
+    public BillPayment(object component, object parent) : base(parent)
     {
       if (component is lqK)
       {
@@ -1060,11 +1060,11 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class Gqa : CardTxnBase
+  internal sealed class CreditCardCharge : CardTxnBase
   {
     #region constructor
 
-    public Gqa(object component, object parent) : base(parent)
+    public CreditCardCharge(object component, object parent) : base(parent)
     {
     }
     #endregion
@@ -1079,11 +1079,11 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class GqS : CardTxnBase
+  internal sealed class CreditCardCredit : CardTxnBase
   {
     #region constructor
 
-    public GqS(object component, object parent) : base(parent)
+    public CreditCardCredit(object component, object parent) : base(parent)
     {
     }
     #endregion
@@ -1145,7 +1145,7 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class Gqq : AmountTxnBase
+  internal sealed class Check : AmountTxnBase
   {
     internal ReferenceField fcj;
     internal ReferenceField fck;
@@ -1157,7 +1157,7 @@ namespace rqo240H
 
     #region constructor
 
-    public Gqq(object component, object parent) : base(parent)
+    public Check(object component, object parent) : base(parent)
     {
       if (component is lMl)
       {

@@ -2,7 +2,7 @@ using System;
 using System.Data.Common;
 namespace rqo240H {
     /// <summary>
-    /// Wraps one GMh component. Its setters and actions turn ComponentException into ComponentWrapperException, and its events go to an
+    /// Wraps one Deposit component. Its setters and actions turn ComponentException into ComponentWrapperException, and its events go to an
     /// optional listener.
     /// </summary>
     internal class lKM : lKq, QbxmlSessionEvents, TransportEvents, IDisposable {
@@ -13,16 +13,16 @@ namespace rqo240H {
         }
         public lKM(BMS listener) : this(listener, null) {
         }
-        private GMh component = null;
+        private Deposit component = null;
         private rqo240H.BMS listener = null;
         /// <summary>
-        /// When owner is null, the wrapper itself is passed to GMh as owner, so the component
+        /// When owner is null, the wrapper itself is passed to Deposit as owner, so the component
         /// always gets a non-null owner.
         /// </summary>
         public lKM(BMS listener, object owner) {
             this.listener = listener;
             try {
-                component = new GMh(this, (owner == null) ? this : owner);
+                component = new Deposit(this, (owner == null) ? this : owner);
                 // Each setting starts as an empty string, and y starts at 0, before the caller can
                 // change any of them.
                 component.p("");
@@ -331,7 +331,7 @@ namespace rqo240H {
             }
         }
         /// <summary>
-        /// Reads M through the QbxmlComponent view of the component, not through GMh's own M.
+        /// Reads M through the QbxmlComponent view of the component, not through Deposit's own M.
         /// </summary>
         public string Hq() {
             string result = ((QbxmlComponent)component).GetLastRequest();

@@ -7,7 +7,7 @@ using System.Runtime;
 namespace rqo240H
 {
   /// <summary>
-  /// Wraps one Gqq engine component. Settings and two entry lists are read and written through it.
+  /// Wraps one Check engine component. Settings and two entry lists are read and written through it.
   /// Engine ComponentException errors from writes and actions are rethrown as ComponentWrapperException, and engine callbacks are
   /// forwarded to an optional BMc listener.
   /// </summary>
@@ -26,7 +26,7 @@ namespace rqo240H
 		{
 		}
 
-		private Gqq component = null;
+		private Check component = null;
 
     private BMc eventListener = null;
 		/// <summary>
@@ -40,7 +40,7 @@ namespace rqo240H
 			// unlike in the setters, so construction still completes.
 			try
 			{
-				component = new Gqq(this, (owner == null) ? this : owner);
+				component = new Check(this, (owner == null) ? this : owner);
 				// Every setting is written once here in a fixed sequence: strings to empty, the
 				// flag to false and the number to 0. Getters return these values until a caller
 				// sets them.

@@ -3,17 +3,17 @@ using System.Collections;
 
 namespace rqo240H {
 	/// <summary>
-	/// The CreditMemo wrapper (entity GMl) bound to an operation context, in the form of the other wrappers
+	/// The CreditMemo wrapper (entity CreditMemo) bound to an operation context, in the form of the other wrappers
 	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; O/C set the customer by ID/full name, y/Ne the billing/shipping
 	/// address (qbXML fragments), e(true) asks for the lines, wm counts the linked transactions; other fields go through Sk
 	/// ("Name=value"), lines through ItemLines (ww counts them); Add, Get, Update, Delete send.
 	/// </summary>
 	internal class lMe : ComponentWrapper, IDisposable {
 
-		private GMl client = null;
+		private CreditMemo client = null;
 
 		public lMe() {
-			client = new GMl(this, this);
+			client = new CreditMemo(this, this);
 		}
 
 		public lMe(OperationContext settings) : this() {

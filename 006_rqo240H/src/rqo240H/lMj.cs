@@ -3,7 +3,7 @@ using System.Collections;
 
 namespace rqo240H {
 	/// <summary>
-	/// The CreditCardCharge wrapper (entity Gqa) bound to an operation context, in the form of the other wrappers
+	/// The CreditCardCharge wrapper (entity CreditCardCharge) bound to an operation context, in the form of the other wrappers
 	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; fields go through Sk ("Name=value"), lines through ItemLines and
 	/// ExpenseLines; x/K count the item and expense lines; Add, Get, Update, Delete send. lMy is the same wrapper over
 	/// CreditCardCredit.
@@ -17,7 +17,7 @@ namespace rqo240H {
 		}
 
 		protected virtual CardTxnBase Create() {
-			return new Gqa(this, this);
+			return new CreditCardCharge(this, this);
 		}
 
 		public lMj(OperationContext settings) : this() {

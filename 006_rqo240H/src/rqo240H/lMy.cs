@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The CreditCardCredit wrapper (entity GqS): the CreditCardCharge wrapper lMj over the other entity, with b/p
+	/// The CreditCardCredit wrapper (entity CreditCardCredit): the CreditCardCharge wrapper lMj over the other entity, with b/p
 	/// counting the item and expense lines.
 	/// </summary>
 	internal class lMy : lMj {
@@ -15,7 +15,7 @@ namespace rqo240H {
 		}
 
 		protected override CardTxnBase Create() {
-			return new GqS(this, this);
+			return new CreditCardCredit(this, this);
 		}
 
 		public int b() {

@@ -3,12 +3,12 @@ namespace rqo240H
     using System;
 
     /// <summary>
-    /// Same pattern around GKi: ComponentException from setters and operations becomes ComponentWrapperException, and callbacks go to
+    /// Same pattern around JournalEntry: ComponentException from setters and operations becomes ComponentWrapperException, and callbacks go to
     /// the optional BKu listener.
     /// </summary>
     internal class lZM : lZq, QbxmlSessionEvents, TransportEvents, IDisposable
     {
-        private GKi component;
+        private JournalEntry component;
         private BKu events;
         public lZM() : this(null)
         {
@@ -19,7 +19,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// The listener may be null. A ComponentException during setup is swallowed. If GKi's constructor threw,
+        /// The listener may be null. A ComponentException during setup is swallowed. If JournalEntry's constructor threw,
         /// component stays null and every member except Dispose throws NullReferenceException.
         /// </summary>
         public lZM(BKu events, object owner)
@@ -29,7 +29,7 @@ namespace rqo240H
             this.events = events;
             try
             {
-                this.component = new GKi(this, (owner == null) ? this : owner);
+                this.component = new JournalEntry(this, (owner == null) ? this : owner);
                 // Defaults, applied in this order: V and y set to 0, text settings empty. A
                 // failure skips the calls after it.
                 this.component.V(0);

@@ -3,14 +3,14 @@ namespace rqo240H
     using System;
 
     /// <summary>
-    /// Wraps one GKT component. It forwards settings and list entries to the component, turns ComponentException
+    /// Wraps one ItemReceipt component. It forwards settings and list entries to the component, turns ComponentException
     /// raised by setters and operations into ComponentWrapperException, and relays callbacks to the optional BKl
     /// listener. Every member except Dispose dereferences component, so each one needs a live
     /// component.
     /// </summary>
     internal class lZS : lZa, QbxmlSessionEvents, TransportEvents, IDisposable
     {
-        private GKT component;
+        private ItemReceipt component;
         private BKl events;
         /// <summary>
         /// Chains to the full constructor with no listener and no owner, so this wrapper becomes
@@ -26,7 +26,7 @@ namespace rqo240H
 
         /// <summary>
         /// events may be null, and then every callback method below does nothing. A null owner
-        /// makes this wrapper the owner passed to GKT.
+        /// makes this wrapper the owner passed to ItemReceipt.
         /// </summary>
         public lZS(BKl events, object owner)
         {
@@ -34,12 +34,12 @@ namespace rqo240H
             this.events = null;
             this.events = events;
             // A ComponentException from creating or setting up the component is swallowed, so construction always
-            // returns. If GKT's constructor threw, component stays null and later members throw
+            // returns. If ItemReceipt's constructor threw, component stays null and later members throw
             // NullReferenceException. If a later setter threw, the defaults after it are not
             // applied.
             try
             {
-                this.component = new GKT(this, (owner == null) ? this : owner);
+                this.component = new ItemReceipt(this, (owner == null) ? this : owner);
                 // Defaults: every text setting empty, the TransactionBase flag false and the y setting 0. They
                 // are applied in this order, and a failure stops at the failing call.
                 this.component.b("");

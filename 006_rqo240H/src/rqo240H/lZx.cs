@@ -2,16 +2,16 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The Invoice wrapper (entity GMZ) bound to an operation context, in the form of lMS: ComponentException from the entity becomes
+	/// The Invoice wrapper (entity Invoice) bound to an operation context, in the form of lMS: ComponentException from the entity becomes
 	/// ComponentWrapperException. h/T set the customer by full name/ID, u/l and lT/be the billing/shipping address (qbXML fragments), lc the
 	/// template, e whether line items are asked for, bH the number of lines, bp of linked transactions.
 	/// </summary>
 	internal class lZx : lZh, ComponentWrapper, IDisposable {
 
-		private GMZ client = null;
+		private Invoice client = null;
 
 		public lZx() {
-			client = new GMZ(this, this);
+			client = new Invoice(this, this);
 		}
 
 		public lZx(OperationContext settings) : this() {

@@ -2,17 +2,17 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The bill payment wrapper (entity Gqe, BillPaymentCheck or BillPaymentCreditCard by its payment method) bound to an
+	/// The bill payment wrapper (entity BillPayment, BillPaymentCheck or BillPaymentCreditCard by its payment method) bound to an
 	/// operation context, in the form of lMS: ComponentException from the entity becomes ComponentWrapperException. Header fields (AP, bank and credit card
 	/// accounts, payee, memo, reference number, date, to-be-printed), the applied-to lines by index (Gqc), and the
 	/// add (gj), delete (gx), update (go) and get by ID (pv).
 	/// </summary>
 	internal class lqZ : lqK, ComponentWrapper, IDisposable {
 
-		private Gqe client = null;
+		private BillPayment client = null;
 
 		public lqZ() {
-			client = new Gqe(this, this);
+			client = new BillPayment(this, this);
 		}
 
 		public lqZ(OperationContext settings) : this() {

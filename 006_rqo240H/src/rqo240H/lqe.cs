@@ -12,7 +12,7 @@ namespace rqo240H
 
             public lqe(BqP pluginif) : this(pluginif, null) {}
 
-            private Gqi bodvobj = null;
+            private InventoryAdjustment bodvobj = null;
             private BqP plugin = null; 
 
             public lqe(BqP pluginif, Object parent)
@@ -20,7 +20,7 @@ namespace rqo240H
 				plugin = pluginif;
 				try {
                	 	// When no parent is given, the wrapper itself is used as the parent.
-               	 	bodvobj = new Gqi(this, parent == null ? this : parent);
+               	 	bodvobj = new InventoryAdjustment(this, parent == null ? this : parent);
                 	// These calls reset every field to an empty string, and y(0) resets the
                 	// numeric setting. A ComponentException raised during setup is swallowed, so construction
                 	// never fails on it.

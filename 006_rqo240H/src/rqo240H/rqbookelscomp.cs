@@ -151,7 +151,7 @@ namespace rqo240H
       return baseResult;
     }
   }
-  internal sealed class Gqi: TransactionBase
+  internal sealed class InventoryAdjustment: TransactionBase
   {
     private StringField txnId;
     private StringField timeCreated;
@@ -172,7 +172,7 @@ namespace rqo240H
       string result="InventoryAdjustment";
       return result;
     }
-    public Gqi(object context, object owner): base(owner)
+    public InventoryAdjustment(object context, object owner): base(owner)
     {
       if(context is lqn)
       {

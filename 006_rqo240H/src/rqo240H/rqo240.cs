@@ -948,7 +948,7 @@ namespace rqo240H {
 		}
 	}
 
-	internal sealed class GKZ : LineTransactionBase
+	internal sealed class PurchaseOrder : LineTransactionBase
 	{
 		
 		internal StringField n;
@@ -1129,7 +1129,7 @@ namespace rqo240H {
 			base.fields[35] = i;
 		}
 		
-		public GKZ(object owner, object parent) : base(parent)
+		public PurchaseOrder(object owner, object parent) : base(parent)
 		{
 			if (owner is Gou)
 			{

@@ -3,10 +3,10 @@ using System.ComponentModel;
 namespace rqo240H
 {
     // ****************************************************
-    // class GPS
+    // class Charge
     // Description: Indicates an Charge object.
     // ****************************************************
-    internal sealed class GPS : TransactionBase
+    internal sealed class Charge : TransactionBase
     {
         internal ReferenceField fnk;
         internal DateField b;
@@ -52,7 +52,7 @@ namespace rqo240H
 
         // CONSTRUCTORS
 
-        public GPS(object parent, object owner) : base(owner)
+        public Charge(object parent, object owner) : base(owner)
         {
             if (parent is GlZ)
             {

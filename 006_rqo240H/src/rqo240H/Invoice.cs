@@ -5,7 +5,7 @@ namespace rqo240H
     ///<summary>
     /// A record wrapper for the Invoice object.
     ///</summary>
-	internal sealed class GMZ : CreditTxnBase 
+	internal sealed class Invoice : CreditTxnBase 
 	{
 
 		#region Fields
@@ -127,13 +127,13 @@ namespace rqo240H
 			((QbxmlComponent)this).fields[39] = setCreditAggregate;
 		}
 
-		public GMZ ( object owner, object source )
+		public Invoice ( object owner, object source )
 			: base ( source )
 		{
 			// The owner is kept only when it is an lZh; any other owner leaves the field unset.
 			if ( owner is lZh ) { events = ( lZh ) owner; }
 			BuildFields (); 
-		} //GMZ
+		} //Invoice
 
 		/// <summary>
 		/// Modifying invoices is refused below request version 2.1 and fails with error 752.
@@ -413,5 +413,5 @@ namespace rqo240H
 			}
 			return result;
 		} //Hj
-	} //GMZ
+	} //Invoice
 }

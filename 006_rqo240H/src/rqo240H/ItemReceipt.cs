@@ -2,14 +2,14 @@ namespace rqo240H
 {
   /// <summary>
   /// An ItemReceipt transaction (written from its wrapper lZS and the readable qbXML model; the fields of the
-  /// vendor transaction base ReceiptBase, as the Bill Gqn): vendor, AP account, date, reference number, memo, total,
+  /// vendor transaction base ReceiptBase, as the Bill Bill): vendor, AP account, date, reference number, memo, total,
   /// the transaction it links to (gL), item and expense lines and linked transactions (i).
   /// </summary>
-  internal sealed class GKT : ReceiptBase
+  internal sealed class ItemReceipt : ReceiptBase
   {
     internal StringField fbx;
 
-    public GKT(object component, object parent) : base(parent)
+    public ItemReceipt(object component, object parent) : base(parent)
     {
       if (component is lZa)
       {

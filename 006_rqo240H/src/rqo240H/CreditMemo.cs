@@ -1,11 +1,11 @@
 using System.Xml.XPath;
 
 namespace rqo240H {
-  internal sealed class GMl : CreditTxnBase {
+  internal sealed class CreditMemo : CreditTxnBase {
     internal GMo s;
     internal AmountField q;
     internal AmountField G;
-    public GMl(object parent, object context) : base(context) {
+    public CreditMemo(object parent, object context) : base(context) {
       if (parent is lMx) {
         events = (lMx)parent;
       }

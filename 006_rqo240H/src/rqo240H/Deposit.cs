@@ -4,7 +4,7 @@ namespace rqo240H
     /// A Deposit transaction (written from its wrapper lKM and the readable qbXML model): deposit-to
     /// account, memo, date, cash back and the deposit lines (GMy).
     /// </summary>
-    internal sealed class GMh : TransactionBase
+    internal sealed class Deposit : TransactionBase
     {
         internal StringField fno;
         internal StringField W;
@@ -34,7 +34,7 @@ namespace rqo240H
             return "Deposit";
         }
 
-        public GMh(object parent, object owner) : base(owner)
+        public Deposit(object parent, object owner) : base(owner)
         {
             if (parent is lKq)
             {

@@ -2,10 +2,10 @@ namespace rqo240H
 {
 	/// <summary>
 	/// Estimate transaction (written from the wrapper lPj and the readable model 007_Codec/src/Estimate.cs: same
-	/// fields, slots and version limits, in the form of GKZ). ShippingAddress (slot 36) is added for the callers
+	/// fields, slots and version limits, in the form of PurchaseOrder). ShippingAddress (slot 36) is added for the callers
 	/// (lFh, GGa set and read it by name).
 	/// </summary>
-	internal sealed class GMF : LineTransactionBase
+	internal sealed class Estimate : LineTransactionBase
 	{
 		internal StringField txnId;
 		internal StringField timeCreated;
@@ -57,7 +57,7 @@ namespace rqo240H
 			return result;
 		}
 
-		public GMF(object owner, object parent) : base(parent)
+		public Estimate(object owner, object parent) : base(parent)
 		{
 			if (owner is lPW)
 			{

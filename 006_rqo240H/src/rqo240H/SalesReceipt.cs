@@ -3,10 +3,10 @@ using System.ComponentModel;
 namespace rqo240H
 {
     // ****************************************************
-    // class GPn
+    // class SalesReceipt
     // Description: Describes a SalesReceipt.
     // ****************************************************
-    internal sealed class GPn : SalesTxnBase
+    internal sealed class SalesReceipt : SalesTxnBase
     {
         internal AmountField L;
         internal ReferenceField t;
@@ -112,7 +112,7 @@ namespace rqo240H
             ((QbxmlComponent)this).fields[30] = fdi;
         }
 
-        public GPn(object parent, object owner) : base(owner)
+        public SalesReceipt(object parent, object owner) : base(owner)
         {
             if (parent is Gja)
             {

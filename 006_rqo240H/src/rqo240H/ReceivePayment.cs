@@ -5,7 +5,7 @@ namespace rqo240H
 /// <summary>
 /// ReceivePayment transaction; base.o holds 20 field slots, and ZP fills every index from 0 to 19.
 /// </summary>
-internal sealed class GPi : TransactionBase
+internal sealed class ReceivePayment : TransactionBase
 {
 internal StringField fml;
 internal NumberField j;
@@ -150,7 +150,7 @@ base.fields [18] = this.L;
 base.fields [19] = this.a;
 base.fields [17] = this.k;
 }
-public GPi(object parent, object owner): base(owner) {
+public ReceivePayment(object parent, object owner): base(owner) {
 if (parent is Gox) {
 this.events = (Gox)parent;
 }

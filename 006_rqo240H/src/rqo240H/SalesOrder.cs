@@ -4,7 +4,7 @@ namespace rqo240H
 /// SalesOrder transaction; it widens the base field array to 41 slots and maps each slot
 /// explicitly.
 /// </summary>
-internal sealed class GPh : SalesTxnBase
+internal sealed class SalesOrder : SalesTxnBase
 {
 protected internal override void BuildFields() {
 base.BuildFields ();
@@ -75,7 +75,7 @@ this.fbb.x ("CA3.0");
 ((QbxmlComponent)this).fields [40] = this.D;
 ((QbxmlComponent)this).fields [24] = this.n;
 }
-public GPh(object parent, object owner): base(owner) {
+public SalesOrder(object parent, object owner): base(owner) {
 if (parent is Gjn) {
 this.events = (Gjn)parent;
 }

@@ -4,7 +4,7 @@ namespace rqo240H
     /// A JournalEntry transaction (written from its wrapper lZM and the readable qbXML model): date,
     /// reference number, adjustment flag, currency and the debit/credit lines (GKR).
     /// </summary>
-    internal sealed class GKi : TransactionBase
+    internal sealed class JournalEntry : TransactionBase
     {
         internal StringField fno;
         internal StringField W;
@@ -34,7 +34,7 @@ namespace rqo240H
             return "JournalEntry";
         }
 
-        public GKi(object parent, object owner) : base(owner)
+        public JournalEntry(object parent, object owner) : base(owner)
         {
             if (parent is lZq)
             {

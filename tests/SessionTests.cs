@@ -49,7 +49,7 @@ namespace Tests
 			using (var quickBooks = new OdbcTests.StandIn("alice", "secret"))
 			{
 				string connection = "URL=\"http://127.0.0.1:" + quickBooks.Port + "\" User=\"alice\" QBXMLVersion=\"4.0\" Password=";
-				var level = new GKM(null, new object());
+				var level = new PriceLevel(null, new object());
 				level.SetConnectionString(connection + "\"secret\"");
 				level.OpenConnection();
 				level.p("Wholesale & Co");
@@ -57,13 +57,13 @@ namespace Tests
 				string id = level.Ufk();
 				Assert.False(string.IsNullOrEmpty(id));
 
-				var found = new GKM(null, new object());
+				var found = new PriceLevel(null, new object());
 				found.SetConnectionString(connection + "\"secret\"");
 				found.Get(id);
 				Assert.Equal("Wholesale & Co", found.UfS());
 				Assert.Equal(id, found.Ufk());
 
-				var refused = new GKM(null, new object());
+				var refused = new PriceLevel(null, new object());
 				refused.SetConnectionString(connection + "\"wrong\"");
 				ComponentException error = Assert.ThrowsAny<ComponentException>(() => refused.Get(id));
 				Assert.Equal(881, error.GetCode());

@@ -16,7 +16,7 @@ namespace rqo240H
         {
         }
 
-        private GPK inner = null;
+        private Vendor inner = null;
         private BPV owner = null;
 
         public GuV(BPV outFunc, object outerObject)
@@ -24,7 +24,7 @@ namespace rqo240H
             owner = outFunc;
             try
             {
-                this.inner = new GPK(this, (outerObject == null) ? this : outerObject);
+                this.inner = new Vendor(this, (outerObject == null) ? this : outerObject);
                 this.inner.vs("");
                 this.inner.vK("");
                 this.inner.y("");

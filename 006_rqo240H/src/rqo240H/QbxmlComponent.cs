@@ -1165,13 +1165,13 @@ internal abstract class QbxmlComponent:QbxmlSession {
 	}
 
 	/// <summary>
-	/// Writes one custom field through a separate GMi request. A custom field not yet cached is
+	/// Writes one custom field through a separate DataExt request. A custom field not yet cached is
 	/// added, and a cached one is modified. The object's Id must already be set.
 	/// </summary>
 	public void SetCustomField(System.String name, System.String value)
 	{
 	    System.String existing;
-        GMi customField;
+        DataExt customField;
         ConfigLine idSetting;
         System.String id;
         int position;
@@ -1181,7 +1181,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 		}
 		existing = GetCustomField(name);
 		
-        customField = new GMi(((ComponentBase)this).ownerObject);
+        customField = new DataExt(((ComponentBase)this).ownerObject);
         customField.SetDebugTrace(GetDebugTrace());
 		customField.events = events;
 		customField.i(name);

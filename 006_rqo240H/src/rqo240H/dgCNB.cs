@@ -8,13 +8,13 @@ namespace rqo240H {
 		public Gol(BKh listener) : this(listener, null) {
 		}
 
-		private GKM client = null;
+		private PriceLevel client = null;
 		private BKh events = null;
 		public Gol(BKh listener, Object owner) {
 			events = listener;
 
 			try {
-				client = new GKM(this, (owner == null ? this : owner));
+				client = new PriceLevel(this, (owner == null ? this : owner));
 	
 				client.A("");
 				client.F(true);

@@ -12,7 +12,7 @@ namespace rqo240H
         {
         }
 
-        private GMe component = null;
+        private Employee component = null;
         private BMq listener = null;
 
         public lKZ(BMq owner, object source)
@@ -20,7 +20,7 @@ namespace rqo240H
             this.listener = owner;
             try
             {
-                component = new GMe(this, source == null ? this : source);
+                component = new Employee(this, source == null ? this : source);
                 component.mw("");
                 component.y("");
                 component.F("");

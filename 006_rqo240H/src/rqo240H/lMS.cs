@@ -2,16 +2,16 @@ using System;
 
 namespace rqo240H {
 	/// <summary>
-	/// The Customer wrapper (entity GMV) bound to an operation context, in the form of the other wrappers (Gol/GoG):
+	/// The Customer wrapper (entity Customer) bound to an operation context, in the form of the other wrappers (Gol/GoG):
 	/// ComponentException from the entity becomes ComponentWrapperException; ce sets the ID, b/ll the billing/shipping address (qbXML fragments), PO is the
 	/// parent's full name (set for a job), lD/lb get a customer by ID/full name; Add, Update and Delete send.
 	/// </summary>
 	internal class lMS : lMD, ComponentWrapper, IDisposable {
 
-		private GMV client = null;
+		private Customer client = null;
 
 		public lMS() {
-			client = new GMV(this, this);
+			client = new Customer(this, this);
 		}
 
 		public lMS(OperationContext settings) : this() {

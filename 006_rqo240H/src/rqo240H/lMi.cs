@@ -7,7 +7,7 @@ using System.Runtime;
 namespace rqo240H
 {
   /// <summary>
-  /// Counterpart of lMG over a GqK component and a BMy listener. Most values are read-only here;
+  /// Counterpart of lMG over a Company component and a BMy listener. Most values are read-only here;
   /// only a few settings can be written, and ComponentException from writes and actions becomes ComponentWrapperException.
   /// </summary>
   internal class lMi : lMV, QbxmlSessionEvents, TransportEvents, System.IDisposable 
@@ -21,7 +21,7 @@ namespace rqo240H
 		{
 		}
 
-		private GqK component = null;
+		private Company component = null;
 
         private BMy eventListener = null;
 		public lMi(BMy listener, object owner)
@@ -31,7 +31,7 @@ namespace rqo240H
 			{
 				// A null owner is replaced by this instance. Only three settings are reset, to
 				// empty, empty and 0, and a ComponentException here is caught and not rethrown.
-				component = new GqK(this, (owner == null) ? this : owner);
+				component = new Company(this, (owner == null) ? this : owner);
 				component.T("");
 				component.SetConnectionString("");
 				component.SetRequestMode(0);
@@ -133,7 +133,7 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// These two read through the QbxmlComponent view of the component rather than through GqK directly.
+		/// These two read through the QbxmlComponent view of the component rather than through Company directly.
 		/// </summary>
 		public string Hq()
 		{
@@ -190,7 +190,7 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// This class never adds, removes or clears entries in the GqK list. index must lie within
+		/// This class never adds, removes or clears entries in the Company list. index must lie within
 		/// 0..i()-1 for the three accessors below.
 		/// </summary>
 		public int i()

@@ -580,7 +580,7 @@ namespace rqo240H {
 		}
 	}
 	
-	internal sealed class GKM : QbListEntity
+	internal sealed class PriceLevel : QbListEntity
 	{
 		
 		private StringField idField;
@@ -611,7 +611,7 @@ namespace rqo240H {
 			return result;
 		}
 		
-		public GKM(object owner, object parent) : base(parent)
+		public PriceLevel(object owner, object parent) : base(parent)
 		{
 			if (owner is Goj)
 			{

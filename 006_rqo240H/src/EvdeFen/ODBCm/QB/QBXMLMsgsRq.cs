@@ -4,19 +4,19 @@ using rqo240H;
 namespace EvdeFen.ODBCm.QB
 {
 	/// <summary>
-	/// The readable Vendor wrapper (entity GPK, as GuV's) bound to an operation context, in the form of the other wrappers (lMS):
+	/// The readable Vendor wrapper (entity Vendor, as GuV's) bound to an operation context, in the form of the other wrappers (lMS):
 	/// the named accessors VendorDefs uses go through the entity's config by field name (Sk); ComponentException becomes ComponentWrapperException.
 	/// CreateVendorAddRq/ModRq/QueryRq send; SetDataExtValue keeps custom field values until VendorDefs334.UpdateDataExt.
 	/// </summary>
 	internal class QBXMLMsgsRq : GuT, ComponentWrapper, IDisposable
 	{
-		private GPK client = null;
+		private Vendor client = null;
 
 		internal lTq<string[]> dataExt = new lTq<string[]>();
 
 		public QBXMLMsgsRq()
 		{
-			client = new GPK(this, this);
+			client = new Vendor(this, this);
 		}
 
 		public QBXMLMsgsRq(OperationContext settings) : this()

@@ -4,7 +4,7 @@ namespace rqo240H
 	/// The Customer list entity (qbXML CustomerAdd/CustomerMod/CustomerQuery, ListDel): the fields the customer
 	/// operations (CustomerExecutorBase and the operations on it) read and write, in qbXML order. It is wrapped by lMS.
 	/// </summary>
-	internal sealed class GMV : QbListEntity
+	internal sealed class Customer : QbListEntity
 	{
 		private StringField idField;
 
@@ -45,7 +45,7 @@ namespace rqo240H
 			return "Customer";
 		}
 
-		public GMV(object owner, object parent) : base(parent)
+		public Customer(object owner, object parent) : base(parent)
 		{
 			if (owner is lMD)
 			{

@@ -5,7 +5,7 @@ namespace rqo240H
 	/// and writes, in qbXML order (name, active flag, company and person, address, phones, e-mail, contacts, name on
 	/// check, account number, notes, vendor type and terms, credit limit, tax id, 1099 flag, balance).
 	/// </summary>
-	internal sealed class GPK : QbListEntity
+	internal sealed class Vendor : QbListEntity
 	{
 		private StringField idField;
 
@@ -62,7 +62,7 @@ namespace rqo240H
 			return "Vendor";
 		}
 
-		public GPK(object owner, object parent) : base(parent)
+		public Vendor(object owner, object parent) : base(parent)
 		{
 			if (owner is GuT)
 			{

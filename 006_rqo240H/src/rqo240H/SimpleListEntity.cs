@@ -2,7 +2,7 @@ namespace rqo240H {
 	using System;
 	
 	
-	sealed class GPu : QbListEntity {
+	sealed class SimpleListEntity : QbListEntity {
 		private int listType = 0;
 		
 		private StringField listIdField;
@@ -44,7 +44,7 @@ namespace rqo240H {
 		private GZy discountPercentField;
 		
 		// Constructor
-		public GPu(object owner, object context)  : 
+		public SimpleListEntity(object owner, object context)  : 
 				base(context) {
 			bool isOwner = (owner is GZW);
 			if (isOwner) {

@@ -1,7 +1,7 @@
 using System.Runtime.Versioning;
 
 namespace rqo240H {
-internal sealed class GqK : QbxmlComponent {
+internal sealed class Company : QbxmlComponent {
   internal override string GetObjectName() {
     string s;
     s = "Company";
@@ -104,7 +104,7 @@ internal sealed class GqK : QbxmlComponent {
     fields[fieldCount++] = fct;
     fields[fieldCount++] = H;
   }
-  public GqK(object parent, object context) : base(context) {
+  public Company(object parent, object context) : base(context) {
     if (parent is lMV) {
       events = (lMV)parent;
     }

@@ -8,7 +8,7 @@ namespace rqo240H
 	/// hired date, account number, notes, SSN and the payroll info: pay period, earnings lines (GMD), time data use,
 	/// sick (VQ) and vacation (VL) hours).
 	/// </summary>
-	internal sealed class GMe : QbListEntity
+	internal sealed class Employee : QbListEntity
 	{
 		private StringField idField;
 
@@ -57,7 +57,7 @@ namespace rqo240H
 			return "Employee";
 		}
 
-		public GMe(object owner, object parent) : base(parent)
+		public Employee(object owner, object parent) : base(parent)
 		{
 			if (owner is lKP)
 			{

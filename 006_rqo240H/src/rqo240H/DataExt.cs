@@ -4,7 +4,7 @@ namespace rqo240H
 	/// A custom field (DataExt) request: adds or changes the value of one custom field of a list
 	/// object (T(1)) or of a transaction (T(2)), given by its object type (p) and ID (u).
 	/// </summary>
-	internal sealed class GMi : QbxmlComponent
+	internal sealed class DataExt : QbxmlComponent
 	{
 		private StringField ownerId;
 		private StringField dataExtName;
@@ -15,7 +15,7 @@ namespace rqo240H
 		private StringField dataExtValue;
 		private int kind;
 
-		public GMi(object parent) : base(parent)
+		public DataExt(object parent) : base(parent)
 		{
 			BuildFields();
 		}

@@ -35,7 +35,7 @@ namespace App.QuickBooks.CreditCardCredit {
     protected void AddBodyFields(OperationContext b, RequestBuilder c) {
       GqB lines = (GqB)c.Component.fields[c.Component.UfB()];
       for (int i = 0; i < b.InputCount("itemname"); i++) {
-        Gql line = new Gql();
+        ItemLine line = new ItemLine();
         line.o.M(b.GetInputAt("itemname", i));
         if (!TextHelper.IsEmpty(b.GetInputAt("itemquantity", i))) line.quantity.b(b.GetInputAt("itemquantity", i));
         if (!TextHelper.IsEmpty(b.GetInputAt("itemamount", i))) line.fan.x(b.GetInputAt("itemamount", i));
@@ -48,7 +48,7 @@ namespace App.QuickBooks.CreditCardCredit {
     protected void AddLineItems(OperationContext b, RequestBuilder c) {
       GqB lines = (GqB)c.Component.fields[c.Component.Ufd()];
       for (int i = 0; i < b.InputCount("expenseaccount"); i++) {
-        GMM line = new GMM();
+        ExpenseLine line = new ExpenseLine();
         line.b(b.GetInputAt("expenseaccount", i));
         if (!TextHelper.IsEmpty(b.GetInputAt("expenseamount", i))) line.p(b.GetInputAt("expenseamount", i));
         if (!TextHelper.IsEmpty(b.GetInputAt("expensememo", i))) line.s(b.GetInputAt("expensememo", i));

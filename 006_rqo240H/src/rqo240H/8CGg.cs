@@ -199,7 +199,7 @@ namespace rqo240H
 
         public void K()
         {
-            component.UfP().Add(new GMq());
+            component.UfP().Add(new EstimateLine());
         }
 
         public int Q()
@@ -210,7 +210,7 @@ namespace rqo240H
 
         public string x(int index)
         {
-            string value = ((GMq)component.UfP()[index]).GetXml();
+            string value = ((EstimateLine)component.UfP()[index]).GetXml();
             return value;
         }
 
@@ -218,7 +218,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).O(value);
+                ((EstimateLine)component.UfP()[index]).O(value);
             }
             catch (ComponentException ex)
             {
@@ -228,7 +228,7 @@ namespace rqo240H
 
         public string e(int index)
         {
-            string value = ((GMq)component.UfP()[index]).Q();
+            string value = ((EstimateLine)component.UfP()[index]).Q();
             return value;
         }
 
@@ -236,7 +236,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql)(GMq)component.UfP()[index]).y(value);
+                ((ItemLine)(EstimateLine)component.UfP()[index]).y(value);
             }
             catch (ComponentException ex)
             {
@@ -246,7 +246,7 @@ namespace rqo240H
 
         public string D(int index)
         {
-            string value = ((Gql)(GMq)component.UfP()[index]).J();
+            string value = ((ItemLine)(EstimateLine)component.UfP()[index]).J();
             return value;
         }
 
@@ -254,7 +254,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).G(value);
+                ((EstimateLine)component.UfP()[index]).G(value);
             }
             catch (ComponentException ex)
             {
@@ -264,7 +264,7 @@ namespace rqo240H
 
         public string F(int index)
         {
-            string value = ((Gql)(GMq)component.UfP()[index]).K();
+            string value = ((ItemLine)(EstimateLine)component.UfP()[index]).K();
             return value;
         }
 
@@ -272,7 +272,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).i(value);
+                ((EstimateLine)component.UfP()[index]).i(value);
             }
             catch (ComponentException ex)
             {
@@ -282,7 +282,7 @@ namespace rqo240H
 
         public string M(int index)
         {
-            string value = ((GMq)component.UfP()[index]).A();
+            string value = ((EstimateLine)component.UfP()[index]).A();
             return value;
         }
 
@@ -290,7 +290,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).h(value);
+                ((EstimateLine)component.UfP()[index]).h(value);
             }
             catch (ComponentException ex)
             {
@@ -300,7 +300,7 @@ namespace rqo240H
 
         public string K(int index)
         {
-            string value = ((GMq)component.UfP()[index]).p();
+            string value = ((EstimateLine)component.UfP()[index]).p();
             return value;
         }
 
@@ -308,7 +308,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).AA(value);
+                ((EstimateLine)component.UfP()[index]).AA(value);
             }
             catch (ComponentException ex)
             {
@@ -318,7 +318,7 @@ namespace rqo240H
 
         public string Wl(int index)
         {
-            string value = ((Gql)(GMq)component.UfP()[index]).G();
+            string value = ((ItemLine)(EstimateLine)component.UfP()[index]).G();
             return value;
         }
 
@@ -326,7 +326,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).AF(value);
+                ((EstimateLine)component.UfP()[index]).AF(value);
             }
             catch (ComponentException ex)
             {
@@ -336,7 +336,7 @@ namespace rqo240H
 
         public string WG(int index)
         {
-            string value = ((GMq)component.UfP()[index]).N();
+            string value = ((EstimateLine)component.UfP()[index]).N();
             return value;
         }
 
@@ -344,7 +344,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql)(GMq)component.UfP()[index]).A(value);
+                ((ItemLine)(EstimateLine)component.UfP()[index]).A(value);
             }
             catch (ComponentException ex)
             {
@@ -354,7 +354,7 @@ namespace rqo240H
 
         public string Wu(int index)
         {
-            string value = ((Gql)(GMq)component.UfP()[index]).i();
+            string value = ((ItemLine)(EstimateLine)component.UfP()[index]).i();
             return value;
         }
 
@@ -362,7 +362,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).F(value);
+                ((EstimateLine)component.UfP()[index]).F(value);
             }
             catch (ComponentException ex)
             {
@@ -372,7 +372,7 @@ namespace rqo240H
 
         public string WT(int index)
         {
-            string value = ((QbRefAggregateField)(GMq)component.UfP()[index]).D();
+            string value = ((QbRefAggregateField)(EstimateLine)component.UfP()[index]).D();
             return value;
         }
 
@@ -380,7 +380,7 @@ namespace rqo240H
         {
             try
             {
-                ((QbRefAggregateField)(GMq)component.UfP()[index]).N(value);
+                ((QbRefAggregateField)(EstimateLine)component.UfP()[index]).N(value);
             }
             catch (ComponentException ex)
             {
@@ -390,7 +390,7 @@ namespace rqo240H
 
         public string WV(int index)
         {
-            string value = ((GMq)component.UfP()[index]).F();
+            string value = ((EstimateLine)component.UfP()[index]).F();
             return value;
         }
 
@@ -398,7 +398,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).M(value);
+                ((EstimateLine)component.UfP()[index]).M(value);
             }
             catch (ComponentException ex)
             {
@@ -408,7 +408,7 @@ namespace rqo240H
 
         public string Wi(int index)
         {
-            string value = ((GMq)component.UfP()[index]).e();
+            string value = ((EstimateLine)component.UfP()[index]).e();
             return value;
         }
 
@@ -416,7 +416,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).N(value);
+                ((EstimateLine)component.UfP()[index]).N(value);
             }
             catch (ComponentException ex)
             {
@@ -426,7 +426,7 @@ namespace rqo240H
 
         public string Wh(int index)
         {
-            string value = ((GMq)component.UfP()[index]).h();
+            string value = ((EstimateLine)component.UfP()[index]).h();
             return value;
         }
 
@@ -434,7 +434,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).y(value);
+                ((EstimateLine)component.UfP()[index]).y(value);
             }
             catch (ComponentException ex)
             {
@@ -444,7 +444,7 @@ namespace rqo240H
 
         public string Wy(int index)
         {
-            string value = ((GMq)component.UfP()[index]).y();
+            string value = ((EstimateLine)component.UfP()[index]).y();
             return value;
         }
 
@@ -452,7 +452,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).A(value);
+                ((EstimateLine)component.UfP()[index]).A(value);
             }
             catch (ComponentException ex)
             {
@@ -464,7 +464,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).z(value);
+                ((EstimateLine)component.UfP()[index]).z(value);
             }
             catch (ComponentException ex)
             {
@@ -476,7 +476,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).T(value);
+                ((EstimateLine)component.UfP()[index]).T(value);
             }
             catch (ComponentException ex)
             {
@@ -486,7 +486,7 @@ namespace rqo240H
 
         public string Wx(int index)
         {
-            string value = ((Gql)(GMq)component.UfP()[index]).y();
+            string value = ((ItemLine)(EstimateLine)component.UfP()[index]).y();
             return value;
         }
 
@@ -494,7 +494,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).b(value);
+                ((EstimateLine)component.UfP()[index]).b(value);
             }
             catch (ComponentException ex)
             {
@@ -504,7 +504,7 @@ namespace rqo240H
 
         public string We(int index)
         {
-            string value = ((GMq)component.UfP()[index]).i();
+            string value = ((EstimateLine)component.UfP()[index]).i();
             return value;
         }
 
@@ -512,7 +512,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).Xg(value);
+                ((EstimateLine)component.UfP()[index]).Xg(value);
             }
             catch (ComponentException ex)
             {
@@ -522,7 +522,7 @@ namespace rqo240H
 
         public string WD(int index)
         {
-            string value = ((GMq)component.UfP()[index]).b();
+            string value = ((EstimateLine)component.UfP()[index]).b();
             return value;
         }
 
@@ -530,7 +530,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).XZ(value);
+                ((EstimateLine)component.UfP()[index]).XZ(value);
             }
             catch (ComponentException ex)
             {
@@ -540,7 +540,7 @@ namespace rqo240H
 
         public string WF(int index)
         {
-            string value = ((GMq)component.UfP()[index]).M();
+            string value = ((EstimateLine)component.UfP()[index]).M();
             return value;
         }
 
@@ -548,7 +548,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).D(value);
+                ((EstimateLine)component.UfP()[index]).D(value);
             }
             catch (ComponentException ex)
             {
@@ -558,7 +558,7 @@ namespace rqo240H
 
         public string WM(int index)
         {
-            string value = ((GMq)component.UfP()[index]).s();
+            string value = ((EstimateLine)component.UfP()[index]).s();
             return value;
         }
 
@@ -566,7 +566,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).r(value);
+                ((EstimateLine)component.UfP()[index]).r(value);
             }
             catch (ComponentException ex)
             {
@@ -576,7 +576,7 @@ namespace rqo240H
 
         public string WK(int index)
         {
-            string value = ((GMq)component.UfP()[index]).D();
+            string value = ((EstimateLine)component.UfP()[index]).D();
             return value;
         }
 
@@ -584,7 +584,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).e(value);
+                ((EstimateLine)component.UfP()[index]).e(value);
             }
             catch (ComponentException ex)
             {
@@ -594,7 +594,7 @@ namespace rqo240H
 
         public string jl(int index)
         {
-            string value = ((Gql)(GMq)component.UfP()[index]).b();
+            string value = ((ItemLine)(EstimateLine)component.UfP()[index]).b();
             return value;
         }
 
@@ -602,7 +602,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMq)component.UfP()[index]).V(value);
+                ((EstimateLine)component.UfP()[index]).V(value);
             }
             catch (ComponentException ex)
             {
@@ -618,37 +618,37 @@ namespace rqo240H
 
         public string jG(int index)
         {
-            string value = ((GKx)component.iM()[index]).e();
+            string value = ((LinkedTxn)component.iM()[index]).e();
             return value;
         }
 
         public string ju(int index)
         {
-            string value = ((GKx)component.iM()[index]).F();
+            string value = ((LinkedTxn)component.iM()[index]).F();
             return value;
         }
 
         public string jT(int index)
         {
-            string value = ((GKx)component.iM()[index]).p();
+            string value = ((LinkedTxn)component.iM()[index]).p();
             return value;
         }
 
         public string jV(int index)
         {
-            string value = ((GKx)component.iM()[index]).r();
+            string value = ((LinkedTxn)component.iM()[index]).r();
             return value;
         }
 
         public string ji(int index)
         {
-            string value = ((GKx)component.iM()[index]).T();
+            string value = ((LinkedTxn)component.iM()[index]).T();
             return value;
         }
 
         public string jh(int index)
         {
-            string value = ((GKx)component.iM()[index]).x();
+            string value = ((LinkedTxn)component.iM()[index]).x();
             return value;
         }
 

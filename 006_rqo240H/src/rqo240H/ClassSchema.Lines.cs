@@ -103,13 +103,13 @@ namespace rqo240H {
 		/// item_behavior#/itemlineid#: itemname#, itemid#, itemdescription#, itemquantity#, itemrate# (a line with a
 		/// rate), itemcost#, itemamount#, only those given.
 		/// </summary>
-		protected internal void ItemLines(OperationContext request, IList lines, Func<Gql> create) {
+		protected internal void ItemLines(OperationContext request, IList lines, Func<ItemLine> create) {
 			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
 				int at = LineAt(request, "item_behavior", "itemlineid", n, lines, create);
 				if (at < 0) {
 					continue;
 				}
-				Gql line = (Gql) lines[at];
+				ItemLine line = (ItemLine) lines[at];
 				if (w(request.GetInputAt("itemname", n))) {
 					line.o.M(request.GetInputAt("itemname", n));
 				}
@@ -135,16 +135,16 @@ namespace rqo240H {
 		}
 
 		/// <summary>
-		/// Changes an entity's expense lines (GMM) by the expense inputs, line by line as LineAt reads expensebehavior#/
+		/// Changes an entity's expense lines (ExpenseLine) by the expense inputs, line by line as LineAt reads expensebehavior#/
 		/// expenselineid#: expenseaccount#, expenseaccountid#, expenseamount#, expensememo#, only those given.
 		/// </summary>
 		protected internal void ExpenseLines(OperationContext request, IList lines) {
 			for (int n = 0; n < LineCount(request, "expenseaccount", "expenseaccountid", "expensebehavior"); n++) {
-				int at = LineAt(request, "expensebehavior", "expenselineid", n, lines, () => new GMM());
+				int at = LineAt(request, "expensebehavior", "expenselineid", n, lines, () => new ExpenseLine());
 				if (at < 0) {
 					continue;
 				}
-				GMM line = (GMM) lines[at];
+				ExpenseLine line = (ExpenseLine) lines[at];
 				if (w(request.GetInputAt("expenseaccount", n))) {
 					line.b(request.GetInputAt("expenseaccount", n));
 				}

@@ -22,7 +22,7 @@ namespace rqo240H {
 			}
 			SetField(context, charge, "referencenumber", "RefNumber");
 			SetField(context, charge, "memo", "Memo");
-			ItemLines(context, charge.ItemLines(), () => new Gql());
+			ItemLines(context, charge.ItemLines(), () => new ItemLine());
 			ExpenseLines(context, charge.ExpenseLines());
 		}
 

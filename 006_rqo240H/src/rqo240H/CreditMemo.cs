@@ -42,7 +42,7 @@ namespace rqo240H {
       G = new AmountField(this, "", "CreditRemaining", "CreditRemaining", 2, 2, 0);
       t = new ReferenceField(this, "", "Template", "TemplateRef", 1, 1, 2);
       fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
-      // Credit memo lines are held in a GMo so each parsed line becomes a GMG.
+      // Credit memo lines are held in a GMo so each parsed line becomes a CreditMemoLine.
       s = new GMo(this, "CreditMemoLine", "CreditMemoLineGroup", "CreditMemoLineRet","CreditMemoLineGroupRet", 1, 1, 2);
       t.h("3.0");
       ((QbxmlComponent)this).fields[0] = H;
@@ -117,55 +117,55 @@ namespace rqo240H {
       int count;
       if (field.IsNamed("LineItems.InventorySiteId")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((GMG)s.A()[count]).XE(field.GetValue());
-        else sValue = ((GMG)s.A()[count]).Ufo(); 
+        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).XE(field.GetValue());
+        else sValue = ((CreditMemoLine)s.A()[count]).Ufo(); 
       }
       else if (field.IsNamed("LineItems.InventorySiteName")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((GMG)s.A()[count]).XH(field.GetValue());
-        else sValue = ((GMG)s.A()[count]).Ufa(); 
+        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).XH(field.GetValue());
+        else sValue = ((CreditMemoLine)s.A()[count]).Ufa(); 
       }
       else if (field.IsNamed("LineItems.InventorySiteLocationId")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((Gql)(GMG)s.A()[count]).D(field.GetValue());
-        else sValue = ((GMG)s.A()[count]).u(); 
+        if (!field.IsRead()) ((ItemLine)(CreditMemoLine)s.A()[count]).D(field.GetValue());
+        else sValue = ((CreditMemoLine)s.A()[count]).u(); 
       }
       else if (field.IsNamed("LineItems.InventorySiteLocationName")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((GMG)s.A()[count]).p(field.GetValue());
-        else sValue = ((GMG)s.A()[count]).C(); 
+        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).p(field.GetValue());
+        else sValue = ((CreditMemoLine)s.A()[count]).C(); 
       }
       else if (field.IsNamed("LineItems.SerialNumber")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((GMG)s.A()[count]).An(field.GetValue());
-        else sValue = ((GMG)s.A()[count]).iE(); 
+        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).An(field.GetValue());
+        else sValue = ((CreditMemoLine)s.A()[count]).iE(); 
       }
       else if (field.IsNamed("LineItems.LotNumber")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((GMG)s.A()[count]).Ap(field.GetValue());
-        else sValue = ((GMG)s.A()[count]).iW(); 
+        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).Ap(field.GetValue());
+        else sValue = ((CreditMemoLine)s.A()[count]).iW(); 
       }
       else if (field.IsNamed("LineItems.OverrideUOMSetName")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((GMG)s.A()[count]).s(field.GetValue());
-        else sValue = ((GMG)s.A()[count]).K(); 
+        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).s(field.GetValue());
+        else sValue = ((CreditMemoLine)s.A()[count]).K(); 
       }
       else if (field.IsNamed("LineItems.OverrideUOMSetId")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((GMG)s.A()[count]).Q(field.GetValue());
-        else sValue = ((GMG)s.A()[count]).J(); 
+        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).Q(field.GetValue());
+        else sValue = ((CreditMemoLine)s.A()[count]).J(); 
       }
-      else if (field.IsNamed("LineItems.ResetRate") && field.IsRead()) ((GMG)s.A()[field.GetIndex()]).F(); 
-      else if (field.IsNamed("LineItems.ResetRatePercent") && field.IsRead()) ((GMG)s.A()[field.GetIndex()]).G(); 
+      else if (field.IsNamed("LineItems.ResetRate") && field.IsRead()) ((CreditMemoLine)s.A()[field.GetIndex()]).F(); 
+      else if (field.IsNamed("LineItems.ResetRatePercent") && field.IsRead()) ((CreditMemoLine)s.A()[field.GetIndex()]).G(); 
       else if (field.IsNamed("LineItems.Rate")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((GMG)s.A()[count]).Xg(field.GetValue());
-        else sValue = ((GMG)s.A()[count]).i(); 
+        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).Xg(field.GetValue());
+        else sValue = ((CreditMemoLine)s.A()[count]).i(); 
       }
       else if (field.IsNamed("LineItems.RatePercent")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((GMG)s.A()[count]).XZ(field.GetValue());
-        else sValue = ((GMG)s.A()[count]).b(); 
+        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).XZ(field.GetValue());
+        else sValue = ((CreditMemoLine)s.A()[count]).b(); 
       }
 
       else sValue = base.Config(field);

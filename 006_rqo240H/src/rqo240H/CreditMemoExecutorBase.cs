@@ -24,7 +24,7 @@ namespace rqo240H {
 		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
 		/// </summary>
 		protected internal void G(OperationContext context, lMe memo) {
-			ItemLines(context, memo.ItemLines(), () => new GMG());
+			ItemLines(context, memo.ItemLines(), () => new CreditMemoLine());
 		}
 
 		protected internal void V(OperationContext context, lMe memo) {

@@ -2,7 +2,7 @@ namespace rqo240H
 {
     /// <summary>
     /// A Deposit transaction (written from its wrapper lKM and the readable qbXML model): deposit-to
-    /// account, memo, date, cash back and the deposit lines (GMy).
+    /// account, memo, date, cash back and the deposit lines (DepositLine).
     /// </summary>
     internal sealed class Deposit : TransactionBase
     {
@@ -88,7 +88,7 @@ namespace rqo240H
         {
             if (field.IsNamed("TxnType") && field.IsRead())
             {
-                return ((GMy)b()[field.GetIndex()]).TxnType();
+                return ((DepositLine)b()[field.GetIndex()]).TxnType();
             }
             return base.Config(field);
         }

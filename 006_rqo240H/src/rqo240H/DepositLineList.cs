@@ -3,7 +3,7 @@ using System;
 namespace rqo240H
 {
 	/// <summary>
-	/// The deposit lines of a deposit (Deposit): each DepositLineRet node becomes a GMy.
+	/// The deposit lines of a deposit (Deposit): each DepositLineRet node becomes a DepositLine.
 	/// </summary>
 	internal sealed class DepositLineList : GqB
 	{
@@ -19,7 +19,7 @@ namespace rqo240H
 			{
 				T = new ItemList();
 			}
-			T.Add(new GMy(nodeXML));
+			T.Add(new DepositLine(nodeXML));
 		}
 	}
 }

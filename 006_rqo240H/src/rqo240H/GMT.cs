@@ -9,8 +9,8 @@ namespace rqo240H {
     }
     public override void gR(string source) {
       if (T == null) T = new ItemList();
-      GMB note;
-      note = new GMB();
+      AdditionalNote note;
+      note = new AdditionalNote();
       note.h("12.0");
       note.y("12.0");
       note.SetText(source);
@@ -19,13 +19,13 @@ namespace rqo240H {
     internal override string ToXml() {
       string s;
       int i;
-      GMB note;
+      AdditionalNote note;
       string s1;
       if (T == null) s1 = "";
       else {
         s = "";
         for (i = 0; i < T.Count; i++) {
-          note = (GMB)T[i];
+          note = (AdditionalNote)T[i];
           if (!note.modified) continue;
           string s2 = note.ToXml();
           // In modify mode (renderMode == 1) the NoteID is put first when the body lacks it.
@@ -55,9 +55,9 @@ namespace rqo240H {
         T.Truncate(count);
         return;
       }// else
-      GMB note;
+      AdditionalNote note;
       while (i > 0) {
-        note = new GMB();
+        note = new AdditionalNote();
         note.h("12.0");
         note.y("12.0");
         T.Add(note);

@@ -19,9 +19,9 @@ namespace rqo240H
             {
                 T = new ItemList();
             }
-            // Each item string becomes a new sales receipt line, so the collection holds only GPe
-            // objects; Hj casts its entries to GPe.
-            T.Add(new GPe(item));
+            // Each item string becomes a new sales receipt line, so the collection holds only SalesReceiptLine
+            // objects; Hj casts its entries to SalesReceiptLine.
+            T.Add(new SalesReceiptLine(item));
         }
     }
 }

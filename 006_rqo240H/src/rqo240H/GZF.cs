@@ -19,7 +19,7 @@ namespace rqo240H
 			{
 				T = new ItemList();
 			}
-			GZS contact = new GZS();
+			Contact contact = new Contact();
 			contact.h("13.0");
 			contact.y("13.0");
 			contact.O(nodeXML);
@@ -38,7 +38,7 @@ namespace rqo240H
 				String xml = "";
 				for (int index = 0; index < T.Count; index++)
 				{
-					GZS contact = (GZS)T[index];
+					Contact contact = (Contact)T[index];
 					// Unlike the other lists, contacts are not filtered by ZX; each decides for
 					// itself in its own Zg.
 					xml = xml + contact.ToXml();
@@ -79,7 +79,7 @@ namespace rqo240H
 			{
 				for (; missing > 0; missing--)
 				{
-					GZS contact = new GZS();
+					Contact contact = new Contact();
 					contact.h("13.0");
 					contact.y("13.0");
 					T.Add(contact);
@@ -87,23 +87,23 @@ namespace rqo240H
 			}
 		}
 
-		public GZS r(int index)
+		public Contact r(int index)
 		{
-			GZS contact;
+			Contact contact;
 			if (index < 0 || index >= u())
 			{
 				contact = null;
 			}
 			else
 			{
-				contact = (GZS)T[index];
+				contact = (Contact)T[index];
 			}
 			return contact;
 		}
 
 		public String V(int index)
 		{
-			GZS contact = r(index);
+			Contact contact = r(index);
 			String value;
 			if (contact == null)
 			{
@@ -118,7 +118,7 @@ namespace rqo240H
 
 		public void b(int index, String value)
 		{
-			GZS contact = r(index);
+			Contact contact = r(index);
 			// Index out of range is ignored rather than growing the list.
 			if (contact != null)
 			{

@@ -11,7 +11,7 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// Stores each node as a Gql; the list is created on the first node.
+		/// Stores each node as a ItemLine; the list is created on the first node.
 		/// </summary>
 		public override void gR(String nodeXML)
 		{
@@ -19,7 +19,7 @@ namespace rqo240H
 			{
 				T = new ItemList();
 			}
-			T.Add(new Gql(nodeXML));
+			T.Add(new ItemLine(nodeXML));
 		}
 	}
 }

@@ -11,7 +11,7 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// Each node is wrapped in a Gqc; no output override is defined here.
+		/// Each node is wrapped in a AppliedToTxn; no output override is defined here.
 		/// </summary>
 		public override void gR(String nodeXML)
 		{
@@ -19,7 +19,7 @@ namespace rqo240H
 			{
 				T = new ItemList();
 			}
-			Gqc reference = new Gqc(nodeXML);
+			AppliedToTxn reference = new AppliedToTxn(nodeXML);
 			T.Add(reference);
 		}
 

@@ -11,7 +11,7 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// Stores each node as a GKx; this class adds no XML output of its own.
+		/// Stores each node as a LinkedTxn; this class adds no XML output of its own.
 		/// </summary>
 		public override void gR(String nodeXML)
 		{
@@ -19,7 +19,7 @@ namespace rqo240H
 			{
 				T = new ItemList();
 			}
-			T.Add(new GKx(nodeXML));
+			T.Add(new LinkedTxn(nodeXML));
 		}
 	}
 }

@@ -3,7 +3,7 @@ using System;
 namespace rqo240H {
 	/// <summary>
 	/// The ReceivePayment wrapper (entity ReceivePayment) bound to an operation context, in the form of the other wrappers: ComponentException
-	/// from the entity becomes ComponentWrapperException. The payment's fields, its applied-to lines (Gqc) by index, a custom field, add, get,
+	/// from the entity becomes ComponentWrapperException. The payment's fields, its applied-to lines (AppliedToTxn) by index, a custom field, add, get,
 	/// update, delete, and the ComponentWrapper members.
 	/// </summary>
 	internal class Goe : Gox, ComponentWrapper, IDisposable {
@@ -198,7 +198,7 @@ namespace rqo240H {
 		}
 
 		public void p() {
-			client.iW().Add(new Gqc());
+			client.iW().Add(new AppliedToTxn());
 		}
 
 		public void N(Int32 index) {
@@ -210,56 +210,56 @@ namespace rqo240H {
 		}
 
 		public String y(Int32 index) {
-			return ((Gqc) client.iW()[index]).Q();
+			return ((AppliedToTxn) client.iW()[index]).Q();
 		}
 
 		public String O(Int32 index) {
-			return ((Gqc) client.iW()[index]).r();
+			return ((AppliedToTxn) client.iW()[index]).r();
 		}
 
 		public String b(Int32 index) {
-			return ((Gqc) client.iW()[index]).V();
+			return ((AppliedToTxn) client.iW()[index]).V();
 		}
 
 		public String Q(Int32 index) {
-			return ((Gqc) client.iW()[index]).F();
+			return ((AppliedToTxn) client.iW()[index]).F();
 		}
 
 		public String C(Int32 index) {
-			return ((Gqc) client.iW()[index]).s();
+			return ((AppliedToTxn) client.iW()[index]).s();
 		}
 
 		public String i(Int32 index) {
-			return ((Gqc) client.iW()[index]).l();
+			return ((AppliedToTxn) client.iW()[index]).l();
 		}
 
 		public String e(Int32 index) {
-			return ((Gqc) client.iW()[index]).T();
+			return ((AppliedToTxn) client.iW()[index]).T();
 		}
 
 		public String V(Int32 index) {
-			return ((Gqc) client.iW()[index]).D();
+			return ((AppliedToTxn) client.iW()[index]).D();
 		}
 
 		public String r(Int32 index) {
-			return ((Gqc) client.iW()[index]).p();
+			return ((AppliedToTxn) client.iW()[index]).p();
 		}
 
 		public String J(Int32 index) {
-			return ((Gqc) client.iW()[index]).rQ();
+			return ((AppliedToTxn) client.iW()[index]).rQ();
 		}
 
 		public String F(Int32 index) {
-			return ((Gqc) client.iW()[index]).rW();
+			return ((AppliedToTxn) client.iW()[index]).rW();
 		}
 
 		public String l(Int32 index) {
-			return ((Gqc) client.iW()[index]).rr();
+			return ((AppliedToTxn) client.iW()[index]).rr();
 		}
 
 		public void A(Int32 index, String value) {
 			try {
-				((Gqc) client.iW()[index]).i(value);
+				((AppliedToTxn) client.iW()[index]).i(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -267,7 +267,7 @@ namespace rqo240H {
 
 		public void M(Int32 index, String value) {
 			try {
-				((Gqc) client.iW()[index]).V(value);
+				((AppliedToTxn) client.iW()[index]).V(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -275,7 +275,7 @@ namespace rqo240H {
 
 		public void V(Int32 index, String value) {
 			try {
-				((Gqc) client.iW()[index]).b(value);
+				((AppliedToTxn) client.iW()[index]).b(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -283,7 +283,7 @@ namespace rqo240H {
 
 		public void N(Int32 index, String value) {
 			try {
-				((Gqc) client.iW()[index]).p(value);
+				((AppliedToTxn) client.iW()[index]).p(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -291,7 +291,7 @@ namespace rqo240H {
 
 		public void y(Int32 index, String value) {
 			try {
-				((Gqc) client.iW()[index]).s(value);
+				((AppliedToTxn) client.iW()[index]).s(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -299,7 +299,7 @@ namespace rqo240H {
 
 		public void e(Int32 index, String value) {
 			try {
-				((Gqc) client.iW()[index]).l(value);
+				((AppliedToTxn) client.iW()[index]).l(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -307,7 +307,7 @@ namespace rqo240H {
 
 		public void C(Int32 index, String value) {
 			try {
-				((Gqc) client.iW()[index]).M(value);
+				((AppliedToTxn) client.iW()[index]).M(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

@@ -3,12 +3,12 @@ namespace rqo240H
 	/// <summary>
 	/// The .NET ADO.NET MSQBooks data component: StandardItem component.
 	/// </summary>
-	internal class GqG: Gql
+	internal class GqG: ItemLine
 	{
 		//user-accessible variables		
         protected internal ReferenceField      o;          //ref     0 PriceLevelRef
         /// <summary>
-        /// W hides Gql.W, and j hides Gql.j. In this class j is the OverrideUOMSet reference, while
+        /// W hides ItemLine.W, and j hides ItemLine.j. In this class j is the OverrideUOMSet reference, while
         /// base.j is still the site location reference used in the array.
         /// </summary>
         protected internal ReferenceField      W;          //ref     0 InventorySiteRef
@@ -121,7 +121,7 @@ namespace rqo240H
 			return retS;
 		}
         /// <summary>
-        /// These read GqG.W; the base methods read the hidden Gql.W.
+        /// These read GqG.W; the base methods read the hidden ItemLine.W.
         /// </summary>
         public override string Ufa()
         {

@@ -12,8 +12,8 @@ namespace rqo240H
         		
 		//our utils
 		public override void gR(string value) {
-			// Each string becomes one GqR entry.
-			this.T.Add(new GqR(value));			
+			// Each string becomes one InventoryAdjustmentLine entry.
+			this.T.Add(new InventoryAdjustmentLine(value));			
 		}
 	}
 }

@@ -247,11 +247,11 @@ namespace rqo240H
 				// returns an empty string.
 				if ( column.IsRead () )
 				{
-					result = (( GKo) t.A () [index]).Ufo ();
+					result = (( InvoiceLine) t.A () [index]).Ufo ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).XE ( column.GetValue () );
+					(( InvoiceLine) t.A () [index]).XE ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.InventorySiteName" ) )
@@ -259,11 +259,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( GKo) t.A () [index]).Ufa ();
+					result = (( InvoiceLine) t.A () [index]).Ufa ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).XH ( column.GetValue () );
+					(( InvoiceLine) t.A () [index]).XH ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.InventorySiteLocationId" ) )
@@ -271,11 +271,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( GKo) t.A () [index]).u ();
+					result = (( InvoiceLine) t.A () [index]).u ();
 				}
 				else
 				{
-					(( Gql) ( GKo) t.A () [index]).D ( column.GetValue () );
+					(( ItemLine) ( InvoiceLine) t.A () [index]).D ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.InventorySiteLocationName" ) )
@@ -283,11 +283,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( GKo) t.A () [index]).C ();
+					result = (( InvoiceLine) t.A () [index]).C ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).p ( column.GetValue () );
+					(( InvoiceLine) t.A () [index]).p ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.SerialNumber" ) )
@@ -295,11 +295,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( GKo) t.A () [index]).iE ();
+					result = (( InvoiceLine) t.A () [index]).iE ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).An ( column.GetValue () );
+					(( InvoiceLine) t.A () [index]).An ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.LotNumber" ) )
@@ -307,11 +307,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( GKo) t.A () [index]).iW ();
+					result = (( InvoiceLine) t.A () [index]).iW ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).Ap ( column.GetValue () );
+					(( InvoiceLine) t.A () [index]).Ap ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.OverrideUOMSetName" ) )
@@ -319,11 +319,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( GKo) t.A () [index]).K ();
+					result = (( InvoiceLine) t.A () [index]).K ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).s ( column.GetValue () );
+					(( InvoiceLine) t.A () [index]).s ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.OverrideUOMSetId" ) )
@@ -331,31 +331,31 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( GKo) t.A () [index]).J ();
+					result = (( InvoiceLine) t.A () [index]).J ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).Q ( column.GetValue () );
+					(( InvoiceLine) t.A () [index]).Q ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.ResetRate" ) && column.IsRead () )
 			{
-				(( GKo) t.A () [column.GetIndex ()]).F ();
+				(( InvoiceLine) t.A () [column.GetIndex ()]).F ();
 			}
 			else if ( column.IsNamed ( "LineItems.ResetRatePercent" ) && column.IsRead () )
 			{
-				(( GKo) t.A () [column.GetIndex ()]).G ();
+				(( InvoiceLine) t.A () [column.GetIndex ()]).G ();
 			}
 			else if ( column.IsNamed ( "LineItems.Rate" ) )
 			{
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( GKo) t.A () [index]).i ();
+					result = (( InvoiceLine) t.A () [index]).i ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).Xg ( column.GetValue () );
+					(( InvoiceLine) t.A () [index]).Xg ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.RatePercent" ) )
@@ -363,11 +363,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( GKo) t.A () [index]).b ();
+					result = (( InvoiceLine) t.A () [index]).b ();
 				}
 				else
 				{
-					(( GKo) t.A () [index]).XZ ( column.GetValue () );
+					(( InvoiceLine) t.A () [index]).XZ ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "Other" ) )

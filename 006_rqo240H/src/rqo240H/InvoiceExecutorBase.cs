@@ -38,7 +38,7 @@ namespace rqo240H {
 				if (at < 0) {
 					continue;
 				}
-				GKo line = invoice.Line(at);
+				InvoiceLine line = invoice.Line(at);
 				if (w(request.GetInputAt("itemname", n))) {
 					line.F(request.GetInputAt("itemname", n));
 				}
@@ -108,15 +108,15 @@ namespace rqo240H {
 			request.SetValue("balanceremaining", Amount(invoice.GetBalanceRemaining(), culture));
 			request.SetValue("ispaid", invoice.GetIsPaid() ? "true" : "false");
 			for (int n = 0; n < invoice.bH(); n++) {
-				GKo line = invoice.Line(n);
+				InvoiceLine line = invoice.Line(n);
 				if (line == null) {
 					continue;
 				}
 				request.SetValueAt("itemlineid", ((QbRefAggregateField) line).D(), n);
-				request.SetValueAt("itemname", ((Gql) line).i(), n);
+				request.SetValueAt("itemname", ((ItemLine) line).i(), n);
 				request.SetValueAt("itemid", line.N(), n);
 				request.SetValueAt("itemdescription", line.A(), n);
-				request.SetValueAt("itemquantity", ((Gql) line).y(), n);
+				request.SetValueAt("itemquantity", ((ItemLine) line).y(), n);
 				request.SetValueAt("itemrate", line.i(), n);
 				request.SetValueAt("itemamount", Amount(line.Q(), culture), n);
 			}

@@ -2,7 +2,7 @@ namespace rqo240H
 {
     /// <summary>
     /// A JournalEntry transaction (written from its wrapper lZM and the readable qbXML model): date,
-    /// reference number, adjustment flag, currency and the debit/credit lines (GKR).
+    /// reference number, adjustment flag, currency and the debit/credit lines (JournalLine).
     /// </summary>
     internal sealed class JournalEntry : TransactionBase
     {

@@ -3,7 +3,7 @@ using System;
 namespace rqo240H
 {
 	/// <summary>
-	/// The lines of a journal entry (JournalEntry): each JournalDebitLine or JournalCreditLine node becomes a GKR.
+	/// The lines of a journal entry (JournalEntry): each JournalDebitLine or JournalCreditLine node becomes a JournalLine.
 	/// </summary>
 	internal sealed class JournalLineList : GqB
 	{
@@ -19,7 +19,7 @@ namespace rqo240H
 			{
 				T = new ItemList();
 			}
-			T.Add(new GKR(nodeXML));
+			T.Add(new JournalLine(nodeXML));
 		}
 	}
 }

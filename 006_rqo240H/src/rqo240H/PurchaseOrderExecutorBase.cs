@@ -24,7 +24,7 @@ namespace rqo240H {
 		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
 		/// </summary>
 		protected internal void b(OperationContext context, GoT order) {
-			ItemLines(context, order.ItemLines(), () => new GPo());
+			ItemLines(context, order.ItemLines(), () => new PurchaseOrderLine());
 		}
 
 		/// <summary>The ship-to address from the shipping inputs (shippingline1…, shippingcity…).</summary>

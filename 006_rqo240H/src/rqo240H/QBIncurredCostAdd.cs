@@ -129,11 +129,11 @@ namespace rqo240H
             }
 
             /// <summary>
-            /// Appends an empty GMM row, which then has its fields set by index.
+            /// Appends an empty ExpenseLine row, which then has its fields set by index.
             /// </summary>
             public void l()
             { 
-                ((LineTransactionBase) byzvobj).l().Add(new GMM());
+                ((LineTransactionBase) byzvobj).l().Add(new ExpenseLine());
             }             
 
             public int F() {
@@ -143,14 +143,14 @@ namespace rqo240H
 
             public String h(int row)
             {
-                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).x();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).x();
                 return retobj;
             }
 
             public void i(int row, String param)
             {
                 try {
-                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).V(param);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).V(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -158,14 +158,14 @@ namespace rqo240H
 
             public String b(int row)
             {
-                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).s();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).s();
                 return retobj;
             }
 
             public void J(int row, String param)
             {
                 try {
-                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).b(param);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).b(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -173,14 +173,14 @@ namespace rqo240H
 
             public String J(int row)
             {
-                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).G();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).G();
                 return retobj;
             }
 
             public void T(int row, String param)
             {
                 try {
-                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).p(param);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).p(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -188,14 +188,14 @@ namespace rqo240H
 
             public int Q(int row)
             {
-                int retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).F();
+                int retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).F();
                 return retobj;
             }
 
             public void p(int row, int param)
             {
                 try {
-                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).u(param);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).u(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -203,14 +203,14 @@ namespace rqo240H
 
             public String p(int row)
             {
-                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).b();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).b();
                 return retobj;
             }
 
             public void u(int row, String param)
             {
                 try {
-                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).i(param);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).i(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -218,14 +218,14 @@ namespace rqo240H
 
             public String O(int row)
             {
-                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).O();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).O();
                 return retobj;
             }
 
             public void e(int row, String param)
             {
                 try {
-                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).N(param);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).N(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -233,14 +233,14 @@ namespace rqo240H
 
             public String x(int row)
             {
-                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).J();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).J();
                 return retobj;
             }
 
             public void r(int row, String param)
             {
                 try {
-                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).l(param);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).l(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -248,14 +248,14 @@ namespace rqo240H
 
             public String l(int row)
             {
-                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).y();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).y();
                 return retobj;
             }
 
             public void N(int row, String param)
             {
                 try {
-                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).M(param);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).M(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -263,14 +263,14 @@ namespace rqo240H
 
             public String G(int row)
             {
-                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).D();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).D();
                 return retobj;
             }
 
             public void y(int row, String param)
             {
                 try {
-                    ((QbRefAggregateField) (GMM) ((LineTransactionBase) byzvobj).l()[row]).N(param);
+                    ((QbRefAggregateField) (ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).N(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -278,14 +278,14 @@ namespace rqo240H
 
             public String D(int row)
             {
-                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).V();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).V();
                 return retobj;
             }
 
             public void V(int row, String param)
             {
                 try {
-                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).s(param);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).s(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -293,14 +293,14 @@ namespace rqo240H
 
             public String C(int row)
             {
-                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).h();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).h();
                 return retobj;
             }
 
             public void D(int row, String param)
             {
                 try {
-                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).e(param);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).e(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -308,14 +308,14 @@ namespace rqo240H
 
             public String z(int row)
             {
-                String retobj = ((GMM) ((LineTransactionBase) byzvobj).l()[row]).z();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).z();
                 return retobj;
             }
 
             public void z(int row, String param)
             {
                 try {
-                    ((GMM) ((LineTransactionBase) byzvobj).l()[row]).D(param);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).D(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -361,11 +361,11 @@ namespace rqo240H
             }
 
             /// <summary>
-            /// Appends an empty Gql row, which then has its fields set by index.
+            /// Appends an empty ItemLine row, which then has its fields set by index.
             /// </summary>
             public void u()
             { 
-                byzvobj.UfP().Add(new Gql());
+                byzvobj.UfP().Add(new ItemLine());
             }             
 
             public int G() {
@@ -375,14 +375,14 @@ namespace rqo240H
 
             public String Ma(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).GetXml();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).GetXml();
                 return retobj;
             }
 
             public void gi(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).O(param);
+                    ((ItemLine) byzvobj.UfP()[row]).O(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -390,14 +390,14 @@ namespace rqo240H
 
             public String Mv(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).Q();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).Q();
                 return retobj;
             }
 
             public void gg(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).y(param);
+                    ((ItemLine) byzvobj.UfP()[row]).y(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -405,14 +405,14 @@ namespace rqo240H
 
             public int MW(int row)
             {
-                int retobj = ((Gql) byzvobj.UfP()[row]).z();
+                int retobj = ((ItemLine) byzvobj.UfP()[row]).z();
                 return retobj;
             }
 
             public void gS(int row, int param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).Ao(param);
+                    ((ItemLine) byzvobj.UfP()[row]).Ao(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -420,14 +420,14 @@ namespace rqo240H
 
             public String Mn(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).J();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).J();
                 return retobj;
             }
 
             public void gc(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).G(param);
+                    ((ItemLine) byzvobj.UfP()[row]).G(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -435,14 +435,14 @@ namespace rqo240H
 
             public String Me(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).K();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).K();
                 return retobj;
             }
 
             public void gJ(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).i(param);
+                    ((ItemLine) byzvobj.UfP()[row]).i(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -450,14 +450,14 @@ namespace rqo240H
 
             public String My(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).iH();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).iH();
                 return retobj;
             }
 
             public void gT(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).AS(param);
+                    ((ItemLine) byzvobj.UfP()[row]).AS(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -465,14 +465,14 @@ namespace rqo240H
 
             public String Mh(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).ii();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).ii();
                 return retobj;
             }
 
             public void gp(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).Ak(param);
+                    ((ItemLine) byzvobj.UfP()[row]).Ak(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -480,14 +480,14 @@ namespace rqo240H
 
             public String Mb(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).iR();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).iR();
                 return retobj;
             }
 
             public void gu(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).Aq(param);
+                    ((ItemLine) byzvobj.UfP()[row]).Aq(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -495,14 +495,14 @@ namespace rqo240H
 
             public String MJ(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).A();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).A();
                 return retobj;
             }
 
             public void ge(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).h(param);
+                    ((ItemLine) byzvobj.UfP()[row]).h(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -510,14 +510,14 @@ namespace rqo240H
 
             public String MU(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).p();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).p();
                 return retobj;
             }
 
             public void gX(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).AA(param);
+                    ((ItemLine) byzvobj.UfP()[row]).AA(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -525,14 +525,14 @@ namespace rqo240H
 
             public String MQ(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).G();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).G();
                 return retobj;
             }
 
             public void gm(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).AF(param);
+                    ((ItemLine) byzvobj.UfP()[row]).AF(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -540,14 +540,14 @@ namespace rqo240H
 
             public String Mf(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).N();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).N();
                 return retobj;
             }
 
             public void gr(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).A(param);
+                    ((ItemLine) byzvobj.UfP()[row]).A(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -555,14 +555,14 @@ namespace rqo240H
 
             public String Mp(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).i();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).i();
                 return retobj;
             }
 
             public void go(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).F(param);
+                    ((ItemLine) byzvobj.UfP()[row]).F(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -570,14 +570,14 @@ namespace rqo240H
 
             public String Mk(int row)
             {
-                String retobj = ((QbRefAggregateField) (Gql) byzvobj.UfP()[row]).D();
+                String retobj = ((QbRefAggregateField) (ItemLine) byzvobj.UfP()[row]).D();
                 return retobj;
             }
 
             public void gf(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).N(param);
+                    ((ItemLine) byzvobj.UfP()[row]).N(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -586,7 +586,7 @@ namespace rqo240H
             public void gk(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).z(param);
+                    ((ItemLine) byzvobj.UfP()[row]).z(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -595,7 +595,7 @@ namespace rqo240H
             public void gW(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).T(param);
+                    ((ItemLine) byzvobj.UfP()[row]).T(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -603,14 +603,14 @@ namespace rqo240H
 
             public String Mt(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).y();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).y();
                 return retobj;
             }
 
             public void gN(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).b(param);
+                    ((ItemLine) byzvobj.UfP()[row]).b(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -618,14 +618,14 @@ namespace rqo240H
 
             public String MO(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).s();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).s();
                 return retobj;
             }
 
             public void gq(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).r(param);
+                    ((ItemLine) byzvobj.UfP()[row]).r(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -633,14 +633,14 @@ namespace rqo240H
 
             public String Mx(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).D();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).D();
                 return retobj;
             }
 
             public void gy(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).e(param);
+                    ((ItemLine) byzvobj.UfP()[row]).e(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -648,14 +648,14 @@ namespace rqo240H
 
             public String Ml(int row)
             {
-                String retobj = ((Gql) byzvobj.UfP()[row]).b();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).b();
                 return retobj;
             }
 
             public void gL(int row, String param)
             {
                 try {
-                    ((Gql) byzvobj.UfP()[row]).V(param);
+                    ((ItemLine) byzvobj.UfP()[row]).V(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -672,37 +672,37 @@ namespace rqo240H
 
              public String MG(int index)
 			{
-			    String retobj = ((GKx) byzvobj.x()[index]).e();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).e();
 			    return retobj;            	
 			}
 
              public String MR(int index)
 			{
-			    String retobj = ((GKx) byzvobj.x()[index]).F();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).F();
 			    return retobj;            	
 			}
 
              public String MD(int index)
 			{
-			    String retobj = ((GKx) byzvobj.x()[index]).p();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).p();
 			    return retobj;            	
 			}
 
              public String MS(int index)
 			{
-			    String retobj = ((GKx) byzvobj.x()[index]).r();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).r();
 			    return retobj;            	
 			}
 
              public String MC(int index)
 			{
-			    String retobj = ((GKx) byzvobj.x()[index]).T();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).T();
 			    return retobj;            	
 			}
 
              public String Mz(int index)
 			{
-			    String retobj = ((GKx) byzvobj.x()[index]).x();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).x();
 			    return retobj;            	
 			}
 

@@ -206,7 +206,7 @@ namespace rqo240H
       }
       if (request.IsNamed("ItemLineLinkToTxnId"))
       {
-        Gql line = this.ItemLineAt(request);
+        ItemLine line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
@@ -220,7 +220,7 @@ namespace rqo240H
       }
       if (request.IsNamed("ItemLineLinkToTxnLineId"))
       {
-        Gql line = this.ItemLineAt(request);
+        ItemLine line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
@@ -234,7 +234,7 @@ namespace rqo240H
       }
       if (request.IsNamed("ItemLineInventorySiteName") || request.IsNamed("LineItems.InventorySiteName"))
       {
-        Gql line = this.ItemLineAt(request);
+        ItemLine line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
@@ -248,7 +248,7 @@ namespace rqo240H
       }
       if (request.IsNamed("ItemLineInventorySiteId") || request.IsNamed("LineItems.InventorySiteId"))
       {
-        Gql line = this.ItemLineAt(request);
+        ItemLine line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
@@ -262,7 +262,7 @@ namespace rqo240H
       }
       if (request.IsNamed("ItemLineInventorySiteLocationName") || request.IsNamed("LineItems.InventorySiteLocationName"))
       {
-        Gql line = this.ItemLineAt(request);
+        ItemLine line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
@@ -276,7 +276,7 @@ namespace rqo240H
       }
       if (request.IsNamed("ItemLineInventorySiteLocationId") || request.IsNamed("LineItems.InventorySiteLocationId"))
       {
-        Gql line = this.ItemLineAt(request);
+        ItemLine line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
@@ -290,7 +290,7 @@ namespace rqo240H
       }
       if (request.IsNamed("ItemLineSerialNumber") || request.IsNamed("LineItems.SerialNumber"))
       {
-        Gql line = this.ItemLineAt(request);
+        ItemLine line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
@@ -304,7 +304,7 @@ namespace rqo240H
       }
       if (request.IsNamed("ItemLineLotNumber") || request.IsNamed("LineItems.LotNumber"))
       {
-        Gql line = this.ItemLineAt(request);
+        ItemLine line = this.ItemLineAt(request);
         if (line == null)
         {
           return "";
@@ -319,14 +319,14 @@ namespace rqo240H
       return base.Config(request);
     }
 
-    private Gql ItemLineAt(ConfigLine request)
+    private ItemLine ItemLineAt(ConfigLine request)
     {
       int index = request.GetIndex();
       if (index < 0 || index >= this.j.A().Count)
       {
         return null;
       }
-      return (Gql) this.j.A()[index];
+      return (ItemLine) this.j.A()[index];
     }
     #endregion
   }
@@ -929,7 +929,7 @@ namespace rqo240H
         {
           return "";
         }
-        Gqc applied = (Gqc) this.appliedToTxn.A()[index];
+        AppliedToTxn applied = (AppliedToTxn) this.appliedToTxn.A()[index];
         if (request.IsRead())
         {
           return applied.GetText();

@@ -82,7 +82,7 @@ int index = property.GetIndex ();
 if (index < 0 || index >= this.a.A ().Count) {
 return "";
 }
-Gqc appliedTo = (Gqc)this.a.A () [index];
+AppliedToTxn appliedTo = (AppliedToTxn)this.a.A () [index];
 if (property.IsRead ()) {
 return appliedTo.GetText ();
 }

@@ -158,64 +158,64 @@ int index;
 if (property.IsNamed ("LineItems.InventorySiteId")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((GPy)this.fmv.A () [index]).Ufo ();
+return ((SalesOrderLine)this.fmv.A () [index]).Ufo ();
 }
-((GPy)this.fmv.A () [index]).XE (property.GetValue ());
+((SalesOrderLine)this.fmv.A () [index]).XE (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.InventorySiteName")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((GPy)this.fmv.A () [index]).Ufa ();
+return ((SalesOrderLine)this.fmv.A () [index]).Ufa ();
 }
-((GPy)this.fmv.A () [index]).XH (property.GetValue ());
+((SalesOrderLine)this.fmv.A () [index]).XH (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.SerialNumber")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((GPy)this.fmv.A () [index]).iE ();
+return ((SalesOrderLine)this.fmv.A () [index]).iE ();
 }
-((GPy)this.fmv.A () [index]).An (property.GetValue ());
+((SalesOrderLine)this.fmv.A () [index]).An (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.LotNumber")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((GPy)this.fmv.A () [index]).iW ();
+return ((SalesOrderLine)this.fmv.A () [index]).iW ();
 }
-((GPy)this.fmv.A () [index]).Ap (property.GetValue ());
+((SalesOrderLine)this.fmv.A () [index]).Ap (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.OverrideUOMSetName")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((GPy)this.fmv.A () [index]).K ();
+return ((SalesOrderLine)this.fmv.A () [index]).K ();
 }
-((GPy)this.fmv.A () [index]).s (property.GetValue ());
+((SalesOrderLine)this.fmv.A () [index]).s (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.OverrideUOMSetId")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((GPy)this.fmv.A () [index]).J ();
+return ((SalesOrderLine)this.fmv.A () [index]).J ();
 }
-((GPy)this.fmv.A () [index]).Q (property.GetValue ());
+((SalesOrderLine)this.fmv.A () [index]).Q (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.ResetRate") && property.IsRead ()) {
-((GPy)this.fmv.A () [property.GetIndex ()]).F ();
+((SalesOrderLine)this.fmv.A () [property.GetIndex ()]).F ();
 }
 else if (property.IsNamed ("LineItems.ResetRatePercent") && property.IsRead ()) {
-((GPy)this.fmv.A () [property.GetIndex ()]).G ();
+((SalesOrderLine)this.fmv.A () [property.GetIndex ()]).G ();
 }
 else if (property.IsNamed ("LineItems.Rate")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((GPy)this.fmv.A () [index]).i ();
+return ((SalesOrderLine)this.fmv.A () [index]).i ();
 }
-((GPy)this.fmv.A () [index]).Xg (property.GetValue ());
+((SalesOrderLine)this.fmv.A () [index]).Xg (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.RatePercent")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((GPy)this.fmv.A () [index]).b ();
+return ((SalesOrderLine)this.fmv.A () [index]).b ();
 }
-((GPy)this.fmv.A () [index]).XZ (property.GetValue ());
+((SalesOrderLine)this.fmv.A () [index]).XZ (property.GetValue ());
 }
 else {
 return base.Config (property);

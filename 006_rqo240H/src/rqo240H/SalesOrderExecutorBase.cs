@@ -24,7 +24,7 @@ namespace rqo240H {
 		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
 		/// </summary>
 		protected internal void T(OperationContext context, GjD order) {
-			ItemLines(context, order.ItemLines(), () => new GPy());
+			ItemLines(context, order.ItemLines(), () => new SalesOrderLine());
 		}
 
 		protected internal void V(OperationContext context, GjD order) {

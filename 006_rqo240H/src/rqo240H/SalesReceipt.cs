@@ -262,11 +262,11 @@ namespace rqo240H
                 int index = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((GPe)M.A()[index]).XE(request.GetValue());
+                    ((SalesReceiptLine)M.A()[index]).XE(request.GetValue());
                 }
                 else
                 {
-                    return ((GPe)M.A()[index]).Ufo();
+                    return ((SalesReceiptLine)M.A()[index]).Ufo();
                 }
             }
             else if (request.IsNamed("LineItems.InventorySiteName"))
@@ -274,11 +274,11 @@ namespace rqo240H
                 int index2 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((GPe)M.A()[index2]).XH(request.GetValue());
+                    ((SalesReceiptLine)M.A()[index2]).XH(request.GetValue());
                 }
                 else
                 {
-                    return ((GPe)M.A()[index2]).Ufa();
+                    return ((SalesReceiptLine)M.A()[index2]).Ufa();
                 }
             }
             else if (request.IsNamed("LineItems.SerialNumber"))
@@ -286,11 +286,11 @@ namespace rqo240H
                 int index3 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((GPe)M.A()[index3]).An(request.GetValue());
+                    ((SalesReceiptLine)M.A()[index3]).An(request.GetValue());
                 }
                 else
                 {
-                    return ((GPe)M.A()[index3]).iE();
+                    return ((SalesReceiptLine)M.A()[index3]).iE();
                 }
             }
             else if (request.IsNamed("LineItems.LotNumber"))
@@ -298,11 +298,11 @@ namespace rqo240H
                 int index4 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((GPe)M.A()[index4]).Ap(request.GetValue());
+                    ((SalesReceiptLine)M.A()[index4]).Ap(request.GetValue());
                 }
                 else
                 {
-                    return ((GPe)M.A()[index4]).iW();
+                    return ((SalesReceiptLine)M.A()[index4]).iW();
                 }
             }
             else if (request.IsNamed("LineItems.OverrideUOMSetName"))
@@ -310,11 +310,11 @@ namespace rqo240H
                 int index5 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((GPe)M.A()[index5]).s(request.GetValue());
+                    ((SalesReceiptLine)M.A()[index5]).s(request.GetValue());
                 }
                 else
                 {
-                    return ((GPe)M.A()[index5]).K();
+                    return ((SalesReceiptLine)M.A()[index5]).K();
                 }
             }
             else if (request.IsNamed("LineItems.OverrideUOMSetId"))
@@ -322,39 +322,39 @@ namespace rqo240H
                 int index6 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((GPe)M.A()[index6]).Q(request.GetValue());
+                    ((SalesReceiptLine)M.A()[index6]).Q(request.GetValue());
                 }
                 else
                 {
-                    return ((GPe)M.A()[index6]).J();
+                    return ((SalesReceiptLine)M.A()[index6]).J();
                 }
             }
             else if (request.IsNamed("LineItems.RateAlteredByUser") && !request.IsRead())
             {
                 int index7 = request.GetIndex();
-                ((GPe)M.A()[index7]).l(request.GetBool());
-                ((GPe)M.A()[index7]).F(request.GetBool());
+                ((SalesReceiptLine)M.A()[index7]).l(request.GetBool());
+                ((SalesReceiptLine)M.A()[index7]).F(request.GetBool());
             }
             else if (request.IsNamed("LineItems.ResetRate") && request.IsRead())
             {
                 int index8 = request.GetIndex();
-                ((GPe)M.A()[index8]).F();
+                ((SalesReceiptLine)M.A()[index8]).F();
             }
             else if (request.IsNamed("LineItems.ResetRatePercent") && request.IsRead())
             {
                 int index9 = request.GetIndex();
-                ((GPe)M.A()[index9]).G();
+                ((SalesReceiptLine)M.A()[index9]).G();
             }
             else if (request.IsNamed("LineItems.Rate"))
             {
                 int index10 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((GPe)M.A()[index10]).Xg(request.GetValue());
+                    ((SalesReceiptLine)M.A()[index10]).Xg(request.GetValue());
                 }
                 else
                 {
-                    return ((GPe)M.A()[index10]).i();
+                    return ((SalesReceiptLine)M.A()[index10]).i();
                 }
             }
             else if (request.IsNamed("LineItems.RatePercent"))
@@ -362,11 +362,11 @@ namespace rqo240H
                 int index11 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((GPe)M.A()[index11]).XZ(request.GetValue());
+                    ((SalesReceiptLine)M.A()[index11]).XZ(request.GetValue());
                 }
                 else
                 {
-                    return ((GPe)M.A()[index11]).b();
+                    return ((SalesReceiptLine)M.A()[index11]).b();
                 }
             }
             else

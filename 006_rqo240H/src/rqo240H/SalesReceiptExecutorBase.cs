@@ -24,7 +24,7 @@ namespace rqo240H {
 		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
 		/// </summary>
 		protected internal void r(OperationContext context, GjF receipt) {
-			ItemLines(context, receipt.ItemLines(), () => new GPe());
+			ItemLines(context, receipt.ItemLines(), () => new SalesReceiptLine());
 		}
 
 		protected internal void p(OperationContext context, GjF receipt) {

@@ -22,7 +22,7 @@ namespace rqo240H {
 			}
 			SetField(context, credit, "referencenumber", "RefNumber");
 			SetField(context, credit, "memo", "Memo");
-			ItemLines(context, credit.ItemLines(), () => new Gql());
+			ItemLines(context, credit.ItemLines(), () => new ItemLine());
 			ExpenseLines(context, credit.ExpenseLines());
 		}
 

@@ -59,7 +59,7 @@ namespace rqo240H {
 		}
 
 		public void u() {
-			client.UfH().Add(new GKK());
+			client.UfH().Add(new PriceLevelPerItem());
 		}
 
 		public Int32 Q() {
@@ -67,48 +67,48 @@ namespace rqo240H {
 		}
 
 		public String A(Int32 index) {
-			return ((GKK)(client.UfH()[index])).w();
+			return ((PriceLevelPerItem)(client.UfH()[index])).w();
 		}
 
 		public void M(Int32 index, String value) {
 			try {
-				((GKK)(client.UfH()[index])).p(value);
+				((PriceLevelPerItem)(client.UfH()[index])).p(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String G(Int32 index) {
-			return ((GKK)(client.UfH()[index])).Q();
+			return ((PriceLevelPerItem)(client.UfH()[index])).Q();
 		}
 
 		public void w(Int32 index, String value) {
 			try {
-				((GKK)(client.UfH()[index])).s(value);
+				((PriceLevelPerItem)(client.UfH()[index])).s(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String V(Int32 index) {
-			return ((GKK)(client.UfH()[index])).x();
+			return ((PriceLevelPerItem)(client.UfH()[index])).x();
 		}
 
 		public void i(Int32 index, String value) {
 			try {
-				((GKK)(client.UfH()[index])).V(value);
+				((PriceLevelPerItem)(client.UfH()[index])).V(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
 		}
 
 		public String C(Int32 index) {
-			return ((GKK)(client.UfH()[index])).i();
+			return ((PriceLevelPerItem)(client.UfH()[index])).i();
 		}
 
 		public void s(Int32 index, String value) {
 			try {
-				((GKK)(client.UfH()[index])).b(value);
+				((PriceLevelPerItem)(client.UfH()[index])).b(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

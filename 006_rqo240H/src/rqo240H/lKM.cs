@@ -114,110 +114,110 @@ namespace rqo240H {
             component.b().Clear();
         }
         /// <summary>
-        /// Adds a new, empty GMy entry at the end of the list. Fill it in afterwards through the
+        /// Adds a new, empty DepositLine entry at the end of the list. Fill it in afterwards through the
         /// indexed setters with index y() - 1.
         /// </summary>
         public void h() {
-            component.b().Add(new GMy());
+            component.b().Add(new DepositLine());
         }
         public int y() {
             int count = component.b().Count;
             return count;
         }
         /// <summary>
-        /// The indexed accessors cast each entry to GMy. An entry of another type throws
+        /// The indexed accessors cast each entry to DepositLine. An entry of another type throws
         /// InvalidCastException.
         /// </summary>
         public string O(int index) {
-            string result = ((GMy)component.b()[index]).O();
+            string result = ((DepositLine)component.b()[index]).O();
             return result;
         }
         public void K(int index, string value) {
             try {
-                ((GMy)component.b()[index]).x(value);
+                ((DepositLine)component.b()[index]).x(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         public string w(int index) {
-            string result = ((GMy)component.b()[index]).T();
+            string result = ((DepositLine)component.b()[index]).T();
             return result;
         }
         public void G(int index, string value) {
             try {
-                ((GMy)component.b()[index]).l(value);
+                ((DepositLine)component.b()[index]).l(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         public string A(int index) {
-            string result = ((GMy)component.b()[index]).aM();
+            string result = ((DepositLine)component.b()[index]).aM();
             return result;
         }
         public void s(int index, string value) {
             try {
-                ((GMy)component.b()[index]).b(value);
+                ((DepositLine)component.b()[index]).b(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         public string h(int index) {
-            string result = ((GMy)component.b()[index]).Q();
+            string result = ((DepositLine)component.b()[index]).Q();
             return result;
         }
         public void D(int index, string value) {
             try {
-                ((GMy)component.b()[index]).Q(value);
+                ((DepositLine)component.b()[index]).Q(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         public string G(int index) {
-            string result = ((GMy)component.b()[index]).z();
+            string result = ((DepositLine)component.b()[index]).z();
             return result;
         }
         public void V(int index, string value) {
             try {
-                ((GMy)component.b()[index]).N(value);
+                ((DepositLine)component.b()[index]).N(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         public string s(int index) {
-            string result = ((GMy)component.b()[index]).aD();
+            string result = ((DepositLine)component.b()[index]).aD();
             return result;
         }
         public void p(int index, string value) {
             try {
-                ((GMy)component.b()[index]).s(value);
+                ((DepositLine)component.b()[index]).s(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         public string eF(int index) {
-            string result = ((GMy)component.b()[index]).x();
+            string result = ((DepositLine)component.b()[index]).x();
             return result;
         }
         public void l(int index, string value) {
             try {
-                ((GMy)component.b()[index]).p(value);
+                ((DepositLine)component.b()[index]).p(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         public string ee(int index) {
-            string result = ((GMy)component.b()[index]).i();
+            string result = ((DepositLine)component.b()[index]).i();
             return result;
         }
         public void u(int index, string value) {
             try {
-                ((GMy)component.b()[index]).y(value);
+                ((DepositLine)component.b()[index]).y(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         /// <summary>
-        /// This pair casts the entry to QbRefAggregateField instead of GMy, so an entry must be a QbRefAggregateField for these two
+        /// This pair casts the entry to QbRefAggregateField instead of DepositLine, so an entry must be a QbRefAggregateField for these two
         /// calls to work.
         /// </summary>
         public string eb(int index) {
@@ -232,62 +232,62 @@ namespace rqo240H {
             }
         }
         public string eK(int index) {
-            string result = ((GMy)component.b()[index]).G();
+            string result = ((DepositLine)component.b()[index]).G();
             return result;
         }
         public void x(int index, string value) {
             try {
-                ((GMy)component.b()[index]).r(value);
+                ((DepositLine)component.b()[index]).r(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         public string ey(int index) {
-            string result = ((GMy)component.b()[index]).ax();
+            string result = ((DepositLine)component.b()[index]).ax();
             return result;
         }
         public void y(int index, string value) {
             try {
-                ((GMy)component.b()[index]).w(value);
+                ((DepositLine)component.b()[index]).w(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         public string ec(int index) {
-            string result = ((GMy)component.b()[index]).ai();
+            string result = ((DepositLine)component.b()[index]).ai();
             return result;
         }
         public void RK(int index, string value) {
             try {
-                ((GMy)component.b()[index]).z(value);
+                ((DepositLine)component.b()[index]).z(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         public string eq(int index) {
-            string result = ((GMy)component.b()[index]).F();
+            string result = ((DepositLine)component.b()[index]).F();
             return result;
         }
         public void RG(int index, string value) {
             try {
-                ((GMy)component.b()[index]).J(value);
+                ((DepositLine)component.b()[index]).J(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         public string et(int index) {
-            string result = ((GMy)component.b()[index]).K();
+            string result = ((DepositLine)component.b()[index]).K();
             return result;
         }
         public void Rs(int index, string value) {
             try {
-                ((GMy)component.b()[index]).G(value);
+                ((DepositLine)component.b()[index]).G(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         public string eO(int index) {
-            string result = ((GMy)component.b()[index]).M();
+            string result = ((DepositLine)component.b()[index]).M();
             return result;
         }
         public string x() {

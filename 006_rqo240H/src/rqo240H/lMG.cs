@@ -159,12 +159,12 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// Appends a fresh GMM with the engine's defaults. The indexed accessors below cast every
-		/// element to GMM, and this is the only kind of element this class adds.
+		/// Appends a fresh ExpenseLine with the engine's defaults. The indexed accessors below cast every
+		/// element to ExpenseLine, and this is the only kind of element this class adds.
 		/// </summary>
 		public void Q()
 		{
-			((LineTransactionBase)component).l().Add(new GMM());
+			((LineTransactionBase)component).l().Add(new ExpenseLine());
 		}
 
 		public int V()
@@ -177,7 +177,7 @@ namespace rqo240H
 		{
 			// index must lie within 0..V()-1. The indexed pairs below follow the same rule, each
 			// getter reading and each setter writing one field of the same entry.
-			string result = ((GMM)((LineTransactionBase)component).l()[index]).x();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).x();
 			return result;
 		}
 
@@ -185,7 +185,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((LineTransactionBase)component).l()[index]).V(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).V(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -195,7 +195,7 @@ namespace rqo240H
 
 		public string Q(int index)
 		{
-			string result = ((GMM)((LineTransactionBase)component).l()[index]).s();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).s();
 			return result;
 		}
 
@@ -203,7 +203,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((LineTransactionBase)component).l()[index]).b(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).b(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -213,7 +213,7 @@ namespace rqo240H
 
 		public string O(int index)
 		{
-			string result = ((GMM)((LineTransactionBase)component).l()[index]).G();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).G();
 			return result;
 		}
 
@@ -221,7 +221,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((LineTransactionBase)component).l()[index]).p(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).p(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -231,7 +231,7 @@ namespace rqo240H
 
 		public int F(int index)
 		{
-			int result = ((GMM)((LineTransactionBase)component).l()[index]).F();
+			int result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).F();
 			return result;
 		}
 
@@ -239,7 +239,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((LineTransactionBase)component).l()[index]).u(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).u(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -248,7 +248,7 @@ namespace rqo240H
 		}
 		public string K(int index)
 		{
-			string result = ((GMM)((LineTransactionBase)component).l()[index]).b();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).b();
 			return result;
 		}
 
@@ -256,7 +256,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((LineTransactionBase)component).l()[index]).i(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).i(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -266,7 +266,7 @@ namespace rqo240H
 
 		public string G(int index)
 		{
-			string result = ((GMM)((LineTransactionBase)component).l()[index]).O();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).O();
 			return result;
 		}
 
@@ -274,7 +274,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((LineTransactionBase)component).l()[index]).N(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).N(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -284,7 +284,7 @@ namespace rqo240H
 
 		public string T(int index)
 		{
-			string result = ((GMM)((LineTransactionBase)component).l()[index]).J();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).J();
 			return result;
 		}
 
@@ -292,7 +292,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((LineTransactionBase)component).l()[index]).l(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).l(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -302,7 +302,7 @@ namespace rqo240H
 
 		public string z(int index)
 		{
-			string result = ((GMM)((LineTransactionBase)component).l()[index]).y();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).y();
 			return result;
 		}
 
@@ -310,7 +310,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((LineTransactionBase)component).l()[index]).M(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).M(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -320,19 +320,19 @@ namespace rqo240H
 
 		public string pn(int index)
 		{
-			string result = ((GMM)((LineTransactionBase)component).l()[index]).D();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).D();
 			return result;
 		}
 
 		/// <summary>
 		/// This setter goes through the QbRefAggregateField view of the entry, while the paired getter pn reads D
-		/// from GMM directly.
+		/// from ExpenseLine directly.
 		/// </summary>
 		public void h(int index, string value)
 		{
 			try
 			{
-				((QbRefAggregateField)((GMM)((LineTransactionBase)component).l()[index])).N(value);
+				((QbRefAggregateField)((ExpenseLine)((LineTransactionBase)component).l()[index])).N(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -342,7 +342,7 @@ namespace rqo240H
 
 		public string pp(int index)
 		{
-			string result = ((GMM)((LineTransactionBase)component).l()[index]).V();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).V();
 			return result;
 		}
 
@@ -350,7 +350,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((LineTransactionBase)component).l()[index]).s(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).s(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -360,7 +360,7 @@ namespace rqo240H
 
 		public string ps(int index)
 		{
-			string result = ((GMM)((LineTransactionBase)component).l()[index]).h();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).h();
 			return result;
 		}
 
@@ -368,7 +368,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((LineTransactionBase)component).l()[index]).e(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).e(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -378,7 +378,7 @@ namespace rqo240H
 
 		public string pH(int index)
 		{
-			string result = ((GMM)((LineTransactionBase)component).l()[index]).z();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).z();
 			return result;
 		}
 
@@ -386,7 +386,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((GMM)((LineTransactionBase)component).l()[index]).D(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).D(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -413,7 +413,7 @@ namespace rqo240H
 
 		/// <summary>
 		/// Second list, kept on component.UfP(). It follows the same positional rules as the first
-		/// and holds Gql elements appended by s().
+		/// and holds ItemLine elements appended by s().
 		/// </summary>
 		public void pr(int index)
 		{
@@ -427,7 +427,7 @@ namespace rqo240H
 
 		public void s()
 		{
-			component.UfP().Add(new Gql());
+			component.UfP().Add(new ItemLine());
 		}
 
 		public int D()
@@ -440,7 +440,7 @@ namespace rqo240H
 		{
 			// index must lie within 0..D()-1 for this and every indexed accessor on the second
 			// list.
-			string result = ((Gql)component.UfP()[index]).GetXml();
+			string result = ((ItemLine)component.UfP()[index]).GetXml();
 			return result;
 		}
 
@@ -448,7 +448,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).O(value);
+				((ItemLine)component.UfP()[index]).O(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -458,7 +458,7 @@ namespace rqo240H
 
 		public string pe(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).Q();
+			string result = ((ItemLine)component.UfP()[index]).Q();
 			return result;
 		}
 
@@ -466,7 +466,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).y(value);
+				((ItemLine)component.UfP()[index]).y(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -476,7 +476,7 @@ namespace rqo240H
 
 		public int pc(int index)
 		{
-			int result = ((Gql)component.UfP()[index]).z();
+			int result = ((ItemLine)component.UfP()[index]).z();
 			return result;
 		}
 
@@ -484,7 +484,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).Ao(value);
+				((ItemLine)component.UfP()[index]).Ao(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -494,7 +494,7 @@ namespace rqo240H
 
 		public string pW(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).J();
+			string result = ((ItemLine)component.UfP()[index]).J();
 			return result;
 		}
 
@@ -502,7 +502,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).G(value);
+				((ItemLine)component.UfP()[index]).G(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -512,7 +512,7 @@ namespace rqo240H
 
 		public string pB(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).K();
+			string result = ((ItemLine)component.UfP()[index]).K();
 			return result;
 		}
 
@@ -520,7 +520,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).i(value);
+				((ItemLine)component.UfP()[index]).i(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -530,7 +530,7 @@ namespace rqo240H
 
 		public string pj(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).iH();
+			string result = ((ItemLine)component.UfP()[index]).iH();
 			return result;
 		}
 
@@ -538,7 +538,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).AS(value);
+				((ItemLine)component.UfP()[index]).AS(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -548,7 +548,7 @@ namespace rqo240H
 
 		public string pI(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).ii();
+			string result = ((ItemLine)component.UfP()[index]).ii();
 			return result;
 		}
 
@@ -556,7 +556,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).Ak(value);
+				((ItemLine)component.UfP()[index]).Ak(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -566,7 +566,7 @@ namespace rqo240H
 
 		public string pQ(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).iR();
+			string result = ((ItemLine)component.UfP()[index]).iR();
 			return result;
 		}
 
@@ -574,7 +574,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).Aq(value);
+				((ItemLine)component.UfP()[index]).Aq(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -584,7 +584,7 @@ namespace rqo240H
 
 		public string pY(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).A();
+			string result = ((ItemLine)component.UfP()[index]).A();
 			return result;
 		}
 
@@ -592,7 +592,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).h(value);
+				((ItemLine)component.UfP()[index]).h(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -602,7 +602,7 @@ namespace rqo240H
 
 		public string pa(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).p();
+			string result = ((ItemLine)component.UfP()[index]).p();
 			return result;
 		}
 
@@ -610,7 +610,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).AA(value);
+				((ItemLine)component.UfP()[index]).AA(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -620,7 +620,7 @@ namespace rqo240H
 
 		public string pv(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).G();
+			string result = ((ItemLine)component.UfP()[index]).G();
 			return result;
 		}
 
@@ -628,7 +628,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).AF(value);
+				((ItemLine)component.UfP()[index]).AF(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -638,7 +638,7 @@ namespace rqo240H
 
 		public string pU(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).N();
+			string result = ((ItemLine)component.UfP()[index]).N();
 			return result;
 		}
 
@@ -646,7 +646,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).A(value);
+				((ItemLine)component.UfP()[index]).A(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -656,7 +656,7 @@ namespace rqo240H
 
 		public string pO(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).i();
+			string result = ((ItemLine)component.UfP()[index]).i();
 			return result;
 		}
 
@@ -664,7 +664,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).F(value);
+				((ItemLine)component.UfP()[index]).F(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -673,11 +673,11 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// The getter reads through the QbRefAggregateField view, while its setter en calls N on Gql directly.
+		/// The getter reads through the QbRefAggregateField view, while its setter en calls N on ItemLine directly.
 		/// </summary>
 		public string pL(int index)
 		{
-			string result = ((QbRefAggregateField)((Gql)component.UfP()[index])).D();
+			string result = ((QbRefAggregateField)((ItemLine)component.UfP()[index])).D();
 			return result;
 		}
 
@@ -685,7 +685,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).N(value);
+				((ItemLine)component.UfP()[index]).N(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -695,7 +695,7 @@ namespace rqo240H
 
 		public string pF(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).M();
+			string result = ((ItemLine)component.UfP()[index]).M();
 			return result;
 		}
 
@@ -703,7 +703,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).z(value);
+				((ItemLine)component.UfP()[index]).z(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -713,7 +713,7 @@ namespace rqo240H
 
 		public string pm(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).V();
+			string result = ((ItemLine)component.UfP()[index]).V();
 			return result;
 		}
 
@@ -721,7 +721,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).T(value);
+				((ItemLine)component.UfP()[index]).T(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -731,7 +731,7 @@ namespace rqo240H
 
 		public string pK(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).y();
+			string result = ((ItemLine)component.UfP()[index]).y();
 			return result;
 		}
 
@@ -739,7 +739,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).b(value);
+				((ItemLine)component.UfP()[index]).b(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -749,7 +749,7 @@ namespace rqo240H
 
 		public string pG(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).s();
+			string result = ((ItemLine)component.UfP()[index]).s();
 			return result;
 		}
 
@@ -757,7 +757,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).r(value);
+				((ItemLine)component.UfP()[index]).r(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -767,7 +767,7 @@ namespace rqo240H
 
 		public string pT(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).D();
+			string result = ((ItemLine)component.UfP()[index]).D();
 			return result;
 		}
 
@@ -775,7 +775,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).e(value);
+				((ItemLine)component.UfP()[index]).e(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -785,7 +785,7 @@ namespace rqo240H
 
 		public string pz(int index)
 		{
-			string result = ((Gql)component.UfP()[index]).b();
+			string result = ((ItemLine)component.UfP()[index]).b();
 			return result;
 		}
 
@@ -793,7 +793,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((Gql)component.UfP()[index]).V(value);
+				((ItemLine)component.UfP()[index]).V(value);
 			}
 			catch (ComponentException ex)
 			{

@@ -143,11 +143,11 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// The new GKR entry lands at the index e() returned before the call.
+        /// The new JournalLine entry lands at the index e() returned before the call.
         /// </summary>
         public void A()
         {
-            this.component.p().Add(new GKR());
+            this.component.p().Add(new JournalLine());
         }
 
         public int e()
@@ -158,9 +158,9 @@ namespace rqo240H
 
         public string x(int index)
         {
-            // The element is fetched again and cast to GKR on every access. Valid indexes run from
+            // The element is fetched again and cast to JournalLine on every access. Valid indexes run from
             // 0 to e() - 1.
-            string str = ((GKR) this.component.p()[index]).e();
+            string str = ((JournalLine) this.component.p()[index]).e();
             return str;
         }
 
@@ -171,7 +171,7 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).y(newValue);
+                ((JournalLine) this.component.p()[index]).y(newValue);
             }
             catch (ComponentException ex)
             {
@@ -181,7 +181,7 @@ namespace rqo240H
 
         public string l(int index)
         {
-            string str = ((GKR) this.component.p()[index]).F();
+            string str = ((JournalLine) this.component.p()[index]).F();
             return str;
         }
 
@@ -189,7 +189,7 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).D(newValue);
+                ((JournalLine) this.component.p()[index]).D(newValue);
             }
             catch (ComponentException ex)
             {
@@ -199,7 +199,7 @@ namespace rqo240H
 
         public string r(int index)
         {
-            string str = ((GKR) this.component.p()[index]).b();
+            string str = ((JournalLine) this.component.p()[index]).b();
             return str;
         }
 
@@ -207,7 +207,7 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).A(newValue);
+                ((JournalLine) this.component.p()[index]).A(newValue);
             }
             catch (ComponentException ex)
             {
@@ -217,7 +217,7 @@ namespace rqo240H
 
         public int Q(int index)
         {
-            int num = ((GKR) this.component.p()[index]).h();
+            int num = ((JournalLine) this.component.p()[index]).h();
             return num;
         }
 
@@ -225,7 +225,7 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).w(newValue);
+                ((JournalLine) this.component.p()[index]).w(newValue);
             }
             catch (ComponentException ex)
             {
@@ -235,7 +235,7 @@ namespace rqo240H
 
         public string J(int index)
         {
-            string str = ((GKR) this.component.p()[index]).A();
+            string str = ((JournalLine) this.component.p()[index]).A();
             return str;
         }
 
@@ -243,7 +243,7 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).V(newValue);
+                ((JournalLine) this.component.p()[index]).V(newValue);
             }
             catch (ComponentException ex)
             {
@@ -253,7 +253,7 @@ namespace rqo240H
 
         public string G(int index)
         {
-            string str = ((GKR) this.component.p()[index]).w();
+            string str = ((JournalLine) this.component.p()[index]).w();
             return str;
         }
 
@@ -261,7 +261,7 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).F(newValue);
+                ((JournalLine) this.component.p()[index]).F(newValue);
             }
             catch (ComponentException ex)
             {
@@ -271,7 +271,7 @@ namespace rqo240H
 
         public string N(int index)
         {
-            string str = ((GKR) this.component.p()[index]).O();
+            string str = ((JournalLine) this.component.p()[index]).O();
             return str;
         }
 
@@ -279,7 +279,7 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).l(newValue);
+                ((JournalLine) this.component.p()[index]).l(newValue);
             }
             catch (ComponentException ex)
             {
@@ -289,7 +289,7 @@ namespace rqo240H
 
         public string s(int index)
         {
-            string str = ((GKR) this.component.p()[index]).y();
+            string str = ((JournalLine) this.component.p()[index]).y();
             return str;
         }
 
@@ -297,7 +297,7 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).Q(newValue);
+                ((JournalLine) this.component.p()[index]).Q(newValue);
             }
             catch (ComponentException ex)
             {
@@ -307,7 +307,7 @@ namespace rqo240H
 
         public string b(int index)
         {
-            string str = ((GKR) this.component.p()[index]).D();
+            string str = ((JournalLine) this.component.p()[index]).D();
             return str;
         }
 
@@ -315,7 +315,7 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).N(newValue);
+                ((JournalLine) this.component.p()[index]).N(newValue);
             }
             catch (ComponentException ex)
             {
@@ -325,7 +325,7 @@ namespace rqo240H
 
         public int w(int index)
         {
-            int num = ((GKR) this.component.p()[index]).eF();
+            int num = ((JournalLine) this.component.p()[index]).eF();
             return num;
         }
 
@@ -333,7 +333,7 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).G(newValue);
+                ((JournalLine) this.component.p()[index]).G(newValue);
             }
             catch (ComponentException ex)
             {
@@ -343,7 +343,7 @@ namespace rqo240H
 
         public string z(int index)
         {
-            string str = ((GKR) this.component.p()[index]).K();
+            string str = ((JournalLine) this.component.p()[index]).K();
             return str;
         }
 
@@ -351,7 +351,7 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).s(newValue);
+                ((JournalLine) this.component.p()[index]).s(newValue);
             }
             catch (ComponentException ex)
             {
@@ -361,7 +361,7 @@ namespace rqo240H
 
         public string vp(int index)
         {
-            string str = ((GKR) this.component.p()[index]).G();
+            string str = ((JournalLine) this.component.p()[index]).G();
             return str;
         }
 
@@ -369,7 +369,7 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).x(newValue);
+                ((JournalLine) this.component.p()[index]).x(newValue);
             }
             catch (ComponentException ex)
             {
@@ -379,7 +379,7 @@ namespace rqo240H
 
         public string vy(int index)
         {
-            string str = ((GKR) this.component.p()[index]).s();
+            string str = ((JournalLine) this.component.p()[index]).s();
             return str;
         }
 
@@ -387,7 +387,7 @@ namespace rqo240H
         {
             try
             {
-                ((GKR) this.component.p()[index]).u(newValue);
+                ((JournalLine) this.component.p()[index]).u(newValue);
             }
             catch (ComponentException ex)
             {

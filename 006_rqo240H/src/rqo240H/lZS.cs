@@ -191,12 +191,12 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Appends an entry with GMM defaults. Its index is the count before the call; for example,
+        /// Appends an entry with ExpenseLine defaults. Its index is the count before the call; for example,
         /// it lands at 2 when C() returned 2.
         /// </summary>
         public void T()
         {
-            ((LineTransactionBase) this.component).l().Add(new GMM());
+            ((LineTransactionBase) this.component).l().Add(new ExpenseLine());
         }
 
         /// <summary>
@@ -210,9 +210,9 @@ namespace rqo240H
 
         public string u(int index)
         {
-            // Each accessor fetches the element again by index and casts it to GMM, so an element
+            // Each accessor fetches the element again by index and casts it to ExpenseLine, so an element
             // of any other type throws InvalidCastException.
-            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).x();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).x();
             return str;
         }
 
@@ -220,7 +220,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((LineTransactionBase) this.component).l()[index]).V(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).V(newValue);
             }
             catch (ComponentException ex)
             {
@@ -230,7 +230,7 @@ namespace rqo240H
 
         public string A(int index)
         {
-            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).s();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).s();
             return str;
         }
 
@@ -238,7 +238,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((LineTransactionBase) this.component).l()[index]).b(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).b(newValue);
             }
             catch (ComponentException ex)
             {
@@ -248,7 +248,7 @@ namespace rqo240H
 
         public string y(int index)
         {
-            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).G();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).G();
             return str;
         }
 
@@ -256,7 +256,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((LineTransactionBase) this.component).l()[index]).p(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).p(newValue);
             }
             catch (ComponentException ex)
             {
@@ -266,7 +266,7 @@ namespace rqo240H
 
         public int b(int index)
         {
-            int num = ((GMM) ((LineTransactionBase) this.component).l()[index]).F();
+            int num = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).F();
             return num;
         }
 
@@ -274,7 +274,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((LineTransactionBase) this.component).l()[index]).u(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).u(newValue);
             }
             catch (ComponentException ex)
             {
@@ -284,7 +284,7 @@ namespace rqo240H
 
         public string K(int index)
         {
-            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).b();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).b();
             return str;
         }
 
@@ -292,7 +292,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((LineTransactionBase) this.component).l()[index]).i(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).i(newValue);
             }
             catch (ComponentException ex)
             {
@@ -302,7 +302,7 @@ namespace rqo240H
 
         public string J(int index)
         {
-            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).O();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).O();
             return str;
         }
 
@@ -310,7 +310,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((LineTransactionBase) this.component).l()[index]).N(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).N(newValue);
             }
             catch (ComponentException ex)
             {
@@ -320,7 +320,7 @@ namespace rqo240H
 
         public string Q(int index)
         {
-            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).J();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).J();
             return str;
         }
 
@@ -328,7 +328,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((LineTransactionBase) this.component).l()[index]).l(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).l(newValue);
             }
             catch (ComponentException ex)
             {
@@ -338,7 +338,7 @@ namespace rqo240H
 
         public string D(int index)
         {
-            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).y();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).y();
             return str;
         }
 
@@ -346,7 +346,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((LineTransactionBase) this.component).l()[index]).M(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).M(newValue);
             }
             catch (ComponentException ex)
             {
@@ -356,7 +356,7 @@ namespace rqo240H
 
         public string s(int index)
         {
-            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).D();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).D();
             return str;
         }
 
@@ -367,7 +367,7 @@ namespace rqo240H
         {
             try
             {
-                ((QbRefAggregateField) (GMM) ((LineTransactionBase) this.component).l()[index]).N(newValue);
+                ((QbRefAggregateField) (ExpenseLine) ((LineTransactionBase) this.component).l()[index]).N(newValue);
             }
             catch (ComponentException ex)
             {
@@ -377,7 +377,7 @@ namespace rqo240H
 
         public string V(int index)
         {
-            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).V();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).V();
             return str;
         }
 
@@ -385,7 +385,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((LineTransactionBase) this.component).l()[index]).s(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).s(newValue);
             }
             catch (ComponentException ex)
             {
@@ -395,7 +395,7 @@ namespace rqo240H
 
         public string M(int index)
         {
-            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).h();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).h();
             return str;
         }
 
@@ -403,7 +403,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((LineTransactionBase) this.component).l()[index]).e(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).e(newValue);
             }
             catch (ComponentException ex)
             {
@@ -413,7 +413,7 @@ namespace rqo240H
 
         public string G(int index)
         {
-            string str = ((GMM) ((LineTransactionBase) this.component).l()[index]).z();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).z();
             return str;
         }
 
@@ -421,7 +421,7 @@ namespace rqo240H
         {
             try
             {
-                ((GMM) ((LineTransactionBase) this.component).l()[index]).D(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).D(newValue);
             }
             catch (ComponentException ex)
             {
@@ -451,7 +451,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Second list, from UfP, holding Gql entries. It follows the same index rules as the GMM
+        /// Second list, from UfP, holding ItemLine entries. It follows the same index rules as the ExpenseLine
         /// list, and RemoveAt, Clear and Add likewise get no ComponentWrapperException translation.
         /// </summary>
         public void z(int index)
@@ -469,7 +469,7 @@ namespace rqo240H
         /// </summary>
         public void N()
         {
-            this.component.UfP().Add(new Gql());
+            this.component.UfP().Add(new ItemLine());
         }
 
         public int i()
@@ -480,7 +480,7 @@ namespace rqo240H
 
         public string iH(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).GetXml();
+            string str = ((ItemLine) this.component.UfP()[index]).GetXml();
             return str;
         }
 
@@ -488,7 +488,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).O(newValue);
+                ((ItemLine) this.component.UfP()[index]).O(newValue);
             }
             catch (ComponentException ex)
             {
@@ -498,7 +498,7 @@ namespace rqo240H
 
         public string ii(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).Q();
+            string str = ((ItemLine) this.component.UfP()[index]).Q();
             return str;
         }
 
@@ -506,7 +506,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).y(newValue);
+                ((ItemLine) this.component.UfP()[index]).y(newValue);
             }
             catch (ComponentException ex)
             {
@@ -516,7 +516,7 @@ namespace rqo240H
 
         public int iR(int index)
         {
-            int num = ((Gql) this.component.UfP()[index]).z();
+            int num = ((ItemLine) this.component.UfP()[index]).z();
             return num;
         }
 
@@ -524,7 +524,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).Ao(newValue);
+                ((ItemLine) this.component.UfP()[index]).Ao(newValue);
             }
             catch (ComponentException ex)
             {
@@ -534,7 +534,7 @@ namespace rqo240H
 
         public string iE(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).J();
+            string str = ((ItemLine) this.component.UfP()[index]).J();
             return str;
         }
 
@@ -542,7 +542,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).G(newValue);
+                ((ItemLine) this.component.UfP()[index]).G(newValue);
             }
             catch (ComponentException ex)
             {
@@ -552,7 +552,7 @@ namespace rqo240H
 
         public string iW(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).K();
+            string str = ((ItemLine) this.component.UfP()[index]).K();
             return str;
         }
 
@@ -560,7 +560,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).i(newValue);
+                ((ItemLine) this.component.UfP()[index]).i(newValue);
             }
             catch (ComponentException ex)
             {
@@ -570,7 +570,7 @@ namespace rqo240H
 
         public string io(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).iH();
+            string str = ((ItemLine) this.component.UfP()[index]).iH();
             return str;
         }
 
@@ -578,7 +578,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).AS(newValue);
+                ((ItemLine) this.component.UfP()[index]).AS(newValue);
             }
             catch (ComponentException ex)
             {
@@ -588,7 +588,7 @@ namespace rqo240H
 
         public string iN(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).ii();
+            string str = ((ItemLine) this.component.UfP()[index]).ii();
             return str;
         }
 
@@ -596,7 +596,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).Ak(newValue);
+                ((ItemLine) this.component.UfP()[index]).Ak(newValue);
             }
             catch (ComponentException ex)
             {
@@ -606,7 +606,7 @@ namespace rqo240H
 
         public string iC(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).iR();
+            string str = ((ItemLine) this.component.UfP()[index]).iR();
             return str;
         }
 
@@ -614,7 +614,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).Aq(newValue);
+                ((ItemLine) this.component.UfP()[index]).Aq(newValue);
             }
             catch (ComponentException ex)
             {
@@ -624,7 +624,7 @@ namespace rqo240H
 
         public string iu(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).A();
+            string str = ((ItemLine) this.component.UfP()[index]).A();
             return str;
         }
 
@@ -632,7 +632,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).h(newValue);
+                ((ItemLine) this.component.UfP()[index]).h(newValue);
             }
             catch (ComponentException ex)
             {
@@ -642,7 +642,7 @@ namespace rqo240H
 
         public string iA(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).p();
+            string str = ((ItemLine) this.component.UfP()[index]).p();
             return str;
         }
 
@@ -650,7 +650,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).AA(newValue);
+                ((ItemLine) this.component.UfP()[index]).AA(newValue);
             }
             catch (ComponentException ex)
             {
@@ -660,7 +660,7 @@ namespace rqo240H
 
         public string iy(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).G();
+            string str = ((ItemLine) this.component.UfP()[index]).G();
             return str;
         }
 
@@ -668,7 +668,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).AF(newValue);
+                ((ItemLine) this.component.UfP()[index]).AF(newValue);
             }
             catch (ComponentException ex)
             {
@@ -678,7 +678,7 @@ namespace rqo240H
 
         public string ib(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).N();
+            string str = ((ItemLine) this.component.UfP()[index]).N();
             return str;
         }
 
@@ -686,7 +686,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).A(newValue);
+                ((ItemLine) this.component.UfP()[index]).A(newValue);
             }
             catch (ComponentException ex)
             {
@@ -696,7 +696,7 @@ namespace rqo240H
 
         public string iK(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).i();
+            string str = ((ItemLine) this.component.UfP()[index]).i();
             return str;
         }
 
@@ -704,7 +704,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).F(newValue);
+                ((ItemLine) this.component.UfP()[index]).F(newValue);
             }
             catch (ComponentException ex)
             {
@@ -713,11 +713,11 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Reads through the QbRefAggregateField view, while RC(int, string) writes through Gql itself.
+        /// Reads through the QbRefAggregateField view, while RC(int, string) writes through ItemLine itself.
         /// </summary>
         public string iJ(int index)
         {
-            string str = ((QbRefAggregateField) (Gql) this.component.UfP()[index]).D();
+            string str = ((QbRefAggregateField) (ItemLine) this.component.UfP()[index]).D();
             return str;
         }
 
@@ -725,7 +725,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).N(newValue);
+                ((ItemLine) this.component.UfP()[index]).N(newValue);
             }
             catch (ComponentException ex)
             {
@@ -737,7 +737,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).z(newValue);
+                ((ItemLine) this.component.UfP()[index]).z(newValue);
             }
             catch (ComponentException ex)
             {
@@ -749,7 +749,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).T(newValue);
+                ((ItemLine) this.component.UfP()[index]).T(newValue);
             }
             catch (ComponentException ex)
             {
@@ -759,7 +759,7 @@ namespace rqo240H
 
         public string iQ(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).y();
+            string str = ((ItemLine) this.component.UfP()[index]).y();
             return str;
         }
 
@@ -767,7 +767,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).b(newValue);
+                ((ItemLine) this.component.UfP()[index]).b(newValue);
             }
             catch (ComponentException ex)
             {
@@ -777,7 +777,7 @@ namespace rqo240H
 
         public string iD(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).s();
+            string str = ((ItemLine) this.component.UfP()[index]).s();
             return str;
         }
 
@@ -785,7 +785,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).r(newValue);
+                ((ItemLine) this.component.UfP()[index]).r(newValue);
             }
             catch (ComponentException ex)
             {
@@ -795,7 +795,7 @@ namespace rqo240H
 
         public string @is(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).D();
+            string str = ((ItemLine) this.component.UfP()[index]).D();
             return str;
         }
 
@@ -803,7 +803,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).e(newValue);
+                ((ItemLine) this.component.UfP()[index]).e(newValue);
             }
             catch (ComponentException ex)
             {
@@ -813,7 +813,7 @@ namespace rqo240H
 
         public string iX(int index)
         {
-            string str = ((Gql) this.component.UfP()[index]).b();
+            string str = ((ItemLine) this.component.UfP()[index]).b();
             return str;
         }
 
@@ -821,7 +821,7 @@ namespace rqo240H
         {
             try
             {
-                ((Gql) this.component.UfP()[index]).V(newValue);
+                ((ItemLine) this.component.UfP()[index]).V(newValue);
             }
             catch (ComponentException ex)
             {
@@ -830,7 +830,7 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Third list, from i(), holding GKx entries. This wrapper only reads it, with indexes 0 to
+        /// Third list, from i(), holding LinkedTxn entries. This wrapper only reads it, with indexes 0 to
         /// e() - 1.
         /// </summary>
         public int e()
@@ -841,37 +841,37 @@ namespace rqo240H
 
         public string iV(int index)
         {
-            string str = ((GKx) this.component.i()[index]).e();
+            string str = ((LinkedTxn) this.component.i()[index]).e();
             return str;
         }
 
         public string iM(int index)
         {
-            string str = ((GKx) this.component.i()[index]).F();
+            string str = ((LinkedTxn) this.component.i()[index]).F();
             return str;
         }
 
         public string @if(int index)
         {
-            string str = ((GKx) this.component.i()[index]).p();
+            string str = ((LinkedTxn) this.component.i()[index]).p();
             return str;
         }
 
         public string iG(int index)
         {
-            string str = ((GKx) this.component.i()[index]).r();
+            string str = ((LinkedTxn) this.component.i()[index]).r();
             return str;
         }
 
         public string it(int index)
         {
-            string str = ((GKx) this.component.i()[index]).T();
+            string str = ((LinkedTxn) this.component.i()[index]).T();
             return str;
         }
 
         public string ip(int index)
         {
-            string str = ((GKx) this.component.i()[index]).x();
+            string str = ((LinkedTxn) this.component.i()[index]).x();
             return str;
         }
 

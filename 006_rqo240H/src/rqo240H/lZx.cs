@@ -153,9 +153,9 @@ namespace rqo240H {
 			return client.M();
 		}
 
-		/// <summary>The line at index (a GKo; group lines are left to the raw XML).</summary>
-		public GKo Line(int index) {
-			return client.UfP()[index] as GKo;
+		/// <summary>The line at index (a InvoiceLine; group lines are left to the raw XML).</summary>
+		public InvoiceLine Line(int index) {
+			return client.UfP()[index] as InvoiceLine;
 		}
 
 		/// <summary>Removes the line at index.</summary>
@@ -164,8 +164,8 @@ namespace rqo240H {
 		}
 
 		/// <summary>Adds an empty line and gives it.</summary>
-		public GKo AddLine() {
-			GKo line = new GKo();
+		public InvoiceLine AddLine() {
+			InvoiceLine line = new InvoiceLine();
 			client.UfP().Add(line);
 			return line;
 		}

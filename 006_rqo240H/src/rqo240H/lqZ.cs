@@ -4,7 +4,7 @@ namespace rqo240H {
 	/// <summary>
 	/// The bill payment wrapper (entity BillPayment, BillPaymentCheck or BillPaymentCreditCard by its payment method) bound to an
 	/// operation context, in the form of lMS: ComponentException from the entity becomes ComponentWrapperException. Header fields (AP, bank and credit card
-	/// accounts, payee, memo, reference number, date, to-be-printed), the applied-to lines by index (Gqc), and the
+	/// accounts, payee, memo, reference number, date, to-be-printed), the applied-to lines by index (AppliedToTxn), and the
 	/// add (gj), delete (gx), update (go) and get by ID (pv).
 	/// </summary>
 	internal class lqZ : lqK, ComponentWrapper, IDisposable {
@@ -26,8 +26,8 @@ namespace rqo240H {
 			}
 		}
 
-		private Gqc Line(int index) {
-			return (Gqc) client.WT()[index];
+		private AppliedToTxn Line(int index) {
+			return (AppliedToTxn) client.WT()[index];
 		}
 
 		public void T(String value) { client.i(value); }
@@ -98,7 +98,7 @@ namespace rqo240H {
 
 		public void i() { client.WT().Clear(); }
 
-		public void u() { client.WT().Add(new Gqc()); }
+		public void u() { client.WT().Add(new AppliedToTxn()); }
 
 		public void C(int index) { client.WT().RemoveAt(index); }
 

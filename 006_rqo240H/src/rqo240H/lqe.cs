@@ -95,7 +95,7 @@ namespace rqo240H
             { 
                 // i() appends a blank row, so callers add a row before setting fields on it at
                 // index O() - 1.
-                bodvobj.T().Add(new GqR());
+                bodvobj.T().Add(new InventoryAdjustmentLine());
             }             
 
             public Int32 O() {
@@ -105,14 +105,14 @@ namespace rqo240H
 
             public String T(Int32 row)
             {
-                String retobj = ((GqR) bodvobj.T()[row]).A();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).A();
                 return retobj;
             }
 
             public void M(Int32 row, String param)
             {
                 try {
-                    ((GqR) bodvobj.T()[row]).gL(param);
+                    ((InventoryAdjustmentLine) bodvobj.T()[row]).gL(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -120,14 +120,14 @@ namespace rqo240H
 
             public String V(Int32 row)
             {
-                String retobj = ((GqR) bodvobj.T()[row]).x();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).x();
                 return retobj;
             }
 
             public void w(Int32 row, String param)
             {
                 try {
-                    ((GqR) bodvobj.T()[row]).gj(param);
+                    ((InventoryAdjustmentLine) bodvobj.T()[row]).gj(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -135,14 +135,14 @@ namespace rqo240H
 
             public String i(Int32 row)
             {
-                String retobj = ((GqR) bodvobj.T()[row]).D();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).D();
                 return retobj;
             }
 
             public void i(Int32 row, String param)
             {
                 try {
-                    ((GqR) bodvobj.T()[row]).N(param);
+                    ((InventoryAdjustmentLine) bodvobj.T()[row]).N(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -150,14 +150,14 @@ namespace rqo240H
 
             public String h(Int32 row)
             {
-                String retobj = ((GqR) bodvobj.T()[row]).r();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).r();
                 return retobj;
             }
 
             public void s(Int32 row, String param)
             {
                 try {
-                    ((GqR) bodvobj.T()[row]).gP(param);
+                    ((InventoryAdjustmentLine) bodvobj.T()[row]).gP(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -165,14 +165,14 @@ namespace rqo240H
 
             public String y(Int32 row)
             {
-                String retobj = ((GqR) bodvobj.T()[row]).s();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).s();
                 return retobj;
             }
 
             public void p(Int32 row, String param)
             {
                 try {
-                    ((GqR) bodvobj.T()[row]).gB(param);
+                    ((InventoryAdjustmentLine) bodvobj.T()[row]).gB(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -180,14 +180,14 @@ namespace rqo240H
 
             public String x(Int32 row)
             {
-                String retobj = ((GqR) bodvobj.T()[row]).b();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).b();
                 return retobj;
             }
 
             public void K(Int32 row, String param)
             {
                 try {
-                    ((GqR) bodvobj.T()[row]).gd(param);
+                    ((InventoryAdjustmentLine) bodvobj.T()[row]).gd(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -195,14 +195,14 @@ namespace rqo240H
 
             public String e(Int32 row)
             {
-                String retobj = ((GqR) bodvobj.T()[row]).M();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).M();
                 return retobj;
             }
 
             public void G(Int32 row, String param)
             {
                 try {
-                    ((GqR) bodvobj.T()[row]).gv(param);
+                    ((InventoryAdjustmentLine) bodvobj.T()[row]).gv(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }

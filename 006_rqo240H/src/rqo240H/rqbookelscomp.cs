@@ -349,12 +349,12 @@ namespace rqo240H
         int index=field.GetIndex();
         if(field.IsRead())
         {
-          string result=(((GqR)adjustmentLines.A()[index]).i());
+          string result=(((InventoryAdjustmentLine)adjustmentLines.A()[index]).i());
           return result;
         }
         else
         {
-          ((GqR)adjustmentLines.A()[index]).gm(field.GetValue());
+          ((InventoryAdjustmentLine)adjustmentLines.A()[index]).gm(field.GetValue());
           string result=("");
           return result;
         }
@@ -366,12 +366,12 @@ namespace rqo240H
           int index=field.GetIndex();
           if(field.IsRead())
           {
-            string result=(((GqR)adjustmentLines.A()[index]).y());
+            string result=(((InventoryAdjustmentLine)adjustmentLines.A()[index]).y());
             return result;
           }
           else
           {
-            ((GqR)adjustmentLines.A()[index]).gI(field.GetValue());
+            ((InventoryAdjustmentLine)adjustmentLines.A()[index]).gI(field.GetValue());
             string result=("");
             return result;
           }
@@ -383,12 +383,12 @@ namespace rqo240H
             int index=field.GetIndex();
             if(field.IsRead())
             {
-              string result=(((GqR)adjustmentLines.A()[index]).G());
+              string result=(((InventoryAdjustmentLine)adjustmentLines.A()[index]).G());
               return result;
             }
             else
             {
-              ((GqR)adjustmentLines.A()[index]).gY(field.GetValue());
+              ((InventoryAdjustmentLine)adjustmentLines.A()[index]).gY(field.GetValue());
               string result=("");
               return result;
             }
@@ -399,7 +399,7 @@ namespace rqo240H
             // the later branches and finally to the base class.
             if(field.IsNamed("Adjustments.AddSerialNumber")&&!field.IsRead())
             {
-              ((GqR)adjustmentLines.A()[field.GetIndex()]).ga(field.GetValue());
+              ((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).ga(field.GetValue());
               string result=("");
               return result;
             }
@@ -407,7 +407,7 @@ namespace rqo240H
             {
               if(field.IsNamed("Adjustments.RemoveSerialNumber")&&!field.IsRead())
               {
-                ((GqR)adjustmentLines.A()[field.GetIndex()]).go(field.GetValue());
+                ((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).go(field.GetValue());
                 string result=("");
                 return result;
               }
@@ -417,12 +417,12 @@ namespace rqo240H
                 {
                   if(field.IsRead())
                   {
-                    string result=(((GqR)adjustmentLines.A()[field.GetIndex()]).LA());
+                    string result=(((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).LA());
                     return result;
                   }
                   else
                   {
-                    ((GqR)adjustmentLines.A()[field.GetIndex()]).gt(field.GetValue());
+                    ((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).gt(field.GetValue());
                     string result=("");
                     return result;
                   }
@@ -433,7 +433,7 @@ namespace rqo240H
                   // handler.
                   if(field.IsNamed("Adjustments.SerialNumberAddedOrRemoved")&&field.IsRead())
                   {
-                    string result=(((GqR)adjustmentLines.A()[field.GetIndex()]).Lx());
+                    string result=(((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).Lx());
                     return result;
                   }
                   else
@@ -515,7 +515,7 @@ namespace rqo240H
         }
     }
   }
-internal sealed class GqR :QbRefAggregateField, System.ICloneable
+internal sealed class InventoryAdjustmentLine :QbRefAggregateField, System.ICloneable
 {
     private StringField lotNumber;
     private StringField serialNumber;
@@ -528,8 +528,8 @@ internal sealed class GqR :QbRefAggregateField, System.ICloneable
     private GZy quantityDifference;
     private AmountField newValue;
     private AmountField valueDifference;
-    public GqR() { V("AdjustmentLine",1,1,2); }
-    public GqR(string xml){ V("AdjustmentLine",1,1,2); SetText(xml);}
+    public InventoryAdjustmentLine() { V("AdjustmentLine",1,1,2); }
+    public InventoryAdjustmentLine(string xml){ V("AdjustmentLine",1,1,2); SetText(xml);}
     public object Clone()
     {
         object copy=MemberwiseClone();
@@ -827,7 +827,7 @@ internal sealed class GqR :QbRefAggregateField, System.ICloneable
       return result;
     }
 }
-internal sealed class Gqc: QbRefAggregateField, System.ICloneable
+internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
 {
     private StringField txnId;
     private StringField txnType;
@@ -841,8 +841,8 @@ internal sealed class Gqc: QbRefAggregateField, System.ICloneable
     private AmountField balanceRemaining;
     private AmountField amount;
     private string rawXml;
-    public Gqc() { V("AppliedToTxn",0,1,2);}
-    public Gqc(string xml){ V("AppliedToTxn",0,1,2); SetText(xml);}
+    public AppliedToTxn() { V("AppliedToTxn",0,1,2);}
+    public AppliedToTxn(string xml){ V("AppliedToTxn",0,1,2); SetText(xml);}
     public object Clone()
     {
         object copy=MemberwiseClone();
@@ -1101,7 +1101,7 @@ internal sealed class Gqc: QbRefAggregateField, System.ICloneable
       if(field.IsNamed("ExpenseLineAggregate"))
       {
         int index=field.GetIndex();
-        GMM aggregate=V.F(index);
+        ExpenseLine aggregate=V.F(index);
         // An index with no expense line aggregate yields an empty string for both read and write,
         // so writes to it are silently dropped.
         if(aggregate==null)

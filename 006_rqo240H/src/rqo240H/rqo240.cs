@@ -539,16 +539,16 @@ namespace rqo240H {
 			{
 				this.T = new ItemList();
 			}
-			this.T.Add(new GMM(data));
+			this.T.Add(new ExpenseLine(data));
 		}
 		
 		/// <summary>
 		/// Returns null rather than throwing when there is no list yet or the index is out of
 		/// range.
 		/// </summary>
-		public GMM F(int index)
+		public ExpenseLine F(int index)
 		{
-			GMM result;
+			ExpenseLine result;
 			if (this.T == null)
 			{
 				result = null;
@@ -559,7 +559,7 @@ namespace rqo240H {
 			}
 			else
 			{
-				result = (GMM) this.T[index];
+				result = (ExpenseLine) this.T[index];
 			}
 			return result;
 		}
@@ -576,7 +576,7 @@ namespace rqo240H {
 		public override void gR(string data)
 		{
 			// Unlike GKF, this assumes T already exists and does not create it.
-			T.Add(new GKK(data));
+			T.Add(new PriceLevelPerItem(data));
 		}
 	}
 	
@@ -775,7 +775,7 @@ namespace rqo240H {
 		}
 	}
 
-	internal sealed class GKK : QbRefAggregateField, ICloneable
+	internal sealed class PriceLevelPerItem : QbRefAggregateField, ICloneable
 	{
 		
 		internal ReferenceField f;
@@ -788,12 +788,12 @@ namespace rqo240H {
 
 		internal EnumField j;
 		
-		public GKK()
+		public PriceLevelPerItem()
 		{
 			V("PriceLevelPerItem", 1, 1, 2);
 		}
 		
-		public GKK(string data)
+		public PriceLevelPerItem(string data)
 		{
 			V("PriceLevelPerItem", 1, 1, 2);
 			SetText(data);
@@ -944,7 +944,7 @@ namespace rqo240H {
 		
 		public override void gR(string data)
 		{
-			T.Add(new GPo(data));
+			T.Add(new PurchaseOrderLine(data));
 		}
 	}
 
@@ -1413,11 +1413,11 @@ namespace rqo240H {
 				int index = request.GetIndex();
 				if (request.IsRead())
 				{
-					result = ((GPo) T.A()[index]).u();
+					result = ((PurchaseOrderLine) T.A()[index]).u();
 				}
 				else
 				{
-					((Gql) T.A()[index]).D(request.GetValue());
+					((ItemLine) T.A()[index]).D(request.GetValue());
 					result = "";
 				}
 			}
@@ -1426,11 +1426,11 @@ namespace rqo240H {
 				int index2 = request.GetIndex();
 				if (request.IsRead())
 				{
-					result = ((GPo) T.A()[index2]).C();
+					result = ((PurchaseOrderLine) T.A()[index2]).C();
 				}
 				else
 				{
-					((GPo) T.A()[index2]).p(request.GetValue());
+					((PurchaseOrderLine) T.A()[index2]).p(request.GetValue());
 					result = "";
 				}
 			}
@@ -1438,11 +1438,11 @@ namespace rqo240H {
 			{
 				// IsPrintItemsInGroup and TotalAmount are only handled here on reads. Writes to
 				// them fall through to the base class.
-				result = string.Concat(((GPo) T.A()[request.GetIndex()]).s());
+				result = string.Concat(((PurchaseOrderLine) T.A()[request.GetIndex()]).s());
 			}
 			else if (request.IsRead() && request.IsNamed("LineItems.TotalAmount"))
 			{
-				result = ((GPo) T.A()[request.GetIndex()]).l();
+				result = ((PurchaseOrderLine) T.A()[request.GetIndex()]).l();
 			}
 			else
 			{
@@ -1452,7 +1452,7 @@ namespace rqo240H {
 		}
 	}
 
-	internal sealed class GPo : GqG
+	internal sealed class PurchaseOrderLine : GqG
 	{
 		
 		private BoolFlagField isManuallyClosedField;
@@ -1465,7 +1465,7 @@ namespace rqo240H {
 
 		private AmountField totalAmountField;
 		
-		public GPo()
+		public PurchaseOrderLine()
 		{
 			V("PurchaseOrderLine", 1, 1, 2);
 		}
@@ -1473,7 +1473,7 @@ namespace rqo240H {
 		/// <summary>
 		/// Keeps the raw data after parsing, in W.
 		/// </summary>
-		public GPo(string data)
+		public PurchaseOrderLine(string data)
 		{
 			V("PurchaseOrderLine", 1, 1, 2);
 			SetText(data);
@@ -1502,7 +1502,7 @@ namespace rqo240H {
 			array[num] = lineId;
 			QbField[] array2 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array2[num] = ((Gql)this).o;
+			array2[num] = ((ItemLine)this).o;
 			QbField[] array3 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
 			array3[num] = ((QbRefAggregateField)this).o;
@@ -1538,10 +1538,10 @@ namespace rqo240H {
 			array13[num] = fan;
 			QbField[] array14 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array14[num] = ((Gql)this).j;
+			array14[num] = ((ItemLine)this).j;
 			QbField[] array15 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array15[num] = ((Gql)this).l;
+			array15[num] = ((ItemLine)this).l;
 			QbField[] array16 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
 			array16[num] = far;

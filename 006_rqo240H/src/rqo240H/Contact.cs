@@ -2,9 +2,9 @@ using System;
 
 namespace rqo240H
 {
-	internal sealed class GZS : QbRefAggregateField, System.ICloneable
+	internal sealed class Contact : QbRefAggregateField, System.ICloneable
 	{
-		public GZS()
+		public Contact()
 		{
 			// Each contact is rebuilt from its stored raw XML text rather than from individual
 			// fields.

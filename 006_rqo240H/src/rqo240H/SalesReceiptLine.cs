@@ -3,18 +3,18 @@ using System.ComponentModel;
 namespace rqo240H
 {
     // ****************************************************
-    // class GPe
+    // class SalesReceiptLine
     // Description: Describes a SalesReceiptLine.
     // ****************************************************
-    internal sealed class GPe : GqG
+    internal sealed class SalesReceiptLine : GqG
     {
-        public GPe()
+        public SalesReceiptLine()
             : base()
         {
             V("SalesReceiptLine", 1, 1, 2);
         }
         
-        public GPe(string exceptionprefix)
+        public SalesReceiptLine(string exceptionprefix)
             : base()
         {
             V("SalesReceiptLine", 1, 1, 2);

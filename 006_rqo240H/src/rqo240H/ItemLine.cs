@@ -5,7 +5,7 @@ namespace rqo240H
 	/// <summary>
 	/// The .NET ADO.NET MSQBooks data component: StandardItem component.
 	/// </summary>
-	internal class Gql : QbRefAggregateField, ICloneable
+	internal class ItemLine : QbRefAggregateField, ICloneable
 	{
 		/// <summary>
 		/// These fields hide the base class's o and W. Here o is the item reference and W the
@@ -27,7 +27,7 @@ namespace rqo240H
 		protected internal EnumField	    fap;        //enum   0 BillableStatus
 		protected internal GZM		faq;        //complex 0 LinkToTxn
 	
-		public Gql() 
+		public ItemLine() 
 			: base() 
 		{ 
 			// This runs in both constructors before anything else, so the text constructor parses
@@ -35,7 +35,7 @@ namespace rqo240H
 			V("StandardItem", 1, 1, 2); 
 		}		
 
-		public Gql(string text): base()
+		public ItemLine(string text): base()
 		{
 			V("StandardItem", 1, 1, 2); 
 			// The text is parsed first, and only then is the raw text kept in QbAggregateField.W.

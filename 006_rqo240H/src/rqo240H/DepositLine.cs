@@ -7,7 +7,7 @@ namespace rqo240H
 	/// TxnID and line) or an entity, account, memo, check number, payment method, class and amount;
 	/// its TxnLineID is the lead field of QbRefAggregateField.
 	/// </summary>
-	internal sealed class GMy : QbRefAggregateField, ICloneable
+	internal sealed class DepositLine : QbRefAggregateField, ICloneable
 	{
 		private StringField txnType;
 		private StringField refTxnId;
@@ -21,7 +21,7 @@ namespace rqo240H
 		private ReferenceField classRef;
 		private AmountField amount;
 
-		public GMy()
+		public DepositLine()
 		{
 			V("DepositLine", 1, 1, 2);
 		}
@@ -29,7 +29,7 @@ namespace rqo240H
 		/// <summary>
 		/// Keeps the raw data after parsing, in W.
 		/// </summary>
-		public GMy(string data)
+		public DepositLine(string data)
 		{
 			V("DepositLine", 1, 1, 2);
 			SetText(data);

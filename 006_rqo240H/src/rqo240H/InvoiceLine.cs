@@ -5,7 +5,7 @@ namespace rqo240H
     ///<summary>
     /// A record wrapper for the InvoiceLine object.
     ///</summary>
-	internal sealed class GKo : GqG 
+	internal sealed class InvoiceLine : GqG 
 	{
 
 		#region Fields
@@ -16,18 +16,18 @@ namespace rqo240H
 		private GZM linkToTxn; // LinkToTxn
 		#endregion
 
-		public GKo ()
+		public InvoiceLine ()
 		{
 			V ( "InvoiceLine", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
-		} //GKo
+		} //InvoiceLine
 	
-		public GKo ( string id )
+		public InvoiceLine ( string id )
 		{
 			V ( "InvoiceLine", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			// The id is passed to XW and also kept in W, so both hold the same value.
 			SetText ( id );
 			((QbAggregateField)this).W = id;
-		} //GKo
+		} //InvoiceLine
 
 		protected internal override void InitializeFields()
 		{
@@ -39,7 +39,7 @@ namespace rqo240H
 			fieldCount = 0;
 			((QbFieldGroup)this).o = new QbField[23];
 			((QbFieldGroup)this).o[fieldCount++] = lineId;
-			((QbFieldGroup)this).o[fieldCount++] = ((Gql)this).o;
+			((QbFieldGroup)this).o[fieldCount++] = ((ItemLine)this).o;
 			((QbFieldGroup)this).o[fieldCount++] = ((QbRefAggregateField)this).o;
 			((QbFieldGroup)this).o[fieldCount++] = fak;
 			((QbFieldGroup)this).o[fieldCount++] = quantity;
@@ -51,7 +51,7 @@ namespace rqo240H
 			((QbFieldGroup)this).o[fieldCount++] = fai;
 			((QbFieldGroup)this).o[fieldCount++] = fan;
 			((QbFieldGroup)this).o[fieldCount++] = W;
-			((QbFieldGroup)this).o[fieldCount++] = ((Gql)this).j;
+			((QbFieldGroup)this).o[fieldCount++] = ((ItemLine)this).j;
 			((QbFieldGroup)this).o[fieldCount++] = fal;
 			((QbFieldGroup)this).o[fieldCount++] = fam;
 			((QbFieldGroup)this).o[fieldCount++] = far;
@@ -90,5 +90,5 @@ namespace rqo240H
 		{
 			linkToTxn.s ( value );
 		} //XX
-	} //GKo
+	} //InvoiceLine
 }

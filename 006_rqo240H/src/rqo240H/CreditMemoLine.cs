@@ -1,15 +1,15 @@
 using System.Xml.XPath;
 
 namespace rqo240H {
-  internal sealed class GMG : GqG {
-    public GMG() {
+  internal sealed class CreditMemoLine : GqG {
+    public CreditMemoLine() {
       V("CreditMemoLine", 1, 1, 2);
     }
 
     /// <summary>
     /// The raw source is also kept in W after parsing.
     /// </summary>
-    public GMG(string source) {
+    public CreditMemoLine(string source) {
       V("CreditMemoLine", 1, 1, 2);
       SetText(source);
       ((QbAggregateField)this).W = source;

@@ -1,21 +1,21 @@
 namespace rqo240H
 {
 	/// <summary>
-	/// An EstimateLine (the Estimate wrapper lPj reads and writes its lines as GMq): the sales line fields of GqG
+	/// An EstimateLine (the Estimate wrapper lPj reads and writes its lines as EstimateLine): the sales line fields of GqG
 	/// and the estimate's own MarkupRate (F/M) and MarkupRatePercent (e/N), which the wrapper reads and sets on
-	/// GMq itself (its GqG/QbRefAggregateField members it reaches through casts).
+	/// EstimateLine itself (its GqG/QbRefAggregateField members it reaches through casts).
 	/// </summary>
-	internal sealed class GMq : GqG
+	internal sealed class EstimateLine : GqG
 	{
 		private AmountField markupRate;
 		private GZy markupRatePercent;
 
-		public GMq() : base()
+		public EstimateLine() : base()
 		{
 			V("EstimateLine", 1, 1, 2);
 		}
 
-		public GMq(string data) : base()
+		public EstimateLine(string data) : base()
 		{
 			V("EstimateLine", 1, 1, 2);
 			SetText(data);
@@ -57,7 +57,7 @@ namespace rqo240H
 		}
 	}
 
-	/// <summary>Estimate line collection; every returned line XML is wrapped in a GMq.</summary>
+	/// <summary>Estimate line collection; every returned line XML is wrapped in a EstimateLine.</summary>
 	internal sealed class EstimateLineList : GqZ
 	{
 		internal EstimateLineList(object owner, string lineName, string groupName, string lineRetName, string groupRetName, int addMode, int modMode, int queryMode) : base(owner, lineName, groupName, lineRetName, groupRetName, addMode, modMode, queryMode)
@@ -66,7 +66,7 @@ namespace rqo240H
 
 		public override void gR(string xml)
 		{
-			T.Add(new GMq(xml));
+			T.Add(new EstimateLine(xml));
 		}
 	}
 }

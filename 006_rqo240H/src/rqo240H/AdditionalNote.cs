@@ -1,10 +1,10 @@
 using System;
 namespace rqo240H {
-  internal sealed class GMB : QbRefAggregateField, System.ICloneable {
-    public GMB() : this(null, "AdditionalNotes", "AdditionalNotes", 1, 1, 2) {
+  internal sealed class AdditionalNote : QbRefAggregateField, System.ICloneable {
+    public AdditionalNote() : this(null, "AdditionalNotes", "AdditionalNotes", 1, 1, 2) {
     }
 
-    public GMB(object parent, string name, string retName, int access1, int access2, int access3) : base(parent, name, retName, access1, access2, access3) {
+    public AdditionalNote(object parent, string name, string retName, int access1, int access2, int access3) : base(parent, name, retName, access1, access2, access3) {
       V("AdditionalNotes", 1, 1, 2);
       i("AdditionalNotes");
     }

@@ -2,10 +2,10 @@ using System.ComponentModel;
 namespace rqo240H
 {
     // ****************************************************
-    // class GPy
+    // class SalesOrderLine
     // Description: Describes a SalesOrderLine.
     // ****************************************************
-    internal sealed class GPy : GqG
+    internal sealed class SalesOrderLine : GqG
     {
         /// <summary>
         /// Fields added on top of the shared line fields; both are created in InitializeFields, not the
@@ -13,12 +13,12 @@ namespace rqo240H
         /// </summary>
         private AmountField invoicedAmount;
         private BoolFlagField manuallyClosed;
-        public GPy() : base()
+        public SalesOrderLine() : base()
         {
             V("SalesOrderLine", 1, 1, 2);
         }
 
-        public GPy(string strExceptionPrefix) : base()
+        public SalesOrderLine(string strExceptionPrefix) : base()
         {
             V("SalesOrderLine", 1, 1, 2);
             SetText(strExceptionPrefix);
@@ -46,7 +46,7 @@ namespace rqo240H
             array2[num2] = lineId;
             QbField[] array3 = ((QbFieldGroup)this).o;
             fieldCount = (num2 = fieldCount) + 1;
-            array3[num2] = ((Gql)this).o;
+            array3[num2] = ((ItemLine)this).o;
             QbField[] array4 = ((QbFieldGroup)this).o;
             fieldCount = (num2 = fieldCount) + 1;
             array4[num2] = ((QbRefAggregateField)this).o;

@@ -5,7 +5,7 @@ namespace rqo240H
 	/// <summary>
 	/// Class for field LinkedTxn
 	/// </summary>
-	internal sealed class GKx : QbRefAggregateField, ICloneable
+	internal sealed class LinkedTxn : QbRefAggregateField, ICloneable
 	{
 		// LinkedTxn.TxnId(TxnID)
 		internal StringField fiv;
@@ -22,7 +22,7 @@ namespace rqo240H
 
 		//--------------- Constructors
 
-		public GKx()
+		public LinkedTxn()
 		{
 			V( "LinkedTxn",
 				1, 1, 2 );
@@ -31,7 +31,7 @@ namespace rqo240H
 		/// <summary>
 		/// The fields are initialised by the V call before XW parses the given XML into them.
 		/// </summary>
-		public GKx( String xml )
+		public LinkedTxn( String xml )
 		{
 			V( "LinkedTxn",
 				1, 1, 2 );
@@ -119,5 +119,5 @@ namespace rqo240H
 			string value = k.T();
 			return value;
 		}	//e
-	}//GKx
+	}//LinkedTxn
 }

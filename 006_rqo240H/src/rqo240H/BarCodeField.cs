@@ -5,7 +5,7 @@ namespace rqo240H
     ///<summary>
     /// A record wrapper for the BarCode object.
     ///</summary>
-	internal sealed class GKW : QbFieldGroup 
+	internal sealed class BarCodeField : QbFieldGroup 
 	{
 
 		#region Fields
@@ -14,7 +14,7 @@ namespace rqo240H
 		internal BoolField t; // AssignEvenIfUsed
 		internal BoolField x; // AllowOverride
 		#endregion
-		public GKW ( object owner, string name, string retName, int minVersion, int maxVersion, int side ) 
+		public BarCodeField ( object owner, string name, string retName, int minVersion, int maxVersion, int side ) 
 			: base ( owner, name, retName, minVersion, maxVersion, side )
 		{ 
 			fhe = new StringField ( this, "", "BarCodeValue", "BarCodeValue", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
@@ -29,7 +29,7 @@ namespace rqo240H
 			h ( "12.0" );
 			// T() runs only after the fields and version are set, because it may depend on them.
 			T ();
-		} //GKW
+		} //BarCodeField
 
 		/// <summary>
 		/// The request and response tags are the same element name, so one tag serves for writing

@@ -8,7 +8,7 @@ namespace rqo240H
 	/// TxnLineID is the lead field of QbRefAggregateField. Added as JournalDebitLine/JournalCreditLine, changed as
 	/// JournalLineMod with its JournalLineType.
 	/// </summary>
-	internal sealed class GKR : QbRefAggregateField, ICloneable
+	internal sealed class JournalLine : QbRefAggregateField, ICloneable
 	{
 		private EnumField lineType;
 		private ReferenceField account;
@@ -19,7 +19,7 @@ namespace rqo240H
 		private ReferenceField salesTaxItem;
 		private EnumField billableStatus;
 
-		public GKR()
+		public JournalLine()
 		{
 			V("JournalLine", 1, 1, 2);
 		}
@@ -27,7 +27,7 @@ namespace rqo240H
 		/// <summary>
 		/// Keeps the raw data after parsing, in W; a JournalCreditLine element gives type 1.
 		/// </summary>
-		public GKR(string data)
+		public JournalLine(string data)
 		{
 			V("JournalLine", 1, 1, 2);
 			SetText(data);

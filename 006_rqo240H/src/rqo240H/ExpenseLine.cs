@@ -6,7 +6,7 @@ namespace rqo240H
 	/// One expense line of a transaction (ExpenseLine): account, amount, memo, customer, class,
 	/// sales tax code and billable status; its TxnLineID is the lead field of QbRefAggregateField.
 	/// </summary>
-	internal sealed class GMM : QbRefAggregateField, ICloneable
+	internal sealed class ExpenseLine : QbRefAggregateField, ICloneable
 	{
 		private ReferenceField account;
 		private AmountField amount;
@@ -16,7 +16,7 @@ namespace rqo240H
 		private ReferenceField salesTaxCode;
 		private EnumField billableStatus;
 
-		public GMM()
+		public ExpenseLine()
 		{
 			V("ExpenseLine", 1, 1, 2);
 		}
@@ -24,7 +24,7 @@ namespace rqo240H
 		/// <summary>
 		/// Keeps the raw data after parsing, in W.
 		/// </summary>
-		public GMM(string data)
+		public ExpenseLine(string data)
 		{
 			V("ExpenseLine", 1, 1, 2);
 			SetText(data);

@@ -12,7 +12,7 @@ namespace rqo240H
         internal DateField b;
         internal StringField i;
         internal ReferenceField A;
-        internal GZy k;
+        internal DecimalField k;
         internal StringField u;
         internal ReferenceField o;
         internal ReferenceField S;
@@ -78,7 +78,7 @@ namespace rqo240H
             b = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
             i = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2);
             A = new ReferenceField(this, "", "Item", "ItemRef", 0, 1, 2);
-            k = new GZy(this, "", "Quantity", "Quantity", 1, 1, 2);
+            k = new DecimalField(this, "", "Quantity", "Quantity", 1, 1, 2);
             M = new AmountField(this, "", "Rate", "Rate", 1, 1, 2);
             u = new StringField(this, "", "Desc", "Desc", 1, 1, 2);
             o = new ReferenceField(this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
@@ -93,7 +93,7 @@ namespace rqo240H
             fnn = new AmountField(this, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
             E = new StringField(this, "", "TransactionNumber", "TxnNumber", 2, 2, 0);
             v = new BoolField(this, false, "IsPaid", "IsPaid", 2, 2, 0);
-            this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+            this.fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
             q = new AmountField(this, "", "Amount", "Amount", 1, 1, 2);
             // Version tags are set after creation. Unit of measure and the override unit set get
             // 7.0, and the override item account gets 3.0.

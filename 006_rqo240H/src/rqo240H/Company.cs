@@ -34,9 +34,9 @@ internal sealed class Company : QbxmlComponent {
 
   internal StringField fcl = null;
   internal StringField P = null;
-  internal Gqu fcm = null;
-  internal Gqu fcn = null;
-  internal Gqu D = null;
+  internal AddressField fcm = null;
+  internal AddressField fcn = null;
+  internal AddressField D = null;
   internal StringField N = null;
   internal StringField fco = null;
   internal StringField O = null;
@@ -47,9 +47,9 @@ internal sealed class Company : QbxmlComponent {
   internal StringField e = null;
   internal StringField fcr = null;
   internal StringField fcs = null;
-  internal Gqu c;
-  internal Gqu fct;
-  internal GqM H;
+  internal AddressField c;
+  internal AddressField fct;
+  internal SubscribedServicesField H;
   internal BoolField f = null;
   internal string fcu = "";
   internal string k = "";
@@ -61,9 +61,9 @@ internal sealed class Company : QbxmlComponent {
     f = new BoolField(this, false, "IsSampleCompany", "IsSampleCompany", 2, 2, 0);
     fcl = new StringField(this, "", "CompanyName", "CompanyName", 2, 2, 0);
     P = new StringField(this, "", "LegalName", "LegalCompanyName", 2, 2, 0);
-    fcm = new Gqu(this, "", "Address", "Address", 2, 2, 0);
-    fcn = new Gqu(this, "", "LegalAddress", "LegalAddress", 2, 2, 0);
-    D = new Gqu(this, "", "ShipToAddress", "CompanyAddressForCustomer", 2, 2, 0);
+    fcm = new AddressField(this, "", "Address", "Address", 2, 2, 0);
+    fcn = new AddressField(this, "", "LegalAddress", "LegalAddress", 2, 2, 0);
+    D = new AddressField(this, "", "ShipToAddress", "CompanyAddressForCustomer", 2, 2, 0);
     N = new StringField(this, "", "Phone", "Phone", 2, 2, 0);
     fco = new StringField(this, "", "Fax", "Fax", 2, 2, 0);
     O = new StringField(this, "", "Email", "Email", 2, 2, 0);
@@ -74,9 +74,9 @@ internal sealed class Company : QbxmlComponent {
     fcr = new StringField(this, "", "SSN", "SSN", 2, 2, 0);
     e = new StringField(this, "", "EIN", "EIN", 2, 2, 0);
     fcs = new StringField(this, "", "TaxForm", "TaxForm", 2, 2, 0);
-    c = new Gqu(this, "", "AddressBlock", "AddressBlock", 2, 2, 0);
-    fct = new Gqu(this, "", "ShipToAddressBlock", "CompanyAddressBlockForCustomer", 2, 2,0);
-    H = new GqM(this, "SubscribedServices", "SubscribedServices", 2, 2, 0);
+    c = new AddressField(this, "", "AddressBlock", "AddressBlock", 2, 2, 0);
+    fct = new AddressField(this, "", "ShipToAddressBlock", "CompanyAddressBlockForCustomer", 2, 2,0);
+    H = new SubscribedServicesField(this, "SubscribedServices", "SubscribedServices", 2, 2, 0);
     // Both address block fields are switched on with V(true); the plain address fields are left at
     // their default.
     fct.V(true);

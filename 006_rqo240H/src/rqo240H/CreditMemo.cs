@@ -2,7 +2,7 @@ using System.Xml.XPath;
 
 namespace rqo240H {
   internal sealed class CreditMemo : CreditTxnBase {
-    internal GMo s;
+    internal CreditMemoLineList s;
     internal AmountField q;
     internal AmountField G;
     public CreditMemo(object parent, object context) : base(context) {
@@ -41,9 +41,9 @@ namespace rqo240H {
       q = new AmountField(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
       G = new AmountField(this, "", "CreditRemaining", "CreditRemaining", 2, 2, 0);
       t = new ReferenceField(this, "", "Template", "TemplateRef", 1, 1, 2);
-      fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
-      // Credit memo lines are held in a GMo so each parsed line becomes a CreditMemoLine.
-      s = new GMo(this, "CreditMemoLine", "CreditMemoLineGroup", "CreditMemoLineRet","CreditMemoLineGroupRet", 1, 1, 2);
+      fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+      // Credit memo lines are held in a CreditMemoLineList so each parsed line becomes a CreditMemoLine.
+      s = new CreditMemoLineList(this, "CreditMemoLine", "CreditMemoLineGroup", "CreditMemoLineRet","CreditMemoLineGroupRet", 1, 1, 2);
       t.h("3.0");
       ((QbxmlComponent)this).fields[0] = H;
       ((QbxmlComponent)this).fields[1] = fcw;

@@ -28,9 +28,9 @@ namespace rqo240H
 
 		private StringField lastNameField;
 
-		private Gqu billAddressField;
+		private AddressField billAddressField;
 
-		private Gqu shipAddressField;
+		private AddressField shipAddressField;
 
 		private StringField phoneField;
 
@@ -67,8 +67,8 @@ namespace rqo240H
 			companyNameField = new StringField(this, "", "CompanyName", "CompanyName", 1, 1, 2, 41);
 			firstNameField = new StringField(this, "", "FirstName", "FirstName", 1, 1, 2, 25);
 			lastNameField = new StringField(this, "", "LastName", "LastName", 1, 1, 2, 25);
-			billAddressField = new Gqu(this, "", "BillingAddress", "BillAddress", 1, 1, 2);
-			shipAddressField = new Gqu(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
+			billAddressField = new AddressField(this, "", "BillingAddress", "BillAddress", 1, 1, 2);
+			shipAddressField = new AddressField(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
 			phoneField = new StringField(this, "", "Phone", "Phone", 1, 1, 2, 21);
 			emailField = new StringField(this, "", "Email", "Email", 1, 1, 2, 1023);
 			balanceField = new AmountField(this, "", "Balance", "Balance", 2, 2, 0);

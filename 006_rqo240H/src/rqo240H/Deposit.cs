@@ -57,7 +57,7 @@ namespace rqo240H
             S = new ReferenceField(this, "", "DepositToAccount", "DepositToAccountRef", 0, 1, 2);
             fnk = new CashBackInfo(this, "CashBackInfo", "CashBackInfoRet", 1, 1, 2);
             fnl = new DepositLineList(this, "DepositLine", "", "DepositLineRet", "", 1, 1, 2);
-            ((TransactionBase)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+            ((TransactionBase)this).V = new DecimalField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
             t = new ReferenceField(this, "", "Currency", "CurrencyRef", 1, 1, 2);
             // ExchangeRate and Currency are sent from qbXML 8.0 on.
             ((QbField)((TransactionBase)this).V).h("8.0");

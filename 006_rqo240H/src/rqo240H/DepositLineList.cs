@@ -5,7 +5,7 @@ namespace rqo240H
 	/// <summary>
 	/// The deposit lines of a deposit (Deposit): each DepositLineRet node becomes a DepositLine.
 	/// </summary>
-	internal sealed class DepositLineList : GqB
+	internal sealed class DepositLineList : LineList
 	{
 		internal DepositLineList(Object owner, String prefix, String columnName, String xmlName,
 					   String parentName, int type, int mode, int flags)

@@ -28,7 +28,7 @@ namespace rqo240H
 
 		private StringField lastNameField;
 
-		private Gqu addressField;
+		private AddressField addressField;
 
 		private StringField printAsField;
 
@@ -77,7 +77,7 @@ namespace rqo240H
 			salutationField = new StringField(this, "", "Salutation", "Salutation", 1, 1, 2, 15);
 			firstNameField = new StringField(this, "", "FirstName", "FirstName", 1, 1, 2, 25);
 			lastNameField = new StringField(this, "", "LastName", "LastName", 1, 1, 2, 25);
-			addressField = new Gqu(this, "", "Address", "EmployeeAddress", 1, 1, 2);
+			addressField = new AddressField(this, "", "Address", "EmployeeAddress", 1, 1, 2);
 			printAsField = new StringField(this, "", "PrintAs", "PrintAs", 1, 1, 2, 41);
 			phoneField = new StringField(this, "", "Phone", "Phone", 1, 1, 2, 21);
 			mobileField = new StringField(this, "", "Mobile", "Mobile", 1, 1, 2, 21);

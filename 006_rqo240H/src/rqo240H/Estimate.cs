@@ -16,8 +16,8 @@ namespace rqo240H
 		internal StringField refNumber;
 		internal DateField txnDate;
 		internal DateField dueDate;
-		internal Gqu billAddress;
-		internal Gqu shipAddress;
+		internal AddressField billAddress;
+		internal AddressField shipAddress;
 		internal AmountField totalAmount;
 		internal AmountField subtotal;
 		internal ReferenceField itemSalesTax;
@@ -35,9 +35,9 @@ namespace rqo240H
 		internal BoolField isToBeEmailed;
 		internal BoolField isTaxIncluded;
 		internal StringField other;
-		internal Gqu billAddressBlock;
-		internal Gqu shipAddressBlock;
-		internal GZy salesTaxPercentage;
+		internal AddressField billAddressBlock;
+		internal AddressField shipAddressBlock;
+		internal DecimalField salesTaxPercentage;
 
 		internal override string GetObjectName()
 		{
@@ -79,8 +79,8 @@ namespace rqo240H
 			refNumber = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
 			txnDate = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
 			dueDate = new DateField(this, "", "DueDate", "DueDate", 1, 1, 2);
-			billAddress = new Gqu(this, "", "BillingAddress", "BillAddress", 1, 1, 2);
-			shipAddress = new Gqu(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
+			billAddress = new AddressField(this, "", "BillingAddress", "BillAddress", 1, 1, 2);
+			shipAddress = new AddressField(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
 			totalAmount = new AmountField(this, "", "Amount", "TotalAmount", 2, 2, 0);
 			subtotal = new AmountField(this, "", "Subtotal", "Subtotal", 2, 2, 0);
 			itemSalesTax = new ReferenceField(this, "", "TaxItem", "ItemSalesTaxRef", 1, 1, 2);
@@ -97,16 +97,16 @@ namespace rqo240H
 			base.q = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
 			base.w = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
 			fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-			((TransactionBase)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+			((TransactionBase)this).V = new DecimalField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 			t = new ReferenceField(this, "", "Template", "TemplateRef", 1, 1, 2);
 			lineItems = new EstimateLineList(this, "EstimateLine", "EstimateLineGroup", "EstimateLineRet", "EstimateLineGroupRet", 0, 1, 2);
-			fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+			fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
 			isToBeEmailed = new BoolField(this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
 			isTaxIncluded = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
 			other = new StringField(this, "", "Other", "Other", 1, 1, 2, 29);
-			billAddressBlock = new Gqu(this, "", "BillingAddressBlock", "BillAddressBlock", 2, 2, 0);
-			shipAddressBlock = new Gqu(this, "", "ShippingAddressBlock", "ShipAddressBlock", 2, 2, 0);
-			salesTaxPercentage = new GZy(this, "", "SalesTaxPercentage", "SalesTaxPercentage", 2, 2, 2);
+			billAddressBlock = new AddressField(this, "", "BillingAddressBlock", "BillAddressBlock", 2, 2, 0);
+			shipAddressBlock = new AddressField(this, "", "ShippingAddressBlock", "ShipAddressBlock", 2, 2, 0);
+			salesTaxPercentage = new DecimalField(this, "", "SalesTaxPercentage", "SalesTaxPercentage", 2, 2, 2);
 			q.h("CA2.0");
 			w.h("CA2.0");
 			fbb.h("CA2.0");

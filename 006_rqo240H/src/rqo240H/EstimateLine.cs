@@ -8,7 +8,7 @@ namespace rqo240H
 	internal sealed class EstimateLine : GqG
 	{
 		private AmountField markupRate;
-		private GZy markupRatePercent;
+		private DecimalField markupRatePercent;
 
 		public EstimateLine() : base()
 		{
@@ -26,7 +26,7 @@ namespace rqo240H
 		{
 			base.InitializeFields();
 			markupRate = new AmountField(null, "", "MarkupRate", "MarkupRate", 1, 1, 2);
-			markupRatePercent = new GZy(null, "", "MarkupRatePercent", "MarkupRatePercent", 1, 1, 2);
+			markupRatePercent = new DecimalField(null, "", "MarkupRatePercent", "MarkupRatePercent", 1, 1, 2);
 			QbField[] fields = new QbField[fieldCount + 2];
 			System.Array.Copy(((QbFieldGroup)this).o, fields, fieldCount);
 			fields[fieldCount++] = markupRate;

@@ -2,7 +2,7 @@ using rqo240H;
 
 namespace rqo240H
 {
-	internal sealed class GKl : GqB 
+	internal sealed class GKl : LineList 
 	{
 
 		#region Constructors

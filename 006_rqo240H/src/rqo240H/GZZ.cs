@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-	internal sealed class GZZ : GqB
+	internal sealed class GZZ : LineList
 	{
 		/// <summary>
 		/// Cursor used by the parameterless V and y; it is never range-checked.

@@ -15,7 +15,7 @@ namespace rqo240H
         protected internal ReferenceField      j;          //ref     0 OverrideUOMSetRef
         protected internal BoolFlagField		q;          //bool    0 IsTaxable
 		protected internal AmountField	    P;          //double  0 Rate
-        protected internal GZy      T;          //double  0 RatePercent        
+        protected internal DecimalField      T;          //double  0 RatePercent        
 		protected internal DateField	    far;        //time    0 ServiceDate
 		protected internal StringField      fas;        //string  0 OtherField1
 		protected internal StringField      H;          //string  0 OtherField2
@@ -46,7 +46,7 @@ namespace rqo240H
 			W  = new ReferenceField(null, "", "InventorySite", "InventorySiteRef"  , 1, 1, 2);
 			q = new BoolFlagField(null, 0, "IsTaxable", "IsTaxable", 1, 1, 2);
 			P = new AmountField(null, "", "Rate"					, "Rate"         , 1, 1, 2);
-            T = new GZy(null, "", "RatePercent"				, "RatePercent"  , 1, 1, 2);
+            T = new DecimalField(null, "", "RatePercent"				, "RatePercent"  , 1, 1, 2);
 			far = new DateField(null, "", "ServiceDate"			, "ServiceDate"  , 1, 1, 2);
 			fas = new StringField(null, "", "Other1"				, "Other1"       , 1, 1, 2);
 			H = new StringField(null, "", "Other2"					, "Other2"       , 1, 1, 2);

@@ -32,11 +32,11 @@ namespace rqo240H {
 		}
 
 		public int h() {
-			return ((GqB)client.fields[client.UfB()]).A().Count;
+			return ((LineList)client.fields[client.UfB()]).A().Count;
 		}
 
 		public int y() {
-			return ((GqB)client.fields[client.Ufd()]).A().Count;
+			return ((LineList)client.fields[client.Ufd()]).A().Count;
 		}
 
 		public int z() {
@@ -45,12 +45,12 @@ namespace rqo240H {
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((GqB)client.fields[client.UfB()]).A();
+			return ((LineList)client.fields[client.UfB()]).A();
 		}
 
 		/// <summary>The expense lines (lSy.ExpenseLines changes them).</summary>
 		public IList ExpenseLines() {
-			return ((GqB)client.fields[client.Ufd()]).A();
+			return ((LineList)client.fields[client.Ufd()]).A();
 		}
 
 		public void SetCustomField(string name, string value) {

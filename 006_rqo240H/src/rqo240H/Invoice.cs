@@ -15,7 +15,7 @@ namespace rqo240H
 		internal AmountField w; // SuggestedDiscountAmount
 		internal DateField fhb; // SuggestedDiscountDate
 		internal BoolField j; // IsPaid
-		internal GMP t; // InvoiceLine
+		internal InvoiceLineList t; // InvoiceLine
 		internal GZZ T; // LinkToTxn
 		private BoolFlagField financeCharge; // FinanceCharge
 		private AmountField balanceInHomeCurrency; // BalanceInHomeCurrency
@@ -45,7 +45,7 @@ namespace rqo240H
 			fha = new AmountField ( this, "", "BalanceRemaining", "BalanceRemaining", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
 			w = new AmountField ( this, "", "SuggestedDiscountAmount", "SuggestedDiscountAmount", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
 			fhb = new DateField ( this, "", "SuggestedDiscountDate", "SuggestedDiscountDate", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
-			fba = new GZq ( this, "LinkedTxn", "", "LinkedTxn", "", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			fba = new LinkedTxnList ( this, "LinkedTxn", "", "LinkedTxn", "", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
 			j = new BoolField ( this, false, "IsPaid", "IsPaid", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
 			// The template reference takes both sides but needs request version 3.0, as set
 			// further down.
@@ -56,9 +56,9 @@ namespace rqo240H
 			fdi = new BoolField ( this, false, "IsTaxIncluded", "IsTaxIncluded", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			// Invoice lines use separate element names for plain lines, groups and their response
 			// forms, so lines and line groups can be told apart when parsed.
-			t = new GMP ( this, "InvoiceLine", "InvoiceLineGroup", "InvoiceLineRet", "InvoiceLineGroupRet", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			t = new InvoiceLineList ( this, "InvoiceLine", "InvoiceLineGroup", "InvoiceLineRet", "InvoiceLineGroupRet", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			financeCharge = new BoolFlagField ( this, 0, "FinanceCharge", "IsFinanceCharge", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.BOTH_SIDES );
-			((TransactionBase)this).V = new GZy ( this, "", "ExchangeRate", "ExchangeRate", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			((TransactionBase)this).V = new DecimalField ( this, "", "ExchangeRate", "ExchangeRate", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			balanceInHomeCurrency = new AmountField ( this, "", "BalanceInHomeCurrency", "BalanceRemainingInHomeCurrency", 
 										(int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
 			// Set-credit data is input only, so it is written to requests but never read back.

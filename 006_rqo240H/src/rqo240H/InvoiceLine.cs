@@ -13,7 +13,7 @@ namespace rqo240H
 		/// <summary>
 		/// This link is sent only in requests (SIDE_IN) and needs request version 6.0.
 		/// </summary>
-		private GZM linkToTxn; // LinkToTxn
+		private LinkToTxnField linkToTxn; // LinkToTxn
 		#endregion
 
 		public InvoiceLine ()
@@ -32,7 +32,7 @@ namespace rqo240H
 		protected internal override void InitializeFields()
 		{
 			base.InitializeFields ();
-			linkToTxn = new GZM ( null, "LinkToTxn", "LinkToTxn", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_IN );
+			linkToTxn = new LinkToTxnField ( null, "LinkToTxn", "LinkToTxn", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_IN );
 			linkToTxn.h ( "6.0" );
 			// The slot counter starts at zero so that the 23 fields fill the array in the order
 			// they are serialised.

@@ -25,7 +25,7 @@ namespace rqo240H
 		protected internal AmountField	    fan;        //double 0 Amount
 		protected internal AmountField		fao;        //double 0 Cost
 		protected internal EnumField	    fap;        //enum   0 BillableStatus
-		protected internal GZM		faq;        //complex 0 LinkToTxn
+		protected internal LinkToTxnField		faq;        //complex 0 LinkToTxn
 	
 		public ItemLine() 
 			: base() 
@@ -65,7 +65,7 @@ namespace rqo240H
 			fal   = new StringField (null, "", "SerialNumber"				, "SerialNumber"  , 1, 1, 2);
 			fam   = new StringField (null, "", "LotNumber"				, "LotNumber"     , 1, 1, 2);
 			fak   = new StringField (null, "", "Desc"						, "Desc"          , 1, 1, 2);
-			quantity   = new GZy (null, "", "Quantity"					, "Quantity"      , 1, 1, 2);		
+			quantity   = new DecimalField (null, "", "Quantity"					, "Quantity"      , 1, 1, 2);		
 			base.W	= new StringField (null, "", "UnitOfMeasure"            , "UnitOfMeasure" , 1, 1, 2);
 			fao	 = new AmountField (null, "", "Cost"					, "Cost"          , 1, 1, 2);
 			fan	 = new AmountField (null, "", "Amount"				, "Amount"        , 1, 1, 2);
@@ -74,7 +74,7 @@ namespace rqo240H
 			faj	 = new ReferenceField    (null, "", "SalesTaxCode"			, "SalesTaxCodeRef" , 1, 1, 2);
 			fap	 = new EnumField  (null, 0, "BillableStatus"			, "BillableStatus", 1, 1, 2, 3);
             this.B = new ReferenceField(null, "", "OverrideItemAccount"			, "OverrideItemAccountRef" , 1, 1, 2);
-            faq  = new GZM(null, "LinkToTxn", "LinkToTxn"		, 1, 2, 2);
+            faq  = new LinkToTxnField(null, "LinkToTxn", "LinkToTxn"		, 1, 2, 2);
 			
 			// A field with no h call keeps its constructor default; these lines attach the version
 			// tag each field is checked against for the request version.

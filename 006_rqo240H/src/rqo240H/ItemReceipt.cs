@@ -44,7 +44,7 @@ namespace rqo240H
       base.t = new AmountField(this, "", "Amount", "TotalAmount", 2, 2, 0);
       this.fbo = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
       this.fbx = new StringField(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
-      this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+      this.fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       this.fields[0] = this.L;
       this.fields[1] = fbn;
       this.fields[2] = w;

@@ -5,7 +5,7 @@ namespace rqo240H
 	/// <summary>
 	/// The lines of a journal entry (JournalEntry): each JournalDebitLine or JournalCreditLine node becomes a JournalLine.
 	/// </summary>
-	internal sealed class JournalLineList : GqB
+	internal sealed class JournalLineList : LineList
 	{
 		internal JournalLineList(Object owner, String prefix, String columnName, String xmlName,
 					   String parentName, int type, int mode, int flags)

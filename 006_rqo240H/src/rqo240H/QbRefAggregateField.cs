@@ -231,7 +231,7 @@ namespace rqo240H
 
 		protected internal StringField W;
 
-		protected internal GZy quantity;
+		protected internal DecimalField quantity;
 
 		internal string baseName;
 

@@ -15,7 +15,7 @@ namespace rqo240H
     internal StringField fbp;
     internal BoolField fbq;
     internal ReferenceField fbr;
-    internal GZK j;
+    internal ItemLineList j;
     internal BoolField fbs;
     internal BoolField fbt;
     internal ReferenceField fbu;
@@ -38,13 +38,13 @@ namespace rqo240H
       this.a = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
       this.F = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
       fbp = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
-      j = new GZK(this, "ItemLine", "ItemGroupLine", "ItemLineRet", "ItemGroupLineRet", 1, 1, 2);
-      base.V = new GKF(this, "ExpenseLine", "", "ExpenseLineRet", "", 1, 1, 2);
+      j = new ItemLineList(this, "ItemLine", "ItemGroupLine", "ItemLineRet", "ItemGroupLineRet", 1, 1, 2);
+      base.V = new ExpenseLineList(this, "ExpenseLine", "", "ExpenseLineRet", "", 1, 1, 2);
       E = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
       this.q = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
       base.w = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
       fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-      ((TransactionBase) this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      ((TransactionBase) this).V = new DecimalField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
       fbu = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
       this.q.h("CA2.0");
       base.w.h("CA2.0");
@@ -452,7 +452,7 @@ namespace rqo240H
       this.h = new BoolField(this, false, "IsPaid", "IsPaid", 2, 2, 0);
       this.fbq = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
       this.fbr = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
-      this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+      this.fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       this.j.h("4.0");
       this.j.T();
       this.fields[0] = this.L;
@@ -568,9 +568,9 @@ namespace rqo240H
     private BoolField isToBePrinted;
     private StringField refNumber;
     private StringField memo;
-    private GZP appliedToTxn;
-    private Gqu address;
-    private Gqu addressBlock;
+    private AppliedToTxnList appliedToTxn;
+    private AddressField address;
+    private AddressField addressBlock;
 
     private int paymentMethod;
     private int toBePrintedIndex = -1;
@@ -624,13 +624,13 @@ namespace rqo240H
       this.amount = new AmountField(this, "", "Amount", "Amount", 2, 1, 2);
       this.currency = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
       this.amountInHomeCurrency = new AmountField(this, "", "AmountInHomeCurrency", "AmountInHomeCurrency", 2, 2, 0);
-      base.V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      base.V = new DecimalField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
       this.isToBePrinted = new BoolField(this, false, "IsToBePrinted", "IsToBePrinted", 1, 3, 2);
       this.refNumber = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2);
       this.memo = new StringField(this, "", "Memo", "Memo", 1, 1, 2);
-      this.address = new Gqu(this, "", "Address", "Address", 2, 2, 0);
-      this.addressBlock = new Gqu(this, "", "AddressBlock", "AddressBlock", 2, 2, 0);
-      this.appliedToTxn = new GZP(this, "AppliedToTxn", "", "AppliedToTxnRet", "", 0, 1, 2);
+      this.address = new AddressField(this, "", "Address", "Address", 2, 2, 0);
+      this.addressBlock = new AddressField(this, "", "AddressBlock", "AddressBlock", 2, 2, 0);
+      this.appliedToTxn = new AppliedToTxnList(this, "AppliedToTxn", "", "AppliedToTxnRet", "", 0, 1, 2);
       this.addressBlock.V(true);
       ((QbField) base.V).h("8.0");
       this.currency.h("8.0");
@@ -1098,14 +1098,14 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class GqF : QbFieldGroup
+  internal sealed class ApplyCheckToTxnField : QbFieldGroup
   {
     internal AmountField M;
     internal StringField h;
 
     #region constructor
 
-    public GqF(object owner, string name, string xmlName, int access, int addUsage, int modUsage) : base(owner, name, xmlName, access, addUsage, modUsage)
+    public ApplyCheckToTxnField(object owner, string name, string xmlName, int access, int addUsage, int modUsage) : base(owner, name, xmlName, access, addUsage, modUsage)
     {
       this.h = new StringField(this, "", "TxnID", "TxnID", 0, 0, 2);
       this.M = new AmountField(this, "", "Amount", "Amount", 1, 1, 2);
@@ -1149,11 +1149,11 @@ namespace rqo240H
   {
     internal ReferenceField fcj;
     internal ReferenceField fck;
-    internal Gqu Q;
+    internal AddressField Q;
     internal BoolField H;
     internal BoolField R;
     internal ReferenceField C;
-    internal GqF Y;
+    internal ApplyCheckToTxnField Y;
 
     #region constructor
 
@@ -1195,12 +1195,12 @@ namespace rqo240H
       this.fcj = new ReferenceField(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
       this.fck = new ReferenceField(this, "", "Account", "AccountRef", 0, 1, 2);
       t = new AmountField(this, "", "Amount", "Amount", 2, 2, 0);
-      this.Q = new Gqu(this, "", "Address", "Address", 1, 1, 2);
+      this.Q = new AddressField(this, "", "Address", "Address", 1, 1, 2);
       this.H = new BoolField(this, false, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
       this.fbo = new DateField(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
       this.C = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
       this.R = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-      this.Y = new GqF(this, "ApplyCheckToTxn", "ApplyCheckToTxn", 1, 1, 2);
+      this.Y = new ApplyCheckToTxnField(this, "ApplyCheckToTxn", "ApplyCheckToTxn", 1, 1, 2);
       this.R.h("6.0");
       this.C.h("6.0");
       this.Y.h("7.0");
@@ -1347,13 +1347,13 @@ namespace rqo240H
     }
     #endregion
   }
-  internal sealed class GqM : QbField
+  internal sealed class SubscribedServicesField : QbField
   {
     private ItemList subscribedServices = new ItemList();
 
     #region constructor
 
-    internal GqM(object owner, string name, string xmlName, int access, int addUsage, int modUsage) : base(owner, name, xmlName, access, addUsage, modUsage)
+    internal SubscribedServicesField(object owner, string name, string xmlName, int access, int addUsage, int modUsage) : base(owner, name, xmlName, access, addUsage, modUsage)
     {
 
     }

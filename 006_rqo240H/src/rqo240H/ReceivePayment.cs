@@ -22,8 +22,8 @@ internal StringField c;
 internal ReferenceField E;
 internal AmountField fms;
 internal AmountField fmt;
-internal GPR L;
-internal GZP a;
+internal AutoApplyField L;
+internal AppliedToTxnList a;
 internal CreditCardInfoField k;
 internal ReferenceField o;
 internal int W;
@@ -116,14 +116,14 @@ this.fmq = new AmountField (this, "", "Amount", "TotalAmount", 1, 1, 2);
 this.fms = new AmountField (this, "", "UnusedPayment", "UnusedPayment", 2, 2, 0);
 this.fmt = new AmountField (this, "", "UnusedCredits", "UnusedCredits", 2, 2, 0);
 this.k = new CreditCardInfoField (this, "CreditCardTxnInfo", "CreditCardTxnInfo", 1, 2, 2);
-this.a = new GZP (this, "AppliedToTxn", "", "AppliedToTxnRet", "", 1, 1, 2);
+this.a = new AppliedToTxnList (this, "AppliedToTxn", "", "AppliedToTxnRet", "", 1, 1, 2);
 this.o = new ReferenceField (this, "", "Currency", "CurrencyRef", 2, 2, 0);
-this.V = new GZy (this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+this.V = new DecimalField (this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 // Credit card details need version 4.1, and currency needs 8.0.
 this.k.h ("4.1");
 this.k.T ();
 this.k.T ("EXCLUDE");
-this.L = new GPR (this);
+this.L = new AutoApplyField (this);
 this.o.h ("8.0");
 this.o.T ();
 ((QbField)this.V).h ("8.0");
@@ -161,7 +161,7 @@ int value = this.W;
 return value;
 }
 public void w(int value) {
-// Only values from 0 to 3 are accepted; GPR maps each one when writing an Add.
+// Only values from 0 to 3 are accepted; AutoApplyField maps each one when writing an Add.
 switch (value) {
 case 0:
 case 1:

@@ -16,15 +16,15 @@ this.L = new BoolField (this, false, "IsFullyInvoiced", "IsFullyInvoiced", 2, 2,
 this.fmu = new StringField (this, "", "PONumber", "PONumber", 1, 1, 2);
 this.t = new ReferenceField (this, "", "Terms", "TermsRef", 1, 1, 2);
 this.j = new AmountField (this, "", "Amount", "TotalAmount", 2, 2, 0);
-this.fba = new GZq (this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+this.fba = new LinkedTxnList (this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
 // Add and modify mode 0 together with query mode 2; UfB returns 35, which is this collection's
 // slot.
-this.fmv = new GPc (this, "SalesOrderLine", "SalesOrderLineGroup", "SalesOrderLineRet", "SalesOrderLineGroupRet", 0, 0, 2);
+this.fmv = new SalesOrderLineList (this, "SalesOrderLine", "SalesOrderLineGroup", "SalesOrderLineRet", "SalesOrderLineGroupRet", 0, 0, 2);
 base.t = new ReferenceField (this, "", "Template", "TemplateRef", 1, 1, 2);
 this.q = new BoolField (this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
 this.fdi = new BoolField (this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
 this.C = new StringField (this, "", "Other", "Other", 1, 1, 2);
-((TransactionBase)this).V = new GZy (this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+((TransactionBase)this).V = new DecimalField (this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 this.D = new AmountField (this, "", "TotalAmountInHomeCurrency", "TotalAmountInHomeCurrency", 2, 2, 0);
 this.q.h ("6.0");
 this.fdi.h ("6.0");
@@ -227,7 +227,7 @@ internal BoolField L;
 internal StringField fmu;
 internal ReferenceField t;
 internal AmountField j;
-internal GPc fmv;
+internal SalesOrderLineList fmv;
 internal AmountField D;
 internal override string GetObjectName() {
 string name = "SalesOrder";

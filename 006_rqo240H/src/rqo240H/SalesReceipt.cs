@@ -18,7 +18,7 @@ namespace rqo240H
         internal BoolField fmw;
 
         internal CreditCardInfoField F;
-        internal GPx M;
+        internal SalesReceiptLineList M;
 
         /// <summary>
         /// Record type name used for this receipt.
@@ -59,7 +59,7 @@ namespace rqo240H
             j = new StringField(this, "", "CheckNumber", "CheckNumber", 1, 1, 2, 25);
             x = new ReferenceField(this, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
             fmw = new BoolField(this, false, "IsPending", "IsPending", 1, 1, 2);
-            M = new GPx(this, "SalesReceiptLine", "SalesReceiptLineGroup", "SalesReceiptLineRet", "SalesReceiptLineGroupRet", 1, 1, 2);
+            M = new SalesReceiptLineList(this, "SalesReceiptLine", "SalesReceiptLineGroup", "SalesReceiptLineRet", "SalesReceiptLineGroupRet", 1, 1, 2);
             F = new CreditCardInfoField(this, "CreditCardTxnInfo", "CreditCardTxnInfo", 1, 2, 2);
             base.t = new ReferenceField(this, "", "Template", "TemplateRef", 1, 1, 2);
 

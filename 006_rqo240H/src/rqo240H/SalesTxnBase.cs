@@ -16,8 +16,8 @@ namespace rqo240H {
     internal DateField fcx;
     internal DateField g;
     internal DateField N;
-    internal Gqu b;
-    internal Gqu m;
+    internal AddressField b;
+    internal AddressField m;
     internal ReferenceField f;
     internal AmountField fcy;
     internal ReferenceField fcz;
@@ -27,11 +27,11 @@ namespace rqo240H {
     internal BoolField a;
     internal ReferenceField fdb;
     internal ReferenceField fdc;
-    internal GZy fdd;
+    internal DecimalField fdd;
     internal StringField fde;
     internal ReferenceField fdf;
-    internal Gqu fdg;
-    internal Gqu fdh;
+    internal AddressField fdg;
+    internal AddressField fdh;
     internal BoolField q;
     internal BoolField fdi;
     internal StringField C;
@@ -52,8 +52,8 @@ namespace rqo240H {
       fcx = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
       g = new DateField(this, "", "ShipDate", "ShipDate", 1, 1, 2);
       N = new DateField(this, "", "DueDate", "DueDate", 1, 1, 2);
-      b = new Gqu(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
-      m = new Gqu(this, "", "BillingAddress", "BillAddress", 1, 1, 2);
+      b = new AddressField(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
+      m = new AddressField(this, "", "BillingAddress", "BillAddress", 1, 1, 2);
       f = new ReferenceField(this, "", "ShipMethod", "ShipMethodRef", 1, 1, 2);
       fcy = new AmountField(this, "", "Subtotal", "Subtotal", 2, 2, 0);
       j = new AmountField(this, "", "SalesTaxTotal", "SalesTaxTotal", 2, 2, 0);
@@ -65,7 +65,7 @@ namespace rqo240H {
       fdi = new BoolField(this,false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
       fdb = new ReferenceField(this, "", "SalesRep", "SalesRepRef", 1, 1, 2);
       fdc = new ReferenceField(this, "", "CustomerSalesTax", "CustomerSalesTaxCodeRef", 1, 1, 2);
-      fdd = new GZy(this, "", "SalesTaxPercentage", "SalesTaxPercentage", 2, 2,2);
+      fdd = new DecimalField(this, "", "SalesTaxPercentage", "SalesTaxPercentage", 2, 2,2);
       fde = new StringField(this, "", "FOB", "FOB", 1, 1, 2,13);
       fdf = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
       // Tax1Total, Tax2Total and ExchangeRate exist in two places: base fields and this class's V,
@@ -73,10 +73,10 @@ namespace rqo240H {
       base.q = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
       w = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
       fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-      ((TransactionBase)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+      ((TransactionBase)this).V = new DecimalField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
       n = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
-      fdh = new Gqu(this, "", "ShippingAddressBlock", "ShipAddressBlock", 2, 2, 2);
-      fdg = new Gqu(this, "", "BillingAddressBlock", "BillAddressBlock", 2, 2, 2);
+      fdh = new AddressField(this, "", "ShippingAddressBlock", "ShipAddressBlock", 2, 2, 2);
+      fdg = new AddressField(this, "", "BillingAddressBlock", "BillAddressBlock", 2, 2, 2);
       C = new StringField(this, "", "Other", "Other", 2, 2, 0);
       ((QbField)((TransactionBase)this).V).h("8.0");
       fdh.h("6.0");

@@ -41,7 +41,7 @@ namespace rqo240H {
 		
 		private NumberField discountDayField;
 		
-		private GZy discountPercentField;
+		private DecimalField discountPercentField;
 		
 		// Constructor
 		public SimpleListEntity(object owner, object context)  : 
@@ -73,7 +73,7 @@ namespace rqo240H {
 			this.wageTypeField = new StringField(this, "", "WageType", "WageType", 2, 2, 2);
 			this.expenseAccountField = new ReferenceField(this, "", "ExpenseAccount", "ExpenseAccountRef", 2, 2, 2);
 			this.dueNextMonthDaysField = new NumberField(this, 0, "DueNextMonthDays", "DueNextMonthDays", 2, 2, 2);
-			this.discountPercentField = new GZy(this, "", "DiscountPercent", "DiscountPct", 2, 2, 2);
+			this.discountPercentField = new DecimalField(this, "", "DiscountPercent", "DiscountPct", 2, 2, 2);
 			// The XML names of DueDay and DiscountDay are placeholders. w renames them per terms
 			// type before any request is built.
 			this.dueDayField = new NumberField(this, -1, "DueDay ", "not set yet", 2, 2, 2);

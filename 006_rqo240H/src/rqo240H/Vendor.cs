@@ -25,7 +25,7 @@ namespace rqo240H
 
 		private StringField lastNameField;
 
-		private Gqu addressField;
+		private AddressField addressField;
 
 		private StringField phoneField;
 
@@ -82,7 +82,7 @@ namespace rqo240H
 			companyNameField = new StringField(this, "", "CompanyName", "CompanyName", 1, 1, 2, 41);
 			firstNameField = new StringField(this, "", "FirstName", "FirstName", 1, 1, 2, 25);
 			lastNameField = new StringField(this, "", "LastName", "LastName", 1, 1, 2, 25);
-			addressField = new Gqu(this, "", "Address", "VendorAddress", 1, 1, 2);
+			addressField = new AddressField(this, "", "Address", "VendorAddress", 1, 1, 2);
 			phoneField = new StringField(this, "", "Phone", "Phone", 1, 1, 2, 21);
 			altPhoneField = new StringField(this, "", "AltPhone", "AltPhone", 1, 1, 2, 21);
 			faxField = new StringField(this, "", "Fax", "Fax", 1, 1, 2, 21);
@@ -103,7 +103,7 @@ namespace rqo240H
 			base.fields = new QbField[] { idField, timeCreatedField, timeModifiedField, editSequenceField, nameField, isActiveField,
 				companyNameField, new StringField(this, "", "Salutation", "Salutation", 1, 1, 2, 15), firstNameField,
 				new StringField(this, "", "MiddleInitial", "MiddleName", 1, 1, 2, 5), lastNameField, addressField,
-				new Gqu(this, "", "ShipAddress", "ShipAddress", 1, 1, 2), phoneField, altPhoneField, faxField, emailField,
+				new AddressField(this, "", "ShipAddress", "ShipAddress", 1, 1, 2), phoneField, altPhoneField, faxField, emailField,
 				new StringField(this, "", "Cc", "Cc", 1, 1, 2, 1023), contactField, altContactField, nameOnCheckField, accountNumberField,
 				notesField, vendorTypeField, termsField, creditLimitField, taxIdentField, eligibleFor1099Field, balanceField,
 				new StringField(this, "", "SalesTaxCountry", "SalesTaxCountry", 1, 1, 2), new ReferenceField(this, "", "PrefillAccount", "PrefillAccountRef", 1, 1, 2),

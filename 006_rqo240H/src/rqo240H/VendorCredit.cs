@@ -36,7 +36,7 @@ namespace rqo240H
       this.fields = new QbField[23];
       this.fieldCount = 23;
       base.t = new AmountField(this, "", "Amount", "CreditAmount", 2, 2, 0);
-      this.fba = new GZq(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+      this.fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       this.fields[0] = this.L;
       this.fields[1] = fbn;
       this.fields[2] = w;

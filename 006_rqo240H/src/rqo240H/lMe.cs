@@ -64,7 +64,7 @@ namespace rqo240H {
 		}
 
 		public int ww() {
-			return ((GqB)((QbxmlComponent)client).fields[client.UfB()]).A().Count;
+			return ((LineList)((QbxmlComponent)client).fields[client.UfB()]).A().Count;
 		}
 
 		public int wm() {
@@ -73,7 +73,7 @@ namespace rqo240H {
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((GqB)((QbxmlComponent)client).fields[client.UfB()]).A();
+			return ((LineList)((QbxmlComponent)client).fields[client.UfB()]).A();
 		}
 
 		public void SetCustomField(string name, string value) {

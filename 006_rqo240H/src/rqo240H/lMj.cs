@@ -32,21 +32,21 @@ namespace rqo240H {
 		}
 
 		public int x() {
-			return ((GqB)client.fields[client.UfB()]).A().Count;
+			return ((LineList)client.fields[client.UfB()]).A().Count;
 		}
 
 		public int K() {
-			return ((GqB)client.fields[client.Ufd()]).A().Count;
+			return ((LineList)client.fields[client.Ufd()]).A().Count;
 		}
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((GqB)client.fields[client.UfB()]).A();
+			return ((LineList)client.fields[client.UfB()]).A();
 		}
 
 		/// <summary>The expense lines (lSy.ExpenseLines changes them).</summary>
 		public IList ExpenseLines() {
-			return ((GqB)client.fields[client.Ufd()]).A();
+			return ((LineList)client.fields[client.Ufd()]).A();
 		}
 
 		public void SetCustomField(string name, string value) {

@@ -4,11 +4,11 @@ namespace rqo240H
 {
   internal abstract class TransactionBase: QbxmlComponent
   {
-    protected internal GZq fba=null;
+    protected internal LinkedTxnList fba=null;
     public AmountField q;
     public AmountField w;
     public StringField fbb;
-    public GZy V;
+    public DecimalField V;
     public bool f=false;
     public bool U=true;
     internal abstract int Ufd();
@@ -39,11 +39,11 @@ namespace rqo240H
       // A slot index of -1 means the subclass has no such collection, so that slot is skipped.
       if(Ufd()!=-1)
       {
-        ((GqB)fields[Ufd()]).G(target);
+        ((LineList)fields[Ufd()]).G(target);
       }
       if(UfB()!=-1)
       {
-        ((GqB)fields[UfB()]).G(target);
+        ((LineList)fields[UfB()]).G(target);
       }
       if(fba!=null)
       {
@@ -165,7 +165,7 @@ namespace rqo240H
     private ReferenceField customer;
     private ReferenceField classRef;
     private StringField memo;
-    private GqT adjustmentLines;
+    private InventoryAdjustmentLineList adjustmentLines;
     private int adjustmentLinesIndex;
     internal override string GetObjectName()
     {
@@ -197,7 +197,7 @@ namespace rqo240H
       customer = new ReferenceField(this, "", "Customer", "CustomerRef", 1, 1, 2);
       classRef = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
       memo = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
-      adjustmentLines = new GqT(this, "InventoryAdjustmentLine", "", "InventoryAdjustmentLineRet", "", 0, 1, 2);
+      adjustmentLines = new InventoryAdjustmentLineList(this, "InventoryAdjustmentLine", "", "InventoryAdjustmentLineRet", "", 0, 1, 2);
       fieldCount=0;
       fields[fieldCount++]=txnId;
       fields[fieldCount++]=timeCreated;
@@ -524,8 +524,8 @@ internal sealed class InventoryAdjustmentLine :QbRefAggregateField, System.IClon
     private StringField serialNumberAddedOrRemoved;
     private ReferenceField item;
     private ReferenceField inventorySiteLocation;
-    private GZy newQuantity;
-    private GZy quantityDifference;
+    private DecimalField newQuantity;
+    private DecimalField quantityDifference;
     private AmountField newValue;
     private AmountField valueDifference;
     public InventoryAdjustmentLine() { V("AdjustmentLine",1,1,2); }
@@ -545,10 +545,10 @@ internal sealed class InventoryAdjustmentLine :QbRefAggregateField, System.IClon
       lineId = new StringField(null, "", "LineId", "TxnLineID", 2, 0, 0);
       item = new ReferenceField(null, "", "Item", "ItemRef", 0, 1, 2);
       inventorySiteLocation = new ReferenceField(null, "", "InventorySiteLocation", "InventorySiteLocationRef", 1, 1, 2);
-      newQuantity = new GZy(null, "", "NewQuantity", "NewQuantity", 1, 2, 1);
+      newQuantity = new DecimalField(null, "", "NewQuantity", "NewQuantity", 1, 2, 1);
       newValue = new AmountField(null, "", "NewValue", "NewValue", 1, 2, 1);
       lotNumber = new StringField(null, "", "LotNumber", "LotNumber", 1, 1, 2);
-      quantityDifference = new GZy(null, "", "QuantityDifference", "QuantityDifference", 1, 1, 2);
+      quantityDifference = new DecimalField(null, "", "QuantityDifference", "QuantityDifference", 1, 1, 2);
       valueDifference = new AmountField(null, "", "ValueDifference", "ValueDifference", 1, 1, 2);
       serialNumber = new StringField(null, "", "SerialNumber", "SerialNumber", 1, 1, 2);
       addSerialNumber = new StringField(null, "", "AddSerialNumber", "AddSerialNumber", 1, 2, 1);
@@ -1046,7 +1046,7 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
 }
   internal abstract class LineTransactionBase: TransactionBase
   {
-    protected internal GKF V;
+    protected internal ExpenseLineList V;
     public ReferenceField t;
     public ItemList l()
     {

@@ -521,10 +521,10 @@ namespace rqo240H {
 		}
 	}
 
-	internal sealed class GKF : GqB
+	internal sealed class ExpenseLineList : LineList
 	{
 		
-		internal GKF(object owner, string name, string groupName, string xmlName, string groupXmlName, int kind, int addUsage, int modUsage) : 
+		internal ExpenseLineList(object owner, string name, string groupName, string xmlName, string groupXmlName, int kind, int addUsage, int modUsage) : 
 				base(owner, name, groupName, xmlName, groupXmlName, kind, addUsage, modUsage)
 		{
 		}
@@ -565,17 +565,17 @@ namespace rqo240H {
 		}
 	}
 
-	internal sealed class GKq : GqB
+	internal sealed class PriceLevelPerItemList : LineList
 	{
 		
-		internal GKq(object owner, string name, string groupName, string xmlName, string groupXmlName, int kind, int addUsage, int modUsage) : 
+		internal PriceLevelPerItemList(object owner, string name, string groupName, string xmlName, string groupXmlName, int kind, int addUsage, int modUsage) : 
 				base(owner, name, groupName, xmlName, groupXmlName, kind, addUsage, modUsage)
 		{
 		}
 		
 		public override void gR(string data)
 		{
-			// Unlike GKF, this assumes T already exists and does not create it.
+			// Unlike ExpenseLineList, this assumes T already exists and does not create it.
 			T.Add(new PriceLevelPerItem(data));
 		}
 	}
@@ -599,7 +599,7 @@ namespace rqo240H {
 
 		private StringField fixedPercentageField;
 
-		private GKq perItemList;
+		private PriceLevelPerItemList perItemList;
 
 		private ReferenceField currencyField;
 
@@ -636,7 +636,7 @@ namespace rqo240H {
 			isActiveField = new BoolField(this, true, "IsActive", "IsActive", 1, 1, 2);
 			priceLevelTypeField = new EnumField(this, 0, "PriceLevelType", "PriceLevelType", 2, 2, 0, 2);
 			fixedPercentageField = new StringField(this, "", "FixedPercentage", "PriceLevelFixedPercentage", 1, 1, 2);
-			perItemList = new GKq(this, "PriceLevelPerItem", "", "PriceLevelPerItemRet", "", 1, 1, 2);
+			perItemList = new PriceLevelPerItemList(this, "PriceLevelPerItem", "", "PriceLevelPerItemRet", "", 1, 1, 2);
 			currencyField = new ReferenceField(this, "", "Currency", "CurrencyRef", 1, 1, 2);
 			// Entry 0 is the empty name, so a value of 0 here means no price level type is set.
 			priceLevelTypeField.F("", 0);
@@ -782,9 +782,9 @@ namespace rqo240H {
 
 		internal AmountField F;
 
-		internal GZy D;
+		internal DecimalField D;
 
-		internal GZy k;
+		internal DecimalField k;
 
 		internal EnumField j;
 		
@@ -833,8 +833,8 @@ namespace rqo240H {
 		{
 			f = new ReferenceField(null, "", "Item", "ItemRef", 1, 0, 2);
 			F = new AmountField(null, "", "CustomPrice", "CustomPrice", 1, 1, 2);
-			D = new GZy(null, "", "CustomPricePercent", "CustomPricePercent", 1, 1, 2);
-			k = new GZy(null, "", "AdjustPercentage", "AdjustPercentage", 2, 1, 1);
+			D = new DecimalField(null, "", "CustomPricePercent", "CustomPricePercent", 1, 1, 2);
+			k = new DecimalField(null, "", "AdjustPercentage", "AdjustPercentage", 2, 1, 1);
 			j = new EnumField(null, 0, "AdjustRelativeTo", "AdjustRelativeTo", 2, 1, 1, 3);
 			j.F("", 0);
 			j.F("StandardPrice", 1);
@@ -934,10 +934,10 @@ namespace rqo240H {
 		}
 	}
 	
-	internal sealed class GKP : GqZ
+	internal sealed class PurchaseOrderLineList : GqZ
 	{
 		
-		internal GKP(object owner, string name, string groupName, string xmlName, string groupXmlName, int kind, int addUsage, int modUsage) : 
+		internal PurchaseOrderLineList(object owner, string name, string groupName, string xmlName, string groupXmlName, int kind, int addUsage, int modUsage) : 
 				base(owner, name, groupName, xmlName, groupXmlName, kind, addUsage, modUsage)
 		{
 		}
@@ -973,9 +973,9 @@ namespace rqo240H {
 
 		internal DateField j;
 
-		internal Gqu fjy;
+		internal AddressField fjy;
 
-		internal Gqu fjz;
+		internal AddressField fjz;
 
 		internal ReferenceField fka;
 
@@ -993,7 +993,7 @@ namespace rqo240H {
 
 		internal ReferenceField fkf;
 
-		internal GKP T;
+		internal PurchaseOrderLineList T;
 
 		internal BoolFlagField fkg;
 
@@ -1043,9 +1043,9 @@ namespace rqo240H {
 			fjw = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
 			fjx = new DateField(this, "", "ExpectedDate", "ExpectedDate", 1, 1, 2);
 			j = new DateField(this, "", "DueDate", "DueDate", 1, 1, 2);
-			T = new GKP(this, "PurchaseOrderLine", "PurchaseOrderLineGroup", "PurchaseOrderLineRet", "PurchaseOrderLineGroupRet", 0, 1, 2);
-			fjy = new Gqu(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
-			fjz = new Gqu(this, "", "VendorAddress", "VendorAddress", 1, 1, 2);
+			T = new PurchaseOrderLineList(this, "PurchaseOrderLine", "PurchaseOrderLineGroup", "PurchaseOrderLineRet", "PurchaseOrderLineGroupRet", 0, 1, 2);
+			fjy = new AddressField(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
+			fjz = new AddressField(this, "", "VendorAddress", "VendorAddress", 1, 1, 2);
 			fka = new ReferenceField(this, "", "ShipMethod", "ShipMethodRef", 1, 1, 2);
 			fkb = new AmountField(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
 			fkc = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
@@ -1057,7 +1057,7 @@ namespace rqo240H {
 			fju = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
 			fke = new StringField(this, "", "FOB", "FOB", 1, 1, 2, 13);
 			fkf = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
-			fba = new GZq(this, "LinkedTxnList", "", "LinkedTxn", "", 2, 2, 0);
+			fba = new LinkedTxnList(this, "LinkedTxnList", "", "LinkedTxn", "", 2, 2, 0);
 			base.q = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
 			base.w = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
 			fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
@@ -1067,7 +1067,7 @@ namespace rqo240H {
 			fkh = new BoolField(this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
 			fki = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
 			fkl = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
-			((TransactionBase)this).V = new GZy(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
+			((TransactionBase)this).V = new DecimalField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 			fkj = new StringField(this, "", "Other1", "Other1", 1, 1, 2);
 			fkk = new StringField(this, "", "Other2", "Other2", 1, 1, 2);
 			B = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
@@ -1459,7 +1459,7 @@ namespace rqo240H {
 
 		private StringField partNumberField;
 
-		private GZy receivedQuantityField;
+		private DecimalField receivedQuantityField;
 
 		private BoolField isPrintItemsInGroupField;
 
@@ -1489,7 +1489,7 @@ namespace rqo240H {
 			base.InitializeFields();
 			isManuallyClosedField = new BoolFlagField(null, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
 			partNumberField = new StringField(null, "", "PartNumber", "ManufacturerPartNumber", 1, 1, 2);
-			receivedQuantityField = new GZy(null, "", "ReceivedQuantity", "ReceivedQuantity", 2, 2, 0);
+			receivedQuantityField = new DecimalField(null, "", "ReceivedQuantity", "ReceivedQuantity", 2, 2, 0);
 			totalAmountField = new AmountField(null, "", "TotalAmount", "TotalAmount", 1, 1, 0);
 			isPrintItemsInGroupField = new BoolField(null, false, "IsPrintItemsInGroup", "IsPrintItemsInGroup", 1, 1, 0);
 			// ManufacturerPartNumber requires QBXMLVersion 7.0.

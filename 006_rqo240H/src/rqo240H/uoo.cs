@@ -6,7 +6,7 @@ namespace rqo240H
 	/// Line collection named by objectName; rendering copies renderMode onto each line and skips lines
 	/// without a value.
 	/// </summary>
-	internal sealed class uoo : GqB
+	internal sealed class uoo : LineList
 	{
 		public uoo(Object owner, String objectName, String prefix, String columnName, String xmlName,
 							String parentName, int type, int mode, int flags)

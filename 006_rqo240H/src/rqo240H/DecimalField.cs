@@ -7,12 +7,12 @@ namespace rqo240H
 	/// A quantity field: the number is kept as the text given (checked to parse), like AmountField.
 	/// b(text) sets it as user-set, h(text) sets it, C() gives it.
 	/// </summary>
-	internal sealed class GZy : QbField
+	internal sealed class DecimalField : QbField
 	{
 		private string value;
 		private string originalValue;
 
-		internal GZy(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
+		internal DecimalField(object owner, string defaultValue, string elementName, string propertyName, int fieldType, int requirement, int access) : base(owner, elementName, propertyName, fieldType, requirement, access)
 		{
 			this.value = defaultValue;
 			this.originalValue = defaultValue;

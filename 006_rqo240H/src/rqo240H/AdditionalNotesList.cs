@@ -4,8 +4,8 @@ using System.Xml.XPath;
 using rqo240H;
 
 namespace rqo240H {
-  internal sealed class GMT : GqB {
-    public GMT(object parent, string name, string groupName, string retName, string groupRetName, int access1, int access2, int access3) : base(parent, name, groupName, retName, groupRetName, access1, access2, access3) {
+  internal sealed class AdditionalNotesList : LineList {
+    public AdditionalNotesList(object parent, string name, string groupName, string retName, string groupRetName, int access1, int access2, int access3) : base(parent, name, groupName, retName, groupRetName, access1, access2, access3) {
     }
     public override void gR(string source) {
       if (T == null) T = new ItemList();
@@ -64,5 +64,5 @@ namespace rqo240H {
         i--;
       }// end while
     }
-  }// GMT
+  }// AdditionalNotesList
 }

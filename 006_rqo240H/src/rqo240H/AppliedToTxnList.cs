@@ -2,16 +2,16 @@ using System;
 
 namespace rqo240H
 {
-	internal sealed class GZK : GqB
+	internal sealed class AppliedToTxnList : LineList
 	{
-		internal GZK(Object owner, String prefix, String columnName, String xmlName,
+		public AppliedToTxnList(Object owner, String prefix, String columnName, String xmlName,
 					   String parentName, int type, int mode, int flags)
 					: base(owner, prefix, columnName, xmlName, parentName, type, mode, flags)
 		{
 		}
 
 		/// <summary>
-		/// Stores each node as a ItemLine; the list is created on the first node.
+		/// Each node is wrapped in a AppliedToTxn; no output override is defined here.
 		/// </summary>
 		public override void gR(String nodeXML)
 		{
@@ -19,7 +19,11 @@ namespace rqo240H
 			{
 				T = new ItemList();
 			}
-			T.Add(new ItemLine(nodeXML));
+			AppliedToTxn reference = new AppliedToTxn(nodeXML);
+			T.Add(reference);
 		}
+
+
+
 	}
 }

@@ -3,10 +3,10 @@ namespace rqo240H
 	/// <summary>
 	/// The .NET ADO.NET MSQBooks data component: line item collection component.
 	/// </summary>
-	internal sealed class GqT : GqB
+	internal sealed class InventoryAdjustmentLineList : LineList
 	{
 		//constructors
-		internal GqT(object parent, string name, string secondName, string itemName, string altItemName, int usage, int access, int kind)
+		internal InventoryAdjustmentLineList(object parent, string name, string secondName, string itemName, string altItemName, int usage, int access, int kind)
 			: base(parent, name, secondName, itemName, altItemName, usage, access, kind) { }
 
         		

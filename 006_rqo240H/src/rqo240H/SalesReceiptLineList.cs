@@ -1,11 +1,11 @@
 namespace rqo240H
 {
     // ****************************************************
-    // class GPx
+    // class SalesReceiptLineList
     // ****************************************************
-    internal sealed class GPx : GqZ
+    internal sealed class SalesReceiptLineList : GqZ
     {
-        internal GPx(object owner, string lineName, string lineGroupName, string lineRetName, string lineGroupRetName, int option1, int option2, int option3) : base(owner, lineName, lineGroupName, lineRetName, lineGroupRetName, option1, option2, option3)
+        internal SalesReceiptLineList(object owner, string lineName, string lineGroupName, string lineRetName, string lineGroupRetName, int option1, int option2, int option3) : base(owner, lineName, lineGroupName, lineRetName, lineGroupRetName, option1, option2, option3)
         {
         }
 

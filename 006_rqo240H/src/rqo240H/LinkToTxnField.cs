@@ -4,12 +4,12 @@ namespace rqo240H
 	/// The LinkToTxn aggregate of a line: the TxnID of the transaction linked to and, optionally,
 	/// its TxnLineID.
 	/// </summary>
-	internal sealed class GZM : QbFieldGroup
+	internal sealed class LinkToTxnField : QbFieldGroup
 	{
 		private StringField txnId;
 		private StringField txnLineId;
 
-		internal GZM(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
+		internal LinkToTxnField(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
 		{
 			txnId = new StringField(owner, "", "TxnID", "TxnID", 0, 2, 2);
 			txnLineId = new StringField(owner, "", "TxnLineID", "TxnLineID", 1, 2, 2);

@@ -2,16 +2,16 @@ using System;
 
 namespace rqo240H
 {
-	internal sealed class GZq : GqB
+	internal sealed class ItemLineList : LineList
 	{
-		internal GZq(Object owner, String prefix, String columnName, String xmlName,
+		internal ItemLineList(Object owner, String prefix, String columnName, String xmlName,
 					   String parentName, int type, int mode, int flags)
 					: base(owner, prefix, columnName, xmlName, parentName, type, mode, flags)
 		{
 		}
 
 		/// <summary>
-		/// Stores each node as a LinkedTxn; this class adds no XML output of its own.
+		/// Stores each node as a ItemLine; the list is created on the first node.
 		/// </summary>
 		public override void gR(String nodeXML)
 		{
@@ -19,7 +19,7 @@ namespace rqo240H
 			{
 				T = new ItemList();
 			}
-			T.Add(new LinkedTxn(nodeXML));
+			T.Add(new ItemLine(nodeXML));
 		}
 	}
 }

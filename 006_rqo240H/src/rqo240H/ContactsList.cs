@@ -2,9 +2,9 @@ using System;
 
 namespace rqo240H
 {
-	internal sealed class GZF : GqB
+	internal sealed class ContactsList : LineList
 	{
-		internal GZF(Object owner, String prefix, String columnName, String xmlName,
+		internal ContactsList(Object owner, String prefix, String columnName, String xmlName,
 					   String parentName, int type, int mode, int flags)
 					: base(owner, prefix, columnName, xmlName, parentName, type, mode, flags)
 		{

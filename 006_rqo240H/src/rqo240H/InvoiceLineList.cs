@@ -1,7 +1,7 @@
 namespace rqo240H {
   /// <summary>The invoice line list (InvoiceLine/InvoiceLineGroup); each line parsed becomes a InvoiceLine.</summary>
-  internal sealed class GMP : GqZ {
-    internal GMP(object parent, string name, string groupName, string retName, string groupRetName, int access1, int access2, int access3) : base(parent, name, groupName, retName, groupRetName, access1, access2, access3) {
+  internal sealed class InvoiceLineList : GqZ {
+    internal InvoiceLineList(object parent, string name, string groupName, string retName, string groupRetName, int access1, int access2, int access3) : base(parent, name, groupName, retName, groupRetName, access1, access2, access3) {
     }
     /// <summary>
     /// Invoice lines set their own element names in InvoiceLine, so the base copying of names is skipped here.

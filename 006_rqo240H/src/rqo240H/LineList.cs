@@ -5,7 +5,7 @@ namespace rqo240H
 	/// <summary>
 	/// The .NET ADO.NET MSQBooks data component: line item collection component.
 	/// </summary>
-	internal class GqB : QbField
+	internal class LineList : QbField
 	{
 		protected internal ItemList T;
 		internal string i;
@@ -14,7 +14,7 @@ namespace rqo240H
 		internal string c;
 		
 		//constructors
-		public GqB(object parent, string name, string secondName, string itemName, string altItemName, int usage, int access, int kind) 
+		public LineList(object parent, string name, string secondName, string itemName, string altItemName, int usage, int access, int kind) 
 			: base(parent, name, name, usage, access, kind) 
         {        
             // The base class is given name for both of its name slots; secondName and the two item

@@ -3,13 +3,13 @@ using System.Xml.XPath;
 using rqo240H;
 
 namespace rqo240H {
-  internal sealed class GMu : GqB {
+  internal sealed class ShipToAddressList : LineList {
     private bool enabled = false;
     public void C(bool value) {
       enabled = value;
     }
 
-    internal GMu(object parent, string name, string groupName, string retName, string groupRetName, int access1, int access2, int access3) : base(parent, name, groupName, retName, groupRetName, access1, access2, access3) {
+    internal ShipToAddressList(object parent, string name, string groupName, string retName, string groupRetName, int access1, int access2, int access3) : base(parent, name, groupName, retName, groupRetName, access1, access2, access3) {
       enabled = false;
     }
     /// <summary>
@@ -17,8 +17,8 @@ namespace rqo240H {
     /// </summary>
     public override void gR(string source) {
       if (T == null) T = new ItemList();
-      Gqu address;
-      address = new Gqu(V(), "", "ShipToAddress", "ShipToAddress", 1, 1, 2);
+      AddressField address;
+      address = new AddressField(V(), "", "ShipToAddress", "ShipToAddress", 1, 1, 2);
       address.p(enabled);
       address.h("12.0");
       ((QbField)address).y("12.0");
@@ -28,13 +28,13 @@ namespace rqo240H {
     internal override string ToXml() {
       string s;
       int i;
-      Gqu address;
+      AddressField address;
       string s1;
       if (T == null) s1 = "";
       else {
         s = "";
         for (i = 0; i < T.Count; i++) {
-          address = (Gqu)T[i];
+          address = (AddressField)T[i];
           // The flag is reapplied on output so addresses added earlier follow later calls to C.
           address.p(enabled);
           if (!address.HasValue()) continue;
@@ -59,9 +59,9 @@ namespace rqo240H {
         T.Truncate(count);
         return;
       }// else
-      Gqu address;
+      AddressField address;
       while (i > 0) {
-        address = new Gqu(V(), "", "ShipToAddress", "ShipToAddress", 1, 1, 2);
+        address = new AddressField(V(), "", "ShipToAddress", "ShipToAddress", 1, 1, 2);
         address.h("12.0");
         ((QbField)address).y("12.0");
         T.Add(address);

@@ -2,16 +2,16 @@ using System;
 
 namespace rqo240H
 {
-	internal sealed class GZP : GqB
+	internal sealed class LinkedTxnList : LineList
 	{
-		public GZP(Object owner, String prefix, String columnName, String xmlName,
+		internal LinkedTxnList(Object owner, String prefix, String columnName, String xmlName,
 					   String parentName, int type, int mode, int flags)
 					: base(owner, prefix, columnName, xmlName, parentName, type, mode, flags)
 		{
 		}
 
 		/// <summary>
-		/// Each node is wrapped in a AppliedToTxn; no output override is defined here.
+		/// Stores each node as a LinkedTxn; this class adds no XML output of its own.
 		/// </summary>
 		public override void gR(String nodeXML)
 		{
@@ -19,11 +19,7 @@ namespace rqo240H
 			{
 				T = new ItemList();
 			}
-			AppliedToTxn reference = new AppliedToTxn(nodeXML);
-			T.Add(reference);
+			T.Add(new LinkedTxn(nodeXML));
 		}
-
-
-
 	}
 }

@@ -6,7 +6,7 @@ namespace rqo240H
 	/// <summary>
 	/// The .NET ADO.NET MSQBooks data component: Address component.
 	/// </summary>
-	internal sealed class Gqu : QbField
+	internal sealed class AddressField : QbField
 	{
 		private string   addr1;
 		private string   addr2;
@@ -34,7 +34,7 @@ namespace rqo240H
 		internal bool    fav = false;
 		internal bool    faw = false;			
 	
-		public Gqu(object parent, object owner)
+		public AddressField(object parent, object owner)
 		{
 			this.ownerObject = owner;
 			this.defaultValue = "";
@@ -64,7 +64,7 @@ namespace rqo240H
 		/// Every address field starts with value, but the ship-to name always starts empty and
 		/// unflagged.
 		/// </summary>
-		internal Gqu(object parent, string value, string name, string xmlName, int usage, int access, int kind) : base(parent, name, xmlName, usage, access, kind)
+		internal AddressField(object parent, string value, string name, string xmlName, int usage, int access, int kind) : base(parent, name, xmlName, usage, access, kind)
 		{
 			this.addr1 = value;
 			this.addr2 = value;

@@ -4,9 +4,9 @@ namespace rqo240H
 /// Pseudo-field that writes the IsAutoApply element; it takes part only in Add (mode 0), and has no
 /// value of its own to read or parse.
 /// </summary>
-internal sealed class GPR : QbField
+internal sealed class AutoApplyField : QbField
 {
-public GPR(ReceivePayment owner) {
+public AutoApplyField(ReceivePayment owner) {
 this.payment = owner;
 this.modified = true;
 this.filterMode = 1;

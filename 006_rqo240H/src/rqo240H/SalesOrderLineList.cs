@@ -3,12 +3,12 @@ namespace rqo240H
 /// <summary>
 /// Sales order line collection; every returned line XML is wrapped in a SalesOrderLine.
 /// </summary>
-internal sealed class GPc : GqZ
+internal sealed class SalesOrderLineList : GqZ
 {
 public override void gR(string xml) {
 this.T.Add (new SalesOrderLine (xml));
 }
-internal GPc(object owner, string
+internal SalesOrderLineList(object owner, string
 lineName, string groupName, string lineRetName, string groupRetName, int addMode, int modMode, int queryMode): base(owner, lineName, groupName, lineRetName, groupRetName, addMode, modMode, queryMode) {
 }
 }

@@ -54,7 +54,7 @@ case 2:
 xml = "<IsAutoApply>1</IsAutoApply>";
 break;
 case 3:
-if (!this.payment.a.HasValue()) {
+if (!this.payment.appliedToTxns.HasValue()) {
 throw new QbxmlException (141, "You must set the AppliedTo collection to do a custom ReceivePayment.");
 }
 xml = "";

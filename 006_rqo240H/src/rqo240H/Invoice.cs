@@ -51,9 +51,9 @@ namespace rqo240H
 			// further down.
 			base.t = new ReferenceField ( this, "", "Template", "TemplateRef", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			T = new GZZ ( this, "LinkToTxnID", "", "", "", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.BOTH_SIDES );
-			C = new StringField ( this, "", "Other", "Other", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
-			q = new BoolField ( this, false, "IsToBeEmailed", "IsToBeEmailed", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
-			fdi = new BoolField ( this, false, "IsTaxIncluded", "IsTaxIncluded", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			other = new StringField ( this, "", "Other", "Other", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			isToBeEmailed = new BoolField ( this, false, "IsToBeEmailed", "IsToBeEmailed", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			isTaxIncluded = new BoolField ( this, false, "IsTaxIncluded", "IsTaxIncluded", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			// Invoice lines use separate element names for plain lines, groups and their response
 			// forms, so lines and line groups can be told apart when parsed.
 			t = new InvoiceLineList ( this, "InvoiceLine", "InvoiceLineGroup", "InvoiceLineRet", "InvoiceLineGroupRet", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
@@ -67,62 +67,62 @@ namespace rqo240H
 			// charge is skipped for requests below 8.0.
 			base.t.h ( "3.0" );
 			T.h ( "6.0" );
-			C.h ( "6.0" );
-			q.h ( "6.0" );
-			fdi.h ( "6.0" );
+			other.h ( "6.0" );
+			isToBeEmailed.h ( "6.0" );
+			isTaxIncluded.h ( "6.0" );
 			financeCharge.h ( "8.0" );
 			((QbField)((TransactionBase)this).V).h ( "8.0" );
 			balanceInHomeCurrency.h ( "8.0" );
 			setCreditAggregate.h ( "10.0" );
 
-			((QbxmlComponent)this).fields[0] = H;
-			((QbxmlComponent)this).fields[1] = fcw;
-			((QbxmlComponent)this).fields[2] = R;
-			((QbxmlComponent)this).fields[3] = E;
-			((QbxmlComponent)this).fields[4] = fcv;
+			((QbxmlComponent)this).fields[0] = txnId;
+			((QbxmlComponent)this).fields[1] = timeCreated;
+			((QbxmlComponent)this).fields[2] = timeModified;
+			((QbxmlComponent)this).fields[3] = editSequence;
+			((QbxmlComponent)this).fields[4] = txnNumber;
 			((QbxmlComponent)this).fields[5] = base.L;
-			((QbxmlComponent)this).fields[7] = base.M;
-			((QbxmlComponent)this).fields[10] = ((SalesTxnBase)this).W;
-			((QbxmlComponent)this).fields[9] = fcx;
-			((QbxmlComponent)this).fields[20] = g;
-			((QbxmlComponent)this).fields[17] = N;
+			((QbxmlComponent)this).fields[7] = base.arAccountRef;
+			((QbxmlComponent)this).fields[10] = ((SalesTxnBase)this).refNumber;
+			((QbxmlComponent)this).fields[9] = txnDate;
+			((QbxmlComponent)this).fields[20] = shipDate;
+			((QbxmlComponent)this).fields[17] = dueDate;
 			((QbxmlComponent)this).fields[40] = t;
-			((QbxmlComponent)this).fields[12] = b;
-			((QbxmlComponent)this).fields[11] = m;
-			((QbxmlComponent)this).fields[21] = f;
-			((QbxmlComponent)this).fields[22] = fcy;
-			((QbxmlComponent)this).fields[23] = fcz;
-			((QbxmlComponent)this).fields[25] = ((SalesTxnBase)this).j;
+			((QbxmlComponent)this).fields[12] = shipAddress;
+			((QbxmlComponent)this).fields[11] = billAddress;
+			((QbxmlComponent)this).fields[21] = shipMethodRef;
+			((QbxmlComponent)this).fields[22] = subtotal;
+			((QbxmlComponent)this).fields[23] = itemSalesTaxRef;
+			((QbxmlComponent)this).fields[25] = ((SalesTxnBase)this).salesTaxTotal;
 			((QbxmlComponent)this).fields[26] = L;
 			((QbxmlComponent)this).fields[27] = fha;
-			((QbxmlComponent)this).fields[28] = o;
-			((QbxmlComponent)this).fields[29] = fda;
-			((QbxmlComponent)this).fields[30] = base.a;
-			((QbxmlComponent)this).fields[18] = fdb;
-			((QbxmlComponent)this).fields[13] = k;
+			((QbxmlComponent)this).fields[28] = memo;
+			((QbxmlComponent)this).fields[29] = customerMsgRef;
+			((QbxmlComponent)this).fields[30] = base.isToBePrinted;
+			((QbxmlComponent)this).fields[18] = salesRepRef;
+			((QbxmlComponent)this).fields[13] = isPending;
 			((QbxmlComponent)this).fields[14] = financeCharge;
-			((QbxmlComponent)this).fields[15] = W;
-			((QbxmlComponent)this).fields[16] = base.j;
+			((QbxmlComponent)this).fields[15] = poNumber;
+			((QbxmlComponent)this).fields[16] = base.termsRef;
 			((QbxmlComponent)this).fields[34] = w;
 			((QbxmlComponent)this).fields[35] = fhb;
-			((QbxmlComponent)this).fields[33] = fdc;
-			((QbxmlComponent)this).fields[24] = fdd;
-			((QbxmlComponent)this).fields[19] = fde;
-			((QbxmlComponent)this).fields[6] = fdf;
+			((QbxmlComponent)this).fields[33] = customerSalesTaxCodeRef;
+			((QbxmlComponent)this).fields[24] = salesTaxPercentage;
+			((QbxmlComponent)this).fields[19] = fob;
+			((QbxmlComponent)this).fields[6] = classRef;
 			((QbxmlComponent)this).fields[41] = fba;
 			((QbxmlComponent)this).fields[42] = j;
 			((QbxmlComponent)this).fields[43] = ((TransactionBase)this).q;
 			((QbxmlComponent)this).fields[44] = base.w;
 			((QbxmlComponent)this).fields[45] = fbb;
 			((QbxmlComponent)this).fields[8] = base.t;
-			((QbxmlComponent)this).fields[31] = q;
-			((QbxmlComponent)this).fields[32] = fdi;
-			((QbxmlComponent)this).fields[36] = C;
+			((QbxmlComponent)this).fields[31] = isToBeEmailed;
+			((QbxmlComponent)this).fields[32] = isTaxIncluded;
+			((QbxmlComponent)this).fields[36] = other;
 			((QbxmlComponent)this).fields[38] = T;
-			((QbxmlComponent)this).fields[46] = fdg;
-			((QbxmlComponent)this).fields[47] = fdh;
+			((QbxmlComponent)this).fields[46] = billAddressBlock;
+			((QbxmlComponent)this).fields[47] = shipAddressBlock;
 			((QbxmlComponent)this).fields[37] = ((TransactionBase)this).V;
-			((QbxmlComponent)this).fields[48] = n;
+			((QbxmlComponent)this).fields[48] = currencyRef;
 			((QbxmlComponent)this).fields[49] = balanceInHomeCurrency;
 			((QbxmlComponent)this).fields[39] = setCreditAggregate;
 		}
@@ -374,11 +374,11 @@ namespace rqo240H
 			{
 				if ( column.IsRead () )
 				{
-					result = C.r ();
+					result = other.r ();
 				}
 				else
 				{
-					C.ChangeValue ( column.GetValue () );
+					other.ChangeValue ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LinkToTxnIdCount" ) )

@@ -4,21 +4,21 @@ namespace rqo240H
 {
   internal abstract class AmountTxnBase : LineTransactionBase
   {
-    internal StringField L;
-    internal NumberField F;
-    internal StringField fbn;
-    internal StringField w;
-    internal StringField a;
+    internal StringField txnId;
+    internal NumberField txnNumber;
+    internal StringField timeCreated;
+    internal StringField timeModified;
+    internal StringField editSequence;
     internal DateField fbo;
-    internal StringField E;
+    internal StringField memo;
     internal AmountField t;
-    internal StringField fbp;
-    internal BoolField fbq;
-    internal ReferenceField fbr;
-    internal ItemLineList j;
-    internal BoolField fbs;
-    internal BoolField fbt;
-    internal ReferenceField fbu;
+    internal StringField refNumber;
+    internal BoolField isTaxIncluded;
+    internal ReferenceField salesTaxCodeRef;
+    internal ItemLineList itemLines;
+    internal BoolField clearItemLines;
+    internal BoolField clearExpenseLines;
+    internal ReferenceField currencyRef;
 
     #region constructor
 
@@ -32,20 +32,20 @@ namespace rqo240H
 
     protected internal override void BuildFields()
     {
-      L = new StringField(this, "", "Id", "TxnID", 2, 0, 2);
-      fbn = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-      w = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-      this.a = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
-      this.F = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-      fbp = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
-      j = new ItemLineList(this, "ItemLine", "ItemGroupLine", "ItemLineRet", "ItemGroupLineRet", 1, 1, 2);
+      txnId = new StringField(this, "", "Id", "TxnID", 2, 0, 2);
+      timeCreated = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+      timeModified = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+      this.editSequence = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+      this.txnNumber = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+      refNumber = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+      itemLines = new ItemLineList(this, "ItemLine", "ItemGroupLine", "ItemLineRet", "ItemGroupLineRet", 1, 1, 2);
       base.V = new ExpenseLineList(this, "ExpenseLine", "", "ExpenseLineRet", "", 1, 1, 2);
-      E = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
+      memo = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
       this.q = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
       base.w = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
       fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
       ((TransactionBase) this).V = new DecimalField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-      fbu = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
+      currencyRef = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
       this.q.h("CA2.0");
       base.w.h("CA2.0");
       fbb.h("CA2.0");
@@ -53,21 +53,21 @@ namespace rqo240H
       ((QbField) base.w).x("CA3.0");
       fbb.x("CA3.0");
       ((QbField) ((TransactionBase) this).V).h("8.0");
-      fbu.h("8.0");
-      fbq = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-      fbr = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
-      fbq.h("6.0");
-      fbr.h("6.0");
-      fbq.T();
-      fbr.T();
-      fbu.T();
-      fbs = new BoolField(this, false, "ClearItemLines", "ClearItemLines", 2, 1, 2);
-      fbt = new BoolField(this, false, "ClearExpenseLines", "ClearExpenseLines", 2, 1, 2);
+      currencyRef.h("8.0");
+      isTaxIncluded = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+      salesTaxCodeRef = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+      isTaxIncluded.h("6.0");
+      salesTaxCodeRef.h("6.0");
+      isTaxIncluded.T();
+      salesTaxCodeRef.T();
+      currencyRef.T();
+      clearItemLines = new BoolField(this, false, "ClearItemLines", "ClearItemLines", 2, 1, 2);
+      clearExpenseLines = new BoolField(this, false, "ClearExpenseLines", "ClearExpenseLines", 2, 1, 2);
     }
 
     public string l()
     {
-      string result = L.r();
+      string result = txnId.r();
       return result;
     }
 
@@ -79,13 +79,13 @@ namespace rqo240H
 
     public string u()
     {
-      string result = E.r();
+      string result = memo.r();
       return result;
     }
 
     public string T()
     {
-      string result = fbp.r();
+      string result = refNumber.r();
       return result;
     }
 
@@ -97,19 +97,19 @@ namespace rqo240H
 
     public override ItemList UfP()
     {
-      ItemList result = j.A();
+      ItemList result = itemLines.A();
       return result;
     }
 
     public bool i()
     {
-      bool result = fbs.F();
+      bool result = clearItemLines.F();
       return result;
     }
 
     public bool h()
     {
-      bool result = fbt.F();
+      bool result = clearExpenseLines.F();
       return result;
     }
 
@@ -120,22 +120,22 @@ namespace rqo240H
 
     public void M(string value)
     {
-      E.V(value);
+      memo.V(value);
     }
 
     public void O(string value)
     {
-      fbp.V(value);
+      refNumber.V(value);
     }
 
     public void x(bool value)
     {
-      fbs.F(value);
+      clearItemLines.F(value);
     }
 
     public void r(bool value)
     {
-      fbt.F(value);
+      clearExpenseLines.F(value);
     }
 
     public bool y()
@@ -322,19 +322,19 @@ namespace rqo240H
     private ItemLine ItemLineAt(ConfigLine request)
     {
       int index = request.GetIndex();
-      if (index < 0 || index >= this.j.A().Count)
+      if (index < 0 || index >= this.itemLines.A().Count)
       {
         return null;
       }
-      return (ItemLine) this.j.A()[index];
+      return (ItemLine) this.itemLines.A()[index];
     }
     #endregion
   }
 
   internal abstract class ReceiptBase : AmountTxnBase
   {
-    internal ReferenceField fbv;
-    internal ReferenceField fbw;
+    internal ReferenceField vendorRef;
+    internal ReferenceField apAccountRef;
 
     #region constructor
 
@@ -349,54 +349,54 @@ namespace rqo240H
     protected internal override void BuildFields()
     {
       base.BuildFields();
-      this.fbv = new ReferenceField(this, "", "Vendor", "VendorRef", 0, 1, 2);
-      this.fbw = new ReferenceField(this, "", "APAccount", "APAccountRef", 1, 1, 2);
+      this.vendorRef = new ReferenceField(this, "", "Vendor", "VendorRef", 0, 1, 2);
+      this.apAccountRef = new ReferenceField(this, "", "APAccount", "APAccountRef", 1, 1, 2);
       this.fbo = new DateField(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
-      this.fbw.h("2.0");
+      this.apAccountRef.h("2.0");
     }
 
     public string l()
     {
-      string result = fbw.A();
+      string result = apAccountRef.A();
       return result;
     }
 
     public string G()
     {
-      string result = fbw.F();
+      string result = apAccountRef.F();
       return result;
     }
 
     public string u()
     {
-      string result = this.fbv.A();
+      string result = this.vendorRef.A();
       return result;
     }
 
     public string T()
     {
-      string result = this.fbv.F();
+      string result = this.vendorRef.F();
       return result;
     }
 
     public void V(string value)
     {
-      this.fbw.M(value);
+      this.apAccountRef.M(value);
     }
 
     public void b(string value)
     {
-      this.fbw.i(value);
+      this.apAccountRef.i(value);
     }
 
     public void p(string value)
     {
-      this.fbv.M(value);
+      this.vendorRef.M(value);
     }
 
     public void s(string value)
     {
-      this.fbv.i(value);
+      this.vendorRef.i(value);
     }
     #endregion
   }
@@ -450,32 +450,32 @@ namespace rqo240H
       this.j = new StringField(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
       this.F = new ReferenceField(this, "", "Terms", "TermsRef", 1, 1, 2);
       this.h = new BoolField(this, false, "IsPaid", "IsPaid", 2, 2, 0);
-      this.fbq = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-      this.fbr = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+      this.isTaxIncluded = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+      this.salesTaxCodeRef = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
       this.fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       this.j.h("4.0");
       this.j.T();
-      this.fields[0] = this.L;
-      this.fields[1] = fbn;
-      this.fields[2] = w;
-      this.fields[3] = a;
-      this.fields[4] = base.F;
-      this.fields[5] = fbv;
+      this.fields[0] = this.txnId;
+      this.fields[1] = timeCreated;
+      this.fields[2] = timeModified;
+      this.fields[3] = editSequence;
+      this.fields[4] = base.txnNumber;
+      this.fields[5] = vendorRef;
       this.fields[7] = fbo;
-      this.fields[6] = fbw;
+      this.fields[6] = apAccountRef;
       this.fields[8] = t;
       this.fields[9] = base.t;
-      this.fields[10] = fbu;
+      this.fields[10] = currencyRef;
       this.fields[18] = j;
-      this.fields[11] = fbp;
+      this.fields[11] = refNumber;
       this.fields[12] = this.F;
-      this.fields[13] = E;
-      this.fields[14] = fbq;
-      this.fields[15] = fbr;
-      this.fields[19] = this.fbt;
+      this.fields[13] = memo;
+      this.fields[14] = isTaxIncluded;
+      this.fields[15] = salesTaxCodeRef;
+      this.fields[19] = this.clearExpenseLines;
       this.fields[20] = ((LineTransactionBase) this).V;
-      this.fields[21] = fbs;
-      this.fields[22] = base.j;
+      this.fields[21] = clearItemLines;
+      this.fields[22] = base.itemLines;
       this.fields[23] = fba;
       this.fields[17] = h;
       this.fields[24] = this.q;
@@ -948,8 +948,8 @@ namespace rqo240H
 
   internal abstract class CardTxnBase : AmountTxnBase
   {
-    internal ReferenceField P;
-    internal ReferenceField fci;
+    internal ReferenceField payeeEntityRef;
+    internal ReferenceField accountRef;
 
     #region constructor
 
@@ -978,28 +978,28 @@ namespace rqo240H
       this.fields = new QbField[22];
       this.fieldCount = 22;
       base.BuildFields();
-      this.P = new ReferenceField(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
-      this.fci = new ReferenceField(this, "", "Account", "AccountRef", 0, 1, 2);
+      this.payeeEntityRef = new ReferenceField(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
+      this.accountRef = new ReferenceField(this, "", "Account", "AccountRef", 0, 1, 2);
       this.fbo = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
       this.t = new AmountField(this, "", "Amount", "Amount", 2, 2, 0);
-      this.fields[0] = this.L;
-      this.fields[4] = F;
-      this.fields[6] = P;
-      this.fields[5] = this.fci;
-      this.fields[10] = this.fbp;
+      this.fields[0] = this.txnId;
+      this.fields[4] = txnNumber;
+      this.fields[6] = payeeEntityRef;
+      this.fields[5] = this.accountRef;
+      this.fields[10] = this.refNumber;
       this.fields[7] = this.fbo;
-      this.fields[15] = this.fbt;
+      this.fields[15] = this.clearExpenseLines;
       this.fields[16] = ((LineTransactionBase) this).V;
-      this.fields[17] = this.fbs;
-      this.fields[18] = this.j;
+      this.fields[17] = this.clearItemLines;
+      this.fields[18] = this.itemLines;
       this.fields[8] = t;
-      this.fields[9] = fbu;
-      this.fields[11] = E;
-      this.fields[12] = this.fbq;
-      this.fields[13] = this.fbr;
-      this.fields[1] = this.fbn;
-      this.fields[2] = this.w;
-      this.fields[3] = this.a;
+      this.fields[9] = currencyRef;
+      this.fields[11] = memo;
+      this.fields[12] = this.isTaxIncluded;
+      this.fields[13] = this.salesTaxCodeRef;
+      this.fields[1] = this.timeCreated;
+      this.fields[2] = this.timeModified;
+      this.fields[3] = this.editSequence;
       this.fields[19] = this.q;
       this.fields[20] = ((TransactionBase) this).w;
       this.fields[21] = this.fbb;
@@ -1016,46 +1016,46 @@ namespace rqo240H
 
     public string l()
     {
-      string result = this.P.A();
+      string result = this.payeeEntityRef.A();
       return result;
     }
 
     public string G()
     {
-      string result = this.P.F();
+      string result = this.payeeEntityRef.F();
       return result;
     }
 
     public string u()
     {
-      string result = this.fci.A();
+      string result = this.accountRef.A();
       return result;
     }
 
     public string T()
     {
-      string result = this.fci.F();
+      string result = this.accountRef.F();
       return result;
     }
 
     public void i(string value)
     {
-      this.P.M(value);
+      this.payeeEntityRef.M(value);
     }
 
     public void M(string value)
     {
-      this.P.i(value);
+      this.payeeEntityRef.i(value);
     }
 
     public void e(string value)
     {
-      this.fci.M(value);
+      this.accountRef.M(value);
     }
 
     public void y(string value)
     {
-      this.fci.i(value);
+      this.accountRef.i(value);
     }
     #endregion
   }
@@ -1208,23 +1208,23 @@ namespace rqo240H
       this.C.T();
       this.R.T();
       this.Y.T();
-      this.fields[0] = this.L;
-      this.fields[1] = fbn;
-      this.fields[2] = base.w;
-      this.fields[3] = a;
-      this.fields[4] = base.F;
+      this.fields[0] = this.txnId;
+      this.fields[1] = timeCreated;
+      this.fields[2] = base.timeModified;
+      this.fields[3] = editSequence;
+      this.fields[4] = base.txnNumber;
       this.fields[6] = fcj;
       this.fields[8] = this.fbo;
       this.fields[5] = fck;
       this.fields[9] = t;
-      this.fields[10] = fbu;
-      this.fields[18] = this.fbt;
+      this.fields[10] = currencyRef;
+      this.fields[18] = this.clearExpenseLines;
       this.fields[19] = ((LineTransactionBase) this).V;
-      this.fields[20] = this.fbs;
-      this.fields[21] = j;
+      this.fields[20] = this.clearItemLines;
+      this.fields[21] = itemLines;
       this.fields[12] = Q;
-      this.fields[11] = E;
-      this.fields[7] = this.fbp;
+      this.fields[11] = memo;
+      this.fields[7] = this.refNumber;
       this.fields[14] = this.R;
       this.fields[15] = this.C;
       this.fields[13] = H;

@@ -7,25 +7,25 @@ namespace rqo240H
 /// </summary>
 internal sealed class ReceivePayment : TransactionBase
 {
-internal StringField fml;
-internal NumberField j;
-internal StringField fmm;
-internal StringField fmn;
-internal StringField fmo;
-internal ReferenceField H;
-internal ReferenceField R;
-internal DateField P;
-internal StringField fmp;
-internal AmountField fmq;
-internal ReferenceField fmr;
-internal StringField c;
-internal ReferenceField E;
-internal AmountField fms;
-internal AmountField fmt;
+internal StringField txnId;
+internal NumberField txnNumber;
+internal StringField timeCreated;
+internal StringField timeModified;
+internal StringField editSequence;
+internal ReferenceField customerRef;
+internal ReferenceField arAccountRef;
+internal DateField txnDate;
+internal StringField refNumber;
+internal AmountField totalAmount;
+internal ReferenceField paymentMethodRef;
+internal StringField memo;
+internal ReferenceField depositToAccountRef;
+internal AmountField unusedPayment;
+internal AmountField unusedCredits;
 internal AutoApplyField L;
-internal AppliedToTxnList a;
-internal CreditCardInfoField k;
-internal ReferenceField o;
+internal AppliedToTxnList appliedToTxns;
+internal CreditCardInfoField creditCardTxnInfo;
+internal ReferenceField currencyRef;
 internal int W;
 internal override string GetObjectName() {
 string name = "ReceivePayment";
@@ -52,19 +52,19 @@ else if (property.GetName ().StartsWith ("CreditCardTxnInfo/CreditCardTxnInputIn
 if (!property.IsRead ()) {
 // 41 is the length of the prefix "CreditCardTxnInfo/CreditCardTxnInputInfo/", so only the
 // sub-field name after it reaches k.
-k.T(StringHelpers.SliceFrom(property.GetName (), 41), property.GetValue());
+creditCardTxnInfo.T(StringHelpers.SliceFrom(property.GetName (), 41), property.GetValue());
 }
 else {
-return k.x (StringHelpers.SliceFrom (property.GetName (), 41));
+return creditCardTxnInfo.x (StringHelpers.SliceFrom (property.GetName (), 41));
 }
 }
 else if (property.GetName ().StartsWith ("CreditCardTxnInfo/CreditCardTxnResultInfo/", System.StringComparison.Ordinal)) {
 if (!property.IsRead ()) {
 // 42 is the length of the "CreditCardTxnInfo/CreditCardTxnResultInfo/" prefix.
-k.T(StringHelpers.SliceFrom(property.GetName (), 42), property.GetValue());
+creditCardTxnInfo.T(StringHelpers.SliceFrom(property.GetName (), 42), property.GetValue());
 }
 else {
-return k.x (StringHelpers.SliceFrom (property.GetName (), 42));
+return creditCardTxnInfo.x (StringHelpers.SliceFrom (property.GetName (), 42));
 }
 }
 else if (property.IsNamed ("TotalAmountInHomeCurrency") && property.IsRead ()) {
@@ -79,10 +79,10 @@ else if (property.IsNamed ("AppliedToAggregate")) {
 int index = property.GetIndex ();
 // An index outside the applied transaction list reads as an empty string, and writes to it are
 // ignored.
-if (index < 0 || index >= this.a.A ().Count) {
+if (index < 0 || index >= this.appliedToTxns.A ().Count) {
 return "";
 }
-AppliedToTxn appliedTo = (AppliedToTxn)this.a.A () [index];
+AppliedToTxn appliedTo = (AppliedToTxn)this.appliedToTxns.A () [index];
 if (property.IsRead ()) {
 return appliedTo.GetText ();
 }
@@ -94,61 +94,61 @@ return base.Config (property);
 return "";
 }
 protected internal override void ParseOtherElements(ExpandedXmlStreamParser parser) {
-this.a.G (parser);
+this.appliedToTxns.G (parser);
 base.ParseOtherElements (parser);
 }
 protected internal override void BuildFields() {
 base.fields = new QbField[20];
 this.fieldCount = 20;
-this.fml = new StringField (this, "", "Id", "TxnID", 2, 0, 0);
-this.j = new NumberField (this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-this.fmp = new StringField (this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
-this.P = new DateField (this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-this.fmm = new StringField (this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-this.fmn = new StringField (this, "", "TimeModified", "TimeModified", 2, 2, 0);
-this.fmo = new StringField (this, "", "EditSequence", "EditSequence", 2, 0, 0, 16);
-this.H = new ReferenceField (this, "", "Customer", "CustomerRef", 0, 1, 2);
-this.R = new ReferenceField (this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
-this.fmr = new ReferenceField (this, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
-this.c = new StringField (this, "", "Memo", "Memo", 1, 1, 2, 4095);
-this.E = new ReferenceField (this, "", "DepositToAccount", "DepositToAccountRef", 1, 1, 2);
-this.fmq = new AmountField (this, "", "Amount", "TotalAmount", 1, 1, 2);
-this.fms = new AmountField (this, "", "UnusedPayment", "UnusedPayment", 2, 2, 0);
-this.fmt = new AmountField (this, "", "UnusedCredits", "UnusedCredits", 2, 2, 0);
-this.k = new CreditCardInfoField (this, "CreditCardTxnInfo", "CreditCardTxnInfo", 1, 2, 2);
-this.a = new AppliedToTxnList (this, "AppliedToTxn", "", "AppliedToTxnRet", "", 1, 1, 2);
-this.o = new ReferenceField (this, "", "Currency", "CurrencyRef", 2, 2, 0);
+this.txnId = new StringField (this, "", "Id", "TxnID", 2, 0, 0);
+this.txnNumber = new NumberField (this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+this.refNumber = new StringField (this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+this.txnDate = new DateField (this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+this.timeCreated = new StringField (this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+this.timeModified = new StringField (this, "", "TimeModified", "TimeModified", 2, 2, 0);
+this.editSequence = new StringField (this, "", "EditSequence", "EditSequence", 2, 0, 0, 16);
+this.customerRef = new ReferenceField (this, "", "Customer", "CustomerRef", 0, 1, 2);
+this.arAccountRef = new ReferenceField (this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
+this.paymentMethodRef = new ReferenceField (this, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
+this.memo = new StringField (this, "", "Memo", "Memo", 1, 1, 2, 4095);
+this.depositToAccountRef = new ReferenceField (this, "", "DepositToAccount", "DepositToAccountRef", 1, 1, 2);
+this.totalAmount = new AmountField (this, "", "Amount", "TotalAmount", 1, 1, 2);
+this.unusedPayment = new AmountField (this, "", "UnusedPayment", "UnusedPayment", 2, 2, 0);
+this.unusedCredits = new AmountField (this, "", "UnusedCredits", "UnusedCredits", 2, 2, 0);
+this.creditCardTxnInfo = new CreditCardInfoField (this, "CreditCardTxnInfo", "CreditCardTxnInfo", 1, 2, 2);
+this.appliedToTxns = new AppliedToTxnList (this, "AppliedToTxn", "", "AppliedToTxnRet", "", 1, 1, 2);
+this.currencyRef = new ReferenceField (this, "", "Currency", "CurrencyRef", 2, 2, 0);
 this.V = new DecimalField (this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 // Credit card details need version 4.1, and currency needs 8.0.
-this.k.h ("4.1");
-this.k.T ();
-this.k.T ("EXCLUDE");
+this.creditCardTxnInfo.h ("4.1");
+this.creditCardTxnInfo.T ();
+this.creditCardTxnInfo.T ("EXCLUDE");
 this.L = new AutoApplyField (this);
-this.o.h ("8.0");
-this.o.T ();
+this.currencyRef.h ("8.0");
+this.currencyRef.T ();
 ((QbField)this.V).h ("8.0");
 // AutoApply starts at 2, so a new payment sends IsAutoApply 1 unless this is changed.
 this.W = 2;
-base.fields [0] = this.fml;
-base.fields [1] = this.fmm;
-base.fields [2] = this.fmn;
-base.fields [3] = this.fmo;
-base.fields [4] = this.j;
-base.fields [8] = this.fmp;
-base.fields [7] = this.P;
-base.fields [9] = this.fmq;
-base.fields [10] = this.o;
-base.fields [15] = this.fms;
-base.fields [16] = this.fmt;
-base.fields [14] = this.E;
-base.fields [6] = this.R;
-base.fields [12] = this.fmr;
-base.fields [5] = this.H;
+base.fields [0] = this.txnId;
+base.fields [1] = this.timeCreated;
+base.fields [2] = this.timeModified;
+base.fields [3] = this.editSequence;
+base.fields [4] = this.txnNumber;
+base.fields [8] = this.refNumber;
+base.fields [7] = this.txnDate;
+base.fields [9] = this.totalAmount;
+base.fields [10] = this.currencyRef;
+base.fields [15] = this.unusedPayment;
+base.fields [16] = this.unusedCredits;
+base.fields [14] = this.depositToAccountRef;
+base.fields [6] = this.arAccountRef;
+base.fields [12] = this.paymentMethodRef;
+base.fields [5] = this.customerRef;
 base.fields [11] = this.V;
-base.fields [13] = this.c;
+base.fields [13] = this.memo;
 base.fields [18] = this.L;
-base.fields [19] = this.a;
-base.fields [17] = this.k;
+base.fields [19] = this.appliedToTxns;
+base.fields [17] = this.creditCardTxnInfo;
 }
 public ReceivePayment(object parent, object owner): base(owner) {
 if (parent is Gox) {
@@ -174,107 +174,107 @@ throw new QbxmlException (104, "Bad value for enumerated field AutoApply.");
 }
 }
 public string b() {
-string value = this.fml.r ();
+string value = this.txnId.r ();
 return value;
 }
 public string M() {
-string value = this.fmp.r ();
+string value = this.refNumber.r ();
 return value;
 }
 public string h() {
-string value = this.P.r ();
+string value = this.txnDate.r ();
 return value;
 }
 public string y() {
-string value = this.H.A ();
+string value = this.customerRef.A ();
 return value;
 }
 public string K() {
-string value = this.H.F ();
+string value = this.customerRef.F ();
 return value;
 }
 public string J() {
-string value = this.R.A ();
+string value = this.arAccountRef.A ();
 return value;
 }
 public string F() {
-string value = this.R.F ();
+string value = this.arAccountRef.F ();
 return value;
 }
 public string G() {
-string value = this.c.r ();
+string value = this.memo.r ();
 return value;
 }
 public string N() {
-string value = this.fmq.T ();
+string value = this.totalAmount.T ();
 return value;
 }
 public string T() {
-string value = this.E.A ();
+string value = this.depositToAccountRef.A ();
 return value;
 }
 public string O() {
-string value = this.E.F ();
+string value = this.depositToAccountRef.F ();
 return value;
 }
 public string z() {
-string value = this.fmr.A ();
+string value = this.paymentMethodRef.A ();
 return value;
 }
 public string iq() {
-string value = this.fmr.F ();
+string value = this.paymentMethodRef.F ();
 return value;
 }
 public string ii() {
-string value = this.fms.T ();
+string value = this.unusedPayment.T ();
 return value;
 }
 public string ib() {
-string value = this.k.GetText ();
+string value = this.creditCardTxnInfo.GetText ();
 return value;
 }
 public ItemList iW() {
-ItemList list = this.a.A ();
+ItemList list = this.appliedToTxns.A ();
 return list;
 }
 public void r(string value) {
-this.fmp.ChangeValue (value);
+this.refNumber.ChangeValue (value);
 }
 public void b(string value) {
-this.P.ChangeValue (value);
+this.txnDate.ChangeValue (value);
 }
 public void Q(string value) {
-this.H.M (value);
+this.customerRef.M (value);
 }
 public void C(string value) {
-this.H.i (value);
+this.customerRef.i (value);
 }
 public void N(string value) {
-this.R.M (value);
+this.arAccountRef.M (value);
 }
 public void s(string value) {
-this.R.i (value);
+this.arAccountRef.i (value);
 }
 public void i(string value) {
-this.c.V (value);
+this.memo.V (value);
 }
 public void D(string value) {
-this.fmq.x (value);
+this.totalAmount.x (value);
 }
 public void J(string value) {
-this.E.M (value);
+this.depositToAccountRef.M (value);
 }
 public void p(string value) {
-this.E.i (value);
+this.depositToAccountRef.i (value);
 }
 public void e(string value) {
-this.fmr.M (value);
+this.paymentMethodRef.M (value);
 }
 public void u(string value) {
-this.fmr.i (value);
+this.paymentMethodRef.i (value);
 }
 public void F(string value) {
-this.k.K (value);
+this.creditCardTxnInfo.K (value);
 }
 protected internal override void CheckUpdateSupported() {
 if (!((QbxmlSession)this).IsVersionAtLeast ("6.0")) {

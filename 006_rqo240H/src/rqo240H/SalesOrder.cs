@@ -21,14 +21,14 @@ this.fba = new LinkedTxnList (this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
 // slot.
 this.fmv = new SalesOrderLineList (this, "SalesOrderLine", "SalesOrderLineGroup", "SalesOrderLineRet", "SalesOrderLineGroupRet", 0, 0, 2);
 base.t = new ReferenceField (this, "", "Template", "TemplateRef", 1, 1, 2);
-this.q = new BoolField (this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
-this.fdi = new BoolField (this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-this.C = new StringField (this, "", "Other", "Other", 1, 1, 2);
+this.isToBeEmailed = new BoolField (this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
+this.isTaxIncluded = new BoolField (this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+this.other = new StringField (this, "", "Other", "Other", 1, 1, 2);
 ((TransactionBase)this).V = new DecimalField (this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 this.D = new AmountField (this, "", "TotalAmountInHomeCurrency", "TotalAmountInHomeCurrency", 2, 2, 0);
-this.q.h ("6.0");
-this.fdi.h ("6.0");
-this.C.h ("6.0");
+this.isToBeEmailed.h ("6.0");
+this.isTaxIncluded.h ("6.0");
+this.other.h ("6.0");
 ((QbField)((TransactionBase)this).V).h ("8.0");
 base.t.h ("3.0");
 this.D.h ("8.0");
@@ -36,44 +36,44 @@ this.fbb.x ("CA3.0");
 ((QbxmlComponent)this).fields [25] = this.V;
 ((QbxmlComponent)this).fields [26] = this.L;
 ((QbxmlComponent)this).fields [23] = this.j;
-((QbxmlComponent)this).fields [0] = this.H;
-((QbxmlComponent)this).fields [1] = this.fcw;
-((QbxmlComponent)this).fields [2] = this.R;
-((QbxmlComponent)this).fields [3] = this.E;
-((QbxmlComponent)this).fields [4] = this.fcv;
+((QbxmlComponent)this).fields [0] = this.txnId;
+((QbxmlComponent)this).fields [1] = this.timeCreated;
+((QbxmlComponent)this).fields [2] = this.timeModified;
+((QbxmlComponent)this).fields [3] = this.editSequence;
+((QbxmlComponent)this).fields [4] = this.txnNumber;
 ((QbxmlComponent)this).fields [5] = base.L;
-((QbxmlComponent)this).fields [9] = this.W;
-((QbxmlComponent)this).fields [8] = this.fcx;
-((QbxmlComponent)this).fields [17] = this.g;
-((QbxmlComponent)this).fields [14] = this.N;
+((QbxmlComponent)this).fields [9] = this.refNumber;
+((QbxmlComponent)this).fields [8] = this.txnDate;
+((QbxmlComponent)this).fields [17] = this.shipDate;
+((QbxmlComponent)this).fields [14] = this.dueDate;
 ((QbxmlComponent)this).fields [35] = this.fmv;
-((QbxmlComponent)this).fields [11] = base.b;
-((QbxmlComponent)this).fields [10] = this.m;
-((QbxmlComponent)this).fields [18] = this.f;
-((QbxmlComponent)this).fields [19] = this.fcy;
-((QbxmlComponent)this).fields [20] = this.fcz;
-((QbxmlComponent)this).fields [22] = base.j;
-((QbxmlComponent)this).fields [27] = this.o;
-((QbxmlComponent)this).fields [28] = this.fda;
-((QbxmlComponent)this).fields [29] = this.a;
-((QbxmlComponent)this).fields [15] = this.fdb;
+((QbxmlComponent)this).fields [11] = base.shipAddress;
+((QbxmlComponent)this).fields [10] = this.billAddress;
+((QbxmlComponent)this).fields [18] = this.shipMethodRef;
+((QbxmlComponent)this).fields [19] = this.subtotal;
+((QbxmlComponent)this).fields [20] = this.itemSalesTaxRef;
+((QbxmlComponent)this).fields [22] = base.salesTaxTotal;
+((QbxmlComponent)this).fields [27] = this.memo;
+((QbxmlComponent)this).fields [28] = this.customerMsgRef;
+((QbxmlComponent)this).fields [29] = this.isToBePrinted;
+((QbxmlComponent)this).fields [15] = this.salesRepRef;
 ((QbxmlComponent)this).fields [12] = this.fmu;
 ((QbxmlComponent)this).fields [13] = this.t;
-((QbxmlComponent)this).fields [32] = this.fdc;
-((QbxmlComponent)this).fields [21] = this.fdd;
-((QbxmlComponent)this).fields [16] = this.fde;
-((QbxmlComponent)this).fields [6] = this.fdf;
+((QbxmlComponent)this).fields [32] = this.customerSalesTaxCodeRef;
+((QbxmlComponent)this).fields [21] = this.salesTaxPercentage;
+((QbxmlComponent)this).fields [16] = this.fob;
+((QbxmlComponent)this).fields [6] = this.classRef;
 ((QbxmlComponent)this).fields [36] = this.fba;
 ((QbxmlComponent)this).fields [37] = ((TransactionBase)this).q;
 ((QbxmlComponent)this).fields [38] = this.w;
 ((QbxmlComponent)this).fields [39] = this.fbb;
 ((QbxmlComponent)this).fields [7] = base.t;
-((QbxmlComponent)this).fields [30] = this.q;
-((QbxmlComponent)this).fields [31] = this.fdi;
-((QbxmlComponent)this).fields [33] = this.C;
+((QbxmlComponent)this).fields [30] = this.isToBeEmailed;
+((QbxmlComponent)this).fields [31] = this.isTaxIncluded;
+((QbxmlComponent)this).fields [33] = this.other;
 ((QbxmlComponent)this).fields [34] = ((TransactionBase)this).V;
 ((QbxmlComponent)this).fields [40] = this.D;
-((QbxmlComponent)this).fields [24] = this.n;
+((QbxmlComponent)this).fields [24] = this.currencyRef;
 }
 public SalesOrder(object parent, object owner): base(owner) {
 if (parent is Gjn) {
@@ -106,7 +106,7 @@ public void y(int value) {
 this.V.i (value);
 }
 public void b(string value) {
-this.C.V (value);
+this.other.V (value);
 }
 public string T() {
 string value = this.fmu.r ();
@@ -141,7 +141,7 @@ ItemList list = this.fba.A ();
 return list;
 }
 public string y() {
-string value = this.C.r ();
+string value = this.other.r ();
 return value;
 }
 public override void SetQbxmlVersion(string version) {

@@ -42,19 +42,19 @@ namespace rqo240H {
 		}
 
 		public String l() {
-			return client.m.h();
+			return client.billAddress.h();
 		}
 
 		public void u(String value) {
-			client.m.z(value);
+			client.billAddress.z(value);
 		}
 
 		public String be() {
-			return client.b.h();
+			return client.shipAddress.h();
 		}
 
 		public void lT(String value) {
-			client.b.z(value);
+			client.shipAddress.z(value);
 		}
 
 		public void lc(String value) {
@@ -74,19 +74,19 @@ namespace rqo240H {
 		}
 
 		public String GetId() {
-			return client.H.r();
+			return client.txnId.r();
 		}
 
 		public String GetEditSequence() {
-			return client.E.r();
+			return client.editSequence.r();
 		}
 
 		public String GetTimeCreated() {
-			return client.fcw.r();
+			return client.timeCreated.r();
 		}
 
 		public String GetTimeModified() {
-			return client.R.r();
+			return client.timeModified.r();
 		}
 
 		public String GetCustomerName() {
@@ -98,51 +98,51 @@ namespace rqo240H {
 		}
 
 		public String GetRefNumber() {
-			return ((SalesTxnBase) client).W.r();
+			return ((SalesTxnBase) client).refNumber.r();
 		}
 
 		public void SetRefNumber(String value) {
-			Set(((SalesTxnBase) client).W, value);
+			Set(((SalesTxnBase) client).refNumber, value);
 		}
 
 		public String GetDate() {
-			return client.fcx.r();
+			return client.txnDate.r();
 		}
 
 		public void SetDate(String value) {
-			Set(client.fcx, value);
+			Set(client.txnDate, value);
 		}
 
 		public String GetDueDate() {
-			return client.N.r();
+			return client.dueDate.r();
 		}
 
 		public void SetDueDate(String value) {
-			Set(client.N, value);
+			Set(client.dueDate, value);
 		}
 
 		public String GetMemo() {
-			return client.o.r();
+			return client.memo.r();
 		}
 
 		public void SetMemo(String value) {
-			Set(client.o, value);
+			Set(client.memo, value);
 		}
 
 		public String GetPONumber() {
-			return client.W.r();
+			return client.poNumber.r();
 		}
 
 		public void SetPONumber(String value) {
-			Set(client.W, value);
+			Set(client.poNumber, value);
 		}
 
 		public void SetTerms(String value) {
-			((CreditTxnBase) client).j.M(value);
+			((CreditTxnBase) client).termsRef.M(value);
 		}
 
 		public String GetSubtotal() {
-			return client.fcy.T();
+			return client.subtotal.T();
 		}
 
 		public String GetBalanceRemaining() {

@@ -2,9 +2,9 @@ using System.Xml.XPath;
 
 namespace rqo240H {
   internal sealed class CreditMemo : CreditTxnBase {
-    internal CreditMemoLineList s;
-    internal AmountField q;
-    internal AmountField G;
+    internal CreditMemoLineList creditMemoLines;
+    internal AmountField totalAmount;
+    internal AmountField creditRemaining;
     public CreditMemo(object parent, object context) : base(context) {
       if (parent is lMx) {
         events = (lMx)parent;
@@ -38,12 +38,12 @@ namespace rqo240H {
       base.BuildFields();
       ((QbxmlComponent)this).fields = new QbField[43];
       fieldCount = 43;
-      q = new AmountField(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
-      G = new AmountField(this, "", "CreditRemaining", "CreditRemaining", 2, 2, 0);
+      totalAmount = new AmountField(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
+      creditRemaining = new AmountField(this, "", "CreditRemaining", "CreditRemaining", 2, 2, 0);
       t = new ReferenceField(this, "", "Template", "TemplateRef", 1, 1, 2);
       fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       // Credit memo lines are held in a CreditMemoLineList so each parsed line becomes a CreditMemoLine.
-      s = new CreditMemoLineList(this, "CreditMemoLine", "CreditMemoLineGroup", "CreditMemoLineRet","CreditMemoLineGroupRet", 1, 1, 2);
+      creditMemoLines = new CreditMemoLineList(this, "CreditMemoLine", "CreditMemoLineGroup", "CreditMemoLineRet","CreditMemoLineGroupRet", 1, 1, 2);
       t.h("3.0");
       ((QbxmlComponent)this).fields[0] = txnId;
       ((QbxmlComponent)this).fields[1] = timeCreated;
@@ -56,14 +56,14 @@ namespace rqo240H {
       ((QbxmlComponent)this).fields[9] = txnDate;
       ((QbxmlComponent)this).fields[19] = shipDate;
       ((QbxmlComponent)this).fields[16] = dueDate;
-      ((QbxmlComponent)this).fields[34] = s;
+      ((QbxmlComponent)this).fields[34] = creditMemoLines;
       ((QbxmlComponent)this).fields[12] = base.shipAddress;
       ((QbxmlComponent)this).fields[11] = billAddress;
       ((QbxmlComponent)this).fields[20] = shipMethodRef;
       ((QbxmlComponent)this).fields[21] = subtotal;
       ((QbxmlComponent)this).fields[22] = itemSalesTaxRef;
       ((QbxmlComponent)this).fields[24] = ((SalesTxnBase)this).salesTaxTotal;
-      ((QbxmlComponent)this).fields[25] = q;
+      ((QbxmlComponent)this).fields[25] = totalAmount;
       ((QbxmlComponent)this).fields[26] = memo;
       ((QbxmlComponent)this).fields[27] = customerMsgRef;
       ((QbxmlComponent)this).fields[28] = isToBePrinted;
@@ -83,18 +83,18 @@ namespace rqo240H {
       ((QbxmlComponent)this).fields[37] = w;
       ((QbxmlComponent)this).fields[38] = fbb;
       ((QbxmlComponent)this).fields[8] = t;
-      ((QbxmlComponent)this).fields[39] = G;
+      ((QbxmlComponent)this).fields[39] = creditRemaining;
       ((QbxmlComponent)this).fields[40] = currencyRef;
       ((QbxmlComponent)this).fields[41] = billAddressBlock;
       ((QbxmlComponent)this).fields[42] = shipAddressBlock;
       ((QbxmlComponent)this).fields[33] = ((TransactionBase)this).V;
     }
     public string Q() {
-      string s = q.T();
+      string s = totalAmount.T();
       return s;
     }
     public override ItemList UfP() {
-      ItemList u = s.A();
+      ItemList u = creditMemoLines.A();
       return u;
     }
     public ItemList b() {
@@ -117,55 +117,55 @@ namespace rqo240H {
       int count;
       if (field.IsNamed("LineItems.InventorySiteId")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).XE(field.GetValue());
-        else sValue = ((CreditMemoLine)s.A()[count]).Ufo(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).XE(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).Ufo(); 
       }
       else if (field.IsNamed("LineItems.InventorySiteName")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).XH(field.GetValue());
-        else sValue = ((CreditMemoLine)s.A()[count]).Ufa(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).XH(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).Ufa(); 
       }
       else if (field.IsNamed("LineItems.InventorySiteLocationId")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((ItemLine)(CreditMemoLine)s.A()[count]).D(field.GetValue());
-        else sValue = ((CreditMemoLine)s.A()[count]).u(); 
+        if (!field.IsRead()) ((ItemLine)(CreditMemoLine)creditMemoLines.A()[count]).D(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).u(); 
       }
       else if (field.IsNamed("LineItems.InventorySiteLocationName")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).p(field.GetValue());
-        else sValue = ((CreditMemoLine)s.A()[count]).C(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).p(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).C(); 
       }
       else if (field.IsNamed("LineItems.SerialNumber")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).An(field.GetValue());
-        else sValue = ((CreditMemoLine)s.A()[count]).iE(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).An(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).iE(); 
       }
       else if (field.IsNamed("LineItems.LotNumber")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).Ap(field.GetValue());
-        else sValue = ((CreditMemoLine)s.A()[count]).iW(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).Ap(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).iW(); 
       }
       else if (field.IsNamed("LineItems.OverrideUOMSetName")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).s(field.GetValue());
-        else sValue = ((CreditMemoLine)s.A()[count]).K(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).s(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).K(); 
       }
       else if (field.IsNamed("LineItems.OverrideUOMSetId")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).Q(field.GetValue());
-        else sValue = ((CreditMemoLine)s.A()[count]).J(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).Q(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).J(); 
       }
-      else if (field.IsNamed("LineItems.ResetRate") && field.IsRead()) ((CreditMemoLine)s.A()[field.GetIndex()]).F(); 
-      else if (field.IsNamed("LineItems.ResetRatePercent") && field.IsRead()) ((CreditMemoLine)s.A()[field.GetIndex()]).G(); 
+      else if (field.IsNamed("LineItems.ResetRate") && field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[field.GetIndex()]).F(); 
+      else if (field.IsNamed("LineItems.ResetRatePercent") && field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[field.GetIndex()]).G(); 
       else if (field.IsNamed("LineItems.Rate")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).Xg(field.GetValue());
-        else sValue = ((CreditMemoLine)s.A()[count]).i(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).Xg(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).i(); 
       }
       else if (field.IsNamed("LineItems.RatePercent")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)s.A()[count]).XZ(field.GetValue());
-        else sValue = ((CreditMemoLine)s.A()[count]).b(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).XZ(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).b(); 
       }
 
       else sValue = base.Config(field);

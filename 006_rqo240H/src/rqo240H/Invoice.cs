@@ -10,12 +10,12 @@ namespace rqo240H
 
 		#region Fields
 
-		internal AmountField L; // AppliedAmount
-		internal AmountField fha; // BalanceRemaining
-		internal AmountField w; // SuggestedDiscountAmount
-		internal DateField fhb; // SuggestedDiscountDate
-		internal BoolField j; // IsPaid
-		internal InvoiceLineList t; // InvoiceLine
+		internal AmountField appliedAmount; // AppliedAmount
+		internal AmountField balanceRemaining; // BalanceRemaining
+		internal AmountField suggestedDiscountAmount; // SuggestedDiscountAmount
+		internal DateField suggestedDiscountDate; // SuggestedDiscountDate
+		internal BoolField isPaid; // IsPaid
+		internal InvoiceLineList invoiceLines; // InvoiceLine
 		internal GZZ T; // LinkToTxn
 		private BoolFlagField financeCharge; // FinanceCharge
 		private AmountField balanceInHomeCurrency; // BalanceInHomeCurrency
@@ -41,12 +41,12 @@ namespace rqo240H
 			fieldCount = 50;
 			// Output-only fields (SIDE_OUT) are read from responses and never sent in add or
 			// modify requests.
-			L = new AmountField ( this, "", "AppliedAmount", "AppliedAmount", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
-			fha = new AmountField ( this, "", "BalanceRemaining", "BalanceRemaining", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
-			w = new AmountField ( this, "", "SuggestedDiscountAmount", "SuggestedDiscountAmount", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
-			fhb = new DateField ( this, "", "SuggestedDiscountDate", "SuggestedDiscountDate", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			appliedAmount = new AmountField ( this, "", "AppliedAmount", "AppliedAmount", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			balanceRemaining = new AmountField ( this, "", "BalanceRemaining", "BalanceRemaining", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			suggestedDiscountAmount = new AmountField ( this, "", "SuggestedDiscountAmount", "SuggestedDiscountAmount", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			suggestedDiscountDate = new DateField ( this, "", "SuggestedDiscountDate", "SuggestedDiscountDate", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
 			fba = new LinkedTxnList ( this, "LinkedTxn", "", "LinkedTxn", "", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
-			j = new BoolField ( this, false, "IsPaid", "IsPaid", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			isPaid = new BoolField ( this, false, "IsPaid", "IsPaid", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
 			// The template reference takes both sides but needs request version 3.0, as set
 			// further down.
 			base.t = new ReferenceField ( this, "", "Template", "TemplateRef", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
@@ -56,7 +56,7 @@ namespace rqo240H
 			isTaxIncluded = new BoolField ( this, false, "IsTaxIncluded", "IsTaxIncluded", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			// Invoice lines use separate element names for plain lines, groups and their response
 			// forms, so lines and line groups can be told apart when parsed.
-			t = new InvoiceLineList ( this, "InvoiceLine", "InvoiceLineGroup", "InvoiceLineRet", "InvoiceLineGroupRet", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			invoiceLines = new InvoiceLineList ( this, "InvoiceLine", "InvoiceLineGroup", "InvoiceLineRet", "InvoiceLineGroupRet", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			financeCharge = new BoolFlagField ( this, 0, "FinanceCharge", "IsFinanceCharge", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.BOTH_SIDES );
 			((TransactionBase)this).V = new DecimalField ( this, "", "ExchangeRate", "ExchangeRate", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			balanceInHomeCurrency = new AmountField ( this, "", "BalanceInHomeCurrency", "BalanceRemainingInHomeCurrency", 
@@ -86,15 +86,15 @@ namespace rqo240H
 			((QbxmlComponent)this).fields[9] = txnDate;
 			((QbxmlComponent)this).fields[20] = shipDate;
 			((QbxmlComponent)this).fields[17] = dueDate;
-			((QbxmlComponent)this).fields[40] = t;
+			((QbxmlComponent)this).fields[40] = invoiceLines;
 			((QbxmlComponent)this).fields[12] = shipAddress;
 			((QbxmlComponent)this).fields[11] = billAddress;
 			((QbxmlComponent)this).fields[21] = shipMethodRef;
 			((QbxmlComponent)this).fields[22] = subtotal;
 			((QbxmlComponent)this).fields[23] = itemSalesTaxRef;
 			((QbxmlComponent)this).fields[25] = ((SalesTxnBase)this).salesTaxTotal;
-			((QbxmlComponent)this).fields[26] = L;
-			((QbxmlComponent)this).fields[27] = fha;
+			((QbxmlComponent)this).fields[26] = appliedAmount;
+			((QbxmlComponent)this).fields[27] = balanceRemaining;
 			((QbxmlComponent)this).fields[28] = memo;
 			((QbxmlComponent)this).fields[29] = customerMsgRef;
 			((QbxmlComponent)this).fields[30] = base.isToBePrinted;
@@ -103,14 +103,14 @@ namespace rqo240H
 			((QbxmlComponent)this).fields[14] = financeCharge;
 			((QbxmlComponent)this).fields[15] = poNumber;
 			((QbxmlComponent)this).fields[16] = base.termsRef;
-			((QbxmlComponent)this).fields[34] = w;
-			((QbxmlComponent)this).fields[35] = fhb;
+			((QbxmlComponent)this).fields[34] = suggestedDiscountAmount;
+			((QbxmlComponent)this).fields[35] = suggestedDiscountDate;
 			((QbxmlComponent)this).fields[33] = customerSalesTaxCodeRef;
 			((QbxmlComponent)this).fields[24] = salesTaxPercentage;
 			((QbxmlComponent)this).fields[19] = fob;
 			((QbxmlComponent)this).fields[6] = classRef;
 			((QbxmlComponent)this).fields[41] = fba;
-			((QbxmlComponent)this).fields[42] = j;
+			((QbxmlComponent)this).fields[42] = isPaid;
 			((QbxmlComponent)this).fields[43] = ((TransactionBase)this).q;
 			((QbxmlComponent)this).fields[44] = base.w;
 			((QbxmlComponent)this).fields[45] = fbb;
@@ -149,14 +149,14 @@ namespace rqo240H
 		public string F()
 		{
 			string result;
-			result = L.T();
+			result = appliedAmount.T();
 			return result;
 		} //F
 	
 		public string h()
 		{
 			string result;
-			result = fha.T();
+			result = balanceRemaining.T();
 			return result;
 		} //h
 	
@@ -170,7 +170,7 @@ namespace rqo240H
 		public bool M()
 		{
 			bool result;
-			result = j.F();
+			result = isPaid.F();
 			return result;
 		} //M
 	
@@ -205,7 +205,7 @@ namespace rqo240H
 		public override ItemList UfP()
 		{
 			ItemList result;
-			result = t.A();
+			result = invoiceLines.A();
 			return result;
 		} //UfP
 	
@@ -247,11 +247,11 @@ namespace rqo240H
 				// returns an empty string.
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) t.A () [index]).Ufo ();
+					result = (( InvoiceLine) invoiceLines.A () [index]).Ufo ();
 				}
 				else
 				{
-					(( InvoiceLine) t.A () [index]).XE ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.A () [index]).XE ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.InventorySiteName" ) )
@@ -259,11 +259,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) t.A () [index]).Ufa ();
+					result = (( InvoiceLine) invoiceLines.A () [index]).Ufa ();
 				}
 				else
 				{
-					(( InvoiceLine) t.A () [index]).XH ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.A () [index]).XH ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.InventorySiteLocationId" ) )
@@ -271,11 +271,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) t.A () [index]).u ();
+					result = (( InvoiceLine) invoiceLines.A () [index]).u ();
 				}
 				else
 				{
-					(( ItemLine) ( InvoiceLine) t.A () [index]).D ( column.GetValue () );
+					(( ItemLine) ( InvoiceLine) invoiceLines.A () [index]).D ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.InventorySiteLocationName" ) )
@@ -283,11 +283,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) t.A () [index]).C ();
+					result = (( InvoiceLine) invoiceLines.A () [index]).C ();
 				}
 				else
 				{
-					(( InvoiceLine) t.A () [index]).p ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.A () [index]).p ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.SerialNumber" ) )
@@ -295,11 +295,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) t.A () [index]).iE ();
+					result = (( InvoiceLine) invoiceLines.A () [index]).iE ();
 				}
 				else
 				{
-					(( InvoiceLine) t.A () [index]).An ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.A () [index]).An ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.LotNumber" ) )
@@ -307,11 +307,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) t.A () [index]).iW ();
+					result = (( InvoiceLine) invoiceLines.A () [index]).iW ();
 				}
 				else
 				{
-					(( InvoiceLine) t.A () [index]).Ap ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.A () [index]).Ap ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.OverrideUOMSetName" ) )
@@ -319,11 +319,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) t.A () [index]).K ();
+					result = (( InvoiceLine) invoiceLines.A () [index]).K ();
 				}
 				else
 				{
-					(( InvoiceLine) t.A () [index]).s ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.A () [index]).s ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.OverrideUOMSetId" ) )
@@ -331,31 +331,31 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) t.A () [index]).J ();
+					result = (( InvoiceLine) invoiceLines.A () [index]).J ();
 				}
 				else
 				{
-					(( InvoiceLine) t.A () [index]).Q ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.A () [index]).Q ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.ResetRate" ) && column.IsRead () )
 			{
-				(( InvoiceLine) t.A () [column.GetIndex ()]).F ();
+				(( InvoiceLine) invoiceLines.A () [column.GetIndex ()]).F ();
 			}
 			else if ( column.IsNamed ( "LineItems.ResetRatePercent" ) && column.IsRead () )
 			{
-				(( InvoiceLine) t.A () [column.GetIndex ()]).G ();
+				(( InvoiceLine) invoiceLines.A () [column.GetIndex ()]).G ();
 			}
 			else if ( column.IsNamed ( "LineItems.Rate" ) )
 			{
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) t.A () [index]).i ();
+					result = (( InvoiceLine) invoiceLines.A () [index]).i ();
 				}
 				else
 				{
-					(( InvoiceLine) t.A () [index]).Xg ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.A () [index]).Xg ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.RatePercent" ) )
@@ -363,11 +363,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) t.A () [index]).b ();
+					result = (( InvoiceLine) invoiceLines.A () [index]).b ();
 				}
 				else
 				{
-					(( InvoiceLine) t.A () [index]).XZ ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.A () [index]).XZ ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "Other" ) )

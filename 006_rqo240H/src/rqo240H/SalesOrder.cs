@@ -11,31 +11,31 @@ base.BuildFields ();
 ((QbxmlComponent)this).fields = new QbField[41];
 this.fieldCount = 41;
 base.L = new ReferenceField (this, "", "Customer", "CustomerRef", 0, 1, 2);
-this.V = new BoolFlagField (this, 0, "IsManuallyClosed", "IsManuallyClosed", 1, 1, 2);
-this.L = new BoolField (this, false, "IsFullyInvoiced", "IsFullyInvoiced", 2, 2, 0);
-this.fmu = new StringField (this, "", "PONumber", "PONumber", 1, 1, 2);
-this.t = new ReferenceField (this, "", "Terms", "TermsRef", 1, 1, 2);
-this.j = new AmountField (this, "", "Amount", "TotalAmount", 2, 2, 0);
+this.isManuallyClosed = new BoolFlagField (this, 0, "IsManuallyClosed", "IsManuallyClosed", 1, 1, 2);
+this.isFullyInvoiced = new BoolField (this, false, "IsFullyInvoiced", "IsFullyInvoiced", 2, 2, 0);
+this.poNumber = new StringField (this, "", "PONumber", "PONumber", 1, 1, 2);
+this.termsRef = new ReferenceField (this, "", "Terms", "TermsRef", 1, 1, 2);
+this.totalAmount = new AmountField (this, "", "Amount", "TotalAmount", 2, 2, 0);
 this.fba = new LinkedTxnList (this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
 // Add and modify mode 0 together with query mode 2; UfB returns 35, which is this collection's
 // slot.
-this.fmv = new SalesOrderLineList (this, "SalesOrderLine", "SalesOrderLineGroup", "SalesOrderLineRet", "SalesOrderLineGroupRet", 0, 0, 2);
+this.salesOrderLines = new SalesOrderLineList (this, "SalesOrderLine", "SalesOrderLineGroup", "SalesOrderLineRet", "SalesOrderLineGroupRet", 0, 0, 2);
 base.t = new ReferenceField (this, "", "Template", "TemplateRef", 1, 1, 2);
 this.isToBeEmailed = new BoolField (this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
 this.isTaxIncluded = new BoolField (this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
 this.other = new StringField (this, "", "Other", "Other", 1, 1, 2);
 ((TransactionBase)this).V = new DecimalField (this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-this.D = new AmountField (this, "", "TotalAmountInHomeCurrency", "TotalAmountInHomeCurrency", 2, 2, 0);
+this.totalAmountInHomeCurrency = new AmountField (this, "", "TotalAmountInHomeCurrency", "TotalAmountInHomeCurrency", 2, 2, 0);
 this.isToBeEmailed.h ("6.0");
 this.isTaxIncluded.h ("6.0");
 this.other.h ("6.0");
 ((QbField)((TransactionBase)this).V).h ("8.0");
 base.t.h ("3.0");
-this.D.h ("8.0");
+this.totalAmountInHomeCurrency.h ("8.0");
 this.fbb.x ("CA3.0");
-((QbxmlComponent)this).fields [25] = this.V;
-((QbxmlComponent)this).fields [26] = this.L;
-((QbxmlComponent)this).fields [23] = this.j;
+((QbxmlComponent)this).fields [25] = this.isManuallyClosed;
+((QbxmlComponent)this).fields [26] = this.isFullyInvoiced;
+((QbxmlComponent)this).fields [23] = this.totalAmount;
 ((QbxmlComponent)this).fields [0] = this.txnId;
 ((QbxmlComponent)this).fields [1] = this.timeCreated;
 ((QbxmlComponent)this).fields [2] = this.timeModified;
@@ -46,7 +46,7 @@ this.fbb.x ("CA3.0");
 ((QbxmlComponent)this).fields [8] = this.txnDate;
 ((QbxmlComponent)this).fields [17] = this.shipDate;
 ((QbxmlComponent)this).fields [14] = this.dueDate;
-((QbxmlComponent)this).fields [35] = this.fmv;
+((QbxmlComponent)this).fields [35] = this.salesOrderLines;
 ((QbxmlComponent)this).fields [11] = base.shipAddress;
 ((QbxmlComponent)this).fields [10] = this.billAddress;
 ((QbxmlComponent)this).fields [18] = this.shipMethodRef;
@@ -57,8 +57,8 @@ this.fbb.x ("CA3.0");
 ((QbxmlComponent)this).fields [28] = this.customerMsgRef;
 ((QbxmlComponent)this).fields [29] = this.isToBePrinted;
 ((QbxmlComponent)this).fields [15] = this.salesRepRef;
-((QbxmlComponent)this).fields [12] = this.fmu;
-((QbxmlComponent)this).fields [13] = this.t;
+((QbxmlComponent)this).fields [12] = this.poNumber;
+((QbxmlComponent)this).fields [13] = this.termsRef;
 ((QbxmlComponent)this).fields [32] = this.customerSalesTaxCodeRef;
 ((QbxmlComponent)this).fields [21] = this.salesTaxPercentage;
 ((QbxmlComponent)this).fields [16] = this.fob;
@@ -72,7 +72,7 @@ this.fbb.x ("CA3.0");
 ((QbxmlComponent)this).fields [31] = this.isTaxIncluded;
 ((QbxmlComponent)this).fields [33] = this.other;
 ((QbxmlComponent)this).fields [34] = ((TransactionBase)this).V;
-((QbxmlComponent)this).fields [40] = this.D;
+((QbxmlComponent)this).fields [40] = this.totalAmountInHomeCurrency;
 ((QbxmlComponent)this).fields [24] = this.currencyRef;
 }
 public SalesOrder(object parent, object owner): base(owner) {
@@ -94,46 +94,46 @@ throw new QbxmlException (752, "QBXMLVersion must be 3.0 or higher to modify Sal
 }
 }
 public void M(string value) {
-this.fmu.V (value);
+this.poNumber.V (value);
 }
 public void O(string value) {
-this.t.i (value);
+this.termsRef.i (value);
 }
 public void T(string value) {
-this.t.M (value);
+this.termsRef.M (value);
 }
 public void y(int value) {
-this.V.i (value);
+this.isManuallyClosed.i (value);
 }
 public void b(string value) {
 this.other.V (value);
 }
 public string T() {
-string value = this.fmu.r ();
+string value = this.poNumber.r ();
 return value;
 }
 public string x() {
-string value = this.t.F ();
+string value = this.termsRef.F ();
 return value;
 }
 public string F() {
-string value = this.t.A ();
+string value = this.termsRef.A ();
 return value;
 }
 public string r() {
-string value = this.j.T ();
+string value = this.totalAmount.T ();
 return value;
 }
 public bool p() {
-bool value = this.L.F ();
+bool value = this.isFullyInvoiced.F ();
 return value;
 }
 public int e() {
-int value = this.V.h ();
+int value = this.isManuallyClosed.h ();
 return value;
 }
 public override ItemList UfP() {
-ItemList list = this.fmv.A ();
+ItemList list = this.salesOrderLines.A ();
 return list;
 }
 public ItemList u() {
@@ -158,77 +158,77 @@ int index;
 if (property.IsNamed ("LineItems.InventorySiteId")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.fmv.A () [index]).Ufo ();
+return ((SalesOrderLine)this.salesOrderLines.A () [index]).Ufo ();
 }
-((SalesOrderLine)this.fmv.A () [index]).XE (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.A () [index]).XE (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.InventorySiteName")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.fmv.A () [index]).Ufa ();
+return ((SalesOrderLine)this.salesOrderLines.A () [index]).Ufa ();
 }
-((SalesOrderLine)this.fmv.A () [index]).XH (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.A () [index]).XH (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.SerialNumber")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.fmv.A () [index]).iE ();
+return ((SalesOrderLine)this.salesOrderLines.A () [index]).iE ();
 }
-((SalesOrderLine)this.fmv.A () [index]).An (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.A () [index]).An (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.LotNumber")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.fmv.A () [index]).iW ();
+return ((SalesOrderLine)this.salesOrderLines.A () [index]).iW ();
 }
-((SalesOrderLine)this.fmv.A () [index]).Ap (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.A () [index]).Ap (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.OverrideUOMSetName")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.fmv.A () [index]).K ();
+return ((SalesOrderLine)this.salesOrderLines.A () [index]).K ();
 }
-((SalesOrderLine)this.fmv.A () [index]).s (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.A () [index]).s (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.OverrideUOMSetId")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.fmv.A () [index]).J ();
+return ((SalesOrderLine)this.salesOrderLines.A () [index]).J ();
 }
-((SalesOrderLine)this.fmv.A () [index]).Q (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.A () [index]).Q (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.ResetRate") && property.IsRead ()) {
-((SalesOrderLine)this.fmv.A () [property.GetIndex ()]).F ();
+((SalesOrderLine)this.salesOrderLines.A () [property.GetIndex ()]).F ();
 }
 else if (property.IsNamed ("LineItems.ResetRatePercent") && property.IsRead ()) {
-((SalesOrderLine)this.fmv.A () [property.GetIndex ()]).G ();
+((SalesOrderLine)this.salesOrderLines.A () [property.GetIndex ()]).G ();
 }
 else if (property.IsNamed ("LineItems.Rate")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.fmv.A () [index]).i ();
+return ((SalesOrderLine)this.salesOrderLines.A () [index]).i ();
 }
-((SalesOrderLine)this.fmv.A () [index]).Xg (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.A () [index]).Xg (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.RatePercent")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.fmv.A () [index]).b ();
+return ((SalesOrderLine)this.salesOrderLines.A () [index]).b ();
 }
-((SalesOrderLine)this.fmv.A () [index]).XZ (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.A () [index]).XZ (property.GetValue ());
 }
 else {
 return base.Config (property);
 }
 return "";
 }
-internal BoolFlagField V;
-internal BoolField L;
-internal StringField fmu;
-internal ReferenceField t;
-internal AmountField j;
-internal SalesOrderLineList fmv;
-internal AmountField D;
+internal BoolFlagField isManuallyClosed;
+internal BoolField isFullyInvoiced;
+internal StringField poNumber;
+internal ReferenceField termsRef;
+internal AmountField totalAmount;
+internal SalesOrderLineList salesOrderLines;
+internal AmountField totalAmountInHomeCurrency;
 internal override string GetObjectName() {
 string name = "SalesOrder";
 return name;

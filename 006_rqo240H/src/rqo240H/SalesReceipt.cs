@@ -8,17 +8,17 @@ namespace rqo240H
     // ****************************************************
     internal sealed class SalesReceipt : SalesTxnBase
     {
-        internal AmountField L;
-        internal ReferenceField t;
+        internal AmountField totalAmount;
+        internal ReferenceField depositToAccountRef;
 
-        internal StringField j;
+        internal StringField checkNumber;
 
-        internal ReferenceField x;
+        internal ReferenceField paymentMethodRef;
 
-        internal BoolField fmw;
+        internal BoolField isPending;
 
-        internal CreditCardInfoField F;
-        internal SalesReceiptLineList M;
+        internal CreditCardInfoField creditCardTxnInfo;
+        internal SalesReceiptLineList salesReceiptLines;
 
         /// <summary>
         /// Record type name used for this receipt.
@@ -54,19 +54,19 @@ namespace rqo240H
             base.L = new ReferenceField(this, "", "Customer", "CustomerRef", 1, 1, 2);
             // The fields are created before any property is set on them, because F and base.t are
             // configured just below.
-            L = new AmountField(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
-            t = new ReferenceField(this, "", "DepositToAccount", "DepositToAccountRef", 1, 1, 2);
-            j = new StringField(this, "", "CheckNumber", "CheckNumber", 1, 1, 2, 25);
-            x = new ReferenceField(this, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
-            fmw = new BoolField(this, false, "IsPending", "IsPending", 1, 1, 2);
-            M = new SalesReceiptLineList(this, "SalesReceiptLine", "SalesReceiptLineGroup", "SalesReceiptLineRet", "SalesReceiptLineGroupRet", 1, 1, 2);
-            F = new CreditCardInfoField(this, "CreditCardTxnInfo", "CreditCardTxnInfo", 1, 2, 2);
+            totalAmount = new AmountField(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
+            depositToAccountRef = new ReferenceField(this, "", "DepositToAccount", "DepositToAccountRef", 1, 1, 2);
+            checkNumber = new StringField(this, "", "CheckNumber", "CheckNumber", 1, 1, 2, 25);
+            paymentMethodRef = new ReferenceField(this, "", "PaymentMethod", "PaymentMethodRef", 1, 1, 2);
+            isPending = new BoolField(this, false, "IsPending", "IsPending", 1, 1, 2);
+            salesReceiptLines = new SalesReceiptLineList(this, "SalesReceiptLine", "SalesReceiptLineGroup", "SalesReceiptLineRet", "SalesReceiptLineGroupRet", 1, 1, 2);
+            creditCardTxnInfo = new CreditCardInfoField(this, "CreditCardTxnInfo", "CreditCardTxnInfo", 1, 2, 2);
             base.t = new ReferenceField(this, "", "Template", "TemplateRef", 1, 1, 2);
 
             //  ...Then set the properties
-            F.h("4.1");
-            F.T();
-            F.T("EXCLUDE");
+            creditCardTxnInfo.h("4.1");
+            creditCardTxnInfo.T();
+            creditCardTxnInfo.T("EXCLUDE");
 
             base.t.h("3.0");
 
@@ -76,32 +76,32 @@ namespace rqo240H
             ((QbxmlComponent)this).fields[3] = editSequence;
             ((QbxmlComponent)this).fields[4] = txnNumber;
             ((QbxmlComponent)this).fields[5] = base.L;
-            ((QbxmlComponent)this).fields[32] = t;
+            ((QbxmlComponent)this).fields[32] = depositToAccountRef;
             ((QbxmlComponent)this).fields[9] = refNumber;
             ((QbxmlComponent)this).fields[8] = txnDate;
             ((QbxmlComponent)this).fields[17] = shipDate;
             ((QbxmlComponent)this).fields[15] = dueDate;
-            ((QbxmlComponent)this).fields[36] = M;
+            ((QbxmlComponent)this).fields[36] = salesReceiptLines;
             ((QbxmlComponent)this).fields[11] = shipAddress;
             ((QbxmlComponent)this).fields[10] = billAddress;
             ((QbxmlComponent)this).fields[18] = shipMethodRef;
             ((QbxmlComponent)this).fields[20] = subtotal;
             ((QbxmlComponent)this).fields[21] = itemSalesTaxRef;
             ((QbxmlComponent)this).fields[23] = base.salesTaxTotal;
-            ((QbxmlComponent)this).fields[24] = L;
+            ((QbxmlComponent)this).fields[24] = totalAmount;
             ((QbxmlComponent)this).fields[25] = currencyRef;
             ((QbxmlComponent)this).fields[26] = memo;
             ((QbxmlComponent)this).fields[27] = customerMsgRef;
             ((QbxmlComponent)this).fields[28] = isToBePrinted;
             ((QbxmlComponent)this).fields[16] = salesRepRef;
-            ((QbxmlComponent)this).fields[12] = fmw;
-            ((QbxmlComponent)this).fields[13] = j;
-            ((QbxmlComponent)this).fields[14] = x;
+            ((QbxmlComponent)this).fields[12] = isPending;
+            ((QbxmlComponent)this).fields[13] = checkNumber;
+            ((QbxmlComponent)this).fields[14] = paymentMethodRef;
             ((QbxmlComponent)this).fields[31] = customerSalesTaxCodeRef;
             ((QbxmlComponent)this).fields[22] = salesTaxPercentage;
             ((QbxmlComponent)this).fields[19] = fob;
             ((QbxmlComponent)this).fields[6] = classRef;
-            ((QbxmlComponent)this).fields[33] = F;
+            ((QbxmlComponent)this).fields[33] = creditCardTxnInfo;
             ((QbxmlComponent)this).fields[37] = ((TransactionBase)this).q;
             ((QbxmlComponent)this).fields[38] = w;
             ((QbxmlComponent)this).fields[39] = fbb;
@@ -123,91 +123,91 @@ namespace rqo240H
 
         public string Ufc()
         {
-            string result = L.T();
+            string result = totalAmount.T();
             return result;
         }
 
         public string UfS()
         {
-            string result = t.A();
+            string result = depositToAccountRef.A();
             return result;
         }
 
         public string UfH()
         {
-            string result = t.F();
+            string result = depositToAccountRef.F();
             return result;
         }
 
         public string UfE()
         {
-            string result = j.r();
+            string result = checkNumber.r();
             return result;
         }
 
         public string Ufq()
         {
-            string result = x.A();
+            string result = paymentMethodRef.A();
             return result;
         }
 
         public string UfX()
         {
-            string result = x.F();
+            string result = paymentMethodRef.F();
             return result;
         }
 
         public bool Ufg()
         {
-            bool result = fmw.F();
+            bool result = isPending.F();
             return result;
         }
 
         public string UfZ()
         {
-            string result = F.GetText();
+            string result = creditCardTxnInfo.GetText();
             return result;
         }
 
         public override ItemList UfP()
         {
-            ItemList result = M.A();
+            ItemList result = salesReceiptLines.A();
             return result;
         }
 
         public void i(string value)
         {
-            t.M(value);
+            depositToAccountRef.M(value);
         }
 
         public void J(string value)
         {
-            t.i(value);
+            depositToAccountRef.i(value);
         }
 
         public void T(string value)
         {
-            j.V(value);
+            checkNumber.V(value);
         }
 
         public void p(string value)
         {
-            x.M(value);
+            paymentMethodRef.M(value);
         }
 
         public void u(string value)
         {
-            x.i(value);
+            paymentMethodRef.i(value);
         }
 
         public void e(bool value)
         {
-            fmw.M(value);
+            isPending.M(value);
         }
 
         public void r(string value)
         {
-            F.K(value);
+            creditCardTxnInfo.K(value);
         }
 
         /// <summary>
@@ -235,11 +235,11 @@ namespace rqo240H
                 {
                     // 41 is the length of "CreditCardTxnInfo/CreditCardTxnInputInfo/", so the name
                     // passed on is the part after that prefix.
-                    F.T(StringHelpers.SliceFrom(request.GetName(), 41), request.GetValue());
+                    creditCardTxnInfo.T(StringHelpers.SliceFrom(request.GetName(), 41), request.GetValue());
                 }
                 else
                 {
-                    return F.x(StringHelpers.SliceFrom(request.GetName(), 41));
+                    return creditCardTxnInfo.x(StringHelpers.SliceFrom(request.GetName(), 41));
                 }
             }
             else if (request.GetName().StartsWith("CreditCardTxnInfo/CreditCardTxnResultInfo/", StringComparison.Ordinal))
@@ -248,11 +248,11 @@ namespace rqo240H
                 {
                     // 42 is the length of "CreditCardTxnInfo/CreditCardTxnResultInfo/", so the
                     // same cut is made for result fields.
-                    F.T(StringHelpers.SliceFrom(request.GetName(), 42), request.GetValue());
+                    creditCardTxnInfo.T(StringHelpers.SliceFrom(request.GetName(), 42), request.GetValue());
                 }
                 else
                 {
-                    return F.x(StringHelpers.SliceFrom(request.GetName(), 42));
+                    return creditCardTxnInfo.x(StringHelpers.SliceFrom(request.GetName(), 42));
                 }
             }
             else if (request.IsNamed("LineItems.InventorySiteId"))
@@ -262,11 +262,11 @@ namespace rqo240H
                 int index = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)M.A()[index]).XE(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.A()[index]).XE(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)M.A()[index]).Ufo();
+                    return ((SalesReceiptLine)salesReceiptLines.A()[index]).Ufo();
                 }
             }
             else if (request.IsNamed("LineItems.InventorySiteName"))
@@ -274,11 +274,11 @@ namespace rqo240H
                 int index2 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)M.A()[index2]).XH(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.A()[index2]).XH(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)M.A()[index2]).Ufa();
+                    return ((SalesReceiptLine)salesReceiptLines.A()[index2]).Ufa();
                 }
             }
             else if (request.IsNamed("LineItems.SerialNumber"))
@@ -286,11 +286,11 @@ namespace rqo240H
                 int index3 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)M.A()[index3]).An(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.A()[index3]).An(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)M.A()[index3]).iE();
+                    return ((SalesReceiptLine)salesReceiptLines.A()[index3]).iE();
                 }
             }
             else if (request.IsNamed("LineItems.LotNumber"))
@@ -298,11 +298,11 @@ namespace rqo240H
                 int index4 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)M.A()[index4]).Ap(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.A()[index4]).Ap(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)M.A()[index4]).iW();
+                    return ((SalesReceiptLine)salesReceiptLines.A()[index4]).iW();
                 }
             }
             else if (request.IsNamed("LineItems.OverrideUOMSetName"))
@@ -310,11 +310,11 @@ namespace rqo240H
                 int index5 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)M.A()[index5]).s(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.A()[index5]).s(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)M.A()[index5]).K();
+                    return ((SalesReceiptLine)salesReceiptLines.A()[index5]).K();
                 }
             }
             else if (request.IsNamed("LineItems.OverrideUOMSetId"))
@@ -322,39 +322,39 @@ namespace rqo240H
                 int index6 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)M.A()[index6]).Q(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.A()[index6]).Q(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)M.A()[index6]).J();
+                    return ((SalesReceiptLine)salesReceiptLines.A()[index6]).J();
                 }
             }
             else if (request.IsNamed("LineItems.RateAlteredByUser") && !request.IsRead())
             {
                 int index7 = request.GetIndex();
-                ((SalesReceiptLine)M.A()[index7]).l(request.GetBool());
-                ((SalesReceiptLine)M.A()[index7]).F(request.GetBool());
+                ((SalesReceiptLine)salesReceiptLines.A()[index7]).l(request.GetBool());
+                ((SalesReceiptLine)salesReceiptLines.A()[index7]).F(request.GetBool());
             }
             else if (request.IsNamed("LineItems.ResetRate") && request.IsRead())
             {
                 int index8 = request.GetIndex();
-                ((SalesReceiptLine)M.A()[index8]).F();
+                ((SalesReceiptLine)salesReceiptLines.A()[index8]).F();
             }
             else if (request.IsNamed("LineItems.ResetRatePercent") && request.IsRead())
             {
                 int index9 = request.GetIndex();
-                ((SalesReceiptLine)M.A()[index9]).G();
+                ((SalesReceiptLine)salesReceiptLines.A()[index9]).G();
             }
             else if (request.IsNamed("LineItems.Rate"))
             {
                 int index10 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)M.A()[index10]).Xg(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.A()[index10]).Xg(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)M.A()[index10]).i();
+                    return ((SalesReceiptLine)salesReceiptLines.A()[index10]).i();
                 }
             }
             else if (request.IsNamed("LineItems.RatePercent"))
@@ -362,11 +362,11 @@ namespace rqo240H
                 int index11 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)M.A()[index11]).XZ(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.A()[index11]).XZ(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)M.A()[index11]).b();
+                    return ((SalesReceiptLine)salesReceiptLines.A()[index11]).b();
                 }
             }
             else

@@ -951,65 +951,65 @@ namespace rqo240H {
 	internal sealed class PurchaseOrder : LineTransactionBase
 	{
 		
-		internal StringField n;
+		internal StringField txnId;
 
-		internal NumberField o;
+		internal NumberField txnNumber;
 
-		internal StringField fjs;
+		internal StringField timeCreated;
 
-		internal StringField fjt;
+		internal StringField timeModified;
 
-		internal StringField fju;
+		internal StringField editSequence;
 
-		internal ReferenceField fjv;
+		internal ReferenceField vendorRef;
 
-		internal ReferenceField W;
+		internal ReferenceField shipToEntityRef;
 
-		internal StringField L;
+		internal StringField refNumber;
 
-		internal DateField fjw;
+		internal DateField txnDate;
 
-		internal DateField fjx;
+		internal DateField expectedDate;
 
-		internal DateField j;
+		internal DateField dueDate;
 
-		internal AddressField fjy;
+		internal AddressField shipAddress;
 
-		internal AddressField fjz;
+		internal AddressField vendorAddress;
 
-		internal ReferenceField fka;
+		internal ReferenceField shipMethodRef;
 
-		internal AmountField fkb;
+		internal AmountField totalAmount;
 
-		internal StringField fkc;
+		internal StringField memo;
 
-		internal StringField S;
+		internal StringField vendorMsg;
 
-		internal BoolField q;
+		internal BoolField isToBePrinted;
 
-		internal ReferenceField fkd;
+		internal ReferenceField termsRef;
 
-		internal StringField fke;
+		internal StringField fob;
 
-		internal ReferenceField fkf;
+		internal ReferenceField classRef;
 
-		internal PurchaseOrderLineList T;
+		internal PurchaseOrderLineList purchaseOrderLines;
 
-		internal BoolFlagField fkg;
+		internal BoolFlagField isManuallyClosed;
 
-		internal BoolField i;
+		internal BoolField isFullyReceived;
 
-		internal BoolField fkh;
+		internal BoolField isToBeEmailed;
 
-		internal BoolField fki;
+		internal BoolField isTaxIncluded;
 
-		internal StringField fkj;
+		internal StringField other1;
 
-		internal StringField fkk;
+		internal StringField other2;
 
-		internal ReferenceField fkl;
+		internal ReferenceField salesTaxCodeRef;
 
-		internal ReferenceField B;
+		internal ReferenceField currencyRef;
 		
 		internal override string GetObjectName()
 		{
@@ -1035,42 +1035,42 @@ namespace rqo240H {
 			// The array is filled by explicit index below rather than in sequence, so fieldCount is set
 			// to 36 up front. Every slot from 0 to 35 is assigned exactly once.
 			fieldCount = 36;
-			n = new StringField(this, "", "Id", "TxnID", 2, 0, 2);
-			o = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-			fjv = new ReferenceField(this, "", "Vendor", "VendorRef", 1, 1, 2);
-			W = new ReferenceField(this, "", "ShipTo", "ShipToEntityRef", 1, 1, 2);
-			L = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
-			fjw = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-			fjx = new DateField(this, "", "ExpectedDate", "ExpectedDate", 1, 1, 2);
-			j = new DateField(this, "", "DueDate", "DueDate", 1, 1, 2);
-			T = new PurchaseOrderLineList(this, "PurchaseOrderLine", "PurchaseOrderLineGroup", "PurchaseOrderLineRet", "PurchaseOrderLineGroupRet", 0, 1, 2);
-			fjy = new AddressField(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
-			fjz = new AddressField(this, "", "VendorAddress", "VendorAddress", 1, 1, 2);
-			fka = new ReferenceField(this, "", "ShipMethod", "ShipMethodRef", 1, 1, 2);
-			fkb = new AmountField(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
-			fkc = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
-			S = new StringField(this, "", "VendorMessage", "VendorMsg", 1, 1, 2, 99);
-			q = new BoolField(this, true, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
-			fkd = new ReferenceField(this, "", "Terms", "TermsRef", 1, 1, 2);
-			fjs = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-			fjt = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-			fju = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
-			fke = new StringField(this, "", "FOB", "FOB", 1, 1, 2, 13);
-			fkf = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
+			txnId = new StringField(this, "", "Id", "TxnID", 2, 0, 2);
+			txnNumber = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+			vendorRef = new ReferenceField(this, "", "Vendor", "VendorRef", 1, 1, 2);
+			shipToEntityRef = new ReferenceField(this, "", "ShipTo", "ShipToEntityRef", 1, 1, 2);
+			refNumber = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+			txnDate = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+			expectedDate = new DateField(this, "", "ExpectedDate", "ExpectedDate", 1, 1, 2);
+			dueDate = new DateField(this, "", "DueDate", "DueDate", 1, 1, 2);
+			purchaseOrderLines = new PurchaseOrderLineList(this, "PurchaseOrderLine", "PurchaseOrderLineGroup", "PurchaseOrderLineRet", "PurchaseOrderLineGroupRet", 0, 1, 2);
+			shipAddress = new AddressField(this, "", "ShippingAddress", "ShipAddress", 1, 1, 2);
+			vendorAddress = new AddressField(this, "", "VendorAddress", "VendorAddress", 1, 1, 2);
+			shipMethodRef = new ReferenceField(this, "", "ShipMethod", "ShipMethodRef", 1, 1, 2);
+			totalAmount = new AmountField(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
+			memo = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
+			vendorMsg = new StringField(this, "", "VendorMessage", "VendorMsg", 1, 1, 2, 99);
+			isToBePrinted = new BoolField(this, true, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
+			termsRef = new ReferenceField(this, "", "Terms", "TermsRef", 1, 1, 2);
+			timeCreated = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+			timeModified = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+			editSequence = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+			fob = new StringField(this, "", "FOB", "FOB", 1, 1, 2, 13);
+			classRef = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
 			fba = new LinkedTxnList(this, "LinkedTxnList", "", "LinkedTxn", "", 2, 2, 0);
 			base.q = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
 			base.w = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
 			fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 			t = new ReferenceField(this, "", "Template", "TemplateRef", 1, 1, 2);
-			fkg = new BoolFlagField(this, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
-			i = new BoolField(this, false, "IsFullyReceived", "IsFullyReceived", 2, 2, 0);
-			fkh = new BoolField(this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
-			fki = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-			fkl = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+			isManuallyClosed = new BoolFlagField(this, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
+			isFullyReceived = new BoolField(this, false, "IsFullyReceived", "IsFullyReceived", 2, 2, 0);
+			isToBeEmailed = new BoolField(this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
+			isTaxIncluded = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+			salesTaxCodeRef = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
 			((TransactionBase)this).V = new DecimalField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-			fkj = new StringField(this, "", "Other1", "Other1", 1, 1, 2);
-			fkk = new StringField(this, "", "Other2", "Other2", 1, 1, 2);
-			B = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
+			other1 = new StringField(this, "", "Other1", "Other1", 1, 1, 2);
+			other2 = new StringField(this, "", "Other2", "Other2", 1, 1, 2);
+			currencyRef = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
 			// Tax totals and the first exchange rate start at CA2.0. The x calls further down
 			// attach CA3.0 to the same three fields.
 			base.q.h("CA2.0");
@@ -1078,55 +1078,55 @@ namespace rqo240H {
 			fbb.h("CA2.0");
 			t.h("3.0");
 			((QbField)((TransactionBase)this).V).h("8.0");
-			fkj.h("6.0");
-			fkk.h("6.0");
-			fkh.h("6.0");
-			fki.h("6.0");
-			fkl.h("6.0");
+			other1.h("6.0");
+			other2.h("6.0");
+			isToBeEmailed.h("6.0");
+			isTaxIncluded.h("6.0");
+			salesTaxCodeRef.h("6.0");
 			((QbField)base.q).x("CA3.0");
 			((QbField)base.w).x("CA3.0");
 			fbb.x("CA3.0");
-			B.h("8.0");
+			currencyRef.h("8.0");
 			// Currency is read-only here: its add and modify usage are 2 and 0, unlike the
 			// writable currency on PriceLevel.
-			B.T();
-			base.fields[0] = n;
-			base.fields[4] = o;
-			base.fields[5] = fjv;
-			base.fields[7] = W;
-			base.fields[10] = L;
-			base.fields[9] = fjw;
-			base.fields[15] = fjx;
-			base.fields[14] = j;
+			currencyRef.T();
+			base.fields[0] = txnId;
+			base.fields[4] = txnNumber;
+			base.fields[5] = vendorRef;
+			base.fields[7] = shipToEntityRef;
+			base.fields[10] = refNumber;
+			base.fields[9] = txnDate;
+			base.fields[15] = expectedDate;
+			base.fields[14] = dueDate;
 			// Slot 30 holds the line list, matching the value 30 returned by UfB.
-			base.fields[30] = T;
-			base.fields[12] = fjy;
-			base.fields[11] = fjz;
-			base.fields[16] = fka;
-			base.fields[19] = fkb;
-			base.fields[20] = B;
-			base.fields[21] = fkc;
-			base.fields[22] = S;
-			base.fields[23] = q;
-			base.fields[13] = fkd;
-			base.fields[1] = fjs;
-			base.fields[2] = fjt;
-			base.fields[3] = fju;
-			base.fields[17] = fke;
-			base.fields[6] = fkf;
+			base.fields[30] = purchaseOrderLines;
+			base.fields[12] = shipAddress;
+			base.fields[11] = vendorAddress;
+			base.fields[16] = shipMethodRef;
+			base.fields[19] = totalAmount;
+			base.fields[20] = currencyRef;
+			base.fields[21] = memo;
+			base.fields[22] = vendorMsg;
+			base.fields[23] = isToBePrinted;
+			base.fields[13] = termsRef;
+			base.fields[1] = timeCreated;
+			base.fields[2] = timeModified;
+			base.fields[3] = editSequence;
+			base.fields[17] = fob;
+			base.fields[6] = classRef;
 			base.fields[31] = fba;
 			base.fields[32] = base.q;
 			base.fields[33] = base.w;
 			base.fields[34] = fbb;
 			base.fields[8] = t;
-			base.fields[18] = fkg;
-			base.fields[24] = fkh;
-			base.fields[25] = fki;
-			base.fields[26] = fkl;
-			base.fields[27] = fkj;
-			base.fields[28] = fkk;
+			base.fields[18] = isManuallyClosed;
+			base.fields[24] = isToBeEmailed;
+			base.fields[25] = isTaxIncluded;
+			base.fields[26] = salesTaxCodeRef;
+			base.fields[27] = other1;
+			base.fields[28] = other2;
 			base.fields[29] = ((TransactionBase)this).V;
-			base.fields[35] = i;
+			base.fields[35] = isFullyReceived;
 		}
 		
 		public PurchaseOrder(object owner, object parent) : base(parent)
@@ -1140,127 +1140,127 @@ namespace rqo240H {
 		
 		public string u()
 		{
-			string result = n.r();
+			string result = txnId.r();
 			return result;
 		}
 		
 		public string s()
 		{
-			string result = fjv.A();
+			string result = vendorRef.A();
 			return result;
 		}
 		
 		public string w()
 		{
-			string result = fjv.F();
+			string result = vendorRef.F();
 			return result;
 		}
 		
 		public string G()
 		{
-			string result = W.A();
+			string result = shipToEntityRef.A();
 			return result;
 		}
 		
 		public string V()
 		{
-			string result = W.F();
+			string result = shipToEntityRef.F();
 			return result;
 		}
 		
 		public string l()
 		{
-			string result = L.r();
+			string result = refNumber.r();
 			return result;
 		}
 		
 		public string F()
 		{
-			string result = fjw.r();
+			string result = txnDate.r();
 			return result;
 		}
 		
 		public string N()
 		{
-			string result = fjx.r();
+			string result = expectedDate.r();
 			return result;
 		}
 		
 		public string M()
 		{
-			string result = j.r();
+			string result = dueDate.r();
 			return result;
 		}
 		
 		public string b()
 		{
-			string result = fjy.z();
+			string result = shipAddress.z();
 			return result;
 		}
 		
 		public string Q()
 		{
-			string result = fjz.z();
+			string result = vendorAddress.z();
 			return result;
 		}
 		
 		public string C()
 		{
-			string result = fka.A();
+			string result = shipMethodRef.A();
 			return result;
 		}
 		
 		public string e()
 		{
-			string result = fka.F();
+			string result = shipMethodRef.F();
 			return result;
 		}
 		
 		public string y()
 		{
-			string result = fkb.T();
+			string result = totalAmount.T();
 			return result;
 		}
 		
 		public string uk()
 		{
-			string result = fkc.r();
+			string result = memo.r();
 			return result;
 		}
 		
 		public string uu()
 		{
-			string result = S.r();
+			string result = vendorMsg.r();
 			return result;
 		}
 		
 		public bool us()
 		{
-			bool result = q.F();
+			bool result = isToBePrinted.F();
 			return result;
 		}
 		
 		public string uw()
 		{
-			string result = fkd.A();
+			string result = termsRef.A();
 			return result;
 		}
 		
 		public string ua()
 		{
-			string result = fkd.F();
+			string result = termsRef.F();
 			return result;
 		}
 		
 		public int ut()
 		{
-			int result = fkg.h();
+			int result = isManuallyClosed.h();
 			return result;
 		}
 		
 		public override ItemList UfP()
 		{
-			ItemList result = T.A();
+			ItemList result = purchaseOrderLines.A();
 			return result;
 		}
 		
@@ -1272,120 +1272,120 @@ namespace rqo240H {
 		
 		public bool uH()
 		{
-			bool result = i.F();
+			bool result = isFullyReceived.F();
 			return result;
 		}
 		
 		public string uG()
 		{
-			string result = fkj.r();
+			string result = other1.r();
 			return result;
 		}
 		
 		public string uV()
 		{
-			string result = fkk.r();
+			string result = other2.r();
 			return result;
 		}
 		
 		public void M(string value)
 		{
-			fjv.M(value);
+			vendorRef.M(value);
 		}
 		
 		public void V(string value)
 		{
-			fjv.i(value);
+			vendorRef.i(value);
 		}
 		
 		public void N(string value)
 		{
-			W.M(value);
+			shipToEntityRef.M(value);
 		}
 		
 		public void y(string value)
 		{
-			W.i(value);
+			shipToEntityRef.i(value);
 		}
 		
 		public void e(string value)
 		{
-			L.ChangeValue(value);
+			refNumber.ChangeValue(value);
 		}
 		
 		public void C(string value)
 		{
-			fjw.ChangeValue(value);
+			txnDate.ChangeValue(value);
 		}
 		
 		public void A(string value)
 		{
-			fjx.ChangeValue(value);
+			expectedDate.ChangeValue(value);
 		}
 		
 		public void b(string value)
 		{
-			j.ChangeValue(value);
+			dueDate.ChangeValue(value);
 		}
 		
 		public void qM(string value)
 		{
-			fjy.ii(value);
+			shipAddress.ii(value);
 		}
 		
 		public void qV(string value)
 		{
-			fjz.ii(value);
+			vendorAddress.ii(value);
 		}
 		
 		public void qN(string value)
 		{
-			fka.M(value);
+			shipMethodRef.M(value);
 		}
 		
 		public void qy(string value)
 		{
-			fka.i(value);
+			shipMethodRef.i(value);
 		}
 		
 		public void qe(string value)
 		{
-			fkc.ChangeValue(value);
+			memo.ChangeValue(value);
 		}
 		
 		public void qC(string value)
 		{
-			S.ChangeValue(value);
+			vendorMsg.ChangeValue(value);
 		}
 		
 		public void qA(bool value)
 		{
-			q.F(value);
+			isToBePrinted.F(value);
 		}
 		
 		public void qb(string value)
 		{
-			fkd.M(value);
+			termsRef.M(value);
 		}
 		
 		public void SM(string value)
 		{
-			fkd.i(value);
+			termsRef.i(value);
 		}
 		
 		public void SV(int value)
 		{
-			fkg.i(value);
+			isManuallyClosed.i(value);
 		}
 		
 		public void SN(string value)
 		{
-			fkj.V(value);
+			other1.V(value);
 		}
 		
 		public void Sy(string value)
 		{
-			fkk.V(value);
+			other2.V(value);
 		}
 		
 		/// <summary>
@@ -1413,11 +1413,11 @@ namespace rqo240H {
 				int index = request.GetIndex();
 				if (request.IsRead())
 				{
-					result = ((PurchaseOrderLine) T.A()[index]).u();
+					result = ((PurchaseOrderLine) purchaseOrderLines.A()[index]).u();
 				}
 				else
 				{
-					((ItemLine) T.A()[index]).D(request.GetValue());
+					((ItemLine) purchaseOrderLines.A()[index]).D(request.GetValue());
 					result = "";
 				}
 			}
@@ -1426,11 +1426,11 @@ namespace rqo240H {
 				int index2 = request.GetIndex();
 				if (request.IsRead())
 				{
-					result = ((PurchaseOrderLine) T.A()[index2]).C();
+					result = ((PurchaseOrderLine) purchaseOrderLines.A()[index2]).C();
 				}
 				else
 				{
-					((PurchaseOrderLine) T.A()[index2]).p(request.GetValue());
+					((PurchaseOrderLine) purchaseOrderLines.A()[index2]).p(request.GetValue());
 					result = "";
 				}
 			}
@@ -1438,11 +1438,11 @@ namespace rqo240H {
 			{
 				// IsPrintItemsInGroup and TotalAmount are only handled here on reads. Writes to
 				// them fall through to the base class.
-				result = string.Concat(((PurchaseOrderLine) T.A()[request.GetIndex()]).s());
+				result = string.Concat(((PurchaseOrderLine) purchaseOrderLines.A()[request.GetIndex()]).s());
 			}
 			else if (request.IsRead() && request.IsNamed("LineItems.TotalAmount"))
 			{
-				result = ((PurchaseOrderLine) T.A()[request.GetIndex()]).l();
+				result = ((PurchaseOrderLine) purchaseOrderLines.A()[request.GetIndex()]).l();
 			}
 			else
 			{

@@ -8,28 +8,28 @@ namespace rqo240H
     // ****************************************************
     internal sealed class Charge : TransactionBase
     {
-        internal ReferenceField fnk;
-        internal DateField b;
-        internal StringField i;
-        internal ReferenceField A;
-        internal DecimalField k;
-        internal StringField u;
-        internal ReferenceField o;
-        internal ReferenceField S;
-        internal DateField m;
-        internal DateField fnl;
-        internal ReferenceField fnm;
-        internal StringField t;
-        internal AmountField q;
-        internal AmountField fnn;
-        internal AmountField M;
-        internal StringField fno;
-        internal StringField W;
-        internal StringField a;
-        internal StringField j;
-        internal StringField E;
-        internal ReferenceField fnp;
-        internal BoolField v;
+        internal ReferenceField customerRef;
+        internal DateField txnDate;
+        internal StringField refNumber;
+        internal ReferenceField itemRef;
+        internal DecimalField quantity;
+        internal StringField desc;
+        internal ReferenceField arAccountRef;
+        internal ReferenceField classRef;
+        internal DateField billedDate;
+        internal DateField dueDate;
+        internal ReferenceField overrideItemAccountRef;
+        internal StringField unitOfMeasure;
+        internal AmountField amount;
+        internal AmountField balanceRemaining;
+        internal AmountField rate;
+        internal StringField txnId;
+        internal StringField timeCreated;
+        internal StringField timeModified;
+        internal StringField editSequence;
+        internal StringField txnNumber;
+        internal ReferenceField overrideUOMSetRef;
+        internal BoolField isPaid;
 
         /// <summary>
         /// Neither override gives this record a real value, unlike the sales receipt, which returns
@@ -69,106 +69,106 @@ namespace rqo240H
         /// </summary>
         protected internal override void BuildFields()
         {
-            W = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-            a = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+            timeCreated = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+            timeModified = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
             // j is assigned here and again lower down; the second assignment, which has no length
             // argument, is the one that stays.
-            j = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
-            fnk = new ReferenceField(this, "", "Customer", "CustomerRef", 0, 1, 2);
-            b = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-            i = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2);
-            A = new ReferenceField(this, "", "Item", "ItemRef", 0, 1, 2);
-            k = new DecimalField(this, "", "Quantity", "Quantity", 1, 1, 2);
-            M = new AmountField(this, "", "Rate", "Rate", 1, 1, 2);
-            u = new StringField(this, "", "Desc", "Desc", 1, 1, 2);
-            o = new ReferenceField(this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
-            S = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
-            m = new DateField(this, "", "BilledDate", "BilledDate", 1, 1, 2);
-            fnl = new DateField(this, "", "DueDate", "DueDate", 1, 1, 2);
-            fnm = new ReferenceField(this, "", "OverrideItemAccount", "OverrideItemAccountRef", 1, 1, 2);
-            t = new StringField(this, "", "UnitOfMeasure", "UnitOfMeasure", 1, 1, 2);
-            fno = new StringField(this, "", "Id", "TxnID", 2, 0, 2);
-            j = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2);
-            fnp = new ReferenceField(this, "", "OverrideUOMSet", "OverrideUOMSetRef", 2, 1, 2);
-            fnn = new AmountField(this, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
-            E = new StringField(this, "", "TransactionNumber", "TxnNumber", 2, 2, 0);
-            v = new BoolField(this, false, "IsPaid", "IsPaid", 2, 2, 0);
+            editSequence = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+            customerRef = new ReferenceField(this, "", "Customer", "CustomerRef", 0, 1, 2);
+            txnDate = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+            refNumber = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2);
+            itemRef = new ReferenceField(this, "", "Item", "ItemRef", 0, 1, 2);
+            quantity = new DecimalField(this, "", "Quantity", "Quantity", 1, 1, 2);
+            rate = new AmountField(this, "", "Rate", "Rate", 1, 1, 2);
+            desc = new StringField(this, "", "Desc", "Desc", 1, 1, 2);
+            arAccountRef = new ReferenceField(this, "", "ARAccount", "ARAccountRef", 1, 1, 2);
+            classRef = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
+            billedDate = new DateField(this, "", "BilledDate", "BilledDate", 1, 1, 2);
+            dueDate = new DateField(this, "", "DueDate", "DueDate", 1, 1, 2);
+            overrideItemAccountRef = new ReferenceField(this, "", "OverrideItemAccount", "OverrideItemAccountRef", 1, 1, 2);
+            unitOfMeasure = new StringField(this, "", "UnitOfMeasure", "UnitOfMeasure", 1, 1, 2);
+            txnId = new StringField(this, "", "Id", "TxnID", 2, 0, 2);
+            editSequence = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2);
+            overrideUOMSetRef = new ReferenceField(this, "", "OverrideUOMSet", "OverrideUOMSetRef", 2, 1, 2);
+            balanceRemaining = new AmountField(this, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
+            txnNumber = new StringField(this, "", "TransactionNumber", "TxnNumber", 2, 2, 0);
+            isPaid = new BoolField(this, false, "IsPaid", "IsPaid", 2, 2, 0);
             this.fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
-            q = new AmountField(this, "", "Amount", "Amount", 1, 1, 2);
+            amount = new AmountField(this, "", "Amount", "Amount", 1, 1, 2);
             // Version tags are set after creation. Unit of measure and the override unit set get
             // 7.0, and the override item account gets 3.0.
-            t.h("7.0");
-            fnp.h("7.0");
-            fnm.h("3.0");
+            unitOfMeasure.h("7.0");
+            overrideUOMSetRef.h("7.0");
+            overrideItemAccountRef.h("3.0");
             base.fields = new QbField[23];
             fieldCount = 0;
             QbField[] array = base.fields;
             int num;
             fieldCount = (num = fieldCount) + 1;
-            array[num] = fno;
+            array[num] = txnId;
             QbField[] array2 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array2[num] = W;
+            array2[num] = timeCreated;
             QbField[] array3 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array3[num] = this.a;
+            array3[num] = this.timeModified;
             QbField[] array4 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array4[num] = j;
+            array4[num] = editSequence;
             QbField[] array5 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array5[num] = E;
+            array5[num] = txnNumber;
             QbField[] array6 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array6[num] = fnk;
+            array6[num] = customerRef;
             QbField[] array7 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array7[num] = b;
+            array7[num] = txnDate;
             QbField[] array8 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array8[num] = i;
+            array8[num] = refNumber;
             QbField[] array9 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array9[num] = A;
+            array9[num] = itemRef;
             QbField[] array10 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array10[num] = k;
+            array10[num] = quantity;
             QbField[] array11 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array11[num] = t;
+            array11[num] = unitOfMeasure;
             QbField[] array12 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array12[num] = fnp;
+            array12[num] = overrideUOMSetRef;
             QbField[] array13 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array13[num] = M;
+            array13[num] = rate;
             QbField[] array14 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array14[num] = q;
+            array14[num] = amount;
             QbField[] array15 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array15[num] = fnn;
+            array15[num] = balanceRemaining;
             QbField[] array16 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array16[num] = u;
+            array16[num] = desc;
             QbField[] array17 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array17[num] = o;
+            array17[num] = arAccountRef;
             QbField[] array18 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array18[num] = S;
+            array18[num] = classRef;
             QbField[] array19 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array19[num] = m;
+            array19[num] = billedDate;
             QbField[] array20 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array20[num] = fnl;
+            array20[num] = dueDate;
             QbField[] array21 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array21[num] = fnm;
+            array21[num] = overrideItemAccountRef;
             QbField[] arrayg = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            arrayg[num] = v;
+            arrayg[num] = isPaid;
             QbField[] array22 = base.fields;
             fieldCount = (num = fieldCount) + 1;
             array22[num] = fba;
@@ -203,7 +203,7 @@ namespace rqo240H
         /// <returns>Full name of the CustomerRef.</returns>
         public string T()
         {
-            string result = fnk.A();
+            string result = customerRef.A();
             return result;
         }
 
@@ -213,7 +213,7 @@ namespace rqo240H
         /// <returns>ListID of the CustomerRef.</returns>
         public string e()
         {
-            string result = fnk.F();
+            string result = customerRef.F();
             return result;
         }
 
@@ -223,7 +223,7 @@ namespace rqo240H
         /// <returns>Name of the ARAccountRef.</returns>
         public string w()
         {
-            string result = o.A();
+            string result = arAccountRef.A();
             return result;
         }
 
@@ -233,7 +233,7 @@ namespace rqo240H
         /// <returns>ListID of the ARAccountRef.</returns>
         public string p()
         {
-            string result = o.F();
+            string result = arAccountRef.F();
             return result;
         }
 
@@ -243,7 +243,7 @@ namespace rqo240H
         /// <returns>Amount amount.</returns>
         public string y()
         {
-            string result = q.T();
+            string result = amount.T();
             return result;
         }
 
@@ -253,13 +253,13 @@ namespace rqo240H
         /// <returns>BalanceRemaining amount.</returns>
         public string N()
         {
-            string result = fnn.T();
+            string result = balanceRemaining.T();
             return result;
         }
 
         public string F()
         {
-            string result = m.r();
+            string result = billedDate.r();
             return result;
         }
 
@@ -269,7 +269,7 @@ namespace rqo240H
         /// <returns>Full name of the ClassRef.</returns>
         public string Q()
         {
-            string result = S.A();
+            string result = classRef.A();
             return result;
         }
 
@@ -279,25 +279,25 @@ namespace rqo240H
         /// <returns>ListID of the ClassRef.</returns>
         public string J()
         {
-            string result = S.F();
+            string result = classRef.F();
             return result;
         }
 
         public string V()
         {
-            string result = u.r();
+            string result = desc.r();
             return result;
         }
 
         public string r()
         {
-            string result = fnl.r();
+            string result = dueDate.r();
             return result;
         }
 
         public bool mT()
         {
-            bool result = v.F();
+            bool result = isPaid.F();
             return result;
         }
 
@@ -307,7 +307,7 @@ namespace rqo240H
         /// <returns>a string that is ItemRef.ListID</returns>
         public string me()
         {
-            string result = A.F();
+            string result = itemRef.F();
             return result;
         }
 
@@ -317,7 +317,7 @@ namespace rqo240H
         /// <returns>a string that is ItemRef.FullName</returns>
         public string mw()
         {
-            string result = A.A();
+            string result = itemRef.A();
             return result;
         }
 
@@ -333,52 +333,52 @@ namespace rqo240H
 
         public string my()
         {
-            string result = k.C();
+            string result = quantity.C();
             return result;
         }
 
         public string mN()
         {
-            string result = M.T();
+            string result = rate.T();
             return result;
         }
 
         public string mF()
         {
-            string result = i.r();
+            string result = refNumber.r();
             return result;
         }
 
         public string mQ()
         {
-            string result = b.r();
+            string result = txnDate.r();
             return result;
         }
 
         public string mJ()
         {
-            string result = fno.r();
+            string result = txnId.r();
             return result;
         }
 
         public void p(string value)
         {
-            fnk.M(value);
+            customerRef.M(value);
         }
 
         public void s(string value)
         {
-            fnk.i(value);
+            customerRef.i(value);
         }
 
         public void r(string value)
         {
-            o.M(value);
+            arAccountRef.M(value);
         }
 
         public void D(string value)
         {
-            o.i(value);
+            arAccountRef.i(value);
         }
 
         /// <summary>
@@ -387,32 +387,32 @@ namespace rqo240H
         /// </summary>
         public void e(string value)
         {
-            q.A(value);
+            amount.A(value);
         }
 
         public void Q(string value)
         {
-            m.ChangeValue(value);
+            billedDate.ChangeValue(value);
         }
 
         public void O(string value)
         {
-            S.M(value);
+            classRef.M(value);
         }
 
         public void F(string value)
         {
-            S.i(value);
+            classRef.i(value);
         }
 
         public void K(string value)
         {
-            u.ChangeValue(value);
+            desc.ChangeValue(value);
         }
 
         public void G(string value)
         {
-            fnl.ChangeValue(value);
+            dueDate.ChangeValue(value);
         }
 
         /// <summary>
@@ -420,32 +420,32 @@ namespace rqo240H
         /// </summary>
         public void T(string value)
         {
-            A.i(value);
+            itemRef.i(value);
         }
 
         public void z(string value)
         {
-            A.M(value);
+            itemRef.M(value);
         }
 
         public void pn(string value)
         {
-            k.h(value);
+            quantity.h(value);
         }
 
         public void pp(string value)
         {
-            M.A(value);
+            rate.A(value);
         }
 
         public void ps(string value)
         {
-            i.ChangeValue(value);
+            refNumber.ChangeValue(value);
         }
 
         public void pH(string value)
         {
-            b.ChangeValue(value);
+            txnDate.ChangeValue(value);
         }
     }
 }

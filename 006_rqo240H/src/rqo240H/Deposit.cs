@@ -6,18 +6,18 @@ namespace rqo240H
     /// </summary>
     internal sealed class Deposit : TransactionBase
     {
-        internal StringField fno;
-        internal StringField W;
-        internal StringField a;
-        internal StringField j;
-        internal NumberField E;
-        internal DateField fnp;
-        internal StringField fnr;
-        internal AmountField fnn;
-        internal ReferenceField S;
+        internal StringField txnId;
+        internal StringField timeCreated;
+        internal StringField timeModified;
+        internal StringField editSequence;
+        internal NumberField txnNumber;
+        internal DateField txnDate;
+        internal StringField memo;
+        internal AmountField depositTotal;
+        internal ReferenceField depositToAccountRef;
         internal CashBackInfo fnk;
-        internal DepositLineList fnl;
-        internal ReferenceField t;
+        internal DepositLineList depositLines;
+        internal ReferenceField currencyRef;
 
         internal override int Ufd()
         {
@@ -46,23 +46,23 @@ namespace rqo240H
         /// <summary>Thirteen fields; the deposit lines go last (Ufd).</summary>
         protected internal override void BuildFields()
         {
-            fno = new StringField(this, "", "Id", "TxnID", 2, 0, 0);
-            W = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-            a = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-            j = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
-            E = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
-            fnp = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-            fnr = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
-            fnn = new AmountField(this, "", "DepositTotal", "DepositTotal", 2, 2, 0);
-            S = new ReferenceField(this, "", "DepositToAccount", "DepositToAccountRef", 0, 1, 2);
+            txnId = new StringField(this, "", "Id", "TxnID", 2, 0, 0);
+            timeCreated = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+            timeModified = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+            editSequence = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
+            txnNumber = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+            txnDate = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
+            memo = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
+            depositTotal = new AmountField(this, "", "DepositTotal", "DepositTotal", 2, 2, 0);
+            depositToAccountRef = new ReferenceField(this, "", "DepositToAccount", "DepositToAccountRef", 0, 1, 2);
             fnk = new CashBackInfo(this, "CashBackInfo", "CashBackInfoRet", 1, 1, 2);
-            fnl = new DepositLineList(this, "DepositLine", "", "DepositLineRet", "", 1, 1, 2);
+            depositLines = new DepositLineList(this, "DepositLine", "", "DepositLineRet", "", 1, 1, 2);
             ((TransactionBase)this).V = new DecimalField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-            t = new ReferenceField(this, "", "Currency", "CurrencyRef", 1, 1, 2);
+            currencyRef = new ReferenceField(this, "", "Currency", "CurrencyRef", 1, 1, 2);
             // ExchangeRate and Currency are sent from qbXML 8.0 on.
             ((QbField)((TransactionBase)this).V).h("8.0");
-            t.h("8.0");
-            base.fields = new QbField[] { fno, W, a, j, E, fnp, S, fnr, fnn, fnk, t, ((TransactionBase)this).V, fnl };
+            currencyRef.h("8.0");
+            base.fields = new QbField[] { txnId, timeCreated, timeModified, editSequence, txnNumber, txnDate, depositToAccountRef, memo, depositTotal, fnk, currencyRef, ((TransactionBase)this).V, depositLines };
             fieldCount = 13;
         }
 
@@ -102,16 +102,16 @@ namespace rqo240H
         public string A() { return fnk.D(); }
         public string p() { return fnk.Memo(); }
         public void l(string value) { fnk.Memo(value); }
-        public ItemList b() { return fnl.A(); }
-        public new string y() { return S.F(); }
-        public new void D(string value) { S.i(value); }
-        public new string M() { return S.A(); }
-        public void s(string value) { S.M(value); }
-        public string Q() { return fnr.r(); }
-        public new void G(string value) { fnr.ChangeValue(value); }
-        public new string V() { return fno.r(); }
-        public string w() { return fnn.T(); }
-        public new string F() { return fnp.r(); }
-        public new void K(string value) { fnp.ChangeValue(value); }
+        public ItemList b() { return depositLines.A(); }
+        public new string y() { return depositToAccountRef.F(); }
+        public new void D(string value) { depositToAccountRef.i(value); }
+        public new string M() { return depositToAccountRef.A(); }
+        public void s(string value) { depositToAccountRef.M(value); }
+        public string Q() { return memo.r(); }
+        public new void G(string value) { memo.ChangeValue(value); }
+        public new string V() { return txnId.r(); }
+        public string w() { return depositTotal.T(); }
+        public new string F() { return txnDate.r(); }
+        public new void K(string value) { txnDate.ChangeValue(value); }
     }
 }

@@ -6,22 +6,22 @@ namespace rqo240H
     /// </summary>
     internal sealed class TimeTracking : TransactionBase
     {
-        internal StringField fno;
-        internal StringField W;
-        internal StringField a;
-        internal StringField j;
-        internal DateField b;
-        internal ReferenceField E;
-        internal ReferenceField fnk;
-        internal ReferenceField A;
-        internal AmountField fnq;
-        internal DurationField k;
-        internal ReferenceField S;
-        internal ReferenceField t;
-        internal StringField fnr;
-        internal BoolFlagField fnl;
-        internal BoolFlagField fnm;
-        internal EnumField v;
+        internal StringField txnId;
+        internal StringField timeCreated;
+        internal StringField timeModified;
+        internal StringField editSequence;
+        internal DateField txnDate;
+        internal ReferenceField entityRef;
+        internal ReferenceField customerRef;
+        internal ReferenceField itemServiceRef;
+        internal AmountField rate;
+        internal DurationField duration;
+        internal ReferenceField classRef;
+        internal ReferenceField payrollItemWageRef;
+        internal StringField notes;
+        internal BoolFlagField isBillable;
+        internal BoolFlagField isBilled;
+        internal EnumField billableStatus;
 
         internal override int Ufd()
         {
@@ -49,31 +49,31 @@ namespace rqo240H
 
         protected internal override void BuildFields()
         {
-            fno = new StringField(this, "", "Id", "TxnID", 2, 0, 0);
-            W = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-            a = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-            j = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 0, 16);
-            b = new DateField(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
-            E = new ReferenceField(this, "", "Employee", "EntityRef", 0, 0, 2);
+            txnId = new StringField(this, "", "Id", "TxnID", 2, 0, 0);
+            timeCreated = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+            timeModified = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+            editSequence = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 0, 16);
+            txnDate = new DateField(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
+            entityRef = new ReferenceField(this, "", "Employee", "EntityRef", 0, 0, 2);
             // Customer and service item take usage 3: vj decides from IsBillable.
-            fnk = new ReferenceField(this, "", "Customer", "CustomerRef", 3, 1, 2);
-            A = new ReferenceField(this, "", "ServiceItem", "ItemServiceRef", 3, 1, 2);
-            fnq = new AmountField(this, "", "Rate", "Rate", 1, 2, 2);
-            k = new DurationField(this, 0, "Duration", "Duration", 0, 0, 2);
-            S = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
-            t = new ReferenceField(this, "", "PayrollWageItem", "PayrollItemWageRef", 1, 1, 2);
-            fnr = new StringField(this, "", "Notes", "Notes", 1, 1, 2, 4095);
-            fnl = new BoolFlagField(this, 0, "IsBillable", "IsBillable", 1, 1, 2);
-            fnm = new BoolFlagField(this, 0, "IsBilled", "IsBilled", 2, 1, 0);
+            customerRef = new ReferenceField(this, "", "Customer", "CustomerRef", 3, 1, 2);
+            itemServiceRef = new ReferenceField(this, "", "ServiceItem", "ItemServiceRef", 3, 1, 2);
+            rate = new AmountField(this, "", "Rate", "Rate", 1, 2, 2);
+            duration = new DurationField(this, 0, "Duration", "Duration", 0, 0, 2);
+            classRef = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
+            payrollItemWageRef = new ReferenceField(this, "", "PayrollWageItem", "PayrollItemWageRef", 1, 1, 2);
+            notes = new StringField(this, "", "Notes", "Notes", 1, 1, 2, 4095);
+            isBillable = new BoolFlagField(this, 0, "IsBillable", "IsBillable", 1, 1, 2);
+            isBilled = new BoolFlagField(this, 0, "IsBilled", "IsBilled", 2, 1, 0);
             // Codes 1 Billable, 2 NotBillable, 3 HasBeenBilled; the status needs qbXML 6.0.
-            v = new EnumField(this, 0, "BillableStatus", "BillableStatus", 1, 1, 2, 3);
-            v.F("Billable", 1);
-            v.F("NotBillable", 2);
-            v.F("HasBeenBilled", 3);
-            v.h("6.0");
-            fnl.x("5.0");
-            fnm.x("5.0");
-            base.fields = new QbField[] { fno, W, a, j, b, E, fnk, A, fnq, k, S, t, fnr, v, fnl, fnm };
+            billableStatus = new EnumField(this, 0, "BillableStatus", "BillableStatus", 1, 1, 2, 3);
+            billableStatus.F("Billable", 1);
+            billableStatus.F("NotBillable", 2);
+            billableStatus.F("HasBeenBilled", 3);
+            billableStatus.h("6.0");
+            isBillable.x("5.0");
+            isBilled.x("5.0");
+            base.fields = new QbField[] { txnId, timeCreated, timeModified, editSequence, txnDate, entityRef, customerRef, itemServiceRef, rate, duration, classRef, payrollItemWageRef, notes, billableStatus, isBillable, isBilled };
             fieldCount = 16;
         }
 
@@ -83,9 +83,9 @@ namespace rqo240H
             switch (index)
             {
                 case 6:
-                    return fnl.h() == 1 ? 0 : 1;
+                    return isBillable.h() == 1 ? 0 : 1;
                 case 7:
-                    return fnl.h() == 1 ? 0 : 1;
+                    return isBillable.h() == 1 ? 0 : 1;
                 default:
                     throw new QbxmlException(904, "Internal error: Unknown usage for field " + index);
             }
@@ -102,46 +102,46 @@ namespace rqo240H
         /// <summary>Sets the billable status and keeps IsBillable/IsBilled in step with it.</summary>
         public void aD(int value)
         {
-            v.gc(value);
-            fnl.i(0);
-            fnm.i(0);
+            billableStatus.gc(value);
+            isBillable.i(0);
+            isBilled.i(0);
             if (value == 1)
             {
-                fnl.i(1);
+                isBillable.i(1);
             }
             if (value == 2)
             {
-                fnl.i(2);
+                isBillable.i(2);
             }
             if (value == 3)
             {
-                fnm.i(1);
+                isBilled.i(1);
             }
         }
 
-        public new int T() { return v.Q(); }
-        public new string x() { return fnk.F(); }
-        public void O(string value) { fnk.i(value); }
-        public string J() { return fnk.A(); }
-        public new void i(string value) { fnk.M(value); }
-        public new string F() { return k.GetHoursMinutes(); }
-        public new void K(string value) { k.SetHoursMinutes(value); }
-        public new string y() { return E.F(); }
-        public void x(string value) { E.i(value); }
-        public string Q() { return E.A(); }
-        public new void M(string value) { E.M(value); }
-        public new string N() { return fnr.r(); }
-        public void z(string value) { fnr.ChangeValue(value); }
-        public new string u() { return t.F(); }
-        public new void F(string value) { t.i(value); }
-        public new string D() { return t.A(); }
-        public void Q(string value) { t.M(value); }
-        public new string G() { return fno.r(); }
-        public new string i() { return A.F(); }
-        public new void G(string value) { A.i(value); }
-        public new string V() { return A.A(); }
-        public new void T(string value) { A.M(value); }
-        public string O() { return b.r(); }
-        public new void D(string value) { b.ChangeValue(value); }
+        public new int T() { return billableStatus.Q(); }
+        public new string x() { return customerRef.F(); }
+        public void O(string value) { customerRef.i(value); }
+        public string J() { return customerRef.A(); }
+        public new void i(string value) { customerRef.M(value); }
+        public new string F() { return duration.GetHoursMinutes(); }
+        public new void K(string value) { duration.SetHoursMinutes(value); }
+        public new string y() { return entityRef.F(); }
+        public void x(string value) { entityRef.i(value); }
+        public string Q() { return entityRef.A(); }
+        public new void M(string value) { entityRef.M(value); }
+        public new string N() { return notes.r(); }
+        public void z(string value) { notes.ChangeValue(value); }
+        public new string u() { return payrollItemWageRef.F(); }
+        public new void F(string value) { payrollItemWageRef.i(value); }
+        public new string D() { return payrollItemWageRef.A(); }
+        public void Q(string value) { payrollItemWageRef.M(value); }
+        public new string G() { return txnId.r(); }
+        public new string i() { return itemServiceRef.F(); }
+        public new void G(string value) { itemServiceRef.i(value); }
+        public new string V() { return itemServiceRef.A(); }
+        public new void T(string value) { itemServiceRef.M(value); }
+        public string O() { return txnDate.r(); }
+        public new void D(string value) { txnDate.ChangeValue(value); }
     }
 }

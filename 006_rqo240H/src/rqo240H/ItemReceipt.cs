@@ -7,7 +7,7 @@ namespace rqo240H
   /// </summary>
   internal sealed class ItemReceipt : ReceiptBase
   {
-    internal StringField fbx;
+    internal StringField linkToTxnId;
 
     public ItemReceipt(object component, object parent) : base(parent)
     {
@@ -43,7 +43,7 @@ namespace rqo240H
       this.fieldCount = 22;
       base.t = new AmountField(this, "", "Amount", "TotalAmount", 2, 2, 0);
       this.fbo = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
-      this.fbx = new StringField(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
+      this.linkToTxnId = new StringField(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
       this.fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       this.fields[0] = this.txnId;
       this.fields[1] = timeCreated;
@@ -58,7 +58,7 @@ namespace rqo240H
       this.fields[10] = memo;
       this.fields[11] = currencyRef;
       this.fields[12] = ((TransactionBase) this).V;
-      this.fields[13] = fbx;
+      this.fields[13] = linkToTxnId;
       this.fields[14] = fba;
       this.fields[15] = this.clearExpenseLines;
       this.fields[16] = ((LineTransactionBase) this).V;
@@ -78,7 +78,7 @@ namespace rqo240H
 
     public void gL(string value)
     {
-      fbx.V(value);
+      linkToTxnId.V(value);
     }
 
     public ItemList i()

@@ -6,18 +6,18 @@ namespace rqo240H
     /// </summary>
     internal sealed class JournalEntry : TransactionBase
     {
-        internal StringField fno;
-        internal StringField W;
-        internal StringField a;
-        internal StringField j;
-        internal NumberField E;
-        internal DateField fnp;
-        internal StringField fnr;
-        internal BoolFlagField fnk;
-        internal BoolField fnm;
-        internal BoolField fnn;
-        internal ReferenceField t;
-        internal JournalLineList fnl;
+        internal StringField txnId;
+        internal StringField timeCreated;
+        internal StringField timeModified;
+        internal StringField editSequence;
+        internal NumberField txnNumber;
+        internal DateField txnDate;
+        internal StringField refNumber;
+        internal BoolFlagField isAdjustment;
+        internal BoolField isHomeCurrencyAdjustment;
+        internal BoolField isAmountsEnteredInHomeCurrency;
+        internal ReferenceField currencyRef;
+        internal JournalLineList journalLines;
 
         internal override int Ufd()
         {
@@ -45,26 +45,26 @@ namespace rqo240H
 
         protected internal override void BuildFields()
         {
-            fno = new StringField(this, "", "Id", "TxnID", 2, 0, 0);
-            W = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
-            a = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
-            j = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 0);
-            E = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
+            txnId = new StringField(this, "", "Id", "TxnID", 2, 0, 0);
+            timeCreated = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
+            timeModified = new StringField(this, "", "TimeModified", "TimeModified", 2, 2, 0);
+            editSequence = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 0);
+            txnNumber = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
             // The date takes usage 3: vj makes it optional from qbXML 2.0 on.
-            fnp = new DateField(this, "", "TransactionDate", "TxnDate", 3, 2, 2);
-            fnr = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
-            fnk = new BoolFlagField(this, 0, "Adjustment", "IsAdjustment", 1, 1, 2);
-            fnm = new BoolField(this, false, "IsHomeCurrencyAdjustment", "IsHomeCurrencyAdjustment", 1, 2, 2);
-            fnn = new BoolField(this, false, "IsAmountsEnteredInHomeCurrency", "IsAmountsEnteredInHomeCurrency", 1, 1, 2);
-            t = new ReferenceField(this, "", "Currency", "CurrencyRef", 1, 1, 2);
+            txnDate = new DateField(this, "", "TransactionDate", "TxnDate", 3, 2, 2);
+            refNumber = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
+            isAdjustment = new BoolFlagField(this, 0, "Adjustment", "IsAdjustment", 1, 1, 2);
+            isHomeCurrencyAdjustment = new BoolField(this, false, "IsHomeCurrencyAdjustment", "IsHomeCurrencyAdjustment", 1, 2, 2);
+            isAmountsEnteredInHomeCurrency = new BoolField(this, false, "IsAmountsEnteredInHomeCurrency", "IsAmountsEnteredInHomeCurrency", 1, 1, 2);
+            currencyRef = new ReferenceField(this, "", "Currency", "CurrencyRef", 1, 1, 2);
             ((TransactionBase)this).V = new DecimalField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
-            fnl = new JournalLineList(this, "JournalLine", "", "JournalDebitLine", "JournalCreditLine", 1, 1, 2);
-            fnm.h("8.0");
-            fnn.h("8.0");
+            journalLines = new JournalLineList(this, "JournalLine", "", "JournalDebitLine", "JournalCreditLine", 1, 1, 2);
+            isHomeCurrencyAdjustment.h("8.0");
+            isAmountsEnteredInHomeCurrency.h("8.0");
             ((QbField)((TransactionBase)this).V).h("8.0");
-            t.h("8.0");
-            fnk.h("3.0");
-            base.fields = new QbField[] { fno, W, a, j, E, fnp, fnr, fnk, fnm, fnn, t, ((TransactionBase)this).V, fnl };
+            currencyRef.h("8.0");
+            isAdjustment.h("3.0");
+            base.fields = new QbField[] { txnId, timeCreated, timeModified, editSequence, txnNumber, txnDate, refNumber, isAdjustment, isHomeCurrencyAdjustment, isAmountsEnteredInHomeCurrency, currencyRef, ((TransactionBase)this).V, journalLines };
             fieldCount = 13;
         }
 
@@ -89,13 +89,13 @@ namespace rqo240H
             }
         }
 
-        public int r() { return fnk.h(); }
-        public void V(int value) { fnk.i(value); }
-        public ItemList p() { return fnl.A(); }
-        public new string T() { return fno.r(); }
-        public new string x() { return fnr.r(); }
-        public void p(string value) { fnr.ChangeValue(value); }
-        public new string F() { return fnp.r(); }
-        public void b(string value) { fnp.ChangeValue(value); }
+        public int r() { return isAdjustment.h(); }
+        public void V(int value) { isAdjustment.i(value); }
+        public ItemList p() { return journalLines.A(); }
+        public new string T() { return txnId.r(); }
+        public new string x() { return refNumber.r(); }
+        public void p(string value) { refNumber.ChangeValue(value); }
+        public new string F() { return txnDate.r(); }
+        public void b(string value) { txnDate.ChangeValue(value); }
     }
 }

@@ -403,10 +403,10 @@ namespace rqo240H
 
   internal sealed class Bill : ReceiptBase
   {
-    internal DateField t;
-    internal ReferenceField F;
-    internal StringField j;
-    internal BoolField h;
+    internal DateField dueDate;
+    internal ReferenceField termsRef;
+    internal StringField linkToTxnId;
+    internal BoolField isPaid;
 
     #region constructor
 
@@ -445,16 +445,16 @@ namespace rqo240H
       base.BuildFields();
       this.fields = new QbField[27];
       this.fieldCount = 27;
-      this.t = new DateField(this, "", "DueDate", "DueDate", 1, 1, 2);
+      this.dueDate = new DateField(this, "", "DueDate", "DueDate", 1, 1, 2);
       base.t = new AmountField(this, "", "Amount", "AmountDue", 2, 2, 0);
-      this.j = new StringField(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
-      this.F = new ReferenceField(this, "", "Terms", "TermsRef", 1, 1, 2);
-      this.h = new BoolField(this, false, "IsPaid", "IsPaid", 2, 2, 0);
+      this.linkToTxnId = new StringField(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
+      this.termsRef = new ReferenceField(this, "", "Terms", "TermsRef", 1, 1, 2);
+      this.isPaid = new BoolField(this, false, "IsPaid", "IsPaid", 2, 2, 0);
       this.isTaxIncluded = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
       this.salesTaxCodeRef = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
       this.fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
-      this.j.h("4.0");
-      this.j.T();
+      this.linkToTxnId.h("4.0");
+      this.linkToTxnId.T();
       this.fields[0] = this.txnId;
       this.fields[1] = timeCreated;
       this.fields[2] = timeModified;
@@ -463,12 +463,12 @@ namespace rqo240H
       this.fields[5] = vendorRef;
       this.fields[7] = fbo;
       this.fields[6] = apAccountRef;
-      this.fields[8] = t;
+      this.fields[8] = dueDate;
       this.fields[9] = base.t;
       this.fields[10] = currencyRef;
-      this.fields[18] = j;
+      this.fields[18] = linkToTxnId;
       this.fields[11] = refNumber;
-      this.fields[12] = this.F;
+      this.fields[12] = this.termsRef;
       this.fields[13] = memo;
       this.fields[14] = isTaxIncluded;
       this.fields[15] = salesTaxCodeRef;
@@ -477,7 +477,7 @@ namespace rqo240H
       this.fields[21] = clearItemLines;
       this.fields[22] = base.itemLines;
       this.fields[23] = fba;
-      this.fields[17] = h;
+      this.fields[17] = isPaid;
       this.fields[24] = this.q;
       this.fields[25] = ((TransactionBase) this).w;
       this.fields[26] = fbb;
@@ -494,31 +494,31 @@ namespace rqo240H
 
     public string A()
     {
-      string result = t.r();
+      string result = dueDate.r();
       return result;
     }
 
     public string Q()
     {
-      string result = F.F();
+      string result = termsRef.F();
       return result;
     }
 
     public string b()
     {
-      string result = F.A();
+      string result = termsRef.A();
       return result;
     }
 
     public bool p()
     {
-      bool result = h.F();
+      bool result = isPaid.F();
       return result;
     }
 
     public string l()
     {
-      string result = j.r();
+      string result = linkToTxnId.r();
       return result;
     }
 
@@ -530,22 +530,22 @@ namespace rqo240H
 
     public void s(string value)
     {
-      t.V(value);
+      dueDate.V(value);
     }
 
     public void A(string value)
     {
-      F.i(value);
+      termsRef.i(value);
     }
 
     public void u(string value)
     {
-      F.M(value);
+      termsRef.M(value);
     }
 
     public void Q(string value)
     {
-      j.V(value);
+      linkToTxnId.V(value);
     }
     #endregion
   }
@@ -1147,13 +1147,13 @@ namespace rqo240H
 
   internal sealed class Check : AmountTxnBase
   {
-    internal ReferenceField fcj;
-    internal ReferenceField fck;
-    internal AddressField Q;
-    internal BoolField H;
-    internal BoolField R;
-    internal ReferenceField C;
-    internal ApplyCheckToTxnField Y;
+    internal ReferenceField payeeEntityRef;
+    internal ReferenceField accountRef;
+    internal AddressField address;
+    internal BoolField isToBePrinted;
+    internal BoolField isTaxIncluded;
+    internal ReferenceField salesTaxCodeRef;
+    internal ApplyCheckToTxnField applyCheckToTxn;
 
     #region constructor
 
@@ -1192,47 +1192,47 @@ namespace rqo240H
       base.BuildFields();
       this.fields = new QbField[25];
       this.fieldCount = 25;
-      this.fcj = new ReferenceField(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
-      this.fck = new ReferenceField(this, "", "Account", "AccountRef", 0, 1, 2);
+      this.payeeEntityRef = new ReferenceField(this, "", "Payee", "PayeeEntityRef", 1, 1, 2);
+      this.accountRef = new ReferenceField(this, "", "Account", "AccountRef", 0, 1, 2);
       t = new AmountField(this, "", "Amount", "Amount", 2, 2, 0);
-      this.Q = new AddressField(this, "", "Address", "Address", 1, 1, 2);
-      this.H = new BoolField(this, false, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
+      this.address = new AddressField(this, "", "Address", "Address", 1, 1, 2);
+      this.isToBePrinted = new BoolField(this, false, "IsToBePrinted", "IsToBePrinted", 1, 1, 2);
       this.fbo = new DateField(this, "", "TransactionDate", "TxnDate", 0, 1, 2);
-      this.C = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
-      this.R = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
-      this.Y = new ApplyCheckToTxnField(this, "ApplyCheckToTxn", "ApplyCheckToTxn", 1, 1, 2);
-      this.R.h("6.0");
-      this.C.h("6.0");
-      this.Y.h("7.0");
-      this.Q.T();
-      this.C.T();
-      this.R.T();
-      this.Y.T();
+      this.salesTaxCodeRef = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
+      this.isTaxIncluded = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
+      this.applyCheckToTxn = new ApplyCheckToTxnField(this, "ApplyCheckToTxn", "ApplyCheckToTxn", 1, 1, 2);
+      this.isTaxIncluded.h("6.0");
+      this.salesTaxCodeRef.h("6.0");
+      this.applyCheckToTxn.h("7.0");
+      this.address.T();
+      this.salesTaxCodeRef.T();
+      this.isTaxIncluded.T();
+      this.applyCheckToTxn.T();
       this.fields[0] = this.txnId;
       this.fields[1] = timeCreated;
       this.fields[2] = base.timeModified;
       this.fields[3] = editSequence;
       this.fields[4] = base.txnNumber;
-      this.fields[6] = fcj;
+      this.fields[6] = payeeEntityRef;
       this.fields[8] = this.fbo;
-      this.fields[5] = fck;
+      this.fields[5] = accountRef;
       this.fields[9] = t;
       this.fields[10] = currencyRef;
       this.fields[18] = this.clearExpenseLines;
       this.fields[19] = ((LineTransactionBase) this).V;
       this.fields[20] = this.clearItemLines;
       this.fields[21] = itemLines;
-      this.fields[12] = Q;
+      this.fields[12] = address;
       this.fields[11] = memo;
       this.fields[7] = this.refNumber;
-      this.fields[14] = this.R;
-      this.fields[15] = this.C;
-      this.fields[13] = H;
+      this.fields[14] = this.isTaxIncluded;
+      this.fields[15] = this.salesTaxCodeRef;
+      this.fields[13] = isToBePrinted;
       this.fields[22] = this.q;
       this.fields[23] = ((TransactionBase) this).w;
       this.fields[24] = fbb;
       this.fields[16] = ((TransactionBase) this).V;
-      this.fields[17] = this.Y;
+      this.fields[17] = this.applyCheckToTxn;
     }
 
     protected internal override void CheckUpdateSupported()
@@ -1245,68 +1245,68 @@ namespace rqo240H
 
     public string T()
     {
-      string result = this.fcj.A();
+      string result = this.payeeEntityRef.A();
       return result;
     }
 
     public string x()
     {
-      string result = this.fcj.F();
+      string result = this.payeeEntityRef.F();
       return result;
     }
 
     public string F()
     {
-      string result = this.fck.A();
+      string result = this.accountRef.A();
       return result;
     }
 
     public string r()
     {
-      string result = this.fck.F();
+      string result = this.accountRef.F();
       return result;
     }
 
     public string p()
     {
-      string result = this.Q.z();
+      string result = this.address.z();
       return result;
     }
 
     public bool e()
     {
-      bool result = this.H.F();
+      bool result = this.isToBePrinted.F();
       return result;
     }
 
     public void w(string value)
     {
-      this.fcj.M(value);
+      this.payeeEntityRef.M(value);
     }
 
     public void G(string value)
     {
-      this.fcj.i(value);
+      this.payeeEntityRef.i(value);
     }
 
     public void A(string value)
     {
-      this.fck.M(value);
+      this.accountRef.M(value);
     }
 
     public void e(string value)
     {
-      this.fck.i(value);
+      this.accountRef.i(value);
     }
 
     public void i(string value)
     {
-      this.Q.ii(value);
+      this.address.ii(value);
     }
 
     public void l(bool value)
     {
-      this.H.F(value);
+      this.isToBePrinted.F(value);
     }
 
     protected internal override string Config(ConfigLine request)
@@ -1316,11 +1316,11 @@ namespace rqo240H
       {
         if (request.IsRead())
         {
-          result = this.Y.x("");
+          result = this.applyCheckToTxn.x("");
         }
         else
         {
-          this.Y.T("TxnID", request.GetValue());
+          this.applyCheckToTxn.T("TxnID", request.GetValue());
           result = "";
         }
       }
@@ -1330,11 +1330,11 @@ namespace rqo240H
         {
           if (request.IsRead())
           {
-            result = this.Y.x("Amount");
+            result = this.applyCheckToTxn.x("Amount");
           }
           else
           {
-            this.Y.T("Amount", request.GetValue());
+            this.applyCheckToTxn.T("Amount", request.GetValue());
             result = "";
           }
         }

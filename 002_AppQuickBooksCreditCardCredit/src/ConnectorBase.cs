@@ -36,10 +36,10 @@ namespace App.QuickBooks.CreditCardCredit {
       LineList lines = (LineList)c.Component.fields[c.Component.UfB()];
       for (int i = 0; i < b.InputCount("itemname"); i++) {
         ItemLine line = new ItemLine();
-        line.o.M(b.GetInputAt("itemname", i));
+        line.itemRef.M(b.GetInputAt("itemname", i));
         if (!TextHelper.IsEmpty(b.GetInputAt("itemquantity", i))) line.quantity.b(b.GetInputAt("itemquantity", i));
-        if (!TextHelper.IsEmpty(b.GetInputAt("itemamount", i))) line.fan.x(b.GetInputAt("itemamount", i));
-        if (!TextHelper.IsEmpty(b.GetInputAt("itemdescription", i))) line.fak.ChangeValue(b.GetInputAt("itemdescription", i));
+        if (!TextHelper.IsEmpty(b.GetInputAt("itemamount", i))) line.amount.x(b.GetInputAt("itemamount", i));
+        if (!TextHelper.IsEmpty(b.GetInputAt("itemdescription", i))) line.desc.ChangeValue(b.GetInputAt("itemdescription", i));
         lines.T.Add(line);
       }
     }

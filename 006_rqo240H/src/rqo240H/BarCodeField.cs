@@ -10,21 +10,21 @@ namespace rqo240H
 
 		#region Fields
 
-		internal StringField fhe; // BarCodeValue
-		internal BoolField t; // AssignEvenIfUsed
-		internal BoolField x; // AllowOverride
+		internal StringField barCodeValue; // BarCodeValue
+		internal BoolField assignEvenIfUsed; // AssignEvenIfUsed
+		internal BoolField allowOverride; // AllowOverride
 		#endregion
 		public BarCodeField ( object owner, string name, string retName, int minVersion, int maxVersion, int side ) 
 			: base ( owner, name, retName, minVersion, maxVersion, side )
 		{ 
-			fhe = new StringField ( this, "", "BarCodeValue", "BarCodeValue", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
-			t = new BoolField ( this, false, "AssignEvenIfUsed", "AssignEvenIfUsed", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
-			x = new BoolField ( this, false, "AllowOverride", "AllowOverride", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			barCodeValue = new StringField ( this, "", "BarCodeValue", "BarCodeValue", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			assignEvenIfUsed = new BoolField ( this, false, "AssignEvenIfUsed", "AssignEvenIfUsed", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
+			allowOverride = new BoolField ( this, false, "AllowOverride", "AllowOverride", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			// Three slots, one per field, filled in order through fieldCount.
 			o = new QbField[3];
-			o[fieldCount++] = fhe;
-			o[fieldCount++] = t;
-			o[fieldCount++] = x;
+			o[fieldCount++] = barCodeValue;
+			o[fieldCount++] = assignEvenIfUsed;
+			o[fieldCount++] = allowOverride;
 			// Bar codes need request version 12.0.
 			h ( "12.0" );
 			// T() runs only after the fields and version are set, because it may depend on them.
@@ -65,37 +65,37 @@ namespace rqo240H
 	
 		public void y ( string value )
 		{
-			fhe.V ( value );
+			barCodeValue.V ( value );
 		} //y
 	
 		public void F ( bool value )
 		{
-			t.M ( value );
+			assignEvenIfUsed.M ( value );
 		} //F
 	
 		public void N ( bool value )
 		{
-			x.M ( value );
+			allowOverride.M ( value );
 		} //N
 	
 		public string G()
 		{
 			string result;
-			result = fhe.r ();
+			result = barCodeValue.r ();
 			return result;
 		} //G
 	
 		public bool O()
 		{
 			bool result;
-			result = t.F ();
+			result = assignEvenIfUsed.F ();
 			return result;
 		} //O
 	
 		public bool Q()
 		{
 			bool result;
-			result = x.F ();
+			result = allowOverride.F ();
 			return result;
 		} //Q
 	}

@@ -47,9 +47,9 @@ internal sealed class Company : QbxmlComponent {
   internal StringField e = null;
   internal StringField fcr = null;
   internal StringField fcs = null;
-  internal AddressField c;
-  internal AddressField fct;
-  internal SubscribedServicesField H;
+  internal AddressField addressBlock;
+  internal AddressField companyAddressBlockForCustomer;
+  internal SubscribedServicesField subscribedServices;
   internal BoolField f = null;
   internal string fcu = "";
   internal string k = "";
@@ -74,13 +74,13 @@ internal sealed class Company : QbxmlComponent {
     fcr = new StringField(this, "", "SSN", "SSN", 2, 2, 0);
     e = new StringField(this, "", "EIN", "EIN", 2, 2, 0);
     fcs = new StringField(this, "", "TaxForm", "TaxForm", 2, 2, 0);
-    c = new AddressField(this, "", "AddressBlock", "AddressBlock", 2, 2, 0);
-    fct = new AddressField(this, "", "ShipToAddressBlock", "CompanyAddressBlockForCustomer", 2, 2,0);
-    H = new SubscribedServicesField(this, "SubscribedServices", "SubscribedServices", 2, 2, 0);
+    addressBlock = new AddressField(this, "", "AddressBlock", "AddressBlock", 2, 2, 0);
+    companyAddressBlockForCustomer = new AddressField(this, "", "ShipToAddressBlock", "CompanyAddressBlockForCustomer", 2, 2,0);
+    subscribedServices = new SubscribedServicesField(this, "SubscribedServices", "SubscribedServices", 2, 2, 0);
     // Both address block fields are switched on with V(true); the plain address fields are left at
     // their default.
-    fct.V(true);
-    c.V(true);
+    companyAddressBlockForCustomer.V(true);
+    addressBlock.V(true);
     // The order of slots here is the order fields are exposed; EIN is placed before SSN even
     // though SSN was created first.
     fieldCount = 0;
@@ -100,9 +100,9 @@ internal sealed class Company : QbxmlComponent {
     fields[fieldCount++] = e;
     fields[fieldCount++] = fcr;
     fields[fieldCount++] = fcs;
-    fields[fieldCount++] = c;
-    fields[fieldCount++] = fct;
-    fields[fieldCount++] = H;
+    fields[fieldCount++] = addressBlock;
+    fields[fieldCount++] = companyAddressBlockForCustomer;
+    fields[fieldCount++] = subscribedServices;
   }
   public Company(object parent, object context) : base(context) {
     if (parent is lMV) {
@@ -180,7 +180,7 @@ internal sealed class Company : QbxmlComponent {
     return s;
   }
   public ItemList oM() {
-    ItemList u = H.N();
+    ItemList u = subscribedServices.N();
     return u;
   }
   public void T(string ownerId) {

@@ -69,7 +69,7 @@ namespace rqo240H {
 		}
 
 		public string eA(int index) {
-			return ((GqG)client.UfP()[index]).T.C();
+			return ((GqG)client.UfP()[index]).ratePercent.C();
 		}
 
 		public void y(int index) {

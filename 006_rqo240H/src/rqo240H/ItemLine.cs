@@ -12,20 +12,20 @@ namespace rqo240H
 		/// inventory site, while base.o is the item group and base.W the unit of measure; pick the
 		/// qualifier with care.
 		/// </summary>
-		protected internal ReferenceField      o;          //ref    0 ItemRef
-		protected internal StringField	    fak;        //string 0 Desc
-		protected internal StringField	    fal;        //string 0 SerialNumber
-		protected internal StringField	    fam;        //string 0 LotNumber
-		protected internal ReferenceField      W;          //ref    0 InventorySiteRef
-		protected internal ReferenceField      j;          //ref    0 InventorySiteLocationRef
-		protected internal ReferenceField		l;          //ref    0 CustomerRef
-		protected internal ReferenceField		fai;        //ref    0 ClassRef
-		protected internal ReferenceField	    faj;        //ref    0 SalesTaxCodeRef
-		protected internal ReferenceField		B;          //ref    0 OverrideItemAccountRef
-		protected internal AmountField	    fan;        //double 0 Amount
-		protected internal AmountField		fao;        //double 0 Cost
-		protected internal EnumField	    fap;        //enum   0 BillableStatus
-		protected internal LinkToTxnField		faq;        //complex 0 LinkToTxn
+		protected internal ReferenceField      itemRef;          //ref    0 ItemRef
+		protected internal StringField	    desc;        //string 0 Desc
+		protected internal StringField	    serialNumber;        //string 0 SerialNumber
+		protected internal StringField	    lotNumber;        //string 0 LotNumber
+		protected internal ReferenceField      inventorySiteRef;          //ref    0 InventorySiteRef
+		protected internal ReferenceField      inventorySiteLocationRef;          //ref    0 InventorySiteLocationRef
+		protected internal ReferenceField		customerRef;          //ref    0 CustomerRef
+		protected internal ReferenceField		classRef;        //ref    0 ClassRef
+		protected internal ReferenceField	    salesTaxCodeRef;        //ref    0 SalesTaxCodeRef
+		protected internal ReferenceField		overrideItemAccountRef;          //ref    0 OverrideItemAccountRef
+		protected internal AmountField	    amount;        //double 0 Amount
+		protected internal AmountField		cost;        //double 0 Cost
+		protected internal EnumField	    billableStatus;        //enum   0 BillableStatus
+		protected internal LinkToTxnField		linkToTxn;        //complex 0 LinkToTxn
 	
 		public ItemLine() 
 			: base() 
@@ -58,100 +58,100 @@ namespace rqo240H
 		protected internal override void InitializeFields()
 		{
 			lineId  = new StringField  (null, "", "LineId"					, "TxnLineID"     , 2, 0, 2);
-			o    = new ReferenceField    (null, "", "Item"						, "ItemRef"       , 1, 1, 2);
+			itemRef    = new ReferenceField    (null, "", "Item"						, "ItemRef"       , 1, 1, 2);
 			base.o	= new ReferenceField    (null, "", "ItemGroup"				, "ItemGroupRef"  , 1, 1, 2);
-			W    = new ReferenceField    (null, "", "InventorySiteRef"     , "InventorySiteRef"    , 1, 1, 2);
-			j    = new ReferenceField    (null, "", "InventorySiteLocationRef" , "InventorySiteLocationRef"      , 1, 1, 2);
-			fal   = new StringField (null, "", "SerialNumber"				, "SerialNumber"  , 1, 1, 2);
-			fam   = new StringField (null, "", "LotNumber"				, "LotNumber"     , 1, 1, 2);
-			fak   = new StringField (null, "", "Desc"						, "Desc"          , 1, 1, 2);
+			inventorySiteRef    = new ReferenceField    (null, "", "InventorySiteRef"     , "InventorySiteRef"    , 1, 1, 2);
+			inventorySiteLocationRef    = new ReferenceField    (null, "", "InventorySiteLocationRef" , "InventorySiteLocationRef"      , 1, 1, 2);
+			serialNumber   = new StringField (null, "", "SerialNumber"				, "SerialNumber"  , 1, 1, 2);
+			lotNumber   = new StringField (null, "", "LotNumber"				, "LotNumber"     , 1, 1, 2);
+			desc   = new StringField (null, "", "Desc"						, "Desc"          , 1, 1, 2);
 			quantity   = new DecimalField (null, "", "Quantity"					, "Quantity"      , 1, 1, 2);		
 			base.W	= new StringField (null, "", "UnitOfMeasure"            , "UnitOfMeasure" , 1, 1, 2);
-			fao	 = new AmountField (null, "", "Cost"					, "Cost"          , 1, 1, 2);
-			fan	 = new AmountField (null, "", "Amount"				, "Amount"        , 1, 1, 2);
-			l	 = new ReferenceField    (null, "", "Customer"				, "CustomerRef"   , 1, 1, 2);
-			fai	 = new ReferenceField    (null, "", "Class"					, "ClassRef"      , 1, 1, 2);
-			faj	 = new ReferenceField    (null, "", "SalesTaxCode"			, "SalesTaxCodeRef" , 1, 1, 2);
-			fap	 = new EnumField  (null, 0, "BillableStatus"			, "BillableStatus", 1, 1, 2, 3);
-            this.B = new ReferenceField(null, "", "OverrideItemAccount"			, "OverrideItemAccountRef" , 1, 1, 2);
-            faq  = new LinkToTxnField(null, "LinkToTxn", "LinkToTxn"		, 1, 2, 2);
+			cost	 = new AmountField (null, "", "Cost"					, "Cost"          , 1, 1, 2);
+			amount	 = new AmountField (null, "", "Amount"				, "Amount"        , 1, 1, 2);
+			customerRef	 = new ReferenceField    (null, "", "Customer"				, "CustomerRef"   , 1, 1, 2);
+			classRef	 = new ReferenceField    (null, "", "Class"					, "ClassRef"      , 1, 1, 2);
+			salesTaxCodeRef	 = new ReferenceField    (null, "", "SalesTaxCode"			, "SalesTaxCodeRef" , 1, 1, 2);
+			billableStatus	 = new EnumField  (null, 0, "BillableStatus"			, "BillableStatus", 1, 1, 2, 3);
+            this.overrideItemAccountRef = new ReferenceField(null, "", "OverrideItemAccount"			, "OverrideItemAccountRef" , 1, 1, 2);
+            linkToTxn  = new LinkToTxnField(null, "LinkToTxn", "LinkToTxn"		, 1, 2, 2);
 			
 			// A field with no h call keeps its constructor default; these lines attach the version
 			// tag each field is checked against for the request version.
 			base.W.h("7.0");
-			faj.h("6.0");
-			fap.h("2.0");
-			this.B.h("2.0");
-			faq.h("4.0");
-            W.h("10.0");
-            fal.h("11.0");
-            fam.h("11.0");
-            j.h("12.0");
+			salesTaxCodeRef.h("6.0");
+			billableStatus.h("2.0");
+			this.overrideItemAccountRef.h("2.0");
+			linkToTxn.h("4.0");
+            inventorySiteRef.h("10.0");
+            serialNumber.h("11.0");
+            lotNumber.h("11.0");
+            inventorySiteLocationRef.h("12.0");
 			
 			// BillableStatus accepts only the three values defined below: 1, 2 and 3.
-			fap.e(false);
-			fap.F("Billable", 1);
-			fap.F("NotBillable", 2);
-			fap.F("HasBeenBilled", 3);
+			billableStatus.e(false);
+			billableStatus.F("Billable", 1);
+			billableStatus.F("NotBillable", 2);
+			billableStatus.F("HasBeenBilled", 3);
 
 			// fieldCount counts the entries as they are added and ends at 18, the array length; a new
 			// field needs a larger array as well as a new entry.
 			fieldCount = 0;
 			((QbFieldGroup)this).o = new QbField[18];
 			((QbFieldGroup)this).o[fieldCount++] = lineId;
-			((QbFieldGroup)this).o[fieldCount++] = o;
+			((QbFieldGroup)this).o[fieldCount++] = itemRef;
 			((QbFieldGroup)this).o[fieldCount++] = base.o;
-			((QbFieldGroup)this).o[fieldCount++] = W;
-			((QbFieldGroup)this).o[fieldCount++] = j;
-            ((QbFieldGroup)this).o[fieldCount++] = fal;
-            ((QbFieldGroup)this).o[fieldCount++] = fam;
-			((QbFieldGroup)this).o[fieldCount++] = fak;
+			((QbFieldGroup)this).o[fieldCount++] = inventorySiteRef;
+			((QbFieldGroup)this).o[fieldCount++] = inventorySiteLocationRef;
+            ((QbFieldGroup)this).o[fieldCount++] = serialNumber;
+            ((QbFieldGroup)this).o[fieldCount++] = lotNumber;
+			((QbFieldGroup)this).o[fieldCount++] = desc;
 			((QbFieldGroup)this).o[fieldCount++] = quantity;
 			((QbFieldGroup)this).o[fieldCount++] = base.W;
-            ((QbFieldGroup)this).o[fieldCount++] = fao;
-            ((QbFieldGroup)this).o[fieldCount++] = fan;
-			((QbFieldGroup)this).o[fieldCount++] = l;
-			((QbFieldGroup)this).o[fieldCount++] = fai;
-			((QbFieldGroup)this).o[fieldCount++] = faj;
-			((QbFieldGroup)this).o[fieldCount++] = fap;
-            ((QbFieldGroup)this).o[fieldCount++] = this.B;
-			((QbFieldGroup)this).o[fieldCount++] = faq;
+            ((QbFieldGroup)this).o[fieldCount++] = cost;
+            ((QbFieldGroup)this).o[fieldCount++] = amount;
+			((QbFieldGroup)this).o[fieldCount++] = customerRef;
+			((QbFieldGroup)this).o[fieldCount++] = classRef;
+			((QbFieldGroup)this).o[fieldCount++] = salesTaxCodeRef;
+			((QbFieldGroup)this).o[fieldCount++] = billableStatus;
+            ((QbFieldGroup)this).o[fieldCount++] = this.overrideItemAccountRef;
+			((QbFieldGroup)this).o[fieldCount++] = linkToTxn;
 		}
 
 		public string i()
 		{
-			string retS = this.o.A();
+			string retS = this.itemRef.A();
 			return retS;
 		}
 		public string N()
 		{
-			string retS = this.o.F();
+			string retS = this.itemRef.F();
 			return retS;
 		}
 
         public virtual string Ufa()
         {
-            string retS = this.W.A();
+            string retS = this.inventorySiteRef.A();
             return retS;
         }
         public virtual string Ufo()
         {
-            string retS = this.W.F();
+            string retS = this.inventorySiteRef.F();
             return retS;
         }
 		public string C()
 		{
-			string retS = this.j.A();
+			string retS = this.inventorySiteLocationRef.A();
 			return retS;
 		}
 		public string u()
 		{
-			string retS = this.j.F();
+			string retS = this.inventorySiteLocationRef.F();
 			return retS;
 		}
 		public string A()						//get item desc
 		{
-			string retS = this.fak.r();
+			string retS = this.desc.r();
 			return retS;
 		}
 		public string y()						//get item quantity
@@ -166,37 +166,37 @@ namespace rqo240H
 		}
 		public string K()
 		{
-			string retS = this.fai.A();
+			string retS = this.classRef.A();
 			return retS;
 		}
 		public string J()
 		{
-			string retS = this.fai.F();
+			string retS = this.classRef.F();
 			return retS;
 		}
 		public string Q()						//get line item amount
 		{
-			string retS = this.fan.T();
+			string retS = this.amount.T();
 			return retS;
 		}
 		public string D()
 		{
-			string retS = this.faj.A();
+			string retS = this.salesTaxCodeRef.A();
 			return retS;
 		}
 		public string s()
 		{
-			string retS = this.faj.F();
+			string retS = this.salesTaxCodeRef.F();
 			return retS;
 		}
 		public string V()
 		{
-			string retS = this.B.A();
+			string retS = this.overrideItemAccountRef.A();
 			return retS;
 		}
 		public string M()
 		{
-			string retS = this.B.F();
+			string retS = this.overrideItemAccountRef.F();
 			return retS;
 		}
 		public string G()
@@ -211,44 +211,44 @@ namespace rqo240H
 		}
         public int z()	                    //get line item billable status
         {
-            int retI = this.fap.Q();
+            int retI = this.billableStatus.Q();
             return retI;
         }                    
 
         public string iH()						//get line item cost
         {
-            string retS = this.fao.T();
+            string retS = this.cost.T();
             return retS;
         } 
         
 		public string ii()
 		{
-			string retS = this.l.F();
+			string retS = this.customerRef.F();
 			return retS;
 		}
 		public string iR()
 		{
-			string retS = this.l.A();
+			string retS = this.customerRef.A();
 			return retS;
 		}
         public virtual string Uft()
         {
-            string retS = this.faq.D();
+            string retS = this.linkToTxn.D();
             return retS; 
         }
         public virtual string Ufv()
         {
-            string retS = this.faq.M();
+            string retS = this.linkToTxn.M();
             return retS; 
         }
 		public string iE()						//get line item serial number
 		{
-			string retS = this.fal.r();
+			string retS = this.serialNumber.r();
 			return retS;
 		}
 		public string iW()						//get line item lot number
 		{
-			string retS = this.fam.r();
+			string retS = this.lotNumber.r();
 			return retS;
 		}
 
@@ -259,40 +259,40 @@ namespace rqo240H
 		public void F(string value)
 		{
 			io();
-			this.o.M(value);
+			this.itemRef.M(value);
 
 		}
 		public void A(string value)
 		{
 			io();
-			this.o.i(value);
+			this.itemRef.i(value);
 		}
 
         public virtual void XH(string value)
         {
             io();     
-            this.W.M(value);
+            this.inventorySiteRef.M(value);
             
         }
         public virtual void XE(string value)
         {
             io();
-            this.W.i(value);
+            this.inventorySiteRef.i(value);
         }
 		public void p(string value)
 		{
 			io();     
-			this.j.M(value);
+			this.inventorySiteLocationRef.M(value);
 			
 		}
 		public void D(string value)
 		{
 			io();
-			this.j.i(value);
+			this.inventorySiteLocationRef.i(value);
 		}
 		public void h(string value)				//set item desc
 		{
-			this.fak.V(value);
+			this.desc.V(value);
 		}
 		public void b(string value)				//set item quantity
 		{
@@ -305,37 +305,37 @@ namespace rqo240H
 		public void i(string value)
 		{
 			io();
-			this.fai.M(value);
+			this.classRef.M(value);
 		}
 		public void G(string value)
 		{
 			io();
-			this.fai.i(value);
+			this.classRef.i(value);
 		}
 		public void y(string value)				//set line item amount
 		{
 			io();
-			this.fan.x(value);
+			this.amount.x(value);
 		}
 		public void e(string value)
 		{
 			io();
-			this.faj.M(value);
+			this.salesTaxCodeRef.M(value);
 		}
 		public void r(string value)
 		{
 			io();
-			this.faj.i(value);
+			this.salesTaxCodeRef.i(value);
 		}
 		public void T(string value)
 		{
 			io();
-			this.B.M(value);
+			this.overrideItemAccountRef.M(value);
 		}
 		public void z(string value)
 		{
 			io();
-			this.B.i(value);
+			this.overrideItemAccountRef.i(value);
 		}
         public void AF(string value) {
 			base.o.M(value);
@@ -346,31 +346,31 @@ namespace rqo240H
         public void Ao(int value)				//set line item billable status
         {
             io();
-            this.fap.gc(value);
+            this.billableStatus.gc(value);
         }            
 
 		public void AS(string value)				//set line item cost
 		{
 			io();
-		    this.fao.x(value);
+		    this.cost.x(value);
 		}
 		public void Ak(string value)
 		{
 			io();
-			this.l.i(value);
+			this.customerRef.i(value);
 		}
 		public void Aq(string value)
 		{
 			io();
-			this.l.M(value);
+			this.customerRef.M(value);
 		}
         public virtual void Xq(string value)
         {
-            this.faq.x(value);
+            this.linkToTxn.x(value);
         }
         public virtual void XX(string value)
         {
-            this.faq.s(value);
+            this.linkToTxn.s(value);
         }
 		/// <summary>
 		/// Serial and lot number exclude each other, so setting the serial number first clears and
@@ -379,9 +379,9 @@ namespace rqo240H
 		public void An(string value)				//set line item serial number
 		{
 			io();
-			this.fam.u(false);
-			this.fam.ChangeValue("");
-			this.fal.V(value);
+			this.lotNumber.u(false);
+			this.lotNumber.ChangeValue("");
+			this.serialNumber.V(value);
 		}
 		/// <summary>
 		/// This mirrors An: setting the lot number clears and disables the serial number.
@@ -389,9 +389,9 @@ namespace rqo240H
 		public void Ap(string value) 		//set line item lot number
 		{
 			io();
-			this.fal.u(false);
-			this.fal.ChangeValue("");
-			this.fam.V(value);
+			this.serialNumber.u(false);
+			this.serialNumber.ChangeValue("");
+			this.lotNumber.V(value);
 		}
 
 		//Internal functions

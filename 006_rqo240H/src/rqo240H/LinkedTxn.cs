@@ -8,17 +8,17 @@ namespace rqo240H
 	internal sealed class LinkedTxn : QbRefAggregateField, ICloneable
 	{
 		// LinkedTxn.TxnId(TxnID)
-		internal StringField fiv;
+		internal StringField txnId;
 		// LinkedTxn.TxnType(TxnType)
-		internal StringField c;
+		internal StringField txnType;
 		// LinkedTxn.TxnDate(TxnDate)
-		internal DateField b;
+		internal DateField txnDate;
 		// LinkedTxn.RefNumber(RefNumber)
-		internal StringField l;
+		internal StringField refNumber;
 		// LinkedTxn.LinkType(LinkType)
-		internal StringField A;
+		internal StringField linkType;
 		// LinkedTxn.Amount(Amount)
-		internal AmountField k;
+		internal AmountField amount;
 
 		//--------------- Constructors
 
@@ -58,29 +58,29 @@ namespace rqo240H
 		{
 			base.InitializeFields();
 
-			fiv = new StringField( null, "", "TxnId", "TxnID",
+			txnId = new StringField( null, "", "TxnId", "TxnID",
 				2, 2, 0 );
-			c = new StringField( null, "", "TxnType", "TxnType",
+			txnType = new StringField( null, "", "TxnType", "TxnType",
 				2, 2, 0 );
-			b = new DateField( null, "", "TxnDate", "TxnDate",
+			txnDate = new DateField( null, "", "TxnDate", "TxnDate",
 				2, 2, 0 );
-			l = new StringField( null, "", "RefNumber", "RefNumber",
+			refNumber = new StringField( null, "", "RefNumber", "RefNumber",
 				2, 2, 0 );
-			A = new StringField( null, "", "LinkType", "LinkType",
+			linkType = new StringField( null, "", "LinkType", "LinkType",
 				2, 2, 0 );
-			k = new AmountField( null, "", "Amount", "Amount",
+			amount = new AmountField( null, "", "Amount", "Amount",
 				2, 2, 0 );
 
 			// add nodes into array
 			this.fieldCount = 0;
 			( ( QbFieldGroup )this ).o = new QbField[ 6 ];
 
-			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = fiv;
-			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = c;
-			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = b;
-			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = l;
-			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = A;
-			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = k;
+			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = txnId;
+			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = txnType;
+			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = txnDate;
+			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = refNumber;
+			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = linkType;
+			( ( QbFieldGroup )this ).o[ this.fieldCount++ ] = amount;
 		}	//InitializeFields
 
 
@@ -88,27 +88,27 @@ namespace rqo240H
 
 		public string T()
 		{
-			string value = fiv.r();
+			string value = txnId.r();
 			return value;
 		}	//T
 		public string x()
 		{
-			string value = c.r();
+			string value = txnType.r();
 			return value;
 		}	//x
 		public string F()
 		{
-			string value = b.r();
+			string value = txnDate.r();
 			return value;
 		}	//F
 		public string r()
 		{
-			string value = l.r();
+			string value = refNumber.r();
 			return value;
 		}	//r
 		public string p()
 		{
-			string value = A.r();
+			string value = linkType.r();
 			return value;
 		}	//p
 		/// <summary>
@@ -116,7 +116,7 @@ namespace rqo240H
 		/// </summary>
 		public string e()
 		{
-			string value = k.T();
+			string value = amount.T();
 			return value;
 		}	//e
 	}//LinkedTxn

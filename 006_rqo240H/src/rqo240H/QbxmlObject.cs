@@ -1100,18 +1100,18 @@ namespace rqo240H
 
   internal sealed class ApplyCheckToTxnField : QbFieldGroup
   {
-    internal AmountField M;
-    internal StringField h;
+    internal AmountField amount;
+    internal StringField txnId;
 
     #region constructor
 
     public ApplyCheckToTxnField(object owner, string name, string xmlName, int access, int addUsage, int modUsage) : base(owner, name, xmlName, access, addUsage, modUsage)
     {
-      this.h = new StringField(this, "", "TxnID", "TxnID", 0, 0, 2);
-      this.M = new AmountField(this, "", "Amount", "Amount", 1, 1, 2);
+      this.txnId = new StringField(this, "", "TxnID", "TxnID", 0, 0, 2);
+      this.amount = new AmountField(this, "", "Amount", "Amount", 1, 1, 2);
       this.o = new QbField[2];
-      this.o[this.fieldCount++] = h;
-      this.o[this.fieldCount++] = this.M;
+      this.o[this.fieldCount++] = txnId;
+      this.o[this.fieldCount++] = this.amount;
       this.h("7.0");
       this.T();
     }

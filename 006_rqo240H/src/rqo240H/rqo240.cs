@@ -778,15 +778,15 @@ namespace rqo240H {
 	internal sealed class PriceLevelPerItem : QbRefAggregateField, ICloneable
 	{
 		
-		internal ReferenceField f;
+		internal ReferenceField itemRef;
 
-		internal AmountField F;
+		internal AmountField customPrice;
 
-		internal DecimalField D;
+		internal DecimalField customPricePercent;
 
-		internal DecimalField k;
+		internal DecimalField adjustPercentage;
 
-		internal EnumField j;
+		internal EnumField adjustRelativeTo;
 		
 		public PriceLevelPerItem()
 		{
@@ -831,40 +831,40 @@ namespace rqo240H {
 		
 		protected internal override void InitializeFields()
 		{
-			f = new ReferenceField(null, "", "Item", "ItemRef", 1, 0, 2);
-			F = new AmountField(null, "", "CustomPrice", "CustomPrice", 1, 1, 2);
-			D = new DecimalField(null, "", "CustomPricePercent", "CustomPricePercent", 1, 1, 2);
-			k = new DecimalField(null, "", "AdjustPercentage", "AdjustPercentage", 2, 1, 1);
-			j = new EnumField(null, 0, "AdjustRelativeTo", "AdjustRelativeTo", 2, 1, 1, 3);
-			j.F("", 0);
-			j.F("StandardPrice", 1);
-			j.F("Cost", 2);
-			j.F("CurrentCustomPrice", 3);
+			itemRef = new ReferenceField(null, "", "Item", "ItemRef", 1, 0, 2);
+			customPrice = new AmountField(null, "", "CustomPrice", "CustomPrice", 1, 1, 2);
+			customPricePercent = new DecimalField(null, "", "CustomPricePercent", "CustomPricePercent", 1, 1, 2);
+			adjustPercentage = new DecimalField(null, "", "AdjustPercentage", "AdjustPercentage", 2, 1, 1);
+			adjustRelativeTo = new EnumField(null, 0, "AdjustRelativeTo", "AdjustRelativeTo", 2, 1, 1, 3);
+			adjustRelativeTo.F("", 0);
+			adjustRelativeTo.F("StandardPrice", 1);
+			adjustRelativeTo.F("Cost", 2);
+			adjustRelativeTo.F("CurrentCustomPrice", 3);
 			fieldCount = 0;
 			((QbFieldGroup)this).o = new QbField[5];
 			QbField[] array = ((QbFieldGroup)this).o;
 			int num;
 			fieldCount = (num = fieldCount) + 1;
-			array[num] = f;
+			array[num] = itemRef;
 			QbField[] array2 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array2[num] = F;
+			array2[num] = customPrice;
 			QbField[] array3 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array3[num] = D;
+			array3[num] = customPricePercent;
 			QbField[] array4 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array4[num] = k;
+			array4[num] = adjustPercentage;
 			QbField[] array5 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array5[num] = j;
+			array5[num] = adjustRelativeTo;
 		}
 		
 		public override string RenderWithOwner(object context)
 		{
 			// Each per-item line must have either CustomPrice or CustomPricePercent set before it
 			// is written out. Otherwise it throws QbxmlException 201.
-			if (!F.HasValue() && !D.HasValue())
+			if (!customPrice.HasValue() && !customPricePercent.HasValue())
 			{
 				throw new QbxmlException(201, "You must set either the CustomPrice or CustomPricePercent for each PriceLevel item.");
 			}
@@ -874,36 +874,36 @@ namespace rqo240H {
 		
 		public string i()
 		{
-			string result = f.A();
+			string result = itemRef.A();
 			return result;
 		}
 		
 		public string x()
 		{
-			string result = f.F();
+			string result = itemRef.F();
 			return result;
 		}
 		
 		public string w()
 		{
-			string result = F.T();
+			string result = customPrice.T();
 			return result;
 		}
 		
 		public string Q()
 		{
-			string result = D.C();
+			string result = customPricePercent.C();
 			return result;
 		}
 		
 		public void V(string value)
 		{
-			f.i(value);
+			itemRef.i(value);
 		}
 		
 		public void b(string value)
 		{
-			f.M(value);
+			itemRef.M(value);
 		}
 		
 		/// <summary>
@@ -912,12 +912,12 @@ namespace rqo240H {
 		/// </summary>
 		public void p(string price)
 		{
-			F.A(price);
+			customPrice.A(price);
 			if (price.Length != 0)
 			{
-				k.h("");
-				j.p(0);
-				D.h("");
+				adjustPercentage.h("");
+				adjustRelativeTo.p(0);
+				customPricePercent.h("");
 			}
 		}
 		
@@ -927,10 +927,10 @@ namespace rqo240H {
 		/// </summary>
 		public void s(string percent)
 		{
-			D.h(percent);
-			k.h("");
-			j.p(0);
-			F.A("");
+			customPricePercent.h(percent);
+			adjustPercentage.h("");
+			adjustRelativeTo.p(0);
+			customPrice.A("");
 		}
 	}
 	
@@ -1502,7 +1502,7 @@ namespace rqo240H {
 			array[num] = lineId;
 			QbField[] array2 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array2[num] = ((ItemLine)this).o;
+			array2[num] = ((ItemLine)this).itemRef;
 			QbField[] array3 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
 			array3[num] = ((QbRefAggregateField)this).o;
@@ -1511,7 +1511,7 @@ namespace rqo240H {
 			array4[num] = partNumberField;
 			QbField[] array5 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array5[num] = fak;
+			array5[num] = desc;
 			QbField[] array6 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
 			array6[num] = quantity;
@@ -1520,7 +1520,7 @@ namespace rqo240H {
 			array7[num] = ((QbRefAggregateField)this).W;
 			QbField[] array8 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array8[num] = j;
+			array8[num] = overrideUOMSetRef;
 			QbField[] array9 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
 			array9[num] = isPrintItemsInGroupField;
@@ -1529,25 +1529,25 @@ namespace rqo240H {
 			array10[num] = totalAmountField;
 			QbField[] array11 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array11[num] = P;
+			array11[num] = rate;
 			QbField[] array12 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array12[num] = fai;
+			array12[num] = classRef;
 			QbField[] array13 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array13[num] = fan;
+			array13[num] = amount;
 			QbField[] array14 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array14[num] = ((ItemLine)this).j;
+			array14[num] = ((ItemLine)this).inventorySiteLocationRef;
 			QbField[] array15 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array15[num] = ((ItemLine)this).l;
+			array15[num] = ((ItemLine)this).customerRef;
 			QbField[] array16 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
 			array16[num] = far;
 			QbField[] array17 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array17[num] = faj;
+			array17[num] = salesTaxCodeRef;
 			QbField[] array18 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
 			array18[num] = receivedQuantityField;
@@ -1556,13 +1556,13 @@ namespace rqo240H {
 			array19[num] = isManuallyClosedField;
 			QbField[] array20 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array20[num] = B;
+			array20[num] = overrideItemAccountRef;
 			QbField[] array21 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array21[num] = fas;
+			array21[num] = other1;
 			QbField[] array22 = ((QbFieldGroup)this).o;
 			fieldCount = (num = fieldCount) + 1;
-			array22[num] = H;
+			array22[num] = other2;
 		}
 		
 		public string V()

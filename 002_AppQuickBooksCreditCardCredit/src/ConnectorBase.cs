@@ -33,7 +33,7 @@ namespace App.QuickBooks.CreditCardCredit {
 
     /// <summary>One item line for each value of itemname, with its itemquantity, itemamount and itemdescription.</summary>
     protected void AddBodyFields(OperationContext b, RequestBuilder c) {
-      LineList lines = (LineList)c.Component.fields[c.Component.UfB()];
+      LineList lines = (LineList)c.Component.fields[c.Component.GetItemLinesIndex()];
       for (int i = 0; i < b.InputCount("itemname"); i++) {
         ItemLine line = new ItemLine();
         line.itemRef.M(b.GetInputAt("itemname", i));
@@ -46,7 +46,7 @@ namespace App.QuickBooks.CreditCardCredit {
 
     /// <summary>One expense line for each value of expenseaccount, with its expenseamount and expensememo.</summary>
     protected void AddLineItems(OperationContext b, RequestBuilder c) {
-      LineList lines = (LineList)c.Component.fields[c.Component.Ufd()];
+      LineList lines = (LineList)c.Component.fields[c.Component.GetAccountLinesIndex()];
       for (int i = 0; i < b.InputCount("expenseaccount"); i++) {
         ExpenseLine line = new ExpenseLine();
         line.b(b.GetInputAt("expenseaccount", i));

@@ -35,12 +35,12 @@ namespace rqo240H
         /// Neither override gives this record a real value, unlike the sales receipt, which returns
         /// 36.
         /// </summary>
-        internal override int Ufd()
+        internal override int GetAccountLinesIndex()
         {
             return -1;
         }
 
-        internal override int UfB()
+        internal override int GetItemLinesIndex()
         {
             return -1;
         }
@@ -93,7 +93,7 @@ namespace rqo240H
             balanceRemaining = new AmountField(this, "", "BalanceRemaining", "BalanceRemaining", 2, 2, 0);
             txnNumber = new StringField(this, "", "TransactionNumber", "TxnNumber", 2, 2, 0);
             isPaid = new BoolField(this, false, "IsPaid", "IsPaid", 2, 2, 0);
-            this.fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+            this.linkedTxns = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
             amount = new AmountField(this, "", "Amount", "Amount", 1, 1, 2);
             // Version tags are set after creation. Unit of measure and the override unit set get
             // 7.0, and the override item account gets 3.0.
@@ -171,7 +171,7 @@ namespace rqo240H
             arrayg[num] = isPaid;
             QbField[] array22 = base.fields;
             fieldCount = (num = fieldCount) + 1;
-            array22[num] = fba;
+            array22[num] = linkedTxns;
         }
 
         /// <summary>
@@ -322,12 +322,12 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Returns the linked transactions. fba is created in ZP, so this can be called once
+        /// Returns the linked transactions. linkedTxns is created in ZP, so this can be called once
         /// construction is done.
         /// </summary>
         public ItemList mp()
         {
-            ItemList result = fba.A();
+            ItemList result = linkedTxns.A();
             return result;
         }
 

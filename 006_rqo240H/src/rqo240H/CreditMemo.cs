@@ -18,13 +18,13 @@ namespace rqo240H {
       return s;
     }
 
-    internal override int UfB() {
+    internal override int GetItemLinesIndex() {
       int i;
       i = 34;
       return i;
     }
 
-    internal override int Ufd() {
+    internal override int GetAccountLinesIndex() {
       int i;
       i = -1;
       return i;
@@ -41,7 +41,7 @@ namespace rqo240H {
       totalAmount = new AmountField(this, "", "TotalAmount", "TotalAmount", 2, 2, 0);
       creditRemaining = new AmountField(this, "", "CreditRemaining", "CreditRemaining", 2, 2, 0);
       t = new ReferenceField(this, "", "Template", "TemplateRef", 1, 1, 2);
-      fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+      linkedTxns = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       // Credit memo lines are held in a CreditMemoLineList so each parsed line becomes a CreditMemoLine.
       creditMemoLines = new CreditMemoLineList(this, "CreditMemoLine", "CreditMemoLineGroup", "CreditMemoLineRet","CreditMemoLineGroupRet", 1, 1, 2);
       t.h("3.0");
@@ -78,9 +78,9 @@ namespace rqo240H {
       ((QbxmlComponent)this).fields[23] = salesTaxPercentage;
       ((QbxmlComponent)this).fields[18] = fob;
       ((QbxmlComponent)this).fields[6] = classRef;
-      ((QbxmlComponent)this).fields[35] = fba;
-      ((QbxmlComponent)this).fields[36] = ((TransactionBase)this).q;
-      ((QbxmlComponent)this).fields[37] = w;
+      ((QbxmlComponent)this).fields[35] = linkedTxns;
+      ((QbxmlComponent)this).fields[36] = ((TransactionBase)this).tax1Total;
+      ((QbxmlComponent)this).fields[37] = tax2Total;
       ((QbxmlComponent)this).fields[38] = fbb;
       ((QbxmlComponent)this).fields[8] = t;
       ((QbxmlComponent)this).fields[39] = creditRemaining;
@@ -98,7 +98,7 @@ namespace rqo240H {
       return u;
     }
     public ItemList b() {
-      ItemList u = fba.A();
+      ItemList u = linkedTxns.A();
       return u;
     }
     /// <summary>

@@ -19,12 +19,12 @@ namespace rqo240H
         internal DepositLineList depositLines;
         internal ReferenceField currencyRef;
 
-        internal override int Ufd()
+        internal override int GetAccountLinesIndex()
         {
             return 12;
         }
 
-        internal override int UfB()
+        internal override int GetItemLinesIndex()
         {
             return -1;
         }
@@ -43,7 +43,7 @@ namespace rqo240H
             BuildFields();
         }
 
-        /// <summary>Thirteen fields; the deposit lines go last (Ufd).</summary>
+        /// <summary>Thirteen fields; the deposit lines go last (GetAccountLinesIndex).</summary>
         protected internal override void BuildFields()
         {
             txnId = new StringField(this, "", "Id", "TxnID", 2, 0, 0);

@@ -45,13 +45,13 @@ namespace rqo240H
 			return result;
 		}
 
-		internal override int Ufd()
+		internal override int GetAccountLinesIndex()
 		{
 			int result = -1;
 			return result;
 		}
 
-		internal override int UfB()
+		internal override int GetItemLinesIndex()
 		{
 			int result = 29;
 			return result;
@@ -94,29 +94,29 @@ namespace rqo240H
 			poNumber = new StringField(this, "", "PONumber", "PONumber", 1, 1, 2, 25);
 			terms = new ReferenceField(this, "", "Terms", "TermsRef", 1, 1, 2);
 			isActive = new BoolField(this, true, "IsActive", "IsActive", 1, 1, 2);
-			base.q = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
-			base.w = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
+			base.tax1Total = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
+			base.tax2Total = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
 			fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 			((TransactionBase)this).V = new DecimalField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 			t = new ReferenceField(this, "", "Template", "TemplateRef", 1, 1, 2);
 			lineItems = new EstimateLineList(this, "EstimateLine", "EstimateLineGroup", "EstimateLineRet", "EstimateLineGroupRet", 0, 1, 2);
-			fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+			linkedTxns = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
 			isToBeEmailed = new BoolField(this, false, "IsToBeEmailed", "IsToBeEmailed", 1, 1, 2);
 			isTaxIncluded = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
 			other = new StringField(this, "", "Other", "Other", 1, 1, 2, 29);
 			billAddressBlock = new AddressField(this, "", "BillingAddressBlock", "BillAddressBlock", 2, 2, 0);
 			shipAddressBlock = new AddressField(this, "", "ShippingAddressBlock", "ShipAddressBlock", 2, 2, 0);
 			salesTaxPercentage = new DecimalField(this, "", "SalesTaxPercentage", "SalesTaxPercentage", 2, 2, 2);
-			q.h("CA2.0");
-			w.h("CA2.0");
+			tax1Total.h("CA2.0");
+			tax2Total.h("CA2.0");
 			fbb.h("CA2.0");
 			t.h("3.0");
 			isActive.h("3.0");
 			isToBeEmailed.h("6.0");
 			isTaxIncluded.h("6.0");
 			other.h("6.0");
-			((QbField)base.q).x("CA3.0");
-			((QbField)base.w).x("CA3.0");
+			((QbField)base.tax1Total).x("CA3.0");
+			((QbField)base.tax2Total).x("CA3.0");
 			fbb.x("CA3.0");
 			((QbField)((TransactionBase)this).V).h("8.0");
 			itemSalesTax.T("EXCLUDE");
@@ -147,9 +147,9 @@ namespace rqo240H
 			base.fields[16] = fob;
 			base.fields[6] = classRef;
 			base.fields[21] = totalAmount;
-			base.fields[30] = fba;
-			base.fields[31] = base.q;
-			base.fields[32] = base.w;
+			base.fields[30] = linkedTxns;
+			base.fields[31] = base.tax1Total;
+			base.fields[32] = base.tax2Total;
 			base.fields[33] = fbb;
 			base.fields[7] = t;
 			base.fields[11] = isActive;
@@ -268,7 +268,7 @@ namespace rqo240H
 
 		public ItemList iM()
 		{
-			return fba.A();
+			return linkedTxns.A();
 		}
 
 		public string z()

@@ -23,12 +23,12 @@ namespace rqo240H
         internal BoolFlagField isBilled;
         internal EnumField billableStatus;
 
-        internal override int Ufd()
+        internal override int GetAccountLinesIndex()
         {
             return -1;
         }
 
-        internal override int UfB()
+        internal override int GetItemLinesIndex()
         {
             return -1;
         }

@@ -32,25 +32,25 @@ namespace rqo240H {
 		}
 
 		public int h() {
-			return ((LineList)client.fields[client.UfB()]).A().Count;
+			return ((LineList)client.fields[client.GetItemLinesIndex()]).A().Count;
 		}
 
 		public int y() {
-			return ((LineList)client.fields[client.Ufd()]).A().Count;
+			return ((LineList)client.fields[client.GetAccountLinesIndex()]).A().Count;
 		}
 
 		public int z() {
-			return client.fba.A().Count;
+			return client.linkedTxns.A().Count;
 		}
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((LineList)client.fields[client.UfB()]).A();
+			return ((LineList)client.fields[client.GetItemLinesIndex()]).A();
 		}
 
 		/// <summary>The expense lines (lSy.ExpenseLines changes them).</summary>
 		public IList ExpenseLines() {
-			return ((LineList)client.fields[client.Ufd()]).A();
+			return ((LineList)client.fields[client.GetAccountLinesIndex()]).A();
 		}
 
 		public void SetCustomField(string name, string value) {

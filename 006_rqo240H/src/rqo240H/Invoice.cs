@@ -26,8 +26,8 @@ namespace rqo240H
 		/// Fifty columns are reserved; each field below is placed at a fixed index in the column
 		/// table, and index 40 holds the line list.
 		/// </summary>
-		internal override int UfB() { int value; value = 40; return value; }
-		internal override int Ufd() { int value; value = -1; return value; }
+		internal override int GetItemLinesIndex() { int value; value = 40; return value; }
+		internal override int GetAccountLinesIndex() { int value; value = -1; return value; }
 		/// <summary>
 		/// The base fields must exist before this runs, because many of the column slots below take
 		/// fields set up by the base class.
@@ -45,7 +45,7 @@ namespace rqo240H
 			balanceRemaining = new AmountField ( this, "", "BalanceRemaining", "BalanceRemaining", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
 			suggestedDiscountAmount = new AmountField ( this, "", "SuggestedDiscountAmount", "SuggestedDiscountAmount", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
 			suggestedDiscountDate = new DateField ( this, "", "SuggestedDiscountDate", "SuggestedDiscountDate", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
-			fba = new LinkedTxnList ( this, "LinkedTxn", "", "LinkedTxn", "", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
+			linkedTxns = new LinkedTxnList ( this, "LinkedTxn", "", "LinkedTxn", "", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
 			isPaid = new BoolField ( this, false, "IsPaid", "IsPaid", (int) QBVERSIONS.QBXML2_1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.SIDE_OUT );
 			// The template reference takes both sides but needs request version 3.0, as set
 			// further down.
@@ -109,10 +109,10 @@ namespace rqo240H
 			((QbxmlComponent)this).fields[24] = salesTaxPercentage;
 			((QbxmlComponent)this).fields[19] = fob;
 			((QbxmlComponent)this).fields[6] = classRef;
-			((QbxmlComponent)this).fields[41] = fba;
+			((QbxmlComponent)this).fields[41] = linkedTxns;
 			((QbxmlComponent)this).fields[42] = isPaid;
-			((QbxmlComponent)this).fields[43] = ((TransactionBase)this).q;
-			((QbxmlComponent)this).fields[44] = base.w;
+			((QbxmlComponent)this).fields[43] = ((TransactionBase)this).tax1Total;
+			((QbxmlComponent)this).fields[44] = base.tax2Total;
 			((QbxmlComponent)this).fields[45] = fbb;
 			((QbxmlComponent)this).fields[8] = base.t;
 			((QbxmlComponent)this).fields[31] = isToBeEmailed;
@@ -198,7 +198,7 @@ namespace rqo240H
 		public ItemList G()
 		{
 			ItemList result;
-			result = fba.A();
+			result = linkedTxns.A();
 			return result;
 		} //G
 	

@@ -24,13 +24,13 @@ namespace rqo240H
       return result;
     }
 
-    internal override int Ufd()
+    internal override int GetAccountLinesIndex()
     {
       int result = 16;
       return result;
     }
 
-    internal override int UfB()
+    internal override int GetItemLinesIndex()
     {
       int result = 18;
       return result;
@@ -44,7 +44,7 @@ namespace rqo240H
       base.t = new AmountField(this, "", "Amount", "TotalAmount", 2, 2, 0);
       this.fbo = new DateField(this, "", "TransactionDate", "TxnDate", 1, 1, 2);
       this.linkToTxnId = new StringField(this, "", "LinkToTxnID", "LinkToTxnID", 1, 2, 2);
-      this.fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+      this.linkedTxns = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       this.fields[0] = this.txnId;
       this.fields[1] = timeCreated;
       this.fields[2] = timeModified;
@@ -59,13 +59,13 @@ namespace rqo240H
       this.fields[11] = currencyRef;
       this.fields[12] = ((TransactionBase) this).V;
       this.fields[13] = linkToTxnId;
-      this.fields[14] = fba;
+      this.fields[14] = linkedTxns;
       this.fields[15] = this.clearExpenseLines;
-      this.fields[16] = ((LineTransactionBase) this).V;
+      this.fields[16] = ((LineTransactionBase) this).expenseLines;
       this.fields[17] = clearItemLines;
       this.fields[18] = base.itemLines;
-      this.fields[19] = this.q;
-      this.fields[20] = ((TransactionBase) this).w;
+      this.fields[19] = this.tax1Total;
+      this.fields[20] = ((TransactionBase) this).tax2Total;
       this.fields[21] = fbb;
     }
 
@@ -83,7 +83,7 @@ namespace rqo240H
 
     public ItemList i()
     {
-      ItemList result = fba.A();
+      ItemList result = linkedTxns.A();
       return result;
     }
   }

@@ -19,12 +19,12 @@ namespace rqo240H
         internal ReferenceField currencyRef;
         internal JournalLineList journalLines;
 
-        internal override int Ufd()
+        internal override int GetAccountLinesIndex()
         {
             return 12;
         }
 
-        internal override int UfB()
+        internal override int GetItemLinesIndex()
         {
             return -1;
         }

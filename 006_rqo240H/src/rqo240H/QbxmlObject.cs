@@ -39,18 +39,18 @@ namespace rqo240H
       this.txnNumber = new NumberField(this, 0, "TransactionNumber", "TxnNumber", 2, 2, 0);
       refNumber = new StringField(this, "", "RefNumber", "RefNumber", 1, 1, 2, 20);
       itemLines = new ItemLineList(this, "ItemLine", "ItemGroupLine", "ItemLineRet", "ItemGroupLineRet", 1, 1, 2);
-      base.V = new ExpenseLineList(this, "ExpenseLine", "", "ExpenseLineRet", "", 1, 1, 2);
+      base.expenseLines = new ExpenseLineList(this, "ExpenseLine", "", "ExpenseLineRet", "", 1, 1, 2);
       memo = new StringField(this, "", "Memo", "Memo", 1, 1, 2, 4095);
-      this.q = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
-      base.w = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
+      this.tax1Total = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
+      base.tax2Total = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
       fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
       ((TransactionBase) this).V = new DecimalField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
       currencyRef = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
-      this.q.h("CA2.0");
-      base.w.h("CA2.0");
+      this.tax1Total.h("CA2.0");
+      base.tax2Total.h("CA2.0");
       fbb.h("CA2.0");
-      ((QbField) this.q).x("6.0");
-      ((QbField) base.w).x("CA3.0");
+      ((QbField) this.tax1Total).x("6.0");
+      ((QbField) base.tax2Total).x("CA3.0");
       fbb.x("CA3.0");
       ((QbField) ((TransactionBase) this).V).h("8.0");
       currencyRef.h("8.0");
@@ -428,13 +428,13 @@ namespace rqo240H
       return result;
     }
 
-    internal override int Ufd()
+    internal override int GetAccountLinesIndex()
     {
       int result = 20;
       return result;
     }
 
-    internal override int UfB()
+    internal override int GetItemLinesIndex()
     {
       int result = 22;
       return result;
@@ -452,7 +452,7 @@ namespace rqo240H
       this.isPaid = new BoolField(this, false, "IsPaid", "IsPaid", 2, 2, 0);
       this.isTaxIncluded = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
       this.salesTaxCodeRef = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
-      this.fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+      this.linkedTxns = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       this.linkToTxnId.h("4.0");
       this.linkToTxnId.T();
       this.fields[0] = this.txnId;
@@ -473,13 +473,13 @@ namespace rqo240H
       this.fields[14] = isTaxIncluded;
       this.fields[15] = salesTaxCodeRef;
       this.fields[19] = this.clearExpenseLines;
-      this.fields[20] = ((LineTransactionBase) this).V;
+      this.fields[20] = ((LineTransactionBase) this).expenseLines;
       this.fields[21] = clearItemLines;
       this.fields[22] = base.itemLines;
-      this.fields[23] = fba;
+      this.fields[23] = linkedTxns;
       this.fields[17] = isPaid;
-      this.fields[24] = this.q;
-      this.fields[25] = ((TransactionBase) this).w;
+      this.fields[24] = this.tax1Total;
+      this.fields[25] = ((TransactionBase) this).tax2Total;
       this.fields[26] = fbb;
       this.fields[16] = ((TransactionBase) this).V;
     }
@@ -524,7 +524,7 @@ namespace rqo240H
 
     public ItemList x()
     {
-      ItemList result = fba.A();
+      ItemList result = linkedTxns.A();
       return result;
     }
 
@@ -595,13 +595,13 @@ namespace rqo240H
       return result;
     }
 
-    internal override int Ufd()
+    internal override int GetAccountLinesIndex()
     {
       int result = -1;
       return result;
     }
 
-    internal override int UfB()
+    internal override int GetItemLinesIndex()
     {
       int result = -1;
       return result;
@@ -961,13 +961,13 @@ namespace rqo240H
 
     #region methods
 
-    internal override int Ufd()
+    internal override int GetAccountLinesIndex()
     {
       int result = 16;
       return result;
     }
 
-    internal override int UfB()
+    internal override int GetItemLinesIndex()
     {
       int result = 18;
       return result;
@@ -989,7 +989,7 @@ namespace rqo240H
       this.fields[10] = this.refNumber;
       this.fields[7] = this.fbo;
       this.fields[15] = this.clearExpenseLines;
-      this.fields[16] = ((LineTransactionBase) this).V;
+      this.fields[16] = ((LineTransactionBase) this).expenseLines;
       this.fields[17] = this.clearItemLines;
       this.fields[18] = this.itemLines;
       this.fields[8] = t;
@@ -1000,8 +1000,8 @@ namespace rqo240H
       this.fields[1] = this.timeCreated;
       this.fields[2] = this.timeModified;
       this.fields[3] = this.editSequence;
-      this.fields[19] = this.q;
-      this.fields[20] = ((TransactionBase) this).w;
+      this.fields[19] = this.tax1Total;
+      this.fields[20] = ((TransactionBase) this).tax2Total;
       this.fields[21] = this.fbb;
       this.fields[14] = ((TransactionBase) this).V;
     }
@@ -1175,13 +1175,13 @@ namespace rqo240H
       return result;
     }
 
-    internal override int Ufd()
+    internal override int GetAccountLinesIndex()
     {
       int result = 19;
       return result;
     }
 
-    internal override int UfB()
+    internal override int GetItemLinesIndex()
     {
       int result = 21;
       return result;
@@ -1219,7 +1219,7 @@ namespace rqo240H
       this.fields[9] = t;
       this.fields[10] = currencyRef;
       this.fields[18] = this.clearExpenseLines;
-      this.fields[19] = ((LineTransactionBase) this).V;
+      this.fields[19] = ((LineTransactionBase) this).expenseLines;
       this.fields[20] = this.clearItemLines;
       this.fields[21] = itemLines;
       this.fields[12] = address;
@@ -1228,8 +1228,8 @@ namespace rqo240H
       this.fields[14] = this.isTaxIncluded;
       this.fields[15] = this.salesTaxCodeRef;
       this.fields[13] = isToBePrinted;
-      this.fields[22] = this.q;
-      this.fields[23] = ((TransactionBase) this).w;
+      this.fields[22] = this.tax1Total;
+      this.fields[23] = ((TransactionBase) this).tax2Total;
       this.fields[24] = fbb;
       this.fields[16] = ((TransactionBase) this).V;
       this.fields[17] = this.applyCheckToTxn;

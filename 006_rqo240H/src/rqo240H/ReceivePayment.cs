@@ -31,11 +31,11 @@ internal override string GetObjectName() {
 string name = "ReceivePayment";
 return name;
 }
-internal override int Ufd() {
+internal override int GetAccountLinesIndex() {
 int value = -1;
 return value;
 }
-internal override int UfB() {
+internal override int GetItemLinesIndex() {
 int value = -1;
 return value;
 }

@@ -16,8 +16,8 @@ this.isFullyInvoiced = new BoolField (this, false, "IsFullyInvoiced", "IsFullyIn
 this.poNumber = new StringField (this, "", "PONumber", "PONumber", 1, 1, 2);
 this.termsRef = new ReferenceField (this, "", "Terms", "TermsRef", 1, 1, 2);
 this.totalAmount = new AmountField (this, "", "Amount", "TotalAmount", 2, 2, 0);
-this.fba = new LinkedTxnList (this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
-// Add and modify mode 0 together with query mode 2; UfB returns 35, which is this collection's
+this.linkedTxns = new LinkedTxnList (this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+// Add and modify mode 0 together with query mode 2; GetItemLinesIndex returns 35, which is this collection's
 // slot.
 this.salesOrderLines = new SalesOrderLineList (this, "SalesOrderLine", "SalesOrderLineGroup", "SalesOrderLineRet", "SalesOrderLineGroupRet", 0, 0, 2);
 base.t = new ReferenceField (this, "", "Template", "TemplateRef", 1, 1, 2);
@@ -63,9 +63,9 @@ this.fbb.x ("CA3.0");
 ((QbxmlComponent)this).fields [21] = this.salesTaxPercentage;
 ((QbxmlComponent)this).fields [16] = this.fob;
 ((QbxmlComponent)this).fields [6] = this.classRef;
-((QbxmlComponent)this).fields [36] = this.fba;
-((QbxmlComponent)this).fields [37] = ((TransactionBase)this).q;
-((QbxmlComponent)this).fields [38] = this.w;
+((QbxmlComponent)this).fields [36] = this.linkedTxns;
+((QbxmlComponent)this).fields [37] = ((TransactionBase)this).tax1Total;
+((QbxmlComponent)this).fields [38] = this.tax2Total;
 ((QbxmlComponent)this).fields [39] = this.fbb;
 ((QbxmlComponent)this).fields [7] = base.t;
 ((QbxmlComponent)this).fields [30] = this.isToBeEmailed;
@@ -137,7 +137,7 @@ ItemList list = this.salesOrderLines.A ();
 return list;
 }
 public ItemList u() {
-ItemList list = this.fba.A ();
+ItemList list = this.linkedTxns.A ();
 return list;
 }
 public string y() {
@@ -233,11 +233,11 @@ internal override string GetObjectName() {
 string name = "SalesOrder";
 return name;
 }
-internal override int Ufd() {
+internal override int GetAccountLinesIndex() {
 int value = -1;
 return value;
 }
-internal override int UfB() {
+internal override int GetItemLinesIndex() {
 int value = 35;
 return value;
 }

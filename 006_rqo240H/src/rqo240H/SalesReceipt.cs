@@ -28,12 +28,12 @@ namespace rqo240H
             return "SalesReceipt";
         }
 
-        internal override int UfB()
+        internal override int GetItemLinesIndex()
         {
             return 36;
         }
 
-        internal override int Ufd()
+        internal override int GetAccountLinesIndex()
         {
             return -1;
         }
@@ -102,8 +102,8 @@ namespace rqo240H
             ((QbxmlComponent)this).fields[19] = fob;
             ((QbxmlComponent)this).fields[6] = classRef;
             ((QbxmlComponent)this).fields[33] = creditCardTxnInfo;
-            ((QbxmlComponent)this).fields[37] = ((TransactionBase)this).q;
-            ((QbxmlComponent)this).fields[38] = w;
+            ((QbxmlComponent)this).fields[37] = ((TransactionBase)this).tax1Total;
+            ((QbxmlComponent)this).fields[38] = tax2Total;
             ((QbxmlComponent)this).fields[39] = fbb;
             ((QbxmlComponent)this).fields[7] = base.t;
             ((QbxmlComponent)this).fields[35] = ((TransactionBase)this).V;

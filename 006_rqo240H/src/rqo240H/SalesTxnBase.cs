@@ -70,8 +70,8 @@ namespace rqo240H {
       classRef = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
       // Tax1Total, Tax2Total and ExchangeRate exist in two places: base fields and this class's V,
       // so both must be kept in step.
-      base.q = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
-      w = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
+      base.tax1Total = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
+      tax2Total = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
       fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
       ((TransactionBase)this).V = new DecimalField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
       currencyRef = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
@@ -86,12 +86,12 @@ namespace rqo240H {
       this.isToBeEmailed.h("6.0");
       isTaxIncluded.h("6.0");
       other.h("6.0");
-      base.q.h("CA2.0");
-      w.h("CA2.0");
+      base.tax1Total.h("CA2.0");
+      tax2Total.h("CA2.0");
       fbb.h("CA2.0");
       currencyRef.h("8.0");
-      ((QbField)base.q).x("CA3.0");
-      ((QbField)w).x("CA3.0");
+      ((QbField)base.tax1Total).x("CA3.0");
+      ((QbField)tax2Total).x("CA3.0");
       fbb.x("CA3.0");
       isToBeEmailed.T();
       isTaxIncluded.T();

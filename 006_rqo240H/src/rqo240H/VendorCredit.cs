@@ -18,13 +18,13 @@ namespace rqo240H
       return result;
     }
 
-    internal override int Ufd()
+    internal override int GetAccountLinesIndex()
     {
       int result = 17;
       return result;
     }
 
-    internal override int UfB()
+    internal override int GetItemLinesIndex()
     {
       int result = 19;
       return result;
@@ -36,7 +36,7 @@ namespace rqo240H
       this.fields = new QbField[23];
       this.fieldCount = 23;
       base.t = new AmountField(this, "", "Amount", "CreditAmount", 2, 2, 0);
-      this.fba = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
+      this.linkedTxns = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       this.fields[0] = this.txnId;
       this.fields[1] = timeCreated;
       this.fields[2] = timeModified;
@@ -52,13 +52,13 @@ namespace rqo240H
       this.fields[12] = isTaxIncluded;
       this.fields[13] = salesTaxCodeRef;
       this.fields[14] = ((TransactionBase) this).V;
-      this.fields[15] = fba;
+      this.fields[15] = linkedTxns;
       this.fields[16] = this.clearExpenseLines;
-      this.fields[17] = ((LineTransactionBase) this).V;
+      this.fields[17] = ((LineTransactionBase) this).expenseLines;
       this.fields[18] = clearItemLines;
       this.fields[19] = base.itemLines;
-      this.fields[20] = this.q;
-      this.fields[21] = ((TransactionBase) this).w;
+      this.fields[20] = this.tax1Total;
+      this.fields[21] = ((TransactionBase) this).tax2Total;
       this.fields[22] = fbb;
     }
 

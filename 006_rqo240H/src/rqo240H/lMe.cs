@@ -64,16 +64,16 @@ namespace rqo240H {
 		}
 
 		public int ww() {
-			return ((LineList)((QbxmlComponent)client).fields[client.UfB()]).A().Count;
+			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).A().Count;
 		}
 
 		public int wm() {
-			return client.fba.A().Count;
+			return client.linkedTxns.A().Count;
 		}
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((LineList)((QbxmlComponent)client).fields[client.UfB()]).A();
+			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).A();
 		}
 
 		public void SetCustomField(string name, string value) {

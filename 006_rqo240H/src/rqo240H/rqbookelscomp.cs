@@ -4,15 +4,15 @@ namespace rqo240H
 {
   internal abstract class TransactionBase: QbxmlComponent
   {
-    protected internal LinkedTxnList fba=null;
-    public AmountField q;
-    public AmountField w;
+    protected internal LinkedTxnList linkedTxns=null;
+    public AmountField tax1Total;
+    public AmountField tax2Total;
     public StringField fbb;
     public DecimalField V;
     public bool f=false;
     public bool U=true;
-    internal abstract int Ufd();
-    internal abstract int UfB();
+    internal abstract int GetAccountLinesIndex();
+    internal abstract int GetItemLinesIndex();
     public TransactionBase(object owner): base(owner)
     {
     }
@@ -37,17 +37,17 @@ namespace rqo240H
     protected internal override void ParseOtherElements(ExpandedXmlStreamParser target)
     {
       // A slot index of -1 means the subclass has no such collection, so that slot is skipped.
-      if(Ufd()!=-1)
+      if(GetAccountLinesIndex()!=-1)
       {
-        ((LineList)fields[Ufd()]).G(target);
+        ((LineList)fields[GetAccountLinesIndex()]).G(target);
       }
-      if(UfB()!=-1)
+      if(GetItemLinesIndex()!=-1)
       {
-        ((LineList)fields[UfB()]).G(target);
+        ((LineList)fields[GetItemLinesIndex()]).G(target);
       }
-      if(fba!=null)
+      if(linkedTxns!=null)
       {
-        fba.G(target);
+        linkedTxns.G(target);
       }
     }
     internal override string GetDeleteStart()
@@ -183,7 +183,7 @@ namespace rqo240H
     protected internal override void BuildFields()
     {
       // Thirteen slots match the thirteen assignments below; adding a field means enlarging this
-      // array and keeping UfB pointing at the adjustment line collection.
+      // array and keeping GetItemLinesIndex pointing at the adjustment line collection.
       fields=new QbField[13];
       txnId = new StringField(this, "", "Id", "TxnID", 2, 0, 0);
       timeCreated = new StringField(this, "", "TimeCreated", "TimeCreated", 2, 2, 0);
@@ -214,7 +214,7 @@ namespace rqo240H
       fields[fieldCount++]=classRef;
       fields[fieldCount++]=memo;
       fields[fieldCount++]=adjustmentLines;
-      // Recorded after the last assignment, so with thirteen fields this is 12; UfB returns it so
+      // Recorded after the last assignment, so with thirteen fields this is 12; GetItemLinesIndex returns it so
       // Xo and the line-collection lookups can find the adjustment lines.
       adjustmentLinesIndex=fieldCount-1;
     }
@@ -325,12 +325,12 @@ namespace rqo240H
     {
       memo.V(value);
     }
-    internal override int Ufd()
+    internal override int GetAccountLinesIndex()
     {
       int result=(-1);
       return result;
     }
-    internal override int UfB()
+    internal override int GetItemLinesIndex()
     {
       int result=(adjustmentLinesIndex);
       return result;
@@ -1046,11 +1046,11 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
 }
   internal abstract class LineTransactionBase: TransactionBase
   {
-    protected internal ExpenseLineList V;
+    protected internal ExpenseLineList expenseLines;
     public ReferenceField t;
     public ItemList l()
     {
-        ItemList result=(V.A());
+        ItemList result=(expenseLines.A());
         return result;
     }
     public virtual ItemList UfP()
@@ -1069,7 +1069,7 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
     {
       // The line collection may be addressed by the generic names or by its own element name; with
       // no collection the name is empty.
-      string lineCollectionName=((UfB()==-1)?"":fields[UfB()].oM());
+      string lineCollectionName=((GetItemLinesIndex()==-1)?"":fields[GetItemLinesIndex()].oM());
       if(!StringHelpers.EqualsIgnoreCase(collection, "LineItem") && !StringHelpers.EqualsIgnoreCase(collection, "LineItems") && !StringHelpers.EqualsIgnoreCase(collection, "Items") && !StringHelpers.EqualsIgnoreCase(collection, "Item") && !StringHelpers.EqualsIgnoreCase(collection, lineCollectionName))
       {
         throw new QbxmlException(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
@@ -1085,7 +1085,7 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
     }
     internal override void SetIndexedSpecialField(string collection, string field, string value, int index)
     {
-      string lineCollectionName=((UfB()==-1)?"":fields[UfB()].oM());
+      string lineCollectionName=((GetItemLinesIndex()==-1)?"":fields[GetItemLinesIndex()].oM());
       if(!StringHelpers.EqualsIgnoreCase(collection, "LineItem") && !StringHelpers.EqualsIgnoreCase(collection, "LineItems") && !StringHelpers.EqualsIgnoreCase(collection, "Items") && !StringHelpers.EqualsIgnoreCase(collection, "Item") && !StringHelpers.EqualsIgnoreCase(collection, lineCollectionName))
       {
         throw new QbxmlException(401, "The field does not exist: "+collection+"."+field+"["+index+"]");
@@ -1101,7 +1101,7 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
       if(field.IsNamed("ExpenseLineAggregate"))
       {
         int index=field.GetIndex();
-        ExpenseLine aggregate=V.F(index);
+        ExpenseLine aggregate=expenseLines.F(index);
         // An index with no expense line aggregate yields an empty string for both read and write,
         // so writes to it are silently dropped.
         if(aggregate==null)

@@ -1017,13 +1017,13 @@ namespace rqo240H {
 			return result;
 		}
 		
-		internal override int Ufd()
+		internal override int GetAccountLinesIndex()
 		{
 			int result = -1;
 			return result;
 		}
 		
-		internal override int UfB()
+		internal override int GetItemLinesIndex()
 		{
 			int result = 30;
 			return result;
@@ -1057,9 +1057,9 @@ namespace rqo240H {
 			editSequence = new StringField(this, "", "EditSequence", "EditSequence", 2, 0, 2, 16);
 			fob = new StringField(this, "", "FOB", "FOB", 1, 1, 2, 13);
 			classRef = new ReferenceField(this, "", "Class", "ClassRef", 1, 1, 2);
-			fba = new LinkedTxnList(this, "LinkedTxnList", "", "LinkedTxn", "", 2, 2, 0);
-			base.q = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
-			base.w = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
+			linkedTxns = new LinkedTxnList(this, "LinkedTxnList", "", "LinkedTxn", "", 2, 2, 0);
+			base.tax1Total = new AmountField(this, "", "Tax1Total", "Tax1Total", 1, 1, 2);
+			base.tax2Total = new AmountField(this, "", "Tax2Total", "Tax2Total", 1, 1, 2);
 			fbb = new StringField(this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 			t = new ReferenceField(this, "", "Template", "TemplateRef", 1, 1, 2);
 			isManuallyClosed = new BoolFlagField(this, 0, "IsManuallyClosed", "IsManuallyClosed", 2, 1, 2);
@@ -1073,8 +1073,8 @@ namespace rqo240H {
 			currencyRef = new ReferenceField(this, "", "Currency", "CurrencyRef", 2, 2, 0);
 			// Tax totals and the first exchange rate start at CA2.0. The x calls further down
 			// attach CA3.0 to the same three fields.
-			base.q.h("CA2.0");
-			base.w.h("CA2.0");
+			base.tax1Total.h("CA2.0");
+			base.tax2Total.h("CA2.0");
 			fbb.h("CA2.0");
 			t.h("3.0");
 			((QbField)((TransactionBase)this).V).h("8.0");
@@ -1083,8 +1083,8 @@ namespace rqo240H {
 			isToBeEmailed.h("6.0");
 			isTaxIncluded.h("6.0");
 			salesTaxCodeRef.h("6.0");
-			((QbField)base.q).x("CA3.0");
-			((QbField)base.w).x("CA3.0");
+			((QbField)base.tax1Total).x("CA3.0");
+			((QbField)base.tax2Total).x("CA3.0");
 			fbb.x("CA3.0");
 			currencyRef.h("8.0");
 			// Currency is read-only here: its add and modify usage are 2 and 0, unlike the
@@ -1098,7 +1098,7 @@ namespace rqo240H {
 			base.fields[9] = txnDate;
 			base.fields[15] = expectedDate;
 			base.fields[14] = dueDate;
-			// Slot 30 holds the line list, matching the value 30 returned by UfB.
+			// Slot 30 holds the line list, matching the value 30 returned by GetItemLinesIndex.
 			base.fields[30] = purchaseOrderLines;
 			base.fields[12] = shipAddress;
 			base.fields[11] = vendorAddress;
@@ -1114,9 +1114,9 @@ namespace rqo240H {
 			base.fields[3] = editSequence;
 			base.fields[17] = fob;
 			base.fields[6] = classRef;
-			base.fields[31] = fba;
-			base.fields[32] = base.q;
-			base.fields[33] = base.w;
+			base.fields[31] = linkedTxns;
+			base.fields[32] = base.tax1Total;
+			base.fields[33] = base.tax2Total;
 			base.fields[34] = fbb;
 			base.fields[8] = t;
 			base.fields[18] = isManuallyClosed;
@@ -1266,7 +1266,7 @@ namespace rqo240H {
 		
 		public ItemList uP()
 		{
-			ItemList result = fba.A();
+			ItemList result = linkedTxns.A();
 			return result;
 		}
 		

@@ -54,9 +54,9 @@ namespace rqo240H
 
         public Charge(object parent, object owner) : base(owner)
         {
-            if (parent is GlZ)
+            if (parent is ChargeEvents)
             {
-                events = (GlZ)parent;
+                events = (ChargeEvents)parent;
             }
             BuildFields();
             // J(false) is called only after ZP has built every field.

@@ -4,7 +4,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Management;
 
 namespace rqo240H {
-internal class GGG : GGl,QbxmlSessionEvents,TransportEvents,System.IDisposable {
+internal class GGG : TimeTrackingEvents,QbxmlSessionEvents,TransportEvents,System.IDisposable {
 public GGG():this(null){}
 public GGG(BPB handler):this(handler,null){}
 private TimeTracking component=null;

@@ -4,7 +4,7 @@ using System.Data.SqlTypes;
 using System.Windows.Forms;
 
 namespace rqo240H {
-  internal class GGo:GlZ, QbxmlSessionEvents, TransportEvents, System.IDisposable {
+  internal class GGo:ChargeEvents, QbxmlSessionEvents, TransportEvents, System.IDisposable {
   public virtual void OnLog(int code,string text) {
     bool hasListener=listener != null ;
     if (hasListener) {

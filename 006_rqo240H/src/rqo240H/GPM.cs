@@ -41,9 +41,9 @@ namespace rqo240H
         public TimeTracking(object parent, object owner) : base(owner)
         {
             BuildFields();
-            if (parent is GGl)
+            if (parent is TimeTrackingEvents)
             {
-                events = (GGl)parent;
+                events = (TimeTrackingEvents)parent;
             }
         }
 

@@ -6,7 +6,7 @@ namespace rqo240H {
 	/// from the entity becomes ComponentWrapperException. The payment's fields, its applied-to lines (AppliedToTxn) by index, a custom field, add, get,
 	/// update, delete, and the ComponentWrapper members.
 	/// </summary>
-	internal class Goe : Gox, ComponentWrapper, IDisposable {
+	internal class Goe : ReceivePaymentEvents, ComponentWrapper, IDisposable {
 
 		private ReceivePayment client = null;
 

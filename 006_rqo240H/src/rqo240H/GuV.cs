@@ -1,7 +1,7 @@
 using System;
 namespace rqo240H
 {
-    class GuV : GuT, QbxmlSessionEvents, TransportEvents, IDisposable
+    class GuV : VendorEvents, QbxmlSessionEvents, TransportEvents, IDisposable
     {
 
         #region Function Constructors

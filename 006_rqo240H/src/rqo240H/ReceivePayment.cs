@@ -151,8 +151,8 @@ base.fields [19] = this.appliedToTxns;
 base.fields [17] = this.creditCardTxnInfo;
 }
 public ReceivePayment(object parent, object owner): base(owner) {
-if (parent is Gox) {
-this.events = (Gox)parent;
+if (parent is ReceivePaymentEvents) {
+this.events = (ReceivePaymentEvents)parent;
 }
 this.BuildFields ();
 }

@@ -76,8 +76,8 @@ this.fbb.x ("CA3.0");
 ((QbxmlComponent)this).fields [24] = this.currencyRef;
 }
 public SalesOrder(object parent, object owner): base(owner) {
-if (parent is Gjn) {
-this.events = (Gjn)parent;
+if (parent is SalesOrderEvents) {
+this.events = (SalesOrderEvents)parent;
 }
 this.BuildFields ();
 // A version below 2.1 makes XI throw; that error is swallowed here, so construction still

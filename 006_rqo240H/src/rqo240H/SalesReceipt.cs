@@ -114,9 +114,9 @@ namespace rqo240H
 
         public SalesReceipt(object parent, object owner) : base(owner)
         {
-            if (parent is Gja)
+            if (parent is SalesReceiptEvents)
             {
-                events = (Gja)parent;
+                events = (SalesReceiptEvents)parent;
             }
             BuildFields();
         }

@@ -46,9 +46,9 @@ namespace rqo240H {
 		// Constructor
 		public SimpleListEntity(object owner, object context)  : 
 				base(context) {
-			bool isOwner = (owner is GZW);
+			bool isOwner = (owner is SimpleListEvents);
 			if (isOwner) {
-				this.events = ((GZW)(owner));
+				this.events = ((SimpleListEvents)(owner));
 			}
 			this.BuildFields();
 		}

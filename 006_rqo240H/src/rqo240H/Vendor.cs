@@ -64,9 +64,9 @@ namespace rqo240H
 
 		public Vendor(object owner, object parent) : base(parent)
 		{
-			if (owner is GuT)
+			if (owner is VendorEvents)
 			{
-				events = (GuT) owner;
+				events = (VendorEvents) owner;
 			}
 			BuildFields();
 		}

@@ -1,7 +1,7 @@
 using System;
 
 namespace rqo240H {
-	internal class Gol : Goj, QbxmlSessionEvents, TransportEvents, IDisposable {
+	internal class Gol : PriceLevelEvents, QbxmlSessionEvents, TransportEvents, IDisposable {
 	
 		public Gol() : this(null) {
 		}

@@ -613,9 +613,9 @@ namespace rqo240H {
 		
 		public PriceLevel(object owner, object parent) : base(parent)
 		{
-			if (owner is Goj)
+			if (owner is PriceLevelEvents)
 			{
-				events = (Goj) owner;
+				events = (PriceLevelEvents) owner;
 			}
 			BuildFields();
 		}
@@ -1131,9 +1131,9 @@ namespace rqo240H {
 		
 		public PurchaseOrder(object owner, object parent) : base(parent)
 		{
-			if (owner is Gou)
+			if (owner is PurchaseOrderEvents)
 			{
-				events = (Gou) owner;
+				events = (PurchaseOrderEvents) owner;
 			}
 			BuildFields();
 		}

@@ -8,7 +8,7 @@ namespace EvdeFen.ODBCm.QB
 	/// the named accessors VendorDefs uses go through the entity's config by field name (Sk); ComponentException becomes ComponentWrapperException.
 	/// CreateVendorAddRq/ModRq/QueryRq send; SetDataExtValue keeps custom field values until VendorDefs334.UpdateDataExt.
 	/// </summary>
-	internal class QBXMLMsgsRq : GuT, ComponentWrapper, IDisposable
+	internal class QBXMLMsgsRq : VendorEvents, ComponentWrapper, IDisposable
 	{
 		private Vendor client = null;
 

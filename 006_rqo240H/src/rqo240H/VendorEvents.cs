@@ -1,7 +1,7 @@
 namespace rqo240H
 {
 	/// <summary>The events the vendor wrapper (GuV) takes from its entity (see QbxmlSessionEvents).</summary>
-	internal interface GuT : QbxmlSessionEvents
+	internal interface VendorEvents : QbxmlSessionEvents
 	{
 	}
 }

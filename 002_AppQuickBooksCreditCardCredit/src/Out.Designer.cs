@@ -10,7 +10,7 @@ using ICommand = rqo240H.Operation;
 using IRequestContext = rqo240H.OperationContext;
 using PagedResultSet = rqo240H.Goo;
 using QbxmlRequestMessage = rqo240H.Gui;
-using QbxmlWriter = rqo240H.Goh;
+using QbxmlWriter = rqo240H.RawRequestWrapper;
 using RequestException = rqo240H.iG;
 using DescriptionBuilder = System.Text.StringBuilder;
 

@@ -15,7 +15,7 @@ namespace rqo240H
 			{	
 				//Create a new "Work Request" to generate an xml request string to provider and
 				//record pass through params.				
-				Goh workrequest = new Goh(handlemap);									
+				RawRequestWrapper workrequest = new RawRequestWrapper(handlemap);									
 				// Status code 500 is passed as a warning code for the lookup queries, since a
 				// missing list record is expected for some keys.
 				workrequest.Sk("WarningCodes=500");
@@ -86,7 +86,7 @@ namespace rqo240H
 				return _obj;
 			}
 			
-			private void enqueuePacketForRequest(String sb_xml, OperationContext gEnv, Goh gWorkRequest)
+			private void enqueuePacketForRequest(String sb_xml, OperationContext gEnv, RawRequestWrapper gWorkRequest)
 	        {						
 		        Bo wSvcClient = new Bo(gEnv);
 		        wSvcClient.r(this);

@@ -360,12 +360,12 @@ namespace rqo240H {
     }
 
     protected internal string SendRaw(OperationContext item, string request, string connection) {
-      Goh client = new Goh(item);
+      RawRequestWrapper client = new RawRequestWrapper(item);
       client.Sv(connection);
       return T(item, request, client);
     }
 
-    protected internal string T(OperationContext item, string request, Goh client) {
+    protected internal string T(OperationContext item, string request, RawRequestWrapper client) {
       string response = null;
       if(client.T() == 0) {
         response = client.p(request);

@@ -16,7 +16,7 @@ internal class CompanyFileStatus: lSy, Operation
 /// <param name="query">QueryImpl data</param>
    public void Run(OperationContext query)
    {
-      Goh session = new Goh(query);
+      RawRequestWrapper session = new RawRequestWrapper(query);
       try
       {
          string connection = query.GetInput("conn");

@@ -10,7 +10,7 @@ namespace rqo240H
 		/// </summary>
 		public void Run(OperationContext context) {
 			p(context);
-			Goh request = new Goh(context);
+			RawRequestWrapper request = new RawRequestWrapper(context);
 			try {
 				if(!F(request)) {
 					InvokeNonBatch(context, request);
@@ -29,7 +29,7 @@ namespace rqo240H
 			return name;
 		}
 		
-		private void InvokeNonBatch(OperationContext context, Goh request) {
+		private void InvokeNonBatch(OperationContext context, RawRequestWrapper request) {
 			string id = context.GetInput("id");
 			if(TextHelper.IsEmpty(id)) {
 				throw CodedErrors.F("500", "The id must be specified.", new object[0]);

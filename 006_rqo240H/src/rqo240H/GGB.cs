@@ -7,7 +7,7 @@ namespace rqo240H {
 internal class GGB : ObjectExecutorBase,Operation {
 public void Run(OperationContext input) {
 this.p(input);
-Goh item=new Goh(input);
+RawRequestWrapper item=new RawRequestWrapper(input);
 bool handled=this.F(item);
 if(!handled) {
 this.s(input,item);
@@ -21,7 +21,7 @@ protected internal override int Hg() {
 int result=1;
 return result;
 }
-protected internal void s(OperationContext input,Goh item) {
+protected internal void s(OperationContext input,RawRequestWrapper item) {
 string id=input.GetInput("id");
 bool flag=id!=null&&!id.Equals("");
 if(!flag) {

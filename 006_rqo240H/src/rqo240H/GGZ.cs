@@ -8,7 +8,7 @@ namespace rqo240H
 
                 public void Run(OperationContext request)
                 {
-                    GoT record = new GoT(request);
+                    PurchaseOrderWrapper record = new PurchaseOrderWrapper(request);
                     try
                     {
                         UpdatePurchaseOrder(request, record);
@@ -31,7 +31,7 @@ namespace rqo240H
 
         #endregion
 
-        private void UpdatePurchaseOrder(OperationContext request, GoT record)
+        private void UpdatePurchaseOrder(OperationContext request, PurchaseOrderWrapper record)
         {
             #region Begin
             Gui vendor = new Gui(request);

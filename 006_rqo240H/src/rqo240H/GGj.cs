@@ -5,7 +5,7 @@ namespace rqo240H {
   internal class GGj:lSy, Operation {
   public void Run(OperationContext rows) {
     /// Create a client instance.
-    Goh client=new Goh(rows) ;
+    RawRequestWrapper client=new RawRequestWrapper(rows) ;
 
     /// Set connection properties.
     string connection, message ;

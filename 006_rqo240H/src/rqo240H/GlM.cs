@@ -4,7 +4,7 @@ using System.Data.Common;
 namespace rqo240H {
   internal class GlM:lSy, Operation {
   public void Run(OperationContext rows) {
-    Goh client=new Goh(rows) ;
+    RawRequestWrapper client=new RawRequestWrapper(rows) ;
     client.Sk("WarningCodes=500") ;
     string version=rows.GetInput("qbxmlversion") ;
     mV(version,4.0) ;
@@ -49,7 +49,7 @@ namespace rqo240H {
     u(rows,response) ;
   }
 
-  protected internal string T(OperationContext rows,Goh client,string request) {
+  protected internal string T(OperationContext rows,RawRequestWrapper client,string request) {
     string response=null ;
     bool skip=!(client.T() == 0) ;
     if (!skip) {
@@ -70,7 +70,7 @@ namespace rqo240H {
   }
 
   internal void u(OperationContext rows,string response) {
-    Goh reader=new Goh() ;
+    RawRequestWrapper reader=new RawRequestWrapper() ;
     reader.Sk("EnforceMaxLength=False") ;
     reader.SB(response) ;
     string path="/QBXML/QBXMLMsgsRs/TransactionQueryRs/" ;
@@ -101,7 +101,7 @@ namespace rqo240H {
     }
   }
 
-  internal string s(Goh reader,string path) {
+  internal string s(RawRequestWrapper reader,string path) {
     try {
       reader.Q(path) ;
       return reader.D() ;

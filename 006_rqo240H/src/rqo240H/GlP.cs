@@ -16,7 +16,7 @@ namespace rqo240H {
     lTq<string> retElementList=new lTq<string>() ;
     lSy.cp(retElements,retElementList) ;
     int maxResults, pageSize ;
-    Guh bill ;
+    VendorCreditWrapper bill ;
 
     try {
       /// Get the max results set by the user
@@ -156,7 +156,7 @@ namespace rqo240H {
           }
 
           /// Create a QBFCHandler instance.
-          bill=new Guh() ;
+          bill=new VendorCreditWrapper() ;
           bill.Sk("EnforceMaxLength=False") ;
 
           // Set the xml...
@@ -223,7 +223,7 @@ namespace rqo240H {
               }
 
               /// Create a handler instance.
-              bill=new Guh() ;
+              bill=new VendorCreditWrapper() ;
               bill.Sk("EnforceMaxLength=False") ;
 
               // Set the xml...

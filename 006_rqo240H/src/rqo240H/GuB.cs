@@ -7,7 +7,7 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            Guh record = new Guh(request);
+            VendorCreditWrapper record = new VendorCreditWrapper(request);
             try
             {
                 this.UpdateVendorCredit(request, record);
@@ -33,7 +33,7 @@ namespace rqo240H
             return pagenum;
         }
 
-        private void UpdateVendorCredit(OperationContext request, Guh record)
+        private void UpdateVendorCredit(OperationContext request, VendorCreditWrapper record)
         {
             string id = request.GetInput("id");
             bool isGreater;

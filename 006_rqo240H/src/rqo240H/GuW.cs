@@ -6,7 +6,7 @@ namespace rqo240H
         #region MM Members
 public void Run(OperationContext request)
 {
-    GjD record = new GjD(request);
+    SalesOrderWrapper record = new SalesOrderWrapper(request);
     try
     {
         UpdateSalesOrder(request, record);
@@ -25,7 +25,7 @@ public string mj()
 
         #endregion
 
-private void UpdateSalesOrder(OperationContext request, GjD record)
+private void UpdateSalesOrder(OperationContext request, SalesOrderWrapper record)
 {
     lMS customer = new lMS(request);
     string billing, shipping, id;

@@ -7,7 +7,7 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            GjF record = new GjF(request);
+            SalesReceiptWrapper record = new SalesReceiptWrapper(request);
             try
             {
                 string id = request.GetInput("id");
@@ -38,7 +38,7 @@ namespace rqo240H
             return pagenum;
         }
 
-        private void UpdateSalesReceipt(OperationContext request, GjF record)
+        private void UpdateSalesReceipt(OperationContext request, SalesReceiptWrapper record)
         {
             #region Begin
             lMS customer = new lMS(request);

@@ -14,7 +14,7 @@ namespace rqo240H
 
         public void Run(OperationContext request)
         {
-            Goe record = new Goe(request);
+            ReceivePaymentWrapper record = new ReceivePaymentWrapper(request);
             try
             {
                 string value = request.GetInput("qbxmlversion");
@@ -35,7 +35,7 @@ namespace rqo240H
             return pagenum;
         }
 
-        private void UpdateReceivePayment(OperationContext request, Goe record)
+        private void UpdateReceivePayment(OperationContext request, ReceivePaymentWrapper record)
         {
             string id;
             bool isGreater;

@@ -13,7 +13,7 @@ namespace rqo240H
 		public void Run(OperationContext com)
 		{
 			p(com);
-			Goh qbResult = new Goh(com);
+			RawRequestWrapper qbResult = new RawRequestWrapper(com);
 
 			// Call the Insert stuff
 			try
@@ -38,7 +38,7 @@ namespace rqo240H
 			return pipeList;
 		}
 
-		private void AddObject(OperationContext com, Goh qbResult) {
+		private void AddObject(OperationContext com, RawRequestWrapper qbResult) {
 			A(qbResult);
 
 			// The batch flag must be set before the add is logged and submitted.

@@ -17,7 +17,7 @@ namespace rqo240H
 		/// Returns true when a raw or batch request was run, and false when there was nothing to
 		/// send, so the caller falls back to A (building the request).
 		/// </summary>
-		protected internal bool F(Goh qbResult)
+		protected internal bool F(RawRequestWrapper qbResult)
 		{
 			qbResult.s(command.GetInput("objectname"));
 
@@ -48,7 +48,7 @@ namespace rqo240H
 		/// <summary>
 		/// Raw text is stored on the result only when T() is 0, before the request is submitted.
 		/// </summary>
-		protected internal void ExecuteRequest(OperationContext com, Goh qbResult, string rawResponce)
+		protected internal void ExecuteRequest(OperationContext com, RawRequestWrapper qbResult, string rawResponce)
 		{
 			if (qbResult.T() == 0)
 			{
@@ -62,7 +62,7 @@ namespace rqo240H
 		/// the leaf. A name such as "Foo#2" keeps separate repeated elements named Foo. The
 		/// property and value counts must match, but type entries may be fewer.
 		/// </summary>
-		protected internal void A(Goh qbResult)
+		protected internal void A(RawRequestWrapper qbResult)
 		{
 			int propCount = command.InputCount("property");
 			int propValCount = command.InputCount("propertyvalue");
@@ -227,7 +227,7 @@ namespace rqo240H
 		/// request on qbResult, keyed by the child name without any "#" suffix. Depth 1 writes no
 		/// tags of its own, so only depth 2 and deeper emit elements.
 		/// </summary>
-		private string BuildXml(Goh qbResult, lVl aNode, int depth)
+		private string BuildXml(RawRequestWrapper qbResult, lVl aNode, int depth)
 		{
 			lVn sb = new lVn();
 			String currObjStr = (String)aNode.i(0);
@@ -365,7 +365,7 @@ namespace rqo240H
 			return nodeIdx;
 		}
 
-		protected internal void G(OperationContext com, Goh qbResult, bool outputRawResponse, string aggregateType)
+		protected internal void G(OperationContext com, RawRequestWrapper qbResult, bool outputRawResponse, string aggregateType)
 		{
 			b(com, qbResult.O() + aggregateType, qbResult.HX());
 			if (outputRawResponse)
@@ -463,25 +463,25 @@ namespace rqo240H
 			command = com;
 		}
 
-		protected internal void SubmitAdd(OperationContext com, Goh qbResult)
+		protected internal void SubmitAdd(OperationContext com, RawRequestWrapper qbResult)
 		{
 			qbResult.w();
 			lay.Ij(qbResult, com, null);
 		}
 
-		protected internal void u(OperationContext com, Goh qbResult)
+		protected internal void u(OperationContext com, RawRequestWrapper qbResult)
 		{
 			qbResult.l();
 			lay.Ij(qbResult, com, null);
 		}
 
-		protected internal void V(OperationContext com, Goh qbResult, string id)
+		protected internal void V(OperationContext com, RawRequestWrapper qbResult, string id)
 		{
 			qbResult.b(id);
 			lay.Ij(qbResult, com, null);
 		}
 
-		protected internal void T(OperationContext com, Goh qbResult)
+		protected internal void T(OperationContext com, RawRequestWrapper qbResult)
 		{
 			qbResult.s();
 			lay.Ij(qbResult, com, null);

@@ -7,7 +7,7 @@ namespace rqo240H {
 	internal class PurchaseOrderExecutorBase : lSy {
 
 		/// <summary>The inputs referencenumber, date and memo (mode is "add" or "update").</summary>
-		protected internal void x(OperationContext context, GoT order, string mode) {
+		protected internal void x(OperationContext context, PurchaseOrderWrapper order, string mode) {
 			if (w(context.GetInput("referencenumber"))) {
 				order.Sk("RefNumber=" + context.GetInput("referencenumber"));
 			}
@@ -23,39 +23,39 @@ namespace rqo240H {
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
 		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
 		/// </summary>
-		protected internal void b(OperationContext context, GoT order) {
+		protected internal void b(OperationContext context, PurchaseOrderWrapper order) {
 			ItemLines(context, order.ItemLines(), () => new PurchaseOrderLine());
 		}
 
 		/// <summary>The ship-to address from the shipping inputs (shippingline1…, shippingcity…).</summary>
-		protected internal void h(OperationContext context, GoT order) {
+		protected internal void h(OperationContext context, PurchaseOrderWrapper order) {
 			if (context.Inputs().FindNames("shipping*").Length > 0) {
 				order.ShipAddress(F(context, "shipping", ""));
 			}
 		}
 
-		protected internal void D(OperationContext context, GoT order) {
+		protected internal void D(OperationContext context, PurchaseOrderWrapper order) {
 			order.Add();
 			lay.Ij(order, context, null);
 		}
 
-		protected internal void b(OperationContext context, GoT order, string id) {
+		protected internal void b(OperationContext context, PurchaseOrderWrapper order, string id) {
 			order.Get(id);
 			lay.Ij(order, context, null);
 		}
 
-		protected internal void C(OperationContext context, GoT order) {
+		protected internal void C(OperationContext context, PurchaseOrderWrapper order) {
 			order.Update();
 			lay.Ij(order, context, null);
 		}
 
-		protected internal void i(OperationContext context, GoT order) {
+		protected internal void i(OperationContext context, PurchaseOrderWrapper order) {
 			order.Delete();
 			lay.Ij(order, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the order QuickBooks returned.</summary>
-		protected internal void x(OperationContext context, GoT order) {
+		protected internal void x(OperationContext context, PurchaseOrderWrapper order) {
 			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			order.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
@@ -77,7 +77,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>Writes the order as one row (the PurchaseOrders columns and its custom fields).</summary>
-		protected internal void e(OperationContext context, GoT order) {
+		protected internal void e(OperationContext context, PurchaseOrderWrapper order) {
 			b(context, (string)null, order.HX());
 			context.SetValue("id", order.Sk("Id"));
 			context.SetValue("editsequence", order.Sk("EditSequence"));

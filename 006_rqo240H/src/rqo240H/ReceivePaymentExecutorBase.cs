@@ -76,7 +76,7 @@ namespace rqo240H {
         /// cleared and each input becomes a new line. In update mode each input line carries a
         /// behavior of ADD, DELETE or UPDATE.
         /// </summary>
-        protected internal void T(OperationContext c, Goe jobj) {
+        protected internal void T(OperationContext c, ReceivePaymentWrapper jobj) {
             string[] i = null;
             int u = c.InputCount("appliedtorefid");
             //0 add
@@ -201,7 +201,7 @@ namespace rqo240H {
             }
 
         }
-        protected internal void K(OperationContext c, Goe jobj) {
+        protected internal void K(OperationContext c, ReceivePaymentWrapper jobj) {
             System.String v = c.GetInput("customername");
             if (this.w(v)) {
                 jobj.PM(v);
@@ -285,7 +285,7 @@ namespace rqo240H {
         /// again after the name/value pairs have been added. Entries with an empty name are
         /// skipped, and a null value is sent as empty.
         /// </summary>
-        protected internal void C(OperationContext c, Goe jobj) {
+        protected internal void C(OperationContext c, ReceivePaymentWrapper jobj) {
             // Lastly, the custom field name/value pairs as an aggregate.
             int v = c.InputCount("customfield_name");
             bool add = false;
@@ -307,17 +307,17 @@ namespace rqo240H {
                 this.r(c, jobj, txnId);
             }
         }
-        protected internal void F(OperationContext c, Goe jobj, System.String name) {
+        protected internal void F(OperationContext c, ReceivePaymentWrapper jobj, System.String name) {
             this.A(c, jobj, "", new lTq<string>());
         }
-        protected internal void A(OperationContext c, Goe jobj, System.String value, lTq<System.String> key) {
+        protected internal void A(OperationContext c, ReceivePaymentWrapper jobj, System.String value, lTq<System.String> key) {
             this.h(c, jobj, "", "", key);
         }
         /// <summary>
         /// When outputitem is applyto, one result row is produced per applied-to line. Otherwise a
         /// single row holds the header fields and the lines indexed from 0.
         /// </summary>
-        protected internal void h(OperationContext c, Goe jobj, System.String value, System.String output, lTq<System.String> key) {
+        protected internal void h(OperationContext c, ReceivePaymentWrapper jobj, System.String value, System.String output, lTq<System.String> key) {
             b(c, null, jobj.HX());
             this.djn = true;
 
@@ -337,7 +337,7 @@ namespace rqo240H {
         /// An empty vs returns every field. Otherwise only the listed elements are returned.
         /// autoapply is always returned whenever its code is 1, 2 or 3.
         /// </summary>
-        private void A(OperationContext c, Goe jobj, lTq<System.String> vs) {
+        private void A(OperationContext c, ReceivePaymentWrapper jobj, lTq<System.String> vs) {
             int size = vs.i();
             if (size == 0 || vs.Contains("TxnID")) {
                 c.SetValue("id", jobj.uu());
@@ -408,7 +408,7 @@ namespace rqo240H {
         /// repeating the header fields. Otherwise size counts up from -1, so the lines land at
         /// indexes 0, 1, 2 and so on of one row.
         /// </summary>
-        private void e(OperationContext c, Goe jobj, bool b, System.String output, lTq<System.String> key) {
+        private void e(OperationContext c, ReceivePaymentWrapper jobj, bool b, System.String output, lTq<System.String> key) {
             int size = -1;
             int count = jobj.K();
 
@@ -450,19 +450,19 @@ namespace rqo240H {
                 }
             }
         }
-        protected internal void O(OperationContext c, Goe jobj) {
+        protected internal void O(OperationContext c, ReceivePaymentWrapper jobj) {
             jobj.ua();
             lay.Ij(jobj, c, null);
         }
-        protected internal void r(OperationContext c, Goe jobj, System.String u) {
+        protected internal void r(OperationContext c, ReceivePaymentWrapper jobj, System.String u) {
             jobj.Pe(u);
             lay.Ij(jobj, c, null);
         }
-        protected internal void G(OperationContext c, Goe jobj) {
+        protected internal void G(OperationContext c, ReceivePaymentWrapper jobj) {
             jobj.uj();
             lay.Ij(jobj, c, null);
         }
-        protected internal void w(OperationContext c, Goe jobj) {
+        protected internal void w(OperationContext c, ReceivePaymentWrapper jobj) {
             jobj.uE();
             lay.Ij(jobj, c, null);
         }

@@ -7,7 +7,7 @@ namespace rqo240H {
 	internal class SalesOrderExecutorBase : lSy {
 
 		/// <summary>The inputs referencenumber, date and memo.</summary>
-		protected internal void u(OperationContext context, GjD order) {
+		protected internal void u(OperationContext context, SalesOrderWrapper order) {
 			if (w(context.GetInput("referencenumber"))) {
 				order.Sk("RefNumber=" + context.GetInput("referencenumber"));
 			}
@@ -23,32 +23,32 @@ namespace rqo240H {
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
 		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
 		/// </summary>
-		protected internal void T(OperationContext context, GjD order) {
+		protected internal void T(OperationContext context, SalesOrderWrapper order) {
 			ItemLines(context, order.ItemLines(), () => new SalesOrderLine());
 		}
 
-		protected internal void V(OperationContext context, GjD order) {
+		protected internal void V(OperationContext context, SalesOrderWrapper order) {
 			order.Add();
 			lay.Ij(order, context, null);
 		}
 
-		protected internal void u(OperationContext context, GjD order, string id) {
+		protected internal void u(OperationContext context, SalesOrderWrapper order, string id) {
 			order.Get(id);
 			lay.Ij(order, context, null);
 		}
 
-		protected internal void h(OperationContext context, GjD order) {
+		protected internal void h(OperationContext context, SalesOrderWrapper order) {
 			order.Update();
 			lay.Ij(order, context, null);
 		}
 
-		protected internal void i(OperationContext context, GjD order) {
+		protected internal void i(OperationContext context, SalesOrderWrapper order) {
 			order.Delete();
 			lay.Ij(order, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the order QuickBooks returned.</summary>
-		protected internal void l(OperationContext context, GjD order) {
+		protected internal void l(OperationContext context, SalesOrderWrapper order) {
 			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			order.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
@@ -70,7 +70,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>Writes the order as one row (the SalesOrders columns and its custom fields).</summary>
-		protected internal void G(OperationContext context, GjD order) {
+		protected internal void G(OperationContext context, SalesOrderWrapper order) {
 			b(context, null, order.HX());
 			context.SetValue("id", order.Sk("Id"));
 			context.SetValue("editsequence", order.Sk("EditSequence"));

@@ -7,7 +7,7 @@ namespace rqo240H {
 	internal class SalesReceiptExecutorBase : lSy {
 
 		/// <summary>The inputs referencenumber, date and memo.</summary>
-		protected internal void F(OperationContext context, GjF receipt) {
+		protected internal void F(OperationContext context, SalesReceiptWrapper receipt) {
 			if (w(context.GetInput("referencenumber"))) {
 				receipt.Sk("RefNumber=" + context.GetInput("referencenumber"));
 			}
@@ -23,32 +23,32 @@ namespace rqo240H {
 		/// The lines: itemname#/itemid# with itemquantity#, itemrate#, itemamount# and itemdescription#, each line
 		/// added, or changed or removed by item_behavior# (lSy.ItemLines).
 		/// </summary>
-		protected internal void r(OperationContext context, GjF receipt) {
+		protected internal void r(OperationContext context, SalesReceiptWrapper receipt) {
 			ItemLines(context, receipt.ItemLines(), () => new SalesReceiptLine());
 		}
 
-		protected internal void p(OperationContext context, GjF receipt) {
+		protected internal void p(OperationContext context, SalesReceiptWrapper receipt) {
 			receipt.Add();
 			lay.Ij(receipt, context, null);
 		}
 
-		protected internal void F(OperationContext context, GjF receipt, string id) {
+		protected internal void F(OperationContext context, SalesReceiptWrapper receipt, string id) {
 			receipt.Get(id);
 			lay.Ij(receipt, context, null);
 		}
 
-		protected internal void u(OperationContext context, GjF receipt) {
+		protected internal void u(OperationContext context, SalesReceiptWrapper receipt) {
 			receipt.Update();
 			lay.Ij(receipt, context, null);
 		}
 
-		protected internal void e(OperationContext context, GjF receipt) {
+		protected internal void e(OperationContext context, SalesReceiptWrapper receipt) {
 			receipt.Delete();
 			lay.Ij(receipt, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the receipt QuickBooks returned.</summary>
-		protected internal void T(OperationContext context, GjF receipt) {
+		protected internal void T(OperationContext context, SalesReceiptWrapper receipt) {
 			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			receipt.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
@@ -70,7 +70,7 @@ namespace rqo240H {
 		}
 
 		/// <summary>Writes the receipt as one row (the SalesReceipts columns and its custom fields).</summary>
-		protected internal void x(OperationContext context, GjF receipt) {
+		protected internal void x(OperationContext context, SalesReceiptWrapper receipt) {
 			b(context, null, receipt.HX());
 			context.SetValue("id", receipt.Sk("Id"));
 			context.SetValue("editsequence", receipt.Sk("EditSequence"));

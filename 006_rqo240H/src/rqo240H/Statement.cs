@@ -8,7 +8,7 @@ namespace rqo240H {
 
 				// The request object is built from the arguments before the try block. A failure
 				// here is not wrapped in iG, unlike failures inside InternalExecute.
-				GjF rq = new GjF(Arguments);
+				SalesReceiptWrapper rq = new SalesReceiptWrapper(Arguments);
 				try {
 					this.InternalExecute(Arguments, rq);
 				}
@@ -27,7 +27,7 @@ namespace rqo240H {
 
 			/// <param name="Arguments"> Parameters for the stored procedure.</param>
 			/// <param name="rq"> The sales receipt request.</param>
-			private void InternalExecute(OperationContext Arguments, GjF rq) {
+			private void InternalExecute(OperationContext Arguments, SalesReceiptWrapper rq) {
 
 				lMS customerRq = new lMS(Arguments);
 				string customerName = Arguments.GetInput("customername");

@@ -1,7 +1,7 @@
 namespace rqo240H
 {
   /// <summary>
-  /// A VendorCredit transaction (written from its wrapper Guh and the readable qbXML model; the fields of
+  /// A VendorCredit transaction (written from its wrapper VendorCreditWrapper and the readable qbXML model; the fields of
   /// the vendor transaction base ReceiptBase, as the Bill Bill): vendor, AP account, date, reference number, memo,
   /// credit amount, item and expense lines and linked transactions.
   /// </summary>

@@ -12,7 +12,7 @@ namespace rqo240H {
 		/// (expenseaccount#/expenseaccountid#, expenseamount#, expensememo#), each line added, or changed or removed by
 		/// item_behavior#/expensebehavior# (lSy.ItemLines, ExpenseLines).
 		/// </summary>
-		protected internal void G(OperationContext context, Guh credit) {
+		protected internal void G(OperationContext context, VendorCreditWrapper credit) {
 			SetField(context, credit, "vendorname", "VendorName");
 			SetField(context, credit, "vendorid", "VendorId");
 			SetField(context, credit, "accountspayable", "APAccountName");
@@ -26,34 +26,34 @@ namespace rqo240H {
 			ExpenseLines(context, credit.ExpenseLines());
 		}
 
-		private void SetField(OperationContext context, Guh credit, string input, string field) {
+		private void SetField(OperationContext context, VendorCreditWrapper credit, string input, string field) {
 			if (w(context.GetInput(input))) {
 				credit.Sk(field + "=" + context.GetInput(input));
 			}
 		}
 
-		protected internal void J(OperationContext context, Guh credit) {
+		protected internal void J(OperationContext context, VendorCreditWrapper credit) {
 			credit.Add();
 			lay.Ij(credit, context, null);
 		}
 
-		protected internal void x(OperationContext context, Guh credit, string id) {
+		protected internal void x(OperationContext context, VendorCreditWrapper credit, string id) {
 			credit.Get(id);
 			lay.Ij(credit, context, null);
 		}
 
-		protected internal void h(OperationContext context, Guh credit) {
+		protected internal void h(OperationContext context, VendorCreditWrapper credit) {
 			credit.Update();
 			lay.Ij(credit, context, null);
 		}
 
-		protected internal void b(OperationContext context, Guh credit) {
+		protected internal void b(OperationContext context, VendorCreditWrapper credit) {
 			credit.Delete();
 			lay.Ij(credit, context, null);
 		}
 
 		/// <summary>Sets the customfield_name/customfield_value pairs on the credit QuickBooks returned.</summary>
-		protected internal void A(OperationContext context, Guh credit) {
+		protected internal void A(OperationContext context, VendorCreditWrapper credit) {
 			int count = context.InputCount("customfield_name");
 			bool changed = false;
 			credit.Sk("IncludeRetElements=TxnID,EditSequence,DataExtRet");
@@ -74,12 +74,12 @@ namespace rqo240H {
 			}
 		}
 
-		protected internal void C(OperationContext context, Guh credit) {
+		protected internal void C(OperationContext context, VendorCreditWrapper credit) {
 			i(context, credit, "", new lTq<string>());
 		}
 
 		/// <summary>Writes the credit as one row (the VendorCredits columns and its custom fields).</summary>
-		protected internal void i(OperationContext context, Guh credit, string rowsNext, lTq<string> elements) {
+		protected internal void i(OperationContext context, VendorCreditWrapper credit, string rowsNext, lTq<string> elements) {
 			b(context, null, credit.HX());
 			context.SetValue("id", credit.Sk("Id"));
 			context.SetValue("editsequence", credit.Sk("EditSequence"));

@@ -6,7 +6,7 @@ namespace rqo240H
     {
         public void Run(OperationContext request)
         {
-            Goh client = new Goh(request);
+            RawRequestWrapper client = new RawRequestWrapper(request);
             client.Sk("WarningCodes=500");
             try
             {
@@ -40,7 +40,7 @@ namespace rqo240H
             return result;
         }
 
-        private void Retrieve(OperationContext request, Goh client)
+        private void Retrieve(OperationContext request, RawRequestWrapper client)
         {
             string id = request.GetInput("id");
             bool hasId = id != null && !id.Equals("");

@@ -15,7 +15,7 @@ internal class lZB: SalesOrderExecutorBase, Operation
 /// <param name="query">QueryImpl data</param>
    public void Run(OperationContext query)
    {
-      GjD request = new GjD(query);
+      SalesOrderWrapper request = new SalesOrderWrapper(query);
       request.Sk("WarningCodes=500");
       // This flag is set before the read so that the read uses it.
       request.V(true);
@@ -41,7 +41,7 @@ internal class lZB: SalesOrderExecutorBase, Operation
 /// </summary>
 /// <param name="query">QueryImpl data</param>
 /// <param name="request">RecordSetWriter class</param>
-   private void ExecuteRead(OperationContext query, GjD request)
+   private void ExecuteRead(OperationContext query, SalesOrderWrapper request)
    {
       //Get the query parameters from the connector specification
       string id = query.GetInput("id");

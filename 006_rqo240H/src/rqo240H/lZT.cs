@@ -15,7 +15,7 @@ internal class lZT: SalesReceiptExecutorBase, Operation
 /// <param name="query">QueryImpl data</param>
    public void Run(OperationContext query)
    {
-      GjF request = new GjF(query);
+      SalesReceiptWrapper request = new SalesReceiptWrapper(query);
       request.Sk("WarningCodes=500");
       this.ExecuteRead(query, request);
    }
@@ -39,7 +39,7 @@ internal class lZT: SalesReceiptExecutorBase, Operation
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, GjF request)
+   private void ExecuteRead(OperationContext query, SalesReceiptWrapper request)
    {
       //Get the query parameters from the connector specification
       string id = query.GetInput("id");

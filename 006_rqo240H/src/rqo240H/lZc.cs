@@ -16,7 +16,7 @@ internal class lZc: VendorCreditExecutorBase, Operation
    public void Run(OperationContext query)
    {
       //CREATE A NEW MODULE
-      Guh request = new Guh(query);
+      VendorCreditWrapper request = new VendorCreditWrapper(query);
       request.Sk("WarningCodes=500");
       // This flag is set before the read so that the read uses it.
       request.AA(true);
@@ -42,7 +42,7 @@ internal class lZc: VendorCreditExecutorBase, Operation
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, Guh request)
+   private void ExecuteRead(OperationContext query, VendorCreditWrapper request)
    {
       //Get the query parameters from the connector specification
       string id = query.GetInput("id");

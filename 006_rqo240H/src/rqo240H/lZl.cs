@@ -15,7 +15,7 @@ internal class lZl: PurchaseOrderExecutorBase, Operation
 /// <param name="query">QueryImpl data</param>
    public void Run(OperationContext query)
    {
-      GoT request = new GoT(query);
+      PurchaseOrderWrapper request = new PurchaseOrderWrapper(query);
       request.Sk("WarningCodes=500");
       // This flag is set before the read so that the read uses it.
       request.b(true);
@@ -41,7 +41,7 @@ internal class lZl: PurchaseOrderExecutorBase, Operation
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, GoT request)
+   private void ExecuteRead(OperationContext query, PurchaseOrderWrapper request)
    {
       //Get the query parameters from the connector specification
       string id = query.GetInput("id");

@@ -28,7 +28,7 @@ internal class lZu: ReceivePaymentExecutorBase, Operation
    public void Run(OperationContext query)
    {
       //CREATE A NEW MODULE
-      Goe request = new Goe(query);
+      ReceivePaymentWrapper request = new ReceivePaymentWrapper(query);
       request.Sk("WarningCodes=500");
       ExecuteRead(query, request);
    }
@@ -40,7 +40,7 @@ internal class lZu: ReceivePaymentExecutorBase, Operation
 /// </summary>
 /// <param name="query"></param>
 /// <param name="request"></param>
-   private void ExecuteRead(OperationContext query, Goe request)
+   private void ExecuteRead(OperationContext query, ReceivePaymentWrapper request)
    {
       //Get the query parameters from the connector specification
       string id = query.GetInput("id");

@@ -6,7 +6,7 @@ namespace rqo240H
 	{
 		public void Run(OperationContext request)
 		{
-			GjD salesOrder = new GjD(request);
+			SalesOrderWrapper salesOrder = new SalesOrderWrapper(request);
 			try
 			{
 				this.AddSalesOrder(request, salesOrder);
@@ -21,7 +21,7 @@ namespace rqo240H
 			string str = "";
 			return str;
 		}
-		private void AddSalesOrder(OperationContext request, GjD salesOrder)
+		private void AddSalesOrder(OperationContext request, SalesOrderWrapper salesOrder)
 		{
 			lMS customerQuery = new lMS(request);
 			string customerName = request.GetInput("customername");

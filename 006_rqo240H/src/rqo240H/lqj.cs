@@ -10,7 +10,7 @@ namespace rqo240H {
 		// Add
         public void Run(OperationContext c) {
             // Create a new ReceivePayment request.
-            Goe jobj = new Goe(c);
+            ReceivePaymentWrapper jobj = new ReceivePaymentWrapper(c);
             try {
                 this.F(c, jobj);
             } catch (System.Exception e) {
@@ -21,7 +21,7 @@ namespace rqo240H {
             string s = "";
             return s;
         }
-        private void F(OperationContext c, Goe jobj) {
+        private void F(OperationContext c, ReceivePaymentWrapper jobj) {
             this.K(c, jobj);
             if (((
             TextHelper.EqualsIgnoreCase(c.GetInput("isBatchRequest"), "true")))) {

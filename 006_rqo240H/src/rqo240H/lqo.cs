@@ -10,7 +10,7 @@ namespace rqo240H {
 		// Add
         public void Run(OperationContext c) {
             // Create a new PurchaseOrder request
-            GoT t = new GoT(c);
+            PurchaseOrderWrapper t = new PurchaseOrderWrapper(c);
             try {
                 Q(c, t);
             } catch (System.Exception e) {
@@ -23,7 +23,7 @@ namespace rqo240H {
             return s;
         }
 
-        private void Q(OperationContext c, GoT t) {
+        private void Q(OperationContext c, PurchaseOrderWrapper t) {
             // Setup the base message.
             Gui p = new Gui(c);
             string name = c.GetInput("vendorname");

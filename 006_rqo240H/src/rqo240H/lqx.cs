@@ -10,7 +10,7 @@ namespace rqo240H
         {
 			public void Run(OperationContext c)
 			{
-				Guh workrequest = new Guh(c);
+				VendorCreditWrapper workrequest = new VendorCreditWrapper(c);
 				try {
 					addRowsToWorkRequest(c, workrequest);
 				} catch (Exception e) {
@@ -25,7 +25,7 @@ namespace rqo240H
 				return s;
 			}
 				
-			private void addRowsToWorkRequest(OperationContext handlemap, Guh workrequest)
+			private void addRowsToWorkRequest(OperationContext handlemap, VendorCreditWrapper workrequest)
 			{
 				G(handlemap, workrequest);
 				

@@ -6,15 +6,15 @@ namespace rqo240H {
 	/// request as it is and gives the response; the object name and kind, fields, results, add/get/update/delete; the
 	/// ComponentWrapper members as in the other wrappers.
 	/// </summary>
-	internal class Goh : GoR, ComponentWrapper, IDisposable {
+	internal class RawRequestWrapper : GoR, ComponentWrapper, IDisposable {
 
 		private GPB client = null;
 
-		public Goh() {
+		public RawRequestWrapper() {
 			client = new GPB(this, this);
 		}
 
-		public Goh(OperationContext settings) : this() {
+		public RawRequestWrapper(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 

@@ -3,21 +3,20 @@ using System.Collections;
 
 namespace rqo240H {
 	/// <summary>
-	/// The PurchaseOrder wrapper (entity PurchaseOrder) bound to an operation context, in the form of the other wrappers
-	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; bA/bw set the vendor by full name/ID, bO the vendor address (a
-	/// qbXML fragment), ShipAddress the ship-to address; N counts the lines, eA(k) is the rate percent of line k,
-	/// y(k) removes it, b(true) asks for the lines, RG(k, state) sets its IsManuallyClosed; other fields go through Sk ("Name=value"), lines
-	/// through ItemLines; Add, Get, Update, Delete send.
+	/// The VendorCredit wrapper (entity VendorCredit) bound to an operation context, in the form of the other
+	/// wrappers (lMS): ComponentException from the entity becomes ComponentWrapperException; fields go through Sk ("Name=value"), lines through
+	/// ItemLines and ExpenseLines; h/y/z count the item lines, expense lines and linked transactions, AA(true)
+	/// asks for the lines; Add, Get, Update, Delete send.
 	/// </summary>
-	internal class GoT : ComponentWrapper, IDisposable {
+	internal class VendorCreditWrapper : ComponentWrapper, IDisposable {
 
-		private PurchaseOrder client = null;
+		private VendorCredit client = null;
 
-		public GoT() {
-			client = new PurchaseOrder(this, this);
+		public VendorCreditWrapper() {
+			client = new VendorCredit(this, this);
 		}
 
-		public GoT(OperationContext settings) : this() {
+		public VendorCreditWrapper(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 
@@ -28,66 +27,30 @@ namespace rqo240H {
 			}
 		}
 
-		public void bA(string value) {
-			try {
-				client.M(value);
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
-		}
-
-		public void bw(string value) {
-			try {
-				client.V(value);
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
-		}
-
-		public void bO(string value) {
-			try {
-				client.qV(value);
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
-		}
-
-		public void ShipAddress(string value) {
-			try {
-				client.qM(value);
-			} catch (ComponentException ex) {
-				throw new ComponentWrapperException(ex);
-			}
-		}
-
-		public void b(bool value) {
+		public void AA(bool value) {
 			client.J(value);
 		}
 
-		public int N() {
-			return client.UfP().Count;
+		public int h() {
+			return ((LineList)client.fields[client.GetItemLinesIndex()]).A().Count;
 		}
 
-		public string eA(int index) {
-			return ((GqG)client.UfP()[index]).ratePercent.C();
+		public int y() {
+			return ((LineList)client.fields[client.GetAccountLinesIndex()]).A().Count;
 		}
 
-		public void y(int index) {
-			client.UfP().RemoveAt(index);
-		}
-
-		public void RG(int index, int state) {
-			QbFieldGroup line = (QbFieldGroup)client.UfP()[index];
-			for (int i = 0; i < line.fieldCount; i++) {
-				if (line.o[i].oM().Equals("IsManuallyClosed")) {
-					((BoolFlagField)line.o[i]).i(state);
-				}
-			}
+		public int z() {
+			return client.linkedTxns.A().Count;
 		}
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return client.UfP();
+			return ((LineList)client.fields[client.GetItemLinesIndex()]).A();
+		}
+
+		/// <summary>The expense lines (lSy.ExpenseLines changes them).</summary>
+		public IList ExpenseLines() {
+			return ((LineList)client.fields[client.GetAccountLinesIndex()]).A();
 		}
 
 		public void SetCustomField(string name, string value) {
@@ -139,7 +102,7 @@ namespace rqo240H {
 		}
 
 		public string Hq() {
-			return ((QbxmlComponent)client).GetLastRequest();
+			return client.GetLastRequest();
 		}
 
 		public string HX() {

@@ -6,15 +6,15 @@ namespace rqo240H {
 	/// from the entity becomes ComponentWrapperException. The payment's fields, its applied-to lines (AppliedToTxn) by index, a custom field, add, get,
 	/// update, delete, and the ComponentWrapper members.
 	/// </summary>
-	internal class Goe : ReceivePaymentEvents, ComponentWrapper, IDisposable {
+	internal class ReceivePaymentWrapper : ReceivePaymentEvents, ComponentWrapper, IDisposable {
 
 		private ReceivePayment client = null;
 
-		public Goe() {
+		public ReceivePaymentWrapper() {
 			client = new ReceivePayment(this, this);
 		}
 
-		public Goe(OperationContext settings) : this() {
+		public ReceivePaymentWrapper(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 

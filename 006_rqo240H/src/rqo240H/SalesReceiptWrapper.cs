@@ -3,20 +3,20 @@ using System.Collections;
 
 namespace rqo240H {
 	/// <summary>
-	/// The SalesOrder wrapper (entity SalesOrder) bound to an operation context, in the form of the other wrappers
-	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; e/h set the customer by ID/full name, r/et the billing/shipping
-	/// address (qbXML fragments, read back by y/Dl), V(true) asks for the lines; other fields go through Sk
+	/// The SalesReceipt wrapper (entity SalesReceipt) bound to an operation context, in the form of the other wrappers
+	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; h/s set the customer by ID/full name, C/Cd the billing/shipping
+	/// address (qbXML fragments, read back by F/AW); other fields go through Sk
 	/// ("Name=value"), lines through ItemLines (LineCount counts them); Add, Get, Update, Delete send.
 	/// </summary>
-	internal class GjD : ComponentWrapper, IDisposable {
+	internal class SalesReceiptWrapper : ComponentWrapper, IDisposable {
 
-		private SalesOrder client = null;
+		private SalesReceipt client = null;
 
-		public GjD() {
-			client = new SalesOrder(this, this);
+		public SalesReceiptWrapper() {
+			client = new SalesReceipt(this, this);
 		}
 
-		public GjD(OperationContext settings) : this() {
+		public SalesReceiptWrapper(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 
@@ -27,7 +27,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void e(string value) {
+		public void h(string value) {
 			try {
 				client.s(value);
 			} catch (ComponentException ex) {
@@ -35,19 +35,19 @@ namespace rqo240H {
 			}
 		}
 
-		public void h(string value) {
+		public void s(string value) {
 			try {
-				client.p(value);
+				((SalesTxnBase)client).p(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
 		}
 
-		public string y() {
+		public string F() {
 			return client.D();
 		}
 
-		public void r(string value) {
+		public void C(string value) {
 			try {
 				client.G(value);
 			} catch (ComponentException ex) {
@@ -55,20 +55,16 @@ namespace rqo240H {
 			}
 		}
 
-		public string Dl() {
-			return ((SalesTxnBase)client).e();
+		public string AW() {
+			return client.e();
 		}
 
-		public void et(string value) {
+		public void Cd(string value) {
 			try {
 				client.K(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
-		}
-
-		public void V(bool value) {
-			client.J(value);
 		}
 
 		public int LineCount() {
@@ -146,7 +142,7 @@ namespace rqo240H {
 
 		public void Sd(int mode) {
 			try {
-				((QbxmlComponent)client).SetRequestMode(mode);
+				client.SetRequestMode(mode);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

@@ -3,20 +3,20 @@ using System.Collections;
 
 namespace rqo240H {
 	/// <summary>
-	/// The SalesReceipt wrapper (entity SalesReceipt) bound to an operation context, in the form of the other wrappers
-	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; h/s set the customer by ID/full name, C/Cd the billing/shipping
-	/// address (qbXML fragments, read back by F/AW); other fields go through Sk
+	/// The SalesOrder wrapper (entity SalesOrder) bound to an operation context, in the form of the other wrappers
+	/// (lMS): ComponentException from the entity becomes ComponentWrapperException; e/h set the customer by ID/full name, r/et the billing/shipping
+	/// address (qbXML fragments, read back by y/Dl), V(true) asks for the lines; other fields go through Sk
 	/// ("Name=value"), lines through ItemLines (LineCount counts them); Add, Get, Update, Delete send.
 	/// </summary>
-	internal class GjF : ComponentWrapper, IDisposable {
+	internal class SalesOrderWrapper : ComponentWrapper, IDisposable {
 
-		private SalesReceipt client = null;
+		private SalesOrder client = null;
 
-		public GjF() {
-			client = new SalesReceipt(this, this);
+		public SalesOrderWrapper() {
+			client = new SalesOrder(this, this);
 		}
 
-		public GjF(OperationContext settings) : this() {
+		public SalesOrderWrapper(OperationContext settings) : this() {
 			lSy.cU(settings, this);
 		}
 
@@ -27,7 +27,7 @@ namespace rqo240H {
 			}
 		}
 
-		public void h(string value) {
+		public void e(string value) {
 			try {
 				client.s(value);
 			} catch (ComponentException ex) {
@@ -35,19 +35,19 @@ namespace rqo240H {
 			}
 		}
 
-		public void s(string value) {
+		public void h(string value) {
 			try {
-				((SalesTxnBase)client).p(value);
+				client.p(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
 		}
 
-		public string F() {
+		public string y() {
 			return client.D();
 		}
 
-		public void C(string value) {
+		public void r(string value) {
 			try {
 				client.G(value);
 			} catch (ComponentException ex) {
@@ -55,16 +55,20 @@ namespace rqo240H {
 			}
 		}
 
-		public string AW() {
-			return client.e();
+		public string Dl() {
+			return ((SalesTxnBase)client).e();
 		}
 
-		public void Cd(string value) {
+		public void et(string value) {
 			try {
 				client.K(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
+		}
+
+		public void V(bool value) {
+			client.J(value);
 		}
 
 		public int LineCount() {
@@ -142,7 +146,7 @@ namespace rqo240H {
 
 		public void Sd(int mode) {
 			try {
-				client.SetRequestMode(mode);
+				((QbxmlComponent)client).SetRequestMode(mode);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

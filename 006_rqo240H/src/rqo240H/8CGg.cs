@@ -57,7 +57,7 @@ namespace rqo240H
 
         public string T()
         {
-            string result = component.ia();
+            string result = component.GetTotalAmount();
             return result;
         }
 
@@ -171,7 +171,7 @@ namespace rqo240H
 
         public bool h()
         {
-            bool result = component.ih();
+            bool result = component.IsActive();
             return result;
         }
 
@@ -672,7 +672,7 @@ namespace rqo240H
 
         public string M()
         {
-            string result = component.iP();
+            string result = component.GetPoNumber();
             return result;
         }
 

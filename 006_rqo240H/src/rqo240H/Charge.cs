@@ -295,7 +295,7 @@ namespace rqo240H
             return result;
         }
 
-        public bool mT()
+        public bool IsPaid()
         {
             bool result = isPaid.F();
             return result;
@@ -305,7 +305,7 @@ namespace rqo240H
         /// 
         /// </summary>
         /// <returns>a string that is ItemRef.ListID</returns>
-        public string me()
+        public string GetItemId()
         {
             string result = itemRef.F();
             return result;
@@ -315,7 +315,7 @@ namespace rqo240H
         /// 
         /// </summary>
         /// <returns>a string that is ItemRef.FullName</returns>
-        public string mw()
+        public string GetItemName()
         {
             string result = itemRef.A();
             return result;
@@ -331,31 +331,31 @@ namespace rqo240H
             return result;
         }
 
-        public string my()
+        public string GetQuantity()
         {
             string result = quantity.C();
             return result;
         }
 
-        public string mN()
+        public string GetRate()
         {
             string result = rate.T();
             return result;
         }
 
-        public string mF()
+        public string GetRefNumber()
         {
             string result = refNumber.r();
             return result;
         }
 
-        public string mQ()
+        public string GetTxnDate()
         {
             string result = txnDate.r();
             return result;
         }
 
-        public string mJ()
+        public string GetTxnId()
         {
             string result = txnId.r();
             return result;
@@ -438,12 +438,12 @@ namespace rqo240H
             rate.A(value);
         }
 
-        public void ps(string value)
+        public void SetRefNumber(string value)
         {
             refNumber.ChangeValue(value);
         }
 
-        public void pH(string value)
+        public void SetTxnDate(string value)
         {
             txnDate.ChangeValue(value);
         }

@@ -186,7 +186,7 @@ namespace rqo240H
 			return base.Config(property);
 		}
 
-		public string ia()
+		public string GetTotalAmount()
 		{
 			return totalAmount.T();
 		}
@@ -251,7 +251,7 @@ namespace rqo240H
 			dueDate.V(value);
 		}
 
-		public bool ih()
+		public bool IsActive()
 		{
 			return isActive.F();
 		}
@@ -281,7 +281,7 @@ namespace rqo240H
 			memo.V(value);
 		}
 
-		public string iP()
+		public string GetPoNumber()
 		{
 			return poNumber.r();
 		}

@@ -68,8 +68,8 @@ namespace rqo240H {
       component.SetRequestMode(0) ;
       component.pn("") ;
       component.pp("") ;
-      component.ps("") ;
-      component.pH("") ;
+      component.SetRefNumber("") ;
+      component.SetTxnDate("") ;
     } catch (ComponentException ) {
     }
   }
@@ -218,12 +218,12 @@ namespace rqo240H {
   }
 
   public bool F() {
-    bool result=component.mT() ;
+    bool result=component.IsPaid() ;
     return result ;
   }
 
   public string M() {
-    string result=component.me() ;
+    string result=component.GetItemId() ;
     return result ;
   }
 
@@ -236,7 +236,7 @@ namespace rqo240H {
   }
 
   public string K() {
-    string result=component.mw() ;
+    string result=component.GetItemName() ;
     return result ;
   }
 
@@ -296,7 +296,7 @@ namespace rqo240H {
   }
 
   public string WG() {
-    string result=component.my() ;
+    string result=component.GetQuantity() ;
     return result ;
   }
 
@@ -309,7 +309,7 @@ namespace rqo240H {
   }
 
   public string Wu() {
-    string result=component.mN() ;
+    string result=component.GetRate() ;
     return result ;
   }
 
@@ -322,31 +322,31 @@ namespace rqo240H {
   }
 
   public string WT() {
-    string result=component.mJ() ;
+    string result=component.GetTxnId() ;
     return result ;
   }
 
   public string WV() {
-    string result=component.mF() ;
+    string result=component.GetRefNumber() ;
     return result ;
   }
 
   public void RD(string value) {
     try {
-      component.ps(value) ;
+      component.SetRefNumber(value) ;
     } catch (ComponentException ex) {
       throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string Wi() {
-    string result=component.mQ() ;
+    string result=component.GetTxnDate() ;
     return result ;
   }
 
   public void RV(string value) {
     try {
-      component.pH(value) ;
+      component.SetTxnDate(value) ;
     } catch (ComponentException ex) {
       throw new ComponentWrapperException(ex) ;
     }

@@ -221,12 +221,12 @@ namespace rqo240H
             return retS;
         } 
         
-		public string ii()
+		public string GetCustomerId()
 		{
 			string retS = this.customerRef.F();
 			return retS;
 		}
-		public string iR()
+		public string GetCustomerName()
 		{
 			string retS = this.customerRef.A();
 			return retS;

@@ -465,7 +465,7 @@ namespace rqo240H
 
             public String Mh(int row)
             {
-                String retobj = ((ItemLine) byzvobj.UfP()[row]).ii();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).GetCustomerId();
                 return retobj;
             }
 
@@ -480,7 +480,7 @@ namespace rqo240H
 
             public String Mb(int row)
             {
-                String retobj = ((ItemLine) byzvobj.UfP()[row]).iR();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).GetCustomerName();
                 return retobj;
             }
 

@@ -800,7 +800,7 @@ namespace rqo240H
       return result;
     }
 
-    public string Wl()
+    public string GetAmount()
     {
       string result = this.amount.T();
       return result;
@@ -812,7 +812,7 @@ namespace rqo240H
       return result;
     }
 
-    public string Wu()
+    public string GetAmountInHomeCurrency()
     {
       string result = this.amountInHomeCurrency.T();
       return result;
@@ -939,7 +939,7 @@ namespace rqo240H
       }
       if (request.IsNamed("AmountInHomeCurrency") && request.IsRead())
       {
-        return this.Wu();
+        return this.GetAmountInHomeCurrency();
       }
       return base.Config(request);
     }

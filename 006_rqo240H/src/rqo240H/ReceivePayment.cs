@@ -45,7 +45,7 @@ if (!property.IsRead ()) {
 this.F(property.GetValue ());
 }
 else {
-return ib ();
+return GetCreditCardTxnInfo ();
 }
 }
 else if (property.GetName ().StartsWith ("CreditCardTxnInfo/CreditCardTxnInputInfo/", System.StringComparison.Ordinal)) {
@@ -221,15 +221,15 @@ public string z() {
 string value = this.paymentMethodRef.A ();
 return value;
 }
-public string iq() {
+public string GetPaymentMethodId() {
 string value = this.paymentMethodRef.F ();
 return value;
 }
-public string ii() {
+public string GetUnusedPayment() {
 string value = this.unusedPayment.T ();
 return value;
 }
-public string ib() {
+public string GetCreditCardTxnInfo() {
 string value = this.creditCardTxnInfo.GetText ();
 return value;
 }

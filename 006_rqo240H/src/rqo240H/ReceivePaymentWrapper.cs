@@ -36,7 +36,7 @@ namespace rqo240H {
 		}
 
 		public String uW() {
-			return client.ii();
+			return client.GetUnusedPayment();
 		}
 
 		public String i() {
@@ -76,7 +76,7 @@ namespace rqo240H {
 		}
 
 		public String z() {
-			return client.iq();
+			return client.GetPaymentMethodId();
 		}
 
 		public String um() {

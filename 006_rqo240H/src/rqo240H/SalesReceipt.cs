@@ -121,25 +121,25 @@ namespace rqo240H
             BuildFields();
         }
 
-        public string Ufc()
+        public string GetTotalAmount()
         {
             string result = totalAmount.T();
             return result;
         }
 
-        public string UfS()
+        public string GetDepositToAccountName()
         {
             string result = depositToAccountRef.A();
             return result;
         }
 
-        public string UfH()
+        public string GetDepositToAccountId()
         {
             string result = depositToAccountRef.F();
             return result;
         }
 
-        public string UfE()
+        public string GetCheckNumber()
         {
             string result = checkNumber.r();
             return result;
@@ -157,13 +157,13 @@ namespace rqo240H
             return result;
         }
 
-        public bool Ufg()
+        public bool IsPending()
         {
             bool result = isPending.F();
             return result;
         }
 
-        public string UfZ()
+        public string GetCreditCardTxnInfo()
         {
             string result = creditCardTxnInfo.GetText();
             return result;
@@ -226,7 +226,7 @@ namespace rqo240H
                 }
                 else
                 {
-                    return UfZ();
+                    return GetCreditCardTxnInfo();
                 }
             }
             else if (request.GetName().StartsWith("CreditCardTxnInfo/CreditCardTxnInputInfo/", StringComparison.Ordinal))

@@ -159,37 +159,37 @@ namespace rqo240H {
       string s = itemSalesTaxRef.F();
       return s;
     }
-    public string Wl() {
+    public string GetSalesTaxTotal() {
       string s = salesTaxTotal.T();
       return s;
     }
-    public string WG() {
+    public string GetMemo() {
       string s = memo.r();
       return s;
     }
-    public string Wu() {
+    public string GetCustomerMsgName() {
       string s = customerMsgRef.A();
       return s;
     }
-    public string WT() {
+    public string GetCustomerMsgId() {
       string s = customerMsgRef.F();
       return s;
     }
-    public bool WV() {
+    public bool IsToBePrinted() {
       bool b;
       b = isToBePrinted.F();
       return b;
     }
-    public bool Wi() {
+    public bool IsToBeEmailed() {
       bool b;
       b = isToBeEmailed.F();
       return b;
     }
-    public string Wh() {
+    public string GetSalesRepName() {
       string s = salesRepRef.A();
       return s;
     }
-    public string Wy() {
+    public string GetSalesRepId() {
       string s = salesRepRef.F();
       return s;
     }
@@ -232,7 +232,7 @@ namespace rqo240H {
     public void pn(string value) {
       memo.V(value);
     }
-    public void pp(string value) {
+    public void SetCustomerMsgName(string value) {
       customerMsgRef.M(value);
     }
     public void ps(bool value) {
@@ -241,13 +241,13 @@ namespace rqo240H {
     public void pH(bool value) {
       isToBeEmailed.M(value);
     }
-    public void pX(string value) {
+    public void SetCustomerMsgId(string value) {
       customerMsgRef.i(value);
     }
-    public void pr(string value) {
+    public void SetSalesRepName(string value) {
       salesRepRef.M(value);
     }
-    public void pD(string value) {
+    public void SetSalesRepId(string value) {
       salesRepRef.i(value);
     }
     /// <summary>
@@ -257,7 +257,7 @@ namespace rqo240H {
     protected override internal string Config(ConfigLine field) {
       string s = "";
       if (field.IsNamed("IsToBeEmailed")) {
-        if (field.IsRead()) s = Wi() ? "True" : "False";
+        if (field.IsRead()) s = IsToBeEmailed() ? "True" : "False";
         else pH(field.GetBool());
       }
       else if (field.IsNamed("TaxItem.AlteredByUser")) {

@@ -548,7 +548,7 @@ namespace rqo240H
 
 		public string pI(int index)
 		{
-			string result = ((ItemLine)component.UfP()[index]).ii();
+			string result = ((ItemLine)component.UfP()[index]).GetCustomerId();
 			return result;
 		}
 
@@ -566,7 +566,7 @@ namespace rqo240H
 
 		public string pQ(int index)
 		{
-			string result = ((ItemLine)component.UfP()[index]).iR();
+			string result = ((ItemLine)component.UfP()[index]).GetCustomerName();
 			return result;
 		}
 

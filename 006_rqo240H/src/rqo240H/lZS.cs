@@ -588,7 +588,7 @@ namespace rqo240H
 
         public string iN(int index)
         {
-            string str = ((ItemLine) this.component.UfP()[index]).ii();
+            string str = ((ItemLine) this.component.UfP()[index]).GetCustomerId();
             return str;
         }
 
@@ -606,7 +606,7 @@ namespace rqo240H
 
         public string iC(int index)
         {
-            string str = ((ItemLine) this.component.UfP()[index]).iR();
+            string str = ((ItemLine) this.component.UfP()[index]).GetCustomerName();
             return str;
         }
 

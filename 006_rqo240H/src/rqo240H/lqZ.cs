@@ -88,7 +88,7 @@ namespace rqo240H {
 
 		public String gN() { return client.K(); }
 
-		public String x() { return client.Wl(); }
+		public String x() { return client.GetAmount(); }
 
 		public String gL() { return client.G(); }
 

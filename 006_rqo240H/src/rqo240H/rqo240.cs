@@ -1222,31 +1222,31 @@ namespace rqo240H {
 			return result;
 		}
 		
-		public string uk()
+		public string GetMemo()
 		{
 			string result = memo.r();
 			return result;
 		}
 		
-		public string uu()
+		public string GetVendorMsg()
 		{
 			string result = vendorMsg.r();
 			return result;
 		}
 		
-		public bool us()
+		public bool IsToBePrinted()
 		{
 			bool result = isToBePrinted.F();
 			return result;
 		}
 		
-		public string uw()
+		public string GetTermsName()
 		{
 			string result = termsRef.A();
 			return result;
 		}
 		
-		public string ua()
+		public string GetTermsId()
 		{
 			string result = termsRef.F();
 			return result;
@@ -1270,19 +1270,19 @@ namespace rqo240H {
 			return result;
 		}
 		
-		public bool uH()
+		public bool IsFullyReceived()
 		{
 			bool result = isFullyReceived.F();
 			return result;
 		}
 		
-		public string uG()
+		public string GetOther1()
 		{
 			string result = other1.r();
 			return result;
 		}
 		
-		public string uV()
+		public string GetOther2()
 		{
 			string result = other2.r();
 			return result;
@@ -1338,37 +1338,37 @@ namespace rqo240H {
 			vendorAddress.ii(value);
 		}
 		
-		public void qN(string value)
+		public void SetShipMethodName(string value)
 		{
 			shipMethodRef.M(value);
 		}
 		
-		public void qy(string value)
+		public void SetShipMethodId(string value)
 		{
 			shipMethodRef.i(value);
 		}
 		
-		public void qe(string value)
+		public void SetMemo(string value)
 		{
 			memo.ChangeValue(value);
 		}
 		
-		public void qC(string value)
+		public void SetVendorMsg(string value)
 		{
 			vendorMsg.ChangeValue(value);
 		}
 		
-		public void qA(bool value)
+		public void SetToBePrinted(bool value)
 		{
 			isToBePrinted.F(value);
 		}
 		
-		public void qb(string value)
+		public void SetTermsName(string value)
 		{
 			termsRef.M(value);
 		}
 		
-		public void SM(string value)
+		public void SetTermsId(string value)
 		{
 			termsRef.i(value);
 		}

@@ -54,14 +54,14 @@ namespace Tests
 				level.OpenConnection();
 				level.p("Wholesale & Co");
 				level.Add();
-				string id = level.Ufk();
+				string id = level.GetId();
 				Assert.False(string.IsNullOrEmpty(id));
 
 				var found = new PriceLevel(null, new object());
 				found.SetConnectionString(connection + "\"secret\"");
 				found.Get(id);
-				Assert.Equal("Wholesale & Co", found.UfS());
-				Assert.Equal(id, found.Ufk());
+				Assert.Equal("Wholesale & Co", found.GetName());
+				Assert.Equal(id, found.GetId());
 
 				var refused = new PriceLevel(null, new object());
 				refused.SetConnectionString(connection + "\"wrong\"");

@@ -77,13 +77,13 @@ namespace rqo240H
 		public void x(string value) { account.i(value); }
 		public new string T() { return account.A(); }
 		public void l(string value) { account.M(value); }
-		public string aM() { return amount.T(); }
+		public string GetAmount() { return amount.T(); }
 		public void b(string value) { amount.x(value); }
 		public string Q() { return checkNumber.r(); }
 		public void Q(string value) { checkNumber.ChangeValue(value); }
 		public string z() { return classRef.F(); }
 		public new void N(string value) { classRef.i(value); }
-		public string aD() { return classRef.A(); }
+		public string GetClassName() { return classRef.A(); }
 		public void s(string value) { classRef.M(value); }
 		public string x() { return entity.F(); }
 		public new void p(string value) { entity.i(value); }
@@ -91,9 +91,9 @@ namespace rqo240H
 		public void y(string value) { entity.M(value); }
 		public string G() { return memo.r(); }
 		public void r(string value) { memo.ChangeValue(value); }
-		public string ax() { return paymentTxnId.r(); }
+		public string GetPaymentTxnId() { return paymentTxnId.r(); }
 		public void w(string value) { paymentTxnId.ChangeValue(value); }
-		public string ai() { return paymentTxnLineId.r(); }
+		public string GetPaymentTxnLineId() { return paymentTxnLineId.r(); }
 		public void z(string value) { paymentTxnLineId.ChangeValue(value); }
 		public string F() { return paymentMethod.F(); }
 		public void J(string value) { paymentMethod.i(value); }

@@ -103,7 +103,7 @@ namespace rqo240H
 			fieldCount = base.fields.Length;
 		}
 
-		public string oQ() { return idField.r(); }
+		public string GetId() { return idField.r(); }
 
 		public new string V() { return nameField.r(); }
 
@@ -111,11 +111,11 @@ namespace rqo240H
 
 		public void T(bool value) { isActiveField.F(value); }
 
-		public void me(string value) { salutationField.ChangeValue(value); }
+		public void SetSalutation(string value) { salutationField.ChangeValue(value); }
 
-		public string oF() { return firstNameField.r(); }
+		public string GetFirstName() { return firstNameField.r(); }
 
-		public void mw(string value) { firstNameField.ChangeValue(value); }
+		public void SetFirstName(string value) { firstNameField.ChangeValue(value); }
 
 		public new string y() { return lastNameField.r(); }
 
@@ -149,21 +149,21 @@ namespace rqo240H
 
 		public void V(int value) { genderField.gc(value); }
 
-		public string oV() { return hiredDateField.r(); }
+		public string GetHiredDate() { return hiredDateField.r(); }
 
-		public void mT(string value) { hiredDateField.ChangeValue(value); }
+		public void SetHiredDate(string value) { hiredDateField.ChangeValue(value); }
 
-		public string Vn() { return accountNumberField.r(); }
+		public string GetAccountNumber() { return accountNumberField.r(); }
 
-		public void ce(string value) { accountNumberField.ChangeValue(value); }
+		public void SetAccountNumber(string value) { accountNumberField.ChangeValue(value); }
 
 		public string A() { return notesField.r(); }
 
 		public void N(string value) { notesField.ChangeValue(value); }
 
-		public string ob() { return ssnField.r(); }
+		public string GetSsn() { return ssnField.r(); }
 
-		public void cT(string value) { ssnField.ChangeValue(value); }
+		public void SetSsn(string value) { ssnField.ChangeValue(value); }
 
 		public int @or() { return payrollField.PayPeriod; }
 

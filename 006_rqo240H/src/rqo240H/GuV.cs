@@ -25,28 +25,28 @@ namespace rqo240H
             try
             {
                 this.inner = new Vendor(this, (outerObject == null) ? this : outerObject);
-                this.inner.vs("");
-                this.inner.vK("");
+                this.inner.SetName("");
+                this.inner.SetCompanyName("");
                 this.inner.y("");
-                this.inner.vQ("");
+                this.inner.SetLastName("");
                 this.inner.T("");
                 this.inner.C("");
-                this.inner.HK("0");
-                this.inner.vy(false);
-                this.inner.vT("");
-                this.inner.vD("");
+                this.inner.SetCreditLimit("0");
+                this.inner.SetEligibleFor1099(false);
+                this.inner.SetEmail("");
+                this.inner.SetContact("");
                 this.inner.D(true);
                 this.inner.s("");
-                this.inner.HT("");
+                this.inner.SetNotes("");
                 this.inner.vA("");
                 this.inner.SetConnectionString("");
                 this.inner.SetRequestMode(0);
-                this.inner.vC("");
-                this.inner.HD("");
+                this.inner.SetAltPhone("");
+                this.inner.SetNameOnCheck("");
                 this.inner.HQ("");
                 this.inner.Q("");
-                this.inner.HA("");
-                this.inner.Hw("");
+                this.inner.SetTaxIdent("");
+                this.inner.SetAltContact("");
             }
             catch (ComponentException)
             {
@@ -66,7 +66,7 @@ namespace rqo240H
 
         public string T()
         {
-            string temp = this.inner.gu();
+            string temp = this.inner.GetName();
             return temp;
         }
 
@@ -74,7 +74,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.vs(val);
+                this.inner.SetName(val);
             }
             catch (ComponentException iaex)
             {
@@ -93,7 +93,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.vK(val);
+                this.inner.SetCompanyName(val);
             }
             catch (ComponentException iaex)
             {
@@ -131,7 +131,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.vQ(val);
+                this.inner.SetLastName(val);
             }
             catch (ComponentException iaex)
             {
@@ -142,7 +142,7 @@ namespace rqo240H
 
         public string p()
         {
-            string temp = this.inner.gJ();
+            string temp = this.inner.GetBalance();
             return temp;
         }
 
@@ -186,7 +186,7 @@ namespace rqo240H
 
         public string y()
         {
-            string temp = this.inner.ge();
+            string temp = this.inner.GetCreditLimit();
             return temp;
         }
 
@@ -194,7 +194,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.HK(val);
+                this.inner.SetCreditLimit(val);
             }
             catch (ComponentException iaex)
             {
@@ -205,7 +205,7 @@ namespace rqo240H
 
         public bool K()
         {
-            bool temp = this.inner.gp();
+            bool temp = this.inner.GetEligibleFor1099();
             return temp;
         }
 
@@ -213,7 +213,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.vy(val);
+                this.inner.SetEligibleFor1099(val);
             }
             catch (ComponentException iaex)
             {
@@ -224,7 +224,7 @@ namespace rqo240H
 
         public string b()
         {
-            string temp = this.inner.gi();
+            string temp = this.inner.GetEmail();
             return temp;
         }
 
@@ -232,7 +232,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.vT(val);
+                this.inner.SetEmail(val);
             }
             catch (ComponentException iaex)
             {
@@ -251,7 +251,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.vD(val);
+                this.inner.SetContact(val);
             }
             catch (ComponentException iaex)
             {
@@ -300,7 +300,7 @@ namespace rqo240H
 
         public string z()
         {
-            string temp = this.inner.gD();
+            string temp = this.inner.GetNotes();
             return temp;
         }
 
@@ -308,7 +308,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.HT(val);
+                this.inner.SetNotes(val);
             }
             catch (ComponentException iaex)
             {
@@ -408,7 +408,7 @@ namespace rqo240H
 
         public string HF()
         {
-            string temp = this.inner.gT();
+            string temp = this.inner.GetAltPhone();
             return temp;
         }
 
@@ -416,7 +416,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.vC(val);
+                this.inner.SetAltPhone(val);
             }
             catch (ComponentException iaex)
             {
@@ -427,7 +427,7 @@ namespace rqo240H
 
         public string Hr()
         {
-            string temp = this.inner.gV();
+            string temp = this.inner.GetNameOnCheck();
             return temp;
         }
 
@@ -435,7 +435,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.HD(val);
+                this.inner.SetNameOnCheck(val);
             }
             catch (ComponentException iaex)
             {
@@ -484,7 +484,7 @@ namespace rqo240H
 
         public string Hu()
         {
-            string temp = this.inner.gN();
+            string temp = this.inner.GetTaxIdent();
             return temp;
         }
 
@@ -492,7 +492,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.HA(val);
+                this.inner.SetTaxIdent(val);
             }
             catch (ComponentException iaex)
             {
@@ -503,7 +503,7 @@ namespace rqo240H
 
         public string Hy()
         {
-            string temp = this.inner.gr();
+            string temp = this.inner.GetAltContact();
             return temp;
         }
 
@@ -511,7 +511,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.Hw(val);
+                this.inner.SetAltContact(val);
             }
             catch (ComponentException iaex)
             {

@@ -98,7 +98,7 @@ namespace rqo240H
 		public void l(string value) { entity.i(value); }
 		public string y() { return entity.A(); }
 		public void Q(string value) { entity.M(value); }
-		public int eF() { return lineType.Q(); }
+		public int GetLineType() { return lineType.Q(); }
 		public void G(int value) { lineType.gc(value); }
 		public string K() { return memo.r(); }
 		public void s(string value) { memo.ChangeValue(value); }

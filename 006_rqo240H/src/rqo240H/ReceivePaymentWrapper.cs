@@ -246,15 +246,15 @@ namespace rqo240H {
 		}
 
 		public String J(Int32 index) {
-			return ((AppliedToTxn) client.iW()[index]).rQ();
+			return ((AppliedToTxn) client.iW()[index]).GetRefNumber();
 		}
 
 		public String F(Int32 index) {
-			return ((AppliedToTxn) client.iW()[index]).rW();
+			return ((AppliedToTxn) client.iW()[index]).GetTxnDate();
 		}
 
 		public String l(Int32 index) {
-			return ((AppliedToTxn) client.iW()[index]).rr();
+			return ((AppliedToTxn) client.iW()[index]).GetTxnType();
 		}
 
 		public void A(Int32 index, String value) {

@@ -293,15 +293,15 @@ namespace rqo240H {
 			this.listType = value;
 		}
 		
-		public void wq(int value) {
+		public void SetDueDay(int value) {
 			dueDayField.gc(value);
 		}
 		
-		public void ww(int value) {
+		public void SetDiscountDay(int value) {
 			discountDayField.gc(value);
 		}
 		
-		public void wm(string value) {
+		public void SetDiscountPercent(string value) {
 			this.discountPercentField.b(value);
 		}
 		

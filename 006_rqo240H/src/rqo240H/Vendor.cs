@@ -113,9 +113,9 @@ namespace rqo240H
 
 		public new string i() { return idField.r(); }
 
-		public string gu() { return nameField.r(); }
+		public string GetName() { return nameField.r(); }
 
-		public void vs(string value) { nameField.ChangeValue(value); }
+		public void SetName(string value) { nameField.ChangeValue(value); }
 
 		public new bool T() { return isActiveField.F(); }
 
@@ -123,7 +123,7 @@ namespace rqo240H
 
 		public string N() { return companyNameField.r(); }
 
-		public void vK(string value) { companyNameField.ChangeValue(value); }
+		public void SetCompanyName(string value) { companyNameField.ChangeValue(value); }
 
 		public new string e() { return firstNameField.r(); }
 
@@ -131,7 +131,7 @@ namespace rqo240H
 
 		public new string D() { return lastNameField.r(); }
 
-		public void vQ(string value) { lastNameField.ChangeValue(value); }
+		public void SetLastName(string value) { lastNameField.ChangeValue(value); }
 
 		public new string V() { return addressField.h(); }
 
@@ -141,37 +141,37 @@ namespace rqo240H
 
 		public new void T(string value) { phoneField.ChangeValue(value); }
 
-		public string gT() { return altPhoneField.r(); }
+		public string GetAltPhone() { return altPhoneField.r(); }
 
-		public void vC(string value) { altPhoneField.ChangeValue(value); }
+		public void SetAltPhone(string value) { altPhoneField.ChangeValue(value); }
 
 		public new string u() { return faxField.r(); }
 
 		public void C(string value) { faxField.ChangeValue(value); }
 
-		public string gi() { return emailField.r(); }
+		public string GetEmail() { return emailField.r(); }
 
-		public void vT(string value) { emailField.ChangeValue(value); }
+		public void SetEmail(string value) { emailField.ChangeValue(value); }
 
 		public string z() { return contactField.r(); }
 
-		public void vD(string value) { contactField.ChangeValue(value); }
+		public void SetContact(string value) { contactField.ChangeValue(value); }
 
-		public string gr() { return altContactField.r(); }
+		public string GetAltContact() { return altContactField.r(); }
 
-		public void Hw(string value) { altContactField.ChangeValue(value); }
+		public void SetAltContact(string value) { altContactField.ChangeValue(value); }
 
-		public string gV() { return nameOnCheckField.r(); }
+		public string GetNameOnCheck() { return nameOnCheckField.r(); }
 
-		public void HD(string value) { nameOnCheckField.ChangeValue(value); }
+		public void SetNameOnCheck(string value) { nameOnCheckField.ChangeValue(value); }
 
 		public new string r() { return accountNumberField.r(); }
 
 		public void s(string value) { accountNumberField.ChangeValue(value); }
 
-		public string gD() { return notesField.r(); }
+		public string GetNotes() { return notesField.r(); }
 
-		public void HT(string value) { notesField.ChangeValue(value); }
+		public void SetNotes(string value) { notesField.ChangeValue(value); }
 
 		public string J() { return vendorTypeField.A(); }
 
@@ -181,18 +181,18 @@ namespace rqo240H
 
 		public void HQ(string value) { termsField.M(value); }
 
-		public string ge() { return creditLimitField.T(); }
+		public string GetCreditLimit() { return creditLimitField.T(); }
 
-		public void HK(string value) { creditLimitField.x(value); }
+		public void SetCreditLimit(string value) { creditLimitField.x(value); }
 
-		public string gN() { return taxIdentField.r(); }
+		public string GetTaxIdent() { return taxIdentField.r(); }
 
-		public void HA(string value) { taxIdentField.ChangeValue(value); }
+		public void SetTaxIdent(string value) { taxIdentField.ChangeValue(value); }
 
-		public bool gp() { return eligibleFor1099Field.F(); }
+		public bool GetEligibleFor1099() { return eligibleFor1099Field.F(); }
 
-		public void vy(bool value) { eligibleFor1099Field.F(value); }
+		public void SetEligibleFor1099(bool value) { eligibleFor1099Field.F(value); }
 
-		public string gJ() { return balanceField.T(); }
+		public string GetBalance() { return balanceField.T(); }
 	}
 }

@@ -35,7 +35,7 @@ namespace rqo240H {
 		}
 
 		public String s() {
-			return client.Ufc();
+			return client.GetFixedPercentage();
 		}
 
 		public void N(String value) {
@@ -47,7 +47,7 @@ namespace rqo240H {
 		}
 
 		public bool A() {
-			return client.Ufn();
+			return client.IsActive();
 		}
 
 		public void K(bool value) {
@@ -115,7 +115,7 @@ namespace rqo240H {
 		}
 
 		public String b() {
-			return client.UfS();
+			return client.GetName();
 		}
 
 		public void b(String value) {
@@ -127,7 +127,7 @@ namespace rqo240H {
 		}
 
 		public Int32 V() {
-			return client.UfW();
+			return client.GetPriceLevelType();
 		}
 
 		public void T(Int32 value) {
@@ -179,7 +179,7 @@ namespace rqo240H {
 		}
 
 		public String p() {
-			return client.Ufk();
+			return client.GetId();
 		}
 
 		public void M() {

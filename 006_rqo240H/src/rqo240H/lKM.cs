@@ -151,7 +151,7 @@ namespace rqo240H {
             }
         }
         public string A(int index) {
-            string result = ((DepositLine)component.b()[index]).aM();
+            string result = ((DepositLine)component.b()[index]).GetAmount();
             return result;
         }
         public void s(int index, string value) {
@@ -184,7 +184,7 @@ namespace rqo240H {
             }
         }
         public string s(int index) {
-            string result = ((DepositLine)component.b()[index]).aD();
+            string result = ((DepositLine)component.b()[index]).GetClassName();
             return result;
         }
         public void p(int index, string value) {
@@ -243,7 +243,7 @@ namespace rqo240H {
             }
         }
         public string ey(int index) {
-            string result = ((DepositLine)component.b()[index]).ax();
+            string result = ((DepositLine)component.b()[index]).GetPaymentTxnId();
             return result;
         }
         public void y(int index, string value) {
@@ -254,7 +254,7 @@ namespace rqo240H {
             }
         }
         public string ec(int index) {
-            string result = ((DepositLine)component.b()[index]).ai();
+            string result = ((DepositLine)component.b()[index]).GetPaymentTxnLineId();
             return result;
         }
         public void RK(int index, string value) {

@@ -21,23 +21,23 @@ namespace rqo240H
             try
             {
                 component = new Employee(this, source == null ? this : source);
-                component.mw("");
+                component.SetFirstName("");
                 component.y("");
                 component.F("");
                 component.J("");
                 component.w("");
                 component.V(0);
                 component.r(0);
-                component.mT("");
+                component.SetHiredDate("");
                 component.T(true);
                 component.e("");
                 component.mr(0);
-                component.cT("");
-                component.ce("");
+                component.SetSsn("");
+                component.SetAccountNumber("");
                 component.N("");
                 component.SetConnectionString("");
                 component.SetRequestMode(0);
-                component.me("");
+                component.SetSalutation("");
                 component.Q("");
                 component.cw(0);
             }
@@ -57,7 +57,7 @@ namespace rqo240H
 
         public string i()
         {
-            string result = component.oF();
+            string result = component.GetFirstName();
             return result;
         }
 
@@ -65,7 +65,7 @@ namespace rqo240H
         {
             try
             {
-                component.mw(value);
+                component.SetFirstName(value);
             }
             catch (ComponentException ex)
             {
@@ -276,7 +276,7 @@ namespace rqo240H
 
         public string D()
         {
-            string result = component.oV();
+            string result = component.GetHiredDate();
             return result;
         }
 
@@ -284,7 +284,7 @@ namespace rqo240H
         {
             try
             {
-                component.mT(value);
+                component.SetHiredDate(value);
             }
             catch (ComponentException ex)
             {
@@ -348,7 +348,7 @@ namespace rqo240H
 
         public string gS()
         {
-            string result = component.ob();
+            string result = component.GetSsn();
             return result;
         }
 
@@ -356,7 +356,7 @@ namespace rqo240H
         {
             try
             {
-                component.cT(value);
+                component.SetSsn(value);
             }
             catch (ComponentException ex)
             {
@@ -366,7 +366,7 @@ namespace rqo240H
 
         public string gc()
         {
-            string result = component.Vn();
+            string result = component.GetAccountNumber();
             return result;
         }
 
@@ -374,7 +374,7 @@ namespace rqo240H
         {
             try
             {
-                component.ce(value);
+                component.SetAccountNumber(value);
             }
             catch (ComponentException ex)
             {
@@ -468,7 +468,7 @@ namespace rqo240H
 
         public string gp()
         {
-            string result = component.oQ();
+            string result = component.GetId();
             return result;
         }
 
@@ -476,7 +476,7 @@ namespace rqo240H
         {
             try
             {
-                component.me(value);
+                component.SetSalutation(value);
             }
             catch (ComponentException ex)
             {

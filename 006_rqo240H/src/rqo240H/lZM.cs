@@ -325,7 +325,7 @@ namespace rqo240H
 
         public int w(int index)
         {
-            int num = ((JournalLine) this.component.p()[index]).eF();
+            int num = ((JournalLine) this.component.p()[index]).GetLineType();
             return num;
         }
 

@@ -132,11 +132,11 @@ namespace rqo240H {
 
 		public String D(int index) { return Line(index).r(); }
 
-		public String y(int index) { return Line(index).rQ(); }
+		public String y(int index) { return Line(index).GetRefNumber(); }
 
-		public String l(int index) { return Line(index).rW(); }
+		public String l(int index) { return Line(index).GetTxnDate(); }
 
-		public String pT(int index) { return Line(index).rr(); }
+		public String pT(int index) { return Line(index).GetTxnType(); }
 
 		public void G(String name, String value) {
 			try {

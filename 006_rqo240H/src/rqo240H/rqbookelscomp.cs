@@ -354,7 +354,7 @@ namespace rqo240H
         }
         else
         {
-          ((InventoryAdjustmentLine)adjustmentLines.A()[index]).gm(field.GetValue());
+          ((InventoryAdjustmentLine)adjustmentLines.A()[index]).SetLotNumber(field.GetValue());
           string result=("");
           return result;
         }
@@ -399,7 +399,7 @@ namespace rqo240H
             // the later branches and finally to the base class.
             if(field.IsNamed("Adjustments.AddSerialNumber")&&!field.IsRead())
             {
-              ((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).ga(field.GetValue());
+              ((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).SetAddSerialNumber(field.GetValue());
               string result=("");
               return result;
             }
@@ -407,7 +407,7 @@ namespace rqo240H
             {
               if(field.IsNamed("Adjustments.RemoveSerialNumber")&&!field.IsRead())
               {
-                ((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).go(field.GetValue());
+                ((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).SetRemoveSerialNumber(field.GetValue());
                 string result=("");
                 return result;
               }
@@ -417,12 +417,12 @@ namespace rqo240H
                 {
                   if(field.IsRead())
                   {
-                    string result=(((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).LA());
+                    string result=(((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).GetSerialNumber());
                     return result;
                   }
                   else
                   {
-                    ((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).gt(field.GetValue());
+                    ((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).SetSerialNumber(field.GetValue());
                     string result=("");
                     return result;
                   }
@@ -433,7 +433,7 @@ namespace rqo240H
                   // handler.
                   if(field.IsNamed("Adjustments.SerialNumberAddedOrRemoved")&&field.IsRead())
                   {
-                    string result=(((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).Lx());
+                    string result=(((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).GetSerialNumberAddedOrRemoved());
                     return result;
                   }
                   else
@@ -622,12 +622,12 @@ internal sealed class InventoryAdjustmentLine :QbRefAggregateField, System.IClon
         string result=lotNumber.r();
         return result;
     }
-    public string LA()
+    public string GetSerialNumber()
     {
         string result=serialNumber.r();
         return result;
     }
-    public string Lx()
+    public string GetSerialNumberAddedOrRemoved()
     {
         string result=serialNumberAddedOrRemoved.r();
         return result;
@@ -648,19 +648,19 @@ internal sealed class InventoryAdjustmentLine :QbRefAggregateField, System.IClon
     {
         inventorySiteLocation.M(value);
     }
-    public void gm(string value)
+    public void SetLotNumber(string value)
     {
         lotNumber.ChangeValue(value);
     }
-    public void ga(string value)
+    public void SetAddSerialNumber(string value)
     {
         addSerialNumber.ChangeValue(value);
     }
-    public void go(string value)
+    public void SetRemoveSerialNumber(string value)
     {
         removeSerialNumber.ChangeValue(value);
     }
-    public void gt(string value)
+    public void SetSerialNumber(string value)
     {
         serialNumber.ChangeValue(value);
     }
@@ -996,17 +996,17 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
         string result=txnId.r();
         return result;
     }
-    public string rQ()
+    public string GetRefNumber()
     {
         string result=refNumber.r();
         return result;
     }
-    public string rr()
+    public string GetTxnType()
     {
         string result=txnType.r();
         return result;
     }
-    public string rW()
+    public string GetTxnDate()
     {
         string result=txnDate.r();
         return result;

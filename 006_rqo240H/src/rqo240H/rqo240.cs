@@ -694,31 +694,31 @@ namespace rqo240H {
 			base.SetQbxmlVersion(version);
 		}
 		
-		public string Ufk()
+		public string GetId()
 		{
 			string result = idField.r();
 			return result;
 		}
 		
-		public bool Ufn()
+		public bool IsActive()
 		{
 			bool result = isActiveField.F();
 			return result;
 		}
 		
-		public int UfW()
+		public int GetPriceLevelType()
 		{
 			int result = priceLevelTypeField.Q();
 			return result;
 		}
 		
-		public string Ufc()
+		public string GetFixedPercentage()
 		{
 			string result = fixedPercentageField.r();
 			return result;
 		}
 		
-		public string UfS()
+		public string GetName()
 		{
 			string result = nameField.r();
 			return result;

@@ -76,8 +76,8 @@ namespace EvdeFen.ODBCm.QB
 		public string GetBalance() { return Sk("Balance"); }
 		public bool GetIsActive() { return client.T(); }
 		public void SetIsActive(bool value) { client.D(value); }
-		public bool GetEligibleFor1099() { return client.gp(); }
-		public void SetEligibleFor1099(bool value) { client.vy(value); }
+		public bool GetEligibleFor1099() { return client.GetEligibleFor1099(); }
+		public void SetEligibleFor1099(bool value) { client.SetEligibleFor1099(value); }
 		public void SetDataExtValue(string name, string value) { dataExt.Add(new string[] { name, value }); }
 
 		/// <summary>Writes one custom field of the vendor whose Id is set (QbxmlComponent.SetCustomField).</summary>

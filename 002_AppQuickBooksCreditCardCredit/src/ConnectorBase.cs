@@ -36,9 +36,9 @@ namespace App.QuickBooks.CreditCardCredit {
       LineList lines = (LineList)c.Component.fields[c.Component.GetItemLinesIndex()];
       for (int i = 0; i < b.InputCount("itemname"); i++) {
         ItemLine line = new ItemLine();
-        line.itemRef.M(b.GetInputAt("itemname", i));
-        if (!TextHelper.IsEmpty(b.GetInputAt("itemquantity", i))) line.quantity.b(b.GetInputAt("itemquantity", i));
-        if (!TextHelper.IsEmpty(b.GetInputAt("itemamount", i))) line.amount.x(b.GetInputAt("itemamount", i));
+        line.itemRef.SetFullName(b.GetInputAt("itemname", i));
+        if (!TextHelper.IsEmpty(b.GetInputAt("itemquantity", i))) line.quantity.ChangeValue(b.GetInputAt("itemquantity", i));
+        if (!TextHelper.IsEmpty(b.GetInputAt("itemamount", i))) line.amount.ChangeValue(b.GetInputAt("itemamount", i));
         if (!TextHelper.IsEmpty(b.GetInputAt("itemdescription", i))) line.desc.ChangeValue(b.GetInputAt("itemdescription", i));
         lines.T.Add(line);
       }

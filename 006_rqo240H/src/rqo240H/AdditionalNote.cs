@@ -43,7 +43,7 @@ namespace rqo240H {
     /// </summary>
     public override string GetXml() {
       string s = "";
-      if (noteId.Q() != -1) s += noteId.ToXml();
+      if (noteId.GetValue() != -1) s += noteId.ToXml();
       if (date.GetText().Length != 0) s += date.ToXml();
       if (note.GetText().Length != 0) s += note.ToXml();
       string s1;
@@ -53,7 +53,7 @@ namespace rqo240H {
 
     public string T() {
       string s;
-      if (noteId.Q() != -1) s = noteId.ToXml();
+      if (noteId.GetValue() != -1) s = noteId.ToXml();
       else s = "";
       return s;
     }

@@ -81,21 +81,21 @@ namespace rqo240H
 		public string G()
 		{
 			string result;
-			result = barCodeValue.r ();
+			result = barCodeValue.GetValue ();
 			return result;
 		} //G
 	
 		public bool O()
 		{
 			bool result;
-			result = assignEvenIfUsed.F ();
+			result = assignEvenIfUsed.GetValue ();
 			return result;
 		} //O
 	
 		public bool Q()
 		{
 			bool result;
-			result = allowOverride.F ();
+			result = allowOverride.GetValue ();
 			return result;
 		} //Q
 	}

@@ -38,13 +38,13 @@ namespace rqo240H
 			base.SetText(value.Length == 0 ? value : "<" + GetXmlName() + ">" + value + "</" + GetXmlName() + ">");
 		}
 
-		public string AccountId() { return account.F(); }
-		public void AccountId(string value) { account.i(value); }
-		public string AccountName() { return account.A(); }
-		public void AccountName(string value) { account.M(value); }
-		public string Memo() { return memo.r(); }
+		public string AccountId() { return account.GetListId(); }
+		public void AccountId(string value) { account.SetListId(value); }
+		public string AccountName() { return account.GetFullName(); }
+		public void AccountName(string value) { account.SetFullName(value); }
+		public string Memo() { return memo.GetValue(); }
 		public void Memo(string value) { memo.ChangeValue(value); }
-		public string Amount() { return amount.T(); }
-		public void Amount(string value) { amount.x(value); }
+		public string Amount() { return amount.GetValue(); }
+		public void Amount(string value) { amount.ChangeValue(value); }
 	}
 }

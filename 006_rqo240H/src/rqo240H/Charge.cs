@@ -203,7 +203,7 @@ namespace rqo240H
         /// <returns>Full name of the CustomerRef.</returns>
         public string T()
         {
-            string result = customerRef.A();
+            string result = customerRef.GetFullName();
             return result;
         }
 
@@ -213,7 +213,7 @@ namespace rqo240H
         /// <returns>ListID of the CustomerRef.</returns>
         public string e()
         {
-            string result = customerRef.F();
+            string result = customerRef.GetListId();
             return result;
         }
 
@@ -223,7 +223,7 @@ namespace rqo240H
         /// <returns>Name of the ARAccountRef.</returns>
         public string w()
         {
-            string result = arAccountRef.A();
+            string result = arAccountRef.GetFullName();
             return result;
         }
 
@@ -233,7 +233,7 @@ namespace rqo240H
         /// <returns>ListID of the ARAccountRef.</returns>
         public string p()
         {
-            string result = arAccountRef.F();
+            string result = arAccountRef.GetListId();
             return result;
         }
 
@@ -243,7 +243,7 @@ namespace rqo240H
         /// <returns>Amount amount.</returns>
         public string y()
         {
-            string result = amount.T();
+            string result = amount.GetValue();
             return result;
         }
 
@@ -253,13 +253,13 @@ namespace rqo240H
         /// <returns>BalanceRemaining amount.</returns>
         public string N()
         {
-            string result = balanceRemaining.T();
+            string result = balanceRemaining.GetValue();
             return result;
         }
 
         public string F()
         {
-            string result = billedDate.r();
+            string result = billedDate.GetValue();
             return result;
         }
 
@@ -269,7 +269,7 @@ namespace rqo240H
         /// <returns>Full name of the ClassRef.</returns>
         public string Q()
         {
-            string result = classRef.A();
+            string result = classRef.GetFullName();
             return result;
         }
 
@@ -279,25 +279,25 @@ namespace rqo240H
         /// <returns>ListID of the ClassRef.</returns>
         public string J()
         {
-            string result = classRef.F();
+            string result = classRef.GetListId();
             return result;
         }
 
         public string V()
         {
-            string result = desc.r();
+            string result = desc.GetValue();
             return result;
         }
 
         public string r()
         {
-            string result = dueDate.r();
+            string result = dueDate.GetValue();
             return result;
         }
 
         public bool IsPaid()
         {
-            bool result = isPaid.F();
+            bool result = isPaid.GetValue();
             return result;
         }
 
@@ -307,7 +307,7 @@ namespace rqo240H
         /// <returns>a string that is ItemRef.ListID</returns>
         public string GetItemId()
         {
-            string result = itemRef.F();
+            string result = itemRef.GetListId();
             return result;
         }
 
@@ -317,7 +317,7 @@ namespace rqo240H
         /// <returns>a string that is ItemRef.FullName</returns>
         public string GetItemName()
         {
-            string result = itemRef.A();
+            string result = itemRef.GetFullName();
             return result;
         }
 
@@ -333,52 +333,52 @@ namespace rqo240H
 
         public string GetQuantity()
         {
-            string result = quantity.C();
+            string result = quantity.GetValue();
             return result;
         }
 
         public string GetRate()
         {
-            string result = rate.T();
+            string result = rate.GetValue();
             return result;
         }
 
         public string GetRefNumber()
         {
-            string result = refNumber.r();
+            string result = refNumber.GetValue();
             return result;
         }
 
         public string GetTxnDate()
         {
-            string result = txnDate.r();
+            string result = txnDate.GetValue();
             return result;
         }
 
         public string GetTxnId()
         {
-            string result = txnId.r();
+            string result = txnId.GetValue();
             return result;
         }
 
         public void p(string value)
         {
-            customerRef.M(value);
+            customerRef.SetFullName(value);
         }
 
         public void s(string value)
         {
-            customerRef.i(value);
+            customerRef.SetListId(value);
         }
 
         public void r(string value)
         {
-            arAccountRef.M(value);
+            arAccountRef.SetFullName(value);
         }
 
         public void D(string value)
         {
-            arAccountRef.i(value);
+            arAccountRef.SetListId(value);
         }
 
         /// <summary>
@@ -397,12 +397,12 @@ namespace rqo240H
 
         public void O(string value)
         {
-            classRef.M(value);
+            classRef.SetFullName(value);
         }
 
         public void F(string value)
         {
-            classRef.i(value);
+            classRef.SetListId(value);
         }
 
         public void K(string value)
@@ -420,12 +420,12 @@ namespace rqo240H
         /// </summary>
         public void T(string value)
         {
-            itemRef.i(value);
+            itemRef.SetListId(value);
         }
 
         public void z(string value)
         {
-            itemRef.M(value);
+            itemRef.SetFullName(value);
         }
 
         public void pn(string value)

@@ -111,25 +111,25 @@ namespace rqo240H {
 				}
 				ItemLine line = (ItemLine) lines[at];
 				if (w(request.GetInputAt("itemname", n))) {
-					line.itemRef.M(request.GetInputAt("itemname", n));
+					line.itemRef.SetFullName(request.GetInputAt("itemname", n));
 				}
 				if (w(request.GetInputAt("itemid", n))) {
-					line.itemRef.i(request.GetInputAt("itemid", n));
+					line.itemRef.SetListId(request.GetInputAt("itemid", n));
 				}
 				if (w(request.GetInputAt("itemdescription", n))) {
 					line.desc.ChangeValue(request.GetInputAt("itemdescription", n));
 				}
 				if (w(request.GetInputAt("itemquantity", n))) {
-					line.quantity.b(request.GetInputAt("itemquantity", n));
+					line.quantity.ChangeValue(request.GetInputAt("itemquantity", n));
 				}
 				if (w(request.GetInputAt("itemrate", n)) && line is GqG) {
-					((GqG) line).rate.x(Amount(request.GetInputAt("itemrate", n)));
+					((GqG) line).rate.ChangeValue(Amount(request.GetInputAt("itemrate", n)));
 				}
 				if (w(request.GetInputAt("itemcost", n))) {
-					line.cost.x(Amount(request.GetInputAt("itemcost", n)));
+					line.cost.ChangeValue(Amount(request.GetInputAt("itemcost", n)));
 				}
 				if (w(request.GetInputAt("itemamount", n))) {
-					line.amount.x(Amount(request.GetInputAt("itemamount", n)));
+					line.amount.ChangeValue(Amount(request.GetInputAt("itemamount", n)));
 				}
 			}
 		}

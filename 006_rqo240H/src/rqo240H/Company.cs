@@ -120,11 +120,11 @@ internal sealed class Company : QbxmlComponent {
     CloseConnection();
   }
   public string Q() {
-    string s = fcl.r();
+    string s = fcl.GetValue();
     return s;
   }
   public string F() {
-    string s = P.r();
+    string s = P.GetValue();
     return s;
   }
   public string w() {
@@ -140,43 +140,43 @@ internal sealed class Company : QbxmlComponent {
     return s;
   }
   public string A() {
-    string s = N.r();
+    string s = N.GetValue();
     return s;
   }
   public string J() {
-    string s = fco.r();
+    string s = fco.GetValue();
     return s;
   }
   public string T() {
-    string s = O.r();
+    string s = O.GetValue();
     return s;
   }
   public string p() {
-    string s = fcp.r();
+    string s = fcp.GetValue();
     return s;
   }
   public string r() {
-    string s = fcq.r();
+    string s = fcq.GetValue();
     return s;
   }
   public string b() {
-    string s = C.r();
+    string s = C.GetValue();
     return s;
   }
   public string oV() {
-    string s = i.r();
+    string s = i.GetValue();
     return s;
   }
   public string oQ() {
-    string s = e.r();
+    string s = e.GetValue();
     return s;
   }
   public string oF() {
-    string s = fcr.r();
+    string s = fcr.GetValue();
     return s;
   }
   public string ow() {
-    string s = fcs.r();
+    string s = fcs.GetValue();
     return s;
   }
   public ItemList oM() {

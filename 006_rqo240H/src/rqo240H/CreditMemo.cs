@@ -90,7 +90,7 @@ namespace rqo240H {
       ((QbxmlComponent)this).fields[33] = ((TransactionBase)this).V;
     }
     public string Q() {
-      string s = totalAmount.T();
+      string s = totalAmount.GetValue();
       return s;
     }
     public override ItemList UfP() {

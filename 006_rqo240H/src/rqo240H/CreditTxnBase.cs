@@ -22,47 +22,47 @@ namespace rqo240H {
       isPending = new BoolField(this,false, "IsPending", "IsPending", 1, 1, 2);
     }
     public string l() {
-      string s = arAccountRef.A();
+      string s = arAccountRef.GetFullName();
       return s;
     }
     public string G() {
-      string s = arAccountRef.F();
+      string s = arAccountRef.GetListId();
       return s;
     }
     public string u() {
-      string s = poNumber.r();
+      string s = poNumber.GetValue();
       return s;
     }
     /// <summary>
     /// T and V both read Terms, in the opposite order (F then A) to the ARAccount getters.
     /// </summary>
     public string T() {
-      string s = termsRef.F();
+      string s = termsRef.GetListId();
       return s;
     }
     public string V() {
-      string s = termsRef.A();
+      string s = termsRef.GetFullName();
       return s;
     }
     public bool i() {
       bool b;
-      b = isPending.F();
+      b = isPending.GetValue();
       return b;
     }
     public void l(string value) {
-      arAccountRef.M(value);
+      arAccountRef.SetFullName(value);
     }
     public void G(string value) {
-      arAccountRef.i(value);
+      arAccountRef.SetListId(value);
     }
     public void u(string value) {
       poNumber.V(value);
     }
     public void T(string value) {
-      termsRef.i(value);
+      termsRef.SetListId(value);
     }
     public void V(string value) {
-      termsRef.M(value);
+      termsRef.SetFullName(value);
     }
     public void i(bool value) {
       isPending.M(value);

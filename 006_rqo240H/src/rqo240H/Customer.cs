@@ -81,7 +81,7 @@ namespace rqo240H
 
 		public string GetId()
 		{
-			return idField.r();
+			return idField.GetValue();
 		}
 
 		public void SetId(string id)
@@ -91,7 +91,7 @@ namespace rqo240H
 
 		public string GetName()
 		{
-			return nameField.r();
+			return nameField.GetValue();
 		}
 
 		public void SetName(string name)
@@ -101,42 +101,42 @@ namespace rqo240H
 
 		public string GetFullName()
 		{
-			return fullNameField.r();
+			return fullNameField.GetValue();
 		}
 
 		public bool GetIsActive()
 		{
-			return isActiveField.F();
+			return isActiveField.GetValue();
 		}
 
 		public void SetIsActive(bool isActive)
 		{
-			isActiveField.F(isActive);
+			isActiveField.ChangeValue(isActive);
 		}
 
 		public string GetParentName()
 		{
-			return parentField.A();
+			return parentField.GetFullName();
 		}
 
 		public void SetParentName(string parentName)
 		{
-			parentField.M(parentName);
+			parentField.SetFullName(parentName);
 		}
 
 		public string GetParentId()
 		{
-			return parentField.F();
+			return parentField.GetListId();
 		}
 
 		public void SetParentId(string parentId)
 		{
-			parentField.i(parentId);
+			parentField.SetListId(parentId);
 		}
 
 		public string GetCompanyName()
 		{
-			return companyNameField.r();
+			return companyNameField.GetValue();
 		}
 
 		public void SetCompanyName(string companyName)
@@ -146,7 +146,7 @@ namespace rqo240H
 
 		public string GetFirstName()
 		{
-			return firstNameField.r();
+			return firstNameField.GetValue();
 		}
 
 		public void SetFirstName(string firstName)
@@ -156,7 +156,7 @@ namespace rqo240H
 
 		public string GetLastName()
 		{
-			return lastNameField.r();
+			return lastNameField.GetValue();
 		}
 
 		public void SetLastName(string lastName)
@@ -186,7 +186,7 @@ namespace rqo240H
 
 		public string GetPhone()
 		{
-			return phoneField.r();
+			return phoneField.GetValue();
 		}
 
 		public void SetPhone(string phone)
@@ -196,7 +196,7 @@ namespace rqo240H
 
 		public string GetEmail()
 		{
-			return emailField.r();
+			return emailField.GetValue();
 		}
 
 		public void SetEmail(string email)
@@ -206,12 +206,12 @@ namespace rqo240H
 
 		public string GetBalance()
 		{
-			return balanceField.T();
+			return balanceField.GetValue();
 		}
 
 		public string GetNotes()
 		{
-			return notesField.r();
+			return notesField.GetValue();
 		}
 
 		public void SetNotes(string notes)
@@ -221,17 +221,17 @@ namespace rqo240H
 
 		public string GetEditSequence()
 		{
-			return editSequenceField.r();
+			return editSequenceField.GetValue();
 		}
 
 		public string GetTimeCreated()
 		{
-			return timeCreatedField.r();
+			return timeCreatedField.GetValue();
 		}
 
 		public string GetTimeModified()
 		{
-			return timeModifiedField.r();
+			return timeModifiedField.GetValue();
 		}
 	}
 }

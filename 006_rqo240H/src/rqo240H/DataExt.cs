@@ -106,7 +106,7 @@ namespace rqo240H
 			}
 			else
 			{
-				listObjRef.i(id);
+				listObjRef.SetListId(id);
 			}
 		}
 	}

@@ -5,7 +5,7 @@ namespace rqo240H
 {
 	/// <summary>
 	/// A quantity field: the number is kept as the text given (checked to parse), like AmountField.
-	/// b(text) sets it as user-set, h(text) sets it, C() gives it.
+	/// ChangeValue(text) sets it as user-set, h(text) sets it, GetValue() gives it.
 	/// </summary>
 	internal sealed class DecimalField : QbField
 	{
@@ -18,7 +18,7 @@ namespace rqo240H
 			this.originalValue = defaultValue;
 		}
 
-		internal void b(string text)
+		internal void ChangeValue(string text)
 		{
 			this.u(true);
 			this.h(text);
@@ -44,7 +44,7 @@ namespace rqo240H
 			this.value = text;
 		}
 
-		internal string C()
+		internal string GetValue()
 		{
 			return this.value;
 		}

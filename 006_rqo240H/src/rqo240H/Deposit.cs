@@ -103,15 +103,15 @@ namespace rqo240H
         public string p() { return fnk.Memo(); }
         public void l(string value) { fnk.Memo(value); }
         public ItemList b() { return depositLines.A(); }
-        public new string y() { return depositToAccountRef.F(); }
-        public new void D(string value) { depositToAccountRef.i(value); }
-        public new string M() { return depositToAccountRef.A(); }
-        public void s(string value) { depositToAccountRef.M(value); }
-        public string Q() { return memo.r(); }
+        public new string y() { return depositToAccountRef.GetListId(); }
+        public new void D(string value) { depositToAccountRef.SetListId(value); }
+        public new string M() { return depositToAccountRef.GetFullName(); }
+        public void s(string value) { depositToAccountRef.SetFullName(value); }
+        public string Q() { return memo.GetValue(); }
         public new void G(string value) { memo.ChangeValue(value); }
-        public new string V() { return txnId.r(); }
-        public string w() { return depositTotal.T(); }
-        public new string F() { return txnDate.r(); }
+        public new string V() { return txnId.GetValue(); }
+        public string w() { return depositTotal.GetValue(); }
+        public new string F() { return txnDate.GetValue(); }
         public new void K(string value) { txnDate.ChangeValue(value); }
     }
 }

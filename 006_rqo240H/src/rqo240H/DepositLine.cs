@@ -72,33 +72,33 @@ namespace rqo240H
 		}
 
 		/// <summary>The type of the transaction the line refers to (read only).</summary>
-		public string TxnType() { return txnType.r(); }
-		public string O() { return account.F(); }
-		public void x(string value) { account.i(value); }
-		public new string T() { return account.A(); }
-		public void l(string value) { account.M(value); }
-		public string GetAmount() { return amount.T(); }
-		public void b(string value) { amount.x(value); }
-		public string Q() { return checkNumber.r(); }
+		public string TxnType() { return txnType.GetValue(); }
+		public string O() { return account.GetListId(); }
+		public void x(string value) { account.SetListId(value); }
+		public new string T() { return account.GetFullName(); }
+		public void l(string value) { account.SetFullName(value); }
+		public string GetAmount() { return amount.GetValue(); }
+		public void b(string value) { amount.ChangeValue(value); }
+		public string Q() { return checkNumber.GetValue(); }
 		public void Q(string value) { checkNumber.ChangeValue(value); }
-		public string z() { return classRef.F(); }
-		public new void N(string value) { classRef.i(value); }
-		public string GetClassName() { return classRef.A(); }
-		public void s(string value) { classRef.M(value); }
-		public string x() { return entity.F(); }
-		public new void p(string value) { entity.i(value); }
-		public string i() { return entity.A(); }
-		public void y(string value) { entity.M(value); }
-		public string G() { return memo.r(); }
+		public string z() { return classRef.GetListId(); }
+		public new void N(string value) { classRef.SetListId(value); }
+		public string GetClassName() { return classRef.GetFullName(); }
+		public void s(string value) { classRef.SetFullName(value); }
+		public string x() { return entity.GetListId(); }
+		public new void p(string value) { entity.SetListId(value); }
+		public string i() { return entity.GetFullName(); }
+		public void y(string value) { entity.SetFullName(value); }
+		public string G() { return memo.GetValue(); }
 		public void r(string value) { memo.ChangeValue(value); }
-		public string GetPaymentTxnId() { return paymentTxnId.r(); }
+		public string GetPaymentTxnId() { return paymentTxnId.GetValue(); }
 		public void w(string value) { paymentTxnId.ChangeValue(value); }
-		public string GetPaymentTxnLineId() { return paymentTxnLineId.r(); }
+		public string GetPaymentTxnLineId() { return paymentTxnLineId.GetValue(); }
 		public void z(string value) { paymentTxnLineId.ChangeValue(value); }
-		public string F() { return paymentMethod.F(); }
-		public void J(string value) { paymentMethod.i(value); }
-		public string K() { return paymentMethod.A(); }
-		public new void G(string value) { paymentMethod.M(value); }
-		public string M() { return refTxnId.r(); }
+		public string F() { return paymentMethod.GetListId(); }
+		public void J(string value) { paymentMethod.SetListId(value); }
+		public string K() { return paymentMethod.GetFullName(); }
+		public new void G(string value) { paymentMethod.SetFullName(value); }
+		public string M() { return refTxnId.GetValue(); }
 	}
 }

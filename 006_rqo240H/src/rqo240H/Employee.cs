@@ -103,21 +103,21 @@ namespace rqo240H
 			fieldCount = base.fields.Length;
 		}
 
-		public string GetId() { return idField.r(); }
+		public string GetId() { return idField.GetValue(); }
 
-		public new string V() { return nameField.r(); }
+		public new string V() { return nameField.GetValue(); }
 
-		public bool Q() { return isActiveField.F(); }
+		public bool Q() { return isActiveField.GetValue(); }
 
-		public void T(bool value) { isActiveField.F(value); }
+		public void T(bool value) { isActiveField.ChangeValue(value); }
 
 		public void SetSalutation(string value) { salutationField.ChangeValue(value); }
 
-		public string GetFirstName() { return firstNameField.r(); }
+		public string GetFirstName() { return firstNameField.GetValue(); }
 
 		public void SetFirstName(string value) { firstNameField.ChangeValue(value); }
 
-		public new string y() { return lastNameField.r(); }
+		public new string y() { return lastNameField.GetValue(); }
 
 		public void y(string value) { lastNameField.ChangeValue(value); }
 
@@ -125,43 +125,43 @@ namespace rqo240H
 
 		public void e(string value) { addressField.z(value); }
 
-		public new string T() { return printAsField.r(); }
+		public new string T() { return printAsField.GetValue(); }
 
 		public void Q(string value) { printAsField.ChangeValue(value); }
 
-		public string J() { return phoneField.r(); }
+		public string J() { return phoneField.GetValue(); }
 
 		public new void F(string value) { phoneField.ChangeValue(value); }
 
-		public string w() { return mobileField.r(); }
+		public string w() { return mobileField.GetValue(); }
 
 		public void w(string value) { mobileField.ChangeValue(value); }
 
-		public string p() { return emailField.r(); }
+		public string p() { return emailField.GetValue(); }
 
 		public void J(string value) { emailField.ChangeValue(value); }
 
-		public int b() { return employeeTypeField.Q(); }
+		public int b() { return employeeTypeField.GetValue(); }
 
 		public void r(int value) { employeeTypeField.gc(value); }
 
-		public new int r() { return genderField.Q(); }
+		public new int r() { return genderField.GetValue(); }
 
 		public void V(int value) { genderField.gc(value); }
 
-		public string GetHiredDate() { return hiredDateField.r(); }
+		public string GetHiredDate() { return hiredDateField.GetValue(); }
 
 		public void SetHiredDate(string value) { hiredDateField.ChangeValue(value); }
 
-		public string GetAccountNumber() { return accountNumberField.r(); }
+		public string GetAccountNumber() { return accountNumberField.GetValue(); }
 
 		public void SetAccountNumber(string value) { accountNumberField.ChangeValue(value); }
 
-		public string A() { return notesField.r(); }
+		public string A() { return notesField.GetValue(); }
 
 		public void N(string value) { notesField.ChangeValue(value); }
 
-		public string GetSsn() { return ssnField.r(); }
+		public string GetSsn() { return ssnField.GetValue(); }
 
 		public void SetSsn(string value) { ssnField.ChangeValue(value); }
 

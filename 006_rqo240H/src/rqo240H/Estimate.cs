@@ -188,7 +188,7 @@ namespace rqo240H
 
 		public string GetTotalAmount()
 		{
-			return totalAmount.T();
+			return totalAmount.GetValue();
 		}
 
 		public string J()
@@ -203,47 +203,47 @@ namespace rqo240H
 
 		public new string M()
 		{
-			return customer.F();
+			return customer.GetListId();
 		}
 
 		public void x(string value)
 		{
-			customer.i(value);
+			customer.SetListId(value);
 		}
 
 		public string ii()
 		{
-			return customerMsg.F();
+			return customerMsg.GetListId();
 		}
 
 		public void M(string value)
 		{
-			customerMsg.i(value);
+			customerMsg.SetListId(value);
 		}
 
 		public string iq()
 		{
-			return customerMsg.A();
+			return customerMsg.GetFullName();
 		}
 
 		public void l(string value)
 		{
-			customerMsg.M(value);
+			customerMsg.SetFullName(value);
 		}
 
 		public string b()
 		{
-			return customer.A();
+			return customer.GetFullName();
 		}
 
 		public void T(string value)
 		{
-			customer.M(value);
+			customer.SetFullName(value);
 		}
 
 		public new string K()
 		{
-			return dueDate.r();
+			return dueDate.GetValue();
 		}
 
 		public void p(string value)
@@ -253,7 +253,7 @@ namespace rqo240H
 
 		public bool IsActive()
 		{
-			return isActive.F();
+			return isActive.GetValue();
 		}
 
 		public void Hr(bool value)
@@ -273,7 +273,7 @@ namespace rqo240H
 
 		public string z()
 		{
-			return memo.r();
+			return memo.GetValue();
 		}
 
 		public void b(string value)
@@ -283,7 +283,7 @@ namespace rqo240H
 
 		public string GetPoNumber()
 		{
-			return poNumber.r();
+			return poNumber.GetValue();
 		}
 
 		public void HT(string value)
@@ -293,12 +293,12 @@ namespace rqo240H
 
 		public string i()
 		{
-			return txnId.r();
+			return txnId.GetValue();
 		}
 
 		public string h()
 		{
-			return refNumber.r();
+			return refNumber.GetValue();
 		}
 
 		public void F(string value)
@@ -308,77 +308,77 @@ namespace rqo240H
 
 		public string iW()
 		{
-			return salesRep.F();
+			return salesRep.GetListId();
 		}
 
 		public void z(string value)
 		{
-			salesRep.i(value);
+			salesRep.SetListId(value);
 		}
 
 		public string ib()
 		{
-			return salesRep.A();
+			return salesRep.GetFullName();
 		}
 
 		public void A(string value)
 		{
-			salesRep.M(value);
+			salesRep.SetFullName(value);
 		}
 
 		public string O()
 		{
-			return salesTaxPercentage.C();
+			return salesTaxPercentage.GetValue();
 		}
 
 		public new string G()
 		{
-			return salesTaxTotal.T();
+			return salesTaxTotal.GetValue();
 		}
 
 		public string T()
 		{
-			return subtotal.T();
+			return subtotal.GetValue();
 		}
 
 		public string N()
 		{
-			return itemSalesTax.F();
+			return itemSalesTax.GetListId();
 		}
 
 		public void K(string value)
 		{
-			itemSalesTax.i(value);
+			itemSalesTax.SetListId(value);
 		}
 
 		public string ic()
 		{
-			return itemSalesTax.A();
+			return itemSalesTax.GetFullName();
 		}
 
 		public void y(string value)
 		{
-			itemSalesTax.M(value);
+			itemSalesTax.SetFullName(value);
 		}
 
 		public string iE()
 		{
-			return terms.F();
+			return terms.GetListId();
 		}
 
 		public void Hx(string value)
 		{
-			terms.i(value);
+			terms.SetListId(value);
 		}
 
 		public new string y()
 		{
-			return terms.A();
+			return terms.GetFullName();
 		}
 
 		public void HF(string value)
 		{
-			terms.M(value);
+			terms.SetFullName(value);
 		}
 
 		public void r(string value)

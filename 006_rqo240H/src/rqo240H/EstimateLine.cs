@@ -36,24 +36,24 @@ namespace rqo240H
 
 		public new string F()
 		{
-			return markupRate.T();
+			return markupRate.GetValue();
 		}
 
 		public void M(string value)
 		{
 			io();
-			markupRate.x(value);
+			markupRate.ChangeValue(value);
 		}
 
 		public string e()
 		{
-			return markupRatePercent.C();
+			return markupRatePercent.GetValue();
 		}
 
 		public new void N(string value)
 		{
 			io();
-			markupRatePercent.b(value);
+			markupRatePercent.ChangeValue(value);
 		}
 	}
 

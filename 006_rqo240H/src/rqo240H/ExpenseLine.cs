@@ -64,27 +64,27 @@ namespace rqo240H
 			((QbFieldGroup)this).o[fieldCount++] = billableStatus;
 		}
 
-		public string x() { return account.F(); }
-		public void V(string value) { account.i(value); }
-		public string s() { return account.A(); }
-		public void b(string value) { account.M(value); }
-		public string G() { return amount.T(); }
-		public void p(string value) { amount.x(value); }
-		public int F() { return billableStatus.Q(); }
+		public string x() { return account.GetListId(); }
+		public void V(string value) { account.SetListId(value); }
+		public string s() { return account.GetFullName(); }
+		public void b(string value) { account.SetFullName(value); }
+		public string G() { return amount.GetValue(); }
+		public void p(string value) { amount.ChangeValue(value); }
+		public int F() { return billableStatus.GetValue(); }
 		public void u(int value) { billableStatus.gc(value); }
-		public string b() { return classRef.F(); }
-		public void i(string value) { classRef.i(value); }
-		public string O() { return classRef.A(); }
-		public new void N(string value) { classRef.M(value); }
-		public string J() { return customer.F(); }
-		public void l(string value) { customer.i(value); }
-		public string y() { return customer.A(); }
-		public void M(string value) { customer.M(value); }
-		public new string V() { return memo.r(); }
+		public string b() { return classRef.GetListId(); }
+		public void i(string value) { classRef.SetListId(value); }
+		public string O() { return classRef.GetFullName(); }
+		public new void N(string value) { classRef.SetFullName(value); }
+		public string J() { return customer.GetListId(); }
+		public void l(string value) { customer.SetListId(value); }
+		public string y() { return customer.GetFullName(); }
+		public void M(string value) { customer.SetFullName(value); }
+		public new string V() { return memo.GetValue(); }
 		public void s(string value) { memo.ChangeValue(value); }
-		public string h() { return salesTaxCode.F(); }
-		public void e(string value) { salesTaxCode.i(value); }
-		public string z() { return salesTaxCode.A(); }
-		public void D(string value) { salesTaxCode.M(value); }
+		public string h() { return salesTaxCode.GetListId(); }
+		public void e(string value) { salesTaxCode.SetListId(value); }
+		public string z() { return salesTaxCode.GetFullName(); }
+		public void D(string value) { salesTaxCode.SetFullName(value); }
 	}
 }

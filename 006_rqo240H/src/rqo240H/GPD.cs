@@ -32,12 +32,12 @@ namespace rqo240H
 
         public void M(string value)
         {
-            salesTaxItem.M(value);
+            salesTaxItem.SetFullName(value);
         }
 
         public void N(string value)
         {
-            salesTaxItem.i(value);
+            salesTaxItem.SetListId(value);
         }
 
         /// <summary>
@@ -46,13 +46,13 @@ namespace rqo240H
         /// <returns>Full name of the ItemSalesTaxRef</returns>
         public string Q()
         {
-            string result = salesTaxItem.A();
+            string result = salesTaxItem.GetFullName();
             return result;
         }
 
         public string w()
         {
-            string result = salesTaxItem.F();
+            string result = salesTaxItem.GetListId();
             return result;
         }
 

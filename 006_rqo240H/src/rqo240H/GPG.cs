@@ -51,32 +51,32 @@ namespace rqo240H {
 		
 		// properties
 		public string l() {
-			string value = cardAddressField.r();
+			string value = cardAddressField.GetValue();
 			return value;
 		}
 		
 		public int G() {
-			int value = expirationMonthField.Q();
+			int value = expirationMonthField.GetValue();
 			return value;
 		}
 		
 		public int u() {
-			int value = expirationYearField.Q();
+			int value = expirationYearField.GetValue();
 			return value;
 		}
 		
 		public string T() {
-			string value = nameOnCardField.r();
+			string value = nameOnCardField.GetValue();
 			return value;
 		}
 		
 		public string V() {
-			string value = cardNumberField.r();
+			string value = cardNumberField.GetValue();
 			return value;
 		}
 		
 		public string i() {
-			string value = postalCodeField.r();
+			string value = postalCodeField.GetValue();
 			return value;
 		}
 		

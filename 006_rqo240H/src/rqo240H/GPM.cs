@@ -83,9 +83,9 @@ namespace rqo240H
             switch (index)
             {
                 case 6:
-                    return isBillable.h() == 1 ? 0 : 1;
+                    return isBillable.GetState() == 1 ? 0 : 1;
                 case 7:
-                    return isBillable.h() == 1 ? 0 : 1;
+                    return isBillable.GetState() == 1 ? 0 : 1;
                 default:
                     throw new QbxmlException(904, "Internal error: Unknown usage for field " + index);
             }
@@ -103,45 +103,45 @@ namespace rqo240H
         public void aD(int value)
         {
             billableStatus.gc(value);
-            isBillable.i(0);
-            isBilled.i(0);
+            isBillable.SetState(0);
+            isBilled.SetState(0);
             if (value == 1)
             {
-                isBillable.i(1);
+                isBillable.SetState(1);
             }
             if (value == 2)
             {
-                isBillable.i(2);
+                isBillable.SetState(2);
             }
             if (value == 3)
             {
-                isBilled.i(1);
+                isBilled.SetState(1);
             }
         }
 
-        public new int T() { return billableStatus.Q(); }
-        public new string x() { return customerRef.F(); }
-        public void O(string value) { customerRef.i(value); }
-        public string J() { return customerRef.A(); }
-        public new void i(string value) { customerRef.M(value); }
+        public new int T() { return billableStatus.GetValue(); }
+        public new string x() { return customerRef.GetListId(); }
+        public void O(string value) { customerRef.SetListId(value); }
+        public string J() { return customerRef.GetFullName(); }
+        public new void i(string value) { customerRef.SetFullName(value); }
         public new string F() { return duration.GetHoursMinutes(); }
         public new void K(string value) { duration.SetHoursMinutes(value); }
-        public new string y() { return entityRef.F(); }
-        public void x(string value) { entityRef.i(value); }
-        public string Q() { return entityRef.A(); }
-        public new void M(string value) { entityRef.M(value); }
-        public new string N() { return notes.r(); }
+        public new string y() { return entityRef.GetListId(); }
+        public void x(string value) { entityRef.SetListId(value); }
+        public string Q() { return entityRef.GetFullName(); }
+        public new void M(string value) { entityRef.SetFullName(value); }
+        public new string N() { return notes.GetValue(); }
         public void z(string value) { notes.ChangeValue(value); }
-        public new string u() { return payrollItemWageRef.F(); }
-        public new void F(string value) { payrollItemWageRef.i(value); }
-        public new string D() { return payrollItemWageRef.A(); }
-        public void Q(string value) { payrollItemWageRef.M(value); }
-        public new string G() { return txnId.r(); }
-        public new string i() { return itemServiceRef.F(); }
-        public new void G(string value) { itemServiceRef.i(value); }
-        public new string V() { return itemServiceRef.A(); }
-        public new void T(string value) { itemServiceRef.M(value); }
-        public string O() { return txnDate.r(); }
+        public new string u() { return payrollItemWageRef.GetListId(); }
+        public new void F(string value) { payrollItemWageRef.SetListId(value); }
+        public new string D() { return payrollItemWageRef.GetFullName(); }
+        public void Q(string value) { payrollItemWageRef.SetFullName(value); }
+        public new string G() { return txnId.GetValue(); }
+        public new string i() { return itemServiceRef.GetListId(); }
+        public new void G(string value) { itemServiceRef.SetListId(value); }
+        public new string V() { return itemServiceRef.GetFullName(); }
+        public new void T(string value) { itemServiceRef.SetFullName(value); }
+        public string O() { return txnDate.GetValue(); }
         public new void D(string value) { txnDate.ChangeValue(value); }
     }
 }

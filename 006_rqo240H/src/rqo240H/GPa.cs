@@ -603,15 +603,15 @@ namespace rqo240H
         {
             DateField date = new DateField();
             date.SetText(value);
-            string result = date.r();
+            string result = date.GetValue();
             return result;
         }
 
         private string vC(string value)
         {
             AmountField amount = new AmountField();
-            amount.x(value);
-            string result = amount.T();
+            amount.ChangeValue(value);
+            string result = amount.GetValue();
             return result;
         }
 

@@ -73,7 +73,7 @@ namespace rqo240H
 			// Negative indexes are not caught here and would fail on T.
 			if (index < T.Count)
 			{
-				value = ((StringField)T[index]).r();
+				value = ((StringField)T[index]).GetValue();
 			}
 			else
 			{

@@ -97,27 +97,27 @@ namespace rqo240H
 
         public string i()						//get item rate
         {
-            string retS = this.rate.T();
+            string retS = this.rate.GetValue();
             return retS;
         }
         public string b()						//get item rate percent
         {
-            string retS = this.ratePercent.C();
+            string retS = this.ratePercent.GetValue();
             return retS;
         }
 		public string M()						//get date of service
 		{
-			string retS = this.far.r();
+			string retS = this.far.GetValue();
 			return retS;
 		}
 		public string h()						//get other1 string
 		{
-			string retS = this.other1.r();
+			string retS = this.other1.GetValue();
 			return retS;
 		}
 		public string y()						//get other2 string
 		{
-			string retS = this.other2.r();
+			string retS = this.other2.GetValue();
 			return retS;
 		}
         /// <summary>
@@ -125,22 +125,22 @@ namespace rqo240H
         /// </summary>
         public override string Ufa()
         {
-            string retS = this.inventorySiteRef.A();
+            string retS = this.inventorySiteRef.GetFullName();
             return retS;
         }
         public override string Ufo()
         {
-            string retS = this.inventorySiteRef.F();
+            string retS = this.inventorySiteRef.GetListId();
             return retS;
         }
 		public string K()
 		{
-			string retS = this.overrideUOMSetRef.A();
+			string retS = this.overrideUOMSetRef.GetFullName();
 			return retS;
 		}
 		public string J()
 		{
-			string retS = this.overrideUOMSetRef.F();
+			string retS = this.overrideUOMSetRef.GetListId();
 			return retS;
 		}
 
@@ -162,23 +162,23 @@ namespace rqo240H
         public override void XH(string value)
         {
             io();     
-            this.inventorySiteRef.M(value);
+            this.inventorySiteRef.SetFullName(value);
             
         }
         public override void XE(string value)
         {
             io();
-            this.inventorySiteRef.i(value);
+            this.inventorySiteRef.SetListId(value);
         }
 		public void s(string value)
 		{
 			io();     
-			this.overrideUOMSetRef.M(value);			
+			this.overrideUOMSetRef.SetFullName(value);			
 		}
 		public void Q(string value)
 		{
 			io();
-			this.overrideUOMSetRef.i(value);
+			this.overrideUOMSetRef.SetListId(value);
 		}
 		public void l(bool value)
 		{		
@@ -195,7 +195,7 @@ namespace rqo240H
         public virtual void Xg(string value)                    //set item rate
         {
             io();
-            rate.x(value);
+            rate.ChangeValue(value);
             ratePercent.u(false);        
             this.ratePercent.h("");
             priceLevelRef.u(false);        
@@ -204,7 +204,7 @@ namespace rqo240H
         public virtual void XZ(string value)                    //set item rate percent
         {
             io();
-            this.ratePercent.b(value);       
+            this.ratePercent.ChangeValue(value);       
             rate.u(false);
             rate.A("");
             priceLevelRef.u(false);        
@@ -213,7 +213,7 @@ namespace rqo240H
         public virtual void gf(string value) {//set item price level
 
 			io();
-			this.priceLevelRef.M(value);
+			this.priceLevelRef.SetFullName(value);
             rate.u(false);
             rate.A("");
 			this.ratePercent.u(false);
@@ -222,7 +222,7 @@ namespace rqo240H
         public virtual void gU(string value) {//set item price level
 
 			io();
-			this.priceLevelRef.i(value);
+			this.priceLevelRef.SetListId(value);
             rate.u(false);
             rate.A("");
 			this.ratePercent.u(false);

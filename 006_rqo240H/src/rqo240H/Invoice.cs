@@ -149,42 +149,42 @@ namespace rqo240H
 		public string F()
 		{
 			string result;
-			result = appliedAmount.T();
+			result = appliedAmount.GetValue();
 			return result;
 		} //F
 	
 		public string h()
 		{
 			string result;
-			result = balanceRemaining.T();
+			result = balanceRemaining.GetValue();
 			return result;
 		} //h
 	
 		public int l()
 		{
 			int result;
-			result = financeCharge.h();
+			result = financeCharge.GetState();
 			return result;
 		} //l
 	
 		public bool M()
 		{
 			bool result;
-			result = isPaid.F();
+			result = isPaid.GetValue();
 			return result;
 		} //M
 	
 		public string Q()
 		{
 			string result;
-			result = base.t.F();
+			result = base.t.GetListId();
 			return result;
 		} //Q
 	
 		public string x()
 		{
 			string result;
-			result = base.t.A();
+			result = base.t.GetFullName();
 			return result;
 		} //x
 	
@@ -211,17 +211,17 @@ namespace rqo240H
 	
 		public void gL ( int value )
 		{
-			financeCharge.i ( value );
+			financeCharge.SetState ( value );
 		} //gL
 	
 		public void gj ( string value )
 		{
-			base.t.i ( value );
+			base.t.SetListId ( value );
 		} //gj
 	
 		public void gI ( string value )
 		{
-			base.t.M ( value );
+			base.t.SetFullName ( value );
 		} //gI
 	
 		public void gY ( string value )
@@ -374,7 +374,7 @@ namespace rqo240H
 			{
 				if ( column.IsRead () )
 				{
-					result = other.r ();
+					result = other.GetValue ();
 				}
 				else
 				{

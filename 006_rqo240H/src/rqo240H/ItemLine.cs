@@ -120,115 +120,115 @@ namespace rqo240H
 
 		public string i()
 		{
-			string retS = this.itemRef.A();
+			string retS = this.itemRef.GetFullName();
 			return retS;
 		}
 		public string N()
 		{
-			string retS = this.itemRef.F();
+			string retS = this.itemRef.GetListId();
 			return retS;
 		}
 
         public virtual string Ufa()
         {
-            string retS = this.inventorySiteRef.A();
+            string retS = this.inventorySiteRef.GetFullName();
             return retS;
         }
         public virtual string Ufo()
         {
-            string retS = this.inventorySiteRef.F();
+            string retS = this.inventorySiteRef.GetListId();
             return retS;
         }
 		public string C()
 		{
-			string retS = this.inventorySiteLocationRef.A();
+			string retS = this.inventorySiteLocationRef.GetFullName();
 			return retS;
 		}
 		public string u()
 		{
-			string retS = this.inventorySiteLocationRef.F();
+			string retS = this.inventorySiteLocationRef.GetListId();
 			return retS;
 		}
 		public string A()						//get item desc
 		{
-			string retS = this.desc.r();
+			string retS = this.desc.GetValue();
 			return retS;
 		}
 		public string y()						//get item quantity
 		{
-		    string retS = this.quantity.C();
+		    string retS = this.quantity.GetValue();
 			return retS;
 		}
 		public string b()						//get item unit of measure name
 		{
-			string retS = base.W.r();
+			string retS = base.W.GetValue();
 			return retS;
 		}
 		public string K()
 		{
-			string retS = this.classRef.A();
+			string retS = this.classRef.GetFullName();
 			return retS;
 		}
 		public string J()
 		{
-			string retS = this.classRef.F();
+			string retS = this.classRef.GetListId();
 			return retS;
 		}
 		public string Q()						//get line item amount
 		{
-			string retS = this.amount.T();
+			string retS = this.amount.GetValue();
 			return retS;
 		}
 		public string D()
 		{
-			string retS = this.salesTaxCodeRef.A();
+			string retS = this.salesTaxCodeRef.GetFullName();
 			return retS;
 		}
 		public string s()
 		{
-			string retS = this.salesTaxCodeRef.F();
+			string retS = this.salesTaxCodeRef.GetListId();
 			return retS;
 		}
 		public string V()
 		{
-			string retS = this.overrideItemAccountRef.A();
+			string retS = this.overrideItemAccountRef.GetFullName();
 			return retS;
 		}
 		public string M()
 		{
-			string retS = this.overrideItemAccountRef.F();
+			string retS = this.overrideItemAccountRef.GetListId();
 			return retS;
 		}
 		public string G()
 		{
-			string retS = base.o.A();
+			string retS = base.o.GetFullName();
 			return retS;
 		}
         public string p()
 		{
-			string retS = base.o.F();
+			string retS = base.o.GetListId();
 			return retS;
 		}
         public int z()	                    //get line item billable status
         {
-            int retI = this.billableStatus.Q();
+            int retI = this.billableStatus.GetValue();
             return retI;
         }                    
 
         public string iH()						//get line item cost
         {
-            string retS = this.cost.T();
+            string retS = this.cost.GetValue();
             return retS;
         } 
         
 		public string GetCustomerId()
 		{
-			string retS = this.customerRef.F();
+			string retS = this.customerRef.GetListId();
 			return retS;
 		}
 		public string GetCustomerName()
 		{
-			string retS = this.customerRef.A();
+			string retS = this.customerRef.GetFullName();
 			return retS;
 		}
         public virtual string Uft()
@@ -243,12 +243,12 @@ namespace rqo240H
         }
 		public string iE()						//get line item serial number
 		{
-			string retS = this.serialNumber.r();
+			string retS = this.serialNumber.GetValue();
 			return retS;
 		}
 		public string iW()						//get line item lot number
 		{
-			string retS = this.lotNumber.r();
+			string retS = this.lotNumber.GetValue();
 			return retS;
 		}
 
@@ -259,36 +259,36 @@ namespace rqo240H
 		public void F(string value)
 		{
 			io();
-			this.itemRef.M(value);
+			this.itemRef.SetFullName(value);
 
 		}
 		public void A(string value)
 		{
 			io();
-			this.itemRef.i(value);
+			this.itemRef.SetListId(value);
 		}
 
         public virtual void XH(string value)
         {
             io();     
-            this.inventorySiteRef.M(value);
+            this.inventorySiteRef.SetFullName(value);
             
         }
         public virtual void XE(string value)
         {
             io();
-            this.inventorySiteRef.i(value);
+            this.inventorySiteRef.SetListId(value);
         }
 		public void p(string value)
 		{
 			io();     
-			this.inventorySiteLocationRef.M(value);
+			this.inventorySiteLocationRef.SetFullName(value);
 			
 		}
 		public void D(string value)
 		{
 			io();
-			this.inventorySiteLocationRef.i(value);
+			this.inventorySiteLocationRef.SetListId(value);
 		}
 		public void h(string value)				//set item desc
 		{
@@ -296,7 +296,7 @@ namespace rqo240H
 		}
 		public void b(string value)				//set item quantity
 		{
-		    this.quantity.b(value);
+		    this.quantity.ChangeValue(value);
 		}
 		public void V(string value)				//set item unit of measure name
 		{
@@ -305,43 +305,43 @@ namespace rqo240H
 		public void i(string value)
 		{
 			io();
-			this.classRef.M(value);
+			this.classRef.SetFullName(value);
 		}
 		public void G(string value)
 		{
 			io();
-			this.classRef.i(value);
+			this.classRef.SetListId(value);
 		}
 		public void y(string value)				//set line item amount
 		{
 			io();
-			this.amount.x(value);
+			this.amount.ChangeValue(value);
 		}
 		public void e(string value)
 		{
 			io();
-			this.salesTaxCodeRef.M(value);
+			this.salesTaxCodeRef.SetFullName(value);
 		}
 		public void r(string value)
 		{
 			io();
-			this.salesTaxCodeRef.i(value);
+			this.salesTaxCodeRef.SetListId(value);
 		}
 		public void T(string value)
 		{
 			io();
-			this.overrideItemAccountRef.M(value);
+			this.overrideItemAccountRef.SetFullName(value);
 		}
 		public void z(string value)
 		{
 			io();
-			this.overrideItemAccountRef.i(value);
+			this.overrideItemAccountRef.SetListId(value);
 		}
         public void AF(string value) {
-			base.o.M(value);
+			base.o.SetFullName(value);
 		}
         public void AA(string value) {
-			base.o.i(value);
+			base.o.SetListId(value);
 		}
         public void Ao(int value)				//set line item billable status
         {
@@ -352,17 +352,17 @@ namespace rqo240H
 		public void AS(string value)				//set line item cost
 		{
 			io();
-		    this.cost.x(value);
+		    this.cost.ChangeValue(value);
 		}
 		public void Ak(string value)
 		{
 			io();
-			this.customerRef.i(value);
+			this.customerRef.SetListId(value);
 		}
 		public void Aq(string value)
 		{
 			io();
-			this.customerRef.M(value);
+			this.customerRef.SetFullName(value);
 		}
         public virtual void Xq(string value)
         {

@@ -89,13 +89,13 @@ namespace rqo240H
             }
         }
 
-        public int r() { return isAdjustment.h(); }
-        public void V(int value) { isAdjustment.i(value); }
+        public int r() { return isAdjustment.GetState(); }
+        public void V(int value) { isAdjustment.SetState(value); }
         public ItemList p() { return journalLines.A(); }
-        public new string T() { return txnId.r(); }
-        public new string x() { return refNumber.r(); }
+        public new string T() { return txnId.GetValue(); }
+        public new string x() { return refNumber.GetValue(); }
         public void p(string value) { refNumber.ChangeValue(value); }
-        public new string F() { return txnDate.r(); }
+        public new string F() { return txnDate.GetValue(); }
         public void b(string value) { txnDate.ChangeValue(value); }
     }
 }

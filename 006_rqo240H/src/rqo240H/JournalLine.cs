@@ -74,37 +74,37 @@ namespace rqo240H
 		/// <summary>An added line is a JournalDebitLine or JournalCreditLine element.</summary>
 		public override string GetAddOpenTag()
 		{
-			return "<Journal" + (lineType.Q() == 1 ? "Credit" : "Debit") + "Line>";
+			return "<Journal" + (lineType.GetValue() == 1 ? "Credit" : "Debit") + "Line>";
 		}
 
 		public override string GetAddCloseTag()
 		{
-			return "</Journal" + (lineType.Q() == 1 ? "Credit" : "Debit") + "Line>";
+			return "</Journal" + (lineType.GetValue() == 1 ? "Credit" : "Debit") + "Line>";
 		}
 
-		public string e() { return account.F(); }
-		public void y(string value) { account.i(value); }
-		public string F() { return account.A(); }
-		public new void D(string value) { account.M(value); }
-		public string b() { return amount.T(); }
-		public void A(string value) { amount.x(value); }
-		public int h() { return billableStatus.Q(); }
+		public string e() { return account.GetListId(); }
+		public void y(string value) { account.SetListId(value); }
+		public string F() { return account.GetFullName(); }
+		public new void D(string value) { account.SetFullName(value); }
+		public string b() { return amount.GetValue(); }
+		public void A(string value) { amount.ChangeValue(value); }
+		public int h() { return billableStatus.GetValue(); }
 		public void w(int value) { billableStatus.gc(value); }
-		public string A() { return classRef.F(); }
-		public new void V(string value) { classRef.i(value); }
-		public string w() { return classRef.A(); }
-		public void F(string value) { classRef.M(value); }
-		public string O() { return entity.F(); }
-		public void l(string value) { entity.i(value); }
-		public string y() { return entity.A(); }
-		public void Q(string value) { entity.M(value); }
-		public int GetLineType() { return lineType.Q(); }
+		public string A() { return classRef.GetListId(); }
+		public new void V(string value) { classRef.SetListId(value); }
+		public string w() { return classRef.GetFullName(); }
+		public void F(string value) { classRef.SetFullName(value); }
+		public string O() { return entity.GetListId(); }
+		public void l(string value) { entity.SetListId(value); }
+		public string y() { return entity.GetFullName(); }
+		public void Q(string value) { entity.SetFullName(value); }
+		public int GetLineType() { return lineType.GetValue(); }
 		public void G(int value) { lineType.gc(value); }
-		public string K() { return memo.r(); }
+		public string K() { return memo.GetValue(); }
 		public void s(string value) { memo.ChangeValue(value); }
-		public string G() { return salesTaxItem.F(); }
-		public void x(string value) { salesTaxItem.i(value); }
-		public string s() { return salesTaxItem.A(); }
-		public new void u(string value) { salesTaxItem.M(value); }
+		public string G() { return salesTaxItem.GetListId(); }
+		public void x(string value) { salesTaxItem.SetListId(value); }
+		public string s() { return salesTaxItem.GetFullName(); }
+		public new void u(string value) { salesTaxItem.SetFullName(value); }
 	}
 }

@@ -19,12 +19,12 @@ namespace rqo240H
 
 		internal string D()
 		{
-			return txnId.r();
+			return txnId.GetValue();
 		}
 
 		internal new string M()
 		{
-			return txnLineId.r();
+			return txnLineId.GetValue();
 		}
 
 		internal new void x(string value)

@@ -88,27 +88,27 @@ namespace rqo240H
 
 		public string T()
 		{
-			string value = txnId.r();
+			string value = txnId.GetValue();
 			return value;
 		}	//T
 		public string x()
 		{
-			string value = txnType.r();
+			string value = txnType.GetValue();
 			return value;
 		}	//x
 		public string F()
 		{
-			string value = txnDate.r();
+			string value = txnDate.GetValue();
 			return value;
 		}	//F
 		public string r()
 		{
-			string value = refNumber.r();
+			string value = refNumber.GetValue();
 			return value;
 		}	//r
 		public string p()
 		{
-			string value = linkType.r();
+			string value = linkType.GetValue();
 			return value;
 		}	//p
 		/// <summary>
@@ -116,7 +116,7 @@ namespace rqo240H
 		/// </summary>
 		public string e()
 		{
-			string value = amount.T();
+			string value = amount.GetValue();
 			return value;
 		}	//e
 	}//LinkedTxn

@@ -69,7 +69,7 @@ namespace rqo240H {
 		}
 
 		public string eA(int index) {
-			return ((GqG)client.UfP()[index]).ratePercent.C();
+			return ((GqG)client.UfP()[index]).ratePercent.GetValue();
 		}
 
 		public void y(int index) {
@@ -80,7 +80,7 @@ namespace rqo240H {
 			QbFieldGroup line = (QbFieldGroup)client.UfP()[index];
 			for (int i = 0; i < line.fieldCount; i++) {
 				if (line.o[i].oM().Equals("IsManuallyClosed")) {
-					((BoolFlagField)line.o[i]).i(state);
+					((BoolFlagField)line.o[i]).SetState(state);
 				}
 			}
 		}

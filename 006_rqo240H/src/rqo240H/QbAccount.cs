@@ -120,29 +120,29 @@ namespace rqo240H
 
 		public void SetParentId(string parentId)
 		{
-			this.parentField.M(parentId);
+			this.parentField.SetFullName(parentId);
 		}
 
 		public void SetParentName(string parentName)
 		{
-			this.parentField.i(parentName);
+			this.parentField.SetListId(parentName);
 		}
 
 		public string GetId()
 		{
-			string str = this.idField.r();
+			string str = this.idField.GetValue();
 			return str;
 		}
 
 		public bool GetIsActive()
 		{
-			bool flag = this.isActiveField.F();
+			bool flag = this.isActiveField.GetValue();
 			return flag;
 		}
 
 		public string GetParentId()
 		{
-			string str = this.parentField.A();
+			string str = this.parentField.GetFullName();
 			return str;
 		}
 
@@ -163,7 +163,7 @@ namespace rqo240H
 
 		public void SetOpeningBalance(string openingBalance)
 		{
-			this.openingBalanceField.x(openingBalance);
+			this.openingBalanceField.ChangeValue(openingBalance);
 		}
 
 		public void SetOpeningBalanceDate(string openingBalanceDate)
@@ -183,7 +183,7 @@ namespace rqo240H
 
 		public string GetParentName()
 		{
-			string str = this.parentField.F();
+			string str = this.parentField.GetListId();
 			return str;
 		}
 
@@ -203,7 +203,7 @@ namespace rqo240H
 
 		public string GetAccountName()
 		{
-			string str = this.nameField.r();
+			string str = this.nameField.GetValue();
 			return str;
 		}
 
@@ -223,31 +223,31 @@ namespace rqo240H
 
 		public string GetAccountNumber()
 		{
-			string str = this.accountNumberField.r();
+			string str = this.accountNumberField.GetValue();
 			return str;
 		}
 
 		public string GetBankNumber()
 		{
-			string str = this.bankNumberField.r();
+			string str = this.bankNumberField.GetValue();
 			return str;
 		}
 
 		public string GetBalance()
 		{
-			string str = this.balanceField.T();
+			string str = this.balanceField.GetValue();
 			return str;
 		}
 
 		public string GetDescription()
 		{
-			string str = this.descriptionField.r();
+			string str = this.descriptionField.GetValue();
 			return str;
 		}
 
 		public int GetAccountType()
 		{
-			int num = this.accountTypeField.Q();
+			int num = this.accountTypeField.GetValue();
 			return num;
 		}
 

@@ -109,12 +109,12 @@ namespace rqo240H
 
 		public string GetId()
 		{
-			return idField.r();
+			return idField.GetValue();
 		}
 
 		public string GetName()
 		{
-			return nameField.r();
+			return nameField.GetValue();
 		}
 
 		public void SetName(string name)
@@ -124,22 +124,22 @@ namespace rqo240H
 
 		public string GetFullName()
 		{
-			return fullNameField.r();
+			return fullNameField.GetValue();
 		}
 
 		public bool GetIsActive()
 		{
-			return isActiveField.F();
+			return isActiveField.GetValue();
 		}
 
 		public void SetIsActive(bool isActive)
 		{
-			isActiveField.F(isActive);
+			isActiveField.ChangeValue(isActive);
 		}
 
 		public string GetSalesOrPurchase()
 		{
-			return salesOrPurchaseField.r();
+			return salesOrPurchaseField.GetValue();
 		}
 
 		/// <summary>Sets the SalesOrPurchase element an add sends (the element and its content, as written).</summary>
@@ -155,27 +155,27 @@ namespace rqo240H
 
 		public string GetSalesDesc()
 		{
-			return salesDescField.r();
+			return salesDescField.GetValue();
 		}
 
 		public string GetSalesPrice()
 		{
-			return salesPriceField.T();
+			return salesPriceField.GetValue();
 		}
 
 		public string GetEditSequence()
 		{
-			return editSequenceField.r();
+			return editSequenceField.GetValue();
 		}
 
 		public string GetTimeCreated()
 		{
-			return timeCreatedField.r();
+			return timeCreatedField.GetValue();
 		}
 
 		public string GetTimeModified()
 		{
-			return timeModifiedField.r();
+			return timeModifiedField.GetValue();
 		}
 	}
 }

@@ -216,7 +216,7 @@ namespace rqo240H
 
 		public string D()
 		{
-			string str = this.lineId.r();
+			string str = this.lineId.GetValue();
 			return str;
 		}
 

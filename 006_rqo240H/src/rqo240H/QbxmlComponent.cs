@@ -1146,10 +1146,10 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			reference.SetText(value);
             if (suffix.Equals("Name"))
 			{
-				result = reference.A();
+				result = reference.GetFullName();
                 return result;
 			}
-			result = reference.F();
+			result = reference.GetListId();
 		}
 		catch (System.Exception ex)
 		{
@@ -1565,10 +1565,10 @@ internal abstract class QbxmlComponent:QbxmlSession {
                     }
                     if (field.i == IdField)
                     {
-                        result = specialField.F();
+                        result = specialField.GetListId();
                         return result;
                     }
-                    result = specialField.A();
+                    result = specialField.GetFullName();
                     return result;
                 }
                 // Unknown names are read from custom fields, then from unmatched response
@@ -1616,11 +1616,11 @@ internal abstract class QbxmlComponent:QbxmlSession {
                     }
                     if (field.i == IdField)
                     {
-                        specialField.i(setting.GetValue());
+                        specialField.SetListId(setting.GetValue());
                     }
                     else if (field.i == NameField)
                     {
-                        specialField.M(setting.GetValue());
+                        specialField.SetFullName(setting.GetValue());
                     }
                 }
                 result = "";

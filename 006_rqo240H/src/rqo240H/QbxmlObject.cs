@@ -67,31 +67,31 @@ namespace rqo240H
 
     public string l()
     {
-      string result = txnId.r();
+      string result = txnId.GetValue();
       return result;
     }
 
     public string G()
     {
-      string result = fbo.r();
+      string result = fbo.GetValue();
       return result;
     }
 
     public string u()
     {
-      string result = memo.r();
+      string result = memo.GetValue();
       return result;
     }
 
     public string T()
     {
-      string result = refNumber.r();
+      string result = refNumber.GetValue();
       return result;
     }
 
     public string V()
     {
-      string result = t.T();
+      string result = t.GetValue();
       return result;
     }
 
@@ -103,13 +103,13 @@ namespace rqo240H
 
     public bool i()
     {
-      bool result = clearItemLines.F();
+      bool result = clearItemLines.GetValue();
       return result;
     }
 
     public bool h()
     {
-      bool result = clearExpenseLines.F();
+      bool result = clearExpenseLines.GetValue();
       return result;
     }
 
@@ -130,12 +130,12 @@ namespace rqo240H
 
     public void x(bool value)
     {
-      clearItemLines.F(value);
+      clearItemLines.ChangeValue(value);
     }
 
     public void r(bool value)
     {
-      clearExpenseLines.F(value);
+      clearExpenseLines.ChangeValue(value);
     }
 
     public bool y()
@@ -357,46 +357,46 @@ namespace rqo240H
 
     public string l()
     {
-      string result = apAccountRef.A();
+      string result = apAccountRef.GetFullName();
       return result;
     }
 
     public string G()
     {
-      string result = apAccountRef.F();
+      string result = apAccountRef.GetListId();
       return result;
     }
 
     public string u()
     {
-      string result = this.vendorRef.A();
+      string result = this.vendorRef.GetFullName();
       return result;
     }
 
     public string T()
     {
-      string result = this.vendorRef.F();
+      string result = this.vendorRef.GetListId();
       return result;
     }
 
     public void V(string value)
     {
-      this.apAccountRef.M(value);
+      this.apAccountRef.SetFullName(value);
     }
 
     public void b(string value)
     {
-      this.apAccountRef.i(value);
+      this.apAccountRef.SetListId(value);
     }
 
     public void p(string value)
     {
-      this.vendorRef.M(value);
+      this.vendorRef.SetFullName(value);
     }
 
     public void s(string value)
     {
-      this.vendorRef.i(value);
+      this.vendorRef.SetListId(value);
     }
     #endregion
   }
@@ -494,31 +494,31 @@ namespace rqo240H
 
     public string A()
     {
-      string result = dueDate.r();
+      string result = dueDate.GetValue();
       return result;
     }
 
     public string Q()
     {
-      string result = termsRef.F();
+      string result = termsRef.GetListId();
       return result;
     }
 
     public string b()
     {
-      string result = termsRef.A();
+      string result = termsRef.GetFullName();
       return result;
     }
 
     public bool p()
     {
-      bool result = isPaid.F();
+      bool result = isPaid.GetValue();
       return result;
     }
 
     public string l()
     {
-      string result = linkToTxnId.r();
+      string result = linkToTxnId.GetValue();
       return result;
     }
 
@@ -535,12 +535,12 @@ namespace rqo240H
 
     public void A(string value)
     {
-      termsRef.i(value);
+      termsRef.SetListId(value);
     }
 
     public void u(string value)
     {
-      termsRef.M(value);
+      termsRef.SetFullName(value);
     }
 
     public void Q(string value)
@@ -724,85 +724,85 @@ namespace rqo240H
 
     public string G()
     {
-      string result = this.txnId.r();
+      string result = this.txnId.GetValue();
       return result;
     }
 
     public string u()
     {
-      string result = this.apAccount.F();
+      string result = this.apAccount.GetListId();
       return result;
     }
 
     public string T()
     {
-      string result = this.apAccount.A();
+      string result = this.apAccount.GetFullName();
       return result;
     }
 
     public string V()
     {
-      string result = this.bankAccount.F();
+      string result = this.bankAccount.GetListId();
       return result;
     }
 
     public string i()
     {
-      string result = this.bankAccount.A();
+      string result = this.bankAccount.GetFullName();
       return result;
     }
 
     public string h()
     {
-      string result = this.creditCardAccount.F();
+      string result = this.creditCardAccount.GetListId();
       return result;
     }
 
     public string y()
     {
-      string result = this.creditCardAccount.A();
+      string result = this.creditCardAccount.GetFullName();
       return result;
     }
 
     public bool x()
     {
-      bool result = this.isToBePrinted.F();
+      bool result = this.isToBePrinted.GetValue();
       return result;
     }
 
     public string e()
     {
-      string result = this.memo.r();
+      string result = this.memo.GetValue();
       return result;
     }
 
     public string D()
     {
-      string result = this.payeeEntity.F();
+      string result = this.payeeEntity.GetListId();
       return result;
     }
 
     public string F()
     {
-      string result = this.payeeEntity.A();
+      string result = this.payeeEntity.GetFullName();
       return result;
     }
 
     public string M()
     {
-      string result = this.refNumber.r();
+      string result = this.refNumber.GetValue();
       return result;
     }
 
     public string K()
     {
-      string result = this.txnDate.r();
+      string result = this.txnDate.GetValue();
       return result;
     }
 
     public string GetAmount()
     {
-      string result = this.amount.T();
+      string result = this.amount.GetValue();
       return result;
     }
 
@@ -814,43 +814,43 @@ namespace rqo240H
 
     public string GetAmountInHomeCurrency()
     {
-      string result = this.amountInHomeCurrency.T();
+      string result = this.amountInHomeCurrency.GetValue();
       return result;
     }
 
     public void i(string value)
     {
-      this.apAccount.i(value);
+      this.apAccount.SetListId(value);
     }
 
     public void J(string value)
     {
-      this.apAccount.M(value);
+      this.apAccount.SetFullName(value);
     }
 
     public void T(string value)
     {
-      this.bankAccount.i(value);
+      this.bankAccount.SetListId(value);
     }
 
     public void p(string value)
     {
-      this.bankAccount.M(value);
+      this.bankAccount.SetFullName(value);
     }
 
     public void u(string value)
     {
-      this.creditCardAccount.i(value);
+      this.creditCardAccount.SetListId(value);
     }
 
     public void e(string value)
     {
-      this.creditCardAccount.M(value);
+      this.creditCardAccount.SetFullName(value);
     }
 
     public void r(bool value)
     {
-      this.isToBePrinted.F(value);
+      this.isToBePrinted.ChangeValue(value);
       if (this.paymentMethod == 0)
       {
         this.refNumber.SetText(this.refNumber.e());
@@ -864,12 +864,12 @@ namespace rqo240H
 
     public void y(string value)
     {
-      this.payeeEntity.i(value);
+      this.payeeEntity.SetListId(value);
     }
 
     public void V(string value)
     {
-      this.payeeEntity.M(value);
+      this.payeeEntity.SetFullName(value);
     }
 
     public void D(string value)
@@ -1016,46 +1016,46 @@ namespace rqo240H
 
     public string l()
     {
-      string result = this.payeeEntityRef.A();
+      string result = this.payeeEntityRef.GetFullName();
       return result;
     }
 
     public string G()
     {
-      string result = this.payeeEntityRef.F();
+      string result = this.payeeEntityRef.GetListId();
       return result;
     }
 
     public string u()
     {
-      string result = this.accountRef.A();
+      string result = this.accountRef.GetFullName();
       return result;
     }
 
     public string T()
     {
-      string result = this.accountRef.F();
+      string result = this.accountRef.GetListId();
       return result;
     }
 
     public void i(string value)
     {
-      this.payeeEntityRef.M(value);
+      this.payeeEntityRef.SetFullName(value);
     }
 
     public void M(string value)
     {
-      this.payeeEntityRef.i(value);
+      this.payeeEntityRef.SetListId(value);
     }
 
     public void e(string value)
     {
-      this.accountRef.M(value);
+      this.accountRef.SetFullName(value);
     }
 
     public void y(string value)
     {
-      this.accountRef.i(value);
+      this.accountRef.SetListId(value);
     }
     #endregion
   }
@@ -1245,25 +1245,25 @@ namespace rqo240H
 
     public string T()
     {
-      string result = this.payeeEntityRef.A();
+      string result = this.payeeEntityRef.GetFullName();
       return result;
     }
 
     public string x()
     {
-      string result = this.payeeEntityRef.F();
+      string result = this.payeeEntityRef.GetListId();
       return result;
     }
 
     public string F()
     {
-      string result = this.accountRef.A();
+      string result = this.accountRef.GetFullName();
       return result;
     }
 
     public string r()
     {
-      string result = this.accountRef.F();
+      string result = this.accountRef.GetListId();
       return result;
     }
 
@@ -1275,28 +1275,28 @@ namespace rqo240H
 
     public bool e()
     {
-      bool result = this.isToBePrinted.F();
+      bool result = this.isToBePrinted.GetValue();
       return result;
     }
 
     public void w(string value)
     {
-      this.payeeEntityRef.M(value);
+      this.payeeEntityRef.SetFullName(value);
     }
 
     public void G(string value)
     {
-      this.payeeEntityRef.i(value);
+      this.payeeEntityRef.SetListId(value);
     }
 
     public void A(string value)
     {
-      this.accountRef.M(value);
+      this.accountRef.SetFullName(value);
     }
 
     public void e(string value)
     {
-      this.accountRef.i(value);
+      this.accountRef.SetListId(value);
     }
 
     public void i(string value)
@@ -1306,7 +1306,7 @@ namespace rqo240H
 
     public void l(bool value)
     {
-      this.isToBePrinted.F(value);
+      this.isToBePrinted.ChangeValue(value);
     }
 
     protected internal override string Config(ConfigLine request)

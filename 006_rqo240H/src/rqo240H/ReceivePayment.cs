@@ -174,59 +174,59 @@ throw new QbxmlException (104, "Bad value for enumerated field AutoApply.");
 }
 }
 public string b() {
-string value = this.txnId.r ();
+string value = this.txnId.GetValue ();
 return value;
 }
 public string M() {
-string value = this.refNumber.r ();
+string value = this.refNumber.GetValue ();
 return value;
 }
 public string h() {
-string value = this.txnDate.r ();
+string value = this.txnDate.GetValue ();
 return value;
 }
 public string y() {
-string value = this.customerRef.A ();
+string value = this.customerRef.GetFullName ();
 return value;
 }
 public string K() {
-string value = this.customerRef.F ();
+string value = this.customerRef.GetListId ();
 return value;
 }
 public string J() {
-string value = this.arAccountRef.A ();
+string value = this.arAccountRef.GetFullName ();
 return value;
 }
 public string F() {
-string value = this.arAccountRef.F ();
+string value = this.arAccountRef.GetListId ();
 return value;
 }
 public string G() {
-string value = this.memo.r ();
+string value = this.memo.GetValue ();
 return value;
 }
 public string N() {
-string value = this.totalAmount.T ();
+string value = this.totalAmount.GetValue ();
 return value;
 }
 public string T() {
-string value = this.depositToAccountRef.A ();
+string value = this.depositToAccountRef.GetFullName ();
 return value;
 }
 public string O() {
-string value = this.depositToAccountRef.F ();
+string value = this.depositToAccountRef.GetListId ();
 return value;
 }
 public string z() {
-string value = this.paymentMethodRef.A ();
+string value = this.paymentMethodRef.GetFullName ();
 return value;
 }
 public string GetPaymentMethodId() {
-string value = this.paymentMethodRef.F ();
+string value = this.paymentMethodRef.GetListId ();
 return value;
 }
 public string GetUnusedPayment() {
-string value = this.unusedPayment.T ();
+string value = this.unusedPayment.GetValue ();
 return value;
 }
 public string GetCreditCardTxnInfo() {
@@ -244,34 +244,34 @@ public void b(string value) {
 this.txnDate.ChangeValue (value);
 }
 public void Q(string value) {
-this.customerRef.M (value);
+this.customerRef.SetFullName (value);
 }
 public void C(string value) {
-this.customerRef.i (value);
+this.customerRef.SetListId (value);
 }
 public void N(string value) {
-this.arAccountRef.M (value);
+this.arAccountRef.SetFullName (value);
 }
 public void s(string value) {
-this.arAccountRef.i (value);
+this.arAccountRef.SetListId (value);
 }
 public void i(string value) {
 this.memo.V (value);
 }
 public void D(string value) {
-this.totalAmount.x (value);
+this.totalAmount.ChangeValue (value);
 }
 public void J(string value) {
-this.depositToAccountRef.M (value);
+this.depositToAccountRef.SetFullName (value);
 }
 public void p(string value) {
-this.depositToAccountRef.i (value);
+this.depositToAccountRef.SetListId (value);
 }
 public void e(string value) {
-this.paymentMethodRef.M (value);
+this.paymentMethodRef.SetFullName (value);
 }
 public void u(string value) {
-this.paymentMethodRef.i (value);
+this.paymentMethodRef.SetListId (value);
 }
 public void F(string value) {
 this.creditCardTxnInfo.K (value);

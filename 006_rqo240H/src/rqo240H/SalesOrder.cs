@@ -97,39 +97,39 @@ public void M(string value) {
 this.poNumber.V (value);
 }
 public void O(string value) {
-this.termsRef.i (value);
+this.termsRef.SetListId (value);
 }
 public void T(string value) {
-this.termsRef.M (value);
+this.termsRef.SetFullName (value);
 }
 public void y(int value) {
-this.isManuallyClosed.i (value);
+this.isManuallyClosed.SetState (value);
 }
 public void b(string value) {
 this.other.V (value);
 }
 public string T() {
-string value = this.poNumber.r ();
+string value = this.poNumber.GetValue ();
 return value;
 }
 public string x() {
-string value = this.termsRef.F ();
+string value = this.termsRef.GetListId ();
 return value;
 }
 public string F() {
-string value = this.termsRef.A ();
+string value = this.termsRef.GetFullName ();
 return value;
 }
 public string r() {
-string value = this.totalAmount.T ();
+string value = this.totalAmount.GetValue ();
 return value;
 }
 public bool p() {
-bool value = this.isFullyInvoiced.F ();
+bool value = this.isFullyInvoiced.GetValue ();
 return value;
 }
 public int e() {
-int value = this.isManuallyClosed.h ();
+int value = this.isManuallyClosed.GetState ();
 return value;
 }
 public override ItemList UfP() {
@@ -141,7 +141,7 @@ ItemList list = this.linkedTxns.A ();
 return list;
 }
 public string y() {
-string value = this.other.r ();
+string value = this.other.GetValue ();
 return value;
 }
 public override void SetQbxmlVersion(string version) {

@@ -105,13 +105,13 @@ namespace rqo240H
 
         public int T()
         {
-            int result = manuallyClosed.h();
+            int result = manuallyClosed.GetState();
             return result;
         }
 
         public string x()
         {
-            string result = invoicedAmount.T();
+            string result = invoicedAmount.GetValue();
             return result;
         }
 
@@ -122,7 +122,7 @@ namespace rqo240H
         public void T(int value)
         {
             io();
-            manuallyClosed.i(value);
+            manuallyClosed.SetState(value);
         }
     }
 }

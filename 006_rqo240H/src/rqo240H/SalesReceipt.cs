@@ -123,43 +123,43 @@ namespace rqo240H
 
         public string GetTotalAmount()
         {
-            string result = totalAmount.T();
+            string result = totalAmount.GetValue();
             return result;
         }
 
         public string GetDepositToAccountName()
         {
-            string result = depositToAccountRef.A();
+            string result = depositToAccountRef.GetFullName();
             return result;
         }
 
         public string GetDepositToAccountId()
         {
-            string result = depositToAccountRef.F();
+            string result = depositToAccountRef.GetListId();
             return result;
         }
 
         public string GetCheckNumber()
         {
-            string result = checkNumber.r();
+            string result = checkNumber.GetValue();
             return result;
         }
 
         public string Ufq()
         {
-            string result = paymentMethodRef.A();
+            string result = paymentMethodRef.GetFullName();
             return result;
         }
 
         public string UfX()
         {
-            string result = paymentMethodRef.F();
+            string result = paymentMethodRef.GetListId();
             return result;
         }
 
         public bool IsPending()
         {
-            bool result = isPending.F();
+            bool result = isPending.GetValue();
             return result;
         }
 
@@ -177,12 +177,12 @@ namespace rqo240H
 
         public void i(string value)
         {
-            depositToAccountRef.M(value);
+            depositToAccountRef.SetFullName(value);
         }
 
         public void J(string value)
         {
-            depositToAccountRef.i(value);
+            depositToAccountRef.SetListId(value);
         }
 
         public void T(string value)
@@ -192,12 +192,12 @@ namespace rqo240H
 
         public void p(string value)
         {
-            paymentMethodRef.M(value);
+            paymentMethodRef.SetFullName(value);
         }
 
         public void u(string value)
         {
-            paymentMethodRef.i(value);
+            paymentMethodRef.SetListId(value);
         }
 
         public void e(bool value)

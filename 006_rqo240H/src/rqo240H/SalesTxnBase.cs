@@ -104,39 +104,39 @@ namespace rqo240H {
       salesTaxPercentage.T("EXCLUDE");
     }
     public string l() {
-      string s = txnId.r();
+      string s = txnId.GetValue();
       return s;
     }
     public string G() {
-      string s = L.A();
+      string s = L.GetFullName();
       return s;
     }
     public string u() {
-      string s = L.F();
+      string s = L.GetListId();
       return s;
     }
     public string T() {
-      string s = refNumber.r();
+      string s = refNumber.GetValue();
       return s;
     }
     public string V() {
-      string s = txnDate.r();
+      string s = txnDate.GetValue();
       return s;
     }
     public string i() {
-      string s = shipDate.r();
+      string s = shipDate.GetValue();
       return s;
     }
     public string h() {
-      string s = shipMethodRef.A();
+      string s = shipMethodRef.GetFullName();
       return s;
     }
     public string y() {
-      string s = shipMethodRef.F();
+      string s = shipMethodRef.GetListId();
       return s;
     }
     public string x() {
-      string s = dueDate.r();
+      string s = dueDate.GetValue();
       return s;
     }
     public string e() {
@@ -148,56 +148,56 @@ namespace rqo240H {
       return s;
     }
     public string F() {
-      string s = subtotal.T();
+      string s = subtotal.GetValue();
       return s;
     }
     public string M() {
-      string s = itemSalesTaxRef.A();
+      string s = itemSalesTaxRef.GetFullName();
       return s;
     }
     public string K() {
-      string s = itemSalesTaxRef.F();
+      string s = itemSalesTaxRef.GetListId();
       return s;
     }
     public string GetSalesTaxTotal() {
-      string s = salesTaxTotal.T();
+      string s = salesTaxTotal.GetValue();
       return s;
     }
     public string GetMemo() {
-      string s = memo.r();
+      string s = memo.GetValue();
       return s;
     }
     public string GetCustomerMsgName() {
-      string s = customerMsgRef.A();
+      string s = customerMsgRef.GetFullName();
       return s;
     }
     public string GetCustomerMsgId() {
-      string s = customerMsgRef.F();
+      string s = customerMsgRef.GetListId();
       return s;
     }
     public bool IsToBePrinted() {
       bool b;
-      b = isToBePrinted.F();
+      b = isToBePrinted.GetValue();
       return b;
     }
     public bool IsToBeEmailed() {
       bool b;
-      b = isToBeEmailed.F();
+      b = isToBeEmailed.GetValue();
       return b;
     }
     public string GetSalesRepName() {
-      string s = salesRepRef.A();
+      string s = salesRepRef.GetFullName();
       return s;
     }
     public string GetSalesRepId() {
-      string s = salesRepRef.F();
+      string s = salesRepRef.GetListId();
       return s;
     }
     public void p(string value) {
-      L.M(value);
+      L.SetFullName(value);
     }
     public void s(string value) {
-      L.i(value);
+      L.SetListId(value);
     }
     public void r(string value) {
       refNumber.V(value);
@@ -209,10 +209,10 @@ namespace rqo240H {
       shipDate.V(value);
     }
     public void Q(string value) {
-      shipMethodRef.M(value);
+      shipMethodRef.SetFullName(value);
     }
     public void O(string value) {
-      shipMethodRef.i(value);
+      shipMethodRef.SetListId(value);
     }
     public void F(string value) {
       dueDate.V(value);
@@ -224,16 +224,16 @@ namespace rqo240H {
       billAddress.iH(value);
     }
     public void T(string value) {
-      itemSalesTaxRef.M(value);
+      itemSalesTaxRef.SetFullName(value);
     }
     public void z(string value) {
-      itemSalesTaxRef.i(value);
+      itemSalesTaxRef.SetListId(value);
     }
     public void pn(string value) {
       memo.V(value);
     }
     public void SetCustomerMsgName(string value) {
-      customerMsgRef.M(value);
+      customerMsgRef.SetFullName(value);
     }
     public void ps(bool value) {
       isToBePrinted.M(value);
@@ -242,13 +242,13 @@ namespace rqo240H {
       isToBeEmailed.M(value);
     }
     public void SetCustomerMsgId(string value) {
-      customerMsgRef.i(value);
+      customerMsgRef.SetListId(value);
     }
     public void SetSalesRepName(string value) {
-      salesRepRef.M(value);
+      salesRepRef.SetFullName(value);
     }
     public void SetSalesRepId(string value) {
-      salesRepRef.i(value);
+      salesRepRef.SetListId(value);
     }
     /// <summary>
     /// A field with A() true is a read and returns "True"/"False"; otherwise the value is written

@@ -234,15 +234,15 @@ namespace rqo240H {
 		}
 		
 		public void w(bool value) {
-			isActiveField.F(value);
+			isActiveField.ChangeValue(value);
 		}
 		
 		public void G(string value) {
-			parentField.i(value);
+			parentField.SetListId(value);
 		}
 		
 		public void A(string value) {
-			parentField.M(value);
+			parentField.SetFullName(value);
 		}
 		
 		/// <summary>
@@ -255,15 +255,15 @@ namespace rqo240H {
 		}
 		
 		public void i(string value) {
-			this.salesRepEntityField.M(value);
+			this.salesRepEntityField.SetFullName(value);
 		}
 		
 		public void l(string value) {
-			this.salesRepEntityField.i(value);
+			this.salesRepEntityField.SetListId(value);
 		}
 		
 		public void J(bool value) {
-			isTaxableField.F(value);
+			isTaxableField.ChangeValue(value);
 		}
 		
 		public void N(string value) {
@@ -275,11 +275,11 @@ namespace rqo240H {
 		}
 		
 		public void V(string value) {
-			this.expenseAccountField.i(value);
+			this.expenseAccountField.SetListId(value);
 		}
 		
 		public void y(string value) {
-			this.expenseAccountField.M(value);
+			this.expenseAccountField.SetFullName(value);
 		}
 		
 		public void z(int value) {
@@ -302,7 +302,7 @@ namespace rqo240H {
 		}
 		
 		public void SetDiscountPercent(string value) {
-			this.discountPercentField.b(value);
+			this.discountPercentField.ChangeValue(value);
 		}
 		
 		internal override string GetObjectName() {

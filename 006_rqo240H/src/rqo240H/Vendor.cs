@@ -111,25 +111,25 @@ namespace rqo240H
 			fieldCount = base.fields.Length;
 		}
 
-		public new string i() { return idField.r(); }
+		public new string i() { return idField.GetValue(); }
 
-		public string GetName() { return nameField.r(); }
+		public string GetName() { return nameField.GetValue(); }
 
 		public void SetName(string value) { nameField.ChangeValue(value); }
 
-		public new bool T() { return isActiveField.F(); }
+		public new bool T() { return isActiveField.GetValue(); }
 
-		public void D(bool value) { isActiveField.F(value); }
+		public void D(bool value) { isActiveField.ChangeValue(value); }
 
-		public string N() { return companyNameField.r(); }
+		public string N() { return companyNameField.GetValue(); }
 
 		public void SetCompanyName(string value) { companyNameField.ChangeValue(value); }
 
-		public new string e() { return firstNameField.r(); }
+		public new string e() { return firstNameField.GetValue(); }
 
 		public void y(string value) { firstNameField.ChangeValue(value); }
 
-		public new string D() { return lastNameField.r(); }
+		public new string D() { return lastNameField.GetValue(); }
 
 		public void SetLastName(string value) { lastNameField.ChangeValue(value); }
 
@@ -137,62 +137,62 @@ namespace rqo240H
 
 		public void vA(string value) { addressField.z(value); }
 
-		public string p() { return phoneField.r(); }
+		public string p() { return phoneField.GetValue(); }
 
 		public new void T(string value) { phoneField.ChangeValue(value); }
 
-		public string GetAltPhone() { return altPhoneField.r(); }
+		public string GetAltPhone() { return altPhoneField.GetValue(); }
 
 		public void SetAltPhone(string value) { altPhoneField.ChangeValue(value); }
 
-		public new string u() { return faxField.r(); }
+		public new string u() { return faxField.GetValue(); }
 
 		public void C(string value) { faxField.ChangeValue(value); }
 
-		public string GetEmail() { return emailField.r(); }
+		public string GetEmail() { return emailField.GetValue(); }
 
 		public void SetEmail(string value) { emailField.ChangeValue(value); }
 
-		public string z() { return contactField.r(); }
+		public string z() { return contactField.GetValue(); }
 
 		public void SetContact(string value) { contactField.ChangeValue(value); }
 
-		public string GetAltContact() { return altContactField.r(); }
+		public string GetAltContact() { return altContactField.GetValue(); }
 
 		public void SetAltContact(string value) { altContactField.ChangeValue(value); }
 
-		public string GetNameOnCheck() { return nameOnCheckField.r(); }
+		public string GetNameOnCheck() { return nameOnCheckField.GetValue(); }
 
 		public void SetNameOnCheck(string value) { nameOnCheckField.ChangeValue(value); }
 
-		public new string r() { return accountNumberField.r(); }
+		public new string r() { return accountNumberField.GetValue(); }
 
 		public void s(string value) { accountNumberField.ChangeValue(value); }
 
-		public string GetNotes() { return notesField.r(); }
+		public string GetNotes() { return notesField.GetValue(); }
 
 		public void SetNotes(string value) { notesField.ChangeValue(value); }
 
-		public string J() { return vendorTypeField.A(); }
+		public string J() { return vendorTypeField.GetFullName(); }
 
-		public void Q(string value) { vendorTypeField.M(value); }
+		public void Q(string value) { vendorTypeField.SetFullName(value); }
 
-		public string gy() { return termsField.A(); }
+		public string gy() { return termsField.GetFullName(); }
 
-		public void HQ(string value) { termsField.M(value); }
+		public void HQ(string value) { termsField.SetFullName(value); }
 
-		public string GetCreditLimit() { return creditLimitField.T(); }
+		public string GetCreditLimit() { return creditLimitField.GetValue(); }
 
-		public void SetCreditLimit(string value) { creditLimitField.x(value); }
+		public void SetCreditLimit(string value) { creditLimitField.ChangeValue(value); }
 
-		public string GetTaxIdent() { return taxIdentField.r(); }
+		public string GetTaxIdent() { return taxIdentField.GetValue(); }
 
 		public void SetTaxIdent(string value) { taxIdentField.ChangeValue(value); }
 
-		public bool GetEligibleFor1099() { return eligibleFor1099Field.F(); }
+		public bool GetEligibleFor1099() { return eligibleFor1099Field.GetValue(); }
 
-		public void SetEligibleFor1099(bool value) { eligibleFor1099Field.F(value); }
+		public void SetEligibleFor1099(bool value) { eligibleFor1099Field.ChangeValue(value); }
 
-		public string GetBalance() { return balanceField.T(); }
+		public string GetBalance() { return balanceField.GetValue(); }
 	}
 }

@@ -64,7 +64,7 @@ namespace rqo240H
 		{
 			this.V(value);
 		}
-		internal string r()
+		internal string GetValue()
 		{
 			string result = this.currentValue;
 			return result;
@@ -433,7 +433,7 @@ namespace rqo240H
 		{
 			return this.value.ToString();
 		}
-		internal int Q()
+		internal int GetValue()
 		{
 			int result = this.value;
 			return result;
@@ -827,7 +827,7 @@ namespace rqo240H
 			this.state = defaultValue;
 			this.originalState = defaultValue;
 		}
-		internal void i(int value)
+		internal void SetState(int value)
 		{
 			bool flag = value < 0 || value >= 3;
 			if (flag)
@@ -885,7 +885,7 @@ namespace rqo240H
 			}
 			return result;
 		}
-		internal int h()
+		internal int GetState()
 		{
 			int result = this.state;
 			return result;
@@ -921,7 +921,7 @@ namespace rqo240H
 			this.value = defaultValue;
 			this.originalValue = defaultValue;
 		}
-		internal void x(string text)
+		internal void ChangeValue(string text)
 		{
 			this.u(true);
 			this.A(text);
@@ -954,7 +954,7 @@ namespace rqo240H
 		{
 			this.SetText(text);
 		}
-		internal string T()
+		internal string GetValue()
 		{
 			string result = this.value;
 			return result;
@@ -1003,7 +1003,7 @@ namespace rqo240H
 			this.value = value;
 			this.changed = true;
 		}
-		internal void F(bool value)
+		internal void ChangeValue(bool value)
 		{
 			this.u(true);
 			this.M(value);
@@ -1061,7 +1061,7 @@ namespace rqo240H
 			}
 			return result;
 		}
-		internal bool F()
+		internal bool GetValue()
 		{
 			bool result = this.value;
 			return result;
@@ -1100,7 +1100,7 @@ namespace rqo240H
 			this.fullName = defaultValue;
 			this.emptyValue = defaultValue;
 		}
-		internal void i(string value)
+		internal void SetListId(string value)
 		{
 			bool flag = value == null;
 			if (flag)
@@ -1113,7 +1113,7 @@ namespace rqo240H
 			this.fullName = this.emptyValue;
 			this.u(true);
 		}
-		internal void M(string value)
+		internal void SetFullName(string value)
 		{
 			bool flag = value == null;
 			if (flag)
@@ -1124,12 +1124,12 @@ namespace rqo240H
 			this.fullName = value;
 			this.u(true);
 		}
-		internal string F()
+		internal string GetListId()
 		{
 			string result = this.listId;
 			return result;
 		}
-		internal string A()
+		internal string GetFullName()
 		{
 			string result = this.fullName;
 			return result;
@@ -1449,7 +1449,7 @@ namespace rqo240H
 		}
 		public string GetContactName()
 		{
-			string result = this.contactName.r();
+			string result = this.contactName.GetValue();
 			return result;
 		}
 		public void SetContactName(string value)
@@ -1458,7 +1458,7 @@ namespace rqo240H
 		}
 		public string GetContactValue()
 		{
-			string result = this.contactValue.r();
+			string result = this.contactValue.GetValue();
 			return result;
 		}
 		public void SetContactValue(string value)

@@ -34,11 +34,11 @@ namespace rqo240H {
 		}
 
 		public void h(String value) {
-			((SalesTxnBase) client).L.M(value);
+			((SalesTxnBase) client).L.SetFullName(value);
 		}
 
 		public void T(String value) {
-			((SalesTxnBase) client).L.i(value);
+			((SalesTxnBase) client).L.SetListId(value);
 		}
 
 		public String l() {
@@ -74,31 +74,31 @@ namespace rqo240H {
 		}
 
 		public String GetId() {
-			return client.txnId.r();
+			return client.txnId.GetValue();
 		}
 
 		public String GetEditSequence() {
-			return client.editSequence.r();
+			return client.editSequence.GetValue();
 		}
 
 		public String GetTimeCreated() {
-			return client.timeCreated.r();
+			return client.timeCreated.GetValue();
 		}
 
 		public String GetTimeModified() {
-			return client.timeModified.r();
+			return client.timeModified.GetValue();
 		}
 
 		public String GetCustomerName() {
-			return ((SalesTxnBase) client).L.A();
+			return ((SalesTxnBase) client).L.GetFullName();
 		}
 
 		public String GetCustomerId() {
-			return ((SalesTxnBase) client).L.F();
+			return ((SalesTxnBase) client).L.GetListId();
 		}
 
 		public String GetRefNumber() {
-			return ((SalesTxnBase) client).refNumber.r();
+			return ((SalesTxnBase) client).refNumber.GetValue();
 		}
 
 		public void SetRefNumber(String value) {
@@ -106,7 +106,7 @@ namespace rqo240H {
 		}
 
 		public String GetDate() {
-			return client.txnDate.r();
+			return client.txnDate.GetValue();
 		}
 
 		public void SetDate(String value) {
@@ -114,7 +114,7 @@ namespace rqo240H {
 		}
 
 		public String GetDueDate() {
-			return client.dueDate.r();
+			return client.dueDate.GetValue();
 		}
 
 		public void SetDueDate(String value) {
@@ -122,7 +122,7 @@ namespace rqo240H {
 		}
 
 		public String GetMemo() {
-			return client.memo.r();
+			return client.memo.GetValue();
 		}
 
 		public void SetMemo(String value) {
@@ -130,7 +130,7 @@ namespace rqo240H {
 		}
 
 		public String GetPONumber() {
-			return client.poNumber.r();
+			return client.poNumber.GetValue();
 		}
 
 		public void SetPONumber(String value) {
@@ -138,11 +138,11 @@ namespace rqo240H {
 		}
 
 		public void SetTerms(String value) {
-			((CreditTxnBase) client).termsRef.M(value);
+			((CreditTxnBase) client).termsRef.SetFullName(value);
 		}
 
 		public String GetSubtotal() {
-			return client.subtotal.T();
+			return client.subtotal.GetValue();
 		}
 
 		public String GetBalanceRemaining() {

@@ -131,12 +131,12 @@ namespace rqo240H
           {
             if(field.IsRead())
             {
-              string result=(V.C());
+              string result=(V.GetValue());
               return result;
             }
             else
             {
-              V.b(field.GetValue());
+              V.ChangeValue(field.GetValue());
               if(fbb!=null)
               {
                 fbb.V(field.GetValue());
@@ -241,77 +241,77 @@ namespace rqo240H
     }
     public string i()
     {
-      string result=txnId.r();
+      string result=txnId.GetValue();
       return result;
     }
     public string b()
     {
-      string result=account.A();
+      string result=account.GetFullName();
       return result;
     }
     public string M()
     {
-      string result=account.F();
+      string result=account.GetListId();
       return result;
     }
     public string h()
     {
-      string result=classRef.F();
+      string result=classRef.GetListId();
       return result;
     }
     public string y()
     {
-      string result=classRef.A();
+      string result=classRef.GetFullName();
       return result;
     }
     public string K()
     {
-      string result=customer.A();
+      string result=customer.GetFullName();
       return result;
     }
     public string J()
     {
-      string result=customer.F();
+      string result=customer.GetListId();
       return result;
     }
     public string F()
     {
-      string result=memo.r();
+      string result=memo.GetValue();
       return result;
     }
     public string G()
     {
-      string result=refNumber.r();
+      string result=refNumber.GetValue();
       return result;
     }
     public string N()
     {
-      string result=txnDate.r();
+      string result=txnDate.GetValue();
       return result;
     }
     public void D(string value)
     {
-      account.M(value);
+      account.SetFullName(value);
     }
     public void y(string value)
     {
-      account.i(value);
+      account.SetListId(value);
     }
     public void A(string value)
     {
-      classRef.i(value);
+      classRef.SetListId(value);
     }
     public void s(string value)
     {
-      classRef.M(value);
+      classRef.SetFullName(value);
     }
     public void Q(string value)
     {
-      customer.M(value);
+      customer.SetFullName(value);
     }
     public void l(string value)
     {
-      customer.i(value);
+      customer.SetListId(value);
     }
     public void F(string value)
     {
@@ -442,12 +442,12 @@ namespace rqo240H
                     {
                       if(field.IsRead())
                       {
-                        string result=(inventorySite.A());
+                        string result=(inventorySite.GetFullName());
                         return result;
                       }
                       else
                       {
-                        inventorySite.M(field.GetValue());
+                        inventorySite.SetFullName(field.GetValue());
                         string result=("");
                         return result;
                       }
@@ -458,12 +458,12 @@ namespace rqo240H
                       {
                         if(field.IsRead())
                         {
-                          string result=(inventorySite.F());
+                          string result=(inventorySite.GetListId());
                           return result;
                         }
                         else
                         {
-                          inventorySite.i(field.GetValue());
+                          inventorySite.SetListId(field.GetValue());
                           string result=("");
                           return result;
                         }
@@ -579,74 +579,74 @@ internal sealed class InventoryAdjustmentLine :QbRefAggregateField, System.IClon
     }
     public string A()
     {
-        string result=item.F();
+        string result=item.GetListId();
         return result;
     }
     public string x()
     {
-        string result=item.A();
+        string result=item.GetFullName();
         return result;
     }
     public string y()
     {
-        string result=inventorySiteLocation.F();
+        string result=inventorySiteLocation.GetListId();
         return result;
     }
     public string G()
     {
-        string result=inventorySiteLocation.A();
+        string result=inventorySiteLocation.GetFullName();
         return result;
     }
     public string b()
     {
-        string result=quantityDifference.C();
+        string result=quantityDifference.GetValue();
         return result;
     }
     public string M()
     {
-        string result=valueDifference.T();
+        string result=valueDifference.GetValue();
         return result;
     }
     public string s()
     {
-        string result=newValue.T();
+        string result=newValue.GetValue();
         return result;
     }
     public string r()
     {
-        string result=newQuantity.C();
+        string result=newQuantity.GetValue();
         return result;
     }
     public string i()
     {
-        string result=lotNumber.r();
+        string result=lotNumber.GetValue();
         return result;
     }
     public string GetSerialNumber()
     {
-        string result=serialNumber.r();
+        string result=serialNumber.GetValue();
         return result;
     }
     public string GetSerialNumberAddedOrRemoved()
     {
-        string result=serialNumberAddedOrRemoved.r();
+        string result=serialNumberAddedOrRemoved.GetValue();
         return result;
     }
     public void gL(string value)
     {
-        item.i(value);
+        item.SetListId(value);
     }
     public void gj(string value)
     {
-        item.M(value);
+        item.SetFullName(value);
     }
     public void gI(string value)
     {
-        inventorySiteLocation.i(value);
+        inventorySiteLocation.SetListId(value);
     }
     public void gY(string value)
     {
-        inventorySiteLocation.M(value);
+        inventorySiteLocation.SetFullName(value);
     }
     public void SetLotNumber(string value)
     {
@@ -953,67 +953,67 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
     }
     public string Q()
     {
-        string result=amount.T();
+        string result=amount.GetValue();
         return result;
     }
     public string r()
     {
-        string result=balanceRemaining.T();
+        string result=balanceRemaining.GetValue();
         return result;
     }
     public string V()
     {
-        string result=creditMemoAppliedAmount.T();
+        string result=creditMemoAppliedAmount.GetValue();
         return result;
     }
     public string F()
     {
-        string result=creditMemoId.r();
+        string result=creditMemoId.GetValue();
         return result;
     }
     public string s()
     {
-        string result=discountAccount.F();
+        string result=discountAccount.GetListId();
         return result;
     }
     public string l()
     {
-        string result=discountAccount.A();
+        string result=discountAccount.GetFullName();
         return result;
     }
     public string T()
     {
-        string result=discountAmount.T();
+        string result=discountAmount.GetValue();
         return result;
     }
     public string D()
     {
-        string result=paymentAmount.T();
+        string result=paymentAmount.GetValue();
         return result;
     }
     public string p()
     {
-        string result=txnId.r();
+        string result=txnId.GetValue();
         return result;
     }
     public string GetRefNumber()
     {
-        string result=refNumber.r();
+        string result=refNumber.GetValue();
         return result;
     }
     public string GetTxnType()
     {
-        string result=txnType.r();
+        string result=txnType.GetValue();
         return result;
     }
     public string GetTxnDate()
     {
-        string result=txnDate.r();
+        string result=txnDate.GetValue();
         return result;
     }
     public void V(string value)
     {
-        creditMemoAppliedAmount.x(value);
+        creditMemoAppliedAmount.ChangeValue(value);
     }
     public void b(string value)
     {
@@ -1021,19 +1021,19 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
     }
     public void p(string value)
     {
-        discountAccount.i(value);
+        discountAccount.SetListId(value);
     }
     public void s(string value)
     {
-        discountAccount.M(value);
+        discountAccount.SetFullName(value);
     }
     public void l(string value)
     {
-        discountAmount.x(value);
+        discountAmount.ChangeValue(value);
     }
     public void M(string value)
     {
-        paymentAmount.x(value);
+        paymentAmount.ChangeValue(value);
     }
     public void i(string value)
     {

@@ -696,37 +696,37 @@ namespace rqo240H {
 		
 		public string GetId()
 		{
-			string result = idField.r();
+			string result = idField.GetValue();
 			return result;
 		}
 		
 		public bool IsActive()
 		{
-			bool result = isActiveField.F();
+			bool result = isActiveField.GetValue();
 			return result;
 		}
 		
 		public int GetPriceLevelType()
 		{
-			int result = priceLevelTypeField.Q();
+			int result = priceLevelTypeField.GetValue();
 			return result;
 		}
 		
 		public string GetFixedPercentage()
 		{
-			string result = fixedPercentageField.r();
+			string result = fixedPercentageField.GetValue();
 			return result;
 		}
 		
 		public string GetName()
 		{
-			string result = nameField.r();
+			string result = nameField.GetValue();
 			return result;
 		}
 		
 		public void F(bool isActive)
 		{
-			isActiveField.F(isActive);
+			isActiveField.ChangeValue(isActive);
 		}
 		
 		public void M(int priceLevelType)
@@ -874,36 +874,36 @@ namespace rqo240H {
 		
 		public string i()
 		{
-			string result = itemRef.A();
+			string result = itemRef.GetFullName();
 			return result;
 		}
 		
 		public string x()
 		{
-			string result = itemRef.F();
+			string result = itemRef.GetListId();
 			return result;
 		}
 		
 		public string w()
 		{
-			string result = customPrice.T();
+			string result = customPrice.GetValue();
 			return result;
 		}
 		
 		public string Q()
 		{
-			string result = customPricePercent.C();
+			string result = customPricePercent.GetValue();
 			return result;
 		}
 		
 		public void V(string value)
 		{
-			itemRef.i(value);
+			itemRef.SetListId(value);
 		}
 		
 		public void b(string value)
 		{
-			itemRef.M(value);
+			itemRef.SetFullName(value);
 		}
 		
 		/// <summary>
@@ -1140,55 +1140,55 @@ namespace rqo240H {
 		
 		public string u()
 		{
-			string result = txnId.r();
+			string result = txnId.GetValue();
 			return result;
 		}
 		
 		public string s()
 		{
-			string result = vendorRef.A();
+			string result = vendorRef.GetFullName();
 			return result;
 		}
 		
 		public string w()
 		{
-			string result = vendorRef.F();
+			string result = vendorRef.GetListId();
 			return result;
 		}
 		
 		public string G()
 		{
-			string result = shipToEntityRef.A();
+			string result = shipToEntityRef.GetFullName();
 			return result;
 		}
 		
 		public string V()
 		{
-			string result = shipToEntityRef.F();
+			string result = shipToEntityRef.GetListId();
 			return result;
 		}
 		
 		public string l()
 		{
-			string result = refNumber.r();
+			string result = refNumber.GetValue();
 			return result;
 		}
 		
 		public string F()
 		{
-			string result = txnDate.r();
+			string result = txnDate.GetValue();
 			return result;
 		}
 		
 		public string N()
 		{
-			string result = expectedDate.r();
+			string result = expectedDate.GetValue();
 			return result;
 		}
 		
 		public string M()
 		{
-			string result = dueDate.r();
+			string result = dueDate.GetValue();
 			return result;
 		}
 		
@@ -1206,55 +1206,55 @@ namespace rqo240H {
 		
 		public string C()
 		{
-			string result = shipMethodRef.A();
+			string result = shipMethodRef.GetFullName();
 			return result;
 		}
 		
 		public string e()
 		{
-			string result = shipMethodRef.F();
+			string result = shipMethodRef.GetListId();
 			return result;
 		}
 		
 		public string y()
 		{
-			string result = totalAmount.T();
+			string result = totalAmount.GetValue();
 			return result;
 		}
 		
 		public string GetMemo()
 		{
-			string result = memo.r();
+			string result = memo.GetValue();
 			return result;
 		}
 		
 		public string GetVendorMsg()
 		{
-			string result = vendorMsg.r();
+			string result = vendorMsg.GetValue();
 			return result;
 		}
 		
 		public bool IsToBePrinted()
 		{
-			bool result = isToBePrinted.F();
+			bool result = isToBePrinted.GetValue();
 			return result;
 		}
 		
 		public string GetTermsName()
 		{
-			string result = termsRef.A();
+			string result = termsRef.GetFullName();
 			return result;
 		}
 		
 		public string GetTermsId()
 		{
-			string result = termsRef.F();
+			string result = termsRef.GetListId();
 			return result;
 		}
 		
 		public int ut()
 		{
-			int result = isManuallyClosed.h();
+			int result = isManuallyClosed.GetState();
 			return result;
 		}
 		
@@ -1272,40 +1272,40 @@ namespace rqo240H {
 		
 		public bool IsFullyReceived()
 		{
-			bool result = isFullyReceived.F();
+			bool result = isFullyReceived.GetValue();
 			return result;
 		}
 		
 		public string GetOther1()
 		{
-			string result = other1.r();
+			string result = other1.GetValue();
 			return result;
 		}
 		
 		public string GetOther2()
 		{
-			string result = other2.r();
+			string result = other2.GetValue();
 			return result;
 		}
 		
 		public void M(string value)
 		{
-			vendorRef.M(value);
+			vendorRef.SetFullName(value);
 		}
 		
 		public void V(string value)
 		{
-			vendorRef.i(value);
+			vendorRef.SetListId(value);
 		}
 		
 		public void N(string value)
 		{
-			shipToEntityRef.M(value);
+			shipToEntityRef.SetFullName(value);
 		}
 		
 		public void y(string value)
 		{
-			shipToEntityRef.i(value);
+			shipToEntityRef.SetListId(value);
 		}
 		
 		public void e(string value)
@@ -1340,12 +1340,12 @@ namespace rqo240H {
 		
 		public void SetShipMethodName(string value)
 		{
-			shipMethodRef.M(value);
+			shipMethodRef.SetFullName(value);
 		}
 		
 		public void SetShipMethodId(string value)
 		{
-			shipMethodRef.i(value);
+			shipMethodRef.SetListId(value);
 		}
 		
 		public void SetMemo(string value)
@@ -1360,22 +1360,22 @@ namespace rqo240H {
 		
 		public void SetToBePrinted(bool value)
 		{
-			isToBePrinted.F(value);
+			isToBePrinted.ChangeValue(value);
 		}
 		
 		public void SetTermsName(string value)
 		{
-			termsRef.M(value);
+			termsRef.SetFullName(value);
 		}
 		
 		public void SetTermsId(string value)
 		{
-			termsRef.i(value);
+			termsRef.SetListId(value);
 		}
 		
 		public void SV(int value)
 		{
-			isManuallyClosed.i(value);
+			isManuallyClosed.SetState(value);
 		}
 		
 		public void SN(string value)
@@ -1567,31 +1567,31 @@ namespace rqo240H {
 		
 		public string V()
 		{
-			string result = partNumberField.r();
+			string result = partNumberField.GetValue();
 			return result;
 		}
 		
 		public int b()
 		{
-			int result = isManuallyClosedField.h();
+			int result = isManuallyClosedField.GetState();
 			return result;
 		}
 		
 		public string p()
 		{
-			string result = receivedQuantityField.C();
+			string result = receivedQuantityField.GetValue();
 			return result;
 		}
 		
 		public bool s()
 		{
-			bool result = isPrintItemsInGroupField.F();
+			bool result = isPrintItemsInGroupField.GetValue();
 			return result;
 		}
 		
 		public string l()
 		{
-			string result = totalAmountField.T();
+			string result = totalAmountField.GetValue();
 			return result;
 		}
 		
@@ -1607,7 +1607,7 @@ namespace rqo240H {
 		public void M(int isManuallyClosed)
 		{
 			io();
-			isManuallyClosedField.i(isManuallyClosed);
+			isManuallyClosedField.SetState(isManuallyClosed);
 		}
 	}
 }

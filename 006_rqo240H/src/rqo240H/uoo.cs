@@ -60,7 +60,7 @@ namespace rqo240H
 			}
 			else
 			{
-				value = ((ReferenceField)base.T[index]).F();
+				value = ((ReferenceField)base.T[index]).GetListId();
 			}
 			return value;
 		}
@@ -74,7 +74,7 @@ namespace rqo240H
 			}
 			else
 			{
-				value = ((ReferenceField)base.T[index]).A();
+				value = ((ReferenceField)base.T[index]).GetFullName();
 			}
 			return value;
 		}
@@ -86,7 +86,7 @@ namespace rqo240H
 			{
 				this.T(index + 1);
 			}
-			((ReferenceField)base.T[index]).i(value);
+			((ReferenceField)base.T[index]).SetListId(value);
 		}
 
 		public void vk(int index, String value)
@@ -95,7 +95,7 @@ namespace rqo240H
 			{
 				this.T(index + 1);
 			}
-			((ReferenceField)base.T[index]).M(value);
+			((ReferenceField)base.T[index]).SetFullName(value);
 		}
 
 		/// <summary>

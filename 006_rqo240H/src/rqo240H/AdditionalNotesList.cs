@@ -12,7 +12,7 @@ namespace rqo240H {
       AdditionalNote note;
       note = new AdditionalNote();
       note.h("12.0");
-      note.y("12.0");
+      note.SetMinModVersion("12.0");
       note.SetText(source);
       T.Add(note);
     }
@@ -59,7 +59,7 @@ namespace rqo240H {
       while (i > 0) {
         note = new AdditionalNote();
         note.h("12.0");
-        note.y("12.0");
+        note.SetMinModVersion("12.0");
         T.Add(note);
         i--;
       }// end while

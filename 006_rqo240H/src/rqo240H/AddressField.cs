@@ -384,7 +384,7 @@ namespace rqo240H
 		/// </summary>
 		internal bool xs() {//check address is for order filtering
 			bool retB;
-			bool check = base.F();
+			bool check = base.HasRegionalVersion();
 			if(check)
 				retB = true;
 			else {
@@ -438,7 +438,7 @@ namespace rqo240H
 			// fat set a state value throws, and with fat clear County is written.
 			bool check = iR("7.0") == false;
 			if(check) {
-				check = base.F();
+				check = base.HasRegionalVersion();
 				if(check) {
 					check = base.V().qbxmlVersion.StartsWith("CA", StringComparison.Ordinal);
 					if(check)

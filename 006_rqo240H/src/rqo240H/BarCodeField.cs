@@ -28,7 +28,7 @@ namespace rqo240H
 			// Bar codes need request version 12.0.
 			h ( "12.0" );
 			// T() runs only after the fields and version are set, because it may depend on them.
-			T ();
+			Mark ();
 		} //BarCodeField
 
 		/// <summary>

@@ -21,7 +21,7 @@ namespace rqo240H
 			}
 			Contact contact = new Contact();
 			contact.h("13.0");
-			contact.y("13.0");
+			contact.SetMinModVersion("13.0");
 			contact.O(nodeXML);
 			T.Add(contact);
 		}
@@ -81,7 +81,7 @@ namespace rqo240H
 				{
 					Contact contact = new Contact();
 					contact.h("13.0");
-					contact.y("13.0");
+					contact.SetMinModVersion("13.0");
 					T.Add(contact);
 				}
 			}

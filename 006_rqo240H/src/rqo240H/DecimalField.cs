@@ -20,7 +20,7 @@ namespace rqo240H
 
 		internal void ChangeValue(string text)
 		{
-			this.u(true);
+			this.SetModified(true);
 			this.h(text);
 		}
 

@@ -46,7 +46,7 @@ namespace rqo240H {
 			// The block is tied to qbXML 3.0 and is only valid in requests of that version or
 			// later.
 			h("3.0");
-			base.T();
+			base.Mark();
 		}
 		
 		// properties

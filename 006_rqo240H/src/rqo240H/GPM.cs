@@ -71,8 +71,8 @@ namespace rqo240H
             billableStatus.F("NotBillable", 2);
             billableStatus.F("HasBeenBilled", 3);
             billableStatus.h("6.0");
-            isBillable.x("5.0");
-            isBilled.x("5.0");
+            isBillable.SetMaxVersion("5.0");
+            isBilled.SetMaxVersion("5.0");
             base.fields = new QbField[] { txnId, timeCreated, timeModified, editSequence, txnDate, entityRef, customerRef, itemServiceRef, rate, duration, classRef, payrollItemWageRef, notes, billableStatus, isBillable, isBilled };
             fieldCount = 16;
         }

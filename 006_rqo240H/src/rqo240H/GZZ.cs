@@ -50,7 +50,7 @@ namespace rqo240H
 			{
 				T = new ItemList();
 			}
-			StringField field = new StringField(base.V(), "", "LinkToTxnID", "LinkToTxnID", y(), ((QbField)this).A(), J());
+			StringField field = new StringField(base.V(), "", "LinkToTxnID", "LinkToTxnID", GetAddMode(), ((QbField)this).A(), J());
 			String openTag = "<" + field.GetXmlName() + ">";
 			String closeTag = "</" + field.GetXmlName() + ">";
 			// If the open tag is missing, IndexOf gives -1 and start becomes the tag length minus
@@ -110,7 +110,7 @@ namespace rqo240H
 				// count matches.
 				for (; T.Count < newCount;)
 				{
-					StringField field = new StringField(base.V(), "", "LinkToTxnID", "LinkToTxnID", y(), ((QbField)this).A(), J());
+					StringField field = new StringField(base.V(), "", "LinkToTxnID", "LinkToTxnID", GetAddMode(), ((QbField)this).A(), J());
 					T.Add(field);
 				}
 			}

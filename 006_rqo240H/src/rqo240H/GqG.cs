@@ -66,8 +66,8 @@ namespace rqo240H
             serialNumber.h("11.0");
             lotNumber.h("11.0");
 			
-			salesTaxCodeRef.T("TaxCodeRef");
-            salesTaxCodeRef.V("TaxCodeRef");
+			salesTaxCodeRef.SetAlternateName("TaxCodeRef");
+            salesTaxCodeRef.SetSecondaryName("TaxCodeRef");
 			// fieldCount ends at 22, the array length.
 			fieldCount = 0;
 			((QbFieldGroup)this).o = new QbField[22];
@@ -182,11 +182,11 @@ namespace rqo240H
 		}
 		public void l(bool value)
 		{		
-		    this.rate.u(value);
+		    this.rate.SetModified(value);
 		}
 		public void F(bool value)
 		{		
-		    this.ratePercent.u(value);
+		    this.ratePercent.SetModified(value);
         }	
         /// <summary>
         /// Rate, rate percent and price level exclude each other, so setting any one of them clears
@@ -196,49 +196,49 @@ namespace rqo240H
         {
             io();
             rate.ChangeValue(value);
-            ratePercent.u(false);        
+            ratePercent.SetModified(false);        
             this.ratePercent.h("");
-            priceLevelRef.u(false);        
+            priceLevelRef.SetModified(false);        
             priceLevelRef.SetText("");
         }            
         public virtual void XZ(string value)                    //set item rate percent
         {
             io();
             this.ratePercent.ChangeValue(value);       
-            rate.u(false);
+            rate.SetModified(false);
             rate.A("");
-            priceLevelRef.u(false);        
+            priceLevelRef.SetModified(false);        
             priceLevelRef.SetText("");
         } 
         public virtual void gf(string value) {//set item price level
 
 			io();
 			this.priceLevelRef.SetFullName(value);
-            rate.u(false);
+            rate.SetModified(false);
             rate.A("");
-			this.ratePercent.u(false);
+			this.ratePercent.SetModified(false);
 			this.ratePercent.h("");
 		}
         public virtual void gU(string value) {//set item price level
 
 			io();
 			this.priceLevelRef.SetListId(value);
-            rate.u(false);
+            rate.SetModified(false);
             rate.A("");
-			this.ratePercent.u(false);
+			this.ratePercent.SetModified(false);
 			this.ratePercent.h("");
 		}        
         public void F()
         {
             io();
-            rate.u(false);
+            rate.SetModified(false);
             rate.A("");        
         }
 
         public void G()
         {
             io();
-            ratePercent.u(false);        
+            ratePercent.SetModified(false);        
             this.ratePercent.h("");        
         }		
 		//  utility functions

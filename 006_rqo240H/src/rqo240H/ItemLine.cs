@@ -379,7 +379,7 @@ namespace rqo240H
 		public void An(string value)				//set line item serial number
 		{
 			io();
-			this.lotNumber.u(false);
+			this.lotNumber.SetModified(false);
 			this.lotNumber.ChangeValue("");
 			this.serialNumber.V(value);
 		}
@@ -389,7 +389,7 @@ namespace rqo240H
 		public void Ap(string value) 		//set line item lot number
 		{
 			io();
-			this.serialNumber.u(false);
+			this.serialNumber.SetModified(false);
 			this.serialNumber.ChangeValue("");
 			this.lotNumber.V(value);
 		}

@@ -60,11 +60,11 @@ namespace rqo240H
 			this.salesTaxCodeField.h("6.0");
 			this.taxLineIdField.h("7.0");
 			this.currencyField.h("8.0");
-			this.isActiveField.T();
-			this.bankNumberField.T();
-			this.salesTaxCodeField.T();
-			this.taxLineIdField.T();
-			this.currencyField.T();
+			this.isActiveField.Mark();
+			this.bankNumberField.Mark();
+			this.salesTaxCodeField.Mark();
+			this.taxLineIdField.Mark();
+			this.currencyField.Mark();
 			// Codes 1 to 17 map the known type names; 18 is the code that Xo treats as
 			// undocumented. Zero means unset.
 			this.accountTypeField.F("AccountsPayable", 1);

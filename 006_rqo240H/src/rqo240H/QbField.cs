@@ -36,7 +36,7 @@ namespace rqo240H
 			return flag;
 		}
 
-		public bool F()
+		public bool HasRegionalVersion()
 		{
 			bool flag;
 			if (this.owner != null)
@@ -50,7 +50,7 @@ namespace rqo240H
 			return flag;
 		}
 
-		public bool w()
+		public bool IsExporting()
 		{
 			bool flag;
 			if (this.owner != null)
@@ -64,7 +64,7 @@ namespace rqo240H
 			return flag;
 		}
 
-		public bool M()
+		public bool IsMaxLengthEnforced()
 		{
 			bool flag;
 			if (this.owner != null)
@@ -78,12 +78,12 @@ namespace rqo240H
 			return flag;
 		}
 
-		internal void G(int addMode)
+		internal void SetAddMode(int addMode)
 		{
 			this.addMode = addMode;
 		}
 
-		internal int y()
+		internal int GetAddMode()
 		{
 			int num = this.addMode;
 			return num;
@@ -131,22 +131,22 @@ namespace rqo240H
 			return flag;
 		}
 
-		internal void u(bool modified)
+		internal void SetModified(bool modified)
 		{
 			this.modified = modified;
 		}
 
-		public void T(string name)
+		public void SetAlternateName(string name)
 		{
 			this.alternateName = name;
 		}
 
-		public void V(string name)
+		public void SetSecondaryName(string name)
 		{
 			this.secondaryName = name;
 		}
 
-		public void T()
+		public void Mark()
 		{
 			this.isMarked = true;
 		}
@@ -215,13 +215,13 @@ namespace rqo240H
 		internal virtual int GetUsage(int mode)
 		{
 			int num;
-			if (!this.alternateName.Equals("EXCLUDEALL") || !this.F())
+			if (!this.alternateName.Equals("EXCLUDEALL") || !this.HasRegionalVersion())
 			{
-				if (!this.alternateName.Equals("EXCLUDE") || !this.F() || !((QbxmlSession)this.owner).IsVersionAtMost("6.0"))
+				if (!this.alternateName.Equals("EXCLUDE") || !this.HasRegionalVersion() || !((QbxmlSession)this.owner).IsVersionAtMost("6.0"))
 				{
-					if (!this.alternateName.Equals("EXCLUDEOLD") || !this.F() || !((QbxmlSession)this.owner).IsVersionAtMost("6.0"))
+					if (!this.alternateName.Equals("EXCLUDEOLD") || !this.HasRegionalVersion() || !((QbxmlSession)this.owner).IsVersionAtMost("6.0"))
 					{
-						if (!this.alternateName.Equals("EXCLUDEUNIFIED") || !this.F() || !((QbxmlSession)this.owner).IsVersionAtLeast("7.0"))
+						if (!this.alternateName.Equals("EXCLUDEUNIFIED") || !this.HasRegionalVersion() || !((QbxmlSession)this.owner).IsVersionAtLeast("7.0"))
 						{
 							if ((mode == 7 ? false : mode != 8))
 							{
@@ -337,12 +337,12 @@ namespace rqo240H
 			this.minVersion = version;
 		}
 
-		internal void y(string version)
+		internal void SetMinModVersion(string version)
 		{
 			this.minModVersion = version;
 		}
 
-		internal void x(string version)
+		internal void SetMaxVersion(string version)
 		{
 			this.maxVersion = version;
 		}
@@ -360,7 +360,7 @@ namespace rqo240H
 			return str1;
 		}
 
-		internal string D(int mode)
+		internal string RenderIfIncluded(int mode)
 		{
 			int num = this.GetUsage(mode);
 			string str;
@@ -393,7 +393,7 @@ namespace rqo240H
 			{
 				throw new QbxmlException(201, string.Concat("Required field ", this.oM(), " not specified."));
 			}
-			str = this.D(mode);
+			str = this.RenderIfIncluded(mode);
 			return str;
 		}
 
@@ -420,7 +420,7 @@ namespace rqo240H
 			}
 			else if (!this.IsSecondaryNaming() || this.secondaryName.Equals(""))
 			{
-				if (!this.F())
+				if (!this.HasRegionalVersion())
 				{
 					str = this.xmlName;
 				}

@@ -198,7 +198,7 @@ namespace rqo240H
 								{
 									((QbFieldGroup)this).o[j].SetText(parser.GetContent(item));
 								}
-								((QbFieldGroup)this).o[j].u(false);
+								((QbFieldGroup)this).o[j].SetModified(false);
 								break;
 							}
 						}

@@ -270,7 +270,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
 			field.SetText(values[index]);
             if (markSet && !field.HasValue())
 			{
-				field.u(true);
+				field.SetModified(true);
 			}
 		}
 		int result = index;
@@ -1598,7 +1598,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
                 }
                 // The field is flagged as user-set before the value is stored, so BuildRequestBody() treats it
                 // as specified.
-                fields[field.q].u(true);
+                fields[field.q].SetModified(true);
                 if (field.i == PlainField)
                 {
                     fields[field.q].SetText(setting.GetValue());

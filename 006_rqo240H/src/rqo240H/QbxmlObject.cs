@@ -49,18 +49,18 @@ namespace rqo240H
       this.tax1Total.h("CA2.0");
       base.tax2Total.h("CA2.0");
       fbb.h("CA2.0");
-      ((QbField) this.tax1Total).x("6.0");
-      ((QbField) base.tax2Total).x("CA3.0");
-      fbb.x("CA3.0");
+      ((QbField) this.tax1Total).SetMaxVersion("6.0");
+      ((QbField) base.tax2Total).SetMaxVersion("CA3.0");
+      fbb.SetMaxVersion("CA3.0");
       ((QbField) ((TransactionBase) this).V).h("8.0");
       currencyRef.h("8.0");
       isTaxIncluded = new BoolField(this, false, "IsTaxIncluded", "IsTaxIncluded", 1, 1, 2);
       salesTaxCodeRef = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
       isTaxIncluded.h("6.0");
       salesTaxCodeRef.h("6.0");
-      isTaxIncluded.T();
-      salesTaxCodeRef.T();
-      currencyRef.T();
+      isTaxIncluded.Mark();
+      salesTaxCodeRef.Mark();
+      currencyRef.Mark();
       clearItemLines = new BoolField(this, false, "ClearItemLines", "ClearItemLines", 2, 1, 2);
       clearExpenseLines = new BoolField(this, false, "ClearExpenseLines", "ClearExpenseLines", 2, 1, 2);
     }
@@ -454,7 +454,7 @@ namespace rqo240H
       this.salesTaxCodeRef = new ReferenceField(this, "", "SalesTaxCode", "SalesTaxCodeRef", 1, 1, 2);
       this.linkedTxns = new LinkedTxnList(this, "LinkedTxn", "", "LinkedTxn", "", 2, 2, 0);
       this.linkToTxnId.h("4.0");
-      this.linkToTxnId.T();
+      this.linkToTxnId.Mark();
       this.fields[0] = this.txnId;
       this.fields[1] = timeCreated;
       this.fields[2] = timeModified;
@@ -634,7 +634,7 @@ namespace rqo240H
       this.addressBlock.V(true);
       ((QbField) base.V).h("8.0");
       this.currency.h("8.0");
-      this.currency.T();
+      this.currency.Mark();
       this.amountInHomeCurrency.h("8.0");
       this.fieldCount = 0;
       this.fields[this.fieldCount++] = this.txnId;
@@ -891,16 +891,16 @@ namespace rqo240H
       switch (method)
       {
       case 0:
-        this.bankAccount.G(0);
-        this.creditCardAccount.G(2);
-        this.refNumber.G(1);
-        this.isToBePrinted.G(1);
+        this.bankAccount.SetAddMode(0);
+        this.creditCardAccount.SetAddMode(2);
+        this.refNumber.SetAddMode(1);
+        this.isToBePrinted.SetAddMode(1);
         break;
       case 1:
-        this.bankAccount.G(2);
-        this.creditCardAccount.G(0);
-        this.refNumber.G(0);
-        this.isToBePrinted.G(2);
+        this.bankAccount.SetAddMode(2);
+        this.creditCardAccount.SetAddMode(0);
+        this.refNumber.SetAddMode(0);
+        this.isToBePrinted.SetAddMode(2);
         break;
       default:
         throw new QbxmlException(104, "Invalid value for PaymentMethod.");
@@ -1113,7 +1113,7 @@ namespace rqo240H
       this.o[this.fieldCount++] = txnId;
       this.o[this.fieldCount++] = this.amount;
       this.h("7.0");
-      this.T();
+      this.Mark();
     }
     #endregion
 
@@ -1204,10 +1204,10 @@ namespace rqo240H
       this.isTaxIncluded.h("6.0");
       this.salesTaxCodeRef.h("6.0");
       this.applyCheckToTxn.h("7.0");
-      this.address.T();
-      this.salesTaxCodeRef.T();
-      this.isTaxIncluded.T();
-      this.applyCheckToTxn.T();
+      this.address.Mark();
+      this.salesTaxCodeRef.Mark();
+      this.isTaxIncluded.Mark();
+      this.applyCheckToTxn.Mark();
       this.fields[0] = this.txnId;
       this.fields[1] = timeCreated;
       this.fields[2] = base.timeModified;

@@ -121,11 +121,11 @@ this.currencyRef = new ReferenceField (this, "", "Currency", "CurrencyRef", 2, 2
 this.V = new DecimalField (this, "", "ExchangeRate", "ExchangeRate", 1, 1, 2);
 // Credit card details need version 4.1, and currency needs 8.0.
 this.creditCardTxnInfo.h ("4.1");
-this.creditCardTxnInfo.T ();
-this.creditCardTxnInfo.T ("EXCLUDE");
+this.creditCardTxnInfo.Mark ();
+this.creditCardTxnInfo.SetAlternateName ("EXCLUDE");
 this.L = new AutoApplyField (this);
 this.currencyRef.h ("8.0");
-this.currencyRef.T ();
+this.currencyRef.Mark ();
 ((QbField)this.V).h ("8.0");
 // AutoApply starts at 2, so a new payment sends IsAutoApply 1 unless this is changed.
 this.W = 2;

@@ -32,7 +32,7 @@ this.other.h ("6.0");
 ((QbField)((TransactionBase)this).V).h ("8.0");
 base.t.h ("3.0");
 this.totalAmountInHomeCurrency.h ("8.0");
-this.fbb.x ("CA3.0");
+this.fbb.SetMaxVersion ("CA3.0");
 ((QbxmlComponent)this).fields [25] = this.isManuallyClosed;
 ((QbxmlComponent)this).fields [26] = this.isFullyInvoiced;
 ((QbxmlComponent)this).fields [23] = this.totalAmount;

@@ -65,8 +65,8 @@ namespace rqo240H
 
             //  ...Then set the properties
             creditCardTxnInfo.h("4.1");
-            creditCardTxnInfo.T();
-            creditCardTxnInfo.T("EXCLUDE");
+            creditCardTxnInfo.Mark();
+            creditCardTxnInfo.SetAlternateName("EXCLUDE");
 
             base.t.h("3.0");
 

@@ -90,18 +90,18 @@ namespace rqo240H {
       tax2Total.h("CA2.0");
       fbb.h("CA2.0");
       currencyRef.h("8.0");
-      ((QbField)base.tax1Total).x("CA3.0");
-      ((QbField)tax2Total).x("CA3.0");
-      fbb.x("CA3.0");
-      isToBeEmailed.T();
-      isTaxIncluded.T();
-      currencyRef.T();
+      ((QbField)base.tax1Total).SetMaxVersion("CA3.0");
+      ((QbField)tax2Total).SetMaxVersion("CA3.0");
+      fbb.SetMaxVersion("CA3.0");
+      isToBeEmailed.Mark();
+      isTaxIncluded.Mark();
+      currencyRef.Mark();
       // The customer tax code is written under CustomerTaxCodeRef rather than its read name.
-      customerSalesTaxCodeRef.T("CustomerTaxCodeRef");
+      customerSalesTaxCodeRef.SetAlternateName("CustomerTaxCodeRef");
       // TaxItem, SalesTaxTotal and SalesTaxPercentage are marked EXCLUDE.
-      itemSalesTaxRef.T("EXCLUDE");
-      salesTaxTotal.T("EXCLUDE");
-      salesTaxPercentage.T("EXCLUDE");
+      itemSalesTaxRef.SetAlternateName("EXCLUDE");
+      salesTaxTotal.SetAlternateName("EXCLUDE");
+      salesTaxPercentage.SetAlternateName("EXCLUDE");
     }
     public string l() {
       string s = txnId.GetValue();
@@ -262,7 +262,7 @@ namespace rqo240H {
       }
       else if (field.IsNamed("TaxItem.AlteredByUser")) {
         if (field.IsRead()) s = itemSalesTaxRef.IsModified() ? "True" : "False";
-        else itemSalesTaxRef.u(field.GetBool());
+        else itemSalesTaxRef.SetModified(field.GetBool());
       }
       else s = base.Config(field);
       return s;

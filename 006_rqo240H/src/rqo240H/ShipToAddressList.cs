@@ -21,7 +21,7 @@ namespace rqo240H {
       address = new AddressField(V(), "", "ShipToAddress", "ShipToAddress", 1, 1, 2);
       address.p(enabled);
       address.h("12.0");
-      ((QbField)address).y("12.0");
+      ((QbField)address).SetMinModVersion("12.0");
       address.i(source, false);
       T.Add(address);
     }
@@ -63,7 +63,7 @@ namespace rqo240H {
       while (i > 0) {
         address = new AddressField(V(), "", "ShipToAddress", "ShipToAddress", 1, 1, 2);
         address.h("12.0");
-        ((QbField)address).y("12.0");
+        ((QbField)address).SetMinModVersion("12.0");
         T.Add(address);
         i--;
       }// end while

@@ -36,7 +36,7 @@ namespace rqo240H
 			}
 			else
 			{
-				flag = this.M();
+				flag = this.IsMaxLengthEnforced();
 				if (!flag)
 				{
 					this.currentValue = value;
@@ -57,7 +57,7 @@ namespace rqo240H
 		}
 		internal void ChangeValue(string value)
 		{
-			this.u(true);
+			this.SetModified(true);
 			this.V(value);
 		}
 		internal override void SetText(string value)
@@ -159,7 +159,7 @@ namespace rqo240H
 			{
 				throw new QbxmlException(102);
 			}
-			flag = this.F();
+			flag = this.HasRegionalVersion();
 			if (flag)
 			{
 				this.currentValue = value.Trim();
@@ -407,7 +407,7 @@ namespace rqo240H
 		}
 		internal virtual void gc(int value)
 		{
-			this.u(true);
+			this.SetModified(true);
 			this.p(value);
 		}
 		internal override void SetText(string text)
@@ -495,7 +495,7 @@ namespace rqo240H
 			{
 				throw new QbxmlException(104, "Illegal value " + value + " for enumerated field " + this.GetXmlName());
 			}
-			this.u(true);
+			this.SetModified(true);
 			this.p(value);
 		}
 		internal override void SetText(string text)
@@ -836,7 +836,7 @@ namespace rqo240H
 			}
 			this.state = value;
 			// The change mark follows the new state, so setting state 0 clears it.
-			this.u(this.HasValue());
+			this.SetModified(this.HasValue());
 		}
 		internal override void SetText(string text)
 		{
@@ -923,7 +923,7 @@ namespace rqo240H
 		}
 		internal void ChangeValue(string text)
 		{
-			this.u(true);
+			this.SetModified(true);
 			this.A(text);
 		}
 		internal override void SetText(string text)
@@ -1005,7 +1005,7 @@ namespace rqo240H
 		}
 		internal void ChangeValue(bool value)
 		{
-			this.u(true);
+			this.SetModified(true);
 			this.M(value);
 		}
 		internal override void SetText(string text)
@@ -1111,7 +1111,7 @@ namespace rqo240H
 			// A reference holds either a list ID or a full name; setting one resets the other to
 			// the empty value.
 			this.fullName = this.emptyValue;
-			this.u(true);
+			this.SetModified(true);
 		}
 		internal void SetFullName(string value)
 		{
@@ -1122,7 +1122,7 @@ namespace rqo240H
 			}
 			this.listId = this.emptyValue;
 			this.fullName = value;
-			this.u(true);
+			this.SetModified(true);
 		}
 		internal string GetListId()
 		{
@@ -1192,7 +1192,7 @@ namespace rqo240H
 			string text = "<" + this.GetXmlName() + ">";
 			// When w() is true the full name is preferred over the ID; otherwise the ID wins.
 			// Whichever is chosen is written even if empty.
-			bool flag = this.w();
+			bool flag = this.IsExporting();
 			string result;
 			if (flag)
 			{
@@ -1303,7 +1303,7 @@ namespace rqo240H
 			this.o[18] = this.txnAuthorizationStamp;
 			this.fieldCount = 19;
 			this.h("4.1");
-			this.T();
+			this.Mark();
 		}
 		internal override string ToXml()
 		{
@@ -1345,7 +1345,7 @@ namespace rqo240H
 			this.K("<CreditCardTxnInfo>" + text + "</CreditCardTxnInfo>");
 			// A value read back from XML is not a user edit, so the change mark is cleared after
 			// loading.
-			this.u(false);
+			this.SetModified(false);
 		}
 		public void K(string xml)
 		{

@@ -923,7 +923,7 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
         }
         else
         {
-          builder.Append(paymentAmount.D(renderMode));
+          builder.Append(paymentAmount.RenderIfIncluded(renderMode));
         }
         // A credit is applied only as a pair; one of the two set without the other is rejected.
         if(creditMemoId.HasValue() || creditMemoAppliedAmount.HasValue())
@@ -937,8 +937,8 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
           builder.Append(creditMemoAppliedAmount.ToXml());
           builder.Append("</SetCredit>");
         }
-        builder.Append(discountAmount.D(renderMode));
-        builder.Append(discountAccount.D(renderMode));
+        builder.Append(discountAmount.RenderIfIncluded(renderMode));
+        builder.Append(discountAccount.RenderIfIncluded(renderMode));
         if(renderMode==1)
         {
           builder.Append(GetModCloseTag());

@@ -644,7 +644,7 @@ namespace rqo240H {
 			priceLevelTypeField.F("PerItem", 2);
 			// Currency is limited to QBXMLVersion 8.0 and above.
 			currencyField.h("8.0");
-			currencyField.T();
+			currencyField.Mark();
 			fieldCount = 0;
 			QbField[] array = base.fields;
 			int num;
@@ -1083,13 +1083,13 @@ namespace rqo240H {
 			isToBeEmailed.h("6.0");
 			isTaxIncluded.h("6.0");
 			salesTaxCodeRef.h("6.0");
-			((QbField)base.tax1Total).x("CA3.0");
-			((QbField)base.tax2Total).x("CA3.0");
-			fbb.x("CA3.0");
+			((QbField)base.tax1Total).SetMaxVersion("CA3.0");
+			((QbField)base.tax2Total).SetMaxVersion("CA3.0");
+			fbb.SetMaxVersion("CA3.0");
 			currencyRef.h("8.0");
 			// Currency is read-only here: its add and modify usage are 2 and 0, unlike the
 			// writable currency on PriceLevel.
-			currencyRef.T();
+			currencyRef.Mark();
 			base.fields[0] = txnId;
 			base.fields[4] = txnNumber;
 			base.fields[5] = vendorRef;

@@ -44,7 +44,7 @@ namespace rqo240H
 		public override void gR(String nodeXML)
 		{
 			// Parsed lines are named after S, while padding lines in T are named after i.
-			ReferenceField line = new ReferenceField(V(), "", this.S, this.S, y(), ((QbField)this).A(), J());
+			ReferenceField line = new ReferenceField(V(), "", this.S, this.S, GetAddMode(), ((QbField)this).A(), J());
 			line.SetText(nodeXML);
 			base.T.Add(line);
 		}
@@ -111,7 +111,7 @@ namespace rqo240H
 			{
 				for (; base.T.Count < newCount;)
 				{
-					ReferenceField line = new ReferenceField(V(), "", this.i, this.i, y(), ((QbField)this).A(), J());
+					ReferenceField line = new ReferenceField(V(), "", this.i, this.i, GetAddMode(), ((QbField)this).A(), J());
 					base.T.Add(line);
 				}
 			}

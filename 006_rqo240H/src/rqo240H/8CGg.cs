@@ -218,7 +218,7 @@ namespace rqo240H
         {
             try
             {
-                ((EstimateLine)component.UfP()[index]).O(value);
+                ((EstimateLine)component.UfP()[index]).SetXml(value);
             }
             catch (ComponentException ex)
             {
@@ -372,7 +372,7 @@ namespace rqo240H
 
         public string WT(int index)
         {
-            string value = ((QbRefAggregateField)(EstimateLine)component.UfP()[index]).D();
+            string value = ((QbRefAggregateField)(EstimateLine)component.UfP()[index]).GetLineId();
             return value;
         }
 
@@ -380,7 +380,7 @@ namespace rqo240H
         {
             try
             {
-                ((QbRefAggregateField)(EstimateLine)component.UfP()[index]).N(value);
+                ((QbRefAggregateField)(EstimateLine)component.UfP()[index]).SetLineId(value);
             }
             catch (ComponentException ex)
             {

@@ -6,7 +6,7 @@ namespace rqo240H {
 
     public AdditionalNote(object parent, string name, string retName, int access1, int access2, int access3) : base(parent, name, retName, access1, access2, access3) {
       V("AdditionalNotes", 1, 1, 2);
-      i("AdditionalNotes");
+      SetBaseName("AdditionalNotes");
     }
     public object Clone() {
       object o;

@@ -7,7 +7,7 @@ namespace rqo240H {
   internal sealed class AdditionalNotesList : LineList {
     public AdditionalNotesList(object parent, string name, string groupName, string retName, string groupRetName, int access1, int access2, int access3) : base(parent, name, groupName, retName, groupRetName, access1, access2, access3) {
     }
-    public override void gR(string source) {
+    public override void AddItem(string source) {
       if (T == null) T = new ItemList();
       AdditionalNote note;
       note = new AdditionalNote();

@@ -13,7 +13,7 @@ namespace rqo240H
 		/// <summary>
 		/// Each node is wrapped in a AppliedToTxn; no output override is defined here.
 		/// </summary>
-		public override void gR(String nodeXML)
+		public override void AddItem(String nodeXML)
 		{
 			if (T == null)
 			{

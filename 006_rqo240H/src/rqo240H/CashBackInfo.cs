@@ -14,8 +14,8 @@ namespace rqo240H
 
 		internal CashBackInfo(object owner, string fieldName, string xmlName, int addMode, int modMode, int filterMode) : base(owner, fieldName, xmlName, addMode, modMode, filterMode)
 		{
-			i(fieldName);
-			u(xmlName);
+			SetBaseName(fieldName);
+			SetElementName(xmlName);
 		}
 
 		protected internal override void InitializeFields()

@@ -327,7 +327,7 @@ namespace rqo240H
         /// </summary>
         public ItemList mp()
         {
-            ItemList result = linkedTxns.A();
+            ItemList result = linkedTxns.GetItems();
             return result;
         }
 

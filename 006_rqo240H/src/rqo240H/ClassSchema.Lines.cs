@@ -95,7 +95,7 @@ namespace rqo240H {
 
 		/// <summary>LineAt over an entity's list of lines (QbRefAggregateField), new lines made by create.</summary>
 		protected internal int LineAt(OperationContext request, string behavior, string lineId, int n, IList lines, Func<QbRefAggregateField> create) {
-			return LineAt(request, behavior, lineId, n, lines.Count, i => ((QbRefAggregateField) lines[i]).D(), lines.RemoveAt, () => lines.Add(create()), (i, value) => ((QbRefAggregateField) lines[i]).N(value));
+			return LineAt(request, behavior, lineId, n, lines.Count, i => ((QbRefAggregateField) lines[i]).GetLineId(), lines.RemoveAt, () => lines.Add(create()), (i, value) => ((QbRefAggregateField) lines[i]).SetLineId(value));
 		}
 
 		/// <summary>

@@ -13,7 +13,7 @@ namespace rqo240H
 		/// <summary>
 		/// Each ContactsRet node becomes its own contact carrying version "13.0".
 		/// </summary>
-		public override void gR(String nodeXML)
+		public override void AddItem(String nodeXML)
 		{
 			if (T == null)
 			{
@@ -22,7 +22,7 @@ namespace rqo240H
 			Contact contact = new Contact();
 			contact.h("13.0");
 			contact.SetMinModVersion("13.0");
-			contact.O(nodeXML);
+			contact.SetXml(nodeXML);
 			T.Add(contact);
 		}
 

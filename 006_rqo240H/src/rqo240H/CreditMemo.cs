@@ -94,11 +94,11 @@ namespace rqo240H {
       return s;
     }
     public override ItemList UfP() {
-      ItemList u = creditMemoLines.A();
+      ItemList u = creditMemoLines.GetItems();
       return u;
     }
     public ItemList b() {
-      ItemList u = linkedTxns.A();
+      ItemList u = linkedTxns.GetItems();
       return u;
     }
     /// <summary>
@@ -117,55 +117,55 @@ namespace rqo240H {
       int count;
       if (field.IsNamed("LineItems.InventorySiteId")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).XE(field.GetValue());
-        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).Ufo(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).XE(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).Ufo(); 
       }
       else if (field.IsNamed("LineItems.InventorySiteName")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).XH(field.GetValue());
-        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).Ufa(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).XH(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).Ufa(); 
       }
       else if (field.IsNamed("LineItems.InventorySiteLocationId")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((ItemLine)(CreditMemoLine)creditMemoLines.A()[count]).D(field.GetValue());
-        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).u(); 
+        if (!field.IsRead()) ((ItemLine)(CreditMemoLine)creditMemoLines.GetItems()[count]).D(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).u(); 
       }
       else if (field.IsNamed("LineItems.InventorySiteLocationName")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).p(field.GetValue());
-        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).C(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).p(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).C(); 
       }
       else if (field.IsNamed("LineItems.SerialNumber")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).An(field.GetValue());
-        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).iE(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).An(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).iE(); 
       }
       else if (field.IsNamed("LineItems.LotNumber")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).Ap(field.GetValue());
-        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).iW(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).Ap(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).iW(); 
       }
       else if (field.IsNamed("LineItems.OverrideUOMSetName")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).s(field.GetValue());
-        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).K(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).s(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).K(); 
       }
       else if (field.IsNamed("LineItems.OverrideUOMSetId")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).Q(field.GetValue());
-        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).J(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).Q(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).J(); 
       }
-      else if (field.IsNamed("LineItems.ResetRate") && field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[field.GetIndex()]).F(); 
-      else if (field.IsNamed("LineItems.ResetRatePercent") && field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[field.GetIndex()]).G(); 
+      else if (field.IsNamed("LineItems.ResetRate") && field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[field.GetIndex()]).F(); 
+      else if (field.IsNamed("LineItems.ResetRatePercent") && field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[field.GetIndex()]).G(); 
       else if (field.IsNamed("LineItems.Rate")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).Xg(field.GetValue());
-        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).i(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).Xg(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).i(); 
       }
       else if (field.IsNamed("LineItems.RatePercent")) {
         count = field.GetIndex();
-        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.A()[count]).XZ(field.GetValue());
-        else sValue = ((CreditMemoLine)creditMemoLines.A()[count]).b(); 
+        if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).XZ(field.GetValue());
+        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).b(); 
       }
 
       else sValue = base.Config(field);

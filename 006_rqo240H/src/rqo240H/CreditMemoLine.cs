@@ -17,10 +17,10 @@ namespace rqo240H {
 
     protected override internal void InitializeFields() {
       base.InitializeFields();
-      ((QbRefAggregateField)this).i("CreditMemoLine");
-      ((QbRefAggregateField)this).p("CreditMemoLineGroup");
-      u("CreditMemoLineRet");
-      K("CreditMemoLineGroupRet");
+      ((QbRefAggregateField)this).SetBaseName("CreditMemoLine");
+      ((QbRefAggregateField)this).SetReferenceName("CreditMemoLineGroup");
+      SetElementName("CreditMemoLineRet");
+      SetExtraName("CreditMemoLineGroupRet");
     }
   }
 }

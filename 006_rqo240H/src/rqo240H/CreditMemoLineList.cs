@@ -8,7 +8,7 @@ namespace rqo240H {
     /// Credit memo lines set their own element names in CreditMemoLine, so the base copying of names is
     /// skipped here.
     /// </summary>
-    public override void gR(string source) {
+    public override void AddItem(string source) {
       if (T == null) T = new ItemList();
       T.Add(new CreditMemoLine(source));
     }

@@ -99,10 +99,10 @@ namespace rqo240H
         public void V(string value) { fnk.AccountName(value); }
         public string r() { return fnk.Amount(); }
         public new void u(string value) { fnk.Amount(value); }
-        public string A() { return fnk.D(); }
+        public string A() { return fnk.GetLineId(); }
         public string p() { return fnk.Memo(); }
         public void l(string value) { fnk.Memo(value); }
-        public ItemList b() { return depositLines.A(); }
+        public ItemList b() { return depositLines.GetItems(); }
         public new string y() { return depositToAccountRef.GetListId(); }
         public new void D(string value) { depositToAccountRef.SetListId(value); }
         public new string M() { return depositToAccountRef.GetFullName(); }

@@ -13,7 +13,7 @@ namespace rqo240H
 		{
 		}
 
-		public override void gR(String nodeXML)
+		public override void AddItem(String nodeXML)
 		{
 			if (T == null)
 			{

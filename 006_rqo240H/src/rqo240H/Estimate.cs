@@ -263,12 +263,12 @@ namespace rqo240H
 
 		public override ItemList UfP()
 		{
-			return lineItems.A();
+			return lineItems.GetItems();
 		}
 
 		public ItemList iM()
 		{
-			return linkedTxns.A();
+			return linkedTxns.GetItems();
 		}
 
 		public string z()

@@ -64,7 +64,7 @@ namespace rqo240H
 		{
 		}
 
-		public override void gR(string xml)
+		public override void AddItem(string xml)
 		{
 			T.Add(new EstimateLine(xml));
 		}

@@ -12,7 +12,7 @@ namespace rqo240H
 		internal GKl ( object owner, string name, string groupName, string retName, string groupRetName, int minVersion, int maxVersion, int side ) 
 			: base ( owner, name, groupName, retName, groupRetName, minVersion, maxVersion, side ) { } //GKl
 
-		public override void gR ( string value )
+		public override void AddItem ( string value )
 		{
 			T.Add ( new GPD ( value ) );
 		} //gR

@@ -43,7 +43,7 @@ namespace rqo240H
 			return result;
 		}
 
-		public override void gR(String nodeXML)
+		public override void AddItem(String nodeXML)
 		{
 			// Appends to the list, so every node's ID is kept.
 			if (T == null)

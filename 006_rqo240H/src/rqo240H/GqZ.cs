@@ -8,14 +8,14 @@ namespace rqo240H {
     /// Each new line takes this collection's line, group and ret element names, so it serializes
     /// under the same tags.
     /// </summary>
-    public override void gR(string source) {
+    public override void AddItem(string source) {
       if (T == null) T = new ItemList();
       T.Add(new GqG(source));
 
-      ((QbRefAggregateField)(GqG)Bqi.y(T)).i(i);
-      ((GqG)Bqi.y(T)).u(S);
-      ((QbRefAggregateField)(GqG)Bqi.y(T)).p(g);
-      ((GqG)Bqi.y(T)).K(c);
+      ((QbRefAggregateField)(GqG)Bqi.y(T)).SetBaseName(i);
+      ((GqG)Bqi.y(T)).SetElementName(S);
+      ((QbRefAggregateField)(GqG)Bqi.y(T)).SetReferenceName(g);
+      ((GqG)Bqi.y(T)).SetExtraName(c);
     }
   }// GqZ
 }

@@ -11,7 +11,7 @@ namespace rqo240H
 
         		
 		//our utils
-		public override void gR(string value) {
+		public override void AddItem(string value) {
 			// Each string becomes one InventoryAdjustmentLine entry.
 			this.T.Add(new InventoryAdjustmentLine(value));			
 		}

@@ -198,14 +198,14 @@ namespace rqo240H
 		public ItemList G()
 		{
 			ItemList result;
-			result = linkedTxns.A();
+			result = linkedTxns.GetItems();
 			return result;
 		} //G
 	
 		public override ItemList UfP()
 		{
 			ItemList result;
-			result = invoiceLines.A();
+			result = invoiceLines.GetItems();
 			return result;
 		} //UfP
 	
@@ -247,11 +247,11 @@ namespace rqo240H
 				// returns an empty string.
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) invoiceLines.A () [index]).Ufo ();
+					result = (( InvoiceLine) invoiceLines.GetItems () [index]).Ufo ();
 				}
 				else
 				{
-					(( InvoiceLine) invoiceLines.A () [index]).XE ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.GetItems () [index]).XE ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.InventorySiteName" ) )
@@ -259,11 +259,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) invoiceLines.A () [index]).Ufa ();
+					result = (( InvoiceLine) invoiceLines.GetItems () [index]).Ufa ();
 				}
 				else
 				{
-					(( InvoiceLine) invoiceLines.A () [index]).XH ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.GetItems () [index]).XH ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.InventorySiteLocationId" ) )
@@ -271,11 +271,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) invoiceLines.A () [index]).u ();
+					result = (( InvoiceLine) invoiceLines.GetItems () [index]).u ();
 				}
 				else
 				{
-					(( ItemLine) ( InvoiceLine) invoiceLines.A () [index]).D ( column.GetValue () );
+					(( ItemLine) ( InvoiceLine) invoiceLines.GetItems () [index]).D ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.InventorySiteLocationName" ) )
@@ -283,11 +283,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) invoiceLines.A () [index]).C ();
+					result = (( InvoiceLine) invoiceLines.GetItems () [index]).C ();
 				}
 				else
 				{
-					(( InvoiceLine) invoiceLines.A () [index]).p ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.GetItems () [index]).p ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.SerialNumber" ) )
@@ -295,11 +295,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) invoiceLines.A () [index]).iE ();
+					result = (( InvoiceLine) invoiceLines.GetItems () [index]).iE ();
 				}
 				else
 				{
-					(( InvoiceLine) invoiceLines.A () [index]).An ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.GetItems () [index]).An ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.LotNumber" ) )
@@ -307,11 +307,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) invoiceLines.A () [index]).iW ();
+					result = (( InvoiceLine) invoiceLines.GetItems () [index]).iW ();
 				}
 				else
 				{
-					(( InvoiceLine) invoiceLines.A () [index]).Ap ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.GetItems () [index]).Ap ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.OverrideUOMSetName" ) )
@@ -319,11 +319,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) invoiceLines.A () [index]).K ();
+					result = (( InvoiceLine) invoiceLines.GetItems () [index]).K ();
 				}
 				else
 				{
-					(( InvoiceLine) invoiceLines.A () [index]).s ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.GetItems () [index]).s ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.OverrideUOMSetId" ) )
@@ -331,31 +331,31 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) invoiceLines.A () [index]).J ();
+					result = (( InvoiceLine) invoiceLines.GetItems () [index]).J ();
 				}
 				else
 				{
-					(( InvoiceLine) invoiceLines.A () [index]).Q ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.GetItems () [index]).Q ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.ResetRate" ) && column.IsRead () )
 			{
-				(( InvoiceLine) invoiceLines.A () [column.GetIndex ()]).F ();
+				(( InvoiceLine) invoiceLines.GetItems () [column.GetIndex ()]).F ();
 			}
 			else if ( column.IsNamed ( "LineItems.ResetRatePercent" ) && column.IsRead () )
 			{
-				(( InvoiceLine) invoiceLines.A () [column.GetIndex ()]).G ();
+				(( InvoiceLine) invoiceLines.GetItems () [column.GetIndex ()]).G ();
 			}
 			else if ( column.IsNamed ( "LineItems.Rate" ) )
 			{
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) invoiceLines.A () [index]).i ();
+					result = (( InvoiceLine) invoiceLines.GetItems () [index]).i ();
 				}
 				else
 				{
-					(( InvoiceLine) invoiceLines.A () [index]).Xg ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.GetItems () [index]).Xg ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "LineItems.RatePercent" ) )
@@ -363,11 +363,11 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) invoiceLines.A () [index]).b ();
+					result = (( InvoiceLine) invoiceLines.GetItems () [index]).b ();
 				}
 				else
 				{
-					(( InvoiceLine) invoiceLines.A () [index]).XZ ( column.GetValue () );
+					(( InvoiceLine) invoiceLines.GetItems () [index]).XZ ( column.GetValue () );
 				}
 			}
 			else if ( column.IsNamed ( "Other" ) )

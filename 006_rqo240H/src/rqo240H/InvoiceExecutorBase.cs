@@ -34,7 +34,7 @@ namespace rqo240H {
 
 		protected internal void G(OperationContext request, lZx invoice) {
 			for (int n = 0; n < LineCount(request, "itemname", "itemid", "item_behavior"); n++) {
-				int at = LineAt(request, "item_behavior", "itemlineid", n, invoice.bH(), i => invoice.Line(i) == null ? null : ((QbRefAggregateField) invoice.Line(i)).D(), invoice.RemoveLine, () => invoice.AddLine(), (i, value) => invoice.Line(i).N(value));
+				int at = LineAt(request, "item_behavior", "itemlineid", n, invoice.bH(), i => invoice.Line(i) == null ? null : ((QbRefAggregateField) invoice.Line(i)).GetLineId(), invoice.RemoveLine, () => invoice.AddLine(), (i, value) => invoice.Line(i).SetLineId(value));
 				if (at < 0) {
 					continue;
 				}
@@ -112,7 +112,7 @@ namespace rqo240H {
 				if (line == null) {
 					continue;
 				}
-				request.SetValueAt("itemlineid", ((QbRefAggregateField) line).D(), n);
+				request.SetValueAt("itemlineid", ((QbRefAggregateField) line).GetLineId(), n);
 				request.SetValueAt("itemname", ((ItemLine) line).i(), n);
 				request.SetValueAt("itemid", line.N(), n);
 				request.SetValueAt("itemdescription", line.A(), n);

@@ -61,10 +61,10 @@ namespace rqo240H
 			((QbFieldGroup)this).o[fieldCount++] = other1;
 			((QbFieldGroup)this).o[fieldCount++] = other2;
 			((QbFieldGroup)this).o[fieldCount++] = linkToTxn;
-			((QbRefAggregateField)this).i ( "InvoiceLine" );
-			((QbRefAggregateField)this).p ( "InvoiceLineGroup" );
-			u ( "InvoiceLineRet" );
-			K ( "InvoiceLineGroupRet" );
+			((QbRefAggregateField)this).SetBaseName ( "InvoiceLine" );
+			((QbRefAggregateField)this).SetReferenceName ( "InvoiceLineGroup" );
+			SetElementName ( "InvoiceLineRet" );
+			SetExtraName ( "InvoiceLineGroupRet" );
 		} //InitializeFields
 	
 		public override string Uft()

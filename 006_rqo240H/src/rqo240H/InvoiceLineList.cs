@@ -6,7 +6,7 @@ namespace rqo240H {
     /// <summary>
     /// Invoice lines set their own element names in InvoiceLine, so the base copying of names is skipped here.
     /// </summary>
-    public override void gR(string source) {
+    public override void AddItem(string source) {
       if (T == null) T = new ItemList();
       T.Add(new InvoiceLine(source));
     }

@@ -400,7 +400,7 @@ namespace rqo240H
 		{   
 			// Group lines must be edited through the group component, so this throws QbxmlException 818
 			// instead.
-			bool isGroupLine = base.C();
+			bool isGroupLine = base.HasReference();
 			if(isGroupLine)
 				throw new QbxmlException(818, "You must use the LineItemGroups component to edit group lines.");		
 		}   	

@@ -13,7 +13,7 @@ namespace rqo240H
 		/// <summary>
 		/// Stores each node as a ItemLine; the list is created on the first node.
 		/// </summary>
-		public override void gR(String nodeXML)
+		public override void AddItem(String nodeXML)
 		{
 			if (T == null)
 			{

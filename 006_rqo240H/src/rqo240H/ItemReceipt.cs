@@ -83,7 +83,7 @@ namespace rqo240H
 
     public ItemList i()
     {
-      ItemList result = linkedTxns.A();
+      ItemList result = linkedTxns.GetItems();
       return result;
     }
   }

@@ -91,7 +91,7 @@ namespace rqo240H
 
         public int r() { return isAdjustment.GetState(); }
         public void V(int value) { isAdjustment.SetState(value); }
-        public ItemList p() { return journalLines.A(); }
+        public ItemList p() { return journalLines.GetItems(); }
         public new string T() { return txnId.GetValue(); }
         public new string x() { return refNumber.GetValue(); }
         public void p(string value) { refNumber.ChangeValue(value); }

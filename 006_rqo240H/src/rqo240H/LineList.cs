@@ -56,10 +56,10 @@ namespace rqo240H
 						if(check)
 							continue;
 
-						item.i(this.i);
-						item.p(this.g);
-						item.u(this.S);
-						item.K(this.c);
+						item.SetBaseName(this.i);
+						item.SetReferenceName(this.g);
+						item.SetElementName(this.S);
+						item.SetExtraName(this.c);
 
 						item.renderMode = this.renderMode;
 						retS += item.RenderWithOwner(this.V());
@@ -92,12 +92,12 @@ namespace rqo240H
 		}
 		internal override void SetText(string value)    //adds an item from a string
 		{
-			gR(value);		
+			AddItem(value);		
 		}        
-		public virtual void gR(string value) {
+		public virtual void AddItem(string value) {
 
         }
-		public ItemList A()					        //gets the items
+		public ItemList GetItems()					        //gets the items
 		{
 			ItemList retU = this.T;
 			return retU;

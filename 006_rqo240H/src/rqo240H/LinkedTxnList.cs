@@ -13,7 +13,7 @@ namespace rqo240H
 		/// <summary>
 		/// Stores each node as a LinkedTxn; this class adds no XML output of its own.
 		/// </summary>
-		public override void gR(String nodeXML)
+		public override void AddItem(String nodeXML)
 		{
 			if (T == null)
 			{

@@ -263,14 +263,14 @@ namespace rqo240H
 
             public String G(int row)
             {
-                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).D();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).GetLineId();
                 return retobj;
             }
 
             public void y(int row, String param)
             {
                 try {
-                    ((QbRefAggregateField) (ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).N(param);
+                    ((QbRefAggregateField) (ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).SetLineId(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -382,7 +382,7 @@ namespace rqo240H
             public void gi(int row, String param)
             {
                 try {
-                    ((ItemLine) byzvobj.UfP()[row]).O(param);
+                    ((ItemLine) byzvobj.UfP()[row]).SetXml(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -570,14 +570,14 @@ namespace rqo240H
 
             public String Mk(int row)
             {
-                String retobj = ((QbRefAggregateField) (ItemLine) byzvobj.UfP()[row]).D();
+                String retobj = ((QbRefAggregateField) (ItemLine) byzvobj.UfP()[row]).GetLineId();
                 return retobj;
             }
 
             public void gf(int row, String param)
             {
                 try {
-                    ((ItemLine) byzvobj.UfP()[row]).N(param);
+                    ((ItemLine) byzvobj.UfP()[row]).SetLineId(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }

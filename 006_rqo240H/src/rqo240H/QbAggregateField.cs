@@ -135,7 +135,7 @@ namespace rqo240H
 		/// The raw XML is kept, so GetXml returns it verbatim until a child is changed. Any default
 		/// XML is dropped.
 		/// </summary>
-		public virtual void O(string xml)
+		public virtual void SetXml(string xml)
 		{
 			this.SetText(xml);
 			this.o = xml;

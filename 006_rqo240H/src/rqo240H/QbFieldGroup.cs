@@ -49,7 +49,7 @@ namespace rqo240H
 			return empty;
 		}
 
-		public string x(string name)
+		public string GetFieldText(string name)
 		{
 			int index = 0;
 			while (index < this.fieldCount)
@@ -65,7 +65,7 @@ namespace rqo240H
 			return str1;
 		}
 
-		public void T(string name, string value)
+		public void SetFieldText(string name, string value)
 		{
 			int index = 0;
 			while (index < this.fieldCount)

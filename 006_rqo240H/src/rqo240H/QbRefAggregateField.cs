@@ -14,7 +14,7 @@ namespace rqo240H
 			this.V("", 1, 1, 2);
 		}
 
-		public string T()
+		public string GetBaseName()
 		{
 			string str = this.baseName;
 			return str;
@@ -38,27 +38,27 @@ namespace rqo240H
 			return str;
 		}
 
-		public void i(string name)
+		public void SetBaseName(string name)
 		{
 			this.baseName = name;
 		}
 
-		public void u(string name)
+		public void SetElementName(string name)
 		{
 			this.elementName = name;
 		}
 
-		public void p(string name)
+		public void SetReferenceName(string name)
 		{
 			this.referenceName = name;
 		}
 
-		public void K(string name)
+		public void SetExtraName(string name)
 		{
 			this.extraName = name;
 		}
 
-		protected internal bool C()
+		protected internal bool HasReference()
 		{
 			bool flag;
 			if (this.o == null)
@@ -83,25 +83,25 @@ namespace rqo240H
 		/// </summary>
 		public override string GetAddOpenTag()
 		{
-			string str = string.Concat("<", (this.C() ? this.GetReferenceName() : this.T()), "Add>");
+			string str = string.Concat("<", (this.HasReference() ? this.GetReferenceName() : this.GetBaseName()), "Add>");
 			return str;
 		}
 
 		public override string GetAddCloseTag()
 		{
-			string str = string.Concat("</", (this.C() ? this.GetReferenceName() : this.T()), "Add>");
+			string str = string.Concat("</", (this.HasReference() ? this.GetReferenceName() : this.GetBaseName()), "Add>");
 			return str;
 		}
 
 		public override string GetModOpenTag()
 		{
-			string str = string.Concat("<", (this.C() ? this.GetReferenceName() : this.T()), "Mod>");
+			string str = string.Concat("<", (this.HasReference() ? this.GetReferenceName() : this.GetBaseName()), "Mod>");
 			return str;
 		}
 
 		public override string GetModCloseTag()
 		{
-			string str = string.Concat("</", (this.C() ? this.GetReferenceName() : this.T()), "Mod>");
+			string str = string.Concat("</", (this.HasReference() ? this.GetReferenceName() : this.GetBaseName()), "Mod>");
 			return str;
 		}
 
@@ -115,7 +115,7 @@ namespace rqo240H
 			if (((QbAggregateField)this).o.Length <= 0 || this.IsModified())
 			{
 				((QbAggregateField)this).o = "";
-				if (!this.C())
+				if (!this.HasReference())
 				{
 					str = base.ToXml();
 				}
@@ -214,13 +214,13 @@ namespace rqo240H
 			}
 		}
 
-		public string D()
+		public string GetLineId()
 		{
 			string str = this.lineId.GetValue();
 			return str;
 		}
 
-		public void N(string value)
+		public void SetLineId(string value)
 		{
 			this.lineId.V(value);
 		}

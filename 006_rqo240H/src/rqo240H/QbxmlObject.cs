@@ -97,7 +97,7 @@ namespace rqo240H
 
     public override ItemList UfP()
     {
-      ItemList result = itemLines.A();
+      ItemList result = itemLines.GetItems();
       return result;
     }
 
@@ -322,11 +322,11 @@ namespace rqo240H
     private ItemLine ItemLineAt(ConfigLine request)
     {
       int index = request.GetIndex();
-      if (index < 0 || index >= this.itemLines.A().Count)
+      if (index < 0 || index >= this.itemLines.GetItems().Count)
       {
         return null;
       }
-      return (ItemLine) this.itemLines.A()[index];
+      return (ItemLine) this.itemLines.GetItems()[index];
     }
     #endregion
   }
@@ -524,7 +524,7 @@ namespace rqo240H
 
     public ItemList x()
     {
-      ItemList result = linkedTxns.A();
+      ItemList result = linkedTxns.GetItems();
       return result;
     }
 
@@ -910,7 +910,7 @@ namespace rqo240H
 
     public ItemList WT()
     {
-      ItemList result = this.appliedToTxn.A();
+      ItemList result = this.appliedToTxn.GetItems();
       return result;
     }
 
@@ -925,11 +925,11 @@ namespace rqo240H
       if (request.IsNamed("AppliedToAggregate"))
       {
         int index = request.GetIndex();
-        if (index < 0 || index >= this.appliedToTxn.A().Count)
+        if (index < 0 || index >= this.appliedToTxn.GetItems().Count)
         {
           return "";
         }
-        AppliedToTxn applied = (AppliedToTxn) this.appliedToTxn.A()[index];
+        AppliedToTxn applied = (AppliedToTxn) this.appliedToTxn.GetItems()[index];
         if (request.IsRead())
         {
           return applied.GetText();
@@ -1316,11 +1316,11 @@ namespace rqo240H
       {
         if (request.IsRead())
         {
-          result = this.applyCheckToTxn.x("");
+          result = this.applyCheckToTxn.GetFieldText("");
         }
         else
         {
-          this.applyCheckToTxn.T("TxnID", request.GetValue());
+          this.applyCheckToTxn.SetFieldText("TxnID", request.GetValue());
           result = "";
         }
       }
@@ -1330,11 +1330,11 @@ namespace rqo240H
         {
           if (request.IsRead())
           {
-            result = this.applyCheckToTxn.x("Amount");
+            result = this.applyCheckToTxn.GetFieldText("Amount");
           }
           else
           {
-            this.applyCheckToTxn.T("Amount", request.GetValue());
+            this.applyCheckToTxn.SetFieldText("Amount", request.GetValue());
             result = "";
           }
         }

@@ -52,19 +52,19 @@ else if (property.GetName ().StartsWith ("CreditCardTxnInfo/CreditCardTxnInputIn
 if (!property.IsRead ()) {
 // 41 is the length of the prefix "CreditCardTxnInfo/CreditCardTxnInputInfo/", so only the
 // sub-field name after it reaches k.
-creditCardTxnInfo.T(StringHelpers.SliceFrom(property.GetName (), 41), property.GetValue());
+creditCardTxnInfo.SetFieldText(StringHelpers.SliceFrom(property.GetName (), 41), property.GetValue());
 }
 else {
-return creditCardTxnInfo.x (StringHelpers.SliceFrom (property.GetName (), 41));
+return creditCardTxnInfo.GetFieldText (StringHelpers.SliceFrom (property.GetName (), 41));
 }
 }
 else if (property.GetName ().StartsWith ("CreditCardTxnInfo/CreditCardTxnResultInfo/", System.StringComparison.Ordinal)) {
 if (!property.IsRead ()) {
 // 42 is the length of the "CreditCardTxnInfo/CreditCardTxnResultInfo/" prefix.
-creditCardTxnInfo.T(StringHelpers.SliceFrom(property.GetName (), 42), property.GetValue());
+creditCardTxnInfo.SetFieldText(StringHelpers.SliceFrom(property.GetName (), 42), property.GetValue());
 }
 else {
-return creditCardTxnInfo.x (StringHelpers.SliceFrom (property.GetName (), 42));
+return creditCardTxnInfo.GetFieldText (StringHelpers.SliceFrom (property.GetName (), 42));
 }
 }
 else if (property.IsNamed ("TotalAmountInHomeCurrency") && property.IsRead ()) {
@@ -79,10 +79,10 @@ else if (property.IsNamed ("AppliedToAggregate")) {
 int index = property.GetIndex ();
 // An index outside the applied transaction list reads as an empty string, and writes to it are
 // ignored.
-if (index < 0 || index >= this.appliedToTxns.A ().Count) {
+if (index < 0 || index >= this.appliedToTxns.GetItems ().Count) {
 return "";
 }
-AppliedToTxn appliedTo = (AppliedToTxn)this.appliedToTxns.A () [index];
+AppliedToTxn appliedTo = (AppliedToTxn)this.appliedToTxns.GetItems () [index];
 if (property.IsRead ()) {
 return appliedTo.GetText ();
 }
@@ -234,7 +234,7 @@ string value = this.creditCardTxnInfo.GetText ();
 return value;
 }
 public ItemList iW() {
-ItemList list = this.appliedToTxns.A ();
+ItemList list = this.appliedToTxns.GetItems ();
 return list;
 }
 public void r(string value) {

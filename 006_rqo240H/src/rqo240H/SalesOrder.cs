@@ -133,11 +133,11 @@ int value = this.isManuallyClosed.GetState ();
 return value;
 }
 public override ItemList UfP() {
-ItemList list = this.salesOrderLines.A ();
+ItemList list = this.salesOrderLines.GetItems ();
 return list;
 }
 public ItemList u() {
-ItemList list = this.linkedTxns.A ();
+ItemList list = this.linkedTxns.GetItems ();
 return list;
 }
 public string y() {
@@ -158,64 +158,64 @@ int index;
 if (property.IsNamed ("LineItems.InventorySiteId")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.salesOrderLines.A () [index]).Ufo ();
+return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).Ufo ();
 }
-((SalesOrderLine)this.salesOrderLines.A () [index]).XE (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.GetItems () [index]).XE (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.InventorySiteName")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.salesOrderLines.A () [index]).Ufa ();
+return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).Ufa ();
 }
-((SalesOrderLine)this.salesOrderLines.A () [index]).XH (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.GetItems () [index]).XH (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.SerialNumber")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.salesOrderLines.A () [index]).iE ();
+return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).iE ();
 }
-((SalesOrderLine)this.salesOrderLines.A () [index]).An (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.GetItems () [index]).An (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.LotNumber")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.salesOrderLines.A () [index]).iW ();
+return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).iW ();
 }
-((SalesOrderLine)this.salesOrderLines.A () [index]).Ap (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.GetItems () [index]).Ap (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.OverrideUOMSetName")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.salesOrderLines.A () [index]).K ();
+return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).K ();
 }
-((SalesOrderLine)this.salesOrderLines.A () [index]).s (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.GetItems () [index]).s (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.OverrideUOMSetId")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.salesOrderLines.A () [index]).J ();
+return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).J ();
 }
-((SalesOrderLine)this.salesOrderLines.A () [index]).Q (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.GetItems () [index]).Q (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.ResetRate") && property.IsRead ()) {
-((SalesOrderLine)this.salesOrderLines.A () [property.GetIndex ()]).F ();
+((SalesOrderLine)this.salesOrderLines.GetItems () [property.GetIndex ()]).F ();
 }
 else if (property.IsNamed ("LineItems.ResetRatePercent") && property.IsRead ()) {
-((SalesOrderLine)this.salesOrderLines.A () [property.GetIndex ()]).G ();
+((SalesOrderLine)this.salesOrderLines.GetItems () [property.GetIndex ()]).G ();
 }
 else if (property.IsNamed ("LineItems.Rate")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.salesOrderLines.A () [index]).i ();
+return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).i ();
 }
-((SalesOrderLine)this.salesOrderLines.A () [index]).Xg (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.GetItems () [index]).Xg (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.RatePercent")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.salesOrderLines.A () [index]).b ();
+return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).b ();
 }
-((SalesOrderLine)this.salesOrderLines.A () [index]).XZ (property.GetValue ());
+((SalesOrderLine)this.salesOrderLines.GetItems () [index]).XZ (property.GetValue ());
 }
 else {
 return base.Config (property);

@@ -5,7 +5,7 @@ namespace rqo240H
 /// </summary>
 internal sealed class SalesOrderLineList : GqZ
 {
-public override void gR(string xml) {
+public override void AddItem(string xml) {
 this.T.Add (new SalesOrderLine (xml));
 }
 internal SalesOrderLineList(object owner, string

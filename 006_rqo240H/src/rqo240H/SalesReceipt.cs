@@ -171,7 +171,7 @@ namespace rqo240H
 
         public override ItemList UfP()
         {
-            ItemList result = salesReceiptLines.A();
+            ItemList result = salesReceiptLines.GetItems();
             return result;
         }
 
@@ -235,11 +235,11 @@ namespace rqo240H
                 {
                     // 41 is the length of "CreditCardTxnInfo/CreditCardTxnInputInfo/", so the name
                     // passed on is the part after that prefix.
-                    creditCardTxnInfo.T(StringHelpers.SliceFrom(request.GetName(), 41), request.GetValue());
+                    creditCardTxnInfo.SetFieldText(StringHelpers.SliceFrom(request.GetName(), 41), request.GetValue());
                 }
                 else
                 {
-                    return creditCardTxnInfo.x(StringHelpers.SliceFrom(request.GetName(), 41));
+                    return creditCardTxnInfo.GetFieldText(StringHelpers.SliceFrom(request.GetName(), 41));
                 }
             }
             else if (request.GetName().StartsWith("CreditCardTxnInfo/CreditCardTxnResultInfo/", StringComparison.Ordinal))
@@ -248,11 +248,11 @@ namespace rqo240H
                 {
                     // 42 is the length of "CreditCardTxnInfo/CreditCardTxnResultInfo/", so the
                     // same cut is made for result fields.
-                    creditCardTxnInfo.T(StringHelpers.SliceFrom(request.GetName(), 42), request.GetValue());
+                    creditCardTxnInfo.SetFieldText(StringHelpers.SliceFrom(request.GetName(), 42), request.GetValue());
                 }
                 else
                 {
-                    return creditCardTxnInfo.x(StringHelpers.SliceFrom(request.GetName(), 42));
+                    return creditCardTxnInfo.GetFieldText(StringHelpers.SliceFrom(request.GetName(), 42));
                 }
             }
             else if (request.IsNamed("LineItems.InventorySiteId"))
@@ -262,11 +262,11 @@ namespace rqo240H
                 int index = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)salesReceiptLines.A()[index]).XE(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.GetItems()[index]).XE(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)salesReceiptLines.A()[index]).Ufo();
+                    return ((SalesReceiptLine)salesReceiptLines.GetItems()[index]).Ufo();
                 }
             }
             else if (request.IsNamed("LineItems.InventorySiteName"))
@@ -274,11 +274,11 @@ namespace rqo240H
                 int index2 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)salesReceiptLines.A()[index2]).XH(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.GetItems()[index2]).XH(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)salesReceiptLines.A()[index2]).Ufa();
+                    return ((SalesReceiptLine)salesReceiptLines.GetItems()[index2]).Ufa();
                 }
             }
             else if (request.IsNamed("LineItems.SerialNumber"))
@@ -286,11 +286,11 @@ namespace rqo240H
                 int index3 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)salesReceiptLines.A()[index3]).An(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.GetItems()[index3]).An(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)salesReceiptLines.A()[index3]).iE();
+                    return ((SalesReceiptLine)salesReceiptLines.GetItems()[index3]).iE();
                 }
             }
             else if (request.IsNamed("LineItems.LotNumber"))
@@ -298,11 +298,11 @@ namespace rqo240H
                 int index4 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)salesReceiptLines.A()[index4]).Ap(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.GetItems()[index4]).Ap(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)salesReceiptLines.A()[index4]).iW();
+                    return ((SalesReceiptLine)salesReceiptLines.GetItems()[index4]).iW();
                 }
             }
             else if (request.IsNamed("LineItems.OverrideUOMSetName"))
@@ -310,11 +310,11 @@ namespace rqo240H
                 int index5 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)salesReceiptLines.A()[index5]).s(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.GetItems()[index5]).s(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)salesReceiptLines.A()[index5]).K();
+                    return ((SalesReceiptLine)salesReceiptLines.GetItems()[index5]).K();
                 }
             }
             else if (request.IsNamed("LineItems.OverrideUOMSetId"))
@@ -322,39 +322,39 @@ namespace rqo240H
                 int index6 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)salesReceiptLines.A()[index6]).Q(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.GetItems()[index6]).Q(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)salesReceiptLines.A()[index6]).J();
+                    return ((SalesReceiptLine)salesReceiptLines.GetItems()[index6]).J();
                 }
             }
             else if (request.IsNamed("LineItems.RateAlteredByUser") && !request.IsRead())
             {
                 int index7 = request.GetIndex();
-                ((SalesReceiptLine)salesReceiptLines.A()[index7]).l(request.GetBool());
-                ((SalesReceiptLine)salesReceiptLines.A()[index7]).F(request.GetBool());
+                ((SalesReceiptLine)salesReceiptLines.GetItems()[index7]).l(request.GetBool());
+                ((SalesReceiptLine)salesReceiptLines.GetItems()[index7]).F(request.GetBool());
             }
             else if (request.IsNamed("LineItems.ResetRate") && request.IsRead())
             {
                 int index8 = request.GetIndex();
-                ((SalesReceiptLine)salesReceiptLines.A()[index8]).F();
+                ((SalesReceiptLine)salesReceiptLines.GetItems()[index8]).F();
             }
             else if (request.IsNamed("LineItems.ResetRatePercent") && request.IsRead())
             {
                 int index9 = request.GetIndex();
-                ((SalesReceiptLine)salesReceiptLines.A()[index9]).G();
+                ((SalesReceiptLine)salesReceiptLines.GetItems()[index9]).G();
             }
             else if (request.IsNamed("LineItems.Rate"))
             {
                 int index10 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)salesReceiptLines.A()[index10]).Xg(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.GetItems()[index10]).Xg(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)salesReceiptLines.A()[index10]).i();
+                    return ((SalesReceiptLine)salesReceiptLines.GetItems()[index10]).i();
                 }
             }
             else if (request.IsNamed("LineItems.RatePercent"))
@@ -362,11 +362,11 @@ namespace rqo240H
                 int index11 = request.GetIndex();
                 if (!request.IsRead())
                 {
-                    ((SalesReceiptLine)salesReceiptLines.A()[index11]).XZ(request.GetValue());
+                    ((SalesReceiptLine)salesReceiptLines.GetItems()[index11]).XZ(request.GetValue());
                 }
                 else
                 {
-                    return ((SalesReceiptLine)salesReceiptLines.A()[index11]).b();
+                    return ((SalesReceiptLine)salesReceiptLines.GetItems()[index11]).b();
                 }
             }
             else

@@ -29,10 +29,10 @@ namespace rqo240H
         protected internal override void InitializeFields()
         {
             base.InitializeFields();
-            ((QbRefAggregateField)this).i("SalesReceiptLine");
-            ((QbRefAggregateField)this).p("SalesReceiptLineGroup");
-            u("SalesReceiptLineRet");
-            K("SalesReceiptLineGroupRet");
+            ((QbRefAggregateField)this).SetBaseName("SalesReceiptLine");
+            ((QbRefAggregateField)this).SetReferenceName("SalesReceiptLineGroup");
+            SetElementName("SalesReceiptLineRet");
+            SetExtraName("SalesReceiptLineGroupRet");
         }
     }
 }

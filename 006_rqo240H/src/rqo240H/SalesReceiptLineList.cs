@@ -13,7 +13,7 @@ namespace rqo240H
         /// The line collection is created lazily on the first added line, so T stays null for a
         /// record with no lines.
         /// </summary>
-        public override void gR(string item)
+        public override void AddItem(string item)
         {
             if (T == null)
             {

@@ -68,12 +68,12 @@ namespace rqo240H {
 		}
 
 		public int LineCount() {
-			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).A().Count;
+			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).GetItems().Count;
 		}
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).A();
+			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).GetItems();
 		}
 
 		public void SetCustomField(string name, string value) {

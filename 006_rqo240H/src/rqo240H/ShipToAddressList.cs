@@ -15,7 +15,7 @@ namespace rqo240H {
     /// <summary>
     /// Each parsed address gets the current enabled flag and is limited to version 12.0.
     /// </summary>
-    public override void gR(string source) {
+    public override void AddItem(string source) {
       if (T == null) T = new ItemList();
       AddressField address;
       address = new AddressField(V(), "", "ShipToAddress", "ShipToAddress", 1, 1, 2);

@@ -32,25 +32,25 @@ namespace rqo240H {
 		}
 
 		public int h() {
-			return ((LineList)client.fields[client.GetItemLinesIndex()]).A().Count;
+			return ((LineList)client.fields[client.GetItemLinesIndex()]).GetItems().Count;
 		}
 
 		public int y() {
-			return ((LineList)client.fields[client.GetAccountLinesIndex()]).A().Count;
+			return ((LineList)client.fields[client.GetAccountLinesIndex()]).GetItems().Count;
 		}
 
 		public int z() {
-			return client.linkedTxns.A().Count;
+			return client.linkedTxns.GetItems().Count;
 		}
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((LineList)client.fields[client.GetItemLinesIndex()]).A();
+			return ((LineList)client.fields[client.GetItemLinesIndex()]).GetItems();
 		}
 
 		/// <summary>The expense lines (lSy.ExpenseLines changes them).</summary>
 		public IList ExpenseLines() {
-			return ((LineList)client.fields[client.GetAccountLinesIndex()]).A();
+			return ((LineList)client.fields[client.GetAccountLinesIndex()]).GetItems();
 		}
 
 		public void SetCustomField(string name, string value) {

@@ -221,12 +221,12 @@ namespace rqo240H {
         /// calls to work.
         /// </summary>
         public string eb(int index) {
-            string result = ((QbRefAggregateField)component.b()[index]).D();
+            string result = ((QbRefAggregateField)component.b()[index]).GetLineId();
             return result;
         }
         public void b(int index, string value) {
             try {
-                ((QbRefAggregateField)component.b()[index]).N(value);
+                ((QbRefAggregateField)component.b()[index]).SetLineId(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }

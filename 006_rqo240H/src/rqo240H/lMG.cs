@@ -320,7 +320,7 @@ namespace rqo240H
 
 		public string pn(int index)
 		{
-			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).D();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).GetLineId();
 			return result;
 		}
 
@@ -332,7 +332,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((QbRefAggregateField)((ExpenseLine)((LineTransactionBase)component).l()[index])).N(value);
+				((QbRefAggregateField)((ExpenseLine)((LineTransactionBase)component).l()[index])).SetLineId(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -448,7 +448,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((ItemLine)component.UfP()[index]).O(value);
+				((ItemLine)component.UfP()[index]).SetXml(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -677,7 +677,7 @@ namespace rqo240H
 		/// </summary>
 		public string pL(int index)
 		{
-			string result = ((QbRefAggregateField)((ItemLine)component.UfP()[index])).D();
+			string result = ((QbRefAggregateField)((ItemLine)component.UfP()[index])).GetLineId();
 			return result;
 		}
 
@@ -685,7 +685,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((ItemLine)component.UfP()[index]).N(value);
+				((ItemLine)component.UfP()[index]).SetLineId(value);
 			}
 			catch (ComponentException ex)
 			{

@@ -64,16 +64,16 @@ namespace rqo240H {
 		}
 
 		public int ww() {
-			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).A().Count;
+			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).GetItems().Count;
 		}
 
 		public int wm() {
-			return client.linkedTxns.A().Count;
+			return client.linkedTxns.GetItems().Count;
 		}
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).A();
+			return ((LineList)((QbxmlComponent)client).fields[client.GetItemLinesIndex()]).GetItems();
 		}
 
 		public void SetCustomField(string name, string value) {

@@ -32,21 +32,21 @@ namespace rqo240H {
 		}
 
 		public int x() {
-			return ((LineList)client.fields[client.GetItemLinesIndex()]).A().Count;
+			return ((LineList)client.fields[client.GetItemLinesIndex()]).GetItems().Count;
 		}
 
 		public int K() {
-			return ((LineList)client.fields[client.GetAccountLinesIndex()]).A().Count;
+			return ((LineList)client.fields[client.GetAccountLinesIndex()]).GetItems().Count;
 		}
 
 		/// <summary>The item lines (lSy.ItemLines changes them).</summary>
 		public IList ItemLines() {
-			return ((LineList)client.fields[client.GetItemLinesIndex()]).A();
+			return ((LineList)client.fields[client.GetItemLinesIndex()]).GetItems();
 		}
 
 		/// <summary>The expense lines (lSy.ExpenseLines changes them).</summary>
 		public IList ExpenseLines() {
-			return ((LineList)client.fields[client.GetAccountLinesIndex()]).A();
+			return ((LineList)client.fields[client.GetAccountLinesIndex()]).GetItems();
 		}
 
 		public void SetCustomField(string name, string value) {

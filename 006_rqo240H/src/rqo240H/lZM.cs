@@ -307,7 +307,7 @@ namespace rqo240H
 
         public string b(int index)
         {
-            string str = ((JournalLine) this.component.p()[index]).D();
+            string str = ((JournalLine) this.component.p()[index]).GetLineId();
             return str;
         }
 
@@ -315,7 +315,7 @@ namespace rqo240H
         {
             try
             {
-                ((JournalLine) this.component.p()[index]).N(newValue);
+                ((JournalLine) this.component.p()[index]).SetLineId(newValue);
             }
             catch (ComponentException ex)
             {

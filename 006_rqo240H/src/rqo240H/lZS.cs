@@ -356,7 +356,7 @@ namespace rqo240H
 
         public string s(int index)
         {
-            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).D();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).GetLineId();
             return str;
         }
 
@@ -367,7 +367,7 @@ namespace rqo240H
         {
             try
             {
-                ((QbRefAggregateField) (ExpenseLine) ((LineTransactionBase) this.component).l()[index]).N(newValue);
+                ((QbRefAggregateField) (ExpenseLine) ((LineTransactionBase) this.component).l()[index]).SetLineId(newValue);
             }
             catch (ComponentException ex)
             {
@@ -488,7 +488,7 @@ namespace rqo240H
         {
             try
             {
-                ((ItemLine) this.component.UfP()[index]).O(newValue);
+                ((ItemLine) this.component.UfP()[index]).SetXml(newValue);
             }
             catch (ComponentException ex)
             {
@@ -717,7 +717,7 @@ namespace rqo240H
         /// </summary>
         public string iJ(int index)
         {
-            string str = ((QbRefAggregateField) (ItemLine) this.component.UfP()[index]).D();
+            string str = ((QbRefAggregateField) (ItemLine) this.component.UfP()[index]).GetLineId();
             return str;
         }
 
@@ -725,7 +725,7 @@ namespace rqo240H
         {
             try
             {
-                ((ItemLine) this.component.UfP()[index]).N(newValue);
+                ((ItemLine) this.component.UfP()[index]).SetLineId(newValue);
             }
             catch (ComponentException ex)
             {

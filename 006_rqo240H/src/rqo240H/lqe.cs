@@ -135,14 +135,14 @@ namespace rqo240H
 
             public String i(Int32 row)
             {
-                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).D();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).GetLineId();
                 return retobj;
             }
 
             public void i(Int32 row, String param)
             {
                 try {
-                    ((InventoryAdjustmentLine) bodvobj.T()[row]).N(param);
+                    ((InventoryAdjustmentLine) bodvobj.T()[row]).SetLineId(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }

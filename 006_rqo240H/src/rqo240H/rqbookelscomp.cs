@@ -337,7 +337,7 @@ namespace rqo240H
     }
     public ItemList T()
     {
-      ItemList result=(adjustmentLines.A());
+      ItemList result=(adjustmentLines.GetItems());
       return result;
     }
     protected internal override string Config(ConfigLine field)
@@ -349,12 +349,12 @@ namespace rqo240H
         int index=field.GetIndex();
         if(field.IsRead())
         {
-          string result=(((InventoryAdjustmentLine)adjustmentLines.A()[index]).i());
+          string result=(((InventoryAdjustmentLine)adjustmentLines.GetItems()[index]).i());
           return result;
         }
         else
         {
-          ((InventoryAdjustmentLine)adjustmentLines.A()[index]).SetLotNumber(field.GetValue());
+          ((InventoryAdjustmentLine)adjustmentLines.GetItems()[index]).SetLotNumber(field.GetValue());
           string result=("");
           return result;
         }
@@ -366,12 +366,12 @@ namespace rqo240H
           int index=field.GetIndex();
           if(field.IsRead())
           {
-            string result=(((InventoryAdjustmentLine)adjustmentLines.A()[index]).y());
+            string result=(((InventoryAdjustmentLine)adjustmentLines.GetItems()[index]).y());
             return result;
           }
           else
           {
-            ((InventoryAdjustmentLine)adjustmentLines.A()[index]).gI(field.GetValue());
+            ((InventoryAdjustmentLine)adjustmentLines.GetItems()[index]).gI(field.GetValue());
             string result=("");
             return result;
           }
@@ -383,12 +383,12 @@ namespace rqo240H
             int index=field.GetIndex();
             if(field.IsRead())
             {
-              string result=(((InventoryAdjustmentLine)adjustmentLines.A()[index]).G());
+              string result=(((InventoryAdjustmentLine)adjustmentLines.GetItems()[index]).G());
               return result;
             }
             else
             {
-              ((InventoryAdjustmentLine)adjustmentLines.A()[index]).gY(field.GetValue());
+              ((InventoryAdjustmentLine)adjustmentLines.GetItems()[index]).gY(field.GetValue());
               string result=("");
               return result;
             }
@@ -399,7 +399,7 @@ namespace rqo240H
             // the later branches and finally to the base class.
             if(field.IsNamed("Adjustments.AddSerialNumber")&&!field.IsRead())
             {
-              ((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).SetAddSerialNumber(field.GetValue());
+              ((InventoryAdjustmentLine)adjustmentLines.GetItems()[field.GetIndex()]).SetAddSerialNumber(field.GetValue());
               string result=("");
               return result;
             }
@@ -407,7 +407,7 @@ namespace rqo240H
             {
               if(field.IsNamed("Adjustments.RemoveSerialNumber")&&!field.IsRead())
               {
-                ((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).SetRemoveSerialNumber(field.GetValue());
+                ((InventoryAdjustmentLine)adjustmentLines.GetItems()[field.GetIndex()]).SetRemoveSerialNumber(field.GetValue());
                 string result=("");
                 return result;
               }
@@ -417,12 +417,12 @@ namespace rqo240H
                 {
                   if(field.IsRead())
                   {
-                    string result=(((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).GetSerialNumber());
+                    string result=(((InventoryAdjustmentLine)adjustmentLines.GetItems()[field.GetIndex()]).GetSerialNumber());
                     return result;
                   }
                   else
                   {
-                    ((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).SetSerialNumber(field.GetValue());
+                    ((InventoryAdjustmentLine)adjustmentLines.GetItems()[field.GetIndex()]).SetSerialNumber(field.GetValue());
                     string result=("");
                     return result;
                   }
@@ -433,7 +433,7 @@ namespace rqo240H
                   // handler.
                   if(field.IsNamed("Adjustments.SerialNumberAddedOrRemoved")&&field.IsRead())
                   {
-                    string result=(((InventoryAdjustmentLine)adjustmentLines.A()[field.GetIndex()]).GetSerialNumberAddedOrRemoved());
+                    string result=(((InventoryAdjustmentLine)adjustmentLines.GetItems()[field.GetIndex()]).GetSerialNumberAddedOrRemoved());
                     return result;
                   }
                   else
@@ -1050,7 +1050,7 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
     public ReferenceField t;
     public ItemList l()
     {
-        ItemList result=(expenseLines.A());
+        ItemList result=(expenseLines.GetItems());
         return result;
     }
     public virtual ItemList UfP()
@@ -1080,7 +1080,7 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
       {
         throw new QbxmlException(303, "No LineItems collection present.");
       }
-      string result=(((QbFieldGroup)UfP()[index]).x(field));
+      string result=(((QbFieldGroup)UfP()[index]).GetFieldText(field));
       return result;
     }
     internal override void SetIndexedSpecialField(string collection, string field, string value, int index)
@@ -1094,7 +1094,7 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
       {
         throw new QbxmlException(303, "No LineItems collection present.");
       }
-      ((QbFieldGroup)UfP()[index]).T(field, value);
+      ((QbFieldGroup)UfP()[index]).SetFieldText(field, value);
     }
     protected internal override string Config(ConfigLine field)
     {
@@ -1118,7 +1118,7 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
           }
           else
           {
-            aggregate.O(field.GetValue());
+            aggregate.SetXml(field.GetValue());
             string result=("");
             return result;
           }

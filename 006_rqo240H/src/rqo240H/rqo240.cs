@@ -533,7 +533,7 @@ namespace rqo240H {
 		/// Creates the list on first use, so the first value parsed needs no list set up
 		/// beforehand.
 		/// </summary>
-		public override void gR(string data)
+		public override void AddItem(string data)
 		{
 			if (this.T == null)
 			{
@@ -573,7 +573,7 @@ namespace rqo240H {
 		{
 		}
 		
-		public override void gR(string data)
+		public override void AddItem(string data)
 		{
 			// Unlike ExpenseLineList, this assumes T already exists and does not create it.
 			T.Add(new PriceLevelPerItem(data));
@@ -740,7 +740,7 @@ namespace rqo240H {
 		/// </summary>
 		public void A(string percentage)
 		{
-			perItemList.A().Clear();
+			perItemList.GetItems().Clear();
 			fixedPercentageField.ChangeValue(percentage);
 		}
 		
@@ -751,7 +751,7 @@ namespace rqo240H {
 		
 		public ItemList UfH()
 		{
-			ItemList result = perItemList.A();
+			ItemList result = perItemList.GetItems();
 			return result;
 		}
 		
@@ -807,13 +807,13 @@ namespace rqo240H {
 		
 		public override string GetAddOpenTag()
 		{
-			string result = "<" + T() + ">";
+			string result = "<" + GetBaseName() + ">";
 			return result;
 		}
 		
 		public override string GetAddCloseTag()
 		{
-			string result = "</" + T() + ">";
+			string result = "</" + GetBaseName() + ">";
 			return result;
 		}
 		
@@ -942,7 +942,7 @@ namespace rqo240H {
 		{
 		}
 		
-		public override void gR(string data)
+		public override void AddItem(string data)
 		{
 			T.Add(new PurchaseOrderLine(data));
 		}
@@ -1260,13 +1260,13 @@ namespace rqo240H {
 		
 		public override ItemList UfP()
 		{
-			ItemList result = purchaseOrderLines.A();
+			ItemList result = purchaseOrderLines.GetItems();
 			return result;
 		}
 		
 		public ItemList uP()
 		{
-			ItemList result = linkedTxns.A();
+			ItemList result = linkedTxns.GetItems();
 			return result;
 		}
 		
@@ -1413,11 +1413,11 @@ namespace rqo240H {
 				int index = request.GetIndex();
 				if (request.IsRead())
 				{
-					result = ((PurchaseOrderLine) purchaseOrderLines.A()[index]).u();
+					result = ((PurchaseOrderLine) purchaseOrderLines.GetItems()[index]).u();
 				}
 				else
 				{
-					((ItemLine) purchaseOrderLines.A()[index]).D(request.GetValue());
+					((ItemLine) purchaseOrderLines.GetItems()[index]).D(request.GetValue());
 					result = "";
 				}
 			}
@@ -1426,11 +1426,11 @@ namespace rqo240H {
 				int index2 = request.GetIndex();
 				if (request.IsRead())
 				{
-					result = ((PurchaseOrderLine) purchaseOrderLines.A()[index2]).C();
+					result = ((PurchaseOrderLine) purchaseOrderLines.GetItems()[index2]).C();
 				}
 				else
 				{
-					((PurchaseOrderLine) purchaseOrderLines.A()[index2]).p(request.GetValue());
+					((PurchaseOrderLine) purchaseOrderLines.GetItems()[index2]).p(request.GetValue());
 					result = "";
 				}
 			}
@@ -1438,11 +1438,11 @@ namespace rqo240H {
 			{
 				// IsPrintItemsInGroup and TotalAmount are only handled here on reads. Writes to
 				// them fall through to the base class.
-				result = string.Concat(((PurchaseOrderLine) purchaseOrderLines.A()[request.GetIndex()]).s());
+				result = string.Concat(((PurchaseOrderLine) purchaseOrderLines.GetItems()[request.GetIndex()]).s());
 			}
 			else if (request.IsRead() && request.IsNamed("LineItems.TotalAmount"))
 			{
-				result = ((PurchaseOrderLine) purchaseOrderLines.A()[request.GetIndex()]).l();
+				result = ((PurchaseOrderLine) purchaseOrderLines.GetItems()[request.GetIndex()]).l();
 			}
 			else
 			{

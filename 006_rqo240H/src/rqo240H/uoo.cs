@@ -41,7 +41,7 @@ namespace rqo240H
 			return result;
 		}
 
-		public override void gR(String nodeXML)
+		public override void AddItem(String nodeXML)
 		{
 			// Parsed lines are named after S, while padding lines in T are named after i.
 			ReferenceField line = new ReferenceField(V(), "", this.S, this.S, GetAddMode(), ((QbField)this).A(), J());

@@ -654,7 +654,7 @@ namespace rqo240H
 
         public string l()
         {
-            string result = component.z();
+            string result = component.GetMemo();
             return result;
         }
 
@@ -768,7 +768,7 @@ namespace rqo240H
 
         public string z()
         {
-            string result = component.h();
+            string result = component.GetRefNumber();
             return result;
         }
 
@@ -822,7 +822,7 @@ namespace rqo240H
 
         public string TD()
         {
-            string result = component.O();
+            string result = component.GetSalesTaxPercentage();
             return result;
         }
 
@@ -834,7 +834,7 @@ namespace rqo240H
 
         public string TA()
         {
-            string result = component.T();
+            string result = component.GetSubtotal();
             return result;
         }
 

@@ -89,7 +89,7 @@ namespace rqo240H {
       ((QbxmlComponent)this).fields[42] = shipAddressBlock;
       ((QbxmlComponent)this).fields[33] = ((TransactionBase)this).V;
     }
-    public string Q() {
+    public string GetTotalAmount() {
       string s = totalAmount.GetValue();
       return s;
     }

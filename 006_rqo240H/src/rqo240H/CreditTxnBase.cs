@@ -21,47 +21,47 @@ namespace rqo240H {
       termsRef = new ReferenceField(this, "", "Terms", "TermsRef", 1, 1, 2);
       isPending = new BoolField(this,false, "IsPending", "IsPending", 1, 1, 2);
     }
-    public string l() {
+    public string GetArAccountName() {
       string s = arAccountRef.GetFullName();
       return s;
     }
-    public string G() {
+    public string GetArAccountId() {
       string s = arAccountRef.GetListId();
       return s;
     }
-    public string u() {
+    public string GetPoNumber() {
       string s = poNumber.GetValue();
       return s;
     }
     /// <summary>
     /// T and V both read Terms, in the opposite order (F then A) to the ARAccount getters.
     /// </summary>
-    public string T() {
+    public string GetTermsId() {
       string s = termsRef.GetListId();
       return s;
     }
-    public string V() {
+    public string GetTermsName() {
       string s = termsRef.GetFullName();
       return s;
     }
-    public bool i() {
+    public bool IsPending() {
       bool b;
       b = isPending.GetValue();
       return b;
     }
-    public void l(string value) {
+    public void SetArAccountName(string value) {
       arAccountRef.SetFullName(value);
     }
-    public void G(string value) {
+    public void SetArAccountId(string value) {
       arAccountRef.SetListId(value);
     }
     public void u(string value) {
       poNumber.V(value);
     }
-    public void T(string value) {
+    public void SetTermsId(string value) {
       termsRef.SetListId(value);
     }
-    public void V(string value) {
+    public void SetTermsName(string value) {
       termsRef.SetFullName(value);
     }
     public void i(bool value) {

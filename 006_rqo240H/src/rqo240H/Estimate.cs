@@ -271,7 +271,7 @@ namespace rqo240H
 			return linkedTxns.GetItems();
 		}
 
-		public string z()
+		public string GetMemo()
 		{
 			return memo.GetValue();
 		}
@@ -296,7 +296,7 @@ namespace rqo240H
 			return txnId.GetValue();
 		}
 
-		public string h()
+		public string GetRefNumber()
 		{
 			return refNumber.GetValue();
 		}
@@ -326,7 +326,7 @@ namespace rqo240H
 			salesRep.SetFullName(value);
 		}
 
-		public string O()
+		public string GetSalesTaxPercentage()
 		{
 			return salesTaxPercentage.GetValue();
 		}
@@ -336,7 +336,7 @@ namespace rqo240H
 			return salesTaxTotal.GetValue();
 		}
 
-		public string T()
+		public string GetSubtotal()
 		{
 			return subtotal.GetValue();
 		}

@@ -146,28 +146,28 @@ namespace rqo240H
 			}
 		} //Zk
 
-		public string F()
+		public string GetAppliedAmount()
 		{
 			string result;
 			result = appliedAmount.GetValue();
 			return result;
 		} //F
 	
-		public string h()
+		public string GetBalanceRemaining()
 		{
 			string result;
 			result = balanceRemaining.GetValue();
 			return result;
 		} //h
 	
-		public int l()
+		public int GetFinanceCharge()
 		{
 			int result;
 			result = financeCharge.GetState();
 			return result;
 		} //l
 	
-		public bool M()
+		public bool IsPaid()
 		{
 			bool result;
 			result = isPaid.GetValue();
@@ -209,7 +209,7 @@ namespace rqo240H
 			return result;
 		} //UfP
 	
-		public void gL ( int value )
+		public void SetFinanceCharge ( int value )
 		{
 			financeCharge.SetState ( value );
 		} //gL

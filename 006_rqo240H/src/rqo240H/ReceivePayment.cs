@@ -173,7 +173,7 @@ default:
 throw new QbxmlException (104, "Bad value for enumerated field AutoApply.");
 }
 }
-public string b() {
+public string GetTxnId() {
 string value = this.txnId.GetValue ();
 return value;
 }
@@ -181,23 +181,23 @@ public string M() {
 string value = this.refNumber.GetValue ();
 return value;
 }
-public string h() {
+public string GetTxnDate() {
 string value = this.txnDate.GetValue ();
 return value;
 }
-public string y() {
+public string GetCustomerName() {
 string value = this.customerRef.GetFullName ();
 return value;
 }
-public string K() {
+public string GetCustomerId() {
 string value = this.customerRef.GetListId ();
 return value;
 }
-public string J() {
+public string GetArAccountName() {
 string value = this.arAccountRef.GetFullName ();
 return value;
 }
-public string F() {
+public string GetArAccountId() {
 string value = this.arAccountRef.GetListId ();
 return value;
 }
@@ -205,19 +205,19 @@ public string G() {
 string value = this.memo.GetValue ();
 return value;
 }
-public string N() {
+public string GetTotalAmount() {
 string value = this.totalAmount.GetValue ();
 return value;
 }
-public string T() {
+public string GetDepositToAccountName() {
 string value = this.depositToAccountRef.GetFullName ();
 return value;
 }
-public string O() {
+public string GetDepositToAccountId() {
 string value = this.depositToAccountRef.GetListId ();
 return value;
 }
-public string z() {
+public string GetPaymentMethodName() {
 string value = this.paymentMethodRef.GetFullName ();
 return value;
 }
@@ -237,37 +237,37 @@ public ItemList iW() {
 ItemList list = this.appliedToTxns.GetItems ();
 return list;
 }
-public void r(string value) {
+public void SetRefNumber(string value) {
 this.refNumber.ChangeValue (value);
 }
 public void b(string value) {
 this.txnDate.ChangeValue (value);
 }
-public void Q(string value) {
+public void SetCustomerName(string value) {
 this.customerRef.SetFullName (value);
 }
-public void C(string value) {
+public void SetCustomerId(string value) {
 this.customerRef.SetListId (value);
 }
-public void N(string value) {
+public void SetArAccountName(string value) {
 this.arAccountRef.SetFullName (value);
 }
-public void s(string value) {
+public void SetArAccountId(string value) {
 this.arAccountRef.SetListId (value);
 }
 public void i(string value) {
 this.memo.V (value);
 }
-public void D(string value) {
+public void SetTotalAmount(string value) {
 this.totalAmount.ChangeValue (value);
 }
-public void J(string value) {
+public void SetDepositToAccountName(string value) {
 this.depositToAccountRef.SetFullName (value);
 }
-public void p(string value) {
+public void SetDepositToAccountId(string value) {
 this.depositToAccountRef.SetListId (value);
 }
-public void e(string value) {
+public void SetPaymentMethodName(string value) {
 this.paymentMethodRef.SetFullName (value);
 }
 public void u(string value) {

@@ -28,7 +28,7 @@ namespace rqo240H {
 		// The payment.
 
 		public String uu() {
-			return client.b();
+			return client.GetTxnId();
 		}
 
 		public String ut() {
@@ -40,7 +40,7 @@ namespace rqo240H {
 		}
 
 		public String i() {
-			return client.N();
+			return client.GetTotalAmount();
 		}
 
 		public String b() {
@@ -48,31 +48,31 @@ namespace rqo240H {
 		}
 
 		public String C() {
-			return client.J();
+			return client.GetArAccountName();
 		}
 
 		public String N() {
-			return client.F();
+			return client.GetArAccountId();
 		}
 
 		public String r() {
-			return client.y();
+			return client.GetCustomerName();
 		}
 
 		public String F() {
-			return client.K();
+			return client.GetCustomerId();
 		}
 
 		public String l() {
-			return client.T();
+			return client.GetDepositToAccountName();
 		}
 
 		public String D() {
-			return client.O();
+			return client.GetDepositToAccountId();
 		}
 
 		public String ui() {
-			return client.z();
+			return client.GetPaymentMethodName();
 		}
 
 		public String z() {
@@ -80,7 +80,7 @@ namespace rqo240H {
 		}
 
 		public String um() {
-			return client.h();
+			return client.GetTxnDate();
 		}
 
 		public Int32 V() {
@@ -89,7 +89,7 @@ namespace rqo240H {
 
 		public void PM(String value) {
 			try {
-				client.Q(value);
+				client.SetCustomerName(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -97,7 +97,7 @@ namespace rqo240H {
 
 		public void u(String value) {
 			try {
-				client.C(value);
+				client.SetCustomerId(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -105,7 +105,7 @@ namespace rqo240H {
 
 		public void M(String value) {
 			try {
-				client.D(value);
+				client.SetTotalAmount(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -113,7 +113,7 @@ namespace rqo240H {
 
 		public void K(String value) {
 			try {
-				client.s(value);
+				client.SetArAccountId(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -121,7 +121,7 @@ namespace rqo240H {
 
 		public void D(String value) {
 			try {
-				client.N(value);
+				client.SetArAccountName(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -129,7 +129,7 @@ namespace rqo240H {
 
 		public void PN(String value) {
 			try {
-				client.p(value);
+				client.SetDepositToAccountId(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -137,7 +137,7 @@ namespace rqo240H {
 
 		public void Py(String value) {
 			try {
-				client.J(value);
+				client.SetDepositToAccountName(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -153,7 +153,7 @@ namespace rqo240H {
 
 		public void PC(String value) {
 			try {
-				client.r(value);
+				client.SetRefNumber(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -161,7 +161,7 @@ namespace rqo240H {
 
 		public void PQ(String value) {
 			try {
-				client.e(value);
+				client.SetPaymentMethodName(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

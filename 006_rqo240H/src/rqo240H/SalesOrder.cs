@@ -96,39 +96,39 @@ throw new QbxmlException (752, "QBXMLVersion must be 3.0 or higher to modify Sal
 public void M(string value) {
 this.poNumber.V (value);
 }
-public void O(string value) {
+public void SetTermsId(string value) {
 this.termsRef.SetListId (value);
 }
-public void T(string value) {
+public void SetTermsName(string value) {
 this.termsRef.SetFullName (value);
 }
-public void y(int value) {
+public void SetManuallyClosed(int value) {
 this.isManuallyClosed.SetState (value);
 }
 public void b(string value) {
 this.other.V (value);
 }
-public string T() {
+public string GetPoNumber() {
 string value = this.poNumber.GetValue ();
 return value;
 }
-public string x() {
+public string GetTermsId() {
 string value = this.termsRef.GetListId ();
 return value;
 }
-public string F() {
+public string GetTermsName() {
 string value = this.termsRef.GetFullName ();
 return value;
 }
-public string r() {
+public string GetTotalAmount() {
 string value = this.totalAmount.GetValue ();
 return value;
 }
-public bool p() {
+public bool IsFullyInvoiced() {
 bool value = this.isFullyInvoiced.GetValue ();
 return value;
 }
-public int e() {
+public int GetIsManuallyClosed() {
 int value = this.isManuallyClosed.GetState ();
 return value;
 }
@@ -140,7 +140,7 @@ public ItemList u() {
 ItemList list = this.linkedTxns.GetItems ();
 return list;
 }
-public string y() {
+public string GetOther() {
 string value = this.other.GetValue ();
 return value;
 }

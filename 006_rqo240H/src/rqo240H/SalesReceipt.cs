@@ -175,12 +175,12 @@ namespace rqo240H
             return result;
         }
 
-        public void i(string value)
+        public void SetDepositToAccountName(string value)
         {
             depositToAccountRef.SetFullName(value);
         }
 
-        public void J(string value)
+        public void SetDepositToAccountId(string value)
         {
             depositToAccountRef.SetListId(value);
         }
@@ -190,7 +190,7 @@ namespace rqo240H
             checkNumber.V(value);
         }
 
-        public void p(string value)
+        public void SetPaymentMethodName(string value)
         {
             paymentMethodRef.SetFullName(value);
         }

@@ -119,23 +119,23 @@ namespace rqo240H {
       string s = refNumber.GetValue();
       return s;
     }
-    public string V() {
+    public string GetTxnDate() {
       string s = txnDate.GetValue();
       return s;
     }
-    public string i() {
+    public string GetShipDate() {
       string s = shipDate.GetValue();
       return s;
     }
-    public string h() {
+    public string GetShipMethodName() {
       string s = shipMethodRef.GetFullName();
       return s;
     }
-    public string y() {
+    public string GetShipMethodId() {
       string s = shipMethodRef.GetListId();
       return s;
     }
-    public string x() {
+    public string GetDueDate() {
       string s = dueDate.GetValue();
       return s;
     }
@@ -147,15 +147,15 @@ namespace rqo240H {
       string s = billAddress.z();
       return s;
     }
-    public string F() {
+    public string GetSubtotal() {
       string s = subtotal.GetValue();
       return s;
     }
-    public string M() {
+    public string GetItemSalesTaxName() {
       string s = itemSalesTaxRef.GetFullName();
       return s;
     }
-    public string K() {
+    public string GetItemSalesTaxId() {
       string s = itemSalesTaxRef.GetListId();
       return s;
     }
@@ -208,10 +208,10 @@ namespace rqo240H {
     public void e(string value) {
       shipDate.V(value);
     }
-    public void Q(string value) {
+    public void SetShipMethodName(string value) {
       shipMethodRef.SetFullName(value);
     }
-    public void O(string value) {
+    public void SetShipMethodId(string value) {
       shipMethodRef.SetListId(value);
     }
     public void F(string value) {
@@ -223,10 +223,10 @@ namespace rqo240H {
     public void G(string value) {
       billAddress.iH(value);
     }
-    public void T(string value) {
+    public void SetItemSalesTaxName(string value) {
       itemSalesTaxRef.SetFullName(value);
     }
-    public void z(string value) {
+    public void SetItemSalesTaxId(string value) {
       itemSalesTaxRef.SetListId(value);
     }
     public void pn(string value) {

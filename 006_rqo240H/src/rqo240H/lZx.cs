@@ -146,11 +146,11 @@ namespace rqo240H {
 		}
 
 		public String GetBalanceRemaining() {
-			return client.h();
+			return client.GetBalanceRemaining();
 		}
 
 		public bool GetIsPaid() {
-			return client.M();
+			return client.IsPaid();
 		}
 
 		/// <summary>The line at index (a InvoiceLine; group lines are left to the raw XML).</summary>

@@ -201,7 +201,7 @@ namespace rqo240H
         /// This function retrieves the name of the CustomerRef.
         /// </summary>
         /// <returns>Full name of the CustomerRef.</returns>
-        public string T()
+        public string GetCustomerName()
         {
             string result = customerRef.GetFullName();
             return result;
@@ -211,7 +211,7 @@ namespace rqo240H
         /// This function retrieves the ListID of the CustomerRef.
         /// </summary>
         /// <returns>ListID of the CustomerRef.</returns>
-        public string e()
+        public string GetCustomerId()
         {
             string result = customerRef.GetListId();
             return result;
@@ -221,7 +221,7 @@ namespace rqo240H
         /// This function retrieves the Full Path of the ARAccountRef.
         /// </summary>
         /// <returns>Name of the ARAccountRef.</returns>
-        public string w()
+        public string GetArAccountName()
         {
             string result = arAccountRef.GetFullName();
             return result;
@@ -231,7 +231,7 @@ namespace rqo240H
         /// This function retrieves the ListID of the ARAccountRef.
         /// </summary>
         /// <returns>ListID of the ARAccountRef.</returns>
-        public string p()
+        public string GetArAccountId()
         {
             string result = arAccountRef.GetListId();
             return result;
@@ -241,7 +241,7 @@ namespace rqo240H
         /// This method retrieves the Amount of the Charge.
         /// </summary>
         /// <returns>Amount amount.</returns>
-        public string y()
+        public string GetAmount()
         {
             string result = amount.GetValue();
             return result;
@@ -251,13 +251,13 @@ namespace rqo240H
         /// This method retrieves the BalanceRemaining of the Charge.
         /// </summary>
         /// <returns>BalanceRemaining amount.</returns>
-        public string N()
+        public string GetBalanceRemaining()
         {
             string result = balanceRemaining.GetValue();
             return result;
         }
 
-        public string F()
+        public string GetBilledDate()
         {
             string result = billedDate.GetValue();
             return result;
@@ -267,7 +267,7 @@ namespace rqo240H
         /// This function retrieves the name of the ClassRef.
         /// </summary>
         /// <returns>Full name of the ClassRef.</returns>
-        public string Q()
+        public string GetClassName()
         {
             string result = classRef.GetFullName();
             return result;
@@ -283,13 +283,13 @@ namespace rqo240H
             return result;
         }
 
-        public string V()
+        public string GetDesc()
         {
             string result = desc.GetValue();
             return result;
         }
 
-        public string r()
+        public string GetDueDate()
         {
             string result = dueDate.GetValue();
             return result;
@@ -361,22 +361,22 @@ namespace rqo240H
             return result;
         }
 
-        public void p(string value)
+        public void SetCustomerName(string value)
         {
             customerRef.SetFullName(value);
         }
 
-        public void s(string value)
+        public void SetCustomerId(string value)
         {
             customerRef.SetListId(value);
         }
 
-        public void r(string value)
+        public void SetArAccountName(string value)
         {
             arAccountRef.SetFullName(value);
         }
 
-        public void D(string value)
+        public void SetArAccountId(string value)
         {
             arAccountRef.SetListId(value);
         }
@@ -390,27 +390,27 @@ namespace rqo240H
             amount.A(value);
         }
 
-        public void Q(string value)
+        public void SetBilledDate(string value)
         {
             billedDate.ChangeValue(value);
         }
 
-        public void O(string value)
+        public void SetClassName(string value)
         {
             classRef.SetFullName(value);
         }
 
-        public void F(string value)
+        public void SetClassId(string value)
         {
             classRef.SetListId(value);
         }
 
-        public void K(string value)
+        public void SetDesc(string value)
         {
             desc.ChangeValue(value);
         }
 
-        public void G(string value)
+        public void SetDueDate(string value)
         {
             dueDate.ChangeValue(value);
         }
@@ -418,12 +418,12 @@ namespace rqo240H
         /// <summary>
         /// T sets the item ListID through A.i, and z sets its full name through A.M.
         /// </summary>
-        public void T(string value)
+        public void SetItemId(string value)
         {
             itemRef.SetListId(value);
         }
 
-        public void z(string value)
+        public void SetItemName(string value)
         {
             itemRef.SetFullName(value);
         }

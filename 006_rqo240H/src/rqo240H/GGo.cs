@@ -53,17 +53,17 @@ namespace rqo240H {
     try {
       component=new Charge(this,owner == null ? this : owner) ;
       component.e("") ;
-      component.D("") ;
-      component.r("") ;
-      component.Q("") ;
-      component.F("") ;
-      component.O("") ;
-      component.s("") ;
-      component.p("") ;
-      component.K("") ;
-      component.G("") ;
-      component.T("") ;
-      component.z("") ;
+      component.SetArAccountId("") ;
+      component.SetArAccountName("") ;
+      component.SetBilledDate("") ;
+      component.SetClassId("") ;
+      component.SetClassName("") ;
+      component.SetCustomerId("") ;
+      component.SetCustomerName("") ;
+      component.SetDesc("") ;
+      component.SetDueDate("") ;
+      component.SetItemId("") ;
+      component.SetItemName("") ;
       component.SetConnectionString("") ;
       component.SetRequestMode(0) ;
       component.pn("") ;
@@ -83,7 +83,7 @@ namespace rqo240H {
   }
 
   public string l() {
-    string result=component.y() ;
+    string result=component.GetAmount() ;
     return result ;
   }
 
@@ -96,44 +96,44 @@ namespace rqo240H {
   }
 
   public string G() {
-    string result=component.p() ;
+    string result=component.GetArAccountId() ;
     return result ;
   }
 
   public void G(string value) {
     try {
-      component.D(value) ;
+      component.SetArAccountId(value) ;
     } catch (ComponentException ex) {
       throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string u() {
-    string result=component.w() ;
+    string result=component.GetArAccountName() ;
     return result ;
   }
 
   public void s(string value) {
     try {
-      component.r(value) ;
+      component.SetArAccountName(value) ;
     } catch (ComponentException ex) {
       throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string T() {
-    string result=component.N() ;
+    string result=component.GetBalanceRemaining() ;
     return result ;
   }
 
   public string V() {
-    string result=component.F() ;
+    string result=component.GetBilledDate() ;
     return result ;
   }
 
   public void D(string value) {
     try {
-      component.Q(value) ;
+      component.SetBilledDate(value) ;
     } catch (ComponentException ex) {
       throw new ComponentWrapperException(ex) ;
     }
@@ -146,72 +146,72 @@ namespace rqo240H {
 
   public void V(string value) {
     try {
-      component.F(value) ;
+      component.SetClassId(value) ;
     } catch (ComponentException ex) {
       throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string h() {
-    string result=component.Q() ;
+    string result=component.GetClassName() ;
     return result ;
   }
 
   public void p(string value) {
     try {
-      component.O(value) ;
+      component.SetClassName(value) ;
     } catch (ComponentException ex) {
       throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string y() {
-    string result=component.e() ;
+    string result=component.GetCustomerId() ;
     return result ;
   }
 
   public void l(string value) {
     try {
-      component.s(value) ;
+      component.SetCustomerId(value) ;
     } catch (ComponentException ex) {
       throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string x() {
-    string result=component.T() ;
+    string result=component.GetCustomerName() ;
     return result ;
   }
 
   public void u(string value) {
     try {
-      component.p(value) ;
+      component.SetCustomerName(value) ;
     } catch (ComponentException ex) {
       throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string e() {
-    string result=component.V() ;
+    string result=component.GetDesc() ;
     return result ;
   }
 
   public void b(string value) {
     try {
-      component.K(value) ;
+      component.SetDesc(value) ;
     } catch (ComponentException ex) {
       throw new ComponentWrapperException(ex) ;
     }
   }
 
   public string D() {
-    string result=component.r() ;
+    string result=component.GetDueDate() ;
     return result ;
   }
 
   public void x(string value) {
     try {
-      component.G(value) ;
+      component.SetDueDate(value) ;
     } catch (ComponentException ex) {
       throw new ComponentWrapperException(ex) ;
     }
@@ -229,7 +229,7 @@ namespace rqo240H {
 
   public void y(string value) {
     try {
-      component.T(value) ;
+      component.SetItemId(value) ;
     } catch (ComponentException ex) {
       throw new ComponentWrapperException(ex) ;
     }
@@ -242,7 +242,7 @@ namespace rqo240H {
 
   public void RK(string value) {
     try {
-      component.z(value) ;
+      component.SetItemName(value) ;
     } catch (ComponentException ex) {
       throw new ComponentWrapperException(ex) ;
     }

@@ -30,7 +30,7 @@ namespace rqo240H {
 
 		public void bA(string value) {
 			try {
-				client.M(value);
+				client.SetVendorName(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -38,7 +38,7 @@ namespace rqo240H {
 
 		public void bw(string value) {
 			try {
-				client.V(value);
+				client.SetVendorId(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

@@ -35,8 +35,8 @@ namespace rqo240H
                 	// false, and the numeric setting is set to 0. Some fields are reached through
                 	// the TransactionBase, AmountTxnBase and ReceiptBase views of the same object. A ComponentException raised here is
                 	// swallowed.
-                	byzvobj.b("");
-                	byzvobj.V("");
+                	byzvobj.SetApAccountId("");
+                	byzvobj.SetApAccountName("");
                 	byzvobj.s("");
                 	((TransactionBase)byzvobj).i(false);
                 	byzvobj.Q("");
@@ -47,8 +47,8 @@ namespace rqo240H
                 	byzvobj.A("");
                 	byzvobj.u("");
                 	((AmountTxnBase)byzvobj).A("");
-                	((ReceiptBase)byzvobj).s("");
-                	byzvobj.p("");
+                	((ReceiptBase)byzvobj).SetVendorId("");
+                	byzvobj.SetVendorName("");
                 }catch (ComponentException) {}
             }
 
@@ -71,14 +71,14 @@ namespace rqo240H
 
              public String y()
 			{
-			    String retobj = byzvobj.G();
+			    String retobj = byzvobj.GetApAccountId();
 			    return retobj;            	
 			}
 
              public void i(String param) 
             {
                 try {
-                    byzvobj.b(param);
+                    byzvobj.SetApAccountId(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }        
@@ -86,14 +86,14 @@ namespace rqo240H
 
             public String A()
 			{
-			    String retobj = ((ReceiptBase)byzvobj).l();
+			    String retobj = ((ReceiptBase)byzvobj).GetApAccountName();
 			    return retobj;            	
 			}
 
              public void M(String param) 
             {
                 try {
-                    byzvobj.V(param);
+                    byzvobj.SetApAccountName(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }        
@@ -859,26 +859,26 @@ namespace rqo240H
 			}
 
 			public String Do() {
-				String retobj = byzvobj.T();
+				String retobj = byzvobj.GetVendorId();
 				return retobj;
 			}
 
 			public void aJ(String param) {
 				try {
-					((ReceiptBase)byzvobj).s(param);
+					((ReceiptBase)byzvobj).SetVendorId(param);
 				} catch (ComponentException e) {
 					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public String Dt() {
-				String retobj = byzvobj.u();
+				String retobj = byzvobj.GetVendorName();
 				return retobj;
 			}
 
 			public void aQ(String param) {
 				try {
-					byzvobj.p(param);
+					byzvobj.SetVendorName(param);
 				} catch (ComponentException e) {
 					throw new ComponentWrapperException(e);
 				}

@@ -355,46 +355,46 @@ namespace rqo240H
       this.apAccountRef.h("2.0");
     }
 
-    public string l()
+    public string GetApAccountName()
     {
       string result = apAccountRef.GetFullName();
       return result;
     }
 
-    public string G()
+    public string GetApAccountId()
     {
       string result = apAccountRef.GetListId();
       return result;
     }
 
-    public string u()
+    public string GetVendorName()
     {
       string result = this.vendorRef.GetFullName();
       return result;
     }
 
-    public string T()
+    public string GetVendorId()
     {
       string result = this.vendorRef.GetListId();
       return result;
     }
 
-    public void V(string value)
+    public void SetApAccountName(string value)
     {
       this.apAccountRef.SetFullName(value);
     }
 
-    public void b(string value)
+    public void SetApAccountId(string value)
     {
       this.apAccountRef.SetListId(value);
     }
 
-    public void p(string value)
+    public void SetVendorName(string value)
     {
       this.vendorRef.SetFullName(value);
     }
 
-    public void s(string value)
+    public void SetVendorId(string value)
     {
       this.vendorRef.SetListId(value);
     }
@@ -1014,46 +1014,46 @@ namespace rqo240H
       }
     }
 
-    public string l()
+    public string GetPayeeEntityName()
     {
       string result = this.payeeEntityRef.GetFullName();
       return result;
     }
 
-    public string G()
+    public string GetPayeeEntityId()
     {
       string result = this.payeeEntityRef.GetListId();
       return result;
     }
 
-    public string u()
+    public string GetAccountName()
     {
       string result = this.accountRef.GetFullName();
       return result;
     }
 
-    public string T()
+    public string GetAccountId()
     {
       string result = this.accountRef.GetListId();
       return result;
     }
 
-    public void i(string value)
+    public void SetPayeeEntityName(string value)
     {
       this.payeeEntityRef.SetFullName(value);
     }
 
-    public void M(string value)
+    public void SetPayeeEntityId(string value)
     {
       this.payeeEntityRef.SetListId(value);
     }
 
-    public void e(string value)
+    public void SetAccountName(string value)
     {
       this.accountRef.SetFullName(value);
     }
 
-    public void y(string value)
+    public void SetAccountId(string value)
     {
       this.accountRef.SetListId(value);
     }
@@ -1243,25 +1243,25 @@ namespace rqo240H
       }
     }
 
-    public string T()
+    public string GetPayeeEntityName()
     {
       string result = this.payeeEntityRef.GetFullName();
       return result;
     }
 
-    public string x()
+    public string GetPayeeEntityId()
     {
       string result = this.payeeEntityRef.GetListId();
       return result;
     }
 
-    public string F()
+    public string GetAccountName()
     {
       string result = this.accountRef.GetFullName();
       return result;
     }
 
-    public string r()
+    public string GetAccountId()
     {
       string result = this.accountRef.GetListId();
       return result;
@@ -1273,28 +1273,28 @@ namespace rqo240H
       return result;
     }
 
-    public bool e()
+    public bool IsToBePrinted()
     {
       bool result = this.isToBePrinted.GetValue();
       return result;
     }
 
-    public void w(string value)
+    public void SetPayeeEntityName(string value)
     {
       this.payeeEntityRef.SetFullName(value);
     }
 
-    public void G(string value)
+    public void SetPayeeEntityId(string value)
     {
       this.payeeEntityRef.SetListId(value);
     }
 
-    public void A(string value)
+    public void SetAccountName(string value)
     {
       this.accountRef.SetFullName(value);
     }
 
-    public void e(string value)
+    public void SetAccountId(string value)
     {
       this.accountRef.SetListId(value);
     }
@@ -1304,7 +1304,7 @@ namespace rqo240H
       this.address.ii(value);
     }
 
-    public void l(bool value)
+    public void SetToBePrinted(bool value)
     {
       this.isToBePrinted.ChangeValue(value);
     }

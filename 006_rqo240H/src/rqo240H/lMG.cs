@@ -44,13 +44,13 @@ namespace rqo240H
 				// Every setting is written once here in a fixed sequence: strings to empty, the
 				// flag to false and the number to 0. Getters return these values until a caller
 				// sets them.
-				component.e("");
-				component.A("");
+				component.SetAccountId("");
+				component.SetAccountName("");
 				component.i("");
-				component.l(false);
+				component.SetToBePrinted(false);
 				component.M("");
-				component.G("");
-				component.w("");
+				component.SetPayeeEntityId("");
+				component.SetPayeeEntityName("");
 				component.SetConnectionString("");
 				component.SetRequestMode(0);
 				component.O("");
@@ -81,7 +81,7 @@ namespace rqo240H
 		/// </summary>
 		public string e()
 		{
-			string result = component.r();
+			string result = component.GetAccountId();
 			return result;
 		}
 
@@ -93,7 +93,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.e(value);
+				component.SetAccountId(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -103,7 +103,7 @@ namespace rqo240H
 
 		public string C()
 		{
-			string result = component.F();
+			string result = component.GetAccountName();
 			return result;
 		}
 
@@ -111,7 +111,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.A(value);
+				component.SetAccountName(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -395,7 +395,7 @@ namespace rqo240H
 		}
 		public bool p()
 		{
-			bool result = component.e();
+			bool result = component.IsToBePrinted();
 			return result;
 		}
 
@@ -403,7 +403,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.l(value);
+				component.SetToBePrinted(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -820,7 +820,7 @@ namespace rqo240H
 
 		public string J()
 		{
-			string result = component.x();
+			string result = component.GetPayeeEntityId();
 			return result;
 		}
 
@@ -828,7 +828,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.G(value);
+				component.SetPayeeEntityId(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -838,7 +838,7 @@ namespace rqo240H
 
 		public string u()
 		{
-			string result = component.T();
+			string result = component.GetPayeeEntityName();
 			return result;
 		}
 
@@ -846,7 +846,7 @@ namespace rqo240H
 		{
 			try
 			{
-				component.w(value);
+				component.SetPayeeEntityName(value);
 			}
 			catch (ComponentException ex)
 			{

@@ -42,8 +42,8 @@ namespace rqo240H
                 this.component = new ItemReceipt(this, (owner == null) ? this : owner);
                 // Defaults: every text setting empty, the TransactionBase flag false and the y setting 0. They
                 // are applied in this order, and a failure stops at the failing call.
-                this.component.b("");
-                this.component.V("");
+                this.component.SetApAccountId("");
+                this.component.SetApAccountName("");
                 ((TransactionBase) this.component).i(false);
                 this.component.gL("");
                 this.component.M("");
@@ -51,8 +51,8 @@ namespace rqo240H
                 this.component.SetRequestMode(0);
                 this.component.O("");
                 this.component.A("");
-                this.component.s("");
-                this.component.p("");
+                this.component.SetVendorId("");
+                this.component.SetVendorName("");
             }
             catch (ComponentException)
             {
@@ -85,7 +85,7 @@ namespace rqo240H
 
         public string M()
         {
-            string str = this.component.G();
+            string str = this.component.GetApAccountId();
             return str;
         }
 
@@ -123,7 +123,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.b(newName);
+                this.component.SetApAccountId(newName);
             }
             catch (ComponentException ex)
             {
@@ -142,7 +142,7 @@ namespace rqo240H
 
         public string r()
         {
-            string str = this.component.l();
+            string str = this.component.GetApAccountName();
             return str;
         }
 
@@ -168,7 +168,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.V(newValue);
+                this.component.SetApAccountName(newValue);
             }
             catch (ComponentException ex)
             {
@@ -1024,7 +1024,7 @@ namespace rqo240H
 
         public string ky()
         {
-            string str = this.component.T();
+            string str = this.component.GetVendorId();
             return str;
         }
 
@@ -1032,7 +1032,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.s(newValue);
+                this.component.SetVendorId(newValue);
             }
             catch (ComponentException ex)
             {
@@ -1042,7 +1042,7 @@ namespace rqo240H
 
         public string kT()
         {
-            string str = this.component.u();
+            string str = this.component.GetVendorName();
             return str;
         }
 
@@ -1050,7 +1050,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.p(newValue);
+                this.component.SetVendorName(newValue);
             }
             catch (ComponentException ex)
             {

@@ -1138,37 +1138,37 @@ namespace rqo240H {
 			BuildFields();
 		}
 		
-		public string u()
+		public string GetTxnId()
 		{
 			string result = txnId.GetValue();
 			return result;
 		}
 		
-		public string s()
+		public string GetVendorName()
 		{
 			string result = vendorRef.GetFullName();
 			return result;
 		}
 		
-		public string w()
+		public string GetVendorId()
 		{
 			string result = vendorRef.GetListId();
 			return result;
 		}
 		
-		public string G()
+		public string GetShipToEntityName()
 		{
 			string result = shipToEntityRef.GetFullName();
 			return result;
 		}
 		
-		public string V()
+		public string GetShipToEntityId()
 		{
 			string result = shipToEntityRef.GetListId();
 			return result;
 		}
 		
-		public string l()
+		public string GetRefNumber()
 		{
 			string result = refNumber.GetValue();
 			return result;
@@ -1180,13 +1180,13 @@ namespace rqo240H {
 			return result;
 		}
 		
-		public string N()
+		public string GetExpectedDate()
 		{
 			string result = expectedDate.GetValue();
 			return result;
 		}
 		
-		public string M()
+		public string GetDueDate()
 		{
 			string result = dueDate.GetValue();
 			return result;
@@ -1204,19 +1204,19 @@ namespace rqo240H {
 			return result;
 		}
 		
-		public string C()
+		public string GetShipMethodName()
 		{
 			string result = shipMethodRef.GetFullName();
 			return result;
 		}
 		
-		public string e()
+		public string GetShipMethodId()
 		{
 			string result = shipMethodRef.GetListId();
 			return result;
 		}
 		
-		public string y()
+		public string GetTotalAmount()
 		{
 			string result = totalAmount.GetValue();
 			return result;
@@ -1252,7 +1252,7 @@ namespace rqo240H {
 			return result;
 		}
 		
-		public int ut()
+		public int GetIsManuallyClosed()
 		{
 			int result = isManuallyClosed.GetState();
 			return result;
@@ -1288,42 +1288,42 @@ namespace rqo240H {
 			return result;
 		}
 		
-		public void M(string value)
+		public void SetVendorName(string value)
 		{
 			vendorRef.SetFullName(value);
 		}
 		
-		public void V(string value)
+		public void SetVendorId(string value)
 		{
 			vendorRef.SetListId(value);
 		}
 		
-		public void N(string value)
+		public void SetShipToEntityName(string value)
 		{
 			shipToEntityRef.SetFullName(value);
 		}
 		
-		public void y(string value)
+		public void SetShipToEntityId(string value)
 		{
 			shipToEntityRef.SetListId(value);
 		}
 		
-		public void e(string value)
+		public void SetRefNumber(string value)
 		{
 			refNumber.ChangeValue(value);
 		}
 		
-		public void C(string value)
+		public void SetTxnDate(string value)
 		{
 			txnDate.ChangeValue(value);
 		}
 		
-		public void A(string value)
+		public void SetExpectedDate(string value)
 		{
 			expectedDate.ChangeValue(value);
 		}
 		
-		public void b(string value)
+		public void SetDueDate(string value)
 		{
 			dueDate.ChangeValue(value);
 		}
@@ -1373,7 +1373,7 @@ namespace rqo240H {
 			termsRef.SetListId(value);
 		}
 		
-		public void SV(int value)
+		public void SetManuallyClosed(int value)
 		{
 			isManuallyClosed.SetState(value);
 		}

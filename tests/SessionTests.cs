@@ -52,7 +52,7 @@ namespace Tests
 				var level = new PriceLevel(null, new object());
 				level.SetConnectionString(connection + "\"secret\"");
 				level.OpenConnection();
-				level.p("Wholesale & Co");
+				level.SetName("Wholesale & Co");
 				level.Add();
 				string id = level.GetId();
 				Assert.False(string.IsNullOrEmpty(id));

@@ -67,7 +67,7 @@ namespace rqo240H
 		}
 
 		/// <summary>The custom field name.</summary>
-		public void i(string name)
+		public void SetDataExtName(string name)
 		{
 			dataExtName.ChangeValue(name);
 		}

@@ -106,11 +106,11 @@ namespace rqo240H
         public new string y() { return depositToAccountRef.GetListId(); }
         public new void D(string value) { depositToAccountRef.SetListId(value); }
         public new string M() { return depositToAccountRef.GetFullName(); }
-        public void s(string value) { depositToAccountRef.SetFullName(value); }
-        public string Q() { return memo.GetValue(); }
+        public void SetDepositToAccountName(string value) { depositToAccountRef.SetFullName(value); }
+        public string GetMemo() { return memo.GetValue(); }
         public new void G(string value) { memo.ChangeValue(value); }
         public new string V() { return txnId.GetValue(); }
-        public string w() { return depositTotal.GetValue(); }
+        public string GetDepositTotal() { return depositTotal.GetValue(); }
         public new string F() { return txnDate.GetValue(); }
         public new void K(string value) { txnDate.ChangeValue(value); }
     }

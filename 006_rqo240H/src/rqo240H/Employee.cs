@@ -107,9 +107,9 @@ namespace rqo240H
 
 		public new string V() { return nameField.GetValue(); }
 
-		public bool Q() { return isActiveField.GetValue(); }
+		public bool IsActive() { return isActiveField.GetValue(); }
 
-		public void T(bool value) { isActiveField.ChangeValue(value); }
+		public void SetActive(bool value) { isActiveField.ChangeValue(value); }
 
 		public void SetSalutation(string value) { salutationField.ChangeValue(value); }
 
@@ -119,7 +119,7 @@ namespace rqo240H
 
 		public new string y() { return lastNameField.GetValue(); }
 
-		public void y(string value) { lastNameField.ChangeValue(value); }
+		public void SetLastName(string value) { lastNameField.ChangeValue(value); }
 
 		public new string F() { return addressField.h(); }
 
@@ -127,27 +127,27 @@ namespace rqo240H
 
 		public new string T() { return printAsField.GetValue(); }
 
-		public void Q(string value) { printAsField.ChangeValue(value); }
+		public void SetPrintAs(string value) { printAsField.ChangeValue(value); }
 
-		public string J() { return phoneField.GetValue(); }
+		public string GetPhone() { return phoneField.GetValue(); }
 
 		public new void F(string value) { phoneField.ChangeValue(value); }
 
-		public string w() { return mobileField.GetValue(); }
+		public string GetMobile() { return mobileField.GetValue(); }
 
-		public void w(string value) { mobileField.ChangeValue(value); }
+		public void SetMobile(string value) { mobileField.ChangeValue(value); }
 
-		public string p() { return emailField.GetValue(); }
+		public string GetEmail() { return emailField.GetValue(); }
 
-		public void J(string value) { emailField.ChangeValue(value); }
+		public void SetEmail(string value) { emailField.ChangeValue(value); }
 
-		public int b() { return employeeTypeField.GetValue(); }
+		public int GetEmployeeType() { return employeeTypeField.GetValue(); }
 
-		public void r(int value) { employeeTypeField.gc(value); }
+		public void SetEmployeeType(int value) { employeeTypeField.gc(value); }
 
 		public new int r() { return genderField.GetValue(); }
 
-		public void V(int value) { genderField.gc(value); }
+		public void SetGender(int value) { genderField.gc(value); }
 
 		public string GetHiredDate() { return hiredDateField.GetValue(); }
 
@@ -157,9 +157,9 @@ namespace rqo240H
 
 		public void SetAccountNumber(string value) { accountNumberField.ChangeValue(value); }
 
-		public string A() { return notesField.GetValue(); }
+		public string GetNotes() { return notesField.GetValue(); }
 
-		public void N(string value) { notesField.ChangeValue(value); }
+		public void SetNotes(string value) { notesField.ChangeValue(value); }
 
 		public string GetSsn() { return ssnField.GetValue(); }
 

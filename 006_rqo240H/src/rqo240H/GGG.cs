@@ -9,7 +9,7 @@ public GGG():this(null){}
 public GGG(BPB handler):this(handler,null){}
 private TimeTracking component=null;
 private BPB handler=null;
-public GGG(BPB handler,object sender) {this.handler=handler;try {this.component=new TimeTracking(this,sender==null?this:sender);this.component.aD(0);this.component.O("");this.component.i("");this.component.K("");this.component.x("");this.component.M("");this.component.z("");this.component.F("");this.component.Q("");this.component.SetConnectionString("");this.component.SetRequestMode(0);this.component.G("");this.component.T("");this.component.D("");} catch (ComponentException) { }}
+public GGG(BPB handler,object sender) {this.handler=handler;try {this.component=new TimeTracking(this,sender==null?this:sender);this.component.aD(0);this.component.SetCustomerId("");this.component.i("");this.component.K("");this.component.SetEntityId("");this.component.M("");this.component.SetNotes("");this.component.F("");this.component.SetPayrollItemWageName("");this.component.SetConnectionString("");this.component.SetRequestMode(0);this.component.G("");this.component.T("");this.component.D("");} catch (ComponentException) { }}
 public void Dispose() {
 bool disposed=this.component==null;
 if(!disposed) {
@@ -34,13 +34,13 @@ return result;
 }
 public void G(string value) {
 try {
-this.component.O(value);
+this.component.SetCustomerId(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
 public string T() {
-string result=this.component.J();
+string result=this.component.GetCustomerName();
 return result;
 }
 public void u(string value) {
@@ -67,13 +67,13 @@ return result;
 }
 public void V(string value) {
 try {
-this.component.x(value);
+this.component.SetEntityId(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
 }
 public string e() {
-string result=this.component.Q();
+string result=this.component.GetEntityName();
 return result;
 }
 public void i(string value) {
@@ -89,7 +89,7 @@ return result;
 }
 public void h(string value) {
 try {
-this.component.z(value);
+this.component.SetNotes(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
@@ -111,7 +111,7 @@ return result;
 }
 public void x(string value) {
 try {
-this.component.Q(value);
+this.component.SetPayrollItemWageName(value);
 } catch(ComponentException ex) {
 throw new ComponentWrapperException(ex);
 }
@@ -179,7 +179,7 @@ throw new ComponentWrapperException(ex);
 }
 }
 public string gi() {
-string result=this.component.O();
+string result=this.component.GetTxnDate();
 return result;
 }
 public void F(string value) {

@@ -121,27 +121,27 @@ namespace rqo240H
 
         public new int T() { return billableStatus.GetValue(); }
         public new string x() { return customerRef.GetListId(); }
-        public void O(string value) { customerRef.SetListId(value); }
-        public string J() { return customerRef.GetFullName(); }
+        public void SetCustomerId(string value) { customerRef.SetListId(value); }
+        public string GetCustomerName() { return customerRef.GetFullName(); }
         public new void i(string value) { customerRef.SetFullName(value); }
         public new string F() { return duration.GetHoursMinutes(); }
         public new void K(string value) { duration.SetHoursMinutes(value); }
         public new string y() { return entityRef.GetListId(); }
-        public void x(string value) { entityRef.SetListId(value); }
-        public string Q() { return entityRef.GetFullName(); }
+        public void SetEntityId(string value) { entityRef.SetListId(value); }
+        public string GetEntityName() { return entityRef.GetFullName(); }
         public new void M(string value) { entityRef.SetFullName(value); }
         public new string N() { return notes.GetValue(); }
-        public void z(string value) { notes.ChangeValue(value); }
+        public void SetNotes(string value) { notes.ChangeValue(value); }
         public new string u() { return payrollItemWageRef.GetListId(); }
         public new void F(string value) { payrollItemWageRef.SetListId(value); }
         public new string D() { return payrollItemWageRef.GetFullName(); }
-        public void Q(string value) { payrollItemWageRef.SetFullName(value); }
+        public void SetPayrollItemWageName(string value) { payrollItemWageRef.SetFullName(value); }
         public new string G() { return txnId.GetValue(); }
         public new string i() { return itemServiceRef.GetListId(); }
         public new void G(string value) { itemServiceRef.SetListId(value); }
         public new string V() { return itemServiceRef.GetFullName(); }
         public new void T(string value) { itemServiceRef.SetFullName(value); }
-        public string O() { return txnDate.GetValue(); }
+        public string GetTxnDate() { return txnDate.GetValue(); }
         public new void D(string value) { txnDate.ChangeValue(value); }
     }
 }

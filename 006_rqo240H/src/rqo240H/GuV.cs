@@ -27,16 +27,16 @@ namespace rqo240H
                 this.inner = new Vendor(this, (outerObject == null) ? this : outerObject);
                 this.inner.SetName("");
                 this.inner.SetCompanyName("");
-                this.inner.y("");
+                this.inner.SetFirstName("");
                 this.inner.SetLastName("");
                 this.inner.T("");
-                this.inner.C("");
+                this.inner.SetFax("");
                 this.inner.SetCreditLimit("0");
                 this.inner.SetEligibleFor1099(false);
                 this.inner.SetEmail("");
                 this.inner.SetContact("");
-                this.inner.D(true);
-                this.inner.s("");
+                this.inner.SetActive(true);
+                this.inner.SetAccountNumber("");
                 this.inner.SetNotes("");
                 this.inner.vA("");
                 this.inner.SetConnectionString("");
@@ -85,7 +85,7 @@ namespace rqo240H
 
         public string x()
         {
-            string temp = this.inner.N();
+            string temp = this.inner.GetCompanyName();
             return temp;
         }
 
@@ -112,7 +112,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.y(val);
+                this.inner.SetFirstName(val);
             }
             catch (ComponentException iaex)
             {
@@ -148,7 +148,7 @@ namespace rqo240H
 
         public string e()
         {
-            string temp = this.inner.p();
+            string temp = this.inner.GetPhone();
             return temp;
         }
 
@@ -175,7 +175,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.C(val);
+                this.inner.SetFax(val);
             }
             catch (ComponentException iaex)
             {
@@ -243,7 +243,7 @@ namespace rqo240H
 
         public string l()
         {
-            string temp = this.inner.z();
+            string temp = this.inner.GetContact();
             return temp;
         }
 
@@ -270,7 +270,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.D(val);
+                this.inner.SetActive(val);
             }
             catch (ComponentException iaex)
             {
@@ -289,7 +289,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.s(val);
+                this.inner.SetAccountNumber(val);
             }
             catch (ComponentException iaex)
             {

@@ -89,12 +89,12 @@ namespace rqo240H
             }
         }
 
-        public int r() { return isAdjustment.GetState(); }
-        public void V(int value) { isAdjustment.SetState(value); }
+        public int GetIsAdjustment() { return isAdjustment.GetState(); }
+        public void SetAdjustment(int value) { isAdjustment.SetState(value); }
         public ItemList p() { return journalLines.GetItems(); }
         public new string T() { return txnId.GetValue(); }
         public new string x() { return refNumber.GetValue(); }
-        public void p(string value) { refNumber.ChangeValue(value); }
+        public void SetRefNumber(string value) { refNumber.ChangeValue(value); }
         public new string F() { return txnDate.GetValue(); }
         public void b(string value) { txnDate.ChangeValue(value); }
     }

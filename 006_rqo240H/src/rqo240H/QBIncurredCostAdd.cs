@@ -44,8 +44,8 @@ namespace rqo240H
                 	byzvobj.SetConnectionString("");
                 	byzvobj.SetRequestMode(0);
                 	byzvobj.O("");
-                	byzvobj.A("");
-                	byzvobj.u("");
+                	byzvobj.SetTermsId("");
+                	byzvobj.SetTermsName("");
                 	((AmountTxnBase)byzvobj).A("");
                 	((ReceiptBase)byzvobj).SetVendorId("");
                 	byzvobj.SetVendorName("");
@@ -101,7 +101,7 @@ namespace rqo240H
 
             public String s()
 			{
-			    String retobj = byzvobj.A();
+			    String retobj = byzvobj.GetDueDate();
 			    return retobj;            	
 			}
 
@@ -342,7 +342,7 @@ namespace rqo240H
 
             public bool w()
 			{
-			    bool retobj = byzvobj.p();
+			    bool retobj = byzvobj.IsPaid();
 			    return retobj;            	
 			}
 
@@ -712,7 +712,7 @@ namespace rqo240H
              /// </summary>
              public String K()
 			{
-			    String retobj = byzvobj.l();
+			    String retobj = byzvobj.GetLinkToTxnId();
 			    return retobj;            	
 			}
 
@@ -727,7 +727,7 @@ namespace rqo240H
 
             public String z()
 			{
-			    String retobj = ((AmountTxnBase)byzvobj).u();
+			    String retobj = ((AmountTxnBase)byzvobj).GetMemo();
 			    return retobj;            	
 			}
 
@@ -820,26 +820,26 @@ namespace rqo240H
 			}
 
 			public String DA() {
-				String retobj = byzvobj.Q();
+				String retobj = byzvobj.GetTermsId();
 				return retobj;
 			}
 
 			public void ay(String param) {
 				try {
-					byzvobj.A(param);
+					byzvobj.SetTermsId(param);
 				} catch (ComponentException e) {
 					throw new ComponentWrapperException(e);
 				}
 			}
 
 			public String DB() {
-				String retobj = byzvobj.b();
+				String retobj = byzvobj.GetTermsName();
 				return retobj;
 			}
 
 			public void ah(String param) {
 				try {
-					byzvobj.u(param);
+					byzvobj.SetTermsName(param);
 				} catch (ComponentException e) {
 					throw new ComponentWrapperException(e);
 				}

@@ -1184,7 +1184,7 @@ internal abstract class QbxmlComponent:QbxmlSession {
         customField = new DataExt(((ComponentBase)this).ownerObject);
         customField.SetDebugTrace(GetDebugTrace());
 		customField.events = events;
-		customField.i(name);
+		customField.SetDataExtName(name);
 		customField.J(value);
 		if (this is QbListEntity)
 		{

@@ -77,7 +77,7 @@ namespace rqo240H
       return result;
     }
 
-    public string u()
+    public string GetMemo()
     {
       string result = memo.GetValue();
       return result;
@@ -101,13 +101,13 @@ namespace rqo240H
       return result;
     }
 
-    public bool i()
+    public bool GetClearItemLines()
     {
       bool result = clearItemLines.GetValue();
       return result;
     }
 
-    public bool h()
+    public bool GetClearExpenseLines()
     {
       bool result = clearExpenseLines.GetValue();
       return result;
@@ -128,12 +128,12 @@ namespace rqo240H
       refNumber.V(value);
     }
 
-    public void x(bool value)
+    public void SetClearItemLines(bool value)
     {
       clearItemLines.ChangeValue(value);
     }
 
-    public void r(bool value)
+    public void SetClearExpenseLines(bool value)
     {
       clearExpenseLines.ChangeValue(value);
     }
@@ -147,7 +147,7 @@ namespace rqo240H
       }
       else
       {
-        result = this.i();
+        result = this.GetClearItemLines();
       }
       return result;
     }
@@ -156,7 +156,7 @@ namespace rqo240H
     {
       if (value && this.UfP() != null)
       {
-        this.x(true);
+        this.SetClearItemLines(true);
         this.UfP().Clear();
       }
     }
@@ -170,7 +170,7 @@ namespace rqo240H
       }
       else
       {
-        result = this.h();
+        result = this.GetClearExpenseLines();
       }
       return result;
     }
@@ -179,7 +179,7 @@ namespace rqo240H
     {
       if (value && base.l() != null)
       {
-        this.r(true);
+        this.SetClearExpenseLines(true);
         base.l().Clear();
       }
     }
@@ -492,31 +492,31 @@ namespace rqo240H
       }
     }
 
-    public string A()
+    public string GetDueDate()
     {
       string result = dueDate.GetValue();
       return result;
     }
 
-    public string Q()
+    public string GetTermsId()
     {
       string result = termsRef.GetListId();
       return result;
     }
 
-    public string b()
+    public string GetTermsName()
     {
       string result = termsRef.GetFullName();
       return result;
     }
 
-    public bool p()
+    public bool IsPaid()
     {
       bool result = isPaid.GetValue();
       return result;
     }
 
-    public string l()
+    public string GetLinkToTxnId()
     {
       string result = linkToTxnId.GetValue();
       return result;
@@ -533,12 +533,12 @@ namespace rqo240H
       dueDate.V(value);
     }
 
-    public void A(string value)
+    public void SetTermsId(string value)
     {
       termsRef.SetListId(value);
     }
 
-    public void u(string value)
+    public void SetTermsName(string value)
     {
       termsRef.SetFullName(value);
     }
@@ -722,7 +722,7 @@ namespace rqo240H
       return result;
     }
 
-    public string G()
+    public string GetTxnId()
     {
       string result = this.txnId.GetValue();
       return result;
@@ -764,13 +764,13 @@ namespace rqo240H
       return result;
     }
 
-    public bool x()
+    public bool IsToBePrinted()
     {
       bool result = this.isToBePrinted.GetValue();
       return result;
     }
 
-    public string e()
+    public string GetMemo()
     {
       string result = this.memo.GetValue();
       return result;
@@ -794,7 +794,7 @@ namespace rqo240H
       return result;
     }
 
-    public string K()
+    public string GetTxnDate()
     {
       string result = this.txnDate.GetValue();
       return result;
@@ -857,7 +857,7 @@ namespace rqo240H
       }
     }
 
-    public void N(string value)
+    public void SetMemo(string value)
     {
       this.memo.ChangeValue(value);
     }
@@ -881,7 +881,7 @@ namespace rqo240H
       }
     }
 
-    public void z(string value)
+    public void SetTxnDate(string value)
     {
       this.txnDate.ChangeValue(value);
     }

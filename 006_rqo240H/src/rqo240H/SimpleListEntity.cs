@@ -233,7 +233,7 @@ namespace rqo240H {
 			return value;
 		}
 		
-		public void w(bool value) {
+		public void SetActive(bool value) {
 			isActiveField.ChangeValue(value);
 		}
 		
@@ -262,15 +262,15 @@ namespace rqo240H {
 			this.salesRepEntityField.SetListId(value);
 		}
 		
-		public void J(bool value) {
+		public void SetTaxable(bool value) {
 			isTaxableField.ChangeValue(value);
 		}
 		
-		public void N(string value) {
+		public void SetDescription(string value) {
 			this.descriptionField.ChangeValue(value);
 		}
 		
-		public void O(string value) {
+		public void SetWageType(string value) {
 			this.wageTypeField.ChangeValue(value);
 		}
 		

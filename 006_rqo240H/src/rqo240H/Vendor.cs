@@ -119,15 +119,15 @@ namespace rqo240H
 
 		public new bool T() { return isActiveField.GetValue(); }
 
-		public void D(bool value) { isActiveField.ChangeValue(value); }
+		public void SetActive(bool value) { isActiveField.ChangeValue(value); }
 
-		public string N() { return companyNameField.GetValue(); }
+		public string GetCompanyName() { return companyNameField.GetValue(); }
 
 		public void SetCompanyName(string value) { companyNameField.ChangeValue(value); }
 
 		public new string e() { return firstNameField.GetValue(); }
 
-		public void y(string value) { firstNameField.ChangeValue(value); }
+		public void SetFirstName(string value) { firstNameField.ChangeValue(value); }
 
 		public new string D() { return lastNameField.GetValue(); }
 
@@ -137,7 +137,7 @@ namespace rqo240H
 
 		public void vA(string value) { addressField.z(value); }
 
-		public string p() { return phoneField.GetValue(); }
+		public string GetPhone() { return phoneField.GetValue(); }
 
 		public new void T(string value) { phoneField.ChangeValue(value); }
 
@@ -147,13 +147,13 @@ namespace rqo240H
 
 		public new string u() { return faxField.GetValue(); }
 
-		public void C(string value) { faxField.ChangeValue(value); }
+		public void SetFax(string value) { faxField.ChangeValue(value); }
 
 		public string GetEmail() { return emailField.GetValue(); }
 
 		public void SetEmail(string value) { emailField.ChangeValue(value); }
 
-		public string z() { return contactField.GetValue(); }
+		public string GetContact() { return contactField.GetValue(); }
 
 		public void SetContact(string value) { contactField.ChangeValue(value); }
 
@@ -167,7 +167,7 @@ namespace rqo240H
 
 		public new string r() { return accountNumberField.GetValue(); }
 
-		public void s(string value) { accountNumberField.ChangeValue(value); }
+		public void SetAccountNumber(string value) { accountNumberField.ChangeValue(value); }
 
 		public string GetNotes() { return notesField.GetValue(); }
 

@@ -17,8 +17,8 @@ namespace rqo240H {
 				client = new PriceLevel(this, (owner == null ? this : owner));
 	
 				client.A("");
-				client.F(true);
-				client.p("");
+				client.SetActive(true);
+				client.SetName("");
 				client.M(0);
 				client.SetConnectionString("");
 				client.SetRequestMode(0);
@@ -52,7 +52,7 @@ namespace rqo240H {
 
 		public void K(bool value) {
 			try {
-				client.F(value);
+				client.SetActive(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -120,7 +120,7 @@ namespace rqo240H {
 
 		public void b(String value) {
 			try {
-				client.p(value);
+				client.SetName(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

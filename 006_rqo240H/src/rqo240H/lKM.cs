@@ -30,7 +30,7 @@ namespace rqo240H {
                 component.u("");
                 component.l("");
                 component.D("");
-                component.s("");
+                component.SetDepositToAccountName("");
                 component.G("");
                 component.SetConnectionString("");
                 component.SetRequestMode(0);
@@ -307,13 +307,13 @@ namespace rqo240H {
         }
         public void eL(string value) {
             try {
-                component.s(value);
+                component.SetDepositToAccountName(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         public string D() {
-            string result = component.Q();
+            string result = component.GetMemo();
             return result;
         }
         public void eA(string value) {
@@ -367,7 +367,7 @@ namespace rqo240H {
             return result;
         }
         public string M() {
-            string result = component.w();
+            string result = component.GetDepositTotal();
             return result;
         }
         public string K() {

@@ -22,23 +22,23 @@ namespace rqo240H
             {
                 component = new Employee(this, source == null ? this : source);
                 component.SetFirstName("");
-                component.y("");
+                component.SetLastName("");
                 component.F("");
-                component.J("");
-                component.w("");
-                component.V(0);
-                component.r(0);
+                component.SetEmail("");
+                component.SetMobile("");
+                component.SetGender(0);
+                component.SetEmployeeType(0);
                 component.SetHiredDate("");
-                component.T(true);
+                component.SetActive(true);
                 component.e("");
                 component.mr(0);
                 component.SetSsn("");
                 component.SetAccountNumber("");
-                component.N("");
+                component.SetNotes("");
                 component.SetConnectionString("");
                 component.SetRequestMode(0);
                 component.SetSalutation("");
-                component.Q("");
+                component.SetPrintAs("");
                 component.cw(0);
             }
             catch (ComponentException)
@@ -83,7 +83,7 @@ namespace rqo240H
         {
             try
             {
-                component.y(value);
+                component.SetLastName(value);
             }
             catch (ComponentException ex)
             {
@@ -93,7 +93,7 @@ namespace rqo240H
 
         public string T()
         {
-            string result = component.J();
+            string result = component.GetPhone();
             return result;
         }
 
@@ -204,7 +204,7 @@ namespace rqo240H
 
         public string r()
         {
-            string result = component.p();
+            string result = component.GetEmail();
             return result;
         }
 
@@ -212,7 +212,7 @@ namespace rqo240H
         {
             try
             {
-                component.J(value);
+                component.SetEmail(value);
             }
             catch (ComponentException ex)
             {
@@ -222,7 +222,7 @@ namespace rqo240H
 
         public string N()
         {
-            string result = component.w();
+            string result = component.GetMobile();
             return result;
         }
 
@@ -230,7 +230,7 @@ namespace rqo240H
         {
             try
             {
-                component.w(value);
+                component.SetMobile(value);
             }
             catch (ComponentException ex)
             {
@@ -248,7 +248,7 @@ namespace rqo240H
         {
             try
             {
-                component.V(value);
+                component.SetGender(value);
             }
             catch (ComponentException ex)
             {
@@ -258,7 +258,7 @@ namespace rqo240H
 
         public int V()
         {
-            int result = component.b();
+            int result = component.GetEmployeeType();
             return result;
         }
 
@@ -266,7 +266,7 @@ namespace rqo240H
         {
             try
             {
-                component.r(value);
+                component.SetEmployeeType(value);
             }
             catch (ComponentException ex)
             {
@@ -294,7 +294,7 @@ namespace rqo240H
 
         public bool z()
         {
-            bool result = component.Q();
+            bool result = component.IsActive();
             return result;
         }
 
@@ -302,7 +302,7 @@ namespace rqo240H
         {
             try
             {
-                component.T(value);
+                component.SetActive(value);
             }
             catch (ComponentException ex)
             {
@@ -384,7 +384,7 @@ namespace rqo240H
 
         public string gJ()
         {
-            string result = component.A();
+            string result = component.GetNotes();
             return result;
         }
 
@@ -392,7 +392,7 @@ namespace rqo240H
         {
             try
             {
-                component.N(value);
+                component.SetNotes(value);
             }
             catch (ComponentException ex)
             {
@@ -620,7 +620,7 @@ namespace rqo240H
         {
             try
             {
-                component.Q(value);
+                component.SetPrintAs(value);
             }
             catch (ComponentException ex)
             {

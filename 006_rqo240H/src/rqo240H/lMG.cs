@@ -802,7 +802,7 @@ namespace rqo240H
 		}
 		public string N()
 		{
-			string result = component.u();
+			string result = component.GetMemo();
 			return result;
 		}
 

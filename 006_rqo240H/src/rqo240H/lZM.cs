@@ -32,10 +32,10 @@ namespace rqo240H
                 this.component = new JournalEntry(this, (owner == null) ? this : owner);
                 // Defaults, applied in this order: V and y set to 0, text settings empty. A
                 // failure skips the calls after it.
-                this.component.V(0);
+                this.component.SetAdjustment(0);
                 this.component.SetConnectionString("");
                 this.component.SetRequestMode(0);
-                this.component.p("");
+                this.component.SetRefNumber("");
                 this.component.b("");
             }
             catch (ComponentException)
@@ -60,7 +60,7 @@ namespace rqo240H
         /// </summary>
         public int T()
         {
-            int num = this.component.r();
+            int num = this.component.GetIsAdjustment();
             return num;
         }
 
@@ -93,7 +93,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.V(newValue);
+                this.component.SetAdjustment(newValue);
             }
             catch (ComponentException ex)
             {
@@ -471,7 +471,7 @@ namespace rqo240H
         {
             try
             {
-                this.component.p(newValue);
+                this.component.SetRefNumber(newValue);
             }
             catch (ComponentException ex)
             {

@@ -892,7 +892,7 @@ namespace rqo240H
         /// </summary>
         public string w()
         {
-            string str = ((AmountTxnBase) this.component).u();
+            string str = ((AmountTxnBase) this.component).GetMemo();
             return str;
         }
 

@@ -54,9 +54,9 @@ namespace rqo240H {
 
 		public String T() { return client.y(); }
 
-		public void pq(String value) { client.N(value); }
+		public void pq(String value) { client.SetMemo(value); }
 
-		public String w() { return client.e(); }
+		public String w() { return client.GetMemo(); }
 
 		public void ph(String value) { client.y(value); }
 
@@ -82,15 +82,15 @@ namespace rqo240H {
 
 		public void pD(bool value) { client.r(value); }
 
-		public bool D() { return client.x(); }
+		public bool D() { return client.IsToBePrinted(); }
 
-		public void pE(String value) { client.z(value); }
+		public void pE(String value) { client.SetTxnDate(value); }
 
-		public String gN() { return client.K(); }
+		public String gN() { return client.GetTxnDate(); }
 
 		public String x() { return client.GetAmount(); }
 
-		public String gL() { return client.G(); }
+		public String gL() { return client.GetTxnId(); }
 
 		public String N() { return client.WG(); }
 

@@ -26,7 +26,7 @@ namespace rqo240H
                 	// never fails on it.
                 	bodvobj.y("");
                 	bodvobj.D("");
-                	bodvobj.A("");
+                	bodvobj.SetClassId("");
                 	bodvobj.s("");
                 	bodvobj.l("");
                 	bodvobj.Q("");
@@ -210,14 +210,14 @@ namespace rqo240H
 
             public String T()
 			{
-			    String retobj = bodvobj.h();
+			    String retobj = bodvobj.GetClassId();
 			    return retobj;            	
 			}
 
              public void D(String param) 
             {
                 try {
-                    bodvobj.A(param);
+                    bodvobj.SetClassId(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }        
@@ -225,7 +225,7 @@ namespace rqo240H
 
             public String G()
 			{
-			    String retobj = bodvobj.y();
+			    String retobj = bodvobj.GetClassName();
 			    return retobj;            	
 			}
 
@@ -270,7 +270,7 @@ namespace rqo240H
 
             public String K()
 			{
-			    String retobj = bodvobj.F();
+			    String retobj = bodvobj.GetMemo();
 			    return retobj;            	
 			}
 
@@ -332,7 +332,7 @@ namespace rqo240H
 			}
 
 			public String aD() {
-				String retobj = bodvobj.G();
+				String retobj = bodvobj.GetRefNumber();
 				return retobj;
 			}
 
@@ -345,7 +345,7 @@ namespace rqo240H
 			}
 
 			public String aM() {
-				String retobj = bodvobj.N();
+				String retobj = bodvobj.GetTxnDate();
 				return retobj;
 			}
 

@@ -254,12 +254,12 @@ namespace rqo240H
       string result=account.GetListId();
       return result;
     }
-    public string h()
+    public string GetClassId()
     {
       string result=classRef.GetListId();
       return result;
     }
-    public string y()
+    public string GetClassName()
     {
       string result=classRef.GetFullName();
       return result;
@@ -274,17 +274,17 @@ namespace rqo240H
       string result=customer.GetListId();
       return result;
     }
-    public string F()
+    public string GetMemo()
     {
       string result=memo.GetValue();
       return result;
     }
-    public string G()
+    public string GetRefNumber()
     {
       string result=refNumber.GetValue();
       return result;
     }
-    public string N()
+    public string GetTxnDate()
     {
       string result=txnDate.GetValue();
       return result;
@@ -297,7 +297,7 @@ namespace rqo240H
     {
       account.SetListId(value);
     }
-    public void A(string value)
+    public void SetClassId(string value)
     {
       classRef.SetListId(value);
     }

@@ -724,7 +724,7 @@ namespace rqo240H {
 			return result;
 		}
 		
-		public void F(bool isActive)
+		public void SetActive(bool isActive)
 		{
 			isActiveField.ChangeValue(isActive);
 		}
@@ -744,7 +744,7 @@ namespace rqo240H {
 			fixedPercentageField.ChangeValue(percentage);
 		}
 		
-		public void p(string name)
+		public void SetName(string name)
 		{
 			nameField.ChangeValue(name);
 		}

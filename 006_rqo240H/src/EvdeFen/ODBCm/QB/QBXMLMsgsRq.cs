@@ -75,7 +75,7 @@ namespace EvdeFen.ODBCm.QB
 		public void SetVendorAddress(string value) { Set("Address", value); }
 		public string GetBalance() { return Sk("Balance"); }
 		public bool GetIsActive() { return client.T(); }
-		public void SetIsActive(bool value) { client.D(value); }
+		public void SetIsActive(bool value) { client.SetActive(value); }
 		public bool GetEligibleFor1099() { return client.GetEligibleFor1099(); }
 		public void SetEligibleFor1099(bool value) { client.SetEligibleFor1099(value); }
 		public void SetDataExtValue(string name, string value) { dataExt.Add(new string[] { name, value }); }

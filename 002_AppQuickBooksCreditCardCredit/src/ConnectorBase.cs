@@ -50,7 +50,7 @@ namespace App.QuickBooks.CreditCardCredit {
       for (int i = 0; i < b.InputCount("expenseaccount"); i++) {
         ExpenseLine line = new ExpenseLine();
         line.b(b.GetInputAt("expenseaccount", i));
-        if (!TextHelper.IsEmpty(b.GetInputAt("expenseamount", i))) line.p(b.GetInputAt("expenseamount", i));
+        if (!TextHelper.IsEmpty(b.GetInputAt("expenseamount", i))) line.SetAmount(b.GetInputAt("expenseamount", i));
         if (!TextHelper.IsEmpty(b.GetInputAt("expensememo", i))) line.s(b.GetInputAt("expensememo", i));
         lines.T.Add(line);
       }

@@ -264,7 +264,7 @@ namespace rqo240H
 
         public string F(int index)
         {
-            string value = ((ItemLine)(EstimateLine)component.UfP()[index]).K();
+            string value = ((ItemLine)(EstimateLine)component.UfP()[index]).GetClassName();
             return value;
         }
 
@@ -336,7 +336,7 @@ namespace rqo240H
 
         public string WG(int index)
         {
-            string value = ((EstimateLine)component.UfP()[index]).N();
+            string value = ((EstimateLine)component.UfP()[index]).GetItemId();
             return value;
         }
 
@@ -408,7 +408,7 @@ namespace rqo240H
 
         public string Wi(int index)
         {
-            string value = ((EstimateLine)component.UfP()[index]).e();
+            string value = ((EstimateLine)component.UfP()[index]).GetMarkupRatePercent();
             return value;
         }
 
@@ -558,7 +558,7 @@ namespace rqo240H
 
         public string WM(int index)
         {
-            string value = ((EstimateLine)component.UfP()[index]).s();
+            string value = ((EstimateLine)component.UfP()[index]).GetSalesTaxCodeId();
             return value;
         }
 
@@ -576,7 +576,7 @@ namespace rqo240H
 
         public string WK(int index)
         {
-            string value = ((EstimateLine)component.UfP()[index]).D();
+            string value = ((EstimateLine)component.UfP()[index]).GetSalesTaxCodeName();
             return value;
         }
 
@@ -618,7 +618,7 @@ namespace rqo240H
 
         public string jG(int index)
         {
-            string value = ((LinkedTxn)component.iM()[index]).e();
+            string value = ((LinkedTxn)component.iM()[index]).GetAmount();
             return value;
         }
 
@@ -630,25 +630,25 @@ namespace rqo240H
 
         public string jT(int index)
         {
-            string value = ((LinkedTxn)component.iM()[index]).p();
+            string value = ((LinkedTxn)component.iM()[index]).GetLinkType();
             return value;
         }
 
         public string jV(int index)
         {
-            string value = ((LinkedTxn)component.iM()[index]).r();
+            string value = ((LinkedTxn)component.iM()[index]).GetRefNumber();
             return value;
         }
 
         public string ji(int index)
         {
-            string value = ((LinkedTxn)component.iM()[index]).T();
+            string value = ((LinkedTxn)component.iM()[index]).GetTxnId();
             return value;
         }
 
         public string jh(int index)
         {
-            string value = ((LinkedTxn)component.iM()[index]).x();
+            string value = ((LinkedTxn)component.iM()[index]).GetTxnType();
             return value;
         }
 

@@ -152,7 +152,7 @@ namespace rqo240H {
 					line.V(request.GetInputAt("expenseaccountid", n));
 				}
 				if (w(request.GetInputAt("expenseamount", n))) {
-					line.p(Amount(request.GetInputAt("expenseamount", n)));
+					line.SetAmount(Amount(request.GetInputAt("expenseamount", n)));
 				}
 				if (w(request.GetInputAt("expensememo", n))) {
 					line.s(request.GetInputAt("expensememo", n));

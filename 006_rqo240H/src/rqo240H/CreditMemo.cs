@@ -128,12 +128,12 @@ namespace rqo240H {
       else if (field.IsNamed("LineItems.InventorySiteLocationId")) {
         count = field.GetIndex();
         if (!field.IsRead()) ((ItemLine)(CreditMemoLine)creditMemoLines.GetItems()[count]).D(field.GetValue());
-        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).u(); 
+        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).GetInventorySiteLocationId(); 
       }
       else if (field.IsNamed("LineItems.InventorySiteLocationName")) {
         count = field.GetIndex();
         if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).p(field.GetValue());
-        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).C(); 
+        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).GetInventorySiteLocationName(); 
       }
       else if (field.IsNamed("LineItems.SerialNumber")) {
         count = field.GetIndex();
@@ -148,12 +148,12 @@ namespace rqo240H {
       else if (field.IsNamed("LineItems.OverrideUOMSetName")) {
         count = field.GetIndex();
         if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).s(field.GetValue());
-        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).K(); 
+        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).GetOverrideUOMSetName(); 
       }
       else if (field.IsNamed("LineItems.OverrideUOMSetId")) {
         count = field.GetIndex();
         if (!field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[count]).Q(field.GetValue());
-        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).J(); 
+        else sValue = ((CreditMemoLine)creditMemoLines.GetItems()[count]).GetOverrideUOMSetId(); 
       }
       else if (field.IsNamed("LineItems.ResetRate") && field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[field.GetIndex()]).F(); 
       else if (field.IsNamed("LineItems.ResetRatePercent") && field.IsRead()) ((CreditMemoLine)creditMemoLines.GetItems()[field.GetIndex()]).G(); 

@@ -78,10 +78,10 @@ namespace rqo240H
 		public new string T() { return account.GetFullName(); }
 		public void l(string value) { account.SetFullName(value); }
 		public string GetAmount() { return amount.GetValue(); }
-		public void b(string value) { amount.ChangeValue(value); }
-		public string Q() { return checkNumber.GetValue(); }
-		public void Q(string value) { checkNumber.ChangeValue(value); }
-		public string z() { return classRef.GetListId(); }
+		public void SetAmount(string value) { amount.ChangeValue(value); }
+		public string GetCheckNumber() { return checkNumber.GetValue(); }
+		public void SetCheckNumber(string value) { checkNumber.ChangeValue(value); }
+		public string GetClassId() { return classRef.GetListId(); }
 		public new void N(string value) { classRef.SetListId(value); }
 		public string GetClassName() { return classRef.GetFullName(); }
 		public void s(string value) { classRef.SetFullName(value); }
@@ -90,15 +90,15 @@ namespace rqo240H
 		public string i() { return entity.GetFullName(); }
 		public void y(string value) { entity.SetFullName(value); }
 		public string G() { return memo.GetValue(); }
-		public void r(string value) { memo.ChangeValue(value); }
+		public void SetMemo(string value) { memo.ChangeValue(value); }
 		public string GetPaymentTxnId() { return paymentTxnId.GetValue(); }
-		public void w(string value) { paymentTxnId.ChangeValue(value); }
+		public void SetPaymentTxnId(string value) { paymentTxnId.ChangeValue(value); }
 		public string GetPaymentTxnLineId() { return paymentTxnLineId.GetValue(); }
-		public void z(string value) { paymentTxnLineId.ChangeValue(value); }
+		public void SetPaymentTxnLineId(string value) { paymentTxnLineId.ChangeValue(value); }
 		public string F() { return paymentMethod.GetListId(); }
 		public void J(string value) { paymentMethod.SetListId(value); }
 		public string K() { return paymentMethod.GetFullName(); }
 		public new void G(string value) { paymentMethod.SetFullName(value); }
-		public string M() { return refTxnId.GetValue(); }
+		public string GetRefTxnId() { return refTxnId.GetValue(); }
 	}
 }

@@ -45,7 +45,7 @@ namespace rqo240H
 			markupRate.ChangeValue(value);
 		}
 
-		public string e()
+		public string GetMarkupRatePercent()
 		{
 			return markupRatePercent.GetValue();
 		}

@@ -68,13 +68,13 @@ namespace rqo240H
 		public void V(string value) { account.SetListId(value); }
 		public string s() { return account.GetFullName(); }
 		public void b(string value) { account.SetFullName(value); }
-		public string G() { return amount.GetValue(); }
-		public void p(string value) { amount.ChangeValue(value); }
-		public int F() { return billableStatus.GetValue(); }
-		public void u(int value) { billableStatus.gc(value); }
-		public string b() { return classRef.GetListId(); }
-		public void i(string value) { classRef.SetListId(value); }
-		public string O() { return classRef.GetFullName(); }
+		public string GetAmount() { return amount.GetValue(); }
+		public void SetAmount(string value) { amount.ChangeValue(value); }
+		public int GetBillableStatus() { return billableStatus.GetValue(); }
+		public void SetBillableStatus(int value) { billableStatus.gc(value); }
+		public string GetClassId() { return classRef.GetListId(); }
+		public void SetClassId(string value) { classRef.SetListId(value); }
+		public string GetClassName() { return classRef.GetFullName(); }
 		public new void N(string value) { classRef.SetFullName(value); }
 		public string J() { return customer.GetListId(); }
 		public void l(string value) { customer.SetListId(value); }

@@ -133,12 +133,12 @@ namespace rqo240H
             string retS = this.inventorySiteRef.GetListId();
             return retS;
         }
-		public string K()
+		public string GetOverrideUOMSetName()
 		{
 			string retS = this.overrideUOMSetRef.GetFullName();
 			return retS;
 		}
-		public string J()
+		public string GetOverrideUOMSetId()
 		{
 			string retS = this.overrideUOMSetRef.GetListId();
 			return retS;

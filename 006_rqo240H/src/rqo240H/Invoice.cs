@@ -271,7 +271,7 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) invoiceLines.GetItems () [index]).u ();
+					result = (( InvoiceLine) invoiceLines.GetItems () [index]).GetInventorySiteLocationId ();
 				}
 				else
 				{
@@ -283,7 +283,7 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) invoiceLines.GetItems () [index]).C ();
+					result = (( InvoiceLine) invoiceLines.GetItems () [index]).GetInventorySiteLocationName ();
 				}
 				else
 				{
@@ -319,7 +319,7 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) invoiceLines.GetItems () [index]).K ();
+					result = (( InvoiceLine) invoiceLines.GetItems () [index]).GetOverrideUOMSetName ();
 				}
 				else
 				{
@@ -331,7 +331,7 @@ namespace rqo240H
 				index = column.GetIndex ();
 				if ( column.IsRead () )
 				{
-					result = (( InvoiceLine) invoiceLines.GetItems () [index]).J ();
+					result = (( InvoiceLine) invoiceLines.GetItems () [index]).GetOverrideUOMSetId ();
 				}
 				else
 				{

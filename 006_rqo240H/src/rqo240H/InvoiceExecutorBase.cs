@@ -114,7 +114,7 @@ namespace rqo240H {
 				}
 				request.SetValueAt("itemlineid", ((QbRefAggregateField) line).GetLineId(), n);
 				request.SetValueAt("itemname", ((ItemLine) line).i(), n);
-				request.SetValueAt("itemid", line.N(), n);
+				request.SetValueAt("itemid", line.GetItemId(), n);
 				request.SetValueAt("itemdescription", line.A(), n);
 				request.SetValueAt("itemquantity", ((ItemLine) line).y(), n);
 				request.SetValueAt("itemrate", line.i(), n);

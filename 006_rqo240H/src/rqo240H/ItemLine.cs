@@ -123,7 +123,7 @@ namespace rqo240H
 			string retS = this.itemRef.GetFullName();
 			return retS;
 		}
-		public string N()
+		public string GetItemId()
 		{
 			string retS = this.itemRef.GetListId();
 			return retS;
@@ -139,12 +139,12 @@ namespace rqo240H
             string retS = this.inventorySiteRef.GetListId();
             return retS;
         }
-		public string C()
+		public string GetInventorySiteLocationName()
 		{
 			string retS = this.inventorySiteLocationRef.GetFullName();
 			return retS;
 		}
-		public string u()
+		public string GetInventorySiteLocationId()
 		{
 			string retS = this.inventorySiteLocationRef.GetListId();
 			return retS;
@@ -164,7 +164,7 @@ namespace rqo240H
 			string retS = base.W.GetValue();
 			return retS;
 		}
-		public string K()
+		public string GetClassName()
 		{
 			string retS = this.classRef.GetFullName();
 			return retS;
@@ -179,22 +179,22 @@ namespace rqo240H
 			string retS = this.amount.GetValue();
 			return retS;
 		}
-		public string D()
+		public string GetSalesTaxCodeName()
 		{
 			string retS = this.salesTaxCodeRef.GetFullName();
 			return retS;
 		}
-		public string s()
+		public string GetSalesTaxCodeId()
 		{
 			string retS = this.salesTaxCodeRef.GetListId();
 			return retS;
 		}
-		public string V()
+		public string GetOverrideItemAccountName()
 		{
 			string retS = this.overrideItemAccountRef.GetFullName();
 			return retS;
 		}
-		public string M()
+		public string GetOverrideItemAccountId()
 		{
 			string retS = this.overrideItemAccountRef.GetListId();
 			return retS;

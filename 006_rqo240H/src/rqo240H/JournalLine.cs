@@ -86,21 +86,21 @@ namespace rqo240H
 		public void y(string value) { account.SetListId(value); }
 		public string F() { return account.GetFullName(); }
 		public new void D(string value) { account.SetFullName(value); }
-		public string b() { return amount.GetValue(); }
-		public void A(string value) { amount.ChangeValue(value); }
-		public int h() { return billableStatus.GetValue(); }
-		public void w(int value) { billableStatus.gc(value); }
-		public string A() { return classRef.GetListId(); }
+		public string GetAmount() { return amount.GetValue(); }
+		public void SetAmount(string value) { amount.ChangeValue(value); }
+		public int GetBillableStatus() { return billableStatus.GetValue(); }
+		public void SetBillableStatus(int value) { billableStatus.gc(value); }
+		public string GetClassId() { return classRef.GetListId(); }
 		public new void V(string value) { classRef.SetListId(value); }
-		public string w() { return classRef.GetFullName(); }
-		public void F(string value) { classRef.SetFullName(value); }
+		public string GetClassName() { return classRef.GetFullName(); }
+		public void SetClassName(string value) { classRef.SetFullName(value); }
 		public string O() { return entity.GetListId(); }
 		public void l(string value) { entity.SetListId(value); }
 		public string y() { return entity.GetFullName(); }
 		public void Q(string value) { entity.SetFullName(value); }
 		public int GetLineType() { return lineType.GetValue(); }
-		public void G(int value) { lineType.gc(value); }
-		public string K() { return memo.GetValue(); }
+		public void SetLineType(int value) { lineType.gc(value); }
+		public string GetMemo() { return memo.GetValue(); }
 		public void s(string value) { memo.ChangeValue(value); }
 		public string G() { return salesTaxItem.GetListId(); }
 		public void x(string value) { salesTaxItem.SetListId(value); }

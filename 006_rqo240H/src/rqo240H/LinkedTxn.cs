@@ -86,12 +86,12 @@ namespace rqo240H
 
 		//--------------- Functions
 
-		public string T()
+		public string GetTxnId()
 		{
 			string value = txnId.GetValue();
 			return value;
 		}	//T
-		public string x()
+		public string GetTxnType()
 		{
 			string value = txnType.GetValue();
 			return value;
@@ -101,20 +101,20 @@ namespace rqo240H
 			string value = txnDate.GetValue();
 			return value;
 		}	//F
-		public string r()
+		public string GetRefNumber()
 		{
 			string value = refNumber.GetValue();
 			return value;
 		}	//r
-		public string p()
+		public string GetLinkType()
 		{
 			string value = linkType.GetValue();
 			return value;
 		}	//p
 		/// <summary>
-		/// The amount is read through AmountField's T() rather than r(), which the other accessors use.
+		/// The amount is read through AmountField's GetTxnId() rather than GetRefNumber(), which the other accessors use.
 		/// </summary>
-		public string e()
+		public string GetAmount()
 		{
 			string value = amount.GetValue();
 			return value;

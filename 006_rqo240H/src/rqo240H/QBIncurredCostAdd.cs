@@ -173,14 +173,14 @@ namespace rqo240H
 
             public String J(int row)
             {
-                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).G();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).GetAmount();
                 return retobj;
             }
 
             public void T(int row, String param)
             {
                 try {
-                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).p(param);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).SetAmount(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -188,14 +188,14 @@ namespace rqo240H
 
             public int Q(int row)
             {
-                int retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).F();
+                int retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).GetBillableStatus();
                 return retobj;
             }
 
             public void p(int row, int param)
             {
                 try {
-                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).u(param);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).SetBillableStatus(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -203,14 +203,14 @@ namespace rqo240H
 
             public String p(int row)
             {
-                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).b();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).GetClassId();
                 return retobj;
             }
 
             public void u(int row, String param)
             {
                 try {
-                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).i(param);
+                    ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).SetClassId(param);
                 } catch (ComponentException e) {
                     throw new ComponentWrapperException(e);
                 }
@@ -218,7 +218,7 @@ namespace rqo240H
 
             public String O(int row)
             {
-                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).O();
+                String retobj = ((ExpenseLine) ((LineTransactionBase) byzvobj).l()[row]).GetClassName();
                 return retobj;
             }
 
@@ -435,7 +435,7 @@ namespace rqo240H
 
             public String Me(int row)
             {
-                String retobj = ((ItemLine) byzvobj.UfP()[row]).K();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).GetClassName();
                 return retobj;
             }
 
@@ -540,7 +540,7 @@ namespace rqo240H
 
             public String Mf(int row)
             {
-                String retobj = ((ItemLine) byzvobj.UfP()[row]).N();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).GetItemId();
                 return retobj;
             }
 
@@ -618,7 +618,7 @@ namespace rqo240H
 
             public String MO(int row)
             {
-                String retobj = ((ItemLine) byzvobj.UfP()[row]).s();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).GetSalesTaxCodeId();
                 return retobj;
             }
 
@@ -633,7 +633,7 @@ namespace rqo240H
 
             public String Mx(int row)
             {
-                String retobj = ((ItemLine) byzvobj.UfP()[row]).D();
+                String retobj = ((ItemLine) byzvobj.UfP()[row]).GetSalesTaxCodeName();
                 return retobj;
             }
 
@@ -672,7 +672,7 @@ namespace rqo240H
 
              public String MG(int index)
 			{
-			    String retobj = ((LinkedTxn) byzvobj.x()[index]).e();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).GetAmount();
 			    return retobj;            	
 			}
 
@@ -684,25 +684,25 @@ namespace rqo240H
 
              public String MD(int index)
 			{
-			    String retobj = ((LinkedTxn) byzvobj.x()[index]).p();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).GetLinkType();
 			    return retobj;            	
 			}
 
              public String MS(int index)
 			{
-			    String retobj = ((LinkedTxn) byzvobj.x()[index]).r();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).GetRefNumber();
 			    return retobj;            	
 			}
 
              public String MC(int index)
 			{
-			    String retobj = ((LinkedTxn) byzvobj.x()[index]).T();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).GetTxnId();
 			    return retobj;            	
 			}
 
              public String Mz(int index)
 			{
-			    String retobj = ((LinkedTxn) byzvobj.x()[index]).x();
+			    String retobj = ((LinkedTxn) byzvobj.x()[index]).GetTxnType();
 			    return retobj;            	
 			}
 

@@ -269,7 +269,7 @@ namespace rqo240H
         }
         if (request.IsRead())
         {
-          return line.C();
+          return line.GetInventorySiteLocationName();
         }
         line.p(request.GetValue());
         return "";
@@ -283,7 +283,7 @@ namespace rqo240H
         }
         if (request.IsRead())
         {
-          return line.u();
+          return line.GetInventorySiteLocationId();
         }
         line.D(request.GetValue());
         return "";

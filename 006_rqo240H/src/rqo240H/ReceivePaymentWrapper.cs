@@ -210,19 +210,19 @@ namespace rqo240H {
 		}
 
 		public String y(Int32 index) {
-			return ((AppliedToTxn) client.iW()[index]).Q();
+			return ((AppliedToTxn) client.iW()[index]).GetAmount();
 		}
 
 		public String O(Int32 index) {
-			return ((AppliedToTxn) client.iW()[index]).r();
+			return ((AppliedToTxn) client.iW()[index]).GetBalanceRemaining();
 		}
 
 		public String b(Int32 index) {
-			return ((AppliedToTxn) client.iW()[index]).V();
+			return ((AppliedToTxn) client.iW()[index]).GetCreditMemoAppliedAmount();
 		}
 
 		public String Q(Int32 index) {
-			return ((AppliedToTxn) client.iW()[index]).F();
+			return ((AppliedToTxn) client.iW()[index]).GetCreditMemoId();
 		}
 
 		public String C(Int32 index) {
@@ -234,15 +234,15 @@ namespace rqo240H {
 		}
 
 		public String e(Int32 index) {
-			return ((AppliedToTxn) client.iW()[index]).T();
+			return ((AppliedToTxn) client.iW()[index]).GetDiscountAmount();
 		}
 
 		public String V(Int32 index) {
-			return ((AppliedToTxn) client.iW()[index]).D();
+			return ((AppliedToTxn) client.iW()[index]).GetPaymentAmount();
 		}
 
 		public String r(Int32 index) {
-			return ((AppliedToTxn) client.iW()[index]).p();
+			return ((AppliedToTxn) client.iW()[index]).GetTxnId();
 		}
 
 		public String J(Int32 index) {
@@ -259,7 +259,7 @@ namespace rqo240H {
 
 		public void A(Int32 index, String value) {
 			try {
-				((AppliedToTxn) client.iW()[index]).i(value);
+				((AppliedToTxn) client.iW()[index]).SetTxnId(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -267,7 +267,7 @@ namespace rqo240H {
 
 		public void M(Int32 index, String value) {
 			try {
-				((AppliedToTxn) client.iW()[index]).V(value);
+				((AppliedToTxn) client.iW()[index]).SetCreditMemoAppliedAmount(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -275,7 +275,7 @@ namespace rqo240H {
 
 		public void V(Int32 index, String value) {
 			try {
-				((AppliedToTxn) client.iW()[index]).b(value);
+				((AppliedToTxn) client.iW()[index]).SetCreditMemoId(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -299,7 +299,7 @@ namespace rqo240H {
 
 		public void e(Int32 index, String value) {
 			try {
-				((AppliedToTxn) client.iW()[index]).l(value);
+				((AppliedToTxn) client.iW()[index]).SetDiscountAmount(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -307,7 +307,7 @@ namespace rqo240H {
 
 		public void C(Int32 index, String value) {
 			try {
-				((AppliedToTxn) client.iW()[index]).M(value);
+				((AppliedToTxn) client.iW()[index]).SetPaymentAmount(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

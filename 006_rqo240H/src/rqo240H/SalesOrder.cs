@@ -186,14 +186,14 @@ return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).iW ();
 else if (property.IsNamed ("LineItems.OverrideUOMSetName")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).K ();
+return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).GetOverrideUOMSetName ();
 }
 ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).s (property.GetValue ());
 }
 else if (property.IsNamed ("LineItems.OverrideUOMSetId")) {
 index = property.GetIndex ();
 if (property.IsRead ()) {
-return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).J ();
+return ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).GetOverrideUOMSetId ();
 }
 ((SalesOrderLine)this.salesOrderLines.GetItems () [index]).Q (property.GetValue ());
 }

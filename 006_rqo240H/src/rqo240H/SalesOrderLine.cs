@@ -103,13 +103,13 @@ namespace rqo240H
             arrayg[num2] = other2;
         }
 
-        public int T()
+        public int GetManuallyClosed()
         {
             int result = manuallyClosed.GetState();
             return result;
         }
 
-        public string x()
+        public string GetInvoicedAmount()
         {
             string result = invoicedAmount.GetValue();
             return result;

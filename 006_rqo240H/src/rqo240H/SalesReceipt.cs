@@ -314,7 +314,7 @@ namespace rqo240H
                 }
                 else
                 {
-                    return ((SalesReceiptLine)salesReceiptLines.GetItems()[index5]).K();
+                    return ((SalesReceiptLine)salesReceiptLines.GetItems()[index5]).GetOverrideUOMSetName();
                 }
             }
             else if (request.IsNamed("LineItems.OverrideUOMSetId"))
@@ -326,7 +326,7 @@ namespace rqo240H
                 }
                 else
                 {
-                    return ((SalesReceiptLine)salesReceiptLines.GetItems()[index6]).J();
+                    return ((SalesReceiptLine)salesReceiptLines.GetItems()[index6]).GetOverrideUOMSetId();
                 }
             }
             else if (request.IsNamed("LineItems.RateAlteredByUser") && !request.IsRead())

@@ -67,7 +67,7 @@ namespace rqo240H {
 		}
 
 		public String A(Int32 index) {
-			return ((PriceLevelPerItem)(client.UfH()[index])).w();
+			return ((PriceLevelPerItem)(client.UfH()[index])).GetCustomPrice();
 		}
 
 		public void M(Int32 index, String value) {
@@ -79,7 +79,7 @@ namespace rqo240H {
 		}
 
 		public String G(Int32 index) {
-			return ((PriceLevelPerItem)(client.UfH()[index])).Q();
+			return ((PriceLevelPerItem)(client.UfH()[index])).GetCustomPricePercent();
 		}
 
 		public void w(Int32 index, String value) {
@@ -91,12 +91,12 @@ namespace rqo240H {
 		}
 
 		public String V(Int32 index) {
-			return ((PriceLevelPerItem)(client.UfH()[index])).x();
+			return ((PriceLevelPerItem)(client.UfH()[index])).GetItemId();
 		}
 
 		public void i(Int32 index, String value) {
 			try {
-				((PriceLevelPerItem)(client.UfH()[index])).V(value);
+				((PriceLevelPerItem)(client.UfH()[index])).SetItemId(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}
@@ -108,7 +108,7 @@ namespace rqo240H {
 
 		public void s(Int32 index, String value) {
 			try {
-				((PriceLevelPerItem)(client.UfH()[index])).b(value);
+				((PriceLevelPerItem)(client.UfH()[index])).SetItemName(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

@@ -156,24 +156,24 @@ namespace rqo240H {
         }
         public void s(int index, string value) {
             try {
-                ((DepositLine)component.b()[index]).b(value);
+                ((DepositLine)component.b()[index]).SetAmount(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         public string h(int index) {
-            string result = ((DepositLine)component.b()[index]).Q();
+            string result = ((DepositLine)component.b()[index]).GetCheckNumber();
             return result;
         }
         public void D(int index, string value) {
             try {
-                ((DepositLine)component.b()[index]).Q(value);
+                ((DepositLine)component.b()[index]).SetCheckNumber(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
         }
         public string G(int index) {
-            string result = ((DepositLine)component.b()[index]).z();
+            string result = ((DepositLine)component.b()[index]).GetClassId();
             return result;
         }
         public void V(int index, string value) {
@@ -237,7 +237,7 @@ namespace rqo240H {
         }
         public void x(int index, string value) {
             try {
-                ((DepositLine)component.b()[index]).r(value);
+                ((DepositLine)component.b()[index]).SetMemo(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
@@ -248,7 +248,7 @@ namespace rqo240H {
         }
         public void y(int index, string value) {
             try {
-                ((DepositLine)component.b()[index]).w(value);
+                ((DepositLine)component.b()[index]).SetPaymentTxnId(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
@@ -259,7 +259,7 @@ namespace rqo240H {
         }
         public void RK(int index, string value) {
             try {
-                ((DepositLine)component.b()[index]).z(value);
+                ((DepositLine)component.b()[index]).SetPaymentTxnLineId(value);
             } catch (ComponentException ex) {
                 throw new ComponentWrapperException(ex);
             }
@@ -287,7 +287,7 @@ namespace rqo240H {
             }
         }
         public string eO(int index) {
-            string result = ((DepositLine)component.b()[index]).M();
+            string result = ((DepositLine)component.b()[index]).GetRefTxnId();
             return result;
         }
         public string x() {

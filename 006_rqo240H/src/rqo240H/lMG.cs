@@ -213,7 +213,7 @@ namespace rqo240H
 
 		public string O(int index)
 		{
-			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).G();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).GetAmount();
 			return result;
 		}
 
@@ -221,7 +221,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((ExpenseLine)((LineTransactionBase)component).l()[index]).p(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).SetAmount(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -231,7 +231,7 @@ namespace rqo240H
 
 		public int F(int index)
 		{
-			int result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).F();
+			int result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).GetBillableStatus();
 			return result;
 		}
 
@@ -239,7 +239,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((ExpenseLine)((LineTransactionBase)component).l()[index]).u(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).SetBillableStatus(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -248,7 +248,7 @@ namespace rqo240H
 		}
 		public string K(int index)
 		{
-			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).b();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).GetClassId();
 			return result;
 		}
 
@@ -256,7 +256,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((ExpenseLine)((LineTransactionBase)component).l()[index]).i(value);
+				((ExpenseLine)((LineTransactionBase)component).l()[index]).SetClassId(value);
 			}
 			catch (ComponentException ex)
 			{
@@ -266,7 +266,7 @@ namespace rqo240H
 
 		public string G(int index)
 		{
-			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).O();
+			string result = ((ExpenseLine)((LineTransactionBase)component).l()[index]).GetClassName();
 			return result;
 		}
 
@@ -512,7 +512,7 @@ namespace rqo240H
 
 		public string pB(int index)
 		{
-			string result = ((ItemLine)component.UfP()[index]).K();
+			string result = ((ItemLine)component.UfP()[index]).GetClassName();
 			return result;
 		}
 
@@ -638,7 +638,7 @@ namespace rqo240H
 
 		public string pU(int index)
 		{
-			string result = ((ItemLine)component.UfP()[index]).N();
+			string result = ((ItemLine)component.UfP()[index]).GetItemId();
 			return result;
 		}
 
@@ -695,7 +695,7 @@ namespace rqo240H
 
 		public string pF(int index)
 		{
-			string result = ((ItemLine)component.UfP()[index]).M();
+			string result = ((ItemLine)component.UfP()[index]).GetOverrideItemAccountId();
 			return result;
 		}
 
@@ -713,7 +713,7 @@ namespace rqo240H
 
 		public string pm(int index)
 		{
-			string result = ((ItemLine)component.UfP()[index]).V();
+			string result = ((ItemLine)component.UfP()[index]).GetOverrideItemAccountName();
 			return result;
 		}
 
@@ -749,7 +749,7 @@ namespace rqo240H
 
 		public string pG(int index)
 		{
-			string result = ((ItemLine)component.UfP()[index]).s();
+			string result = ((ItemLine)component.UfP()[index]).GetSalesTaxCodeId();
 			return result;
 		}
 
@@ -767,7 +767,7 @@ namespace rqo240H
 
 		public string pT(int index)
 		{
-			string result = ((ItemLine)component.UfP()[index]).D();
+			string result = ((ItemLine)component.UfP()[index]).GetSalesTaxCodeName();
 			return result;
 		}
 

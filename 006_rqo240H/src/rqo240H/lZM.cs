@@ -199,7 +199,7 @@ namespace rqo240H
 
         public string r(int index)
         {
-            string str = ((JournalLine) this.component.p()[index]).b();
+            string str = ((JournalLine) this.component.p()[index]).GetAmount();
             return str;
         }
 
@@ -207,7 +207,7 @@ namespace rqo240H
         {
             try
             {
-                ((JournalLine) this.component.p()[index]).A(newValue);
+                ((JournalLine) this.component.p()[index]).SetAmount(newValue);
             }
             catch (ComponentException ex)
             {
@@ -217,7 +217,7 @@ namespace rqo240H
 
         public int Q(int index)
         {
-            int num = ((JournalLine) this.component.p()[index]).h();
+            int num = ((JournalLine) this.component.p()[index]).GetBillableStatus();
             return num;
         }
 
@@ -225,7 +225,7 @@ namespace rqo240H
         {
             try
             {
-                ((JournalLine) this.component.p()[index]).w(newValue);
+                ((JournalLine) this.component.p()[index]).SetBillableStatus(newValue);
             }
             catch (ComponentException ex)
             {
@@ -235,7 +235,7 @@ namespace rqo240H
 
         public string J(int index)
         {
-            string str = ((JournalLine) this.component.p()[index]).A();
+            string str = ((JournalLine) this.component.p()[index]).GetClassId();
             return str;
         }
 
@@ -253,7 +253,7 @@ namespace rqo240H
 
         public string G(int index)
         {
-            string str = ((JournalLine) this.component.p()[index]).w();
+            string str = ((JournalLine) this.component.p()[index]).GetClassName();
             return str;
         }
 
@@ -261,7 +261,7 @@ namespace rqo240H
         {
             try
             {
-                ((JournalLine) this.component.p()[index]).F(newValue);
+                ((JournalLine) this.component.p()[index]).SetClassName(newValue);
             }
             catch (ComponentException ex)
             {
@@ -333,7 +333,7 @@ namespace rqo240H
         {
             try
             {
-                ((JournalLine) this.component.p()[index]).G(newValue);
+                ((JournalLine) this.component.p()[index]).SetLineType(newValue);
             }
             catch (ComponentException ex)
             {
@@ -343,7 +343,7 @@ namespace rqo240H
 
         public string z(int index)
         {
-            string str = ((JournalLine) this.component.p()[index]).K();
+            string str = ((JournalLine) this.component.p()[index]).GetMemo();
             return str;
         }
 

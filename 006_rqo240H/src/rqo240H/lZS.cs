@@ -248,7 +248,7 @@ namespace rqo240H
 
         public string y(int index)
         {
-            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).G();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).GetAmount();
             return str;
         }
 
@@ -256,7 +256,7 @@ namespace rqo240H
         {
             try
             {
-                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).p(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).SetAmount(newValue);
             }
             catch (ComponentException ex)
             {
@@ -266,7 +266,7 @@ namespace rqo240H
 
         public int b(int index)
         {
-            int num = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).F();
+            int num = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).GetBillableStatus();
             return num;
         }
 
@@ -274,7 +274,7 @@ namespace rqo240H
         {
             try
             {
-                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).u(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).SetBillableStatus(newValue);
             }
             catch (ComponentException ex)
             {
@@ -284,7 +284,7 @@ namespace rqo240H
 
         public string K(int index)
         {
-            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).b();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).GetClassId();
             return str;
         }
 
@@ -292,7 +292,7 @@ namespace rqo240H
         {
             try
             {
-                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).i(newValue);
+                ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).SetClassId(newValue);
             }
             catch (ComponentException ex)
             {
@@ -302,7 +302,7 @@ namespace rqo240H
 
         public string J(int index)
         {
-            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).O();
+            string str = ((ExpenseLine) ((LineTransactionBase) this.component).l()[index]).GetClassName();
             return str;
         }
 
@@ -552,7 +552,7 @@ namespace rqo240H
 
         public string iW(int index)
         {
-            string str = ((ItemLine) this.component.UfP()[index]).K();
+            string str = ((ItemLine) this.component.UfP()[index]).GetClassName();
             return str;
         }
 
@@ -678,7 +678,7 @@ namespace rqo240H
 
         public string ib(int index)
         {
-            string str = ((ItemLine) this.component.UfP()[index]).N();
+            string str = ((ItemLine) this.component.UfP()[index]).GetItemId();
             return str;
         }
 
@@ -777,7 +777,7 @@ namespace rqo240H
 
         public string iD(int index)
         {
-            string str = ((ItemLine) this.component.UfP()[index]).s();
+            string str = ((ItemLine) this.component.UfP()[index]).GetSalesTaxCodeId();
             return str;
         }
 
@@ -795,7 +795,7 @@ namespace rqo240H
 
         public string @is(int index)
         {
-            string str = ((ItemLine) this.component.UfP()[index]).D();
+            string str = ((ItemLine) this.component.UfP()[index]).GetSalesTaxCodeName();
             return str;
         }
 
@@ -841,7 +841,7 @@ namespace rqo240H
 
         public string iV(int index)
         {
-            string str = ((LinkedTxn) this.component.i()[index]).e();
+            string str = ((LinkedTxn) this.component.i()[index]).GetAmount();
             return str;
         }
 
@@ -853,25 +853,25 @@ namespace rqo240H
 
         public string @if(int index)
         {
-            string str = ((LinkedTxn) this.component.i()[index]).p();
+            string str = ((LinkedTxn) this.component.i()[index]).GetLinkType();
             return str;
         }
 
         public string iG(int index)
         {
-            string str = ((LinkedTxn) this.component.i()[index]).r();
+            string str = ((LinkedTxn) this.component.i()[index]).GetRefNumber();
             return str;
         }
 
         public string it(int index)
         {
-            string str = ((LinkedTxn) this.component.i()[index]).T();
+            string str = ((LinkedTxn) this.component.i()[index]).GetTxnId();
             return str;
         }
 
         public string ip(int index)
         {
-            string str = ((LinkedTxn) this.component.i()[index]).x();
+            string str = ((LinkedTxn) this.component.i()[index]).GetTxnType();
             return str;
         }
 

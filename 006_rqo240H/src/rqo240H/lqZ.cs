@@ -102,17 +102,17 @@ namespace rqo240H {
 
 		public void C(int index) { client.WT().RemoveAt(index); }
 
-		public String J(int index) { return Line(index).p(); }
+		public String J(int index) { return Line(index).GetTxnId(); }
 
-		public void J(int index, String value) { Line(index).i(value); }
+		public void J(int index, String value) { Line(index).SetTxnId(value); }
 
-		public String h(int index) { return Line(index).V(); }
+		public String h(int index) { return Line(index).GetCreditMemoAppliedAmount(); }
 
-		public void p(int index, String value) { Line(index).V(value); }
+		public void p(int index, String value) { Line(index).SetCreditMemoAppliedAmount(value); }
 
-		public String O(int index) { return Line(index).F(); }
+		public String O(int index) { return Line(index).GetCreditMemoId(); }
 
-		public void y(int index, String value) { Line(index).b(value); }
+		public void y(int index, String value) { Line(index).SetCreditMemoId(value); }
 
 		public String r(int index) { return Line(index).s(); }
 
@@ -122,15 +122,15 @@ namespace rqo240H {
 
 		public void l(int index, String value) { Line(index).s(value); }
 
-		public String F(int index) { return Line(index).T(); }
+		public String F(int index) { return Line(index).GetDiscountAmount(); }
 
-		public void r(int index, String value) { Line(index).l(value); }
+		public void r(int index, String value) { Line(index).SetDiscountAmount(value); }
 
-		public void Q(int index, String value) { Line(index).M(value); }
+		public void Q(int index, String value) { Line(index).SetPaymentAmount(value); }
 
-		public String A(int index) { return Line(index).D(); }
+		public String A(int index) { return Line(index).GetPaymentAmount(); }
 
-		public String D(int index) { return Line(index).r(); }
+		public String D(int index) { return Line(index).GetBalanceRemaining(); }
 
 		public String y(int index) { return Line(index).GetRefNumber(); }
 

@@ -150,7 +150,7 @@ namespace rqo240H
 
             public String h(Int32 row)
             {
-                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).r();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).GetNewQuantity();
                 return retobj;
             }
 
@@ -165,7 +165,7 @@ namespace rqo240H
 
             public String y(Int32 row)
             {
-                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).s();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).GetNewValue();
                 return retobj;
             }
 
@@ -180,7 +180,7 @@ namespace rqo240H
 
             public String x(Int32 row)
             {
-                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).b();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).GetQuantityDifference();
                 return retobj;
             }
 
@@ -195,7 +195,7 @@ namespace rqo240H
 
             public String e(Int32 row)
             {
-                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).M();
+                String retobj = ((InventoryAdjustmentLine) bodvobj.T()[row]).GetValueDifference();
                 return retobj;
             }
 

@@ -349,7 +349,7 @@ namespace rqo240H
         int index=field.GetIndex();
         if(field.IsRead())
         {
-          string result=(((InventoryAdjustmentLine)adjustmentLines.GetItems()[index]).i());
+          string result=(((InventoryAdjustmentLine)adjustmentLines.GetItems()[index]).GetLotNumber());
           return result;
         }
         else
@@ -597,27 +597,27 @@ internal sealed class InventoryAdjustmentLine :QbRefAggregateField, System.IClon
         string result=inventorySiteLocation.GetFullName();
         return result;
     }
-    public string b()
+    public string GetQuantityDifference()
     {
         string result=quantityDifference.GetValue();
         return result;
     }
-    public string M()
+    public string GetValueDifference()
     {
         string result=valueDifference.GetValue();
         return result;
     }
-    public string s()
+    public string GetNewValue()
     {
         string result=newValue.GetValue();
         return result;
     }
-    public string r()
+    public string GetNewQuantity()
     {
         string result=newQuantity.GetValue();
         return result;
     }
-    public string i()
+    public string GetLotNumber()
     {
         string result=lotNumber.GetValue();
         return result;
@@ -951,22 +951,22 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
       string result=(builder.GetText());
       return result;
     }
-    public string Q()
+    public string GetAmount()
     {
         string result=amount.GetValue();
         return result;
     }
-    public string r()
+    public string GetBalanceRemaining()
     {
         string result=balanceRemaining.GetValue();
         return result;
     }
-    public string V()
+    public string GetCreditMemoAppliedAmount()
     {
         string result=creditMemoAppliedAmount.GetValue();
         return result;
     }
-    public string F()
+    public string GetCreditMemoId()
     {
         string result=creditMemoId.GetValue();
         return result;
@@ -981,17 +981,17 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
         string result=discountAccount.GetFullName();
         return result;
     }
-    public string T()
+    public string GetDiscountAmount()
     {
         string result=discountAmount.GetValue();
         return result;
     }
-    public string D()
+    public string GetPaymentAmount()
     {
         string result=paymentAmount.GetValue();
         return result;
     }
-    public string p()
+    public string GetTxnId()
     {
         string result=txnId.GetValue();
         return result;
@@ -1011,11 +1011,11 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
         string result=txnDate.GetValue();
         return result;
     }
-    public void V(string value)
+    public void SetCreditMemoAppliedAmount(string value)
     {
         creditMemoAppliedAmount.ChangeValue(value);
     }
-    public void b(string value)
+    public void SetCreditMemoId(string value)
     {
         creditMemoId.ChangeValue(value);
     }
@@ -1027,15 +1027,15 @@ internal sealed class AppliedToTxn: QbRefAggregateField, System.ICloneable
     {
         discountAccount.SetFullName(value);
     }
-    public void l(string value)
+    public void SetDiscountAmount(string value)
     {
         discountAmount.ChangeValue(value);
     }
-    public void M(string value)
+    public void SetPaymentAmount(string value)
     {
         paymentAmount.ChangeValue(value);
     }
-    public void i(string value)
+    public void SetTxnId(string value)
     {
         txnId.ChangeValue(value);
     }

@@ -878,30 +878,30 @@ namespace rqo240H {
 			return result;
 		}
 		
-		public string x()
+		public string GetItemId()
 		{
 			string result = itemRef.GetListId();
 			return result;
 		}
 		
-		public string w()
+		public string GetCustomPrice()
 		{
 			string result = customPrice.GetValue();
 			return result;
 		}
 		
-		public string Q()
+		public string GetCustomPricePercent()
 		{
 			string result = customPricePercent.GetValue();
 			return result;
 		}
 		
-		public void V(string value)
+		public void SetItemId(string value)
 		{
 			itemRef.SetListId(value);
 		}
 		
-		public void b(string value)
+		public void SetItemName(string value)
 		{
 			itemRef.SetFullName(value);
 		}
@@ -1413,7 +1413,7 @@ namespace rqo240H {
 				int index = request.GetIndex();
 				if (request.IsRead())
 				{
-					result = ((PurchaseOrderLine) purchaseOrderLines.GetItems()[index]).u();
+					result = ((PurchaseOrderLine) purchaseOrderLines.GetItems()[index]).GetInventorySiteLocationId();
 				}
 				else
 				{
@@ -1426,7 +1426,7 @@ namespace rqo240H {
 				int index2 = request.GetIndex();
 				if (request.IsRead())
 				{
-					result = ((PurchaseOrderLine) purchaseOrderLines.GetItems()[index2]).C();
+					result = ((PurchaseOrderLine) purchaseOrderLines.GetItems()[index2]).GetInventorySiteLocationName();
 				}
 				else
 				{
@@ -1438,11 +1438,11 @@ namespace rqo240H {
 			{
 				// IsPrintItemsInGroup and TotalAmount are only handled here on reads. Writes to
 				// them fall through to the base class.
-				result = string.Concat(((PurchaseOrderLine) purchaseOrderLines.GetItems()[request.GetIndex()]).s());
+				result = string.Concat(((PurchaseOrderLine) purchaseOrderLines.GetItems()[request.GetIndex()]).IsPrintItemsInGroup());
 			}
 			else if (request.IsRead() && request.IsNamed("LineItems.TotalAmount"))
 			{
-				result = ((PurchaseOrderLine) purchaseOrderLines.GetItems()[request.GetIndex()]).l();
+				result = ((PurchaseOrderLine) purchaseOrderLines.GetItems()[request.GetIndex()]).GetTotalAmount();
 			}
 			else
 			{
@@ -1565,31 +1565,31 @@ namespace rqo240H {
 			array22[num] = other2;
 		}
 		
-		public string V()
+		public string GetPartNumber()
 		{
 			string result = partNumberField.GetValue();
 			return result;
 		}
 		
-		public int b()
+		public int GetIsManuallyClosed()
 		{
 			int result = isManuallyClosedField.GetState();
 			return result;
 		}
 		
-		public string p()
+		public string GetReceivedQuantity()
 		{
 			string result = receivedQuantityField.GetValue();
 			return result;
 		}
 		
-		public bool s()
+		public bool IsPrintItemsInGroup()
 		{
 			bool result = isPrintItemsInGroupField.GetValue();
 			return result;
 		}
 		
-		public string l()
+		public string GetTotalAmount()
 		{
 			string result = totalAmountField.GetValue();
 			return result;

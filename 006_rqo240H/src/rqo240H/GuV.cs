@@ -576,7 +576,7 @@ namespace rqo240H
         {
             try
             {
-                this.inner.Xk(val);
+                this.inner.GetByName(val);
             }
             catch (ComponentException iaex)
             {

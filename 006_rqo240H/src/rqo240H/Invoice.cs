@@ -16,7 +16,7 @@ namespace rqo240H
 		internal DateField suggestedDiscountDate; // SuggestedDiscountDate
 		internal BoolField isPaid; // IsPaid
 		internal InvoiceLineList invoiceLines; // InvoiceLine
-		internal GZZ T; // LinkToTxn
+		internal LinkToTxnIdList T; // LinkToTxn
 		private BoolFlagField financeCharge; // FinanceCharge
 		private AmountField balanceInHomeCurrency; // BalanceInHomeCurrency
 		private GZB setCreditAggregate; // SetCreditAggregate
@@ -50,7 +50,7 @@ namespace rqo240H
 			// The template reference takes both sides but needs request version 3.0, as set
 			// further down.
 			base.t = new ReferenceField ( this, "", "Template", "TemplateRef", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
-			T = new GZZ ( this, "LinkToTxnID", "", "", "", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.BOTH_SIDES );
+			T = new LinkToTxnIdList ( this, "LinkToTxnID", "", "", "", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML4_0, (int) QBSIDES.BOTH_SIDES );
 			other = new StringField ( this, "", "Other", "Other", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			isToBeEmailed = new BoolField ( this, false, "IsToBeEmailed", "IsToBeEmailed", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );
 			isTaxIncluded = new BoolField ( this, false, "IsTaxIncluded", "IsTaxIncluded", (int) QBVERSIONS.QBXML1, (int) QBVERSIONS.QBXML1, (int) QBSIDES.BOTH_SIDES );

@@ -32,7 +32,7 @@ namespace rqo240H
 			return str;
 		}
 
-		internal virtual string ZH()
+		internal virtual string GetQueryByNameEnd()
 		{
 			string str = "</FullName>";
 			str = string.Concat(str, base.GetIncludeRetElements());
@@ -74,7 +74,7 @@ namespace rqo240H
 		/// The name is trimmed and passed through ExpandedXmlStreamParser.b before the empty check, so a name made only
 		/// of spaces fails with error 110. A null name throws at Trim.
 		/// </summary>
-		public virtual void Xk(string fullName)
+		public virtual void GetByName(string fullName)
 		{
 			fullName = ExpandedXmlStreamParser.b(fullName.Trim());
 			if (fullName.Equals(""))
@@ -82,7 +82,7 @@ namespace rqo240H
 				throw new QbxmlException(110, "A full name must be specified to Xk.");
 			}
 			string str = this.FormatFullName(fullName);
-			string[] strArrays = new string[] { base.GetRequestHeader(3), this.GetQueryByNameStart(), str, this.ZH(), ((QbxmlSession)this).GetRequestFooter() };
+			string[] strArrays = new string[] { base.GetRequestHeader(3), this.GetQueryByNameStart(), str, this.GetQueryByNameEnd(), ((QbxmlSession)this).GetRequestFooter() };
 			base.SendAndParse(string.Concat(strArrays), 3);
 		}
 
@@ -100,12 +100,12 @@ namespace rqo240H
 			// D().
 			if (!base.useXmlProlog)
 			{
-				string[] strArrays = new string[] { base.GetRequestHeader(3), this.GetQueryByNameStart(), str, this.ZH(), ((QbxmlSession)this).GetRequestFooter() };
+				string[] strArrays = new string[] { base.GetRequestHeader(3), this.GetQueryByNameStart(), str, this.GetQueryByNameEnd(), ((QbxmlSession)this).GetRequestFooter() };
 				str1 = string.Concat(strArrays);
 			}
 			else
 			{
-				str1 = string.Concat(this.GetQueryByNameStart(), str, this.ZH());
+				str1 = string.Concat(this.GetQueryByNameStart(), str, this.GetQueryByNameEnd());
 			}
 			return str1;
 		}

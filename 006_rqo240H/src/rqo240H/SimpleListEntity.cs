@@ -405,7 +405,7 @@ namespace rqo240H {
 			base.Get(value);
 		}
 		
-		public override void Xk(string value) {
+		public override void GetByName(string value) {
 			bool notSet = (this.G() == 0);
 			if (notSet) {
 				throw new QbxmlException(999, "You must set the ListType before attempting this transaction.");
@@ -415,7 +415,7 @@ namespace rqo240H {
 			if (!(supported)) {
 				throw new QbxmlException(752, "QBXMLVersion must be 2.0 or greater for PayrollItemWage.");
 			}
-			base.Xk(value);
+			base.GetByName(value);
 		}
 		
 		protected internal override void CheckUpdateSupported() {
@@ -487,7 +487,7 @@ namespace rqo240H {
 			return closing;
 		}
 		
-		internal override string ZH() {
+		internal override string GetQueryByNameEnd() {
 			string closing = ("</FullName></" + this.GetObjectName() 
 						+ "QueryRq>");
 			return closing;

@@ -216,7 +216,7 @@ namespace rqo240H {
 
 		public void z(String value) {
 			try {
-				client.Xk(value);
+				client.GetByName(value);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

@@ -824,7 +824,7 @@ namespace rqo240H
         {
             try
             {
-                component.Xk(value);
+                component.GetByName(value);
             }
             catch (ComponentException ex)
             {

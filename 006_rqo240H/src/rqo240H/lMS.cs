@@ -235,7 +235,7 @@ namespace rqo240H {
 
 		public void lb(String fullName) {
 			try {
-				client.Xk(fullName);
+				client.GetByName(fullName);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

@@ -179,7 +179,7 @@ namespace rqo240H {
 
 		public void r(String fullName) {
 			try {
-				client.Xk(fullName);
+				client.GetByName(fullName);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

@@ -114,7 +114,7 @@ namespace rqo240H {
 
 		public void GetByName(String fullName) {
 			try {
-				client.Xk(fullName);
+				client.GetByName(fullName);
 			} catch (ComponentException ex) {
 				throw new ComponentWrapperException(ex);
 			}

@@ -763,7 +763,7 @@ namespace rqo240H {
 			return result;
 		}
 		
-		internal override string ZH()
+		internal override string GetQueryByNameEnd()
 		{
 			string result = "</FullName></" + GetObjectName() + "QueryRq>";
 			return result;

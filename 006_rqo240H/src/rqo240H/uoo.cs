@@ -99,7 +99,7 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// Same resize rule as in GZZ: truncate when smaller, pad with new lines when larger.
+		/// Same resize rule as in LinkToTxnIdList: truncate when smaller, pad with new lines when larger.
 		/// </summary>
 		public void T(int newCount)
 		{

@@ -2,13 +2,13 @@ using System;
 
 namespace rqo240H
 {
-	internal sealed class GZZ : LineList
+	internal sealed class LinkToTxnIdList : LineList
 	{
 		/// <summary>
 		/// Cursor used by the parameterless V and y; it is never range-checked.
 		/// </summary>
 		private int currentIndex = 0;
-		public GZZ(Object owner, String prefix, String columnName, String xmlName,
+		public LinkToTxnIdList(Object owner, String prefix, String columnName, String xmlName,
 							String parentName, int type, int mode, int flags)
 			 : base(owner, prefix, columnName, xmlName, parentName, type, mode, flags)
 		{

@@ -1,7 +1,7 @@
 using System.Xml.XPath;
 
 namespace rqo240H {
-  internal sealed class CreditMemo : CreditTxnBase {
+  internal sealed class CreditMemo : ReceivableTxnBase {
     internal CreditMemoLineList creditMemoLines;
     internal AmountField totalAmount;
     internal AmountField creditRemaining;

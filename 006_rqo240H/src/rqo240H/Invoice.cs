@@ -5,7 +5,7 @@ namespace rqo240H
     ///<summary>
     /// A record wrapper for the Invoice object.
     ///</summary>
-	internal sealed class Invoice : CreditTxnBase 
+	internal sealed class Invoice : ReceivableTxnBase 
 	{
 
 		#region Fields

@@ -2,10 +2,10 @@ namespace rqo240H
 {
   /// <summary>
   /// An ItemReceipt transaction (written from its wrapper lZS and the readable qbXML model; the fields of the
-  /// vendor transaction base ReceiptBase, as the Bill Bill): vendor, AP account, date, reference number, memo, total,
+  /// vendor transaction base VendorTxnBase, as the Bill Bill): vendor, AP account, date, reference number, memo, total,
   /// the transaction it links to (gL), item and expense lines and linked transactions (i).
   /// </summary>
-  internal sealed class ItemReceipt : ReceiptBase
+  internal sealed class ItemReceipt : VendorTxnBase
   {
     internal StringField linkToTxnId;
 

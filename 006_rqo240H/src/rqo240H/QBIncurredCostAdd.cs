@@ -33,7 +33,7 @@ namespace rqo240H
                	 	byzvobj = new Bill(this, parent == null ? this : parent);
                 	// Every field is cleared, the flag reached through the TransactionBase view is set to
                 	// false, and the numeric setting is set to 0. Some fields are reached through
-                	// the TransactionBase, AmountTxnBase and ReceiptBase views of the same object. A ComponentException raised here is
+                	// the TransactionBase, PurchaseTxnBase and VendorTxnBase views of the same object. A ComponentException raised here is
                 	// swallowed.
                 	byzvobj.SetApAccountId("");
                 	byzvobj.SetApAccountName("");
@@ -46,8 +46,8 @@ namespace rqo240H
                 	byzvobj.O("");
                 	byzvobj.SetTermsId("");
                 	byzvobj.SetTermsName("");
-                	((AmountTxnBase)byzvobj).A("");
-                	((ReceiptBase)byzvobj).SetVendorId("");
+                	((PurchaseTxnBase)byzvobj).A("");
+                	((VendorTxnBase)byzvobj).SetVendorId("");
                 	byzvobj.SetVendorName("");
                 }catch (ComponentException) {}
             }
@@ -86,7 +86,7 @@ namespace rqo240H
 
             public String A()
 			{
-			    String retobj = ((ReceiptBase)byzvobj).GetApAccountName();
+			    String retobj = ((VendorTxnBase)byzvobj).GetApAccountName();
 			    return retobj;            	
 			}
 
@@ -707,7 +707,7 @@ namespace rqo240H
 			}
 
              /// <summary>
-             /// K reads the field through the main object, but z and Dy read through the AmountTxnBase view.
+             /// K reads the field through the main object, but z and Dy read through the PurchaseTxnBase view.
              /// Setter and getter pairs do not always use the same view.
              /// </summary>
              public String K()
@@ -727,7 +727,7 @@ namespace rqo240H
 
             public String z()
 			{
-			    String retobj = ((AmountTxnBase)byzvobj).GetMemo();
+			    String retobj = ((PurchaseTxnBase)byzvobj).GetMemo();
 			    return retobj;            	
 			}
 
@@ -802,12 +802,12 @@ namespace rqo240H
 			}
 
 			public String Dy() {
-				String retobj = ((AmountTxnBase)byzvobj).l();
+				String retobj = ((PurchaseTxnBase)byzvobj).l();
 				return retobj;
 			}
 
 			public String DH() {
-				String retobj = ((AmountTxnBase)byzvobj).T();
+				String retobj = ((PurchaseTxnBase)byzvobj).T();
 				return retobj;
 			}
 
@@ -846,13 +846,13 @@ namespace rqo240H
 			}
 
 			public String Ds() {
-				String retobj = ((AmountTxnBase)byzvobj).G();
+				String retobj = ((PurchaseTxnBase)byzvobj).G();
 				return retobj;
 			}
 
 			public void ab(String param) {
 				try {
-					((AmountTxnBase)byzvobj).A(param);
+					((PurchaseTxnBase)byzvobj).A(param);
 				} catch (ComponentException e) {
 					throw new ComponentWrapperException(e);
 				}
@@ -865,7 +865,7 @@ namespace rqo240H
 
 			public void aJ(String param) {
 				try {
-					((ReceiptBase)byzvobj).SetVendorId(param);
+					((VendorTxnBase)byzvobj).SetVendorId(param);
 				} catch (ComponentException e) {
 					throw new ComponentWrapperException(e);
 				}

@@ -2,7 +2,7 @@ using System;
 
 namespace rqo240H
 {
-  internal abstract class AmountTxnBase : LineTransactionBase
+  internal abstract class PurchaseTxnBase : LineTransactionBase
   {
     internal StringField txnId;
     internal NumberField txnNumber;
@@ -22,7 +22,7 @@ namespace rqo240H
 
     #region constructor
 
-    public AmountTxnBase(object parent) : base(parent)
+    public PurchaseTxnBase(object parent) : base(parent)
     {
 
     }
@@ -331,14 +331,14 @@ namespace rqo240H
     #endregion
   }
 
-  internal abstract class ReceiptBase : AmountTxnBase
+  internal abstract class VendorTxnBase : PurchaseTxnBase
   {
     internal ReferenceField vendorRef;
     internal ReferenceField apAccountRef;
 
     #region constructor
 
-    public ReceiptBase(object parent) : base(parent)
+    public VendorTxnBase(object parent) : base(parent)
     {
 
     }
@@ -401,7 +401,7 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class Bill : ReceiptBase
+  internal sealed class Bill : VendorTxnBase
   {
     internal DateField dueDate;
     internal ReferenceField termsRef;
@@ -946,7 +946,7 @@ namespace rqo240H
     #endregion
   }
 
-  internal abstract class CardTxnBase : AmountTxnBase
+  internal abstract class CardTxnBase : PurchaseTxnBase
   {
     internal ReferenceField payeeEntityRef;
     internal ReferenceField accountRef;
@@ -1145,7 +1145,7 @@ namespace rqo240H
     #endregion
   }
 
-  internal sealed class Check : AmountTxnBase
+  internal sealed class Check : PurchaseTxnBase
   {
     internal ReferenceField payeeEntityRef;
     internal ReferenceField accountRef;

@@ -2,10 +2,10 @@ namespace rqo240H
 {
   /// <summary>
   /// A VendorCredit transaction (written from its wrapper VendorCreditWrapper and the readable qbXML model; the fields of
-  /// the vendor transaction base ReceiptBase, as the Bill Bill): vendor, AP account, date, reference number, memo,
+  /// the vendor transaction base VendorTxnBase, as the Bill Bill): vendor, AP account, date, reference number, memo,
   /// credit amount, item and expense lines and linked transactions.
   /// </summary>
-  internal sealed class VendorCredit : ReceiptBase
+  internal sealed class VendorCredit : VendorTxnBase
   {
     public VendorCredit(object component, object parent) : base(parent)
     {

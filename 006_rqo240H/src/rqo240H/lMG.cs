@@ -54,7 +54,7 @@ namespace rqo240H
 				component.SetConnectionString("");
 				component.SetRequestMode(0);
 				component.O("");
-				((AmountTxnBase)component).A("");
+				((PurchaseTxnBase)component).A("");
 			}
 			catch (ComponentException )
 			{
@@ -934,7 +934,7 @@ namespace rqo240H
 
 		public string al()
 		{
-			string result = ((AmountTxnBase)component).T();
+			string result = ((PurchaseTxnBase)component).T();
 			return result;
 		}
 
@@ -960,7 +960,7 @@ namespace rqo240H
 		{
 			try
 			{
-				((AmountTxnBase)component).A(value);
+				((PurchaseTxnBase)component).A(value);
 			}
 			catch (ComponentException ex)
 			{

@@ -888,11 +888,11 @@ namespace rqo240H
         }
 
         /// <summary>
-        /// Reads through the AmountTxnBase view of the component.
+        /// Reads through the PurchaseTxnBase view of the component.
         /// </summary>
         public string w()
         {
-            string str = ((AmountTxnBase) this.component).GetMemo();
+            string str = ((PurchaseTxnBase) this.component).GetMemo();
             return str;
         }
 
@@ -982,13 +982,13 @@ namespace rqo240H
 
         public string kD()
         {
-            string str = ((AmountTxnBase) this.component).l();
+            string str = ((PurchaseTxnBase) this.component).l();
             return str;
         }
 
         public string kM()
         {
-            string str = ((AmountTxnBase) this.component).T();
+            string str = ((PurchaseTxnBase) this.component).T();
             return str;
         }
 
@@ -1006,7 +1006,7 @@ namespace rqo240H
 
         public string kr()
         {
-            string str = ((AmountTxnBase) this.component).G();
+            string str = ((PurchaseTxnBase) this.component).G();
             return str;
         }
 

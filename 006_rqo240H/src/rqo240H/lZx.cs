@@ -138,7 +138,7 @@ namespace rqo240H {
 		}
 
 		public void SetTerms(String value) {
-			((CreditTxnBase) client).termsRef.SetFullName(value);
+			((ReceivableTxnBase) client).termsRef.SetFullName(value);
 		}
 
 		public String GetSubtotal() {

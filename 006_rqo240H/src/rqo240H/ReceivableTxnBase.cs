@@ -1,13 +1,13 @@
 using System.Xml.XPath;
 
 namespace rqo240H {
-  internal abstract class CreditTxnBase : SalesTxnBase {
+  internal abstract class ReceivableTxnBase : SalesTxnBase {
     internal ReferenceField arAccountRef;
     internal StringField poNumber;
     internal ReferenceField termsRef;
     internal BoolField isPending;
 
-    public CreditTxnBase(object parent) : base(parent) {
+    public ReceivableTxnBase(object parent) : base(parent) {
     }
 
     protected override internal void BuildFields() {

@@ -87,7 +87,7 @@ namespace App.Networking
 			catch (CryptoException)
 			{
 			}
-			Subject = ByteUtil.Je(encoder.GetData());
+			Subject = ByteUtil.DecodeUtf8(encoder.GetData());
 		}
 
 		public bool IsEnabled() { return enabled; }
@@ -145,7 +145,7 @@ namespace App.Networking
 			entry.T += value;
 		}
 
-		public bool MatchesName(string name) { return ByteUtil.Js(name, SourcePath); }
+		public bool MatchesName(string name) { return ByteUtil.SameIgnoringCase(name, SourcePath); }
 	};
 
 	//***************************************************************************************
@@ -194,7 +194,7 @@ namespace App.Networking
 
 		static string DecodePercent(string text, string charset, string language)
 		{
-			byte[] bytes = ByteUtil.Jc(text);
+			byte[] bytes = ByteUtil.EncodeUtf8(text);
 			ByteBuffer2 buffer = new ByteBuffer2();
 			buffer.WithEncoding(charset);
 
@@ -304,7 +304,7 @@ namespace App.Networking
 					{
 						charset = ByteUtil.X(value, 0, first);
 						language = ByteUtil.X(value, first + 1, second);
-						value = ByteUtil.JW(value, second + 1);
+						value = ByteUtil.SubstringFrom(value, second + 1);
 						parameter.options.Token = charset;
 						parameter.options.Path = language;
 					}
@@ -368,7 +368,7 @@ namespace App.Networking
 		public void SetValue(string value) { this.value = value; }
 		public string GetValue() { return value; }
 
-		public bool MatchesName(string name) { return ByteUtil.Js(name, options.Label); }
+		public bool MatchesName(string name) { return ByteUtil.SameIgnoringCase(name, options.Label); }
 
 		public override string ToString() { return options.Label + "=\"" + value + "\""; }
 
@@ -475,7 +475,7 @@ namespace App.Networking
 			// other algorithm.
 			int hashType = -1;
 			string clientNonce = fields.o;
-			if (clientNonce.StartsWith("*")) clientNonce = ByteUtil.JW(clientNonce, 1);
+			if (clientNonce.StartsWith("*")) clientNonce = ByteUtil.SubstringFrom(clientNonce, 1);
 
 			string ha1 = "";
 			if (fields.k.StartsWith("MD5"))
@@ -488,12 +488,12 @@ namespace App.Networking
 			}
 
 			string ha2 = fields.j + ":" + fields.c;
-			if (ByteUtil.Js(fields.h, "auth-int"))
-				ha2 += ":" + Hash(hashType, ByteUtil.Jr(fields.e));
+			if (ByteUtil.SameIgnoringCase(fields.h, "auth-int"))
+				ha2 += ":" + Hash(hashType, ByteUtil.DecodeLatin1(fields.e));
 
 			string response = nonce + ":";
 			if (fields.h.Length > 0)
-				response += ByteUtil.Jr(ByteUtil.n(8, ByteUtil.r(nonceCount, 4))) + ":" + clientNonce + ":" + fields.h + ":";
+				response += ByteUtil.DecodeLatin1(ByteUtil.n(8, ByteUtil.r(nonceCount, 4))) + ":" + clientNonce + ":" + fields.h + ":";
 			response += Hash(hashType, ha2);
 
 			return Combine(hashType, Hash(hashType, ha1), response);
@@ -514,10 +514,10 @@ namespace App.Networking
 			header.yf(", nonce=\"" + nonce + "\"");
 			// The count is incremented here, before the response is computed, so the nc sent and
 			// the nc hashed always match. Each call uses up one count.
-			header.yf(", nc=" + ByteUtil.Jr(ByteUtil.n(8, ByteUtil.r(++nonceCount, 4))));
+			header.yf(", nc=" + ByteUtil.DecodeLatin1(ByteUtil.n(8, ByteUtil.r(++nonceCount, 4))));
 
 			string clientNonce = fields.o;
-			if (clientNonce.StartsWith("*")) clientNonce = ByteUtil.JW(clientNonce, 1);
+			if (clientNonce.StartsWith("*")) clientNonce = ByteUtil.SubstringFrom(clientNonce, 1);
 			header.yf(", cnonce=\"" + clientNonce + "\"");
 
 			header.yf(", response=\"" + ComputeResponse() + "\"");
@@ -564,7 +564,7 @@ namespace App.Networking
 			byte[] bytes = ByteUtil.JP(text);
 			bytes = ByteUtil.n(hashType, bytes);
 			bytes = ByteUtil.n(8, bytes);
-			return ByteUtil.Jr(bytes);
+			return ByteUtil.DecodeLatin1(bytes);
 		}
 
 		static string Combine(int hashType, string first, string second) { return Hash(hashType, first + ":" + second); }

@@ -281,12 +281,12 @@ namespace App.Networking
 		{
 			for (int index = 0; index < connectionHeaders.Length; index++)
 			{
-				bool matches = ByteUtil.Js(name, connectionHeaders[index]);
+				bool matches = ByteUtil.SameIgnoringCase(name, connectionHeaders[index]);
 				if (matches)
 				{
 					return true;
 				}
-				bool allowed = !ByteUtil.Js(name, "te") || ByteUtil.Js(value, "trailers");
+				bool allowed = !ByteUtil.SameIgnoringCase(name, "te") || ByteUtil.SameIgnoringCase(value, "trailers");
 				if (!allowed)
 				{
 					return true;
@@ -408,7 +408,7 @@ namespace App.Networking
 				string value = ((HeaderField)fields.m(position)).L();
 				for (int index = 0; index < sensitive.Length; index++)
 				{
-					if (ByteUtil.Js(name, sensitive[index]))
+					if (ByteUtil.SameIgnoringCase(name, sensitive[index]))
 					{
 						neverIndex = true;
 						break;
@@ -461,7 +461,7 @@ namespace App.Networking
 					{
 						byte[] lengthBytes = EncodeInteger(name.Length, 7);
 						output.WriteBytes(lengthBytes);
-						output.WriteBytes(ByteUtil.Ji(name));
+						output.WriteBytes(ByteUtil.Utf8Bytes(name));
 					}
 				}
 				if (useHuffman)
@@ -477,7 +477,7 @@ namespace App.Networking
 				{
 					byte[] lengthBytes = EncodeInteger(value.Length, 7);
 					output.WriteBytes(lengthBytes);
-					output.WriteBytes(ByteUtil.Ji(value));
+					output.WriteBytes(ByteUtil.Utf8Bytes(value));
 				}
 				if (!neverIndex)
 				{
@@ -505,7 +505,7 @@ namespace App.Networking
 			}
 			else
 			{
-				text = ByteUtil.Jy(buffer.ReadBytes(length));
+				text = ByteUtil.Utf8String(buffer.ReadBytes(length));
 			}
 			return (string)text;
 		}

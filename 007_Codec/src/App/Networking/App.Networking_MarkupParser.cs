@@ -332,7 +332,7 @@ namespace App.Networking {
             int colon = declaration.IndexOf(":");
             if (colon > -1) {
                 string prefix = ByteUtil.X(declaration, 0, colon);
-                string uri = ByteUtil.JW(declaration, colon + 1);
+                string uri = ByteUtil.SubstringFrom(declaration, colon + 1);
                 XmlAttribute namespaceDecl = new XmlAttribute(uri, prefix);
 
                 if (this.collectNamespaces) this.NamespaceDecls.Add(namespaceDecl);
@@ -611,7 +611,7 @@ namespace App.Networking {
             bool absolute = false;
             if (path.StartsWith("/")) {
                 absolute = true;
-                path = ByteUtil.JW(path, 1);
+                path = ByteUtil.SubstringFrom(path, 1);
             }
             XmlNode node = null;
             // A relative path starts from the current node, or from the root when no node has been
@@ -764,7 +764,7 @@ namespace App.Networking {
                     // below leaves output empty.
                     int code;
                     if (buffer[start + 1] == 'x') {
-                        code = ByteUtil.JX(buffer.ToString(start + 2, end - (start + 2)));
+                        code = ByteUtil.ParseHex(buffer.ToString(start + 2, end - (start + 2)));
                     } else {
                         code = int.Parse(buffer.ToString(start + 1, end - (start + 1)));
                     }
@@ -787,9 +787,9 @@ namespace App.Networking {
             // actually ended the reference. The listener may then replace the value.
             if (value.w() == 0) {
                 string name = this.GetBufferRange(this.entityStart, this.entityEnd);
-                // In XML mode, a reference that cannot be resolved and that ByteUtil.JQ flags is
+                // In XML mode, a reference that cannot be resolved and that ByteUtil.IsEmptyText flags is
                 // reported as an unescaped '&'. The character just before entityStart is the '&'.
-                if (this.xmlMode && ByteUtil.JQ(name)) throw new CryptoException(204, "Unescaped character "
+                if (this.xmlMode && ByteUtil.IsEmptyText(name)) throw new CryptoException(204, "Unescaped character "
                 + this.TextBuffer[this.entityStart - 1] + " in the XML");
                 value.yf('&');
                 value.yf(name);
@@ -831,7 +831,7 @@ namespace App.Networking {
             if (this.xmlMode && this.ConfigValue.StartsWith("xmlns")) {
                 string prefix = "";
                 int colon = this.ConfigValue.IndexOf(":");
-                if (colon > 0) prefix = ByteUtil.JW(this.ConfigValue, colon + 1);
+                if (colon > 0) prefix = ByteUtil.SubstringFrom(this.ConfigValue, colon + 1);
                 string uri = this.GetMarkedText();
                 XmlAttribute namespaceDecl = new XmlAttribute(uri, prefix);
 
@@ -883,7 +883,7 @@ namespace App.Networking {
         private void OpenElement(bool isEmpty) {
             // Inside a SCRIPT element (matched without regard to case) a '<' that does not start
             // the closing tag is treated as text; see the inScript branch in mode 1.
-            if (this.state.ElementName.Length == 6 && ByteUtil.Js("SCRIPT", this.state.ElementName)) {
+            if (this.state.ElementName.Length == 6 && ByteUtil.SameIgnoringCase("SCRIPT", this.state.ElementName)) {
                 this.inScript = true;
             }
             ResourceLocation location;
@@ -925,7 +925,7 @@ namespace App.Networking {
             string name = isEmpty ? (this.state.ElementName) : this.stringPool.Intern(this.TextBuffer, this.state.MarkStart,
             this.markEnd);
 
-            if (this.inScript && ByteUtil.Js(name, "SCRIPT")) {
+            if (this.inScript && ByteUtil.SameIgnoringCase(name, "SCRIPT")) {
                 this.inScript = false;
             }
             ResourceLocation location;
@@ -1002,13 +1002,13 @@ namespace App.Networking {
             // stored.
             int space = declaration.IndexOf(" ");
             if (space > -1) {
-                string rest = ByteUtil.JW(declaration, space + 1);
+                string rest = ByteUtil.SubstringFrom(declaration, space + 1);
                 RegexReplacer match = attributePattern.P(rest);
                 if (match.IsAtEnd()) {
                     do {
                         string name = match.GetGroupValue(1);
                         string value = match.GetGroupValue(3);
-                        if (ByteUtil.Js(name, "encoding")) {
+                        if (ByteUtil.SameIgnoringCase(name, "encoding")) {
                             this.state.DeclaredEncoding = value;
                         }
 
@@ -1082,7 +1082,7 @@ namespace App.Networking {
             string localName;
             string prefix;
             if (colon > 0) {
-                localName = ByteUtil.JW(name, colon + 1);
+                localName = ByteUtil.SubstringFrom(name, colon + 1);
                 prefix = ByteUtil.X(name, 0, colon);
             } else {
                 localName = name;
@@ -1129,7 +1129,7 @@ namespace App.Networking {
         private string StripPrefix(string name) {
             int colon = name.IndexOf(':');
             if (colon > 0) {
-                return (ByteUtil.JW(name, colon + 1));
+                return (ByteUtil.SubstringFrom(name, colon + 1));
             } else return name;
         }
         /// <summary>
@@ -1176,7 +1176,7 @@ namespace App.Networking {
                 if (prefix.Equals("xml")) {
                     namespaceUri = "http://www.w3.org/XML/1998/namespace";
                 }
-                localName = ByteUtil.JW(name, colon + 1);
+                localName = ByteUtil.SubstringFrom(name, colon + 1);
             }
             if (namespaceUri.Length == 0) namespaceUri = this.LookupAttributeNamespace(prefix);
             return new ResourceLocation(prefix, localName, namespaceUri, name);

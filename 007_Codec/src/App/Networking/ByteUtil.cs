@@ -16,15 +16,15 @@ namespace App.Networking
 
 		// text and bytes
 		public static byte[] JP(string text) { return text == null ? null : Latin1.GetBytes(text); }
-		public static string Jr(byte[] data) { return data == null ? null : Latin1.GetString(data); }
-		public static byte[] Jc(string text) { return text == null ? null : Encoding.UTF8.GetBytes(text); }
-		public static string Je(byte[] data) { return data == null ? null : Encoding.UTF8.GetString(data); }
-		public static byte[] Ji(string text) { return Jc(text); }
-		public static string Jy(byte[] data) { return Je(data); }
-		public static byte[] JT(string text) { return Jc(text); }
-		public static byte[] Jn(string text, string charset) { return string.IsNullOrEmpty(charset) ? JP(text) : Encoding.GetEncoding(charset).GetBytes(text); }
-		public static string JA(byte[] data, string charset) { return string.IsNullOrEmpty(charset) ? Jr(data) : Encoding.GetEncoding(charset).GetString(data); }
-		public static string JA(byte[] data) { return Jr(data); }
+		public static string DecodeLatin1(byte[] data) { return data == null ? null : Latin1.GetString(data); }
+		public static byte[] EncodeUtf8(string text) { return text == null ? null : Encoding.UTF8.GetBytes(text); }
+		public static string DecodeUtf8(byte[] data) { return data == null ? null : Encoding.UTF8.GetString(data); }
+		public static byte[] Utf8Bytes(string text) { return EncodeUtf8(text); }
+		public static string Utf8String(byte[] data) { return DecodeUtf8(data); }
+		public static byte[] GetUtf8Bytes(string text) { return EncodeUtf8(text); }
+		public static byte[] EncodeCharset(string text, string charset) { return string.IsNullOrEmpty(charset) ? JP(text) : Encoding.GetEncoding(charset).GetBytes(text); }
+		public static string DecodeCharset(byte[] data, string charset) { return string.IsNullOrEmpty(charset) ? DecodeLatin1(data) : Encoding.GetEncoding(charset).GetString(data); }
+		public static string Latin1String(byte[] data) { return DecodeLatin1(data); }
 		public static Encoding Y() { return Encoding.Default; }
 		public static Encoding GetDefaultEncoding() { return Encoding.Default; }
 		public static byte[] ToBytes(string text) { return JP(text); }
@@ -33,10 +33,10 @@ namespace App.Networking
 		public static byte[] GetAsciiBytes(string text) { return Encoding.ASCII.GetBytes(text); }
 		public static string GetAsciiString(byte[] data) { return Encoding.ASCII.GetString(data); }
 		public static string ToAsciiString(byte[] data) { return Encoding.ASCII.GetString(data); }
-		public static string GetString(byte[] data) { return Jr(data); }
+		public static string GetString(byte[] data) { return DecodeLatin1(data); }
 		public static string GetString(byte[] data, int offset, int count) { return Latin1.GetString(data, offset, count); }
-		public static string BytesToString(byte[] data) { return Jr(data); }
-		public static string ToText(byte[] data) { return Jr(data); }
+		public static string BytesToString(byte[] data) { return DecodeLatin1(data); }
+		public static string ToText(byte[] data) { return DecodeLatin1(data); }
 		public static string U(byte[] data, int offset, int count) { return Latin1.GetString(data, offset, count); }
 		public static string N(byte[] data, int offset, int count) { return Latin1.GetString(data, offset, count); }
 		public static string p(byte[] data, int offset, int count) { return Latin1.GetString(data, offset, count); }
@@ -44,25 +44,25 @@ namespace App.Networking
 		public static string U(byte[] data) { return Convert.ToBase64String(data); }
 
 		/// <summary>True when the data holds a byte outside printable ASCII and tab, CR, LF.</summary>
-		public static bool JW(byte[] data)
+		public static bool HasBinaryBytes(byte[] data)
 		{
 			foreach (byte b in data)
 				if ((b < 32 || b > 126) && b != 9 && b != 10 && b != 13) return true;
 			return false;
 		}
-		public static bool IsText(byte[] data) { return !JW(data); }
+		public static bool IsText(byte[] data) { return !HasBinaryBytes(data); }
 
 		// strings
-		public static bool JQ(string text) { return string.IsNullOrEmpty(text); }
+		public static bool IsEmptyText(string text) { return string.IsNullOrEmpty(text); }
 		public static bool IsNullOrEmpty(string text) { return string.IsNullOrEmpty(text); }
 		public static bool IsBlank(string text) { return text == null || text.Trim().Length == 0; }
-		public static bool Js(string a, string b) { return string.Equals(a, b, StringComparison.OrdinalIgnoreCase); }
-		public static bool EqualsIgnoreCase(string a, string b) { return Js(a, b); }
-		public static string Js(string text) { return text.ToUpper(); }
+		public static bool SameIgnoringCase(string a, string b) { return string.Equals(a, b, StringComparison.OrdinalIgnoreCase); }
+		public static bool EqualsIgnoreCase(string a, string b) { return SameIgnoringCase(a, b); }
+		public static string UpperCase(string text) { return text.ToUpper(); }
 		public static string X(string text, int start, int end) { return text.Substring(start, end - start); }
 		public static string Range(string text, int start, int end) { return X(text, start, end); }
 		public static string Substring(string text, int start, int end) { return X(text, start, end); }
-		public static string JW(string text, int start) { return text.Substring(start); }
+		public static string SubstringFrom(string text, int start) { return text.Substring(start); }
 		public static string Mid(string text, int start) { return text.Substring(start); }
 		public static string T(string text) { return text == null ? "" : text.Trim(); }
 		public static string U(string text, char[] trim) { return text.TrimEnd(trim); }
@@ -72,9 +72,9 @@ namespace App.Networking
 		public static bool z(string[] list, string item) { return Array.IndexOf(list, item) >= 0; }
 		public static bool MatchesWildcard(string pattern, string text) { return WildcardMatcher.IsMatch(pattern, text); }
 		public static int ToInt(string text) { return int.Parse(text); }
-		public static long JB(string text) { return long.Parse(text); }
-		public static long JU(string text) { return long.Parse(text.Trim()); }
-		public static int JX(string hex) { return Convert.ToInt32(hex, 16); }
+		public static long ParseLong(string text) { return long.Parse(text); }
+		public static long ParseTrimmedLong(string text) { return long.Parse(text.Trim()); }
+		public static int ParseHex(string hex) { return Convert.ToInt32(hex, 16); }
 		public static string ToHex(int value) { return "0x" + value.ToString("X8"); }
 		public static string H(long value, int size, bool upperCase) { return value.ToString((upperCase ? "X" : "x") + (size * 2)); }
 		public static string m() { return DateTime.Now.Ticks.ToString(); }
@@ -116,13 +116,13 @@ namespace App.Networking
 		public static long L(byte[] data, int offset, int count) { long v = 0; for (int i = 0; i < count; i++) v = v << 8 | data[offset + i]; return v; }
 		public static long q(byte[] data, int offset, int count) { long v = 0; for (int i = count - 1; i >= 0; i--) v = v << 8 | data[offset + i]; return v; }
 		public static int r(byte[] data, int offset, int count) { return (int)L(data, offset, count); }
-		public static int Jr(byte[] data, int offset) { return (int)L(data, offset, 4); }
+		public static int ReadInt32(byte[] data, int offset) { return (int)L(data, offset, 4); }
 		public static uint ReadUInt32(byte[] data) { return (uint)L(data, 0, 4); }
 		public static byte[] r(int value, int count) { byte[] r = new byte[count]; c(value, r, 0, count); return r; }
 		public static byte[] ToBytes(int value, int count) { return r(value, count); }
-		public static byte[] Jy(long value, int count) { byte[] r = new byte[count]; c(value, r, 0, count); return r; }
-		public static byte[] JM(int value) { return r(value, 4); }
-		public static byte[] Jg(long value) { return Jy(value, 8); }
+		public static byte[] LongToBytes(long value, int count) { byte[] r = new byte[count]; c(value, r, 0, count); return r; }
+		public static byte[] Int32ToBytes(int value) { return r(value, 4); }
+		public static byte[] Int64ToBytes(long value) { return LongToBytes(value, 8); }
 		public static byte[] z(int value) { return new byte[] { (byte)value }; }
 
 		// encodings by Transcoder format code
@@ -151,12 +151,12 @@ namespace App.Networking
 			if (format == 8) return ToHex(data, offset, count, upperCase);
 			return n(format, O(data, offset, count));
 		}
-		public static string A(int format, string text) { return Jr(n(format, JP(text))); }
+		public static string A(int format, string text) { return DecodeLatin1(n(format, JP(text))); }
 		public static byte[] W(int format, byte[] data)
 		{
 			switch (format)
 			{
-				case 1: return Convert.FromBase64String(Jr(data));
+				case 1: return Convert.FromBase64String(DecodeLatin1(data));
 				case 8:
 				{
 					byte[] r = new byte[data.Length / 2];
@@ -191,7 +191,7 @@ namespace App.Networking
 		/// <summary>The body between the BEGIN and END lines of the label; data with no such armour is returned as it is.</summary>
 		public static byte[] FromPem(byte[] pem, string label)
 		{
-			string text = Jr(pem);
+			string text = DecodeLatin1(pem);
 			string begin = "-----BEGIN " + label + "-----", end = "-----END " + label + "-----";
 			int start = text.IndexOf(begin), stop = text.IndexOf(end);
 			if (start < 0 || stop < start) return pem;

@@ -473,7 +473,7 @@ namespace App.Networking {
 				}
 				else
 				{
-					object altNameValue = (!ByteUtil.JQ(property.r())) ? KeyUtils.ParseSubjectAltNames(property.r()).GetValueBytes() : null;
+					object altNameValue = (!ByteUtil.IsEmptyText(property.r())) ? KeyUtils.ParseSubjectAltNames(property.r()).GetValueBytes() : null;
 					SetExtension("2.5.29.17", (byte[])altNameValue);
 				}
 			}
@@ -499,7 +499,7 @@ namespace App.Networking {
 				}
 				else
 				{
-					object usageValue = (!ByteUtil.JQ(property.r())) ? KeyUtils.EncodeExtendedKeyUsage(property.r()) : null;
+					object usageValue = (!ByteUtil.IsEmptyText(property.r())) ? KeyUtils.EncodeExtendedKeyUsage(property.r()) : null;
 					SetExtension("2.5.29.37", (byte[])usageValue);
 				}
 			}
@@ -509,11 +509,11 @@ namespace App.Networking {
 			}
 			else if (property.w("ExportedCert"))
 			{
-				return ByteUtil.Je((!ByteUtil.JW(base.TempBuffer)) ? base.TempBuffer : ByteUtil.n(8, base.TempBuffer));
+				return ByteUtil.DecodeUtf8((!ByteUtil.HasBinaryBytes(base.TempBuffer)) ? base.TempBuffer : ByteUtil.n(8, base.TempBuffer));
 			}
 			else if (property.w("SavedCert") && property.F())
 			{
-				return ByteUtil.Je((!ByteUtil.JW(base.TempBuffer)) ? base.TempBuffer : ByteUtil.n(8, base.TempBuffer));
+				return ByteUtil.DecodeUtf8((!ByteUtil.HasBinaryBytes(base.TempBuffer)) ? base.TempBuffer : ByteUtil.n(8, base.TempBuffer));
 			}
 			else if (property.w("JWKAlgorithm"))
 			{
@@ -686,9 +686,9 @@ namespace App.Networking {
 				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(property.w());
 				if (property.F())
 				{
-					return ByteUtil.JA(extension.GetData());
+					return ByteUtil.Latin1String(extension.GetData());
 				}
-				extension.SetData(ByteUtil.JT(property.S()));
+				extension.SetData(ByteUtil.GetUtf8Bytes(property.S()));
 			}
 			else
 			{
@@ -777,7 +777,7 @@ namespace App.Networking {
 			string[] subKeyNames = registryKey.GetSubKeyNames();
 			for (int i = 0; i < subKeyNames.Length; i++)
 			{
-				string storeName = ByteUtil.Js(subKeyNames[i]);
+				string storeName = ByteUtil.UpperCase(subKeyNames[i]);
 				WriteOutputLine(storeName);
 			}
 		}
@@ -792,7 +792,7 @@ namespace App.Networking {
 				SignatureContext signatureContext = new SignatureContext(null, new object());
 				try
 				{
-					signatureContext.x(ByteUtil.Jy(base.WriteBuffer), state.suffix);
+					signatureContext.x(ByteUtil.Utf8String(base.WriteBuffer), state.suffix);
 					DataBuffer entries = signatureContext.U();
 					for (int i = 0; i < entries.Q(); i++)
 					{
@@ -964,7 +964,7 @@ namespace App.Networking {
 									if (store == null)
 									{
 										store = new CertificateStore2();
-										store.Load(6, ByteUtil.Ji(path), null);
+										store.Load(6, ByteUtil.Utf8Bytes(path), null);
 										StoreCacheEntry entry = new StoreCacheEntry();
 										entry.Store = store;
 										entry.Fingerprint = file.I();
@@ -1044,7 +1044,7 @@ namespace App.Networking {
 					}
 					foreach (string name in storeNames)
 					{
-						store.OpenStore(0, ByteUtil.Ji(name), string.Empty);
+						store.OpenStore(0, ByteUtil.Utf8Bytes(name), string.Empty);
 						try
 						{
 							CertificateInfo2 match = store.FindBySubject(root.GetFriendlyName(), SecurityProvider.EmptyBytes);
@@ -1145,15 +1145,15 @@ namespace App.Networking {
 			// an existing file, the file's contents are logged instead of the path.
 			if (KeyLength >= 3)
 			{
-				if (File.Exists(ByteUtil.Jy(store)))
+				if (File.Exists(ByteUtil.Utf8String(store)))
 				{
-					store = KeyUtils.ReadFile(ByteUtil.Jy(store));
+					store = KeyUtils.ReadFile(ByteUtil.Utf8String(store));
 				}
-				if (ByteUtil.JW(store))
+				if (ByteUtil.HasBinaryBytes(store))
 				{
 					store = ByteUtil.n(1, store);
 				}
-				Log(3, caption + ": \n" + ByteUtil.Je(store), "Certificate Store");
+				Log(3, caption + ": \n" + ByteUtil.DecodeUtf8(store), "Certificate Store");
 			}
 		}
 

@@ -91,7 +91,7 @@ namespace App.Networking
 	{
 		public override void Load(int storeType, byte[] data, string password)
 		{
-			if (storeType == 2) data = KeyUtils.ReadFile(ByteUtil.Jy(data));
+			if (storeType == 2) data = KeyUtils.ReadFile(ByteUtil.Utf8String(data));
 			Pkcs12Store pfx = new Pkcs12StoreBuilder().Build();
 			try
 			{

@@ -98,7 +98,7 @@ namespace App.Networking
 		///     The store data.
 		/// </param>
 		private void ParseStoreData(int format, byte[] data) {
-			String text = ByteUtil.Jy(data);
+			String text = ByteUtil.Utf8String(data);
 
 			// For these formats the raw bytes are transformed first and then re-read as text, so
 			// that the regular-expression and XML parsing below sees the converted form.
@@ -110,10 +110,10 @@ namespace App.Networking
 				format == 18)
 			{
 				data = KeyUtils.ReadFile(text);
-				text = ByteUtil.Jr(data);
+				text = ByteUtil.DecodeLatin1(data);
 			}
 
-			if (ByteUtil.JQ(text))
+			if (ByteUtil.IsEmptyText(text))
 				return;
 
 			// These formats carry no PEM blocks. An empty matcher makes the block loop skip, and
@@ -155,7 +155,7 @@ namespace App.Networking
 					}
 
 					if (label != null &&
-						ByteUtil.Js(label, "CERTIFICATE"))
+						ByteUtil.SameIgnoringCase(label, "CERTIFICATE"))
 					{
 						CertificateEntry2 entry = new CertificateEntry2();
 
@@ -166,7 +166,7 @@ namespace App.Networking
 					}
 					else
 					{
-						if (ByteUtil.Js(keyKind, "PUBLIC"))
+						if (ByteUtil.SameIgnoringCase(keyKind, "PUBLIC"))
 						{
 							PublicKeyData = ByteUtil.JP(block);
 						}
@@ -196,7 +196,7 @@ namespace App.Networking
 				if (blocks.IsAtEnd())
 				{
 					text = blocks.GetGroupValue(6);
-					data = ByteUtil.Ji(text);
+					data = ByteUtil.Utf8Bytes(text);
 				}
 
 				PublicKeyData = data;
@@ -243,7 +243,7 @@ namespace App.Networking
 				Attributes = dp.Attributes;
 				// Public key data is stored only when the parsed key is not complete.
 				if (!dp.IsComplete())
-					PublicKeyData = ByteUtil.c(ByteUtil.Jc(KeyUtils.we(dp)), "PUBLIC KEY");
+					PublicKeyData = ByteUtil.c(ByteUtil.EncodeUtf8(KeyUtils.we(dp)), "PUBLIC KEY");
 
 				PrivateKey = KeyUtils.z(dp, KeyName2);
 			}
@@ -402,7 +402,7 @@ namespace App.Networking
 
 			byte[] iv = null;
 			String cipherList = null;
-			bool privatePEMKey = keyKind != null && ByteUtil.Js(keyKind, "PRIVATE");
+			bool privatePEMKey = keyKind != null && ByteUtil.SameIgnoringCase(keyKind, "PRIVATE");
 			KeyBase tmpKeyPair = null;
 			KeyStore keyStore = new KeyStore();
 			
@@ -452,7 +452,7 @@ namespace App.Networking
 					// DEK-Info has the form "cipher,hexIV". Only the first two parts are used, and
 					// the IV is read as at least 8 bytes. When this header is missing, cipherList
 					// and iv stay null, and the key takes the unencrypted PKCS#8 branch below.
-					if (ByteUtil.Js(tag, "DEK-Info")) {
+					if (ByteUtil.SameIgnoringCase(tag, "DEK-Info")) {
 						String[] parts = ByteUtil.a(value, ",", true);
 						cipherList = parts[0];
 						iv = ByteUtil.W(8, ByteUtil.JP(parts[1]));
@@ -460,10 +460,10 @@ namespace App.Networking
 				}
 			}
 
-			if (ByteUtil.Js(keyType, "SSH2 ENCRYPTED PRIVATE")){
+			if (ByteUtil.SameIgnoringCase(keyType, "SSH2 ENCRYPTED PRIVATE")){
 				KeyUtils.O(keyStore, data, password);
 				tmpKeyPair = KeyUtils.z(keyStore, keyName);
-			}else if (ByteUtil.Js(keyType, "SSH2 PUBLIC")){
+			}else if (ByteUtil.SameIgnoringCase(keyType, "SSH2 PUBLIC")){
 				KeyUtils.Hj(keyStore, data);
 				tmpKeyPair = KeyUtils.z(keyStore, keyName);
 			}else if (privatePEMKey){
@@ -472,11 +472,11 @@ namespace App.Networking
 				// step. Legacy RSA, DSA and EC blocks go through the header-driven decryption in
 				// the else branch instead.
 				if (cipherList == null && iv == null &&
-					(ByteUtil.Js(keyType, "ENCRYPTED PRIVATE") ||
-					 ByteUtil.Js(keyType, "PRIVATE"))){
-					KeyUtils.R(keyStore, data, false, ByteUtil.Js(keyType, "ENCRYPTED PRIVATE"), password);
+					(ByteUtil.SameIgnoringCase(keyType, "ENCRYPTED PRIVATE") ||
+					 ByteUtil.SameIgnoringCase(keyType, "PRIVATE"))){
+					KeyUtils.R(keyStore, data, false, ByteUtil.SameIgnoringCase(keyType, "ENCRYPTED PRIVATE"), password);
 					tmpKeyPair = KeyUtils.z(keyStore, keyName);
-				}else if (ByteUtil.Js(keyType, "OPENSSH PRIVATE")){
+				}else if (ByteUtil.SameIgnoringCase(keyType, "OPENSSH PRIVATE")){
 					tmpKeyPair = LoadOpenSshKey(data, password, keyName);
 				}else{
 					// decrypt if necessary
@@ -487,11 +487,11 @@ namespace App.Networking
 
 					// Type 0 stays in place when the label matches none of the listed key types,
 					// and it is passed to the decoder unchanged.
-					if (ByteUtil.Js(keyType, "RSA PRIVATE"))
+					if (ByteUtil.SameIgnoringCase(keyType, "RSA PRIVATE"))
 						type = 1;
-					else if (ByteUtil.Js(keyType, "DSA PRIVATE"))
+					else if (ByteUtil.SameIgnoringCase(keyType, "DSA PRIVATE"))
 						type = 2;
-					else if (ByteUtil.Js(keyType, "EC PRIVATE"))
+					else if (ByteUtil.SameIgnoringCase(keyType, "EC PRIVATE"))
 						type = 3;
 					
 					// If the wrong password is used, decryption still succeeds but produces
@@ -507,15 +507,15 @@ namespace App.Networking
 				}
 			}else{
 				String derstr = "";
-				if (ByteUtil.Js(keyType, "RSA PUBLIC"))
+				if (ByteUtil.SameIgnoringCase(keyType, "RSA PUBLIC"))
 					// PKCS#1 RSAPublicKey, given the SubjectPublicKeyInfo around it that the other labels carry
-					derstr = ByteUtil.Jr(new Org.BouncyCastle.Asn1.X509.SubjectPublicKeyInfo(new Org.BouncyCastle.Asn1.X509.AlgorithmIdentifier(Org.BouncyCastle.Asn1.Pkcs.PkcsObjectIdentifiers.RsaEncryption, Org.BouncyCastle.Asn1.DerNull.Instance), KeyUtils.g(data)).GetDerEncoded());
-				else if (ByteUtil.Js(keyType, "DSA PUBLIC"))
-					derstr = ByteUtil.Jr(KeyUtils.g(data));
-				else if (ByteUtil.Js(keyType, "EC PUBLIC"))
-					derstr = ByteUtil.Jr(KeyUtils.g(data));
-				else if (ByteUtil.Js(keyType, "PUBLIC"))
-					derstr = ByteUtil.Jr(KeyUtils.g(data));
+					derstr = ByteUtil.DecodeLatin1(new Org.BouncyCastle.Asn1.X509.SubjectPublicKeyInfo(new Org.BouncyCastle.Asn1.X509.AlgorithmIdentifier(Org.BouncyCastle.Asn1.Pkcs.PkcsObjectIdentifiers.RsaEncryption, Org.BouncyCastle.Asn1.DerNull.Instance), KeyUtils.g(data)).GetDerEncoded());
+				else if (ByteUtil.SameIgnoringCase(keyType, "DSA PUBLIC"))
+					derstr = ByteUtil.DecodeLatin1(KeyUtils.g(data));
+				else if (ByteUtil.SameIgnoringCase(keyType, "EC PUBLIC"))
+					derstr = ByteUtil.DecodeLatin1(KeyUtils.g(data));
+				else if (ByteUtil.SameIgnoringCase(keyType, "PUBLIC"))
+					derstr = ByteUtil.DecodeLatin1(KeyUtils.g(data));
 				
 				KeyUtils.HU(keyStore, derstr);
 				tmpKeyPair = KeyUtils.z(keyStore, keyName);
@@ -558,7 +558,7 @@ namespace App.Networking
 
 			// Any other kdf name leaves key and iv unchanged. For an unencrypted key the caller's
 			// buffers keep whatever they already held.
-			if (ByteUtil.Js(kdfName, "bcrypt")){
+			if (ByteUtil.SameIgnoringCase(kdfName, "bcrypt")){
 				// The 48 bytes derived here are split into a 32-byte key and a 16-byte IV. The
 				// caller's key must be no longer than 32 bytes and its iv no longer than 16 bytes,
 				// or the copies at the end will throw.
@@ -726,8 +726,8 @@ namespace App.Networking
 						cert = entry;
 						break;
 					}
-					else if (ByteUtil.Js(friendly, name) ||
-						ByteUtil.Js(KeyUtils.Normalize(friendly), KeyUtils.Normalize(name))) 
+					else if (ByteUtil.SameIgnoringCase(friendly, name) ||
+						ByteUtil.SameIgnoringCase(KeyUtils.Normalize(friendly), KeyUtils.Normalize(name))) 
 					{
 						cert = entry;
 						break;
@@ -763,7 +763,7 @@ namespace App.Networking
 				byte[] keyBytes;
 				// The data may be PEM text or raw bytes, and it is decoded according to which one
 				// it is before the fingerprints are taken.
-				RegexReplacer pub = KeyUtils.aba.P(ByteUtil.Je(PublicKeyData));
+				RegexReplacer pub = KeyUtils.aba.P(ByteUtil.DecodeUtf8(PublicKeyData));
 
 				if (pub.IsAtEnd())
 				{
@@ -1016,7 +1016,7 @@ namespace App.Networking
 			}
 
 			// If no key is found, an empty body is wrapped in PEM markers.
-			String ss = ByteUtil.Jr(ByteUtil.P(encoded, "PUBLIC KEY"));
+			String ss = ByteUtil.DecodeLatin1(ByteUtil.P(encoded, "PUBLIC KEY"));
 
 			return ss;
 		}
@@ -1044,7 +1044,7 @@ namespace App.Networking
 					b2 = key.GetEncoded();
 				}
 
-				toReturn = ByteUtil.Jr(ByteUtil.P(b2, "PRIVATE KEY"));
+				toReturn = ByteUtil.DecodeLatin1(ByteUtil.P(b2, "PRIVATE KEY"));
 				
 			} catch (Exception) {
 				toReturn = null;

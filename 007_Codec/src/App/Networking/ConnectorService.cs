@@ -83,7 +83,7 @@ namespace App.Networking
       this.J = index == -1 ? label : StringUtil.X(label, 0, index);
       // Without a slash the whole label is used for both names, so "X" sets both primary and
       // secondary to "X"; "A/B" splits into "A" and "B".
-      this.secondaryName = index == -1 ? label : StringUtil.JW(label, index + 1);
+      this.secondaryName = index == -1 ? label : StringUtil.SubstringFrom(label, index + 1);
     }
 
     internal string GetPrimaryName()
@@ -101,13 +101,13 @@ namespace App.Networking
     internal string Decode(byte[] data)
     {
       // A null or empty primary name means the default decoder is used instead of a named charset.
-      string result = this.J == null || this.J.Length <= 0 ? StringUtil.Jr(data) : StringUtil.JA(data, this.J);
+      string result = this.J == null || this.J.Length <= 0 ? StringUtil.DecodeLatin1(data) : StringUtil.DecodeCharset(data, this.J);
       return result;
     }
 
     internal byte[] Encode(string text)
     {
-      byte[] result = this.secondaryName == null || this.secondaryName.Length <= 0 ? StringUtil.JP(text) : StringUtil.Jn(text, this.secondaryName);
+      byte[] result = this.secondaryName == null || this.secondaryName.Length <= 0 ? StringUtil.JP(text) : StringUtil.EncodeCharset(text, this.secondaryName);
       return result;
     }
   }
@@ -369,7 +369,7 @@ namespace App.Networking
 
     public string GetRemainingText()
     {
-      return StringUtil.JW(this.state.y, this.state.r);
+      return StringUtil.SubstringFrom(this.state.y, this.state.r);
     }
 
     /// <summary>

@@ -38,11 +38,11 @@ namespace App.Networking
                 string _string = (string) a;
                 // An empty string selects the default provider, like its exact registered name;
                 // the names are compared through ByteUtil.Js.
-                if (_string.Length == 0 || ByteUtil.Js(_string, DefaultCryptoProvider.defaultProviderName))
+                if (_string.Length == 0 || ByteUtil.SameIgnoringCase(_string, DefaultCryptoProvider.defaultProviderName))
                 {
                     current = new DefaultCryptoProvider();
                 }
-                else if (ByteUtil.Js(_string, "/n software Default FIPS-Compliant Crypto Provider"))
+                else if (ByteUtil.SameIgnoringCase(_string, "/n software Default FIPS-Compliant Crypto Provider"))
                 {
                     current = new FipsCryptoProvider();
                 }

@@ -53,7 +53,7 @@ namespace App.Networking
 
 		internal void yf(string value) { text.Append(value); }
 		internal void yf(char value) { text.Append(value); }
-		internal void yf(object value) { text.Append(value is byte[] ? ByteUtil.Jr((byte[])value) : value); }
+		internal void yf(object value) { text.Append(value is byte[] ? ByteUtil.DecodeLatin1((byte[])value) : value); }
 		internal void Append(char value) { text.Append(value); }
 		internal void U(int length) { text.Length = length; }
 		internal string r() { return text.ToString(); }

@@ -312,7 +312,7 @@ namespace App.Networking
 
         public void WriteEncodedString(string d, string e)
         {
-            WriteLengthPrefixed(ByteUtil.Jn(d, e));
+            WriteLengthPrefixed(ByteUtil.EncodeCharset(d, e));
         }
 
         public void WriteAsciiString(string d)
@@ -471,14 +471,14 @@ namespace App.Networking
         public string ReadEncodedString(string d)
         {
             var v = ReadLengthPrefixedBytes();
-            var str = ByteUtil.JA(v, d);
+            var str = ByteUtil.DecodeCharset(v, d);
             return (string)(object)str;
         }
 
         public string ReadString()
         {
             var v = ReadLengthPrefixedBytes();
-            var str = ByteUtil.Jr(v);
+            var str = ByteUtil.DecodeLatin1(v);
             return str ;
         }
 

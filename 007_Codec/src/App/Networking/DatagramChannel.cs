@@ -110,7 +110,7 @@ namespace App.Networking {
 			}
 
 			if (property.w("DataToSend") && !property.F()) {
-				SendAll(ByteUtil.JT(property.r()));
+				SendAll(ByteUtil.GetUtf8Bytes(property.r()));
 				return "";
 			}
 

@@ -86,7 +86,7 @@ internal sealed class DefaultCngProvider : CryptoProviderBase
 	{
             if (sym.ToLower().Equals("aes")) 
 		      return new CngAesCbcAlgorithm(); 
-            else if (StringUtil.Js(sym, "aes-gcm"))
+            else if (StringUtil.SameIgnoringCase(sym, "aes-gcm"))
                    return new CngGcmAlgorithm();
 
 

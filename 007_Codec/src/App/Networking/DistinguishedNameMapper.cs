@@ -53,11 +53,11 @@ namespace App.Networking
 				CertificateManager manager = new CertificateManager(this, this);
 				this.encodedNames = new Hashtable();
 				manager.IsDetached = true;
-				manager.SetCertData(ByteUtil.Jc("Root"));
+				manager.SetCertData(ByteUtil.EncodeUtf8("Root"));
 				manager.SetStoreType(1);
 				manager.GetStoreContents();
 				manager.IsMono();
-				manager.SetCertData(ByteUtil.Jc("Root"));
+				manager.SetCertData(ByteUtil.EncodeUtf8("Root"));
 				manager.SetStoreType(0);
 			}
 			DataBuffer result = new DataBuffer();
@@ -232,7 +232,7 @@ namespace App.Networking
 			BerCodec attribute = new BerCodec();
 			string oid = this.ResolveOid(key);
 			attribute.WriteObjectIdentifierWithTag(oid, 6);
-			attribute.WriteTaggedBytes(ByteUtil.Ji(value), this.GetStringTag(oid));
+			attribute.WriteTaggedBytes(ByteUtil.Utf8Bytes(value), this.GetStringTag(oid));
 			attribute.SetSequenceTag();
 			return attribute;
 		}

@@ -139,19 +139,19 @@ namespace App.Networking
 
             // Matching goes through ByteUtil.Js, so the exact comparison rule is the one that
             // method defines.
-            if (ByteUtil.Js(name, "nistp256"))
+            if (ByteUtil.SameIgnoringCase(name, "nistp256"))
             {
                 return 0;
             }
             else
             {
-                if (ByteUtil.Js(name, "nistp384"))
+                if (ByteUtil.SameIgnoringCase(name, "nistp384"))
                 {
                     return 1;
                 }
                 else
                 {
-                    if (ByteUtil.Js(name, "nistp521"))
+                    if (ByteUtil.SameIgnoringCase(name, "nistp521"))
                     {
                         return 2;
                     }

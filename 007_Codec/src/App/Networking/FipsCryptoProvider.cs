@@ -215,7 +215,7 @@ namespace App.Networking
                 return new TripleDESCryptoServiceProvider();
             }
             // Compared against the original name, not the lowercased copy, via ByteUtil.Js.
-            if (ByteUtil.Js(a, "aes-gcm"))
+            if (ByteUtil.SameIgnoringCase(a, "aes-gcm"))
             {
                 return new CngGcmAlgorithm();
             }

@@ -261,16 +261,16 @@ namespace App.Networking
         /// </summary>
         public static bool IsGroupExchange(string name)
         {
-            return ByteUtil.Js(name, KexGroupExchangeSha1) || ByteUtil.Js(name, KexGroupExchangeSha256);
+            return ByteUtil.SameIgnoringCase(name, KexGroupExchangeSha1) || ByteUtil.SameIgnoringCase(name, KexGroupExchangeSha256);
         }
 
         public static bool IsEcdhOrCurve25519(string name)
         {
-            return ByteUtil.Js(name, "ecdh-sha2-nistp256")
-                || ByteUtil.Js(name, "ecdh-sha2-nistp384")
-                || ByteUtil.Js(name, "ecdh-sha2-nistp521")
-                || ByteUtil.Js(name, "curve25519-sha256")
-                || ByteUtil.Js(name, "curve25519-sha256@libssh.org");
+            return ByteUtil.SameIgnoringCase(name, "ecdh-sha2-nistp256")
+                || ByteUtil.SameIgnoringCase(name, "ecdh-sha2-nistp384")
+                || ByteUtil.SameIgnoringCase(name, "ecdh-sha2-nistp521")
+                || ByteUtil.SameIgnoringCase(name, "curve25519-sha256")
+                || ByteUtil.SameIgnoringCase(name, "curve25519-sha256@libssh.org");
         }
 
         /// <summary>
@@ -462,7 +462,7 @@ namespace App.Networking
             BerCodec codec = new BerCodec();
             codec.WriteObjectIdentifier(mechanismOid);
             byte[] digest = ByteUtil.n(1, codec.GetEncodedBytes());
-            return "gss-" + group + "-" + hash + "-" + ByteUtil.Jr(digest);
+            return "gss-" + group + "-" + hash + "-" + ByteUtil.DecodeLatin1(digest);
         }
 
         public static string[] FilterCompressionAlgorithms(string[] requested)
@@ -512,7 +512,7 @@ namespace App.Networking
                     // fails only if none of the requested names survive.
                     for (int index = 0; index < supported.Length; index++)
                     {
-                        if (ByteUtil.Js(name, supported[index]))
+                        if (ByteUtil.SameIgnoringCase(name, supported[index]))
                         {
                             selected.X(supported[index]);
                             break;
@@ -520,7 +520,7 @@ namespace App.Networking
                     }
                 }
             }
-            else if (ByteUtil.Js("none", supported[0]))
+            else if (ByteUtil.SameIgnoringCase("none", supported[0]))
             {
                 selected.X("none");
             }
@@ -599,12 +599,12 @@ namespace App.Networking
         /// </summary>
         public static string BytesToText(byte[] data)
         {
-            return ByteUtil.Je(ByteUtil.n(8, data));
+            return ByteUtil.DecodeUtf8(ByteUtil.n(8, data));
         }
 
         public static byte[] TextToBytes(string text)
         {
-            return ByteUtil.W(8, ByteUtil.Jc(text));
+            return ByteUtil.W(8, ByteUtil.EncodeUtf8(text));
         }
 
         /// <summary>

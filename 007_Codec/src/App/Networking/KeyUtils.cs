@@ -100,7 +100,7 @@ namespace App.Networking
 		/// <summary>The DER of a PEM block's body (base64), or the data itself when it is DER already.</summary>
 		internal static byte[] g(byte[] data)
 		{
-			string text = ByteUtil.Jr(data).Trim();
+			string text = ByteUtil.DecodeLatin1(data).Trim();
 			if (data.Length > 0 && data[0] == 0x30) return data;
 			RegexReplacer block = aba.P(text);
 			if (block.IsAtEnd()) text = block.GetGroupValue(9);
@@ -443,7 +443,7 @@ namespace App.Networking
 			if (!blocks.IsAtEnd()) return;
 			do
 			{
-				if (ByteUtil.Js(blocks.GetGroupValue(3), "CERTIFICATE"))
+				if (ByteUtil.SameIgnoringCase(blocks.GetGroupValue(3), "CERTIFICATE"))
 				{
 					result.Add(new Certificate(g(ByteUtil.JP(blocks.GetGroupValue(0)))));
 				}
@@ -824,10 +824,10 @@ namespace App.Networking
 			if (!block.IsAtEnd()) throw new CryptoException(280, "Error decoding key.");
 			byte[] der = g(ByteUtil.JP(block.GetGroupValue(0)));
 			string type = block.GetGroupValue(5);
-			if (ByteUtil.Js(type, "PRIVATE") || ByteUtil.Js(type, "ENCRYPTED PRIVATE")) R(store, der, false, ByteUtil.Js(type, "ENCRYPTED PRIVATE"), "");
-			else if (ByteUtil.Js(type, "RSA PRIVATE")) x(store, 1, der);
-			else if (ByteUtil.Js(type, "EC PRIVATE")) x(store, 3, der);
-			else HU(store, ByteUtil.Jr(der));
+			if (ByteUtil.SameIgnoringCase(type, "PRIVATE") || ByteUtil.SameIgnoringCase(type, "ENCRYPTED PRIVATE")) R(store, der, false, ByteUtil.SameIgnoringCase(type, "ENCRYPTED PRIVATE"), "");
+			else if (ByteUtil.SameIgnoringCase(type, "RSA PRIVATE")) x(store, 1, der);
+			else if (ByteUtil.SameIgnoringCase(type, "EC PRIVATE")) x(store, 3, der);
+			else HU(store, ByteUtil.DecodeLatin1(der));
 		}
 
 		/// <summary>The public key of a KeyStore (RSA, DSA, EC, EdDSA) as PEM ("PUBLIC KEY").</summary>

@@ -1725,12 +1725,12 @@ namespace App.Networking
             {
                 result = new byte[byteCount];
             }
-            // Each two-character pair goes through ByteUtil.JX and is cast to a byte, filling the
+            // Each two-character pair goes through ByteUtil.ParseHex and is cast to a byte, filling the
             // array from index to its end. For example, "07" with minLength 20 gives 19 zero bytes
             // followed by the pair's byte in the last slot.
             for (int position = 0; position < hex.Length; position += 2)
             {
-                result[index++] = (byte)ByteUtil.JX(hex.Substring(position, 2));
+                result[index++] = (byte)ByteUtil.ParseHex(hex.Substring(position, 2));
             }
             return result;
         }

@@ -150,7 +150,7 @@ namespace App.Networking
 				lock (SyncRoot)
 				{
 					if (connected) throw new CryptoException(104, "Already connected.");
-					if (ByteUtil.JQ(remoteHost)) throw new CryptoException(101, "No remote host is specified.");
+					if (ByteUtil.IsEmptyText(remoteHost)) throw new CryptoException(101, "No remote host is specified.");
 					ResetState();
 				}
 				Socket s = null;
@@ -159,8 +159,8 @@ namespace App.Networking
 					IPAddress[] addresses = Dns.GetHostAddresses(remoteHost);
 					if (addresses.Length == 0) throw new CryptoException(102, "Could not resolve host \"" + remoteHost + "\".");
 					s = new Socket(addresses[0].AddressFamily, SocketType.Stream, ProtocolType.Tcp);
-					if (localPort != 0 || !ByteUtil.JQ(localHost))
-						s.Bind(new IPEndPoint(ByteUtil.JQ(localHost) ? (addresses[0].AddressFamily == AddressFamily.InterNetworkV6 ? IPAddress.IPv6Any : IPAddress.Any) : IPAddress.Parse(localHost), localPort));
+					if (localPort != 0 || !ByteUtil.IsEmptyText(localHost))
+						s.Bind(new IPEndPoint(ByteUtil.IsEmptyText(localHost) ? (addresses[0].AddressFamily == AddressFamily.InterNetworkV6 ? IPAddress.IPv6Any : IPAddress.Any) : IPAddress.Parse(localHost), localPort));
 					s.ReceiveBufferSize = inBufferSize > 0 ? inBufferSize : s.ReceiveBufferSize;
 					s.NoDelay = true;
 					s.LingerState = new LingerOption(linger, 0);
@@ -425,7 +425,7 @@ namespace App.Networking
 		{
 			if (listening)
 			{
-				listener = new TcpListener(ByteUtil.JQ(localHost) ? IPAddress.Any : IPAddress.Parse(localHost), localPort);
+				listener = new TcpListener(ByteUtil.IsEmptyText(localHost) ? IPAddress.Any : IPAddress.Parse(localHost), localPort);
 				listener.Start();
 				listener.BeginAcceptSocket(OnAccept, listener);
 			}

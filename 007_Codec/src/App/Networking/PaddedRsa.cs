@@ -285,7 +285,7 @@ namespace App.Networking
             byte[] block = new byte[keyLength];
             Array.Copy(decrypted, 0, block, keyLength - decrypted.Length, decrypted.Length);
             Pbkdf1DeriveBytes mgf = new Pbkdf1DeriveBytes();
-            if (!ByteUtil.JQ(mgfHashName))
+            if (!ByteUtil.IsEmptyText(mgfHashName))
             {
                 try
                 {
@@ -496,7 +496,7 @@ namespace App.Networking
             dataBlock[position++] = 1;
             Array.Copy(rgb, 0, dataBlock, position, rgb.Length);
             Pbkdf1DeriveBytes mgf = new Pbkdf1DeriveBytes();
-            if (!ByteUtil.JQ(mgfHashName))
+            if (!ByteUtil.IsEmptyText(mgfHashName))
             {
                 try
                 {

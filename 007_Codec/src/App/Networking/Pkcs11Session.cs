@@ -45,7 +45,7 @@ namespace App.Networking
 		internal void Open(byte[] store, string password)
 		{
 			byte[] data = store;
-			string path = ByteUtil.Jy(store);
+			string path = ByteUtil.Utf8String(store);
 			bool file = path.IndexOfAny(System.IO.Path.GetInvalidPathChars()) < 0 && System.IO.File.Exists(path);
 			if (file) data = KeyUtils.ReadFile(path);
 			certificates.Clear();
@@ -65,12 +65,12 @@ namespace App.Networking
 			catch (Exception)
 			{
 			}
-			RegexReplacer blocks = KeyUtils.aba.P(ByteUtil.Jr(data));
+			RegexReplacer blocks = KeyUtils.aba.P(ByteUtil.DecodeLatin1(data));
 			if (blocks.IsAtEnd())
 			{
 				do
 				{
-					if (ByteUtil.Js(blocks.GetGroupValue(3), "CERTIFICATE")) certificates.Add(new CertificateHolder(KeyUtils.g(ByteUtil.JP(blocks.GetGroupValue(0)))));
+					if (ByteUtil.SameIgnoringCase(blocks.GetGroupValue(3), "CERTIFICATE")) certificates.Add(new CertificateHolder(KeyUtils.g(ByteUtil.JP(blocks.GetGroupValue(0)))));
 				} while (blocks.MoveNext());
 				storeType = file ? 6 : 7;
 				open = true;

@@ -511,12 +511,12 @@ namespace App.Networking
                 {
                   if (property.F())
                   {
-                    return RecordBuffer == null?"":ByteUtil.Jr(RecordBuffer.ToArray());
+                    return RecordBuffer == null?"":ByteUtil.DecodeLatin1(RecordBuffer.ToArray());
                   }
 
                   // Turning recording on replaces any earlier buffer, so anything captured before
                   // is dropped.
-                  if (ByteUtil.Js(property.r(), "on"))
+                  if (ByteUtil.SameIgnoringCase(property.r(), "on"))
                   {
                     RecordBuffer = new ByteBuffer2();
                   }
@@ -924,13 +924,13 @@ namespace App.Networking
         case 0:
           WriteRecordBytes(ByteUtil.JP("\r\nexpect -exact \""));
           this.RecordEscapedBytes(ByteUtil.O(data, offset, length));
-          this.RecordEscapedBytes(ByteUtil.Jc(suffix));
+          this.RecordEscapedBytes(ByteUtil.EncodeUtf8(suffix));
           WriteRecordBytes(ByteUtil.JP("\"\r\n"));
           break;
         case 1:
           WriteRecordBytes(ByteUtil.JP("\r\nsend -nonewline \""));
           this.RecordEscapedBytes(ByteUtil.O(data, offset, length));
-          this.RecordEscapedBytes(ByteUtil.Jc(suffix));
+          this.RecordEscapedBytes(ByteUtil.EncodeUtf8(suffix));
           WriteRecordBytes(ByteUtil.JP("\"\r\n"));
           break;
       }

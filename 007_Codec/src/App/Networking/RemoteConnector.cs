@@ -177,7 +177,7 @@ namespace App.Networking
         public static System.UInt32 ParseProviderType(ref string provider)
         {
             // An empty provider yields type 1 and the name is left as it is.
-            if (ByteUtil.JQ(provider))
+            if (ByteUtil.IsEmptyText(provider))
             {
                 return 1u;
             }
@@ -856,7 +856,7 @@ namespace App.Networking
 
         protected internal override void OnDecoded()
         {
-            timeString = ByteUtil.Jr(content);
+            timeString = ByteUtil.DecodeLatin1(content);
             // The tag check is off for this type, so the decoded tag decides whether the value is
             // read as UTCTime (23) or GeneralizedTime (24).
             this.Tag = rawTag;

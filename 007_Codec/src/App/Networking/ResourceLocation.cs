@@ -38,10 +38,10 @@ namespace App.Networking {
         }
 
         public bool MatchesPath (string tag) {
-            if (ByteUtil.Js (this.Name, tag) || ByteUtil.Js (this.Value, tag)) {
+            if (ByteUtil.SameIgnoringCase (this.Name, tag) || ByteUtil.SameIgnoringCase (this.Value, tag)) {
                 return true;
             }
-            return ByteUtil.Js (tag, this.GetFullPath ());
+            return ByteUtil.SameIgnoringCase (tag, this.GetFullPath ());
         }
 
         internal sealed class ResourceOptions {

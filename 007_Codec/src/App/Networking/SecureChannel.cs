@@ -626,11 +626,11 @@ namespace App.Networking
 							// policy flag bit set, but only when the certificate's common name or
 							// subject alternative names match the target. The bit is cleared
 							// afterwards so it never persists into later checks.
-							if (result == -2146762481 && (this.policyFlags & 2147483648L) == 0L && !ByteUtil.JQ(this.targetName))
+							if (result == -2146762481 && (this.policyFlags & 2147483648L) == 0L && !ByteUtil.IsEmptyText(this.targetName))
 							{
 								try
 								{
-									Certificate peerCertificate = new Certificate(ByteUtil.Jc(encodedCertificate));
+									Certificate peerCertificate = new Certificate(ByteUtil.EncodeUtf8(encodedCertificate));
 									if (TlsUtilities.MatchesCommonName(peerCertificate.GetFriendlyName(), this.targetName) || TlsUtilities.MatchesSubjectAltName(peerCertificate.GetSubjectAlternativeNames(), this.targetName))
 									{
 										this.policyFlags = (int)(this.policyFlags | 2147483648L);
@@ -669,7 +669,7 @@ namespace App.Networking
 							// caller-supplied trusted CA list, with the remaining chain entries
 							// used as intermediates, the revocation check when it is on, and the
 							// host name. Success overrides the earlier failure.
-							if (result != 0 && !ByteUtil.JQ(this.state.text))
+							if (result != 0 && !ByteUtil.IsEmptyText(this.state.text))
 							{
 								string[] chainCertificates = KeyUtils.wb(chain);
 								Certificate leafCertificate = new Certificate(7, chainCertificates[0], "", "*");
@@ -681,9 +681,9 @@ namespace App.Networking
 								string[] errors = new string[1];
 								string[] details = new string[1];
 								uint checkResult = KeyUtils.t(leafCertificate, intermediates, this.state.text, "", 0, "", "", errors, details, this.state.isDone);
-								if (checkResult == 0u && !isServer && !ByteUtil.JQ(this.targetName))
+								if (checkResult == 0u && !isServer && !ByteUtil.IsEmptyText(this.targetName))
 								{
-									Certificate peerCertificate = new Certificate(ByteUtil.Jc(chainCertificates[0]));
+									Certificate peerCertificate = new Certificate(ByteUtil.EncodeUtf8(chainCertificates[0]));
 									if (!TlsUtilities.MatchesCommonName(peerCertificate.GetFriendlyName(), this.targetName) && !TlsUtilities.MatchesSubjectAltName(peerCertificate.GetSubjectAlternativeNames(), this.targetName))
 									{
 										checkResult = 1u;
@@ -714,7 +714,7 @@ namespace App.Networking
 						{
 							result == 0
 						};
-						this.listener.l(ByteUtil.Jc(encodedCertificate), subject, issuer, statusText, accept);
+						this.listener.l(ByteUtil.EncodeUtf8(encodedCertificate), subject, issuer, statusText, accept);
 						if (!accept[0])
 						{
 							this.listener.df(peer + " certificate verification failed. Aborting connection...");
@@ -765,7 +765,7 @@ namespace App.Networking
 				throw new Exception();
 			}
 			byte[] pem = ByteUtil.P(ByteUtil.r(encoded as byte[]), "CERTIFICATE");
-			return ByteUtil.Je(pem);
+			return ByteUtil.DecodeUtf8(pem);
 		}
 
 		/// <summary>
@@ -1295,7 +1295,7 @@ namespace App.Networking
 		private byte[] BuildAlpnExtension()
 		{
 			byte[] result = null;
-			if (!ByteUtil.JQ(this.state.label))
+			if (!ByteUtil.IsEmptyText(this.state.label))
 			{
 				PacketBuffer extension = new FastPacketBuffer();
 				string[] protocols = ByteUtil.v(this.state.label, ",");
@@ -1309,7 +1309,7 @@ namespace App.Networking
 					if (protocols[i].Length <= 255)
 					{
 						protocolList.WriteByte((byte)(protocols[i].Length & 255));
-						protocolList.WriteBytes(ByteUtil.Jc(protocols[i]));
+						protocolList.WriteBytes(ByteUtil.EncodeUtf8(protocols[i]));
 					}
 				}
 				byte[] listBytes = protocolList.ToArray();
@@ -1375,7 +1375,7 @@ namespace App.Networking
 							{
 								this.alpnProtocol += ",";
 							}
-							this.alpnProtocol += ByteUtil.Je(packet.ReadBytes(nameLength));
+							this.alpnProtocol += ByteUtil.DecodeUtf8(packet.ReadBytes(nameLength));
 							remaining -= nameLength + 1;
 						}
 					}

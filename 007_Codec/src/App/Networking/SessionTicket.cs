@@ -66,7 +66,7 @@ namespace App.Networking
 
 		public static string EncodeToString(byte[] data)
 		{
-			IComparable text = ByteUtil.Je(Transcoder.ToHexBytes(data, true));
+			IComparable text = ByteUtil.DecodeUtf8(Transcoder.ToHexBytes(data, true));
 			return (string)text;
 		}
 

@@ -175,10 +175,10 @@ namespace App.Networking {
       settings.textN = caKeys;
       string[] algorithms = GetPublicKeyList();
       DataBuffer list = new DataBuffer();
-      if (!ByteUtil.JQ(caKeys)) list.Add("ssh-rsa-cert-v01@openssh.com");
+      if (!ByteUtil.IsEmptyText(caKeys)) list.Add("ssh-rsa-cert-v01@openssh.com");
       for (int i = 0; i < algorithms.Length; i += 1) {
         string algorithm = algorithms[i];
-        if (!ByteUtil.Js(algorithm, "ssh-rsa-cert-v01@openssh.com")) list.Add(algorithms[i]);
+        if (!ByteUtil.SameIgnoringCase(algorithm, "ssh-rsa-cert-v01@openssh.com")) list.Add(algorithms[i]);
       }
       algorithms = new string[list.Q()];
       for (int i = 0; i < list.Q(); i += 1) {
@@ -335,7 +335,7 @@ namespace App.Networking {
       } else if (property.w("UpdateTerminalSize") && !property.F()) {
         parts = ByteUtil.v(property.r(), ",");
         if (parts.Length == 4) {
-          SendWindowChange(GetChannel(parts[0]), (int)ByteUtil.JB(parts[1]), (int)ByteUtil.JB(parts[2]), this.CompareIgnoreCase(parts[3], "true") == 0);
+          SendWindowChange(GetChannel(parts[0]), (int)ByteUtil.ParseLong(parts[1]), (int)ByteUtil.ParseLong(parts[2]), this.CompareIgnoreCase(parts[3], "true") == 0);
         }
       } else if (property.w("SignedSSHCert")) {
         if (!property.F()) return "" + settings.textV;
@@ -613,11 +613,11 @@ namespace App.Networking {
       string friendlyName = "";
       string identifier = "";
       Certificate hostKey = null;
-      if (ByteUtil.Js(this.NegotiatedHostKeyAlgorithm, "ssh-rsa-cert-v01@openssh.com")) {
+      if (ByteUtil.SameIgnoringCase(this.NegotiatedHostKeyAlgorithm, "ssh-rsa-cert-v01@openssh.com")) {
         Hashtable parsed = ParseSignedHostKey(hostKeyBlob);
         hostKey = new Certificate(10, (byte[])NetworkHelpers.GetDictionaryValue(parsed, "HostKey"), "", "");
         caKey = (byte[])NetworkHelpers.GetDictionaryValue(parsed, "CAKey");
-        caSigned = ByteUtil.Js("true", (string)NetworkHelpers.GetDictionaryValue(parsed, "Result"));
+        caSigned = ByteUtil.SameIgnoringCase("true", (string)NetworkHelpers.GetDictionaryValue(parsed, "Result"));
       } else if (SshTransport.IsX509Algorithm(this.NegotiatedHostKeyAlgorithm)) {
         hostKey = new Certificate(hostKeyBlob);
         friendlyName = hostKey.GetFriendlyName();
@@ -640,22 +640,22 @@ namespace App.Networking {
           string[] trusted = (string[])ByteUtil.s(settings.textQ, ",", true, false);
           if (trusted != null && trusted.Length > 0) {
             for (int i = 0; !accept[0] && i < trusted.Length; i++) {
-              accept[0] = accept[0] || ByteUtil.Js(fingerprint, trusted[i]);
+              accept[0] = accept[0] || ByteUtil.SameIgnoringCase(fingerprint, trusted[i]);
             }
             if (!accept[0]) {
               string[] hashAlgorithms = {"SHA256", "SHA1", "MD5"};
               for (int i = 0; i < hashAlgorithms.Length; i++) {
-                if (ByteUtil.Js(hashAlgorithms[i], this.GetCompressionAlgorithms())) continue;
+                if (ByteUtil.SameIgnoringCase(hashAlgorithms[i], this.GetCompressionAlgorithms())) continue;
                 string alternate = serverHostKey.GetFingerprint(hashAlgorithms[i]);
                 for (int j = 0; !accept[0] && j < trusted.Length; j++) {
-                  accept[0] = accept[0] || ByteUtil.Js(alternate, trusted[j]);
+                  accept[0] = accept[0] || ByteUtil.SameIgnoringCase(alternate, trusted[j]);
                 }
                 if (accept[0]) break;
               }
             }
           }
         }
-        if (!accept[0] && caSigned && caKey.Length > 0 && !ByteUtil.JQ(settings.textN)) {
+        if (!accept[0] && caSigned && caKey.Length > 0 && !ByteUtil.IsEmptyText(settings.textN)) {
           if (ByteUtil.X(caKey, ParseCertificateBlob(settings.textN, null))) accept[0] = true;
         }
         string validationError = "";
@@ -669,7 +669,7 @@ namespace App.Networking {
             status = uint.MaxValue;
           }
           accept[0] = status == 0;
-          if (!ByteUtil.JQ(errors[0])) validationError = errors[0];
+          if (!ByteUtil.IsEmptyText(errors[0])) validationError = errors[0];
         }
         FireSSHServerAuthentication(hostKeyBlob, fingerprint, this.NegotiatedHostKeyAlgorithm, friendlyName, identifier, validationError, accept);
         if (!accept[0]) {
@@ -725,25 +725,25 @@ namespace App.Networking {
       string[] algorithms = (string[])ByteUtil.s(list, ",", true, true);
       for (int i = 0; i < algorithms.Length; i += 1) {
         string algorithm = algorithms[i].Trim();
-        if ((ByteUtil.JQ(ayw) || ByteUtil.Js(algorithm, "ssh-rsa")) && this.GetHostKeyKind() == 1) {
+        if ((ByteUtil.IsEmptyText(ayw) || ByteUtil.SameIgnoringCase(algorithm, "ssh-rsa")) && this.GetHostKeyKind() == 1) {
           return "ssh-rsa";
-        } else if ((ByteUtil.JQ(ayw) || ByteUtil.Js(algorithm, "ssh-dss")) && this.GetHostKeyKind() == 2) {
+        } else if ((ByteUtil.IsEmptyText(ayw) || ByteUtil.SameIgnoringCase(algorithm, "ssh-dss")) && this.GetHostKeyKind() == 2) {
           return "ssh-dss";
-        } else if ((ByteUtil.JQ(ayw) || ByteUtil.Js(algorithm, "ecdsa-sha2-nistp256") || ByteUtil.Js(algorithm, "ecdsa-sha2-nistp384") || ByteUtil.Js(algorithm, "ecdsa-sha2-nistp521")) && this.GetHostKeyKind() == 3) {
+        } else if ((ByteUtil.IsEmptyText(ayw) || ByteUtil.SameIgnoringCase(algorithm, "ecdsa-sha2-nistp256") || ByteUtil.SameIgnoringCase(algorithm, "ecdsa-sha2-nistp384") || ByteUtil.SameIgnoringCase(algorithm, "ecdsa-sha2-nistp521")) && this.GetHostKeyKind() == 3) {
           byte[] encodedKey = this.EncodeHostKey(base.GetPrivateKey());
           PacketBuffer reader = new PacketBuffer(encodedKey);
           return reader.ReadString();
-        } else if ((ByteUtil.JQ(ayw) || ByteUtil.Js(algorithm, "ssh-ed448")) && this.GetHostKeyKind() == 4) {
+        } else if ((ByteUtil.IsEmptyText(ayw) || ByteUtil.SameIgnoringCase(algorithm, "ssh-ed448")) && this.GetHostKeyKind() == 4) {
           return "ssh-ed448";
-        } else if ((ByteUtil.JQ(ayw) || ByteUtil.Js(algorithm, "ssh-ed25519")) && this.GetHostKeyKind() == 4) {
+        } else if ((ByteUtil.IsEmptyText(ayw) || ByteUtil.SameIgnoringCase(algorithm, "ssh-ed25519")) && this.GetHostKeyKind() == 4) {
           return "ssh-ed25519";
-        } else if (ByteUtil.Js(algorithm, "x509v3-sign-rsa") && this.GetHostKeyKind() == 1 && !base.GetPrivateKey().HasCertificate()) {
+        } else if (ByteUtil.SameIgnoringCase(algorithm, "x509v3-sign-rsa") && this.GetHostKeyKind() == 1 && !base.GetPrivateKey().HasCertificate()) {
           return "x509v3-sign-rsa";
-        } else if (ByteUtil.Js(algorithm, "x509v3-sign-dss") && this.GetHostKeyKind() == 2 && !base.GetPrivateKey().HasCertificate()) {
+        } else if (ByteUtil.SameIgnoringCase(algorithm, "x509v3-sign-dss") && this.GetHostKeyKind() == 2 && !base.GetPrivateKey().HasCertificate()) {
           return "x509v3-sign-dss";
         }
       }
-      if (ByteUtil.JQ(ayw)) {
+      if (ByteUtil.IsEmptyText(ayw)) {
         throw new CryptoException(1032, "Cannot find a valid client signing algorithm.");
       } else {
         throw new CryptoException(1032, "The client signing algorithm is not available: " + ayw);
@@ -854,7 +854,7 @@ namespace App.Networking {
               }
             }
             if (signer == null) {
-              if (!ByteUtil.JQ(settings.textV)) {
+              if (!ByteUtil.IsEmptyText(settings.textV)) {
                 string[] certificateAlgorithm = new string[1];
                 publicKeyBlob = this.ParseCertificateBlob(settings.textV, certificateAlgorithm);
                 algorithm = certificateAlgorithm[0];
@@ -1140,7 +1140,7 @@ namespace App.Networking {
 
     protected internal byte[] ParseCertificateBlob(string text, string[] algorithm) {
       try {
-        if (ByteUtil.JQ(text)) {
+        if (ByteUtil.IsEmptyText(text)) {
           return SecurityProvider.EmptyBytes;
         }
         string[] parts = (string[])ByteUtil.s(text, " ", true, false);

@@ -770,7 +770,7 @@ namespace App.Networking
 				} else {
 					LogLevel = option.Q();
 				}
-			} else if (option.w("AcceptData") && !ByteUtil.JQ(option.X())) {
+			} else if (option.w("AcceptData") && !ByteUtil.IsEmptyText(option.X())) {
 
 				if (option.F()) {
 					return "" + GetChannel(option.X()).IsActive2();
@@ -909,7 +909,7 @@ namespace App.Networking
 
 					if (Context.Hasher != null) {
 						Context.Hasher.Initialize();
-						byte[] sequence = ByteUtil.JM(Context.Total);
+						byte[] sequence = ByteUtil.Int32ToBytes(Context.Total);
 						Context.Hasher.TransformBlock(sequence, 0, sequence.Length, sequence, 0);
 						Context.Hasher.TransformBlock(output, 0, totalLength, output, 0);
 						Context.Hasher.TransformFinalBlock(new byte[0], 0, 0);
@@ -1205,7 +1205,7 @@ namespace App.Networking
 
 				string keyAlgorithm = "";
 				if (keyParameters is RSAParameters) {
-					if (!ByteUtil.JQ(algorithm)) {
+					if (!ByteUtil.IsEmptyText(algorithm)) {
 						keyAlgorithm = algorithm;
 					} else {
 						keyAlgorithm = "ssh-rsa";
@@ -1224,7 +1224,7 @@ namespace App.Networking
 						keyAlgorithm = "ssh-ed448";
 					}
 				} else {
-					if (!ByteUtil.JQ(algorithm)) {
+					if (!ByteUtil.IsEmptyText(algorithm)) {
 						keyAlgorithm = algorithm;
 					} else {
 						keyAlgorithm = "ssh-dss";
@@ -1605,8 +1605,8 @@ namespace App.Networking
 			bool firstKexFollows = packet.ReadBool();
 
 			if (firstKexFollows) {
-				if (!ByteUtil.Js(NegotiatedKex, kexAlgorithms[0]) ||
-					!ByteUtil.Js(NegotiatedHostKeyAlgorithm, hostKeyAlgorithms[0])) {
+				if (!ByteUtil.SameIgnoringCase(NegotiatedKex, kexAlgorithms[0]) ||
+					!ByteUtil.SameIgnoringCase(NegotiatedHostKeyAlgorithm, hostKeyAlgorithms[0])) {
 					KexGuessWrong = true;
 				}
 			}
@@ -1651,7 +1651,7 @@ namespace App.Networking
 			int start = identification.ToUpper().IndexOf("SSH-");
 
 			if (start > 0) {
-				return ByteUtil.JW(identification, start);
+				return ByteUtil.SubstringFrom(identification, start);
 			}
 
 			return identification;
@@ -1843,7 +1843,7 @@ namespace App.Networking
 				if (SecurityProvider.UseFipsCompliantApi) throw new CryptoException(702,
 						"Could not create symmetric algorithm: " + cipher + ". Not supported in FIPS mode.");
 
-				if (direction == 0) InboundIv = ByteUtil.Jg(InSequence & 0xFFFFFFFFL); else OutboundIv = ByteUtil.Jg(Context.Total & 0xFFFFFFFFL);
+				if (direction == 0) InboundIv = ByteUtil.Int64ToBytes(InSequence & 0xFFFFFFFFL); else OutboundIv = ByteUtil.Int64ToBytes(Context.Total & 0xFFFFFFFFL);
 				return new GcmPacketTransform(key, effectiveIv, 128, direction != 0, true);
 			} else {
 				if (cipher.EndsWith("-ctr")) {
@@ -2040,8 +2040,8 @@ namespace App.Networking
 		}
 
 		protected internal byte[] GetHostKeyBlob(string algorithm) {
-			if (ByteUtil.Js("ssh-rsa", algorithm) ||
-				ByteUtil.Js("ssh-dss", algorithm) || GetHostKeyKind() == 3 || GetHostKeyKind() == 4) {
+			if (ByteUtil.SameIgnoringCase("ssh-rsa", algorithm) ||
+				ByteUtil.SameIgnoringCase("ssh-dss", algorithm) || GetHostKeyKind() == 3 || GetHostKeyKind() == 4) {
 				return EncodeHostKey(Context.Handler);
 			}
 
@@ -2195,7 +2195,7 @@ namespace App.Networking
 
 			for (int i = 0; i < local.Length; i++) {
 				for (int j = 0; j < remote.Length; j++) {
-					if (ByteUtil.Js(local[i], remote[j])) {
+					if (ByteUtil.SameIgnoringCase(local[i], remote[j])) {
 						return local[i];
 					}
 				}
@@ -2367,7 +2367,7 @@ namespace App.Networking
 						string requestName = packet.ReadString();
 						bool wantReply = packet.ReadBool();
 
-						if (ByteUtil.Js(requestName,
+						if (ByteUtil.SameIgnoringCase(requestName,
 							"keepalive@openssh.com")) {
 							if (wantReply) {
 								SendPacket(CreatePacket(82));
@@ -2462,8 +2462,8 @@ namespace App.Networking
 						bool wantReply = packet.ReadBool();
 						bool[] accepted = new bool[1];
 						bool isKeepAlive =
-							ByteUtil.Js(requestType, "keepalive@openssh.com");
-						if (Context.IsClosed && ByteUtil.Js(requestType,
+							ByteUtil.SameIgnoringCase(requestType, "keepalive@openssh.com");
+						if (Context.IsClosed && ByteUtil.SameIgnoringCase(requestType,
 							"winadj@putty.projects.tartarus.org")) {
 							RekeyThreshold = 0;
 						} else if (isKeepAlive) {
@@ -2585,7 +2585,7 @@ namespace App.Networking
 						Context.Length = 0;
 						if (InboundEtm) {
 							InboundMac.Initialize();
-							byte[] sequence = ByteUtil.JM(InSequence);
+							byte[] sequence = ByteUtil.Int32ToBytes(InSequence);
 							InboundMac.TransformBlock(sequence, 0, sequence.Length, sequence, 0);
 							ReadState = 4;
 						} else {
@@ -2601,7 +2601,7 @@ namespace App.Networking
 						remaining -= headerCount;
 						offset += headerCount;
 						if (InRead < 4) continue;
-						Context.Length = ByteUtil.Jr(Context.Buffer, 0) + 4;
+						Context.Length = ByteUtil.ReadInt32(Context.Buffer, 0) + 4;
 						CheckInboundPacketLength(Context.Length);
 
 						if (Context.IsReady) {
@@ -2626,7 +2626,7 @@ namespace App.Networking
 						if (IsInboundAead()) {
 							Context.Length = ((GcmPacketTransform)InboundTransform).PacketLength();
 						} else {
-							Context.Length = ByteUtil.Jr(Context.Buffer, 0) + 4;
+							Context.Length = ByteUtil.ReadInt32(Context.Buffer, 0) + 4;
 						}
 						CheckInboundPacketLength(Context.Length);
 
@@ -2682,7 +2682,7 @@ namespace App.Networking
 						if (InboundMac != null) {
 							if (!InboundEtm) {
 								InboundMac.Initialize();
-								byte[] sequence = ByteUtil.JM(InSequence);
+								byte[] sequence = ByteUtil.Int32ToBytes(InSequence);
 								InboundMac.TransformBlock(sequence, 0, sequence.Length, sequence, 0);
 								InboundMac.TransformBlock(Context.Buffer, 0, Context.Length, Context.Buffer, 0);
 							}
@@ -2949,7 +2949,7 @@ namespace App.Networking
 		}
 
 		protected internal static bool IsX509Algorithm(string algorithm) {
-			if (ByteUtil.JQ(algorithm)) return false; else return ByteUtil.Js(algorithm, "x509v3-sign-rsa") || ByteUtil.Js(algorithm, "x509v3-sign-dss");
+			if (ByteUtil.IsEmptyText(algorithm)) return false; else return ByteUtil.SameIgnoringCase(algorithm, "x509v3-sign-rsa") || ByteUtil.SameIgnoringCase(algorithm, "x509v3-sign-dss");
 		}
 
 		public override void FireDisconnected(int code, string description) {

@@ -49,7 +49,7 @@ namespace App.Networking
 		internal byte[] ToArray() { return ByteUtil.O(data, 0, length); }
 		internal byte[] GetRange(int offset, int count) { return ByteUtil.O(data, offset, count); }
 		internal string GetString() { return ByteUtil.GetString(data, 0, length); }
-		internal string GetEncodedString() { return ByteUtil.JA(ToArray(), charset); }
+		internal string GetEncodedString() { return ByteUtil.DecodeCharset(ToArray(), charset); }
 
 		internal ByteBuffer2 RemoveRange(int offset, int count)
 		{

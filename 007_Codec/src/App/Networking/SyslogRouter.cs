@@ -36,7 +36,7 @@ namespace App.Networking {
 					context.J.SetLocalPort(context.k.yG());
 				}
 
-				if (ByteUtil.JQ(context.J.GetLocalAddressText())) {
+				if (ByteUtil.IsEmptyText(context.J.GetLocalAddressText())) {
 					context.J.SetLocalHost(context.k.yM());
 				}
 			} else {
@@ -68,7 +68,7 @@ namespace App.Networking {
 					context.d.Append(new byte[1]);
 			} else {
 				context.d.Clear();
-				context.d.Append(ByteUtil.Jc(message.Length + " "));
+				context.d.Append(ByteUtil.EncodeUtf8(message.Length + " "));
 				context.d.Append(message);
 			}
 

@@ -266,7 +266,7 @@ namespace App.Networking
 		/// Returns the value of the HMAC Key.
 		/// </summary>
 		public string GetHmacKey() {
-			return ByteUtil.Jr(hmacKey);
+			return ByteUtil.DecodeLatin1(hmacKey);
 		}
 		/// <summary>
 		/// Specifies the value of the HMAC Key.
@@ -1126,7 +1126,7 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			string text=ByteUtil.Je(collected.ToArray());
+			string text=ByteUtil.DecodeUtf8(collected.ToArray());
 			for(int index=0;index<text.Length;index++)
 			{
 				int value=text[index];
@@ -1157,7 +1157,7 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			OutputStream.Write6(ByteUtil.Jn(ByteUtil.Jr(collected.ToArray()),"ISO-2022-JP"));
+			OutputStream.Write6(ByteUtil.EncodeCharset(ByteUtil.DecodeLatin1(collected.ToArray()),"ISO-2022-JP"));
 		} // DecodeIso2022Jp()
 		
 		internal void EncodeIso2022Jp() {
@@ -1169,7 +1169,7 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			OutputStream.Write6(ByteUtil.JP(ByteUtil.JA(collected.ToArray(),"ISO-2022-JP")));
+			OutputStream.Write6(ByteUtil.JP(ByteUtil.DecodeCharset(collected.ToArray(),"ISO-2022-JP")));
 		} // EncodeIso2022Jp()
 		
 		internal void EncodeUuencode() {
@@ -1428,7 +1428,7 @@ namespace App.Networking
 						// we were at the end of data, so there is no escape sequence.
 						if(lenient)
 						{
-							OutputStream.Write6(ByteUtil.Jc("="));
+							OutputStream.Write6(ByteUtil.EncodeUtf8("="));
 							OutputStream.WriteRange(pair,0,1);
 							return;
 						}
@@ -1466,7 +1466,7 @@ namespace App.Networking
 					else if(lenient)
 					{
 						// keep the sequence as it is.
-						OutputStream.Write6(ByteUtil.Jc("="));
+						OutputStream.Write6(ByteUtil.EncodeUtf8("="));
 						OutputStream.Write6(pair);
 					}
 					else
@@ -1633,7 +1633,7 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			string text=ByteUtil.Je(collected.ToArray());
+			string text=ByteUtil.DecodeUtf8(collected.ToArray());
 			TextBuilder result=new TextBuilder();
 			TextBuilder entity=new TextBuilder();
 			bool inEntity=false;
@@ -1648,28 +1648,28 @@ namespace App.Networking
 						if(name.StartsWith("#"))
 						{
 							int code;
-							string digits=ByteUtil.JW(name,1);
+							string digits=ByteUtil.SubstringFrom(name,1);
 							if(digits.StartsWith("x") || digits.StartsWith("X")) code=int.Parse(digits.Substring(1),System.Globalization.NumberStyles.HexNumber);
 							else code=int.Parse(digits);
 							result.yf(FromCodePoint(code));
 						}
-						else if(ByteUtil.Js(name,"lt"))
+						else if(ByteUtil.SameIgnoringCase(name,"lt"))
 						{
 							result.yf('<');
 						}
-						else if(ByteUtil.Js(name,"gt"))
+						else if(ByteUtil.SameIgnoringCase(name,"gt"))
 						{
 							result.yf('>');
 						}
-						else if(ByteUtil.Js(name,"apos"))
+						else if(ByteUtil.SameIgnoringCase(name,"apos"))
 						{
 							result.yf('\'');
 						}
-						else if(ByteUtil.Js(name,"quot"))
+						else if(ByteUtil.SameIgnoringCase(name,"quot"))
 						{
 							result.yf('"');
 						}
-						else if(ByteUtil.Js(name,"amp"))
+						else if(ByteUtil.SameIgnoringCase(name,"amp"))
 						{
 							result.yf('&');
 						}
@@ -1817,7 +1817,7 @@ namespace App.Networking
 		
 		public static string PunycodeEncode(string input) {
 			StringBuilder output;
-			if(ByteUtil.JQ(input)) return "";
+			if(ByteUtil.IsEmptyText(input)) return "";
 			output=new StringBuilder(input.Length*4+10);
 			int n=128;
 			int bias=72;
@@ -1878,7 +1878,7 @@ namespace App.Networking
 		} // PunycodeEncode(string input)
 		public static string PunycodeDecode(string input) {
 			StringBuilder output;
-			if(ByteUtil.JQ(input)) return "";
+			if(ByteUtil.IsEmptyText(input)) return "";
 			output=new StringBuilder();
 			int n=128;
 			int bias=72;
@@ -2171,34 +2171,34 @@ namespace App.Networking
 			{
 				parts=ByteUtil.a(settings.s,"-",true);
 				lengthIndex=1;
-				if(ByteUtil.Js("SHA1",parts[0]))
+				if(ByteUtil.SameIgnoringCase("SHA1",parts[0]))
 				{
 					algorithm="HMACSHA1";
 				}
-				else if(ByteUtil.Js("MD5",parts[0]))
+				else if(ByteUtil.SameIgnoringCase("MD5",parts[0]))
 				{
 					algorithm="HMACMD5";
 				}
-				else if(ByteUtil.Js("RIPEMD160",parts[0]))
+				else if(ByteUtil.SameIgnoringCase("RIPEMD160",parts[0]))
 				{
 					algorithm="HMACRIPEMD160";
 				}
-				else if(ByteUtil.Js("SHA",parts[0]) && parts.Length==2) // support for SHA2+
+				else if(ByteUtil.SameIgnoringCase("SHA",parts[0]) && parts.Length==2) // support for SHA2+
 				{
 					lengthIndex=2;
-					if(ByteUtil.Js("224",parts[1]))
+					if(ByteUtil.SameIgnoringCase("224",parts[1]))
 					{
 						algorithm="HMACSHA224";
 					}
-					else if(ByteUtil.Js("256",parts[1]))
+					else if(ByteUtil.SameIgnoringCase("256",parts[1]))
 					{
 						algorithm="HMACSHA256";
 					}
-					else if(ByteUtil.Js("384",parts[1]))
+					else if(ByteUtil.SameIgnoringCase("384",parts[1]))
 					{
 						algorithm="HMACSHA384";
 					}
-					else if(ByteUtil.Js("512",parts[1]))
+					else if(ByteUtil.SameIgnoringCase("512",parts[1]))
 					{
 						algorithm="HMACSHA512";
 					}
@@ -2360,7 +2360,7 @@ namespace App.Networking
 					{
 						end=line.Length;
 					}
-					return (int) ByteUtil.JU(ByteUtil.X(line,index+key.Length,end));
+					return (int) ByteUtil.ParseTrimmedLong(ByteUtil.X(line,index+key.Length,end));
 				}
 				catch(Exception)
 				{
@@ -2442,7 +2442,7 @@ namespace App.Networking
 					case 1:
 					ExpectPrefix(text,"=ybegin ");
 					int nameIndex=text.IndexOf(" name=");
-					settings.R=(nameIndex==-1) ? "" : ByteUtil.JW(text,nameIndex+6);
+					settings.R=(nameIndex==-1) ? "" : ByteUtil.SubstringFrom(text,nameIndex+6);
 					state=(text.IndexOf(" part=")!=-1) ? 2 : 3;
 					break;
 					case 2:

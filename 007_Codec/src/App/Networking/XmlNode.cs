@@ -105,7 +105,7 @@ namespace App.Networking {
                     if (((string) value).EndsWith ("/") == false) {
                         value = (((string) value) + "/");
                     }
-                    st = (((string) value) + ByteUtil.JW ((string) st, (Y + 1)).Trim ());
+                    st = (((string) value) + ByteUtil.SubstringFrom ((string) st, (Y + 1)).Trim ());
                 }
 
                 if (_new && ((st as string).Length > 0) && (this.MatchesName ((string) st) == false)) {
@@ -166,7 +166,7 @@ namespace App.Networking {
                             val = ByteUtil.X ((string) str, Y, (hel + 1)).Trim ();
                         }
                         else {
-                            key = ByteUtil.JW ((string) str, 1).Trim ();
+                            key = ByteUtil.SubstringFrom ((string) str, 1).Trim ();
                         }
 
                         if ((_new == false)) {
@@ -187,7 +187,7 @@ namespace App.Networking {
                     else if ((str as string).StartsWith ("last()") == true) {
                         hel = 0;
                         if ((Y = ((string) str).IndexOf ("-")) > -1) {
-                            object lastIndex = (ByteUtil.JW ((string) str, (Y + 1))).Trim ();
+                            object lastIndex = (ByteUtil.SubstringFrom ((string) str, (Y + 1))).Trim ();
                             if (XmlNode.IsNumber ((lastIndex as string)) == true) {
                                 hel = XmlNode.ParseNumber ((string) lastIndex);
                             }
@@ -259,7 +259,7 @@ namespace App.Networking {
             int num = ns.IndexOf (":");
             if (num >= 0) {
                 prefix = ByteUtil.X (ns, 0, num);
-                ns = ByteUtil.JW (ns, (num + 1));
+                ns = ByteUtil.SubstringFrom (ns, (num + 1));
             }
             for (int i = 0; i < childNodes.Q (); i++) {
                 CertificateBase value = (childNodes.b (i) as QualifiedAttribute);

@@ -506,24 +506,24 @@ namespace App.Networking
 			if (fields.y.Length == 0 || nonce.Length == 0) return "";
 
 			TextBuilder header = new TextBuilder("Digest username=\"" + fields.y + "\"");
-			header.yf(", realm=\"" + fields.t + "\"");
+			header.Add(", realm=\"" + fields.t + "\"");
 			if (fields.h.Length > 0)
-				header.yf(", qop=\"" + fields.h + "\"");
-			header.yf(", algorithm=\"" + fields.k + "\"");
-			header.yf(", uri=\"" + fields.c + "\"");
-			header.yf(", nonce=\"" + nonce + "\"");
+				header.Add(", qop=\"" + fields.h + "\"");
+			header.Add(", algorithm=\"" + fields.k + "\"");
+			header.Add(", uri=\"" + fields.c + "\"");
+			header.Add(", nonce=\"" + nonce + "\"");
 			// The count is incremented here, before the response is computed, so the nc sent and
 			// the nc hashed always match. Each call uses up one count.
-			header.yf(", nc=" + ByteUtil.DecodeLatin1(ByteUtil.n(8, ByteUtil.r(++nonceCount, 4))));
+			header.Add(", nc=" + ByteUtil.DecodeLatin1(ByteUtil.n(8, ByteUtil.r(++nonceCount, 4))));
 
 			string clientNonce = fields.o;
 			if (clientNonce.StartsWith("*")) clientNonce = ByteUtil.SubstringFrom(clientNonce, 1);
-			header.yf(", cnonce=\"" + clientNonce + "\"");
+			header.Add(", cnonce=\"" + clientNonce + "\"");
 
-			header.yf(", response=\"" + ComputeResponse() + "\"");
+			header.Add(", response=\"" + ComputeResponse() + "\"");
 
 			if (fields.B.Length > 0)
-				header.yf(", opaque=\"" + fields.B + "\"");
+				header.Add(", opaque=\"" + fields.B + "\"");
 
 			return header.r();
 		}

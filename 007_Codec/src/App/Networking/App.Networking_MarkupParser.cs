@@ -382,7 +382,7 @@ namespace App.Networking {
         public string UsesManagedSecurity() {
             string value;
             if (this.useValueBuilder) {
-                if (this.state.MarkStart < this.markEnd) this.valueBuilder.yf(this.TextBuffer.ToString(this.state.MarkStart, this.markEnd - this.state.MarkStart));
+                if (this.state.MarkStart < this.markEnd) this.valueBuilder.Add(this.TextBuffer.ToString(this.state.MarkStart, this.markEnd - this.state.MarkStart));
                 value = this.valueBuilder.r();
             } else value = this.markEnd <= this.state.MarkStart ? "" : this.TextBuffer.ToString(this.state.MarkStart, this.markEnd - this.state.MarkStart);
             return value;
@@ -743,21 +743,21 @@ namespace App.Networking {
             int length = end - start;
 
             if (length == 2 && buffer[start] == 'l' && buffer[start + 1] == 't') {
-                output.yf('<');
+                output.Add('<');
             } else if (length == 2 && buffer[start] == 'g' && buffer[start + 1] == 't') {
-                output.yf('>');
+                output.Add('>');
             } else if (length == 3 && buffer[start] == 'a' && buffer[start + 1] == 'm' && buffer[start +
             2] == 'p') {
 
-                output.yf('&');
+                output.Add('&');
             } else if (length == 4 && buffer[start] == 'a' && buffer[start + 1] == 'p' && buffer[start
             + 2] == 'o' && buffer[start + 3] == 's') {
 
-                output.yf('\'');
+                output.Add('\'');
             } else if (length == 4 && buffer[start] == 'q' && buffer[start + 1] == 'u' && buffer[start
             + 2] == 'o' && buffer[start + 3] == 't') {
 
-                output.yf('"');
+                output.Add('"');
             } else if (length > 0 && buffer[start] == '#') {
                 try {
                     // A bare "&#" has length 1, so reading start+1 here throws, and the catch
@@ -769,7 +769,7 @@ namespace App.Networking {
                         code = int.Parse(buffer.ToString(start + 1, end - (start + 1)));
                     }
                     // Values above 0xFFFF become a surrogate pair.
-                    output.yf(code > 0xFFFF ? char.ConvertFromUtf32(code) : ((char)code).ToString());
+                    output.Add(code > 0xFFFF ? char.ConvertFromUtf32(code) : ((char)code).ToString());
                 } catch (Exception) {
                 }
             }
@@ -791,10 +791,10 @@ namespace App.Networking {
                 // reported as an unescaped '&'. The character just before entityStart is the '&'.
                 if (this.xmlMode && ByteUtil.IsEmptyText(name)) throw new CryptoException(204, "Unescaped character "
                 + this.TextBuffer[this.entityStart - 1] + " in the XML");
-                value.yf('&');
-                value.yf(name);
+                value.Add('&');
+                value.Add(name);
                 if (terminator == ';') {
-                    value.yf(terminator);
+                    value.Add(terminator);
                 }
             }
 
@@ -1311,8 +1311,8 @@ namespace App.Networking {
                             string text = this.ResolveEntity(ch);
                             // An unquoted value may hold several entities. The literal part since
                             // the last mark is added before each decoded entity.
-                            if (this.markEnd > this.state.MarkStart) this.valueBuilder.yf(this.GetBufferRange(this.state.MarkStart, this.markEnd));
-                            this.valueBuilder.yf(text);
+                            if (this.markEnd > this.state.MarkStart) this.valueBuilder.Add(this.GetBufferRange(this.state.MarkStart, this.markEnd));
+                            this.valueBuilder.Add(text);
                             this.markEnd = this.state.MarkStart = this.entityEnd;
                             this.state.Mode = 7;
                             if (ch != ';') {
@@ -1332,8 +1332,8 @@ namespace App.Networking {
                             this.tokenEnd = this.state.Position;
                             this.entityEnd = this.state.Position - 1;
                             string text = this.ResolveEntity(ch);
-                            this.valueBuilder.yf(this.GetBufferRange(this.state.MarkStart, this.markEnd));
-                            this.valueBuilder.yf(text);
+                            this.valueBuilder.Add(this.GetBufferRange(this.state.MarkStart, this.markEnd));
+                            this.valueBuilder.Add(text);
                             // Both marks are set to the entity end so the literal slice before the
                             // next entity starts out empty. When the terminator is ';' the mark
                             // moves past it.
@@ -1356,8 +1356,8 @@ namespace App.Networking {
                             this.tokenEnd = this.state.Position;
                             this.entityEnd = this.state.Position - 1;
                             string text = this.ResolveEntity(ch);
-                            this.valueBuilder.yf(this.GetBufferRange(this.state.MarkStart, this.markEnd));
-                            this.valueBuilder.yf(text);
+                            this.valueBuilder.Add(this.GetBufferRange(this.state.MarkStart, this.markEnd));
+                            this.valueBuilder.Add(text);
                             this.markEnd = this.state.MarkStart = this.entityEnd;
                             this.state.Mode = 12;
                             if (ch != ';') {
@@ -1870,7 +1870,7 @@ namespace App.Networking {
                 text[0] = value.r();
                 this.listener.J(name, text);
                 value.U(0);
-                value.yf(text[0]);
+                value.Add(text[0]);
             }
         }
         public virtual void OnElementOpen(string namespaceUri, string localName, string qualifiedName, bool isEmpty) {

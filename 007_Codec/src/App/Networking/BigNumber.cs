@@ -14,7 +14,7 @@ namespace App.Networking
 	{
 		private readonly BigInteger value;
 
-		public static readonly BigNumber rk = new BigNumber(BigInteger.Zero);
+		public static readonly BigNumber Zero = new BigNumber(BigInteger.Zero);
 		public static readonly BigNumber rl = new BigNumber(BigInteger.One);
 		public static readonly BigNumber One = rl;
 
@@ -128,9 +128,9 @@ namespace App.Networking
 		public int c() { return value.Sign; }
 		public bool TestBit(int bit) { return !(value >> bit & BigInteger.One).IsZero; }
 
-		public int wA(BigNumber other) { return value.CompareTo(other.value); }
-		public int CompareTo(BigNumber other) { return wA(other); }
-		int IComparable.CompareTo(object other) { return wA((BigNumber)other); }
+		public int CompareWith(BigNumber other) { return value.CompareTo(other.value); }
+		public int CompareTo(BigNumber other) { return CompareWith(other); }
+		int IComparable.CompareTo(object other) { return CompareWith((BigNumber)other); }
 		public bool Equals(BigNumber other) { return other != null && value.Equals(other.value); }
 		public override bool Equals(object other) { return Equals(other as BigNumber); }
 		public override int GetHashCode() { return value.GetHashCode(); }
@@ -151,7 +151,7 @@ namespace App.Networking
 			return bytes;
 		}
 
-		public string wo(int radix)
+		public string ToRadixString(int radix)
 		{
 			if (radix == 16)
 			{

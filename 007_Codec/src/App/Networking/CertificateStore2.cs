@@ -880,7 +880,7 @@ namespace App.Networking
 			// The hex string is padded with zeros to twice the byte length, because the number
 			// conversion drops leading zero bytes. For example, the bytes 00 0A come out as "A"
 			// and are padded back to "000A".
-			String hex = (new BigNumber(1, raw)).wo(16).ToUpper();
+			String hex = (new BigNumber(1, raw)).ToRadixString(16).ToUpper();
 			for (int i = hex.Length; i < raw.Length * 2; i++)
 				hex = "0" + hex;
 			return hex;

@@ -364,7 +364,7 @@ namespace App.Networking
     {
       // Match.Result expands substitution references such as $1 in the pattern against the current
       // match, which must not be null here.
-      a.yf(this.currentMatch.Result(d));
+      a.Add(this.currentMatch.Result(d));
     }
 
     public string GetRemainingText()
@@ -386,12 +386,12 @@ namespace App.Networking
       {
         do
         {
-          a.yf(this.GetTextBeforeMatch());
+          a.Add(this.GetTextBeforeMatch());
           this.AppendReplacement(a, d);
         }
         while (this.MoveNext());
       }
-      a.yf(this.GetRemainingText());
+      a.Add(this.GetRemainingText());
       this.Reset();
     }
 

@@ -51,9 +51,9 @@ namespace App.Networking
 		public TextBuilder(int capacity) { text = new StringBuilder(capacity); }
 		public TextBuilder(string value) { text = new StringBuilder(value); }
 
-		internal void yf(string value) { text.Append(value); }
-		internal void yf(char value) { text.Append(value); }
-		internal void yf(object value) { text.Append(value is byte[] ? ByteUtil.DecodeLatin1((byte[])value) : value); }
+		internal void Add(string value) { text.Append(value); }
+		internal void Add(char value) { text.Append(value); }
+		internal void Add(object value) { text.Append(value is byte[] ? ByteUtil.DecodeLatin1((byte[])value) : value); }
 		internal void Append(char value) { text.Append(value); }
 		internal void U(int length) { text.Length = length; }
 		internal string r() { return text.ToString(); }

@@ -165,7 +165,7 @@ namespace App.Networking
 					}
 					else if (c != ' ')
 					{
-						key.yf(c);
+						key.Add(c);
 					}
 				}
 				else
@@ -178,7 +178,7 @@ namespace App.Networking
 						}
 						else
 						{
-							value.yf(c);
+							value.Add(c);
 						}
 					}
 					else if (c == '"')
@@ -192,7 +192,7 @@ namespace App.Networking
 					}
 					else
 					{
-						value.yf(c);
+						value.Add(c);
 					}
 					// The last character closes the final pair even with no trailing comma. A name
 					// that ends while its key is still being read, or an empty name, adds no

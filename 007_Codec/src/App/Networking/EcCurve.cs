@@ -104,7 +104,7 @@ namespace App.Networking
 			if (field is PrimeField)
 			{
 				BigNumber prime = ((PrimeField)field).GetP();
-				if (prime.wA(coefficient) != 1)
+				if (prime.CompareWith(coefficient) != 1)
 				{
 					throw new ArgumentException(text + " is too large");
 				}

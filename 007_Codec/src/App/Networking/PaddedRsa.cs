@@ -250,7 +250,7 @@ namespace App.Networking
                     rng.GetBytes(bytes);
                     r = new BigNumber(1, bytes).Q(this.modulus);
                 }
-                while (r.Equals(BigNumber.rk) || !r.D(this.modulus).Equals(BigNumber.rl));
+                while (r.Equals(BigNumber.Zero) || !r.D(this.modulus).Equals(BigNumber.rl));
                 return r;
             }
         }
@@ -597,7 +597,7 @@ namespace App.Networking
                 throw new CryptographicException("Missing RSA parameter: Modulus.");
             }
             newModulus = new BigNumber(1, parameters.Modulus);
-            if (newModulus.Equals(BigNumber.rk))
+            if (newModulus.Equals(BigNumber.Zero))
             {
                 throw new CryptographicException("Invalid RSA parameter: Modulus cannot be zero.");
             }
@@ -608,7 +608,7 @@ namespace App.Networking
             if (parameters.Exponent != null)
             {
                 newExponent = new BigNumber(1, parameters.Exponent);
-                if (newExponent.Equals(BigNumber.rk))
+                if (newExponent.Equals(BigNumber.Zero))
                 {
                     throw new CryptographicException("Invalid RSA parameter: Exponent cannot be zero.");
                 }
@@ -616,7 +616,7 @@ namespace App.Networking
             if (parameters.D != null)
             {
                 newPrivateExponent = new BigNumber(1, parameters.D);
-                if (newPrivateExponent.Equals(BigNumber.rk))
+                if (newPrivateExponent.Equals(BigNumber.Zero))
                 {
                     throw new CryptographicException("Invalid RSA paramete: D cannot be zero.");
                 }
@@ -1009,7 +1009,7 @@ namespace App.Networking
                 {
                     this.primeP = new BigNumber(this.KeySizeValue / 2, 100, random);
                     this.primeQ = new BigNumber(this.KeySizeValue / 2, 100, random);
-                    if (this.primeP.wA(this.primeQ) < 0)
+                    if (this.primeP.CompareWith(this.primeQ) < 0)
                     {
                         BigNumber swap = this.primeP;
                         this.primeP = this.primeQ;

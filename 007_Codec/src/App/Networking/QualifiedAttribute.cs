@@ -66,10 +66,10 @@ namespace App.Networking {
         public override string ToString () {
             object buf = new TextBuilder ();
             if (this.Prefix.Length > 0) {
-                (buf as TextBuilder).yf ((this.Prefix + ":"));
+                (buf as TextBuilder).Add ((this.Prefix + ":"));
             }
             char quote = (Value .IndexOf ("\"", 0) > 0) ? '\'' : '\"';
-            (buf as TextBuilder).yf ((this.Name + "=" + quote.ToString () + this.Value + quote));
+            (buf as TextBuilder).Add ((this.Name + "=" + quote.ToString () + this.Value + quote));
             return (buf as TextBuilder).r ();
         }
 

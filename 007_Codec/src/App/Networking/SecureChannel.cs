@@ -1481,15 +1481,15 @@ namespace App.Networking
 				packet.ReadBytes(32);
 				packet.ReadBytes(packet.ReadByte());
 				int suiteCount = packet.ReadInt16() / 2;
-				builder.yf("Cipher Suites:\r\n    ");
+				builder.Add("Cipher Suites:\r\n    ");
 				for (int i = 0; i < suiteCount; i++)
 				{
 					int suite = packet.ReadInt16() & 65535;
 					if (i > 0)
 					{
-						builder.yf(";\r\n    ");
+						builder.Add(";\r\n    ");
 					}
-					builder.yf(CipherEngine.n(suite));
+					builder.Add(CipherEngine.n(suite));
 				}
 			}
 			catch
@@ -1515,8 +1515,8 @@ namespace App.Networking
 				packet.ReadBytes(32);
 				packet.ReadBytes(packet.ReadByte());
 				int suite = packet.ReadInt16() & 65535;
-				builder.yf("Selected Cipher Suite: ");
-				builder.yf(CipherEngine.n(suite));
+				builder.Add("Selected Cipher Suite: ");
+				builder.Add(CipherEngine.n(suite));
 			}
 			catch
 			{
@@ -1537,23 +1537,23 @@ namespace App.Networking
 				packet.SetBuffer(record);
 				packet.ReadByte();
 				int version = packet.ReadInt16();
-				builder.yf("Selected TLS Version: ");
+				builder.Add("Selected TLS Version: ");
 				switch (version)
 				{
 				case 768:
-					builder.yf("SSL3.0");
+					builder.Add("SSL3.0");
 					break;
 				case 769:
-					builder.yf("TLS1.0");
+					builder.Add("TLS1.0");
 					break;
 				case 770:
-					builder.yf("TLS1.1");
+					builder.Add("TLS1.1");
 					break;
 				case 771:
-					builder.yf("TLS1.2");
+					builder.Add("TLS1.2");
 					break;
 				default:
-					builder.yf("Unknown (" + version + ")");
+					builder.Add("Unknown (" + version + ")");
 					break;
 				}
 			}

@@ -1511,7 +1511,7 @@ namespace App.Networking
 		}
 
 		public string GetPrivateExponentHex() {
-			return DhPrivateExponent != null ? DhPrivateExponent.wo(16) : "";
+			return DhPrivateExponent != null ? DhPrivateExponent.ToRadixString(16) : "";
 		}
 
 		public void GenerateDhKey() {
@@ -2924,11 +2924,11 @@ namespace App.Networking
 			int end = Math.Min(data.Length, offset + count);
 			while (position < end) {
 				for (int i = 0; i < 16 && position < data.Length; i++) {
-					builder.yf(ByteUtil.H(data[position], 1, true));
-					builder.yf(" ");
+					builder.Add(ByteUtil.H(data[position], 1, true));
+					builder.Add(" ");
 					position++;
 				}
-				builder.yf("\r\n");
+				builder.Add("\r\n");
 			}
 
 			return builder.r();

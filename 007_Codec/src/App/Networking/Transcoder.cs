@@ -381,7 +381,7 @@ namespace App.Networking
 				{
 					int length=line.Length;
 					if(length==0) throw new CryptoException(1,"Protocol error.");
-					name.yf(ByteUtil.X(line,0,length-1));
+					name.Add(ByteUtil.X(line,0,length-1));
 					line=FillHeaderBuffer(length-1,1);
 					if(line.Length==1)
 					{
@@ -1651,34 +1651,34 @@ namespace App.Networking
 							string digits=ByteUtil.SubstringFrom(name,1);
 							if(digits.StartsWith("x") || digits.StartsWith("X")) code=int.Parse(digits.Substring(1),System.Globalization.NumberStyles.HexNumber);
 							else code=int.Parse(digits);
-							result.yf(FromCodePoint(code));
+							result.Add(FromCodePoint(code));
 						}
 						else if(ByteUtil.SameIgnoringCase(name,"lt"))
 						{
-							result.yf('<');
+							result.Add('<');
 						}
 						else if(ByteUtil.SameIgnoringCase(name,"gt"))
 						{
-							result.yf('>');
+							result.Add('>');
 						}
 						else if(ByteUtil.SameIgnoringCase(name,"apos"))
 						{
-							result.yf('\'');
+							result.Add('\'');
 						}
 						else if(ByteUtil.SameIgnoringCase(name,"quot"))
 						{
-							result.yf('"');
+							result.Add('"');
 						}
 						else if(ByteUtil.SameIgnoringCase(name,"amp"))
 						{
-							result.yf('&');
+							result.Add('&');
 						}
 						inEntity=false;
 						entity.U(0);
 					} // entity completed
 					else
 					{
-						entity.yf(character);
+						entity.Add(character);
 					}
 				}
 				else 
@@ -1688,10 +1688,10 @@ namespace App.Networking
 				} // entity started
 				else
 				{
-					result.yf(character);
+					result.Add(character);
 				}
 			} // for
-			if(inEntity) result.yf("&"+entity.r());
+			if(inEntity) result.Add("&"+entity.r());
 			OutputStream.Write6(TextConverter.v(result.r()));
 		} // DecodeXml()
 		
@@ -1714,39 +1714,39 @@ namespace App.Networking
 				{
 					if(character<256 || index>=text.Length-1)
 					{
-						result.yf("&#" + (int) character + ";");
+						result.Add("&#" + (int) character + ";");
 						continue;
 					}
 					char low=text[index+1];
 					if(char.IsSurrogatePair(character, low)) 
 					{
-						result.yf("&#" + ToCodePoint(character,low) + ";");
+						result.Add("&#" + ToCodePoint(character,low) + ";");
 						index++;
 						continue;
 					}
-					result.yf("&#" + (int)character + ";");
+					result.Add("&#" + (int)character + ";");
 					continue;
 				}
 				switch(character)
 				{
 					// minimum escape
 					case '<':
-						result.yf("&lt;");
+						result.Add("&lt;");
 						continue;
 					case '>':
-						result.yf("&gt;");
+						result.Add("&gt;");
 						continue;
 					case '\'':
-						result.yf("&apos;");
+						result.Add("&apos;");
 						continue;
 					case '\"':
-						result.yf("&quot;");
+						result.Add("&quot;");
 						continue;
 					case '&':
-						result.yf("&amp;");
+						result.Add("&amp;");
 						continue;
 				}
-				result.yf(character);
+				result.Add(character);
 			}
 			OutputStream.Write6(ByteUtil.JP(result.r()));
 		} // EncodeXml()
@@ -2227,13 +2227,13 @@ namespace App.Networking
 			TextBuilder header=new TextBuilder("=ybegin");
 			if(part>0)
 			{
-				header.yf(" part="+part);
+				header.Add(" part="+part);
 			}
-			header.yf(" line="+lineLength);
-			header.yf(" size="+size);
+			header.Add(" line="+lineLength);
+			header.Add(" size="+size);
 			if(name.Length>0)
 			{
-				header.yf(" name="+name);
+				header.Add(" name="+name);
 			}
 			return header.r();
 		} // YencHeader(int part,int lineLength,long size,string name)

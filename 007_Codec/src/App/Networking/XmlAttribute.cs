@@ -40,11 +40,11 @@ namespace App.Networking {
 
         public override string ToString () {
             object buf = new TextBuilder ();
-            (buf as TextBuilder).yf ("");
+            (buf as TextBuilder).Add ("");
             if (!prefix.Equals ("xmlns")) {
-                (buf as TextBuilder).yf (":" + prefix);
+                (buf as TextBuilder).Add (":" + prefix);
             }
-            (buf as TextBuilder).yf ("=\"" + this.value + "\"");
+            (buf as TextBuilder).Add ("=\"" + this.value + "\"");
             return (buf as TextBuilder).r ();
         }
 

@@ -10,14 +10,14 @@ namespace App.Networking
 	/// <summary>
 	/// The TCP client the stream components build on (SshTransport, TransferChannel, the stream
 	/// side of SyslogRouter). A reader thread takes what the socket receives; in single-line mode
-	/// (he) it is cut into lines at the EOL bytes (Bj) for hV to read, otherwise, while AcceptData
-	/// (Bc) is on, it goes to OnDataReceived under SyncRoot. Connecting and disconnecting (u, de,
+	/// (SetSingleLineMode) it is cut into lines at the EOL bytes (SetEol) for hV to read, otherwise, while AcceptData
+	/// (SetAcceptData) is on, it goes to OnDataReceived under SyncRoot. Connecting and disconnecting (u, de,
 	/// SetConnected) report through HandleDisconnect / FireDisconnected and the owner's IDataEvents.
 	/// </summary>
 	internal class PacketWriter : ExpectSession
 	{
-		protected internal int adi;
-		protected internal int tg;
+		protected internal int InMacLength;
+		protected internal int DefaultChannelIdleTimeout;
 		internal object xa;
 
 		private string remoteHost = "";
@@ -66,26 +66,26 @@ namespace App.Networking
 		}
 
 		// connection settings
-		internal void Bk(string host) { remoteHost = host ?? ""; }
-		internal string LT() { return remoteHost; }
+		internal void SetRemoteHostName(string host) { remoteHost = host ?? ""; }
+		internal string GetRemoteHostName() { return remoteHost; }
 		internal void Bo(int port) { remotePort = port; }
-		internal int Li() { return remotePort; }
-		internal string Ls()
+		internal int GetRemotePort() { return remotePort; }
+		internal string GetRemoteAddress()
 		{
 			Socket s = socket;
 			try { return s != null && s.RemoteEndPoint != null ? ((IPEndPoint)s.RemoteEndPoint).Address.ToString() : remoteHost; }
 			catch (ObjectDisposedException) { return remoteHost; }
 		}
-		internal void dA(string host) { localHost = host ?? ""; }
-		internal void dN(int port) { localPort = port; }
-		internal void BM(int size) { inBufferSize = size; }
-		internal void BR(bool value) { linger = value; }
-		internal bool LY() { return maskSensitive; }
+		internal void SetLocalHost(string host) { localHost = host ?? ""; }
+		internal void SetLocalPort(int port) { localPort = port; }
+		internal void SetInBufferSize(int size) { inBufferSize = size; }
+		internal void SetLinger(bool value) { linger = value; }
+		internal bool IsMaskSensitive() { return maskSensitive; }
 
-		internal bool EL() { return connected; }
+		internal bool IsConnected() { return connected; }
 
 		/// <summary>Turns delivery of received data on or off; turning it on delivers what was held back.</summary>
-		internal void Bc(bool value)
+		internal void SetAcceptData(bool value)
 		{
 			lock (SyncRoot)
 			{
@@ -94,9 +94,9 @@ namespace App.Networking
 			}
 		}
 
-		internal void Bj(byte[] delimiter) { eol = delimiter ?? SecurityProvider.EmptyBytes; }
+		internal void SetEol(byte[] delimiter) { eol = delimiter ?? SecurityProvider.EmptyBytes; }
 
-		internal void he(bool value)
+		internal void SetSingleLineMode(bool value)
 		{
 			lock (SyncRoot)
 			{
@@ -113,10 +113,10 @@ namespace App.Networking
 			}
 		}
 
-		internal bool LU() { return singleLineMode; }
+		internal bool IsSingleLineMode() { return singleLineMode; }
 
 		/// <summary>Waits for the next line in single-line mode (at most maxLength characters are kept).</summary>
-		internal object hV(int maxLength)
+		internal object ReadLine(int maxLength)
 		{
 			lock (SyncRoot)
 			{
@@ -134,7 +134,7 @@ namespace App.Networking
 		// connecting
 		internal void de(bool active) { SetConnected(active); }
 		/// <summary>Closes the connection (a SecureChannel aborting its session).</summary>
-		internal void LV() { SetConnected(false); }
+		internal void CloseConnection() { SetConnected(false); }
 
 		public virtual void SetConnected(bool active)
 		{
@@ -414,14 +414,14 @@ namespace App.Networking
 			this.syncRoot = syncRoot;
 		}
 
-		internal void dA(string host) { localHost = host ?? ""; }
-		internal void dN(int port) { localPort = port; }
-		internal int yG() { return listener == null ? localPort : ((IPEndPoint)listener.LocalEndpoint).Port; }
-		internal string yM() { return listener == null ? localHost : ((IPEndPoint)listener.LocalEndpoint).Address.ToString(); }
+		internal void SetLocalHost(string host) { localHost = host ?? ""; }
+		internal void SetLocalPort(int port) { localPort = port; }
+		internal int GetLocalPort() { return listener == null ? localPort : ((IPEndPoint)listener.LocalEndpoint).Port; }
+		internal string GetLocalHost() { return listener == null ? localHost : ((IPEndPoint)listener.LocalEndpoint).Address.ToString(); }
 		internal object Q() { return connections; }
 		internal object Y(string id) { return connections[id]; }
 
-		internal void dK(bool listening)
+		internal void SetListening(bool listening)
 		{
 			if (listening)
 			{
@@ -454,7 +454,7 @@ namespace App.Networking
 
 		internal void DisposeCore(bool disposing)
 		{
-			dK(false);
+			SetListening(false);
 			lock (syncRoot)
 			{
 				foreach (Accepted connection in new ArrayList(connections.Values)) connection.Stop();
@@ -475,7 +475,7 @@ namespace App.Networking
 				this.id = id;
 				this.socket = socket;
 				IPEndPoint remote = (IPEndPoint)socket.RemoteEndPoint;
-				Bk(remote.Address.ToString());
+				SetRemoteHostName(remote.Address.ToString());
 				Bo(remote.Port);
 			}
 

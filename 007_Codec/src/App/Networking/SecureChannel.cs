@@ -1105,7 +1105,7 @@ namespace App.Networking
 				PacketWriter writer = this.listener as PacketWriter;
 				if (writer != null)
 				{
-					writer.LV();
+					writer.CloseConnection();
 				}
 			}
 		}

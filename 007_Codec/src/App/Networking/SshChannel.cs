@@ -300,7 +300,7 @@ namespace App.Networking
 			PacketBuffer packet=ChannelRequestFormats.CreateByteWriter(97);
 			packet.WriteInt32(state.L);
 
-            if (owner.EL())
+            if (owner.IsConnected())
             {
                 owner.SendPacket(packet);
             }
@@ -317,7 +317,7 @@ namespace App.Networking
 				PacketBuffer packet=ChannelRequestFormats.CreateByteWriter(96);
 				packet.WriteInt32(state.L);
 
-	            if (transport.EL())
+	            if (transport.IsConnected())
 	            {
 	                transport.SendPacket(packet);
 	            }

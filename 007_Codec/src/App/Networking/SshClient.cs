@@ -207,7 +207,7 @@ namespace App.Networking {
     }
 
     protected internal virtual void AttemptConnect() {
-      if (EL()) return;
+      if (IsConnected()) return;
       bool[] cancel = new bool[1];
       int remaining;
       remaining = this.GetMaxRetryCount() <= 0 ? -1 : this.GetMaxRetryCount() - settings.height - 1;
@@ -218,12 +218,12 @@ namespace App.Networking {
         lock (SyncRoot) {
           try {
             this.SetConnected(true);
-            if (EL()) {
+            if (IsConnected()) {
               settings.height = 0;
               this.OnConnected();
             }
           } catch (Exception error) {
-            if (!EL())
+            if (!IsConnected())
             {
               this.FireError(CryptoException.ErrorCodeOf(error), CryptoException.DescribeException(error));
               this.OnAutoReconnectError(CryptoException.ErrorCodeOf(error), CryptoException.DescribeException(error), settings.height + 1, remaining);
@@ -254,7 +254,7 @@ namespace App.Networking {
             if ((settings.flagM && this.GetMaxRetryCount() > 0) && settings.height >= this.GetMaxRetryCount())
             {
               settings.flagM = false;
-              if (!EL()) {
+              if (!IsConnected()) {
                 FireError(1037, "Reconnection attempts stopped. MaxRetryCount reached.");
               }
             }
@@ -395,7 +395,7 @@ namespace App.Networking {
     public override void SetConnected(bool connected) {
       lock (SyncRoot) {
         if (connected) {
-          if (EL()) throw new CryptoException(104, "Already connected. If you want to reconnect, close the current connection first.");
+          if (IsConnected()) throw new CryptoException(104, "Already connected. If you want to reconnect, close the current connection first.");
           try {
             this.ResetSessionState();
             settings.flagM = true;
@@ -405,7 +405,7 @@ namespace App.Networking {
             throw new CryptoException(error, 1036, "SSH connection failed: " + CryptoException.DescribeException(error));
           }
         } else {
-          if (EL()) {
+          if (IsConnected()) {
             settings.flagM = false;
             loggingOff = true;
             try {
@@ -420,14 +420,14 @@ namespace App.Networking {
               this.SendDisconnect(11, "logoff");
               try {
                 if (settings.flagG) {
-                  while (EL() && NetworkHelpers.GetDictionaryCount(channels) > 0) {
+                  while (IsConnected() && NetworkHelpers.GetDictionaryCount(channels) > 0) {
                     this.WaitRemaining();
                   }
                 }
               } finally {
                 channels.Clear();
                 if (waitForServerDisconnect) {
-                  while (EL()) {
+                  while (IsConnected()) {
                     this.WaitRemaining();
                   }
                 } else {
@@ -445,8 +445,8 @@ namespace App.Networking {
     protected internal override void ResetSessionState() {
       ResetState();
       serverHostKey = null;
-      this.Bj(SecurityProvider.CrLfBytes);
-      this.he(true);
+      this.SetEol(SecurityProvider.CrLfBytes);
+      this.SetSingleLineMode(true);
       base.u(true, true);
       base.ResetSessionState();
       RequestAuthentication("ssh-connection");

@@ -219,7 +219,7 @@ namespace App.Networking
 			OutboundEtm = false;
 			InboundEtm = false;
 			OutMacLength = 0;
-			adi = 0;
+			InMacLength = 0;
 			InMacBuffer = SecurityProvider.EmptyBytes;
 			Context.Offset = 0;
 			Context.Total = 0;
@@ -242,7 +242,7 @@ namespace App.Networking
 			KeepAliveMissed = 0;
 			Context.IsLocked = false;
 			MaxChannelCount = 1024;
-			tg = 0;
+			DefaultChannelIdleTimeout = 0;
 			Context.IsValid = true;
 			Context.IsSealed = false;
 			LogLevel = 1;
@@ -329,7 +329,7 @@ namespace App.Networking
 			OutboundEtm = false;
 			InboundEtm = false;
 			OutMacLength = 0;
-			adi = 0;
+			InMacLength = 0;
 			InMacBuffer = SecurityProvider.EmptyBytes;
 			Context.Offset = 0;
 			Context.Total = 0;
@@ -346,9 +346,9 @@ namespace App.Networking
 			SendEofBeforeClose = true;
 			IgnoreInvalidPackets = false;
 			SetFlag(false);
-			BM(65536);
-			Bc(false);
-			BR(true);
+			SetInBufferSize(65536);
+			SetAcceptData(false);
+			SetLinger(true);
 			SetTimeoutMs(60);
 			NextKeepAliveTime = 0;
 			Context.Limit = 0;
@@ -356,7 +356,7 @@ namespace App.Networking
 			KeepAliveMissed = 0;
 			Context.IsLocked = false;
 			MaxChannelCount = 1024;
-			tg = 0;
+			DefaultChannelIdleTimeout = 0;
 			LogLevel = 1;
 			ChannelsEnabled = false;
 		}
@@ -370,11 +370,11 @@ namespace App.Networking
 		}
 
 		public string GetDescription() {
-			return LT();
+			return GetRemoteHostName();
 		}
 
 		public int GetPendingCount() {
-			return Li();
+			return GetRemotePort();
 		}
 
 		public override int GetLogLevel() {
@@ -426,7 +426,7 @@ namespace App.Networking
 		}
 
 		public int GetChannelIdleTimeout() {
-			return tg;
+			return DefaultChannelIdleTimeout;
 		}
 
 		public void SetKeepAliveInterval(int interval) {
@@ -434,7 +434,7 @@ namespace App.Networking
 		}
 
 		public void SetRemoteHost(string value) {
-			Bk(value);
+			SetRemoteHostName(value);
 		}
 
 		public void SetBufferSize(int size) {
@@ -510,7 +510,7 @@ namespace App.Networking
 
 		internal override void CheckChannelTimeouts(int elapsed) {
 			base.CheckChannelTimeouts(elapsed);
-			if (IsKeyExchangeComplete() && EL()) {
+			if (IsKeyExchangeComplete() && IsConnected()) {
 				if (GetKeepAliveInterval() > 0) {
 					lock (SyncRoot) {
 						CheckKeepAlive();
@@ -720,7 +720,7 @@ namespace App.Networking
 					Context.UseHash = option.D();
 				}
 			} else if (option.w("SSHHostIP") && option.F()) {
-				return Ls();
+				return GetRemoteAddress();
 			} else if (option.w("SendEOFBeforeCloseChannel")) {
 
 				if (option.F()) {
@@ -759,9 +759,9 @@ namespace App.Networking
 			} else if (option.w("DefaultChannelIdleTimeout")) {
 
 				if (option.F()) {
-					return "" + tg;
+					return "" + DefaultChannelIdleTimeout;
 				} else {
-					tg = option.Q();
+					DefaultChannelIdleTimeout = option.Q();
 				}
 			} else if (option.w("LogLevel")) {
 
@@ -970,7 +970,7 @@ namespace App.Networking
 		}
 
 		internal override void FlushOutput() {
-			if (!EL()) return;
+			if (!IsConnected()) return;
 			lock (SyncRoot) {
 				if (!DisconnectPending) {
 					DisconnectPending = true;
@@ -990,7 +990,7 @@ namespace App.Networking
 			lock (SyncRoot) {
 				while (PacketQueue.Q() == 0) {
 					WaitRemaining();
-					if (!EL()) {
+					if (!IsConnected()) {
 						throw new CryptoException(1001, "Encountered error while waiting for packet: remote end disconnected.");
 					}
 				}
@@ -1259,7 +1259,7 @@ namespace App.Networking
 			while (sent < length) {
 				while (channel.GetOffset() == 0) {
 					WaitRemaining();
-					if (!EL() || channel.IsClosed()) {
+					if (!IsConnected() || channel.IsClosed()) {
 						throw new CryptoException(1001,
 							"Cannot send channel data: remote end disconnected before adjusting window.");
 					}
@@ -1403,7 +1403,7 @@ namespace App.Networking
 			Context.Hasher = null;
 			InboundMac = null;
 			OutMacLength = 0;
-			adi = 0;
+			InMacLength = 0;
 			Context.Offset = 0;
 			CompressBuffer = SecurityProvider.EmptyBytes;
 			InflateBuffer = SecurityProvider.EmptyBytes;
@@ -1445,13 +1445,13 @@ namespace App.Networking
 			SendLocalVersion(LocalVersion);
 			LogInfo("Sending local version: \"" + LocalVersion + "\".");
 			Bt(LocalVersion);
-			Bj(SecurityProvider.CrLfBytes);
-			he(true);
+			SetEol(SecurityProvider.CrLfBytes);
+			SetSingleLineMode(true);
 
 			string line = null;
 			string received = "";
 			while (true) {
-				line = (string)hV(1024);
+				line = (string)ReadLine(1024);
 				received = received + line;
 				if (!line.StartsWith("SSH-") && received.Length < 1024 * 64) {
 					received = received + "\r\n";
@@ -1471,8 +1471,8 @@ namespace App.Networking
 
 			LogInfo("Read remote version string: \"" + line + "\".");
 			ReceiveRemoteVersion(received);
-			he(false);
-			Bj(SecurityProvider.EmptyBytes);
+			SetSingleLineMode(false);
+			SetEol(SecurityProvider.EmptyBytes);
 		}
 
 		protected internal void SendKexInit() {
@@ -1631,14 +1631,14 @@ namespace App.Networking
 		}
 
 		protected internal void StartKeyExchange() {
-			if (!EL()) throw new CryptoException(1001, "Action impossible while not connected.");
+			if (!IsConnected()) throw new CryptoException(1001, "Action impossible while not connected.");
 			lock (SyncRoot) {
 				LogInfo("Beginning key exchange.");
 				SendKexInit();
-				Bc(true);
+				SetAcceptData(true);
 
 				while (ConnectionState != 4) {
-					if (!EL()) {
+					if (!IsConnected()) {
 						throw new CryptoException(1001, "Other end disconnected during key negotiation.");
 					}
 
@@ -1912,7 +1912,7 @@ namespace App.Networking
 
 				if (mac.Equals("none")) {
 					InboundMac = null;
-					adi = 0;
+					InMacLength = 0;
 				} else {
 					string[] parts = ByteUtil.v(mac, "-");
 
@@ -1939,17 +1939,17 @@ namespace App.Networking
 					if (InboundMac == null) InboundMac = CryptoHelpers.CreateKeyedHashAlgorithm(hmacName);
 
 					CryptoHelpers.SetHmacKey(InboundMac, macKey);
-					adi = CryptoHelpers.GetHashSize(InboundMac);
+					InMacLength = CryptoHelpers.GetHashSize(InboundMac);
 
 					int truncated = mac.IndexOf("-96");
 					if (truncated > -1) {
-						adi = 96;
+						InMacLength = 96;
 					}
 
-					adi /= 8;
+					InMacLength /= 8;
 				}
 
-				InMacBuffer = new byte[adi];
+				InMacBuffer = new byte[InMacLength];
 
 				if (compression.Equals("zlib")) {
 					InboundInflater = new Inflater();
@@ -2524,7 +2524,7 @@ namespace App.Networking
 				OnDataReceived(Context.Descriptor.ToArray(), false);
 				Context.Descriptor.Reset();
 			}
-			Bc(true);
+			SetAcceptData(true);
 		}
 
 		private void AppendInboundData(byte[] data, int offset, int count) {
@@ -2562,14 +2562,14 @@ namespace App.Networking
 			try {
 				if (Context.IsReady) {
 					LogDebug("Received " + data.Length + " bytes:\r\n" + HexDump(data));
-					LogDebug("Parameters:\r\n  SingleLineMode:  " + LU() +
+					LogDebug("Parameters:\r\n  SingleLineMode:  " + IsSingleLineMode() +
 						"\r\n  ProcessState:    " + ReadState + "\r\n  InRead:          " + InRead +
 						"\r\n  InDecrypted:     " + InDecrypted + "\r\n  InPacketLength:  " +
 						Context.Length + "\r\n  BlockSize:       " + Context.Position + "\r\n  InMacLength:     " +
-						adi + "\r\n  InMacIndex:      " + Context.Offset + "\r\n");
+						InMacLength + "\r\n  InMacIndex:      " + Context.Offset + "\r\n");
 				}
 
-				if (LU()) {
+				if (IsSingleLineMode()) {
 					return;
 				}
 
@@ -2667,15 +2667,15 @@ namespace App.Networking
 
 					if (ReadState == 3) {
 
-						if (adi > 0) {
-							count = Math.Min(remaining, adi - Context.Offset);
+						if (InMacLength > 0) {
+							count = Math.Min(remaining, InMacLength - Context.Offset);
 							ArrayUtil.b(data, offset, InMacBuffer, Context.Offset, count);
 							Context.Offset += count;
 							offset += count;
 							remaining -= count;
 						}
 
-						if (Context.Offset < adi) {
+						if (Context.Offset < InMacLength) {
 							continue;
 						}
 
@@ -2690,7 +2690,7 @@ namespace App.Networking
 							InboundMac.TransformFinalBlock(SecurityProvider.EmptyBytes, 0, 0);
 							byte[] computed = CryptoHelpers.GetHashValue(InboundMac);
 
-							for (int i = 0; i < adi; i++) {
+							for (int i = 0; i < InMacLength; i++) {
 								if (computed[i] != InMacBuffer[i]) {
 									throw new CryptoException(1015, "SSH packet verification failed: HMAC mismatch (sequence number " + InSequence + ").");
 								}
@@ -2758,7 +2758,7 @@ namespace App.Networking
 
 						if (PacketQueue.Q() > 0 && ServerCompressionAlgorithm.Equals("zlib@openssh.com") && GetPacketType(packet) == 52) {
 							if (remaining > 0) Context.Descriptor.Append(data, offset, data.Length);
-							Bc(false);
+							SetAcceptData(false);
 							return;
 						}
 
@@ -2850,7 +2850,7 @@ namespace App.Networking
 
 			int typeIndex = outgoing ? 5 : 0;
 			byte[] raw = packet.GetRawBuffer();
-			if (LY() && raw[typeIndex] == 50) raw = MaskPassword(raw, typeIndex);
+			if (IsMaskSensitive() && raw[typeIndex] == 50) raw = MaskPassword(raw, typeIndex);
 
 			string typeName = "Unknown";
 			switch (raw[typeIndex]) {

@@ -27,20 +27,20 @@ namespace App.Networking {
 			}
 
 			if (active) {
-				context.k.dA(context.J.GetLocalAddressText());
-				context.k.dN(context.J.GetLocalPort());
-				context.k.dK(true);
+				context.k.SetLocalHost(context.J.GetLocalAddressText());
+				context.k.SetLocalPort(context.J.GetLocalPort());
+				context.k.SetListening(true);
 				// Port 0 and an empty local address are replaced by the values actually bound on
 				// the connection set.
 				if (context.J.GetLocalPort() == 0) {
-					context.J.SetLocalPort(context.k.yG());
+					context.J.SetLocalPort(context.k.GetLocalPort());
 				}
 
 				if (ByteUtil.IsEmptyText(context.J.GetLocalAddressText())) {
-					context.J.SetLocalHost(context.k.yM());
+					context.J.SetLocalHost(context.k.GetLocalHost());
 				}
 			} else {
-				context.k.dK(false);
+				context.k.SetListening(false);
 				SetConnectionActive(false);
 			}
 
@@ -88,23 +88,23 @@ namespace App.Networking {
 			System.Collections.IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(connections);
 			while (keys.MoveNext()) {
 				PacketWriter connection = (PacketWriter)NetworkHelpers.GetDictionaryValue(connections, keys.Current);
-				if (connection != null && connection.Li() == remotePort && connection.LT().Equals(remoteHost)) {
+				if (connection != null && connection.GetRemotePort() == remotePort && connection.GetRemoteHostName().Equals(remoteHost)) {
 					connection.Y(buffer, 0, length);
 					return;
 				}
 			}
 
-			if (context.H.EL()) {
-				if (!(context.H.LT().Equals(remoteHost) && context.H.Li() == remotePort)) {
+			if (context.H.IsConnected()) {
+				if (!(context.H.GetRemoteHostName().Equals(remoteHost) && context.H.GetRemotePort() == remotePort)) {
 					SetConnectionActive(false);
-					context.H.Bk(remoteHost);
+					context.H.SetRemoteHostName(remoteHost);
 					context.H.Bo(remotePort);
 					SetConnectionActive(true);
 				}
 			} else {
-				context.H.dA(context.J.GetLocalAddressText());
-				context.H.dN(context.J.GetLocalPort());
-				context.H.Bk(remoteHost);
+				context.H.SetLocalHost(context.J.GetLocalAddressText());
+				context.H.SetLocalPort(context.J.GetLocalPort());
+				context.H.SetRemoteHostName(remoteHost);
 				context.H.Bo(remotePort);
 				SetConnectionActive(true);
 			}
@@ -217,7 +217,7 @@ namespace App.Networking {
 		public void ReportEvent(string connectionId, int code, string description) {
 			PacketWriter connection = (PacketWriter)context.k.Y(connectionId);
 			if (connection != null) {
-				FireConnected(connection.Ls(), connection.Li(), code, description);
+				FireConnected(connection.GetRemoteAddress(), connection.GetRemotePort(), code, description);
 			}
 		}
 
@@ -226,13 +226,13 @@ namespace App.Networking {
 
 		public void ReceiveConnectionData(string connectionId, byte[] data, bool endOfLine) {
 			PacketWriter connection = (PacketWriter)context.k.Y(connectionId);
-			ProcessIncoming(data, connection.LT(), connection.Li());
+			ProcessIncoming(data, connection.GetRemoteHostName(), connection.GetRemotePort());
 		}
 
 		public void ReportConnectionError(string connectionId, int code, string description) {
 			PacketWriter connection = (PacketWriter)context.k.Y(connectionId);
 			if (connection != null) {
-				FireDisconnected(connection.Ls(), connection.Li(), code, description);
+				FireDisconnected(connection.GetRemoteAddress(), connection.GetRemotePort(), code, description);
 			}
 		}
 
@@ -244,7 +244,7 @@ namespace App.Networking {
 		}
 
 		public void ReportError(int code, string description) {
-			FireConnected(context.H.Ls(), context.H.Li(), code, description);
+			FireConnected(context.H.GetRemoteAddress(), context.H.GetRemotePort(), code, description);
 		}
 
 		public void ReportStatus(string host, int port, string message) {
@@ -252,11 +252,11 @@ namespace App.Networking {
 		}
 
 		public void ReceiveData(byte[] data, bool endOfLine) {
-			ProcessIncoming(data, context.H.LT(), context.H.Li());
+			ProcessIncoming(data, context.H.GetRemoteHostName(), context.H.GetRemotePort());
 		}
 
 		public void ReportLogError(int code, string description) {
-			FireDisconnected(context.H.Ls(), context.H.Li(), code, description);
+			FireDisconnected(context.H.GetRemoteAddress(), context.H.GetRemotePort(), code, description);
 		}
 
 		public void ReportMessage(int code, string description) {
@@ -267,27 +267,27 @@ namespace App.Networking {
 		}
 
 		public void ReportDebug(string message) {
-			FireSSLStatus(context.H.Ls(), context.H.Li(), message);
+			FireSSLStatus(context.H.GetRemoteAddress(), context.H.GetRemotePort(), message);
 		}
 
 		public void OnSslRequest(string host, string issuer, string subject, int[] codes, string[] names, string[] values, string[] extra) {
 		}
 
 		public void ReceiveSslData(byte[] certificate, string issuer, string subject, string status, bool[] accept) {
-			FireSSLServerAuthentication(context.H.LT(), context.H.Li(), certificate, issuer, subject, status, accept);
+			FireSSLServerAuthentication(context.H.GetRemoteHostName(), context.H.GetRemotePort(), certificate, issuer, subject, status, accept);
 		}
 
 		public void ReceiveSslClientData(string connectionId, byte[] certificate, string issuer, string subject, string status, bool[] accept) {
 			PacketWriter connection = (PacketWriter)context.k.Y(connectionId);
 			if (connection != null) {
-				FireSSLClientAuthentication(connection.Ls(), connection.Li(), certificate, issuer, subject, status, accept);
+				FireSSLClientAuthentication(connection.GetRemoteAddress(), connection.GetRemotePort(), certificate, issuer, subject, status, accept);
 			}
 		}
 
 		public void ReportStatusText(string connectionId, string message) {
 			PacketWriter connection = (PacketWriter)context.k.Y(connectionId);
 			if (connection != null) {
-				FireSSLStatus(connection.Ls(), connection.Li(), message);
+				FireSSLStatus(connection.GetRemoteAddress(), connection.GetRemotePort(), message);
 			}
 		}
 

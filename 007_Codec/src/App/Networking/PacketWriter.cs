@@ -383,14 +383,14 @@ namespace App.Networking
 	/// <summary>The status and server-certificate notices of a secure channel.</summary>
 	internal interface IChannelListener
 	{
-		void df(string message);
+		void ReportSslStatus(string message);
 		void l(byte[] certificate, string subject, string issuer, string status, bool[] accept);
 	}
 
 	/// <summary>Base of the components that listen to channels; the notices are ignored unless overridden.</summary>
 	internal abstract class ChannelBase
 	{
-		public virtual void df(string message) { }
+		public virtual void ReportSslStatus(string message) { }
 		public virtual void l(byte[] certificate, string subject, string issuer, string status, bool[] accept) { }
 	}
 

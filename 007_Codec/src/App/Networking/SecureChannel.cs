@@ -78,7 +78,7 @@ namespace App.Networking
 		/// </summary>
 		public object GetSecurityContext()
 		{
-			return base.zm;
+			return base.Credentials;
 		}
 
 		/// <summary>
@@ -86,7 +86,7 @@ namespace App.Networking
 		/// </summary>
 		public void SetSecurityContext(object value)
 		{
-			base.zm = (SecurityContext)value;
+			base.Credentials = (SecurityContext)value;
 		}
 
 		public void SetProtocols(int value)
@@ -179,32 +179,32 @@ namespace App.Networking
 				// Session resumption reuses the stored credentials only if they still match the
 				// current settings. When they do not match, they are disposed so that the next
 				// block acquires fresh ones.
-				if (this.state.isGrouped && base.zm != null)
+				if (this.state.isGrouped && base.Credentials != null)
 				{
-					if (!base.zm.S(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.a, base.t, this.credentialName, rootStore))
+					if (!base.Credentials.S(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.a, base.t, this.credentialName, rootStore))
 					{
-						base.zm.Dispose();
-						base.zm = null;
+						base.Credentials.Dispose();
+						base.Credentials = null;
 					}
 				}
-				if (!this.state.isGrouped || base.zm == null)
+				if (!this.state.isGrouped || base.Credentials == null)
 				{
 					try
 					{
 						SecHandle secHandle = null;
 						// Defensive disposal: reaching this point with resumption off can still
 						// leave an old context stored.
-						if (base.zm != null)
+						if (base.Credentials != null)
 						{
-							base.zm.Dispose();
-							base.zm = null;
+							base.Credentials.Dispose();
+							base.Credentials = null;
 						}
 						secHandle = CertLib.AcquireCredentials(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.a, base.t, this.credentialName, rootStore, null);
-						base.zm = new SecurityContext(secHandle);
-						base.zm.d(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.a, base.t, this.credentialName, rootStore);
+						base.Credentials = new SecurityContext(secHandle);
+						base.Credentials.d(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.a, base.t, this.credentialName, rootStore);
 						// The listener is dereferenced here without a null check, so SetLogger
 						// must have supplied a listener before this call.
-						this.listener.df(this.DescribeEnabledProtocols(this.state.rank));
+						this.listener.ReportSslStatus(this.DescribeEnabledProtocols(this.state.rank));
 					}
 					catch (NSSystemException ex)
 					{
@@ -213,18 +213,18 @@ namespace App.Networking
 				}
 				else
 				{
-					this.listener.df("Resuming previous SSL session.");
+					this.listener.ReportSslStatus("Resuming previous SSL session.");
 				}
 				// Only the client sends the first handshake message. A server waits for the
 				// ClientHello to arrive through AppendIncoming.
 				if (this.state.isMarked)
 				{
-					this.listener.df("Starting secure channel handshake.");
+					this.listener.ReportSslStatus("Starting secure channel handshake.");
 					this.StartHandshake();
 				}
 				// Sets the decrypted-byte count to the bytes already buffered. This is normally
 				// zero after a fresh start.
-				base.zk = this.bufferedLength;
+				base.DecryptedLength = this.bufferedLength;
 			}
 			catch (Exception ex2)
 			{
@@ -242,7 +242,7 @@ namespace App.Networking
 			bool result;
 			if (this.state.isFirst)
 			{
-				result = (base.zk > 0);
+				result = (base.DecryptedLength > 0);
 			}
 			else if (!base.S)
 			{
@@ -265,7 +265,7 @@ namespace App.Networking
 			count = Math.Min(buffer.Length - offset, count);
 			if (this.state.isFirst)
 			{
-				count = Math.Min(base.zk, count);
+				count = Math.Min(base.DecryptedLength, count);
 			}
 			else
 			{
@@ -276,14 +276,14 @@ namespace App.Networking
 			this.bufferedLength -= count;
 			if (this.state.isFirst)
 			{
-				base.zk -= count;
+				base.DecryptedLength -= count;
 			}
 			// After the peer's close_notify, the first read that drains the buffer answers with
 			// our own close_notify and signals end of stream.
 			if (this.state.isPending && this.bufferedLength == 0)
 			{
 				this.SendCloseNotify();
-				this.encoder.MK(true);
+				this.encoder.StreamEnded(true);
 			}
 			return count;
 		}
@@ -294,7 +294,7 @@ namespace App.Networking
 		/// </summary>
 		public void AppendIncoming(byte[] data, int offset, int count)
 		{
-			lock (base.zl)
+			lock (base.ReceiveLock)
 			{
 				// Grows the buffer to exactly the needed size plus one byte. For example, with a
 				// 65536-byte buffer, 65000 bytes buffered and count 1000, the new size is 66001.
@@ -323,7 +323,7 @@ namespace App.Networking
 				if (base.S)
 				{
 					string message = "Remote end disconnected during SSL handshake.";
-					this.listener.df(message);
+					this.listener.ReportSslStatus(message);
 					base.S = false;
 				}
 			}
@@ -332,7 +332,7 @@ namespace App.Networking
 				this.bufferedLength += count;
 				if (base.S)
 				{
-					this.listener.df("Receiving " + count + " bytes of handshake data.");
+					this.listener.ReportSslStatus("Receiving " + count + " bytes of handshake data.");
 				}
 				// Loops until the handshake or decryption step reports that it needs more bytes.
 				// Each step consumes from the front of the buffer.
@@ -372,18 +372,18 @@ namespace App.Networking
 			// rest stay at the front for the next call.
 			if (!base.S)
 			{
-				int consumed = this.state.isFirst ? base.zk : this.bufferedLength;
+				int consumed = this.state.isFirst ? base.DecryptedLength : this.bufferedLength;
 				consumed = this.encoder.u(this.state.buffer, 0, consumed);
 				if (this.state.isFirst)
 				{
-					base.zk -= consumed;
+					base.DecryptedLength -= consumed;
 				}
 				this.bufferedLength -= consumed;
 				Array.Copy(this.state.buffer, consumed, this.state.buffer, 0, this.bufferedLength);
 			}
 			if (this.state.isPending && this.bufferedLength == 0)
 			{
-				this.encoder.MK(true);
+				this.encoder.StreamEnded(true);
 			}
 		}
 
@@ -469,16 +469,16 @@ namespace App.Networking
 				alpn = null;
 				if (this.listener != null)
 				{
-					this.listener.df("WARNING: The ALPN extension is not supported on this system. The ALPN extension is only supported on Windows 8.1/Windows Server 2012 or later.");
+					this.listener.ReportSslStatus("WARNING: The ALPN extension is not supported on this system. The ALPN extension is only supported on Windows 8.1/Windows Server 2012 or later.");
 				}
 			}
 			if (alpn == null)
 			{
-				status = SSLSockFilter.InitalizeSecurityContext(base.zm.c(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, null, 0u, ref token);
+				status = SSLSockFilter.InitalizeSecurityContext(base.Credentials.c(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, null, 0u, ref token);
 			}
 			else
 			{
-				status = SSLSockFilter.InitalizeSecurityContext(base.zm.c(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, alpn, 18u, ref token);
+				status = SSLSockFilter.InitalizeSecurityContext(base.Credentials.c(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, alpn, 18u, ref token);
 			}
 			// A token is sent only for this continue status with a non-empty output. Any other
 			// status leaves base.S unchanged and sends nothing.
@@ -490,8 +490,8 @@ namespace App.Networking
 					{
 						if (this.listener != null)
 						{
-							this.listener.df(this.DescribeOfferedCipherSuites(SSLSockFilter.GetBuffer(token)));
-							this.listener.df("Sending " + token.cbBuffer + " bytes of handshake data.");
+							this.listener.ReportSslStatus(this.DescribeOfferedCipherSuites(SSLSockFilter.GetBuffer(token)));
+							this.listener.ReportSslStatus("Sending " + token.cbBuffer + " bytes of handshake data.");
 						}
 						this.SendToken(token);
 						base.S = true;
@@ -526,7 +526,7 @@ namespace App.Networking
 			{
 				requestFlags |= 2u;
 			}
-			status = SSLSockFilter.GetSecurityContext(this.state.buffer, buffers, requestFlags, base.zm.c(), isServer, this.bufferedLength, base.zk, ref outToken, ref this.contextHandle, ref contextAttributes, ref expiry);
+			status = SSLSockFilter.GetSecurityContext(this.state.buffer, buffers, requestFlags, base.Credentials.c(), isServer, this.bufferedLength, base.DecryptedLength, ref outToken, ref this.contextHandle, ref contextAttributes, ref expiry);
 			// Reply tokens are also processed on failure when the provider sets the extended-error
 			// attribute bit, so that an alert still reaches the peer.
 			if (status == 0L || status == 590610L || (status < 0 && (contextAttributes & 16384u) != 0u))
@@ -542,9 +542,9 @@ namespace App.Networking
 						int recordLength = 0;
 						if (outToken.cbBuffer != 0 && this.ParseClientHello(this.state.buffer, ref recordLength))
 						{
-							this.listener.df(this.DescribeOfferedCipherSuites(this.state.buffer));
-							this.listener.df(this.DescribeProtocolVersion(SSLSockFilter.GetBuffer(outToken)));
-							this.listener.df(this.DescribeSelectedCipherSuite(SSLSockFilter.GetBuffer(outToken)));
+							this.listener.ReportSslStatus(this.DescribeOfferedCipherSuites(this.state.buffer));
+							this.listener.ReportSslStatus(this.DescribeProtocolVersion(SSLSockFilter.GetBuffer(outToken)));
+							this.listener.ReportSslStatus(this.DescribeSelectedCipherSuite(SSLSockFilter.GetBuffer(outToken)));
 						}
 					}
 				}
@@ -556,11 +556,11 @@ namespace App.Networking
 						int recordLength = 0;
 						if (this.ParseServerHello(this.state.buffer, ref recordLength))
 						{
-							this.listener.df(this.DescribeProtocolVersion(this.state.buffer));
-							this.listener.df(this.DescribeSelectedCipherSuite(this.state.buffer));
+							this.listener.ReportSslStatus(this.DescribeProtocolVersion(this.state.buffer));
+							this.listener.ReportSslStatus(this.DescribeSelectedCipherSuite(this.state.buffer));
 							if (recordLength >= 16384)
 							{
-								this.listener.df("Error in response record: The server returned a record larger than the maximum supported size (16K).");
+								this.listener.ReportSslStatus("Error in response record: The server returned a record larger than the maximum supported size (16K).");
 							}
 						}
 					}
@@ -569,7 +569,7 @@ namespace App.Networking
 				{
 					try
 					{
-						this.listener.df("Sending " + outToken.cbBuffer + " bytes of handshake data.");
+						this.listener.ReportSslStatus("Sending " + outToken.cbBuffer + " bytes of handshake data.");
 						this.SendToken(outToken);
 					}
 					finally
@@ -595,7 +595,7 @@ namespace App.Networking
 			}
 			// Restores bufferedLength to the offset where unconsumed bytes start, then lets
 			// SaveExtra move any extra bytes the provider left over to that position.
-			this.bufferedLength = base.zk;
+			this.bufferedLength = base.DecryptedLength;
 			SSLSockFilter.SaveExtra(this.state.buffer, buffers, ref this.bufferedLength);
 			if (status == 0L)
 			{
@@ -616,7 +616,7 @@ namespace App.Networking
 						if (result != 0L)
 						{
 							string message = "Can't find " + peer + " certificate. Error " + result.ToString("X8");
-							this.listener.df(message);
+							this.listener.ReportSslStatus(message);
 							this.ReportError(new CryptoException(280, message));
 						}
 						else
@@ -653,7 +653,7 @@ namespace App.Networking
 								uint checkResult = KeyUtils.t(leafCertificate, new DataBuffer(), chain, "", 0, "", "", errors, details, true);
 								if (checkResult == 0u)
 								{
-									this.listener.df("CRL check OK.");
+									this.listener.ReportSslStatus("CRL check OK.");
 									result = 0;
 									statusText = "OK";
 								}
@@ -661,7 +661,7 @@ namespace App.Networking
 								{
 									result = 1359;
 									statusText = "The certificate was revoked.";
-									this.listener.df("CRL check failed.");
+									this.listener.ReportSslStatus("CRL check failed.");
 									this.ReportError(new CryptoException(280, "CRL check failed"));
 								}
 							}
@@ -691,19 +691,19 @@ namespace App.Networking
 								}
 								if (checkResult == 0u)
 								{
-									this.listener.df("Verified certificate chain with trusted CA certificates successfully");
+									this.listener.ReportSslStatus("Verified certificate chain with trusted CA certificates successfully");
 									result = 0;
 									statusText = "OK";
 								}
 								else
 								{
-									this.listener.df("Verification of certificate chain with trusted CA certificates failed");
+									this.listener.ReportSslStatus("Verification of certificate chain with trusted CA certificates failed");
 								}
 							}
 							if (result != 0)
 							{
 								string message = "Error verifying " + peer + " certificate: " + result.ToString("X8");
-								this.listener.df(message);
+								this.listener.ReportSslStatus(message);
 								this.ReportError(new CryptoException(280, message));
 							}
 						}
@@ -717,7 +717,7 @@ namespace App.Networking
 						this.listener.l(ByteUtil.EncodeUtf8(encodedCertificate), subject, issuer, statusText, accept);
 						if (!accept[0])
 						{
-							this.listener.df(peer + " certificate verification failed. Aborting connection...");
+							this.listener.ReportSslStatus(peer + " certificate verification failed. Aborting connection...");
 							SystemException failure = new SystemException(peer + " certificate verification failed. Connection aborted.");
 							this.CompleteHandshake(failure);
 							return false;
@@ -735,7 +735,7 @@ namespace App.Networking
 				// data is encrypted. Stream sizes must be known before the first EncryptAndSend.
 				base.S = false;
 				base.r = (this.state.isFirst = true);
-				this.listener.df(this.GetConnectionInfo());
+				this.listener.ReportSslStatus(this.GetConnectionInfo());
 				this.QueryStreamSizes();
 				this.CompleteHandshake(null);
 			}
@@ -743,15 +743,15 @@ namespace App.Networking
 			// provider again, even when no certificate is set.
 			if (status == 590624L)
 			{
-				this.listener.df("Client certificate requested from server.");
+				this.listener.ReportSslStatus("Client certificate requested from server.");
 				if (this.state.isMarked && this.clientCertificate == null)
 				{
-					this.listener.df("Client certificate is not specified.");
+					this.listener.ReportSslStatus("Client certificate is not specified.");
 				}
 				return true;
 			}
 			// Loops while undecrypted bytes remain beyond the decrypted prefix.
-			return this.bufferedLength > base.zk;
+			return this.bufferedLength > base.DecryptedLength;
 		}
 
 		/// <summary>
@@ -775,7 +775,7 @@ namespace App.Networking
 		private bool DecryptBuffered()
 		{
 			SecBuffer[] buffers = new SecBuffer[4];
-			int status = SSLSockFilter.DecryptData(buffers, this.contextHandle, this.state.buffer, base.zk, this.bufferedLength);
+			int status = SSLSockFilter.DecryptData(buffers, this.contextHandle, this.state.buffer, base.DecryptedLength, this.bufferedLength);
 			if (status == -2146893032)
 			{
 				return false;
@@ -789,7 +789,7 @@ namespace App.Networking
 				{
 					if (buffers[i].BufferType == 1u && buffers[i].cbBuffer == 0)
 					{
-						if (this.state.buffer[base.zk] == 21)
+						if (this.state.buffer[base.DecryptedLength] == 21)
 						{
 							status = 590615;
 						}
@@ -803,7 +803,7 @@ namespace App.Networking
 			{
 				this.state.isPending = true;
 				this.state.isFirst = false;
-				this.listener.df("Remote end signaled end of session.");
+				this.listener.ReportSslStatus("Remote end signaled end of session.");
 				if (base.r)
 				{
 					this.SendCloseNotify();
@@ -819,7 +819,7 @@ namespace App.Networking
 				}
 				else
 				{
-					this.listener.df("Renegotiate is disabled. Send NO_RENEGOTIATION alert message.");
+					this.listener.ReportSslStatus("Renegotiate is disabled. Send NO_RENEGOTIATION alert message.");
 					this.SendAlert(false, 100);
 				}
 			}
@@ -834,10 +834,10 @@ namespace App.Networking
 				string message = "Error decrypting data: " + NSSystem.FormatMessage(status);
 				throw new CryptoException(284, message);
 			}
-			SSLSockFilter.LocateData(this.state.buffer, buffers, ref base.zk, ref this.bufferedLength);
+			SSLSockFilter.LocateData(this.state.buffer, buffers, ref base.DecryptedLength, ref this.bufferedLength);
 			// Continues only while decrypting and while unprocessed bytes are left after the
 			// decrypted prefix.
-			return this.state.isFirst && this.bufferedLength > base.zk;
+			return this.state.isFirst && this.bufferedLength > base.DecryptedLength;
 		}
 
 		/// <summary>
@@ -1013,7 +1013,7 @@ namespace App.Networking
 			CryptoException cryptoError = (error as CryptoException) ?? new CryptoException(error);
 			if (this.encoder != null)
 			{
-				this.encoder.MW(cryptoError);
+				this.encoder.ErrorOccurred(cryptoError);
 			}
 			if (this.listener != null)
 			{
@@ -1061,7 +1061,7 @@ namespace App.Networking
 				if (SSLSockFilter.ApplyControlToken(ref token, ref this.contextHandle) >= 0)
 				{
 					uint requestFlags = 49436u;
-					int status = SSLSockFilter.InitalizeSecurityContext(base.zm.c(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, null, 0u, ref token);
+					int status = SSLSockFilter.InitalizeSecurityContext(base.Credentials.c(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, null, 0u, ref token);
 					if (status >= 0)
 					{
 						if (SSLSockFilter.GetPVBuffer(token) != IntPtr.Zero && token.cbBuffer != 0)
@@ -1114,7 +1114,7 @@ namespace App.Networking
 		{
 			SecBuffer token = default(SecBuffer);
 			uint requestFlags = 49436u;
-			int status = SSLSockFilter.BuildAlertMessage(ref token, base.zm.c(), this.contextHandle, requestFlags, !this.state.isMarked, isFatal, (uint)description);
+			int status = SSLSockFilter.BuildAlertMessage(ref token, base.Credentials.c(), this.contextHandle, requestFlags, !this.state.isMarked, isFatal, (uint)description);
 			if (status < 0)
 			{
 				throw new CryptoException(string.Format("Error during build alert message: {0}", NSSystem.FormatMessage(status)));
@@ -1283,7 +1283,7 @@ namespace App.Networking
 			}
 			if (this.encoder != null)
 			{
-				this.encoder.Gq();
+				this.encoder.HandshakeFinished();
 			}
 		}
 
@@ -1343,7 +1343,7 @@ namespace App.Networking
 				}
 				if (length >= 16384)
 				{
-					this.listener.df("Error in response record: The server returned a record larger than the maximum supported size (16K).");
+					this.listener.ReportSslStatus("Error in response record: The server returned a record larger than the maximum supported size (16K).");
 				}
 				packet.ReadByte();
 				length = packet.ReadInt24();
@@ -1408,7 +1408,7 @@ namespace App.Networking
 				}
 				if (length >= 16384)
 				{
-					this.listener.df("Error in response record: The client returned a record larger than the maximum supported size (16K).");
+					this.listener.ReportSslStatus("Error in response record: The client returned a record larger than the maximum supported size (16K).");
 				}
 				packet.ReadByte();
 				length = packet.ReadInt24();

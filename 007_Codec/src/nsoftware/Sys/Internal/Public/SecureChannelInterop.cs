@@ -608,19 +608,19 @@ namespace App.Networking
 		}
 
 		/// <summary>The credentials in use.</summary>
-		protected internal nsoftware.Sys.Internal.Public.SecurityContext zm;
+		protected internal nsoftware.Sys.Internal.Public.SecurityContext Credentials;
 		/// <summary>A handshake is running (S), outgoing data is encrypted (r), the peer asked to renegotiate (V).</summary>
 		protected internal bool S;
 		protected internal bool r;
 		protected internal bool V;
-		/// <summary>Decrypted bytes at the front of the receive buffer (zk); the record trailer size (v).</summary>
-		protected internal int zk;
+		/// <summary>Decrypted bytes at the front of the receive buffer (DecryptedLength); the record trailer size (v).</summary>
+		protected internal int DecryptedLength;
 		protected internal int v;
 		/// <summary>The target host (t) and the peer name the credentials are kept for (a).</summary>
 		protected internal string t;
 		protected internal string a;
 		/// <summary>Held while received bytes are appended and processed.</summary>
-		protected internal object zl = new object();
+		protected internal object ReceiveLock = new object();
 	}
 
 	/// <summary>
@@ -633,9 +633,9 @@ namespace App.Networking
 		internal abstract void q(byte[] data, int offset, int count, int mode, int plainCount);
 		internal abstract int u(byte[] data, int offset, int count);
 		internal abstract void Mh(byte[] plain);
-		internal abstract void MK(bool closed);
-		internal abstract void MW(CryptoException error);
-		internal abstract void Gq();
+		internal abstract void StreamEnded(bool closed);
+		internal abstract void ErrorOccurred(CryptoException error);
+		internal abstract void HandshakeFinished();
 	}
 
 	/// <summary>Host-name checks against a certificate's names ("*." matches one leading label).</summary>

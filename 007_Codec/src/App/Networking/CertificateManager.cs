@@ -371,9 +371,9 @@ namespace App.Networking {
 			{
 				if (property.F())
 				{
-					return "" + KeyUtils.abd;
+					return "" + KeyUtils.KeyFormat;
 				}
-				KeyUtils.abd = property.Q();
+				KeyUtils.KeyFormat = property.Q();
 			}
 			else if (property.w("RequestSubjectAltNames"))
 			{
@@ -390,7 +390,7 @@ namespace App.Networking {
 					// With a certificate set, the usage is read from it; otherwise it comes from
 					// the pending custom extension list.
 					byte[] usage = (certificate != null) ? certificate.GetExtension("2.5.29.15") : FindExtension("2.5.29.15");
-					return "" + KeyUtils.wT(usage);
+					return "" + KeyUtils.ReadKeyUsage(usage);
 				}
 				if (certificate != null)
 				{
@@ -424,7 +424,7 @@ namespace App.Networking {
 				if (property.F())
 				{
 					byte[] usage = (certificate != null) ? certificate.GetExtension("2.5.29.15") : FindExtension("2.5.29.15");
-					return KeyUtils.ww(KeyUtils.wT(usage));
+					return KeyUtils.ww(KeyUtils.ReadKeyUsage(usage));
 				}
 				if (certificate != null)
 				{
@@ -482,7 +482,7 @@ namespace App.Networking {
 				if (property.F())
 				{
 					byte[] usage = (certificate != null) ? certificate.GetExtension("2.5.29.37") : FindExtension("2.5.29.37");
-					return KeyUtils.Hl(usage);
+					return KeyUtils.FormatExtendedKeyUsage(usage);
 				}
 				if (certificate != null)
 				{
@@ -585,7 +585,7 @@ namespace App.Networking {
 				KeyStore key = new KeyStore();
 				try
 				{
-					KeyUtils.HN(key, property.S());
+					KeyUtils.LoadPemKey(key, property.S());
 				}
 				catch (Exception ex)
 				{
@@ -609,7 +609,7 @@ namespace App.Networking {
 				{
 					return "";
 				}
-				return KeyUtils.HT(state.sink.S(), "") + "\r\n" + KeyUtils.wS(state.sink.S());
+				return KeyUtils.PrivateKeyToPem(state.sink.S(), "") + "\r\n" + KeyUtils.PublicKeyToPem(state.sink.S());
 			}
 			else if (property.w("LogLevel"))
 			{
@@ -824,7 +824,7 @@ namespace App.Networking {
 		private ICertificateReader OpenStore()
 		{
 			// The password is masked in the log; only whether it is set can be seen.
-			LogInfo("Opening certificate store: \nStore Type: " + KeyUtils.wO(state.depth) + "\nPassword: " + (string.IsNullOrEmpty(state.suffix) ? "" : "********"));
+			LogInfo("Opening certificate store: \nStore Type: " + KeyUtils.StoreTypeText(state.depth) + "\nPassword: " + (string.IsNullOrEmpty(state.suffix) ? "" : "********"));
 			LogStoreOpen(base.WriteBuffer, "Store content");
 			ICertificateReader reader;
 			// Branch order matters: types 11 and 12 always use the PKCS#7 loader, even when the

@@ -127,7 +127,7 @@ namespace App.Networking
 
 			RegexReplacer blocks = noPemBlocks ? 
 							new RegexReplacer("", null) :
-							KeyUtils.aba.P(text);
+							KeyUtils.PemBlockPattern.P(text);
 
 			if (blocks.IsAtEnd()) {
 				do {
@@ -191,7 +191,7 @@ namespace App.Networking
 			}
 			else if (format == 13 || format == 10)
 			{
-				blocks = KeyUtils.abb.P(text);
+				blocks = KeyUtils.SshPublicKeyPattern.P(text);
 
 				if (blocks.IsAtEnd())
 				{
@@ -239,7 +239,7 @@ namespace App.Networking
 			{
 				KeyStore dp = new KeyStore();
 				
-				KeyUtils.Hw(dp, text);
+				KeyUtils.LoadJsonWebKey(dp, text);
 				Attributes = dp.Attributes;
 				// Public key data is stored only when the parsed key is not complete.
 				if (!dp.IsComplete())
@@ -763,7 +763,7 @@ namespace App.Networking
 				byte[] keyBytes;
 				// The data may be PEM text or raw bytes, and it is decoded according to which one
 				// it is before the fingerprints are taken.
-				RegexReplacer pub = KeyUtils.aba.P(ByteUtil.DecodeUtf8(PublicKeyData));
+				RegexReplacer pub = KeyUtils.PemBlockPattern.P(ByteUtil.DecodeUtf8(PublicKeyData));
 
 				if (pub.IsAtEnd())
 				{
@@ -844,7 +844,7 @@ namespace App.Networking
 			if (r.h.v.x.isEnabled) {
 				ExtensionList s = new ExtensionList();
 				s.r(r.h.v.x.content);
-				al = KeyUtils.Hi(s);
+				al = KeyUtils.ExtensionEntries(s);
 			} else {
 				al = new DataBuffer();
 			}
@@ -863,7 +863,7 @@ namespace App.Networking
 		}
 
 		protected internal static String GetPublicKeyOid(CertificateData r) {
-			String oid = KeyUtils.Hd(r.h.v.aht);
+			String oid = KeyUtils.KeyAlgorithmOid(r.h.v.aht);
 			return oid;
 		}
 
@@ -872,7 +872,7 @@ namespace App.Networking
 		}
 
 		protected internal int GetKeySize(CertificateData r) {
-			return KeyUtils.Hb(r.h.v.aht);
+			return KeyUtils.KeySizeInBits(r.h.v.aht);
 		}
 
 		protected internal String GetThumbprint(CertificateData r) {
@@ -888,7 +888,7 @@ namespace App.Networking
 
 		protected internal String GetFriendlyName(CertificateData r) {
 			String nickname = r.h.n.t.s;
-			String result = KeyUtils.HA(nickname);
+			String result = KeyUtils.SignatureAlgorithmName(nickname);
 			return result;
 		}
 

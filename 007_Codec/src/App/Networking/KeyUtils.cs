@@ -44,16 +44,16 @@ namespace App.Networking
 		internal static int ExportFormat;
 
 		/// <summary>The key format setting of CertificateManager ("KeyFormat").</summary>
-		internal static int abd;
+		internal static int KeyFormat;
 
 		/// <summary>
 		/// A PEM block. Groups: 3 the label, 5 the key type ("RSA PRIVATE", "PUBLIC"…), 7 the key kind (PRIVATE/PUBLIC), 8 the headers, 9 the body.
 		/// An SSH2 block ("---- BEGIN SSH2 ENCRYPTED PRIVATE KEY ----", RFC 4716) has no label and its kind in group 7.
 		/// </summary>
-		internal static AlgorithmNamePattern aba = new AlgorithmNamePattern(@"(?:-----BEGIN (()((?:(?=()((?:[A-Z0-9]+ )?()(PRIVATE|PUBLIC)) KEY-----))?[A-Z0-9 ]+?))-----|---- BEGIN SSH2 (?<7>ENCRYPTED PRIVATE|PUBLIC) KEY ----)[ \t]*\r?\n((?:[A-Za-z-]+:[^\r\n]*\r?\n)*)\s*([A-Za-z0-9+/=\s]*?)(?:-----END [A-Z0-9 ]+-----|---- END SSH2 [A-Z ]+ ----)");
+		internal static AlgorithmNamePattern PemBlockPattern = new AlgorithmNamePattern(@"(?:-----BEGIN (()((?:(?=()((?:[A-Z0-9]+ )?()(PRIVATE|PUBLIC)) KEY-----))?[A-Z0-9 ]+?))-----|---- BEGIN SSH2 (?<7>ENCRYPTED PRIVATE|PUBLIC) KEY ----)[ \t]*\r?\n((?:[A-Za-z-]+:[^\r\n]*\r?\n)*)\s*([A-Za-z0-9+/=\s]*?)(?:-----END [A-Z0-9 ]+-----|---- END SSH2 [A-Z ]+ ----)");
 
 		/// <summary>An SSH public key line ("ssh-rsa AAAA… comment"); group 6 the base64 key.</summary>
-		internal static AlgorithmNamePattern abb = new AlgorithmNamePattern(@"((((ssh|ecdsa)-[A-Za-z0-9@.-]+)|(sk-[A-Za-z0-9@.-]+))\s+)([A-Za-z0-9+/=]+)");
+		internal static AlgorithmNamePattern SshPublicKeyPattern = new AlgorithmNamePattern(@"((((ssh|ecdsa)-[A-Za-z0-9@.-]+)|(sk-[A-Za-z0-9@.-]+))\s+)([A-Za-z0-9+/=]+)");
 
 		private static readonly string[][] SignatureNames =
 		{
@@ -102,7 +102,7 @@ namespace App.Networking
 		{
 			string text = ByteUtil.DecodeLatin1(data).Trim();
 			if (data.Length > 0 && data[0] == 0x30) return data;
-			RegexReplacer block = aba.P(text);
+			RegexReplacer block = PemBlockPattern.P(text);
 			if (block.IsAtEnd()) text = block.GetGroupValue(9);
 			return Convert.FromBase64String(text.Replace("\r", "").Replace("\n", "").Replace(" ", ""));
 		}
@@ -208,7 +208,7 @@ namespace App.Networking
 		}
 
 		/// <summary>The name of a signature algorithm OID (as CertificateStore2 shows it).</summary>
-		internal static string HA(string oid) { return SignatureOidToName(oid); }
+		internal static string SignatureAlgorithmName(string oid) { return SignatureOidToName(oid); }
 
 		private static SubjectPublicKeyInfo ToKeyInfo(SubjectPublicKeyInfoAsn1 info)
 		{
@@ -216,7 +216,7 @@ namespace App.Networking
 		}
 
 		/// <summary>The key algorithm OID of a SubjectPublicKeyInfo.</summary>
-		internal static string Hd(SubjectPublicKeyInfoAsn1 info) { return info.Algorithm.Oid.Value; }
+		internal static string KeyAlgorithmOid(SubjectPublicKeyInfoAsn1 info) { return info.Algorithm.Oid.Value; }
 
 		/// <summary>The key algorithm name of a SubjectPublicKeyInfo.</summary>
 		internal static string Hg(SubjectPublicKeyInfoAsn1 info)
@@ -229,7 +229,7 @@ namespace App.Networking
 		}
 
 		/// <summary>The key size in bits of a SubjectPublicKeyInfo.</summary>
-		internal static int Hb(SubjectPublicKeyInfoAsn1 info)
+		internal static int KeySizeInBits(SubjectPublicKeyInfoAsn1 info)
 		{
 			AsymmetricKeyParameter key = PublicKeyFactory.CreateKey(ToKeyInfo(info));
 			if (key is RsaKeyParameters) return ((RsaKeyParameters)key).Modulus.BitLength;
@@ -299,7 +299,7 @@ namespace App.Networking
 		}
 
 		/// <summary>The extensions of a certificate as CertificateEntry (OID, value, critical).</summary>
-		internal static DataBuffer Hi(ExtensionList list)
+		internal static DataBuffer ExtensionEntries(ExtensionList list)
 		{
 			DataBuffer entries = new DataBuffer();
 			X509Extensions extensions = X509Extensions.GetInstance(Asn1Object.FromByteArray(list.GetValueBytes()));
@@ -327,7 +327,7 @@ namespace App.Networking
 		}
 
 		/// <summary>The key usage bits of a key usage extension value.</summary>
-		internal static int wT(byte[] extension)
+		internal static int ReadKeyUsage(byte[] extension)
 		{
 			if (extension == null || extension.Length == 0) return 0;
 			return KeyUsage.GetInstance(Asn1Object.FromByteArray(extension)).IntValue;
@@ -372,7 +372,7 @@ namespace App.Networking
 		}
 
 		/// <summary>The OIDs of an extended key usage value, comma separated.</summary>
-		internal static string Hl(byte[] extension)
+		internal static string FormatExtendedKeyUsage(byte[] extension)
 		{
 			if (extension == null || extension.Length == 0) return "";
 			StringBuilder text = new StringBuilder();
@@ -439,7 +439,7 @@ namespace App.Networking
 		/// <summary>Every PEM certificate of the text, as Certificate objects, into result.</summary>
 		internal static void ParseCertificates(Certificate owner, string pem, DataBuffer result)
 		{
-			RegexReplacer blocks = aba.P(pem);
+			RegexReplacer blocks = PemBlockPattern.P(pem);
 			if (!blocks.IsAtEnd()) return;
 			do
 			{
@@ -451,7 +451,7 @@ namespace App.Networking
 		}
 
 		/// <summary>The store type as text (for the log).</summary>
-		internal static string wO(int storeType) { return storeType.ToString(); }
+		internal static string StoreTypeText(int storeType) { return storeType.ToString(); }
 
 		/// <summary>
 		/// Builds a certificate for subject with a new RSA key of keySize bits, signed by the issuer's
@@ -818,9 +818,9 @@ namespace App.Networking
 		}
 
 		/// <summary>A PEM key (PKCS#8, PKCS#1 RSA, SEC 1 EC, or a public key) into a KeyStore.</summary>
-		internal static void HN(KeyStore store, string pem)
+		internal static void LoadPemKey(KeyStore store, string pem)
 		{
-			RegexReplacer block = aba.P(pem);
+			RegexReplacer block = PemBlockPattern.P(pem);
 			if (!block.IsAtEnd()) throw new CryptoException(280, "Error decoding key.");
 			byte[] der = g(ByteUtil.JP(block.GetGroupValue(0)));
 			string type = block.GetGroupValue(5);
@@ -837,14 +837,14 @@ namespace App.Networking
 		}
 
 		/// <summary>The private key of a KeyStore (RSA, DSA, EC, EdDSA) as PKCS#8 PEM ("PRIVATE KEY").</summary>
-		internal static string HT(object key, string password)
+		internal static string PrivateKeyToPem(object key, string password)
 		{
 			AsymmetricKeyParameter publicKey;
 			return ByteUtil.ToAsciiString(ByteUtil.ToPem(PrivateKeyInfoFactory.CreatePrivateKeyInfo(ToPrivateKey((KeyStore)key, out publicKey)).GetDerEncoded(), "PRIVATE KEY"));
 		}
 
 		/// <summary>The public key of a KeyStore as PEM.</summary>
-		internal static string wS(object key)
+		internal static string PublicKeyToPem(object key)
 		{
 			return we((KeyStore)key);
 		}
@@ -1122,7 +1122,7 @@ namespace App.Networking
 		/// Its other string and array members go to the attributes as "JWK_2_name" and "JWK_1_name"
 		/// (an array as its values joined by commas), the names the certificate manager reads.
 		/// </summary>
-		internal static void Hw(KeyStore store, string text)
+		internal static void LoadJsonWebKey(KeyStore store, string text)
 		{
 			try
 			{

@@ -646,7 +646,7 @@ namespace App.Networking
 							// first PEM block of the chain is treated as the leaf.
 							if (result == 0L && this.state.isDone)
 							{
-								string[] chainCertificates = KeyUtils.wb(chain);
+								string[] chainCertificates = KeyUtils.CertificatePemBlocks(chain);
 								Certificate leafCertificate = new Certificate(7, chainCertificates[0], "", subject);
 								string[] errors = new string[1];
 								string[] details = new string[1];
@@ -671,7 +671,7 @@ namespace App.Networking
 							// host name. Success overrides the earlier failure.
 							if (result != 0 && !ByteUtil.IsEmptyText(this.state.text))
 							{
-								string[] chainCertificates = KeyUtils.wb(chain);
+								string[] chainCertificates = KeyUtils.CertificatePemBlocks(chain);
 								Certificate leafCertificate = new Certificate(7, chainCertificates[0], "", "*");
 								DataBuffer intermediates = new DataBuffer();
 								for (int i = 1; i < chainCertificates.Length; i++)

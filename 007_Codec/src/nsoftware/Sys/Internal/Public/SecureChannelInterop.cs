@@ -691,7 +691,7 @@ namespace App.Networking
 	internal sealed partial class KeyUtils
 	{
 		/// <summary>The PEM certificate blocks of text.</summary>
-		internal static string[] wb(string text)
+		internal static string[] CertificatePemBlocks(string text)
 		{
 			MatchCollection matches = Regex.Matches(text ?? "", "-----BEGIN CERTIFICATE-----[\\s\\S]*?-----END CERTIFICATE-----");
 			string[] result = new string[matches.Count];
@@ -712,7 +712,7 @@ namespace App.Networking
 			chain.ChainPolicy.RevocationMode = checkRevocation ? X509RevocationMode.Online : X509RevocationMode.NoCheck;
 			chain.ChainPolicy.VerificationFlags = X509VerificationFlags.AllowUnknownCertificateAuthority;
 			X509Certificate2Collection roots = new X509Certificate2Collection();
-			foreach (string block in wb(trusted))
+			foreach (string block in CertificatePemBlocks(trusted))
 			{
 				roots.Add(new X509Certificate2(PemBody(block)));
 			}

@@ -22,10 +22,10 @@ namespace App.Networking {
     private SessionEvents sessionEvents = null;
     internal int pendingBytes;
     private Rc2Cipher.ParseState settings;
-    private string ayt;
-    private string ayu;
-    private bool ayv;
-    private string ayw;
+    private string userPassword;
+    private string kerberosRealm;
+    private bool kerberosDelegation;
+    private string publicKeySignatureAlgorithms;
     private int e;
 
     [DllImport("Kernel32", EntryPoint = "CreateFileMapping")]
@@ -65,14 +65,14 @@ namespace App.Networking {
       settings.textN = "";
       settings.textV = "";
       userName = "";
-      ayt = "";
+      userPassword = "";
       serverHostKey = null;
       settings.textK = "";
       authMode = 2;
       settings.flagJ = true;
       doNotRepeatAuthMethods = true;
-      ayu = null;
-      ayv = true;
+      kerberosRealm = null;
+      kerberosDelegation = true;
       settings.flagU = false;
       base.S = 0;
       settings.count = 0;
@@ -82,7 +82,7 @@ namespace App.Networking {
       settings.height = 0;
       settings.flagM = false;
       reconnecting = false;
-      ayw = "ssh-rsa,ssh-dss,ecdsa-sha2-nistp256,ecdsa-sha2-nistp384,ecdsa-sha2-nistp521,ssh-ed25519";
+      publicKeySignatureAlgorithms = "ssh-rsa,ssh-dss,ecdsa-sha2-nistp256,ecdsa-sha2-nistp384,ecdsa-sha2-nistp521,ssh-ed25519";
       this.SetRemoteVersion("SSH-2.0-IPWorks SSH Client 2020");
       GexPreferredBits = 1024;
     }
@@ -128,7 +128,7 @@ namespace App.Networking {
     }
 
     public string GetCipherAlgorithms() {
-      return ayt;
+      return userPassword;
     }
 
     public int GetPublicKeyAlgorithms() {
@@ -164,7 +164,7 @@ namespace App.Networking {
     }
 
     public void SetPassword(string value) {
-      ayt = value;
+      userPassword = value;
     }
 
     public void SetPort(int value) {
@@ -310,11 +310,11 @@ namespace App.Networking {
       } else if ((property.w("ServerSSHVersion") || property.w("ServerSSHVersionString")) && !property.F()) {
         return this.ReadKexString();
       } else if (property.w("KerberosRealm")) {
-        if (!property.F()) return ayu;
-        ayu = property.S();
+        if (!property.F()) return kerberosRealm;
+        kerberosRealm = property.S();
       } else if (property.w("KerberosDelegation")) {
-        if (!property.F()) return "" + ayv;
-        ayv = property.D();
+        if (!property.F()) return "" + kerberosDelegation;
+        kerberosDelegation = property.D();
       } else if (property.w("GSSAPIMechanisms")) {
         if (!property.F()) return "" + this.GetKeepAliveCountMax();
         SetPort(property.Q());
@@ -341,8 +341,8 @@ namespace App.Networking {
         if (!property.F()) return "" + settings.textV;
         settings.textV = property.r();
       } else if (property.w("SSHPubKeyAuthSigAlgorithms")) {
-        if (!property.F()) return "" + ayw;
-        ayw = property.S();
+        if (!property.F()) return "" + publicKeySignatureAlgorithms;
+        publicKeySignatureAlgorithms = property.S();
       } else if (property.w("PasswordPrompt")) {
         if (!property.F()) return settings.textK;
         settings.textK = property.r();
@@ -719,23 +719,23 @@ namespace App.Networking {
 
     string GetClientSigningAlgorithm() {
       string list = ",";
-      if (ayw != null) {
-        list = ayw + list;
+      if (publicKeySignatureAlgorithms != null) {
+        list = publicKeySignatureAlgorithms + list;
       }
       string[] algorithms = (string[])ByteUtil.s(list, ",", true, true);
       for (int i = 0; i < algorithms.Length; i += 1) {
         string algorithm = algorithms[i].Trim();
-        if ((ByteUtil.IsEmptyText(ayw) || ByteUtil.SameIgnoringCase(algorithm, "ssh-rsa")) && this.GetHostKeyKind() == 1) {
+        if ((ByteUtil.IsEmptyText(publicKeySignatureAlgorithms) || ByteUtil.SameIgnoringCase(algorithm, "ssh-rsa")) && this.GetHostKeyKind() == 1) {
           return "ssh-rsa";
-        } else if ((ByteUtil.IsEmptyText(ayw) || ByteUtil.SameIgnoringCase(algorithm, "ssh-dss")) && this.GetHostKeyKind() == 2) {
+        } else if ((ByteUtil.IsEmptyText(publicKeySignatureAlgorithms) || ByteUtil.SameIgnoringCase(algorithm, "ssh-dss")) && this.GetHostKeyKind() == 2) {
           return "ssh-dss";
-        } else if ((ByteUtil.IsEmptyText(ayw) || ByteUtil.SameIgnoringCase(algorithm, "ecdsa-sha2-nistp256") || ByteUtil.SameIgnoringCase(algorithm, "ecdsa-sha2-nistp384") || ByteUtil.SameIgnoringCase(algorithm, "ecdsa-sha2-nistp521")) && this.GetHostKeyKind() == 3) {
+        } else if ((ByteUtil.IsEmptyText(publicKeySignatureAlgorithms) || ByteUtil.SameIgnoringCase(algorithm, "ecdsa-sha2-nistp256") || ByteUtil.SameIgnoringCase(algorithm, "ecdsa-sha2-nistp384") || ByteUtil.SameIgnoringCase(algorithm, "ecdsa-sha2-nistp521")) && this.GetHostKeyKind() == 3) {
           byte[] encodedKey = this.EncodeHostKey(base.GetPrivateKey());
           PacketBuffer reader = new PacketBuffer(encodedKey);
           return reader.ReadString();
-        } else if ((ByteUtil.IsEmptyText(ayw) || ByteUtil.SameIgnoringCase(algorithm, "ssh-ed448")) && this.GetHostKeyKind() == 4) {
+        } else if ((ByteUtil.IsEmptyText(publicKeySignatureAlgorithms) || ByteUtil.SameIgnoringCase(algorithm, "ssh-ed448")) && this.GetHostKeyKind() == 4) {
           return "ssh-ed448";
-        } else if ((ByteUtil.IsEmptyText(ayw) || ByteUtil.SameIgnoringCase(algorithm, "ssh-ed25519")) && this.GetHostKeyKind() == 4) {
+        } else if ((ByteUtil.IsEmptyText(publicKeySignatureAlgorithms) || ByteUtil.SameIgnoringCase(algorithm, "ssh-ed25519")) && this.GetHostKeyKind() == 4) {
           return "ssh-ed25519";
         } else if (ByteUtil.SameIgnoringCase(algorithm, "x509v3-sign-rsa") && this.GetHostKeyKind() == 1 && !base.GetPrivateKey().HasCertificate()) {
           return "x509v3-sign-rsa";
@@ -743,10 +743,10 @@ namespace App.Networking {
           return "x509v3-sign-dss";
         }
       }
-      if (ByteUtil.IsEmptyText(ayw)) {
+      if (ByteUtil.IsEmptyText(publicKeySignatureAlgorithms)) {
         throw new CryptoException(1032, "Cannot find a valid client signing algorithm.");
       } else {
-        throw new CryptoException(1032, "The client signing algorithm is not available: " + ayw);
+        throw new CryptoException(1032, "The client signing algorithm is not available: " + publicKeySignatureAlgorithms);
       }
     }
 
@@ -933,11 +933,11 @@ namespace App.Networking {
             }
             response = this.SendAndExpect(request, new byte[] {60, 51});
             if (SshTransport.GetPacketType(response) == 60) {
-              string realm = ayu;
+              string realm = kerberosRealm;
               kerberos.SetProtocol(SshAlgorithmLists.GssMechanismToName(response.ReadLengthPrefixedBytes()));
               bool isKerberos = kerberos.IsKerberos();
               bool hasPassword = this.GetCipherAlgorithms() != null && this.GetCipherAlgorithms().Length > 0;
-              if (isKerberos && (realm == null || realm.Length == 0) && !(this.LD() != null && this.LD().Length != 0 && !hasPassword)) {
+              if (isKerberos && (realm == null || realm.Length == 0) && !(this.GetServicePrincipal() != null && this.GetServicePrincipal().Length != 0 && !hasPassword)) {
                 this.LogInfo("Looking up default Kerberos Realm.");
                 realm = kerberos.GetDefaultRealm(null);
               }
@@ -947,7 +947,7 @@ namespace App.Networking {
               if (hasPassword) {
                 kerberos.SetCredentials(this.GetUserName() + (isKerberos ? "@" + realm : ""), null, this.GetCipherAlgorithms());
               }
-              string servicePrincipal = this.LD();
+              string servicePrincipal = this.GetServicePrincipal();
               if (isKerberos && (servicePrincipal == null || servicePrincipal.Length == 0)) {
                 servicePrincipal = "host/" + base.GetDescription() + "@" + realm;
               }
@@ -966,7 +966,7 @@ namespace App.Networking {
               bool continueNeeded = true;
               while (continueNeeded) {
                 this.LogInfo("Calling InitializeSecurityContext." + (serverToken != null ? " Server Token has " + serverToken.Length + " bytes." : ""));
-                continueNeeded = kerberos.Authenticate(servicePrincipal, ayv, false, serverToken, out clientToken);
+                continueNeeded = kerberos.Authenticate(servicePrincipal, kerberosDelegation, false, serverToken, out clientToken);
                 if (continueNeeded) {
                   request = SshTransport.CreatePacket(61);
                   request.WriteLengthPrefixed(clientToken);
@@ -996,18 +996,18 @@ namespace App.Networking {
           if (doNotRepeatAuthMethods) {
             attempted[5] = true;
           }
-        } else if (ByteUtil.z(methods, "password") && ayt != null && ayt.Length > 0 && !attempted[2]) {
+        } else if (ByteUtil.z(methods, "password") && userPassword != null && userPassword.Length > 0 && !attempted[2]) {
           methodName = "Password";
           this.LogInfo("Attempting password authentication.");
           if (promptForPassword) {
             string[] password = new string[1];
             password[0] = "";
             PromptUser("", "Please enter the password.", "Password: ", password, true);
-            ayt = password[0] == null ? "" : password[0];
+            userPassword = password[0] == null ? "" : password[0];
           }
           request.WriteEncodedString("password", "US-ASCII");
           request.WriteBool(false);
-          request.WriteEncodedString(ayt, "UTF-8");
+          request.WriteEncodedString(userPassword, "UTF-8");
           response = this.SendAndExpect(request, new byte[] {52, 51, 60});
           if (SshTransport.GetPacketType(response) == 60) {
             this.LogInfo("SSHHost has requested that the user change their password.");
@@ -1023,11 +1023,11 @@ namespace App.Networking {
             request.WriteEncodedString(service, "US-ASCII");
             request.WriteEncodedString("password", "US-ASCII");
             request.WriteBool(true);
-            request.WriteEncodedString(ayt, "UTF-8");
+            request.WriteEncodedString(userPassword, "UTF-8");
             request.WriteEncodedString(newPassword[0], "UTF-8");
             response = this.SendAndExpect(request, new byte[] {52, 51});
             if (SshTransport.GetPacketType(response) != 51) {
-              ayt = newPassword[0];
+              userPassword = newPassword[0];
             }
           }
           if (doNotRepeatAuthMethods) {
@@ -1056,7 +1056,7 @@ namespace App.Networking {
                 string prompt = response.ReadString();
                 bool echo = response.ReadBool();
                 if (WildcardMatcher.IsMatch(prompt.ToLower().Trim(), settings.textK.ToLower())) {
-                  answer[0] = ayt;
+                  answer[0] = userPassword;
                 }
                 this.PromptUser(name, instruction, prompt, answer, echo);
                 if (answer[0] == null) {
@@ -1087,7 +1087,7 @@ namespace App.Networking {
               this.LogInfo(methodName + " authentication failed. Attemping keyboard-interactive authentication.");
               continue;
             }
-            if (settings.flagW && ((ByteUtil.z(methods, "password") && !attempted[2] && ayt != null && ayt.Length > 0)
+            if (settings.flagW && ((ByteUtil.z(methods, "password") && !attempted[2] && userPassword != null && userPassword.Length > 0)
               || (ByteUtil.z(methods, "publickey") && !attempted[3] && (this.GetHostKeyKind() != 0 || pageantAuthMode == 2 || pageantWindow != IntPtr.Zero))
               || (ByteUtil.z(methods, "gssapi-with-mic") && !attempted[5] && SecurityProvider.UsePlatformSecurityApi && GetPublicKeyAlgorithms() == 5)
               || (ByteUtil.z(methods, "keyboard-interactive") && !attempted[4]))) {
@@ -1439,7 +1439,7 @@ namespace App.Networking {
     }
 
     /// <summary>The Kerberos service principal; none is set, so "host/&lt;server&gt;@realm" is used.</summary>
-    protected internal virtual string LD() {
+    protected internal virtual string GetServicePrincipal() {
       return "";
     }
 

@@ -581,7 +581,7 @@ namespace App.Networking
 		internal PendingCallback(PacketWriter writer)
 		{
 			state.Mode = writer;
-			state.Value = writer.xa;
+			state.Value = writer.DispatchLock;
 		}
 
 		internal void QueueFailure(CryptoException error)
@@ -637,7 +637,7 @@ namespace App.Networking
 				switch (pending)
 				{
 					case 2:
-						state.Mode.kk(state.Name);
+						state.Mode.OnMessage(state.Name);
 						break;
 					case 3:
 						state.Mode.j(data, name, state.Tag, state.Name, state.Flags);
@@ -646,16 +646,16 @@ namespace App.Networking
 						state.Mode.R(state.Error, argument1, argument2);
 						break;
 					case 8:
-						state.Mode.ko(state.Error);
+						state.Mode.OnFatalError(state.Error);
 						break;
 					case 4:
-						state.Mode.ky(state.Error);
+						state.Mode.OnFailure(state.Error);
 						break;
 					case 7:
 						state.Mode.w(state.Label, state.Error);
 						break;
 					case 5:
-						state.Mode.kc(state.Error);
+						state.Mode.OnCancellation(state.Error);
 						break;
 				}
 

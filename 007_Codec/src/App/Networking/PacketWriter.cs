@@ -18,7 +18,7 @@ namespace App.Networking
 	{
 		protected internal int InMacLength;
 		protected internal int DefaultChannelIdleTimeout;
-		internal object xa;
+		internal object DispatchLock;
 
 		private string remoteHost = "";
 		private int remotePort;
@@ -40,7 +40,7 @@ namespace App.Networking
 
 		internal PacketWriter(object owner) : base(owner)
 		{
-			xa = SyncRoot;
+			DispatchLock = SyncRoot;
 			if (owner is IDataEvents) events = (IDataEvents)owner;
 		}
 
@@ -295,9 +295,9 @@ namespace App.Networking
 		internal void V(byte[] data, int mode) { B(data, 0, data.Length, mode); }
 
 		/// <summary>Bytes of the last interrupted send that went out; sends here complete or throw, so none.</summary>
-		internal int Ew() { return 0; }
+		internal int InterruptedSendCount() { return 0; }
 
-		internal void Bt(string line)
+		internal void SendLine(string line)
 		{
 			byte[] data = ByteUtil.JP(line + "\r\n");
 			B(data, 0, data.Length, 1);
@@ -350,12 +350,12 @@ namespace App.Networking
 		}
 
 		// notifications PendingCallback dispatches
-		internal virtual void kk(string message) { if (events != null) events.ReportDebug(message); }
+		internal virtual void OnMessage(string message) { if (events != null) events.ReportDebug(message); }
 		internal virtual void j(byte[] certificate, string subject, string issuer, string status, bool[] accept) { if (events != null) events.ReceiveSslData(certificate, subject, issuer, status, accept); }
 		internal virtual void R(CryptoException error, object first, object second) { ReportError(error); }
-		internal virtual void ko(CryptoException error) { ReportError(error); }
-		internal virtual void ky(CryptoException error) { ReportError(error); }
-		internal virtual void kc(CryptoException error) { ReportError(error); }
+		internal virtual void OnFatalError(CryptoException error) { ReportError(error); }
+		internal virtual void OnFailure(CryptoException error) { ReportError(error); }
+		internal virtual void OnCancellation(CryptoException error) { ReportError(error); }
 		internal virtual void w(string status, CryptoException error) { if (error != null) ReportError(error); }
 	}
 

@@ -1278,7 +1278,7 @@ namespace App.Networking
 				PacketWriter writer = this.listener as PacketWriter;
 				if (writer != null)
 				{
-					writer.ko(failure as CryptoException);
+					writer.OnFatalError(failure as CryptoException);
 				}
 			}
 			if (this.encoder != null)

@@ -1333,7 +1333,7 @@ namespace App.Networking
 						channel.SetEofState(channel.GetEofState() | 1 << 2);
 					}
 
-					PendingOutput.Assign(data, Ew(), length - Ew());
+					PendingOutput.Assign(data, InterruptedSendCount(), length - InterruptedSendCount());
 				}
 
 				throw;
@@ -1444,7 +1444,7 @@ namespace App.Networking
 		protected internal void ExchangeVersions() {
 			SendLocalVersion(LocalVersion);
 			LogInfo("Sending local version: \"" + LocalVersion + "\".");
-			Bt(LocalVersion);
+			SendLine(LocalVersion);
 			SetEol(SecurityProvider.CrLfBytes);
 			SetSingleLineMode(true);
 

@@ -1016,7 +1016,7 @@ namespace App.Networking
 				if (chosen.PrivateKey is RSA)
 				{
 					RSAParameters rsaParameters = ((RSA) chosen.PrivateKey).ExportParameters(true);
-					Mb keySpec = new RsaPrivateCrtKeySpec(new BigNumber(1, rsaParameters.Modulus),
+					KeySpec keySpec = new RsaPrivateCrtKeySpec(new BigNumber(1, rsaParameters.Modulus),
 						new BigNumber(1, rsaParameters.Exponent), new BigNumber(1, rsaParameters.D),
 						new BigNumber(1, rsaParameters.P), new BigNumber(1, rsaParameters.Q),
 						new BigNumber(1, rsaParameters.DP), new BigNumber(1, rsaParameters.DQ),
@@ -1028,7 +1028,7 @@ namespace App.Networking
 				if (chosen.PrivateKey is DSA)
 				{
 					DSAParameters dsaParameters = ((DSA) chosen.PrivateKey).ExportParameters(true);
-					Mb keySpec = new DsaPrivateKeySpec(new BigNumber(1, dsaParameters.X),
+					KeySpec keySpec = new DsaPrivateKeySpec(new BigNumber(1, dsaParameters.X),
 						new BigNumber(1, dsaParameters.P), new BigNumber(1, dsaParameters.Q),
 						new BigNumber(1, dsaParameters.G));
 					KeyFactoryBase factory = KeyFactoryBase.GetInstance("DSA");
@@ -1074,7 +1074,7 @@ namespace App.Networking
 					RSAParameters rsaParameters = ((RSACryptoServiceProvider) chosen.PublicKey.Key).ExportParameters(false);
 					BigNumber modulus = new BigNumber(1, rsaParameters.Modulus);
 					BigNumber exponent = new BigNumber(1, rsaParameters.Exponent);
-					Mb keySpec = new RsaPublicKeySpec(modulus, exponent);
+					KeySpec keySpec = new RsaPublicKeySpec(modulus, exponent);
 					KeyFactoryBase factory = KeyFactoryBase.GetInstance("RSA");
 					object publicKey = factory.GeneratePublic(keySpec);
 					return publicKey as IPublicKey;
@@ -1086,7 +1086,7 @@ namespace App.Networking
 					BigNumber p = new BigNumber(1, dsaParameters.P);
 					BigNumber q = new BigNumber(1, dsaParameters.Q);
 					BigNumber g = new BigNumber(1, dsaParameters.G);
-					Mb keySpec = new DsaPublicKeySpec(y, p, q, g);
+					KeySpec keySpec = new DsaPublicKeySpec(y, p, q, g);
 					KeyFactoryBase factory = KeyFactoryBase.GetInstance("DSA");
 					object publicKey = factory.GeneratePublic(keySpec);
 					return publicKey as IPublicKey;

@@ -15,7 +15,7 @@ namespace App.Networking
 		/// <summary>
 		/// Only a DsaPublicKeySpec is accepted. Any other spec type, or null, throws.
 		/// </summary>
-		public override IPublicKey GeneratePublic(Mb keySpec)
+		public override IPublicKey GeneratePublic(KeySpec keySpec)
 		{
 			if (!(keySpec is DsaPublicKeySpec))
 			{
@@ -25,7 +25,7 @@ namespace App.Networking
 			return new DsaKeyFactory.DsaPublicKeyImpl((DsaPublicKeySpec)keySpec);
 		}
 
-		public override IPrivateKey GeneratePrivate(Mb keySpec)
+		public override IPrivateKey GeneratePrivate(KeySpec keySpec)
 		{
 			if (!(keySpec is DsaPrivateKeySpec))
 			{
@@ -43,7 +43,7 @@ namespace App.Networking
 		{
 			private BigNumber q;
 
-			private UM.c values;
+			private DsaPublicKeySpecFields.c values;
 
 			/// <summary>
 			/// The constructor parameters are named q, g and value, but callers pass q, g and the
@@ -51,7 +51,7 @@ namespace App.Networking
 			/// </summary>
 			internal DsaParameters(BigNumber q, BigNumber g, BigNumber value)
 			{
-				this.values = new UM.c();
+				this.values = new DsaPublicKeySpecFields.c();
 				this.q = null;
 				this.values.W = null;
 				this.values.h = null;

@@ -3,11 +3,11 @@ namespace App.Networking
 	/// <summary>
 	/// Holds DSA p, q, g and the private value x, unvalidated.
 	/// </summary>
-	internal sealed class DsaPrivateKeySpec : Mb
+	internal sealed class DsaPrivateKeySpec : KeySpec
 	{
 		private BigNumber q;
 
-		private qX.B values;
+		private DsaPrivateKeySpecFields.B values;
 
 		/// <summary>
 		/// The arguments are stored in the order given. Callers must pass them in the parameter
@@ -15,12 +15,12 @@ namespace App.Networking
 		/// </summary>
 		public DsaPrivateKeySpec(BigNumber p, BigNumber q, BigNumber g, BigNumber x)
 		{
-			this.values = new qX.B();
-			this.values.afj = null;
+			this.values = new DsaPrivateKeySpecFields.B();
+			this.values.P = null;
 			this.q = null;
 			this.values.I = null;
 			this.values.Q = null;
-			this.values.afj = p;
+			this.values.P = p;
 			this.q = q;
 			this.values.I = g;
 			this.values.Q = x;
@@ -28,7 +28,7 @@ namespace App.Networking
 
 		public BigNumber GetP()
 		{
-			return this.values.afj;
+			return this.values.P;
 		}
 
 		public BigNumber GetQ()

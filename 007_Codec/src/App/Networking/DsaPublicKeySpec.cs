@@ -3,13 +3,13 @@ namespace App.Networking
 	/// <summary>
 	/// Holds DSA p, q, g and the public value y, unvalidated.
 	/// </summary>
-	internal sealed class DsaPublicKeySpec : Mb
+	internal sealed class DsaPublicKeySpec : KeySpec
 	{
 		private BigNumber g;
 
 		private BigNumber y;
 
-		private UM.c values;
+		private DsaPublicKeySpecFields.c values;
 
 		/// <summary>
 		/// The arguments are stored in the order given. Callers must pass them in the parameter
@@ -17,7 +17,7 @@ namespace App.Networking
 		/// </summary>
 		public DsaPublicKeySpec(BigNumber p, BigNumber q, BigNumber g, BigNumber y)
 		{
-			this.values = new UM.c();
+			this.values = new DsaPublicKeySpecFields.c();
 			this.values.W = null;
 			this.values.h = null;
 			this.g = null;

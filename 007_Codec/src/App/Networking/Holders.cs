@@ -159,7 +159,7 @@ namespace App.Networking
 		}
 	}
 
-	internal partial class UM
+	internal partial class DsaPublicKeySpecFields
 	{
 		internal struct c
 		{
@@ -168,13 +168,13 @@ namespace App.Networking
 		}
 	}
 
-	internal partial class qX
+	internal partial class DsaPrivateKeySpecFields
 	{
 		internal struct B
 		{
 			internal BigNumber I;
 			internal BigNumber Q;
-			internal BigNumber afj;
+			internal BigNumber P;
 		}
 	}
 

@@ -4,9 +4,9 @@ namespace App.Networking
 {
 	internal abstract class KeyFactoryBase
 	{
-		public abstract IPublicKey GeneratePublic(Mb keySpec);
+		public abstract IPublicKey GeneratePublic(KeySpec keySpec);
 
-		public abstract IPrivateKey GeneratePrivate(Mb keySpec);
+		public abstract IPrivateKey GeneratePrivate(KeySpec keySpec);
 
 		protected KeyFactoryBase(string provider)
 		{

@@ -6,7 +6,7 @@ namespace App.Networking
 	}
 
 	/// <summary>Base of the key specifications the key factories take (RSA and DSA public/private specs).</summary>
-	internal abstract class Mb
+	internal abstract class KeySpec
 	{
 	}
 

@@ -15,7 +15,7 @@ namespace App.Networking
 		/// <summary>
 		/// Only an RsaPublicKeySpec is accepted. Any other spec type, or null, throws.
 		/// </summary>
-		public override IPublicKey GeneratePublic(Mb keySpec)
+		public override IPublicKey GeneratePublic(KeySpec keySpec)
 		{
 			if (!(keySpec is RsaPublicKeySpec))
 			{
@@ -25,7 +25,7 @@ namespace App.Networking
 			return new RsaKeyFactory.RsaPublicKeyImpl((RsaPublicKeySpec)keySpec);
 		}
 
-		public override IPrivateKey GeneratePrivate(Mb keySpec)
+		public override IPrivateKey GeneratePrivate(KeySpec keySpec)
 		{
 			IPrivateKey result;
 			if (!(keySpec is RsaPrivateKeySpec))

@@ -4,7 +4,7 @@ namespace App.Networking
 	/// Holds a modulus and private exponent. primeP, primeQ and primeExponentQ are set only by the
 	/// CRT subclass.
 	/// </summary>
-	internal class RsaPrivateKeySpec : Mb
+	internal class RsaPrivateKeySpec : KeySpec
 	{
 		private BigNumber modulus;
 

@@ -3,7 +3,7 @@ namespace App.Networking
 	/// <summary>
 	/// Holds an RSA public modulus and exponent exactly as given. No validation is done.
 	/// </summary>
-	internal sealed class RsaPublicKeySpec : Mb
+	internal sealed class RsaPublicKeySpec : KeySpec
 	{
 		private BigNumber modulus;
 

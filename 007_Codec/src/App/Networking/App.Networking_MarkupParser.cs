@@ -219,94 +219,94 @@ namespace App.Networking {
         /// written returns an empty string; names not listed here go to the base class.
         /// </summary>
         protected internal override string ReadProperty(ConfigProperty property) {
-            if (property.w("IgnoreBadAttributePrefixes")) {
-                if (property.F()) {
+            if (property.NameEquals("IgnoreBadAttributePrefixes")) {
+                if (property.HasNoValue()) {
                     return ("" + this.GetMultibyteFlag());
                 } else {
-                    this.SetFlag(property.D());
+                    this.SetFlag(property.ValueAsBool());
                 }
-            } else if (property.w("IgnoreBadElementPrefixes")) {
-                if (property.F()) {
+            } else if (property.NameEquals("IgnoreBadElementPrefixes")) {
+                if (property.HasNoValue()) {
                     return ("" + this.GetIgnoreBadElementPrefixes());
                 } else {
-                    this.SetIgnoreBadElementPrefixes(property.D());
+                    this.SetIgnoreBadElementPrefixes(property.ValueAsBool());
                 }
-            } else if (property.w("CacheContent")) {
-                if (property.F()) {
+            } else if (property.NameEquals("CacheContent")) {
+                if (property.HasNoValue()) {
                     return ("" + this.GetCacheContent());
                 } else {
-                    this.SetCacheContent(property.D());
+                    this.SetCacheContent(property.ValueAsBool());
                 }
-            } else if (property.w("DisableEvalEntityEvent")) {
-                if (property.F()) {
+            } else if (property.NameEquals("DisableEvalEntityEvent")) {
+                if (property.HasNoValue()) {
                     return ("" + this.GetDisableEvalEntityEvent());
                 } else {
-                    this.SetDisableEvalEntityEvent(property.D());
+                    this.SetDisableEvalEntityEvent(property.ValueAsBool());
                 }
-            } else if (property.w("HTMLComments")) {
-                if (property.F()) {
+            } else if (property.NameEquals("HTMLComments")) {
+                if (property.HasNoValue()) {
                     return ("" + this.IsEnabled);
                 } else {
-                    this.IsEnabled = property.D();
+                    this.IsEnabled = property.ValueAsBool();
                 }
-            } else if (property.w("ResolveXPathOnSet")) {
-                if (property.F()) {
+            } else if (property.NameEquals("ResolveXPathOnSet")) {
+                if (property.HasNoValue()) {
                     return ("" + this.resolveXPathOnSet);
                 } else {
-                    this.resolveXPathOnSet = property.D();
+                    this.resolveXPathOnSet = property.ValueAsBool();
                 }
-            } else if (property.w("CustomNamespace")) {
-                if (property.F()) {
+            } else if (property.NameEquals("CustomNamespace")) {
+                if (property.HasNoValue()) {
                     return ("");
                 } else {
-                    this.AddNamespace(property.r());
+                    this.AddNamespace(property.Value());
                 }
-            } else if (property.w("PreserveWhitespace")) {
-                if (property.F()) {
+            } else if (property.NameEquals("PreserveWhitespace")) {
+                if (property.HasNoValue()) {
                     return ("" + this.state.PreserveWhitespace);
                 } else {
-                    this.state.PreserveWhitespace = property.D();
+                    this.state.PreserveWhitespace = property.ValueAsBool();
                 }
-            } else if (property.w("ErrorOnEmptyAttr")) {
-                if (property.F()) {
+            } else if (property.NameEquals("ErrorOnEmptyAttr")) {
+                if (property.HasNoValue()) {
                     return ("" + this.state.ErrorOnMissingAttribute);
                 } else {
-                    this.state.ErrorOnMissingAttribute = property.D();
+                    this.state.ErrorOnMissingAttribute = property.ValueAsBool();
                 }
-            } else if (property.w("HasXPath") && !property.F()) {
-                return ("" + this.HasXPathMatch(property.r()));
-            } else if (property.w("CheckPendingException")) {
-                if (property.F()) {
+            } else if (property.NameEquals("HasXPath") && !property.HasNoValue()) {
+                return ("" + this.HasXPathMatch(property.Value()));
+            } else if (property.NameEquals("CheckPendingException")) {
+                if (property.HasNoValue()) {
                     return ("" + this.checkPendingException);
                 } else {
-                    this.checkPendingException = property.D();
+                    this.checkPendingException = property.ValueAsBool();
                 }
-            } else if (property.w("AllowLeadingDigit")) {
-                if (property.F()) {
+            } else if (property.NameEquals("AllowLeadingDigit")) {
+                if (property.HasNoValue()) {
                     return ("" + this.GetAllowLeadingDigit());
                 } else {
-                    this.SetAllowLeadingDigit(property.D());
+                    this.SetAllowLeadingDigit(property.ValueAsBool());
                 }
-            } else if (property.w("XContents") && property.F()) {
+            } else if (property.NameEquals("XContents") && property.HasNoValue()) {
                 return (this.GetXContents());
-            } else if (property.w("RawText") && property.F()) {
+            } else if (property.NameEquals("RawText") && property.HasNoValue()) {
                 return (this.GetTokenText());
-            } else if (property.w("StringProcessingOptions")) {
-                if (property.F()) {
+            } else if (property.NameEquals("StringProcessingOptions")) {
+                if (property.HasNoValue()) {
                     return ("" + this.GetStringProcessingOptions());
                 } else {
-                    this.SetStringProcessingOptions(property.Q());
+                    this.SetStringProcessingOptions(property.ValueAsInt());
                 }
-            } else if (property.w("CurrentElementOffset") && property.F()) {
+            } else if (property.NameEquals("CurrentElementOffset") && property.HasNoValue()) {
                 // With CacheContent off, consumed text is dropped from the front of the buffer.
                 // BufferOffset holds the count dropped, so adding it turns the buffer index into
                 // an offset in the whole input.
                 return (this.state.CacheContent ? ("" + this.state.ElementStart) : ("" + (this.state.BufferOffset + this.state.ElementStart)));
-            } else if (property.w("ValidateLessThanSign")) {
-                if (property.F()) {
+            } else if (property.NameEquals("ValidateLessThanSign")) {
+                if (property.HasNoValue()) {
                     return ("" + this.validateLessThan);
                 } else {
-                    this.validateLessThan = property.D();
+                    this.validateLessThan = property.ValueAsBool();
                 }
             } else return base.ReadProperty(property);
             return "";

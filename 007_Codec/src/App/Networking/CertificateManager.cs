@@ -263,129 +263,129 @@ namespace App.Networking {
 
 		protected internal override string ReadProperty(ConfigProperty property)
 		{
-			if (property.w("CertValidityTime"))
+			if (property.NameEquals("CertValidityTime"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + GetValidityDays();
 				}
-				SetValidityDays(property.Q());
+				SetValidityDays(property.ValueAsInt());
 			}
-			else if (property.w("CertValidityOffset"))
+			else if (property.NameEquals("CertValidityOffset"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + state.count;
 				}
-				state.count = property.Q();
+				state.count = property.ValueAsInt();
 			}
-			else if (property.w("CertKeyLength"))
+			else if (property.NameEquals("CertKeyLength"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + GetKeyLength();
 				}
-				SetKeyLength(property.Q());
+				SetKeyLength(property.ValueAsInt());
 			}
-			else if (property.w("CSP"))
+			else if (property.NameEquals("CSP"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return HasFlags();
 				}
-				SetCsp(property.r());
+				SetCsp(property.Value());
 			}
-			else if (property.w("CertKeyType"))
+			else if (property.NameEquals("CertKeyType"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + UsesManagedSecurity();
 				}
-				SetKeyType(property.Q());
+				SetKeyType(property.ValueAsInt());
 			}
-			else if (property.w("CertFriendlyName"))
+			else if (property.NameEquals("CertFriendlyName"))
 			{
-				if (property.F() && certificate != null)
+				if (property.HasNoValue() && certificate != null)
 				{
 					return certificate.GetSubjectName();
 				}
 			}
-			else if (property.w("CertificateOutputFormat"))
+			else if (property.NameEquals("CertificateOutputFormat"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return certificateOutputFormat;
 				}
-				certificateOutputFormat = property.S();
+				certificateOutputFormat = property.ValueText();
 			}
-			else if (property.w("ExportFormat"))
+			else if (property.NameEquals("ExportFormat"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return ProviderName;
 				}
-				ProviderName = property.S();
+				ProviderName = property.ValueText();
 				exportFormatSet = true;
 			}
-			else if (property.w("CertComment"))
+			else if (property.NameEquals("CertComment"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return certComment;
 				}
-				certComment = property.r();
+				certComment = property.Value();
 			}
-			else if (property.w("ImportCertAction"))
+			else if (property.NameEquals("ImportCertAction"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + importCertAction;
 				}
-				importCertAction = property.Q();
+				importCertAction = property.ValueAsInt();
 			}
-			else if (property.w("CertSignatureAlgorithm"))
+			else if (property.NameEquals("CertSignatureAlgorithm"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return GetCertSignatureAlgorithm();
 				}
-				SetCertSignatureAlgorithm(property.r());
+				SetCertSignatureAlgorithm(property.Value());
 			}
-			else if (property.w("CertPublicKeyAlgorithm"))
+			else if (property.NameEquals("CertPublicKeyAlgorithm"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return GetLastError();
 				}
-				SetPublicKeyAlgorithm(property.r());
+				SetPublicKeyAlgorithm(property.Value());
 			}
-			else if (property.w("ReplaceKey"))
+			else if (property.NameEquals("ReplaceKey"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + replaceKey;
 				}
-				replaceKey = property.D();
+				replaceKey = property.ValueAsBool();
 			}
-			else if (property.w("KeyFormat"))
+			else if (property.NameEquals("KeyFormat"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + KeyUtils.KeyFormat;
 				}
-				KeyUtils.KeyFormat = property.Q();
+				KeyUtils.KeyFormat = property.ValueAsInt();
 			}
-			else if (property.w("RequestSubjectAltNames"))
+			else if (property.NameEquals("RequestSubjectAltNames"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return ContentType;
 				}
-				ContentType = property.S();
+				ContentType = property.ValueText();
 			}
-			else if (property.w("CertUsageFlags"))
+			else if (property.NameEquals("CertUsageFlags"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					// With a certificate set, the usage is read from it; otherwise it comes from
 					// the pending custom extension list.
@@ -400,7 +400,7 @@ namespace App.Networking {
 					try
 					{
 						certificate.SetLocked(true);
-						certificate.SetKeyUsage(property.Q());
+						certificate.SetKeyUsage(property.ValueAsInt());
 					}
 					finally
 					{
@@ -410,18 +410,18 @@ namespace App.Networking {
 				else
 				{
 					object usageValue = null;
-					if (property.Q() != 0)
+					if (property.ValueAsInt() != 0)
 					{
 						BitStringValue bitString = new BitStringValue();
-						bitString.content = ByteUtil.r(property.Q(), 2);
+						bitString.content = ByteUtil.r(property.ValueAsInt(), 2);
 						usageValue = bitString.GetValueBytes();
 					}
 					SetExtension("2.5.29.15", (byte[])usageValue);
 				}
 			}
-			else if (property.w("CertUsage"))
+			else if (property.NameEquals("CertUsage"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					byte[] usage = (certificate != null) ? certificate.GetExtension("2.5.29.15") : FindExtension("2.5.29.15");
 					return KeyUtils.ww(KeyUtils.ReadKeyUsage(usage));
@@ -432,7 +432,7 @@ namespace App.Networking {
 					try
 					{
 						certificate.SetLocked(true);
-						certificate.SetKeyUsageText(property.r());
+						certificate.SetKeyUsageText(property.Value());
 					}
 					finally
 					{
@@ -442,18 +442,18 @@ namespace App.Networking {
 				else
 				{
 					object usageValue = null;
-					if (property.Q() != 0)
+					if (property.ValueAsInt() != 0)
 					{
 						BitStringValue bitString = new BitStringValue();
-						bitString.content = ByteUtil.r(property.Q(), 2);
+						bitString.content = ByteUtil.r(property.ValueAsInt(), 2);
 						usageValue = bitString.GetValueBytes();
 					}
 					SetExtension("2.5.29.15", (byte[])usageValue);
 				}
 			}
-			else if (property.w("SubjectAltNames") || property.w("CertSubjectAltNames"))
+			else if (property.NameEquals("SubjectAltNames") || property.NameEquals("CertSubjectAltNames"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					object altNames = (certificate != null) ? certificate.GetExtension("2.5.29.17") : FindExtension("2.5.29.17");
 					return (!(altNames is byte[])) ? "" : KeyUtils.FormatSubjectAltNames((byte[])altNames);
@@ -464,7 +464,7 @@ namespace App.Networking {
 					try
 					{
 						certificate.SetLocked(true);
-						certificate.SetSubjectAlternativeNames(property.r());
+						certificate.SetSubjectAlternativeNames(property.Value());
 					}
 					finally
 					{
@@ -473,13 +473,13 @@ namespace App.Networking {
 				}
 				else
 				{
-					object altNameValue = (!ByteUtil.IsEmptyText(property.r())) ? KeyUtils.ParseSubjectAltNames(property.r()).GetValueBytes() : null;
+					object altNameValue = (!ByteUtil.IsEmptyText(property.Value())) ? KeyUtils.ParseSubjectAltNames(property.Value()).GetValueBytes() : null;
 					SetExtension("2.5.29.17", (byte[])altNameValue);
 				}
 			}
-			else if (property.w("CertExtendedKeyUsage"))
+			else if (property.NameEquals("CertExtendedKeyUsage"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					byte[] usage = (certificate != null) ? certificate.GetExtension("2.5.29.37") : FindExtension("2.5.29.37");
 					return KeyUtils.FormatExtendedKeyUsage(usage);
@@ -490,7 +490,7 @@ namespace App.Networking {
 					try
 					{
 						certificate.SetLocked(true);
-						certificate.SetExtendedKeyUsage(property.r());
+						certificate.SetExtendedKeyUsage(property.Value());
 					}
 					finally
 					{
@@ -499,25 +499,25 @@ namespace App.Networking {
 				}
 				else
 				{
-					object usageValue = (!ByteUtil.IsEmptyText(property.r())) ? KeyUtils.EncodeExtendedKeyUsage(property.r()) : null;
+					object usageValue = (!ByteUtil.IsEmptyText(property.Value())) ? KeyUtils.EncodeExtendedKeyUsage(property.Value()) : null;
 					SetExtension("2.5.29.37", (byte[])usageValue);
 				}
 			}
-			else if (property.w("CertIsGenerated") && property.F())
+			else if (property.NameEquals("CertIsGenerated") && property.HasNoValue())
 			{
 				return "" + (certificate != null && certificate.HasCertificate());
 			}
-			else if (property.w("ExportedCert"))
+			else if (property.NameEquals("ExportedCert"))
 			{
 				return ByteUtil.DecodeUtf8((!ByteUtil.HasBinaryBytes(base.TempBuffer)) ? base.TempBuffer : ByteUtil.n(8, base.TempBuffer));
 			}
-			else if (property.w("SavedCert") && property.F())
+			else if (property.NameEquals("SavedCert") && property.HasNoValue())
 			{
 				return ByteUtil.DecodeUtf8((!ByteUtil.HasBinaryBytes(base.TempBuffer)) ? base.TempBuffer : ByteUtil.n(8, base.TempBuffer));
 			}
-			else if (property.w("JWKAlgorithm"))
+			else if (property.NameEquals("JWKAlgorithm"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return (certificate != null) ? ((string)NetworkHelpers.GetDictionaryValue(certificate.GetProperties(), "JWK_2_alg")) : "";
 				}
@@ -525,11 +525,11 @@ namespace App.Networking {
 				{
 					throw new CryptoException(202, "Cert must be set before attempting to set this configuration setting.");
 				}
-				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_2_alg", property.S());
+				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_2_alg", property.ValueText());
 			}
-			else if (property.w("JWKKeyId"))
+			else if (property.NameEquals("JWKKeyId"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return (certificate != null) ? ((string)NetworkHelpers.GetDictionaryValue(certificate.GetProperties(), "JWK_2_kid")) : "";
 				}
@@ -537,11 +537,11 @@ namespace App.Networking {
 				{
 					throw new CryptoException(202, "Cert must be set before attempting to set this configuration setting.");
 				}
-				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_2_kid", property.S());
+				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_2_kid", property.ValueText());
 			}
-			else if (property.w("JWKKeyOps"))
+			else if (property.NameEquals("JWKKeyOps"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return (certificate != null) ? ((string)NetworkHelpers.GetDictionaryValue(certificate.GetProperties(), "JWK_1_key_ops")) : "";
 				}
@@ -549,11 +549,11 @@ namespace App.Networking {
 				{
 					throw new CryptoException(202, "Cert must be set before attempting to set this configuration setting.");
 				}
-				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_1_key_ops", property.S());
+				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_1_key_ops", property.ValueText());
 			}
-			else if (property.w("JWKUse"))
+			else if (property.NameEquals("JWKUse"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return (certificate != null) ? ((string)NetworkHelpers.GetDictionaryValue(certificate.GetProperties(), "JWK_2_use")) : "";
 				}
@@ -561,23 +561,23 @@ namespace App.Networking {
 				{
 					throw new CryptoException(202, "Cert must be set before attempting to set this configuration setting.");
 				}
-				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_2_use", property.S());
+				NetworkHelpers.SetDictionaryValue(certificate.GetProperties(), "JWK_2_use", property.ValueText());
 			}
-			else if (property.w("CACertFilePaths"))
+			else if (property.NameEquals("CACertFilePaths"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return caCertFilePaths;
 				}
-				caCertFilePaths = property.S();
+				caCertFilePaths = property.ValueText();
 			}
-			else if (property.w("ImportCertFormat") && property.F())
+			else if (property.NameEquals("ImportCertFormat") && property.HasNoValue())
 			{
 				return "";
 			}
-			else if (property.w("CSRKey"))
+			else if (property.NameEquals("CSRKey"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					object csrKey = state.sink.v("CSRKey");
 					return (!(csrKey is KeyStore)) ? "" : KeyUtils.we((KeyStore)csrKey);
@@ -585,7 +585,7 @@ namespace App.Networking {
 				KeyStore key = new KeyStore();
 				try
 				{
-					KeyUtils.LoadPemKey(key, property.S());
+					KeyUtils.LoadPemKey(key, property.ValueText());
 				}
 				catch (Exception ex)
 				{
@@ -603,7 +603,7 @@ namespace App.Networking {
 				key.SetKeyName("CSRKey");
 				state.sink.U(key);
 			}
-			else if (property.w("CreatedKey") && property.F())
+			else if (property.NameEquals("CreatedKey") && property.HasNoValue())
 			{
 				if (!state.sink.b())
 				{
@@ -611,84 +611,84 @@ namespace App.Networking {
 				}
 				return KeyUtils.PrivateKeyToPem(state.sink.S(), "") + "\r\n" + KeyUtils.PublicKeyToPem(state.sink.S());
 			}
-			else if (property.w("LogLevel"))
+			else if (property.NameEquals("LogLevel"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + KeyLength;
 				}
-				KeyLength = property.Q();
+				KeyLength = property.ValueAsInt();
 			}
-			else if (property.w("EncodeExportedCert"))
+			else if (property.NameEquals("EncodeExportedCert"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + encodeExportedCert;
 				}
-				encodeExportedCert = property.D();
+				encodeExportedCert = property.ValueAsBool();
 			}
-			else if (property.w("ImportCertStoreType"))
+			else if (property.NameEquals("ImportCertStoreType"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + state.length;
 				}
-				state.length = property.Q();
+				state.length = property.ValueAsInt();
 			}
-			else if (property.w("CertCustomExtensionCount"))
+			else if (property.NameEquals("CertCustomExtensionCount"))
 			{
-				if (property.F())
+				if (property.HasNoValue())
 				{
 					return "" + base.OutputBuffer.Q();
 				}
 				// Setting the count discards every existing custom extension and adds that many
 				// empty entries.
 				base.OutputBuffer.Clear();
-				for (int i = 0; i < property.Q(); i++)
+				for (int i = 0; i < property.ValueAsInt(); i++)
 				{
 					base.OutputBuffer.Add(new CertificateEntry());
 				}
 			}
-			else if (property.w("CertCustomExtensionCritical"))
+			else if (property.NameEquals("CertCustomExtensionCritical"))
 			{
 				// The index is rejected only when it is greater than the count; an index equal to
 				// the count is passed through to the list.
-				if (property.w() > base.OutputBuffer.Q())
+				if (property.IndexNumber() > base.OutputBuffer.Q())
 				{
 					throw new CryptoException(202, "Index out of Extensions boundary");
 				}
-				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(property.w());
-				if (property.F())
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(property.IndexNumber());
+				if (property.HasNoValue())
 				{
 					return "" + extension.IsProtected();
 				}
-				extension.SetProtected(property.D());
+				extension.SetProtected(property.ValueAsBool());
 			}
-			else if (property.w("CertCustomExtensionOID"))
+			else if (property.NameEquals("CertCustomExtensionOID"))
 			{
-				if (property.w() > base.OutputBuffer.Q())
+				if (property.IndexNumber() > base.OutputBuffer.Q())
 				{
 					throw new CryptoException(202, "Index out of Extensions boundary");
 				}
-				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(property.w());
-				if (property.F())
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(property.IndexNumber());
+				if (property.HasNoValue())
 				{
 					return extension.GetDotNetName();
 				}
-				extension.SetAlias(property.S());
+				extension.SetAlias(property.ValueText());
 			}
-			else if (property.w("CertCustomExtensionValue"))
+			else if (property.NameEquals("CertCustomExtensionValue"))
 			{
-				if (property.w() > base.OutputBuffer.Q())
+				if (property.IndexNumber() > base.OutputBuffer.Q())
 				{
 					throw new CryptoException(202, "Index out of Extensions boundary");
 				}
-				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(property.w());
-				if (property.F())
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(property.IndexNumber());
+				if (property.HasNoValue())
 				{
 					return ByteUtil.Latin1String(extension.GetData());
 				}
-				extension.SetData(ByteUtil.GetUtf8Bytes(property.S()));
+				extension.SetData(ByteUtil.GetUtf8Bytes(property.ValueText()));
 			}
 			else
 			{

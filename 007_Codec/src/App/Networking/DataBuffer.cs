@@ -88,35 +88,35 @@ namespace App.Networking
 			}
 		}
 
-		internal bool w(string other) { return string.Equals(name, other, StringComparison.OrdinalIgnoreCase); }
-		internal bool Matches(string other) { return w(other); }
-		internal bool NameIs(string other) { return w(other); }
-		internal bool Is(string other) { return w(other); }
-		internal string n() { return name; }
+		internal bool NameEquals(string other) { return string.Equals(name, other, StringComparison.OrdinalIgnoreCase); }
+		internal bool Matches(string other) { return NameEquals(other); }
+		internal bool NameIs(string other) { return NameEquals(other); }
+		internal bool Is(string other) { return NameEquals(other); }
+		internal string Name() { return name; }
 		internal string GetName() { return name; }
-		internal int w() { return index.Length == 0 ? -1 : int.Parse(index); }
-		internal string X() { return index; }
+		internal int IndexNumber() { return index.Length == 0 ? -1 : int.Parse(index); }
+		internal string IndexText() { return index; }
 
-		internal bool F() { return value == null; }
-		internal bool IsQuery() { return F(); }
-		internal bool IsGet() { return F(); }
+		internal bool HasNoValue() { return value == null; }
+		internal bool IsQuery() { return HasNoValue(); }
+		internal bool IsGet() { return HasNoValue(); }
 
-		internal string r() { return value; }
-		internal string S() { return value; }
+		internal string Value() { return value; }
+		internal string ValueText() { return value; }
 		internal string GetString() { return value; }
 		internal string GetRaw() { return value; }
 		internal string GetValue() { return value; }
 		internal string StringValue() { return value; }
-		internal bool D() { string v = value.Trim(); return v.Equals("true", StringComparison.OrdinalIgnoreCase) || v == "1"; }
-		internal bool GetBool() { return D(); }
-		internal bool GetBoolean() { return D(); }
-		internal bool GetBoolValue() { return D(); }
-		internal bool BoolValue() { return D(); }
-		internal int Q() { return int.Parse(value.Trim()); }
-		internal int GetInt() { return Q(); }
-		internal int GetInt32() { return Q(); }
-		internal int GetIntValue() { return Q(); }
-		internal int IntValue() { return Q(); }
-		internal long k() { return long.Parse(value.Trim()); }
+		internal bool ValueAsBool() { string v = value.Trim(); return v.Equals("true", StringComparison.OrdinalIgnoreCase) || v == "1"; }
+		internal bool GetBool() { return ValueAsBool(); }
+		internal bool GetBoolean() { return ValueAsBool(); }
+		internal bool GetBoolValue() { return ValueAsBool(); }
+		internal bool BoolValue() { return ValueAsBool(); }
+		internal int ValueAsInt() { return int.Parse(value.Trim()); }
+		internal int GetInt() { return ValueAsInt(); }
+		internal int GetInt32() { return ValueAsInt(); }
+		internal int GetIntValue() { return ValueAsInt(); }
+		internal int IntValue() { return ValueAsInt(); }
+		internal long ValueAsLong() { return long.Parse(value.Trim()); }
 	}
 }

@@ -91,26 +91,26 @@ namespace App.Networking {
 		/// otherwise. DataToSend can only be set.
 		/// </summary>
 		protected internal override string ReadProperty(ConfigProperty property) {
-			if (property.w("UseConnection")) {
-				if (!property.F()) {
-					SetConnectOnOpen(property.D());
+			if (property.NameEquals("UseConnection")) {
+				if (!property.HasNoValue()) {
+					SetConnectOnOpen(property.ValueAsBool());
 					return "";
 				}
 
 				return "" + GetConnectOnOpen();
 			}
 
-			if (property.w("AcceptData")) {
-				if (!property.F()) {
-					SetReceiveEnabled(property.D());
+			if (property.NameEquals("AcceptData")) {
+				if (!property.HasNoValue()) {
+					SetReceiveEnabled(property.ValueAsBool());
 					return "";
 				}
 
 				return "" + IsReceiveEnabled();
 			}
 
-			if (property.w("DataToSend") && !property.F()) {
-				SendAll(ByteUtil.GetUtf8Bytes(property.r()));
+			if (property.NameEquals("DataToSend") && !property.HasNoValue()) {
+				SendAll(ByteUtil.GetUtf8Bytes(property.Value()));
 				return "";
 			}
 

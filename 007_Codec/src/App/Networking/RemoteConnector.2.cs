@@ -435,88 +435,88 @@ namespace App.Networking
   /// class.
   /// </summary>
   protected internal override string ReadProperty(ConfigProperty property) {
-    if (property.w("AbsoluteTimeout"))
+    if (property.NameEquals("AbsoluteTimeout"))
     {
-      if (property.F())
+      if (property.HasNoValue())
       {
         var value = GetAbsoluteTimeout();
         return "" + value;
       }
 
-      SetAbsoluteTimeout(property.D());
+      SetAbsoluteTimeout(property.ValueAsBool());
     }
     else
     {
-      if (property.w("UseMasterThread"))
+      if (property.NameEquals("UseMasterThread"))
       {
-        if (property.F())
+        if (property.HasNoValue())
         {
           var value = this.IsMono();
           return "" + value;
         }
 
-        this.SetPlatformSecurityApi(property.D());
+        this.SetPlatformSecurityApi(property.ValueAsBool());
       }
       else
       {
-        if (property.w("SynchronizeEvents"))
+        if (property.NameEquals("SynchronizeEvents"))
         {
-          if (property.F())
+          if (property.HasNoValue())
           {
             var value = GetSynchronizeEvents();
             return "" + value;
           }
 
-          this.SetFlag(property.D());
+          this.SetFlag(property.ValueAsBool());
         }
         else
         {
-          if (property.w("TimeoutInMilliseconds"))
+          if (property.NameEquals("TimeoutInMilliseconds"))
           {
-            if (property.F())
+            if (property.HasNoValue())
             {
               // The value true means the timeout unit is 1 ms, and false means it is 1000 ms.
               return "" + (TimeoutInMilliseconds == 1);
             }
 
-            TimeoutInMilliseconds = property.D()?1:1000;
+            TimeoutInMilliseconds = property.ValueAsBool()?1:1000;
           }
           else
           {
-            if (property.w("GuiAvailable"))
+            if (property.NameEquals("GuiAvailable"))
             {
-              if (property.F())
+              if (property.HasNoValue())
               {
                 var value = CanRetry();
                 return "" + value;
               }
 
-              this.ApplyOptions(property.D());
+              this.ApplyOptions(property.ValueAsBool());
             }
             else
             {
-              if (property.w("RecordToFile"))
+              if (property.NameEquals("RecordToFile"))
               {
-                if (property.F())
+                if (property.HasNoValue())
                 {
                   var value = this.GetRecordToFile();
                   return value;
                 }
 
-                this.GetProperty2(property.S());
+                this.GetProperty2(property.ValueText());
               }
               else
               {
-                if (property.w("RecordToString"))
+                if (property.NameEquals("RecordToString"))
                 {
-                  if (property.F())
+                  if (property.HasNoValue())
                   {
                     return RecordBuffer == null?"":ByteUtil.DecodeLatin1(RecordBuffer.ToArray());
                   }
 
                   // Turning recording on replaces any earlier buffer, so anything captured before
                   // is dropped.
-                  if (ByteUtil.SameIgnoringCase(property.r(), "on"))
+                  if (ByteUtil.SameIgnoringCase(property.Value(), "on"))
                   {
                     RecordBuffer = new ByteBuffer2();
                   }
@@ -527,61 +527,61 @@ namespace App.Networking
                 }
                 else
                 {
-                  if (property.w("UseCustomAWTEventQueue"))
+                  if (property.NameEquals("UseCustomAWTEventQueue"))
                   {
-                    if (property.F())
+                    if (property.HasNoValue())
                     {
                       var value = this.GetCustomEventQueue();
                       return "" + value;
                     }
 
-                    SetCustomEventQueue(property.D());
+                    SetCustomEventQueue(property.ValueAsBool());
                   }
                   else
                   {
-                    if (property.w("ThreadCulture"))
+                    if (property.NameEquals("ThreadCulture"))
                     {
-                      if (property.F())
+                      if (property.HasNoValue())
                       {
                         var value = this.UsesManagedSecurity();
                         return value;
                       }
 
-                      SetCulture(property.S());
+                      SetCulture(property.ValueText());
                     }
                     else
                     {
-                      if (property.w("ThreadUICulture"))
+                      if (property.NameEquals("ThreadUICulture"))
                       {
-                        if (property.F())
+                        if (property.HasNoValue())
                         {
                           var value = this.HasFlags();
                           return value;
                         }
 
-                        SetConfigString(property.S());
+                        SetConfigString(property.ValueText());
                       }
                       else
                       {
-                        if (property.w("UseDaemonThreads"))
+                        if (property.NameEquals("UseDaemonThreads"))
                         {
-                          if (property.F())
+                          if (property.HasNoValue())
                           {
                             return "" + UseDaemonThreads;
                           }
 
-                          UseDaemonThreads = property.D();
+                          UseDaemonThreads = property.ValueAsBool();
                         }
                         else
                         {
-                          if (property.w("LogLevel"))
+                          if (property.NameEquals("LogLevel"))
                           {
-                            if (property.F())
+                            if (property.HasNoValue())
                             {
                               return "" + GetLogLevel();
                             }
 
-                            SetLogLevel(property.Q());
+                            SetLogLevel(property.ValueAsInt());
                           }
                           else
                           {

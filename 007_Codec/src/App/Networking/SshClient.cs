@@ -289,90 +289,90 @@ namespace App.Networking {
 
     protected internal override string ApplyConfigOption(ConfigProperty property) {
       string[] parts;
-      if (property.w("UseNone")) {
-        if (!property.F()) return "" + settings.flagJ;
-        settings.flagJ = property.D();
-      } else if (property.w("AcceptAnyServerCert") || property.w("SSHAcceptAnyServerHostKey")) {
-        if (!property.F()) return "" + GetAcceptAnyServerCert();
-        SetAcceptAnyServerCert(property.D());
-      } else if (property.w("SSHAcceptServerHostKeyFingerPrint")) {
-        if (!property.F()) return settings.textQ;
-        settings.textQ = property.r();
-      } else if (property.w("SSHAcceptServerCAKey")) {
-        if (!property.F()) return GetMacAlgorithms();
-        SetServerCAKeys(property.r());
-      } else if (property.w("DoNotRepeatAuthMethods")) {
-        if (!property.F()) return "" + doNotRepeatAuthMethods;
-        doNotRepeatAuthMethods = property.D();
-      } else if (property.w("ClientSSHVersion") || property.w("ClientSSHVersionString")) {
-        if (!property.F()) return GetLocalVersion();
-        SetRemoteVersion(property.r());
-      } else if ((property.w("ServerSSHVersion") || property.w("ServerSSHVersionString")) && !property.F()) {
+      if (property.NameEquals("UseNone")) {
+        if (!property.HasNoValue()) return "" + settings.flagJ;
+        settings.flagJ = property.ValueAsBool();
+      } else if (property.NameEquals("AcceptAnyServerCert") || property.NameEquals("SSHAcceptAnyServerHostKey")) {
+        if (!property.HasNoValue()) return "" + GetAcceptAnyServerCert();
+        SetAcceptAnyServerCert(property.ValueAsBool());
+      } else if (property.NameEquals("SSHAcceptServerHostKeyFingerPrint")) {
+        if (!property.HasNoValue()) return settings.textQ;
+        settings.textQ = property.Value();
+      } else if (property.NameEquals("SSHAcceptServerCAKey")) {
+        if (!property.HasNoValue()) return GetMacAlgorithms();
+        SetServerCAKeys(property.Value());
+      } else if (property.NameEquals("DoNotRepeatAuthMethods")) {
+        if (!property.HasNoValue()) return "" + doNotRepeatAuthMethods;
+        doNotRepeatAuthMethods = property.ValueAsBool();
+      } else if (property.NameEquals("ClientSSHVersion") || property.NameEquals("ClientSSHVersionString")) {
+        if (!property.HasNoValue()) return GetLocalVersion();
+        SetRemoteVersion(property.Value());
+      } else if ((property.NameEquals("ServerSSHVersion") || property.NameEquals("ServerSSHVersionString")) && !property.HasNoValue()) {
         return this.ReadKexString();
-      } else if (property.w("KerberosRealm")) {
-        if (!property.F()) return kerberosRealm;
-        kerberosRealm = property.S();
-      } else if (property.w("KerberosDelegation")) {
-        if (!property.F()) return "" + kerberosDelegation;
-        kerberosDelegation = property.D();
-      } else if (property.w("GSSAPIMechanisms")) {
-        if (!property.F()) return "" + this.GetKeepAliveCountMax();
-        SetPort(property.Q());
-      } else if (property.w("KerberosCacheCredentials")) {
-        if (!property.F()) return "" + KerberosSession.IsCacheCredentialsEnabled();
-        KerberosSession.SetCacheCredentialsEnabled(property.D());
-      } else if (property.w("KerberosCacheExpiration")) {
-        if (!property.F()) return "" + KerberosSession.GetCredentialExpiration();
-        KerberosSession.SetCredentialExpiration(property.Q());
-      } else if (property.w("KerberosReleaseCachedCredentials")) {
+      } else if (property.NameEquals("KerberosRealm")) {
+        if (!property.HasNoValue()) return kerberosRealm;
+        kerberosRealm = property.ValueText();
+      } else if (property.NameEquals("KerberosDelegation")) {
+        if (!property.HasNoValue()) return "" + kerberosDelegation;
+        kerberosDelegation = property.ValueAsBool();
+      } else if (property.NameEquals("GSSAPIMechanisms")) {
+        if (!property.HasNoValue()) return "" + this.GetKeepAliveCountMax();
+        SetPort(property.ValueAsInt());
+      } else if (property.NameEquals("KerberosCacheCredentials")) {
+        if (!property.HasNoValue()) return "" + KerberosSession.IsCacheCredentialsEnabled();
+        KerberosSession.SetCacheCredentialsEnabled(property.ValueAsBool());
+      } else if (property.NameEquals("KerberosCacheExpiration")) {
+        if (!property.HasNoValue()) return "" + KerberosSession.GetCredentialExpiration();
+        KerberosSession.SetCredentialExpiration(property.ValueAsInt());
+      } else if (property.NameEquals("KerberosReleaseCachedCredentials")) {
         KerberosSession.ReleaseCachedCredentials();
-      } else if (property.w("PreferredDHGroupBits")) {
-        if (!property.F()) return "" + GexPreferredBits;
-        GexPreferredBits = SshAlgorithmLists.NormalizeDhGroupSize(property.Q());
-      } else if (property.w("AllowRejectedSignature")) {
-        if (!property.F()) return "" + settings.flagU;
-        settings.flagU = property.D();
-      } else if (property.w("UpdateTerminalSize") && !property.F()) {
-        parts = ByteUtil.v(property.r(), ",");
+      } else if (property.NameEquals("PreferredDHGroupBits")) {
+        if (!property.HasNoValue()) return "" + GexPreferredBits;
+        GexPreferredBits = SshAlgorithmLists.NormalizeDhGroupSize(property.ValueAsInt());
+      } else if (property.NameEquals("AllowRejectedSignature")) {
+        if (!property.HasNoValue()) return "" + settings.flagU;
+        settings.flagU = property.ValueAsBool();
+      } else if (property.NameEquals("UpdateTerminalSize") && !property.HasNoValue()) {
+        parts = ByteUtil.v(property.Value(), ",");
         if (parts.Length == 4) {
           SendWindowChange(GetChannel(parts[0]), (int)ByteUtil.ParseLong(parts[1]), (int)ByteUtil.ParseLong(parts[2]), this.CompareIgnoreCase(parts[3], "true") == 0);
         }
-      } else if (property.w("SignedSSHCert")) {
-        if (!property.F()) return "" + settings.textV;
-        settings.textV = property.r();
-      } else if (property.w("SSHPubKeyAuthSigAlgorithms")) {
-        if (!property.F()) return "" + publicKeySignatureAlgorithms;
-        publicKeySignatureAlgorithms = property.S();
-      } else if (property.w("PasswordPrompt")) {
-        if (!property.F()) return settings.textK;
-        settings.textK = property.r();
-      } else if (property.w("AutoReconnect")) {
-        if (!property.F()) return "" + settings.count;
-        settings.count = property.Q();
-      } else if (property.w("MaxRetryCount")) {
-        if (!property.F()) return "" + maxRetryCount;
-        maxRetryCount = property.Q();
-      } else if (property.w("RetryInterval")) {
-        if (!property.F()) return "" + e;
-        e = property.Q();
-      } else if (property.w("SSHFingerprintHashAlgorithm")) {
-        if (!property.F()) return this.GetCompressionAlgorithms();
-        SetFingerprintHashAlgorithm(property.r());
-      } else if (property.w("EnablePageantAuth")) {
-        if (!property.F()) return "" + pageantAuthMode;
-        pageantAuthMode = property.Q();
-      } else if (property.w("FallbackKeyboardAuth")) {
-        if (!property.F()) return "" + fallbackKeyboardAuth;
-        fallbackKeyboardAuth = property.D();
-      } else if (property.w("WaitForServerDisconnect")) {
-        if (!property.F()) return "" + waitForServerDisconnect;
-        waitForServerDisconnect = property.D();
-      } else if (property.w("WaitForChannelClose")) {
-        if (!property.F()) return "" + settings.flagG;
-        settings.flagG = property.D();
-      } else if (property.w("TryAllAvailableAuthMethods")) {
-        if (!property.F()) return "" + settings.flagW;
-        settings.flagW = property.D();
+      } else if (property.NameEquals("SignedSSHCert")) {
+        if (!property.HasNoValue()) return "" + settings.textV;
+        settings.textV = property.Value();
+      } else if (property.NameEquals("SSHPubKeyAuthSigAlgorithms")) {
+        if (!property.HasNoValue()) return "" + publicKeySignatureAlgorithms;
+        publicKeySignatureAlgorithms = property.ValueText();
+      } else if (property.NameEquals("PasswordPrompt")) {
+        if (!property.HasNoValue()) return settings.textK;
+        settings.textK = property.Value();
+      } else if (property.NameEquals("AutoReconnect")) {
+        if (!property.HasNoValue()) return "" + settings.count;
+        settings.count = property.ValueAsInt();
+      } else if (property.NameEquals("MaxRetryCount")) {
+        if (!property.HasNoValue()) return "" + maxRetryCount;
+        maxRetryCount = property.ValueAsInt();
+      } else if (property.NameEquals("RetryInterval")) {
+        if (!property.HasNoValue()) return "" + e;
+        e = property.ValueAsInt();
+      } else if (property.NameEquals("SSHFingerprintHashAlgorithm")) {
+        if (!property.HasNoValue()) return this.GetCompressionAlgorithms();
+        SetFingerprintHashAlgorithm(property.Value());
+      } else if (property.NameEquals("EnablePageantAuth")) {
+        if (!property.HasNoValue()) return "" + pageantAuthMode;
+        pageantAuthMode = property.ValueAsInt();
+      } else if (property.NameEquals("FallbackKeyboardAuth")) {
+        if (!property.HasNoValue()) return "" + fallbackKeyboardAuth;
+        fallbackKeyboardAuth = property.ValueAsBool();
+      } else if (property.NameEquals("WaitForServerDisconnect")) {
+        if (!property.HasNoValue()) return "" + waitForServerDisconnect;
+        waitForServerDisconnect = property.ValueAsBool();
+      } else if (property.NameEquals("WaitForChannelClose")) {
+        if (!property.HasNoValue()) return "" + settings.flagG;
+        settings.flagG = property.ValueAsBool();
+      } else if (property.NameEquals("TryAllAvailableAuthMethods")) {
+        if (!property.HasNoValue()) return "" + settings.flagW;
+        settings.flagW = property.ValueAsBool();
       } else {
         return base.ApplyConfigOption(property);
       }

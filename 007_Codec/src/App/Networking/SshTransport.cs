@@ -571,218 +571,218 @@ namespace App.Networking
 		}
 
 		protected internal override string ApplyConfigOption(ConfigProperty option) {
-			if (option.w("X")) {
-				if (option.F()) {
+			if (option.NameEquals("X")) {
+				if (option.HasNoValue()) {
 					return GetPrivateExponentHex();
 				} else {
-					SetPrivateExponentFromHex(option.r());
+					SetPrivateExponentFromHex(option.Value());
 				}
-			} else if (option.w("SendLocalKeysAfterRemoteKeys")) {
+			} else if (option.NameEquals("SendLocalKeysAfterRemoteKeys")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + GetSendLocalKeys();
 				} else {
-					SetSendLocalKeys(option.D());
+					SetSendLocalKeys(option.ValueAsBool());
 				}
-			} else if (option.w("FailOnBadSSHVersion")) {
+			} else if (option.NameEquals("FailOnBadSSHVersion")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + FailOnBadSshVersion;
 				} else {
-					FailOnBadSshVersion = option.D();
+					FailOnBadSshVersion = option.ValueAsBool();
 				}
-			} else if (option.w("SSHVersion")) {
+			} else if (option.NameEquals("SSHVersion")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return GetLocalVersion();
 				} else {
-					SetRemoteVersion(option.r());
+					SetRemoteVersion(option.Value());
 				}
-			} else if (option.w("KeyRenegotiationThreshold")) {
+			} else if (option.NameEquals("KeyRenegotiationThreshold")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + GetRekeyThreshold();
 				} else {
-					SetRekeyThreshold(option.k());
+					SetRekeyThreshold(option.ValueAsLong());
 				}
-			} else if (option.w("MaxWindowSize")) {
+			} else if (option.NameEquals("MaxWindowSize")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + Context.ActiveCount;
 				} else {
-					Context.ActiveCount = option.Q();
+					Context.ActiveCount = option.ValueAsInt();
 				}
-			} else if (option.w("MaxPacketSize")) {
+			} else if (option.NameEquals("MaxPacketSize")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + MaxPacketSize;
 				} else {
-					MaxPacketSize = option.Q();
+					MaxPacketSize = option.ValueAsInt();
 				}
-			} else if (option.w("SSHKeyRenegotiate") && option.F()) {
+			} else if (option.NameEquals("SSHKeyRenegotiate") && option.HasNoValue()) {
 				StartKeyExchange();
-			} else if (option.w("SSHEncryptionAlgorithms")) {
+			} else if (option.NameEquals("SSHEncryptionAlgorithms")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return GetCipherAlgorithms();
 				} else {
-					SetCipherAlgorithms(option.r());
+					SetCipherAlgorithms(option.Value());
 				}
-			} else if (option.w("SSHMacAlgorithms")) {
+			} else if (option.NameEquals("SSHMacAlgorithms")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return GetMacAlgorithms();
 				} else {
-					SetMacAlgorithms(option.r());
+					SetMacAlgorithms(option.Value());
 				}
-			} else if (option.w("SSHCompressionAlgorithms")) {
+			} else if (option.NameEquals("SSHCompressionAlgorithms")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return GetCompressionAlgorithms();
 				} else {
-					SetCompressionAlgorithms(option.r());
+					SetCompressionAlgorithms(option.Value());
 				}
-			} else if (option.w("SSHKeyExchangeAlgorithms")) {
+			} else if (option.NameEquals("SSHKeyExchangeAlgorithms")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return GetKexAlgorithms();
 				} else {
-					SetKexAlgorithms(option.r());
+					SetKexAlgorithms(option.Value());
 				}
-			} else if (option.w("SSHPublicKeyAlgorithms")) {
+			} else if (option.NameEquals("SSHPublicKeyAlgorithms")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return GetPublicKeyAlgorithms();
 				} else {
-					SetPublicKeyAlgorithms(option.r());
+					SetPublicKeyAlgorithms(option.Value());
 				}
-			} else if (option.w("PuttyCompatible")) {
+			} else if (option.NameEquals("PuttyCompatible")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + Context.IsClosed;
 				} else {
-					Context.IsClosed = option.D();
+					Context.IsClosed = option.ValueAsBool();
 				}
-			} else if (option.w("OpenSSHCompatible")) {
+			} else if (option.NameEquals("OpenSSHCompatible")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + Context.IsFinal;
 				} else {
-					Context.IsFinal = option.D();
+					Context.IsFinal = option.ValueAsBool();
 				}
-			} else if (option.w("LogSSHPackets")) {
+			} else if (option.NameEquals("LogSSHPackets")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + (LogLevel > 1);
 				} else {
-					if (option.D()) LogLevel = 3; else LogLevel = LogLevel < 1 ? LogLevel : 1;
+					if (option.ValueAsBool()) LogLevel = 3; else LogLevel = LogLevel < 1 ? LogLevel : 1;
 				}
-			} else if (option.w("LogSSHPacketsBytes")) {
+			} else if (option.NameEquals("LogSSHPacketsBytes")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + (LogLevel > 2);
 				} else {
-					if (option.D()) LogLevel = 3; else LogLevel = LogLevel < 2 ? LogLevel : 2;
+					if (option.ValueAsBool()) LogLevel = 3; else LogLevel = LogLevel < 2 ? LogLevel : 2;
 				}
-			} else if (option.w("LogSFTPPackets")) {
+			} else if (option.NameEquals("LogSFTPPackets")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + (LogLevel > 1);
 				} else {
-					if (option.D()) LogLevel = 3; else LogLevel = LogLevel < 1 ? LogLevel : 1;
+					if (option.ValueAsBool()) LogLevel = 3; else LogLevel = LogLevel < 1 ? LogLevel : 1;
 				}
-			} else if (option.w("LogSFTPFileData")) {
+			} else if (option.NameEquals("LogSFTPFileData")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + Context.IsSealed;
 				} else {
-					Context.IsSealed = option.D();
+					Context.IsSealed = option.ValueAsBool();
 				}
-			} else if (option.w("LogDebug")) {
+			} else if (option.NameEquals("LogDebug")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + Context.IsReady;
 				} else {
-					Context.IsReady = option.D();
+					Context.IsReady = option.ValueAsBool();
 				}
-			} else if (option.w("ExpectRawSignature")) {
+			} else if (option.NameEquals("ExpectRawSignature")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + Context.IsStrict;
 				} else {
-					Context.IsStrict = option.D();
+					Context.IsStrict = option.ValueAsBool();
 				}
-			} else if (option.w("UseBugCompatibleHMAC")) {
+			} else if (option.NameEquals("UseBugCompatibleHMAC")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + Context.UseHash;
 				} else {
-					Context.UseHash = option.D();
+					Context.UseHash = option.ValueAsBool();
 				}
-			} else if (option.w("SSHHostIP") && option.F()) {
+			} else if (option.NameEquals("SSHHostIP") && option.HasNoValue()) {
 				return GetRemoteAddress();
-			} else if (option.w("SendEOFBeforeCloseChannel")) {
+			} else if (option.NameEquals("SendEOFBeforeCloseChannel")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + SendEofBeforeClose;
 				} else {
-					SendEofBeforeClose = option.D();
+					SendEofBeforeClose = option.ValueAsBool();
 				}
-			} else if (option.w("IgnoreInvalidPackets")) {
+			} else if (option.NameEquals("IgnoreInvalidPackets")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + IgnoreInvalidPackets;
 				} else {
-					IgnoreInvalidPackets = option.D();
+					IgnoreInvalidPackets = option.ValueAsBool();
 				}
-			} else if (option.w("SSHKeepAliveInterval")) {
+			} else if (option.NameEquals("SSHKeepAliveInterval")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + Context.Limit;
 				} else {
-					Context.Limit = option.Q();
+					Context.Limit = option.ValueAsInt();
 				}
-			} else if (option.w("SSHKeepAliveCountMax")) {
+			} else if (option.NameEquals("SSHKeepAliveCountMax")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + KeepAliveCountMax;
 				} else {
-					KeepAliveCountMax = option.Q();
+					KeepAliveCountMax = option.ValueAsInt();
 				}
-			} else if (option.w("MaxChannelCount")) {
+			} else if (option.NameEquals("MaxChannelCount")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + MaxChannelCount;
 				} else {
-					MaxChannelCount = option.Q();
+					MaxChannelCount = option.ValueAsInt();
 				}
-			} else if (option.w("DefaultChannelIdleTimeout")) {
+			} else if (option.NameEquals("DefaultChannelIdleTimeout")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + DefaultChannelIdleTimeout;
 				} else {
-					DefaultChannelIdleTimeout = option.Q();
+					DefaultChannelIdleTimeout = option.ValueAsInt();
 				}
-			} else if (option.w("LogLevel")) {
+			} else if (option.NameEquals("LogLevel")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return "" + LogLevel;
 				} else {
-					LogLevel = option.Q();
+					LogLevel = option.ValueAsInt();
 				}
-			} else if (option.w("AcceptData") && !ByteUtil.IsEmptyText(option.X())) {
+			} else if (option.NameEquals("AcceptData") && !ByteUtil.IsEmptyText(option.IndexText())) {
 
-				if (option.F()) {
-					return "" + GetChannel(option.X()).IsActive2();
+				if (option.HasNoValue()) {
+					return "" + GetChannel(option.IndexText()).IsActive2();
 				} else {
-					GetChannel(option.X()).SetActive(option.D());
+					GetChannel(option.IndexText()).SetActive(option.ValueAsBool());
 				}
-			} else if (option.w("SSHVersionPattern")) {
+			} else if (option.NameEquals("SSHVersionPattern")) {
 
-				if (option.F()) {
+				if (option.HasNoValue()) {
 					return Context.Source;
 				} else {
-					Context.Source = option.S();
+					Context.Source = option.ValueText();
 				}
 			} else {
 				return base.ApplyConfigOption(option);

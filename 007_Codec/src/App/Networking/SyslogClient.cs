@@ -89,24 +89,24 @@ namespace App.Networking {
 		/// a terminator, and any other value selects a length prefix.
 		/// </summary>
 		protected internal override string ReadProperty(ConfigProperty property) {
-			if (property.w("UseHostname")) {
-				if (property.F()) {
+			if (property.NameEquals("UseHostname")) {
+				if (property.HasNoValue()) {
 					return "" + useHostname;
 				}
 
-				useHostname = property.D();
-			} else if (property.w("UseLocalTime")) {
-				if (property.F()) {
+				useHostname = property.ValueAsBool();
+			} else if (property.NameEquals("UseLocalTime")) {
+				if (property.HasNoValue()) {
 					return "" + IsActive4;
 				}
 
-				IsActive4 = property.D();
-			} else if (property.w("TCPMessageDelimiter")) {
-				if (property.F()) {
+				IsActive4 = property.ValueAsBool();
+			} else if (property.NameEquals("TCPMessageDelimiter")) {
+				if (property.HasNoValue()) {
 					return "" + state.index;
 				}
 
-				state.index = property.Q();
+				state.index = property.ValueAsInt();
 			} else {
 				return state.isReady ? router.GetConfigValue(property) : base.ReadProperty(property);
 			}

@@ -121,60 +121,60 @@ namespace App.Networking
 		/// Reads or writes a named property.
 		/// </summary>
 		protected internal override string ReadProperty(ConfigProperty property) {
-			if(property.w("MaxFileSize"))
+			if(property.NameEquals("MaxFileSize"))
 			{
-				if(property.F()) return ""+GetMaxFileSize();
-				else SetMaxFileSize(property.k());
+				if(property.HasNoValue()) return ""+GetMaxFileSize();
+				else SetMaxFileSize(property.ValueAsLong());
 			}
-			else if(property.w("HMACKey"))
+			else if(property.NameEquals("HMACKey"))
 			{
-				if(property.F()) return GetHmacKey();
-				else SetHmacKey(property.r());
+				if(property.HasNoValue()) return GetHmacKey();
+				else SetHmacKey(property.Value());
 			}
-			else if(property.w("HMACAlgorithm"))
+			else if(property.NameEquals("HMACAlgorithm"))
 			{
-				if(property.F()) return GetHmacAlgorithm();
-				else SetConfigString(property.r());
+				if(property.HasNoValue()) return GetHmacAlgorithm();
+				else SetConfigString(property.Value());
 			}
-			else if(property.w("Base64LineLength"))
+			else if(property.NameEquals("Base64LineLength"))
 			{
-				if(property.F()) return ""+GetSynchronizeEvents();
-				else SetLineLength(property.Q());
+				if(property.HasNoValue()) return ""+GetSynchronizeEvents();
+				else SetLineLength(property.ValueAsInt());
 			}
-			else if(property.w("Base64LineBreak"))
+			else if(property.NameEquals("Base64LineBreak"))
 			{
-				if(property.F()) return ""+GetBase64LineBreak();
-				else SetBase64LineBreak(property.D());
+				if(property.HasNoValue()) return ""+GetBase64LineBreak();
+				else SetBase64LineBreak(property.ValueAsBool());
 			}
-			else if(property.w("UseModifiedUTF7"))
+			else if(property.NameEquals("UseModifiedUTF7"))
 			{
-				if(property.F()) return ""+GetUseModifiedUtf7();
-				else SetUseModifiedUtf7(property.D());
+				if(property.HasNoValue()) return ""+GetUseModifiedUtf7();
+				else SetUseModifiedUtf7(property.ValueAsBool());
 			}
-			else if(property.w("UseExtendedHexBase32"))
+			else if(property.NameEquals("UseExtendedHexBase32"))
 			{
-				if(property.F()) return ""+GetUseExtendedHexBase32();
-				else SetAbsoluteTimeout(property.D());
+				if(property.HasNoValue()) return ""+GetUseExtendedHexBase32();
+				else SetAbsoluteTimeout(property.ValueAsBool());
 			}
-			else if(property.w("RequireBase64Chars"))
+			else if(property.NameEquals("RequireBase64Chars"))
 			{
-				if(property.F()) return ""+GetRequireBase64Chars();
-				else SetRequireBase64Chars(property.D());
+				if(property.HasNoValue()) return ""+GetRequireBase64Chars();
+				else SetRequireBase64Chars(property.ValueAsBool());
 			}
-			else if(property.w("HandleProgress"))
+			else if(property.NameEquals("HandleProgress"))
 			{
-				if(property.F()) return ""+settings.p;
-				else settings.p=property.D();
+				if(property.HasNoValue()) return ""+settings.p;
+				else settings.p=property.ValueAsBool();
 			}
-			else if(property.w("URLUnreservedChars"))
+			else if(property.NameEquals("URLUnreservedChars"))
 			{
-				if(property.F()) return GetUrlUnreservedChars();
-				else SetUrlUnreservedChars(property.r());
+				if(property.HasNoValue()) return GetUrlUnreservedChars();
+				else SetUrlUnreservedChars(property.Value());
 			}
-			else if(property.w("EncodeHash"))
+			else if(property.NameEquals("EncodeHash"))
 			{
-				if(property.F()) return ""+encodeHash;
-				else encodeHash=property.D();
+				if(property.HasNoValue()) return ""+encodeHash;
+				else encodeHash=property.ValueAsBool();
 			}
 			else return base.ReadProperty(property);
 			return "";

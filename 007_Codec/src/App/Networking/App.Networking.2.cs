@@ -255,7 +255,7 @@ namespace App.Networking
 						else if (ch == separator && !quoted)
 						{
 							value = Slice(chars, start, pos, true, true);
-							result.X(new HeaderParameter(name, value));
+							result.AddItem(new HeaderParameter(name, value));
 							start = pos + 1;
 							state = 0;
 						}
@@ -267,7 +267,7 @@ namespace App.Networking
 			if (state == 1)
 			{
 				value = Slice(chars, start, pos, true, true);
-				result.X(new HeaderParameter(name, value));
+				result.AddItem(new HeaderParameter(name, value));
 			}
 
 			string prefix = "";
@@ -275,9 +275,9 @@ namespace App.Networking
 			string language = "";
 			HeaderParameter continued = null;
 
-			for (int n = 0; n < result.Q(); ++n)
+			for (int n = 0; n < result.ItemCount(); ++n)
 			{
-				HeaderParameter parameter = (HeaderParameter)result.b(n);
+				HeaderParameter parameter = (HeaderParameter)result.ValueAt(n);
 				name = parameter.GetName();
 				value = parameter.GetValue();
 
@@ -322,7 +322,7 @@ namespace App.Networking
 					if (name.StartsWith(prefix))
 					{
 						continued.SetValue(continued.GetValue() + value);
-						result.k(n);
+						result.DeleteAt(n);
 					}
 					else
 					{
@@ -333,9 +333,9 @@ namespace App.Networking
 				}
 			}
 
-			for (int n = 0; n < result.Q(); n++)
+			for (int n = 0; n < result.ItemCount(); n++)
 			{
-				HeaderParameter parameter = (HeaderParameter)result.b(n);
+				HeaderParameter parameter = (HeaderParameter)result.ValueAt(n);
 				if (parameter.options.IsActive) parameter.DecodeValue();
 			}
 
@@ -344,9 +344,9 @@ namespace App.Networking
 
 		public static bool ContainsName(DataBuffer list, string name)
 		{
-			for (int n = 0; n < list.Q(); ++n)
+			for (int n = 0; n < list.ItemCount(); ++n)
 			{
-				HeaderParameter parameter = (HeaderParameter)list.b(n);
+				HeaderParameter parameter = (HeaderParameter)list.ValueAt(n);
 				if (parameter.MatchesName(name)) return true;
 			}
 			return false;
@@ -354,9 +354,9 @@ namespace App.Networking
 
 		public static string FindValue(DataBuffer list, string name)
 		{
-			for (int n = 0; n < list.Q(); ++n)
+			for (int n = 0; n < list.ItemCount(); ++n)
 			{
-				HeaderParameter parameter = (HeaderParameter)list.b(n);
+				HeaderParameter parameter = (HeaderParameter)list.ValueAt(n);
 				if (parameter.MatchesName(name)) return parameter.GetValue();
 			}
 			return "";
@@ -525,7 +525,7 @@ namespace App.Networking
 			if (fields.B.Length > 0)
 				header.Add(", opaque=\"" + fields.B + "\"");
 
-			return header.r();
+			return header.Text();
 		}
 
 		static string GetParameter(string text, string name)

@@ -401,11 +401,11 @@ namespace App.Networking
 		{
 			string[] sensitive = sensitiveNames.Length > 0 ? ByteUtil.a(sensitiveNames, ",", true) : new string[0];
 			PacketBuffer output = new PacketBuffer();
-			for (int position = 0; position < fields.Q(); position++)
+			for (int position = 0; position < fields.ItemCount(); position++)
 			{
 				bool neverIndex = false;
-				string name = ((HeaderField)fields.m(position)).g().ToLower();
-				string value = ((HeaderField)fields.m(position)).L();
+				string name = ((HeaderField)fields.GetAt(position)).g().ToLower();
+				string value = ((HeaderField)fields.GetAt(position)).L();
 				for (int index = 0; index < sensitive.Length; index++)
 				{
 					if (ByteUtil.SameIgnoringCase(name, sensitive[index]))

@@ -383,7 +383,7 @@ namespace App.Networking {
             string value;
             if (this.useValueBuilder) {
                 if (this.state.MarkStart < this.markEnd) this.valueBuilder.Add(this.TextBuffer.ToString(this.state.MarkStart, this.markEnd - this.state.MarkStart));
-                value = this.valueBuilder.r();
+                value = this.valueBuilder.Text();
             } else value = this.markEnd <= this.state.MarkStart ? "" : this.TextBuffer.ToString(this.state.MarkStart, this.markEnd - this.state.MarkStart);
             return value;
         }
@@ -428,14 +428,14 @@ namespace App.Networking {
             ((SecurityProvider)this).SetConfigString("utf-8");
         }
         internal int GetLastError() {
-            return this.Attributes.Q();
+            return this.Attributes.ItemCount();
         }
         internal string SetFlags(int index) {
-            QualifiedAttribute attribute = (QualifiedAttribute)this.Attributes.b(index);
+            QualifiedAttribute attribute = (QualifiedAttribute)this.Attributes.ValueAt(index);
             return attribute.GetName();
         }
         internal string GetAttributeValueAt(int index) {
-            QualifiedAttribute attribute = (QualifiedAttribute)this.Attributes.b(index);
+            QualifiedAttribute attribute = (QualifiedAttribute)this.Attributes.ValueAt(index);
             return attribute.GetValue();
         }
         /// <summary>
@@ -444,8 +444,8 @@ namespace App.Networking {
         /// code 107.
         /// </summary>
         internal string FindAttributeValue(string name) {
-            for (int index = 0; index < this.Attributes.Q(); index++) {
-                QualifiedAttribute attribute = (QualifiedAttribute)this.Attributes.b(index);
+            for (int index = 0; index < this.Attributes.ItemCount(); index++) {
+                QualifiedAttribute attribute = (QualifiedAttribute)this.Attributes.ValueAt(index);
                 if (attribute.GetName().Equals(name))
                     return attribute.GetValue();
             }
@@ -785,7 +785,7 @@ namespace App.Networking {
 
             // Undecoded references are kept as literal text. The ';' is written back only when it
             // actually ended the reference. The listener may then replace the value.
-            if (value.w() == 0) {
+            if (value.Length() == 0) {
                 string name = this.GetBufferRange(this.entityStart, this.entityEnd);
                 // In XML mode, a reference that cannot be resolved and that ByteUtil.IsEmptyText flags is
                 // reported as an unescaped '&'. The character just before entityStart is the '&'.
@@ -802,7 +802,7 @@ namespace App.Networking {
                 string entityName = this.GetBufferRange(this.entityStart, this.entityEnd);
                 this.OnEntityReference(entityName, value);
             }
-            return value.r();
+            return value.Text();
         }
         /// <summary>
         /// The element name is interned and MarkStart moves past it. In XML mode a namespace scope
@@ -816,7 +816,7 @@ namespace App.Networking {
             if (this.xmlMode) {
 
                 this.namespaceScopes.EnterScope();
-                this.OpenElements.X(this.state.ElementName);
+                this.OpenElements.AddItem(this.state.ElementName);
             }
         }
         private void EndAttributeName() {
@@ -840,8 +840,8 @@ namespace App.Networking {
                 }
 
                 this.namespaceScopes.AddAttribute(namespaceDecl);
-                for (int index = 0; index < this.Attributes.Q(); index++) {
-                    QualifiedAttribute attribute = (QualifiedAttribute)this.Attributes.m(index);
+                for (int index = 0; index < this.Attributes.ItemCount(); index++) {
+                    QualifiedAttribute attribute = (QualifiedAttribute)this.Attributes.GetAt(index);
                     if (attribute != null && prefix.Equals(attribute.GetPrefix())) {
                         attribute.SetNamespace(uri);
                     }
@@ -966,10 +966,10 @@ namespace App.Networking {
                     // In XML mode the closing name must match the most recently opened name
                     // exactly, or code 201 is thrown. Namespace-end events for the scope are fired
                     // before the scope is removed.
-                    if (this.OpenElements.P() || !name.Equals(this.OpenElements.L())) {
+                    if (this.OpenElements.IsEmpty() || !name.Equals(this.OpenElements.LastItem())) {
                         throw new CryptoException(201, "Unbalanced element tag: " + name);
                     }
-                    this.OpenElements.k(this.OpenElements.Q() - 1);
+                    this.OpenElements.DeleteAt(this.OpenElements.ItemCount() - 1);
                     List<XmlAttribute> scope = this.namespaceScopes.GetCurrentScope() ;
                     if (scope != null) {
                         for (int index = 0; index < scope.Count; index++) {
@@ -1715,7 +1715,7 @@ namespace App.Networking {
                         this.entityStart = this.state.Position;
                         // An unquoted value that begins with '&' starts from an empty builder.
                         this.useValueBuilder = true;
-                        this.valueBuilder.U(0);
+                        this.valueBuilder.SetLength(0);
                         break;
                     default:
                         this.state.MarkStart = this.state.Position - 1;
@@ -1731,7 +1731,7 @@ namespace App.Networking {
                             this.entityStart = this.state.Position;
                             if (!this.useValueBuilder) {
                                 this.useValueBuilder = true;
-                                this.valueBuilder.U(0);
+                                this.valueBuilder.SetLength(0);
                             }
                             this.markEnd = this.state.Position - 1;
                             break;
@@ -1768,7 +1768,7 @@ namespace App.Networking {
                         if (ch == '&' && !this.IsVerified) {
                             if (!this.useValueBuilder) {
                                 this.useValueBuilder = true;
-                                this.valueBuilder.U(0);
+                                this.valueBuilder.SetLength(0);
                             }
                             this.markEnd = this.state.Position - 1;
                             this.entityStart = this.state.Position;
@@ -1790,7 +1790,7 @@ namespace App.Networking {
                         if (ch == '&' && !this.IsVerified) {
                             if (!this.useValueBuilder) {
                                 this.useValueBuilder = true;
-                                this.valueBuilder.U(0);
+                                this.valueBuilder.SetLength(0);
                             }
                             this.markEnd = this.state.Position - 1;
                             this.entityStart = this.state.Position;
@@ -1867,9 +1867,9 @@ namespace App.Networking {
         public virtual void OnEntityReference(string name, TextBuilder value) {
             if (this.listener != null) {
                 string[] text = new string[1];
-                text[0] = value.r();
+                text[0] = value.Text();
                 this.listener.J(name, text);
-                value.U(0);
+                value.SetLength(0);
                 value.Add(text[0]);
             }
         }

@@ -1331,14 +1331,14 @@ namespace App.Networking
 			}
 			else
 			{
-				result = this.children.Q();
+				result = this.children.ItemCount();
 			}
 			return result;
 		}
 
 		public BerCodec GetChild(int index)
 		{
-			return (BerCodec)this.children.m(index);
+			return (BerCodec)this.children.GetAt(index);
 		}
 
 		public BerCodec FindChildByTag(int tag)
@@ -1587,13 +1587,13 @@ namespace App.Networking
 		/// </summary>
 		private int PopPosition()
 		{
-			bool flag = this.openPositions.Q() <= 0;
+			bool flag = this.openPositions.ItemCount() <= 0;
 			if (flag)
 			{
 				throw new CryptoException(445, "Asn encoding error.");
 			}
-			int result = (int)this.openPositions.L();
-			this.openPositions.k(this.openPositions.Q() - 1);
+			int result = (int)this.openPositions.LastItem();
+			this.openPositions.DeleteAt(this.openPositions.ItemCount() - 1);
 			return result;
 		}
 	}

@@ -639,7 +639,7 @@ namespace App.Networking {
 			{
 				if (property.HasNoValue())
 				{
-					return "" + base.OutputBuffer.Q();
+					return "" + base.OutputBuffer.ItemCount();
 				}
 				// Setting the count discards every existing custom extension and adds that many
 				// empty entries.
@@ -653,11 +653,11 @@ namespace App.Networking {
 			{
 				// The index is rejected only when it is greater than the count; an index equal to
 				// the count is passed through to the list.
-				if (property.IndexNumber() > base.OutputBuffer.Q())
+				if (property.IndexNumber() > base.OutputBuffer.ItemCount())
 				{
 					throw new CryptoException(202, "Index out of Extensions boundary");
 				}
-				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(property.IndexNumber());
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.GetAt(property.IndexNumber());
 				if (property.HasNoValue())
 				{
 					return "" + extension.IsProtected();
@@ -666,11 +666,11 @@ namespace App.Networking {
 			}
 			else if (property.NameEquals("CertCustomExtensionOID"))
 			{
-				if (property.IndexNumber() > base.OutputBuffer.Q())
+				if (property.IndexNumber() > base.OutputBuffer.ItemCount())
 				{
 					throw new CryptoException(202, "Index out of Extensions boundary");
 				}
-				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(property.IndexNumber());
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.GetAt(property.IndexNumber());
 				if (property.HasNoValue())
 				{
 					return extension.GetDotNetName();
@@ -679,11 +679,11 @@ namespace App.Networking {
 			}
 			else if (property.NameEquals("CertCustomExtensionValue"))
 			{
-				if (property.IndexNumber() > base.OutputBuffer.Q())
+				if (property.IndexNumber() > base.OutputBuffer.ItemCount())
 				{
 					throw new CryptoException(202, "Index out of Extensions boundary");
 				}
-				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(property.IndexNumber());
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.GetAt(property.IndexNumber());
 				if (property.HasNoValue())
 				{
 					return ByteUtil.Latin1String(extension.GetData());
@@ -794,9 +794,9 @@ namespace App.Networking {
 				{
 					signatureContext.x(ByteUtil.Utf8String(base.WriteBuffer), state.suffix);
 					DataBuffer entries = signatureContext.U();
-					for (int i = 0; i < entries.Q(); i++)
+					for (int i = 0; i < entries.ItemCount(); i++)
 					{
-						Certificate entry = (Certificate)entries.m(i);
+						Certificate entry = (Certificate)entries.GetAt(i);
 						LogCertFlags(entry.GetPayload(), entry.GetFriendlyName(), entry.GetIdentifier(), entry.GetPublicKeyAlgorithm(), entry.IsPrivateKeyAvailable());
 					}
 				}
@@ -1178,20 +1178,20 @@ namespace App.Networking {
 
 		private void SetExtension(string oid, byte[] value)
 		{
-			for (int i = 0; i < base.OutputBuffer.Q(); i++)
+			for (int i = 0; i < base.OutputBuffer.ItemCount(); i++)
 			{
-				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.b(i);
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.ValueAt(i);
 				if (oid.Equals(extension.GetDotNetName()))
 				{
 					// An empty or null value removes the extension, so setting a usage of 0 or an
 					// empty name list deletes it instead of storing an empty entry.
 					if (value != null && value.Length != 0)
 					{
-						((CertificateEntry)base.OutputBuffer.m(i)).SetData(value);
+						((CertificateEntry)base.OutputBuffer.GetAt(i)).SetData(value);
 					}
 					else
 					{
-						base.OutputBuffer.k(i);
+						base.OutputBuffer.DeleteAt(i);
 					}
 					return;
 				}
@@ -1202,9 +1202,9 @@ namespace App.Networking {
 
 		private byte[] FindExtension(string oid)
 		{
-			for (int i = 0; i < base.OutputBuffer.Q(); i++)
+			for (int i = 0; i < base.OutputBuffer.ItemCount(); i++)
 			{
-				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.m(i);
+				CertificateEntry extension = (CertificateEntry)base.OutputBuffer.GetAt(i);
 				if (oid.Equals(extension.GetDotNetName()))
 				{
 					return extension.GetData();

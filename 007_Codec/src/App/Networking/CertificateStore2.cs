@@ -123,7 +123,7 @@ namespace App.Networking
 
 			// The certificate count is recorded so that, after parsing, it is possible to tell
 			// whether this load added any certificate.
-			int previousCount = Certificates.Q();
+			int previousCount = Certificates.ItemCount();
 
 			RegexReplacer blocks = noPemBlocks ? 
 							new RegexReplacer("", null) :
@@ -225,12 +225,12 @@ namespace App.Networking
 
 					// The call fails only when the XML produced neither a certificate nor a key.
 					// When there are several keys, the first one found is used.
-					if (Certificates.Q() <= 0 && privateKeys.Q() <= 0)
+					if (Certificates.ItemCount() <= 0 && privateKeys.ItemCount() <= 0)
 					{
 						throw new CryptoException(271, "Cannot open certificate store: XML encoding method is unknown.");
 					}
-					else if (privateKeys.Q() > 0)
-						PrivateKey = (KeyBase) privateKeys.m(0);
+					else if (privateKeys.ItemCount() > 0)
+						PrivateKey = (KeyBase) privateKeys.GetAt(0);
 				}
 				else
 					throw new CryptoException(271, "Cannot open certificate store: XML encoding method is unknown.");
@@ -293,7 +293,7 @@ namespace App.Networking
 
 			// A key pair was loaded but no certificate came with it. A certificate is built from
 			// the key so that lookups by subject or chain still have an entry to return.
-			if (Certificates.Q() == previousCount && PrivateKey != null && PrivateKey.GetSecondaryKey() != null)
+			if (Certificates.ItemCount() == previousCount && PrivateKey != null && PrivateKey.GetSecondaryKey() != null)
 			{
 				CertificateEntry2 entry = new CertificateEntry2();
 				entry.Certificate = CreateCertificateForKey(PrivateKey);
@@ -682,8 +682,8 @@ namespace App.Networking
 			if (thumbprint != null)
 				thumbprint = thumbprint.ToLower();
 
-			for (Int32 i = 0 ; i < Certificates.Q(); i++) {
-				CertificateEntry2 entry = (CertificateEntry2) Certificates.m(i);
+			for (Int32 i = 0 ; i < Certificates.ItemCount(); i++) {
+				CertificateEntry2 entry = (CertificateEntry2) Certificates.GetAt(i);
 				if (thumbprint != null && thumbprint.Length > 0) {
 					string thumbprintCalc = "";
 					if (thumbprint.Length == 32)
@@ -937,8 +937,8 @@ namespace App.Networking
 			else
 			{
 				CertificateEntry2 cert = null;
-				for (Int32 i = 0 ; i < Certificates.Q(); i++) {
-					CertificateEntry2 entry = (CertificateEntry2) Certificates.m(i);
+				for (Int32 i = 0 ; i < Certificates.ItemCount(); i++) {
+					CertificateEntry2 entry = (CertificateEntry2) Certificates.GetAt(i);
 					if (subject.Equals("*"))
 					{
 						cert = entry;
@@ -976,8 +976,8 @@ namespace App.Networking
 		public virtual string GetPublicKeyPem(string subject, byte[] serial)
 		{
 			CertificateEntry2 cert = null;
-			for (Int32 i = 0 ; i < Certificates.Q(); i++) {
-				CertificateEntry2 entry = (CertificateEntry2) Certificates.m(i);
+			for (Int32 i = 0 ; i < Certificates.ItemCount(); i++) {
+				CertificateEntry2 entry = (CertificateEntry2) Certificates.GetAt(i);
 				if (subject.Equals("*"))
 				{
 					cert = entry;
@@ -1085,7 +1085,7 @@ namespace App.Networking
 			// store is empty.
 			if (PrivateKey == null)
 			{
-				if (Certificates.Q() > 0)
+				if (Certificates.ItemCount() > 0)
 					return -1;
 				
 				return 0;
@@ -1102,8 +1102,8 @@ namespace App.Networking
 			DataBuffer chain = new DataBuffer();
 			CertificateData selected = null;
 			
-			for (Int32 i = 0 ; i < Certificates.Q(); i++) {
-				CertificateEntry2 cert = (CertificateEntry2) Certificates.m(i);
+			for (Int32 i = 0 ; i < Certificates.ItemCount(); i++) {
+				CertificateEntry2 cert = (CertificateEntry2) Certificates.GetAt(i);
 				
 				// When several entries share the subject, the last one is used. If none match, the
 				// first entry is used.
@@ -1112,8 +1112,8 @@ namespace App.Networking
 				} 
 			}
 
-			if (selected == null && Certificates.Q() > 0) {
-				selected = ((CertificateEntry2) Certificates.m(0)).Certificate;
+			if (selected == null && Certificates.ItemCount() > 0) {
+				selected = ((CertificateEntry2) Certificates.GetAt(0)).Certificate;
 			}
 
 			if (selected != null) {
@@ -1132,8 +1132,8 @@ namespace App.Networking
 			if (subject.Equals(issuer)) 
 				return;
 			
-			for (int i = 0; i < Certificates.Q(); i++) {
-				CertificateData candidate = ((CertificateEntry2) Certificates.m(i)).Certificate;
+			for (int i = 0; i < Certificates.ItemCount(); i++) {
+				CertificateData candidate = ((CertificateEntry2) Certificates.GetAt(i)).Certificate;
 				String candidateSubject = GetSubjectName(candidate);
 				
 				if (issuer.Equals(candidateSubject)) {
@@ -1157,8 +1157,8 @@ namespace App.Networking
 		}
 
 		public virtual void EnumerateCertificates(CertificateManager manager){
-			for (int i = 0; i < Certificates.Q(); i++) {
-				CertificateData cert = ((CertificateEntry2) Certificates.m(i)).Certificate;
+			for (int i = 0; i < Certificates.ItemCount(); i++) {
+				CertificateData cert = ((CertificateEntry2) Certificates.GetAt(i)).Certificate;
 				
 				manager.LogCertFlags(ByteUtil.P(GetRawData(cert), "CERTIFICATE"), 
 					GetSubjectName(cert), GetIssuerName(cert), this.GetThumbprint(cert), false);

@@ -16,8 +16,8 @@ namespace App.Networking
     static CharsetCoder()
     {
       CharsetCoder.defaultCharsets = new StringList();
-      CharsetCoder.defaultCharsets.X("");
-      CharsetCoder.defaultCharsets.X("US-ASCII");
+      CharsetCoder.defaultCharsets.AddItem("");
+      CharsetCoder.defaultCharsets.AddItem("US-ASCII");
     }
 
     public CharsetCoder(bool detectMode)
@@ -46,17 +46,17 @@ namespace App.Networking
         case 0:
           // Mode 0 leaves both names null, so Decode and Encode use the default codec helpers.
           this.secondaryName = this.J = null;
-          this.charsets.X("");
-          this.charsets.X("US-ASCII");
+          this.charsets.AddItem("");
+          this.charsets.AddItem("US-ASCII");
           break;
         case 1:
           // Mode 1 encodes outgoing text as ISO-2022-JP while J is set to an empty string, so
           // decoding still uses the default helper.
           this.secondaryName = "ISO-2022-JP";
           this.J = "";
-          this.charsets.X("");
-          this.charsets.X("US-ASCII");
-          this.charsets.X("ISO-2022-JP");
+          this.charsets.AddItem("");
+          this.charsets.AddItem("US-ASCII");
+          this.charsets.AddItem("ISO-2022-JP");
           break;
       }
     }
@@ -399,7 +399,7 @@ namespace App.Networking
     {
       TextBuilder builder = new TextBuilder();
       this.ReplaceAll(builder, a);
-      string result = builder.r();
+      string result = builder.Text();
       return result;
     }
   }

@@ -14,22 +14,22 @@ namespace App.Networking
 		public DataBuffer() { }
 		public DataBuffer(int capacity) : base(capacity) { }
 
-		internal void X(object value) { Add(value); }
-		internal int Q() { return base.Count; }
+		internal void AddItem(object value) { Add(value); }
+		internal int ItemCount() { return base.Count; }
 		internal new int Count() { return base.Count; }
 		internal int GetCount() { return base.Count; }
-		internal object m(int index) { return this[index]; }
-		internal object b(int index) { return this[index]; }
+		internal object GetAt(int index) { return this[index]; }
+		internal object ValueAt(int index) { return this[index]; }
 		internal object GetItem(int index) { return this[index]; }
 		internal object Item(int index) { return this[index]; }
 		internal object ItemAt(int index) { return this[index]; }
-		internal void n(object value, int index) { base.Insert(index, value); }
+		internal void InsertAt(object value, int index) { base.Insert(index, value); }
 		internal void Insert(object value, int index) { base.Insert(index, value); }
-		internal void k(int index) { RemoveAt(index); }
+		internal void DeleteAt(int index) { RemoveAt(index); }
 		internal void Remove(int index) { RemoveAt(index); }
 		internal void RemoveItem(int index) { RemoveAt(index); }
-		internal object L() { return this[base.Count - 1]; }
-		internal bool P() { return base.Count == 0; }
+		internal object LastItem() { return this[base.Count - 1]; }
+		internal bool IsEmpty() { return base.Count == 0; }
 	}
 
 	/// <summary>The list of strings (the same list as DataBuffer).</summary>
@@ -42,7 +42,7 @@ namespace App.Networking
 	{
 	}
 
-	/// <summary>A StringBuilder under the names its callers use: yf append, U set the length (U(0) clears), r text, w length.</summary>
+	/// <summary>A StringBuilder under the names its callers use: yf append, U set the length (SetLength(0) clears), r text, w length.</summary>
 	internal sealed class TextBuilder
 	{
 		private readonly StringBuilder text;
@@ -55,11 +55,11 @@ namespace App.Networking
 		internal void Add(char value) { text.Append(value); }
 		internal void Add(object value) { text.Append(value is byte[] ? ByteUtil.DecodeLatin1((byte[])value) : value); }
 		internal void Append(char value) { text.Append(value); }
-		internal void U(int length) { text.Length = length; }
-		internal string r() { return text.ToString(); }
+		internal void SetLength(int length) { text.Length = length; }
+		internal string Text() { return text.ToString(); }
 		internal string GetText() { return text.ToString(); }
-		internal byte[] c() { return ByteUtil.JP(text.ToString()); }
-		internal int w() { return text.Length; }
+		internal byte[] ToBytes() { return ByteUtil.JP(text.ToString()); }
+		internal int Length() { return text.Length; }
 		public override string ToString() { return text.ToString(); }
 	}
 

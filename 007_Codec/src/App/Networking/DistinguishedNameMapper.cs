@@ -90,9 +90,9 @@ namespace App.Networking
 			}
 			if (this.candidates != null && !this.matched)
 			{
-				for (int i = 0; i < this.candidates.Q(); i++)
+				for (int i = 0; i < this.candidates.ItemCount(); i++)
 				{
-					Certificate candidate = (Certificate)this.candidates.m(i);
+					Certificate candidate = (Certificate)this.candidates.GetAt(i);
 					try
 					{
 						if (this.MatchesCertificate(certData, subject, issuer, algorithm, candidate))
@@ -203,11 +203,11 @@ namespace App.Networking
 					}
 					if (complete)
 					{
-						BerCodec attribute = this.EncodeAttribute(key.r(), value.r());
+						BerCodec attribute = this.EncodeAttribute(key.Text(), value.Text());
 						BerCodec set = this.WrapInSet(attribute);
 						sequence.WriteElement(set);
-						value.U(0);
-						key.U(0);
+						value.SetLength(0);
+						key.SetLength(0);
 						complete = false;
 					}
 				}

@@ -514,7 +514,7 @@ namespace App.Networking
                     {
                         if (ByteUtil.SameIgnoringCase(name, supported[index]))
                         {
-                            selected.X(supported[index]);
+                            selected.AddItem(supported[index]);
                             break;
                         }
                     }
@@ -522,11 +522,11 @@ namespace App.Networking
             }
             else if (ByteUtil.SameIgnoringCase("none", supported[0]))
             {
-                selected.X("none");
+                selected.AddItem("none");
             }
             // The message lists both the requested and the supported names, so the user can
             // correct the configured list.
-            if (selected.Q() == 0)
+            if (selected.ItemCount() == 0)
             {
                 string message = "There were no known " + kind
                     + " algorithms in algorithm list \"" + ByteUtil.JP(requested, ",")

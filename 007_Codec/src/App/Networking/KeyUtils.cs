@@ -482,9 +482,9 @@ namespace App.Networking
 			certificate.SetPublicKey(pair.Public);
 			if (extensions != null)
 			{
-				for (int i = 0; i < extensions.Q(); i++)
+				for (int i = 0; i < extensions.ItemCount(); i++)
 				{
-					CertificateEntry extension = (CertificateEntry)extensions.m(i);
+					CertificateEntry extension = (CertificateEntry)extensions.GetAt(i);
 					certificate.AddExtension(extension.GetDotNetName(), extension.IsProtected(), extension.GetData());
 				}
 			}

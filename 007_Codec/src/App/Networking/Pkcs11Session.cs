@@ -23,24 +23,24 @@ namespace App.Networking
 
 		internal void S(string name)
 		{
-			for (int i = keys.Q() - 1; i >= 0; i--)
+			for (int i = keys.ItemCount() - 1; i >= 0; i--)
 			{
-				if (((KeyStore)keys.m(i)).GetKeyName() == name) keys.k(i);
+				if (((KeyStore)keys.GetAt(i)).GetKeyName() == name) keys.DeleteAt(i);
 			}
 		}
 
 		internal object v(string name)
 		{
-			for (int i = 0; i < keys.Q(); i++)
+			for (int i = 0; i < keys.ItemCount(); i++)
 			{
-				if (((KeyStore)keys.m(i)).GetKeyName() == name) return keys.m(i);
+				if (((KeyStore)keys.GetAt(i)).GetKeyName() == name) return keys.GetAt(i);
 			}
 			return null;
 		}
 
-		internal KeyStore S() { return keys.Q() == 0 ? null : (KeyStore)keys.m(keys.Q() - 1); }
+		internal KeyStore S() { return keys.ItemCount() == 0 ? null : (KeyStore)keys.GetAt(keys.ItemCount() - 1); }
 
-		internal bool b() { return keys.Q() > 0; }
+		internal bool b() { return keys.ItemCount() > 0; }
 
 		internal void Open(byte[] store, string password)
 		{
@@ -93,9 +93,9 @@ namespace App.Networking
 		internal void SelectCertificate(string subject)
 		{
 			selected = null;
-			for (int i = 0; i < certificates.Q() && selected == null; i++)
+			for (int i = 0; i < certificates.ItemCount() && selected == null; i++)
 			{
-				CertificateHolder holder = (CertificateHolder)certificates.m(i);
+				CertificateHolder holder = (CertificateHolder)certificates.GetAt(i);
 				if (subject == "*" || KeyUtils.MatchesDistinguishedName(subject, KeyUtils.w(holder.Data.h.v.ahs.J))) selected = holder;
 			}
 		}

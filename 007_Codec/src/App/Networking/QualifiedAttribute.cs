@@ -70,7 +70,7 @@ namespace App.Networking {
             }
             char quote = (Value .IndexOf ("\"", 0) > 0) ? '\'' : '\"';
             (buf as TextBuilder).Add ((this.Name + "=" + quote.ToString () + this.Value + quote));
-            return (buf as TextBuilder).r ();
+            return (buf as TextBuilder).Text ();
         }
 
         public override object Clone () {

@@ -387,7 +387,7 @@ namespace App.Networking
   internal void SetMasterThread(System.Threading.Thread thread) {
     if (!(MasterThread == thread))
     {
-      ChainBuffer.X(MasterThread);
+      ChainBuffer.AddItem(MasterThread);
       MasterThread = thread;
     }
   }
@@ -396,10 +396,10 @@ namespace App.Networking
   /// This pops the most recently saved master thread, or clears it when nothing was saved.
   /// </summary>
   internal virtual void RestoreMasterThread() {
-    if (ChainBuffer.Q() > 0)
+    if (ChainBuffer.ItemCount() > 0)
     {
-      MasterThread = (System.Threading.Thread)ChainBuffer.b(ChainBuffer.Q()-1);
-      ChainBuffer.k(ChainBuffer.Q()-1);
+      MasterThread = (System.Threading.Thread)ChainBuffer.ValueAt(ChainBuffer.ItemCount()-1);
+      ChainBuffer.DeleteAt(ChainBuffer.ItemCount()-1);
     }
     else
     {

@@ -986,12 +986,12 @@ namespace App.Networking
 
         public int ChildCount()
         {
-            return children.Q();
+            return children.ItemCount();
         }
 
         public Asn1Value GetChild(int index)
         {
-            return (Asn1Value)children.m(index);
+            return (Asn1Value)children.GetAt(index);
         }
 
         protected internal override int DecodeContent(byte[] data, int offset)
@@ -1001,7 +1001,7 @@ namespace App.Networking
             while (!isComplete)
             {
                 Asn1Value child;
-                int count = children.Q();
+                int count = children.ItemCount();
                 if (count > 0 && !GetChild(count - 1).isComplete)
                 {
                     child = GetChild(count - 1);

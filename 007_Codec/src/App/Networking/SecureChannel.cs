@@ -1494,9 +1494,9 @@ namespace App.Networking
 			}
 			catch
 			{
-				builder.U(0);
+				builder.SetLength(0);
 			}
-			return builder.r();
+			return builder.Text();
 		}
 
 		private string DescribeSelectedCipherSuite(byte[] record)
@@ -1520,9 +1520,9 @@ namespace App.Networking
 			}
 			catch
 			{
-				builder.U(0);
+				builder.SetLength(0);
 			}
-			return builder.r();
+			return builder.Text();
 		}
 
 		/// <summary>
@@ -1559,9 +1559,9 @@ namespace App.Networking
 			}
 			catch
 			{
-				builder.U(0);
+				builder.SetLength(0);
 			}
-			return builder.r();
+			return builder.Text();
 		}
 
 		/// <summary>

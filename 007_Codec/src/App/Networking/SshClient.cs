@@ -180,9 +180,9 @@ namespace App.Networking {
         string algorithm = algorithms[i];
         if (!ByteUtil.SameIgnoringCase(algorithm, "ssh-rsa-cert-v01@openssh.com")) list.Add(algorithms[i]);
       }
-      algorithms = new string[list.Q()];
-      for (int i = 0; i < list.Q(); i += 1) {
-        algorithms[i] = (string)list.m(i);
+      algorithms = new string[list.ItemCount()];
+      for (int i = 0; i < list.ItemCount(); i += 1) {
+        algorithms[i] = (string)list.GetAt(i);
       }
       SetPublicKeyList(algorithms);
     }

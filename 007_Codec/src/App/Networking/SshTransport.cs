@@ -529,9 +529,9 @@ namespace App.Networking
 						}
 					}
 
-					for (int i = 0; i < expired.Q(); i++) {
+					for (int i = 0; i < expired.ItemCount(); i++) {
 						try {
-							ReleaseChannel((SshChannel)expired.m(i));
+							ReleaseChannel((SshChannel)expired.GetAt(i));
 						}
 						catch (CryptoException ex) {
 							ReportError(ex);
@@ -988,7 +988,7 @@ namespace App.Networking
 		protected internal PacketBuffer ReceivePacket() {
 			PacketBuffer packet;
 			lock (SyncRoot) {
-				while (PacketQueue.Q() == 0) {
+				while (PacketQueue.ItemCount() == 0) {
 					WaitRemaining();
 					if (!IsConnected()) {
 						throw new CryptoException(1001, "Encountered error while waiting for packet: remote end disconnected.");
@@ -996,9 +996,9 @@ namespace App.Networking
 				}
 
 				try {
-					packet = (PacketBuffer)PacketQueue.b(0);
+					packet = (PacketBuffer)PacketQueue.ValueAt(0);
 				} finally {
-					PacketQueue.k(0);
+					PacketQueue.DeleteAt(0);
 				}
 			}
 
@@ -2498,15 +2498,15 @@ namespace App.Networking
 
 		private void ProcessQueuedPackets() {
 			lock (SyncRoot) {
-				while (PacketQueue.Q() > 0) {
+				while (PacketQueue.ItemCount() > 0) {
 					try {
-						PacketBuffer packet = (PacketBuffer)PacketQueue.b(0);
+						PacketBuffer packet = (PacketBuffer)PacketQueue.ValueAt(0);
 						if (!HandlePacket(packet) &&
 							GetPacketType(packet) != 82)
 							return;
 					}
 					finally {
-						PacketQueue.k(0);
+						PacketQueue.DeleteAt(0);
 					}
 				}
 			}
@@ -2751,12 +2751,12 @@ namespace App.Networking
 						LogPacket(packet, false);
 
 						if (!HandlePacket(packet)) {
-							PacketQueue.X(packet);
+							PacketQueue.AddItem(packet);
 						}
 
 						NetworkHelpers.PulseAllWaiters(SyncRoot);
 
-						if (PacketQueue.Q() > 0 && ServerCompressionAlgorithm.Equals("zlib@openssh.com") && GetPacketType(packet) == 52) {
+						if (PacketQueue.ItemCount() > 0 && ServerCompressionAlgorithm.Equals("zlib@openssh.com") && GetPacketType(packet) == 52) {
 							if (remaining > 0) Context.Descriptor.Append(data, offset, data.Length);
 							SetAcceptData(false);
 							return;
@@ -2931,7 +2931,7 @@ namespace App.Networking
 				builder.Add("\r\n");
 			}
 
-			return builder.r();
+			return builder.Text();
 		}
 
 		public void LogInfo(string message) {

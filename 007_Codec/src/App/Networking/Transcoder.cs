@@ -372,7 +372,7 @@ namespace App.Networking
 					{
 						index--;
 					}
-					line=name.r()+ByteUtil.X(line,0,index);
+					line=name.Text()+ByteUtil.X(line,0,index);
 					if(settings.R.EndsWith(SecurityProvider.PathSeparator)) settings.R+=line;
 					else settings.R=line;
 					return settings.R;
@@ -1644,7 +1644,7 @@ namespace App.Networking
 				{
 					if(character==';')
 					{
-						string name=entity.r();
+						string name=entity.Text();
 						if(name.StartsWith("#"))
 						{
 							int code;
@@ -1674,7 +1674,7 @@ namespace App.Networking
 							result.Add('&');
 						}
 						inEntity=false;
-						entity.U(0);
+						entity.SetLength(0);
 					} // entity completed
 					else
 					{
@@ -1691,8 +1691,8 @@ namespace App.Networking
 					result.Add(character);
 				}
 			} // for
-			if(inEntity) result.Add("&"+entity.r());
-			OutputStream.Write6(TextConverter.v(result.r()));
+			if(inEntity) result.Add("&"+entity.Text());
+			OutputStream.Write6(TextConverter.v(result.Text()));
 		} // DecodeXml()
 		
 		private void EncodeXml() {
@@ -1748,7 +1748,7 @@ namespace App.Networking
 				}
 				result.Add(character);
 			}
-			OutputStream.Write6(ByteUtil.JP(result.r()));
+			OutputStream.Write6(ByteUtil.JP(result.Text()));
 		} // EncodeXml()
 		
 		private static int ToCodePoint(char high,char low) {
@@ -2235,7 +2235,7 @@ namespace App.Networking
 			{
 				header.Add(" name="+name);
 			}
-			return header.r();
+			return header.Text();
 		} // YencHeader(int part,int lineLength,long size,string name)
 		
 		private string YencFooter(long size,Crc32Hash crc) {

@@ -45,7 +45,7 @@ namespace App.Networking {
                 (buf as TextBuilder).Add (":" + prefix);
             }
             (buf as TextBuilder).Add ("=\"" + this.value + "\"");
-            return (buf as TextBuilder).r ();
+            return (buf as TextBuilder).Text ();
         }
 
         public override object Clone () {

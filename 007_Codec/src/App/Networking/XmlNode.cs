@@ -70,8 +70,8 @@ namespace App.Networking {
         }
 
         public string GetAttributeValue (string prefix) {
-            for (int i = 0; i < (this.attributes.Q ()); i++) {
-                CertificateBase value = (this.attributes.m (i) as XmlAttribute);
+            for (int i = 0; i < (this.attributes.ItemCount ()); i++) {
+                CertificateBase value = (this.attributes.GetAt (i) as XmlAttribute);
                 if (((value as XmlAttribute).GetPrefix ().Equals (prefix)) || ((value as XmlAttribute).GetValue ().Equals (prefix))) {
                     return (value as XmlAttribute).GetValue ();
                 }
@@ -127,7 +127,7 @@ namespace App.Networking {
 
                             if (_new == false) {
                                 if ((st as string).Length == 0) {
-                                    tn = (((XmlNode) this.GetChildList ().m ((Y - 1))));
+                                    tn = (((XmlNode) this.GetChildList ().GetAt ((Y - 1))));
                                 }
                                 else {
                                     tn = this.firstChild;
@@ -261,8 +261,8 @@ namespace App.Networking {
                 prefix = ByteUtil.X (ns, 0, num);
                 ns = ByteUtil.SubstringFrom (ns, (num + 1));
             }
-            for (int i = 0; i < childNodes.Q (); i++) {
-                CertificateBase value = (childNodes.b (i) as QualifiedAttribute);
+            for (int i = 0; i < childNodes.ItemCount (); i++) {
+                CertificateBase value = (childNodes.ValueAt (i) as QualifiedAttribute);
                 if ((((string) prefix).Length <= 0) || ((value as QualifiedAttribute).GetPrefix ().Equals ((string) prefix))) {
                     if ((value as QualifiedAttribute).GetName ().Equals (ns) && (value as QualifiedAttribute).GetValue ().Equals (val)) {
                         return true;

@@ -215,9 +215,9 @@ namespace App.Networking
 			if (node == null || node.childNodes == null) return "";
 			// Every child is assumed to be a QualifiedAttribute; the first whose name matches
 			// exactly wins.
-			for (int index = 0; index < node.childNodes.Q(); index++)
+			for (int index = 0; index < node.childNodes.ItemCount(); index++)
 			{
-				QualifiedAttribute child = (QualifiedAttribute)node.childNodes.b(index);
+				QualifiedAttribute child = (QualifiedAttribute)node.childNodes.ValueAt(index);
 				// Found the child, stop search
 				if (child.GetName().Equals(name)) return child.GetValue();
 			} // for

@@ -78,7 +78,7 @@ namespace App.Networking
 			// A very long line length keeps the encoded credentials on one line, as a header value
 			// needs.
 			encoder.SetLineLength(65535);
-			encoder.WriteBytes(ByteUtil.JP(Issuer + ":" + Password));
+			encoder.WriteBytes(ByteUtil.EncodeLatin1(Issuer + ":" + Password));
 			// Errors from the encoder are ignored, and whatever data it produced is still stored.
 			try
 			{
@@ -287,14 +287,14 @@ namespace App.Networking
 				int index = name.IndexOf("*0");
 				if (index > 0)
 				{
-					prefix = ByteUtil.X(name, 0, index + 1);
+					prefix = ByteUtil.Slice(name, 0, index + 1);
 					continued = parameter;
-					parameter.SetName(ByteUtil.X(name, 0, index));
+					parameter.SetName(ByteUtil.Slice(name, 0, index));
 				}
 
 				if (name.EndsWith("*"))
 				{
-					if (index < 0) parameter.SetName(ByteUtil.X(name, 0, name.Length - 1));
+					if (index < 0) parameter.SetName(ByteUtil.Slice(name, 0, name.Length - 1));
 
 					int first = value.IndexOf('\'', 0);
 					int second = value.IndexOf('\'', first + 1);
@@ -302,8 +302,8 @@ namespace App.Networking
 					// second quote follows, as in utf-8'en'text.
 					if (first > 0 && second > first)
 					{
-						charset = ByteUtil.X(value, 0, first);
-						language = ByteUtil.X(value, first + 1, second);
+						charset = ByteUtil.Slice(value, 0, first);
+						language = ByteUtil.Slice(value, first + 1, second);
 						value = ByteUtil.SubstringFrom(value, second + 1);
 						parameter.options.Token = charset;
 						parameter.options.Path = language;
@@ -440,7 +440,7 @@ namespace App.Networking
 			// stays empty and the response uses the form without qop.
 			if (fields.h.Length > 0)
 			{
-				string[] qopOptions = ByteUtil.a(fields.h, ",", true);
+				string[] qopOptions = ByteUtil.SplitText(fields.h, ",", true);
 				fields.h = "";
 
 				for (int i = 0; i < qopOptions.Length; ++i)
@@ -493,7 +493,7 @@ namespace App.Networking
 
 			string response = nonce + ":";
 			if (fields.h.Length > 0)
-				response += ByteUtil.DecodeLatin1(ByteUtil.n(8, ByteUtil.r(nonceCount, 4))) + ":" + clientNonce + ":" + fields.h + ":";
+				response += ByteUtil.DecodeLatin1(ByteUtil.EncodeByFormat(8, ByteUtil.IntToBytes(nonceCount, 4))) + ":" + clientNonce + ":" + fields.h + ":";
 			response += Hash(hashType, ha2);
 
 			return Combine(hashType, Hash(hashType, ha1), response);
@@ -514,7 +514,7 @@ namespace App.Networking
 			header.Add(", nonce=\"" + nonce + "\"");
 			// The count is incremented here, before the response is computed, so the nc sent and
 			// the nc hashed always match. Each call uses up one count.
-			header.Add(", nc=" + ByteUtil.DecodeLatin1(ByteUtil.n(8, ByteUtil.r(++nonceCount, 4))));
+			header.Add(", nc=" + ByteUtil.DecodeLatin1(ByteUtil.EncodeByFormat(8, ByteUtil.IntToBytes(++nonceCount, 4))));
 
 			string clientNonce = fields.o;
 			if (clientNonce.StartsWith("*")) clientNonce = ByteUtil.SubstringFrom(clientNonce, 1);
@@ -556,14 +556,14 @@ namespace App.Networking
 			// quote is dropped.
 			if (end == -1) { end = text.Length; if (end > start && text[end - 1] == '"') end--; }
 
-			return ByteUtil.X(text, start, end);
+			return ByteUtil.Slice(text, start, end);
 		}
 
 		static string Hash(int hashType, string text)
 		{
-			byte[] bytes = ByteUtil.JP(text);
-			bytes = ByteUtil.n(hashType, bytes);
-			bytes = ByteUtil.n(8, bytes);
+			byte[] bytes = ByteUtil.EncodeLatin1(text);
+			bytes = ByteUtil.EncodeByFormat(hashType, bytes);
+			bytes = ByteUtil.EncodeByFormat(8, bytes);
 			return ByteUtil.DecodeLatin1(bytes);
 		}
 

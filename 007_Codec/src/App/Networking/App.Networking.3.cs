@@ -399,7 +399,7 @@ namespace App.Networking
 
 		public static byte[] EncodeHeaderBlock(bool useHuffman, DataBuffer fields, HeaderTable table, string sensitiveNames)
 		{
-			string[] sensitive = sensitiveNames.Length > 0 ? ByteUtil.a(sensitiveNames, ",", true) : new string[0];
+			string[] sensitive = sensitiveNames.Length > 0 ? ByteUtil.SplitText(sensitiveNames, ",", true) : new string[0];
 			PacketBuffer output = new PacketBuffer();
 			for (int position = 0; position < fields.ItemCount(); position++)
 			{

@@ -331,7 +331,7 @@ namespace App.Networking {
         public void AddNamespace(string declaration) {
             int colon = declaration.IndexOf(":");
             if (colon > -1) {
-                string prefix = ByteUtil.X(declaration, 0, colon);
+                string prefix = ByteUtil.Slice(declaration, 0, colon);
                 string uri = ByteUtil.SubstringFrom(declaration, colon + 1);
                 XmlAttribute namespaceDecl = new XmlAttribute(uri, prefix);
 
@@ -1083,7 +1083,7 @@ namespace App.Networking {
             string prefix;
             if (colon > 0) {
                 localName = ByteUtil.SubstringFrom(name, colon + 1);
-                prefix = ByteUtil.X(name, 0, colon);
+                prefix = ByteUtil.Slice(name, 0, colon);
             } else {
                 localName = name;
                 prefix = "";
@@ -1170,7 +1170,7 @@ namespace App.Networking {
             string prefix = "";
             int colon = name.IndexOf(':');
             if (colon > 0) {
-                prefix = ByteUtil.X(name, 0, colon);
+                prefix = ByteUtil.Slice(name, 0, colon);
                 // The "xml" prefix is bound by the XML namespaces rules and never needs a
                 // declaration.
                 if (prefix.Equals("xml")) {

@@ -203,7 +203,7 @@ namespace App.Networking
 		{
 			h = new CertificateAsn1();
 			h.DecodeComplete(data);
-			encoded = ByteUtil.O(data, 0, h.headerLength + h.contentLength);
+			encoded = ByteUtil.CopyRange(data, 0, h.headerLength + h.contentLength);
 		}
 
 		internal void DecodeComplete(byte[] data) { r(data); }

@@ -685,7 +685,7 @@ namespace App.Networking
 				}
 				if (num2 != num3)
 				{
-					array[num++] = (int)long.Parse(ByteUtil.X(text, num2, num3));
+					array[num++] = (int)long.Parse(ByteUtil.Slice(text, num2, num3));
 				}
 			}
 			int[] array2 = new int[num];
@@ -1305,7 +1305,7 @@ namespace App.Networking
 					{
 						throw new CryptoException(446, "No more data.");
 					}
-					BerCodec child = new BerCodec(ByteUtil.O(this.Buffer, elementStart[0], elementEnd[0] - elementStart[0]));
+					BerCodec child = new BerCodec(ByteUtil.CopyRange(this.Buffer, elementStart[0], elementEnd[0] - elementStart[0]));
 					child.Tag = tag[0];
 					this.children.Add(child);
 					current = elementEnd[0];

@@ -147,7 +147,7 @@ namespace App.Networking
 		public byte[] ToUnsignedByteArray()
 		{
 			byte[] bytes = W();
-			if (bytes.Length > 1 && bytes[0] == 0) return ByteUtil.O(bytes, 1, bytes.Length - 1);
+			if (bytes.Length > 1 && bytes[0] == 0) return ByteUtil.CopyRange(bytes, 1, bytes.Length - 1);
 			return bytes;
 		}
 

@@ -15,21 +15,21 @@ namespace App.Networking
 		static readonly Encoding Latin1 = Encoding.GetEncoding(28591);
 
 		// text and bytes
-		public static byte[] JP(string text) { return text == null ? null : Latin1.GetBytes(text); }
+		public static byte[] EncodeLatin1(string text) { return text == null ? null : Latin1.GetBytes(text); }
 		public static string DecodeLatin1(byte[] data) { return data == null ? null : Latin1.GetString(data); }
 		public static byte[] EncodeUtf8(string text) { return text == null ? null : Encoding.UTF8.GetBytes(text); }
 		public static string DecodeUtf8(byte[] data) { return data == null ? null : Encoding.UTF8.GetString(data); }
 		public static byte[] Utf8Bytes(string text) { return EncodeUtf8(text); }
 		public static string Utf8String(byte[] data) { return DecodeUtf8(data); }
 		public static byte[] GetUtf8Bytes(string text) { return EncodeUtf8(text); }
-		public static byte[] EncodeCharset(string text, string charset) { return string.IsNullOrEmpty(charset) ? JP(text) : Encoding.GetEncoding(charset).GetBytes(text); }
+		public static byte[] EncodeCharset(string text, string charset) { return string.IsNullOrEmpty(charset) ? EncodeLatin1(text) : Encoding.GetEncoding(charset).GetBytes(text); }
 		public static string DecodeCharset(byte[] data, string charset) { return string.IsNullOrEmpty(charset) ? DecodeLatin1(data) : Encoding.GetEncoding(charset).GetString(data); }
 		public static string Latin1String(byte[] data) { return DecodeLatin1(data); }
 		public static Encoding Y() { return Encoding.Default; }
 		public static Encoding GetDefaultEncoding() { return Encoding.Default; }
-		public static byte[] ToBytes(string text) { return JP(text); }
-		public static byte[] GetBytes(string text) { return JP(text); }
-		public static byte[] StringToBytes(string text) { return JP(text); }
+		public static byte[] ToBytes(string text) { return EncodeLatin1(text); }
+		public static byte[] GetBytes(string text) { return EncodeLatin1(text); }
+		public static byte[] StringToBytes(string text) { return EncodeLatin1(text); }
 		public static byte[] GetAsciiBytes(string text) { return Encoding.ASCII.GetBytes(text); }
 		public static string GetAsciiString(byte[] data) { return Encoding.ASCII.GetString(data); }
 		public static string ToAsciiString(byte[] data) { return Encoding.ASCII.GetString(data); }
@@ -59,17 +59,17 @@ namespace App.Networking
 		public static bool SameIgnoringCase(string a, string b) { return string.Equals(a, b, StringComparison.OrdinalIgnoreCase); }
 		public static bool EqualsIgnoreCase(string a, string b) { return SameIgnoringCase(a, b); }
 		public static string UpperCase(string text) { return text.ToUpper(); }
-		public static string X(string text, int start, int end) { return text.Substring(start, end - start); }
-		public static string Range(string text, int start, int end) { return X(text, start, end); }
-		public static string Substring(string text, int start, int end) { return X(text, start, end); }
+		public static string Slice(string text, int start, int end) { return text.Substring(start, end - start); }
+		public static string Range(string text, int start, int end) { return Slice(text, start, end); }
+		public static string Substring(string text, int start, int end) { return Slice(text, start, end); }
 		public static string SubstringFrom(string text, int start) { return text.Substring(start); }
 		public static string Mid(string text, int start) { return text.Substring(start); }
 		public static string T(string text) { return text == null ? "" : text.Trim(); }
 		public static string U(string text, char[] trim) { return text.TrimEnd(trim); }
 		public static string U(string separator, string[] parts, int start, int count) { return string.Join(separator, parts, start, count); }
-		public static string JP(string[] parts, string separator) { return string.Join(separator, parts); }
+		public static string JoinWith(string[] parts, string separator) { return string.Join(separator, parts); }
 		public static string Q(string separator, string[] parts) { return string.Join(separator, parts); }
-		public static bool z(string[] list, string item) { return Array.IndexOf(list, item) >= 0; }
+		public static bool ContainsItem(string[] list, string item) { return Array.IndexOf(list, item) >= 0; }
 		public static bool MatchesWildcard(string pattern, string text) { return WildcardMatcher.IsMatch(pattern, text); }
 		public static int ToInt(string text) { return int.Parse(text); }
 		public static long ParseLong(string text) { return long.Parse(text); }
@@ -87,16 +87,16 @@ namespace App.Networking
 			return parts;
 		}
 		public static string[] Split(string text, string separator, bool trim) { return Split(text, separator, trim, false); }
-		public static string[] a(string text, string separator, bool trim) { return Split(text, separator, trim, false); }
+		public static string[] SplitText(string text, string separator, bool trim) { return Split(text, separator, trim, false); }
 		public static object s(string text, string separator, bool trim, bool dropEmpty) { return Split(text, separator, trim, dropEmpty); }
-		public static string[] v(string text, string separator) { return Split(text, separator, false, false); }
+		public static string[] SplitOn(string text, string separator) { return Split(text, separator, false, false); }
 
 		// arrays
-		public static byte[] O(byte[] data, int offset, int count) { byte[] r = new byte[count]; Array.Copy(data, offset, r, 0, count); return r; }
-		public static byte[] SubArray(byte[] data, int offset, int count) { return O(data, offset, count); }
+		public static byte[] CopyRange(byte[] data, int offset, int count) { byte[] r = new byte[count]; Array.Copy(data, offset, r, 0, count); return r; }
+		public static byte[] SubArray(byte[] data, int offset, int count) { return CopyRange(data, offset, count); }
 		public static byte[] Copy(byte[] data) { return data == null ? null : (byte[])data.Clone(); }
 		public static byte[] Clone(byte[] data) { return Copy(data); }
-		public static byte[] r(byte[] data) { return Copy(data); }
+		public static byte[] CopyOf(byte[] data) { return Copy(data); }
 		public static byte[] n(byte[] data) { return Copy(data); }
 		public static bool AreEqual(byte[] a, byte[] b)
 		{
@@ -106,31 +106,31 @@ namespace App.Networking
 			return true;
 		}
 		public static bool BytesEqual(byte[] a, byte[] b) { return AreEqual(a, b); }
-		public static bool X(byte[] a, byte[] b) { return AreEqual(a, b); }
+		public static bool SameBytes(byte[] a, byte[] b) { return AreEqual(a, b); }
 		public static byte[] RandomBytes(int count) { byte[] r = new byte[count]; new RNGCryptoServiceProvider().GetBytes(r); return r; }
-		public static int g(int value, int block) { return (value + block - 1) / block * block; }
+		public static int RoundUp(int value, int block) { return (value + block - 1) / block * block; }
 
 		// integers (big-endian unless said)
-		public static void c(long value, byte[] target, int offset, int count) { for (int i = count - 1; i >= 0; i--) { target[offset + i] = (byte)value; value >>= 8; } }
-		public static void g(long value, byte[] target, int offset, int count) { for (int i = 0; i < count; i++) { target[offset + i] = (byte)value; value >>= 8; } }
-		public static long L(byte[] data, int offset, int count) { long v = 0; for (int i = 0; i < count; i++) v = v << 8 | data[offset + i]; return v; }
-		public static long q(byte[] data, int offset, int count) { long v = 0; for (int i = count - 1; i >= 0; i--) v = v << 8 | data[offset + i]; return v; }
-		public static int r(byte[] data, int offset, int count) { return (int)L(data, offset, count); }
-		public static int ReadInt32(byte[] data, int offset) { return (int)L(data, offset, 4); }
-		public static uint ReadUInt32(byte[] data) { return (uint)L(data, 0, 4); }
-		public static byte[] r(int value, int count) { byte[] r = new byte[count]; c(value, r, 0, count); return r; }
-		public static byte[] ToBytes(int value, int count) { return r(value, count); }
-		public static byte[] LongToBytes(long value, int count) { byte[] r = new byte[count]; c(value, r, 0, count); return r; }
-		public static byte[] Int32ToBytes(int value) { return r(value, 4); }
+		public static void WriteBigEndian(long value, byte[] target, int offset, int count) { for (int i = count - 1; i >= 0; i--) { target[offset + i] = (byte)value; value >>= 8; } }
+		public static void WriteLittleEndian(long value, byte[] target, int offset, int count) { for (int i = 0; i < count; i++) { target[offset + i] = (byte)value; value >>= 8; } }
+		public static long ReadBigEndian(byte[] data, int offset, int count) { long v = 0; for (int i = 0; i < count; i++) v = v << 8 | data[offset + i]; return v; }
+		public static long ReadLittleEndian(byte[] data, int offset, int count) { long v = 0; for (int i = count - 1; i >= 0; i--) v = v << 8 | data[offset + i]; return v; }
+		public static int r(byte[] data, int offset, int count) { return (int)ReadBigEndian(data, offset, count); }
+		public static int ReadInt32(byte[] data, int offset) { return (int)ReadBigEndian(data, offset, 4); }
+		public static uint ReadUInt32(byte[] data) { return (uint)ReadBigEndian(data, 0, 4); }
+		public static byte[] IntToBytes(int value, int count) { byte[] r = new byte[count]; WriteBigEndian(value, r, 0, count); return r; }
+		public static byte[] ToBytes(int value, int count) { return IntToBytes(value, count); }
+		public static byte[] LongToBytes(long value, int count) { byte[] r = new byte[count]; WriteBigEndian(value, r, 0, count); return r; }
+		public static byte[] Int32ToBytes(int value) { return IntToBytes(value, 4); }
 		public static byte[] Int64ToBytes(long value) { return LongToBytes(value, 8); }
 		public static byte[] z(int value) { return new byte[] { (byte)value }; }
 
 		// encodings by Transcoder format code
-		public static byte[] n(int format, byte[] data)
+		public static byte[] EncodeByFormat(int format, byte[] data)
 		{
 			switch (format)
 			{
-				case 1: return JP(Convert.ToBase64String(data));
+				case 1: return EncodeLatin1(Convert.ToBase64String(data));
 				case 6: return MD5.Create().ComputeHash(data);
 				case 7: return SHA1.Create().ComputeHash(data);
 				case 8: return ToHex(data, 0, data.Length, false);
@@ -145,14 +145,14 @@ namespace App.Networking
 			for (int i = 0; i < count; i++) { r[i * 2] = (byte)digits[data[offset + i] >> 4]; r[i * 2 + 1] = (byte)digits[data[offset + i] & 15]; }
 			return r;
 		}
-		public static byte[] Digest(int format, byte[] data) { return n(format, data); }
+		public static byte[] Digest(int format, byte[] data) { return EncodeByFormat(format, data); }
 		public static byte[] H(int format, byte[] data, int offset, int count, bool upperCase)
 		{
 			if (format == 8) return ToHex(data, offset, count, upperCase);
-			return n(format, O(data, offset, count));
+			return EncodeByFormat(format, CopyRange(data, offset, count));
 		}
-		public static string A(int format, string text) { return DecodeLatin1(n(format, JP(text))); }
-		public static byte[] W(int format, byte[] data)
+		public static string A(int format, string text) { return DecodeLatin1(EncodeByFormat(format, EncodeLatin1(text))); }
+		public static byte[] DecodeByFormat(int format, byte[] data)
 		{
 			switch (format)
 			{
@@ -166,9 +166,9 @@ namespace App.Networking
 			}
 			throw new NotSupportedException("The current format does not support decoding.");
 		}
-		public static byte[] H(string base64) { return Convert.FromBase64String(base64); }
+		public static byte[] DecodeBase64Text(string base64) { return Convert.FromBase64String(base64); }
 		public static object FromBase64(string base64) { return Convert.FromBase64String(base64); }
-		public static byte[] DecodeBase64(byte[] data) { return W(1, data); }
+		public static byte[] DecodeBase64(byte[] data) { return DecodeByFormat(1, data); }
 		public static byte[] Base64Encode(byte[] data, int offset, int count, bool wrap, int lineLength)
 		{
 			string text = Convert.ToBase64String(data, offset, count);
@@ -187,7 +187,7 @@ namespace App.Networking
 		{
 			return Encoding.ASCII.GetBytes("-----BEGIN " + label + "-----\r\n" + Encoding.ASCII.GetString(Base64Encode(der, 0, der.Length, true, 64)) + "-----END " + label + "-----\r\n");
 		}
-		public static byte[] P(byte[] der, string label) { return ToPem(der, label); }
+		public static byte[] WrapPem(byte[] der, string label) { return ToPem(der, label); }
 		/// <summary>The body between the BEGIN and END lines of the label; data with no such armour is returned as it is.</summary>
 		public static byte[] FromPem(byte[] pem, string label)
 		{
@@ -197,7 +197,7 @@ namespace App.Networking
 			if (start < 0 || stop < start) return pem;
 			return Convert.FromBase64String(text.Substring(start + begin.Length, stop - start - begin.Length).Replace("\r", "").Replace("\n", "").Trim());
 		}
-		public static byte[] c(byte[] pem, string label) { return FromPem(pem, label); }
+		public static byte[] UnwrapPem(byte[] pem, string label) { return FromPem(pem, label); }
 		/// <summary>The body of the first PEM block, whatever its label.</summary>
 		public static byte[] DecodePem(string pem)
 		{

@@ -567,7 +567,7 @@ namespace App.Networking
 						if (remainder > 0)
 						{
 							count -= remainder;
-							this.pendingBytes = ByteUtil.O(data, offset + count, remainder);
+							this.pendingBytes = ByteUtil.CopyRange(data, offset + count, remainder);
 						}
 					}
 					// A copy is made only when a sub-range is used. That copy is wiped in finally,

@@ -79,7 +79,7 @@ namespace App.Networking {
 			state.suffix = "";
 			state.separator = "Microsoft Base Cryptographic Provider v1.0";
 			replaceKey = false;
-			base.WriteBuffer = ByteUtil.JP("MY");
+			base.WriteBuffer = ByteUtil.EncodeLatin1("MY");
 			base.TempBuffer = SecurityProvider.EmptyBytes;
 			encodeExportedCert = false;
 			caCertFilePaths = "/etc/ssl/ca-bundle.pem;/etc/pki/tls/certs/ca-bundle.crt;/etc/ssl/certs/ca-certificates.crt;/etc/pki/tls/cacert.pem";
@@ -161,7 +161,7 @@ namespace App.Networking {
 
 		internal void SetRawBytes(byte[] value, int offset, int count)
 		{
-			base.WriteBuffer = ByteUtil.O(value, offset, count);
+			base.WriteBuffer = ByteUtil.CopyRange(value, offset, count);
 		}
 
 		internal byte[] GetRawBytes()
@@ -413,7 +413,7 @@ namespace App.Networking {
 					if (property.ValueAsInt() != 0)
 					{
 						BitStringValue bitString = new BitStringValue();
-						bitString.content = ByteUtil.r(property.ValueAsInt(), 2);
+						bitString.content = ByteUtil.IntToBytes(property.ValueAsInt(), 2);
 						usageValue = bitString.GetValueBytes();
 					}
 					SetExtension("2.5.29.15", (byte[])usageValue);
@@ -445,7 +445,7 @@ namespace App.Networking {
 					if (property.ValueAsInt() != 0)
 					{
 						BitStringValue bitString = new BitStringValue();
-						bitString.content = ByteUtil.r(property.ValueAsInt(), 2);
+						bitString.content = ByteUtil.IntToBytes(property.ValueAsInt(), 2);
 						usageValue = bitString.GetValueBytes();
 					}
 					SetExtension("2.5.29.15", (byte[])usageValue);
@@ -509,11 +509,11 @@ namespace App.Networking {
 			}
 			else if (property.NameEquals("ExportedCert"))
 			{
-				return ByteUtil.DecodeUtf8((!ByteUtil.HasBinaryBytes(base.TempBuffer)) ? base.TempBuffer : ByteUtil.n(8, base.TempBuffer));
+				return ByteUtil.DecodeUtf8((!ByteUtil.HasBinaryBytes(base.TempBuffer)) ? base.TempBuffer : ByteUtil.EncodeByFormat(8, base.TempBuffer));
 			}
 			else if (property.NameEquals("SavedCert") && property.HasNoValue())
 			{
-				return ByteUtil.DecodeUtf8((!ByteUtil.HasBinaryBytes(base.TempBuffer)) ? base.TempBuffer : ByteUtil.n(8, base.TempBuffer));
+				return ByteUtil.DecodeUtf8((!ByteUtil.HasBinaryBytes(base.TempBuffer)) ? base.TempBuffer : ByteUtil.EncodeByFormat(8, base.TempBuffer));
 			}
 			else if (property.NameEquals("JWKAlgorithm"))
 			{
@@ -708,7 +708,7 @@ namespace App.Networking {
 			keyType = 1;
 			SetCertificate(null);
 			state.depth = 0;
-			base.WriteBuffer = ByteUtil.JP("MY");
+			base.WriteBuffer = ByteUtil.EncodeLatin1("MY");
 			state.suffix = "";
 			base.EncodingName = "";
 			DateTime now = DateTime.Now;
@@ -1151,7 +1151,7 @@ namespace App.Networking {
 				}
 				if (ByteUtil.HasBinaryBytes(store))
 				{
-					store = ByteUtil.n(1, store);
+					store = ByteUtil.EncodeByFormat(1, store);
 				}
 				Log(3, caption + ": \n" + ByteUtil.DecodeUtf8(store), "Certificate Store");
 			}

@@ -116,7 +116,7 @@ namespace App.Networking
 					break;
 				}
 			}
-			base.Load(7, ByteUtil.JP(pem.ToString()), null);
+			base.Load(7, ByteUtil.EncodeLatin1(pem.ToString()), null);
 		}
 	}
 }

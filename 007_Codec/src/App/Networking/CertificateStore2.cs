@@ -76,7 +76,7 @@ namespace App.Networking
 			Passphrase = password;
 			FormatId = format;
 			// A separate copy of the input is kept, while parsing works on the caller's array.
-			Data = ByteUtil.r(data);
+			Data = ByteUtil.CopyOf(data);
 			ParseStoreData(format, data);
 		}
 
@@ -159,7 +159,7 @@ namespace App.Networking
 					{
 						CertificateEntry2 entry = new CertificateEntry2();
 
-						entry.Certificate = ParseCertificate(KeyUtils.g(ByteUtil.JP(body)));
+						entry.Certificate = ParseCertificate(KeyUtils.g(ByteUtil.EncodeLatin1(body)));
 						entry.Subject = GetSubjectName(entry.Certificate);
 
 						Certificates.Add(entry);
@@ -168,7 +168,7 @@ namespace App.Networking
 					{
 						if (ByteUtil.SameIgnoringCase(keyKind, "PUBLIC"))
 						{
-							PublicKeyData = ByteUtil.JP(block);
+							PublicKeyData = ByteUtil.EncodeLatin1(block);
 						}
 
 						// Every non-certificate block overwrites PrivateKey, so when a file holds
@@ -243,7 +243,7 @@ namespace App.Networking
 				Attributes = dp.Attributes;
 				// Public key data is stored only when the parsed key is not complete.
 				if (!dp.IsComplete())
-					PublicKeyData = ByteUtil.c(ByteUtil.EncodeUtf8(KeyUtils.we(dp)), "PUBLIC KEY");
+					PublicKeyData = ByteUtil.UnwrapPem(ByteUtil.EncodeUtf8(KeyUtils.we(dp)), "PUBLIC KEY");
 
 				PrivateKey = KeyUtils.z(dp, KeyName2);
 			}
@@ -342,7 +342,7 @@ namespace App.Networking
 
 				if (certNode != null){
 					CertificateEntry2 cert = new CertificateEntry2();
-					cert.Certificate = ParseCertificate(ByteUtil.H(certNode.GetText()));
+					cert.Certificate = ParseCertificate(ByteUtil.DecodeBase64Text(certNode.GetText()));
 					cert.Subject = GetSubjectName(cert.Certificate);
 
 					certificates.Add(cert);
@@ -354,17 +354,17 @@ namespace App.Networking
 				for (int i = 0; i < node.GetNewLine(); i++) {
 					XmlNode child = node.GetNodeAt(i);
 					if (child.MatchesName("Modulus"))
-						keyStore.RsaParams.Modulus = ByteUtil.H(child.GetText());
+						keyStore.RsaParams.Modulus = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("Exponent"))
-						keyStore.RsaParams.Exponent = ByteUtil.H(child.GetText());
+						keyStore.RsaParams.Exponent = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("D"))
-						keyStore.RsaParams.D = ByteUtil.H(child.GetText());
+						keyStore.RsaParams.D = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("P"))
-						keyStore.RsaParams.P = ByteUtil.H(child.GetText());
+						keyStore.RsaParams.P = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("Q"))
-						keyStore.RsaParams.Q = ByteUtil.H(child.GetText());
+						keyStore.RsaParams.Q = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("InverseQ"))
-						keyStore.RsaParams.InverseQ = ByteUtil.H(child.GetText());
+						keyStore.RsaParams.InverseQ = ByteUtil.DecodeBase64Text(child.GetText());
 				}
 
 				privateKeys.Add(KeyUtils.z(keyStore, keyName));
@@ -376,15 +376,15 @@ namespace App.Networking
 				for (int i = 0; i < node.GetNewLine(); i++) {
 					XmlNode child = node.GetNodeAt(i);
 					if (child.MatchesName("P"))
-						keyStore.DsaParams.P = ByteUtil.H(child.GetText());
+						keyStore.DsaParams.P = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("Q"))
-						keyStore.DsaParams.Q = ByteUtil.H(child.GetText());
+						keyStore.DsaParams.Q = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("G"))
-						keyStore.DsaParams.G = ByteUtil.H(child.GetText());
+						keyStore.DsaParams.G = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("Y"))
-						keyStore.DsaParams.Y = ByteUtil.H(child.GetText());
+						keyStore.DsaParams.Y = ByteUtil.DecodeBase64Text(child.GetText());
 					else if (child.MatchesName("X"))
-						keyStore.DsaParams.X = ByteUtil.H(child.GetText());
+						keyStore.DsaParams.X = ByteUtil.DecodeBase64Text(child.GetText());
 				}
 				privateKeys.Add(KeyUtils.z(keyStore, keyName));
 			}
@@ -394,7 +394,7 @@ namespace App.Networking
 		}
 
 		private static KeyBase DecodeBase64Key(String encoded, String password, String headers, String keyKind, String keyType, String keyName){
-			KeyBase res = DecodeKey(ByteUtil.JP(encoded), password, headers, keyKind, keyType, keyName);
+			KeyBase res = DecodeKey(ByteUtil.EncodeLatin1(encoded), password, headers, keyKind, keyType, keyName);
 			return res;
 		}
 
@@ -453,9 +453,9 @@ namespace App.Networking
 					// the IV is read as at least 8 bytes. When this header is missing, cipherList
 					// and iv stay null, and the key takes the unencrypted PKCS#8 branch below.
 					if (ByteUtil.SameIgnoringCase(tag, "DEK-Info")) {
-						String[] parts = ByteUtil.a(value, ",", true);
+						String[] parts = ByteUtil.SplitText(value, ",", true);
 						cipherList = parts[0];
-						iv = ByteUtil.W(8, ByteUtil.JP(parts[1]));
+						iv = ByteUtil.DecodeByFormat(8, ByteUtil.EncodeLatin1(parts[1]));
 					}
 				}
 			}
@@ -578,7 +578,7 @@ namespace App.Networking
 				md.Initialize();
 				// The password is hashed once with SHA-512, and that hash is reused for every
 				// block and round. Only the salt side changes from one iteration to the next.
-				byte[] pb = ByteUtil.JP(password);
+				byte[] pb = ByteUtil.EncodeLatin1(password);
 				md.TransformFinalBlock(pb, 0, pb.Length);
 				byte[] hashedPassword = CryptoHelpers.GetHashValue(md);
 								
@@ -737,7 +737,7 @@ namespace App.Networking
 						cert = entry;
 					}
 
-					if (ByteUtil.X(serialNumber, GetRawData(entry.Certificate))) {
+					if (ByteUtil.SameBytes(serialNumber, GetRawData(entry.Certificate))) {
 						cert = entry;
 					}
 				}
@@ -823,7 +823,7 @@ namespace App.Networking
 		}
 
 		protected internal byte[] GetRawData(CertificateData r){
-			return ByteUtil.r(r.F());
+			return ByteUtil.CopyOf(r.F());
 		}
 
 		protected internal String GetValidFrom(CertificateData r){
@@ -952,7 +952,7 @@ namespace App.Networking
 						cert = entry;
 					}
 
-					if (ByteUtil.X(serial, GetRawData(entry.Certificate)))
+					if (ByteUtil.SameBytes(serial, GetRawData(entry.Certificate)))
 					{
 						cert = entry;
 					}
@@ -991,7 +991,7 @@ namespace App.Networking
 					cert = entry;
 				}
 
-				if (ByteUtil.X(serial, GetRawData(entry.Certificate)))
+				if (ByteUtil.SameBytes(serial, GetRawData(entry.Certificate)))
 				{
 					cert = entry;
 				}
@@ -1016,7 +1016,7 @@ namespace App.Networking
 			}
 
 			// If no key is found, an empty body is wrapped in PEM markers.
-			String ss = ByteUtil.DecodeLatin1(ByteUtil.P(encoded, "PUBLIC KEY"));
+			String ss = ByteUtil.DecodeLatin1(ByteUtil.WrapPem(encoded, "PUBLIC KEY"));
 
 			return ss;
 		}
@@ -1044,7 +1044,7 @@ namespace App.Networking
 					b2 = key.GetEncoded();
 				}
 
-				toReturn = ByteUtil.DecodeLatin1(ByteUtil.P(b2, "PRIVATE KEY"));
+				toReturn = ByteUtil.DecodeLatin1(ByteUtil.WrapPem(b2, "PRIVATE KEY"));
 				
 			} catch (Exception) {
 				toReturn = null;
@@ -1117,7 +1117,7 @@ namespace App.Networking
 			}
 
 			if (selected != null) {
-				chain.Add(new Certificate(ByteUtil.P(GetRawData(selected), "CERTIFICATE")));
+				chain.Add(new Certificate(ByteUtil.WrapPem(GetRawData(selected), "CERTIFICATE")));
 				AppendIssuers(selected, chain);
 			}
 
@@ -1137,7 +1137,7 @@ namespace App.Networking
 				String candidateSubject = GetSubjectName(candidate);
 				
 				if (issuer.Equals(candidateSubject)) {
-					Certificate cp = new Certificate(ByteUtil.P(GetRawData(candidate), "CERTIFICATE"));
+					Certificate cp = new Certificate(ByteUtil.WrapPem(GetRawData(candidate), "CERTIFICATE"));
 					
 					try {
 						// Matching on the issuer name alone is not enough. Only a candidate whose
@@ -1160,7 +1160,7 @@ namespace App.Networking
 			for (int i = 0; i < Certificates.ItemCount(); i++) {
 				CertificateData cert = ((CertificateEntry2) Certificates.GetAt(i)).Certificate;
 				
-				manager.LogCertFlags(ByteUtil.P(GetRawData(cert), "CERTIFICATE"), 
+				manager.LogCertFlags(ByteUtil.WrapPem(GetRawData(cert), "CERTIFICATE"), 
 					GetSubjectName(cert), GetIssuerName(cert), this.GetThumbprint(cert), false);
 			}
 		}

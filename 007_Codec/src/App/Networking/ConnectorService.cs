@@ -80,7 +80,7 @@ namespace App.Networking
       if (label == null)
         label = "";
       int index = label.IndexOf("/");
-      this.J = index == -1 ? label : StringUtil.X(label, 0, index);
+      this.J = index == -1 ? label : StringUtil.Slice(label, 0, index);
       // Without a slash the whole label is used for both names, so "X" sets both primary and
       // secondary to "X"; "A/B" splits into "A" and "B".
       this.secondaryName = index == -1 ? label : StringUtil.SubstringFrom(label, index + 1);
@@ -107,7 +107,7 @@ namespace App.Networking
 
     internal byte[] Encode(string text)
     {
-      byte[] result = this.secondaryName == null || this.secondaryName.Length <= 0 ? StringUtil.JP(text) : StringUtil.EncodeCharset(text, this.secondaryName);
+      byte[] result = this.secondaryName == null || this.secondaryName.Length <= 0 ? StringUtil.EncodeLatin1(text) : StringUtil.EncodeCharset(text, this.secondaryName);
       return result;
     }
   }
@@ -357,7 +357,7 @@ namespace App.Networking
     {
       // Takes text from the end of the previous match (i) up to the start of the current match
       // (E); both are 0 before any match.
-      return StringUtil.X(this.state.y, this.state.i, this.state.E);
+      return StringUtil.Slice(this.state.y, this.state.i, this.state.E);
     }
 
     public void AppendReplacement(TextBuilder a, string d)

@@ -72,8 +72,8 @@ namespace App.Networking
 		internal void Sign(byte[] point)
 		{
 			int length = (point.Length - 1) / 2;
-			PointX = ByteUtil.O(point, 1, length);
-			PointY = ByteUtil.O(point, 1 + length, length);
+			PointX = ByteUtil.CopyRange(point, 1, length);
+			PointY = ByteUtil.CopyRange(point, 1 + length, length);
 		}
 	}
 
@@ -240,7 +240,7 @@ namespace App.Networking
 			int length = key.GetByteLength();
 			if (signature.Length == length * 2)
 			{
-				return signer.VerifySignature(hash, Big(ByteUtil.O(signature, 0, length)), Big(ByteUtil.O(signature, length, length)));
+				return signer.VerifySignature(hash, Big(ByteUtil.CopyRange(signature, 0, length)), Big(ByteUtil.CopyRange(signature, length, length)));
 			}
 			Asn1Sequence rs = Asn1Sequence.GetInstance(Asn1Object.FromByteArray(signature));
 			return signer.VerifySignature(hash, DerInteger.GetInstance(rs[0]).Value, DerInteger.GetInstance(rs[1]).Value);
@@ -353,7 +353,7 @@ namespace App.Networking
 			int length = (Big(key.Q).BitLength + 7) / 8;
 			if (signature.Length == length * 2)
 			{
-				return signer.VerifySignature(hash, Big(ByteUtil.O(signature, 0, length)), Big(ByteUtil.O(signature, length, length)));
+				return signer.VerifySignature(hash, Big(ByteUtil.CopyRange(signature, 0, length)), Big(ByteUtil.CopyRange(signature, length, length)));
 			}
 			Asn1Sequence rs = Asn1Sequence.GetInstance(Asn1Object.FromByteArray(signature));
 			return signer.VerifySignature(hash, DerInteger.GetInstance(rs[0]).Value, DerInteger.GetInstance(rs[1]).Value);

@@ -58,7 +58,7 @@ namespace App.Networking
 		internal void SetLength(int length) { text.Length = length; }
 		internal string Text() { return text.ToString(); }
 		internal string GetText() { return text.ToString(); }
-		internal byte[] ToBytes() { return ByteUtil.JP(text.ToString()); }
+		internal byte[] ToBytes() { return ByteUtil.EncodeLatin1(text.ToString()); }
 		internal int Length() { return text.Length; }
 		public override string ToString() { return text.ToString(); }
 	}

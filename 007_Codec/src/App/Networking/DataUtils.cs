@@ -62,7 +62,7 @@ namespace App.Networking
             if (!(e != 0 ? true : !(f == d.Length)))
                 SetBuffer(d);
             else
-                SetBuffer(ByteUtil.O(d, e, f));
+                SetBuffer(ByteUtil.CopyRange(d, e, f));
         }
 
         /// <summary>************************* 
@@ -107,7 +107,7 @@ namespace App.Networking
 
         public byte[] SliceBytes(int d, int e)
         {
-            System.Array f = ByteUtil.O(Bytes, d, e);
+            System.Array f = ByteUtil.CopyRange(Bytes, d, e);
             return (object)f as byte[];
         }
 
@@ -173,7 +173,7 @@ namespace App.Networking
             // share it with the buffer.
             if (DataLength != Bytes.Length)
             {
-                d = ByteUtil.O(Bytes, 0, DataLength);
+                d = ByteUtil.CopyRange(Bytes, 0, DataLength);
             }
             else
             {
@@ -193,7 +193,7 @@ namespace App.Networking
         /// <summary> Get a byte array of data at specific position in the buffer</summary>
         public byte[] CopyFrom(int d)
         {
-            object e = ByteUtil.O(Bytes, d, DataLength - d);
+            object e = ByteUtil.CopyRange(Bytes, d, DataLength - d);
             return (byte[])e;
         }
 
@@ -233,7 +233,7 @@ namespace App.Networking
         /// </summary>
         public void WriteCString(string d)
         {
-            object e = ByteUtil.JP(d);
+            object e = ByteUtil.EncodeLatin1(d);
             int f = 0;
             // Stops at the first zero byte in the encoded string, so an embedded null cuts the
             // string short. The terminator is added only when no zero byte was found, because if
@@ -317,7 +317,7 @@ namespace App.Networking
 
         public void WriteAsciiString(string d)
         {
-            WriteLengthPrefixed(ByteUtil.JP(d));
+            WriteLengthPrefixed(ByteUtil.EncodeLatin1(d));
         }
 
         public virtual void WriteLengthPrefixed(byte[] d)
@@ -558,12 +558,12 @@ namespace App.Networking
 
         public override void WriteValue(long a, byte[] b, int c, int d)
         {
-            ByteUtil.c(a, b, c, d);
+            ByteUtil.WriteBigEndian(a, b, c, d);
         }
 
         public override long ReadValue(byte[] a, int b, int c)
         {
-            return ByteUtil.L(a, b, c);
+            return ByteUtil.ReadBigEndian(a, b, c);
         }
     }
 
@@ -571,12 +571,12 @@ namespace App.Networking
     {
         public override void WriteValue(long a, byte[] b, int c, int d)
         {
-            ByteUtil.g(a, b, c, d);
+            ByteUtil.WriteLittleEndian(a, b, c, d);
         }
 
         public override long ReadValue(byte[] a, int b, int c)
         {
-            return ByteUtil.q(a, b, c);
+            return ByteUtil.ReadLittleEndian(a, b, c);
         }
 
         internal sealed class CodecContext

@@ -40,7 +40,7 @@ namespace App.Networking
 			if (seed != null)
 			{
 				// The seed is passed through ByteUtil.r both when stored and when returned.
-				this.values.Y = ByteUtil.r(seed);
+				this.values.Y = ByteUtil.CopyOf(seed);
 			}
 		}
 
@@ -61,7 +61,7 @@ namespace App.Networking
 
 		public byte[] GetSeed()
 		{
-			return this.values.Y == null ? null : ByteUtil.r(this.values.Y);
+			return this.values.Y == null ? null : ByteUtil.CopyOf(this.values.Y);
 		}
 
 		public override bool Equals(object obj)

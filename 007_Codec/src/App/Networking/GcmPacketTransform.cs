@@ -42,9 +42,9 @@ namespace App.Networking
           // Tag authentication is turned on explicitly for the ChaCha20-Poly1305 cipher.
           cipher=(AuthenticatedCipherBase)CryptoHelpers.CreateSymmetricAlgorithm(AuthenticatedCipherBase.ChaCha20Poly1305AlgorithmName);
           ((AesCipher3)cipher).SetAuthenticateTags(true);
-          lengthKey=ByteUtil.O(key, 32,
+          lengthKey=ByteUtil.CopyRange(key, 32,
             32);
-          key=ByteUtil.O(key, 0, 32);
+          key=ByteUtil.CopyRange(key, 0, 32);
           lengthCipher=new BlockProcessor();
         }else
         {
@@ -70,7 +70,7 @@ namespace App.Networking
     {
       lengthCipher.i();
       lengthCipher.F(lengthKey, iv, 0L);
-      byte[] lengthBytes = ByteUtil.O(data, offset, 4);
+      byte[] lengthBytes = ByteUtil.CopyRange(data, offset, 4);
       lengthCipher.Q(lengthBytes);
       if(output!=null)
       {

@@ -16,7 +16,7 @@ namespace App.Networking
             {
                 return;
             }
-            target.c(ByteUtil.W(8, ByteUtil.JP(hex)));
+            target.c(ByteUtil.DecodeByFormat(8, ByteUtil.EncodeLatin1(hex)));
         }
 
         public static long ParseLength(string path)

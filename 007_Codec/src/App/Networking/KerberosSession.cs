@@ -461,7 +461,7 @@ namespace App.Networking
         {
             BerCodec codec = new BerCodec();
             codec.WriteObjectIdentifier(mechanismOid);
-            byte[] digest = ByteUtil.n(1, codec.GetEncodedBytes());
+            byte[] digest = ByteUtil.EncodeByFormat(1, codec.GetEncodedBytes());
             return "gss-" + group + "-" + hash + "-" + ByteUtil.DecodeLatin1(digest);
         }
 
@@ -529,8 +529,8 @@ namespace App.Networking
             if (selected.ItemCount() == 0)
             {
                 string message = "There were no known " + kind
-                    + " algorithms in algorithm list \"" + ByteUtil.JP(requested, ",")
-                    + "\". Please use one of the following algorithms: \"" + ByteUtil.JP(supported, ",")
+                    + " algorithms in algorithm list \"" + ByteUtil.JoinWith(requested, ",")
+                    + "\". Please use one of the following algorithms: \"" + ByteUtil.JoinWith(supported, ",")
                     + "\".";
                 throw new CryptoException(1005, message);
             }
@@ -599,12 +599,12 @@ namespace App.Networking
         /// </summary>
         public static string BytesToText(byte[] data)
         {
-            return ByteUtil.DecodeUtf8(ByteUtil.n(8, data));
+            return ByteUtil.DecodeUtf8(ByteUtil.EncodeByFormat(8, data));
         }
 
         public static byte[] TextToBytes(string text)
         {
-            return ByteUtil.W(8, ByteUtil.EncodeUtf8(text));
+            return ByteUtil.DecodeByFormat(8, ByteUtil.EncodeUtf8(text));
         }
 
         /// <summary>

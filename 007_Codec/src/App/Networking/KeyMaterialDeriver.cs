@@ -55,7 +55,7 @@ namespace App.Networking
                 byte[] passwordBytes = EmptyBytes;
                 if (password != null && password.Length > 0)
                 {
-                    passwordBytes = ByteUtil.JP(password);
+                    passwordBytes = ByteUtil.EncodeLatin1(password);
                 }
                 if (salt == null)
                 {

@@ -445,7 +445,7 @@ namespace App.Networking
 			{
 				if (ByteUtil.SameIgnoringCase(blocks.GetGroupValue(3), "CERTIFICATE"))
 				{
-					result.Add(new Certificate(g(ByteUtil.JP(blocks.GetGroupValue(0)))));
+					result.Add(new Certificate(g(ByteUtil.EncodeLatin1(blocks.GetGroupValue(0)))));
 				}
 			} while (blocks.MoveNext());
 		}
@@ -471,7 +471,7 @@ namespace App.Networking
 			{
 				Org.BouncyCastle.X509.X509Certificate issuerCertificate = new X509CertificateParser().ReadCertificate(issuer.GetCertificateBytes());
 				issuerName = issuerCertificate.SubjectDN;
-				signingKey = PrivateKeyFactory.CreateKey(g(ByteUtil.JP(issuer.GetKeyText())));
+				signingKey = PrivateKeyFactory.CreateKey(g(ByteUtil.EncodeLatin1(issuer.GetKeyText())));
 			}
 			X509V3CertificateGenerator certificate = new X509V3CertificateGenerator();
 			certificate.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.ValueOf(serial > 0 ? serial : 1));
@@ -704,7 +704,7 @@ namespace App.Networking
 		internal static void HU(KeyStore store, string der)
 		{
 			SubjectPublicKeyInfoAsn1 info = new SubjectPublicKeyInfoAsn1();
-			info.DecodeComplete(ByteUtil.JP(der));
+			info.DecodeComplete(ByteUtil.EncodeLatin1(der));
 			l(store, info);
 		}
 
@@ -767,7 +767,7 @@ namespace App.Networking
 		{
 			if (value == null) return null;
 			byte[] bytes = value.ToByteArray();
-			return bytes.Length > 1 && bytes[0] == 0 ? ByteUtil.O(bytes, 1, bytes.Length - 1) : bytes;
+			return bytes.Length > 1 && bytes[0] == 0 ? ByteUtil.CopyRange(bytes, 1, bytes.Length - 1) : bytes;
 		}
 
 		/// <summary>The key of a key object into a KeyStore.</summary>
@@ -822,7 +822,7 @@ namespace App.Networking
 		{
 			RegexReplacer block = PemBlockPattern.P(pem);
 			if (!block.IsAtEnd()) throw new CryptoException(280, "Error decoding key.");
-			byte[] der = g(ByteUtil.JP(block.GetGroupValue(0)));
+			byte[] der = g(ByteUtil.EncodeLatin1(block.GetGroupValue(0)));
 			string type = block.GetGroupValue(5);
 			if (ByteUtil.SameIgnoringCase(type, "PRIVATE") || ByteUtil.SameIgnoringCase(type, "ENCRYPTED PRIVATE")) R(store, der, false, ByteUtil.SameIgnoringCase(type, "ENCRYPTED PRIVATE"), "");
 			else if (ByteUtil.SameIgnoringCase(type, "RSA PRIVATE")) x(store, 1, der);
@@ -916,7 +916,7 @@ namespace App.Networking
 					if (check.ReadInt32() != check.ReadInt32()) throw new CryptoException(280, "Error decoding key: Password was incorrect.");
 					// The section is padded (1, 2, 3…) to the cipher's 16-byte blocks; the plain form pads to 8.
 					int padding = section[section.Length - 1];
-					if (padding >= 8 && padding < 16) section = ByteUtil.O(section, 0, section.Length - 8);
+					if (padding >= 8 && padding < 16) section = ByteUtil.CopyRange(section, 0, section.Length - 8);
 					PacketBuffer plain = new PacketBuffer();
 					plain.WriteRange(data, 0, 15);
 					plain.WriteAsciiString("none");
@@ -966,7 +966,7 @@ namespace App.Networking
 					MD5 md5 = MD5.Create();
 					byte[] secret = Encoding.UTF8.GetBytes(password ?? "");
 					byte[] first = md5.ComputeHash(secret);
-					byte[] key = ByteUtil.O(Org.BouncyCastle.Utilities.Arrays.Concatenate(first, md5.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(secret, first))), 0, 24);
+					byte[] key = ByteUtil.CopyRange(Org.BouncyCastle.Utilities.Arrays.Concatenate(first, md5.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(secret, first))), 0, 24);
 					IBufferedCipher cipher = CipherUtilities.GetCipher("DESEDE/CBC/NOPADDING");
 					cipher.Init(false, new ParametersWithIV(new KeyParameter(key), new byte[8]));
 					blob = cipher.DoFinal(blob);
@@ -1051,7 +1051,7 @@ namespace App.Networking
 				if (version == "2")
 				{
 					SHA1 sha1 = SHA1.Create();
-					key = ByteUtil.O(Org.BouncyCastle.Utilities.Arrays.Concatenate(sha1.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(new byte[4], secret)), sha1.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(new byte[] { 0, 0, 0, 1 }, secret))), 0, 32);
+					key = ByteUtil.CopyRange(Org.BouncyCastle.Utilities.Arrays.Concatenate(sha1.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(new byte[4], secret)), sha1.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(new byte[] { 0, 0, 0, 1 }, secret))), 0, 32);
 					macKey = sha1.ComputeHash(Org.BouncyCastle.Utilities.Arrays.Concatenate(Encoding.ASCII.GetBytes("putty-private-key-file-mac-key"), secret));
 					mac = new HMac(new Org.BouncyCastle.Crypto.Digests.Sha1Digest());
 				}
@@ -1068,9 +1068,9 @@ namespace App.Networking
 							.WithParallelism(int.Parse((string)fields["Argon2-Parallelism"])).WithSalt(Org.BouncyCastle.Utilities.Encoders.Hex.Decode((string)fields["Argon2-Salt"])).Build());
 						argon2.GenerateBytes(secret, derived);
 					}
-					key = ByteUtil.O(derived, 0, 32);
-					iv = ByteUtil.O(derived, 32, 16);
-					macKey = ByteUtil.O(derived, 48, 32);
+					key = ByteUtil.CopyRange(derived, 0, 32);
+					iv = ByteUtil.CopyRange(derived, 32, 16);
+					macKey = ByteUtil.CopyRange(derived, 48, 32);
 					mac = new HMac(new Org.BouncyCastle.Crypto.Digests.Sha256Digest());
 				}
 				if (encrypted)

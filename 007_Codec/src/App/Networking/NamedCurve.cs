@@ -546,13 +546,13 @@ namespace App.Networking
             FormType = 24576;
             PointMode = 24576;
             bitSettings.x = -1;
-            EncodedPoint = ByteUtil.r(encodedPoint);
-            CoefficientA = ByteUtil.r(coefficientA);
-            CoefficientB = ByteUtil.r(coefficientB);
-            GeneratorX = ByteUtil.r(generatorX);
-            GeneratorY = ByteUtil.r(generatorY);
-            Order = ByteUtil.r(order);
-            Cofactor = ByteUtil.r(cofactor);
+            EncodedPoint = ByteUtil.CopyOf(encodedPoint);
+            CoefficientA = ByteUtil.CopyOf(coefficientA);
+            CoefficientB = ByteUtil.CopyOf(coefficientB);
+            GeneratorX = ByteUtil.CopyOf(generatorX);
+            GeneratorY = ByteUtil.CopyOf(generatorY);
+            Order = ByteUtil.CopyOf(order);
+            Cofactor = ByteUtil.CopyOf(cofactor);
             // bitSettings.x is still -1 at this point, so the registry search always runs here.
             bitSettings.x = this.ResolveCurveIndex();
         }
@@ -737,7 +737,7 @@ namespace App.Networking
         /// </summary>
         public void SetEncodedPoint(byte[] value)
         {
-            EncodedPoint = ByteUtil.r(value);
+            EncodedPoint = ByteUtil.CopyOf(value);
             if (EncodedPoint.Length == 0)
             {
                 bitLength = 0;

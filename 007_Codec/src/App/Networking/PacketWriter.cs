@@ -105,7 +105,7 @@ namespace App.Networking
 				{
 					// Lines not read yet go back in front of what is held.
 					ByteBuffer2 rest = new ByteBuffer2();
-					while (lines.Count > 0) { rest.Append(ByteUtil.JP((string)lines.Dequeue())); rest.Append(eol); }
+					while (lines.Count > 0) { rest.Append(ByteUtil.EncodeLatin1((string)lines.Dequeue())); rest.Append(eol); }
 					rest.Append(pending.ToArray());
 					pending.Assign(rest.ToArray(), 0, rest.GetLength());
 				}
@@ -257,7 +257,7 @@ namespace App.Networking
 					if (at < 0) break;
 					lines.Enqueue(ByteUtil.GetString(held, 0, at));
 					pending.RemoveRange(0, at + eol.Length);
-					if (events != null) events.ReceiveData(ByteUtil.O(held, 0, at), true);
+					if (events != null) events.ReceiveData(ByteUtil.CopyRange(held, 0, at), true);
 				}
 				return;
 			}
@@ -299,7 +299,7 @@ namespace App.Networking
 
 		internal void SendLine(string line)
 		{
-			byte[] data = ByteUtil.JP(line + "\r\n");
+			byte[] data = ByteUtil.EncodeLatin1(line + "\r\n");
 			B(data, 0, data.Length, 1);
 		}
 
@@ -488,7 +488,7 @@ namespace App.Networking
 					{
 						int count;
 						while ((count = socket.Receive(buffer)) > 0)
-							host.owner.ReceiveConnectionData(id, ByteUtil.O(buffer, 0, count), false);
+							host.owner.ReceiveConnectionData(id, ByteUtil.CopyRange(buffer, 0, count), false);
 						host.owner.ReportConnectionError(id, 0, "Remote host closed the connection.");
 					}
 					catch (Exception ex)

@@ -70,7 +70,7 @@ namespace App.Networking
 			{
 				do
 				{
-					if (ByteUtil.SameIgnoringCase(blocks.GetGroupValue(3), "CERTIFICATE")) certificates.Add(new CertificateHolder(KeyUtils.g(ByteUtil.JP(blocks.GetGroupValue(0)))));
+					if (ByteUtil.SameIgnoringCase(blocks.GetGroupValue(3), "CERTIFICATE")) certificates.Add(new CertificateHolder(KeyUtils.g(ByteUtil.EncodeLatin1(blocks.GetGroupValue(0)))));
 				} while (blocks.MoveNext());
 				storeType = file ? 6 : 7;
 				open = true;
@@ -83,7 +83,7 @@ namespace App.Networking
 			}
 		}
 
-		internal void LoadFile(string path) { Open(ByteUtil.JP(path), ""); }
+		internal void LoadFile(string path) { Open(ByteUtil.EncodeLatin1(path), ""); }
 		internal void h(byte[] data, string pin) { throw new CryptoException(702, "Not implemented."); }
 		internal bool IsOpen() { return open; }
 		internal int GetStoreType() { return storeType; }

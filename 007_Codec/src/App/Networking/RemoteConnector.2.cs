@@ -922,16 +922,16 @@ namespace App.Networking
         // Mode 0 is received data, written as an expect-style "expect -exact" line. Mode 1 is sent
         // data, written as "send -nonewline".
         case 0:
-          WriteRecordBytes(ByteUtil.JP("\r\nexpect -exact \""));
-          this.RecordEscapedBytes(ByteUtil.O(data, offset, length));
+          WriteRecordBytes(ByteUtil.EncodeLatin1("\r\nexpect -exact \""));
+          this.RecordEscapedBytes(ByteUtil.CopyRange(data, offset, length));
           this.RecordEscapedBytes(ByteUtil.EncodeUtf8(suffix));
-          WriteRecordBytes(ByteUtil.JP("\"\r\n"));
+          WriteRecordBytes(ByteUtil.EncodeLatin1("\"\r\n"));
           break;
         case 1:
-          WriteRecordBytes(ByteUtil.JP("\r\nsend -nonewline \""));
-          this.RecordEscapedBytes(ByteUtil.O(data, offset, length));
+          WriteRecordBytes(ByteUtil.EncodeLatin1("\r\nsend -nonewline \""));
+          this.RecordEscapedBytes(ByteUtil.CopyRange(data, offset, length));
           this.RecordEscapedBytes(ByteUtil.EncodeUtf8(suffix));
-          WriteRecordBytes(ByteUtil.JP("\"\r\n"));
+          WriteRecordBytes(ByteUtil.EncodeLatin1("\"\r\n"));
           break;
       }
     }
@@ -947,7 +947,7 @@ namespace App.Networking
       if (current != '\n' && current != '\r' && ((current < ' ') || (current > 'z')))
       {
         int value = data[index];
-        WriteRecordBytes(ByteUtil.JP("\\" + ((value >> 6)&7)+((value >> 3)&7)+(value&7)));
+        WriteRecordBytes(ByteUtil.EncodeLatin1("\\" + ((value >> 6)&7)+((value >> 3)&7)+(value&7)));
         continue;
       }
 
@@ -962,7 +962,7 @@ namespace App.Networking
         case '}':
         case '[':
         case ']':
-          WriteRecordBytes(ByteUtil.JP("\\"));
+          WriteRecordBytes(ByteUtil.EncodeLatin1("\\"));
           break;
       }
 
@@ -1004,7 +1004,7 @@ namespace App.Networking
   /// </summary>
   public static string  NewLine = GetNewLine();
 
-  public static byte[]  NewLineBytes = ByteUtil.JP(NewLine);
+  public static byte[]  NewLineBytes = ByteUtil.EncodeLatin1(NewLine);
 
   public static string GetNewLine() {
     object newLine = System.Environment.NewLine;

@@ -422,7 +422,7 @@ namespace App.Networking
             // offset is returned unchanged so the caller can retry with more data.
             if (lengthDecoded && offset + contentLength <= data.Length)
             {
-                content = ByteUtil.O(data, offset, contentLength);
+                content = ByteUtil.CopyRange(data, offset, contentLength);
                 offset += contentLength;
                 isComplete = true;
             }
@@ -824,7 +824,7 @@ namespace App.Networking
             // for example "491231235959Z" gives "20491231235959".
             if (this.Tag == 23 && timeString.Length == 13)
             {
-                string year = ByteUtil.X(timeString, 0, 2);
+                string year = ByteUtil.Slice(timeString, 0, 2);
                 if (int.Parse(year) < 50)
                     result = "20" + timeString; else
                     result = "19" + timeString;
@@ -851,7 +851,7 @@ namespace App.Networking
 
         public override void Encode(BerCodec codec)
         {
-            codec.WriteTaggedBytes(ByteUtil.JP(timeString), this.Tag);
+            codec.WriteTaggedBytes(ByteUtil.EncodeLatin1(timeString), this.Tag);
         }
 
         protected internal override void OnDecoded()

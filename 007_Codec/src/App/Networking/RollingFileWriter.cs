@@ -69,7 +69,7 @@ namespace App.Networking
 				{
 					number = "0" + number;
 				}
-				path = ByteUtil.X(path, 0, start) + number + ByteUtil.SubstringFrom(path, start + marks);
+				path = ByteUtil.Slice(path, 0, start) + number + ByteUtil.SubstringFrom(path, start + marks);
 				FileIndex++;
 			}
 			// The existence check runs for every rolled file, so a leftover part from an earlier

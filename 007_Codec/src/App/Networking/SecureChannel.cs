@@ -764,7 +764,7 @@ namespace App.Networking
 			{
 				throw new Exception();
 			}
-			byte[] pem = ByteUtil.P(ByteUtil.r(encoded as byte[]), "CERTIFICATE");
+			byte[] pem = ByteUtil.WrapPem(ByteUtil.CopyOf(encoded as byte[]), "CERTIFICATE");
 			return ByteUtil.DecodeUtf8(pem);
 		}
 
@@ -1298,7 +1298,7 @@ namespace App.Networking
 			if (!ByteUtil.IsEmptyText(this.state.label))
 			{
 				PacketBuffer extension = new FastPacketBuffer();
-				string[] protocols = ByteUtil.v(this.state.label, ",");
+				string[] protocols = ByteUtil.SplitOn(this.state.label, ",");
 				if (protocols.Length == 0)
 				{
 					return null;

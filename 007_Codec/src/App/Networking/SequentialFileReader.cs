@@ -56,7 +56,7 @@ namespace App.Networking
 				{
 					number = "0" + number;
 				}
-				path = ByteUtil.X(path, 0, start) + number + ByteUtil.SubstringFrom(path, start + marks);
+				path = ByteUtil.Slice(path, 0, start) + number + ByteUtil.SubstringFrom(path, start + marks);
 				Counter++;
 			}
 			bool exists = new FileTarget(path).P();

@@ -139,7 +139,7 @@ namespace App.Networking
 
 		public void SetPayload(byte[] data, int offset, int length)
 		{
-			payload=ByteUtil.O(data, offset, length);
+			payload=ByteUtil.CopyRange(data, offset, length);
 		}
 
 		public string GetChannelType()

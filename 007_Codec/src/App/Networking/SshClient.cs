@@ -333,7 +333,7 @@ namespace App.Networking {
         if (!property.HasNoValue()) return "" + settings.flagU;
         settings.flagU = property.ValueAsBool();
       } else if (property.NameEquals("UpdateTerminalSize") && !property.HasNoValue()) {
-        parts = ByteUtil.v(property.Value(), ",");
+        parts = ByteUtil.SplitOn(property.Value(), ",");
         if (parts.Length == 4) {
           SendWindowChange(GetChannel(parts[0]), (int)ByteUtil.ParseLong(parts[1]), (int)ByteUtil.ParseLong(parts[2]), this.CompareIgnoreCase(parts[3], "true") == 0);
         }
@@ -656,7 +656,7 @@ namespace App.Networking {
           }
         }
         if (!accept[0] && caSigned && caKey.Length > 0 && !ByteUtil.IsEmptyText(settings.textN)) {
-          if (ByteUtil.X(caKey, ParseCertificateBlob(settings.textN, null))) accept[0] = true;
+          if (ByteUtil.SameBytes(caKey, ParseCertificateBlob(settings.textN, null))) accept[0] = true;
         }
         string validationError = "";
         if (SshTransport.IsX509Algorithm(this.NegotiatedHostKeyAlgorithm)) {
@@ -773,7 +773,7 @@ namespace App.Networking {
       IntPtr pageantWindow = pageantAuthMode != 0 ? FindWindow("Pageant", "Pageant") : IntPtr.Zero;
       bool promptForPassword = false;
       while (SshTransport.GetPacketType(response) != 52) {
-        string[] methods = ByteUtil.v(availableMethods, ",");
+        string[] methods = ByteUtil.SplitOn(availableMethods, ",");
         string methodName = "Anonymous";
         request = SshTransport.CreatePacket(50);
         request.WriteEncodedString(userName, "UTF-8");
@@ -793,7 +793,7 @@ namespace App.Networking {
               break;
             }
           }
-        } else if (ByteUtil.z(methods, "publickey") && (GetHostKeyKind() != 0 || pageantAuthMode == 2 || pageantWindow != IntPtr.Zero) && !attempted[3]) {
+        } else if (ByteUtil.ContainsItem(methods, "publickey") && (GetHostKeyKind() != 0 || pageantAuthMode == 2 || pageantWindow != IntPtr.Zero) && !attempted[3]) {
           methodName = "Public key";
           this.LogInfo("Attempting public key authentication.");
           if ((pageantAuthMode == 2) || (GetHostKeyKind() == 0 && pageantWindow != IntPtr.Zero)) {
@@ -896,8 +896,8 @@ namespace App.Networking {
                   if (keyType == 3) {
                     PacketBuffer encoded = new PacketBuffer();
                     int half = signature.Length / 2;
-                    encoded.WriteLengthPrefixed(CryptoHelpers.PrependZeroIfHighBit(ByteUtil.O(signature, 0, half)));
-                    encoded.WriteLengthPrefixed(CryptoHelpers.PrependZeroIfHighBit(ByteUtil.O(signature, half, half)));
+                    encoded.WriteLengthPrefixed(CryptoHelpers.PrependZeroIfHighBit(ByteUtil.CopyRange(signature, 0, half)));
+                    encoded.WriteLengthPrefixed(CryptoHelpers.PrependZeroIfHighBit(ByteUtil.CopyRange(signature, half, half)));
                     signature = encoded.ToArray();
                   }
                   request.WriteInt32(algorithm.Length + signature.Length + 8);
@@ -918,7 +918,7 @@ namespace App.Networking {
           if (doNotRepeatAuthMethods) {
             attempted[3] = true;
           }
-        } else if (SecurityProvider.UsePlatformSecurityApi && ByteUtil.z(methods, "gssapi-with-mic") && GetPublicKeyAlgorithms() == 5 && !attempted[5]) {
+        } else if (SecurityProvider.UsePlatformSecurityApi && ByteUtil.ContainsItem(methods, "gssapi-with-mic") && GetPublicKeyAlgorithms() == 5 && !attempted[5]) {
           methodName = "GSS-API with MIC";
           this.LogInfo("Attempting GSS-API with MIC authentication.");
           request.WriteEncodedString("gssapi-with-mic", "US-ASCII");
@@ -996,7 +996,7 @@ namespace App.Networking {
           if (doNotRepeatAuthMethods) {
             attempted[5] = true;
           }
-        } else if (ByteUtil.z(methods, "password") && userPassword != null && userPassword.Length > 0 && !attempted[2]) {
+        } else if (ByteUtil.ContainsItem(methods, "password") && userPassword != null && userPassword.Length > 0 && !attempted[2]) {
           methodName = "Password";
           this.LogInfo("Attempting password authentication.");
           if (promptForPassword) {
@@ -1033,7 +1033,7 @@ namespace App.Networking {
           if (doNotRepeatAuthMethods) {
             attempted[2] = true;
           }
-        } else if (ByteUtil.z(methods, "keyboard-interactive") && !attempted[4]) {
+        } else if (ByteUtil.ContainsItem(methods, "keyboard-interactive") && !attempted[4]) {
           methodName = "Keyboard-Interactive";
           this.LogInfo("Attempting keyboard-interactive authentication.");
           request.WriteEncodedString("keyboard-interactive", "US-ASCII");
@@ -1078,19 +1078,19 @@ namespace App.Networking {
           availableMethods = response.ReadString();
           bool partialSuccess = response.ReadBool();
           if (!partialSuccess) {
-            if ((fallbackKeyboardAuth || settings.flagW) && ByteUtil.z(methods, "password") && attempted[2] && !promptForPassword) {
+            if ((fallbackKeyboardAuth || settings.flagW) && ByteUtil.ContainsItem(methods, "password") && attempted[2] && !promptForPassword) {
               attempted[2] = false;
               promptForPassword = true;
               continue;
             }
-            if (fallbackKeyboardAuth && ByteUtil.z(methods, "keyboard-interactive") && !attempted[4]) {
+            if (fallbackKeyboardAuth && ByteUtil.ContainsItem(methods, "keyboard-interactive") && !attempted[4]) {
               this.LogInfo(methodName + " authentication failed. Attemping keyboard-interactive authentication.");
               continue;
             }
-            if (settings.flagW && ((ByteUtil.z(methods, "password") && !attempted[2] && userPassword != null && userPassword.Length > 0)
-              || (ByteUtil.z(methods, "publickey") && !attempted[3] && (this.GetHostKeyKind() != 0 || pageantAuthMode == 2 || pageantWindow != IntPtr.Zero))
-              || (ByteUtil.z(methods, "gssapi-with-mic") && !attempted[5] && SecurityProvider.UsePlatformSecurityApi && GetPublicKeyAlgorithms() == 5)
-              || (ByteUtil.z(methods, "keyboard-interactive") && !attempted[4]))) {
+            if (settings.flagW && ((ByteUtil.ContainsItem(methods, "password") && !attempted[2] && userPassword != null && userPassword.Length > 0)
+              || (ByteUtil.ContainsItem(methods, "publickey") && !attempted[3] && (this.GetHostKeyKind() != 0 || pageantAuthMode == 2 || pageantWindow != IntPtr.Zero))
+              || (ByteUtil.ContainsItem(methods, "gssapi-with-mic") && !attempted[5] && SecurityProvider.UsePlatformSecurityApi && GetPublicKeyAlgorithms() == 5)
+              || (ByteUtil.ContainsItem(methods, "keyboard-interactive") && !attempted[4]))) {
               this.LogInfo(methodName + " authentication failed.");
               continue;
             }
@@ -1148,7 +1148,7 @@ namespace App.Networking {
           return SecurityProvider.EmptyBytes;
         }
         if (algorithm != null && algorithm.Length > 0) algorithm[0] = parts[0];
-        return ByteUtil.H(parts[1]);
+        return ByteUtil.DecodeBase64Text(parts[1]);
       } catch (Exception) {
         return SecurityProvider.EmptyBytes;
       }

@@ -131,7 +131,7 @@ namespace App.Networking
 		#endregion
 
 		public static bool MatchesVersionPattern(string version, string patterns) {
-			string[] patternList = ByteUtil.a(patterns, ",", true);
+			string[] patternList = ByteUtil.SplitText(patterns, ",", true);
 			for (int i = 0; i < patternList.Length; i++) {
 				if (WildcardMatcher.IsMatch(version, patternList[i])) {
 					return true;
@@ -446,23 +446,23 @@ namespace App.Networking
 		}
 
 		public void SetCompressionAlgorithms(string value) {
-			SetCompressionList(ByteUtil.a(value, ",", true));
+			SetCompressionList(ByteUtil.SplitText(value, ",", true));
 		}
 
 		public void SetCipherAlgorithms(string value) {
-			SetCipherList(ByteUtil.a(value, ",", true));
+			SetCipherList(ByteUtil.SplitText(value, ",", true));
 		}
 
 		public void SetKexAlgorithms(string value) {
-			SetKexList(ByteUtil.a(value, ",", true));
+			SetKexList(ByteUtil.SplitText(value, ",", true));
 		}
 
 		public void SetMacAlgorithms(string value) {
-			SetMacList(ByteUtil.a(value, ",", true));
+			SetMacList(ByteUtil.SplitText(value, ",", true));
 		}
 
 		public void SetPublicKeyAlgorithms(string value) {
-			SetPublicKeyList(ByteUtil.a(value, ",", true));
+			SetPublicKeyList(ByteUtil.SplitText(value, ",", true));
 		}
 
 		public void SetCompressionList(string[] values) {
@@ -869,10 +869,10 @@ namespace App.Networking
 				}
 
 				if (IsOutboundAead()) {
-					totalLength = 4 + ByteUtil.g(Math.Max(length + 4, 16), OutBlockSize) + 16;
+					totalLength = 4 + ByteUtil.RoundUp(Math.Max(length + 4, 16), OutBlockSize) + 16;
 					paddingLength = totalLength - length - 16;
 					output = new byte[totalLength];
-					ByteUtil.c(totalLength - 4 - 16, output, 0, 4);
+					ByteUtil.WriteBigEndian(totalLength - 4 - 16, output, 0, 4);
 					output[4] = (byte)paddingLength;
 					if (Context.Provider != null) {
 						ArrayUtil.b(CompressBuffer, 0, output, 5, length - 5);
@@ -885,15 +885,15 @@ namespace App.Networking
 						0, output.Length, output, 0);
 				} else {
 					if (OutboundEtm) {
-						int blockLength = ByteUtil.g(Math.Max(length - 4 + 4, 12), OutBlockSize);
+						int blockLength = ByteUtil.RoundUp(Math.Max(length - 4 + 4, 12), OutBlockSize);
 						totalLength = blockLength + 4;
 					} else {
-						totalLength = ByteUtil.g(Math.Max(length + 4, 16), OutBlockSize);
+						totalLength = ByteUtil.RoundUp(Math.Max(length + 4, 16), OutBlockSize);
 					}
 
 					paddingLength = totalLength - length;
 					output = new byte[totalLength + OutMacLength];
-					ByteUtil.c(totalLength - 4, output, 0, 4);
+					ByteUtil.WriteBigEndian(totalLength - 4, output, 0, 4);
 					output[4] = (byte)paddingLength;
 					if (Context.Provider != null) {
 						ArrayUtil.b(CompressBuffer, 0, output, 5, length - 5);
@@ -1064,7 +1064,7 @@ namespace App.Networking
 			byte[] bytes = value.W();
 
 			if (bytes[0] == 0x00) {
-				bytes = ByteUtil.O(bytes, 1, bytes.Length - 1);
+				bytes = ByteUtil.CopyRange(bytes, 1, bytes.Length - 1);
 			}
 
 			return bytes;
@@ -1184,8 +1184,8 @@ namespace App.Networking
 						PacketBuffer encoded = new PacketBuffer();
 						//Split r || s so we can encode the mpint properly
 						int half = signature.Length / 2;
-						encoded.WriteLengthPrefixed(CryptoHelpers.PrependZeroIfHighBit(ByteUtil.O(signature, 0, half)));
-						encoded.WriteLengthPrefixed(CryptoHelpers.PrependZeroIfHighBit(ByteUtil.O(signature, half, half)));
+						encoded.WriteLengthPrefixed(CryptoHelpers.PrependZeroIfHighBit(ByteUtil.CopyRange(signature, 0, half)));
+						encoded.WriteLengthPrefixed(CryptoHelpers.PrependZeroIfHighBit(ByteUtil.CopyRange(signature, half, half)));
 						signature = encoded.ToArray();
 					}
 				} catch (LabeledValue ex) {
@@ -1479,14 +1479,14 @@ namespace App.Networking
 			LogInfo("Preparing algorithm negotiation.");
 			PacketBuffer packet = CreatePacket(20);
 			packet.WriteZeros(16);
-			packet.WriteAsciiString(ByteUtil.JP(KexAlgorithmList, ","));
-			packet.WriteAsciiString(ByteUtil.JP(Context.Names, ","));
-			packet.WriteAsciiString(ByteUtil.JP(Context.Values, ","));
-			packet.WriteAsciiString(ByteUtil.JP(Context.Values, ","));
-			packet.WriteAsciiString(ByteUtil.JP(Context.Keys, ","));
-			packet.WriteAsciiString(ByteUtil.JP(Context.Keys, ","));
-			packet.WriteAsciiString(ByteUtil.JP(Context.Labels, ","));
-			packet.WriteAsciiString(ByteUtil.JP(Context.Labels, ","));
+			packet.WriteAsciiString(ByteUtil.JoinWith(KexAlgorithmList, ","));
+			packet.WriteAsciiString(ByteUtil.JoinWith(Context.Names, ","));
+			packet.WriteAsciiString(ByteUtil.JoinWith(Context.Values, ","));
+			packet.WriteAsciiString(ByteUtil.JoinWith(Context.Values, ","));
+			packet.WriteAsciiString(ByteUtil.JoinWith(Context.Keys, ","));
+			packet.WriteAsciiString(ByteUtil.JoinWith(Context.Keys, ","));
+			packet.WriteAsciiString(ByteUtil.JoinWith(Context.Labels, ","));
+			packet.WriteAsciiString(ByteUtil.JoinWith(Context.Labels, ","));
 			packet.WriteAsciiString("");
 			packet.WriteAsciiString("");
 			packet.WriteBool(false);
@@ -1571,14 +1571,14 @@ namespace App.Networking
 			LogInfo("Reading remote enabled algorithm list.");
 			ReceiveKexInit(packet.ToArray());
 			packet.ReadBytes(16);
-			string[] kexAlgorithms = ByteUtil.v(packet.ReadString(), ",");
-			string[] hostKeyAlgorithms = ByteUtil.v(packet.ReadString(), ",");
-			string[] clientCiphers = ByteUtil.v(packet.ReadString(), ",");
-			string[] serverCiphers = ByteUtil.v(packet.ReadString(), ",");
-			string[] clientMacs = ByteUtil.v(packet.ReadString(), ",");
-			string[] serverMacs = ByteUtil.v(packet.ReadString(), ",");
-			string[] clientCompression = ByteUtil.v(packet.ReadString(), ",");
-			string[] serverCompression = ByteUtil.v(packet.ReadString(), ",");
+			string[] kexAlgorithms = ByteUtil.SplitOn(packet.ReadString(), ",");
+			string[] hostKeyAlgorithms = ByteUtil.SplitOn(packet.ReadString(), ",");
+			string[] clientCiphers = ByteUtil.SplitOn(packet.ReadString(), ",");
+			string[] serverCiphers = ByteUtil.SplitOn(packet.ReadString(), ",");
+			string[] clientMacs = ByteUtil.SplitOn(packet.ReadString(), ",");
+			string[] serverMacs = ByteUtil.SplitOn(packet.ReadString(), ",");
+			string[] clientCompression = ByteUtil.SplitOn(packet.ReadString(), ",");
+			string[] serverCompression = ByteUtil.SplitOn(packet.ReadString(), ",");
 			LogAlgorithms(false, kexAlgorithms, hostKeyAlgorithms, clientCiphers, clientMacs, clientCompression);
 			NegotiatedKex = NegotiateAlgorithm(KexAlgorithmList, kexAlgorithms, "key exchange");
 			NegotiatedHostKeyAlgorithm = NegotiateAlgorithm(Context.Names, hostKeyAlgorithms, "server host key");
@@ -1776,7 +1776,7 @@ namespace App.Networking
 					Context.Hasher = null;
 					OutMacLength = 0;
 				} else {
-					string[] parts = ByteUtil.v(mac, "-");
+					string[] parts = ByteUtil.SplitOn(mac, "-");
 
 					string hmacName = ByteUtil.U("", parts, 0, 2);
 					if (hmacName.Equals("hmacsha2")) {
@@ -1847,7 +1847,7 @@ namespace App.Networking
 				return new GcmPacketTransform(key, effectiveIv, 128, direction != 0, true);
 			} else {
 				if (cipher.EndsWith("-ctr")) {
-					cipher = ByteUtil.X(cipher, 0, cipher.Length - 4);
+					cipher = ByteUtil.Slice(cipher, 0, cipher.Length - 4);
 					if (CryptoProviderBase.GetProvider() is DefaultCryptoProvider) {
 						try {
 							algorithm = CryptoHelpers.CreateSymmetricAlgorithmWithProvider(cipher, 2);
@@ -1914,7 +1914,7 @@ namespace App.Networking
 					InboundMac = null;
 					InMacLength = 0;
 				} else {
-					string[] parts = ByteUtil.v(mac, "-");
+					string[] parts = ByteUtil.SplitOn(mac, "-");
 
 					string hmacName = ByteUtil.U("", parts, 0, 2);
 					if (hmacName.Equals("hmacsha2")) {
@@ -2179,7 +2179,7 @@ namespace App.Networking
 					"Could not negotiate ",
 					description,
 					" algorithm. Remote host supports the following algorithms: \"",
-					ByteUtil.JP(remote, ","),
+					ByteUtil.JoinWith(remote, ","),
 					"\"."
 				});
 
@@ -2699,7 +2699,7 @@ namespace App.Networking
 
 						InSequence++;
 
-						byte[] payload = ByteUtil.O(Context.Buffer, 5, Context.Length - 5 - (Context.Buffer[4] & 0xFF) - (IsInboundAead() ? 16 : 0));
+						byte[] payload = ByteUtil.CopyRange(Context.Buffer, 5, Context.Length - 5 - (Context.Buffer[4] & 0xFF) - (IsInboundAead() ? 16 : 0));
 
 						int index = 0;
 
@@ -2740,7 +2740,7 @@ namespace App.Networking
 									InflateBuffer.Length - inflated);
 							} while (InboundInflater.U() > 0);
 
-							payload = ByteUtil.O(InflateBuffer, 0, inflated);
+							payload = ByteUtil.CopyRange(InflateBuffer, 0, inflated);
 						}
 
 						ReadState = 0;
@@ -2831,16 +2831,16 @@ namespace App.Networking
 			if (LogLevel >= 2) {
 				string text =
 					local ? "Local Key Exchange Algorithms: " : "Remote Key Exchange Algorithms: ";
-				text = text + "\r\n    Key exchange algorithms: \r\n        " + ByteUtil.JP(kex, ",\r\n        ");
+				text = text + "\r\n    Key exchange algorithms: \r\n        " + ByteUtil.JoinWith(kex, ",\r\n        ");
 				text = text +
 					"\r\n    Server host key algorithms: \r\n        " +
-					ByteUtil.JP(hostKey, ",\r\n        ");
+					ByteUtil.JoinWith(hostKey, ",\r\n        ");
 				text = text +
 					"\r\n    Encryption algorithms: \r\n        " +
-					ByteUtil.JP(ciphers, ",\r\n        ");
-				text = text + "\r\n    MAC algorithms: \r\n        " + ByteUtil.JP(macs, ",\r\n        ");
+					ByteUtil.JoinWith(ciphers, ",\r\n        ");
+				text = text + "\r\n    MAC algorithms: \r\n        " + ByteUtil.JoinWith(macs, ",\r\n        ");
 				text = text +
-					"\r\n    Compression algorithms: \r\n        " + ByteUtil.JP(compression, ",\r\n        ");
+					"\r\n    Compression algorithms: \r\n        " + ByteUtil.JoinWith(compression, ",\r\n        ");
 				LogMessage(2, text);
 			}
 		}

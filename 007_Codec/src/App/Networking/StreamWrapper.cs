@@ -64,7 +64,7 @@ namespace App.Networking
 		}
 		public virtual void Write2(string text)
 		{
-			Write6(ByteUtil.JP(text));
+			Write6(ByteUtil.EncodeLatin1(text));
 		}
 		public virtual void Write4(int value)
 		{

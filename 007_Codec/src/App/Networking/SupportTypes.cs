@@ -37,7 +37,7 @@ namespace App.Networking
 		}
 		internal void AppendInt(int value) { Ensure(1); data[length++] = (byte)value; }
 		internal void AppendByte(int value) { AppendInt(value); }
-		internal void AppendString(string text) { Append(ByteUtil.JP(text)); }
+		internal void AppendString(string text) { Append(ByteUtil.EncodeLatin1(text)); }
 		internal void Assign(byte[] bytes, int offset, int count) { length = 0; Append(bytes, offset, count); }
 		internal void AssignOrAppend(byte[] bytes) { Append(bytes); }
 		internal void Reset() { length = 0; }
@@ -46,8 +46,8 @@ namespace App.Networking
 
 		internal byte[] GetBuffer() { return data; }
 		internal int GetLength() { return length; }
-		internal byte[] ToArray() { return ByteUtil.O(data, 0, length); }
-		internal byte[] GetRange(int offset, int count) { return ByteUtil.O(data, offset, count); }
+		internal byte[] ToArray() { return ByteUtil.CopyRange(data, 0, length); }
+		internal byte[] GetRange(int offset, int count) { return ByteUtil.CopyRange(data, offset, count); }
 		internal string GetString() { return ByteUtil.GetString(data, 0, length); }
 		internal string GetEncodedString() { return ByteUtil.DecodeCharset(ToArray(), charset); }
 

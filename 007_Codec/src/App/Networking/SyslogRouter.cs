@@ -180,7 +180,7 @@ namespace App.Networking {
 						return;
 					}
 
-					context.J.OnDataReceived(ByteUtil.O(buffer, pos, count), host, port);
+					context.J.OnDataReceived(ByteUtil.CopyRange(buffer, pos, count), host, port);
 					start = pos + count;
 				} else {
 					pos = start;
@@ -202,7 +202,7 @@ namespace App.Networking {
 						continue;
 					}
 
-					context.J.OnDataReceived(ByteUtil.O(buffer, start, pos - start), host, port);
+					context.J.OnDataReceived(ByteUtil.CopyRange(buffer, start, pos - start), host, port);
 					// CRLF counts as one terminator, so it does not yield an extra empty frame.
 					if (buffer[pos] == 13 && pos + 1 < length && buffer[pos + 1] == 10)
 						pos++;

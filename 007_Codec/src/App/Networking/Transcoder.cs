@@ -217,7 +217,7 @@ namespace App.Networking
 			int count
 			)
 		{
-			aaa=ByteUtil.O(data,start,count);
+			aaa=ByteUtil.CopyRange(data,start,count);
 		}
 		public byte[] GetResult() {
 			return aaa;
@@ -228,7 +228,7 @@ namespace App.Networking
 			int count
 			)
 		{
-			settings.O=ByteUtil.O(data,start,count);
+			settings.O=ByteUtil.CopyRange(data,start,count);
 		}
 		/// <summary>
 		/// Returns the data to decode, or the result of the latest encode.
@@ -278,7 +278,7 @@ namespace App.Networking
 			}
 			else
 			{
-				hmacKey=ByteUtil.JP(key);
+				hmacKey=ByteUtil.EncodeLatin1(key);
 				if(hmacKey.Length>2 && hmacKey[0]=='0' && (hmacKey[1]=='x' || hmacKey[1]== 'X'))
 				{
 					hmacKey=DecodeHexBytes(hmacKey,2,hmacKey.Length-2);
@@ -351,7 +351,7 @@ namespace App.Networking
 				case 2:
 				if((index=line.IndexOf(" "))!=-1)
 				{
-					IsLocked=ByteUtil.X(line,0,index);
+					IsLocked=ByteUtil.Slice(line,0,index);
 					state=3;
 					remaining=line.Length-(index+1);
 					name=new TextBuilder();
@@ -372,7 +372,7 @@ namespace App.Networking
 					{
 						index--;
 					}
-					line=name.Text()+ByteUtil.X(line,0,index);
+					line=name.Text()+ByteUtil.Slice(line,0,index);
 					if(settings.R.EndsWith(SecurityProvider.PathSeparator)) settings.R+=line;
 					else settings.R=line;
 					return settings.R;
@@ -381,7 +381,7 @@ namespace App.Networking
 				{
 					int length=line.Length;
 					if(length==0) throw new CryptoException(1,"Protocol error.");
-					name.Add(ByteUtil.X(line,0,length-1));
+					name.Add(ByteUtil.Slice(line,0,length-1));
 					line=FillHeaderBuffer(length-1,1);
 					if(line.Length==1)
 					{
@@ -1169,13 +1169,13 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			OutputStream.Write6(ByteUtil.JP(ByteUtil.DecodeCharset(collected.ToArray(),"ISO-2022-JP")));
+			OutputStream.Write6(ByteUtil.EncodeLatin1(ByteUtil.DecodeCharset(collected.ToArray(),"ISO-2022-JP")));
 		} // EncodeIso2022Jp()
 		
 		internal void EncodeUuencode() {
 			int count;
 			int value;
-			OutputStream.Write6(ByteUtil.JP("begin "+IsLocked+" "+settings.R+"\r\n"));
+			OutputStream.Write6(ByteUtil.EncodeLatin1("begin "+IsLocked+" "+settings.R+"\r\n"));
 			while((count=InputStream.ReadChunk(InputBuffer2,0,45))!=-1)
 			{
 				UpdateProgress();
@@ -1200,7 +1200,7 @@ namespace App.Networking
 				OutputBuffer2[OutputCount++] = 10;
 				OutputStream.WriteRange(OutputBuffer2,0,OutputCount);
 			} // while
-			OutputStream.Write6(ByteUtil.JP("`\r\nend\r\n"));
+			OutputStream.Write6(ByteUtil.EncodeLatin1("`\r\nend\r\n"));
 		} // EncodeUuencode()
 		
 		internal void DecodeUuencode() {
@@ -1748,7 +1748,7 @@ namespace App.Networking
 				}
 				result.Add(character);
 			}
-			OutputStream.Write6(ByteUtil.JP(result.Text()));
+			OutputStream.Write6(ByteUtil.EncodeLatin1(result.Text()));
 		} // EncodeXml()
 		
 		private static int ToCodePoint(char high,char low) {
@@ -1964,7 +1964,7 @@ namespace App.Networking
 			if(input!=null)
 			{
 				toStream=false;
-				source=new ByteContent(ByteUtil.JP(input));
+				source=new ByteContent(ByteUtil.EncodeLatin1(input));
 			}
 			while(true)
 			{
@@ -2005,7 +2005,7 @@ namespace App.Networking
 						chars.Append((char)((bytes[index]&0xFF)<<8 & 0xFF00 | bytes[index+1]&0xFF));
 						index+=2;
 					}
-					if(toStream) OutputStream.Write6(ByteUtil.JP(chars.ToString())); else result.Append(chars.ToString());
+					if(toStream) OutputStream.Write6(ByteUtil.EncodeLatin1(chars.ToString())); else result.Append(chars.ToString());
 					continue;
 				}
 				else if(!inShift)
@@ -2169,7 +2169,7 @@ namespace App.Networking
 			string algorithm=null;
 			try
 			{
-				parts=ByteUtil.a(settings.s,"-",true);
+				parts=ByteUtil.SplitText(settings.s,"-",true);
 				lengthIndex=1;
 				if(ByteUtil.SameIgnoringCase("SHA1",parts[0]))
 				{
@@ -2360,7 +2360,7 @@ namespace App.Networking
 					{
 						end=line.Length;
 					}
-					return (int) ByteUtil.ParseTrimmedLong(ByteUtil.X(line,index+key.Length,end));
+					return (int) ByteUtil.ParseTrimmedLong(ByteUtil.Slice(line,index+key.Length,end));
 				}
 				catch(Exception)
 				{

@@ -94,11 +94,11 @@ namespace App.Networking {
                 object str = "";
                 if ((Y = ((string) st).IndexOf ("[")) > -1) {
                     hel = ((string) st).IndexOf ("]", Y);
-                    str = ByteUtil.X ((string) st, (Y + 1), hel).Trim ();
-                    st = ByteUtil.X ((string) st, 0, Y).Trim ();
+                    str = ByteUtil.Slice ((string) st, (Y + 1), hel).Trim ();
+                    st = ByteUtil.Slice ((string) st, 0, Y).Trim ();
                 }
                 if ((Y = ((string) st).IndexOf (":")) != -1) {
-                    object value = this.GetAttributeValue (ByteUtil.X ((string) st, 0, Y).Trim ());
+                    object value = this.GetAttributeValue (ByteUtil.Slice ((string) st, 0, Y).Trim ());
                     if (((string) value).Length == 0) {
                         return null;
                     }
@@ -148,7 +148,7 @@ namespace App.Networking {
                         object key = "";
                         object val = "";
                         if ((Y = ((string) str).IndexOf ("=", 1)) > 1) {
-                            key = ByteUtil.X ((string) str, 1, Y).Trim ();
+                            key = ByteUtil.Slice ((string) str, 1, Y).Trim ();
                             Y += 1;
                             hel = (((string) str).Length - 1);
                             char kk = ((string) str) [hel];
@@ -163,7 +163,7 @@ namespace App.Networking {
                                     hel--;
                                 }
                             }
-                            val = ByteUtil.X ((string) str, Y, (hel + 1)).Trim ();
+                            val = ByteUtil.Slice ((string) str, Y, (hel + 1)).Trim ();
                         }
                         else {
                             key = ByteUtil.SubstringFrom ((string) str, 1).Trim ();
@@ -258,7 +258,7 @@ namespace App.Networking {
             object prefix = "";
             int num = ns.IndexOf (":");
             if (num >= 0) {
-                prefix = ByteUtil.X (ns, 0, num);
+                prefix = ByteUtil.Slice (ns, 0, num);
                 ns = ByteUtil.SubstringFrom (ns, (num + 1));
             }
             for (int i = 0; i < childNodes.ItemCount (); i++) {

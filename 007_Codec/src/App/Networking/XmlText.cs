@@ -52,32 +52,32 @@ namespace App.Networking
 				{
 					result += text[index];
 				} // if
-				else if (ByteUtil.X(text, index, index + 4).Equals("&lt;"))
+				else if (ByteUtil.Slice(text, index, index + 4).Equals("&lt;"))
 				{
 					result += '<';
 					index += 3;
 				} // else if
-				else if (ByteUtil.X(text, index, index + 4).Equals("&gt;"))
+				else if (ByteUtil.Slice(text, index, index + 4).Equals("&gt;"))
 				{
 					result += '>';
 					index += 3;
 				} // else if
-				else if (ByteUtil.X(text, index, index + 5).Equals("&amp;"))
+				else if (ByteUtil.Slice(text, index, index + 5).Equals("&amp;"))
 				{
 					result += '&';
 					index += 4;
 				} // else if
-				else if (ByteUtil.X(text, index, index + 6).Equals("&apos;"))
+				else if (ByteUtil.Slice(text, index, index + 6).Equals("&apos;"))
 				{
 					result += '\'';
 					index += 5;
 				} // else if
-				else if (ByteUtil.X(text, index, index + 6).Equals("&quot;"))
+				else if (ByteUtil.Slice(text, index, index + 6).Equals("&quot;"))
 				{
 					result += '"';
 					index += 5;
 				} // else if
-				else if (ByteUtil.X(text, index, index + 3).ToLower().Equals("&#x"))
+				else if (ByteUtil.Slice(text, index, index + 3).ToLower().Equals("&#x"))
 				{
 					result += '&';
 				} // else if
@@ -90,7 +90,7 @@ namespace App.Networking
 					if (end == - 1) continue;
 					try
 					{
-						string code = ByteUtil.X(text, index + 2, end);
+						string code = ByteUtil.Slice(text, index + 2, end);
 						if (code.Length == 0) continue;
 						// A code that isn't a number is swallowed by the catch, and index still
 						// jumps to the semicolon, so the whole malformed entity disappears. For

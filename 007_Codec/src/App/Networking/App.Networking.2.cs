@@ -455,7 +455,7 @@ namespace App.Networking
 			{
 				//Generate new Client-Nonce
 
-				fields.o = fields.h + fields.k + fields.t + nonce + fields.B + ArrayUtil.U();
+				fields.o = fields.h + fields.k + fields.t + nonce + fields.B + ArrayUtil.TickMilliseconds();
 				// The client nonce is a hash of the challenge fields plus a fresh value. The nonce
 				// count restarts with each new client nonce.
 				fields.o = Hash(6, fields.o);

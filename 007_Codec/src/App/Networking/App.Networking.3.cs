@@ -133,7 +133,7 @@ namespace App.Networking
 			frame.content.data = (byte[])data;
 			if (length > 0)
 			{
-				ArrayUtil.b(source, offset, content.data, 0, length);
+				ArrayUtil.CopyElements(source, offset, content.data, 0, length);
 			}
 		}
 

@@ -1837,7 +1837,7 @@ namespace App.Networking {
         private void EnsurePrivateCharTable() {
             if (this.charTable == CharFlags) {
                 this.charTable = new byte[CharFlags.Length];
-                ArrayUtil.b(CharFlags, 0, this.charTable, 0, CharFlags.Length);
+                ArrayUtil.CopyElements(CharFlags, 0, this.charTable, 0, CharFlags.Length);
             }
         }
         public virtual void OnCharacters(string text) {

@@ -251,7 +251,7 @@ namespace App.Networking
 			this.Length -= this.Position;
 			byte[] oldBuffer = this.Buffer;
 			this.Buffer = new byte[this.Length];
-			ArrayUtil.b(oldBuffer, this.Position, this.Buffer, 0, this.Length);
+			ArrayUtil.CopyElements(oldBuffer, this.Position, this.Buffer, 0, this.Length);
 			this.Position = 0;
 		}
 
@@ -267,7 +267,7 @@ namespace App.Networking
 				throw new CryptoException(447, "No more data.");
 			}
 			byte[] array = new byte[this.ContentLength];
-			ArrayUtil.b(this.Buffer, this.Position, array, 0, this.ContentLength);
+			ArrayUtil.CopyElements(this.Buffer, this.Position, array, 0, this.ContentLength);
 			this.Buffer = array;
 			this.Length = this.ContentLength;
 			this.elementIndex = 0;
@@ -305,7 +305,7 @@ namespace App.Networking
 				// After SkipElements(1) from a reset skip state, BlockIndex is the end offset of
 				// the first element.
 				byte[] array2 = new byte[this.state.BlockIndex];
-				ArrayUtil.b(this.Buffer, 0, array2, 0, array2.Length);
+				ArrayUtil.CopyElements(this.Buffer, 0, array2, 0, array2.Length);
 				this.Compact();
 				this.state.BlockIndex = this.Position;
 				this.elementIndex = 0;
@@ -430,7 +430,7 @@ namespace App.Networking
 					throw new CryptoException(447, "No more data.");
 				}
 				byte[] array = new byte[this.ContentLength];
-				ArrayUtil.b(this.Buffer, this.Position, array, 0, this.ContentLength);
+				ArrayUtil.CopyElements(this.Buffer, this.Position, array, 0, this.ContentLength);
 				this.Position += this.ContentLength;
 				result = array;
 			}
@@ -485,7 +485,7 @@ namespace App.Networking
 			else
 			{
 				array = new byte[data.Length - 1];
-				ArrayUtil.b(data, 1, array, 0, array.Length);
+				ArrayUtil.CopyElements(data, 1, array, 0, array.Length);
 			}
 			return array;
 		}
@@ -544,7 +544,7 @@ namespace App.Networking
 					components[count++] = value;
 				}
 				int[] trimmed = new int[count];
-				ArrayUtil.b(components, 0, trimmed, 0, count);
+				ArrayUtil.CopyElements(components, 0, trimmed, 0, count);
 				int first = trimmed[1];
 				trimmed[0] = first < 80 ? first / 40 : 2;
 				trimmed[1] = first - 40 * trimmed[0];
@@ -689,7 +689,7 @@ namespace App.Networking
 				}
 			}
 			int[] array2 = new int[num];
-			ArrayUtil.b(array, 0, array2, 0, num);
+			ArrayUtil.CopyElements(array, 0, array2, 0, num);
 			return array2;
 		}
 
@@ -888,7 +888,7 @@ namespace App.Networking
 			}
 			byte[] array = new byte[data.Length + 1];
 			array[0] = 0;
-			ArrayUtil.b(data, 0, array, 1, data.Length);
+			ArrayUtil.CopyElements(data, 0, array, 1, data.Length);
 			this.WriteTaggedBytes(array, tag);
 		}
 
@@ -1542,9 +1542,9 @@ namespace App.Networking
 					}
 					array[num + 1] = (byte)(num5 | 128);
 					byte[] array3 = new byte[array.Length + num5];
-					ArrayUtil.b(array, 0, array3, 0, num + 2);
-					ArrayUtil.b(array2, 4 - num5, array3, num + 2, num5);
-					ArrayUtil.b(array, num + 2, array3, num + 2 + num5, array.Length - num - 2);
+					ArrayUtil.CopyElements(array, 0, array3, 0, num + 2);
+					ArrayUtil.CopyElements(array2, 4 - num5, array3, num + 2, num5);
+					ArrayUtil.CopyElements(array, num + 2, array3, num + 2 + num5, array.Length - num - 2);
 					array = array3;
 				}
 				// The stream is cleared and the patched bytes are rewritten, since the length can

@@ -72,38 +72,38 @@ namespace App.Networking
 				candidate = new BigNumber(bits, random);
 				candidate = new BigNumber(candidate.value | BigInteger.One << (bits - 1) | BigInteger.One);
 			}
-			while (!candidate.f(certainty, random));
+			while (!candidate.PassesMillerRabin(certainty, random));
 			value = candidate.value;
 		}
 
 		public static BigNumber FromLong(long v) { return new BigNumber(new BigInteger(v)); }
-		public static BigNumber w(int v) { return new BigNumber(new BigInteger(v)); }
+		public static BigNumber FromInt(int v) { return new BigNumber(new BigInteger(v)); }
 
-		public BigNumber F(BigNumber other) { return new BigNumber(value + other.value); }
-		public BigNumber Add(BigNumber other) { return F(other); }
-		public BigNumber o(BigNumber other) { return new BigNumber(value - other.value); }
-		public BigNumber Subtract(BigNumber other) { return o(other); }
-		public BigNumber n(BigNumber other) { return new BigNumber(value * other.value); }
-		public BigNumber Multiply(BigNumber other) { return n(other); }
+		public BigNumber Plus(BigNumber other) { return new BigNumber(value + other.value); }
+		public BigNumber Add(BigNumber other) { return Plus(other); }
+		public BigNumber Minus(BigNumber other) { return new BigNumber(value - other.value); }
+		public BigNumber Subtract(BigNumber other) { return Minus(other); }
+		public BigNumber Times(BigNumber other) { return new BigNumber(value * other.value); }
+		public BigNumber Multiply(BigNumber other) { return Times(other); }
 
 		/// <summary>The non-negative remainder.</summary>
-		public BigNumber Q(BigNumber modulus)
+		public BigNumber Modulo(BigNumber modulus)
 		{
 			BigInteger r = BigInteger.Remainder(value, modulus.value);
 			return new BigNumber(r.Sign < 0 ? r + modulus.value : r);
 		}
-		public BigNumber Mod(BigNumber modulus) { return Q(modulus); }
+		public BigNumber Mod(BigNumber modulus) { return Modulo(modulus); }
 
-		public BigNumber v(BigNumber exponent, BigNumber modulus)
+		public BigNumber ModPow(BigNumber exponent, BigNumber modulus)
 		{
-			if (exponent.value.Sign < 0) return L(modulus).v(new BigNumber(-exponent.value), modulus);
-			return new BigNumber(BigInteger.ModPow(Q(modulus).value, exponent.value, modulus.value));
+			if (exponent.value.Sign < 0) return ModInverse(modulus).ModPow(new BigNumber(-exponent.value), modulus);
+			return new BigNumber(BigInteger.ModPow(Modulo(modulus).value, exponent.value, modulus.value));
 		}
 
 		/// <summary>The inverse modulo m, by the extended Euclidean algorithm.</summary>
-		public BigNumber L(BigNumber m)
+		public BigNumber ModInverse(BigNumber m)
 		{
-			BigInteger a = Q(m).value, b = m.value, x0 = BigInteger.One, x1 = BigInteger.Zero;
+			BigInteger a = Modulo(m).value, b = m.value, x0 = BigInteger.One, x1 = BigInteger.Zero;
 			while (!b.IsZero)
 			{
 				BigInteger q = BigInteger.DivRem(a, b, out BigInteger r);
@@ -111,21 +111,21 @@ namespace App.Networking
 				BigInteger t = x0 - q * x1; x0 = x1; x1 = t;
 			}
 			if (!a.IsOne) throw new ArithmeticException("BigNumber not invertible.");
-			return new BigNumber(x0).Q(m);
+			return new BigNumber(x0).Modulo(m);
 		}
 
-		public BigNumber D(BigNumber other) { return new BigNumber(BigInteger.GreatestCommonDivisor(value, other.value)); }
-		public BigNumber Gcd(BigNumber other) { return D(other); }
+		public BigNumber CommonDivisor(BigNumber other) { return new BigNumber(BigInteger.GreatestCommonDivisor(value, other.value)); }
+		public BigNumber Gcd(BigNumber other) { return CommonDivisor(other); }
 
-		public int b()
+		public int BitSize()
 		{
 			BigInteger v = value.Sign < 0 ? -value - 1 : value;
 			int bits = 0;
 			while (!v.IsZero) { v >>= 1; bits++; }
 			return bits;
 		}
-		public int BitLength() { return b(); }
-		public int c() { return value.Sign; }
+		public int BitLength() { return BitSize(); }
+		public int Sign() { return value.Sign; }
 		public bool TestBit(int bit) { return !(value >> bit & BigInteger.One).IsZero; }
 
 		public int CompareWith(BigNumber other) { return value.CompareTo(other.value); }
@@ -136,17 +136,17 @@ namespace App.Networking
 		public override int GetHashCode() { return value.GetHashCode(); }
 
 		/// <summary>Big-endian two's complement, shortest form (a leading zero byte when the top bit of a positive value is set).</summary>
-		public byte[] W()
+		public byte[] ToBigEndianBytes()
 		{
 			byte[] le = value.ToByteArray();
 			Array.Reverse(le);
 			return le;
 		}
-		public byte[] ToByteArray() { return W(); }
+		public byte[] ToByteArray() { return ToBigEndianBytes(); }
 		/// <summary>The big-endian magnitude with no sign byte.</summary>
 		public byte[] ToUnsignedByteArray()
 		{
-			byte[] bytes = W();
+			byte[] bytes = ToBigEndianBytes();
 			if (bytes.Length > 1 && bytes[0] == 0) return ByteUtil.CopyRange(bytes, 1, bytes.Length - 1);
 			return bytes;
 		}
@@ -162,10 +162,10 @@ namespace App.Networking
 		}
 		public override string ToString() { return value.ToString(CultureInfo.InvariantCulture); }
 
-		public bool IsProbablePrime(int certainty) { return f(certainty, new Random()); }
+		public bool IsProbablePrime(int certainty) { return PassesMillerRabin(certainty, new Random()); }
 
 		/// <summary>Miller-Rabin with (certainty + 1) / 2 random bases.</summary>
-		public bool f(int certainty, Random random)
+		public bool PassesMillerRabin(int certainty, Random random)
 		{
 			BigInteger n = BigInteger.Abs(value);
 			if (n < 2) return false;
@@ -197,8 +197,8 @@ namespace App.Networking
 	/// <summary>Array copies under the names the library calls: b copies a range (Array.Copy), U is the tick count in milliseconds.</summary>
 	internal sealed class ArrayUtil
 	{
-		public static void b(Array source, int sourceIndex, Array target, int targetIndex, int count) { Array.Copy(source, sourceIndex, target, targetIndex, count); }
+		public static void CopyElements(Array source, int sourceIndex, Array target, int targetIndex, int count) { Array.Copy(source, sourceIndex, target, targetIndex, count); }
 		public static void Copy(Array source, int sourceIndex, Array target, int targetIndex, int count) { Array.Copy(source, sourceIndex, target, targetIndex, count); }
-		public static long U() { return DateTime.Now.Ticks / 10000; }
+		public static long TickMilliseconds() { return DateTime.Now.Ticks / 10000; }
 	}
 }

@@ -122,7 +122,7 @@ namespace App.Networking
             // A short source or destination therefore gives a shorter copy, not an exception.
             e = System.Math.Min(DataLength - d, e);
             e = System.Math.Min(f.Length - i, e);
-            ArrayUtil.b(Bytes, d, f, i, e);
+            ArrayUtil.CopyElements(Bytes, d, f, i, e);
         }
 
         /// <summary>************************* 
@@ -207,7 +207,7 @@ namespace App.Networking
             if (e > 0)
             {
                 System.Array f = new byte[Bytes.Length + e];
-                ArrayUtil.b(Bytes, 0, (object)f as byte[], 0, Position);
+                ArrayUtil.CopyElements(Bytes, 0, (object)f as byte[], 0, Position);
                 Bytes = (object)f as byte[];
             }
         }
@@ -223,7 +223,7 @@ namespace App.Networking
         public void WriteRange(byte[] d, int e, int f)
         {
             EnsureCapacity(f);
-            ArrayUtil.b(d, e, Bytes, Position, f);
+            ArrayUtil.CopyElements(d, e, Bytes, Position, f);
             Position += f;
             DataLength += f;
         }
@@ -366,7 +366,7 @@ namespace App.Networking
             // Copies at most what remains and returns the count copied. It does not throw on a
             // short buffer, unlike ReadBytes.
             var i = System.Math.Min(g, f);
-            ArrayUtil.b(Bytes, Position, d, e, i);
+            ArrayUtil.CopyElements(Bytes, Position, d, e, i);
             Position += i;
             h = i;
             return h;

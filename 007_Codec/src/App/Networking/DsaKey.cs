@@ -36,7 +36,7 @@ namespace App.Networking
             // so a private-only input also yields a public key.
             if (this.PublicValue == null)
             {
-                this.PublicValue = Generator.v(this.PrivateValue, PrimeP);
+                this.PublicValue = Generator.ModPow(this.PrivateValue, PrimeP);
             }
 
             try
@@ -63,7 +63,7 @@ namespace App.Networking
         public override int GetKeySize()
         {
             // Key size is reported from p, not q.
-            return PrimeP != null ? PrimeP.b() : 0;
+            return PrimeP != null ? PrimeP.BitSize() : 0;
         }
     }
 }

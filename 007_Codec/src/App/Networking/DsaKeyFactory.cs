@@ -110,16 +110,16 @@ namespace App.Networking
 			public byte[] GetEncoded()
 			{
 				BerCodec vd = new BerCodec();
-				vd.WriteTaggedBytes(this.parameters.GetP().W(), 2);
-				vd.WriteTaggedBytes(this.parameters.GetQ().W(), 2);
-				vd.WriteTaggedBytes(this.parameters.GetG().W(), 2);
+				vd.WriteTaggedBytes(this.parameters.GetP().ToBigEndianBytes(), 2);
+				vd.WriteTaggedBytes(this.parameters.GetQ().ToBigEndianBytes(), 2);
+				vd.WriteTaggedBytes(this.parameters.GetG().ToBigEndianBytes(), 2);
 				byte[] array = vd.GetEncodedBytes();
 				vd = new BerCodec();
 				vd.WriteObjectIdentifier("1.2.840.10040.4.1");
 				vd.WriteTaggedBytes(array, 48);
 				byte[] array2 = vd.GetEncodedBytes();
 				vd = new BerCodec();
-				vd.WriteTaggedBytes(this.keyHolder.B.W(), 2);
+				vd.WriteTaggedBytes(this.keyHolder.B.ToBigEndianBytes(), 2);
 				byte[] array3 = vd.GetEncodedBytes();
 				// The copy is shifted one place to leave room for the BIT STRING's leading
 				// unused-bits byte.
@@ -187,16 +187,16 @@ namespace App.Networking
 			public byte[] GetEncoded()
 			{
 				BerCodec vd = new BerCodec();
-				vd.WriteTaggedBytes(this.parametersHolder.B.GetP().W(), 2);
-				vd.WriteTaggedBytes(this.parametersHolder.B.GetQ().W(), 2);
-				vd.WriteTaggedBytes(this.parametersHolder.B.GetG().W(), 2);
+				vd.WriteTaggedBytes(this.parametersHolder.B.GetP().ToBigEndianBytes(), 2);
+				vd.WriteTaggedBytes(this.parametersHolder.B.GetQ().ToBigEndianBytes(), 2);
+				vd.WriteTaggedBytes(this.parametersHolder.B.GetG().ToBigEndianBytes(), 2);
 				byte[] array = vd.GetEncodedBytes();
 				vd = new BerCodec();
 				vd.WriteObjectIdentifier("1.2.840.10040.4.1");
 				vd.WriteTaggedBytes(array, 48);
 				byte[] array2 = vd.GetEncodedBytes();
 				vd = new BerCodec();
-				vd.WriteTaggedBytes(this.key.W(), 2);
+				vd.WriteTaggedBytes(this.key.ToBigEndianBytes(), 2);
 				byte[] array3 = vd.GetEncodedBytes();
 				vd = new BerCodec();
 				vd.WriteInteger(0);

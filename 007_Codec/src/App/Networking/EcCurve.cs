@@ -109,7 +109,7 @@ namespace App.Networking
 					throw new ArgumentException(text + " is too large");
 				}
 
-				if (coefficient.c() < 0)
+				if (coefficient.Sign() < 0)
 				{
 					throw new ArgumentException(text + " is negative");
 				}

@@ -35,7 +35,7 @@ namespace App.Networking
 			}
 
 			// c() must return 1, meaning strictly positive. Zero and negative orders are rejected.
-			if (order.c() != 1)
+			if (order.Sign() != 1)
 			{
 				throw new ArgumentException("N is not positive");
 			}

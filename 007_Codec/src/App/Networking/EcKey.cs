@@ -65,12 +65,12 @@ namespace App.Networking
         {
             if (PrivateScalar != null)
             {
-                return PrivateScalar.b();
+                return PrivateScalar.BitSize();
             }
 
             if (PublicX != null)
             {
-                return PublicX.b();
+                return PublicX.BitSize();
             }
 
             return 0;
@@ -249,7 +249,7 @@ namespace App.Networking
             }
             else
             {
-                bytes = value.W();
+                bytes = value.ToBigEndianBytes();
             }
 
             return (byte[])bytes;

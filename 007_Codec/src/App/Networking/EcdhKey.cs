@@ -27,11 +27,11 @@ namespace App.Networking
             encoder.B.SetCurveByOid(this.curveOid);
             // All three values are fitted to the curve byte length. Public coordinates that are null
             // are left unset.
-            encoder.B.PrivateScalar = CurveKeyPair.FitToLength(PrivateValue.W(), encoder.B.GetByteLength());
+            encoder.B.PrivateScalar = CurveKeyPair.FitToLength(PrivateValue.ToBigEndianBytes(), encoder.B.GetByteLength());
             if (PublicX != null && PublicY != null)
             {
-                encoder.B.PointX = CurveKeyPair.FitToLength(PublicX.W(), encoder.B.GetByteLength());
-                encoder.B.PointY = CurveKeyPair.FitToLength(PublicY.W(), encoder.B.GetByteLength());
+                encoder.B.PointX = CurveKeyPair.FitToLength(PublicX.ToBigEndianBytes(), encoder.B.GetByteLength());
+                encoder.B.PointY = CurveKeyPair.FitToLength(PublicY.ToBigEndianBytes(), encoder.B.GetByteLength());
             }
             byte[] encoded = encoder.L();
             return encoded;

@@ -23,8 +23,8 @@ namespace App.Networking
             keyPair.SetCurveByOid(this.curveOid);
             // Coordinates are padded or trimmed to the curve byte length, so the point encoding
             // has a fixed width.
-            keyPair.PointX = CurveKeyPair.FitToLength(this.state.T.GetX().W(), keyPair.GetByteLength());
-            keyPair.PointY = CurveKeyPair.FitToLength(this.state.T.GetY().W(), keyPair.GetByteLength());
+            keyPair.PointX = CurveKeyPair.FitToLength(this.state.T.GetX().ToBigEndianBytes(), keyPair.GetByteLength());
+            keyPair.PointY = CurveKeyPair.FitToLength(this.state.T.GetY().ToBigEndianBytes(), keyPair.GetByteLength());
             // The argument false is passed to GetSignatureBytes when building the point bytes.
             System.Array point = keyPair.GetSignatureBytes(false);
             var encoder = new EcEncoder();

@@ -74,7 +74,7 @@ namespace App.Networking
       lengthCipher.Q(lengthBytes);
       if(output!=null)
       {
-        ArrayUtil.b(lengthBytes, 0, output, outputOffset, 4);
+        ArrayUtil.CopyElements(lengthBytes, 0, output, outputOffset, 4);
         return 0;
       }else
       {
@@ -132,7 +132,7 @@ namespace App.Networking
           {
             ExtractPacketLength(input,inputOffset,iv,input,inputOffset);
           }
-          ArrayUtil.b(input, inputOffset, packet, 0, packet.Length);
+          ArrayUtil.CopyElements(input, inputOffset, packet, 0, packet.Length);
           TransformPacket(iv, packet, output, outputOffset);
         }
         catch(Exception ui)
@@ -160,8 +160,8 @@ namespace App.Networking
     {
       int dataLength = data.Length;
       byte[] lengthBytes=new byte[4];
-      ArrayUtil.b(data, 0, lengthBytes, 0, lengthBytes.Length);
-      ArrayUtil.b(data, 0, output, outputOffset, 4);
+      ArrayUtil.CopyElements(data, 0, lengthBytes, 0, lengthBytes.Length);
+      ArrayUtil.CopyElements(data, 0, output, outputOffset, 4);
       outputOffset += 4;
       int tagLength=cipher.GetTagSize() / 8;
       ICryptoTransform transform = null;
@@ -175,17 +175,17 @@ namespace App.Networking
         cipher.SetAssociatedData(lengthBytes);
         cipher.SetInitializationVector(iv);
         byte[] tag = new byte[tagLength];
-        ArrayUtil.b(data, dataLength - tagLength, tag, 0, tagLength);
+        ArrayUtil.CopyElements(data, dataLength - tagLength, tag, 0, tagLength);
         cipher.SetTag(tag);
         transform = (CipherTransform)cipher.CreateDecryptor();
       }
 
       byte[] result=((CipherTransform)transform).TransformFinalBlock(data, 4, dataLength - 4 - tagLength);
-      ArrayUtil.b(result, 0, output, outputOffset, result.Length);
+      ArrayUtil.CopyElements(result, 0, output, outputOffset, result.Length);
       if(flags.t)
       {
         byte[] computedTag=((CipherTransform)transform).GetTag();
-        ArrayUtil.b(computedTag, 0, output, outputOffset + result.Length, computedTag.Length);
+        ArrayUtil.CopyElements(computedTag, 0, output, outputOffset + result.Length, computedTag.Length);
       }
       // The iv is advanced in place after every packet, so each caller's iv must stay the same
       // array across packets.

@@ -324,17 +324,17 @@ namespace App.Networking
                         {
                             // dP = d mod (p-1) and dQ = d mod (q-1). With d=103, p=11 and q=13,
                             // these give 3 and 7.
-                            parameters.DP = privateExponent.Q(primeP.o(BigNumber.rl)).W();
+                            parameters.DP = privateExponent.Modulo(primeP.Minus(BigNumber.rl)).ToBigEndianBytes();
                         }
 
                         if (parameters.DQ == null)
                         {
-                            parameters.DQ = privateExponent.Q(primeQ.o(BigNumber.rl)).W();
+                            parameters.DQ = privateExponent.Modulo(primeQ.Minus(BigNumber.rl)).ToBigEndianBytes();
                         }
 
                         if (parameters.InverseQ == null)
                         {
-                            parameters.InverseQ = primeQ.L(primeP).W();
+                            parameters.InverseQ = primeQ.ModInverse(primeP).ToBigEndianBytes();
                         }
                     }
                 }
@@ -370,7 +370,7 @@ namespace App.Networking
                 var prime = new BigNumber(1, parameters.P);
                 var privateValue = new BigNumber(1, parameters.X);
                 // Computes y = g^x mod p. For example, g=2, x=3 and p=11 give y=8.
-                parameters.Y = generator.v(privateValue, prime).W();
+                parameters.Y = generator.ModPow(privateValue, prime).ToBigEndianBytes();
             }
 
             return parameters;

@@ -214,14 +214,14 @@ namespace App.Networking
 		{
 			Socket s = (Socket)state;
 			byte[] buffer = new byte[Math.Max(inBufferSize, 4096)];
-			long lastTick = ArrayUtil.U();
+			long lastTick = ArrayUtil.TickMilliseconds();
 			try
 			{
 				while (true)
 				{
 					if (!s.Poll(1000000, SelectMode.SelectRead))
 					{
-						long now = ArrayUtil.U();
+						long now = ArrayUtil.TickMilliseconds();
 						CheckChannelTimeouts((int)(now - lastTick));
 						lastTick = now;
 						continue;

@@ -181,7 +181,7 @@ namespace App.Networking
                 throw new CryptographicException("RSA parameters not set (public key data missing).");
             }
             BigNumber value = new BigNumber(1, data);
-            byte[] buffer = CryptoHelpers.ToUnsignedBytes(value.v(this.publicExponent, this.modulus));
+            byte[] buffer = CryptoHelpers.ToUnsignedBytes(value.ModPow(this.publicExponent, this.modulus));
             if (buffer.Length < (this.KeySizeValue / 8))
             {
                 byte[] padded = new byte[this.KeySizeValue / 8];
@@ -204,22 +204,22 @@ namespace App.Networking
             if ((this.publicExponent != null) && (this.modulus != null))
             {
                 BigNumber blind = this.CreateBlindingFactor();
-                unblind = blind.L(this.modulus);
-                value = value.n(blind.v(this.publicExponent, this.modulus)).Q(this.modulus);
+                unblind = blind.ModInverse(this.modulus);
+                value = value.Times(blind.ModPow(this.publicExponent, this.modulus)).Modulo(this.modulus);
             }
             BigNumber plain;
             if ((this.exponentP != null) && (this.keyState.P != null) && (this.primeP != null) && (this.primeQ != null) && (this.inverseQ != null))
             {
-                BigNumber m1 = value.v(this.exponentP, this.primeP);
-                BigNumber m2 = value.v(this.keyState.P, this.primeQ);
-                BigNumber difference = m1.o(m2);
-                BigNumber h = difference.n(this.inverseQ).Q(this.primeP);
-                BigNumber qh = this.primeQ.n(h);
-                plain = m2.F(qh);
+                BigNumber m1 = value.ModPow(this.exponentP, this.primeP);
+                BigNumber m2 = value.ModPow(this.keyState.P, this.primeQ);
+                BigNumber difference = m1.Minus(m2);
+                BigNumber h = difference.Times(this.inverseQ).Modulo(this.primeP);
+                BigNumber qh = this.primeQ.Times(h);
+                plain = m2.Plus(qh);
             }
             else if ((this.keyState.d != null) && (this.modulus != null))
             {
-                plain = value.v(this.keyState.d, this.modulus);
+                plain = value.ModPow(this.keyState.d, this.modulus);
             }
             else
             {
@@ -227,9 +227,9 @@ namespace App.Networking
             }
             if (unblind != null)
             {
-                plain = plain.n(unblind).Q(this.modulus);
+                plain = plain.Times(unblind).Modulo(this.modulus);
             }
-            byte[] result = plain.W();
+            byte[] result = plain.ToBigEndianBytes();
             if (result[0] == 0)
             {
                 byte[] buffer = new byte[result.Length - 1];
@@ -241,16 +241,16 @@ namespace App.Networking
 
         private BigNumber CreateBlindingFactor()
         {
-            byte[] bytes = new byte[(this.modulus.b() + 7) / 8];
+            byte[] bytes = new byte[(this.modulus.BitSize() + 7) / 8];
             using (RandomNumberGenerator rng = new RNGCryptoServiceProvider())
             {
                 BigNumber r;
                 do
                 {
                     rng.GetBytes(bytes);
-                    r = new BigNumber(1, bytes).Q(this.modulus);
+                    r = new BigNumber(1, bytes).Modulo(this.modulus);
                 }
-                while (r.Equals(BigNumber.Zero) || !r.D(this.modulus).Equals(BigNumber.rl));
+                while (r.Equals(BigNumber.Zero) || !r.CommonDivisor(this.modulus).Equals(BigNumber.rl));
                 return r;
             }
         }
@@ -272,7 +272,7 @@ namespace App.Networking
                 halg = ResolveHashAlgorithm(hashAlgorithm);
                 hashLength = CryptoHelpers.GetHashSize(halg) / 8;
             }
-            int keyLength = (this.modulus.b() + 7) / 8;
+            int keyLength = (this.modulus.BitSize() + 7) / 8;
             if (keyLength < ((2 * hashLength) + 2))
             {
                 throw new CryptographicException("RSA key too short.");
@@ -375,7 +375,7 @@ namespace App.Networking
             {
                 throw new CryptographicException("RSA parameters not set.");
             }
-            int keyLength = (this.modulus.b() + 7) / 8;
+            int keyLength = (this.modulus.BitSize() + 7) / 8;
             if (keyLength < 11)
             {
                 throw new CryptographicException("RSA key too short to decrypt message.");
@@ -435,7 +435,7 @@ namespace App.Networking
                 halg = ResolveHashAlgorithm(hashAlgorithm);
                 hashLength = CryptoHelpers.GetHashSize(halg) / 8;
             }
-            int keyLength = (this.modulus.b() + 7) / 8;
+            int keyLength = (this.modulus.BitSize() + 7) / 8;
             if (rgb.Length > ((keyLength - (2 * hashLength)) - 2))
             {
                 throw new CryptographicException("Message too long.");
@@ -533,7 +533,7 @@ namespace App.Networking
             {
                 throw new CryptographicException("RSA parameters not set.");
             }
-            int keyLength = (this.modulus.b() + 7) / 8;
+            int keyLength = (this.modulus.BitSize() + 7) / 8;
             if (rgb.Length > (keyLength - 11))
             {
                 throw new CryptographicException("Message too long.");
@@ -621,11 +621,11 @@ namespace App.Networking
                     throw new CryptographicException("Invalid RSA paramete: D cannot be zero.");
                 }
             }
-            if (this.keyState.Q && !CryptoHelpers.IsValidKeySize(this.LegalKeySizesValue, newModulus.b()))
+            if (this.keyState.Q && !CryptoHelpers.IsValidKeySize(this.LegalKeySizesValue, newModulus.BitSize()))
             {
                 CryptoHelpers.ThrowInvalidKeySize(this.LegalKeySizesValue);
             }
-            this.KeySizeValue = newModulus.b();
+            this.KeySizeValue = newModulus.BitSize();
             this.modulus = newModulus;
             this.publicExponent = newExponent;
             this.keyState.d = newPrivateExponent;
@@ -648,7 +648,7 @@ namespace App.Networking
             }
             else if ((this.keyState.d != null) && (this.primeP != null))
             {
-                this.exponentP = this.keyState.d.Q(this.primeP.o(BigNumber.rl));
+                this.exponentP = this.keyState.d.Modulo(this.primeP.Minus(BigNumber.rl));
             }
             if ((parameters.DQ != null) && (parameters.DQ.Length > 0))
             {
@@ -656,7 +656,7 @@ namespace App.Networking
             }
             else if ((this.keyState.d != null) && (this.primeQ != null))
             {
-                this.keyState.P = this.keyState.d.Q(this.primeQ.o(BigNumber.rl));
+                this.keyState.P = this.keyState.d.Modulo(this.primeQ.Minus(BigNumber.rl));
             }
             if ((parameters.InverseQ != null) && (parameters.InverseQ.Length > 0))
             {
@@ -664,7 +664,7 @@ namespace App.Networking
             }
             else if ((this.primeP != null) && (this.primeQ != null))
             {
-                this.inverseQ = this.primeQ.L(this.primeP);
+                this.inverseQ = this.primeQ.ModInverse(this.primeP);
             }
         }
 
@@ -682,7 +682,7 @@ namespace App.Networking
             {
                 throw new CryptographicException("RSA parameters not set.");
             }
-            int keyLength = (this.modulus.b() + 7) / 8;
+            int keyLength = (this.modulus.BitSize() + 7) / 8;
             if (keyLength < ((prefix.Length + rgbHash.Length) + 11))
             {
                 throw new CryptographicException("RSA key too short to sign message.");
@@ -737,9 +737,9 @@ namespace App.Networking
             {
                 throw new CryptographicException("RSA parameters not set.");
             }
-            byte[] encoded = this.EncodePss(rgbHash, hashAlgorithm, mgfHashName, this.modulus.b() - 1, saltLength, random);
+            byte[] encoded = this.EncodePss(rgbHash, hashAlgorithm, mgfHashName, this.modulus.BitSize() - 1, saltLength, random);
             byte[] signature = this.ApplyPrivateKey(encoded);
-            int keyLength = (this.modulus.b() + 7) / 8;
+            int keyLength = (this.modulus.BitSize() + 7) / 8;
             return this.PadLeft(signature, keyLength);
         }
 
@@ -783,7 +783,7 @@ namespace App.Networking
             {
                 dataBlock[i] = (byte) (dataBlock[i] ^ dataBlockMask[i]);
             }
-            int usedBits = (this.modulus.b() - 1) & 7;
+            int usedBits = (this.modulus.BitSize() - 1) & 7;
             if (usedBits > 0)
             {
                 dataBlock[0] = (byte) (dataBlock[0] & (0xff >> (8 - usedBits)));
@@ -837,13 +837,13 @@ namespace App.Networking
             {
                 throw new CryptographicException("RSA parameters not set.");
             }
-            int keyLength = (this.modulus.b() + 7) / 8;
+            int keyLength = (this.modulus.BitSize() + 7) / 8;
             if (rgbSignature.Length != keyLength)
             {
                 throw new CryptographicException("Invalid signature.");
             }
             byte[] encoded = this.ApplyPublicKey(rgbSignature);
-            return this.VerifyPssEncoding(rgbHash, this.PadLeft(encoded, keyLength), hashAlgorithm, mgfHashName, this.modulus.b() - 1, saltLength);
+            return this.VerifyPssEncoding(rgbHash, this.PadLeft(encoded, keyLength), hashAlgorithm, mgfHashName, this.modulus.BitSize() - 1, saltLength);
         }
 
         private bool VerifyPssEncoding(byte[] rgbHash, byte[] encoded, object hashAlgorithm, string mgfHashName, int encodedBits, int saltLength)
@@ -863,7 +863,7 @@ namespace App.Networking
             {
                 return false;
             }
-            int usedBits = (this.modulus.b() - 1) & 7;
+            int usedBits = (this.modulus.BitSize() - 1) & 7;
             if ((encoded[0] & (0xff << usedBits)) != 0)
             {
                 return false;
@@ -941,7 +941,7 @@ namespace App.Networking
             {
                 throw new CryptographicException("RSA parameters not set.");
             }
-            int keyLength = (this.modulus.b() + 7) / 8;
+            int keyLength = (this.modulus.BitSize() + 7) / 8;
             if (keyLength < ((prefix.Length + rgbHash.Length) + 11))
             {
                 throw new CryptographicException("RSA key too short to decrypt message.");
@@ -1015,21 +1015,21 @@ namespace App.Networking
                         this.primeP = this.primeQ;
                         this.primeQ = swap;
                     }
-                    this.modulus = this.primeP.n(this.primeQ);
+                    this.modulus = this.primeP.Times(this.primeQ);
                 }
-                while (this.modulus.b() != this.KeySizeValue);
-                BigNumber pMinusOne = this.primeP.o(BigNumber.rl);
-                BigNumber qMinusOne = this.primeQ.o(BigNumber.rl);
-                BigNumber phi = pMinusOne.n(qMinusOne);
-                if (this.publicExponent.D(phi).Equals(BigNumber.rl))
+                while (this.modulus.BitSize() != this.KeySizeValue);
+                BigNumber pMinusOne = this.primeP.Minus(BigNumber.rl);
+                BigNumber qMinusOne = this.primeQ.Minus(BigNumber.rl);
+                BigNumber phi = pMinusOne.Times(qMinusOne);
+                if (this.publicExponent.CommonDivisor(phi).Equals(BigNumber.rl))
                 {
-                    this.keyState.d = this.publicExponent.L(phi);
-                    this.exponentP = this.publicExponent.L(pMinusOne);
-                    this.keyState.P = this.publicExponent.L(qMinusOne);
-                    this.inverseQ = this.primeQ.L(this.primeP);
+                    this.keyState.d = this.publicExponent.ModInverse(phi);
+                    this.exponentP = this.publicExponent.ModInverse(pMinusOne);
+                    this.keyState.P = this.publicExponent.ModInverse(qMinusOne);
+                    this.inverseQ = this.primeQ.ModInverse(this.primeP);
                 }
             }
-            while (((this.keyState.d.b() + 7) / 8) != (this.KeySizeValue / 8));
+            while (((this.keyState.d.BitSize() + 7) / 8) != (this.KeySizeValue / 8));
         }
 
         public override string SignatureAlgorithm

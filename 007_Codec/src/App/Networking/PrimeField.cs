@@ -19,7 +19,7 @@ namespace App.Networking
 			}
 
 			// c() must return 1, so zero and negative values are rejected.
-			if (prime.c() != 1)
+			if (prime.Sign() != 1)
 			{
 				throw new ArgumentException("P is not positive");
 			}
@@ -32,7 +32,7 @@ namespace App.Networking
 		/// </summary>
 		public int GetBitLength()
 		{
-			return this.primeHolder.B.b();
+			return this.primeHolder.B.BitSize();
 		}
 
 		public BigNumber GetP()

@@ -691,11 +691,11 @@ namespace App.Networking
   /// </summary>
   internal virtual void UpdateTimeoutTicks() {
     this.UpdateIntervalTicks();
-    LastTimeoutTicks = TimeoutMs == 0?0L:ArrayUtil.U();
+    LastTimeoutTicks = TimeoutMs == 0?0L:ArrayUtil.TickMilliseconds();
   }
 
   internal virtual void UpdateIntervalTicks() {
-    LastIntervalTicks = Interval == 0?0L:ArrayUtil.U();
+    LastIntervalTicks = Interval == 0?0L:ArrayUtil.TickMilliseconds();
   }
 
   public virtual void Interrupt() {
@@ -799,7 +799,7 @@ namespace App.Networking
   internal void WaitRemaining() {
     // The remaining time is the deadline minus now. For example, with TimeoutMs 30 and a unit of
     // 1000, the deadline is 30000 after the start. When no deadline is running, the wait is 100.
-    int remaining = (LastTimeoutTicks == 0L)?100:(int)(LastTimeoutTicks+TimeoutMs*TimeoutInMilliseconds-ArrayUtil.U());
+    int remaining = (LastTimeoutTicks == 0L)?100:(int)(LastTimeoutTicks+TimeoutMs*TimeoutInMilliseconds-ArrayUtil.TickMilliseconds());
     WaitForMilliseconds(remaining);
   }
 

@@ -748,7 +748,7 @@ namespace App.Networking
                 ids[count++] = value;
             }
             int[] result = new int[count];
-            ArrayUtil.b(ids, 0, result, 0, count);
+            ArrayUtil.CopyElements(ids, 0, result, 0, count);
             // The first encoded subidentifier holds two arcs as 40*X+Y; for example 42 becomes
             // 1.2. Values of 80 and above give a first arc of 2, e.g. 180 becomes 2.100.
             value = result[1];

@@ -54,17 +54,17 @@ namespace App.Networking
                     {
                         if (ExponentP == null)
                         {
-                            ExponentP = PrivateExponent.Q(PrimeP.o(BigNumber.rl));
+                            ExponentP = PrivateExponent.Modulo(PrimeP.Minus(BigNumber.rl));
                         }
 
                         if (ExponentQ == null)
                         {
-                            ExponentQ = PrivateExponent.Q(PrimeQ.o(BigNumber.rl));
+                            ExponentQ = PrivateExponent.Modulo(PrimeQ.Minus(BigNumber.rl));
                         }
 
                         if (Coefficient == null)
                         {
-                            Coefficient = PrimeQ.L(PrimeP);
+                            Coefficient = PrimeQ.ModInverse(PrimeP);
                         }
 
                         SecondaryKey = factory.GeneratePrivate(new RsaPrivateCrtKeySpec(Modulus, this.PublicExponent, PrivateExponent, PrimeP, PrimeQ, ExponentP, ExponentQ, Coefficient));
@@ -86,7 +86,7 @@ namespace App.Networking
 
         public override int GetKeySize()
         {
-            return Modulus != null ? Modulus.b() : 0;
+            return Modulus != null ? Modulus.BitSize() : 0;
         }
 
         internal sealed class CrtValues

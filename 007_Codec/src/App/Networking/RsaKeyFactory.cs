@@ -80,8 +80,8 @@ namespace App.Networking
 				vd = new BerCodec();
 				// Tag 2 is INTEGER. The modulus comes before the exponent, as the RSAPublicKey
 				// sequence requires.
-				vd.WriteTaggedBytes(this.modulus.W(), 2);
-				vd.WriteTaggedBytes(this.publicExponent.W(), 2);
+				vd.WriteTaggedBytes(this.modulus.ToBigEndianBytes(), 2);
+				vd.WriteTaggedBytes(this.publicExponent.ToBigEndianBytes(), 2);
 				vd.SetSequenceTag();
 				byte[] array2 = vd.GetEncodedBytes();
 				// A BIT STRING needs a leading byte giving the count of unused bits. It is 0 here
@@ -250,14 +250,14 @@ namespace App.Networking
 				// Version 0, followed by the nine RSAPrivateKey INTEGERs in their fixed order.
 				// Reordering these writes changes the meaning of the DER.
 				vd.WriteInteger(0);
-				vd.WriteTaggedBytes(this.values.firstItem.W(), 2);
-				vd.WriteTaggedBytes(this.values.thirdItem.W(), 2);
-				vd.WriteTaggedBytes(this.values.secondItem.W(), 2);
-				vd.WriteTaggedBytes(this.primeP.W(), 2);
-				vd.WriteTaggedBytes(this.values.fourthItem.W(), 2);
-				vd.WriteTaggedBytes(this.values.fifthItem.W(), 2);
-				vd.WriteTaggedBytes(this.values.sixthItem.W(), 2);
-				vd.WriteTaggedBytes(this.primeExponentQ.W(), 2);
+				vd.WriteTaggedBytes(this.values.firstItem.ToBigEndianBytes(), 2);
+				vd.WriteTaggedBytes(this.values.thirdItem.ToBigEndianBytes(), 2);
+				vd.WriteTaggedBytes(this.values.secondItem.ToBigEndianBytes(), 2);
+				vd.WriteTaggedBytes(this.primeP.ToBigEndianBytes(), 2);
+				vd.WriteTaggedBytes(this.values.fourthItem.ToBigEndianBytes(), 2);
+				vd.WriteTaggedBytes(this.values.fifthItem.ToBigEndianBytes(), 2);
+				vd.WriteTaggedBytes(this.values.sixthItem.ToBigEndianBytes(), 2);
+				vd.WriteTaggedBytes(this.primeExponentQ.ToBigEndianBytes(), 2);
 				vd.SetSequenceTag();
 				byte[] array2 = vd.GetEncodedBytes();
 				vd = new BerCodec();

@@ -14,7 +14,7 @@ namespace App.Networking
 		{
             this.payload.Bytes = ticket;
             this.masterSecret = secret;
-			this.payload.Handle = ArrayUtil.U();
+			this.payload.Handle = ArrayUtil.TickMilliseconds();
 		}
 
 		public byte[] GetTicketBytes()
@@ -52,7 +52,7 @@ namespace App.Networking
 			{
 				return false;
 			}
-			return ArrayUtil.U() < this.payload.Handle + 36000000L;
+			return ArrayUtil.TickMilliseconds() < this.payload.Handle + 36000000L;
 		}
 
 		public bool IsNewerThan(SessionTicket other)

@@ -237,7 +237,7 @@ namespace App.Networking {
     protected internal virtual void ScheduleReconnect() {
       if (reconnecting) return;
       if (this.GetMaxRetryCount() <= 0 || settings.height < this.GetMaxRetryCount()) {
-        if (ArrayUtil.U() >= settings.position) {
+        if (ArrayUtil.TickMilliseconds() >= settings.position) {
           try {
             reconnecting = true;
             this.AttemptConnect();
@@ -258,7 +258,7 @@ namespace App.Networking {
                 FireError(1037, "Reconnection attempts stopped. MaxRetryCount reached.");
               }
             }
-            settings.position = ArrayUtil.U() + (e * 1000);
+            settings.position = ArrayUtil.TickMilliseconds() + (e * 1000);
             reconnecting = false;
           }
         }
@@ -503,7 +503,7 @@ namespace App.Networking {
         }
         SharedSecret = new BigNumber(1, secret);
       } else {
-        SharedSecret = RemoteKexValue.v(DhPrivateExponent, DhModulus);
+        SharedSecret = RemoteKexValue.ModPow(DhPrivateExponent, DhModulus);
       }
     }
 
@@ -537,7 +537,7 @@ namespace App.Networking {
         this.GenerateDhKey();
         this.LogInfo("Sending Diffie-Hellman key exchange initialization request.");
         packet = SshTransport.CreatePacket(30);
-        packet.WriteLengthPrefixed(GetLocalKexValue().W());
+        packet.WriteLengthPrefixed(GetLocalKexValue().ToBigEndianBytes());
         this.SendPacketEx(packet, true);
       }
     }
@@ -587,7 +587,7 @@ namespace App.Networking {
     protected internal void HandleGroupParameters(PacketBuffer packet) {
       DhModulus = new BigNumber(1, packet.ReadLengthPrefixedBytes());
       DhGenerator = new BigNumber(1, packet.ReadLengthPrefixedBytes());
-      int bits = DhModulus.b();
+      int bits = DhModulus.BitSize();
       try {
         if (this.NegotiatedKex.Equals(SshAlgorithmLists.KexGroupExchangeSha256)) {
           KexHash = CryptoHelpers.CreateHashAlgorithm("SHA256");
@@ -600,7 +600,7 @@ namespace App.Networking {
       this.SendDhPublic(new BigNumber(CryptoHelpers.GenerateRandomBytes(bits / 8)));
       this.LogInfo("Sending Diffie-Hellman group exchange init message. Server selected safe prime with order of " + bits + " bits.");
       packet = SshTransport.CreatePacket(32);
-      packet.WriteLengthPrefixed(LocalKexValue.W());
+      packet.WriteLengthPrefixed(LocalKexValue.ToBigEndianBytes());
       this.SendPacketEx(packet, true);
     }
 

@@ -520,7 +520,7 @@ namespace App.Networking
 				lock (SyncRoot) {
 					IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(Channels);
 					DataBuffer expired = new DataBuffer();
-					long now = ArrayUtil.U();
+					long now = ArrayUtil.TickMilliseconds();
 					while (keys.MoveNext()) {
 						object value = NetworkHelpers.GetDictionaryValue(Channels, keys.Current);
 						SshChannel channel = value as SshChannel;
@@ -549,8 +549,8 @@ namespace App.Networking
 		}
 
 		private void CheckKeepAlive() {
-			if (!Context.IsLocked && ArrayUtil.U() > NextKeepAliveTime) {
-				NextKeepAliveTime = ArrayUtil.U() + GetKeepAliveInterval() * 1000;
+			if (!Context.IsLocked && ArrayUtil.TickMilliseconds() > NextKeepAliveTime) {
+				NextKeepAliveTime = ArrayUtil.TickMilliseconds() + GetKeepAliveInterval() * 1000;
 				Context.IsLocked = true;
 				KeepAliveMissed++;
 
@@ -849,7 +849,7 @@ namespace App.Networking
 				if (Context.Provider != null) {
 					int compressedLength = 0;
 					if (!CompressHeaderWritten) {
-						ArrayUtil.b(ZlibHeader, 0, CompressBuffer, 0, ZlibHeader.Length);
+						ArrayUtil.CopyElements(ZlibHeader, 0, CompressBuffer, 0, ZlibHeader.Length);
 						compressedLength += ZlibHeader.Length;
 						CompressHeaderWritten = true;
 					}
@@ -858,7 +858,7 @@ namespace App.Networking
 					do {
 						if (CompressBuffer.Length == compressedLength) {
 							byte[] grown = new byte[compressedLength + 65536];
-							ArrayUtil.b(CompressBuffer, 0, grown, 0, compressedLength);
+							ArrayUtil.CopyElements(CompressBuffer, 0, grown, 0, compressedLength);
 							CompressBuffer = grown;
 						}
 						Context.Provider.X();
@@ -875,7 +875,7 @@ namespace App.Networking
 					ByteUtil.WriteBigEndian(totalLength - 4 - 16, output, 0, 4);
 					output[4] = (byte)paddingLength;
 					if (Context.Provider != null) {
-						ArrayUtil.b(CompressBuffer, 0, output, 5, length - 5);
+						ArrayUtil.CopyElements(CompressBuffer, 0, output, 5, length - 5);
 					} else {
 						packet.CopyTo(5, length - 5, output, 5);
 					}
@@ -896,7 +896,7 @@ namespace App.Networking
 					ByteUtil.WriteBigEndian(totalLength - 4, output, 0, 4);
 					output[4] = (byte)paddingLength;
 					if (Context.Provider != null) {
-						ArrayUtil.b(CompressBuffer, 0, output, 5, length - 5);
+						ArrayUtil.CopyElements(CompressBuffer, 0, output, 5, length - 5);
 					} else {
 						packet.CopyTo(5, length - 5, output, 5);
 					}
@@ -913,7 +913,7 @@ namespace App.Networking
 						Context.Hasher.TransformBlock(sequence, 0, sequence.Length, sequence, 0);
 						Context.Hasher.TransformBlock(output, 0, totalLength, output, 0);
 						Context.Hasher.TransformFinalBlock(new byte[0], 0, 0);
-						ArrayUtil.b(CryptoHelpers.GetHashValue(Context.Hasher), 0, output, totalLength, OutMacLength);
+						ArrayUtil.CopyElements(CryptoHelpers.GetHashValue(Context.Hasher), 0, output, totalLength, OutMacLength);
 					}
 
 					if (Context.Transform != null && !OutboundEtm) {
@@ -1061,7 +1061,7 @@ namespace App.Networking
 			if (value == null) {
 				return null;
 			}
-			byte[] bytes = value.W();
+			byte[] bytes = value.ToBigEndianBytes();
 
 			if (bytes[0] == 0x00) {
 				bytes = ByteUtil.CopyRange(bytes, 1, bytes.Length - 1);
@@ -1248,7 +1248,7 @@ namespace App.Networking
 			channel.ReduceOffset(count);
 
 			if (channel.GetNewLine() > 0) {
-				channel.SetWindowSize(ArrayUtil.U() + channel.GetNewLine() * TimeoutInMilliseconds);
+				channel.SetWindowSize(ArrayUtil.TickMilliseconds() + channel.GetNewLine() * TimeoutInMilliseconds);
 			}
 		}
 
@@ -1564,7 +1564,7 @@ namespace App.Networking
 
 		public void SendDhPublic(BigNumber value) {
 			DhPrivateExponent = value;
-			SetSharedSecret(DhGenerator.v(DhPrivateExponent, DhModulus));
+			SetSharedSecret(DhGenerator.ModPow(DhPrivateExponent, DhModulus));
 		}
 
 		protected internal virtual void ReadKexInit(PacketBuffer packet) {
@@ -1673,20 +1673,20 @@ namespace App.Networking
 				if (!GexSkipRange) {
 					buffer.WriteInt32(GexMaxBits);
 				}
-				buffer.WriteLengthPrefixed(DhModulus.W());
-				buffer.WriteLengthPrefixed(DhGenerator.W());
-				buffer.WriteLengthPrefixed(LocalKexValue.W());
-				buffer.WriteLengthPrefixed(RemoteKexValue.W());
+				buffer.WriteLengthPrefixed(DhModulus.ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(DhGenerator.ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(LocalKexValue.ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(RemoteKexValue.ToBigEndianBytes());
 
-				buffer.WriteLengthPrefixed(SharedSecret.W());
+				buffer.WriteLengthPrefixed(SharedSecret.ToBigEndianBytes());
 			} else if (SshAlgorithmLists.IsEcdhOrCurve25519(NegotiatedKex)) {
 				buffer.WriteLengthPrefixed(ExtraKexValueB);
 				buffer.WriteLengthPrefixed(ExtraKexValueA);
-				buffer.WriteLengthPrefixed(SharedSecret.W());
+				buffer.WriteLengthPrefixed(SharedSecret.ToBigEndianBytes());
 			} else {
-				buffer.WriteLengthPrefixed(LocalKexValue.W());
-				buffer.WriteLengthPrefixed(RemoteKexValue.W());
-				buffer.WriteLengthPrefixed(SharedSecret.W());
+				buffer.WriteLengthPrefixed(LocalKexValue.ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(RemoteKexValue.ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(SharedSecret.ToBigEndianBytes());
 			}
 
 			try {
@@ -1731,7 +1731,7 @@ namespace App.Networking
 			try {
 				byte[] key = new byte[size];
 				byte[] exchangeHash = GetExchangeHash();
-				byte[] secret = SharedSecret.W();
+				byte[] secret = SharedSecret.ToBigEndianBytes();
 				PacketBuffer buffer = new PacketBuffer();
 				buffer.WriteLengthPrefixed(secret);
 				buffer.WriteBytes(exchangeHash);
@@ -1739,7 +1739,7 @@ namespace App.Networking
 				buffer.WriteBytes(SessionId);
 				byte[] digest = KexHash.ComputeHash(buffer.ToArray());
 				int filled = Math.Min(digest.Length, size);
-				ArrayUtil.b(digest, 0, key, 0, filled);
+				ArrayUtil.CopyElements(digest, 0, key, 0, filled);
 
 				while (filled < key.Length) {
 					buffer = new PacketBuffer();
@@ -1747,7 +1747,7 @@ namespace App.Networking
 					buffer.WriteBytes(exchangeHash);
 					buffer.WriteRange(key, 0, filled);
 					digest = KexHash.ComputeHash(buffer.ToArray());
-					ArrayUtil.b(digest, 0, key, filled, Math.Min(size - filled, digest.Length));
+					ArrayUtil.CopyElements(digest, 0, key, filled, Math.Min(size - filled, digest.Length));
 					filled += digest.Length;
 				}
 
@@ -1972,7 +1972,7 @@ namespace App.Networking
 					(count + counter.Length - 1) / counter.Length;
 				byte[] keyStream = new byte[blocks * counter.Length];
 				for (int i = 0; i < blocks; i++) {
-					ArrayUtil.b(counter, 0, keyStream, counter.Length * i, counter.Length);
+					ArrayUtil.CopyElements(counter, 0, keyStream, counter.Length * i, counter.Length);
 					IncrementCounter(counter);
 				}
 				transform.TransformBlock(keyStream, 0, keyStream.Length, keyStream, 0);
@@ -2013,8 +2013,8 @@ namespace App.Networking
 				RSAParameters rsaParameters = (RSAParameters)keyParameters;
 
 				buffer.WriteAsciiString("ssh-rsa");
-				buffer.WriteLengthPrefixed(new BigNumber(1, rsaParameters.Exponent).W());
-				buffer.WriteLengthPrefixed(new BigNumber(1, rsaParameters.Modulus).W());
+				buffer.WriteLengthPrefixed(new BigNumber(1, rsaParameters.Exponent).ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(new BigNumber(1, rsaParameters.Modulus).ToBigEndianBytes());
 			} else if (keyParameters is CurveKeyPair) {
 				CurveKeyPair curveKey = (CurveKeyPair)keyParameters;
 
@@ -2031,10 +2031,10 @@ namespace App.Networking
 				DSAParameters dsaParameters = (DSAParameters)keyParameters;
 
 				buffer.WriteAsciiString("");
-				buffer.WriteLengthPrefixed(new BigNumber(1, dsaParameters.P).W());
-				buffer.WriteLengthPrefixed(new BigNumber(1, dsaParameters.Q).W());
-				buffer.WriteLengthPrefixed(new BigNumber(1, dsaParameters.G).W());
-				buffer.WriteLengthPrefixed(new BigNumber(1, dsaParameters.Y).W());
+				buffer.WriteLengthPrefixed(new BigNumber(1, dsaParameters.P).ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(new BigNumber(1, dsaParameters.Q).ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(new BigNumber(1, dsaParameters.G).ToBigEndianBytes());
+				buffer.WriteLengthPrefixed(new BigNumber(1, dsaParameters.Y).ToBigEndianBytes());
 			}
 			return buffer.ToArray();
 		}
@@ -2288,7 +2288,7 @@ namespace App.Networking
 		protected internal virtual bool HandlePacket(PacketBuffer packet) {
 
 			SshChannel channel = null;
-			NextKeepAliveTime = ArrayUtil.U() + GetKeepAliveInterval() * 1000;
+			NextKeepAliveTime = ArrayUtil.TickMilliseconds() + GetKeepAliveInterval() * 1000;
 			KeepAliveMissed = 0;
 
 			if (RekeyInProgress && GetPacketType(packet) == 20) {
@@ -2385,7 +2385,7 @@ namespace App.Networking
 							channel = GetChannel(LastChannelId + "");
 							if (GetChannelIdleTimeout() > 0) {
 								channel.SetChannelId(GetChannelIdleTimeout());
-								channel.SetWindowSize(ArrayUtil.U() + channel.GetNewLine() *
+								channel.SetWindowSize(ArrayUtil.TickMilliseconds() + channel.GetNewLine() *
 									TimeoutInMilliseconds);
 							}
 						} catch (CryptoException ex) {
@@ -2409,7 +2409,7 @@ namespace App.Networking
 
 						if (channel != null) {
 							if (channel.GetNewLine() > 0) {
-								channel.SetWindowSize(ArrayUtil.U() + channel.GetNewLine() * TimeoutInMilliseconds);
+								channel.SetWindowSize(ArrayUtil.TickMilliseconds() + channel.GetNewLine() * TimeoutInMilliseconds);
 							}
 
 							if (channel.GetBufferedCount() > 0) channel.ProcessIncomingData(packet.ReadLengthPrefixedBytes()); else if (
@@ -2529,7 +2529,7 @@ namespace App.Networking
 
 		private void AppendInboundData(byte[] data, int offset, int count) {
 			try {
-				ArrayUtil.b(data, offset, Context.Buffer, InRead, count);
+				ArrayUtil.CopyElements(data, offset, Context.Buffer, InRead, count);
 			} catch (Exception ex) {
 				string message = "Packet processing failed: " + CryptoException.DescribeException(ex);
 				throw new CryptoException(ex, 1015, message);
@@ -2609,7 +2609,7 @@ namespace App.Networking
 						}
 
 						byte[] packetBuffer = new byte[Context.Length];
-						ArrayUtil.b(Context.Buffer, 0, packetBuffer, 0, 4);
+						ArrayUtil.CopyElements(Context.Buffer, 0, packetBuffer, 0, 4);
 						Context.Buffer = packetBuffer;
 
 						ReadState = 2;
@@ -2636,7 +2636,7 @@ namespace App.Networking
 
 						if (Context.Length > Context.Buffer.Length) {
 							byte[] packetBuffer = new byte[Context.Length];
-							ArrayUtil.b(Context.Buffer, 0, packetBuffer, 0, InRead);
+							ArrayUtil.CopyElements(Context.Buffer, 0, packetBuffer, 0, InRead);
 							Context.Buffer = packetBuffer;
 						}
 
@@ -2669,7 +2669,7 @@ namespace App.Networking
 
 						if (InMacLength > 0) {
 							count = Math.Min(remaining, InMacLength - Context.Offset);
-							ArrayUtil.b(data, offset, InMacBuffer, Context.Offset, count);
+							ArrayUtil.CopyElements(data, offset, InMacBuffer, Context.Offset, count);
 							Context.Offset += count;
 							offset += count;
 							remaining -= count;
@@ -2732,7 +2732,7 @@ namespace App.Networking
 							do {
 								if (InflateBuffer.Length == inflated) {
 									byte[] grown = new byte[inflated + 65536];
-									ArrayUtil.b(InflateBuffer, 0, grown, 0, inflated);
+									ArrayUtil.CopyElements(InflateBuffer, 0, grown, 0, inflated);
 									InflateBuffer = grown;
 								}
 
@@ -2802,7 +2802,7 @@ namespace App.Networking
 
 		private byte[] MaskPassword(byte[] data, int offset) {
 			byte[] copy = new byte[data.Length];
-			ArrayUtil.b(data, 0, copy, 0, copy.Length);
+			ArrayUtil.CopyElements(data, 0, copy, 0, copy.Length);
 
 			PacketBuffer reader = new PacketBuffer(copy);
 			reader.ReadBytes(offset);

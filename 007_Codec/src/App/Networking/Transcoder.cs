@@ -313,7 +313,7 @@ namespace App.Networking
 		public void SetEncodeHash(bool value) {encodeHash=value;}
 		
 		private string FillHeaderBuffer(int start,int length) {
-			ArrayUtil.b(InputBuffer2,start,InputBuffer2,0,length);
+			ArrayUtil.CopyElements(InputBuffer2,start,InputBuffer2,0,length);
 			int count=InputStream.ReadChunk(InputBuffer2,length,63-length);
 			if(count==-1) count=0;
 			return ByteUtil.U(InputBuffer2,0,count+length);
@@ -1082,7 +1082,7 @@ namespace App.Networking
 		
 		internal void EncodeQuotedPrintable() {
 			bool[] unescaped=new bool[UnescapedChars.Length];
-			ArrayUtil.b(UnescapedChars,0,unescaped,0,(unescaped).Length);
+			ArrayUtil.CopyElements(UnescapedChars,0,unescaped,0,(unescaped).Length);
 			// add the configured unreserved characters
 			for(int index=0;index<settings.q.Length;index++)
 			{
@@ -1248,7 +1248,7 @@ namespace App.Networking
 					// Now move back the rest of the buffer
 					if(BufferPosition<63)
 					{
-						ArrayUtil.b(InputBuffer2,BufferPosition,InputBuffer2,0,63-BufferPosition);
+						ArrayUtil.CopyElements(InputBuffer2,BufferPosition,InputBuffer2,0,63-BufferPosition);
 					}
 					read=InputStream.ReadChunk(InputBuffer2,63-BufferPosition,BufferPosition);
 					UpdateProgress();
@@ -1290,7 +1290,7 @@ namespace App.Networking
 					}
 				}
 				OutputCount-=length;
-				ArrayUtil.b(OutputBuffer2,length,nextLine,0,OutputCount);
+				ArrayUtil.CopyElements(OutputBuffer2,length,nextLine,0,OutputCount);
 				OutputBuffer2[length++]=(byte)'='; // soft line break
 			}
 			else if(OutputCount>0)

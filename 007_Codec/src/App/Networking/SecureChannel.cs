@@ -54,7 +54,7 @@ namespace App.Networking
 
 		public void SetTargetHost(string value)
 		{
-			base.t = value;
+			base.TargetHost = value;
 		}
 
 		public void SetTargetName(string value)
@@ -169,10 +169,10 @@ namespace App.Networking
 			this.state.isPending = false;
 			// Clears both the decrypt phase and the encrypt-on-send flag, so until the handshake
 			// completes, EncryptAndSend either rejects data or passes it through unencrypted.
-			base.r = (this.state.isFirst = false);
+			base.IsEncrypting = (this.state.isFirst = false);
 			this.alpnProtocol = "";
 			// Marks the handshake as running. EncryptAndSend refuses data while this is set.
-			base.S = true;
+			base.IsHandshaking = true;
 			try
 			{
 				IntPtr rootStore = (this.clientCertificate == null) ? IntPtr.Zero : this.clientCertificate.GetNativeHandle();
@@ -181,7 +181,7 @@ namespace App.Networking
 				// block acquires fresh ones.
 				if (this.state.isGrouped && base.Credentials != null)
 				{
-					if (!base.Credentials.S(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.a, base.t, this.credentialName, rootStore))
+					if (!base.Credentials.S(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.CredentialPeerName, base.TargetHost, this.credentialName, rootStore))
 					{
 						base.Credentials.Dispose();
 						base.Credentials = null;
@@ -199,9 +199,9 @@ namespace App.Networking
 							base.Credentials.Dispose();
 							base.Credentials = null;
 						}
-						secHandle = CertLib.AcquireCredentials(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.a, base.t, this.credentialName, rootStore, null);
+						secHandle = CertLib.AcquireCredentials(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.CredentialPeerName, base.TargetHost, this.credentialName, rootStore, null);
 						base.Credentials = new SecurityContext(secHandle);
-						base.Credentials.d(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.a, base.t, this.credentialName, rootStore);
+						base.Credentials.d(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.CredentialPeerName, base.TargetHost, this.credentialName, rootStore);
 						// The listener is dereferenced here without a null check, so SetLogger
 						// must have supplied a listener before this call.
 						this.listener.ReportSslStatus(this.DescribeEnabledProtocols(this.state.rank));
@@ -244,7 +244,7 @@ namespace App.Networking
 			{
 				result = (base.DecryptedLength > 0);
 			}
-			else if (!base.S)
+			else if (!base.IsHandshaking)
 			{
 				result = (this.bufferedLength > 0);
 			}
@@ -320,33 +320,33 @@ namespace App.Networking
 			// rejected as pending. End of stream outside a handshake changes nothing here.
 			if (count == 0)
 			{
-				if (base.S)
+				if (base.IsHandshaking)
 				{
 					string message = "Remote end disconnected during SSL handshake.";
 					this.listener.ReportSslStatus(message);
-					base.S = false;
+					base.IsHandshaking = false;
 				}
 			}
 			else
 			{
 				this.bufferedLength += count;
-				if (base.S)
+				if (base.IsHandshaking)
 				{
 					this.listener.ReportSslStatus("Receiving " + count + " bytes of handshake data.");
 				}
 				// Loops until the handshake or decryption step reports that it needs more bytes.
 				// Each step consumes from the front of the buffer.
-				bool more = this.state.isFirst || base.S;
+				bool more = this.state.isFirst || base.IsHandshaking;
 				while (more)
 				{
 					// this.V marks a renegotiation request. A server switches back into handshake
 					// mode and lets the next ContinueHandshake answer it.
-					if (this.V && !this.state.isMarked)
+					if (this.RenegotiationRequested && !this.state.isMarked)
 					{
-						base.S = true;
-						this.V = false;
+						base.IsHandshaking = true;
+						this.RenegotiationRequested = false;
 					}
-					if (base.S)
+					if (base.IsHandshaking)
 					{
 						more = this.ContinueHandshake();
 					}
@@ -358,19 +358,19 @@ namespace App.Networking
 			}
 			// A client answers a renegotiation by starting a new handshake itself. Both roles then
 			// return to handshake mode.
-			if (this.V)
+			if (this.RenegotiationRequested)
 			{
 				if (this.state.isMarked)
 				{
 					this.StartHandshake();
 				}
-				base.S = true;
-				this.V = false;
+				base.IsHandshaking = true;
+				this.RenegotiationRequested = false;
 			}
 			// Outside a handshake, hands the plaintext (the decrypted prefix, or everything after
 			// decryption stopped) to the encoder. Only the bytes it accepts are removed, and the
 			// rest stay at the front for the next call.
-			if (!base.S)
+			if (!base.IsHandshaking)
 			{
 				int consumed = this.state.isFirst ? base.DecryptedLength : this.bufferedLength;
 				consumed = this.encoder.u(this.state.buffer, 0, consumed);
@@ -398,13 +398,13 @@ namespace App.Networking
 				// Surfaces any error stored by an earlier handshake or receive before sending more
 				// data.
 				base.RethrowPendingError();
-				if (base.S)
+				if (base.IsHandshaking)
 				{
 					// Data sent mid-handshake fails with the Winsock would-block error (10035), so
 					// callers can retry once the handshake is done.
 					throw new SocketException(10035);
 				}
-				if (base.r)
+				if (base.IsEncrypting)
 				{
 					int sent = 0;
 					while (count > 0)
@@ -417,7 +417,7 @@ namespace App.Networking
 						int encryptedLength = 0;
 						try
 						{
-							encryptedLength = SSLSockFilter.Encrypt(this.state.bytes, this.headerSize, base.v, chunk, this.contextHandle);
+							encryptedLength = SSLSockFilter.Encrypt(this.state.bytes, this.headerSize, base.TrailerSize, chunk, this.contextHandle);
 						}
 						catch (NSSystemException ex)
 						{
@@ -494,7 +494,7 @@ namespace App.Networking
 							this.listener.ReportSslStatus("Sending " + token.cbBuffer + " bytes of handshake data.");
 						}
 						this.SendToken(token);
-						base.S = true;
+						base.IsHandshaking = true;
 					}
 					finally
 					{
@@ -589,7 +589,7 @@ namespace App.Networking
 			if (status < 0)
 			{
 				string message = "Error during handshake: " + NSSystem.FormatMessage(status);
-				base.S = false;
+				base.IsHandshaking = false;
 				this.CompleteHandshake(new CryptoException(276, message));
 				this.Abort();
 			}
@@ -733,8 +733,8 @@ namespace App.Networking
 				}
 				// Handshake finished. From here on, incoming records are decrypted and outgoing
 				// data is encrypted. Stream sizes must be known before the first EncryptAndSend.
-				base.S = false;
-				base.r = (this.state.isFirst = true);
+				base.IsHandshaking = false;
+				base.IsEncrypting = (this.state.isFirst = true);
 				this.listener.ReportSslStatus(this.GetConnectionInfo());
 				this.QueryStreamSizes();
 				this.CompleteHandshake(null);
@@ -804,7 +804,7 @@ namespace App.Networking
 				this.state.isPending = true;
 				this.state.isFirst = false;
 				this.listener.ReportSslStatus("Remote end signaled end of session.");
-				if (base.r)
+				if (base.IsEncrypting)
 				{
 					this.SendCloseNotify();
 				}
@@ -815,7 +815,7 @@ namespace App.Networking
 				// no_renegotiation alert (description 100) is sent and the connection continues.
 				if (this.state.isLast)
 				{
-					this.V = true;
+					this.RenegotiationRequested = true;
 				}
 				else
 				{
@@ -997,10 +997,10 @@ namespace App.Networking
 			}
 			this.headerSize = streamSizes.cbHeader;
 			this.state.index = streamSizes.cbMaximumMessage;
-			base.v = streamSizes.cbTrailer;
+			base.TrailerSize = streamSizes.cbTrailer;
 			try
 			{
-				this.state.bytes = new byte[this.headerSize + this.state.index + base.v];
+				this.state.bytes = new byte[this.headerSize + this.state.index + base.TrailerSize];
 			}
 			catch (SystemException ex)
 			{
@@ -1053,7 +1053,7 @@ namespace App.Networking
 		/// </summary>
 		private void SendCloseNotify()
 		{
-			if (base.r)
+			if (base.IsEncrypting)
 			{
 				SecBuffer token = default(SecBuffer);
 				uint contextAttributes = 0u;
@@ -1076,7 +1076,7 @@ namespace App.Networking
 							}
 						}
 					}
-					base.r = false;
+					base.IsEncrypting = false;
 				}
 			}
 		}

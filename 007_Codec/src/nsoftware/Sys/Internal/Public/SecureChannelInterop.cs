@@ -609,16 +609,16 @@ namespace App.Networking
 
 		/// <summary>The credentials in use.</summary>
 		protected internal nsoftware.Sys.Internal.Public.SecurityContext Credentials;
-		/// <summary>A handshake is running (S), outgoing data is encrypted (r), the peer asked to renegotiate (V).</summary>
-		protected internal bool S;
-		protected internal bool r;
-		protected internal bool V;
-		/// <summary>Decrypted bytes at the front of the receive buffer (DecryptedLength); the record trailer size (v).</summary>
+		/// <summary>A handshake is running (IsHandshaking), outgoing data is encrypted (IsEncrypting), the peer asked to renegotiate (RenegotiationRequested).</summary>
+		protected internal bool IsHandshaking;
+		protected internal bool IsEncrypting;
+		protected internal bool RenegotiationRequested;
+		/// <summary>Decrypted bytes at the front of the receive buffer (DecryptedLength); the record trailer size (TrailerSize).</summary>
 		protected internal int DecryptedLength;
-		protected internal int v;
-		/// <summary>The target host (t) and the peer name the credentials are kept for (a).</summary>
-		protected internal string t;
-		protected internal string a;
+		protected internal int TrailerSize;
+		/// <summary>The target host (TargetHost) and the peer name the credentials are kept for (CredentialPeerName).</summary>
+		protected internal string TargetHost;
+		protected internal string CredentialPeerName;
 		/// <summary>Held while received bytes are appended and processed.</summary>
 		protected internal object ReceiveLock = new object();
 	}

@@ -107,7 +107,7 @@ namespace App.Networking
 		internal int t { get { return integerValue; } }
 	}
 
-	/// <summary>A Name: the RDN sequence as one element (J), set from KeyUtils.ParseName.</summary>
+	/// <summary>A Name: the RDN sequence as one element (RdnSequence), set from KeyUtils.ParseName.</summary>
 	internal sealed class NameAsn1 : Asn1Value
 	{
 		internal Asn1Value Names = new AnyValue { Tag = 0x30 };
@@ -117,7 +117,7 @@ namespace App.Networking
 			this.Tag = 0x30;
 		}
 
-		internal Asn1Value J { get { return Names; } }
+		internal Asn1Value RdnSequence { get { return Names; } }
 
 		public override void Encode(BerCodec codec)
 		{
@@ -168,13 +168,13 @@ namespace App.Networking
 		internal SubjectPublicKeyInfoAsn1 SubjectPublicKeyInfo = new SubjectPublicKeyInfoAsn1();
 		internal Asn1Value Extensions = new Asn1Value { Tag = 0xA3, isEnabled = false };
 
-		internal ExplicitValue n { get { return Version; } }
-		internal BigIntegerValue ahq { get { return SerialNumber; } }
-		internal NameAsn1 T { get { return Issuer; } }
-		internal ValidityAsn1 h { get { return Validity; } }
-		internal NameAsn1 ahs { get { return Subject; } }
-		internal SubjectPublicKeyInfoAsn1 aht { get { return SubjectPublicKeyInfo; } }
-		internal Asn1Value x { get { return Extensions; } }
+		internal ExplicitValue VersionField { get { return Version; } }
+		internal BigIntegerValue Serial { get { return SerialNumber; } }
+		internal NameAsn1 IssuerName { get { return Issuer; } }
+		internal ValidityAsn1 ValidityPeriod { get { return Validity; } }
+		internal NameAsn1 SubjectName { get { return Subject; } }
+		internal SubjectPublicKeyInfoAsn1 PublicKeyInfo { get { return SubjectPublicKeyInfo; } }
+		internal Asn1Value ExtensionsValue { get { return Extensions; } }
 
 		protected override Asn1Value[] Fields()
 		{
@@ -188,29 +188,29 @@ namespace App.Networking
 		internal TbsCertificateAsn1 TbsCertificate = new TbsCertificateAsn1();
 		internal AlgorithmIdentifierAsn1 SignatureAlgorithm = new AlgorithmIdentifierAsn1();
 		internal BitStringValue SignatureValue = new BitStringValue();
-		internal TbsCertificateAsn1 v { get { return TbsCertificate; } }
-		internal AlgorithmIdentifierAsn1 n { get { return SignatureAlgorithm; } }
+		internal TbsCertificateAsn1 Tbs { get { return TbsCertificate; } }
+		internal AlgorithmIdentifierAsn1 SignatureAlgorithmId { get { return SignatureAlgorithm; } }
 		protected override Asn1Value[] Fields() { return new Asn1Value[] { TbsCertificate, SignatureAlgorithm, SignatureValue }; }
 	}
 
 	/// <summary>A decoded certificate of the file stores: h the structure, F/Export its DER bytes.</summary>
 	internal sealed class CertificateData
 	{
-		internal CertificateAsn1 h = new CertificateAsn1();
+		internal CertificateAsn1 Structure = new CertificateAsn1();
 		private byte[] encoded;
 
-		internal void r(byte[] data)
+		internal void Decode(byte[] data)
 		{
-			h = new CertificateAsn1();
-			h.DecodeComplete(data);
-			encoded = ByteUtil.CopyRange(data, 0, h.headerLength + h.contentLength);
+			Structure = new CertificateAsn1();
+			Structure.DecodeComplete(data);
+			encoded = ByteUtil.CopyRange(data, 0, Structure.headerLength + Structure.contentLength);
 		}
 
-		internal void DecodeComplete(byte[] data) { r(data); }
+		internal void DecodeComplete(byte[] data) { Decode(data); }
 
-		internal byte[] F() { return encoded ?? h.GetValueBytes(); }
+		internal byte[] EncodedBytes() { return encoded ?? Structure.GetValueBytes(); }
 
-		internal byte[] Export() { return F(); }
+		internal byte[] Export() { return EncodedBytes(); }
 	}
 
 	/// <summary>The list of a certificate's extensions (a SEQUENCE of Extension), r decodes it.</summary>
@@ -410,7 +410,7 @@ namespace App.Networking
 		internal CertificateData Item(int index)
 		{
 			CertificateData certificate = new CertificateData();
-			certificate.r(GetChild(index).GetValueBytes());
+			certificate.Decode(GetChild(index).GetValueBytes());
 			return certificate;
 		}
 	}

@@ -1,7 +1,7 @@
 namespace App.Networking
 {
     /// <summary>
-    /// Both constructors load Key through KeyUtils.l from the certificate's h.v.aht.
+    /// Both constructors load Key through KeyUtils.l from the certificate's h.v.PublicKeyInfo.
     /// </summary>
     sealed class CertificateHolder
     {
@@ -13,7 +13,7 @@ namespace App.Networking
         {
             Data = a;
             Key = new KeyStore();
-            KeyUtils.l(Key, Data.h.v.aht);
+            KeyUtils.l(Key, Data.Structure.Tbs.PublicKeyInfo);
         }
 
         public CertificateHolder(byte[] a)
@@ -21,13 +21,13 @@ namespace App.Networking
             Data = new CertificateData();
             Key = new KeyStore();
             Data.DecodeComplete(a);
-            KeyUtils.l(Key, Data.h.v.aht);
+            KeyUtils.l(Key, Data.Structure.Tbs.PublicKeyInfo);
         }
 
         public byte[] GetRawData()
         {
             // Null Data yields an empty array instead of an exception.
-            return (Data == null) ? (SecurityProvider.EmptyBytes) : Data.F();
+            return (Data == null) ? (SecurityProvider.EmptyBytes) : Data.EncodedBytes();
         }
     }
 }

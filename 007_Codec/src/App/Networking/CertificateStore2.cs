@@ -313,7 +313,7 @@ namespace App.Networking
 			try {
 				// The certificate is built from the key pair and valid for 365 days. A generated
 				// suffix keeps the subject name distinct from one load to the next.
-				cert.h = KeyUtils.n(keyPair,
+				cert.Structure = KeyUtils.n(keyPair,
 								   "CN=pem_key_" + ByteUtil.m(),
 								   1,
 								   0,
@@ -329,7 +329,7 @@ namespace App.Networking
 
 		private static CertificateData ParseCertificate(byte[] data){
 			CertificateData cert = new CertificateData();
-			cert.r(data);
+			cert.Decode(data);
 			return cert;
 		}
 
@@ -823,17 +823,17 @@ namespace App.Networking
 		}
 
 		protected internal byte[] GetRawData(CertificateData r){
-			return ByteUtil.CopyOf(r.F());
+			return ByteUtil.CopyOf(r.EncodedBytes());
 		}
 
 		protected internal String GetValidFrom(CertificateData r){
-			DateTime date = KeyUtils.T(r.h.v.h.a.T, r.h.v.h.a.B);
+			DateTime date = KeyUtils.T(r.Structure.Tbs.ValidityPeriod.a.T, r.Structure.Tbs.ValidityPeriod.a.B);
 			String result = DateTimeUtil.FormatDate(date, "dd-MMM-yyyy HH:mm:ss");
 			return result;
 		}
 
 		protected internal String GetValidTo(CertificateData r){
-			DateTime date = KeyUtils.T(r.h.v.h.F.T, r.h.v.h.F.B);
+			DateTime date = KeyUtils.T(r.Structure.Tbs.ValidityPeriod.F.T, r.Structure.Tbs.ValidityPeriod.F.B);
 			String result = DateTimeUtil.FormatDate(date, "dd-MMM-yyyy HH:mm:ss");
 			return result;
 		}
@@ -841,9 +841,9 @@ namespace App.Networking
 		protected internal DataBuffer GetAttributes(CertificateData r){
 			DataBuffer al;
 			
-			if (r.h.v.x.isEnabled) {
+			if (r.Structure.Tbs.ExtensionsValue.isEnabled) {
 				ExtensionList s = new ExtensionList();
-				s.r(r.h.v.x.content);
+				s.r(r.Structure.Tbs.ExtensionsValue.content);
 				al = KeyUtils.ExtensionEntries(s);
 			} else {
 				al = new DataBuffer();
@@ -853,30 +853,30 @@ namespace App.Networking
 		}
 
 		protected internal String GetIssuerName(CertificateData r) {
-			String result = KeyUtils.w(r.h.v.T.J);
+			String result = KeyUtils.w(r.Structure.Tbs.IssuerName.RdnSequence);
 			return result;
 		}
 
 		protected internal string GetSerialNumber(CertificateData r){
-			String se = KeyUtils.N(r.h.v.T.J, true);
+			String se = KeyUtils.N(r.Structure.Tbs.IssuerName.RdnSequence, true);
 			return se;
 		}
 
 		protected internal static String GetPublicKeyOid(CertificateData r) {
-			String oid = KeyUtils.KeyAlgorithmOid(r.h.v.aht);
+			String oid = KeyUtils.KeyAlgorithmOid(r.Structure.Tbs.PublicKeyInfo);
 			return oid;
 		}
 
 		protected internal String GetKeyAlgorithmName(CertificateData r) {
-			return KeyUtils.Hg(r.h.v.aht);
+			return KeyUtils.Hg(r.Structure.Tbs.PublicKeyInfo);
 		}
 
 		protected internal int GetKeySize(CertificateData r) {
-			return KeyUtils.KeySizeInBits(r.h.v.aht);
+			return KeyUtils.KeySizeInBits(r.Structure.Tbs.PublicKeyInfo);
 		}
 
 		protected internal String GetThumbprint(CertificateData r) {
-			byte[] raw = r.h.v.ahq.content;
+			byte[] raw = r.Structure.Tbs.Serial.content;
 			// The hex string is padded with zeros to twice the byte length, because the number
 			// conversion drops leading zero bytes. For example, the bytes 00 0A come out as "A"
 			// and are padded back to "000A".
@@ -887,25 +887,25 @@ namespace App.Networking
 		}
 
 		protected internal String GetFriendlyName(CertificateData r) {
-			String nickname = r.h.n.t.s;
+			String nickname = r.Structure.SignatureAlgorithmId.t.s;
 			String result = KeyUtils.SignatureAlgorithmName(nickname);
 			return result;
 		}
 
 		protected internal static String GetSubjectName(CertificateData r) {
-			String result = KeyUtils.w(r.h.v.ahs.J);
+			String result = KeyUtils.w(r.Structure.Tbs.SubjectName.RdnSequence);
 			return result;
 		}
 
 		protected internal static String GetSubjectDisplayName(CertificateData r) {
-			String se = KeyUtils.N(r.h.v.ahs.J, true);
+			String se = KeyUtils.N(r.Structure.Tbs.SubjectName.RdnSequence, true);
 			return se;
 		}
 
 		protected internal String GetVersion(CertificateData r) {
 			String version;
 
-			switch (((CertVersionInfo) r.h.v.n.t).t) {
+			switch (((CertVersionInfo) r.Structure.Tbs.VersionField.t).t) {
 				case 0:
 					version = "V1";
 					break;
@@ -966,7 +966,7 @@ namespace App.Networking
 			if (r == null)  
 				return null;
 
-			return KeyUtils.Hf(r.h.v.aht);
+			return KeyUtils.Hf(r.Structure.Tbs.PublicKeyInfo);
 		}
 
 		/// <summary>
@@ -1144,7 +1144,7 @@ namespace App.Networking
 						// signature verifies is added, which guards against several certificates
 						// sharing the same name. The search stops at the first candidate that
 						// verifies.
-						if (KeyUtils.O(cert.h, cp)) {
+						if (KeyUtils.O(cert.Structure, cp)) {
 							chain.Add(cp);
 							AppendIssuers(candidate, chain);
 							break;

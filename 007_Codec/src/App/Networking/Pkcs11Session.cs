@@ -96,7 +96,7 @@ namespace App.Networking
 			for (int i = 0; i < certificates.ItemCount() && selected == null; i++)
 			{
 				CertificateHolder holder = (CertificateHolder)certificates.GetAt(i);
-				if (subject == "*" || KeyUtils.MatchesDistinguishedName(subject, KeyUtils.w(holder.Data.h.v.ahs.J))) selected = holder;
+				if (subject == "*" || KeyUtils.MatchesDistinguishedName(subject, KeyUtils.w(holder.Data.Structure.Tbs.SubjectName.RdnSequence))) selected = holder;
 			}
 		}
 

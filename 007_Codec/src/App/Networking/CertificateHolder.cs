@@ -1,7 +1,7 @@
 namespace App.Networking
 {
     /// <summary>
-    /// Both constructors load Key through KeyUtils.l from the certificate's h.v.PublicKeyInfo.
+    /// Both constructors load Key through KeyUtils.LoadPublicKeyInfo from the certificate's h.v.PublicKeyInfo.
     /// </summary>
     sealed class CertificateHolder
     {
@@ -13,7 +13,7 @@ namespace App.Networking
         {
             Data = a;
             Key = new KeyStore();
-            KeyUtils.l(Key, Data.Structure.Tbs.PublicKeyInfo);
+            KeyUtils.LoadPublicKeyInfo(Key, Data.Structure.Tbs.PublicKeyInfo);
         }
 
         public CertificateHolder(byte[] a)
@@ -21,7 +21,7 @@ namespace App.Networking
             Data = new CertificateData();
             Key = new KeyStore();
             Data.DecodeComplete(a);
-            KeyUtils.l(Key, Data.Structure.Tbs.PublicKeyInfo);
+            KeyUtils.LoadPublicKeyInfo(Key, Data.Structure.Tbs.PublicKeyInfo);
         }
 
         public byte[] GetRawData()

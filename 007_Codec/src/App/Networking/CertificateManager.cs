@@ -1008,7 +1008,7 @@ namespace App.Networking {
 									catch
 									{
 									}
-									if (identifierMatch is CertificateInfo2 && !string.IsNullOrEmpty(((CertificateInfo2)identifierMatch).Y()) && KeyUtils.Q(cert.GetCertificateBytes(), ((CertificateInfo2)identifierMatch).F()))
+									if (identifierMatch is CertificateInfo2 && !string.IsNullOrEmpty(((CertificateInfo2)identifierMatch).Y()) && KeyUtils.SameContent(cert.GetCertificateBytes(), ((CertificateInfo2)identifierMatch).F()))
 									{
 										errorStatus = 0;
 										break;
@@ -1056,7 +1056,7 @@ namespace App.Networking {
 								break;
 							}
 							CertificateInfo2 identifierMatch = store.FindBySubject(root.GetIdentifier(), SecurityProvider.EmptyBytes);
-							if (identifierMatch != null && !string.IsNullOrEmpty(identifierMatch.Y()) && KeyUtils.Q(root.GetCertificateBytes(), identifierMatch.F()))
+							if (identifierMatch != null && !string.IsNullOrEmpty(identifierMatch.Y()) && KeyUtils.SameContent(root.GetCertificateBytes(), identifierMatch.F()))
 							{
 								errorStatus &= ~0x20;
 								break;

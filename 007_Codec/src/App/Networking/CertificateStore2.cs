@@ -159,7 +159,7 @@ namespace App.Networking
 					{
 						CertificateEntry2 entry = new CertificateEntry2();
 
-						entry.Certificate = ParseCertificate(KeyUtils.g(ByteUtil.EncodeLatin1(body)));
+						entry.Certificate = ParseCertificate(KeyUtils.ToDer(ByteUtil.EncodeLatin1(body)));
 						entry.Subject = GetSubjectName(entry.Certificate);
 
 						Certificates.Add(entry);
@@ -181,7 +181,7 @@ namespace App.Networking
 			{
 				try {
 					CertificateEntry2 entry = new CertificateEntry2();
-					entry.Certificate = ParseCertificate(KeyUtils.g(data));
+					entry.Certificate = ParseCertificate(KeyUtils.ToDer(data));
 					entry.Subject = GetSubjectName(entry.Certificate);
 
 					Certificates.Add(entry);
@@ -205,9 +205,9 @@ namespace App.Networking
 			else if (format == 14 || format == 15)
 			{
 				KeyStore keyStore = new KeyStore();
-				KeyUtils.R(keyStore, text, Passphrase);
+				KeyUtils.LoadPuttyKey(keyStore, text, Passphrase);
 
-				PrivateKey = KeyUtils.z(keyStore, KeyName2);
+				PrivateKey = KeyUtils.GetKeyObject(keyStore, KeyName2);
 			}
 			else if (format == 16 || format == 17)
 			{
@@ -245,14 +245,14 @@ namespace App.Networking
 				if (!dp.IsComplete())
 					PublicKeyData = ByteUtil.UnwrapPem(ByteUtil.EncodeUtf8(KeyUtils.we(dp)), "PUBLIC KEY");
 
-				PrivateKey = KeyUtils.z(dp, KeyName2);
+				PrivateKey = KeyUtils.GetKeyObject(dp, KeyName2);
 			}
 			else if (format == 7 || format == 6)
 			{
 				try {
 					CertificateEntry2 entry = new CertificateEntry2();
 
-					entry.Certificate = ParseCertificate(KeyUtils.g(data));
+					entry.Certificate = ParseCertificate(KeyUtils.ToDer(data));
 					entry.Subject = GetSubjectName(entry.Certificate);
 
 					Certificates.Add(entry);
@@ -281,7 +281,7 @@ namespace App.Networking
 
 					if (session.S() != null)
 					{
-						PrivateKey = KeyUtils.z(session.S(), KeyName2);
+						PrivateKey = KeyUtils.GetKeyObject(session.S(), KeyName2);
 						Attributes = session.S().Attributes;
 					}
 				} catch (CryptoException) {
@@ -313,7 +313,7 @@ namespace App.Networking
 			try {
 				// The certificate is built from the key pair and valid for 365 days. A generated
 				// suffix keeps the subject name distinct from one load to the next.
-				cert.Structure = KeyUtils.n(keyPair,
+				cert.Structure = KeyUtils.BuildSelfSigned(keyPair,
 								   "CN=pem_key_" + ByteUtil.m(),
 								   1,
 								   0,
@@ -367,7 +367,7 @@ namespace App.Networking
 						keyStore.RsaParams.InverseQ = ByteUtil.DecodeBase64Text(child.GetText());
 				}
 
-				privateKeys.Add(KeyUtils.z(keyStore, keyName));
+				privateKeys.Add(KeyUtils.GetKeyObject(keyStore, keyName));
 			}
 			else if (node.MatchesName("DSAKeyValue")){
 				KeyStore keyStore = new KeyStore();
@@ -386,7 +386,7 @@ namespace App.Networking
 					else if (child.MatchesName("X"))
 						keyStore.DsaParams.X = ByteUtil.DecodeBase64Text(child.GetText());
 				}
-				privateKeys.Add(KeyUtils.z(keyStore, keyName));
+				privateKeys.Add(KeyUtils.GetKeyObject(keyStore, keyName));
 			}
 			else for (int i = 0; i < node.GetNewLine(); i++) {
 				ReadXmlKeys(node.GetNodeAt(i), keyName, certificates, privateKeys);
@@ -461,26 +461,26 @@ namespace App.Networking
 			}
 
 			if (ByteUtil.SameIgnoringCase(keyType, "SSH2 ENCRYPTED PRIVATE")){
-				KeyUtils.O(keyStore, data, password);
-				tmpKeyPair = KeyUtils.z(keyStore, keyName);
+				KeyUtils.LoadSsh2Key(keyStore, data, password);
+				tmpKeyPair = KeyUtils.GetKeyObject(keyStore, keyName);
 			}else if (ByteUtil.SameIgnoringCase(keyType, "SSH2 PUBLIC")){
 				KeyUtils.Hj(keyStore, data);
-				tmpKeyPair = KeyUtils.z(keyStore, keyName);
+				tmpKeyPair = KeyUtils.GetKeyObject(keyStore, keyName);
 			}else if (privatePEMKey){
-				data = KeyUtils.g(data);
+				data = KeyUtils.ToDer(data);
 				// A PKCS#8 key, encrypted or plain, has no DEK-Info header and is decoded in one
 				// step. Legacy RSA, DSA and EC blocks go through the header-driven decryption in
 				// the else branch instead.
 				if (cipherList == null && iv == null &&
 					(ByteUtil.SameIgnoringCase(keyType, "ENCRYPTED PRIVATE") ||
 					 ByteUtil.SameIgnoringCase(keyType, "PRIVATE"))){
-					KeyUtils.R(keyStore, data, false, ByteUtil.SameIgnoringCase(keyType, "ENCRYPTED PRIVATE"), password);
-					tmpKeyPair = KeyUtils.z(keyStore, keyName);
+					KeyUtils.LoadPkcs8(keyStore, data, false, ByteUtil.SameIgnoringCase(keyType, "ENCRYPTED PRIVATE"), password);
+					tmpKeyPair = KeyUtils.GetKeyObject(keyStore, keyName);
 				}else if (ByteUtil.SameIgnoringCase(keyType, "OPENSSH PRIVATE")){
 					tmpKeyPair = LoadOpenSshKey(data, password, keyName);
 				}else{
 					// decrypt if necessary
-					data = KeyUtils.F(data, password, cipherList, iv, false);
+					data = KeyUtils.DecryptPem(data, password, cipherList, iv, false);
 				
 					//load key
 					int type = 0;
@@ -498,27 +498,27 @@ namespace App.Networking
 					// garbage, and that garbage fails here while the key structure is being
 					// decoded. This is why a decode error is reported as an incorrect password.
 					try {
-						KeyUtils.x(keyStore, type, data);
+						KeyUtils.LoadOpenSslKey(keyStore, type, data);
 					} catch (CryptoException) {
 						throw new CryptoException(280, "Error decoding key: Password was incorrect.");
 					}
 
-					tmpKeyPair = KeyUtils.z(keyStore, keyName);
+					tmpKeyPair = KeyUtils.GetKeyObject(keyStore, keyName);
 				}
 			}else{
 				String derstr = "";
 				if (ByteUtil.SameIgnoringCase(keyType, "RSA PUBLIC"))
 					// PKCS#1 RSAPublicKey, given the SubjectPublicKeyInfo around it that the other labels carry
-					derstr = ByteUtil.DecodeLatin1(new Org.BouncyCastle.Asn1.X509.SubjectPublicKeyInfo(new Org.BouncyCastle.Asn1.X509.AlgorithmIdentifier(Org.BouncyCastle.Asn1.Pkcs.PkcsObjectIdentifiers.RsaEncryption, Org.BouncyCastle.Asn1.DerNull.Instance), KeyUtils.g(data)).GetDerEncoded());
+					derstr = ByteUtil.DecodeLatin1(new Org.BouncyCastle.Asn1.X509.SubjectPublicKeyInfo(new Org.BouncyCastle.Asn1.X509.AlgorithmIdentifier(Org.BouncyCastle.Asn1.Pkcs.PkcsObjectIdentifiers.RsaEncryption, Org.BouncyCastle.Asn1.DerNull.Instance), KeyUtils.ToDer(data)).GetDerEncoded());
 				else if (ByteUtil.SameIgnoringCase(keyType, "DSA PUBLIC"))
-					derstr = ByteUtil.DecodeLatin1(KeyUtils.g(data));
+					derstr = ByteUtil.DecodeLatin1(KeyUtils.ToDer(data));
 				else if (ByteUtil.SameIgnoringCase(keyType, "EC PUBLIC"))
-					derstr = ByteUtil.DecodeLatin1(KeyUtils.g(data));
+					derstr = ByteUtil.DecodeLatin1(KeyUtils.ToDer(data));
 				else if (ByteUtil.SameIgnoringCase(keyType, "PUBLIC"))
-					derstr = ByteUtil.DecodeLatin1(KeyUtils.g(data));
+					derstr = ByteUtil.DecodeLatin1(KeyUtils.ToDer(data));
 				
 				KeyUtils.HU(keyStore, derstr);
-				tmpKeyPair = KeyUtils.z(keyStore, keyName);
+				tmpKeyPair = KeyUtils.GetKeyObject(keyStore, keyName);
 			}
 				
 			if (tmpKeyPair == null)
@@ -643,8 +643,8 @@ namespace App.Networking
 
 		private static KeyBase LoadOpenSshKey(byte[] data, string password, string keyName){
 			KeyStore keyStore = new KeyStore();
-			KeyUtils.H(keyStore, data, password);
-			KeyBase keyPair = KeyUtils.z(keyStore, keyName);
+			KeyUtils.LoadOpenSshKey(keyStore, data, password);
+			KeyBase keyPair = KeyUtils.GetKeyObject(keyStore, keyName);
 			return keyPair;
 		}
 
@@ -767,11 +767,11 @@ namespace App.Networking
 
 				if (pub.IsAtEnd())
 				{
-					keyBytes = KeyUtils.g(PublicKeyData);
+					keyBytes = KeyUtils.ToDer(PublicKeyData);
 				}
 				else
 				{
-					keyBytes = KeyUtils.b(PublicKeyData);
+					keyBytes = KeyUtils.PublicKeyBytes(PublicKeyData);
 				}
 
 				tp.IB(KeyUtils.Hash("MD5", keyBytes));
@@ -827,13 +827,13 @@ namespace App.Networking
 		}
 
 		protected internal String GetValidFrom(CertificateData r){
-			DateTime date = KeyUtils.T(r.Structure.Tbs.ValidityPeriod.a.T, r.Structure.Tbs.ValidityPeriod.a.B);
+			DateTime date = KeyUtils.ParseAsn1Time(r.Structure.Tbs.ValidityPeriod.a.T, r.Structure.Tbs.ValidityPeriod.a.B);
 			String result = DateTimeUtil.FormatDate(date, "dd-MMM-yyyy HH:mm:ss");
 			return result;
 		}
 
 		protected internal String GetValidTo(CertificateData r){
-			DateTime date = KeyUtils.T(r.Structure.Tbs.ValidityPeriod.F.T, r.Structure.Tbs.ValidityPeriod.F.B);
+			DateTime date = KeyUtils.ParseAsn1Time(r.Structure.Tbs.ValidityPeriod.F.T, r.Structure.Tbs.ValidityPeriod.F.B);
 			String result = DateTimeUtil.FormatDate(date, "dd-MMM-yyyy HH:mm:ss");
 			return result;
 		}
@@ -853,12 +853,12 @@ namespace App.Networking
 		}
 
 		protected internal String GetIssuerName(CertificateData r) {
-			String result = KeyUtils.w(r.Structure.Tbs.IssuerName.RdnSequence);
+			String result = KeyUtils.ToDistinguishedName(r.Structure.Tbs.IssuerName.RdnSequence);
 			return result;
 		}
 
 		protected internal string GetSerialNumber(CertificateData r){
-			String se = KeyUtils.N(r.Structure.Tbs.IssuerName.RdnSequence, true);
+			String se = KeyUtils.ToEncodingOrderName(r.Structure.Tbs.IssuerName.RdnSequence, true);
 			return se;
 		}
 
@@ -893,12 +893,12 @@ namespace App.Networking
 		}
 
 		protected internal static String GetSubjectName(CertificateData r) {
-			String result = KeyUtils.w(r.Structure.Tbs.SubjectName.RdnSequence);
+			String result = KeyUtils.ToDistinguishedName(r.Structure.Tbs.SubjectName.RdnSequence);
 			return result;
 		}
 
 		protected internal static String GetSubjectDisplayName(CertificateData r) {
-			String se = KeyUtils.N(r.Structure.Tbs.SubjectName.RdnSequence, true);
+			String se = KeyUtils.ToEncodingOrderName(r.Structure.Tbs.SubjectName.RdnSequence, true);
 			return se;
 		}
 
@@ -1144,7 +1144,7 @@ namespace App.Networking
 						// signature verifies is added, which guards against several certificates
 						// sharing the same name. The search stops at the first candidate that
 						// verifies.
-						if (KeyUtils.O(cert.Structure, cp)) {
+						if (KeyUtils.IsSignedBy(cert.Structure, cp)) {
 							chain.Add(cp);
 							AppendIssuers(candidate, chain);
 							break;

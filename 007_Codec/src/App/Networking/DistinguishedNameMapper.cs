@@ -102,9 +102,9 @@ namespace App.Networking
 							break;
 						}
 						// As a fallback, a candidate whose friendly name equals the issuer and
-						// whose certificate bytes compare as KeyUtils.Q requires also counts as a
+						// whose certificate bytes compare as KeyUtils.SameContent requires also counts as a
 						// match.
-						if (candidate.GetFriendlyName().Equals(issuer) && KeyUtils.Q(new Certificate(certData).GetCertificateBytes(), candidate.GetCertificateBytes()))
+						if (candidate.GetFriendlyName().Equals(issuer) && KeyUtils.SameContent(new Certificate(certData).GetCertificateBytes(), candidate.GetCertificateBytes()))
 						{
 							this.matched = true;
 							this.error.Code &= -33;
@@ -289,7 +289,7 @@ namespace App.Networking
 			string publicKeyAlgorithm = candidate.GetPublicKeyAlgorithm() ;
 			if (subject.Equals(friendlyName) && issuer.Equals(identifier) && algorithm.Equals(publicKeyAlgorithm))
 			{
-				if (KeyUtils.Q(new Certificate(certData).GetCertificateBytes(), candidate.GetCertificateBytes()))
+				if (KeyUtils.SameContent(new Certificate(certData).GetCertificateBytes(), candidate.GetCertificateBytes()))
 				{
 					return true;
 				}

@@ -26,7 +26,7 @@ namespace App.Networking
 	internal sealed partial class KeyUtils
 	{
 		/// <summary>Checks the chain of an X.509 host key with the platform's chain engine: 0 when it is valid, else the chain status flags, the first status text in errors[0].</summary>
-		internal static uint u(Certificate certificate, DataBuffer extraCertificates, string a, string b, int flags, string c, string d, string[] chainInfo, string[] errors)
+		internal static uint VerifyHostKeyChain(Certificate certificate, DataBuffer extraCertificates, string a, string b, int flags, string c, string d, string[] chainInfo, string[] errors)
 		{
 			var chain = new System.Security.Cryptography.X509Certificates.X509Chain();
 			if (chain.Build(new System.Security.Cryptography.X509Certificates.X509Certificate2(certificate.GetCertificateBytes()))) return 0;
@@ -36,9 +36,9 @@ namespace App.Networking
 			return status == 0 ? 1 : status;
 		}
 
-		/// <summary>The EC (P) and EdDSA (X) key of a PKCS#11 token: tokens are not implemented.</summary>
-		internal static object P(Certificate certificate) { throw new CryptoException(702, "Not implemented."); }
-		internal static object X(Certificate certificate) { throw new CryptoException(702, "Not implemented."); }
+		/// <summary>The EC (GetEcTokenKey) and EdDSA (GetEdTokenKey) key of a PKCS#11 token: tokens are not implemented.</summary>
+		internal static object GetEcTokenKey(Certificate certificate) { throw new CryptoException(702, "Not implemented."); }
+		internal static object GetEdTokenKey(Certificate certificate) { throw new CryptoException(702, "Not implemented."); }
 
 		/// <summary>The certificate export form (1: the alternative form Certificate checks for).</summary>
 		internal static int ExportFormat;
@@ -93,12 +93,12 @@ namespace App.Networking
 
 		internal static byte[] CopyBytes(byte[] data) { return data == null ? null : (byte[])data.Clone(); }
 
-		internal static bool Q(byte[] a, byte[] b) { return ByteBuffer2.ContentEquals(a, b); }
+		internal static bool SameContent(byte[] a, byte[] b) { return ByteBuffer2.ContentEquals(a, b); }
 
-		internal static bool AreDifferent(byte[] a, byte[] b) { return !Q(a, b); }
+		internal static bool AreDifferent(byte[] a, byte[] b) { return !SameContent(a, b); }
 
 		/// <summary>The DER of a PEM block's body (base64), or the data itself when it is DER already.</summary>
-		internal static byte[] g(byte[] data)
+		internal static byte[] ToDer(byte[] data)
 		{
 			string text = ByteUtil.DecodeLatin1(data).Trim();
 			if (data.Length > 0 && data[0] == 0x30) return data;
@@ -108,9 +108,9 @@ namespace App.Networking
 		}
 
 		/// <summary>The bytes of a public key given as base64 text, or the raw bytes themselves (DER, an SSH blob).</summary>
-		internal static byte[] b(byte[] data)
+		internal static byte[] PublicKeyBytes(byte[] data)
 		{
-			try { return g(data); }
+			try { return ToDer(data); }
 			catch (FormatException) { return data; }
 		}
 
@@ -136,10 +136,10 @@ namespace App.Networking
 		}
 
 		/// <summary>A name as a distinguished-name string, most specific part first ("CN=…, O=…").</summary>
-		internal static string w(Asn1Value names) { return FormatName(ToName(names), true, X509Name.DefaultSymbols); }
+		internal static string ToDistinguishedName(Asn1Value names) { return FormatName(ToName(names), true, X509Name.DefaultSymbols); }
 
 		/// <summary>A name in encoding order (the LDAP-style display form).</summary>
-		internal static string N(Asn1Value names, bool symbols) { return FormatName(ToName(names), false, symbols ? X509Name.DefaultSymbols : null); }
+		internal static string ToEncodingOrderName(Asn1Value names, bool symbols) { return FormatName(ToName(names), false, symbols ? X509Name.DefaultSymbols : null); }
 
 		/// <summary>A DER name with its attribute types as OIDs.</summary>
 		internal static string FormatNameOids(byte[] rawName, bool reverse) { return FormatName(X509Name.GetInstance(Asn1Object.FromByteArray(rawName)), reverse, null); }
@@ -176,7 +176,7 @@ namespace App.Networking
 		}
 
 		/// <summary>An ASN.1 time (UTCTime, tag 23, or GeneralizedTime, tag 24) as a UTC date.</summary>
-		internal static DateTime T(string time, int tag)
+		internal static DateTime ParseAsn1Time(string time, int tag)
 		{
 			string format = tag == 24 ? "yyyyMMddHHmmss" : "yyMMddHHmmss";
 			return DateTime.ParseExact(time.TrimEnd('Z'), format, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal);
@@ -239,7 +239,7 @@ namespace App.Networking
 		}
 
 		/// <summary>Loads the public key of a SubjectPublicKeyInfo into a KeyStore (RSA, DSA, EC, EdDSA).</summary>
-		internal static void l(KeyStore store, SubjectPublicKeyInfoAsn1 info)
+		internal static void LoadPublicKeyInfo(KeyStore store, SubjectPublicKeyInfoAsn1 info)
 		{
 			Load(store, PublicKeyFactory.CreateKey(ToKeyInfo(info)));
 		}
@@ -248,12 +248,12 @@ namespace App.Networking
 		internal static IPublicKey Hf(SubjectPublicKeyInfoAsn1 info)
 		{
 			KeyStore store = new KeyStore();
-			l(store, info);
-			return z(store, "").GetPrimaryKey();
+			LoadPublicKeyInfo(store, info);
+			return GetKeyObject(store, "").GetPrimaryKey();
 		}
 
 		/// <summary>The key object of a KeyStore (RSA, DSA, EC, EdDSA).</summary>
-		internal static KeyBase z(KeyStore store, string name)
+		internal static KeyBase GetKeyObject(KeyStore store, string name)
 		{
 			Func<byte[], BigNumber> big = v => v == null ? null : new BigNumber(1, v);
 			if (store.KeyType == 2)
@@ -445,7 +445,7 @@ namespace App.Networking
 			{
 				if (ByteUtil.SameIgnoringCase(blocks.GetGroupValue(3), "CERTIFICATE"))
 				{
-					result.Add(new Certificate(g(ByteUtil.EncodeLatin1(blocks.GetGroupValue(0)))));
+					result.Add(new Certificate(ToDer(ByteUtil.EncodeLatin1(blocks.GetGroupValue(0)))));
 				}
 			} while (blocks.MoveNext());
 		}
@@ -471,7 +471,7 @@ namespace App.Networking
 			{
 				Org.BouncyCastle.X509.X509Certificate issuerCertificate = new X509CertificateParser().ReadCertificate(issuer.GetCertificateBytes());
 				issuerName = issuerCertificate.SubjectDN;
-				signingKey = PrivateKeyFactory.CreateKey(g(ByteUtil.EncodeLatin1(issuer.GetKeyText())));
+				signingKey = PrivateKeyFactory.CreateKey(ToDer(ByteUtil.EncodeLatin1(issuer.GetKeyText())));
 			}
 			X509V3CertificateGenerator certificate = new X509V3CertificateGenerator();
 			certificate.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.ValueOf(serial > 0 ? serial : 1));
@@ -498,7 +498,7 @@ namespace App.Networking
 		}
 
 		/// <summary>A self-signed certificate (subject, serial, valid from now for days) for the key pair of a KeyStore.</summary>
-		internal static CertificateAsn1 n(KeyStore store, string subject, int serial, int validFromDays, int days, object issuer, object issuerKey, string hash)
+		internal static CertificateAsn1 BuildSelfSigned(KeyStore store, string subject, int serial, int validFromDays, int days, object issuer, object issuerKey, string hash)
 		{
 			AsymmetricKeyParameter publicKey;
 			AsymmetricKeyParameter privateKey = ToPrivateKey(store, out publicKey);
@@ -561,7 +561,7 @@ namespace App.Networking
 		}
 
 		/// <summary>Whether the certificate's signature verifies with the issuer certificate's public key.</summary>
-		internal static bool O(CertificateAsn1 certificate, Certificate issuer)
+		internal static bool IsSignedBy(CertificateAsn1 certificate, Certificate issuer)
 		{
 			try
 			{
@@ -654,7 +654,7 @@ namespace App.Networking
 		}
 
 		/// <summary>A PKCS#8 private key (encrypted with password when encrypted) into a KeyStore (RSA).</summary>
-		internal static void R(KeyStore store, byte[] der, bool unused, bool encrypted, string password)
+		internal static void LoadPkcs8(KeyStore store, byte[] der, bool unused, bool encrypted, string password)
 		{
 			AsymmetricKeyParameter key;
 			// A wrong password leaves garbage that fails the padding or the key structure, as in the DEK-Info path.
@@ -664,7 +664,7 @@ namespace App.Networking
 		}
 
 		/// <summary>An OpenSSL private key into a KeyStore: 1 PKCS#1 RSAPrivateKey, 2 DSA (0, p, q, g, y, x), 3 SEC 1 ECPrivateKey.</summary>
-		internal static void x(KeyStore store, int type, byte[] der)
+		internal static void LoadOpenSslKey(KeyStore store, int type, byte[] der)
 		{
 			try
 			{
@@ -705,7 +705,7 @@ namespace App.Networking
 		{
 			SubjectPublicKeyInfoAsn1 info = new SubjectPublicKeyInfoAsn1();
 			info.DecodeComplete(ByteUtil.EncodeLatin1(der));
-			l(store, info);
+			LoadPublicKeyInfo(store, info);
 		}
 
 		/// <summary>The OpenSSL PEM cipher names (less the mode) as BouncyCastle's cipher and key length in bytes; AES, Camellia and ARIA carry their key bits in the name.</summary>
@@ -721,7 +721,7 @@ namespace App.Networking
 		/// CAMELLIA-128-CBC, BF-CBC, SEED-CBC): the key is derived from the password and the first 8 IV
 		/// bytes (MD5, OpenSSL's EVP_BytesToKey); with no cipher the data is returned as it is.
 		/// </summary>
-		internal static byte[] F(byte[] data, string password, string cipherList, byte[] iv, bool unused)
+		internal static byte[] DecryptPem(byte[] data, string password, string cipherList, byte[] iv, bool unused)
 		{
 			if (cipherList == null) return data;
 			string name = cipherList.ToUpperInvariant();
@@ -822,11 +822,11 @@ namespace App.Networking
 		{
 			RegexReplacer block = PemBlockPattern.P(pem);
 			if (!block.IsAtEnd()) throw new CryptoException(280, "Error decoding key.");
-			byte[] der = g(ByteUtil.EncodeLatin1(block.GetGroupValue(0)));
+			byte[] der = ToDer(ByteUtil.EncodeLatin1(block.GetGroupValue(0)));
 			string type = block.GetGroupValue(5);
-			if (ByteUtil.SameIgnoringCase(type, "PRIVATE") || ByteUtil.SameIgnoringCase(type, "ENCRYPTED PRIVATE")) R(store, der, false, ByteUtil.SameIgnoringCase(type, "ENCRYPTED PRIVATE"), "");
-			else if (ByteUtil.SameIgnoringCase(type, "RSA PRIVATE")) x(store, 1, der);
-			else if (ByteUtil.SameIgnoringCase(type, "EC PRIVATE")) x(store, 3, der);
+			if (ByteUtil.SameIgnoringCase(type, "PRIVATE") || ByteUtil.SameIgnoringCase(type, "ENCRYPTED PRIVATE")) LoadPkcs8(store, der, false, ByteUtil.SameIgnoringCase(type, "ENCRYPTED PRIVATE"), "");
+			else if (ByteUtil.SameIgnoringCase(type, "RSA PRIVATE")) LoadOpenSslKey(store, 1, der);
+			else if (ByteUtil.SameIgnoringCase(type, "EC PRIVATE")) LoadOpenSslKey(store, 3, der);
 			else HU(store, ByteUtil.DecodeLatin1(der));
 		}
 
@@ -890,7 +890,7 @@ namespace App.Networking
 		/// aes256-cbc, the key and IV from the password by bcrypt_pbkdf) is decrypted first and read
 		/// as the plain form.
 		/// </summary>
-		internal static void H(KeyStore store, byte[] data, string password)
+		internal static void LoadOpenSshKey(KeyStore store, byte[] data, string password)
 		{
 			try
 			{
@@ -942,7 +942,7 @@ namespace App.Networking
 		/// <summary>An SSH public key blob (the wire form: "ssh-rsa", "ecdsa-sha2-…", "ssh-ed25519", "ssh-dss"), or its base64 text, into a KeyStore.</summary>
 		internal static void Hj(KeyStore store, byte[] data)
 		{
-			Load(store, Org.BouncyCastle.Crypto.Utilities.OpenSshPublicKeyUtilities.ParsePublicKey(b(data)));
+			Load(store, Org.BouncyCastle.Crypto.Utilities.OpenSshPublicKeyUtilities.ParsePublicKey(PublicKeyBytes(data)));
 		}
 
 		/// <summary>
@@ -951,11 +951,11 @@ namespace App.Networking
 		/// cipher ("none" or "3des-cbc", keyed with MD5(password) || MD5(password || MD5(password)),
 		/// zero IV) and the key data, whose numbers carry their length in bits.
 		/// </summary>
-		internal static void O(KeyStore store, byte[] data, string password)
+		internal static void LoadSsh2Key(KeyStore store, byte[] data, string password)
 		{
 			try
 			{
-				PacketBuffer reader = new PacketBuffer(b(data));
+				PacketBuffer reader = new PacketBuffer(PublicKeyBytes(data));
 				if (reader.ReadInt32() != 0x3f6ff9eb) throw new CryptoException(280, "Error decoding key.");
 				reader.ReadInt32();
 				string type = reader.ReadString();
@@ -1018,7 +1018,7 @@ namespace App.Networking
 		/// version 3 by Argon2 (cipher key, IV and MAC key). The Private-MAC (HMAC-SHA-1 or -SHA-256
 		/// over the key type, encryption, comment, public and private blobs) is checked.
 		/// </summary>
-		internal static void R(KeyStore store, string text, string password)
+		internal static void LoadPuttyKey(KeyStore store, string text, string password)
 		{
 			try
 			{
@@ -1183,9 +1183,9 @@ namespace App.Networking
 			return text + new string('=', (4 - text.Length % 4) % 4);
 		}
 
-		/// <summary>The CurveKeyPair of an EC key (S) or EdDSA key (A), from its PKCS#8 or SubjectPublicKeyInfo form.</summary>
-		internal static object S(EcdhKeyBase privateKey, EcdsaKeyBase publicKey) { return ToCurveKey((IKeyEncoder)privateKey, (IKeyEncoder)publicKey).EcParams; }
-		internal static object A(EdPrivateKey privateKey, EdPublicKey publicKey) { return ToCurveKey(privateKey, publicKey).EdParams; }
+		/// <summary>The CurveKeyPair of an EC key (EcCurveKey) or EdDSA key (EdCurveKey), from its PKCS#8 or SubjectPublicKeyInfo form.</summary>
+		internal static object EcCurveKey(EcdhKeyBase privateKey, EcdsaKeyBase publicKey) { return ToCurveKey((IKeyEncoder)privateKey, (IKeyEncoder)publicKey).EcParams; }
+		internal static object EdCurveKey(EdPrivateKey privateKey, EdPublicKey publicKey) { return ToCurveKey(privateKey, publicKey).EdParams; }
 
 		private static KeyStore ToCurveKey(IKeyEncoder privateKey, IKeyEncoder publicKey)
 		{

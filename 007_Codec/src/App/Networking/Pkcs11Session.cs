@@ -70,7 +70,7 @@ namespace App.Networking
 			{
 				do
 				{
-					if (ByteUtil.SameIgnoringCase(blocks.GetGroupValue(3), "CERTIFICATE")) certificates.Add(new CertificateHolder(KeyUtils.g(ByteUtil.EncodeLatin1(blocks.GetGroupValue(0)))));
+					if (ByteUtil.SameIgnoringCase(blocks.GetGroupValue(3), "CERTIFICATE")) certificates.Add(new CertificateHolder(KeyUtils.ToDer(ByteUtil.EncodeLatin1(blocks.GetGroupValue(0)))));
 				} while (blocks.MoveNext());
 				storeType = file ? 6 : 7;
 				open = true;
@@ -96,7 +96,7 @@ namespace App.Networking
 			for (int i = 0; i < certificates.ItemCount() && selected == null; i++)
 			{
 				CertificateHolder holder = (CertificateHolder)certificates.GetAt(i);
-				if (subject == "*" || KeyUtils.MatchesDistinguishedName(subject, KeyUtils.w(holder.Data.Structure.Tbs.SubjectName.RdnSequence))) selected = holder;
+				if (subject == "*" || KeyUtils.MatchesDistinguishedName(subject, KeyUtils.ToDistinguishedName(holder.Data.Structure.Tbs.SubjectName.RdnSequence))) selected = holder;
 			}
 		}
 

@@ -664,7 +664,7 @@ namespace App.Networking {
           string[] errors = new string[1];
           uint status = 0;
           try {
-            status = KeyUtils.u(serverHostKey, new DataBuffer(), "", "", 0, "", "", chainInfo, errors);
+            status = KeyUtils.VerifyHostKeyChain(serverHostKey, new DataBuffer(), "", "", 0, "", "", chainInfo, errors);
           } catch (Exception) {
             status = uint.MaxValue;
           }
@@ -827,7 +827,7 @@ namespace App.Networking {
                 } else if (keyType == 2) {
                   algorithm = "ssh-dss";
                 } else if (keyType == 3) {
-                  int curve = ((CurveKeyPair)KeyUtils.P(base.GetPrivateKey())).CurveId;
+                  int curve = ((CurveKeyPair)KeyUtils.GetEcTokenKey(base.GetPrivateKey())).CurveId;
                   if (curve == 0) {
                     hashAlgorithm = "SHA256";
                     algorithm = "ecdsa-sha2-nistp256";
@@ -839,7 +839,7 @@ namespace App.Networking {
                     algorithm = "ecdsa-sha2-nistp521";
                   }
                 } else if (keyType == 4) {
-                  int curve = ((CurveKeyPair)KeyUtils.X(base.GetPrivateKey())).CurveId;
+                  int curve = ((CurveKeyPair)KeyUtils.GetEdTokenKey(base.GetPrivateKey())).CurveId;
                   if (curve == 3) {
                     algorithm = "ssh-ed25519";
                   } else if (curve == 4) {

@@ -1106,7 +1106,7 @@ namespace App.Networking
 				EcdsaKeyBase publicKey = (EcdsaKeyBase)certificate.GetPublicKey();
 
 				if (privateKey != null || publicKey != null) {
-					return KeyUtils.S(privateKey, publicKey);
+					return KeyUtils.EcCurveKey(privateKey, publicKey);
 				}
 			} else if (certificate.GetKeyType() == 4) {
 				EdPrivateKey privateKey = null;
@@ -1114,7 +1114,7 @@ namespace App.Networking
 				EdPublicKey publicKey = (EdPublicKey)certificate.GetPublicKey();
 
 				if (privateKey != null || publicKey != null) {
-					return KeyUtils.A(privateKey, publicKey);
+					return KeyUtils.EdCurveKey(privateKey, publicKey);
 				}
 			} else {
 				DsaPublicKeyInfo privateKey = null;

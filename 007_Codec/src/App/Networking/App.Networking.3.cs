@@ -404,8 +404,8 @@ namespace App.Networking
 			for (int position = 0; position < fields.ItemCount(); position++)
 			{
 				bool neverIndex = false;
-				string name = ((HeaderField)fields.GetAt(position)).g().ToLower();
-				string value = ((HeaderField)fields.GetAt(position)).L();
+				string name = ((HeaderField)fields.GetAt(position)).Name().ToLower();
+				string value = ((HeaderField)fields.GetAt(position)).Value();
 				for (int index = 0; index < sensitive.Length; index++)
 				{
 					if (ByteUtil.SameIgnoringCase(name, sensitive[index]))
@@ -524,15 +524,15 @@ namespace App.Networking
 				if ((first & 0x80) == 128)
 				{
 					index = DecodeInteger(buffer, 7);
-					name = table.E(index).g();
-					value = table.E(index).L();
+					name = table.E(index).Name();
+					value = table.E(index).Value();
 				}
 				else if ((first & 0x40) == 64)
 				{
 					if (first != 64)
 					{
 						index = DecodeInteger(buffer, 6);
-						name = table.E(index).g();
+						name = table.E(index).Name();
 					}
 					else
 					{
@@ -548,7 +548,7 @@ namespace App.Networking
 					if (first != 16)
 					{
 						index = DecodeInteger(buffer, 4);
-						name = table.E(index).g();
+						name = table.E(index).Name();
 					}
 					else
 					{
@@ -562,7 +562,7 @@ namespace App.Networking
 					if (first != 0)
 					{
 						index = DecodeInteger(buffer, 4);
-						name = table.E(index).g();
+						name = table.E(index).Name();
 					}
 					else
 					{

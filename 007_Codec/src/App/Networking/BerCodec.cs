@@ -708,7 +708,7 @@ namespace App.Networking
 			bool flag = value.PendingLength > 0;
 			if (flag)
 			{
-				this.PendingContentLength = value.PendingLength + (int)this.state.Cipher.F();
+				this.PendingContentLength = value.PendingLength + (int)this.state.Cipher.GetLength();
 			}
 			try
 			{
@@ -979,7 +979,7 @@ namespace App.Networking
 					(stream as BufferStream).Write3(value & groupMask);
 				}
 			}
-			byte[] array = (stream as BufferStream).O();
+			byte[] array = (stream as BufferStream).ToArray();
 			try
 			{
 				BerCodec.WriteHeader(this.state.Cipher, tag, array.Length);
@@ -1002,9 +1002,9 @@ namespace App.Networking
 				bool flag = element.state.ByteCount != 0;
 				if (flag)
 				{
-					BerCodec.WriteHeader(this.state.Cipher, element.state.ByteCount, (int)element.state.Cipher.F());
+					BerCodec.WriteHeader(this.state.Cipher, element.state.ByteCount, (int)element.state.Cipher.GetLength());
 				}
-				this.state.Cipher.Write6(element.state.Cipher.O());
+				this.state.Cipher.Write6(element.state.Cipher.ToArray());
 			}
 			catch (IOException ex)
 			{
@@ -1085,15 +1085,15 @@ namespace App.Networking
 					}
 					else
 					{
-						BerCodec.WriteHeader(stream, this.state.ByteCount, (int)this.state.Cipher.F());
+						BerCodec.WriteHeader(stream, this.state.ByteCount, (int)this.state.Cipher.GetLength());
 					}
-					stream.Write6(this.state.Cipher.O());
+					stream.Write6(this.state.Cipher.ToArray());
 					flag = (result.PendingLength != 0);
 					if (flag)
 					{
 						stream.Write6(new byte[2]);
 					}
-					result.Content = stream.O();
+					result.Content = stream.ToArray();
 				}
 				catch (IOException ex)
 				{
@@ -1102,7 +1102,7 @@ namespace App.Networking
 			}
 			else
 			{
-				result.Content = this.state.Cipher.O();
+				result.Content = this.state.Cipher.ToArray();
 				result.PendingLength = this.PendingContentLength;
 			}
 			return result;
@@ -1478,7 +1478,7 @@ namespace App.Networking
 		/// </summary>
 		public void WriteConstructedTag(int tag)
 		{
-			this.PushPosition((int)this.state.Cipher.F());
+			this.PushPosition((int)this.state.Cipher.GetLength());
 			try
 			{
 				byte[] header = new byte[2];
@@ -1519,9 +1519,9 @@ namespace App.Networking
 			else
 			{
 				int num2 = num + 2;
-				int num3 = (int)this.state.Cipher.F();
+				int num3 = (int)this.state.Cipher.GetLength();
 				int num4 = num3 - num2;
-				byte[] array = this.state.Cipher.O();
+				byte[] array = this.state.Cipher.ToArray();
 				flag = (num4 < 128);
 				if (flag)
 				{
@@ -1549,7 +1549,7 @@ namespace App.Networking
 				}
 				// The stream is cleared and the patched bytes are rewritten, since the length can
 				// grow the header.
-				this.state.Cipher.H();
+				this.state.Cipher.Clear();
 				try
 				{
 					this.state.Cipher.Write6(array);

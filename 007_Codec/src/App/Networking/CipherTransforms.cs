@@ -262,7 +262,7 @@ namespace App.Networking
 	/// <summary>The running CRC value of a Crc32Hash.</summary>
 	internal struct CrcState
 	{
-		internal uint O;
+		internal uint Value;
 	}
 }
 
@@ -273,9 +273,9 @@ namespace App.Networking
 	{
 		internal BufferStream() : base(new System.IO.MemoryStream()) { }
 
-		internal long F() { return BaseStream.Length; }
-		internal byte[] O() { return ((System.IO.MemoryStream)BaseStream).ToArray(); }
-		internal void H()
+		internal long GetLength() { return BaseStream.Length; }
+		internal byte[] ToArray() { return ((System.IO.MemoryStream)BaseStream).ToArray(); }
+		internal void Clear()
 		{
 			BaseStream.Position = 0L;
 			BaseStream.SetLength(0L);

@@ -295,7 +295,7 @@ namespace App.Networking
 			this.state = new CrcState();
 			// A fresh instance starts at zero, which is the checksum of no data.
 			uint num = 0;
-			this.state.O = num;
+			this.state.Value = num;
 			// Refills the shared table on every construction; the static constructor has already
 			// filled it, and the values written are identical.
 			Crc32Hash.InitializeTable();
@@ -305,26 +305,26 @@ namespace App.Networking
 		{
 			// The unsigned 32-bit value is widened through ulong, so the result is always between
 			// 0 and 4294967295 and never negative.
-			return (long)((ulong)this.state.O);
+			return (long)((ulong)this.state.Value);
 		}
 
 		public void UpdateByte(int value)
 		{
 			// Inverting on entry means an empty input checksums to zero, and feeding data across
 			// several calls gives the same result as one call over the joined data.
-			this.state.O = this.state.O ^ Crc32Hash.FinalXorMask;
+			this.state.Value = this.state.Value ^ Crc32Hash.FinalXorMask;
 			// The state is stored un-inverted; each call inverts it, folds in the low eight bits
 			// of value (higher bits are masked away), and inverts it back, so GetChecksum can read
 			// the state directly at any time.
-			this.state.O = Crc32Hash.CrcTable[(int)((state.O ^ value) & 255L)] ^ this.state.O >> 8;
-			this.state.O = this.state.O ^ Crc32Hash.FinalXorMask;
+			this.state.Value = Crc32Hash.CrcTable[(int)((state.Value ^ value) & 255L)] ^ this.state.Value >> 8;
+			this.state.Value = this.state.Value ^ Crc32Hash.FinalXorMask;
 		}
 
 		public void UpdateBlock(byte[] buffer, int offset, int count)
 		{
 			// Inverting once around the whole loop instead of per byte gives the same result as
 			// calling UpdateByte for each byte, but skips two XORs per byte.
-			this.state.O = this.state.O ^ Crc32Hash.FinalXorMask;
+			this.state.Value = this.state.Value ^ Crc32Hash.FinalXorMask;
 			// Runs exactly count times, reading buffer[offset] through buffer[offset + count - 1];
 			// a count of zero or less leaves the state unchanged, since the two inversions cancel.
 			// A range past the end of buffer throws IndexOutOfRangeException partway through the
@@ -335,10 +335,10 @@ namespace App.Networking
 				// input byte picks a table entry, which is XORed with the value shifted right by
 				// eight. The mask after the shift keeps only the low 24 bits, which a shift of a
 				// uint already guarantees.
-				uint num = Crc32Hash.CrcTable[((int)this.state.O ^ buffer[offset++]) & 255] ^ this.state.O >> 8 & 16777215;
-				this.state.O = num;
+				uint num = Crc32Hash.CrcTable[((int)this.state.Value ^ buffer[offset++]) & 255] ^ this.state.Value >> 8 & 16777215;
+				this.state.Value = num;
 			}
-			this.state.O = this.state.O ^ Crc32Hash.FinalXorMask;
+			this.state.Value = this.state.Value ^ Crc32Hash.FinalXorMask;
 		}
 
 		public byte[] GetChecksumBytes()

@@ -60,7 +60,7 @@ namespace App.Networking
 		internal bool t;
 	}
 
-	/// <summary>An HTTP/2 header: its name (g) and value (L).</summary>
+	/// <summary>An HTTP/2 header: its name (Name) and value (Value).</summary>
 	internal sealed class HeaderField
 	{
 		private readonly string name;
@@ -72,7 +72,7 @@ namespace App.Networking
 			this.value = value;
 		}
 
-		internal string g() { return name; }
-		internal string L() { return value; }
+		internal string Name() { return name; }
+		internal string Value() { return value; }
 	}
 }

@@ -87,7 +87,7 @@ namespace App.Networking
 			for (int i = 1; i <= StaticCount + dynamic.Count; i++)
 			{
 				HeaderField entry = E(i);
-				if (entry.g() == field.g() && entry.L() == field.L()) return i;
+				if (entry.Name() == field.Name() && entry.Value() == field.Value()) return i;
 			}
 			return -1;
 		}
@@ -97,7 +97,7 @@ namespace App.Networking
 		{
 			for (int i = 1; i <= StaticCount + dynamic.Count; i++)
 			{
-				if (E(i).g() == name) return i;
+				if (E(i).Name() == name) return i;
 			}
 			return -1;
 		}
@@ -112,11 +112,11 @@ namespace App.Networking
 		private void Evict()
 		{
 			int size = 0;
-			foreach (HeaderField field in dynamic) size += field.g().Length + field.L().Length + 32;
+			foreach (HeaderField field in dynamic) size += field.Name().Length + field.Value().Length + 32;
 			while (size > maxSize && dynamic.Count > 0)
 			{
 				HeaderField last = (HeaderField)dynamic[dynamic.Count - 1];
-				size -= last.g().Length + last.L().Length + 32;
+				size -= last.Name().Length + last.Value().Length + 32;
 				dynamic.RemoveAt(dynamic.Count - 1);
 			}
 		}

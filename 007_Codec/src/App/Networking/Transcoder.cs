@@ -597,7 +597,7 @@ namespace App.Networking
 					}
 					if(OutputStream is BufferStream)
 					{
-						aaa=((BufferStream)OutputStream).O();
+						aaa=((BufferStream)OutputStream).ToArray();
 					}
 					break;
 				case 2:
@@ -718,7 +718,7 @@ namespace App.Networking
 					}
 					if(OutputStream is BufferStream)
 					{
-						settings.O=((BufferStream)OutputStream).O();
+						settings.O=((BufferStream)OutputStream).ToArray();
 					}
 					break;
 				} // switch(operation)
@@ -1564,7 +1564,7 @@ namespace App.Networking
 			try
 			{
 				DecodeHexStream(input,output,null);
-				return ((BufferStream)output).O();
+				return ((BufferStream)output).ToArray();
 			}
 			finally
 			{
@@ -1996,9 +1996,9 @@ namespace App.Networking
 						pending.AppendInt('=');
 					}
 					StreamWrapper encoded=new ByteContent(pending.ToArray());
-					((BufferStream)decoded).H();
+					((BufferStream)decoded).Clear();
 					Base64DecodeStream(encoded,decoded,false);
-					byte[] bytes=((BufferStream)decoded).O();
+					byte[] bytes=((BufferStream)decoded).ToArray();
 					StringBuilder chars=new StringBuilder();
 					for(int index=0;index+1<bytes.Length;)
 					{
@@ -2151,7 +2151,7 @@ namespace App.Networking
 			target.Write4(markers[0]);
 			Base64EncodeStream(source,target,false,false,false);
 			target.Write4(markers[1]);
-			byte[] encoded=((BufferStream)target).O();
+			byte[] encoded=((BufferStream)target).ToArray();
 			if(useModifiedUtf7)
 			{
 				for(int index=0;index<encoded.Length;index++)

@@ -17,10 +17,10 @@ namespace App.Networking
 		internal AlgorithmNamePattern(string pattern, int flags)
 			: this(pattern, ((flags & 1) != 0 ? RegexOptions.IgnoreCase : 0) | ((flags & 2) != 0 ? RegexOptions.Multiline : 0) | ((flags & 4) != 0 ? RegexOptions.Singleline : 0)) { }
 
-		internal RegexReplacer P(string text) { return new RegexReplacer(text, regex.Matches(text)); }
+		internal RegexReplacer FindAll(string text) { return new RegexReplacer(text, regex.Matches(text)); }
 
-		internal object Match(string text) { return P(text); }
+		internal object Match(string text) { return FindAll(text); }
 
-		internal static string w(string text, string pattern, string replacement) { return Regex.Replace(text, pattern, replacement); }
+		internal static string ReplaceAll(string text, string pattern, string replacement) { return Regex.Replace(text, pattern, replacement); }
 	}
 }

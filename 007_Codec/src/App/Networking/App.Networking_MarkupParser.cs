@@ -1003,7 +1003,7 @@ namespace App.Networking {
             int space = declaration.IndexOf(" ");
             if (space > -1) {
                 string rest = ByteUtil.SubstringFrom(declaration, space + 1);
-                RegexReplacer match = attributePattern.P(rest);
+                RegexReplacer match = attributePattern.FindAll(rest);
                 if (match.IsAtEnd()) {
                     do {
                         string name = match.GetGroupValue(1);

@@ -944,7 +944,7 @@ namespace App.Networking {
 							foreach (string path in paths)
 							{
 								FileTarget file = new FileTarget(path);
-								if (!file.P())
+								if (!file.Exists())
 								{
 									continue;
 								}
@@ -956,7 +956,7 @@ namespace App.Networking {
 									if (storeCache.ContainsKey(path))
 									{
 										StoreCacheEntry cached = (StoreCacheEntry)storeCache[path];
-										if (cached.Fingerprint == file.I())
+										if (cached.Fingerprint == file.LastWriteTicks())
 										{
 											store = cached.Store;
 										}
@@ -967,7 +967,7 @@ namespace App.Networking {
 										store.Load(6, ByteUtil.Utf8Bytes(path), null);
 										StoreCacheEntry entry = new StoreCacheEntry();
 										entry.Store = store;
-										entry.Fingerprint = file.I();
+										entry.Fingerprint = file.LastWriteTicks();
 										if (storeCache.ContainsKey(path))
 										{
 											storeCache[path] = entry;

@@ -127,7 +127,7 @@ namespace App.Networking
 
 			RegexReplacer blocks = noPemBlocks ? 
 							new RegexReplacer("", null) :
-							KeyUtils.PemBlockPattern.P(text);
+							KeyUtils.PemBlockPattern.FindAll(text);
 
 			if (blocks.IsAtEnd()) {
 				do {
@@ -191,7 +191,7 @@ namespace App.Networking
 			}
 			else if (format == 13 || format == 10)
 			{
-				blocks = KeyUtils.SshPublicKeyPattern.P(text);
+				blocks = KeyUtils.SshPublicKeyPattern.FindAll(text);
 
 				if (blocks.IsAtEnd())
 				{
@@ -763,7 +763,7 @@ namespace App.Networking
 				byte[] keyBytes;
 				// The data may be PEM text or raw bytes, and it is decoded according to which one
 				// it is before the fingerprints are taken.
-				RegexReplacer pub = KeyUtils.PemBlockPattern.P(ByteUtil.DecodeUtf8(PublicKeyData));
+				RegexReplacer pub = KeyUtils.PemBlockPattern.FindAll(ByteUtil.DecodeUtf8(PublicKeyData));
 
 				if (pub.IsAtEnd())
 				{

@@ -22,7 +22,7 @@ namespace App.Networking
         public static long ParseLength(string path)
         {
             FileTarget file = new FileTarget(path);
-            return file.r();
+            return file.GetLength();
         }
 
         internal sealed class PendingBlock

@@ -102,7 +102,7 @@ namespace App.Networking
 		{
 			string text = ByteUtil.DecodeLatin1(data).Trim();
 			if (data.Length > 0 && data[0] == 0x30) return data;
-			RegexReplacer block = PemBlockPattern.P(text);
+			RegexReplacer block = PemBlockPattern.FindAll(text);
 			if (block.IsAtEnd()) text = block.GetGroupValue(9);
 			return Convert.FromBase64String(text.Replace("\r", "").Replace("\n", "").Replace(" ", ""));
 		}
@@ -439,7 +439,7 @@ namespace App.Networking
 		/// <summary>Every PEM certificate of the text, as Certificate objects, into result.</summary>
 		internal static void ParseCertificates(Certificate owner, string pem, DataBuffer result)
 		{
-			RegexReplacer blocks = PemBlockPattern.P(pem);
+			RegexReplacer blocks = PemBlockPattern.FindAll(pem);
 			if (!blocks.IsAtEnd()) return;
 			do
 			{
@@ -820,7 +820,7 @@ namespace App.Networking
 		/// <summary>A PEM key (PKCS#8, PKCS#1 RSA, SEC 1 EC, or a public key) into a KeyStore.</summary>
 		internal static void LoadPemKey(KeyStore store, string pem)
 		{
-			RegexReplacer block = PemBlockPattern.P(pem);
+			RegexReplacer block = PemBlockPattern.FindAll(pem);
 			if (!block.IsAtEnd()) throw new CryptoException(280, "Error decoding key.");
 			byte[] der = ToDer(ByteUtil.EncodeLatin1(block.GetGroupValue(0)));
 			string type = block.GetGroupValue(5);

@@ -65,7 +65,7 @@ namespace App.Networking
 			catch (Exception)
 			{
 			}
-			RegexReplacer blocks = KeyUtils.PemBlockPattern.P(ByteUtil.DecodeLatin1(data));
+			RegexReplacer blocks = KeyUtils.PemBlockPattern.FindAll(ByteUtil.DecodeLatin1(data));
 			if (blocks.IsAtEnd())
 			{
 				do

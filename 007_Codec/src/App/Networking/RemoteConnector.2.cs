@@ -204,7 +204,7 @@ namespace App.Networking
       string text = null;
       text = date.ToString(format, formatInfo);
       // The colon is removed from numeric offsets, so "+05:30" is written as "+0530".
-      return AlgorithmNamePattern.w(text, "([+-]\\d\\d):(\\d\\d)", "$1$2");
+      return AlgorithmNamePattern.ReplaceAll(text, "([+-]\\d\\d):(\\d\\d)", "$1$2");
     }
     catch (System.Exception)
     {

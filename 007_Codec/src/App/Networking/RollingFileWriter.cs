@@ -74,7 +74,7 @@ namespace App.Networking
 			}
 			// The existence check runs for every rolled file, so a leftover part from an earlier
 			// run stops writing partway through.
-			bool exists = new FileTarget(path).P();
+			bool exists = new FileTarget(path).Exists();
 			if (!overwrite && exists)
 			{
 				throw new CryptoException(8, "File \"" + path + "\" exists and Overwrite is set to false.");

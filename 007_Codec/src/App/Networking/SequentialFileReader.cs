@@ -59,7 +59,7 @@ namespace App.Networking
 				path = ByteUtil.Slice(path, 0, start) + number + ByteUtil.SubstringFrom(path, start + marks);
 				Counter++;
 			}
-			bool exists = new FileTarget(path).P();
+			bool exists = new FileTarget(path).Exists();
 			// Only the first file must exist; a later missing number ends the sequence.
 			if (first && (!exists))
 			{

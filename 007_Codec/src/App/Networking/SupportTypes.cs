@@ -91,12 +91,12 @@ namespace App.Networking
 		internal FileTarget(string path) { this.path = path; }
 
 		internal string GetPath() { return path; }
-		internal bool P() { return File.Exists(path); }
-		internal bool FileExists() { return P(); }
-		internal long r() { return new FileInfo(path).Length; }
-		internal long I() { return File.GetLastWriteTimeUtc(path).Ticks; }
-		internal void L() { File.Delete(path); }
-		internal void w() { File.Create(path).Close(); }
+		internal bool Exists() { return File.Exists(path); }
+		internal bool FileExists() { return Exists(); }
+		internal long GetLength() { return new FileInfo(path).Length; }
+		internal long LastWriteTicks() { return File.GetLastWriteTimeUtc(path).Ticks; }
+		internal void Delete() { File.Delete(path); }
+		internal void Create() { File.Create(path).Close(); }
 	}
 
 	/// <summary>Opens a file stream.</summary>
@@ -108,10 +108,10 @@ namespace App.Networking
 	/// <summary>UTF-8 text: v encodes, n decodes, L and r name the charset.</summary>
 	internal static class TextConverter
 	{
-		internal static string L() { return "UTF-8"; }
-		internal static string r() { return "UTF-8"; }
-		internal static byte[] v(string text) { return Encoding.UTF8.GetBytes(text); }
-		internal static string n(byte[] data) { return Encoding.UTF8.GetString(data); }
+		internal static string CharsetName() { return "UTF-8"; }
+		internal static string EncodingName() { return "UTF-8"; }
+		internal static byte[] Encode(string text) { return Encoding.UTF8.GetBytes(text); }
+		internal static string Decode(byte[] data) { return Encoding.UTF8.GetString(data); }
 	}
 
 	/// <summary>A CryptoAPI call that failed: the Win32 error code and what was being done.</summary>

@@ -157,9 +157,9 @@ namespace App.Networking {
 				}
 
 				if (state.isReady)
-					router.SendLogMessage(ByteUtil.EncodeCharset(packet, TextConverter.L()), state.index);
+					router.SendLogMessage(ByteUtil.EncodeCharset(packet, TextConverter.CharsetName()), state.index);
 				else
-					SendIfNotEmpty(ByteUtil.EncodeCharset(packet, TextConverter.L()));
+					SendIfNotEmpty(ByteUtil.EncodeCharset(packet, TextConverter.CharsetName()));
 			}
 		}
 
@@ -170,7 +170,7 @@ namespace App.Networking {
 		/// still reported, with zero codes and empty fields.
 		/// </summary>
 		public override void OnDataReceived(byte[] data, string host, int port) {
-			RegexReplacer match = MessagePattern.P(ByteUtil.DecodeCharset(data, TextConverter.r()));
+			RegexReplacer match = MessagePattern.FindAll(ByteUtil.DecodeCharset(data, TextConverter.EncodingName()));
 			if (match.IsAtEnd()) {
 				int priority = int.Parse(match.GetGroupValue(1));
 				// Facility is priority / 8 and severity priority % 8. For example, <34> gives

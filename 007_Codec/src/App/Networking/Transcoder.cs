@@ -394,18 +394,18 @@ namespace App.Networking
 		} // ReadUuHeader()
 		private void OpenOutputFile(string fileName) {
 			FileTarget target=new FileTarget(fileName);
-			if(!overwrite && target.P())
+			if(!overwrite && target.Exists())
 			{
 				throw new CryptoException(8,"File \""+fileName+"\" exists and Overwrite is set to false.");
 			}
-			if(!target.P()) target.w();
+			if(!target.Exists()) target.Create();
 			try
 			{
 				OutputStream=(StreamWrapper)new BufferedReadStream(new FileReadStream(fileName));
 			}
 			catch(IOException)
 			{
-				if(target.P())
+				if(target.Exists())
 				{
 					throw new CryptoException(4,"Cannot open file \""+fileName+"\".");
 				}
@@ -604,7 +604,7 @@ namespace App.Networking
 					// encode a file.
 					if(InputStream==null)
 					{
-						if(new FileTarget(decodedFileName).P())
+						if(new FileTarget(decodedFileName).Exists())
 						{
 							try
 							{
@@ -1692,7 +1692,7 @@ namespace App.Networking
 				}
 			} // for
 			if(inEntity) result.Add("&"+entity.Text());
-			OutputStream.Write6(TextConverter.v(result.Text()));
+			OutputStream.Write6(TextConverter.Encode(result.Text()));
 		} // DecodeXml()
 		
 		private void EncodeXml() {
@@ -1704,7 +1704,7 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			string text=TextConverter.n(collected.ToArray());
+			string text=TextConverter.Decode(collected.ToArray());
 			if(text==null) return;
 			TextBuilder result=new TextBuilder(text.Length);
 			for(int index=0;index<text.Length;index++)
@@ -1794,10 +1794,10 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			string text=TextConverter.n(collected.ToArray());
+			string text=TextConverter.Decode(collected.ToArray());
 			if(text==null) return;
 			string encoded=PunycodeEncode(text);
-			OutputStream.Write6(TextConverter.v(encoded));
+			OutputStream.Write6(TextConverter.Encode(encoded));
 		} // EncodeIdn()
 		
 		private void DecodeIdn() {
@@ -1809,10 +1809,10 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			string text=TextConverter.n(collected.ToArray());
+			string text=TextConverter.Decode(collected.ToArray());
 			if(text==null) return;
 			string decoded=PunycodeDecode(text);
-			OutputStream.Write6(TextConverter.v(decoded));
+			OutputStream.Write6(TextConverter.Encode(decoded));
 		} // DecodeIdn()
 		
 		public static string PunycodeEncode(string input) {
@@ -2047,7 +2047,7 @@ namespace App.Networking
 					UpdateProgress();
 					collected.Append(buffer,0,count);
 				}
-				text=TextConverter.n(collected.ToArray());
+				text=TextConverter.Decode(collected.ToArray());
 				toStream=true;
 			}
 			if(text==null)
@@ -2316,20 +2316,20 @@ namespace App.Networking
 					while (offset<size)
 					{
 						Crc32Hash partCrc=new Crc32Hash();
-						OutputStream.Write6(TextConverter.v(YencHeader(part,settings.d,size,settings.R)+"\r\n"));
+						OutputStream.Write6(TextConverter.Encode(YencHeader(part,settings.d,size,settings.R)+"\r\n"));
 						long length=offset+partSize>size ? size-offset : partSize;
-						OutputStream.Write6(TextConverter.v(YencPart(offset,length)+"\r\n"));
+						OutputStream.Write6(TextConverter.Encode(YencPart(offset,length)+"\r\n"));
 						WriteYencData(length,partCrc,totalCrc);
-						OutputStream.Write6(TextConverter.v(YencPartFooter(part,length,partCrc,offset+length==size ? totalCrc : null)+"\r\n"));
+						OutputStream.Write6(TextConverter.Encode(YencPartFooter(part,length,partCrc,offset+length==size ? totalCrc : null)+"\r\n"));
 						offset+=length;
 						part++;
 					}
 				}
 				else
 				{
-					OutputStream.Write6(TextConverter.v(YencHeader(0,settings.d,size,settings.R)+"\r\n"));
+					OutputStream.Write6(TextConverter.Encode(YencHeader(0,settings.d,size,settings.R)+"\r\n"));
 					WriteYencData(size,null,totalCrc);
-					OutputStream.Write6(TextConverter.v(YencFooter(size,totalCrc)));
+					OutputStream.Write6(TextConverter.Encode(YencFooter(size,totalCrc)));
 				}
 			}
 			catch(Exception ex)

@@ -289,38 +289,38 @@ namespace App.Networking
     public RegexReplacer(string a, MatchCollection d)
     {
       this.state = new MatchState();
-      this.state.b = null;
+      this.state.Matches = null;
       this.matchIndex = 0;
       this.currentMatch = null;
-      this.state.E = 0;
-      this.state.r = 0;
-      this.state.i = 0;
-      this.state.L = false;
-      this.state.y = "";
-      this.state.y = a;
-      this.state.b = d;
+      this.state.MatchStart = 0;
+      this.state.MatchEnd = 0;
+      this.state.PreviousEnd = 0;
+      this.state.AtEnd = false;
+      this.state.Input = "";
+      this.state.Input = a;
+      this.state.Matches = d;
       this.Reset();
     }
 
     public bool IsAtEnd()
     {
-      return this.state.L;
+      return this.state.AtEnd;
     }
 
     public bool MoveNext()
     {
       bool flag = false;
-      if (this.state.b != null)
+      if (this.state.Matches != null)
       {
-        flag = this.matchIndex < this.state.b.Count;
+        flag = this.matchIndex < this.state.Matches.Count;
         if (flag)
         {
           // Each step saves the previous match end in i before moving r, so i..E is the unmatched
           // text between the last match and this one.
-          this.currentMatch = this.state.b[this.matchIndex++];
-          this.state.i = this.state.r;
-          this.state.E = this.currentMatch.Index;
-          this.state.r = this.state.E + this.currentMatch.Length;
+          this.currentMatch = this.state.Matches[this.matchIndex++];
+          this.state.PreviousEnd = this.state.MatchEnd;
+          this.state.MatchStart = this.currentMatch.Index;
+          this.state.MatchEnd = this.state.MatchStart + this.currentMatch.Length;
         }
         else
         {
@@ -345,19 +345,19 @@ namespace App.Networking
     {
       this.matchIndex = 0;
       this.currentMatch = null;
-      this.state.E = 0;
-      this.state.r = 0;
-      this.state.i = 0;
+      this.state.MatchStart = 0;
+      this.state.MatchEnd = 0;
+      this.state.PreviousEnd = 0;
       // Reset advances onto the first match, so after construction or a reset currentMatch is
       // already the first match when one exists.
-      this.state.L = this.MoveNext();
+      this.state.AtEnd = this.MoveNext();
     }
 
     public string GetTextBeforeMatch()
     {
       // Takes text from the end of the previous match (i) up to the start of the current match
       // (E); both are 0 before any match.
-      return StringUtil.Slice(this.state.y, this.state.i, this.state.E);
+      return StringUtil.Slice(this.state.Input, this.state.PreviousEnd, this.state.MatchStart);
     }
 
     public void AppendReplacement(TextBuilder a, string d)
@@ -369,7 +369,7 @@ namespace App.Networking
 
     public string GetRemainingText()
     {
-      return StringUtil.SubstringFrom(this.state.y, this.state.r);
+      return StringUtil.SubstringFrom(this.state.Input, this.state.MatchEnd);
     }
 
     /// <summary>
@@ -382,7 +382,7 @@ namespace App.Networking
       this.Reset();
       // L holds whether Reset found a first match; with no matches only the remaining text (the
       // whole input, since r is 0) is appended.
-      if (this.state.L)
+      if (this.state.AtEnd)
       {
         do
         {

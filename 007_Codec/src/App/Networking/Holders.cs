@@ -298,15 +298,15 @@ namespace App.Networking
 		}
 	}
 
-	/// <summary>RegexReplacer's match cursor: the matches (b), the unmatched span before the current match (i..E), its end (r), the at-end flag (L) and the input text (y).</summary>
+	/// <summary>RegexReplacer's match cursor: the matches (Matches), the unmatched span before the current match (i..E), its end (MatchEnd), the at-end flag (AtEnd) and the input text (Input).</summary>
 	internal sealed class MatchState
 	{
-		internal System.Text.RegularExpressions.MatchCollection b;
-		internal int E;
-		internal int r;
-		internal int i;
-		internal bool L;
-		internal string y;
+		internal System.Text.RegularExpressions.MatchCollection Matches;
+		internal int MatchStart;
+		internal int MatchEnd;
+		internal int PreviousEnd;
+		internal bool AtEnd;
+		internal string Input;
 	}
 	internal partial class CipherTransformBase
 	{

@@ -25,7 +25,7 @@ namespace App.Networking
 		public static byte[] EncodeCharset(string text, string charset) { return string.IsNullOrEmpty(charset) ? EncodeLatin1(text) : Encoding.GetEncoding(charset).GetBytes(text); }
 		public static string DecodeCharset(byte[] data, string charset) { return string.IsNullOrEmpty(charset) ? DecodeLatin1(data) : Encoding.GetEncoding(charset).GetString(data); }
 		public static string Latin1String(byte[] data) { return DecodeLatin1(data); }
-		public static Encoding Y() { return Encoding.Default; }
+		public static Encoding SystemDefaultEncoding() { return Encoding.Default; }
 		public static Encoding GetDefaultEncoding() { return Encoding.Default; }
 		public static byte[] ToBytes(string text) { return EncodeLatin1(text); }
 		public static byte[] GetBytes(string text) { return EncodeLatin1(text); }
@@ -37,11 +37,11 @@ namespace App.Networking
 		public static string GetString(byte[] data, int offset, int count) { return Latin1.GetString(data, offset, count); }
 		public static string BytesToString(byte[] data) { return DecodeLatin1(data); }
 		public static string ToText(byte[] data) { return DecodeLatin1(data); }
-		public static string U(byte[] data, int offset, int count) { return Latin1.GetString(data, offset, count); }
-		public static string N(byte[] data, int offset, int count) { return Latin1.GetString(data, offset, count); }
-		public static string p(byte[] data, int offset, int count) { return Latin1.GetString(data, offset, count); }
-		public static object K(byte[] data, int offset, int count) { return Encoding.UTF8.GetString(data, offset, count); }
-		public static string U(byte[] data) { return Convert.ToBase64String(data); }
+		public static string DecodeLatin1Range(byte[] data, int offset, int count) { return Latin1.GetString(data, offset, count); }
+		public static string Latin1Range(byte[] data, int offset, int count) { return Latin1.GetString(data, offset, count); }
+		public static string Latin1Slice(byte[] data, int offset, int count) { return Latin1.GetString(data, offset, count); }
+		public static object Utf8Range(byte[] data, int offset, int count) { return Encoding.UTF8.GetString(data, offset, count); }
+		public static string ToBase64(byte[] data) { return Convert.ToBase64String(data); }
 
 		/// <summary>True when the data holds a byte outside printable ASCII and tab, CR, LF.</summary>
 		public static bool HasBinaryBytes(byte[] data)
@@ -64,11 +64,11 @@ namespace App.Networking
 		public static string Substring(string text, int start, int end) { return Slice(text, start, end); }
 		public static string SubstringFrom(string text, int start) { return text.Substring(start); }
 		public static string Mid(string text, int start) { return text.Substring(start); }
-		public static string T(string text) { return text == null ? "" : text.Trim(); }
-		public static string U(string text, char[] trim) { return text.TrimEnd(trim); }
-		public static string U(string separator, string[] parts, int start, int count) { return string.Join(separator, parts, start, count); }
+		public static string TrimOrEmpty(string text) { return text == null ? "" : text.Trim(); }
+		public static string TrimEndChars(string text, char[] trim) { return text.TrimEnd(trim); }
+		public static string JoinRange(string separator, string[] parts, int start, int count) { return string.Join(separator, parts, start, count); }
 		public static string JoinWith(string[] parts, string separator) { return string.Join(separator, parts); }
-		public static string Q(string separator, string[] parts) { return string.Join(separator, parts); }
+		public static string JoinParts(string separator, string[] parts) { return string.Join(separator, parts); }
 		public static bool ContainsItem(string[] list, string item) { return Array.IndexOf(list, item) >= 0; }
 		public static bool MatchesWildcard(string pattern, string text) { return WildcardMatcher.IsMatch(pattern, text); }
 		public static int ToInt(string text) { return int.Parse(text); }
@@ -76,9 +76,9 @@ namespace App.Networking
 		public static long ParseTrimmedLong(string text) { return long.Parse(text.Trim()); }
 		public static int ParseHex(string hex) { return Convert.ToInt32(hex, 16); }
 		public static string ToHex(int value) { return "0x" + value.ToString("X8"); }
-		public static string H(long value, int size, bool upperCase) { return value.ToString((upperCase ? "X" : "x") + (size * 2)); }
-		public static string m() { return DateTime.Now.Ticks.ToString(); }
-		public static long H() { return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; }
+		public static string FormatHex(long value, int size, bool upperCase) { return value.ToString((upperCase ? "X" : "x") + (size * 2)); }
+		public static string TicksText() { return DateTime.Now.Ticks.ToString(); }
+		public static long UnixSeconds() { return (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds; }
 
 		public static string[] Split(string text, string separator, bool trim, bool dropEmpty)
 		{
@@ -88,7 +88,7 @@ namespace App.Networking
 		}
 		public static string[] Split(string text, string separator, bool trim) { return Split(text, separator, trim, false); }
 		public static string[] SplitText(string text, string separator, bool trim) { return Split(text, separator, trim, false); }
-		public static object s(string text, string separator, bool trim, bool dropEmpty) { return Split(text, separator, trim, dropEmpty); }
+		public static object SplitParts(string text, string separator, bool trim, bool dropEmpty) { return Split(text, separator, trim, dropEmpty); }
 		public static string[] SplitOn(string text, string separator) { return Split(text, separator, false, false); }
 
 		// arrays
@@ -123,7 +123,7 @@ namespace App.Networking
 		public static byte[] LongToBytes(long value, int count) { byte[] r = new byte[count]; WriteBigEndian(value, r, 0, count); return r; }
 		public static byte[] Int32ToBytes(int value) { return IntToBytes(value, 4); }
 		public static byte[] Int64ToBytes(long value) { return LongToBytes(value, 8); }
-		public static byte[] z(int value) { return new byte[] { (byte)value }; }
+		public static byte[] SingleByte(int value) { return new byte[] { (byte)value }; }
 
 		// encodings by Transcoder format code
 		public static byte[] EncodeByFormat(int format, byte[] data)
@@ -146,12 +146,12 @@ namespace App.Networking
 			return r;
 		}
 		public static byte[] Digest(int format, byte[] data) { return EncodeByFormat(format, data); }
-		public static byte[] H(int format, byte[] data, int offset, int count, bool upperCase)
+		public static byte[] EncodeRangeByFormat(int format, byte[] data, int offset, int count, bool upperCase)
 		{
 			if (format == 8) return ToHex(data, offset, count, upperCase);
 			return EncodeByFormat(format, CopyRange(data, offset, count));
 		}
-		public static string A(int format, string text) { return DecodeLatin1(EncodeByFormat(format, EncodeLatin1(text))); }
+		public static string EncodeTextByFormat(int format, string text) { return DecodeLatin1(EncodeByFormat(format, EncodeLatin1(text))); }
 		public static byte[] DecodeByFormat(int format, byte[] data)
 		{
 			switch (format)
@@ -215,7 +215,7 @@ namespace App.Networking
 	/// <summary>The text helpers under their other name (CharsetCoder's base): the same statics as ByteUtil, plus the mode and charset name CharsetCoder keeps.</summary>
 	internal class StringUtil : ByteUtil
 	{
-		protected int b;
-		protected string J;
+		protected int mode;
+		protected string primaryName;
 	}
 }

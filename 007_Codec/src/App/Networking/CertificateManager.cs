@@ -233,7 +233,7 @@ namespace App.Networking {
 			{
 				value = "";
 			}
-			state.text = ByteUtil.A(8, value);
+			state.text = ByteUtil.EncodeTextByFormat(8, value);
 		}
 
 		internal void SetCertSignatureAlgorithm(string value)

@@ -314,7 +314,7 @@ namespace App.Networking
 				// The certificate is built from the key pair and valid for 365 days. A generated
 				// suffix keeps the subject name distinct from one load to the next.
 				cert.Structure = KeyUtils.BuildSelfSigned(keyPair,
-								   "CN=pem_key_" + ByteUtil.m(),
+								   "CN=pem_key_" + ByteUtil.TicksText(),
 								   1,
 								   0,
 								   365,

@@ -25,7 +25,7 @@ namespace App.Networking
       if (!detectMode)
         return;
       // Code page 932 is the Japanese Windows ANSI code page, which selects the Japanese mode.
-      if (StringUtil.Y().CodePage == 932)
+      if (StringUtil.SystemDefaultEncoding().CodePage == 932)
         this.SetMode(1);
       else
         this.SetMode(0);
@@ -39,13 +39,13 @@ namespace App.Networking
     internal void SetMode(int mode)
     {
       // Only modes 0 and 1 exist; any other value falls back to 0.
-      this.b = mode < 0 || mode >= 2 ? 0 : mode;
+      this.mode = mode < 0 || mode >= 2 ? 0 : mode;
       this.charsets = new StringList();
-      switch (this.b)
+      switch (this.mode)
       {
         case 0:
           // Mode 0 leaves both names null, so Decode and Encode use the default codec helpers.
-          this.secondaryName = this.J = null;
+          this.secondaryName = this.primaryName = null;
           this.charsets.AddItem("");
           this.charsets.AddItem("US-ASCII");
           break;
@@ -53,7 +53,7 @@ namespace App.Networking
           // Mode 1 encodes outgoing text as ISO-2022-JP while J is set to an empty string, so
           // decoding still uses the default helper.
           this.secondaryName = "ISO-2022-JP";
-          this.J = "";
+          this.primaryName = "";
           this.charsets.AddItem("");
           this.charsets.AddItem("US-ASCII");
           this.charsets.AddItem("ISO-2022-JP");
@@ -63,12 +63,12 @@ namespace App.Networking
 
     internal int GetMode()
     {
-      return this.b;
+      return this.mode;
     }
 
     internal string BuildLabel()
     {
-      string primary = this.J == null ? "" : this.J;
+      string primary = this.primaryName == null ? "" : this.primaryName;
       // Produces "primary/secondary" only when the secondary name is set and differs from the
       // primary; with an empty primary it is just the secondary, for example "ISO-2022-JP".
       string result = this.secondaryName == null || this.secondaryName.Length <= 0 || primary.Equals(this.secondaryName) ? primary : (primary.Length > 0 ? primary + "/" : primary) + this.secondaryName;
@@ -80,7 +80,7 @@ namespace App.Networking
       if (label == null)
         label = "";
       int index = label.IndexOf("/");
-      this.J = index == -1 ? label : StringUtil.Slice(label, 0, index);
+      this.primaryName = index == -1 ? label : StringUtil.Slice(label, 0, index);
       // Without a slash the whole label is used for both names, so "X" sets both primary and
       // secondary to "X"; "A/B" splits into "A" and "B".
       this.secondaryName = index == -1 ? label : StringUtil.SubstringFrom(label, index + 1);
@@ -88,7 +88,7 @@ namespace App.Networking
 
     internal string GetPrimaryName()
     {
-      string name = this.J == null ? "" : this.J;
+      string name = this.primaryName == null ? "" : this.primaryName;
       return name;
     }
 
@@ -101,7 +101,7 @@ namespace App.Networking
     internal string Decode(byte[] data)
     {
       // A null or empty primary name means the default decoder is used instead of a named charset.
-      string result = this.J == null || this.J.Length <= 0 ? StringUtil.DecodeLatin1(data) : StringUtil.DecodeCharset(data, this.J);
+      string result = this.primaryName == null || this.primaryName.Length <= 0 ? StringUtil.DecodeLatin1(data) : StringUtil.DecodeCharset(data, this.primaryName);
       return result;
     }
 

@@ -412,7 +412,7 @@ namespace App.Networking
                 System.IComparable f = "Could not find null terminator for string.";
                 throw new CryptoException(0, (string)(object)f);
             }
-            object g = ByteUtil.K(Bytes, Position, d - Position);
+            object g = ByteUtil.Utf8Range(Bytes, Position, d - Position);
             // Moves past the terminator. If the scan reached DataLength with no zero byte,
             // Position ends one past the data, and Remaining() then goes negative.
             Position = d + 1;

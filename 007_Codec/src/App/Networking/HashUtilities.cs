@@ -5,7 +5,7 @@ namespace App.Networking
         public static void WriteBytes(byte[] data, int length, ByteBuffer target)
         {
             // Encodes the given length of raw bytes in hex and stores the result in the target.
-            target.w(ByteUtil.DecodeLatin1(ByteUtil.H(8, data, 0, length, true)));
+            target.w(ByteUtil.DecodeLatin1(ByteUtil.EncodeRangeByFormat(8, data, 0, length, true)));
         }
 
         public static void WriteHex(string hex, ByteBuffer target)

@@ -844,7 +844,7 @@ namespace App.Networking
             }
             if (result.EndsWith("Z"))
             {
-                result = ByteUtil.U(result, new char[] { 'Z' });
+                result = ByteUtil.TrimEndChars(result, new char[] { 'Z' });
             }
             return result;
         }

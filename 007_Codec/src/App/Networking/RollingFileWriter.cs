@@ -90,7 +90,7 @@ namespace App.Networking
 		}
 		public override void Write2(string text)
 		{
-			Write6(ByteUtil.Y().GetBytes(text));
+			Write6(ByteUtil.SystemDefaultEncoding().GetBytes(text));
 		}
 		public override void Write3(long value)
 		{

@@ -637,7 +637,7 @@ namespace App.Networking {
         }
         string fingerprint = serverHostKey.GetFingerprint(this.GetCompressionAlgorithms());
         if (settings.textQ != null && settings.textQ.Length > 0) {
-          string[] trusted = (string[])ByteUtil.s(settings.textQ, ",", true, false);
+          string[] trusted = (string[])ByteUtil.SplitParts(settings.textQ, ",", true, false);
           if (trusted != null && trusted.Length > 0) {
             for (int i = 0; !accept[0] && i < trusted.Length; i++) {
               accept[0] = accept[0] || ByteUtil.SameIgnoringCase(fingerprint, trusted[i]);
@@ -722,7 +722,7 @@ namespace App.Networking {
       if (publicKeySignatureAlgorithms != null) {
         list = publicKeySignatureAlgorithms + list;
       }
-      string[] algorithms = (string[])ByteUtil.s(list, ",", true, true);
+      string[] algorithms = (string[])ByteUtil.SplitParts(list, ",", true, true);
       for (int i = 0; i < algorithms.Length; i += 1) {
         string algorithm = algorithms[i].Trim();
         if ((ByteUtil.IsEmptyText(publicKeySignatureAlgorithms) || ByteUtil.SameIgnoringCase(algorithm, "ssh-rsa")) && this.GetHostKeyKind() == 1) {
@@ -1143,7 +1143,7 @@ namespace App.Networking {
         if (ByteUtil.IsEmptyText(text)) {
           return SecurityProvider.EmptyBytes;
         }
-        string[] parts = (string[])ByteUtil.s(text, " ", true, false);
+        string[] parts = (string[])ByteUtil.SplitParts(text, " ", true, false);
         if (parts.Length != 3) {
           return SecurityProvider.EmptyBytes;
         }
@@ -1369,7 +1369,7 @@ namespace App.Networking {
         caReader.ReadString();
         byte[] caExponent = caReader.ReadLengthPrefixedBytes();
         byte[] caModulus = caReader.ReadLengthPrefixedBytes();
-        long now = ByteUtil.H();
+        long now = ByteUtil.UnixSeconds();
         if ((ulong)now < (ulong)validAfter || (ulong)now > (ulong)validBefore) {
           string[] message = {"The server host key is expired.(valid after: ", FormatUnixTime(validAfter), "  valid before: ", FormatUnixTime(validBefore), ")."};
           LogInfo(string.Concat(message));

@@ -382,23 +382,23 @@ namespace App.Networking
 		}
 
 		public string GetCompressionAlgorithms() {
-			return ByteUtil.Q(",", Context.Labels);
+			return ByteUtil.JoinParts(",", Context.Labels);
 		}
 
 		public string GetCipherAlgorithms() {
-			return ByteUtil.Q(",", Context.Values);
+			return ByteUtil.JoinParts(",", Context.Values);
 		}
 
 		public string GetKexAlgorithms() {
-			return ByteUtil.Q(",", KexAlgorithmList);
+			return ByteUtil.JoinParts(",", KexAlgorithmList);
 		}
 
 		public string GetMacAlgorithms() {
-			return ByteUtil.Q(",", Context.Keys);
+			return ByteUtil.JoinParts(",", Context.Keys);
 		}
 
 		public string GetPublicKeyAlgorithms() {
-			return ByteUtil.Q(",", Context.Names);
+			return ByteUtil.JoinParts(",", Context.Names);
 		}
 
 		public string[] GetPublicKeyList() {
@@ -1778,7 +1778,7 @@ namespace App.Networking
 				} else {
 					string[] parts = ByteUtil.SplitOn(mac, "-");
 
-					string hmacName = ByteUtil.U("", parts, 0, 2);
+					string hmacName = ByteUtil.JoinRange("", parts, 0, 2);
 					if (hmacName.Equals("hmacsha2")) {
 						if (parts.Length >= 3 &&
 							!parts[2].Equals("256")) {
@@ -1916,7 +1916,7 @@ namespace App.Networking
 				} else {
 					string[] parts = ByteUtil.SplitOn(mac, "-");
 
-					string hmacName = ByteUtil.U("", parts, 0, 2);
+					string hmacName = ByteUtil.JoinRange("", parts, 0, 2);
 					if (hmacName.Equals("hmacsha2")) {
 						if (parts.Length >= 3 &&
 							!parts[2].Equals("256")) {
@@ -2924,7 +2924,7 @@ namespace App.Networking
 			int end = Math.Min(data.Length, offset + count);
 			while (position < end) {
 				for (int i = 0; i < 16 && position < data.Length; i++) {
-					builder.Add(ByteUtil.H(data[position], 1, true));
+					builder.Add(ByteUtil.FormatHex(data[position], 1, true));
 					builder.Add(" ");
 					position++;
 				}

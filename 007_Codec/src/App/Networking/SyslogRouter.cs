@@ -164,7 +164,7 @@ namespace App.Networking {
 							break;
 						} else {
 							FireErrorEvent(-1,
-							            "Received invalid log message '" + ByteUtil.N(buffer, 0, length) + "', ignore it.");
+							            "Received invalid log message '" + ByteUtil.Latin1Range(buffer, 0, length) + "', ignore it.");
 							pending.Reset();
 							return;
 						}

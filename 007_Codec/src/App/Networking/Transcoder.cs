@@ -316,7 +316,7 @@ namespace App.Networking
 			ArrayUtil.CopyElements(InputBuffer2,start,InputBuffer2,0,length);
 			int count=InputStream.ReadChunk(InputBuffer2,length,63-length);
 			if(count==-1) count=0;
-			return ByteUtil.U(InputBuffer2,0,count+length);
+			return ByteUtil.DecodeLatin1Range(InputBuffer2,0,count+length);
 		}
 		internal string ReadUuHeader() {
 			TextBuilder name=null;
@@ -1768,7 +1768,7 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			byte[] converted = Encoding.Convert(Encoding.UTF8, ByteUtil.Y(),collected.ToArray());
+			byte[] converted = Encoding.Convert(Encoding.UTF8, ByteUtil.SystemDefaultEncoding(),collected.ToArray());
 			OutputStream.WriteRange(converted,0,converted.Length);
 		} // EncodeUtf8()
 		
@@ -1781,7 +1781,7 @@ namespace App.Networking
 				UpdateProgress();
 				collected.Append(buffer,0,count);
 			}
-			byte[] converted = Encoding.Convert(ByteUtil.Y(), Encoding.UTF8, collected.ToArray());
+			byte[] converted = Encoding.Convert(ByteUtil.SystemDefaultEncoding(), Encoding.UTF8, collected.ToArray());
 			OutputStream.WriteRange(converted,0,converted.Length);
 		} // DecodeUtf8()
 		
@@ -2242,7 +2242,7 @@ namespace App.Networking
 			string footer="=yend size="+size;
 			if(crc!=null)
 			{
-				footer+=" crc32="+ByteUtil.H(crc.GetChecksum(),4,settings.V);
+				footer+=" crc32="+ByteUtil.FormatHex(crc.GetChecksum(),4,settings.V);
 			}
 			return footer;
 		} // YencFooter(long size,Crc32Hash crc)
@@ -2252,10 +2252,10 @@ namespace App.Networking
 		} // YencPart(long begin,long length)
 		
 		private string YencPartFooter(long part,long size,Crc32Hash partCrc,Crc32Hash totalCrc) {
-			string footer="=yend size="+size+" part="+part+" pcrc32="+ByteUtil.H(partCrc.GetChecksum(),4,settings.V);
+			string footer="=yend size="+size+" part="+part+" pcrc32="+ByteUtil.FormatHex(partCrc.GetChecksum(),4,settings.V);
 			if(totalCrc!=null)
 			{
-				footer+=" crc32="+ByteUtil.H(totalCrc.GetChecksum(),4,settings.V);
+				footer+=" crc32="+ByteUtil.FormatHex(totalCrc.GetChecksum(),4,settings.V);
 			}
 			return footer;
 		} // YencPartFooter(long part,long size,Crc32Hash partCrc,Crc32Hash totalCrc)
@@ -2424,7 +2424,7 @@ namespace App.Networking
 				}
 				if(value==-1)
 				{
-					if(length>0) trailer=ByteUtil.U(line,0,length);
+					if(length>0) trailer=ByteUtil.DecodeLatin1Range(line,0,length);
 					break;
 				} // if(value==-1)
 				if(value!=13 && value!=10)
@@ -2436,7 +2436,7 @@ namespace App.Networking
 				{
 					continue;
 				}
-				string text=ByteUtil.U(line,0,length);
+				string text=ByteUtil.DecodeLatin1Range(line,0,length);
 				switch(state)
 				{
 					case 1:

@@ -68,7 +68,7 @@ namespace App.Networking
 		// connection settings
 		internal void SetRemoteHostName(string host) { remoteHost = host ?? ""; }
 		internal string GetRemoteHostName() { return remoteHost; }
-		internal void Bo(int port) { remotePort = port; }
+		internal void SetRemotePort(int port) { remotePort = port; }
 		internal int GetRemotePort() { return remotePort; }
 		internal string GetRemoteAddress()
 		{
@@ -132,18 +132,18 @@ namespace App.Networking
 		}
 
 		// connecting
-		internal void de(bool active) { SetConnected(active); }
+		internal void SetConnectionActive(bool active) { SetConnected(active); }
 		/// <summary>Closes the connection (a SecureChannel aborting its session).</summary>
 		internal void CloseConnection() { SetConnected(false); }
 
 		public virtual void SetConnected(bool active)
 		{
-			if (active) u(true, true);
-			else u(false, false);
+			if (active) ChangeConnection(true, true);
+			else ChangeConnection(false, false);
 		}
 
 		/// <summary>Connects (connect true) or closes the connection; wait is kept for the callers that pass it.</summary>
-		internal void u(bool connect, bool wait)
+		internal void ChangeConnection(bool connect, bool wait)
 		{
 			if (connect)
 			{
@@ -275,9 +275,9 @@ namespace App.Networking
 		}
 
 		// sending
-		internal void Y(byte[] data, int offset, int count) { B(data, offset, count, 0); }
+		internal void Send(byte[] data, int offset, int count) { SendBytes(data, offset, count, 0); }
 
-		internal void B(byte[] data, int offset, int count, int mode)
+		internal void SendBytes(byte[] data, int offset, int count, int mode)
 		{
 			Socket s = socket;
 			if (s == null || !connected) throw new CryptoException(1001, "Not connected.");
@@ -292,7 +292,7 @@ namespace App.Networking
 			}
 		}
 
-		internal void V(byte[] data, int mode) { B(data, 0, data.Length, mode); }
+		internal void SendAll(byte[] data, int mode) { SendBytes(data, 0, data.Length, mode); }
 
 		/// <summary>Bytes of the last interrupted send that went out; sends here complete or throw, so none.</summary>
 		internal int InterruptedSendCount() { return 0; }
@@ -300,10 +300,10 @@ namespace App.Networking
 		internal void SendLine(string line)
 		{
 			byte[] data = ByteUtil.EncodeLatin1(line + "\r\n");
-			B(data, 0, data.Length, 1);
+			SendBytes(data, 0, data.Length, 1);
 		}
 
-		internal void G(int level, string message, string category)
+		internal void WriteLog(int level, string message, string category)
 		{
 			if (events != null) events.ReportStatus(category, level, message);
 			OnAuthFailure(level, message, category);
@@ -384,14 +384,14 @@ namespace App.Networking
 	internal interface IChannelListener
 	{
 		void ReportSslStatus(string message);
-		void l(byte[] certificate, string subject, string issuer, string status, bool[] accept);
+		void ReportSslCertificate(byte[] certificate, string subject, string issuer, string status, bool[] accept);
 	}
 
 	/// <summary>Base of the components that listen to channels; the notices are ignored unless overridden.</summary>
 	internal abstract class ChannelBase
 	{
 		public virtual void ReportSslStatus(string message) { }
-		public virtual void l(byte[] certificate, string subject, string issuer, string status, bool[] accept) { }
+		public virtual void ReportSslCertificate(byte[] certificate, string subject, string issuer, string status, bool[] accept) { }
 	}
 
 	/// <summary>
@@ -418,8 +418,8 @@ namespace App.Networking
 		internal void SetLocalPort(int port) { localPort = port; }
 		internal int GetLocalPort() { return listener == null ? localPort : ((IPEndPoint)listener.LocalEndpoint).Port; }
 		internal string GetLocalHost() { return listener == null ? localHost : ((IPEndPoint)listener.LocalEndpoint).Address.ToString(); }
-		internal object Q() { return connections; }
-		internal object Y(string id) { return connections[id]; }
+		internal object GetConnections() { return connections; }
+		internal object GetConnection(string id) { return connections[id]; }
 
 		internal void SetListening(bool listening)
 		{
@@ -476,7 +476,7 @@ namespace App.Networking
 				this.socket = socket;
 				IPEndPoint remote = (IPEndPoint)socket.RemoteEndPoint;
 				SetRemoteHostName(remote.Address.ToString());
-				Bo(remote.Port);
+				SetRemotePort(remote.Port);
 			}
 
 			internal void Start()
@@ -521,7 +521,7 @@ namespace App.Networking
 		internal string x;
 	}
 
-	/// <summary>The parts of a SyslogRouter: the outgoing stream (H), the datagram side (J), the listener (k), the send buffer (d), the active flag (Q) and the per-peer buffers (u).</summary>
+	/// <summary>The parts of a SyslogRouter: the outgoing stream (H), the datagram side (J), the listener (k), the send buffer (d), the active flag (GetConnections) and the per-peer buffers (ChangeConnection).</summary>
 	internal struct ControlContext
 	{
 		internal PacketWriter H;

@@ -714,7 +714,7 @@ namespace App.Networking
 						{
 							result == 0
 						};
-						this.listener.l(ByteUtil.EncodeUtf8(encodedCertificate), subject, issuer, statusText, accept);
+						this.listener.ReportSslCertificate(ByteUtil.EncodeUtf8(encodedCertificate), subject, issuer, statusText, accept);
 						if (!accept[0])
 						{
 							this.listener.ReportSslStatus(peer + " certificate verification failed. Aborting connection...");

@@ -447,7 +447,7 @@ namespace App.Networking {
       serverHostKey = null;
       this.SetEol(SecurityProvider.CrLfBytes);
       this.SetSingleLineMode(true);
-      base.u(true, true);
+      base.ChangeConnection(true, true);
       base.ResetSessionState();
       RequestAuthentication("ssh-connection");
       RestoreMasterThread();
@@ -458,7 +458,7 @@ namespace App.Networking {
     }
 
     protected internal override void InitializeSession() {
-      Bo(22);
+      SetRemotePort(22);
     }
 
     protected internal override string MergeNameLists(string[] local, string[] remote) {

@@ -438,7 +438,7 @@ namespace App.Networking
 		}
 
 		public void SetBufferSize(int size) {
-			Bo(size);
+			SetRemotePort(size);
 		}
 
 		public override void SetLogLevel(int level) {
@@ -557,7 +557,7 @@ namespace App.Networking
 				try {
 					if (GetKeepAliveCountMax() > 0 && KeepAliveMissed > GetKeepAliveCountMax()) {
 						FireError(1039, "SSH keep alive limit reached.");
-						u(false, false);
+						ChangeConnection(false, false);
 					} else {
 						SendKeepAlive(true);
 					}
@@ -923,7 +923,7 @@ namespace App.Networking
 			} catch (Exception ex) {
 				string message = "Error encrypting packet: " + CryptoException.DescribeException(ex);
 				try {
-					u(false, false);
+					ChangeConnection(false, false);
 				} finally {
 					lock (SyncRoot) {
 						Context.IsEnabled = false;
@@ -940,14 +940,14 @@ namespace App.Networking
 					if (nonBlocking) {
 						SendRawData(output, totalLength + OutMacLength);
 					} else {
-						B(output, 0, totalLength + OutMacLength, 1);
+						SendBytes(output, 0, totalLength + OutMacLength, 1);
 					}
 				} catch (Exception ex) {
 					if (ex is CryptoException && ((CryptoException)ex).GetErrorCode() == 135) {
 						pending = (CryptoException)ex;
 					} else {
 						try {
-							u(false, false);
+							ChangeConnection(false, false);
 						} finally {
 							Context.IsEnabled = false;
 						}
@@ -1323,7 +1323,7 @@ namespace App.Networking
 
 		protected internal void SendRawData(byte[] data, int length) {
 			try {
-				Y(data, 0, length);
+				Send(data, 0, length);
 			} catch (CryptoException ex) {
 				if (ex.GetErrorCode() == 135) {
 					IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(Channels);
@@ -2254,7 +2254,7 @@ namespace App.Networking
 						throw;
 					}
 				} else {
-					V(PendingOutput.ToArray(), 1);
+					SendAll(PendingOutput.ToArray(), 1);
 					PendingOutput.Reset();
 				}
 			}
@@ -2307,7 +2307,7 @@ namespace App.Networking
 
 						LogInfo(string.Concat(new object[] {"Disconnected: [", code, "] ", reason}));
 
-						u(false, false);
+						ChangeConnection(false, false);
 
 						break;
 					}
@@ -2824,7 +2824,7 @@ namespace App.Networking
 		}
 
 		private void LogPacket(PacketBuffer packet, bool outgoing) {
-			if (LogLevel > 1) G(LogLevel, DescribePacket(packet, outgoing, LogLevel == 3), "Info");
+			if (LogLevel > 1) WriteLog(LogLevel, DescribePacket(packet, outgoing, LogLevel == 3), "Info");
 		}
 
 		private void LogAlgorithms(bool local, string[] kex, string[] hostKey, string[] ciphers, string[] macs, string[] compression) {
@@ -2945,7 +2945,7 @@ namespace App.Networking
 
 		public void LogWithLevel(int level, string message, string category) {
 			if (level > LogLevel) return;
-			G(level, message, category);
+			WriteLog(level, message, category);
 		}
 
 		protected internal static bool IsX509Algorithm(string algorithm) {

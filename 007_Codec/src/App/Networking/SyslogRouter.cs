@@ -84,12 +84,12 @@ namespace App.Networking {
 				return;
 			string remoteHost = context.J.GetRemoteHost();
 			int remotePort = context.J.GetRemotePort();
-			System.Collections.IDictionary connections = (System.Collections.IDictionary)context.k.Q();
+			System.Collections.IDictionary connections = (System.Collections.IDictionary)context.k.GetConnections();
 			System.Collections.IEnumerator keys = NetworkHelpers.GetDictionaryKeyEnumerator(connections);
 			while (keys.MoveNext()) {
 				PacketWriter connection = (PacketWriter)NetworkHelpers.GetDictionaryValue(connections, keys.Current);
 				if (connection != null && connection.GetRemotePort() == remotePort && connection.GetRemoteHostName().Equals(remoteHost)) {
-					connection.Y(buffer, 0, length);
+					connection.Send(buffer, 0, length);
 					return;
 				}
 			}
@@ -98,18 +98,18 @@ namespace App.Networking {
 				if (!(context.H.GetRemoteHostName().Equals(remoteHost) && context.H.GetRemotePort() == remotePort)) {
 					SetConnectionActive(false);
 					context.H.SetRemoteHostName(remoteHost);
-					context.H.Bo(remotePort);
+					context.H.SetRemotePort(remotePort);
 					SetConnectionActive(true);
 				}
 			} else {
 				context.H.SetLocalHost(context.J.GetLocalAddressText());
 				context.H.SetLocalPort(context.J.GetLocalPort());
 				context.H.SetRemoteHostName(remoteHost);
-				context.H.Bo(remotePort);
+				context.H.SetRemotePort(remotePort);
 				SetConnectionActive(true);
 			}
 
-			context.H.Y(buffer, 0, length);
+			context.H.Send(buffer, 0, length);
 		}
 
 		public string GetConfigValue(ConfigProperty property) {
@@ -125,7 +125,7 @@ namespace App.Networking {
 		/// </summary>
 		private void SetConnectionActive(bool active) {
 			context.H.SetTimeoutMs(60);
-			context.H.de(active);
+			context.H.SetConnectionActive(active);
 			context.H.SetTimeoutMs(context.J.GetMultibyteFlag());
 		}
 
@@ -215,7 +215,7 @@ namespace App.Networking {
 		}
 
 		public void ReportEvent(string connectionId, int code, string description) {
-			PacketWriter connection = (PacketWriter)context.k.Y(connectionId);
+			PacketWriter connection = (PacketWriter)context.k.GetConnection(connectionId);
 			if (connection != null) {
 				FireConnected(connection.GetRemoteAddress(), connection.GetRemotePort(), code, description);
 			}
@@ -225,12 +225,12 @@ namespace App.Networking {
 		}
 
 		public void ReceiveConnectionData(string connectionId, byte[] data, bool endOfLine) {
-			PacketWriter connection = (PacketWriter)context.k.Y(connectionId);
+			PacketWriter connection = (PacketWriter)context.k.GetConnection(connectionId);
 			ProcessIncoming(data, connection.GetRemoteHostName(), connection.GetRemotePort());
 		}
 
 		public void ReportConnectionError(string connectionId, int code, string description) {
-			PacketWriter connection = (PacketWriter)context.k.Y(connectionId);
+			PacketWriter connection = (PacketWriter)context.k.GetConnection(connectionId);
 			if (connection != null) {
 				FireDisconnected(connection.GetRemoteAddress(), connection.GetRemotePort(), code, description);
 			}
@@ -278,14 +278,14 @@ namespace App.Networking {
 		}
 
 		public void ReceiveSslClientData(string connectionId, byte[] certificate, string issuer, string subject, string status, bool[] accept) {
-			PacketWriter connection = (PacketWriter)context.k.Y(connectionId);
+			PacketWriter connection = (PacketWriter)context.k.GetConnection(connectionId);
 			if (connection != null) {
 				FireSSLClientAuthentication(connection.GetRemoteAddress(), connection.GetRemotePort(), certificate, issuer, subject, status, accept);
 			}
 		}
 
 		public void ReportStatusText(string connectionId, string message) {
-			PacketWriter connection = (PacketWriter)context.k.Y(connectionId);
+			PacketWriter connection = (PacketWriter)context.k.GetConnection(connectionId);
 			if (connection != null) {
 				FireSSLStatus(connection.GetRemoteAddress(), connection.GetRemotePort(), message);
 			}

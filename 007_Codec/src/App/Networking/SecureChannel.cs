@@ -181,7 +181,7 @@ namespace App.Networking
 				// block acquires fresh ones.
 				if (this.state.isGrouped && base.Credentials != null)
 				{
-					if (!base.Credentials.S(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.CredentialPeerName, base.TargetHost, this.credentialName, rootStore))
+					if (!base.Credentials.MatchesSettings(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.CredentialPeerName, base.TargetHost, this.credentialName, rootStore))
 					{
 						base.Credentials.Dispose();
 						base.Credentials = null;
@@ -201,7 +201,7 @@ namespace App.Networking
 						}
 						secHandle = CertLib.AcquireCredentials(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.CredentialPeerName, base.TargetHost, this.credentialName, rootStore, null);
 						base.Credentials = new SecurityContext(secHandle);
-						base.Credentials.d(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.CredentialPeerName, base.TargetHost, this.credentialName, rootStore);
+						base.Credentials.RecordSettings(this.state.rank, this.state.isMarked, this.manualValidation, this.state.isExplicit, base.CredentialPeerName, base.TargetHost, this.credentialName, rootStore);
 						// The listener is dereferenced here without a null check, so SetLogger
 						// must have supplied a listener before this call.
 						this.listener.ReportSslStatus(this.DescribeEnabledProtocols(this.state.rank));
@@ -373,7 +373,7 @@ namespace App.Networking
 			if (!base.IsHandshaking)
 			{
 				int consumed = this.state.isFirst ? base.DecryptedLength : this.bufferedLength;
-				consumed = this.encoder.u(this.state.buffer, 0, consumed);
+				consumed = this.encoder.TakePlaintext(this.state.buffer, 0, consumed);
 				if (this.state.isFirst)
 				{
 					base.DecryptedLength -= consumed;
@@ -423,18 +423,18 @@ namespace App.Networking
 						{
 							throw new CryptoException(ex, 283, ex.Message);
 						}
-						this.encoder.q(this.state.bytes, 0, encryptedLength, 1, chunk);
+						this.encoder.SendEncoded(this.state.bytes, 0, encryptedLength, 1, chunk);
 						if (mode == 2)
 						{
 							// The array is sized to the full remaining count, but only the first
 							// chunk bytes are filled.
 							byte[] plain = new byte[count];
 							Array.Copy(data, offset, plain, 0, chunk);
-							this.encoder.Mh(plain);
+							this.encoder.RegisterSentPlaintext(plain);
 						}
 						else if (mode == 3)
 						{
-							this.encoder.Mh(null);
+							this.encoder.RegisterSentPlaintext(null);
 						}
 						count -= chunk;
 						offset += chunk;
@@ -445,7 +445,7 @@ namespace App.Networking
 				{
 					// Before encryption is on (and after close_notify has been sent), data goes
 					// out as plain bytes.
-					this.encoder.q(data, offset, count, mode, count);
+					this.encoder.SendEncoded(data, offset, count, mode, count);
 				}
 			}
 		}
@@ -474,11 +474,11 @@ namespace App.Networking
 			}
 			if (alpn == null)
 			{
-				status = SSLSockFilter.InitalizeSecurityContext(base.Credentials.c(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, null, 0u, ref token);
+				status = SSLSockFilter.InitalizeSecurityContext(base.Credentials.GetHandle(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, null, 0u, ref token);
 			}
 			else
 			{
-				status = SSLSockFilter.InitalizeSecurityContext(base.Credentials.c(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, alpn, 18u, ref token);
+				status = SSLSockFilter.InitalizeSecurityContext(base.Credentials.GetHandle(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, alpn, 18u, ref token);
 			}
 			// A token is sent only for this continue status with a non-empty output. Any other
 			// status leaves base.S unchanged and sends nothing.
@@ -526,7 +526,7 @@ namespace App.Networking
 			{
 				requestFlags |= 2u;
 			}
-			status = SSLSockFilter.GetSecurityContext(this.state.buffer, buffers, requestFlags, base.Credentials.c(), isServer, this.bufferedLength, base.DecryptedLength, ref outToken, ref this.contextHandle, ref contextAttributes, ref expiry);
+			status = SSLSockFilter.GetSecurityContext(this.state.buffer, buffers, requestFlags, base.Credentials.GetHandle(), isServer, this.bufferedLength, base.DecryptedLength, ref outToken, ref this.contextHandle, ref contextAttributes, ref expiry);
 			// Reply tokens are also processed on failure when the provider sets the extended-error
 			// attribute bit, so that an alert still reaches the peer.
 			if (status == 0L || status == 590610L || (status < 0 && (contextAttributes & 16384u) != 0u))
@@ -1033,7 +1033,7 @@ namespace App.Networking
 			byte[] token = SSLSockFilter.GetBuffer(buffer);
 			if (this.encoder != null)
 			{
-				this.encoder.q(token, 0, token.Length, 1, token.Length);
+				this.encoder.SendEncoded(token, 0, token.Length, 1, token.Length);
 			}
 		}
 
@@ -1061,7 +1061,7 @@ namespace App.Networking
 				if (SSLSockFilter.ApplyControlToken(ref token, ref this.contextHandle) >= 0)
 				{
 					uint requestFlags = 49436u;
-					int status = SSLSockFilter.InitalizeSecurityContext(base.Credentials.c(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, null, 0u, ref token);
+					int status = SSLSockFilter.InitalizeSecurityContext(base.Credentials.GetHandle(), this.targetName, requestFlags, ref contextAttributes, ref expiry, ref this.contextHandle, null, 0u, ref token);
 					if (status >= 0)
 					{
 						if (SSLSockFilter.GetPVBuffer(token) != IntPtr.Zero && token.cbBuffer != 0)
@@ -1114,7 +1114,7 @@ namespace App.Networking
 		{
 			SecBuffer token = default(SecBuffer);
 			uint requestFlags = 49436u;
-			int status = SSLSockFilter.BuildAlertMessage(ref token, base.Credentials.c(), this.contextHandle, requestFlags, !this.state.isMarked, isFatal, (uint)description);
+			int status = SSLSockFilter.BuildAlertMessage(ref token, base.Credentials.GetHandle(), this.contextHandle, requestFlags, !this.state.isMarked, isFatal, (uint)description);
 			if (status < 0)
 			{
 				throw new CryptoException(string.Format("Error during build alert message: {0}", NSSystem.FormatMessage(status)));

@@ -560,12 +560,12 @@ namespace nsoftware.Sys.Internal.Public
 			this.credential = credential;
 		}
 
-		internal void d(int protocols, bool isClient, bool manualValidation, bool noDefaultCredentials, string peer, string host, string principal, IntPtr certificate)
+		internal void RecordSettings(int protocols, bool isClient, bool manualValidation, bool noDefaultCredentials, string peer, string host, string principal, IntPtr certificate)
 		{
 			this.settings = new object[] { protocols, isClient, manualValidation, noDefaultCredentials, peer, host, principal, certificate };
 		}
 
-		internal bool S(int protocols, bool isClient, bool manualValidation, bool noDefaultCredentials, string peer, string host, string principal, IntPtr certificate)
+		internal bool MatchesSettings(int protocols, bool isClient, bool manualValidation, bool noDefaultCredentials, string peer, string host, string principal, IntPtr certificate)
 		{
 			object[] current = new object[] { protocols, isClient, manualValidation, noDefaultCredentials, peer, host, principal, certificate };
 			if (this.settings == null)
@@ -582,7 +582,7 @@ namespace nsoftware.Sys.Internal.Public
 			return true;
 		}
 
-		internal SecHandle c()
+		internal SecHandle GetHandle()
 		{
 			return this.credential;
 		}
@@ -630,9 +630,9 @@ namespace App.Networking
 	/// </summary>
 	internal abstract class EncoderState
 	{
-		internal abstract void q(byte[] data, int offset, int count, int mode, int plainCount);
-		internal abstract int u(byte[] data, int offset, int count);
-		internal abstract void Mh(byte[] plain);
+		internal abstract void SendEncoded(byte[] data, int offset, int count, int mode, int plainCount);
+		internal abstract int TakePlaintext(byte[] data, int offset, int count);
+		internal abstract void RegisterSentPlaintext(byte[] plain);
 		internal abstract void StreamEnded(bool closed);
 		internal abstract void ErrorOccurred(CryptoException error);
 		internal abstract void HandshakeFinished();

@@ -311,7 +311,7 @@ namespace App.Networking
 				((PacketBuffer)buffer).WriteInt32(streamDependency);
 				((PacketBuffer)buffer).WriteUInt8(options.g);
 			}
-			((PacketBuffer)buffer).WriteBytes(EncodeHeaderBlock(options.t, connection.c, connection.P().T(), connection.P().U()));
+			((PacketBuffer)buffer).WriteBytes(EncodeHeaderBlock(options.t, connection.HeaderFields, connection.GetState().GetEncodingTable(), connection.GetState().GetSensitiveHeaders()));
 			check = padLength > 0;
 			if (check)
 			{
@@ -414,7 +414,7 @@ namespace App.Networking
 						break;
 					}
 				}
-				int tableIndex = table.T(new HeaderField(name, value));
+				int tableIndex = table.IndexOf(new HeaderField(name, value));
 				byte[] prefix;
 				if (tableIndex != -1)
 				{
@@ -423,7 +423,7 @@ namespace App.Networking
 					output.WriteBytes(prefix);
 					continue;
 				}
-				tableIndex = table.a(name);
+				tableIndex = table.IndexOfName(name);
 				if (tableIndex != -1)
 				{
 					if (neverIndex)
@@ -481,8 +481,8 @@ namespace App.Networking
 				}
 				if (!neverIndex)
 				{
-					table.E(name, value);
-					table.c(4096);
+					table.AddField(name, value);
+					table.SetMaxSize(4096);
 				}
 			}
 			object result = output.ToArray();
@@ -512,7 +512,7 @@ namespace App.Networking
 
 		public static DataBuffer DecodeHeaderBlock(byte[] block, int offset, int length, Connection owner)
 		{
-			HeaderTable table = owner.P().n();
+			HeaderTable table = owner.GetState().GetDecodingTable();
 			ArrayList list = new DataBuffer();
 			PacketBuffer buffer = new PacketBuffer(block);
 			while (buffer.GetPosition() + offset < length)
@@ -524,15 +524,15 @@ namespace App.Networking
 				if ((first & 0x80) == 128)
 				{
 					index = DecodeInteger(buffer, 7);
-					name = table.E(index).Name();
-					value = table.E(index).Value();
+					name = table.GetField(index).Name();
+					value = table.GetField(index).Value();
 				}
 				else if ((first & 0x40) == 64)
 				{
 					if (first != 64)
 					{
 						index = DecodeInteger(buffer, 6);
-						name = table.E(index).Name();
+						name = table.GetField(index).Name();
 					}
 					else
 					{
@@ -540,15 +540,15 @@ namespace App.Networking
 						name = DecodeString(buffer);
 					}
 					value = DecodeString(buffer);
-					table.E(name, value);
-					table.c(owner.P().I());
+					table.AddField(name, value);
+					table.SetMaxSize(owner.GetState().GetHeaderTableSize());
 				}
 				else if ((first & 0xF0) == 16)
 				{
 					if (first != 16)
 					{
 						index = DecodeInteger(buffer, 4);
-						name = table.E(index).Name();
+						name = table.GetField(index).Name();
 					}
 					else
 					{
@@ -562,7 +562,7 @@ namespace App.Networking
 					if (first != 0)
 					{
 						index = DecodeInteger(buffer, 4);
-						name = table.E(index).Name();
+						name = table.GetField(index).Name();
 					}
 					else
 					{
@@ -574,9 +574,9 @@ namespace App.Networking
 				else if ((first & 0x20) == 32)
 				{
 					int size = DecodeInteger(buffer, 5);
-					owner.P().j(size);
-					table.c(size);
-					owner.P().m("HTTP/2 Headers frame received. SETTINGS_HEADER_TABLE_SIZE : " + size + ".", "Info");
+					owner.GetState().SetHeaderTableSize(size);
+					table.SetMaxSize(size);
+					owner.GetState().AddLog("HTTP/2 Headers frame received. SETTINGS_HEADER_TABLE_SIZE : " + size + ".", "Info");
 					continue;
 				}
 				((DataBuffer)list).Add(new HeaderField(name, value));

@@ -9,10 +9,10 @@ namespace App.Networking
 	/// </summary>
 	internal sealed class Connection
 	{
-		internal DataBuffer c = new DataBuffer();
+		internal DataBuffer HeaderFields = new DataBuffer();
 		private readonly Http2State state = new Http2State();
 
-		internal Http2State P() { return state; }
+		internal Http2State GetState() { return state; }
 	}
 
 	/// <summary>
@@ -28,17 +28,17 @@ namespace App.Networking
 		internal string SensitiveHeaders = "";
 		internal readonly ArrayList Log = new ArrayList();
 
-		internal HeaderTable n() { return decoding; }
-		internal HeaderTable T() { return encoding; }
-		internal string U() { return SensitiveHeaders; }
-		internal int I() { return headerTableSize; }
-		internal void j(int size) { headerTableSize = size; }
-		internal void m(string message, string level) { Log.Add(level + ": " + message); }
+		internal HeaderTable GetDecodingTable() { return decoding; }
+		internal HeaderTable GetEncodingTable() { return encoding; }
+		internal string GetSensitiveHeaders() { return SensitiveHeaders; }
+		internal int GetHeaderTableSize() { return headerTableSize; }
+		internal void SetHeaderTableSize(int size) { headerTableSize = size; }
+		internal void AddLog(string message, string level) { Log.Add(level + ": " + message); }
 	}
 
 	/// <summary>
 	/// The HPACK header table (RFC 7541 2.3): the static table (indexes 1-61) and the dynamic table
-	/// after it, newest first, evicted to the maximum size (c).
+	/// after it, newest first, evicted to the maximum size (SetMaxSize).
 	/// </summary>
 	internal sealed class HeaderTable
 	{
@@ -66,7 +66,7 @@ namespace App.Networking
 		private static int StaticCount { get { return Static.GetLength(0); } }
 
 		/// <summary>The field at an index (1-based, static first).</summary>
-		internal HeaderField E(int index)
+		internal HeaderField GetField(int index)
 		{
 			if (index >= 1 && index <= StaticCount) return new HeaderField(Static[index - 1, 0], Static[index - 1, 1]);
 			int i = index - StaticCount - 1;
@@ -75,35 +75,35 @@ namespace App.Networking
 		}
 
 		/// <summary>Adds a field to the dynamic table.</summary>
-		internal void E(string name, string value)
+		internal void AddField(string name, string value)
 		{
 			dynamic.Insert(0, new HeaderField(name, value));
 			Evict();
 		}
 
 		/// <summary>The index of a field with this name and value, or -1.</summary>
-		internal int T(HeaderField field)
+		internal int IndexOf(HeaderField field)
 		{
 			for (int i = 1; i <= StaticCount + dynamic.Count; i++)
 			{
-				HeaderField entry = E(i);
+				HeaderField entry = GetField(i);
 				if (entry.Name() == field.Name() && entry.Value() == field.Value()) return i;
 			}
 			return -1;
 		}
 
 		/// <summary>The index of a field with this name, or -1.</summary>
-		internal int a(string name)
+		internal int IndexOfName(string name)
 		{
 			for (int i = 1; i <= StaticCount + dynamic.Count; i++)
 			{
-				if (E(i).Name() == name) return i;
+				if (GetField(i).Name() == name) return i;
 			}
 			return -1;
 		}
 
 		/// <summary>Sets the maximum size of the dynamic table (entries cost name + value + 32 octets).</summary>
-		internal void c(int size)
+		internal void SetMaxSize(int size)
 		{
 			maxSize = size;
 			Evict();

@@ -26,7 +26,7 @@ namespace App.Networking {
     private string kerberosRealm;
     private bool kerberosDelegation;
     private string publicKeySignatureAlgorithms;
-    private int e;
+    private int retryInterval;
 
     [DllImport("Kernel32", EntryPoint = "CreateFileMapping")]
     private static extern IntPtr CreateFileMapping(IntPtr file, uint securityAttributes, uint protection, uint maximumSizeHigh, uint maximumSizeLow, string name);
@@ -74,10 +74,10 @@ namespace App.Networking {
       kerberosRealm = null;
       kerberosDelegation = true;
       settings.flagU = false;
-      base.S = 0;
+      base.GssMechanismMask = 0;
       settings.count = 0;
       maxRetryCount = 0;
-      e = 5;
+      retryInterval = 5;
       settings.position = 0;
       settings.height = 0;
       settings.flagM = false;
@@ -115,8 +115,8 @@ namespace App.Networking {
       return maxRetryCount;
     }
 
-    public int GetDescription() {
-      return e;
+    public int GetRetryInterval() {
+      return retryInterval;
     }
 
     public bool GetAcceptAnyServerCert() {
@@ -135,8 +135,8 @@ namespace App.Networking {
       return authMode;
     }
 
-    public int GetKeepAliveCountMax() {
-      return base.S;
+    public int GetGssMechanismMask() {
+      return base.GssMechanismMask;
     }
 
     public string GetMacAlgorithms() {
@@ -152,7 +152,7 @@ namespace App.Networking {
     }
 
     public void SetRetryInterval(int value) {
-      e = value;
+      retryInterval = value;
     }
 
     public void SetAcceptAnyServerCert(bool value) {
@@ -167,8 +167,8 @@ namespace App.Networking {
       userPassword = value;
     }
 
-    public void SetPort(int value) {
-      base.S = value;
+    public void SetGssMechanismMask(int value) {
+      base.GssMechanismMask = value;
     }
 
     public void SetServerCAKeys(string caKeys) {
@@ -211,7 +211,7 @@ namespace App.Networking {
       bool[] cancel = new bool[1];
       int remaining;
       remaining = this.GetMaxRetryCount() <= 0 ? -1 : this.GetMaxRetryCount() - settings.height - 1;
-      this.ProbeConnection(base.GetDescription(), this.GetPendingCount(), settings.height + 1, remaining, this.GetMaxRetryCount(), GetDescription(), 0, 0, cancel);
+      this.ProbeConnection(base.GetDescription(), this.GetPendingCount(), settings.height + 1, remaining, this.GetMaxRetryCount(), GetRetryInterval(), 0, 0, cancel);
       if (cancel[0]) {
         settings.flagM = false;
       } else {
@@ -258,7 +258,7 @@ namespace App.Networking {
                 FireError(1037, "Reconnection attempts stopped. MaxRetryCount reached.");
               }
             }
-            settings.position = ArrayUtil.TickMilliseconds() + (e * 1000);
+            settings.position = ArrayUtil.TickMilliseconds() + (retryInterval * 1000);
             reconnecting = false;
           }
         }
@@ -316,8 +316,8 @@ namespace App.Networking {
         if (!property.HasNoValue()) return "" + kerberosDelegation;
         kerberosDelegation = property.ValueAsBool();
       } else if (property.NameEquals("GSSAPIMechanisms")) {
-        if (!property.HasNoValue()) return "" + this.GetKeepAliveCountMax();
-        SetPort(property.ValueAsInt());
+        if (!property.HasNoValue()) return "" + this.GetGssMechanismMask();
+        SetGssMechanismMask(property.ValueAsInt());
       } else if (property.NameEquals("KerberosCacheCredentials")) {
         if (!property.HasNoValue()) return "" + KerberosSession.IsCacheCredentialsEnabled();
         KerberosSession.SetCacheCredentialsEnabled(property.ValueAsBool());
@@ -353,8 +353,8 @@ namespace App.Networking {
         if (!property.HasNoValue()) return "" + maxRetryCount;
         maxRetryCount = property.ValueAsInt();
       } else if (property.NameEquals("RetryInterval")) {
-        if (!property.HasNoValue()) return "" + e;
-        e = property.ValueAsInt();
+        if (!property.HasNoValue()) return "" + retryInterval;
+        retryInterval = property.ValueAsInt();
       } else if (property.NameEquals("SSHFingerprintHashAlgorithm")) {
         if (!property.HasNoValue()) return this.GetCompressionAlgorithms();
         SetFingerprintHashAlgorithm(property.Value());
@@ -924,7 +924,7 @@ namespace App.Networking {
           request.WriteEncodedString("gssapi-with-mic", "US-ASCII");
           KerberosSession kerberos = new KerberosSession();
           try {
-            string[] mechanisms = SshAlgorithmLists.GetGssMechanisms(this.GetKeepAliveCountMax());
+            string[] mechanisms = SshAlgorithmLists.GetGssMechanisms(this.GetGssMechanismMask());
             request.WriteInt32(mechanisms.Length);
             for (int i = 0; i < mechanisms.Length; i += 1) {
               BerCodec oid = new BerCodec();

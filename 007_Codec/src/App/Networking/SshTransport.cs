@@ -40,7 +40,7 @@ namespace App.Networking
 		protected internal BigNumber RemoteKexValue;
 		protected internal BigNumber DhSharedValue;
 		protected internal int GexPreferredBits;
-		protected internal int S;
+		protected internal int GssMechanismMask;
 		protected internal int GexMinBits;
 		protected internal int GexMaxBits;
 		protected internal bool GexSkipRange;

@@ -5,7 +5,7 @@ using rqo240H;
 
 namespace App.QuickBooks.CreditCardCredit {
   /// <summary>
-  /// The connection of the SQL operations: the driver's connection (ec) and provider (ScriptProvider), opened from
+  /// The connection of the SQL operations: the driver's connection (ProviderConnection) and provider (ScriptProvider), opened from
   /// a connection string. Its listings are rows (AttributeBag) named after the driver's descriptor fields (a column's
   /// also with its ColumnName, DataType and script properties, ColumnInfo.Row).
   /// </summary>

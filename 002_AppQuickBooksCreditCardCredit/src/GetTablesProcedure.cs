@@ -18,7 +18,7 @@ namespace App.QuickBooks.CreditCardCredit {
 					connection.Open();
 				}
 				// Both flags are parsed without a null check, unlike GetTableColumnsProcedure, so
-				// their handling when absent rests on the fallback given to Ro.ToBoolean.
+				// their handling when absent rests on the fallback given to TextHelper.ToBoolean.
 				bool systemResults=TextHelper.ToBoolean(context.GetInput("sysresults"),false);
 				bool includeHidden=TextHelper.ToBoolean(context.GetInput("includinghidden"),false);
 				tables=connection.GetTables(TableKind.Table,context.GetInput("tablename"),systemResults,includeHidden);

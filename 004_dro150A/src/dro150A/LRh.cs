@@ -10,7 +10,7 @@ internal class LRh {
 
 	private DateTime value;
 
-	/// <summary>Reads text as a date; text that is no date throws Tc.</summary>
+	/// <summary>Reads text as a date; text that is no date throws OperationException.</summary>
 	public static LRh u(string text) {
 		LRh date = new LRh();
 		if (!DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out date.value)) {

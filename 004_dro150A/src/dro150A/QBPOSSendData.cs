@@ -279,7 +279,7 @@ internal class QBPOSSendData : QBPOSOperationLogger, Operation, IRowReceiver {
 
 	/// <summary>
 	/// Runs INSERT, UPDATE or DELETE, matched by LVh.V, logs the request and response, and turns
-	/// failures into Tc errors with the provider's error number when one was captured.
+	/// failures into OperationException errors with the provider's error number when one was captured.
 	/// </summary>
 	private string performOperation(GPB n, string o) {
 

@@ -244,7 +244,7 @@ namespace OdbcRuntime
 			return "string";
 		}
 
-		/// <summary>Runs a statement with its parameters (the engine's eP, run by ScriptProvider): a result set, or a count of rows.</summary>
+		/// <summary>Runs a statement with its parameters (the engine's StatementCommand, run by ScriptProvider): a result set, or a count of rows.</summary>
 		private OdbcError Run(string text, object[] parameters, int options = 0)
 		{
 			if (connection.Provider == null)

@@ -34,7 +34,7 @@ namespace rqo240H
 				{
 					account.M(com.GetInput("description"));
 				}
-				// isactive is checked with Ro.IsEmpty rather than a null test, so a value that check
+				// isactive is checked with TextHelper.IsEmpty rather than a null test, so a value that check
 				// rejects leaves the active flag unset instead of being parsed.
 				if (!TextHelper.IsEmpty(com.GetInput("isactive")))
 				{

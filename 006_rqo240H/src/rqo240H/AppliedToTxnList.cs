@@ -11,7 +11,7 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// Each node is wrapped in a AppliedToTxn; no output override is defined here.
+		/// Each node is wrapped in an AppliedToTxn; no output override is defined here.
 		/// </summary>
 		public override void AddItem(String nodeXML)
 		{

@@ -210,7 +210,7 @@ namespace rqo240H
 							statusCode = attributes.x(attrpos);
 						}
 					}
-					// No row is written when severity fails Ro.IsEmpty's test, or when severity is Info
+					// No row is written when severity fails TextHelper.IsEmpty's test, or when severity is Info
 					// and info messages are off. Otherwise severity, request ID, message and code
 					// are recorded together.
 					if (!(TextHelper.IsEmpty(severity) || severity.Equals("Info") && !includeInfoMessages)) {

@@ -10,7 +10,7 @@ namespace rqo240H
 		public void Run(OperationContext request)
 		{
 			string guid = request.GetInput("connectionguid");
-			// The lookup runs only after ContainsKey succeeds; a guid rejected by Ro.IsEmpty is skipped
+			// The lookup runs only after ContainsKey succeeds; a guid rejected by TextHelper.IsEmpty is skipped
 			// silently.
 			bool skip = TextHelper.IsEmpty(guid) || !lSy.q.ContainsKey(guid);
 			if (!skip)

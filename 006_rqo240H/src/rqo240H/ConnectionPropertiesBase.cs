@@ -2,8 +2,8 @@ using System.Collections.Generic;
 
 namespace rqo240H {
 /// <summary>
-/// Base of a set of connection properties: reset all (ResetAll) or one (L), the names (Names), existence (Exists),
-/// get (TryGet), set (L), display name (GetDisplayName) and export (Export). Names compare ignoring case (NameComparer).
+/// Base of a set of connection properties: reset all (ResetAll) or one (Reset), the names (Names), existence (Exists),
+/// get (TryGet), set (Set), display name (GetDisplayName) and export (Export). Names compare ignoring case (NameComparer).
 /// </summary>
 internal abstract class ConnectionPropertiesBase {
   protected static readonly System.StringComparer NameComparer = System.StringComparer.OrdinalIgnoreCase;

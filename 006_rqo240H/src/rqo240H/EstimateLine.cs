@@ -57,7 +57,7 @@ namespace rqo240H
 		}
 	}
 
-	/// <summary>Estimate line collection; every returned line XML is wrapped in a EstimateLine.</summary>
+	/// <summary>Estimate line collection; every returned line XML is wrapped in an EstimateLine.</summary>
 	internal sealed class EstimateLineList : GqZ
 	{
 		internal EstimateLineList(object owner, string lineName, string groupName, string lineRetName, string groupRetName, int addMode, int modMode, int queryMode) : base(owner, lineName, groupName, lineRetName, groupRetName, addMode, modMode, queryMode)

@@ -1,5 +1,5 @@
 namespace rqo240H {
-  /// <summary>The invoice line list (InvoiceLine/InvoiceLineGroup); each line parsed becomes a InvoiceLine.</summary>
+  /// <summary>The invoice line list (InvoiceLine/InvoiceLineGroup); each line parsed becomes an InvoiceLine.</summary>
   internal sealed class InvoiceLineList : GqZ {
     internal InvoiceLineList(object parent, string name, string groupName, string retName, string groupRetName, int access1, int access2, int access3) : base(parent, name, groupName, retName, groupRetName, access1, access2, access3) {
     }

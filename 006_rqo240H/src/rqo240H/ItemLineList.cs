@@ -11,7 +11,7 @@ namespace rqo240H
 		}
 
 		/// <summary>
-		/// Stores each node as a ItemLine; the list is created on the first node.
+		/// Stores each node as an ItemLine; the list is created on the first node.
 		/// </summary>
 		public override void AddItem(String nodeXML)
 		{

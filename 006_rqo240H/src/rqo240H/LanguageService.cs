@@ -20,7 +20,7 @@ internal class LanguageService {
 	}
 
 	/// <summary>
-	/// The language service the script runner hands on to an operation (Pq.Call), from the connection and the
+	/// The language service the script runner hands on to an operation (ScriptProviderBase.Call), from the connection and the
 	/// statement: _connection holds the connection's settings, its connection string (ConnectionObject) and its
 	/// _hashcode; _query the statement's table (Table), its LIMIT (Limit), the query id (_hashcode) and, for a query,
 	/// the values the query item of the operation's provider works out from it (the POS module's QueryXML); _update

@@ -1,7 +1,7 @@
 namespace rqo240H
 {
 	/// <summary>
-	/// Base of a settings catalogue (Wo); the catalogue itself holds the table.
+	/// Base of a settings catalogue (ConnectionSettingCatalogue); the catalogue itself holds the table.
 	/// </summary>
 	internal abstract class M
 	{

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace rqo240H {
   /// <summary>
-  /// The context an operation (MM.Run) runs in. It holds the inputs (a AttributeBag), the objects the
+  /// The context an operation (Operation.Run) runs in. It holds the inputs (an AttributeBag), the objects the
   /// caller hands on by name (such as "connection"), and the row sink: aZ/jW set values of the
   /// current row, SY ends it. Ended rows go to the RowReceiver given, else to the list Rows().
   /// </summary>

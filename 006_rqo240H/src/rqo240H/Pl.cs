@@ -1,7 +1,7 @@
 namespace rqo240H
 {
 	/// <summary>
-	/// The permissions an operation asks of the connection (FD.G), named in its ProviderPermissions
+	/// The permissions an operation asks of the connection (OperationConnection.G), named in its ProviderPermissions
 	/// setting.
 	/// </summary>
 	internal enum Pl

@@ -2,7 +2,7 @@ namespace rqo240H
 {
 	/// <summary>
 	/// The events a session reports to the component that owns it: log lines, warnings and the
-	/// request text, besides the transport events of WM.
+	/// request text, besides the transport events of TransportEvents.
 	/// </summary>
 	internal interface QbxmlSessionEvents : TransportEvents
 	{

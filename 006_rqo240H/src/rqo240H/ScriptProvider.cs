@@ -412,7 +412,7 @@ namespace rqo240H {
 	 			ParameterValues args, int options) {
 			CommandContent fy = command.Content ();
 			ParsedStatement cs = fy.Statement ();
-			// User variables are passed through qB.BindParameters only when MV.KeepsUserVariables(options) is false and
+			// User variables are passed through qB.BindParameters only when ExecuteOptions.KeepsUserVariables(options) is false and
 			// AllowUserVariables is off.
 			if (!ExecuteOptions.KeepsUserVariables (options) && !providerConnection.GetBoolSetting ("AllowUserVariables", false))
 				qB.BindParameters (cs, args, providerConnection.Io ());

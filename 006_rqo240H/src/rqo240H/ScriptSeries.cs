@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Xml;
 
 namespace rqo240H {
-	/// <summary>A script file: its source text (Source), where it came from (h: Pu.Folder, Pu.Resources or Pu.R) and its path (FilePath).</summary>
+	/// <summary>A script file: its source text (Source), where it came from (h: ScriptSeries.Folder, ScriptSeries.Resources or ScriptSeries.R) and its path (FilePath).</summary>
 	internal class ScriptFile {
 		public string Source;
 		public int Origin;
@@ -85,7 +85,7 @@ namespace rqo240H {
 
 	/// <summary>
 	/// The script series: finds the .rsd (table) and .rsb (procedure) scripts by name in the schema folder
-	/// (the Location setting, Pu.Folder) and among the scripts shipped in the driver (embedded resources, Pu.Resources),
+	/// (the Location setting, ScriptSeries.Folder) and among the scripts shipped in the driver (embedded resources, ScriptSeries.Resources),
 	/// reads their heads and column entries.
 	/// </summary>
 	internal class ScriptSeries {

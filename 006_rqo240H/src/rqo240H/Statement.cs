@@ -33,13 +33,13 @@ namespace rqo240H {
 				string customerName = Arguments.GetInput("customername");
 				string customerId = Arguments.GetInput("customerid");
 
-				// The batch flag is compared as text with "true" through Ro.EqualsIgnoreCase. The same flag
+				// The batch flag is compared as text with "true" through TextHelper.EqualsIgnoreCase. The same flag
 				// picks both the extra customer step and the aggregate output further on.
 				bool isBatchRequest = TextHelper.EqualsIgnoreCase(Arguments.GetInput("isBatchRequest"), "true");
 
 				if(isBatchRequest) {
 					// This customer step runs only for batch requests, before the customer query
-					// below. It receives the id and the name through Ro.OrFallback.
+					// below. It receives the id and the name through TextHelper.OrFallback.
 					oM(customerRq, Arguments, TextHelper.OrFallback(customerId, customerName));
 				}
 

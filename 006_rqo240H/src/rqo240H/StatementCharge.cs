@@ -219,7 +219,7 @@ namespace rqo240H {
 				}
 
 			// With a selection list present, quantity is also left out when its response value
-			// fails the Ro.IsEmpty check. Rate, amount and balance follow the same rule.
+			// fails the TextHelper.IsEmpty check. Rate, amount and balance follow the same rule.
 			fieldOption = (fieldCount != 0) && (!fieldsToRetrieve.Contains("Quantity") || TextHelper.IsEmpty(rs.WG()));
 						if(!fieldOption) {
 				Arguments.SetValue("quantity", rs.WG());

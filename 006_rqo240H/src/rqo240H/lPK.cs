@@ -24,7 +24,7 @@ internal class lPK: jcR
       //QUERYIMPL ONLY PERMITS FORMATTERS WITH A SINGLE ATTRIBUTE
       if (attributes.Length > 1)
       {
-         // Exactly one non-null attribute is allowed, and no parameters. Each breach throws a Tc.
+         // Exactly one non-null attribute is allowed, and no parameters. Each breach throws an OperationException.
          throw new Tc(Ro.oq(this), "This formatter accepts only single valued attributes.");
       }
       if ((attributes.Length < 1) || (attributes[0] == null))

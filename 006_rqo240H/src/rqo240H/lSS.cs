@@ -41,7 +41,7 @@ namespace rqo240H {
 			}
 			r(idTable, "BillAdd", null);
 
-			// When Ro.IsEmpty holds for "writetofile", the request is built, sent and its results
+			// When TextHelper.IsEmpty holds for "writetofile", the request is built, sent and its results
 			// returned. Otherwise the full request text is only written out and nothing is sent.
 			if (TextHelper.IsEmpty(idTable.GetInput("writetofile"))) {
 				try {

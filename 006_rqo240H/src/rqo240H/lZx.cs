@@ -153,7 +153,7 @@ namespace rqo240H {
 			return client.IsPaid();
 		}
 
-		/// <summary>The line at index (a InvoiceLine; group lines are left to the raw XML).</summary>
+		/// <summary>The line at index (an InvoiceLine; group lines are left to the raw XML).</summary>
 		public InvoiceLine Line(int index) {
 			return client.UfP()[index] as InvoiceLine;
 		}

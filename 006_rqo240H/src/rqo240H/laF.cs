@@ -15,7 +15,7 @@ namespace rqo240H
         }
     
         /// <summary>
-        /// Runs the schema build, and errors of type Tc are passed to ExecutorBase.PassError instead of propagating.
+        /// Runs the schema build, and errors of type OperationException are passed to ExecutorBase.PassError instead of propagating.
         /// </summary>
         public virtual void Run(OperationContext v1)
         {
